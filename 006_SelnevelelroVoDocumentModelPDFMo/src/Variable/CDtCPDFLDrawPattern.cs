@@ -1,0 +1,122 @@
+namespace Selnevel.elroVo.DocumentModel.PDFModel.Variable
+{
+    using System;
+    using System.Collections.Generic;
+    using Selnevel.iW.Wrapper.CPDFL.Common;
+
+    /// <summary>
+    /// CPDFLの線種情報を格納するクラス
+    /// </summary>
+    public sealed class CDtCPDFLDrawPattern
+    {
+        /// <summary>
+        /// 線の種類、点線の長さを設定する配列のディクショナリ
+        /// </summary>
+        private static readonly Dictionary<IwLineStyle, double[]> s_drawPatternDictionary =
+            new Dictionary<IwLineStyle, double[]>
+            {
+                // Solid
+                { IwLineStyle.SOLID, new double[] { 1, 0 } },
+
+                // Dot2
+                { IwLineStyle.DOT2, new double[] { 2, 2 } },
+
+                // Dot3
+                { IwLineStyle.DOT3, new double[] { 3, 3 } },
+
+                // DashDot
+                { IwLineStyle.DASH_DOT, new double[] { 4, 4 } },
+
+                // DashDotDot
+                { IwLineStyle.DASH_DOT_DOT, new double[] { 4, 2 } },
+
+                // Dash2Dot1Space2
+                { IwLineStyle.DASH2_DOT1SPACE2, new double[] { 4, 2, 1, 2 } },
+
+                // Dash2Dot1Space1
+                { IwLineStyle.DASH2_DOT1SPACE1, new double[] { 4, 3, 2, 3 } },
+
+                // Dash3Space1
+                { IwLineStyle.DASH3SPACE1, new double[] { 4, 3, 16, 3 } },
+
+                // Segment5Space4
+                { IwLineStyle.SEGMENT5SPACE4, new double[] { 8, 4, 4, 4 } },
+
+                // Segment5Space2Dot1Space2
+                { IwLineStyle.SEGMENT5SPACE2_DOT1SPACE2, new double[] { 6, 3, 1, 2, 1, 2 } },
+            };
+
+        /// <summary>
+        /// privateコンストラクタ
+        /// </summary>
+        private CDtCPDFLDrawPattern()
+        {
+            // Empty
+        }
+
+        /// <summary>
+        /// 線種情報からLineStyleを取得
+        /// </summary>
+        /// <param name="i_drawPattern">線種情報</param>
+        /// <returns>LineStyle</returns>
+        public static IwLineStyle GetLineStyle(double[] i_drawPattern)
+        {
+            // NONE is returned for null input and for any pattern that has no exact match in the
+            // table.
+            IwLineStyle lineStyle = IwLineStyle.NONE;
+            if (i_drawPattern != null)
+            {
+                // Styles are tried in Enum.GetValues order, which is ascending by underlying
+                // value, and the first match wins. Styles without a table entry, such as NONE,
+                // yield null and are skipped.
+                foreach (IwLineStyle type in Enum.GetValues(typeof(IwLineStyle)))
+                {
+                    double[] linePattern = GetLinePatternPt(type);
+                    if (linePattern != null && i_drawPattern.Length == linePattern.Length)
+                    {
+                        // Despite its name, this stays true only while every element equals the
+                        // table entry.
+                        bool isDifferentPattern = true;
+                        for (int index = 0; index < i_drawPattern.Length; ++index)
+                        {
+                            // The comparison is exact, on doubles, and the lengths must be equal.
+                            // For example, {4, 2} gives DASH_DOT_DOT, {4, 2, 1, 2} gives
+                            // DASH2_DOT1SPACE2, and {2, 2.5} gives NONE.
+                            if (i_drawPattern[index] != linePattern[index])
+                            {
+                                isDifferentPattern = false;
+                                break;
+                            }
+                        }
+
+                        if (isDifferentPattern)
+                        {
+                            lineStyle = type;
+                            break;
+                        }
+                    }
+                }
+            }
+
+            return lineStyle;
+        }
+
+        /// <summary>
+        /// CPDFLに渡す線種情報を取得
+        /// </summary>
+        /// <param name="i_LineType">線の種類</param>
+        /// <returns>線の情報 (線の長さ,スペースの長さ)</returns>
+        private static double[] GetLinePatternPt(IwLineStyle i_LineType)
+        {
+            double[] patternPt = null;
+            if (s_drawPatternDictionary.ContainsKey(i_LineType))
+            {
+                // This is the table's own array, so a caller that changes it changes the lookup
+                // for every later call.
+                patternPt = s_drawPatternDictionary[i_LineType];
+            }
+
+            return patternPt;
+        }
+    }
+}

@@ -1,0 +1,15 @@
+namespace Selnevel.elroVo.DMS.DMConvert
+{
+    using Selnevel.elroVo.Common.Data;
+    using Selnevel.elroVo.DMS.Exception;
+    using Selnevel.iW.Common.Library.Data;
+    using System.Windows;
+    using Selnevel.elroVo.DMS.Library;
+
+    /// <summary>
+    /// This class define convert capabilities of user interface.
+    /// </summary>
+    public class CDtAccessInfoCapabilityConvert : CDtAccessInfoCapability
+    {
+    }
+}

@@ -1,0 +1,27 @@
+using System;
+
+namespace Selnevel.elroVo.CPCA.Common
+{
+    /// <summary>
+    /// ジョブ情報表示属性
+    /// </summary>
+    /// <remarks>
+    /// ジョブ実施単位の情報を表示する。
+    /// </remarks>
+    public class CpcaAtt00240_JobStartExecutionMode : CpcaAbsAttUnsignedByte
+    {
+        /// <summary>
+        /// 0x00F0 is 240, as in the class name. AttributeId returns the same literal, so change
+        /// both together.
+        /// </summary>
+        public const UInt16 ID = 0x00F0;
+
+        /// <summary>
+        /// 対象属性の属性IDを定義する
+        /// </summary>
+        public override UInt16 AttributeId
+        {
+            get { return 0x00F0; }
+        }
+    }
+}

@@ -1,0 +1,17 @@
+namespace Selnevel {
+  namespace elroVo {
+    namespace Common {
+      namespace BinderTK {
+        /// <summary>
+        /// None is 0, so an unset field or default(DtEncryptionLevel) means no encryption.
+        /// </summary>
+        public enum DtEncryptionLevel {
+          EncryptionLevelNone = 0,
+          EncryptionLevel3DES = 1,
+          EncryptionLevelAES128 = 2,
+          EncryptionLevelAES256 = 3
+        }
+      }
+    }
+  }
+}

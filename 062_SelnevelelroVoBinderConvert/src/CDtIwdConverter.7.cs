@@ -1,0 +1,540 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using Selnevel.iW.Common.Exception;
+using Selnevel.iW.Common.Library.Data;
+using Selnevel.iW.Common.Library.Logging;
+using Selnevel.iW.Common.SWAT;
+using Selnevel.elroVo.Binder.Common;
+using Selnevel.elroVo.Binder.Conflict;
+using Selnevel.elroVo.Binder.Convert.IwdConvert;
+using Selnevel.elroVo.DocumentModel.Common.Data;
+using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter;
+using Selnevel.elroVo.EDoc.Exception;
+using Selnevel.elroVo.DocumentModel.PDFModel;
+using Selnevel.elroVo.Binder.Import;
+using System.Diagnostics.Contracts;
+using Selnevel.elroVo.DocumentModel.Common.Helper;
+using Selnevel.elroVo.Binder.Convert.IwdConvert.Exception;
+
+namespace Selnevel.elroVo.Binder.Convert
+{
+    /// <summary>
+    /// .iwd形式のファイルをバインダーモデルに変換するクラスです。
+    /// </summary>
+    public partial class CDtIwdConverter
+    {
+        #region メソッド
+        #region 属性変換系
+
+        /// <summary>
+        /// 縞模様属性変換
+        /// </summary>
+        /// <param name="i_iwdAttributeInformation">変換対象属性情報</param>
+        /// <param name="i_iwdInformationAccessor">属性アクセサ</param>
+        private void changeConvertDecoratePattern(CDtAttributeInformation i_iwdAttributeInformation, CDtIwdInformationAccessor i_iwdInformationAccessor)
+        {
+            // The finally block writes the end log even when a conversion call throws.
+            try
+            {
+                CDtDefines.LOGGER.LogLocalFunctionStart(GetType().Name + "." + System.Reflection.MethodInfo.GetCurrentMethod().Name, "Argument1 = {0} : Argument2 = {1}", i_iwdAttributeInformation, i_iwdInformationAccessor);
+
+                bool i_isConvertTargetAttribute = false;
+                // Each changeConvert method receives every attribute and acts only on its own id.
+                // Any other id leaves the document untouched.
+                if (i_iwdAttributeInformation.Id == CDtIwdInformation.DtIwdAttributeId.DecoratePattern)
+                {
+                    i_isConvertTargetAttribute = true;
+                }
+                if (i_isConvertTargetAttribute)
+                {
+                    CDtDocumentStructureEditor i_modelEditor = m_binderFile.EditDocument;
+                    //「セット単位で綴じる」属性
+                    //「セット単位で見開きにする」属性
+                    //.iwdではチャプタとセットが同一属性で取り扱うので、ここで属性値を取得する。
+                    //.iwdで縞模様セット属性の値が
+                    // SETSIZEPERSHEET | SETBINDING | SETBOOKLET | UNIFORMINSERTCHAPTERPAPER
+                    // の時のみUNIFORMINSERTCHAPTERPAPERを取得。それ以外false
+                    //それを .iwdのbookコンテナの<UnifromInsertChapterPaper decorationpattern_23 integer 0 />で指定。
+                    //
+                    //.iwdは
+                    //SETSIZEPERSHEET 0x01
+                    //SETBINDING 0x02
+                    //SETBOOKLET 0x04
+                    //UNIFORMINSERTCHAPTERPAPERは 0x08
+                    //ドキュメント属性値で{int:SetSizePerSheet:0x01},{int:SetBinding:0x02},{int:SetBooklet:0x04},{int:UnifiedBase:0x08}
+                    bool i_isSetBinding = false;
+                    bool i_isUnifiedBase = false;
+                    Dictionary<byte, DtAttribute> i_documentDecoratePatternAttribute = new Dictionary<byte, DtAttribute>();
+                    i_documentDecoratePatternAttribute.Add(0x01, DtAttribute.SetSizePerSheet);
+                    i_documentDecoratePatternAttribute.Add(0x02, DtAttribute.SetBinding);
+                    i_documentDecoratePatternAttribute.Add(0x04, DtAttribute.SetBooklet);
+                    i_documentDecoratePatternAttribute.Add(0x08, DtAttribute.UnifiedBase);
+                    // The file value is parsed as a bit mask with the invariant culture, so the
+                    // result does not vary with locale settings.
+                    int i_iwdAttributeValue = System.Convert.ToInt32(i_iwdAttributeInformation.Value, System.Globalization.CultureInfo.InvariantCulture);
+                    foreach (KeyValuePair<byte, DtAttribute> i_attribute in i_documentDecoratePatternAttribute)
+                    {
+                        //ビットが立っているかチェック
+                        int i_decoratePatternValue = System.Convert.ToInt32(i_attribute.Key, System.Globalization.CultureInfo.InvariantCulture);
+                        // Only the four low bits are tested, and higher bits are ignored. A clear
+                        // bit writes nothing, so that attribute keeps whatever value the document
+                        // already had. Example: 0x0B sets SetSizePerSheet, SetBinding and
+                        // UnifiedBase to true and leaves SetBooklet untouched.
+                        if ((i_iwdAttributeValue & i_decoratePatternValue) != 0)
+                        {
+                            //ビットが立っていたら変更
+                            i_modelEditor.SetDocumentValue(i_attribute.Value, true);
+                            //ビットの立っている属性をチェック
+                            if (DtAttribute.SetBinding == i_attribute.Value)
+                            {
+                                i_isSetBinding = true;
+                            }
+                            else if (DtAttribute.SetBooklet == i_attribute.Value)
+                            {
+                                i_isUnifiedBase = true;
+                            }
+                        }
+                    }
+                    //合冊基準+最終ページ行の挿入NG属性
+                    if (i_isUnifiedBase)
+                    {
+                        // Runs only when bit 0x04 was set in the pattern. It turns SetBooklet off
+                        // for chapter 0 when the file excludes the first chapter from
+                        // interleaving.
+                        bool i_isInterLeaveNoInsertFirstChapter = i_iwdInformationAccessor.IsInterLeaveNoInsertFirstChapter();
+                        if (i_isInterLeaveNoInsertFirstChapter)
+                        {
+                            int i_chapterNum = 0;
+                            //目次は扉紙対象外
+                            CDtPrintSettings i_chapterPrintSettings = i_modelEditor.GetChapterPrintSettings(i_chapterNum);
+                            // Chapter 0 may have no print settings of its own. Empty ones are
+                            // created first so that the chapter value below can be held.
+                            if (i_chapterPrintSettings == null)
+                            {
+                                //目次が扉紙対象外とすると関連小冊子がいなくなるので対象外設定を外す
+                                i_modelEditor.SetChapterPrintSettings(i_chapterNum, new CDtPrintSettings());                                
+                            }
+                            //セット単位で見開きにする属性を挿入禁止にする
+                            i_modelEditor.SetChapterValue(i_chapterNum, DtAttribute.SetBooklet, false);
+                        }
+                    }
+                    //合冊基準+リーフ属性
+                    if (i_isSetBinding)
+                    {
+                        // Runs only when bit 0x02 was set. It turns SetBinding off for chapter 0
+                        // when the file excludes the first chapter from tab paper.
+                        bool i_isTabPaperNoInsertFirstChapter = i_iwdInformationAccessor.IsTabPaperNoInsertFirstChapter();
+                        if (i_isTabPaperNoInsertFirstChapter)
+                        {
+                            int i_chapterNum = 0;
+                            //目次は扉紙対象外
+                            CDtPrintSettings i_chapterPrintSettings = i_modelEditor.GetChapterPrintSettings(i_chapterNum);
+                            if (i_chapterPrintSettings == null)
+                            {
+                                //目次が扉紙対象外とすると関連小冊子がいなくなるので対象外設定を外す
+                                i_modelEditor.SetChapterPrintSettings(i_chapterNum, new CDtPrintSettings());
+                            }
+                            //合冊基準+リーフ属性を挿入禁止にする
+                            i_modelEditor.SetChapterValue(i_chapterNum, DtAttribute.SetBinding, false);
+                        }
+
+                        CDtPMTabString i_tabPaperTabStringObject = i_iwdInformationAccessor.GetTabPaperTabStringObject();
+                        // Tab-title settings are changed only when the document already holds a
+                        // CDtTabPrintSettings. Otherwise nothing is written and the tab string
+                        // object goes unused.
+                        CDtTabPrintSettings i_modelTabPrintSettings = i_modelEditor.GetDocumentValue(DtAttribute.SubdivisionPrintSettings) as CDtTabPrintSettings;
+                        if (i_modelTabPrintSettings != null)
+                        {
+                            //見出し印刷有効
+                            i_modelTabPrintSettings.IsPrint = i_iwdInformationAccessor.IsTabPaperTabStringDrawing();
+                            // Font and alignment are converted only when printing is on. When it
+                            // is off, the previously stored font and alignment stay as they were
+                            // and only IsPrint changes.
+                            if (i_modelTabPrintSettings.IsPrint)
+                            {
+                                bool i_isNotSupportedVartical = false;
+                                i_modelTabPrintSettings.FontSettings = convertFontSettings(i_tabPaperTabStringObject.PMFont, out i_isNotSupportedVartical);
+                                // A vertical font the model cannot represent is still converted,
+                                // and its name is recorded as unsupported information for this
+                                // book.
+                                if (i_isNotSupportedVartical)
+                                {
+                                    //1.6互換対象外縦書きフォント名を格納
+                                    m_iwdUnSupportedInformation.LostTabStringVerticalFontName = string.Copy(i_tabPaperTabStringObject.PMFont.FontName);
+                                }
+
+                                // Top and bottom variants share one alignment where the model has
+                                // no bottom form. Layouts not listed, such as a centred bottom
+                                // layout, leave Alignment unchanged.
+                                switch (i_tabPaperTabStringObject.Layout)
+                                {
+                                    case DtPMTabLayout.LeftTop:
+                                    case DtPMTabLayout.LeftDown:
+                                        i_modelTabPrintSettings.Alignment = DtTabPrintAlignment.Left;
+                                        break;
+                                    case DtPMTabLayout.CenterTop:
+                                        i_modelTabPrintSettings.Alignment = DtTabPrintAlignment.CenterTop;
+                                        break;
+                                    case DtPMTabLayout.RightTop:
+                                    case DtPMTabLayout.RightDown:
+                                        i_modelTabPrintSettings.Alignment = DtTabPrintAlignment.RightTop;
+                                        break;
+                                    case DtPMTabLayout.VerticalLeftTop:
+                                        i_modelTabPrintSettings.Alignment = DtTabPrintAlignment.VerticalLeftTop;
+                                        break;
+                                    case DtPMTabLayout.VerticalRightTop:
+                                    case DtPMTabLayout.VerticalRightDown:
+                                        i_modelTabPrintSettings.Alignment = DtTabPrintAlignment.VerticalRightTop;
+                                        break;
+                                    case DtPMTabLayout.VerticalLeftDown:
+                                        i_modelTabPrintSettings.Alignment = DtTabPrintAlignment.VerticalLeftDown;
+                                        break;
+                                }
+                            }
+
+                            // The object is written back whether IsPrint ended up true or false,
+                            // so the new IsPrint value always reaches the document.
+                            i_modelEditor.SetDocumentValue(DtAttribute.SubdivisionPrintSettings, i_modelTabPrintSettings);
+                        }
+                    }
+                }
+            }
+            finally
+            {
+                CDtDefines.LOGGER.LogLocalFunctionEnd(GetType().Name + "." + System.Reflection.MethodInfo.GetCurrentMethod().Name);
+            }
+        }
+
+        /// <summary>
+        /// 「挿入ページのズーム」属性 -> 「部分印刷の有無」属性
+        /// </summary>
+        /// <param name="i_iwdAttributeInformation">変換対象属性情報</param>
+        /// <param name="i_iwdInformationAccessor">属性アクセサ</param>
+        private void changeConvertZoomForAreaPaper(CDtAttributeInformation i_iwdAttributeInformation, CDtIwdInformationAccessor i_iwdInformationAccessor)
+        {
+            try
+            {
+                CDtDefines.LOGGER.LogLocalFunctionStart(GetType().Name + "." + System.Reflection.MethodInfo.GetCurrentMethod().Name, "Argument1 = {0} : Argument2 = {1}", i_iwdAttributeInformation, "CDtIwdInformationAccessor");
+
+                bool i_isConvertTargetAttribute = false;
+                if (i_iwdAttributeInformation.Id == CDtIwdInformation.DtIwdAttributeId.ZoomForArea)
+                {
+                    i_isConvertTargetAttribute = true;
+                }
+                if (i_isConvertTargetAttribute)
+                {
+                    byte i_zoomForPaperValue = i_iwdInformationAccessor.GetBookAttributeByteValue(CDtIwdInformation.DtIwdAttributeId.ZoomForPaper, 0);
+                    byte i_zoomForAreaValue = System.Convert.ToByte(i_iwdAttributeInformation.Value, System.Globalization.CultureInfo.InvariantCulture);
+                    //1.6互換ではズーム無効時も「部分印刷の有無」属性でON印刷を行っている。
+                    //Selnevel.elroVo.Binderでは、ズーム無効時「部分印刷の無効」属性でのみOFF印刷となるため、常にONにするよう挙動合わせを行う。
+                    //※「インポーズする面数」属性で指定している縮小率は、ズームの無効・有効に関係なく使用するため、.iwdと同一の挙動となる。
+                    if (2 == i_zoomForAreaValue)
+                    {
+                        m_binderFile.EditDocument.SetDocumentValue(DtAttribute.EnableScaleAccordingPartPrint, DtScaleAccordingPrintArea.Valid);
+                        m_binderFile.EditDocument.SetDocumentValue(DtAttribute.PartPrintType, DtPrintAreaType.CenterOfPage);
+                    }
+                    else if (1 == i_zoomForPaperValue)
+                    {
+                        m_binderFile.EditDocument.SetDocumentValue(DtAttribute.EnableScaleAccordingPartPrint, DtScaleAccordingPrintArea.Valid);
+                        m_binderFile.EditDocument.SetDocumentValue(DtAttribute.PartPrintType, DtPrintAreaType.UpperRightOfPage);
+                    }
+                    else
+                    {
+                        //2と1以外はズーム無効
+                        m_binderFile.EditDocument.SetDocumentValue(DtAttribute.EnableScaleAccordingPartPrint, DtScaleAccordingPrintArea.Invalid);
+                    }
+                }
+            }
+            finally
+            {
+                CDtDefines.LOGGER.LogLocalFunctionEnd(GetType().Name + "." + System.Reflection.MethodInfo.GetCurrentMethod().Name);
+            }
+        }
+
+        /// <summary>
+        /// 「出力用紙」属性変換
+        /// </summary>
+        /// <param name="i_iwdAttributeInformation">変換対象属性情報</param>
+        /// <param name="i_iwdInformationAccessor">属性アクセサ</param>
+        private void changeConvertPaperSize(CDtAttributeInformation i_iwdAttributeInformation, CDtIwdInformationAccessor i_iwdInformationAccessor)
+        {
+            try
+            {
+                CDtDefines.LOGGER.LogLocalFunctionStart(GetType().Name + "." + System.Reflection.MethodInfo.GetCurrentMethod().Name, "Argument1 = {0} : Argument2 = {1}", i_iwdAttributeInformation, i_iwdInformationAccessor);
+
+                bool i_isConvertTargetAttribute = false;
+                if (i_iwdAttributeInformation.Id == CDtIwdInformation.DtIwdAttributeId.PaperSize)
+                {
+                    i_isConvertTargetAttribute = true;
+                }
+                if (i_isConvertTargetAttribute)
+                {
+                    int i_iwdPaperSize = System.Convert.ToInt32(i_iwdAttributeInformation.Value, System.Globalization.CultureInfo.InvariantCulture);
+                    // The table is keyed by the raw attribute value, not by the parsed int. When
+                    // it matches, the mapped value replaces the file's paper size before anything
+                    // is stored.
+                    bool isConvertPaperSize = m_paperSizeValueConvertTable.ContainsKey(i_iwdAttributeInformation.Value);
+                    if (isConvertPaperSize)
+                    {
+                        i_iwdPaperSize = System.Convert.ToInt32(m_paperSizeValueConvertTable[i_iwdAttributeInformation.Value], System.Globalization.CultureInfo.InvariantCulture);
+                    }
+
+                    m_binderFile.EditDocument.SetDocumentValue(DtAttribute.PaperSize, i_iwdPaperSize);
+                    // A mixed paper size carries two sizes. The fixed one goes into PaperSizeW/H
+                    // and the range one into MixedPaperW/H, and no custom width or height is read
+                    // from the file.
+                    bool i_isMixedPaperSize = CDtMixedPaperInformation.IsMixedPaper(i_iwdPaperSize);
+                    //混合用紙
+                    if (i_isMixedPaperSize)
+                    {
+                        //定形側の用紙サイズを書き込み
+                        Size i_fixedSize = CDtMixedPaperInformation.GetFixedPaperSize(i_iwdPaperSize, DtComponentMixedPaper.FixedPaper);
+                        m_binderFile.EditDocument.SetDocumentValue(DtAttribute.PaperSizeW, i_fixedSize.Width);
+                        m_binderFile.EditDocument.SetDocumentValue(DtAttribute.PaperSizeH, i_fixedSize.Height);
+
+                        //範囲指定側の用紙サイズを書き込み
+                        Size i_rangeSize = CDtMixedPaperInformation.GetFixedPaperSize(i_iwdPaperSize, DtComponentMixedPaper.RangePaper);
+                        m_binderFile.EditDocument.SetDocumentValue(DtAttribute.MixedPaperW, i_rangeSize.Width);
+                        m_binderFile.EditDocument.SetDocumentValue(DtAttribute.MixedPaperH, i_rangeSize.Height);
+                    }
+                    //通常用紙
+                    else
+                    {
+                        //不定形の場合は用紙幅と用紙高さどちらも 0 が入る
+                        if (i_iwdPaperSize == 0)
+                        {
+                            m_binderFile.EditDocument.SetDocumentValue(DtAttribute.PaperSizeW, 0);
+                            m_binderFile.EditDocument.SetDocumentValue(DtAttribute.PaperSizeH, 0);
+                        }
+                        else
+                        {
+                            // A DtExtendedPaper value names a size by itself, so width and height
+                            // are stored as 0, the same as the irregular case.
+                            bool i_isDefined = Enum.IsDefined(typeof(DtExtendedPaper), i_iwdPaperSize);
+                            if (i_isDefined)
+                            {
+                                m_binderFile.EditDocument.SetDocumentValue(DtAttribute.PaperSizeW, 0);
+                                m_binderFile.EditDocument.SetDocumentValue(DtAttribute.PaperSizeH, 0);
+                            }
+                            else
+                            {
+                                object i_iwdWidth = i_iwdInformationAccessor.GetBookAttributeInformation(CDtIwdInformation.DtIwdAttributeId.PaperSizeX);
+                                //mm単位に変換後、小数切り捨てをする
+                                double i_iwdWidthDouble = System.Convert.ToDouble(i_iwdWidth, System.Globalization.CultureInfo.InvariantCulture) / 100d;
+                                int i_modelWidth = CIwUnitConverter.MmToPt(i_iwdWidthDouble);
+                                m_binderFile.EditDocument.SetDocumentValue(DtAttribute.PaperSizeW, i_modelWidth);
+
+                                object i_iwdHeight = i_iwdInformationAccessor.GetBookAttributeInformation(CDtIwdInformation.DtIwdAttributeId.PaperSizeY);
+                                //mm単位に変換後、小数切り捨てをする
+                                double i_iwdHeightDouble = System.Convert.ToDouble(i_iwdHeight, System.Globalization.CultureInfo.InvariantCulture) / 100d;
+                                int i_modelHeight = CIwUnitConverter.MmToPt(i_iwdHeightDouble);
+                                m_binderFile.EditDocument.SetDocumentValue(DtAttribute.PaperSizeH, i_modelHeight);
+
+                                bool i_isUserPaperSize = CDtPaperUtility.IsUserPaperSize(i_iwdPaperSize);
+                                // For a user paper size, the converted width and height are kept,
+                                // but the attribute is recorded as unsupported so that its paper
+                                // name is not carried into the binder.
+                                if (i_isUserPaperSize)
+                                {
+                                    //.iwdで読み込んだ用紙名をバインダーに設定しない
+                                    m_iwdUnSupportedInformation.AddBookInformation(i_iwdAttributeInformation);
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+            finally
+            {
+                CDtDefines.LOGGER.LogLocalFunctionEnd(GetType().Name + "." + System.Reflection.MethodInfo.GetCurrentMethod().Name);
+            }
+        }
+
+        /// <summary>
+        /// 「動作環境」属性変換
+        /// iWorkDecks2.0.3では通常印刷のものが動作環境のプリントスタイル概念に含まれているため、
+        /// プリントスタイルが小冊子であることを示すBOOKLET属性の情報から小冊子印刷であることを取得する。
+        /// 小冊子属性が見開きの場合は0x02
+        /// 小冊子属性が表紙抜きの場合は0x03を格納
+        /// </summary>
+        /// <param name="i_iwdAttributeInformation">変換対象属性情報</param>
+        /// <param name="i_iwdInformationAccessor">属性アクセサ</param>
+        private void changeConvertPrintStyle(CDtAttributeInformation i_iwdAttributeInformation, CDtIwdInformationAccessor i_iwdInformationAccessor)
+        {
+            try
+            {
+                CDtDefines.LOGGER.LogLocalFunctionStart(GetType().Name + "." + System.Reflection.MethodInfo.GetCurrentMethod().Name, "Argument1 = {0} : Argument2 = {1}", i_iwdAttributeInformation, i_iwdInformationAccessor);
+                bool isConvertTargetAttribute = false;
+
+                if (i_iwdAttributeInformation.Id == CDtIwdInformation.DtIwdAttributeId.PrintStyle)
+                {
+                    isConvertTargetAttribute = true;
+                }
+
+                if (isConvertTargetAttribute)
+                {
+                    byte iwdPrintStyle = System.Convert.ToByte(i_iwdAttributeInformation.Value, System.Globalization.CultureInfo.InvariantCulture);
+                    // Only style 2 (booklet) is remapped, and every other value is stored
+                    // unchanged. Convert.ToByte throws OverflowException for values outside 0 to
+                    // 255.
+                    if (iwdPrintStyle.Equals((byte)2))
+                    {
+                        // If the book lacks BookletMethod, Convert.ToByte(null) yields 0. That
+                        // value falls into the last branch, which stores style 2 and logs the
+                        // value.
+                        byte iwdBookletMethod = System.Convert.ToByte(i_iwdInformationAccessor.GetBookAttributeInformation(CDtIwdInformation.DtIwdAttributeId.BookletMethod), System.Globalization.CultureInfo.InvariantCulture);
+                        // Booklet method 3 becomes print style 3, and every other method becomes
+                        // print style 2.
+                        if (iwdBookletMethod.Equals((byte)3))
+                        {
+                            iwdPrintStyle = 3;
+                        }
+                        else if (iwdBookletMethod.Equals((byte)1))
+                        {
+                            iwdPrintStyle = 2;
+                        }
+                        else
+                        {
+                            //smart以外かつ小冊子設定が「表紙付き」以外の場合は、見開き設定とする
+                            iwdPrintStyle = 2;
+                            CDtDefines.LOGGER.LogComment(1, "コンバート対象外のドキュメント属性値の取得をしています{0}", iwdBookletMethod);
+                        }
+                    }
+
+                    // The byte is widened to int because the model stores PrintStyle as an int
+                    // value.
+                    int modelPrintStyle = System.Convert.ToInt32(iwdPrintStyle, System.Globalization.CultureInfo.InvariantCulture);
+                    m_binderFile.EditDocument.SetDocumentValue(DtAttribute.PrintStyle, modelPrintStyle);
+                }
+            }
+            finally
+            {
+                CDtDefines.LOGGER.LogLocalFunctionEnd(GetType().Name + "." + System.Reflection.MethodInfo.GetCurrentMethod().Name);
+            }
+        }
+
+        /// <summary>
+        /// 余白関連属性変換
+        /// </summary>
+        /// <param name="i_iwdAttributeInformation">変換対象属性情報</param>
+        /// <param name="i_iwdInformationAccessor">属性アクセサ</param>
+        private void changeConvertMarginArea(CDtAttributeInformation i_iwdAttributeInformation, CDtIwdInformationAccessor i_iwdInformationAccessor)
+        {
+            try
+            {
+                CDtDefines.LOGGER.LogLocalFunctionStart("CDtIwdConverter.changeConvertMarginArea", "Argument1 = {0} : Argument2 = {1}", i_iwdAttributeInformation, i_iwdInformationAccessor);
+                DtAttribute i_marginAreaAttribute = DtAttribute.MarginArea;
+                bool i_isConvertTargetAttribute = false;
+
+                //1つでも書かれていれば常に4つとも書かれているので一度だけでいい
+                if (!m_convertedBookAttribute.Contains(i_marginAreaAttribute))
+                {
+                    List<CDtIwdInformation.DtIwdAttributeId> i_convertTargetId = new List<CDtIwdInformation.DtIwdAttributeId>
+                    {
+                        CDtIwdInformation.DtIwdAttributeId.PmarginLeft,
+                        CDtIwdInformation.DtIwdAttributeId.PmarginTop,
+                        CDtIwdInformation.DtIwdAttributeId.PmarginRight,
+                        CDtIwdInformation.DtIwdAttributeId.PmarginBottom,
+                        CDtIwdInformation.DtIwdAttributeId.PmarginOutside,
+                        CDtIwdInformation.DtIwdAttributeId.PmarginInside
+                    };
+
+                    if (i_convertTargetId.Contains(i_iwdAttributeInformation.Id))
+                    {
+                        i_isConvertTargetAttribute = true;
+                        m_convertedBookAttribute.Add(i_marginAreaAttribute);
+                    }
+                }
+
+                if (i_isConvertTargetAttribute)
+                {
+                    CDtMarginArea i_modelMarginAreaValue = new CDtMarginArea();
+
+                    //宣言
+                    Dictionary<CDtIwdInformation.DtIwdAttributeId, int> i_documentMarginAreaAttribute = new Dictionary<CDtIwdInformation.DtIwdAttributeId, int>
+                    {
+                        { CDtIwdInformation.DtIwdAttributeId.PmarginLeft, i_modelMarginAreaValue.LeftMargin},
+                        { CDtIwdInformation.DtIwdAttributeId.PmarginTop, i_modelMarginAreaValue.TopMargin},
+                        { CDtIwdInformation.DtIwdAttributeId.PmarginRight, i_modelMarginAreaValue.RightMargin},
+                        { CDtIwdInformation.DtIwdAttributeId.PmarginBottom, i_modelMarginAreaValue.BottomMargin},
+                        { CDtIwdInformation.DtIwdAttributeId.PmarginOutside, i_modelMarginAreaValue.OutSideMargin},
+                        { CDtIwdInformation.DtIwdAttributeId.PmarginInside, i_modelMarginAreaValue.InSideMargin}
+                    };
+                    List<CDtIwdInformation.DtIwdAttributeId> i_iwdAttributeId = new List<CDtIwdInformation.DtIwdAttributeId>(i_documentMarginAreaAttribute.Keys);
+
+                    //入力
+                    foreach (CDtIwdInformation.DtIwdAttributeId i_attributeId in i_iwdAttributeId)
+                    {
+                        object i_iwdAttributeValue = i_iwdInformationAccessor.GetBookAttributeInformation(i_attributeId);
+                        if (i_iwdAttributeValue != null)
+                        {
+                            int i_iwdIntAttributeValue = System.Convert.ToInt32(i_iwdAttributeValue, System.Globalization.CultureInfo.InvariantCulture);
+                            // Each margin arrives already converted by
+                            // convertIwdAttributeValeToFixed and is narrowed to int here. Margins
+                            // the accessor returns null for keep the CDtMarginArea default
+                            // captured when the dictionary was built.
+                            i_documentMarginAreaAttribute[i_attributeId] = (int)convertIwdAttributeValeToFixed(i_iwdIntAttributeValue);
+                        }
+                    }
+
+                    //印刷形式による上下左右の入れ替え判定
+                    bool i_isPrintBooklet = false;
+                    // This repeats the booklet test from changeConvertPrintStyle against the raw
+                    // book attributes, so the margin layout does not depend on which attribute was
+                    // converted first.
+                    byte i_iwdPrintStyle = i_iwdInformationAccessor.GetBookAttributeByteValue(CDtIwdInformation.DtIwdAttributeId.PrintStyle, 1);
+                    if (i_iwdPrintStyle.Equals((byte)2))
+                    {
+                        byte i_iwdBookletMethod = i_iwdInformationAccessor.GetBookAttributeByteValue(CDtIwdInformation.DtIwdAttributeId.BookletMethod, 1);
+                        if (i_iwdBookletMethod.Equals((byte)3))
+                        {
+                            i_isPrintBooklet = true;
+                        }
+                    }
+
+                    // Only print style 2 with booklet method 3 reaches this branch. There, only
+                    // one opposing pair plus outside and inside is taken from the file, and the
+                    // other pair keeps its CDtMarginArea default.
+                    if (i_isPrintBooklet)
+                    {
+                        byte i_iwdDocOrientation = i_iwdInformationAccessor.GetBookAttributeByteValue(CDtIwdInformation.DtIwdAttributeId.DocOrientation, 1);
+                        // With orientation 1, left and right come from the file and top and bottom
+                        // stay at their defaults. Any other orientation keeps top and bottom from
+                        // the file instead.
+                        if (i_iwdDocOrientation.Equals((byte)1))
+                        {
+                            i_modelMarginAreaValue.LeftMargin = i_documentMarginAreaAttribute[CDtIwdInformation.DtIwdAttributeId.PmarginLeft];
+                            i_modelMarginAreaValue.RightMargin = i_documentMarginAreaAttribute[CDtIwdInformation.DtIwdAttributeId.PmarginRight];
+                        }
+                        else
+                        {
+                            i_modelMarginAreaValue.TopMargin = i_documentMarginAreaAttribute[CDtIwdInformation.DtIwdAttributeId.PmarginTop];
+                            i_modelMarginAreaValue.BottomMargin = i_documentMarginAreaAttribute[CDtIwdInformation.DtIwdAttributeId.PmarginBottom];
+                        }
+                        i_modelMarginAreaValue.OutSideMargin = i_documentMarginAreaAttribute[CDtIwdInformation.DtIwdAttributeId.PmarginOutside];
+                        i_modelMarginAreaValue.InSideMargin = i_documentMarginAreaAttribute[CDtIwdInformation.DtIwdAttributeId.PmarginInside];
+                    }
+                    else
+                    {
+                        i_modelMarginAreaValue.TopMargin = i_documentMarginAreaAttribute[CDtIwdInformation.DtIwdAttributeId.PmarginTop];
+                        i_modelMarginAreaValue.BottomMargin = i_documentMarginAreaAttribute[CDtIwdInformation.DtIwdAttributeId.PmarginBottom];
+                        i_modelMarginAreaValue.LeftMargin = i_documentMarginAreaAttribute[CDtIwdInformation.DtIwdAttributeId.PmarginLeft];
+                        i_modelMarginAreaValue.RightMargin = i_documentMarginAreaAttribute[CDtIwdInformation.DtIwdAttributeId.PmarginRight];
+                    }
+
+                    //バインダーに設定
+                    m_binderFile.EditDocument.SetDocumentValue(i_marginAreaAttribute, i_modelMarginAreaValue);
+                }
+            }
+            finally
+            {
+                CDtDefines.LOGGER.LogLocalFunctionEnd("CDtIwdConverter.changeConvertMarginArea");
+            }
+        }
+
+        #endregion
+        #endregion
+
+    }
+}

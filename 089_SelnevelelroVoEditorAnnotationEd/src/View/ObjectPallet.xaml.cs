@@ -1,0 +1,51 @@
+using System.ComponentModel;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Interactivity;
+
+using Selnevel.elroVo.Library;
+using Selnevel.elroVo.Library.UI;
+
+using Selnevel.elroVo.CommonUI.Converters;
+using Selnevel.elroVo.CommonUI.Models;
+using Selnevel.elroVo.CommonUI.Primitives;
+
+using Selnevel.elroVo.Editor.Annotation.Editor.File;
+using Selnevel.elroVo.Editor.Annotation.Editor.Modules;
+using Selnevel.elroVo.Editor.Annotation.Editor.Resources;
+using Selnevel.elroVo.Editor.Annotation.Editor.Stamp;
+using Selnevel.elroVo.Editor.Annotation.Editor.Utility;
+using Selnevel.elroVo.Editor.Annotation.Editor.View.Controls;
+using Selnevel.elroVo.Editor.Annotation.Editor.ViewModel;
+using Selnevel.elroVo.Editor.Integrate.Editor.Control;
+using Selnevel.elroVo.Editor.Integrate.Editor.Parts;
+
+using Selnevel.elroVo.Editor.Integrate.Common.Parts;
+
+namespace Selnevel.elroVo.Editor.Annotation.Editor.View
+{
+    /// <summary>
+    /// Interaction logic for ObjectPallet.xaml
+    /// </summary>
+    public partial class CDtObjectPallet : UserControl
+    {
+        /// <summary>
+        /// Constructor
+        /// </summary>
+        public CDtObjectPallet()
+        {
+            // The lock object is static, so two palettes built at the same time on different
+            // threads never run InitializeComponent together. It applies only to this class, so
+            // other views do not wait on it.
+            lock (s_lockObject)
+            {
+                InitializeComponent();
+            }
+        }
+
+        /// <summary>
+        /// Exclusive control
+        /// </summary>
+        private static object s_lockObject = new object();
+    }
+}

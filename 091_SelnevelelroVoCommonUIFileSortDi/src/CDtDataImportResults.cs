@@ -1,0 +1,47 @@
+using System.Linq.Expressions;
+using System.Windows.Controls;
+
+namespace Selnevel.elroVo.CommonUI.FileSortDialog
+{
+	/// <summary>
+	/// The tree-view converters mark and dim items whose check gives NotSupported or AppNotFound.
+	/// </summary>
+	public enum DtImportCheckResult : int
+	{
+		None = 0,
+		Importable,
+		NotSupported,
+		AppNotFound
+	}
+	public enum DtDataPrepareResult : int
+	{
+		None = 0,
+		Ready,
+		DownloadFailed,
+		FileNotFound
+	}
+	public enum DtDialogResult : int
+	{
+		None = 0,
+		OK,
+		Cancel,
+		Abort,
+		Retry,
+		Ignore,
+		Yes,
+		No,
+		AllYes,
+		CheckinSave,
+		CheckoutSave,
+		CheckoutCancel,
+		UploadSave,
+		UploadCancel
+	}
+	public enum DtSortDialogResult : int
+	{
+		None = 0,
+		OK,
+		Cancel,
+		NotShow
+	}
+}

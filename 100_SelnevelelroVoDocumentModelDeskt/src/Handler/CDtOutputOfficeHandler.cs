@@ -1,0 +1,319 @@
+using System;
+using System.Globalization;
+using System.Collections.Generic;
+using Selnevel.iW.Common.Library.Log;
+using Selnevel.iW.Common.Exception;
+using Selnevel.elroVo.Binder.Common;
+using Selnevel.elroVo.Binder.Convert;
+using Selnevel.elroVo.Binder.Output;
+using Selnevel.elroVo.Binder.Prepress;
+using Selnevel.elroVo.DocumentModel.Common;
+using Selnevel.elroVo.DocumentModel.Common.OutputSettings;
+
+namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandler.Handler
+{
+    /// <summary>
+    /// elroVo_MBL出力オフィス系ハンドラクラス。
+    /// </summary>
+    internal class CDtOutputOfficeHandler : IDisposable
+    {
+
+        #region 定数の宣言
+
+        /// <summary>
+        /// Exports pages of the bound document to Word or Excel. Converter failures come back as
+        /// result codes. Argument errors and all other exceptions are logged and rethrown.
+        /// </summary>
+        private const string LOG_CLASS_NAME = "CDtOutputOfficeHandler";
+
+        #endregion
+
+        #region フィールドの宣言
+
+        /// <summary>
+        /// 廃棄済みかどうか
+        /// </summary>
+        private bool m_disposed;
+
+        /// <summary>
+        /// 出力ハンドラのインスタンス
+        /// </summary>
+        private CDtOutputHandler m_outputHandler;
+
+        #endregion
+
+        #region デフォルトコンストラクタ
+
+        /// <summary>
+        /// デフォルトコンストラクタ
+        /// </summary>
+        [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode", Justification = "Target for conversion")]
+        private CDtOutputOfficeHandler()
+        {
+        }
+
+        #endregion
+
+        #region 一般コンストラクタ
+
+        /// <summary>
+        /// 一般コンストラクタ
+        /// </summary>
+        /// <param name="i_outputHandler">CDtOutputHandler</param>
+        public CDtOutputOfficeHandler(CDtOutputHandler i_outputHandler)
+        {
+            string funcName = LOG_CLASS_NAME + "." + CIwLogger.GetMethodName();
+
+            try
+            {
+                CDtDefines.LOGGER.LogFunctionStart(funcName, "Argument1 = {0}", i_outputHandler);
+
+                // A handler is required because every export reads the binder document through it.
+                if (null == i_outputHandler)
+                {
+                    throw new ArgumentNullException("i_outputHandler");
+                }
+
+                this.m_outputHandler = i_outputHandler;
+            }
+            finally
+            {
+                CDtDefines.LOGGER.LogFunctionEnd(funcName);
+            }
+        }
+
+        #endregion
+
+        #region ToStringメソッド
+
+        /// <summary>
+        /// 現在のObject の String表現を返します。
+        /// </summary>
+        /// <returns>現在のObject の String表現を含んだString。</returns>
+        public override string ToString()
+        {
+            return CIwToStringFormatter.Format(
+                CultureInfo.CurrentCulture,
+                "Base: {0}", base.ToString());
+        }
+
+        #endregion
+
+        #region IDisposeメンバ
+
+        /// <summary>
+        /// オブジェクトを廃棄します。このオブジェクトはGCの管理下から開放されます。
+        /// </summary>
+        public void Dispose()
+        {
+            string funcName = LOG_CLASS_NAME + "." + CIwLogger.GetMethodName();
+
+            try
+            {
+                CDtDefines.LOGGER.LogFunctionStart(funcName);
+
+                this.Dispose(true);
+                GC.SuppressFinalize(this);
+            }
+            finally
+            {
+                CDtDefines.LOGGER.LogFunctionEnd(funcName);
+            }
+        }
+
+        #endregion
+
+        #region メソッドの宣言
+
+        /// <summary>
+        /// Word出力処理
+        /// </summary>
+        /// <param name="i_exportSettings">Word出力設定</param>
+        /// <returns>出力結果</returns>
+        [System.Diagnostics.CodeAnalysis.SuppressMessage("Design", "CA1031:DoNotCatchGeneralExceptionTypes", Justification = "Target for conversion")]
+        public CDtExportWordResult ExportWord(CDtExportWordSettings i_exportSettings)
+        {
+            string funcName = LOG_CLASS_NAME + "." + CIwLogger.GetMethodName();
+
+            // Created before the try, so both catch blocks always have an object to fill, even for
+            // a failure at the very start.
+            CDtExportWordResult result = new CDtExportWordResult("MBL");
+
+            try
+            {
+                CDtDefines.LOGGER.LogFunctionStart(funcName, "Argument1 = {0}", i_exportSettings);
+
+                if (null == i_exportSettings)
+                {
+                    throw new ArgumentNullException("i_exportSettings");
+                }
+
+                // A range object is required even when every page is wanted. Only the RangeList
+                // mode reads its value.
+                if (null == i_exportSettings.OutputRange)
+                {
+                    throw new ArgumentException("出力範囲を指定してください。");
+                }
+
+                CDtManuscriptPdfAccessor accessor = new CDtManuscriptPdfAccessor(this.m_outputHandler.BinderFile.Document.GetPDFModelData());
+
+                IList<int> outputRangeList = null;
+
+                if (i_exportSettings.OutputRange.RangeMode == DtOutputRangeMode.RangeList)
+                {
+                    // Pages are numbered from 1 and checked against 1 to the page count. In any
+                    // other mode the converter receives null.
+                    outputRangeList = CDtPrepressCreator.ConvertOutputPageRangeList(i_exportSettings.OutputRange.RangeValue, 1, this.m_outputHandler.BinderFile.Document.GetPageCount());
+                }
+
+                CDtOfficeFileMaker maker = new CDtOfficeFileMaker();
+                // The whole settings object goes to the converter. Only the page list is worked
+                // out here.
+                DtMakeFileResult errCode = maker.ConvertWord(accessor, outputRangeList, i_exportSettings);
+
+                result.Result = CDtOutputter.ConvertExportResultCode(errCode);
+            }
+            catch (OutOfMemoryException ex)
+            {
+                // Out-of-memory is reported instead of rethrown. ReturnCode holds the enum's
+                // integer value, and ModuleId stays "MBL".
+                result.ReturnCode = (int)DtOutputResultCode.OutOfMemory;
+                result.Result = DtOutputResultCode.OutOfMemory;
+                CDtDefines.LOGGER.LogErrorException(ex);
+            }
+            catch (CIwException ex)
+            {
+                // A library exception carries its own module id and codes, which replace the
+                // defaults.
+                CDtOutputResult ret = CDtOutputter.ConvertExportResult(ex);
+                result.ModuleId = ret.ModuleId;
+                result.ReturnCode = ret.ReturnCode;
+                result.Result = ret.Result;
+
+                CDtDefines.LOGGER.LogErrorException(ex);
+            }
+            catch (Exception ex)
+            {
+                // Anything else propagates to the caller after logging.
+                CDtDefines.LOGGER.LogErrorException(ex);
+
+                throw;
+            }
+            finally
+            {
+                CDtDefines.LOGGER.LogFunctionEnd(funcName, "Return = {0}", result);
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Excel出力処理
+        /// </summary>
+        /// <param name="i_exportSettings">Excel出力設定</param>
+        /// <returns>出力結果</returns>
+        [System.Diagnostics.CodeAnalysis.SuppressMessage("Design", "CA1031:DoNotCatchGeneralExceptionTypes", Justification = "Target for conversion")]
+        public CDtExportExcelResult ExportExcel(CDtExportExcelSettings i_exportSettings)
+        {
+            string funcName = LOG_CLASS_NAME + "." + CIwLogger.GetMethodName();
+
+            CDtExportExcelResult result = new CDtExportExcelResult("MBL");
+
+            try
+            {
+                CDtDefines.LOGGER.LogFunctionStart(funcName, "Argument1 = {0}", i_exportSettings);
+
+                if (null == i_exportSettings)
+                {
+                    throw new ArgumentNullException("i_exportSettings");
+                }
+
+                if (null == i_exportSettings.OutputRange)
+                {
+                    throw new ArgumentException("出力範囲を指定してください。");
+                }
+
+                CDtManuscriptPdfAccessor accessor = new CDtManuscriptPdfAccessor(this.m_outputHandler.BinderFile.Document.GetPDFModelData());
+
+                IList<int> outputRangeList = null;
+
+                if (i_exportSettings.OutputRange.RangeMode == DtOutputRangeMode.RangeList)
+                {
+                    outputRangeList = CDtPrepressCreator.ConvertOutputPageRangeList(i_exportSettings.OutputRange.RangeValue, 1, this.m_outputHandler.BinderFile.Document.GetPageCount());
+                }
+
+                CDtOfficeFileMaker maker = new CDtOfficeFileMaker();
+                DtMakeFileResult errCode = maker.ConvertExcel(accessor, outputRangeList, i_exportSettings);
+
+                result.Result = CDtOutputter.ConvertExportResultCode(errCode);
+            }
+            catch (OutOfMemoryException ex)
+            {
+                result.ReturnCode = (int)DtOutputResultCode.OutOfMemory;
+                result.Result = DtOutputResultCode.OutOfMemory;
+                CDtDefines.LOGGER.LogErrorException(ex);
+            }
+            catch (CIwException ex)
+            {
+                CDtOutputResult ret = CDtOutputter.ConvertExportResult(ex);
+                result.ModuleId = ret.ModuleId;
+                result.ReturnCode = ret.ReturnCode;
+                result.Result = ret.Result;
+
+                CDtDefines.LOGGER.LogErrorException(ex);
+            }
+            catch (Exception ex)
+            {
+                CDtDefines.LOGGER.LogErrorException(ex);
+
+                throw;
+            }
+            finally
+            {
+                CDtDefines.LOGGER.LogFunctionEnd(funcName, "Return = {0}", result);
+            }
+
+            return result;
+        }
+
+        #endregion
+
+        #region デストラクタ
+
+        #region Dispose(bool disposing)メソッド
+
+        /// <summary>
+        /// オブジェクトを廃棄します。
+        /// </summary>
+        /// <param name="i_disposing">マネージリソースとアンマネージリソースの両方を解放する場合は true。アンマネージリソースだけを解放する場合は false。</param>
+        protected virtual void Dispose(bool i_disposing)
+        {
+            string funcName = LOG_CLASS_NAME + "." + CIwLogger.GetMethodName();
+
+            try
+            {
+                CDtDefines.LOGGER.LogLocalFunctionStart(funcName, "Argument1 = {0}", i_disposing);
+
+                // Calls after the first do nothing. The handler belongs to the caller, so only the
+                // reference is dropped. Export methods must not be called after this.
+                if (this.m_disposed != true)
+                {
+                    if (i_disposing)
+                    {
+                        this.m_outputHandler = null;
+                    }
+
+                    this.m_disposed = true;
+                }
+            }
+            finally
+            {
+                CDtDefines.LOGGER.LogLocalFunctionEnd(funcName);
+            }
+
+        }
+        #endregion
+
+        #endregion
+    }
+}

@@ -1,0 +1,167 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.Common;
+using System.Text;
+
+using Selnevel.elroVo.DMS.DBManager.Fax;
+using Selnevel.elroVo.DMS.DBManager.Utility.DAO.SQL;
+
+
+namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax
+{
+	/// <summary>
+	/// 送受信情報格納テーブルの一時と現在のテーブルの差分を取得するコマンド(Insert用)
+	/// </summary>
+	public class CDtDiffSendHistoryInsert : CDtDaoCommandQuery<IList<CDtDbmItemInfo>>
+	{
+		#region private定数
+
+		/// <summary>コマンド文字列</summary>
+		private static readonly String COMMAND = CreateSQL( "TempSendHistoryManagement", "SendHistoryManagement" );
+
+		#endregion private定数
+
+		#region コンストラクタ
+
+		/// <summary>
+		/// コンストラクタ
+		/// </summary>
+		public CDtDiffSendHistoryInsert() : base( false )
+		{
+		}
+
+		#endregion コンストラクタ
+
+		#region プロパティ
+
+		/// <summary>
+		/// このコマンドで使用する SQL ステートメントを取得、設定します
+		/// </summary>
+		public override String CommandText
+		{
+			// COMMAND returns TempSendHistoryManagement rows whose FaxFileName is not yet in
+			// SendHistoryManagement. If a new name appears twice in the temp table, both rows are
+			// returned.
+			get { return COMMAND; }
+		}
+
+		#endregion プロパティ
+
+		#region 静的関数
+
+		/// <summary>
+		/// SQL文字列を生成してテーブルオブジェクトに格納する
+		/// </summary>
+		/// <returns>String型のSQL文字列</returns>
+		internal static String CreateSQL( String i_tempTable, String i_compTable )
+		{
+			// ------------ SQL ------------
+			// ▼ SELECT
+			//     FaxSendYear,
+			//     FaxSendMonth,
+			//     FaxSendDay,
+			//     FaxFileName,
+			//     FaxFolderIndex,
+			//     Modified
+			// FROM
+			//     TempSendHistoryManagement
+			// WHERE
+			//     FaxFileName
+			// IN
+			// (
+			//     SELECT
+			//         FaxFileName
+			//     FROM
+			//         TempSendHistoryManagement
+			//     EXCEPT
+			//     SELECT
+			//         FaxFileName
+			//     FROM
+			//         SendHistoryManagement
+			// )
+			// ------------ SQL ------------
+			return
+				DaoUtility.FROM(
+					DaoUtility.SELECT(
+						DaoUtility.EXCEPT(
+							DaoUtility.FROM(
+								DaoUtility.SELECT(
+									DaoUtility.IN(
+										DaoUtility.WHERE(
+											DaoUtility.FROM(
+												DaoUtility.SELECT( new StringBuilder() )
+													.Append( CDtCreateSendHistoryManagementTable.Columns.FaxSendYear ).Append( "," )
+													.Append( CDtCreateSendHistoryManagementTable.Columns.FaxSendMonth ).Append( "," )
+													.Append( CDtCreateSendHistoryManagementTable.Columns.FaxSendDay ).Append( "," )
+													.Append( CDtCreateSendHistoryManagementTable.Columns.FaxFileName ).Append( "," )
+													.Append( CDtCreateSendHistoryManagementTable.Columns.FaxFolderIndex ).Append( "," )
+													.Append( CDtCreateSendHistoryManagementTable.Columns.Modified )
+												)
+												.Append( i_tempTable )
+											)
+											.Append( CDtCreateSendHistoryManagementTable.Columns.FaxFileName )
+										)
+										.Append( "(" )
+									)
+									.Append( CDtCreateSendHistoryManagementTable.Columns.FaxFileName )
+								)
+								.Append( i_tempTable )
+						)
+					)
+					.Append( CDtCreateSendHistoryManagementTable.Columns.FaxFileName )
+				)
+				.Append( i_compTable )
+				.Append( ")" )
+				.ToString();
+		}
+
+		#endregion 静的関数
+		
+		#region protected関数
+
+		/// <summary>
+		/// 返却値型のアダプタメソッドです。このクラスを継承する場合はオーバーライドしてください。
+		/// また、引数については
+		///  - 同じ返却値のReadメソッドを追加する予定がある場合は、そのまま(型変更なし)
+		///  - 違う返却値もしくは同じ返却値を変更する場合は、
+		///      CDtAbstractDaoCommandExecuteReadRows&lt;Param, T>クラスを継承して、
+		///      CDtAbstractDaoCommand&lt;Param, TResult>を使って
+		///      型指定している箇所を型を変更してください
+		/// </summary>
+		/// <param name="r">DbDataReaderオブジェクト</param>
+		/// <returns>返却値</returns>
+		protected override IList<CDtDbmItemInfo> Read( DbDataReader r )
+		{
+			// A null reader is rejected before any row is read.
+			if( r == null ) { throw new ArgumentNullException( "r" ); }
+			IList<CDtDbmItemInfo> result = new List<CDtDbmItemInfo>( );
+
+			while( r.Read( ) )
+			{
+				Int32 i = 0;
+				// Rows with a null FaxSendYear are skipped entirely.
+				if( !( r.IsDBNull( i ) ) )
+				{
+					CDtDbmItemInfo row = new CDtDbmItemInfo( );
+					// Ordinals follow the SELECT list: year, month, day, file name, folder index,
+					// Modified. Reordering either side breaks the mapping.
+					row.FaxSendYear = r.GetInt64( i++ );
+					row.FaxSendMonth = r.GetInt64( i++ );
+					row.FaxSendDay = r.GetInt64( i++ );
+					row.FaxFileName = r.GetString( i++ );
+					// FaxFolderIndex is read as Int32, while the date parts are read as Int64.
+					row.FaxFolderIndex = r.GetInt32( i++ );
+					// A null Modified leaves row.Modified at its default value.
+					if( !( r.IsDBNull( i ) ) ) { row.Modified = r.GetDateTime( i++ ); }
+
+					result.Add( row );
+				}
+			}
+
+			return result;
+		}
+
+		#endregion protected関数
+	}
+}

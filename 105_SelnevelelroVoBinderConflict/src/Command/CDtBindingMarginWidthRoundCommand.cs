@@ -1,0 +1,55 @@
+using Selnevel.elroVo.Binder.Common;
+
+namespace Selnevel.elroVo.Binder.Conflict.Command
+{
+    /// <summary>
+    /// Rounds the binding margin width. Only the document validity check is overridden here; the
+    /// other rounding steps come from CDtRoundCommand.
+    /// </summary>
+    internal class CDtBindingMarginWidthRoundCommand : CDtRoundCommand
+    {
+        protected override DtAttribute AttributeID
+        {
+            get
+            {
+                return DtAttribute.Dt_Attribute_BINDING_MARGIN_WIDTH;
+            }
+        }
+
+        public CDtBindingMarginWidthRoundCommand(CDtRoundCommandParameter i_parameter)
+            : base(i_parameter)
+        {
+        }
+
+        /// <summary>
+        /// ドキュメント印刷設定が丸め処理するドキュメント属性として有効かどうかを返却する
+        /// </summary>
+        /// <param name="i_documentPrintSettings">ドキュメント印刷設定</param>
+        /// <returns>true:ドキュメント印刷設定は丸め処理するドキュメント属性として有効</returns>
+        public override bool IsValidDocumentAttribute(IDtPrintSettings i_documentPrintSettings)
+        {
+            bool used = true;
+            try
+            {
+                if (used)
+                {
+                    used = this.IsValidAttribute(DtAttributeTarget.DT_ATTRIBUTE_TARGET_DOCUMENT, i_documentPrintSettings);
+                }
+                if (used)
+                {
+                    int paper_size = (int)i_documentPrintSettings.GetValue(DtAttribute.Dt_Attribute_PAPER_SIZE);
+                    // A user paper size leaves the margin width out of document rounding, the same
+                    // rule the binding location command uses.
+                    if (paper_size == (int)DtPaperSize.Paper_Size_User_Size)
+                    {
+                        used = false;
+                    }
+                }
+            }
+            finally
+            {
+            }
+            return used;
+        }
+    }
+}

@@ -1,0 +1,378 @@
+using Selnevel.iW.Common.Library.Log;
+using Selnevel.elroVo.Browser.Common;
+using Selnevel.elroVo.Browser.ViewModel.Common;
+using Selnevel.elroVo.Common.Data;
+using Selnevel.elroVo.Configuration.SystemSettingsCommon;
+using Selnevel.elroVo.Library.UI;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Windows;
+namespace Selnevel.elroVo.Browser.ViewModel.Logic
+{
+	/// <summary>
+	/// Checks a value edited in the property pane, then either writes it back through the caller's
+	/// update action or reverts it through the reset action.
+	/// </summary>
+	public static class CDtPropertyCommandUtility
+	{
+		[CLSCompliant(false)]
+		public static bool CheckAndRefrectPropertyValue(string i_propertyId, Action<string, object> i_updateItemPropertyAction, Action<string> i_resetItemPropertyAction, IDtPropertyDataCheckerInterface i_propertyDataChecker, Window i_ownerWindow, CDtPropertyPaneData io_propertyPaneData)
+		{
+			return CDtPropertyCommandUtility.CheckAndRefrectPropertyValue(i_propertyId, i_updateItemPropertyAction, i_resetItemPropertyAction, i_propertyDataChecker, i_ownerWindow, true, io_propertyPaneData);
+		}
+		/// <summary>
+		/// Returns false when the edit is refused, reverted or cannot be handled: null pane data, a
+		/// null update action, an unknown property, an error result or an unsupported format.
+		/// Returns true once a value has been written back, which may be the old value.
+		/// </summary>
+		[CLSCompliant(false)]
+		public static bool CheckAndRefrectPropertyValue(string i_propertyId, Action<string, object> i_updateItemPropertyAction, Action<string> i_resetItemPropertyAction, IDtPropertyDataCheckerInterface i_propertyDataChecker, Window i_ownerWindow, bool i_isCancelSameValue, CDtPropertyPaneData io_propertyPaneData)
+		{
+			CDtResultData cDtResultData = null;
+			if (io_propertyPaneData == null)
+			{
+				return false;
+			}
+			if (i_updateItemPropertyAction == null)
+			{
+				return false;
+			}
+			CDtItemProperty itemProperty = io_propertyPaneData.GetItemProperty(i_propertyId);
+			if (itemProperty == null)
+			{
+				return false;
+			}
+			// Both lookups assume i_propertyId is present in both dictionaries.
+			object obj = io_propertyPaneData.ItemPropertyEditValueDictionary[i_propertyId];
+			object oldValue = io_propertyPaneData.PropertyOldDataDictionary[i_propertyId];
+			string text = obj as string;
+			// This branch covers values typed as text: strings without choices, numbers, and
+			// extension properties of the value type.
+			if ((typeof(string).Equals(itemProperty.Format) && (itemProperty.ChoiceItems == null || itemProperty.ChoiceItems.Count == 0)) || typeof(double).Equals(itemProperty.Format) || typeof(int).Equals(itemProperty.Format) || typeof(decimal).Equals(itemProperty.Format) || (typeof(CDtItemExtensionProperty).Equals(itemProperty.Format) && itemProperty.Value is CDtItemExtensionProperty && (itemProperty.Value as CDtItemExtensionProperty).PropertyType == DtExtensionPropertyType.PropertyTypeValue))
+			{
+				string text2 = "";
+				bool flag = false;
+				// This handles a rename of the file leaf name.
+				if ("Selnevel.elroVo.FileLeafName".Equals(itemProperty.Item) && DtItemProprtyType.TestResult.Equals(itemProperty.ItemProprtyTypeELROVO))
+				{
+					IList<IDtViewItemInfo> propertyDisplayViewItemInfoList = io_propertyPaneData.PropertyDisplayViewItemInfoList;
+					// oldValue is dereferenced here and must not be null. Renaming a single file
+					// checked out by the current user is refused while its checkout folder exists.
+					if (propertyDisplayViewItemInfoList != null && propertyDisplayViewItemInfoList.Count == 1 && !oldValue.Equals(text))
+					{
+						CDtFileItemWrapper cDtFileItemWrapper = propertyDisplayViewItemInfoList[0] as CDtFileItemWrapper;
+						if (cDtFileItemWrapper != null && cDtFileItemWrapper.FileItem.IsMyCheckoutFile && CDtAutoCheckInUtility.IsExistCheckoutFolder(cDtFileItemWrapper.Address))
+						{
+							io_propertyPaneData.IsShownMessageWithCheck = true;
+							CDtMessageData cDtMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0339", new object[]
+							{
+								CDtBrowserErrorCodeManager.Instance.GetProperty("011")
+							});
+							CDtBrowserMessageBoxHelper.ShowMessageBox(i_ownerWindow, cDtMessageData);
+							CDtPropertyCommandUtility.EditCancel(i_propertyId, i_resetItemPropertyAction);
+							return false;
+						}
+					}
+					// isExtension defaults to true. When the setting is false, the extension is
+					// kept in text2 and appended to both the new and old values before checking.
+					// For example, "report" edited from "memo" on "memo.pdf" is checked as
+					// "report.pdf" against "memo.pdf".
+					bool isExtension = true;
+					try
+					{
+						CDtUserSettings.SystemConfigurationXmlDocument.GetValue<string, bool>("isExtension", ref isExtension);
+						if (!isExtension && propertyDisplayViewItemInfoList != null && propertyDisplayViewItemInfoList.Count == 1)
+						{
+							string text3 = CDtBrowserConvertUtility.ParseToString(propertyDisplayViewItemInfoList[0].FileLeafName);
+							if (!string.IsNullOrEmpty(text3))
+							{
+								text2 = Path.GetExtension(text3);
+								// An unchanged name only sets flag, so NoChangeCancel writes the
+								// old value back as is. A changed name is trimmed and pushed to
+								// the pane before the check.
+								if (!oldValue.Equals(text))
+								{
+									text = CDtBrowserConvertUtility.TrimWhiteSpace(text);
+									i_updateItemPropertyAction(i_propertyId, text);
+								}
+								else
+								{
+									flag = true;
+								}
+							}
+						}
+					}
+					catch (CDtSystemConfigurationException ex)
+					{
+						CDtDefines.Logger.LogErrorException(ex);
+					}
+					catch (ArgumentException ex2)
+					{
+						CDtDefines.Logger.LogErrorException(ex2);
+					}
+				}
+				else if (typeof(string).Equals(itemProperty.Format))
+				{
+					// A blank or whitespace-only string becomes null.
+					text = ((!CDtBrowserCheckUtility.IsEmptyTrimWhiteSpaceAndNewLine(text)) ? (CDtBrowserConvertUtility.ConvertPropertyValueToObject(i_propertyId, itemProperty.Format, text) as string) : null);
+				}
+				cDtResultData = CDtPropertyCommandUtility.PropertyCheck(text + text2, oldValue + text2, itemProperty, i_propertyDataChecker, i_ownerWindow, i_isCancelSameValue, io_propertyPaneData);
+				// Formatting errors in the log call are swallowed so that logging never stops the
+				// edit.
+				try
+				{
+					CDtDefines.Logger.LogComment(1u, "propertyCheck ID:{0}, Format:{1}, oldValue:{2}, textBox.Text:{3}, Result={4} at {5}", new object[]
+					{
+						i_propertyId,
+						(itemProperty != null && itemProperty.Format != null) ? itemProperty.Format.ToString() : string.Empty,
+						(oldValue != null) ? oldValue.ToString() : "null",
+						text,
+						(cDtResultData != null) ? cDtResultData.Result : DtResultType.None,
+						"CDtPropertyCommandUtility." + CIwLogger.GetMethodName("CheckAndRefrectPropertyValue")
+					});
+				}
+				catch (ArgumentOutOfRangeException)
+				{
+				}
+				if (DtResultType.Error.Equals(cDtResultData.Result))
+				{
+					io_propertyPaneData.IsShownMessageWithCheck = true;
+					CDtBrowserMessageBoxHelper.ShowMessageBox(i_ownerWindow, cDtResultData.ErrorMessageData);
+					CDtPropertyCommandUtility.EditCancel(i_propertyId, i_resetItemPropertyAction);
+					return false;
+				}
+				// Under NoChangeCancel, the old value is rendered back by its runtime type. A null
+				// oldValue gives a null type and falls through to the generic conversion.
+				if (DtResultType.NoChangeCancel.Equals(cDtResultData.Result))
+				{
+					if (flag)
+					{
+						text = (oldValue as string);
+						i_updateItemPropertyAction(i_propertyId, text);
+					}
+					else
+					{
+						Type type = null;
+						if (oldValue != null)
+						{
+							type = oldValue.GetType();
+						}
+						if (typeof(double).Equals(type))
+						{
+							text = CDtPropertyCommandUtility.convertDoubleValueToString(i_propertyId, type, oldValue);
+						}
+						else if (typeof(int).Equals(type))
+						{
+							text = CDtPropertyCommandUtility.convertInt32ValueToString(i_propertyId, type, oldValue);
+						}
+						else if (typeof(decimal).Equals(type))
+						{
+							text = CDtPropertyCommandUtility.convertDecimalValueToString(i_propertyId, type, oldValue);
+						}
+						else
+						{
+							text = (CDtBrowserConvertUtility.ConvertPropertyValueToObject(i_propertyId, type, oldValue) as string);
+						}
+						i_updateItemPropertyAction(i_propertyId, text);
+					}
+					return true;
+				}
+				if (itemProperty.Format.Equals(typeof(double)))
+				{
+					// The number is round-tripped through ParseToString, so the stored value has
+					// the same precision as the shown text.
+					double? num = (double?)CDtBrowserConvertUtility.ConvertPropertyValueToObject(i_propertyId, typeof(double), text);
+					if (num.HasValue)
+					{
+						string text4 = CDtBrowserConvertUtility.ParseToString(num.Value);
+						num = (double?)CDtBrowserConvertUtility.ConvertPropertyValueToObject(i_propertyId, typeof(double), text4);
+					}
+					i_updateItemPropertyAction(i_propertyId, num);
+					return true;
+				}
+				if (itemProperty.Format.Equals(typeof(int)))
+				{
+					int? num2 = (int?)CDtBrowserConvertUtility.ConvertPropertyValueToObject(i_propertyId, typeof(int), text);
+					if (num2.HasValue)
+					{
+						string text5 = CDtBrowserConvertUtility.ParseToString(num2.Value);
+						num2 = (int?)CDtBrowserConvertUtility.ConvertPropertyValueToObject(i_propertyId, typeof(int), text5);
+					}
+					i_updateItemPropertyAction(i_propertyId, num2);
+					return true;
+				}
+				if (itemProperty.Format.Equals(typeof(decimal)))
+				{
+					decimal? num3 = (decimal?)CDtBrowserConvertUtility.ConvertPropertyValueToObject(i_propertyId, typeof(decimal), text);
+					if (num3.HasValue)
+					{
+						string text6 = CDtBrowserConvertUtility.ParseToString(num3.Value);
+						num3 = (decimal?)CDtBrowserConvertUtility.ConvertPropertyValueToObject(i_propertyId, typeof(decimal), text6);
+					}
+					i_updateItemPropertyAction(i_propertyId, num3);
+					return true;
+				}
+				// An extension property always ends with the property object itself being written,
+				// after any text update.
+				if (itemProperty.Format.Equals(typeof(CDtItemExtensionProperty)))
+				{
+					CDtItemExtensionProperty cDtItemExtensionProperty = itemProperty.Value as CDtItemExtensionProperty;
+					if (cDtItemExtensionProperty != null && cDtItemExtensionProperty.PropertyType == DtExtensionPropertyType.PropertyTypeValue)
+					{
+						text = (CDtBrowserConvertUtility.ConvertPropertyValueToObject(i_propertyId, typeof(CDtItemExtensionProperty), text) as string);
+						i_updateItemPropertyAction(i_propertyId, text);
+					}
+					else if (cDtItemExtensionProperty != null && cDtItemExtensionProperty.PropertyType == DtExtensionPropertyType.ConditionTypesValue)
+					{
+						text = (CDtBrowserConvertUtility.ConvertPropertyValueToObject(i_propertyId, typeof(CDtItemExtensionProperty), text) as string);
+						i_updateItemPropertyAction(i_propertyId, text);
+					}
+					i_updateItemPropertyAction(i_propertyId, cDtItemExtensionProperty);
+					return true;
+				}
+				i_updateItemPropertyAction(i_propertyId, text);
+				return true;
+			}
+			else if (itemProperty.Format.Equals(typeof(string)) && itemProperty.ChoiceItems != null && itemProperty.ChoiceItems.Count > 0 || (typeof(CDtItemExtensionProperty).Equals(itemProperty.Format) && itemProperty.Value is CDtItemExtensionProperty && (itemProperty.Value as CDtItemExtensionProperty).PropertyType == DtExtensionPropertyType.ConditionTypesValue))
+			{
+				cDtResultData = CDtPropertyCommandUtility.PropertyCheck(text, oldValue, itemProperty, i_propertyDataChecker, i_ownerWindow, i_isCancelSameValue, io_propertyPaneData);
+				try
+				{
+					CDtDefines.Logger.LogComment(1u, "propertyCheck ID:{0}, Format:{1}, oldValue:{2}, comboBox.Text:{3}, Result={4} at {5}", new object[]
+					{
+						i_propertyId,
+						(itemProperty != null && itemProperty.Format != null) ? itemProperty.Format.ToString() : string.Empty,
+						(oldValue != null) ? oldValue.ToString() : "null",
+						text,
+						(cDtResultData != null) ? cDtResultData.Result : DtResultType.None,
+						"CDtPropertyCommandUtility." + CIwLogger.GetMethodName("CheckAndRefrectPropertyValue")
+					});
+				}
+				catch (ArgumentOutOfRangeException)
+				{
+				}
+				if (DtResultType.Error.Equals(cDtResultData.Result))
+				{
+					io_propertyPaneData.IsShownMessageWithCheck = true;
+					CDtBrowserMessageBoxHelper.ShowMessageBox(i_ownerWindow, cDtResultData.ErrorMessageData);
+					CDtPropertyCommandUtility.EditCancel(i_propertyId, i_resetItemPropertyAction);
+					return false;
+				}
+				if (DtResultType.NoChangeCancel.Equals(cDtResultData.Result))
+				{
+					text = (CDtBrowserConvertUtility.ConvertPropertyValueToObject(i_propertyId, typeof(string), oldValue) as string);
+					i_updateItemPropertyAction(i_propertyId, text);
+					return true;
+				}
+				i_updateItemPropertyAction(i_propertyId, text);
+				return true;
+			}
+			else
+			{
+				// Booleans are written without calling the checker. Any format other than bool or
+				// DateTime is reverted and refused.
+				if (typeof(bool).Equals(itemProperty.Format))
+				{
+					i_updateItemPropertyAction(i_propertyId, obj);
+					return true;
+				}
+				if (!typeof(DateTime).Equals(itemProperty.Format))
+				{
+					CDtPropertyCommandUtility.EditCancel(i_propertyId, i_resetItemPropertyAction);
+					return false;
+				}
+				cDtResultData = CDtPropertyCommandUtility.PropertyCheck(obj, oldValue, itemProperty, i_propertyDataChecker, i_ownerWindow, i_isCancelSameValue, io_propertyPaneData);
+				try
+				{
+					CDtDefines.Logger.LogComment(1u, "propertyCheck ID:{0}, Format:{1}, oldValue:{2}, dateTimePicker.Value:{3}, Result={4} at {5}", new object[]
+					{
+						i_propertyId,
+						(itemProperty != null && itemProperty.Format != null) ? itemProperty.Format.ToString() : string.Empty,
+						(oldValue != null) ? oldValue.ToString() : "null",
+						(obj != null) ? obj.ToString() : "null",
+						(cDtResultData != null) ? cDtResultData.Result : DtResultType.None,
+						"CDtPropertyCommandUtility." + CIwLogger.GetMethodName("CheckAndRefrectPropertyValue")
+					});
+				}
+				catch (ArgumentOutOfRangeException)
+				{
+				}
+				if (DtResultType.Error.Equals(cDtResultData.Result))
+				{
+					io_propertyPaneData.IsShownMessageWithCheck = true;
+					CDtBrowserMessageBoxHelper.ShowMessageBox(i_ownerWindow, cDtResultData.ErrorMessageData);
+					CDtPropertyCommandUtility.EditCancel(i_propertyId, i_resetItemPropertyAction);
+					return false;
+				}
+				if (DtResultType.NoChangeCancel.Equals(cDtResultData.Result))
+				{
+					DateTime? dateTime = (DateTime?)CDtBrowserConvertUtility.ConvertPropertyValueToObject(i_propertyId, typeof(DateTime), oldValue);
+					i_updateItemPropertyAction(i_propertyId, dateTime);
+					return true;
+				}
+				DateTime? dateTime2 = (DateTime?)CDtBrowserConvertUtility.ConvertPropertyValueToObject(i_propertyId, typeof(DateTime), obj);
+				i_updateItemPropertyAction(i_propertyId, dateTime2);
+				return true;
+			}
+		}
+		/// <summary>
+		/// Returns null when the conversion yields no value. The same holds for the int and decimal
+		/// variants below.
+		/// </summary>
+		private static string convertDoubleValueToString(string i_propertyId, Type i_type, object i_oldValue)
+		{
+			double? num = (double?)CDtBrowserConvertUtility.ConvertPropertyValueToObject(i_propertyId, i_type, i_oldValue);
+			if (num.HasValue)
+			{
+				return CDtBrowserConvertUtility.ParseToString(num.Value);
+			}
+			return null;
+		}
+		private static string convertInt32ValueToString(string i_propertyId, Type i_type, object i_oldValue)
+		{
+			int? num = (int?)CDtBrowserConvertUtility.ConvertPropertyValueToObject(i_propertyId, i_type, i_oldValue);
+			if (num.HasValue)
+			{
+				return CDtBrowserConvertUtility.ParseToString(num.Value);
+			}
+			return null;
+		}
+		private static string convertDecimalValueToString(string i_propertyId, Type i_type, object i_oldValue)
+		{
+			decimal? num = (decimal?)CDtBrowserConvertUtility.ConvertPropertyValueToObject(i_propertyId, i_type, i_oldValue);
+			if (num.HasValue)
+			{
+				return CDtBrowserConvertUtility.ParseToString(num.Value);
+			}
+			return null;
+		}
+		/// <summary>
+		/// A null reset action leaves the pane unchanged.
+		/// </summary>
+		public static void EditCancel(string i_propertyId, Action<string> i_resetItemPropertyAction)
+		{
+			if (i_resetItemPropertyAction != null)
+			{
+				i_resetItemPropertyAction(i_propertyId);
+			}
+		}
+		[CLSCompliant(false)]
+		public static CDtResultData PropertyCheck(object i_value, object i_oldValue, CDtItemProperty i_itemProperty, IDtPropertyDataCheckerInterface i_propertyDataChecker, Window i_ownerWindow, bool i_isCancelSameValue, CDtPropertyPaneData io_propertyPaneData)
+		{
+			CDtResultData cDtResultData = new CDtResultData(DtResultType.OK);
+			if (i_propertyDataChecker != null && io_propertyPaneData != null)
+			{
+				bool isShownMessageWithCheck = io_propertyPaneData.IsShownMessageWithCheck;
+				IDtViewItemInfo fileItem = null;
+				if (io_propertyPaneData.PropertyDisplayViewItemInfoList != null && io_propertyPaneData.PropertyDisplayViewItemInfoList.Count > 0)
+				{
+					fileItem = io_propertyPaneData.PropertyDisplayViewItemInfoList[0];
+				}
+				cDtResultData = i_propertyDataChecker.CheckProperty(i_value, i_oldValue, i_itemProperty, i_ownerWindow, fileItem, i_isCancelSameValue, ref isShownMessageWithCheck);
+				io_propertyPaneData.IsShownMessageWithCheck = isShownMessageWithCheck;
+			}
+			return cDtResultData;
+		}
+	}
+}

@@ -1,0 +1,5 @@
+using Selnevel.elroVo.DocumentModel.PDFModel;
+
+namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
+{
+}

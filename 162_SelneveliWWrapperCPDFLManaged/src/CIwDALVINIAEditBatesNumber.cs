@@ -1,0 +1,109 @@
+using System;
+
+using Selnevel.iW.Common.Library.Log;
+using Selnevel.iW.Wrapper.CPDFL.Common;
+ 
+namespace Selnevel.iW.Wrapper.CPDFL.Managed
+{
+	/// <summary>
+	/// BatesNumber edit object.
+	/// </summary>
+    public class CIwDALVINIAEditBatesNumber : CIwDALVINIAEditObject
+    {
+        #region -- constructor --
+
+		/// <summary>
+		/// constructor(with argument)<br/>
+		/// * internal use only. public use is not recommended.
+		/// </summary>
+        /// <param name="i_dalviniaEditBatesNumber">
+		/// unmanaged ICNPLEditBatesNumber instance.
+		/// </param>
+		public unsafe CIwDALVINIAEditBatesNumber(DALVINIA.ICNPLEditBatesNumber* i_dalviniaEditBatesNumber)
+			: base((DALVINIA.ICNPLEditObject*)i_dalviniaEditBatesNumber)
+		{
+			// There is no typed field and no argument-free constructor, so the native object is
+			// held only through the base class. This body does not check the argument for null.
+			const string methodName = "CIwDALVINIAEditBatesNumber.CIwDALVINIAEditBatesNumber";
+
+			try
+			{
+				// Only logging runs inside the try, so the catch clauses here see logging failures
+				// only.
+				s_logger.LogFunctionStart(methodName);
+			}
+			catch (ArgumentNullException e)
+			{
+				throw e;
+			}
+			catch (Exception e)
+			{
+				// unknown!(regeneration of exception)
+				throw e;
+			}
+			finally
+			{
+				s_logger.LogFunctionEnd(methodName);
+			}
+		}
+		#endregion
+
+		#region -- private method --
+
+        #region -- Verification control methods --
+
+		/// <summary>
+		/// internal unmanaged instance access availability check
+		/// </summary>
+        private unsafe void verifyAccessUnmanagedInstance()
+        {
+			try
+			{
+				// Checks the base class field, since this class keeps no typed pointer.
+				if (m_dalviniaEditObject == null)
+				{
+					InvalidOperationException exception = new InvalidOperationException();
+					throw exception;
+				}
+			}
+			catch (Exception e)
+			{
+				throw e;
+			}
+			finally
+			{
+			}
+        }
+
+        /// <summary>
+        /// handle error code processing
+        /// </summary>
+        /// <param name="i_errorCode">
+        /// Error code for API function
+        /// </param>
+		/// <param name="i_detailedErrorCode">
+		/// Detailed Error code for API function
+		/// </param>
+        private static void throwDalviniaError(UInt16 i_errorCode, UInt32 i_detailedErrorCode)
+        {
+            try
+            {
+                // Any ushort converts to the enum, defined or not. The method always throws.
+                IwErrorCode tmp = (IwErrorCode)i_errorCode;
+                CIwAPIException e = new CIwAPIException(tmp, i_detailedErrorCode);
+                throw e;
+            }
+            catch (Exception e)
+            {
+                throw e;
+            }
+            finally
+            {
+            }
+        }
+
+        #endregion
+
+		#endregion
+    }
+}

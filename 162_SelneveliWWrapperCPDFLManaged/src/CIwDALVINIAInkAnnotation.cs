@@ -1,0 +1,145 @@
+using System;
+using Selnevel.iW.Common.Library.Log;
+namespace Selnevel.iW.Wrapper.CPDFL.Managed
+{
+    public class CIwDALVINIAInkAnnotation : CIwDALVINIAAnnotation
+    {
+        internal static CIwLogger s_logger = CIwLogManager.GetLogger("PDM");
+
+        #region Constructors and Finalizers
+
+        /// <summary>
+        /// A null pointer fails in Attach with ArgumentNullException, and the end of construction
+        /// is still logged.
+        /// </summary>
+        public unsafe CIwDALVINIAInkAnnotation(DALVINIA.ICNPLInkAnnotation* _poDALVINIAInkAnnotation)
+        {
+            string methodName = null;
+
+            methodName = "CIwDALVINIAInkAnnotation.CIwDALVINIAInkAnnotation";
+            try
+            {
+                s_logger.LogFunctionStart(methodName, null, null);
+                Attach(_poDALVINIAInkAnnotation);
+            }
+            catch (ArgumentNullException)
+            {
+                throw;
+            }
+            catch (Exception)
+            {
+                throw;
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(methodName, null, null);
+            }
+        }
+
+        /// <summary>
+        /// Creates an empty wrapper. Attach must run before Detach succeeds.
+        /// </summary>
+        public CIwDALVINIAInkAnnotation()
+        {
+            string methodName = null;
+
+            methodName = "CIwDALVINIAInkAnnotation.CIwDALVINIAInkAnnotation";
+            s_logger.LogFunctionStart(methodName, null, null);
+            s_logger.LogFunctionEnd(methodName, null, null);
+        }
+
+        #endregion
+
+        #region Public methods
+
+        /// <summary>
+        /// typeof fixes the name to this class, even for derived instances.
+        /// </summary>
+        public override string ToString()
+        {
+            Type type = null;
+            type = typeof(CIwDALVINIAInkAnnotation);
+            var result = type.FullName;
+            return result;
+        }
+
+        public unsafe void Attach(DALVINIA.ICNPLInkAnnotation* _poDALVINIAInkAnnotation)
+        {
+            string methodName = null;
+
+            methodName = "CIwDALVINIAInkAnnotation.Attach";
+            try
+            {
+                s_logger.LogFunctionStart(methodName, null, null);
+                // The null argument is checked before the slot state, so null always yields
+                // ArgumentNullException.
+                if (_poDALVINIAInkAnnotation != null)
+                {
+                    // Any annotation pointer already in the shared base slot blocks this Attach
+                    // with InvalidOperationException.
+                    if (m_poDALVINIAAnnotation == null)
+                    {
+                        m_poDALVINIAAnnotation =
+                            (DALVINIA.ICNPLAnnotation*)_poDALVINIAInkAnnotation;
+                    }
+                    else
+                    {
+                        var ex2 = new InvalidOperationException();
+                        throw ex2;
+                    }
+                }
+                else
+                {
+                    var ex = new ArgumentNullException("_poDALVINIAInkAnnotation");
+                    throw ex;
+                }
+            }
+            catch (Exception)
+            {
+                throw;
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(methodName, null, null);
+            }
+        }
+
+        public unsafe DALVINIA.ICNPLInkAnnotation* Detach()
+        {
+            string methodName = null;
+
+            methodName = "CIwDALVINIAInkAnnotation.Detach";
+            var result = (DALVINIA.ICNPLInkAnnotation*)0;
+            try
+            {
+                s_logger.LogFunctionStart(methodName, null, null);
+                if (m_poDALVINIAAnnotation != null)
+                {
+                    // The cast back is unchecked, so the slot must hold a pointer attached as this
+                    // annotation kind.
+                    result =
+                        (DALVINIA.ICNPLInkAnnotation*)m_poDALVINIAAnnotation;
+                    // Clearing the slot returns ownership to the caller and allows a later Attach.
+                    m_poDALVINIAAnnotation = null;
+                }
+                else
+                {
+                    var ex = new InvalidOperationException();
+                    throw ex;
+                }
+            }
+            catch (Exception)
+            {
+                throw;
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(methodName, null, null);
+            }
+            DALVINIA.ICNPLInkAnnotation* result2 = result;
+            return result2;
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,224 @@
+using System;
+using Selnevel.iW.Common.Library.Log;
+using Selnevel.iW.Wrapper.CPDFL.Common;
+namespace Selnevel.iW.Wrapper.CPDFL.Managed
+{
+    /// <summary>
+    /// Wraps one ICNPLPieceInfo pointer. It can be built empty and attached later.
+    /// </summary>
+    public class CIwDALVINIAPieceInfo
+    {
+        #region Member variables
+
+        /// <summary>
+        /// handle for the class logger
+        /// </summary>
+        ///
+        private static CIwLogger s_logger = CIwLogManager.GetLogger("PDM");
+
+        /// <summary>
+        /// pointer to wrapped unmanaged instance
+        /// </summary>
+        ///
+        private unsafe DALVINIA.ICNPLPieceInfo* m_dalviniaPieceInfo;
+
+        #endregion
+
+        #region Constructors and Finalizers
+
+        /// <summary>
+        /// Attaches at construction. A null pointer fails with ArgumentNullException, and the end
+        /// is still logged.
+        /// </summary>
+        public unsafe CIwDALVINIAPieceInfo(DALVINIA.ICNPLPieceInfo* i_cnpPieceInfo)
+        {
+            string methodName = null;
+
+            methodName = "CIwDALVINIAPieceInfo.CIwDALVINIAPieceInfo";
+            try
+            {
+                object[] array = new object[1];
+                // Boxed as IntPtr because a raw pointer cannot be stored in the object array.
+                IntPtr value = (IntPtr)i_cnpPieceInfo;
+                array[0] = value;
+                s_logger.LogFunctionStart(methodName, "Argument1 = {0}", array);
+                Attach(i_cnpPieceInfo);
+            }
+            catch (ArgumentNullException)
+            {
+                throw;
+            }
+            catch (Exception)
+            {
+                throw;
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(methodName, null, null);
+            }
+        }
+
+        /// <summary>
+        /// The explicit null makes the empty state visible. Attach is required before Detach
+        /// succeeds.
+        /// </summary>
+        public unsafe CIwDALVINIAPieceInfo()
+        {
+            m_dalviniaPieceInfo = null;
+
+            string methodName = null;
+
+            methodName = "CIwDALVINIAPieceInfo.CIwDALVINIAPieceInfo";
+            s_logger.LogFunctionStart(methodName, null, null);
+            s_logger.LogFunctionEnd(methodName, null, null);
+        }
+
+        #endregion
+
+        #region Public methods
+
+        /// <summary>
+        /// Uses the runtime type, so a derived class reports its own name.
+        /// </summary>
+        public override string ToString()
+        {
+            var result = GetType().FullName;
+            return result;
+        }
+
+        public unsafe void Attach(DALVINIA.ICNPLPieceInfo* i_attachPieceInfo)
+        {
+            string methodName = null;
+
+            methodName = "CIwDALVINIAPieceInfo.Attach";
+            try
+            {
+                object[] array = new object[1];
+                IntPtr value = (IntPtr)i_attachPieceInfo;
+                array[0] = value;
+                s_logger.LogFunctionStart(methodName, "Argument1 = {0}", array);
+                // Null is checked before occupancy, so a null argument is reported as
+                // ArgumentNullException even when already attached.
+                if (i_attachPieceInfo != null)
+                {
+                    if (m_dalviniaPieceInfo == null)
+                    {
+                        m_dalviniaPieceInfo = i_attachPieceInfo;
+                    }
+                    else
+                    {
+                        // Refuses to replace an attached pointer. Detach has to be called first.
+                        var ex = new InvalidOperationException();
+                        throw ex;
+                    }
+                }
+                else
+                {
+                    var ex2 = new ArgumentNullException("i_attachPieceInfo");
+                    throw ex2;
+                }
+            }
+            catch (Exception)
+            {
+                throw;
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(methodName, null, null);
+            }
+        }
+
+        public unsafe DALVINIA.ICNPLPieceInfo* Detach()
+        {
+            var result = (DALVINIA.ICNPLPieceInfo*)0;
+            string methodName = null;
+
+            methodName = "CIwDALVINIAPieceInfo.Detach";
+            object[] array;
+            DALVINIA.ICNPLPieceInfo* result2;
+            try
+            {
+                s_logger.LogFunctionStart(methodName, null, null);
+                // The state is checked inline here, and an empty wrapper throws the same
+                // InvalidOperationException as the shared guard.
+                if (m_dalviniaPieceInfo != null)
+                {
+                    result = m_dalviniaPieceInfo;
+                    m_dalviniaPieceInfo = null;
+                }
+                else
+                {
+                    var ex = new InvalidOperationException();
+                    throw ex;
+                }
+            }
+            catch (Exception)
+            {
+                throw;
+            }
+            finally
+            {
+                // When the check throws, result is still zero, so the exit log records a zero
+                // return.
+                array = new object[1];
+                var value = (IntPtr)result;
+                array[0] = value;
+                s_logger.LogFunctionEnd(methodName, "Return = {0}", array);
+            }
+            result2 = result;
+            return result2;
+        }
+
+        #endregion
+
+        #region Private methods
+
+        /// <summary>
+        /// Throws InvalidOperationException when no pointer is attached.
+        /// </summary>
+        private unsafe void verifyAccessUnmanagedInstance()
+        {
+            Exception ex = null;
+            try
+            {
+                if (m_dalviniaPieceInfo == null)
+                {
+                    var ex2 = new InvalidOperationException();
+                    throw ex2;
+                }
+            }
+            catch (Exception ex3)
+            {
+                ex = ex3;
+                throw ex;
+            }
+            finally
+            {
+            }
+        }
+
+        private static void throwDalviniaError(ushort i_errorCode, uint i_detailedErrorCode)
+        {
+            Exception ex = null;
+            CIwAPIException ex2 = null;
+            try
+            {
+                // The native code is cast straight to IwErrorCode, so the numeric values must line
+                // up. The method never returns normally.
+                var iwErrorCode = (IwErrorCode)i_errorCode;
+                ex2 = new CIwAPIException(iwErrorCode, i_detailedErrorCode);
+                throw ex2;
+            }
+            catch (Exception ex3)
+            {
+                ex = ex3;
+                throw ex;
+            }
+            finally
+            {
+            }
+        }
+
+        #endregion
+    }
+}

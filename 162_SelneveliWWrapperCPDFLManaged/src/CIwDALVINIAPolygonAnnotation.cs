@@ -1,0 +1,153 @@
+using Selnevel.iW.Wrapper.CPDFL.Common;
+using System;
+using Selnevel.iW.Common.Library.Log;
+
+namespace Selnevel.iW.Wrapper.CPDFL.Managed
+{
+    /// <summary>
+    /// Holds one polygon annotation pointer in the inherited base-annotation field. At most one
+    /// native object is attached at a time.
+    /// </summary>
+    public class CIwDALVINIAPolygonAnnotation : CIwDALVINIAAnnotation
+    {
+        internal static CIwLogger s_logger = CIwLogManager.GetLogger("PDM");
+
+        /// <summary>
+        /// Throws ArgumentNullException for a null pointer. The exit entry is still logged when
+        /// Attach throws, because it is written in finally.
+        /// </summary>
+        public unsafe CIwDALVINIAPolygonAnnotation(DALVINIA.ICNPLPolygonAnnotation* _poDALVINIAPolygonAnnotation)
+        {
+            String l_strMethodName = null;
+    
+            try
+            {
+                l_strMethodName = "CIwDALVINIAPolygonAnnotation.CIwDALVINIAPolygonAnnotation";
+                s_logger.LogFunctionStart(l_strMethodName);
+    
+                Attach(_poDALVINIAPolygonAnnotation);
+            }
+            catch (ArgumentNullException e)
+            {
+                throw e;
+            }
+            catch (Exception e)
+            {
+                throw e;
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(l_strMethodName);
+            }
+        }
+
+        /// <summary>
+        /// Leaves the wrapper empty so that Attach can be called later.
+        /// </summary>
+        public CIwDALVINIAPolygonAnnotation()
+        {
+            String l_strMethodName = null;
+    
+            l_strMethodName = "CIwDALVINIAPolygonAnnotation.CIwDALVINIAPolygonAnnotation";
+            s_logger.LogFunctionStart(l_strMethodName);
+    
+            s_logger.LogFunctionEnd(l_strMethodName);
+        }
+
+        /// <summary>
+        /// Returns the wrapper's type name, never anything read from the native object.
+        /// </summary>
+        public override String ToString()
+        {
+            Type l_type = null;
+    
+            l_type = typeof(CIwDALVINIAPolygonAnnotation);
+    
+            String l_str = l_type.FullName;
+    
+            return l_str;
+        }
+
+        /// <summary>
+        /// The null check runs before the attached check, so a null argument reports
+        /// ArgumentNullException even on an attached wrapper.
+        /// </summary>
+        public unsafe void Attach(DALVINIA.ICNPLPolygonAnnotation* _poDALVINIAPolygonAnnotation)
+        {
+            String l_strMethodName = null;
+    
+            try
+            {
+                l_strMethodName = "CIwDALVINIAPolygonAnnotation.Attach";
+                s_logger.LogFunctionStart(l_strMethodName);
+    
+                if (_poDALVINIAPolygonAnnotation != null)
+                {
+                    if (null == m_poDALVINIAAnnotation)
+                    {
+                        m_poDALVINIAAnnotation = (DALVINIA.ICNPLAnnotation*)_poDALVINIAPolygonAnnotation;
+                    }
+                    else
+                    {
+                        // A second Attach fails until Detach is called, so an attached pointer is
+                        // never silently replaced.
+                        InvalidOperationException l_exception = new InvalidOperationException();
+                        throw l_exception;
+                    }
+                }
+                else
+                {
+                    ArgumentNullException l_exception = new ArgumentNullException("_poDALVINIAPolygonAnnotation");
+                    throw l_exception;
+                }
+            }
+            catch (Exception e)
+            {
+                throw e;
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(l_strMethodName);
+            }
+        }
+
+        /// <summary>
+        /// Hands the pointer back to the caller and clears the field, so the wrapper can be
+        /// attached again. Throws InvalidOperationException when nothing is attached.
+        /// </summary>
+        public unsafe DALVINIA.ICNPLPolygonAnnotation* Detach()
+        {
+            String l_strMethodName = null;
+            DALVINIA.ICNPLPolygonAnnotation* l_poDALVINIAPolygonAnnotation = null;
+    
+            try
+            {
+                l_strMethodName = "CIwDALVINIAPolygonAnnotation.Detach";
+                s_logger.LogFunctionStart(l_strMethodName);
+    
+                if (null != m_poDALVINIAAnnotation)
+                {
+                    // The cast assumes the stored pointer came in as a polygon annotation.
+                    l_poDALVINIAPolygonAnnotation = (DALVINIA.ICNPLPolygonAnnotation*)m_poDALVINIAAnnotation;
+                    m_poDALVINIAAnnotation = null;
+                }
+                else
+                {
+                    InvalidOperationException l_exception = new InvalidOperationException();
+                    throw l_exception;
+                }
+            }
+            catch (Exception e)
+            {
+                throw e;
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(l_strMethodName);
+            }
+    
+            return l_poDALVINIAPolygonAnnotation;
+        }
+
+    }
+}

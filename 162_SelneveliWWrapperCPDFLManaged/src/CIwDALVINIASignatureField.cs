@@ -1,0 +1,232 @@
+using Selnevel.iW.Common.Library.Log;
+using System;
+using System.Diagnostics.CodeAnalysis;
+using Selnevel.iW.Wrapper.CPDFL.Common;
+
+
+namespace Selnevel.iW.Wrapper.CPDFL.Managed
+{
+    /// <summary>
+    /// CIwDALVINIASignatureField.
+    /// </summary>
+    public class CIwDALVINIASignatureField
+    {
+        #region private Member
+        /// <summary>
+        /// Logger used for logging function.
+        /// </summary>
+        private static readonly CIwLogger s_logger = CIwLogManager.GetLogger("PDM");
+        #endregion
+
+        #region  field
+
+        /// <summary>
+        /// Pointer
+        /// </summary>
+        unsafe DALVINIA.ICNPLSignatureField* m_dalviniaSignatureField;
+
+        #endregion
+
+        #region public Member
+
+        /// <summary>
+        /// Constructor with arg,m_dalviniaSignatureField initialization
+        /// </summary>
+        /// <param name="i_dalviniaSignatureField">pointer to the object to be initialized</param>
+        public unsafe CIwDALVINIASignatureField(DALVINIA.ICNPLSignatureField* i_dalviniaSignatureField)
+        {
+            string FUNCTION_NAME = null;
+
+            FUNCTION_NAME = "CIwDALVINIASignatureField.CIwDALVINIASignatureField";
+            try
+            {
+                s_logger.LogFunctionStart(FUNCTION_NAME, "Argument1 = {0}",
+                                          new object[] { new IntPtr(i_dalviniaSignatureField) });
+                // Attach rejects a null pointer with ArgumentNullException, so this constructor
+                // never finishes with nothing attached. The field always starts null here, so the
+                // already-attached check in Attach cannot fire.
+                this.Attach(i_dalviniaSignatureField);
+            }
+            catch (ArgumentNullException ex)
+            {
+                throw ex;
+            }
+            catch (Exception ex)
+            {
+                throw ex;
+            }
+            finally
+            {
+                // This runs in finally, so the end is logged even when Attach throws.
+                s_logger.LogFunctionEnd(FUNCTION_NAME, null, null);
+            }
+        }
+
+        /// <summary>
+        /// Constructor
+        /// </summary>
+        /// <remarks>Exception is not supposed to be thrown.</remarks>
+        public unsafe CIwDALVINIASignatureField()
+        {
+            //initialiazed to NULL
+            this.m_dalviniaSignatureField = null;
+
+            string FUNCTION_NAME = null;
+            FUNCTION_NAME = "CIwDALVINIASignatureField.CIwDALVINIASignatureField";
+            // Nothing is attached after this constructor, so Detach throws until Attach is called.
+            s_logger.LogFunctionStart(FUNCTION_NAME, null, null);
+            s_logger.LogFunctionEnd(FUNCTION_NAME, null, null);
+        }
+
+        /// <summary>
+        ///  Returns object's full name
+        /// </summary>
+        /// <returns>Object's Full Name</returns>
+        ///  <remarks>Exception is not supposed to be thrown.</remarks>
+        public override string ToString()
+        {
+            // Uses the runtime type, so a derived class reports its own name. The pointer value is
+            // not included.
+            string objectFullName = this.GetType().FullName;
+            return objectFullName;
+        }
+
+        /// <summary>
+        /// To attach the pointer,if the pointer value is null then throw Exception
+        /// </summary>
+        /// <param name="i_attachSignatureField">The Pointer to attach</param>
+        /// <exception cref="System.InvalidOperationException">
+        /// Already this class is attached an ICNPLSignatureField
+        /// </exception>
+        public unsafe void Attach(DALVINIA.ICNPLSignatureField* i_attachSignatureField)
+        {
+            string FUNCTION_NAME = null;
+            FUNCTION_NAME = "CIwDALVINIASignatureField.Attach";
+
+            ArgumentNullException ex1 = null;
+            Exception ex = null;
+            InvalidOperationException ex2 = null;
+            try
+            {
+                s_logger.LogFunctionStart(FUNCTION_NAME, "Argument1 = {0}",
+                                              new object[] { new IntPtr(i_attachSignatureField) });
+
+                // The null check comes first, so a null argument gets ArgumentNullException even
+                // when a pointer is already attached.
+                if (i_attachSignatureField != null)
+                {
+                    // A second attach is refused instead of overwriting, so the current pointer
+                    // must be taken back with Detach first.
+                    if (this.m_dalviniaSignatureField == null)
+                    {
+                        this.m_dalviniaSignatureField = i_attachSignatureField;
+                    }
+                    else
+                    {
+                        ex2 = new InvalidOperationException();
+                        throw ex2;
+                    }
+                }
+                else
+                {
+                    ex1 = new ArgumentNullException("i_attachSignatureField");
+                    throw ex1;
+                }
+            }
+            catch (Exception e)
+            {
+                ex = e;
+                throw e;
+            }
+            finally
+            {
+
+                // The end is logged on success and on every throw path.
+                s_logger.LogFunctionEnd(FUNCTION_NAME, null, null);
+            }
+        }
+
+        /// <summary>
+        /// To detach the pointer
+        /// </summary>
+        /// <returns>the pointer which attached to this instance</returns>
+        public unsafe DALVINIA.ICNPLSignatureField* Detach()
+        {
+            // Detach the object and leave it to caller
+            DALVINIA.ICNPLSignatureField* field = null;//pointer for the detached object
+            string FUNCTION_NAME = null;
+
+            FUNCTION_NAME = "CIwDALVINIASignatureField.Detach";
+            try
+            {
+                s_logger.LogFunctionStart(FUNCTION_NAME, null, null);
+                // Throws InvalidOperationException when nothing is attached, before the field is
+                // read or cleared.
+                verifyAccessUnmanagedInstance();
+                field = this.m_dalviniaSignatureField;
+                // Clearing hands the pointer to the caller and lets this instance accept a new
+                // Attach.
+                this.m_dalviniaSignatureField = null;
+            }
+            finally
+            {
+                // If the verify step threw, field is still null, so the log records a zero
+                // pointer.
+                object[] returnvalue = new object[] { new IntPtr(field) };
+                s_logger.LogFunctionEnd(FUNCTION_NAME, "Return = {0}", returnvalue);
+            }
+            return field;
+        }
+
+        #endregion
+        #region private Methods
+        /// <summary>
+        /// To Verify whether the pointer contains value or not
+        /// </summary>
+        /// <exception cref="System.InvalidOperationException">
+        /// Not attached an ICNPLSignatureField</exception>
+
+        private unsafe void verifyAccessUnmanagedInstance()
+        {
+            InvalidOperationException ex = null;
+            try
+            {
+                if (this.m_dalviniaSignatureField == null)
+                {
+                    ex = new InvalidOperationException();
+                    throw ex;
+                }
+            }
+            finally
+            {
+            }
+        }
+
+        #endregion
+
+        /// <summary>
+        /// Throw the CIwAPIException by error code passed
+        /// </summary>
+        /// <param name="i_errorCode">Error code</param>
+        /// <param name="i_detailedErrorCode">Detailed error code</param>        
+        private static void throwDalviniaError(ushort i_errorCode, uint i_detailedErrorCode)
+        {
+            CIwAPIException apiException = null;
+            try
+            {
+                // The cast does not check that the value is a defined IwErrorCode member, so an
+                // unknown code passes through as its raw number.
+                IwErrorCode iwErrorCode = (IwErrorCode)i_errorCode;
+                apiException = new CIwAPIException(iwErrorCode, i_detailedErrorCode);
+                // This method always throws and never returns normally.
+                throw apiException;
+            }
+            finally
+            {
+
+            }
+        }
+
+    }
+
+}

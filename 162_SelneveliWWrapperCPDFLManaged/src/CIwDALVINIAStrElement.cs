@@ -1,0 +1,114 @@
+using Selnevel.iW.Common.Library.Log;
+using System;
+
+namespace Selnevel.iW.Wrapper.CPDFL.Managed
+{
+    public partial class CIwDALVINIAStrElement : CIwDALVINIAStrReferenceBase
+    {
+        /// <summary>
+        /// The base parameterless constructor runs first and clears the pointer. Overload
+        /// resolution picks the element Attach for this argument.
+        /// </summary>
+        public unsafe CIwDALVINIAStrElement(DALVINIA.ICNPLStrElement* _poDALVINIAStrElement)
+        {
+            String l_strMethodName = null;
+
+            try
+            {
+                l_strMethodName = "CIwDALVINIAStrElement.CIwDALVINIAStrElement";
+                s_logger.LogFunctionStart(l_strMethodName, "Argument1 = {0}", new IntPtr(_poDALVINIAStrElement));
+
+                Attach(_poDALVINIAStrElement);
+            }
+            catch (ArgumentNullException e)
+            {
+                throw e;
+            }
+            catch (Exception e)
+            {
+                throw e;
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(l_strMethodName);
+            }
+        }
+
+        public CIwDALVINIAStrElement()
+        {
+            String l_strMethodName = null;
+
+            l_strMethodName = "CIwDALVINIAStrElement.CIwDALVINIAStrElement";
+            s_logger.LogFunctionStart(l_strMethodName);
+
+            s_logger.LogFunctionEnd(l_strMethodName);
+        }
+
+        /// <summary>
+        /// Stores into the same base field as the base Attach, so the same one-pointer rule
+        /// applies. A null argument is rejected first.
+        /// </summary>
+        public unsafe void Attach(DALVINIA.ICNPLStrElement* _poDALVINIAStrElement)
+        {
+            String l_strMethodName = null;
+
+            try
+            {
+                l_strMethodName = "CIwDALVINIAStrElement.Attach";
+                s_logger.LogFunctionStart(l_strMethodName, "Argument1 = {0}", new IntPtr(_poDALVINIAStrElement));
+
+                if (_poDALVINIAStrElement == null)
+                {
+                    ArgumentNullException l_ex = new ArgumentNullException("_poDALVINIAStrElement");
+                    throw l_ex;
+                }
+                else
+                {
+                    if (null != m_poDALVINIAStrReferenceBase)
+                    {
+                        InvalidOperationException l_ex = new InvalidOperationException();
+                        throw l_ex;
+                    }
+                    else
+                    {
+                        m_poDALVINIAStrReferenceBase = (DALVINIA.ICNPLStrReferenceBase*)_poDALVINIAStrElement;
+                    }
+                }
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(l_strMethodName);
+            }
+        }
+
+        /// <summary>
+        /// Forwards to the three-argument overload with null as the last argument.
+        /// </summary>
+        public CIwDALVINIAStrElement CreateElement(string i_elementName, int i_Index)
+        {
+            return CreateElement(i_elementName, i_Index, null);
+        }
+
+        /// <summary>
+        /// Returns the same stored pointer as the base property, without a check. It is null while
+        /// detached.
+        /// </summary>
+        public unsafe DALVINIA.ICNPLStrReferenceBase* p_m_dalviniaStrReferenceBase
+        {
+            get
+            {
+                DALVINIA.ICNPLStrReferenceBase* l_dalviniaStrReferenceBase = m_poDALVINIAStrReferenceBase;
+
+                return (l_dalviniaStrReferenceBase);
+            }
+
+        }
+
+
+        /// <summary>
+        /// Hides the base logger only for code in this class. Methods declared in the base class
+        /// keep logging through the base field, and both get "PDM".
+        /// </summary>
+        private protected static new CIwLogger s_logger = CIwLogManager.GetLogger("PDM");
+    }
+}

@@ -1,0 +1,10 @@
+using System.ComponentModel;
+
+namespace Selnevel.elroVo.Editor.Layout.UI.Command
+{
+    /// <summary>
+    /// Dialogを表示イベント
+    /// </summary>
+    public delegate void DelayProgressCallBack();
+
+}

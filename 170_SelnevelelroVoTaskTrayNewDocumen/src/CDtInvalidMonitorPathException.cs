@@ -1,0 +1,96 @@
+using System;
+
+using Selnevel.iW.Common.Exception;
+
+namespace Selnevel.elroVo.TaskTray.NewDocumentArrival.MonitorFilesManager
+{
+    /// <summary>
+    /// Exception indicating the path name of the monitored disabled.
+    /// </summary>
+    /// <remarks>
+    /// This formatting wrong path monitored.<br/>
+    /// As used herein the monitored objects include absolute path and relative path.
+    /// </remarks>
+    [Serializable]
+    public class CDtInvalidMonitorPathException : CIwException
+    {
+        #region Constructor
+
+        /// <summary>
+        /// Constructor.
+        /// </summary>
+        public CDtInvalidMonitorPathException()
+            : base()
+        {
+        }
+
+        /// <summary>
+        /// Constructor.
+        /// </summary>
+        /// <param name="i_message">Message</param>
+        public CDtInvalidMonitorPathException(string i_message)
+            : base(i_message)
+        {
+        }
+
+        /// <summary>
+        /// Constructor.
+        /// </summary>
+        /// <param name="i_message">Message</param>
+        /// <param name="i_innerException">Inner Exception</param>
+        public CDtInvalidMonitorPathException(string i_message, Exception i_innerException)
+            : base(i_message, i_innerException)
+        {
+        }
+
+        /// <summary>
+        /// Constructor.
+        /// </summary>
+        /// <param name="i_message">Message</param>
+        /// <param name="i_moduleId">Module ID</param>
+        public CDtInvalidMonitorPathException(string i_message, string i_moduleId)
+            : base(i_message, i_moduleId)
+        {
+        }
+
+        /// <summary>
+        /// Constructor.
+        /// </summary>
+        /// <param name="i_message">Message</param>
+        /// <param name="i_innerException">Inner Exception</param>
+        /// <param name="i_moduleId">Module ID</param>
+        public CDtInvalidMonitorPathException(string i_message, Exception i_innerException, string i_moduleId)
+            : base(i_message, i_innerException, i_moduleId)
+        {
+        }
+
+        /// <summary>
+        /// Constructor.
+        /// </summary>
+        /// <param name="i_message">Message</param>
+        /// <param name="i_moduleId">Module ID</param>
+        /// <param name="i_returnCode">Error code</param>
+        public CDtInvalidMonitorPathException(string i_message, string i_moduleId, int i_returnCode)
+            : base(i_message, i_moduleId, i_returnCode)
+        {
+        }
+
+        /// <summary>
+        /// Constructor.
+        /// </summary>
+        /// <param name="i_message">Message</param>
+        /// <param name="i_innerException">Inner Exception</param>
+        /// <param name="i_moduleId">Module ID</param>
+        /// <param name="i_returnCode">Error code</param>
+        public CDtInvalidMonitorPathException(
+            string i_message,
+            Exception i_innerException,
+            string i_moduleId,
+            int i_returnCode)
+            : base(i_message, i_innerException, i_moduleId, i_returnCode)
+        {
+        }
+
+        #endregion
+    }
+}

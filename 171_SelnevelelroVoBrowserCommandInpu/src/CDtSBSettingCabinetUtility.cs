@@ -1,0 +1,134 @@
+using System;
+using System.Reflection;
+using Selnevel.elroVo.Browser.Dialog;
+using Selnevel.elroVo.Browser.ViewModel.Logic;
+using Selnevel.elroVo.Common.Data;
+using Selnevel.elroVo.Browser.ViewModel.Common;
+using Selnevel.elroVo.DMS.Exception;
+using Selnevel.elroVo.Browser.Common;
+using Selnevel.iW.Common.Library.Log;
+
+namespace Selnevel.elroVo.Browser.Command.Input
+{
+    /// <summary>
+    /// 送信先設定情報クラス
+    /// </summary>
+    public static class CDtSBSettingCabinetUtility
+    {
+        /// <summary>
+        /// [確認] 送信先指定時のエラー状態判定メソッド
+        /// </summary>
+        /// <param name="i_folderPath">送信先のパス</param>
+        /// <param name="i_logicViewModel">ロジックビューモデル (NULLの場合はVALIDATE実施)</param>
+        /// <returns>エラー状態</returns>
+        [CLSCompliant(false)]
+        public static DtSBSettingResult FolderCheck(string i_folderPath, CDtLogicViewModel i_logicViewModel)
+        {
+            // Outcomes are NotFound by default, Warning when connecting fails, IwlibError for a
+            // library, OK for a cabinet or folder, UploadDenied, and Error for other exceptions.
+            CDtDefines.Logger.LogFunctionStart("CDtSBSettingCabinetUtility." + CIwLogger.GetMethodName(MethodBase.GetCurrentMethod().Name));
+            if (i_logicViewModel == null)
+            {
+                // A null view model goes through ValidateArgument, the same check the constructors
+                // apply to their arguments.
+                i_logicViewModel = CDtBrowserUtility.ValidateArgument(i_logicViewModel, "i_logicViewModel");
+            }
+            DtSBSettingResult result = DtSBSettingResult.NotFound;
+
+            try
+            {
+                CDtTreeItemViewModel viewItem = i_logicViewModel.Agent.AddressHelper.GetRootNodeFromAddress(i_folderPath);
+                if (viewItem != null)
+                {
+                    IDtRootItemInfo rootItemInfo = viewItem.RootNode.ViewItem as IDtRootItemInfo;
+                    if (rootItemInfo != null)
+                    {
+                        // A disconnected root is connected first. Any result other than OK ends
+                        // with Warning, and a message is shown only for NG, so Cancel stays
+                        // silent.
+                        if (!rootItemInfo.IsConnected)
+                        {
+                            CDtBrowserDialogOwnerWindowInfo owner = new CDtBrowserDialogOwnerWindowInfo(i_logicViewModel.Agent.OwnerWindow);
+                            CDtResultData connectResult = rootItemInfo.Connect(owner, i_logicViewModel);
+                            if (!DtResultType.OK.Equals(connectResult.Result))
+                            {
+                                if (DtResultType.NG.Equals(connectResult.Result))
+                                {
+                                    // エラーメッセージを表示する (「抽出ロックされています。後から試してください。」など)。
+                                    CDtBrowserMessageBoxHelper.ShowMessageBox(connectResult.ErrorMessageData);
+                                }
+                                return DtSBSettingResult.Warning;
+                            }
+                        }
+                        // 末尾の区切り文字を削除する
+                        i_folderPath = CDtBrowserPathUtility.RemoveLastSeparator(i_folderPath);
+
+                        // The root may itself be the cabinet. Otherwise the cabinet is resolved
+                        // from the path.
+                        CDtCabinet cabinet = rootItemInfo as CDtCabinet;
+                        if (cabinet == null)
+                        {
+                            cabinet = CDtCabinetGetListCommon.GetCabinetFromPath(
+                                        i_folderPath, rootItemInfo,
+                                        new CDtBrowserDialogOwnerWindowInfo(i_logicViewModel.Agent.OwnerWindow),
+                                        i_logicViewModel, new CDtResultData());
+                        }
+
+                        if (cabinet != null)
+                        {
+                            if (cabinet.IsThereforeLibrary)  // 文書の場合
+                            {
+                                return DtSBSettingResult.IwlibError;
+                            }
+                            else
+                            {
+                                // キャビネット直下か判定
+                                if (CDtBrowserPathUtility.RemoveLastSeparator(cabinet.Address).Equals(i_folderPath, StringComparison.OrdinalIgnoreCase))
+                                {
+                                    result = DtSBSettingResult.OK;
+                                }
+                                else
+                                {
+                                    // アイテム取得
+                                    CDtItem item = CDtCommonDataUtility.CreateItem(i_folderPath, DtItemType.Cabinet);
+                                    CDtItem folderItem = cabinet.GetItem(null, null, item);
+                                    if (folderItem != null)
+                                    {
+                                        // Only cabinet or folder items qualify, so a path to a
+                                        // file or an unknown item stays NotFound.
+                                        if (folderItem.FileType.Equals(DtItemType.Cabinet) || folderItem.FileType.Equals(DtItemType.Folder))
+                                        {
+                                            result = DtSBSettingResult.OK;
+                                        }
+                                    }
+                                }
+
+                                // Upload rights are checked only after the path is OK, so
+                                // UploadDenied always means the destination exists.
+                                if (DtSBSettingResult.OK.Equals(result) && !cabinet.CanUpload)
+                                {
+                                    result = DtSBSettingResult.UploadDenied;
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+            catch (CDtItemNotFoundException exception)
+            {
+                // A missing item keeps NotFound. Any other exception becomes Error.
+                CDtDefines.Logger.LogErrorException(exception);
+            }
+            catch (Exception ex)
+            {
+                CDtDefines.Logger.LogErrorException(ex);
+                result = DtSBSettingResult.Error;
+            }
+            finally
+            {
+                CDtDefines.Logger.LogFunctionEnd("CDtSBSettingCabinetUtility." + CIwLogger.GetMethodName(MethodBase.GetCurrentMethod().Name));
+            }
+            return result;
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Selnevel.elroVo.Backend.WLS.WCFAccess.DEFINITION {
+    public enum SecurityTokenType {
+        WssSamlV11Token11,
+        UnKnown,
+    }
+}

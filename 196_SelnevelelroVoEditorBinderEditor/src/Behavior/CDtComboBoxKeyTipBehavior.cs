@@ -1,0 +1,73 @@
+using Selnevel.elroVo.CommonUI.Controls.Common;
+using System;
+using System.Text;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Interactivity;
+using System.Windows.Input;
+using System.Windows.Markup;
+using System.Windows.Threading;
+using Selnevel.elroVo.CommonUI.MVVMToolKit.Command;
+
+namespace Selnevel.elroVo.Editor.Binder.Editor.Behavior
+{
+    /// <summary>
+    /// KeyTip is the content property, so the text written inside the behaviour element in XAML
+    /// becomes its key tip.
+    /// </summary>
+    [ContentProperty("KeyTip")]         // クラスに対応させるコンテントを指定
+    internal class CDtComboBoxKeyTipBehavior : CDtKeyTipBehavior<ComboBox>
+    {
+        private const string LOG_CLASS_NAME = "CDtComboBoxKeyTipBehavior";
+
+        protected override void associatedObject_addKeyTipAccessedHandler( object sender, RoutedEventArgs e )
+        {
+            const string LOG_FUNC_NAME = LOG_CLASS_NAME + ".associatedObject_addKeyTipAccessedHandler";
+
+            try
+            {
+                CDtDefines.Logger.LogLocalFunctionStart( LOG_FUNC_NAME, "Argument1 = {0} : Argument2 = {1}", sender, e );
+
+                // The box is scrolled into view and given keyboard focus before the list is
+                // opened.
+                this.AssociatedObject.BringIntoView();
+                Keyboard.Focus( AssociatedObject );
+
+                // Opening is queued at Input priority, so it runs only after this handler and the
+                // focus change have finished.
+                this.AssociatedObject.Dispatcher.BeginInvoke( new Action(()=>{
+                    this.AssociatedObject.IsDropDownOpen = true;                   
+                } ), DispatcherPriority.Input );
+            }
+            finally
+            {
+                // Runs even if a step above throws, so every start log gets a matching end log.
+                CDtDefines.Logger.LogLocalFunctionEnd( LOG_FUNC_NAME, null );
+            }
+        }
+
+        /// <summary>
+        /// インスタンスの情報を文字列に変換して返します。
+        /// </summary>
+        /// <returns>文字列。</returns>
+        public override string ToString()
+        {
+            string strReturn = string.Empty;
+            try
+            {
+                StringBuilder sb = new StringBuilder();
+
+                sb.AppendFormat(System.Globalization.CultureInfo.CurrentCulture, "Base: {0}", base.ToString());
+
+                strReturn = sb.ToString();
+            }
+            // catch省略不可
+            catch (Exception)
+            {
+                strReturn = string.Empty;
+                throw;
+            }
+            return strReturn;
+        }
+    }
+}
