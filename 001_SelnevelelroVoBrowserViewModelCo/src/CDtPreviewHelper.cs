@@ -5,10 +5,10 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Media;
 
-using iW.Common.Library.Log;
-using elroVo.Browser.Common;
-using elroVo.Common.Data;
-using elroVo.Library.UI;
+using Selnevel.iW.Common.Library.Log;
+using Selnevel.elroVo.Browser.Common;
+using Selnevel.elroVo.Common.Data;
+using Selnevel.elroVo.Library.UI;
 
 /// <summary>
 /// This class implements the function of the preview.

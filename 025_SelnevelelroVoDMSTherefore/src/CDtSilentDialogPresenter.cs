@@ -1,4 +1,4 @@
-using iW.Common.Library;
+using Selnevel.iW.Common.Library;
 using Selnevel.elroVo.Library.UI;
 
 namespace Selnevel.elroVo.DMS.Therefore

@@ -2,7 +2,7 @@ using System;
 using System.Reflection;
 using Selnevel.Linux.Core.Exception;
 using Selnevel.Linux.Core.Library;
-using elroVo.CPCA.Common;
+using Selnevel.elroVo.CPCA.Common;
 
 namespace Selnevel.elroVo.JobManager.Trace {
 	/// <summary>

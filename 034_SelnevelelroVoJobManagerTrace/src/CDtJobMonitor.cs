@@ -7,7 +7,7 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Threading;
 using Selnevel.CPCA.Common.Trace;
-using elroVo.Common.Data;
+using Selnevel.elroVo.Common.Data;
 
 namespace Selnevel.elroVo.JobManager.Trace {
     /// <summary>ジョブモニタクラス。</summary>

@@ -15,7 +15,7 @@ using Selnevel.iW.Common.Exception.ExceptionLevel;
 using Selnevel.iW.Common.Exception.ExceptionType;
 
 using IwdAttributeId = Selnevel.elroVo.Binder.Convert.IwdConvert.CDtIwdInformation.DtIwdAttributeId;
-using elroVo.Binder.Conflict;
+using Selnevel.elroVo.Binder.Conflict;
 using Selnevel.elroVo.DocumentModel.Common;
 using Selnevel.elroVo.DocumentModel.PDFModel;
 

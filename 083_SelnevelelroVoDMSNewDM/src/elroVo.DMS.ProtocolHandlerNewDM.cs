@@ -27,7 +27,7 @@ using Selnevel.elroVo.DMS.Utility;
 using Selnevel.elroVo.DocumentModel.Common.Thumbnail;
 using System.Globalization;
 
-using iW.Common;
+using Selnevel.iW.Common;
 
 namespace Selnevel.elroVo.DMS.NewDM
 {

@@ -3,7 +3,7 @@ using Selnevel.elroVo.Binder.Common;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.Library.UI;
 using Selnevel.elroVo.Utility;
-using iW.Wrapper.FAXSDK.Managed;
+using Selnevel.iW.Wrapper.FAXSDK.Managed;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,12 +1,12 @@
-using iW.Common.Exception;
+using Selnevel.iW.Common.Exception;
 using iW.Library.UI.MessageBox.Util;
-using elroVo.Binder;
-using elroVo.CommonUI.Controls;
+using Selnevel.elroVo.Binder;
+using Selnevel.elroVo.CommonUI.Controls;
 using elroVo.CommonUI.Controls.UIAction;
 using elroVo.CommonUI.MVVMToolKit;
-using elroVo.DMS.LibraryManager;
+using Selnevel.elroVo.DMS.LibraryManager;
 using elroVo.DMS.LibraryManager.File;
-using elroVo.DMS.Utility;
+using Selnevel.elroVo.DMS.Utility;
 using elroVo.Library.UI.ExceptionMessageBox;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,4 +1,4 @@
-using elroVo.TaskTray.NewDocumentArrival.AutoExecutionFilesManager;
+using Selnevel.elroVo.TaskTray.NewDocumentArrival.AutoExecutionFilesManager;
 using System;
 using System.ComponentModel;
 using System.IO;

@@ -1,4 +1,4 @@
-using iW.Common.Library;
+using Selnevel.iW.Common.Library;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -5,7 +5,7 @@ using System.Windows;
 using System.Windows.Media;
 
 using Selnevel.elroVo.Binder.Prepress;
-using iW.Common.Library;
+using Selnevel.iW.Common.Library;
 using System.IO;
 using System.Windows.Media.Imaging;
 

@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Reflection;
-using iW.Common.Library.Log;
+using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.Command.Common;
 using Selnevel.elroVo.Browser.ListItemOperationDialog.Dialog;

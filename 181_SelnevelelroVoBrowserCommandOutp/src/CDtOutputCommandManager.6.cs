@@ -22,7 +22,7 @@ using Selnevel.elroVo.DocumentModel.Common;
 using Selnevel.elroVo.DocumentModel.Common.OutputSettings;
 using Selnevel.elroVo.DocumentModel.DesktopDocumentModel;
 using Selnevel.elroVo.ImageViewer;
-using elroVo.TaskTray.NewDocumentArrival.MonitorTargetManager;
+using Selnevel.elroVo.TaskTray.NewDocumentArrival.MonitorTargetManager;
 
 namespace Selnevel.elroVo.Browser.Command.Output
 {

@@ -12,7 +12,7 @@ using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.Resource;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.Library.UI;
-using elroVo.CommonUI.Controls;
+using Selnevel.elroVo.CommonUI.Controls;
 
 namespace Selnevel.elroVo.Browser.View
 {

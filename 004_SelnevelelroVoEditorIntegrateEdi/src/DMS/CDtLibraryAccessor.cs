@@ -13,7 +13,7 @@ using Selnevel.elroVo.Editor.Integrate.Editor.ViewModel;
 using Selnevel.elroVo.DocumentModel.Common.Thumbnail;
 using Selnevel.elroVo.CommonUI.MVVMToolKit;
 using System.Collections.Specialized;
-using elroVo.DocumentModel.DesktopDocumentModel;
+using Selnevel.elroVo.DocumentModel.DesktopDocumentModel;
 using System.Windows.Controls;
 
 namespace Selnevel.elroVo.Editor.Integrate.Editor.DMS

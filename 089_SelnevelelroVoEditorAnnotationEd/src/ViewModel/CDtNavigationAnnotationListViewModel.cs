@@ -23,7 +23,7 @@ using Selnevel.elroVo.Editor.Integrate.Editor.View;
 using Selnevel.elroVo.Editor.Integrate.Editor.ViewModel;
 using iW.Wrapper.CPDFL.Common.Exception;
 using Selnevel.elroVo.Editor.Annotation.FileControl;
-using iW.Common.Exception;
+using Selnevel.iW.Common.Exception;
 
 namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
 {

@@ -5,7 +5,7 @@ using Selnevel.elroVo.CommonUI.MVVMToolKit;
 using Selnevel.elroVo.Editor.Variable.VariableEditor.Common;
 using Selnevel.elroVo.Editor.Variable.VariableEditor.Controller;
 using System.Windows.Forms;
-using elroVo.Common.FontManager;
+using Selnevel.elroVo.Common.FontManager;
 using Selnevel.elroVo.Editor.Integrate.Editor.Common;
 using System;
 using static Selnevel.elroVo.Editor.Variable.VariableEditor.Common.CDtNotFoundFileController;

@@ -3,7 +3,7 @@ using System.Globalization;
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using System.Collections.ObjectModel;
-using iW.Common.Exception;
+using Selnevel.iW.Common.Exception;
 using Selnevel.elroVo.Common.SystemSettings.Common;
 using System.Linq;
 

@@ -1,4 +1,4 @@
-using elroVo.Library.UI;
+using Selnevel.elroVo.Library.UI;
 using Selnevel.elroVo.Binder.Common;
 using Selnevel.elroVo.DocumentModel.Common;
 using Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent;

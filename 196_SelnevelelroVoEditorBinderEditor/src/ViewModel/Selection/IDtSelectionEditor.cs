@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Windows.Input;
-using elroVo.Library.UI;
+using Selnevel.elroVo.Library.UI;
 using Selnevel.elroVo.DocumentModel.Common;
 
 namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Selection
