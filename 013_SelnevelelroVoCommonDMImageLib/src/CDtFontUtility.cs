@@ -405,7 +405,7 @@ namespace Selnevel.elroVo.Common.DMImageLib
                                 //Culture = IDictionary.Key (Win32, "ＭＳ　Ｐゴシック")
                                 //HashName FamilyNames IDictionary.Key (IDictionary.Keyをさらにこのプロパティでインデックス化する ("ja-JP"
                                 //Value  = IDictionary.Value
-                                var findItem = wpfFontList.Where( wpfFont => wpfFont.Win32FamilyNames.ContainsKey( culture ) && wpfFont.Win32FamilyNames[ culture ].Equals( culturedName ) );
+                                var findItem = wpfFontList.Where( item => item.Win32FamilyNames.ContainsKey( culture ) && item.Win32FamilyNames[ culture ].Equals( culturedName ) );
                                 // A hit under any culture means this typeface is another weight or
                                 // style of a listed family. It joins that entry and the rest of
                                 // its cultures are not examined.

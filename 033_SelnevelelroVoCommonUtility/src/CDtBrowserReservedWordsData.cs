@@ -2,9 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Xml;
 using Selnevel.iW.Common.Library.Log;
-using Selnevel.iW.Common.Library.Tool;
+using Selnevel.elroVo.Common.Utility;
 using Selnevel.iW.Common.Exception;
-using Selnevel.iW.Common.Library.Resource;
+using Selnevel.iW.Common.Library.Log;
 using System.Reflection;
 using System.Windows;
 

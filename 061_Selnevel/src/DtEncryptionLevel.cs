@@ -9,7 +9,11 @@ namespace Selnevel {
           EncryptionLevelNone = 0,
           EncryptionLevel3DES = 1,
           EncryptionLevelAES128 = 2,
-          EncryptionLevelAES256 = 3
+          EncryptionLevelAES256 = 3,
+          /// <summary>
+          /// RC4, 40-bit key: the level new binder password settings start with.
+          /// </summary>
+          RC40BitEncryption = 4
         }
       }
     }

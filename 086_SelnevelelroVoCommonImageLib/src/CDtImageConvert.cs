@@ -1382,7 +1382,7 @@ namespace Selnevel.elroVo.Common.ImageLib
                 if (viewer != null)
                 {
                     // GetFrame takes a 1-based page number, so page 0 here is requested as 1.
-                    bmpSource = viewer.GetFrame(pageNo + 1);
+                    bmpSource = viewer.GetFrame(pageNo + 1, 0);
                 }
                 else
                 {

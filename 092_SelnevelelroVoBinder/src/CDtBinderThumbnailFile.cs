@@ -29,9 +29,9 @@ namespace Selnevel.elroVo.Binder
         /// </summary>
         private static readonly DtThumbnailSize[] THUMBNAIL_SIZES = new DtThumbnailSize[]
         {
-            DtThumbnailSize.SMALL,		// small
-			DtThumbnailSize.MIDDLE,		// middle
-			DtThumbnailSize.LARGE		// large
+            DtThumbnailSize.Size48,		// small
+			DtThumbnailSize.Size96,		// middle
+			DtThumbnailSize.Size256		// large
 		};
 
         /// <summary>

@@ -430,7 +430,7 @@ namespace Selnevel.elroVo.Binder
 							tempFolder = CDtTemporaryFolderCreater.Create(m_instanceTemporaryFolder, string.Empty);
 
 							//  通信文ファイルをOpen
-							binder.Open(i_filePath, DtOpenMode.OPEN);
+							binder.Open(i_filePath, Selnevel.elroVo.Common.BinderTK.DtOpenMode.ReadOnly);
 							opened = true;
 
 							// 可変設定ファイルの一時格納ファイルパス

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Security;
 using System.Security.Permissions;
 using Microsoft.Win32;
-using Selnevel.iW.Common.Library.iWLog;
+using Selnevel.iW.Common.Library.Log;
 using Selnevel.iW.Common.Exception;
 
 

@@ -5,7 +5,7 @@ using System.Reflection;
 using System.Security;
 using System.Security.Permissions;
 using Microsoft.Win32;
-using Selnevel.iW.Common.Library.iWLog;
+using Selnevel.iW.Common.Library.Log;
 using Selnevel.iW.Common.Exception;
 
 namespace Selnevel.elroVo.OfficeToolbar

@@ -1015,7 +1015,7 @@ namespace Selnevel.elroVo.Common.SettingImportExportLib
                 // exportSetting.xmlを、設定ファイル読み込み用作業フォルダにコピーする
                 using (CDtBinder binder = new CDtBinder())
                 {
-                    binder.Open(i_exportedFilePath, DtOpenMode.Readonly);
+                    binder.Open(i_exportedFilePath, DtOpenMode.ReadOnly);
                     binder.GetFile(@"exportSetting.xml", exportSettingPath);
                 }
                 // 対象のファイルから読み込んだexportSetting.xmlを読み込む
@@ -1086,7 +1086,7 @@ namespace Selnevel.elroVo.Common.SettingImportExportLib
 
                 using (CDtBinder binder = new CDtBinder())
                 {
-                    binder.Open(i_exportedFilePath, DtOpenMode.Readonly);
+                    binder.Open(i_exportedFilePath, DtOpenMode.ReadOnly);
                     CDtStoredFileArray fileArray = binder.GetStoredFileArray();
                     for (int i = 0; i < fileArray.Length; i++)
                     {

@@ -600,5 +600,10 @@ namespace Selnevel.elroVo.Common.Data
         /// リスト。
         /// </summary>
         List,
+
+        /// <summary>
+        /// 一行の文字列。
+        /// </summary>
+        String,
     }
 }

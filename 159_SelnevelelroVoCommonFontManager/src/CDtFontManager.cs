@@ -164,6 +164,14 @@ namespace Selnevel.elroVo.Common.FontManager
                         }
                         break;
 
+                    case DtFontNameCultureTypes.CurrentUICulture:
+                        retCulture = CultureInfo.CurrentUICulture;
+                        break;
+
+                    case DtFontNameCultureTypes.InstalledWin32:
+                        retCulture = CultureInfo.InstalledUICulture;
+                        break;
+
                     case DtFontNameCultureTypes.InvariantCulture:
                     default:
                         break;
@@ -1053,7 +1061,7 @@ namespace Selnevel.elroVo.Common.FontManager
                 else { }
 
                 //全フォント
-                var allFonts = from fontData in FontMatchingList.Values
+                IEnumerable<CDtFontMatchingData> allFonts = from fontData in FontMatchingList.Values
                                orderby fontData 
                                select fontData;
 

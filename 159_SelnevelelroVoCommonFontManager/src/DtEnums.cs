@@ -87,5 +87,13 @@ namespace Selnevel.elroVo.Common.FontManager
         /// 製品IDに対応した（言語で）一致する<c>CultureInfo</c>と<c>CultureInvariant</c>なファミリ名の両方。
         /// </summary>
         MatchingCulture = 1,
+        /// <summary>
+        /// 現在のUIカルチャ（<see cref="System.Globalization.CultureInfo.CurrentUICulture"/>）。
+        /// </summary>
+        CurrentUICulture = 2,
+        /// <summary>
+        /// OSにインストールされたUIカルチャ（<see cref="System.Globalization.CultureInfo.InstalledUICulture"/>）。
+        /// </summary>
+        InstalledWin32 = 3,
     }
 }

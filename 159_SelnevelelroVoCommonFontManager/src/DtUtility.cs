@@ -201,7 +201,7 @@ namespace Selnevel.elroVo.Common.FontManager
 
         public override string ToString()
         {
-            FormattableString message = $"Base:{base.ToString()} {nameof(NormalWeights)}:{NormalWeights} " +
+            string message = $"Base:{base.ToString()} {nameof(NormalWeights)}:{NormalWeights} " +
                 $" {nameof(ItalicWeights)}:{ItalicWeights} {nameof(ObliqueWeights)}:{ObliqueWeights}";
             return message.ToString(System.Globalization.CultureInfo.CurrentCulture);
         }
@@ -239,7 +239,7 @@ namespace Selnevel.elroVo.Common.FontManager
 
         public override string ToString()
         {
-            FormattableString message = $"Base:{base.ToString()} {nameof(BoldSelectable)}:{BoldSelectable} " +
+            string message = $"Base:{base.ToString()} {nameof(BoldSelectable)}:{BoldSelectable} " +
                 $"{nameof(ItalicSelectable)}:{ItalicSelectable}";
 
             return message.ToString(System.Globalization.CultureInfo.CurrentCulture);

@@ -9,7 +9,7 @@ using System.Xml;
 using Selnevel.iW.Common.Library.Data;
 using Selnevel.iW.Common.Library.IO;
 using Selnevel.iW.Common.Library.Log;
-using Selnevel.elroVo.Common.Exception;
+using Selnevel.iW.Common.Exception;
 using Selnevel.elroVo.Configuration.SystemSettingsCommon;
 
 namespace Selnevel.elroVo.Configuration.SystemSettingsCommon

@@ -1,4 +1,5 @@
 using Selnevel.elroVo.Common.Configuration.Import;
+using Selnevel.elroVo.Common.Configuration.Upgrade;
 using Selnevel.elroVo.Common.SettingImportExportLib;
 using Selnevel.elroVo.Common.SettingImportExportLib.Common;
 using System;

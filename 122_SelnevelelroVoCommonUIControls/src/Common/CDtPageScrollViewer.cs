@@ -18,7 +18,7 @@ namespace Selnevel.elroVo.CommonUI.Controls.Common
         {
             // FindResource throws if the style key is missing. ApplyTemplate runs right away so
             // that the page buttons are found during construction rather than only after layout.
-            this.Style = this.FindResource("ScrollViewerStyle_page") as Style;
+            this.Style = this.FindResource("ScrollViewerStyle_page") as System.Windows.Style;
             this.ApplyTemplate();
         }
         #endregion

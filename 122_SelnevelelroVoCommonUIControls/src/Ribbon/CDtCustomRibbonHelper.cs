@@ -218,7 +218,7 @@ namespace Selnevel.elroVo.CommonUI.Controls.Ribbon
 
             // FindResource throws if this style key is not found, unlike the TryFindResource
             // checks above.
-            retVal.Style = i_ribbonTab.FindResource("RF_CustomRibbonDynamicSplitButton") as Style;
+            retVal.Style = i_ribbonTab.FindResource("RF_CustomRibbonDynamicSplitButton") as System.Windows.Style;
 
             // These bindings carry no source, so they resolve against the DataContext, which is
             // set to the VM at the end. Color, DisplayName and the rest are property paths on the

@@ -16,7 +16,7 @@ using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.CommonUI.Controls.Common;
 using Selnevel.elroVo.CommonUI.Controls.Ribbon.Dialog;
 using Selnevel.elroVo.CommonUI.ToolBarDialog;
-using elroVo.CommonUI.MVVMToolKit.Utility;
+using Selnevel.elroVo.CommonUI.MVVMToolKit.Utility;
 using Selnevel.elroVo.Library.UI;
 
 namespace Selnevel.elroVo.CommonUI.Controls.Ribbon

@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Windows;
 using System.Windows.Media;
 using System.Windows.Markup;
+using Selnevel.elroVo.CommonUI.ToolBarDialog;
 
 namespace Selnevel.elroVo.CommonUI.Controls.Ribbon
 {

@@ -265,7 +265,7 @@ namespace Selnevel.elroVo.CommonUI.Controls.Ribbon
                     // The error is logged and shown to the user, then rethrown as
                     // CDtRibbonCustomizeException.
                     CDtDefines.Logger.LogErrorException(ex);
-                    ShowMessageBox(null, "MG_COM_0001", MessageType.Critical, MessageKind.Ok, MessageCaptionID);
+                    ShowMessageBox(null, "MG_COM_0001", 3, 1, MessageCaptionID);
                     throw new CDtRibbonCustomizeException(ex.Message, ex, UserRibbonSettingsPath, "CUC", 2);
                 }
             }

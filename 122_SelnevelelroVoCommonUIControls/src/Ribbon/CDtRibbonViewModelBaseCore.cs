@@ -19,6 +19,7 @@ namespace Selnevel.elroVo.CommonUI.Controls.Ribbon
     using Selnevel.elroVo.CommonUI.MVVMToolKit.Command;
     using Selnevel.elroVo.CommonUI.ToolBarDialog;
     using Selnevel.elroVo.Library.UI;
+    using CDtDefines = Selnevel.elroVo.CommonUI.Controls.CDtDefines;
 
     /// <summary>
     ///     CDtRibbonViewModel
@@ -1724,7 +1725,13 @@ namespace Selnevel.elroVo.CommonUI.Controls.Ribbon
             ///      <para>[Update all] Update all tabs.</para>
             ///      <para>[全てのタブを更新] 全てのタブを更新する.</para>
             /// </summary>
-            AllRibbonTab = 2
+            AllRibbonTab = 2,
+
+            /// <summary>
+            ///      <para>[Update none] Update no tab contents; only the order, selection and visibility are applied.</para>
+            ///      <para>[更新なし] タブの内容は更新せず、順序・選択・表示状態だけを反映する.</para>
+            /// </summary>
+            None = 3
         }
 
         /// <summary>

@@ -17,6 +17,7 @@ namespace Selnevel.elroVo.CommonUI.Controls.Ribbon
   using Selnevel.elroVo.CommonUI.Controls.Common;
   using Selnevel.elroVo.CommonUI.Controls.Ribbon.Dialog;
   using Selnevel.elroVo.CommonUI.ToolBarDialog;
+  using CDtDefines = Selnevel.elroVo.CommonUI.Controls.CDtDefines;
   using elroVo.DocumentModel.Common;
 
   /// <summary>

@@ -8,7 +8,7 @@ using Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.Model;
 using Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.View;
 using System.Windows.Controls;
 using System.Windows;
-using Selnevel.elroVo.Common.SystemSettings.Format;
+using Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings;
 using Selnevel.iW.Common.Library.Log;
 
 namespace Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings

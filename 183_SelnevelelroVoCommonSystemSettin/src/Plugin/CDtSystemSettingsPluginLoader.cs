@@ -58,6 +58,8 @@ namespace Selnevel.elroVo.Common.SystemSettings.Plugin
                 // The relative path is resolved against the application base directory; only
                 // assemblies whose file names match the pattern are examined.
                 s_Catalog.Catalogs.Add(new DirectoryCatalog(@".\", "*SystemSetting*dll"));
+                // The plug-ins built into the core library itself (General, Annotation, Browser, ...).
+                s_Catalog.Catalogs.Add(new AssemblyCatalog(typeof(CDtSystemSettingsPluginLoader).Assembly));
             }
             s_Container = new CompositionContainer(s_Catalog);
             CDtImportPlugin myPluginManager = new CDtImportPlugin();

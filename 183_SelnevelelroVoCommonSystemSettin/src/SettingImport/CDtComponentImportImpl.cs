@@ -49,7 +49,7 @@ namespace Selnevel.elroVo.Common.SystemSettings.SettingImport
       CDtDefines.Logger.LogFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "Argument1 = {0} : Argument2 = {1}", i_settingID, i_workFolderPath);
       var result = new CDtImportResult();
       // Starts as Error. Only an import that succeeds for every selected plugin sets Success.
-      result.Result = DtImportResultKinds.Error;
+      result.Result = DtImportResultKinds.NG;
 
       //□□□ パラメータチェック
       if (string.IsNullOrEmpty(i_settingID) || string.IsNullOrEmpty(i_workFolderPath))
@@ -155,7 +155,7 @@ namespace Selnevel.elroVo.Common.SystemSettings.SettingImport
             if (importResult)
             {
               //□□□ 取込成功時は、結果を成功に設定する
-              result.Result = DtImportResultKinds.Success;
+              result.Result = DtImportResultKinds.OK;
             }
             else
             {

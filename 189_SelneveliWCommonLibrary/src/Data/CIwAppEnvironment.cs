@@ -2077,7 +2077,7 @@ namespace Selnevel.iW.Common.Library.Data
                 pathBuilder.Append(Path.DirectorySeparatorChar);
                 // LocaleType.Neutral is appended by its enum name, so root "R\2.1" and component
                 // "Viewer" give "R\2.1\Viewer\Neutral".
-                pathBuilder.Append(LocaleType.Neutral);
+                pathBuilder.Append(nameof(LocaleType.Neutral));
 
                 szPath = pathBuilder.ToString();
             }
@@ -2586,7 +2586,7 @@ namespace Selnevel.iW.Common.Library.Data
 
                 throw new UnauthorizedAccessException("SecurityException", ex);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // The DirectoryNotFoundException, UnauthorizedAccessException and IOException
                 // thrown by the inner catch also arrive here. They are logged and rethrown

@@ -112,7 +112,7 @@ namespace Selnevel.iW.Common.Library.IO
 									MapFlag.UpperCase);
 				dist = MapString(src2, mapFlags, LOCALE_NAME_SYSTEM_DEFAULT);
 			}
-			catch (Exception err)
+			catch (System.Exception err)
 			{
 				s_logger.LogErrorException(err);
 			}
@@ -141,7 +141,7 @@ namespace Selnevel.iW.Common.Library.IO
 												i_mapFlag,
 												LOCALE_NAME_SYSTEM_DEFAULT);
 			}
-			catch (Exception err)
+			catch (System.Exception err)
 			{
 				s_logger.LogErrorException(err);
 			}
@@ -188,7 +188,7 @@ namespace Selnevel.iW.Common.Library.IO
 
 				}
 			}
-			catch (Exception err)
+			catch (System.Exception err)
 			{
 				s_logger.LogErrorException(err);
 			}

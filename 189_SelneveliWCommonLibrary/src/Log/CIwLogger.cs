@@ -2,6 +2,7 @@ namespace Selnevel.iW.Common.Library.Log
 {
     using System;
     using System.Diagnostics;
+    using System.Reflection;
     using System.Runtime.CompilerServices;
     using System.Text;
     using Selnevel.iW.Common.Library.Control;
@@ -93,6 +94,131 @@ namespace Selnevel.iW.Common.Library.Log
         /// </summary>
         private const uint INI_RELOAD_TRUE = 1;
         private const uint INI_RELOAD_FALSE = 0;
+
+        /// <summary>
+        /// コメントログ(LogComment)のレベル。ビットの意味はCIwLogLevelと同じです。
+        /// </summary>
+        public static class LogLevel
+        {
+            /// <summary>
+            /// 通常のコメント
+            /// </summary>
+            public const uint LOG_STANDARD = 0x0002;
+
+            /// <summary>
+            /// 注意を要するコメント
+            /// </summary>
+            public const uint LEVEL_CAUTION = 0x0001;
+
+            /// <summary>
+            /// デバッグ用のコメント
+            /// </summary>
+            public const uint Debug = 0x0008;
+        }
+
+        #region 呼出し元が使うコメントレベルの別名
+        // いずれもLogCommentのレベル(ビット 1:重要、2:通常、4:詳細、8:デバッグ)です。
+
+        /// <summary>詳細度によるコメントレベル</summary>
+        public static class DetailLevel
+        {
+            /// <summary>詳細</summary>
+            public const uint Low = 0x0004;
+        }
+
+        /// <summary>種類によるコメントレベル</summary>
+        public static class LogType
+        {
+            /// <summary>情報</summary>
+            public const uint Infomation = 0x0002;
+            /// <summary>デバッグ</summary>
+            public const uint Debug = 0x0008;
+        }
+
+        /// <summary>重要度によるコメントレベル</summary>
+        public static class ELogLevel
+        {
+            /// <summary>重要</summary>
+            public const uint LOG_IMPORTANT = 0x0001;
+            /// <summary>警告</summary>
+            public const uint LOG_WARNING = 0x0001;
+            /// <summary>デバッグ</summary>
+            public const uint Debug = 0x0008;
+        }
+
+        /// <summary>重要度によるコメントレベル</summary>
+        public static class CIwLogLevel
+        {
+            /// <summary>エラー</summary>
+            public const uint LOG_LV_ERROR = 0x0001;
+            /// <summary>デバッグ</summary>
+            public const uint LOG_LV_DEBUG = 0x0008;
+        }
+
+        /// <summary>重要度によるコメントレベル</summary>
+        public static class LEVEL
+        {
+            /// <summary>デバッグ</summary>
+            public const uint CIW_LOG_DEBUG = 0x0008;
+        }
+
+        /// <summary>番号によるコメントレベル</summary>
+        public static class Level
+        {
+            /// <summary>レベル4(詳細)</summary>
+            public const uint Lv4 = 0x0004;
+        }
+
+        /// <summary>分類によるコメントレベル</summary>
+        public static class LogCategory
+        {
+            /// <summary>警告</summary>
+            public const uint WARNING = 0x0001;
+        }
+
+        /// <summary>分類によるコメントレベル</summary>
+        public static class LSID_Category
+        {
+            /// <summary>入力ユーティリティ(通常)</summary>
+            public const uint InputUtility = 0x0002;
+        }
+
+        /// <summary>コンポーネントによるコメントレベル</summary>
+        public static class ComponentCode
+        {
+            /// <summary>ブラウザのコマンド(通常)</summary>
+            public const uint BRW_COMMAND = 0x0002;
+        }
+
+        /// <summary>フラグによるコメントレベル</summary>
+        public static class LogLevelFlags
+        {
+            /// <summary>メッセージ(通常)</summary>
+            public const uint LOG_LEVEL_MESSAGE = 0x0002;
+        }
+        #endregion
+
+        #region メソッド名の組み立て
+        /// <summary>
+        /// クラス名とメソッド名の区切り
+        /// </summary>
+        public const string WORD_DOT = ".";
+
+        /// <summary>
+        /// クラス名とメソッド名の区切り
+        /// </summary>
+        public const string CIW_DOT = ".";
+
+        /// <summary>
+        /// クラス名とメソッド名の区切り
+        /// </summary>
+        public const string CONST_CLASSMETH_SEPERATER = ".";
+
+        /// <summary>
+        /// コンストラクタのメソッド名
+        /// </summary>
+        public const string ConstructorName = ".ctor";
+        #endregion
         #endregion
         #region プロパティ
 
@@ -316,7 +442,7 @@ namespace Selnevel.iW.Common.Library.Log
         /// <param name="i_methodName">メソッドの名前。System.Runtime.CompilerServices.CallerMemberNameメソッドから取得する</param>
         /// <param name="i_format">出力文字列のフォーマット</param>
         /// <param name="i_args">可変パラメータ</param>
-        public void LogFunctionStart(string i_methodName, string i_format, params object[] i_args)
+        public void LogFunctionStart(string i_methodName, string i_format = null, params object[] i_args)
         {
             try
             {
@@ -341,7 +467,7 @@ namespace Selnevel.iW.Common.Library.Log
         /// <param name="i_methodName">メソッドの名前。System.Runtime.CompilerServices.CallerMemberNameメソッドから取得する</param>
         /// <param name="i_format">出力文字列のフォーマット</param>
         /// <param name="i_args">可変パラメータ</param>
-        public void LogFunctionEnd(string i_methodName, string i_format, params object[] i_args)
+        public void LogFunctionEnd(string i_methodName, string i_format = null, params object[] i_args)
         {
             try
             {
@@ -442,7 +568,7 @@ namespace Selnevel.iW.Common.Library.Log
         /// <param name="i_methodName">メソッドの名前。System.Runtime.CompilerServices.CallerMemberNameメソッドから取得する</param>
         /// <param name="i_format">出力文字列のフォーマット</param> 
         /// <param name="i_args">可変パラメータ</param> 
-        public void LogLocalFunctionStart(string i_methodName, string i_format, params object[] i_args)
+        public void LogLocalFunctionStart(string i_methodName, string i_format = null, params object[] i_args)
         {
             try
             {
@@ -465,7 +591,7 @@ namespace Selnevel.iW.Common.Library.Log
         /// <param name="i_methodName">メソッドの名前。System.Runtime.CompilerServices.CallerMemberNameメソッドから取得する</param>
         /// <param name="i_format">出力文字列のフォーマット</param> 
         /// <param name="i_args">可変パラメータ</param> 
-        public void LogLocalFunctionEnd(string i_methodName, string i_format, params object[] i_args)
+        public void LogLocalFunctionEnd(string i_methodName, string i_format = null, params object[] i_args)
         {
             try
             {
@@ -536,7 +662,7 @@ namespace Selnevel.iW.Common.Library.Log
         /// <remarks>
         /// 第3引数以降の可変パラメータ文字列はハッシュコードに変換する
         /// </remarks>
-        public void LogCommand(string i_commandID, string i_format, params object[] i_args)
+        public void LogCommand(string i_commandID, string i_format = null, params object[] i_args)
         {
             // By default, reference-type arguments are written as hashes, not their text.
             this.LogCommand(true, i_commandID, i_format, i_args);
@@ -636,6 +762,28 @@ namespace Selnevel.iW.Common.Library.Log
         public bool IsLogCommentFlg(uint i_commentLevel)
         {
             return IsLogCommentFlg(m_outPutLevel, i_commentLevel);
+        }
+
+        /// <summary>
+        /// 呼出し元のクラス名を取得する
+        /// </summary>
+        /// <returns>呼出し元メソッドを宣言しているクラスの名前</returns>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static string GetCurrentClassName()
+        {
+            // Frame 1 is the caller of this method.
+            return new StackFrame(1, false).GetMethod().DeclaringType.Name;
+        }
+
+        /// <summary>
+        /// 呼出し元の「クラス名.メソッド名」を取得する
+        /// </summary>
+        /// <returns>呼出し元の「クラス名.メソッド名」</returns>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static string GetMethodFullName()
+        {
+            MethodBase method = new StackFrame(1, false).GetMethod();
+            return method.DeclaringType.Name + CIW_DOT + method.Name;
         }
 
         /// <summary>

@@ -8,6 +8,7 @@ namespace Selnevel.elroVo.Common.Configuration.Import
     using System.Threading;
     using Selnevel.iW.Common.Library.Data;
     using Selnevel.iW.Common.Library.Log;
+    using Selnevel.elroVo.Common.Configuration.Upgrade;
     using Selnevel.elroVo.Library.UI;
 
     /// <summary>
@@ -418,7 +419,7 @@ namespace Selnevel.elroVo.Common.Configuration.Import
                 s_logger.LogLocalFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
 
                 // LITE_EDITION - no need for lite edition
-                if (CIwAppEnvironment.GetEdition() == ApplicationEditionType.Lite)
+                if (CIwAppEnvironment.GetEdition() == EditionType.Lite)
                 {
                     s_logger.LogComment(0x02, "lite edition -> isNeedImport = false.");
                     return false;

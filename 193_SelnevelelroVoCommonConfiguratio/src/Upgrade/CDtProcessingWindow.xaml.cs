@@ -72,6 +72,31 @@ namespace Selnevel.elroVo.Common.Configuration.Upgrade
             this.Close();
         }
 
+        /// <summary>
+        /// 処理内容の説明（ウィンドウ本文に表示する）。設定インポートで使用。
+        /// </summary>
+        public string Description
+        {
+            get { return this.Content as string; }
+            set { this.Content = value; }
+        }
+
+        /// <summary>
+        /// 処理中ダイアログを表示する。CloseProcessingDialogで閉じるまで戻らない。
+        /// </summary>
+        public void ShowProcessingDialog()
+        {
+            this.ShowUpgradeDialog();
+        }
+
+        /// <summary>
+        /// 処理中ダイアログを閉じる
+        /// </summary>
+        public void CloseProcessingDialog()
+        {
+            this.CloseUpgradeDialog();
+        }
+
         private void windowClosingEventHandler(object sender, CancelEventArgs e)
         {
             // While the flag is true, every close, including the title bar button and Alt+F4, is

@@ -14,6 +14,7 @@ using Selnevel.elroVo.CommonUI.Controls.Common;
 using Selnevel.elroVo.CommonUI.MVVMToolKit;
 using Selnevel.elroVo.CommonUI.MVVMToolKit.Command;
 using Selnevel.elroVo.CommonUI.SettingImportExport;
+using Selnevel.elroVo.CommonUI.ToolBarDialog;
 using Selnevel.elroVo.Library.UI;
 
 namespace Selnevel.elroVo.CommonUI.Controls.Ribbon.Dialog

@@ -555,7 +555,7 @@ namespace Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.Common
 				   MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, null);
 
 				//同期で保存する(v3では非同期がなかったので影響なしの判断)
-				s_systemCommonSettings.Save(CDtSystemConfiguration.DtSaveType.WriteSynchronization);
+				s_systemCommonSettings.Save(CDtSystemConfiguration.DtSaveType.ForceSave);
 			}
 			finally
 			{

@@ -5,7 +5,7 @@ namespace Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.Common
     using Selnevel.iW.Common.Library;
     using Selnevel.iW.Common.Library.Data;
     using Selnevel.iW.Common.Library.IO;
-    using Selnevel.iW.Common.Library.UI;
+    using Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.Common;
     using Selnevel.elroVo.Common.PaperUtility;
     using Selnevel.elroVo.Common.SystemSettings.Common;
     using Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.ViewModel;

@@ -13,7 +13,7 @@ namespace Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.Common
     using Selnevel.iW.Common.Library.Data;
     using Selnevel.iW.Common.Library.IO;
     using Selnevel.iW.Common.Library.Log;
-    using Selnevel.elroVo.Common.Configuration.UI;
+    using Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.Common;
     using Selnevel.elroVo.Common.SystemSettings.Common;
 
     /// <summary>

@@ -3,8 +3,8 @@ using System.Collections;
 using Selnevel.iW.Common.Library;
 using Selnevel.iW.Common.Library.Data;
 using Selnevel.iW.Common.Library.IO;
-using Selnevel.iW.Common.Library.UI;
-using Selnevel.elroVo.Common.Configuration.UI;
+using Selnevel.iW.Common.Library.Data;
+using Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.Common;
 using Selnevel.elroVo.Common.SystemSettings.Common;
 using Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.ViewModel;
 

@@ -13,6 +13,7 @@ using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Common.PaperUtility;
 using Selnevel.elroVo.Common.Configuration;
 using Selnevel.elroVo.Common.SystemSettings.Common;
+using CDtDefines = Selnevel.elroVo.Common.SystemSettings.Common.CDtDefines;
 
 namespace Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.Common
 {
@@ -204,7 +205,7 @@ namespace Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.Common
                     CustomPaperSetting = resultMode;
                     //Set the flag to set the take over.
                     TransferCustomPaperSetting = true;
-                    s_systemCommonSettings.Save();
+                    s_systemCommonSettings.Save(CDtSystemConfiguration.DtSaveType.ForceSave);
                     CDtDeviceSettingsUpgradeInfomation.CompletedTransfer();
                 }
                 else {
@@ -423,7 +424,7 @@ namespace Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.Common
             try {
                 CDtDefines.Logger.LogFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
                 //設定をローカルＰＣ上のファイルに保存します。
-                s_systemCommonSettings.Save();
+                s_systemCommonSettings.Save(CDtSystemConfiguration.DtSaveType.ForceSave);
                 //アップデートクリア
                 CDtDeviceSettingsUpgradeInfomation.CompletedTransfer();
             }

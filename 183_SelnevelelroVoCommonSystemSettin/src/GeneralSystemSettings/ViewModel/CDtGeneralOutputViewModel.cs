@@ -4,6 +4,7 @@ using System.Text;
 
 using Selnevel.elroVo.Common.PaperUtility;
 using Selnevel.elroVo.Common.SystemSettings.Common;
+using CDtDefines = Selnevel.elroVo.Common.SystemSettings.Common.CDtDefines;
 using Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.Model;
 
 

@@ -488,7 +488,7 @@ namespace Selnevel.elroVo.Common.SystemSettings.SystemSettings.ViewModel
                                 (isAll) ? "SystemSettings" : "SystemSettingsPart", i_window);
 
                             if ((result != null) &&
-                                (result.Result == DtExportResultKinds.Success))
+                                (result.Result == DtExportResultKinds.OK))
                             {
                                 // Every plugin is force-saved, not only the exported ones. The
                                 // first failure ends the export with false, and no archive is
@@ -537,7 +537,7 @@ namespace Selnevel.elroVo.Common.SystemSettings.SystemSettings.ViewModel
                             }
 
                             if ((result != null) &&
-                                (result.Result == DtExportResultKinds.Success))
+                                (result.Result == DtExportResultKinds.OK))
                             {
                                 isExported = true;
                                 CDtDefines.Logger.LogComment(2u, "export success.");

@@ -1,0 +1,27 @@
+using System;
+
+// ReSharper disable once CheckNamespace
+namespace Selnevel.elroVo.DocumentModel.Common
+{
+    /// <summary>
+    /// 出力範囲の指定方法。対応する指定方法の組み合わせを表せるようにフラグとして定義します。
+    /// </summary>
+    [Flags]
+    public enum DtOutputRangeMode
+    {
+        /// <summary>指定なし</summary>
+        None = 0,
+
+        /// <summary>すべて</summary>
+        DtAll = 1,
+
+        /// <summary>範囲指定（ページ範囲の式）</summary>
+        DtRange = 2,
+
+        /// <summary>しおり（インデックス）による指定</summary>
+        DtIndex = 4,
+
+        /// <summary>検索条件に合う範囲</summary>
+        DtSearch = 8,
+    }
+}

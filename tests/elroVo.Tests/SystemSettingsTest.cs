@@ -1,0 +1,82 @@
+using System;
+using System.IO;
+using Selnevel.elroVo.Configuration.SystemSettingsCommon;
+using Xunit;
+
+namespace Selnevel.elroVo.Tests
+{
+    /// <summary>
+    /// System settings (160, 183): the per-user SystemConfiguration.xml that the settings pages read
+    /// and that OK in the system settings dialog saves.
+    /// </summary>
+    public class SystemSettingsTest : IDisposable
+    {
+        private readonly string m_path = CDtSystemConfiguration.SystemConfigurationFilePath;
+        private readonly string m_before;
+        private readonly string m_backup;
+        private readonly bool m_hadBackup;
+
+        public SystemSettingsTest()
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(m_path));
+            m_before = File.Exists(m_path) ? File.ReadAllText(m_path) : null;
+            m_backup = Path.Combine(Path.GetDirectoryName(m_path), "SystemConfiguration_bak.xml");
+            m_hadBackup = File.Exists(m_backup);
+            File.WriteAllText(m_path,
+                "<configuration><isExtension value=\"true\" /><AlwaysShowPrintDialog value=\"false\" /></configuration>");
+        }
+
+        public void Dispose()
+        {
+            if (m_before == null)
+            {
+                File.Delete(m_path);
+            }
+            else
+            {
+                File.WriteAllText(m_path, m_before);
+            }
+            if (!m_hadBackup)
+            {
+                File.Delete(m_backup);
+            }
+        }
+
+        [Fact]
+        public void TwoSettingsPagesSavingInTurnBothKeepTheirChange()
+        {
+            // The general pages each hold a configuration opened when the dialog came up.
+            var output = new CDtSystemConfiguration();
+            output.Open(false);
+            var basic = new CDtSystemConfiguration();
+            basic.Open(false);
+
+            output.SetValue("AlwaysShowPrintDialog", true);
+            output.Save(CDtSystemConfiguration.DtSaveType.ForceSave);
+            basic.SetValue("isExtension", false);
+            basic.Save(CDtSystemConfiguration.DtSaveType.ForceSave);
+
+            var read = new CDtSystemConfiguration();
+            read.Open(false);
+            bool alwaysShowPrintDialog = false;
+            read.GetValue("AlwaysShowPrintDialog", ref alwaysShowPrintDialog);
+            bool isExtension = true;
+            read.GetValue("isExtension", ref isExtension);
+            Assert.True(alwaysShowPrintDialog);
+            Assert.False(isExtension);
+            Assert.Contains("<AlwaysShowPrintDialog value=\"true\" />", File.ReadAllText(m_path));
+        }
+
+        [Fact]
+        public void ASettingTheFileDoesNotHoldIsValueNotFound()
+        {
+            var configuration = new CDtSystemConfiguration();
+            configuration.Open(false);
+            bool printingAsImage = false;
+
+            var e = Assert.Throws<CDtSystemConfigurationException>(() => configuration.GetValue("PrintingAsImage", ref printingAsImage));
+
+            Assert.Equal(CDtSystemConfigurationException.DtKeyErrorCode.ValueNotFound, e.ErrorCode);
+        }
+    }
+}
