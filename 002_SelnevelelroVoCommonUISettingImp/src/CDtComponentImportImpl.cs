@@ -52,7 +52,7 @@ namespace Selnevel.elroVo.CommonUI.SettingImport
         public CDtImportResult ImportUserData(string i_settingID, string i_workFolderPath, Window i_ownerWindow)
         {
             CDtImportResult result = new CDtImportResult();
-            result.Result = DtImportResultKinds.YES;
+            result.Result = DtImportResultKinds.OK;
 
             try
             {
@@ -76,7 +76,7 @@ namespace Selnevel.elroVo.CommonUI.SettingImport
                 // User setting path
                 string i_userSettingPath = string.Empty;
                 string userNeutralAppDataPath = CDtBrowserApplicationPathManager.LocalUserNeutralAppDataPath + "Ribbon";
-                string userIntegrateEditorAppDataPath = CIwAppEnvironment.GetLocalAppDataPath("IntegrateEditor", LocaleType.Language);
+                string userIntegrateEditorAppDataPath = CIwAppEnvironment.GetLocalAppDataPath("IntegrateEditor", LocaleType.Current);
 
                 // The comparison is case-sensitive. A null setting ID throws here and is reported
                 // as BSC01001.
@@ -90,7 +90,7 @@ namespace Selnevel.elroVo.CommonUI.SettingImport
                 else if (this.m_settingID.Equals("EditorRibbon"))
                 {
                     i_defaultSettingPath = System.IO.Path.Combine(
-                        CIwAppEnvironment.GetCommonAppDataPath("IntegrateEditor", LocaleType.Language),
+                        CIwAppEnvironment.GetCommonAppDataPath("IntegrateEditor", LocaleType.Current),
                         "DefaultCustomizeTabList.xml");
                     i_userSettingPath = System.IO.Path.Combine(userIntegrateEditorAppDataPath, "CustomizeTabList.xml");
 
@@ -106,7 +106,7 @@ namespace Selnevel.elroVo.CommonUI.SettingImport
                 else if (this.m_settingID.Equals("EditorQAT"))
                 {
                     i_defaultSettingPath = System.IO.Path.Combine(
-                        CIwAppEnvironment.GetCommonAppDataPath("IntegrateEditor", LocaleType.Language),
+                        CIwAppEnvironment.GetCommonAppDataPath("IntegrateEditor", LocaleType.Current),
                         "DefaultToolBarList.xml");
                     i_userSettingPath = System.IO.Path.Combine(userIntegrateEditorAppDataPath, "ToolBarList.xml");
 
@@ -115,7 +115,7 @@ namespace Selnevel.elroVo.CommonUI.SettingImport
                 else
                 {
                     CDtDefines.Logger.LogError("invalid settingID");
-                    result.Result = DtImportResultKinds.FAILED;
+                    result.Result = DtImportResultKinds.NG;
 
                     // An unknown setting ID is reported with the same code as an unexpected
                     // exception.
@@ -129,7 +129,7 @@ namespace Selnevel.elroVo.CommonUI.SettingImport
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                result.Result = DtImportResultKinds.FAILED;
+                result.Result = DtImportResultKinds.NG;
 
                 // The error code is the exception's module ID followed by "00003" for ribbon
                 // errors, or by "00001" for toolbar errors below.
@@ -142,7 +142,7 @@ namespace Selnevel.elroVo.CommonUI.SettingImport
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                result.Result = DtImportResultKinds.FAILED;
+                result.Result = DtImportResultKinds.NG;
 
                 string errorId = ex._ModuleId + "00001";
                 CDtMessageBoxResultData resultData =
@@ -153,7 +153,7 @@ namespace Selnevel.elroVo.CommonUI.SettingImport
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                result.Result = DtImportResultKinds.FAILED;
+                result.Result = DtImportResultKinds.NG;
 
                 // Any other exception, including a failure to load the import file, ends as FAILED
                 // with BSC01001.
@@ -183,7 +183,7 @@ namespace Selnevel.elroVo.CommonUI.SettingImport
         {
             #region Load ribbon settings
             CDtImportResult result = new CDtImportResult();
-            result.Result = DtImportResultKinds.YES;
+            result.Result = DtImportResultKinds.OK;
 
             // The import file name is fixed. It must sit directly in the work folder.
             string path = this.m_workFolderPath + Path.DirectorySeparatorChar.ToString() + "CustomizeTabList.xml";
@@ -221,9 +221,9 @@ namespace Selnevel.elroVo.CommonUI.SettingImport
             // Output buttons are checked before the user is asked about standard tabs. A FAILED
             // check returns before anything is merged or saved.
             importResultExForOutputBar = importOutputBar.Check(outputButtonList, this.m_workFolderPath, this.m_ownerWindow);
-            if (importResultExForOutputBar.Result == DtImportResultKinds.FAILED)
+            if (importResultExForOutputBar.Result == DtImportResultKinds.NG)
             {
-                result.Result = DtImportResultKinds.FAILED;
+                result.Result = DtImportResultKinds.NG;
                 return result;
             }
 
@@ -266,9 +266,9 @@ namespace Selnevel.elroVo.CommonUI.SettingImport
                             CDtBrowserMessageBoxHelper.ShowMessageBox(this.m_ownerWindow,
                                 CDtBrowserMessageBoxHelper.GetMessageData("MG_BSR_0031", new string[] { tabNames }));
                 // Declining aborts the import before the base settings are changed or saved.
-                if (DtMessageResult.NO.Equals(resultMessageData.MessageResult))
+                if (DtMessageResult.No.Equals(resultMessageData.MessageResult))
                 {
-                    result.Result = DtImportResultKinds.FAILED;
+                    result.Result = DtImportResultKinds.NG;
                     return result;
                 }
             }
@@ -302,7 +302,7 @@ namespace Selnevel.elroVo.CommonUI.SettingImport
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                result.Result = DtImportResultKinds.FAILED;
+                result.Result = DtImportResultKinds.NG;
 
                 // A failed save is reported here with its own code. The output bar update below is
                 // then skipped.
@@ -764,7 +764,7 @@ namespace Selnevel.elroVo.CommonUI.SettingImport
         private CDtImportResult importQATSettings(string i_defaultSettingPath, string i_userSettingPath)
         {
             CDtImportResult result = new CDtImportResult();
-            result.Result = DtImportResultKinds.YES;
+            result.Result = DtImportResultKinds.OK;
 
             CDtImportOutputBar importOutputBar = new CDtImportOutputBar();
             bool isExistFile = File.Exists(i_userSettingPath);
@@ -831,9 +831,9 @@ namespace Selnevel.elroVo.CommonUI.SettingImport
 
                 // A FAILED output bar check returns before the base list is changed or saved.
                 importResultExForOutputBar = importOutputBar.Check(checkOutputBarQATList, this.m_workFolderPath, this.m_ownerWindow);
-                if (importResultExForOutputBar.Result == DtImportResultKinds.FAILED)
+                if (importResultExForOutputBar.Result == DtImportResultKinds.NG)
                 {
-                    result.Result = DtImportResultKinds.FAILED;
+                    result.Result = DtImportResultKinds.NG;
                     return result;
                 }
 

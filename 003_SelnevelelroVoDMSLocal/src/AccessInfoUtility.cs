@@ -389,7 +389,7 @@ namespace Selnevel.elroVo.DMS.Local
 		private static void copySampleDatas(String target)
 		{
 			String fromPath = new StringBuilder(
-										CIwAppEnvironment.GetCommonAppDataPath("DMS", LocaleType.INVARIANT))
+										CIwAppEnvironment.GetCommonAppDataPath("DMS", LocaleType.Neutral))
 										.Append(Path.DirectorySeparatorChar).Append("My Library").ToString();
 
 			// パッケージの展開を実行

@@ -1126,7 +1126,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor
 					}
 
 					// Resource for images for toolbar buttons
-					if (CDtSharedColorDictionaryManager.StyleColor == DtThemeColor.Black)
+					if (CDtSharedColorDictionaryManager.StyleColor == DtThemeColor.BLACK)
 					{
 						CDtBitmapUriSourcesWithColor.SetLightColor();
 					}

@@ -18,11 +18,11 @@ namespace Selnevel.elroVo.TaskTray.Utility
         /// <summary>
         /// DataStorageフォルダ最終path要素
         /// </summary>
-        private static readonly string SETTING_FILE_PROGDATAPATH = CIwAppEnvironment.GetCommonAppDataPath("TaskTray", LocaleType.Machine) + "\\";
+        private static readonly string SETTING_FILE_PROGDATAPATH = CIwAppEnvironment.GetCommonAppDataPath("TaskTray", LocaleType.Neutral) + "\\";
         /// <summary>
         /// DataStorageフォルダ最終path要素
         /// </summary>
-        private static readonly string SETTING_FILE_USERDATAPATH = CIwAppEnvironment.GetLocalAppDataPath("TaskTray", LocaleType.Machine) + "\\";
+        private static readonly string SETTING_FILE_USERDATAPATH = CIwAppEnvironment.GetLocalAppDataPath("TaskTray", LocaleType.Neutral) + "\\";
         /// <summary>
         /// ファイル名
         /// </summary>

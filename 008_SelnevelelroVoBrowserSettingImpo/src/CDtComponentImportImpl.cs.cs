@@ -27,26 +27,26 @@ namespace Selnevel.elroVo.Browser.SettingImport
         /// <returns>
         ///   <p>Import処理結果</p>
         ///     <p>
-        ///       成功・・・DtImportResultKinds.SUCCESS
+        ///       成功・・・DtImportResultKinds.OK
         ///     </p>
         ///     <p>
-        ///       失敗・・・DtImportResultKinds.ERROR
+        ///       失敗・・・DtImportResultKinds.NG
         ///     </p>
         ///   <p>失敗時の原因</p>
         ///     <p>
-        ///       なし・・・DtImportErrorType.NONE
+        ///       なし・・・DtImportErrorType.None
         ///     </p>
         ///     <p>
-        ///       ファイル形式エラー・・・DtImportErrorType.INVALID_FORMAT
+        ///       ファイル形式エラー・・・DtImportErrorType.Failed
         ///     </p>
         ///     <p>
-        ///       バージョンエラー・・・DtImportErrorType.NOT_SUPPORTED
+        ///       バージョンエラー・・・DtImportErrorType.VersionError
         ///     </p>
         ///     <p>
-        ///       アクセスエラー・・・DtImportErrorType.ACCESS_ERROR
+        ///       アクセスエラー・・・DtImportErrorType.IOError
         ///     </p>
         ///     <p>
-        ///       その他のエラー・・・DtImportErrorType.OTHER_ERROR
+        ///       その他のエラー・・・DtImportErrorType.Failed
         ///     </p>
         /// </returns>
         [System.CLSCompliant(false)]
@@ -58,7 +58,7 @@ namespace Selnevel.elroVo.Browser.SettingImport
             var o_result = new CDtImportResult();
             // Starts as ERROR, so an empty id, or an id that matches no branch below, returns
             // ERROR without a message.
-            o_result.Result = DtImportResultKinds.ERROR;
+            o_result.Result = DtImportResultKinds.NG;
 
             // The finally logs the end and the return value on every exit, including the early
             // return. Exceptions are not caught here and reach the caller.

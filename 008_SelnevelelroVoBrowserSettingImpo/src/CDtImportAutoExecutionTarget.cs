@@ -47,7 +47,7 @@ namespace Selnevel.elroVo.Browser.SettingImport
             // Starts as ERROR. Each step that stops the import leaves it ERROR with a message,
             // except the all-duplicates case, which returns SUCCESS. The finally shows a dialog on
             // every ERROR exit.
-            var o_importResult = new CDtImportResultEx(DtImportResultKinds.ERROR);
+            var o_importResult = new CDtImportResultEx(DtImportResultKinds.NG);
 
             try
             {
@@ -89,7 +89,7 @@ namespace Selnevel.elroVo.Browser.SettingImport
                     return o_importResult;
                 }
                 // SUCCESS is set only after the file has been saved.
-                o_importResult.Result = DtImportResultKinds.SUCCESS;
+                o_importResult.Result = DtImportResultKinds.OK;
             }
             catch (IOException e)
             {
@@ -97,8 +97,8 @@ namespace Selnevel.elroVo.Browser.SettingImport
                 // Access failures get ACCESS_ERROR with code 091; anything else gets OTHER_ERROR
                 // with code 101.
                 CDtDefines.Logger.LogErrorException(e);
-                o_importResult.Result = DtImportResultKinds.ERROR;
-                o_importResult.Error = DtImportErrorType.ACCESS_ERROR;
+                o_importResult.Result = DtImportResultKinds.NG;
+                o_importResult.Error = DtImportErrorType.IOError;
                 o_importResult.MessageData =
                     CDtBrowserMessageBoxHelper.GetMessageData(
                         "MG_SIE_0015",
@@ -107,8 +107,8 @@ namespace Selnevel.elroVo.Browser.SettingImport
             catch (Exception e)
             {
                 CDtDefines.Logger.LogErrorException(e);
-                o_importResult.Result = DtImportResultKinds.ERROR;
-                o_importResult.Error = DtImportErrorType.OTHER_ERROR;
+                o_importResult.Result = DtImportResultKinds.NG;
+                o_importResult.Error = DtImportErrorType.Failed;
                 o_importResult.MessageData =
                     CDtBrowserMessageBoxHelper.GetMessageData(
                         "MG_SIE_0015",
@@ -121,14 +121,14 @@ namespace Selnevel.elroVo.Browser.SettingImport
                 m_targetAutoExecutionFolderListXml = null;
 
                 // インポートに失敗した場合
-                if (DtImportResultKinds.ERROR.Equals(o_importResult.Result))
+                if (DtImportResultKinds.NG.Equals(o_importResult.Result))
                 {
                     // A step can return ERROR without filling MessageData. This fallback, with
                     // code 111, ensures the dialog always has a message.
                     if (o_importResult.MessageData == null)
                     {
                         CDtDefines.Logger.LogError("Unexpected error.");
-                        o_importResult.Error = DtImportErrorType.OTHER_ERROR;
+                        o_importResult.Error = DtImportErrorType.Failed;
                         o_importResult.MessageData =
                             CDtBrowserMessageBoxHelper.GetMessageData(
                                 "MG_SIE_0015",
@@ -161,8 +161,8 @@ namespace Selnevel.elroVo.Browser.SettingImport
             if (!File.Exists(autoExecutionFolderListXmlSourcePath))
             {
                 CDtDefines.Logger.LogError("Import xml not exists. xml={0}", autoExecutionFolderListXmlSourcePath);
-                o_importResult.Result = DtImportResultKinds.ERROR;
-                o_importResult.Error = DtImportErrorType.ACCESS_ERROR;
+                o_importResult.Result = DtImportResultKinds.NG;
+                o_importResult.Error = DtImportErrorType.IOError;
                 o_importResult.MessageData =
                     CDtBrowserMessageBoxHelper.GetMessageData(
                     "MG_SIE_0015",
@@ -187,8 +187,8 @@ namespace Selnevel.elroVo.Browser.SettingImport
                 CDtDefines.Logger.LogError("Not supported version. xml={0} value={1}",
                     CDtAutoExecutionFolderHandler.TARGET_DIFINITION_FILE_NAME,
                     m_autoExecutionFolderListXmlVersion);
-                o_importResult.Result = DtImportResultKinds.ERROR;
-                o_importResult.Error = DtImportErrorType.NOT_SUPPORTED;
+                o_importResult.Result = DtImportResultKinds.NG;
+                o_importResult.Error = DtImportErrorType.VersionError;
                 o_importResult.MessageData =
                     CDtBrowserMessageBoxHelper.GetMessageData(
                     "MG_SIE_0014",
@@ -231,8 +231,8 @@ namespace Selnevel.elroVo.Browser.SettingImport
             {
                 CDtDefines.Logger.LogError("Import xml is broken. node={0}",
                     CDtAutoExecutionFolderHandler.XML_ROOTNODE_AUTOEXECUTIONTARGETLIST);
-                o_importResult.Result = DtImportResultKinds.ERROR;
-                o_importResult.Error = DtImportErrorType.OTHER_ERROR;
+                o_importResult.Result = DtImportResultKinds.NG;
+                o_importResult.Error = DtImportErrorType.Failed;
                 o_importResult.MessageData =
                     CDtBrowserMessageBoxHelper.GetMessageData(
                         "MG_SIE_0015",
@@ -295,7 +295,7 @@ namespace Selnevel.elroVo.Browser.SettingImport
             if (m_sourceAutoExecutionFolderListRootNode == null)
             {
                 // XMLを更新しない場合、 Import結果をSucces(Duplicated)にする
-                o_importResult.Result = DtImportResultKinds.SUCCESS;
+                o_importResult.Result = DtImportResultKinds.OK;
                 // Returning false together with SUCCESS stops the import without an error dialog
                 // and without touching the file.
                 return false;
@@ -316,8 +316,8 @@ namespace Selnevel.elroVo.Browser.SettingImport
                  CDtMonitorTargetCountManager.Instance.MaxTargetCount)
             {
                 CDtDefines.Logger.LogError("AutoExecutionTarget maxCount check NG.");
-                o_importResult.Result = DtImportResultKinds.ERROR;
-                o_importResult.Error = DtImportErrorType.OTHER_ERROR;
+                o_importResult.Result = DtImportResultKinds.NG;
+                o_importResult.Error = DtImportErrorType.Failed;
                 o_importResult.MessageData =
                     CDtBrowserMessageBoxHelper.GetMessageData(
                         "MG_BSR_0026",
@@ -350,8 +350,8 @@ namespace Selnevel.elroVo.Browser.SettingImport
                         {
                             CDtDefines.Logger.LogError("Import xml is broken. node={0}",
                                 CDtAutoExecutionFolderHandler.XML_ROOTNODE_AUTOEXECUTIONTARGETLIST);
-                            o_importResult.Result = DtImportResultKinds.ERROR;
-                            o_importResult.Error = DtImportErrorType.OTHER_ERROR;
+                            o_importResult.Result = DtImportResultKinds.NG;
+                            o_importResult.Error = DtImportErrorType.Failed;
                             o_importResult.MessageData =
                                 CDtBrowserMessageBoxHelper.GetMessageData(
                                     "MG_SIE_0015",
@@ -366,8 +366,8 @@ namespace Selnevel.elroVo.Browser.SettingImport
                         {
                             CDtDefines.Logger.LogError("Target xml is broken. node={0}",
                                 CDtAutoExecutionFolderHandler.XML_ROOTNODE_AUTOEXECUTIONTARGETLIST);
-                            o_importResult.Result = DtImportResultKinds.ERROR;
-                            o_importResult.Error = DtImportErrorType.OTHER_ERROR;
+                            o_importResult.Result = DtImportResultKinds.NG;
+                            o_importResult.Error = DtImportErrorType.Failed;
                             o_importResult.MessageData =
                                 CDtBrowserMessageBoxHelper.GetMessageData(
                                     "MG_SIE_0015",

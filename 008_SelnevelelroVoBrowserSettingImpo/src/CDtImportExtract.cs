@@ -89,7 +89,7 @@ namespace Selnevel.elroVo.Browser.SettingImport
             {
                 CDtDefines.Logger.LogErrorException(ioEx);
                 _importResult.Result = DtImportResultKinds.NG;
-                _importResult.Error = DtImportErrorType.InvalidPath;
+                _importResult.Error = DtImportErrorType.IOError;
                 _importResult.MessageData = CDtBrowserMessageBoxHelper.GetMessageData(
                     "MG_SIE_0015", CDtBrowserErrorCodeManager.Instance.GetProperty("061"));
             }
@@ -97,7 +97,7 @@ namespace Selnevel.elroVo.Browser.SettingImport
             {
                 CDtDefines.Logger.LogErrorException(e);
                 _importResult.Result = DtImportResultKinds.NG;
-                _importResult.Error = DtImportErrorType.IllegalSystem;
+                _importResult.Error = DtImportErrorType.Failed;
                 _importResult.MessageData = CDtBrowserMessageBoxHelper.GetMessageData(
                     "MG_SIE_0015", CDtBrowserErrorCodeManager.Instance.GetProperty("071"));
             }
@@ -117,7 +117,7 @@ namespace Selnevel.elroVo.Browser.SettingImport
                     if (_importResult.MessageData == null)
                     {
                         CDtDefines.Logger.LogError("Unexpected error.");
-                        _importResult.Error = DtImportErrorType.IllegalSystem;
+                        _importResult.Error = DtImportErrorType.Failed;
                         _importResult.MessageData = CDtBrowserMessageBoxHelper.GetMessageData(
                             "MG_SIE_0015", CDtBrowserErrorCodeManager.Instance.GetProperty("081"));
                     }
@@ -150,7 +150,7 @@ namespace Selnevel.elroVo.Browser.SettingImport
                     "Import xml not exists. xml={0}",
                     _extractSettingXmlFilePath);
                 o_importResult.Result = DtImportResultKinds.NG;
-                o_importResult.Error = DtImportErrorType.IllegalSystem;
+                o_importResult.Error = DtImportErrorType.Failed;
                 o_importResult.MessageData = CDtBrowserMessageBoxHelper.GetMessageData(
                     "MG_SIE_0015", CDtBrowserErrorCodeManager.Instance.GetProperty("001"));
                 return false;
@@ -176,7 +176,7 @@ namespace Selnevel.elroVo.Browser.SettingImport
                     CDtSettingImportExportConstants.XML_NAME_EXTRACTSETTINGS,
                     this.m_extractSettingXmlVersion);
                 o_importResult.Result = DtImportResultKinds.NG;
-                o_importResult.Error = DtImportErrorType.Compatibility;
+                o_importResult.Error = DtImportErrorType.VersionError;
                 o_importResult.MessageData = CDtBrowserMessageBoxHelper.GetMessageData(
                     "MG_SIE_0014", CDtBrowserErrorCodeManager.Instance.GetProperty("011"));
                 return false;
@@ -213,7 +213,7 @@ namespace Selnevel.elroVo.Browser.SettingImport
                     "Import xml is broken. node={0}",
                     CDtExtractManager.XML_ROOTNODE_LIST);
                 o_importResult.Result = DtImportResultKinds.NG;
-                o_importResult.Error = DtImportErrorType.IllegalSystem;
+                o_importResult.Error = DtImportErrorType.Failed;
                 o_importResult.MessageData = CDtBrowserMessageBoxHelper.GetMessageData(
                     "MG_SIE_0015", CDtBrowserErrorCodeManager.Instance.GetProperty("021"));
                 return false;
@@ -294,7 +294,7 @@ namespace Selnevel.elroVo.Browser.SettingImport
                         "Target xml is broken. node={0}",
                         CDtExtractManager.XML_ROOTNODE_LIST);
                     o_importResult.Result = DtImportResultKinds.NG;
-                    o_importResult.Error = DtImportErrorType.IllegalSystem;
+                    o_importResult.Error = DtImportErrorType.Failed;
                     o_importResult.MessageData = CDtBrowserMessageBoxHelper.GetMessageData(
                         "MG_SIE_0015", CDtBrowserErrorCodeManager.Instance.GetProperty("031"));
                     return false;
@@ -387,7 +387,7 @@ namespace Selnevel.elroVo.Browser.SettingImport
                 CDtDefines.Logger.LogError(
                     "ExtractSetting maxCount check NG.");
                 o_importResult.Result = DtImportResultKinds.NG;
-                o_importResult.Error = DtImportErrorType.IllegalSystem;
+                o_importResult.Error = DtImportErrorType.Failed;
                 o_importResult.MessageData = CDtBrowserMessageBoxHelper.GetMessageData(
                     "MG_BSR_0026", CDtBrowserErrorCodeManager.Instance.GetProperty("041"));
                 return false;
@@ -419,7 +419,7 @@ namespace Selnevel.elroVo.Browser.SettingImport
                                 "Target xml is broken. node={0}",
                                 CDtExtractManager.XML_ROOTNODE_LIST);
                             o_importResult.Result = DtImportResultKinds.NG;
-                            o_importResult.Error = DtImportErrorType.IllegalSystem;
+                            o_importResult.Error = DtImportErrorType.Failed;
                             o_importResult.MessageData = CDtBrowserMessageBoxHelper.GetMessageData(
                                 "MG_SIE_0015", CDtBrowserErrorCodeManager.Instance.GetProperty("051"));
                             return false;

@@ -87,7 +87,7 @@ namespace Selnevel.elroVo.Browser.SettingImport
         {
             // The result starts as Failed, so any path that returns without setting a result is
             // treated as a failure and gets a message box in the finally block.
-            var importResult = new CDtImportResultEx(DtImportResultKinds.Failed);
+            var importResult = new CDtImportResultEx(DtImportResultKinds.NG);
 
             try
             {
@@ -140,7 +140,7 @@ namespace Selnevel.elroVo.Browser.SettingImport
                 }
 
                 // 結果を入力する
-                importResult.Result = DtImportResultKinds.Success;
+                importResult.Result = DtImportResultKinds.OK;
             }
             catch (IOException e)
             {
@@ -148,7 +148,7 @@ namespace Selnevel.elroVo.Browser.SettingImport
                 CDtDefines.Logger.LogErrorException(e);
                 // IOException and all other exceptions share message MG_SIE_0015 and differ only
                 // in the error code property, "091" versus "101".
-                importResult.Result = DtImportResultKinds.Failed;
+                importResult.Result = DtImportResultKinds.NG;
                 importResult.Error = DtImportErrorType.IOError;
                 importResult.MessageData = CDtBrowserMessageBoxHelper.GetMessageData(
                     "MG_SIE_0015",
@@ -158,8 +158,8 @@ namespace Selnevel.elroVo.Browser.SettingImport
             {
                 // ロギングする
                 CDtDefines.Logger.LogErrorException(e);
-                importResult.Result = DtImportResultKinds.Failed;
-                importResult.Error = DtImportErrorType.Unexpected;
+                importResult.Result = DtImportResultKinds.NG;
+                importResult.Error = DtImportErrorType.Failed;
                 importResult.MessageData = CDtBrowserMessageBoxHelper.GetMessageData(
                     "MG_SIE_0015",
                     new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("101") });
@@ -175,14 +175,14 @@ namespace Selnevel.elroVo.Browser.SettingImport
                 m_targetMonitorConfigXml = null;
 
                 // 失敗の場合はメッセージボックスを表示
-                if (DtImportResultKinds.Failed.Equals(importResult.Result))
+                if (DtImportResultKinds.NG.Equals(importResult.Result))
                 {
                     // This covers failures that set no message, so the user always sees one; code
                     // "111" marks this case.
                     if (importResult.MessageData == null)
                     {
                         CDtDefines.Logger.LogError("Unexpected error.");
-                        importResult.Error = DtImportErrorType.Unexpected;
+                        importResult.Error = DtImportErrorType.Failed;
                         importResult.MessageData = CDtBrowserMessageBoxHelper.GetMessageData(
                             "MG_SIE_0015",
                             new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("111") });
@@ -215,8 +215,8 @@ namespace Selnevel.elroVo.Browser.SettingImport
             if (!File.Exists(targetPath))
             {
                 CDtDefines.Logger.LogError("Import xml not exists. xml={0}", targetPath);
-                o_importResult.Result = DtImportResultKinds.Failed;
-                o_importResult.Error = DtImportErrorType.Unexpected;
+                o_importResult.Result = DtImportResultKinds.NG;
+                o_importResult.Error = DtImportErrorType.Failed;
                 o_importResult.MessageData = CDtBrowserMessageBoxHelper.GetMessageData(
                     "MG_SIE_0015",
                     new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("001") });
@@ -236,8 +236,8 @@ namespace Selnevel.elroVo.Browser.SettingImport
                 CDtDefines.Logger.LogError("Not supported version. xml={0} value={1}",
                     CDtMonitorTargetHandler.TARGET_DIFINITION_FILE_NAME, m_monitorTargetDefinitionXmlVersion);
 
-                o_importResult.Result = DtImportResultKinds.Failed;
-                o_importResult.Error = DtImportErrorType.NotSupportedVersion;
+                o_importResult.Result = DtImportResultKinds.NG;
+                o_importResult.Error = DtImportErrorType.VersionError;
                 o_importResult.MessageData = CDtBrowserMessageBoxHelper.GetMessageData(
                     "MG_SIE_0014",
                     new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("011") });
@@ -261,8 +261,8 @@ namespace Selnevel.elroVo.Browser.SettingImport
                     CDtDefines.Logger.LogError("Not supported version. xml={0} value={1}",
                         CDtMonitorTargetHandler.MONITOR_CONFIG_FILE_NAME, "1.0");
 
-                    o_importResult.Result = DtImportResultKinds.Failed;
-                    o_importResult.Error = DtImportErrorType.NotSupportedVersion;
+                    o_importResult.Result = DtImportResultKinds.NG;
+                    o_importResult.Error = DtImportErrorType.VersionError;
                     o_importResult.MessageData = CDtBrowserMessageBoxHelper.GetMessageData(
                         "MG_SIE_0014",
                         new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("021") });
@@ -312,8 +312,8 @@ namespace Selnevel.elroVo.Browser.SettingImport
             if (!source.Name.Equals(CDtMonitorTargetHandler.XML_NODE_TARGETLIST))
             {
                 CDtDefines.Logger.LogError("Import xml is broken. node={0}", CDtMonitorTargetHandler.XML_NODE_TARGETLIST);
-                o_importResult.Result = DtImportResultKinds.Failed;
-                o_importResult.Error = DtImportErrorType.Unexpected;
+                o_importResult.Result = DtImportResultKinds.NG;
+                o_importResult.Error = DtImportErrorType.Failed;
                 o_importResult.MessageData = CDtBrowserMessageBoxHelper.GetMessageData(
                     "MG_SIE_0015",
                     new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("031") });
@@ -480,8 +480,8 @@ namespace Selnevel.elroVo.Browser.SettingImport
                     m_maxSeitonFaxTargets == -1)
                 {
                     CDtDefines.Logger.LogWarning("MonitorConfig.xml check NG.");
-                    o_importResult.Result = DtImportResultKinds.Failed;
-                    o_importResult.Error = DtImportErrorType.Unexpected;
+                    o_importResult.Result = DtImportResultKinds.NG;
+                    o_importResult.Error = DtImportErrorType.Failed;
                     o_importResult.MessageData = CDtBrowserMessageBoxHelper.GetMessageData(
                         "MG_SIE_0015",
                         new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("041") });
@@ -567,10 +567,10 @@ namespace Selnevel.elroVo.Browser.SettingImport
                 if (m_maxTargets < targetCount)
                 {
                     CDtDefines.Logger.LogError("MonitorTarget maxCount check NG.");
-                    o_importResult.Result = DtImportResultKinds.Failed;
+                    o_importResult.Result = DtImportResultKinds.NG;
 
                     string propertyValue = CDtBrowserErrorCodeManager.Instance.GetProperty("051");
-                    o_importResult.Error = DtImportErrorType.Unexpected;
+                    o_importResult.Error = DtImportErrorType.Failed;
                     o_importResult.MessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_BSR_0026", new object[] { propertyValue });
                     return false;
                 }
@@ -583,10 +583,10 @@ namespace Selnevel.elroVo.Browser.SettingImport
                 if (m_maxSeitonFaxTargets < seitonFaxCount)
                 {
                     CDtDefines.Logger.LogError("SeitonFax maxCount check NG.");
-                    o_importResult.Result = DtImportResultKinds.Failed;
+                    o_importResult.Result = DtImportResultKinds.NG;
 
                     string propertyValue = CDtBrowserErrorCodeManager.Instance.GetProperty("061");
-                    o_importResult.Error = DtImportErrorType.Unexpected;
+                    o_importResult.Error = DtImportErrorType.Failed;
                     o_importResult.MessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_BSR_0026", new object[] { propertyValue });
                     return false;
                 }
@@ -618,8 +618,8 @@ namespace Selnevel.elroVo.Browser.SettingImport
                         if (!sourceTargetList.Name.Equals(CDtMonitorTargetHandler.XML_NODE_TARGETLIST))
                         {
                             CDtDefines.Logger.LogError("Import xml is broken. node={0}", CDtMonitorTargetHandler.XML_NODE_TARGETLIST);
-                            o_importResult.Result = DtImportResultKinds.Failed;
-                            o_importResult.Error = DtImportErrorType.Unexpected;
+                            o_importResult.Result = DtImportResultKinds.NG;
+                            o_importResult.Error = DtImportErrorType.Failed;
                             o_importResult.MessageData = CDtBrowserMessageBoxHelper.GetMessageData(
                                                             "MG_SIE_0015",
                                                             new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("071") });
@@ -633,8 +633,8 @@ namespace Selnevel.elroVo.Browser.SettingImport
                         if (!targetTargetList.Name.Equals(CDtMonitorTargetHandler.XML_NODE_TARGETLIST))
                         {
                             CDtDefines.Logger.LogError("Target xml is broken. node={0}", CDtMonitorTargetHandler.XML_NODE_TARGETLIST);
-                            o_importResult.Result = DtImportResultKinds.Failed;
-                            o_importResult.Error = DtImportErrorType.Unexpected;
+                            o_importResult.Result = DtImportResultKinds.NG;
+                            o_importResult.Error = DtImportErrorType.Failed;
                             o_importResult.MessageData = CDtBrowserMessageBoxHelper.GetMessageData(
                                                             "MG_SIE_0015",
                                                             new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("081") });
@@ -720,7 +720,7 @@ namespace Selnevel.elroVo.Browser.SettingImport
             // import without an error.
             if (m_sourceMonitorTargetDefinitionRootNode == null && m_sourceMonitorConfigRootNode == null)
             {
-                o_importResult.Result = DtImportResultKinds.Success;
+                o_importResult.Result = DtImportResultKinds.OK;
                 return false;
             }
 

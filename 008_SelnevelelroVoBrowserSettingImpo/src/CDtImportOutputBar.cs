@@ -143,7 +143,7 @@ namespace Selnevel.elroVo.Browser.SettingImport
         {
             // Starts as ERROR so every early return reports failure. The helper that failed has
             // already set the error kind and message.
-            CDtImportResultEx result = new CDtImportResultEx(DtImportResultKinds.ERROR);
+            CDtImportResultEx result = new CDtImportResultEx(DtImportResultKinds.NG);
 
             try
             {
@@ -180,21 +180,21 @@ namespace Selnevel.elroVo.Browser.SettingImport
                 // インポート先のXMLファイルへ書き込みます。
                 this.updateTargetXml(i_ownerWindow);
 
-                result.Result = DtImportResultKinds.SUCCESS;
+                result.Result = DtImportResultKinds.OK;
             }
             catch (IOException e)
             {
                 CDtDefines.Logger.LogErrorException(e);
-                result.Result = DtImportResultKinds.ERROR;
-                result.Error = DtImportErrorType.WRITE_ERROR;
+                result.Result = DtImportResultKinds.NG;
+                result.Error = DtImportErrorType.IOError;
                 result.MessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SIE_0015",
                     CDtBrowserErrorCodeManager.Instance.GetProperty("091"));
             }
             catch (Exception e)
             {
                 CDtDefines.Logger.LogErrorException(e);
-                result.Result = DtImportResultKinds.ERROR;
-                result.Error = DtImportErrorType.OTHER;
+                result.Result = DtImportResultKinds.NG;
+                result.Error = DtImportErrorType.Failed;
                 result.MessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SIE_0015",
                     CDtBrowserErrorCodeManager.Instance.GetProperty("101"));
             }
@@ -214,15 +214,15 @@ namespace Selnevel.elroVo.Browser.SettingImport
                 this.m_isUpdatedWorkIconMail = false;
 
                 // A user cancel was already answered in a dialog, so no error box follows it.
-                if (result.Result == DtImportResultKinds.ERROR &&
-                    result.Error != DtImportErrorType.USER_CANCEL)
+                if (result.Result == DtImportResultKinds.NG &&
+                    result.Error != DtImportErrorType.Cancel)
                 {
                     // Fallback so the box never shows an empty message when a path set ERROR
                     // without one.
                     if (result.MessageData == null)
                     {
                         CDtDefines.Logger.LogError("Unexpected error.");
-                        result.Error = DtImportErrorType.OTHER;
+                        result.Error = DtImportErrorType.Failed;
                         result.MessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SIE_0015",
                             CDtBrowserErrorCodeManager.Instance.GetProperty("111"));
                     }
@@ -253,7 +253,7 @@ namespace Selnevel.elroVo.Browser.SettingImport
                 throw new ArgumentNullException("i_idList");
             }
 
-            CDtImportResultExForOutputBar result = new CDtImportResultExForOutputBar(DtImportResultKinds.ERROR, i_idList);
+            CDtImportResultExForOutputBar result = new CDtImportResultExForOutputBar(DtImportResultKinds.NG, i_idList);
 
             try
             {
@@ -295,21 +295,21 @@ namespace Selnevel.elroVo.Browser.SettingImport
 
                 // Check writes no file; success means Update may proceed with the state kept in
                 // the fields.
-                result.Result = DtImportResultKinds.SUCCESS;
+                result.Result = DtImportResultKinds.OK;
             }
             catch (IOException e)
             {
                 CDtDefines.Logger.LogErrorException(e);
-                result.Result = DtImportResultKinds.ERROR;
-                result.Error = DtImportErrorType.WRITE_ERROR;
+                result.Result = DtImportResultKinds.NG;
+                result.Error = DtImportErrorType.IOError;
                 result.MessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SIE_0015",
                     CDtBrowserErrorCodeManager.Instance.GetProperty("191"));
             }
             catch (Exception e)
             {
                 CDtDefines.Logger.LogErrorException(e);
-                result.Result = DtImportResultKinds.ERROR;
-                result.Error = DtImportErrorType.OTHER;
+                result.Result = DtImportResultKinds.NG;
+                result.Error = DtImportErrorType.Failed;
                 result.MessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SIE_0015",
                     CDtBrowserErrorCodeManager.Instance.GetProperty("201"));
             }
@@ -319,13 +319,13 @@ namespace Selnevel.elroVo.Browser.SettingImport
                 // target XML and the Mail confirmation flag in the fields, because Update and
                 // EqualsOutputButton read them afterwards. Update without a successful Check
                 // writes nothing, since every write is guarded by a non-null source node.
-                if (result.Result == DtImportResultKinds.ERROR &&
-                    result.Error != DtImportErrorType.USER_CANCEL)
+                if (result.Result == DtImportResultKinds.NG &&
+                    result.Error != DtImportErrorType.Cancel)
                 {
                     if (result.MessageData == null)
                     {
                         CDtDefines.Logger.LogError("Unexpected error.");
-                        result.Error = DtImportErrorType.OTHER;
+                        result.Error = DtImportErrorType.Failed;
                         result.MessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SIE_0015",
                             CDtBrowserErrorCodeManager.Instance.GetProperty("211"));
                     }
@@ -373,7 +373,7 @@ namespace Selnevel.elroVo.Browser.SettingImport
         [CLSCompliant(false)]
         public CDtImportResult Update(CDtImportResultExForOutputBar i_checkResult, Window i_ownerWindow)
         {
-            CDtImportResultEx result = new CDtImportResultEx(DtImportResultKinds.ERROR);
+            CDtImportResultEx result = new CDtImportResultEx(DtImportResultKinds.NG);
 
             try
             {
@@ -383,21 +383,21 @@ namespace Selnevel.elroVo.Browser.SettingImport
                 // インポート先のXMLファイルへ書き込みます。
                 this.updateTargetXml(i_checkResult, i_ownerWindow);
 
-                result.Result = DtImportResultKinds.SUCCESS;
+                result.Result = DtImportResultKinds.OK;
             }
             catch (IOException e)
             {
                 CDtDefines.Logger.LogErrorException(e);
-                result.Result = DtImportResultKinds.ERROR;
-                result.Error = DtImportErrorType.WRITE_ERROR;
+                result.Result = DtImportResultKinds.NG;
+                result.Error = DtImportErrorType.IOError;
                 result.MessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SIE_0015",
                     CDtBrowserErrorCodeManager.Instance.GetProperty("291"));
             }
             catch (Exception e)
             {
                 CDtDefines.Logger.LogErrorException(e);
-                result.Result = DtImportResultKinds.ERROR;
-                result.Error = DtImportErrorType.OTHER;
+                result.Result = DtImportResultKinds.NG;
+                result.Error = DtImportErrorType.Failed;
                 result.MessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SIE_0015",
                     CDtBrowserErrorCodeManager.Instance.GetProperty("301"));
             }
@@ -415,13 +415,13 @@ namespace Selnevel.elroVo.Browser.SettingImport
                 this.m_isConfirmedOverwriteMail = false;
                 this.m_isUpdatedWorkIconMail = false;
 
-                if (result.Result == DtImportResultKinds.ERROR &&
-                    result.Error != DtImportErrorType.USER_CANCEL)
+                if (result.Result == DtImportResultKinds.NG &&
+                    result.Error != DtImportErrorType.Cancel)
                 {
                     if (result.MessageData == null)
                     {
                         CDtDefines.Logger.LogError("Unexpected error.");
-                        result.Error = DtImportErrorType.OTHER;
+                        result.Error = DtImportErrorType.Failed;
                         result.MessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SIE_0015",
                             CDtBrowserErrorCodeManager.Instance.GetProperty("311"));
                     }
@@ -453,8 +453,8 @@ namespace Selnevel.elroVo.Browser.SettingImport
             if (!File.Exists(userOutputBarListXmlPath))
             {
                 CDtDefines.Logger.LogError("Import xml not exists. xml={0}", userOutputBarListXmlPath);
-                o_importResult.Result = DtImportResultKinds.ERROR;
-                o_importResult.Error = DtImportErrorType.OTHER;
+                o_importResult.Result = DtImportResultKinds.NG;
+                o_importResult.Error = DtImportErrorType.Failed;
                 o_importResult.MessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SIE_0015",
                     CDtBrowserErrorCodeManager.Instance.GetProperty("001"));
                 return false;
@@ -475,8 +475,8 @@ namespace Selnevel.elroVo.Browser.SettingImport
                     "Not supported version. xml={0} value={1}",
                     "UserOutputBarList.xml",
                     this.m_userOutputBarListXmlVersion);
-                o_importResult.Result = DtImportResultKinds.ERROR;
-                o_importResult.Error = DtImportErrorType.INVALID_VERSION;
+                o_importResult.Result = DtImportResultKinds.NG;
+                o_importResult.Error = DtImportErrorType.VersionError;
                 o_importResult.MessageData =
                     CDtBrowserMessageBoxHelper.GetMessageData(
                         "MG_SIE_0014",
@@ -505,8 +505,8 @@ namespace Selnevel.elroVo.Browser.SettingImport
                         "Not supported version. xml={0} value={1}",
                         CDtBrowserDataFileConstants.USER_SETTINGS_MAIL_PDF_XML_FILE_NAME,
                         this.m_mailPdfSettingXmlVersion);
-                    o_importResult.Result = DtImportResultKinds.ERROR;
-                    o_importResult.Error = DtImportErrorType.INVALID_VERSION;
+                    o_importResult.Result = DtImportResultKinds.NG;
+                    o_importResult.Error = DtImportErrorType.VersionError;
                     o_importResult.MessageData =
                         CDtBrowserMessageBoxHelper.GetMessageData(
                             "MG_SIE_0014",
@@ -533,8 +533,8 @@ namespace Selnevel.elroVo.Browser.SettingImport
                         "Not supported version. xml={0} value={1}",
                         CDtBrowserDataFileConstants.USER_SETTINGS_CUSTOM_GLOSSARY_XML_FILE_NAME,
                         "1.0");
-                    o_importResult.Result = DtImportResultKinds.ERROR;
-                    o_importResult.Error = DtImportErrorType.INVALID_VERSION;
+                    o_importResult.Result = DtImportResultKinds.NG;
+                    o_importResult.Error = DtImportErrorType.VersionError;
                     o_importResult.MessageData =
                         CDtBrowserMessageBoxHelper.GetMessageData(
                             "MG_SIE_0014",
@@ -559,8 +559,8 @@ namespace Selnevel.elroVo.Browser.SettingImport
                         "Not supported version. xml={0} value={1}",
                         "WorkIconList.xml",
                         "1.0");
-                    o_importResult.Result = DtImportResultKinds.ERROR;
-                    o_importResult.Error = DtImportErrorType.INVALID_VERSION;
+                    o_importResult.Result = DtImportResultKinds.NG;
+                    o_importResult.Error = DtImportErrorType.VersionError;
                     o_importResult.MessageData =
                         CDtBrowserMessageBoxHelper.GetMessageData(
                             "MG_SIE_0014",
@@ -758,11 +758,11 @@ namespace Selnevel.elroVo.Browser.SettingImport
             if (mailAlert)
             {
                 CDtMessageData messageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_BSR_0029");
-                if (CDtComponentImportImpl.ShowMessageBox(i_ownerWindow, messageData).MessageResult == DtMessageResult.NO)
+                if (CDtComponentImportImpl.ShowMessageBox(i_ownerWindow, messageData).MessageResult == DtMessageResult.No)
                 {
                     CDtDefines.Logger.LogWarning("User Cancelled.");
-                    o_importResult.Result = DtImportResultKinds.ERROR;
-                    o_importResult.Error = DtImportErrorType.USER_CANCEL;
+                    o_importResult.Result = DtImportResultKinds.NG;
+                    o_importResult.Error = DtImportErrorType.Cancel;
                     return false;
                 }
 
@@ -1140,8 +1140,8 @@ namespace Selnevel.elroVo.Browser.SettingImport
             {
                 // 個数オーバー
                 CDtDefines.Logger.LogError("MaxCount check NG.");
-                o_importResult.Result = DtImportResultKinds.ERROR;
-                o_importResult.Error = DtImportErrorType.OTHER;
+                o_importResult.Result = DtImportResultKinds.NG;
+                o_importResult.Error = DtImportErrorType.Failed;
                 o_importResult.MessageData =
                     CDtBrowserMessageBoxHelper.GetMessageData(
                         "MG_BSR_0026",
@@ -1201,10 +1201,10 @@ namespace Selnevel.elroVo.Browser.SettingImport
                 if (!sourceMailPdfSettingDictionary.SequenceEqual(targetMailPdfSettingDictionary))
                 {
                     CDtMessageData messageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_BSR_0029");
-                    if (CDtComponentImportImpl.ShowMessageBox(i_ownerWindow, messageData).MessageResult == DtMessageResult.NO)
+                    if (CDtComponentImportImpl.ShowMessageBox(i_ownerWindow, messageData).MessageResult == DtMessageResult.No)
                     {
-                        o_importResult.Result = DtImportResultKinds.ERROR;
-                        o_importResult.Error = DtImportErrorType.USER_CANCEL;
+                        o_importResult.Result = DtImportResultKinds.NG;
+                        o_importResult.Error = DtImportErrorType.Cancel;
                         return false;
                     }
                 }
@@ -1251,10 +1251,10 @@ namespace Selnevel.elroVo.Browser.SettingImport
                 if (sourceDefaultCustomGlossaryNode != null && targetDefaultCustomGlossaryNode != null)
                 {
                     CDtMessageData messageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_BSR_0030");
-                    if (CDtComponentImportImpl.ShowMessageBox(i_ownerWindow, messageData).MessageResult == DtMessageResult.NO)
+                    if (CDtComponentImportImpl.ShowMessageBox(i_ownerWindow, messageData).MessageResult == DtMessageResult.No)
                     {
-                        o_importResult.Result = DtImportResultKinds.ERROR;
-                        o_importResult.Error = DtImportErrorType.USER_CANCEL;
+                        o_importResult.Result = DtImportResultKinds.NG;
+                        o_importResult.Error = DtImportErrorType.Cancel;
                         return false;
                     }
                 }

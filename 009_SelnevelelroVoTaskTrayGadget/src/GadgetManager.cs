@@ -202,14 +202,14 @@ namespace Selnevel.elroVo.TaskTray.Gadget
                     // stays false and the choice is tried again on the next start.
                     dispNotifyGadget.IsDefault = true;
                     dispNotifyGadget.IsDisplay = true;
-                    s_logger.LogComment( Selnevel.iW.Common.Library.Log.LogCommonSetting.AlwaysShowCommentRank, "OnInitialNotification -> true :[{0}]", dispNotifyGadget.GadgetName );
+                    s_logger.LogComment( Selnevel.iW.Common.Library.Log.CIwLogLevel.LL_RELEASE, "OnInitialNotification -> true :[{0}]", dispNotifyGadget.GadgetName );
                     dispNotifyGadget.OnInitialNotification = true;
                     config.InitialCreationDone = true;
                     CDtSettingFileUtility.SaveGadgetConfig( config );
                 }
                 else
                 {
-                    s_logger.LogComment( Selnevel.iW.Common.Library.Log.LogCommonSetting.AlwaysShowCommentRank, "cannot select default gadget." );
+                    s_logger.LogComment( Selnevel.iW.Common.Library.Log.CIwLogLevel.LL_RELEASE, "cannot select default gadget." );
                 }
             }
 
@@ -475,7 +475,7 @@ namespace Selnevel.elroVo.TaskTray.Gadget
                         }
                         foreach( CDtPrinterData printer in sourcePrinters )
                         {
-                            s_logger.LogComment( LogCommonSetting.DefaultCommentRank, "delete=[{0}]", printer );
+                            s_logger.LogComment( CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "delete=[{0}]", printer );
                             result.Add( printer );
                         }
                     }
@@ -536,7 +536,7 @@ namespace Selnevel.elroVo.TaskTray.Gadget
                                 {
                                     changedPrinters = new List<CDtPrinterData>();
                                 }
-                                s_logger.LogComment(LogCommonSetting.DefaultCommentRank, "changed=[{0}]", changed);
+                                s_logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "changed=[{0}]", changed);
                                 changedPrinters.Add(changed);
                             }
                         }
@@ -695,7 +695,7 @@ namespace Selnevel.elroVo.TaskTray.Gadget
             {
                 foreach (CDtPrinterData printer in i_changedPrinters)
                 {
-                    s_logger.LogComment(LogCommonSetting.DefaultCommentRank, "printer=[{0}]", printer);
+                    s_logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "printer=[{0}]", printer);
 
                     // gadgets are those holding a printer of the same name. others are those
                     // holding any printer at the new address; an empty new address gives
@@ -705,7 +705,7 @@ namespace Selnevel.elroVo.TaskTray.Gadget
 
                     IEnumerable<GadgetObject> others = from GadgetObject x in m_gadgetList where x.InternalPrinterList.Count > 0 && x.InternalPrinterList.Any(y => !string.IsNullOrEmpty(printer.IPAddress) && printer.IPAddress.Equals(y.IPAddress, StringComparison.OrdinalIgnoreCase)) select x;
                     int othersCount = others != null ? others.Count() : 0;
-                    s_logger.LogComment(Selnevel.iW.Common.Library.Log.LogCommonSetting.DefaultCommentRank, "gadgetsCount=[{0}], othersCount=[{1}]", gadgetsCount, othersCount);
+                    s_logger.LogComment(Selnevel.iW.Common.Library.Log.CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "gadgetsCount=[{0}], othersCount=[{1}]", gadgetsCount, othersCount);
 
                     if (gadgetsCount > 0)
                     {
@@ -742,7 +742,7 @@ namespace Selnevel.elroVo.TaskTray.Gadget
                     }
                     else
                     {
-                        s_logger.LogComment(Selnevel.iW.Common.Library.Log.LogCommonSetting.DefaultCommentRank, "not set to any gadgets. printer=[{0}]", printer);
+                        s_logger.LogComment(Selnevel.iW.Common.Library.Log.CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "not set to any gadgets. printer=[{0}]", printer);
                     }
                 }
             }
@@ -837,7 +837,7 @@ namespace Selnevel.elroVo.TaskTray.Gadget
                 s_logger.LogLocalFunctionStart(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, "i_deleteGadgets.Count=[{0}]", i_deleteGadgets != null ? i_deleteGadgets.Count.ToString( CultureInfo.InvariantCulture ) : "null");
                 foreach (GadgetObject item in i_deleteGadgets)
                 {
-                    s_logger.LogComment(Selnevel.iW.Common.Library.Log.LogCommonSetting.AlwaysShowCommentRank, "delete gadget:[{0}]", item);
+                    s_logger.LogComment(Selnevel.iW.Common.Library.Log.CIwLogLevel.LL_RELEASE, "delete gadget:[{0}]", item);
 
                     if (item.IsDisplay)
                     {
@@ -1158,15 +1158,15 @@ namespace Selnevel.elroVo.TaskTray.Gadget
                     RegistryLocaleType localeType = getCurrentLocaleType();
 
                     string userAppDatapath = Utilities.USER_DATA_GADGET_DIRECTORY_PATH + GADGET_LICENCE_GLOSSARY_FILENAME;
-                    string defaultLocalPath = CIwAppEnvironment.GetCommonAppDataPath("Gadget", LocaleType.GlobalLocale) + "\\" + GADGET_LICENCE_GLOSSARY_FILENAME;
-                    string originalLocalPath = CIwAppEnvironment.GetCommonAppDataPath("Gadget", LocaleType.LocalLocale) + "\\" + GADGET_LICENCE_GLOSSARY_FILENAME;
+                    string defaultLocalPath = CIwAppEnvironment.GetCommonAppDataPath("Gadget", LocaleType.Neutral) + "\\" + GADGET_LICENCE_GLOSSARY_FILENAME;
+                    string originalLocalPath = CIwAppEnvironment.GetCommonAppDataPath("Gadget", LocaleType.Current) + "\\" + GADGET_LICENCE_GLOSSARY_FILENAME;
                     string localeResourcePath = CIwAppEnvironment.GetResourcePath(GADGET_LICENCE_GLOSSARY_FILENAME, localeType);
 
                     // The first existing file wins, in this order: user data, common global,
                     // common local, then the locale resource path.
                     if (System.IO.File.Exists(userAppDatapath))
                     {
-                        s_logger.LogComment(Selnevel.iW.Common.Library.Log.LogCommonSetting.AlwaysShowCommentRank, "Read the license xaml at=[{0}]", userAppDatapath);
+                        s_logger.LogComment(Selnevel.iW.Common.Library.Log.CIwLogLevel.LL_RELEASE, "Read the license xaml at=[{0}]", userAppDatapath);
                         info.IsExistLicenseGlossary = true;
                         theme.Source = new Uri(userAppDatapath, UriKind.Absolute);
                         // The file is added to the merged dictionaries. In WPF, a later merged
@@ -1175,28 +1175,28 @@ namespace Selnevel.elroVo.TaskTray.Gadget
                     }
                     else if (System.IO.File.Exists(defaultLocalPath))
                     {
-                        s_logger.LogComment(Selnevel.iW.Common.Library.Log.LogCommonSetting.AlwaysShowCommentRank, "Read the license xaml at=[{0}]", defaultLocalPath);
+                        s_logger.LogComment(Selnevel.iW.Common.Library.Log.CIwLogLevel.LL_RELEASE, "Read the license xaml at=[{0}]", defaultLocalPath);
                         info.IsExistLicenseGlossary = true;
                         theme.Source = new Uri(defaultLocalPath, UriKind.Absolute);
                         resources.Add(theme);
                     }
                  	else if (System.IO.File.Exists(originalLocalPath))
                     {
-                        s_logger.LogComment( Selnevel.iW.Common.Library.Log.LogCommonSetting.AlwaysShowCommentRank, "Read the license xaml at=[{0}]", originalLocalPath );
+                        s_logger.LogComment( Selnevel.iW.Common.Library.Log.CIwLogLevel.LL_RELEASE, "Read the license xaml at=[{0}]", originalLocalPath );
                         info.IsExistLicenseGlossary = true;
                         theme.Source = new Uri( originalLocalPath, UriKind.Absolute );
                         resources.Add( theme );
                     }
                     else if (System.IO.File.Exists(localeResourcePath))
                     {
-                        s_logger.LogComment(Selnevel.iW.Common.Library.Log.LogCommonSetting.AlwaysShowCommentRank, "Read the license xaml at=[{0}]", localeResourcePath);
+                        s_logger.LogComment(Selnevel.iW.Common.Library.Log.CIwLogLevel.LL_RELEASE, "Read the license xaml at=[{0}]", localeResourcePath);
                         info.IsExistLicenseGlossary = true;
                         theme.Source = new Uri(localeResourcePath, UriKind.Absolute);
                         resources.Add(theme);
                     }
                     else
                     {
-                        s_logger.LogComment(Selnevel.iW.Common.Library.Log.LogCommonSetting.AlwaysShowCommentRank, "The license xaml is not found.");
+                        s_logger.LogComment(Selnevel.iW.Common.Library.Log.CIwLogLevel.LL_RELEASE, "The license xaml is not found.");
                         info.IsExistLicenseGlossary = false;
                     }
 
@@ -1227,27 +1227,27 @@ namespace Selnevel.elroVo.TaskTray.Gadget
                 s_logger.LogLocalFunctionStart(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name);
                 // A selected language takes precedence over the locale. Each counts only when it
                 // differs, ordinally and case-sensitively, from OriginalLocaleString; otherwise
-                // the result is LocaleType.
-                RegistryLocaleType localeType = RegistryLocaleType.LocaleType;
+                // the result is OriginalLocaleString.
+                RegistryLocaleType localeType = RegistryLocaleType.OriginalLocaleString;
                 CIwProductInfo productInfo = CIwAppEnvironment.GetProductInfo();
 
                 if (!string.IsNullOrEmpty(productInfo.SelectedLanguageString))
                 {
                     if (!productInfo.SelectedLanguageString.Equals(productInfo.OriginalLocaleString))
                     {
-                        localeType = RegistryLocaleType.SelectedLanguage;
+                        localeType = RegistryLocaleType.SelectedLanguageString;
                     }
                 }
                 else if (!string.IsNullOrEmpty(productInfo.LocaleString))
                 {
                     if (!productInfo.LocaleString.Equals(productInfo.OriginalLocaleString))
                     {
-                        localeType = RegistryLocaleType.OriginalLocale;
+                        localeType = RegistryLocaleType.LocaleString;
                     }
                 }
 
-                s_logger.LogComment(Selnevel.iW.Common.Library.Log.LogCommonSetting.AlwaysShowCommentRank, "ProductInfo({0})", productInfo.ToString());
-                s_logger.LogComment(Selnevel.iW.Common.Library.Log.LogCommonSetting.AlwaysShowCommentRank, "CurrentLocaleType({0})", localeType.ToString());
+                s_logger.LogComment(Selnevel.iW.Common.Library.Log.CIwLogLevel.LL_RELEASE, "ProductInfo({0})", productInfo.ToString());
+                s_logger.LogComment(Selnevel.iW.Common.Library.Log.CIwLogLevel.LL_RELEASE, "CurrentLocaleType({0})", localeType.ToString());
                 return localeType;
             }
             finally
@@ -1262,7 +1262,7 @@ namespace Selnevel.elroVo.TaskTray.Gadget
             s_logger.LogLocalFunctionStart(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name);
             IList<CDtPrinterDataSet> printDataListCollection = CDtPrinterUtility.GetInstalledPrinterList();
 
-            s_logger.LogComment(Selnevel.iW.Common.Library.Log.LogCommonSetting.AlwaysShowCommentRank, "{0}", printDataListCollection != null ? printDataListCollection.Count.ToString( CultureInfo.InvariantCulture ) : "null");
+            s_logger.LogComment(Selnevel.iW.Common.Library.Log.CIwLogLevel.LL_RELEASE, "{0}", printDataListCollection != null ? printDataListCollection.Count.ToString( CultureInfo.InvariantCulture ) : "null");
 
             IList<GadgetObject> readGadgetList = selectDefaultGadget(printDataListCollection);
             s_logger.LogLocalFunctionEnd(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, "Gadget Count:[{0}]", readGadgetList != null ? readGadgetList.Count.ToString( CultureInfo.InvariantCulture ) : "null");
@@ -1508,7 +1508,7 @@ namespace Selnevel.elroVo.TaskTray.Gadget
                 // A gadget whose name equals its absolute name never counts as a duplicate.
                 if (i_gadget.GadgetName.Equals(i_gadget.GetAbsoluteGadgetName(), StringComparison.OrdinalIgnoreCase))
                 {
-                    s_logger.LogComment(Selnevel.iW.Common.Library.Log.LogCommonSetting.AlwaysShowCommentRank, "Not changed gadget name");
+                    s_logger.LogComment(Selnevel.iW.Common.Library.Log.CIwLogLevel.LL_RELEASE, "Not changed gadget name");
                     return result;
                 }
 
@@ -1737,7 +1737,7 @@ namespace Selnevel.elroVo.TaskTray.Gadget
             {
                 foreach (CDtScreen screen in CDtScreen.AllScreens)
                 {
-                    s_logger.LogComment(Selnevel.iW.Common.Library.Log.LogCommonSetting.DefaultCommentRank, "screen=[{0}]", screen);
+                    s_logger.LogComment(Selnevel.iW.Common.Library.Log.CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "screen=[{0}]", screen);
                     // The bounds checks include both ends, so a point on a shared edge goes to the
                     // first screen in AllScreens. The result is null when no screen contains the
                     // point or CDtScreenException is thrown.
@@ -1775,7 +1775,7 @@ namespace Selnevel.elroVo.TaskTray.Gadget
                 s_logger.LogError("cannot find currentScreen. i_x=[{0}], i_y=[{1}]", i_x, i_y );
                 return; 
             }
-            s_logger.LogComment(Selnevel.iW.Common.Library.Log.LogCommonSetting.DefaultCommentRank, "currentScreen=[{0}]", currentScreen );
+            s_logger.LogComment(Selnevel.iW.Common.Library.Log.CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "currentScreen=[{0}]", currentScreen );
 
             System.Drawing.Rectangle workingArea = currentScreen.WorkingArea;
             // The center comes from the working area. For example, X=0 and Width=1920 give

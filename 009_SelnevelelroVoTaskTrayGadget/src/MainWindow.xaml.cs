@@ -2832,7 +2832,7 @@ namespace Selnevel.elroVo.TaskTray.Gadget
                 CDtMessageData message = CDtMessageBoxHelper.GetMessageData("MG_GDT_0069");
                 s_logger.LogComment(65535u, "MessageBoxMessage=[{0}]({1})", message.Message, message.ImageName);
                 CDtMessageBoxResultData result = CDtMessageBoxHelper.ShowMessageBox(this, message);
-                if (!DtMessageResult.Ok.Equals(result.MessageResult))
+                if (!DtMessageResult.OK.Equals(result.MessageResult))
                 {
                     return false;
                 }

@@ -58,7 +58,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                     string iconPath = string.Format(
                         CultureInfo.InvariantCulture,
                         "{0}\\{1}",
-                        CIwAppEnvironment.GetCommonAppDataPath(CDtDefines.COMPONENT_ID, LocaleType.INTERNAL),
+                        CIwAppEnvironment.GetCommonAppDataPath(CDtDefines.COMPONENT_ID, LocaleType.Neutral),
                         value);
                     // FileMode.Open throws if the file is missing, and the exception leaves the
                     // setter and the constructor.

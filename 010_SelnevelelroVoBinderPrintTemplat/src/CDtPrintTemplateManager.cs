@@ -426,7 +426,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate {
                 #region テンプレートパスの存在確認
                 // This per-user folder is the same one getCustomList and GetItemFromFileName scan.
                 // It is created on first registration.
-                string printTemplatesPath = CIwAppEnvironment.GetLocalAppDataPath("PrintTemplate", LocaleType.Device);
+                string printTemplatesPath = CIwAppEnvironment.GetLocalAppDataPath("PrintTemplate", LocaleType.Neutral);
                 if (!Directory.Exists(printTemplatesPath)) {
                     Directory.CreateDirectory(printTemplatesPath);
                 }
@@ -603,7 +603,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate {
                     // this rollback.
                     if (printTemplateList != null) {
                         if (0 < printTemplateList.Count) {
-                            string printTemplatesPath = CIwAppEnvironment.GetLocalAppDataPath("PrintTemplate", LocaleType.Device);
+                            string printTemplatesPath = CIwAppEnvironment.GetLocalAppDataPath("PrintTemplate", LocaleType.Neutral);
                             foreach (CDtPrintTemplateImportResult one in printTemplateList) {
                                 try {
                                     string filePath = Path.Combine(printTemplatesPath, one.FileName);
@@ -844,7 +844,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate {
 
                 // The default template lives in the shared folder as DefaultPrintTemplate.iwbt.
                 // When it is absent, null is returned.
-                string filePath = String.Format(CultureInfo.CurrentCulture, "{0}\\{1}.{2}", CIwAppEnvironment.GetCommonAppDataPath("PrintTemplate", LocaleType.Device), PRINT_TEMPLATE_DEFAULT_NAME, PRINT_TEMPLATE_EXTENSION);
+                string filePath = String.Format(CultureInfo.CurrentCulture, "{0}\\{1}.{2}", CIwAppEnvironment.GetCommonAppDataPath("PrintTemplate", LocaleType.Neutral), PRINT_TEMPLATE_DEFAULT_NAME, PRINT_TEMPLATE_EXTENSION);
                 if (File.Exists(filePath))
                 {
                     // Detail mode loads settings and setting strings but not the icon or the
@@ -925,7 +925,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate {
                 string[] customFiles = new string[]{};
                 try
                 {
-                    string customDir = CIwAppEnvironment.GetLocalAppDataPath("PrintTemplate", LocaleType.Device);
+                    string customDir = CIwAppEnvironment.GetLocalAppDataPath("PrintTemplate", LocaleType.Neutral);
                     if (Directory.Exists(customDir)) {
                         customFiles = Directory.GetFiles(customDir, pattern);
                     }
@@ -1525,7 +1525,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate {
 
                 CDtDefines.LOGGER.LogLocalFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
 
-                string filePath = String.Format(CultureInfo.InvariantCulture, "{0}\\{1}", CIwAppEnvironment.GetLocalAppDataPath("PrintTemplate", LocaleType.Device), PRINT_TEMPLATE_FAVORITEORDER_FILENAME);
+                string filePath = String.Format(CultureInfo.InvariantCulture, "{0}\\{1}", CIwAppEnvironment.GetLocalAppDataPath("PrintTemplate", LocaleType.Neutral), PRINT_TEMPLATE_FAVORITEORDER_FILENAME);
                 // An existing order file is returned as stored, without checking the names against
                 // disk. Stale names are skipped later by getFavoriteList.
                 XmlNode xmlNode = CDtXmlSerializer.Open(filePath, false);
@@ -1546,7 +1546,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate {
                         // 既定の並び順ファイルがあれば、その順序でプリセットテンプレートを並べる。
                         // 初回起動時のみ実行される。
                         string defaultFavOrderPath = String.Format(CultureInfo.InvariantCulture, "{0}\\{1}",
-                            CIwAppEnvironment.GetCommonAppDataPath("PrintTemplate", LocaleType.Device), 
+                            CIwAppEnvironment.GetCommonAppDataPath("PrintTemplate", LocaleType.Neutral), 
                             PRINT_TEMPLATE_DEFAULT_FAVORITEORDER_FILENAME);
                         xmlNode = CDtXmlSerializer.Open(defaultFavOrderPath, false);
                         if (xmlNode != null)
@@ -1636,7 +1636,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate {
                 #endregion
 
                 // テンプレートパスの存在確認
-                string printTemplatesPath = CIwAppEnvironment.GetLocalAppDataPath("PrintTemplate", LocaleType.Device);
+                string printTemplatesPath = CIwAppEnvironment.GetLocalAppDataPath("PrintTemplate", LocaleType.Neutral);
                 if (!Directory.Exists(printTemplatesPath))
                 {
                     Directory.CreateDirectory(printTemplatesPath);
@@ -1688,7 +1688,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate {
 
                 CDtDefines.LOGGER.LogFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
 
-                string filePath = String.Format(CultureInfo.InvariantCulture, "{0}\\{1}", CIwAppEnvironment.GetLocalAppDataPath("PrintTemplate", LocaleType.Device), PRINT_TEMPLATE_FAVORITEHISTORY_FILENAME);
+                string filePath = String.Format(CultureInfo.InvariantCulture, "{0}\\{1}", CIwAppEnvironment.GetLocalAppDataPath("PrintTemplate", LocaleType.Neutral), PRINT_TEMPLATE_FAVORITEHISTORY_FILENAME);
                 // With no history file, the marker is an empty string.
                 if (File.Exists(filePath))
                 {
@@ -1942,7 +1942,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate {
                 CDtDefines.LOGGER.LogLocalFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
                 string pattern = "*." + PRINT_TEMPLATE_EXTENSION;
 
-                string presetDir = CIwAppEnvironment.GetCommonAppDataPath("PrintTemplate", LocaleType.Device);
+                string presetDir = CIwAppEnvironment.GetCommonAppDataPath("PrintTemplate", LocaleType.Neutral);
                 // When the preset folder is missing, null is returned, and callers treat that as
                 // having no presets.
                 if (Directory.Exists(presetDir))
@@ -2071,7 +2071,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate {
                 string[] files = new string[]{};
                 try
                 {
-                    string dir = CIwAppEnvironment.GetLocalAppDataPath("PrintTemplate", LocaleType.Device);
+                    string dir = CIwAppEnvironment.GetLocalAppDataPath("PrintTemplate", LocaleType.Neutral);
                     if (Directory.Exists(dir)) {
                         files = Directory.GetFiles(dir, pattern);
                     }
@@ -2125,7 +2125,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate {
                 s_userIconSets = new List<CDtPrintTemplateIconSet>();
 
                 // Directory of iconset.
-                string iconDir = String.Format(CultureInfo.InvariantCulture, "{0}\\", CIwAppEnvironment.GetCommonAppDataPath("PrintTemplate", LocaleType.Device));
+                string iconDir = String.Format(CultureInfo.InvariantCulture, "{0}\\", CIwAppEnvironment.GetCommonAppDataPath("PrintTemplate", LocaleType.Neutral));
 
                 XmlDocument xmlDoc = new XmlDocument();
                 // Load throws if the file is missing, and s_userIconSets is already an empty list
@@ -2191,7 +2191,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate {
             {
                 CDtDefines.LOGGER.LogLocalFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
 
-                string printTemplatesPath = CIwAppEnvironment.GetLocalAppDataPath("PrintTemplate", LocaleType.Device);
+                string printTemplatesPath = CIwAppEnvironment.GetLocalAppDataPath("PrintTemplate", LocaleType.Neutral);
                 if (!Directory.Exists(printTemplatesPath))
                 {
                     Directory.CreateDirectory(printTemplatesPath);

@@ -55,7 +55,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                     // ファイル名を作る
                     string fileName = string.Format(CultureInfo.InvariantCulture,
                                                     "{0}\\{1}",
-                                                    CIwAppEnvironment.GetCommonAppDataPath("PrintTemplate", LocaleType.Invariant),
+                                                    CIwAppEnvironment.GetCommonAppDataPath("PrintTemplate", LocaleType.Neutral),
                                                     "PrintTemplateConfig.xml");
 
                     // ファイルから設定を読み込む

@@ -117,7 +117,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                 // LocalAppDataPath パスが取得できる
                 string path = string.Format(CultureInfo.InvariantCulture,
                                             "{0}\\{1}",
-                                            CIwAppEnvironment.GetLocalAppDataPath("PrintTemplate", LocaleType.Invariant),
+                                            CIwAppEnvironment.GetLocalAppDataPath("PrintTemplate", LocaleType.Neutral),
                                             FILENAME);
                 
                 // A missing file is not an error: nothing is logged as a failure and null is
@@ -199,7 +199,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                 {
                     // Only the folder is formatted here; the file name is appended at the write so
                     // the folder can be created first.
-                    path = string.Format(CultureInfo.InvariantCulture, "{0}", CIwAppEnvironment.GetLocalAppDataPath("PrintTemplate", LocaleType.Invariant));
+                    path = string.Format(CultureInfo.InvariantCulture, "{0}", CIwAppEnvironment.GetLocalAppDataPath("PrintTemplate", LocaleType.Neutral));
 
                     // フォルダ存在チェック
                     if (!Directory.Exists(path))

@@ -666,7 +666,7 @@ namespace Selnevel.elroVo.DMS.WNetLocal
 
             // Every attempt is logged at debug level before its code is classified.
             s_logger.LogComment(
-                    CIwLogLevel.LOG_LEVEL_2, // debug
+                    CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, // debug
                     "WNetConnect was tried. : LibraryPath = {0},  returnCode = {1}, returnMessage = {2}",
                     this.CabinetPath,
                     returnCode.ToString(CultureInfo.InvariantCulture),

@@ -24,7 +24,7 @@ namespace Selnevel.elroVo.DMS.WNetLocal
                 String format = "Silent Message is : {0}, \n caption is : {1}, \n icon type is : {2}.";
 
                 CDtConnectorWNetLocal.s_logger.LogComment(
-                    CIwLogLevel.LOG_LEVEL_2, // debug
+                    CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, // debug
                     format,
                     i_msgData.Message,
                     i_msgData.Caption,

@@ -1037,7 +1037,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
 				int resolution = i_printOption.GetImageResolution(DocumentOutputFacade);
 				// Convert.ToInt16 throws OverflowException for copies outside -32768..32767. The
 				// worker turns that into PrintProcessError.
-				CDtPrintProcessInfo printInfo = new CDtPrintProcessInfo(range: new CDtOutputRange(DtOutputRangeMode.All),
+				CDtPrintProcessInfo printInfo = new CDtPrintProcessInfo(range: new CDtOutputRange(DtOutputRangeMode.DtAll),
 					copies: Convert.ToInt16(i_copies),
 					isOutputAnnotation: i_printOption.IsOutputAnnotation,
 					isPrintOutsidePageAnnotation: i_printOption.IsPrintOutsidePageAnnotation,

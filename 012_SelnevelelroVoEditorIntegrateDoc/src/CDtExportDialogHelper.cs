@@ -302,7 +302,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
 
                 // Only Yes stores the "don't show again" check. Any other answer cancels the
                 // export and leaves the option unchanged.
-                if (msgResult == DtMessageResult.BTN_YES)
+                if (msgResult == DtMessageResult.Yes)
                 {
                     // 今後表示しないが、チェックされていれば、ユーザーオプションへ格納
                     io_option.IsConfirmExportPdfA = !check;

@@ -61,7 +61,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
         /// <summary>
         /// Excel出力設定ファイルフルパス
         /// </summary>
-        private static readonly string s_excelSettingsFileFullPath = Path.Combine(CIwAppEnvironment.GetLocalAppDataPath("IntegrateEditor", LocaleType.Local), EXCEL_SETTING_FILE_NAME);
+        private static readonly string s_excelSettingsFileFullPath = Path.Combine(CIwAppEnvironment.GetLocalAppDataPath("IntegrateEditor", LocaleType.Neutral), EXCEL_SETTING_FILE_NAME);
 
         /// <summary>
         /// 出力エラーが起こったことを表すエラーメッセージID

@@ -316,7 +316,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
             io_dialogData.CanSetOutputRange = true;
             // Only whole-manuscript and page-number ranges are offered, and the entered range is
             // passed to CheckManuscriptPageRangeCallback.
-            io_dialogData.ExportRangeFlags = DtOutputRangeMode.Manuscript | DtOutputRangeMode.PageNumber;
+            io_dialogData.ExportRangeFlags = DtOutputRangeMode.DtRange | DtOutputRangeMode.DtAll;
             io_dialogData.CheckExportRangeHandler = this.CheckManuscriptPageRangeCallback;
         }
 
@@ -417,7 +417,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
                 var exportFileSettings = exportArgs.ExportSettings as CDtExportFileSettings;
                 // InitializeExportManuscript is called only for manuscript ranges, before either
                 // export starts.
-                if (exportFileSettings.OutputRange.RangeMode == DtOutputRangeMode.Manuscript)
+                if (exportFileSettings.OutputRange.RangeMode == DtOutputRangeMode.DtRange)
                 {
                     DocumentOutputFacade.InitializeExportManuscript(exportFileSettings.OutputRange);
                 }

@@ -301,7 +301,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
             io_dialogData.TitleId = ExportDialogTitleID;
             io_dialogData.FilterString = filterString;
             io_dialogData.CanSetOutputRange = true;
-            io_dialogData.ExportRangeFlags = DtOutputRangeMode.All | DtOutputRangeMode.Range | DtOutputRangeMode.ManuscriptPage;
+            io_dialogData.ExportRangeFlags = DtOutputRangeMode.DtAll | DtOutputRangeMode.DtRange | DtOutputRangeMode.DtRange;
             // The range check is only run when manuscript pages can be selected, which the flags
             // above allow.
             io_dialogData.CheckExportRangeHandler = CheckManuscriptPageRangeCallback;
@@ -403,7 +403,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
 
                 // Manuscript page ranges must be initialised before ExportWord or ExportExcel uses
                 // the range.
-                if (exportArgs.ExportSettings.OutputRange.RangeMode == DtOutputRangeMode.ManuscriptPage)
+                if (exportArgs.ExportSettings.OutputRange.RangeMode == DtOutputRangeMode.DtRange)
                 {
                     DocumentOutputFacade.InitializeExportManuscript(exportArgs.ExportSettings.OutputRange);
                 }

@@ -43,7 +43,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
         /// </summary>
         private static readonly string s_pdfSettingsFileFullPath =
             Path.Combine(CIwAppEnvironment.GetLocalAppDataPath("IntegrateEditor",
-                LocaleType.CurrentCultureWithFallback), PDF_SETTING_FILE_NAME);
+                LocaleType.Current), PDF_SETTING_FILE_NAME);
 
         /// <summary>
         /// 保存済みのxml文書
@@ -176,7 +176,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
             bool result = true;
             // Any range other than all pages is refused when booklet multipage output does not
             // allow range setting; this matches the range flags offered in SetSaveFileDialogData.
-            if (i_outputRange.RangeMode != DtOutputRangeMode.AllPages &&
+            if (i_outputRange.RangeMode != DtOutputRangeMode.DtAll &&
                 !DocumentOutputFacade.CanSetOutputRange(DtOutputMode.BookletMultipage))
             {
                 result = false;
@@ -306,8 +306,8 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
             // When range setting is not allowed only all pages can be chosen; otherwise current
             // frame and custom range are offered too.
             io_dialogData.ExportRangeFlags = io_dialogData.CanSetOutputRange ?
-                DtOutputRangeMode.AllPages | DtOutputRangeMode.NowFrame | DtOutputRangeMode.RangeSettings :
-                DtOutputRangeMode.AllPages;
+                DtOutputRangeMode.DtAll | DtOutputRangeMode.DtIndex | DtOutputRangeMode.DtSearch :
+                DtOutputRangeMode.DtAll;
             io_dialogData.CheckExportRangeHandler = CheckPrintPageRangeCallback;
             // 印刷ページ範囲チェック
         }
@@ -373,7 +373,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
                 // and the outcome travels only in exportPdfArgs.Result.
                 i_eventArgs.Result = exportPdfArgs;
                 bool shouldContinueProcessing = true;
-                if (exportPdfArgs.ExportPdfSettings.OutputRange.RangeMode == DtOutputRangeMode.AllPages)
+                if (exportPdfArgs.ExportPdfSettings.OutputRange.RangeMode == DtOutputRangeMode.DtAll)
                 {
                     DocumentOutputFacade.InitializeExport(exportPdfArgs.ExportPdfSettings.OutputRange);
                 }
@@ -389,7 +389,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
                         CDtCommonMessageBox.ShowMessageBox(exportPdfArgs.Dialog, "MG_ITE_0035", string.Empty); });
 
                     //エラーダイアログが「いいえ」の場合は、処理を中断
-                    if (exportAllotmentCheckResult == DtMessageResult.NO)
+                    if (exportAllotmentCheckResult == DtMessageResult.No)
                     {
                         shouldContinueProcessing = false;
                     }

@@ -124,7 +124,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
 
             // Only AllPages may come without a range value. Every other mode needs a non-empty
             // string, but its content is not checked here.
-            if (i_range != DtOutputRangeMode.AllPages)
+            if (i_range != DtOutputRangeMode.DtAll)
             {
                 if (string.IsNullOrEmpty(i_rangeValue))
                 {

@@ -114,7 +114,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
         private static readonly string s_wordSettingsFileFullPath = Path.Combine(
             CIwAppEnvironment.GetLocalAppDataPath(
                 "IntegrateEditor",
-                LocaleType.CurrentCulture),
+                LocaleType.Current),
             WORD_SETTING_FILE_NAME);
         #endregion
 

@@ -336,7 +336,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
             {
                 // ローカルパスを取得する
                 string path = Path.Combine(
-                    Selnevel.iW.Common.Library.Data.CIwAppEnvironment.GetLocalAppDataPath("IntegrateEditor", Selnevel.iW.Common.Library.Data.LocaleType.System),
+                    Selnevel.iW.Common.Library.Data.CIwAppEnvironment.GetLocalAppDataPath("IntegrateEditor", Selnevel.iW.Common.Library.Data.LocaleType.Neutral),
                     i_fileName);
 
                 m_managementDataList.Add(new CDtManagementData(i_type, path));

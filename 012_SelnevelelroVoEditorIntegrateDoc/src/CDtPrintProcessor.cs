@@ -558,7 +558,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
                 // returns that flag in IsShowEcoStapleMaximumOverSideMessage.
                 bool isDoNotShowAgainNotCheck = !m_isShowEcoStapleMaximumOverSideMessage;
                 if (ShowPrintingMessage(ref isDoNotShowAgainNotCheck, "MG_ITE_0145", new[] { i_ecoStapleMaxCount }) ==
-                    DtMessageResult.Button1)
+                    DtMessageResult.Custom1)
                 {
                     // Any answer other than Button1 stops the output and leaves the member flag
                     // unchanged.
@@ -710,7 +710,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
                         }
 
                         isPrintOk = false;
-                        CDtOutputRange printRange = new CDtOutputRange(DtOutputRangeMode.All);
+                        CDtOutputRange printRange = new CDtOutputRange(DtOutputRangeMode.DtAll);
                         short copies = i_copies;
                         IList<int> variableRecordIndexList = null;
                         // The dialog writes its annotation choices into this new instance, not
@@ -757,7 +757,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
                                 // 印刷範囲の設定
                                 if (i_targetPageIndexList != null && 0 < i_targetPageIndexList.Count)
                                 {
-                                    printRange.RangeMode = DtOutputRangeMode.UserDefinition;
+                                    printRange.RangeMode = DtOutputRangeMode.DtSearch;
                                     printRange.RangeValue = createPrintRangeString(i_targetPageIndexList);
                                 }
 
@@ -1245,11 +1245,11 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
                                                                   new string[] { 
                                                                         initializeResult.VariableDBFilePath, errorCode });
 
-                            if (result == DtMessageResult.Button1)
+                            if (result == DtMessageResult.Custom1)
                             {
                                 dtPrintMode = DtPrintMode.NormalPrint;
                             }
-                            else if (result == DtMessageResult.Button2)
+                            else if (result == DtMessageResult.Custom2)
                             {
                                 dtPrintMode = DtPrintMode.PrintCancel;
                             }
@@ -1265,11 +1265,11 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
                                                                         initializeResult.VariableDBFilePath,
                                                                         errorCode });
 
-                            if (result == DtMessageResult.Button1)
+                            if (result == DtMessageResult.Custom1)
                             {
                                 dtPrintMode = DtPrintMode.NormalPrint;
                             }
-                            else if (result == DtMessageResult.Button2)
+                            else if (result == DtMessageResult.Custom2)
                             {
                                 dtPrintMode = DtPrintMode.PrintCancel;
                             }
@@ -1285,11 +1285,11 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
                                                                         initializeResult.VariableDBFilePath,
                                                                         errorCode });
 
-                            if (result == DtMessageResult.Button1)
+                            if (result == DtMessageResult.Custom1)
                             {
                                 dtPrintMode = DtPrintMode.NormalPrint;
                             }
-                            else if (result == DtMessageResult.Button2)
+                            else if (result == DtMessageResult.Custom2)
                             {
                                 dtPrintMode = DtPrintMode.PrintCancel;
                             }
@@ -1304,11 +1304,11 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
                                                                   new string[] { 
                                                                         initializeResult.VariableDBFilePath,
                                                                         errorCode });
-                            if (result == DtMessageResult.Button1)
+                            if (result == DtMessageResult.Custom1)
                             {
                                 dtPrintMode = DtPrintMode.NormalPrint;
                             }
-                            else if (result == DtMessageResult.Button2)
+                            else if (result == DtMessageResult.Custom2)
                             {
                                 dtPrintMode = DtPrintMode.PrintCancel;
                             }
@@ -1319,11 +1319,11 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
                         {
                             string errorCode = FormatErrorCode(initializeResult.ModuleId, 82);
                             DtMessageResult result = ShowMessage(m_mainWindow, "MG_ITE_0046", new string[] { errorCode });
-                            if (result == DtMessageResult.Button1)
+                            if (result == DtMessageResult.Custom1)
                             {
                                 dtPrintMode = DtPrintMode.NormalPrint;
                             }
-                            else if (result == DtMessageResult.Button2)
+                            else if (result == DtMessageResult.Custom2)
                             {
                                 dtPrintMode = DtPrintMode.PrintCancel;
                             }
@@ -1508,20 +1508,20 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
             {
                 case 1:
                     // ページ指定
-                    result.RangeMode = DtOutputRangeMode.UserDefinition;
+                    result.RangeMode = DtOutputRangeMode.DtSearch;
                     result.RangeValue = i_printData.PrintRange;
                     break;
 
                 case 2:
                     // 章
-                    result.RangeMode = DtOutputRangeMode.Chapter;
+                    result.RangeMode = DtOutputRangeMode.DtIndex;
                     result.RangeValue = i_printData.PrintRange;
                     break;
 
                 case 0:
                 // すべて
                 default:
-                    result.RangeMode = DtOutputRangeMode.All;
+                    result.RangeMode = DtOutputRangeMode.DtAll;
                     break;
             }
 

@@ -386,7 +386,7 @@ namespace Selnevel.elroVo.DMS.Local
                 }
                 catch (System.Exception ex)
                 {
-                    this.m_logger.LogComment(CIwLogger.CIwLogLevel.LOG_LV_DEBUG, "iwu can not update. ex=[{0}]Message=[{1}]", ex.GetType().FullName, ex.Message);
+                    this.m_logger.LogComment(CIwLogger.LogLevel.Debug, "iwu can not update. ex=[{0}]Message=[{1}]", ex.GetType().FullName, ex.Message);
                 }
             }
 

@@ -105,7 +105,7 @@ namespace Selnevel.elroVo.DMS.Local
             // already added to allList stay there, so a cancelled search returns a partial list.
             if (io_cancel)
             {
-                s_logger.LogComment(CIwLogger.CIwLogLevel.LOG_LV_ERROR, "Search is canceled.[" + CIwLogger.GetMethodName("SetAllHitFileSystemData") + "]:[init]");
+                s_logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "Search is canceled.[" + CIwLogger.GetMethodName("SetAllHitFileSystemData") + "]:[init]");
                 return 0;
             }
 
@@ -126,7 +126,7 @@ namespace Selnevel.elroVo.DMS.Local
             }
             if (io_cancel)
             {
-                s_logger.LogComment(CIwLogger.CIwLogLevel.LOG_LV_ERROR, "Search is canceled.[" + CIwLogger.GetMethodName("SetAllHitFileSystemData") + "]:[file]");
+                s_logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "Search is canceled.[" + CIwLogger.GetMethodName("SetAllHitFileSystemData") + "]:[file]");
                 return 0;
             }
 
@@ -181,7 +181,7 @@ namespace Selnevel.elroVo.DMS.Local
             }
             if (io_cancel)
             {
-                s_logger.LogComment(CIwLogger.CIwLogLevel.LOG_LV_ERROR, "Search is canceled.[" + CIwLogger.GetMethodName("SetAllHitFileSystemData") + "]:[directory]");
+                s_logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "Search is canceled.[" + CIwLogger.GetMethodName("SetAllHitFileSystemData") + "]:[directory]");
                 return 0;
             }
 
@@ -272,7 +272,7 @@ namespace Selnevel.elroVo.DMS.Local
                 {
                     if (io_cancel)
                     {
-                        s_logger.LogComment(CIwLogger.CIwLogLevel.LOG_LV_ERROR, "Search is canceled.[" + CIwLogger.GetMethodName("getSubFiles") + "]:[extension]");
+                        s_logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "Search is canceled.[" + CIwLogger.GetMethodName("getSubFiles") + "]:[extension]");
                         return allList;
                     }
                     String extension = fi.Extension;
@@ -290,7 +290,7 @@ namespace Selnevel.elroVo.DMS.Local
                     // them before it checks the flag.
                     if (io_cancel)
                     {
-                        s_logger.LogComment(CIwLogger.CIwLogLevel.LOG_LV_ERROR, "Search is canceled.[" + CIwLogger.GetMethodName("getSubFiles") + "]:[file]");
+                        s_logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "Search is canceled.[" + CIwLogger.GetMethodName("getSubFiles") + "]:[file]");
                         return allList;
                     }
                     file = files[i];
@@ -345,7 +345,7 @@ namespace Selnevel.elroVo.DMS.Local
                             {
                                 innerEx = ex;
                             }
-                            s_logger.LogComment(CIwLogger.CIwLogLevel.LOG_LV_DEBUG,
+                            s_logger.LogComment(CIwLogger.LogLevel.Debug,
                                 "Ignore file [{3}] : method={0} : ex={1} : message={2}",
                                 CIwLogger.GetMethodName("getSubFiles"),
                                 innerEx.GetType().Name,
@@ -354,7 +354,7 @@ namespace Selnevel.elroVo.DMS.Local
                         }
                         catch (System.IO.IOException ex)
                         {
-                            s_logger.LogComment(CIwLogger.CIwLogLevel.LOG_LV_DEBUG,
+                            s_logger.LogComment(CIwLogger.LogLevel.Debug,
                                 "Ignore file [{3}] : method={0} : ex={1} : message={2}",
                                 CIwLogger.GetMethodName("getSubFiles"),
                                 ex.GetType().Name, ex.Message, files[i]);

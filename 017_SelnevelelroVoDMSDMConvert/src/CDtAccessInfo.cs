@@ -354,7 +354,7 @@ namespace Selnevel.elroVo.DMS.DMConvert
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public CDtAccessInfoCapability GetCapability()
         {
-            string dirPath = CIwAppEnvironment.GetCommonAppDataPath(PLUGIN_FOLDER, LocaleType.MarketLocale);
+            string dirPath = CIwAppEnvironment.GetCommonAppDataPath(PLUGIN_FOLDER, LocaleType.Current);
             string setFileName = dirPath + Path.DirectorySeparatorChar + CAPABILITY_FILE_NAME;
 
             // Null is returned when the capability file is absent. Parse and read errors from the

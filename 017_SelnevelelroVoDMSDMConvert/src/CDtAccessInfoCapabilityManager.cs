@@ -261,11 +261,11 @@ namespace Selnevel.elroVo.DMS.DMConvert
             cap.LibraryNameMaxLength = 255;
 
             // icon image path.
-            string iconPath = new StringBuilder(CIwAppEnvironment.GetCommonAppDataPath(@"Plugin\Convert", LocaleType.MarketLocale)).Append(Path.DirectorySeparatorChar).Append(ICON_LIBRARY_PNG).ToString();
+            string iconPath = new StringBuilder(CIwAppEnvironment.GetCommonAppDataPath(@"Plugin\Convert", LocaleType.Current)).Append(Path.DirectorySeparatorChar).Append(ICON_LIBRARY_PNG).ToString();
             // The path is built as the common data folder, then a separator, then the relative
             // name. For example "<data folder>" plus "\" plus "Image\ico_dmconv_library.png".
             cap.DefaultIconPath_ON = iconPath;
-            string iconOffPath = new StringBuilder(CIwAppEnvironment.GetCommonAppDataPath(@"Plugin\Convert", LocaleType.MarketLocale)).Append(Path.DirectorySeparatorChar).Append(ICON_LIBRARY_OFF_PNG).ToString();
+            string iconOffPath = new StringBuilder(CIwAppEnvironment.GetCommonAppDataPath(@"Plugin\Convert", LocaleType.Current)).Append(Path.DirectorySeparatorChar).Append(ICON_LIBRARY_OFF_PNG).ToString();
             // The off icon comes from the same folder as the on icon; only the file name differs.
             cap.DefaultIconPath_OFF = iconOffPath;
 

@@ -92,14 +92,14 @@ namespace Selnevel.elroVo.DMS.DBManager
             try
             {
                 CDtUpgradeResult result = new CDtUpgradeResult();
-                result.Result = UpgradeResultKinds.Success;
+                result.Result = UpgradeResultKinds.None;
                 result.ErrorCode = SUCCESSCODE;
 
                 // A missing previous version means a fresh install, so this reports Success and
                 // copies nothing.
                 if (string.IsNullOrEmpty(oldVersion))
                 {
-                    m_logger.LogComment(CIwLogger.LogType.Debug, "OldVersion is empty. do nothing." + getResultString(result));
+                    m_logger.LogComment(CIwLogger.LogLevel.Debug, "OldVersion is empty. do nothing." + getResultString(result));
                     return result;
                 }
 
@@ -108,14 +108,14 @@ namespace Selnevel.elroVo.DMS.DBManager
                 {
                     // The comparison is an ordinal string comparison; for example "3.0" sorts
                     // before "3.1" and lands here, still reporting Success.
-                    m_logger.LogComment(CIwLogger.LogType.Debug, "OldVersion less than ver 3.1 . do nothing." + getResultString(result));
+                    m_logger.LogComment(CIwLogger.LogLevel.Debug, "OldVersion less than ver 3.1 . do nothing." + getResultString(result));
                     return result;
                 }
 
                 string oldVersionDBManagerPath = getOldVersionDBManagerPath(oldVersion);
                 if (string.IsNullOrEmpty(oldVersionDBManagerPath))
                 {
-                    m_logger.LogComment(CIwLogger.LogType.Debug, "OldVersion is empty. do nothing." + getResultString(result));
+                    m_logger.LogComment(CIwLogger.LogLevel.Debug, "OldVersion is empty. do nothing." + getResultString(result));
                     return result;
                 }
 
@@ -124,16 +124,16 @@ namespace Selnevel.elroVo.DMS.DBManager
                 string currentVersionDBManagerPath = getCurrentVersionDBManagerPath();
                 if (string.IsNullOrEmpty(currentVersionDBManagerPath))
                 {
-                    result.Result = UpgradeResultKinds.Error;
+                    result.Result = UpgradeResultKinds.NG;
                     result.ErrorCode = ERRORCODE;
-                    m_logger.LogComment(CIwLogger.LogType.Debug, "currentVersionDBManagerPath is empty. do nothing." + getResultString(result));
+                    m_logger.LogComment(CIwLogger.LogLevel.Debug, "currentVersionDBManagerPath is empty. do nothing." + getResultString(result));
                     return result;
                 }
 
                 // No old folder means there is no user data to carry over; this is Success.
                 if (Directory.Exists(oldVersionDBManagerPath) == false)
                 {
-                    m_logger.LogComment(CIwLogger.LogType.Debug, "OldVersion directory is not exist." + getResultString(result));
+                    m_logger.LogComment(CIwLogger.LogLevel.Debug, "OldVersion directory is not exist." + getResultString(result));
                     return result;
                 }
 
@@ -143,7 +143,7 @@ namespace Selnevel.elroVo.DMS.DBManager
                     string[] files = Directory.GetFiles(oldVersionDBManagerPath);
                     if (files.Length == 0)
                     {
-                        m_logger.LogComment(CIwLogger.LogType.Debug, "file not found." + getResultString(result));
+                        m_logger.LogComment(CIwLogger.LogLevel.Debug, "file not found." + getResultString(result));
                         return result;
                     }
 
@@ -169,7 +169,7 @@ namespace Selnevel.elroVo.DMS.DBManager
                                 // the method reports Warning, and ErrorCode is no longer the
                                 // success code.
                                 result = fileCopy(fileName, newVersionFileName);
-                                if (result.Result == UpgradeResultKinds.Error)
+                                if (result.Result == UpgradeResultKinds.NG)
                                 {
                                     // The error code is picked from the file that failed: .db
                                     // files by the Fax prefix, .xml files by the name.
@@ -208,33 +208,33 @@ namespace Selnevel.elroVo.DMS.DBManager
                 {
                     // I/O failures outside a single copy, such as listing or creating folders, get
                     // the generic error code.
-                    result.Result = UpgradeResultKinds.Error;
+                    result.Result = UpgradeResultKinds.NG;
                     result.ErrorCode = ERRORCODE;
-                    m_logger.LogComment(CIwLogger.LogType.Debug, "Error occured. [" + oldVersionDBManagerPath + "] to [" + currentVersionDBManagerPath + "]." + getResultString(result));
+                    m_logger.LogComment(CIwLogger.LogLevel.Debug, "Error occured. [" + oldVersionDBManagerPath + "] to [" + currentVersionDBManagerPath + "]." + getResultString(result));
                     m_logger.LogErrorException(ie);
                     return result;
                 }
                 catch (UnauthorizedAccessException ae)
                 {
-                    result.Result = UpgradeResultKinds.Error;
+                    result.Result = UpgradeResultKinds.NG;
                     result.ErrorCode = ERRORCODE;
-                    m_logger.LogComment(CIwLogger.LogType.Debug, "Error occured. [" + oldVersionDBManagerPath + "] to [" + currentVersionDBManagerPath + "]." + getResultString(result));
+                    m_logger.LogComment(CIwLogger.LogLevel.Debug, "Error occured. [" + oldVersionDBManagerPath + "] to [" + currentVersionDBManagerPath + "]." + getResultString(result));
                     m_logger.LogErrorException(ae);
                     return result;
                 }
                 catch (ArgumentException ae)
                 {
-                    result.Result = UpgradeResultKinds.Error;
+                    result.Result = UpgradeResultKinds.NG;
                     result.ErrorCode = ERRORCODE;
-                    m_logger.LogComment(CIwLogger.LogType.Debug, "Error occured. [" + oldVersionDBManagerPath + "] to [" + currentVersionDBManagerPath + "]." + getResultString(result));
+                    m_logger.LogComment(CIwLogger.LogLevel.Debug, "Error occured. [" + oldVersionDBManagerPath + "] to [" + currentVersionDBManagerPath + "]." + getResultString(result));
                     m_logger.LogErrorException(ae);
                     return result;
                 }
                 catch (NotSupportedException nse)
                 {
-                    result.Result = UpgradeResultKinds.Error;
+                    result.Result = UpgradeResultKinds.NG;
                     result.ErrorCode = ERRORCODE;
-                    m_logger.LogComment(CIwLogger.LogType.Debug, "Error occured. [" + oldVersionDBManagerPath + "] to [" + currentVersionDBManagerPath + "]." + getResultString(result));
+                    m_logger.LogComment(CIwLogger.LogLevel.Debug, "Error occured. [" + oldVersionDBManagerPath + "] to [" + currentVersionDBManagerPath + "]." + getResultString(result));
                     m_logger.LogErrorException(nse);
                     return result;
                 }
@@ -255,7 +255,7 @@ namespace Selnevel.elroVo.DMS.DBManager
         {
             // ErrorCode is left unset here; the caller assigns it only on failure.
             CDtUpgradeResult result = new CDtUpgradeResult();
-            result.Result = UpgradeResultKinds.Success;
+            result.Result = UpgradeResultKinds.None;
             try
             {
                 if (!Directory.Exists(Path.GetDirectoryName(newFileFullPath)))
@@ -267,42 +267,42 @@ namespace Selnevel.elroVo.DMS.DBManager
 
                 // A completed copy is reported as Warning, not Success, so the status shows that
                 // user data was carried over.
-                result.Result = UpgradeResultKinds.Warning;
-                m_logger.LogComment(CIwLogger.LogType.Debug, "done.");
+                result.Result = UpgradeResultKinds.OK;
+                m_logger.LogComment(CIwLogger.LogLevel.Debug, "done.");
                 return result;
             }
             catch (XmlException xe)
             {
-                result.Result = UpgradeResultKinds.Error;
-                m_logger.LogComment(CIwLogger.LogType.Debug, "Error occured. [" + oldFileFullPath + "] to [" + newFileFullPath + "].");
+                result.Result = UpgradeResultKinds.NG;
+                m_logger.LogComment(CIwLogger.LogLevel.Debug, "Error occured. [" + oldFileFullPath + "] to [" + newFileFullPath + "].");
                 m_logger.LogErrorException(xe);
                 return result;
             }
             catch (ArgumentException ae)
             {
-                result.Result = UpgradeResultKinds.Error;
-                m_logger.LogComment(CIwLogger.LogType.Debug, "Error occured. [" + oldFileFullPath + "] to [" + newFileFullPath + "].");
+                result.Result = UpgradeResultKinds.NG;
+                m_logger.LogComment(CIwLogger.LogLevel.Debug, "Error occured. [" + oldFileFullPath + "] to [" + newFileFullPath + "].");
                 m_logger.LogErrorException(ae);
                 return result;
             }
             catch (IOException ie)
             {
-                result.Result = UpgradeResultKinds.Error;
-                m_logger.LogComment(CIwLogger.LogType.Debug, "Error occured. [" + oldFileFullPath + "] to [" + newFileFullPath + "].");
+                result.Result = UpgradeResultKinds.NG;
+                m_logger.LogComment(CIwLogger.LogLevel.Debug, "Error occured. [" + oldFileFullPath + "] to [" + newFileFullPath + "].");
                 m_logger.LogErrorException(ie);
                 return result;
             }
             catch (NotSupportedException nse)
             {
-                result.Result = UpgradeResultKinds.Error;
-                m_logger.LogComment(CIwLogger.LogType.Debug, "Error occured. [" + oldFileFullPath + "] to [" + newFileFullPath + "].");
+                result.Result = UpgradeResultKinds.NG;
+                m_logger.LogComment(CIwLogger.LogLevel.Debug, "Error occured. [" + oldFileFullPath + "] to [" + newFileFullPath + "].");
                 m_logger.LogErrorException(nse);
                 return result;
             }
             catch (UnauthorizedAccessException unae)
             {
-                result.Result = UpgradeResultKinds.Error;
-                m_logger.LogComment(CIwLogger.LogType.Debug, "Error occured. copy [" + oldFileFullPath + "] to [" + newFileFullPath + "].");
+                result.Result = UpgradeResultKinds.NG;
+                m_logger.LogComment(CIwLogger.LogLevel.Debug, "Error occured. copy [" + oldFileFullPath + "] to [" + newFileFullPath + "].");
                 m_logger.LogErrorException(unae);
                 return result;
             }
@@ -340,7 +340,7 @@ namespace Selnevel.elroVo.DMS.DBManager
         private void upgradeDBfiles(CDtUpgradeResult io_result, String i_oldVersion)
         {
             // Skipped after an earlier Error. Success and Warning both continue.
-            if (io_result == null || io_result.Result.Equals(UpgradeResultKinds.Error))
+            if (io_result == null || io_result.Result.Equals(UpgradeResultKinds.NG))
                 return;
 
             string currentVersionDBManagerPath = getCurrentVersionDBManagerPath();
@@ -434,17 +434,17 @@ namespace Selnevel.elroVo.DMS.DBManager
             {
                 // A missing library file is logged as information only, and the result is left
                 // unchanged.
-                m_logger.LogComment(CIwLogger.LogType.Infomation, "not found DBMgrLibraries file. '{0}'", (path == null) ? "null" : Path.GetFileName(path));
+                m_logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "not found DBMgrLibraries file. '{0}'", (path == null) ? "null" : Path.GetFileName(path));
             }
             catch (FileNotFoundException)
             {
-                m_logger.LogComment(CIwLogger.LogType.Infomation, "not found DBMgrLibraries file. '{0}'", (path == null) ? "null" : Path.GetFileName(path));
+                m_logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "not found DBMgrLibraries file. '{0}'", (path == null) ? "null" : Path.GetFileName(path));
             }
             catch (Exception)
             {
                 // Any other failure marks the whole upgrade as failed. The path and key logged are
                 // those of the last library attempted.
-                io_result.Result = UpgradeResultKinds.Error;
+                io_result.Result = UpgradeResultKinds.NG;
                 io_result.ErrorCode = ERRORCODE;
                 m_logger.LogError("Failed to upgrade DB file. Path:'{0}' Key:'{1}'", i_strLibPath, i_protocol);
             }

@@ -65,7 +65,7 @@ namespace Selnevel.elroVo.DMS.DBManager
             status.Module = i_moduleName;
             status.Result = i_result.Result;
             // An error code is recorded only for Error; Success and Warning entries carry none.
-            if (i_result.Result == UpgradeResultKinds.Error)
+            if (i_result.Result == UpgradeResultKinds.NG)
             {
                 status.ErrorCode = i_result.ErrorCode;
             }

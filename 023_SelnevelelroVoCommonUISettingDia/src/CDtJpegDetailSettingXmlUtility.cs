@@ -62,14 +62,14 @@ namespace Selnevel.elroVo.CommonUI.SettingDialog {
                 string settingsDirPath = string.Empty;
 
                 //ユーザ固有の設定ファイルパスを取得
-                settingsDirPath = CIwAppEnvironment.GetLocalAppDataPath("Common", LocaleType.MAP);
+                settingsDirPath = CIwAppEnvironment.GetLocalAppDataPath("Common", LocaleType.Neutral);
                 // Only the user folder is created. The shared default folder is only read, and if
                 // it is missing its file is treated as absent.
                 Directory.CreateDirectory(settingsDirPath);
                 s_userOutputSettingsFilePath = Path.Combine(settingsDirPath, USER_OUTPUT_SETTINGS_FILENAME);
 
                 //サーバー上の設定ファイルパスを取得
-                settingsDirPath = CIwAppEnvironment.GetCommonAppDataPath("Common", LocaleType.MAP);
+                settingsDirPath = CIwAppEnvironment.GetCommonAppDataPath("Common", LocaleType.Neutral);
                 s_defaultOutputSettingsFilePath = Path.Combine(settingsDirPath, DEFAULT_OUTPUT_SETTINGS_FILENAME);
 
 

@@ -426,7 +426,7 @@ namespace Selnevel.elroVo.DMS.Therefore
                 CDtMessageData messageData = CDtLibraryUIWrapper.GetMessageData("MG_THR_0018", new object[] { e.ConnectingNode });
                 CDtMessageBoxResultData messageBoxResultData = presenter.ShowMessage(messageData, this.m_ownerWindow) as CDtMessageBoxResultData;
                 if (messageBoxResultData != null) {
-                    if (DtMessageResult.YES.Equals(messageBoxResultData.MessageResult)) {
+                    if (DtMessageResult.Yes.Equals(messageBoxResultData.MessageResult)) {
                         this.sessionChangeConnect();
                         returnValue = true;
                     }
@@ -606,7 +606,7 @@ namespace Selnevel.elroVo.DMS.Therefore
                     CDtMessageData messageData = CDtLibraryUIWrapper.GetMessageData("MG_THR_0018", new object[] { e.ConnectingNode });
                     CDtMessageBoxResultData messageBoxResultData = this.m_presenter.ShowMessage(messageData, this.m_ownerWindow) as CDtMessageBoxResultData;
                     if (messageBoxResultData != null) {
-                        if (messageBoxResultData.MessageResult.Equals(DtMessageResult.YES)) {
+                        if (messageBoxResultData.MessageResult.Equals(DtMessageResult.Yes)) {
                             if (ret.SavesInput) {
                                 this.saveAccount(upDatedAccount);
                             }

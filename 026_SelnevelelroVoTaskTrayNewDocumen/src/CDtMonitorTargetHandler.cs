@@ -34,7 +34,7 @@ namespace Selnevel.elroVo.TaskTray.NewDocumentArrival.MonitorTargetManager
         private int m_currentNumberOfSeitonFax;
 
         // Store configuration file definitions
-        public static readonly string TARGET_DIFINITION_FILE_DIRECTORYPATH = CIwAppEnvironment.GetLocalAppDataPath("TaskTray", LocaleType.CurrentUserCulture) + @"\";
+        public static readonly string TARGET_DIFINITION_FILE_DIRECTORYPATH = CIwAppEnvironment.GetLocalAppDataPath("TaskTray", LocaleType.Current) + @"\";
         /// <summary>
         /// Both files live in the per-user TaskTray directory resolved once when the type loads;
         /// the constructor creates that directory if it is missing.

@@ -163,7 +163,7 @@ namespace Selnevel.elroVo.JobManager.Import
             // Runs before the first use of Logger or FaxLibraryFolderPath. Example: a base path B
             // gives B\FaxLibrary on Windows.
             s_logger = CIwLogManager.GetLogger("JMI");
-            string basePath = CIwAppEnvironment.GetLocalAppDataPath("Browser", LocaleType.LocaleIndependent);
+            string basePath = CIwAppEnvironment.GetLocalAppDataPath("Browser", LocaleType.Neutral);
             char sep = Path.DirectorySeparatorChar;
             FaxLibraryFolderPath = basePath + sep + CDtImporterConstants.FOLDER_NAME_FAX_LIBRARY;
         }
@@ -279,7 +279,7 @@ namespace Selnevel.elroVo.JobManager.Import
                 }
                 else
                 {
-                    CDtImporterConstants.Logger.LogComment(CIwLogger.LogLevel.LOG_STANDARD, "already importer run.");
+                    CDtImporterConstants.Logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "already importer run.");
                 }
             }
             finally
@@ -474,7 +474,7 @@ namespace Selnevel.elroVo.JobManager.Import
                             if (numRetries < 30)
                             {
                                 System.Threading.Thread.Sleep(100);
-                                CDtImporterConstants.Logger.LogComment(CIwLogger.LogLevel.LOG_STANDARD, "Sleep retry-count={0} : method={1} : ex={2} : message={3}", numRetries + 1, MethodBase.GetCurrentMethod().Name, ex.GetType().Name, ex.Message);
+                                CDtImporterConstants.Logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "Sleep retry-count={0} : method={1} : ex={2} : message={3}", numRetries + 1, MethodBase.GetCurrentMethod().Name, ex.GetType().Name, ex.Message);
                             }
                             else
                             {
@@ -531,7 +531,7 @@ namespace Selnevel.elroVo.JobManager.Import
                             if (numRetries < 30)
                             {
                                 System.Threading.Thread.Sleep(100);
-                                CDtImporterConstants.Logger.LogComment(CIwLogger.LogLevel.LOG_STANDARD, "Sleep retry-count={0} : method={1} : ex={2} : message={3}", numRetries + 1, MethodBase.GetCurrentMethod().Name, ex.GetType().Name, ex.Message);
+                                CDtImporterConstants.Logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "Sleep retry-count={0} : method={1} : ex={2} : message={3}", numRetries + 1, MethodBase.GetCurrentMethod().Name, ex.GetType().Name, ex.Message);
                             }
                             else
                             {

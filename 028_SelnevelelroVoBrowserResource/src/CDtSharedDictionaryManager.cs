@@ -142,7 +142,7 @@ namespace Selnevel.elroVo.Browser.Resource
         /// </summary>
         public static void UpdateIconWithColor()
         {
-            if (StyleColor == DtThemeColor.White)
+            if (StyleColor == DtThemeColor.BLACK)
             {
                 CDtBitmapUriSourceViewModel.SetLightColor();
             }

@@ -29,7 +29,7 @@ namespace Selnevel.elroVo.DMS.SMB
         /// The capability file lives in shared common application data, so one file applies to
         /// every cabinet. Each cabinet's .iwu file lives in per-user local data.
         /// </summary>
-        internal static readonly string CAPABILITY_CONFIG_XML_PATH = CIwAppEnvironment.GetCommonAppDataPath("Plugin\\SMB", LocaleType.Invariant) + Path.DirectorySeparatorChar + "CabinetCapability.xml";
+        internal static readonly string CAPABILITY_CONFIG_XML_PATH = CIwAppEnvironment.GetCommonAppDataPath("Plugin\\SMB", LocaleType.Neutral) + Path.DirectorySeparatorChar + "CabinetCapability.xml";
         internal const string GLOSSARY_RESOURCE_NAME = "gl_elrovo_plugin_smb.xaml";
 
         #endregion
@@ -238,7 +238,7 @@ namespace Selnevel.elroVo.DMS.SMB
                     path = path.TrimEnd('/');
                 }
 
-                string iwzPath = CIwAppEnvironment.GetLocalAppDataPath("Plugin\\SMB", LocaleType.Invariant);
+                string iwzPath = CIwAppEnvironment.GetLocalAppDataPath("Plugin\\SMB", LocaleType.Neutral);
                 // The per-user .iwu file is named from the hash of the upper-cased local path, so
                 // paths that differ only in case share one file.
                 iwzPath = iwzPath + "\\" + path.ToUpper(System.Globalization.CultureInfo.CurrentCulture).GetHashCode() + ".iwu";

@@ -696,7 +696,7 @@ namespace Selnevel.elroVo.DMS.SMB
                     }
                     catch (System.NullReferenceException)
                     {
-                        s_logger.LogComment((uint)CIwLogLevel.LOGLVL_INFO, "DBManager Request Error: {0}", convertedAppliedPath);
+                        s_logger.LogComment((uint)CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "DBManager Request Error: {0}", convertedAppliedPath);
                     }
                 }
             }
@@ -1285,7 +1285,7 @@ namespace Selnevel.elroVo.DMS.SMB
                     {
                         if (Adaptee == null || Adaptee.GetType() != RemoteQueryAdaptee)
                         {
-                            s_logger.LogComment((uint)CIwLogLevel.LOGLVL_INFO, string.Format(CultureInfo.InvariantCulture, RemoteQueryAdaptee.FullName + "was loaded."));
+                            s_logger.LogComment((uint)CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, string.Format(CultureInfo.InvariantCulture, RemoteQueryAdaptee.FullName + "was loaded."));
                             // The adaptee is replaced only when none exists or the type differs,
                             // and the log line is written only in that case.
                             Adaptee = new CDtProtocolHandlerSMBFileSystem();
@@ -1299,7 +1299,7 @@ namespace Selnevel.elroVo.DMS.SMB
                     {
                         if (Adaptee == null || Adaptee.GetType() != RemoteQueryAdaptee)
                         {
-                            s_logger.LogComment((uint)CIwLogLevel.LOGLVL_INFO, string.Format(CultureInfo.InvariantCulture, RemoteQueryAdaptee.FullName + "was loaded."));
+                            s_logger.LogComment((uint)CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, string.Format(CultureInfo.InvariantCulture, RemoteQueryAdaptee.FullName + "was loaded."));
                             Adaptee = new CDtProtocolHandlerSMBFileSystem();
                         }
                         return Adaptee;
@@ -1309,7 +1309,7 @@ namespace Selnevel.elroVo.DMS.SMB
             // Reached when bit 0 is clear or when the search-column check returns false.
             if (Adaptee == null || Adaptee.GetType() != defaultAdaptee)
             {
-                s_logger.LogComment((uint)CIwLogLevel.LOGLVL_INFO, string.Format(CultureInfo.InvariantCulture, defaultAdaptee.FullName + "was loaded."));
+                s_logger.LogComment((uint)CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, string.Format(CultureInfo.InvariantCulture, defaultAdaptee.FullName + "was loaded."));
                 Adaptee = new CDtProtocolHandlerSMBFileSystem();
             }
             return Adaptee;
@@ -1326,7 +1326,7 @@ namespace Selnevel.elroVo.DMS.SMB
             CDtLimitBreak limitBreak = new CDtLimitBreak("SMB");
             // The value is logged at info level before it is stored, so the active bits can be
             // read from the log.
-            s_logger.LogComment((uint)CIwLogLevel.LOGLVL_INFO, string.Format(CultureInfo.InvariantCulture, "limitBreak Value is {0}", limitBreak.LimitValue));
+            s_logger.LogComment((uint)CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, string.Format(CultureInfo.InvariantCulture, "limitBreak Value is {0}", limitBreak.LimitValue));
             s_limitBreak = limitBreak.LimitValue;
         }
 

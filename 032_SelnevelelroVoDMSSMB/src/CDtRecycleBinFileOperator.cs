@@ -912,7 +912,7 @@ namespace Selnevel.elroVo.DMS.SMB
 
         protected static void logIgnoreException(System.Exception ignore)
         {
-            s_logger.LogComment((uint)Selnevel.iW.Common.Library.Logger.CIwLogger.LogLevelFlags.LOG_LEVEL_MESSAGE, "Ignore Exception : method={0} : ex={1} : message={2}"
+            s_logger.LogComment((uint)Selnevel.iW.Common.Library.Log.CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "Ignore Exception : method={0} : ex={1} : message={2}"
             , MethodBase.GetCurrentMethod().Name, ignore.GetType().Name, ignore.Message);
         }
 
@@ -970,7 +970,7 @@ namespace Selnevel.elroVo.DMS.SMB
                     catch (CDtItemLockedException ex)
                     {
                         s_logger.LogComment(
-                            (uint)Selnevel.iW.Common.Library.Logger.CIwLogger.LogLevelFlags.LOG_LEVEL_MESSAGE,
+                            (uint)Selnevel.iW.Common.Library.Log.CIwLogger.LogLevel.LOG_LEVEL_MESSAGE,
                             "moveFileTempFolerUse CDtItemLockedException : method={0} : ex={1} : message={2} : source={3} : temporary={4} ",
                             MethodBase.GetCurrentMethod().Name, ex.GetType().Name, ex.Message, source, temporary);
                         if (i < 10)
@@ -984,7 +984,7 @@ namespace Selnevel.elroVo.DMS.SMB
                     catch (CDtDuplicatedException ex)
                     {
                         s_logger.LogComment(
-                            (uint)Selnevel.iW.Common.Library.Logger.CIwLogger.LogLevelFlags.LOG_LEVEL_MESSAGE,
+                            (uint)Selnevel.iW.Common.Library.Log.CIwLogger.LogLevel.LOG_LEVEL_MESSAGE,
                             "moveFileTempFolerUse CDtDuplicatedException : method={0} : ex={1} : message={2} : source={3} : temporary={4} ",
                             MethodBase.GetCurrentMethod().Name, ex.GetType().Name, ex.Message, source, temporary);
                         if (i < 10)
@@ -1011,7 +1011,7 @@ namespace Selnevel.elroVo.DMS.SMB
                     catch (CDtItemLockedException ex)
                     {
                         s_logger.LogComment(
-                            (uint)Selnevel.iW.Common.Library.Logger.CIwLogger.LogLevelFlags.LOG_LEVEL_MESSAGE,
+                            (uint)Selnevel.iW.Common.Library.Log.CIwLogger.LogLevel.LOG_LEVEL_MESSAGE,
                             "moveFileTempFolerUse CDtItemLockedException : method={0} : ex={1} : message={2} : temporary={3} : renamedTemporary={4} ",
                             MethodBase.GetCurrentMethod().Name, ex.GetType().Name, ex.Message, temporary, renamedTemporary);
                         if (i < 10)
@@ -1025,7 +1025,7 @@ namespace Selnevel.elroVo.DMS.SMB
                     catch (CDtDuplicatedException ex)
                     {
                         s_logger.LogComment(
-                            (uint)Selnevel.iW.Common.Library.Logger.CIwLogger.LogLevelFlags.LOG_LEVEL_MESSAGE,
+                            (uint)Selnevel.iW.Common.Library.Log.CIwLogger.LogLevel.LOG_LEVEL_MESSAGE,
                             "moveFileTempFolerUse CDtDuplicatedException : method={0} : ex={1} : message={2} : temporary={3} : renamedTemporary={4} ",
                             MethodBase.GetCurrentMethod().Name, ex.GetType().Name, ex.Message, temporary, renamedTemporary);
                         if (i < 10)
@@ -1050,7 +1050,7 @@ namespace Selnevel.elroVo.DMS.SMB
                     catch (CDtItemLockedException ex)
                     {
                         s_logger.LogComment(
-                            (uint)Selnevel.iW.Common.Library.Logger.CIwLogger.LogLevelFlags.LOG_LEVEL_MESSAGE,
+                            (uint)Selnevel.iW.Common.Library.Log.CIwLogger.LogLevel.LOG_LEVEL_MESSAGE,
                             "moveFileTempFolerUse CDtItemLockedException : method={0} : ex={1} : message={2} : renamedTemporary={3} : dest={4} ",
                             MethodBase.GetCurrentMethod().Name, ex.GetType().Name, ex.Message, renamedTemporary, dest);
                         if (i < 10)
@@ -1064,7 +1064,7 @@ namespace Selnevel.elroVo.DMS.SMB
                     catch (CDtDuplicatedException ex)
                     {
                         s_logger.LogComment(
-                            (uint)Selnevel.iW.Common.Library.Logger.CIwLogger.LogLevelFlags.LOG_LEVEL_MESSAGE,
+                            (uint)Selnevel.iW.Common.Library.Log.CIwLogger.LogLevel.LOG_LEVEL_MESSAGE,
                             "moveFileTempFolerUse CDtDuplicatedException : method={0} : ex={1} : message={2} : renamedTemporary={3} : dest={4} ",
                             MethodBase.GetCurrentMethod().Name, ex.GetType().Name, ex.Message, renamedTemporary, dest);
                         if (i < 10)
@@ -1108,7 +1108,7 @@ namespace Selnevel.elroVo.DMS.SMB
                 catch (CDtDMSException ex)
                 {
                     s_logger.LogComment(
-                        (uint)Selnevel.iW.Common.Library.Logger.CIwLogger.LogLevelFlags.LOG_LEVEL_MESSAGE,
+                        (uint)Selnevel.iW.Common.Library.Log.CIwLogger.LogLevel.LOG_LEVEL_MESSAGE,
                         "Ignore Exception : method={0} : ex={1} : message={2}"
                     , MethodBase.GetCurrentMethod().Name, ex.GetType().Name, ex.Message);
                 }
@@ -1130,7 +1130,7 @@ namespace Selnevel.elroVo.DMS.SMB
                 catch (CDtItemLockedException ex)
                 {
                     s_logger.LogComment(
-                        (uint)Selnevel.iW.Common.Library.Logger.CIwLogger.LogLevelFlags.LOG_LEVEL_MESSAGE,
+                        (uint)Selnevel.iW.Common.Library.Log.CIwLogger.LogLevel.LOG_LEVEL_MESSAGE,
                         "moveFileDirect CDtItemLockedException : method={0} : ex={1} : message={2} : source={3} : dest={4} ",
                         MethodBase.GetCurrentMethod().Name, ex.GetType().Name, ex.Message, source, dest);
                     if (i < 10)
@@ -1144,7 +1144,7 @@ namespace Selnevel.elroVo.DMS.SMB
                 catch (CDtDuplicatedException ex)
                 {
                     s_logger.LogComment(
-                        (uint)Selnevel.iW.Common.Library.Logger.CIwLogger.LogLevelFlags.LOG_LEVEL_MESSAGE,
+                        (uint)Selnevel.iW.Common.Library.Log.CIwLogger.LogLevel.LOG_LEVEL_MESSAGE,
                         "moveFileDirect CDtDuplicatedException : method={0} : ex={1} : message={2} : source={3} : dest={4} ",
                         MethodBase.GetCurrentMethod().Name, ex.GetType().Name, ex.Message, source, dest);
                     if (i < 10)
@@ -1204,7 +1204,7 @@ namespace Selnevel.elroVo.DMS.SMB
                     catch (CDtItemLockedException ex)
                     {
                         s_logger.LogComment(
-                            (uint)Selnevel.iW.Common.Library.Logger.CIwLogger.LogLevelFlags.LOG_LEVEL_MESSAGE,
+                            (uint)Selnevel.iW.Common.Library.Log.CIwLogger.LogLevel.LOG_LEVEL_MESSAGE,
                             "moveDirectoryTempFolerUse CDtItemLockedException : method={0} : ex={1} : message={2} : source={3} : temporary={4} ",
                             MethodBase.GetCurrentMethod().Name, ex.GetType().Name, ex.Message, source, temporary);
                         if (i < 10)
@@ -1218,7 +1218,7 @@ namespace Selnevel.elroVo.DMS.SMB
                     catch (CDtDuplicatedException ex)
                     {
                         s_logger.LogComment(
-                            (uint)Selnevel.iW.Common.Library.Logger.CIwLogger.LogLevelFlags.LOG_LEVEL_MESSAGE,
+                            (uint)Selnevel.iW.Common.Library.Log.CIwLogger.LogLevel.LOG_LEVEL_MESSAGE,
                             "moveDirectoryTempFolerUse CDtDuplicatedException : method={0} : ex={1} : message={2} : source={3} : temporary={4} ",
                             MethodBase.GetCurrentMethod().Name, ex.GetType().Name, ex.Message, source, temporary);
                         if (i < 10)
@@ -1245,7 +1245,7 @@ namespace Selnevel.elroVo.DMS.SMB
                     catch (CDtItemLockedException ex)
                     {
                         s_logger.LogComment(
-                            (uint)Selnevel.iW.Common.Library.Logger.CIwLogger.LogLevelFlags.LOG_LEVEL_MESSAGE,
+                            (uint)Selnevel.iW.Common.Library.Log.CIwLogger.LogLevel.LOG_LEVEL_MESSAGE,
                             "moveDirectoryTempFolerUse CDtItemLockedException : method={0} : ex={1} : message={2} : temporary={3} : renamedTemporary={4} ",
                             MethodBase.GetCurrentMethod().Name, ex.GetType().Name, ex.Message, temporary, renamedTemporary);
                         if (i < 10)
@@ -1259,7 +1259,7 @@ namespace Selnevel.elroVo.DMS.SMB
                     catch (CDtDuplicatedException ex)
                     {
                         s_logger.LogComment(
-                            (uint)Selnevel.iW.Common.Library.Logger.CIwLogger.LogLevelFlags.LOG_LEVEL_MESSAGE,
+                            (uint)Selnevel.iW.Common.Library.Log.CIwLogger.LogLevel.LOG_LEVEL_MESSAGE,
                             "moveDirectoryTempFolerUse CDtDuplicatedException : method={0} : ex={1} : message={2} : temporary={3} : renamedTemporary={4} ",
                             MethodBase.GetCurrentMethod().Name, ex.GetType().Name, ex.Message, temporary, renamedTemporary);
                         if (i < 10)
@@ -1284,7 +1284,7 @@ namespace Selnevel.elroVo.DMS.SMB
                     catch (CDtItemLockedException ex)
                     {
                         s_logger.LogComment(
-                            (uint)Selnevel.iW.Common.Library.Logger.CIwLogger.LogLevelFlags.LOG_LEVEL_MESSAGE,
+                            (uint)Selnevel.iW.Common.Library.Log.CIwLogger.LogLevel.LOG_LEVEL_MESSAGE,
                             "moveDirectoryTempFolerUse CDtItemLockedException : method={0} : ex={1} : message={2} : renamedTemporary={3} : dest={4} ",
                             MethodBase.GetCurrentMethod().Name, ex.GetType().Name, ex.Message, renamedTemporary, dest);
                         if (i < 10)
@@ -1298,7 +1298,7 @@ namespace Selnevel.elroVo.DMS.SMB
                     catch (CDtDuplicatedException ex)
                     {
                         s_logger.LogComment(
-                            (uint)Selnevel.iW.Common.Library.Logger.CIwLogger.LogLevelFlags.LOG_LEVEL_MESSAGE,
+                            (uint)Selnevel.iW.Common.Library.Log.CIwLogger.LogLevel.LOG_LEVEL_MESSAGE,
                             "moveDirectoryTempFolerUse CDtDuplicatedException : method={0} : ex={1} : message={2} : renamedTemporary={3} : dest={4} ",
                             MethodBase.GetCurrentMethod().Name, ex.GetType().Name, ex.Message, renamedTemporary, dest);
                         if (i < 10)
@@ -1340,7 +1340,7 @@ namespace Selnevel.elroVo.DMS.SMB
                 catch (CDtDMSException ex)
                 {
                     s_logger.LogComment(
-                        (uint)Selnevel.iW.Common.Library.Logger.CIwLogger.LogLevelFlags.LOG_LEVEL_MESSAGE,
+                        (uint)Selnevel.iW.Common.Library.Log.CIwLogger.LogLevel.LOG_LEVEL_MESSAGE,
                         "Ignore Exception : method={0} : ex={1} : message={2}"
                     , MethodBase.GetCurrentMethod().Name, ex.GetType().Name, ex.Message);
                 }
@@ -1362,7 +1362,7 @@ namespace Selnevel.elroVo.DMS.SMB
                 catch (CDtItemLockedException ex)
                 {
                     s_logger.LogComment(
-                        (uint)Selnevel.iW.Common.Library.Logger.CIwLogger.LogLevelFlags.LOG_LEVEL_MESSAGE,
+                        (uint)Selnevel.iW.Common.Library.Log.CIwLogger.LogLevel.LOG_LEVEL_MESSAGE,
                         "moveDirectoryDirect CDtItemLockedException : method={0} : ex={1} : message={2} : source={3} : dest={4} ",
                         MethodBase.GetCurrentMethod().Name, ex.GetType().Name, ex.Message, source, dest);
                     if (i < 10)
@@ -1376,7 +1376,7 @@ namespace Selnevel.elroVo.DMS.SMB
                 catch (CDtDuplicatedException ex)
                 {
                     s_logger.LogComment(
-                        (uint)Selnevel.iW.Common.Library.Logger.CIwLogger.LogLevelFlags.LOG_LEVEL_MESSAGE,
+                        (uint)Selnevel.iW.Common.Library.Log.CIwLogger.LogLevel.LOG_LEVEL_MESSAGE,
                         "moveDirectoryDirect CDtDuplicatedException : method={0} : ex={1} : message={2} : source={3} : dest={4} ",
                         MethodBase.GetCurrentMethod().Name, ex.GetType().Name, ex.Message, source, dest);
                     if (i < 10)

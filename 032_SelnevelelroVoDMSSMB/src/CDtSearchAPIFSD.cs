@@ -548,7 +548,7 @@ namespace Selnevel.elroVo.DMS.SMB
                 // exception.
                 if (io_cancel)
                 {
-                    s_logger.LogComment(Selnevel.iW.Common.Library.Log.EIwLogLevel.Warning, "Search is canceled.[" +
+                    s_logger.LogComment(Selnevel.iW.Common.Library.Log.CIwLogger.LogLevel.LEVEL_CAUTION, "Search is canceled.[" +
                                         System.Reflection.MethodBase.GetCurrentMethod().Name + "]:[init]");
 
                     return new List<CDtItem>();
@@ -564,7 +564,7 @@ namespace Selnevel.elroVo.DMS.SMB
                 }
                 catch (System.IO.PathTooLongException exp)
                 {
-                    s_logger.LogComment(Selnevel.iW.Common.Library.Log.EIwLogLevel.Error, "path too long exception target ={0}", i_folder.Location);
+                    s_logger.LogComment(Selnevel.iW.Common.Library.Log.CIwLogger.LogLevel.LEVEL_CAUTION, "path too long exception target ={0}", i_folder.Location);
                     //正常な動作だが、高負荷を避けるため、デバッグ以外では表示無し、tracing情報にも記録無し
                     CDtItemListClient.logIgnoreException(exp);
                     return new List<CDtItem>();

@@ -418,8 +418,8 @@ namespace Selnevel.elroVo.DMS.SMB
             }
           }
 
-          s_logger.LogComment(CIwLogger.ELogLevel.Debug, "Execute WindowsDesktopSearch WhereSql=\"" + whereQuery + "\"");
-          s_logger.LogComment(CIwLogger.ELogLevel.Debug, "Execute DataTable WhereSql=\"" + hitRecordWhereQuery + "\"");
+          s_logger.LogComment(CIwLogger.LogLevel.Debug, "Execute WindowsDesktopSearch WhereSql=\"" + whereQuery + "\"");
+          s_logger.LogComment(CIwLogger.LogLevel.Debug, "Execute DataTable WhereSql=\"" + hitRecordWhereQuery + "\"");
           docTable = this.getDataTable(i_folder.Location, whereQuery, i_isFullTextFlg, conn, i_searchCondition.SearchItemType);
         }
         finally
@@ -433,7 +433,7 @@ namespace Selnevel.elroVo.DMS.SMB
         }
 
         string sortQuery = getSortString();
-        s_logger.LogComment(CIwLogger.ELogLevel.Debug, "Execute DataTable SortSql=\"" + sortQuery + "\"");
+        s_logger.LogComment(CIwLogger.LogLevel.Debug, "Execute DataTable SortSql=\"" + sortQuery + "\"");
 
         // Keeps the visible rows that match, folders first.
         IList<DataRow> hitList = new List<DataRow>(docTable.Select(hitRecordWhereQuery, sortQuery));
@@ -669,13 +669,13 @@ namespace Selnevel.elroVo.DMS.SMB
 
           try
           {
-            s_logger.LogComment(CIwLogger.ELogLevel.Debug, "Execute Wds[BasicSql]=\"" + sbSql.ToString() + "\"");
+            s_logger.LogComment(CIwLogger.LogLevel.Debug, "Execute Wds[BasicSql]=\"" + sbSql.ToString() + "\"");
             cAdapter.Fill(adSet, "DOC");
             o_returnValue = adSet.Tables["DOC"];
           }
           catch (System.Exception anyex)
           {
-            s_logger.LogComment(CIwLogger.ELogLevel.Debug, "WSearch's basic query has failed. It's serious failure.");
+            s_logger.LogComment(CIwLogger.LogLevel.Debug, "WSearch's basic query has failed. It's serious failure.");
             s_logger.LogErrorException(anyex);
             // Any failure of the query surfaces as InvalidOperationException. Callers catch it to
             // return an empty list or to turn WDS off in the paging key.
@@ -1245,13 +1245,13 @@ namespace Selnevel.elroVo.DMS.SMB
     //==========================================================================================
     private static void setRecordData2nd(DataRow i_adjustRow, IList<string> i_deleteList)
     {
-      s_logger.LogComment(CIwLogger.ELogLevel.Debug, "i_deleteList.Count={0}", i_deleteList.Count);
+      s_logger.LogComment(CIwLogger.LogLevel.Debug, "i_deleteList.Count={0}", i_deleteList.Count);
 
       // [System.ItemTypeがnullの場合］？
       if (i_adjustRow["System.ItemType"] is DBNull)
       {
-        s_logger.LogComment(CIwLogger.ELogLevel.Debug, "##[System.ItemType] is DBNull !!!##");
-        s_logger.LogComment(CIwLogger.ELogLevel.Debug, "##[System.ItemUrl]=(" + i_adjustRow["System.ItemUrl"] + ")");
+        s_logger.LogComment(CIwLogger.LogLevel.Debug, "##[System.ItemType] is DBNull !!!##");
+        s_logger.LogComment(CIwLogger.LogLevel.Debug, "##[System.ItemUrl]=(" + i_adjustRow["System.ItemUrl"] + ")");
         // Rows without an ItemType keep IsHidden null. The hit filter always includes
         // IIDMS.IsHidden=0, so such rows never reach the result list.
         return;

@@ -14,7 +14,7 @@ namespace Selnevel.elroVo.DMS.SMB
     /// </summary>
     static internal class CDtSettingReader
     {
-        static private string s_configFilePath = CIwAppEnvironment.GetLocalAppDataPath("DMS", LocaleType.NEUTRAL) + Path.DirectorySeparatorChar + "elroVo.DMS.SMB.Config.xml";
+        static private string s_configFilePath = CIwAppEnvironment.GetLocalAppDataPath("DMS", LocaleType.Neutral) + Path.DirectorySeparatorChar + "elroVo.DMS.SMB.Config.xml";
         /// <summary>
         /// Holds the cached value. NOSETTINGS_VALUE means "not read yet", so a config value of
         /// exactly Int32.MinValue is never cached and the file is read again on every call.

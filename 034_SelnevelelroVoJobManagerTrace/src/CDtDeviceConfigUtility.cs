@@ -24,7 +24,7 @@ namespace Selnevel.elroVo.JobManager.Trace
         /// The path is built once, when the class is first used, so moving the file later in the
         /// run has no effect.
         /// </summary>
-        private static readonly string XML_FILE_PATH = CIwAppEnvironment.GetCommonAppDataPath("TaskTray", LocaleType.Z_MASTERDATA) + Path.DirectorySeparatorChar + "DeviceConfig.xml";
+        private static readonly string XML_FILE_PATH = CIwAppEnvironment.GetCommonAppDataPath("TaskTray", LocaleType.Neutral) + Path.DirectorySeparatorChar + "DeviceConfig.xml";
         private const string XML_NODE_SETTING = "Setting";
         private const string XML_NODE_COMPACT_DEVICE_RULES = "CompactDeviceRules";
         private const string XML_NODE_INCLUDE_NAMES = "IncludeNames";

@@ -52,7 +52,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Upgrade
                 }
 
                 // 情報取得用データパス
-                string dataDirPath = Selnevel.iW.Common.Library.Data.CIwAppEnvironment.GetLocalAppDataPath(s_appFolderName, LocaleType.English, i_oldVersion);
+                string dataDirPath = Selnevel.iW.Common.Library.Data.CIwAppEnvironment.GetLocalAppDataPath(s_appFolderName, LocaleType.Neutral, i_oldVersion);
 
                 // ファイルパス
                 var filePath = Path.Combine(dataDirPath, "ToolBarList.xml");

@@ -101,7 +101,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Upgrade
                    "Argument1 = {0}",
                    oldVersion);
 
-                result.Result = UpgradeResultKinds.Normal;
+                result.Result = UpgradeResultKinds.OK;
                 result.ErrorCode = string.Empty;
 
                 // The version is parsed with the invariant culture, so "3.5" reads as 3.5 on any
@@ -138,7 +138,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Upgrade
                 // already set are kept.
                 CDtDefines.LOGGER.LogErrorException(ex);
 
-                result.Result = UpgradeResultKinds.Fatal;
+                result.Result = UpgradeResultKinds.NG;
                 localErrorCode |= CDtDefines.DtErrorCode.UnknownError;
             }
             finally
@@ -148,7 +148,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Upgrade
                     // ErrorCode is set only on Fatal and stays empty otherwise. If only the tab
                     // step failed, the flag is 2 and the code is "WITU2". If only file copies
                     // failed, it is "WITU4". Fatal with no flag set gives "WITU0".
-                    if (UpgradeResultKinds.Fatal.Equals(result.Result))
+                    if (UpgradeResultKinds.NG.Equals(result.Result))
                     {
                         result.ErrorCode = "WITU" + Convert.ToString((int)localErrorCode, CultureInfo.InvariantCulture);
                     }
@@ -217,7 +217,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Upgrade
                 CDtDefines.LOGGER.LogErrorException(ex);
 
                 // The toolbar and tab steps still run after this failure.
-                i_result.Result = UpgradeResultKinds.Fatal;
+                i_result.Result = UpgradeResultKinds.NG;
                 i_localErrorCode |= CDtDefines.DtErrorCode.UserOperation;
             }
             finally
@@ -252,14 +252,14 @@ namespace Selnevel.elroVo.Editor.Integrate.Upgrade
                 if (CDtComponentToolbar.IsVisibleMovesButton(i_oldVersion))
                 {
                     //格納パス
-                    string lToolBarList = CIwAppEnvironment.GetLocalAppDataPath(CDtDefines.COMPONENT_ID, LocaleType.English);
+                    string lToolBarList = CIwAppEnvironment.GetLocalAppDataPath(CDtDefines.COMPONENT_ID, LocaleType.Neutral);
                     // The target is the new version's own data folder, so no version is passed.
                     // The default comes from the common data folder. The result is the default
                     // list with "_SEND_DOC_TO_FOLDER" inserted at the front.
                     string lToolBarListPath = Path.Combine(lToolBarList, USER_TOOLBAR_LIST);
 
                     //デフォルトファイルのパス
-                    string commonToolBarListPath = CIwAppEnvironment.GetCommonAppDataPath(CDtDefines.COMPONENT_ID, LocaleType.English);
+                    string commonToolBarListPath = CIwAppEnvironment.GetCommonAppDataPath(CDtDefines.COMPONENT_ID, LocaleType.Neutral);
                     string defaultToolBarListPath = Path.Combine(commonToolBarListPath, DEFAULT_TOOLBAR_LIST);
 
                     // CDtToolBarのドキュメント
@@ -305,7 +305,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Upgrade
                 CDtDefines.LOGGER.LogErrorException(ex);
 
                 // Recorded under ToolBarList while the tab step still runs.
-                i_result.Result = UpgradeResultKinds.Fatal;
+                i_result.Result = UpgradeResultKinds.NG;
                 i_localErrorCode |= CDtDefines.DtErrorCode.ToolBarList;
             }
             finally
@@ -338,13 +338,13 @@ namespace Selnevel.elroVo.Editor.Integrate.Upgrade
                     i_oldVersion, i_result, i_localErrorCode);
 
                 // データパス
-                string dataPath = CIwAppEnvironment.GetLocalAppDataPath(CDtDefines.COMPONENT_ID, LocaleType.English);
+                string dataPath = CIwAppEnvironment.GetLocalAppDataPath(CDtDefines.COMPONENT_ID, LocaleType.Neutral);
 
                 //格納パス
                 string filePath = Path.Combine(dataPath, USER_CUSTOMIZETAB_FILE);
 
                 // 初期ファイルの格納先
-                string commonPath = CIwAppEnvironment.GetCommonAppDataPath(CDtDefines.COMPONENT_ID, LocaleType.English);
+                string commonPath = CIwAppEnvironment.GetCommonAppDataPath(CDtDefines.COMPONENT_ID, LocaleType.Neutral);
 
                 //デフォルトファイルのパス
                 string defaultFilePath = Path.Combine(commonPath, DEFAULT_CUSTOMIZETAB_FILE);
@@ -369,7 +369,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Upgrade
                 CDtDefines.LOGGER.LogErrorException(ex);
 
                 // Recorded under CustomizeTabList.
-                i_result.Result = UpgradeResultKinds.Fatal;
+                i_result.Result = UpgradeResultKinds.NG;
                 i_localErrorCode |= CDtDefines.DtErrorCode.CustomizeTabList;
             }
             finally
@@ -400,10 +400,10 @@ namespace Selnevel.elroVo.Editor.Integrate.Upgrade
                 CDtDefines.LOGGER.LogLocalFunctionStart(logClassAndMethodName, "Argument1 = {0} : Argument2 = {1} : Argument3 = {2}", i_oldVersion, i_result, i_localErrorCode);
 
                 // 旧バージョンのファイル格納先
-                string oldDataPath = CIwAppEnvironment.GetLocalAppDataPath(CDtDefines.COMPONENT_ID, LocaleType.English, i_oldVersion);
+                string oldDataPath = CIwAppEnvironment.GetLocalAppDataPath(CDtDefines.COMPONENT_ID, LocaleType.Neutral, i_oldVersion);
 
                 // 格納先ディレクトリ
-                string newDataPath = CIwAppEnvironment.GetLocalAppDataPath(CDtDefines.COMPONENT_ID, LocaleType.English);
+                string newDataPath = CIwAppEnvironment.GetLocalAppDataPath(CDtDefines.COMPONENT_ID, LocaleType.Neutral);
 
                 // 格納先ディレクトリより参照できない場合は作成
                 if (!Directory.Exists(newDataPath))
@@ -438,7 +438,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Upgrade
                     {
                         CDtDefines.LOGGER.LogErrorException(ex);
 
-                        i_result.Result = UpgradeResultKinds.Fatal;
+                        i_result.Result = UpgradeResultKinds.NG;
                         i_localErrorCode |= CDtDefines.DtErrorCode.AllUserData;
                     }
 
@@ -457,7 +457,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Upgrade
                 // Decided by whether the old version's Therefore folder exists. Defaults are
                 // written only when no save-destination settings exist yet, so existing settings
                 // are never replaced.
-                string oldTherefive = CIwAppEnvironment.GetLocalAppDataPath("Therefore", LocaleType.English, i_oldVersion);
+                string oldTherefive = CIwAppEnvironment.GetLocalAppDataPath("Therefore", LocaleType.Neutral, i_oldVersion);
                 if (Directory.Exists(oldTherefive))
                 {
                     //Therefore設定が存在していない場合のみ5.1向けの設定値を設定する
@@ -472,7 +472,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Upgrade
                 // Reached by errors outside the per-file copies, such as a missing old folder.
                 CDtDefines.LOGGER.LogErrorException(ex);
 
-                i_result.Result = UpgradeResultKinds.Fatal;
+                i_result.Result = UpgradeResultKinds.NG;
                 i_localErrorCode |= CDtDefines.DtErrorCode.AllUserData;
             }
             finally
@@ -516,10 +516,10 @@ namespace Selnevel.elroVo.Editor.Integrate.Upgrade
                 CDtDefines.LOGGER.LogLocalFunctionStart(logClassAndMethodName, "Argument1 = {0} : Argument2 = {1} : Argument3 = {2}", i_oldVersion, io_result, io_localErrorCode);
 
                 // 共通ファイルの旧バージョンのファイル格納先
-                string oldUserParameterPath = CIwAppEnvironment.GetLocalAppDataPath("Common", LocaleType.English, i_oldVersion);
+                string oldUserParameterPath = CIwAppEnvironment.GetLocalAppDataPath("Common", LocaleType.Neutral, i_oldVersion);
 
                 // 格納先ディレクトリ
-                string userParameterPath = CIwAppEnvironment.GetLocalAppDataPath("Common", LocaleType.English);
+                string userParameterPath = CIwAppEnvironment.GetLocalAppDataPath("Common", LocaleType.Neutral);
 
                 // 格納先ディレクトリより参照できない場合は作成
                 if (!Directory.Exists(userParameterPath))
@@ -548,7 +548,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Upgrade
                     {
                         CDtDefines.LOGGER.LogErrorException(ex);
 
-                        io_result.Result = UpgradeResultKinds.Fatal;
+                        io_result.Result = UpgradeResultKinds.NG;
                         io_localErrorCode |= CDtDefines.DtErrorCode.AllUserData;
                     }
                 }
@@ -557,7 +557,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Upgrade
             {
                 CDtDefines.LOGGER.LogErrorException(ex);
 
-                io_result.Result = UpgradeResultKinds.Fatal;
+                io_result.Result = UpgradeResultKinds.NG;
                 io_localErrorCode |= CDtDefines.DtErrorCode.AllUserData;
             }
             finally

@@ -110,7 +110,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Upgrade
                   "Argument1 = {0} : Argument2 = {1}", i_xPath, i_oldVersion);
 
                 //格納パス
-                string path = Path.Combine(CIwAppEnvironment.GetLocalAppDataPath("BinderEditor", LocaleType.English, i_oldVersion),
+                string path = Path.Combine(CIwAppEnvironment.GetLocalAppDataPath("BinderEditor", LocaleType.Neutral, i_oldVersion),
                     "UserOperation.xml");
 
                 // false is passed as i_backup, the flag GetInnerText forwards to CIwFile.Load.

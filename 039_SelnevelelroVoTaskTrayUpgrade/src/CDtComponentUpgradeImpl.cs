@@ -161,13 +161,13 @@ namespace Selnevel.elroVo.TaskTray.Upgrade
                 // step, any NG step sets Error, and nothing moves Error back. A None step (source
                 // missing, target already present, or skipped for the version) leaves the result
                 // as it is, so a run where every old file is missing ends as NoError.
-                result.Result = UpgradeResultKinds.NoError;
+                result.Result = UpgradeResultKinds.None;
 
                 // A null or empty version returns Error with 0xFFFF before any path is built, so
                 // no file is touched.
                 if (String.IsNullOrEmpty(oldVersion))
                 {
-                    result.Result = UpgradeResultKinds.Error;
+                    result.Result = UpgradeResultKinds.NG;
                     result.ErrorCode = "0xFFFF";
                     m_logger.LogWarning("oldVersion is empty. do nothing." + getResultString(result));
                     return result;
@@ -175,8 +175,8 @@ namespace Selnevel.elroVo.TaskTray.Upgrade
 
                 // The old folder is resolved with oldVersion and the current one without a
                 // version. Every step joins these with a file name that starts with a backslash.
-                string oldPath = CIwAppEnvironment.GetLocalAppDataPath("TaskTray", LocaleType.NONE, oldVersion);
-                string currentPath = CIwAppEnvironment.GetLocalAppDataPath("TaskTray", LocaleType.NONE);
+                string oldPath = CIwAppEnvironment.GetLocalAppDataPath("TaskTray", LocaleType.Neutral, oldVersion);
+                string currentPath = CIwAppEnvironment.GetLocalAppDataPath("TaskTray", LocaleType.Neutral);
 
                 //　各コンフィグファイルをコピー
                 int kindCount = 0;
@@ -195,13 +195,13 @@ namespace Selnevel.elroVo.TaskTray.Upgrade
                     switch (ret)
                     {
                         case CdtUpgradeResult.OK:
-                            if (result.Result == UpgradeResultKinds.NoError)
+                            if (result.Result == UpgradeResultKinds.None)
                             {
-                                result.Result = UpgradeResultKinds.Update;
+                                result.Result = UpgradeResultKinds.OK;
                             }
                             break;
                         case CdtUpgradeResult.NG:
-                            result.Result = UpgradeResultKinds.Error;
+                            result.Result = UpgradeResultKinds.NG;
                             // kindCount is raised in the loop header together with i, so here it
                             // equals the index of the file.
                             errorKind |= (uint)(1 << kindCount);
@@ -224,13 +224,13 @@ namespace Selnevel.elroVo.TaskTray.Upgrade
                     switch (ret)
                     {
                         case CdtUpgradeResult.OK:
-                            if (result.Result == UpgradeResultKinds.NoError)
+                            if (result.Result == UpgradeResultKinds.None)
                             {
-                                result.Result = UpgradeResultKinds.Update;
+                                result.Result = UpgradeResultKinds.OK;
                             }
                             break;
                         case CdtUpgradeResult.NG:
-                            result.Result = UpgradeResultKinds.Error;
+                            result.Result = UpgradeResultKinds.NG;
                             errorKind |= (uint)(1 << kindCount);
                             break;
                         default:
@@ -255,13 +255,13 @@ namespace Selnevel.elroVo.TaskTray.Upgrade
                     switch (ret)
                     {
                         case CdtUpgradeResult.OK:
-                            if (result.Result == UpgradeResultKinds.NoError)
+                            if (result.Result == UpgradeResultKinds.None)
                             {
-                                result.Result = UpgradeResultKinds.Update;
+                                result.Result = UpgradeResultKinds.OK;
                             }
                             break;
                         case CdtUpgradeResult.NG:
-                            result.Result = UpgradeResultKinds.Error;
+                            result.Result = UpgradeResultKinds.NG;
                             errorKind |= (uint)(1 << kindCount);
                             break;
                         default:
@@ -281,13 +281,13 @@ namespace Selnevel.elroVo.TaskTray.Upgrade
                 switch (convResult)
                 {
                     case CdtUpgradeResult.OK:
-                        if (result.Result == UpgradeResultKinds.NoError)
+                        if (result.Result == UpgradeResultKinds.None)
                         {
-                            result.Result = UpgradeResultKinds.Update;
+                            result.Result = UpgradeResultKinds.OK;
                         }
                         break;
                     case CdtUpgradeResult.NG:
-                        result.Result = UpgradeResultKinds.Error;
+                        result.Result = UpgradeResultKinds.NG;
                         errorKind |= (uint)(1 << kindCount);
                         // errorKind here holds every bit set so far, so the logged value includes
                         // earlier failures as well as this one.
@@ -302,13 +302,13 @@ namespace Selnevel.elroVo.TaskTray.Upgrade
                 switch (convResult)
                 {
                     case CdtUpgradeResult.OK:
-                        if (result.Result == UpgradeResultKinds.NoError)
+                        if (result.Result == UpgradeResultKinds.None)
                         {
-                            result.Result = UpgradeResultKinds.Update;
+                            result.Result = UpgradeResultKinds.OK;
                         }
                         break;
                     case CdtUpgradeResult.NG:
-                        result.Result = UpgradeResultKinds.Error;
+                        result.Result = UpgradeResultKinds.NG;
                         errorKind |= (uint)(1 << kindCount);
                         m_logger.LogWarning("PrinterMonitor Convert Error errorcode=[0x{0:X4}]", errorKind);
                         break;
@@ -320,19 +320,19 @@ namespace Selnevel.elroVo.TaskTray.Upgrade
                 kindCount++;
                 // Gadget files sit in their own per-user folder, resolved the same way as the
                 // TaskTray folders.
-                string oldGadFolder = CIwAppEnvironment.GetLocalAppDataPath("Gadget", LocaleType.NONE, oldVersion);
-                string newGadFolder = CIwAppEnvironment.GetLocalAppDataPath("Gadget", LocaleType.NONE);
+                string oldGadFolder = CIwAppEnvironment.GetLocalAppDataPath("Gadget", LocaleType.Neutral, oldVersion);
+                string newGadFolder = CIwAppEnvironment.GetLocalAppDataPath("Gadget", LocaleType.Neutral);
                 CdtUpgradeResult gResult = copyFile(oldGadFolder + gadgetConfigFileName, newGadFolder + gadgetConfigFileName);
                 if (gResult == CdtUpgradeResult.OK)
                 {
-                    if (result.Result == UpgradeResultKinds.NoError)
+                    if (result.Result == UpgradeResultKinds.None)
                     {
-                        result.Result = UpgradeResultKinds.Update;
+                        result.Result = UpgradeResultKinds.OK;
                     }
                 }
                 else if (gResult == CdtUpgradeResult.NG)
                 {
-                    result.Result = UpgradeResultKinds.Error;
+                    result.Result = UpgradeResultKinds.NG;
                     errorKind |= (uint)(1 << kindCount);
                     m_logger.LogWarning("Copy GadgetConfig Error errorcode=[0x{0:X4}]", errorKind);
                 }
@@ -343,19 +343,19 @@ namespace Selnevel.elroVo.TaskTray.Upgrade
                 gResult = convertGadgetSetting(oldGadFolder + gadgetSettingFileName, newGadFolder + gadgetSettingFileName, oldVersion);
                 if (gResult == CdtUpgradeResult.OK)
                 {
-                    if (result.Result == UpgradeResultKinds.NoError)
+                    if (result.Result == UpgradeResultKinds.None)
                     {
-                        result.Result = UpgradeResultKinds.Update;
+                        result.Result = UpgradeResultKinds.OK;
                     }
                 }
                 else if (gResult == CdtUpgradeResult.NG)
                 {
-                    result.Result = UpgradeResultKinds.Error;
+                    result.Result = UpgradeResultKinds.NG;
                     errorKind |= (uint)(1 << kindCount);
                     m_logger.LogWarning("Convert GadgetSetting Error errorcode=[0x{0:X4}]", errorKind);
                 }
 
-                if (result.Result == UpgradeResultKinds.Error)
+                if (result.Result == UpgradeResultKinds.NG)
                 {
                     // X4 pads to at least four hex digits but never cuts, so bits 16 to 19 give
                     // five digits. Example: PrintLog.xml (bit 1) and the printer conversion (bit
@@ -372,7 +372,7 @@ namespace Selnevel.elroVo.TaskTray.Upgrade
                 // reports 0xFFFF, the same code as an empty version. The helpers catch their own
                 // failures and return NG, so a single bad file does not end up here.
                 m_logger.LogErrorException(ex);
-                result.Result = UpgradeResultKinds.Error;
+                result.Result = UpgradeResultKinds.NG;
                 result.ErrorCode = "0xFFFF";
                 return result;
             }
@@ -924,9 +924,9 @@ namespace Selnevel.elroVo.TaskTray.Upgrade
                 // ImageFilePathの修正
 
                 // ImageFilePathで指定されているFolderPath
-                string commonOldFolderPath = CIwAppEnvironment.GetCommonAppDataPath("Gadget", LocaleType.NONE,
+                string commonOldFolderPath = CIwAppEnvironment.GetCommonAppDataPath("Gadget", LocaleType.Neutral,
                                                                                     i_oldVersion) + @"\DeviceImages\";
-                string commonNewFolderPath = CIwAppEnvironment.GetCommonAppDataPath("Gadget", LocaleType.NONE) +
+                string commonNewFolderPath = CIwAppEnvironment.GetCommonAppDataPath("Gadget", LocaleType.Neutral) +
                                              @"\DeviceImages\";
 
                 // Gadget設定ファイルを開く

@@ -631,7 +631,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 
 				//イメージ作成指示用イベントの作成
 				string name = string.Format(CultureInfo.CurrentCulture, "SELNEVEL_ELROVO_EVENT_HANDLE_PDF_PREVIEW_{0}", m_previewWindow.PreviewWindowType.ToString());
-				name = CDtBrowserUtility.GetTerminalExclusiveName(CDtTerminalManager.DtExclusiveType.SystemExclusive, name);
+				name = CDtBrowserUtility.GetTerminalExclusiveName(CDtTerminalManager.DtExclusiveType.Event, name);
 				// A named, manual-reset event that starts unsignaled. Its name is built from the
 				// window type and made terminal-exclusive by GetTerminalExclusiveName, so each
 				// preview window type has its own event. The create-image event below starts

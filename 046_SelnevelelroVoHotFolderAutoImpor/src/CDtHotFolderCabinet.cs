@@ -259,7 +259,7 @@ namespace Selnevel.elroVo.HotFolder.AutoImport
                 this.m_logger.LogErrorException(cdtxmle);
 
                 // XML読込みエラー
-                if (CDtXmlFileAccess.ShowMessageBoxYesNo(91, "").MessageResult == DtMessageResult.YES)
+                if (CDtXmlFileAccess.ShowMessageBoxYesNo(91, "").MessageResult == DtMessageResult.Yes)
                 {
                     // Answering YES removes every library. Either way null is returned, so this
                     // run registers no handlers.
@@ -271,7 +271,7 @@ namespace Selnevel.elroVo.HotFolder.AutoImport
                 this.m_logger.LogErrorException(cdtlde);
 
                 // ライブラリ重複エラー
-                if (CDtXmlFileAccess.ShowMessageBoxYesNo(92, "").MessageResult == DtMessageResult.YES)
+                if (CDtXmlFileAccess.ShowMessageBoxYesNo(92, "").MessageResult == DtMessageResult.Yes)
                 {
                     CDtLibraryManager.GetInstance().RemoveAllLibrary();
                 }

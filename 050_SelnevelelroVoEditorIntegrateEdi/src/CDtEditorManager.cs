@@ -154,7 +154,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess
                 {
                     if(string.IsNullOrEmpty(s_FirtLaunchCheckFilePath))
                     {
-                        s_FirtLaunchCheckFilePath = System.IO.Path.Combine(CIwAppEnvironment.GetLocalAppDataPath("IntegrateEditor", LocaleType.Default), "CompleteOpenBeginnersManualLite.ini");
+                        s_FirtLaunchCheckFilePath = System.IO.Path.Combine(CIwAppEnvironment.GetLocalAppDataPath("IntegrateEditor", LocaleType.Neutral), "CompleteOpenBeginnersManualLite.ini");
                     }
                     return s_FirtLaunchCheckFilePath;
                 }

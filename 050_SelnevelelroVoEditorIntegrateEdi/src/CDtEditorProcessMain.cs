@@ -630,7 +630,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess {
 				using (CDtImportHandler importHandler = new CDtImportHandler()) {
 					importStatus = importHandler.ImportAllUserData();
 				}
-				if (importStatus.ImportStatus == DtImportStatusKinds.CANCEL) {
+				if (importStatus.ImportStatus == DtImportStatusKinds.UnDone) {
 					// ユーザ操作でキャンセルの場合は再度インポートが必要
 					result = false;
 				} else if (importStatus.ImportStatus == DtImportStatusKinds.ERROR) {
@@ -654,7 +654,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess {
 				using (CDtImportHandler importHandler = new CDtImportHandler()) {
 					importStatus = importHandler.ImportUserData();
 				}
-				if (importStatus.ImportStatus == DtImportStatusKinds.CANCEL) {
+				if (importStatus.ImportStatus == DtImportStatusKinds.UnDone) {
 					// ユーザ操作でキャンセルの場合は再度インポートが必要
 					result = false;
 				} else if (importStatus.ImportStatus == DtImportStatusKinds.ERROR) {
@@ -1001,7 +1001,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess {
 				s_logger.LogLocalFunctionStart("CDtEditorProcessMain." + CIwLogger.GetMethodName("endBrowserWindowPreview"));
 
 				if (CDtEditorPreviewMain.DispatcherForBrowserWindowPreview == null) {
-					s_logger.LogComment((uint)CIwLogger.LEVEL.CIW_LOG_DEBUG, "CDtEditorPreviewMain.DispatcherForBrowserWindowPreview is null. at {0}", "CDtEditorProcessMain." + CIwLogger.GetMethodName("endBrowserWindowPreview"));
+					s_logger.LogComment((uint)CIwLogger.LogLevel.Debug, "CDtEditorPreviewMain.DispatcherForBrowserWindowPreview is null. at {0}", "CDtEditorProcessMain." + CIwLogger.GetMethodName("endBrowserWindowPreview"));
 
 					return;
 				}
@@ -1123,7 +1123,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess {
 				s_logger.LogLocalFunctionStart("CDtEditorProcessMain." + CIwLogger.GetMethodName("endSearchWindowPreview"));
 
 				if (CDtEditorPreviewMain.DispatcherForSearchWindowPreview == null) {
-					s_logger.LogComment((uint)CIwLogger.LEVEL.CIW_LOG_DEBUG, "CDtEditorPreviewMain.DispatcherForSearchWindowPreview is null. at {0}", "CDtEditorProcessMain." + CIwLogger.GetMethodName("endSearchWindowPreview"));
+					s_logger.LogComment((uint)CIwLogger.LogLevel.Debug, "CDtEditorPreviewMain.DispatcherForSearchWindowPreview is null. at {0}", "CDtEditorProcessMain." + CIwLogger.GetMethodName("endSearchWindowPreview"));
 
 					return;
 				}
@@ -1236,7 +1236,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess {
 				// time.
 				lock (s_lockObject) {
 					// ポート名を指定
-					string portName = CDtBrowserUtility.GetTerminalExclusiveName(CDtTerminalManager.DtExclusiveType.OPERATION_SYSTEM, "EditorProcessIpcServerChannelPortName");
+					string portName = CDtBrowserUtility.GetTerminalExclusiveName(CDtTerminalManager.DtExclusiveType.IPC, "EditorProcessIpcServerChannelPortName");
 
 					// クラスインスタンスをリモート通信用に公開するためのチャネル
 					string authorizedGroup;
@@ -1347,7 +1347,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess {
 
 						// 他の起動中のEditorプロセスなし/エディタなし/ブラウザーが起動していないならシャットダウン
 						if (editorProcessMain.CanShutdownEditorProcess(true, true)) {
-							CDtDefines.Logger.LogComment((uint)CIwLogger.LEVEL.CIW_LOG_DEBUG, "BrowserProcess is not Running.");
+							CDtDefines.Logger.LogComment((uint)CIwLogger.LogLevel.Debug, "BrowserProcess is not Running.");
 
 							editorProcessMain.ShutdownEditorProcess(false, true);
 
@@ -1384,7 +1384,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess {
 
 				Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo(localeCode);
 
-				s_logger.LogComment((uint)CIwLogger.LEVEL.CIW_LOG_DEBUG, "Culture = {0}", localeCode);
+				s_logger.LogComment((uint)CIwLogger.LogLevel.Debug, "Culture = {0}", localeCode);
 			} finally {
 				s_logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
 			}
@@ -1713,7 +1713,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess {
 			}
 
 			if (canceled) {
-				s_logger.LogComment((uint)CIwLogger.LEVEL.CIW_LOG_DEBUG, "The execution result of a closeExternalMainWindow method is cancellation. at {0}", "CDtEditorProcessMain." + CIwLogger.GetMethodName("terminateRequestedEventHandler"));
+				s_logger.LogComment((uint)CIwLogger.LogLevel.Debug, "The execution result of a closeExternalMainWindow method is cancellation. at {0}", "CDtEditorProcessMain." + CIwLogger.GetMethodName("terminateRequestedEventHandler"));
 			}
 		}
 
@@ -1957,7 +1957,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess {
 
 				// 引数情報が取得できた場合
 				if (app != null && i_StartupInformation != null) {
-					s_logger.LogComment((uint)CIwLogger.LEVEL.CIW_LOG_DEBUG, "openEditor=" + i_StartupInformation.CommandType);
+					s_logger.LogComment((uint)CIwLogger.LogLevel.Debug, "openEditor=" + i_StartupInformation.CommandType);
 					CDtIpcResultData openResult = app.EditorManager.OpenEditor(i_StartupInformation, i_StartupInformation.OpenFilePath, DtPreviewWindow.UNKNOWN_WINDOW, aquiredLicenseForLaunchEditor);
 					if (openResult != null) {
 						// A message appears only for ERROR with a non-empty message ID.

@@ -190,7 +190,7 @@ namespace Selnevel.elroVo.DMS.Utility
 
             // The plugin folder wins over the DMS folder. If the plugin file exists but fails to
             // parse, the DMS file is not tried, because load() returns false.
-            string commonAppPath = CIwAppEnvironment.GetCommonAppDataPath(i_pluginIdentifier, LocaleType.NotLocalized);
+            string commonAppPath = CIwAppEnvironment.GetCommonAppDataPath(i_pluginIdentifier, LocaleType.Neutral);
             if (!string.IsNullOrEmpty(commonAppPath))
             {
                 // The separator is only added when a folder came back. An empty path makes
@@ -203,7 +203,7 @@ namespace Selnevel.elroVo.DMS.Utility
             }
             else
             {
-                string userAppDataPath = CIwAppEnvironment.GetCommonAppDataPath("DMS", LocaleType.NotLocalized);
+                string userAppDataPath = CIwAppEnvironment.GetCommonAppDataPath("DMS", LocaleType.Neutral);
                 if (!string.IsNullOrEmpty(userAppDataPath))
                 {
                     userAppDataPath += Path.DirectorySeparatorChar + FILE_SYSTEM_SETTING_FILE;

@@ -81,7 +81,7 @@ namespace Selnevel.elroVo.DMS.Utility
             {
                 //Common application data path of the plugin
                 string dmAppDataPath = 
-                    CIwAppEnvironment.GetCommonAppDataPath( "Plugin" + Path.DirectorySeparatorChar + m_pluginName, LocaleType.DesktopLocaleCode );
+                    CIwAppEnvironment.GetCommonAppDataPath( "Plugin" + Path.DirectorySeparatorChar + m_pluginName, LocaleType.Current );
 
                 //Path: "[Plugin data path]\LimitBreak.xml"
                 string limitFlagFilePath = dmAppDataPath + Path.DirectorySeparatorChar + "LimitBreak.xml"; //$NON-NLS-1$

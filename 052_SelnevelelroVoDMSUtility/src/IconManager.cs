@@ -156,7 +156,7 @@ namespace Selnevel.elroVo.DMS.Utility
             try
             {
                 //Creation of saving destination directory
-                string savedPath = CIwAppEnvironment.GetLocalAppDataPath("DMS", LocaleType.DesktopLocaleCode)
+                string savedPath = CIwAppEnvironment.GetLocalAppDataPath("DMS", LocaleType.Current)
                     + Path.DirectorySeparatorChar
                     + "Cabinets"
                     + Path.DirectorySeparatorChar
@@ -253,7 +253,7 @@ namespace Selnevel.elroVo.DMS.Utility
                 {
                     // Delete the icon folder of the customized cabinet.
                     isDelete = CIwDirectory.DeleteLocalAppData
-                        (CIwAppEnvironment.GetLocalAppDataPath("DMS", LocaleType.DesktopLocaleCode)
+                        (CIwAppEnvironment.GetLocalAppDataPath("DMS", LocaleType.Current)
                         + Path.DirectorySeparatorChar
                         + "Cabinets"
                         + Path.DirectorySeparatorChar
@@ -511,7 +511,7 @@ namespace Selnevel.elroVo.DMS.Utility
                 // On failure this still returns a new, empty BitmapImage, so the caller always
                 // gets a non-null value.
                 return new BitmapImage(
-                    new Uri(CIwAppEnvironment.GetCommonAppDataPath("Browser", LocaleType.DesktopLocaleCode)
+                    new Uri(CIwAppEnvironment.GetCommonAppDataPath("Browser", LocaleType.Current)
                     + Path.DirectorySeparatorChar + "Image" + Path.DirectorySeparatorChar + "ico_library_undefined.png"));
             }
             catch (UriFormatException ex)

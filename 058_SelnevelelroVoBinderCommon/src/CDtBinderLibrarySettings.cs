@@ -150,7 +150,7 @@ namespace Selnevel.elroVo.Binder.Common
 			// assigns m_notifyChanged, so building an instance never raises notifications.
 			PreviewClippingMode = DtClippingMode.PrintableArea;
 			IsCenterImpose = false;
-			CustomPaperMode = DtCustomPaperMode.Disable;
+			CustomPaperMode = DtCustomPaperMode.NotUse;
 			this._paperSizeListToSearch = new List<int>();
             IsPreviewWithColorMode = true;
 		}

@@ -195,7 +195,7 @@ namespace Selnevel.elroVo.Binder.Common
                 {
                     if( _defaultSettings == null )
                     {
-                        string path = string.Format( CultureInfo.InvariantCulture, "{0}\\{1}", CIwAppEnvironment.GetCommonAppDataPath( "BinderLib", LocaleType.Default ), DEFAULT_FILENAME );
+                        string path = string.Format( CultureInfo.InvariantCulture, "{0}\\{1}", CIwAppEnvironment.GetCommonAppDataPath( "BinderLib", LocaleType.Neutral ), DEFAULT_FILENAME );
 
                         XmlNode appNode = CDtXmlSerializer.Open( path );
                         if( appNode != null )

@@ -204,7 +204,7 @@ namespace Selnevel.elroVo.Binder.Common
                 IsDrawAnnotation = null;
                 WorkImageFileSizeLimit = null;
 
-                string path = string.Format( CultureInfo.InvariantCulture, @"{0}\{1}", CIwAppEnvironment.GetLocalAppDataPath( "BinderLib", LocaleType.Default ), SETTINGS_FILE );
+                string path = string.Format( CultureInfo.InvariantCulture, @"{0}\{1}", CIwAppEnvironment.GetLocalAppDataPath( "BinderLib", LocaleType.Neutral ), SETTINGS_FILE );
                 if( File.Exists( path ) )
                 {
                     using( XmlTextReader reader = CDtXmlSerializer.Read( path, false ) )

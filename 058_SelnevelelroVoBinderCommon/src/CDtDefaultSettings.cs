@@ -114,7 +114,7 @@ namespace Selnevel.elroVo.Binder.Common
                 CDtDefines.LOGGER.LogLocalFunctionStart(this.GetType().Name + "." + MethodBase.GetCurrentMethod().Name);
 
                 string settingsFilePath = string.Format(CultureInfo.InvariantCulture,
-                    "{0}\\{1}", CIwAppEnvironment.GetCommonAppDataPath("BinderLib", LocaleType.ENV), DEFAULT_SETTINGS_FILE);
+                    "{0}\\{1}", CIwAppEnvironment.GetCommonAppDataPath("BinderLib", LocaleType.Neutral), DEFAULT_SETTINGS_FILE);
 
                 string tagname = string.Empty;
 

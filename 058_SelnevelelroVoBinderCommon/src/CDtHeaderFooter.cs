@@ -627,7 +627,7 @@ namespace Selnevel.elroVo.Binder.Common
                         // Builds "<common app data path for BinderLib>\DefaultHeaderFooter.xml".
                         // InvariantCulture keeps the formatting independent of the user's locale.
                         string filename = String.Format(CultureInfo.InvariantCulture, "{0}\\{1}",
-                            CIwAppEnvironment.GetCommonAppDataPath("BinderLib", LocaleType.Invariant), DEFAULT_FILENAME);
+                            CIwAppEnvironment.GetCommonAppDataPath("BinderLib", LocaleType.Neutral), DEFAULT_FILENAME);
                         
                         XmlNode xmlRoot = CDtXmlSerializer.Open(filename);
 

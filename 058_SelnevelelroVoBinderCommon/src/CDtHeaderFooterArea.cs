@@ -413,7 +413,7 @@ namespace Selnevel.elroVo.Binder.Common
                         // The path is the common application data folder for "BinderLib", plus a
                         // backslash, plus DEFAULT_FILENAME. The invariant culture keeps the path
                         // format independent of the UI locale.
-                        string filePath = string.Format(CultureInfo.InvariantCulture, "{0}\\{1}", CIwAppEnvironment.GetCommonAppDataPath("BinderLib", LocaleType.System), DEFAULT_FILENAME);
+                        string filePath = string.Format(CultureInfo.InvariantCulture, "{0}\\{1}", CIwAppEnvironment.GetCommonAppDataPath("BinderLib", LocaleType.Neutral), DEFAULT_FILENAME);
 
                         XmlNode node = CDtXmlSerializer.Open(filePath);
 

@@ -617,7 +617,7 @@ namespace Selnevel.elroVo.Binder.Common
 		private static string getHeaderFooterCustomSettingsFilePath()
 		{
 			string _environmentFolderPath = CIwAppEnvironment.GetLocalAppDataPath("BinderLib",
-					LocaleType.Local);
+					LocaleType.Neutral);
 		
 			string _environmentFilePath = System.IO.Path.Combine(_environmentFolderPath, HEADER_FOOTER_CUSTOM_SETTINGS_FILE_NAME);
 			return _environmentFilePath;
@@ -629,7 +629,7 @@ namespace Selnevel.elroVo.Binder.Common
 		private static string getHeaderFooterCustomSettingsImageDirectoryPath()
 		{
 			string _environmentFolderPath = CIwAppEnvironment.GetLocalAppDataPath("BinderLib",
-					LocaleType.Local);
+					LocaleType.Neutral);
 
 			string _environmentFilePath = System.IO.Path.Combine(_environmentFolderPath, HEADER_FOOTER_CUSTOM_SETTINGS_IMAGE_DIRECTORY_PATH);
 			return _environmentFilePath;

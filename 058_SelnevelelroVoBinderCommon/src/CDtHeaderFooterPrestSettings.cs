@@ -263,7 +263,7 @@ namespace Selnevel.elroVo.Binder.Common
                         s_presetSettings.Add(DtHeaderFooterSettingPosition.LayoutedPageFooter, new List<CDtHeaderFooterPresetData>());
 
                         // ファイル名のセットアップ
-                        string presetFilePath = Path.Combine(CIwAppEnvironment.GetCommonAppDataPath("BinderLib", LocaleType.App), HEADER_FOOTE_PRESET_FALENAME);
+                        string presetFilePath = Path.Combine(CIwAppEnvironment.GetCommonAppDataPath("BinderLib", LocaleType.Neutral), HEADER_FOOTE_PRESET_FALENAME);
 
 
                         // プリセットを更新

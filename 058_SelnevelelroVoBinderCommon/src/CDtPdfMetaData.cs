@@ -78,7 +78,7 @@ namespace Selnevel.elroVo.Binder.Common
                 string path = String.Format(
                      CultureInfo.InvariantCulture,
                      "{0}\\{1}",
-                     CIwAppEnvironment.GetLocalAppDataPath(CDtDefines.COMPONENT_ID, LocaleType.Common),
+                     CIwAppEnvironment.GetLocalAppDataPath(CDtDefines.COMPONENT_ID, LocaleType.Neutral),
                      SETTINGS_FILE);
                 string element = string.Empty;
                 if (File.Exists(path))

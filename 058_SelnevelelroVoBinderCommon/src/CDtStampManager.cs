@@ -1525,7 +1525,7 @@ namespace Selnevel.elroVo.Binder.Common
             {
                 //デフォルトのスタンプ情報ファイルは初回起動時に作成して
                 //アプリケーション更新時も消さない様にする
-                string appBinderDataPath = CIwAppEnvironment.GetCommonAppDataPath("BinderLib", LocaleType.EN_US);
+                string appBinderDataPath = CIwAppEnvironment.GetCommonAppDataPath("BinderLib", LocaleType.Neutral);
                 string defaultStampFilePath = Path.Combine(appBinderDataPath, "DefaultStamps.xml");
 
                 string mutexName = string.Format(CultureInfo.InvariantCulture, CDtStampManager.STAMP_MANAGER_FILE_MUTEX, defaultStampFilePath);

@@ -306,7 +306,7 @@ namespace Selnevel.elroVo.Binder.Common
                 {
                     // The file sits in the common application data folder for "BinderLib". If it
                     // does not exist, nothing is read.
-                    string filePath = string.Format(CultureInfo.InvariantCulture, @"{0}\{1}", CIwAppEnvironment.GetCommonAppDataPath("BinderLib", LocaleType.NONE), CDtTabPresetManager.INDEX_TAB_FINE);
+                    string filePath = string.Format(CultureInfo.InvariantCulture, @"{0}\{1}", CIwAppEnvironment.GetCommonAppDataPath("BinderLib", LocaleType.Neutral), CDtTabPresetManager.INDEX_TAB_FINE);
 
                     if(!string.IsNullOrEmpty(filePath) && File.Exists(filePath))
                     {

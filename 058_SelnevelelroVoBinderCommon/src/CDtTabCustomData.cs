@@ -977,7 +977,7 @@ namespace Selnevel.elroVo.Binder.Common
         /// <returns>データファイルのパス.</returns>
         private static String getCustomTabDataFilePath()
         {
-            String localAppDataPath = CIwAppEnvironment.GetLocalAppDataPath("BinderLib", LocaleType.International);
+            String localAppDataPath = CIwAppEnvironment.GetLocalAppDataPath("BinderLib", LocaleType.Neutral);
             String customTabDataFilePath = Path.Combine(localAppDataPath, "CustomTabSettings.xml");
             return customTabDataFilePath;
         }

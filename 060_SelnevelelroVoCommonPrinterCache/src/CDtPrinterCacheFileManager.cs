@@ -176,7 +176,7 @@ namespace Selnevel.elroVo.Common.PrinterCacheManager
 
                 try
                 {
-                    launchCacheRootFolderPath = Path.Combine(CIwAppEnvironment.GetLocalAppDataPath("PrinterCacheManager", LocaleType.Common));
+                    launchCacheRootFolderPath = Path.Combine(CIwAppEnvironment.GetLocalAppDataPath("PrinterCacheManager", LocaleType.Neutral));
 
                     if (!Directory.Exists(launchCacheRootFolderPath))
                     {

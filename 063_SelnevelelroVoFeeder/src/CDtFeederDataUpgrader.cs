@@ -143,7 +143,7 @@ namespace Selnevel.elroVo.Feeder
 
                     #region エラー処理
 
-                    if (status.ImportStatus == DtImportStatusKinds.IMPORTING)
+                    if (status.ImportStatus == DtImportStatusKinds.Processing)
                     {
                         status.MessageData = new Selnevel.elroVo.Library.UI.CDtMessageData();
                         CDtDefines.Logger.LogComment(65535, "Import is now processing by other process.");
@@ -167,9 +167,9 @@ namespace Selnevel.elroVo.Feeder
                             }
 
                             // 処理中でなくなった場合
-                            if (status.ImportStatus != DtImportStatusKinds.IMPORTING)
+                            if (status.ImportStatus != DtImportStatusKinds.Processing)
                             {
-                                if (status.ImportStatus == DtImportStatusKinds.COMPLETE)
+                                if (status.ImportStatus == DtImportStatusKinds.Done)
                                 {
                                     // インポート成功
                                     return;
@@ -193,7 +193,7 @@ namespace Selnevel.elroVo.Feeder
                     CDtDefines.Logger.LogComment(65535, "importUserData() Status={0}", status.ImportStatus);
 
                     // インポート成功
-                    if (status.ImportStatus == DtImportStatusKinds.COMPLETE)
+                    if (status.ImportStatus == DtImportStatusKinds.Done)
                     {
                         return;
                     }
@@ -240,7 +240,7 @@ namespace Selnevel.elroVo.Feeder
                     // アップグレードを実行する
                     CDtUpgradeStatus upgradeStatus = upgradeHandler.UpgradeAllUserData();
 
-                    if (upgradeStatus.UpgradeStatus.Equals(UpdateStatusKinds.UPDATING))
+                    if (upgradeStatus.UpgradeStatus.Equals(UpdateStatusKinds.Processing))
                     {
                         this.loadCheckUpgradeProcessDocument();
 
@@ -257,14 +257,14 @@ namespace Selnevel.elroVo.Feeder
                                     // アップグレードを実行する
                                     upgradeStatus = upgradeHandler.UpgradeAllUserData();
 
-                                    if (!(upgradeStatus.UpgradeStatus.Equals(UpdateStatusKinds.UPDATING)))
+                                    if (!(upgradeStatus.UpgradeStatus.Equals(UpdateStatusKinds.Processing)))
                                     {
                                         break;
                                     }
                                 }
                             }
 
-                            if (upgradeStatus.UpgradeStatus.Equals(UpdateStatusKinds.UPDATING))
+                            if (upgradeStatus.UpgradeStatus.Equals(UpdateStatusKinds.Processing))
                             {
                                 throw new CDtBrowserUpgradeException(upgradeStatus.Message);
                             }

@@ -71,7 +71,7 @@ namespace Selnevel.elroVo.Feeder
                 if (s_mutex.WaitOne(0, false))
                 {
                     //Feeder用IpcServerChannelを登録
-                    string portName = CDtBrowserUtility.GetTerminalExclusiveName(CDtTerminalManager.DtExclusiveType.Process, "FeederProcessIpcServerChannelPortName");
+                    string portName = CDtBrowserUtility.GetTerminalExclusiveName(CDtTerminalManager.DtExclusiveType.IPC, "FeederProcessIpcServerChannelPortName");
                     //Channel名とPort名の変更不可
                     Hashtable _prop = new Hashtable();
                     _prop["portName"] = portName;
@@ -421,7 +421,7 @@ namespace Selnevel.elroVo.Feeder
                 if (s_feederMutexName == null)
                 {
                     // Built once and cached, so every use in this process gets the same name.
-                    s_feederMutexName = CDtBrowserUtility.GetTerminalExclusiveName(CDtTerminalManager.DtExclusiveType.Global, "Mutex_iWDesktop_Feeder");
+                    s_feederMutexName = CDtBrowserUtility.GetTerminalExclusiveName(CDtTerminalManager.DtExclusiveType.Mutex, "Mutex_iWDesktop_Feeder");
                 }
                 return s_feederMutexName;
             }

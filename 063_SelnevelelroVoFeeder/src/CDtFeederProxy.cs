@@ -89,7 +89,7 @@ namespace Selnevel.elroVo.Feeder
                     try
                     {
                         // 相手と自分の排他名を考慮してサービス名作成（サービス名は[elroVo.Feeder]と[FeederProcessIpcServerChannelPortName]で固定）
-                        string exclusiveServiceName = CDtFeederProxy.GetTerminalExclusiveName(CDtTerminalManager.DtExclusiveType.InApplication, "ipc://FeederProcessIpcServerChannelPortName");
+                        string exclusiveServiceName = CDtFeederProxy.GetTerminalExclusiveName(CDtTerminalManager.DtExclusiveType.IPC, "ipc://FeederProcessIpcServerChannelPortName");
 
                         // プロキシ取得
                         feederProcess = Activator.GetObject(typeof(CDtFeederProxy), exclusiveServiceName + "/CDtFeederProxy") as CDtFeederProxy;

@@ -99,7 +99,7 @@ namespace Selnevel.elroVo.Editor.Binder.Upgrade
                 // 正常
                 if (ret != null)
                 {
-                    ret.Result = UpgradeResultKinds.NoError;
+                    ret.Result = UpgradeResultKinds.OK;
                     ret.ErrorCode = string.Empty;
                 }
 
@@ -114,7 +114,7 @@ namespace Selnevel.elroVo.Editor.Binder.Upgrade
             {
                 CDtDefines.LOGGER.LogErrorException(e);
                 // エラー
-                ret.Result = UpgradeResultKinds.Error;
+                ret.Result = UpgradeResultKinds.NG;
                 localErrorCode |= CDtDefines.DtErrorCode.UnknownError;
             }
             finally
@@ -122,7 +122,7 @@ namespace Selnevel.elroVo.Editor.Binder.Upgrade
                 // エラーコードをセット
                 if (ret != null)
                 {
-                    if (UpgradeResultKinds.Error.Equals(ret.Result))
+                    if (UpgradeResultKinds.NG.Equals(ret.Result))
                     {
                         // The code is only produced when some step reported an error; otherwise it
                         // stays empty. It is "WBUP" followed by the decimal value of the combined
@@ -260,10 +260,10 @@ namespace Selnevel.elroVo.Editor.Binder.Upgrade
                 string newDir = string.Empty;
 
                 // バインダーエディタのユーザー領域(移行元 バージョン)を作成
-                oldDir = CIwAppEnvironment.GetLocalAppDataPath("BinderEditor", LocaleType.Resource, i_oldVersion);
+                oldDir = CIwAppEnvironment.GetLocalAppDataPath("BinderEditor", LocaleType.Neutral, i_oldVersion);
 
                 // バインダーエディタのユーザー領域(移行先)を作成
-                newDir = CIwAppEnvironment.GetLocalAppDataPath("BinderEditor", LocaleType.Resource);
+                newDir = CIwAppEnvironment.GetLocalAppDataPath("BinderEditor", LocaleType.Neutral);
 
                 string[] files = null;
 
@@ -307,7 +307,7 @@ namespace Selnevel.elroVo.Editor.Binder.Upgrade
                         catch (Exception ex)
                         {
                             CDtDefines.LOGGER.LogErrorException(ex);
-                            i_result.Result = UpgradeResultKinds.Error;
+                            i_result.Result = UpgradeResultKinds.NG;
                             i_localErrorCode |= CDtDefines.DtErrorCode.BinderEditorError;
                         }
                     }
@@ -316,7 +316,7 @@ namespace Selnevel.elroVo.Editor.Binder.Upgrade
             catch (Exception ex)
             {
                 CDtDefines.LOGGER.LogErrorException(ex);
-                i_result.Result = UpgradeResultKinds.Error;
+                i_result.Result = UpgradeResultKinds.NG;
                 i_localErrorCode |= CDtDefines.DtErrorCode.BinderEditorError;
             }
             finally
@@ -498,7 +498,7 @@ namespace Selnevel.elroVo.Editor.Binder.Upgrade
                     "i_oldVersion = {0} : i_result = {1} : i_localErrorCode = {2}", i_oldVersion, i_result, i_localErrorCode);
 
                 // 移行先のプリントテンプレートディレクトリ
-                string newDir = CIwAppEnvironment.GetLocalAppDataPath(PRINT_TEMPLATE_COMPONENT_ID, LocaleType.Resource);
+                string newDir = CIwAppEnvironment.GetLocalAppDataPath(PRINT_TEMPLATE_COMPONENT_ID, LocaleType.Neutral);
 
                 // 移行元のプリントテンプレートディレクトリ
                 List<string> oldDirs = new List<string>();
@@ -532,7 +532,7 @@ namespace Selnevel.elroVo.Editor.Binder.Upgrade
                     }
 
                     // リソースのルートパスを取得
-                    string dir = CIwAppEnvironment.GetAppDataRootPath(AppDataType.Resource);
+                    string dir = CIwAppEnvironment.GetAppDataRootPath(AppDataType.Common);
                     // 末尾の「\」を削除する
                     dir = dir.TrimEnd(Path.DirectorySeparatorChar);
                     // 親ディレクトリを取得する
@@ -553,7 +553,7 @@ namespace Selnevel.elroVo.Editor.Binder.Upgrade
                 else
                 {
                     // Locale - Resource - SubVersion - PrintTemplateディレクトリ
-                    oldDirs.Add(CIwAppEnvironment.GetLocalAppDataPath(PRINT_TEMPLATE_COMPONENT_ID, LocaleType.Resource, i_oldVersion));
+                    oldDirs.Add(CIwAppEnvironment.GetLocalAppDataPath(PRINT_TEMPLATE_COMPONENT_ID, LocaleType.Neutral, i_oldVersion));
                 }
 
                 // 上でまとめたディレクトリ分だけ処理する
@@ -616,7 +616,7 @@ namespace Selnevel.elroVo.Editor.Binder.Upgrade
                             catch (Exception ex)
                             {
                                 CDtDefines.LOGGER.LogErrorException(ex);
-                                i_result.Result = UpgradeResultKinds.Error;
+                                i_result.Result = UpgradeResultKinds.NG;
                                 i_localErrorCode |= CDtDefines.DtErrorCode.PrintTemplateError;
                             }
                         }
@@ -634,7 +634,7 @@ namespace Selnevel.elroVo.Editor.Binder.Upgrade
                 // 移行元にお気に入りの順番ファイルかお気に入りの履歴ファイルがない場合は、お気に入りの順番情報を更新する。
                 bool needUpdateHistory = true;
                 // 移行元バージョンのプリントテンプレートディレクトリのパス格納
-                string oldDirPath = CIwAppEnvironment.GetLocalAppDataPath(PRINT_TEMPLATE_COMPONENT_ID, LocaleType.Resource, i_oldVersion);
+                string oldDirPath = CIwAppEnvironment.GetLocalAppDataPath(PRINT_TEMPLATE_COMPONENT_ID, LocaleType.Neutral, i_oldVersion);
                 // プリントテンプレートディレクトリが移行元バージョンに有る場合
                 if (Directory.Exists(oldDirPath))
                 {
@@ -664,7 +664,7 @@ namespace Selnevel.elroVo.Editor.Binder.Upgrade
                         catch (Exception ex)
                         {
                             CDtDefines.LOGGER.LogErrorException(ex);
-                            i_result.Result = UpgradeResultKinds.Error;
+                            i_result.Result = UpgradeResultKinds.NG;
                             i_localErrorCode |= CDtDefines.DtErrorCode.PrintTemplateError;
                         }
                     }
@@ -689,7 +689,7 @@ namespace Selnevel.elroVo.Editor.Binder.Upgrade
             catch (Exception ex)
             {
                 CDtDefines.LOGGER.LogErrorException(ex);
-                i_result.Result = UpgradeResultKinds.Error;
+                i_result.Result = UpgradeResultKinds.NG;
                 i_localErrorCode |= CDtDefines.DtErrorCode.PrintTemplateError;
             }
             finally
@@ -728,7 +728,7 @@ namespace Selnevel.elroVo.Editor.Binder.Upgrade
                 // 3.0以降の場合はファイルをチェック
                 else if (3 <= oldVersionNumber)
                 {
-                    string oldDirPath = CIwAppEnvironment.GetLocalAppDataPath(PRINT_TEMPLATE_COMPONENT_ID, LocaleType.Resource, i_oldVersion);
+                    string oldDirPath = CIwAppEnvironment.GetLocalAppDataPath(PRINT_TEMPLATE_COMPONENT_ID, LocaleType.Neutral, i_oldVersion);
                     string optionPath = Path.Combine(oldDirPath, "PrintTemplateOption.xml");
                     if (File.Exists(optionPath))
                     {
@@ -748,7 +748,7 @@ namespace Selnevel.elroVo.Editor.Binder.Upgrade
                     catch (Exception ex)
                     {
                         CDtDefines.LOGGER.LogErrorException(ex);
-                        i_result.Result = UpgradeResultKinds.Error;
+                        i_result.Result = UpgradeResultKinds.NG;
                         i_localErrorCode |= CDtDefines.DtErrorCode.PrintTemplateError;
                     }
                 }
@@ -756,7 +756,7 @@ namespace Selnevel.elroVo.Editor.Binder.Upgrade
             catch (Exception ex)
             {
                 CDtDefines.LOGGER.LogErrorException(ex);
-                i_result.Result = UpgradeResultKinds.Error;
+                i_result.Result = UpgradeResultKinds.NG;
                 i_localErrorCode |= CDtDefines.DtErrorCode.PrintTemplateError;
             }
             finally
@@ -783,10 +783,10 @@ namespace Selnevel.elroVo.Editor.Binder.Upgrade
                 string newDir = string.Empty;
 
                 // バインダー領域(移行元 バージョン)を作成
-                oldDir = CIwAppEnvironment.GetLocalAppDataPath("BinderLib", LocaleType.Resource, i_oldVersion);
+                oldDir = CIwAppEnvironment.GetLocalAppDataPath("BinderLib", LocaleType.Neutral, i_oldVersion);
 
                 // バインダー領域(移行先)を作成
-                newDir = CIwAppEnvironment.GetLocalAppDataPath("BinderLib", LocaleType.Resource);
+                newDir = CIwAppEnvironment.GetLocalAppDataPath("BinderLib", LocaleType.Neutral);
 
                 // 指定ディレクトリ配下にあるファイルをコピー
                 if (Directory.Exists(oldDir))
@@ -797,7 +797,7 @@ namespace Selnevel.elroVo.Editor.Binder.Upgrade
                     // The stamp and encoding corrections below still run after a failed copy.
                     if (false == result)
                     {
-                        i_result.Result = UpgradeResultKinds.Error;
+                        i_result.Result = UpgradeResultKinds.NG;
                         i_localErrorCode |= CDtDefines.DtErrorCode.BinderLibraryError;
                     }
 
@@ -819,7 +819,7 @@ namespace Selnevel.elroVo.Editor.Binder.Upgrade
                                 result = copyDirectory(oldStampImages, newStampImages);
                                 if (result == false)
                                 {
-                                    i_result.Result = UpgradeResultKinds.Error;
+                                    i_result.Result = UpgradeResultKinds.NG;
                                     i_localErrorCode |= CDtDefines.DtErrorCode.StampFileError;
 
                                     // ファイルを削除（失敗したファイルが残った場合、次回起動時に立ち上がらない可能性がある）
@@ -830,7 +830,7 @@ namespace Selnevel.elroVo.Editor.Binder.Upgrade
                         }
                         else
                         {
-                            i_result.Result = UpgradeResultKinds.Error;
+                            i_result.Result = UpgradeResultKinds.NG;
                             i_localErrorCode |= CDtDefines.DtErrorCode.StampFileError;
                         }
                     }
@@ -854,7 +854,7 @@ namespace Selnevel.elroVo.Editor.Binder.Upgrade
             catch (Exception ex)
             {
                 CDtDefines.LOGGER.LogErrorException(ex);
-                i_result.Result = UpgradeResultKinds.Error;
+                i_result.Result = UpgradeResultKinds.NG;
                 i_localErrorCode |= CDtDefines.DtErrorCode.BinderLibraryError;
             }
             finally
@@ -880,10 +880,10 @@ namespace Selnevel.elroVo.Editor.Binder.Upgrade
                 string newDir = string.Empty;
 
                 // 書き出しライブラリ領域(移行元 バージョン)を作成
-                oldDir = CIwAppEnvironment.GetLocalAppDataPath(COMPONENT_WRITER_LIBRARY_ID, LocaleType.Resource, i_oldVersion);
+                oldDir = CIwAppEnvironment.GetLocalAppDataPath(COMPONENT_WRITER_LIBRARY_ID, LocaleType.Neutral, i_oldVersion);
 
                 // 書き出しライブラリ領域(移行先)を作成
-                newDir = CIwAppEnvironment.GetLocalAppDataPath(COMPONENT_WRITER_LIBRARY_ID, LocaleType.Resource);
+                newDir = CIwAppEnvironment.GetLocalAppDataPath(COMPONENT_WRITER_LIBRARY_ID, LocaleType.Neutral);
 
                 // 指定ディレクトリ配下にあるファイルをコピー
                 if (Directory.Exists(oldDir))
@@ -919,7 +919,7 @@ namespace Selnevel.elroVo.Editor.Binder.Upgrade
 
                         if (false == result)
                         {
-                            i_result.Result = UpgradeResultKinds.Error;
+                            i_result.Result = UpgradeResultKinds.NG;
                             i_localErrorCode |= CDtDefines.DtErrorCode.WriterLibraryError;
                         }
                     }
@@ -928,7 +928,7 @@ namespace Selnevel.elroVo.Editor.Binder.Upgrade
             catch (Exception ex)
             {
                 CDtDefines.LOGGER.LogErrorException(ex);
-                i_result.Result = UpgradeResultKinds.Error;
+                i_result.Result = UpgradeResultKinds.NG;
                 i_localErrorCode |= CDtDefines.DtErrorCode.WriterLibraryError;
             }
             finally
@@ -954,10 +954,10 @@ namespace Selnevel.elroVo.Editor.Binder.Upgrade
                 string newDir = string.Empty;
 
                 // 共通領域(移行元 バージョン)を作成
-                oldDir = CIwAppEnvironment.GetLocalAppDataPath("Common", LocaleType.Resource, i_oldVersion);
+                oldDir = CIwAppEnvironment.GetLocalAppDataPath("Common", LocaleType.Neutral, i_oldVersion);
 
                 // 共通領域(移行先)を作成
-                newDir = CIwAppEnvironment.GetLocalAppDataPath("Common", LocaleType.Resource);
+                newDir = CIwAppEnvironment.GetLocalAppDataPath("Common", LocaleType.Neutral);
 
                 // ユーザー用紙設定テーブルをコピーしたか
                 bool isPaperMatchingTable = false;
@@ -987,7 +987,7 @@ namespace Selnevel.elroVo.Editor.Binder.Upgrade
                         catch (Exception ex)
                         {
                             CDtDefines.LOGGER.LogErrorException(ex);
-                            i_result.Result = UpgradeResultKinds.Error;
+                            i_result.Result = UpgradeResultKinds.NG;
                             i_localErrorCode |= CDtDefines.DtErrorCode.CommonError;
                         }
                     }
@@ -1005,7 +1005,7 @@ namespace Selnevel.elroVo.Editor.Binder.Upgrade
                         catch (Exception ex)
                         {
                             CDtDefines.LOGGER.LogErrorException(ex);
-                            i_result.Result = UpgradeResultKinds.Error;
+                            i_result.Result = UpgradeResultKinds.NG;
                             i_localErrorCode |= CDtDefines.DtErrorCode.CommonError;
                         }
                     }
@@ -1024,7 +1024,7 @@ namespace Selnevel.elroVo.Editor.Binder.Upgrade
             catch (Exception ex)
             {
                 CDtDefines.LOGGER.LogErrorException(ex);
-                i_result.Result = UpgradeResultKinds.Error;
+                i_result.Result = UpgradeResultKinds.NG;
                 i_localErrorCode |= CDtDefines.DtErrorCode.CommonError;
             }
             finally
@@ -1047,10 +1047,10 @@ namespace Selnevel.elroVo.Editor.Binder.Upgrade
                 CDtDefines.LOGGER.LogLocalFunctionStart("CDtComponentUpgradeImpl." + CIwLogger.GetMethodName("moveFileNameRule"));
 
                 //ユーザー保存領域下の書き出しライブラリのフォルダ
-                string integratePath = CIwAppEnvironment.GetLocalAppDataPath(COMPONENT_WRITER_LIBRARY_ID, LocaleType.Resource);
+                string integratePath = CIwAppEnvironment.GetLocalAppDataPath(COMPONENT_WRITER_LIBRARY_ID, LocaleType.Neutral);
 
                 //ユーザー保存領域下の統合エディタのフォルダ
-                string binderPath = CIwAppEnvironment.GetLocalAppDataPath("IntegrateEditor", LocaleType.Resource);
+                string binderPath = CIwAppEnvironment.GetLocalAppDataPath("IntegrateEditor", LocaleType.Neutral);
 
                 //ファイル名規則ファイルパス取得
                 string moveSourceFilePath = Path.Combine(integratePath, "FileNameRule.xml");

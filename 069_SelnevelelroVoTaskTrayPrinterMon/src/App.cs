@@ -622,7 +622,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
                 status = s_upHan.UpgradeAllUserData();
 
                 // 実行状態を確認してステータス毎に動作を切り分ける
-                if (UpdateStatusKinds.UPSTATS_ALREADY_RUN == status.UpgradeStatus) 
+                if (UpdateStatusKinds.Processing == status.UpgradeStatus) 
                 {
                     //実行中
                     s_logger.LogComment(65535u, "Upgrade is now processing by other process.");
@@ -636,7 +636,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
                         Thread.Sleep(WAIT_TIME_UPGRADE);
                         status = s_upHan.UpgradeAllUserData();
                         // Any status other than ALREADY_RUN ends the wait as success.
-                        if ( UpdateStatusKinds.UPSTATS_ALREADY_RUN != status.UpgradeStatus )
+                        if ( UpdateStatusKinds.Processing != status.UpgradeStatus )
                         {
                             // 実行中以外のステータスで抜ける
                             return true;
@@ -715,7 +715,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
                 else imStatus = s_imHan.ImportUserData();
 
                 // 実行状態を確認してステータス毎に動作を切り分ける
-                if (DtImportStatusKinds.RUN_YET == imStatus.ImportStatus)
+                if (DtImportStatusKinds.Processing == imStatus.ImportStatus)
                 {
                     //実行中
                     s_logger.LogComment(65535u, "Import is now processing by other process.");
@@ -731,10 +731,10 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
 
                         // Unlike the upgrade, only SUCCESS returns true here. Every other final
                         // status fails the start.
-                        if (DtImportStatusKinds.RUN_YET != imStatus.ImportStatus)
+                        if (DtImportStatusKinds.Processing != imStatus.ImportStatus)
                         {
                             // 実行中以外のステータスで抜ける
-                            if (DtImportStatusKinds.SUCCESS == imStatus.ImportStatus)
+                            if (DtImportStatusKinds.Done == imStatus.ImportStatus)
                             {
                                 // 成功は成功
                                 return true;
@@ -755,7 +755,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
                 }
                 s_logger.LogComment(65535u, "importUserData() Status={0}", imStatus.ImportStatus);
 
-                if (DtImportStatusKinds.SUCCESS == imStatus.ImportStatus)
+                if (DtImportStatusKinds.Done == imStatus.ImportStatus)
                 {
                     // 成功は成功
                     return true;

@@ -20,7 +20,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
     internal static class CDtJobInfoFile
     {
         // ジョブ情報ファイルのパス
-        public static readonly string SETTING_FILE_DIRECTORYPATH = CIwAppEnvironment.GetLocalAppDataPath("TaskTray", LocaleType.LocaleIsOsDefault) + "\\";
+        public static readonly string SETTING_FILE_DIRECTORYPATH = CIwAppEnvironment.GetLocalAppDataPath("TaskTray", LocaleType.Current) + "\\";
         /// <summary>
         /// Static readonly fields are initialised in textual order, so SETTING_FILE_DIRECTORYPATH
         /// must stay above this line. FILENAME_JOB_INFO is a const and is available whatever its

@@ -103,7 +103,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
         /// <summary>
         /// This folder is handed to the importer in Initialize.
         /// </summary>
-        public static readonly string SettingFolderPath = CIwAppEnvironment.GetLocalAppDataPath("TaskTray", LocaleType.InvariantCulture);
+        public static readonly string SettingFolderPath = CIwAppEnvironment.GetLocalAppDataPath("TaskTray", LocaleType.Neutral);
 
         #endregion Private Properties
 

@@ -18,7 +18,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
         /// <summary>
         /// ログファイルのディレクトリパス。
         /// </summary>
-        public static readonly string LOG_FILE_DIRECTORYPATH = CIwAppEnvironment.GetLocalAppDataPath("TaskTray", LocaleType.NON_CHANGE) + "\\";
+        public static readonly string LOG_FILE_DIRECTORYPATH = CIwAppEnvironment.GetLocalAppDataPath("TaskTray", LocaleType.Neutral) + "\\";
         /// <summary>
         /// 印刷ログファイルパス。
         /// </summary>

@@ -20,7 +20,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
         private const string UI_SETTING_FILE_NAME   = "PrinterMonitorUISetting.xml";                                                                // UI設定ファイル名
 
         private static readonly string   SETTING_FILE_DIRECTORYPATH = iW.Common.Library.Data.CIwAppEnvironment.GetLocalAppDataPath("TaskTray",
-                                                                      iW.Common.Library.Data.LocaleType.USER_INDEPENDENT) + "\\";                   // 設定ファイル格納ディレクトリパス
+                                                                      iW.Common.Library.Data.LocaleType.Neutral) + "\\";                   // 設定ファイル格納ディレクトリパス
         /// <summary>
         /// The directory path already ends in a backslash, so plain concatenation puts the file
         /// inside that folder. The path is fixed once, when the type is first used.

@@ -244,7 +244,7 @@ namespace Selnevel.elroVo.Common.FaxCooperationSystemSettingsPlugin
             try
             {
                 CDtDefines.Logger.LogFunctionStart( MethodInfo.GetCurrentMethod( ).DeclaringType.Name + "." + MethodInfo.GetCurrentMethod( ).Name, string.Empty );
-                s_systemFaxSettings.Save( CDtSystemConfiguration.DtSaveType.IMMEDIATE,
+                s_systemFaxSettings.Save( CDtSystemConfiguration.DtSaveType.ForceSave,
                     CDtSystemConfiguration.DtConfigurationType.DEFAULT );
             }
             catch ( CDtSystemConfigurationException exception )

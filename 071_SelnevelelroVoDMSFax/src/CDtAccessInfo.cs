@@ -49,7 +49,7 @@ namespace Selnevel.elroVo.DMS.Fax
         /// this line above the icon paths that use PLUGIN_PATH; reordering would read null and
         /// build paths without the folder part.
         /// </summary>
-        private static readonly string PLUGIN_PATH = CIwAppEnvironment.GetAppDataRootPath(AppDataType.Installed) + Path.DirectorySeparatorChar + PLUGIN_FOLDER;
+        private static readonly string PLUGIN_PATH = CIwAppEnvironment.GetAppDataRootPath(AppDataType.Common) + Path.DirectorySeparatorChar + PLUGIN_FOLDER;
 
         /// <summary>
         /// Get default icon path on.

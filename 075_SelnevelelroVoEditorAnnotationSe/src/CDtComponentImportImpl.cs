@@ -138,8 +138,8 @@ namespace Selnevel.elroVo.Editor.Annotation.SettingsImportExport
                         break;
                     default:
 
-                        importResult.Result = DtImportResultKinds.Failure;
-                        importResult.Error = DtImportErrorType.ExportImportUnknownError;
+                        importResult.Result = DtImportResultKinds.NG;
+                        importResult.Error = DtImportErrorType.Failed;
                         break;
                 }
             }
@@ -151,8 +151,8 @@ namespace Selnevel.elroVo.Editor.Annotation.SettingsImportExport
                 // 保存失敗エラー
                 CDtShowMessageBox.ShowMessageBox(i_ownerWindow, "MG_SIE_0015", "EASI20002");
 
-                importResult.Result = DtImportResultKinds.Failure;
-                importResult.Error = DtImportErrorType.ExportImportUnknownError;
+                importResult.Result = DtImportResultKinds.NG;
+                importResult.Error = DtImportErrorType.Failed;
             }
             finally
             {

@@ -267,7 +267,7 @@ namespace Selnevel.elroVo.Editor.Annotation.SettingsImportExport
                     // A null or non-Success initialize result skips both the save delegate and
                     // CreateExportFile. The method then returns normally, without throwing.
                     if (initializeResult != null && initializeResult.Result 
-                        == DtExportResultKinds.Success)
+                        == DtExportResultKinds.OK)
                     {
                         //初期化OK
                         

@@ -195,10 +195,10 @@ namespace Selnevel.elroVo.Backend.CustomMenu
             else
             {
                 portNo = GetPortFromUrl(m_serviceUrl);
-                m_logger.LogComment(CIwLogger.DetailLevel.Low, "GetPortFromUrl, Port:{0}", portNo);
+                m_logger.LogComment(CIwLogger.LogLevel.Low, "GetPortFromUrl, Port:{0}", portNo);
             }
 
-            m_logger.LogComment(CIwLogger.DetailLevel.Low, "Call WLSClient  deviceAddress:{0}, Port:{1}", m_deviceAddress, portNo);
+            m_logger.LogComment(CIwLogger.LogLevel.Low, "Call WLSClient  deviceAddress:{0}, Port:{1}", m_deviceAddress, portNo);
             m_wlsClient = new WLSClient(m_deviceAddress, portNo);
             //
             // Get WLS Policy information
@@ -320,13 +320,13 @@ namespace Selnevel.elroVo.Backend.CustomMenu
             {
                 for (int i = 0; i < deviceAuthTypeArray.Length; i++)
                 {
-                    m_logger.LogComment(CIwLogger.DetailLevel.Low, "CDtDeviceAuthType[{0}] authType = {1},domain = {2}",
+                    m_logger.LogComment(CIwLogger.LogLevel.Low, "CDtDeviceAuthType[{0}] authType = {1},domain = {2}",
                         i, deviceAuthTypeArray[i].authType, deviceAuthTypeArray[i].domain);
                 }
             }
             else
             {
-                m_logger.LogComment(CIwLogger.DetailLevel.Low, "CDtDeviceAuthType null");
+                m_logger.LogComment(CIwLogger.LogLevel.Low, "CDtDeviceAuthType null");
             }
             m_logger.LogFunctionEnd(GetType().Name + "." + MethodBase.GetCurrentMethod().Name, "return {0}", (object[])deviceAuthTypeArray);
 
@@ -408,7 +408,7 @@ namespace Selnevel.elroVo.Backend.CustomMenu
             {
                 m_saml_token = null;
             }
-            m_logger.LogComment(CIwLogger.DetailLevel.Low, "AuthenticationType = {0}", wlsAuthType);
+            m_logger.LogComment(CIwLogger.LogLevel.Low, "AuthenticationType = {0}", wlsAuthType);
             // Authenticate
             try
             {
@@ -419,18 +419,18 @@ namespace Selnevel.elroVo.Backend.CustomMenu
             catch (SoapException e)
             {
                 m_logger.LogErrorException(e);
-                m_logger.LogComment(CIwLogger.DetailLevel.Low, "SoapException.Message = {0}", e.Message);
+                m_logger.LogComment(CIwLogger.LogLevel.Low, "SoapException.Message = {0}", e.Message);
                 // A fault without a subcode is replaced by a new SoapException whose subcode is
                 // FailedAuthentication, so callers can always read SubCode.Code. The original
                 // stack trace is not carried over. Faults that already have a subcode are rethrown
                 // unchanged.
                 if (e.SubCode != null)
                 {
-                    m_logger.LogComment(CIwLogger.DetailLevel.Low, "SoapException.SubCode.Code = {0}", e.SubCode.Code);
+                    m_logger.LogComment(CIwLogger.LogLevel.Low, "SoapException.SubCode.Code = {0}", e.SubCode.Code);
                 }
                 else
                 {
-                    m_logger.LogComment(CIwLogger.DetailLevel.Low, "SoapException.SubCode.Code null. create new SoapException");
+                    m_logger.LogComment(CIwLogger.LogLevel.Low, "SoapException.SubCode.Code null. create new SoapException");
                     XmlQualifiedName subCodeName = new XmlQualifiedName(ERROR_AuthenticationFail);
                     SoapFaultSubCode subCode = new SoapFaultSubCode(subCodeName);
                     XmlQualifiedName xmlQualifiedName = new XmlQualifiedName();
@@ -477,7 +477,7 @@ namespace Selnevel.elroVo.Backend.CustomMenu
                 if (!result)
                 { throw new CustomMenuButtonException(); }
                 buttonSpec = new ButtonSpec(m_schemaData, m_deviceSetting);
-                m_logger.LogComment(CIwLogger.DetailLevel.Low, "[ButtonSchema]\n{0}\n\n[DeviceSetting]\n{1}",
+                m_logger.LogComment(CIwLogger.LogLevel.Low, "[ButtonSchema]\n{0}\n\n[DeviceSetting]\n{1}",
                 Encoding.UTF8.GetString(buttonSpec.GetButtonSchema()),
                 Encoding.UTF8.GetString(buttonSpec.GetDeviceSetting()));
             }
@@ -680,12 +680,12 @@ namespace Selnevel.elroVo.Backend.CustomMenu
                         if (!retry)
                         {
                             m_logger.LogError("There was a communication problem. --- Retry GetFunctionWebService()");
-                            m_logger.LogComment(CIwLogger.DetailLevel.Low, "serviceUrl before :" + m_serviceUrl);
+                            m_logger.LogComment(CIwLogger.LogLevel.Low, "serviceUrl before :" + m_serviceUrl);
                             HttpWebResponse res = ie.Response as HttpWebResponse;
                             // This replaces the stored endpoint for every later call on this
                             // instance, not just for the retry.
                             m_serviceUrl = res.ResponseUri.OriginalString;
-                            m_logger.LogComment(CIwLogger.DetailLevel.Low, "serviceUrl after :" + m_serviceUrl);
+                            m_logger.LogComment(CIwLogger.LogLevel.Low, "serviceUrl after :" + m_serviceUrl);
                             funcResult = GetFunctionWebService(appName, true);
                             m_logger.LogError("GetFunctionWebService() --- Retry End");
                         }
@@ -940,7 +940,7 @@ namespace Selnevel.elroVo.Backend.CustomMenu
             //Device Manual says that "name" is limited -but actual is 17 byte
             if (string.IsNullOrEmpty(addButtonInfo.name))
             {
-                m_logger.LogComment(CIwLogger.DetailLevel.Low, "addButtonInfo.name = null.");
+                m_logger.LogComment(CIwLogger.LogLevel.Low, "addButtonInfo.name = null.");
                 addButtonInfo.name = string.Empty;
             }
             else
@@ -953,7 +953,7 @@ namespace Selnevel.elroVo.Backend.CustomMenu
             //Replace CR "\r" → ""
             if (string.IsNullOrEmpty(addButtonInfo.comment))
             {
-                m_logger.LogComment(CIwLogger.DetailLevel.Low, "addButtonInfo.comment = null.");
+                m_logger.LogComment(CIwLogger.LogLevel.Low, "addButtonInfo.comment = null.");
                 addButtonInfo.comment = string.Empty;
             }
             else
@@ -971,7 +971,7 @@ namespace Selnevel.elroVo.Backend.CustomMenu
                 // whatever the caller put in addButtonInfo.
                 addButtonInfo.iconId = m_iconID;
                 addButtonInfo.functionName = m_funcName;
-                m_logger.LogComment(CIwLogger.DetailLevel.Low, "Call Web Service ({8}) [addButton]: 3, appName {0}, appID {1},\n addButtonInfo [ actionID {2}, iconID {3}, functionName {4}, name {5}, comment {6}, type {7}]",
+                m_logger.LogComment(CIwLogger.LogLevel.Low, "Call Web Service ({8}) [addButton]: 3, appName {0}, appID {1},\n addButtonInfo [ actionID {2}, iconID {3}, functionName {4}, name {5}, comment {6}, type {7}]",
              m_appName, m_appID, addButtonInfo.actionId, addButtonInfo.iconId, addButtonInfo.functionName, addButtonInfo.name, addButtonInfo.comment, addButtonInfo.type, m_serviceUrl);
                 addButtonResult = client.addButton("3", m_appName, m_appID, addButtonInfo);
                 // 正常終了後はcloseを呼ぶ必要があります
@@ -982,7 +982,7 @@ namespace Selnevel.elroVo.Backend.CustomMenu
             }
             catch (System.ServiceModel.FaultException ex)
             {
-                m_logger.LogComment(CIwLogger.DetailLevel.Low, "FaultException.Message = {0}", ex.Message);
+                m_logger.LogComment(CIwLogger.LogLevel.Low, "FaultException.Message = {0}", ex.Message);
                 m_logger.LogErrorException(ex);
                 // Only this exact message is treated as an expired session and mapped to
                 // "session_error"; any other fault is rethrown.
@@ -1001,7 +1001,7 @@ namespace Selnevel.elroVo.Backend.CustomMenu
             {
                 // A timeout is reported as "session_error" too, so both cases end as CIwException
                 // code 1005 below.
-                m_logger.LogComment(CIwLogger.DetailLevel.Low, "TimeoutException.Message = {0}", ex.Message);
+                m_logger.LogComment(CIwLogger.LogLevel.Low, "TimeoutException.Message = {0}", ex.Message);
                 m_logger.LogErrorException(ex);
                 addButtonResult.result = false;
                 addButtonResult.detail = "session_error";
@@ -1017,7 +1017,7 @@ namespace Selnevel.elroVo.Backend.CustomMenu
                     client.Close();
                 }
             }
-            m_logger.LogComment(CIwLogger.DetailLevel.Low, "addButtonResult: result {0}, detail {1}", addButtonResult.result, addButtonResult.detail);
+            m_logger.LogComment(CIwLogger.LogLevel.Low, "addButtonResult: result {0}, detail {1}", addButtonResult.result, addButtonResult.detail);
             // Any failed result ends in a CIwException carrying the device's detail text and a
             // code from this table, so the method only ever returns true. Unknown detail strings
             // share code 1999 with "error".
@@ -1025,7 +1025,7 @@ namespace Selnevel.elroVo.Backend.CustomMenu
             {
                 //例外も投げる
                 string str = addButtonResult.detail;
-                m_logger.LogComment(CIwLogger.DetailLevel.Low, "addButtonResult.detail = {0}", str);
+                m_logger.LogComment(CIwLogger.LogLevel.Low, "addButtonResult.detail = {0}", str);
                 ushort detailNumber = 0;
                 switch (addButtonResult.detail)
                 {

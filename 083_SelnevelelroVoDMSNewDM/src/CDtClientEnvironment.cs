@@ -786,7 +786,7 @@ namespace Selnevel.elroVo.DMS.NewDM
         protected virtual XmlNode loadAdjustItemPropertyTemplate()
         {
             XmlNode node = null;
-            string commonApplicationPath = CIwAppEnvironment.GetCommonAppDataPath(PLUGIN_FOLDER, LocaleType.Applied);
+            string commonApplicationPath = CIwAppEnvironment.GetCommonAppDataPath(PLUGIN_FOLDER, LocaleType.Current);
             string path = commonApplicationPath + Path.AltDirectorySeparatorChar + TEMPLATE_FILE;
             // A missing template is not an error: null is returned and display names stay as they
             // are. An unparsable one throws CDtDMSException.

@@ -323,7 +323,7 @@ namespace Selnevel.elroVo.DMS.NewDM
         /// </summary>
         static CDtTimeoutSettingReader()
         {
-            string appdata_dir = CIwAppEnvironment.GetLocalAppDataPath("DMS", LocaleType.Default); 
+            string appdata_dir = CIwAppEnvironment.GetLocalAppDataPath("DMS", LocaleType.Neutral); 
             configFilePath = appdata_dir + Path.DirectorySeparatorChar + 
                 "elroVo.DMS.NewDM.Config.xml";
         }   

@@ -83,8 +83,8 @@ namespace Selnevel.elroVo.Browser.Common
                 if (s_localUserAppDataPath == null)
                 {
                     // A separator is appended so callers can add a file name directly. The Locale
-                    // and Nuetral variants are cached separately.
-                    s_localUserAppDataPath = CIwAppEnvironment.GetLocalAppDataPath(DtApplicationConstants.APP_TYPE_NAME, LocaleType.Locale) + Path.DirectorySeparatorChar;
+                    // and Neutral variants are cached separately.
+                    s_localUserAppDataPath = CIwAppEnvironment.GetLocalAppDataPath(DtApplicationConstants.APP_TYPE_NAME, LocaleType.Current) + Path.DirectorySeparatorChar;
                 }
 
                 return s_localUserAppDataPath;
@@ -100,7 +100,7 @@ namespace Selnevel.elroVo.Browser.Common
             {
                 if (s_localUserNeutralAppDataPath == null)
                 {
-                    s_localUserNeutralAppDataPath = CIwAppEnvironment.GetLocalAppDataPath(DtApplicationConstants.APP_TYPE_NAME, LocaleType.Nuetral) + Path.DirectorySeparatorChar;
+                    s_localUserNeutralAppDataPath = CIwAppEnvironment.GetLocalAppDataPath(DtApplicationConstants.APP_TYPE_NAME, LocaleType.Neutral) + Path.DirectorySeparatorChar;
                 }
 
                 return s_localUserNeutralAppDataPath;

@@ -36,29 +36,29 @@ namespace Selnevel.elroVo.Browser.Common
         /// 基本データ格納フォルダのパス
         /// </summary>
         public static readonly string LOCALIZE_XML_DATA_FOLDER_PATH =
-            CIwAppEnvironment.GetCommonAppDataPath("Browser", LocaleType.Localized) + System.IO.Path.DirectorySeparatorChar;
+            CIwAppEnvironment.GetCommonAppDataPath("Browser", LocaleType.Current) + System.IO.Path.DirectorySeparatorChar;
 
         public static readonly string NEUTRAL_XML_DATA_FOLDER_PATH =
-            CIwAppEnvironment.GetCommonAppDataPath("Browser", LocaleType.NonLocalized) + System.IO.Path.DirectorySeparatorChar;
+            CIwAppEnvironment.GetCommonAppDataPath("Browser", LocaleType.Neutral) + System.IO.Path.DirectorySeparatorChar;
 
         /// <summary>
         /// The same GetCommonAppDataPath call as the Browser paths above, but for the "Common"
-        /// component with LocaleType.Localized. Files read from here come from a different folder
+        /// component with LocaleType.Current. Files read from here come from a different folder
         /// than the Browser ones, even when the file name is the same. This path also ends in a
         /// separator so that file names can be appended directly. Like the other static readonly
         /// paths, it is fixed for the life of the process once the class is initialized.
         /// </summary>
         public static readonly string COMMON_LOCALIZE_XML_DATA_FOLDER_PATH =
-            CIwAppEnvironment.GetCommonAppDataPath("Common", LocaleType.Localized) + System.IO.Path.DirectorySeparatorChar;
+            CIwAppEnvironment.GetCommonAppDataPath("Common", LocaleType.Current) + System.IO.Path.DirectorySeparatorChar;
 
         /// <summary>
-        /// The "Common" component with LocaleType.NonLocalized; it pairs with the Localized path
+        /// The "Common" component with LocaleType.Neutral; it pairs with the Current path
         /// just above in the same way the two Browser paths pair. A failure in GetCommonAppDataPath
         /// here stops the type initializer in the same way as for the Browser paths. It also ends
         /// in a separator so that file names can be appended directly.
         /// </summary>
         public static readonly string COMMON_NEUTRAL_XML_DATA_FOLDER_PATH =
-            CIwAppEnvironment.GetCommonAppDataPath("Common", LocaleType.NonLocalized) + System.IO.Path.DirectorySeparatorChar;
+            CIwAppEnvironment.GetCommonAppDataPath("Common", LocaleType.Neutral) + System.IO.Path.DirectorySeparatorChar;
 
         #region インプット/コマンドバインディング定義ファイル
 
@@ -528,7 +528,7 @@ namespace Selnevel.elroVo.Browser.Common
         /// <summary>
         /// 基本イメージ格納フォルダのパス
         /// </summary>
-        public static readonly string IMAGE_DATA_FOLDER_PATH = CIwAppEnvironment.GetCommonAppDataPath("Browser", LocaleType.NonLocalized) + "\\Image\\";
+        public static readonly string IMAGE_DATA_FOLDER_PATH = CIwAppEnvironment.GetCommonAppDataPath("Browser", LocaleType.Neutral) + "\\Image\\";
         /// <summary>
         /// ウィンドウアイコンファイル名
         /// </summary>

@@ -1034,7 +1034,7 @@ namespace Selnevel.elroVo.Browser.Common
             {
                 if (s_ipcName == null)
                 {
-                    s_ipcName = GetTerminalExclusiveName(CDtTerminalManager.DtExclusiveType.BrowserInProcessObjectIpcPort,
+                    s_ipcName = GetTerminalExclusiveName(CDtTerminalManager.DtExclusiveType.IPC,
                                                          "ipc://BrowserProcessIpcServerChannelPortName");
                 }
 

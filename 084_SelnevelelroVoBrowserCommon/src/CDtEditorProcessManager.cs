@@ -101,7 +101,7 @@ namespace Selnevel.elroVo.Browser.Common
                 if (this.m_ipcName == null)
                 {
                     this.m_ipcName = CDtBrowserUtility.GetTerminalExclusiveName(
-                        CDtTerminalManager.DtExclusiveType.Editor,
+                        CDtTerminalManager.DtExclusiveType.IPC,
                         "ipc://EditorProcessIpcServerChannelPortName");
                 }
                 // 戻り値

@@ -23,7 +23,7 @@ namespace Selnevel.elroVo.Browser.Common {
         /// <summary>
         /// 抽出設定で使用するファイルのパス
         /// </summary>
-        public static readonly string DIRECTORY_PATH_EXTRACTSETTINGS_FILE = CIwAppEnvironment.GetLocalAppDataPath("Browser", LocaleType.Eng) + Path.DirectorySeparatorChar.ToString() + "MainWindow" + Path.DirectorySeparatorChar.ToString();
+        public static readonly string DIRECTORY_PATH_EXTRACTSETTINGS_FILE = CIwAppEnvironment.GetLocalAppDataPath("Browser", LocaleType.Neutral) + Path.DirectorySeparatorChar.ToString() + "MainWindow" + Path.DirectorySeparatorChar.ToString();
 
         /// <summary>
         /// 抽出設定ファイル名

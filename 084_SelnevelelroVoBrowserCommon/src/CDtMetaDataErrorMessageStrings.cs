@@ -23,11 +23,11 @@ namespace Selnevel.elroVo.Browser.Common
     {
         /* [Protect Methods and Variables] */
         /*! \brief LocalizeフォルダのXMLファイルのパス
-         * パスの値はCIwAppEnvironment.GetCommonAppDataPath(@"Common", LocaleType.UserDataDependent);
+         * パスの値はCIwAppEnvironment.GetCommonAppDataPath(@"Common", LocaleType.Current);
          * + Path.DirectorySeparatorCharです。
          */
         static readonly string LOCALIZE_XML_DATA_FOLDER_PATH
-            = CIwAppEnvironment.GetCommonAppDataPath(@"Common", LocaleType.UserDataDependent) + Path.DirectorySeparatorChar;
+            = CIwAppEnvironment.GetCommonAppDataPath(@"Common", LocaleType.Current) + Path.DirectorySeparatorChar;
 
         /*! \brief MetaDataErrorMessageStrings.xml
          * ファイル名のみを定義しています

@@ -151,7 +151,7 @@ namespace Selnevel.elroVo.Browser.Common
                         // The first variable binder decides the result. The user's Yes returns
                         // true and No returns false, and the remaining files are not checked.
                         var data = CDtBrowserMessageBoxHelper.GetMessageData("MG_OTB_0118", CDtBrowserErrorCodeManager.Instance.GetProperty("201", 2));
-                        return (CDtBrowserMessageBoxHelper.ShowMessageBox(i_ownerWindow, data).MessageResult == DtMessageResult.YES);
+                        return (CDtBrowserMessageBoxHelper.ShowMessageBox(i_ownerWindow, data).MessageResult == DtMessageResult.Yes);
                     }
                 }
                 // IWBの読込や上書きエラー（を流用）
@@ -477,7 +477,7 @@ namespace Selnevel.elroVo.Browser.Common
                 {
                     // A missing driver is only a warning. Yes continues the resend; only No
                     // returns false.
-                    if(CDtBrowserMessageBoxHelper.ShowMessageBox(i_ownerWindow, CDtBrowserMessageBoxHelper.GetMessageData("MG_FHL_0024")).MessageResult == DtMessageResult.NO)
+                    if(CDtBrowserMessageBoxHelper.ShowMessageBox(i_ownerWindow, CDtBrowserMessageBoxHelper.GetMessageData("MG_FHL_0024")).MessageResult == DtMessageResult.No)
                     {
                         return false; // No: 送信取消
                     }

@@ -64,7 +64,7 @@ namespace Selnevel.elroVo.Browser.Common
                     CDtUserSettings.SavePreviewPaneSettingFile();
                     // Logs the zoom type as it stands at this moment, which is why
                     // SetPreviewSettingData assigns the type before the zoom.
-                    CDtDefines.Logger.LogComment(CIwLogger.Level.Lv4, "Update Zoom={0} (ZoomType={1})", m_previewPaneZoom,
+                    CDtDefines.Logger.LogComment(CIwLogger.LogLevel.Low, "Update Zoom={0} (ZoomType={1})", m_previewPaneZoom,
                         m_previewZoomType);
                 }
             }
@@ -239,7 +239,7 @@ namespace Selnevel.elroVo.Browser.Common
                 {
                     m_searchPreviewPaneZoom = value;
                     CDtUserSettings.SavePreviewPaneSettingFile();
-                    CDtDefines.Logger.LogComment(CIwLogger.Level.Lv4, "Update(Search) Zoom={0} (ZoomType={1})", m_searchPreviewPaneZoom,
+                    CDtDefines.Logger.LogComment(CIwLogger.LogLevel.Low, "Update(Search) Zoom={0} (ZoomType={1})", m_searchPreviewPaneZoom,
                         m_searchPreviewZoomType);
                 }
             }

@@ -201,7 +201,7 @@ namespace Selnevel.elroVo.Browser.Common
                     // Computed once through GetTerminalExclusiveName and reused for every
                     // connection; the object URL is this name plus
                     // "/CDtWebBrowserPreviewRemoteObject".
-                    m_ipcName = CDtBrowserUtility.GetTerminalExclusiveName(CDtTerminalManager.DtExclusiveType.WindowsRemoting, c_iPCChannelName);
+                    m_ipcName = CDtBrowserUtility.GetTerminalExclusiveName(CDtTerminalManager.DtExclusiveType.IPC, c_iPCChannelName);
                 }
 
                 return m_ipcName;

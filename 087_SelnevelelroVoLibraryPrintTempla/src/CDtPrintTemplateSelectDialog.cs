@@ -679,7 +679,7 @@ namespace Selnevel.elroVo.Library.PrintTemplateSelectDialog
                 CDtMessageBoxResultData messageResult = CDtMessageBoxHelper.ShowMessageBox(i_ownerWindow, messageData);
                 // Only OK or YES counts as true. The callers in this class ignore the return
                 // value.
-                if (messageResult.MessageResult == DtMessageResult.OK || messageResult.MessageResult == DtMessageResult.YES)
+                if (messageResult.MessageResult == DtMessageResult.OK || messageResult.MessageResult == DtMessageResult.Yes)
                 {
                     result = true;
                 }
@@ -706,7 +706,7 @@ namespace Selnevel.elroVo.Library.PrintTemplateSelectDialog
                 CDtMessageData messageData = CDtMessageBoxHelper.GetMessageData(i_messageId, i_args);
                 s_logger.LogComment(65535u, "MessageBoxMessage=[{0}]({1})", messageData.Message, messageData.ImageName);
                 CDtMessageBoxResultData messageResult = CDtMessageBoxHelper.ShowMessageBox(i_ownerWindowHandle, messageData);
-                if (messageResult.MessageResult == DtMessageResult.OK || messageResult.MessageResult == DtMessageResult.YES)
+                if (messageResult.MessageResult == DtMessageResult.OK || messageResult.MessageResult == DtMessageResult.Yes)
                 {
                     result = true;
                 }

@@ -71,7 +71,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
         /// <returns>表示時のDialogResult</returns>
         internal static DtMessageResult ShowMessageBoxWithOwner(Window i_owner, String i_messageID, String i_errorCode, params String[] i_param)
         {
-            DtMessageResult result = DtMessageResult.Other;
+            DtMessageResult result = DtMessageResult.None;
             if (i_owner == null)
             {
                 // 親画面が見つからない場合はMessageBox用ダミー画面を利用する

@@ -197,7 +197,7 @@ namespace Selnevel.elroVo.DMS
                 string iconSourcePath = accessInfoData.IconGroup.ContainsKey("off") ? accessInfoData.IconGroup["off"] : "";
                 if (false == File.Exists(iconSourcePath))
                 {
-                    iconSourcePath = CIwAppEnvironment.GetCommonAppDataPath("Browser", LocaleType.Alternative)
+                    iconSourcePath = CIwAppEnvironment.GetCommonAppDataPath("Browser", LocaleType.Neutral)
                                      + @"\" + "Image" + @"\" + "ico_library_undefined.png";
                 }
 

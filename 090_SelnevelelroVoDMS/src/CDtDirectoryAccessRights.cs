@@ -441,7 +441,7 @@ namespace Selnevel.elroVo.DMS
 
             try
             {
-                string appdatalocalPath = CIwAppEnvironment.GetLocalAppDataPath("Browser", LocaleType.Locale);
+                string appdatalocalPath = CIwAppEnvironment.GetLocalAppDataPath("Browser", LocaleType.Current);
                 string xmlFilePath = appdatalocalPath + Path.DirectorySeparatorChar + "InputBar" + Path.DirectorySeparatorChar + HOTFOLDERLIST_FILENAME;
 
                 // A missing list means no hot folders are registered.
@@ -491,7 +491,7 @@ namespace Selnevel.elroVo.DMS
 
             try
             {
-                string appdatalocalPath = CIwAppEnvironment.GetLocalAppDataPath("Browser", LocaleType.Locale);
+                string appdatalocalPath = CIwAppEnvironment.GetLocalAppDataPath("Browser", LocaleType.Current);
                 string xmlFilePath = appdatalocalPath + Path.DirectorySeparatorChar + "InputBar" + Path.DirectorySeparatorChar + SENDFOLDERLIST_FILENAME;
 
                 // A missing list means no input folders are registered.
@@ -631,7 +631,7 @@ namespace Selnevel.elroVo.DMS
 
             try
             {
-                string appdatalocalPath = CIwAppEnvironment.GetLocalAppDataPath("Browser", LocaleType.Locale);
+                string appdatalocalPath = CIwAppEnvironment.GetLocalAppDataPath("Browser", LocaleType.Current);
                 // One file holds both working folder kinds. Both node sets are checked below.
                 string xmlFilePath = appdatalocalPath + Path.DirectorySeparatorChar + "InputBar" + Path.DirectorySeparatorChar + WORKINFOLDERHFLIST_FILENAME;
 

@@ -657,7 +657,7 @@ namespace Selnevel.elroVo.DMS
             // Cabinets\LibraryConfiguration.xml.
             if (s_xmlFilePath == null)
             {
-                s_xmlFilePath = CIwAppEnvironment.GetLocalAppDataPath("DMS", LocaleType.Terminal) + @"\" + "Cabinets" + @"\" + "LibraryConfiguration.xml";
+                s_xmlFilePath = CIwAppEnvironment.GetLocalAppDataPath("DMS", LocaleType.Neutral) + @"\" + "Cabinets" + @"\" + "LibraryConfiguration.xml";
             }
 
             return s_xmlFilePath;

@@ -82,7 +82,7 @@ namespace Selnevel.elroVo.DMS
             if (!File.Exists(path))
             {
                 path = CIwAppEnvironment.GetCommonAppDataPath(
-                    "Browser", LocaleType.CURRENT_CULTURE)
+                    "Browser", LocaleType.Current)
                     + Path.DirectorySeparatorChar
                     + "Image"
                     + Path.DirectorySeparatorChar
@@ -322,7 +322,7 @@ namespace Selnevel.elroVo.DMS
 
                     // Any result other than SUCCESSFUL is treated as a user cancel, which shows no
                     // message.
-                    if (exportResult2.Result != DtExportResultKinds.SUCCESSFUL)
+                    if (exportResult2.Result != DtExportResultKinds.OK)
                     {
                         // ユーザキャンセル時は、処理なしで終了
                         exportResult.Result = DtImportExportResultKinds.Cancel;
@@ -355,7 +355,7 @@ namespace Selnevel.elroVo.DMS
 
                     // Zip化
                     m_ownerWindow.Dispatcher.Invoke(new Action(() => { exportResult2 = exporter.CreateExportFile(); }));
-                    if (exportResult2.Result == DtExportResultKinds.SUCCESSFUL)
+                    if (exportResult2.Result == DtExportResultKinds.OK)
                     {
                         exportResult.Result = DtImportExportResultKinds.Success;
                     }

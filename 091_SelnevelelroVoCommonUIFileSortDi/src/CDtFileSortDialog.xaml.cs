@@ -388,7 +388,7 @@ namespace Selnevel.elroVo.CommonUI.FileSortDialog
                 CDtDataImportHelperBase.SystemConfigurationXmlDocument.Refresh(false);
                 CDtDataImportHelperBase.SystemConfigurationXmlDocument.SetValue<string, bool>("ExtractAttachments", this.IsAttachment);
                 CDtDataImportHelperBase.SystemConfigurationXmlDocument.SetValue<string, bool>("AttachmentNewChapter", this.IsAttachmentNewChapter);
-                CDtDataImportHelperBase.SystemConfigurationXmlDocument.Save(CDtSystemConfiguration.DtSaveType.User);
+                CDtDataImportHelperBase.SystemConfigurationXmlDocument.Save(CDtSystemConfiguration.DtSaveType.ForceSave);
             }
             catch (Exception ex)
             {

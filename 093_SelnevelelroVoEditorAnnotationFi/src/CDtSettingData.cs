@@ -2249,8 +2249,8 @@ namespace Selnevel.elroVo.Editor.Annotation.FileControl
 							File.Delete(this.m_settingDataFileFullPath);
 
 							// △ 共有フォルダに既定値の環境情報が存在したら取得
-							var commonFolderPath = CDtFolderControl.GetCommonFolderPath(LocaleType.Japan);
-							// The shared default is looked up in the Japan locale's common folder
+							var commonFolderPath = CDtFolderControl.GetCommonFolderPath(LocaleType.Neutral);
+							// The shared default is looked up in the Neutral common folder
 							// whatever the current culture is.
 							commonFolderPath = Path.Combine(commonFolderPath, s_settingDataFileName);
 							if (File.Exists(commonFolderPath))

@@ -446,7 +446,7 @@ namespace Selnevel.elroVo.Editor.Annotation.FileControl
                     // value with a directory part is kept as given and is not checked.
                     if (string.IsNullOrEmpty(Path.GetDirectoryName(this.m_imageSource)))
                     {
-                        string tempLocalePath = CDtFolderControl.GetCommonFolderPath(Selnevel.iW.Common.Library.Data.LocaleType.LOCALE);
+                        string tempLocalePath = CDtFolderControl.GetCommonFolderPath(Selnevel.iW.Common.Library.Data.LocaleType.Current);
                         tempLocalePath = Path.Combine(tempLocalePath, this.m_imageSource);
                         var fileInfo = new FileInfo(tempLocalePath);
                         if (fileInfo.Exists)

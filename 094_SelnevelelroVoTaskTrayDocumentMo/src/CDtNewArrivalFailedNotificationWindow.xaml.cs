@@ -301,7 +301,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor {
                     CDtDefines.Logger.LogComment(65535u, "Result=[{0}]", resultData.MessageResult.ToString());
 
                     // Only YES removes the entry. Any other result just restarts the timer.
-                    if (DtMessageResult.YES.Equals(resultData.MessageResult)) {
+                    if (DtMessageResult.Yes.Equals(resultData.MessageResult)) {
                         // はいボタンが押下された場合
                         CDtNewArrivalUpdateQueueData data = new CDtNewArrivalUpdateQueueData(Selnevel.elroVo.Browser.Common.DtNewArrivalUpdateDataTypes.RemoveFromFailed, selectedItem.FolderPath);
                         // The removal is queued before the local list changes. It is queued

@@ -21,12 +21,12 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
         /// <summary>
         /// 共通ファイルパスを取得する
         /// </summary>
-        public static readonly string COMMON_APPDATA_DIRECTORY_PATH = CIwAppEnvironment.GetCommonAppDataPath("TaskTray", LocaleType.CULTURE_INVARIANT) + "\\";
+        public static readonly string COMMON_APPDATA_DIRECTORY_PATH = CIwAppEnvironment.GetCommonAppDataPath("TaskTray", LocaleType.Neutral) + "\\";
 
         /// <summary>
         /// ローカルファイルパスを取得する
         /// </summary>
-        public static readonly string LOCAL_APPDATA_DIRECTORYPATH = CIwAppEnvironment.GetLocalAppDataPath("TaskTray", LocaleType.CULTURE_INVARIANT) + "\\";
+        public static readonly string LOCAL_APPDATA_DIRECTORYPATH = CIwAppEnvironment.GetLocalAppDataPath("TaskTray", LocaleType.Neutral) + "\\";
 
         /// <summary>
         /// アプリケーションアイコンのファイル名

@@ -54,7 +54,7 @@ namespace Selnevel.elroVo.Library.UI
             var l_uriList = i_resourceDictionaries.Select(rd => rd.Source).ToList();
 
             // use as Standard Case.(en,Comment)
-            var l_standardCaseUri = getGlossaryUri(i_fileName, RegistryLocaleType.Standard);
+            var l_standardCaseUri = getGlossaryUri(i_fileName, RegistryLocaleType.OriginalLocaleString);
 
             // Duplicate checks compare against the Sources captured before this method added
             // anything, so calling it again for the same file adds nothing new.
@@ -89,7 +89,7 @@ namespace Selnevel.elroVo.Library.UI
                         // If this file is missing, the catch below only logs a warning and control
                         // falls through to 127. LocaleString is not tried, because it sits in the
                         // else-if branch.
-                        var l_selectedLanguageCaseUri = getGlossaryUri(i_fileName, RegistryLocaleType.SelectedLanguage);
+                        var l_selectedLanguageCaseUri = getGlossaryUri(i_fileName, RegistryLocaleType.SelectedLanguageString);
                         if (!l_uriList.Contains(l_selectedLanguageCaseUri))
                         {
                             var l_selectedLanguageGlossaryResourceDictionary = getGlossary(l_selectedLanguageCaseUri);
@@ -118,7 +118,7 @@ namespace Selnevel.elroVo.Library.UI
                     }
 
                     // Case of Locale language Glossary.
-                    var l_localCaseUri = getGlossaryUri(i_fileName, RegistryLocaleType.LCID);
+                    var l_localCaseUri = getGlossaryUri(i_fileName, RegistryLocaleType.LocaleString);
                     // A missing locale file throws FileNotFoundException here, which the outer
                     // catch logs as an error.
                     if (!l_uriList.Contains(l_localCaseUri))

@@ -269,7 +269,7 @@ namespace Selnevel.elroVo.Library.UI
                 CDtMessageBoxResultData retdata = new CDtMessageBoxResultData();
                 // Starts at the original locale and is changed only when a different language or
                 // locale is configured.
-                RegistryLocaleType localeType = RegistryLocaleType.OriginalLocaleState;
+                RegistryLocaleType localeType = RegistryLocaleType.OriginalLocaleString;
 
                 if (string.IsNullOrEmpty(i_caption))
                 {
@@ -281,19 +281,19 @@ namespace Selnevel.elroVo.Library.UI
                 CIwProductInfo product = CIwAppEnvironment.GetProductInfo();
                 // A selected language takes precedence over LocaleString. If
                 // SelectedLanguageString is set but equals the original locale, the type stays
-                // OriginalLocaleState and LocaleString is not consulted. LocaleString only matters
+                // OriginalLocaleString and LocaleString is not consulted. LocaleString only matters
                 // when no language is selected. For example, selected empty and LocaleString
-                // different from the original gives IWLocaleState.
+                // different from the original gives LocaleString.
                 if(!string.IsNullOrEmpty(product.SelectedLanguageString))
                 {
                     if (!product.SelectedLanguageString.Equals(product.OriginalLocaleString))
                     {
-                        localeType = RegistryLocaleType.SelectedLanguageState;
+                        localeType = RegistryLocaleType.SelectedLanguageString;
                     }
                 }
                 else if (!string.IsNullOrEmpty(product.LocaleString) && !product.LocaleString.Equals(product.OriginalLocaleString))
                 {
-                    localeType = RegistryLocaleType.IWLocaleState;
+                    localeType = RegistryLocaleType.LocaleString;
                 }
 
                 // The file is registered even when only the original language is in use.
@@ -308,7 +308,7 @@ namespace Selnevel.elroVo.Library.UI
                 // In the original locale nothing is loaded into s_messageData. Every
                 // GetMessageData call then misses there and is served from
                 // s_originalLocalseMessageDatas.
-                if (!localeType.Equals(RegistryLocaleType.OriginalLocaleState))
+                if (!localeType.Equals(RegistryLocaleType.OriginalLocaleString))
                 {
                     retdata = loadXmlFile(CIwAppEnvironment.GetResourcePath(i_fileName, localeType), i_caption, s_messageData);
                 }
@@ -951,7 +951,7 @@ namespace Selnevel.elroVo.Library.UI
                         // stay, because loadXmlFile skips IDs it already has.
                         foreach (string key in s_fileNameList.Keys)
                         {
-                            path = CIwAppEnvironment.GetResourcePath(key, RegistryLocaleType.OriginalLocaleState);
+                            path = CIwAppEnvironment.GetResourcePath(key, RegistryLocaleType.OriginalLocaleString);
                             loadXmlFile(path, s_fileNameList[key], s_originalLocalseMessageDatas);
                         }
                         // The list is cleared only after every file has loaded. Files registered
@@ -1988,7 +1988,7 @@ namespace Selnevel.elroVo.Library.UI
 
                     // The OEM edition takes the _LITE resource key; every other edition takes the
                     // full key.
-                    if (CIwAppEnvironment.GetEdition().Equals(EditionType.OEMEdition))
+                    if (CIwAppEnvironment.GetEdition().Equals(EditionType.Lite))
                     {
                         s_commonCaption = Application.Current.TryFindResource("GL_COM_COMPANY_AND_APPNAME_LITE") as string;
                     }

@@ -41,41 +41,5 @@ namespace Selnevel.elroVo.Library.UI
 
 		/// <summary>カスタムボタン4</summary>
 		Custom4 = 11,
-
-		/// <summary>None と同じ値（呼び出し元の別名）</summary>
-		NONE = None,
-
-		/// <summary>OK と同じ値（呼び出し元の別名）</summary>
-		Ok = OK,
-
-		/// <summary>Cancel と同じ値（呼び出し元の別名）</summary>
-		CANCEL = Cancel,
-
-		/// <summary>Cancel と同じ値（呼び出し元の別名）</summary>
-		IDCANCEL = Cancel,
-
-		/// <summary>Cancel と同じ値（呼び出し元の別名）</summary>
-		CancelButton = Cancel,
-
-		/// <summary>Yes と同じ値（呼び出し元の別名）</summary>
-		YES = Yes,
-
-		/// <summary>Yes と同じ値（呼び出し元の別名）</summary>
-		IDYES = Yes,
-
-		/// <summary>Yes と同じ値（呼び出し元の別名）</summary>
-		YesButton = Yes,
-
-		/// <summary>Yes と同じ値（呼び出し元の別名）</summary>
-		BTN_YES = Yes,
-
-		/// <summary>No と同じ値（呼び出し元の別名）</summary>
-		NO = No,
-
-		/// <summary>No と同じ値（呼び出し元の別名）</summary>
-		IDNO = No,
-
-		/// <summary>No と同じ値（呼び出し元の別名）</summary>
-		NoButton = No,
 	}
 }

@@ -698,7 +698,7 @@ namespace Selnevel.elroVo.Binder.Device
                     // Only CassettePaper searches every size. Every other mode restricts the
                     // search with MatchOriginalSizeFilter, and the same filter is used in all
                     // three passes.
-                    DtPaperSizeFilter filter = (DtCustomPaperMode.CassettePaper == i_customPaperMode) ? DtPaperSizeFilter.NonFilter : DtPaperSizeFilter.MatchOriginalSizeFilter;
+                    DtPaperSizeFilter filter = (DtCustomPaperMode.Use == i_customPaperMode) ? DtPaperSizeFilter.NonFilter : DtPaperSizeFilter.MatchOriginalSizeFilter;
 
                     // ラベル紙指定だけど当たらない時もあるので２回呼び出す
                     bool matched1st = m_deviceCore.DeviceCapabilities.GetMatchingPaperSize(filter, paperWidth, paperHeight, belowToMatch, aboveToMatch, out outPaper);
@@ -712,7 +712,7 @@ namespace Selnevel.elroVo.Binder.Device
                         // In CassettePaper mode, a printer that accepts custom paper gets a custom
                         // size (id 0) as soon as the tight pass fails. The wider tolerance pass
                         // and the nearest-size pass are then skipped.
-                        if ((DtCustomPaperMode.CassettePaper == i_customPaperMode) && m_deviceCore.DeviceCapabilities.IsAvailableCustomPaper)
+                        if ((DtCustomPaperMode.Use == i_customPaperMode) && m_deviceCore.DeviceCapabilities.IsAvailableCustomPaper)
                         {
                             outPaper = 0;
                             found = true;

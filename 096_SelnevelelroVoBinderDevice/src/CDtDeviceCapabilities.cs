@@ -556,7 +556,7 @@ namespace Selnevel.elroVo.Binder.Device
                                     // only loaded when the driver reports at least one item.
                                     if (s_maskSdkItems == null)
                                     {
-                                        string strMaskSdkItemPath = CIwAppEnvironment.GetCommonAppDataPath("BinderLib",LocaleType.LOCALE_NEUTRAL);
+                                        string strMaskSdkItemPath = CIwAppEnvironment.GetCommonAppDataPath("BinderLib",LocaleType.Neutral);
                                         // The mask file lives in the common application data
                                         // folder for "BinderLib", in the locale-neutral location.
                                         string pathConfigure = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}\\{1}", strMaskSdkItemPath, "MaskSdkItems.xml");

@@ -29,7 +29,7 @@ namespace Selnevel.elroVo.Editor.Binder.SettingsImportExport
                 // The result starts as Success, so a setting ID that matches none of the branches
                 // below returns Success with nothing imported.
                 importResult = new CDtImportResult();
-                importResult.Result = DtImportResultKinds.Success;
+                importResult.Result = DtImportResultKinds.OK;
                 importResult.Error = DtImportErrorType.None;
 
                 // IDs are compared ordinally and case-sensitively. "CustomTabSettings" and
@@ -56,8 +56,8 @@ namespace Selnevel.elroVo.Editor.Binder.SettingsImportExport
 
                 if (importResult != null)
                 {
-                    importResult.Result = DtImportResultKinds.Error;
-                    importResult.Error = DtImportErrorType.UnknownError;
+                    importResult.Result = DtImportResultKinds.NG;
+                    importResult.Error = DtImportErrorType.Failed;
                 }
             }
             finally

@@ -40,8 +40,8 @@ namespace Selnevel.elroVo.Editor.Binder.SettingsImportExport
 
                 // The result stays Success when every template file in the folder is already
                 // registered and nothing is imported.
-                importResult.Result = DtImportResultKinds.Success;
-                importResult.Error = DtImportErrorType.Success;
+                importResult.Result = DtImportResultKinds.OK;
+                importResult.Error = DtImportErrorType.None;
 
                 // Filled by getPrintTemplateList. It throws FileNotFoundException when the folder
                 // has no template file, which reaches the last catch and is reported as an unknown
@@ -94,22 +94,22 @@ namespace Selnevel.elroVo.Editor.Binder.SettingsImportExport
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 CDtMessageBoxUtility.ShowMessageBox(i_ownerWindow, "MG_SIE_0015", "E" + ex._ModuleId + ex._ReturnCode);
-                importResult.Result = DtImportResultKinds.Error;
-                importResult.Error = DtImportErrorType.InputFormatError;
+                importResult.Result = DtImportResultKinds.NG;
+                importResult.Error = DtImportErrorType.Failed;
             }
             catch (CDtVersionException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 CDtMessageBoxUtility.ShowMessageBox(i_ownerWindow, "MG_BND_0112", CDtCommonDefines.EditorNameString, "E" + ex._ModuleId + ex._ReturnCode);
-                importResult.Result = DtImportResultKinds.Error;
-                importResult.Error = DtImportErrorType.InputFormatError;
+                importResult.Result = DtImportResultKinds.NG;
+                importResult.Error = DtImportErrorType.Failed;
             }
             catch (CDtOverflowPrintTemplateException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 CDtMessageBoxUtility.ShowMessageBox(i_ownerWindow, "MG_BND_0109", "W" + ex._ModuleId + ex._ReturnCode);
-                importResult.Result = DtImportResultKinds.Error;
-                importResult.Error = DtImportErrorType.InputFormatError;
+                importResult.Result = DtImportResultKinds.NG;
+                importResult.Error = DtImportErrorType.Failed;
             }
             catch (ArgumentNullException ex)
             {
@@ -117,15 +117,15 @@ namespace Selnevel.elroVo.Editor.Binder.SettingsImportExport
                 // catch, because ArgumentNullException derives from ArgumentException.
                 CDtDefines.Logger.LogErrorException(ex);
                 CDtMessageBoxUtility.ShowMessageBox(i_ownerWindow, "MG_SIE_0015", "E" + CDtDefines.MODULE_ID + ((int)CDtDefines.ErrorCode.Null));
-                importResult.Result = DtImportResultKinds.Error;
-                importResult.Error = DtImportErrorType.InputFormatError;
+                importResult.Result = DtImportResultKinds.NG;
+                importResult.Error = DtImportErrorType.Failed;
             }
             catch (ArgumentException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 CDtMessageBoxUtility.ShowMessageBox(i_ownerWindow, "MG_SIE_0015", "E" + CDtDefines.MODULE_ID + ((int)CDtDefines.ErrorCode.ArgumentException));
-                importResult.Result = DtImportResultKinds.Error;
-                importResult.Error = DtImportErrorType.InputFormatError;
+                importResult.Result = DtImportResultKinds.NG;
+                importResult.Error = DtImportErrorType.Failed;
             }
             catch (Exception ex)
             {
@@ -134,8 +134,8 @@ namespace Selnevel.elroVo.Editor.Binder.SettingsImportExport
                 // whatever the cause.
                 CDtDefines.Logger.LogErrorException(ex);
                 CDtMessageBoxUtility.ShowMessageBox(i_ownerWindow, "MG_SIE_0015", "E" + CDtDefines.MODULE_ID + ((int)CDtDefines.ErrorCode.UnknownError));
-                importResult.Result = DtImportResultKinds.Error;
-                importResult.Error = DtImportErrorType.InputFormatError;
+                importResult.Result = DtImportResultKinds.NG;
+                importResult.Error = DtImportErrorType.Failed;
             }
             finally
             {

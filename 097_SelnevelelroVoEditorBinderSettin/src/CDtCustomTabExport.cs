@@ -249,7 +249,7 @@ namespace Selnevel.elroVo.Editor.Binder.SettingsImportExport
                     // written.
                     CDtExportResult initializeResult = exportUtility.Initialize(m_exportFilePath, "CustomTabSettings", m_owner);
 
-                    if ((initializeResult != null) && (initializeResult.Result == DtExportResultKinds.Success))
+                    if ((initializeResult != null) && (initializeResult.Result == DtExportResultKinds.OK))
                     {
                         // The XML must be in the work folder before CreateExportFile is called. A
                         // single file at the top of the folder suits CDtCustomTabImport, which

@@ -37,8 +37,8 @@ namespace Selnevel.elroVo.Editor.Binder.SettingsImportExport
 
                 // The result stays Error/UnknownError unless the import reports success or reports
                 // nothing importable. The message branches below only inform the user.
-                importResult.Result = DtImportResultKinds.Error;
-                importResult.Error = DtImportErrorType.UnknownError;
+                importResult.Result = DtImportResultKinds.NG;
+                importResult.Error = DtImportErrorType.Failed;
 
 
                 CDtImportAction importAction = new CDtImportAction( i_workFolderPath );
@@ -48,7 +48,7 @@ namespace Selnevel.elroVo.Editor.Binder.SettingsImportExport
                 // single message is shown even if several apply.
                 if( result.IsSuccess == true )
                 {
-                    importResult.Result = DtImportResultKinds.Success;
+                    importResult.Result = DtImportResultKinds.OK;
                     importResult.Error = DtImportErrorType.None;
                 }
                 else if( result.IsUpperMajorVersion == true )
@@ -72,7 +72,7 @@ namespace Selnevel.elroVo.Editor.Binder.SettingsImportExport
                 else if( result.IsNotExistCanImportData == true )
                 {
                     // Having no importable data counts as success and shows no message.
-                    importResult.Result = DtImportResultKinds.Success;
+                    importResult.Result = DtImportResultKinds.OK;
                     importResult.Error = DtImportErrorType.None;
                 }
 

@@ -139,7 +139,7 @@ namespace Selnevel.elroVo.Editor.Binder.SettingsImportExport
                     // Initialize skips writing.
                     CDtExportResult initializeResult = exportUtility.Initialize(i_exportFilePath, "HeaderFooterCustomSettings", i_owner);
 
-                    if ((initializeResult != null) && (initializeResult.Result == DtExportResultKinds.Success))
+                    if ((initializeResult != null) && (initializeResult.Result == DtExportResultKinds.OK))
                     {
                         // Unlike the tab export, the work folder itself is passed rather than a
                         // file path, matching the import side. The data must be in place before

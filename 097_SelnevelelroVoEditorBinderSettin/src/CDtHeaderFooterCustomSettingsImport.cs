@@ -30,8 +30,8 @@ namespace Selnevel.elroVo.Editor.Binder.SettingsImportExport
                 importResult = new CDtImportResult();
                 // Set before the argument checks so failure paths return Error/UnknownError. Only
                 // IsSuccess or IsNotExistCanImportData change it to Success.
-                importResult.Result = DtImportResultKinds.Error;
-                importResult.Error = DtImportErrorType.UnknownError;
+                importResult.Result = DtImportResultKinds.NG;
+                importResult.Error = DtImportErrorType.Failed;
 
                 // An empty path is rejected with ArgumentNullException, the same as null. The
                 // catch below turns it into the generic error message.
@@ -51,7 +51,7 @@ namespace Selnevel.elroVo.Editor.Binder.SettingsImportExport
                 // user sees at most one message.
                 if (result.IsSuccess == true)
                 {
-                    importResult.Result = DtImportResultKinds.Success;
+                    importResult.Result = DtImportResultKinds.OK;
                     importResult.Error = DtImportErrorType.None;
                 }
                 else if (result.IsUpperMajorVersion == true)
@@ -75,7 +75,7 @@ namespace Selnevel.elroVo.Editor.Binder.SettingsImportExport
                 else if (result.IsNotExistCanImportData == true)
                 {
                     // Nothing importable counts as success with no message.
-                    importResult.Result = DtImportResultKinds.Success;
+                    importResult.Result = DtImportResultKinds.OK;
                     importResult.Error = DtImportErrorType.None;
                 }
             }

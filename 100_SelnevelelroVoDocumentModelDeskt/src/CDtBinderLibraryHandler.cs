@@ -981,7 +981,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
             {
                 CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME + ".SetUseCustomPaper", "Argument1 = {0}", i_isUseCustomPaper);
 
-                m_binderLibrarySettings.CustomPaperMode = i_isUseCustomPaper ? DtCustomPaperMode.Used : DtCustomPaperMode.NotUsed;
+                m_binderLibrarySettings.CustomPaperMode = i_isUseCustomPaper ? DtCustomPaperMode.Use : DtCustomPaperMode.NotUse;
             }
             finally
             {

@@ -219,7 +219,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 					{
 						// With no custom-paper-mode handler, the paper size is asked for as
 						// NotCustom.
-						customPaperMode = DtCustomPaperMode.NotCustom;
+						customPaperMode = DtCustomPaperMode.NotUse;
 					}
 					paperSize = this.GetOutputPaperSizeHandler(customPaperMode);
 				}

@@ -61,7 +61,7 @@ namespace Selnevel.elroVo.Binder.Conflict {
                 if (!string.IsNullOrEmpty(i_xmlFileName)) {
                     // The rule file is looked up under the common application data folder
                     // "BinderLib", independent of locale.
-                    this.m_xmlPath = Path.Combine(CIwAppEnvironment.GetCommonAppDataPath("BinderLib", LocaleType.NonLocale), i_xmlFileName);
+                    this.m_xmlPath = Path.Combine(CIwAppEnvironment.GetCommonAppDataPath("BinderLib", LocaleType.Neutral), i_xmlFileName);
                 }
             }
             finally {

@@ -148,7 +148,7 @@ namespace Selnevel.elroVo.Binder.Conflict
         /// <summary>
         /// 用紙印刷モード
         /// </summary>
-        private DtCustomPaperMode m_customPaperMode = DtCustomPaperMode.None;
+        private DtCustomPaperMode m_customPaperMode = DtCustomPaperMode.NotUse;
 
         /// <summary>
         /// 現在のタスクをキャンセルできるかどうかの有無を表します。

@@ -149,7 +149,7 @@ namespace Selnevel.elroVo.Binder.Conflict
                 //設定を保持する
                 if (i_xmlFileName.Length > 0)
                 {
-                    m_xmlPath = Path.Combine(Selnevel.iW.Common.Library.Data.CIwAppEnvironment.GetCommonAppDataPath("BinderLib", Selnevel.iW.Common.Library.Data.LocaleType.NotLocalized), i_xmlFileName);
+                    m_xmlPath = Path.Combine(Selnevel.iW.Common.Library.Data.CIwAppEnvironment.GetCommonAppDataPath("BinderLib", Selnevel.iW.Common.Library.Data.LocaleType.Neutral), i_xmlFileName);
                 }
 
                 this.m_changedHistory = new List<CDtBeforeAfterAttributeValue>();

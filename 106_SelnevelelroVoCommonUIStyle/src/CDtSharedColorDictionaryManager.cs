@@ -52,29 +52,29 @@ namespace Selnevel.elroVo.CommonUI.Style
                     if (!s_sharedColorDictionaryTable.ContainsKey(s_styleColor))
                     {
                         Uri uri;
-                        if(s_styleColor == DtThemeColor.ThemeType_1)
+                        if(s_styleColor == DtThemeColor.BLACK)
                         {
                             uri = new Uri(@"/elroVo.CommonUI.Style;component/StyleColor01.xaml", UriKind.Relative);
                         }
-                        else if (s_styleColor == DtThemeColor.ThemeType_2)
+                        else if (s_styleColor == DtThemeColor.BLUE)
                         {
                             uri = new Uri(@"/elroVo.CommonUI.Style;component/StyleColor02.xaml", UriKind.Relative);
                         }
-                        else if (s_styleColor == DtThemeColor.ThemeType_3)
+                        else if (s_styleColor == DtThemeColor.GREEN)
                         {
                             uri = new Uri(@"/elroVo.CommonUI.Style;component/StyleColor03.xaml", UriKind.Relative);
                         }
-                        else if (s_styleColor == DtThemeColor.ThemeType_4)
+                        else if (s_styleColor == DtThemeColor.RED)
                         {
                             uri = new Uri(@"/elroVo.CommonUI.Style;component/StyleColor04.xaml", UriKind.Relative);
                         }
-                        else if (s_styleColor == DtThemeColor.ThemeType_5)
+                        else if (s_styleColor == DtThemeColor.PINK)
                         {
                             uri = new Uri(@"/elroVo.CommonUI.Style;component/StyleColor05.xaml", UriKind.Relative);
                         }
                         else
                        {
-                            // Any other theme value falls back to the ThemeType_2 file but is
+                            // Any other theme value falls back to the BLUE file but is
                             // cached under its own key, so it gets a separate instance of the same
                             // colours.
                             uri = new Uri(@"/elroVo.CommonUI.Style;component/StyleColor02.xaml", UriKind.Relative);
@@ -102,7 +102,7 @@ namespace Selnevel.elroVo.CommonUI.Style
         private static IDictionary<DtThemeColor, ResourceDictionary> s_sharedColorDictionaryTable = null;
 
         // Preset Theme
-        private static DtThemeColor s_styleColor = DtThemeColor.ThemeType_2;
+        private static DtThemeColor s_styleColor = DtThemeColor.BLUE;
         //pp variable: s_sharedColorDictionaryTableLock
         /// <summary>
         /// 共有するカラー情報の辞書データを管理するテーブルへのアクセス時、排他処理するためのオブジェクトです。

@@ -591,7 +591,7 @@ namespace Selnevel.elroVo.Browser.Upgrade
             String srcUserErrorfilePath = CDtWorkingFolderConstants.LOCAL_USER_ERRORFILES_FOLDER_PATH;
             // Despite its name, this path is the copy source. It is the old version's roaming
             // error-files folder, and the local error-files folder is the destination.
-            String dstLegacyErrorfilePath = CIwAppEnvironment.GetAppDataRootPath(AppDataType.Roaming, i_oldVersion)
+            String dstLegacyErrorfilePath = CIwAppEnvironment.GetAppDataRootPath(AppDataType.Local, i_oldVersion)
                                           + Path.DirectorySeparatorChar
                                           + CDtWorkingFolderConstants.ERROR_FILES_FOLDER_NAME
                                           + Path.DirectorySeparatorChar;

@@ -295,7 +295,7 @@ namespace Selnevel.elroVo.Browser.WebBrowserPreview
                     lock (s_lockObject)
                     {
                         // IPC通信用サーバチャネルの生成
-                        string portName = CDtBrowserUtility.GetTerminalExclusiveName(CDtTerminalManager.DtExclusiveType.DataBase, "WebBrowserPreviewIpcServerChannelPortName");
+                        string portName = CDtBrowserUtility.GetTerminalExclusiveName(CDtTerminalManager.DtExclusiveType.IPC, "WebBrowserPreviewIpcServerChannelPortName");
 
                         // The port name is built from the terminal-exclusive name for this key, so
                         // a client must derive the same name to connect.

@@ -42,7 +42,7 @@ namespace Selnevel.elroVo.Browser.WebBrowserPreview
 			{
 				result = false;
 				CDtDefines.Logger.LogComment(
-					CIwLogger.LogCategory.WARNING,
+					CIwLogger.LogLevel.LEVEL_CAUTION,
 					@"System.Windows.Application.Current is null.");
 			}
 			return result;

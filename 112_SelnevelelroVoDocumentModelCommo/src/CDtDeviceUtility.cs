@@ -774,7 +774,7 @@ namespace Selnevel.elroVo.DocumentModel.Common
                     // again.
                     if (s_invalidPrinterNameList == null && s_enableDefaultPrinterNameList == null)
                     {
-                        string filePath = string.Format(CultureInfo.InvariantCulture, "{0}\\{1}", CIwAppEnvironment.GetCommonAppDataPath("DocumentModel", LocaleType.Unspecified), PRINTER_INFO_FILE);
+                        string filePath = string.Format(CultureInfo.InvariantCulture, "{0}\\{1}", CIwAppEnvironment.GetCommonAppDataPath("DocumentModel", LocaleType.Neutral), PRINTER_INFO_FILE);
                         if (string.IsNullOrEmpty(filePath) == false && File.Exists(filePath) == true)
                         {
                             readInvalidPrinterInfoXml(filePath);

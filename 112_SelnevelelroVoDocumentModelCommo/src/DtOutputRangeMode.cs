@@ -15,13 +15,13 @@ namespace Selnevel.elroVo.DocumentModel.Common
         /// <summary>すべて</summary>
         DtAll = 1,
 
-        /// <summary>範囲指定（ページ範囲の式）</summary>
+        /// <summary>原稿ページの範囲指定（Office・画像出力）</summary>
         DtRange = 2,
 
-        /// <summary>しおり（インデックス）による指定</summary>
+        /// <summary>章の範囲指定</summary>
         DtIndex = 4,
 
-        /// <summary>検索条件に合う範囲</summary>
+        /// <summary>印刷ページの範囲指定</summary>
         DtSearch = 8,
     }
 }

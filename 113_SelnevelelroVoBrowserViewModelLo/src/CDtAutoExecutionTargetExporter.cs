@@ -279,7 +279,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     {
                         exportResult = exporter.Initialize(destPath, "AutoExecutionFolder", m_ownerWindow);
                     }));
-                    if (exportResult.Result != Selnevel.elroVo.Common.SettingImportExportLib.DtExportResultKinds.NORMAL)
+                    if (exportResult.Result != Selnevel.elroVo.Common.SettingImportExportLib.DtExportResultKinds.OK)
                     {
                         // Warning is not Error, so the completed handler shows no message for this
                         // outcome.
@@ -317,7 +317,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     }));
                     // Any other result leaves the initial Error in place, with no
                     // ErrorMessageData, so the completed handler shows nothing.
-                    if (exportResult.Result == Selnevel.elroVo.Common.SettingImportExportLib.DtExportResultKinds.NORMAL)
+                    if (exportResult.Result == Selnevel.elroVo.Common.SettingImportExportLib.DtExportResultKinds.OK)
                     {
                         resultData.Result = DtResultType.Success;
                     }

@@ -275,7 +275,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             CDtMessageBoxResultData result = CDtBrowserMessageBoxHelper.ShowMessageBox(i_ownerWindow, i_messageData);
 
                             // OKボタン
-                            if (result.MessageResult.Equals(DtMessageResult.Ok))
+                            if (result.MessageResult.Equals(DtMessageResult.OK))
                             {
                                 returnValue = DtBrowserDialogResult.OK;
 

@@ -242,7 +242,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         i_exportResult = i_exporter.Initialize(i_destPath, "Extract", m_ownerWindow);
                     });
                     //抽出設定のエクスポートフォルダを作成
-                    if (DtExportResultKinds.Success != i_exportResult.Result)
+                    if (DtExportResultKinds.OK != i_exportResult.Result)
                     {
                         // A failed Initialize is treated as Cancel, and the completion handler
                         // shows no message for Cancel.
@@ -274,7 +274,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     });
                     // A failed CreateExportFile leaves the result as Error with no message data.
                     // The completion handler then adds error code 005.
-                    if (DtExportResultKinds.Success == i_exportResult.Result)
+                    if (DtExportResultKinds.OK == i_exportResult.Result)
                     {
                         i_result.Result = DtResultType.Success;
                         return;

@@ -141,7 +141,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 if (lockManager != null)
                 {
                     // ロック解除出来ない（誰かが編集中）
-                    if ((DtLockType.Update == ex.LockType) && !isWorkingFolder)
+                    if ((DtLockType.LockFile == ex.LockType) && !isWorkingFolder)
                     {
                         // ロック中のユーザ名、マシン名を取得
                         string userName = string.Empty;
@@ -270,7 +270,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 return;
             }
 
-            DtLockMode dtLockType = DtLockMode.Update;
+            DtLockMode dtLockType = DtLockMode.None;
 
             try
             {
@@ -283,7 +283,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 {
                     // Cabinets that share their location lock in Refer mode; all others lock in
                     // Update mode.
-                    dtLockType = DtLockMode.Refer;
+                    dtLockType = DtLockMode.AllowRead;
                 }
                 i_lockManager.Lock(dtLockType, i_destItem.Location);
             }
@@ -330,9 +330,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     }
                 }
 
-                // Always raised as an Update lock conflict, even when Refer mode was the one
+                // Always raised as a LockFile lock conflict, even when AllowRead mode was the one
                 // tried.
-                throw new CIwItemLockedException("Can't create Lock File.", DtLockType.Update, "MCB", 11);
+                throw new CIwItemLockedException("Can't create Lock File.", DtLockType.LockFile, "MCB", 11);
             }
             catch (CIwDiskfullException ex)
             {
@@ -348,7 +348,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     // Retried in Update mode. If this raises CIwInvalidOperationException, the
                     // manager is disposed and the method returns normally without a lock. Any
                     // other exception from the retry propagates.
-                    i_lockManager.Lock(DtLockMode.Update, i_destItem.Location);
+                    i_lockManager.Lock(DtLockMode.None, i_destItem.Location);
                 }
                 catch (CIwInvalidOperationException)
                 {
@@ -438,7 +438,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 if (i_isWorkingFolder)
                 {
                     // WorkingFolder内なら、更新モードでロックファイルのチェック
-                    o_lockManager.CanLock(DtLockMode.Update);
+                    o_lockManager.CanLock(DtLockMode.None);
                 }
                 // PublicMode
                 else if (true == i_cabinet.AcceptLocationSharing)
@@ -449,7 +449,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 else
                 {
                     // 上記以外は、場所を共有しないので、更新モードでロックファイルのチェック
-                    o_lockManager.CanLock(DtLockMode.Update);
+                    o_lockManager.CanLock(DtLockMode.None);
                 }
             }
 

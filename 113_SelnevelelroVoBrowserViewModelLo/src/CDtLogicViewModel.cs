@@ -779,7 +779,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             // executable.
             if (result == null)
             {
-                CDtDefines.Logger.LogComment(CIwLogLevel.LOG_LEVEL_ERROR,
+                CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION,
                         "CanExecute result is null. CommandId[{0}] at {1}",
                         new object[] {i_commandParameter == null ? "null" : i_commandParameter.Id.ToString(),
                             this.GetType().Name + "." + CIwLogger.GetMethodName("CanExecute")});

@@ -254,7 +254,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                     // A Failed result shows no message in the completion handler, which reports
                     // only ExceptionError.
-                    if (l_exportResult.Result != DtExportResultKinds.Export_OK)
+                    if (l_exportResult.Result != DtExportResultKinds.OK)
                     {
                         l_result.Result = DtResultType.Failed;
                         return;
@@ -300,7 +300,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         l_exportResult = l_exporter.CreateExportFile();
                     }));
 
-                    if (l_exportResult.Result == DtExportResultKinds.Export_OK)
+                    if (l_exportResult.Result == DtExportResultKinds.OK)
                     {
                         l_result.Result = DtResultType.Success;
                     }

@@ -270,7 +270,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     // A non-success result ends the work quietly, with no exception. The completed
                     // handler then sees no error and shows no message, and the using block still
                     // disposes the exporter.
-                    if (exportResult.Result != DtExportResultKinds.Success)
+                    if (exportResult.Result != DtExportResultKinds.OK)
                     {
                         // キャンセルされた場合は処理終了する
                         return;
@@ -338,7 +338,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             // エクスポートファイルを作成する
                             exportResult = exporter.CreateExportFile();
                         }));
-                    if (exportResult.Result != DtExportResultKinds.Success)
+                    if (exportResult.Result != DtExportResultKinds.OK)
                     {
                         // キャンセルされた場合は処理終了する
                         return;

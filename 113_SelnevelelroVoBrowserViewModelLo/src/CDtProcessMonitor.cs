@@ -326,7 +326,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         processStartInfo.ErrorDialog = true;
 
                         CDtDefines.Logger.LogWarning( "StartProcess" );
-                        CDtDefines.Logger.LogComment( CIwLogConstant.DM_L_NOTICE, "{0} {1} at {2}", m_processMonitorData.FilePath, processStartInfo.Arguments,
+                        CDtDefines.Logger.LogComment( CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "{0} {1} at {2}", m_processMonitorData.FilePath, processStartInfo.Arguments,
                             this.GetType().Name + '.' + CIwLogger.GetMethodName() );
                         // The file itself is started, so the shell picks its associated program.
                         // The result may be null. It is only checked below when the exit is to be
@@ -352,7 +352,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         processStartInfo.ErrorDialog = true;
 
                         CDtDefines.Logger.LogWarning( "StartProcess" );
-                        CDtDefines.Logger.LogComment( CIwLogConstant.DM_L_NOTICE, "{0} {1} at {2}", path, processStartInfo.Arguments, this.GetType().Name + '.' + CIwLogger.GetMethodName() );
+                        CDtDefines.Logger.LogComment( CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "{0} {1} at {2}", path, processStartInfo.Arguments, this.GetType().Name + '.' + CIwLogger.GetMethodName() );
                         m_monProcess = Process.Start( processStartInfo );
                     }
 
@@ -482,7 +482,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 }
 
                 var fileData = new CDtLibraryFileData( new Collection<string>( new List<string>() { fullPath } ), sampleLibraryPath, sampleLibraryPath, new Collection<string>() );
-                CDtDefines.Logger.LogComment( CIwLogConstant.DM_L_NOTICE, "StartMonitorForSampleLibrary:libraryFileData={0}", fileData.ToString() );
+                CDtDefines.Logger.LogComment( CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "StartMonitorForSampleLibrary:libraryFileData={0}", fileData.ToString() );
 
                 var startupInformation = new CDtStartupInformation();
                 startupInformation.StartModeKey = DtEditorStartUpType.AnnotationEditor.ToString();
@@ -554,7 +554,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 //アノテーションエディタ起動で、失敗した場合のみ
                 if ( DtResultType.NG.Equals( result.Result ) )
                 {
-                    CDtDefines.Logger.LogComment( CIwLogConstant.DM_L_NOTICE, "StartMonitorForSampleLibrary Failure:fullPath={0}"
+                    CDtDefines.Logger.LogComment( CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "StartMonitorForSampleLibrary Failure:fullPath={0}"
                                                                             , fullPath
                                                                             , "CDtProcessMonitor." + CIwLogger.GetMethodName() );
                 }
@@ -750,7 +750,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 }
 
                 var fileData = new CDtLibraryFileData( tempList, activeLibraryPath, nodeFullPath, new Collection<string>(), isNewItem, browserModifiedTime );
-                CDtDefines.Logger.LogComment( CIwLogConstant.DM_L_NOTICE, "excuteEditorProcess:libraryFileData={0}", fileData.ToString() );
+                CDtDefines.Logger.LogComment( CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "excuteEditorProcess:libraryFileData={0}", fileData.ToString() );
 
                 var startupInformation = new CDtStartupInformation();
                 startupInformation.StartModeKey = i_editorStartUpType.ToString();
@@ -911,7 +911,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // 例外発生時
                 if ( i_exception != null )
                 {
-                    CDtDefines.Logger.LogComment( CIwLogConstant.DM_L_ERR, "FilePath:{0} at {1}", i_filePath != null ? i_filePath : "Null",
+                    CDtDefines.Logger.LogComment( CIwLogger.LogLevel.LEVEL_CAUTION, "FilePath:{0} at {1}", i_filePath != null ? i_filePath : "Null",
                         this.GetType().Name + '.' + CIwLogger.GetMethodName() );
                     return;
                 }
@@ -1421,7 +1421,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                 if ( m_processMonitorData.FileItem?.Location != null && newFileItem?.Location != null && !m_processMonitorData.FileItem.Location.Equals( newFileItem.Location ) )
                 {
-                    CDtDefines.Logger.LogComment( CIwLogConstant.DM_L_NOTICE, "i_isNewItem={0} oldLocation={1} newLocation={2} at {3}"
+                    CDtDefines.Logger.LogComment( CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "i_isNewItem={0} oldLocation={1} newLocation={2} at {3}"
                                                                             , i_isNewItem
                                                                             , m_processMonitorData.FileItem.Location
                                                                             , newFileItem.Location

@@ -266,7 +266,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                         CDtMessageBoxResultData result2 = CDtBrowserMessageBoxHelper.ShowMessageBox(i_searchAgent.OwnerWindow , data);
 
-                        if (DtMessageResult.Ok.Equals(result2.MessageResult))
+                        if (DtMessageResult.OK.Equals(result2.MessageResult))
                         {
                             returnValue = DtResultType.None;
                         }

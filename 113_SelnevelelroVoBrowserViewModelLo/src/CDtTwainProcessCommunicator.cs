@@ -349,7 +349,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // プロセスパスの入力
                 processStartInfo.EnvironmentVariables.Add("SELNEVEL_ELROVO_ORIGINALLOCALEFILE_PATH",
                                                           iW.Common.Library.Data.CIwAppEnvironment.GetResourcePath("ms_elrovo_browser.xml",
-                                                                                                                   iW.Common.Library.Data.RegistryLocaleType.Original));
+                                                                                                                   iW.Common.Library.Data.RegistryLocaleType.OriginalLocaleString));
 
                 // This choice decides which localized resource file the helper loads. The original
                 // file path is always passed alongside it.
@@ -361,7 +361,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                                                                                                                    localeType));
 
                 // 無専有競合排除オブジェクト名
-                string exclusiveName = CDtBrowserUtility.GetTerminalExclusiveName(iW.Common.Library.Terminal.CDtTerminalManager.DtExclusiveType.ScanTwain, "SELNEVEL_ELROVO_COMMON_SCAN_TWAIN_PIPE");
+                string exclusiveName = CDtBrowserUtility.GetTerminalExclusiveName(iW.Common.Library.Terminal.CDtTerminalManager.DtExclusiveType.NamedPipe, "SELNEVEL_ELROVO_COMMON_SCAN_TWAIN_PIPE");
 
                 //一意なパイプ名(※プロセス毎に生成される事を想定している)
                 exclusiveName = exclusiveName + "_" + Process.GetCurrentProcess().Id.ToString(CultureInfo.InvariantCulture);
@@ -458,11 +458,11 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 CDtDefines.Logger.LogLocalFunctionStart("CDtTwainProcessCommunicator."
                                                       + iW.Common.Library.Log.CIwLogger.GetMethodName());
 
-                // The default is Original. Localyze applies when a selected language exists and
-                // differs from the original locale. Modified applies only when no language is
+                // The default is OriginalLocaleString. SelectedLanguageString applies when a selected language exists and
+                // differs from the original locale. LocaleString applies only when no language is
                 // selected and the local locale differs from the original. A selected language
-                // equal to the original gives Original, whatever LocaleString holds.
-                iW.Common.Library.Data.RegistryLocaleType localeType = iW.Common.Library.Data.RegistryLocaleType.Original;
+                // equal to the original gives OriginalLocaleString, whatever LocaleString holds.
+                iW.Common.Library.Data.RegistryLocaleType localeType = iW.Common.Library.Data.RegistryLocaleType.OriginalLocaleString;
 
                 iW.Common.Library.Data.CIwProductInfo productInfo = iW.Common.Library.Data.CIwAppEnvironment.GetProductInfo();
 
@@ -473,7 +473,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     // iWDT本体で選択したロケールとオリジナルロケールが同じでなければカスタマイズ選択状態としてみなす。
                     if (!productInfo.SelectedLanguageString.Equals(productInfo.OriginalLocaleString))
                     {
-                        localeType = iW.Common.Library.Data.RegistryLocaleType.Localyze;
+                        localeType = iW.Common.Library.Data.RegistryLocaleType.SelectedLanguageString;
                     }
                 }
                 else
@@ -484,7 +484,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         // iWDT本体のローカルロケールとオリジナルロケールが同じでなければカスタマイズ選択状態としてみなす。
                         if (!productInfo.LocaleString.Equals(productInfo.OriginalLocaleString))
                         {
-                            localeType = iW.Common.Library.Data.RegistryLocaleType.Modified;
+                            localeType = iW.Common.Library.Data.RegistryLocaleType.LocaleString;
                         }
                     }
                 }

@@ -67,7 +67,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // log lines stay paired.
                 if (this.m_viewMonitorAquire == null)
                 {
-                    CDtDefines.Logger.LogComment(CIwLogger.ELogLevel.LOG_WARNING, "m_viewMonitorAquire is null. at {0}",
+                    CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "m_viewMonitorAquire is null. at {0}",
                         GetType().Name + "." + CIwLogger.GetMethodName("ClearQueue"));
                     return;
                 }
@@ -99,7 +99,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                 if (this.m_viewMonitorAquire == null)
                 {
-                    CDtDefines.Logger.LogComment(CIwLogger.ELogLevel.LOG_WARNING, "m_viewMonitorAquire is null. at {0}",
+                    CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "m_viewMonitorAquire is null. at {0}",
                         GetType().Name + "." + CIwLogger.GetMethodName("ClearQueue"));
                     return;
                 }
@@ -151,7 +151,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         {
             if (this.m_viewMonitorAquire == null)
             {
-                CDtDefines.Logger.LogComment(CIwLogger.ELogLevel.LOG_WARNING, "m_viewMonitorAquire is null. at {0}",
+                CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "m_viewMonitorAquire is null. at {0}",
                     GetType().Name + "." + CIwLogger.GetMethodName("PushRequestQueue"));
                 return;
             }
@@ -160,7 +160,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             // Insert item
             this.m_viewMonitorAquire.PushRequestQueue(i_item);
             // Put the log
-            CDtDefines.Logger.LogComment(CIwLogger.ELogLevel.LOG_IMPORTANT, "PushRequestQueue:{0} at {1}",
+            CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "PushRequestQueue:{0} at {1}",
                 i_item != null ? i_item.Location : string.Empty, GetType().Name + "." + CIwLogger.GetMethodName("PushRequestQueue"));
         }
 
@@ -172,14 +172,14 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         {
             if (this.m_viewMonitorAquire == null)
             {
-                CDtDefines.Logger.LogComment(CIwLogger.ELogLevel.LOG_WARNING, "m_viewMonitorAquire is null. at {0}",
+                CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "m_viewMonitorAquire is null. at {0}",
                     GetType().Name + "." + CIwLogger.GetMethodName("ChangeOrderRequestQueue"));
                 return;
             }
             // Only the first entry of the new order is logged; a null or empty list logs an empty
             // location.
             this.m_viewMonitorAquire.ChangeOrderRequestQueue(i_itemList);
-            CDtDefines.Logger.LogComment(CIwLogger.ELogLevel.LOG_IMPORTANT, "i_itemList[0]:{0} at {1}",
+            CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "i_itemList[0]:{0} at {1}",
                 i_itemList != null && i_itemList.Count > 0 ? i_itemList[0].Location : string.Empty,
                 GetType().Name + "." + CIwLogger.GetMethodName("ChangeOrderRequestQueue"));
         }
@@ -191,7 +191,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         {
             if (this.m_viewMonitorAquire == null)
             {
-                CDtDefines.Logger.LogComment(CIwLogger.ELogLevel.LOG_WARNING, "m_viewMonitorAquire is null. at {0}",
+                CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "m_viewMonitorAquire is null. at {0}",
                     GetType().Name + "." + CIwLogger.GetMethodName("StartViewMonitorAcquireProcess"));
                 return;
             }
@@ -205,7 +205,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         {
             if (this.m_viewMonitorAquire == null)
             {
-                CDtDefines.Logger.LogComment(CIwLogger.ELogLevel.LOG_WARNING, "m_viewMonitorAquire is null. at {0}",
+                CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "m_viewMonitorAquire is null. at {0}",
                     GetType().Name + "." + CIwLogger.GetMethodName("StopViewMonitorAcquireProcess"));
                 return;
             }

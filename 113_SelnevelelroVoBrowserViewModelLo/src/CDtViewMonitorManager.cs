@@ -387,11 +387,11 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                     if (o_resultInfo.Result.Equals(DtResultType.Error))
                     {
-                        CDtDefines.Logger.LogComment(CIwLogger.ELogLevel.LOG_WARNING, "UpdateItemList Error : Address = {0}", i_directoryItemViewModel.ViewItem.Address);
+                        CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "UpdateItemList Error : Address = {0}", i_directoryItemViewModel.ViewItem.Address);
                     }
                     else if (o_resultInfo.Result.Equals(DtResultType.Cancel))
                     {
-                        CDtDefines.Logger.LogComment(CIwLogger.ELogLevel.LOG_WARNING, "UpdateItemList Cancel : Address = {0}", i_directoryItemViewModel.ViewItem.Address);
+                        CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "UpdateItemList Cancel : Address = {0}", i_directoryItemViewModel.ViewItem.Address);
                     }
                 }
             }
@@ -436,7 +436,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     o_resultInfo = (this.m_backgroundWorker as IDtUpdateItemBusinessWorker).RunWorkerSync(arguments) as CDtResultData;
                     if (o_resultInfo.Result.Equals(DtResultType.Error))
                     {
-                        CDtDefines.Logger.LogComment(CIwLogger.ELogLevel.LOG_WARNING, "WorkingFolderUpdate Error : Address = {0}", i_directoryItemViewModel.ViewItem.Address);
+                        CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "WorkingFolderUpdate Error : Address = {0}", i_directoryItemViewModel.ViewItem.Address);
 
                         // Unlike the item-list fetch, a working-folder error is also shown to the
                         // user.
@@ -444,7 +444,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     }
                     else if (o_resultInfo.Result.Equals(DtResultType.Cancel))
                     {
-                        CDtDefines.Logger.LogComment(CIwLogger.ELogLevel.LOG_WARNING, "WorkingFolderUpdate Cancel : Address = {0}", i_directoryItemViewModel.ViewItem.Address);
+                        CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "WorkingFolderUpdate Cancel : Address = {0}", i_directoryItemViewModel.ViewItem.Address);
                     }
                 }
             }
@@ -508,11 +508,11 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                     if (o_resultInfo.Result.Equals(DtResultType.Error))
                     {
-                        CDtDefines.Logger.LogComment(CIwLogger.ELogLevel.LOG_WARNING, "UpdateItemList Error : Address = {0}", i_directoryItemViewModel.ViewItem.Address);
+                        CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "UpdateItemList Error : Address = {0}", i_directoryItemViewModel.ViewItem.Address);
                     }
                     else if (o_resultInfo.Result.Equals(DtResultType.Cancel))
                     {
-                        CDtDefines.Logger.LogComment(CIwLogger.ELogLevel.LOG_WARNING, "UpdateItemList Cancel : Address = {0}", i_directoryItemViewModel.ViewItem.Address);
+                        CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "UpdateItemList Cancel : Address = {0}", i_directoryItemViewModel.ViewItem.Address);
                     }
                 }
             }
@@ -571,7 +571,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 if (updateFile.Result.Equals(DtResultType.Error))
                 {
                     // Error
-                    CDtDefines.Logger.LogComment(CIwLogger.ELogLevel.LOG_WARNING, "UpdateItemEvent Error : Address = {0}", i_directoryItemViewModel.ViewItem.Address);
+                    CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "UpdateItemEvent Error : Address = {0}", i_directoryItemViewModel.ViewItem.Address);
 
                     // An Error result from the event worker is shown to the user as well as
                     // logged.
@@ -580,7 +580,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 else if (updateFile.Result.Equals(DtResultType.Cancel))
                 {
                     // Cancellation
-                    CDtDefines.Logger.LogComment(CIwLogger.ELogLevel.LOG_WARNING, "UpdateItemEvent Cancel : Address = {0}", i_directoryItemViewModel.ViewItem.Address);
+                    CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "UpdateItemEvent Cancel : Address = {0}", i_directoryItemViewModel.ViewItem.Address);
                 }
             }
         }

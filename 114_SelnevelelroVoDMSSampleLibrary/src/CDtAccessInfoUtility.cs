@@ -643,7 +643,7 @@ namespace Selnevel.elroVo.DMS.SampleLibrary
                 // Current Localeのフォルダが存在しない場合、Original Localeに相当するフォルダを参照
                 CDtLogging.LogComment("SampleData extract failed (Current Locale). [{0}]", sampleDatasFolder);
                 // The fallback source is built as app data root\DMS\original locale\My Library.
-                string appDataRootPath = CIwAppEnvironment.GetAppDataRootPath(AppDataType.SystemCommon);
+                string appDataRootPath = CIwAppEnvironment.GetAppDataRootPath(AppDataType.Common);
                 string localeString = CIwAppEnvironment.GetProductInfo().OriginalLocaleString;
 
                 sampleDatasFolder = new StringBuilder(appDataRootPath)

@@ -426,7 +426,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 retValue = createHotFolder(m_registerInformation.SendButtonData);
                 // createHotFolder returns an untouched result on success, so registration
                 // continues only if a new result's MessageResult is Ok.
-                if (retValue.MessageResult != DtMessageResult.Ok)
+                if (retValue.MessageResult != DtMessageResult.OK)
                 {
                     return retValue;
                 }
@@ -515,18 +515,18 @@ namespace Selnevel.elroVo.Browser.Dialog
                     {
                         //前ページに戻る際はここでフローを変えない
                         CDtDefines.Logger.LogErrorException(exception);
-                        retValue.MessageResult = DtMessageResult.Ok;
+                        retValue.MessageResult = DtMessageResult.OK;
                     }
                     catch (EndpointNotFoundException exception)
                     {
                         //前ページに戻る際はここでフローを変えない
                         CDtDefines.Logger.LogErrorException(exception);
-                        retValue.MessageResult = DtMessageResult.Ok;
+                        retValue.MessageResult = DtMessageResult.OK;
                     }
                     catch (Exception exception)
                     {
                         CDtDefines.Logger.LogErrorException(exception);
-                        retValue.MessageResult = DtMessageResult.Ok;
+                        retValue.MessageResult = DtMessageResult.OK;
                     }
                     finally
                     {

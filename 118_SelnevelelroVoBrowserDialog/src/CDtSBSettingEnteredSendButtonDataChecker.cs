@@ -179,7 +179,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                         else
                         {
                             // 存在チェックエラー
-                            checkResult.MessageResult = DtMessageResult.YES;
+                            checkResult.MessageResult = DtMessageResult.Yes;
                         }
                         return checkResult;
                     }
@@ -383,7 +383,7 @@ namespace Selnevel.elroVo.Browser.Dialog
 
                 // ボタン名の入力が未入力、もしくは16バイトを超える場合
                 checkResult = checkCharacterString(m_sendButtonData.MyButtonName, 2, 16);
-                if (checkResult.MessageResult != DtMessageResult.NONE)
+                if (checkResult.MessageResult != DtMessageResult.None)
                 {
                     return checkResult;
                 }
@@ -609,7 +609,7 @@ namespace Selnevel.elroVo.Browser.Dialog
 
                     //ローカル：WIA未対応文字チェック
                     checkResult = checkEncodingConvertString(m_sendButtonData.LocalFolderPath, "MG_SND_0038");
-                    if (checkResult.MessageResult != DtMessageResult.NONE)
+                    if (checkResult.MessageResult != DtMessageResult.None)
                     {
                         return checkResult;
                     }
@@ -707,7 +707,7 @@ namespace Selnevel.elroVo.Browser.Dialog
 
                     //サーバー：WIA未対応文字チェック
                     checkResult = checkEncodingConvertString(m_sendButtonData.ServerFolderPath, "MG_SND_0038");
-                    if (checkResult.MessageResult != DtMessageResult.NONE)
+                    if (checkResult.MessageResult != DtMessageResult.None)
                     {
                         return checkResult;
                     }
@@ -757,7 +757,7 @@ namespace Selnevel.elroVo.Browser.Dialog
 
                 //WIA未対応文字チェック
                 checkResult = checkEncodingConvertString(m_sendButtonData.SendFolderUID, "MG_SND_0037");
-                if (checkResult.MessageResult != DtMessageResult.NONE)
+                if (checkResult.MessageResult != DtMessageResult.None)
                 {
                     return checkResult;
                 }

@@ -362,7 +362,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 );
 
                 // 「前へ」ボタンクリック時のカスタムメニュー操作を実行し、戻り値が「OK」以外であれば、以降の処理を行わない
-                if( DtMessageResult.Ok != operationTarget.ChangeBackPageOperate(currentPageIndex).MessageResult )
+                if( DtMessageResult.OK != operationTarget.ChangeBackPageOperate(currentPageIndex).MessageResult )
                 {
                     return;
                 }
@@ -392,7 +392,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 this
             );
             // その結果、戻り値が「OK」以外の場合には、以降の処理を行わない
-            if( DtMessageResult.Ok != checker.CheckEnteredSendButtonData(this.currentPageIndex).MessageResult )
+            if( DtMessageResult.OK != checker.CheckEnteredSendButtonData(this.currentPageIndex).MessageResult )
             {
                 return;
             }
@@ -403,7 +403,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 );
 
             // 「次へ」ボタンクリック時のカスタムメニュー操作を実行し、戻り値が「OK」以外であれば、以降の処理を行わない
-            if( DtMessageResult.Ok != operationTarget.ChangeNextPageOperate(currentPageIndex).MessageResult )
+            if( DtMessageResult.OK != operationTarget.ChangeNextPageOperate(currentPageIndex).MessageResult )
             {
                 return;
             }
@@ -597,7 +597,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                     this
                 );
                 // その結果、戻り値が「OK」以外の場合には、以降の処理を行わない（ただし、DeviceBrowser.xmlが空の場合は、以降の処理を行う）
-                if( DtMessageResult.Ok != checker.CheckEnteredSendButtonData(this.currentPageIndex).MessageResult &&
+                if( DtMessageResult.OK != checker.CheckEnteredSendButtonData(this.currentPageIndex).MessageResult &&
                     (!this.SendRegisterInformation.SendButtonData.IsCreate &&
                      this.currentPageIndex == 0) )
                 {

@@ -495,7 +495,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                             CDtBrowserMessageBoxHelper.GetMessageData(
                                     "MG_FLV_0335"));
                 // 表示選択結果を判定
-                if (!DtMessageResult.YesButton.Equals(resultData.MessageResult))
+                if (!DtMessageResult.Yes.Equals(resultData.MessageResult))
                 {
                     return;// 表示変更を行わず、ダイアログを表示し続ける。
                 }

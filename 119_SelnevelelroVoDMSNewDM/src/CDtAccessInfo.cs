@@ -243,7 +243,7 @@ namespace Selnevel.elroVo.DMS.NewDM
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public CDtAccessInfoCapability GetCapability()
 		{
-			string commonAppDataPath = CIwAppEnvironment.GetCommonAppDataPath(PLUGIN_FOLDER, LocaleType.Invariant);
+			string commonAppDataPath = CIwAppEnvironment.GetCommonAppDataPath(PLUGIN_FOLDER, LocaleType.Neutral);
 			var path = commonAppDataPath + Path.DirectorySeparatorChar + CAPABILITY_FILE_NAME;
 			// A missing capability file yields null instead of an exception, so callers must
 			// accept a null capability. A file that exists but cannot be read or parsed throws

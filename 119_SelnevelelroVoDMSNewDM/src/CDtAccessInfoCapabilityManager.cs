@@ -201,11 +201,11 @@ namespace Selnevel.elroVo.DMS.NewDM
 			// The icons sit in the Image folder of the same plugin folder that holds
 			// AccessInfoCapability.xml, since PLUGIN_INFO equals the PLUGIN_FOLDER used by
 			// CDtAccessInfo.
-			var commonAppDataPath = CIwAppEnvironment.GetCommonAppDataPath(PLUGIN_INFO, LocaleType.Invariant);
+			var commonAppDataPath = CIwAppEnvironment.GetCommonAppDataPath(PLUGIN_INFO, LocaleType.Neutral);
 			var pathON = commonAppDataPath + Path.DirectorySeparatorChar + ICON_LIBRARY_PNG;
 			accessInfoCapability.DefaultIconPath_ON = pathON;
 
-			var commonAppDataPath2 = CIwAppEnvironment.GetCommonAppDataPath(PLUGIN_INFO, LocaleType.Invariant);
+			var commonAppDataPath2 = CIwAppEnvironment.GetCommonAppDataPath(PLUGIN_INFO, LocaleType.Neutral);
 			var pathOFF = commonAppDataPath2 + Path.DirectorySeparatorChar + ICON_LIBRARY_OFF_PNG;
 			accessInfoCapability.DefaultIconPath_OFF = pathOFF;
 

@@ -235,7 +235,7 @@ namespace Selnevel.elroVo.DMS.NewDM
 			{
 				// To open target XML File
 				var path = 
-					CIwAppEnvironment.GetLocalAppDataPath("DMS", LocaleType.Invariant) +
+					CIwAppEnvironment.GetLocalAppDataPath("DMS", LocaleType.Neutral) +
 					Path.DirectorySeparatorChar + 
 					"Cabinets" + 
 					Path.DirectorySeparatorChar + 

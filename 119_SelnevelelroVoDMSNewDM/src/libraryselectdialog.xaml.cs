@@ -95,7 +95,7 @@ namespace Selnevel.elroVo.DMS.NewDM
         /// Static, so the app-data root is read once, when the type initialises. The default icons
         /// sit below this path in Neutral\Image.
         /// </summary>
-        private static readonly string PLUGIN_PATH = CIwAppEnvironment.GetAppDataRootPath(AppDataType.AppDataPath)
+        private static readonly string PLUGIN_PATH = CIwAppEnvironment.GetAppDataRootPath(AppDataType.Common)
                                                  + Path.DirectorySeparatorChar + PLUGIN_FOLDER;
 
         /// <summary>

@@ -119,7 +119,7 @@ namespace Selnevel.elroVo.Browser.Main
 					    status = s_importHandler.ImportUserData();
                     }
 
-                    if (status.ImportStatus == DtImportStatusKinds.ProcessNow)
+                    if (status.ImportStatus == DtImportStatusKinds.Processing)
                     {
                         // 他プロセスが実行中の場合リトライ
                         status.MessageData = new CDtMessageData();
@@ -141,11 +141,11 @@ namespace Selnevel.elroVo.Browser.Main
 
                             // Any status other than ProcessNow or Success stops retrying at once
                             // with an empty-message error.
-                            if (status.ImportStatus == DtImportStatusKinds.ProcessNow)
+                            if (status.ImportStatus == DtImportStatusKinds.Processing)
                             {
                                 continue;
                             }
-                            else if (status.ImportStatus == DtImportStatusKinds.Success)
+                            else if (status.ImportStatus == DtImportStatusKinds.Done)
                             {
                                 return;
                             }
@@ -164,7 +164,7 @@ namespace Selnevel.elroVo.Browser.Main
                     else
                     {
                         CDtDefines.Logger.LogComment(65535u, "importUserData() Status={0}", status.ImportStatus);
-                        if(status.ImportStatus == DtImportStatusKinds.Success)
+                        if(status.ImportStatus == DtImportStatusKinds.Done)
                         {
                             return;
                         }
@@ -210,7 +210,7 @@ namespace Selnevel.elroVo.Browser.Main
 
                     // Only ProcessNow leads to retries; any other status, failures included,
                     // returns without an exception.
-                    if (upgradeStatus.UpgradeStatus.Equals(UpdateStatusKinds.ProcessNow))
+                    if (upgradeStatus.UpgradeStatus.Equals(UpdateStatusKinds.Processing))
                     {
                         //チェック対象プロセスのロード
                         loadCheckUpgradeProcessDocument();
@@ -230,7 +230,7 @@ namespace Selnevel.elroVo.Browser.Main
                                     Thread.Sleep(WaitTimeList[loopCount]);
                                     upgradeStatus = upgradeHandler.UpgradeAllUserData();
 
-                                    if (!(upgradeStatus.UpgradeStatus.Equals(UpdateStatusKinds.ProcessNow)))
+                                    if (!(upgradeStatus.UpgradeStatus.Equals(UpdateStatusKinds.Processing)))
                                     {
                                         // Any status other than ProcessNow ends the loop; that
                                         // status is not checked further.
@@ -241,7 +241,7 @@ namespace Selnevel.elroVo.Browser.Main
                         }
 
                         // Still ProcessNow after all retries, or when no retry was made.
-                        if (upgradeStatus.UpgradeStatus.Equals(UpdateStatusKinds.ProcessNow))
+                        if (upgradeStatus.UpgradeStatus.Equals(UpdateStatusKinds.Processing))
                         {
                             throw new CDtBrowserUpgradeException(upgradeStatus.Message);
                         }

@@ -436,7 +436,7 @@ namespace Selnevel.elroVo.Common.SettingImportExportLib
                                                                 "Argument1 = {0}", i_exportDataFolderPath);
 
                 // APPDATAの値を取得する。
-                string strpath = CIwAppEnvironment.GetAppDataRootPath(AppDataType.ParentDirectory);
+                string strpath = CIwAppEnvironment.GetAppDataRootPath(AppDataType.Local);
 
                 // コピー実行
                 Collection<string> fileList = CDtSettingExport.copyDirectoryExcludeIgnoreFiles(strpath, strpath, Path.Combine(i_exportDataFolderPath, i_version));

@@ -168,11 +168,11 @@ namespace Selnevel.elroVo.Common.SettingImportExportLib
 
             // The plugin result assigned later replaces this default.
             CDtImportResult result = new CDtImportResult();
-            result.Result = DtImportResultKinds.Success;
+            result.Result = DtImportResultKinds.OK;
             try
             {
                 CDtImportResult initialResult = this.Initialize(i_importFilePath, i_ownerWindow);
-                if (initialResult.Result != DtImportResultKinds.Success)
+                if (initialResult.Result != DtImportResultKinds.OK)
                 {
                     return initialResult;
                 }
@@ -180,8 +180,8 @@ namespace Selnevel.elroVo.Common.SettingImportExportLib
                 CDtImportResult openResult = this.OpenImportFile(i_importFilePath, i_importMode, i_forceImport);
                 // The extraction-error result is not fatal, and the import still runs. The error
                 // is carried over into the final result after a non-failing plugin run.
-                if (openResult.Result != DtImportResultKinds.Success &&
-                    openResult.Error != DtImportErrorType.DataError__ImportFileFore8Upper)
+                if (openResult.Result != DtImportResultKinds.OK &&
+                    openResult.Error != DtImportErrorType.ResourceCopyError)
                 {
                     return openResult;
                 }
@@ -200,8 +200,8 @@ namespace Selnevel.elroVo.Common.SettingImportExportLib
 
                 if (targetAsm == null || type == null || this.m_currentComponent == null)
                 {
-                    result.Result = DtImportResultKinds.Failure;
-                    result.Error = DtImportErrorType.PluginError;
+                    result.Result = DtImportResultKinds.NG;
+                    result.Error = DtImportErrorType.NotImplemented;
                     CDtSettingLibDefines.Logger.LogError("import module or class not found.");
                     return result;
                 }
@@ -215,15 +215,15 @@ namespace Selnevel.elroVo.Common.SettingImportExportLib
                     // is cancelled.
                     if (messageResult == null || messageResult.MessageResult != DtMessageResult.Yes)
                     {
-                        result.Result = DtImportResultKinds.Failure;
-                        result.Error = DtImportErrorType.IgnoreImportAlert;
+                        result.Result = DtImportResultKinds.NG;
+                        result.Error = DtImportErrorType.Cancel;
                         return result;
                     }
                 }
 
                 // インポート前の準備
                 CDtImportResult prepareResult = this.PrepareImport(i_importMode);
-                if (prepareResult.Result != DtImportResultKinds.Success)
+                if (prepareResult.Result != DtImportResultKinds.OK)
                 {
                     return prepareResult;
                 }
@@ -235,10 +235,10 @@ namespace Selnevel.elroVo.Common.SettingImportExportLib
                 CDtSettingLibDefines.Logger.LogComment(2, "m_currentComponent=[{0}]", (this.m_currentComponent == null) ? "null" : this.m_currentComponent.ToString());
                 result = executeImport(type);
 
-                if (result.Result != DtImportResultKinds.Failure)
+                if (result.Result != DtImportResultKinds.NG)
                 {
                     // 不正ファイルのみエラーの場合
-                    if (openResult != null && openResult.Error == DtImportErrorType.DataError__ImportFileFore8Upper)
+                    if (openResult != null && openResult.Error == DtImportErrorType.ResourceCopyError)
                     {
                         result.Result = openResult.Result;
                         result.Error = openResult.Error;
@@ -278,7 +278,7 @@ namespace Selnevel.elroVo.Common.SettingImportExportLib
         public CDtImportResult Initialize(string i_importFilePath, Window i_ownerWindow)
         {
             CDtImportResult result = new CDtImportResult();
-            result.Result = DtImportResultKinds.Success;
+            result.Result = DtImportResultKinds.OK;
             try
             {
                 // 開始ログ出力
@@ -300,8 +300,8 @@ namespace Selnevel.elroVo.Common.SettingImportExportLib
             }
             catch (Exception ex)
             {
-                result.Result = DtImportResultKinds.Failure;
-                result.Error = DtImportErrorType.OtherError;
+                result.Result = DtImportResultKinds.NG;
+                result.Error = DtImportErrorType.Failed;
                 CDtSettingLibDefines.Logger.LogErrorException(ex);
             }
             finally
@@ -325,7 +325,7 @@ namespace Selnevel.elroVo.Common.SettingImportExportLib
         public CDtImportResult OpenImportFile(string i_importFilePath, DtImportMode i_importMode, bool i_forceImport)
         {
             CDtImportResult result = new CDtImportResult();
-            result.Result = DtImportResultKinds.Success;
+            result.Result = DtImportResultKinds.OK;
             try
             {
                 // 開始ログ出力
@@ -355,16 +355,16 @@ namespace Selnevel.elroVo.Common.SettingImportExportLib
                 else
                 {
                     CDtSettingLibDefines.Logger.LogError("SettingID is null or empty.");
-                    result.Result = DtImportResultKinds.Failure;
-                    result.Error = DtImportErrorType.OtherError;
+                    result.Result = DtImportResultKinds.NG;
+                    result.Error = DtImportErrorType.Failed;
                     return result;
                 }
 
                 if (this.m_currentComponent == null)
                 {
                     CDtSettingLibDefines.Logger.LogError("import module not implemented.");
-                    result.Result = DtImportResultKinds.Failure;
-                    result.Error = DtImportErrorType.PluginError;
+                    result.Result = DtImportResultKinds.NG;
+                    result.Error = DtImportErrorType.NotImplemented;
                     return result;
                 }
 
@@ -374,8 +374,8 @@ namespace Selnevel.elroVo.Common.SettingImportExportLib
                 // processing continues.
                 if (filePathList.Count > 0)
                 {
-                    result.Result = DtImportResultKinds.Failure;
-                    result.Error = DtImportErrorType.DataError__ImportFileFore8Upper;
+                    result.Result = DtImportResultKinds.NG;
+                    result.Error = DtImportErrorType.ResourceCopyError;
                     StringBuilder builder = new StringBuilder();
                     foreach (string filePath in filePathList)
                     {
@@ -404,8 +404,8 @@ namespace Selnevel.elroVo.Common.SettingImportExportLib
             }
             catch (Exception ex)
             {
-                result.Result = DtImportResultKinds.Failure;
-                result.Error = DtImportErrorType.OtherError;
+                result.Result = DtImportResultKinds.NG;
+                result.Error = DtImportErrorType.Failed;
                 CDtSettingLibDefines.Logger.LogErrorException(ex);
             }
             finally
@@ -427,7 +427,7 @@ namespace Selnevel.elroVo.Common.SettingImportExportLib
         public CDtImportResult PrepareImport(DtImportMode i_importMode)
         {
             CDtImportResult result = new CDtImportResult();
-            result.Result = DtImportResultKinds.Success;
+            result.Result = DtImportResultKinds.OK;
             try
             {
                 // 開始ログ出力
@@ -469,8 +469,8 @@ namespace Selnevel.elroVo.Common.SettingImportExportLib
             }
             catch (Exception ex)
             {
-                result.Result = DtImportResultKinds.Failure;
-                result.Error = DtImportErrorType.OtherError;
+                result.Result = DtImportResultKinds.NG;
+                result.Error = DtImportErrorType.Failed;
                 CDtSettingLibDefines.Logger.LogErrorException(ex);
             }
             finally
@@ -582,7 +582,7 @@ namespace Selnevel.elroVo.Common.SettingImportExportLib
                 CDtSettingLibDefines.Logger.LogComment(2, "result=[{0}]", (result == null) ? "null" : result.ToString());
                 // Messages for a failure are shown by the caller, so the plugin is told not to
                 // show its own.
-                if (result != null && result.Result == DtImportResultKinds.Failure)
+                if (result != null && result.Result == DtImportResultKinds.NG)
                 {
                     // importの結果はCDtSettingImport内でメッセージを出力しているのでプラグイン内でのメッセージ表示禁止
                     result.DisableMessage = true;
@@ -595,8 +595,8 @@ namespace Selnevel.elroVo.Common.SettingImportExportLib
                 {
                     result = new CDtImportResult();
                 }
-                result.Result = DtImportResultKinds.Failure;
-                result.Error = DtImportErrorType.OtherError;
+                result.Result = DtImportResultKinds.NG;
+                result.Error = DtImportErrorType.Failed;
                 CDtSettingLibDefines.Logger.LogErrorException(ex);
             }
             finally
@@ -688,16 +688,16 @@ namespace Selnevel.elroVo.Common.SettingImportExportLib
                 // iii.コンポーネントＩＤ判定
                 if (!string.IsNullOrEmpty(ExportFileSettings.Default.SettingID))
                 {
-                    result.Result = DtImportResultKinds.Failure;
-                    result.Error = DtImportErrorType.OtherError;
+                    result.Result = DtImportResultKinds.NG;
+                    result.Error = DtImportErrorType.Failed;
                     return result;
 
                 }
                 // iv.バージョン判定
                 if (!checkVersion())
                 {
-                    result.Result = DtImportResultKinds.Failure;
-                    result.Error = DtImportErrorType.FirstImportPolicyError;
+                    result.Result = DtImportResultKinds.NG;
+                    result.Error = DtImportErrorType.VersionError;
                     return result;
                 }
 
@@ -705,14 +705,14 @@ namespace Selnevel.elroVo.Common.SettingImportExportLib
                 string workFolder = System.IO.Path.Combine(CIwAppEnvironment.GetLocalTempPath("Import"), IMPORT_DATA_ROOT);
 
                 // 現状のセッティングデータをバックアップを行う
-                string backupFolderPath = CDtSettingLibDefines.BackupData(System.IO.Path.GetDirectoryName(CIwAppEnvironment.GetAppDataRootPath(AppDataType.Neutral)));
+                string backupFolderPath = CDtSettingLibDefines.BackupData(System.IO.Path.GetDirectoryName(CIwAppEnvironment.GetAppDataRootPath(AppDataType.Local)));
 
                 // vi.エクスポートファイルの解凍
                 List<string> filePathList = decompressExportedFile(tmpExportFilePath, workFolder);
                 if (filePathList.Count > 0)
                 {
-                    result.Result = DtImportResultKinds.Failure;
-                    result.Error = DtImportErrorType.DataError__ImportFileFore8Upper;
+                    result.Result = DtImportResultKinds.NG;
+                    result.Error = DtImportErrorType.ResourceCopyError;
                     StringBuilder builder = new StringBuilder();
                     foreach (string filePath in filePathList)
                     {
@@ -736,8 +736,8 @@ namespace Selnevel.elroVo.Common.SettingImportExportLib
                 // viii.Temp設定ファイルのインポート処理
                 if (!importSpecialSetting(workFolder))
                 {
-                    result.Result = DtImportResultKinds.Failure;
-                    result.Error = DtImportErrorType.SpecialSettingError;
+                    result.Result = DtImportResultKinds.NG;
+                    result.Error = DtImportErrorType.AddinSettingError;
                 }
 
                 // ix.不要なファイルを消す
@@ -802,7 +802,7 @@ namespace Selnevel.elroVo.Common.SettingImportExportLib
                     MethodInfo.GetCurrentMethod().DeclaringType.Name + "." + MethodInfo.GetCurrentMethod().Name);
                 //exportFromPath 共有フォルダに存在する作業フォルダ (ワークグループ接続)
                 string exportFromPath = Path.Combine(
-                    CIwAppEnvironment.GetAppDataRootPath(AppDataType.Neutral),
+                    CIwAppEnvironment.GetAppDataRootPath(AppDataType.Local),
                     @"Browser\Neutral\WorkingFolder");
                 //importToPath ローカルに存在する作業フォルダ (ワークグループ接続)
                 string importToPath = CDtSettingLibDefines.GetWorkingFolderPath();
@@ -1233,7 +1233,7 @@ namespace Selnevel.elroVo.Common.SettingImportExportLib
                     MethodInfo.GetCurrentMethod().DeclaringType.Name + "." + MethodInfo.GetCurrentMethod().Name,
                     "Argument1 = {0}", i_rootFolderPath);
 
-                string importDestFolderPath = Path.GetDirectoryName(CIwAppEnvironment.GetAppDataRootPath(AppDataType.Neutral));
+                string importDestFolderPath = Path.GetDirectoryName(CIwAppEnvironment.GetAppDataRootPath(AppDataType.Local));
 
                 // ダウンロードフォルダと同じディレクトリのフォルダ名を取得する
                 DirectoryInfo rootFolder = new DirectoryInfo(i_rootFolderPath);
@@ -1324,7 +1324,7 @@ namespace Selnevel.elroVo.Common.SettingImportExportLib
                     MethodInfo.GetCurrentMethod().DeclaringType.Name + "." + MethodInfo.GetCurrentMethod().Name,
                     "Argument1 = {0}", i_srcFolderPath);
 
-                string dstFolderPath = Path.GetDirectoryName(CIwAppEnvironment.GetAppDataRootPath(AppDataType.Neutral));
+                string dstFolderPath = Path.GetDirectoryName(CIwAppEnvironment.GetAppDataRootPath(AppDataType.Local));
                 // This is the parent of dstFolderPath, two levels above the app data root, and it
                 // is created when missing.
                 string wrkFolderPath = Path.GetDirectoryName(dstFolderPath);

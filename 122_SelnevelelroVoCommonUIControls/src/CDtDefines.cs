@@ -39,7 +39,7 @@ namespace Selnevel.elroVo.CommonUI.Controls
         {
             get
             {
-                return CIwAppEnvironment.GetEdition() == EditionType.WDT_STANDARD;
+                return CIwAppEnvironment.GetEdition() == EditionType.Standard;
             }
         }
         #endregion

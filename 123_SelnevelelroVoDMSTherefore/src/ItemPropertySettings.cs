@@ -378,7 +378,7 @@ namespace Selnevel.elroVo.DMS.Therefore
 
          // The template is read from a region-specific folder, so display names follow the region
          // setting.
-         string templateFolderPath = CIwAppEnvironment.GetCommonAppDataPath(PLUGIN_FOLDER, LocaleType.Region);
+         string templateFolderPath = CIwAppEnvironment.GetCommonAppDataPath(PLUGIN_FOLDER, LocaleType.Current);
          string templateFilePath = templateFolderPath + Path.AltDirectorySeparatorChar + TEMPLATE_FILE;
 
          try

@@ -287,7 +287,7 @@ namespace Selnevel.elroVo.CommonUI.PrintTemplateDialog
                     // archive creation run only while the result is Success.
                     exportResult = settingExport.Initialize(i_exportFilePath, "PrintTemplate", i_ownerWindow);
                     if (exportResult != null &&
-                        exportResult.Result == DtExportResultKinds.Success)
+                        exportResult.Result == DtExportResultKinds.OK)
                     {
                         int index = 1;
                         // A failed copy throws out of the using block, so settingExport is
@@ -325,7 +325,7 @@ namespace Selnevel.elroVo.CommonUI.PrintTemplateDialog
 
                     // ここまで、正常系ならばエクスポートファイル作成
                     if (exportResult != null &&
-                        exportResult.Result == DtExportResultKinds.Success)
+                        exportResult.Result == DtExportResultKinds.OK)
                     {
                         // Runs only if Initialize succeeded and every copy completed. Its result
                         // replaces the Initialize result.

@@ -583,27 +583,27 @@ namespace Selnevel.elroVo.OfficeToolbar.Dialog
         bool validResult = CDtLicenseControler.GetValidLicenseResult();
         //Change E201#078 End
 
-        UpdateStatusKinds upgradeStasues = UpdateStatusKinds.None;
+        UpdateStatusKinds upgradeStasues = UpdateStatusKinds.NotNeed;
         if (CDtImportHandler.IsNeedImport())
         {
-          upgradeStasues = UpdateStatusKinds.NG;
+          upgradeStasues = UpdateStatusKinds.UnDone;
         }
 
-        if (!CDtUpgradeHandler.IsUpgradeDone() && upgradeStasues == UpdateStatusKinds.None)
+        if (!CDtUpgradeHandler.IsUpgradeDone() && upgradeStasues == UpdateStatusKinds.NotNeed)
         {
           CDtUpgradeStatus upgradeStatus = getUpgradeHandler().CheckUpgrade();
           m_logger.LogComment((uint)OutputInfo.LogLevel.DEBUG, "upgradeStatus[Value=" + upgradeStatus.UpgradeStatus + "]");
-          if (upgradeStatus.UpgradeStatus != UpdateStatusKinds.None && upgradeStatus.UpgradeStatus != UpdateStatusKinds.OK)
+          if (upgradeStatus.UpgradeStatus != UpdateStatusKinds.NotNeed && upgradeStatus.UpgradeStatus != UpdateStatusKinds.Done)
           {
-            upgradeStasues = UpdateStatusKinds.NG;
+            upgradeStasues = UpdateStatusKinds.UnDone;
           }
         }
 
         //EDIT E201#111 S
         //ここでもチェックを入れる
-        if (CDtImportHandler.IsNeedImportApp() && upgradeStasues == UpdateStatusKinds.None)
+        if (CDtImportHandler.IsNeedImportApp() && upgradeStasues == UpdateStatusKinds.NotNeed)
           {
-          upgradeStasues = UpdateStatusKinds.NG;
+          upgradeStasues = UpdateStatusKinds.UnDone;
           }
         //EDIT E201#111 E
 
@@ -623,7 +623,7 @@ namespace Selnevel.elroVo.OfficeToolbar.Dialog
         Send("EXCEPTIONMESSAGE:" + InjWrap(e.Message));
         Send("EXCEPTIONSTRING:" + InjWrap(e.ToString()));
         Send("LICENSEVALID:true");
-        Send("UPGRADESTATUS:" + (int)UpdateStatusKinds.None);
+        Send("UPGRADESTATUS:" + (int)UpdateStatusKinds.NotNeed);
         Send("CLOSED");
       }
       //Add I_OUT303 Start

@@ -511,7 +511,7 @@ namespace Selnevel.elroVo.OfficeToolbar.Dialog
                     folderPath = CIwAppEnvironment.GetLocalTempPath("OfficeToolbar") + Path.DirectorySeparatorChar;
                     break;
                 case DtTargetDirectory.LocalApp:
-                    folderPath = CIwAppEnvironment.GetLocalAppDataPath("OfficeToolbar", LocaleType.Local) + Path.DirectorySeparatorChar;
+                    folderPath = CIwAppEnvironment.GetLocalAppDataPath("OfficeToolbar", LocaleType.Neutral) + Path.DirectorySeparatorChar;
                     break;
                 default:
                     break;

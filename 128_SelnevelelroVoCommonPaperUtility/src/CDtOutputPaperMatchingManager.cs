@@ -132,7 +132,7 @@ namespace Selnevel.elroVo.Common.PaperUtility {
                 // スレッドセーフ用Mutexを生成する
                 s_mutex = new Mutex(false, mutexName);
                 // Localフォルダ取得
-                string iWUserZ5Folder = CIwAppEnvironment.GetLocalAppDataPath("Common", LocaleType.LANG_DEFAULT);
+                string iWUserZ5Folder = CIwAppEnvironment.GetLocalAppDataPath("Common", LocaleType.Neutral);
                 // フォルダが存在しない場合は作成する
                 Directory.CreateDirectory(iWUserZ5Folder);
 
@@ -141,7 +141,7 @@ namespace Selnevel.elroVo.Common.PaperUtility {
 
                 // デフォルト出力用紙マッチング面積設定ファイルパスの設定
                 s_defaultOutputPaperSetFilePath = Path.Combine(
-                     CIwAppEnvironment.GetCommonAppDataPath("Common", LocaleType.LANG_DEFAULT),
+                     CIwAppEnvironment.GetCommonAppDataPath("Common", LocaleType.Neutral),
                      DEFAULT_OUTPUT_PAPER_SET_FILENAME);
 
                 try {
@@ -165,7 +165,7 @@ namespace Selnevel.elroVo.Common.PaperUtility {
                         cacheThreshold();
                     } catch (Exception ex) {
                         CDtDefines.LOGGER.LogComment(
-                           (uint)LogLevelType.NORMAL,
+                           (uint)CIwLogger.LogLevel.LOG_LEVEL_MESSAGE,
                            ex.Message);
                         // The unreadable document is dropped and the user file is overwritten from
                         // DefaultOutputPaperSet.xml. If that file is missing, create() does
@@ -548,7 +548,7 @@ namespace Selnevel.elroVo.Common.PaperUtility {
             try {
                 CDtDefines.LOGGER.LogLocalFunctionStart(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name);
                 string paperInfoPath = Path.Combine(
-                    CIwAppEnvironment.GetCommonAppDataPath("Common", LocaleType.LANG_DEFAULT),
+                    CIwAppEnvironment.GetCommonAppDataPath("Common", LocaleType.Neutral),
                     "PaperInformation.xml");
                 XmlDocument paperInfoSetDocument = null;
                 // A missing or unparsable PaperInformation.xml yields an empty list, and GetPaper

@@ -23,7 +23,7 @@ namespace Selnevel.elroVo.CommonUI.FaxSendDialog
     {
         #region - Private Constants -
         /// <summary>一時保存ファイルリストのパス</summary>
-        private static readonly string TEMP_FILE_LIST_DIRECTORYPATH = CIwAppEnvironment.GetLocalAppDataPath("TaskTray", LocaleType.Invariant) + @"\";
+        private static readonly string TEMP_FILE_LIST_DIRECTORYPATH = CIwAppEnvironment.GetLocalAppDataPath("TaskTray", LocaleType.Neutral) + @"\";
         /// <summary>一時保存ファイルリストのフルパス</summary>
         private static String FULLPATH_TEMP_FILE_NAME = TEMP_FILE_LIST_DIRECTORYPATH + TEMP_FILE_LIST_FILENAME;
         /// <summary>一時保存ファイル名</summary>

@@ -344,7 +344,7 @@ namespace Selnevel.elroVo.CommonUI.FaxSendDialog
                 // Express must switch document-name matching off before addListViewColumn runs,
                 // because that method adds the reading column only while matching is on.
                 m_editionType = CIwAppEnvironment.GetEdition();
-                if (m_editionType.Equals(EditionType.Express))
+                if (m_editionType.Equals(EditionType.Lite))
                 {
                     m_addressBookLabel.Visibility = System.Windows.Visibility.Collapsed;
                     m_addressBookComboBox.Visibility = Visibility.Collapsed;
@@ -1659,7 +1659,7 @@ namespace Selnevel.elroVo.CommonUI.FaxSendDialog
             }
 
             // Express always uses the driver book and hides its button.
-            if (m_editionType.Equals(EditionType.Express))
+            if (m_editionType.Equals(EditionType.Lite))
             {
                 m_addressBookComboBox.SelectedItem = m_driverComboBoxItem;
                 m_driverButton.Visibility = Visibility.Collapsed;

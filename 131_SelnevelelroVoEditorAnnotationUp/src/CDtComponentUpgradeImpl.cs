@@ -251,7 +251,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
                 CDtGlossaryHelper.AddGlossaryResource(Application.Current.Resources.MergedDictionaries, ANNOTATION_GLOSSARY_FILE_NAME);
 
                 this.m_previousVersionCurrentFolderPath = CIwAppEnvironment.GetLocalAppDataPath(s_appFolderName,
-                                                                                                LocaleType.CurrentCulture,
+                                                                                                LocaleType.Current,
                                                                                                 oldVersion);
                 this.m_previousVersionNeutralFolderPath = CIwAppEnvironment.GetLocalAppDataPath(s_appFolderName,
                                                                                                 LocaleType.Neutral,
@@ -323,7 +323,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
             {
                 // Any uncaught exception stops the remaining steps. Results recorded so far are
                 // still returned.
-                this.m_returnResult.AddResult(UpgradeResultKinds.Error, UpgradeFileAttributes.None, UpgradeResultAttributes.Unknown);
+                this.m_returnResult.AddResult(UpgradeResultKinds.NG, UpgradeFileAttributes.None, UpgradeResultAttributes.Unknown);
                 this.m_logger.LogErrorException(ex);
                 // 補足できなかった成果物故に例外に依存して良いので処理を続ける
             }
@@ -407,7 +407,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
             // The root name comparison is ordinal and case-sensitive.
             if (!settingDataRoot.Name.Equals(SYSTEM_SETTING_DATA_TAG))
             {
-                this.m_returnResult.AddResult(UpgradeResultKinds.Error, fileAttribute, UpgradeResultAttributes.InvalidDataException);
+                this.m_returnResult.AddResult(UpgradeResultKinds.NG, fileAttribute, UpgradeResultAttributes.InvalidDataException);
                 this.m_logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().Name);
                 return;
             }
@@ -604,7 +604,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
                 // enough. With no source loaded at all, nothing is saved.
                 if (!settingDataRoot.Name.Equals(SYSTEM_SETTING_DATA_TAG))
                 {
-                    this.m_returnResult.AddResult(UpgradeResultKinds.Error, attribute, UpgradeResultAttributes.InvalidDataException);
+                    this.m_returnResult.AddResult(UpgradeResultKinds.NG, attribute, UpgradeResultAttributes.InvalidDataException);
                     this.m_logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().Name);
                     return;
                 }
@@ -678,7 +678,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
                         }
                         else
                         {
-                            this.m_returnResult.AddResult(UpgradeResultKinds.Error, fileAttribute, UpgradeResultAttributes.InvalidDataException);
+                            this.m_returnResult.AddResult(UpgradeResultKinds.NG, fileAttribute, UpgradeResultAttributes.InvalidDataException);
                         }
                     }
                     if (result)
@@ -835,7 +835,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
             // 指定したノード名は故意に限定
             if (esealDataRoot != null && !esealDataRoot.Name.Equals("iWDTESeal"))
             {
-                this.m_returnResult.AddResult(UpgradeResultKinds.Error, attribute, UpgradeResultAttributes.InvalidDataException);
+                this.m_returnResult.AddResult(UpgradeResultKinds.NG, attribute, UpgradeResultAttributes.InvalidDataException);
                 this.m_logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().Name);
                 return;
             }
@@ -982,7 +982,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
             // 指定したノード名は故意に限定
             if (stampDataRoot != null && !stampDataRoot.Name.Equals("elroVoStamp"))
             {
-                this.m_returnResult.AddResult(UpgradeResultKinds.Error, attribute, UpgradeResultAttributes.InvalidDataException);
+                this.m_returnResult.AddResult(UpgradeResultKinds.NG, attribute, UpgradeResultAttributes.InvalidDataException);
                 this.m_logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().Name);
                 return;
             }
@@ -1019,7 +1019,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
                     if (esealDataRoot == null || !esealDataRoot.Name.Equals("iWDTESeal"))
                     {
                         var attribute = UpgradeFileAttributes.None;
-                        this.m_returnResult.AddResult(UpgradeResultKinds.Error, attribute, UpgradeResultAttributes.InvalidDataException);
+                        this.m_returnResult.AddResult(UpgradeResultKinds.NG, attribute, UpgradeResultAttributes.InvalidDataException);
                         return;
                     }
 
@@ -1062,7 +1062,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
                     {
                         // エラーログ
                         var attribute = UpgradeFileAttributes.None;
-                        this.m_returnResult.AddResult(UpgradeResultKinds.Error, attribute, UpgradeResultAttributes.InvalidDataException);
+                        this.m_returnResult.AddResult(UpgradeResultKinds.NG, attribute, UpgradeResultAttributes.InvalidDataException);
                         return;
                     }
 
@@ -1120,7 +1120,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
                     {
                         // The favorites file has already been saved at this point. A missing
                         // Favorite folder only adds this error entry.
-                        this.m_returnResult.AddResult(UpgradeResultKinds.Error, UpgradeFileAttributes.PreviousVersionNeutralFolder, UpgradeResultAttributes.IOException);
+                        this.m_returnResult.AddResult(UpgradeResultKinds.NG, UpgradeFileAttributes.PreviousVersionNeutralFolder, UpgradeResultAttributes.IOException);
                     }
                 }
             }
@@ -1164,7 +1164,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
                 {
                     // With a wrong root the document is not used. Even a known seal-size value is
                     // then not written to any file.
-                    this.m_returnResult.AddResult(UpgradeResultKinds.Error, attribute, UpgradeResultAttributes.InvalidDataException);
+                    this.m_returnResult.AddResult(UpgradeResultKinds.NG, attribute, UpgradeResultAttributes.InvalidDataException);
                 }
                 else
                 {
@@ -1345,7 +1345,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
             {
                 // NotDone marks a missing file, as distinct from Error. Callers treat a null
                 // return from either case alike.
-                this.m_returnResult.AddResult(UpgradeResultKinds.NotDone, fileAttribute, UpgradeResultAttributes.None);
+                this.m_returnResult.AddResult(UpgradeResultKinds.None, fileAttribute, UpgradeResultAttributes.None);
                 this.m_logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().Name);
                 return null;
             }
@@ -1362,25 +1362,25 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
             catch (XmlException ex)
             {
                 m_logger.LogErrorException(ex);
-                this.m_returnResult.AddResult(UpgradeResultKinds.Error, fileAttribute, UpgradeResultAttributes.XmlException);
+                this.m_returnResult.AddResult(UpgradeResultKinds.NG, fileAttribute, UpgradeResultAttributes.XmlException);
                 isError = true;
             }
             catch(IOException ex)
             {
                 m_logger.LogErrorException(ex);
-                this.m_returnResult.AddResult(UpgradeResultKinds.Error, fileAttribute, UpgradeResultAttributes.IOException);
+                this.m_returnResult.AddResult(UpgradeResultKinds.NG, fileAttribute, UpgradeResultAttributes.IOException);
                 isError = true;
             }
             catch(UnauthorizedAccessException ex)
             {
                 m_logger.LogErrorException(ex);
-                this.m_returnResult.AddResult(UpgradeResultKinds.Error, fileAttribute, UpgradeResultAttributes.AccessException);
+                this.m_returnResult.AddResult(UpgradeResultKinds.NG, fileAttribute, UpgradeResultAttributes.AccessException);
                 isError = true;
             }
             catch (SecurityException ex)
             {
                 m_logger.LogErrorException(ex);
-                this.m_returnResult.AddResult(UpgradeResultKinds.Error, fileAttribute, UpgradeResultAttributes.AccessException);
+                this.m_returnResult.AddResult(UpgradeResultKinds.NG, fileAttribute, UpgradeResultAttributes.AccessException);
                 isError = true;
             }
             finally
@@ -1450,19 +1450,19 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
             catch(IOException ex)
             {
                 m_logger.LogErrorException(ex);
-                this.m_returnResult.AddResult(UpgradeResultKinds.Error, savefileAttribute, UpgradeResultAttributes.IOException | UpgradeResultAttributes.Write);
+                this.m_returnResult.AddResult(UpgradeResultKinds.NG, savefileAttribute, UpgradeResultAttributes.IOException | UpgradeResultAttributes.Write);
                 isError = true;
             }
             catch (SecurityException ex)
             {
                 m_logger.LogErrorException(ex);
-                this.m_returnResult.AddResult(UpgradeResultKinds.Error, savefileAttribute, UpgradeResultAttributes.AccessException | UpgradeResultAttributes.Write);
+                this.m_returnResult.AddResult(UpgradeResultKinds.NG, savefileAttribute, UpgradeResultAttributes.AccessException | UpgradeResultAttributes.Write);
                 isError = true;
             }
             catch(UnauthorizedAccessException ex)
             {
                 m_logger.LogErrorException(ex);
-                this.m_returnResult.AddResult(UpgradeResultKinds.Error, savefileAttribute, UpgradeResultAttributes.AccessException | UpgradeResultAttributes.Write);
+                this.m_returnResult.AddResult(UpgradeResultKinds.NG, savefileAttribute, UpgradeResultAttributes.AccessException | UpgradeResultAttributes.Write);
                 isError = true;
             }
             finally
@@ -1471,7 +1471,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
                 {
                     // A Success entry is added only when none of the three caught exception types
                     // occurred.
-                    this.m_returnResult.AddResult(UpgradeResultKinds.Success, savefileAttribute, UpgradeResultAttributes.None);
+                    this.m_returnResult.AddResult(UpgradeResultKinds.OK, savefileAttribute, UpgradeResultAttributes.None);
                 }
             }
 
@@ -1550,17 +1550,17 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
             catch (IOException ex)
             {
                 m_logger.LogErrorException(ex);
-                this.m_returnResult.AddResult(UpgradeResultKinds.Error, fileAttribute, UpgradeResultAttributes.IOException | UpgradeResultAttributes.Write);
+                this.m_returnResult.AddResult(UpgradeResultKinds.NG, fileAttribute, UpgradeResultAttributes.IOException | UpgradeResultAttributes.Write);
             }
             catch (SecurityException ex)
             {
                 m_logger.LogErrorException(ex);
-                this.m_returnResult.AddResult(UpgradeResultKinds.Error, fileAttribute, UpgradeResultAttributes.AccessException | UpgradeResultAttributes.Write);
+                this.m_returnResult.AddResult(UpgradeResultKinds.NG, fileAttribute, UpgradeResultAttributes.AccessException | UpgradeResultAttributes.Write);
             }
             catch (UnauthorizedAccessException ex)
             {
                 m_logger.LogErrorException(ex);
-                this.m_returnResult.AddResult(UpgradeResultKinds.Error, fileAttribute, UpgradeResultAttributes.AccessException | UpgradeResultAttributes.Write);
+                this.m_returnResult.AddResult(UpgradeResultKinds.NG, fileAttribute, UpgradeResultAttributes.AccessException | UpgradeResultAttributes.Write);
             }
             finally
             {
@@ -1658,19 +1658,19 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
             catch (IOException ioException)
             {
                 this.m_logger.LogErrorException(ioException);
-                this.m_returnResult.AddResult(UpgradeResultKinds.Error, fileAttribute, UpgradeResultAttributes.IOException | UpgradeResultAttributes.Write);
+                this.m_returnResult.AddResult(UpgradeResultKinds.NG, fileAttribute, UpgradeResultAttributes.IOException | UpgradeResultAttributes.Write);
                 isSuccessful = false;
             }
             catch (SecurityException securityEx)
             {
                 this.m_logger.LogErrorException(securityEx);
-                this.m_returnResult.AddResult(UpgradeResultKinds.Error, fileAttribute, UpgradeResultAttributes.AccessException | UpgradeResultAttributes.Write);
+                this.m_returnResult.AddResult(UpgradeResultKinds.NG, fileAttribute, UpgradeResultAttributes.AccessException | UpgradeResultAttributes.Write);
                 isSuccessful = false;
             }
             catch (UnauthorizedAccessException unauthorizedEx)
             {
                 this.m_logger.LogErrorException(unauthorizedEx);
-                this.m_returnResult.AddResult(UpgradeResultKinds.Error, fileAttribute, UpgradeResultAttributes.AccessException | UpgradeResultAttributes.Write);
+                this.m_returnResult.AddResult(UpgradeResultKinds.NG, fileAttribute, UpgradeResultAttributes.AccessException | UpgradeResultAttributes.Write);
                 isSuccessful = false;
             }
             finally
@@ -1737,7 +1737,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
             catch (XPathException ex)
             {
                 m_logger.LogErrorException(ex);
-                this.m_returnResult.AddResult(UpgradeResultKinds.Error, fileAttribute, UpgradeResultAttributes.XmlException);
+                this.m_returnResult.AddResult(UpgradeResultKinds.NG, fileAttribute, UpgradeResultAttributes.XmlException);
             }
             finally
             {
@@ -1782,7 +1782,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
             catch (XPathException ex)
             {
                 m_logger.LogErrorException(ex);
-                this.m_returnResult.AddResult(UpgradeResultKinds.Error, i_fileAttribute, UpgradeResultAttributes.XmlException);
+                this.m_returnResult.AddResult(UpgradeResultKinds.NG, i_fileAttribute, UpgradeResultAttributes.XmlException);
             }
             finally
             {
@@ -1845,17 +1845,17 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
             catch (IOException ex)
             {
                 m_logger.LogErrorException(ex);
-                this.m_returnResult.AddResult(UpgradeResultKinds.Error, i_fileAttribute, UpgradeResultAttributes.IOException | UpgradeResultAttributes.Write);
+                this.m_returnResult.AddResult(UpgradeResultKinds.NG, i_fileAttribute, UpgradeResultAttributes.IOException | UpgradeResultAttributes.Write);
             }
             catch (SecurityException ex)
             {
                 m_logger.LogErrorException(ex);
-                this.m_returnResult.AddResult(UpgradeResultKinds.Error, i_fileAttribute, UpgradeResultAttributes.AccessException | UpgradeResultAttributes.Write);
+                this.m_returnResult.AddResult(UpgradeResultKinds.NG, i_fileAttribute, UpgradeResultAttributes.AccessException | UpgradeResultAttributes.Write);
             }
             catch (UnauthorizedAccessException ex)
             {
                 m_logger.LogErrorException(ex);
-                this.m_returnResult.AddResult(UpgradeResultKinds.Error, i_fileAttribute, UpgradeResultAttributes.AccessException | UpgradeResultAttributes.Write);
+                this.m_returnResult.AddResult(UpgradeResultKinds.NG, i_fileAttribute, UpgradeResultAttributes.AccessException | UpgradeResultAttributes.Write);
             }
             finally
             {
@@ -1882,27 +1882,27 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
                 // when every check passes.
                 if (i_sourceDirectoryPath == null)
                 {
-                    m_returnResult.AddResult(UpgradeResultKinds.NotDone, fileAttributes, UpgradeResultAttributes.None);
+                    m_returnResult.AddResult(UpgradeResultKinds.None, fileAttributes, UpgradeResultAttributes.None);
                     flag = false;
                 }
                 if (String.IsNullOrEmpty(i_sourceDirectoryPath))
                 {
-                    m_returnResult.AddResult(UpgradeResultKinds.NotDone, fileAttributes, UpgradeResultAttributes.None);
+                    m_returnResult.AddResult(UpgradeResultKinds.None, fileAttributes, UpgradeResultAttributes.None);
                     flag = false;
                 }
                 if (!Directory.Exists(i_sourceDirectoryPath))
                 {
-                    m_returnResult.AddResult(UpgradeResultKinds.NotDone, fileAttributes, UpgradeResultAttributes.None);
+                    m_returnResult.AddResult(UpgradeResultKinds.None, fileAttributes, UpgradeResultAttributes.None);
                     flag = false;
                 }
                 if (i_destDirectoryPath == null)
                 {
-                    m_returnResult.AddResult(UpgradeResultKinds.NotDone, fileAttributes, UpgradeResultAttributes.None);
+                    m_returnResult.AddResult(UpgradeResultKinds.None, fileAttributes, UpgradeResultAttributes.None);
                     flag = false;
                 }
                 if (String.IsNullOrEmpty(i_destDirectoryPath))
                 {
-                    m_returnResult.AddResult(UpgradeResultKinds.NotDone, fileAttributes, UpgradeResultAttributes.None);
+                    m_returnResult.AddResult(UpgradeResultKinds.None, fileAttributes, UpgradeResultAttributes.None);
                     flag = false;
                 }
 
@@ -1932,17 +1932,17 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
             catch (IOException ioException)
             {
                 this.m_logger.LogErrorException(ioException);
-                this.m_returnResult.AddResult(UpgradeResultKinds.Error, fileAttributes, UpgradeResultAttributes.IOException | UpgradeResultAttributes.Write);
+                this.m_returnResult.AddResult(UpgradeResultKinds.NG, fileAttributes, UpgradeResultAttributes.IOException | UpgradeResultAttributes.Write);
             }
             catch (SecurityException securityEx)
             {
                 this.m_logger.LogErrorException(securityEx);
-                this.m_returnResult.AddResult(UpgradeResultKinds.Error, fileAttributes, UpgradeResultAttributes.AccessException | UpgradeResultAttributes.Write);
+                this.m_returnResult.AddResult(UpgradeResultKinds.NG, fileAttributes, UpgradeResultAttributes.AccessException | UpgradeResultAttributes.Write);
             }
             catch (UnauthorizedAccessException unauthorizedEx)
             {
                 this.m_logger.LogErrorException(unauthorizedEx);
-                this.m_returnResult.AddResult(UpgradeResultKinds.Error, fileAttributes, UpgradeResultAttributes.AccessException | UpgradeResultAttributes.Write);
+                this.m_returnResult.AddResult(UpgradeResultKinds.NG, fileAttributes, UpgradeResultAttributes.AccessException | UpgradeResultAttributes.Write);
             }
             finally
             {
@@ -1957,7 +1957,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
         /// <param name="i_fileAttribute">結果情報属性情報</param>
         private void copyBetweenNeutralData(string i_fileName, UpgradeFileAttributes i_fileAttribute)
         {
-            Selnevel.elroVo.Common.Configuration.Upgrade.UpgradeResultKinds resultKinds = Selnevel.elroVo.Common.Configuration.Upgrade.UpgradeResultKinds.NotDone;  //結果情報
+            Selnevel.elroVo.Common.Configuration.Upgrade.UpgradeResultKinds resultKinds = Selnevel.elroVo.Common.Configuration.Upgrade.UpgradeResultKinds.None;  //結果情報
             UpgradeResultAttributes resultAtributes = UpgradeResultAttributes.None;                                                                      //結果情報属性
             UpgradeFileAttributes fileAttribute = i_fileAttribute;                                                                                       //結果情報属性にファイル情報属性を付与したもの
 
@@ -1983,24 +1983,24 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
                         // overwrite is false and the copy runs only when the target was absent. A
                         // file already present in the new folder is kept and reported as NotDone.
                         File.Copy(previousNeutralDataPath, newVersionNeutralDataPath, false);
-                        resultKinds = Selnevel.elroVo.Common.Configuration.Upgrade.UpgradeResultKinds.Success;
+                        resultKinds = Selnevel.elroVo.Common.Configuration.Upgrade.UpgradeResultKinds.OK;
                     }
                     catch (IOException ex)
                     {
                         m_logger.LogErrorException(ex);
-                        resultKinds = Selnevel.elroVo.Common.Configuration.Upgrade.UpgradeResultKinds.Error;
+                        resultKinds = Selnevel.elroVo.Common.Configuration.Upgrade.UpgradeResultKinds.NG;
                         resultAtributes = UpgradeResultAttributes.IOException | UpgradeResultAttributes.Write;
                     }
                     catch (SecurityException ex)
                     {
                         m_logger.LogErrorException(ex);
-                        resultKinds = Selnevel.elroVo.Common.Configuration.Upgrade.UpgradeResultKinds.Error;
+                        resultKinds = Selnevel.elroVo.Common.Configuration.Upgrade.UpgradeResultKinds.NG;
                         resultAtributes = UpgradeResultAttributes.AccessException | UpgradeResultAttributes.Write;
                     }
                     catch (UnauthorizedAccessException ex)
                     {
                         m_logger.LogErrorException(ex);
-                        resultKinds = Selnevel.elroVo.Common.Configuration.Upgrade.UpgradeResultKinds.Error;
+                        resultKinds = Selnevel.elroVo.Common.Configuration.Upgrade.UpgradeResultKinds.NG;
                         resultAtributes = UpgradeResultAttributes.AccessException | UpgradeResultAttributes.Write;
                     }
                 }
@@ -2088,7 +2088,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
             //指定したノード名は故意に固定化
             if (!mergeSettingDataRoot.Name.Equals(settingDataRoot.Name))
             {
-                this.m_returnResult.AddResult(UpgradeResultKinds.Error, mergeFileAttribute, UpgradeResultAttributes.InvalidDataException);
+                this.m_returnResult.AddResult(UpgradeResultKinds.NG, mergeFileAttribute, UpgradeResultAttributes.InvalidDataException);
                 this.m_logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().Name);
                 return;
             }
@@ -2115,7 +2115,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
                         settingDataRoot.AppendChild(newNode);
 
                         // 追加したことをメッセージ出力
-                        this.m_returnResult.AddResult(UpgradeResultKinds.Success, mergeFileAttribute, UpgradeResultAttributes.None);
+                        this.m_returnResult.AddResult(UpgradeResultKinds.OK, mergeFileAttribute, UpgradeResultAttributes.None);
                     }
                 }
                 else
@@ -2136,7 +2136,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
                         {
                             // 子情報はそのままコピー
                             node.InnerXml = mergeSettingDataNode.InnerXml;
-                            this.m_returnResult.AddResult(UpgradeResultKinds.Success, mergeFileAttribute, UpgradeResultAttributes.None);
+                            this.m_returnResult.AddResult(UpgradeResultKinds.OK, mergeFileAttribute, UpgradeResultAttributes.None);
                         }
                     }
                 }
@@ -2163,7 +2163,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
             //指定したノード名は故意に固定化
             if (!mergeSettingDataRoot.Name.Equals(settingDataRoot.Name))
             {
-                this.m_returnResult.AddResult(UpgradeResultKinds.Error, mergeFileAttribute, UpgradeResultAttributes.InvalidDataException);
+                this.m_returnResult.AddResult(UpgradeResultKinds.NG, mergeFileAttribute, UpgradeResultAttributes.InvalidDataException);
                 this.m_logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().Name);
                 return;
             }
@@ -2190,7 +2190,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
                             settingDataRoot.AppendChild(newNode);
 
                             // 追加したことをメッセージ出力
-                            this.m_returnResult.AddResult(UpgradeResultKinds.Success, mergeFileAttribute, UpgradeResultAttributes.None);
+                            this.m_returnResult.AddResult(UpgradeResultKinds.OK, mergeFileAttribute, UpgradeResultAttributes.None);
                         }
                     }
                     else
@@ -2200,7 +2200,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
                         {
                             // 子情報はそのままコピー
                             currentNode.InnerXml = mergeSettingDataNode.InnerXml;
-                            this.m_returnResult.AddResult(UpgradeResultKinds.Success, mergeFileAttribute, UpgradeResultAttributes.None);
+                            this.m_returnResult.AddResult(UpgradeResultKinds.OK, mergeFileAttribute, UpgradeResultAttributes.None);
                         }
                     }
                 }
@@ -2241,7 +2241,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
                         settingDataRoot.AppendChild(newNode);
 
                         // 追加したことをメッセージ出力
-                        this.m_returnResult.AddResult(UpgradeResultKinds.Success, mergeFileAttribute, UpgradeResultAttributes.None);
+                        this.m_returnResult.AddResult(UpgradeResultKinds.OK, mergeFileAttribute, UpgradeResultAttributes.None);
                     }
                 }
                 else
@@ -2251,7 +2251,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
                     {
                         // 子情報はそのままコピー
                         node.InnerXml = mergeNode.InnerXml;
-                        this.m_returnResult.AddResult(UpgradeResultKinds.Success, mergeFileAttribute, UpgradeResultAttributes.None);
+                        this.m_returnResult.AddResult(UpgradeResultKinds.OK, mergeFileAttribute, UpgradeResultAttributes.None);
                     }
                 }
             }
@@ -2276,7 +2276,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
             // 指定したノード名は故意に固定化
             if (!mergeESealDataRoot.Name.Equals(esealDataRoot.Name))
             {
-                this.m_returnResult.AddResult(UpgradeResultKinds.Error, mergeFileAttribute, UpgradeResultAttributes.InvalidDataException);
+                this.m_returnResult.AddResult(UpgradeResultKinds.NG, mergeFileAttribute, UpgradeResultAttributes.InvalidDataException);
                 this.m_logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().Name);
                 return;
             }
@@ -2321,7 +2321,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
                                 esealDataRoot.AppendChild(eSealNode);
 
                                 // 追加したことをメッセージ出力
-                                this.m_returnResult.AddResult(UpgradeResultKinds.Success, mergeFileAttribute, UpgradeResultAttributes.None);
+                                this.m_returnResult.AddResult(UpgradeResultKinds.OK, mergeFileAttribute, UpgradeResultAttributes.None);
                             }
                         }
                         else
@@ -2340,7 +2340,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
                                 
                                 // 子情報はそのままコピー
                                 currentNode.InnerXml = element.InnerXml;
-                                this.m_returnResult.AddResult(UpgradeResultKinds.Success, mergeFileAttribute, UpgradeResultAttributes.None);
+                                this.m_returnResult.AddResult(UpgradeResultKinds.OK, mergeFileAttribute, UpgradeResultAttributes.None);
                             }
                         }
                     }
@@ -2395,7 +2395,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
             // 指定したノード名は故意に固定化
             if (!mergeStampDataRoot.Name.Equals(stampDataRoot.Name))
             {
-                this.m_returnResult.AddResult(UpgradeResultKinds.Error, mergeFileAttribute, UpgradeResultAttributes.InvalidDataException);
+                this.m_returnResult.AddResult(UpgradeResultKinds.NG, mergeFileAttribute, UpgradeResultAttributes.InvalidDataException);
                 this.m_logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().Name);
                 return;
             }
@@ -2438,7 +2438,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
                                 stampDataRoot.AppendChild(stampNode);
 
                                 // 追加したことをメッセージ出力
-                                this.m_returnResult.AddResult(UpgradeResultKinds.Success, mergeFileAttribute, UpgradeResultAttributes.None);
+                                this.m_returnResult.AddResult(UpgradeResultKinds.OK, mergeFileAttribute, UpgradeResultAttributes.None);
                             }
                         }
                         else
@@ -2460,7 +2460,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
                                 // 子情報はそのままコピー
                                 currentNode.InnerXml = element.InnerXml;
 
-                                this.m_returnResult.AddResult(UpgradeResultKinds.Success, mergeFileAttribute, UpgradeResultAttributes.None);
+                                this.m_returnResult.AddResult(UpgradeResultKinds.OK, mergeFileAttribute, UpgradeResultAttributes.None);
                             }
                         }
                     }
@@ -2714,17 +2714,17 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
             catch (IOException ex)
             {
                 m_logger.LogErrorException(ex);
-                this.m_returnResult.AddResult(UpgradeResultKinds.Error, i_fileAttribute, UpgradeResultAttributes.IOException | UpgradeResultAttributes.Write);
+                this.m_returnResult.AddResult(UpgradeResultKinds.NG, i_fileAttribute, UpgradeResultAttributes.IOException | UpgradeResultAttributes.Write);
             }
             catch (SecurityException ex)
             {
                 m_logger.LogErrorException(ex);
-                this.m_returnResult.AddResult(UpgradeResultKinds.Error, i_fileAttribute, UpgradeResultAttributes.AccessException | UpgradeResultAttributes.Write);
+                this.m_returnResult.AddResult(UpgradeResultKinds.NG, i_fileAttribute, UpgradeResultAttributes.AccessException | UpgradeResultAttributes.Write);
             }
             catch (UnauthorizedAccessException ex)
             {
                 m_logger.LogErrorException(ex);
-                this.m_returnResult.AddResult(UpgradeResultKinds.Error, i_fileAttribute, UpgradeResultAttributes.AccessException | UpgradeResultAttributes.Write);
+                this.m_returnResult.AddResult(UpgradeResultKinds.NG, i_fileAttribute, UpgradeResultAttributes.AccessException | UpgradeResultAttributes.Write);
             }
             finally
             {
@@ -2831,17 +2831,17 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
             catch (IOException ex)
             {
                 m_logger.LogErrorException(ex);
-                this.m_returnResult.AddResult(UpgradeResultKinds.Error, i_fileAttribute, UpgradeResultAttributes.IOException | UpgradeResultAttributes.Write);
+                this.m_returnResult.AddResult(UpgradeResultKinds.NG, i_fileAttribute, UpgradeResultAttributes.IOException | UpgradeResultAttributes.Write);
             }
             catch (SecurityException ex)
             {
                 m_logger.LogErrorException(ex);
-                this.m_returnResult.AddResult(UpgradeResultKinds.Error, i_fileAttribute, UpgradeResultAttributes.AccessException | UpgradeResultAttributes.Write);
+                this.m_returnResult.AddResult(UpgradeResultKinds.NG, i_fileAttribute, UpgradeResultAttributes.AccessException | UpgradeResultAttributes.Write);
             }
             catch (UnauthorizedAccessException ex)
             {
                 m_logger.LogErrorException(ex);
-                this.m_returnResult.AddResult(UpgradeResultKinds.Error, i_fileAttribute, UpgradeResultAttributes.AccessException | UpgradeResultAttributes.Write);
+                this.m_returnResult.AddResult(UpgradeResultKinds.NG, i_fileAttribute, UpgradeResultAttributes.AccessException | UpgradeResultAttributes.Write);
             }
             finally
             {

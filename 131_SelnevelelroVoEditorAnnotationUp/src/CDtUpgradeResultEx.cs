@@ -40,7 +40,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
                 newUpgradeResult.Result = m_upgradeResult.Result;
 
                 // エラーの場合のみエラーコードをセットする
-                if (newUpgradeResult.Result == UpgradeResultKinds.Error)
+                if (newUpgradeResult.Result == UpgradeResultKinds.NG)
                 {
                     string szPrefix;
                     // Only InvalidDataException on its own gets the warning prefix. Combined with
@@ -77,9 +77,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
         {
             switch (kind)
             {
-                case UpgradeResultKinds.Error:
+                case UpgradeResultKinds.NG:
                     // エラーコードセット
-                    m_upgradeResult.Result = UpgradeResultKinds.Error;
+                    m_upgradeResult.Result = UpgradeResultKinds.NG;
 
                     // Unknownエラーの場合は処理終了
                     if (result == UpgradeResultAttributes.Unknown)
@@ -105,13 +105,13 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
                         m_errorFileResult |= errorFile;
                     }                    
                     break;
-                case UpgradeResultKinds.Warning:
+                case UpgradeResultKinds.OK:
                     // A warning is recorded only while no result is set, so it never downgrades an
                     // Error.
                     if (m_upgradeResult.Result == UpgradeResultKinds.None)
                     {
                         // エラーコードセット
-                        m_upgradeResult.Result = UpgradeResultKinds.Warning;
+                        m_upgradeResult.Result = UpgradeResultKinds.OK;
 
                         //ワーニング時はエラーコードは出力しない
                         m_upgradeResult.ErrorCode = null;

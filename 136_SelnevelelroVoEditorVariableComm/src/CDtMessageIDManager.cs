@@ -41,7 +41,7 @@ namespace Selnevel.elroVo.Editor.Variable.Common
                     {
                         // The path does not depend on i_appName. Every name reads the same file
                         // but gets its own deserialized instance.
-                        var commonAppDataPath = CIwAppEnvironment.GetCommonAppDataPath(CDtDefines.COMPONENT_ID, LocaleType.Product);
+                        var commonAppDataPath = CIwAppEnvironment.GetCommonAppDataPath(CDtDefines.COMPONENT_ID, LocaleType.Neutral);
                         stream2 = new FileStream(commonAppDataPath + Path.DirectorySeparatorChar + EXT, FileMode.Open);
                         using (XmlDictionaryReader reader = XmlDictionaryReader.CreateTextReader(stream2, new XmlDictionaryReaderQuotas()))
                         {

@@ -119,7 +119,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor
                                                                           "VariableModeRibbon_SHOW_DATA_CHECK_DIALOG",
                                                                           "GL_VRE_2000_1024",
                                                                           "pack://application:,,,/elroVo.Editor.Variable.VariableEditor;component/Resources/Image/record_check-s.png",
-                                                                          DtControlType.ButtonOnly,
+                                                                          DtControlType.Control,
                                                                           DtCustomizeType.NotSupported,
                                                                           s_modeKeyList
                                                                       ),
@@ -128,7 +128,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor
                                                                           "VariableModeRibbon_DATABASE_CONNECT",
                                                                           "GL_VRE_2000_1002",
                                                                           "pack://application:,,,/elroVo.Editor.Variable.VariableEditor;component/Resources/Image/database_settings-s.png",
-                                                                          DtControlType.ButtonOnly,
+                                                                          DtControlType.Control,
                                                                           DtCustomizeType.NotSupported,
                                                                           s_modeKeyList
                                                                       ),
@@ -137,7 +137,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor
                                                                           "VariableModeRibbon_DATABASE_DISCONNECT",
                                                                           "GL_VRE_2000_1003",
                                                                           "pack://application:,,,/elroVo.Editor.Variable.VariableEditor;component/Resources/Image/database_disconnect-s.png",
-                                                                          DtControlType.ButtonOnly,
+                                                                          DtControlType.Control,
                                                                           DtCustomizeType.NotSupported,
                                                                           s_modeKeyList
                                                                       ),
@@ -146,7 +146,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor
                                                                           "VariableModeRibbon_DATABASE_OPEN",
                                                                           "GL_VRE_2000_1004",
                                                                           "pack://application:,,,/elroVo.Editor.Variable.VariableEditor;component/Resources/Image/database_open-s.png",
-                                                                          DtControlType.ButtonOnly,
+                                                                          DtControlType.Control,
                                                                           DtCustomizeType.NotSupported,
                                                                           s_modeKeyList
                                                                       ),
@@ -155,7 +155,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor
                                                                           "VariableModeRibbon_EDIT_FIELD_ALIGN",
                                                                           "GL_VRE_2000_1011",
                                                                           "pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/align_left-s.png",
-                                                                          DtControlType.ButtonOnly,
+                                                                          DtControlType.Control,
                                                                           DtCustomizeType.NotSupported,
                                                                           s_modeKeyList
                                                                       ),
@@ -164,7 +164,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor
                                                                           "VariableModeRibbon_EDIT_FIELD_ORDER",
                                                                           "GL_BND_0003_0011",
                                                                           "pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/order_front-s.png",
-                                                                          DtControlType.ButtonOnly,
+                                                                          DtControlType.Control,
                                                                           DtCustomizeType.NotSupported,
                                                                           s_modeKeyList
                                                                       ),
@@ -173,7 +173,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor
                                                                           "VariableModeRibbon_SETTING_END",
                                                                           "GL_VRE_2000_1006",
                                                                           "pack://application:,,,/elroVo.CommonUI.Style;component/Image/modal_close-s.png",
-                                                                          DtControlType.ButtonOnly,
+                                                                          DtControlType.Control,
                                                                           DtCustomizeType.NotSupported,
                                                                           s_modeKeyList
                                                                       )

@@ -170,8 +170,8 @@ namespace Selnevel.elroVo.Common.Scan.Twain
 				//排他用のパイプ名を生成
 				string pipeName = string.Empty;
 
-				m_logger.LogComment(15, "DtExclusiveType: {0}, ExclusiveName: {1} at {2}", CDtTerminalManager.DtExclusiveType.SCAN, "SELNEVEL_ELROVO_COMMON_SCAN_TWAIN_PIPE", GetType().Name + '.' + CIwLogger.GetMethodName("createPipeClient"));
-				pipeName = CDtTerminalManager.CreateTerminalExclusiveName(CDtTerminalManager.DtExclusiveType.SCAN, "SELNEVEL_ELROVO_COMMON_SCAN_TWAIN_PIPE");
+				m_logger.LogComment(15, "DtExclusiveType: {0}, ExclusiveName: {1} at {2}", CDtTerminalManager.DtExclusiveType.NamedPipe, "SELNEVEL_ELROVO_COMMON_SCAN_TWAIN_PIPE", GetType().Name + '.' + CIwLogger.GetMethodName("createPipeClient"));
+				pipeName = CDtTerminalManager.CreateTerminalExclusiveName(CDtTerminalManager.DtExclusiveType.NamedPipe, "SELNEVEL_ELROVO_COMMON_SCAN_TWAIN_PIPE");
 
 				//パイプ名にプロセスIDを付与して一意に扱えるようにする
 				string parentProcessIDString = System.Environment.GetEnvironmentVariable("SELNEVEL_ELROVO_SCAN_TWAIN_PARENT_PROCESS_ID");

@@ -68,7 +68,7 @@ namespace Selnevel.elroVo.Common.Scan.Twain
 		{
 			get
 			{
-				return CIwAppEnvironment.GetResourcePath(@"ms_elrovo_browser.xml", RegistryLocaleType.ORIGINAL);
+				return CIwAppEnvironment.GetResourcePath(@"ms_elrovo_browser.xml", RegistryLocaleType.OriginalLocaleString);
 			}
 		}
 
@@ -83,9 +83,9 @@ namespace Selnevel.elroVo.Common.Scan.Twain
 		/// <returns></returns>
 		private static RegistryLocaleType getCurrentLocaleType()
 		{
-			// ORIGINAL is kept when neither language string is set or the one in use equals the
+			// OriginalLocaleString is kept when neither language string is set or the one in use equals the
 			// original locale.
-			RegistryLocaleType type = RegistryLocaleType.ORIGINAL;
+			RegistryLocaleType type = RegistryLocaleType.OriginalLocaleString;
 
 			CIwProductInfo productInfo = CIwAppEnvironment.GetProductInfo();
 
@@ -95,7 +95,7 @@ namespace Selnevel.elroVo.Common.Scan.Twain
 				//選択中言語
 				if (!productInfo.SelectedLanguageString.Equals(productInfo.OriginalLocaleString))
 				{
-					type = RegistryLocaleType.SELECTED;
+					type = RegistryLocaleType.SelectedLanguageString;
 				}
 			}
 			else if (!string.IsNullOrEmpty(productInfo.LocaleString))
@@ -103,7 +103,7 @@ namespace Selnevel.elroVo.Common.Scan.Twain
 				//ログイン画面で選択中言語
 				if (!productInfo.LocaleString.Equals(productInfo.OriginalLocaleString))
 				{
-					type = RegistryLocaleType.LOGIN;
+					type = RegistryLocaleType.LocaleString;
 				}
 			}
 

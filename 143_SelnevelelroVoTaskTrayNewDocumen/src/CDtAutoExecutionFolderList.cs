@@ -18,7 +18,7 @@ namespace Selnevel.elroVo.TaskTray.NewDocumentArrival.AutoExecutionFilesManager
         ///  AEフォルダリストの定義ファイルが置かれるディレクトリ。
         /// </summary>
         public static readonly string FILE_DEFINITION_DIRECTORYPATH = 
-            CIwAppEnvironment.GetLocalAppDataPath(@"TaskTray", LocaleType.ApplicationCommonLocaleType)
+            CIwAppEnvironment.GetLocalAppDataPath(@"TaskTray", LocaleType.Neutral)
             + "\\";
         /// <summary>
         /// AEフォルダリストの定義ファイル名（ファイル名＋拡張子）

@@ -124,7 +124,7 @@ namespace Selnevel.elroVo.DMS.DBManager
 
             // 排他nameの作成
             string name = Selnevel.iW.Common.Library.Terminal.CDtTerminalManager.CreateTerminalExclusiveName(
-                Selnevel.iW.Common.Library.Terminal.CDtTerminalManager.DtExclusiveType.Version, MUTEX_NAME);
+                Selnevel.iW.Common.Library.Terminal.CDtTerminalManager.DtExclusiveType.Mutex, MUTEX_NAME);
             // The mutex name is built per terminal, so only one process at a time upgrades user
             // data. The status file written at the end marks the upgrade as done for every later
             // start.
@@ -513,7 +513,7 @@ namespace Selnevel.elroVo.DMS.DBManager
         {
             // Mutex名
             string name = Selnevel.iW.Common.Library.Terminal.CDtTerminalManager.CreateTerminalExclusiveName(
-                Selnevel.iW.Common.Library.Terminal.CDtTerminalManager.DtExclusiveType.Version,
+                Selnevel.iW.Common.Library.Terminal.CDtTerminalManager.DtExclusiveType.Mutex,
                 "Mutex@elroVo.DMS.DBManager.exe");
 
             // Single-instance guard per terminal. A second process that cannot take the mutex at

@@ -588,7 +588,7 @@ namespace Selnevel.elroVo.Browser.Command.Application
                 {
                     // previewEditFix has already reset Browser.ShutdownType to None on each path
                     // that returns false.
-                    CDtDefines.Logger.LogComment( CIwSvrLogLevel.KeyPoint, 
+                    CDtDefines.Logger.LogComment( CIwLogger.LogLevel.LEVEL_CAUTION, 
                         "Wait for the end of the PreveiwEdit, closing event is canceled. at {0}",
                         GetType().Name + "." + 
                         CIwLogger.GetMethodName( "executeMainClosingCommandCore" ) );
@@ -606,7 +606,7 @@ namespace Selnevel.elroVo.Browser.Command.Application
                 {
                     // Running with IsWindowClosing already set: this Closing is cancelled without
                     // a prompt and returns true.
-                    CDtDefines.Logger.LogComment( CIwSvrLogLevel.KeyPoint,
+                    CDtDefines.Logger.LogComment( CIwLogger.LogLevel.LEVEL_CAUTION,
                         "Wait for the end of the ActionCommand, closing event is canceled. at {0}",
                         GetType().Name + "." + 
                         CIwLogger.GetMethodName( "executeMainClosingCommandCore" ) );
@@ -619,7 +619,7 @@ namespace Selnevel.elroVo.Browser.Command.Application
                     // The full shutdown has already started, because the block further down sets
                     // this status. Every further Closing is cancelled here, so that cleanup runs
                     // only once.
-                    CDtDefines.Logger.LogComment( CIwSvrLogLevel.KeyPoint,
+                    CDtDefines.Logger.LogComment( CIwLogger.LogLevel.LEVEL_CAUTION,
                         "Wait for the end of the DocumentMonitor, closing event is canceled. at {0}",
                         GetType().Name + "." + 
                         CIwLogger.GetMethodName( "executeMainClosingCommandCore" ) );
@@ -668,7 +668,7 @@ namespace Selnevel.elroVo.Browser.Command.Application
                                 CDtBrowserErrorCodeManager.Instance.GetProperty( "021" ) ) );
 
                         // 常駐したいとき
-                        if ( DtMessageResult.Button1 == msbResult.MessageResult )
+                        if ( DtMessageResult.Custom1 == msbResult.MessageResult )
                         {
                             // 常駐(通常起動)設定を保存
                             autoLaunch = true;
@@ -691,7 +691,7 @@ namespace Selnevel.elroVo.Browser.Command.Application
                             i_commandParameter.Args.Cancel = true;
                         }
                         // 常駐したくないとき
-                        else if ( DtMessageResult.Button3 == msbResult.MessageResult )
+                        else if ( DtMessageResult.Custom3 == msbResult.MessageResult )
                         {
                             //停止確認メッセージでのキャンセルは停止処理を中断し続ける
                             //( Shutdownメソッドはキャンセルされても登録削除を行うため停止処理を行わせない )
@@ -834,7 +834,7 @@ namespace Selnevel.elroVo.Browser.Command.Application
                                 bool releaseResult = 
                                     LogicViewModel.LicenseManager.Release( arg );
                                 LogicViewModel.IsReleaseLicenseCompleted = true;
-                                CDtDefines.Logger.LogComment( CIwSvrLogLevel.KeyPoint,
+                                CDtDefines.Logger.LogComment( CIwLogger.LogLevel.LEVEL_CAUTION,
                                     "LicenseManager.Release Result={0}", releaseResult );
                             }
 
@@ -845,7 +845,7 @@ namespace Selnevel.elroVo.Browser.Command.Application
                             // alive.
                             i_commandParameter.Args.Cancel = true;
 
-                            CDtDefines.Logger.LogComment( CIwSvrLogLevel.KeyPoint, 
+                            CDtDefines.Logger.LogComment( CIwLogger.LogLevel.LEVEL_CAUTION, 
                                 "Visibility of the browser mainWindow is changed to Hidden. at {0}", 
                                 GetType().Name + "." + 
                                 CIwLogger.GetMethodName( "executeMainClosingCommandCore" ) );
@@ -917,7 +917,7 @@ namespace Selnevel.elroVo.Browser.Command.Application
                             bool releaseResult =
                                 LogicViewModel.LicenseManager.Release( arg );
                             LogicViewModel.IsReleaseLicenseCompleted = true;
-                            CDtDefines.Logger.LogComment( CIwSvrLogLevel.KeyPoint,
+                            CDtDefines.Logger.LogComment( CIwLogger.LogLevel.LEVEL_CAUTION,
                                 "LicenseManager.Release Result={0}", releaseResult );
                         }
                     }
@@ -930,7 +930,7 @@ namespace Selnevel.elroVo.Browser.Command.Application
                     {
                         // While the status is LaunchClosingProcessing the window state is not
                         // written; the log text records that the window is hidden then.
-                        CDtDefines.Logger.LogComment( CIwSvrLogLevel.KeyPoint, 
+                        CDtDefines.Logger.LogComment( CIwLogger.LogLevel.LEVEL_CAUTION, 
                             "MainWindowViewModel was not saved. Because, mainwindow status is Hidden. at {0}", 
                             GetType().Name + "." + 
                             CIwLogger.GetMethodName( "executeMainClosingCommandCore" ) );
@@ -1112,7 +1112,7 @@ namespace Selnevel.elroVo.Browser.Command.Application
             // type shows the box over the owner window.
             if ( DtShutdownType.ExitAndUnregist.Equals( i_shutdownType ) )
             {
-                CDtDefines.Logger.LogComment( CIwSvrLogLevel.KeyPoint, "MessageId:{0} at {1}",
+                CDtDefines.Logger.LogComment( CIwLogger.LogLevel.LEVEL_CAUTION, "MessageId:{0} at {1}",
                     i_messageData.MessageId,
                     GetType().Name + "." + 
                     CIwLogger.GetMethodName( "showBrowserMessageBox" ) );
@@ -1421,7 +1421,7 @@ namespace Selnevel.elroVo.Browser.Command.Application
                 // running by then.
                 if ( DtApplicationStatus.ClosingForProcessShutdown.Equals( appStatus ) )
                 {
-                    CDtDefines.Logger.LogComment( CIwSvrLogLevel.KeyPoint,
+                    CDtDefines.Logger.LogComment( CIwLogger.LogLevel.LEVEL_CAUTION,
                         "ApplicationStatus is ClosingForProcessShutdown. at {0}",
                         GetType().Name + "." + 
                         CIwLogger.GetMethodName( "doBrowserDelayStartUpWorkEventHandler" ) );

@@ -460,7 +460,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // CDtResultData either way.
                 if (!CDtCategorySearchConditionContainer.GetInstance().UpdateSearchConditionRename(m_categorySearchItemWrapper.CategoryAddress, m_categorySearchItem.ID, NewName))
                 {
-                    CDtDefines.Logger.LogComment(CIwLoggerLevel.SystemFlow, "Update failed:{0} -> {1} at {2}", OldName, NewName, GetType().Name + "." + CIwLogger.GetMethodName());
+                    CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "Update failed:{0} -> {1} at {2}", OldName, NewName, GetType().Name + "." + CIwLogger.GetMethodName());
                 }
 
                 return resultData;
@@ -567,7 +567,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // data.
                 m_categorySearchItemWrapper.UpdateData(updateSourceFolderItemWrapper);
 
-                CDtDefines.Logger.LogComment(CIwLoggerLevel.SystemFlow, "CDtMonitorTargetHandler:GetMonitorTargetType {0} at {1}", updateSourceFolderItemWrapper.Address, GetType().Name + "." + CIwLogger.GetMethodName());
+                CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "CDtMonitorTargetHandler:GetMonitorTargetType {0} at {1}", updateSourceFolderItemWrapper.Address, GetType().Name + "." + CIwLogger.GetMethodName());
                 (ViewItemInfo as CDtCategorySearchItemWrapper).MonitorTargetType = CDtMoniTargetHandlerManager.Instance.GetMonitorTargetType(RootNode.Address, updateSourceFolderItemWrapper.MonitorTargetLocation);
 
                 CDtMessageInformation messageData = null;
@@ -584,7 +584,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // they must run after this assignment.
                 m_categorySearchItemWrapper = updateSourceFolderItemWrapper;
 
-                CDtDefines.Logger.LogComment(CIwLoggerLevel.SystemFlow, "CDtMonitorTargetHandler:GetMonitorTargetType {0} at {1}", updateSourceFolderItemWrapper.Address, GetType().Name + "." + CIwLogger.GetMethodName());
+                CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "CDtMonitorTargetHandler:GetMonitorTargetType {0} at {1}", updateSourceFolderItemWrapper.Address, GetType().Name + "." + CIwLogger.GetMethodName());
                 m_categorySearchItemWrapper.MonitorTargetType = CDtMoniTargetHandlerManager.Instance.GetMonitorTargetType(RootNode.Address, updateSourceFolderItemWrapper.MonitorTargetLocation);
 
                 updateItemLocations();
@@ -714,7 +714,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // so the tree is refreshed before progress is reported.
                 LogicViewModel.Agent.Invoke(new UpdateNaviObservableCollectionDelegate(UpdateNaviObservableCollection), parentNode);
 
-                CDtDefines.Logger.LogComment(CIwLoggerLevel.SystemFlow, "LocalSearchConditionRename:{0} -> {1} at {2}", OldName, NewName, GetType().Name + "." + CIwLogger.GetMethodName());
+                CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "LocalSearchConditionRename:{0} -> {1} at {2}", OldName, NewName, GetType().Name + "." + CIwLogger.GetMethodName());
                 // This raises ProgressChanged. WorkerProgressChangedEventHandler is attached only
                 // in Execute, so the direct UpdateRenamedCategorySearchItem path has no such
                 // handler from this class.

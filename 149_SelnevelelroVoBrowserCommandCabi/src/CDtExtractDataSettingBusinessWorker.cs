@@ -142,7 +142,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 					// flag.
 					result_data.DetailData = new object[] { edit_display_data, dialog.IsCreate };
 
-					CDtDefines.Logger.LogComment((uint)CIwLogger.ComponentCode.BRW_COMMAND, "SelectProperty:{0} {1} {2} {3} at {4}", dialog.SelectedRootPath, dialog.SelectedCabinetPath, dialog.SelectedPropertyId,
+					CDtDefines.Logger.LogComment((uint)CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "SelectProperty:{0} {1} {2} {3} at {4}", dialog.SelectedRootPath, dialog.SelectedCabinetPath, dialog.SelectedPropertyId,
 						dialog.RegexPattern, GetType().Name + "." + CIwLogger.GetMethodName());
 					return result_data;
 				}

@@ -886,7 +886,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         CDtMessageData messageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_FLV_0314");
                         var result = CDtBrowserMessageBoxHelper.ShowMessageBox(copyDialog, messageData);
 
-                        if (DtMessageResult.YES.Equals(result.MessageResult))
+                        if (DtMessageResult.Yes.Equals(result.MessageResult))
                         {
                             CDtCabinetCommandUtility.FollowFolderPathList(LogicViewModel, FollowFolderDataList, true, followBrowserType, CommandParameter.BrowserType);
                         }

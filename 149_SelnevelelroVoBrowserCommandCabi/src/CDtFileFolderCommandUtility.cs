@@ -1244,7 +1244,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     }
 
                     CDtMessageData messageData = CDtMessageDataCommon.CreateBrowserMessageData(null, msgId, new object[] { fileName });
-                    if (CDtBrowserMessageBoxHelper.ShowMessageBox(i_agent.OwnerWindow, messageData).MessageResult != DtMessageResult.YesButton)
+                    if (CDtBrowserMessageBoxHelper.ShowMessageBox(i_agent.OwnerWindow, messageData).MessageResult != DtMessageResult.Yes)
                     {
                         return false;
                     }
@@ -1357,7 +1357,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 }
 
                 CDtMessageData messageData = CDtMessageDataCommon.CreateBrowserMessageData(null, msgId, new object[] { fileName });
-                if (CDtBrowserMessageBoxHelper.ShowMessageBox(i_agent.OwnerWindow, messageData).MessageResult != DtMessageResult.YesButton)
+                if (CDtBrowserMessageBoxHelper.ShowMessageBox(i_agent.OwnerWindow, messageData).MessageResult != DtMessageResult.Yes)
                 {
                     return false;
                 }

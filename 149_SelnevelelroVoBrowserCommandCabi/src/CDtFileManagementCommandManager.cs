@@ -778,7 +778,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // Any answer other than YES ends the command without pushing it, so emptying
                 // happens only after an explicit confirmation.
                 BrowserMessageResult messageResult = CDtBrowserMessageBoxHelper.ShowMessageBox(LogicViewModel.Agent.OwnerWindow, messageData);
-                if (messageResult.MessageResult != DtMessageResult.YES)
+                if (messageResult.MessageResult != DtMessageResult.Yes)
                 {
                     return result;
                 }

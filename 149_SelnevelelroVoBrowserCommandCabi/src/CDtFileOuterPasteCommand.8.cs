@@ -340,7 +340,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                 if (this.m_pasteSourceCabinet.AcceptLocationSharing)
                                     i_lockManager.Lock();
                                 else
-                                    i_lockManager.Lock(DtLockMode.Ie);
+                                    i_lockManager.Lock(DtLockMode.None);
                                 return;
                             }
                             catch

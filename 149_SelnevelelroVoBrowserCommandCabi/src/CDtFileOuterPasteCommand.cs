@@ -624,7 +624,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                 DtBrowserDialogResult retResult = DtBrowserDialogResult.NoneSelected;
                                 // Only YES continues; NO and a closed dialog (NoneSelected) both
                                 // end the check with OTHERS.
-                                if (messageBoxResultData.MessageResult.Equals(Selnevel.elroVo.Library.UI.DtMessageResult.YES))
+                                if (messageBoxResultData.MessageResult.Equals(Selnevel.elroVo.Library.UI.DtMessageResult.Yes))
                                 {
                                     retResult = DtBrowserDialogResult.YES;
                                     if (messageBoxResultData.CheckBoxResult)
@@ -641,7 +641,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                         }
                                     }
                                 }
-                                else if (messageBoxResultData.MessageResult.Equals(Selnevel.elroVo.Library.UI.DtMessageResult.NO))
+                                else if (messageBoxResultData.MessageResult.Equals(Selnevel.elroVo.Library.UI.DtMessageResult.No))
                                 {
                                     retResult = DtBrowserDialogResult.NO;
                                 }
@@ -685,7 +685,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             CDtMessageBoxResultData messageBoxResultData = (CDtMessageBoxResultData)this.LogicViewModel.Agent.Invoke(paramShowMessageBoxDelegate, this.ProgressDialog, paramMessageData);
 
                             DtBrowserDialogResult retResult = DtBrowserDialogResult.NoneSelected;
-                            if (messageBoxResultData.MessageResult.Equals(Selnevel.elroVo.Library.UI.DtMessageResult.YES))
+                            if (messageBoxResultData.MessageResult.Equals(Selnevel.elroVo.Library.UI.DtMessageResult.Yes))
                             {
                                 retResult = DtBrowserDialogResult.YES;
                                 if (messageBoxResultData.CheckBoxResult)
@@ -702,7 +702,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                     }
                                 }
                             }
-                            else if (messageBoxResultData.MessageResult.Equals(Selnevel.elroVo.Library.UI.DtMessageResult.NO))
+                            else if (messageBoxResultData.MessageResult.Equals(Selnevel.elroVo.Library.UI.DtMessageResult.No))
                             {
                                 retResult = DtBrowserDialogResult.NO;
                             }

@@ -3100,7 +3100,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         {
                             // The lock file vanished between the two calls, so the lock is taken
                             // again. It uses no mode when the cabinet accepts location sharing and
-                            // DtLockMode.Move otherwise. On success the method returns holding the
+                            // DtLockMode.None otherwise. On success the method returns holding the
                             // lock.
                             try
                             {
@@ -3110,7 +3110,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                 }
                                 else
                                 {
-                                    i_lockManager.Lock(DtLockMode.Move);
+                                    i_lockManager.Lock(DtLockMode.None);
                                 }
 
                                 return;

@@ -868,7 +868,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         }
                     }
                 }
-                else if (showMessageResult.MessageResult.Equals(DtMessageResult.CANCEL))
+                else if (showMessageResult.MessageResult.Equals(DtMessageResult.Cancel))
                 {
                     // いいえ
                     result = DtBrowserDialogResult.No;
@@ -942,7 +942,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             }
                         }
                     }
-                    else if (showMessageResult.MessageResult.Equals(DtMessageResult.CANCEL))
+                    else if (showMessageResult.MessageResult.Equals(DtMessageResult.Cancel))
                     {
                         // いいえ
                         result = DtBrowserDialogResult.No;
@@ -1027,7 +1027,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                     // This prompt proceeds on YES, unlike the property warnings, which proceed on
                     // CONTINUE. Any other answer cancels.
-                    if (showMessageResult.MessageResult.Equals(DtMessageResult.YES))
+                    if (showMessageResult.MessageResult.Equals(DtMessageResult.Yes))
                     {
                         retValue.Result = DtResultType.OK;
                     }

@@ -610,7 +610,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 							showMessageBox,
 							OwnerWindowInfo.OwnerWindow,
 							messageData);
-						if (DtMessageResult.IDYES == dialogResult.MessageResult)
+						if (DtMessageResult.Yes == dialogResult.MessageResult)
 						{
 							retVal = true;
 						}

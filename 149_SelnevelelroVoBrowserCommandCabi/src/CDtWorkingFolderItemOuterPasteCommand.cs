@@ -311,7 +311,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             }
                         }
                     }
-                    else if (resultMessageData.MessageResult.Equals(DtMessageResult.CANCEL))
+                    else if (resultMessageData.MessageResult.Equals(DtMessageResult.Cancel))
                     {
                         result = DtBrowserDialogResult.CANCEL;
                     }
@@ -361,7 +361,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             }
                         }
                     }
-                    else if (resultMessageData.MessageResult.Equals(DtMessageResult.CANCEL))
+                    else if (resultMessageData.MessageResult.Equals(DtMessageResult.Cancel))
                     {
                         result = DtBrowserDialogResult.CANCEL;
                     }

@@ -1365,20 +1365,20 @@ namespace Selnevel.elroVo.Browser.BrowserLib
             {
                 if (i_fileTypeData.ExtensionList.Contains("*.pdf"))
                 {
-                    controlType = DtDetailSettingsControlType.PDF;
+                    controlType = DtDetailSettingsControlType.Pdf;
                 }
                 else if (i_fileTypeData.ExtensionList.Contains("*.docx") ||
                     i_fileTypeData.ExtensionList.Contains("*.xlsx"))
                 {
-                    controlType = DtDetailSettingsControlType.OOXML;
+                    controlType = DtDetailSettingsControlType.Office;
                 }
                 else if (i_fileTypeData.ExtensionList.Contains("*.jpg"))
                 {
-                    controlType = DtDetailSettingsControlType.JPEG;
+                    controlType = DtDetailSettingsControlType.Jpeg;
                 }
                 else if (i_fileTypeData.ExtensionList.Contains("*.tiff"))
                 {
-                    controlType = DtDetailSettingsControlType.TIFF;
+                    controlType = DtDetailSettingsControlType.Tiff;
                 }
             }
             return controlType;

@@ -209,7 +209,7 @@ namespace Selnevel.elroVo.Browser.BrowserLib
         /// <summary>
         /// 出力範囲モード
         /// </summary>
-        private DtOutputRangeMode m_currentOutputRangeMode = DtOutputRangeMode.All;
+        private DtOutputRangeMode m_currentOutputRangeMode = DtOutputRangeMode.DtAll;
 
         /// <summary>
         /// 出力範囲の文字列
@@ -1161,7 +1161,7 @@ namespace Selnevel.elroVo.Browser.BrowserLib
             if ( IsSupportedExportRange ) {
                 // The range is checked only for modes other than All, and only when a handler has
                 // been supplied. Without a handler, any range text is accepted.
-                if ( CurrentOutputRangeMode != DtOutputRangeMode.All ) {
+                if ( CurrentOutputRangeMode != DtOutputRangeMode.DtAll ) {
                     if ( CheckExportRangeHandler != null ) {
                         var checkResult = CheckExportRangeHandler( new CDtOutputRange( CurrentOutputRangeMode, ExportRange ) );
                         if ( checkResult != DtCheckOutputRangeResult.NoError ) {
@@ -1169,17 +1169,17 @@ namespace Selnevel.elroVo.Browser.BrowserLib
                             switch ( CurrentOutputRangeMode ) {
                             // Page mode is the only mode that tells an out-of-range page apart
                             // from other errors; Section and Sheet each map to one message.
-                            case DtOutputRangeMode.Page:
+                            case DtOutputRangeMode.DtIndex:
                                 if ( checkResult == DtCheckOutputRangeResult.OverRange ) {
                                     code = "MG_KTD_0013";
                                 } else {
                                     code = "MG_KTD_0012";
                                 }
                                 break;
-                            case DtOutputRangeMode.Section:
+                            case DtOutputRangeMode.DtRange:
                                 code = "MG_KTD_0010";
                                 break;
-                            case DtOutputRangeMode.Sheet:
+                            case DtOutputRangeMode.DtSearch:
                                 code = "MG_KTD_0011";
                                 break;
                             }
@@ -1749,7 +1749,7 @@ namespace Selnevel.elroVo.Browser.BrowserLib
         private void executeClosed( object param )
         {
             // 出力範囲を対応対象かどうか初期化
-            if ( IsSupportedExportRange && CurrentOutputRangeMode == DtOutputRangeMode.All ) {
+            if ( IsSupportedExportRange && CurrentOutputRangeMode == DtOutputRangeMode.DtAll ) {
                 ExportRange = String.Empty;
             }
 
@@ -1781,7 +1781,7 @@ namespace Selnevel.elroVo.Browser.BrowserLib
             case DtDetailSettingsControlType.Pdf:
                 showPdfSettingDialog();
                 break;
-            case DtDetailSettingsControlType.OOXml:
+            case DtDetailSettingsControlType.Office:
                 showOOXmlSettingDialog();
                 break;
             case DtDetailSettingsControlType.Tiff:

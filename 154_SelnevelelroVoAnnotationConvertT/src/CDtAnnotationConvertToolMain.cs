@@ -127,7 +127,7 @@ namespace Selnevel.elroVo.AnnotationConvertTool
                 // Set remoting for annotation convert tool
                 try
                 {
-                    String portName = CDtBrowserUtility.GetTerminalExclusiveName(CDtTerminalManager.DtExclusiveType.ClientName, "AnnotationConvertToolIpcServerChannelPortName");
+                    String portName = CDtBrowserUtility.GetTerminalExclusiveName(CDtTerminalManager.DtExclusiveType.IPC, "AnnotationConvertToolIpcServerChannelPortName");
 
                     IDictionary props = new Hashtable();
                     props["portName"] = portName;
@@ -370,7 +370,7 @@ namespace Selnevel.elroVo.AnnotationConvertTool
                         // The name must resolve to the port registered by the running copy, and
                         // the URI suffix must match the name given to
                         // RegisterWellKnownServiceType.
-                        String str = CDtBrowserUtility.GetTerminalExclusiveName(CDtTerminalManager.DtExclusiveType.ClientName, "ipc://AnnotationConvertToolIpcServerChannelPortName");
+                        String str = CDtBrowserUtility.GetTerminalExclusiveName(CDtTerminalManager.DtExclusiveType.IPC, "ipc://AnnotationConvertToolIpcServerChannelPortName");
                         ret = Activator.GetObject(typeof(CDtAnnotationConvertToolRemoteObject), str + @"/CDtAnnotationConvertToolRemoteObject") as CDtAnnotationConvertToolRemoteObject;
                         // A false ping throws InvalidOperationException, which the
                         // RemotingException handler below does not catch. It goes straight to the

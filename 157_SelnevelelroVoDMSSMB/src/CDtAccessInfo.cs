@@ -45,7 +45,7 @@ namespace Selnevel.elroVo.DMS.SMB
         /// Evaluated once at type initialization; a change to the app data root after that is not
         /// picked up by these paths.
         /// </summary>
-        private static readonly string PLUGIN_PATH = CIwAppEnvironment.GetAppDataRootPath(AppDataType.COMMON_SELNEVEL) + Path.DirectorySeparatorChar + PLUGIN_FOLDER;
+        private static readonly string PLUGIN_PATH = CIwAppEnvironment.GetAppDataRootPath(AppDataType.Common) + Path.DirectorySeparatorChar + PLUGIN_FOLDER;
 
         internal static readonly string DEFAULT_ICON_PATH_ON = PLUGIN_PATH + Path.DirectorySeparatorChar + "Neutral" + Path.DirectorySeparatorChar + "Image" + Path.DirectorySeparatorChar + "ico_share_library.png";
 
@@ -260,7 +260,7 @@ namespace Selnevel.elroVo.DMS.SMB
         {
             // The capability file is read from the neutral locale folder, so it is the same for
             // every UI language.
-            string capabilityFilePath = CIwAppEnvironment.GetCommonAppDataPath(PLUGIN_FOLDER, LocaleType.NEUTRAL) + Path.DirectorySeparatorChar + CAPABILITY_FILE_NAME;
+            string capabilityFilePath = CIwAppEnvironment.GetCommonAppDataPath(PLUGIN_FOLDER, LocaleType.Neutral) + Path.DirectorySeparatorChar + CAPABILITY_FILE_NAME;
 
             // Check capability file exists
             if (System.IO.File.Exists(capabilityFilePath))

@@ -319,13 +319,13 @@ namespace Selnevel.elroVo.DMS.SMB
             capParam.LibraryNameMaxLength = 255;
 
             // 既定のライブラリアイコンパス ON
-            string iconPathON = new StringBuilder(CIwAppEnvironment.GetCommonAppDataPath(@"Plugin\SMB", LocaleType.Culture)).Append(Path.DirectorySeparatorChar).Append(ICON_LIBRARY_PNG).ToString();
+            string iconPathON = new StringBuilder(CIwAppEnvironment.GetCommonAppDataPath(@"Plugin\SMB", LocaleType.Current)).Append(Path.DirectorySeparatorChar).Append(ICON_LIBRARY_PNG).ToString();
             // For a common data path P, this gives P, a separator, then
             // "Image\ico_share_library.png". On Windows that is P\Image\ico_share_library.png.
             capParam.DefaultIconPath_ON = iconPathON;
 
             // 既定のライブラリアイコンパス OFF
-            string iconPathOFF = new StringBuilder(CIwAppEnvironment.GetCommonAppDataPath(@"Plugin\SMB", LocaleType.Culture)).Append(Path.DirectorySeparatorChar).Append(ICON_LIBRARY_OFF_PNG).ToString();
+            string iconPathOFF = new StringBuilder(CIwAppEnvironment.GetCommonAppDataPath(@"Plugin\SMB", LocaleType.Current)).Append(Path.DirectorySeparatorChar).Append(ICON_LIBRARY_OFF_PNG).ToString();
             // This is built like the ON path, but with the "_off" file name.
             capParam.DefaultIconPath_OFF = iconPathOFF;
 

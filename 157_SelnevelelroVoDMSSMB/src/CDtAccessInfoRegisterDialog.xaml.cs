@@ -1141,7 +1141,7 @@ namespace Selnevel.elroVo.DMS.SMB
 			}//if
 
 			// ライブラリ設定ファイルのパスを作成します。
-			string iwzFilePath = CIwAppEnvironment.GetLocalAppDataPath("Plugin\\SMB", LocaleType.LangCode);
+			string iwzFilePath = CIwAppEnvironment.GetLocalAppDataPath("Plugin\\SMB", LocaleType.Current);
 			// The file name is the hash of the upper-cased URI, so paths that differ only in case
 			// map to the same .iwu file. Upper-casing uses the current culture.
 			iwzFilePath = iwzFilePath + "\\" + targetUriString.ToUpper(CultureInfo.CurrentCulture).GetHashCode() + ".iwu";

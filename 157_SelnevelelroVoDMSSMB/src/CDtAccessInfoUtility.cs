@@ -149,7 +149,7 @@ namespace Selnevel.elroVo.DMS.SMB
             }
 
             // There is one ".iwu" file per library under the user's local Plugin\SMB data folder.
-            string filePath = CIwAppEnvironment.GetLocalAppDataPath("Plugin\\SMB", LocaleType.UserLocale);
+            string filePath = CIwAppEnvironment.GetLocalAppDataPath("Plugin\\SMB", LocaleType.Current);
             // The name is the hash of the upper-cased path, so spellings that differ only in case
             // share one setting file.
             filePath += "\\" + fileName.ToUpper(System.Globalization.CultureInfo.CurrentCulture).GetHashCode() + ".iwu";

@@ -57,7 +57,7 @@ namespace Selnevel.iW.FaxSendLog.JobMonitor
 			}
 
 			// プロセスの多重起動を防止
-			string mutexName = CDtTerminalManager.CreateTerminalExclusiveName(CDtTerminalManager.DtExclusiveType.ProcessOnly,CIwJobMonitorConstants.MUTEX_NAME);
+			string mutexName = CDtTerminalManager.CreateTerminalExclusiveName(CDtTerminalManager.DtExclusiveType.Mutex,CIwJobMonitorConstants.MUTEX_NAME);
 			using (Mutex processMutex = new Mutex(false, mutexName))
 			{
 				// A zero timeout makes a second instance return at once, without initialising

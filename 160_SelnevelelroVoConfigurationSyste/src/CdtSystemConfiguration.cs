@@ -58,7 +58,7 @@ namespace Selnevel.elroVo.Configuration.SystemSettingsCommon
 		/// <summary>
 		/// [PC]汎用システム制御情報パス情報 登録XMLファイル名称
 		/// </summary>
-		private static readonly string XML_DEFAULT_DATA_FOLDER_PATH = CIwAppEnvironment.GetCommonAppDataPath("Common", LocaleType.UserDependent) + Path.DirectorySeparatorChar;
+		private static readonly string XML_DEFAULT_DATA_FOLDER_PATH = CIwAppEnvironment.GetCommonAppDataPath("Common", LocaleType.Current) + Path.DirectorySeparatorChar;
 
 		/// <summary>
 		/// エリア機能一覧XMLの要素ドキュメント
@@ -119,7 +119,7 @@ namespace Selnevel.elroVo.Configuration.SystemSettingsCommon
 		/// <summary>
 		/// [PC]汎用FAX制御情報パス情報 登録XMLファイル名称
 		/// </summary>
-		private static readonly string XML_DEFAULT_FAX_DATA_FOLDER_PATH = CIwAppEnvironment.GetCommonAppDataPath("Common", LocaleType.UserDependent) + Path.DirectorySeparatorChar;
+		private static readonly string XML_DEFAULT_FAX_DATA_FOLDER_PATH = CIwAppEnvironment.GetCommonAppDataPath("Common", LocaleType.Current) + Path.DirectorySeparatorChar;
 
 		/// <summary>
 		/// [PC]FAX制御情報パス情報 登録XMLファイル名称

@@ -47,7 +47,7 @@ namespace Selnevel.elroVo.TaskTray.NewDocumentArrival.AutoExecutionTargetManager
         /// <summary>
         /// 確認対象フォルダ定義ファイル格納先ディレクトリパス
         /// </summary>
-        public static readonly string TARGET_DIFINITION_FILE_DIRECTORYPATH = CIwAppEnvironment.GetLocalAppDataPath("TaskTray", LocaleType.USER) + @"\";
+        public static readonly string TARGET_DIFINITION_FILE_DIRECTORYPATH = CIwAppEnvironment.GetLocalAppDataPath("TaskTray", LocaleType.Neutral) + @"\";
         /// <summary>
         /// 確認対象フォルダ定義ファイル名
         /// </summary>

@@ -193,7 +193,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Common {
                             //オープンされている場合は書込ロックのため、ロック処理が成功するかは確認する
                             try {
                                 // f_isOpen is true on this path, so lockOpenFile requests
-                                // DtLockMode.IwReadOnly. A CIwInvalidOperationException from it is
+                                // DtLockMode.AllowRead. A CIwInvalidOperationException from it is
                                 // reported as ErrorUnauthorizedAccess.
                                 this.lockOpenFile (f_isOpen);
                             }catch (CIwInvalidOperationException) {
@@ -251,15 +251,15 @@ namespace Selnevel.elroVo.Editor.Integrate.Common {
                 }
             } catch (CIwItemLockedException e) {
                 CDtDefines.Logger.LogErrorException (e);
-                // Only IwOtherLockedException reads lock info. WndJustLockedException gives the
+                // Only LockFile reads lock info. OriginalFile gives the
                 // same ErrorItemLocked result with LockInfoData unchanged.
-                if (e.LockType == DtLockType.IwOtherLockedException) {
+                if (e.LockType == DtLockType.LockFile) {
                     //他のアプリケーションがロックをかけてる場合、通常、ロックファイルはロックをかけたユーザが保持しているフォルダに存在するため
                     //その情報を取得する。
                     this.LockInfoData = this.readLockUserName ();
 
                     f_lockingResult = DtFileLockResult.ErrorItemLocked;
-                } else if(DtLockType.WndJustLockedException == e.LockType) {
+                } else if(DtLockType.OriginalFile == e.LockType) {
                     //自アプリケーションがロックしてたらロックは解除しない。
                     //正常に動作してる可能性があるため自アプリケーションがそもそもロックしてた場合は何も解除しない。
                     f_lockingResult = DtFileLockResult.ErrorItemLocked;
@@ -481,13 +481,13 @@ namespace Selnevel.elroVo.Editor.Integrate.Common {
                     
                 } else {
                     // StartFileLockControl passes IsOpen here: an already open file gets
-                    // IwReadOnly mode, and a new one gets the default Lock() overload.
+                    // AllowRead mode, and a new one gets the default Lock() overload.
                     if (i_isAllowRead) {
                         //開かれているファイルに対する読込権限がある場合の処理
                         //--------------------------------------------------
                         
                         //ファイルに対する読込権限がある場合は読込制御を行う
-                        this.m_fileLockManager.Lock (DtLockMode.IwReadOnly);
+                        this.m_fileLockManager.Lock (DtLockMode.AllowRead);
                     } else {
                         //開かれているファイルに対する読込権限がない場合の処理
                         //もしくは　新規ロックをする書込モードでかけるダイアログロックの処理

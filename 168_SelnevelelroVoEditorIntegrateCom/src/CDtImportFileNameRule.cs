@@ -61,11 +61,11 @@ namespace Selnevel.elroVo.Editor.Integrate.Common {
             // These paths are static but are reassigned by every constructor call, so all
             // instances share the last values written.
             s_importFileNameRuleUserDataPath = Path.Combine(
-                CIwAppEnvironment.GetLocalAppDataPath("IntegrateEditor", LocaleType.None),
+                CIwAppEnvironment.GetLocalAppDataPath("IntegrateEditor", LocaleType.Neutral),
                 SETTINGS_USER_DATA_FILE_NAME);
 
             s_importFileNameRuleProgramDataPath = Path.Combine(
-                CIwAppEnvironment.GetCommonAppDataPath("IntegrateEditor", LocaleType.None),
+                CIwAppEnvironment.GetCommonAppDataPath("IntegrateEditor", LocaleType.Neutral),
                 SETTINGS_PROGRAM_DATA_FILE_NAME);
 
 

@@ -26,7 +26,7 @@ namespace Selnevel.elroVo.TaskTray.NewDocumentArrival.MonitorFilesManager
         /// <summary>
         /// Directory of one-time file list
         /// </summary>
-        private static readonly string TEMP_FILE_LIST_DIRECTORYPATH = CIwAppEnvironment.GetLocalAppDataPath("TaskTray", LocaleType.UserOverride) + "\\";
+        private static readonly string TEMP_FILE_LIST_DIRECTORYPATH = CIwAppEnvironment.GetLocalAppDataPath("TaskTray", LocaleType.Current) + "\\";
 
         /// <summary>
         /// File name of one-time file list

@@ -147,7 +147,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             {
                 CDtDefines.Logger.LogFunctionStart(
                     MethodBase.GetCurrentMethod().DeclaringType.Name
-                    + CIwLogger.CIW_DOT
+                    + CIwLogger.WORD_DOT
                     + MethodBase.GetCurrentMethod().Name,
                     "CommandId[{0}]",
                     new object[]
@@ -219,7 +219,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             {
                 CDtDefines.Logger.LogFunctionEnd(
                     MethodBase.GetCurrentMethod().DeclaringType.Name
-                    + CIwLogger.CIW_DOT
+                    + CIwLogger.WORD_DOT
                     + MethodBase.GetCurrentMethod().Name,
                     "CommandId[{0}] Result[{1}]",
                     new object[]
@@ -259,7 +259,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             {
                 CDtDefines.Logger.LogFunctionStart(
                     MethodBase.GetCurrentMethod().DeclaringType.Name
-                    + CIwLogger.CIW_DOT
+                    + CIwLogger.WORD_DOT
                     + MethodBase.GetCurrentMethod().Name,
                     "CommandType[{0}]",
                     new object[]
@@ -273,7 +273,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             {
                 CDtDefines.Logger.LogFunctionEnd(
                     MethodBase.GetCurrentMethod().DeclaringType.Name
-                    + CIwLogger.CIW_DOT
+                    + CIwLogger.WORD_DOT
                     + MethodBase.GetCurrentMethod().Name,
                     "CommandType[{0}] Result[{1}]",
                     new object[]
@@ -308,7 +308,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             {
                 CDtDefines.Logger.LogFunctionStart(
                     MethodBase.GetCurrentMethod().DeclaringType.Name
-                    + CIwLogger.CIW_DOT
+                    + CIwLogger.WORD_DOT
                     + MethodBase.GetCurrentMethod().Name,
                     "SubCommandManagerType[{0}]",
                     new object[]
@@ -323,7 +323,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             {
                 CDtDefines.Logger.LogFunctionEnd(
                     MethodBase.GetCurrentMethod().DeclaringType.Name
-                    + CIwLogger.CIW_DOT
+                    + CIwLogger.WORD_DOT
                     + MethodBase.GetCurrentMethod().Name,
                     "SubCommandManagerType[{0}] Result[{1}]",
                     new object[]
@@ -370,7 +370,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             {
                 CDtDefines.Logger.LogLocalFunctionStart(
                     MethodBase.GetCurrentMethod().DeclaringType.Name
-                    + CIwLogger.CIW_DOT
+                    + CIwLogger.WORD_DOT
                     + MethodBase.GetCurrentMethod().Name,
                     null);
 
@@ -405,7 +405,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             {
                 CDtDefines.Logger.LogLocalFunctionEnd(
                     MethodBase.GetCurrentMethod().DeclaringType.Name
-                    + CIwLogger.CIW_DOT
+                    + CIwLogger.WORD_DOT
                     + MethodBase.GetCurrentMethod().Name,
                     "result={0}",
                     new object[]
@@ -449,7 +449,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             {
                 CDtDefines.Logger.LogLocalFunctionStart(
                     MethodBase.GetCurrentMethod().DeclaringType.Name
-                    + CIwLogger.CIW_DOT
+                    + CIwLogger.WORD_DOT
                     + MethodBase.GetCurrentMethod().Name,
                     null);
 
@@ -481,7 +481,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             {
                 CDtDefines.Logger.LogLocalFunctionEnd(
                     MethodBase.GetCurrentMethod().DeclaringType.Name
-                    + CIwLogger.CIW_DOT
+                    + CIwLogger.WORD_DOT
                     + MethodBase.GetCurrentMethod().Name,
                     "result={0}",
                     new object[]
@@ -523,7 +523,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             {
                 CDtDefines.Logger.LogLocalFunctionStart(
                     MethodBase.GetCurrentMethod().DeclaringType.Name
-                    + CIwLogger.CIW_DOT
+                    + CIwLogger.WORD_DOT
                     + MethodBase.GetCurrentMethod().Name,
                     null);
 
@@ -551,7 +551,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             {
                 CDtDefines.Logger.LogLocalFunctionEnd(
                     MethodBase.GetCurrentMethod().DeclaringType.Name
-                    + CIwLogger.CIW_DOT
+                    + CIwLogger.WORD_DOT
                     + MethodBase.GetCurrentMethod().Name,
                     "result={0}",
                     new object[]
@@ -603,7 +603,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             {
                 CDtDefines.Logger.LogLocalFunctionStart(
                     MethodBase.GetCurrentMethod().DeclaringType.Name
-                    + CIwLogger.CIW_DOT
+                    + CIwLogger.WORD_DOT
                     + MethodBase.GetCurrentMethod().Name,
                     null);
 
@@ -627,7 +627,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             {
                 CDtDefines.Logger.LogLocalFunctionEnd(
                     MethodBase.GetCurrentMethod().DeclaringType.Name
-                    + CIwLogger.CIW_DOT
+                    + CIwLogger.WORD_DOT
                     + MethodBase.GetCurrentMethod().Name,
                     "result={0}",
                     new object[]
@@ -671,7 +671,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             {
                 CDtDefines.Logger.LogLocalFunctionStart(
                     MethodBase.GetCurrentMethod().DeclaringType.Name
-                    + CIwLogger.CIW_DOT
+                    + CIwLogger.WORD_DOT
                     + MethodBase.GetCurrentMethod().Name,
                     null);
 
@@ -695,7 +695,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             {
                 CDtDefines.Logger.LogLocalFunctionEnd(
                     MethodBase.GetCurrentMethod().DeclaringType.Name
-                    + CIwLogger.CIW_DOT
+                    + CIwLogger.WORD_DOT
                     + MethodBase.GetCurrentMethod().Name,
                     "result={0}",
                     new object[]
@@ -738,7 +738,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             {
                 CDtDefines.Logger.LogLocalFunctionStart(
                     MethodBase.GetCurrentMethod().DeclaringType.Name
-                    + CIwLogger.CIW_DOT
+                    + CIwLogger.WORD_DOT
                     + MethodBase.GetCurrentMethod().Name,
                     null);
 
@@ -762,7 +762,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             {
                 CDtDefines.Logger.LogLocalFunctionEnd(
                     MethodBase.GetCurrentMethod().DeclaringType.Name
-                    + CIwLogger.CIW_DOT
+                    + CIwLogger.WORD_DOT
                     + MethodBase.GetCurrentMethod().Name,
                     "result={0}",
                     new object[]
@@ -801,7 +801,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             {
                 CDtDefines.Logger.LogLocalFunctionStart(
                     MethodBase.GetCurrentMethod().DeclaringType.Name
-                    + CIwLogger.CIW_DOT
+                    + CIwLogger.WORD_DOT
                     + MethodBase.GetCurrentMethod().Name,
                     null);
 
@@ -945,7 +945,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             {
                 CDtDefines.Logger.LogLocalFunctionEnd(
                     MethodBase.GetCurrentMethod().DeclaringType.Name
-                    + CIwLogger.CIW_DOT
+                    + CIwLogger.WORD_DOT
                     + MethodBase.GetCurrentMethod().Name,
                     null);
             }
@@ -1012,7 +1012,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             {
                 CDtDefines.Logger.LogLocalFunctionStart(
                     MethodBase.GetCurrentMethod().DeclaringType.Name
-                    + CIwLogger.CIW_DOT
+                    + CIwLogger.WORD_DOT
                     + MethodBase.GetCurrentMethod().Name,
                     null);
 
@@ -1048,7 +1048,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             {
                 CDtDefines.Logger.LogLocalFunctionEnd(
                     MethodBase.GetCurrentMethod().DeclaringType.Name
-                    + CIwLogger.CIW_DOT
+                    + CIwLogger.WORD_DOT
                     + MethodBase.GetCurrentMethod().Name,
                     "result={0}",
                     new object[]

@@ -55,7 +55,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             try
             {
                 CDtDefines.Logger.LogFunctionStart(
-                    GetType().Name + CIwLogger.CIW_DOT
+                    GetType().Name + CIwLogger.WORD_DOT
                     + CIwLogger.GetMethodName("Execute"),
                     null, null);
 
@@ -80,7 +80,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             finally
             {
                 CDtDefines.Logger.LogFunctionEnd(
-                    GetType().Name + CIwLogger.CIW_DOT
+                    GetType().Name + CIwLogger.WORD_DOT
                     + CIwLogger.GetMethodName("Execute"),
                     null, null);
             }
@@ -115,7 +115,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             try
             {
                 CDtDefines.Logger.LogLocalFunctionStart(
-                    GetType().Name + CIwLogger.CIW_DOT
+                    GetType().Name + CIwLogger.WORD_DOT
                     + CIwLogger.GetMethodName(
                     "receiveFolderSettingRunWorkerCompletedEventHandler"),
                     null, null);
@@ -185,7 +185,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             finally
             {
                 CDtDefines.Logger.LogLocalFunctionEnd(
-                    GetType().Name + CIwLogger.CIW_DOT
+                    GetType().Name + CIwLogger.WORD_DOT
                     + CIwLogger.GetMethodName(
                     "receiveFolderSettingRunWorkerCompletedEventHandler"),
                     null, null);

@@ -7,7 +7,7 @@ namespace Selnevel.elroVo.License.LicenseManager
     internal static class CDtACPWrapper
     {
         /// <summary>
-        /// Standard and Lite take the same arguments. EditionType_None and any unlisted value
+        /// Standard and Lite take the same arguments. None and any unlisted value
         /// return null, so callers must check for null before use.
         /// </summary>
         internal static IDtEditionManager Create(string certFilePath, string appName, EditionType editionType)
@@ -21,15 +21,15 @@ namespace Selnevel.elroVo.License.LicenseManager
                 switch (editionType)
                 {
                     // iW5-DTã€€Standard
-                    case EditionType.EditionType_iW5_DT:
+                    case EditionType.Standard:
                         result = new CDtACPWrapperStandard(certFilePath, appName);
                         break;
                     // iW3-DTã€€LITE
-                    case EditionType.EditionType_iW3_DT:
+                    case EditionType.Lite:
                         result = new CDtACPWrapperLite(certFilePath, appName);
                         break;
                     // Only logged. The method still returns the null result.
-                    case EditionType.EditionType_None:
+                    case EditionType.None:
                         CDtDefines.Logger.LogError("EditionType Error."); 
                         break;
                 }
@@ -53,14 +53,14 @@ namespace Selnevel.elroVo.License.LicenseManager
             switch (editionType)
             {
                 // iW5-DTã€€Standard
-                case EditionType.EditionType_iW5_DT:
+                case EditionType.Standard:
                     exceptionInfo = CDtACPWrapperStandard.ConvertException(ex);       
                     break;
                 // iW3-DTã€€LITE
-                case EditionType.EditionType_iW3_DT:
+                case EditionType.Lite:
                     exceptionInfo = CDtACPWrapperLite.ConvertException(ex);       
                     break;
-                case EditionType.EditionType_None:
+                case EditionType.None:
                     CDtDefines.Logger.LogError("EditionType Error.");
                     break;
             }

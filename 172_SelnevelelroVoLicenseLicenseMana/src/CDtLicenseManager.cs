@@ -483,7 +483,7 @@ namespace Selnevel.elroVo.License.LicenseManager
                     string tmpModuleFolderName = CIwAppEnvironment.GetProductInfo().OriginalLocaleString;
                     string tmpCertFolderName = "SPSCert";
                     string tmpCertEXEFolderName = "SPS";
-                    if (s_editionType == EditionType.Simple)
+                    if (s_editionType == EditionType.Lite)
                     {
                         tmpCertFolderName = "SPSCertL";
                         tmpCertEXEFolderName = "SPSL";

@@ -83,7 +83,7 @@ namespace Selnevel.elroVo.License.LicenseManager
                 // ï¼ˆÃ—ï¼‰ ã§ãã¾ã›ã‚“ â‡’ â—‹ ã™ã‚‹å¿…è¦ãŒã‚ã‚Šã¾ã›ã‚“
                 // ãƒªãƒªãƒ¼ã‚¹æ™‚ã«ãƒŸãƒ¥ãƒ¼ãƒ†ãƒƒã‚¯ã‚¹ã®å‰Šé™¤ãŒã§ããªãã¦ã‚‚ã€ãƒŸãƒ¥ãƒ¼ãƒ†ãƒƒã‚¯ã‚¹ãŒç„¡åŠ¹ã«ãªã‚‹ã®ã§ TRUE ã‚’è¿”ã™å¿…è¦ãŒã‚ã‚Šã¾ã™
                 // å®Ÿå®³ã¯ãªã„ã®ã§ãƒ­ã‚°ãƒ¬ãƒ™ãƒ«Infoã«è½ã¨ã—ã¦å‡çµã§ãŠã„ã¦ãŠãã¾ã™ã€‚
-                CDtDefines.Logger.LogComment(Selnevel.iW.Common.Library.Log.CIwConstants.ELogLevel.Info, "AbandonedMutexException:{0}", e.Message);
+                CDtDefines.Logger.LogComment(Selnevel.iW.Common.Library.Log.CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "AbandonedMutexException:{0}", e.Message);
                 // WaitOne throws AbandonedMutexException when the previous owner ended without
                 // releasing. The calling thread still gains ownership in that case, so success is
                 // returned. The caller must release it through CloseMutex like any other success.
@@ -226,7 +226,7 @@ namespace Selnevel.elroVo.License.LicenseManager
             catch (System.Threading.WaitHandleCannotBeOpenedException e)
             {
                 // ãƒŸãƒ¥ãƒ¼ãƒ†ãƒƒã‚¯ã‚¹ãŒå­˜åœ¨ã—ãªã„å ´åˆ
-                CDtDefines.Logger.LogComment(Selnevel.iW.Common.Library.Log.CIwConstants.ELogLevel.Info, "WaitHandleCannotBeOpenedException:{0}", e.Message);
+                CDtDefines.Logger.LogComment(Selnevel.iW.Common.Library.Log.CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "WaitHandleCannotBeOpenedException:{0}", e.Message);
                 isExist = false;
             }
             catch (UnauthorizedAccessException e)
@@ -374,7 +374,7 @@ namespace Selnevel.elroVo.License.LicenseManager
                                     // reset result to false.
                                     result = true;
 
-                                    CDtDefines.Logger.LogComment(Selnevel.iW.Common.Library.Log.CIwConstants.ELogLevel.Debug,
+                                    CDtDefines.Logger.LogComment(Selnevel.iW.Common.Library.Log.CIwLogger.LogLevel.Debug,
                                         "ProcessId=[{0}],ProcessName=[{1}]", processId, processName);
                                 }
                             }

@@ -33,14 +33,14 @@ namespace Selnevel.elroVo.CommonUI.ToolBarDialog
         {
             get
             {
-                // WDT_TRIAL also marks the edition as not yet read, so GetEdition runs on first
-                // access and again on every access while the edition really is trial.
-                if (s_EditionType == Selnevel.iW.Common.Library.Data.EditionType.WDT_TRIAL)
+                // None also marks the edition as not yet read, so GetEdition runs on first
+                // access and again on every access while the edition really is None.
+                if (s_EditionType == Selnevel.iW.Common.Library.Data.EditionType.None)
                 {
                     s_EditionType = Selnevel.iW.Common.Library.Data.CIwAppEnvironment.GetEdition();
                 }
-                // Every edition other than standard, trial included, counts as not standard.
-                if (s_EditionType != Selnevel.iW.Common.Library.Data.EditionType.WDT_STANDARD)
+                // Every edition other than standard, None included, counts as not standard.
+                if (s_EditionType != Selnevel.iW.Common.Library.Data.EditionType.Standard)
                 {
                     // StandardEdition以外の場合はFalse
                     return false;
@@ -56,7 +56,7 @@ namespace Selnevel.elroVo.CommonUI.ToolBarDialog
         #region メンバ変数
 
         private static Selnevel.iW.Common.Library.Log.CIwLogger s_logger = null;
-        private static Selnevel.iW.Common.Library.Data.EditionType s_EditionType = Selnevel.iW.Common.Library.Data.EditionType.WDT_TRIAL;
+        private static Selnevel.iW.Common.Library.Data.EditionType s_EditionType = Selnevel.iW.Common.Library.Data.EditionType.None;
         #endregion
     }
 }

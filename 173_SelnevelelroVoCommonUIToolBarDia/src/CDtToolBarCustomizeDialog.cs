@@ -918,7 +918,7 @@ namespace Selnevel.elroVo.CommonUI.ToolBarDialog
                                 result = exportProc.Initialize(saveDialog.FileName, mode, this);
                                 // A failed initialisation or a failed final export returns
                                 // silently. Only exceptions reach the message in the catch.
-                                if (result == null || result.Result != DtExportResultKinds.Ok)
+                                if (result == null || result.Result != DtExportResultKinds.OK)
                                 {
                                     return;
                                 }
@@ -930,7 +930,7 @@ namespace Selnevel.elroVo.CommonUI.ToolBarDialog
                                 string buttonlistfilepath = folderpath + Path.DirectorySeparatorChar + "ToolBarList.xml";
                                 createExportButtonListFile(buttonlistfilepath, selectDialog.SelectedItems);
 
-                                string localAppDataFolderPath = CIwAppEnvironment.GetLocalAppDataPath("Browser", LocaleType.OSDefault);
+                                string localAppDataFolderPath = CIwAppEnvironment.GetLocalAppDataPath("Browser", LocaleType.Current);
                                 string folderPath = localAppDataFolderPath + Path.DirectorySeparatorChar + "OutputBar";
                                 string userOutputBarFilePath = Path.Combine(folderPath, "UserOutputBarList.xml");
                                 string mailPdfSettingFilePath = Path.Combine(folderPath, "MailPdfSetting.xml");
@@ -958,7 +958,7 @@ namespace Selnevel.elroVo.CommonUI.ToolBarDialog
 
                                 // zipファイルを最終生成する。生成が失敗したら終了する。
                                 result = exportProc.CreateExportFile();
-                                if (result == null || result.Result != DtExportResultKinds.Ok)
+                                if (result == null || result.Result != DtExportResultKinds.OK)
                                 {
                                     return;
                                 }

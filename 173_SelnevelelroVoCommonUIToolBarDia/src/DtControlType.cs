@@ -14,9 +14,6 @@ namespace Selnevel.elroVo.CommonUI.ToolBarDialog
         /// <summary> Separatorを表す </summary>
         Separator,
 
-        /// <summary> Commandを表す </summary>
-        Command,
-
         /// <summary> 種類不明を表す </summary>
         Unknown,
     }

@@ -999,7 +999,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                     }
 
                     icon.Command = m_ownerViewModel.OutputBarViewModel.OutputIconExecuteCommand;
-                    CDtRibbonControlData controlData = new CDtRibbonControlData(icon, DtControlType.Dummy, DtCustomizeType.DynamicOutputFunc);
+                    CDtRibbonControlData controlData = new CDtRibbonControlData(icon, DtControlType.Unknown, DtCustomizeType.DynamicOutputFunc);
 
                     if (CDtRibbonTabViewModelBase.RibbonControlDataList.SingleOrDefault(x => x.ID.Equals(icon.Id)) == null)
                     {
@@ -1023,7 +1023,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                     }
 
                     icon.Command = m_ownerViewModel.OutputBarViewModel.OutputIconExecuteCommand;
-                    CDtRibbonControlData controlData = new CDtRibbonControlData(icon, DtControlType.Dummy, DtCustomizeType.DynamicFunc);
+                    CDtRibbonControlData controlData = new CDtRibbonControlData(icon, DtControlType.Unknown, DtCustomizeType.DynamicFunc);
 
                     AvailableRibbonControlDataDictionary.Add(controlData.ID, controlData);
                 }
@@ -1088,7 +1088,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                             DtCustomizeType customizeType = i_isOutput ? DtCustomizeType.DynamicOutputFunc : DtCustomizeType.DynamicFunc;
 
                             icon.Command = m_ownerViewModel.OutputBarViewModel.OutputIconExecuteCommand;
-                            CDtRibbonControlData controlData = new CDtRibbonControlData(icon, DtControlType.Dummy, customizeType);
+                            CDtRibbonControlData controlData = new CDtRibbonControlData(icon, DtControlType.Unknown, customizeType);
 
                             CDtRibbonTabViewModelBase.RibbonControlDataList.Add(controlData);
                             if (!AvailableRibbonControlDataDictionary.ContainsKey(icon.Id))

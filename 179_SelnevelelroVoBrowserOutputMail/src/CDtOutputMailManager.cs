@@ -192,7 +192,7 @@ namespace Selnevel.elroVo.Browser.Output.Mail
                         // four managers because its entries can come from different sources. The
                         // return still runs the finally block, so the end of the function is
                         // logged.
-                        if (DtMessageResult.YesButton != CDtBrowserMessageBoxHelper.ShowMessageBox(i_logicVM.Agent.OwnerWindow, message).MessageResult)
+                        if (DtMessageResult.Yes != CDtBrowserMessageBoxHelper.ShowMessageBox(i_logicVM.Agent.OwnerWindow, message).MessageResult)
                         {
                             CDtOutputBarCommon.DeleteSpecifiedTemporaryFolder(fileNameList);
                             CDtIwePdfManager.DeleteSpecifiedTemporaryFolder(fileNameList);

@@ -678,7 +678,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                             CDtMessageBoxResultData result1;
                             result1 = CDtBrowserMessageBoxHelper.ShowMessageBox(LogicViewModel.Agent.OwnerWindow,
                                 CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0326"));
-                            if (result1.MessageResult.Equals(DtMessageResult.Ok) == false)
+                            if (result1.MessageResult.Equals(DtMessageResult.OK) == false)
                             {
                                 return false;
                             }

@@ -2442,7 +2442,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             if (i_array == null)
             {
                 // The warning names the method in which the null list arrived.
-                CDtDefines.Logger.LogComment(CIwLogCategory.Level2Warning, "{0} is null at {1}.", "i_array", this.GetType().Name + "." + CIwLogger.GetMethodName("InitTargetViewItemInfoList"));
+                CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "{0} is null at {1}.", "i_array", this.GetType().Name + "." + CIwLogger.GetMethodName("InitTargetViewItemInfoList"));
             }
 
             this.m_targetViewItemInfoList = new Collection<IDtViewItemInfo>(i_array);
@@ -2456,7 +2456,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
         {
             if (i_WrapperList == null)
             {
-                CDtDefines.Logger.LogComment(CIwLogCategory.Level2Warning, "{0} is null at {1}.", "i_WrapperList", this.GetType().Name + "." + CIwLogger.GetMethodName("SetTargetViewItemInfoList"));
+                CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "{0} is null at {1}.", "i_WrapperList", this.GetType().Name + "." + CIwLogger.GetMethodName("SetTargetViewItemInfoList"));
             }
 
             // A null list is stored as it is. DoControlPdfWorkEventHandler and MainFinally then
@@ -2496,7 +2496,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     }
                     else
                     {
-                        this.m_lockManager.Lock(DtLockMode.Exclusive);
+                        this.m_lockManager.Lock(DtLockMode.None);
                     }
                 }
             }
@@ -2506,7 +2506,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 if (this.m_lockManager != null)
                 {
                     //予約可能ロックの場合
-                    if (DtLockType.Reservable.Equals(ex.LockType) && this.Cabinet.AcceptLocationSharing)
+                    if (DtLockType.LockFile.Equals(ex.LockType) && this.Cabinet.AcceptLocationSharing)
                     {
                         string lockUserName = string.Empty;
                         string lockMachineName = string.Empty;
@@ -2547,20 +2547,20 @@ namespace Selnevel.elroVo.Browser.Command.Output
                                     }
                                     else
                                     {
-                                        this.m_lockManager.Lock(DtLockMode.Exclusive);
+                                        this.m_lockManager.Lock(DtLockMode.None);
                                     }
                                 }
                                 catch
                                 {
                                 }
 
-                                CDtDefines.Logger.LogComment(CIwLogCategory.Level6Merge, "CIwItemNotFoundException at {0}", this.GetType().Name + "." + CIwLogger.GetMethodName("Lock"));
+                                CDtDefines.Logger.LogComment(CIwLogLevel.Level6Merge, "CIwItemNotFoundException at {0}", this.GetType().Name + "." + CIwLogger.GetMethodName("Lock"));
 
                                 return result;
                             }
                             catch (UnauthorizedAccessException)
                             {
-                                CDtDefines.Logger.LogComment(CIwLogCategory.Level6Merge, "UnauthorizedAccessException at {0}", this.GetType().Name + "." + CIwLogger.GetMethodName("Lock"));
+                                CDtDefines.Logger.LogComment(CIwLogLevel.Level6Merge, "UnauthorizedAccessException at {0}", this.GetType().Name + "." + CIwLogger.GetMethodName("Lock"));
                                 // Leaves the retry loop. The outer UnauthorizedAccessException
                                 // catch then returns the result with no error.
                                 throw;
@@ -2568,7 +2568,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                             catch (Exception)
                             {
                                 Thread.Sleep(100);
-                                CDtDefines.Logger.LogComment(CIwLogCategory.Level6Merge, "Exception at {0}", this.GetType().Name + "." + CIwLogger.GetMethodName("Lock"));
+                                CDtDefines.Logger.LogComment(CIwLogLevel.Level6Merge, "Exception at {0}", this.GetType().Name + "." + CIwLogger.GetMethodName("Lock"));
                             }
                         }
 
@@ -2757,11 +2757,11 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 {
                     if (i_documentModelWrapper.IsOpen)
                     {
-                        CDtDefines.Logger.LogComment(CIwLogCategory.Level6Merge, "{0}:Close at {1}", "IDtDesktopDocumentModelWrapper", methodName);
+                        CDtDefines.Logger.LogComment(CIwLogLevel.Level6Merge, "{0}:Close at {1}", "IDtDesktopDocumentModelWrapper", methodName);
                         i_documentModelWrapper.Close();
                     }
 
-                    CDtDefines.Logger.LogComment(CIwLogCategory.Level6Merge, "{0}:Dispose at {1}", "IDtDesktopDocumentModelWrapper", methodName);
+                    CDtDefines.Logger.LogComment(CIwLogLevel.Level6Merge, "{0}:Dispose at {1}", "IDtDesktopDocumentModelWrapper", methodName);
                     i_documentModelWrapper.Dispose();
                     // Clears only the local parameter. The caller's reference still points to the
                     // disposed wrapper.
@@ -3017,11 +3017,11 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         string newName = Path.Combine(Path.GetDirectoryName(i_uploadPath), fileName);
                         if (File.Exists(newName))
                         {
-                            CDtDefines.Logger.LogComment(CIwLogCategory.Level6Merge, "DeleteFile:{0} at {1}", newName, this.GetType().Name + "." + CIwLogger.GetMethodName("uploadDuplicated"));
+                            CDtDefines.Logger.LogComment(CIwLogLevel.Level6Merge, "DeleteFile:{0} at {1}", newName, this.GetType().Name + "." + CIwLogger.GetMethodName("uploadDuplicated"));
                             File.Delete(newName);
                         }
 
-                        CDtDefines.Logger.LogComment(CIwLogCategory.Level6Merge, "MoveFile:{0} -> {1} at {2}", i_uploadPath, newName, this.GetType().Name + "." + CIwLogger.GetMethodName("uploadDuplicated"));
+                        CDtDefines.Logger.LogComment(CIwLogLevel.Level6Merge, "MoveFile:{0} -> {1} at {2}", i_uploadPath, newName, this.GetType().Name + "." + CIwLogger.GetMethodName("uploadDuplicated"));
 
                         // DL先をリネームに変更
                         try
@@ -3342,7 +3342,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
             try
             {
-                CDtDefines.Logger.LogComment(CIwLogCategory.Level6Merge, "CDtMonitorTargetHandler:IsMonitorTarget {0} at {1}", monitorTargetItem.MonitorTargetLocation, "CDtPdfCommandBase." + CIwLogger.GetMethodName("isMonitoringTargetFolder"));
+                CDtDefines.Logger.LogComment(CIwLogLevel.Level6Merge, "CDtMonitorTargetHandler:IsMonitorTarget {0} at {1}", monitorTargetItem.MonitorTargetLocation, "CDtPdfCommandBase." + CIwLogger.GetMethodName("isMonitoringTargetFolder"));
                 if (CDtMoniTargetHandlerManager.Instance.IsMonitorTarget(
                     i_navigationPaneTreeViewModel.LogicalRootNode.ViewItem.Address,
                     monitorTargetItem.MonitorTargetLocation))

@@ -608,7 +608,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
                     // 結果反映(mainthread)
                     DtBrowserDialogResult browserDialogResult = DtBrowserDialogResult.NONE;
-                    if (messageResult.MessageResult == DtMessageResult.YES)
+                    if (messageResult.MessageResult == DtMessageResult.Yes)
                     {
                         browserDialogResult = DtBrowserDialogResult.YES;
 
@@ -625,7 +625,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                             }
                         }
                     }
-                    else if (messageResult.MessageResult == DtMessageResult.NO)
+                    else if (messageResult.MessageResult == DtMessageResult.No)
                     {
                         browserDialogResult = DtBrowserDialogResult.NO;
                     }
@@ -678,7 +678,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
                         // 結果反映(mainthread)
                         DtBrowserDialogResult browserDialogResult = DtBrowserDialogResult.NONE;
-                        if (messageResult.MessageResult == DtMessageResult.YES)
+                        if (messageResult.MessageResult == DtMessageResult.Yes)
                         {
                             browserDialogResult = DtBrowserDialogResult.YES;
 
@@ -695,7 +695,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                                 }
                             }
                         }
-                        else if (messageResult.MessageResult == DtMessageResult.NO)
+                        else if (messageResult.MessageResult == DtMessageResult.No)
                         {
                             browserDialogResult = DtBrowserDialogResult.NO;
                         }

@@ -1365,7 +1365,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             {
                 if (lockManager != null)
                 {
-                    if (DtLockType.IwtPathLocked.Equals(exception.LockType))
+                    if (DtLockType.LockFile.Equals(exception.LockType))
                     {
                         // Moveのロック
                         string userName = string.Empty;
@@ -1441,7 +1441,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     }
                 }
 
-                // Reached for every lock type other than IwtPathLocked, and whenever lockManager
+                // Reached for every lock type other than LockFile, and whenever lockManager
                 // is still null.
                 io_resultData.Result = DtResultType.Failure;
                 io_resultData.ErrorType = DtResultErrorType.Message;

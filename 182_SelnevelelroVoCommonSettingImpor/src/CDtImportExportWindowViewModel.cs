@@ -462,7 +462,7 @@ namespace Selnevel.elroVo.Common.SettingImportExportTool
                         // m_isNormalEnd is not touched here, so the window stays open unless it
                         // was already true.
                         CDtSettingLibDefines.Logger.LogErrorException(ex);
-                        CDtSettingExport.ShowMessage(new CDtExportResult { Result = DtExportResultKinds.Failed, Error = DtExportErrorType.Fatal }, m_ownerWindow);
+                        CDtSettingExport.ShowMessage(new CDtExportResult { Result = DtExportResultKinds.NG, Error = DtExportErrorType.Fatal }, m_ownerWindow);
                     }
                     finally
                     {
@@ -743,7 +743,7 @@ namespace Selnevel.elroVo.Common.SettingImportExportTool
                     // インポート完了日時（アップグレードツール備品）を出力する
                     CDtImportStatusAccessor accessor = new CDtImportStatusAccessor(CDtImportStatusAccessor.IMPORT_STATUS_TOOL_FILEPATH);
 
-                    accessor.Save(DtImportResultKinds.Success);
+                    accessor.Save(DtImportResultKinds.OK);
                 }
 
                 // インポートしたアプリケーションプログラムファイルが存在していたら日付情報更新を更新する
@@ -752,7 +752,7 @@ namespace Selnevel.elroVo.Common.SettingImportExportTool
                 {
                     // インポート完了日時（アップグレードアプリケーションプログラム）を出力する
                     CDtImportStatusAccessor accessor = new CDtImportStatusAccessor(CDtImportStatusAccessor.IMPORT_STATUS_APP_FILEPATH);
-                    accessor.Save(DtImportResultKinds.Success);
+                    accessor.Save(DtImportResultKinds.OK);
                 }
             }
 
@@ -760,11 +760,11 @@ namespace Selnevel.elroVo.Common.SettingImportExportTool
             if (e != null && e.Result != null)
             {
                 // インポート成功が返ってきたらウィンドウを閉じるためのフラグを立てる
-                if (e.Result.Result == DtImportResultKinds.Success)
+                if (e.Result.Result == DtImportResultKinds.OK)
                 {
                     m_isNormalEnd = true;
                 }
-                else if (e.Result.Error == DtImportErrorType.NotFoundPathAndFileName)
+                else if (e.Result.Error == DtImportErrorType.ResourceCopyError)
                 {
                     m_isNormalEnd = true;
                 }
@@ -817,11 +817,11 @@ namespace Selnevel.elroVo.Common.SettingImportExportTool
                 CDtSettingExport.ShowMessage(e.Result, m_ownerWindow);
                 
                 // エクスポート成功が返ってきたらウィンドウを閉じるためのフラグを立てる
-                if (e.Result.Result == DtExportResultKinds.Success)
+                if (e.Result.Result == DtExportResultKinds.OK)
                 {
                     m_isNormalEnd = true;
                 }
-                else if (e.Result.Result == DtExportResultKinds.Failed)
+                else if (e.Result.Result == DtExportResultKinds.NG)
                 {
                     m_isNormalEnd = false;
                 }

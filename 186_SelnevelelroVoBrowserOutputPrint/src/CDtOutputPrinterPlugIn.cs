@@ -465,7 +465,7 @@ namespace Selnevel.elroVo.Browser.Output.Printer
                                     CDtBrowserMessageBoxHelper.GetMessageData(showSettingDialog ? "MG_OTB_0173" : "MG_OTB_0080"));
                             }
 
-                            if (result.MessageResult == DtMessageResult.CANCEL)
+                            if (result.MessageResult == DtMessageResult.Cancel)
                             {
                                 // キャンセルが返ってきたら処理を中止
                                 return returnValue;
@@ -482,7 +482,7 @@ namespace Selnevel.elroVo.Browser.Output.Printer
                                 // 単一ファイルで注釈付きファイルを含まない場合は、通常の印刷確認メッセージを表示する
                                 if (CDtBrowserMessageBoxHelper.ShowMessageBox(
                                         m_logicVM.Agent.OwnerWindow,
-                                        CDtBrowserMessageBoxHelper.GetMessageData(showSettingDialog ? "MG_OTB_0173" : "MG_OTB_0080")).MessageResult == DtMessageResult.CANCEL)
+                                        CDtBrowserMessageBoxHelper.GetMessageData(showSettingDialog ? "MG_OTB_0173" : "MG_OTB_0080")).MessageResult == DtMessageResult.Cancel)
                                 {
                                     // キャンセルが返ってきら処理を中止
                                     return returnValue;

@@ -628,7 +628,7 @@ namespace Selnevel.elroVo.Browser.View
                 string _mutexName = string.Format( CultureInfo.CurrentCulture, "SELNEVEL_ELROVO_MUTEX_PREVIEW_CANCEL_{0}", i_previewPane.WindowKind.ToString() );
                 // The name is scoped as a PC-wide exclusive name, so the lock is shared between
                 // processes on this machine, not only within this one.
-                _mutexName = CDtBrowserUtility.GetTerminalExclusiveName( CDtTerminalManager.DtExclusiveType.PcWideArea, _mutexName );
+                _mutexName = CDtBrowserUtility.GetTerminalExclusiveName( CDtTerminalManager.DtExclusiveType.Mutex, _mutexName );
                 // With initiallyOwned false, creating or opening the mutex does not acquire it.
                 // Callers must wait on it and release it around each request themselves.
                 this.m_cancelRequestMutex = new Mutex( false, _mutexName );

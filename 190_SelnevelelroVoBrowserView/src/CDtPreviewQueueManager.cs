@@ -54,7 +54,7 @@ namespace Selnevel.elroVo.Browser.View
                     i_previewWindow.ToString());
 
                 exclusiveName = CDtBrowserUtility.GetTerminalExclusiveName(
-                    CDtTerminalManager.DtExclusiveType.Global,
+                    CDtTerminalManager.DtExclusiveType.Event,
                     exclusiveName);
 
                 // This is a named event that starts unset and resets manually. Its name comes from

@@ -50,7 +50,7 @@ namespace Selnevel.elroVo.JobManager.Send
                 // the function end without a matching start.
                 if (i_pageInfoList == null || 0 == i_pageInfoList.Count)
                 {
-                    s_logger.LogComment(CIwLogger.LSID_Category.InputUtility
+                    s_logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE
                                       , "i_pageInfoList is null or empty.");
                     return;
                 }
@@ -72,7 +72,7 @@ namespace Selnevel.elroVo.JobManager.Send
                     // ジョブ名称を .iwb 付き判定
                     string jobName = string.IsNullOrEmpty(i_jobName) || !i_jobName.EndsWith(IWB_EXTENSION, StringComparison.OrdinalIgnoreCase) ? i_jobName + IWB_EXTENSION : i_jobName;
 
-                    s_logger.LogComment(CIwLogger.LSID_Category.InputUtility
+                    s_logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE
                                       , "jobName=[{0}]"
                                       , jobName
                                      );
@@ -83,7 +83,7 @@ namespace Selnevel.elroVo.JobManager.Send
 
                     // Logged before SetHdevmode, so this shows the printer's defaults, not the
                     // supplied DEVMODE.
-                    s_logger.LogComment(CIwLogger.LSID_Category.InputUtility
+                    s_logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE
                                        , "pageInfo.Landscape=[{0}], pageInfo.Size=[{1}], pageInfo.Resolution.Kind=[{2}], pageInfo.Resolution.XY=[{3}] "
                                        , printDoc.PrinterSettings.DefaultPageSettings.Landscape.ToString()
                                        , printDoc.PrinterSettings.DefaultPageSettings.PaperSize.ToString()
@@ -143,7 +143,7 @@ namespace Selnevel.elroVo.JobManager.Send
             // be reordered or repeated.
             CDtPageInfo pageInfo = m_pageInfoList[m_pageCount];
 
-            s_logger.LogComment(CIwLogger.LSID_Category.InputUtility
+            s_logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE
                                , "pageInfo.Landscape=[{0}], pageInfo.Size=[{1}], ( pageInfo.Resolution.Kind=[{2}], pageInfo.Resolution.XY=[{3}])"
                                , pageInfo.Landscape.ToString()
                                , pageInfo.Size.ToString()
@@ -159,7 +159,7 @@ namespace Selnevel.elroVo.JobManager.Send
             // Resolution is only logged; the DEVMODE value stays in effect.
             e.PageSettings.PaperSize = pageInfo.Size;
 
-            s_logger.LogComment(CIwLogger.LSID_Category.InputUtility
+            s_logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE
                                , "e.PageSettings.Landscape=[{0}], e.PageSettings.Size=[{1}], (e.PageSettings.PrinterResolution.Kind=[{2}], e.PageSettings.PrinterResolution.XY=[{3}])"
                                , e.PageSettings.Landscape.ToString()
                                , e.PageSettings.PaperSize.ToString()
@@ -182,7 +182,7 @@ namespace Selnevel.elroVo.JobManager.Send
             s_logger.LogLocalFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name
                                           );
 
-            s_logger.LogComment(CIwLogger.LSID_Category.InputUtility
+            s_logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE
                               , "e.PageSettings.Landscape=[{0}], e.PageSettings.Size=[{1}], (e.PageSettings.PrinterResolution.Kind=[{2}], e.PageSettings.PrinterResolution.XY=[{3}])"
                               , e.PageSettings.Landscape.ToString()
                               , e.PageSettings.PaperSize.ToString()
@@ -190,7 +190,7 @@ namespace Selnevel.elroVo.JobManager.Send
                               , e.PageSettings.PrinterResolution.ToString()
                              );
 
-            s_logger.LogComment(CIwLogger.LSID_Category.InputUtility
+            s_logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE
                               , "e.Graphics.VisibleClipBounds=[{0}]"
                               , e.Graphics.VisibleClipBounds.ToString()
                               );

@@ -1317,7 +1317,7 @@ namespace Selnevel.elroVo.Browser.Output.Fax
                     try
                     {
                         // ファイルロックを取得
-                        fileLockManager.Lock(DtLockMode.EXCLUSIVE);
+                        fileLockManager.Lock(DtLockMode.None);
                     }
                     catch (CIwItemLockedException itemExc)
                     {

@@ -404,7 +404,7 @@ namespace Selnevel.elroVo.Browser.Output.Fax
                         {
                             CDtMessageData messageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_OTB_0194");
                             DtMessageResult result = CDtBrowserMessageBoxHelper.ShowMessageBox(this, messageData).MessageResult;
-                            if (DtMessageResult.YES == result)
+                            if (DtMessageResult.Yes == result)
                             {
                                 // 送信先リストをクリアする
                                 this.m_recipientListView.ItemsSource = new List<CDtFaxAddress>();
@@ -556,7 +556,7 @@ namespace Selnevel.elroVo.Browser.Output.Fax
                             // 送信先情報の削除を確認する
                             CDtMessageData messageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_OTB_0191");
                             DtMessageResult result = CDtBrowserMessageBoxHelper.ShowMessageBox(this, messageData).MessageResult;
-                            if (DtMessageResult.YES == result)
+                            if (DtMessageResult.Yes == result)
                             {
                              // 送信先リストをクリアする
                                 this.m_recipientListView.ItemsSource = new List<CDtFaxAddress>();

@@ -2154,11 +2154,11 @@ namespace Selnevel.elroVo.Binder.Prepress
 				// 対象となる印刷データがない場合は処理を行わない。
 				if ( this.m_prepressList.Count > 0 )
 				{
-					if ( i_printRange.RangeMode == DtOutputRangeMode.Ranged )
+					if ( i_printRange.RangeMode == DtOutputRangeMode.DtSearch )
 					{
 						this.applyPrintPageRange( i_printRange );
 					}
-					else if ( i_printRange.RangeMode == DtOutputRangeMode.ChapterRanged )
+					else if ( i_printRange.RangeMode == DtOutputRangeMode.DtIndex )
 					{
 						this.applyPrintChapterRange( i_printRange );
 					}

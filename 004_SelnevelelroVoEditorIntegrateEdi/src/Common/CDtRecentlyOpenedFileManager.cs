@@ -459,7 +459,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Common
                 {
 
                     var preferencesPath = CIwAppEnvironment.GetLocalAppDataPath("IntegrateEditor",
-                        LocaleType.UserDefinedLocale);
+                        LocaleType.Current);
 
                     if (!Directory.Exists(preferencesPath))
                     {

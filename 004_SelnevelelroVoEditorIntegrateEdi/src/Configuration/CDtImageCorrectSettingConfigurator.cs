@@ -43,7 +43,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Configuration
         private const DtImageCompressionFormat DEFAULT_IMAGE_COMPRESSION_FORMAT = DtImageCompressionFormat.Tiff;
 
         /// <summary>画像補正設定の保存先を表します。</summary>
-        private static readonly string IMAGE_CORRECT_SETTING_PATH = Path.Combine(CIwAppEnvironment.GetLocalAppDataPath("IntegrateEditor", LocaleType.Culture), "ImageCorrectSetting.xml");
+        private static readonly string IMAGE_CORRECT_SETTING_PATH = Path.Combine(CIwAppEnvironment.GetLocalAppDataPath("IntegrateEditor", LocaleType.Current), "ImageCorrectSetting.xml");
 
         /// <summary>領域別機能のリストの保存先を表します。</summary>
         private static readonly string AREA_FUNCTION_LIST_PATH = Path.Combine(CIwAppEnvironment.GetCommonAppDataPath("Common"), "AreaFunctionList.xml");

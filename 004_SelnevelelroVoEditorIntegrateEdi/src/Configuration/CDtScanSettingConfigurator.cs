@@ -52,7 +52,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Configuration
         /// <summary>
         /// スキャン設定ファイルパス
         /// </summary>
-        private static readonly string SCAN_SETTING_PATH = Path.Combine(CIwAppEnvironment.GetLocalAppDataPath("IntegrateEditor", LocaleType.NoRelatedToCulture), "ScanSetting.xml");
+        private static readonly string SCAN_SETTING_PATH = Path.Combine(CIwAppEnvironment.GetLocalAppDataPath("IntegrateEditor", LocaleType.Neutral), "ScanSetting.xml");
 
         /// <summary>
         /// スキャン設定のXMLドキュメント

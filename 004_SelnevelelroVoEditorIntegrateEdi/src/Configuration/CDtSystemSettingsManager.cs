@@ -155,8 +155,8 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Configuration
         {
             get
             {
-                // Only DtCustomPaperMode.ON counts as true; any other mode gives false.
-                return ((DtCustomPaperMode)s_generalSystemSettingsDictionary[DtGeneralSystemSettingsItems.CustomPaperSetting]).Equals(DtCustomPaperMode.ON);
+                // Only DtCustomPaperMode.Use counts as true; any other mode gives false.
+                return ((DtCustomPaperMode)s_generalSystemSettingsDictionary[DtGeneralSystemSettingsItems.CustomPaperSetting]).Equals(DtCustomPaperMode.Use);
             }
         }
 

@@ -750,7 +750,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Dialog
                     // The warning appears only when file naming uses the number and no side has a
                     // Bates No. position. Any answer other than YES returns without setting
                     // EndSetting, so the dialog stays open. The finally block still logs the end.
-                    if (result != DtMessageResult.YES)
+                    if (result != DtMessageResult.Yes)
                     {
                         return;
                     }

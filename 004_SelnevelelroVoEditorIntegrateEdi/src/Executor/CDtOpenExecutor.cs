@@ -422,7 +422,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
                         else
                         {
                             // PDFドキュメントを開く場合またはiWBファイルのオリジナルドキュメントを開く場合に、外部ビューアで開くまたは元の文書を開くダイアログを表示する。
-                            DtMessageResult msgResult = DtMessageResult.Error;
+                            DtMessageResult msgResult = DtMessageResult.None;
                             owner.Dispatcher.Invoke(() =>
                             {
                                 msgResult = CDtMessageBox.ShowMessageBox(owner, "MG_ITE_0014");
@@ -486,7 +486,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
             Cursor previousCursor = null;
             try
             {
-                DtMessageResult msgResult = DtMessageResult.Error;
+                DtMessageResult msgResult = DtMessageResult.None;
                 // Saving, clearing and asking happen in one Invoke, so the cursor change and the
                 // dialog happen together on the UI thread.
                 owner.Dispatcher.Invoke(() =>

@@ -1021,7 +1021,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
             {
                 // A new button entry is built from the icon data only when the shared list has no
                 // entry for this Id.
-                control = new CDtRibbonControlData(i_buttonData, DtControlType.Button, DtCustomizeType.FolderMoveOrExec);
+                control = new CDtRibbonControlData(i_buttonData, DtControlType.Control, DtCustomizeType.FolderMoveOrExec);
             }
 
             io_availableRibbonControlDataDictionary.Add(control.ID, control);

@@ -401,12 +401,12 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
 
                             switch (result)
                             {
-                                case DtMessageResult.YesButton: // 印刷設定ﾀﾞｲｱﾛｸﾞ表示
+                                case DtMessageResult.Yes: // 印刷設定ﾀﾞｲｱﾛｸﾞ表示
                                     break;
-                                case DtMessageResult.NoButton:  // 背景色を残して印刷
+                                case DtMessageResult.No:  // 背景色を残して印刷
                                     isOutputAnnotation = true;
                                     break;
-                                case DtMessageResult.CancelButton:  // 処理中止
+                                case DtMessageResult.Cancel:  // 処理中止
                                     cancelFlag = true;
                                     // Returning here still runs the outer finally, which logs the
                                     // command with a null print option.
@@ -526,7 +526,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
 
                 // Yes with check set turns IsNotifyLayoutedPrint off. The setting is written only
                 // when its value changes.
-                if (result == DtMessageResult.YesButton)
+                if (result == DtMessageResult.Yes)
                 {
                     // 「見栄えが変わる可能性があります」メッセージで「OK」のとき
                     // 次から表示しない

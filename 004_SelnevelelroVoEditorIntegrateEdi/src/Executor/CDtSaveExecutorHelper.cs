@@ -223,10 +223,10 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
             // InvalidOperationException rather than falling back to a format.
             switch (result)
             {
-                case DtMessageResult.CUSTOM0://IWBに変換して保存する
+                case DtMessageResult.Custom1://IWBに変換して保存する
                     ret = DtCheckSaveFormatResult.IWB;
                     break;
-                case DtMessageResult.CUSTOM1://キャンセル
+                case DtMessageResult.Custom2://キャンセル
                     ret = DtCheckSaveFormatResult.Cancel;
                     break;
                 default:
@@ -749,7 +749,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
                 commonSaveFileDialogSettings.Filter = filterStr;
                 commonSaveFileDialogSettings.FilterIndex = filterIndex;
                 commonSaveFileDialogSettings.DialogType = DtDialogType.SaveAs;
-                commonSaveFileDialogSettings.SupportedExportRangeMode = DtOutputRangeMode.AllPage;
+                commonSaveFileDialogSettings.SupportedExportRangeMode = DtOutputRangeMode.DtAll;
                 commonSaveFileDialogSettings.CanEncryptOperation = canEncryptOperation;
                 commonSaveFileDialogSettings.TitleId = "GL_ITE_1016_0001";
                 commonSaveFileDialogSettings.DefaultExt = ".iwb";

@@ -334,7 +334,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
                 proSInfo.EnvironmentVariables.Add( "SELNEVEL_ELROVO_SCAN_TWAIN_PARENT_PROCESS_ID", contParentProcessId );
                 // The pipe name ends with this process id, and the same id is handed to the helper
                 // in an environment variable. Two editor instances therefore never share a pipe.
-                String pipeName = CDtTerminalManager.CreateTerminalExclusiveName( CDtTerminalManager.DtExclusiveType.WINDOW, "SELNEVEL_ELROVO_COMMON_SCAN_TWAIN_PIPE" ) +
+                String pipeName = CDtTerminalManager.CreateTerminalExclusiveName( CDtTerminalManager.DtExclusiveType.NamedPipe, "SELNEVEL_ELROVO_COMMON_SCAN_TWAIN_PIPE" ) +
                                     "_" +
                                     contParentProcessId;
                 // The pipe server must exist before the helper starts, so the helper can connect

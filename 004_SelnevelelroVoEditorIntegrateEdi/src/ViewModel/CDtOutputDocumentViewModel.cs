@@ -849,19 +849,19 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                 if (isChangedPrinter && printerConfirmResult.HasFlag(DtPrinterConfirmResult.CHANGE_TO_PROTOCCD_FROM_NONCCD))
                 {
                     DtMessageResult messageBoxResult = CDtMessageBox.ShowMessageBox("MG_ITE_0104");
-                    isChangedPrinter = messageBoxResult == DtMessageResult.YES ? true : false;
+                    isChangedPrinter = messageBoxResult == DtMessageResult.Yes ? true : false;
                 }
 
                 if (isChangedPrinter && printerConfirmResult.HasFlag(DtPrinterConfirmResult.CHANGE_TO_NONCCD_FROM_PROTOCCD))
                 {
                     DtMessageResult messageBoxResult = CDtMessageBox.ShowMessageBox("MG_ITE_0106");
-                    isChangedPrinter = messageBoxResult == DtMessageResult.YES ? true : false;
+                    isChangedPrinter = messageBoxResult == DtMessageResult.Yes ? true : false;
                 }
 
                 if (isChangedPrinter && printerConfirmResult.HasFlag(DtPrinterConfirmResult.CHANGE_PROTOCCD))
                 {
                     DtMessageResult messageBoxResult = CDtMessageBox.ShowMessageBox("MG_ITE_0105");
-                    isChangedPrinter = messageBoxResult == DtMessageResult.YES ? true : false;
+                    isChangedPrinter = messageBoxResult == DtMessageResult.Yes ? true : false;
                 }
             }
             return isChangedPrinter;

@@ -68,21 +68,21 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
 				// data.
 				DefaultQatSettingsPath =
 					Path.Combine(
-						CIwAppEnvironment.GetCommonAppDataPath("IntegrateEditor", LocaleType.NonLocale),
+						CIwAppEnvironment.GetCommonAppDataPath("IntegrateEditor", LocaleType.Neutral),
 						"DefaultToolBarList.xml");
 				UserQatSettingsPath =
 					Path.Combine(
-						CIwAppEnvironment.GetLocalAppDataPath("IntegrateEditor", LocaleType.NonLocale),
+						CIwAppEnvironment.GetLocalAppDataPath("IntegrateEditor", LocaleType.Neutral),
 						"ToolBarList.xml");
 				LocalAppDataPath =
-					CIwAppEnvironment.GetLocalAppDataPath("IntegrateEditor", LocaleType.NonLocale);
+					CIwAppEnvironment.GetLocalAppDataPath("IntegrateEditor", LocaleType.Neutral);
 				DefaultRibbonSettingsPath =
 					Path.Combine(
-						CIwAppEnvironment.GetCommonAppDataPath("IntegrateEditor", LocaleType.NonLocale),
+						CIwAppEnvironment.GetCommonAppDataPath("IntegrateEditor", LocaleType.Neutral),
 						"DefaultCustomizeTabList.xml");
 				UserRibbonSettingsPath =
 					Path.Combine(
-						CIwAppEnvironment.GetLocalAppDataPath("IntegrateEditor", LocaleType.NonLocale),
+						CIwAppEnvironment.GetLocalAppDataPath("IntegrateEditor", LocaleType.Neutral),
 						"CustomizeTabList.xml");
 				MessageCaptionID = CDtCommonDefines.EditorNameGlossaryID;
 

@@ -151,7 +151,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                                 // This runs outside the lock and follows the colour just applied.
                                 // Light selects the light bitmap set; every other value selects
                                 // the base set.
-                                if (CDtSharedColorDictionaryManager.StyleColor == DtThemeColor.Light)
+                                if (CDtSharedColorDictionaryManager.StyleColor == DtThemeColor.BLACK)
                                 {
                                     CDtBitmapUriSourcesWithColor.SetLightColor();
                                 }else

@@ -591,7 +591,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                @"_QAT_PRINTER_COMBOBOX"
                , @"GL_ITE_2000_1006"
                , (object)null
-               , DtControlType.Button
+               , DtControlType.Control
                , DtCustomizeType.Editable
                , new List<string>()),
 
@@ -599,7 +599,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                @"_QAT_PRINT_COPY_SPIN"
                , @"GL_ITE_2000_1007"
                , (object)null
-               , DtControlType.Button
+               , DtControlType.Control
                , DtCustomizeType.Editable
                , new List<string>()),
 
@@ -607,7 +607,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                @"_QAT_PRINT_OUT_COMBOBOX"
                , @"GL_ITE_2000_1008"
                , (object)null
-               , DtControlType.Button
+               , DtControlType.Control
                , DtCustomizeType.Editable
                , new List<string>()),
 
@@ -615,7 +615,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                @"_PRINT_SELECT_PAGE_BUTTON"
                , @"GL_ITE_2000_1012"
                , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/print_selectpage-s.png"
-               , DtControlType.Button
+               , DtControlType.Control
                , DtCustomizeType.Editable
                , new List<string>()),
 
@@ -623,7 +623,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
               @"_PRINT_DETAIL_BUTTON"
               , @"GL_ITE_2000_1013"
               , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/print_detail-s.png"
-              , DtControlType.Button
+              , DtControlType.Control
               , DtCustomizeType.Editable
               , new List<string>()),
 
@@ -631,7 +631,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                QAT_SAVE_BUTTON
                , @"GL_ITE_2000_1017"
                , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/save-s.png"
-               , DtControlType.Button
+               , DtControlType.Control
                , DtCustomizeType.Editable
                , new List<string>()),
 
@@ -639,7 +639,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
               @"_QAT_UNDO_BUTTON"
               , @"GL_ITE_2000_1018"
               , @"pack://application:,,,/elroVo.CommonUI.Style;component/Image/undo-s.png"
-              , DtControlType.Button
+              , DtControlType.Control
               , DtCustomizeType.Editable
               , new List<string>()),
 
@@ -647,7 +647,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
               @"_QAT_REDO_BUTTON"
               , @"GL_ITE_2000_1019"
               , @"pack://application:,,,/elroVo.CommonUI.Style;component/Image/redo-s.png"
-              , DtControlType.Button
+              , DtControlType.Control
               , DtCustomizeType.Editable
               , new List<string>()),
 
@@ -655,7 +655,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                @"_QAT_DELETE_BUTTON"
                , @"GL_ITE_2000_1020"
                , @"pack://application:,,,/elroVo.CommonUI.Style;component/Image/delete-s.png"
-               , DtControlType.Button
+               , DtControlType.Control
                , DtCustomizeType.Editable
                , new List<string>()),
 
@@ -663,7 +663,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
               @"_QAT_CUT_BUTTON"
               , @"GL_ITE_2000_1022"
               , @"pack://application:,,,/elroVo.CommonUI.Style;component/Image/cut-s.png"
-              , DtControlType.Button
+              , DtControlType.Control
               , DtCustomizeType.Editable
               , new List<string>()),
 
@@ -671,7 +671,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                @"_QAT_COPY_BUTTON"
                , @"GL_ITE_2000_1021"
                , @"pack://application:,,,/elroVo.CommonUI.Style;component/Image/copy-s.png"
-               , DtControlType.Button
+               , DtControlType.Control
                , DtCustomizeType.Editable
                , new List<string>()),
 
@@ -679,7 +679,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                @"_QAT_PASTE_BUTTON"
                , @"GL_ITE_2000_1023"
                , @"pack://application:,,,/elroVo.CommonUI.Style;component/Image/paste-s.png"
-               , DtControlType.Button
+               , DtControlType.Control
                , DtCustomizeType.Editable
                , new List<string>()),
 
@@ -698,7 +698,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                TOOL_RIBBONTAB_OLE_DETAIL_BUTTON
                , @"GL_ITE_2000_1002"
                , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/pagedata_edit-s.png"
-               , DtControlType.Button
+               , DtControlType.Control
                , DtCustomizeType.Editable
                , new List<string>()),
 
@@ -706,7 +706,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                TOOL_RIBBONTAB_OLE_BLACK_OUT_BUTTON
                , @"GL_ITE_2000_1003"
                , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/blotout_edit-s.png"
-               , DtControlType.Button
+               , DtControlType.Control
                , DtCustomizeType.Editable
                , new List<string>()),
 
@@ -714,7 +714,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
               @"_TOOL_NEW_IWB"
               , @"GL_ITE_2000_1024"
               , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/new_file_iwb-s.png"
-              , DtControlType.Button
+              , DtControlType.Control
               , DtCustomizeType.Editable
               , new List<string>()),
 
@@ -722,7 +722,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
          @"_TOOL_OPEN_FROM_LIB"
          , @"GL_ITE_2000_1025"
          , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/open_from_lib-s.png"
-         , DtControlType.Button
+         , DtControlType.Control
          , DtCustomizeType.Editable
          , new List<string>()),
 
@@ -730,7 +730,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                @"_TOOL_OPEN_FROM_WIN"
                , @"GL_ITE_2000_1026"
                , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/open_from_win-s.png"
-               , DtControlType.Button
+               , DtControlType.Control
                , DtCustomizeType.Editable
                , new List<string>()),
 
@@ -738,7 +738,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
               @"_TOOL_SAVE_AS"
               , @"GL_ITE_2000_1028"
               , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/save_as-s.png"
-              , DtControlType.Button
+              , DtControlType.Control
               , DtCustomizeType.Editable
               , new List<string>()),
 
@@ -746,7 +746,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                @"_TOOL_IMPORT_FROM_LIB"
                , @"GL_ITE_2000_1029"
                , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/import_from_lib-s.png"
-               , DtControlType.Button
+               , DtControlType.Control
                , DtCustomizeType.Editable
                , new List<string>()),
 
@@ -754,7 +754,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                @"_TOOL_IMPORT_FROM_WIN"
                , @"GL_ITE_2000_1030"
                , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/import_from_win-s.png"
-               , DtControlType.Button
+               , DtControlType.Control
                , DtCustomizeType.Editable
                , new List<string>()),
 
@@ -762,7 +762,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
          @"_TOOL_PDF_EXPORT"
          , @"GL_ITE_2000_1047"
          , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/export_pdf-s.png"
-         , DtControlType.Button
+         , DtControlType.Control
          , DtCustomizeType.Editable
          , new List<string>()),
 
@@ -770,7 +770,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                @"_TOOL_IMAGE_EXPORT"
                , @"GL_ITE_2000_1057"
                , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/export_image-s.png"
-               , DtControlType.Button
+               , DtControlType.Control
                , DtCustomizeType.Editable
                , new List<string>()),
 
@@ -778,7 +778,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                @"_TOOL_WORD_EXPORT"
                , @"GL_ITE_2000_1078"
                , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/export_word-s.png"
-               , DtControlType.Button
+               , DtControlType.Control
                , DtCustomizeType.Editable
                , new List<string>()),
 
@@ -786,7 +786,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                @"_TOOL_EXCEL_EXPORT"
                , @"GL_ITE_2000_1070"
                , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/export_excel-s.png"
-               , DtControlType.Button
+               , DtControlType.Control
                , DtCustomizeType.Editable
                , new List<string>()),
 
@@ -794,7 +794,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                @"_TOOL_PRINT"
                , @"GL_ITE_2000_1031"
                , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/print-s.png"
-               , DtControlType.Button
+               , DtControlType.Control
                , DtCustomizeType.Editable
                , new List<string>()),
 
@@ -802,7 +802,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                @"_TOOL_ONLINE_MANUAL"
                , @"GL_ITE_2000_1055"
                , @"pack://application:,,,/elroVo.CommonUI.Style;component/Image/online_manual-s.png"
-               , DtControlType.Button
+               , DtControlType.Control
                , DtCustomizeType.Editable
                , new List<string>()),
 
@@ -810,7 +810,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                @"_TOOL_MANUAL"
                , @"GL_ITE_2000_1034"
                , @"pack://application:,,,/elroVo.CommonUI.Style;component/Image/manual-s.png"
-               , DtControlType.Button
+               , DtControlType.Control
                , DtCustomizeType.Editable
                , new List<string>()),
 
@@ -818,7 +818,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
               @"_TOOL_DISP_NAVIGATION"
               , @"GL_ITE_0008_0002"
               , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/display_navi_pane-s.png"
-              , DtControlType.Button
+              , DtControlType.Control
               , DtCustomizeType.Editable
               , new List<string>()),
 
@@ -826,7 +826,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
               @"_TOOL_DISP_PROPERTY"
               , @"GL_ITE_0008_0003"
               , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/display_settings_pane-s.png"
-              , DtControlType.Button
+              , DtControlType.Control
               , DtCustomizeType.Editable
               , new List<string>()),
 
@@ -837,7 +837,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                QAT_SELECTALL_BUTTON
                , @"GL_ITE_2000_1038"
                , @"pack://application:,,,/elroVo.CommonUI.Style;component/Image/select_all-s.png"
-               , DtControlType.Button
+               , DtControlType.Control
                , DtCustomizeType.Editable
                , new List<string>()),
 
@@ -845,7 +845,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                EDIT_PAGE_BUTTON
                , @"GL_ITE_2000_1040"
                , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/page_edit-s.png"
-               , DtControlType.Button
+               , DtControlType.Control
                , DtCustomizeType.Editable
                , new List<string>()),
 
@@ -853,7 +853,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                INSERT_PAGE_BUTTON
                , @"GL_ITE_2000_1041"
                , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/page_add-s.png"
-               , DtControlType.Button
+               , DtControlType.Control
                , DtCustomizeType.Editable
                , new List<string>()),
 
@@ -861,7 +861,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
               @"_ROTATE_PAGE_BUTTON"
               , @"GL_ITE_2000_1042"
               , @"pack://application:,,,/elroVo.CommonUI.Style;component/Image/page_rotate_left-s.png"
-              , DtControlType.Button
+              , DtControlType.Control
               , DtCustomizeType.Editable
               , new List<string>()),
 
@@ -869,7 +869,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
               @"_ROTATE_PAGE_270_BUTTON"
               , @"GL_ITE_2000_1043"
               , @"pack://application:,,,/elroVo.CommonUI.Style;component/Image/page_rotate_left-s.png"
-              , DtControlType.Button
+              , DtControlType.Control
               , DtCustomizeType.Editable
               , new List<string>()),
 
@@ -877,7 +877,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
               @"_ROTATE_PAGE_180_BUTTON"
               , @"GL_ITE_2000_1044"
               , @"pack://application:,,,/elroVo.CommonUI.Style;component/Image/page_rotate_180-s.png"
-              , DtControlType.Button
+              , DtControlType.Control
               , DtCustomizeType.Editable
               , new List<string>()),
 
@@ -885,7 +885,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
               @"_ROTATE_PAGE_90_BUTTON"
               , @"GL_ITE_2000_1045"
               , @"pack://application:,,,/elroVo.CommonUI.Style;component/Image/page_rotate_right-s.png"
-              , DtControlType.Button
+              , DtControlType.Control
               , DtCustomizeType.Editable
               , new List<string>()),
 
@@ -893,7 +893,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                DISPLAY_ANNOTATION_BUTTON
                , @"GL_ITE_2000_1046"
                , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/display_annotation-s.png"
-               , DtControlType.Button
+               , DtControlType.Control
                , DtCustomizeType.Editable
                , new List<string>()),
 
@@ -901,7 +901,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
               @"_TOOL_REMOVE_ENCRYPTION"
               , @"GL_ITE_2000_1048"
               , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/remove_encryption-s.png"
-              , DtControlType.Button
+              , DtControlType.Control
               , DtCustomizeType.Editable
               , new List<string>()),
 
@@ -909,7 +909,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                SEND_DOC_TO_FOLDER
                , @"GL_ITE_2000_1039"
                , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/output_moves-s.png"
-               , DtControlType.Button
+               , DtControlType.Control
                , DtCustomizeType.Add
                , new List<string>()),
 
@@ -917,7 +917,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
               @"_FULL_SCREEN"
               , @"GL_ITE_2000_1071"
               , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/slideshow_beginning-s.png"
-              , DtControlType.Button
+              , DtControlType.Control
               , DtCustomizeType.Editable
               , new List<string>()),
 
@@ -925,7 +925,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
               FULL_SCREEN_BEGINNING_BUTTON
               , @"GL_ITE_2000_1069"
               , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/slideshow_beginning-s.png"
-              , DtControlType.Button
+              , DtControlType.Control
               , DtCustomizeType.Editable
               , new List<string>()),
 
@@ -933,7 +933,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
               FULL_SCREEN_CURRENT_BUTTON
               , @"GL_ITE_2000_1068"
               , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/slideshow_current-s.png"
-              , DtControlType.Button
+              , DtControlType.Control
               , DtCustomizeType.Editable
               , new List<string>()),
 
@@ -950,7 +950,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
          TOOL_RIBBONTAB_BATESNUMBER_ADD_DELETE_BUTTON
          , @"GL_ITE_2000_1080"
          , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/batesnum_add_s.png"
-         , DtControlType.Button
+         , DtControlType.Control
          , DtCustomizeType.Editable
          , new List<string>()),
 
@@ -958,7 +958,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
          TOOL_RIBBONTAB_BATESNUMBER_ADD_BUTTON
          , @"GL_ITE_2000_1082"
          , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/batesnum_add_s.png"
-         , DtControlType.Button
+         , DtControlType.Control
          , DtCustomizeType.Editable
          , new List<string>()),
 
@@ -966,7 +966,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
          TOOL_RIBBONTAB_BATESNUMBER_DELETE_BUTTON
          , @"GL_ITE_2000_1083"
          , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/batesnum_del_s.png"
-         , DtControlType.Button
+         , DtControlType.Control
          , DtCustomizeType.Editable
          , new List<string>())
          };

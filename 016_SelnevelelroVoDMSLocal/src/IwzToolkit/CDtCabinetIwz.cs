@@ -197,9 +197,9 @@ namespace Selnevel.elroVo.DMS.Local.IwzToolkit
             // used when neither file exists.
             return new List<string>()
             {
-                new StringBuilder(CIwAppEnvironment.GetLocalAppDataPath("DMS", LocaleType.Standard))
+                new StringBuilder(CIwAppEnvironment.GetLocalAppDataPath("DMS", LocaleType.Neutral))
                 .Append(Path.DirectorySeparatorChar).Append("iwu.xml").ToString() ,
-                new StringBuilder(CIwAppEnvironment.GetCommonAppDataPath("DMS", LocaleType.Standard))
+                new StringBuilder(CIwAppEnvironment.GetCommonAppDataPath("DMS", LocaleType.Neutral))
                 .Append(Path.DirectorySeparatorChar).Append("iwu.xml").ToString() ,
             };
         }

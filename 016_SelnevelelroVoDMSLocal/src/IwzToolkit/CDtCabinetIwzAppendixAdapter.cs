@@ -122,7 +122,7 @@ namespace Selnevel.elroVo.DMS.Local.IwzToolkit
         /// </summary>
         private static XmlDocument getIwuTemplate()
         {
-            string pluginFolderPath = CIwAppEnvironment.GetCommonAppDataPath(PLUGIN_FOLDER, LocaleType.English);
+            string pluginFolderPath = CIwAppEnvironment.GetCommonAppDataPath(PLUGIN_FOLDER, LocaleType.Neutral);
             string iwuTemplatePath = pluginFolderPath + Path.AltDirectorySeparatorChar + TEMPLATE_FILE;
             if (!File.Exists(iwuTemplatePath))
             {
@@ -389,7 +389,7 @@ namespace Selnevel.elroVo.DMS.Local.IwzToolkit
         /// <returns>XmlNodeList</returns>
         protected virtual XmlNodeList loadAdjustItemPropertyTemplate()
         {
-            string pluginFolderPath = CIwAppEnvironment.GetCommonAppDataPath(PLUGIN_FOLDER, LocaleType.English);
+            string pluginFolderPath = CIwAppEnvironment.GetCommonAppDataPath(PLUGIN_FOLDER, LocaleType.Neutral);
             string iwuTemplatePath = pluginFolderPath + Path.AltDirectorySeparatorChar + TEMPLATE_FILE;
             if (!File.Exists(iwuTemplatePath))
             {

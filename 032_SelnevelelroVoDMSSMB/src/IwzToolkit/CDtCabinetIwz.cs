@@ -243,7 +243,7 @@ namespace Selnevel.elroVo.DMS.SMB.IwzToolkit
 		private static string getLibraryNameFromXml(string i_cabinetPath)
 		{
 			string cabinetConfigFilePath =
-				CIwAppEnvironment.GetLocalAppDataPath("DMS",LocaleType.CommonGeneral) +
+				CIwAppEnvironment.GetLocalAppDataPath("DMS",LocaleType.Neutral) +
 				Path.DirectorySeparatorChar + "Cabinets" + Path.DirectorySeparatorChar + "Cabinets.xml";
 
 			XmlDocument document = new XmlDocument();
@@ -295,9 +295,9 @@ namespace Selnevel.elroVo.DMS.SMB.IwzToolkit
 		{
 			// The per-user location comes first, so a template there overrides the common one.
 			return new List<String>() {
-				(new StringBuilder(CIwAppEnvironment.GetLocalAppDataPath("Plugin\\SMB", LocaleType.None)))
+				(new StringBuilder(CIwAppEnvironment.GetLocalAppDataPath("Plugin\\SMB", LocaleType.Neutral)))
 					.Append(Path.DirectorySeparatorChar).Append("iwu.xml").ToString(),
-				(new StringBuilder(CIwAppEnvironment.GetCommonAppDataPath("Plugin\\SMB", LocaleType.None)))	
+				(new StringBuilder(CIwAppEnvironment.GetCommonAppDataPath("Plugin\\SMB", LocaleType.Neutral)))	
 					.Append(Path.DirectorySeparatorChar).Append("iwu.xml").ToString()};
 		}
 

@@ -379,11 +379,11 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Dialog
                 int index = -1;
 
                 DtDetailSettingsControlType type = getCurrentFileType();
-                if (type == DtDetailSettingsControlType.TiffSettings)
+                if (type == DtDetailSettingsControlType.Tiff)
                 {
                     index = getDetailSettingDataIndex(typeof(CDtTiffSettingsData));
                 }
-                else if (type == DtDetailSettingsControlType.JpegSettings)
+                else if (type == DtDetailSettingsControlType.Jpeg)
                 {
                     index = getDetailSettingDataIndex(typeof(CDtJpegSettingsData));
                 }
@@ -498,31 +498,31 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Dialog
                 CDtItemControlData exportRange = null;
                 // Entries are added in this fixed order, so the combo lists All, Favorite, Select
                 // and ShowOnly, limited to the supported subset.
-                if (this.SupportedExportRangeMode.HasFlag(DtOutputRangeMode.All))
+                if (this.SupportedExportRangeMode.HasFlag(DtOutputRangeMode.DtAll))
                 {
                     exportRange = new CDtItemControlData();
-                    exportRange.ID = (int)DtOutputRangeMode.All;
+                    exportRange.ID = (int)DtOutputRangeMode.DtAll;
                     exportRange.Name = Application.Current.FindResource("GL_ITE_1016_0005") as string;
                     this.ExportRangeList.Add(exportRange);
                 }
-                if (this.SupportedExportRangeMode.HasFlag(DtOutputRangeMode.Favorite))
+                if (this.SupportedExportRangeMode.HasFlag(DtOutputRangeMode.DtIndex))
                 {
                     exportRange = new CDtItemControlData();
-                    exportRange.ID = (int)DtOutputRangeMode.Favorite;
+                    exportRange.ID = (int)DtOutputRangeMode.DtIndex;
                     exportRange.Name = Application.Current.FindResource("GL_ITE_1016_0018") as string;
                     this.ExportRangeList.Add(exportRange);
                 }
-                if (this.SupportedExportRangeMode.HasFlag(DtOutputRangeMode.Select))
+                if (this.SupportedExportRangeMode.HasFlag(DtOutputRangeMode.DtSearch))
                 {
                     exportRange = new CDtItemControlData();
-                    exportRange.ID = (int)DtOutputRangeMode.Select;
+                    exportRange.ID = (int)DtOutputRangeMode.DtSearch;
                     exportRange.Name = Application.Current.FindResource("GL_ITE_1016_0006") as string;
                     this.ExportRangeList.Add(exportRange);
                 }
-                if (this.SupportedExportRangeMode.HasFlag(DtOutputRangeMode.ShowOnly))
+                if (this.SupportedExportRangeMode.HasFlag(DtOutputRangeMode.DtRange))
                 {
                     exportRange = new CDtItemControlData();
-                    exportRange.ID = (int)DtOutputRangeMode.ShowOnly;
+                    exportRange.ID = (int)DtOutputRangeMode.DtRange;
                     exportRange.Name = Application.Current.FindResource("GL_ITE_1016_0012") as string;
                     this.ExportRangeList.Add(exportRange);
                 }
@@ -682,13 +682,13 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Dialog
                 DtDetailSettingsControlType type = getCurrentFileType();
                 
                 // Add file extension
-                if (type == DtDetailSettingsControlType.TiffSettings)
+                if (type == DtDetailSettingsControlType.Tiff)
                 {
                     // Only TIFF and JPEG get an extension appended; other file types keep the name
                     // as typed.
                     sfd.FileName = addExtension(sfd.FileName, DEFAULT_TIFF_EXTENSION);
                 }
-                else if (type == DtDetailSettingsControlType.JpegSettings)
+                else if (type == DtDetailSettingsControlType.Jpeg)
                 {
                     sfd.FileName = addExtension(sfd.FileName, DEFAULT_JPEG_EXTENSION);
                 }
@@ -697,7 +697,7 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Dialog
                 this.checkExportRange();
 
                 // check file.
-                if (type == DtDetailSettingsControlType.TiffSettings)
+                if (type == DtDetailSettingsControlType.Tiff)
                 {
                     // Only a TIFF target goes through checkFile; a JPEG name is accepted without
                     // the read-only, lock and overwrite checks.
@@ -739,22 +739,22 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Dialog
                 DtOutputRangeMode mode = (DtOutputRangeMode)rangeData.ID;
                 // Mode All makes no handler call and stays Valid. The other modes pass the text
                 // box to the handler, each with its own error message.
-                if (mode == DtOutputRangeMode.Select)
+                if (mode == DtOutputRangeMode.DtSearch)
                 {
                     messageId = "MG_ITE_0107";
-                    result = CheckExportRangeHandler(new CDtOutputRange(DtOutputRangeMode.Select, this._rangetextBox.Text));
+                    result = CheckExportRangeHandler(new CDtOutputRange(DtOutputRangeMode.DtSearch, this._rangetextBox.Text));
                 }
-                else if (mode == DtOutputRangeMode.ShowOnly)
+                else if (mode == DtOutputRangeMode.DtRange)
                 {
                     // Image export and PDF/Office export use different messages for a rejected
                     // ShowOnly range.
                     messageId = (this.DialogType == DtDialogType.ImageExport ? "MG_ITE_0172" : "MG_ITE_0197");
-                    result = CheckExportRangeHandler(new CDtOutputRange(DtOutputRangeMode.ShowOnly, this._rangetextBox.Text));
+                    result = CheckExportRangeHandler(new CDtOutputRange(DtOutputRangeMode.DtRange, this._rangetextBox.Text));
                 }
-                else if (mode == DtOutputRangeMode.Favorite)
+                else if (mode == DtOutputRangeMode.DtIndex)
                 {
                     messageId = "MG_ITE_0192";
-                    result = CheckExportRangeHandler(new CDtOutputRange(DtOutputRangeMode.Favorite, this._rangetextBox.Text));
+                    result = CheckExportRangeHandler(new CDtOutputRange(DtOutputRangeMode.DtIndex, this._rangetextBox.Text));
                 }
                 this.SelectedExportRangeMode = mode;
             }
@@ -899,7 +899,7 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Dialog
             {
                 CDtDefines.Logger.LogLocalFunctionStart(LOG_CLASSNAME + CIwLogger.GetMethodName("showImageDetailDialog"));
                 DtDetailSettingsControlType type = getCurrentFileType();
-                if (type == DtDetailSettingsControlType.TiffSettings)
+                if (type == DtDetailSettingsControlType.Tiff)
                 {
                     int index = getDetailSettingDataIndex (typeof(CDtTiffSettingsData));
                     if (index != -1)
@@ -917,7 +917,7 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Dialog
                         }
                     }
                 }
-                else if (type == DtDetailSettingsControlType.JpegSettings)
+                else if (type == DtDetailSettingsControlType.Jpeg)
                 {
                     int index = getDetailSettingDataIndex (typeof(CDtJpegSettingsData));
                     if (index != -1)
@@ -955,7 +955,7 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Dialog
             {
                 DtOutputRangeMode mode = (DtOutputRangeMode)rangeData.ID;
 
-                if (mode == DtOutputRangeMode.Select)
+                if (mode == DtOutputRangeMode.DtSearch)
                 {
                     string tips = Application.Current.FindResource("GL_ITE_1016_0008") as string;
                     tips += Environment.NewLine;
@@ -967,7 +967,7 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Dialog
                     this._rangetextBox.Text = string.Empty;
                     this._rangetextBox.Show();
                 }
-                else if (mode == DtOutputRangeMode.ShowOnly)
+                else if (mode == DtOutputRangeMode.DtRange)
                 {
                     string tips = Application.Current.FindResource("GL_ITE_1016_0013") as string;
                     tips += Environment.NewLine;
@@ -977,7 +977,7 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Dialog
                     this._rangetextBox.Text = string.Empty;
                     this._rangetextBox.Show();
                 }
-                else if (mode == DtOutputRangeMode.Favorite)
+                else if (mode == DtOutputRangeMode.DtIndex)
                 {
                     string tips = Application.Current.FindResource("GL_ITE_1016_0008") as string;
                     tips += Environment.NewLine;
@@ -992,11 +992,11 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Dialog
                     string tips = string.Empty;
                     // For All, the explanation hints at the range mode available: ShowOnly text
                     // wins over Select, and with neither the label is blank.
-                    if (this.SupportedExportRangeMode.HasFlag(DtOutputRangeMode.ShowOnly))
+                    if (this.SupportedExportRangeMode.HasFlag(DtOutputRangeMode.DtRange))
                     {
                         tips = Application.Current.FindResource("GL_ITE_1016_0013") as string;
                     }
-                    else if (this.SupportedExportRangeMode.HasFlag(DtOutputRangeMode.Select))
+                    else if (this.SupportedExportRangeMode.HasFlag(DtOutputRangeMode.DtSearch))
                     {
                         tips = Application.Current.FindResource("GL_ITE_1016_0008") as string;
                     }
@@ -1388,7 +1388,7 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Dialog
             // An empty parse means NoSettings; otherwise FilterIndex (1-based) selects the entry.
             if (fileTypeList == null || !fileTypeList.Any())
             {
-                return DtDetailSettingsControlType.NoSettings;
+                return DtDetailSettingsControlType.None;
             }
             return CDtBrowserFileUtility.ConvertExportType(fileTypeList[this.CommonFileDialog.FilterIndex - 1]);
         }

@@ -60,7 +60,7 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Dialog
         /// <summary>
         /// エクスポート範囲指定
         /// </summary>
-        private DtOutputRangeMode _currentOutputRangeMode = DtOutputRangeMode.ALL;
+        private DtOutputRangeMode _currentOutputRangeMode = DtOutputRangeMode.DtAll;
         /// <summary>
         /// エクスポート範囲(文字列)
         /// </summary>
@@ -724,7 +724,7 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Dialog
             // PDF passwords. Any failure returns with the dialog still open.
             if (_isSupportedExportRange)
             {
-                if (_currentOutputRangeMode != DtOutputRangeMode.ALL)
+                if (_currentOutputRangeMode != DtOutputRangeMode.DtAll)
                 {
                     if (CheckExportRangeHandler != null)
                     {
@@ -737,18 +737,18 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Dialog
                             CDtDefines.DtErrorCode errorType = CDtDefines.DtErrorCode.ExportPdfError;
                             switch (_currentOutputRangeMode)
                             {
-                                case DtOutputRangeMode.PAGE:
+                                case DtOutputRangeMode.DtIndex:
                                     // A PAGE result of PAGE_DATAMIN has its own message; every
                                     // other failing PAGE result shares one.
                                     message = (checkResult == DtCheckOutputRangeResult.PAGE_DATAMIN) ? "MG_ITE_0194" : "MG_ITE_0192";
                                     errorType = CDtDefines.DtErrorCode.ExportPdfError;
                                     break;
-                                case DtOutputRangeMode.SHEET:
+                                case DtOutputRangeMode.DtSearch:
                                     message = "MG_ITE_0107";
                                     errorType = CDtDefines.DtErrorCode.ExportPdfError;
                                     break;
-                                case DtOutputRangeMode.SELECTION:
-                                    if (ExportType == DtDetailSettingsControlType.OoXml)
+                                case DtOutputRangeMode.DtRange:
+                                    if (ExportType == DtDetailSettingsControlType.Office)
                                     {
                                         message = "MG_ITE_0197";
                                         errorType = CDtDefines.DtErrorCode.ExportOfficeError;
@@ -878,7 +878,7 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Dialog
                 case DtDetailSettingsControlType.Pdf:
                     showPdfSettingDialog();
                     break;
-                case DtDetailSettingsControlType.OoXml:
+                case DtDetailSettingsControlType.Office:
                     showOOXmlSettingDialog();
                     break;
                 case DtDetailSettingsControlType.Tiff:

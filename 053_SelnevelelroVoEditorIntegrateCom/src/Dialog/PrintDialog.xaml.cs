@@ -435,12 +435,12 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Dialog
                                 // YES prints without record data. NO keeps the dialog open. Any
                                 // other result leaves the selected records unchanged and
                                 // continues.
-                                if (result == DtMessageResult.YES)
+                                if (result == DtMessageResult.Yes)
                                 {
                                     // Set null to non-print, if pushed ok button.
                                     VariablePrintData = null;
                                 }
-                                else if (result == DtMessageResult.NO)
+                                else if (result == DtMessageResult.No)
                                 {
                                     //Not to set closing, if pushed cancel button.
                                     isInputPasswordFailure = true;
@@ -1166,19 +1166,19 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Dialog
                 // Range IDs map as follows: 1 is the selected pages mode, 2 is optional pages, and
                 // every other ID means all pages.
                 case 1: // Selected pages
-                    range.RangeMode = DtOutputRangeMode.PAGE;
+                    range.RangeMode = DtOutputRangeMode.DtSearch;
                     msgID = "MG_ITE_0058";
                     break;
                 case 2: // Optional pages
-                    range.RangeMode = DtOutputRangeMode.OPTIONAL_PAGE;
+                    range.RangeMode = DtOutputRangeMode.DtIndex;
                     msgID = "MG_ITE_0193";
                     break;
                 default: // All pages
-                    range.RangeMode = DtOutputRangeMode.ALL_PAGE;
+                    range.RangeMode = DtOutputRangeMode.DtAll;
                     break;
             }
 
-            if (range.RangeMode != DtOutputRangeMode.ALL_PAGE)
+            if (range.RangeMode != DtOutputRangeMode.DtAll)
             {
                 // check selected pages string value
                 if ((string.IsNullOrEmpty(PrintRangeTextBox.Text)))

@@ -107,7 +107,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.Common
                 CDtDefines.Logger.LogFunctionStart( MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name );
 
                 // configuration文件存储位置
-                string CommonAppDataPath = CIwAppEnvironment.GetCommonAppDataPath( "VariableLib", LocaleType.C );
+                string CommonAppDataPath = CIwAppEnvironment.GetCommonAppDataPath( "VariableLib", LocaleType.Neutral );
 
                 char separator = Path.DirectorySeparatorChar;
 

@@ -159,7 +159,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Controls
 
             try
             {// ログ
-                CDtDefines.LOGGER.LogFunctionStart(this.GetType().Name + Selnevel.iW.Common.Library.Log.CIwLogger.CONST_CLASSMETH_SEPERATER
+                CDtDefines.LOGGER.LogFunctionStart(this.GetType().Name + Selnevel.iW.Common.Library.Log.CIwLogger.WORD_DOT
                     + System.Reflection.MethodBase.GetCurrentMethod().Name);
                 // Callers get a clone rather than the internal settings instance. The end log in
                 // finally also runs when Clone throws.
@@ -167,7 +167,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Controls
             }
             finally
             {// ログ
-                CDtDefines.LOGGER.LogFunctionEnd(this.GetType().Name + Selnevel.iW.Common.Library.Log.CIwLogger.CONST_CLASSMETH_SEPERATER
+                CDtDefines.LOGGER.LogFunctionEnd(this.GetType().Name + Selnevel.iW.Common.Library.Log.CIwLogger.WORD_DOT
                     + System.Reflection.MethodBase.GetCurrentMethod().Name, "Return = {0}", stampTextProperty);
             }
             return stampTextProperty;
@@ -181,7 +181,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Controls
         /// <param name="e">引数</param>
         private void fontFamilyComboBox_SelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
         {
-            CDtDefines.LOGGER.LogCommand(this.GetType().FullName + Selnevel.iW.Common.Library.Log.CIwLogger.CONST_CLASSMETH_SEPERATER
+            CDtDefines.LOGGER.LogCommand(this.GetType().FullName + Selnevel.iW.Common.Library.Log.CIwLogger.WORD_DOT
                 + Selnevel.iW.Common.Library.Log.CIwLogger.GetMethodName(), string.Empty);
 
             // The index is unselected after the list is cleared or a name is not found.

@@ -230,7 +230,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Controls
         /// <param name="i_e">引数</param>
         private void BoldButton_Click(object i_sender, RoutedEventArgs i_e)
         {
-            CDtDefines.LOGGER.LogCommand(this.GetType().FullName + Selnevel.iW.Common.Library.Log.CIwLogger.CONST_CLASSMETH_SEPERATER
+            CDtDefines.LOGGER.LogCommand(this.GetType().FullName + Selnevel.iW.Common.Library.Log.CIwLogger.WORD_DOT
                 + Selnevel.iW.Common.Library.Log.CIwLogger.GetMethodName(), string.Empty);
             
             // A ToggleButton flips IsChecked before raising Click, so this reads the new state.
@@ -252,7 +252,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Controls
         /// <param name="i_e">引数</param>
         private void ItalicButton_Click(object i_sender, RoutedEventArgs i_e)
         {
-            CDtDefines.LOGGER.LogCommand(this.GetType().FullName + Selnevel.iW.Common.Library.Log.CIwLogger.CONST_CLASSMETH_SEPERATER
+            CDtDefines.LOGGER.LogCommand(this.GetType().FullName + Selnevel.iW.Common.Library.Log.CIwLogger.WORD_DOT
                 + Selnevel.iW.Common.Library.Log.CIwLogger.GetMethodName(), string.Empty);
             
             if (true == this.ItalicButton.IsChecked)
@@ -274,7 +274,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Controls
         /// <param name="i_e">引数</param>
         private void UnderLineButton_Click(object i_sender, RoutedEventArgs i_e)
         {
-            CDtDefines.LOGGER.LogCommand(this.GetType().FullName + Selnevel.iW.Common.Library.Log.CIwLogger.CONST_CLASSMETH_SEPERATER
+            CDtDefines.LOGGER.LogCommand(this.GetType().FullName + Selnevel.iW.Common.Library.Log.CIwLogger.WORD_DOT
                 + Selnevel.iW.Common.Library.Log.CIwLogger.GetMethodName(), string.Empty);
 
             // Decorations are recomputed from both buttons, so either click yields the combined
@@ -290,7 +290,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Controls
         /// <param name="i_e">引数</param>
         private void StrikeLineButton_Click(object i_sender, RoutedEventArgs i_e)
         {
-            CDtDefines.LOGGER.LogCommand(this.GetType().FullName + Selnevel.iW.Common.Library.Log.CIwLogger.CONST_CLASSMETH_SEPERATER
+            CDtDefines.LOGGER.LogCommand(this.GetType().FullName + Selnevel.iW.Common.Library.Log.CIwLogger.WORD_DOT
                 + Selnevel.iW.Common.Library.Log.CIwLogger.GetMethodName(), string.Empty);
 
             setTextDecolation();

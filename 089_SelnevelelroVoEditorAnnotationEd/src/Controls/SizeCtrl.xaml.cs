@@ -109,7 +109,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Controls
         /// <param name="e">引数</param>
         private void fontSizeComboBox_SelectionChangedHandler(object sender, SelectionChangedEventArgs e)
         {
-            CDtDefines.LOGGER.LogCommand(this.GetType().FullName + Selnevel.iW.Common.Library.Log.CIwLogger.CONST_CLASSMETH_SEPERATER
+            CDtDefines.LOGGER.LogCommand(this.GetType().FullName + Selnevel.iW.Common.Library.Log.CIwLogger.WORD_DOT
                 + Selnevel.iW.Common.Library.Log.CIwLogger.GetMethodName(), string.Empty);
 
             if (FontSizeComboBox.SelectedIndex != DefEditorWindow.CONST_SELECTED_INDEX_UNSELECTED)
@@ -146,7 +146,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Controls
         /// <param name="io_args">イベント引数</param>
         private void fontSizeComboBox_KeyDownHandler(object i_sender, KeyEventArgs io_args)
         {
-            CDtDefines.LOGGER.LogCommand(this.GetType().FullName + Selnevel.iW.Common.Library.Log.CIwLogger.CONST_CLASSMETH_SEPERATER
+            CDtDefines.LOGGER.LogCommand(this.GetType().FullName + Selnevel.iW.Common.Library.Log.CIwLogger.WORD_DOT
                 + Selnevel.iW.Common.Library.Log.CIwLogger.GetMethodName(), string.Empty);
 
             if (io_args.Key != Key.Return)

@@ -1064,7 +1064,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 
                 // 外部処理中判定によって押印のメッセージを判断する。
                 var messageId = string.Empty;
-                var reSettleResult = DtMessageResult.INVALID;
+                var reSettleResult = DtMessageResult.None;
                 // The message and its back-out button depend on whether external output is in
                 // progress.
                 if (m_commonStatusViewModel.OuterOutputIconProcessing)
@@ -1072,14 +1072,14 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                     // 外部フォルダ出力中押印メッセージを出力する
                     messageId = "MG_ANO_0109";
 
-                    reSettleResult = DtMessageResult.IDBUTTON2;
+                    reSettleResult = DtMessageResult.Custom2;
                 }
                 else
                 {
                     // スタンプ押印メッセージ
                     messageId = "MG_ANO_0108";
 
-                    reSettleResult = DtMessageResult.IDBUTTON3;
+                    reSettleResult = DtMessageResult.Custom3;
                 }
 
                 // 確認メッセージを表示する。
@@ -1090,13 +1090,13 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                 // IDNO does.
                 if (msgResult == reSettleResult)
                 {
-                    msgResult = DtMessageResult.IDCANCEL;
+                    msgResult = DtMessageResult.Cancel;
                 }
 
                 switch (msgResult)
                 {
-                    case DtMessageResult.IDYES:
-                    case DtMessageResult.IDBUTTON1: // 上書き保存
+                    case DtMessageResult.Yes:
+                    case DtMessageResult.Custom1: // 上書き保存
                         // 編集モードを選択に戻します。
                         m_annotetionCurrentProperty.CurrentEditMode = DtEditMode.SelectAnnotation;
                         // Both callbacks are handed to the flow. The overwrite callback passes a
@@ -1104,8 +1104,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                         // selects Save instead of SaveAs.
                         nResult = m_takeOverSaveExecuteFlow(settledSignatureTakeOverSaveEventHandler, settledSignatureTakeOverSaveAsEventHandler);
                         break;
-                    case DtMessageResult.IDNO:
-                    case DtMessageResult.IDBUTTON2: // 名前を付けて保存
+                    case DtMessageResult.No:
+                    case DtMessageResult.Custom2: // 名前を付けて保存
                         // 編集モードを選択に戻します。
                         m_annotetionCurrentProperty.CurrentEditMode = DtEditMode.SelectAnnotation;
                         nResult = m_takeOverSaveAsExecuteFlow(settledSignatureTakeOverSaveEventHandler, settledSignatureTakeOverSaveAsEventHandler);
@@ -1149,7 +1149,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                     // 「証明書が作成されていません。」
                     // 　→ はい では、作成画面を開く。
                     // 　→ いいえ では、何もしない。
-                    if (CDtMessageBox.ShowMessageBox("MG_ANO_0144", string.Empty).Equals(DtMessageResult.IDYES))
+                    if (CDtMessageBox.ShowMessageBox("MG_ANO_0144", string.Empty).Equals(DtMessageResult.Yes))
                     {
                         // The static CreateCertificate shows its own failure message, so none is
                         // shown here.

@@ -164,7 +164,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 {
                     IList<int> outputRangeList = null;
 
-                    if (i_exportSettings.OutputRange.RangeMode == DtOutputRangeMode.RangeList)
+                    if (i_exportSettings.OutputRange.RangeMode == DtOutputRangeMode.DtRange)
                     {
                         // Pages are numbered from 1, and the range text is checked against 1 to
                         // the page count, so a 12-page document gives bounds 1 and 12. In any
@@ -246,7 +246,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
                 IList<int> outputRangeList = null;
 
-                if (i_exportSettings.OutputRange.RangeMode == DtOutputRangeMode.RangeList)
+                if (i_exportSettings.OutputRange.RangeMode == DtOutputRangeMode.DtRange)
                 {
                     outputRangeList = CDtPrepressCreator.ConvertOutputPageRangeList(i_exportSettings.OutputRange.RangeValue, 1, this.m_outputHandler.BinderFile.Document.GetPageCount());
                 }

@@ -159,7 +159,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
                 IList<int> outputRangeList = null;
 
-                if (i_exportSettings.OutputRange.RangeMode == DtOutputRangeMode.RangeList)
+                if (i_exportSettings.OutputRange.RangeMode == DtOutputRangeMode.DtRange)
                 {
                     // Pages are numbered from 1 and checked against 1 to the page count. In any
                     // other mode the converter receives null.
@@ -237,7 +237,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
                 IList<int> outputRangeList = null;
 
-                if (i_exportSettings.OutputRange.RangeMode == DtOutputRangeMode.RangeList)
+                if (i_exportSettings.OutputRange.RangeMode == DtOutputRangeMode.DtRange)
                 {
                     outputRangeList = CDtPrepressCreator.ConvertOutputPageRangeList(i_exportSettings.OutputRange.RangeValue, 1, this.m_outputHandler.BinderFile.Document.GetPageCount());
                 }

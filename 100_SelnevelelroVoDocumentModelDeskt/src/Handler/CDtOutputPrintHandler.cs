@@ -579,7 +579,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 // ログを記録する
                 CDtDefines.LOGGER.LogFunctionStart(METHOD_NAME, "Argument1 = {0} : Argument2 = {1} : Argument3 = {2}", i_resetLayout, i_isCheckVariablePrint, i_isCommandLinePrint);
 
-                CDtOutputRange printRange = new CDtOutputRange(DtOutputRangeMode.Document);
+                CDtOutputRange printRange = new CDtOutputRange(DtOutputRangeMode.DtAll);
 
                 // 印刷対象のプリペアプレス情報を生成する
                 CreatePrepressList(printRange, true, true);

@@ -109,17 +109,17 @@ namespace Selnevel.elroVo.DMS.DBManager.Utility
         /// <summary>
         /// DBManagerのアプリケーションデータ格納先
         /// </summary>
-        public static readonly string APP_DATA_PATH_LOCAL = CIwAppEnvironment.GetLocalAppDataPath("DBManager", LocaleType.NoLocale);
+        public static readonly string APP_DATA_PATH_LOCAL = CIwAppEnvironment.GetLocalAppDataPath("DBManager", LocaleType.Neutral);
 
         /// <summary>
         /// 共用の格納先を取得します。
         /// </summary>
-        public static readonly string APP_DATA_PATH_COMMON = CIwAppEnvironment.GetCommonAppDataPath("DBManager", LocaleType.NoLocale);
+        public static readonly string APP_DATA_PATH_COMMON = CIwAppEnvironment.GetCommonAppDataPath("DBManager", LocaleType.Neutral);
 
         /// <summary>
         /// Cabinets.xmlのパスを取得します
         /// </summary>
-        public static readonly string CABINETS_PATH = Path.Combine(CIwAppEnvironment.GetLocalAppDataPath("DMS", LocaleType.NoLocale), "Cabinets", "Cabinets.xml");
+        public static readonly string CABINETS_PATH = Path.Combine(CIwAppEnvironment.GetLocalAppDataPath("DMS", LocaleType.Neutral), "Cabinets", "Cabinets.xml");
 
         /// <summary>
         /// DbMgr：UIアプリ本体用にデータ格納先
@@ -139,7 +139,7 @@ namespace Selnevel.elroVo.DMS.DBManager.Utility
         /// <summary>
         /// Fax・ワークフロー用キャビネットファイルの格納先
         /// </summary>
-        public static readonly string FAX_CABINETS_PATH = Path.Combine(CIwAppEnvironment.GetLocalAppDataPath("DMS", LocaleType.NoLocale), "Cabinets", "FaxCabinets.xml");
+        public static readonly string FAX_CABINETS_PATH = Path.Combine(CIwAppEnvironment.GetLocalAppDataPath("DMS", LocaleType.Neutral), "Cabinets", "FaxCabinets.xml");
 
         /// <summary>
         ///  Fax・ワークフロー用のライブラリ格納先

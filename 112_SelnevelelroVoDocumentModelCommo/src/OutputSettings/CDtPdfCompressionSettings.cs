@@ -115,7 +115,7 @@ namespace Selnevel.elroVo.DocumentModel.Common.OutputSettings
             // The preset file is read once, on first use of the type. If it is missing or
             // malformed, Load throws, the failure surfaces as TypeInitializationException, and the
             // type stays unusable for the rest of the AppDomain.
-            string l_path = string.Format(CultureInfo.InvariantCulture, "{0}\\{1}", CIwAppEnvironment.GetCommonAppDataPath("DocumentModel", LocaleType.LANGUAGECODE), PRESET_FILENAME);
+            string l_path = string.Format(CultureInfo.InvariantCulture, "{0}\\{1}", CIwAppEnvironment.GetCommonAppDataPath("DocumentModel", LocaleType.Current), PRESET_FILENAME);
             XmlDocument l_document = new XmlDocument();
             // With no resolver, the document does not fetch external DTDs or entities named in the
             // file.

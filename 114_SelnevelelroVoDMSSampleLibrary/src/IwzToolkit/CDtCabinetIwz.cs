@@ -155,12 +155,12 @@ namespace Selnevel.elroVo.DMS.SampleLibrary.IwzToolkit
         protected override IList<string> getTemplateFilePath()
         {
             //{応用実行環境}\Plugin\Local\iwu.xml
-            string localFile = new StringBuilder(CIwAppEnvironment.GetLocalAppDataPath(@"Plugin\Local", LocaleType.Environment))
+            string localFile = new StringBuilder(CIwAppEnvironment.GetLocalAppDataPath(@"Plugin\Local", LocaleType.Neutral))
                                             .Append(Path.DirectorySeparatorChar)
                                             .Append("iwu.xml")
                                             .ToString();
             //{応用固有環境}\Plugin\Local\iwu.xml
-            string commonFile = new StringBuilder(CIwAppEnvironment.GetCommonAppDataPath(@"Plugin\Local", LocaleType.Environment))
+            string commonFile = new StringBuilder(CIwAppEnvironment.GetCommonAppDataPath(@"Plugin\Local", LocaleType.Neutral))
                                             .Append(Path.DirectorySeparatorChar)
                                             .Append("iwu.xml")
                                             .ToString();

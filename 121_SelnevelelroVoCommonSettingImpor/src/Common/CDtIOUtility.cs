@@ -110,7 +110,7 @@ namespace Selnevel.elroVo.Common.SettingImportExportLib.Common
         {
             // 親フォルダのパスを除いたフォルダ名を取得
             string localAppDataPath =
-                CIwAppEnvironment.GetAppDataRootPath(AppDataType.ELROVO);
+                CIwAppEnvironment.GetAppDataRootPath(AppDataType.Local);
 
             string parentDir =
                 new DirectoryInfo(localAppDataPath).Parent.FullName;

@@ -405,7 +405,7 @@ namespace Selnevel.elroVo.Common.SettingImportExportLib.Common
             {
                 if (i_info.FileName == "WorkingFolderHFList.xml" && (i_info.SettingName == "UniFlowHF" || i_info.SettingName == "CircularHF"))
                 {
-                    CIwAppEnvironment.GetAppDataRootPath(AppDataType.UserAppDataRoot);
+                    CIwAppEnvironment.GetAppDataRootPath(AppDataType.Local);
                     string destFolderPath = CDtSettingLibDefines.GetWorkingFolderPath();
 
                     foreach (XmlElement el in nodeList)

@@ -19,32 +19,5 @@ namespace Selnevel.elroVo.CommonUI.Controls.Common
 
         /// <summary>JPEG</summary>
         Jpeg,
-
-        /// <summary>None と同じ値（呼び出し元の別名）</summary>
-        NoSettings = None,
-
-        /// <summary>Pdf と同じ値（呼び出し元の別名）</summary>
-        PDF = Pdf,
-
-        /// <summary>Office と同じ値（呼び出し元の別名）</summary>
-        OOXML = Office,
-
-        /// <summary>Office と同じ値（呼び出し元の別名）</summary>
-        OOXml = Office,
-
-        /// <summary>Office と同じ値（呼び出し元の別名）</summary>
-        OoXml = Office,
-
-        /// <summary>Tiff と同じ値（呼び出し元の別名）</summary>
-        TIFF = Tiff,
-
-        /// <summary>Tiff と同じ値（呼び出し元の別名）</summary>
-        TiffSettings = Tiff,
-
-        /// <summary>Jpeg と同じ値（呼び出し元の別名）</summary>
-        JPEG = Jpeg,
-
-        /// <summary>Jpeg と同じ値（呼び出し元の別名）</summary>
-        JpegSettings = Jpeg,
     }
 }

@@ -324,11 +324,10 @@ namespace Selnevel.elroVo.CommonUI.Controls.Ribbon
           var data2 = new CDtToolBarCustomizeData(label, imageSource);
 
           // ControlType
-          if (data.ControlType == DtControlType.Command)
+          if (data.ControlType == DtControlType.Control)
           {
-            // The two DtControlType enums are mapped by name; any value other than Command or
-            // Group becomes Unknown.
-            data2.ControlType = Selnevel.elroVo.CommonUI.ToolBarDialog.DtControlType.Command;
+            // Control and Group are copied as they are; any other value becomes Unknown.
+            data2.ControlType = Selnevel.elroVo.CommonUI.ToolBarDialog.DtControlType.Control;
           }
           else if (data.ControlType == DtControlType.Group)
           {

@@ -20,8 +20,5 @@ namespace Selnevel.elroVo.CommonUI.Controls.Ribbon
 
         /// <summary>リボンのカスタマイズとクイックアクセスツールバーの両方</summary>
         CustomizeAndQAT = Customize | QAT,
-
-        /// <summary>リボンのカスタマイズとクイックアクセスツールバーの両方（CustomizeAndQAT と同じ値）</summary>
-        Both = Customize | QAT,
     }
 }

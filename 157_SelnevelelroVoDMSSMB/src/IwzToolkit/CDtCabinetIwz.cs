@@ -136,10 +136,10 @@ namespace Selnevel.elroVo.DMS.SMB.IwzToolkit
         protected override IList<string> getTemplateFilePath()
         {
             // ローカルのアプリケーションデータフォルダ
-            StringBuilder typePathLocal = new StringBuilder(CIwAppEnvironment.GetLocalAppDataPath("Plugin\\SMB", LocaleType.InvariantCulture));
+            StringBuilder typePathLocal = new StringBuilder(CIwAppEnvironment.GetLocalAppDataPath("Plugin\\SMB", LocaleType.Neutral));
             typePathLocal.Append(Path.DirectorySeparatorChar).Append("iwu.xml");
             // 環境依存しないドキュメント=ALLUserフォルダに設定
-            StringBuilder typePathCommon = new StringBuilder(CIwAppEnvironment.GetCommonAppDataPath("Plugin\\SMB", LocaleType.InvariantCulture));
+            StringBuilder typePathCommon = new StringBuilder(CIwAppEnvironment.GetCommonAppDataPath("Plugin\\SMB", LocaleType.Neutral));
             typePathCommon.Append(Path.DirectorySeparatorChar).Append("iwu.xml");
             return new List<string>()
             {

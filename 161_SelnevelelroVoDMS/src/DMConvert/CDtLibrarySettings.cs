@@ -185,7 +185,7 @@ namespace Selnevel.elroVo.DMS.DMConvert
             {
                 // The path is built once per instance and cached. Example: "...\Plugin\Convert"
                 // becomes "...\Plugin\Convert\CabinetCapability.xml".
-                string t_ConfigFile = CIwAppEnvironment.GetCommonAppDataPath("Plugin\\Convert", LocaleType.Protocol);
+                string t_ConfigFile = CIwAppEnvironment.GetCommonAppDataPath("Plugin\\Convert", LocaleType.Neutral);
                 if (!t_ConfigFile.EndsWith(@"\", StringComparison.OrdinalIgnoreCase))
                 {
                     t_ConfigFile = t_ConfigFile + @"\";

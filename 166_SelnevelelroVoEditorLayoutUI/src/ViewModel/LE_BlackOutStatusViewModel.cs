@@ -1113,7 +1113,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 var messageResult = IsApplyButtonClicked ? LE_MessageBox.ShowMessage("GL_DON_0100_0146") : LE_MessageBox.ShowMessage("GL_DON_0100_0147");
                 // Only YES applies the marks. Any other answer gives false, and CloseBlackOutMode
                 // then discards all marks.
-                result = (messageResult == Library.UI.DtMessageResult.YES);
+                result = (messageResult == Library.UI.DtMessageResult.Yes);
                 return result;
             }
             catch (LE_Exception lex)

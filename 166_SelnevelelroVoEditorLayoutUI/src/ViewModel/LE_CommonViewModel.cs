@@ -4234,13 +4234,13 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
         /// Get Parent Setting File Path from environment
         /// </summary>
         [SuppressMessage("Microsoft.Maintainability", "CA1504:ReviewMisleadingFieldNames")]
-        internal static readonly string m_detailUserSettingsPath = Path.Combine(CIwAppEnvironment.GetLocalAppDataPath("Layout", LocaleType.CurrentCulture), "Detail.xml");
+        internal static readonly string m_detailUserSettingsPath = Path.Combine(CIwAppEnvironment.GetLocalAppDataPath("Layout", LocaleType.Current), "Detail.xml");
 
         /// <summary>
         /// Get Parent Setting File Path from environment
         /// </summary>
         [SuppressMessage("Microsoft.Maintainability", "CA1504:ReviewMisleadingFieldNames")]
-        internal static readonly string m_blackoutUserSettingsPath = Path.Combine(CIwAppEnvironment.GetLocalAppDataPath("Layout", LocaleType.CurrentCulture), "BlackOut.xml");
+        internal static readonly string m_blackoutUserSettingsPath = Path.Combine(CIwAppEnvironment.GetLocalAppDataPath("Layout", LocaleType.Current), "BlackOut.xml");
 
         /// <summary>
         /// Method identifiers used for error reporting

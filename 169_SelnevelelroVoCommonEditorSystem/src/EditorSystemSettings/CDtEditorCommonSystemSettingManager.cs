@@ -444,7 +444,7 @@ namespace Selnevel.elroVo.Common.EditorSystemSettingsPlugin.EditorSystemSettings
                 // folder or file name has to be made in all three places.
                 string srcFilePath = CIwAppEnvironment.GetLocalAppDataPath(
                     "IntegrateEditor",
-                    LocaleType.CommonApp) + "\\EditorSettings.xml";
+                    LocaleType.Neutral) + "\\EditorSettings.xml";
 
                 try
                 {
@@ -486,7 +486,7 @@ namespace Selnevel.elroVo.Common.EditorSystemSettingsPlugin.EditorSystemSettings
 
                 string destFilePath = CIwAppEnvironment.GetLocalAppDataPath(
                     "IntegrateEditor",
-                    LocaleType.CommonApp) + "\\EditorSettings.xml";
+                    LocaleType.Neutral) + "\\EditorSettings.xml";
 
                 try
                 {

@@ -237,7 +237,7 @@ namespace Selnevel.elroVo.Common.EditorSystemSettingsPlugin.OptionSystemSettings
                         // The inner catches only record which file failed, for the message below,
                         // and then rethrow. Here the path is UserConfig.xml under the BinderEditor
                         // local application data folder.
-                        folderPath = CIwAppEnvironment.GetLocalAppDataPath("BinderEditor", LocaleType.DontCare) + "\\" + "UserConfig.xml";
+                        folderPath = CIwAppEnvironment.GetLocalAppDataPath("BinderEditor", LocaleType.Neutral) + "\\" + "UserConfig.xml";
                         throw;
                     }
 
@@ -677,7 +677,7 @@ namespace Selnevel.elroVo.Common.EditorSystemSettingsPlugin.OptionSystemSettings
                 // taken.
                 if (!File.Exists(backUpFilePath))
                 {
-                    string fileParh = Path.Combine(CIwAppEnvironment.GetLocalAppDataPath("BinderEditor", LocaleType.DontCare), "UserConfig.xml");
+                    string fileParh = Path.Combine(CIwAppEnvironment.GetLocalAppDataPath("BinderEditor", LocaleType.Neutral), "UserConfig.xml");
                     // When there is no user config to copy, no backup is made.
                     // RollBackSystemSetting then treats the absent backup as meaning that no file
                     // existed, and deletes the current config.
@@ -721,7 +721,7 @@ namespace Selnevel.elroVo.Common.EditorSystemSettingsPlugin.OptionSystemSettings
 
                 // Only the binder user config is restored, the one file BackUpSystemSetting
                 // copies.
-                string fileParh = Path.Combine(CIwAppEnvironment.GetLocalAppDataPath("BinderEditor", LocaleType.DontCare), "UserConfig.xml");
+                string fileParh = Path.Combine(CIwAppEnvironment.GetLocalAppDataPath("BinderEditor", LocaleType.Neutral), "UserConfig.xml");
 
                 string backUpFilePath = Path.Combine(i_backUpFolderPath, "BinderEditor", "UserConfig.xml");
 

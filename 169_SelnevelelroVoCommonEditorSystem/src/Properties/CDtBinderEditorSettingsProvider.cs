@@ -71,17 +71,17 @@ namespace Selnevel.elroVo.Common.EditorSystemSettingsPlugin.Properties
         public CDtBinderEditorSettingsProvider()
         {
             // 設定ファイルパスを取得
-            m_userSystemSettingsPath = CIwAppEnvironment.GetLocalAppDataPath("BinderEditor", LocaleType.Invariant) + @"\UserConfig.xml";
+            m_userSystemSettingsPath = CIwAppEnvironment.GetLocalAppDataPath("BinderEditor", LocaleType.Neutral) + @"\UserConfig.xml";
             // Both per-user files sit in the local app data folder; the shared CommonConfig.xml
             // sits in the common app data folder.
-            m_userBinderSettingsPath = CIwAppEnvironment.GetLocalAppDataPath("BinderEditor", LocaleType.Invariant) + @"\UserBinderSettings.xml";
-            m_commonConfigPath = CIwAppEnvironment.GetCommonAppDataPath("BinderEditor", LocaleType.Invariant) + @"\CommonConfig.xml";
+            m_userBinderSettingsPath = CIwAppEnvironment.GetLocalAppDataPath("BinderEditor", LocaleType.Neutral) + @"\UserBinderSettings.xml";
+            m_commonConfigPath = CIwAppEnvironment.GetCommonAppDataPath("BinderEditor", LocaleType.Neutral) + @"\CommonConfig.xml";
 
             // Only the per-user folder is created here; the common folder is expected to exist
             // already.
-            if (!Directory.Exists(CIwAppEnvironment.GetLocalAppDataPath("BinderEditor", LocaleType.Invariant)))
+            if (!Directory.Exists(CIwAppEnvironment.GetLocalAppDataPath("BinderEditor", LocaleType.Neutral)))
             {
-                Directory.CreateDirectory(CIwAppEnvironment.GetLocalAppDataPath("BinderEditor", LocaleType.Invariant));
+                Directory.CreateDirectory(CIwAppEnvironment.GetLocalAppDataPath("BinderEditor", LocaleType.Neutral));
             }
 
             // The parse only checks that the file is readable XML and the document is discarded. A

@@ -68,7 +68,7 @@ namespace Selnevel.elroVo.Common.SystemSettings.Common {
         /// <summary>
         /// エディション情報
         /// </summary>
-        static EditionType s_EditionType = EditionType.Undefined;
+        static EditionType s_EditionType = EditionType.None;
         #endregion
 
         #region property
@@ -88,13 +88,13 @@ namespace Selnevel.elroVo.Common.SystemSettings.Common {
         /// </summary>
         public static bool IsStandardEdition {
             get {
-                // The edition is queried once and cached. Undefined serves as the not-yet-read
-                // marker, so if GetEdition itself returns Undefined, the query is repeated on
+                // The edition is queried once and cached. None serves as the not-yet-read
+                // marker, so if GetEdition itself returns None, the query is repeated on
                 // every access.
-                if (s_EditionType == EditionType.Undefined) {
+                if (s_EditionType == EditionType.None) {
                     s_EditionType = CIwAppEnvironment.GetEdition();
                 }
-                // Any edition other than Standard gives false, including Undefined.
+                // Any edition other than Standard gives false, including None.
                 if (s_EditionType != EditionType.Standard) {
                     return false;
                 }

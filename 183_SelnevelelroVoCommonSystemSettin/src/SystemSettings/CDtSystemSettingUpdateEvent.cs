@@ -51,7 +51,7 @@ namespace Selnevel.elroVo.Common.SystemSettings.SystemSettings
         {
             if (string.IsNullOrEmpty(s_PipeName))
             {
-                s_PipeName = CDtTerminalManager.CreateTerminalExclusiveName(CDtTerminalManager.DtExclusiveType.Global, PIPE_NAME);
+                s_PipeName = CDtTerminalManager.CreateTerminalExclusiveName(CDtTerminalManager.DtExclusiveType.NamedPipe, PIPE_NAME);
             }
 
             // Each instance gets its own name so that Dispose can stop this instance's listener
@@ -219,7 +219,7 @@ namespace Selnevel.elroVo.Common.SystemSettings.SystemSettings
         {
             if (string.IsNullOrEmpty(s_PipeName))
             {
-                s_PipeName = CDtTerminalManager.CreateTerminalExclusiveName(CDtTerminalManager.DtExclusiveType.Global, PIPE_NAME);
+                s_PipeName = CDtTerminalManager.CreateTerminalExclusiveName(CDtTerminalManager.DtExclusiveType.NamedPipe, PIPE_NAME);
             }
 
             // For example, two types X and Y give "UpDateResultSEPAXSEPAY", and an empty list

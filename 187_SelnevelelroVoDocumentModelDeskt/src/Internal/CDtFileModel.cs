@@ -4560,7 +4560,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal
 				}
 				else
 				{
-					CDtOutputRange tempOutputRange = new CDtOutputRange(DtOutputRangeMode.All);
+					CDtOutputRange tempOutputRange = new CDtOutputRange(DtOutputRangeMode.DtAll);
 					m_binderAccessor.SetOutputRange(tempOutputRange, DtOutputMode.Export, true);
 				}
 			}

@@ -2077,7 +2077,7 @@ namespace Selnevel.iW.Common.Library.Data
                 pathBuilder.Append(Path.DirectorySeparatorChar);
                 // LocaleType.Neutral is appended by its enum name, so root "R\2.1" and component
                 // "Viewer" give "R\2.1\Viewer\Neutral".
-                pathBuilder.Append(nameof(LocaleType.Neutral));
+                pathBuilder.Append(LocaleType.Neutral);
 
                 szPath = pathBuilder.ToString();
             }

@@ -277,7 +277,7 @@ namespace Selnevel.iW.Common.Library.IO
           fs.Close();
         }
         int lastError = getWin32Error( ex );
-        s_logger.LogComment( CIwLogLevel.LOGLVL_INFO, "CreateHiddenFile failed. path={0} LastError={1}", i_filePath, lastError );
+        s_logger.LogComment( CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "CreateHiddenFile failed. path={0} LastError={1}", i_filePath, lastError );
         throw new CIwHiddenFileCreateFailedException(
           string.Format( CultureInfo.InvariantCulture, "Failed CreateFile. path={0}, LastError={1}", i_filePath, lastError ), lastError, ex );
       }
@@ -401,7 +401,7 @@ namespace Selnevel.iW.Common.Library.IO
     {
       if ( i_retryCount < RETRY_COUNT && IsFileLocked( i_ex ) )
       {
-        s_logger.LogComment( CIwLogLevel.LOGLVL_INFO, "Sleep retry-count={0} : ex={1} : message={2}", i_retryCount + 1, i_ex.GetType().Name, i_ex.Message );
+        s_logger.LogComment( CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "Sleep retry-count={0} : ex={1} : message={2}", i_retryCount + 1, i_ex.GetType().Name, i_ex.Message );
         Thread.Sleep( WAIT_TIME );
         return true;
       }

@@ -3,34 +3,25 @@ namespace Selnevel.iW.Common.Library.Log
     using System;
 
     /// <summary>
-    /// コメントログ(CIwLogger.LogComment)のレベル定義
+    /// コメントログ(CIwLogger.LogComment)の、複数のレベルをまとめたマスク
     /// </summary>
     /// <remarks>
     /// レベルはビットマスクで、設定のセクションレベルの下位16ビットと重なるものが出力されます
-    /// (CIwLogger.IsLogCommentFlg)。1:重要、2:通常、4:詳細、8:デバッグの各ビットを組み合わせます。
+    /// (CIwLogger.IsLogCommentFlg)。1つのレベル(1:注意、2:通常、4:詳細、8:デバッグ)は
+    /// CIwLogger.LogLevelにあります。
     /// </remarks>
     [CLSCompliant(false)]
     public static class CIwLogLevel
     {
         /// <summary>
-        /// リリース版でも出力する重要なコメント
+        /// どのコメントレベルが有効でも出力する(リリース版でも出力する)コメント
         /// </summary>
-        public const uint LL_RELEASE = 0x0001;
+        public const uint LL_RELEASE = 0xFFFF;
 
         /// <summary>
-        /// エラー時のコメント
+        /// 通常または詳細のレベルが有効なら出力するコメント
         /// </summary>
-        public const uint LOG_LEVEL_ERROR = 0x0001;
-
-        /// <summary>
-        /// 情報のコメント
-        /// </summary>
-        public const uint LOGLVL_INFO = 0x0002;
-
-        /// <summary>
-        /// レベル2(通常)のコメント
-        /// </summary>
-        public const uint LOG_LEVEL_2 = 0x0002;
+        public const uint Level6Merge = 0x0006;
 
         /// <summary>
         /// レベル1～8のいずれかが有効なら出力するコメント

@@ -96,19 +96,25 @@ namespace Selnevel.iW.Common.Library.Log
         private const uint INI_RELOAD_FALSE = 0;
 
         /// <summary>
-        /// コメントログ(LogComment)のレベル。ビットの意味はCIwLogLevelと同じです。
+        /// コメントログ(LogComment)のレベル。1つのビットが1つのレベルです。
+        /// 複数のレベルをまとめたマスクはCIwLogLevelにあります。
         /// </summary>
         public static class LogLevel
         {
             /// <summary>
-            /// 通常のコメント
-            /// </summary>
-            public const uint LOG_STANDARD = 0x0002;
-
-            /// <summary>
-            /// 注意を要するコメント
+            /// 注意を要するコメント(エラー、警告、処理の要所)
             /// </summary>
             public const uint LEVEL_CAUTION = 0x0001;
+
+            /// <summary>
+            /// 通常のコメント
+            /// </summary>
+            public const uint LOG_LEVEL_MESSAGE = 0x0002;
+
+            /// <summary>
+            /// 詳細のコメント
+            /// </summary>
+            public const uint Low = 0x0004;
 
             /// <summary>
             /// デバッグ用のコメント
@@ -116,103 +122,11 @@ namespace Selnevel.iW.Common.Library.Log
             public const uint Debug = 0x0008;
         }
 
-        #region 呼出し元が使うコメントレベルの別名
-        // いずれもLogCommentのレベル(ビット 1:重要、2:通常、4:詳細、8:デバッグ)です。
-
-        /// <summary>詳細度によるコメントレベル</summary>
-        public static class DetailLevel
-        {
-            /// <summary>詳細</summary>
-            public const uint Low = 0x0004;
-        }
-
-        /// <summary>種類によるコメントレベル</summary>
-        public static class LogType
-        {
-            /// <summary>情報</summary>
-            public const uint Infomation = 0x0002;
-            /// <summary>デバッグ</summary>
-            public const uint Debug = 0x0008;
-        }
-
-        /// <summary>重要度によるコメントレベル</summary>
-        public static class ELogLevel
-        {
-            /// <summary>重要</summary>
-            public const uint LOG_IMPORTANT = 0x0001;
-            /// <summary>警告</summary>
-            public const uint LOG_WARNING = 0x0001;
-            /// <summary>デバッグ</summary>
-            public const uint Debug = 0x0008;
-        }
-
-        /// <summary>重要度によるコメントレベル</summary>
-        public static class CIwLogLevel
-        {
-            /// <summary>エラー</summary>
-            public const uint LOG_LV_ERROR = 0x0001;
-            /// <summary>デバッグ</summary>
-            public const uint LOG_LV_DEBUG = 0x0008;
-        }
-
-        /// <summary>重要度によるコメントレベル</summary>
-        public static class LEVEL
-        {
-            /// <summary>デバッグ</summary>
-            public const uint CIW_LOG_DEBUG = 0x0008;
-        }
-
-        /// <summary>番号によるコメントレベル</summary>
-        public static class Level
-        {
-            /// <summary>レベル4(詳細)</summary>
-            public const uint Lv4 = 0x0004;
-        }
-
-        /// <summary>分類によるコメントレベル</summary>
-        public static class LogCategory
-        {
-            /// <summary>警告</summary>
-            public const uint WARNING = 0x0001;
-        }
-
-        /// <summary>分類によるコメントレベル</summary>
-        public static class LSID_Category
-        {
-            /// <summary>入力ユーティリティ(通常)</summary>
-            public const uint InputUtility = 0x0002;
-        }
-
-        /// <summary>コンポーネントによるコメントレベル</summary>
-        public static class ComponentCode
-        {
-            /// <summary>ブラウザのコマンド(通常)</summary>
-            public const uint BRW_COMMAND = 0x0002;
-        }
-
-        /// <summary>フラグによるコメントレベル</summary>
-        public static class LogLevelFlags
-        {
-            /// <summary>メッセージ(通常)</summary>
-            public const uint LOG_LEVEL_MESSAGE = 0x0002;
-        }
-        #endregion
-
         #region メソッド名の組み立て
         /// <summary>
         /// クラス名とメソッド名の区切り
         /// </summary>
         public const string WORD_DOT = ".";
-
-        /// <summary>
-        /// クラス名とメソッド名の区切り
-        /// </summary>
-        public const string CIW_DOT = ".";
-
-        /// <summary>
-        /// クラス名とメソッド名の区切り
-        /// </summary>
-        public const string CONST_CLASSMETH_SEPERATER = ".";
 
         /// <summary>
         /// コンストラクタのメソッド名
@@ -783,7 +697,7 @@ namespace Selnevel.iW.Common.Library.Log
         public static string GetMethodFullName()
         {
             MethodBase method = new StackFrame(1, false).GetMethod();
-            return method.DeclaringType.Name + CIW_DOT + method.Name;
+            return method.DeclaringType.Name + WORD_DOT + method.Name;
         }
 
         /// <summary>
@@ -796,6 +710,16 @@ namespace Selnevel.iW.Common.Library.Log
             // The compiler fills this with the calling member's name. An explicit argument
             // replaces it.
             return i_methodName;
+        }
+
+        /// <summary>
+        /// 指定したメソッドの名前を取得する
+        /// </summary>
+        /// <param name="i_method">メソッド</param>
+        /// <returns>メソッド名</returns>
+        public static string GetMethodName(MethodBase i_method)
+        {
+            return i_method.Name;
         }
         #endregion
 

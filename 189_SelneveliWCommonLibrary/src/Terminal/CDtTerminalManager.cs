@@ -42,48 +42,6 @@ namespace Selnevel.iW.Common.Library.Terminal
             /// NamedPipe
             /// </summary>
             NamedPipe = 4,
-
-            // 呼出し元が使う以下の名前は、上の種類と同じ値の別名です。
-            // 名前付きパイプ用の名前だけが ':' を '_' に置き換えられます。
-
-            /// <summary>Default の別名</summary>
-            Global = Default,
-            /// <summary>Default の別名</summary>
-            Version = Default,
-            /// <summary>Default の別名</summary>
-            User = Default,
-            /// <summary>Mutex の別名</summary>
-            SystemExclusive = Mutex,
-            /// <summary>Mutex の別名</summary>
-            PcWideArea = Mutex,
-            /// <summary>Mutex の別名</summary>
-            ProcessOnly = Mutex,
-            /// <summary>IPC の別名</summary>
-            BrowserInProcessObjectIpcPort = IPC,
-            /// <summary>IPC の別名</summary>
-            WindowsRemoting = IPC,
-            /// <summary>IPC の別名</summary>
-            Editor = IPC,
-            /// <summary>IPC の別名</summary>
-            DataBase = IPC,
-            /// <summary>IPC の別名</summary>
-            OPERATION_SYSTEM = IPC,
-            /// <summary>IPC の別名</summary>
-            InApplication = IPC,
-            /// <summary>IPC の別名</summary>
-            Process = IPC,
-            /// <summary>IPC の別名</summary>
-            ClientName = IPC,
-            /// <summary>IPC の別名</summary>
-            Shared = IPC,
-            /// <summary>IPC の別名</summary>
-            SERVER_LOCAL = IPC,
-            /// <summary>NamedPipe の別名</summary>
-            WINDOW = NamedPipe,
-            /// <summary>NamedPipe の別名</summary>
-            SCAN = NamedPipe,
-            /// <summary>NamedPipe の別名</summary>
-            ScanTwain = NamedPipe,
         }
 
         /// <summary>

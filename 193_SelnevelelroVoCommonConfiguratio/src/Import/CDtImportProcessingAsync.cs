@@ -223,7 +223,7 @@ namespace Selnevel.elroVo.Common.Configuration.Import {
                 i_ownerWindow.Dispatcher.Invoke(showMessageAction);
                 // No answer, or NO, stops the import; any other answer continues to the
                 // running-application check.
-                if (msgResult == null || (msgResult.MessageResult == DtMessageResult.NO)) {
+                if (msgResult == null || (msgResult.MessageResult == DtMessageResult.No)) {
                     return result;
                 }
             }
@@ -244,7 +244,7 @@ namespace Selnevel.elroVo.Common.Configuration.Import {
         private static bool isExistUserData() {
             // Existence is judged by the folder that contains the user data root, not by the root
             // itself.
-            if (Directory.Exists(Path.GetDirectoryName(CIwAppEnvironment.GetAppDataRootPath(AppDataType.USER)))) {
+            if (Directory.Exists(Path.GetDirectoryName(CIwAppEnvironment.GetAppDataRootPath(AppDataType.Local)))) {
                 return true;
             }
             return false;
@@ -433,7 +433,7 @@ namespace Selnevel.elroVo.Common.Configuration.Import {
                             messageID = "MG_SIE_0012";
                             // Shows the user data folder, since a lock or access error points
                             // there.
-                            parameterStr = Path.GetDirectoryName(CIwAppEnvironment.GetAppDataRootPath(AppDataType.USER));
+                            parameterStr = Path.GetDirectoryName(CIwAppEnvironment.GetAppDataRootPath(AppDataType.Local));
                             break;
                         case DtImportErrorType.NotImplemented:
                             messageID = "MG_SIE_0014";

@@ -25,7 +25,7 @@ namespace Selnevel.elroVo.Common.Configuration.Upgrade
         /// <summary>
         /// 本アプリケーション用の一時フォルダパス
         /// </summary>
-        private static readonly string TEMP_USER_UPGRADE_FOLDER_PATH = CIwAppEnvironment.GetLocalAppDataPath("Upgrade", LocaleType.Japan) + @"\";
+        private static readonly string TEMP_USER_UPGRADE_FOLDER_PATH = CIwAppEnvironment.GetLocalAppDataPath("Upgrade", LocaleType.Neutral) + @"\";
 
         /// <summary>
         /// 保守処理の結果出力先ファイル名
@@ -102,17 +102,17 @@ namespace Selnevel.elroVo.Common.Configuration.Upgrade
                 s_logger.LogFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
 
                 IList<EditionInfo> editions = null;
-                if (i_currentEdition == EditionType.STANDARD)
+                if (i_currentEdition == EditionType.Standard)
                 {
                     editions = readEditionFile(FULLPATH_LITE_EDITION__FILE);
                 }
-                else if (i_currentEdition == EditionType.LITE)
+                else if (i_currentEdition == EditionType.Lite)
                 {
                     editions = readEditionFile(FULLPATH_STANDARD_EDITION__FILE);
                 }
                 else
                 {
-                    // For any edition other than STANDARD or LITE, no history is read and the save
+                    // For any edition other than Standard or Lite, no history is read and the save
                     // branches below match nothing, so no file is written.
                     s_logger.LogError("edition type is none.");
                 }
@@ -169,11 +169,11 @@ namespace Selnevel.elroVo.Common.Configuration.Upgrade
                     versionDirectoryInfo.Create();
                 }
                 //現在のエディションのリストとして保存する
-                if (i_currentEdition == EditionType.STANDARD)
+                if (i_currentEdition == EditionType.Standard)
                 {
                     CIwFile.Save(@xml, FULLPATH_STANDARD_EDITION__FILE);
                 }
-                else if (i_currentEdition == EditionType.LITE)
+                else if (i_currentEdition == EditionType.Lite)
                 {
                     CIwFile.Save(@xml, FULLPATH_LITE_EDITION__FILE);
                 }

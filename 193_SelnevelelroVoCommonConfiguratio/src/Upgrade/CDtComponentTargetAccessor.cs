@@ -26,7 +26,7 @@ namespace Selnevel.elroVo.Common.Configuration.Upgrade
         /// <summary>
         /// 本アプリケーション用の一時フォルダパス
         /// </summary>
-        private static readonly string TEMP_USER_UPGRADE_FOLDER_PATH = CIwAppEnvironment.GetCommonAppDataPath(@"Upgrade", LocaleType.Japan) + @"\";
+        private static readonly string TEMP_USER_UPGRADE_FOLDER_PATH = CIwAppEnvironment.GetCommonAppDataPath(@"Upgrade", LocaleType.Neutral) + @"\";
 
         /// <summary>
         /// 保守対象コンポーネントの一覧ファイル名

@@ -36,10 +36,10 @@ namespace Selnevel.elroVo.Common.Configuration.Upgrade
                 // The format gets major, minor and revision as arguments 0, 1 and 2.
                 Title = string.Format(CultureInfo.CurrentCulture, Resources["GL_UPG_0001_0001"].ToString(), productInfo.MajorVersion, productInfo.MinorVersion, productInfo.Revision);
 
-                // If the LITE title fails, the error is logged and the title set above is kept.
+                // If the Lite title fails, the error is logged and the title set above is kept.
                 try
                 {
-                    if (CIwAppEnvironment.GetEdition() == EditionType.LITE)
+                    if (CIwAppEnvironment.GetEdition() == EditionType.Lite)
                     {
                         //ベースを取って来てみる
                         CDtGlossaryHelper.AddGlossaryResource(Resources.MergedDictionaries, "gl_elrovo_common.xaml");

@@ -226,7 +226,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor {
                     bool isNotConfirmAgain = false;
                     // The reset runs only when the result is YesWithCheck. Any other answer leaves
                     // the settings unchanged.
-                    if (CDtMessageBox.ShowMessageBox(CDtUIUtility.GetCurrentThreadWindow(), ref isNotConfirmAgain, "MG_BND_0233", new string[] { string.Empty }) == DtMessageResult.YesWithCheck)
+                    if (CDtMessageBox.ShowMessageBox(CDtUIUtility.GetCurrentThreadWindow(), ref isNotConfirmAgain, "MG_BND_0233", new string[] { string.Empty }) == DtMessageResult.Yes)
                     {
                         // A ticked checkbox turns the confirmation off for later resets. The
                         // setting is written only when it actually changes.

@@ -138,7 +138,7 @@ namespace Selnevel.elroVo.DMS.Utility.DBManager.Fax
                 if (s_mutexName == null)
                 {
                     // Computed once per process and cached.
-                    s_mutexName = CDtTerminalManager.CreateTerminalExclusiveName(CDtTerminalManager.DtExclusiveType.User, MUTEX_NAME);
+                    s_mutexName = CDtTerminalManager.CreateTerminalExclusiveName(CDtTerminalManager.DtExclusiveType.Mutex, MUTEX_NAME);
                 }
                 return s_mutexName;
             }

@@ -731,7 +731,7 @@ namespace Selnevel.elroVo.DMS.Utility.DBManager.Fax
         }
 
         private static readonly string APP_DATA_PATH_LOCAL =
-            CIwAppEnvironment.GetLocalAppDataPath("DBManager", LocaleType.CurrentCulture);
+            CIwAppEnvironment.GetLocalAppDataPath("DBManager", LocaleType.Current);
 
         private static string getDBUpdateXmlPath(string i_libraryLocalPath)
         {

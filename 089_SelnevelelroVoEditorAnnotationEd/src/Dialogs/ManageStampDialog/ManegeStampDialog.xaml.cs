@@ -459,7 +459,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
             DtMessageResult result = CDtShowMessageBox.ShowMessageBox("MG_ANO_0018", string.Empty, new[] { selectedStampListItem.Title });
             
             // Both OK and YES count as confirmation.
-            if (result == DtMessageResult.OK || result == DtMessageResult.YES)
+            if (result == DtMessageResult.OK || result == DtMessageResult.Yes)
             {
                 // Kept so that after removal the item at the same position, or the new last item,
                 // can be selected.

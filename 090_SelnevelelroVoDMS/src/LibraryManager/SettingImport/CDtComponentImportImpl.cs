@@ -74,7 +74,7 @@ namespace Selnevel.elroVo.DMS.LibraryManager.SettingImport
             CDtImportResult importResult = new CDtImportResult();
             // Starts as Error, so an empty setting ID, or any ID other than Library, returns Error
             // without showing a dialog.
-            importResult.Result = DtImportResultKinds.Error;
+            importResult.Result = DtImportResultKinds.NG;
 
             try
             {

@@ -106,7 +106,7 @@ namespace Selnevel.elroVo.DMS.LibraryManager.SettingImport
         {
             // Starts as Error. Each check that returns early leaves it as Error unless the check
             // sets it otherwise, and the finally block then shows the matching dialog.
-            CDtImportResultEx importResult = new CDtImportResultEx(DtImportResultKinds.Error);
+            CDtImportResultEx importResult = new CDtImportResultEx(DtImportResultKinds.NG);
 
             try
             {
@@ -173,7 +173,7 @@ namespace Selnevel.elroVo.DMS.LibraryManager.SettingImport
                 }
                 #endregion
 
-                importResult.Result = DtImportResultKinds.Success;
+                importResult.Result = DtImportResultKinds.OK;
 
                 //ファイル入出力エラー
                 //※メッセージ番号：MG-SIE-0015
@@ -183,16 +183,16 @@ namespace Selnevel.elroVo.DMS.LibraryManager.SettingImport
                 // IOException is caught before the general handler, so file errors get their own
                 // error type and message.
                 CDtLogging.LogErrorException(ioException);
-                importResult.Result = DtImportResultKinds.Error;
-                importResult.Error = DtImportErrorType.XmlImportErrorFileIO;
+                importResult.Result = DtImportResultKinds.NG;
+                importResult.Error = DtImportErrorType.IOError;
 
                 importResult.MessageData = CDtMessageBoxHelper.GetMessageData("MG_SIE_0015", "ELMD000408");
             }
             catch (System.Exception exception)
             {
                 CDtLogging.LogErrorException(exception);
-                importResult.Result = DtImportResultKinds.Error;
-                importResult.Error = DtImportErrorType.XmlImportErrorOther;
+                importResult.Result = DtImportResultKinds.NG;
+                importResult.Error = DtImportErrorType.Failed;
                 importResult.MessageData = CDtMessageBoxHelper.GetMessageData("MG_SIE_0015", "ELMD000409");
             }
             finally
@@ -216,13 +216,13 @@ namespace Selnevel.elroVo.DMS.LibraryManager.SettingImport
 
                 // Every error outcome reaches this point, including early returns from the checks.
                 // A step that set no message gets the generic one.
-                if (DtImportResultKinds.Error.Equals(importResult.Result))
+                if (DtImportResultKinds.NG.Equals(importResult.Result))
                 {
                     //エラー発生時メッセージボックス表示
                     if (importResult.MessageData == null)
                     {
                         CDtLogging.LogError("Unexpected error.");
-                        importResult.Error = DtImportErrorType.XmlImportErrorOther;
+                        importResult.Error = DtImportErrorType.Failed;
                         importResult.MessageData = CDtMessageBoxHelper.GetMessageData("MG_SIE_0015", "ELMD000410");
                     }
 
@@ -254,8 +254,8 @@ namespace Selnevel.elroVo.DMS.LibraryManager.SettingImport
             if (!File.Exists(cabinetsImportXmlPath))
             {
                 CDtLogging.LogError("Import xml not exists. xml={0}", cabinetsImportXmlPath);
-                o_importResult.Result = DtImportResultKinds.Error;
-                o_importResult.Error = DtImportErrorType.XmlImportErrorOther;
+                o_importResult.Result = DtImportResultKinds.NG;
+                o_importResult.Error = DtImportErrorType.Failed;
 
                 o_importResult.MessageData = CDtMessageBoxHelper.GetMessageData("MG_SIE_0015", "ELMD000401");
                 return false;
@@ -273,8 +273,8 @@ namespace Selnevel.elroVo.DMS.LibraryManager.SettingImport
             if (m_sourceCabinetsRootNode == null)
             {
                 CDtLogging.LogError("Not supported version. xml={0} value={1}", CDtSettingImportExportUtility.CABINETS_XML_FILENAME, m_cabinetsXmlVersion);
-                o_importResult.Result = DtImportResultKinds.Error;
-                o_importResult.Error = DtImportErrorType.XmlImportErrorNotSupport;
+                o_importResult.Result = DtImportResultKinds.NG;
+                o_importResult.Error = DtImportErrorType.VersionError;
 
                 o_importResult.MessageData = CDtMessageBoxHelper.GetMessageData("MG_SIE_0015", "ELMD000402");
                 return false;
@@ -292,8 +292,8 @@ namespace Selnevel.elroVo.DMS.LibraryManager.SettingImport
                 if (m_sourceLibraryConfigurationRootNode == null)
                 {
                     CDtLogging.LogError("Not supported version. xml={0} value={1}", CDtSettingImportExportUtility.LIBRARYCONFIGURATION_XML_FILENAME, m_libraryConfigurationXmlVersion);
-                    o_importResult.Result = DtImportResultKinds.Error;
-                    o_importResult.Error = DtImportErrorType.XmlImportErrorNotSupport;
+                    o_importResult.Result = DtImportResultKinds.NG;
+                    o_importResult.Error = DtImportErrorType.VersionError;
 
                     o_importResult.MessageData = CDtMessageBoxHelper.GetMessageData("MG_SIE_0015", "ELMD000403");
                     return false;
@@ -319,8 +319,8 @@ namespace Selnevel.elroVo.DMS.LibraryManager.SettingImport
                     if (pluginConfigRootNode == null)
                     {
                         CDtLogging.LogError("Not supported version. xml={0} value={1}", fileName, version);
-                        o_importResult.Result = DtImportResultKinds.Error;
-                        o_importResult.Error = DtImportErrorType.XmlImportErrorNotSupport;
+                        o_importResult.Result = DtImportResultKinds.NG;
+                        o_importResult.Error = DtImportErrorType.VersionError;
 
                         o_importResult.MessageData = CDtMessageBoxHelper.GetMessageData("MG_SIE_0015", "ELMD000404");
                         return false;
@@ -459,8 +459,8 @@ namespace Selnevel.elroVo.DMS.LibraryManager.SettingImport
                 if (CDtLibraryManager.GetInstance().ELROVO_MAX_LIBRARY_RESIST_COUNT < addCount)
                 {
                     CDtLogging.LogError("MaxCount check NG.");
-                    o_importResult.Result = DtImportResultKinds.Error;
-                    o_importResult.Error = DtImportErrorType.XmlImportErrorOther;
+                    o_importResult.Result = DtImportResultKinds.NG;
+                    o_importResult.Error = DtImportErrorType.Failed;
 
                     o_importResult.MessageData = CDtMessageBoxHelper.GetMessageData("MG_BSR_0026", "ELMD000406");
                     return false;
@@ -526,8 +526,8 @@ namespace Selnevel.elroVo.DMS.LibraryManager.SettingImport
                     catch (CDtLibraryIncludingException IncludingException)
                     {
                         CDtLogging.LogError("LibraryIncluding check NG.");
-                        o_importResult.Result = DtImportResultKinds.Error;
-                        o_importResult.Error = DtImportErrorType.XmlImportErrorOther;
+                        o_importResult.Result = DtImportResultKinds.NG;
+                        o_importResult.Error = DtImportErrorType.Failed;
 
                         // The message shows the folder path that the exception reports.
                         CDtMessageData messageData = CDtMessageBoxHelper.GetMessageData("MG_BSR_0027",
@@ -559,11 +559,11 @@ namespace Selnevel.elroVo.DMS.LibraryManager.SettingImport
                 CDtMessageBoxResultData libraryConfigurationResultData = CDtComponentImportImpl.ShowMessageBox(i_ownerWindow, libraryConfigurationMessageData);
                 // Only an explicit No cancels. A null result or any other answer continues, and
                 // the global configuration is then replaced.
-                if (libraryConfigurationResultData != null && DtMessageResult.IDNO == libraryConfigurationResultData.MessageResult)
+                if (libraryConfigurationResultData != null && DtMessageResult.No == libraryConfigurationResultData.MessageResult)
                 {
                     //「いいえ」押下時は、エラー判定（インポートはキャンセル）
-                    o_importResult.Result = DtImportResultKinds.Error;
-                    o_importResult.Error = DtImportErrorType.XmlImportErrorUseCancel;
+                    o_importResult.Result = DtImportResultKinds.NG;
+                    o_importResult.Error = DtImportErrorType.Cancel;
                     return false;
                 }
             }
@@ -678,7 +678,7 @@ namespace Selnevel.elroVo.DMS.LibraryManager.SettingImport
                                             // after each call, and the loop stops before this file
                                             // is saved.
                                             isUpdateTargetXml |= updateValue(sourceChildNode, ref targetChildNode, ref o_importResult);
-                                            if (DtImportErrorType.XmlImportErrorOther.Equals(o_importResult.Error))
+                                            if (DtImportErrorType.Failed.Equals(o_importResult.Error))
                                             {
                                                 //インポート予定データにフォーマットエラーが発生した場合
                                                 return false;
@@ -690,7 +690,7 @@ namespace Selnevel.elroVo.DMS.LibraryManager.SettingImport
                                 {
                                     //1階層目の各ノードの値の更新し、有無を判断 
                                     isUpdateTargetXml |= updateValue(sourceParentNode, ref targetParentNode, ref o_importResult);
-                                    if (DtImportErrorType.XmlImportErrorOther.Equals(o_importResult.Error))
+                                    if (DtImportErrorType.Failed.Equals(o_importResult.Error))
                                     {
                                         //インポート予定データにフォーマットエラーが発生した場合
                                         return false;
@@ -764,8 +764,8 @@ namespace Selnevel.elroVo.DMS.LibraryManager.SettingImport
             else
             {
                 CDtLogging.LogError("Format error. NodeName={0}", i_sourceNode.FirstChild.InnerText);
-                o_importResult.Result = DtImportResultKinds.Error;
-                o_importResult.Error = DtImportErrorType.XmlImportErrorOther;
+                o_importResult.Result = DtImportResultKinds.NG;
+                o_importResult.Error = DtImportErrorType.Failed;
 
                 o_importResult.MessageData = CDtMessageBoxHelper.GetMessageData("MG_SIE_0015", "ELMD000407");
             }
@@ -784,7 +784,7 @@ namespace Selnevel.elroVo.DMS.LibraryManager.SettingImport
             // neither a configuration file nor a plug-in file. This counts as success.
             if (m_sourceCabinetsRootNode == null && m_sourceLibraryConfigurationRootNode == null && m_sourcePluginConfigRootNodeDictionary == null)
             {
-                o_importResult.Result = DtImportResultKinds.Success;
+                o_importResult.Result = DtImportResultKinds.OK;
                 return false;
             }
 

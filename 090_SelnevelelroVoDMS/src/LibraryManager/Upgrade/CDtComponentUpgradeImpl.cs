@@ -129,7 +129,7 @@ namespace Selnevel.elroVo.DMS.LibraryManager.Upgrade
             m_logger.LogFunctionStart(CIwLogger.GetMethodName("UpgradeUserData"), "oldVersion=[{0}]", oldVersion);
             // 戻り値
             CDtUpgradeResult upgradeResult = new CDtUpgradeResult();
-            upgradeResult.Result = UpgradeResultKinds.Success;
+            upgradeResult.Result = UpgradeResultKinds.OK;
             uint errCodeInt32 = 0;
 
             // The two failure codes are bit flags combined with OR. Both files failing gives
@@ -154,9 +154,9 @@ namespace Selnevel.elroVo.DMS.LibraryManager.Upgrade
                     if (cabinetsFileName.Equals("Cabinets.xml"))
                     {
                         CDtUpgradeResult cabinetsResult = upgradeCabinetsXml(oldVersion);
-                        if (cabinetsResult.Result == UpgradeResultKinds.Failed)
+                        if (cabinetsResult.Result == UpgradeResultKinds.NG)
                         {
-                            upgradeResult.Result = UpgradeResultKinds.Failed;
+                            upgradeResult.Result = UpgradeResultKinds.NG;
                             // With base 16, Convert.ToUInt32 accepts the "0x" prefix, so the
                             // stored code strings are parsed as they are.
                             errCodeInt32 |= Convert.ToUInt32(cabinetsResult.ErrorCode, 16);
@@ -165,9 +165,9 @@ namespace Selnevel.elroVo.DMS.LibraryManager.Upgrade
                     else if (cabinetsFileName.Equals("FaxCabinets.xml"))
                     {
                         CDtUpgradeResult faxCabinetsResult = upgradeFaxCabinetsXml(oldVersion);
-                        if (faxCabinetsResult.Result == UpgradeResultKinds.Failed)
+                        if (faxCabinetsResult.Result == UpgradeResultKinds.NG)
                         {
-                            upgradeResult.Result = UpgradeResultKinds.Failed;
+                            upgradeResult.Result = UpgradeResultKinds.NG;
                             errCodeInt32 |= Convert.ToUInt32(faxCabinetsResult.ErrorCode, 16);
                         }
                     }
@@ -182,7 +182,7 @@ namespace Selnevel.elroVo.DMS.LibraryManager.Upgrade
                 m_logger.LogErrorException(ex);
 
                 // 例外発生時には両方のファイルのチェック結果が失敗したので
-                upgradeResult.Result = UpgradeResultKinds.Failed;
+                upgradeResult.Result = UpgradeResultKinds.NG;
 
                 // Cabinets.xmlとFaxCabinets.xmlのチェック結果
                 errCodeInt32 = Convert.ToUInt32(NG_UPGRADE_CABINETSFILE, 16) | Convert.ToUInt32(NG_UPGRADE_FAXCABINETSFILE, 16);
@@ -252,7 +252,7 @@ namespace Selnevel.elroVo.DMS.LibraryManager.Upgrade
                     // Fills m_convertedCabinets, so every later stage skips its own file load and
                     // only converts.
                     upgradeResult = doUpgradeFrom10to11(browserCabinetsFileFullPath);
-                    if (upgradeResult.Result == UpgradeResultKinds.Failed)
+                    if (upgradeResult.Result == UpgradeResultKinds.NG)
                     {
                         upgradeResult.ErrorCode = NG_UPGRADE_CABINETSFILE;
                         m_logger.LogComment(1, "error occured. upgrading from ["
@@ -261,7 +261,7 @@ namespace Selnevel.elroVo.DMS.LibraryManager.Upgrade
                 }
                 catch (Exception ex)
                 {
-                    upgradeResult.Result = UpgradeResultKinds.Failed;
+                    upgradeResult.Result = UpgradeResultKinds.NG;
                     upgradeResult.ErrorCode = NG_UPGRADE_CABINETSFILE;
                     m_logger.LogComment(1, "error occured. upgrading from ["
                         + browserCabinetsFileFullPath + "] to v1.1." + getResultString(upgradeResult));
@@ -305,7 +305,7 @@ namespace Selnevel.elroVo.DMS.LibraryManager.Upgrade
                 }
                 catch (Exception ex)
                 {
-                    upgradeResult.Result = UpgradeResultKinds.Failed;
+                    upgradeResult.Result = UpgradeResultKinds.NG;
                     upgradeResult.ErrorCode = NG_UPGRADE_CABINETSFILE;
                     m_logger.LogComment(1, "error occured. upgrading from v1.0 to v1.1." + getResultString(upgradeResult));
                     m_logger.LogErrorException(ex);
@@ -340,7 +340,7 @@ namespace Selnevel.elroVo.DMS.LibraryManager.Upgrade
                 }
                 catch (Exception ex)
                 {
-                    upgradeResult.Result = UpgradeResultKinds.Failed;
+                    upgradeResult.Result = UpgradeResultKinds.NG;
                     upgradeResult.ErrorCode = NG_UPGRADE_CABINETSFILE;
                     m_logger.LogComment(1, "error occured. upgrading from v1.0 to v1.1." + getResultString(upgradeResult));
                     m_logger.LogErrorException(ex);
@@ -372,7 +372,7 @@ namespace Selnevel.elroVo.DMS.LibraryManager.Upgrade
                 }
                 catch (Exception ex)
                 {
-                    upgradeResult.Result = UpgradeResultKinds.Failed;
+                    upgradeResult.Result = UpgradeResultKinds.NG;
                     upgradeResult.ErrorCode = NG_UPGRADE_CABINETSFILE;
                     m_logger.LogComment(1, "error occured. upgrading from v3.0 to v3.1." + getResultString(upgradeResult));
                     m_logger.LogErrorException(ex);
@@ -403,7 +403,7 @@ namespace Selnevel.elroVo.DMS.LibraryManager.Upgrade
                     upgradeResult = doUpgradeFrom31to32();
 
                     // Ver 3.1を旧バージョンにしてデータ取得した場合は、Cabinetsの更新を行います
-                    if (upgradeResult.Result == UpgradeResultKinds.Success && previousVersion == 3.1)
+                    if (upgradeResult.Result == UpgradeResultKinds.OK && previousVersion == 3.1)
                     {
                         // This result is not returned. The next stage replaces upgradeResult, so
                         // even when the SMB fix-up fails, the document is still converted and
@@ -413,7 +413,7 @@ namespace Selnevel.elroVo.DMS.LibraryManager.Upgrade
                 }
                 catch (Exception ex)
                 {
-                    upgradeResult.Result = UpgradeResultKinds.Failed;
+                    upgradeResult.Result = UpgradeResultKinds.NG;
                     upgradeResult.ErrorCode = NG_UPGRADE_CABINETSFILE;
                     m_logger.LogComment(1, "error occured. upgrading from v3.1 to v3.2." + getResultString(upgradeResult));
                     m_logger.LogErrorException(ex);
@@ -457,7 +457,7 @@ namespace Selnevel.elroVo.DMS.LibraryManager.Upgrade
                 }
                 catch (Exception ex)
                 {
-                    upgradeResult.Result = UpgradeResultKinds.Failed;
+                    upgradeResult.Result = UpgradeResultKinds.NG;
                     upgradeResult.ErrorCode = NG_UPGRADE_CABINETSFILE;
                     m_logger.LogComment(1, "error occured. upgrading from " + i_oldVersion + " to v4.3." + getResultString(upgradeResult));
                     m_logger.LogErrorException(ex);
@@ -477,7 +477,7 @@ namespace Selnevel.elroVo.DMS.LibraryManager.Upgrade
                     return upgradeResult;
                 }
                 //ファイルが存在すれば サポート外のバージョンとしてエラー
-                upgradeResult.Result = UpgradeResultKinds.Failed;
+                upgradeResult.Result = UpgradeResultKinds.NG;
                 upgradeResult.ErrorCode = NG_UPGRADE_CABINETSFILE;
                 m_logger.LogComment(1, "Not Supported version. copy [" + oldCabinetsFileFullPath + "] to [" + newCabinetsFileFullPath + "]." + getResultString(upgradeResult));
                 return upgradeResult;
@@ -494,7 +494,7 @@ namespace Selnevel.elroVo.DMS.LibraryManager.Upgrade
         {
             // Runs for both Success and None. Only a Failed result skips saving and every
             // follow-up step.
-            if (i_result.Result != UpgradeResultKinds.Failed)
+            if (i_result.Result != UpgradeResultKinds.NG)
             {   // i_convertedListを元に新しいファイルを作成する。
                 // The save comes before the sample check, because isExistSampleLibrary reads this
                 // same document. The sample data is copied when a matching cabinet uses
@@ -611,7 +611,7 @@ namespace Selnevel.elroVo.DMS.LibraryManager.Upgrade
         private static void copySampleDatas(string target)
         {
             // コピー元：指定ロケール内の DMS の Data\My Library に格納されているサンプルデータ
-            var source = new StringBuilder(CIwAppEnvironment.GetCommonAppDataPath(SAMPLEDATA_COMPONENT_NAME, LocaleType.Default))
+            var source = new StringBuilder(CIwAppEnvironment.GetCommonAppDataPath(SAMPLEDATA_COMPONENT_NAME, LocaleType.Neutral))
                 .Append(Path.DirectorySeparatorChar)
                 .Append(SAMPLEDATA_FOLDER_NAME)
                 .ToString();
@@ -729,9 +729,9 @@ namespace Selnevel.elroVo.DMS.LibraryManager.Upgrade
             upgradeResult.Result = UpgradeResultKinds.None;
 
             //旧バージョンPluginのフォルダパス
-            string oldPluginSmbFolderPath = CIwAppEnvironment.GetLocalAppDataPath(PLUGIN_FOLDER, LocaleType.CurrentLocale, i_oldVersion);
+            string oldPluginSmbFolderPath = CIwAppEnvironment.GetLocalAppDataPath(PLUGIN_FOLDER, LocaleType.Current, i_oldVersion);
             //新バージョンPluginのフォルダパス
-            string newpluginSmbFolderPath = CIwAppEnvironment.GetLocalAppDataPath(PLUGIN_FOLDER, LocaleType.CurrentLocale);
+            string newpluginSmbFolderPath = CIwAppEnvironment.GetLocalAppDataPath(PLUGIN_FOLDER, LocaleType.Current);
 
             //旧Pluginのフォルダが存在しない
             if (!System.IO.Directory.Exists(oldPluginSmbFolderPath))
@@ -844,9 +844,9 @@ namespace Selnevel.elroVo.DMS.LibraryManager.Upgrade
             upgradeResult.Result = UpgradeResultKinds.None;
 
             //旧pluginのフォルダパス
-            string oldPluginSmbFolderPath = CIwAppEnvironment.GetLocalAppDataPath(PLUGIN_FOLDER, LocaleType.CurrentLocale, oldVersion);
+            string oldPluginSmbFolderPath = CIwAppEnvironment.GetLocalAppDataPath(PLUGIN_FOLDER, LocaleType.Current, oldVersion);
             //新pluginのフォルダパス
-            string newpluginSmbFolderPath = CIwAppEnvironment.GetLocalAppDataPath(PLUGIN_FOLDER, LocaleType.CurrentLocale);
+            string newpluginSmbFolderPath = CIwAppEnvironment.GetLocalAppDataPath(PLUGIN_FOLDER, LocaleType.Current);
             // A missing old plugin folder returns None and creates nothing.
             if (!System.IO.Directory.Exists(oldPluginSmbFolderPath))
             {//旧Pluginのフォルダが存在しない場合
@@ -999,7 +999,7 @@ namespace Selnevel.elroVo.DMS.LibraryManager.Upgrade
             CDtUpgradeResult upgradeResult = new CDtUpgradeResult();
             // Starts as Failed, but every normal path below overwrites it. Only an exception
             // leaves failure to the caller's catch.
-            upgradeResult.Result = UpgradeResultKinds.Failed;
+            upgradeResult.Result = UpgradeResultKinds.NG;
 
             // oldFileFullPathをファイルをm_convertedCabinets(データ変換したCabinets.xmlファイル)に格納する
             if (m_convertedCabinets == null)
@@ -1025,7 +1025,7 @@ namespace Selnevel.elroVo.DMS.LibraryManager.Upgrade
             }
 
             // 変換後のデータがnullでないので、変換が成功した。
-            upgradeResult.Result = UpgradeResultKinds.Success;
+            upgradeResult.Result = UpgradeResultKinds.OK;
             upgradeResult.ErrorCode = OK;
             return upgradeResult;
         }
@@ -1045,7 +1045,7 @@ namespace Selnevel.elroVo.DMS.LibraryManager.Upgrade
         private CDtUpgradeResult doUpgradeFrom20to30()
         {
             CDtUpgradeResult upgradeResult = new CDtUpgradeResult();
-            upgradeResult.Result = UpgradeResultKinds.Failed;
+            upgradeResult.Result = UpgradeResultKinds.NG;
 
             CDtLibraryDataConvertor dataConvertor = new CDtLibraryDataConvertor(CDtLibraryManager.GetInstance().GetAccessInfoDataList());
             // Same contract as the 1.0 step: null means an empty source and gives None with OK.
@@ -1061,7 +1061,7 @@ namespace Selnevel.elroVo.DMS.LibraryManager.Upgrade
             }
 
             // 変換後のデータがnullでないので、変換が成功した。
-            upgradeResult.Result = UpgradeResultKinds.Success;
+            upgradeResult.Result = UpgradeResultKinds.OK;
             upgradeResult.ErrorCode = OK;
             return upgradeResult;
 
@@ -1074,7 +1074,7 @@ namespace Selnevel.elroVo.DMS.LibraryManager.Upgrade
         private CDtUpgradeResult doUpgradeFrom30to31()
         {
             CDtUpgradeResult upgradeResult = new CDtUpgradeResult();
-            upgradeResult.Result = UpgradeResultKinds.Failed;
+            upgradeResult.Result = UpgradeResultKinds.NG;
 
             CDtLibraryDataConvertor dataConvertor = new CDtLibraryDataConvertor(CDtLibraryManager.GetInstance().GetAccessInfoDataList());
             m_convertedCabinets = dataConvertor.Convert30into31(m_convertedCabinets);
@@ -1089,7 +1089,7 @@ namespace Selnevel.elroVo.DMS.LibraryManager.Upgrade
             }
 
             // 変換後のデータがnullでないので、変換が成功した。
-            upgradeResult.Result = UpgradeResultKinds.Success;
+            upgradeResult.Result = UpgradeResultKinds.OK;
             upgradeResult.ErrorCode = OK;
             return upgradeResult;
         }
@@ -1101,7 +1101,7 @@ namespace Selnevel.elroVo.DMS.LibraryManager.Upgrade
         private CDtUpgradeResult doUpgradeFrom31to32()
         {
             CDtUpgradeResult upgradeResult = new CDtUpgradeResult();
-            upgradeResult.Result = UpgradeResultKinds.Failed;
+            upgradeResult.Result = UpgradeResultKinds.NG;
 
             // Unlike the 2.0 and 3.0 steps, this one uses GetAccessInfoDataAllList.
             CDtLibraryDataConvertor dataConvertor = new CDtLibraryDataConvertor(CDtLibraryManager.GetInstance().GetAccessInfoDataAllList());
@@ -1117,7 +1117,7 @@ namespace Selnevel.elroVo.DMS.LibraryManager.Upgrade
             }
 
             // 変換後のデータがnullでないので、変換が成功した。
-            upgradeResult.Result = UpgradeResultKinds.Success;
+            upgradeResult.Result = UpgradeResultKinds.OK;
             upgradeResult.ErrorCode = OK;
             return upgradeResult;
         }
@@ -1129,7 +1129,7 @@ namespace Selnevel.elroVo.DMS.LibraryManager.Upgrade
         private CDtUpgradeResult doUpgradeFrom32Later()
         {
             CDtUpgradeResult upgradeResult = new CDtUpgradeResult();
-            upgradeResult.Result = UpgradeResultKinds.Failed;
+            upgradeResult.Result = UpgradeResultKinds.NG;
 
             // v3.2を旧バージョンにしてデータ取得した時、SMBは情報が取得できないので追加
             IList<CDtAccessInfoData> accessInfoDataList = CDtLibraryManager.GetInstance().GetAccessInfoDataAllList();
@@ -1150,7 +1150,7 @@ namespace Selnevel.elroVo.DMS.LibraryManager.Upgrade
             }
 
             // 変換後のデータがnullでないので、変換が成功した。
-            upgradeResult.Result = UpgradeResultKinds.Success;
+            upgradeResult.Result = UpgradeResultKinds.OK;
             upgradeResult.ErrorCode = OK;
             return upgradeResult;
         }
@@ -1210,7 +1210,7 @@ namespace Selnevel.elroVo.DMS.LibraryManager.Upgrade
                 }
                 catch (Exception ex)
                 {
-                    upgradeResult.Result = UpgradeResultKinds.Failed;
+                    upgradeResult.Result = UpgradeResultKinds.NG;
                     upgradeResult.ErrorCode = NG_UPGRADE_FAXCABINETSFILE;
                     m_logger.LogComment(1, "error occured. upgrading from v3.1 to v3.2." + getResultString(upgradeResult));
                     m_logger.LogErrorException(ex);
@@ -1249,7 +1249,7 @@ namespace Selnevel.elroVo.DMS.LibraryManager.Upgrade
 
                     // The file is written unless the conversion failed, so a None result also
                     // writes it.
-                    if (upgradeResult.Result != UpgradeResultKinds.Failed)
+                    if (upgradeResult.Result != UpgradeResultKinds.NG)
                     {   // FaxCabinetsConvertedを元に新しいファイルを作成する。
                         CDtCommonFunctions.SaveXmlFile(convertedFaxCabinets, newCabinetsFileFullPath);
                     }
@@ -1259,7 +1259,7 @@ namespace Selnevel.elroVo.DMS.LibraryManager.Upgrade
                 }
                 catch (Exception ex)
                 {
-                    upgradeResult.Result = UpgradeResultKinds.Failed;
+                    upgradeResult.Result = UpgradeResultKinds.NG;
                     upgradeResult.ErrorCode = NG_UPGRADE_FAXCABINETSFILE;
                     m_logger.LogComment(1, "error occured. upgrading from " + i_oldVersion + " to v4.3." + getResultString(upgradeResult));
                     m_logger.LogErrorException(ex);
@@ -1277,7 +1277,7 @@ namespace Selnevel.elroVo.DMS.LibraryManager.Upgrade
                     return upgradeResult;
                 }
                 //ファイルが存在すれば サポート外のバージョンとしてエラー
-                upgradeResult.Result = UpgradeResultKinds.Failed;
+                upgradeResult.Result = UpgradeResultKinds.NG;
                 upgradeResult.ErrorCode = NG_UPGRADE_FAXCABINETSFILE;
                 m_logger.LogComment(1, "Not Supported version. copy [" + oldCabinetsFileFullPath + "] to [" + newCabinetsFileFullPath + "]." + getResultString(upgradeResult));
                 return upgradeResult;
@@ -1292,7 +1292,7 @@ namespace Selnevel.elroVo.DMS.LibraryManager.Upgrade
         private static CDtUpgradeResult doUpgradeFaxFrom31Later(XmlDocument i_convertedFaxCabinets)
         {
             CDtUpgradeResult upgradeResult = new CDtUpgradeResult();
-            upgradeResult.Result = UpgradeResultKinds.Failed;
+            upgradeResult.Result = UpgradeResultKinds.NG;
 
             CDtLibraryDataConvertor dataConvertor = new CDtLibraryDataConvertor(CDtFaxLibraryManager.GetFaxInstance().GetAccessInfoDataAllList());
             i_convertedFaxCabinets = dataConvertor.Convert31into32(i_convertedFaxCabinets);
@@ -1307,7 +1307,7 @@ namespace Selnevel.elroVo.DMS.LibraryManager.Upgrade
             }
 
             // 変換後のデータがnullでないので、変換が成功した。
-            upgradeResult.Result = UpgradeResultKinds.Success;
+            upgradeResult.Result = UpgradeResultKinds.OK;
             upgradeResult.ErrorCode = OK;
             return upgradeResult;
         }
@@ -1324,7 +1324,7 @@ namespace Selnevel.elroVo.DMS.LibraryManager.Upgrade
             // Cached on first use; the current-version path does not depend on any argument.
             if (m_currentVersion == null)
             {
-                m_currentVersion = CIwAppEnvironment.GetLocalAppDataPath(SAMPLEDATA_COMPONENT_NAME, LocaleType.CurrentLocale);
+                m_currentVersion = CIwAppEnvironment.GetLocalAppDataPath(SAMPLEDATA_COMPONENT_NAME, LocaleType.Current);
             }
             return m_currentVersion;
         }
@@ -1339,7 +1339,7 @@ namespace Selnevel.elroVo.DMS.LibraryManager.Upgrade
             // One instance must therefore serve a single old version.
             if (m_oldVersionBrowser == null)
             {
-                m_oldVersionBrowser = CIwAppEnvironment.GetLocalAppDataPath("Browser", LocaleType.CurrentLocale, oldVersion);
+                m_oldVersionBrowser = CIwAppEnvironment.GetLocalAppDataPath("Browser", LocaleType.Current, oldVersion);
             }
             return m_oldVersionBrowser;
         }
@@ -1354,7 +1354,7 @@ namespace Selnevel.elroVo.DMS.LibraryManager.Upgrade
             // instance, for both the Cabinets and FaxCabinets steps.
             if (m_oldVersionDMS == null)
             {
-                m_oldVersionDMS = CIwAppEnvironment.GetLocalAppDataPath(SAMPLEDATA_COMPONENT_NAME, LocaleType.CurrentLocale, oldVersion);
+                m_oldVersionDMS = CIwAppEnvironment.GetLocalAppDataPath(SAMPLEDATA_COMPONENT_NAME, LocaleType.Current, oldVersion);
             }
             return m_oldVersionDMS;
         }
@@ -1413,12 +1413,12 @@ namespace Selnevel.elroVo.DMS.LibraryManager.Upgrade
             // Stays Failed until the whole loop completes. An exception on any cabinet fails the
             // update, and the attributes already added to earlier cabinets remain in
             // m_convertedCabinets.
-            result.Result = UpgradeResultKinds.Failed;
+            result.Result = UpgradeResultKinds.NG;
 
             try
             {
                 // Cabinets.xmlデータをもとに対象情報から一覧を取得
-                string modPath = CIwAppEnvironment.GetLocalAppDataPath("DBManager", LocaleType.CurrentLocale, i_oldVersion);
+                string modPath = CIwAppEnvironment.GetLocalAppDataPath("DBManager", LocaleType.Current, i_oldVersion);
                 // The path is built from the old version's DBManager folder, not the current one.
                 string path = modPath + Path.DirectorySeparatorChar + "DBMgrLibraries.xml";
 
@@ -1563,13 +1563,13 @@ namespace Selnevel.elroVo.DMS.LibraryManager.Upgrade
                     }
                 }
 
-                result.Result = UpgradeResultKinds.Success;
+                result.Result = UpgradeResultKinds.OK;
                 result.ErrorCode = OK;
             }
             catch (Exception ex)
             {
                 m_logger.LogErrorException(ex);
-                result.Result = UpgradeResultKinds.Failed;
+                result.Result = UpgradeResultKinds.NG;
                 result.ErrorCode = NG_UPGRADE_CABINETSFILE;
             }
             return result;

@@ -48,7 +48,7 @@ namespace Selnevel.elroVo.DMS.DBManager.Utility.Ipc
         {
             if (null == m_clientChannel)
             {
-                string terminalExclusiveName = CDtTerminalManager.CreateTerminalExclusiveName(CDtTerminalManager.DtExclusiveType.Shared, CHANNEL_NAME);
+                string terminalExclusiveName = CDtTerminalManager.CreateTerminalExclusiveName(CDtTerminalManager.DtExclusiveType.IPC, CHANNEL_NAME);
                 s_log.LogComment(15u, "CreateTerminalExclusiveName. at {0}: [terminalExclusiveName] {1}", MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, terminalExclusiveName);
                 // channel
                 m_clientChannel = ChannelServices.GetChannel(terminalExclusiveName) as IpcClientChannel;
@@ -64,7 +64,7 @@ namespace Selnevel.elroVo.DMS.DBManager.Utility.Ipc
                 if (RemotingConfiguration.IsWellKnownClientType(typeof(CDtExtendedInfoShared)) == null)
                 {
                     // sink
-                    string terminalExclusiveName2 = CDtTerminalManager.CreateTerminalExclusiveName(CDtTerminalManager.DtExclusiveType.Shared, "DBManager");
+                    string terminalExclusiveName2 = CDtTerminalManager.CreateTerminalExclusiveName(CDtTerminalManager.DtExclusiveType.IPC, "DBManager");
                     s_log.LogComment(15u, "CreateTerminalExclusiveName. at {0}: [terminalExclusiveName] {1}", MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, terminalExclusiveName2);
                     // The client channel name and the server port name are both built per
                     // terminal, the server one from "DBManager", so client and service must build

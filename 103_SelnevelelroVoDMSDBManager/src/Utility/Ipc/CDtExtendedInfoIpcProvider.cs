@@ -43,7 +43,7 @@ namespace Selnevel.elroVo.DMS.DBManager.Utility.Ipc
                 {
                     // Ipc附加文字列取得
                     string terminalExclusiveName = CDtTerminalManager.CreateTerminalExclusiveName(
-                        CDtTerminalManager.DtExclusiveType.SERVER_LOCAL
+                        CDtTerminalManager.DtExclusiveType.IPC
                         , CHANNEL_NAME);
                     s_log.LogComment(15u, "CreateTerminalExclusiveName. at {0}: [terminalExclusiveName] {1}",
                         MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, terminalExclusiveName);
@@ -53,7 +53,7 @@ namespace Selnevel.elroVo.DMS.DBManager.Utility.Ipc
                     {
                         // Ipc附加文字列取得
                         string terminalExclusiveNameForPort = CDtTerminalManager.CreateTerminalExclusiveName(
-                       CDtTerminalManager.DtExclusiveType.SERVER_LOCAL
+                       CDtTerminalManager.DtExclusiveType.IPC
                        , "DBManager");
                         s_log.LogComment(15u, "CreateTerminalExclusiveName. at {0}: [terminalExclusiveName] {1}",
                        MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, terminalExclusiveNameForPort);

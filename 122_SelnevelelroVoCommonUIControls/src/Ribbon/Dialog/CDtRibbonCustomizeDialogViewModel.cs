@@ -1898,7 +1898,7 @@ namespace Selnevel.elroVo.CommonUI.Controls.Ribbon.Dialog
         private void allResetExexute(Object parameter)
         {
             //メッセージ確認ボックス作成
-            if (DtMessageResult.YesButton == CDtCommonUIMessageBoxBase.ShowMessageBox(null, this.m_messageCaptionID, "MG_COM_0008"))
+            if (DtMessageResult.Yes == CDtCommonUIMessageBoxBase.ShowMessageBox(null, this.m_messageCaptionID, "MG_COM_0008"))
             {
                 //初期化イベント発火
                 if (null != this.PrepareResetEvent)
@@ -2260,7 +2260,7 @@ namespace Selnevel.elroVo.CommonUI.Controls.Ribbon.Dialog
                                              window);
                                 // A failed result ends the export here. Nothing further is
                                 // written, and the using block still disposes the exporter.
-                                if (null == result || DtExportResultKinds.Success != result.Result)
+                                if (null == result || DtExportResultKinds.OK != result.Result)
                                 {
                                     return;
                                 }
@@ -2273,7 +2273,7 @@ namespace Selnevel.elroVo.CommonUI.Controls.Ribbon.Dialog
 
                                 // エクスポートファイル作成
                                 result = settingExport.CreateExportFile();
-                                if (null == result || DtExportResultKinds.Success != result.Result)
+                                if (null == result || DtExportResultKinds.OK != result.Result)
                                 {
                                     return;
                                 }
@@ -2414,7 +2414,7 @@ namespace Selnevel.elroVo.CommonUI.Controls.Ribbon.Dialog
         private static void exportOutputBarSetting(string i_workFolderPath)
         {
             //検索アイコン＆マーク名称はBrowserのみ使用
-            string appDataPath = CIwAppEnvironment.GetLocalAppDataPath("Browser", LocaleType.NoZero);
+            string appDataPath = CIwAppEnvironment.GetLocalAppDataPath("Browser", LocaleType.Neutral);
             // All four files are read from the OutputBar folder under the Browser app-data path,
             // even when an editor ribbon is exported.
             string userOutputBarListPath, workIconListPath, mailPdfSettingPath, customGlossaryPath;

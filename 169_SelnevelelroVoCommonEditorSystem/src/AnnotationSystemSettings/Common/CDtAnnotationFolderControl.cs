@@ -105,11 +105,11 @@ namespace Selnevel.elroVo.Common.EditorSystemSettingsPlugin.AnnotationSystemSett
                 switch (selectedFolder)
                 {
                     case DtAnnotationFolderControls.LocalApplicationData:
-                        folderPath = CIwAppEnvironment.GetLocalAppDataPath(APPLICATION_FOLDER_NAME, LocaleType.Invariant);
+                        folderPath = CIwAppEnvironment.GetLocalAppDataPath(APPLICATION_FOLDER_NAME, LocaleType.Current);
                         break;
 
                     case DtAnnotationFolderControls.LocalApplicationDataNeutral:
-                        folderPath = CIwAppEnvironment.GetLocalAppDataPath(APPLICATION_FOLDER_NAME, LocaleType.CurrentCulture);
+                        folderPath = CIwAppEnvironment.GetLocalAppDataPath(APPLICATION_FOLDER_NAME, LocaleType.Neutral);
                         break;
 
                     case DtAnnotationFolderControls.TemporaryPageImage:

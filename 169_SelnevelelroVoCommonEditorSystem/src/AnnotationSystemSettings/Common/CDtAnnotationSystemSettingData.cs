@@ -49,7 +49,7 @@ namespace Selnevel.elroVo.Common.EditorSystemSettingsPlugin.AnnotationSystemSett
         /// <summary>Constructor</summary>
         public CDtAnnotationSystemSettingData(string i_temporaryFolderPath)
         {
-            string l_settingsFilePath = CDtAnnotationFolderControl.GetCommonFolderPath(LocaleType.UserLocale);
+            string l_settingsFilePath = CDtAnnotationFolderControl.GetCommonFolderPath(LocaleType.Current);
             m_defaultSystemSettingDataFileFullPath = System.IO.Path.Combine(l_settingsFilePath, "DefaultSystemSettings.xml");
 
             l_settingsFilePath = CDtAnnotationFolderControl.GetFolderPath(DtAnnotationFolderControls.LocalApplicationDataNeutral);

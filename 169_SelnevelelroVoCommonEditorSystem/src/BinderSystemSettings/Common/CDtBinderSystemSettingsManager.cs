@@ -896,7 +896,7 @@ namespace Selnevel.elroVo.Common.EditorSystemSettingsPlugin.BinderSystemSettings
 
                 // ファイルパスを取得
                 string configPath = CIwAppEnvironment.GetLocalAppDataPath(
-                    "BinderEditor", LocaleType.Local);
+                    "BinderEditor", LocaleType.Neutral);
                 // This must name the same file that ImportSystemSetting writes to. When the base
                 // path has no trailing separator, this concatenation and the Path.Combine used
                 // there give the same result.
@@ -971,7 +971,7 @@ namespace Selnevel.elroVo.Common.EditorSystemSettingsPlugin.BinderSystemSettings
                 {
                     // ファイルパスを取得
                     string configPath = Path.Combine(CIwAppEnvironment.GetLocalAppDataPath(
-                        "BinderEditor", LocaleType.Local), "UserConfig.xml");
+                        "BinderEditor", LocaleType.Neutral), "UserConfig.xml");
 
                     // The imported values are written under the system-setting version. The loaded
                     // settings are not refreshed here, and Reload reads them back.

@@ -31,7 +31,7 @@ namespace Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.Common
         /// 「登録用紙を使用するモード」の初期値。
         /// 用紙メモリを使用しない(Disable)に設定。
         /// </summary>
-        public const DtCustomPaperMode DEFAULT_CUSTOM_PAPER_SETTING = DtCustomPaperMode.Disable;
+        public const DtCustomPaperMode DEFAULT_CUSTOM_PAPER_SETTING = DtCustomPaperMode.NotUse;
 
         /// <summary>
         /// 「設定イメージを他のPCで利用する」の初期値。

@@ -134,14 +134,14 @@ namespace Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.Common
 
                 //共通設定のファイルパスをセット
                 string filePath = string.Empty;
-                filePath = CIwAppEnvironment.GetLocalAppDataPath(COMMON_COMPONENT_ID, LocaleType.Invariant);
+                filePath = CIwAppEnvironment.GetLocalAppDataPath(COMMON_COMPONENT_ID, LocaleType.Neutral);
                 // Does nothing when the folder exists; the folder must exist before the user file
                 // can be copied in.
                 Directory.CreateDirectory(filePath);
                 // The user's copy lives under the per-user local data folder. The default it is
                 // seeded from lives under the shared common data folder.
                 s_userImportImageConfigurationPath = Path.Combine(filePath, CDtImportImageConfiguration.USER_IMPORT_IMAGE_CONFIGURATION_FILENAME);
-                filePath = CIwAppEnvironment.GetCommonAppDataPath(COMMON_COMPONENT_ID, LocaleType.Invariant);
+                filePath = CIwAppEnvironment.GetCommonAppDataPath(COMMON_COMPONENT_ID, LocaleType.Neutral);
                 s_defaultImportImageConfigurationPath = Path.Combine(filePath, CDtImportImageConfiguration.DEFAULT_IMPORT_IMAGE_CONFIGURATION_FILENAME);
 
                 bool existsXml = File.Exists(s_userImportImageConfigurationPath);

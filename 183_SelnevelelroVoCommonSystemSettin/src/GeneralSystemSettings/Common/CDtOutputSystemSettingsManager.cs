@@ -137,7 +137,7 @@ namespace Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.Common
         [CLSCompliant(false)]
         public static DtCustomPaperMode CustomPaperSetting {
             get {
-                DtCustomPaperMode resultMode = DtCustomPaperMode.AllCustomPapersNotSpecified;
+                DtCustomPaperMode resultMode = DtCustomPaperMode.NotUse;
                 //紙の組み合わせ(ページ設定)で使用しているカスタム紙設定を優先する
                 if(CDtOutputPaperMatchingManager.CustomPaperSetting.HasValue) {
                     resultMode = CDtOutputPaperMatchingManager.CustomPaperSetting.Value;
@@ -151,7 +151,7 @@ namespace Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.Common
                     if(IsEnablePaperFilterB != null) {
                         //U4>65535 The filter of Paper size is not enable setups
                         if(IsEnablePaperFilterB.Value) {
-                            resultMode = DtCustomPaperMode.AllCustomPapersNotSpecified;
+                            resultMode = DtCustomPaperMode.NotUse;
                         }
                         else {
                             //U4<65535 or No U4 tag
@@ -161,7 +161,7 @@ namespace Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.Common
                     //Ver1.7.1 And earlier / DeviceSettings.xml is exist
                     else if(CDtDeviceSettings.IsExistFile && CDtDeviceSettings.IsEnablePaperSizeFilter) {
                         //U4>65535 The filter of Paper size is not enable setups
-                        resultMode = DtCustomPaperMode.AllCustomPapersNotSpecified;
+                        resultMode = DtCustomPaperMode.NotUse;
                     }
                     else {
                         //U4<65535 or No U4 tag
@@ -171,7 +171,7 @@ namespace Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.Common
                     if(checkFlag1724) {
                         string resultString = null;
                         string binderSystemConfigFile = Path.Combine(
-                            CIwAppEnvironment.GetLocalAppDataPath(CDtOutputSystemSettingsManager.BINDER_EDITOR_COMPONENT_NAME, LocaleType.Invariant),
+                            CIwAppEnvironment.GetLocalAppDataPath(CDtOutputSystemSettingsManager.BINDER_EDITOR_COMPONENT_NAME, LocaleType.Neutral),
                             CDtOutputSystemSettingsManager.BINDER_EDITOR_USER_CONFIG_FILE_NAME);
                         // The user file is searched first and the common file only if that gives
                         // nothing. A user file that exists but lacks the property also falls
@@ -181,7 +181,7 @@ namespace Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.Common
                         }
                         if(resultString == null) {
                             string binderCommonConfigFile = Path.Combine(
-                                CIwAppEnvironment.GetCommonAppDataPath(CDtOutputSystemSettingsManager.BINDER_EDITOR_COMPONENT_NAME, LocaleType.Invariant),
+                                CIwAppEnvironment.GetCommonAppDataPath(CDtOutputSystemSettingsManager.BINDER_EDITOR_COMPONENT_NAME, LocaleType.Neutral),
                                 CDtOutputSystemSettingsManager.BINDER_EDITOR_COMMON_CONFIG_FILE_NAME);
                             if(File.Exists(binderCommonConfigFile)) {
                                 // May give null when the property is absent. TryParse then fails
@@ -190,13 +190,13 @@ namespace Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.Common
                             }
                             else {
                                 //共通ファイルがない場合は、製品標準にする
-                                resultString = Enum.GetName(typeof(DtCustomPaperMode), DtCustomPaperMode.AllCustomPapersNotSpecified);
+                                resultString = Enum.GetName(typeof(DtCustomPaperMode), DtCustomPaperMode.NotUse);
                             }
                         }
                         // Enum.TryParse is case-sensitive here and also accepts numeric text.
                         bool isTryPraseResult = Enum.TryParse(resultString, out resultMode);
                         if(!isTryPraseResult) {
-                            resultMode = DtCustomPaperMode.AllCustomPapersNotSpecified;
+                            resultMode = DtCustomPaperMode.NotUse;
                         }
                     }
                     // Goes through the setter, so the name is stored and the cache updated. The
@@ -211,7 +211,7 @@ namespace Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.Common
                 else {
                     // Seed name. It survives when the key is missing and the fallback file has no
                     // entry, because the lookup still reports success in that case.
-                    string customPaperSetting = Enum.GetName(typeof(DtCustomPaperMode), DtCustomPaperMode.AllCustomPapersNotSpecified);
+                    string customPaperSetting = Enum.GetName(typeof(DtCustomPaperMode), DtCustomPaperMode.NotUse);
                     bool isChangedValueForUserValue = true;
                     //ユーザー定義を取得
                     if(getCommonSystemSettingsValue<string>("CustomPaperSetting", ref customPaperSetting)) {
@@ -708,7 +708,7 @@ namespace Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.Common
                 try {
                     object commonsysValue = null;
                     string commonSystemFile = Path.Combine(
-                        CIwAppEnvironment.GetCommonAppDataPath(SYSTEM_SETTING_COMPONENT_NAME, LocaleType.Invariant),
+                        CIwAppEnvironment.GetCommonAppDataPath(SYSTEM_SETTING_COMPONENT_NAME, LocaleType.Neutral),
                         SYSTEM_SETTING_DEFAULT_FILE_NAME);
                     if(File.Exists(commonSystemFile)) {
                         //共通ファイルを検索する
@@ -765,7 +765,7 @@ namespace Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.Common
                 result = true;
             }
             else if("CustomPaperSetting" == i_tagInquiry) {
-                result = DtCustomPaperMode.AllCustomPapersNotSpecified;
+                result = DtCustomPaperMode.NotUse;
             }
             else if("TransferCustomPaperSetting" == i_tagInquiry) {
                 result = false;

@@ -197,7 +197,7 @@ namespace Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.ViewModel
         /// </summary>
         public Boolean CustomPaperRadioButtonIsChecked
         {
-            get { return _generalOutputModel.CustomPaperSetting == DtCustomPaperMode.CUSTOM; }
+            get { return _generalOutputModel.CustomPaperSetting == DtCustomPaperMode.Use; }
             set
             {
                 // A false value is ignored because the radio button being unchecked must not
@@ -206,7 +206,7 @@ namespace Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.ViewModel
                 // both buttons.
                 if (value == true)
                 {
-                    _generalOutputModel.CustomPaperSetting = DtCustomPaperMode.CUSTOM;
+                    _generalOutputModel.CustomPaperSetting = DtCustomPaperMode.Use;
                 }
 
             }
@@ -217,12 +217,12 @@ namespace Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.ViewModel
         /// </summary>
         public Boolean SelectingPaperRadioButtonIsChecked
         {
-            get { return _generalOutputModel.CustomPaperSetting == DtCustomPaperMode.SELECTION; }
+            get { return _generalOutputModel.CustomPaperSetting == DtCustomPaperMode.NotUse; }
             set
             {
                 if (value == true)
                 {
-                    _generalOutputModel.CustomPaperSetting = DtCustomPaperMode.SELECTION;
+                    _generalOutputModel.CustomPaperSetting = DtCustomPaperMode.NotUse;
                 }
             }
         }

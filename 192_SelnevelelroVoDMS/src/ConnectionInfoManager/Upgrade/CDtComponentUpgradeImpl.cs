@@ -47,7 +47,7 @@ namespace Selnevel.elroVo.DMS.ConnectionInfoManager.Upgrade
             // Resolved on first use and cached for the life of this instance.
             if (null == m_currentVersion)
             {
-                m_currentVersion = CIwAppEnvironment.GetLocalAppDataPath("DMS", LocaleType.Usr);
+                m_currentVersion = CIwAppEnvironment.GetLocalAppDataPath("DMS", LocaleType.Neutral);
             }
             return m_currentVersion;
         }
@@ -63,7 +63,7 @@ namespace Selnevel.elroVo.DMS.ConnectionInfoManager.Upgrade
             // whatever oldVersion they pass.
             if (null == m_oldVersion)
             {
-                m_oldVersion = CIwAppEnvironment.GetLocalAppDataPath("DMS", LocaleType.Usr, oldVersion);
+                m_oldVersion = CIwAppEnvironment.GetLocalAppDataPath("DMS", LocaleType.Neutral, oldVersion);
             }
             return m_oldVersion;
         }
@@ -86,7 +86,7 @@ namespace Selnevel.elroVo.DMS.ConnectionInfoManager.Upgrade
                 CDtUpgradeResult res = new CDtUpgradeResult();
                 // This is the result returned unchanged by every early exit: NoAction with the
                 // success code.
-                res.Result = (UpgradeResultKinds)UpgradeResultKinds.NoAction;
+                res.Result = (UpgradeResultKinds)UpgradeResultKinds.None;
                 res.ErrorCode = SUCCESSCODE;
                 //----------------------------
                 // 空文字の場合は更新対象なしとして終了
@@ -154,18 +154,18 @@ namespace Selnevel.elroVo.DMS.ConnectionInfoManager.Upgrade
                     // A settings failure takes precedence over a DB failure, and its ERRORCODE is
                     // returned. Otherwise AllDone is reported if either step did work; if neither
                     // did, the NoAction result with SUCCESSCODE is kept.
-                    if (resCopyFile.Result == UpgradeResultKinds.Failure)
+                    if (resCopyFile.Result == UpgradeResultKinds.NG)
                     {
                         res = resCopyFile;
                     }
-                    else if (resUpdateFile.Result == UpgradeResultKinds.Failure)
+                    else if (resUpdateFile.Result == UpgradeResultKinds.NG)
                     {
                         res = resUpdateFile;
                     }
-                    else if (resCopyFile.Result == UpgradeResultKinds.AllDone
-                        || resUpdateFile.Result == UpgradeResultKinds.AllDone)
+                    else if (resCopyFile.Result == UpgradeResultKinds.OK
+                        || resUpdateFile.Result == UpgradeResultKinds.OK)
                     {
-                        res.Result = UpgradeResultKinds.AllDone;
+                        res.Result = UpgradeResultKinds.OK;
                     }
 
                     return res;
@@ -187,7 +187,7 @@ namespace Selnevel.elroVo.DMS.ConnectionInfoManager.Upgrade
         private CDtUpgradeResult ExcecIOMethod(string oldFileFullPath, string newFileFullPath, string methodType)
         {
             CDtUpgradeResult resEnd = new CDtUpgradeResult();
-            resEnd.Result = UpgradeResultKinds.NoAction;
+            resEnd.Result = UpgradeResultKinds.None;
 
             //--------------------------------------------------------------
             // 移行処理
@@ -207,7 +207,7 @@ namespace Selnevel.elroVo.DMS.ConnectionInfoManager.Upgrade
                 }
 
                 // This is reached only when the chosen operation threw nothing.
-                resEnd.Result = UpgradeResultKinds.AllDone;
+                resEnd.Result = UpgradeResultKinds.OK;
                 m_logger.LogComment(1, "done." + getResultString(resEnd));
                 return resEnd;
             }
@@ -216,7 +216,7 @@ namespace Selnevel.elroVo.DMS.ConnectionInfoManager.Upgrade
             {
                 // The five caught exception types are logged and turned into Failure with
                 // ERRORCODE. Any other exception type propagates to UpgradeUserData.
-                resEnd.Result = UpgradeResultKinds.Failure;
+                resEnd.Result = UpgradeResultKinds.NG;
                 resEnd.ErrorCode = ERRORCODE;
                 m_logger.LogComment(1, "Error occured. [" + oldFileFullPath + "] to [" + newFileFullPath + "]." + getResultString(resEnd));
                 m_logger.LogErrorException(exp);
@@ -225,7 +225,7 @@ namespace Selnevel.elroVo.DMS.ConnectionInfoManager.Upgrade
             // Argument Exception
             catch (ArgumentException exp)
             {
-                resEnd.Result = UpgradeResultKinds.Failure;
+                resEnd.Result = UpgradeResultKinds.NG;
                 resEnd.ErrorCode = ERRORCODE;
                 m_logger.LogComment(1, "Error occured. [" + oldFileFullPath + "] to [" + newFileFullPath + "]." + getResultString(resEnd));
                 m_logger.LogErrorException(exp);
@@ -234,7 +234,7 @@ namespace Selnevel.elroVo.DMS.ConnectionInfoManager.Upgrade
             // I/Oエラーが発生した場合
             catch (IOException exp)
             {
-                resEnd.Result = UpgradeResultKinds.Failure;
+                resEnd.Result = UpgradeResultKinds.NG;
                 resEnd.ErrorCode = ERRORCODE;
                 m_logger.LogComment(1, "Error occured. [" + oldFileFullPath + "] to [" + newFileFullPath + "]." + getResultString(resEnd));
                 m_logger.LogErrorException(exp);
@@ -243,7 +243,7 @@ namespace Selnevel.elroVo.DMS.ConnectionInfoManager.Upgrade
             // パスの形式がサポートされていない場合
             catch (NotSupportedException exp)
             {
-                resEnd.Result = UpgradeResultKinds.Failure;
+                resEnd.Result = UpgradeResultKinds.NG;
                 resEnd.ErrorCode = ERRORCODE;
                 m_logger.LogComment(1, "Error occured. [" + oldFileFullPath + "] to [" + newFileFullPath + "]." + getResultString(resEnd));
                 m_logger.LogErrorException(exp);
@@ -252,7 +252,7 @@ namespace Selnevel.elroVo.DMS.ConnectionInfoManager.Upgrade
             // アクセス権限がなく実行が不可。
             catch (UnauthorizedAccessException exp)
             {
-                resEnd.Result = UpgradeResultKinds.Failure;
+                resEnd.Result = UpgradeResultKinds.NG;
                 resEnd.ErrorCode = ERRORCODE;
                 m_logger.LogComment(1, "Error occured. copy [" + oldFileFullPath + "] to [" + newFileFullPath + "]." + getResultString(resEnd));
                 m_logger.LogErrorException(exp);
@@ -343,7 +343,7 @@ namespace Selnevel.elroVo.DMS.ConnectionInfoManager.Upgrade
         private CDtUpgradeResult upgradeConnectorSetting(string i_oldVersionDMSPath, string i_currentVersionDMSPath)
         {
             CDtUpgradeResult resEnd = new CDtUpgradeResult();
-            resEnd.Result = UpgradeResultKinds.NoAction;
+            resEnd.Result = UpgradeResultKinds.None;
             resEnd.ErrorCode = SUCCESSCODE;
 
             string oldConnectionSettingFileFullPath = i_oldVersionDMSPath + "\\ConnectorSettings.xml";
@@ -375,7 +375,7 @@ namespace Selnevel.elroVo.DMS.ConnectionInfoManager.Upgrade
         private CDtUpgradeResult upgradeDBFile(string i_oldVersionDMSPath, string i_currentVersionDMSPath)
         {
             CDtUpgradeResult resEnd = new CDtUpgradeResult();
-            resEnd.Result = UpgradeResultKinds.NoAction;
+            resEnd.Result = UpgradeResultKinds.None;
             resEnd.ErrorCode = SUCCESSCODE;
 
             string oldDBFileFullPath = i_oldVersionDMSPath + "\\DBFile.dat";

@@ -596,7 +596,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                     if (isAllDocumentAndAllHeader)
                     {
                         // exist if each setting
-                        if (CDtMessageBox.ShowMessageBox(this, "MG_BND_0182", string.Empty) == DtMessageResult.YES)
+                        if (CDtMessageBox.ShowMessageBox(this, "MG_BND_0182", string.Empty) == DtMessageResult.Yes)
                         {
                             if (this.m_commandParameter == DtHeaderFooterSettingPosition.HeaderAll || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeader)
                             {

@@ -2850,11 +2850,11 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Dialog
                     var messageResult = CDtMessageBox.ShowMessageBox(getTopWindowHandle(), "MG_BND_0130", string.Empty);
                     if (IsFunctionable)
                     {
-                        if (messageResult == DtMessageResult.YES)
+                        if (messageResult == DtMessageResult.Yes)
                         {
                             result = true;
                         }
-                        else if (messageResult == DtMessageResult.NO)
+                        else if (messageResult == DtMessageResult.No)
                         {
                             result = false;
                         }

@@ -135,7 +135,7 @@ namespace Selnevel.elroVo.Common.Therefore {
             // checked, unlike in CreateThereforeDirectory.
             try {
                 // Method function start log.
-                CDtDefines.Logger.LogFunctionStart( MethodBase.GetCurrentMethod().DeclaringType.Name + CIwConstants.C_PERIOD + MethodBase.GetCurrentMethod().Name, null, null );
+                CDtDefines.Logger.LogFunctionStart( MethodBase.GetCurrentMethod().DeclaringType.Name + CIwLogger.WORD_DOT + MethodBase.GetCurrentMethod().Name, null, null );
 
                 // Get directory path where "Therefore" folder is in. (ex C:\Users\user\AppData\Local)
                 string localAppDataPath = CIwAppEnvironment.GetLocalAppDataPath( THEREFORE_DIRECTORY );
@@ -147,7 +147,7 @@ namespace Selnevel.elroVo.Common.Therefore {
                 return Path.Combine( localAppDataPath, uniquefolderName );
             }
             finally {
-                CDtDefines.Logger.LogFunctionEnd( MethodBase.GetCurrentMethod().DeclaringType.Name + CIwConstants.C_PERIOD + MethodBase.GetCurrentMethod().Name, null, null );
+                CDtDefines.Logger.LogFunctionEnd( MethodBase.GetCurrentMethod().DeclaringType.Name + CIwLogger.WORD_DOT + MethodBase.GetCurrentMethod().Name, null, null );
             }
         }
 
@@ -161,7 +161,7 @@ namespace Selnevel.elroVo.Common.Therefore {
 
             try {
                 // Method function start log.
-                CDtDefines.Logger.LogFunctionStart( MethodBase.GetCurrentMethod().DeclaringType.Name + CIwConstants.C_PERIOD + MethodBase.GetCurrentMethod().Name, null, null );
+                CDtDefines.Logger.LogFunctionStart( MethodBase.GetCurrentMethod().DeclaringType.Name + CIwLogger.WORD_DOT + MethodBase.GetCurrentMethod().Name, null, null );
 
                 // Get directory path where "Therefore" folder is in. (ex C:\Users\user\AppData\Local)
                 string localAppDataPath = CIwAppEnvironment.GetLocalAppDataPath( THEREFORE_DIRECTORY );
@@ -187,7 +187,7 @@ namespace Selnevel.elroVo.Common.Therefore {
             }
             finally {
                 // Method end log.
-                CDtDefines.Logger.LogFunctionEnd( MethodBase.GetCurrentMethod().DeclaringType.Name + CIwConstants.C_PERIOD + MethodBase.GetCurrentMethod().Name, null, null );
+                CDtDefines.Logger.LogFunctionEnd( MethodBase.GetCurrentMethod().DeclaringType.Name + CIwLogger.WORD_DOT + MethodBase.GetCurrentMethod().Name, null, null );
             }
         }
 
@@ -199,7 +199,7 @@ namespace Selnevel.elroVo.Common.Therefore {
         public static void DeleteThereforeDirectory( string i_deleteDirectoryPath ) {
             try {
                 // Method function start log.
-                CDtDefines.Logger.LogFunctionStart( MethodBase.GetCurrentMethod().DeclaringType.Name + CIwConstants.C_PERIOD + MethodBase.GetCurrentMethod().Name, "Argument1 = {0}", i_deleteDirectoryPath );
+                CDtDefines.Logger.LogFunctionStart( MethodBase.GetCurrentMethod().DeclaringType.Name + CIwLogger.WORD_DOT + MethodBase.GetCurrentMethod().Name, "Argument1 = {0}", i_deleteDirectoryPath );
 
                 // Validate directory path to delete.
                 if ( string.IsNullOrEmpty( i_deleteDirectoryPath ) ) {
@@ -247,7 +247,7 @@ namespace Selnevel.elroVo.Common.Therefore {
             }
             finally {
                 // Method end log.
-                CDtDefines.Logger.LogFunctionEnd( MethodBase.GetCurrentMethod().DeclaringType.Name + CIwConstants.C_PERIOD + MethodBase.GetCurrentMethod().Name, null, null );
+                CDtDefines.Logger.LogFunctionEnd( MethodBase.GetCurrentMethod().DeclaringType.Name + CIwLogger.WORD_DOT + MethodBase.GetCurrentMethod().Name, null, null );
             }
         }
 
@@ -260,7 +260,7 @@ namespace Selnevel.elroVo.Common.Therefore {
         public static void MoveThereforeFile( string i_srcFilePath, string i_destFilePath ) {
             try {
                 // Method function start log.
-                CDtDefines.Logger.LogFunctionStart( MethodBase.GetCurrentMethod().DeclaringType.Name + CIwConstants.C_PERIOD + MethodBase.GetCurrentMethod().Name, "Argument1 = {0} : Argument2 = {1}", i_srcFilePath, i_destFilePath );
+                CDtDefines.Logger.LogFunctionStart( MethodBase.GetCurrentMethod().DeclaringType.Name + CIwLogger.WORD_DOT + MethodBase.GetCurrentMethod().Name, "Argument1 = {0} : Argument2 = {1}", i_srcFilePath, i_destFilePath );
 
                 // Validate file paths to move.
                 if ( string.IsNullOrEmpty( i_srcFilePath ) ) {
@@ -306,7 +306,7 @@ namespace Selnevel.elroVo.Common.Therefore {
             }
             finally {
                 // Method end log.
-                CDtDefines.Logger.LogFunctionEnd( MethodBase.GetCurrentMethod().DeclaringType.Name + CIwConstants.C_PERIOD + MethodBase.GetCurrentMethod().Name, null, null );
+                CDtDefines.Logger.LogFunctionEnd( MethodBase.GetCurrentMethod().DeclaringType.Name + CIwLogger.WORD_DOT + MethodBase.GetCurrentMethod().Name, null, null );
             }
         }
 
@@ -321,7 +321,7 @@ namespace Selnevel.elroVo.Common.Therefore {
 
             try {
                 // Method function start log.
-                CDtDefines.Logger.LogFunctionStart( MethodBase.GetCurrentMethod().DeclaringType.Name + CIwConstants.C_PERIOD + MethodBase.GetCurrentMethod().Name, "Argument1 = {0}", i_targetDirectoryPath );
+                CDtDefines.Logger.LogFunctionStart( MethodBase.GetCurrentMethod().DeclaringType.Name + CIwLogger.WORD_DOT + MethodBase.GetCurrentMethod().Name, "Argument1 = {0}", i_targetDirectoryPath );
 
                 // Validate directory path to create.
                 if ( string.IsNullOrEmpty( i_targetDirectoryPath ) ) {
@@ -354,7 +354,7 @@ namespace Selnevel.elroVo.Common.Therefore {
             }
             finally {
                 // Method end log.
-                CDtDefines.Logger.LogFunctionEnd( MethodBase.GetCurrentMethod().DeclaringType.Name + CIwConstants.C_PERIOD + MethodBase.GetCurrentMethod().Name, null, null );
+                CDtDefines.Logger.LogFunctionEnd( MethodBase.GetCurrentMethod().DeclaringType.Name + CIwLogger.WORD_DOT + MethodBase.GetCurrentMethod().Name, null, null );
             }
         }
 
@@ -370,7 +370,7 @@ namespace Selnevel.elroVo.Common.Therefore {
 
             try {
                 // Method function start log.
-                CDtDefines.Logger.LogFunctionStart( MethodBase.GetCurrentMethod().DeclaringType.Name + CIwConstants.C_PERIOD + MethodBase.GetCurrentMethod().Name, "Argument1 = {0} : Argument2 = {1}", i_deleteDirectoryPath, i_parentDirectoryPath );
+                CDtDefines.Logger.LogFunctionStart( MethodBase.GetCurrentMethod().DeclaringType.Name + CIwLogger.WORD_DOT + MethodBase.GetCurrentMethod().Name, "Argument1 = {0} : Argument2 = {1}", i_deleteDirectoryPath, i_parentDirectoryPath );
 
                 // Validate directory path to delete.
                 if ( string.IsNullOrEmpty( i_deleteDirectoryPath ) ) {
@@ -422,7 +422,7 @@ namespace Selnevel.elroVo.Common.Therefore {
             }
             finally {
                 // Method end log.
-                CDtDefines.Logger.LogFunctionEnd( MethodBase.GetCurrentMethod().DeclaringType.Name + CIwConstants.C_PERIOD + MethodBase.GetCurrentMethod().Name, null, null );
+                CDtDefines.Logger.LogFunctionEnd( MethodBase.GetCurrentMethod().DeclaringType.Name + CIwLogger.WORD_DOT + MethodBase.GetCurrentMethod().Name, null, null );
             }
         }
 
@@ -433,7 +433,7 @@ namespace Selnevel.elroVo.Common.Therefore {
         public static string CreateUniqueXMLFileName() {
             try {
                 // Method function start log.
-                CDtDefines.Logger.LogFunctionStart( MethodBase.GetCurrentMethod().DeclaringType.Name + CIwConstants.C_PERIOD + MethodBase.GetCurrentMethod().Name, null, null );
+                CDtDefines.Logger.LogFunctionStart( MethodBase.GetCurrentMethod().DeclaringType.Name + CIwLogger.WORD_DOT + MethodBase.GetCurrentMethod().Name, null, null );
 
                 // The first eight characters of the GUID string are all hex digits, so the name
                 // has the form "xxxxxxxx.xml".
@@ -441,7 +441,7 @@ namespace Selnevel.elroVo.Common.Therefore {
             }
             finally {
                 // Method end log.
-                CDtDefines.Logger.LogFunctionEnd( MethodBase.GetCurrentMethod().DeclaringType.Name + CIwConstants.C_PERIOD + MethodBase.GetCurrentMethod().Name, null, null );
+                CDtDefines.Logger.LogFunctionEnd( MethodBase.GetCurrentMethod().DeclaringType.Name + CIwLogger.WORD_DOT + MethodBase.GetCurrentMethod().Name, null, null );
             }
         }
 
@@ -453,7 +453,7 @@ namespace Selnevel.elroVo.Common.Therefore {
         public static bool CheckThereforeVersion() {
             try {
                 // Method function start log.
-                CDtDefines.Logger.LogFunctionStart( MethodBase.GetCurrentMethod().DeclaringType.Name + CIwConstants.C_PERIOD + MethodBase.GetCurrentMethod().Name, null, null );
+                CDtDefines.Logger.LogFunctionStart( MethodBase.GetCurrentMethod().DeclaringType.Name + CIwLogger.WORD_DOT + MethodBase.GetCurrentMethod().Name, null, null );
 
                 // Check whether the Therefore category type can be acquired.
                 CDtCategory.GetCDtCategoryInstanceType();
@@ -478,7 +478,7 @@ namespace Selnevel.elroVo.Common.Therefore {
             }
             finally {
                 // Method end log.
-                CDtDefines.Logger.LogFunctionEnd( MethodBase.GetCurrentMethod().DeclaringType.Name + CIwConstants.C_PERIOD + MethodBase.GetCurrentMethod().Name, null, null );
+                CDtDefines.Logger.LogFunctionEnd( MethodBase.GetCurrentMethod().DeclaringType.Name + CIwLogger.WORD_DOT + MethodBase.GetCurrentMethod().Name, null, null );
             }
         }
 
@@ -503,7 +503,7 @@ namespace Selnevel.elroVo.Common.Therefore {
             List<string> moveFileList = new List<string>();
             try {
                 // Method function start log.
-                CDtDefines.Logger.LogFunctionStart( typeof( CDtThereforeUtility ).Name + CIwConstants.C_PERIOD + CIwLogger.GetMethodName( MethodBase.GetCurrentMethod().Name ),
+                CDtDefines.Logger.LogFunctionStart( typeof( CDtThereforeUtility ).Name + CIwLogger.WORD_DOT + CIwLogger.GetMethodName( MethodBase.GetCurrentMethod().Name ),
                                                     "Argument1 = {0} : Argument2 = {1}", i_downloadResultList, i_destinationDirectory );
 
                 // Validate download result.
@@ -549,7 +549,7 @@ namespace Selnevel.elroVo.Common.Therefore {
             }
             finally {
                 // Method end log.
-                CDtDefines.Logger.LogFunctionEnd( typeof( CDtThereforeUtility ).Name + CIwConstants.C_PERIOD + CIwLogger.GetMethodName( MethodBase.GetCurrentMethod().Name ), "Return = {0}", moveFileList );
+                CDtDefines.Logger.LogFunctionEnd( typeof( CDtThereforeUtility ).Name + CIwLogger.WORD_DOT + CIwLogger.GetMethodName( MethodBase.GetCurrentMethod().Name ), "Return = {0}", moveFileList );
             }
         }
 
@@ -574,7 +574,7 @@ namespace Selnevel.elroVo.Common.Therefore {
             var downloadedFilesLaunchType = DtT4LaunchType.Import;
             try {
                 // Method function start log.
-                CDtDefines.Logger.LogFunctionStart( typeof( CDtThereforeUtility ).Name + CIwConstants.C_PERIOD + CIwLogger.GetMethodName( MethodBase.GetCurrentMethod().Name ), "Argument1 = {0}", i_downloadResultList );
+                CDtDefines.Logger.LogFunctionStart( typeof( CDtThereforeUtility ).Name + CIwLogger.WORD_DOT + CIwLogger.GetMethodName( MethodBase.GetCurrentMethod().Name ), "Argument1 = {0}", i_downloadResultList );
 
                 // Validate download result.
                 if ( i_downloadResultList == null ) {
@@ -605,7 +605,7 @@ namespace Selnevel.elroVo.Common.Therefore {
             }
             finally {
                 // Method end log.
-                CDtDefines.Logger.LogFunctionEnd( typeof( CDtThereforeUtility ).Name + CIwConstants.C_PERIOD + CIwLogger.GetMethodName( MethodBase.GetCurrentMethod().Name ), "Return = {0}", downloadedFilesLaunchType );
+                CDtDefines.Logger.LogFunctionEnd( typeof( CDtThereforeUtility ).Name + CIwLogger.WORD_DOT + CIwLogger.GetMethodName( MethodBase.GetCurrentMethod().Name ), "Return = {0}", downloadedFilesLaunchType );
             }
             return downloadedFilesLaunchType;
         }

@@ -38,7 +38,7 @@ namespace Selnevel.elroVo.Common.AddIn.Therefore
                 var productInfo = CIwAppEnvironment.GetProductInfo();
 
                 // Glossaryのパスを取得
-                string glossaryPath = getGlossaryPath(i_fileName, RegistryLocaleType.Common);
+                string glossaryPath = getGlossaryPath(i_fileName, RegistryLocaleType.OriginalLocaleString);
 
                 // This is assigned before any locale file is tried, so a later failure leaves the
                 // common resources in place.
@@ -56,7 +56,7 @@ namespace Selnevel.elroVo.Common.AddIn.Therefore
                     try
                     {
                         // 言語(chn等)を判別し、Glossaryのパスを取得
-                        glossaryPath = getGlossaryPath(i_fileName, RegistryLocaleType.Server);
+                        glossaryPath = getGlossaryPath(i_fileName, RegistryLocaleType.SelectedLanguageString);
 
                         // The locale file replaces the common map as a whole instead of merging
                         // into it, so it must carry every key the add-in looks up.
@@ -80,7 +80,7 @@ namespace Selnevel.elroVo.Common.AddIn.Therefore
                     else
                     {
                         // 言語(chn等)を判別し、Glossaryのパスを取得
-                        glossaryPath = getGlossaryPath(i_fileName, RegistryLocaleType.Server);
+                        glossaryPath = getGlossaryPath(i_fileName, RegistryLocaleType.LocaleString);
 
                         m_glossaryMessageData = readIniFile(glossaryPath);
                         CDtThereforeAddInDefines.Logger.LogComment(15, "LocalString.");

@@ -94,7 +94,7 @@ namespace Selnevel.elroVo.Common.AddIn.Therefore
 
         //定数
         static readonly string THEREFORE_IMAGE_FOLDER_PATH =
-            Path.Combine(CIwAppEnvironment.GetCommonAppDataPath("Therefore", LocaleType.NONE), "Image");
+            Path.Combine(CIwAppEnvironment.GetCommonAppDataPath("Therefore", LocaleType.Neutral), "Image");
         /// <summary>
         /// Passed as the version argument to every Download call.
         /// </summary>
