@@ -12,6 +12,7 @@ using System.Windows.Controls;
 
 namespace Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings
 {
+    using CDtDefines = Selnevel.elroVo.Common.SystemSettings.Common.CDtDefines;
     /// <summary>
     /// Settings unit for the general basic panel. It copies values between CDtGeneralBasicModel and
     /// the static CDtBasicSystemSettingManager, and only the manager is written to disk.

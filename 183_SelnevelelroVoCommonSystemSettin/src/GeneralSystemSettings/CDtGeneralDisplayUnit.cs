@@ -12,6 +12,7 @@ using Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.View;
 
 namespace Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings
 {
+    using CDtDefines = Selnevel.elroVo.Common.SystemSettings.Common.CDtDefines;
     /// <summary>
     /// Settings page for the two general display options. Its model holds the values being edited;
     /// the stored values live in CDtBasicSystemSettingManager and are copied in by

@@ -13,6 +13,7 @@ using Selnevel.iW.Common.Library.Log;
 
 namespace Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings
 {
+    using CDtDefines = Selnevel.elroVo.Common.SystemSettings.Common.CDtDefines;
     /// <summary>
     /// System Settings Dialog Import Tab Management Class.
     /// </summary>

@@ -3,7 +3,6 @@ using System.Reflection;
 using System.Windows;
 using Selnevel.elroVo.Common.SystemSettings.Plugin;
 using Selnevel.elroVo.Common.SystemSettings.Common;
-using CDtDefines = Selnevel.elroVo.Common.SystemSettings.Common.CDtDefines;
 using Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.Common;
 using Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings;
 using Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.Model;
@@ -19,6 +18,7 @@ using System.Windows.Controls.Primitives;
 
 namespace Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings
 {
+    using CDtDefines = Selnevel.elroVo.Common.SystemSettings.Common.CDtDefines;
     /// <summary>
     /// プラグイン描画単位クラス
     /// </summary>

@@ -12,6 +12,7 @@ using CSetting = Selnevel.elroVo.Common.SystemSettings.SystemSettings;
 
 namespace Selnevel.elroVo.Common.SystemSettings.Plugin
 {
+    using CDtDefines = Selnevel.elroVo.Common.SystemSettings.Common.CDtDefines;
     /// <summary>
     /// Base class for all the others plugins
     /// </summary>

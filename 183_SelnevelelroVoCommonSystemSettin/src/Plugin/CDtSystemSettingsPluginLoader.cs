@@ -9,6 +9,7 @@ using System.Linq;
 
 namespace Selnevel.elroVo.Common.SystemSettings.Plugin
 {
+    using CDtDefines = Selnevel.elroVo.Common.SystemSettings.Common.CDtDefines;
     /// <summary>
     /// Load by mef, other project are not required to reference this project
     /// </summary>

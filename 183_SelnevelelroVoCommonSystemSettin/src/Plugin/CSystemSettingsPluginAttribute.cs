@@ -4,6 +4,7 @@ using CDtSetting = Selnevel.elroVo.Common.SystemSettings.SystemSettings;
 
 namespace Selnevel.elroVo.Common.SystemSettings.Plugin
 {
+    using CDtDefines = Selnevel.elroVo.Common.SystemSettings.Common.CDtDefines;
     /// <summary>
     /// Metadata Attribute
     /// </summary>

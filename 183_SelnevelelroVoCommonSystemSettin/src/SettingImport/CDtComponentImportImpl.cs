@@ -16,6 +16,7 @@ using System.Xml;
 
 namespace Selnevel.elroVo.Common.SystemSettings.SettingImport
 {
+  using CDtDefines = Selnevel.elroVo.Common.SystemSettings.Common.CDtDefines;
   /// <summary>
   /// Imports an exported settings folder. It checks ExportFileInfo.xml, backs up every selected
   /// plugin, imports each one and rolls back if an import fails.

@@ -10,6 +10,7 @@ using Selnevel.iW.Common.Library.Terminal;
 
 namespace Selnevel.elroVo.Common.SystemSettings.SystemSettings
 {
+    using CDtDefines = Selnevel.elroVo.Common.SystemSettings.Common.CDtDefines;
     ///<summary>
     ///CDtSystemSettingUpdateEvent.
     ///</summary>

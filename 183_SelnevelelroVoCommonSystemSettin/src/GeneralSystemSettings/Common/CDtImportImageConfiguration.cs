@@ -1,5 +1,6 @@
 namespace Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.Common
 {
+    using CDtDefines = Selnevel.elroVo.Common.SystemSettings.Common.CDtDefines;
     using System;
     using System.Collections.Generic;
     using System.Drawing.Printing;

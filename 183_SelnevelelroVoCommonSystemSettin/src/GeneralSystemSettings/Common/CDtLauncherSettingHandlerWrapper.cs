@@ -1,5 +1,6 @@
 namespace Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.Common
 {
+    using CDtDefines = Selnevel.elroVo.Common.SystemSettings.Common.CDtDefines;
     using System;
     using Selnevel.elroVo.TaskTray.Utility;
     using Selnevel.elroVo.Common.SystemSettings.Common;

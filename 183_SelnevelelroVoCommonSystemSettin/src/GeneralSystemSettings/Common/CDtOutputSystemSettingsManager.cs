@@ -13,10 +13,10 @@ using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Common.PaperUtility;
 using Selnevel.elroVo.Common.Configuration;
 using Selnevel.elroVo.Common.SystemSettings.Common;
-using CDtDefines = Selnevel.elroVo.Common.SystemSettings.Common.CDtDefines;
 
 namespace Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.Common
 {
+    using CDtDefines = Selnevel.elroVo.Common.SystemSettings.Common.CDtDefines;
     using Selnevel.elroVo.Configuration.SystemSettingsCommon;
 
     /// <summary>

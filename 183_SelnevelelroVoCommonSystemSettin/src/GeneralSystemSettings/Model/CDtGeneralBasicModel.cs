@@ -6,6 +6,7 @@ using Selnevel.elroVo.Common.SystemSettings.Common;
 
 namespace Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.Model
 {
+    using CDtDefines = Selnevel.elroVo.Common.SystemSettings.Common.CDtDefines;
     /// <summary>
     /// basic system setting model.
     /// </summary>

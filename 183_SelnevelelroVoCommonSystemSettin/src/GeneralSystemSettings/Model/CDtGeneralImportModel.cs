@@ -3,6 +3,7 @@ using Selnevel.elroVo.Common.SystemSettings.Common;
 
 namespace Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.Model
 {
+    using CDtDefines = Selnevel.elroVo.Common.SystemSettings.Common.CDtDefines;
     /// <summary>
     /// Class modelling General Import Settings.
     /// </summary>

@@ -10,6 +10,7 @@ using System.Globalization;
 
 namespace Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.ViewModel
 {
+    using CDtDefines = Selnevel.elroVo.Common.SystemSettings.Common.CDtDefines;
     /// <summary>
     /// ビューモデルクラス
     /// </summary>

@@ -4,12 +4,12 @@ using System.Text;
 
 using Selnevel.elroVo.Common.PaperUtility;
 using Selnevel.elroVo.Common.SystemSettings.Common;
-using CDtDefines = Selnevel.elroVo.Common.SystemSettings.Common.CDtDefines;
 using Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.Model;
 
 
 namespace Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.ViewModel
 {
+    using CDtDefines = Selnevel.elroVo.Common.SystemSettings.Common.CDtDefines;
     /// <summary>
     /// CDtGeneralOutputViewModel_Class<br />
     /// [UML:Class]<br />

@@ -10,6 +10,7 @@ using System.Windows.Input;
 
 namespace Selnevel.elroVo.Common.SystemSettings.SystemSettings.Behaviors
 {
+  using CDtDefines = Selnevel.elroVo.Common.SystemSettings.Common.CDtDefines;
   /// <summary>
   /// <para>Class name : CDtMouseDownAction</para>
   /// </summary>

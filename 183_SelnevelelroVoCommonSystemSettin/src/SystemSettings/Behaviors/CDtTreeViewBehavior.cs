@@ -7,6 +7,7 @@ using System.Windows.Interactivity;
 
 namespace Selnevel.elroVo.Common.SystemSettings.SystemSettings.Behaviors
 {
+  using CDtDefines = Selnevel.elroVo.Common.SystemSettings.Common.CDtDefines;
   /// <summary>
   /// <para>Class name : CDtTreeViewBehavior</para>
   /// </summary>

@@ -5,6 +5,7 @@ using System.Windows.Controls;
 
 namespace Selnevel.elroVo.Common.SystemSettings.SystemSettings.Behaviors
 {
+  using CDtDefines = Selnevel.elroVo.Common.SystemSettings.Common.CDtDefines;
   /// <summary>
   /// <para>Class name : CDtTreeViewItemBehavior</para>
   /// </summary>

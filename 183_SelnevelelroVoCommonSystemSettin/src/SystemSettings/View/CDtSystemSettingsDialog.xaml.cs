@@ -12,6 +12,7 @@ using Selnevel.elroVo.Library.UI;
 
 namespace Selnevel.elroVo.Common.SystemSettings.SystemSettings.View
 {
+    using CDtDefines = Selnevel.elroVo.Common.SystemSettings.Common.CDtDefines;
     ///<summary>
     ///CDtSystemSettingsDialog.
     ///</summary>

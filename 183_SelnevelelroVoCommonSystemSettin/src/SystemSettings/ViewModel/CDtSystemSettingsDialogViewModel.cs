@@ -18,6 +18,7 @@ using Selnevel.iW.Common.Library.IO;
 
 namespace Selnevel.elroVo.Common.SystemSettings.SystemSettings.ViewModel
 {
+    using CDtDefines = Selnevel.elroVo.Common.SystemSettings.Common.CDtDefines;
     /// <summary>
     /// Builds the setting tree from the loaded plugins, keeps the user on a page until its data is
     /// valid, saves all plugins and exports chosen settings into an archive.
