@@ -187,7 +187,7 @@ namespace Selnevel.elroVo.CommonUI.SettingImport
 
             // The import file name is fixed. It must sit directly in the work folder.
             string path = this.m_workFolderPath + Path.DirectorySeparatorChar.ToString() + "CustomizeTabList.xml";
-            CDtRibbonCustomizeRibbonInfo importRibbonInfo = CDtRibbonCustomizeXmlDocument.LoadImportRibbonInfo(path);
+            CDtRibbonCustomizeRibbonInfo importRibbonInfo = CDtRibbonCustomizeXmlDocument.LoadRibbonCustomizeRibbonInfo(path, false);
             CDtRibbonCustomizeRibbonInfo baseRibbonInfo = null;
             CDtImportOutputBar importOutputBar = new CDtImportOutputBar();
             CDtImportResultExForOutputBar importResultExForOutputBar = null;
@@ -199,16 +199,16 @@ namespace Selnevel.elroVo.CommonUI.SettingImport
                 // also fails, that exception reaches ImportUserData and is reported as BSC01001.
                 try
                 {
-                    baseRibbonInfo = CDtRibbonCustomizeXmlDocument.LoadImportBaseRibbonInfo(i_userSettingPath);
+                    baseRibbonInfo = CDtRibbonCustomizeXmlDocument.LoadRibbonCustomizeRibbonInfo(i_userSettingPath, true);
                 }
                 catch
                 {
-                    baseRibbonInfo = CDtRibbonCustomizeXmlDocument.LoadImportBaseRibbonInfo(i_defaultSettingPath);
+                    baseRibbonInfo = CDtRibbonCustomizeXmlDocument.LoadRibbonCustomizeRibbonInfo(i_defaultSettingPath, false);
                 }
             }
             else
             {
-                baseRibbonInfo = CDtRibbonCustomizeXmlDocument.LoadImportBaseRibbonInfo(i_defaultSettingPath);
+                baseRibbonInfo = CDtRibbonCustomizeXmlDocument.LoadRibbonCustomizeRibbonInfo(i_defaultSettingPath, false);
             }
             #endregion
 
@@ -296,7 +296,7 @@ namespace Selnevel.elroVo.CommonUI.SettingImport
             #region Save user settings
             try
             {
-                CDtRibbonCustomizeXmlDocument.SaveImportUserCustomizeRibbonTabListXmlDocument(i_userSettingPath, i_defaultSettingPath, baseRibbonInfo);
+                CDtRibbonCustomizeXmlDocument.SaveUserCustomizeRibbonTabListXmlDocument(i_userSettingPath, i_defaultSettingPath, baseRibbonInfo);
             }
             catch (CDtRibbonCustomizeException ex)
             {

@@ -382,7 +382,7 @@ namespace Selnevel.elroVo.TaskTray.Gadget
                             // Runs only when PDF/A output was not requested, with a null setting
                             // counting as not requested. True then means the source was PDF/A and
                             // the output is not.
-                            if (i_pdfSetting == null || i_pdfSetting.ConvertPdfAVersion == DtPdfAVersion.NotCompliantWithPdfA)
+                            if (i_pdfSetting == null || i_pdfSetting.ConvertPdfAVersion == DtPdfAVersion.None)
                             {
                                 io_isRemovedCompliantWithPdfA = isPDFA(i_targetFiles[0]);
                             }

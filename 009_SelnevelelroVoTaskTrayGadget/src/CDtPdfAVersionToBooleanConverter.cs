@@ -29,8 +29,8 @@ namespace Selnevel.elroVo.TaskTray.Gadget
                 return Binding.DoNothing;
             }
 
-            // Only Version1a shows as checked. None and every other version show as unchecked.
-            if (((DtPdfAVersion)value) == DtPdfAVersion.Version1a)
+            // Only PdfA1a shows as checked. None and every other version show as unchecked.
+            if (((DtPdfAVersion)value) == DtPdfAVersion.PdfA1a)
                 return true;
 
             return false;
@@ -52,10 +52,10 @@ namespace Selnevel.elroVo.TaskTray.Gadget
                 return Binding.DoNothing;
             }
 
-            // Unchecking always writes None, so a version other than Version1a does not survive a
+            // Unchecking always writes None, so a version other than PdfA1a does not survive a
             // check and uncheck round trip.
             if ((bool)value == true)
-                return DtPdfAVersion.Version1a;
+                return DtPdfAVersion.PdfA1a;
 
             return DtPdfAVersion.None;
         }

@@ -588,7 +588,7 @@ namespace Selnevel.elroVo.TaskTray.Gadget
         private void isEnabledConvertPdfAVersion()
         {
             // PDF / A status of the valid / invalid invalid setting to compress.
-            if (this.m_data.ConvertPdfAVersion != DtPdfAVersion.NotUsed )
+            if (this.m_data.ConvertPdfAVersion != DtPdfAVersion.None )
             {
                 // PDF/A output cannot use these options or a password. They are cleared in the
                 // data before their controls are disabled.
@@ -601,7 +601,7 @@ namespace Selnevel.elroVo.TaskTray.Gadget
             }
             // An inactive state in any case, if you set up a PDF / A execution.
             bool enabled = false;
-            if (this.m_data.ConvertPdfAVersion == DtPdfAVersion.NotUsed)
+            if (this.m_data.ConvertPdfAVersion == DtPdfAVersion.None)
             {
                 enabled = true;
             }

@@ -241,15 +241,15 @@ namespace Selnevel.elroVo.CommonUI.PdfSettingDialog
                 if (!io_pdfSettingsData.RequirePassword)
                 {
                     // 互換性なしにする
-                    io_pdfSettingsData.SelectedCompatibility = DtPdfEncryptionLevel.NotCompatible;
+                    io_pdfSettingsData.SelectedCompatibility = DtPdfEncryptionLevel.Pdf40Bit;
                 }
                 // Without an edit password, printing, changing and copying are reset to their most
                 // permissive values, whatever was selected.
                 if (!io_pdfSettingsData.RequireEditDocumentPassword)
                 {
-                    io_pdfSettingsData.SelectedPrintingAllowed = DtPdfPrintPermission.HighResolution;
-                    io_pdfSettingsData.SelectedChangeAllowed = DtPdfEditPermission.Allow;
-                    io_pdfSettingsData.SelectedCopyContents = DtPdfContentsCopyPermission.Allow;
+                    io_pdfSettingsData.SelectedPrintingAllowed = DtPdfPrintPermission.HighResolutionQuality;
+                    io_pdfSettingsData.SelectedChangeAllowed = DtPdfEditPermission.InsertDeleteCreateExtractRotateModifyPage;
+                    io_pdfSettingsData.SelectedCopyContents = DtPdfContentsCopyPermission.Approve;
                 }
 
                 // Success is returned only when no confirmation dialog was cancelled.

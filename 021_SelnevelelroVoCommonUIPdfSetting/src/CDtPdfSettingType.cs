@@ -50,6 +50,7 @@ namespace Selnevel.elroVo.CommonUI.PdfSettingDialog {
 		None,						// None
 		FavorImageQuality,			// 画質重視
 		FavorFileSize,				// ファイルサイズ重視
+		ImageQualityEditViewpoint,	// 認識品質重視(文字を認識する場合)
 	}
 
 	/// <summary>

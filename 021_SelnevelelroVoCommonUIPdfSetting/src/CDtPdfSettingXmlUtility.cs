@@ -169,10 +169,10 @@ namespace Selnevel.elroVo.CommonUI.PdfSettingDialog
         /// <returns>information If Changed Data then true else false.</returns>
         public static bool ConvertToXmlElement( object i_settingsData, DtTiffSettingType i_settingType, ref IXPathNavigable io_xPathNavigable )
         {
-            // Only TiffConvert maps to its own convert type; every other setting type gets
-            // NonMask. NonMask is not excluded in createRootNode, so through this overload
+            // TiffConvert maps to convert type None; every other setting type gets
+            // Detail. Detail is not excluded in createRootNode, so through this overload
             // ImagedPdf also gets the TIFF items.
-            DtPdfConvertType convertType = DtTiffSettingType.TiffConvert.Equals( i_settingType ) ? DtPdfConvertType.TiffConvert : DtPdfConvertType.NonMask;
+            DtPdfConvertType convertType = DtTiffSettingType.TiffConvert.Equals( i_settingType ) ? DtPdfConvertType.None : DtPdfConvertType.Detail;
             return ConvertToXmlElement( i_settingsData, i_settingType, convertType, ref io_xPathNavigable );
         }
 
@@ -696,37 +696,37 @@ namespace Selnevel.elroVo.CommonUI.PdfSettingDialog
 				{
 					// Permissions are kept only with an edit password; without one, the three
 					// permission fields are reset to allowed whatever the settings object holds.
-					if ( io_xmlData.SelectedPrintingAllowed != (int)DtPdfAllowedPrinting.AllowPrinting ||
-						 io_xmlData.SelectedChangeAllowed != (int)DtPdfAllowedChange.AllowChange ||
-						 io_xmlData.SelectedCopyContents != (int)DtPdfAllowedCopyContents.AllowCopyContents )
+					if ( io_xmlData.SelectedPrintingAllowed != (int)DtPdfPrintPermission.HighResolutionQuality ||
+						 io_xmlData.SelectedChangeAllowed != (int)DtPdfEditPermission.InsertDeleteCreateExtractRotateModifyPage ||
+						 io_xmlData.SelectedCopyContents != (int)DtPdfContentsCopyPermission.Approve )
 					{
 						isSave = true;
 					}
-					io_xmlData.SelectedPrintingAllowed = (int)DtPdfAllowedPrinting.AllowPrinting;
-					io_xmlData.SelectedChangeAllowed = (int)DtPdfAllowedChange.AllowChange;
-					io_xmlData.SelectedCopyContents = (int)DtPdfAllowedCopyContents.AllowCopyContents;
+					io_xmlData.SelectedPrintingAllowed = (int)DtPdfPrintPermission.HighResolutionQuality;
+					io_xmlData.SelectedChangeAllowed = (int)DtPdfEditPermission.InsertDeleteCreateExtractRotateModifyPage;
+					io_xmlData.SelectedCopyContents = (int)DtPdfContentsCopyPermission.Approve;
 				}
 			}
 			else
 			{
-				// Without a password, all security fields are forced to fixed values: Acrobat_3_0,
+				// Without a password, all security fields are forced to fixed values: Pdf40Bit,
 				// no open or edit password, and printing, change and copy allowed. Values left
 				// from an earlier password setting are cleared on save.
-				if ( io_xmlData.SelectedCompatibility != (int)DtPdfCompatibility.Acrobat_3_0 ||
+				if ( io_xmlData.SelectedCompatibility != (int)DtPdfEncryptionLevel.Pdf40Bit ||
 					 io_xmlData.RequireOpenDocumentPassword ||
 					 io_xmlData.RequireEditDocumentPassword ||
-					 io_xmlData.SelectedPrintingAllowed != (int)DtPdfAllowedPrinting.AllowPrinting ||
-					 io_xmlData.SelectedChangeAllowed != (int)DtPdfAllowedChange.AllowChange ||
-					 io_xmlData.SelectedCopyContents != (int)DtPdfAllowedCopyContents.AllowCopyContents )
+					 io_xmlData.SelectedPrintingAllowed != (int)DtPdfPrintPermission.HighResolutionQuality ||
+					 io_xmlData.SelectedChangeAllowed != (int)DtPdfEditPermission.InsertDeleteCreateExtractRotateModifyPage ||
+					 io_xmlData.SelectedCopyContents != (int)DtPdfContentsCopyPermission.Approve )
 				{
 					isSave = true;
 				}
-				io_xmlData.SelectedCompatibility = (int)DtPdfCompatibility.Acrobat_3_0;
+				io_xmlData.SelectedCompatibility = (int)DtPdfEncryptionLevel.Pdf40Bit;
 				io_xmlData.RequireOpenDocumentPassword = false;
 				io_xmlData.RequireEditDocumentPassword = false;
-				io_xmlData.SelectedPrintingAllowed = (int)DtPdfAllowedPrinting.AllowPrinting;
-				io_xmlData.SelectedChangeAllowed = (int)DtPdfAllowedChange.AllowChange;
-				io_xmlData.SelectedCopyContents = (int)DtPdfAllowedCopyContents.AllowCopyContents;
+				io_xmlData.SelectedPrintingAllowed = (int)DtPdfPrintPermission.HighResolutionQuality;
+				io_xmlData.SelectedChangeAllowed = (int)DtPdfEditPermission.InsertDeleteCreateExtractRotateModifyPage;
+				io_xmlData.SelectedCopyContents = (int)DtPdfContentsCopyPermission.Approve;
 			}
 
 			// Image and OCR fields are compared only for ImagedPdf. For any other type they keep

@@ -553,7 +553,7 @@ namespace Selnevel.elroVo.CommonUI.PdfSettingDialog
 
             CDtItemControlData l_copyContentsItemCopyDisabled = new CDtItemControlData();
             l_copyContentsItemCopyDisabled.Name = System.Windows.Application.Current.TryFindResource("GL_FLV_0035_0023") as string;
-            l_copyContentsItemCopyDisabled.ID = (int)DtPdfContentsCopyPermission.Prohibit;
+            l_copyContentsItemCopyDisabled.ID = (int)DtPdfContentsCopyPermission.NotAllowed;
 
             CDtItemControlData l_copyContentsItemCopyEnabled = new CDtItemControlData();
             l_copyContentsItemCopyEnabled.Name = System.Windows.Application.Current.TryFindResource("GL_FLV_0035_0024") as string;

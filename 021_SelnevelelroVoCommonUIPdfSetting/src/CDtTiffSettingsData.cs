@@ -184,7 +184,7 @@ namespace Selnevel.elroVo.CommonUI.PdfSettingDialog
 
 				CDtItemControlData tempCompressionData02 = new CDtItemControlData();
 				tempCompressionData02.Name = Application.Current.TryFindResource("GL_FLV_0041_0012") as string;	// Uncompressed
-				tempCompressionData02.ID = (int)DtTiffCopmpressionFormat.Uncompressed;
+				tempCompressionData02.ID = (int)DtTiffCopmpressionFormat.None;
 			
 				CDtItemControlData tempCompressionData03 = new CDtItemControlData();
 				tempCompressionData03.Name = Application.Current.TryFindResource("GL_FLV_0041_0013") as string;	// CCITT Group 4
@@ -246,23 +246,23 @@ namespace Selnevel.elroVo.CommonUI.PdfSettingDialog
 
 					switch (imageColorMode)
 					{
-						case DtImageColorMode.ColorImage:
+						case DtImageColorMode.Color:
 							tempColorData.Name = Application.Current.TryFindResource("GL_FLV_0041_0030") as string;	// Color
-							tempColorData.ID = (int)DtImageColorMode.ColorImage;
+							tempColorData.ID = (int)DtImageColorMode.Color;
 							// Specify color mode setting list.
 							defaultColorData = tempColorData;
 							break;
-						case DtImageColorMode.MonoImage:
+						case DtImageColorMode.Monochrome:
 							tempColorData.Name = Application.Current.TryFindResource("GL_FLV_0041_0007") as string;	// Black and white
-							tempColorData.ID = (int)DtImageColorMode.MonoImage;
+							tempColorData.ID = (int)DtImageColorMode.Monochrome;
 							break;
-						case DtImageColorMode.BinaryImage:
+						case DtImageColorMode.AutoColor:
 							tempColorData.Name = Application.Current.TryFindResource("GL_FLV_0041_0008") as string;	// Binary
-							tempColorData.ID = (int)DtImageColorMode.GrayImage;
+							tempColorData.ID = (int)DtImageColorMode.AutoColor;
 							break;
-						case DtImageColorMode.GrayImage:
+						case DtImageColorMode.GrayScale:
 							tempColorData.Name = Application.Current.TryFindResource("GL_FLV_0041_0009") as string;	// Monochrome
-							tempColorData.ID = (int)DtImageColorMode.BinaryImage;
+							tempColorData.ID = (int)DtImageColorMode.GrayScale;
 							break;
 						default:
 							break;
@@ -495,7 +495,7 @@ namespace Selnevel.elroVo.CommonUI.PdfSettingDialog
 				}
 
 				// Reported when no colour item is selected.
-				return DtImageColorMode.MonoImage;
+				return DtImageColorMode.Monochrome;
 			}
 		}
 

@@ -19,7 +19,7 @@ namespace Selnevel.elroVo.CommonUI.PdfSettingDialog
             {
                 CDtPdfSettingCommon.Logger.LogLocalFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "i_ownerWindow {0}, i_dialogType {1}", i_ownerWindow, i_dialogType.ToString());
 
-                CDtPdfSettingCommon.InitializeDialog(this, i_ownerWindow);
+                CDtPdfSettingCommon.InitializeDialog(this, i_ownerWindow, System.IntPtr.Zero);
                 // Merged before InitializeComponent so the shared resources exist while the XAML
                 // loads.
                 this.Resources.MergedDictionaries.Add(CDtPdfSettingCommon.SharedDictionary);

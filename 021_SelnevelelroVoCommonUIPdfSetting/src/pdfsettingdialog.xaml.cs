@@ -133,10 +133,10 @@ namespace Selnevel.elroVo.CommonUI.PdfSettingDialog
                             m_pdfSettingsData.RequireOpenDocumentPassword = false;
                             m_pdfSettingsData.RequireEditDocumentPassword = false;
 
-                            m_pdfSettingsData.SelectedCompatibility = DtPdfEncryptionLevel.Sec128BitRc4;
-                            m_pdfSettingsData.SelectedPrintingAllowed = DtPdfPrintPermission.High;
-                            m_pdfSettingsData.SelectedChangeAllowed = DtPdfEditPermission.AllExceptExtracting;
-                            m_pdfSettingsData.SelectedCopyContents = DtPdfContentsCopyPermission.Allowed;
+                            m_pdfSettingsData.SelectedCompatibility = DtPdfEncryptionLevel.Pdf128BitAes128Bit;
+                            m_pdfSettingsData.SelectedPrintingAllowed = DtPdfPrintPermission.HighResolutionQuality;
+                            m_pdfSettingsData.SelectedChangeAllowed = DtPdfEditPermission.InsertDeleteCreateExtractRotateModifyPage;
+                            m_pdfSettingsData.SelectedCopyContents = DtPdfContentsCopyPermission.Approve;
                         }
                         
                         // パスワードをこのターンで設定するか否かを制御する。
@@ -265,23 +265,23 @@ namespace Selnevel.elroVo.CommonUI.PdfSettingDialog
         {
             // By the time Click fires, the checkbox has toggled and its binding has written
             // RequireEditDocumentPassword, so this reads the new state. Turning the permissions
-            // password on resets printing, changes and copying to None. Turning it off keeps the
+            // password on resets printing, changes and copying to NotAllowed. Turning it off keeps the
             // current choices. Each value is assigned only when it differs.
             if (m_pdfSettingsData.RequireEditDocumentPassword)
             {
-                if (!DtPdfPrintPermission.None.Equals(m_pdfSettingsData.SelectedPrintingAllowed))
+                if (!DtPdfPrintPermission.NotAllowed.Equals(m_pdfSettingsData.SelectedPrintingAllowed))
                 {
-                    m_pdfSettingsData.SelectedPrintingAllowed = DtPdfPrintPermission.None;
+                    m_pdfSettingsData.SelectedPrintingAllowed = DtPdfPrintPermission.NotAllowed;
                 }
 
-                if (!DtPdfEditPermission.None.Equals(m_pdfSettingsData.SelectedChangeAllowed))
+                if (!DtPdfEditPermission.NotAllowed.Equals(m_pdfSettingsData.SelectedChangeAllowed))
                 {
-                    m_pdfSettingsData.SelectedChangeAllowed = DtPdfEditPermission.None;
+                    m_pdfSettingsData.SelectedChangeAllowed = DtPdfEditPermission.NotAllowed;
                 }
 
-                if (!DtPdfContentsCopyPermission.None.Equals(m_pdfSettingsData.SelectedCopyContents))
+                if (!DtPdfContentsCopyPermission.NotAllowed.Equals(m_pdfSettingsData.SelectedCopyContents))
                 {
-                    m_pdfSettingsData.SelectedCopyContents = DtPdfContentsCopyPermission.None;
+                    m_pdfSettingsData.SelectedCopyContents = DtPdfContentsCopyPermission.NotAllowed;
                 }
             }
             
@@ -355,16 +355,16 @@ namespace Selnevel.elroVo.CommonUI.PdfSettingDialog
             // text. TryFindResource returns null for a missing key, which leaves the label empty.
             switch ((DtPdfEncryptionLevel)i_electedCompatibilityID)
             {
-                case DtPdfEncryptionLevel.AcrobatVersionIsCompatibleWithLowerThan3:
+                case DtPdfEncryptionLevel.Pdf40Bit:
                     this.EncryptionLevel.Text = Application.Current.TryFindResource("GL_FLV_0035_0009") as string;
                     break;
-                case DtPdfEncryptionLevel.Sec40BitRc4:
+                case DtPdfEncryptionLevel.Pdf128Bit:
                     this.EncryptionLevel.Text = Application.Current.TryFindResource("GL_FLV_0035_0010") as string;
                     break;
-                case DtPdfEncryptionLevel.Sec128BitRc4:
+                case DtPdfEncryptionLevel.Pdf128BitAes128Bit:
                     this.EncryptionLevel.Text = Application.Current.TryFindResource("GL_FLV_0035_0011") as string;
                     break;
-                case DtPdfEncryptionLevel.AES1:
+                case DtPdfEncryptionLevel.Pdf2_0Aes256Bit:
                     this.EncryptionLevel.Text = Application.Current.TryFindResource("GL_FLV_0035_0033") as string;
                     break;
                 default:

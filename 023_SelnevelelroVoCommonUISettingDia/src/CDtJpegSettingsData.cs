@@ -228,13 +228,13 @@ namespace Selnevel.elroVo.CommonUI.SettingDialog
             // こだわる
             CDtItemControlData exceptionaItemControlData = new CDtItemControlData();
             exceptionaItemControlData.Name = Application.Current.TryFindResource("GL_CUC_0006_0010") as string; // こだわる
-            exceptionaItemControlData.ID = (int)DtJpegQualitySettingType.Exceptional;
+            exceptionaItemControlData.ID = (int)DtJpegQualitySettingType.Lowest;
             this._qualitySettingsList.Add(exceptionaItemControlData);
 
             // 最高画質
             CDtItemControlData perfectItemControlData = new CDtItemControlData();
             perfectItemControlData.Name = Application.Current.TryFindResource("GL_CUC_0006_0011") as string; // 最高画質
-            perfectItemControlData.ID = (int)DtJpegQualitySettingType.Perfect;
+            perfectItemControlData.ID = (int)DtJpegQualitySettingType.Highest;
             this._qualitySettingsList.Add(perfectItemControlData);
 
             // 設定された値を更新

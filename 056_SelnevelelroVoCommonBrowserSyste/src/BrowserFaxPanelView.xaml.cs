@@ -161,7 +161,7 @@ namespace Selnevel.elroVo.Common.BrowserSystemSettingsPlugin
                 CDtResultData resultData = e.Result as CDtResultData;
                 // A cancelled dialog or any result other than OK leaves the current selection as
                 // it is.
-                if (resultData != null && resultData.Result == DtResultType.OK)
+                if (resultData != null && resultData.Result == DtResultType.Success)
                 {
                     // ダイアログの結果を確認
                     if (resultData.DetailData != null)

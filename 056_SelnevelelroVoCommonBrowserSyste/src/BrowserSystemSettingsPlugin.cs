@@ -92,7 +92,7 @@ namespace Selnevel.elroVo.Common.BrowserSystemSettingsPlugin
         /// <summary>
         /// ダブルクリック時のファイル開くアプリケーションを制御します。
         /// </summary>
-        public const DtFileOpenType DEFAULT_DOUBLE_CLICK_FILE_OPEN_TYPE = DtFileOpenType.ASSOCIATED_APP;
+        public const DtFileOpenType DEFAULT_DOUBLE_CLICK_FILE_OPEN_TYPE = DtFileOpenType.System;
 
         /// <summary>
         /// ファイル画像単位→文書画像単位の分割時の警告ダイアログ有効/無効を制御します。
@@ -147,7 +147,7 @@ namespace Selnevel.elroVo.Common.BrowserSystemSettingsPlugin
         /// <summary>
         /// PDFファイルの開くアプリケーションを制御します。
         /// </summary>
-        public const DtOpenPdfType DEFAULT_OPEN_PDF_TYPE_SELECTED = DtOpenPdfType.DMS;
+        public const DtOpenPdfType DEFAULT_OPEN_PDF_TYPE_SELECTED = DtOpenPdfType.DtOpenPdfApplication;
 
         /// <summary>
         /// 番号体系設定のプラグイン名を保持するパス
@@ -202,7 +202,7 @@ namespace Selnevel.elroVo.Common.BrowserSystemSettingsPlugin
         /// <summary>
         /// Therefore用ファイル名種別
         /// </summary>
-        public const DtExportFileNameType DEFAULT_THEREFORE_EXPORT_FILENAME_TYPE = DtExportFileNameType.ASSIGN;
+        public const DtExportFileNameType DEFAULT_THEREFORE_EXPORT_FILENAME_TYPE = DtExportFileNameType.DtExportExportSummary;
 
         /// <summary>
         /// ドキュメント移動コピー時の登録画面の表示

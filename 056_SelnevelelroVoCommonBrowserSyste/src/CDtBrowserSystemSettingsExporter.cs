@@ -31,7 +31,7 @@ namespace Selnevel.elroVo.Common.BrowserSystemSettingsPlugin
             // Starts as Otherwise and becomes Success only after every existing file is written. A
             // failure returns early with whatever the helpers stored in the result, leaving files
             // already written in place.
-            CDtResultData wResultData = new CDtResultData(DtResultType.Otherwise);
+            CDtResultData wResultData = new CDtResultData(DtResultType.Failure);
 
             string wBrowserWorkFolderPath = Path.Combine(i_workFolderPath, "Browser");
             if (!Directory.Exists(wBrowserWorkFolderPath))

@@ -51,7 +51,7 @@ namespace Selnevel.elroVo.Common.BrowserSystemSettingsPlugin
         {
             // The result starts as Failed so that every early return below reports failure unless
             // a step has set its own result. Only a run through all three steps reaches OK.
-            CDtResultData resultData = new CDtResultData(DtResultType.Failed);
+            CDtResultData resultData = new CDtResultData(DtResultType.Failure);
 
             // Step 1: Set source XML from Import destination.
             if (!this.setSourceXmlRootNode(ref resultData, i_workFolderPath))
@@ -78,7 +78,7 @@ namespace Selnevel.elroVo.Common.BrowserSystemSettingsPlugin
                 return resultData;
             }
 
-            resultData.Result = DtResultType.OK;
+            resultData.Result = DtResultType.Success;
             return resultData;
         }
         #endregion Public methods of The Import function
@@ -92,7 +92,7 @@ namespace Selnevel.elroVo.Common.BrowserSystemSettingsPlugin
         /// <returns></returns>
         public static CDtResultData Backup(string i_backUpFolderPath)
         {
-            CDtResultData resultData = new CDtResultData(DtResultType.Failed);
+            CDtResultData resultData = new CDtResultData(DtResultType.Failure);
 
             // Backups go under a "Browser" subfolder, the same layout Import reads from; for
             // example, "bk" gives "bk\Browser\SystemSetting.xml".
@@ -114,7 +114,7 @@ namespace Selnevel.elroVo.Common.BrowserSystemSettingsPlugin
 
             // The return values of the Backup calls are not checked, so the result is OK whenever
             // no call throws.
-            resultData.Result = DtResultType.OK;
+            resultData.Result = DtResultType.Success;
             return resultData;
         }
 
@@ -125,7 +125,7 @@ namespace Selnevel.elroVo.Common.BrowserSystemSettingsPlugin
         /// <returns></returns>
         public static CDtResultData Rollback(string i_backUpFolderPath)
         {
-            CDtResultData resultData = new CDtResultData(DtResultType.Failed);
+            CDtResultData resultData = new CDtResultData(DtResultType.Failure);
 
             string browserFolderPath = Path.Combine(i_backUpFolderPath, "Browser");
 
@@ -143,7 +143,7 @@ namespace Selnevel.elroVo.Common.BrowserSystemSettingsPlugin
             CDtSettingImportExportUtility.Rollback(outputSettingBackupFilePath, CDtOutputSettings.OutputSettingXmlPath);
 
             // As in Backup, OK is set whenever no Rollback call throws.
-            resultData.Result = DtResultType.OK;
+            resultData.Result = DtResultType.Success;
             return resultData;
         }
         #endregion The Backup & Rollback implementation services
@@ -177,7 +177,7 @@ namespace Selnevel.elroVo.Common.BrowserSystemSettingsPlugin
                     {
                         CDtDefines.Logger.LogError("Not supported version. xml={0} value={1}", "SystemSetting.xml", m_systemSettingXmlVersion);
 
-                        o_resultData.Result = DtResultType.Failed;
+                        o_resultData.Result = DtResultType.Failure;
                         // The error code property ("001" to "004") tells which of the four files
                         // was rejected.
                         o_resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SIE_0014", CDtBrowserErrorCodeManager.Instance.GetProperty("001"));
@@ -210,7 +210,7 @@ namespace Selnevel.elroVo.Common.BrowserSystemSettingsPlugin
                     {
                         CDtDefines.Logger.LogError("Not supported version. xml={0} value={1}", "PreviewNonDisplayExtensionList.xml", "2.0");
 
-                        o_resultData.Result = DtResultType.Failed;
+                        o_resultData.Result = DtResultType.Failure;
                         o_resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SIE_0014", CDtBrowserErrorCodeManager.Instance.GetProperty("002"));
                         return false;
                     }
@@ -239,7 +239,7 @@ namespace Selnevel.elroVo.Common.BrowserSystemSettingsPlugin
                     {
                         CDtDefines.Logger.LogError("Not supported version. xml={0} value={1}", dataFullFileName, "2.0");
 
-                        o_resultData.Result = DtResultType.Failed;
+                        o_resultData.Result = DtResultType.Failure;
                         o_resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SIE_0014", CDtBrowserErrorCodeManager.Instance.GetProperty("003"));
                         return false;
                     }
@@ -265,7 +265,7 @@ namespace Selnevel.elroVo.Common.BrowserSystemSettingsPlugin
                     {
                         CDtDefines.Logger.LogError("Not supported version. xml={0} value={1}", "UserOutputSetting.xml", "2.0");
 
-                        o_resultData.Result = DtResultType.Failed;
+                        o_resultData.Result = DtResultType.Failure;
                         o_resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SIE_0014", CDtBrowserErrorCodeManager.Instance.GetProperty("004"));
                         return false;
                     }

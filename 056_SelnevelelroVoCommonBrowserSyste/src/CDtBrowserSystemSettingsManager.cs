@@ -1025,7 +1025,7 @@ namespace Selnevel.elroVo.Common.BrowserSystemSettingsPlugin
         private static DtFileOpenType getDoubleClickFileOpenType(IDtBrowserSystemSettingData i_settingData)
         {
             // progress of return variable.
-            DtFileOpenType dtFileOpenType = DtFileOpenType.AutoSelection;
+            DtFileOpenType dtFileOpenType = DtFileOpenType.System;
             // Extract data from setting value.
             string temp;
 
@@ -1058,7 +1058,7 @@ namespace Selnevel.elroVo.Common.BrowserSystemSettingsPlugin
             if (isAcquired == false)
             {
                 // In the case conversion failed, set default value.
-                dtFileOpenType = DtFileOpenType.AutoSelection;
+                dtFileOpenType = DtFileOpenType.System;
             }
             // Return acquired data.
             return dtFileOpenType;
@@ -1469,7 +1469,7 @@ namespace Selnevel.elroVo.Common.BrowserSystemSettingsPlugin
         private static DtOpenPdfType getOpenPdfTypeSelected(IDtBrowserSystemSettingData i_settingData)
         {
             // declaration of return variable.
-            DtOpenPdfType openPdfTypeSelected = DtOpenPdfType.AsBinder;
+            DtOpenPdfType openPdfTypeSelected = DtOpenPdfType.DtOpenPdfApplication;
             // Extract data from setting value.
             string temp;
 
@@ -1501,7 +1501,7 @@ namespace Selnevel.elroVo.Common.BrowserSystemSettingsPlugin
             if (isAcquired == false)
             {
                 // In the case conversion failed, set default value.
-                openPdfTypeSelected = DtOpenPdfType.AsBinder;
+                openPdfTypeSelected = DtOpenPdfType.DtOpenPdfApplication;
             }
             // Return acquired data.
             return openPdfTypeSelected;
@@ -1923,7 +1923,7 @@ namespace Selnevel.elroVo.Common.BrowserSystemSettingsPlugin
         private static DtExportFileNameType getThereforeExportFileNameType(IDtBrowserSystemSettingData i_settingData)
         {
             // declaration of return variable.
-            DtExportFileNameType exportFileNameType = DtExportFileNameType.EnglishName;
+            DtExportFileNameType exportFileNameType = DtExportFileNameType.DtExportExportSummary;
             // Extract data from setting value.
             string temp;
 
@@ -1956,7 +1956,7 @@ namespace Selnevel.elroVo.Common.BrowserSystemSettingsPlugin
             if (isAcquired == false)
             {
                 // In the case conversion failed, set default value.
-                exportFileNameType = DtExportFileNameType.EnglishName;
+                exportFileNameType = DtExportFileNameType.DtExportExportSummary;
             }
 
             // Return acquired data.

@@ -1036,7 +1036,7 @@ namespace Selnevel.elroVo.Common.BrowserSystemSettingsPlugin
             get
             {
                 // A missing entry reads as WindowStream.
-                DtOpenPdfType result = DtOpenPdfType.WindowStream;
+                DtOpenPdfType result = DtOpenPdfType.DtOpenPdfApplication;
                 object valueobj = null;
                 if (this.m_settingsDictionary.TryGetValue(DtBrowserSettingsKind.OpenPdfTypeSelected, out valueobj))
                 {
@@ -1367,7 +1367,7 @@ namespace Selnevel.elroVo.Common.BrowserSystemSettingsPlugin
             get
             {
                 // A missing entry reads as DocumentRecId.
-                DtExportFileNameType result = DtExportFileNameType.DocumentRecId;
+                DtExportFileNameType result = DtExportFileNameType.DtExportExportSummary;
                 object valueobj = null;
                 if (this.m_settingsDictionary.TryGetValue(DtBrowserSettingsKind.ThereforeExportFileNameType, out valueobj))
                 {

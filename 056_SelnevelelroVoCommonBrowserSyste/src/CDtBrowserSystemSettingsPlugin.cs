@@ -8,7 +8,7 @@ using System.Windows.Controls;
 
 using Selnevel.elroVo.Common.SystemSettings.Plugin;
 using Selnevel.elroVo.Browser.Common;
-using Selnevel.elroVo.Browser.ViewModelLogic;
+using Selnevel.elroVo.Browser.ViewModel.Logic;
 using Selnevel.elroVo.Browser.Dialog;
 using Selnevel.elroVo.Library.UI;
 
@@ -236,7 +236,7 @@ namespace Selnevel.elroVo.Common.BrowserSystemSettingsPlugin
                 {
                     ret = true;
                 }
-                else if (result.Result == DtResultType.ErrorMessage)
+                else if (result.Result == DtResultType.Failure)
                 {
                     CDtBrowserMessageBoxHelper.ShowMessageBox(i_ownerWindow, result.ErrorMessageData);
                     ret = false;
@@ -276,7 +276,7 @@ namespace Selnevel.elroVo.Common.BrowserSystemSettingsPlugin
                 {
                     ret = true;
                 }
-                else if (result.Result == DtResultType.ErrorMessage)
+                else if (result.Result == DtResultType.Failure)
                 {
                     CDtBrowserMessageBoxHelper.ShowMessageBox(i_ownerWindow, result.ErrorMessageData);
                     ret = false;
@@ -317,7 +317,7 @@ namespace Selnevel.elroVo.Common.BrowserSystemSettingsPlugin
                 {
                     ret = true;
                 }
-                else if (result.Result == DtResultType.ErrorMessage)
+                else if (result.Result == DtResultType.Failure)
                 {
                     CDtBrowserMessageBoxHelper.ShowMessageBox(i_ownerWindow, result.ErrorMessageData);
                     ret = false;
@@ -357,7 +357,7 @@ namespace Selnevel.elroVo.Common.BrowserSystemSettingsPlugin
                 {
                     ret = true;
                 }
-                else if (result.Result == DtResultType.ErrorMessage)
+                else if (result.Result == DtResultType.Failure)
                 {
                     CDtBrowserMessageBoxHelper.ShowMessageBox(i_ownerWindow, result.ErrorMessageData);
                     ret = false;

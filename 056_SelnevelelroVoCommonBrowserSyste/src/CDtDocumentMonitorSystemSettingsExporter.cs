@@ -21,7 +21,7 @@ namespace Selnevel.elroVo.Common.BrowserSystemSettingsPlugin
         {
             // Starts as InternalError so every early return reports failure. The helpers fill in
             // error details through the ref parameter.
-            CDtResultData result = new CDtResultData(DtResultType.InternalError);
+            CDtResultData result = new CDtResultData(DtResultType.Failure);
 
             string outputFolder = Path.Combine(i_workFolderPath, "DocumentMonitor");
             if (!Directory.Exists(outputFolder))

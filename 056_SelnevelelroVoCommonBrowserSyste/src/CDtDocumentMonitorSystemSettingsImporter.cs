@@ -3,7 +3,7 @@ using System.Windows;
 using System.Xml;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Common.SettingImportExportLib.Common;
-using Selnevel.elroVo.Browser.ViewModelLogic;
+using Selnevel.elroVo.Browser.ViewModel.Logic;
 using Selnevel.elroVo.TaskTray.DocumentMonitor;
 
 namespace Selnevel.elroVo.Common.BrowserSystemSettingsPlugin
@@ -23,7 +23,7 @@ namespace Selnevel.elroVo.Common.BrowserSystemSettingsPlugin
             // Starts as InternalError so each failed step reports failure unless the step sets its
             // own error data. The steps must run in this order because the source node and target
             // document are kept in fields that updateTargetXml reads.
-            CDtResultData result = new CDtResultData(DtResultType.InternalError);
+            CDtResultData result = new CDtResultData(DtResultType.Failure);
 
             //import元XMLの設定
             if (!this.setSourceXmlRootNode(ref result, i_workFolderPath))
@@ -56,7 +56,7 @@ namespace Selnevel.elroVo.Common.BrowserSystemSettingsPlugin
         /// <returns>編集結果</returns>
         public static CDtResultData Backup(string i_backUpFolderPath)
         {
-            CDtResultData outParam = new CDtResultData(DtResultType.InternalError);
+            CDtResultData outParam = new CDtResultData(DtResultType.Failure);
 
             // Uses the same DocumentMonitor\DocMonitorSetting.xml layout that Export writes and
             // Rollback reads back.
@@ -82,7 +82,7 @@ namespace Selnevel.elroVo.Common.BrowserSystemSettingsPlugin
         /// <returns>編集結果</returns>
         public static CDtResultData Rollback(string i_backUpFolderPath)
         {
-            CDtResultData outParam = new CDtResultData(DtResultType.InternalError);
+            CDtResultData outParam = new CDtResultData(DtResultType.Failure);
 
             string srcFile = Path.Combine(
                 Path.Combine(i_backUpFolderPath, "DocumentMonitor"),
@@ -130,7 +130,7 @@ namespace Selnevel.elroVo.Common.BrowserSystemSettingsPlugin
                                  "DocMonitorSetting.xml",
                                  "2.0");
 
-                    o_resultData.Result = DtResultType.InternalError;
+                    o_resultData.Result = DtResultType.Failure;
                     o_resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData(
                                    "MG_SIE_0014",
                                    CDtBrowserErrorCodeManager.Instance.GetProperty("001"));

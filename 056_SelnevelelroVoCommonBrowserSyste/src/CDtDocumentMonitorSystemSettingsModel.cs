@@ -1,4 +1,4 @@
-using Selnevel.elroVo.Browser.ViewModelLogic;
+using Selnevel.elroVo.Browser.ViewModel.Logic;
 using Selnevel.elroVo.Common.SystemSettings;
 using System;
 using System.Collections.ObjectModel;

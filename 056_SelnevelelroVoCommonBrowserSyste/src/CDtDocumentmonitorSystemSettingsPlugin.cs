@@ -260,7 +260,7 @@ namespace Selnevel.elroVo.Common.BrowserSystemSettingsPlugin
                 {
                     retStatus = true;
                 }
-                else if (resultData.Result == DtResultType.Fail)
+                else if (resultData.Result == DtResultType.Failure)
                 {
                     // On Fail, the exporter supplies its own message. No error code is looked up.
                     CDtBrowserMessageBoxHelper.ShowMessageBox(i_ownerWindow, resultData.ErrorMessageData);
@@ -312,7 +312,7 @@ namespace Selnevel.elroVo.Common.BrowserSystemSettingsPlugin
                 {
                     retStatus = true;
                 }
-                else if (resultData.Result == DtResultType.Fail)
+                else if (resultData.Result == DtResultType.Failure)
                 {
                     CDtBrowserMessageBoxHelper.ShowMessageBox(i_ownerWindow, resultData.ErrorMessageData);
                     retStatus = false;
@@ -360,7 +360,7 @@ namespace Selnevel.elroVo.Common.BrowserSystemSettingsPlugin
                 {
                     retStatus = true;
                 }
-                else if (resultData.Result == DtResultType.Fail)
+                else if (resultData.Result == DtResultType.Failure)
                 {
                     CDtBrowserMessageBoxHelper.ShowMessageBox(i_ownerWindow, resultData.ErrorMessageData);
                     retStatus = false;
@@ -406,7 +406,7 @@ namespace Selnevel.elroVo.Common.BrowserSystemSettingsPlugin
                 {
                     retStatus = true;
                 }
-                else if (resultData.Result == DtResultType.Fail)
+                else if (resultData.Result == DtResultType.Failure)
                 {
                     CDtBrowserMessageBoxHelper.ShowMessageBox(i_ownerWindow, resultData.ErrorMessageData);
                     retStatus = false;

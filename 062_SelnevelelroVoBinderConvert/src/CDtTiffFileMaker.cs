@@ -480,10 +480,10 @@ namespace Selnevel.elroVo.Binder.Convert
                 if (s_tableColorMode == null)
                 {
                     s_tableColorMode = new Dictionary<DtImageColorMode, CDtTiffCreator.ColorMoode>();
-                    s_tableColorMode.Add(DtImageColorMode.COLOR, CDtTiffCreator.ColorMoode.Color);
-                    s_tableColorMode.Add(DtImageColorMode.MONOCHROME, CDtTiffCreator.ColorMoode.Monochrome);
-                    s_tableColorMode.Add(DtImageColorMode.GRAY_SCALE, CDtTiffCreator.ColorMoode.GrayScale);
-                    s_tableColorMode.Add(DtImageColorMode.AUTO_COLOR, CDtTiffCreator.ColorMoode.AutoColor);
+                    s_tableColorMode.Add(DtImageColorMode.Color, CDtTiffCreator.ColorMoode.Color);
+                    s_tableColorMode.Add(DtImageColorMode.Monochrome, CDtTiffCreator.ColorMoode.Monochrome);
+                    s_tableColorMode.Add(DtImageColorMode.GrayScale, CDtTiffCreator.ColorMoode.GrayScale);
+                    s_tableColorMode.Add(DtImageColorMode.AutoColor, CDtTiffCreator.ColorMoode.AutoColor);
                 }
             }
         }
@@ -501,12 +501,12 @@ namespace Selnevel.elroVo.Binder.Convert
                     // requests for it are written as None and the format never appears in
                     // EnumSupportTiffCopmpressionFormats.
                     s_tableCopmpressionFormat = new Dictionary<DtTiffCopmpressionFormat, CDtTiffCreator.CompressOption>();
-                    s_tableCopmpressionFormat.Add(DtTiffCopmpressionFormat.NONE, CDtTiffCreator.CompressOption.None);
-                    s_tableCopmpressionFormat.Add(DtTiffCopmpressionFormat.CCITT3, CDtTiffCreator.CompressOption.Ccitt3);
-                    s_tableCopmpressionFormat.Add(DtTiffCopmpressionFormat.CCITT4, CDtTiffCreator.CompressOption.Ccitt4);
-                    s_tableCopmpressionFormat.Add(DtTiffCopmpressionFormat.LZW, CDtTiffCreator.CompressOption.Lzw);
-                    s_tableCopmpressionFormat.Add(DtTiffCopmpressionFormat.RLE, CDtTiffCreator.CompressOption.Rle);
-                    s_tableCopmpressionFormat.Add(DtTiffCopmpressionFormat.ZIP, CDtTiffCreator.CompressOption.Zip);
+                    s_tableCopmpressionFormat.Add(DtTiffCopmpressionFormat.None, CDtTiffCreator.CompressOption.None);
+                    s_tableCopmpressionFormat.Add(DtTiffCopmpressionFormat.Ccitt3, CDtTiffCreator.CompressOption.Ccitt3);
+                    s_tableCopmpressionFormat.Add(DtTiffCopmpressionFormat.Ccitt4, CDtTiffCreator.CompressOption.Ccitt4);
+                    s_tableCopmpressionFormat.Add(DtTiffCopmpressionFormat.Lzw, CDtTiffCreator.CompressOption.Lzw);
+                    s_tableCopmpressionFormat.Add(DtTiffCopmpressionFormat.Rle, CDtTiffCreator.CompressOption.Rle);
+                    s_tableCopmpressionFormat.Add(DtTiffCopmpressionFormat.Zip, CDtTiffCreator.CompressOption.Zip);
                 }
             }
         }

@@ -16,7 +16,7 @@ namespace Selnevel.elroVo.Common.FaxCooperationSystemSettingsPlugin
         /// </summary>
         static internal CDtResultData Export( string i_workFolderPath )
         {
-            var resultData = new CDtResultData( DtResultType.FATAL );
+            var resultData = new CDtResultData( DtResultType.Failure );
             var faxCoopConfigurationFolderPath = Path.Combine( i_workFolderPath, "FaxCooperation" );
 
             if (Directory.Exists( faxCoopConfigurationFolderPath ) == false)
@@ -40,11 +40,11 @@ namespace Selnevel.elroVo.Common.FaxCooperationSystemSettingsPlugin
             else
             {
                 // 何もせず終了
-                resultData.Result = DtResultType.SUCCESS;
+                resultData.Result = DtResultType.Success;
                 return resultData;
             }
 
-            resultData.Result = DtResultType.SUCCESS;
+            resultData.Result = DtResultType.Success;
             return resultData;
         }
 

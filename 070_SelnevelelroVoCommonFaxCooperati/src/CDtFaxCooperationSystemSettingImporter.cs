@@ -28,7 +28,7 @@ namespace Selnevel.elroVo.Common.FaxCooperationSystemSettingsPlugin
             // The steps must run in this order. The source must be read and version-checked before
             // the live file is touched. Each step returns false after setting resultData, and the
             // FATAL starting value makes any early return a failure.
-            var resultData = new CDtResultData( DtResultType.FATAL );
+            var resultData = new CDtResultData( DtResultType.Failure );
             if (setSourceXmlRootNode( ref resultData, i_workFolderPath ) == false)
             {
                 return resultData;
@@ -41,7 +41,7 @@ namespace Selnevel.elroVo.Common.FaxCooperationSystemSettingsPlugin
             {
                 return resultData;
             }
-            resultData.Result = DtResultType.SUCCESS;
+            resultData.Result = DtResultType.Success;
 
             return resultData;
         }
@@ -53,23 +53,23 @@ namespace Selnevel.elroVo.Common.FaxCooperationSystemSettingsPlugin
         /// </summary>
         static public CDtResultData Backup( string i_backUpFolderPath )
         {
-            var resultData = new CDtResultData( DtResultType.FATAL );
+            var resultData = new CDtResultData( DtResultType.Failure );
             var backupFilePath = Path.Combine( Path.Combine( i_backUpFolderPath, "FaxCooperation" ), "FAXConfiguration.xml" );
 
             CDtSettingImportExportUtility.Backup( CDtSystemConfiguration.FaxConfigurationFilePath, backupFilePath );
-            resultData.Result = DtResultType.SUCCESS;
+            resultData.Result = DtResultType.Success;
 
             return resultData;
         }
 
         static public CDtResultData Rollback( string i_backUpFolderPath )
         {
-            var resultData = new CDtResultData( DtResultType.FATAL );
+            var resultData = new CDtResultData( DtResultType.Failure );
 
             var backupFilePath = Path.Combine( Path.Combine( i_backUpFolderPath, "FaxCooperation" ), "FAXConfiguration.xml" );
 
             CDtSettingImportExportUtility.Rollback( backupFilePath, CDtSystemConfiguration.FaxConfigurationFilePath );
-            resultData.Result = DtResultType.SUCCESS;
+            resultData.Result = DtResultType.Success;
 
             return resultData;
         }
@@ -99,7 +99,7 @@ namespace Selnevel.elroVo.Common.FaxCooperationSystemSettingsPlugin
                 if (m_sourceFaxCoopSettingRootNode == null)
                 {
                     CDtDefines.Logger.LogError( "Not supported version. xml={0} value={1}", "FAXConfiguration.xml", "2.0" );
-                    o_resultData.Result = DtResultType.FATAL;
+                    o_resultData.Result = DtResultType.Failure;
                     o_resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData( "MG_SIE_0014", CDtBrowserErrorCodeManager.Instance.GetProperty( "001" ) );
                     return false;
                 }

@@ -221,7 +221,7 @@ namespace Selnevel.elroVo.Common.FaxCooperationSystemSettingsPlugin
             try
             {
                 s_isWriteSystemConfigFile = true;
-                s_systemFaxSettings.Open( isReadOnly: false , configType: CDtSystemConfiguration.DtConfigurationType.DEFAULT );
+                s_systemFaxSettings.Open( i_isDefaultLoad: false , i_configurationType: CDtSystemConfiguration.DtConfigurationType.FAXConfiguration );
             }
             catch ( CDtSystemConfigurationException exception )
             {
@@ -245,7 +245,7 @@ namespace Selnevel.elroVo.Common.FaxCooperationSystemSettingsPlugin
             {
                 CDtDefines.Logger.LogFunctionStart( MethodInfo.GetCurrentMethod( ).DeclaringType.Name + "." + MethodInfo.GetCurrentMethod( ).Name, string.Empty );
                 s_systemFaxSettings.Save( CDtSystemConfiguration.DtSaveType.ForceSave,
-                    CDtSystemConfiguration.DtConfigurationType.DEFAULT );
+                    CDtSystemConfiguration.DtConfigurationType.FAXConfiguration );
             }
             catch ( CDtSystemConfigurationException exception )
             {
@@ -271,7 +271,7 @@ namespace Selnevel.elroVo.Common.FaxCooperationSystemSettingsPlugin
                 CDtDefines.Logger.LogFunctionStart( MethodInfo.GetCurrentMethod( ).DeclaringType.Name + "." + MethodInfo.GetCurrentMethod( ).Name );
                 // Exceptions from Refresh propagate without being logged. Only the start and end
                 // are logged.
-                s_systemFaxSettings.Refresh( i_isDefaultLoad, CDtSystemConfiguration.DtConfigurationType.DEFAULT );
+                s_systemFaxSettings.Refresh( i_isDefaultLoad, CDtSystemConfiguration.DtConfigurationType.FAXConfiguration );
             }
             finally
             {

@@ -195,11 +195,11 @@ namespace Selnevel.elroVo.Common.FaxCooperationSystemSettingsPlugin
                 // SUCCESS returns true. FATAL shows the exporter's message. Any other result is
                 // thrown and reported with error code "004", like any other exception.
                 var fmanResult = CDtFaxCooperationSystemSettingExporter.Export(i_workFolderPath);
-                if (fmanResult.Result == DtResultType.SUCCESS)
+                if (fmanResult.Result == DtResultType.Success)
                 {
                     result = true;
                 }
-                else if (fmanResult.Result == DtResultType.FATAL)
+                else if (fmanResult.Result == DtResultType.Failure)
                 {
                     CDtBrowserMessageBoxHelper.ShowMessageBox(i_ownerWindow, fmanResult.ErrorMessageData);
                     result = false;
@@ -242,11 +242,11 @@ namespace Selnevel.elroVo.Common.FaxCooperationSystemSettingsPlugin
 
                 // A new importer is created for every call because it keeps its state in fields.
                 var fioResult = new CDtFaxCooperationSystemSettingImporter().Import(i_workFolderPath);
-                if (fioResult.Result == DtResultType.SUCCESS)
+                if (fioResult.Result == DtResultType.Success)
                 {
                     result = true;
                 }
-                else if (fioResult.Result == DtResultType.FATAL)
+                else if (fioResult.Result == DtResultType.Failure)
                 {
                     CDtBrowserMessageBoxHelper.ShowMessageBox(i_ownerWindow, fioResult.ErrorMessageData);
                     result = false;
@@ -290,11 +290,11 @@ namespace Selnevel.elroVo.Common.FaxCooperationSystemSettingsPlugin
                 // Failures of the copy surface as exceptions and are reported here with error code
                 // "006".
                 var fioResult = CDtFaxCooperationSystemSettingImporter.Backup(i_backUpFolderPath);
-                if (fioResult.Result == DtResultType.SUCCESS)
+                if (fioResult.Result == DtResultType.Success)
                 {
                     result = true;
                 }
-                else if (fioResult.Result == DtResultType.FATAL)
+                else if (fioResult.Result == DtResultType.Failure)
                 {
                     CDtBrowserMessageBoxHelper.ShowMessageBox(i_ownerWindow, fioResult.ErrorMessageData);
                     result = false;
@@ -337,11 +337,11 @@ namespace Selnevel.elroVo.Common.FaxCooperationSystemSettingsPlugin
                 // Failures of the copy surface as exceptions and are reported here with error code
                 // "007".
                 var fioResult = CDtFaxCooperationSystemSettingImporter.Rollback(i_backUpFolderPath);
-                if (fioResult.Result == DtResultType.SUCCESS)
+                if (fioResult.Result == DtResultType.Success)
                 {
                     result = true;
                 }
-                else if (fioResult.Result == DtResultType.FATAL)
+                else if (fioResult.Result == DtResultType.Failure)
                 {
                     CDtBrowserMessageBoxHelper.ShowMessageBox(i_ownerWindow, fioResult.ErrorMessageData);
                     result = false;

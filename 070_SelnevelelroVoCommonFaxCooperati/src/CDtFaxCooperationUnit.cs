@@ -4,7 +4,7 @@ using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Windows;
 using Selnevel.iW.Common.Library.Log;
-using Selnevel.iW.Common.Library.Xml;
+using Selnevel.elroVo.Configuration.SystemSettingsCommon;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Common.SettingImportExportLib;
 using Selnevel.elroVo.Common.SystemSettings.Plugin;

@@ -608,7 +608,7 @@ namespace Selnevel.elroVo.Library.PrintTemplateSelectDialog
                 }
                 // PRINTER_INFO_2 keeps its strings inside pMemory. pDriverName is read into a
                 // managed string here, before the finally block frees pMemory.
-                var settings = (NativeMethods.PRINTER_INFO_2)Marshal.PtrToStructure(pMemory, typeof(NativeMethods.PRINTER_INFO_2));
+                var settings = (Selnevel.elroVo.Browser.Common.DT_PRINTER_INFO_2)Marshal.PtrToStructure(pMemory, typeof(Selnevel.elroVo.Browser.Common.DT_PRINTER_INFO_2));
                 requirement = settings.pDriverName;
             }
             finally

@@ -1635,9 +1635,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
         {
             if (i_updates != null)
             {
-                // Settings are reloaded only when Viewer settings changed. A null collection
+                // Settings are reloaded only when Annotation settings changed. A null collection
                 // changes nothing.
-                if (i_updates.Contains(SystemSettings.DtApplicationType.Viewer))
+                if (i_updates.Contains(SystemSettings.DtApplicationType.Annotation))
                 {
                     this.AnnotationStatusViewModel.InitializeSystemSettingsManager();
                     this.AnnotationStatusViewModel.InitializeIsSettledSignatureWhenInsert();

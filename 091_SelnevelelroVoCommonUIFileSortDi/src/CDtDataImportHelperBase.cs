@@ -304,7 +304,7 @@ namespace Selnevel.elroVo.CommonUI.FileSortDialog
                             }
                         }
 
-                        if (dtType == DtItemType.File)
+                        if (dtType == DtItemType.FILE)
                         {
                             if(!isFaxItem)
                             {
@@ -340,7 +340,7 @@ namespace Selnevel.elroVo.CommonUI.FileSortDialog
                             documentLocation = importData.Location;
 
                             // #6122 　[＋]or[－]は無視する
-                            if (dtItem.FileType == DtItemType.Group)
+                            if (dtItem.FileType == DtItemType.GROUP)
                             {
                                 count++;
                             }
@@ -349,7 +349,7 @@ namespace Selnevel.elroVo.CommonUI.FileSortDialog
                         }
                         else
                         {
-                            if(dtItem.FileType == DtItemType.Document || dtItem.FileType == DtItemType.Chapter)
+                            if(dtItem.FileType == DtItemType.DOCUMENT || dtItem.FileType == DtItemType.CHAPTER)
                             {
                                 if(helper != null)
                                 {
@@ -1038,7 +1038,7 @@ namespace Selnevel.elroVo.CommonUI.FileSortDialog
 
                 for (int count = 0; count < tempFileFolderItemList.Count; count++)
                 {
-                    if (tempFileFolderItemList[count].FileType == DtItemType.File)
+                    if (tempFileFolderItemList[count].FileType == DtItemType.FILE)
                     {
                         CDtFaxItem faxItem = tempFileFolderItemList[count] as CDtFaxItem;
                         if (faxItem != null)
@@ -1053,13 +1053,13 @@ namespace Selnevel.elroVo.CommonUI.FileSortDialog
                         }
                     }
 
-                    if (tempFileFolderItemList[count].FileType == DtItemType.Document || tempFileFolderItemList[count].FileType == DtItemType.Chapter)
+                    if (tempFileFolderItemList[count].FileType == DtItemType.DOCUMENT || tempFileFolderItemList[count].FileType == DtItemType.CHAPTER)
                     {
                         int j = 0;
                         j = count + 1;
                         for (; j < tempFileFolderItemList.Count; j++)
                         {
-                            if (tempFileFolderItemList[j].FileType == DtItemType.File)
+                            if (tempFileFolderItemList[j].FileType == DtItemType.FILE)
                             {
                                 // MSGファイルを最後尾に配置する
                                 if (CDtDataImportUtility.IsMsg(tempFileFolderItemList[j].Location))
@@ -1426,7 +1426,7 @@ namespace Selnevel.elroVo.CommonUI.FileSortDialog
                         CDtItem dtItem = null;
                         DtItemType dtType = (DtItemType)(importData.Tag);
 
-                        if (dtType == DtItemType.File)
+                        if (dtType == DtItemType.FILE)
                         {
                             dtItem = new CDtFileItem(importData.Location);
                         }
@@ -1449,7 +1449,7 @@ namespace Selnevel.elroVo.CommonUI.FileSortDialog
                             documentLocation = importData.Location;
 
                             // #6122 　[＋]or[－]は無視する
-                            if (dtItem.FileType == DtItemType.Group)
+                            if (dtItem.FileType == DtItemType.GROUP)
                             {
                                 count++;
                             }
@@ -1458,7 +1458,7 @@ namespace Selnevel.elroVo.CommonUI.FileSortDialog
                         }
                         else
                         {
-                            if (dtItem.FileType == DtItemType.Document || dtItem.FileType == DtItemType.Chapter)
+                            if (dtItem.FileType == DtItemType.DOCUMENT || dtItem.FileType == DtItemType.CHAPTER)
                             {
                                 if (helper != null)
                                 {
@@ -2558,13 +2558,13 @@ namespace Selnevel.elroVo.CommonUI.FileSortDialog
                         CDtItem dtItem;
                         DtItemType dtItemType = (DtItemType)(importData.Tag);
 
-                        if (dtItemType == DtItemType.Chapter)
+                        if (dtItemType == DtItemType.CHAPTER)
                         {
                             isLastObjectGroup = true;
                         }
 
 
-                        if (dtItemType == DtItemType.File)
+                        if (dtItemType == DtItemType.FILE)
                         {
                             dtItem = new CDtFileItem(importData.Location);
                             dtItem.FileLeafName = importData.Value;
@@ -2578,7 +2578,7 @@ namespace Selnevel.elroVo.CommonUI.FileSortDialog
                         }
 
                         // 文書が配置されていた場合はtrue
-                        if (dtItemType == DtItemType.Document)
+                        if (dtItemType == DtItemType.DOCUMENT)
                         {
                             return true;
                         }
@@ -2944,7 +2944,7 @@ namespace Selnevel.elroVo.CommonUI.FileSortDialog
                 importData = helper.GetTempPathForUri(i_location);
                 if (importData != null)
                 {
-                    if (importData.PrepareResult == DtDataPrepareResult.Downloading)
+                    if (importData.PrepareResult == DtDataPrepareResult.None)
                     {
                         // ダウンロード中なのでダウンロード終了まで
                         // GetTempPargForUri()を定期実行する。
@@ -2982,7 +2982,7 @@ namespace Selnevel.elroVo.CommonUI.FileSortDialog
                 foreach (CDtImportData data in io_importDataList.InnerList)
                 {
                     CDtItem item = data.Tag as CDtItem;
-                    if (item != null && item.FileType == DtItemType.File)
+                    if (item != null && item.FileType == DtItemType.FILE)
                     {
                         getTargetList.Add(item, data.LibraryPath);
                     }

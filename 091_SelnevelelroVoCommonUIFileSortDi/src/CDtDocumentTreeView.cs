@@ -1344,7 +1344,7 @@ namespace Selnevel.elroVo.CommonUI.FileSortDialog
             DtItemType _itemType = (DtItemType)i_fileItem.Tag;
 
             // アイテムタイプがファイルの場合はファイルアイテムを作成する
-            if (_itemType == DtItemType.File)
+            if (_itemType == DtItemType.FILE)
             {
                 // ファイル名がブラウザから来ているので設定してやる
                 CDtFileItem _item = new CDtFileItem(i_fileItem.Location);

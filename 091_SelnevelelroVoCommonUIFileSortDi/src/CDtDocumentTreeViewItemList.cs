@@ -295,7 +295,7 @@ namespace Selnevel.elroVo.CommonUI.FileSortDialog
 
             for (int i = 0; i < i_fileFolderItemList.Count; ++i)
             {
-                if (i_fileFolderItemList[i].FileType == DtItemType.File)
+                if (i_fileFolderItemList[i].FileType == DtItemType.FILE)
                 {
                     //ファイルアイテム登録
                     CDtMultiSelectTreeViewItemData rootData = this.setRootData(i_fileFolderItemList[i]);
@@ -306,14 +306,14 @@ namespace Selnevel.elroVo.CommonUI.FileSortDialog
                         tempList.Add(rootData);
                     }
                 }
-                else if (i_fileFolderItemList[i].FileType == DtItemType.Folder ||  //フォルダアイテム登録
-                        i_fileFolderItemList[i].FileType == DtItemType.Mail)       //メールフォルダアイテム登録
+                else if (i_fileFolderItemList[i].FileType == DtItemType.FOLDER ||  //フォルダアイテム登録
+                        i_fileFolderItemList[i].FileType == DtItemType.MAIL)       //メールフォルダアイテム登録
                 {
                     CDtMultiSelectTreeViewItemData rootData = this.setRootData(i_fileFolderItemList[i]);
                     int j = 0;
                     for (j = (i + 1); j < i_fileFolderItemList.Count; j++)
                     {
-                        if (i_fileFolderItemList[j].FileType == DtItemType.File)
+                        if (i_fileFolderItemList[j].FileType == DtItemType.FILE)
                         {
                             if (i_fileFolderItemList[j].Location.StartsWith(
                                i_fileFolderItemList[i].Location, StringComparison.OrdinalIgnoreCase))
@@ -459,12 +459,12 @@ namespace Selnevel.elroVo.CommonUI.FileSortDialog
             string fullPath = string.Empty;
             if (i_fileFolderItems.Count > 0)
             {
-                if (i_fileFolderItems[0].FileType == DtItemType.Mail)
+                if (i_fileFolderItems[0].FileType == DtItemType.MAIL)
                 {
                     fullPath = i_fileFolderItems[0].Location;
                     i_fileFolderItems.RemoveAt(0); //ルートの削除
                 }
-                else if (i_fileFolderItems[0].FileType == DtItemType.FolderHierarchyEnd)
+                else if (i_fileFolderItems[0].FileType == DtItemType.FOLDERHIERARCHYEND)
                 {
                     fullPath = i_fileFolderItems[0].Location;
                     i_fileFolderItems.RemoveAt(0); //フォルダ階層終了の削除
@@ -476,7 +476,7 @@ namespace Selnevel.elroVo.CommonUI.FileSortDialog
 
             for (int i = 0; i < i_fileFolderItems.Count; ++i)
             {
-                if (i_fileFolderItems[i].FileType == DtItemType.File)
+                if (i_fileFolderItems[i].FileType == DtItemType.FILE)
                 {
                     //ファイルアイテム登録
                     CDtMultiSelectTreeViewItemData rootData = this.setRootData(i_fileFolderItems[i]);
@@ -487,15 +487,15 @@ namespace Selnevel.elroVo.CommonUI.FileSortDialog
                         resultList.Add(rootData);
                     }
                 }
-                else if (i_fileFolderItems[i].FileType == DtItemType.Folder ||  //フォルダアイテム登録
-                         i_fileFolderItems[i].FileType == DtItemType.Mail)      //メールフォルダアイテム登録
+                else if (i_fileFolderItems[i].FileType == DtItemType.FOLDER ||  //フォルダアイテム登録
+                         i_fileFolderItems[i].FileType == DtItemType.MAIL)      //メールフォルダアイテム登録
                 {
                     CDtMultiSelectTreeViewItemData rootData = this.setRootData(i_fileFolderItems[i]);
 
                     int j = 0;
                     for (j = (i + 1); j < i_fileFolderItems.Count; j++)
                     {
-                        if (i_fileFolderItems[j].FileType == DtItemType.File)
+                        if (i_fileFolderItems[j].FileType == DtItemType.FILE)
                         {
                             if (i_fileFolderItems[j].Location.StartsWith(
                                i_fileFolderItems[i].Location, StringComparison.OrdinalIgnoreCase))
@@ -537,7 +537,7 @@ namespace Selnevel.elroVo.CommonUI.FileSortDialog
             //メールファイルを最後に登録する
             for (int i = 0; i < msgIgnoreList.Count; ++i)
             {
-                if (msgIgnoreList[i].FileType == DtItemType.File)
+                if (msgIgnoreList[i].FileType == DtItemType.FILE)
                 {
                     CDtMultiSelectTreeViewItemData rootData = this.setRootData(msgIgnoreList[i]);
                     this.setFileData(msgIgnoreList[i], rootData, fullPath, i_isAddReplyNumber);

@@ -7,6 +7,8 @@ using System.Windows.Input;
 
 namespace Selnevel.elroVo.CommonUI.FileSortDialog
 {
+    using CDtCompleteEditArgs = Selnevel.elroVo.Editor.Binder.Editor.CustomControl.CDtCompleteEditArgs;
+    using Style = System.Windows.Style;
     /// <summary>
     /// the edit textblock
     /// </summary>

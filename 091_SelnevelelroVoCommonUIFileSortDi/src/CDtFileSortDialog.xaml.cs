@@ -20,6 +20,7 @@ namespace Selnevel.elroVo.CommonUI.FileSortDialog
     using Selnevel.elroVo.Common.Utility;
     using Selnevel.elroVo.Configuration.SystemSettingsCommon;
     using Selnevel.elroVo.Library.UI;
+    using CDtCompleteEditArgs = Selnevel.elroVo.Editor.Binder.Editor.CustomControl.CDtCompleteEditArgs;
 
     /// <summary>
     /// CDtFileSortDialog.xaml の相互作用ロジック
@@ -1262,7 +1263,7 @@ namespace Selnevel.elroVo.CommonUI.FileSortDialog
                             insertItems.Add(importItem);
 
                             listViewPath = importItem.Location;
-                            if (importItem.FileType == DtItemType.ParentFolder)
+                            if (importItem.FileType == DtItemType.PARENTFOLDER)
                             {
                                 // 親フォルダを追加した場合はひとつ進める
                                 ++i;
@@ -1271,7 +1272,7 @@ namespace Selnevel.elroVo.CommonUI.FileSortDialog
 
                             beforeListViewPath = e.ImportItems[i].Location;
                         }
-                        else if (importItem.FileType == DtItemType.Folder || importItem.FileType == DtItemType.FolderWBS)
+                        else if (importItem.FileType == DtItemType.FOLDER || importItem.FileType == DtItemType.FOLDERWBS)
                         {
                             // A folder is added only if the helper returns contents for it, and it
                             // is followed by those contents. Empty folders, and all folders when
@@ -1290,7 +1291,7 @@ namespace Selnevel.elroVo.CommonUI.FileSortDialog
                                 }
                             }
                         }
-                        else if (importItem.FileType == DtItemType.File)
+                        else if (importItem.FileType == DtItemType.FILE)
                         {
                             // A file is added only when a helper is present. Its leaf name is
                             // looked up only if it is still empty, so a name that already exists

@@ -31,12 +31,12 @@ namespace Selnevel.elroVo.CommonUI.FileSortDialog
 		/// ファイル数
 		/// </summary>
 		public int FileCount {
-			// Counts only items whose CheckResult is not Unknown, so it can be less than
+			// Counts only items whose CheckResult is not None, so it can be less than
 			// InnerList.Count.
 			get {
 				int count = 0;
 				foreach (CDtImportData importData in this.InnerList) {
-					if (CDtImportData.ResultOfFileCheck.Unknown != importData.CheckResult) {
+					if (DtImportCheckResult.None != importData.CheckResult) {
 						++count;
 					}
 				}

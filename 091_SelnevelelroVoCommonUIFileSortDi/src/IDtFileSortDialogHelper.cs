@@ -3,14 +3,14 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Runtime.Remoting;
 using Selnevel.elroVo.Common;
-using Selnevel.elroVo.Common.Service;
-using Selnevel.elroVo.Common.Utility;
-using Selnevel.elroVo.Common.BusinessRule;
 using Selnevel.elroVo.Common.Data;
-using Selnevel.elroVo.Common.Setting;
+using Selnevel.elroVo.Common.Utility;
+using Selnevel.elroVo.Common.Data;
+using Selnevel.elroVo.Common.Data;
+using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.CommonUI.Controls;
 using Selnevel.elroVo.Configuration.SystemSettingsCommon;
-using iWEx = Selnevel.elroVo.Common.Exception;
+using iWEx = Selnevel.iW.Common.Exception;
 using Selnevel.elroVo.Library.UI;
 
 namespace Selnevel.elroVo.CommonUI.FileSortDialog

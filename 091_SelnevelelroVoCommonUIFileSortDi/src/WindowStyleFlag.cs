@@ -1,15 +1,15 @@
 using System;
 using iW = Selnevel.elroVo.Common;
-using iWEx = Selnevel.elroVo.Common.Exception;
+using iWEx = Selnevel.iW.Common.Exception;
 using System.Windows;
 using System.Windows.Interop;
 using System.Windows.Threading;
-using Selnevel.elroVo.Common.BusinessRule;
+using System;
 using Selnevel.elroVo.Common.Data;
-using Selnevel.elroVo.Common.Setting;
+using System;
 using Selnevel.elroVo.Common.Utility;
 using Selnevel.elroVo.Configuration.SystemSettingsCommon;
-using Reply = Selnevel.elroVo.Common.Data.ReplyAttachment;
+using Reply = Selnevel.elroVo.Common.Data;
 
 namespace Selnevel.elroVo.CommonUI.FileSortDialog
 {

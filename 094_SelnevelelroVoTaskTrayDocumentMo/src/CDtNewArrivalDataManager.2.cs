@@ -5,7 +5,7 @@ using System.Threading;
 using System.Windows.Threading;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Browser.Common;
-using Selnevel.elroVo.Browser.ViewModelLogic;
+using Selnevel.elroVo.Browser.ViewModel.Logic;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.Common.SystemSettings;
 using Selnevel.elroVo.DMS.IIDMS;

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Selnevel.elroVo.Browser.Common;
-using Selnevel.elroVo.Browser.ViewModelLogic;
+using Selnevel.elroVo.Browser.ViewModel.Logic;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.Common.Data.Setting;
 using Selnevel.elroVo.Common.SystemSettings;

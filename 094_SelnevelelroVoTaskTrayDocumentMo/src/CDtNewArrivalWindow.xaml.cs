@@ -12,7 +12,7 @@ using System.Collections.Specialized;
 using Selnevel.iW.Common.Exception;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Browser.Common;
-using Selnevel.elroVo.Browser.ViewModelLogic;
+using Selnevel.elroVo.Browser.ViewModel.Logic;
 using Selnevel.elroVo.Library.UI;
 
 namespace Selnevel.elroVo.TaskTray.DocumentMonitor

@@ -10,7 +10,7 @@ using System.Windows.Media;
 using System.Windows.Threading;
 
 using Selnevel.elroVo.Browser.Common;
-using Selnevel.elroVo.Browser.ViewModelLogic;
+using Selnevel.elroVo.Browser.ViewModel.Logic;
 using Selnevel.elroVo.Library.UI;
 using Selnevel.elroVo.TaskTray.Utility;
 

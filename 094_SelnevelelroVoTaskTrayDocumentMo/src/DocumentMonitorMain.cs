@@ -2427,13 +2427,13 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
 
                     if (updatedApps != null)
                     {
-                        // The loop stops once both flags are known. Both counts for either
+                        // The loop stops once both flags are known. General counts for either
                         // application. If IsBrowserSettingChanged is already true from an earlier
-                        // change, the loop stops at the first DocumentMonitor or Both entry.
+                        // change, the loop stops at the first DocumentMonitor or General entry.
                         foreach (DtApplicationType appType in updatedApps)
                         {
                             if (appType.Equals(DtApplicationType.DocumentMonitor) ||
-                                appType.Equals(DtApplicationType.Both))
+                                appType.Equals(DtApplicationType.General))
                             {
                                 isCheckChanged = true;
 
@@ -2444,7 +2444,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                             }
 
                             if (appType.Equals(DtApplicationType.Browser) ||
-                                appType.Equals(DtApplicationType.Both))
+                                appType.Equals(DtApplicationType.General))
                             {
                                 IsBrowserSettingChanged = true;
 
@@ -2512,7 +2512,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                 foreach (DtApplicationType appType in i_apps)
                 {
                     if (appType.Equals(DtApplicationType.DocumentMonitor) ||
-                        appType.Equals(DtApplicationType.Both))
+                        appType.Equals(DtApplicationType.General))
                     {
                         // This is skipped while the settings dialog is open;
                         // showPropertyEventHandler runs the check itself after the dialog closes.
@@ -2523,7 +2523,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                     }
 
                     if (appType.Equals(DtApplicationType.Browser) ||
-                        appType.Equals(DtApplicationType.Both))
+                        appType.Equals(DtApplicationType.General))
                     {
                         IsBrowserSettingChanged = true;
                     }

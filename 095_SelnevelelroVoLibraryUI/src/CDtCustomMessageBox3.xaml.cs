@@ -4,8 +4,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Interop;
 using System.Windows.Media;
-using Selnevel.iW.Common.Library.Diagnostics.Exceptions;
-using Selnevel.iW.Common.Library.Resources.BaseResource;
+using Selnevel.iW.Common.Library.Exception;
+using Selnevel.elroVo.Library.UI;
 using Selnevel.iW.Common.Library.Log;
 
 namespace Selnevel.elroVo.Library.UI

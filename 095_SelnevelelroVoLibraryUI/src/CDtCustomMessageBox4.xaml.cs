@@ -4,7 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Interop;
 using System.Windows.Media;
 using Selnevel.iW.Common.Library.Log;
-using Selnevel.elroVo.Library.Common;
+using Selnevel.elroVo.Library.UI;
 
 namespace Selnevel.elroVo.Library.UI
 {

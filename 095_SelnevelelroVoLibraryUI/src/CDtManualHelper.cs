@@ -5,7 +5,7 @@ using System.Reflection;
 using System.Windows;
 using System.Windows.Markup;
 using Selnevel.iW.Common.Library.Data;
-using Selnevel.iW.Common.Library.Diagnostics.Exceptions;
+using Selnevel.iW.Common.Library.Exception;
 using Selnevel.iW.Common.Library.Language;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Library.UI;

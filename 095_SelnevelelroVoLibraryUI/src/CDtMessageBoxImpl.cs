@@ -12,7 +12,7 @@ using System.Windows.Interop;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Xml;
-using Selnevel.Exception;
+using Selnevel.iW.Common.Exception;
 using Selnevel.iW.Common.Library.Data;
 using Selnevel.iW.Common.Library.IO;
 using Selnevel.iW.Common.Library.Log;

@@ -258,13 +258,13 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     return returnValue;
                 }
 
-                // The confirmation is shown only for a specific PDF/A version. Unspecified and All
-                // skip it, as does a cleared IsPDFAConvertMessage setting, and in those cases
+                // The confirmation is shown only for a specific PDF/A version. None
+                // skips it, as does a cleared IsPDFAConvertMessage setting, and in those cases
                 // Default is returned.
-                if (!pdfCreationSettings.PdfAVersion.Equals(DtPdfAVersion.Unspecified))
+                if (!pdfCreationSettings.PdfAVersion.Equals(DtPdfAVersion.None))
                 {
                     // PDF/Aが非表示にチェックが入っている場合ダイアログは表示しない
-                    if (!pdfCreationSettings.PdfAVersion.Equals(DtPdfAVersion.All) && CDtUserSettings.SystemSettingXmlDocument.IsPDFAConvertMessage)
+                    if (!pdfCreationSettings.PdfAVersion.Equals(DtPdfAVersion.None) && CDtUserSettings.SystemSettingXmlDocument.IsPDFAConvertMessage)
                     {
                         // The dialog runs through the agent, and the user's choice reaches this
                         // method only through the captured returnValue. A result other than Ok or

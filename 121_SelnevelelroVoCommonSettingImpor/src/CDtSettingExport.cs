@@ -331,6 +331,16 @@ namespace Selnevel.elroVo.Common.SettingImportExportLib
         }
 
         /// <summary>
+        /// 全ユーザデータのエクスポート結果のメッセージ表示。
+        /// </summary>
+        /// <param name="i_result">判定結果クラス。</param>
+        /// <param name="i_ownerWindow">呼び出し元画面 Window。</param>
+        public static void ShowMessage(CDtExportResult i_result, Window i_ownerWindow)
+        {
+            CDtSettingExport.ShowMessage(i_result, i_ownerWindow, true, null);
+        }
+
+        /// <summary>
         /// メッセージ表示。
         /// </summary>
         /// <param name="i_result">判定結果クラス。</param>
@@ -697,7 +707,7 @@ namespace Selnevel.elroVo.Common.SettingImportExportLib
         /// <param name="exportDataFolderPath">コピー先のルートパス</param>
         private static Collection<string> copyResourceFiles(string i_exportDataFolderPath, string i_version)
         {
-            // Stays null when nothing failed or no entry uses Copy, so callers must check for null
+            // Stays null when nothing failed or no entry uses ReferResource, so callers must check for null
             // as well as for an empty list.
             Collection<string> failedFiles = null;
             try
@@ -708,7 +718,7 @@ namespace Selnevel.elroVo.Common.SettingImportExportLib
                 string exportedResourcesFolderPath = Path.Combine(i_exportDataFolderPath, i_version, "ExportedResources");
                 foreach (CDtReplaceSettingInfo info in CDtReplaceSettingManager.Instance.ReplaceSettingInfoList)
                 {
-                    if (info.ReplaceKind == DtReplaceKind.Copy)
+                    if (info.ReplaceKind == DtReplaceKind.ReferResource)
                     {
                         // The pattern "*" + name also matches longer names that end with it, and
                         // only the first hit is used. Resources go to <version>\ExportedResources
@@ -764,7 +774,7 @@ namespace Selnevel.elroVo.Common.SettingImportExportLib
                     string[] filePaths = Directory.GetFiles(i_exportDataFolderPath, "*" + info.FileName, SearchOption.AllDirectories);
                     if (filePaths.Length > 0)
                     {
-                        CDtReplaceSettingManager.Instance.ReWriteSettingFile(filePaths[0], null, info, false, DtImportMode.Normal);
+                        CDtReplaceSettingManager.Instance.ReWriteSettingFile(filePaths[0], null, info, false, DtImportMode.None);
                     }
                 }
             }

@@ -188,7 +188,8 @@ namespace Selnevel.elroVo.Common.SettingImportExportLib
 
                 Assembly targetAsm = null;
                 Type type = null;
-                targetAsm = Assembly.LoadFrom(CIwAppEnvironment.GetInstallPath() + this.m_currentComponent.Module);
+                // The component modules are part of the core assembly now.
+                targetAsm = typeof(CDtSettingImport).Assembly;
                 if (targetAsm != null)
                 {
                     CDtSettingLibDefines.Logger.LogComment(2, "targetAsm.Location=[{0}]", targetAsm.Location);
@@ -836,7 +837,7 @@ namespace Selnevel.elroVo.Common.SettingImportExportLib
         /// <returns>Data Structure of DtCheckImportPolicyResult</returns>
         public static DtCheckImportPolicyResult CheckImportPolicy(string i_exportedFilePath)
         {
-            DtCheckImportPolicyResult result = DtCheckImportPolicyResult.UserSelect;
+            DtCheckImportPolicyResult result = DtCheckImportPolicyResult.Cancel;
             try
             {
                 CDtSettingLibDefines.Logger.LogFunctionStart(
@@ -874,11 +875,11 @@ namespace Selnevel.elroVo.Common.SettingImportExportLib
 
                     // ユーザーが選択する
                     case DtImportPolicy.UserSelect:
-                        result = DtCheckImportPolicyResult.UserSelect;
+                        result = DtCheckImportPolicyResult.Cancel;
                         break;
 
                     default:
-                        result = DtCheckImportPolicyResult.UserSelect;
+                        result = DtCheckImportPolicyResult.Cancel;
                         break;
                 }
             }

@@ -25,9 +25,9 @@ namespace Selnevel.elroVo.CommonUI.PrintTemplateDialog
             bool isSuccess = false;
 
             // Both out values are set before anything can throw, so the finally log always has
-            // values. On cancel the caller gets an empty name and SmallerVersion.
+            // values. On cancel the caller gets an empty name and LowerVersion.
             o_importedFileName = string.Empty;
-            o_compareResult = DtVersionCompareResult.SmallerVersion;
+            o_compareResult = DtVersionCompareResult.LowerVersion;
 
             // There is no catch. Exceptions from reading or importing the file reach the caller
             // after the finally writes the end log.
@@ -57,10 +57,10 @@ namespace Selnevel.elroVo.CommonUI.PrintTemplateDialog
                     {
                         DtExDefine.LOGGER.LogComment(1, string.Concat(MethodBase.GetCurrentMethod().Name, ": Argment={0}"), openFileDialog.FileName);
 
-                        CDtPrintTemplate importedPrintTemplate = CDtPrintTemplateManager.GetItemFromPath(openFileDialog.FileName, DtGetTemplateItemMode.AllSettings);
-                        // The compare result goes in as SmallerVersion and may be updated by
+                        CDtPrintTemplate importedPrintTemplate = CDtPrintTemplateManager.GetItemFromPath(openFileDialog.FileName, DtGetTemplateItemMode.Full);
+                        // The compare result is set by
                         // Import.
-                        o_importedFileName = CDtPrintTemplateManager.Import(importedPrintTemplate, ref o_compareResult);
+                        o_importedFileName = CDtPrintTemplateManager.Import(importedPrintTemplate, out o_compareResult);
 
                         // Reached only when both the read and the import return without throwing.
                         isSuccess = true;

@@ -12,6 +12,7 @@ using Selnevel.elroVo.CommonUI.SettingImportExport;
 
 namespace Selnevel.elroVo.CommonUI.PrintTemplateDialog
 {
+    using Style = System.Windows.Style;
     /// <summary>
     /// TemplateManagementDialog.xaml の相互作用ロジック
     /// </summary>
@@ -208,7 +209,7 @@ namespace Selnevel.elroVo.CommonUI.PrintTemplateDialog
                     // template is not in the list box until then.
                     getTemplList();
                     //テンプレートの情報を取得
-                    var l_imoprtTemplate = CDtPrintTemplateManager.GetItemFromFileName(l_fileName, DtGetTemplateItemMode.TransientData);
+                    var l_imoprtTemplate = CDtPrintTemplateManager.GetItemFromFileName(l_fileName, DtGetTemplateItemMode.Normal);
 
                     // The imported template is looked up by the file name reported by Import. It
                     // is then added to favourites, which does nothing if it is already there.
@@ -218,7 +219,7 @@ namespace Selnevel.elroVo.CommonUI.PrintTemplateDialog
                     updateFavoriteList(DtFavoritesAction.Add, l_imoprtTemplate);
                     // The warning appears only when favourites exceed the gadget limit. For
                     // example, with MaxGadgetItem 5, it appears at 6 entries but not at 5.
-                    var l_favList = CDtPrintTemplateManager.GetFavoriteList();
+                    var l_favList = CDtPrintTemplateManager.GetFavoriteList(DtGetTemplateItemMode.Normal);
                     //お気に入りリストのサイズがガジェットの背景の上限を超えた場合
                     if (null != l_favList && CDtPrintTemplateConfiguration.MaxGadgetItem < l_favList.Count)
                     {
@@ -227,7 +228,7 @@ namespace Selnevel.elroVo.CommonUI.PrintTemplateDialog
 
                     // The older-version notice is shown after the favourites warning, so both can
                     // appear for one import.
-                    if (DtVersionCompareResult.Older.Equals(l_outVersion))
+                    if (DtVersionCompareResult.LowerVersion.Equals(l_outVersion))
                     {
                         //古いバージョンのテンプレートがインポートされた場合
                         showMessageBox(this, "MG_BND_0138", CDtCommonDefines.EditorNameString, "WPTD" + 10009);
@@ -311,7 +312,7 @@ namespace Selnevel.elroVo.CommonUI.PrintTemplateDialog
                 else if ( null != m_templListBox.SelectedItem )
                 {
                     //選択行のテンプレートの情報を取得
-                    var l_exportTemplate = CDtPrintTemplateManager.GetItemFromPath(((CDtPrintTemplate)m_templListBox.SelectedItem).FilePath,DtGetTemplateItemMode.All);
+                    var l_exportTemplate = CDtPrintTemplateManager.GetItemFromPath(((CDtPrintTemplate)m_templListBox.SelectedItem).FilePath,DtGetTemplateItemMode.Full);
                     CDtTemplateExportExecutor.Execute(this, l_exportTemplate);
                 }
             }
@@ -441,10 +442,10 @@ namespace Selnevel.elroVo.CommonUI.PrintTemplateDialog
 
                 DtExDefine.LOGGER.LogLocalFunctionStart(GetType().FullName + "." + CIwLogger.GetMethodName());
                 CDtTemplateRenameDialog l_renameDialog = new CDtTemplateRenameDialog();
-                // The template is re-read from its FilePath with DtGetTemplateItemMode.All rather
+                // The template is re-read from its FilePath with DtGetTemplateItemMode.Full rather
                 // than using the list object. After the rename it is re-read again by that same
                 // FilePath.
-                var originalTemplate = CDtPrintTemplateManager.GetItemFromPath(((CDtPrintTemplate)m_templListBox.SelectedItem).FilePath,DtGetTemplateItemMode.All);
+                var originalTemplate = CDtPrintTemplateManager.GetItemFromPath(((CDtPrintTemplate)m_templListBox.SelectedItem).FilePath,DtGetTemplateItemMode.Full);
 
                 l_renameDialog.TemplateName = originalTemplate.Name;
                 //テンプレート名変更ダイアログを表示
@@ -468,7 +469,7 @@ namespace Selnevel.elroVo.CommonUI.PrintTemplateDialog
                     // 名前変更処理
                     CDtPrintTemplateManager.Rename(originalTemplate, l_renameDialog.TemplateName, isFavorite);
                     //テンプレートの情報を取得
-                    var renTemplate = CDtPrintTemplateManager.GetItemFromPath(originalTemplate.FilePath, DtGetTemplateItemMode.TransientData);
+                    var renTemplate = CDtPrintTemplateManager.GetItemFromPath(originalTemplate.FilePath, DtGetTemplateItemMode.Normal);
                     //テンプレート一覧を再取得
                     getTemplList();
                     //名前をアップデートしたテンプレートを選択する
@@ -682,9 +683,9 @@ namespace Selnevel.elroVo.CommonUI.PrintTemplateDialog
                 DtExDefine.LOGGER.LogCommand(GetType().FullName + "." + CIwLogger.GetMethodName(), string.Empty);
                 DtExDefine.LOGGER.LogLocalFunctionStart(GetType().Name + "." + CIwLogger.GetMethodName());
 
-                // Detail mode Setting is used to load the setting strings and icon set shown in
+                // Detail mode is used to load the setting strings and icon set shown in
                 // the detail dialog.
-                CDtPrintTemplate template = CDtPrintTemplateManager.GetItemFromPath(((CDtPrintTemplate)m_templListBox.SelectedItem).FilePath, DtGetTemplateItemMode.Setting);
+                CDtPrintTemplate template = CDtPrintTemplateManager.GetItemFromPath(((CDtPrintTemplate)m_templListBox.SelectedItem).FilePath, DtGetTemplateItemMode.Detail);
                 if (null != template)
                 {
                     CDtTemplateSettingsAuthenticationDialog l_detailDialog = new CDtTemplateSettingsAuthenticationDialog();
@@ -811,7 +812,7 @@ namespace Selnevel.elroVo.CommonUI.PrintTemplateDialog
             try
             {
                 DtExDefine.LOGGER.LogLocalFunctionStart(GetType().FullName + "." + CIwLogger.GetMethodName());
-                ReadOnlyCollection<CDtPrintTemplate> l_getList = CDtPrintTemplateManager.GetList();
+                ReadOnlyCollection<CDtPrintTemplate> l_getList = CDtPrintTemplateManager.GetList(DtGetTemplateItemMode.Normal);
 
                 //テンプレートリストを初期化し、一覧取得したものを格納する。
                 m_templListBox.Items.Clear();
@@ -1062,7 +1063,7 @@ namespace Selnevel.elroVo.CommonUI.PrintTemplateDialog
                     // 再描画
                     m_favoritesListBox.BeginInit();
                     // DBのお気に入りリスト順に合わせて印刷設定プリセットを取得する
-                    ReadOnlyCollection<CDtPrintTemplate> orderList = CDtPrintTemplateManager.GetFavoriteList(DtGetTemplateItemMode.TransientData);
+                    ReadOnlyCollection<CDtPrintTemplate> orderList = CDtPrintTemplateManager.GetFavoriteList(DtGetTemplateItemMode.Normal);
                     // お気に入りリストを初期化
                     m_favoritesListBox.Items.Clear();
                     // お気に入りリストに登録
@@ -1191,12 +1192,12 @@ namespace Selnevel.elroVo.CommonUI.PrintTemplateDialog
         /// <returns>印刷テンプレートのリスト</returns>
         private IList<CDtPrintTemplate> getPrintTemplateListFromTemplateListBoxItems()
         {
-            // Each entry is re-read from its FilePath in DtGetTemplateItemMode.All, and the list
+            // Each entry is re-read from its FilePath in DtGetTemplateItemMode.Full, and the list
             // box order is kept. Preset templates are not filtered out here.
             IList<CDtPrintTemplate> l_templates = new List<CDtPrintTemplate>();
             foreach ( object item in m_templListBox.Items )
             {
-                CDtPrintTemplate l_template = CDtPrintTemplateManager.GetItemFromPath(((CDtPrintTemplate)item).FilePath,DtGetTemplateItemMode.All);
+                CDtPrintTemplate l_template = CDtPrintTemplateManager.GetItemFromPath(((CDtPrintTemplate)item).FilePath,DtGetTemplateItemMode.Full);
                 l_templates.Add(l_template);
             }
             return l_templates;

@@ -220,7 +220,7 @@ namespace Selnevel.elroVo.CommonUI.PrintTemplateDialog
                 if (!string.IsNullOrEmpty(i_fileName))
                 {
                     // テンプレート実体取得
-                    CDtPrintTemplate _item = CDtPrintTemplateManager.GetItemFromFileName(i_fileName, DtGetTemplateItemMode.ReadTemplate);
+                    CDtPrintTemplate _item = CDtPrintTemplateManager.GetItemFromFileName(i_fileName, DtGetTemplateItemMode.Normal);
                     if (_item != null) { item = new CDtTemplateItem(_item); }
                 }
             }
@@ -255,7 +255,7 @@ namespace Selnevel.elroVo.CommonUI.PrintTemplateDialog
                 // ReadTemplate.
                 if (!string.IsNullOrEmpty(i_fileName))
                 {
-                    if (CDtPrintTemplateManager.GetItemFromFileName(i_fileName, DtGetTemplateItemMode.None) != null)
+                    if (CDtPrintTemplateManager.GetItemFromFileName(i_fileName, DtGetTemplateItemMode.Normal) != null)
                     {
                         result = true;
                     }
@@ -329,7 +329,7 @@ namespace Selnevel.elroVo.CommonUI.PrintTemplateDialog
                 DtExDefine.LOGGER.LogLocalFunctionStart(MethodBase.GetCurrentMethod().Name);
 
                 System.Collections.ObjectModel.ReadOnlyCollection<CDtPrintTemplate> _items
-                    = CDtPrintTemplateManager.GetList(DtGetTemplateItemMode.ReadTemplate);
+                    = CDtPrintTemplateManager.GetList(DtGetTemplateItemMode.Normal);
 
                 // Items are added directly rather than through ItemsSource, since Items.Clear
                 // throws InvalidOperationException once ItemsSource is set. Clearing keeps a

@@ -448,7 +448,7 @@ namespace Selnevel.elroVo.CommonUI.FaxSendDialog
                 CDtDefines.Logger.LogFunctionStart(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name);
                 try
                 {
-                    CDtDefines.Logger.LogComment(CDtCommon.CommonData.EnCDtTraceTag.UI, "CreateFile:{0} at {1}", i_writeFilePath, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name);
+                    CDtDefines.Logger.LogComment(Selnevel.iW.Common.Library.Log.CIwLogger.LogLevel.Low, "CreateFile:{0} at {1}", i_writeFilePath, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name);
                     fileStream = new FileStream(i_writeFilePath, FileMode.Create, FileAccess.ReadWrite, FileShare.Read);
                     writer = new StreamWriter(fileStream, Encoding.GetEncoding(UNICODE_WINDOWSCODEPAGE));
 

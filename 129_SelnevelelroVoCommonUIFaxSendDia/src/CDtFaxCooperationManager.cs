@@ -108,7 +108,7 @@ namespace Selnevel.elroVo.CommonUI.FaxSendDialog
                 CDtDefines.Logger.LogFunctionStart(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name);
 
                 CDtSystemConfiguration configuration = new CDtSystemConfiguration();
-                configuration.Open(false, CDtSystemConfiguration.DtConfigurationType.Fax);
+                configuration.Open(false, CDtSystemConfiguration.DtConfigurationType.FAXConfiguration);
                 bool isMatching = false;
                 configuration.GetValueFAX<string, bool>("DocumentNameMatching", ref isMatching);
                 IsDocumentNameMatching = isMatching;

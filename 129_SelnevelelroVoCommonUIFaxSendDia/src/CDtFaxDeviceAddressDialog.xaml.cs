@@ -22,7 +22,7 @@ namespace Selnevel.elroVo.CommonUI.FaxSendDialog
         /// </summary>
         /// <param name="i_ownerWindow">オーナーウィンドウ</param>
         /// <param name="i_individualData">個別データ</param>
-        public CDtFaxDeviceAddressDialog(Window i_ownerWindow, object[] i_individualData)
+        public CDtFaxDeviceAddressDialog(Window i_ownerWindow, params object[] i_individualData)
         {
             try
             {

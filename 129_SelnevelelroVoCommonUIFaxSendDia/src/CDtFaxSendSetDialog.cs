@@ -19,12 +19,12 @@ using Selnevel.iW;
 using Selnevel.iW.Common.Library;
 using Selnevel.iW.Common.Library.Data;
 using Selnevel.iW.Common.Library.Log;
-using Selnevel.iW.Common.Library.Profile;
-using Selnevel.iW.Common.Library.XmlStore;
-using Selnevel.iW.Common.Library.Profile.Types;
-using Selnevel.iW.Common.Library.Resource.Strings;
+using Selnevel.iW.Common.Library.Data;
+using Selnevel.iW.Common.Library.Data;
+using Selnevel.iW.Common.Library.Data;
+using Selnevel.iW.Common.Library.Log;
 using Selnevel.iW.Common.Exception;
-using Selnevel.iW.Messaging;
+using Selnevel.iW.Common.Library.Log;
 using Selnevel.iW.Wrapper.CCDSDK.Managed.EventArgs;
 using Selnevel.iW.Wrapper.CCDSDK.Managed.FilingEventArgs;
 using Selnevel.iW.Wrapper.CCDSDK.Managed.MessageArgs;
@@ -34,18 +34,19 @@ using Selnevel.iW.Wrapper.CCDSDK.Common.MessageArgs;
 using Selnevel.iW.Wrapper.CCDSDK.Managed;
 using Selnevel.iW.Wrapper.FAXSDK.Memo;
 using Selnevel.iW.Wrapper.FAXSDK.Managed;
-using Selnevel.elroVo.Common.Database.Library;
-using Selnevel.elroVo.Common.SystemSettings.OutputSystemSettings.Common;
 using Selnevel.elroVo.Library.UI;
-using Selnevel.elroVo.Library.Editor.Variable.Data;
-using Selnevel.elroVo.Data.DataExchange;
-using Selnevel.elroVo.CommonData.StructureInformation;
-using Selnevel.elroVo.CommonData.StructureInformation.FaxSettings;
-using Selnevel.elroVo.CommonData.StructureInformation.PresetFaxSettings;
-using Selnevel.elroVo.JobManager.Send.FAXSDK;
+using Selnevel.elroVo.Library.UI;
+using Selnevel.elroVo.Library.UI;
+using Selnevel.elroVo.Library.UI;
+using Selnevel.elroVo.Library.UI;
+using Selnevel.elroVo.Library.UI;
+using Selnevel.elroVo.Library.UI;
+using Selnevel.elroVo.Library.UI;
+using Selnevel.elroVo.Library.UI;
 
 namespace Selnevel.elroVo.CommonUI.FaxSendDialog
 {
+    using Style = System.Windows.Style;
     public sealed partial class CDtFaxSendSetDialog : Window, IDisposable
     {
         #region field
@@ -90,9 +91,9 @@ namespace Selnevel.elroVo.CommonUI.FaxSendDialog
         private CDtFaxCooperationManager m_faxCooperationManager;
         private bool m_isShowAddressDialog;
         private bool m_faxNumberConfirmEnabled = true;
-        private GridViewColumnHeader m_addressNameReadColumnHeader;
+        internal GridViewColumnHeader m_addressNameReadColumnHeader;
         private GridViewColumn m_addressNameReadGredViewColumn;
-        private GridViewColumnHeader m_recipientNameReadColumnHeader;
+        internal GridViewColumnHeader m_recipientNameReadColumnHeader;
         private GridViewColumn m_recipientNameReadGredViewColumn;
         private ComboBoxItem m_resendComboBoxItem;
         private DtFaxSendDialogMode m_faxSendDialogMode;
@@ -1425,7 +1426,7 @@ namespace Selnevel.elroVo.CommonUI.FaxSendDialog
                 {
                     try
                     {
-                        CDtDefines.Logger.LogComment(LogMessageLevel.Detail, "DeleteFile:{0} at {1}", m_devModeFilePath, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
+                        CDtDefines.Logger.LogComment(CIwLogger.LogLevel.Low, "DeleteFile:{0} at {1}", m_devModeFilePath, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
                         File.Delete(m_devModeFilePath);
                     }
                     catch (IOException excpt)
@@ -2471,8 +2472,8 @@ namespace Selnevel.elroVo.CommonUI.FaxSendDialog
                 else
                 {
                     m_addressListView.ItemsSource = faxAddressList;
-                    CDtDefines.Logger.LogComment(LogMessageLevel.Detail, "m_currentAddressBookType={0}", m_currentAddressBookType);
-                    CDtDefines.Logger.LogComment(LogMessageLevel.Detail, "Address Book Displayed : faxAddressList.Count={0}", faxAddressList.Count);
+                    CDtDefines.Logger.LogComment(CIwLogger.LogLevel.Low, "m_currentAddressBookType={0}", m_currentAddressBookType);
+                    CDtDefines.Logger.LogComment(CIwLogger.LogLevel.Low, "Address Book Displayed : faxAddressList.Count={0}", faxAddressList.Count);
                     if (doSort)
                     {
                         CDtFaxSendDialogCommon.UpdateSort(m_addressListView);
@@ -2926,8 +2927,8 @@ namespace Selnevel.elroVo.CommonUI.FaxSendDialog
                                 IList<CDtFaxAddress> resultList = resultData.DetailData as IList<CDtFaxAddress>;
                                 //画面の状態を確認してからデータをバインドする
                                 m_addressListView.ItemsSource = resultList;
-                                CDtDefines.Logger.LogComment(LogMessageLevel.Detail, "m_currentAddressBookType={0}", m_currentAddressBookType);
-                                CDtDefines.Logger.LogComment(LogMessageLevel.Detail, "Advanced search number : resultList.Count={0}", resultList.Count);
+                                CDtDefines.Logger.LogComment(CIwLogger.LogLevel.Low, "m_currentAddressBookType={0}", m_currentAddressBookType);
+                                CDtDefines.Logger.LogComment(CIwLogger.LogLevel.Low, "Advanced search number : resultList.Count={0}", resultList.Count);
                                 CDtFaxSendDialogCommon.UpdateSort(m_addressListView);
                                 if (m_addressListView.Items != null && m_addressListView.Items.Count > 0)
                                 {
@@ -2984,7 +2985,7 @@ namespace Selnevel.elroVo.CommonUI.FaxSendDialog
                                                 m_recipientList.Add(cp_address);
                                                 addMatchList.Add(cp_address);
 
-                                                CDtDefines.Logger.LogComment(LogMessageLevel.Detail, "Advanced Matching search number : m_recipientList.Count={0}", m_recipientList.Count);
+                                                CDtDefines.Logger.LogComment(CIwLogger.LogLevel.Low, "Advanced Matching search number : m_recipientList.Count={0}", m_recipientList.Count);
                                                 CDtFaxSendDialogCommon.RefreshListView(m_recipientListView);
                                                 if (addMatchList.Count > 0)
                                                 {

@@ -6,7 +6,7 @@ using System.IO;
 using System.Reflection;
 using Selnevel.elroVo.TaskTray.Utility;
 
-using CCTC = Selnevel.elroVo.TaskTray.Utility.DtCommonConstants.DT_CT;
+using CCTC = System.Windows.Controls;
 
 namespace Selnevel.elroVo.CommonUI.FaxSendDialog
 {

@@ -6,7 +6,7 @@ using System.Reflection;
 using System.Security;
 using System.Xml;
 using System.Xml.XPath;
-using Selnevel.elroVo.Service.Common;
+using Selnevel.elroVo.CommonUI.FaxSendDialog;
 
 namespace Selnevel.elroVo.CommonUI.FaxSendDialog
 {

@@ -51,7 +51,7 @@ public sealed partial class CDtFaxSendAddDialog : Window
 	/// <param name="i_title">ダイアログのタイトル</param>
 	/// <param name="i_individualData">ダイアログ個有に渡されるデータ配列</param>
 
-	public CDtFaxSendAddDialog(Window i_ownerWindow, String i_title , Object[] i_individualData)
+	public CDtFaxSendAddDialog(Window i_ownerWindow, String i_title , params Object[] i_individualData)
 	{
 		// The try/finally writes the end log even if setup throws.
 		try

@@ -1,23 +1,23 @@
 using System.Windows;
-using Selnevel.elroVo.CommonUI.Dialog;
+using Selnevel.elroVo.CommonUI.FaxSendDialog;
 using Selnevel.elroVo.Configuration.SystemSettingsCommon;
-using Selnevel.elroVo.DBConnector;
+using Selnevel.elroVo.CommonUI.FaxSendDialog;
 using Selnevel.elroVo.Editor.Variable.Common;
 using Selnevel.elroVo.Library;
 using Selnevel.elroVo.Library.UI;
-using Selnevel.elroVo.Library.UI.Control;
-using Selnevel.elroVo.Library.UI.Data;
-using Selnevel.elroVo.Library.UI.Data.Converter;
-using Selnevel.elroVo.Library.UI.Data.Converter.Interface;
-using Selnevel.elroVo.Library.UI.KeyEvent;
-using Selnevel.elroVo.Library.UI.KeyEvent.EventManager;
-using Selnevel.elroVo.Library.Utility;
+using Selnevel.elroVo.CommonUI.FaxSendDialog;
+using Selnevel.elroVo.CommonUI.FaxSendDialog;
+using Selnevel.elroVo.CommonUI.FaxSendDialog;
+using Selnevel.elroVo.CommonUI.FaxSendDialog;
+using Selnevel.elroVo.CommonUI.FaxSendDialog;
+using Selnevel.elroVo.CommonUI.FaxSendDialog;
+using Selnevel.elroVo.CommonUI.FaxSendDialog;
 using Selnevel.elroVo.TaskTray.Utility;
 using Selnevel.iW.Common.Library;
 using Selnevel.iW.Common.Exception;
-using iw = iW.Wrapper.CCDSDK.Managed;
-using Selnevel.elroVo.Library.UI.Icon;
-using elroVo.Job.Send;
+using iw = Selnevel.elroVo.CommonUI.FaxSendDialog;
+using Selnevel.elroVo.CommonUI.FaxSendDialog;
+using Selnevel.elroVo.CommonUI.FaxSendDialog;
 
 namespace Selnevel.elroVo.CommonUI.FaxSendDialog
 {

@@ -625,7 +625,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     string appTitle = Application.Current.TryFindResource("GL_ELROVO_BROWSER_APPNAME") as string;
                     
-                    dialog = new CDtSystemSettingsDialog(DtApplicationType.BROWSER, appTitle);
+                    dialog = new CDtSystemSettingsDialog(DtApplicationType.Browser, appTitle);
                     dialog.Owner = this.LogicViewModel.Agent.OwnerWindow;
 
                     // ShowDialog blocks until the dialog closes, so everything below runs with the
@@ -639,7 +639,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     {
                         // The editor plug-in reload is independent of isPluginChanged. It happens
                         // even when no browser or cabinet plug-in setting changed.
-                        if (appList.Contains(DtApplicationType.EDITOR_PLUGIN))
+                        if (appList.Contains(DtApplicationType.Annotation))
                         {
                             CDtAnnotationSystemSettingsManager.ReloadSettings(DtAnnotationSettingsLoadMode.DB);
                         }
@@ -648,10 +648,10 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         // 判別用フラグをtrueに
                         foreach (DtApplicationType app in appList)
                         {
-                            // Only BROWSER or CABINET_PLUGIN changes trigger the cabinet plug-in
+                            // Only Browser or General changes trigger the cabinet plug-in
                             // refresh. Any other application type in the list is ignored here.
-                            if (app == DtApplicationType.BROWSER ||
-                                app == DtApplicationType.CABINET_PLUGIN)
+                            if (app == DtApplicationType.Browser ||
+                                app == DtApplicationType.General)
                             {
                                 isPluginChanged = true;
                                 break;

@@ -301,6 +301,41 @@ namespace Selnevel.elroVo.Common.Data
         /// Categorysearch。
         /// </summary>
         CATEGORYSEARCH,
+
+        /// <summary>
+        /// 文書。
+        /// </summary>
+        DOCUMENT,
+
+        /// <summary>
+        /// 章。
+        /// </summary>
+        CHAPTER,
+
+        /// <summary>
+        /// グループ(一覧の展開/折りたたみ行)。
+        /// </summary>
+        GROUP,
+
+        /// <summary>
+        /// メールフォルダ。
+        /// </summary>
+        MAIL,
+
+        /// <summary>
+        /// 親フォルダ。
+        /// </summary>
+        PARENTFOLDER,
+
+        /// <summary>
+        /// WBSフォルダ。
+        /// </summary>
+        FOLDERWBS,
+
+        /// <summary>
+        /// フォルダ階層の終わり。
+        /// </summary>
+        FOLDERHIERARCHYEND,
     }
 
     /// <summary>

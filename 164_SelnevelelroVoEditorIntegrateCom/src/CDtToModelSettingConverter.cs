@@ -51,15 +51,15 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonProcessor
 
                 #region Data Mapping Compression Settings
 
-                // Only Quality and FileSize produce a compression setting; None leaves
+                // Only FavorImageQuality and FavorFileSize produce a compression setting; None leaves
                 // CompressionSettings null.
                 switch (i_pdfSettingsData.SelectedCompressionSettings)
                 {
-                    case DtPdfCompressionSettings.Quality:
+                    case DtPdfCompressionSettings.FavorImageQuality:
                         pdfCreationSettings.CompressionSettings =
                             CDtPdfCompressionSettings.FavorImageQuality;
                         break;
-                    case DtPdfCompressionSettings.FileSize:
+                    case DtPdfCompressionSettings.FavorFileSize:
                         pdfCreationSettings.CompressionSettings =
                             CDtPdfCompressionSettings.FavorFileSize;
                         break;

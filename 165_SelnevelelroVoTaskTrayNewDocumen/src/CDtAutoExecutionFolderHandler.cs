@@ -805,7 +805,7 @@ namespace Selnevel.elroVo.TaskTray.NewDocumentArrival.AutoExecutionTargetManager
                 // when its own parse succeeded.
                 bool isFlag = false;
                 XmlNode pdfAVersionNode = i_convertPdfNode.SelectSingleNode(XML_NODE_PDFAVERSION);
-                DtPdfAVersion pdfAVersion = DtPdfAVersion.NONE;
+                DtPdfAVersion pdfAVersion = DtPdfAVersion.None;
                 // Enum parsing is case-sensitive and also accepts numeric text, so a number
                 // outside the defined values is stored as it is.
                 if (Enum.TryParse((pdfAVersionNode != null) ? pdfAVersionNode.InnerText : null, out pdfAVersion))
@@ -814,7 +814,7 @@ namespace Selnevel.elroVo.TaskTray.NewDocumentArrival.AutoExecutionTargetManager
                 }
 
                 XmlNode compressionSettingNode = i_convertPdfNode.SelectSingleNode(XML_NODE_PDFCOMPRESSIONSETTING);
-                DtPdfCompressionSettings pdfCompressionSetting = DtPdfCompressionSettings.NONE;
+                DtPdfCompressionSettings pdfCompressionSetting = DtPdfCompressionSettings.None;
                 if (Enum.TryParse((compressionSettingNode != null) ? compressionSettingNode.InnerText : null, out pdfCompressionSetting))
                 {
                     convertPdfSettings.PdfCompressionSetting = pdfCompressionSetting;
@@ -845,14 +845,14 @@ namespace Selnevel.elroVo.TaskTray.NewDocumentArrival.AutoExecutionTargetManager
                 }
 
                 XmlNode ocrLanguageNode = i_convertPdfNode.SelectSingleNode(XML_NODE_OCRLANGUAGE);
-                DtOCRLanguage ocrLanguage = DtOCRLanguage.JAPANESE;
+                DtOCRLanguage ocrLanguage = DtOCRLanguage.Japanese;
                 if (Enum.TryParse((ocrLanguageNode != null) ? ocrLanguageNode.InnerText : null, out ocrLanguage))
                 {
                     convertPdfSettings.OCRLanguage = ocrLanguage;
                 }
 
                 XmlNode imageColorModeNode = i_convertPdfNode.SelectSingleNode(XML_NODE_IMAGECOLORMODE);
-                DtImageColorMode imageColorMode = DtImageColorMode.OptimizeBlackWhite;
+                DtImageColorMode imageColorMode = DtImageColorMode.Monochrome;
                 if (Enum.TryParse((imageColorModeNode != null) ? imageColorModeNode.InnerText : null, out imageColorMode))
                 {
                     convertPdfSettings.ImageColorMode = imageColorMode;

@@ -974,7 +974,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
 
                      l_outputParam = new CDtMakePdfSettings(l_convertFileName, l_ImageCollection, l_delegateTimeOut, this.m_progressChanged, m_cancellationTokenSource.Token);
                      l_outputParam.ImagePdfCreationSettings = new CDtImagePdfCreationSettings(
-                            DtImageColorMode.Auto,
+                            DtImageColorMode.AutoColor,
                             (Double)200,
                             true,
                             l_selectedOcrLanguageList,

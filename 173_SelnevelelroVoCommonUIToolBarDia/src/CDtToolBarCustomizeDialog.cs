@@ -1037,7 +1037,7 @@ namespace Selnevel.elroVo.CommonUI.ToolBarDialog
         {
             // Nothing changes unless the user answers Yes.
             CDtMessageData data = CDtMessageBoxHelper.GetMessageData("MG_BSR_0019");
-            CDtMessageBoxHelper.CDtMessageBoxResultData result = CDtMessageBoxHelper.ShowMessageBox(data);
+            CDtMessageBoxResultData result = CDtMessageBoxHelper.ShowMessageBox(data);
             if (result.MessageResult.Equals(DtMessageResult.Yes))
             {
                 // Rebuilds from the default list, turning unknown IDs into separators as

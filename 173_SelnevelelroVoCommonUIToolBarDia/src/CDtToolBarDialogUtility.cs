@@ -292,7 +292,7 @@ namespace Selnevel.elroVo.CommonUI.ToolBarDialog
         /// <param name="i_newValue">変更後コントロールの値</param>
         /// <param name="i_source">イベントソースのオブジェクト</param>
         /// <param name="i_dynamicControl">ダイナミックコントロールの制御</param>
-        public static void RaiseEvent( EventHandler<CDtDialogEventArgs> i_eventHandler, Window i_toolBarDialog, object i_oldValue, object i_newValue,  object i_source, object i_dynamicControl )
+        public static void RaiseEvent( EventHandler<CDtDialogEventArgs> i_eventHandler, Window i_toolBarDialog, object i_oldValue, object i_newValue,  object i_source = null, object i_dynamicControl = null )
         {
             if( i_eventHandler != null )
             {

@@ -423,7 +423,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                             isError = true;
                             newDataPdfSettingsData = getDefaultEasyPdfData(i_commandParameter.Id);
                         }
-                        else if (newDataPdfSettingsData.ConvertPdfAVersion != DtPdfAVersion.NotConvert || newDataPdfSettingsData.RequirePassword == false)
+                        else if (newDataPdfSettingsData.ConvertPdfAVersion != DtPdfAVersion.None || newDataPdfSettingsData.RequirePassword == false)
                         {
                             if (showDeleteEasyPdfSettingsDialog(i_commandParameter.Id) == true)
                             {

@@ -481,7 +481,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
         {
             //切替後PDF/A変換以外の処理は常にオフにする(画像化PDFオン、パスワード保護のみ、複数関係オフ)
             //規格
-            if (io_pdfSettingData.ConvertPdfAVersion != DtPdfAVersion.NoSelected)
+            if (io_pdfSettingData.ConvertPdfAVersion != DtPdfAVersion.None)
             {
                 //その他のチェックを外す
                 //最適化

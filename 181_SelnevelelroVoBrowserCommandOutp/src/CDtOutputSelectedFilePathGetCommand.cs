@@ -283,7 +283,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         m_tiffCreationSettings = CDtConvertPdfManager.Instance.ConvertCDtTiffCreationSettings(m_pdfSettingsData.ImagedPdfSetting);
                         if (m_tiffCreationSettings != null && m_pdfSettingsData.IsTextRecognize)
                         {
-                            if (!DtOCRLanguage.NotOCR.Equals(m_pdfSettingsData.SelectedOCRLanguage))
+                            if (!DtOCRLanguage.None.Equals(m_pdfSettingsData.SelectedOCRLanguage))
                             {
                                 // A non-null m_ocrLanguage switches the dialog to
                                 // CDtProgressDialog. It also makes convertPdf report an over-size

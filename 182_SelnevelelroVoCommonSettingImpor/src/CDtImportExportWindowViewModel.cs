@@ -394,15 +394,15 @@ namespace Selnevel.elroVo.Common.SettingImportExportTool
                             // With neither flag set, NoPolicy is passed.
                             if (IsSelectPriorityToUpgrade)
                             {
-                                importPolicy = DtImportPolicy.UpgradePolicy;
+                                importPolicy = DtImportPolicy.Upgrade;
                             }
                             else if (IsSelectPriorityToImport)
                             {
-                                importPolicy = DtImportPolicy.ImportPolicy;
+                                importPolicy = DtImportPolicy.Import;
                             }
                             else
                             {
-                                importPolicy = DtImportPolicy.NoPolicy;
+                                importPolicy = DtImportPolicy.UserSelect;
                             }
 
                             // 設定エクスポート実行
@@ -462,7 +462,7 @@ namespace Selnevel.elroVo.Common.SettingImportExportTool
                         // m_isNormalEnd is not touched here, so the window stays open unless it
                         // was already true.
                         CDtSettingLibDefines.Logger.LogErrorException(ex);
-                        CDtSettingExport.ShowMessage(new CDtExportResult { Result = DtExportResultKinds.NG, Error = DtExportErrorType.Fatal }, m_ownerWindow);
+                        CDtSettingExport.ShowMessage(new CDtExportResult { Result = DtExportResultKinds.NG, Error = DtExportErrorType.Failed }, m_ownerWindow);
                     }
                     finally
                     {
@@ -624,7 +624,7 @@ namespace Selnevel.elroVo.Common.SettingImportExportTool
                 // 設定インポートを実行
                 m_importProcess.Execute(
                     new List<string> { ImportFilePath },
-                    DtImportMode.ImportByDropFileOrButton,
+                    DtImportMode.None,
                     m_ownerWindow,  // 親ブラウザのウィンドウ
                     false);
 
@@ -649,7 +649,7 @@ namespace Selnevel.elroVo.Common.SettingImportExportTool
                 // 設定インポートを実行
                 m_importProcess.Execute(
                     new List<string> { ImportFilePath },
-                    DtImportMode.ImportByDropFileOrButton,
+                    DtImportMode.None,
                     m_processingWindow,  // 親ブラウザのウィンドウ
                     false);
             }

@@ -443,7 +443,7 @@ namespace Selnevel.elroVo.Browser.Output.Printer
 
 
                 //Ok
-                if (templateDialogResult == DtTemplateDialogResult.TemplateSelectOk)
+                if (templateDialogResult == DtTemplateDialogResult.OK)
                 {
                     CDtTemplateItem selectedTemplate = templateDialog.SelectedTempateItem;
                     // These fields are written before IsEnabledTemplate is checked, so they keep

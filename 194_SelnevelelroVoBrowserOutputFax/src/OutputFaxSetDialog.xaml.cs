@@ -650,7 +650,7 @@ namespace Selnevel.elroVo.Browser.Output.Fax
                         recipientList.Add(recipient.Clone() as CDtFaxAddress);
                     }
                 }
-                faxSendSetDlg = new CDtFaxSendSetDialog(this.m_faxNameBox.SelectedItem as String, IntPtr.Zero, false, true, DtFaxSendDialogMode.Set, recipientList);
+                faxSendSetDlg = new CDtFaxSendSetDialog(this.m_faxNameBox.SelectedItem as String, IntPtr.Zero, false, true, DtFaxSendDialogMode.Settings, recipientList);
                 faxSendSetDlg.Owner = this;
                 faxSendSetDlg.ShowDialog();
 

@@ -735,7 +735,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor
                 base.UpdateSystemSetting(i_updates);
                 // Settings are reloaded only when the editor's system settings are among the
                 // updates.
-                if (i_updates.Contains(DtApplicationType.Editor))
+                if (i_updates.Contains(DtApplicationType.EditorOption))
                 {
                     IDictionary<DtSettingsType, bool> reloadSettingKinds
                         = new Dictionary<DtSettingsType, bool>();

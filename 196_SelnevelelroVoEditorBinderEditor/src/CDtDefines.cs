@@ -1,11 +1,11 @@
 using Selnevel.iW.Common.Library.Log;
-using Selnevel.iW.Common.Library.Utility;
+using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Common.FontManager;
 using Selnevel.elroVo.Common.Utility;
 using Selnevel.elroVo.DocumentModel.Common;
 using Selnevel.elroVo.DocumentModel.DesktopDocumentModel;
 using Selnevel.elroVo.Editor.Integrate.Editor;
-using Selnevel.elroVo.Editor.Integrate.Editor.Utility;
+using Selnevel.iW.Common.Library.Log;
 
 namespace Selnevel.elroVo.Editor.Binder.Editor
 {

@@ -46,7 +46,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Configuration
             {
                 // This reads the value cached at the last Open or Binder reload, not the shared
                 // store. A value saved elsewhere shows up only after Reload is called with
-                // DtApplicationType.Binder.
+                // DtApplicationType.EditorOption.
                 return s_binderSystemSettingsDictionary[DtBinderSystemSettingsItems.IsImportOriginalDocument];
             }
         }
@@ -310,20 +310,20 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Configuration
                 {
                     return;
                 }
-                // Only the Binder and Editor entries are acted on; any other DtApplicationType
+                // Only the EditorOption entry is acted on; any other DtApplicationType
                 // value in the list is ignored.
                 lock (s_lockObject)
                 {
                     // Binderシステム設定を再度読み込む
-                    if (i_reloadTargetList.Contains(DtApplicationType.Binder))
+                    if (i_reloadTargetList.Contains(DtApplicationType.EditorOption))
                     {
                         CDtEditorCommonBinderSystemSettings.CDtBinderSystemSettingsManager.Reload();
                         loadBinderSystemSettings();
                     }
                     //GeneralSystemSettingをだめもとてReloadしておく
-                    if (i_reloadTargetList.Contains(DtApplicationType.Editor))
+                    if (i_reloadTargetList.Contains(DtApplicationType.EditorOption))
                     {
-                        // The Editor target refreshes only the general settings; the editor-common
+                        // The EditorOption target refreshes only the general settings; the editor-common
                         // dictionary keeps the values read at Open.
                         CDtEditorCommonGeneralSystemSettings.CDtOutputSystemSettingsManager.Refresh(false); // Novel UCD - UC011 ダイアログを起動した際にシステム設定の内容は最新に更新しない
                         loadGeneralSystemSettings();

@@ -79,7 +79,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
 
                 // The dialog is disposed at the end of this block, so GetUpdatedList must be read
                 // inside it.
-                using (var dialog = new CDtSystemSettingsDialog(DtApplicationType.DocEditor, editorName))
+                using (var dialog = new CDtSystemSettingsDialog(DtApplicationType.EditorOption, editorName))
                 {
 
                     //システム設定画面に渡す親
@@ -109,7 +109,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                         CDtModelUtility.SetDocumentModelsetting(m_commonStatusViewModel.DocumentViewModel.DocumentModel);
 
                         //共通の項目を反映させる
-                        if (committedSectionList.Contains(DtApplicationType.Common))
+                        if (committedSectionList.Contains(DtApplicationType.General))
                         {
                             //表示単位変更を通知するための情報をここに作る。ここしかない。
                             if (revPrevScaleMode != CDtSystemSettingsManager.PreviewImageScalingMode)

@@ -62,7 +62,7 @@ namespace Selnevel.elroVo.Binder.Convert.Swat
             // Defaults are 300 dpi, color, and no annotations. The work folder stays empty until
             // Initialize creates it.
             this.WorkFolder = string.Empty;
-            this.ColorMode = DtImageColorMode.COLOR;
+            this.ColorMode = DtImageColorMode.Color;
             this.Resolution = 300;
             this.IsDrawAnnotation = false;
             m_imageFilePathList = new Dictionary<int, String>();

@@ -138,7 +138,7 @@ namespace Selnevel.elroVo.DocumentModel.Common.OutputSettings
             // through to default.
             switch (i_dtPdfAVersion)
             { 
-                case DtPdfAVersion.PdfANegative:
+                case DtPdfAVersion.None:
                     l_version = IwPdfAVersion.IW_DALVINIA_PDF_A_NEGATIVE;
                     break;
                 case DtPdfAVersion.PdfA1a:

@@ -71,8 +71,8 @@ namespace Selnevel.elroVo.DocumentModel.Common.OutputSettings
                 Title = null;
                 Author = null;
                 Creator = null;
-                // PdfANegative maps to IW_DALVINIA_PDF_A_NEGATIVE in convertToCPDFLPdfAVersion.
-                PdfAVersion = DtPdfAVersion.PdfANegative;
+                // None maps to IW_DALVINIA_PDF_A_NEGATIVE in convertToCPDFLPdfAVersion.
+                PdfAVersion = DtPdfAVersion.None;
             }
             finally
             {

@@ -70,28 +70,28 @@ namespace Selnevel.elroVo.DocumentModel.Common.OutputSettings
                 // Starts with no flags set. Zero is the marker the Level40 branch checks to tell
                 // whether any restriction was added.
                 DtPdfPermissionSetting permissionSetting = 0;
-                // Only Level40 uses the Level40 flags. Every other encryption level falls into the
+                // Only Pdf40Bit uses the Level40 flags. Every other encryption level falls into the
                 // Level128 branch.
-                if (EncryptionLevel == DtPdfEncryptionLevel.Level40)
+                if (EncryptionLevel == DtPdfEncryptionLevel.Pdf40Bit)
                 {
                     // Print, edit and copy restrictions count only when an owner password is set.
-                    // With a null or empty owner password they are ignored. For example, DenyPrint
+                    // With a null or empty owner password they are ignored. For example, NotAllowed printing
                     // with no owner password gives Level40Permission, not Level40DenyPrint.
                     if (!string.IsNullOrEmpty(OwnerPassword))
                     {
-                        if (PrintPermission == DtPdfPrintPermission.DenyPrint)
+                        if (PrintPermission == DtPdfPrintPermission.NotAllowed)
                         {
                             permissionSetting = permissionSetting | DtPdfPermissionSetting.Level40DenyPrint;
                         }
 
-                        // Level40 tests DenyEditAll while Level128 tests DenyEdit. Any other edit
+                        // Level40 and Level128 both test NotAllowed. Any other edit
                         // value leaves editing unrestricted at this level.
-                        if (EditPermission == DtPdfEditPermission.DenyEditAll)
+                        if (EditPermission == DtPdfEditPermission.NotAllowed)
                         {
                             permissionSetting = permissionSetting | DtPdfPermissionSetting.Level40DenyEditAll;
                         }
 
-                        if (ContentsCopyPermission == DtPdfContentsCopyPermission.DenyCopy)
+                        if (ContentsCopyPermission == DtPdfContentsCopyPermission.NotAllowed)
                         {
                             permissionSetting = permissionSetting | DtPdfPermissionSetting.Level40DenyCopy;
                         }
@@ -110,9 +110,9 @@ namespace Selnevel.elroVo.DocumentModel.Common.OutputSettings
                     if (!string.IsNullOrEmpty(OwnerPassword))
                     {
                         // Level128 always sets either the deny or the allow flag for print and for
-                        // edit. For example, DenyPrint plus allowed edit gives Level128DenyPrint |
+                        // edit. For example, NotAllowed printing plus allowed edit gives Level128DenyPrint |
                         // Level128Edit.
-                        if (PrintPermission == DtPdfPrintPermission.DenyPrint)
+                        if (PrintPermission == DtPdfPrintPermission.NotAllowed)
                         {
                             permissionSetting = permissionSetting | DtPdfPermissionSetting.Level128DenyPrint;
                         }
@@ -121,7 +121,7 @@ namespace Selnevel.elroVo.DocumentModel.Common.OutputSettings
                             permissionSetting = permissionSetting | DtPdfPermissionSetting.Level128Print;
                         }
 
-                        if (EditPermission == DtPdfEditPermission.DenyEdit)
+                        if (EditPermission == DtPdfEditPermission.NotAllowed)
                         {
                             permissionSetting = permissionSetting | DtPdfPermissionSetting.Level128DenyEdit;
                         }
@@ -132,7 +132,7 @@ namespace Selnevel.elroVo.DocumentModel.Common.OutputSettings
 
                         // Copy has only a deny flag here, so allowed copy adds nothing to the
                         // result.
-                        if (ContentsCopyPermission == DtPdfContentsCopyPermission.DenyCopy)
+                        if (ContentsCopyPermission == DtPdfContentsCopyPermission.NotAllowed)
                         {
                             permissionSetting = permissionSetting | DtPdfPermissionSetting.Level128DenyCopy;
                         }

@@ -289,10 +289,10 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic.AutoExecutionTask
 
             switch (this.m_convertPdfSettings.PdfCompressionSetting)
             {
-                case DtPdfCompressionSettings.Low:
+                case DtPdfCompressionSettings.FavorImageQuality:
                     returnSettings.PdfCreationSettings.CompressionSettings = CDtPdfCompressionSettings.FavorImageQuality;
                     break;
-                case DtPdfCompressionSettings.High:
+                case DtPdfCompressionSettings.FavorFileSize:
                     returnSettings.PdfCreationSettings.CompressionSettings = CDtPdfCompressionSettings.FavorFileSize;
                     break;
                 default:

@@ -433,7 +433,7 @@ namespace Selnevel.elroVo.Common.SettingImportExportLib.Common
                         string libraryRootPath = el.GetAttribute("LibraryRootPath");
 
                         bool elementRemoved = false;
-                        if (i_importMode == DtImportMode.Trans)
+                        if (i_importMode == DtImportMode.Distribution)
                         {
                             if (el.GetAttribute("ProtoclolHandlerType") == "Selnevel.elroVo.DMS.Local.CDtProtocolHandlerLocal" || libraryRootPath.StartsWith("file:///", StringComparison.OrdinalIgnoreCase))
                             {
@@ -477,7 +477,7 @@ namespace Selnevel.elroVo.Common.SettingImportExportLib.Common
                 }
                 else if (i_info.FileName == "MonitorTargetDefinition.xml" && i_info.SettingName == "CDtMonitorTarget")
                 {
-                    if (i_importMode == DtImportMode.Trans)
+                    if (i_importMode == DtImportMode.Distribution)
                     {
                         for (int i = nodeList.Count - 1; i >= 0; i--)
                         {
@@ -494,7 +494,7 @@ namespace Selnevel.elroVo.Common.SettingImportExportLib.Common
                 }
                 else if (i_info.FileName == "AutoExecutionFolderList.xml" && i_info.SettingName == "AutoExecutionFolder")
                 {
-                    if (i_importMode == DtImportMode.Trans)
+                    if (i_importMode == DtImportMode.Distribution)
                     {
                         for (int i = nodeList.Count - 1; i >= 0; i--)
                         {
@@ -528,7 +528,7 @@ namespace Selnevel.elroVo.Common.SettingImportExportLib.Common
                 }
                 else if (i_info.FileName == "ExtractSettings.xml" && i_info.SettingName == "Item")
                 {
-                    if (i_importMode == DtImportMode.Trans)
+                    if (i_importMode == DtImportMode.Distribution)
                     {
                         for (int i = nodeList.Count - 1; i >= 0; i--)
                         {

@@ -140,7 +140,7 @@ namespace Selnevel.elroVo.Common.SettingImportExportLib.Common
         /// <summary>
         /// リソース解決するため共通リソースを必ず最初に呼び出す
         /// </summary>
-        internal static void LoadResource()
+        public static void LoadResource()
         {
             // The glossary must be merged first, because the tool name read on the next line comes
             // from it. Both message files are then loaded under that name. This needs a running

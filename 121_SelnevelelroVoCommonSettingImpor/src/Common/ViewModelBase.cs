@@ -2,7 +2,7 @@ using System.ComponentModel;
 
 namespace Selnevel.elroVo.Common.SettingImportExportLib.Common
 {
-    class ViewModelBase : INotifyPropertyChanged
+    public class ViewModelBase : INotifyPropertyChanged
     {
         public event PropertyChangedEventHandler PropertyChanged;
         protected void NotifyPropertyChanged(string propertyName)

@@ -11,6 +11,7 @@ using Selnevel.elroVo.Common.EditorSystemSettingsPlugin.Common;
 
 namespace Selnevel.elroVo.Common.EditorSystemSettingsPlugin.EditorSystemSettings
 {
+    using CDtDefines = Selnevel.elroVo.Common.EditorSystemSettingsPlugin.Common.CDtDefines;
     public static class CDtEditorCommonSystemSettingManager
     {
         /// <summary>

@@ -18,6 +18,7 @@ using Selnevel.elroVo.Common.EditorSystemSettingsPlugin.BinderSystemSettings.Com
 
 namespace Selnevel.elroVo.Common.EditorSystemSettingsPlugin.OptionSystemSettings
 {
+    using CDtDefines = Selnevel.elroVo.Common.EditorSystemSettingsPlugin.Common.CDtDefines;
     /// <summary>
     /// Concret class of Option General Plugin.
     /// </summary>
@@ -421,7 +422,7 @@ namespace Selnevel.elroVo.Common.EditorSystemSettingsPlugin.OptionSystemSettings
             }
             string exportFilePath = Path.Combine(exportFolderPath, "UserConfig.xml");
             DtImportExportResultCode resultCode = CDtBinderSystemSettingsManager.ExportSystemSetting(exportFilePath);
-            if (DtImportExportResultCode.OK == resultCode)
+            if (DtImportExportResultCode.Success == resultCode)
             {
                 retFlg = true;
             }
@@ -472,7 +473,7 @@ namespace Selnevel.elroVo.Common.EditorSystemSettingsPlugin.OptionSystemSettings
 
             DtImportExportResultCode resultCode = CDtEditorCommonSystemSettingManager.ExportSystemSetting(exportFilePath);
 
-            if (DtImportExportResultCode.OK == resultCode)
+            if (DtImportExportResultCode.Success == resultCode)
             {
                 retFlg = true;
             }
@@ -562,7 +563,7 @@ namespace Selnevel.elroVo.Common.EditorSystemSettingsPlugin.OptionSystemSettings
             if (File.Exists(exportFilePath))
             {
                 DtImportExportResultCode resultCode = CDtBinderSystemSettingsManager.ImportSystemSetting(exportFilePath);
-                if (DtImportExportResultCode.OK == resultCode)
+                if (DtImportExportResultCode.Success == resultCode)
                 {
                     retFlg = true;
                 }
@@ -611,7 +612,7 @@ namespace Selnevel.elroVo.Common.EditorSystemSettingsPlugin.OptionSystemSettings
             if (File.Exists(importFilePath))
             {
                 DtImportExportResultCode resultCode = CDtEditorCommonSystemSettingManager.ImportSystemSetting(importFilePath);
-                if (DtImportExportResultCode.OK == resultCode)
+                if (DtImportExportResultCode.Success == resultCode)
                 {
                     retFlg = true;
                 }

@@ -17,6 +17,7 @@ using Selnevel.elroVo.Common.EditorSystemSettingsPlugin.Common;
 
 namespace Selnevel.elroVo.Common.EditorSystemSettingsPlugin.Properties
 {
+    using CDtDefines = Selnevel.elroVo.Common.EditorSystemSettingsPlugin.Common.CDtDefines;
     /// <summary>
     /// ドメインモデル設定構成ファイルにアクセスするためのプロバイダクラスです。
     /// </summary>

@@ -106,10 +106,6 @@ namespace Selnevel.elroVo.Common.Configuration.Import {
                     Thread.CurrentThread.CurrentUICulture = new CultureInfo(localeCode);
                 }
 
-                // Joined to the DLL name with plain string concatenation, so the path must end
-                // with a directory separator.
-                string installDir = CIwAppEnvironment.GetInstallPath();
-
                 object[] param = e.Argument as object[];
                 List<string> importFileList = param[0] as List<string>;
                 DtImportMode importMode = (DtImportMode)param[1];
@@ -153,10 +149,11 @@ namespace Selnevel.elroVo.Common.Configuration.Import {
                                             MethodBase.GetCurrentMethod().DeclaringType.Name + '.' + MethodBase.GetCurrentMethod().Name,
                                             importFile);
 
-                        // The library is bound late by name. If the type cannot be found, result
+                        // The import class is bound late by name, in the core assembly that now
+                        // holds the settings import library. If the type cannot be found, result
                         // stays null, only an error is logged, and the file adds nothing to the
                         // result list.
-                        Assembly assemly = Assembly.LoadFrom(installDir + "elroVo.Common.SettingImportExportLib.dll");
+                        Assembly assemly = typeof(CDtImportProcessingAsync).Assembly;
                         if (assemly != null) {
                             Type assType = assemly.GetType("Selnevel.elroVo.Common.SettingImportExportLib.CDtSettingImport");
                             if (assType != null) {

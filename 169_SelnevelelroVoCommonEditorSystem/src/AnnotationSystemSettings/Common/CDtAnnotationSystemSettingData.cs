@@ -8,7 +8,7 @@ namespace Selnevel.elroVo.Common.EditorSystemSettingsPlugin.AnnotationSystemSett
     using Selnevel.iW.Common.Library.Data;
     using Selnevel.iW.Common.Library.IO;
     using Selnevel.elroVo.Common.EditorSystemSettingsPlugin.Common;
-    using Selnevel.iW.Common.Library.Common;
+    using Selnevel.iW.Common.Library;
     using System.Globalization;
     using System.Security.AccessControl;
     using System.Security.Principal;
@@ -240,7 +240,7 @@ namespace Selnevel.elroVo.Common.EditorSystemSettingsPlugin.AnnotationSystemSett
         {
             var l_returnData = string.Empty;
 
-            if (i_tagInquiry == SettingDatas.DefaultDPI)
+            if (i_tagInquiry == SettingDatas.OP_ResolutionOfSnippedPageImage)
             {
                 // Invariant culture keeps the text "96" regardless of the current locale, so it
                 // parses the same everywhere.

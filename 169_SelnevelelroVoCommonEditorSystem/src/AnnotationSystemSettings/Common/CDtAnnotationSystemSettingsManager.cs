@@ -11,6 +11,7 @@ using Selnevel.elroVo.Common.EditorSystemSettingsPlugin.Common;
 
 namespace Selnevel.elroVo.Common.EditorSystemSettingsPlugin.AnnotationSystemSettings.Common
 {
+    using CDtDefines = Selnevel.elroVo.Common.EditorSystemSettingsPlugin.Common.CDtDefines;
     /// <summary>
     /// SettingsDictionaryの値の型
     /// 　- ResolutionOfSnippedPageImage =  int

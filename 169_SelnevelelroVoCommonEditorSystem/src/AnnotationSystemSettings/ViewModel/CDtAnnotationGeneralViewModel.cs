@@ -11,6 +11,8 @@ namespace Selnevel.elroVo.Common.EditorSystemSettingsPlugin.AnnotationSystemSett
     using Selnevel.elroVo.Common.EditorSystemSettingsPlugin.Common;
     using Selnevel.elroVo.Common.SystemSettings.Common;
     using Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.ViewModel;
+    using Selnevel.elroVo.Common.EditorSystemSettingsPlugin.AnnotationSystemSettings.Common;
+    using CDtDefines = Selnevel.elroVo.Common.EditorSystemSettingsPlugin.Common.CDtDefines;
 
     /// <summary>
     /// Annotation

@@ -15,6 +15,7 @@ using Selnevel.iW.Common.Library.Exception;
 
 namespace Selnevel.elroVo.Common.EditorSystemSettingsPlugin.BinderSystemSettings.Common
 {
+    using CDtDefines = Selnevel.elroVo.Common.EditorSystemSettingsPlugin.Common.CDtDefines;
     /// <summary>
     /// Binder設定管理クラス
     /// </summary>

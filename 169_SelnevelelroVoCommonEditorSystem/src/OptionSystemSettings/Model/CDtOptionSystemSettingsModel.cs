@@ -10,6 +10,7 @@ using SystemSettingsDefines = Selnevel.elroVo.Common.SystemSettings.Common.CDtDe
 
 namespace Selnevel.elroVo.Common.EditorSystemSettingsPlugin.OptionSystemSettings.Model
 {
+    using CDtDefines = Selnevel.elroVo.Common.EditorSystemSettingsPlugin.Common.CDtDefines;
     /// <summary>
     /// オプション-システム設定モデルクラスを表すクラスです。
     /// </summary>

@@ -6,6 +6,7 @@ using Selnevel.elroVo.Common.EditorSystemSettingsPlugin.OptionSystemSettings.Vie
 
 namespace Selnevel.elroVo.Common.EditorSystemSettingsPlugin.OptionSystemSettings.Unit
 {
+    using CDtDefines = Selnevel.elroVo.Common.EditorSystemSettingsPlugin.Common.CDtDefines;
     /// <summary>
     /// operation unity of general panel
     /// </summary>

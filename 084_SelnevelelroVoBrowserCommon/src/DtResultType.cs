@@ -1,0 +1,28 @@
+namespace Selnevel.elroVo.Browser.Common
+{
+    /// <summary>
+    /// 処理結果の種類 (<see cref="CDtResultData.Result"/>)。
+    /// </summary>
+    public enum DtResultType
+    {
+        /// <summary>
+        /// 成功
+        /// </summary>
+        Success,
+
+        /// <summary>
+        /// 失敗
+        /// </summary>
+        Failure,
+
+        /// <summary>
+        /// キャンセル
+        /// </summary>
+        Cancel,
+
+        /// <summary>
+        /// 結果なし
+        /// </summary>
+        None,
+    }
+}
