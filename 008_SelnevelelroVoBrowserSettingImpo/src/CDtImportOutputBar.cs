@@ -1121,7 +1121,7 @@ namespace Selnevel.elroVo.Browser.SettingImport
 
         private bool checkMaxCount(ref CDtImportResultEx o_importResult)
         {
-            int maxCount = CDtOutputBarData.GetInstance().GetNumericData(DtOutputBarNumericData.MaxOutputButtonCount);
+            int maxCount = CDtOutputBarData.GetInstance().GetNumericData(DtOutputBarNumericData.MaxIconCount);
             // Counts what remains after duplicates were removed. A missing target file counts as
             // zero.
             int allCount = this.m_sourceUserOutputBarRootNode.ChildNodes.Count +

@@ -137,18 +137,18 @@ namespace 	Selnevel.elroVo.Binder.PrintTemplate {
                 // Binding location rows add an orientation for the overload that compares it. For
                 // each edge the LANDSCAPE row comes first, so the value-only overload returns the
                 // landscape key.
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtBindingLocation.BOTTOMEDGE, DtPaperOrient.LANDSCAPE, "TEMPLATE_SETTINGS_BINDING_LOCATION_BOTTOMEDGE_LANDSCAPE"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtBindingLocation.BOTTOMEDGE, DtPaperOrient.PORTRAIT, "TEMPLATE_SETTINGS_BINDING_LOCATION_BOTTOMEDGE_PORTRAIT"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtBindingLocation.LEFTEDGE, DtPaperOrient.LANDSCAPE, "TEMPLATE_SETTINGS_BINDING_LOCATION_LEFTEDGE_LANDSCAPE"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtBindingLocation.LEFTEDGE, DtPaperOrient.PORTRAIT, "TEMPLATE_SETTINGS_BINDING_LOCATION_LEFTEDGE_PORTRAIT"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtBindingLocation.RIGHTEDGE, DtPaperOrient.LANDSCAPE, "TEMPLATE_SETTINGS_BINDING_LOCATION_RIGHTEDGE_LANDSCAPE"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtBindingLocation.RIGHTEDGE, DtPaperOrient.PORTRAIT, "TEMPLATE_SETTINGS_BINDING_LOCATION_RIGHTEDGE_PORTRAIT"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtBindingLocation.TOPEDGE, DtPaperOrient.LANDSCAPE, "TEMPLATE_SETTINGS_BINDING_LOCATION_TOPEDGE_LANDSCAPE"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtBindingLocation.TOPEDGE, DtPaperOrient.PORTRAIT, "TEMPLATE_SETTINGS_BINDING_LOCATION_TOPEDGE_PORTRAIT"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtBookOpening.LEFT, "TEMPLATE_SETTINGS_BOOK_OPENING_LEFT"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtBookOpening.RIGHT, "TEMPLATE_SETTINGS_BOOK_OPENING_RIGHT"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtBookOpening.TOPBINDING, "TEMPLATE_SETTINGS_BOOK_OPENING_TOP"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtBookOpening.BOTTOM, "TEMPLATE_SETTINGS_BOOK_OPENING_BOTTOM"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtBindingLocation.Down, DtPaperOrient.LANDSCAPE, "TEMPLATE_SETTINGS_BINDING_LOCATION_BOTTOMEDGE_LANDSCAPE"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtBindingLocation.Down, DtPaperOrient.PORTRAIT, "TEMPLATE_SETTINGS_BINDING_LOCATION_BOTTOMEDGE_PORTRAIT"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtBindingLocation.Left, DtPaperOrient.LANDSCAPE, "TEMPLATE_SETTINGS_BINDING_LOCATION_LEFTEDGE_LANDSCAPE"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtBindingLocation.Left, DtPaperOrient.PORTRAIT, "TEMPLATE_SETTINGS_BINDING_LOCATION_LEFTEDGE_PORTRAIT"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtBindingLocation.Right, DtPaperOrient.LANDSCAPE, "TEMPLATE_SETTINGS_BINDING_LOCATION_RIGHTEDGE_LANDSCAPE"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtBindingLocation.Right, DtPaperOrient.PORTRAIT, "TEMPLATE_SETTINGS_BINDING_LOCATION_RIGHTEDGE_PORTRAIT"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtBindingLocation.Up, DtPaperOrient.LANDSCAPE, "TEMPLATE_SETTINGS_BINDING_LOCATION_TOPEDGE_LANDSCAPE"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtBindingLocation.Up, DtPaperOrient.PORTRAIT, "TEMPLATE_SETTINGS_BINDING_LOCATION_TOPEDGE_PORTRAIT"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtBookOpening.OPENING_LEFT, "TEMPLATE_SETTINGS_BOOK_OPENING_LEFT"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtBookOpening.OPENING_RIGHT, "TEMPLATE_SETTINGS_BOOK_OPENING_RIGHT"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtBookOpening.OPENING_TOP, "TEMPLATE_SETTINGS_BOOK_OPENING_TOP"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtBookOpening.OPENING_BOTTOM, "TEMPLATE_SETTINGS_BOOK_OPENING_BOTTOM"));
                 ResourceDataList.Add(new CDtAlternativeResourceData(DtStaple.OFF, "TEMPLATE_SETTINGS_STAPLE_OFF"));
                 ResourceDataList.Add(new CDtAlternativeResourceData(DtStaplePosition.BOTTOMLEFT, "TEMPLATE_SETTINGS_STAPLE_POSITION_BOTTOMLEFT"));
                 ResourceDataList.Add(new CDtAlternativeResourceData(DtStaplePosition.BOTTOMRIGHT, "TEMPLATE_SETTINGS_STAPLE_POSITION_BOTTOMRIGHT"));
@@ -419,7 +419,7 @@ namespace 	Selnevel.elroVo.Binder.PrintTemplate {
         /// </summary>
        public string GetResourceKey4AutoPaperOrient(DtAttribute i_attributeValue, DtPageLayoutOrder i_pageLayoutOrder) {
             // Only LEFTTORIGHT, UPTODOWN, RIGHTTOLEFT and MANUSCRIPTORDER have entries, and they
-            // were added under DtAttribute.PAGE_LAYOUT. Any other order or attribute returns an
+            // were added under DtAttribute.PageLayout. Any other order or attribute returns an
             // empty string.
             string n = string.Empty;
             try {
@@ -441,7 +441,7 @@ namespace 	Selnevel.elroVo.Binder.PrintTemplate {
         /// 紙方向自動用のリソースIDを取得.
         /// </summary>
         public string GetResourceKey4AutoPaperOrient(DtAttribute i_attributeValue, DtPaperOrient i_paperOrient, DtBindingLocation i_bindingLocation) {
-            // The entries for these values were added under DtAttribute.BINDING_LOCATION, and only
+            // The entries for these values were added under DtAttribute.BindingLocation, and only
             // for PORTRAIT and LANDSCAPE. For example, (LEFTEDGE, LANDSCAPE) gives
             // GL_BND_0046_0133.
             string n = string.Empty;
@@ -461,7 +461,7 @@ namespace 	Selnevel.elroVo.Binder.PrintTemplate {
         /// 紙方向自動用のリソースIDを取得.
         /// </summary>
         public string GetResourceKey4AutoPaperOrient(DtAttribute i_attributeValue, DtBookOpening i_bookOpening) {
-            // The entries for these values were added under DtAttribute.BOOK_OPENING. LEFT gives
+            // The entries for these values were added under DtAttribute.BookOpening. LEFT gives
             // the preset book opening key and RIGHT gives GL_BND_0046_0140.
             string n = string.Empty;
             try {
@@ -479,7 +479,7 @@ namespace 	Selnevel.elroVo.Binder.PrintTemplate {
         /// 紙方向自動用のリソースIDを取得.
         /// </summary>
         public string GetResourceKey4AutoPaperOrient(DtAttribute i_attributeValue, DtPaperOrient i_paperOrient, DtBindingLocation i_bindingLocation, DtStaplePosition i_staplePosition) {
-            // The entries for these values were added under DtAttribute.STAPLE_POSITION and cover
+            // The entries for these values were added under DtAttribute.StaplePosition and cover
             // 24 combinations. For example, (PORTRAIT, RIGHTEDGE, DUALRIGHT) gives
             // GL_BND_0046_0138.
             string n = string.Empty;
@@ -621,29 +621,29 @@ namespace 	Selnevel.elroVo.Binder.PrintTemplate {
                     m_autoPaperOrientResourceData = new Dictionary<CDtAlternativeAutoPaperOrientResourceData, string>();
                     // ページレイアウト順番自動
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
-                        (DtAttribute.PAGE_LAYOUT, new List<Enum>() { DtPageLayoutOrder.LEFTTORIGHT })
+                        (DtAttribute.PageLayout, new List<Enum>() { DtPageLayoutOrder.LEFTTORIGHT })
                         ,"TEMPLATE_SETTINGS_PRESAET_PAGE_LAYOUT_TWOUP"
                         );
                     // LEFTTORIGHT and UPTODOWN share the preset two-up key, and RIGHTTOLEFT and
                     // MANUSCRIPTORDER share GL_BND_0046_0131. No other page order has an entry, so
                     // the four-up and larger orders get an empty string.
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
-                        (DtAttribute.PAGE_LAYOUT, new List<Enum>() { DtPageLayoutOrder.UPTODOWN })
+                        (DtAttribute.PageLayout, new List<Enum>() { DtPageLayoutOrder.UPTODOWN })
                         , "TEMPLATE_SETTINGS_PRESAET_PAGE_LAYOUT_TWOUP"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
-                        (DtAttribute.PAGE_LAYOUT, new List<Enum>() { DtPageLayoutOrder.RIGHTTOLEFT })
+                        (DtAttribute.PageLayout, new List<Enum>() { DtPageLayoutOrder.RIGHTTOLEFT })
                         ,"GL_BND_0046_0131"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
-                        (DtAttribute.PAGE_LAYOUT, new List<Enum>() { DtPageLayoutOrder.MANUSCRIPTORDER })
+                        (DtAttribute.PageLayout, new List<Enum>() { DtPageLayoutOrder.MANUSCRIPTORDER })
                         , "GL_BND_0046_0131"
                         );
 
                     // 綴じ位置 綴じ開き位置に応じて綴じ位置を決める
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
-                        (DtAttribute.BINDING_LOCATION
-                        , new List<Enum>() { DtBindingLocation.LEFTEDGE, DtPaperOrient.PORTRAIT })
+                        (DtAttribute.BindingLocation
+                        , new List<Enum>() { DtBindingLocation.Left, DtPaperOrient.PORTRAIT })
                         ,"TEMPLATE_SETTINGS_PRESAET_BINDING_LOCATION"
                         );
                     // Each binding key is shared by one PORTRAIT pair and one LANDSCAPE pair.
@@ -652,188 +652,188 @@ namespace 	Selnevel.elroVo.Binder.PrintTemplate {
                     // BOTTOMEDGE/PORTRAIT with RIGHTEDGE/LANDSCAPE. An AUTO orientation has no
                     // entry.
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
-                        (DtAttribute.BINDING_LOCATION
-                        , new List<Enum>() { DtBindingLocation.TOPEDGE, DtPaperOrient.LANDSCAPE })
+                        (DtAttribute.BindingLocation
+                        , new List<Enum>() { DtBindingLocation.Up, DtPaperOrient.LANDSCAPE })
                         , "TEMPLATE_SETTINGS_PRESAET_BINDING_LOCATION"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
-                        (DtAttribute.BINDING_LOCATION
-                        , new List<Enum>() { DtBindingLocation.RIGHTEDGE, DtPaperOrient.PORTRAIT })
+                        (DtAttribute.BindingLocation
+                        , new List<Enum>() { DtBindingLocation.Right, DtPaperOrient.PORTRAIT })
                         , "GL_BND_0046_0132"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
-                        (DtAttribute.BINDING_LOCATION
-                        , new List<Enum>() { DtBindingLocation.BOTTOMEDGE, DtPaperOrient.LANDSCAPE })
+                        (DtAttribute.BindingLocation
+                        , new List<Enum>() { DtBindingLocation.Down, DtPaperOrient.LANDSCAPE })
                         , "GL_BND_0046_0132"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
-                        (DtAttribute.BINDING_LOCATION
-                        , new List<Enum>() { DtBindingLocation.TOPEDGE, DtPaperOrient.PORTRAIT })
+                        (DtAttribute.BindingLocation
+                        , new List<Enum>() { DtBindingLocation.Up, DtPaperOrient.PORTRAIT })
                         , "GL_BND_0046_0133"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
-                        (DtAttribute.BINDING_LOCATION
-                        , new List<Enum>() { DtBindingLocation.LEFTEDGE, DtPaperOrient.LANDSCAPE })
+                        (DtAttribute.BindingLocation
+                        , new List<Enum>() { DtBindingLocation.Left, DtPaperOrient.LANDSCAPE })
                         , "GL_BND_0046_0133"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
-                        (DtAttribute.BINDING_LOCATION
-                        , new List<Enum>() { DtBindingLocation.BOTTOMEDGE, DtPaperOrient.PORTRAIT })
+                        (DtAttribute.BindingLocation
+                        , new List<Enum>() { DtBindingLocation.Down, DtPaperOrient.PORTRAIT })
                         , "GL_BND_0046_0134"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
-                        (DtAttribute.BINDING_LOCATION
-                        , new List<Enum>() { DtBindingLocation.RIGHTEDGE, DtPaperOrient.LANDSCAPE })
+                        (DtAttribute.BindingLocation
+                        , new List<Enum>() { DtBindingLocation.Right, DtPaperOrient.LANDSCAPE })
                         , "GL_BND_0046_0134"
                         );
 
                     // 綴じ開き
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
-                        (DtAttribute.BOOK_OPENING
-                        , new List<Enum>() { DtBookOpening.LEFT })
+                        (DtAttribute.BookOpening
+                        , new List<Enum>() { DtBookOpening.OPENING_LEFT })
                         ,"TEMPLATE_SETTINGS_PRESAET_BOOK_OPENING"
                         );
                     // LEFT and TOPBINDING share the preset book opening key, and RIGHT and BOTTOM
                     // share GL_BND_0046_0140.
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
-                        (DtAttribute.BOOK_OPENING
-                        , new List<Enum>() { DtBookOpening.TOPBINDING })
+                        (DtAttribute.BookOpening
+                        , new List<Enum>() { DtBookOpening.OPENING_TOP })
                         ,"TEMPLATE_SETTINGS_PRESAET_BOOK_OPENING"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
-                        (DtAttribute.BOOK_OPENING
-                        , new List<Enum>() { DtBookOpening.RIGHT })
+                        (DtAttribute.BookOpening
+                        , new List<Enum>() { DtBookOpening.OPENING_RIGHT })
                         , "GL_BND_0046_0140"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
-                        (DtAttribute.BOOK_OPENING
-                        , new List<Enum>() { DtBookOpening.BOTTOM })
+                        (DtAttribute.BookOpening
+                        , new List<Enum>() { DtBookOpening.OPENING_BOTTOM })
                         , "GL_BND_0046_0140"
                         );
 
                     // ステープル開き用
                     // 0 綴じ位置,1 給紙方向,2 ステープル位置
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
-                        (DtAttribute.STAPLE_POSITION
-                        , new List<Enum>() { DtBindingLocation.LEFTEDGE, DtPaperOrient.PORTRAIT, DtStaplePosition.TOPLEFT })
+                        (DtAttribute.StaplePosition
+                        , new List<Enum>() { DtBindingLocation.Left, DtPaperOrient.PORTRAIT, DtStaplePosition.TOPLEFT })
                         , "TEMPLATE_SETTINGS_STAPLE_POSITION_TOPLEFT"
                         );
                     // The value order given above is for reading only. The public overload passes
                     // the orientation first, and Equals ignores order. A combination not listed
                     // here, such as TOPEDGE/PORTRAIT/BOTTOMLEFT, returns an empty string.
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
-                        (DtAttribute.STAPLE_POSITION
-                        , new List<Enum>() { DtBindingLocation.TOPEDGE, DtPaperOrient.PORTRAIT, DtStaplePosition.TOPLEFT })
+                        (DtAttribute.StaplePosition
+                        , new List<Enum>() { DtBindingLocation.Up, DtPaperOrient.PORTRAIT, DtStaplePosition.TOPLEFT })
                         , "TEMPLATE_SETTINGS_STAPLE_POSITION_TOPLEFT"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
-                        (DtAttribute.STAPLE_POSITION
-                        , new List<Enum>() { DtBindingLocation.TOPEDGE, DtPaperOrient.LANDSCAPE, DtStaplePosition.TOPLEFT })
+                        (DtAttribute.StaplePosition
+                        , new List<Enum>() { DtBindingLocation.Up, DtPaperOrient.LANDSCAPE, DtStaplePosition.TOPLEFT })
                         , "TEMPLATE_SETTINGS_STAPLE_POSITION_TOPLEFT"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
-                        (DtAttribute.STAPLE_POSITION
-                        , new List<Enum>() { DtBindingLocation.LEFTEDGE, DtPaperOrient.LANDSCAPE, DtStaplePosition.TOPLEFT })
+                        (DtAttribute.StaplePosition
+                        , new List<Enum>() { DtBindingLocation.Left, DtPaperOrient.LANDSCAPE, DtStaplePosition.TOPLEFT })
                         , "TEMPLATE_SETTINGS_STAPLE_POSITION_TOPLEFT"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
-                        (DtAttribute.STAPLE_POSITION
-                        , new List<Enum>() { DtBindingLocation.LEFTEDGE, DtPaperOrient.PORTRAIT, DtStaplePosition.BOTTOMLEFT })
+                        (DtAttribute.StaplePosition
+                        , new List<Enum>() { DtBindingLocation.Left, DtPaperOrient.PORTRAIT, DtStaplePosition.BOTTOMLEFT })
                         , "GL_BND_0046_0135"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
-                        (DtAttribute.STAPLE_POSITION
-                        , new List<Enum>() { DtBindingLocation.LEFTEDGE, DtPaperOrient.LANDSCAPE, DtStaplePosition.BOTTOMLEFT })
+                        (DtAttribute.StaplePosition
+                        , new List<Enum>() { DtBindingLocation.Left, DtPaperOrient.LANDSCAPE, DtStaplePosition.BOTTOMLEFT })
                         , "GL_BND_0046_0135"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
-                        (DtAttribute.STAPLE_POSITION
-                        , new List<Enum>() { DtBindingLocation.LEFTEDGE, DtPaperOrient.PORTRAIT, DtStaplePosition.DUALLEFT })
+                        (DtAttribute.StaplePosition
+                        , new List<Enum>() { DtBindingLocation.Left, DtPaperOrient.PORTRAIT, DtStaplePosition.DUALLEFT })
                         , "GL_BND_0046_0136"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
-                        (DtAttribute.STAPLE_POSITION
-                        , new List<Enum>() { DtBindingLocation.TOPEDGE, DtPaperOrient.PORTRAIT, DtStaplePosition.DUALTOP })
+                        (DtAttribute.StaplePosition
+                        , new List<Enum>() { DtBindingLocation.Up, DtPaperOrient.PORTRAIT, DtStaplePosition.DUALTOP })
                         , "GL_BND_0046_0136"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
-                        (DtAttribute.STAPLE_POSITION
-                        , new List<Enum>() { DtBindingLocation.TOPEDGE, DtPaperOrient.LANDSCAPE, DtStaplePosition.DUALTOP })
+                        (DtAttribute.StaplePosition
+                        , new List<Enum>() { DtBindingLocation.Up, DtPaperOrient.LANDSCAPE, DtStaplePosition.DUALTOP })
                         , "GL_BND_0046_0136"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
-                        (DtAttribute.STAPLE_POSITION
-                        , new List<Enum>() { DtBindingLocation.LEFTEDGE, DtPaperOrient.LANDSCAPE, DtStaplePosition.DUALLEFT })
+                        (DtAttribute.StaplePosition
+                        , new List<Enum>() { DtBindingLocation.Left, DtPaperOrient.LANDSCAPE, DtStaplePosition.DUALLEFT })
                         , "GL_BND_0046_0136"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
-                        (DtAttribute.STAPLE_POSITION
-                        , new List<Enum>() { DtBindingLocation.RIGHTEDGE, DtPaperOrient.PORTRAIT, DtStaplePosition.TOPRIGHT })
+                        (DtAttribute.StaplePosition
+                        , new List<Enum>() { DtBindingLocation.Right, DtPaperOrient.PORTRAIT, DtStaplePosition.TOPRIGHT })
                         , "GL_BND_0046_0137"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
-                        (DtAttribute.STAPLE_POSITION
-                        , new List<Enum>() { DtBindingLocation.BOTTOMEDGE, DtPaperOrient.PORTRAIT, DtStaplePosition.BOTTOMLEFT })
+                        (DtAttribute.StaplePosition
+                        , new List<Enum>() { DtBindingLocation.Down, DtPaperOrient.PORTRAIT, DtStaplePosition.BOTTOMLEFT })
                         , "GL_BND_0046_0137"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
-                        (DtAttribute.STAPLE_POSITION
-                        , new List<Enum>() { DtBindingLocation.BOTTOMEDGE, DtPaperOrient.LANDSCAPE, DtStaplePosition.BOTTOMLEFT })
+                        (DtAttribute.StaplePosition
+                        , new List<Enum>() { DtBindingLocation.Down, DtPaperOrient.LANDSCAPE, DtStaplePosition.BOTTOMLEFT })
                         , "GL_BND_0046_0137"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
-                        (DtAttribute.STAPLE_POSITION
-                        , new List<Enum>() { DtBindingLocation.RIGHTEDGE, DtPaperOrient.LANDSCAPE, DtStaplePosition.TOPRIGHT })
+                        (DtAttribute.StaplePosition
+                        , new List<Enum>() { DtBindingLocation.Right, DtPaperOrient.LANDSCAPE, DtStaplePosition.TOPRIGHT })
                         , "GL_BND_0046_0137"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
-                        (DtAttribute.STAPLE_POSITION
-                        , new List<Enum>() { DtBindingLocation.RIGHTEDGE, DtPaperOrient.PORTRAIT, DtStaplePosition.DUALRIGHT })
+                        (DtAttribute.StaplePosition
+                        , new List<Enum>() { DtBindingLocation.Right, DtPaperOrient.PORTRAIT, DtStaplePosition.DUALRIGHT })
                         , "GL_BND_0046_0138"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
-                        (DtAttribute.STAPLE_POSITION
-                        , new List<Enum>() { DtBindingLocation.BOTTOMEDGE, DtPaperOrient.PORTRAIT, DtStaplePosition.DUALBOTTOM })
+                        (DtAttribute.StaplePosition
+                        , new List<Enum>() { DtBindingLocation.Down, DtPaperOrient.PORTRAIT, DtStaplePosition.DUALBOTTOM })
                         , "GL_BND_0046_0138"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
-                        (DtAttribute.STAPLE_POSITION
-                        , new List<Enum>() { DtBindingLocation.BOTTOMEDGE, DtPaperOrient.LANDSCAPE, DtStaplePosition.DUALBOTTOM })
+                        (DtAttribute.StaplePosition
+                        , new List<Enum>() { DtBindingLocation.Down, DtPaperOrient.LANDSCAPE, DtStaplePosition.DUALBOTTOM })
                         , "GL_BND_0046_0138"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
-                        (DtAttribute.STAPLE_POSITION
-                        , new List<Enum>() { DtBindingLocation.RIGHTEDGE, DtPaperOrient.LANDSCAPE, DtStaplePosition.DUALRIGHT })
+                        (DtAttribute.StaplePosition
+                        , new List<Enum>() { DtBindingLocation.Right, DtPaperOrient.LANDSCAPE, DtStaplePosition.DUALRIGHT })
                         , "GL_BND_0046_0138"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
-                        (DtAttribute.STAPLE_POSITION
-                        , new List<Enum>() { DtBindingLocation.TOPEDGE, DtPaperOrient.PORTRAIT, DtStaplePosition.TOPRIGHT })
+                        (DtAttribute.StaplePosition
+                        , new List<Enum>() { DtBindingLocation.Up, DtPaperOrient.PORTRAIT, DtStaplePosition.TOPRIGHT })
                         , "GL_BND_0046_0139"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
-                        (DtAttribute.STAPLE_POSITION
-                        , new List<Enum>() { DtBindingLocation.TOPEDGE, DtPaperOrient.LANDSCAPE, DtStaplePosition.TOPRIGHT })
+                        (DtAttribute.StaplePosition
+                        , new List<Enum>() { DtBindingLocation.Up, DtPaperOrient.LANDSCAPE, DtStaplePosition.TOPRIGHT })
                         , "GL_BND_0046_0139"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
-                        (DtAttribute.STAPLE_POSITION
-                        , new List<Enum>() { DtBindingLocation.RIGHTEDGE, DtPaperOrient.PORTRAIT, DtStaplePosition.BOTTOMRIGHT })
+                        (DtAttribute.StaplePosition
+                        , new List<Enum>() { DtBindingLocation.Right, DtPaperOrient.PORTRAIT, DtStaplePosition.BOTTOMRIGHT })
                         , "TEMPLATE_SETTINGS_STAPLE_POSITION_BOTTOMRIGHT"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
-                        (DtAttribute.STAPLE_POSITION
-                        , new List<Enum>() { DtBindingLocation.BOTTOMEDGE, DtPaperOrient.PORTRAIT, DtStaplePosition.BOTTOMRIGHT })
+                        (DtAttribute.StaplePosition
+                        , new List<Enum>() { DtBindingLocation.Down, DtPaperOrient.PORTRAIT, DtStaplePosition.BOTTOMRIGHT })
                         , "TEMPLATE_SETTINGS_STAPLE_POSITION_BOTTOMRIGHT"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
-                        (DtAttribute.STAPLE_POSITION
-                        , new List<Enum>() { DtBindingLocation.RIGHTEDGE, DtPaperOrient.LANDSCAPE, DtStaplePosition.BOTTOMRIGHT })
+                        (DtAttribute.StaplePosition
+                        , new List<Enum>() { DtBindingLocation.Right, DtPaperOrient.LANDSCAPE, DtStaplePosition.BOTTOMRIGHT })
                         , "TEMPLATE_SETTINGS_STAPLE_POSITION_BOTTOMRIGHT"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
-                        (DtAttribute.STAPLE_POSITION
-                        , new List<Enum>() { DtBindingLocation.BOTTOMEDGE, DtPaperOrient.LANDSCAPE, DtStaplePosition.BOTTOMRIGHT })
+                        (DtAttribute.StaplePosition
+                        , new List<Enum>() { DtBindingLocation.Down, DtPaperOrient.LANDSCAPE, DtStaplePosition.BOTTOMRIGHT })
                         , "TEMPLATE_SETTINGS_STAPLE_POSITION_BOTTOMRIGHT"
                         );
                 }

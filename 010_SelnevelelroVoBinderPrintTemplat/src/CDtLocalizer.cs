@@ -11,6 +11,7 @@ using Selnevel.elroVo.Binder.Common;
 
 namespace Selnevel.elroVo.Binder.PrintTemplate
 {
+    using Convert = System.Convert;
     /// <summary>
     /// テンプレートの設定項目を文字列に変換するクラスです。
     /// </summary>
@@ -1814,7 +1815,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                     stampData.Name = s_resourceDictionary["GL_BND_0073_0032"] as string;
                     stampData.DependenceDevice = false;
                     stampData.Attribute = DtTemplateAttribute.StampData;
-                    CDtStampManager dtStampManager = s_printSettings.GetValue(DtAttribute.StampData) as CDtStampManager;
+                    CDtStampManager dtStampManager = s_printSettings.GetValue(DtAttribute.Stamp) as CDtStampManager;
                     int validStampCount = 0;
                     CDtStampData firstStampData = null;
                     // Only stamps in the Effective state are counted. firstStampData ends up on
@@ -1997,14 +1998,14 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
 
             try
             {
-                if (s_printSettings.IsExistAttribute(DtAttribute.SecurityPrintMode))
+                if (s_printSettings.IsExistAttribute(DtAttribute.SecurityPrint))
                 {
                     securityPrintData = new CDtSettingString();
                     securityPrintData.Name = s_resourceDictionary["GL_BND_0073_0085"] as string;
                     securityPrintData.DependenceDevice = false;
                     securityPrintData.Attribute = DtTemplateAttribute.SecurityPrint;
 
-                    int securityPrintValue = Convert.ToInt32(s_printSettings.GetValue(DtAttribute.SecurityPrintMode), CultureInfo.InvariantCulture);
+                    int securityPrintValue = Convert.ToInt32(s_printSettings.GetValue(DtAttribute.SecurityPrint), CultureInfo.InvariantCulture);
                     string resourceKey = s_resourceManager.GetResourceKey((DtSecurityPrint)securityPrintValue, false);
                     securityPrintData.Value = s_resourceDictionary[resourceKey] as string;
                 }
@@ -2346,14 +2347,14 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
             try
             {
                 // プロパティ値が存在するかどうか
-                if (s_printSettings.IsExistAttribute(DtAttribute.PrintArea))
+                if (s_printSettings.IsExistAttribute(DtAttribute.PrintAreaType))
                 {
                     printAreaData = new CDtSettingString();
                     printAreaData.Name = s_resourceDictionary["GL_BND_0073_0112"] as string;      // プリント可能域
                     printAreaData.DependenceDevice = false;
                     printAreaData.Attribute = DtTemplateAttribute.PrintAreaType;
 
-                    DtPrintAreaType value = (DtPrintAreaType)s_printSettings.GetValue(DtAttribute.PrintArea);
+                    DtPrintAreaType value = (DtPrintAreaType)s_printSettings.GetValue(DtAttribute.PrintAreaType);
                     string resourceKey = s_resourceManager.GetResourceKey(value, false);
                     printAreaData.Value = s_resourceDictionary[resourceKey] as string;
                 }

@@ -63,9 +63,9 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                     // Booklet templates take only the paper source, from index 9, and no hole
                     // punch entry. Other templates read indices 7 and 8 when the paper size is 0,
                     // and 9 and 10 otherwise.
-                    if ((DtPrintStyle)completedPrintSettings.GetValue(DtAttribute.dtPrintStyle) != DtPrintStyle.dtPrintStyleBooklet)
+                    if ((DtPrintStyle)completedPrintSettings.GetValue(DtAttribute.PrintStyle) != DtPrintStyle.dtPrintStyleBooklet)
                     {
-                        if ((int)completedPrintSettings.GetValue(DtAttribute.dtPaperSize) != 0)
+                        if ((int)completedPrintSettings.GetValue(DtAttribute.PaperSize) != 0)
                         {
                             templateReplaceList.Add(DtTemplateAttribute.HolePunch, currentSettingStrings[9].Value);
                             templateReplaceList.Add(DtTemplateAttribute.PaperSource, currentSettingStrings[10].Value);
@@ -142,7 +142,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                     {
                         value = s_defaultPrintSettings.GetValue(id);
                     }
-                    else if (id == DtAttribute.dtPaperSize)
+                    else if (id == DtAttribute.PaperSize)
                     {
                         // A mixed paper size is collapsed to a fixed size using the A4 component.
                         if (CDtMixedPaperInformation.IsMixedPaper((int)i_printSettings[ID]))
@@ -154,7 +154,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                             value = i_printSettings[ID];
                         }
                     }
-                    else if (id == DtAttribute.dtStaple)
+                    else if (id == DtAttribute.Staple)
                     {
                         // Only none and top stapling survive; every other staple value becomes
                         // none.
@@ -168,7 +168,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                             value = i_printSettings[ID];
                         }
                     }
-                    else if (id == DtAttribute.dtTabPaperFormat)
+                    else if (id == DtAttribute.TabPaperFormat)
                     {
                         // Unknown falls back to the default format, and any value above 8 becomes
                         // dtTabPaperFormatA4TabNone.
@@ -185,7 +185,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                             value = i_printSettings[ID];
                         }
                     }
-                    else if (id == DtAttribute.dtColorMode)
+                    else if (id == DtAttribute.ColorMode)
                     {
                         // Auto colour mode is narrowed to dtColorModeAutoColor, the same rule
                         // GetBasePrintSettings applies.
@@ -198,7 +198,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                             value = i_printSettings[ID];
                         }
                     }
-                    else if (id == DtAttribute.dtPageLayoutOrder)
+                    else if (id == DtAttribute.PageLayoutOrder)
                     {
                         // Same mapping as getBasePrintSettingsOfPapgeLayoutOrder; change both
                         // together.
@@ -207,7 +207,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                             case DtPageLayoutOrder.dtPageLayoutOrder:
                                 // The plain dtPageLayoutOrder value needs dtPageLayout in the
                                 // input to choose between booklet and top-left order.
-                                DtPageLayout layout = (DtPageLayout)i_printSettings[(int)DtAttribute.dtPageLayout];
+                                DtPageLayout layout = (DtPageLayout)i_printSettings[(int)DtAttribute.PageLayout];
                                 // Print style of Booklet is 1-up or 2-up.
                                 if (layout == DtPageLayout.dtPageLayout2Up)
                                 {
@@ -275,56 +275,56 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                     // The handlers read the input list, not basePrintSettings, so each decision is
                     // made on unmapped values. For example, the output offset check below sees a
                     // saddle stitch 55 staple even though the base list stores none.
-                    if (id == DtAttribute.dtColorMode)
+                    if (id == DtAttribute.ColorMode)
                     {
                         value = getBasePrintSettingsOfColor(i_printSettings);
                     }
-                    else if (id == DtAttribute.dtPageLayoutOrder)
+                    else if (id == DtAttribute.PageLayoutOrder)
                     {
                         value = getBasePrintSettingsOfPapgeLayoutOrder(i_printSettings);
                     }
-                    else if (id == DtAttribute.dtStaple)
+                    else if (id == DtAttribute.Staple)
                     {
                         value = getBasePrintSettingsOfStaple(i_printSettings);
                     }
-                    else if (id == DtAttribute.dtStamp)
+                    else if (id == DtAttribute.Stamp)
                     {
                         value = getBasePrintSettingsOfStamp(i_printSettings);
                     }
-                    else if (id == DtAttribute.dtStampSetting)
+                    else if (id == DtAttribute.StampSetting)
                     {
                         value = getBasePrintSettingsOfStampSettings(i_printSettings);
                     }
-                    else if (id == DtAttribute.dtTabPaperFormat)
+                    else if (id == DtAttribute.TabPaperFormat)
                     {
                         value = getBasePrintSettingsOfTabPaperFormat(i_printSettings);
                     }
                     else if (id.Equals(DtAttribute.dtOutputOffsetTop) && 
-                        (DtPrintStyle)(i_printSettings[(int)DtAttribute.dtPrintStyle]) == DtPrintStyle.dtPrintStyleBooklet &&
+                        (DtPrintStyle)(i_printSettings[(int)DtAttribute.PrintStyle]) == DtPrintStyle.dtPrintStyleBooklet &&
                         (uint)(int)(DtBookletType)i_printSettings[(int)DtAttribute.dtBookletArrange] != 0)
                     {
                         value = DtOutputOffset.dtOutputOffsetNone;
                     }
                     else if (id.Equals(DtAttribute.dtOutputOffsetTop) && 
-                        (DtPrintStyle)(i_printSettings[(int)DtAttribute.dtPrintStyle]) != DtPrintStyle.dtPrintStyleBooklet &&
-                        (DtStaple)i_printSettings[(int)DtAttribute.dtStaple] != DtStaple.dtStapleNone)
+                        (DtPrintStyle)(i_printSettings[(int)DtAttribute.PrintStyle]) != DtPrintStyle.dtPrintStyleBooklet &&
+                        (DtStaple)i_printSettings[(int)DtAttribute.Staple] != DtStaple.dtStapleNone)
                     {
                         value = DtOutputOffset.dtOutputOffsetNone;
                     }
-                    else if (id.Equals(DtAttribute.dtOutputMethod) && 
-                        (DtStaple)i_printSettings[(int)DtAttribute.dtStaple] == DtStaple.dtStapleSaddleStitch)
+                    else if (id.Equals(DtAttribute.OutputMethod) && 
+                        (DtStaple)i_printSettings[(int)DtAttribute.Staple] == DtStaple.dtStapleSaddleStitch)
                     {
                         value = DtOutputMethod.dtOutputMethodNoOffset;
                     }
-                    else if (id.Equals(DtAttribute.dtManuscriptArrange))
+                    else if (id.Equals(DtAttribute.ManuscriptArrange))
                     {
                         value = getBasePrintSettingsOfManuscriptArrange(i_printSettings);
                     }
-                    else if (id.Equals(DtAttribute.dtScaleAccordingPrintArea))
+                    else if (id.Equals(DtAttribute.ScaleAccordingPrintArea))
                     {
                         value = getBasePrintSettingsOfScaleAccordingPrintArea(i_printSettings, basePrintSettings);
                     }
-                    else if (id.Equals(DtAttribute.dtMarginArea))
+                    else if (id.Equals(DtAttribute.MarginArea))
                     {
                         value = getBasePrintSettingsOfMarginArea(i_printSettings);
                     }
@@ -369,24 +369,24 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                     object value = null;
                     bool isMakeOriginalValue = false;
 
-                    if (id == DtAttribute.dtColorMode)
+                    if (id == DtAttribute.ColorMode)
                     {
                         // Unboxing to the enum and boxing again stores the value typed as that
                         // enum.
                         value = ((DtColorMode)i_printSettings[ID]);
                         isMakeOriginalValue = true;
                     }
-                    else if (id == DtAttribute.dtPageLayoutOrder)
+                    else if (id == DtAttribute.PageLayoutOrder)
                     {
                         value = ((DtPageLayoutOrder)i_printSettings[ID]);
                         isMakeOriginalValue = true;
                     }
-                    else if (id == DtAttribute.dtStaple)
+                    else if (id == DtAttribute.Staple)
                     {
                         value = ((DtStaple)i_printSettings[ID]);
                         isMakeOriginalValue = true;
                     }
-                    else if (id == DtAttribute.dtTabPaperFormat)
+                    else if (id == DtAttribute.TabPaperFormat)
                     {
                         value = ((DtTabPaperFormat)i_printSettings[ID]);
                         isMakeOriginalValue = true;
@@ -707,10 +707,10 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
             {
                 CDtDefines.LOGGER.LogLocalFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "Argument1 = {0}", i_printSettings);
 
-                value = i_printSettings[(int)DtAttribute.dtStamp];
+                value = i_printSettings[(int)DtAttribute.Stamp];
                 if ((bool)value)
                 {
-                    CDtStampManager stampManager = (CDtStampManager)i_printSettings[(int)DtAttribute.dtStampSetting];
+                    CDtStampManager stampManager = (CDtStampManager)i_printSettings[(int)DtAttribute.StampSetting];
                     if (stampManager != null)
                     {
                         bool isCheckedData = stampManager.StampList.Any(element => element.State == DtStampState.dtStampStateValid);
@@ -740,8 +740,8 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
             {
                 CDtDefines.LOGGER.LogLocalFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "Argument1 = {0}", i_printSettings);
 
-                value = i_printSettings[(int)DtAttribute.dtStampSetting];
-                if (!(bool)i_printSettings[(int)DtAttribute.dtStamp])
+                value = i_printSettings[(int)DtAttribute.StampSetting];
+                if (!(bool)i_printSettings[(int)DtAttribute.Stamp])
                 {
                     CDtStampManager stampManager = (CDtStampManager)value;
                     if (stampManager != null)
@@ -770,13 +770,13 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
             {
                 CDtDefines.LOGGER.LogLocalFunctionStart(strMethodName, "Argument1 = {0}", i_printSettings);
 
-                if ((DtColorMode)i_printSettings[(int)DtAttribute.dtColorMode] == DtColorMode.dtColorModeAuto)
+                if ((DtColorMode)i_printSettings[(int)DtAttribute.ColorMode] == DtColorMode.dtColorModeAuto)
                 {
                     value = DtColorMode.dtColorModeAutoColor;
                 }
                 else
                 {
-                    value = i_printSettings[(int)DtAttribute.dtColorMode];
+                    value = i_printSettings[(int)DtAttribute.ColorMode];
                 }
             }
             finally
@@ -800,10 +800,10 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
             {
                 CDtDefines.LOGGER.LogLocalFunctionStart(strMethodName, "Argument1 = {0}", i_printSettings);
 
-                switch ((DtPageLayoutOrder)i_printSettings[(int)DtAttribute.dtPageLayoutOrder])
+                switch ((DtPageLayoutOrder)i_printSettings[(int)DtAttribute.PageLayoutOrder])
                 {
                     case DtPageLayoutOrder.dtPageLayoutOrder:
-                        DtPageLayout layout = (DtPageLayout)i_printSettings[(int)DtAttribute.dtPageLayout];
+                        DtPageLayout layout = (DtPageLayout)i_printSettings[(int)DtAttribute.PageLayout];
                         // Print style of Booklet is 1-up or 2-up.
                         if (layout == DtPageLayout.dtPageLayout2Up)
                         {
@@ -823,7 +823,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                         break;
 
                     default:
-                        value = i_printSettings[(int)DtAttribute.dtPageLayoutOrder];
+                        value = i_printSettings[(int)DtAttribute.PageLayoutOrder];
                         break;
                 }
             }
@@ -847,7 +847,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
             {
                 CDtDefines.LOGGER.LogLocalFunctionStart(strMethodName, "Argument1 = {0}", i_printSettings);
 
-                switch ((DtStaple)i_printSettings[(int)DtAttribute.dtStaple])
+                switch ((DtStaple)i_printSettings[(int)DtAttribute.Staple])
                 {
                     case DtStaple.dtStapleSaddleStitchStaple55:
                     case DtStaple.dtStapleSaddleStitchStaple65:
@@ -855,7 +855,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                         break;
 
                     default:
-                        value = (DtStaple)i_printSettings[(int)DtAttribute.dtStaple];
+                        value = (DtStaple)i_printSettings[(int)DtAttribute.Staple];
                         break;
                 }
             }
@@ -880,13 +880,13 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
             {
                 CDtDefines.LOGGER.LogLocalFunctionStart(strMethodName, "Argument1 = {0}", i_printSettings);
 
-                if ((DtTabPaperFormat)i_printSettings[(int)DtAttribute.dtTabPaperFormat] == DtTabPaperFormat.dtTabPaperFormatUnknown)
+                if ((DtTabPaperFormat)i_printSettings[(int)DtAttribute.TabPaperFormat] == DtTabPaperFormat.dtTabPaperFormatUnknown)
                 {
-                    value = (DtTabPaperFormat)s_defaultPrintSettings.GetValue(DtAttribute.dtTabPaperFormat);
+                    value = (DtTabPaperFormat)s_defaultPrintSettings.GetValue(DtAttribute.TabPaperFormat);
                 }
                 else
                 {
-                    value = i_printSettings[(int)DtAttribute.dtTabPaperFormat];
+                    value = i_printSettings[(int)DtAttribute.TabPaperFormat];
                 }
             }
             finally
@@ -910,7 +910,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
             {
                 CDtDefines.LOGGER.LogLocalFunctionStart(strMethodName, "Argument1 = {0}", i_printSettings);
 
-                if (!i_printSettings.ContainsKey((int)DtAttribute.dtManuscriptArrange))
+                if (!i_printSettings.ContainsKey((int)DtAttribute.ManuscriptArrange))
                 {
                     if (!(bool)i_printSettings[(int)DtAttribute.dtFitToMedia])
                     {
@@ -919,13 +919,13 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                 }
                 else
                 {
-                    value = (DtManuscriptAdjustment)i_printSettings[(int)DtAttribute.dtManuscriptArrange];
+                    value = (DtManuscriptAdjustment)i_printSettings[(int)DtAttribute.ManuscriptArrange];
                 }
 
                 // Null here means the arrangement was absent and fit to media was on.
                 if (value == null)
                 {
-                    value = (DtManuscriptArrange)s_defaultPrintSettings.GetValue(DtAttribute.dtManuscriptArrange);
+                    value = (DtManuscriptArrange)s_defaultPrintSettings.GetValue(DtAttribute.ManuscriptArrange);
                 }
             }
             finally
@@ -952,12 +952,12 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
             {
                 CDtDefines.LOGGER.LogLocalFunctionStart(strMethodName, "Argument1 = {0} : Argument2 = {1}", i_printSettings, io_settings);
 
-                if (i_printSettings.ContainsKey((int)DtAttribute.dtScaleAccordingPrintArea))
+                if (i_printSettings.ContainsKey((int)DtAttribute.ScaleAccordingPrintArea))
                 {
-                    value = i_printSettings[(int)DtAttribute.dtScaleAccordingPrintArea];
+                    value = i_printSettings[(int)DtAttribute.ScaleAccordingPrintArea];
                     if ((DtScaleAccordingPrintArea)value == DtScaleAccordingPrintArea.dtScaleAccordingPrintAreaOn)
                     {
-                        DtPrintAreaType printAreaType = (DtPrintAreaType)i_printSettings[(int)DtAttribute.dtPrintAreaType];
+                        DtPrintAreaType printAreaType = (DtPrintAreaType)i_printSettings[(int)DtAttribute.PrintAreaType];
                         bool fitToMedia = printAreaType == DtPrintAreaType.dtPrintAreaTypeRecommend ? true : false;
                         io_settings.Add((int)DtAttribute.dtFitToMedia, fitToMedia);
                     }
@@ -1002,11 +1002,11 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
             {
                 CDtDefines.LOGGER.LogLocalFunctionStart(methodName, "Argument1 = {0}", i_printSettings);
 
-                if (!i_printSettings.ContainsKey((int)DtAttribute.dtMarginArea))
+                if (!i_printSettings.ContainsKey((int)DtAttribute.MarginArea))
                 {
-                    CDtMarginArea marginArea = s_defaultPrintSettings.GetValue(DtAttribute.dtMarginArea) as CDtMarginArea;
+                    CDtMarginArea marginArea = s_defaultPrintSettings.GetValue(DtAttribute.MarginArea) as CDtMarginArea;
                     object bookletManuscriptAdjustment;
-                    if (i_printSettings.TryGetValue((int)DtAttribute.dtBookletManuscriptAdjustment, out bookletManuscriptAdjustment))
+                    if (i_printSettings.TryGetValue((int)DtAttribute.BookletManuscriptAdjustment, out bookletManuscriptAdjustment))
                     {
                         if ((DtBookletManuscriptAdjustment)bookletManuscriptAdjustment == DtBookletManuscriptAdjustment.dtBookletManuscriptAdjustmentTostio)
                         {
@@ -1017,7 +1017,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                 }
                 else
                 {
-                    value = i_printSettings[(int)DtAttribute.dtMarginArea] as CDtMarginArea;
+                    value = i_printSettings[(int)DtAttribute.MarginArea] as CDtMarginArea;
                 }
             }
             finally

@@ -14,7 +14,6 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
     using Selnevel.elroVo.Binder.Common;
     using Selnevel.elroVo.DocumentModel.Common;
 
-    using CDtMemoryManager = Selnevel.elroVo.Library.UI.CDtMemoryManager;
     using CDtPrintTemplateList = System.Collections.ObjectModel.Collection<CDtPrintTemplate>;
 
     /// <summary>

@@ -9,7 +9,6 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
     using Selnevel.iW.Common.Library.Data;
 
 
-    using CDtMemoryManager = Selnevel.elroVo.Library.UI.CDtMemoryManager;
 
     /// <summary>
     /// 印刷テンプレート構成ファイルクラスです。

@@ -134,7 +134,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.ThreadManaged
         {
             Exception wrapperException = null;
             // Starting value only; the library call overwrites it when it completes.
-            Common.IwPDFAErrorCode errorCode = Common.IwPDFAErrorCode.IW_PDFA_NO_ERROR;
+            Common.IwPDFAErrorCode errorCode = Common.IwPDFAErrorCode.None;
             try
             {
                 verifyAccessThreadManaged();

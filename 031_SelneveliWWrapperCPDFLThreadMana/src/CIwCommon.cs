@@ -2,7 +2,7 @@ using System;
 using Selnevel.iW.Common.Exception;
 using Selnevel.iW.Wrapper.CPDFL.Common;
 using Selnevel.iW.Wrapper.CPDFL.Managed;
-using Selnevel.iW.Wrapper.CPDFL.ThreadManaged.Util;
+using Selnevel.iW.Wrapper.CPDFL.ThreadManaged;
 
 namespace Selnevel.iW.Wrapper.CPDFL.ThreadManaged
 {
@@ -70,62 +70,62 @@ namespace Selnevel.iW.Wrapper.CPDFL.ThreadManaged
                 IwAnnotationType type = i_managedAnnotation.GetType();
                 switch (type)
                 {
-                    case IwAnnotationType.IW_ANNOTATION_TYPE_POPUP:
+                    case IwAnnotationType.AnnotationPopup:
                         //ポップアップ
                         targetAnnotation = new CIwDALVINIAPopupAnnotation(
                             i_managedAnnotation as Managed.CIwDALVINIAPopupAnnotation, i_thread);
                         break;
-                    case IwAnnotationType.IW_ANNOTATION_TYPE_STAMP:
+                    case IwAnnotationType.AnnotationStamp:
                         //スタンプ
                         targetAnnotation = new CIwDALVINIAStampAnnotation(
                             i_managedAnnotation as Managed.CIwDALVINIAStampAnnotation, i_thread);
                         break;
-                    case IwAnnotationType.IW_ANNOTATION_TYPE_FREETEXT:
+                    case IwAnnotationType.AnnotationFreeText:
                         //フリーテキスト
                         targetAnnotation = new CIwDALVINIAFreeTextAnnotation(
                             i_managedAnnotation as Managed.CIwDALVINIAFreeTextAnnotation, i_thread);
                         break;
-                    case IwAnnotationType.IW_ANNOTATION_TYPE_LINE:
+                    case IwAnnotationType.AnnotationLine:
                         //ライン
                         targetAnnotation = new CIwDALVINIALineAnnotation(
                             i_managedAnnotation as Managed.CIwDALVINIALineAnnotation, i_thread);
                         break;
-                    case IwAnnotationType.IW_ANNOTATION_TYPE_SQUARE:
+                    case IwAnnotationType.AnnotationSquare:
                         //四角
                         targetAnnotation = new CIwDALVINIASquareAnnotation(
                             i_managedAnnotation as Managed.CIwDALVINIASquareAnnotation, i_thread);
                         break;
-                    case IwAnnotationType.IW_ANNOTATION_TYPE_CIRCLE:
+                    case IwAnnotationType.AnnotationCircle:
                         //円
                         targetAnnotation = new CIwDALVINIACircleAnnotation(
                             i_managedAnnotation as Managed.CIwDALVINIACircleAnnotation, i_thread);
                         break;
-                    case IwAnnotationType.IW_ANNOTATION_TYPE_HIGHLIGHT:
+                    case IwAnnotationType.AnnotationHighLight:
                         //ハイライト
                         targetAnnotation = new CIwDALVINIAHighlightAnnotation(
                             i_managedAnnotation as Managed.CIwDALVINIAHighlightAnnotation, i_thread);
                         break;
-                    case IwAnnotationType.IW_ANNOTATION_TYPE_UNDERLINE:
+                    case IwAnnotationType.AnnotationUnderline:
                         //アンダーライン
                         targetAnnotation = new CIwDALVINIAUnderlineAnnotation(
                             i_managedAnnotation as Managed.CIwDALVINIAUnderlineAnnotation, i_thread);
                         break;
-                    case IwAnnotationType.IW_ANNOTATION_TYPE_STRIKEOUT:
+                    case IwAnnotationType.AnnotationStrikeOut:
                         //ストライクアウト
                         targetAnnotation = new CIwDALVINIAStrikeOutAnnotation(
                             i_managedAnnotation as Managed.CIwDALVINIAStrikeOutAnnotation, i_thread);
                         break;
-                    case IwAnnotationType.IW_ANNOTATION_TYPE_POLYGON:
+                    case IwAnnotationType.AnnotationPolygon:
                         //ポリゴン
                         targetAnnotation = new CIwDALVINIAPolygonAnnotation(
                             i_managedAnnotation as Managed.CIwDALVINIAPolygonAnnotation, i_thread);
                         break;
-                    case IwAnnotationType.IW_ANNOTATION_TYPE_POLYLINE:
+                    case IwAnnotationType.AnnotationPolyLine:
                         //ポリライン
                         targetAnnotation = new CIwDALVINIAPolylineAnnotation(
                             i_managedAnnotation as Managed.CIwDALVINIAPolylineAnnotation, i_thread);
                         break;
-                    case IwAnnotationType.IW_ANNOTATION_TYPE_INK:
+                    case IwAnnotationType.AnnotationInk:
                         //フリーハンド
                         targetAnnotation = new CIwDALVINIAInkAnnotation(
                             i_managedAnnotation as Managed.CIwDALVINIAInkAnnotation, i_thread);

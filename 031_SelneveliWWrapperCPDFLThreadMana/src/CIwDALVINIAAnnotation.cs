@@ -1,7 +1,7 @@
 using System;
 using System.Text;
 using Selnevel.iW.Wrapper.CPDFL.Common;
-using Selnevel.iW.Wrapper.CPDFL.Operation;
+using Selnevel.iW.Wrapper.CPDFL.ThreadManaged;
 using Common = Selnevel.iW.Wrapper.CPDFL.Common;
 
 namespace Selnevel.iW.Wrapper.CPDFL.ThreadManaged

@@ -1,6 +1,6 @@
 using System;
 using System.Globalization;
-using Selnevel.iW.Wrapper.CPDFL.Operation;
+using Selnevel.iW.Wrapper.CPDFL.ThreadManaged;
 
 namespace Selnevel.iW.Wrapper.CPDFL.ThreadManaged
 {

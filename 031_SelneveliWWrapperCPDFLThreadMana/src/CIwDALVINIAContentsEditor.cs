@@ -270,22 +270,22 @@ namespace Selnevel.iW.Wrapper.CPDFL.ThreadManaged
                         // listed types.
                         switch (managedEditObject.GetObjectType())
                         {
-                            case IwEditObjectType.IW_EDIT_OBJECT_TEXT:
+                            case IwEditObjectType.Text:
                                 // Each new wrapper gets the same m_thread, so its own calls run on
                                 // the same worker as this editor. The "as" cast gives null if the
                                 // engine object is not the matching managed subclass.
                                 retEditObject = new CIwDALVINIAEditText(managedEditObject as Managed.CIwDALVINIAEditText, m_thread);
                                 break;
-                            case IwEditObjectType.IW_EDIT_OBJECT_IMAGE:
+                            case IwEditObjectType.Image:
                                 retEditObject = new CIwDALVINIAEditImage(managedEditObject as Managed.CIwDALVINIAEditImage, m_thread);
                                 break;
-                            case IwEditObjectType.IW_EDIT_OBJECT_LINE:
+                            case IwEditObjectType.Line:
                                 retEditObject = new CIwDALVINIAEditLine(managedEditObject as Managed.CIwDALVINIAEditLine, m_thread);
                                 break;
-                            case IwEditObjectType.IW_EDIT_OBJECT_GROUP:
+                            case IwEditObjectType.Group:
                                 retEditObject = new CIwDALVINIAEditGroup(managedEditObject as Managed.CIwDALVINIAEditGroup, m_thread);
                                 break;
-                            case IwEditObjectType.IW_EDIT_OBJECT_BATESNUMBER:
+                            case IwEditObjectType.BatesNumber:
                                 retEditObject = new CIwDALVINIAEditBatesNumber(managedEditObject as Managed.CIwDALVINIAEditBatesNumber, m_thread);
                                 break;
                             // Any type tag not listed above still gets a base CIwDALVINIAEditObject

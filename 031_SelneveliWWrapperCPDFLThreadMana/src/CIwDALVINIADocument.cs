@@ -1,7 +1,7 @@
 using System;
 using Selnevel.iW.Wrapper.CPDFL.Common;
 using Selnevel.iW.Wrapper.CPDFL.Managed;
-using Selnevel.iW.Wrapper.CPDFL.ThreadManaged.NSCIwDALVINIAPage;
+using Selnevel.iW.Wrapper.CPDFL.ThreadManaged;
 using CPDFL_NCIwDALVINIAPage = Selnevel.iW.Wrapper.CPDFL.Managed.NSCIwDALVINIAPage;
 
 namespace Selnevel.iW.Wrapper.CPDFL.ThreadManaged
@@ -3062,10 +3062,10 @@ namespace Selnevel.iW.Wrapper.CPDFL.ThreadManaged
                 verifyAccessThreadManaged();
 
                 // The caller's values are not used as inputs. The managed call always starts from
-                // string.Empty and IwPdfAVersion.BADVALUE. GetPdfVersion, by contrast, passes the
+                // string.Empty and IwPdfAVersion.Unknown. GetPdfVersion, by contrast, passes the
                 // caller's values in.
                 string versionStirng = string.Empty;
-                IwPdfAVersion? pdfAVersion = IwPdfAVersion.BADVALUE;
+                IwPdfAVersion? pdfAVersion = IwPdfAVersion.Unknown;
 
                 _thread.Run(() =>
                 {

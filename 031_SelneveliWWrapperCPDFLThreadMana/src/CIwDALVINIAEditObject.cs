@@ -419,7 +419,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.ThreadManaged {
             Exception tmpWrapperException = null;
             // OBJTYPE_EOF is only the starting value. A managed call that returns normally always
             // overwrites it.
-            var editObjectType = IwEditObjectType.OBJTYPE_EOF;
+            var editObjectType = IwEditObjectType.Unknown;
             try {
                 this.verifyAccessThreadManaged();
                 this.CIwThread.Run(new ExecuteProcedureHandler(() =>

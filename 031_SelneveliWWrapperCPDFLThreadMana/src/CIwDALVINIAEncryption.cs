@@ -178,7 +178,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.ThreadManaged
             Exception wrapperException = null;
             // IW_RIGHT_PRINTDOC is a real flag value, not an error marker. It is overwritten
             // whenever the managed call returns normally.
-            IwPermissionFlag returnValue = IwPermissionFlag.IW_RIGHT_PRINTDOC;
+            IwPermissionFlag returnValue = IwPermissionFlag.Encryption128Print;
             try
             {
                 verifyAccessThreadManaged();

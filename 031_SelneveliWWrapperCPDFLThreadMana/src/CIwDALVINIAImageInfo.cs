@@ -213,7 +213,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.ThreadManaged
             System.Exception wrapperException = null;
             // JPEG is only the starting value. The caller gets it if the managed call leaves the
             // ref value untouched.
-            IwImageFormat returnImageFormat = IwImageFormat.IWIMAGEFORMAT_JPEG;
+            IwImageFormat returnImageFormat = IwImageFormat.ImageJpeg;
             try
             {
                 verifyAccessThreadManaged();

@@ -2,7 +2,7 @@ using System;
 using Selnevel.iW.Common.Exception;
 using Selnevel.iW.Wrapper.CPDFL.Common;
 using Selnevel.iW.Wrapper.CPDFL.Managed;
-using Selnevel.iW.Wrapper.CPDFL.ThreadManaged.Util;
+using Selnevel.iW.Wrapper.CPDFL.ThreadManaged;
 
 namespace Selnevel.iW.Wrapper.CPDFL.ThreadManaged
 {

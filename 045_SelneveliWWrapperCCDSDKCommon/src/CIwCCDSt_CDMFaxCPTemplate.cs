@@ -4,8 +4,8 @@ using System;
 using System.Globalization;
 using System.Runtime.InteropServices;
 using System.Security.Permissions;
-using Selnevel.iW.Exception;
-using Selnevel.iW.Library;
+using Selnevel.iW.Common.Exception;
+using Selnevel.iW.Common.Library;
 
 #endregion
 

@@ -3,8 +3,8 @@
 using System;
 using System.Globalization;
 using System.Security.Permissions;
-using Selnevel.iW.Exception;
-using Selnevel.iW.Library;
+using Selnevel.iW.Common.Exception;
+using Selnevel.iW.Common.Library;
 
 #endregion
 

@@ -11,6 +11,7 @@ using Selnevel.elroVo.DMS;
 // ReSharper disable once CheckNamespace
 namespace Selnevel.elroVo.Common.BrowserSystemSettingsPlugin
 {
+    using CDtSettingImportExportUtility = Selnevel.elroVo.Browser.Common.CDtSettingImportExportUtility;
     /// <summary>
     /// Copies the browser setting files into a Browser subfolder of the work folder. Each file is
     /// wrapped in one compatibility node per version.

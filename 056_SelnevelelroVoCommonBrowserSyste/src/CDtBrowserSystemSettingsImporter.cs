@@ -7,6 +7,7 @@ using Selnevel.elroVo.DMS;
 
 namespace Selnevel.elroVo.Common.BrowserSystemSettingsPlugin
 {
+    using CDtSettingImportExportUtility = Selnevel.elroVo.Browser.Common.CDtSettingImportExportUtility;
     /// <summary>
     /// Import system related setting fro ADMIN-PC
     /// </summary>

@@ -985,7 +985,7 @@ namespace Selnevel.elroVo.Binder.Common
                     DtAttributeProperty.PageSettings)
                 );
                 infos.Add(new CDtAttributeInformationItem(
-                    DtAttribute.StampSettings,
+                    DtAttribute.StampSetting,
                     5, 3,
                     0, 0,
                     DtAttributeTarget.Document,
@@ -1090,7 +1090,7 @@ namespace Selnevel.elroVo.Binder.Common
                     DtAttributeProperty.NoSetting)
                 );
                 infos.Add(new CDtAttributeInformationItem(
-                    DtAttribute.TabCustomSettings,
+                    DtAttribute.TabCustomData,
                     5, 7,
                     0, 0,
                     DtAttributeTarget.Document,
@@ -1756,7 +1756,7 @@ namespace Selnevel.elroVo.Binder.Common
             ret.Add(DtAttribute.FrontCoverPrintMode, typeof(DtCoverPrintMode));
             ret.Add(DtAttribute.BackCoverPrintMode, typeof(DtCoverPrintMode));
             ret.Add(DtAttribute.Stamp, typeof(bool));
-            ret.Add(DtAttribute.StampSettings, typeof(CDtStampManager));
+            ret.Add(DtAttribute.StampSetting, typeof(CDtStampManager));
             ret.Add(DtAttribute.HeaderFooterLayoutedPage, typeof(bool));
             ret.Add(DtAttribute.HeaderFooterLayoutedPageSettings, typeof(CDtHeaderFooter));
             ret.Add(DtAttribute.HeaderFooterLayoutedPageCountMode, typeof(DtHeaderFooterCountMode));
@@ -1775,7 +1775,7 @@ namespace Selnevel.elroVo.Binder.Common
             ret.Add(DtAttribute.NumberOfCopiesForOffset, typeof(int));
             ret.Add(DtAttribute.SecurityPrint, typeof(DtSecurityPrint));
             ret.Add(DtAttribute.TabPaperOrder, typeof(DtTabPaperOrder));
-            ret.Add(DtAttribute.TabCustomSettings, typeof(CDtTabCustomData));
+            ret.Add(DtAttribute.TabCustomData, typeof(CDtTabCustomData));
             // The custom header and footer setting is stored as a Guid, not as a settings object.
             ret.Add(DtAttribute.HeaderFooterCustomSettings, typeof(Guid));
             ret.Add(DtAttribute.ScaleAccordingPrintArea, typeof(DtScaleAccordingPrintArea));

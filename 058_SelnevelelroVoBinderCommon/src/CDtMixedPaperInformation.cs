@@ -423,7 +423,7 @@ namespace Selnevel.elroVo.Binder.Common {
         /// This method does not log. An invalid id throws from GetBindLocationPattern.
         /// </summary>
         public static DtBindingLocation GetMixedPaperBindingLocation(int i_paperSizeId, DtPaperOrient i_paperOrient) {
-            DtBindingLocation result = DtBindingLocation.LeftEdge;
+            DtBindingLocation result = DtBindingLocation.Left;
             try {
                 DtBindLocationPattern pattern = CDtMixedPaperInformation.GetBindLocationPattern(i_paperSizeId);
 
@@ -431,18 +431,18 @@ namespace Selnevel.elroVo.Binder.Common {
                 // and different-edge sets swap the two. Any other orientation keeps LeftEdge.
                 if (pattern == DtBindLocationPattern.SameEdge) {
                     if (i_paperOrient == DtPaperOrient.Portrait) {
-                        result = DtBindingLocation.TopEdge;
+                        result = DtBindingLocation.Up;
                     }
                     else if (i_paperOrient == DtPaperOrient.Landscape) {
-                        result = DtBindingLocation.LeftEdge;
+                        result = DtBindingLocation.Left;
                     }
                 }
                 else {
                     if (i_paperOrient == DtPaperOrient.Portrait) {
-                        result = DtBindingLocation.LeftEdge;
+                        result = DtBindingLocation.Left;
                     }
                     else if (i_paperOrient == DtPaperOrient.Landscape) {
-                        result = DtBindingLocation.TopEdge;
+                        result = DtBindingLocation.Up;
                     }
                 }
             }

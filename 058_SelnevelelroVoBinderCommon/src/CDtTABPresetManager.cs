@@ -9,6 +9,7 @@ using Selnevel.iW.Common.Library.Data;
 
 namespace Selnevel.elroVo.Binder.Common
 {
+    using Convert = System.Convert;
     /// <summary>
     /// プリセットタブの情報を管理するクラスです。
     /// </summary>

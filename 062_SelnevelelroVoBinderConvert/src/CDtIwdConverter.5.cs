@@ -10,7 +10,7 @@ using Selnevel.elroVo.DocumentModel.AnnotationConverter;
 using Selnevel.elroVo.DocumentModel.Common;
 using Selnevel.elroVo.DocumentModel.Common.PDFConstraints.Font;
 using Selnevel.elroVo.Editor.Variable.VariableLib;
-using Selnevel.elroVo.Common.SwAT;
+using Selnevel.elroVo.Common.SWAT;
 
 // An attribute that can be used to ignore these methods on code coverage.
 using System.Diagnostics.CodeAnalysis;

@@ -599,7 +599,7 @@ namespace Selnevel.elroVo.Binder.Convert
             CDtMakeWordSettings makeWordSettings = i_officeFileSettings as CDtMakeWordSettings;
             if (makeWordSettings != null)
             {
-                ticketData.JobType = DtOfficeJobType.Word2007;
+                ticketData.JobType = DtOfficeJobType.WordConversion;
                 // The value is inverted. Using columns turns layout retention off, and not using
                 // columns keeps the layout.
                 ticketData.IsRetainLayout = (makeWordSettings.IsUseColumns) ? false : true;
@@ -609,7 +609,7 @@ namespace Selnevel.elroVo.Binder.Convert
             {
                 // Excel jobs leave the layout and background flags at the ticket defaults. A
                 // settings type that is neither Word nor Excel leaves JobType at its default too.
-                ticketData.JobType = DtOfficeJobType.Excel2007;
+                ticketData.JobType = DtOfficeJobType.ExcelConversion;
             }
 
             // deskewの使用有無の設定
@@ -641,7 +641,7 @@ namespace Selnevel.elroVo.Binder.Convert
             CDtExportWordSettings exportWordSettings = i_officeFileSettings as CDtExportWordSettings;
             if (exportWordSettings != null)
             {
-                ticketData.JobType = DtOfficeJobType.Word2007;
+                ticketData.JobType = DtOfficeJobType.WordConversion;
                 // This mirrors the Make overload. Any change to the Word or Excel rules has to be
                 // made in both createJobTicketData methods.
                 ticketData.IsRetainLayout = (exportWordSettings.IsUseColumns) ? false : true;
@@ -649,7 +649,7 @@ namespace Selnevel.elroVo.Binder.Convert
             }
             else if (i_officeFileSettings is CDtExportExcelSettings)
             {
-                ticketData.JobType = DtOfficeJobType.Excel2007;
+                ticketData.JobType = DtOfficeJobType.ExcelConversion;
             }
 
             // deskewの使用有無の設定

@@ -56,6 +56,20 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
         {
         }
 
+        /// <summary>
+        /// Exception for an error the CPDFL engine returned: its error code and detailed error code.
+        /// </summary>
+        /// <param name="i_errorCode">The engine's error code.</param>
+        /// <param name="i_detailedErrorCode">The engine's detailed error code.</param>
+        public CIwAPIException(IwErrorCode i_errorCode, uint i_detailedErrorCode)
+            : base(
+                MESSAGE + " (" + i_errorCode + ", " + i_detailedErrorCode + ")",
+                "PDM")
+        {
+            // The code is set through the property, so the shared return code follows it.
+            this.ErrorCode = i_errorCode;
+        }
+
         /// <br>Note		: 引数あるコンストラクタ</br>
         public CIwAPIException(System.Exception i_exception)
             : base(

@@ -2,7 +2,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
 {
     using System.Globalization;
     using System.Runtime.InteropServices;
-    using Selnevel.iW.Wrapper.CPDFL.Object.Structure;
+    using Selnevel.iW.Wrapper.CPDFL.Common;
 
 
     /// <summary>

@@ -3,7 +3,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
     using System;
     using System.Globalization;
     using Selnevel.iW.Common.Library.Log;
-    using Selnevel.iW.Wrapper.CPDFL.Object.Structure;
+    using Selnevel.iW.Wrapper.CPDFL.Common;
 
     /// <summary>
     /// CIwNamedState class to store named action. 

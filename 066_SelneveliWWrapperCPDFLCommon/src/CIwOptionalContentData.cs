@@ -2,7 +2,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
 {
     using System;
     using System.Globalization;
-    using Selnevel.iW.Wrapper.CPDFL.Object.Structure;
+    using Selnevel.iW.Wrapper.CPDFL.Common;
 
     /// <summary>
     /// Holds the usage of the optional content data

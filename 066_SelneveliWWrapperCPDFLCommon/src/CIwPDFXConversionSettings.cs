@@ -1,7 +1,7 @@
 namespace Selnevel.iW.Wrapper.CPDFL.Common
 {
     using System.Globalization;
-    using Selnevel.iW.Wrapper.CPDFL.Object.Structure;
+    using Selnevel.iW.Wrapper.CPDFL.Common;
 
     /// <summary>
     /// Holds the settings for PDF/X conversion.

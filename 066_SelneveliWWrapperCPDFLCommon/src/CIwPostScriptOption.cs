@@ -4,7 +4,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
     using System.Globalization;
     using System.Runtime.InteropServices;
     using Selnevel.iW.Common.Library.Log;
-    using Selnevel.iW.Wrapper.CPDFL.Object.Structure;
+    using Selnevel.iW.Wrapper.CPDFL.Common;
     
     /// <summary>
     /// CIwPostScriptOption class. 

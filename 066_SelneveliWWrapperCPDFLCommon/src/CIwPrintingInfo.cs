@@ -4,7 +4,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
     using System.Collections.ObjectModel;
     using System.Globalization;
     using Selnevel.iW.Common.Library.Log;
-    using Selnevel.iW.Wrapper.CPDFL.Object.Structure;
+    using Selnevel.iW.Wrapper.CPDFL.Common;
 
     /// <summary>
     /// CIwPrintingInfo class. 

@@ -243,6 +243,9 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
 	public struct IW_LAUNCH_STATE
 	{
 		private long defaultDirect;
+
+		/// <summary>The file path (wchar_t*) at offset 8; CIwLaunchState frees it.</summary>
+		internal long m_pszFilePath;
 	}
 
 	[NativeCppClass]

@@ -43,7 +43,7 @@ namespace Selnevel.elroVo.Browser.Common
                 CDtDefines.Logger.LogLocalFunctionStart(this.GetType().Name + "." + CIwLogger.GetMethodName());
 
                 // メインウィンドウ以外では読み込まない
-                if (!DtBrowserType.MainWindow.Equals(i_browserType))
+                if (!DtBrowserType.MainBrowser.Equals(i_browserType))
                 {
                     return;
                 }

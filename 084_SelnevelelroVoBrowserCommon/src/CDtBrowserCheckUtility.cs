@@ -717,7 +717,7 @@ namespace Selnevel.elroVo.Browser.Common {
           // 一つの場合は検索結果用のウィンドウか判定し、異なるウィンドウの場合はtrue
           IDtBrowserWindow anotherWindow = i_window.OwnedWindows[0] as IDtBrowserWindow;
 
-          if (anotherWindow == null || anotherWindow.Type != DtBrowserType.SearchWindow) {
+          if (anotherWindow == null || anotherWindow.Type != DtBrowserType.Search) {
             result = true;
           }
         } else if (i_window.OwnedWindows.Count > 1) {

@@ -347,7 +347,7 @@ namespace Selnevel.elroVo.Browser.Common
         private int m_thumbnailZoom = 10;
 
         /// <summary>プレビュー表示タイプ</summary>
-        private DtPreviewViewerType m_previewViewerType = DtPreviewViewerType.Page;
+        private DtPreviewViewerType m_previewViewerType = DtPreviewViewerType.PagePreview;
 
         /// <summary>検索時の倍率値</summary>
         private int m_searchPreviewPaneZoom;
@@ -364,7 +364,7 @@ namespace Selnevel.elroVo.Browser.Common
         private int m_searchThumbnailZoom = 10;
 
         /// <summary>プレビュー表示タイプ</summary>
-        private DtPreviewViewerType m_searchPreviewViewerType = DtPreviewViewerType.Page;
+        private DtPreviewViewerType m_searchPreviewViewerType = DtPreviewViewerType.PagePreview;
 
         /// <summary>save時にルート直下にある本クラスでハンドルしないタグ</summary>
         private IList<XmlElement> m_otherElementList = new List<XmlElement>();

@@ -850,7 +850,7 @@ namespace Selnevel.elroVo.Binder
                                 o_complementAttributeList.Add(attribute);
                             }
                         }
-                        else if (attribute.Equals(DtAttribute.ScaleAccordingPrintableArea) && !(bool)i_targetPrintSettings.GetValue(DtAttribute.FitPrintableAreaMargin))
+                        else if (attribute.Equals(DtAttribute.ScaleAccordingPrintArea) && !(bool)i_targetPrintSettings.GetValue(DtAttribute.FitPrintableAreaMargin))
                         {
                             //拡大縮小設定（印刷エリアに合わせるがOffの場合、補完MGが出来ず...）
                             Value = DtScaleAccordingPrintArea.UnAvailable;

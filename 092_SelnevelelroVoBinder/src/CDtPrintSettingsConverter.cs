@@ -688,7 +688,7 @@ namespace Selnevel.elroVo.Binder
                             {DtAttribute.PageLayoutColumns,             new CDtElementInfo(typeof(int),                             ATTRIBUTE_PAGELAYOUT_COLUMNS)},
 
                             // スケール関連
-                            {DtAttribute.IsFitPrintableArea,            new CDtElementInfo(typeof(bool),                            ATTRIBUTE_ISFITPRINTABLEAREA)},
+                            {DtAttribute.FitPrintableArea,            new CDtElementInfo(typeof(bool),                            ATTRIBUTE_ISFITPRINTABLEAREA)},
 
                             // チャプターエンド関連
                             {DtAttribute.ChapterEnd,                    new CDtElementInfo(typeof(DtChapterEnd),                    ATTRIBUTE_CHAPTEREND)},
@@ -820,7 +820,7 @@ namespace Selnevel.elroVo.Binder
                             {DtAttribute.HeaderFooter,          new Action<CDtPrintSettings, List<CDtPrintSettingElement>>(convertHeaderFooterSettings)},
                             {DtAttribute.LargePrintableArea,    new Action<CDtPrintSettings, List<CDtPrintSettingElement>>(convertLargePrintableArea)},
 
-                            {DtAttribute.StampSettings,         new Action<CDtPrintSettings, List<CDtPrintSettingElement>>(convertStampSettings)},
+                            {DtAttribute.StampSetting,         new Action<CDtPrintSettings, List<CDtPrintSettingElement>>(convertStampSettings)},
 
                             {DtAttribute.HeaderFooterLayoutedPageSettings,  new Action<CDtPrintSettings, List<CDtPrintSettingElement>>(convertHeaderFooterLayoutedPageSettings)},
                             {DtAttribute.HeaderFooterDocumentPageSettings,  new Action<CDtPrintSettings, List<CDtPrintSettingElement>>(convertHeaderFooterDocumentPageSettings)},
@@ -1682,10 +1682,10 @@ namespace Selnevel.elroVo.Binder
             /// <param name="io_elements">印刷設定情報オブジェクト</param>
             private static void convertStampSettings(CDtPrintSettings i_printSettings, List<CDtPrintSettingElement> io_elements)
             {
-                CDtStampManager _stampSettings = (CDtStampManager)i_printSettings.GetValue(DtAttribute.StampSettings);
+                CDtStampManager _stampSettings = (CDtStampManager)i_printSettings.GetValue(DtAttribute.StampSetting);
 
                 string _attribute = ATTRIBUTE_STAMP_SETTINGS;
-                string _dtAttribute = DtAttribute.StampSettings.ToString();
+                string _dtAttribute = DtAttribute.StampSetting.ToString();
                 // The type comes from the instance, so the reader rebuilds the runtime type that
                 // was stored.
                 string _type = _stampSettings.GetType().AssemblyQualifiedName;

@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Library.UI;
 
-[assembly: CLSCompliant(false)]
 namespace Selnevel.elroVo.Common.Scan.Twain
 {
 	/// <summary>

@@ -132,7 +132,7 @@ namespace Selnevel.elroVo.Common.Scan.Twain
 			{
 				if (s_isOutputError)
 				{
-					ErrorWindow.SetErrorMode(ErrorWindow.ErrorModes.NO_ERROR_UI);
+					ErrorWindow.SetErrorMode(ErrorWindow.ErrorModes.SEM_NOGPFAULTERRORBOX);
 					string dumpFilePath = MiniDump.Write();
 
 					Exception ue        = e.ExceptionObject as Exception;
@@ -170,7 +170,7 @@ namespace Selnevel.elroVo.Common.Scan.Twain
 			{
 				if (s_isOutputError)
 				{
-					ErrorWindow.SetErrorMode(ErrorWindow.ErrorModes.NO_ERROR_UI);
+					ErrorWindow.SetErrorMode(ErrorWindow.ErrorModes.SEM_NOGPFAULTERRORBOX);
 					string dumpFilePath = MiniDump.Write();
 
 					if (e.Exception != null)

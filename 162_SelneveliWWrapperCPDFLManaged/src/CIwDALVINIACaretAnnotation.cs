@@ -3,20 +3,20 @@ using System.Linq;
 using Selnevel.iW.Wrapper.CPDFL.Common;
 using Selnevel.iW.Common.Library;
 using Selnevel.iW.Common.Library.Log;
-using Selnevel.iW.Wrapper.CPDFL.Managed.NSCNPLCommon;
-using Selnevel.iW.Wrapper.CPDFL.Managed.NSCIwDALVINIAPartInfo;
-using Selnevel.iW.Wrapper.CPDFL.Managed.NSCIwDALVINIADocInfo;
-using Selnevel.iW.Wrapper.CPDFL.Managed.NSCIwDALVINIAElist;
-using Selnevel.iW.Wrapper.CPDFL.Managed.NSCIwDALVINIAElementAccess;
-using Selnevel.iW.Wrapper.CPDFL.Managed.NSCIwDALVINIAElementObject;
-using Selnevel.iW.Wrapper.CPDFL.Managed.NSCIwDALVINIAText;
-using Selnevel.iW.Wrapper.CPDFL.Managed.NSCIwDALVINIATrueTypeFont;
-using Selnevel.iW.Wrapper.CPDFL.Managed.NSCIwDALVINIAResource;
-using Selnevel.iW.Wrapper.CPDFL.Managed.NSCIwDALVINIACommon;
-using Selnevel.iW.Wrapper.CPDFL.Managed.NSCIwCNPLCCITTParams;
-using Selnevel.iW.Wrapper.CPDFL.Managed.NSCIwDALVINIAOutline;
-using Selnevel.iW.Wrapper.CPDFL.Managed.NSCIwDALVINIAFormField;
-using Selnevel.iW.Wrapper.CPDFL.Managed.NSCIwDALVINIAElistNoClass;
+using Selnevel.iW.Wrapper.CPDFL.Managed;
+using Selnevel.iW.Wrapper.CPDFL.Managed;
+using Selnevel.iW.Wrapper.CPDFL.Managed;
+using Selnevel.iW.Wrapper.CPDFL.Managed;
+using Selnevel.iW.Wrapper.CPDFL.Managed;
+using Selnevel.iW.Wrapper.CPDFL.Managed;
+using Selnevel.iW.Wrapper.CPDFL.Managed;
+using Selnevel.iW.Wrapper.CPDFL.Managed;
+using Selnevel.iW.Wrapper.CPDFL.Managed;
+using Selnevel.iW.Wrapper.CPDFL.Managed;
+using Selnevel.iW.Wrapper.CPDFL.Managed;
+using Selnevel.iW.Wrapper.CPDFL.Managed;
+using Selnevel.iW.Wrapper.CPDFL.Managed;
+using Selnevel.iW.Wrapper.CPDFL.Managed;
 
 
 namespace Selnevel.iW.Wrapper.CPDFL.Managed

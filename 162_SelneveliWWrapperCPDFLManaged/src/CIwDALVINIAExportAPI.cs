@@ -5,11 +5,11 @@ using System.Linq;
 namespace Selnevel.iW.Wrapper.CPDFL.Managed
 {
     using Selnevel.iW.Common.Library;
-    using Selnevel.iW.Common.Library.Defense;
+    using Selnevel.iW.Wrapper.CPDFL.Managed;
     using Selnevel.iW.Wrapper.CPDFL.Common;
-    using Selnevel.iW.Wrapper.CPDFL.Managed.NSCIwDALVINIAOutline;
-    using Selnevel.iW.Wrapper.CPDFL.Managed.NSCIwDALVINIADocInfo;
-    using Selnevel.iW.Wrapper.CPDFL.Managed.NSCNPLCommon;
+    using Selnevel.iW.Wrapper.CPDFL.Managed;
+    using Selnevel.iW.Wrapper.CPDFL.Managed;
+    using Selnevel.iW.Wrapper.CPDFL.Managed;
 
     /// <summary>
     /// Provides a method to start/stop using iW CPDFL and convert number expression methods between Fixed point format and floating point format.

@@ -1,0 +1,23 @@
+namespace Selnevel.elroVo.Browser.Common
+{
+    /// <summary>
+    /// 自動処理の対象ファイルの状態 (<see cref="CDtIconManager.GetAutoExecutionStatusIcon"/>)。
+    /// </summary>
+    public enum DtAutoExecutionItemStatus
+    {
+        /// <summary>
+        /// 処理完了
+        /// </summary>
+        FileCompleted,
+
+        /// <summary>
+        /// 処理エラー
+        /// </summary>
+        FileError,
+
+        /// <summary>
+        /// 処理対象外
+        /// </summary>
+        FileNotTarget,
+    }
+}

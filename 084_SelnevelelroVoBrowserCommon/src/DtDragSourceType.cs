@@ -1,0 +1,18 @@
+namespace Selnevel.elroVo.Browser.Common
+{
+    /// <summary>
+    /// ドラッグ＆ドロップ/コピーのデータ元 (<see cref="CDtClipboardData"/>)。
+    /// </summary>
+    public enum DtDragSourceType
+    {
+        /// <summary>
+        /// 指定なし
+        /// </summary>
+        None,
+
+        /// <summary>
+        /// 検索ウィンドウ
+        /// </summary>
+        SearchWindow,
+    }
+}
