@@ -13,6 +13,7 @@ using Selnevel.iW.Common.Library.IO;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.DMS.Exception;
 using Selnevel.elroVo.DMS.Local.IwzToolkit;
+using Selnevel.elroVo.DMS.Utility.IwzToolkit;
 using Selnevel.elroVo.DMS.Utility;
 using Selnevel.elroVo.Library.UI;
 
@@ -361,7 +362,7 @@ namespace Selnevel.elroVo.DMS.Local
 			if (!targetDirectory.EndsWith(@"\", StringComparison.OrdinalIgnoreCase))
 				targetDirectory += @"\";
 
-			return new CDtResourceAcquisitionCabinetIwz(targetDirectory + "dt.iwu");
+			return new CDtPropertyDefinableCabinetIwz(targetDirectory + "dt.iwu");
 		}
 
 		/// <summary>
@@ -520,7 +521,7 @@ namespace Selnevel.elroVo.DMS.Local
 				{
 					CDtLibraryIncludingException exception = CDtLibraryIncludingException.NewInstance("dt.iwu exists in parent.");
 					exception.IncludingFolderPath = parentDirectoryInfo.FullName;
-					exception.RegisteringLibraryPosition = DtIncludingPosition.Parent;
+					exception.RegisteringLibraryPosition = DtIncludingPosition.Inside;
 					throw exception;
 				}
 				return true;
@@ -555,7 +556,7 @@ namespace Selnevel.elroVo.DMS.Local
 						{
 							CDtLibraryIncludingException exception = CDtLibraryIncludingException.NewInstance("dt.iwu exists in children.");
 							exception.IncludingFolderPath = directoryInfo.FullName;
-							exception.RegisteringLibraryPosition = DtIncludingPosition.Parent;
+							exception.RegisteringLibraryPosition = DtIncludingPosition.Inside;
 							throw exception;
 						}
 					}
@@ -611,7 +612,7 @@ namespace Selnevel.elroVo.DMS.Local
 						{
 							CDtLibraryIncludingException exception = CDtLibraryIncludingException.NewInstance("dtConverter.iwu exists in parent.");
 							exception.IncludingFolderPath = parentDirectoryInfo.FullName;
-							exception.RegisteringLibraryPosition = DtIncludingPosition.Parent;
+							exception.RegisteringLibraryPosition = DtIncludingPosition.Inside;
 							throw exception;
 						}
 					}
@@ -631,7 +632,7 @@ namespace Selnevel.elroVo.DMS.Local
 						{
 							CDtLibraryIncludingException exception = CDtLibraryIncludingException.NewInstance("dtFax.iwu exists in parent.");
 							exception.IncludingFolderPath = parentDirectoryInfo.FullName;
-							exception.RegisteringLibraryPosition = DtIncludingPosition.Parent;
+							exception.RegisteringLibraryPosition = DtIncludingPosition.Inside;
 							throw exception;
 						}
 					}
@@ -674,7 +675,7 @@ namespace Selnevel.elroVo.DMS.Local
 								{
 									CDtLibraryIncludingException exception = CDtLibraryIncludingException.NewInstance("dtConverter.iwu exists in children.");
 									exception.IncludingFolderPath = directoryInfo.FullName;
-									exception.RegisteringLibraryPosition = DtIncludingPosition.Children;
+									exception.RegisteringLibraryPosition = DtIncludingPosition.Outside;
 									throw exception;
 								}
 							}
@@ -694,7 +695,7 @@ namespace Selnevel.elroVo.DMS.Local
 								{
 									CDtLibraryIncludingException exception = CDtLibraryIncludingException.NewInstance("dtFax.iwu exists in children.");
 									exception.IncludingFolderPath = directoryInfo.FullName;
-									exception.RegisteringLibraryPosition = DtIncludingPosition.Children;
+									exception.RegisteringLibraryPosition = DtIncludingPosition.Outside;
 									throw exception;
 								}
 							}

@@ -19,6 +19,7 @@ using Selnevel.elroVo.Library.UI;
 
 namespace Selnevel.elroVo.DMS.Local
 {
+    using CDtLibraryValidator = Selnevel.elroVo.DMS.SampleLibrary.CDtLibraryValidator;
     /// <summary>ローカルフォルダ用ライブラリアクセスプラグインのクラス。</summary>
     public class CDtAccessInfo : IDtAccessInfoDMSV430
     {

@@ -15,12 +15,14 @@ using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.Common.Utility;
 using Selnevel.elroVo.DMS.Exception;
 using Selnevel.elroVo.DMS.Local.IwzToolkit;
+using Selnevel.elroVo.DMS.Utility.IwzToolkit;
 using Selnevel.elroVo.DMS.Utility;
 using Selnevel.elroVo.Library.UI;
 using System.Windows.Forms;
 
 namespace Selnevel.elroVo.DMS.Local
 {
+    using CDtLibraryValidator = Selnevel.elroVo.DMS.SampleLibrary.CDtLibraryValidator;
     /// <summary>
     /// Class of new cabinet registration dialog.
     /// </summary>

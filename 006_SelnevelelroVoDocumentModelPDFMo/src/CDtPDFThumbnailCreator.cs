@@ -162,35 +162,35 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             switch (i_thumbnailSetType)
             {
                 // ビッグ＋ミドル＋スモール
-                case DtThumbnailSetType.BIG_MIDDLE_SMALL:
+                case DtThumbnailSetType.eThumbnails_TargetPageOnly:
                     // Rasterized at BIG size; MIDDLE and SMALL below reuse this bitmap.
-                    CDtPDFPageParam bigPageParam = getPDFPageParam(i_dalviniaPage, DtPDFThumbnailType.BIG, i_isOwnerAuthority);
-                    bigThumbParam = getThumbnailParam(bigPageParam, DtPDFThumbnailType.BIG);
+                    CDtPDFPageParam bigPageParam = getPDFPageParam(i_dalviniaPage, DtPDFThumbnailType.eTargetPageThumbnail, i_isOwnerAuthority);
+                    bigThumbParam = getThumbnailParam(bigPageParam, DtPDFThumbnailType.eTargetPageThumbnail);
                     bigBmp = getBitmapSource(bigThumbParam);
 
-                    midThumbParam = getThumbnailParam(bigPageParam, DtPDFThumbnailType.MIDDLE);
+                    midThumbParam = getThumbnailParam(bigPageParam, DtPDFThumbnailType.eTargetPageMiddleThumbnail);
                     midBmp = getBitmapSource(midThumbParam);
 
-                    smallThumbParam = getThumbnailParam(bigPageParam, DtPDFThumbnailType.SMALL);
+                    smallThumbParam = getThumbnailParam(bigPageParam, DtPDFThumbnailType.eTargetPageSmallThumbnail);
                     smallBmp = getBitmapSource(smallThumbParam);
 
                     break;
 
                 // ミドル＋スモール
-                case DtThumbnailSetType.MIDDLE_SMALL:
-                    CDtPDFPageParam middlePageParam = getPDFPageParam(i_dalviniaPage, DtPDFThumbnailType.MIDDLE, i_isOwnerAuthority);
-                    midThumbParam = getThumbnailParam(middlePageParam, DtPDFThumbnailType.MIDDLE);
+                case DtThumbnailSetType.eThumbnails_TargetPageOnly_ExcludeLargeThumb:
+                    CDtPDFPageParam middlePageParam = getPDFPageParam(i_dalviniaPage, DtPDFThumbnailType.eTargetPageMiddleThumbnail, i_isOwnerAuthority);
+                    midThumbParam = getThumbnailParam(middlePageParam, DtPDFThumbnailType.eTargetPageMiddleThumbnail);
                     midBmp = getBitmapSource(midThumbParam);
 
-                    smallThumbParam = getThumbnailParam(middlePageParam, DtPDFThumbnailType.SMALL);
+                    smallThumbParam = getThumbnailParam(middlePageParam, DtPDFThumbnailType.eTargetPageSmallThumbnail);
                     smallBmp = getBitmapSource(smallThumbParam);
                     break;
 
                 // アノテーション作成用（SFJ-1739対応 Private改版）
-                case DtThumbnailSetType.ANNOTATION:
+                case DtThumbnailSetType.eThumbnails_TargetPageOnly_BigSizeOnly:
                     // Only this path goes through the overload that holds s_lockInstance while
                     // rendering.
-                    bigBmp = getBitmapSource(i_dalviniaPage, DtPDFThumbnailType.BIG, i_isOwnerAuthority);
+                    bigBmp = getBitmapSource(i_dalviniaPage, DtPDFThumbnailType.eTargetPageThumbnail, i_isOwnerAuthority);
                     break;
 
                 // Any other set type returns a set whose three bitmaps are all null.
@@ -861,7 +861,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             _pageWidth = 0.0;
             _pageHeight = 0.0;
             _bitmapSource = null;
-            _thumbnailType = DtPDFThumbnailType.BIG;
+            _thumbnailType = DtPDFThumbnailType.eTargetPageThumbnail;
         }
 
         public override string ToString()

@@ -16,6 +16,7 @@ using Selnevel.elroVo.Library.UI;
 
 namespace Selnevel.elroVo.DMS.WNetLocal
 {
+    using Exception = System.Exception;
     /// <summary>
     /// The connection manager for WNet(OS's standard local network driver).
     /// </summary>
@@ -219,7 +220,7 @@ namespace Selnevel.elroVo.DMS.WNetLocal
 
                 // All three flags together: no message box is shown at all, and AddConnection is
                 // given a zero window handle.
-                return this.tryConnect(DtSilentMode.MANDATORY_CONNECT | DtSilentMode.TRY_CONNECT | DtSilentMode.CONNECT);
+                return this.tryConnect(DtSilentMode.DisablePasswordDialog | DtSilentMode.DisableInformationDialog | DtSilentMode.DisableErrorDialog);
             }
             finally
             {
@@ -261,7 +262,7 @@ namespace Selnevel.elroVo.DMS.WNetLocal
 
                 // Only the author warning is silenced here and logged instead. Connection errors
                 // still show dialogs through repairPresenter.
-                return this.tryConnect(DtSilentMode.TRY_CONNECT);
+                return this.tryConnect(DtSilentMode.DisableInformationDialog);
             }
             finally
             {
@@ -313,7 +314,7 @@ namespace Selnevel.elroVo.DMS.WNetLocal
         /// <returns>Connection result.</returns>
         private bool tryConnect()
         {
-            return this.tryConnect(DtSilentMode.NONE);
+            return this.tryConnect(DtSilentMode.None);
         }
 
 
@@ -331,12 +332,12 @@ namespace Selnevel.elroVo.DMS.WNetLocal
 
             // repairPresenter shows the errors in the catch blocks below; messagePresenter is used
             // only for the author warning.
-            if ((i_silent & DtSilentMode.CONNECT) == DtSilentMode.CONNECT)
+            if ((i_silent & DtSilentMode.DisableErrorDialog) == DtSilentMode.DisableErrorDialog)
             {
                 repairPresenter = new CDtSilentPresenter();
             }
 
-            if ((i_silent & DtSilentMode.TRY_CONNECT) == DtSilentMode.TRY_CONNECT)
+            if ((i_silent & DtSilentMode.DisableInformationDialog) == DtSilentMode.DisableInformationDialog)
             {
                 messagePresenter = new CDtSilentPresenter();
             }
@@ -652,7 +653,7 @@ namespace Selnevel.elroVo.DMS.WNetLocal
             connectByWNetInternalDelegate connectDlg = this.connectByWNetInternal;
 
             // Mandatory connects pass a zero handle instead of the owner window's.
-            if ((i_silent & DtSilentMode.MANDATORY_CONNECT) == DtSilentMode.MANDATORY_CONNECT)
+            if ((i_silent & DtSilentMode.DisablePasswordDialog) == DtSilentMode.DisablePasswordDialog)
             {
                 connectDlg = this.connectByWNetInternalSilent;
             }

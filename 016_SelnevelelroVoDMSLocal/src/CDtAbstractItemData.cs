@@ -11,6 +11,7 @@ using Selnevel.elroVo.DMS.Utility;
 
 namespace Selnevel.elroVo.DMS.Local
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Item generation element.
     /// Abstract class to generate an item to be stored in FileSystemData.
@@ -69,7 +70,7 @@ namespace Selnevel.elroVo.DMS.Local
 
                     // Only extension properties are filled here; basic properties in the request
                     // are ignored.
-                    if (item.ItemProprtyTypeELROVO == DtItemProprtyType.Extension)
+                    if (item.ItemProprtyTypeELROVO == DtItemProprtyType.EXTENSION_ITEM_PROPERTY)
                     {
                         // The requested property is cloned without its value, so the caller's list
                         // is never modified.
@@ -213,7 +214,7 @@ namespace Selnevel.elroVo.DMS.Local
 
 
             // File type. IsFile does not delay the rating, and the real property to continue to keep in the last
-            item.FileType = DtItemType.File; 
+            item.FileType = DtItemType.FILE; 
             SetBasicData(dic, i_itemPropertyDefinition, "Selnevel.elroVo.Created");
             SetBasicData(dic, i_itemPropertyDefinition, "Selnevel.elroVo.Modified");
             SetBasicData(dic, i_itemPropertyDefinition, "Selnevel.elroVo.FileSize");
@@ -274,7 +275,7 @@ namespace Selnevel.elroVo.DMS.Local
 
 
             // File type. IsFile does not delay the rating, and the real property to continue to keep in the last
-            item.FileType = DtItemType.Folder; 
+            item.FileType = DtItemType.FOLDER; 
             SetBasicData(dic, i_itemPropertyDefinition, "Selnevel.elroVo.Created");
             SetBasicData(dic, i_itemPropertyDefinition, "Selnevel.elroVo.Modified");
 

@@ -11,6 +11,7 @@ using Selnevel.elroVo.Common.Data;
 
 using Selnevel.elroVo.DMS.Exception;
 using Selnevel.elroVo.DMS.Local.IwzToolkit;
+using Selnevel.elroVo.DMS.Utility.IwzToolkit;
 using Selnevel.elroVo.DMS.Utility;
 
 namespace Selnevel.elroVo.DMS.Local
@@ -79,12 +80,12 @@ namespace Selnevel.elroVo.DMS.Local
             this.CabinetCapability.AcceptIPAddress = true;
             this.CabinetCapability.LocationIgnorecase = true;
             this.CabinetCapability.AcceptLocationSharing = false;
-            this.CabinetCapability.PropertySet = DtPropertySet.BASIC;
+            this.CabinetCapability.PropertySet = DtPropertySet.Local;
             this.CabinetCapability.FolderColorManagement = true;
             this.CabinetCapability.RecycleBinManagement = true;
             this.CabinetCapability.AnnotationStringManagement = true;
             this.CabinetCapability.ItemListMaxCount = 5000;
-            this.CabinetCapability.ThumbnailManagement = DtAccessibility.AVAILABLE;
+            this.CabinetCapability.ThumbnailManagement = DtAccessibility.Gettable | DtAccessibility.Settable;
             this.CabinetCapability.ViewLogOnUserName = false;
             this.CabinetCapability.CanSimpleSearch = true;
             this.CabinetCapability.CanAttributeSearch = true;
@@ -136,7 +137,7 @@ namespace Selnevel.elroVo.DMS.Local
                 {
                     iwuPath = iwuPath + Path.DirectorySeparatorChar;
                 }
-                iwuPath = iwuPath + CDtFileIwuXml.FileName;
+                iwuPath = iwuPath + CDtCabinetIwz.IWZC_FILE_NAME;
 
                 // Each assignment creates a new adapter, and nothing is loaded until properties
                 // are first requested.

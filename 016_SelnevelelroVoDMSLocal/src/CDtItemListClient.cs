@@ -6,6 +6,7 @@ namespace Selnevel.elroVo.DMS.Local
     using Selnevel.elroVo.DMS.Exception;
     using Selnevel.elroVo.DMS.Local.FSDItem;
     using Selnevel.elroVo.DMS.Local.IwzToolkit;
+    using Selnevel.elroVo.DMS.Utility.IwzToolkit;
     using Selnevel.elroVo.DMS.Utility;
     using System;
     using System.Collections.Generic;
@@ -248,7 +249,7 @@ namespace Selnevel.elroVo.DMS.Local
         {
             int pagingKey;
             CDtArgumentValidator.ValidateArgument(i_folder);
-            if ((i_folder != null) && (i_folder.FileType != DtItemType.Folder) && (i_folder.FileType != DtItemType.Library))
+            if ((i_folder != null) && (i_folder.FileType != DtItemType.FOLDER) && (i_folder.FileType != DtItemType.LIBRARY))
             {
                 throw CDtArgumentException.NewInstance("Parameter 'Folder' is not FolderItem.");
             }
@@ -351,7 +352,7 @@ namespace Selnevel.elroVo.DMS.Local
         internal CDtFileInfoData SyncAnnotation(CDtFileInfoData i_itemData)
         {
             CDtFileInfoData data2 = i_itemData;
-            CDtItem i_item = new CDtItem(CDtCommonItemOperation.PathFullNameToLocation(i_itemData.FilInfo.FullName), DtItemType.Document);
+            CDtItem i_item = new CDtItem(CDtCommonItemOperation.PathFullNameToLocation(i_itemData.FilInfo.FullName), DtItemType.FILE);
             IList<CDtItemProperty> i_properties = new List<CDtItemProperty>();
             // The lock is static, so no other sync in this process can rewrite a side file between
             // the two timestamp reads.
@@ -424,7 +425,7 @@ namespace Selnevel.elroVo.DMS.Local
                 i_properties = this.advicedPropertiesEx(i_itemData, i_properties, i_createIwx);
                 if (i_properties.Count > 0)
                 {
-                    CDtItem i_item = new CDtItem(i_location, DtItemType.Document);
+                    CDtItem i_item = new CDtItem(i_location, DtItemType.FILE);
                     string absoluteFilePath = CDtFileSystemUtility.GetAbsoluteFilePath(i_item.Location);
                     string str2 = CDtFileIwz.MakeIwzPathString(absoluteFilePath);
                     DateTime minValue = DateTime.MinValue;
@@ -757,7 +758,7 @@ namespace Selnevel.elroVo.DMS.Local
             this.refineItemLocationCase(i_item);
             // An Undefined type is resolved on disk before validation; a path that is neither file
             // nor folder stays Undefined and ends in an exception.
-            if (i_item.FileType == DtItemType.Undefined)
+            if (i_item.FileType == DtItemType.UNKNOWN)
             {
                 i_item.FileType = getItemTypeIfUnknown(i_item);
             }
@@ -766,7 +767,7 @@ namespace Selnevel.elroVo.DMS.Local
             string absoluteFilePath = CDtFileSystemUtility.GetAbsoluteFilePath(i_item.Location);
             switch (i_item.FileType)
             {
-                case DtItemType.Document:
+                case DtItemType.FILE:
                 {
                     // Reading a single document syncs its side file first, and may create it when
                     // missing.
@@ -775,7 +776,7 @@ namespace Selnevel.elroVo.DMS.Local
                     CDtOSThumbnailUtilities.SettingThumbnail(item, i_thumbnailsRequest, this.m_cabinetEnvironment.PropertyDefinition);
                     return item;
                 }
-                case DtItemType.Folder:
+                case DtItemType.FOLDER:
                 try
                 {
                     return new CDtDirectoryInfoData(new CDtDirectoryInfo(absoluteFilePath)).GetItem(i_requestingProperties, this.m_cabinetEnvironment.PropertyDefinition, false);
@@ -785,7 +786,7 @@ namespace Selnevel.elroVo.DMS.Local
                     throw CDtUnauthorizedAccessException.NewInstance("could't access directory or sub items(includes dt.iwn)." + absoluteFilePath, exception);
                 }
 
-                case DtItemType.Library:
+                case DtItemType.LIBRARY:
                     return this.getLibraryItem(i_item);
             }
             throw CDtArgumentException.NewInstance("unknown item type. Expected type is [file,folder],but " + i_item.FileType);
@@ -802,16 +803,16 @@ namespace Selnevel.elroVo.DMS.Local
                 throw CDtDMSArgumentException.NewInstance("Parameter error has occurred. i_unknownItem is null or empty.");
             }
             DtItemType document = i_judgeItem.FileType;
-            if (i_judgeItem.FileType == DtItemType.Undefined)
+            if (i_judgeItem.FileType == DtItemType.UNKNOWN)
             {
                 string fileName = CDtFileSystemUtility.GetAbsoluteFilePath(i_judgeItem.Location);
                 if (System.IO.File.Exists(fileName))
                 {
-                    document = DtItemType.Document;
+                    document = DtItemType.FILE;
                 }
                 else if (System.IO.Directory.Exists(fileName))
                 {
-                    document = DtItemType.Folder;
+                    document = DtItemType.FOLDER;
                 }
             }
             return document;
@@ -878,10 +879,10 @@ namespace Selnevel.elroVo.DMS.Local
             DtItemType itemTypeIfUnknown = getItemTypeIfUnknown(i_item);
             // A document keeps its side file beside it; a folder keeps its own as dt.iwn inside
             // the folder.
-            string path = (itemTypeIfUnknown == DtItemType.Document) ? CDtFileIwz.MakeIwzPathString(i_itemPath) : (i_itemPath + Path.DirectorySeparatorChar + "dt.iwn");
+            string path = (itemTypeIfUnknown == DtItemType.FILE) ? CDtFileIwz.MakeIwzPathString(i_itemPath) : (i_itemPath + Path.DirectorySeparatorChar + "dt.iwn");
             string i_tempIwzPath = string.Empty;
             CDtFileIwz iwz = null;
-            iwz = (itemTypeIfUnknown == DtItemType.Document) ? new CDtFileIwz(path) : new CDtFolderIwz(path);
+            iwz = (itemTypeIfUnknown == DtItemType.FILE) ? new CDtFileIwz(path) : new CDtFolderIwz(path);
             if (!this.m_cabinetEnvironment.DisableAnnotation)
             {
                 i_properties = this.editItemProperties(i_itemPath, path, i_properties);
@@ -1083,7 +1084,7 @@ namespace Selnevel.elroVo.DMS.Local
 
         private CDtItem updateNameProperty(CDtItem item, CDtItemProperty nameProp)
         {
-            if ((item.FileType != DtItemType.Document) && (item.FileType != DtItemType.Folder))
+            if ((item.FileType != DtItemType.FILE) && (item.FileType != DtItemType.FOLDER))
             {
                 throw CDtArgumentException.NewInstance("Invalid parameter is specified. i_item=" + item.ToString());
             }
@@ -1132,7 +1133,7 @@ namespace Selnevel.elroVo.DMS.Local
                     throw CDtDMSArgumentException.NewInstance(y.Item + "value is empty.", i_item.Location, 1);
                 }
                 // A folder cannot take a FileExtension together with a Name.
-                if ((i_item.FileType == DtItemType.Folder) && (property2 != null))
+                if ((i_item.FileType == DtItemType.FOLDER) && (property2 != null))
                 {
                     throw CDtArgumentException.NewInstance("Uneditable itemproperty is specified. ItemProperty=Selnevel.elroVo.FileExtension");
                 }
@@ -1140,7 +1141,7 @@ namespace Selnevel.elroVo.DMS.Local
                 // "report.txt", a blank FileExtension gives "report", and with no string
                 // FileExtension the current extension is appended as GetExtension returns it, so
                 // "a.pdf" renamed to "report" becomes "report.pdf".
-                if (i_item.FileType == DtItemType.Document)
+                if (i_item.FileType == DtItemType.FILE)
                 {
                     if ((property2 != null) && (property2.Value is string))
                     {
@@ -1163,7 +1164,7 @@ namespace Selnevel.elroVo.DMS.Local
             this.checkParameterInnerMethod(i_sourceItem, i_destItem, i_force);
             string i_sourcePath = CDtFileSystemUtility.GetAbsoluteFilePath(i_sourceItem.Location);
             string i_destPath = CDtFileSystemUtility.GetAbsoluteFilePath(i_destItem.Location);
-            if (i_sourceItem.FileType == DtItemType.Document)
+            if (i_sourceItem.FileType == DtItemType.FILE)
             {
                 this.documentTransferTransaction(i_sourcePath, i_destPath, i_force, true, true, false);
             }
@@ -1186,7 +1187,7 @@ namespace Selnevel.elroVo.DMS.Local
             this.checkParameterInnerMethod(i_sourceItem, i_destItem, i_force, i_notRename);
             string i_sourcePath = CDtFileSystemUtility.GetAbsoluteFilePath(i_sourceItem.Location);
             string i_destPath = CDtFileSystemUtility.GetAbsoluteFilePath(i_destItem.Location);
-            if (i_sourceItem.FileType == DtItemType.Document)
+            if (i_sourceItem.FileType == DtItemType.FILE)
             {
                 this.documentTransferTransaction(i_sourcePath, i_destPath, i_force, true, false, i_notRename, true);
             }
@@ -1212,7 +1213,7 @@ namespace Selnevel.elroVo.DMS.Local
                 CDtArgumentValidator.ValidateItemLocation(this.m_cabinetEnvironment.CabinetPath, i_sourceItem);
                 CDtArgumentValidator.ValidateItemLocation(this.m_cabinetEnvironment.CabinetPath, i_destItem);
             }
-            if (((i_sourceItem.FileType != DtItemType.Document) || (i_destItem.FileType != DtItemType.Document)) && ((i_sourceItem.FileType != DtItemType.Folder) || (i_destItem.FileType != DtItemType.Folder)))
+            if (((i_sourceItem.FileType != DtItemType.FILE) || (i_destItem.FileType != DtItemType.FILE)) && ((i_sourceItem.FileType != DtItemType.FOLDER) || (i_destItem.FileType != DtItemType.FOLDER)))
             {
                 throw CDtArgumentException.NewInstance(string.Concat(new object[] { "FileType property of i_sourceItem doesn't equal to that of i_destItem. i_sourceItem.FileType=", i_sourceItem.FileType, ", i_destItem.FileType=", i_destItem.FileType, ", i_force=", i_force }));
             }
@@ -1224,7 +1225,7 @@ namespace Selnevel.elroVo.DMS.Local
                 throw CDtDMSArgumentException.NewInstance("Upload source path was equal to destination path. " + (" i_sourceItem.Location=" + i_sourceItem.Location + ", i_destItem.Location=" + i_destItem.Location));
             }
             // A folder may not be copied or moved into its own subtree.
-            if ((i_sourceItem.FileType == DtItemType.Folder) && IsSubPath(i_sourcePath, i_destPath))
+            if ((i_sourceItem.FileType == DtItemType.FOLDER) && IsSubPath(i_sourcePath, i_destPath))
             {
                 throw CDtDMSArgumentException.NewInstance("i_destItem.Location is underground path of i_sourceItem.Location. " + (" i_sourceItem.Location=" + i_sourceItem.Location + ", i_destItem.Location=" + i_destItem.Location));
             }
@@ -1315,7 +1316,7 @@ namespace Selnevel.elroVo.DMS.Local
         private void checkParameterUploadDownload(CDtItem i_Item)
         {
             CDtArgumentValidator.ValidateItemLocation(this.m_cabinetEnvironment.CabinetPath, i_Item);
-            if (i_Item.FileType != DtItemType.Document)
+            if (i_Item.FileType != DtItemType.FILE)
             {
                 throw CDtArgumentException.NewInstance("Method parameter is illegal. i_Item.FileType=" + i_Item.FileType);
             }
@@ -1373,7 +1374,7 @@ namespace Selnevel.elroVo.DMS.Local
         private CDtItem getLibraryItem(CDtItem i_item)
         {
             CDtLibraryItem item = new CDtLibraryItem(i_item.Location);
-            if (i_item.FileType == DtItemType.Library)
+            if (i_item.FileType == DtItemType.LIBRARY)
             {
                 IList<CDtItemProperty> cabinetProperties = this.m_cabinetEnvironment.CabinetProperties;
                 if (cabinetProperties != null)
@@ -1382,11 +1383,11 @@ namespace Selnevel.elroVo.DMS.Local
                     item.ExtendProperties.Clear();
                     foreach (CDtItemProperty property in cabinetProperties)
                     {
-                        if (property.ItemProprtyTypeELROVO == DtItemProprtyType.Basic)
+                        if (property.ItemProprtyTypeELROVO == DtItemProprtyType.BASIC_ITEM_PROPERTY)
                         {
                             item.BasicProperties.Add(property);
                         }
-                        else if (property.ItemProprtyTypeELROVO == DtItemProprtyType.Extend)
+                        else if (property.ItemProprtyTypeELROVO == DtItemProprtyType.EXTENSION_ITEM_PROPERTY)
                         {
                             item.ExtendProperties.Add(property);
                         }

@@ -93,9 +93,9 @@ namespace Selnevel.elroVo.DMS.Local {
             if ("BASIC".Equals(nav.GetAttribute(AttributeNameElrovoImplType, nav.NamespaceURI),
                 StringComparison.OrdinalIgnoreCase))
             {
-                itemProperty.ItemProprtyTypeELROVO = DtItemProprtyType.BASIC;
+                itemProperty.ItemProprtyTypeELROVO = DtItemProprtyType.BASIC_ITEM_PROPERTY;
             } else {
-                itemProperty.ItemProprtyTypeELROVO = DtItemProprtyType.EXTENSION;
+                itemProperty.ItemProprtyTypeELROVO = DtItemProprtyType.EXTENSION_ITEM_PROPERTY;
             }
 
             itemProperty.IsUserEditable = 
@@ -114,7 +114,7 @@ namespace Selnevel.elroVo.DMS.Local {
             if (Int32.TryParse(nav.GetAttribute(AttributeNameOwner, nav.NamespaceURI), out l_Owner)) {
                 itemProperty.Owner = (DtPropertyOwner)l_Owner;
             } else {
-                itemProperty.Owner = DtPropertyOwner.APPLICATION;
+                itemProperty.Owner = DtPropertyOwner.FILE | DtPropertyOwner.FOLDER;
             }
 
             // The value is left unset here. Text values are turned into typed data separately by

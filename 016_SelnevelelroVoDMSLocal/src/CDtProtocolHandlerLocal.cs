@@ -2,7 +2,7 @@ using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.DMS.Exception;
 using Selnevel.elroVo.DMS.Local;
-using Selnevel.elroVo.DMS.Local.Interface;
+using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.DMS.Utility;
 using System;
 using System.Collections.Generic;

@@ -18,7 +18,7 @@ using Selnevel.iW.Common.Library.Log;
 using Selnevel.iW.Common.Exception;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.DMS.Exception;
-using Selnevel.elroVo.DMS.IIDMS;
+using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.DMS.Utility;
 using Selnevel.elroVo.Library.UI;
 using Microsoft.Win32;
@@ -924,7 +924,7 @@ namespace Selnevel.elroVo.DMS.Local
             this.restoreFileSystemWatcherList();
 
             // ファイルの場合はチェック不要
-            if (i_item.FileType != DtItemType.Folder)
+            if (i_item.FileType != DtItemType.FOLDER)
             {
                 // Only folders are walked. A file always reports as removable.
                 return true;

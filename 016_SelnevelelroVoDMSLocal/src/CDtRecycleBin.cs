@@ -7,7 +7,7 @@ using System.Linq.Expressions;
 using System.Globalization;
 using Selnevel.elroVo.DMS.Utility;
 using Selnevel.elroVo.DMS.Exception;
-using Selnevel.elroVo.DMS.IIDMS;
+using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.Library.UI;
 using System.Threading;
 using System.Windows;
@@ -40,14 +40,14 @@ namespace Selnevel.elroVo.DMS.Local
 
 
             // Any operation other than Recycle deletes permanently, without an info file.
-            if (DtRecycleBinOperation.Recycle.Equals(i_opreationKind))
+            if (DtRecycleBinOperation.User.Equals(i_opreationKind))
             {
                 this.GetRecycleBinItemOperatorTemplate(source.FileType).MoveTo(source, i_bForce);
             }
             else
             {
                 string removingAbsolutePath = CDtFileSystemUtility.GetAbsoluteFilePath(source.Location);
-                if (source.FileType == DtItemType.File)
+                if (source.FileType == DtItemType.FILE)
                 {
                     this.FileDeleteWrap(removingAbsolutePath);
 
@@ -72,7 +72,7 @@ namespace Selnevel.elroVo.DMS.Local
         /// <returns></returns>
         static CDtItem completeFileSize(CDtItem source)
         {
-            if (DtItemType.Folder == source.FileType || source is CDtFolderItem)
+            if (DtItemType.FOLDER == source.FileType || source is CDtFolderItem)
             {
                 return source;
             }
@@ -375,7 +375,7 @@ namespace Selnevel.elroVo.DMS.Local
         {
             // Each operator is built once per instance and keeps the directory info current at
             // that moment.
-            if (DtItemType.Folder.Equals(type))
+            if (DtItemType.FOLDER.Equals(type))
             {
                 if (this.m_folderOperator == null)
                 {

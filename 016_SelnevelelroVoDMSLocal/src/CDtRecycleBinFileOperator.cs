@@ -463,7 +463,7 @@ namespace Selnevel.elroVo.DMS.Local
                 throw CDtItemNotFoundException.NewInstance("recyclebin item not found:" + info);
             }
 
-            return new CDtItem(originalLocationAbsFilePath, DtItemType.File);
+            return new CDtItem(originalLocationAbsFilePath, DtItemType.FILE);
         }
 
         /// <summary>

@@ -92,7 +92,7 @@ namespace Selnevel.elroVo.DMS.Local
                     throw CDtItemNotFoundException.NewInstance("recyclebin item not found:" + info);
                 }
 
-            return new CDtItem(originalLocationAbsFilePath, DtItemType.Directory);
+            return new CDtItem(originalLocationAbsFilePath, DtItemType.FOLDER);
         }
 
         protected override void moveEngine(String srcPath, String destPath)

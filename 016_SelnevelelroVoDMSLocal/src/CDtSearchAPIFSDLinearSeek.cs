@@ -120,7 +120,7 @@ namespace Selnevel.elroVo.DMS.Local
             }
 
             // file
-            if (searchItemType != DtSearchItemTypeValue.EXCLUDE_FILE)
+            if (searchItemType != DtSearchItemTypeValue.FOLDER)
             {
                 allList.AddRange(getSubFiles(directoryInfo, searchValueCollection, ref io_cancel));
             }
@@ -191,7 +191,7 @@ namespace Selnevel.elroVo.DMS.Local
                 // EXCLUDE_DIRECTORY drops every directory entry. ExcludeSelf drops only the
                 // starting directory at layer 0, so subdirectories found by recursion stay
                 // candidates.
-                if (searchItemType != DtSearchItemTypeValue.EXCLUDE_DIRECTORY)
+                if (searchItemType != DtSearchItemTypeValue.DOCUMENT)
                 {
                     // Decides whether to include I created in the search target
                     if (layer != 0
@@ -546,7 +546,7 @@ namespace Selnevel.elroVo.DMS.Local
                 String str_compValue = compValue as String;
 
                 // Partial match
-                if (operatorType == DtSearchOperator.PARTIAL_MATCH)
+                if (operatorType == DtSearchOperator.Contains)
                 {
                     // Partial, prefix and suffix matches ignore case, kana type and character
                     // width under the current culture. They work only on strings: a non-string
@@ -555,12 +555,12 @@ namespace Selnevel.elroVo.DMS.Local
                     return CultureInfo.CurrentCulture.CompareInfo.LastIndexOf(
                                         str_fileValue, str_compValue, USE_COMPARE_OPTIONS) != -1;
                 }
-                else if (operatorType == DtSearchOperator.FOWARD_MATCH)
+                else if (operatorType == DtSearchOperator.StartWith)
                 {
                     // Forward match or postscript integral coincidence, the independent determination without any comparison.
                     return CultureInfo.CurrentCulture.CompareInfo.IsPrefix(str_fileValue, str_compValue, USE_COMPARE_OPTIONS);
                 }
-                else if (operatorType == DtSearchOperator.BACKWARD_MATCH)
+                else if (operatorType == DtSearchOperator.EndWith)
                 {
                     return CultureInfo.CurrentCulture.CompareInfo.IsSuffix(str_fileValue, str_compValue, USE_COMPARE_OPTIONS);
                 }
@@ -617,29 +617,29 @@ namespace Selnevel.elroVo.DMS.Local
                     }
                 }
 
-                if (operatorType == DtSearchOperator.EQUAL)
+                if (operatorType == DtSearchOperator.Equals)
                 {
                     return num == 0;
                 }
-                else if (operatorType == DtSearchOperator.NOT_EQUAL)
+                else if (operatorType == DtSearchOperator.NotEquals)
                 {
                     return num != 0;
                 }
-                else if (operatorType == DtSearchOperator.GREATER)
+                else if (operatorType == DtSearchOperator.GreaterThanOrEqual)
                 {
                     // GREATER and LESS include equality, while GT and LT are strict. An operator
                     // not handled here falls through and returns false.
                     return num >= 0;
                 }
-                else if (operatorType == DtSearchOperator.LESS)
+                else if (operatorType == DtSearchOperator.LessThanOrEqual)
                 {
                     return num <= 0;
                 }
-                else if (operatorType == DtSearchOperator.GT)
+                else if (operatorType == DtSearchOperator.GreaterThan)
                 {
                     return num > 0;
                 }
-                else if (operatorType == DtSearchOperator.LT)
+                else if (operatorType == DtSearchOperator.LessThan)
                 {
                     return num < 0;
                 }

@@ -12,11 +12,9 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Xml.Serialization;
 using Selnevel.elroVo.Common.Data;
-using Selnevel.elroVo.Common.Exception;
 using Selnevel.elroVo.DMS.Exception;
 using Selnevel.elroVo.DMS.Local.FSDItem;
 using Selnevel.elroVo.DMS.Local.WDSItem;
-using Selnevel.elroVo.DMS.Proxy;
 using Selnevel.elroVo.DMS.Utility;
 
 namespace Selnevel.elroVo.DMS.Local
@@ -238,7 +236,7 @@ namespace Selnevel.elroVo.DMS.Local
                         // The recheck runs after the page was cut from the index results, so a
                         // page can hold fewer than i_maxCount items while the paging key still
                         // points further. Folders are not rechecked.
-                        if (m_seeker.IsHitData(cDtFileInfoData, searchCondition.SearchValueList, searchCondition.SearchValueList.Count) == SeekState.HIT_SEARCH )
+                        if (m_seeker.IsHitData(cDtFileInfoData, searchCondition.SearchValueList, searchCondition.SearchValueList.Count) == CDtSearchAPIFSDLinearSeek.HIT_TRUE )
                         {
                             CDtItem cDtItem = cDtFileInfoData.GetItem(i_requestingProperties, m_env.PropertyDefinition, true);
                             listHitItem.Add(cDtItem);
@@ -814,27 +812,27 @@ namespace Selnevel.elroVo.DMS.Local
             switch (i_operator)
             {
                 // 等しい
-                case DtSearchOperator.EQUAL:
+                case DtSearchOperator.Equals:
                     return "=";
 
                 // より大きい
-                case DtSearchOperator.GREATER:
+                case DtSearchOperator.GreaterThan:
                     return ">";
 
                 // 以上
-                case DtSearchOperator.NOT_LESS:
+                case DtSearchOperator.GreaterThanOrEqual:
                     return ">=";
 
                 // 未満
-                case DtSearchOperator.LESS:
+                case DtSearchOperator.LessThan:
                     return "<";
 
                 // 以下
-                case DtSearchOperator.NOT_GREATER:
+                case DtSearchOperator.LessThanOrEqual:
                     return "<=";
 
                 // 等しくない
-                case DtSearchOperator.UNEQUAL:
+                case DtSearchOperator.NotEquals:
                     return "<>";
 
                 default:
@@ -927,7 +925,7 @@ namespace Selnevel.elroVo.DMS.Local
 
                                 // FRONT_MATCH writes '%value%', BACK_MATCH '%value' and
                                 // PERFECT_MATCH 'value%'.
-                                if (searchData.SearchOperator == DtSearchOperator.FRONT_MATCH)
+                                if (searchData.SearchOperator == DtSearchOperator.Contains)
                                 {// 部分一致
                                     // Bracket encoding runs first and quote doubling second.
                                     // Example: 50%'s becomes 50[%]'s and then 50[%]''s.
@@ -938,11 +936,11 @@ namespace Selnevel.elroVo.DMS.Local
                                         i_stb.Append(" AND System.FileExtension != '" + o_extStr + "' )");
                                     }
                                 }
-                                else if (searchData.SearchOperator == DtSearchOperator.BACK_MATCH)
+                                else if (searchData.SearchOperator == DtSearchOperator.EndWith)
                                 {// 後方一致
                                     i_stb.Append("like '%").Append(Injection(GetSqlCharEncord(searchData.ItemProperty.Value as string, i_sqlEncords))).Append("'");
                                 }
-                                else if (searchData.SearchOperator == DtSearchOperator.PERFECT_MATCH)
+                                else if (searchData.SearchOperator == DtSearchOperator.StartWith)
                                 {// 前方一致
                                     i_stb.Append("like '").Append(Injection(GetSqlCharEncord(searchData.ItemProperty.Value as string, i_sqlEncords))).Append("%'");
                                 }
@@ -1243,11 +1241,11 @@ namespace Selnevel.elroVo.DMS.Local
                     // limits that query to directories, since no folder colours are needed.
                     switch (searchItemType)
                     {
-                        case DtSearchItemTypeValue.DIRECTORY:
-                            fsdSearchItemType = DtSearchItemTypeValue.FILE;
+                        case DtSearchItemTypeValue.FOLDER:
+                            fsdSearchItemType = DtSearchItemTypeValue.DOCUMENT;
                             break;
-                        case DtSearchItemTypeValue.FILE:
-                            fsdSearchItemType = DtSearchItemTypeValue.DIRECTORY;
+                        case DtSearchItemTypeValue.DOCUMENT:
+                            fsdSearchItemType = DtSearchItemTypeValue.FOLDER;
                             break;
                         default:
                             fsdSearchItemType = searchItemType;
@@ -1338,11 +1336,11 @@ namespace Selnevel.elroVo.DMS.Local
         {
             // Appended after the last WHERE term, so it is ANDed with the whole condition. Any
             // other item type adds nothing.
-            if (i_searchItemValue == DtSearchItemTypeValue.FILE)
+            if (i_searchItemValue == DtSearchItemTypeValue.DOCUMENT)
             {
                 return i_baseSql + " AND NOT(System.ItemType='Directory')"; 
             }
-            else if (i_searchItemValue == DtSearchItemTypeValue.DIRECTORY)
+            else if (i_searchItemValue == DtSearchItemTypeValue.FOLDER)
             {
                 return i_baseSql + " AND (System.ItemType='Directory')"; 
             }

@@ -18,6 +18,11 @@ namespace Selnevel.elroVo.DMS.Local
         /// <summary>
         /// Folder自身除く
         /// </summary>
-        ExcludeSelf
+        ExcludeSelf,
+
+        /// <summary>
+        /// Folder配下のFileとFolderを子孫まで返す(Folder自身除く)
+        /// </summary>
+        BothFileAndDirectory = Recursive | ExcludeSelf
     }
 }

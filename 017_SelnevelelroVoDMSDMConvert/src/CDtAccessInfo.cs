@@ -261,7 +261,7 @@ namespace Selnevel.elroVo.DMS.DMConvert
 
             // Cleared first so a warning from an earlier call does not survive.
             convAccess.InformationException = null;
-            convAccess.LibraryType = DtLibraryType.External;
+            convAccess.LibraryType = (int)DtItemType.LIBRARY;
             // From here on, LibraryRootPath holds the cabinet id rather than the path the caller
             // passed in.
             convAccess.LibraryRootPath = cabinetId;

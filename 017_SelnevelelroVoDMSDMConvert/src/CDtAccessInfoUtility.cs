@@ -117,7 +117,7 @@ namespace Selnevel.elroVo.DMS.DMConvert
 				e.RegisteringPluginName = getGlossaryDicValue("GL_FLV_0017_0016"); // upper side plugin name
 				e.RegisteredPluginName = getGlossaryDicValue("GL_FLV_0018_0009"); // under side plugin name
                 // Higher means the library being registered sits above an existing one.
-                e.RegisteringLibraryPosition = DtIncludingPosition.Higher;
+                e.RegisteringLibraryPosition = DtIncludingPosition.Inside;
                 throw e;
 			}
 
@@ -127,7 +127,7 @@ namespace Selnevel.elroVo.DMS.DMConvert
 				e.IncludingFolderPath = target;
 				e.RegisteringPluginName = getGlossaryDicValue("GL_FLV_0017_0016"); // upper side plugin name
 				e.RegisteredPluginName = getGlossaryDicValue("GL_FLV_0018_0020"); // under side plugin name
-                e.RegisteringLibraryPosition = DtIncludingPosition.Higher;
+                e.RegisteringLibraryPosition = DtIncludingPosition.Inside;
                 throw e;
 			}
 
@@ -163,7 +163,7 @@ namespace Selnevel.elroVo.DMS.DMConvert
 						e.RegisteringPluginName = getGlossaryDicValue("GL_FLV_0017_0016"); // upper side plugin name
 						e.RegisteredPluginName = getGlossaryDicValue("GL_FLV_0018_0009"); // under side plugin name
                         // Lower means the library being registered sits below an existing one.
-                        e.RegisteringLibraryPosition = DtIncludingPosition.Lower;
+                        e.RegisteringLibraryPosition = DtIncludingPosition.Outside;
                         throw e;
 					}
 
@@ -173,7 +173,7 @@ namespace Selnevel.elroVo.DMS.DMConvert
 						e.IncludingFolderPath = childDirectory.FullName;
 						e.RegisteringPluginName = getGlossaryDicValue("GL_FLV_0017_0016"); // upper side plugin name
 						e.RegisteredPluginName = getGlossaryDicValue("GL_FLV_0018_0020"); // under side plugin name
-                        e.RegisteringLibraryPosition = DtIncludingPosition.Lower;
+                        e.RegisteringLibraryPosition = DtIncludingPosition.Outside;
                         throw e;
 					}
 
@@ -296,7 +296,7 @@ namespace Selnevel.elroVo.DMS.DMConvert
             CDtCabinetIwz cabinet = new CDtCabinetIwz(targetIwuDir + Path.DirectorySeparatorChar + "dtConverter.iwu");
             try
             {
-                cabinet.OpenFile(IwzToolkit.DtIwzFileOpenMode.OpenExist);
+                cabinet.OpenFile(Utility.IwzToolkit.DtIwzFileOpenMode.Read);
                 cabinet.LoadToMemory();
 
                 CDtItemProperty property = cabinet.GetCabinetProperty(itemDefine);
@@ -328,7 +328,7 @@ namespace Selnevel.elroVo.DMS.DMConvert
             CDtCabinetIwz cabinet = new CDtCabinetIwz(targetIwuDir + Path.DirectorySeparatorChar + "dtConverter.iwu");
             try
             {
-                cabinet.OpenFile(IwzToolkit.DtIwzFileOpenMode.OpenExist);
+                cabinet.OpenFile(Utility.IwzToolkit.DtIwzFileOpenMode.Read);
                 cabinet.LoadToMemory();
                 cabinet.CloseFile();
 
@@ -339,7 +339,7 @@ namespace Selnevel.elroVo.DMS.DMConvert
                 // same name.
                 if (author == null)
                 {
-                    author = new CDtItemProperty("Selnevel.elroVo.Author", typeof(string), null, "Selnevel.elroVo.Author", "Selnevel.elroVo.Author", false, false, DtItemProprtyType.User, false, false, false);
+                    author = new CDtItemProperty("Selnevel.elroVo.Author", typeof(string), null, "Selnevel.elroVo.Author", "Selnevel.elroVo.Author", false, false, DtItemProprtyType.EXTENSION_ITEM_PROPERTY, false, false, false);
                 }
 
                 author.Value = userName;

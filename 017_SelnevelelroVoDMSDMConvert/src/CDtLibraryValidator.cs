@@ -16,6 +16,7 @@ using Selnevel.elroVo.Library.UI;
 
 namespace Selnevel.elroVo.DMS.DMConvert
 {
+    using Exception = System.Exception;
   /// <summary>Library folder validator.</summary>
   class CDtLibraryValidator
   {

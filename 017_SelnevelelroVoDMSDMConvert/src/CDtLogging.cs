@@ -3,6 +3,7 @@ using Selnevel.iW.Common.Library.Log;
 
 namespace Selnevel.elroVo.DMS.DMConvert
 {
+    using Exception = System.Exception;
     /// <summary>Logger.</summary>
     public sealed class CDtLogging
     {

@@ -157,8 +157,8 @@ namespace Selnevel.elroVo.DMS.Therefore
             this.m_presenter = new CDtDialogPresenter();
             // Personal credentials go to the user database and shared ones to the common database,
             // both through the encrypting adapter.
-            this.m_connectionInfoAccessor = new CDtDBAccessCryptAdapter(DtDBType.USER_DB);
-            this.m_sharedConnectionInfoAccessor = new CDtDBAccessCryptAdapter(DtDBType.COMMON_DB);
+            this.m_connectionInfoAccessor = new CDtDBAccessCryptAdapter(DtDBType.ConnectionInfoDB);
+            this.m_sharedConnectionInfoAccessor = new CDtDBAccessCryptAdapter(DtDBType.ConnectionCache);
 
             this.m_ownerWindow = null;
 
@@ -336,7 +336,7 @@ namespace Selnevel.elroVo.DMS.Therefore
 
                 // SAVE_CHECKBOX_DISABLE matters only if connectCore falls back to the dialog. That
                 // happens only when LockConnection is not among the silent flags.
-                return this.connectCore(DtSilentMode.NotDisplayingDialog, DtAuthDialogOpenMode.SAVE_CHECKBOX_DISABLE);
+                return this.connectCore(DtSilentMode.DisableInformationDialog, DtAuthDialogOpenMode.SAVE_CHECKBOX_DISABLE);
             } finally {
                 this.m_ownerWindow = null;
             }
@@ -398,7 +398,7 @@ namespace Selnevel.elroVo.DMS.Therefore
 
             CDtDialogPresenter presenter = this.m_presenter;
             // A masked test, so Silence still counts when it is set together with other flags.
-            if ((i_silentMode & DtSilentMode.Silence) == DtSilentMode.Silence) {
+            if ((i_silentMode & DtSilentMode.DisableErrorDialog) == DtSilentMode.DisableErrorDialog) {
                 presenter = new CDtSilentDialogPresenter();
             }
 
@@ -436,7 +436,7 @@ namespace Selnevel.elroVo.DMS.Therefore
                 s_logger.LogErrorException(e);
                 // Without LockConnection, the dialog opens prefilled with the personal cache
                 // entry. With it, the failure is rethrown wrapped, so the caller sees it.
-                if ((i_silentMode & DtSilentMode.LockConnection) != DtSilentMode.LockConnection) {
+                if ((i_silentMode & DtSilentMode.DisablePasswordDialog) != DtSilentMode.DisablePasswordDialog) {
                     returnValue = this.connectWithDialog(account, i_dialogMode);
                 } else {
                     s_logger.LogErrorException(e);

@@ -6,13 +6,13 @@ using System.Net;
 using Selnevel.iW.Common.Exception;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.DMS;
-using Selnevel.elroVo.DMS.Browser.Public;
+using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.DMS.Credential;
 using Selnevel.elroVo.DMS.Exception;
 using Selnevel.elroVo.DMS.Utility;
 using Selnevel.elroVo.Common.Data;
-using Selnevel.elroVo.ConnectionManagerCredential;
-using Selnevel.elroVo.ConnectionInfoManager;
+using Selnevel.elroVo.DMS;
+using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.Library.UI;
 
 namespace Selnevel.elroVo.DMS.Credential
@@ -47,8 +47,8 @@ namespace Selnevel.elroVo.DMS.Credential
 			// Both stores are crypt adapters, local and shared. The glossary and message XML are
 			// loaded here because every error path calls GetMessageData.
 			m_presenter = new CDtDialogPresenter();
-			m_connectionInfoAccessor = new CDtDBAccessCryptAdapter( DtDBType.LOCAL );
-			m_sharedConnectionInfoAccessor = new CDtDBAccessCryptAdapter( DtDBType.SHARED );
+			m_connectionInfoAccessor = new CDtDBAccessCryptAdapter( DtDBType.ConnectionInfoDB );
+			m_sharedConnectionInfoAccessor = new CDtDBAccessCryptAdapter( DtDBType.ConnectionCache );
 			// This name is the key part shared by the local and shared caches for each cabinet
 			// path.
 			m_tokenShortName = "Credential";
@@ -256,7 +256,7 @@ namespace Selnevel.elroVo.DMS.Credential
 				m_ownerWindow = i_value;
 				// TryConnect shows errors only, disables the save-password checkbox, and never
 				// writes the shared cache.
-				return connectCore( DtSilentMode.OnlyErrorShow, DtAuthDialogOpenMode.SAVE_CHECKBOX_DISABLE);
+				return connectCore( DtSilentMode.DisableInformationDialog, DtAuthDialogOpenMode.SAVE_CHECKBOX_DISABLE);
 			}
 			finally
 			{
@@ -295,8 +295,8 @@ namespace Selnevel.elroVo.DMS.Credential
 			// With SilentWithShareAccount, messages in this method go through a
 			// CDtSilentDialogPresenter instead of m_presenter. connectWithDialog still always uses
 			// m_presenter.
-			if ( ( i_silentMode & DtSilentMode.SilentWithShareAccount )
-				 == DtSilentMode.SilentWithShareAccount )
+			if ( ( i_silentMode & DtSilentMode.DisableErrorDialog )
+				 == DtSilentMode.DisableErrorDialog )
 			{
 				presenter = new CDtSilentDialogPresenter();
 			}
@@ -432,22 +432,22 @@ namespace Selnevel.elroVo.DMS.Credential
 					string messageId = null;
 					string returnCodeMessage = null;
 					
-					if ( DtInvalidLicenseErrorType.LicenseNode.Equals(invalidLicenseException.ErrorType) )
+					if ( DtInvalidLicenseErrorType.NotInstall.Equals(invalidLicenseException.ErrorType) )
 					{
 						messageId = "MG_FLV_0057";
 						returnCodeMessage = getMessagePrefix() + "020";
 					}
-					else if ( DtInvalidLicenseErrorType.Product.Equals(invalidLicenseException.ErrorType) )
+					else if ( DtInvalidLicenseErrorType.InvalidLicenseAtDMS.Equals(invalidLicenseException.ErrorType) )
 					{
 						messageId = "MG_FLV_0058";
 						returnCodeMessage = getMessagePrefix() + "021";
 					}
-					else if ( DtInvalidLicenseErrorType.Version.Equals(invalidLicenseException.ErrorType) )
+					else if ( DtInvalidLicenseErrorType.UnknownVersion.Equals(invalidLicenseException.ErrorType) )
 					{
 						messageId = "MG_FLV_0059";
 						returnCodeMessage = getMessagePrefix() + "022";
 					}
-					else if ( DtInvalidLicenseErrorType.Language.Equals(invalidLicenseException.ErrorType) )
+					else if ( DtInvalidLicenseErrorType.DistinctLanguage.Equals(invalidLicenseException.ErrorType) )
 					{
 						messageId = "MG_FLV_0060";
 						returnCodeMessage = getMessagePrefix() + "023";
@@ -509,7 +509,7 @@ namespace Selnevel.elroVo.DMS.Credential
 				}
 
 				// auth dialog show.
-				if ( ( i_silentMode & DtSilentMode.Silent ) != DtSilentMode.Silent )
+				if ( ( i_silentMode & DtSilentMode.DisablePasswordDialog ) != DtSilentMode.DisablePasswordDialog )
 				{
 					// A login dialog is offered only when the Silent bit is clear. In silent mode
 					// the original connection error propagates instead.
@@ -591,7 +591,7 @@ namespace Selnevel.elroVo.DMS.Credential
 		public bool Disconnect( int i_reason )
 		{
 			// 未接続状態(Connected=false) でも AccessTokenOpen の場合は処理を継続する
-			if ( !Connected && ( i_reason != (int)DisconnectReason.AccessTokenOpen ) )
+			if ( !Connected && ( i_reason != (int)DtDisconnectReason.AccessTokenOpen ) )
 				{
 					// When not connected, only AccessTokenOpen continues and clears the caches.
 					// Every other reason is a no-op that reports success.
@@ -608,8 +608,8 @@ namespace Selnevel.elroVo.DMS.Credential
 
 			// Cached accounts are removed only for UserDisconnect and AccessTokenOpen. Other
 			// reasons keep them so that the next connectCore can reconnect without a dialog.
-			if ( ( i_reason == (int)DisconnectReason.UserDisconnect )
-				 || ( i_reason == (int)DisconnectReason.AccessTokenOpen ) )
+			if ( ( i_reason == (int)DtDisconnectReason.UserClosing )
+				 || ( i_reason == (int)DtDisconnectReason.AccessTokenOpen ) )
 			{
 				if ( cache != null)
 				{
@@ -617,8 +617,8 @@ namespace Selnevel.elroVo.DMS.Credential
 				}
 			}
 
-			if ( ( i_reason == (int)DisconnectReason.UserDisconnect )
-				 || ( i_reason == (int)DisconnectReason.AccessTokenOpen ) )
+			if ( ( i_reason == (int)DtDisconnectReason.UserClosing )
+				 || ( i_reason == (int)DtDisconnectReason.AccessTokenOpen ) )
 			{
 				if ( getSharedAccountCache() != null)
 				{
@@ -1180,22 +1180,22 @@ namespace Selnevel.elroVo.DMS.Credential
 						
 						// Same mapping as in connectCore, but with suffixes 050–056 so the two
 						// paths can be told apart.
-						if ( DtInvalidLicenseErrorType.LicenseNode.Equals(invalidLicenseException.ErrorType) )
+						if ( DtInvalidLicenseErrorType.NotInstall.Equals(invalidLicenseException.ErrorType) )
 						{
 							messageId = "MG_FLV_0057";
 							returnCodeMessage = getMessagePrefix() + "050";
 						}
-						else if ( DtInvalidLicenseErrorType.Product.Equals(invalidLicenseException.ErrorType) )
+						else if ( DtInvalidLicenseErrorType.InvalidLicenseAtDMS.Equals(invalidLicenseException.ErrorType) )
 						{
 							messageId = "MG_FLV_0058";
 							returnCodeMessage = getMessagePrefix() + "051";
 						}
-						else if ( DtInvalidLicenseErrorType.Version.Equals(invalidLicenseException.ErrorType) )
+						else if ( DtInvalidLicenseErrorType.UnknownVersion.Equals(invalidLicenseException.ErrorType) )
 						{
 							messageId = "MG_FLV_0059";
 							returnCodeMessage = getMessagePrefix() + "052";
 						}
-						else if ( DtInvalidLicenseErrorType.Language.Equals(invalidLicenseException.ErrorType) )
+						else if ( DtInvalidLicenseErrorType.DistinctLanguage.Equals(invalidLicenseException.ErrorType) )
 						{
 							messageId = "MG_FLV_0060";
 							returnCodeMessage = getMessagePrefix() + "053";
@@ -1360,13 +1360,13 @@ namespace Selnevel.elroVo.DMS.Credential
 		private void checkCabinetCapability( DtSilentMode i_silent )
 		{
 			// generate item of cabinet.
-			var item = new CDtItem( CastedProtocolHandler.CabinetPath, DtItemType.CABINET );
+			var item = new CDtItem( CastedProtocolHandler.CabinetPath, DtItemType.LIBRARY );
 
 			// get cabinet capability.
 			CDtCabinetCapability capability = CastedProtocolHandler.GetCabinetCapability( item );
 
 			// set presenter. in the case of silent mode, MessageBox should't show.
-			CDtDialogPresenter presenter = ( ( i_silent & DtSilentMode.SilentWithShareAccount ) == DtSilentMode.SilentWithShareAccount )
+			CDtDialogPresenter presenter = ( ( i_silent & DtSilentMode.DisableErrorDialog ) == DtSilentMode.DisableErrorDialog )
 			                               ? new CDtSilentDialogPresenter()
 			                               : m_presenter;
 

@@ -28,7 +28,7 @@ namespace Selnevel.elroVo.DMS.Credential
             executeDelegateCore( m_showMessageBoxDlg, i_ownerWindow, methodParams );
         }
 
-        internal static object ShowDialog(Delegate i_showDialogMethod, object i_ownerWindow, object[] i_methodParams )
+        internal static object ShowDialog(Delegate i_showDialogMethod, object i_ownerWindow, params object[] i_methodParams )
         {
             return executeDelegateCore( i_showDialogMethod, i_ownerWindow, i_methodParams );
         }

@@ -1,7 +1,7 @@
 using System;
 using System.Net;
 using CDtArgumentException = Selnevel.elroVo.DMS.Exception.CDtArgumentException;
-using IDtAccount = elroVo.DMS.ConnectionInfoManager.IDtAccount;
+using IDtAccount = Selnevel.elroVo.DMS.IDtAccount;
 
 namespace Selnevel.elroVo.DMS.Credential
 {

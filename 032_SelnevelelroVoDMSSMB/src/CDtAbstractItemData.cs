@@ -73,7 +73,7 @@ namespace Selnevel.elroVo.DMS.SMB
                 CDtItemProperty requestedProperty = i_requestingProperties[iLoop];
 
                 // Ignore basic property
-                if (requestedProperty.ItemProprtyTypeELROVO != DtItemProprtyType.Extend)
+                if (requestedProperty.ItemProprtyTypeELROVO != DtItemProprtyType.EXTENSION_ITEM_PROPERTY)
                 {
                     continue;
                 }
@@ -215,7 +215,7 @@ namespace Selnevel.elroVo.DMS.SMB
                         this.GetValue("Selnevel.elroVo.EncodedAbsLocation").ToString())));
 
             // Setting the type (file attribute): file
-            fileItem.FileType = DtItemType.File;
+            fileItem.FileType = DtItemType.FILE;
             
             // date created (created), date of update (modified), size（filesize)
             this.SetBasicData(propertyDictionary, i_itemPropertyDefinition, "Selnevel.elroVo.Created");
@@ -295,7 +295,7 @@ namespace Selnevel.elroVo.DMS.SMB
                         this.GetValue("Selnevel.elroVo.EncodedAbsLocation").ToString())));
 
             // Setting the type (file attribute): folder
-            folderItem.FileType = DtItemType.Folder;
+            folderItem.FileType = DtItemType.FOLDER;
             
             // date created (created), date of update (modified)
             this.SetBasicData(propertyDictionary, i_itemPropertyDefinition, "Selnevel.elroVo.Created");

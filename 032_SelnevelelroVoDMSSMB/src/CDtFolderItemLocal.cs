@@ -5,7 +5,7 @@ using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.DMS.Exception;
 using Selnevel.elroVo.DMS.Utility;
-using Selnevel.elroVo.DMS.IIDMS;
+using Selnevel.elroVo.DMS;
 
 namespace Selnevel.elroVo.DMS.SMB
 {	

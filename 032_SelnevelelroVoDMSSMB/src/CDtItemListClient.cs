@@ -310,7 +310,7 @@ namespace Selnevel.elroVo.DMS.SMB
 			ref string io_pagingKey)
 		{
 			CDtArgumentValidator.ValidateArgument(i_folder);
-			if ((null != i_folder) && ((DtItemType.Folder != i_folder.FileType) && (DtItemType.Library != i_folder.FileType)))
+			if ((null != i_folder) && ((DtItemType.FOLDER != i_folder.FileType) && (DtItemType.LIBRARY != i_folder.FileType)))
 			{
 				throw CDtArgumentException.NewInstance("Parameter 'Folder' is not FolderItem.");
 			}
@@ -385,7 +385,7 @@ namespace Selnevel.elroVo.DMS.SMB
 
 			/// 拡張属性・サムネイル読み込みフラグ
 			bool needGetDBData = false;
-			DtExtendedInfoState dbAccessState = DtExtendedInfoState.UseNone;
+			DtExtendedInfoState dbAccessState = DtExtendedInfoState.None;
 			CDtThumbnailsRequest getItemThumnailsRequest = null;
 
 			// 要求された拡張属性を設定
@@ -399,7 +399,7 @@ namespace Selnevel.elroVo.DMS.SMB
 					item.ExtendProperties.Clear();
 					foreach (CDtItemProperty prop in i_requestingProperties)
 					{
-						if (prop.ItemProprtyTypeELROVO == DtItemProprtyType.Variable)
+						if (prop.ItemProprtyTypeELROVO == DtItemProprtyType.EXTENSION_ITEM_PROPERTY)
 						{
 							item.ExtendProperties.Add(prop.CloneExceptValue());
 						}
@@ -413,7 +413,7 @@ namespace Selnevel.elroVo.DMS.SMB
 
 			/// サムネイル取得、拡張属性取得フラグを設定
 			needGetDBData = false;
-			dbAccessState = DtExtendedInfoState.UseNone;
+			dbAccessState = DtExtendedInfoState.None;
 			getItemThumnailsRequest = null;
 
 			// The thumbnail request reaches the database only when the thumbnail cache is valid.
@@ -520,7 +520,7 @@ namespace Selnevel.elroVo.DMS.SMB
 			// The case is aligned before the type is resolved and validated, so later checks see
 			// the cabinet's own spelling of the path.
 			refineItemLocationCase(i_item);
-			if (i_item.FileType == DtItemType.Unknown)
+			if (i_item.FileType == DtItemType.UNKNOWN)
 			{
 				// The type is probed on disk, and a file wins over a directory. When neither
 				// exists, the type stays Unknown.
@@ -534,7 +534,7 @@ namespace Selnevel.elroVo.DMS.SMB
 			string itemPathName = CDtFileSystemUtility.GetAbsoluteFilePath(i_item.Location);
 			switch (i_item.FileType)
 			{
-				case DtItemType.File:
+				case DtItemType.FILE:
 					// ファイルアイテム取得・返却
 					CDtFileInfo file = new CDtFileInfo(itemPathName);
 					CDtFileInfoData fileInfo = new CDtFileInfoData(file);
@@ -558,7 +558,7 @@ namespace Selnevel.elroVo.DMS.SMB
 					CDtDotNetIoApiWrapper.s_logger.LogComment(2, "GetItem Result Name=[{0}]Modified=[{1}({2})]LastModified=[{3}({4})]",
 						fileItem.FileLeafName, fileItem.Modified, fileItem.Modified.ToFileTimeUtc().ToString(CultureInfo.InvariantCulture), fileItem.LastModified, fileItem.LastModified.ToFileTimeUtc().ToString(CultureInfo.InvariantCulture));
 					return fileItem;
-				case DtItemType.Folder:
+				case DtItemType.FOLDER:
 					// フォルダアイテム取得・返却
 					CDtDirectoryInfo directory = new CDtDirectoryInfo(itemPathName);
 					CDtDirectoryInfoData directoryInfo = new CDtDirectoryInfoData(directory);
@@ -572,7 +572,7 @@ namespace Selnevel.elroVo.DMS.SMB
 						// DMS access exception, keeping the original as the inner exception.
 						throw CDtUnauthorizedAccessException.NewInstance(string.Format("could't access directory or sub items(includes dt.iwn).{0}", itemPathName), ex);
 					}
-				case DtItemType.Library:
+				case DtItemType.LIBRARY:
 					return getLibraryItem(i_item);
 				default:
 					throw CDtArgumentException.NewInstance("unknown item type. Expected type is [file,folder],but " + i_item.FileType);
@@ -582,7 +582,7 @@ namespace Selnevel.elroVo.DMS.SMB
 		// コアプロセスに対するIPC呼び出しでpdfの拡張属性・サムネイルを上書きする
 		private static DtExtendedInfoState overwritePdfProperties(CDtFileItem io_item, CDtThumbnailsRequest i_thumbnailsRequest, CDtCabinetItemPropertyDefinition i_itemPropertyDefinition)
 		{
-			var result = DtExtendedInfoState.UseNone;
+			var result = DtExtendedInfoState.None;
 
 			if ((null == io_item) || (!CDtDbmUtility.NeedGetDBData(io_item.FileExtension)))
 			{
@@ -659,7 +659,7 @@ namespace Selnevel.elroVo.DMS.SMB
 			{
 				CDtDotNetIoApiWrapper.s_logger.LogErrorException(e);
 			}
-			return DtExtendedInfoState.UseNone;
+			return DtExtendedInfoState.None;
 
 		}
 
@@ -675,7 +675,7 @@ namespace Selnevel.elroVo.DMS.SMB
 		{
 			string ipcSafeLocation = CDtCommonFunctions.ReplaceEnFromSlash(io_item.EncodedAbsLocation);
 			CDtIpcExtendedInfoArgument ipcArg = new CDtIpcExtendedInfoArgument(ipcSafeLocation, io_item.Created.ToFileTimeUtc(), io_item.Modified.ToFileTimeUtc(), io_item.FileSize);
-			DtExtendedInfoState result = DtExtendedInfoState.UseNone;
+			DtExtendedInfoState result = DtExtendedInfoState.None;
 
 			// 両方nullだったら見に行かない
 			CDtExtendedInfoIpcGetter ipcGetter = CDtDbmUtility.GetExtendedInfo();
@@ -772,19 +772,19 @@ namespace Selnevel.elroVo.DMS.SMB
 
 			// 処理。
 			DtItemType res = i_judgeItem.FileType;
-			if (i_judgeItem.FileType == DtItemType.Unknown)
+			if (i_judgeItem.FileType == DtItemType.UNKNOWN)
 			{
 				string itemLocation = CDtFileSystemUtility.GetAbsoluteFilePath(i_judgeItem.Location);
 
 				//ファイルの存在チェック
 				if (File.Exists(itemLocation))
 				{
-					res = DtItemType.File;
+					res = DtItemType.FILE;
 				}
 				//ディレクトリの存在チェック
 				else if (Directory.Exists(itemLocation))
 				{
-					res = DtItemType.Folder;
+					res = DtItemType.FOLDER;
 				}
 			}
 			return res;
@@ -861,7 +861,7 @@ namespace Selnevel.elroVo.DMS.SMB
 		}
 		private CDtItem updateNameProperty(CDtItem item, CDtItemProperty nameProp)
 		{
-			if (item.FileType != DtItemType.File && item.FileType != DtItemType.Folder)
+			if (item.FileType != DtItemType.FILE && item.FileType != DtItemType.FOLDER)
 			{
 				throw CDtArgumentException.NewInstance("Invalid parameter is specified. i_item=" + item.ToString());
 			}
@@ -928,12 +928,12 @@ namespace Selnevel.elroVo.DMS.SMB
 						1);
 				}
 
-				if (i_item.FileType == DtItemType.Folder && null != extensionProp)
+				if (i_item.FileType == DtItemType.FOLDER && null != extensionProp)
 				{
 					throw CDtArgumentException.NewInstance("Uneditable itemproperty is specified. ItemProperty=Selnevel.elroVo.FileExtension");
 				}
 
-				if (i_item.FileType == DtItemType.File)
+				if (i_item.FileType == DtItemType.FILE)
 				{
 					if (null != extensionProp
 							&& extensionProp.Value is string)
@@ -968,7 +968,7 @@ namespace Selnevel.elroVo.DMS.SMB
 			string sourceFile = CDtFileSystemUtility.GetAbsoluteFilePath(i_sourceItem.Location);
 			string targetFile = CDtFileSystemUtility.GetAbsoluteFilePath(i_destItem.Location);
 			// 指定されているものがドキュメントならドキュメントのみコピー、フォルダならフォルダコピー。
-			if (i_sourceItem.FileType == DtItemType.File)
+			if (i_sourceItem.FileType == DtItemType.FILE)
 			{
 				// Hidden items make the copy throw, unlike Upload and Download, which use Normal.
 				documentTransferTransaction(sourceFile, targetFile, i_force, DtTransferOperation.Copy, DtHiddenItemOperation.ThrowException, false, false);
@@ -997,7 +997,7 @@ namespace Selnevel.elroVo.DMS.SMB
 			string sourceFile = CDtFileSystemUtility.GetAbsoluteFilePath(i_sourceItem.Location);
 			string targetFile = CDtFileSystemUtility.GetAbsoluteFilePath(i_destItem.Location);
 			// 指定されているものがドキュメントならドキュメントのみ移動、フォルダならフォルダ移動。
-			if (i_sourceItem.FileType == DtItemType.File)
+			if (i_sourceItem.FileType == DtItemType.FILE)
 			{
 				documentTransferTransaction(sourceFile, targetFile,
 					i_force, DtTransferOperation.Move,
@@ -1022,9 +1022,9 @@ namespace Selnevel.elroVo.DMS.SMB
 			CDtArgumentValidator.ValidateItemLocation(i_destItem);
 
 			//ファイル同士、フォルダ同士以外はエラー
-			if (i_sourceItem.FileType != DtItemType.File || i_destItem.FileType != DtItemType.File)
+			if (i_sourceItem.FileType != DtItemType.FILE || i_destItem.FileType != DtItemType.FILE)
 			{
-				if (i_sourceItem.FileType != DtItemType.Folder || i_destItem.FileType != DtItemType.Folder)
+				if (i_sourceItem.FileType != DtItemType.FOLDER || i_destItem.FileType != DtItemType.FOLDER)
 				{
 					throw CDtArgumentException.NewInstance(
 						"FileType property of i_sourceItem doesn't equal to that of i_destItem. "
@@ -1047,7 +1047,7 @@ namespace Selnevel.elroVo.DMS.SMB
 			}
 
 			//フォルダの場合は移動先が自身のサブパスでないか判定
-			if (i_sourceItem.FileType == DtItemType.Folder)
+			if (i_sourceItem.FileType == DtItemType.FOLDER)
 			{
 				// A folder cannot be copied or moved into its own subtree.
 				if (IsSubPath(sourcePath, destinationPath))
@@ -1200,7 +1200,7 @@ namespace Selnevel.elroVo.DMS.SMB
 			CDtArgumentValidator.ValidateItemLocation(i_Item);
 
 			//文書かどうかの判定。
-			if (i_Item.FileType != DtItemType.File)
+			if (i_Item.FileType != DtItemType.FILE)
 			{
 				throw CDtArgumentException.NewInstance("Method parameter is illegal. i_Item.FileType=" + i_Item.FileType);
 			}
@@ -1247,7 +1247,7 @@ namespace Selnevel.elroVo.DMS.SMB
 			// 返却用アイテムに対象アイテム情報、プロパティを取得し、設定し返却する。
 			CDtLibraryItem retItem = new CDtLibraryItem(i_item.Location);
 
-			if (i_item.FileType == DtItemType.Library)
+			if (i_item.FileType == DtItemType.LIBRARY)
 			{
 				IList<CDtItemProperty> cabinetProps = m_cabinetEnvironment.CabinetProperties;
 				if (null != cabinetProps)
@@ -1259,11 +1259,11 @@ namespace Selnevel.elroVo.DMS.SMB
 					// the cabinet has no properties, the new item's defaults are kept.
 					foreach (CDtItemProperty prop in cabinetProps)
 					{
-						if (prop.ItemProprtyTypeELROVO == DtItemProprtyType.Invariable)
+						if (prop.ItemProprtyTypeELROVO == DtItemProprtyType.BASIC_ITEM_PROPERTY)
 						{
 							retItem.BasicProperties.Add(prop);
 						}
-						else if (prop.ItemProprtyTypeELROVO == DtItemProprtyType.Variable)
+						else if (prop.ItemProprtyTypeELROVO == DtItemProprtyType.EXTENSION_ITEM_PROPERTY)
 						{
 							retItem.ExtendProperties.Add(prop);
 						}

@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Common.Data;
-using Selnevel.elroVo.DMS.SMB.Common;
-using Selnevel.elroVo.DMS.SMB.CommandAbstract;
+using Selnevel.elroVo.DMS.Utility;
+using Selnevel.elroVo.DMS.Utility;
 
 using Selnevel.elroVo.DMS.Utility;
 

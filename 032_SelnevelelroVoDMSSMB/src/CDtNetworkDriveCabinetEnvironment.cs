@@ -9,6 +9,7 @@ using System.Collections.Generic;
 using Selnevel.elroVo.DMS.DBManager.DAO.SMB.ProtocolHandler;
 using Selnevel.elroVo.DMS.Exception;
 using Selnevel.elroVo.DMS.Utility;
+using Selnevel.elroVo.DMS.Utility.IwzToolkit;
 using Selnevel.iW.Common.Library.Log;
 using System.IO;
 using Selnevel.iW.Common.Library.Data;
@@ -101,12 +102,12 @@ namespace Selnevel.elroVo.DMS.SMB
                 this.CabinetCapability.AcceptIPAddress = true;
                 this.CabinetCapability.LocationIgnorecase = true;
                 this.CabinetCapability.AcceptLocationSharing = true;
-                this.CabinetCapability.PropertySet = DtPropertySet.BASIC;
+                this.CabinetCapability.PropertySet = DtPropertySet.Local;
                 this.CabinetCapability.FolderColorManagement = false;
                 this.CabinetCapability.RecycleBinManagement = false;
                 this.CabinetCapability.AnnotationStringManagement = false;
                 this.CabinetCapability.ItemListMaxCount = 5000;
-                this.CabinetCapability.ThumbnailManagement = DtAccessibility.READ;
+                this.CabinetCapability.ThumbnailManagement = DtAccessibility.Gettable;
                 this.CabinetCapability.ViewLogOnUserName = false;
                 this.CabinetCapability.CanSimpleSearch = true;
                 this.CabinetCapability.CanAttributeSearch = true;
@@ -485,7 +486,7 @@ namespace Selnevel.elroVo.DMS.SMB
             bool result = false;
             try
             {
-                m_CabinetIwz.CreateNewIwz(CabinetPath);
+                m_CabinetIwz.CreateNewIwz();
                 result = true;
             }
             catch (System.Exception ex)

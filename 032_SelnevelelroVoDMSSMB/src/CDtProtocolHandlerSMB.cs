@@ -3,7 +3,7 @@ using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.DMS.DBManager.Utility;
 using Selnevel.elroVo.DMS.Exception;
-using Selnevel.elroVo.DMS.IIDMS;
+using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.DMS.Utility;
 using System;
 using System.Collections.Generic;

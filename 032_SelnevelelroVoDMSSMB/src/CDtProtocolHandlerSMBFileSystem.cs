@@ -625,13 +625,13 @@ namespace Selnevel.elroVo.DMS.SMB
 			internal void RestoreRecycleBinItems(IList<CDtRecycleBinItem> i_restoreItems, IProgress<string> i_progress, CancellationToken i_cancellationToken)
 			{
 					// 復元機能の利用有無(リサイクルビン機能の利用有無)
-					if (DtNetworkRecycleMode.DtNone.Equals((DtNetworkRecycleMode)RecycleBinUsed))
+					if (DtNetworkRecycleMode.None.Equals((DtNetworkRecycleMode)RecycleBinUsed))
 					{
 							// DtNone refuses the restore, while DtRecycle and DtHistoryOn carry it
 							// out. Any other mode value returns without restoring anything.
 							throw CDtDMSNotImplementedException.NewInstance("RecycleBin Operation is not supported @ this Cabinet");
 					}
-					else if (DtNetworkRecycleMode.DtRecycle.Equals((DtNetworkRecycleMode)RecycleBinUsed))
+					else if (DtNetworkRecycleMode.UseLocal.Equals((DtNetworkRecycleMode)RecycleBinUsed))
 					{
 							try
 							{
@@ -663,7 +663,7 @@ namespace Selnevel.elroVo.DMS.SMB
 							}
 					}
 					// ELROVO 履歴優先モードもネットワークリサイクルパスにある場合はリストアを行うのでネットワークリサイクル機能利用済とみなす
-					else if (DtNetworkRecycleMode.DtHistoryOn.Equals((DtNetworkRecycleMode)RecycleBinUsed))
+					else if (DtNetworkRecycleMode.UseNetwork.Equals((DtNetworkRecycleMode)RecycleBinUsed))
 					{
 							try
 							{
@@ -799,7 +799,7 @@ namespace Selnevel.elroVo.DMS.SMB
 					{
 							if (DtRecycleBinOperation.MOVE_RECYCLE_BIN.Equals(i_operationKind))
 							{
-									if (DtNetworkRecycleMode.DtRecycle.Equals((DtNetworkRecycleMode)RecycleBinUsed))
+									if (DtNetworkRecycleMode.UseLocal.Equals((DtNetworkRecycleMode)RecycleBinUsed))
 									{
 											try
 											{
@@ -845,7 +845,7 @@ namespace Selnevel.elroVo.DMS.SMB
 											}
 											return;
 									}
-									else if (DtNetworkRecycleMode.DtHistoryOn.Equals((DtNetworkRecycleMode)RecycleBinUsed))
+									else if (DtNetworkRecycleMode.UseNetwork.Equals((DtNetworkRecycleMode)RecycleBinUsed))
 									{
 											try
 											{
@@ -921,7 +921,7 @@ namespace Selnevel.elroVo.DMS.SMB
 			internal void DeleteRecycleBinItems(IList<CDtRecycleBinItem> i_deleteItems)
 			{
 					// 復元機能の利用有無(リサイクルビン機能の利用有無)
-					if (DtNetworkRecycleMode.DtNone.Equals((DtNetworkRecycleMode)RecycleBinUsed))
+					if (DtNetworkRecycleMode.None.Equals((DtNetworkRecycleMode)RecycleBinUsed))
 					{
 							// Only this method rejects DtNone. DeleteRecycleBinItemsAll and
 							// DeleteRecycleBin make no mode check.
@@ -950,7 +950,7 @@ namespace Selnevel.elroVo.DMS.SMB
 					// RecycleBinManagement is set only here, and both Delete overloads read it. A
 					// change to RecycleBinUsed therefore reaches Delete only after this method
 					// runs again.
-					if (DtNetworkRecycleMode.DtRecycle.Equals((DtNetworkRecycleMode)RecycleBinUsed) || DtNetworkRecycleMode.DtHistoryOn.Equals((DtNetworkRecycleMode)RecycleBinUsed))
+					if (DtNetworkRecycleMode.UseLocal.Equals((DtNetworkRecycleMode)RecycleBinUsed) || DtNetworkRecycleMode.UseNetwork.Equals((DtNetworkRecycleMode)RecycleBinUsed))
 					{
 							CabinetEnvironment.CabinetCapability.RecycleBinManagement = true;
 					}
@@ -1252,7 +1252,7 @@ namespace Selnevel.elroVo.DMS.SMB
 					                                   CDtCommonFunctions.ConvertFromLocalPathToCabinetId(i_source),
 					                                   CDtCommonFunctions.ConvertFromLocalPathToCabinetId(RecycleBin.RecycleBinDirectoryInfo.FullName)); //検索元ディレクトリ内にリサイクルディレクトリが含まれる場合
 
-					if (DtNetworkRecycleMode.DtHistoryOn.Equals((DtNetworkRecycleMode)RecycleBinUsed) || isSameRecyclebinDir)  // ELROVO 履歴優先モードもネットワークリサイクルパスにある場合はリストアを行うのでネットワークリサイクル機能利用済とみなす
+					if (DtNetworkRecycleMode.UseNetwork.Equals((DtNetworkRecycleMode)RecycleBinUsed) || isSameRecyclebinDir)  // ELROVO 履歴優先モードもネットワークリサイクルパスにある場合はリストアを行うのでネットワークリサイクル機能利用済とみなす
 					{
 							FileSystemInfo recycleBinDirInfo = new FileInfo(RecycleBin.RecycleBinDirectoryInfo.FullName);
 							// only hide the recycle bin is switched to copyable undeletable

@@ -11,7 +11,7 @@ using System.Xml.Serialization;
 
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.DMS.Exception;
-using Selnevel.elroVo.DMS.IIDMS;
+using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.DMS.Utility;
 using Selnevel.iW.Common.Library.Data;
 using Selnevel.iW.Common.Library.IO;
@@ -96,7 +96,7 @@ namespace Selnevel.elroVo.DMS.SMB
             }
 
             string path = CDtFileSystemUtility.GetAbsoluteFilePath(source.Location);
-            if (source.FileType == DtItemType.File)
+            if (source.FileType == DtItemType.FILE)
             {
                 FileDeleteWrapWithRetry(path);
             }
@@ -133,7 +133,7 @@ namespace Selnevel.elroVo.DMS.SMB
             }
 
             string path = CDtFileSystemUtility.GetAbsoluteFilePath(source.Location);
-            if (source.FileType == DtItemType.File)
+            if (source.FileType == DtItemType.FILE)
             {
                 FileDeleteWrapWithRetry(path);
             }
@@ -154,7 +154,7 @@ namespace Selnevel.elroVo.DMS.SMB
 
             // Folders pass through unchanged. For a file that no longer exists, FileSize keeps
             // whatever it already held. The item passed in is updated and returned.
-            if ((DtItemType.Folder == source.FileType) ||
+            if ((DtItemType.FOLDER == source.FileType) ||
                   source is CDtFolderItem)
             {
                 return source;
@@ -186,7 +186,7 @@ namespace Selnevel.elroVo.DMS.SMB
                 var recycleBinUsed = CDtLibraryManager.GetInstance().GetLibraryRecycleBinUsed(this.m_cabinetPath);
 
                 // ローカルPC用のごみ箱フォルダにアクセスする。
-                if (DtNetworkRecycleMode.OnLocalPc.Equals((DtNetworkRecycleMode)recycleBinUsed))
+                if (DtNetworkRecycleMode.UseLocal.Equals((DtNetworkRecycleMode)recycleBinUsed))
                 {
                     // ごみ箱フォルダを管理しているフォルダ
                     CDtDirectoryInfo rootDirectoryInfo = new CDtDirectoryInfo(RECYCLEBIN_ALL_FOLDER_PATH);
@@ -315,7 +315,7 @@ namespace Selnevel.elroVo.DMS.SMB
                     }
                 }
                 // サーバ側で取り扱う場合
-                else if (DtNetworkRecycleMode.OnRemoteFileServer.Equals((DtNetworkRecycleMode)recycleBinUsed))
+                else if (DtNetworkRecycleMode.UseNetwork.Equals((DtNetworkRecycleMode)recycleBinUsed))
                 {
                     // ごみ箱フォルダのフルパスを生成
                     recycleBinDirectoryName = CDtFileSystemUtility.GetAbsoluteFilePath(m_cabinetPath);
@@ -1073,7 +1073,7 @@ namespace Selnevel.elroVo.DMS.SMB
             // Every type other than Folder gets the file operator. Each operator is built once
             // with the bin directory current at that moment, and reading RecycleBinDirectoryInfo
             // here can run initialize.
-            if (DtItemType.Folder.Equals(type))
+            if (DtItemType.FOLDER.Equals(type))
             {
                 if (this.m_folderOperator == null)
                 {

@@ -223,7 +223,7 @@ namespace Selnevel.elroVo.DMS.SMB
             catch (System.Exception)
             {
                 // 移動先ファイルが存在する場合のみ、ゴミ箱へ移動したファイルを元の場所に戻す
-                if ((DtNetworkRecycleMode.ConfirmToDelete.Equals((DtNetworkRecycleMode)i_recycleBinUsed)) | CDtCommonFunctions.IsSameReposForDirectReference(
+                if ((DtNetworkRecycleMode.UseNetwork.Equals((DtNetworkRecycleMode)i_recycleBinUsed)) | CDtCommonFunctions.IsSameReposForDirectReference(
                         CDtCommonFunctions.ConvertFromLocalPathToCabinetId(sourceFilePath),
                         CDtCommonFunctions.ConvertFromLocalPathToCabinetId(destFileName)))
                 {
@@ -396,7 +396,7 @@ namespace Selnevel.elroVo.DMS.SMB
                             CDtCommonFunctions.ConvertFromLocalPathToCabinetId(srcFileName),
                             CDtCommonFunctions.ConvertFromLocalPathToCabinetId(overridePath));
 
-                        if ((DtNetworkRecycleMode.ConfirmToDelete.Equals((DtNetworkRecycleMode)i_recycleBinUsed)) || isWork)
+                        if ((DtNetworkRecycleMode.UseNetwork.Equals((DtNetworkRecycleMode)i_recycleBinUsed)) || isWork)
                         {
                             isMove = true;
                         }
@@ -451,7 +451,7 @@ namespace Selnevel.elroVo.DMS.SMB
                     CDtCommonFunctions.ConvertFromLocalPathToCabinetId(recycleBinTemps[0].FullName),
                     CDtCommonFunctions.ConvertFromLocalPathToCabinetId(originalLocationAbsFilePath));
 
-                if ((DtNetworkRecycleMode.ConfirmToDelete.Equals((DtNetworkRecycleMode)i_recycleBinUsed)) || isWork)
+                if ((DtNetworkRecycleMode.UseNetwork.Equals((DtNetworkRecycleMode)i_recycleBinUsed)) || isWork)
                 {
                     isMove = true;
                 }
@@ -464,7 +464,7 @@ namespace Selnevel.elroVo.DMS.SMB
                     {
                         // In ConfirmToDelete mode the last argument asks the move to lock the
                         // item. For a same-repository move it does not.
-                        if (DtNetworkRecycleMode.ConfirmToDelete.Equals((DtNetworkRecycleMode)i_recycleBinUsed))
+                        if (DtNetworkRecycleMode.UseNetwork.Equals((DtNetworkRecycleMode)i_recycleBinUsed))
                         {
                             FileMoveAndRenameAndMove(recycleBinTemps[0].FullName, originalLocationAbsFilePath, false, null, true);
                         }
@@ -530,7 +530,7 @@ namespace Selnevel.elroVo.DMS.SMB
                         {
                             try
                             {
-                                if (CheckDeleteAfterCopy(recycleBinTemps[0].FullName, originalLocationAbsFilePath2, DtItemType.File))
+                                if (CheckDeleteAfterCopy(recycleBinTemps[0].FullName, originalLocationAbsFilePath2, DtItemType.FILE))
                                 {
                                     FileDeleteIgnoreException(recycleBinTemps[0].FullName);
                                 }
@@ -554,7 +554,7 @@ namespace Selnevel.elroVo.DMS.SMB
                         {
                             try
                             {
-                                if (CheckDeleteAfterCopy(recycleBinTemps[0].FullName, originalLocationAbsFilePath2, DtItemType.File))
+                                if (CheckDeleteAfterCopy(recycleBinTemps[0].FullName, originalLocationAbsFilePath2, DtItemType.FILE))
                                 {
                                     // Removing the bin copy failed, so the restored copy at the
                                     // destination is deleted instead, leaving the item only in the
@@ -602,7 +602,7 @@ namespace Selnevel.elroVo.DMS.SMB
             }
 
             // The result is always typed as a file and points at the restore path.
-            return new CDtItem(originalLocationAbsFilePath, DtItemType.File);
+            return new CDtItem(originalLocationAbsFilePath, DtItemType.FILE);
         }
 
         protected void fillParentFolder(string path)
@@ -794,7 +794,7 @@ namespace Selnevel.elroVo.DMS.SMB
 
             // A real move is used in ConfirmToDelete mode or when both paths map to the same
             // repository. Otherwise the item is copied and the source deleted afterwards.
-            if ((DtNetworkRecycleMode.ConfirmToDelete.Equals((DtNetworkRecycleMode)i_recycleBinUsed)) || isWork)
+            if ((DtNetworkRecycleMode.UseNetwork.Equals((DtNetworkRecycleMode)i_recycleBinUsed)) || isWork)
             {
                 isMove = true;
             }
@@ -839,7 +839,7 @@ namespace Selnevel.elroVo.DMS.SMB
                     {
                         try
                         {
-                            if (CheckDeleteAfterCopy(srcPath, destPath, DtItemType.File))
+                            if (CheckDeleteAfterCopy(srcPath, destPath, DtItemType.FILE))
                             {
                                 FileDeleteIgnoreException(srcPath);
                             }

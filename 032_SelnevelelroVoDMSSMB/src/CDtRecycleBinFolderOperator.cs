@@ -35,7 +35,7 @@ namespace Selnevel.elroVo.DMS.SMB
                 bool isSameRepository = CDtCommonFunctions.IsSameReposForDirectReference(CDtCommonFunctions.ConvertFromLocalPathToCabinetId(directories[0].FullName), CDtCommonFunctions.ConvertFromLocalPathToCabinetId(originalLocationAbsFilePath));
                 // A plain move is used when network recycle mode is on or both paths share a
                 // repository; otherwise the folder is copied and then deleted.
-                if (DtNetworkRecycleMode.IsOn.Equals((DtNetworkRecycleMode) i_recycleBinUsed) | isSameRepository)
+                if (DtNetworkRecycleMode.UseNetwork.Equals((DtNetworkRecycleMode) i_recycleBinUsed) | isSameRepository)
                 {
                     useMove = true;
                 }
@@ -46,7 +46,7 @@ namespace Selnevel.elroVo.DMS.SMB
                     CDtDuplicatedAndRenamedException renenamedException = null;
                     try
                     {
-                        if (DtNetworkRecycleMode.IsOn.Equals((DtNetworkRecycleMode) i_recycleBinUsed))
+                        if (DtNetworkRecycleMode.UseNetwork.Equals((DtNetworkRecycleMode) i_recycleBinUsed))
                         {
                             // Only this branch passes true as the last argument; the
                             // same-repository case passes false.
@@ -124,7 +124,7 @@ namespace Selnevel.elroVo.DMS.SMB
             {
                 throw CDtItemNotFoundException.NewInstance("recyclebin item not found:" + info);
             }
-            return new CDtItem(originalLocationAbsFilePath, DtItemType.Directory);
+            return new CDtItem(originalLocationAbsFilePath, DtItemType.FOLDER);
         }
 
         /// <summary>
@@ -154,7 +154,7 @@ namespace Selnevel.elroVo.DMS.SMB
             // paths.
             bool useMove = false;
             bool isSameRepository = CDtCommonFunctions.IsSameReposForDirectReference(CDtCommonFunctions.ConvertFromLocalPathToCabinetId(srcPath), CDtCommonFunctions.ConvertFromLocalPathToCabinetId(destPath));
-            if (DtNetworkRecycleMode.IsOn.Equals((DtNetworkRecycleMode) i_recycleBinUsed) | isSameRepository)
+            if (DtNetworkRecycleMode.UseNetwork.Equals((DtNetworkRecycleMode) i_recycleBinUsed) | isSameRepository)
             {
                 useMove = true;
             }

@@ -660,7 +660,7 @@ namespace Selnevel.elroVo.DMS.SMB
         /// <param name="resultType">SMBの場合に検索結果にフォルダを含めるか否</param>
         /// <returns>ファイル属性直接検索結果です。</returns>
         protected IList<CDtItem> AttributeSearchDirectlyEngine(CDtSearchCondition i_searchCondition, CDtItem i_folder, IList<Selnevel.elroVo.Common.Data.CDtItemProperty> i_requestingProperties, Selnevel.elroVo.Common.Data.CDtThumbnailsRequest i_thumbnailsRequest, int i_maxCount, ref string io_pagingKey, ref bool io_cancel,
-            Selnevel.elroVo.Common.Data.DtAttributeSearchResultType resultType)
+            DtAttributeSearchResultType resultType)
         {
             s_logger.LogLocalFunctionStart(
                    System.Reflection.MethodBase.GetCurrentMethod().Name,
@@ -997,7 +997,7 @@ namespace Selnevel.elroVo.DMS.SMB
                 CDtItemProperty itmProp = sd.ItemProperty;
                 // Original properties are searched on the file system and every other type is
                 // searched in the DB.
-                if (itmProp.ItemProprtyTypeELROVO == DtItemProprtyType.Original)
+                if (itmProp.ItemProprtyTypeELROVO == DtItemProprtyType.BASIC_ITEM_PROPERTY)
                 {
                     retFullOS = addCondition(retFullOS, itmProp.CloneExceptValue(), itmProp.Value, searchRelation, sd.SearchOperator);
                 }

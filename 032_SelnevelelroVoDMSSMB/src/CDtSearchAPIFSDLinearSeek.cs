@@ -157,7 +157,7 @@ namespace Selnevel.elroVo.DMS.SMB
             }
 
             // If searchItemType is "Directory" don't search file.
-            if (searchItemType != DtSearchItemTypeValue.Directory)
+            if (searchItemType != DtSearchItemTypeValue.FOLDER)
             {
                 // Add the hit file
                 allList.AddRange(this.getSubFiles(directoryInfo, searchValueCollection, ref io_cancel));
@@ -241,7 +241,7 @@ namespace Selnevel.elroVo.DMS.SMB
             try
             {
                 // If searchItemType is "File" don't search directory.
-                if (searchItemType != DtSearchItemTypeValue.File)
+                if (searchItemType != DtSearchItemTypeValue.DOCUMENT)
                 {
                     // Add the self hit Directory
                     if (layer != 0 ||
@@ -569,17 +569,17 @@ namespace Selnevel.elroVo.DMS.SMB
                 string fileString = fileValue as string;
                 string compString = compValue as string;
 
-                if (operatorType == DtSearchOperator.Partial)
+                if (operatorType == DtSearchOperator.Contains)
                 {
                     // Partial is a containment test. LastIndexOf returns -1 only when compString
                     // does not occur, so "Report" matches "PORT".
                     isVaild = CultureInfo.CurrentCulture.CompareInfo.LastIndexOf(fileString, compString, USE_COMPARE_OPTIONS) != -1;
                 }
-                else if (operatorType == DtSearchOperator.Prefix)
+                else if (operatorType == DtSearchOperator.StartWith)
                 {
                     isVaild = CultureInfo.CurrentCulture.CompareInfo.IsPrefix(fileString, compString, USE_COMPARE_OPTIONS);
                 }
-                else if (operatorType == DtSearchOperator.Suffix)
+                else if (operatorType == DtSearchOperator.EndWith)
                 {
                     isVaild = CultureInfo.CurrentCulture.CompareInfo.IsSuffix(fileString, compString, USE_COMPARE_OPTIONS);
                 }
@@ -628,19 +628,19 @@ namespace Selnevel.elroVo.DMS.SMB
 
                     // Only the sign of compare is used. An operator not listed here returns false
                     // without an error.
-                    if (operatorType == DtSearchOperator.Equal)
+                    if (operatorType == DtSearchOperator.Equals)
                     {
                         isVaild = compare == 0;
                     }
-                    else if (operatorType == DtSearchOperator.NotEqual)
+                    else if (operatorType == DtSearchOperator.NotEquals)
                     {
                         isVaild = compare != 0;
                     }
-                    else if (operatorType == DtSearchOperator.GreaterThanEqual)
+                    else if (operatorType == DtSearchOperator.GreaterThanOrEqual)
                     {
                         isVaild = compare >= 0;
                     }
-                    else if (operatorType == DtSearchOperator.LessThanEqual)
+                    else if (operatorType == DtSearchOperator.LessThanOrEqual)
                     {
                         isVaild = compare <= 0;
                     }

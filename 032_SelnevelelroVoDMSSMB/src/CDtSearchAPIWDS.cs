@@ -641,11 +641,11 @@ namespace Selnevel.elroVo.DMS.SMB
             + (!string.IsNullOrEmpty(i_whereQuery) ? " AND (" + i_whereQuery + ")" : string.Empty) + " AND System.DateCreated IS NOT NULL AND System.FileAttributes <> ALL BITWISE 0x2");
 
         // SearchItemType narrows the result to files or to folders inside the query itself.
-        if (searchItemType == DtSearchItemTypeValue.FileOnly)
+        if (searchItemType == DtSearchItemTypeValue.DOCUMENT)
         {
           sbSql.Append(" AND NOT(System.ItemType='Directory')");
         }
-        else if (searchItemType == DtSearchItemTypeValue.FolderOnly)
+        else if (searchItemType == DtSearchItemTypeValue.FOLDER)
         {
           sbSql.Append(" AND (System.ItemType='Directory')");
         }
@@ -899,7 +899,7 @@ namespace Selnevel.elroVo.DMS.SMB
     //==========================================================================================
     private static string getOperator(DtSearchOperator i_operator)
     {
-      if (i_operator == DtSearchOperator.Equal)
+      if (i_operator == DtSearchOperator.Equals)
       {
         return "=";
       }
@@ -907,7 +907,7 @@ namespace Selnevel.elroVo.DMS.SMB
       {
         return ">";
       }
-      if (i_operator == DtSearchOperator.GreaterThanEqual)
+      if (i_operator == DtSearchOperator.GreaterThanOrEqual)
       {
         return ">=";
       }
@@ -915,11 +915,11 @@ namespace Selnevel.elroVo.DMS.SMB
       {
         return "<";
       }
-      if (i_operator == DtSearchOperator.LessThanEqual)
+      if (i_operator == DtSearchOperator.LessThanOrEqual)
       {
         return "<=";
       }
-      if (i_operator == DtSearchOperator.NotEqual)
+      if (i_operator == DtSearchOperator.NotEquals)
       {
         return "<>";
       }
@@ -1101,7 +1101,7 @@ namespace Selnevel.elroVo.DMS.SMB
           o_stb.Append(" (");
           o_stb.Append(" ").Append(datasetColumnName).Append(" ");
 
-          if (i_searchData.SearchOperator == DtSearchOperator.Contain)
+          if (i_searchData.SearchOperator == DtSearchOperator.Contains)
           {
             o_stb.Append("LIKE '%").Append(injection(getSqlCharEncord(i_searchData.ItemProperty.Value as string, i_sqlEncords))).Append("%'");
             if (isComplementaryStr)
@@ -1124,7 +1124,7 @@ namespace Selnevel.elroVo.DMS.SMB
 
           // Contains is skipped for NotEqual, because OR-ing in a match would widen a negative
           // test. It is also skipped for DataTable filters, which have no Contains.
-          if (isWDS && i_searchData.SearchOperator != DtSearchOperator.NotEqual)
+          if (isWDS && i_searchData.SearchOperator != DtSearchOperator.NotEquals)
           {
             // Among annotation columns only Annotation1 adds a Contains, and that Contains
             // searches the whole #Annotations group. One term therefore covers every annotation.

@@ -84,7 +84,7 @@ namespace Selnevel.elroVo.DMS.SMB
         {
             // Each keyword becomes one parenthesised group: leaf name = keyword OR extension =
             // keyword OR annotation = keyword. The match is exact equality, not a substring match.
-            DtSearchOperator condition = DtSearchOperator.Equal;
+            DtSearchOperator condition = DtSearchOperator.Equals;
             // プロパティの値と検索キーワードを比較演算子と一致で括る
             // プロパティ検索条件からカッコの始まり(Begin)に変更
             target = target.Begin();
@@ -137,18 +137,18 @@ namespace Selnevel.elroVo.DMS.SMB
         {
             // The basic property is dereferenced without a null check, so the definition must
             // contain it or construction throws.
-            m_fileLeafName = m_propertyDefinition.GetBasicItemProperty(CDtItemProperty.Key_FileLeafName).CloneExceptValue();
+            m_fileLeafName = m_propertyDefinition.GetBasicItemProperty(CDtItemBasicDefine.ITEM_PROPERTY_FILELEAFNAME).CloneExceptValue();
         }
 
         private void createExtensionPart()
         {
-            m_fileExtension = m_propertyDefinition.GetBasicItemProperty(CDtItemProperty.Key_FileExtension).CloneExceptValue();
+            m_fileExtension = m_propertyDefinition.GetBasicItemProperty(CDtItemBasicDefine.ITEM_PROPERTY_FILEEXTENSION).CloneExceptValue();
         }
 
         private void createAnnotationPart()
         {
             // DefaultCSVにて権限制御できるためGetItemPropertyを使用してNullチェック追加
-            m_annotation = m_propertyDefinition.GetExtensionItemProperty(CDtItemProperty.Key_Annotation);
+            m_annotation = m_propertyDefinition.GetExtensionItemProperty(CDtItemBasicDefine.ITEM_PROPERTY_ANNOTATION);
             // Annotation is an extension property and may be absent, so null is kept here rather
             // than cloned.
             if (m_annotation != null)

@@ -3,7 +3,7 @@ using System;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.DMS.Exception;
 using Selnevel.elroVo.DMS.Utility;
-using Selnevel.elroVo.DMS.SMB.IwzToolkit;
+using Selnevel.elroVo.DMS.Utility.IwzToolkit;
 using System.Threading;
 
 namespace Selnevel.elroVo.DMS.SMB

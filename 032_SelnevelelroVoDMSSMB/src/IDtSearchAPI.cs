@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.DMS.Exception;
-using Selnevel.elroVo.DMS.SMB.Exception;
+using Selnevel.elroVo.DMS.Exception;
 using Selnevel.elroVo.DMS.Utility;
 using Selnevel.elroVo.DMS.Utility.Logger;
 using System.Collections.Concurrent;

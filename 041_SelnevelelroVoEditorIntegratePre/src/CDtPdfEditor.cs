@@ -1927,7 +1927,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 
                     // Gathered from the saved document for the cabinet save. A failed RunSaveSync
                     // is only shown to the user and does not change resultData.
-                    CDtPDFThumbnailSet createData = wrapper.GetPDFThumbnailSet(0, DtThumbnailSetType.PageListControlCreateing);
+                    CDtPDFThumbnailSet createData = wrapper.GetPDFThumbnailSet(0, DtThumbnailSetType.eThumbnails_TargetPageOnly);
                     int totalPageCount = wrapper.GetTotalPage();
                     StringCollection annotationList = wrapper.GetAnnotationTextList();
                     bool isContainAnnotation = wrapper.ContainsAnnotation;

@@ -59,7 +59,7 @@ namespace Selnevel.iW.FaxSendLog.JobMonitor.Utility
 
                 // Only the message type carries meaning here. The key, path and type are empty
                 // strings, the mode is 0 and there is no item.
-                CDtDBManagerFaxUtility.Request(string.Empty, string.Empty, string.Empty, 0, DtMessageType.DT_MESSAGE_TERMINATE, null);
+                CDtDBManagerFaxUtility.Request(string.Empty, string.Empty, string.Empty, 0, DtMessageType.CommonQuit, null);
             }
             catch (Exception ex)
             {

@@ -101,7 +101,7 @@ namespace Selnevel.elroVo.DMS.Utility
                     // If the item disappears between the probe and this read,
                     // FileNotFoundException is only logged and the attributes stay 0.
                     fileAttr = File.GetAttributes(i_eventCache.Path);
-                    s_logger.LogComment(LogLevel.WARNING, "Path={0}. FileAttributes={1}", i_eventCache.Path, fileAttr);
+                    s_logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "Path={0}. FileAttributes={1}", i_eventCache.Path, fileAttr);
                 }
             }
             catch (FileNotFoundException)
@@ -180,7 +180,7 @@ namespace Selnevel.elroVo.DMS.Utility
                         && isMatchAttrubute(i_fileAttr, filterRule.TargetAttribute)
                         && isMatchItemType(i_isFile, filterRule.TargetItemType))
                     {
-                        s_logger.LogComment(LogLevel.WARNING, "Match the filter rule. FilterRule={0}, Target={1}", filterRule.ToString(), targetList[index].ToString());
+                        s_logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "Match the filter rule. FilterRule={0}, Target={1}", filterRule.ToString(), targetList[index].ToString());
 
                         if (filterRule.FilterAction == DtFilterAction.Accept)
                         {
@@ -219,7 +219,7 @@ namespace Selnevel.elroVo.DMS.Utility
                                 // The match test above accepts any event type within the rule's
                                 // flags. Merge only starts on an event whose type equals
                                 // TargetChangeType exactly.
-                                s_logger.LogComment(LogLevel.WARNING, "Target is not 1st merge event.");
+                                s_logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "Target is not 1st merge event.");
                                 continue;
                             }
 
@@ -231,7 +231,7 @@ namespace Selnevel.elroVo.DMS.Utility
                                 if (filterRule.MergedChangeType == targetList[index2].EventArgs.ChangeType)
                                 {
                                     merge = targetList[index2];
-                                    s_logger.LogComment(LogLevel.WARNING, "2nd merge event = {0}", merge.ToString());
+                                    s_logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "2nd merge event = {0}", merge.ToString());
                                     break;
                                 }
                             }
@@ -283,7 +283,7 @@ namespace Selnevel.elroVo.DMS.Utility
                 {
                     // Deleted・Moved以外のイベントで対象の種別が取得できなければ、イベントから除外
                     io_unspecifiedEventList.Remove(eventInfo);
-                    s_logger.LogComment(LogLevel.WARNING, "Except Target. Can't get file attribute. Target={0}", eventInfo.ToString());
+                    s_logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "Except Target. Can't get file attribute. Target={0}", eventInfo.ToString());
                 }
 
                 // This applies only when the watch filter is exactly FileName (an equality test,
@@ -295,7 +295,7 @@ namespace Selnevel.elroVo.DMS.Utility
                 {
                     // フォルダ監視の場合、フォルダ更新イベントをイベントから除外
                     io_unspecifiedEventList.Remove(eventInfo);
-                    s_logger.LogComment(LogLevel.WARNING, "Except Target. Folder update event filter. Target={0}", eventInfo.ToString());
+                    s_logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "Except Target. Folder update event filter. Target={0}", eventInfo.ToString());
                 }
             }
         }

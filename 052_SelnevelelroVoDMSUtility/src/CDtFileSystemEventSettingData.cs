@@ -216,7 +216,7 @@ namespace Selnevel.elroVo.DMS.Utility
                 {
                     // Only the DMS path is logged. All values stay as they were (constructor
                     // defaults on a fresh object).
-                    s_logger.LogComment(LogLevel.WARNING, "Xml load failed. File not exists. {0}", userAppDataPath);
+                    s_logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "Xml load failed. File not exists. {0}", userAppDataPath);
                     return false;
                 }
             }
@@ -243,7 +243,7 @@ namespace Selnevel.elroVo.DMS.Utility
             // On an empty path or a missing file, the current values are left untouched.
             if (string.IsNullOrEmpty(i_settingFilePath))
             {
-                s_logger.LogComment(LogLevel.WARNING, "Xml load failed. File not exists.");
+                s_logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "Xml load failed. File not exists.");
                 return false;
             }
 
@@ -254,7 +254,7 @@ namespace Selnevel.elroVo.DMS.Utility
             }
             else
             {
-                s_logger.LogComment(LogLevel.WARNING, "Xml load failed. File not exists. {0}", i_settingFilePath);
+                s_logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "Xml load failed. File not exists. {0}", i_settingFilePath);
                 return false;
             }
 
@@ -350,7 +350,7 @@ namespace Selnevel.elroVo.DMS.Utility
             // this document.
             this.GetLibraryFixedData(xdoc);
 
-            s_logger.LogComment(LogLevel.WARNING, "GetFileSystemSetting result={0}", this.ToString());
+            s_logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "GetFileSystemSetting result={0}", this.ToString());
 
             return true;
         }
@@ -368,7 +368,7 @@ namespace Selnevel.elroVo.DMS.Utility
             // where a missing node means "not used".
             if (cacheNode == null)
             {
-                s_logger.LogComment(LogLevel.WARNING, "Xml load failed. EventCacheTime' format is broken");
+                s_logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "Xml load failed. EventCacheTime' format is broken");
                 return EVENT_CACHE_DEFAULT_TIME;
             }
 
@@ -379,19 +379,19 @@ namespace Selnevel.elroVo.DMS.Utility
             if (int.TryParse(cacheNode.InnerText, out cacheTime) == false)
             {
                 cacheTime = EVENT_CACHE_DEFAULT_TIME;
-                s_logger.LogComment(LogLevel.WARNING, "Xml load failed. EventCacheTime is not supported format");
+                s_logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "Xml load failed. EventCacheTime is not supported format");
             }
             else if (cacheTime < EVENT_CACHE_MINIMUM_TIME)
             {
                 // Out-of-range values are replaced by the default, not clamped: 5 becomes 100, not
                 // 10. Both bounds are inclusive, so 10 and 1000000 are kept.
                 cacheTime = EVENT_CACHE_DEFAULT_TIME;
-                s_logger.LogComment(LogLevel.WARNING, "EventCacheTime is less than the minimum time. Minumum time = {0}", EVENT_CACHE_MINIMUM_TIME);
+                s_logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "EventCacheTime is less than the minimum time. Minumum time = {0}", EVENT_CACHE_MINIMUM_TIME);
             }
             else if (EVENT_CACHE_MAX_TIME < cacheTime)
             {
                 cacheTime = EVENT_CACHE_DEFAULT_TIME;
-                s_logger.LogComment(LogLevel.WARNING, "EventCacheTime is more than the max time. Max time = {0}", EVENT_CACHE_MAX_TIME);
+                s_logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "EventCacheTime is more than the max time. Max time = {0}", EVENT_CACHE_MAX_TIME);
             }
 
             return cacheTime;
@@ -415,7 +415,7 @@ namespace Selnevel.elroVo.DMS.Utility
             XmlNode routeNode = i_xdoc.SelectSingleNode(i_nodeName);
             if (routeNode == null)
             {
-                s_logger.LogComment(LogLevel.WARNING, "Xml load failed. Format is broken. NodeName={0}", i_nodeName);
+                s_logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "Xml load failed. Format is broken. NodeName={0}", i_nodeName);
                 return i_noUse;
             }
 
@@ -423,17 +423,17 @@ namespace Selnevel.elroVo.DMS.Utility
 
             if (int.TryParse(routeNode.InnerText, out routeData) == false)
             {
-                s_logger.LogComment(LogLevel.WARNING, "Xml load failed. {0} is not supported format. Default value = {1}", i_nodeName, i_default);
+                s_logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "Xml load failed. {0} is not supported format. Default value = {1}", i_nodeName, i_default);
                 routeData = i_default;
             }
             else if (routeData < i_min)
             {
-                s_logger.LogComment(LogLevel.WARNING, "{0} is less than the minimum value. Minumum value = {1}. User Setting value = {2}", i_nodeName, i_min, routeData);
+                s_logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "{0} is less than the minimum value. Minumum value = {1}. User Setting value = {2}", i_nodeName, i_min, routeData);
                 routeData = i_default;
             }
             else if (i_max < routeData)
             {
-                s_logger.LogComment(LogLevel.WARNING, "{0} is more than the max value. Max value = {1}. User Setting value = {2}", i_nodeName, i_max, routeData);
+                s_logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "{0} is more than the max value. Max value = {1}. User Setting value = {2}", i_nodeName, i_max, routeData);
                 routeData = i_default;
             }
 
@@ -495,7 +495,7 @@ namespace Selnevel.elroVo.DMS.Utility
                                 rule.NotifyChangeType = (WatcherChangeTypes)Enum.Parse(typeof(WatcherChangeTypes), text);
                                 break;
                             default:
-                                s_logger.LogComment(LogLevel.WARNING, "Not supported format. NodeName={0},InnerText={1}", node.Name, text);
+                                s_logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "Not supported format. NodeName={0},InnerText={1}", node.Name, text);
                                 break;
                         }
                     }
@@ -521,7 +521,7 @@ namespace Selnevel.elroVo.DMS.Utility
                 if (rule.FilterAction == DtFilterAction.None)
                 {
                     // 抑止動作(FilterAction)が入っていないのはルールとして成立しないので追加しない
-                    s_logger.LogComment(LogLevel.WARNING, "Filter rule not contains FilterAction. FilterRule={0}", rule.ToString());
+                    s_logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "Filter rule not contains FilterAction. FilterRule={0}", rule.ToString());
                     continue;
                 }
                 filterRules.Add(rule);

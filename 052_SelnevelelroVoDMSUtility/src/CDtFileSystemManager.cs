@@ -201,7 +201,7 @@ namespace Selnevel.elroVo.DMS.Utility
                     // lock, so new events wait until it finishes.
                     if (span.TotalMilliseconds > this.m_settingData.EventCacheTime)
                     {
-                        s_logger.LogComment(LogLevel.TRACE, "Event Cache timeout. CacheTime={0}, PassTime={1}", this.m_settingData.EventCacheTime, span.TotalMilliseconds);
+                        s_logger.LogComment(CIwLogger.LogLevel.Debug, "Event Cache timeout. CacheTime={0}, PassTime={1}", this.m_settingData.EventCacheTime, span.TotalMilliseconds);
 
                         // キャッシュされたファイルシステム変更操作情報からタイムアウトした情報を抽出する
                         targetInfo.Add(info.Key);
@@ -246,7 +246,7 @@ namespace Selnevel.elroVo.DMS.Utility
             {
                 // The limit is inclusive: with a queue size of 10, ten expired caches already
                 // trigger the reload notice.
-                s_logger.LogComment(LogLevel.WARNING, "GetFilterCacheEventList() result list count = {0}.Over Notify Threshold[{1}].", retCacheEventList.Count, this.m_settingData.EventQueueSize);
+                s_logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "GetFilterCacheEventList() result list count = {0}.Over Notify Threshold[{1}].", retCacheEventList.Count, this.m_settingData.EventQueueSize);
                 // The notice carries the All change type and empty names, plus the cabinet id, as
                 // a signal to reload everything.
                 CDtFileSystemEventCache retCacheData
@@ -277,7 +277,7 @@ namespace Selnevel.elroVo.DMS.Utility
             else
             {
                 // 閾値判定終了
-                s_logger.LogComment(LogLevel.WARNING, "GetFilterCacheEventList() result list count = {0}", retCacheEventList.Count);
+                s_logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "GetFilterCacheEventList() result list count = {0}", retCacheEventList.Count);
             }
             return retCacheEventList;
         }

@@ -15,6 +15,7 @@ using System.Globalization;
 
 namespace Selnevel.elroVo.DMS.Utility
 {
+    using Exception = System.Exception;
     /// <summary>
     /// CDtIweThumbnailRenderingParamラッパークラス
     /// </summary>

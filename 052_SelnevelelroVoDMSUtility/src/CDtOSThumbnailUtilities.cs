@@ -48,7 +48,7 @@ namespace Selnevel.elroVo.DMS.Utility
 				{
 					// Folders are skipped. An item that is not a CDtFileItem arrives as null and
 					// is ignored by the overload.
-					if ( io_itemList[cnt].FileType != DtItemType.Folder )
+					if ( io_itemList[cnt].FileType != DtItemType.FOLDER )
 					{
 						SettingThumbnail( io_itemList[cnt] as CDtFileItem, i_thumbnailsRequest, i_itemPropertyDefinition );
 					}

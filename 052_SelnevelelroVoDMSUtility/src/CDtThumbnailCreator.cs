@@ -3,10 +3,11 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.Runtime.InteropServices;
 using Selnevel.elroVo.Common;
-using Selnevel.elroVo.DMS.IIDMS;
+using Selnevel.elroVo.DMS;
 
 namespace Selnevel.elroVo.DMS.Utility
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Work with Selnevel iW DS - Thumbnail Creator. 
     /// </summary>

@@ -1,7 +1,7 @@
 using System;
 using Selnevel.elroVo.Utility;
 using Selnevel.iW.Common.Library.Log;
-using Selnevel.elroVo.DMS.IIDMS;
+using Selnevel.elroVo.DMS;
 using System.ServiceProcess;
 using System.Data.OleDb;
 using System.Security.Cryptography;

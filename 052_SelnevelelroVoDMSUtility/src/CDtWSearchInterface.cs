@@ -1,5 +1,5 @@
 using System;
-using Selnevel.elroVo.DMS.IIDMS;
+using Selnevel.elroVo.DMS;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 

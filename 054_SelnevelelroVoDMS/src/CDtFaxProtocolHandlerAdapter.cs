@@ -1186,7 +1186,7 @@ namespace Selnevel.elroVo.DMS
 						m_changedManageTable.Count);
 
 				CDtXmlManager manager = CDtXmlManager.GetInstance(
-					CDtCommonFunctions.ConvertFromCabinetIdToLocalPath(i_path), DtXmlType.DtApp);
+					CDtCommonFunctions.ConvertFromCabinetIdToLocalPath(i_path), DtXmlType.Update);
 				string dirPath = Path.GetDirectoryName(manager.XmlPath);
 				if (!Directory.Exists(dirPath))
 				{
@@ -1335,7 +1335,7 @@ namespace Selnevel.elroVo.DMS
 					}
 				}
 				manager = CDtXmlManager.GetInstance(
-						CDtCommonFunctions.ConvertFromCabinetIdToLocalPath(i_path), DtXmlType.DtApp);
+						CDtCommonFunctions.ConvertFromCabinetIdToLocalPath(i_path), DtXmlType.Update);
 				lastWriteTime = manager.CheckLastWriteTime();
 				if (lastWriteTime.HasValue && lastWriteTime.HasValue)
 				{
@@ -1414,7 +1414,7 @@ namespace Selnevel.elroVo.DMS
 					CDtXmlManager crawlManager
 						= CDtXmlManager.GetInstance(
 								CDtCommonFunctions.ConvertFromCabinetIdToLocalPath(CabinetPath),
-								DtXmlType.DbApp);
+								DtXmlType.Crawl);
 					string path = string.Empty;
 					// notifyInfoを設定
 					if (i_type == DtUpdateType.Update || i_type == DtUpdateType.UpdateProperty)

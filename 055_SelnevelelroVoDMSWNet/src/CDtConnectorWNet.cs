@@ -127,7 +127,7 @@ namespace Selnevel.elroVo.DMS.WNet
             try
             {
                 m_ownerWindow = i_value;
-                return tryConnectCore(DtSilentMode.AllSkip);
+                return tryConnectCore(DtSilentMode.DisablePasswordDialog | DtSilentMode.DisableInformationDialog | DtSilentMode.DisableErrorDialog);
             }
             finally
             {
@@ -185,7 +185,7 @@ namespace Selnevel.elroVo.DMS.WNet
                 // The mode's bits are tested in two places. The SilentCommand bits in
                 // tryConnectCore pick the presenter, and the SilentConnection bits in
                 // ConnectByWNet drop the owner window from the logon call.
-                return tryConnectCore(DtSilentMode.CancelMessageBoxOnly);
+                return tryConnectCore(DtSilentMode.DisableInformationDialog);
             }
             finally
             {
@@ -273,7 +273,7 @@ namespace Selnevel.elroVo.DMS.WNet
         /// <returns>true:接続成功、false:接続失敗</returns>
         private bool tryConnectCore()
         {
-            return tryConnectCore(DtSilentMode.NoSilent);
+            return tryConnectCore(DtSilentMode.None);
         }
 
         /// <summary>
@@ -289,7 +289,7 @@ namespace Selnevel.elroVo.DMS.WNet
             CDtDialogPresenter presenter = m_presenter;
 
             // サイレントモード
-            if (((int)i_silent & (int)DtSilentMode.SilentCommand) == (int)DtSilentMode.SilentCommand)
+            if (((int)i_silent & (int)DtSilentMode.DisableErrorDialog) == (int)DtSilentMode.DisableErrorDialog)
             {
                 presenter = new CDtSilentPresenter();
             }
@@ -523,7 +523,7 @@ namespace Selnevel.elroVo.DMS.WNet
 
             connectByWNetInternalDelegate connectByWNetInternal = new connectByWNetInternalDelegate(this.connectByWNetInternal);
 
-            if ((i_silent & DtSilentMode.SilentConnection) == DtSilentMode.SilentConnection)
+            if ((i_silent & DtSilentMode.DisablePasswordDialog) == DtSilentMode.DisablePasswordDialog)
             {
                 // A silent logon always passes IntPtr.Zero as the parent, whatever the owner is.
                 connectByWNetInternal = new connectByWNetInternalDelegate(this.connectByWNetInternalSilent);
@@ -535,7 +535,7 @@ namespace Selnevel.elroVo.DMS.WNet
             int returnCode = (int)connectByWNetInternal.DynamicInvoke(hwnd);
 
             // ログ出力
-            s_logger.LogComment((byte)CDtApiLogLevel.Connection,
+            s_logger.LogComment((byte)CIwLogger.LogLevel.LOG_LEVEL_MESSAGE,
                 "WNetConnect was tried. : LibraryPath = {0},  returnCode = {1}, returnMessage = {2}",
                 this.CabinetPath,
                 returnCode.ToString(CultureInfo.InvariantCulture),

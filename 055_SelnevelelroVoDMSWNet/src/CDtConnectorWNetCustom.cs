@@ -26,7 +26,7 @@ namespace Selnevel.elroVo.DMS.WNet
                 OwnerWindow = i_value;
 
                 //接続処理を実施する
-                retValue = tryConnectCore(DtSilentMode.SilentCommand);
+                retValue = tryConnectCore(DtSilentMode.DisableErrorDialog);
             }
             finally
             {

@@ -99,7 +99,7 @@ namespace Selnevel.elroVo.DMS.WNet
         {
             string logMessage = "Silent Message is : {0}, \n caption is : {1}, \n icon type is : {2}.";
             CDtConnectorWNet.s_logger.LogComment(
-                (byte)CDtApiLogLevel.Connection,
+                (byte)CIwLogger.LogLevel.LOG_LEVEL_MESSAGE,
                 logMessage,
                 i_msgData.Message,
                 i_msgData.Caption,

@@ -11,6 +11,21 @@ namespace Selnevel.elroVo.DMS {
     [Serializable]
     public class CDtOperationCanceledException : OperationCanceledException {
         /// <summary>
+        /// Status values of a cancellation.
+        /// </summary>
+        public enum CancelType {
+            /// <summary>
+            /// Cancelled before any item was done.
+            /// </summary>
+            None = 0,
+
+            /// <summary>
+            /// Cancelled after some items were done; those stay done.
+            /// </summary>
+            CancelAfterDone = 1,
+        }
+
+        /// <summary>
         /// Constructor. 
         /// Takes the status of cancellation as an added parameter.
         /// </summary>

@@ -253,6 +253,7 @@ namespace Selnevel.elroVo.DMS
         Renamed = 8,
         All = 15,
         Unknown = 16,
+        Moved = 32,
     }
 
 }

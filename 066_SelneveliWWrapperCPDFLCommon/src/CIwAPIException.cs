@@ -57,6 +57,15 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
         }
 
         /// <summary>
+        /// Exception for an error the CPDFL engine returned, without a detailed error code.
+        /// </summary>
+        /// <param name="i_errorCode">The engine's error code.</param>
+        public CIwAPIException(IwErrorCode i_errorCode)
+            : this(i_errorCode, 0)
+        {
+        }
+
+        /// <summary>
         /// Exception for an error the CPDFL engine returned: its error code and detailed error code.
         /// </summary>
         /// <param name="i_errorCode">The engine's error code.</param>

@@ -109,6 +109,13 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
         }
 
         /// <summary>
+        /// Initializes an empty instance, to be filled through the properties or FromUnmanaged.
+        /// </summary>
+        public CIwBatesNumberData()
+        {
+        }
+
+        /// <summary>
         /// Batesに関する情報を指定して、CIwBatesNumberDataクラスを初期化する
         /// </summary>
         /// <param name="i_unmanaged">UnManaged領域CIwBatesNumberData</param>

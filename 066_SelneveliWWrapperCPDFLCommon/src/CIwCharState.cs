@@ -62,6 +62,13 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
         private IwFontStretch _FontStretch;
 
         /// <summary>
+        /// Initializes an empty char state, to be filled through the properties (ValidStateFlag names the members set).
+        /// </summary>
+        public CIwCharState()
+        {
+        }
+
+        /// <summary>
         /// UnManaged領域CharStateを指定して、CIwCharStateクラスを初期化する
         /// </summary>
         /// <param name="i_unmanagedCharState">UnManaged領域CharState</param>

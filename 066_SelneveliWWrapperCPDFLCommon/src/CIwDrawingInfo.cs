@@ -45,6 +45,16 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
         /// <summary> allow_content_copying_restriction </summary>
         private bool _allowContentCopyingRestriction;
 
+        /// <summary>
+        /// Constructor: every value zero or null (no flags, no area, no callback); the caller sets what the
+        /// drawing needs.
+        /// </summary>
+        public CIwDrawingInfo()
+        {
+            s_logger.LogFunctionStart("CIwDrawingInfo.CIwDrawingInfo");
+            s_logger.LogFunctionEnd("CIwDrawingInfo.CIwDrawingInfo");
+        }
+
 		/// <summary>
 		/// Construct managed version from unmanaged structure
 		/// </summary>

@@ -9,7 +9,8 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
     /// </summary>
     /// <remarks>
     /// Native layout IW_SIGNATURE_INFO (56 bytes): name, reason, location and contact info (wchar_t*) at 0, 8,
-    /// 16 and 24.
+    /// 16 and 24, appearance flags at 32, hash algorithm at 36, logo image path (wchar_t*) at 40 and the signing
+    /// certificate's context (PCCERT_CONTEXT) at 48.
     /// </remarks>
     public class CIwSignatureInfo
     {
@@ -24,6 +25,18 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
 
         /// <summary>Contact information of the signer.</summary>
         public string ContactInfo { get; set; }
+
+        /// <summary>What the signature's appearance shows.</summary>
+        public IwAppearanceFlag AppearanceFlag { get; set; }
+
+        /// <summary>Path of the logo image shown in the appearance.</summary>
+        public string Logo { get; set; }
+
+        /// <summary>Hash algorithm of the signature.</summary>
+        public IwHashAlgorithmType HashAlgorithmType { get; set; }
+
+        /// <summary>Context handle of the signing certificate (X509Certificate.Handle).</summary>
+        public IntPtr PvCertContext { get; set; }
 
         /// <summary>
         /// Writes this object into an unmanaged IW_SIGNATURE_INFO; the strings are allocated with
@@ -43,6 +56,10 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
                 *(IntPtr*)(p + 8) = (this.Reason == null) ? IntPtr.Zero : Marshal.StringToHGlobalUni(this.Reason);
                 *(IntPtr*)(p + 16) = (this.Location == null) ? IntPtr.Zero : Marshal.StringToHGlobalUni(this.Location);
                 *(IntPtr*)(p + 24) = (this.ContactInfo == null) ? IntPtr.Zero : Marshal.StringToHGlobalUni(this.ContactInfo);
+                *(int*)(p + 32) = (int)this.AppearanceFlag;
+                *(int*)(p + 36) = (int)this.HashAlgorithmType;
+                *(IntPtr*)(p + 40) = (this.Logo == null) ? IntPtr.Zero : Marshal.StringToHGlobalUni(this.Logo);
+                *(IntPtr*)(p + 48) = this.PvCertContext;
             }
             catch (Exception e)
             {
@@ -57,7 +74,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
         public static unsafe void ReleaseUnmanaged(IW_SIGNATURE_INFO* io_unmanaged)
         {
             byte* p = (byte*)io_unmanaged;
-            for (int offset = 0; offset < 32; offset += 8)
+            foreach (int offset in new int[] { 0, 8, 16, 24, 40 })
             {
                 Marshal.FreeHGlobal(*(IntPtr*)(p + offset));
                 *(IntPtr*)(p + offset) = IntPtr.Zero;

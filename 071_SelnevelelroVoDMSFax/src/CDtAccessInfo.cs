@@ -15,11 +15,11 @@ using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.DMS.Exception;
 using Selnevel.elroVo.DMS.Utility;
 using Selnevel.elroVo.DMS.Utility.IwzToolkit.Fax;
-using Selnevel.elroVo.Library.Data;
-using Selnevel.elroVo.Library.Data.Exceptions;
 using Selnevel.elroVo.Library.UI;
-using Selnevel.elroVo.Library.UI.Controls.AccessInfoRegisterDialog;
-using Selnevel.elroVo.Library.UI.Converters;
+using Selnevel.elroVo.DMS.Exception;
+using Selnevel.elroVo.Library.UI;
+using Selnevel.elroVo.Library.UI;
+using Selnevel.elroVo.Library.UI;
 
 namespace Selnevel.elroVo.DMS.Fax
 {
@@ -633,7 +633,7 @@ namespace Selnevel.elroVo.DMS.Fax
         /// <summary>
         ///  It gets the original active span.
         /// </summary>
-        private DtActiveSpan m_originalActiveSpan = DtActiveSpan.Normal;
+        private DtActiveSpan m_originalActiveSpan = DtActiveSpan.Months12;
 
         /// <summary>
         ///  It gets / sets active span.

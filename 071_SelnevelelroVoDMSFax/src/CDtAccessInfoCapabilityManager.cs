@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Text;
 using System.Xml;
-using Selnevel.elroVo.Library.Data;
+using Selnevel.elroVo.Library.UI;
 using Selnevel.elroVo.DMS.Exception;
 using Selnevel.elroVo.DMS.Utility;
 using System.Windows;

@@ -8,7 +8,6 @@ namespace Selnevel.elroVo.DMS.Fax
     /// <summary>
     /// ログ出力クラス
     /// </summary>
-    [ResourceExposure(ResourceScope.None)]
     [SuppressMessage("Microsoft.MSInternal", "CA904:DeclareTypesInMicrosoftOrSystemNamespace", Justification = "Util use only library.")]
     public sealed class CDtLogging
     {
@@ -68,7 +67,7 @@ namespace Selnevel.elroVo.DMS.Fax
         /// <param name="i_methodName">The method name.</param>
         /// <param name="i_format">The format.</param>
         /// <param name="i_args">The args.</param>
-        public static void LogFunctionStart(string i_methodName, string i_format, params object[] i_args)
+        public static void LogFunctionStart(string i_methodName, string i_format = null, params object[] i_args)
         {
             // This and the other wrappers pass arguments through unchanged, so the format rules
             // are those of CIwLogger.
@@ -92,7 +91,7 @@ namespace Selnevel.elroVo.DMS.Fax
         /// <param name="i_methodName">The method name.</param>
         /// <param name="i_format">The format.</param>
         /// <param name="i_args">The args.</param>
-        public static void LogFunctionEnd(string i_methodName, string i_format, params object[] i_args)
+        public static void LogFunctionEnd(string i_methodName, string i_format = null, params object[] i_args)
         {
             logger.LogFunctionEnd(i_methodName, i_format, i_args);
         }

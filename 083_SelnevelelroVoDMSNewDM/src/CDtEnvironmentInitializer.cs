@@ -326,7 +326,7 @@ namespace Selnevel.elroVo.DMS.NewDM
 
             // Raised when no server version occurs in any setting. The exception carries the
             // server's install version and language.
-            throw createInvalidLicenseException("Unknown interface version.", DtInvalidLicenseErrorType.ILVerisonUnsupported, versionItem, null);
+            throw createInvalidLicenseException("Unknown interface version.", DtInvalidLicenseErrorType.UnknownVersion, versionItem, null);
         }
 
         /// <summary>
@@ -570,7 +570,7 @@ namespace Selnevel.elroVo.DMS.NewDM
                 }
             }
 
-            throw createInvalidLicenseException("Unknown protocol version.", DtInvalidLicenseErrorType.ILProtocolUnsupported, versionItem, dmsComment);
+            throw createInvalidLicenseException("Unknown protocol version.", DtInvalidLicenseErrorType.UnknownProtocol, versionItem, dmsComment);
         }
 
         /// <summary>
@@ -582,22 +582,22 @@ namespace Selnevel.elroVo.DMS.NewDM
             // check decides the error type, and if all pass the generic CannotConnect is thrown.
             if (!bool.Parse(errorDoc.SelectSingleNode("de:Root/de:Detail/la:Language", xnm).Attributes["Result"].Value))
             {
-                throw createInvalidLicenseException("Distinct language.", DtInvalidLicenseErrorType.DifferentLanguage, versionItem, dmsComment);
+                throw createInvalidLicenseException("Distinct language.", DtInvalidLicenseErrorType.DistinctLanguage, versionItem, dmsComment);
             }
 
             if (!bool.Parse(errorDoc.SelectSingleNode("de:Root/de:Detail/cp:CopyProtect", xnm).Attributes["Result"].Value))
             {
-                throw createInvalidLicenseException("Invalid license at DMS.", DtInvalidLicenseErrorType.InvalidDMSLicense, versionItem, dmsComment);
+                throw createInvalidLicenseException("Invalid license at DMS.", DtInvalidLicenseErrorType.InvalidLicenseAtDMS, versionItem, dmsComment);
             }
 
             if (!bool.Parse(errorDoc.SelectSingleNode("de:Root/de:Detail/in:Installed", xnm).Attributes["Result"].Value))
             {
-                throw createInvalidLicenseException("DMS not install.", DtInvalidLicenseErrorType.NotInstalledDMS, versionItem, dmsComment);
+                throw createInvalidLicenseException("DMS not install.", DtInvalidLicenseErrorType.NotInstall, versionItem, dmsComment);
             }
 
             if (!bool.Parse(errorDoc.SelectSingleNode("de:Root/de:Detail/ca:Cal", xnm).Attributes["Result"].Value))
             {
-                throw createInvalidLicenseException("This account doesn't have a CAL.", DtInvalidLicenseErrorType.NoCAL, versionItem, dmsComment);
+                throw createInvalidLicenseException("This account doesn't have a CAL.", DtInvalidLicenseErrorType.UnavailableCAL, versionItem, dmsComment);
             }
 
             throw createInvalidLicenseException("can connect error.", DtInvalidLicenseErrorType.CannotConnect, versionItem, dmsComment);

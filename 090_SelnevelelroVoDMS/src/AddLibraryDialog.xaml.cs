@@ -15,7 +15,7 @@ using System.IO;
 using Selnevel.elroVo.Common.SettingImportExportLib;
 using System.Collections;
 using Selnevel.elroVo.Common.Configuration;
-using Selnevel.elroVo.Common.Utility.IwmUtility;
+using Selnevel.elroVo.Common.Utility;
 
 namespace Selnevel.elroVo.DMS
 {
@@ -107,7 +107,7 @@ namespace Selnevel.elroVo.DMS
                 this.ListLibraryView.ItemsSource = accessInfoDisplayListt;
                 this.ListLibraryView.Focus();
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 CDtLogging.LogErrorException(exception);
                 CDtMessageBoxHelper.ShowMessageBox(this, false, "MG_FLV_0019", "ELMD000140");
@@ -353,7 +353,7 @@ namespace Selnevel.elroVo.DMS
                     CDtLogging.LogOperationComment(string.Format(CultureInfo.CurrentCulture, "Restored 'Cabinets.xml' Path=[{0}]", this.m_libManager.CabinetsXmlFilePath));
                 }
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 // If the restore fails, RestoredCabinetsXml keeps its earlier value.
                 CDtMessageBoxHelper.ShowMessageBox(this, false, "MG_FLV_0019", "ELMD000132");

@@ -262,8 +262,8 @@ namespace Selnevel.elroVo.DMS {
             {
                 // Cached XML instances for the path are dropped even when deletion failed. The
                 // path is empty if the conversion threw.
-                CDtXmlManager.RemoveInstance(path, DtXmlType.FAX_ALIVEDISK);
-                CDtXmlManager.RemoveInstance(path, DtXmlType.FAX_FAILDISK);
+                CDtXmlManager.RemoveInstance(path, DtXmlType.Update);
+                CDtXmlManager.RemoveInstance(path, DtXmlType.Crawl);
             }
             return true;
         }
@@ -348,7 +348,7 @@ namespace Selnevel.elroVo.DMS {
         public void StartCrawl(string i_libraryPath, DtFaxCrawlType i_crwalType) {
             try {
                 this.m_logger.LogFunctionStart(System.Reflection.MethodBase.GetCurrentMethod().Name, "type={0}", i_crwalType);
-                if (i_crwalType == DtFaxCrawlType.CrawlTargetSetting) {
+                if (i_crwalType == DtFaxCrawlType.Diff) {
                     try {
                         var localPath = CDtCommonFunctions.ConvertFromCabinetIdToLocalPath(i_libraryPath);
                         var libraryId = Selnevel.elroVo.DMS.Utility.IwzToolkit.Fax.CDtCabinetIwz.GetLibraryIdSetting(localPath);

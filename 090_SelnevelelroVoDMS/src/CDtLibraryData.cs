@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
 using Selnevel.elroVo.Common.Data;
-using Selnevel.elroVo.DMS.COMObject.DataObject;
+using Selnevel.elroVo.DMS;
 
 namespace Selnevel.elroVo.DMS
 {

@@ -1557,7 +1557,7 @@ namespace Selnevel.elroVo.DMS
                 // Only the OK and NG outcomes are cached, so TIMEOUT and ERROR are tried again on
                 // the next lookup. The cache is only ever added to, so an entry stays for the life
                 // of the instance.
-                if (hostData.Status == DtHostConvertStatus.OK || hostData.Status == DtHostConvertStatus.NG)
+                if (hostData.Status == DtHostConvertStatus.Success || hostData.Status == DtHostConvertStatus.Failed)
                 {
                     m_hostDataCache.Add(hostData);
                 }
@@ -1716,7 +1716,7 @@ namespace Selnevel.elroVo.DMS
             // error code. TIMEOUT becomes CDtLibraryResolveTimeoutException. Any other status,
             // such as a host that resolved but matched no library, becomes
             // CDtLibraryNotFoundException with code 0.
-            if (i_hostData.Status == DtHostConvertStatus.NG || i_hostData.Status == DtHostConvertStatus.ERROR)
+            if (i_hostData.Status == DtHostConvertStatus.Failed || i_hostData.Status == DtHostConvertStatus.TryAgain)
             {
                 int errorCode = 0;
                 SocketException socEx = i_hostData.OccurredExcepton as SocketException;
@@ -1732,7 +1732,7 @@ namespace Selnevel.elroVo.DMS
                 }
                 throw CDtLibraryNotFoundException.NewInstance(null, "Resolve failed.HostData=[" + i_hostData + "]", i_hostData.OccurredExcepton, errorCode);
             }
-            else if (i_hostData.Status == DtHostConvertStatus.TIMEOUT)
+            else if (i_hostData.Status == DtHostConvertStatus.Timeout)
             {
                 throw CDtLibraryResolveTimeoutException.NewInstance(null, "Resolve timeout.HostData=[" + i_hostData + "]");
             }
@@ -1953,7 +1953,7 @@ namespace Selnevel.elroVo.DMS
                         }
 
                         String recycleBinUsed = reader.GetAttribute("RecycleBinUsed");
-                        if (recycleBinUsed == null) { recycleBinUsed = ((int)DtNetworkRecycleMode.DtModeNoRecycle).ToString(CultureInfo.InvariantCulture); }
+                        if (recycleBinUsed == null) { recycleBinUsed = ((int)DtNetworkRecycleMode.None).ToString(CultureInfo.InvariantCulture); }
                         libraryData.RecycleBinUsed = Int32.Parse(recycleBinUsed, CultureInfo.InvariantCulture);
 
                         String libraryId = reader.GetAttribute("LibraryId");
@@ -2761,8 +2761,8 @@ namespace Selnevel.elroVo.DMS
                     createdLibraryDataList.Add(createdData);
                     // Recycle and hidden-file libraries take RecycleBinUsed from the global detail
                     // settings instead of the value the plugin returned.
-                    if (DtNetworkRecycleMode.DtModeRecycle.Equals((DtNetworkRecycleMode)createdData.RecycleBinUsed)
-                        || DtNetworkRecycleMode.DtModeHiddenFile.Equals((DtNetworkRecycleMode)createdData.RecycleBinUsed))
+                    if (DtNetworkRecycleMode.UseLocal.Equals((DtNetworkRecycleMode)createdData.RecycleBinUsed)
+                        || DtNetworkRecycleMode.UseNetwork.Equals((DtNetworkRecycleMode)createdData.RecycleBinUsed))
                     {
                         isRecycler = true;
                         //リサイクルビンは変換
@@ -3384,7 +3384,7 @@ namespace Selnevel.elroVo.DMS
                             CDtLogging.LogComment("Call Disconnect {0}", i_currentLibraryData.LibraryRootPath);
                             // GetInstance returns this same object once the instance exists.
                             IDtProtocolHandler handler = CDtLibraryManager.GetInstance().CreateProtocolHandler(i_currentLibraryData);
-                            bool disconnected = this.CreateConnectionManager(i_currentLibraryData, handler).Disconnect(DtDisconnectReason.Configuration);
+                            bool disconnected = this.CreateConnectionManager(i_currentLibraryData, handler).Disconnect(DtDisconnectReason.BrowserExitCall);
                             CDtLogging.LogComment("Call Disconnect {0}", disconnected);
                         }
                         catch (CDtPlugInNotFoundException ex)
@@ -4024,7 +4024,7 @@ namespace Selnevel.elroVo.DMS
                 // For SMB libraries with a recycle bin, exported to a format older than "2.0",
                 // stored recycle-bin icons are swapped for the plugin's plain icons of the same
                 // mode.
-                if (!DtNetworkRecycleMode.DtModeNoRecycle.Equals((DtNetworkRecycleMode)i_libraryData.RecycleBinUsed))
+                if (!DtNetworkRecycleMode.None.Equals((DtNetworkRecycleMode)i_libraryData.RecycleBinUsed))
                 {
                     IDtAccessInfo createAccessInfo = CDtAccessInfoFactory.CreateAccessInfo(i_libraryData.AccessInfoAssemblyFile, i_libraryData.AccessInfoType, i_libraryData.VersionString);
                     if (createAccessInfo != null)
@@ -5101,7 +5101,7 @@ namespace Selnevel.elroVo.DMS
                 hostData = getHostData(path);
                 if (hostData == null) { return; }
 
-                if (hostData.Status == DtHostConvertStatus.OK || hostData.Status == DtHostConvertStatus.NG)
+                if (hostData.Status == DtHostConvertStatus.Success || hostData.Status == DtHostConvertStatus.Failed)
                 {
                     m_hostDataCache.Add(hostData);
                 }

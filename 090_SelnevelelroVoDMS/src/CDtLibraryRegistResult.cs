@@ -22,7 +22,7 @@ namespace Selnevel.elroVo.DMS
         /// <summary>
         /// Gets or sets the exception object. 
         /// </summary>
-		public Exception Exception { get; set; }
+		public System.Exception Exception { get; set; }
 
 	}
 }

@@ -42,7 +42,7 @@ namespace Selnevel.elroVo.DMS
         /// <param name="i_methodName">A executing method.</param>
         /// <param name="i_format">Format of a log.</param>
         /// <param name="i_args">Assigned value corresponding to format.</param>
-        public static void LogFunctionStart(string i_methodName, string i_format, params object[] i_args)
+        public static void LogFunctionStart(string i_methodName, string i_format = null, params object[] i_args)
         {
             // Arguments go to the logger unchanged. Formatting of i_format with i_args happens
             // there.
@@ -55,7 +55,7 @@ namespace Selnevel.elroVo.DMS
         /// <param name="i_methodName">A executing method.</param>
         /// <param name="i_format">Format of a log.</param>
         /// <param name="i_args">Assigned value corresponding to format.</param>
-        public static void LogLocalFunctionStart(string i_methodName, string i_format, params object[] i_args)
+        public static void LogLocalFunctionStart(string i_methodName, string i_format = null, params object[] i_args)
         {
             logger.LogLocalFunctionStart(i_methodName, i_format, i_args);
         }
@@ -66,7 +66,7 @@ namespace Selnevel.elroVo.DMS
         /// <param name="i_methodName">A executing method.</param>
         /// <param name="i_format">Format of a log.</param>
         /// <param name="i_args">Assigned value corresponding to format.</param>
-        public static void LogFunctionEnd(string i_methodName, string i_format, params object[] i_args)
+        public static void LogFunctionEnd(string i_methodName, string i_format = null, params object[] i_args)
         {
             logger.LogFunctionEnd(i_methodName, i_format, i_args);
 
@@ -78,7 +78,7 @@ namespace Selnevel.elroVo.DMS
         /// <param name="i_methodName">A executing method.</param>
         /// <param name="i_format">Format of a log.</param>
         /// <param name="i_args">Assigned value corresponding to format.</param>
-        public static void LogLocalFunctionEnd(string i_methodName, string i_format, params object[] i_args)
+        public static void LogLocalFunctionEnd(string i_methodName, string i_format = null, params object[] i_args)
         {
             logger.LogLocalFunctionEnd(i_methodName, i_format, i_args);
 
@@ -110,7 +110,7 @@ namespace Selnevel.elroVo.DMS
         /// Output a error log.
         /// </summary>
         /// <param name="i_ex">A instance of an exception class.</param>
-        public static void LogErrorException(Exception i_ex)
+        public static void LogErrorException(System.Exception i_ex)
         {
             logger.LogErrorException(i_ex);
         }

@@ -5,7 +5,7 @@ using System.Reflection;
 using System.Windows;
 using System.Windows.Media.Imaging;
 using Selnevel.iW.Common.Library.Data;
-using Selnevel.elroVo.Common.Configuration.ErrorLog;
+using Selnevel.elroVo.Common.Configuration;
 using Selnevel.elroVo.Common.Data;
 using WinFormsApp = System.Windows.Forms;
 using Selnevel.elroVo.Common.Utility;
@@ -85,7 +85,7 @@ namespace Selnevel.elroVo.DMS
                 if (isSMBLibrary(i_currentLibraryData.ProtoclolHandlerAssemblyFile))
                 {
                     this.CheckBoxUsedDataBase.Visibility  = Visibility.Visible;
-                    DtLibraryMode libraryMode = DtLibraryMode.DataBase;
+                    DtLibraryMode libraryMode = DtLibraryMode.UsedDB;
                     if (libraryMode.Equals((DtLibraryMode)i_currentLibraryData.LibraryMode))
                     {
                         CheckBoxUsedDataBase.IsChecked = true;
@@ -102,7 +102,7 @@ namespace Selnevel.elroVo.DMS
                     this.CheckBoxUsedDataBase.Unchecked += checkBox_Checked;
 
                     this.CheckBoxUsedRecycleBin.Visibility  = Visibility.Visible;
-                    DtNetworkRecycleMode recyclerMode = DtNetworkRecycleMode.NotUsed;
+                    DtNetworkRecycleMode recyclerMode = DtNetworkRecycleMode.None;
                     // Any stored value other than NotUsed shows the box as checked.
                     if (!recyclerMode.Equals((DtNetworkRecycleMode)i_currentLibraryData.RecycleBinUsed))
                     {
@@ -182,8 +182,8 @@ namespace Selnevel.elroVo.DMS
                 }
 
                 // When remote SMB is changed from local SMB.
-                else if (m_newLibraryData.LibraryType == (int)DtAccessInfoType.Library &&
-                         m_currentLibraryData.LibraryType == (int)DtAccessInfoType.WorkBox)
+                else if (m_newLibraryData.LibraryType == (int)DtItemType.LIBRARY &&
+                         m_currentLibraryData.LibraryType == (int)DtItemType.WORKBOX)
                 {
                     //Create Cabinet
                     CDtLibraryAccessInfo libraryAccessInfoData = createAccessInfo();
@@ -252,7 +252,7 @@ namespace Selnevel.elroVo.DMS
                             {
                                 connectionManager.ProtocolHandler.CabinetPath = addLibraryAccessInfo.LibraryRootPath;
                                 connectionManager.ProtocolHandler.CabinetId   = addLibraryAccessInfo.LibraryId;
-                                var disconnectResult = connectionManager.Disconnect(DtDisconnectReason.AbEnd);
+                                var disconnectResult = connectionManager.Disconnect(DtDisconnectReason.UserClosing);
                                 CDtLogging.LogComment("Call Disconnect {0}", new object[] { disconnectResult });
                             }
                         }
@@ -367,7 +367,7 @@ namespace Selnevel.elroVo.DMS
                         if (connectionManager != null)
                         {
                             //Disconnect
-                            connectionManager.Disconnect(DtDisconnectReason.Control);
+                            connectionManager.Disconnect(DtDisconnectReason.UserClosing);
                             this.AccessInfo.ConnectionManager = connectionManager;
                         }
                     }
@@ -449,7 +449,7 @@ namespace Selnevel.elroVo.DMS
             {
                 if (connectionManager != null)
                 {
-                    connectionManager.Disconnect(DtDisconnectReason.Control);
+                    connectionManager.Disconnect(DtDisconnectReason.UserClosing);
                 }
 
                 // Only a root created by this test is deleted; with an unchanged path this stays
@@ -564,8 +564,8 @@ namespace Selnevel.elroVo.DMS
                 }
 
                 //Modify the LibraryType to "Library".
-                if ((DtAccessInfoType)m_newLibraryData.LibraryType == DtAccessInfoType.WorkBox)
-                    m_newLibraryData.LibraryType = (int)DtAccessInfoType.Library;
+                if ((DtItemType)m_newLibraryData.LibraryType == DtItemType.WORKBOX)
+                    m_newLibraryData.LibraryType = (int)DtItemType.LIBRARY;
 
                 this.m_newLibraryData.IconGroupEx["on"].IsUserIcon = false;
             }
@@ -660,8 +660,8 @@ namespace Selnevel.elroVo.DMS
                 }
 
                 //Modify the LibraryType to "Library".
-                if ((DtAccessInfoType)m_newLibraryData.LibraryType == DtAccessInfoType.WorkBox)
-                    m_newLibraryData.LibraryType = (int)DtAccessInfoType.Library;
+                if ((DtItemType)m_newLibraryData.LibraryType == DtItemType.WORKBOX)
+                    m_newLibraryData.LibraryType = (int)DtItemType.LIBRARY;
 
                 this.m_newLibraryData.IconGroupEx["off"].IsUserIcon = false;
             }
@@ -984,11 +984,11 @@ namespace Selnevel.elroVo.DMS
                     if (CheckBoxUsedDataBase.IsChecked == true)
                     {
                         useDatabase = true;
-                        m_newLibraryData.LibraryMode = (int)DtLibraryMode.DataBase;
+                        m_newLibraryData.LibraryMode = (int)DtLibraryMode.UsedDB;
                     }
                     else
                     {
-                        m_newLibraryData.LibraryMode = (int)DtLibraryMode.Direct;
+                        m_newLibraryData.LibraryMode = (int)DtLibraryMode.Default;
                     }
 
                     bool useRecycleBin = false;
@@ -997,7 +997,7 @@ namespace Selnevel.elroVo.DMS
                         useRecycleBin = true;
 
                         // Retrieve the DB-registered value in case i_currentLibraryData.RecycleBinUsed was 0
-                        if (((int)DtNetworkRecycleMode.NotUsed).Equals(m_currentLibraryData.RecycleBinUsed))
+                        if (((int)DtNetworkRecycleMode.None).Equals(m_currentLibraryData.RecycleBinUsed))
                         {
                             CDtDetailData detailData = CDtDBManagerUtility.GetDetailData();
                             m_newLibraryData.RecycleBinUsed = detailData.RecycleBinUsed;
@@ -1009,7 +1009,7 @@ namespace Selnevel.elroVo.DMS
                     }
                     else
                     {
-                        m_newLibraryData.RecycleBinUsed = (int)DtNetworkRecycleMode.NotUsed;
+                        m_newLibraryData.RecycleBinUsed = (int)DtNetworkRecycleMode.None;
                     }
 
                     // The "SMB" key and the two flags select the display name and glossary id
@@ -1061,11 +1061,11 @@ namespace Selnevel.elroVo.DMS
             {
                 if (CheckBoxUsedDataBase.IsChecked == true)
                 {
-                    libraryAccessInfoData.LibraryMode = (int)DtLibraryMode.DataBase;
+                    libraryAccessInfoData.LibraryMode = (int)DtLibraryMode.UsedDB;
                 }
                 else
                 {
-                    libraryAccessInfoData.LibraryMode = (int)DtLibraryMode.Direct;
+                    libraryAccessInfoData.LibraryMode = (int)DtLibraryMode.Default;
                 }
 
                 // Here a checked box always maps to Use, while updateNewLibraryData may store
@@ -1073,11 +1073,11 @@ namespace Selnevel.elroVo.DMS
                 // RecycleBinUsed keep the defaults of a new CDtLibraryAccessInfo.
                 if (CheckBoxUsedRecycleBin.IsChecked == true)
                 {
-                    libraryAccessInfoData.RecycleBinUsed = (int)DtNetworkRecycleMode.Use;
+                    libraryAccessInfoData.RecycleBinUsed = (int)DtNetworkRecycleMode.UseLocal;
                 }
                 else
                 {
-                    libraryAccessInfoData.RecycleBinUsed = (int)DtNetworkRecycleMode.NotUsed;
+                    libraryAccessInfoData.RecycleBinUsed = (int)DtNetworkRecycleMode.None;
                 }
             }
             return libraryAccessInfoData;
@@ -1118,14 +1118,14 @@ namespace Selnevel.elroVo.DMS
 
             if (CheckBoxUsedRecycleBin.IsChecked == true)
             {
-                if (((int)DtNetworkRecycleMode.NotUsed).Equals(m_currentLibraryData.RecycleBinUsed))
+                if (((int)DtNetworkRecycleMode.None).Equals(m_currentLibraryData.RecycleBinUsed))
                 {
                     // The recycle bin folder is "Recyclebin" under the app data path for
                     // "Browser", ending with a separator.
                     string recycleBinFolderPath = CIwAppEnvironment.GetAppDataAllPath("Browser") + System.IO.Path.DirectorySeparatorChar + "Recyclebin" + System.IO.Path.DirectorySeparatorChar;
 
                     CDtDetailData detailData = CDtDBManagerUtility.GetDetailData();
-                    if (((int)DtNetworkRecycleMode.Use).Equals(detailData.RecycleBinUsed))
+                    if (((int)DtNetworkRecycleMode.UseLocal).Equals(detailData.RecycleBinUsed))
                     {
                         // When the recyclebin directory has 65535 or more directories, return.
                         if (Directory.Exists(recycleBinFolderPath) && Directory.GetDirectories(recycleBinFolderPath).Length >= 65535)
@@ -1139,7 +1139,7 @@ namespace Selnevel.elroVo.DMS
                         if (IsRecyclerAccessRightAndDeleteTimeWarningMessages.Equals(false))
                         {
                             messageResult = CDtMessageBoxHelper.ShowMessageBox(this, false, "MG_FLV_0356", null);
-                            if (messageResult.MessageResult.Equals(DtMessageResult.Continue))
+                            if (messageResult.MessageResult.Equals(DtMessageResult.OK))
                             {
                                 if (messageResult.CheckBoxResult)
                                 {
@@ -1165,8 +1165,8 @@ namespace Selnevel.elroVo.DMS
             this.changeOKButtonEnabled();
             this.changeTestConnectButtonEnable();
             // The LibraryType has to be changed to "Library" when the Library Path is changed. 
-            if (m_newLibraryData != null && m_newLibraryData.LibraryType == (int)DtAccessInfoType.WorkBox )
-                m_newLibraryData.LibraryType = (int)DtAccessInfoType.Library;
+            if (m_newLibraryData != null && m_newLibraryData.LibraryType == (int)DtItemType.WORKBOX )
+                m_newLibraryData.LibraryType = (int)DtItemType.LIBRARY;
         }
 
         private void TextBoxLibraryName_TextChanged(object sender, System.Windows.Controls.TextChangedEventArgs e)

@@ -371,7 +371,7 @@ namespace Selnevel.elroVo.DMS
 
                             bool result
                                 = m_libManager.CreateConnectionManager(libraryDisplay.LibraryData, protocolHandler)
-                                .Disconnect(DtDisconnectReason.Delete);
+                                .Disconnect(DtDisconnectReason.ForceDelete);
 
                             CDtLogging.LogComment("Call Disconnect {0}", result);
                         }
@@ -394,7 +394,7 @@ namespace Selnevel.elroVo.DMS
                         m_libManager.RemoveLibrary(libraryDisplay.LibraryData);
 
                         // When it deletes a library on the network, it deletes a recycle bin if a user determined it.
-                        if (DtNetworkRecycleMode.RecycleBinDelete.Equals((DtNetworkRecycleMode)libraryDisplay.LibraryData.RecycleBinUsed))
+                        if (DtNetworkRecycleMode.UseNetwork.Equals((DtNetworkRecycleMode)libraryDisplay.LibraryData.RecycleBinUsed))
                         {
                             // The bin is deleted in the background with the handler created before
                             // removal. The library is already gone from the configuration at this
@@ -405,7 +405,7 @@ namespace Selnevel.elroVo.DMS
                                 this.deleteRecycleBinAsync(protocolHandler);
                             }
                         }
-                        else if (DtNetworkRecycleMode.DisabledAndAccessFailureMessage.Equals((DtNetworkRecycleMode)libraryDisplay.LibraryData.RecycleBinUsed))
+                        else if (DtNetworkRecycleMode.UseLocal.Equals((DtNetworkRecycleMode)libraryDisplay.LibraryData.RecycleBinUsed))
                         {
                             CDtMessageBoxHelper.ShowMessageBox(this, false, "MG_FLV_0355");
                         }
@@ -647,35 +647,35 @@ namespace Selnevel.elroVo.DMS
                         }
                     }
 
-                    // When the value of a data member RecycleBinUsed is the value of DtNetworkRecycleMode.RecycleBinDelete.
+                    // When the value of a data member RecycleBinUsed is the value of DtNetworkRecycleMode.UseNetwork.
                     // The method asks whether it deletes a recycle bin to a user.
                     // When Not having changed a data member RecycleBinUsedIt doesn't perform a deletion process.
-                    if (!DtNetworkRecycleMode.RecycleBinDelete.Equals((DtNetworkRecycleMode)newLibraryInfo.RecycleBinUsed))
+                    if (!DtNetworkRecycleMode.UseNetwork.Equals((DtNetworkRecycleMode)newLibraryInfo.RecycleBinUsed))
                     {
                         // The user is asked only when leaving RecycleBinDelete. The handler is
                         // built from the old data because the bin belongs to that configuration.
-                        if (DtNetworkRecycleMode.RecycleBinDelete.Equals((DtNetworkRecycleMode)currentLibraryInfo.RecycleBinUsed))
+                        if (DtNetworkRecycleMode.UseNetwork.Equals((DtNetworkRecycleMode)currentLibraryInfo.RecycleBinUsed))
                         {
                             if (DtMessageResult.Yes.Equals(CDtMessageBoxHelper.ShowMessageBox(this, false, "MG_FLV_0348").MessageResult))
                             {
-                                IDtProtocolHandler protocolHandler = CDtLibraryManager.GetInstance().CreateProtocolHandler(currentLibraryInfo);
-                                deleteRecycleBinAsync(protocolHandler);
+                                IDtProtocolHandler currentProtocolHandler = CDtLibraryManager.GetInstance().CreateProtocolHandler(currentLibraryInfo);
+                                deleteRecycleBinAsync(currentProtocolHandler);
                             }
                         }
                     }
 
                     // Moving from DisabledAndAccessFailureMessage to plain Disabled shows a
                     // notice; no other transition does.
-                    if (DtNetworkRecycleMode.Disabled.Equals((DtNetworkRecycleMode)newLibraryInfo.RecycleBinUsed))
+                    if (DtNetworkRecycleMode.None.Equals((DtNetworkRecycleMode)newLibraryInfo.RecycleBinUsed))
                     {
-                        if (DtNetworkRecycleMode.DisabledAndAccessFailureMessage.Equals((DtNetworkRecycleMode)currentLibraryInfo.RecycleBinUsed))
+                        if (DtNetworkRecycleMode.UseLocal.Equals((DtNetworkRecycleMode)currentLibraryInfo.RecycleBinUsed))
                         {
                             CDtMessageBoxHelper.ShowMessageBox(this, false, "MG_FLV_0355");
                         }
                     }
 
                     // Set the setting value that is RecyclerAccessRight and DeleteTimeWarningMessages.
-                    if (!DtNetworkRecycleMode.Disabled.Equals((DtNetworkRecycleMode)newLibraryInfo.RecycleBinUsed))
+                    if (!DtNetworkRecycleMode.None.Equals((DtNetworkRecycleMode)newLibraryInfo.RecycleBinUsed))
                     {
                         // The warning flag from the dialog is kept only when the new setting is
                         // not Disabled. With Disabled, the previous value stays.
@@ -1048,7 +1048,7 @@ namespace Selnevel.elroVo.DMS
                     // created, including after a cancel or a failure.
                     if (null != connectionManager)
                     {
-                        connectionManager.Disconnect(DtDisconnectReason.KillLogin);
+                        connectionManager.Disconnect(DtDisconnectReason.UserClosing);
                     }
                 }
             }

@@ -211,7 +211,7 @@ namespace Selnevel.elroVo.DMS
 
                 return result;
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // 失敗時は、エラーメッセージを表示し終了
                 CDtLogging.LogErrorException(ex);
@@ -371,7 +371,7 @@ namespace Selnevel.elroVo.DMS
                 exportResult.ErrorMessageID = "MG_SIE_0016";
                 exportResult.ErrorCode = "ELMD000304";
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 CDtLogging.LogErrorException(ex);
                 exportResult.ErrorMessageID = "MG_SIE_0016";
@@ -545,7 +545,7 @@ namespace Selnevel.elroVo.DMS
                     CDtLogging.LogError("Cabinets.Xml not create. Path={0}", path);
                 }
             }
-            catch (Exception exc)
+            catch (System.Exception exc)
             {
                 CDtLogging.LogErrorException(exc);
             }
@@ -646,7 +646,7 @@ namespace Selnevel.elroVo.DMS
                         CDtLogging.LogError("LibraryConfiguration.Xml not create. Path={0}", path);
                     }
                 }
-                catch (Exception exc)
+                catch (System.Exception exc)
                 {
                     CDtLogging.LogErrorException(exc);
                 }
@@ -802,7 +802,7 @@ namespace Selnevel.elroVo.DMS
                             return readonlyAttribute;
                         }
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         CDtLogging.LogErrorException(ex);
                         readonlyAttribute = false;

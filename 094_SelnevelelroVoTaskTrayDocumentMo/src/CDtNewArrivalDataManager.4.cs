@@ -11,7 +11,7 @@ using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.ViewModel.Logic;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.Common.SystemSettings;
-using Selnevel.elroVo.DMS.IIDMS;
+using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.TaskTray.NewDocumentArrival.AutoExecutionFilesManager;
 using Selnevel.elroVo.TaskTray.NewDocumentArrival.AutoExecutionTargetManager;
 using Selnevel.elroVo.TaskTray.NewDocumentArrival.Common;

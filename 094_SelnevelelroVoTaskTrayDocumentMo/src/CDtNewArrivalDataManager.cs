@@ -21,7 +21,7 @@ using Selnevel.elroVo.TaskTray.NewDocumentArrival.MonitorFilesManager;
 using Selnevel.elroVo.TaskTray.NewDocumentArrival.MonitorTargetManager;
 using Selnevel.elroVo.TaskTray.Utility;
 using Selnevel.elroVo.TaskTray.Utility.Extensions;
-using Selnevel.elroVo.DMS.IIDMS;
+using Selnevel.elroVo.DMS;
 
 namespace Selnevel.elroVo.TaskTray.DocumentMonitor
 {

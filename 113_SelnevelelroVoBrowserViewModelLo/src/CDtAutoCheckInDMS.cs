@@ -17,7 +17,7 @@ using Selnevel.elroVo.Common.Data;
 
 using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.DMS.Exception;
-using Selnevel.elroVo.DMS.IIDMS;
+using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.DMS.IIDMS.Plugin.SMB;
 using Selnevel.elroVo.Library.UI;
 

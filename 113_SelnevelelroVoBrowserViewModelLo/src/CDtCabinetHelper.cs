@@ -412,7 +412,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         invalideLicenseEx.DMSProductVersion, invalideLicenseEx.DMSLanguage,
                         invalideLicenseEx.DMSComment, CDtBrowserErrorCodeManager.Instance.GetProperty(invalideLicenseEx._ReturnCode));
                 }
-                else if (DtInvalidLicenseErrorType.Expired.Equals(invalideLicenseEx.ErrorType))
+                else if (DtInvalidLicenseErrorType.ExpirationDate.Equals(invalideLicenseEx.ErrorType))
                 {
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                         i_cIwEx, "MG_FLV_0058",

@@ -254,7 +254,7 @@ namespace Selnevel.elroVo.DMS.SampleLibrary
         {
             // The separator is added by hand, giving <plugin data
             // folder>\AccessInfoCapability.xml.
-            string pluginDirName = CIwAppEnvironment.GetCommonAppDataPath(CDtAccessInfo.PLUGIN_FOLDER, LocalType.CurrentLocale);
+            string pluginDirName = CIwAppEnvironment.GetCommonAppDataPath(CDtAccessInfo.PLUGIN_FOLDER, LocalType.Current);
             string sampleCapabilityFilePath = pluginDirName + Path.DirectorySeparatorChar.ToString() + CAPABILITY_FILE_NAME;
             if (File.Exists(sampleCapabilityFilePath) == true)
             {

@@ -365,7 +365,7 @@ namespace Selnevel.elroVo.DMS.SampleLibrary
             capability.LibraryNameMaxLength = 255;
 
             // 接続時のアイコンパスの規定値
-            string iconPath = new System.Text.StringBuilder(CIwAppEnvironment.GetCommonAppDataPath("Plugin\\Sample", LocalType.CurrentLocale))
+            string iconPath = new System.Text.StringBuilder(CIwAppEnvironment.GetCommonAppDataPath("Plugin\\Sample", LocalType.Current))
                 .Append(Path.DirectorySeparatorChar).Append(ICON_LIBRARY_PNG).ToString();
             // The default icons live under the plugin folder in the common application data area.
             // For example, <plugin data folder>\Image\ico_library.png is the connected icon and
@@ -375,7 +375,7 @@ namespace Selnevel.elroVo.DMS.SampleLibrary
             capability.DefaultIconPath_ON = iconPath;
 
             // 切断時のアイコンパスの規定値
-            string iconPath2 = new System.Text.StringBuilder(CIwAppEnvironment.GetCommonAppDataPath("Plugin\\Sample", LocalType.CurrentLocale))
+            string iconPath2 = new System.Text.StringBuilder(CIwAppEnvironment.GetCommonAppDataPath("Plugin\\Sample", LocalType.Current))
                 .Append(Path.DirectorySeparatorChar).Append(ICON_LIBRARY_OFF_PNG).ToString();
             capability.DefaultIconPath_OFF = iconPath2;
 

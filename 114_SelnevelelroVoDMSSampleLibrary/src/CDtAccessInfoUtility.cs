@@ -4,6 +4,7 @@ using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.DMS.Exception;
 using Selnevel.elroVo.DMS.Utility;
 using Selnevel.elroVo.DMS.SampleLibrary.IwzToolkit;
+using Selnevel.elroVo.DMS.Utility.IwzToolkit;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,6 +18,7 @@ using System.Windows.Interop;
 
 namespace Selnevel.elroVo.DMS.SampleLibrary
 {
+    using Exception = System.Exception;
 	/// <summary>
 	/// Sampleライブラリのユーティリティクラスです。
 	/// </summary>

@@ -74,11 +74,11 @@ namespace Selnevel.elroVo.DMS.SampleLibrary
             // Extended.
             if ("BASIC".Equals(navigator.GetAttribute(AttributeNameElrovoImplType, navigator.NamespaceURI), StringComparison.OrdinalIgnoreCase))
             {
-                itemProperty.ItemProprtyTypeELROVO = DtItemProprtyType.Basic;
+                itemProperty.ItemProprtyTypeELROVO = DtItemProprtyType.BASIC_ITEM_PROPERTY;
             }
             else
             {
-                itemProperty.ItemProprtyTypeELROVO = DtItemProprtyType.Extended;
+                itemProperty.ItemProprtyTypeELROVO = DtItemProprtyType.EXTENSION_ITEM_PROPERTY;
             }
 
             itemProperty.IsUserEditable = TRUE.Equals(navigator.GetAttribute(AttributeNameUserEditable, navigator.NamespaceURI), StringComparison.OrdinalIgnoreCase);
@@ -94,7 +94,7 @@ namespace Selnevel.elroVo.DMS.SampleLibrary
             }
             else
             {
-                itemProperty.Owner = DtPropertyOwner.ElrovoDataModel;
+                itemProperty.Owner = DtPropertyOwner.FILE | DtPropertyOwner.FOLDER;
             }
 
             // This method only describes the property, so Value is always null on return.

@@ -3,6 +3,7 @@ using Selnevel.iW.Common.Library.Log;
 
 namespace Selnevel.elroVo.DMS.SampleLibrary
 {
+    using Exception = System.Exception;
     /// <summary>
     /// W-Man のログ処理の主とするクラス。
     /// </summary>

@@ -237,7 +237,7 @@ namespace Selnevel.elroVo.DMS {
 
                 statusEnum = EXCEPTION_SIDE.DEST_SIDE;
                 LogComment("Delete marking folder at 'DEST'.");
-                i_destProtocolHandler.Delete(createedFolder, true, DtRecycleBinOperation.DELETE);
+                i_destProtocolHandler.Delete(createedFolder, true, DtRecycleBinOperation.None);
                 // This is cleared right after the delete, so a later failure does not try to
                 // delete the marker a second time.
                 isCreateDirectory = false;
@@ -251,7 +251,7 @@ namespace Selnevel.elroVo.DMS {
                 if(isCreateDirectory){
                     LogComment("Marking folder is created.Marking folder is tries as recovery.");
                     try {
-                        i_destProtocolHandler.Delete(createedFolder, true, DtRecycleBinOperation.DELETE);
+                        i_destProtocolHandler.Delete(createedFolder, true, DtRecycleBinOperation.None);
                     } catch (System.Exception ex2) {
                         CDtIIDMSFactory.WriteExceptionLog(
                                 s_logger,
@@ -388,7 +388,7 @@ namespace Selnevel.elroVo.DMS {
                 // exception in flight.
                 if (isCreateDirectory) {
                     try {
-                        i_destProtocolHandler.Delete(i_destFolderItem, true, DtRecycleBinOperation.DELETE);
+                        i_destProtocolHandler.Delete(i_destFolderItem, true, DtRecycleBinOperation.None);
                     } catch {
                         // Nothing to do.
                     }
@@ -477,7 +477,7 @@ namespace Selnevel.elroVo.DMS {
                     // and since the name ends in random hex, unrelated matches are unlikely.
                     property.Value = i_uniqueId;
                     CDtSearchCondition condition = new CDtSearchCondition()
-                            .Add(property, DtSearchOperator.PARTIAL_MATCH);
+                            .Add(property, DtSearchOperator.Contains);
                     IList<CDtItem> itemList = null;
                     bool searchFlag = false;
                     if(searchMethod == DtSearchMethod.ATTRIBUTE_SEARCH_DIRECTLY){
@@ -515,7 +515,7 @@ namespace Selnevel.elroVo.DMS {
 
                 statusEnum = EXCEPTION_SIDE.DEST_SIDE;
                 LogComment("Delete marking folder at 'TO'.");
-                i_toProtocolHandler.Delete(createedFolder, true, DtRecycleBinOperation.DELETE);
+                i_toProtocolHandler.Delete(createedFolder, true, DtRecycleBinOperation.None);
                 // This is cleared right after the delete, so a later failure does not try to
                 // delete the marker a second time.
                 isCreateDirectory = false;
@@ -531,7 +531,7 @@ namespace Selnevel.elroVo.DMS {
                 if (isCreateDirectory) {
                     LogComment("Marking folder is created.Marking folder is tries as recovery.");
                     try {
-                        i_toProtocolHandler.Delete(createedFolder, true, DtRecycleBinOperation.DELETE);
+                        i_toProtocolHandler.Delete(createedFolder, true, DtRecycleBinOperation.None);
                     } catch (System.Exception ex2) {
                         CDtIIDMSFactory.WriteExceptionLog(
                                 s_logger, 
@@ -581,7 +581,7 @@ namespace Selnevel.elroVo.DMS {
                 }
                 foreach (CDtItem item in list) {
                     // Entries of type NONE are skipped and are never descended into.
-                    if (item.FileType == DtItemType.NONE) {
+                    if (item.FileType == DtItemType.UNKNOWN) {
                         continue;
                     }
                     // An entry that reports the searched folder's own location, slash included,

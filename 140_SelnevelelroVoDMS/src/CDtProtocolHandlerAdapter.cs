@@ -6,7 +6,7 @@ using System.Text;
 using System.Xml;
 using System.Xml.Serialization;
 
-using Selnevel.iW.Common.Library.Assert;
+using Selnevel.iW.Common.Library;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.Common.Utility;
@@ -190,7 +190,7 @@ namespace Selnevel.elroVo.DMS
 		/// <summary>
 		/// Outputs a log inside the catch block
 		/// </summary>
-		protected void WriteLog( Exception i_exception, MethodBase i_methodBase, params object[] i_param )
+		protected void WriteLog( System.Exception i_exception, MethodBase i_methodBase, params object[] i_param )
 		{
 			// Without a method there are no parameter names to label arguments with, so nothing is
 			// logged.
@@ -247,7 +247,7 @@ namespace Selnevel.elroVo.DMS
 		/// <param name="i_header">Date id</param>
 		/// <param name="i_exception">exception</param>
 		/// <param name="i_layer">layer</param>
-		private static void WriteExceptionLog( string i_header, Exception i_exception, int i_layer )
+		private static void WriteExceptionLog( string i_header, System.Exception i_exception, int i_layer )
 		{
 			CDtIIDMSFactory.WriteExceptionLog(s_logger, i_header, i_exception, i_layer);
 		}
@@ -436,7 +436,7 @@ namespace Selnevel.elroVo.DMS
 			{
 				m_view.DeleteRecycleBinItemsAll();
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), null );
 				throw;
@@ -456,7 +456,7 @@ namespace Selnevel.elroVo.DMS
 				// arguments.
 				m_view.DeleteRecycleBinItemsAll( i_item );
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), null );
 				throw;
@@ -480,7 +480,7 @@ namespace Selnevel.elroVo.DMS
 				capability.NameRestrict = nameRestricts;
 				return capability;
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), null );
 				throw;
@@ -503,7 +503,7 @@ namespace Selnevel.elroVo.DMS
 				}
 				return def;
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), null );
 				throw;
@@ -532,7 +532,7 @@ namespace Selnevel.elroVo.DMS
 				}
 				return extendedProperties;
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), null );
 				throw;
@@ -552,7 +552,7 @@ namespace Selnevel.elroVo.DMS
 				// without trimming.
 				return m_view.GetCabinetProperties();
 			}
-			catch (Exception e)
+			catch (System.Exception e)
 			{
 				WriteLog(e, MethodInfo.GetCurrentMethod(), null);
 				throw;
@@ -579,7 +579,7 @@ namespace Selnevel.elroVo.DMS
 				}
 				return cabinetProperties;
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), null );
 				throw;
@@ -602,7 +602,7 @@ namespace Selnevel.elroVo.DMS
 				// way in.
 				m_view.UpdateCabinetProperties( i_requestingProperties );
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), new object[] { i_requestingProperties } );
 				throw;
@@ -648,7 +648,7 @@ namespace Selnevel.elroVo.DMS
 			{
 				m_view.InnerCopy( i_sourceItem, i_destItem, i_force );
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), new object[] { i_sourceItem, i_destItem, i_force } );
 				throw;
@@ -671,7 +671,7 @@ namespace Selnevel.elroVo.DMS
 					m_viewV340.InnerCopy(i_sourceItem, i_destItem, i_force, i_rootPath, i_properties );
 				}
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), new object[] { i_sourceItem, i_destItem, i_force, i_rootPath, i_properties} );
 				throw;
@@ -698,7 +698,7 @@ namespace Selnevel.elroVo.DMS
 				}
 				return historyInfo;
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), new object[] { i_item } );
 				throw;
@@ -717,7 +717,7 @@ namespace Selnevel.elroVo.DMS
 			{
 				m_view.RestoreVersion( i_item, i_versionValue );
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), new object[] { i_item, i_versionValue } );
 				throw;
@@ -736,7 +736,7 @@ namespace Selnevel.elroVo.DMS
 			{
 				m_view.DownloadVersion( i_item, i_destPath, i_versionValue, i_force );
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), new object[] { i_item, i_destPath, i_versionValue, i_force } );
 				throw;
@@ -756,7 +756,7 @@ namespace Selnevel.elroVo.DMS
 				// The plugin interface takes the enum as its int value.
 				m_view.Delete( i_item, i_force, (int)i_operationKind);
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), new object[] { i_item, i_force, i_operationKind } );
 				throw;
@@ -775,7 +775,7 @@ namespace Selnevel.elroVo.DMS
 			{
 				m_view.CreateFolder( i_newItem );
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), new object[] { i_newItem } );
 				throw;
@@ -794,7 +794,7 @@ namespace Selnevel.elroVo.DMS
 			{
 				return m_view.GetDirectReferencePath( i_item );
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), new object[] { i_item } );
 				throw;
@@ -812,7 +812,7 @@ namespace Selnevel.elroVo.DMS
 			{
 				return m_view.GetNameRestrict();
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), null );
 				throw;
@@ -833,7 +833,7 @@ namespace Selnevel.elroVo.DMS
 				// returned through the ref and appears in the log only if the call fails.
 				return m_view.GetRecycleBinItemList( i_maxCount, ref io_pagingKey );
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), new object[] { i_maxCount, io_pagingKey } );
 				throw;
@@ -858,7 +858,7 @@ namespace Selnevel.elroVo.DMS
 			{
 				m_view.RestoreRecycleBinItems( i_restoreItems );
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), new object[] { i_restoreItems } );
 				throw;
@@ -877,7 +877,7 @@ namespace Selnevel.elroVo.DMS
 			{
 				m_view.DeleteRecycleBinItems( i_deleteItems );
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), new object[] { i_deleteItems } );
 				throw;
@@ -907,7 +907,7 @@ namespace Selnevel.elroVo.DMS
 				}
 				return items;
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), new object[] { i_folder, i_requestingProperties, i_thumbnailsRequest, i_maxCount, io_pagingKey } );
 				throw;
@@ -937,7 +937,7 @@ namespace Selnevel.elroVo.DMS
 				
 				return itemProperties;
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), new object[] { i_requestingProperties, i_thumbnailsRequest, i_item } );
 				throw;
@@ -964,7 +964,7 @@ namespace Selnevel.elroVo.DMS
 
 				return item;
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), new object[] { i_requestingProperties, i_thumbnailsRequest, i_item } );
 				throw;
@@ -983,7 +983,7 @@ namespace Selnevel.elroVo.DMS
 			{
 				m_view.UpdateItemProperties( i_item, i_properties );
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), new object[] { i_item, i_properties } );
 				throw;
@@ -1009,7 +1009,7 @@ namespace Selnevel.elroVo.DMS
 				}
 				return item;
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), new object[] { i_item, i_versionUpType, i_checkinComment } );
 				throw;
@@ -1028,7 +1028,7 @@ namespace Selnevel.elroVo.DMS
 			{
 				m_view.CheckOut( i_item );
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), new object[] { i_item } );
 				throw;
@@ -1047,7 +1047,7 @@ namespace Selnevel.elroVo.DMS
 			{
 				m_view.UndoCheckOut( i_item );
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), new object[] { i_item } );
 				throw;
@@ -1069,7 +1069,7 @@ namespace Selnevel.elroVo.DMS
 				// line is the last one for this call.
 				uploadCore( i_sourcePath, i_destItem, i_force, false, i_properties, i_extractAnnotation );
 			}
-			catch (Exception e)
+			catch (System.Exception e)
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), new object[] { i_sourcePath, i_destItem, i_force, i_properties, i_extractAnnotation });
 				throw;
@@ -1085,7 +1085,7 @@ namespace Selnevel.elroVo.DMS
 			{
 				uploadCore( i_sourcePath, i_destItem, i_force, i_bUpdateThumbnailCache, i_properties, i_extractAnnotation );
 			}
-			catch (Exception e)
+			catch (System.Exception e)
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), new object[] { i_sourcePath, i_destItem, i_force, i_bUpdateThumbnailCache, i_properties, i_extractAnnotation});
 				throw;
@@ -1103,7 +1103,7 @@ namespace Selnevel.elroVo.DMS
 				// properties reach the plugin as given.
 				uploadCore( i_sourcePath, i_destItem, i_force, i_bUpdateThumbnailCache, i_properties );
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), new object[] { i_sourcePath, i_destItem, i_force, i_bUpdateThumbnailCache, i_properties } );
 				throw;
@@ -1199,7 +1199,7 @@ namespace Selnevel.elroVo.DMS
 			{
 				m_view.Download( i_sourceItem, i_destPath, i_force );
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), new object[] { i_sourceItem, i_destPath, i_force } );
 				throw;
@@ -1218,7 +1218,7 @@ namespace Selnevel.elroVo.DMS
 			{
 				m_view.InnerMove( i_sourceItem, i_destItem, i_force );
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), new object[] { i_sourceItem, i_destItem, i_force } );
 				throw;
@@ -1240,7 +1240,7 @@ namespace Selnevel.elroVo.DMS
 				 m_viewV340.InnerMove(i_sourceItem, i_destItem, i_force, i_rootPath, i_properties );
 				}
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), new object[] { i_sourceItem, i_destItem, i_force, i_rootPath, i_properties} );
 				throw;
@@ -1272,7 +1272,7 @@ namespace Selnevel.elroVo.DMS
 					return new CDtSearchCapability( dictionary );
 				}
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), null );
 				throw;
@@ -1295,7 +1295,7 @@ namespace Selnevel.elroVo.DMS
 				// The plain search passes false for the database flag.
 				return attributeSearch( i_searchCondition, i_folder, i_requestingProperties, i_thumbnailsRequest, i_maxCount, false, ref io_pagingKey, ref io_cancel);
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), new object[] { i_searchCondition, i_folder, i_requestingProperties, i_thumbnailsRequest, i_maxCount, io_pagingKey, io_cancel } );
 				throw;
@@ -1349,7 +1349,7 @@ namespace Selnevel.elroVo.DMS
 				}
 				return items;
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), new object[] { i_searchCondition, i_folder, i_requestingProperties, i_thumbnailsRequest, i_maxCount, io_pagingKey } );
 				throw;
@@ -1377,7 +1377,7 @@ namespace Selnevel.elroVo.DMS
 				}
 				return items;
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), new object[] { i_searchCondition, i_folder, i_requestingProperties, i_thumbnailsRequest, i_maxCount, io_pagingKey } );
 				throw;
@@ -1398,7 +1398,7 @@ namespace Selnevel.elroVo.DMS
 				// Both flags are false for the plain call.
 				return simpleSearch( i_searchCondition, i_folder, i_requestingProperties, i_thumbnailsRequest, i_maxCount, false, false, ref io_pagingKey, ref io_cancel );
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), new object[] { i_searchCondition, i_folder, i_requestingProperties, i_thumbnailsRequest, i_maxCount, io_pagingKey, io_cancel } );
 				throw;
@@ -1450,7 +1450,7 @@ namespace Selnevel.elroVo.DMS
 			{
 				return m_view.CanRemove( i_item );
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), null );
 				throw;
@@ -1468,7 +1468,7 @@ namespace Selnevel.elroVo.DMS
 			{
 				m_view.Connect();
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), null );
 				throw;
@@ -1486,7 +1486,7 @@ namespace Selnevel.elroVo.DMS
 			{
 				m_view.Disconnect();
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), null );
 				throw;
@@ -1610,7 +1610,7 @@ namespace Selnevel.elroVo.DMS
 			{
 				return attributeSearch( i_searchCondition, i_folder, i_requestingProperties, i_thumbnailsRequest, i_maxCount, i_usedDB, ref io_pagingKey, ref io_cancel);
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), new object[] { i_searchCondition, i_folder, i_requestingProperties, i_thumbnailsRequest, i_maxCount, i_usedDB, io_pagingKey, io_cancel } );
 				throw;
@@ -1629,7 +1629,7 @@ namespace Selnevel.elroVo.DMS
 			{
 				return simpleSearch( i_searchCondition, i_folder, i_requestingProperties, i_thumbnailsRequest, i_maxCount, i_usedDB, false, ref io_pagingKey, ref io_cancel );
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), new object[] { i_searchCondition, i_folder, i_requestingProperties, i_thumbnailsRequest, i_maxCount, i_usedDB, io_pagingKey, io_cancel } );
 				throw;
@@ -1652,7 +1652,7 @@ namespace Selnevel.elroVo.DMS
 
 				return ret;
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), new object[] { i_folderPath } );
 				throw;
@@ -1696,7 +1696,7 @@ namespace Selnevel.elroVo.DMS
 				
 				return ret;
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod());
 				throw;
@@ -1738,7 +1738,7 @@ namespace Selnevel.elroVo.DMS
 			{
 				return simpleSearch( i_searchCondition, i_folder, i_requestingProperties, i_thumbnailsRequest, i_maxCount, i_usedDB, i_usedIndex, ref io_pagingKey, ref io_cancel );
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), new object[] { i_searchCondition, i_folder, i_requestingProperties, i_thumbnailsRequest, i_maxCount, i_usedDB, i_usedIndex, io_pagingKey, io_cancel } );
 				throw;
@@ -1760,7 +1760,7 @@ namespace Selnevel.elroVo.DMS
 					 m_viewV420.DeleteRecycleBin();
 				}
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), null );
 				throw;
@@ -1791,7 +1791,7 @@ namespace Selnevel.elroVo.DMS
 					m_view.Delete(i_item, i_force, (int)i_operationKind);
 				}
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), new object[] { i_item, i_force, i_operationKind, i_progress, i_isLock, i_cancellationToken.IsCancellationRequested });
 				throw;
@@ -1819,7 +1819,7 @@ namespace Selnevel.elroVo.DMS
 					m_view.RestoreRecycleBinItems(i_restoreItems);
 				}
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), new object[] { i_restoreItems, i_progress, i_cancellationToken.IsCancellationRequested });
 				throw;
@@ -1874,7 +1874,7 @@ namespace Selnevel.elroVo.DMS
 				}
 				return itemProperties;
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), new object[] { i_requestingProperties, i_thumbnailsRequest, i_item, i_isSummaryRequest } );
 				throw;
@@ -1908,7 +1908,7 @@ namespace Selnevel.elroVo.DMS
 				}
 				return item;
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), new object[] { i_requestingProperties, i_thumbnailsRequest, i_item, i_isSummaryRequest } );
 				throw;
@@ -1934,7 +1934,7 @@ namespace Selnevel.elroVo.DMS
 				}
 				return item;
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), new object[] { i_sourceItem, i_destFolderPath, i_force } );
 				throw;
@@ -1962,7 +1962,7 @@ namespace Selnevel.elroVo.DMS
 				}
 				return item;
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), new object[] { i_sourceItem, i_checkinComment } );
 				throw;
@@ -1990,7 +1990,7 @@ namespace Selnevel.elroVo.DMS
 				}
 				return item;
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), new object[] { i_sourceItem, i_destItem, i_checkinComment } );
 				throw;
@@ -2012,7 +2012,7 @@ namespace Selnevel.elroVo.DMS
 					m_viewT4.RestoreVersion( i_item, i_versionValue, i_checkinComment );
 				}
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), new object[] { i_item, i_versionValue, i_checkinComment } );
 				throw;
@@ -2036,7 +2036,7 @@ namespace Selnevel.elroVo.DMS
 				}
 				return item;
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), new object[] { i_sourceItem, i_destFolderPath, i_versionValue, i_force } );
 				throw;
@@ -2067,7 +2067,7 @@ namespace Selnevel.elroVo.DMS
 				}
 				return item;
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), new object[] { i_sourcePath, i_destItem, i_properties } );
 				throw;
@@ -2095,7 +2095,7 @@ namespace Selnevel.elroVo.DMS
 				}
 				return item;
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), new object[] { i_sourcePath, i_destItem, i_properties, i_checkinComment } );
 				throw;
@@ -2117,7 +2117,7 @@ namespace Selnevel.elroVo.DMS
 					m_viewT4.UpdateItemProperties( i_item, i_properties, i_checkinComment );
 				}
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), new object[] { i_item, i_properties, i_checkinComment } );
 				throw;
@@ -2141,7 +2141,7 @@ namespace Selnevel.elroVo.DMS
 				}
 				return items;
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), new object[] { i_startDateTime, i_endDateTime } );
 				throw;
@@ -2164,7 +2164,7 @@ namespace Selnevel.elroVo.DMS
 					m_viewT4.DeleteRecycleBinItems( i_deleteItems, i_isDeleteForMedia );
 				}
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), new object[] { } );
 				throw;
@@ -2188,7 +2188,7 @@ namespace Selnevel.elroVo.DMS
 				}
 				return retItem;
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), new object[] { } );
 				throw;
@@ -2220,7 +2220,7 @@ namespace Selnevel.elroVo.DMS
 				}
 				return items;
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), new object[] { } );
 				throw;
@@ -2249,7 +2249,7 @@ namespace Selnevel.elroVo.DMS
 				}
 				return retItem;
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), new object[] { i_categorySearchItem } );
 				throw;
@@ -2275,7 +2275,7 @@ namespace Selnevel.elroVo.DMS
 				}
 				return ret;
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), new object[] { } );
 				throw;
@@ -2297,7 +2297,7 @@ namespace Selnevel.elroVo.DMS
 					m_viewT4.SessionChangeConnect();
 				}
 			}
-			catch ( Exception e )
+			catch ( System.Exception e )
 			{
 				WriteLog( e, MethodInfo.GetCurrentMethod(), new object[] { } );
 				throw;

@@ -319,16 +319,16 @@ namespace Selnevel.elroVo.DMS.DBManager
                         break;
 
                         // キャビネット追加
-                    case DtMessageType.AddCabinet:
+                    case DtMessageType.CreateLibrary:
                         m_lcmgr.CreateLibrary(msg.LibraryKey, msg.LibraryType, msg.LibraryPath, msg.LibraryMode);
                         break;
 
-                    case DtMessageType.ChangeCabinet:
+                    case DtMessageType.ChangeLibrary:
                         m_lcmgr.ChangeLibrary(msg.LibraryKey, msg.LibraryMode);
                         break;
 
                         // キャビネット削除
-                    case DtMessageType.DeleteCabinet:
+                    case DtMessageType.DeleteLibrary:
                         m_lcmgr.DeleteLibrary(msg.LibraryKey);
                         break;
                         // 外部プロセスのキャビネット監視開始
@@ -336,10 +336,10 @@ namespace Selnevel.elroVo.DMS.DBManager
                         m_lcmgr.StartNewNotificationProviders(msg.LibraryKey);
                         break;
                         // キャビネット監視開始
-                    case DtMessageType.LibraryWatcherStart:
+                    case DtMessageType.StartNotificationProviders:
                         m_lcmgr.StartNotificationProviders(msg.LibraryKey); 
                         break;
-                    case DtMessageType.LibraryWatcherStartByCrawlTargetSetting:
+                    case DtMessageType.StartNotificationProvidersByCrawlTargetSetting:
                         m_lcmgr.StartNotificationProvidersByCrawlTargetSetting(msg.LibraryKey);
                         break;
                         // キャビネット監視終了
@@ -353,16 +353,16 @@ namespace Selnevel.elroVo.DMS.DBManager
                         break;
 
                         // update
-                    case DtMessageType.InsertLibrary:
-                    case DtMessageType.UpdateLibrary:
-                    case DtMessageType.DeleteLibrary:
+                    case DtMessageType.NotifyAddDocument:
+                    case DtMessageType.UpdateDocument:
+                    case DtMessageType.CompUpdate:
                     case DtMessageType.AddDocument:
                     case DtMessageType.DeleteDocument:
                         m_lcmgr.Update(msg.LibraryKey, msg );
                         break;
 
                     // サムネイルの有効無効確認
-                    case DtMessageType.ChangeThumbnailEnable:
+                    case DtMessageType.ChangeThumbnailCacheValidation:
                         // The thumbnail setting is updated on m_lcmgr and on CDtAnnotationUtility
                         // before SetInvalidThumbCache is called.
                         m_lcmgr.ChangeParameter(msg.MessageType, msg.IsThumbnailValid);

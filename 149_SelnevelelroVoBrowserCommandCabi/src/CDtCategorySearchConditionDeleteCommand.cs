@@ -10,7 +10,7 @@ using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.Common.Data.Log;
 using Selnevel.elroVo.Common.SystemSettings;
 using Selnevel.elroVo.DMS.ConnectionManager;
-using Selnevel.elroVo.DMS.IIDMS;
+using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.DMS.Utility;
 using Selnevel.elroVo.TaskTray.NewDocumentArrival.MonitorTargetManager;
 

@@ -10,7 +10,7 @@ using Selnevel.iW.Common.Exception;
 using Selnevel.elroVo.Common.Utility;
 using Selnevel.elroVo.DMS.Exception;
 using Selnevel.elroVo.Common.Data;
-using Selnevel.elroVo.DMS.IIDMS;
+using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.DMS.LibraryManager;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.ViewModel.Common;

@@ -4,7 +4,7 @@ using System.Windows;
 using Selnevel.iW.Common.Exception;
 
 using Selnevel.elroVo.Common.Data;
-using Selnevel.elroVo.DMS.IIDMS;
+using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.ViewModel.Common;
 using Selnevel.elroVo.Browser.ViewModel.Logic;

@@ -13,7 +13,7 @@ using Selnevel.elroVo.Browser.ViewModel.Logic;
 using Selnevel.elroVo.CommonUI.FileSortDialog;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.DMS.Exception;
-using Selnevel.elroVo.DMS.IIDMS;
+using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.DMS.Utility;
 
 namespace Selnevel.elroVo.Browser.Command.Cabinet

@@ -18,7 +18,7 @@ using Selnevel.elroVo.TaskTray.NewDocumentArrival.AutoExecutionFilesManager;
 using Selnevel.elroVo.TaskTray.NewDocumentArrival.AutoExecutionTargetManager;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Common.SystemSettings;
-using Selnevel.elroVo.DMS.IIDMS;
+using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.DMS.LibraryManager;
 using Selnevel.elroVo.TaskTray.NewDocumentArrival.Common;
 using System.Windows;

@@ -10,7 +10,7 @@ using Selnevel.elroVo.Browser.ViewModel.Common;
 using Selnevel.elroVo.TaskTray.NewDocumentArrival.MonitorTargetManager;
 using System.Collections.Generic;
 using Selnevel.elroVo.DMS.LibraryManager;
-using Selnevel.elroVo.DMS.IIDMS;
+using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.Common.SystemSettings;
 
 namespace Selnevel.elroVo.Browser.Command.Cabinet {

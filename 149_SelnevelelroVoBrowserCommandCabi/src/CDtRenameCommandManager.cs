@@ -11,7 +11,7 @@ using Selnevel.elroVo.Browser.ViewModel.Common;
 using Selnevel.elroVo.Browser.ViewModel.Logic;
 using Selnevel.elroVo.Browser.ViewModel.UI;
 using Selnevel.elroVo.DMS.Common.Connection;
-using Selnevel.elroVo.DMS.IIDMS;
+using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.DMS.Utility;
 using Selnevel.elroVo.Library.UI;
 using Selnevel.elroVo.TaskTray.NewDocumentArrival.Common;

@@ -336,6 +336,16 @@ namespace Selnevel.elroVo.Common.Data
         /// フォルダ階層の終わり。
         /// </summary>
         FOLDERHIERARCHYEND,
+
+        /// <summary>
+        /// アーカイブライブラリ。
+        /// </summary>
+        ARCHIVE,
+
+        /// <summary>
+        /// ワークボックスライブラリ。
+        /// </summary>
+        WORKBOX,
     }
 
     /// <summary>

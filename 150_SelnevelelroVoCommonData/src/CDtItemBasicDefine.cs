@@ -28,6 +28,8 @@ namespace Selnevel.elroVo.Common.Data {
         public const string ITEM_PROPERTY_THUMBNAIL_S = "Selnevel.elroVo.ThumbnailS";
         public const string ITEM_PROPERTY_LOGONUSERNAME = "Selnevel.elroVo.LogOnUserName";
         public const string ITEM_PROPERTY_SUMMARY = "Selnevel.elroVo.Summary";
+        public const string ITEM_PROPERTY_HASANNOTATION = "Selnevel.elroVo.HasAnnotation";
+        public const string ITEM_PROPERTY_ANNOTATION = "Selnevel.elroVo.Annotation";
 
         /// <summary>
         /// This has the same text as ITEM_PROPERTY_NAME, and CABINET_PROPERTY_AUTHOR matches

@@ -16,11 +16,11 @@ using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.DMS.DBManager;
 using Selnevel.elroVo.DMS.DBManager.Utility;
 using Selnevel.elroVo.DMS.Exception;
-using Selnevel.elroVo.DMS.File;
-using Selnevel.elroVo.DMS.Plugin;
+using Selnevel.elroVo.DMS;
+using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.DMS.Utility;
 using Selnevel.elroVo.Library.UI;
-using ExceptionHandling;
+using Selnevel.elroVo.DMS.Exception;
 
 namespace Selnevel.elroVo.DMS.SMB
 {

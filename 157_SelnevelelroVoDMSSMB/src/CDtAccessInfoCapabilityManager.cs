@@ -8,7 +8,7 @@ using System.Windows;
 using System.Xml;
 using Selnevel.iW.Common.Library.Data;
 using Selnevel.elroVo.DMS.Exception;
-using Selnevel.elroVo.DMS.WdtLogTraceManager;
+using Selnevel.elroVo.DMS;
 
 namespace Selnevel.elroVo.DMS.SMB
 {

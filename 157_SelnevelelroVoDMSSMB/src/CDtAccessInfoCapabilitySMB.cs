@@ -1,7 +1,7 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Windows;
 using Selnevel.elroVo.DMS.Exception;
-using Selnevel.elroVo.DMS.WdtLogTraceManager;
+using Selnevel.elroVo.DMS;
 using Selnevel.iW.Common.Library.Data;
 
 namespace Selnevel.elroVo.DMS.SMB

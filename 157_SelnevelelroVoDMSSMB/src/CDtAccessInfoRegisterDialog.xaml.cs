@@ -11,9 +11,10 @@ using System.Windows.Interop;
 using System.Windows.Ink;
 using System.Windows.Media.Imaging;
 using System.Xml;
-using Selnevel.elroVo.Common.CommonBase;
+using Selnevel.elroVo.DMS;
 using System.Windows.Controls;
 using Selnevel.elroVo.DMS.Utility;
+using Selnevel.elroVo.DMS.Utility.IwzToolkit;
 using Selnevel.elroVo.DMS.Exception;
 using Selnevel.elroVo.DMS.SMB.IwzToolkit;
 using Selnevel.elroVo.Common.Utility;
@@ -1072,7 +1073,7 @@ namespace Selnevel.elroVo.DMS.SMB
                     var detailData = CDtDBManagerUtility.GetDetailData();
                     // The warnings appear only when the global setting from GetDetailData has the
                     // recycle bin in use, not just when the checkbox is ticked.
-                    if(DtNetworkRecycleMode.usedRecycleBin.Equals(detailData.RecycleBinUsed))
+                    if(DtNetworkRecycleMode.UseLocal.Equals((DtNetworkRecycleMode)detailData.RecycleBinUsed))
                     {
                         // 各メッセージグループの共有変数です。
                         CDtMessageBoxResultData messageResult = new CDtMessageBoxResultData();

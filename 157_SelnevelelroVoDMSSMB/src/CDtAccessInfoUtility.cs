@@ -10,6 +10,7 @@ using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.DMS.Exception;
 using Selnevel.elroVo.DMS.SMB.IwzToolkit;
 using Selnevel.elroVo.DMS.Utility;
+using Selnevel.elroVo.DMS.Utility.IwzToolkit;
 using Selnevel.elroVo.Library.UI;
 using Selnevel.iW.Common.Library.Data;
 using Selnevel.iW.Common.Library.Log;

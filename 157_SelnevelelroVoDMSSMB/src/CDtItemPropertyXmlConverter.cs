@@ -67,11 +67,11 @@ namespace Selnevel.elroVo.DMS.SMB
             // SYSTEM.
             if("BASIC".Equals(navigator.GetAttribute(AttributeNameElrovoImplType, navigator.NamespaceURI),StringComparison.OrdinalIgnoreCase))
             {
-                pro.ItemProprtyTypeELROVO = DtItemProprtyType.BASIC;
+                pro.ItemProprtyTypeELROVO = DtItemProprtyType.BASIC_ITEM_PROPERTY;
             }
             else
             {
-                pro.ItemProprtyTypeELROVO = DtItemProprtyType.SYSTEM;
+                pro.ItemProprtyTypeELROVO = DtItemProprtyType.EXTENSION_ITEM_PROPERTY;
             }
             pro.IsUserEditable = TRUE.Equals(navigator.GetAttribute(AttributeNameUserEditable, navigator.NamespaceURI), StringComparison.OrdinalIgnoreCase);
             pro.IsSystemEditable = TRUE.Equals(navigator.GetAttribute(AttributeNameSystemEditable, navigator.NamespaceURI), StringComparison.OrdinalIgnoreCase);

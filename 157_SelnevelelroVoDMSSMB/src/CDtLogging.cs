@@ -36,7 +36,7 @@ namespace Selnevel.elroVo.DMS.SMB
             }
         }
 
-        public static void LogFunctionStart(string i_methodName, string i_format, params object[] i_args)
+        public static void LogFunctionStart(string i_methodName, string i_format = null, params object[] i_args)
         {
             logger.LogFunctionStart(i_methodName, i_format, i_args);
         }
@@ -46,7 +46,7 @@ namespace Selnevel.elroVo.DMS.SMB
             logger.LogLocalFunctionStart(i_methodName, i_format, i_args);
         }
 
-        public static void LogFunctionEnd(string i_methodName, string i_format, params object[] i_args)
+        public static void LogFunctionEnd(string i_methodName, string i_format = null, params object[] i_args)
         {
             logger.LogFunctionEnd(i_methodName, i_format, i_args);
         }

@@ -547,12 +547,12 @@ namespace Selnevel.iW.FaxSendLog.JobMonitor
 				// パターンを振り分けてメッセージを作成
 				if(e.EventType == DtHistoryEventType.Import)
 				{
-					const DtMessageType type = DtMessageType.JobImport;
+					const DtMessageType type = DtMessageType.AddDocument;
 					msg = CIwProcessHelper.CreateDBMessage(m_libraryKey,m_libraryPath,m_libraryType,0,type,e.Item);
 				}
 				else if(e.EventType == DtHistoryEventType.Edit)
 				{
-					const DtMessageType type = DtMessageType.JobStatusEdit;
+					const DtMessageType type = DtMessageType.UpdateDocument;
 					msg = CIwProcessHelper.CreateDBMessage(m_libraryKey,m_libraryPath,m_libraryType,0,type,e.Item);
 				}
 

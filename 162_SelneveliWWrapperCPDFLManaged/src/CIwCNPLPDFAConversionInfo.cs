@@ -190,5 +190,63 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
         }
 
         #endregion
+        #region PDF/A conversion info
+
+        /// <summary>
+        /// Gets the error the PDF/A conversion found.
+        /// </summary>
+        /// <returns>The error.</returns>
+        public unsafe IwPDFAErrorCode GetPDFAError()
+        {
+            const string mname = "CIwCNPLPDFAConversionInfo.GetPDFAError";
+            IwPDFAErrorCode result = IwPDFAErrorCode.None;
+            try
+            {
+                s_logger.LogFunctionStart(mname);
+                verifyAccessUnmanagedInstance();
+                int error;
+                uint detailedErrorCode;
+                ushort errorCode = m_poCNPLPDFAConversionInfo->GetPDFAError(out error, out detailedErrorCode);
+                if (errorCode != 0)
+                {
+                    throwDalviniaError(errorCode, detailedErrorCode);
+                }
+                result = (IwPDFAErrorCode)error;
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(mname, "Return = {0}", result);
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Gets the pages the error was found on.
+        /// </summary>
+        /// <returns>The page numbers.</returns>
+        public unsafe int[] GetErrorPageNumber()
+        {
+            const string mname = "CIwCNPLPDFAConversionInfo.GetErrorPageNumber";
+            int[] result = null;
+            try
+            {
+                s_logger.LogFunctionStart(mname);
+                verifyAccessUnmanagedInstance();
+                uint detailedErrorCode;
+                ushort errorCode = m_poCNPLPDFAConversionInfo->GetErrorPageNumber(out result, out detailedErrorCode);
+                if (errorCode != 0)
+                {
+                    throwDalviniaError(errorCode, detailedErrorCode);
+                }
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(mname, "Return = {0}", result);
+            }
+            return result;
+        }
+
+        #endregion PDF/A conversion info
+
     }
 }

@@ -215,6 +215,132 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
         }
 
         #endregion Method
+        #region Form field
+
+        /// <summary>
+        /// Gets the type of the form field.
+        /// </summary>
+        /// <returns>The type.</returns>
+        public unsafe IwAcroFieldType GetAcroType()
+        {
+            const string mname = "CIwDALVINIAAcroField.GetAcroType";
+            IwAcroFieldType result = default(IwAcroFieldType);
+            try
+            {
+                s_logger.LogFunctionStart(mname);
+                verifyAccessUnmanagedInstance();
+                int type;
+                uint detailedErrorCode;
+                ushort errorCode = m_dalviniaAcroField->GetAcroType(out type, out detailedErrorCode);
+                if (errorCode != 0)
+                {
+                    throwDalviniaError(errorCode, detailedErrorCode);
+                }
+                result = (IwAcroFieldType)type;
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(mname, "Return = {0}", result);
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Gets the signature field of a signature form field.
+        /// </summary>
+        /// <returns>The signature field.</returns>
+        public unsafe CIwDALVINIASignatureField GetSignatureField()
+        {
+            const string mname = "CIwDALVINIAAcroField.GetSignatureField";
+            CIwDALVINIASignatureField result = null;
+            try
+            {
+                s_logger.LogFunctionStart(mname);
+                verifyAccessUnmanagedInstance();
+                IntPtr field;
+                uint detailedErrorCode;
+                ushort errorCode = m_dalviniaAcroField->GetSignatureField(out field, out detailedErrorCode);
+                if (errorCode != 0)
+                {
+                    throwDalviniaError(errorCode, detailedErrorCode);
+                }
+                result = new CIwDALVINIASignatureField((DALVINIA.ICNPLSignatureField*)field);
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(mname, "Return = {0}", result);
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Gets the rectangle of the field's widget.
+        /// </summary>
+        /// <param name="o_left">Set to left.</param>
+        /// <param name="o_top">Set to top.</param>
+        /// <param name="o_right">Set to right.</param>
+        /// <param name="o_bottom">Set to bottom.</param>
+        /// <returns>True when it was got.</returns>
+        public unsafe bool GetRect(ref IW_DALVINIA_FIXED o_left, ref IW_DALVINIA_FIXED o_top, ref IW_DALVINIA_FIXED o_right, ref IW_DALVINIA_FIXED o_bottom)
+        {
+            const string mname = "CIwDALVINIAAcroField.GetRect";
+            bool result = false;
+            try
+            {
+                s_logger.LogFunctionStart(mname);
+                verifyAccessUnmanagedInstance();
+                int left, top, right, bottom;
+                uint detailedErrorCode;
+                ushort errorCode = m_dalviniaAcroField->GetRect(out left, out top, out right, out bottom, out detailedErrorCode);
+                if (errorCode != 0)
+                {
+                    throwDalviniaError(errorCode, detailedErrorCode);
+                }
+                o_left = left;
+                o_top = top;
+                o_right = right;
+                o_bottom = bottom;
+                result = true;
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(mname, "Return = {0}", result);
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Gets whether the field is read-only.
+        /// </summary>
+        /// <param name="o_readOnly">Set to whether it is read-only.</param>
+        /// <returns>True when it was got.</returns>
+        public unsafe bool GetReadOnlyFlag(ref bool o_readOnly)
+        {
+            const string mname = "CIwDALVINIAAcroField.GetReadOnlyFlag";
+            bool result = false;
+            try
+            {
+                s_logger.LogFunctionStart(mname);
+                verifyAccessUnmanagedInstance();
+                int readOnly;
+                uint detailedErrorCode;
+                ushort errorCode = m_dalviniaAcroField->GetReadOnlyFlag(out readOnly, out detailedErrorCode);
+                if (errorCode != 0)
+                {
+                    throwDalviniaError(errorCode, detailedErrorCode);
+                }
+                o_readOnly = readOnly != 0;
+                result = true;
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(mname, "Return = {0}", result);
+            }
+            return result;
+        }
+
+        #endregion Form field
+
     }
     #endregion Class CIwDALVINIAAcroField
 }

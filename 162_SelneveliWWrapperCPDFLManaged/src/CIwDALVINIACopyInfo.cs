@@ -222,5 +222,37 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
 			{
 			}
 		}
+		#region Copy info
+
+		/// <summary>
+		/// Tells whether what was copied can still be pasted.
+		/// </summary>
+		/// <returns>True when it can.</returns>
+		public unsafe Boolean IsValid()
+		{
+		    const string mname = "CIwDALVINIACopyInfo.IsValid";
+		    Boolean result = false;
+		    try
+		    {
+		        s_logger.LogFunctionStart(mname);
+		        verifyAccessUnmanagedInstance();
+		        int valid;
+		        uint detailedErrorCode;
+		        ushort errorCode = m_dalviniaCopyInfo->IsValid(out valid, out detailedErrorCode);
+		        if (errorCode != 0)
+		        {
+		            throwDalviniaError(errorCode, detailedErrorCode);
+		        }
+		        result = valid != 0;
+		    }
+		    finally
+		    {
+		        s_logger.LogFunctionEnd(mname, "Return = {0}", result);
+		    }
+		    return result;
+		}
+
+		#endregion Copy info
+
 	}
 }

@@ -105,5 +105,40 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
         #endregion
 
 		#endregion
+        #region Bates number
+
+        /// <summary>
+        /// Gets the editor of the objects in the bates number.
+        /// </summary>
+        /// <param name="io_patternMatchingOption">How text objects are matched (an IwPatternMatchingOption number).</param>
+        /// <returns>The editor.</returns>
+        public unsafe CIwDALVINIAContentsEditor GetContentsEditor(ref uint io_patternMatchingOption)
+        {
+            const string mname = "CIwDALVINIAEditBatesNumber.GetContentsEditor";
+            CIwDALVINIAContentsEditor result = null;
+            try
+            {
+                s_logger.LogFunctionStart(mname);
+                verifyAccessUnmanagedInstance();
+                int option = checked((int)io_patternMatchingOption);
+                IntPtr editor;
+                uint detailedErrorCode;
+                ushort errorCode = ((DALVINIA.ICNPLEditBatesNumber*)m_dalviniaEditObject)->GetContentsEditor(ref option, out editor, out detailedErrorCode);
+                if (errorCode != 0)
+                {
+                    throwDalviniaError(errorCode, detailedErrorCode);
+                }
+                io_patternMatchingOption = checked((uint)option);
+                result = new CIwDALVINIAContentsEditor(editor);
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(mname, "Return = {0}", result);
+            }
+            return result;
+        }
+
+        #endregion Bates number
+
     }
 }

@@ -217,6 +217,36 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
 
 		#endregion
 
+        #region Image
+
+        /// <summary>
+        /// Gets the name of the image in the page resources.
+        /// </summary>
+        /// <returns>The name; empty until the page was written.</returns>
+        public unsafe String GetResourceName()
+        {
+            const string mname = "CIwDALVINIAEditImage.GetResourceName";
+            String result = null;
+            try
+            {
+                s_logger.LogFunctionStart(mname);
+                verifyAccessUnmanagedInstance();
+                uint detailedErrorCode;
+                ushort errorCode = m_dalviniaEditImage->GetResourceName(out result, out detailedErrorCode);
+                if (errorCode != 0)
+                {
+                    throwDalviniaError(errorCode, detailedErrorCode);
+                }
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(mname, "Return = {0}", result);
+            }
+            return result;
+        }
+
+        #endregion Image
+
         #region -- static variable --
 
         /// <summary>

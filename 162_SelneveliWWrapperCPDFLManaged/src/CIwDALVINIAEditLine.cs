@@ -357,6 +357,66 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
             return _retValue;
         }
 
+        #region Line
+
+        /// <summary>
+        /// Gets the start point of the line.
+        /// </summary>
+        /// <param name="o_startPositionX">Set to X.</param>
+        /// <param name="o_startPositionY">Set to Y.</param>
+        public unsafe void GetStartPosition(ref IW_DALVINIA_FIXED o_startPositionX, ref IW_DALVINIA_FIXED o_startPositionY)
+        {
+            const string mname = "CIwDALVINIAEditLine.GetStartPosition";
+            try
+            {
+                s_logger.LogFunctionStart(mname);
+                verifyAccessUnmanagedInstance();
+                int x, y;
+                uint detailedErrorCode;
+                ushort errorCode = ((DALVINIA.ICNPLEditLine*)m_dalviniaEditLine)->GetPosition(0, out x, out y, out detailedErrorCode);
+                if (errorCode != 0)
+                {
+                    throwDalviniaError(errorCode, detailedErrorCode);
+                }
+                o_startPositionX = x;
+                o_startPositionY = y;
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(mname);
+            }
+        }
+
+        /// <summary>
+        /// Gets the end point of the line.
+        /// </summary>
+        /// <param name="o_endPositionX">Set to X.</param>
+        /// <param name="o_endPositionY">Set to Y.</param>
+        public unsafe void GetEndPosition(ref IW_DALVINIA_FIXED o_endPositionX, ref IW_DALVINIA_FIXED o_endPositionY)
+        {
+            const string mname = "CIwDALVINIAEditLine.GetEndPosition";
+            try
+            {
+                s_logger.LogFunctionStart(mname);
+                verifyAccessUnmanagedInstance();
+                int x, y;
+                uint detailedErrorCode;
+                ushort errorCode = ((DALVINIA.ICNPLEditLine*)m_dalviniaEditLine)->GetPosition(1, out x, out y, out detailedErrorCode);
+                if (errorCode != 0)
+                {
+                    throwDalviniaError(errorCode, detailedErrorCode);
+                }
+                o_endPositionX = x;
+                o_endPositionY = y;
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(mname);
+            }
+        }
+
+        #endregion Line
+
         #endregion
 
         #region private method

@@ -227,6 +227,38 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
 
 		#endregion
 
+        #region Round rectangle
+
+        /// <summary>
+        /// Gets the radii of the rounded corners.
+        /// </summary>
+        /// <param name="o_radiusX">Set to the horizontal radius.</param>
+        /// <param name="o_radiusY">Set to the vertical radius.</param>
+        public unsafe void GetRoundRadius(ref IW_DALVINIA_FIXED o_radiusX, ref IW_DALVINIA_FIXED o_radiusY)
+        {
+            const string mname = "CIwDALVINIAEditRoundRect.GetRoundRadius";
+            try
+            {
+                s_logger.LogFunctionStart(mname);
+                verifyAccessUnmanagedInstance();
+                int radiusX, radiusY;
+                uint detailedErrorCode;
+                ushort errorCode = m_dalviniaEditRoundRect->GetRoundRadius(out radiusX, out radiusY, out detailedErrorCode);
+                if (errorCode != 0)
+                {
+                    throwDalviniaError(errorCode, detailedErrorCode);
+                }
+                o_radiusX = radiusX;
+                o_radiusY = radiusY;
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(mname);
+            }
+        }
+
+        #endregion Round rectangle
+
         #region -- static variable --
 
         /// <summary>

@@ -239,5 +239,275 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
 			{
 			}
 		}
+		#region Encryption
+
+		/// <summary>
+		/// Gets the permissions the encryption grants.
+		/// </summary>
+		/// <returns>The permission flags.</returns>
+		public unsafe IwPermissionFlag GetPermissionFlag()
+		{
+		    const string mname = "CIwDALVINIAEncryption.GetPermissionFlag";
+		    IwPermissionFlag result = default(IwPermissionFlag);
+		    try
+		    {
+		        s_logger.LogFunctionStart(mname);
+		        verifyAccessUnmanagedInstance();
+		        int value;
+		        uint detailedErrorCode;
+		        ushort errorCode = m_dalviniaEncryption->GetPermissionFlag(out value, out detailedErrorCode);
+		        if (errorCode != 0)
+		        {
+		            throwDalviniaError(errorCode, detailedErrorCode);
+		        }
+		        result = (IwPermissionFlag)value;
+		    }
+		    finally
+		    {
+		        s_logger.LogFunctionEnd(mname, "Return = {0}", result);
+		    }
+		    return result;
+		}
+
+		/// <summary>
+		/// Gets the encryption level.
+		/// </summary>
+		/// <returns>The level.</returns>
+		public unsafe IwEncryptionLevel GetEncryptionLevel()
+		{
+		    const string mname = "CIwDALVINIAEncryption.GetEncryptionLevel";
+		    IwEncryptionLevel result = default(IwEncryptionLevel);
+		    try
+		    {
+		        s_logger.LogFunctionStart(mname);
+		        verifyAccessUnmanagedInstance();
+		        int value;
+		        uint detailedErrorCode;
+		        ushort errorCode = m_dalviniaEncryption->GetEncryptionLevel(out value, out detailedErrorCode);
+		        if (errorCode != 0)
+		        {
+		            throwDalviniaError(errorCode, detailedErrorCode);
+		        }
+		        result = (IwEncryptionLevel)value;
+		    }
+		    finally
+		    {
+		        s_logger.LogFunctionEnd(mname, "Return = {0}", result);
+		    }
+		    return result;
+		}
+
+		/// <summary>
+		/// Gets what is encrypted (all, all but metadata, attached files only).
+		/// </summary>
+		/// <returns>The contents flag.</returns>
+		public unsafe IwEncryptionContentsFlag GetEncryptionContentsFlag()
+		{
+		    const string mname = "CIwDALVINIAEncryption.GetEncryptionContentsFlag";
+		    IwEncryptionContentsFlag result = default(IwEncryptionContentsFlag);
+		    try
+		    {
+		        s_logger.LogFunctionStart(mname);
+		        verifyAccessUnmanagedInstance();
+		        int value;
+		        uint detailedErrorCode;
+		        ushort errorCode = m_dalviniaEncryption->GetEncryptionContentsFlag(out value, out detailedErrorCode);
+		        if (errorCode != 0)
+		        {
+		            throwDalviniaError(errorCode, detailedErrorCode);
+		        }
+		        result = (IwEncryptionContentsFlag)value;
+		    }
+		    finally
+		    {
+		        s_logger.LogFunctionEnd(mname, "Return = {0}", result);
+		    }
+		    return result;
+		}
+
+		/// <summary>
+		/// Sets level, permissions and contents of the encryption (the owner authority is needed).
+		/// </summary>
+		/// <param name="i_encryptionLevel">The level.</param>
+		/// <param name="i_permissionValue">The permissions.</param>
+		/// <param name="i_encryptionContentsValue">What is encrypted.</param>
+		public unsafe void SetPermissions(IwEncryptionLevel i_encryptionLevel, IwPermissionFlag i_permissionValue, IwEncryptionContentsFlag i_encryptionContentsValue)
+		{
+		    const string mname = "CIwDALVINIAEncryption.SetPermissions";
+		    try
+		    {
+		        s_logger.LogFunctionStart(mname);
+		        verifyAccessUnmanagedInstance();
+		        uint detailedErrorCode;
+		        ushort errorCode = m_dalviniaEncryption->SetPermissions((int)i_encryptionLevel, (int)i_permissionValue, (int)i_encryptionContentsValue, out detailedErrorCode);
+		        if (errorCode != 0)
+		        {
+		            throwDalviniaError(errorCode, detailedErrorCode);
+		        }
+		    }
+		    finally
+		    {
+		        s_logger.LogFunctionEnd(mname);
+		    }
+		}
+
+		/// <summary>
+		/// Sets the user password (the owner authority is needed).
+		/// </summary>
+		/// <param name="i_userPassword">The password; null or empty for none.</param>
+		public unsafe void SetUserPassword(String i_userPassword)
+		{
+		    const string mname = "CIwDALVINIAEncryption.SetUserPassword";
+		    try
+		    {
+		        s_logger.LogFunctionStart(mname);
+		        verifyAccessUnmanagedInstance();
+		        uint detailedErrorCode;
+		        ushort errorCode = m_dalviniaEncryption->SetUserPassword(i_userPassword, out detailedErrorCode);
+		        if (errorCode != 0)
+		        {
+		            throwDalviniaError(errorCode, detailedErrorCode);
+		        }
+		    }
+		    finally
+		    {
+		        s_logger.LogFunctionEnd(mname);
+		    }
+		}
+
+		/// <summary>
+		/// Sets the owner password (the owner authority is needed).
+		/// </summary>
+		/// <param name="i_ownerPassword">The password; null or empty for none.</param>
+		public unsafe void SetOwnerPassword(String i_ownerPassword)
+		{
+		    const string mname = "CIwDALVINIAEncryption.SetOwnerPassword";
+		    try
+		    {
+		        s_logger.LogFunctionStart(mname);
+		        verifyAccessUnmanagedInstance();
+		        uint detailedErrorCode;
+		        ushort errorCode = m_dalviniaEncryption->SetOwnerPassword(i_ownerPassword, out detailedErrorCode);
+		        if (errorCode != 0)
+		        {
+		            throwDalviniaError(errorCode, detailedErrorCode);
+		        }
+		    }
+		    finally
+		    {
+		        s_logger.LogFunctionEnd(mname);
+		    }
+		}
+
+		/// <summary>
+		/// Tells whether an user password is set.
+		/// </summary>
+		/// <returns>True when one is.</returns>
+		public unsafe bool IsUserPasswordSetUp()
+		{
+		    const string mname = "CIwDALVINIAEncryption.IsUserPasswordSetUp";
+		    bool result = false;
+		    try
+		    {
+		        s_logger.LogFunctionStart(mname);
+		        verifyAccessUnmanagedInstance();
+		        int setUp;
+		        uint detailedErrorCode;
+		        ushort errorCode = m_dalviniaEncryption->IsUserPasswordSetUp(out setUp, out detailedErrorCode);
+		        if (errorCode != 0)
+		        {
+		            throwDalviniaError(errorCode, detailedErrorCode);
+		        }
+		        result = setUp != 0;
+		    }
+		    finally
+		    {
+		        s_logger.LogFunctionEnd(mname, "Return = {0}", result);
+		    }
+		    return result;
+		}
+
+		/// <summary>
+		/// Tells whether an owner password is set.
+		/// </summary>
+		/// <returns>True when one is.</returns>
+		public unsafe bool IsOwnerPasswordSetUp()
+		{
+		    const string mname = "CIwDALVINIAEncryption.IsOwnerPasswordSetUp";
+		    bool result = false;
+		    try
+		    {
+		        s_logger.LogFunctionStart(mname);
+		        verifyAccessUnmanagedInstance();
+		        int setUp;
+		        uint detailedErrorCode;
+		        ushort errorCode = m_dalviniaEncryption->IsOwnerPasswordSetUp(out setUp, out detailedErrorCode);
+		        if (errorCode != 0)
+		        {
+		            throwDalviniaError(errorCode, detailedErrorCode);
+		        }
+		        result = setUp != 0;
+		    }
+		    finally
+		    {
+		        s_logger.LogFunctionEnd(mname, "Return = {0}", result);
+		    }
+		    return result;
+		}
+
+		/// <summary>
+		/// Gets the authority the document is held with (owner or user).
+		/// </summary>
+		/// <returns>The authority.</returns>
+		public unsafe IwAuthority GetAuthority()
+		{
+		    const string mname = "CIwDALVINIAEncryption.GetAuthority";
+		    IwAuthority result = default(IwAuthority);
+		    try
+		    {
+		        s_logger.LogFunctionStart(mname);
+		        verifyAccessUnmanagedInstance();
+		        int value;
+		        uint detailedErrorCode;
+		        ushort errorCode = m_dalviniaEncryption->GetAuthority(out value, out detailedErrorCode);
+		        if (errorCode != 0)
+		        {
+		            throwDalviniaError(errorCode, detailedErrorCode);
+		        }
+		        result = (IwAuthority)value;
+		    }
+		    finally
+		    {
+		        s_logger.LogFunctionEnd(mname, "Return = {0}", result);
+		    }
+		    return result;
+		}
+
+		/// <summary>
+		/// Takes the owner authority with the owner password.
+		/// </summary>
+		/// <param name="i_ownerPassword">The owner password.</param>
+		public unsafe void ChangeOwnerAuthority(String i_ownerPassword)
+		{
+		    const string mname = "CIwDALVINIAEncryption.ChangeOwnerAuthority";
+		    try
+		    {
+		        s_logger.LogFunctionStart(mname);
+		        verifyAccessUnmanagedInstance();
+		        uint detailedErrorCode;
+		        ushort errorCode = m_dalviniaEncryption->ChangeOwnerAuthority(i_ownerPassword, out detailedErrorCode);
+		        if (errorCode != 0)
+		        {
+		            throwDalviniaError(errorCode, detailedErrorCode);
+		        }
+		    }
+		    finally
+		    {
+		        s_logger.LogFunctionEnd(mname);
+		    }
+		}
+
+		#endregion Encryption
+
 	}
 }

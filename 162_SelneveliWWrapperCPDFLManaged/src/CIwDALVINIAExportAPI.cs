@@ -17,6 +17,11 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
     public sealed partial class CIwDALVINIAExportAPI
     {
         /// <summary>
+        /// Function table of the engine module loaded by LoadCPDFLibrary; all entries zero while none is loaded.
+        /// </summary>
+        private static IW_CPDFL_EXPORT_API m_dalviniaFunction;
+
+        /// <summary>
         /// A static constructor runs once, before the first use of any static member of this class.
         /// The function table therefore exists and is zeroed before any method reads it.
         /// </summary>
@@ -91,6 +96,94 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
                 }
                 throw exception;
             }
+            // The table is cleared with the module, so LoadCPDFLibrary may load it again.
+            initDalviniaFunctions();
+        }
+
+        /// <summary>
+        /// Loads iW CPDFL to memory from the given module path (null: the engine module by its own name) and takes
+        /// the addresses of its exports.
+        /// </summary>
+        /// <param name="i_libraryPath">Path of the engine module; null for the default.</param>
+        /// <returns>The handle of the loaded module.</returns>
+        /// <exception cref="System.OutOfMemoryException">Not enough memory to load the module.</exception>
+        /// <exception cref="Selnevel.iW.Wrapper.CPDFL.Common.CIwTerminationException">The module or one of its exports could not be loaded.</exception>
+        /// <exception cref="System.InvalidOperationException">The module is loaded already (FreeCPDFLibrary was not called).</exception>
+        public unsafe static IntPtr LoadCPDFLibrary(string i_libraryPath)
+        {
+            if (m_dalviniaFunction.createDocument != IntPtr.Zero)
+            {
+                throw new InvalidOperationException();
+            }
+            HINSTANCE__* module = Module1.LoadLibraryW(i_libraryPath ?? Module1.ENGINE_MODULE_NAME);
+            if (module == null)
+            {
+                throwWin32Error(Module1.GetLastError());
+            }
+            try
+            {
+                m_dalviniaFunction.dalviniaPDFLInit = getProcAddress(module, "DalviniaPDFLInit");
+                m_dalviniaFunction.dalviniaPDFLTerm = getProcAddress(module, "DalviniaPDFLTerm");
+                m_dalviniaFunction.createDocument = getProcAddress(module, "CreateDocument");
+                m_dalviniaFunction.deleteDocument = getProcAddress(module, "DeleteDocument");
+                m_dalviniaFunction.checkSupportImage = getProcAddress(module, "CheckSupportImage");
+            }
+            catch (Exception)
+            {
+                Module1.FreeLibrary(module);
+                initDalviniaFunctions();
+                throw;
+            }
+            return (IntPtr)module;
+        }
+
+        /// <summary>
+        /// Creates a document: for IntPtr.Zero a new CIwDALVINIADocument that loads the engine itself; for the
+        /// handle LoadCPDFLibrary returned, a document with an engine document made through that module.
+        /// </summary>
+        /// <param name="i_DllHandle">IntPtr.Zero, or the module handle from LoadCPDFLibrary.</param>
+        /// <returns>The document.</returns>
+        /// <exception cref="System.InvalidOperationException">A handle is given but no module is loaded.</exception>
+        /// <exception cref="Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException">The engine failed to make the document.</exception>
+        public static CIwDALVINIADocument CreateDALVINIADocument(IntPtr i_DllHandle)
+        {
+            if (i_DllHandle == IntPtr.Zero)
+            {
+                return new CIwDALVINIADocument();
+            }
+            if (m_dalviniaFunction.createDocument == IntPtr.Zero)
+            {
+                throw new InvalidOperationException();
+            }
+            PFN_CREATE_DOCUMENT createDocument = (PFN_CREATE_DOCUMENT)System.Runtime.InteropServices.Marshal.GetDelegateForFunctionPointer(
+                m_dalviniaFunction.createDocument, typeof(PFN_CREATE_DOCUMENT));
+            IntPtr document;
+            uint detailedErrorCode;
+            ushort errorCode = createDocument(out document, out detailedErrorCode);
+            if (errorCode != 0)
+            {
+                throw new CIwAPIException((IwErrorCode)errorCode, detailedErrorCode);
+            }
+            return new CIwDALVINIADocument(document);
+        }
+
+        private static unsafe IntPtr getProcAddress(HINSTANCE__* i_module, string i_procName)
+        {
+            IntPtr function = Module1.GetProcAddress(i_module, i_procName);
+            if (function == IntPtr.Zero)
+            {
+                throwWin32Error(Module1.GetLastError());
+            }
+            return function;
+        }
+
+        private static void throwWin32Error(UInt32 i_win32ErrorCode)
+        {
+            if (CIwWin32ApiUtility.IsOutOfMemoryError(i_win32ErrorCode))
+            {
+                throw new OutOfMemoryException();
+            }
+            throw new CIwTerminationException(i_win32ErrorCode);
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using Selnevel.iW.Common.Library.Log;
+using Selnevel.iW.Wrapper.CPDFL.Common;
 namespace Selnevel.iW.Wrapper.CPDFL.Managed
 {
     public class CIwDALVINIAHighlightAnnotation : CIwDALVINIAAnnotation
@@ -144,5 +145,37 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
         }
 
         #endregion
+        #region Markup
+
+        /// <summary>
+        /// Gets the quads the annotation marks.
+        /// </summary>
+        /// <returns>The quads.</returns>
+        public unsafe CIwDQuad[] GetQuadPoints()
+        {
+            const string mname = "CIwDALVINIAHighlightAnnotation.GetQuadPoints";
+            CIwDQuad[] result = null;
+            try
+            {
+                s_logger.LogFunctionStart(mname);
+                verifyAccessUnmanagedInstance();
+                int[] quads;
+                uint detailedErrorCode;
+                ushort errorCode = ((DALVINIA.ICNPLHighlightAnnotation*)m_poDALVINIAAnnotation)->GetQuadPoints(out quads, out detailedErrorCode);
+                if (errorCode != 0)
+                {
+                    throwDalviniaError(errorCode, detailedErrorCode);
+                }
+                result = CIwDALVINIAConvert.ToQuads(quads);
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(mname, "Return = {0}", (object)result);
+            }
+            return result;
+        }
+
+        #endregion Markup
+
     }
 }

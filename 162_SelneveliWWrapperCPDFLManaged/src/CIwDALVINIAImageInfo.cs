@@ -93,6 +93,128 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
 			return( result );
 		}
 
+		#region engine calls
+		/// <summary>
+		/// Resource name of the image on its page.
+		/// </summary>
+		/// <exception cref="InvalidOperationException">Nothing is attached.</exception>
+		/// <exception cref="CIwAPIException">The engine failed.</exception>
+		unsafe public string GetResourceName()
+		{
+			verifyAccessUnmanagedInstance();
+			string resourceName = null;
+			uint detailedErrorCode = 0;
+			ushort errorCode = this.m_poImageInfo->GetResourceName( out resourceName, out detailedErrorCode );
+			checkImageInfoError( errorCode, detailedErrorCode );
+			return( resourceName );
+		}
+
+		/// <summary>
+		/// Page (from 0) the image is drawn on.
+		/// </summary>
+		/// <exception cref="InvalidOperationException">Nothing is attached.</exception>
+		/// <exception cref="CIwAPIException">The engine failed.</exception>
+		unsafe public void GetPageNumber( ref int o_pageNumber )
+		{
+			verifyAccessUnmanagedInstance();
+			int pageNumber = 0;
+			uint detailedErrorCode = 0;
+			ushort errorCode = this.m_poImageInfo->GetPageNumber( out pageNumber, out detailedErrorCode );
+			checkImageInfoError( errorCode, detailedErrorCode );
+			o_pageNumber = pageNumber;
+		}
+
+		/// <summary>
+		/// Format of the image data.
+		/// </summary>
+		/// <exception cref="InvalidOperationException">Nothing is attached.</exception>
+		/// <exception cref="CIwAPIException">The engine failed.</exception>
+		unsafe public void GetImageFormat( ref IwImageFormat o_imageFormat )
+		{
+			verifyAccessUnmanagedInstance();
+			int imageFormat = 0;
+			uint detailedErrorCode = 0;
+			ushort errorCode = this.m_poImageInfo->GetImageFormat( out imageFormat, out detailedErrorCode );
+			checkImageInfoError( errorCode, detailedErrorCode );
+			o_imageFormat = (IwImageFormat)imageFormat;
+		}
+
+		/// <summary>
+		/// Size the image is shown at on the page (points).
+		/// </summary>
+		/// <exception cref="InvalidOperationException">Nothing is attached.</exception>
+		/// <exception cref="CIwAPIException">The engine failed.</exception>
+		unsafe public void GetScaleSize( ref IW_DALVINIA_FIXED o_scaleWidth, ref IW_DALVINIA_FIXED o_scaleHeight )
+		{
+			verifyAccessUnmanagedInstance();
+			int scaleWidth = 0;
+			int scaleHeight = 0;
+			uint detailedErrorCode = 0;
+			ushort errorCode = this.m_poImageInfo->GetScaleSize( out scaleWidth, out scaleHeight, out detailedErrorCode );
+			checkImageInfoError( errorCode, detailedErrorCode );
+			o_scaleWidth = scaleWidth;
+			o_scaleHeight = scaleHeight;
+		}
+
+		/// <summary>
+		/// Size of the image in pixels.
+		/// </summary>
+		/// <exception cref="InvalidOperationException">Nothing is attached.</exception>
+		/// <exception cref="CIwAPIException">The engine failed.</exception>
+		unsafe public void GetPixelSize( ref int o_pixelWidth, ref int o_pixelHeight )
+		{
+			verifyAccessUnmanagedInstance();
+			int pixelWidth = 0;
+			int pixelHeight = 0;
+			uint detailedErrorCode = 0;
+			ushort errorCode = this.m_poImageInfo->GetPixelSize( out pixelWidth, out pixelHeight, out detailedErrorCode );
+			checkImageInfoError( errorCode, detailedErrorCode );
+			o_pixelWidth = pixelWidth;
+			o_pixelHeight = pixelHeight;
+		}
+
+		/// <summary>
+		/// Bits per colour component of the image.
+		/// </summary>
+		/// <exception cref="InvalidOperationException">Nothing is attached.</exception>
+		/// <exception cref="CIwAPIException">The engine failed.</exception>
+		unsafe public void GetBitsPerComponent( ref int o_bitPerComponent )
+		{
+			verifyAccessUnmanagedInstance();
+			int bitsPerComponent = 0;
+			uint detailedErrorCode = 0;
+			ushort errorCode = this.m_poImageInfo->GetBitsPerComponent( out bitsPerComponent, out detailedErrorCode );
+			checkImageInfoError( errorCode, detailedErrorCode );
+			o_bitPerComponent = bitsPerComponent;
+		}
+
+		/// <summary>
+		/// Name of the colour space of the image ("DeviceRGB", ...).
+		/// </summary>
+		/// <exception cref="InvalidOperationException">Nothing is attached.</exception>
+		/// <exception cref="CIwAPIException">The engine failed.</exception>
+		unsafe public string GetColorSpace()
+		{
+			verifyAccessUnmanagedInstance();
+			string colorSpace = null;
+			uint detailedErrorCode = 0;
+			ushort errorCode = this.m_poImageInfo->GetColorSpace( out colorSpace, out detailedErrorCode );
+			checkImageInfoError( errorCode, detailedErrorCode );
+			return( colorSpace );
+		}
+
+		/// <summary>
+		/// Throws the matching CIwAPIException for an engine error code other than success (0).
+		/// </summary>
+		private static void checkImageInfoError( ushort i_errorCode, uint i_detailedErrorCode )
+		{
+			if( 0 != i_errorCode )
+			{
+				throwDalviniaError( i_errorCode, i_detailedErrorCode );
+			}
+		}
+		#endregion
+
 		/// <summary>
 		/// UnmanagedCoreのポインタが有効か検証
 		/// </summary>

@@ -1,5 +1,6 @@
 using System;
 using Selnevel.iW.Common.Library.Log;
+using Selnevel.iW.Wrapper.CPDFL.Common;
 namespace Selnevel.iW.Wrapper.CPDFL.Managed
 {
     public class CIwDALVINIAInkAnnotation : CIwDALVINIAAnnotation
@@ -141,5 +142,120 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
         }
 
         #endregion
+        #region Ink
+
+        /// <summary>
+        /// Adds a stroke.
+        /// </summary>
+        /// <param name="i_fixedPoints">The points of the stroke.</param>
+        /// <param name="i_isUpdateAppearance">Whether the appearance is written again.</param>
+        public unsafe void AddInkPoints(CIwDALVINIAFixedPoint[] i_fixedPoints, bool i_isUpdateAppearance)
+        {
+            const string mname = "CIwDALVINIAInkAnnotation.AddInkPoints";
+            try
+            {
+                s_logger.LogFunctionStart(mname);
+                verifyAccessUnmanagedInstance();
+                if (i_fixedPoints == null)
+                {
+                    throw new ArgumentNullException("i_fixedPoints");
+                }
+                uint detailedErrorCode;
+                ushort errorCode = ((DALVINIA.ICNPLInkAnnotation*)m_poDALVINIAAnnotation)->AddInkPoints(CIwDALVINIAConvert.ToValues(i_fixedPoints), i_isUpdateAppearance ? 1 : 0, out detailedErrorCode);
+                if (errorCode != 0)
+                {
+                    throwDalviniaError(errorCode, detailedErrorCode);
+                }
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(mname);
+            }
+        }
+
+        /// <summary>
+        /// Gets the number of strokes.
+        /// </summary>
+        /// <returns>The number.</returns>
+        public unsafe int GetNumInks()
+        {
+            const string mname = "CIwDALVINIAInkAnnotation.GetNumInks";
+            int result = 0;
+            try
+            {
+                s_logger.LogFunctionStart(mname);
+                verifyAccessUnmanagedInstance();
+                uint detailedErrorCode;
+                ushort errorCode = ((DALVINIA.ICNPLInkAnnotation*)m_poDALVINIAAnnotation)->GetNumInks(out result, out detailedErrorCode);
+                if (errorCode != 0)
+                {
+                    throwDalviniaError(errorCode, detailedErrorCode);
+                }
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(mname, "Return = {0}", result);
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Gets the points of a stroke.
+        /// </summary>
+        /// <param name="i_inkIndex">The stroke.</param>
+        /// <param name="o_isBezierPoints">Set to whether the points are bezier points (false: a polyline).</param>
+        /// <returns>The points.</returns>
+        public unsafe CIwDALVINIAFixedPoint[] GetInkPoints(int i_inkIndex, ref bool o_isBezierPoints)
+        {
+            const string mname = "CIwDALVINIAInkAnnotation.GetInkPoints";
+            CIwDALVINIAFixedPoint[] result = null;
+            try
+            {
+                s_logger.LogFunctionStart(mname);
+                verifyAccessUnmanagedInstance();
+                int[] points;
+                int isBezier;
+                uint detailedErrorCode;
+                ushort errorCode = ((DALVINIA.ICNPLInkAnnotation*)m_poDALVINIAAnnotation)->GetInkPoints(i_inkIndex, out points, out isBezier, out detailedErrorCode);
+                if (errorCode != 0)
+                {
+                    throwDalviniaError(errorCode, detailedErrorCode);
+                }
+                o_isBezierPoints = isBezier != 0;
+                result = CIwDALVINIAConvert.ToPoints(points);
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(mname, "Return = {0}", (object)result);
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Removes every stroke.
+        /// </summary>
+        /// <param name="i_isUpdateAppearance">Whether the appearance is written again.</param>
+        public unsafe void ClearInkPoints(bool i_isUpdateAppearance)
+        {
+            const string mname = "CIwDALVINIAInkAnnotation.ClearInkPoints";
+            try
+            {
+                s_logger.LogFunctionStart(mname);
+                verifyAccessUnmanagedInstance();
+                uint detailedErrorCode;
+                ushort errorCode = ((DALVINIA.ICNPLInkAnnotation*)m_poDALVINIAAnnotation)->ClearInkPoints(i_isUpdateAppearance ? 1 : 0, out detailedErrorCode);
+                if (errorCode != 0)
+                {
+                    throwDalviniaError(errorCode, detailedErrorCode);
+                }
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(mname);
+            }
+        }
+
+        #endregion Ink
+
     }
 }

@@ -220,5 +220,186 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
         }
 
         #endregion
+        #region Piece info
+
+        /// <summary>
+        /// Gets the data of a key.
+        /// </summary>
+        /// <param name="i_key">The key.</param>
+        /// <param name="o_outputData">Set to the data.</param>
+        public unsafe void GetData(String i_key, ref Byte[] o_outputData)
+        {
+            const string mname = "CIwDALVINIAPieceInfo.GetData";
+            try
+            {
+                s_logger.LogFunctionStart(mname);
+                verifyAccessUnmanagedInstance();
+                byte[] data;
+                uint detailedErrorCode;
+                ushort errorCode = m_dalviniaPieceInfo->GetData(i_key, out data, out detailedErrorCode);
+                if (errorCode != 0)
+                {
+                    throwDalviniaError(errorCode, detailedErrorCode);
+                }
+                o_outputData = data;
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(mname);
+            }
+        }
+
+        /// <summary>
+        /// Gets the bates number settings kept in the piece info.
+        /// </summary>
+        /// <param name="o_batesNumberData">Filled with the settings.</param>
+        public unsafe void GetData(ref CIwBatesNumberData o_batesNumberData)
+        {
+            const string mname = "CIwDALVINIAPieceInfo.GetData";
+            try
+            {
+                s_logger.LogFunctionStart(mname);
+                verifyAccessUnmanagedInstance();
+                IW_BATES_NUMBER_DATA data;
+                uint detailedErrorCode;
+                ushort errorCode = m_dalviniaPieceInfo->GetBatesNumberData(&data, out detailedErrorCode);
+                if (errorCode != 0)
+                {
+                    throwDalviniaError(errorCode, detailedErrorCode);
+                }
+                if (o_batesNumberData == null)
+                {
+                    o_batesNumberData = new CIwBatesNumberData();
+                }
+                o_batesNumberData.FromUnmanaged(&data);
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(mname);
+            }
+        }
+
+        /// <summary>
+        /// Sets the data of a key.
+        /// </summary>
+        /// <param name="i_key">The key.</param>
+        /// <param name="i_inputData">The data.</param>
+        public unsafe void SetData(String i_key, Byte[] i_inputData)
+        {
+            const string mname = "CIwDALVINIAPieceInfo.SetData";
+            try
+            {
+                s_logger.LogFunctionStart(mname);
+                verifyAccessUnmanagedInstance();
+                uint detailedErrorCode;
+                ushort errorCode = m_dalviniaPieceInfo->SetData(i_key, i_inputData, out detailedErrorCode);
+                if (errorCode != 0)
+                {
+                    throwDalviniaError(errorCode, detailedErrorCode);
+                }
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(mname);
+            }
+        }
+
+        /// <summary>
+        /// Keeps bates number settings in the piece info.
+        /// </summary>
+        /// <param name="i_batesNumberData">The settings.</param>
+        public unsafe void SetData(CIwBatesNumberData i_batesNumberData)
+        {
+            const string mname = "CIwDALVINIAPieceInfo.SetData";
+            try
+            {
+                s_logger.LogFunctionStart(mname);
+                verifyAccessUnmanagedInstance();
+                if (i_batesNumberData == null)
+                {
+                    throw new ArgumentNullException("i_batesNumberData");
+                }
+                IW_BATES_NUMBER_DATA data;
+                i_batesNumberData.ToUnmanaged(&data);
+                try
+                {
+                    uint detailedErrorCode;
+                    ushort errorCode = m_dalviniaPieceInfo->SetBatesNumberData(&data, out detailedErrorCode);
+                    if (errorCode != 0)
+                    {
+                        throwDalviniaError(errorCode, detailedErrorCode);
+                    }
+                }
+                finally
+                {
+                    CIwBatesNumberData.ReleaseUnmanaged(&data);
+                }
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(mname);
+            }
+        }
+
+        /// <summary>
+        /// Removes the data of a key.
+        /// </summary>
+        /// <param name="i_key">The key.</param>
+        /// <returns>True when the key was there.</returns>
+        public unsafe Boolean RemoveData(String i_key)
+        {
+            const string mname = "CIwDALVINIAPieceInfo.RemoveData";
+            Boolean result = false;
+            try
+            {
+                s_logger.LogFunctionStart(mname);
+                verifyAccessUnmanagedInstance();
+                int removed;
+                uint detailedErrorCode;
+                ushort errorCode = m_dalviniaPieceInfo->RemoveData(i_key, out removed, out detailedErrorCode);
+                if (errorCode != 0)
+                {
+                    throwDalviniaError(errorCode, detailedErrorCode);
+                }
+                result = removed != 0;
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(mname, "Return = {0}", result);
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Tells whether a key has data.
+        /// </summary>
+        /// <param name="i_key">The key.</param>
+        /// <returns>True when it has.</returns>
+        public unsafe Boolean IsKeyExist(String i_key)
+        {
+            const string mname = "CIwDALVINIAPieceInfo.IsKeyExist";
+            Boolean result = false;
+            try
+            {
+                s_logger.LogFunctionStart(mname);
+                verifyAccessUnmanagedInstance();
+                int exists;
+                uint detailedErrorCode;
+                ushort errorCode = m_dalviniaPieceInfo->IsKeyExist(i_key, out exists, out detailedErrorCode);
+                if (errorCode != 0)
+                {
+                    throwDalviniaError(errorCode, detailedErrorCode);
+                }
+                result = exists != 0;
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(mname, "Return = {0}", result);
+            }
+            return result;
+        }
+
+        #endregion Piece info
+
     }
 }

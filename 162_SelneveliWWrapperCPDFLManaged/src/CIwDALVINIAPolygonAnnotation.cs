@@ -149,5 +149,69 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
             return l_poDALVINIAPolygonAnnotation;
         }
 
+        #region Polygon
+
+        /// <summary>
+        /// Gets the vertices.
+        /// </summary>
+        /// <returns>The vertices.</returns>
+        public unsafe CIwDALVINIAFixedPoint[] GetVerticesPosition()
+        {
+            const string mname = "CIwDALVINIAPolygonAnnotation.GetVerticesPosition";
+            CIwDALVINIAFixedPoint[] result = null;
+            try
+            {
+                s_logger.LogFunctionStart(mname);
+                verifyAccessUnmanagedInstance();
+                int[] points;
+                uint detailedErrorCode;
+                ushort errorCode = ((DALVINIA.ICNPLPolygonAnnotation*)m_poDALVINIAAnnotation)->GetVerticesPosition(out points, out detailedErrorCode);
+                if (errorCode != 0)
+                {
+                    throwDalviniaError(errorCode, detailedErrorCode);
+                }
+                result = CIwDALVINIAConvert.ToPoints(points);
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(mname, "Return = {0}", (object)result);
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Sets the vertices; the rectangle of the annotation follows them.
+        /// </summary>
+        /// <param name="i_verticesData">The vertices.</param>
+        /// <returns>True when they were set.</returns>
+        public unsafe Boolean SetVerticesPosition(CIwDALVINIAFixedPoint[] i_verticesData)
+        {
+            const string mname = "CIwDALVINIAPolygonAnnotation.SetVerticesPosition";
+            Boolean result = false;
+            try
+            {
+                s_logger.LogFunctionStart(mname);
+                verifyAccessUnmanagedInstance();
+                if (i_verticesData == null)
+                {
+                    throw new ArgumentNullException("i_verticesData");
+                }
+                uint detailedErrorCode;
+                ushort errorCode = ((DALVINIA.ICNPLPolygonAnnotation*)m_poDALVINIAAnnotation)->SetVerticesPosition(CIwDALVINIAConvert.ToValues(i_verticesData), out detailedErrorCode);
+                if (errorCode != 0)
+                {
+                    throwDalviniaError(errorCode, detailedErrorCode);
+                }
+                result = true;
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(mname, "Return = {0}", result);
+            }
+            return result;
+        }
+
+        #endregion Polygon
+
     }
 }

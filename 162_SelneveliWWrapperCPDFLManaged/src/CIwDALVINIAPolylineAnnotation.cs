@@ -149,5 +149,164 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
             return l_poDALVINIAPolylineAnnotation;
         }
 
+        #region Polyline
+
+        /// <summary>
+        /// Gets the vertices.
+        /// </summary>
+        /// <returns>The vertices.</returns>
+        public unsafe CIwDALVINIAFixedPoint[] GetVerticesPosition()
+        {
+            const string mname = "CIwDALVINIAPolylineAnnotation.GetVerticesPosition";
+            CIwDALVINIAFixedPoint[] result = null;
+            try
+            {
+                s_logger.LogFunctionStart(mname);
+                verifyAccessUnmanagedInstance();
+                int[] points;
+                uint detailedErrorCode;
+                ushort errorCode = ((DALVINIA.ICNPLPolylineAnnotation*)m_poDALVINIAAnnotation)->GetVerticesPosition(out points, out detailedErrorCode);
+                if (errorCode != 0)
+                {
+                    throwDalviniaError(errorCode, detailedErrorCode);
+                }
+                result = CIwDALVINIAConvert.ToPoints(points);
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(mname, "Return = {0}", (object)result);
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Sets the vertices; the rectangle of the annotation follows them.
+        /// </summary>
+        /// <param name="i_verticesData">The vertices.</param>
+        /// <returns>True when they were set.</returns>
+        public unsafe Boolean SetVerticesPosition(CIwDALVINIAFixedPoint[] i_verticesData)
+        {
+            const string mname = "CIwDALVINIAPolylineAnnotation.SetVerticesPosition";
+            Boolean result = false;
+            try
+            {
+                s_logger.LogFunctionStart(mname);
+                verifyAccessUnmanagedInstance();
+                if (i_verticesData == null)
+                {
+                    throw new ArgumentNullException("i_verticesData");
+                }
+                uint detailedErrorCode;
+                ushort errorCode = ((DALVINIA.ICNPLPolylineAnnotation*)m_poDALVINIAAnnotation)->SetVerticesPosition(CIwDALVINIAConvert.ToValues(i_verticesData), out detailedErrorCode);
+                if (errorCode != 0)
+                {
+                    throwDalviniaError(errorCode, detailedErrorCode);
+                }
+                result = true;
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(mname, "Return = {0}", result);
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Gets the styles of the start and the end of the line.
+        /// </summary>
+        /// <param name="o_startPointStyle">Set to the start style.</param>
+        /// <param name="o_endPointStyle">Set to the end style.</param>
+        /// <returns>True when they were got.</returns>
+        public unsafe bool GetEndPointStyle(ref IwEndPointStyle o_startPointStyle, ref IwEndPointStyle o_endPointStyle)
+        {
+            const string mname = "CIwDALVINIAPolylineAnnotation.GetEndPointStyle";
+            bool result = false;
+            try
+            {
+                s_logger.LogFunctionStart(mname);
+                verifyAccessUnmanagedInstance();
+                int startStyle, endStyle;
+                uint detailedErrorCode;
+                ushort errorCode = ((DALVINIA.ICNPLPolylineAnnotation*)m_poDALVINIAAnnotation)->GetEndPointStyle(out startStyle, out endStyle, out detailedErrorCode);
+                if (errorCode != 0)
+                {
+                    throwDalviniaError(errorCode, detailedErrorCode);
+                }
+                o_startPointStyle = (IwEndPointStyle)startStyle;
+                o_endPointStyle = (IwEndPointStyle)endStyle;
+                result = true;
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(mname, "Return = {0}", result);
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Sets the styles of the start and the end of the line.
+        /// </summary>
+        /// <param name="i_startPointStyle">The start style.</param>
+        /// <param name="i_endPointStyle">The end style.</param>
+        /// <returns>True when they were set.</returns>
+        public unsafe bool SetEndPointStyle(IwEndPointStyle i_startPointStyle, IwEndPointStyle i_endPointStyle)
+        {
+            const string mname = "CIwDALVINIAPolylineAnnotation.SetEndPointStyle";
+            bool result = false;
+            try
+            {
+                s_logger.LogFunctionStart(mname);
+                verifyAccessUnmanagedInstance();
+                uint detailedErrorCode;
+                ushort errorCode = ((DALVINIA.ICNPLPolylineAnnotation*)m_poDALVINIAAnnotation)->SetEndPointStyle((int)i_startPointStyle, (int)i_endPointStyle, out detailedErrorCode);
+                if (errorCode != 0)
+                {
+                    throwDalviniaError(errorCode, detailedErrorCode);
+                }
+                result = true;
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(mname, "Return = {0}", result);
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Sets the sizes of the line ending shapes.
+        /// </summary>
+        /// <param name="i_defaultEndPointSetting">The sizes.</param>
+        /// <returns>True when they were set.</returns>
+        public unsafe bool SetDefaultEndPoint(CIwEndPointSetting i_defaultEndPointSetting)
+        {
+            const string mname = "CIwDALVINIAPolylineAnnotation.SetDefaultEndPoint";
+            bool result = false;
+            try
+            {
+                s_logger.LogFunctionStart(mname);
+                verifyAccessUnmanagedInstance();
+                if (i_defaultEndPointSetting == null)
+                {
+                    throw new ArgumentNullException("i_defaultEndPointSetting");
+                }
+                IW_END_POINT_SETTING setting;
+                i_defaultEndPointSetting.ToUnmanaged(&setting);
+                uint detailedErrorCode;
+                ushort errorCode = ((DALVINIA.ICNPLPolylineAnnotation*)m_poDALVINIAAnnotation)->SetDefaultEndPoint(&setting, out detailedErrorCode);
+                if (errorCode != 0)
+                {
+                    throwDalviniaError(errorCode, detailedErrorCode);
+                }
+                result = true;
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(mname, "Return = {0}", result);
+            }
+            return result;
+        }
+
+        #endregion Polyline
+
     }
 }

@@ -150,6 +150,88 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
         /// Override method.
         /// </summary>
         /// <returns></returns>
+        #region Popup
+
+        /// <summary>
+        /// Gets whether the popup is open.
+        /// </summary>
+        /// <param name="o_open">Set to whether it is open.</param>
+        public unsafe void GetOpenFlag(ref Boolean o_open)
+        {
+            const string mname = "CIwDALVINIAPopupAnnotation.GetOpenFlag";
+            try
+            {
+                s_logger.LogFunctionStart(mname);
+                verifyAccessUnmanagedInstance();
+                int open;
+                uint detailedErrorCode;
+                ushort errorCode = ((DALVINIA.ICNPLPopupAnnotation*)m_poDALVINIAAnnotation)->GetOpenFlag(out open, out detailedErrorCode);
+                if (errorCode != 0)
+                {
+                    throwDalviniaError(errorCode, detailedErrorCode);
+                }
+                o_open = open != 0;
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(mname);
+            }
+        }
+
+        /// <summary>
+        /// Opens or closes the popup.
+        /// </summary>
+        /// <param name="i_open">True to open it.</param>
+        public unsafe void SetOpenFlag(Boolean i_open)
+        {
+            const string mname = "CIwDALVINIAPopupAnnotation.SetOpenFlag";
+            try
+            {
+                s_logger.LogFunctionStart(mname);
+                verifyAccessUnmanagedInstance();
+                uint detailedErrorCode;
+                ushort errorCode = ((DALVINIA.ICNPLPopupAnnotation*)m_poDALVINIAAnnotation)->SetOpenFlag(i_open ? 1 : 0, out detailedErrorCode);
+                if (errorCode != 0)
+                {
+                    throwDalviniaError(errorCode, detailedErrorCode);
+                }
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(mname);
+            }
+        }
+
+        /// <summary>
+        /// Gets the annotation the popup belongs to.
+        /// </summary>
+        /// <returns>Its wrapper (of its type); null when the popup has none.</returns>
+        public unsafe CIwDALVINIAAnnotation GetParent()
+        {
+            const string mname = "CIwDALVINIAPopupAnnotation.GetParent";
+            CIwDALVINIAAnnotation result = null;
+            try
+            {
+                s_logger.LogFunctionStart(mname);
+                verifyAccessUnmanagedInstance();
+                IntPtr parent;
+                uint detailedErrorCode;
+                ushort errorCode = ((DALVINIA.ICNPLPopupAnnotation*)m_poDALVINIAAnnotation)->GetParent(out parent, out detailedErrorCode);
+                if (errorCode != 0)
+                {
+                    throwDalviniaError(errorCode, detailedErrorCode);
+                }
+                result = FromUnmanaged(parent);
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(mname, "Return = {0}", result);
+            }
+            return result;
+        }
+
+        #endregion Popup
+
         public override string ToString()
         {
             Type t = null;

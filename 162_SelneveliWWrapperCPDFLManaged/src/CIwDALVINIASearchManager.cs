@@ -144,15 +144,84 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
 		/// <returns>四角格情報</returns>
 		public CIwQuadInfo[] GetQuad(uint i_WordIndex)
 		{
-			// The count returned through the out parameter is discarded; callers get only the
-			// array.
+			// The related word index returned through the ref parameter is discarded; callers get
+			// only the array.
 			uint pulCount = 0;
-			return( GetQuad(i_WordIndex,out pulCount) );
+			return( GetQuad(i_WordIndex,ref pulCount) );
 		}
 
 		/// <summary>
 		/// UnmanagedCoreのポインタが有効か検証
 		/// </summary>
+		//============================================================================
+		//		engine calls
+		//============================================================================
+		/// <summary>
+		/// Searches a page (from 0) for the words; the hits replace those of the last search.
+		/// </summary>
+		/// <exception cref="ArgumentNullException">i_Words is null.</exception>
+		/// <exception cref="InvalidOperationException">Nothing is attached.</exception>
+		/// <exception cref="CIwAPIException">The engine failed.</exception>
+		unsafe public void SearchWord( uint i_PageIndex , string[] i_Words , IwSearchMode i_Mode , IwSearchOption i_Option )
+		{
+			verifyAccessUnmanagedInstance();
+			if( null == i_Words )
+			{
+				throw new ArgumentNullException( "i_Words" );
+			}
+			uint detailedErrorCode = 0;
+			ushort errorCode = m_poDALVINIASearchManager->SearchWord( i_PageIndex , i_Words , (int)i_Mode , (int)i_Option , out detailedErrorCode );
+			if( 0 != errorCode )
+			{
+				throwDalviniaError( errorCode , detailedErrorCode );
+			}
+		}
+
+		/// <summary>
+		/// Number of hits of the last search.
+		/// </summary>
+		/// <exception cref="InvalidOperationException">Nothing is attached.</exception>
+		/// <exception cref="CIwAPIException">The engine failed.</exception>
+		unsafe public uint GetNumWords()
+		{
+			verifyAccessUnmanagedInstance();
+			uint numWords = 0;
+			uint detailedErrorCode = 0;
+			ushort errorCode = m_poDALVINIASearchManager->GetNumWords( out numWords , out detailedErrorCode );
+			if( 0 != errorCode )
+			{
+				throwDalviniaError( errorCode , detailedErrorCode );
+			}
+			return( numWords );
+		}
+
+		/// <summary>
+		/// The quadrilaterals of a hit, and the index of the searched word it matches.
+		/// </summary>
+		/// <exception cref="InvalidOperationException">Nothing is attached.</exception>
+		/// <exception cref="CIwAPIException">The engine failed (e.g. no such hit).</exception>
+		unsafe public CIwQuadInfo[] GetQuad( uint i_WordIndex , ref uint o_relatedIndex )
+		{
+			verifyAccessUnmanagedInstance();
+			IntPtr quadInfos = IntPtr.Zero;
+			uint count = 0;
+			uint relatedIndex = 0;
+			uint detailedErrorCode = 0;
+			ushort errorCode = m_poDALVINIASearchManager->GetQuad( i_WordIndex , out quadInfos , out count , out relatedIndex , out detailedErrorCode );
+			if( 0 != errorCode )
+			{
+				throwDalviniaError( errorCode , detailedErrorCode );
+			}
+			CIwQuadInfo[] result = new CIwQuadInfo[count];
+			for( uint index = 0 ; index < count ; index++ )
+			{
+				// The blocks belong to the engine (valid until its next call): each is copied out.
+				result[index] = new CIwQuadInfo( (IW_QUAD_INFO*)( (byte*)quadInfos + index * sizeof( IW_QUAD_INFO ) ) );
+			}
+			o_relatedIndex = relatedIndex;
+			return( result );
+		}
+
 		unsafe private void verifyAccessUnmanagedInstance()
 		{
 			// 無効な場合

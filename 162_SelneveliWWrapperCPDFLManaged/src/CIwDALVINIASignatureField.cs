@@ -227,6 +227,361 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
             }
         }
 
+        #region Signature
+
+        /// <summary>
+        /// Checks the signature over the signed part of the saved file.
+        /// </summary>
+        /// <param name="o_validState">Set to the state found.</param>
+        public unsafe void Verify(ref IwValidState o_validState)
+        {
+            const string mname = "CIwDALVINIASignatureField.Verify";
+            try
+            {
+                s_logger.LogFunctionStart(mname);
+                verifyAccessUnmanagedInstance();
+                int state;
+                uint detailedErrorCode;
+                ushort errorCode = m_dalviniaSignatureField->Verify(out state, out detailedErrorCode);
+                if (errorCode != 0)
+                {
+                    throwDalviniaError(errorCode, detailedErrorCode);
+                }
+                o_validState = (IwValidState)state;
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(mname);
+            }
+        }
+
+        /// <summary>
+        /// Signs the field with the certificate of the signature info and writes the signed document to a file.
+        /// </summary>
+        /// <param name="i_signatureInfo">Signer, reason, location, contact, hash algorithm and certificate.</param>
+        /// <param name="i_filePath">The file written.</param>
+        /// <returns>True when it was signed.</returns>
+        public unsafe bool Sign(CIwSignatureInfo i_signatureInfo, string i_filePath)
+        {
+            const string mname = "CIwDALVINIASignatureField.Sign";
+            bool result = false;
+            try
+            {
+                s_logger.LogFunctionStart(mname);
+                verifyAccessUnmanagedInstance();
+                if (i_signatureInfo == null)
+                {
+                    throw new ArgumentNullException("i_signatureInfo");
+                }
+                IW_SIGNATURE_INFO info;
+                i_signatureInfo.ToUnmanaged(&info);
+                try
+                {
+                    uint detailedErrorCode;
+                    ushort errorCode = m_dalviniaSignatureField->Sign(&info, i_filePath, out detailedErrorCode);
+                    if (errorCode != 0)
+                    {
+                        throwDalviniaError(errorCode, detailedErrorCode);
+                    }
+                    result = true;
+                }
+                finally
+                {
+                    CIwSignatureInfo.ReleaseUnmanaged(&info);
+                }
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(mname, "Return = {0}", result);
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Gets whether the signature is visible on its page.
+        /// </summary>
+        /// <param name="o_isVisible">Set to whether it is visible.</param>
+        /// <returns>True when it was got.</returns>
+        public unsafe bool IsVisible(ref bool o_isVisible)
+        {
+            const string mname = "CIwDALVINIASignatureField.IsVisible";
+            bool result = false;
+            try
+            {
+                s_logger.LogFunctionStart(mname);
+                verifyAccessUnmanagedInstance();
+                int visible;
+                uint detailedErrorCode;
+                ushort errorCode = m_dalviniaSignatureField->IsVisible(out visible, out detailedErrorCode);
+                if (errorCode != 0)
+                {
+                    throwDalviniaError(errorCode, detailedErrorCode);
+                }
+                o_isVisible = visible != 0;
+                result = true;
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(mname, "Return = {0}", result);
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Gets the state of the signature (checked on first use).
+        /// </summary>
+        /// <param name="o_validState">Set to the state.</param>
+        /// <returns>True for a signed field; false for a blank one.</returns>
+        public unsafe bool GetValidState(ref IwValidState o_validState)
+        {
+            const string mname = "CIwDALVINIASignatureField.GetValidState";
+            bool result = false;
+            try
+            {
+                s_logger.LogFunctionStart(mname);
+                verifyAccessUnmanagedInstance();
+                int signed;
+                int state;
+                uint detailedErrorCode;
+                ushort errorCode = m_dalviniaSignatureField->GetValidState(out signed, out state, out detailedErrorCode);
+                if (errorCode != 0)
+                {
+                    throwDalviniaError(errorCode, detailedErrorCode);
+                }
+                if (signed != 0)
+                {
+                    o_validState = (IwValidState)state;
+                }
+                result = signed != 0;
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(mname, "Return = {0}", result);
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Gets the signing method (the signature's sub filter, e.g. adbe.pkcs7.detached).
+        /// </summary>
+        /// <returns>The method.</returns>
+        public unsafe string GetSigningMethod()
+        {
+            const string mname = "CIwDALVINIASignatureField.GetSigningMethod";
+            string result = null;
+            try
+            {
+                s_logger.LogFunctionStart(mname);
+                verifyAccessUnmanagedInstance();
+                uint detailedErrorCode;
+                ushort errorCode = m_dalviniaSignatureField->GetSigningMethod(out result, out detailedErrorCode);
+                if (errorCode != 0)
+                {
+                    throwDalviniaError(errorCode, detailedErrorCode);
+                }
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(mname, "Return = {0}", result);
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Writes the signer's certificate to a file.
+        /// </summary>
+        /// <param name="i_certificateFile">The file written.</param>
+        /// <param name="o_certificateType">Set to the kind of the signature.</param>
+        public unsafe void GetCertificate(string i_certificateFile, ref IwCertificateType o_certificateType)
+        {
+            const string mname = "CIwDALVINIASignatureField.GetCertificate";
+            try
+            {
+                s_logger.LogFunctionStart(mname);
+                verifyAccessUnmanagedInstance();
+                int type;
+                uint detailedErrorCode;
+                ushort errorCode = m_dalviniaSignatureField->GetCertificate(i_certificateFile, out type, out detailedErrorCode);
+                if (errorCode != 0)
+                {
+                    throwDalviniaError(errorCode, detailedErrorCode);
+                }
+                o_certificateType = (IwCertificateType)type;
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(mname);
+            }
+        }
+
+        /// <summary>
+        /// Gets the signer name.
+        /// </summary>
+        /// <returns>The text; empty when the signature has none.</returns>
+        public unsafe string GetName()
+        {
+            const string mname = "CIwDALVINIASignatureField.GetName";
+            string result = null;
+            try
+            {
+                s_logger.LogFunctionStart(mname);
+                verifyAccessUnmanagedInstance();
+                uint detailedErrorCode;
+                ushort errorCode = m_dalviniaSignatureField->GetText("/Name", out result, out detailedErrorCode);
+                if (errorCode != 0)
+                {
+                    throwDalviniaError(errorCode, detailedErrorCode);
+                }
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(mname, "Return = {0}", result);
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Gets the reason for signing.
+        /// </summary>
+        /// <returns>The text; empty when the signature has none.</returns>
+        public unsafe string GetReason()
+        {
+            const string mname = "CIwDALVINIASignatureField.GetReason";
+            string result = null;
+            try
+            {
+                s_logger.LogFunctionStart(mname);
+                verifyAccessUnmanagedInstance();
+                uint detailedErrorCode;
+                ushort errorCode = m_dalviniaSignatureField->GetText("/Reason", out result, out detailedErrorCode);
+                if (errorCode != 0)
+                {
+                    throwDalviniaError(errorCode, detailedErrorCode);
+                }
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(mname, "Return = {0}", result);
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Gets the location of signing.
+        /// </summary>
+        /// <returns>The text; empty when the signature has none.</returns>
+        public unsafe string GetLocation()
+        {
+            const string mname = "CIwDALVINIASignatureField.GetLocation";
+            string result = null;
+            try
+            {
+                s_logger.LogFunctionStart(mname);
+                verifyAccessUnmanagedInstance();
+                uint detailedErrorCode;
+                ushort errorCode = m_dalviniaSignatureField->GetText("/Location", out result, out detailedErrorCode);
+                if (errorCode != 0)
+                {
+                    throwDalviniaError(errorCode, detailedErrorCode);
+                }
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(mname, "Return = {0}", result);
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Gets the contact information of the signer.
+        /// </summary>
+        /// <returns>The text; empty when the signature has none.</returns>
+        public unsafe string GetContactInfo()
+        {
+            const string mname = "CIwDALVINIASignatureField.GetContactInfo";
+            string result = null;
+            try
+            {
+                s_logger.LogFunctionStart(mname);
+                verifyAccessUnmanagedInstance();
+                uint detailedErrorCode;
+                ushort errorCode = m_dalviniaSignatureField->GetText("/ContactInfo", out result, out detailedErrorCode);
+                if (errorCode != 0)
+                {
+                    throwDalviniaError(errorCode, detailedErrorCode);
+                }
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(mname, "Return = {0}", result);
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Gets the time of signing.
+        /// </summary>
+        /// <param name="o_date">Filled with the time.</param>
+        /// <returns>True when it was got.</returns>
+        public unsafe bool GetDate(ref CIwDate o_date)
+        {
+            const string mname = "CIwDALVINIASignatureField.GetDate";
+            bool result = false;
+            try
+            {
+                s_logger.LogFunctionStart(mname);
+                verifyAccessUnmanagedInstance();
+                IW_DATE date;
+                uint detailedErrorCode;
+                ushort errorCode = m_dalviniaSignatureField->GetDate(&date, out detailedErrorCode);
+                if (errorCode != 0)
+                {
+                    throwDalviniaError(errorCode, detailedErrorCode);
+                }
+                if (o_date == null)
+                {
+                    o_date = new CIwDate();
+                }
+                o_date.FromUnmanaged(&date);
+                result = true;
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(mname, "Return = {0}", result);
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Writes the logo image of the signature's appearance to a folder.
+        /// </summary>
+        /// <param name="i_destinationFolderPath">The folder.</param>
+        /// <param name="i_prefix">The file name without extension.</param>
+        /// <returns>The path of the file written.</returns>
+        public unsafe string GetLogo(string i_destinationFolderPath, string i_prefix)
+        {
+            const string mname = "CIwDALVINIASignatureField.GetLogo";
+            string result = null;
+            try
+            {
+                s_logger.LogFunctionStart(mname);
+                verifyAccessUnmanagedInstance();
+                uint detailedErrorCode;
+                ushort errorCode = m_dalviniaSignatureField->GetLogo(i_destinationFolderPath, i_prefix, out result, out detailedErrorCode);
+                if (errorCode != 0)
+                {
+                    throwDalviniaError(errorCode, detailedErrorCode);
+                }
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(mname, "Return = {0}", result);
+            }
+            return result;
+        }
+
+        #endregion Signature
+
     }
 
 }

@@ -221,5 +221,40 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
         }
 
         #endregion
+        #region Structure
+
+        /// <summary>
+        /// Makes a structure element of a type as a kid of the root.
+        /// </summary>
+        /// <param name="i_elementName">The structure type (e.g. P, Figure).</param>
+        /// <param name="i_Index">Its place among the kids; -1 for the last.</param>
+        /// <param name="i_title">Its title; null for none.</param>
+        /// <returns>The element.</returns>
+        public unsafe CIwDALVINIAStrElement CreateElement(string i_elementName, int i_Index, string i_title)
+        {
+            const string mname = "CIwDALVINIAStructTreeRoot.CreateElement";
+            CIwDALVINIAStrElement result = null;
+            try
+            {
+                s_logger.LogFunctionStart(mname);
+                verifyAccessUnmanagedInstance();
+                IntPtr element;
+                uint detailedErrorCode;
+                ushort errorCode = m_poDALVINIAStructTreeRoot->CreateElement(i_elementName, i_Index, i_title, out element, out detailedErrorCode);
+                if (errorCode != 0)
+                {
+                    throwDalviniaError(errorCode, detailedErrorCode);
+                }
+                result = new CIwDALVINIAStrElement((DALVINIA.ICNPLStrElement*)element);
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(mname, "Return = {0}", result);
+            }
+            return result;
+        }
+
+        #endregion Structure
+
     }
 }

@@ -149,5 +149,37 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
             return l_poDALVINIAUnderlineAnnotation;
         }
 
+        #region Markup
+
+        /// <summary>
+        /// Gets the quads the annotation marks.
+        /// </summary>
+        /// <returns>The quads.</returns>
+        public unsafe CIwDQuad[] GetQuadPoints()
+        {
+            const string mname = "CIwDALVINIAUnderlineAnnotation.GetQuadPoints";
+            CIwDQuad[] result = null;
+            try
+            {
+                s_logger.LogFunctionStart(mname);
+                verifyAccessUnmanagedInstance();
+                int[] quads;
+                uint detailedErrorCode;
+                ushort errorCode = ((DALVINIA.ICNPLUnderlineAnnotation*)m_poDALVINIAAnnotation)->GetQuadPoints(out quads, out detailedErrorCode);
+                if (errorCode != 0)
+                {
+                    throwDalviniaError(errorCode, detailedErrorCode);
+                }
+                result = CIwDALVINIAConvert.ToQuads(quads);
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(mname, "Return = {0}", (object)result);
+            }
+            return result;
+        }
+
+        #endregion Markup
+
     }
 }

@@ -15,7 +15,7 @@ using Selnevel.elroVo.Common.SystemSettings;
 using Selnevel.elroVo.CommonUI.FaxSendDialog;
 using Selnevel.elroVo.CommonUI.PdfSettingDialog;
 using Selnevel.elroVo.CommonUI.SettingDialog;
-using Selnevel.elroVo.DMS.IIDMS;
+using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.Library.UI;
 using Selnevel.elroVo.Browser.ViewModel.Common;
 using Selnevel.elroVo.Browser.ViewModel.Logic;

@@ -16,7 +16,7 @@ using Selnevel.elroVo.CommonUI.FaxSendDialog;
 using Selnevel.elroVo.CommonUI.PdfSettingDialog;
 using Selnevel.elroVo.CommonUI.SettingDialog.UC.OutputCheckTypeForDataCreation;
 using Selnevel.elroVo.CommonUI.SettingDialog;
-using Selnevel.elroVo.DMS.IIDMS;
+using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.DMS.IIDMS.Output;
 using Selnevel.elroVo.DocumentModel.Common;
 using Selnevel.elroVo.DocumentModel.Common.OutputSettings;

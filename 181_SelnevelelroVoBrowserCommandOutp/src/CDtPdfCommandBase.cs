@@ -562,13 +562,13 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     i_documentModelWrapper = CDtBrowserUtility.ValidateArgument<IDtDesktopDocumentModelWrapper>(i_documentModelWrapper, "i_documentModelWrapper");
                 }
 
-                DtThumbnailSetType type = DtThumbnailSetType.Large;
+                DtThumbnailSetType type = DtThumbnailSetType.eThumbnails_TargetPageOnly;
                 // Cabinets that disable large thumbnails get medium ones. The caller receives
                 // whichever size was requested.
                 if (i_cabinet.CabinetCapability.DisableLargeThumbnail)
                 {
                     // 大サムネイルが無効の場合は、中サムネイルを取得する
-                    type = DtThumbnailSetType.Medium;
+                    type = DtThumbnailSetType.eThumbnails_TargetPageOnly_ExcludeLargeThumb;
                 }
 
                 return i_documentModelWrapper.GetPDFThumbnailSet(i_page, type);

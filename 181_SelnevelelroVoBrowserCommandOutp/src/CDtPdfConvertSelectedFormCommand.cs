@@ -7,7 +7,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
     using Selnevel.elroVo.Browser.ViewModel.Common;
     using Selnevel.elroVo.Browser.ViewModel.Logic;
     using Selnevel.elroVo.CommonUI.PdfSettingDialog;
-    using Selnevel.elroVo.DMS.IIDMS;
+    using Selnevel.elroVo.DMS;
     using Selnevel.elroVo.DocumentModel.Common.OutputSettings;
     using System;
     using System.ComponentModel;

@@ -6,7 +6,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
     using Selnevel.elroVo.Browser.ViewModel.Logic;
     using Selnevel.elroVo.Browser.Dialog;
     using Selnevel.elroVo.Common.Utility;
-    using Selnevel.elroVo.DMS.IIDMS;
+    using Selnevel.elroVo.DMS;
     using System.Windows;
     using System.ComponentModel;
     using Selnevel.elroVo.Browser.Common.EventResult;

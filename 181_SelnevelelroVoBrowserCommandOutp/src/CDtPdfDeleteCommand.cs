@@ -8,7 +8,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
     using Selnevel.elroVo.Browser.ViewModel.Logic;
     using Selnevel.elroVo.Common.Exception;
     using Selnevel.elroVo.Common.Utility;
-    using Selnevel.elroVo.DMS.IIDMS;
+    using Selnevel.elroVo.DMS;
     using Selnevel.elroVo.TaskTray.NewDocumentArrival.MonitorTargetManager;
     using System;
     using System.ComponentModel;

@@ -11,7 +11,7 @@ using Selnevel.elroVo.Browser.Dialog;
 using Selnevel.elroVo.Browser.ViewModel.Common;
 using Selnevel.elroVo.Browser.ViewModel.Logic;
 using Selnevel.elroVo.Common.Data;
-using Selnevel.elroVo.DMS.IIDMS;
+using Selnevel.elroVo.DMS;
 using Selnevel.iW.Wrapper.CPDFL.ThreadManaged;
 using Selnevel.iW.Common.Library.IO;
 using Microsoft.Win32;

@@ -182,7 +182,7 @@ namespace Selnevel.elroVo.DMS.DMConvert
                 // NOCONFIRM makes the network-drive connect pass no window handle. SILENT sends
                 // failure messages to the log instead of dialogs. Failures are still thrown as
                 // CDtLibraryConnectionException.
-                return tryConnect((DtSilentMode.NOCONFIRM | DtSilentMode.TRYCONNECT | DtSilentMode.SILENT));
+                return tryConnect((DtSilentMode.DisablePasswordDialog | DtSilentMode.DisableInformationDialog | DtSilentMode.DisableErrorDialog));
             }
             finally
             {
@@ -260,7 +260,7 @@ namespace Selnevel.elroVo.DMS.DMConvert
                 m_ownerWindow = i_value;
                 // Only TRYCONNECT is set, so the owner's window handle is passed to the
                 // network-drive connect and failures are shown as dialogs.
-                return tryConnect((DtSilentMode.TRYCONNECT));
+                return tryConnect((DtSilentMode.DisableInformationDialog));
             }
             finally
             {
@@ -374,7 +374,7 @@ namespace Selnevel.elroVo.DMS.DMConvert
         /// </exception>
         private Boolean tryConnect()
         {
-            return this.tryConnect(DtSilentMode.NONE);
+            return this.tryConnect(DtSilentMode.None);
         }
 
         /// <summary>
@@ -386,7 +386,7 @@ namespace Selnevel.elroVo.DMS.DMConvert
             // The presenter is chosen before the Connected check. In silent mode a new log-only
             // presenter is built for each call.
             CDtDialogPresenter presenter = m_presenter;
-            if (((i_silent & DtSilentMode.SILENT) == DtSilentMode.SILENT))
+            if (((i_silent & DtSilentMode.DisableErrorDialog) == DtSilentMode.DisableErrorDialog))
             {
                 presenter = new CDtSilentPresenter();
             }
@@ -651,7 +651,7 @@ namespace Selnevel.elroVo.DMS.DMConvert
         {
             getWindowHandlerDelegate d1 = new getWindowHandlerDelegate(this.getWindowHandle);
             connectByWNetInternalDelegate d2 = new connectByWNetInternalDelegate(this.connectByWNetInternal);
-            if ((i_silent & DtSilentMode.NOCONFIRM) == DtSilentMode.NOCONFIRM)
+            if ((i_silent & DtSilentMode.DisablePasswordDialog) == DtSilentMode.DisablePasswordDialog)
             {
                 d2 = new connectByWNetInternalDelegate(this.connectByWNetInternalSilent);
             }

@@ -7,7 +7,7 @@ namespace DALVINIA
     /// <summary>Image file recognition by signature.</summary>
     internal static class CNplImage
     {
-        /// <summary>True for a JPEG, PNG, BMP, GIF or TIFF file.</summary>
+        /// <summary>True for a JPEG, PNG or BMP file: the images PDFsharp places on a page (GIF and TIFF it does not read).</summary>
         internal static bool IsSupported(string i_filePath)
         {
             byte[] head = new byte[8];
@@ -25,15 +25,6 @@ namespace DALVINIA
                 return true;
             }
             if (read >= 2 && head[0] == (byte)'B' && head[1] == (byte)'M')
-            {
-                return true;
-            }
-            if (read >= 4 && head[0] == (byte)'G' && head[1] == (byte)'I' && head[2] == (byte)'F' && head[3] == (byte)'8')
-            {
-                return true;
-            }
-            if (read >= 4 && ((head[0] == (byte)'I' && head[1] == (byte)'I' && head[2] == 42 && head[3] == 0) ||
-                              (head[0] == (byte)'M' && head[1] == (byte)'M' && head[2] == 0 && head[3] == 42)))
             {
                 return true;
             }

@@ -306,7 +306,8 @@ uint32_t IwLib_GetProductInfo(uint32_t key, wchar16 *buffer, uint32_t *size)
 
 /* "1000" is the standard edition. */
 uint32_t IwLib_GetEdition(wchar16 *buffer, uint32_t *size) { return return_string("1000", buffer, size); }
-uint32_t IwLib_GetSupportedPluginVersions(wchar16 *buffer, uint32_t *size) { return return_string("1.0", buffer, size); }
+/* Plug-in versions as "major.minor.build.revision", separated by ";"; the library registry keeps plug-ins of these majors. */
+uint32_t IwLib_GetSupportedPluginVersions(wchar16 *buffer, uint32_t *size) { return return_string("3.4.0.0", buffer, size); }
 
 /* Size in characters; it is changed only when the buffer is too short. */
 uint32_t IwLib_GetCodecExtentions(wchar16 *buffer, uint32_t *size)

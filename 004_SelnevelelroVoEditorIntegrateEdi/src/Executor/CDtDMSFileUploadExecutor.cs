@@ -270,7 +270,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
                         totalPageNumber = commonStatusViewModel.DocumentViewModel.DocumentModel.GetPageCount();
 
                         //サムネイル取得
-                        pdfThumbnailSet = commonStatusViewModel.DocumentViewModel.DocumentModel.GetPDFThumbnailSet(0, DtThumbnailSetType.DocumentInfo);
+                        pdfThumbnailSet = commonStatusViewModel.DocumentViewModel.DocumentModel.GetPDFThumbnailSet(0, DtThumbnailSetType.eThumbnails_TargetPageOnly);
                     }
                     else
                     {

@@ -19,6 +19,7 @@ using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.DMS.Exception;
 using Selnevel.elroVo.DMS.Local.IwzToolkit;
+using Selnevel.elroVo.DMS.Utility.IwzToolkit;
 using Selnevel.elroVo.DMS.Utility;
 #endregion
 

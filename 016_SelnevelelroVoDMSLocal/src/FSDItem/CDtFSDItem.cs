@@ -11,10 +11,12 @@ using Selnevel.iW.Common.Library.Data;
 using Selnevel.iW.Common.Library.IO;
 using Selnevel.elroVo.DMS.Exception;
 using Selnevel.elroVo.DMS.Local.IwzToolkit;
+using Selnevel.elroVo.DMS.Utility.IwzToolkit;
 using Selnevel.elroVo.DMS.Utility;
 
 namespace Selnevel.elroVo.DMS.Local.FSDItem
 {
+    using Exception = System.Exception;
     /*
      * 
      * 
@@ -442,7 +444,7 @@ namespace Selnevel.elroVo.DMS.Local.FSDItem
             locationItem.Value = CDtCommonFunctions.ReplaceSlashFromEn(CDtCommonItemOperation.PathFullNameToLocation(this.m_baseFile.FullName));
             fileItem.BasicProperties.Add(locationItem);
 
-            fileItem.FileType = DtItemType.File;
+            fileItem.FileType = DtItemType.FILE;
 
             CDtItemProperty createdTime = i_itemPropertyDefinition.GetBasicItemProperty("Selnevel.elroVo.Created").CloneExceptValue();
             createdTime.Value = this.m_baseFile.CreationTime.ToUniversalTime();

@@ -24,6 +24,7 @@ using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.DMS.Exception;
 using Selnevel.elroVo.DMS.Utility;
+using Selnevel.elroVo.DMS.Utility.IwzToolkit;
 #endregion
 
 namespace Selnevel.elroVo.DMS.Local.IwzToolkit
@@ -601,7 +602,7 @@ namespace Selnevel.elroVo.DMS.Local.IwzToolkit
 
             xmlElement.SetAttribute(AttributeNameSearchable, i_property.IsSearchable.ToString());
             // Every type other than Basic is written as Extension.
-            if (i_property.ItemProprtyTypeELROVO == DtItemProprtyType.Basic)
+            if (i_property.ItemProprtyTypeELROVO == DtItemProprtyType.BASIC_ITEM_PROPERTY)
             {
                 xmlElement.SetAttribute(AttributeNameElrovoImplType, "Basic");
             }
@@ -674,11 +675,11 @@ namespace Selnevel.elroVo.DMS.Local.IwzToolkit
                 // ignoring case, marks a memo. Any other string is plain text.
                 if (data.Item.StartsWith("Selnevel.elroVo.Annotation", StringComparison.OrdinalIgnoreCase))
                 {
-                    data.TextType = DtTextType.LongText;
+                    data.TextType = DtTextType.Annotation;
                 }
                 else if (data.Item.Equals("Selnevel.elroVo.Memo", StringComparison.OrdinalIgnoreCase))
                 {
-                    data.TextType = DtTextType.Memo;
+                    data.TextType = DtTextType.Note;
                 }
                 else
                 {

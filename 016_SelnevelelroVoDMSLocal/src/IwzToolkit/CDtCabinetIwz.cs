@@ -17,6 +17,7 @@ using Selnevel.iW.Common.Library.Data;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.DMS.Exception;
 using Selnevel.elroVo.DMS.Utility;
+using Selnevel.elroVo.DMS.Utility.IwzToolkit;
 #endregion
 
 namespace Selnevel.elroVo.DMS.Local.IwzToolkit
@@ -152,6 +153,23 @@ namespace Selnevel.elroVo.DMS.Local.IwzToolkit
             catch (IOException)
             {
             }
+        }
+
+        /// <summary>
+        /// It gets the Cabinet Property of the given item name from Iwz.
+        /// </summary>
+        /// <param name="i_propertyKey">'Item value' of the cabinet property.</param>
+        /// <returns>Cabinet property with its value. null when Iwz does not hold it.</returns>
+        public CDtItemProperty GetCabinetProperty(string i_propertyKey)
+        {
+            // Needs LoadToMemory first, like SetCabinetProperty.
+            int targetIndex = getPropertyIndex(m_cabinetPropertiesNode, i_propertyKey);
+            if (targetIndex < 0)
+            {
+                return null;
+            }
+
+            return ConvertXmlElementToItemProperty((XmlElement)m_cabinetPropertiesNode.ChildNodes[targetIndex]);
         }
 
         /// <summary>

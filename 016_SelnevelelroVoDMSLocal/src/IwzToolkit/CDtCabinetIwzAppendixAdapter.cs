@@ -1,7 +1,7 @@
 using Selnevel.iW.Common.Library.Data;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.DMS.Exception;
-using Selnevel.elroVo.DMS.Utility.Common;
+using Selnevel.iW.Common.Library.Log;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -259,7 +259,7 @@ namespace Selnevel.elroVo.DMS.Local.IwzToolkit
                         newP.TextType = getTextType(newP.Item);
                     }
 
-                    if (newP.ItemProprtyTypeELROVO == DtItemProprtyType.Basic)
+                    if (newP.ItemProprtyTypeELROVO == DtItemProprtyType.BASIC_ITEM_PROPERTY)
                     {
                         deletedBProps.Add(newP);
                     }
@@ -282,12 +282,12 @@ namespace Selnevel.elroVo.DMS.Local.IwzToolkit
                         continue;
                     }
 
-                    if (k.ItemProprtyTypeELROVO == DtItemProprtyType.Basic)
+                    if (k.ItemProprtyTypeELROVO == DtItemProprtyType.BASIC_ITEM_PROPERTY)
                     {
                         deletedBProps.Add(k);
                     }
 
-                    if (k.ItemProprtyTypeELROVO == DtItemProprtyType.Extension)
+                    if (k.ItemProprtyTypeELROVO == DtItemProprtyType.EXTENSION_ITEM_PROPERTY)
                     {
                         deletedEProps.Add(k);
                     }
@@ -298,11 +298,11 @@ namespace Selnevel.elroVo.DMS.Local.IwzToolkit
 
             if (null == m_propertyDescriptionNode)
             {
-                s_logger.LogComment(LOG_LEVEL_2, "Method=[{0}], m_propertyDescriptionNode is null.", System.Reflection.MethodInfo.GetCurrentMethod().Name);
+                s_logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "Method=[{0}], m_propertyDescriptionNode is null.", System.Reflection.MethodInfo.GetCurrentMethod().Name);
             }
             else
             {
-                s_logger.LogComment(LOG_LEVEL_2, "Method=[{0}], m_propertyDescriptionNode=[{1}]", System.Reflection.MethodInfo.GetCurrentMethod().Name, m_propertyDescriptionNode.InnerXml);
+                s_logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "Method=[{0}], m_propertyDescriptionNode=[{1}]", System.Reflection.MethodInfo.GetCurrentMethod().Name, m_propertyDescriptionNode.InnerXml);
             }
 
             return definition;
@@ -329,10 +329,10 @@ namespace Selnevel.elroVo.DMS.Local.IwzToolkit
             }
             else if (item.Equals("Selnevel.elroVo.Memo", StringComparison.OrdinalIgnoreCase))
             {
-                return DtTextType.Memo;
+                return DtTextType.Note;
             }
 
-            return DtTextType.Normal;
+            return DtTextType.Text;
         }
 
         /// <summary>
@@ -447,18 +447,18 @@ namespace Selnevel.elroVo.DMS.Local.IwzToolkit
                     }
                     else if (newP.Item.Equals("Selnevel.elroVo.Memo", StringComparison.OrdinalIgnoreCase))
                     {
-                        newP.TextType = DtTextType.Memo;
+                        newP.TextType = DtTextType.Note;
                     }
                     else
                     {
-                        newP.TextType = DtTextType.Normal;
+                        newP.TextType = DtTextType.Text;
                     }
                 }
 
                 // 把多语言---字符串翻译为语言字符串
                 newP.DisplayName = CDtCabinetEnvironment.GetGlossaryDicValue(node.FirstChild.Value);
 
-                if (newP.ItemProprtyTypeELROVO == DtItemProprtyType.Basic)
+                if (newP.ItemProprtyTypeELROVO == DtItemProprtyType.BASIC_ITEM_PROPERTY)
                 {
                     newBProps.Add(newP);
                 }
@@ -476,12 +476,12 @@ namespace Selnevel.elroVo.DMS.Local.IwzToolkit
                     continue;
                 }
 
-                if (prop.ItemProprtyTypeELROVO == DtItemProprtyType.Basic)
+                if (prop.ItemProprtyTypeELROVO == DtItemProprtyType.BASIC_ITEM_PROPERTY)
                 {
                     newBProps.Add(prop);
                 }
 
-                if (prop.ItemProprtyTypeELROVO == DtItemProprtyType.Extension)
+                if (prop.ItemProprtyTypeELROVO == DtItemProprtyType.EXTENSION_ITEM_PROPERTY)
                 {
                     newEProps.Add(prop);
                 }
@@ -521,11 +521,11 @@ namespace Selnevel.elroVo.DMS.Local.IwzToolkit
                 case AttributeNameElrovoImplType:
                     if ("Basic".Equals(attr.Value, StringComparison.OrdinalIgnoreCase))
                     {
-                        newP.ItemProprtyTypeELROVO = DtItemProprtyType.Basic;
+                        newP.ItemProprtyTypeELROVO = DtItemProprtyType.BASIC_ITEM_PROPERTY;
                     }
                     else
                     {
-                        newP.ItemProprtyTypeELROVO = DtItemProprtyType.Extension;
+                        newP.ItemProprtyTypeELROVO = DtItemProprtyType.EXTENSION_ITEM_PROPERTY;
                     }
 
                     break;
@@ -555,7 +555,7 @@ namespace Selnevel.elroVo.DMS.Local.IwzToolkit
                     }
                     else
                     {
-                        newP.Owner = DtPropertyOwner.Document;
+                        newP.Owner = DtPropertyOwner.FILE;
                     }
 
                     break;

@@ -11,8 +11,8 @@ using System.Xml.Linq;
 
 namespace Selnevel.elroVo.DMS.Local.IwzToolkit
 {
-    using elroVo.DMS.Common.Iwz;
-    using elroVo.DMS.Common.Iwz.Data;
+    using Selnevel.iW.Common.Library.Log;
+    using Selnevel.elroVo.Common.Data;
 
     /// <summary>
     /// CDtFileIwz class provides specific methods for CDtAbstractIwz class to operate iwx document file.
@@ -296,7 +296,7 @@ namespace Selnevel.elroVo.DMS.Local.IwzToolkit
                 }
                 catch (InvalidOperationException ex) // sequence doesn't contain any match found.
                 {
-                    s_logger.LogComment(LOG_LEVEL_2, "Ignore Exception : method={0} : ex={1} : message={2}", System.Reflection.MethodInfo.GetCurrentMethod().Name, ex.GetType().Name, ex.Message);
+                    s_logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "Ignore Exception : method={0} : ex={1} : message={2}", System.Reflection.MethodInfo.GetCurrentMethod().Name, ex.GetType().Name, ex.Message);
                 }
             }
 
@@ -314,7 +314,7 @@ namespace Selnevel.elroVo.DMS.Local.IwzToolkit
                 }
                 catch (InvalidOperationException ex) // sequence doesn't contain any match found.
                 {
-                    s_logger.LogComment(LOG_LEVEL_2, "Ignore Exception : method={0} : ex={1} : message={2}", System.Reflection.MethodInfo.GetCurrentMethod().Name, ex.GetType().Name, ex.Message);
+                    s_logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "Ignore Exception : method={0} : ex={1} : message={2}", System.Reflection.MethodInfo.GetCurrentMethod().Name, ex.GetType().Name, ex.Message);
                 }
             }
 

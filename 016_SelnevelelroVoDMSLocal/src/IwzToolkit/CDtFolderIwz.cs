@@ -4,8 +4,8 @@ using System.Text;
 
 namespace Selnevel.elroVo.DMS.Local.IwzToolkit
 {
-    using elroVo.DMS.Common.Iwz;
-    using elroVo.DMS.Common.Iwz.Data;
+    using System.IO;
+    using System.Text;
 
     /// <summary>
     /// CDtFolderIwz class provides specific methods for CDtAbstractIwz class to operate folder document "dt.iwn".

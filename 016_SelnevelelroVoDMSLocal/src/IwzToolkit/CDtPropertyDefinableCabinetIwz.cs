@@ -139,20 +139,20 @@ namespace Selnevel.elroVo.DMS.Local.IwzToolkit
                     // ignoring case.
                     if (itemProperty.Item.StartsWith("Selnevel.elroVo.Annotation", StringComparison.OrdinalIgnoreCase))
                     {
-                        itemProperty.TextType = DtTextType.ThumbnailBackup;
+                        itemProperty.TextType = DtTextType.Annotation;
                     }
                     else if (itemProperty.Item.Equals("Selnevel.elroVo.Memo", StringComparison.OrdinalIgnoreCase))
                     {
-                        itemProperty.TextType = DtTextType.Shorter;
+                        itemProperty.TextType = DtTextType.Note;
                     }
                     else
                     {
-                        itemProperty.TextType = DtTextType.Longer;
+                        itemProperty.TextType = DtTextType.Text;
                     }
                 }
 
 
-                if (itemProperty.ItemProprtyTypeELROVO == DtItemProprtyType.System)
+                if (itemProperty.ItemProprtyTypeELROVO == DtItemProprtyType.BASIC_ITEM_PROPERTY)
                 {
                     sProvisionalProperties.Add(itemProperty);
                 }

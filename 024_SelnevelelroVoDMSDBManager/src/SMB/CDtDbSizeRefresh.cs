@@ -3,7 +3,7 @@ using System.IO;
 using Selnevel.elroVo.DMS.DBManager.DAO;
 using Selnevel.elroVo.DMS.DBManager.Utility;
 using Selnevel.elroVo.DMS.DBManager.DAO.SMB.ProtocolHandler;
-using Selnevel.elroVo.DMS.IIDMS;
+using Selnevel.elroVo.DMS;
 
 using CIW = Selnevel.iW.Common.Library;
 

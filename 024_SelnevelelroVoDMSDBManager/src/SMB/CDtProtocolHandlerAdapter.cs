@@ -51,18 +51,18 @@ namespace Selnevel.elroVo.DMS.DBManager.SMB
             {
                 // cmd must be the command type that matches the message type, or the cast throws
                 // InvalidCastException. A null cmd fails when Parameters is set.
-                case DtMessageType.INPUT:
+                case DtMessageType.UpdateDocument:
                     ((CDtUpdateDoc)cmd).Parameters = data;
                     break;
-                case DtMessageType.DELETE:
+                case DtMessageType.DeleteDocument:
                     ((CDtDeleteDoc)cmd).Parameters = data;
                     break;
-                case DtMessageType.COMP_UPDATE:
+                case DtMessageType.CompUpdate:
                     ((CDtCompUpdate)cmd).Parameters = data;
                     break;
                 // Aborted and crawler-end messages return cmd unchanged.
-                case DtMessageType.ABORTED:
-                case DtMessageType.CRAWLER_END:
+                case DtMessageType.Aborted:
+                case DtMessageType.CrawlerEnd:
                     break;
                 // Unknown types are only logged. cmd is returned unchanged and no exception is
                 // raised.
@@ -134,7 +134,7 @@ namespace Selnevel.elroVo.DMS.DBManager.SMB
 
             string key = string.Empty;
             string value = string.Empty;
-            if (type.Equals(DtMessageType.CHANGE_POOLING_INTERVAL))
+            if (type.Equals(DtMessageType.ChangePoolingInterval))
             {
                 // A boxed int matches int?, and null fails the is test, so Value cannot throw
                 // here.
@@ -147,7 +147,7 @@ namespace Selnevel.elroVo.DMS.DBManager.SMB
                     value = dataValue.Value.ToString(CultureInfo.InvariantCulture);
                 }
             }
-            else if (type.Equals(DtMessageType.CHANGE_THUMB_CACHE_VALID))
+            else if (type.Equals(DtMessageType.ChangeThumbnailCacheValidation))
             {
                 if (data is bool?)
                 {

@@ -2,7 +2,7 @@ using System.Xml;
 using System.Xml.XPath;
 using Selnevel.elroVo.DMS.DBManager.DAO;
 using Selnevel.elroVo.DMS.DBManager.Utility;
-using Selnevel.elroVo.DMS.IIDMS;
+using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.DMS.Utility;
 
 using CIW = Selnevel.iW.Common.Library;

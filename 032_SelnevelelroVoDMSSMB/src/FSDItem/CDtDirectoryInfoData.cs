@@ -44,40 +44,40 @@ namespace Selnevel.elroVo.DMS.SMB.FSDItem
         public override Object GetValue(string i_itemPropertyName, Type i_type)
         {
             // Name
-            if (i_itemPropertyName.Equals(CDtItemProperty.Key_Name))
+            if (i_itemPropertyName.Equals(CDtItemBasicDefine.ITEM_PROPERTY_NAME))
             {
                 // A folder name is returned whole, dots included, e.g. "v1.2" stays "v1.2". File
                 // names lose the part after the last dot.
                 return m_baseDirectory.Name;
             }
             // EncodedAbsLocation
-            if (i_itemPropertyName.Equals(CDtItemProperty.Key_EncodedAbsLocation))
+            if (i_itemPropertyName.Equals(CDtItemBasicDefine.ITEM_PROPERTY_ENCODEDABSLOCATION))
             {
                 return m_baseDirectory.FullName;
             }
             // FileExtension
-            if (i_itemPropertyName.Equals(CDtItemProperty.Key_FileExtension))
+            if (i_itemPropertyName.Equals(CDtItemBasicDefine.ITEM_PROPERTY_FILEEXTENSION))
             {
                 // Folders have no extension and no size, so these two keys return null.
                 return null;
             }
             // FileLeafName
-            if (i_itemPropertyName.Equals(CDtItemProperty.Key_FileLeafName))
+            if (i_itemPropertyName.Equals(CDtItemBasicDefine.ITEM_PROPERTY_FILELEAFNAME))
             {
                 return m_baseDirectory.Name;
             }
             // Created
-            if (i_itemPropertyName.Equals(CDtItemProperty.Key_Created))
+            if (i_itemPropertyName.Equals(CDtItemBasicDefine.ITEM_PROPERTY_CREATED))
             {
                 return m_baseDirectory.CreationTime.ToUniversalTime();
             }
             // Filesize
-            if (i_itemPropertyName.Equals(CDtItemProperty.Key_FileSize))
+            if (i_itemPropertyName.Equals(CDtItemBasicDefine.ITEM_PROPERTY_FILESIZE))
             {
                 return null;
             }
             // Modified
-            if (i_itemPropertyName.Equals(CDtItemProperty.Key_Modified))
+            if (i_itemPropertyName.Equals(CDtItemBasicDefine.ITEM_PROPERTY_MODIFIED))
             {
                 return GetModifiedUtc();
             }

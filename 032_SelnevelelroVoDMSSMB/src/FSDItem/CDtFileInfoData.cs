@@ -45,7 +45,7 @@ namespace Selnevel.elroVo.DMS.SMB.FSDItem
         public override Object GetValue(string i_itemPropertyName, Type i_type)
         {
             // Name
-            if (i_itemPropertyName.Equals(CDtItemProperty.Key_Name))
+            if (i_itemPropertyName.Equals(CDtItemBasicDefine.ITEM_PROPERTY_NAME))
             {
                 string tmpFileName = m_baseFile.Name;
                 // The name is cut at the last dot, e.g. "report.v2.pdf" gives "report.v2", and
@@ -55,12 +55,12 @@ namespace Selnevel.elroVo.DMS.SMB.FSDItem
                 return tmpFileName.Substring(0, indexOfDot);
             }
             // EncodedAbsLocation
-            if (i_itemPropertyName.Equals(CDtItemProperty.Key_EncodedAbsLocation))
+            if (i_itemPropertyName.Equals(CDtItemBasicDefine.ITEM_PROPERTY_ENCODEDABSLOCATION))
             {
 				return m_baseFile.FullName;
             }
             // FileExtension
-            if (i_itemPropertyName.Equals(CDtItemProperty.Key_FileExtension))
+            if (i_itemPropertyName.Equals(CDtItemBasicDefine.ITEM_PROPERTY_FILEEXTENSION))
             {
                 string tmpFileExtension = m_baseFile.Extension;
                 // The leading dot is dropped, e.g. ".pdf" gives "pdf". An extension without a dot
@@ -68,23 +68,23 @@ namespace Selnevel.elroVo.DMS.SMB.FSDItem
                 return tmpFileExtension.StartsWith(".", StringComparison.OrdinalIgnoreCase) ? tmpFileExtension.Substring(1) : tmpFileExtension;
             }
             // FileLeafName
-            if (i_itemPropertyName.Equals(CDtItemProperty.Key_FileLeafName))
+            if (i_itemPropertyName.Equals(CDtItemBasicDefine.ITEM_PROPERTY_FILELEAFNAME))
             {
                 return m_baseFile.Name;
             }
             // Created
-            if (i_itemPropertyName.Equals(CDtItemProperty.Key_Created))
+            if (i_itemPropertyName.Equals(CDtItemBasicDefine.ITEM_PROPERTY_CREATED))
             {
                 // Times are returned in UTC, the same as Modified.
                 return m_baseFile.CreationTime.ToUniversalTime();
             }
             // Filesize
-            if (i_itemPropertyName.Equals(CDtItemProperty.Key_FileSize))
+            if (i_itemPropertyName.Equals(CDtItemBasicDefine.ITEM_PROPERTY_FILESIZE))
             {
                 return m_baseFile.Length;
             }
             // Modified
-            if (i_itemPropertyName.Equals(CDtItemProperty.Key_Modified))
+            if (i_itemPropertyName.Equals(CDtItemBasicDefine.ITEM_PROPERTY_MODIFIED))
             {
                 return GetModifiedUtc();
             }
@@ -108,14 +108,14 @@ namespace Selnevel.elroVo.DMS.SMB.FSDItem
 
             /* ================= Basic properties ================ */
             // FileLeafName
-            CDtItemProperty fileLeafName = i_itemPropertyDefinition.GetBasicItemProperty(CDtItemProperty.Key_FileLeafName).CloneExceptValue();
+            CDtItemProperty fileLeafName = i_itemPropertyDefinition.GetBasicItemProperty(CDtItemBasicDefine.ITEM_PROPERTY_FILELEAFNAME).CloneExceptValue();
             // Every basic property fetched here is dereferenced without a null check, so the
             // definition must contain all of them.
             fileLeafName.Value = m_baseFile.Name;
             item.BasicProperties.Add(fileLeafName);
 
             // Name
-            CDtItemProperty name = i_itemPropertyDefinition.GetBasicItemProperty(CDtItemProperty.Key_Name).CloneExceptValue();
+            CDtItemProperty name = i_itemPropertyDefinition.GetBasicItemProperty(CDtItemBasicDefine.ITEM_PROPERTY_NAME).CloneExceptValue();
             string tmpFileName = m_baseFile.Name;
             Int32 indexOfDot = tmpFileName.Contains(".") ? tmpFileName.LastIndexOf(".", StringComparison.OrdinalIgnoreCase) : tmpFileName.Length;
             // This uses the same cut at the last dot as GetValue.
@@ -123,41 +123,41 @@ namespace Selnevel.elroVo.DMS.SMB.FSDItem
             item.BasicProperties.Add(name);
 
             // FileExtension
-            CDtItemProperty fileExtension = i_itemPropertyDefinition.GetBasicItemProperty(CDtItemProperty.Key_FileExtension).CloneExceptValue();
+            CDtItemProperty fileExtension = i_itemPropertyDefinition.GetBasicItemProperty(CDtItemBasicDefine.ITEM_PROPERTY_FILEEXTENSION).CloneExceptValue();
             string tmpFileExtension = m_baseFile.Extension;
             fileExtension.Value = tmpFileExtension.StartsWith(".", StringComparison.OrdinalIgnoreCase) ? tmpFileExtension.Substring(1) : tmpFileExtension;
             item.BasicProperties.Add(fileExtension);
 
             // EncodedAbsLocation
-            CDtItemProperty encodedAbsLocation = i_itemPropertyDefinition.GetBasicItemProperty(CDtItemProperty.Key_EncodedAbsLocation).CloneExceptValue();
+            CDtItemProperty encodedAbsLocation = i_itemPropertyDefinition.GetBasicItemProperty(CDtItemBasicDefine.ITEM_PROPERTY_ENCODEDABSLOCATION).CloneExceptValue();
             encodedAbsLocation.Value = m_baseFile.FullName;
             item.BasicProperties.Add(encodedAbsLocation);
 
             // Location
-            CDtItemProperty location = i_itemPropertyDefinition.GetBasicItemProperty(CDtItemProperty.Key_Location).CloneExceptValue();
+            CDtItemProperty location = i_itemPropertyDefinition.GetBasicItemProperty(CDtItemBasicDefine.ITEM_PROPERTY_LOCATION).CloneExceptValue();
             location.Value = CDtCommonFunctions.ReplaceSlashFromEn(CDtCommonItemOperation.PathFullNameToLocation(m_baseFile.FullName));
             item.BasicProperties.Add(location);
 
             // FileType
-            item.FileType = DtItemType.File;
+            item.FileType = DtItemType.FILE;
 
             // Created
-            CDtItemProperty created = i_itemPropertyDefinition.GetBasicItemProperty(CDtItemProperty.Key_Created).CloneExceptValue();
+            CDtItemProperty created = i_itemPropertyDefinition.GetBasicItemProperty(CDtItemBasicDefine.ITEM_PROPERTY_CREATED).CloneExceptValue();
             created.Value = m_baseFile.CreationTime.ToUniversalTime();
             item.BasicProperties.Add(created);
 
             // Modified
-            CDtItemProperty modified = i_itemPropertyDefinition.GetBasicItemProperty(CDtItemProperty.Key_Modified).CloneExceptValue();
+            CDtItemProperty modified = i_itemPropertyDefinition.GetBasicItemProperty(CDtItemBasicDefine.ITEM_PROPERTY_MODIFIED).CloneExceptValue();
             modified.Value = GetModifiedUtc();
             item.BasicProperties.Add(modified);
 
             // Filesize
-            CDtItemProperty filesize = i_itemPropertyDefinition.GetBasicItemProperty(CDtItemProperty.Key_FileSize).CloneExceptValue();
+            CDtItemProperty filesize = i_itemPropertyDefinition.GetBasicItemProperty(CDtItemBasicDefine.ITEM_PROPERTY_FILESIZE).CloneExceptValue();
             filesize.Value = m_baseFile.Length;
             item.BasicProperties.Add(filesize);
 
             // HashCode
-            CDtItemProperty hashCode = i_itemPropertyDefinition.GetBasicItemProperty(CDtItemProperty.Key_Id).CloneExceptValue();
+            CDtItemProperty hashCode = i_itemPropertyDefinition.GetBasicItemProperty(CDtItemBasicDefine.ITEM_PROPERTY_ID).CloneExceptValue();
             // The Id is the location string's 32-bit hash code written as invariant text, so two
             // locations can share an Id.
             hashCode.Value = item.Location.GetHashCode().ToString(CultureInfo.InvariantCulture);

@@ -10,7 +10,7 @@ using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.DMS.Exception;
 using Selnevel.elroVo.DMS.Utility;
-using Selnevel.iW.Common.Library.Util;
+using Selnevel.iW.Common.Library.Log;
 
 namespace Selnevel.elroVo.DMS.SMB.IwzToolkit
 {
@@ -115,16 +115,16 @@ namespace Selnevel.elroVo.DMS.SMB.IwzToolkit
 				
 				//Ver0.0.0.22では_MAX_SIZE_0_で程度で制限。10MB以上の文字列は登録できない。10MB以上を登録できるように拡張したいがDBが10MB以下のexternファイルは取り扱えない
 				if ("System.String".Equals(libraryPropertyDefine.Format.FullName)) {
-					libraryPropertyDefine.MaxLength = MAX_STRING_LENGTH;
+					libraryPropertyDefine.MaxLength = STRING_MAX_LENGTH;
 					if (libraryPropertyDefine.Item.StartsWith("Selnevel.elroVo.Annotation", StringComparison.OrdinalIgnoreCase)) {
 						libraryPropertyDefine.TextType = DtTextType.Annotation;
 					}else{
-						libraryPropertyDefine.TextType = DtTextType.LargeText;
+						libraryPropertyDefine.TextType = DtTextType.Text;
 					}
 				}
 
 				// Basic definitions go to the first list and every other kind goes to the second.
-				if (libraryPropertyDefine.ItemProprtyTypeELROVO == DtItemProprtyType.Basic) {
+				if (libraryPropertyDefine.ItemProprtyTypeELROVO == DtItemProprtyType.BASIC_ITEM_PROPERTY) {
 					propertyDescriptions.Add(libraryPropertyDefine);
 				}else{
 					propertyDescriptionsELROVO.Add(libraryPropertyDefine);

@@ -27,7 +27,7 @@ namespace Selnevel.elroVo.DMS.SMB.WDSItem
         {
             // Folders drop HasAnnotation and every property whose key starts with the annotation
             // prefix. The prefix test ignores case, but the HasAnnotation test does not.
-            return ((i_property.Item == CDtItemProperty.Key_HasAnnotation) || i_property.Item.StartsWith(CDtItemProperty.PartOfKey_Annotation, StringComparison.OrdinalIgnoreCase));
+            return ((i_property.Item == CDtItemBasicDefine.ITEM_PROPERTY_HASANNOTATION) || i_property.Item.StartsWith(CDtItemBasicDefine.ITEM_PROPERTY_ANNOTATION, StringComparison.OrdinalIgnoreCase));
         }
         #endregion
     }

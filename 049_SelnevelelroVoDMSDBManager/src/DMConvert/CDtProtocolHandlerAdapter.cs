@@ -53,16 +53,16 @@ namespace Selnevel.elroVo.DMS.DBManager.DMConvert
             var data = new CDtDbmItemInfo(((CDtMessage<CDtItem>)msg).DeserializeData());
 
             // cmd must be the command type that matches the message type, or the cast throws:
-            // CDtUpdateDoc for Created, CDtDeleteDoc for Deleted, CDtCompUpdate for Updated.
+            // CDtUpdateDoc for UpdateDocument, CDtDeleteDoc for DeleteDocument, CDtCompUpdate for CompUpdate.
             switch (msg.MessageType)
             {
-            case DtMessageType.Created: // Item
+            case DtMessageType.UpdateDocument: // Item
                 ((CDtUpdateDoc)cmd).Parameters = data;
                 break;
-            case DtMessageType.Deleted: // Item
+            case DtMessageType.DeleteDocument: // Item
                 ((CDtDeleteDoc)cmd).Parameters = data;
                 break;
-            case DtMessageType.Updated: // Item
+            case DtMessageType.CompUpdate: // Item
                 ((CDtCompUpdate)cmd).Parameters = data;
                 break;
             // Recycle bin messages, like unknown types, return cmd without setting parameters.

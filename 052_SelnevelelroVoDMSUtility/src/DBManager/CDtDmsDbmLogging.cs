@@ -213,7 +213,7 @@ namespace Selnevel.elroVo.DMS.Utility.DBManager
         /// <param name="i_methodName"></param>
         /// <param name="i_format"></param>
         /// <param name="i_args"></param>
-        public void LogLocalFunctionEnd(string i_methodName, string i_format, params Object[] i_args)
+        public void LogLocalFunctionEnd(string i_methodName, string i_format = null, params Object[] i_args)
         {
             m_logger.LogLocalFunctionEnd(i_methodName, i_format, i_args);
         }
@@ -224,7 +224,7 @@ namespace Selnevel.elroVo.DMS.Utility.DBManager
         /// <param name="i_methodName"></param>
         /// <param name="i_format"></param>
         /// <param name="i_args"></param>
-        public void LogLocalFunctionStart(string i_methodName, string i_format, params Object[] i_args)
+        public void LogLocalFunctionStart(string i_methodName, string i_format = null, params Object[] i_args)
         {
             m_logger.LogLocalFunctionStart(i_methodName, i_format, i_args);
         }

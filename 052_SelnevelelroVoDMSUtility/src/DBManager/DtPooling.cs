@@ -5,6 +5,7 @@ using System.Linq;
 
 namespace Selnevel.elroVo.DMS.Utility.DBManager
 {
+	using Exception = System.Exception;
 	public class CDtPooling : IDisposable
 	{
 		#region Fields
@@ -176,7 +177,7 @@ namespace Selnevel.elroVo.DMS.Utility.DBManager
 
 		private void poolingLoop()
 		{
-			s_log.LogComment(LogComLvType.Level2, "pooling start, thread {0}, managed id {1}, timeout {2}, suspend:{3}",
+			s_log.LogComment(Selnevel.iW.Common.Library.Log.CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "pooling start, thread {0}, managed id {1}, timeout {2}, suspend:{3}",
 				m_threadName,
 				m_threadId,
 				m_waitTimeout,
@@ -298,7 +299,7 @@ namespace Selnevel.elroVo.DMS.Utility.DBManager
 
 		protected void Log(string str)
 		{
-			s_log.LogComment(LogComLvType.Level2, "{0} {1}{2}", str, m_threadName, m_threadId);
+			s_log.LogComment(Selnevel.iW.Common.Library.Log.CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "{0} {1}{2}", str, m_threadName, m_threadId);
 		}
 	}
 

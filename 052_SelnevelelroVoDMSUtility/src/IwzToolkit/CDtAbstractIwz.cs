@@ -139,7 +139,7 @@ namespace Selnevel.elroVo.DMS.Utility.IwzToolkit
 		/// <summary>
 		/// xml本体を取得する
 		/// </summary>
-		public IXPathNavigable XmlDoc { get; set; }
+		public XmlDocument XmlDoc { get; set; }
 
 		/// <summary>
 		/// iwzテンプレートの型を取得する
@@ -441,7 +441,7 @@ namespace Selnevel.elroVo.DMS.Utility.IwzToolkit
 			xmlElement.SetAttribute(AttributeNameIsRequired, i_property.IsRequired.ToString());
 			xmlElement.SetAttribute(AttributeNameIsVisible, i_property.IsVisible.ToString());
 			xmlElement.SetAttribute(AttributeNameSearchable, i_property.IsSearchable.ToString());
-			if (i_property.ItemProprtyTypeELROVO == DtItemProprtyType.Basic)
+			if (i_property.ItemProprtyTypeELROVO == DtItemProprtyType.BASIC_ITEM_PROPERTY)
 			{
 				xmlElement.SetAttribute(AttributeNameElrovoImplType, "Basic");
 			}

@@ -94,11 +94,11 @@ namespace Selnevel.elroVo.DMS.Utility.IwzToolkit
                 // neither string nor list keep the default TextType.
                 if (property.Item.StartsWith("Selnevel.elroVo.Annotation", StringComparison.OrdinalIgnoreCase))
                 {
-                    property.TextType = DtTextType.UserAnnotation;
+                    property.TextType = DtTextType.Annotation;
                 }
                 else if (property.Item.Equals("Selnevel.elroVo.Memo", StringComparison.OrdinalIgnoreCase))
                 {
-                    property.TextType = DtTextType.UserAnnotationMemo;
+                    property.TextType = DtTextType.Note;
                 }
                 else
                 {
@@ -121,11 +121,11 @@ namespace Selnevel.elroVo.DMS.Utility.IwzToolkit
             // Any value other than "BASIC", including a missing one, means InitialValue.
             if ("BASIC".Equals(nav.GetAttribute(AttributeNameElrovoImplType, nav.NamespaceURI), StringComparison.OrdinalIgnoreCase))
             {
-                property.ItemProprtyTypeELROVO = DtItemProprtyType.Basic;
+                property.ItemProprtyTypeELROVO = DtItemProprtyType.BASIC_ITEM_PROPERTY;
             }
             else
             {
-                property.ItemProprtyTypeELROVO = DtItemProprtyType.InitialValue;
+                property.ItemProprtyTypeELROVO = DtItemProprtyType.EXTENSION_ITEM_PROPERTY;
             }
             property.IsUserEditable = TRUE.Equals(nav.GetAttribute(AttributeNameUserEditable, nav.NamespaceURI), StringComparison.OrdinalIgnoreCase);
             property.IsSystemEditable = TRUE.Equals(nav.GetAttribute(AttributeNameSystemEditable, nav.NamespaceURI), StringComparison.OrdinalIgnoreCase);
@@ -140,7 +140,7 @@ namespace Selnevel.elroVo.DMS.Utility.IwzToolkit
             }
             else
             {
-                property.Owner = DtPropertyOwner.Both;
+                property.Owner = DtPropertyOwner.FILE | DtPropertyOwner.FOLDER;
             }
 
             // Only the definition is built here. The value is filled separately by the Convert

@@ -38,6 +38,16 @@ namespace Selnevel.elroVo.DMS.Exception
         /// <summary>
         /// CAL利用不可
         /// </summary>
-        UnavailableCAL
+        UnavailableCAL,
+
+        /// <summary>
+        /// 有効期限切れ
+        /// </summary>
+        ExpirationDate,
+
+        /// <summary>
+        /// 接続不可 (the licence could not be checked)
+        /// </summary>
+        CannotConnect
     }
 }

@@ -32,7 +32,7 @@ namespace Selnevel.elroVo.DMS.Exception {
             // API, so callers see one code with or without an inner exception.
             var exception = new CDtLocalDuplicatedException(message, i_exception);
 
-            ((CDtDMSException)exception)._returnCode =
+            exception._returnCode =
                 CDtDMSException.getErrorCode(attribute.ApiNumber, "080");
 
             return exception;
@@ -50,7 +50,7 @@ namespace Selnevel.elroVo.DMS.Exception {
             var attribute = CDtDMSException.getAttribute();
             var exception = new CDtLocalDuplicatedException(message, null);
 
-            ((CDtDMSException)exception)._returnCode =
+            exception._returnCode =
                 CDtDMSException.getErrorCode(attribute.ApiNumber, "080");
 
             return exception;

@@ -96,7 +96,7 @@ namespace Selnevel.elroVo.DMS.Fax
                 CDtItemProperty prop = i_requestingProperties[iCount];
                 // Only properties of Unknown type are treated as extensions. Every other type is
                 // left to the basic property handling.
-                if (prop.ItemProprtyTypeELROVO == DtItemProprtyType.Unknown)
+                if (prop.ItemProprtyTypeELROVO == DtItemProprtyType.EXTENSION_ITEM_PROPERTY)
                 {
                     // The request's own property object is never given a value; a copy is valued
                     // from this item and stored instead.
@@ -144,7 +144,7 @@ namespace Selnevel.elroVo.DMS.Fax
         /// <param name="i_type">Data type</param>
         private void SetBasicData(Dictionary<string, CDtItemProperty> i_basicList, CDtCabinetItemPropertyDefinition i_itemPropertyDefinition, string i_propertyName, Type i_type)
         {
-            this.SetBasicData(i_basicList, i_itemPropertyDefinition, i_propertyName, GetValue(i_propertyName, i_type));
+            SetBasicData(i_basicList, i_itemPropertyDefinition, i_propertyName, GetValue(i_propertyName, i_type));
         }
 
         /// <summary>
@@ -209,7 +209,7 @@ namespace Selnevel.elroVo.DMS.Fax
                 this.SetBasicData(basicList, i_itemPropertyDefinition, "Selnevel.elroVo.EncodedAbsLocation", typeof(string));
                 SetBasicData(basicList, i_itemPropertyDefinition, "Selnevel.elroVo.Location", CDtCommonFunctions.ReplaceSlashFromEn(CDtCommonItemOperation.PathFullNameToLocation(this.GetValue("Selnevel.elroVo.EncodedAbsLocation").ToString())));
 
-                returnVal.FileType = DtItemType.Folder;
+                returnVal.FileType = DtItemType.FOLDER;
 
                 this.SetBasicData(basicList, i_itemPropertyDefinition, "Selnevel.elroVo.Created");
                 this.SetBasicData(basicList, i_itemPropertyDefinition, "Selnevel.elroVo.Modified");

@@ -148,7 +148,7 @@ namespace Selnevel.elroVo.DMS.Fax
         private static void validateIwzFileHasSpesified(Selnevel.elroVo.Common.Data.CDtItem i_fileItem)
         {
             // Folders are never rejected here, even with an .iwf or .iwu suffix.
-            if (i_fileItem.FileType == DtItemType.Folder)
+            if (i_fileItem.FileType == DtItemType.FOLDER)
             {
                 return;
             }

@@ -9,7 +9,7 @@ using Selnevel.elroVo.DMS.Utility;
 using Selnevel.elroVo.DMS.Exception;
 using Selnevel.elroVo.DMS.Utility.IwzToolkit.Fax;
 using Selnevel.iW.Common.Library;
-using Selnevel.iW.Common.Library.Logger;
+using Selnevel.iW.Common.Library.Log;
 using Selnevel.iW.Common.Library.Data;
 
 using Selnevel.elroVo.DMS.Fax.FSDItem;
@@ -65,7 +65,7 @@ namespace Selnevel.elroVo.DMS.Fax
             CDtArgumentValidator.ValidateArgument(i_folder);
             // Only folders and the library root can be listed. A file item is rejected here,
             // before any file system access.
-            if (i_folder != null && i_folder.FileType != DtItemType.Folder && i_folder.FileType != DtItemType.Library)
+            if (i_folder != null && i_folder.FileType != DtItemType.FOLDER && i_folder.FileType != DtItemType.LIBRARY)
             {
                 throw CDtArgumentException.NewInstance("Parameter 'Folder' is not FolderItem.");
             }
@@ -161,7 +161,7 @@ namespace Selnevel.elroVo.DMS.Fax
             // An Unknown type is resolved by probing the disk. If neither a file nor a directory
             // exists at the path, it stays Unknown and reaches the default branch below, unless
             // validation throws first.
-            if (i_item.FileType == DtItemType.Unknown)
+            if (i_item.FileType == DtItemType.UNKNOWN)
             {
                 i_item.FileType = getItemTypeIfUnknown(i_item);
             }
@@ -171,7 +171,7 @@ namespace Selnevel.elroVo.DMS.Fax
             string path = CDtItemTransfer.GetAbsoluteFilePath(i_item.Location);
             switch (i_item.FileType)
             {
-                case DtItemType.File:
+                case DtItemType.FILE:
                     CDtItem fileItem;
                     // With no requested properties but a thumbnail request, the file itself is not
                     // read. A bare fax item is built and the caller's basic properties are copied
@@ -190,7 +190,7 @@ namespace Selnevel.elroVo.DMS.Fax
                     }
                     m_itemTransfer.SettingThumbNail(fileItem as CDtFileItem, i_thumbnailsRequest, m_libSetting.PropertyDefinition);
                     return fileItem;
-                case DtItemType.Folder:
+                case DtItemType.FOLDER:
                     // Access errors on the directory or its children (including dt.iwn) are
                     // wrapped in the library's own exception type.
                     try
@@ -201,7 +201,7 @@ namespace Selnevel.elroVo.DMS.Fax
                     {
                         throw CDtUnauthorizedAccessException.NewInstance("could't access directory or sub items(includes dt.iwn)." + path, ex);
                     }
-                case DtItemType.Library:
+                case DtItemType.LIBRARY:
                     return getLibraryItem(i_item);
 
                 // Reached by items whose type is still Unknown after probing, or by any other type
@@ -450,7 +450,7 @@ namespace Selnevel.elroVo.DMS.Fax
             CDtLibraryItem libraryItem = new CDtLibraryItem(i_item.Location);
             // GetItem calls this only for library items. Any other type gets a bare item with the
             // location alone.
-            if (i_item.FileType != DtItemType.Library)
+            if (i_item.FileType != DtItemType.LIBRARY)
             {
                 return libraryItem;
             }
@@ -466,11 +466,11 @@ namespace Selnevel.elroVo.DMS.Fax
             libraryItem.ExtendProperties.Clear();
             foreach (CDtItemProperty prop in cabinetItemProperties)
             {
-                if (prop.ItemProprtyTypeELROVO == DtItemProprtyType.Basic)
+                if (prop.ItemProprtyTypeELROVO == DtItemProprtyType.BASIC_ITEM_PROPERTY)
                 {
                     libraryItem.BasicProperties.Add(prop);
                 }
-                else if (prop.ItemProprtyTypeELROVO == DtItemProprtyType.Extend)
+                else if (prop.ItemProprtyTypeELROVO == DtItemProprtyType.EXTENSION_ITEM_PROPERTY)
                 {
                     libraryItem.ExtendProperties.Add(prop);
                 }
@@ -494,16 +494,16 @@ namespace Selnevel.elroVo.DMS.Fax
 
             // A known type is returned unchanged. The file check comes before the directory check,
             // and if neither exists, Unknown is returned.
-            if (i_judgeItem.FileType == DtItemType.Unknown)
+            if (i_judgeItem.FileType == DtItemType.UNKNOWN)
             {
                 string path = CDtItemTransfer.GetAbsoluteFilePath(i_judgeItem.Location);
                 if (File.Exists(path))
                 {
-                    fileType = DtItemType.File;
+                    fileType = DtItemType.FILE;
                 }
                 else if (Directory.Exists(path))
                 {
-                    fileType = DtItemType.Folder;
+                    fileType = DtItemType.FOLDER;
                 }
             }
             return fileType;

@@ -8,7 +8,7 @@ using Selnevel.elroVo.DMS.Exception;
 using Selnevel.elroVo.DMS.Utility;
 using Selnevel.elroVo.DMS.Utility.IwzToolkit.Fax;
 using Selnevel.iW.Common.Library;
-using Selnevel.iW.Common.Library.Logger;
+using Selnevel.iW.Common.Library.Log;
 using Selnevel.iW.Common.Library.Data;
 
 namespace Selnevel.elroVo.DMS.Fax
@@ -28,7 +28,7 @@ namespace Selnevel.elroVo.DMS.Fax
         {
             // Only file items are updated. Folders, the library and paths that resolve to nothing
             // return without any change.
-            if (getItemTypeIfUnknown(i_item) != DtItemType.File)
+            if (getItemTypeIfUnknown(i_item) != DtItemType.FILE)
             {
                 return;
             }

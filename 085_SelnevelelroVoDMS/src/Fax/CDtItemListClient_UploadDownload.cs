@@ -97,7 +97,7 @@ namespace Selnevel.elroVo.DMS.Fax
         private void checkParameterUploadDownload(CDtItem i_Item)
         {
             CDtArgumentValidator.ValidateItemLocation(m_libSetting, i_Item);
-            if (i_Item.FileType != DtItemType.File)
+            if (i_Item.FileType != DtItemType.FILE)
             {
                 throw CDtArgumentException.NewInstance("Method parameter is illegal. i_Item.FileType=" + i_Item.FileType);
             }

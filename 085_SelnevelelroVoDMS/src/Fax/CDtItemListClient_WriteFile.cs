@@ -8,7 +8,7 @@ using Selnevel.elroVo.DMS.Exception;
 using Selnevel.elroVo.DMS.Utility.IwzToolkit.Fax;
 using Selnevel.iW.Common.Library;
 using Selnevel.iW.Common.Library.Data;
-using Selnevel.iW.Common.Library.Logger;
+using Selnevel.iW.Common.Library.Log;
 
 namespace Selnevel.elroVo.DMS.Fax
 {

@@ -114,7 +114,7 @@ namespace Selnevel.elroVo.DMS.Fax
             this.CabinetCapability.RequireCheckout = false;
 
             //履歴管理の有無
-            this.CabinetCapability.HistoryManagement = DtHistoryManagementType.RESISTERD_ONLY;
+            this.CabinetCapability.HistoryManagement = DtHistoryManagementType.NONE;
 
             //ライセンス管理の有無
             this.CabinetCapability.LicenseManagement = true;
@@ -135,7 +135,7 @@ namespace Selnevel.elroVo.DMS.Fax
             this.CabinetCapability.AcceptLocationSharing = true;
 
             //プロパティ項目のセット
-            this.CabinetCapability.PropertySet = DtPropertySet.part;
+            this.CabinetCapability.PropertySet = DtPropertySet.None;
 
             // フォルダーのカラー管理
             this.CabinetCapability.FolderColorManagement = false;
@@ -150,7 +150,7 @@ namespace Selnevel.elroVo.DMS.Fax
             this.CabinetCapability.ItemListMaxCount = 5000;
 
             // サムネイル機能をサポートの有無
-            this.CabinetCapability.ThumbnailManagement = DtAccessibility.READ_ONLY;
+            this.CabinetCapability.ThumbnailManagement = DtAccessibility.Gettable;
 
             // ログオンユーザー名の参照機能の有無
             this.CabinetCapability.ViewLogOnUserName = false;
@@ -220,7 +220,7 @@ namespace Selnevel.elroVo.DMS.Fax
                     cabinetPathConv += Path.DirectorySeparatorChar;
                 }
 
-                cabinetPathConv += CDtFaxConstants.CABINET_FILE_NAME;
+                cabinetPathConv += CDtPropertyDefinableCabinetIwz.IWZC_FILE_NAME;
 
                 // Every assignment replaces the cabinet file object. Cached property definitions,
                 // cabinet properties and the IsABox result are not cleared here.

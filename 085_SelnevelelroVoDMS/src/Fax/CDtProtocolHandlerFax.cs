@@ -5,10 +5,10 @@ using System.Reflection;
 using System.Xml;
 using System.Xml.Serialization;
 using Selnevel.elroVo.Common.Data;
-using Selnevel.elroVo.Common.Trace;
-using Selnevel.elroVo.DMS.DBManager.PluginFax;
+using Selnevel.iW.Common.Library.Log;
+using Selnevel.elroVo.DMS.Utility.DBManager.Fax;
 using Selnevel.elroVo.DMS.Exception;
-using Selnevel.elroVo.DMS.Fax.PluginFaxHelpers;
+using Selnevel.elroVo.DMS.Utility.DBManager.Fax;
 using Selnevel.elroVo.DMS.Utility;
 using Selnevel.elroVo.DMS.Utility.DBManager;
 using Selnevel.elroVo.DMS.Utility.DBManager.Fax;
@@ -657,7 +657,7 @@ namespace Selnevel.elroVo.DMS.Fax
                                                this.Adaptee.LibrarySetting.CabinetPath,
                                                this.Adaptee.LibrarySetting.LibraryTypeForDBManager,
                                                0,
-                                               DtMessageType.AltUpdateItemProperties,
+                                               DtMessageType.UpdateDocument,
                                                i_item);
             }
         }

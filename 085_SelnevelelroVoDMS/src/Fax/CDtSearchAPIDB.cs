@@ -137,7 +137,7 @@ namespace Selnevel.elroVo.DMS.Fax
             {
                 // A File item runs a duplicate check, which ignores i_maxCount. Any other item
                 // runs an attribute search limited by i_maxCount.
-                if (i_folder.FileType == DtItemType.File)
+                if (i_folder.FileType == DtItemType.FILE)
                 {
                     items = this.DataStoreManager.CheckDuplicated(i_searchCondition);
                 }

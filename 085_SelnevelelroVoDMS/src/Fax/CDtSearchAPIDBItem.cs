@@ -244,7 +244,7 @@ namespace Selnevel.elroVo.DMS.Fax
             var prop5 = i_itemPropertyDefinition.GetBasicItemProperty("Selnevel.elroVo.Location").CloneExceptValue();
             prop5.Value = CDtCommonFunctions.ReplaceSlashFromEn(CDtCommonItemOperation.PathFullNameToLocation(this.m_filePath));
             item.BasicProperties.Add(prop5);
-            item.FileType = DtItemType.File;
+            item.FileType = DtItemType.FILE;
             var created = i_itemPropertyDefinition.GetBasicItemProperty("Selnevel.elroVo.Created").CloneExceptValue();
             created.Value = this.m_fileDate.Value.ToUniversalTime();
             item.BasicProperties.Add(created);

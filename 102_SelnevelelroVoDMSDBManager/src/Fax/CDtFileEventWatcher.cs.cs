@@ -142,7 +142,7 @@ namespace Selnevel.elroVo.DMS.DBManager.Fax
             {
                 try
                 {
-                    CDtXmlManager xml = CDtXmlManager.GetInstance(m_dir, DtXmlType.Common);
+                    CDtXmlManager xml = CDtXmlManager.GetInstance(m_dir, DtXmlType.Crawl);
                     xml.SetForceUpdate(true);
                     s_log.LogError("dtFax.iwdb read error continue. setted force update for next crawl.");
                 }
@@ -184,7 +184,7 @@ namespace Selnevel.elroVo.DMS.DBManager.Fax
                 IList<CDtNotifyInfo> notifyInfoList = null;
                 try
                 {
-                    xml = CDtXmlManager.GetInstance(this.m_dir, DtXmlType.Fax);
+                    xml = CDtXmlManager.GetInstance(this.m_dir, DtXmlType.Crawl);
                     timestamp = xml.CheckLastWriteTime();
                     // A null write time means the log has not changed since the last stored time.
                     if (timestamp == null)

@@ -318,7 +318,7 @@ namespace Selnevel.elroVo.DMS.DBManager.Fax
                 setIsABox();
 
                 // xml initial check
-                CDtXmlManager.GetInstance(Dir, DtXmlType.UpdateCheck).CheckInitialize();
+                CDtXmlManager.GetInstance(Dir, DtXmlType.Update).CheckInitialize();
 
                 // Manage whether a version check of databases that is deployed in the shared folder
                 if (i_crawlType == DtFaxCrawlType.Update || i_crawlType == DtFaxCrawlType.Diff)

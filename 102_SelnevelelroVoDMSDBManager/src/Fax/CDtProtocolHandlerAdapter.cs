@@ -61,7 +61,7 @@ namespace Selnevel.elroVo.DMS.DBManager.Fax
             //(DB-Command-GenericAdd by the generic DB-Command to set a value in the variables of  the class that is different for each Plugin to be implemented)
             switch (msg.MessageType)
             {
-                case DtMessageType.WaCreated:
+                case DtMessageType.AddDocument:
                     // If cmd is not the expected command type, it is returned unchanged.
                     CDtWatcherCreated wcr = cmd as CDtWatcherCreated;
                     if (wcr != null)
@@ -72,7 +72,7 @@ namespace Selnevel.elroVo.DMS.DBManager.Fax
                         wcr.Parameters.IsABox = m_getIsABoxFunc();
                     }
                     break;
-                case DtMessageType.WaChanged:
+                case DtMessageType.UpdateDocument:
                     CDtWatcherChanged wcg = cmd as CDtWatcherChanged;
                     if (wcg != null)
                     {
@@ -109,8 +109,8 @@ namespace Selnevel.elroVo.DMS.DBManager.Fax
             // Destroy the XML file to handle the update
             CDtXmlManager.DeleteUpdateXml(m_ctl.DbFullPath);
             // Delete of xml database and objects in memory
-            CDtXmlManager.RemoveInstance(m_dir, DtXmlType.UpdateCheck);
-            CDtXmlManager.RemoveInstance(m_dir, DtXmlType.Scan);
+            CDtXmlManager.RemoveInstance(m_dir, DtXmlType.Update);
+            CDtXmlManager.RemoveInstance(m_dir, DtXmlType.Crawl);
         }
 
         #endregion

@@ -325,7 +325,7 @@ namespace Selnevel.elroVo.DMS.DBManager.Utility
                 using (CDtIweThumbnailCreator creator = new CDtIweThumbnailCreator())
                 {
                     // Requests every thumbnail size at once.
-                    result = creator.GetIweThumbnailSet(path, DtThumbnailSetType.All);
+                    result = creator.GetIweThumbnailSet(path, DtThumbnailSetType.eThumbnails_TargetPageOnly);
                 }
 
                 return result;
@@ -456,7 +456,7 @@ namespace Selnevel.elroVo.DMS.DBManager.Utility
 
             // If reading the IWZ did not complete, the PDF values replace the IWZ ones. Otherwise
             // the PDF only fills values that are missing.
-            if (iwzExt.State.HasFlag(DtExtendedInfoState.Unextended) ||
+            if (iwzExt.State.HasFlag(DtExtendedInfoState.NotProcessed) ||
                 iwzExt.State.HasFlag(DtExtendedInfoState.ExtendedNoRetry) ||
                 iwzExt.State.HasFlag(DtExtendedInfoState.ExtendedRetry))
             {

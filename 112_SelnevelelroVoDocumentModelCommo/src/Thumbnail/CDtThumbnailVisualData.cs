@@ -88,17 +88,17 @@ namespace Selnevel.elroVo.DocumentModel.Common.Thumbnail
             // width, and the int default of 0 for the frame color.
             switch (i_ThumbType)
             {
-                case DtPDFThumbnailType.Big:
+                case DtPDFThumbnailType.eTargetPageThumbnail:
                     m_Size = CDtThumbnailVisualData.BIG_SIZE;
                     m_FrameColor = CDtThumbnailVisualData.BIG_FRAME_COLOR;
                     m_PenWidth = CDtThumbnailVisualData.BIG_PEN_WIDTH;
                     break;
-                case DtPDFThumbnailType.Middle:
+                case DtPDFThumbnailType.eTargetPageMiddleThumbnail:
                     m_Size = CDtThumbnailVisualData.MIDDLE_SIZE;
                     m_FrameColor = CDtThumbnailVisualData.MIDDLE_FRAME_COLOR;
                     m_PenWidth = CDtThumbnailVisualData.MIDDLE_PEN_WIDTH;
                     break;
-                case DtPDFThumbnailType.Small:
+                case DtPDFThumbnailType.eTargetPageSmallThumbnail:
                     m_Size = CDtThumbnailVisualData.SMALL_SIZE;
                     m_FrameColor = CDtThumbnailVisualData.SMALL_FRAME_COLOR;
                     m_PenWidth = CDtThumbnailVisualData.SMALL_PEN_WIDTH;

@@ -12,6 +12,7 @@ using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.DMS.Exception;
 using Selnevel.elroVo.DMS.Utility;
+using Selnevel.elroVo.DMS.Utility.IwzToolkit;
 
 namespace Selnevel.elroVo.DMS.SampleLibrary.IwzToolkit
 {
@@ -474,7 +475,7 @@ namespace Selnevel.elroVo.DMS.SampleLibrary.IwzToolkit
             retVal.SetAttribute(AttributeNameIsRequired, i_property.IsRequired.ToString());
             retVal.SetAttribute(AttributeNameIsVisible, i_property.IsVisible.ToString());
             retVal.SetAttribute(AttributeNameSearchable, i_property.IsSearchable.ToString());
-            if (i_property.ItemProprtyTypeELROVO == DtItemProprtyType.BASIC)
+            if (i_property.ItemProprtyTypeELROVO == DtItemProprtyType.BASIC_ITEM_PROPERTY)
             {
                 retVal.SetAttribute(AttributeNameElrovoImplType, "Basic");
             }
@@ -530,11 +531,11 @@ namespace Selnevel.elroVo.DMS.SampleLibrary.IwzToolkit
                 // Names with this prefix, in any case, are treated as annotation text.
                 if (retVal.Item.StartsWith("Selnevel.elroVo.Annotation", StringComparison.OrdinalIgnoreCase))
                 {
-                    retVal.TextType = DtTextType.AnnotationText;
+                    retVal.TextType = DtTextType.Annotation;
                 }
                 else
                 {
-                    retVal.TextType = DtTextType.Normal;
+                    retVal.TextType = DtTextType.Text;
                 }
             }
 

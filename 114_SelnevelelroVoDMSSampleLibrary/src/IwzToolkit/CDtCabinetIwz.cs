@@ -10,6 +10,7 @@ using Selnevel.iW.Common.Library.Data;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.DMS.Exception;
 using Selnevel.elroVo.DMS.Utility;
+using Selnevel.elroVo.DMS.Utility.IwzToolkit;
 
 namespace Selnevel.elroVo.DMS.SampleLibrary.IwzToolkit
 {

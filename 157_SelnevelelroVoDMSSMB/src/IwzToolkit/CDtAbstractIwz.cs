@@ -10,6 +10,7 @@ using System.Globalization;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.iW.Common.Library.Data;
 using Selnevel.elroVo.DMS.Utility;
+using Selnevel.elroVo.DMS.Utility.IwzToolkit;
 using Selnevel.iW.Common.Library.IO;
 using System.Security;
 
@@ -461,7 +462,7 @@ namespace Selnevel.elroVo.DMS.SMB.IwzToolkit
             propertyElement.SetAttribute(AttributeNameSearchable, i_property.IsSearchable.ToString());
 
             // 属性　ItemProperty_type = "Basic"
-            if (DtItemProprtyType.BasicImpl == (i_property.ItemProprtyTypeELROVO))
+            if (DtItemProprtyType.BASIC_ITEM_PROPERTY == (i_property.ItemProprtyTypeELROVO))
             {
                 propertyElement.SetAttribute(AttributeNameElrovoImplType, "Basic");
             }
@@ -524,7 +525,7 @@ namespace Selnevel.elroVo.DMS.SMB.IwzToolkit
                 property.MaxLength = STRING_MAX_LENGTH;
                 if (property.Item.StartsWith("Selnevel.elroVo.Annotation", StringComparison.OrdinalIgnoreCase))
                 {
-                    property.TextType = DtTextType.Annotate;
+                    property.TextType = DtTextType.Annotation;
                 }
                 else
                 {

@@ -9,6 +9,7 @@ using System.IO;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.iW.Common.Library.Data;
 using Selnevel.elroVo.DMS.Utility;
+using Selnevel.elroVo.DMS.Utility.IwzToolkit;
 namespace Selnevel.elroVo.DMS.SMB.IwzToolkit
 {
     /// <summary>

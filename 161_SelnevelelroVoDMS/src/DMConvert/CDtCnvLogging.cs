@@ -173,7 +173,7 @@ namespace Selnevel.elroVo.DMS.DMConvert
         /// <param name="i_methodName">The executed method name.</param>
         /// <param name="i_format">format</param>
         /// <param name="i_args">args</param>
-        public void LogFunctionEnd(string i_methodName, string i_format, params object[] i_args)
+        public void LogFunctionEnd(string i_methodName, string i_format = null, params object[] i_args)
         {
             Logger.LogFunctionEnd(i_methodName, i_format, i_args);
         }

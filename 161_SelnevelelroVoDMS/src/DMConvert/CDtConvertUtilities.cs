@@ -125,14 +125,14 @@ namespace Selnevel.elroVo.DMS.DMConvert
             }
 
             // Items other than CONTAINER and FILE are left untouched.
-            if (i_item.FileType != DtItemType.CONTAINER && i_item.FileType != DtItemType.FILE)
+            if (i_item.FileType != DtItemType.FOLDER && i_item.FileType != DtItemType.FILE)
             {
                 return;
             }
 
             // Convert DtItemType => DtPropertyOwner
-            DtPropertyOwner type = i_item.FileType == DtItemType.CONTAINER
-                                   ? DtPropertyOwner.CONTAINER : DtPropertyOwner.FILE;
+            DtPropertyOwner type = i_item.FileType == DtItemType.FOLDER
+                                   ? DtPropertyOwner.FOLDER : DtPropertyOwner.FILE;
 
             // Exclude properties mismatched file type
             List<CDtItemProperty> tmpProperties = new List<CDtItemProperty>(i_item.ExtendProperties);

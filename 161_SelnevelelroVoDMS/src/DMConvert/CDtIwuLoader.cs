@@ -190,7 +190,7 @@ namespace Selnevel.elroVo.DMS.DMConvert
                 }
 
                 // 組み込みプロパティか判断
-                if (prop.ItemProprtyTypeELROVO == DtItemProprtyType.Building)
+                if (prop.ItemProprtyTypeELROVO == DtItemProprtyType.BASIC_ITEM_PROPERTY)
                 {
                     // Only Building counts as a base property; every other type is treated as
                     // extended.

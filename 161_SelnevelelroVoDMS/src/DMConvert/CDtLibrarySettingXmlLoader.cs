@@ -97,7 +97,7 @@ namespace Selnevel.elroVo.DMS.DMConvert
             {
                 // The glossary is set before the file is opened and loaded.
                 loader.SetGlossaryResourceDictionary(i_glResourceDic);
-                loader.OpenFile(DtIwzFileOpenMode.ReadOnly);
+                loader.OpenFile(DtIwzFileOpenMode.Read);
                 loader.LoadToMemory();
 
                 ItemProertyDefinition = loader.GetPropertyDescriptions();

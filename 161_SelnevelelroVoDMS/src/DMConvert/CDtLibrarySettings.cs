@@ -5,8 +5,7 @@ using System.IO;
 using System.Xml;
 using Selnevel.iW.Common.Library.Data;
 using Selnevel.elroVo.Common.Data;
-using Selnevel.elroVo.DMS.Common;
-using Selnevel.elroVo.DMS.Api;
+using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.DMS.Exception;
 using System.Threading;
 using System.Xml.Serialization;
@@ -139,32 +138,32 @@ namespace Selnevel.elroVo.DMS.DMConvert
             {
                 CabinetCapability.CheckinManagement = false;
                 CabinetCapability.RequireCheckout = false;
-                CabinetCapability.HistoryManagement = DtHistoryManagementType.DoNothing;
+                CabinetCapability.HistoryManagement = DtHistoryManagementType.NONE;
                 CabinetCapability.LicenseManagement = false;
                 CabinetCapability.AuthorizedFunction = false;
                 CabinetCapability.FileDirectReference = true;
                 CabinetCapability.AcceptIPAddress = true;
                 CabinetCapability.LocationIgnorecase = true;
                 CabinetCapability.AcceptLocationSharing = false;
-                CabinetCapability.PropertySet = DtPropertySet.Convert;
+                CabinetCapability.PropertySet = DtPropertySet.Local;
                 CabinetCapability.FolderColorManagement = true;
                 CabinetCapability.RecycleBinManagement = true;
                 CabinetCapability.AnnotationStringManagement = true;
                 CabinetCapability.ItemListMaxCount = 5000;
-                CabinetCapability.ThumbnailManagement = DtAccessibility.ReadOnly;
+                CabinetCapability.ThumbnailManagement = DtAccessibility.Gettable;
                 CabinetCapability.ViewLogOnUserName = false;
                 CabinetCapability.CanSimpleSearch = true;
                 CabinetCapability.CanAttributeSearch = true;
                 CabinetCapability.CanFileSystemWatcher = false;
                 CabinetCapability.CanCreateFolder = false;
-                CabinetCapability.CopyMoveCapability = DtCopyMoveCapability.DoNothing;
-                CabinetCapability.DeleteCapability = DtDeleteCapability.DeleteItemEx
-                    | DtDeleteCapability.DeleteFolderEx
-                    | DtDeleteCapability.DeleteFolderListEx;
-                CabinetCapability.UploadDownloadCapability = DtUploadDownloadCapability.DownLoad;
+                CabinetCapability.CopyMoveCapability = DtCopyMoveCapability.None;
+                CabinetCapability.DeleteCapability = DtDeleteCapability.FileDelete
+                    | DtDeleteCapability.FolderDelete
+                    | DtDeleteCapability.FolderDelete;
+                CabinetCapability.UploadDownloadCapability = DtUploadDownloadCapability.Download;
                 // This depends on IsIwuHidden, so LoadSettingsFromXml should run first. Otherwise
                 // IsIwuHidden is still false and the cabinet gets both ReadFile and EditFile.
-                CabinetCapability.EditCapability = IsIwuHidden ? DtEditCapability.ReadFile : DtEditCapability.ReadFile | DtEditCapability.EditFile;
+                CabinetCapability.EditCapability = IsIwuHidden ? DtEditCapability.Readonly : DtEditCapability.Readonly | DtEditCapability.Normal;
             }
             else
             {

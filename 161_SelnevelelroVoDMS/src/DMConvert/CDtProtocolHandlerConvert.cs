@@ -5,16 +5,12 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Windows;
 
-using elroVo.Utility;
-using Selnevel.Security.Data;
-using Selnevel.Security.Exception;
+using Selnevel.elroVo.DMS;
+using Selnevel.elroVo.DMS.DMConvert;
 using Selnevel.elroVo.Common.Utility;
 using Selnevel.elroVo.Common.Data;
-using Selnevel.elroVo.Common.Exception;
-using Selnevel.elroVo.DMS.DataAccessObject;
-using Selnevel.elroVo.DMS.IIDMS;
+using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.DMS.Exception;
-using Selnevel.elroVo.DMS.DMConvert.DataAccessObject;
 
 namespace Selnevel.elroVo.DMS.DMConvert
 {

@@ -18,6 +18,7 @@ using Selnevel.elroVo.DMS.Local;
 using Selnevel.elroVo.DMS.Utility;
 
 namespace Selnevel.elroVo.DMS.DMConvert {
+    using CDtAbstractItemData = Selnevel.elroVo.DMS.SMB.CDtAbstractItemData;
     /// <summary>
     /// CDtProtocolHandlerConvert ライブラリ処理クラス
     /// </summary>
@@ -204,7 +205,7 @@ namespace Selnevel.elroVo.DMS.DMConvert {
             CDtValidator.ValidateIwzTargeted(i_sourceItem);
             CDtValidator.ValidateOutOfCabinet(CabinetPath, i_sourceItem);
             CDtValidator.ValidateRecycleBinTargeted(CabinetPath, i_sourceItem);
-            if (i_sourceItem.FileType != DtItemType.File) {
+            if (i_sourceItem.FileType != DtItemType.FILE) {
                 throw CDtArgumentException.NewInstance("Method parameter is illegal. i_Item.FileType=" + i_sourceItem.FileType);
             }
 
@@ -265,13 +266,13 @@ namespace Selnevel.elroVo.DMS.DMConvert {
             CDtValidator.ValidateOutOfCabinet(CabinetPath, i_folder);
             CDtValidator.ValidateRecycleBinTargeted(CabinetPath, i_folder);
             if (i_folder != null
-                && i_folder.FileType != DtItemType.NormalFolder
-                && i_folder.FileType != DtItemType.Library) {
+                && i_folder.FileType != DtItemType.FOLDER
+                && i_folder.FileType != DtItemType.LIBRARY) {
                 throw CDtArgumentException.NewInstance("Parameter 'Folder' is not FolderItem.");
             }
             // The location must exist on disk as a directory, and this also applies to Library
             // items.
-            if (getActualItemType(CDtCommonFunctions.ConvertFromCabinetIdToLocalPath(i_folder.Location)) != DtItemType.NormalFolder) {
+            if (getActualItemType(CDtCommonFunctions.ConvertFromCabinetIdToLocalPath(i_folder.Location)) != DtItemType.FOLDER) {
                 throw CDtItemNotFoundException.NewInstance("Couldn't find i_item. i_item.Location=" + i_folder.Location + ", i_item.FileType=" + i_folder.FileType.ToString());
 
             }
@@ -473,23 +474,23 @@ namespace Selnevel.elroVo.DMS.DMConvert {
 
             string l_itemPath = CDtCommonFunctions.ConvertFromCabinetIdToLocalPath(i_item.Location);
             DtItemType l_actualItemType = getActualItemType(l_itemPath);
-            if (l_actualItemType == DtItemType.NotFound) {
+            if (l_actualItemType == DtItemType.UNKNOWN) {
                 throw CDtItemNotFoundException.NewInstance("Couldn't find i_item. i_item.Location=" + i_item.Location + ", i_item.FileType=" + i_item.FileType.ToString());
             }
 
             // Only a NotFound type is resolved from disk. A concrete type given by the caller is
             // used as is, even if it differs from what is on disk.
-            if (i_item.FileType == DtItemType.NotFound) {
+            if (i_item.FileType == DtItemType.UNKNOWN) {
                 switch (l_actualItemType) {
-                    case DtItemType.File:
+                    case DtItemType.FILE:
                         i_item = new CDtFileItem(i_item.Location);
                         break;
 
-                    case DtItemType.NormalFolder:
+                    case DtItemType.FOLDER:
                         i_item = new CDtFolderItem(i_item.Location);
                         break;
 
-                    case DtItemType.Library:
+                    case DtItemType.LIBRARY:
                         break;
                     default:
                         break;
@@ -499,7 +500,7 @@ namespace Selnevel.elroVo.DMS.DMConvert {
             CDtItem retItem = null;
 
             // アイテムクラスを生成
-            if (i_item.FileType == DtItemType.File) {
+            if (i_item.FileType == DtItemType.FILE) {
                 retItem = new CDtFileInfoData(new CDtFileInfo(l_itemPath)).GetItem(null, this.LibrarySettings.ItemPropertyDefinition, false);
 
                 // DBの情報を取得
@@ -507,7 +508,7 @@ namespace Selnevel.elroVo.DMS.DMConvert {
                     dbmApi.SetExtensionPropsAndThumbnails(
                         retItem, i_requestingProperties, i_thumbnailsRequest, this.LibrarySettings.ItemPropertyDefinition);
                 }
-            } else if (i_item.FileType == DtItemType.NormalFolder) {
+            } else if (i_item.FileType == DtItemType.FOLDER) {
                 retItem = new CDtDirectoryInfoData(new CDtDirectoryInfo(l_itemPath)).GetItem(null, this.LibrarySettings.ItemPropertyDefinition, false);
 
                 // DBの情報を取得
@@ -515,7 +516,7 @@ namespace Selnevel.elroVo.DMS.DMConvert {
                     dbmApi.SetExtensionPropsAndThumbnails(
                         retItem, i_requestingProperties, i_thumbnailsRequest, this.LibrarySettings.ItemPropertyDefinition);
                 }
-            } else if (i_item.FileType == DtItemType.Library) {
+            } else if (i_item.FileType == DtItemType.LIBRARY) {
                 // Library items are built from cabinet properties only, without any DB lookup.
                 retItem = getLibraryItem(i_item.Location);
             } else {
@@ -529,11 +530,11 @@ namespace Selnevel.elroVo.DMS.DMConvert {
         }
 
         private static DtItemType getActualItemType(string i_localPath) {
-            var l_RetVal = DtItemType.NotFound;
+            var l_RetVal = DtItemType.UNKNOWN;
             if (File.Exists(i_localPath)) {
-                l_RetVal = DtItemType.File;
+                l_RetVal = DtItemType.FILE;
             } else if (Directory.Exists(i_localPath)) {
-                l_RetVal = DtItemType.NormalFolder;
+                l_RetVal = DtItemType.FOLDER;
             }
             return l_RetVal;
         }
@@ -548,9 +549,9 @@ namespace Selnevel.elroVo.DMS.DMConvert {
             if ( l_OwnPropList != null ) {
                 foreach ( CDtItemProperty prop in l_OwnPropList ) {
                     // Properties of any type other than basic or extended are dropped.
-                    if ( prop.ItemProprtyTypeELROVO == DtItemProprtyType.BasicProperty ) {
+                    if ( prop.ItemProprtyTypeELROVO == DtItemProprtyType.BASIC_ITEM_PROPERTY ) {
                         l_RetVal.BasicProperties.Add(prop);
-                    } else if ( prop.ItemProprtyTypeELROVO == DtItemProprtyType.ExtendProperty ) {
+                    } else if ( prop.ItemProprtyTypeELROVO == DtItemProprtyType.EXTENSION_ITEM_PROPERTY ) {
                         l_RetVal.ExtendProperties.Add(prop);
                     }
                 }
@@ -611,7 +612,7 @@ namespace Selnevel.elroVo.DMS.DMConvert {
 
             // Only folders need the subtree check, and files and other types are always reported
             // as removable.
-            if (i_item.FileType != DtItemType.NormalFolder) {
+            if (i_item.FileType != DtItemType.FOLDER) {
                 // フォルダ以外は処理不要
                 return true;
             }
@@ -923,7 +924,7 @@ namespace Selnevel.elroVo.DMS.DMConvert {
             // SimpleSearch then intersects the per-value results.
             foreach ( CDtSearchData l_searchData in i_searchCondition.SearchValueList.OfTypeSearchData() ) {
                 CDtSearchCondition l_searchCondition = new CDtSearchCondition();
-                l_searchCondition.Add(l_searchData.ItemProperty, DtSearchOperator.FrontMatch);
+                l_searchCondition.Add(l_searchData.ItemProperty, DtSearchOperator.StartWith);
                 l_divedSearchCondition.Add(l_searchCondition);
             }
             return l_divedSearchCondition;

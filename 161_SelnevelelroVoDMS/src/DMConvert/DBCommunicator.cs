@@ -10,7 +10,6 @@ using Selnevel.elroVo.DMS.DBManager.Utility;
 using Selnevel.elroVo.DMS.DBManager.Utility.Ipc;
 using Selnevel.elroVo.DMS.SMB;
 using Selnevel.elroVo.DMS.Utility;
-using Selnevel.elroVo.Library.UI.Converters;
 using CDtStopWatch = Selnevel.elroVo.DMS.DBManager.DMConvert.CDtStopWatch;
 
 namespace Selnevel.elroVo.DMS.DMConvert
@@ -79,7 +78,7 @@ namespace Selnevel.elroVo.DMS.DMConvert
                 }
             }
 
-            DtExtendedInfoState state = DtExtendedInfoState.Disable;
+            DtExtendedInfoState state = DtExtendedInfoState.None;
 
             using (CDtStopWatch.StopWatch("Start DBManager Access"))
             {
@@ -142,7 +141,7 @@ namespace Selnevel.elroVo.DMS.DMConvert
             {
                 CDtCnvLogging.Instance.LogErrorException(e);
             }
-            return DtExtendedInfoState.Disable;//Error
+            return DtExtendedInfoState.None;//Error
         }
         /// <summary>
         /// Asks the helper process for document info, the requested thumbnails and user indexes of
@@ -159,7 +158,7 @@ namespace Selnevel.elroVo.DMS.DMConvert
 
             // The result is the state of the last reply that set it: document, then the last
             // thumbnail call made, then user indexes when an index array was returned.
-            DtExtendedInfoState busyIwmsReason = DtExtendedInfoState.Disable;
+            DtExtendedInfoState busyIwmsReason = DtExtendedInfoState.None;
 
 
             CDtExtendedInfoIpcGetter communicationClient = CDtDbmUtility.GetExtendedInfo();

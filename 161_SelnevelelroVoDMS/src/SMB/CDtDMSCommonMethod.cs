@@ -2,8 +2,6 @@ using System;
 using System.IO;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.DMS.Exception;
-using Selnevel.elroVo.DMS.Api;
-using Selnevel.elroVo.DMS.Common;
 using Selnevel.iW.Common.Library.Data;
 using Selnevel.elroVo.DMS.Utility;
 using System.Security.Permissions;
@@ -112,7 +110,7 @@ namespace Selnevel.elroVo.DMS.SMB
             }
 
             // Source is not folder item.
-            if (i_folder != null && i_folder.FileType != DtItemType.Folder)
+            if (i_folder != null && i_folder.FileType != DtItemType.FOLDER)
             {
                 // A null folder is allowed. Only a non-null item that is not a folder is rejected.
                 throw CDtArgumentException.NewInstance("Parameter 'Folder' is not folder item.");

@@ -648,5 +648,770 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed.NSCIwDALVINIAPage
             }
         }
         #endregion
+        #region engine calls
+
+        /// <summary>
+        /// Draws the page into the device context the drawing information names.
+        /// </summary>
+        /// <param name="i_pageDrawingInfo">Drawing information (target DC, zoom, resolution, area).</param>
+        /// <param name="i_callBack">Progress callback; may be null.</param>
+        /// <exception cref="System.ArgumentNullException">i_pageDrawingInfo is null.</exception>
+        /// <exception cref="System.InvalidOperationException">No page is attached.</exception>
+        /// <exception cref="Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException">The engine failed.</exception>
+        public unsafe void DrawToWindow(CIwDrawingInfo i_pageDrawingInfo, CallBackFunctionHandler i_callBack)
+        {
+            string FUNCTION_NAME = "CIwDALVINIAPage.DrawToWindow";
+            IW_DRAWING_INFO* drawingInfo = null;
+            try
+            {
+                s_logger.LogFunctionStart(FUNCTION_NAME, "Argument1 = {0}", new object[] { i_pageDrawingInfo });
+                verifyAccessUnmanagedInstance();
+                if (null == i_pageDrawingInfo)
+                {
+                    throw new ArgumentNullException("i_pageDrawingInfo");
+                }
+                drawingInfo = (IW_DRAWING_INFO*)Marshal.AllocHGlobal(sizeof(IW_DRAWING_INFO));
+                i_pageDrawingInfo.ToUnmanaged(drawingInfo);
+                IntPtr callBack = (null == i_callBack) ? IntPtr.Zero : Marshal.GetFunctionPointerForDelegate(i_callBack);
+                uint detailedErrorCode = 0;
+                ushort errorCode = m_poDALVINIAPage->DrawToWindow((IntPtr)drawingInfo, callBack, IntPtr.Zero, out detailedErrorCode);
+                GC.KeepAlive(i_callBack);
+                checkPageError(errorCode, detailedErrorCode);
+            }
+            finally
+            {
+                if (null != drawingInfo)
+                {
+                    CIwDrawingInfo.ReleaseUnmanaged(drawingInfo);
+                    Marshal.FreeHGlobal((IntPtr)drawingInfo);
+                }
+                s_logger.LogFunctionEnd(FUNCTION_NAME);
+            }
+        }
+
+        /// <summary>
+        /// Draws the page into memory; the image (TIFF) replaces io_imageBuffer.
+        /// </summary>
+        /// <param name="i_pageDrawingInfo">Drawing information (zoom, resolution, rotation, area).</param>
+        /// <param name="i_callBack">Progress callback; may be null.</param>
+        /// <param name="io_imageBuffer">Receives the image.</param>
+        /// <exception cref="System.ArgumentNullException">i_pageDrawingInfo is null.</exception>
+        /// <exception cref="System.InvalidOperationException">No page is attached.</exception>
+        /// <exception cref="Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException">The engine failed.</exception>
+        public unsafe void DrawToMemory(CIwDrawingInfo i_pageDrawingInfo, CallBackFunctionHandler i_callBack, ref byte[] io_imageBuffer)
+        {
+            string FUNCTION_NAME = "CIwDALVINIAPage.DrawToMemory";
+            IW_DRAWING_INFO* drawingInfo = null;
+            try
+            {
+                s_logger.LogFunctionStart(FUNCTION_NAME, "Argument1 = {0}", new object[] { i_pageDrawingInfo });
+                verifyAccessUnmanagedInstance();
+                if (null == i_pageDrawingInfo)
+                {
+                    throw new ArgumentNullException("i_pageDrawingInfo");
+                }
+                drawingInfo = (IW_DRAWING_INFO*)Marshal.AllocHGlobal(sizeof(IW_DRAWING_INFO));
+                i_pageDrawingInfo.ToUnmanaged(drawingInfo);
+                IntPtr callBack = (null == i_callBack) ? IntPtr.Zero : Marshal.GetFunctionPointerForDelegate(i_callBack);
+                byte[] imageData = null;
+                uint detailedErrorCode = 0;
+                ushort errorCode = m_poDALVINIAPage->DrawToMemory((IntPtr)drawingInfo, callBack, IntPtr.Zero, out imageData, out detailedErrorCode);
+                GC.KeepAlive(i_callBack);
+                if (null != imageData && 0 != imageData.Length)
+                {
+                    // An image drawn before a failure is still handed out; the callers use it with a warning.
+                    io_imageBuffer = imageData;
+                }
+                checkPageError(errorCode, detailedErrorCode);
+            }
+            finally
+            {
+                if (null != drawingInfo)
+                {
+                    CIwDrawingInfo.ReleaseUnmanaged(drawingInfo);
+                    Marshal.FreeHGlobal((IntPtr)drawingInfo);
+                }
+                s_logger.LogFunctionEnd(FUNCTION_NAME);
+            }
+        }
+
+        /// <summary>
+        /// Size of the page as shown (after its rotation), in points.
+        /// </summary>
+        /// <exception cref="System.InvalidOperationException">No page is attached.</exception>
+        /// <exception cref="Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException">The engine failed.</exception>
+        public unsafe void GetSize(ref IW_DALVINIA_FIXED o_width, ref IW_DALVINIA_FIXED o_height)
+        {
+            string FUNCTION_NAME = "CIwDALVINIAPage.GetSize";
+            try
+            {
+                s_logger.LogFunctionStart(FUNCTION_NAME);
+                verifyAccessUnmanagedInstance();
+                int width = 0;
+                int height = 0;
+                uint detailedErrorCode = 0;
+                ushort errorCode = m_poDALVINIAPage->GetSize(out width, out height, out detailedErrorCode);
+                checkPageError(errorCode, detailedErrorCode);
+                o_width = width;
+                o_height = height;
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(FUNCTION_NAME, "Return = {0}, {1}", new object[] { o_width, o_height });
+            }
+        }
+
+        /// <summary>
+        /// A boundary box of the page in the given coordinates.
+        /// </summary>
+        /// <exception cref="System.InvalidOperationException">No page is attached.</exception>
+        /// <exception cref="Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException">The engine failed.</exception>
+        public unsafe void GetBoundaryBox(IwPdfBoxType i_boxType, IwCoordinateType i_boxCoordinate,
+            ref IW_DALVINIA_FIXED o_left, ref IW_DALVINIA_FIXED o_top, ref IW_DALVINIA_FIXED o_right, ref IW_DALVINIA_FIXED o_bottom)
+        {
+            string FUNCTION_NAME = "CIwDALVINIAPage.GetBoundaryBox";
+            try
+            {
+                s_logger.LogFunctionStart(FUNCTION_NAME, "Argument1 = {0} : Argument2 = {1}", new object[] { i_boxType, i_boxCoordinate });
+                verifyAccessUnmanagedInstance();
+                int left = 0;
+                int top = 0;
+                int right = 0;
+                int bottom = 0;
+                uint detailedErrorCode = 0;
+                ushort errorCode = m_poDALVINIAPage->GetBoundaryBox((int)i_boxType, (int)i_boxCoordinate, out left, out top, out right, out bottom, out detailedErrorCode);
+                checkPageError(errorCode, detailedErrorCode);
+                o_left = left;
+                o_top = top;
+                o_right = right;
+                o_bottom = bottom;
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(FUNCTION_NAME, "Return = {0}, {1}, {2}, {3}", new object[] { o_left, o_top, o_right, o_bottom });
+            }
+        }
+
+        /// <summary>
+        /// Sets a boundary box of the page, given in the given coordinates.
+        /// </summary>
+        /// <exception cref="System.InvalidOperationException">No page is attached.</exception>
+        /// <exception cref="Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException">The engine failed.</exception>
+        public unsafe void SetBoundaryBox(IwPdfBoxType i_boxType, IwCoordinateType i_boxCoordinate,
+            IW_DALVINIA_FIXED i_left, IW_DALVINIA_FIXED i_top, IW_DALVINIA_FIXED i_right, IW_DALVINIA_FIXED i_bottom)
+        {
+            string FUNCTION_NAME = "CIwDALVINIAPage.SetBoundaryBox";
+            try
+            {
+                s_logger.LogFunctionStart(FUNCTION_NAME, "Argument1 = {0} : Argument2 = {1} : Argument3 = {2} : Argument4 = {3} : Argument5 = {4} : Argument6 = {5}",
+                    new object[] { i_boxType, i_boxCoordinate, i_left, i_top, i_right, i_bottom });
+                verifyAccessUnmanagedInstance();
+                uint detailedErrorCode = 0;
+                ushort errorCode = m_poDALVINIAPage->SetBoundaryBox((int)i_boxType, (int)i_boxCoordinate, i_left, i_top, i_right, i_bottom, out detailedErrorCode);
+                checkPageError(errorCode, detailedErrorCode);
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(FUNCTION_NAME);
+            }
+        }
+
+        /// <summary>
+        /// Removes a boundary box of the page (not the media box).
+        /// </summary>
+        /// <exception cref="System.InvalidOperationException">No page is attached.</exception>
+        /// <exception cref="Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException">The engine failed.</exception>
+        public unsafe void RemoveBoundaryBox(IwPdfBoxType i_boxType)
+        {
+            string FUNCTION_NAME = "CIwDALVINIAPage.RemoveBoundaryBox";
+            try
+            {
+                s_logger.LogFunctionStart(FUNCTION_NAME, "Argument1 = {0}", new object[] { i_boxType });
+                verifyAccessUnmanagedInstance();
+                uint detailedErrorCode = 0;
+                ushort errorCode = m_poDALVINIAPage->RemoveBoundaryBox((int)i_boxType, out detailedErrorCode);
+                checkPageError(errorCode, detailedErrorCode);
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(FUNCTION_NAME);
+            }
+        }
+
+        /// <summary>
+        /// Rotation of the page in degrees (0, 90, 180, 270).
+        /// </summary>
+        /// <exception cref="System.InvalidOperationException">No page is attached.</exception>
+        /// <exception cref="Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException">The engine failed.</exception>
+        public unsafe int GetRotate()
+        {
+            string FUNCTION_NAME = "CIwDALVINIAPage.GetRotate";
+            int rotateAngle = 0;
+            try
+            {
+                s_logger.LogFunctionStart(FUNCTION_NAME);
+                verifyAccessUnmanagedInstance();
+                uint detailedErrorCode = 0;
+                ushort errorCode = m_poDALVINIAPage->GetRotate(out rotateAngle, out detailedErrorCode);
+                checkPageError(errorCode, detailedErrorCode);
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(FUNCTION_NAME, "Return = {0}", new object[] { rotateAngle });
+            }
+            return rotateAngle;
+        }
+
+        /// <summary>
+        /// Turns the page to an angle (i_absoluteAngle) or by an angle, in multiples of 90 degrees.
+        /// </summary>
+        /// <exception cref="System.InvalidOperationException">No page is attached.</exception>
+        /// <exception cref="Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException">The engine failed (e.g. not a multiple of 90).</exception>
+        public unsafe void SetRotate(int i_rotateAngle, bool i_absoluteAngle)
+        {
+            string FUNCTION_NAME = "CIwDALVINIAPage.SetRotate";
+            try
+            {
+                s_logger.LogFunctionStart(FUNCTION_NAME, "Argument1 = {0} : Argument2 = {1}", new object[] { i_rotateAngle, i_absoluteAngle });
+                verifyAccessUnmanagedInstance();
+                uint detailedErrorCode = 0;
+                ushort errorCode = m_poDALVINIAPage->SetRotate(i_rotateAngle, i_absoluteAngle ? 1 : 0, out detailedErrorCode);
+                checkPageError(errorCode, detailedErrorCode);
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(FUNCTION_NAME);
+            }
+        }
+
+        /// <summary>
+        /// Number of the page in its document (from 0).
+        /// </summary>
+        /// <exception cref="System.InvalidOperationException">No page is attached.</exception>
+        /// <exception cref="Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException">The engine failed (e.g. the page was deleted).</exception>
+        public unsafe int GetPageNumber()
+        {
+            string FUNCTION_NAME = "CIwDALVINIAPage.GetPageNumber";
+            int pageNumber = 0;
+            try
+            {
+                s_logger.LogFunctionStart(FUNCTION_NAME);
+                verifyAccessUnmanagedInstance();
+                uint detailedErrorCode = 0;
+                ushort errorCode = m_poDALVINIAPage->GetPageNumber(out pageNumber, out detailedErrorCode);
+                checkPageError(errorCode, detailedErrorCode);
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(FUNCTION_NAME, "Return = {0}", new object[] { pageNumber });
+            }
+            return pageNumber;
+        }
+
+        /// <summary>
+        /// Colour class of what the page draws, under the given control flags.
+        /// </summary>
+        /// <exception cref="System.InvalidOperationException">No page is attached.</exception>
+        /// <exception cref="Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException">The engine failed.</exception>
+        public unsafe IwColorType GetColorType(IwControlFlags i_controlValue)
+        {
+            string FUNCTION_NAME = "CIwDALVINIAPage.GetColorType";
+            IwColorType colorType = IwColorType.ColorTypeUndef;
+            try
+            {
+                s_logger.LogFunctionStart(FUNCTION_NAME, "Argument1 = {0}", new object[] { i_controlValue });
+                verifyAccessUnmanagedInstance();
+                int engineColorType = 0;
+                uint detailedErrorCode = 0;
+                ushort errorCode = m_poDALVINIAPage->GetColorType((uint)i_controlValue, out engineColorType, out detailedErrorCode);
+                checkPageError(errorCode, detailedErrorCode);
+                colorType = (IwColorType)engineColorType;
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(FUNCTION_NAME, "Return = {0}", new object[] { colorType });
+            }
+            return colorType;
+        }
+
+        /// <summary>
+        /// Draws another page onto this page (imposition).
+        /// </summary>
+        /// <param name="i_sourcePage">The page drawn.</param>
+        /// <param name="io_objectNumber">Number of the imposed object; null lets the engine choose one, which is returned.</param>
+        /// <param name="i_x">x of the placement (user space).</param>
+        /// <param name="i_y">y of the placement (user space).</param>
+        /// <param name="i_zoom">Zoom factor.</param>
+        /// <param name="i_rotateAngle">Rotation in 1/1000 degrees (0, 90000, 180000, 270000).</param>
+        /// <param name="i_clipLeft">Clip left (source page).</param>
+        /// <param name="i_clipTop">Clip top.</param>
+        /// <param name="i_clipRight">Clip right.</param>
+        /// <param name="i_clipBottom">Clip bottom.</param>
+        /// <param name="i_valid">Whether the zoom setting applies.</param>
+        /// <exception cref="System.ArgumentNullException">i_sourcePage has no page attached.</exception>
+        /// <exception cref="System.InvalidOperationException">No page is attached.</exception>
+        /// <exception cref="Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException">The engine failed.</exception>
+        public unsafe void ImposePage(CIwDALVINIAPage i_sourcePage, ref Int32? io_objectNumber, IW_DALVINIA_FIXED i_x, IW_DALVINIA_FIXED i_y,
+            IW_DALVINIA_FIXED i_zoom, Int32 i_rotateAngle, IW_DALVINIA_FIXED i_clipLeft, IW_DALVINIA_FIXED i_clipTop,
+            IW_DALVINIA_FIXED i_clipRight, IW_DALVINIA_FIXED i_clipBottom, bool i_valid)
+        {
+            string FUNCTION_NAME = "CIwDALVINIAPage.ImposePage";
+            try
+            {
+                s_logger.LogFunctionStart(FUNCTION_NAME, "Argument2 = {0} : Argument3 = {1} : Argument4 = {2} : Argument5 = {3} : Argument6 = {4}",
+                    new object[] { io_objectNumber, i_x, i_y, i_zoom, i_rotateAngle });
+                verifyAccessUnmanagedInstance();
+                if (null == i_sourcePage || null == i_sourcePage.p_m_dalviniaPage)
+                {
+                    throw new ArgumentNullException("i_sourcePage");
+                }
+                int objectNumber = io_objectNumber.HasValue ? io_objectNumber.Value : 0;
+                uint detailedErrorCode = 0;
+                ushort errorCode = m_poDALVINIAPage->ImposePage(i_sourcePage.p_m_dalviniaPage, ref objectNumber, i_x, i_y, i_zoom, i_rotateAngle,
+                    i_clipLeft, i_clipTop, i_clipRight, i_clipBottom, i_valid ? 1 : 0, out detailedErrorCode);
+                checkPageError(errorCode, detailedErrorCode);
+                io_objectNumber = objectNumber;
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(FUNCTION_NAME);
+            }
+        }
+
+        /// <summary>
+        /// Throws the matching CIwAPIException for an engine error code other than success (0).
+        /// </summary>
+        private static void checkPageError(ushort i_errorCode, uint i_detailedErrorCode)
+        {
+            if (0 != i_errorCode)
+            {
+                throwDalviniaError(i_errorCode, i_detailedErrorCode);
+            }
+        }
+
+        #endregion
+        #region engine calls: annotation list
+
+        /// <summary>
+        /// Number of annotations on the page.
+        /// </summary>
+        /// <exception cref="System.InvalidOperationException">No page is attached.</exception>
+        /// <exception cref="Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException">The engine failed.</exception>
+        public unsafe uint GetNumAnnotations()
+        {
+            string FUNCTION_NAME = "CIwDALVINIAPage.GetNumAnnotations";
+            uint numAnnotations = 0;
+            try
+            {
+                s_logger.LogFunctionStart(FUNCTION_NAME);
+                verifyAccessUnmanagedInstance();
+                uint detailedErrorCode = 0;
+                ushort errorCode = m_poDALVINIAPage->GetNumAnnotations(out numAnnotations, out detailedErrorCode);
+                checkPageError(errorCode, detailedErrorCode);
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(FUNCTION_NAME, "Return = {0}", new object[] { numAnnotations });
+            }
+            return numAnnotations;
+        }
+
+        /// <summary>
+        /// Removes annotations (by index) from the page; true when they were removed.
+        /// </summary>
+        /// <exception cref="System.ArgumentNullException">i_targetIndex is null.</exception>
+        /// <exception cref="System.InvalidOperationException">No page is attached.</exception>
+        /// <exception cref="Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException">The engine failed.</exception>
+        public unsafe bool RemoveAnnotation(uint[] i_targetIndex)
+        {
+            string FUNCTION_NAME = "CIwDALVINIAPage.RemoveAnnotation";
+            bool isRemoved = false;
+            try
+            {
+                s_logger.LogFunctionStart(FUNCTION_NAME);
+                verifyAnnotationIndexes(i_targetIndex);
+                uint detailedErrorCode = 0;
+                ushort errorCode = m_poDALVINIAPage->RemoveAnnotation(i_targetIndex, out detailedErrorCode);
+                checkPageError(errorCode, detailedErrorCode);
+                isRemoved = true;
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(FUNCTION_NAME, "Return = {0}", new object[] { isRemoved });
+            }
+            return isRemoved;
+        }
+
+        /// <summary>
+        /// Moves annotations (by index) by a displacement.
+        /// </summary>
+        /// <exception cref="System.ArgumentNullException">i_targetIndex is null.</exception>
+        /// <exception cref="System.InvalidOperationException">No page is attached.</exception>
+        /// <exception cref="Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException">The engine failed.</exception>
+        public unsafe void MoveAnnotation(uint[] i_targetIndex, IW_DALVINIA_FIXED i_displacementX, IW_DALVINIA_FIXED i_displacementY)
+        {
+            string FUNCTION_NAME = "CIwDALVINIAPage.MoveAnnotation";
+            try
+            {
+                s_logger.LogFunctionStart(FUNCTION_NAME, "Argument2 = {0} : Argument3 = {1}", new object[] { i_displacementX, i_displacementY });
+                verifyAnnotationIndexes(i_targetIndex);
+                uint detailedErrorCode = 0;
+                ushort errorCode = m_poDALVINIAPage->MoveAnnotation(i_targetIndex, i_displacementX, i_displacementY, out detailedErrorCode);
+                checkPageError(errorCode, detailedErrorCode);
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(FUNCTION_NAME);
+            }
+        }
+
+        /// <summary>
+        /// Resizes annotations (by index): the given corner of each goes to the point.
+        /// </summary>
+        /// <exception cref="System.ArgumentNullException">i_targetIndex or i_point is null.</exception>
+        /// <exception cref="System.InvalidOperationException">No page is attached.</exception>
+        /// <exception cref="Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException">The engine failed.</exception>
+        public unsafe void MoveAnnotation(uint[] i_targetIndex, CIwDALVINIAFixedPoint i_point, IwCorner i_corner)
+        {
+            string FUNCTION_NAME = "CIwDALVINIAPage.MoveAnnotation";
+            try
+            {
+                s_logger.LogFunctionStart(FUNCTION_NAME, "Argument2 = {0} : Argument3 = {1}", new object[] { i_point, i_corner });
+                verifyAnnotationIndexes(i_targetIndex);
+                if (null == i_point)
+                {
+                    throw new ArgumentNullException("i_point");
+                }
+                uint detailedErrorCode = 0;
+                ushort errorCode = m_poDALVINIAPage->ResizeAnnotation(i_targetIndex, i_point.X, i_point.Y, (int)i_corner, out detailedErrorCode);
+                checkPageError(errorCode, detailedErrorCode);
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(FUNCTION_NAME);
+            }
+        }
+
+        /// <summary>
+        /// Moves annotations (by index) in the drawing order.
+        /// </summary>
+        /// <exception cref="System.ArgumentNullException">i_targetIndex is null.</exception>
+        /// <exception cref="System.InvalidOperationException">No page is attached.</exception>
+        /// <exception cref="Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException">The engine failed.</exception>
+        public unsafe void ChangeAnnotationOrder(uint[] i_targetIndex, IwOverlapOrder i_overlapOrder)
+        {
+            string FUNCTION_NAME = "CIwDALVINIAPage.ChangeAnnotationOrder";
+            try
+            {
+                s_logger.LogFunctionStart(FUNCTION_NAME, "Argument2 = {0}", new object[] { i_overlapOrder });
+                verifyAnnotationIndexes(i_targetIndex);
+                uint detailedErrorCode = 0;
+                ushort errorCode = m_poDALVINIAPage->ChangeAnnotationOrder(i_targetIndex, (int)i_overlapOrder, out detailedErrorCode);
+                checkPageError(errorCode, detailedErrorCode);
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(FUNCTION_NAME);
+            }
+        }
+
+        /// <summary>
+        /// Copies annotations (by index) to the engine clipboard.
+        /// </summary>
+        /// <exception cref="System.ArgumentNullException">i_targetIndex is null.</exception>
+        /// <exception cref="System.InvalidOperationException">No page is attached.</exception>
+        /// <exception cref="Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException">The engine failed.</exception>
+        public unsafe void CopyAnnotation(uint[] i_targetIndex)
+        {
+            string FUNCTION_NAME = "CIwDALVINIAPage.CopyAnnotation";
+            try
+            {
+                s_logger.LogFunctionStart(FUNCTION_NAME);
+                verifyAnnotationIndexes(i_targetIndex);
+                uint detailedErrorCode = 0;
+                ushort errorCode = m_poDALVINIAPage->CopyAnnotation(i_targetIndex, out detailedErrorCode);
+                checkPageError(errorCode, detailedErrorCode);
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(FUNCTION_NAME);
+            }
+        }
+
+        /// <summary>
+        /// Copies annotations (by index) to the engine clipboard and removes them from the page.
+        /// </summary>
+        /// <exception cref="System.ArgumentNullException">i_targetIndex is null.</exception>
+        /// <exception cref="System.InvalidOperationException">No page is attached.</exception>
+        /// <exception cref="Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException">The engine failed.</exception>
+        public unsafe void CutAnnotation(uint[] i_targetIndex)
+        {
+            string FUNCTION_NAME = "CIwDALVINIAPage.CutAnnotation";
+            try
+            {
+                s_logger.LogFunctionStart(FUNCTION_NAME);
+                verifyAnnotationIndexes(i_targetIndex);
+                uint detailedErrorCode = 0;
+                ushort errorCode = m_poDALVINIAPage->CutAnnotation(i_targetIndex, out detailedErrorCode);
+                checkPageError(errorCode, detailedErrorCode);
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(FUNCTION_NAME);
+            }
+        }
+
+        /// <summary>
+        /// Groups annotations (by index); the first becomes the group's parent.
+        /// </summary>
+        /// <exception cref="System.ArgumentNullException">i_groupIndexList is null.</exception>
+        /// <exception cref="System.InvalidOperationException">No page is attached.</exception>
+        /// <exception cref="Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException">The engine failed.</exception>
+        public unsafe void CreateAnnotationGroup(uint[] i_groupIndexList)
+        {
+            string FUNCTION_NAME = "CIwDALVINIAPage.CreateAnnotationGroup";
+            try
+            {
+                s_logger.LogFunctionStart(FUNCTION_NAME);
+                verifyAnnotationIndexes(i_groupIndexList);
+                uint detailedErrorCode = 0;
+                ushort errorCode = m_poDALVINIAPage->CreateAnnotationGroup(i_groupIndexList, out detailedErrorCode);
+                checkPageError(errorCode, detailedErrorCode);
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(FUNCTION_NAME);
+            }
+        }
+
+        /// <summary>
+        /// Dissolves the group whose parent annotation has the given index.
+        /// </summary>
+        /// <exception cref="System.InvalidOperationException">No page is attached.</exception>
+        /// <exception cref="Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException">The engine failed.</exception>
+        public unsafe void CancelAnnotationGroup(uint i_parentIndex)
+        {
+            string FUNCTION_NAME = "CIwDALVINIAPage.CancelAnnotationGroup";
+            try
+            {
+                s_logger.LogFunctionStart(FUNCTION_NAME, "Argument1 = {0}", new object[] { i_parentIndex });
+                verifyAccessUnmanagedInstance();
+                uint detailedErrorCode = 0;
+                ushort errorCode = m_poDALVINIAPage->CancelAnnotationGroup(i_parentIndex, out detailedErrorCode);
+                checkPageError(errorCode, detailedErrorCode);
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(FUNCTION_NAME);
+            }
+        }
+
+        /// <summary>
+        /// Checks that a page is attached and an index list is given.
+        /// </summary>
+        private void verifyAnnotationIndexes(uint[] i_indexes)
+        {
+            verifyAccessUnmanagedInstance();
+            if (null == i_indexes)
+            {
+                throw new ArgumentNullException("i_targetIndex");
+            }
+        }
+
+        #endregion
+        #region engine calls: form fields and piece info
+
+        /// <summary>
+        /// Puts a form field on the page, sharing the value of another field (may be null); false when the field
+        /// is on a page already.
+        /// </summary>
+        /// <exception cref="System.ArgumentNullException">i_acroField is null.</exception>
+        /// <exception cref="System.InvalidOperationException">No page is attached.</exception>
+        /// <exception cref="Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException">The engine failed.</exception>
+        public unsafe bool AddAcroField(CIwDALVINIAAcroField i_acroField, CIwDALVINIAAcroField i_shareAcroField)
+        {
+            string FUNCTION_NAME = "CIwDALVINIAPage.AddAcroField";
+            bool isAdded = false;
+            try
+            {
+                s_logger.LogFunctionStart(FUNCTION_NAME);
+                verifyAccessUnmanagedInstance();
+                if (null == i_acroField || null == i_acroField.ToUnmanaged())
+                {
+                    throw new ArgumentNullException("i_acroField");
+                }
+                int added = 0;
+                uint detailedErrorCode = 0;
+                ushort errorCode = m_poDALVINIAPage->AddAcroField(i_acroField.ToUnmanaged(), (null == i_shareAcroField) ? null : i_shareAcroField.ToUnmanaged(),
+                    out added, out detailedErrorCode);
+                checkPageError(errorCode, detailedErrorCode);
+                isAdded = (0 != added);
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(FUNCTION_NAME, "Return = {0}", new object[] { isAdded });
+            }
+            return isAdded;
+        }
+
+        /// <summary>
+        /// Takes the form field with a PDF object number off the page.
+        /// </summary>
+        /// <exception cref="System.InvalidOperationException">No page is attached.</exception>
+        /// <exception cref="Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException">The engine failed (e.g. no such field).</exception>
+        public unsafe void RemoveAcroField(int i_objectNumber)
+        {
+            string FUNCTION_NAME = "CIwDALVINIAPage.RemoveAcroField";
+            try
+            {
+                s_logger.LogFunctionStart(FUNCTION_NAME, "Argument1 = {0}", new object[] { i_objectNumber });
+                verifyAccessUnmanagedInstance();
+                uint detailedErrorCode = 0;
+                ushort errorCode = m_poDALVINIAPage->RemoveAcroField(i_objectNumber, out detailedErrorCode);
+                checkPageError(errorCode, detailedErrorCode);
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(FUNCTION_NAME);
+            }
+        }
+
+        /// <summary>
+        /// The form field of the page with a PDF object number.
+        /// </summary>
+        /// <exception cref="System.InvalidOperationException">No page is attached.</exception>
+        /// <exception cref="Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException">The engine failed (e.g. no such field).</exception>
+        public unsafe CIwDALVINIAAcroField GetAcroField(int i_objectNumber)
+        {
+            string FUNCTION_NAME = "CIwDALVINIAPage.GetAcroField";
+            CIwDALVINIAAcroField acroField = null;
+            try
+            {
+                s_logger.LogFunctionStart(FUNCTION_NAME, "Argument1 = {0}", new object[] { i_objectNumber });
+                verifyAccessUnmanagedInstance();
+                DALVINIA.ICNPLAcroField* dalviniaAcroField = null;
+                uint detailedErrorCode = 0;
+                ushort errorCode = m_poDALVINIAPage->GetAcroField(i_objectNumber, out dalviniaAcroField, out detailedErrorCode);
+                checkPageError(errorCode, detailedErrorCode);
+                acroField = new CIwDALVINIAAcroField(dalviniaAcroField);
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(FUNCTION_NAME);
+            }
+            return acroField;
+        }
+
+        /// <summary>
+        /// PDF object numbers of the page's form fields of a type.
+        /// </summary>
+        /// <exception cref="System.InvalidOperationException">No page is attached.</exception>
+        /// <exception cref="Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException">The engine failed.</exception>
+        public unsafe int[] GetAcroFieldObjectNumber(IwAcroFieldType i_acroFieldType)
+        {
+            string FUNCTION_NAME = "CIwDALVINIAPage.GetAcroFieldObjectNumber";
+            int[] objectNumbers = null;
+            try
+            {
+                s_logger.LogFunctionStart(FUNCTION_NAME, "Argument1 = {0}", new object[] { i_acroFieldType });
+                verifyAccessUnmanagedInstance();
+                uint detailedErrorCode = 0;
+                ushort errorCode = m_poDALVINIAPage->GetAcroFieldObjectNumber((int)i_acroFieldType, out objectNumbers, out detailedErrorCode);
+                checkPageError(errorCode, detailedErrorCode);
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(FUNCTION_NAME);
+            }
+            return objectNumbers;
+        }
+
+        /// <summary>
+        /// Makes (or adds to) the page's private data with a key and a value.
+        /// </summary>
+        /// <exception cref="System.ArgumentNullException">i_key is null.</exception>
+        /// <exception cref="System.InvalidOperationException">No page is attached.</exception>
+        /// <exception cref="Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException">The engine failed.</exception>
+        public unsafe CIwDALVINIAPieceInfo CreatePieceInfo(string i_key, byte[] i_inputData)
+        {
+            string FUNCTION_NAME = "CIwDALVINIAPage.CreatePieceInfo";
+            CIwDALVINIAPieceInfo pieceInfo = null;
+            try
+            {
+                s_logger.LogFunctionStart(FUNCTION_NAME, "Argument1 = {0}", new object[] { i_key });
+                verifyAccessUnmanagedInstance();
+                if (null == i_key)
+                {
+                    throw new ArgumentNullException("i_key");
+                }
+                DALVINIA.ICNPLPieceInfo* dalviniaPieceInfo = null;
+                uint detailedErrorCode = 0;
+                ushort errorCode = m_poDALVINIAPage->CreatePieceInfo(i_key, i_inputData, out dalviniaPieceInfo, out detailedErrorCode);
+                checkPageError(errorCode, detailedErrorCode);
+                pieceInfo = new CIwDALVINIAPieceInfo(dalviniaPieceInfo);
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(FUNCTION_NAME);
+            }
+            return pieceInfo;
+        }
+
+        /// <summary>
+        /// The page's private data; null when it has none.
+        /// </summary>
+        /// <exception cref="System.InvalidOperationException">No page is attached.</exception>
+        /// <exception cref="Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException">The engine failed.</exception>
+        public unsafe CIwDALVINIAPieceInfo GetPieceInfo()
+        {
+            string FUNCTION_NAME = "CIwDALVINIAPage.GetPieceInfo";
+            CIwDALVINIAPieceInfo pieceInfo = null;
+            try
+            {
+                s_logger.LogFunctionStart(FUNCTION_NAME);
+                verifyAccessUnmanagedInstance();
+                DALVINIA.ICNPLPieceInfo* dalviniaPieceInfo = null;
+                uint detailedErrorCode = 0;
+                ushort errorCode = m_poDALVINIAPage->GetPieceInfo(out dalviniaPieceInfo, out detailedErrorCode);
+                checkPageError(errorCode, detailedErrorCode);
+                if (null != dalviniaPieceInfo)
+                {
+                    pieceInfo = new CIwDALVINIAPieceInfo(dalviniaPieceInfo);
+                }
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(FUNCTION_NAME);
+            }
+            return pieceInfo;
+        }
+
+        /// <summary>
+        /// Removes the page's private data; false when it had none.
+        /// </summary>
+        /// <exception cref="System.InvalidOperationException">No page is attached.</exception>
+        /// <exception cref="Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException">The engine failed.</exception>
+        public unsafe bool RemovePieceInfo()
+        {
+            string FUNCTION_NAME = "CIwDALVINIAPage.RemovePieceInfo";
+            bool isRemoved = false;
+            try
+            {
+                s_logger.LogFunctionStart(FUNCTION_NAME);
+                verifyAccessUnmanagedInstance();
+                int removed = 0;
+                uint detailedErrorCode = 0;
+                ushort errorCode = m_poDALVINIAPage->RemovePieceInfo(out removed, out detailedErrorCode);
+                checkPageError(errorCode, detailedErrorCode);
+                isRemoved = (0 != removed);
+            }
+            finally
+            {
+                s_logger.LogFunctionEnd(FUNCTION_NAME, "Return = {0}", new object[] { isRemoved });
+            }
+            return isRemoved;
+        }
+
+        #endregion
     }
 }

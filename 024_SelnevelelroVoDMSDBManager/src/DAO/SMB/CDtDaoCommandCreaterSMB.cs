@@ -53,16 +53,16 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB
         {
             switch (type)
             {
-                case DtMessageType.MSG_PROC_INSERTDOC:
+                case DtMessageType.AddDocument:
                     return new CDtInsertDoc();
-                case DtMessageType.MSG_PROC_CHANGEDOC:
+                case DtMessageType.UpdateDocument:
                     return new CDtUpdateDoc();
-                case DtMessageType.MSG_PROC_DELETEDOC:
+                case DtMessageType.DeleteDocument:
                     return new CDtDeleteDoc();
-                case DtMessageType.MSG_PROC_COMPLETEDOC:
+                case DtMessageType.CompUpdate:
                     return new CDtCompUpdate();
                 // A notify-insert uses the same insert command as a normal insert.
-                case DtMessageType.MSG_PROC_NOTIFYINSERTDOC:
+                case DtMessageType.NotifyAddDocument:
                     return new CDtInsertDoc();
                // Unknown types are logged and give null, so callers must check the result before
                // running it.

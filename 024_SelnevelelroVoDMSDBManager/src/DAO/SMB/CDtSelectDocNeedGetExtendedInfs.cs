@@ -74,7 +74,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB
                 .Append("d.").Append(CDtCreateDocTable.Columns.ExtendedInfoState)
             .FROM().Append(TABLE_NAME).Append(" d,").Append("Folder").Append(" f")
             .WHERE().Append(" d.").Append(CDtCreateDocTable.Columns.FolderId).Append("=f.").Append(CDtCreateFolderTable.Columns.FolderId)
-                .AND().Append("d.").Append(CDtCreateDocTable.Columns.ExtendedInfoState).Append("=").Append((long)DtExtendedInfoState.Request)
+                .AND().Append("d.").Append(CDtCreateDocTable.Columns.ExtendedInfoState).Append("=").Append((long)DtExtendedInfoState.NotProcessed)
             	.LIMIT().Append("@Limit")
 		.ToString();
 

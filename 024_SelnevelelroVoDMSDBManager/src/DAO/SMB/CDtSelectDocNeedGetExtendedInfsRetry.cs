@@ -79,7 +79,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB
                 .Append("d.").Append(CDtCreateDocTable.Columns.ExtendedInfoState)
             .FROM().Append(TABLE_NAME).Append(" d,").Append("Folder").Append(" f")
             .WHERE().Append(" d.").Append(CDtCreateDocTable.Columns.FolderId).Append("=f.").Append(CDtCreateFolderTable.Columns.FolderId)
-                .AND().Append("d.").Append(CDtCreateDocTable.Columns.ExtendedInfoState).Append("=").Append((long)DtExtendedInfoState.RequestRetry)
+                .AND().Append("d.").Append(CDtCreateDocTable.Columns.ExtendedInfoState).Append("=").Append((long)DtExtendedInfoState.ExtendedRetry)
             .LIMIT().Append("@Limit")
 			.OFFSET().Append("@Offset")
 		.ToString();

@@ -122,7 +122,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB
                 {
                     // Annotation info is fetched again only when the stored state lacks the
                     // Annotated flag. Otherwise the stored state is written back unchanged.
-                    Boolean checkExtInfos = !outp.ExtendedInfoState.HasFlag(DtExtendedInfoState.Annotated);
+                    Boolean checkExtInfos = !outp.ExtendedInfoState.HasFlag(DtExtendedInfoState.ExtendedCompleted);
                     rtn = -1;
                     m_upDoc.Parameters.DocumentId = outp.DocumentId;
                     m_upDoc.Parameters.FileInfo = fileInfo;
@@ -157,7 +157,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB
                             if (extInfos == null)
                             {
                                 extInfos = new CDtExtendedInfo();
-                                extInfos.State = DtExtendedInfoState.Failure;
+                                extInfos.State = DtExtendedInfoState.ExtendedNoRetry;
                             }
 
                             // A stopped fetch overrides any result, including Failure, with

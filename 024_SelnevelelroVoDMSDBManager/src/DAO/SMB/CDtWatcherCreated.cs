@@ -121,7 +121,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB
 
                         // ExtendedInfoState is a flag set. Annotation details are read only when
                         // the stored document state lacks the Supported bit.
-                        if ((resultOfRep.ExtendedInfoState & DtExtendedInfoState.Supported) == 0)
+                        if ((resultOfRep.ExtendedInfoState & DtExtendedInfoState.ExtendedCompleted) == 0)
                         {
                             CDtExtendedInfo extendedInfo = null;
 

@@ -44,17 +44,17 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.DMConvert
             // callers must check for null.
             switch (type)
             {
-                case Selnevel.elroVo.DMS.Utility.DBManager.DtMessageType.DMS_MSG_DBMTR_INSERT_DOC_REQ:
+                case Selnevel.elroVo.DMS.Utility.DBManager.DtMessageType.AddDocument:
                     return new CDtInsertDoc();
-                case Selnevel.elroVo.DMS.Utility.DBManager.DtMessageType.DMS_MSG_DBMTR_UPDATE_DOC_REQ:
+                case Selnevel.elroVo.DMS.Utility.DBManager.DtMessageType.UpdateDocument:
                     return new CDtUpdateDoc();
-                case Selnevel.elroVo.DMS.Utility.DBManager.DtMessageType.DMS_MSG_DBMTR_DELETE_DOC_REQ:
+                case Selnevel.elroVo.DMS.Utility.DBManager.DtMessageType.DeleteDocument:
                     return new CDtDeleteDoc();
-                case Selnevel.elroVo.DMS.Utility.DBManager.DtMessageType.DMS_MSG_DBMTR_START_COMP_REQ:
+                case Selnevel.elroVo.DMS.Utility.DBManager.DtMessageType.CompUpdate:
                     return new CDtCompUpdate();
                 // Since this maps to an insert, the unique (FolderId, FileLeafName) index rejects
                 // the request when the new name already exists in that folder.
-                case Selnevel.elroVo.DMS.Utility.DBManager.DtMessageType.DMS_MSG_DBMTR_RENAME_DOC_REQ:   //ファイル名変更対応
+                case Selnevel.elroVo.DMS.Utility.DBManager.DtMessageType.RenameDocument:   //ファイル名変更対応
                     return new CDtInsertDoc();     //耐障害性5命令公開後のファイル名変更はINSERTで対応する。
                 default:
                     // Unknown types are logged and answered with null rather than an exception.

@@ -288,9 +288,9 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.DMConvert
                     // check inside the transaction needs the state the row was selected with.
                     DtExtendedInfoState startState = extParam.ExtendedInfs.State;
                     // ﾘﾄﾗｲした場合、失敗したデータに該当するﾌｧｲﾙを再び取得する。
-                    if (startState.HasFlag(DtExtendedInfoState.Exception) ||
-                        startState.HasFlag(DtExtendedInfoState.ExceptionFileCache) ||
-                        startState.HasFlag(DtExtendedInfoState.NoCache) && !m_isDbMaxSize)
+                    if (startState.HasFlag(DtExtendedInfoState.ExtendedRetry) ||
+                        startState.HasFlag(DtExtendedInfoState.ExtendedRetry) ||
+                        startState.HasFlag(DtExtendedInfoState.NotProcessed) && !m_isDbMaxSize)
                     {
                         // ファイルがない場合はDB制限のみデエラー扱いにしないでDBからDocumentIDを削除する。
                         if (!File.Exists(extParam.Path))
@@ -342,12 +342,12 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.DMConvert
                             {
                                 // 27**41　今後ふたたびサムネイル取得でdbサイズを超えると例外状態にしてしまう懸念があるため
                                 // 次のようなパターンを行う。
-                                if (startState.HasFlag(DtExtendedInfoState.ExceptionFileCache) &&
-                                    (long)extParam.ExtendedInfs.State == (long)DtExtendedInfoState.ExceptionFileCache)
+                                if (startState.HasFlag(DtExtendedInfoState.ExtendedRetry) &&
+                                    (long)extParam.ExtendedInfs.State == (long)DtExtendedInfoState.ExtendedRetry)
                                 {
                                     // サムネイル取得エラーになり、今回失敗しかなかった時、プロパティ取得処理済み状態に設定する。
                                     // しかし、再びプロパティ取得でサムネイル情報取得時に例外扱いで返ってくることもあるかもしれない。
-                                    extParam.ExtendedInfs.State = DtExtendedInfoState.ExtendFinish;
+                                    extParam.ExtendedInfs.State = DtExtendedInfoState.ExtendedCompleted;
                                 }
 
                                 m_insExt.Parameters = extParam;

@@ -129,7 +129,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.DMConvert
           .Append("Document").Append(" d,")
           .Append("Folder").Append(" f"))
           .Append(" d.").Append(CDtCreateDocTable.Columns.FolderId).Append("=f.").Append(CDtCreateFolderTable.Columns.FolderId))
-          .Append("d.").Append(CDtCreateDocTable.Columns.ExtendedInfoState).Append("=").Append((long)DtExtendedInfoState.unanalyzed))
+          .Append("d.").Append(CDtCreateDocTable.Columns.ExtendedInfoState).Append("=").Append((long)DtExtendedInfoState.NotProcessed))
           .Append("@Limit").ToString();
         #endregion
 

@@ -1,6 +1,6 @@
 using System.Data.Common;
 
-using Selnevel.elroVo.DMS.IIDMS;
+using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.DMS.DBManager.Utility;
 
 namespace Selnevel.elroVo.DMS.DBManager.DAO.DMConvert

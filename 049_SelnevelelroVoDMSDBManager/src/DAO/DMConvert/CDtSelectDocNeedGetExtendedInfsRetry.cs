@@ -132,8 +132,8 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.DMConvert
           .Append("Document").Append(" d,")
           .Append("Folder").Append(" f"))
           .Append(" d.").Append(CDtCreateDocTable.Columns.FolderId).Append("=f.").Append(CDtCreateFolderTable.Columns.FolderId))
-          .Append("d.").Append(CDtCreateDocTable.Columns.ExtendedInfoState).Append("!=").Append((long)DtExtendedInfoState.unnecessary))
-          .Append("d.").Append(CDtCreateDocTable.Columns.ExtendedInfoState).Append("!=").Append((long)DtExtendedInfoState.unanalyzed))
+          .Append("d.").Append(CDtCreateDocTable.Columns.ExtendedInfoState).Append("!=").Append((long)DtExtendedInfoState.Unsupported))
+          .Append("d.").Append(CDtCreateDocTable.Columns.ExtendedInfoState).Append("!=").Append((long)DtExtendedInfoState.NotProcessed))
           .Append("@Limit"))
           .Append("@Offset")
           .ToString();

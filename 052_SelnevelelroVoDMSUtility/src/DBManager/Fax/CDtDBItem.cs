@@ -73,12 +73,12 @@ namespace Selnevel.elroVo.DMS.Utility.DBManager.Fax
             catch (System.ArgumentException e)
             {
                 s_logger.LogErrorException(e);
-                s_logger.LogComment(TComment.MESSAGE, "Failed to GetDBItem");
+                s_logger.LogComment(Selnevel.iW.Common.Library.Log.CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "Failed to GetDBItem");
             }
             catch (System.InvalidOperationException e)
             {
                 s_logger.LogErrorException(e);
-                s_logger.LogComment(TComment.MESSAGE, "Failed to GetDBItem");
+                s_logger.LogComment(Selnevel.iW.Common.Library.Log.CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "Failed to GetDBItem");
             }
 
             return result;

@@ -10,6 +10,7 @@ using Selnevel.iW.Common.Library.Log;
 
 namespace Selnevel.elroVo.DMS.Utility.DBManager.Fax
 {
+    using Exception = System.Exception;
     /// <summary>
     /// One monitor process and one requester serve the whole process. Requests are sent without
     /// waiting for replies.
@@ -164,7 +165,7 @@ namespace Selnevel.elroVo.DMS.Utility.DBManager.Fax
                 {
                     if (s_requester == null)
                     {
-                        s_logger.LogComment(TComment.MESSAGE, "createRequester.");
+                        s_logger.LogComment(Selnevel.iW.Common.Library.Log.CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "createRequester.");
                         s_requester = s_helper.CreateRequester();
                     }
                 }
@@ -219,7 +220,7 @@ namespace Selnevel.elroVo.DMS.Utility.DBManager.Fax
                 s_logger.LogFunctionStart(MethodBase.GetCurrentMethod().Name);
                 try
                 {
-                    s_logger.LogComment(TComment.MESSAGE, "Initial Startup Error.");
+                    s_logger.LogComment(Selnevel.iW.Common.Library.Log.CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "Initial Startup Error.");
 
                     recoveryExecute();
                 }
@@ -241,12 +242,12 @@ namespace Selnevel.elroVo.DMS.Utility.DBManager.Fax
             if (s_helper.IsSessionEnding())
             {
                 // 再起動なし
-                s_logger.LogComment(TComment.MESSAGE, "not restart FaxSendLog.JobMonitor.");
+                s_logger.LogComment(Selnevel.iW.Common.Library.Log.CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "not restart FaxSendLog.JobMonitor.");
                 return;
             }
 
             // 再起動
-            s_logger.LogComment(TComment.MESSAGE, "restart FaxSendLog.JobMonitor.");
+            s_logger.LogComment(Selnevel.iW.Common.Library.Log.CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "restart FaxSendLog.JobMonitor.");
 
             // Waits for any start still in progress before clearing the flag and starting again.
             s_helper.JoinProcessStarting();

@@ -5,6 +5,7 @@ using Selnevel.iW.Common.Library.Terminal;
 
 namespace Selnevel.elroVo.DMS.Utility.DBManager.Fax
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Crawling is detected through a per-user named mutex. Start holds it, and monitor polls it
     /// from another thread.

@@ -8,7 +8,7 @@ using System.Security.Permissions;
 using Selnevel.iW.Common.Library.IO;
 using Selnevel.iW.Common.Library.Log;
 using System.IO;
-using Selnevel.elroVo.Library.UI.Resource;
+using Selnevel.elroVo.Library.UI;
 
 namespace Selnevel.elroVo.DMS.Utility.DBManager.Fax
 {

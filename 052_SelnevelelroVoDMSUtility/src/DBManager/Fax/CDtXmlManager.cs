@@ -12,6 +12,7 @@ using System.IO;
 
 namespace Selnevel.elroVo.DMS.Utility.DBManager.Fax
 {
+    using Exception = System.Exception;
     /// <summary>
     /// 検索エンジン（Fax）の、DB更新通知XMLを管理するクラス
     /// </summary>

@@ -15,6 +15,7 @@ using Selnevel.iW.Common.Library.Data;
 
 namespace Selnevel.elroVo.DMS.Utility.DBManager.ProcessHelper
 {
+    using Exception = System.Exception;
     /// <summary>
     /// 受信側形骸化対策
     /// </summary>
@@ -151,7 +152,7 @@ namespace Selnevel.elroVo.DMS.Utility.DBManager.ProcessHelper
             try
             {
                 string myid = Process.GetCurrentProcess().Id.ToString(CultureInfo.CurrentCulture);
-                s_log.LogComment(LogComLvType.Level2, "current process id:{0}", myid);
+                s_log.LogComment(Selnevel.iW.Common.Library.Log.CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "current process id:{0}", myid);
 
                 string pipeHandle = m_req.CreatePipeHandle();
                 ProcessStartInfo info = new ProcessStartInfo(m_exePath, myid + " " + pipeHandle);
@@ -212,7 +213,7 @@ namespace Selnevel.elroVo.DMS.Utility.DBManager.ProcessHelper
                 m_proc.HasExited)
             {
                 int exitcode = m_proc.ExitCode;
-                s_log.LogComment(LogComLvType.Level2, "{0}.{1}  Process.ExitCode = 0x{2:X8} ",
+                s_log.LogComment(Selnevel.iW.Common.Library.Log.CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "{0}.{1}  Process.ExitCode = 0x{2:X8} ",
                     GetType().Name, MethodBase.GetCurrentMethod().Name, exitcode);
                 if (exitcode == EXIT_CODE_SESSION_ENDING || exitcode == STATUS_CONTROL_C_EXIT || exitcode == DBG_TERMINATE_PROCESS)
                 {
@@ -272,7 +273,7 @@ namespace Selnevel.elroVo.DMS.Utility.DBManager.ProcessHelper
                 }
                 int sendpid = int.Parse(args[0], CultureInfo.CurrentCulture);
                 string handle = args[1];
-                logger.LogComment(LogComLvType.Level2, "arguments {0}, {1}", sendpid, handle);
+                logger.LogComment(Selnevel.iW.Common.Library.Log.CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "arguments {0}, {1}", sendpid, handle);
 
                 m_rec = CDtReceiver<T>.CreateReceiver(RECEIVER_THREAD_NAME, handle, action);
                 Process sendProc = Process.GetProcessById(sendpid);
@@ -409,7 +410,7 @@ namespace Selnevel.elroVo.DMS.Utility.DBManager.ProcessHelper
 
         private void threadStart()
         {
-            s_log.LogComment(LogComLvType.Level2, "pipe read pooling start");
+            s_log.LogComment(Selnevel.iW.Common.Library.Log.CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "pipe read pooling start");
             m_isStop = false;
             try
             {
@@ -443,7 +444,7 @@ namespace Selnevel.elroVo.DMS.Utility.DBManager.ProcessHelper
             }
             finally
             {
-                s_log.LogComment(LogComLvType.Level2, "pipe read pooling end");
+                s_log.LogComment(Selnevel.iW.Common.Library.Log.CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "pipe read pooling end");
                 Dispose(true);
             }
         }
@@ -500,7 +501,7 @@ namespace Selnevel.elroVo.DMS.Utility.DBManager.ProcessHelper
                 {
                     bufs.Dispose();
                 }
-                s_log.LogComment(LogComLvType.Level2, "receiver dispose");
+                s_log.LogComment(Selnevel.iW.Common.Library.Log.CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "receiver dispose");
             }
         }
 
@@ -705,7 +706,7 @@ namespace Selnevel.elroVo.DMS.Utility.DBManager.ProcessHelper
                 {
                     m_pipe.Dispose();
                 }
-                s_log.LogComment(LogComLvType.Level2, "requester dispose");
+                s_log.LogComment(Selnevel.iW.Common.Library.Log.CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "requester dispose");
             }
         }
 

@@ -589,7 +589,7 @@ namespace Selnevel.elroVo.DMS.Utility.IwzToolkit.Fax
             // OneYear is returned when the property is absent or unreadable, when its value is not
             // a defined DtActiveSpan member, and when the parse or the read fails with one of the
             // exceptions caught below.
-            DtActiveSpan result = DtActiveSpan.OneYear;
+            DtActiveSpan result = DtActiveSpan.Months12;
             try
             {
                 s_logger.LogFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);

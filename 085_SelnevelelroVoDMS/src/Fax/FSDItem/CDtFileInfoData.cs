@@ -257,7 +257,7 @@ namespace Selnevel.elroVo.DMS.Fax.FSDItem
                 CDtCommonItemOperation.PathFullNameToLocation(
                 this.m_baseFile.FullName));
             item.BasicProperties.Add(prop5);
-            item.FileType = DtItemType.File;
+            item.FileType = DtItemType.FILE;
             var created = i_itemPropertyDefinition.GetBasicItemProperty("Selnevel.elroVo.Created").CloneExceptValue();
             created.Value = this.m_baseFile.CreationTime.ToUniversalTime();
             item.BasicProperties.Add(created);

@@ -121,17 +121,17 @@ namespace Selnevel.elroVo.DMS.Fax.IwzToolkit
                     // String definitions always get MaxLength 0 and a single-line text type,
                     // whatever the file says.
                     prop.MaxLength = 0;
-                    prop.TextType = DtTextType.SingleLine;
+                    prop.TextType = DtTextType.Text;
                 }
                 // プロパティタイプがリスト型の場合、textTypeをComboboxに設定
                 else if( prop.Format.FullName.StartsWith( "System.Collections.Generic.IList", StringComparison.OrdinalIgnoreCase ) )
                 {
-                    prop.TextType = DtTextType.Combobox;
+                    prop.TextType = DtTextType.List;
                 }
 
                 // Every definition that is not a cabinet property, whatever its type, goes to the
                 // document list.
-                if( prop.ItemProprtyTypeELROVO == DtItemProprtyType.CabinetProperty )
+                if( prop.ItemProprtyTypeELROVO == DtItemProprtyType.BASIC_ITEM_PROPERTY )
                 {
                     cabinetItemPropertyDefinitionList.Add( prop );
                 }

@@ -250,7 +250,7 @@ namespace Selnevel.elroVo.DMS.LibraryManager.SettingImport
         {
             // The cabinets file is required, and without it the import stops with an error. The
             // LibraryConfiguration file and the plug-in files are optional.
-            string cabinetsImportXmlPath = Path.Combine(i_workFolderPath, CDtSettingImportExportUtility.CABINETS_XML_FILENAME);
+            string cabinetsImportXmlPath = Path.Combine(i_workFolderPath, CDtSettingImportExportUtility.FILE_NAME_CABINETS_XML);
             if (!File.Exists(cabinetsImportXmlPath))
             {
                 CDtLogging.LogError("Import xml not exists. xml={0}", cabinetsImportXmlPath);
@@ -272,7 +272,7 @@ namespace Selnevel.elroVo.DMS.LibraryManager.SettingImport
             // anything is written.
             if (m_sourceCabinetsRootNode == null)
             {
-                CDtLogging.LogError("Not supported version. xml={0} value={1}", CDtSettingImportExportUtility.CABINETS_XML_FILENAME, m_cabinetsXmlVersion);
+                CDtLogging.LogError("Not supported version. xml={0} value={1}", CDtSettingImportExportUtility.FILE_NAME_CABINETS_XML, m_cabinetsXmlVersion);
                 o_importResult.Result = DtImportResultKinds.NG;
                 o_importResult.Error = DtImportErrorType.VersionError;
 
@@ -280,7 +280,7 @@ namespace Selnevel.elroVo.DMS.LibraryManager.SettingImport
                 return false;
             }
 
-            string libraryConfigurationImportXmlPath = Path.Combine(i_workFolderPath, CDtSettingImportExportUtility.LIBRARYCONFIGURATION_XML_FILENAME);
+            string libraryConfigurationImportXmlPath = Path.Combine(i_workFolderPath, CDtSettingImportExportUtility.FILE_NAME_LIBRARYCONFIGURATION_XML);
             // A missing LibraryConfiguration file is not an error. Its root stays null, and the
             // global configuration on the target is left as it is.
             if (File.Exists(libraryConfigurationImportXmlPath))
@@ -291,7 +291,7 @@ namespace Selnevel.elroVo.DMS.LibraryManager.SettingImport
                 m_sourceLibraryConfigurationRootNode = CDtCompatibleUtility.GetImportSourceRootNode(libraryConfigurationSourceDocument, CDtSettingImportExportUtility.LibraryConfigurationXmlVersionList, ref m_libraryConfigurationXmlVersion) as XmlNode;
                 if (m_sourceLibraryConfigurationRootNode == null)
                 {
-                    CDtLogging.LogError("Not supported version. xml={0} value={1}", CDtSettingImportExportUtility.LIBRARYCONFIGURATION_XML_FILENAME, m_libraryConfigurationXmlVersion);
+                    CDtLogging.LogError("Not supported version. xml={0} value={1}", CDtSettingImportExportUtility.FILE_NAME_LIBRARYCONFIGURATION_XML, m_libraryConfigurationXmlVersion);
                     o_importResult.Result = DtImportResultKinds.NG;
                     o_importResult.Error = DtImportErrorType.VersionError;
 
@@ -306,9 +306,9 @@ namespace Selnevel.elroVo.DMS.LibraryManager.SettingImport
             foreach (var pluginConfigImportXmlPath in Directory.GetFiles(i_workFolderPath))
             {
                 string fileName = System.IO.Path.GetFileName(pluginConfigImportXmlPath);
-                if (!CDtSettingImportExportUtility.CABINETS_XML_FILENAME.Equals(fileName, StringComparison.OrdinalIgnoreCase) &&
-                    !CDtSettingImportExportUtility.LIBRARYCONFIGURATION_XML_FILENAME.Equals(fileName, StringComparison.OrdinalIgnoreCase) &&
-                    fileName.EndsWith(CDtSettingImportExportUtility.PLUGINCONFIG_XML_FILENAME_EXT, StringComparison.OrdinalIgnoreCase) &&
+                if (!CDtSettingImportExportUtility.FILE_NAME_CABINETS_XML.Equals(fileName, StringComparison.OrdinalIgnoreCase) &&
+                    !CDtSettingImportExportUtility.FILE_NAME_LIBRARYCONFIGURATION_XML.Equals(fileName, StringComparison.OrdinalIgnoreCase) &&
+                    fileName.EndsWith(CDtSettingImportExportUtility.FILE_NAME_PLUGINCONFIG_XML, StringComparison.OrdinalIgnoreCase) &&
                     File.Exists(pluginConfigImportXmlPath))
                 {
                     XmlDocument pluginConfigSourceDocument = new XmlDocument();

@@ -177,7 +177,7 @@ namespace Selnevel.elroVo.DMS.LibraryManager.Upgrade
                 upgradeResult.ErrorCode = "0x" + errCodeInt32.ToString("x8", CultureInfo.InvariantCulture);
                 return upgradeResult;
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 m_logger.LogErrorException(ex);
 
@@ -259,7 +259,7 @@ namespace Selnevel.elroVo.DMS.LibraryManager.Upgrade
                             + browserCabinetsFileFullPath + "] to v1.1." + getResultString(upgradeResult));
                     }
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     upgradeResult.Result = UpgradeResultKinds.NG;
                     upgradeResult.ErrorCode = NG_UPGRADE_CABINETSFILE;
@@ -303,7 +303,7 @@ namespace Selnevel.elroVo.DMS.LibraryManager.Upgrade
                         CIwFile.Load(ref m_convertedCabinets, targetOldCabinetsFileFullPath, false);
                     }
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     upgradeResult.Result = UpgradeResultKinds.NG;
                     upgradeResult.ErrorCode = NG_UPGRADE_CABINETSFILE;
@@ -338,7 +338,7 @@ namespace Selnevel.elroVo.DMS.LibraryManager.Upgrade
                     // version test.
                     upgradeResult = doUpgradeFrom20to30();
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     upgradeResult.Result = UpgradeResultKinds.NG;
                     upgradeResult.ErrorCode = NG_UPGRADE_CABINETSFILE;
@@ -370,7 +370,7 @@ namespace Selnevel.elroVo.DMS.LibraryManager.Upgrade
                     }
                     upgradeResult = doUpgradeFrom30to31();
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     upgradeResult.Result = UpgradeResultKinds.NG;
                     upgradeResult.ErrorCode = NG_UPGRADE_CABINETSFILE;
@@ -411,7 +411,7 @@ namespace Selnevel.elroVo.DMS.LibraryManager.Upgrade
                         upgradeResult = doUpdateCabinetXmlFrom31(i_oldVersion);
                     }
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     upgradeResult.Result = UpgradeResultKinds.NG;
                     upgradeResult.ErrorCode = NG_UPGRADE_CABINETSFILE;
@@ -455,7 +455,7 @@ namespace Selnevel.elroVo.DMS.LibraryManager.Upgrade
                     // newCabinetsFileFullPathが存在するので、処理終了
                     return upgradeResult;
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     upgradeResult.Result = UpgradeResultKinds.NG;
                     upgradeResult.ErrorCode = NG_UPGRADE_CABINETSFILE;
@@ -530,7 +530,7 @@ namespace Selnevel.elroVo.DMS.LibraryManager.Upgrade
                         }
                     }
                 }
-                catch(Exception exp)
+                catch(System.Exception exp)
                 {
                     // Sample library errors stop only the sample step; the icon and configuration
                     // steps below still run.
@@ -1208,7 +1208,7 @@ namespace Selnevel.elroVo.DMS.LibraryManager.Upgrade
                     // doUpgradeFrom31to32()よりもそのままバージョンを上げる (3.2以降も使用)
                     upgradeResult = doUpgradeFaxFrom31Later(convertedFaxCabinets);
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     upgradeResult.Result = UpgradeResultKinds.NG;
                     upgradeResult.ErrorCode = NG_UPGRADE_FAXCABINETSFILE;
@@ -1257,7 +1257,7 @@ namespace Selnevel.elroVo.DMS.LibraryManager.Upgrade
                     // newCabinetsFileFullPathが存在するので、処理終了
                     return upgradeResult;
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     upgradeResult.Result = UpgradeResultKinds.NG;
                     upgradeResult.ErrorCode = NG_UPGRADE_FAXCABINETSFILE;
@@ -1566,7 +1566,7 @@ namespace Selnevel.elroVo.DMS.LibraryManager.Upgrade
                 result.Result = UpgradeResultKinds.OK;
                 result.ErrorCode = OK;
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 m_logger.LogErrorException(ex);
                 result.Result = UpgradeResultKinds.NG;

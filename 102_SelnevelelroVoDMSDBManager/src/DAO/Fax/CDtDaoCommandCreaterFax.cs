@@ -52,9 +52,9 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax {
         public override CDtDaoCommand CreateDaoCommand(DtMessageType type) {
             // Only watcher created and changed messages map to commands here.
             switch (type) {
-                case DtMessageType.WatcherCreated:
+                case DtMessageType.AddDocument:
                     return new CDtWatcherCreated();
-                case DtMessageType.WatcherChanged:
+                case DtMessageType.UpdateDocument:
                     return new CDtWatcherChanged();
                 default:
                     // Any other type is logged and gives null, so callers must handle a null

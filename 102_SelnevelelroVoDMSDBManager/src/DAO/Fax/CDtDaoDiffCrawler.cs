@@ -123,7 +123,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax
                     {
                         // Only the Complete state publishes the remaining notifications (with
                         // ActiveSpan) and empties the staging table.
-                        CDtXmlManager.GetInstance(Dir, DtXmlType.Notify).AddNotifyInfoList(NotifyList, ActiveSpan);
+                        CDtXmlManager.GetInstance(Dir, DtXmlType.Crawl).AddNotifyInfoList(NotifyList, ActiveSpan);
                         deleteTemp(con);
                     }
                 }
@@ -356,7 +356,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax
                         // Notifications gathered so far are handed off and cleared after each full
                         // batch, so NotifyList does not grow over the whole run. Those of the
                         // final partial batch stay in NotifyList until the Complete block.
-                        CDtXmlManager.GetInstance(Dir, DtXmlType.Notify).AddNotifyInfoList(NotifyList);
+                        CDtXmlManager.GetInstance(Dir, DtXmlType.Crawl).AddNotifyInfoList(NotifyList);
                         NotifyList.Clear();
                     }
                 }
@@ -409,7 +409,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax
                     dbTran.Commit();
                     // Notifications are keyed by FaxFileName and cover only the items that
                     // succeeded in this batch.
-                    SetNotifyList(fileNameList, DtUpdateType.Insert);
+                    SetNotifyList(fileNameList, DtUpdateType.Created);
                 }
             }
             return count;
@@ -448,7 +448,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax
                         || ex is CDtItemNotFoundException
                         || ex is CDtAccessDeniedException)
                     {
-                        CDtNotificationTimer.Instance.SetNotify(insert.FilePath, DtUpdateType.Insert);
+                        CDtNotificationTimer.Instance.SetNotify(insert.FilePath, DtUpdateType.Created);
                     }
                     else
                     {
@@ -515,7 +515,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax
                     {
                         count += updateRangeCore(con, itemList);
                         itemList.Clear();
-                        CDtXmlManager.GetInstance(Dir, DtXmlType.Notify).AddNotifyInfoList(NotifyList);
+                        CDtXmlManager.GetInstance(Dir, DtXmlType.Crawl).AddNotifyInfoList(NotifyList);
                         NotifyList.Clear();
                     }
                 }
@@ -784,7 +784,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax
                 if (count > 0)
                 {
                     dbTran.Commit();
-                    SetNotifyList(null, DtUpdateType.Delete);
+                    SetNotifyList(null, DtUpdateType.Deleted);
                 }
             }
             return count;

@@ -217,7 +217,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax
                     // span.
                     if (this.RunState == State.Complete)
                     {
-                        CDtXmlManager.GetInstance(this.Dir, DtXmlType.Fax).
+                        CDtXmlManager.GetInstance(this.Dir, DtXmlType.Crawl).
                             AddNotifyInfoList(this.NotifyList, ActiveSpan);
                     }
                     #endregion
@@ -290,7 +290,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax
                             i = 0;
                             list.Clear();
 
-                            CDtXmlManager.GetInstance(this.Dir, DtXmlType.Fax).
+                            CDtXmlManager.GetInstance(this.Dir, DtXmlType.Crawl).
                                 AddNotifyInfoList(this.NotifyList);
                             this.NotifyList.Clear();
                         }
@@ -417,7 +417,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax
                 trn.Commit();
 
                 // Notifications are queued only after the commit succeeds.
-                SetNotifyList(notifyList, DtUpdateType.Create);
+                SetNotifyList(notifyList, DtUpdateType.Created);
             }
 
             return result;

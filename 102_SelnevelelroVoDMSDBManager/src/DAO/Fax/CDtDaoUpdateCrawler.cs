@@ -149,7 +149,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax
 								state += "->Ph2";
 
 								// dtFax.iwduに通知する(DBは更新が発生していないため)
-								CDtXmlManager.GetInstance( Dir, DtXmlType.dtFax ).AddNotifyInfoList( NotifyList );
+								CDtXmlManager.GetInstance( Dir, DtXmlType.Crawl ).AddNotifyInfoList( NotifyList );
 
 								// NotifyListをクリアする
 								NotifyList.Clear( );
@@ -197,7 +197,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax
 								}
 
 								// dtFax.iwduに通知する
-								CDtXmlManager.GetInstance( Dir, DtXmlType.dtFax ).AddNotifyInfoList( NotifyList, ActiveSpan );
+								CDtXmlManager.GetInstance( Dir, DtXmlType.Crawl ).AddNotifyInfoList( NotifyList, ActiveSpan );
 							}
 						}
 					}
@@ -243,7 +243,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax
 
 			try
 			{
-                CDtXmlManager cm = CDtXmlManager.GetInstance(Dir, DtXmlType.dtFax);
+                CDtXmlManager cm = CDtXmlManager.GetInstance(Dir, DtXmlType.Crawl);
 
                 // Checked before the force flag, so a pending force update stays set when the diff
                 // crawl is chosen.
@@ -268,7 +268,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax
 				// path is taken.
 				if( lastNotifyInfo != null )
 				{
-                    CDtXmlManager cf = CDtXmlManager.GetInstance(Dir, DtXmlType.dtFaxRead);
+                    CDtXmlManager cf = CDtXmlManager.GetInstance(Dir, DtXmlType.Crawl);
                     // A read failure of the dtFaxRead data falls back to the full update instead
                     // of throwing.
                     if (!cf.Reload(false))
@@ -363,7 +363,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax
 							}
 
 							// 新規ジョブ
-                            if (item.UpdateType == DtUpdateType.Create)
+                            if (item.UpdateType == DtUpdateType.Created)
                             {
                                 m_create.Parameters.Path = path;
                                 m_create.Parameters.RootPath = Dir;
@@ -373,7 +373,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax
                                 c = m_create.Create(con);
                             }
                             // 変更
-                            else if (item.UpdateType == DtUpdateType.Rename)
+                            else if (item.UpdateType == DtUpdateType.Renamed)
                             {
                                 // Rename entries are matched with ".iwfu" appended to the notified
                                 // path.

@@ -88,7 +88,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax {
                     // Runs only after a commit: the pending Changed notification is cleared and
                     // the change is recorded in the send-info XML.
                     CDtNotificationTimer.Instance.RemoveNotify(path, DtUpdateType.Changed);
-                    var xmlDao = CDtXmlManager.GetInstance(Parameters.RootPath, DtXmlType.FaxSendInfo);
+                    var xmlDao = CDtXmlManager.GetInstance(Parameters.RootPath, DtXmlType.Update);
                     xmlDao.AddChangedInfo(info.FaxFileName, DateTime.Now, GetOriginalSource());
                 }
 

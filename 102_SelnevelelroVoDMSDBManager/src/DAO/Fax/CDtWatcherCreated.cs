@@ -106,7 +106,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax
 
             if (!File.Exists(Parameters.Path))
             {
-                CDtNotificationTimer.Instance.SetNotify(Parameters.Path, DtUpdateType.Add);
+                CDtNotificationTimer.Instance.SetNotify(Parameters.Path, DtUpdateType.Created);
                 return result;
             }
 
@@ -119,29 +119,29 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax
                     ++result;
                     s_logger.LogComment(2, "Watcher created committed. File={0}", Parameters.Path);
 
-                    CDtNotificationTimer.Instance.RemoveNotify(Parameters.Path, DtUpdateType.Add);
-                    CDtXmlManager.GetInstance(Parameters.RootPath, DtXmlType.FaxHistory).AddCreatedInfo(impl.FaxFileName, DateTime.Now, this.GetOriginalSource());
+                    CDtNotificationTimer.Instance.RemoveNotify(Parameters.Path, DtUpdateType.Created);
+                    CDtXmlManager.GetInstance(Parameters.RootPath, DtXmlType.Update).AddCreatedInfo(impl.FaxFileName, DateTime.Now, this.GetOriginalSource());
                 }
             }
             catch (CDtUnauthorizedAccessException e)
             {
-                CDtNotificationTimer.Instance.SetNotify(Parameters.Path, DtUpdateType.Add);
+                CDtNotificationTimer.Instance.SetNotify(Parameters.Path, DtUpdateType.Created);
             }
             catch (CDtItemLockedException e)
             {
-                CDtNotificationTimer.Instance.SetNotify(Parameters.Path, DtUpdateType.Add);
+                CDtNotificationTimer.Instance.SetNotify(Parameters.Path, DtUpdateType.Created);
             }
             catch (CDtItemNotFoundException e)
             {
-                CDtNotificationTimer.Instance.SetNotify(Parameters.Path, DtUpdateType.Add);
+                CDtNotificationTimer.Instance.SetNotify(Parameters.Path, DtUpdateType.Created);
             }
             catch (CDtAccessDeniedException e)
             {
-                CDtNotificationTimer.Instance.SetNotify(Parameters.Path, DtUpdateType.Add);
+                CDtNotificationTimer.Instance.SetNotify(Parameters.Path, DtUpdateType.Created);
             }
             catch (FormatException e)
             {
-                CDtNotificationTimer.Instance.SetNotify(Parameters.Path, DtUpdateType.Add);
+                CDtNotificationTimer.Instance.SetNotify(Parameters.Path, DtUpdateType.Created);
             }
             catch (System.Exception e)
             {
@@ -187,7 +187,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax
                     // nothing is inserted.
                     if (null != selectResult)
                     {
-                        CDtNotificationTimer.Instance.RemoveNotify(Parameters.Path, DtUpdateType.Add);
+                        CDtNotificationTimer.Instance.RemoveNotify(Parameters.Path, DtUpdateType.Created);
                         return false;
                     }
                     // Runs only for files not yet recorded, and before checkDuplicated reads
@@ -196,7 +196,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax
 
                     if (!this.checkDuplicated(con, impl))
                     {
-                        CDtNotificationTimer.Instance.RemoveNotify(Parameters.Path, DtUpdateType.Add);
+                        CDtNotificationTimer.Instance.RemoveNotify(Parameters.Path, DtUpdateType.Created);
                         return false;
                     }
                     //トランザクション処理

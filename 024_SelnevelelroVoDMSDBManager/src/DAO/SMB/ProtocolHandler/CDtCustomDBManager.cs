@@ -769,10 +769,10 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB.ProtocolHandler
             // Modified matches the item, and values are copied only for NewState. Any other stored
             // state is returned without copying, and the remaining paths return Unknown.
             s_logger.LogFunctionStart(MethodInfo.GetCurrentMethod().Name, null);
-            DtExtendedInfoState dtExtInfoState = DtExtendedInfoState.Unknown;
+            DtExtendedInfoState dtExtInfoState = DtExtendedInfoState.None;
 
             if (null == i_item || false == IsDBManagerTarget(i_item)) {
-                return DtExtendedInfoState.Unknown;
+                return DtExtendedInfoState.None;
             }
 
             try {
@@ -782,17 +782,17 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB.ProtocolHandler
                     // 属性が存在すること
                     // 変化があれば終了
                     if (false == IsDBItemModified(i_item, dbItem)) {
-                        return DtExtendedInfoState.Unknown;
+                        return DtExtendedInfoState.None;
                     }
 
                     dtExtInfoState = (DtExtendedInfoState)dbItem.Properties["ExtendedInfoState"];
-                    if ((dtExtInfoState == DtExtendedInfoState.NewState)) {
+                    if ((dtExtInfoState == DtExtendedInfoState.ExtendedCompleted)) {
                         // Properties may already have been written when this fails, and the result
                         // is still Unknown, e.g. for an item that is not a CDtFileItem when
                         // thumbnails are requested.
                         if (false == tryOverwriteItem(i_item, dbItem, i_thumbnailsRequest, i_itemPropertyDefinition)) {
                             s_logger.LogWarning("Failed Extended overwrite. original state = {0}", dtExtInfoState.ToString());
-                            return DtExtendedInfoState.Unknown;
+                            return DtExtendedInfoState.None;
                         }
                     } else {
                         s_logger.LogComment(LogDetailLevel.FuncInOut, " This state is not use DBData.");

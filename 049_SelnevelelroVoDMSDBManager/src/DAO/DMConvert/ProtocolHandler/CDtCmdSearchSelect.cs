@@ -92,7 +92,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.DMConvert.ProtocolHandler
 			}
 
 			//DBMデータを使わない場合
-			if (!outdata.ExtendedInfoState.HasFlag(DtExtendedInfoState.UseDBData))
+			if (!outdata.ExtendedInfoState.HasFlag(DtExtendedInfoState.ExtendedCompleted))
 			{
 				// Without UseDBData, no query runs. OS thumbnails are set only for file items
 				// where DBM thumbnails are not used for that extension and state.

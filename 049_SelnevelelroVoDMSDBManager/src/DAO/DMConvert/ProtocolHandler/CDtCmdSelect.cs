@@ -192,7 +192,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.DMConvert.ProtocolHandler
                 // return below skips setExtensionData, so the item receives nothing when that flag
                 // is clear.
                 setExtendProperties( data.ExtendProperties, reqExtProp, data );
-                if( !data.ExtendedInfoState.HasFlag( DtExtendedInfoState.UseDBData ) )
+                if( !data.ExtendedInfoState.HasFlag( DtExtendedInfoState.ExtendedCompleted ) )
                 {
                     s_logger.LogComment( LogId.NORMAL, " This state is not use DBData." );
                     return data;

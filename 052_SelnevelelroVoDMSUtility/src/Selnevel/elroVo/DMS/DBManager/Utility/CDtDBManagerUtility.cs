@@ -8,7 +8,7 @@ using System.Diagnostics;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.DMS.Utility;
 using Selnevel.iW.Common.Library.IO;
-using Selnevel.iW.Common.Library.Settings;
+using Selnevel.iW.Common.Library;
 using Selnevel.iW.Common.Library.Data;
 using System.Globalization;
 using System.Xml;
@@ -18,6 +18,7 @@ using Selnevel.elroVo.DMS.Utility.DBManager;
 
 namespace Selnevel.elroVo.DMS.DBManager.Utility
 {
+    using Exception = System.Exception;
     /// <summary>
     /// ドキュメント情報管理アプリケーションユーティリティ
     /// </summary>
