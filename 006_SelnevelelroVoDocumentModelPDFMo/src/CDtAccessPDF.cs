@@ -19,6 +19,7 @@ using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 
 namespace Selnevel.elroVo.DocumentModel.PDFModel
 {
+    using CIwAPIException = Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException;
     /// <summary>
     /// PDFモデル層に属するPDFの各種情報へのアクセスモジュールクラス
     /// </summary>
@@ -347,7 +348,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 if (CDtDALVINIAAccessCommon.CanRestoreReopen(ex))
                 {
                     m_dalviniaSearchManagerAccess = null;
-                    m_dalviniaDocumentAccess.FileReopen(i_fileName, DtReopenType.Normal);
+                    m_dalviniaDocumentAccess.FileReopen(i_fileName, DtReopenType.None);
                 }
                 else
                 {
@@ -444,7 +445,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
                         // Only fields still in the unsigned state are removed; signed ones stay in
                         // the document.
-                        removeAcroField(pageAccessor, identifier.ID, SignatureValidState.Unsigned);
+                        removeAcroField(pageAccessor, identifier.ID, SignatureValidState.Valid_NOSIGNATURE);
                     }
                 }
             }
@@ -1417,7 +1418,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     {
                         // 参照破壊防止のリセットかつCPDFLバグ露呈防止のリオープン
                         m_dalviniaSearchManagerAccess = null;
-                        m_dalviniaDocumentAccess.FileReopen(i_filePath, DtReopenType.DuringSigning);
+                        m_dalviniaDocumentAccess.FileReopen(i_filePath, DtReopenType.Sign);
                     }
                 }
             }
@@ -1683,8 +1684,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     case AnnotationPropertyType.Fonttype:
                     case AnnotationPropertyType.FontSize:
                     case AnnotationPropertyType.FontScale:
-                    case AnnotationPropertyType.BoldFont:
-                    case AnnotationPropertyType.ItalicFont:
+                    case AnnotationPropertyType.Bold:
+                    case AnnotationPropertyType.Italic:
                         if (!annoAccess.SetTextProperty(willChangeInfo))
                         {
                             exceptionFlg = true;
@@ -1693,8 +1694,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         break;
                     case AnnotationPropertyType.LineWidth:
                     case AnnotationPropertyType.Corner:
-                    case AnnotationPropertyType.LineStart:
-                    case AnnotationPropertyType.LineEnd:
+                    case AnnotationPropertyType.LineStartType:
+                    case AnnotationPropertyType.LineEndType:
                     case AnnotationPropertyType.LineStyle:
                     case AnnotationPropertyType.EllipseFlat:
                         // A line width change first adjusts the annotation rectangle. The line
@@ -1718,7 +1719,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         }
 
                         break;
-                    case AnnotationPropertyType.Author:
+                    case AnnotationPropertyType.AuthorName:
                         if (!annoAccess.SetAnnotationAuthor(willChangeInfo.Author))
                         {
                             exceptionFlg = true;
@@ -2127,7 +2128,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         // For one-step moves, the full index span of each group is marked, from
                         // its lowest to its highest member. Example: members at 4, 7 and 5 mark 4
                         // through 7.
-                        if (i_orderType == OrderType.OneDown || i_orderType == OrderType.OneUp)
+                        if (i_orderType == OrderType.Back || i_orderType == OrderType.Front)
                         {
                             List<uint> groupIndexList = new List<uint>();
                             foreach (uint annoID in groupInfo.IDList)
@@ -2160,7 +2161,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     {
                         // OneDown marks each target and the slot after it, but never beyond
                         // maxIndex.
-                        case OrderType.OneDown:
+                        case OrderType.Back:
                             foreach (uint index in changeTargetIndexList)
                             {
                                 if (!cpdflIndexSet.Contains(index))
@@ -2178,7 +2179,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
                         // BackMost marks from the lowest target index to the last index. Example:
                         // targets 3 and 5 on a page with 8 annotations mark 3 through 7.
-                        case OrderType.BackMost:
+                        case OrderType.MostBack:
                             int minIndex = 0;
                             int beforeMinIndex = -1;
                             for (int count = 0; count < changeTargetIndexList.Count; count++)
@@ -2204,7 +2205,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
                         // OneUp marks each target and the slot before it. A target at index 0 adds
                         // nothing below itself.
-                        case OrderType.OneUp:
+                        case OrderType.Front:
                             foreach (uint index in changeTargetIndexList)
                             {
                                 if (!cpdflIndexSet.Contains(index))
@@ -2223,7 +2224,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
                         // FrontMost marks from the highest target index down to 0. Example:
                         // targets 3 and 5 mark 0 through 5.
-                        case OrderType.FrontMost:
+                        case OrderType.MostFront:
                             int frontMostIndex = 0;
                             int beforeMaxIndex = -1;
                             for (int count = 0; count < changeTargetIndexList.Count; count++)
@@ -2317,7 +2318,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             {
                 using (CDtExternalObjectCopier copier = CDtExternalObjectCopier.CreateNew(m_dalviniaDocumentAccess, i_externFileName))
                 {
-                    copier.PasteTo(pageAccess, DtMakeMethod.ForAnnotation);
+                    copier.PasteTo(pageAccess, DtMakeMethod.Annotation);
                 }
             }
         }
@@ -2360,7 +2361,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             {
                 using (CDtExternalObjectCopier copier = CDtExternalObjectCopier.CreateNew(m_dalviniaDocumentAccess, i_externFileName))
                 {
-                    copier.PasteTo(pageAccess, DtMakeMethod.ForAnnotation);
+                    copier.PasteTo(pageAccess, DtMakeMethod.Annotation);
                 }
             }
 
@@ -2508,7 +2509,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             using (CDtExternalObjectCopier copier = CDtExternalObjectCopier.CreateNew(m_dalviniaDocumentAccess, i_sourceFileName))
             {
                 var targetPage = this.m_dalviniaDocumentAccess.GetPage(pageNumber);
-                pasteAnnotations = copier.CopyFrom<CDtAbstractAnnotationInfo>(targetPage, i_dislocate, i_dislocationFactor, DtMakeMethod.ForAnnotation);
+                pasteAnnotations = copier.CopyFrom<CDtAbstractAnnotationInfo>(targetPage, i_dislocate, i_dislocationFactor, DtMakeMethod.Annotation);
             }
 
             if (pasteAnnotations != null)
@@ -5438,7 +5439,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             {
                 using (CDtExternalObjectCopier copier = CDtExternalObjectCopier.CreateNew(m_dalviniaDocumentAccess, i_externalFilePath))
                 {
-                    copier.PasteTo(pageAccess, DtMakeMethod.ForEditObject);
+                    copier.PasteTo(pageAccess, DtMakeMethod.Contents);
                 }
             }
         }
@@ -5461,7 +5462,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             {
                 using (CDtExternalObjectCopier copier = CDtExternalObjectCopier.CreateNew(m_dalviniaDocumentAccess, i_externalFilePath))
                 {
-                    copier.PasteTo(pageAccess, DtMakeMethod.ForEditObject);
+                    copier.PasteTo(pageAccess, DtMakeMethod.Contents);
                 }
             }
         }
@@ -5495,7 +5496,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             using (CDtExternalObjectCopier copier = CDtExternalObjectCopier.CreateNew(m_dalviniaDocumentAccess, i_sourceFilePath))
             {
                 var targetPage = this.m_dalviniaDocumentAccess.GetPage(pageNumber);
-                result = copier.CopyFrom<Tuple<EditObjectType, Rect>>(targetPage, new Point(i_dx, i_dy), 1, DtMakeMethod.ForEditObject);
+                result = copier.CopyFrom<Tuple<EditObjectType, Rect>>(targetPage, new Point(i_dx, i_dy), 1, DtMakeMethod.Contents);
             }
 
             return result;
@@ -5753,16 +5754,16 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             var cacheValue = page.GetExistOutsideStickyNoteCache(this.m_hasOwnerAuthorityCache);
             // None means the page has no cached answer yet. The computed result is stored on the
             // page.
-            if (cacheValue == DtAnnotationExist.None)
+            if (cacheValue == DtAnnotationExist.Unknown)
             {
                 result = page.GetExistOutsideStickyNoteAnnotation(this.m_hasOwnerAuthorityCache);
 
-                var cacheSetValue = result ? DtAnnotationExist.True : DtAnnotationExist.False;
+                var cacheSetValue = result ? DtAnnotationExist.Exist : DtAnnotationExist.NotExist;
                 page.SetExistOutsideStickyNoteCache(cacheSetValue);
             }
             else
             {
-                result = cacheValue == DtAnnotationExist.True;
+                result = cacheValue == DtAnnotationExist.Exist;
             }
 
             return result;
@@ -5778,7 +5779,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             CDtDALVINIAPageAccess page = this.m_dalviniaDocumentAccess.GetPage(pageNumber);
 
             // Recomputes the value whatever the cached state is.
-            var cacheSetValue = page.GetExistOutsideStickyNoteAnnotation(this.m_hasOwnerAuthorityCache) ? DtAnnotationExist.True : DtAnnotationExist.False;
+            var cacheSetValue = page.GetExistOutsideStickyNoteAnnotation(this.m_hasOwnerAuthorityCache) ? DtAnnotationExist.Exist : DtAnnotationExist.NotExist;
             page.SetExistOutsideStickyNoteCache(cacheSetValue);
         }
 
@@ -5793,7 +5794,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             int pageNumber = this.m_pdfPageListManager.ConvertToDocumentNumber(i_pageIndex);
             CDtDALVINIAPageAccess page = this.m_dalviniaDocumentAccess.GetPage(pageNumber);
 
-            var cacheSetValue = page.GetExistOutsideStickyNoteAnnotation(i_stickyNoteAnnotationIDs, this.m_hasOwnerAuthorityCache) ? DtAnnotationExist.True : DtAnnotationExist.False;
+            var cacheSetValue = page.GetExistOutsideStickyNoteAnnotation(i_stickyNoteAnnotationIDs, this.m_hasOwnerAuthorityCache) ? DtAnnotationExist.Exist : DtAnnotationExist.NotExist;
             page.SetExistOutsideStickyNoteCache(cacheSetValue);
         }
         #endregion

@@ -78,14 +78,14 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             int drawingMode = int.MinValue;
             try
             {
-                drawingMode = (int)IwDrawingMode.IW_DRAW_NONE;
+                drawingMode = (int)IwDrawingMode.DrawMode_Invisible;
 
                 //線幅が0より大きい場合はアウトラインをONにする
                 if (i_lineWidth > MIN_LINEWIDTH)
                 {
                     // Assigned rather than added because the mode is still IW_DRAW_NONE at this
                     // point.
-                    drawingMode = (int)IwDrawingMode.IW_DRAW_OUTLINE;
+                    drawingMode = (int)IwDrawingMode.DrawMode_Stroke;
                 }
 
                 //以下の条件がある場合はフィルをONにする
@@ -97,7 +97,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     // zero-width shape with a valid fill becomes fill-only. int.MinValue in
                     // i_fillColor means no fill colour, and a transparency outside 0.0 to 1.0
                     // inclusive (for example -1) also leaves fill off.
-                    drawingMode += (int)IwDrawingMode.IW_DRAW_FILL;
+                    drawingMode += (int)IwDrawingMode.DrawMode_Fill;
                 }
             }
             catch (Exception excep)
@@ -126,7 +126,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 drawingMode = (int)i_drawingMode;
 
                 //線幅が0より大きくてOutlineモードが立っていない場合は立てる
-                if ((i_lineWidth > MIN_LINEWIDTH) && ((drawingMode & (int)IwDrawingMode.IW_DRAW_OUTLINE) == (int)IwDrawingMode.IW_DRAW_NONE))
+                if ((i_lineWidth > MIN_LINEWIDTH) && ((drawingMode & (int)IwDrawingMode.DrawMode_Stroke) == (int)IwDrawingMode.DrawMode_Invisible))
                 {
                     // Raises the outline bit by adding one, and only when the caller's mode does
                     // not already have it, so an existing outline flag is never added twice.
@@ -137,11 +137,11 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 //1.描画色が指定されているとき
                 //2.透明度指定が正しく設定されているとき
                 //3.フィルモードが立っていないとき
-                if ((i_fillColor != int.MinValue) && (MIN_TRANSPARENT <= i_transFill && i_transFill <= MAX_TRANSPARENT) && (((drawingMode & (int)IwDrawingMode.IW_DRAW_FILL) == (int)IwDrawingMode.IW_DRAW_NONE)))
+                if ((i_fillColor != int.MinValue) && (MIN_TRANSPARENT <= i_transFill && i_transFill <= MAX_TRANSPARENT) && (((drawingMode & (int)IwDrawingMode.DrawMode_Fill) == (int)IwDrawingMode.DrawMode_Invisible)))
                 {
                     // Fill is added only when its bit is clear, so a caller mode that already has
                     // fill is not changed by this step.
-                    drawingMode += (int)IwDrawingMode.IW_DRAW_FILL;
+                    drawingMode += (int)IwDrawingMode.DrawMode_Fill;
                 }
             }
             catch (Exception excep)
@@ -170,13 +170,13 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 {
                     // Width, join and cap are always set as a group so the library receives a
                     // complete stroke description.
-                    pathState |= IwValidPathStateFlag.IW_VALID_PATH_WIDTH;
-                    pathState |= IwValidPathStateFlag.IW_VALID_PATH_JOIN;
-                    pathState |= IwValidPathStateFlag.IW_VALID_PATH_CAP;
+                    pathState |= IwValidPathStateFlag.ValidPathState_LineWidth;
+                    pathState |= IwValidPathStateFlag.ValidPathState_LineJoin;
+                    pathState |= IwValidPathStateFlag.ValidPathState_LineCap;
 
                     if (MIN_TRANSPARENT <= i_transStroke && i_transStroke <= MAX_TRANSPARENT)
                     {
-                        pathState |= IwValidPathStateFlag.IW_VALID_PATH_STROKE_ALPHA;
+                        pathState |= IwValidPathStateFlag.ValidPathState_TransParency;
                     }
                 }
 
@@ -186,13 +186,13 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 {
                     // Fill alpha needs both a fill colour (not int.MinValue) and a transparency
                     // inside the inclusive 0.0 to 1.0 range.
-                    pathState |= IwValidPathStateFlag.IW_VALID_PATH_FILL_ALPHA;
+                    pathState |= IwValidPathStateFlag.ValidPathState_TransParency;
                 }
 
                 //表示設定
                 if (MIN_TRANSPARENT <= i_transFill && i_transFill <= MAX_TRANSPARENT)
                 {
-                    pathState |= IwValidPathStateFlag.IW_VALID_PATH_STROKE_ALPHA;
+                    pathState |= IwValidPathStateFlag.ValidPathState_TransParency;
                 }
             }
             catch (Exception excep)
@@ -359,10 +359,10 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 switch (i_uiLineTypes)
                 {
                     case LineTypes.Solid:
-                        cpdflLineType = IwLineStyle.IW_LINESTYLE_SOLID;
+                        cpdflLineType = IwLineStyle.LineStyle_Solid;
                         break;
                     case LineTypes.Dash:
-                        cpdflLineType = IwLineStyle.IW_LINESTYLE_DASH;
+                        cpdflLineType = IwLineStyle.LineStyle_LDash;
                         break;
                     case LineTypes.ShortDash:
                         cpdflLineType = IwLineStyle.IW_LINESTYLE_SHORTDASH;
@@ -371,7 +371,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         cpdflLineType = IwLineStyle.IW_LINESTYLE_SHORTDASH_LONGDASH;
                         break;
                     case LineTypes.Dot:
-                        cpdflLineType = IwLineStyle.IW_LINESTYLE_DOT;
+                        cpdflLineType = IwLineStyle.LineStyle_Dotted;
                         break;
                     case LineTypes.Rectangle:
                         cpdflLineType = IwLineStyle.IW_LINESTYLE_RECTANGLE;
@@ -420,10 +420,10 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             {
                 switch (i_cpdflLineType)
                 {
-                    case IwLineStyle.IW_LINESTYLE_SOLID:
+                    case IwLineStyle.LineStyle_Solid:
                         elrovoLineTypes = LineTypes.Solid;
                         break;
-                    case IwLineStyle.IW_LINESTYLE_DASH:
+                    case IwLineStyle.LineStyle_LDash:
                         elrovoLineTypes = LineTypes.Dash;
                         break;
                     case IwLineStyle.IW_LINESTYLE_RECTANGLE:
@@ -435,7 +435,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     case IwLineStyle.IW_LINESTYLE_SHORTDASH:
                         elrovoLineTypes = LineTypes.ShortDash;
                         break;
-                    case IwLineStyle.IW_LINESTYLE_DOT:
+                    case IwLineStyle.LineStyle_Dotted:
                         elrovoLineTypes = LineTypes.Dot;
                         break;
                     case IwLineStyle.IW_LINESTYLE_SHORTDASH_LONGDASH:
@@ -483,37 +483,37 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             {
                 switch (i_cpdflEndPointStyle)
                 {
-                    case IwEndPointStyle.IW_ENDPOINT_STYLE_NONE:
+                    case IwEndPointStyle.None:
                         elrovoLineEndTypes = LineEndTypes.None;
                         break;
-                    case IwEndPointStyle.IW_ENDPOINT_STYLE_LINE:
-                        elrovoLineEndTypes = LineEndTypes.OpenArrowHead;
+                    case IwEndPointStyle.OpenArrow:
+                        elrovoLineEndTypes = LineEndTypes.Allow;
                         break;
-                    case IwEndPointStyle.IW_ENDPOINT_STYLE_LINE2:
-                        elrovoLineEndTypes = LineEndTypes.ClosedArrowHead;
+                    case IwEndPointStyle.ClosedArrow:
+                        elrovoLineEndTypes = LineEndTypes.Triangle;
                         break;
-                    case IwEndPointStyle.IW_ENDPOINT_STYLE_LINE3:
-                        elrovoLineEndTypes = LineEndTypes.QuestionMark;
+                    case IwEndPointStyle.ROpenArrow:
+                        elrovoLineEndTypes = LineEndTypes.ReverseArrow;
                         break;
-                    case IwEndPointStyle.IW_ENDPOINT_STYLE_OPENSQUARE:
-                        elrovoLineEndTypes = LineEndTypes.OpenSquare;
+                    case IwEndPointStyle.Square:
+                        elrovoLineEndTypes = LineEndTypes.Square;
                         break;
-                    case IwEndPointStyle.IW_ENDPOINT_STYLE_CLOSEDSQUARE:
-                        elrovoLineEndTypes = LineEndTypes.ClosedSquare;
+                    case IwEndPointStyle.RClosedArrow:
+                        elrovoLineEndTypes = LineEndTypes.ReverseTriangle;
                         break;
-                    case IwEndPointStyle.IW_ENDPOINT_STYLE_OPENCIRCLE:
-                        elrovoLineEndTypes = LineEndTypes.OpenCircle;
+                    case IwEndPointStyle.Circle:
+                        elrovoLineEndTypes = LineEndTypes.Circle;
                         break;
-                    case IwEndPointStyle.IW_ENDPOINT_STYLE_RHOMBUS:
-                        elrovoLineEndTypes = LineEndTypes.Rhombus;
+                    case IwEndPointStyle.Diamond:
+                        elrovoLineEndTypes = LineEndTypes.Diamond;
                         break;
-                    case IwEndPointStyle.IW_ENDPOINT_STYLE_CLOSEDCIRCLE:
-                        elrovoLineEndTypes = LineEndTypes.ClosedCircle;
+                    case IwEndPointStyle.Butt:
+                        elrovoLineEndTypes = LineEndTypes.Butt;
                         break;
-                    case IwEndPointStyle.IW_ENDPOINT_STYLE_SLASH:
+                    case IwEndPointStyle.Slash:
                         elrovoLineEndTypes = LineEndTypes.Slash;
                         break;
-                    case IwEndPointStyle.IW_ENDPOINT_STYLE_END_TYPE:
+                    case IwEndPointStyle.Any:
                         elrovoLineEndTypes = LineEndTypes.Unknown;
                         break;
                     default:
@@ -535,49 +535,49 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
         /// <returns>PDFLで利用される矢印タイプ</returns>
         internal static IwEndPointStyle ConvertToCPDFLLineEndType(LineEndTypes i_elrovoLineEndTypes)
         {
-            IwEndPointStyle cpdflLineEndType = IwEndPointStyle.IW_ENDPOINT_STYLE_NONE;
+            IwEndPointStyle cpdflLineEndType = IwEndPointStyle.None;
             try
             {
                 switch (i_elrovoLineEndTypes)
                 {
                     case LineEndTypes.None:
-                        cpdflLineEndType = IwEndPointStyle.IW_ENDPOINT_STYLE_NONE;
+                        cpdflLineEndType = IwEndPointStyle.None;
                         break;
-                    case LineEndTypes.OpenArrowHead:
-                        cpdflLineEndType = IwEndPointStyle.IW_ENDPOINT_STYLE_LINE;
+                    case LineEndTypes.Allow:
+                        cpdflLineEndType = IwEndPointStyle.OpenArrow;
                         break;
-                    case LineEndTypes.ClosedArrowHead:
-                        cpdflLineEndType = IwEndPointStyle.IW_ENDPOINT_STYLE_LINE2;
+                    case LineEndTypes.Triangle:
+                        cpdflLineEndType = IwEndPointStyle.ClosedArrow;
                         break;
-                    case LineEndTypes.QuestionMark:
-                        cpdflLineEndType = IwEndPointStyle.IW_ENDPOINT_STYLE_LINE3;
+                    case LineEndTypes.ReverseArrow:
+                        cpdflLineEndType = IwEndPointStyle.ROpenArrow;
                         break;
-                    case LineEndTypes.OpenSquare:
-                        cpdflLineEndType = IwEndPointStyle.IW_ENDPOINT_STYLE_OPENSQUARE;
+                    case LineEndTypes.Square:
+                        cpdflLineEndType = IwEndPointStyle.Square;
                         break;
-                    case LineEndTypes.ClosedSquare:
-                        cpdflLineEndType = IwEndPointStyle.IW_ENDPOINT_STYLE_CLOSEDSQUARE;
+                    case LineEndTypes.ReverseTriangle:
+                        cpdflLineEndType = IwEndPointStyle.RClosedArrow;
                         break;
-                    case LineEndTypes.OpenCircle:
-                        cpdflLineEndType = IwEndPointStyle.IW_ENDPOINT_STYLE_OPENCIRCLE;
+                    case LineEndTypes.Circle:
+                        cpdflLineEndType = IwEndPointStyle.Circle;
                         break;
-                    case LineEndTypes.Rhombus:
-                        cpdflLineEndType = IwEndPointStyle.IW_ENDPOINT_STYLE_RHOMBUS;
+                    case LineEndTypes.Diamond:
+                        cpdflLineEndType = IwEndPointStyle.Diamond;
                         break;
-                    case LineEndTypes.ClosedCircle:
-                        cpdflLineEndType = IwEndPointStyle.IW_ENDPOINT_STYLE_CLOSEDCIRCLE;
+                    case LineEndTypes.Butt:
+                        cpdflLineEndType = IwEndPointStyle.Butt;
                         break;
                     case LineEndTypes.Slash:
-                        cpdflLineEndType = IwEndPointStyle.IW_ENDPOINT_STYLE_SLASH;
+                        cpdflLineEndType = IwEndPointStyle.Slash;
                         break;
                     // Unknown maps to END_TYPE and back to Unknown, so it survives a round trip.
                     case LineEndTypes.Unknown:
-                        cpdflLineEndType = IwEndPointStyle.IW_ENDPOINT_STYLE_END_TYPE;
+                        cpdflLineEndType = IwEndPointStyle.Any;
                         break;
-                    case LineEndTypes.End:
+                    case LineEndTypes.MultiSelected:
                         // End has no counterpart and becomes NONE, which converts back as None
                         // rather than End.
-                        cpdflLineEndType = IwEndPointStyle.IW_ENDPOINT_STYLE_NONE;
+                        cpdflLineEndType = IwEndPointStyle.None;
                         break;
                     default:
                         break;
@@ -599,7 +599,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
         internal static EditObjectType ConvertToObjectType(IwEditObjectType i_iwEditObjectType)
         {
             // No try/catch here; unlisted library kinds return NONE.
-            EditObjectType type = EditObjectType.NONE;
+            EditObjectType type = EditObjectType.Unknown;
             switch (i_iwEditObjectType)
             {
                 case IwEditObjectType.IW_DALVINIA_EDITOBJECT_TYPE_PATH:
@@ -608,17 +608,17 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 case IwEditObjectType.IW_DALVINIA_EDITOBJECT_TYPE_PURGEPATH:
                     type = EditObjectType.PURGE_PATH;
                     break;
-                case IwEditObjectType.IW_DALVINIA_EDITOBJECT_TYPE_IMAGE:
-                    type = EditObjectType.IMAGE;
+                case IwEditObjectType.Image:
+                    type = EditObjectType.Image;
                     break;
-                case IwEditObjectType.IW_DALVINIA_EDITOBJECT_TYPE_TEXT:
-                    type = EditObjectType.TEXT;
+                case IwEditObjectType.Text:
+                    type = EditObjectType.Text;
                     break;
                 case IwEditObjectType.IW_DALVINIA_EDITOBJECT_TYPE_ANNO:
                     type = EditObjectType.ANNOTATION;
                     break;
                 case IwEditObjectType.IW_DALVINIA_EDITOBJECT_TYPE_SPOT:
-                    type = EditObjectType.SHADING;
+                    type = EditObjectType.Shading;
                     break;
                 case IwEditObjectType.IW_DALVINIA_EDITOBJECT_TYPE_TESTCODE:
                     type = EditObjectType.TESTCODE;
@@ -644,20 +644,20 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
         internal static IwOverlapOrder ConvertToCPDFLOverlapOrder(OrderType i_orderType)
         {
             // An unlisted order type falls back to moving the object to the top.
-            IwOverlapOrder cpdflOrderType = IwOverlapOrder.IW_OVERLAPORDER_TOP;
+            IwOverlapOrder cpdflOrderType = IwOverlapOrder.OverlapOrderOverlapToTop;
             switch (i_orderType)
             {
+                case OrderType.MostFront:
+                    cpdflOrderType = IwOverlapOrder.OverlapOrderOverlapToTop;
+                    break;
                 case OrderType.Front:
-                    cpdflOrderType = IwOverlapOrder.IW_OVERLAPORDER_TOP;
-                    break;
-                case OrderType.FrontOne:
-                    cpdflOrderType = IwOverlapOrder.IW_OVERLAPORDER_UP;
-                    break;
-                case OrderType.BackOne:
-                    cpdflOrderType = IwOverlapOrder.IW_OVERLAPORDER_DOWN;
+                    cpdflOrderType = IwOverlapOrder.OverlapOrderOverlapToUp;
                     break;
                 case OrderType.Back:
-                    cpdflOrderType = IwOverlapOrder.IW_OVERLAPORDER_BOTTOM;
+                    cpdflOrderType = IwOverlapOrder.OverlapOrderOverlapToDown;
+                    break;
+                case OrderType.MostBack:
+                    cpdflOrderType = IwOverlapOrder.OverlapOrderOverlapToBottom;
                     break;
             }
             return cpdflOrderType;
@@ -674,13 +674,13 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             // Matches whole values only; regular and any unlisted style return None.
             switch (i_fontStyle)
             {
-                case IwFontStyle.IW_FONTSTYLE_BOLD:
+                case IwFontStyle.FontType_Bold:
                     pdfModelFontStyle |= DtPdfFontStyle.Bold;
                     break;
-                case IwFontStyle.IW_FONTSTYLE_ITALIC:
+                case IwFontStyle.FontType_Italic:
                     pdfModelFontStyle |= DtPdfFontStyle.Italic;
                     break;
-                case IwFontStyle.IW_FONTSTYLE_BOLD_ITALIC:
+                case IwFontStyle.FontType_BoldItalic:
                     pdfModelFontStyle |= DtPdfFontStyle.BoldItalic;
                     break;
                 default:
@@ -697,20 +697,20 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
         /// <returns></returns>
         internal static IwFontStyle ConvertToCPDFLFontStyle(DtPdfFontStyle i_fontStyle)
         {
-            IwFontStyle cpdflFontStyle = IwFontStyle.IW_FONTSTYLE_REGULAR;
+            IwFontStyle cpdflFontStyle = IwFontStyle.FontType_Regular;
             // The combined style is checked first so that a value carrying it is not reduced to
             // bold or italic alone.
             if (i_fontStyle.HasFlag(DtPdfFontStyle.BoldItalic))
             {
-                cpdflFontStyle = IwFontStyle.IW_FONTSTYLE_BOLD_ITALIC;
+                cpdflFontStyle = IwFontStyle.FontType_BoldItalic;
             }
             else if (i_fontStyle.HasFlag(DtPdfFontStyle.Bold))
             {
-                cpdflFontStyle = IwFontStyle.IW_FONTSTYLE_BOLD;
+                cpdflFontStyle = IwFontStyle.FontType_Bold;
             }
             else if (i_fontStyle.HasFlag(DtPdfFontStyle.Italic))
             {
-                cpdflFontStyle = IwFontStyle.IW_FONTSTYLE_ITALIC;
+                cpdflFontStyle = IwFontStyle.FontType_Italic;
             }
             return cpdflFontStyle;
         }
@@ -722,29 +722,29 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
         /// <returns></returns>
         internal static DtCanEncryptState ConvertToDtCanEncryptState(IwCanEncryptState i_canEncryptState)
         {
-            // Unlisted library states return JUDGED.
-            DtCanEncryptState state = DtCanEncryptState.JUDGED;
+            // Unlisted library states return CANNOT_JUDGE.
+            DtCanEncryptState state = DtCanEncryptState.CANNOT_JUDGE;
             switch (i_canEncryptState)
             {
-                case IwCanEncryptState.IW_DALVINIA_CAN_ENCRYPT_NO_USER_INFO:
+                case IwCanEncryptState.OKCreate:
                     state = DtCanEncryptState.NO_USER_INFO;
                     break;
-                case IwCanEncryptState.IW_DALVINIA_CAN_JUDGE_NOT_ENCRYPTED:
+                case IwCanEncryptState.NGReaderExtension:
                     state = DtCanEncryptState.JUDGE_NOT_ENCRYPTED;
                     break;
-                case IwCanEncryptState.IW_DALVINIA_CAN_JUDGE_ENCRYPTED:
+                case IwCanEncryptState.NGCertified:
                     state = DtCanEncryptState.JUDGE_ENCRYPTED;
                     break;
-                case IwCanEncryptState.IW_DALVINIA_CANNOT_JUDGE:
+                case IwCanEncryptState.NGUnknown:
                     state = DtCanEncryptState.CANNOT_JUDGE;
                     break;
-                case IwCanEncryptState.IW_DALVINIA_CAN_ENCRYPT:
+                case IwCanEncryptState.OKEdit:
                     state = DtCanEncryptState.CAN_ENCRYPT;
                     break;
-                case IwCanEncryptState.IW_DALVINIA_CANNOT_ENCRYPT:
+                case IwCanEncryptState.NGNoAuthority:
                     state = DtCanEncryptState.CANNOT_ENCRYPT;
                     break;
-                case IwCanEncryptState.IW_DALVINIA_NOT_COMPATIBLE:
+                case IwCanEncryptState.NGInvalidCurrentEncryptionLevel:
                     state = DtCanEncryptState.NOT_COMPATIBLE;
                     break;
                 default:
@@ -936,7 +936,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 IwErrorCode errorCode = i_exception.ErrorCode;
                 // Null and every other error code give false; only these two codes allow
                 // reopening.
-                if ((errorCode == IwErrorCode.IW_ERR_OPEN_FIRST) || (errorCode == IwErrorCode.IW_ERR_DATA_BROKEN))
+                if ((errorCode == IwErrorCode.DalviniaErrorNeedToReopen) || (errorCode == IwErrorCode.DalviniaErrorIllegalPdfFile))
                 {
                     canReopen = true;
                 }
@@ -956,7 +956,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             {
                 IwErrorCode errorCode = i_exception.ErrorCode;
                 // Null and every other error code give false.
-                if (errorCode == IwErrorCode.IW_ERR_ANNOTATION_NOT_FOUND)
+                if (errorCode == IwErrorCode.DalviniaErrorNoValue)
                 {
                     isImpossibleException = true;
                 }

@@ -4,6 +4,7 @@ using System;
 
 namespace Selnevel.elroVo.DocumentModel.PDFModel
 {
+	using CIwAPIException = Selnevel.iW.Wrapper.CPDFL.ThreadManaged.CIwAPIException;
 	/// <summary>
 	/// Class of DALVINIA AcroField accessor
 	/// </summary>

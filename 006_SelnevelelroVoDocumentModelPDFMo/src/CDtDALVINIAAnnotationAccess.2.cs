@@ -10,6 +10,7 @@ using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 
 namespace Selnevel.elroVo.DocumentModel.PDFModel
 {
+    using CIwAPIException = Selnevel.iW.Wrapper.CPDFL.ThreadManaged.CIwAPIException;
     internal partial class CDtDALVINIAAnnotationAccess : CDtPDFError
     {
         /// <summary>
@@ -95,7 +96,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             bool retVal = false;
             try
             {
-                m_dalviniaAnnotation.CanEdit(i_editAnnotationCommand, out retVal);
+                m_dalviniaAnnotation.CanEdit(i_editAnnotationCommand, ref retVal);
             }
             catch (CIwAPIException e)
             {
@@ -199,7 +200,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 // is handled here makes the method return null.
                 IwErrorCode ec = (IwErrorCode)0;
                 GetCPDFLErrorCode(exp, ref ec);
-                if (ec != IwErrorCode.iwErrorCodeCommonInvalidDate)
+                if (ec != IwErrorCode.DalviniaErrorInvalidArgument)
                 {
                     SupportCPDFLAPIException(exp);
                 }
@@ -252,7 +253,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 // the same as for the creation date.
                 IwErrorCode ec = (IwErrorCode)0;
                 GetCPDFLErrorCode(exp, ref ec);
-                if (ec != IwErrorCode.iwErrorCodeCommonInvalidDate)
+                if (ec != IwErrorCode.DalviniaErrorInvalidArgument)
                 {
                     SupportCPDFLAPIException(exp);
                 }
@@ -290,7 +291,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     // On an argument format error the lookup is retried once with '!' appended to
                     // the prefix. Any other API error, or a retry that also fails, goes to the
                     // outer catch.
-                    if (GetCPDFLErrorCode(exp, ref ez) && ez == IwErrorCode.iwErrorCodeCommonArgumentFormatError)
+                    if (GetCPDFLErrorCode(exp, ref ez) && ez == IwErrorCode.DalviniaErrorInvalidArgument)
                     {
                         szImageResource = a.GetImageResource(szDataPath, szPreFix + '!');
                     }
@@ -525,8 +526,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 // UpdateAppearance or abandoned with CancelAppearance.
                 switch (i_annotationType)
                 {
-                    case IwAnnotationType.Stamp: (m_dalviniaAnnotation as CIwDALVINIAStampAnnotation).WillUpdateAppearance(); break;
-                    case IwAnnotationType.FreeText: (m_dalviniaAnnotation as CIwDALVINIAFreeTextAnnotation).WillUpdateAppearance(); break;
+                    case IwAnnotationType.AnnotationStamp: (m_dalviniaAnnotation as CIwDALVINIAStampAnnotation).WillUpdateAppearance(); break;
+                    case IwAnnotationType.AnnotationFreeText: (m_dalviniaAnnotation as CIwDALVINIAFreeTextAnnotation).WillUpdateAppearance(); break;
                     default:
                         break;
                 }
@@ -553,8 +554,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 {
                     // The type must match the one passed to WillUpdateAppearance for the same
                     // annotation.
-                    case IwAnnotationType.Stamp: (m_dalviniaAnnotation as CIwDALVINIAStampAnnotation).UpdateAppearance(); break;
-                    case IwAnnotationType.FreeText: (m_dalviniaAnnotation as CIwDALVINIAFreeTextAnnotation).UpdateAppearance(); break;
+                    case IwAnnotationType.AnnotationStamp: (m_dalviniaAnnotation as CIwDALVINIAStampAnnotation).UpdateAppearance(); break;
+                    case IwAnnotationType.AnnotationFreeText: (m_dalviniaAnnotation as CIwDALVINIAFreeTextAnnotation).UpdateAppearance(); break;
                     default:
                         break;
                 }
@@ -582,8 +583,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 {
                     // Ends a WillUpdateAppearance notification without refreshing the appearance,
                     // for Stamp and FreeText only.
-                    case IwAnnotationType.Stamp: (m_dalviniaAnnotation as CIwDALVINIAStampAnnotation).CancelUpdateAppearance(); break;
-                    case IwAnnotationType.FreeText: (m_dalviniaAnnotation as CIwDALVINIAFreeTextAnnotation).CancelUpdateAppearance(); break;
+                    case IwAnnotationType.AnnotationStamp: (m_dalviniaAnnotation as CIwDALVINIAStampAnnotation).CancelUpdateAppearance(); break;
+                    case IwAnnotationType.AnnotationFreeText: (m_dalviniaAnnotation as CIwDALVINIAFreeTextAnnotation).CancelUpdateAppearance(); break;
                     default:
                         break;
                 }
@@ -658,7 +659,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 Rect drawRect = i_stampAnnotationInfo.ExternalRect;
                 int borderLineColor = i_stampAnnotationInfo.StrokeColor24Bit;
                 double fillOpacity = i_stampAnnotationInfo.TransFill;
-                CDtPDFTextStampSeparatorInfo separatorInfo = textStampInfo.SeparatorInfo;
+                IList<CDtTextStampSeparatorInfo> separatorInfo = textStampInfo.SeparatorInfo;
 
                 // The separator is drawn whether or not every block succeeded.
                 createStampSeparator(drawRect, strokeWidth, borderLineColor, fillOpacity, rotate, clipArea, separatorInfo);

@@ -11,6 +11,7 @@ using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 
 namespace Selnevel.elroVo.DocumentModel.PDFModel
 {
+    using CIwAPIException = Selnevel.iW.Wrapper.CPDFL.ThreadManaged.CIwAPIException;
     /// <summary>
     /// PDFAnnotationクラスをCNPL用にしたクラスファイル.
     /// </summary>
@@ -304,7 +305,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             uint index = 0;
             try
             {
-                m_dalviniaAnnotation.GetIndex(out index);
+                m_dalviniaAnnotation.GetIndex(ref index);
             }
             catch (Exception e)
             {
@@ -526,10 +527,10 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     switch (type)
                     {
                         // These native types, including widgets and ink, are all handled as Text.
-                        case IwAnnotationType.IwAnnotationType_Widget:
-                        case IwAnnotationType.IwAnnotationType_Text:
-                        case IwAnnotationType.IwAnnotationType_Ink:
-                        case IwAnnotationType.IwAnnotationType_Unknown:
+                        case IwAnnotationType.AnnotationWidget:
+                        case IwAnnotationType.AnnotationText:
+                        case IwAnnotationType.AnnotationInk:
+                        case IwAnnotationType.AnnotationUnknown:
                         case IwAnnotationType.IwAnnotationType_Normal:
                         case IwAnnotationType.IwAnnotationType_RollOver:
                         case IwAnnotationType.IwAnnotationType_On:
@@ -539,23 +540,23 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
                         // These native types have no kind here and stay Unknown.
                         case IwAnnotationType.IwAnnotationType_None:
-                        case IwAnnotationType.IwAnnotationType_Squiggly:
-                        case IwAnnotationType.IwAnnotationType_Circle:
-                        case IwAnnotationType.IwAnnotationType_Square:
-                        case IwAnnotationType.IwAnnotationType_Line:
-                        case IwAnnotationType.IwAnnotationType_Sound:
-                        case IwAnnotationType.IwAnnotationType_Movie:
-                        case IwAnnotationType.IwAnnotationType_Screen:
-                        case IwAnnotationType.IwAnnotationType_PrinterMark:
-                        case IwAnnotationType.IwAnnotationType_TrapNet:
+                        case IwAnnotationType.AnnotationSquiggly:
+                        case IwAnnotationType.AnnotationCircle:
+                        case IwAnnotationType.AnnotationSquare:
+                        case IwAnnotationType.AnnotationLine:
+                        case IwAnnotationType.AnnotationSound:
+                        case IwAnnotationType.AnnotationMovie:
+                        case IwAnnotationType.AnnotationScreen:
+                        case IwAnnotationType.AnnotationPrinterMark:
+                        case IwAnnotationType.AnnotationTrapnet:
                             analyzeAnotationType = AnnotationTypes.Unknown;
                             break;
 
-                        case IwAnnotationType.IwAnnotationType_Link:
+                        case IwAnnotationType.AnnotationLink:
                             analyzeAnotationType = AnnotationTypes.Link;
                             break;
 
-                        case IwAnnotationType.IwAnnotationType_FreeText:
+                        case IwAnnotationType.AnnotationFreeText:
                             CIwDALVINIAFixedPoint[] calloutPointArray = GetFreeTextCalloutPosition();
                             // Any callout point makes it an arrow callout. Cloud and rectangle
                             // callouts are never produced here.
@@ -570,27 +571,27 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
                             break;
 
-                        case IwAnnotationType.IwAnnotationType_Polygon:
+                        case IwAnnotationType.AnnotationPolygon:
                             analyzeAnotationType = AnnotationTypes.Polygon;
                             break;
 
-                        case IwAnnotationType.IwAnnotationType_Popup:
+                        case IwAnnotationType.AnnotationPopup:
                             analyzeAnotationType = AnnotationTypes.Popup;
                             break;
 
-                        case IwAnnotationType.IwAnnotationType_Highlight:
+                        case IwAnnotationType.AnnotationHighLight:
                             analyzeAnotationType = AnnotationTypes.Highlight;
                             break;
 
-                        case IwAnnotationType.IwAnnotationType_StrikeOut:
+                        case IwAnnotationType.AnnotationStrikeOut:
                             analyzeAnotationType = AnnotationTypes.StrikeOut;
                             break;
 
-                        case IwAnnotationType.IwAnnotationType_Underline:
+                        case IwAnnotationType.AnnotationUnderline:
                             analyzeAnotationType = AnnotationTypes.Underline;
                             break;
 
-                        case IwAnnotationType.IwAnnotationType_Stamp:
+                        case IwAnnotationType.AnnotationStamp:
                             // With the RichTextTmplAnnot exclusion set, a stamp is taken as Text
                             // without looking at its contents.
                             if (!((i_dataExclusion & DtDataExclusion.RichTextTmplAnnot) == DtDataExclusion.RichTextTmplAnnot))
@@ -604,7 +605,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
                             break;
 
-                        case IwAnnotationType.IwAnnotationType_Caret:
+                        case IwAnnotationType.AnnotationCaret:
                             analyzeAnotationType = AnnotationTypes.Caret;
                             // A caret that owns a popup is reported as CaretInclude.
                             if (m_dalviniaAnnotation.GetPopup() != null)
@@ -613,11 +614,11 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                             }
                             break;
 
-                        case IwAnnotationType.IwAnnotationType_PolyLine:
+                        case IwAnnotationType.AnnotationPolyLine:
                             analyzeAnotationType = AnnotationTypes.Polyline;
                             break;
 
-                        case IwAnnotationType.IwAnnotationType_FileAttachment:
+                        case IwAnnotationType.AnnotationFileAttachment:
                             analyzeAnotationType = AnnotationTypes.FileAttatchment;
                             break;
 
@@ -658,7 +659,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             AnnotationTypes analyzeAnotationType = AnnotationTypes.Text;
             try
             {
-                IList<CDtDALVINIAEditObjectAccess> editObjList = GetContentsEditor(IwAnnotationType.IwAnnotationType_Stamp)
+                IList<CDtDALVINIAEditObjectAccess> editObjList = GetContentsEditor(IwAnnotationType.AnnotationStamp)
                     .GetEditObjects();
                 int imgCount = 0;
                 int lineCount = 0;
@@ -674,11 +675,11 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     {
                         // Text objects are counted in textPrivateCount, while Path and Polygon
                         // objects are counted in textCount.
-                        case IwEditObjectType.IwEditObjectType_Text:
+                        case IwEditObjectType.Text:
                             textPrivateCount++;
                             isTextObjReadOrder = true;
                             break;
-                        case IwEditObjectType.IwEditObjectType_Line:
+                        case IwEditObjectType.Line:
                             lineCount++;
                             break;
                         case IwEditObjectType.IwEditObjectType_Path:
@@ -686,7 +687,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                             textCount++;
                             isTextObjReadOrder = true;
                             break;
-                        case IwEditObjectType.IwEditObjectType_Image:
+                        case IwEditObjectType.Image:
                             imgCount++;
                             isTextObjReadOrder = true;
                             break;

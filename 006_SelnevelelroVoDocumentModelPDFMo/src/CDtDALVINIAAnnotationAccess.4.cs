@@ -18,6 +18,7 @@ using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 
 namespace Selnevel.elroVo.DocumentModel.PDFModel
 {
+    using CIwAPIException = Selnevel.iW.Wrapper.CPDFL.ThreadManaged.CIwAPIException;
     /// <summary>
     /// Class to manage access to Annotation objects.
     /// This class is Super class of Annotation access.
@@ -202,21 +203,21 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 // added to IwAnnotationType later, returns false.
                 switch (annotationType)
                 {
-                    case IwAnnotationType.Text:
+                    case IwAnnotationType.AnnotationText:
                     case IwAnnotationType.Name:
                     case IwAnnotationType.Image:
-                    case IwAnnotationType.Square:
-                    case IwAnnotationType.Circle:
-                    case IwAnnotationType.Line:
-                    case IwAnnotationType.PolyLine:
-                    case IwAnnotationType.Highlight:
-                    case IwAnnotationType.Squiggly:
-                    case IwAnnotationType.StrikeOut:
-                    case IwAnnotationType.Underline:
-                    case IwAnnotationType.Ink:
+                    case IwAnnotationType.AnnotationSquare:
+                    case IwAnnotationType.AnnotationCircle:
+                    case IwAnnotationType.AnnotationLine:
+                    case IwAnnotationType.AnnotationPolyLine:
+                    case IwAnnotationType.AnnotationHighLight:
+                    case IwAnnotationType.AnnotationSquiggly:
+                    case IwAnnotationType.AnnotationStrikeOut:
+                    case IwAnnotationType.AnnotationUnderline:
+                    case IwAnnotationType.AnnotationInk:
                     case IwAnnotationType.GraphicsUnscaled:
                     case IwAnnotationType.ImageUnscaled:
-                    case IwAnnotationType.FreeText:
+                    case IwAnnotationType.AnnotationFreeText:
                     case IwAnnotationType.Callout:
                     case IwAnnotationType.InsertText:
                     case IwAnnotationType.TextManuscriptFontSize16:
@@ -251,7 +252,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
             try
             {
-                this.m_dalviniaAnnotation.GetPathState(i_validPathStateFlag, out pathState);
+                this.m_dalviniaAnnotation.GetPathState(i_validPathStateFlag, ref pathState);
             }
             catch (CIwAPIException ciae)
             {
@@ -278,7 +279,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             // NullReferenceException is logged and rethrown.
             try
             {
-                (this.m_dalviniaAnnotation as CIwDALVINIALineAnnotation).GetStartPosition(out linePoint);
+                (this.m_dalviniaAnnotation as CIwDALVINIALineAnnotation).GetStartPosition(ref linePoint);
             }
             catch (CIwAPIException ciae)
             {
@@ -303,7 +304,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
             try
             {
-                (this.m_dalviniaAnnotation as CIwDALVINIALineAnnotation).GetEndPosition(out linePoint);
+                (this.m_dalviniaAnnotation as CIwDALVINIALineAnnotation).GetEndPosition(ref linePoint);
             }
             catch (CIwAPIException ciae)
             {
@@ -330,17 +331,17 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             IwEndPointStyle[] edgeStyles = new IwEndPointStyle[2];
             try
             {
-                IwEndPointStyle start = IwEndPointStyle.Normal;
-                IwEndPointStyle end = IwEndPointStyle.Normal;
+                IwEndPointStyle start = IwEndPointStyle.None;
+                IwEndPointStyle end = IwEndPointStyle.None;
 
                 // Types other than Line and Arrow return Normal for both ends.
                 switch (i_annotationType)
                 {
                     case AnnotationTypes.Line:
-                        (this.m_dalviniaAnnotation as CIwDALVINIALineAnnotation).GetEndPointStyle(out start, out end);
+                        (this.m_dalviniaAnnotation as CIwDALVINIALineAnnotation).GetEndPointStyle(ref start, ref end);
                         break;
                     case AnnotationTypes.Arrow:
-                        (this.m_dalviniaAnnotation as CIwDALVINIAPolylineAnnotation).GetEndPointStyle(out start, out end);
+                        (this.m_dalviniaAnnotation as CIwDALVINIAPolylineAnnotation).GetEndPointStyle(ref start, ref end);
                         break;
                 }
 
@@ -373,8 +374,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 {
                     CIwPathState pathState = CDtDALVINIAAnnotationAccessEdit.MakePathState(i_abstractAnnotationInfo);
                     Rect rect = Rect.Empty;
-                    IwEndPointStyle styleStart = IwEndPointStyle.Normal;
-                    IwEndPointStyle styleEnd = IwEndPointStyle.Normal;
+                    IwEndPointStyle styleStart = IwEndPointStyle.None;
+                    IwEndPointStyle styleEnd = IwEndPointStyle.None;
                     double lineWidth = 0d;
                     // getLineInfo fills rect, both end styles and the line width. rect stays
                     // Rect.Empty when it is not set.
@@ -388,13 +389,13 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         // before the new path state is written at SetPathState below. So the
                         // Custom test further down sees the old style, not the one in
                         // i_abstractAnnotationInfo.
-                        LineTypes currentLineType = this.analyzeLineTypes(this.GetPathState(IwValidPathStateFlag.BorderLineStyle));
+                        LineTypes currentLineType = analyzeLineTypes(this.GetPathState(IwValidPathStateFlag.ValidPathState_LineStyle));
                         if (AnnotationTypes.Line == i_abstractAnnotationInfo.AppAnnotationType
                             || AnnotationTypes.Arrow == i_abstractAnnotationInfo.AppAnnotationType)
                         {
                             // For Line and Arrow, Dotted and Dotted_Custom are folded into Custom.
                             // They therefore take the Custom resize branch below.
-                            if (LineTypes.Dotted == currentLineType
+                            if (LineTypes.Dot == currentLineType
                                 || LineTypes.Dotted_Custom == currentLineType)
                             {
                                 // NOTE: Dotted line type can not use. 
@@ -458,8 +459,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                                 // the page size. Both corners are then moved so the annotation box
                                 // matches rect.
                                 CIwDALVINIAFixedRect fixedRect = CDtDALVINIAAccessCommon.ConvertToCPDFLCircumRect(rect, this.m_pageSize);
-                                this.resizeRect(IwCorner.LowerLeft, fixedRect);
-                                this.resizeRect(IwCorner.UpperRight, fixedRect);
+                                this.resizeRect(IwCorner.CornerBottomLeft, fixedRect);
+                                this.resizeRect(IwCorner.CornerTopRight, fixedRect);
                             }
                         }
                     }
@@ -491,7 +492,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 // resulting exception is logged and rethrown.
                 CIwDALVINIAStampAnnotation stampAnnotation = this.m_dalviniaAnnotation as CIwDALVINIAStampAnnotation;
                 bool hasResourceName = false;
-                string resourceName = stampAnnotation.GetName(out hasResourceName);
+                string resourceName = stampAnnotation.GetName(ref hasResourceName);
 
                 bool isNameStamp = false;
                 // A resource name containing the creator marker, or no resource name at all, makes
@@ -678,7 +679,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             {
                 // This method has no try/catch, so library exceptions propagate without being
                 // logged here. Non-unscaled stamp types are left untouched.
-                CDtDALVINIAContentsEditorAccess contentsAccess = this.GetContentsEditor(IwAnnotationType.Text);
+                CDtDALVINIAContentsEditorAccess contentsAccess = this.GetContentsEditor(IwAnnotationType.AnnotationText);
 
                 // CSRD-0911_00977 [Text Stamp][V3.1.0] Fix bug insert margin after existing text stamps.
                 IList<CDtDALVINIAEditObjectAccess> editObjectList = contentsAccess.GetEditObjects();
@@ -696,7 +697,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         return;
                     }
 
-                    this.setTextStampV310Transparency(contentsAccess, editObjectList, i_stampAnnotationInfo.TransStroke);
+                    setTextStampV310Transparency(contentsAccess, editObjectList, i_stampAnnotationInfo.TransStroke);
                 }
             }
         }
@@ -761,16 +762,16 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
                     // Due to CSRD-0911_00829 [Text stamp][v3.1.0] CSRD reject.
                     pathState.ValidStateFlag = Convert.ToInt32(
-                          IwValidPathStateFlag.FillColor
+                          IwValidPathStateFlag.ValidPathState_FillColor
                         | IwValidPathStateFlag.FillRule
-                        | IwValidPathStateFlag.FxTransFill
+                        | IwValidPathStateFlag.ValidPathState_TransParency
                         , CultureInfo.InvariantCulture);
 
                     // The text is drawn as a fill, so the stroke colour from the info becomes the
                     // fill colour.
                     pathState.FillColor = i_stampAnnotationInfo.StrokeColor24Bit;
 
-                    pathState.DrawingMode = Convert.ToUInt32(IwDrawingMode.Fill, CultureInfo.InvariantCulture);
+                    pathState.DrawingMode = Convert.ToUInt32(IwDrawingMode.DrawMode_Fill, CultureInfo.InvariantCulture);
 
                     // Fill transparency takes TransStroke, not TransFill. This matches the value
                     // SetTextStampV310Transparency uses.
@@ -803,7 +804,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             CIwPathState pathState = new CIwPathState();
 
             pathState.ValidStateFlag = Convert.ToInt32(
-                IwValidPathStateFlag.FxTransFill
+                IwValidPathStateFlag.ValidPathState_TransParency
                 , CultureInfo.InvariantCulture);
 
             // Image stamps use TransFill, whereas text stamps use TransStroke.

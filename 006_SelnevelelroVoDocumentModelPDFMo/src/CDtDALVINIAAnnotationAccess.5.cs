@@ -7,6 +7,7 @@ using Selnevel.iW.Common.Library.Data;
 
 namespace Selnevel.elroVo.DocumentModel.PDFModel
 {
+	using CIwAPIException = Selnevel.iW.Wrapper.CPDFL.ThreadManaged.CIwAPIException;
 	using Selnevel.elroVo.DocumentModel.Common;
 	using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 	using System.Globalization;
@@ -22,25 +23,25 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 				if (null != abstructInfo)
 				{
 					double value = 0;
-					value = this.getTransparencyFromAnnotatoinInfo(abstructInfo);
+					value = getTransparencyFromAnnotatoinInfo(abstructInfo);
 
 					var annotationType = this.GetAnnotationType();
 
 
 					switch (annotationType)
 					{
-						case IwAnnotationType.Circle:
-						case IwAnnotationType.Square:
-						case IwAnnotationType.Polygon:
+						case IwAnnotationType.AnnotationCircle:
+						case IwAnnotationType.AnnotationSquare:
+						case IwAnnotationType.AnnotationPolygon:
 							{
 								CIwPathState pathState = new CIwPathState();
-								pathState.ValidStateFlag = Convert.ToInt32(IwValidPathStateFlag.Transparency, CultureInfo.InvariantCulture);
+								pathState.ValidStateFlag = Convert.ToInt32(IwValidPathStateFlag.ValidPathState_TransParency, CultureInfo.InvariantCulture);
 								pathState.fxTransFill = (IW_DALVINIA_FIXED)CIwTypeConverter.DoubleToFixed(Convert.ToDouble(value, System.Globalization.CultureInfo.InvariantCulture));
 								m_dalviniaAnnotation.SetPathState(pathState);
 							}
 							break;
 
-						case IwAnnotationType.Stamp:
+						case IwAnnotationType.AnnotationStamp:
 							{
 								CDtStampAnnotationInfo info = abstructInfo as CDtStampAnnotationInfo;
 
@@ -81,24 +82,24 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 							}
 							break;
 
-						case IwAnnotationType.Text:
-						case IwAnnotationType.Link:
-						case IwAnnotationType.Popup:
-						case IwAnnotationType.Underline:
-						case IwAnnotationType.StrikeOut:
-						case IwAnnotationType.Redact:
+						case IwAnnotationType.AnnotationText:
+						case IwAnnotationType.AnnotationLink:
+						case IwAnnotationType.AnnotationPopup:
+						case IwAnnotationType.AnnotationUnderline:
+						case IwAnnotationType.AnnotationStrikeOut:
+						case IwAnnotationType.AnnotationRedact:
 							// These types take their transparency from the path state built from
 							// the info, not from the value computed above.
 							m_dalviniaAnnotation.SetPathState(CDtDALVINIAAnnotationAccessEdit.MakePathState(abstructInfo));
 							break;
 
-						case IwAnnotationType.FreeText:
+						case IwAnnotationType.AnnotationFreeText:
 							{
 
 								m_dalviniaAnnotation.SetPathState(CDtDALVINIAAnnotationAccessEdit.MakePathState(abstructInfo));
 
 								//透過デコレーション削除&追加
-								IList<CDtDALVINIAEditObjectAccess> list = this.GetContentsEditor(IwAnnotationType.FreeText).GetEditObjects();
+								IList<CDtDALVINIAEditObjectAccess> list = this.GetContentsEditor(IwAnnotationType.AnnotationFreeText).GetEditObjects();
 								this.WillUpdateAppearance(annotationType);
 								foreach (CDtDALVINIAEditObjectAccess ltoEdit in list)
 								{
@@ -341,7 +342,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 				CIwDALVINIAFreeTextAnnotation calloutAnnotation = (m_dalviniaAnnotation as CIwDALVINIAFreeTextAnnotation);
 
 				// The end point setting follows the current fixed line width, converted to double.
-				CIwEndPointSetting calloutEndpointSetting = createEndPointSetting(CIwTypeConverter.FixedToDouble((int)GetPathState(IwValidPathStateFlag.FixedLineWidth).LineWidth));
+				CIwEndPointSetting calloutEndpointSetting = createEndPointSetting(CIwTypeConverter.FixedToDouble((int)GetPathState(IwValidPathStateFlag.ValidPathState_LineWidth).LineWidth));
 
 				calloutAnnotation.SetDefaultEndPoint(calloutEndpointSetting);
 				calloutAnnotation.SetCalloutPosition(calloutPoints);
@@ -423,7 +424,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 						if (privateData.IsVersion2())
 						{
 							// grxRotater はEditorが持っている
-							IList<CDtDALVINIAEditObjectAccess> editObjects = GetContentsEditor(IwAnnotationType.Stamp).GetEditObjects();
+							IList<CDtDALVINIAEditObjectAccess> editObjects = GetContentsEditor(IwAnnotationType.AnnotationStamp).GetEditObjects();
 							int angle = 0;
 							// Every Template edit object writes the rotation, so when there are
 							// several, the last one in the list decides the angle.
@@ -583,7 +584,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 					if (i_annotationTypes == AnnotationTypes.Stamp)
 					{
 						// スタンプ注釈の編集オブジェクトを取得
-						IList<CDtDALVINIAEditObjectAccess> editObjects = this.GetContentsEditor(IwAnnotationType.Stamp).GetEditObjects();
+						IList<CDtDALVINIAEditObjectAccess> editObjects = this.GetContentsEditor(IwAnnotationType.AnnotationStamp).GetEditObjects();
 
 						isESeal = this.IsESealAnnotation(editObjects);
 					}
@@ -670,7 +671,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 			IList<Point> pointsList = new List<Point>();
 
 			// 線種が特殊線長でない場合は、特殊線長判定に渡す必要がないので処理終了
-			LineTypes lineType = analyzeLineTypes(GetPathState(IwValidPathStateFlag.BorderStyle));
+			LineTypes lineType = analyzeLineTypes(GetPathState(IwValidPathStateFlag.ValidPathState_LineStyle));
 			if (LineTypes.SpecialDash == lineType || LineTypes.Special2 == lineType)
 			{
 				AnnotationTypes annotationType = this.AnalyzeAnnotationTypes();

@@ -97,7 +97,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
 
             if(i_privateData != null) {
                 //隠しテキスト含んでいるかのStamp有無判断
-                IList<CDtDALVINIAEditObjectAccess> editObjects = GetContentsEditor(IwAnnotationType.Stamp).GetEditObjects();
+                IList<CDtDALVINIAEditObjectAccess> editObjects = GetContentsEditor(IwAnnotationType.AnnotationStamp).GetEditObjects();
                 // Upgrades to PDFTextStampAnnotation2 only when the stamp holds exactly one Text
                 // object and that object itself contains at least one Text. Any other shape keeps
                 // the incoming type.
@@ -125,10 +125,10 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
             CDtCircleAnnotationInfo circleAnnotationInfo = null;
             AnnotationTypes annotationType = i_annotationType;
 
-            IwValidPathStateFlag validPathState = IwValidPathStateFlag.All;
+            IwValidPathStateFlag validPathState = IwValidPathStateFlag.ValidPathState_All;
             CIwPathState pathState = GetPathState(validPathState);
             circleAnnotationInfo = new CDtCircleAnnotationInfo(annotationType);
-            circleAnnotationInfo.CircumFigureType = StampBoxTypes.Circle;
+            circleAnnotationInfo.CircumFigureType = StampBoxTypes.Round;
             CDtPDFCircumFigureInfo pdfCircumFigureInfo = collectCircumFigureInfo(pathState);
             circleAnnotationInfo.BorderlineStyle = pdfCircumFigureInfo.BorderlineStyle;
             circleAnnotationInfo.BorderlineWidth = pdfCircumFigureInfo.LineWidth;
@@ -140,7 +140,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
             circleAnnotationInfo.IsLastEditedAnnotationEditor = isLastEditedAnnotationEditor(GetPrivateData());
             //線種をC#画面で扱える線種に修正する
             if (circleAnnotationInfo.IsLastEditedAnnotationEditor) {
-                if (circleAnnotationInfo.BorderlineStyle == LineTypes.NotSupported) {
+                if (circleAnnotationInfo.BorderlineStyle == LineTypes.Unknown) {
                     //C#画面で扱えない線種は、エディタを一度も起動していないものとして、処理を流す
                     circleAnnotationInfo.IsLastEditedAnnotationEditor = false;
                 }
@@ -163,7 +163,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
             CDtSquareAnnotationInfo squareAnnotationInfo = null;
             AnnotationTypes annotationType = i_annotationType;
 
-            IwValidPathStateFlag validPathState = IwValidPathStateFlag.All;
+            IwValidPathStateFlag validPathState = IwValidPathStateFlag.ValidPathState_All;
             CIwPathState pathState = GetPathState(validPathState);
             squareAnnotationInfo = new CDtSquareAnnotationInfo(annotationType);
             squareAnnotationInfo.CircumFigureType = StampBoxTypes.Square;
@@ -178,7 +178,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
             squareAnnotationInfo.IsLastEditedAnnotationEditor = isLastEditedAnnotationEditor(GetPrivateData());
             //線種をC#画面で扱える線種に修正する
             if (squareAnnotationInfo.IsLastEditedAnnotationEditor) {
-                if (squareAnnotationInfo.BorderlineStyle == LineTypes.NotSupported) {
+                if (squareAnnotationInfo.BorderlineStyle == LineTypes.Unknown) {
                     //C#画面で扱えない線種は、エディタを一度も起動していないものとして、処理を流す
                     squareAnnotationInfo.IsLastEditedAnnotationEditor = false;
                 }
@@ -200,7 +200,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
         private CDtPolygonAnnotationInfo analyzePolygonAnnotationInfo() {
             CDtPolygonAnnotationInfo polygonAnnotationInfo = null;
 
-            IwValidPathStateFlag validPathStateFlag = IwValidPathStateFlag.All;
+            IwValidPathStateFlag validPathStateFlag = IwValidPathStateFlag.ValidPathState_All;
             CIwPathState pathState = GetPathState(validPathStateFlag);
 
             polygonAnnotationInfo = new CDtPolygonAnnotationInfo();
@@ -223,7 +223,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
             polygonAnnotationInfo.IsLastEditedAnnotationEditor = isLastEditedAnnotationEditor(GetPrivateData());
             //線種をC#画面で扱える線種に修正する
             if(polygonAnnotationInfo.IsLastEditedAnnotationEditor) {
-                if(polygonAnnotationInfo.BorderlineStyle == LineTypes.NotSupported){
+                if(polygonAnnotationInfo.BorderlineStyle == LineTypes.Unknown){
                     //C#画面で扱えない線種は、エディタを一度も起動していないものとして、処理を流す
                     polygonAnnotationInfo.IsLastEditedAnnotationEditor = false;
                 }
@@ -244,7 +244,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
         private CDtLineAnnotationInfo analyzeLineAnnotationInfo() {
             CDtLineAnnotationInfo lineAnnotationInfo = null;
 
-            IwValidPathStateFlag validPathState = IwValidPathStateFlag.All;
+            IwValidPathStateFlag validPathState = IwValidPathStateFlag.ValidPathState_All;
             CIwPathState pathState = GetPathState(validPathState);
 
             lineAnnotationInfo = new CDtLineAnnotationInfo(AnnotationTypes.PDFLineAnnotation);
@@ -257,12 +257,12 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
             lineAnnotationInfo.LineFillColor24Bit = pdfCircumFigureInfo.FillColor24Bit;
             lineAnnotationInfo.TransLineFill = pdfCircumFigureInfo.TransFill;
             //四角は、エディタとしては非サポート。BSと同じ判断をする
-            if (LineTypes.DashLine == pdfCircumFigureInfo.BorderlineStyle ||
+            if (LineTypes.Dash == pdfCircumFigureInfo.BorderlineStyle ||
                 LineTypes.RectangleLine == pdfCircumFigureInfo.BorderlineStyle) {
                 // Both DashLine and RectangleLine are forced to NotSupported. The check below then
                 // clears IsLastEditedAnnotationEditor, so these lines go through the path used for
                 // annotations the editor never opened.
-                lineAnnotationInfo.LineStyle = LineTypes.NotSupported;
+                lineAnnotationInfo.LineStyle = LineTypes.Unknown;
             }
             else {
                 lineAnnotationInfo.LineStyle = pdfCircumFigureInfo.BorderlineStyle;
@@ -279,9 +279,9 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
             if (lineAnnotationInfo.IsLastEditedAnnotationEditor) {
                 // Any one unsupported value, whether line style, start end or end end, is enough
                 // to drop the editor flag.
-                if (lineAnnotationInfo.LineStyle == LineTypes.NotSupported ||
-                    lineAnnotationInfo.LineStartPointStyle == LineEndTypes.NotSupported ||
-                    lineAnnotationInfo.LineEndPointStyle == LineEndTypes.NotSupported) {
+                if (lineAnnotationInfo.LineStyle == LineTypes.Unknown ||
+                    lineAnnotationInfo.LineStartPointStyle == LineEndTypes.Unknown ||
+                    lineAnnotationInfo.LineEndPointStyle == LineEndTypes.Unknown) {
                     //C#画面で扱えない線種や線端種類は、エディタを一度も起動していないものとして、処理を流す
                     lineAnnotationInfo.IsLastEditedAnnotationEditor = false;
                 }
@@ -302,7 +302,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
         private CDtPolylineAnnotationInfo analyzePolylineAnnotationInfo() {
             CDtPolylineAnnotationInfo polylineAnnotationInfo = null;
 
-            IwValidPathStateFlag validPathState = IwValidPathStateFlag.All;
+            IwValidPathStateFlag validPathState = IwValidPathStateFlag.ValidPathState_All;
             CIwPathState pathState = GetPathState(validPathState);
 
             polylineAnnotationInfo = new CDtPolylineAnnotationInfo();
@@ -313,9 +313,9 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
             polylineAnnotationInfo.LineFillColor24Bit = pdfCircumFigureInfo.FillColor24Bit;
             polylineAnnotationInfo.TransLineFill = pdfCircumFigureInfo.TransFill;
             //四角は、エディタとしては非サポート。BSと同じ判断をする
-            if (LineTypes.DashLine == pdfCircumFigureInfo.BorderlineStyle ||
+            if (LineTypes.Dash == pdfCircumFigureInfo.BorderlineStyle ||
                 LineTypes.RectangleLine == pdfCircumFigureInfo.BorderlineStyle) {
-                polylineAnnotationInfo.LineStyle = LineTypes.NotSupported;
+                polylineAnnotationInfo.LineStyle = LineTypes.Unknown;
             }
             else {
                 polylineAnnotationInfo.LineStyle = pdfCircumFigureInfo.BorderlineStyle;
@@ -339,9 +339,9 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
             polylineAnnotationInfo.IsLastEditedAnnotationEditor = isLastEditedAnnotationEditor(GetPrivateData());
             //線種・線端種類をC#画面で扱える線種に修正する
             if (polylineAnnotationInfo.IsLastEditedAnnotationEditor) {
-                if (polylineAnnotationInfo.LineStyle == LineTypes.NotSupported ||
-                    polylineAnnotationInfo.LineStartPointStyle == LineEndTypes.NotSupported ||
-                    polylineAnnotationInfo.LineEndPointStyle == LineEndTypes.NotSupported) {
+                if (polylineAnnotationInfo.LineStyle == LineTypes.Unknown ||
+                    polylineAnnotationInfo.LineStartPointStyle == LineEndTypes.Unknown ||
+                    polylineAnnotationInfo.LineEndPointStyle == LineEndTypes.Unknown) {
                     //C#画面で扱えない線種や線端種類は、エディタを一度も起動していないものとして、処理を流す
                     polylineAnnotationInfo.IsLastEditedAnnotationEditor = false;
                 }
@@ -363,7 +363,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
         private CDtInkAnnotationInfo analyzeInkAnnotationInfo(DtDataExclusion i_dataExclusion) {
             CDtInkAnnotationInfo inkAnnotationInfo = null;
 
-            IwValidPathStateFlag validPathState = IwValidPathStateFlag.All;
+            IwValidPathStateFlag validPathState = IwValidPathStateFlag.ValidPathState_All;
             CIwPathState pathState = GetPathState(validPathState);
 
             inkAnnotationInfo = new CDtInkAnnotationInfo();
@@ -373,9 +373,9 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
             inkAnnotationInfo.TransLineFill = pdfCircumFigureInfo.TransStroke;
             inkAnnotationInfo.TransLineStroke = pdfCircumFigureInfo.TransStroke;
             //四角は、エディタとしては非サポート。BSと同じ判断をする
-            if (LineTypes.DashLine == pdfCircumFigureInfo.BorderlineStyle ||
+            if (LineTypes.Dash == pdfCircumFigureInfo.BorderlineStyle ||
                 LineTypes.RectangleLine == pdfCircumFigureInfo.BorderlineStyle) {
-                inkAnnotationInfo.LineStyle = LineTypes.NotSupported;
+                inkAnnotationInfo.LineStyle = LineTypes.Unknown;
             }
             else {
                 inkAnnotationInfo.LineStyle = pdfCircumFigureInfo.BorderlineStyle;
@@ -398,7 +398,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
                 if (!i_dataExclusion.HasFlag(DtDataExclusion.PDFHiddenData)) {
                     // isMarked is overwritten by every call, so it holds the current stroke's flag
                     // and never carries over from a previous one.
-                    IList<CIwDALVINIAFixedPoint> points = dalviniaInkAnnotation.GetInkPoints(i, out isMarked);
+                    IList<CIwDALVINIAFixedPoint> points = dalviniaInkAnnotation.GetInkPoints(i, ref isMarked);
                     foreach (CIwDALVINIAFixedPoint point in points) {
                         Point wpfPoint = CDtPDFModelCommon.ConvertToWPFPoint(point, m_pageSize);
                         inkStroke.InkPoints.Add(wpfPoint);
@@ -464,23 +464,23 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
             CIwDALVINIAFixedRect innerRect = null;
             // The inner rect is the text area, kept apart from the line rect, and is converted to
             // WPF page coordinates.
-            dalviniaFreeTextAnnotation.GetInnerRect(out innerRect);
+            dalviniaFreeTextAnnotation.GetInnerRect(ref innerRect);
             calloutAnnotationInfo.RichTextData.AnnotationRect = CDtDALVINIAAccessCommon.ConvertToSystemWindowsRect(innerRect, m_pageSize);
 
             //線端の種類を取得
             IwEndPointStyle calloutEnd = default(IwEndPointStyle);
-            dalviniaFreeTextAnnotation.GetCalloutEndStyle(out calloutEnd);
+            dalviniaFreeTextAnnotation.GetCalloutEndStyle(ref calloutEnd);
             calloutAnnotationInfo.LineStartPointStyle = CDtDALVINIAAccessCommon.ConvertToELROVOLineEndTypes(calloutEnd);
             // For a two-point callout, LineEndPointStyle keeps its default and only the start
             // style comes from the PDF.
             if (calloutPositions.Length == 3) {
                 //3点Callout（折れ線）の場合は、終端側の描画はないが、コンバート時に逆側の線終端を描画してしまうため、
                 //その逆側の線終端の種類はClosedArrowとする
-                calloutAnnotationInfo.LineEndPointStyle = LineEndTypes.ClosedArrow;
+                calloutAnnotationInfo.LineEndPointStyle = LineEndTypes.Triangle;
             }
 
             //線種・線幅の取得
-            IwValidPathStateFlag validPathState = IwValidPathStateFlag.All;
+            IwValidPathStateFlag validPathState = IwValidPathStateFlag.ValidPathState_All;
             CIwPathState pathState = GetPathState(validPathState);
             // A callout's text box is always treated as a square circumscribing figure.
             calloutAnnotationInfo.CircumFigureType = StampBoxTypes.Square;
@@ -509,8 +509,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
             // empty or null string leaves RichTextData as it was.
             if (!string.IsNullOrEmpty(annotationString)) {
                 //注釈に含まれるすべての文字を取得（連続する装飾が同じ文字列が１つの文字列になる分割した文字列として取得）
-                IwValidCharStateFlag validCharState = IwValidCharStateFlag.All;
-                CIwCharState[] charState = GetCharState(validCharState);
+                IwValidCharStateFlag validCharState = IwValidCharStateFlag.ValidCharState_All;
+                CIwCharState[] charState = GetCharState(validCharState, 0, -1);
                 //PDF情報からエディタ情報に、フォント情報を補修して変換
                 //PrivateDataを取得したので呼出し可能表示
                 CDtDALVINIAAnnotationAccessEdit.AdjustPDFRichTextData(calloutAnnotationInfo.AppAnnotationType, annotationString, fillOpacity, charState, calloutAnnotationInfo.RichTextData);
@@ -519,9 +519,9 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
             calloutAnnotationInfo.IsLastEditedAnnotationEditor = isLastEditedAnnotationEditor(calloutAnnotationInfo.PrivateData);
             //線種・線端種類をC#画面で扱える線種に修正する
             if (calloutAnnotationInfo.IsLastEditedAnnotationEditor) {
-                if (calloutAnnotationInfo.BorderlineStyle == LineTypes.NotSupported ||
-                    calloutAnnotationInfo.LineStartPointStyle == LineEndTypes.NotSupported ||
-                    calloutAnnotationInfo.LineEndPointStyle == LineEndTypes.NotSupported) {
+                if (calloutAnnotationInfo.BorderlineStyle == LineTypes.Unknown ||
+                    calloutAnnotationInfo.LineStartPointStyle == LineEndTypes.Unknown ||
+                    calloutAnnotationInfo.LineEndPointStyle == LineEndTypes.Unknown) {
                     //C#画面で扱えない線種や線端種類は、エディタを一度も起動していないものとして、処理を流す
                     calloutAnnotationInfo.IsLastEditedAnnotationEditor = false;
                 }

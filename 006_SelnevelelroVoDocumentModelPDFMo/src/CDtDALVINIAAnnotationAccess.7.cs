@@ -33,14 +33,14 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             CDtFreeTextAnnotationInfo freeTextInfo = null;
             freeTextInfo = new CDtFreeTextAnnotationInfo(i_annotationTypes);
 
-            IwValidPathStateFlag validFlags = IwValidPathStateFlag.IW_VALID_PATH_ALL;
+            IwValidPathStateFlag validFlags = IwValidPathStateFlag.ValidPathState_All;
             CIwPathState pathState = this.GetPathState(validFlags);
             CDtPDFCircumFigureInfo fgInfo;
 
-            freeTextInfo.CircumFigureType = StampBoxTypes.Rectangle;
+            freeTextInfo.CircumFigureType = StampBoxTypes.Square;
 
             // 記したほうで、収集してみる
-            fgInfo = this.collectCircumFigureInfo(pathState);
+            fgInfo = collectCircumFigureInfo(pathState);
             /////////////////////////////////////////////////////////////
             // NOTE: 線の色は、空の場合黒になる様子
             /////////////////////////////////////////////////////////////
@@ -66,7 +66,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 /////////////////////////////////////////////
                 // [I_CDT_RD_DALVINIA_01]FreeText Annotationの編集時透過度がRichTextObjectに上書きされる事があったので再取得 ※20160212修正
                 /////////////////////////////////////////////
-                IList<CDtDALVINIAEditObjectAccess> editObjList = this.GetContentsEditor(IwAnnotationType.IW_ANNOTATION_FreeText).GetEditObjects();
+                IList<CDtDALVINIAEditObjectAccess> editObjList = this.GetContentsEditor(IwAnnotationType.AnnotationFreeText).GetEditObjects();
                 foreach (CDtDALVINIAEditObjectAccess editObj in editObjList)
                 {
                     IwEditObjectType editObjType = editObj.GetEditObjectType();
@@ -112,7 +112,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             string annotationString = this.GetAnnotationString();
             if (!string.IsNullOrEmpty(annotationString))
             {
-                IwValidCharStateFlag vFlags = IwValidCharStateFlag.IW_VALID_CHAR_ALL;
+                IwValidCharStateFlag vFlags = IwValidCharStateFlag.ValidCharState_All;
                 CIwCharState[] charStates = this.GetCharState(vFlags, 0, -1);
                 CDtDALVINIAAnnotationAccessEdit.AdjustPDFRichTextData(freeTextInfo.AppAnnotationType, annotationString, lastTransparency, charStates, freeTextInfo.RichTextData);
             }
@@ -130,7 +130,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             if (freeTextInfo.IsLastEditedAnnotationEditor)
             {
                 //// 文字列装飾情報を差し替える
-                this.analyzePrivateDataToRichTextData(freeTextInfo.AppAnnotationType, freeTextInfo.PrivateData, lastTransparency, freeTextInfo.RichTextData);
+                analyzePrivateDataToRichTextData(freeTextInfo.AppAnnotationType, freeTextInfo.PrivateData, lastTransparency, freeTextInfo.RichTextData);
 
                 /////////////////////////////////////
                 // CNPLのfill色処理説明
@@ -152,7 +152,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 Int32 fillColor = freeTextInfo.FillColor24Bit;
                 // The colour is passed by ref and written back, so a complement made from the path
                 // state replaces the fill collected at the start.
-                this.complementFillColorValue(pathState, ref fillColor);
+                complementFillColorValue(pathState, ref fillColor);
                 freeTextInfo.FillColor24Bit = fillColor;
             }
 
@@ -200,7 +200,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
         private CDtStampAnnotationInfo analyzeStampAnnotationInfoWithOwnerAuthority(AnnotationTypes i_annotationType, DtDataExclusion i_dataExclusion)
         {
             CDtStampAnnotationInfo stampAnnotationInfo = null;
-            IList<CDtDALVINIAEditObjectAccess> editObjects = this.GetContentsEditor(IwAnnotationType.IW_ANNOTATION_Stamp).GetEditObjects();
+            IList<CDtDALVINIAEditObjectAccess> editObjects = this.GetContentsEditor(IwAnnotationType.AnnotationStamp).GetEditObjects();
             CDtPDFCircumFigureInfo circumFigureInfo1 = null;
             stampAnnotationInfo = new CDtStampAnnotationInfo(i_annotationType);
 
@@ -230,18 +230,18 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
                 switch (editObjType)
                 {
-                    case IwEditObjectType.IW_EDIT_OBJECT_LineObject:
+                    case IwEditObjectType.Line:
                         stampAnnotationInfo.CircumFigureType = StampBoxTypes.Line;
                         circumFigureInfo1 = editObj.GetEditCircumFigureInfo();
                         break;
 
-                    case IwEditObjectType.IW_EDIT_OBJECT_RectObject:
-                        stampAnnotationInfo.CircumFigureType = StampBoxTypes.Rectangle;
+                    case IwEditObjectType.Rectangle:
+                        stampAnnotationInfo.CircumFigureType = StampBoxTypes.Square;
                         circumFigureInfo1 = editObj.GetEditCircumFigureInfo();
                         break;
 
-                    case IwEditObjectType.IW_EDIT_OBJECT_EllipseObject:
-                        stampAnnotationInfo.CircumFigureType = StampBoxTypes.Ellipse;
+                    case IwEditObjectType.Ellipse:
+                        stampAnnotationInfo.CircumFigureType = StampBoxTypes.Oval;
                         IW_DALVINIA_FIXED radiusXx = 0;
                         IW_DALVINIA_FIXED radiusYy = 0;
 
@@ -251,7 +251,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         circumFigureInfo1 = editObj.GetEditCircumFigureInfo();
                         break;
 
-                    case IwEditObjectType.IW_EDIT_OBJECT_ImageObject:
+                    case IwEditObjectType.Image:
                         if (!i_dataExclusion.HasFlag(DtDataExclusion.LogoImage))
                         {
                             stampAnnotationInfo.LogoFilePath = this.GetLogo(this.TemporaryImagePath, this.PreFix);
@@ -274,7 +274,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         break;
                 }
 
-                if (editObjType == IwEditObjectType.IW_EDIT_OBJECT_ImageObject || editObjType == IwEditObjectType.IW_EDIT_OBJECT_RichTextObject)
+                if (editObjType == IwEditObjectType.Image || editObjType == IwEditObjectType.IW_EDIT_OBJECT_RichTextObject)
                 {
                     if (privateData != null && privateData.IsVersion2())
                     {
@@ -348,7 +348,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                             stampAnnotationInfo.StampStyle = DtStampStyles.Image;
                             break;
                         default:
-                            stampAnnotationInfo.StampStyle = DtStampStyles.Normal;
+                            stampAnnotationInfo.StampStyle = DtStampStyles.Text;
                             break;
                     }
                 }
@@ -381,7 +381,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 CDtNormalizeStampAnalyzeData normalizedStampData = normalizeStampAnalyzeData(stampAnnotationInfo.AppAnnotationType, privateData, textInfoList);
                 // A stamp without a frame has its border and fill set to solid, zero width and
                 // colour 0. Its transparency follows the first text info, if there is one.
-                if (stampAnnotationInfo.CircumFigureType == StampBoxTypes.Nothing)
+                if (stampAnnotationInfo.CircumFigureType == StampBoxTypes.None)
                 {
                     // 枠線が無いスタンプは線スタイル、幅、色の情報が無い
                     stampAnnotationInfo.BorderlineStyle = LineTypes.Solid;
@@ -487,7 +487,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                             stampAnnotationInfo.StampStyle = DtStampStyles.Image;
                             break;
                         default:
-                            stampAnnotationInfo.StampStyle = DtStampStyles.Normal;
+                            stampAnnotationInfo.StampStyle = DtStampStyles.Text;
                             break;
                     }
                 }
@@ -548,7 +548,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             double? textTransparency;
             textTransparency = null;
 
-            IList<CDtDALVINIAEditObjectAccess> editObjects = this.GetContentsEditor(IwAnnotationType.IW_ANNOTATION_Stamp).GetEditObjects();
+            IList<CDtDALVINIAEditObjectAccess> editObjects = this.GetContentsEditor(IwAnnotationType.AnnotationStamp).GetEditObjects();
 
             //// OBJECT STAMPはCNPL経由でのLAYERになっているが、専用アノテで作成したコンテンツ編集情報にコンバートして処理する。
             if ((i_annotationType == AnnotationTypes.FileStamp || i_annotationType == AnnotationTypes.SoundStamp) &&
@@ -592,7 +592,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 // [I_CDT_RD_DALVINIA_31]テキストボックスを無しのブロックと判断すべきであるが、CNPLから規約フォントが返ってくる
                 // 場合が前提でこの矯正化をしていたので、CNPLから値が返ってくる事を前提に把握したい他プロパティの登録情報が
                 // 有れば、それよりフォント設定情報にテキストボックスが無しであるという情報が登録される。
-                textStampBlockInfo.InvalidTextProperty &= ~DtInvalidTextPropertyFlags.ClearFlags;
+                textStampBlockInfo.InvalidTextProperty &= ~DtInvalidTextPropertyFlags.None;
 
                 bool isEmptyText = false;
                 // A block counts as empty when its text is null, empty, or made only of
@@ -676,7 +676,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
         /// </summary>
         private static DtBlockType getStampBlockType(CDtNormalizeStampBlockAnalyzeData i_blockData, int i_blockIndex)
         {
-            DtBlockType blockType = DtBlockType.Undefined;
+            DtBlockType blockType = DtBlockType.None;
 
             if (i_blockData.BlockType.HasValue)
             {
@@ -684,7 +684,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             }
             else if (i_blockData.PDFTextInfoList.Count > 0)
             {
-                blockType = i_blockIndex == 1 ? DtBlockType.DateBlock : DtBlockType.TextBlock;
+                blockType = i_blockIndex == 1 ? DtBlockType.Date : DtBlockType.Normal;
             }
 
             return blockType;

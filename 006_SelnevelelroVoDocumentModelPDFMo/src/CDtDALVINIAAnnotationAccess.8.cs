@@ -11,6 +11,7 @@ using System.Windows.Media;
 
 namespace Selnevel.elroVo.DocumentModel.PDFModel
 {
+    using CIwAPIException = Selnevel.iW.Wrapper.CPDFL.ThreadManaged.CIwAPIException;
     internal partial class CDtDALVINIAAnnotationAccess : CDtPDFError
     {
         #region [Method(private,static)]
@@ -261,23 +262,23 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             {
                 if ((i_pathState.ValidStateFlag & 32) != 0)
                 {
-                    enablePathState |= EnablePathStateType.LineStyleValid;
+                    enablePathState |= EnablePathStateType.StrokeStyle;
                 }
                 if ((i_pathState.ValidStateFlag & 64) != 0)
                 {
-                    enablePathState |= EnablePathStateType.LineWidthValid;
+                    enablePathState |= EnablePathStateType.StrokeThickness;
                 }
                 if ((i_pathState.ValidStateFlag & 16) != 0)
                 {
-                    enablePathState |= EnablePathStateType.LineColorValid;
+                    enablePathState |= EnablePathStateType.StrokeColor;
                 }
                 if ((i_pathState.ValidStateFlag & 2) != 0)
                 {
-                    enablePathState |= EnablePathStateType.LineTransValid;
+                    enablePathState |= EnablePathStateType.TransStroke;
                 }
             }
-            enablePathState |= EnablePathStateType.FillColorValid;
-            enablePathState |= EnablePathStateType.FillTransValid;
+            enablePathState |= EnablePathStateType.FillColor;
+            enablePathState |= EnablePathStateType.TransFill;
             return enablePathState;
         }
 
@@ -304,52 +305,52 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             CIwDALVINIAFixedRect origRect = GetAnnotationCircumRect();
             switch (getResizeOrder(origRect, cirRect))
             {
-                case IwCorner.LeftTop:
+                case IwCorner.CornerTopLeft:
                     if ((cirRect.Left != origRect.Left) ||
                         (cirRect.Top != origRect.Top))
                     {
-                        this.resizeRect(IwCorner.LeftTop, cirRect);
+                        this.resizeRect(IwCorner.CornerTopLeft, cirRect);
                     }
                     if ((cirRect.Right != origRect.Right) ||
                         (cirRect.Bottom != origRect.Bottom))
                     {
-                        this.resizeRect(IwCorner.RightBottom, cirRect);
+                        this.resizeRect(IwCorner.CornerBottomRight, cirRect);
                     }
                     break;
-                case IwCorner.LeftBottom:
+                case IwCorner.CornerBottomLeft:
                     if ((cirRect.Left != origRect.Left) ||
                         (cirRect.Bottom != origRect.Bottom))
                     {
-                        this.resizeRect(IwCorner.LeftBottom, cirRect);
+                        this.resizeRect(IwCorner.CornerBottomLeft, cirRect);
                     }
                     if ((cirRect.Right != origRect.Right) ||
                         (cirRect.Top != origRect.Top))
                     {
-                        this.resizeRect(IwCorner.RightTop, cirRect);
+                        this.resizeRect(IwCorner.CornerTopRight, cirRect);
                     }
                     break;
-                case IwCorner.RightTop:
+                case IwCorner.CornerTopRight:
                     if ((cirRect.Right != origRect.Right) ||
                         (cirRect.Top != origRect.Top))
                     {
-                        this.resizeRect(IwCorner.RightTop, cirRect);
+                        this.resizeRect(IwCorner.CornerTopRight, cirRect);
                     }
                     if ((cirRect.Left != origRect.Left) ||
                         (cirRect.Bottom != origRect.Bottom))
                     {
-                        this.resizeRect(IwCorner.LeftBottom, cirRect);
+                        this.resizeRect(IwCorner.CornerBottomLeft, cirRect);
                     }
                     break;
-                case IwCorner.RightBottom:
+                case IwCorner.CornerBottomRight:
                     if ((cirRect.Right != origRect.Right) ||
                         (cirRect.Bottom != origRect.Bottom))
                     {
-                        this.resizeRect(IwCorner.RightBottom, cirRect);
+                        this.resizeRect(IwCorner.CornerBottomRight, cirRect);
                     }
                     if ((cirRect.Left != origRect.Left) ||
                         (cirRect.Top != origRect.Top))
                     {
-                        this.resizeRect(IwCorner.LeftTop, cirRect);
+                        this.resizeRect(IwCorner.CornerTopLeft, cirRect);
                     }
                     break;
             }
@@ -386,19 +387,19 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
                 switch (i_corner)
                 {
-                    case IwCorner.LeftTop:
+                    case IwCorner.CornerTopLeft:
                         cpoint.X = i_resizeRect.Left;
                         cpoint.Y = i_resizeRect.Top;
                         break;
-                    case IwCorner.LeftBottom:
+                    case IwCorner.CornerBottomLeft:
                         cpoint.X = i_resizeRect.Left;
                         cpoint.Y = i_resizeRect.Bottom;
                         break;
-                    case IwCorner.RightTop:
+                    case IwCorner.CornerTopRight:
                         cpoint.X = i_resizeRect.Right;
                         cpoint.Y = i_resizeRect.Top;
                         break;
-                    case IwCorner.RightBottom:
+                    case IwCorner.CornerBottomRight:
                         cpoint.X = i_resizeRect.Right;
                         cpoint.Y = i_resizeRect.Bottom;
                         break;
@@ -425,30 +426,30 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
         /// </summary>
         private static IwCorner getResizeOrder(CIwDALVINIAFixedRect i_baseRect, CIwDALVINIAFixedRect i_resizeRect)
         {
-            IwCorner iwCorner = IwCorner.LeftTop;
+            IwCorner iwCorner = IwCorner.CornerTopLeft;
             if (i_baseRect.Left > i_resizeRect.Left && i_baseRect.Top < i_resizeRect.Top)
             {
-                iwCorner = IwCorner.LeftTop;
+                iwCorner = IwCorner.CornerTopLeft;
             }
             else if (i_baseRect.Left > i_resizeRect.Left && i_baseRect.Bottom > i_resizeRect.Bottom)
             {
-                iwCorner = IwCorner.LeftBottom;
+                iwCorner = IwCorner.CornerBottomLeft;
             }
             else if (i_baseRect.Right < i_resizeRect.Right && i_baseRect.Top < i_resizeRect.Top)
             {
-                iwCorner = IwCorner.RightTop;
+                iwCorner = IwCorner.CornerTopRight;
             }
             else if (i_baseRect.Right < i_resizeRect.Right && i_baseRect.Bottom > i_resizeRect.Bottom)
             {
-                iwCorner = IwCorner.RightBottom;
+                iwCorner = IwCorner.CornerBottomRight;
             }
             else if (i_baseRect.Right < i_resizeRect.Right || i_baseRect.Bottom > i_resizeRect.Bottom)
             {
-                iwCorner = IwCorner.RightBottom;
+                iwCorner = IwCorner.CornerBottomRight;
             }
             else
             {
-                iwCorner = IwCorner.LeftTop;
+                iwCorner = IwCorner.CornerTopLeft;
             }
             return iwCorner;
         }
@@ -460,7 +461,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
         /// </summary>
         private static IwCorner getResizeCorner(CIwDALVINIAFixedRect i_baseRect, CIwDALVINIAFixedRect i_resizeRect)
         {
-            IwCorner iwCorner = IwCorner.LeftTop;
+            IwCorner iwCorner = IwCorner.CornerTopLeft;
             IW_DALVINIA_FIXED lCoordDiff = (IW_DALVINIA_FIXED)Math.Abs(i_baseRect.Left - i_resizeRect.Left);
             IW_DALVINIA_FIXED topCoordDiff = (IW_DALVINIA_FIXED)Math.Abs(i_baseRect.Top - i_resizeRect.Top);
             IW_DALVINIA_FIXED rCoordDiff = (IW_DALVINIA_FIXED)Math.Abs(i_baseRect.Right - i_resizeRect.Right);
@@ -470,20 +471,20 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             {
                 if (rCoordDiff > lCoordDiff)
                 {
-                    iwCorner = IwCorner.RightBottom;
+                    iwCorner = IwCorner.CornerBottomRight;
                 }
                 else
                 {
-                    iwCorner = IwCorner.LeftBottom;
+                    iwCorner = IwCorner.CornerBottomLeft;
                 }
             }
             else if (rCoordDiff > lCoordDiff)
             {
-                iwCorner = IwCorner.RightTop;
+                iwCorner = IwCorner.CornerTopRight;
             }
             else
             {
-                iwCorner = IwCorner.LeftTop;
+                iwCorner = IwCorner.CornerTopLeft;
             }
             return iwCorner;
         }

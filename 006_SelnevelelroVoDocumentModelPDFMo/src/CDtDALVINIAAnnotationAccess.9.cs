@@ -62,7 +62,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 }
 
                 // 位置変更
-                SetAnnotationRect(i_stampAnnotationInfo.AbstractAnnotationInfo.ExternalRect);
+                SetAnnotationRect(i_stampAnnotationInfo.ExternalRect);
 
                 // 既存のコンテンツを削除する
                 removeAllContentsEditorObject();
@@ -72,33 +72,33 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 {
                     // Circle is drawn with the same ellipse call. Any CircumFigureType not listed
                     // here draws no border, but the contents are still written.
-                    case StampBoxTypes.Circle:
-                    case StampBoxTypes.Ellipse:
+                    case StampBoxTypes.Round:
+                    case StampBoxTypes.Oval:
                         GetContentsEditor(l_annotationType).CreateEditEllipse(l_adjustResizeRect,
                             i_stampAnnotationInfo.BorderlineStyle, i_stampAnnotationInfo.BorderlineWidth,
                             i_stampAnnotationInfo.StrokeColor24Bit, i_stampAnnotationInfo.FillColor24Bit,
-                            i_stampAnnotationInfo.TransStroke, i_stampAnnotationInfo.TransFill).SetClipArea(i_stampAnnotationInfo.AbstractAnnotationInfo.ExternalRect, this.m_pageSize);
+                            i_stampAnnotationInfo.TransStroke, i_stampAnnotationInfo.TransFill).SetClipArea(i_stampAnnotationInfo.ExternalRect, this.m_pageSize);
                         break;
 
-                    case StampBoxTypes.Rectangle:
+                    case StampBoxTypes.Square:
                         GetContentsEditor(l_annotationType).CreateEditRect(l_adjustResizeRect,
                             i_stampAnnotationInfo.BorderlineStyle, i_stampAnnotationInfo.BorderlineWidth,
                             i_stampAnnotationInfo.StrokeColor24Bit, i_stampAnnotationInfo.FillColor24Bit,
-                            i_stampAnnotationInfo.TransStroke, i_stampAnnotationInfo.TransFill).SetClipArea(i_stampAnnotationInfo.AbstractAnnotationInfo.ExternalRect, this.m_pageSize);
+                            i_stampAnnotationInfo.TransStroke, i_stampAnnotationInfo.TransFill).SetClipArea(i_stampAnnotationInfo.ExternalRect, this.m_pageSize);
                         break;
 
-                    case StampBoxTypes.RoundRectangle:
+                    case StampBoxTypes.RoundSquare:
                         GetContentsEditor(l_annotationType).CreateEditRoundRect(l_adjustResizeRect,
                             i_stampAnnotationInfo.BorderlineStyle, i_stampAnnotationInfo.BorderlineWidth,
                             i_stampAnnotationInfo.StrokeColor24Bit, i_stampAnnotationInfo.FillColor24Bit,
                             i_stampAnnotationInfo.TransStroke, i_stampAnnotationInfo.TransFill,
-                            i_stampAnnotationInfo.PDFTextStampInfo.SquareRadius).SetClipArea(i_stampAnnotationInfo.AbstractAnnotationInfo.ExternalRect, this.m_pageSize);
+                            i_stampAnnotationInfo.PDFTextStampInfo.SquareRadius).SetClipArea(i_stampAnnotationInfo.ExternalRect, this.m_pageSize);
                         break;
                 }
 
                 // Contentsを書き込む
                 l_isSuccess = this.CreateContentsInStampAnnotation(
-                    i_stampAnnotationInfo, i_stampAnnotationInfo.AbstractAnnotationInfo.ExternalRect);
+                    i_stampAnnotationInfo, i_stampAnnotationInfo.ExternalRect);
 
                 // 透過情報を書き込む
                 if (l_isSuccess)

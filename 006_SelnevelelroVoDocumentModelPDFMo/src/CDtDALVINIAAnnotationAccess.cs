@@ -4,7 +4,6 @@ using Selnevel.iW.Common.Exception;
 using Selnevel.iW.Common.Library.Data;
 using Selnevel.iW.Wrapper.CPDFL.Common;
 using Selnevel.iW.Wrapper.CPDFL.ThreadManaged;
-using Selnevel.elroVo.Common.ExStrings;
 using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 using System;
 using System.Diagnostics.CodeAnalysis;
@@ -12,12 +11,13 @@ using System.Windows;
 
 namespace Selnevel.elroVo.DocumentModel.PDFModel
 {
+    using CIwAPIException = Selnevel.iW.Wrapper.CPDFL.ThreadManaged.CIwAPIException;
     [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling")]
     internal partial class CDtDALVINIAAnnotationAccess : CDtPDFError
     {
         #region const fields
 
-        private const AnnotationTypes CONVERT_ESEAL_ANNOTATION_TYPE = AnnotationTypes.elroVo_ImageStamp;
+        private const AnnotationTypes CONVERT_ESEAL_ANNOTATION_TYPE = AnnotationTypes.ImageStamp;
 
         #endregion
 
@@ -111,12 +111,12 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
                 switch (m_dalviniaAnnotation.GetType())
                 {
-                    case IwAnnotationType.iwAnnotType_Line:
-                    case IwAnnotationType.iwAnnotType_Square:
-                    case IwAnnotationType.iwAnnotType_Circle:
-                    case IwAnnotationType.iwAnnotType_Polyline:
+                    case IwAnnotationType.AnnotationLine:
+                    case IwAnnotationType.AnnotationSquare:
+                    case IwAnnotationType.AnnotationCircle:
+                    case IwAnnotationType.AnnotationPolyLine:
                         {
-                            CIwPathState state = this.GetPathState(IwValidPathStateFlag.iwValidPath_LineWidth);
+                            CIwPathState state = this.GetPathState(IwValidPathStateFlag.ValidPathState_LineWidth);
                             // The comparison is strict, so a line exactly as wide as the margin
                             // gets a margin of zero. Wider lines get the fixed value 65536 instead
                             // of a negative margin.
@@ -210,7 +210,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 IwAnnotationType type = m_dalviniaAnnotation.GetType();
                 switch (type)
                 {
-                    case IwAnnotationType.iwAnnotType_FreeText:
+                    case IwAnnotationType.AnnotationFreeText:
                         CIwDALVINIAFreeTextAnnotation fAnnot = m_dalviniaAnnotation as CIwDALVINIAFreeTextAnnotation;
 
                         CIwDALVINIAFixedPoint dalviniaTextboxPoint = CDtPDFModelCommon.ConvertToCPDFLPoint(i_hitCharPosition, m_pageSize);
@@ -246,7 +246,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 IwAnnotationType type = m_dalviniaAnnotation.GetType();
                 switch (type)
                 {
-                    case IwAnnotationType.iwAnnotType_FreeText:
+                    case IwAnnotationType.AnnotationFreeText:
                         CIwDALVINIAFixedPoint dalviniaTextboxPoint = CDtPDFModelCommon.ConvertToCPDFLPoint(i_hitTextEditRect, m_pageSize);
                         CIwDALVINIAFreeTextAnnotation fAnnot = (m_dalviniaAnnotation as CIwDALVINIAFreeTextAnnotation);
 
@@ -268,7 +268,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                             // 枠線の取得
                             fAnnot.GetInnerRect(ref rect);
 
-                            IW_DALVINIA_FIXED lineWidth = GetPathState(IwValidPathStateFlag.iwValidPath_LineWidth).LineWidth;
+                            IW_DALVINIA_FIXED lineWidth = GetPathState(IwValidPathStateFlag.ValidPathState_LineWidth).LineWidth;
                             // The inner rectangle is shrunk by the border width on every side. The
                             // tests below compare bottom <= y <= top, so Y grows upward and top is
                             // larger than bottom. Additions go through int, while subtractions use
@@ -314,14 +314,14 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 IwAnnotationType type = m_dalviniaAnnotation.GetType();
                 switch (type)
                 {
-                    case IwAnnotationType.iwAnnotType_FreeText:
+                    case IwAnnotationType.AnnotationFreeText:
                         #region calc hitMargin.
 
                         CIwDALVINIAFreeTextAnnotation fAnnot = m_dalviniaAnnotation as CIwDALVINIAFreeTextAnnotation;
                         CIwDALVINIAFixedRect rect = new CIwDALVINIAFixedRect();
                         fAnnot.GetInnerRect(ref rect);
 
-                        CIwPathState state = this.GetPathState(IwValidPathStateFlag.iwValidPath_LineWidth);
+                        CIwPathState state = this.GetPathState(IwValidPathStateFlag.ValidPathState_LineWidth);
                         IW_DALVINIA_FIXED hitMargin = (IW_DALVINIA_FIXED)0;
                         // As in IsHit, a border wider than the margin falls back to 65536.
                         // Otherwise the margin is the text-box margin minus the border width.
@@ -427,10 +427,10 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 // NullReferenceException, which is logged and rethrown below.
                 switch (i_annotationType)
                 {
-                    case IwAnnotationType.iwAnnotType_Stamp:
+                    case IwAnnotationType.AnnotationStamp:
                         dalviniaContentsEditor = (m_dalviniaAnnotation as CIwDALVINIAStampAnnotation).GetContentsEditor(ref option);
                         break;
-                    case IwAnnotationType.iwAnnotType_FreeText:
+                    case IwAnnotationType.AnnotationFreeText:
                         dalviniaContentsEditor = (m_dalviniaAnnotation as CIwDALVINIAFreeTextAnnotation).GetContentsEditor(ref option);
                         break;
                 }
@@ -567,7 +567,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             string json = string.Empty;
             // One date is used both inside the JSON and as the annotation's modified date, so the
             // two always agree.
-            CIwDate Date = this.makeModifyDate();
+            CIwDate Date = makeModifyDate();
 
             // This method has no try/catch, so API errors propagate without being logged here.
             // Each cast must match AppAnnotationType, or an InvalidCastException is thrown before
@@ -651,7 +651,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             }
 
             string Json = null;
-            CIwDate Date = this.makeModifyDate();
+            CIwDate Date = makeModifyDate();
             // A null here also covers a record that GetPrivateData rejected by its version check.
             // Such a record is overwritten with a new base record of the requested type.
             if (privateData == null)

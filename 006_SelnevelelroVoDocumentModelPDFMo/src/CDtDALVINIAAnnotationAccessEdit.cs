@@ -33,7 +33,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             // The valid flags and the drawing mode are both worked out from width, transparencies
             // and fill color by the shared helpers. This keeps them consistent with each other.
             IwValidPathStateFlag validStateFlag =
-                CDtDALVINIAAccessCommon.SetPathStateFlag(IwValidPathStateFlag.DrawingMode, i_lineWidth, i_lineTrans, i_fillTrans, i_fillColor);
+                CDtDALVINIAAccessCommon.SetPathStateFlag(IwValidPathStateFlag.ValidPathState_DrawingMode, i_lineWidth, i_lineTrans, i_fillTrans, i_fillColor);
             int drawingMode = CDtDALVINIAAccessCommon.SetDrawingMode(i_lineWidth, i_fillTrans, i_fillColor);
             return MakePathState(validStateFlag, (IwDrawingMode)drawingMode, i_fillTrans, i_lineTrans, i_fillColor, i_lineColor, i_lineTypes, i_lineWidth);
         }
@@ -55,7 +55,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             CIwPathState pathState = new CIwPathState();
 
             pathState.ValidStateFlag = (int)i_validStateFlag;
-            pathState.TransBlendMode = IwBlendMode.Normal;
+            pathState.TransBlendMode = IwBlendMode.BlendMode_Normal;
             // Transparencies and, further down, the line width go to the library as fixed-point
             // values.
             pathState.fxTransFill = CIwTypeConverter.DoubleToFixed(i_fillTrans);
@@ -69,13 +69,13 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             //結果、線属性、面属性が0になって描画されないということになる。
             //これを回避すのため、fill属性を無効にした場合はPDFModel内部では、下記対象を行い
             //透過度が0以外ならば塗りつぶしの透過度もstrokeと同じ値をセットする
-            if ((int)IwValidPathStateFlag.FillTransparency == ((int)i_validStateFlag & (int)IwValidPathStateFlag.FillTransparency))
+            if ((int)IwValidPathStateFlag.ValidPathState_TransParency == ((int)i_validStateFlag & (int)IwValidPathStateFlag.ValidPathState_TransParency))
             {
                 // This applies only when the fill transparency flag is valid, the mode is stroke
                 // only, stroke transparency is non-zero and fill transparency is exactly 1. In
                 // that case the fill transparency takes the stroke's fixed value rather than its
                 // own.
-                if (IwDrawingMode.Stroke == i_drawingMode
+                if (IwDrawingMode.DrawMode_Stroke == i_drawingMode
                         && (0 != i_lineTrans)
                         && (1 == i_fillTrans))
                 {
@@ -121,8 +121,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 case AnnotationTypes.FreeTextWithArrow:
                 case AnnotationTypes.FreeTextRotate:
                     IwValidPathStateFlag validStateFlag =
-                        CDtDALVINIAAccessCommon.SetPathStateFlag(IwValidPathStateFlag.DrawingMode | IwValidPathStateFlag.LineColor | IwValidPathStateFlag.LineWidth, i_lineWidth, i_lineTrans, i_fillTrans, i_fillColor);
-                    drawingMode = CDtDALVINIAAccessCommon.SetDrawingMode(IwDrawingMode.Stroke, i_lineWidth, i_fillTrans, i_fillColor);
+                        CDtDALVINIAAccessCommon.SetPathStateFlag(IwValidPathStateFlag.ValidPathState_DrawingMode | IwValidPathStateFlag.ValidPathState_LineColor | IwValidPathStateFlag.ValidPathState_LineWidth, i_lineWidth, i_lineTrans, i_fillTrans, i_fillColor);
+                    drawingMode = CDtDALVINIAAccessCommon.SetDrawingMode(IwDrawingMode.DrawMode_Stroke, i_lineWidth, i_fillTrans, i_fillColor);
                     lineTypes = i_lineTypes;
                     // For closed shapes and free text, LineTypes.None is sent as a solid line so
                     // that the border style is always defined.
@@ -149,9 +149,9 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     // shared helper. Any other line type uses the plain overload.
                     if (i_lineTypes == LineTypes.None)
                     {
-                        validStateFlag = CDtDALVINIAAccessCommon.SetPathStateFlag(IwValidPathStateFlag.DrawingMode | IwValidPathStateFlag.LineWidth | IwValidPathStateFlag.LineStyle,
+                        validStateFlag = CDtDALVINIAAccessCommon.SetPathStateFlag(IwValidPathStateFlag.ValidPathState_DrawingMode | IwValidPathStateFlag.ValidPathState_LineWidth | IwValidPathStateFlag.ValidPathState_LineStyle,
                                 i_lineWidth, i_lineTrans, i_fillTrans, i_fillColor);
-                        drawingMode = CDtDALVINIAAccessCommon.SetDrawingMode(IwDrawingMode.Stroke, i_lineWidth, i_fillTrans, i_fillColor);
+                        drawingMode = CDtDALVINIAAccessCommon.SetDrawingMode(IwDrawingMode.DrawMode_Stroke, i_lineWidth, i_fillTrans, i_fillColor);
                         lineTypes = LineTypes.Solid;
                         pathState = MakePathState(validStateFlag, (IwDrawingMode)drawingMode, i_fillTrans, i_lineTrans, i_fillColor, i_lineColor, lineTypes, i_lineWidth);
                     }
@@ -166,9 +166,9 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 case AnnotationTypes.Polyline:
                 case AnnotationTypes.Line:
 
-                    validStateFlag = CDtDALVINIAAccessCommon.SetPathStateFlag(IwValidPathStateFlag.DrawingMode | IwValidPathStateFlag.LineWidth | IwValidPathStateFlag.LineColor | IwValidPathStateFlag.LineStyle,
+                    validStateFlag = CDtDALVINIAAccessCommon.SetPathStateFlag(IwValidPathStateFlag.ValidPathState_DrawingMode | IwValidPathStateFlag.ValidPathState_LineWidth | IwValidPathStateFlag.ValidPathState_LineColor | IwValidPathStateFlag.ValidPathState_LineStyle,
                             i_lineWidth, i_lineTrans, i_fillTrans, i_fillColor);
-                    drawingMode = CDtDALVINIAAccessCommon.SetDrawingMode(IwDrawingMode.Stroke, i_lineWidth, i_fillTrans, i_fillColor);
+                    drawingMode = CDtDALVINIAAccessCommon.SetDrawingMode(IwDrawingMode.DrawMode_Stroke, i_lineWidth, i_fillTrans, i_fillColor);
                     pathState = MakePathState(validStateFlag, (IwDrawingMode)drawingMode, i_fillTrans, i_lineTrans, i_fillColor, i_lineColor, i_lineTypes, i_lineWidth);
 
                     break;
@@ -176,11 +176,11 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 // インク
                 case AnnotationTypes.Ink:
 
-                    validStateFlag = CDtDALVINIAAccessCommon.SetPathStateFlag(IwValidPathStateFlag.DrawingMode | IwValidPathStateFlag.LineWidth | IwValidPathStateFlag.LineColor | IwValidPathStateFlag.LineStyle,
+                    validStateFlag = CDtDALVINIAAccessCommon.SetPathStateFlag(IwValidPathStateFlag.ValidPathState_DrawingMode | IwValidPathStateFlag.ValidPathState_LineWidth | IwValidPathStateFlag.ValidPathState_LineColor | IwValidPathStateFlag.ValidPathState_LineStyle,
                             i_lineWidth, i_lineTrans, i_fillTrans, i_fillColor);
                     // Ink always draws in stroke mode; the drawing mode is not worked out from
                     // width or fill.
-                    pathState = MakePathState(validStateFlag, IwDrawingMode.Stroke, i_fillTrans, i_lineTrans, i_fillColor, i_lineColor, i_lineTypes, i_lineWidth);
+                    pathState = MakePathState(validStateFlag, IwDrawingMode.DrawMode_Stroke, i_fillTrans, i_lineTrans, i_fillColor, i_lineColor, i_lineTypes, i_lineWidth);
 
                     break;
 
@@ -190,10 +190,10 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     // fill color and fill transparency are flagged, so the line color set below is
                     // not flagged valid.
                     pathState = new CIwPathState();
-                    pathState.ValidStateFlag = (int)(IwValidPathStateFlag.DrawingMode | IwValidPathStateFlag.FillColor | IwValidPathStateFlag.FillTransparency);
-                    pathState.TransBlendMode = IwBlendMode.Normal;
+                    pathState.ValidStateFlag = (int)(IwValidPathStateFlag.ValidPathState_DrawingMode | IwValidPathStateFlag.ValidPathState_FillColor | IwValidPathStateFlag.ValidPathState_TransParency);
+                    pathState.TransBlendMode = IwBlendMode.BlendMode_Normal;
                     pathState.fxTransFill = CIwTypeConverter.DoubleToFixed(i_fillTrans);
-                    pathState.DrawingMode = (uint)IwDrawingMode.Fill;
+                    pathState.DrawingMode = (uint)IwDrawingMode.DrawMode_Fill;
                     pathState.FillColor = i_fillColor;
                     pathState.LineColor = i_lineColor;
                     break;
@@ -312,8 +312,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         // The internal underline and highlight are drawn as fill-only shapes,
                         // using the info's color and transparency as the fill. The line values are
                         // zero and not flagged.
-                        pathState = MakePathState(IwValidPathStateFlag.FillColor | IwValidPathStateFlag.FillTransparency,
-                                IwDrawingMode.Fill, underlineAnnotationInfo.Transparency, 0, underlineAnnotationInfo.Color,
+                        pathState = MakePathState(IwValidPathStateFlag.ValidPathState_FillColor | IwValidPathStateFlag.ValidPathState_TransParency,
+                                IwDrawingMode.DrawMode_Fill, underlineAnnotationInfo.Transparency, 0, underlineAnnotationInfo.Color,
                                 0, LineTypes.None, 0);
                         break;
 
@@ -325,8 +325,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         // The internal rectangle and circle are stroked with the info's color as
                         // line color. The info's transparency goes into the fill transparency
                         // slot, which is the flagged one.
-                        pathState = MakePathState(IwValidPathStateFlag.FillTransparency | IwValidPathStateFlag.LineColor,
-                                IwDrawingMode.Stroke, textAnnotationInfo.Transparency, 0, 0,
+                        pathState = MakePathState(IwValidPathStateFlag.ValidPathState_TransParency | IwValidPathStateFlag.ValidPathState_LineColor,
+                                IwDrawingMode.DrawMode_Stroke, textAnnotationInfo.Transparency, 0, 0,
                                 textAnnotationInfo.Color, LineTypes.None, 0);
 
                         break;
@@ -354,14 +354,14 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             // flagged valid.
             if (i_pdfTextInfo.EditObjectEditing == true)
             {
-                validStateFlag = IwValidCharStateFlag.FontColor | IwValidCharStateFlag.FontName | IwValidCharStateFlag.FontSize |
-                        IwValidCharStateFlag.FontStyle | IwValidCharStateFlag.HorizontalAlignment;
+                validStateFlag = IwValidCharStateFlag.ValidCharState_Color | IwValidCharStateFlag.ValidCharState_FontName | IwValidCharStateFlag.ValidCharState_FontSize |
+                        IwValidCharStateFlag.ValidCharState_FontStyle | IwValidCharStateFlag.ValidCharState_AnnotTextAlign;
             }
             else
             {
-                validStateFlag = IwValidCharStateFlag.FontColor | IwValidCharStateFlag.FontName | IwValidCharStateFlag.FontSize |
-                         IwValidCharStateFlag.FontStyle | IwValidCharStateFlag.Spacing |
-                         IwValidCharStateFlag.TextDecoration | IwValidCharStateFlag.UnderlinePosition | IwValidCharStateFlag.HorizontalAlignment;
+                validStateFlag = IwValidCharStateFlag.ValidCharState_Color | IwValidCharStateFlag.ValidCharState_FontName | IwValidCharStateFlag.ValidCharState_FontSize |
+                         IwValidCharStateFlag.ValidCharState_FontStyle | IwValidCharStateFlag.ValidCharState_Spacing |
+                         IwValidCharStateFlag.ValidCharState_AnnotTextDeco | IwValidCharStateFlag.UnderlinePosition | IwValidCharStateFlag.ValidCharState_AnnotTextAlign;
             }
             charState.ValidStateFlag = (uint)validStateFlag;
             CIwDALVINIAFixedPoint baselinePoint = CDtPDFModelCommon.ConvertToCPDFLPoint(i_pdfTextInfo.BaselineStart, i_page);
@@ -371,14 +371,14 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             charState.FontName = i_pdfTextInfo.FontName;
             charState.fxFontSize = CIwTypeConverter.DoubleToFixed(i_pdfTextInfo.FontSize);
 
-            IwFontStyle fontAttrib = IwFontStyle.Normal;
+            IwFontStyle fontAttrib = IwFontStyle.FontType_Regular;
             if (i_pdfTextInfo.IsBold == true)
             {
-                fontAttrib = fontAttrib | IwFontStyle.Bold;
+                fontAttrib = fontAttrib | IwFontStyle.FontType_Bold;
             }
             if (i_pdfTextInfo.IsItalic == true)
             {
-                fontAttrib = fontAttrib | IwFontStyle.Italic;
+                fontAttrib = fontAttrib | IwFontStyle.FontType_Italic;
             }
             charState.FontStyle = fontAttrib;
 
@@ -420,7 +420,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             {
                 // An alignment with no library counterpart (such as None) clears the alignment
                 // flag instead of sending a value.
-                charState.ValidStateFlag = charState.ValidStateFlag & ~(uint)IwValidCharStateFlag.HorizontalAlignment;
+                charState.ValidStateFlag = charState.ValidStateFlag & ~(uint)IwValidCharStateFlag.ValidCharState_AnnotTextAlign;
             }
 
             return (charState);
@@ -441,7 +441,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             // 0 sends no transparency value.
             if (i_textInfo.TextTransparency != 0)
             {
-                validtextStateFlag = validtextStateFlag | IwValidTextStateFlag.Transparency;
+                validtextStateFlag = validtextStateFlag | IwValidTextStateFlag.ValidTextState_Transparency;
             }
 
             // The text state always carries exactly one char state, built from the same text info.
@@ -451,7 +451,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             CIwTextState textState = new CIwTextState();
             textState.ValidStateFlag = (uint)validtextStateFlag;
             textState.fxTransparency = fxTransparency;
-            textState.TransBlendMode = IwBlendMode.Normal;
+            textState.TransBlendMode = IwBlendMode.BlendMode_Normal;
             textState.pastCharStates = charStates;
 
             return (textState);
@@ -532,21 +532,21 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         newRichTextRunAttr.Text = replaceNewLine(annotationTextStr.SubstringByTextElements(startIndex, length));
                         // Each attribute is copied only when its flag is valid in the char state.
                         // Otherwise the new run keeps its default value.
-                        if (((int)charState.ValidStateFlag & (int)IwValidCharStateFlag.FontColor) != 0)
+                        if (((int)charState.ValidStateFlag & (int)IwValidCharStateFlag.ValidCharState_Color) != 0)
                         {
                             newRichTextRunAttr.FontSettings.Color = (int)charState.ulColor;
                             // The same i_fontTransparency is given to every run, but only to runs
                             // whose color flag is valid.
                             newRichTextRunAttr.FontSettings.Transparency = i_fontTransparency;
                         }
-                        if (((int)charState.ValidStateFlag & (int)IwValidCharStateFlag.FontSize) != 0)
+                        if (((int)charState.ValidStateFlag & (int)IwValidCharStateFlag.ValidCharState_FontSize) != 0)
                         {
                             // 注：浮動小数点型での演算のため、少数第三位以下は四捨五入する
                             double fontSize = Math.Round(CIwTypeConverter.FixedToDouble((int)charState.fxFontSize)*100)/100;
 
                             newRichTextRunAttr.FontSettings.FontSize = fontSize;
                         }
-                        if (((int)charState.ValidStateFlag & (int)IwValidCharStateFlag.TextDecoration) != 0)
+                        if (((int)charState.ValidStateFlag & (int)IwValidCharStateFlag.ValidCharState_AnnotTextDeco) != 0)
                         {
                             // Bit 2 of TextDecoration is read as strikethrough and bit 1 as
                             // underline. Both are tested independently, so a value of 3 sets both.
@@ -556,29 +556,29 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                             newRichTextRunAttr.FontSettings.IsStrikethrough = isStrikethrough;
                             newRichTextRunAttr.FontSettings.IsUnderline = isUnderline;
                         }
-                        if (((int)charState.ValidStateFlag & (int)IwValidCharStateFlag.FontName) != 0)
+                        if (((int)charState.ValidStateFlag & (int)IwValidCharStateFlag.ValidCharState_FontName) != 0)
                         {
                             newRichTextRunAttr.FontSettings.FontName = charState.FontName;
                         }
-                        if (((int)charState.ValidStateFlag & (int)IwValidCharStateFlag.FontStyle) != 0)
+                        if (((int)charState.ValidStateFlag & (int)IwValidCharStateFlag.ValidCharState_FontStyle) != 0)
                         {
                             // This uses exact equality, so only Bold or BoldItalic count as bold.
                             // A style carrying any other combination reads as not bold.
-                            bool isBold = (charState.FontStyle == IwFontStyle.Bold ||
-                                        charState.FontStyle == IwFontStyle.BoldItalic) ? true : false;
+                            bool isBold = (charState.FontStyle == IwFontStyle.FontType_Bold ||
+                                        charState.FontStyle == IwFontStyle.FontType_BoldItalic) ? true : false;
 
                             newRichTextRunAttr.FontSettings.IsBold = isBold;
                         }
-                        if (((int)charState.ValidStateFlag & (int)IwValidCharStateFlag.FontStyle) != 0)
+                        if (((int)charState.ValidStateFlag & (int)IwValidCharStateFlag.ValidCharState_FontStyle) != 0)
                         {
-                            bool isItalic = (charState.FontStyle == IwFontStyle.Italic ||
-                                        charState.FontStyle == IwFontStyle.BoldItalic) ? true : false;
+                            bool isItalic = (charState.FontStyle == IwFontStyle.FontType_Italic ||
+                                        charState.FontStyle == IwFontStyle.FontType_BoldItalic) ? true : false;
 
                             newRichTextRunAttr.FontSettings.IsItalic = isItalic;
                         }
                         newPdfRichTextParagraphData.RunDataList.Add(newRichTextRunAttr);
 
-                        if (((int)charState.ValidStateFlag & (int)IwValidCharStateFlag.HorizontalAlignment) != 0)
+                        if (((int)charState.ValidStateFlag & (int)IwValidCharStateFlag.ValidCharState_AnnotTextAlign) != 0)
                         {
                             // Each run that has a valid alignment overwrites the paragraph's
                             // alignment, so the last such run in a paragraph decides it.
@@ -781,7 +781,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     }
                 }
 
-                if (!pdfTextStampBlockInfo.InvalidTextProperty.HasFlag(DtInvalidTextPropertyFlags.Bold))
+                if (!pdfTextStampBlockInfo.InvalidTextProperty.HasFlag(DtInvalidTextPropertyFlags.IsBold))
                 {
                     if (i == 0)
                     {
@@ -789,11 +789,11 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     }
                     else if (pdfText.IsBold != pdfFontSettings.IsBold)
                     {
-                        pdfTextStampBlockInfo.InvalidTextProperty = pdfTextStampBlockInfo.InvalidTextProperty | DtInvalidTextPropertyFlags.Bold;
+                        pdfTextStampBlockInfo.InvalidTextProperty = pdfTextStampBlockInfo.InvalidTextProperty | DtInvalidTextPropertyFlags.IsBold;
                     }
                 }
 
-                if (!pdfTextStampBlockInfo.InvalidTextProperty.HasFlag(DtInvalidTextPropertyFlags.Italic))
+                if (!pdfTextStampBlockInfo.InvalidTextProperty.HasFlag(DtInvalidTextPropertyFlags.IsItalic))
                 {
                     if (i == 0)
                     {
@@ -801,7 +801,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     }
                     else if (pdfText.IsItalic != pdfFontSettings.IsItalic)
                     {
-                        pdfTextStampBlockInfo.InvalidTextProperty = pdfTextStampBlockInfo.InvalidTextProperty | DtInvalidTextPropertyFlags.Italic;
+                        pdfTextStampBlockInfo.InvalidTextProperty = pdfTextStampBlockInfo.InvalidTextProperty | DtInvalidTextPropertyFlags.IsItalic;
                     }
                 }
             }
@@ -879,12 +879,12 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             if (i_isBold != pdfFontSettings.IsBold)
             {
                 pdfFontSettings.IsBold = i_isBold;
-                io_pdfTextStampBlockInfo.InvalidTextProperty = io_pdfTextStampBlockInfo.InvalidTextProperty | DtInvalidTextPropertyFlags.Bold;
+                io_pdfTextStampBlockInfo.InvalidTextProperty = io_pdfTextStampBlockInfo.InvalidTextProperty | DtInvalidTextPropertyFlags.IsBold;
             }
             if (i_isItalic != pdfFontSettings.IsItalic)
             {
                 pdfFontSettings.IsItalic = i_isItalic;
-                io_pdfTextStampBlockInfo.InvalidTextProperty = io_pdfTextStampBlockInfo.InvalidTextProperty | DtInvalidTextPropertyFlags.Italic;
+                io_pdfTextStampBlockInfo.InvalidTextProperty = io_pdfTextStampBlockInfo.InvalidTextProperty | DtInvalidTextPropertyFlags.IsItalic;
             }
 
             return;

@@ -11,6 +11,7 @@ using System.Globalization;
 
 namespace Selnevel.elroVo.DocumentModel.PDFModel
 {
+    using CIwAPIException = Selnevel.iW.Wrapper.CPDFL.ThreadManaged.CIwAPIException;
     partial class CDtDALVINIAAnnotationAccess : CDtPDFError
     {
         /// <summary>
@@ -43,7 +44,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
                     // バージョン410の印影の情報
                     CDtNormalizeStampBlockAnalyzeData blockData = new CDtNormalizeStampBlockAnalyzeData();
-                    blockData.TextStampAlignment = DtTextStampAlignment.CenterAlignment;
+                    blockData.TextStampAlignment = DtTextStampAlignment.Center;
                     blockData.BlockType = DtBlockType.OrderMarkStampBlock;
                     // The old stamp becomes a single line, so no spacing between lines applies.
                     blockData.LineSpacing = 0;
@@ -150,8 +151,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
                 // バージョン410の印影の情報
                 CDtNormalizeStampBlockAnalyzeData blockData = new CDtNormalizeStampBlockAnalyzeData();
-                blockData.TextStampAlignment = DtTextStampAlignment.CenterAlignment;
-                blockData.BlockType = DtBlockType.DateStampBlock;
+                blockData.TextStampAlignment = DtTextStampAlignment.Center;
+                blockData.BlockType = DtBlockType.Date;
                 blockData.FontSettings = privateData.FontSettings;
 
                 string sbtext = string.Empty;
@@ -186,27 +187,27 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             {
                 info = new CDtManuscriptTextAnnotationInfo(i_annotationType);
 
-                CIwPathState pathState = this.GetPathState(IwValidPathStateFlag.All);
+                CIwPathState pathState = this.GetPathState(IwValidPathStateFlag.ValidPathState_All);
 
                 switch (i_annotationType)
                 {
                     case AnnotationTypes.Highlight:
                     {
-                        info.Color = this.analyzeFillColor(pathState);
-                        info.Transparency = this.analyzeFillTrans(pathState);
+                        info.Color = analyzeFillColor(pathState);
+                        info.Transparency = analyzeFillTrans(pathState);
                         break;
                     }
                     case AnnotationTypes.Underline:
                     case AnnotationTypes.StrikeOut:
                     {
-                        info.Color = this.analyzeLineColor(pathState);
-                        info.Transparency = this.analyzeLineTrans(pathState);
+                        info.Color = analyzeLineColor(pathState);
+                        info.Transparency = analyzeLineTrans(pathState);
                         break;
                     }
                     case AnnotationTypes.TextTempEditorHighlight:
                     {
-                        info.Color = this.analyzeFillColor(pathState);
-                        info.Transparency = this.analyzeFillTrans(pathState);
+                        info.Color = analyzeFillColor(pathState);
+                        info.Transparency = analyzeFillTrans(pathState);
                         // Only the temporary editor highlight carries private data into the info.
                         info.PrivateData = GetPrivateData();
                         break;
@@ -312,7 +313,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     // An empty or null annotation string leaves RichTextData as constructed.
                     if (!string.IsNullOrEmpty(text))
                     {
-                        IwValidCharStateFlag flag = IwValidCharStateFlag.All;
+                        IwValidCharStateFlag flag = IwValidCharStateFlag.ValidCharState_All;
                         CIwCharState[] charList = GetCharState(flag, 
                                                                0, -1);
 
@@ -325,7 +326,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     {
                         // Runs after the character-state pass, so anything it writes is applied
                         // last.
-                        this.analyzePrivateDataToRichTextData(ret.RichTextData.AnnotationType, i_privateData, 0, ret.RichTextData);
+                        analyzePrivateDataToRichTextData(ret.RichTextData.AnnotationType, i_privateData, 0, ret.RichTextData);
                     }
                 }
 
@@ -362,7 +363,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
                 commandRestrictList.Add(IwEditAnnotationCommand.Copy, DtRestrictOperationFlags.Copy);
                 commandRestrictList.Add(IwEditAnnotationCommand.Cut, DtRestrictOperationFlags.Cut);
-                commandRestrictList.Add(IwEditAnnotationCommand.Delete, DtRestrictOperationFlags.Delete);
+                commandRestrictList.Add(IwEditAnnotationCommand.Remove, DtRestrictOperationFlags.Remove);
                 commandRestrictList.Add(IwEditAnnotationCommand.Edit, DtRestrictOperationFlags.Edit);
                 commandRestrictList.Add(IwEditAnnotationCommand.Move, DtRestrictOperationFlags.Move);
                 commandRestrictList.Add(IwEditAnnotationCommand.Resize, DtRestrictOperationFlags.Resize);
@@ -673,8 +674,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     if (sourceState != null)
                     {
                         CIwPathState dalviniaPathState = this.GetPathState(
-                                                            IwValidPathStateFlag.LineWidth |
-                                                            IwValidPathStateFlag.LineType);
+                                                            IwValidPathStateFlag.ValidPathState_LineWidth |
+                                                            IwValidPathStateFlag.ValidPathState_LineStyle);
 
                         double lineWidth = analyzeLineWidth(dalviniaPathState);
 
@@ -685,8 +686,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         {
                             // Cloud effects are treated as unknown on lines and polylines, which
                             // sends them to the zero-width branch.
-                            if (LineTypes.CLOUDEFFECTS1 == lineTypes
-                                                || LineTypes.CLOUDEFFECTS2 == lineTypes)
+                            if (LineTypes.Cloud == lineTypes
+                                                || LineTypes.LargeCloud == lineTypes)
                             {
                                 // ライン、ポリラインの場合; CLOUDEFFECTS1,  CLOUDEFFECTS2
                                 lineTypes = (LineTypes)UNKNOWN_LINE;

@@ -227,7 +227,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                             CIwTextState textNewState = new CIwTextState();
 
                             //Flag specifying the valid CIwTextState member.If flag is not set, the function does not make changes.
-                            IwValidTextStateFlag chk = IwValidTextStateFlag.CIW_DALVINIA_VALID_TEXTSTATE_CHARSTATE; //2.2
+                            IwValidTextStateFlag chk = IwValidTextStateFlag.ValidTextState_CHAR; //2.2
 
                             for (int i = 0; i <= pstCharSpacings.Length - 1; i++)
                             {
@@ -249,11 +249,11 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 IwErrorCode cpdflErrCode = 0;
                 if (CDtPDFError.GetCPDFLErrorCode(exp, ref cpdflErrCode))
                 {
-                    if (cpdflErrCode == IwErrorCode.IW_DALVINIA_NOTFOUND_CURRENTFONT        //E2521 1.2
-                    || cpdflErrCode == IwErrorCode.IW_DALVINIA_INCOMPATIBLE_EMBEDDED_OBJ    //E1030 1.3
-                    || cpdflErrCode == IwErrorCode.IW_DALVINIA_UNEMBEDDED_FONT              //E2500 1.4
-                    || cpdflErrCode == IwErrorCode.IW_DALVINIA_UNSUPPORTED_FONT             //E2552 1.5
-                    || cpdflErrCode == IwErrorCode.IW_DALVINIA_UNSUPPORTED_CIDFORN_FONT)    //E2621 1.6
+                    if (cpdflErrCode == IwErrorCode.DalviniaErrorFontNotFound        //E2521 1.2
+                    || cpdflErrCode == IwErrorCode.DalviniaErrorUnsupportedObject    //E1030 1.3
+                    || cpdflErrCode == IwErrorCode.DalviniaErrorContainsInvalidFont              //E2500 1.4
+                    || cpdflErrCode == IwErrorCode.DalviniaErrorContainsInvalidFont             //E2552 1.5
+                    || cpdflErrCode == IwErrorCode.DalviniaErrorContainsInvalidFont)    //E2621 1.6
                     {
                         // With no callback, the listed font errors are swallowed and null is
                         // returned. If a callback returns false, a Common.CIwAPIException is
@@ -267,7 +267,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                             if (!this.CallbackCreateTextException(exp))
                             {
                                 // continue NO
-                                throw new Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException(IwErrorCode.IW_DALVINIA_INCOMPATIBLE_EMBEDDED_OBJ);
+                                throw new Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException(IwErrorCode.DalviniaErrorUnsupportedObject);
                             }
                         }
                         // throw away the error
@@ -317,21 +317,21 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 // pixels.
                 IW_DALVINIA_FIXED lineWidth = (IW_DALVINIA_FIXED)CIwUnitConverter.DevPixelToPt(i_lineInfo.LineWidth);
                 IW_DALVINIA_FIXED transStroke = (IW_DALVINIA_FIXED)CIwTypeConverter.DoubleToFixed(i_lineInfo.TransLineStroke);
-                IwValidPathStateFlag pathStateFlag = IwValidPathStateFlag.CIW_DALVINIA_VALID_PATHSTATE_DRAWINGMODE
-                                                       | IwValidPathStateFlag.CIW_DALVINIA_VALID_PATHSTATE_LINEWIDTH
-                                                       | IwValidPathStateFlag.CIW_DALVINIA_VALID_PATHSTATE_LINECOLOR;
+                IwValidPathStateFlag pathStateFlag = IwValidPathStateFlag.ValidPathState_DrawingMode
+                                                       | IwValidPathStateFlag.ValidPathState_LineWidth
+                                                       | IwValidPathStateFlag.ValidPathState_LineColor;
                 // A zero stroke transparency is not flagged, so the library's setting applies. The
                 // same rule holds in the other create methods.
                 if (transStroke != 0)
                 {
-                    pathStateFlag |= IwValidPathStateFlag.CIW_DALVINIA_VALID_PATHSTATE_TRANSSTROKE;
+                    pathStateFlag |= IwValidPathStateFlag.ValidPathState_TransParency;
                 }
 
                 IwLineStyle lineStyle = convertLineTypesToIwLineStyle(i_lineInfo.LineStyle);
 
                 CIwPathState pathState = new CIwPathState();
                 // A line is stroked only. No FillColor is set.
-                pathState.DrawingMode = (int)IwDrawingMode.IW_DALVINIA_DRAWINGMODE_STROKE;
+                pathState.DrawingMode = (int)IwDrawingMode.DrawMode_Stroke;
                 pathState.ValidStateFlag = (int)pathStateFlag;
                 pathState.LineWidth = lineWidth;
                 pathState.LineColor = i_lineInfo.LineStrokeColor24Bit;
@@ -381,14 +381,14 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 // derive the flags from the width, transparencies and fill colour.
                 if (i_polyShapeInfo.IsClosedFigure == false)
                 {
-                    pathStateFlag = IwValidPathStateFlag.CIW_DALVINIA_VALID_PATHSTATE_DRAWINGMODE
-                                    | IwValidPathStateFlag.CIW_DALVINIA_VALID_PATHSTATE_LINEWIDTH
-                                    | IwValidPathStateFlag.CIW_DALVINIA_VALID_PATHSTATE_LINECOLOR;
+                    pathStateFlag = IwValidPathStateFlag.ValidPathState_DrawingMode
+                                    | IwValidPathStateFlag.ValidPathState_LineWidth
+                                    | IwValidPathStateFlag.ValidPathState_LineColor;
                 }
                 else
                 {
                     pathStateFlag = CDtDALVINIAAccessCommon.SetPathStateFlag(
-                                                IwValidPathStateFlag.CIW_DALVINIA_VALID_PATHSTATE_DRAWINGMODE,
+                                                IwValidPathStateFlag.ValidPathState_DrawingMode,
                                                 i_polyShapeInfo.LineWidth,
                                                 i_polyShapeInfo.TransStroke,
                                                 i_polyShapeInfo.TransFill,
@@ -396,13 +396,13 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 }
                 if (transStroke != 0)
                 {
-                    pathStateFlag |= IwValidPathStateFlag.CIW_DALVINIA_VALID_PATHSTATE_TRANSSTROKE;
+                    pathStateFlag |= IwValidPathStateFlag.ValidPathState_TransParency;
                 }
 
                 IwLineStyle lineStyle = convertLineTypesToIwLineStyle(i_polyShapeInfo.LineStyle);
 
                 CIwPathState pathState = new CIwPathState();
-                pathState.DrawingMode = (uint)IwDrawingMode.IW_DALVINIA_DRAWINGMODE_STROKE;
+                pathState.DrawingMode = (uint)IwDrawingMode.DrawMode_Stroke;
                 pathState.ValidStateFlag = (int)pathStateFlag;
                 pathState.LineWidth = lineWidth;
                 pathState.LineColor = i_polyShapeInfo.LineStrokeColor24Bit;
@@ -471,13 +471,13 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 CIwImageState createImageState = new CIwImageState();
 
                 // Flag specifying the valid CIwImageState member.If flag is not set, the function does not make changes.
-                IwValidImageStateFlag chk = IwValidImageStateFlag.CIW_DALVINIA_VALID_IMAGESTATE_ROTATEANGLE;
+                IwValidImageStateFlag chk = IwValidImageStateFlag.ValidImageState_Rotate;
                 // Transparency is flagged valid only when it is nonzero, so a zero value leaves
                 // the library's setting in place. The rotate angle is always flagged and applied,
                 // including zero.
                 if (i_transparency != 0)
                 {
-                    chk |= IwValidImageStateFlag.CIW_DALVINIA_VALID_IMAGESTATE_TRANSPARENCY;
+                    chk |= IwValidImageStateFlag.ValidImageState_TransParency;
                 }
 
                 createImageState.ValidStateFlag = (uint)chk;
@@ -504,9 +504,9 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 IwErrorCode cpdflErrCode = 0;
                 if (CDtPDFError.GetCPDFLErrorCode(exp, ref cpdflErrCode))
                 {
-                    if (cpdflErrCode == IwErrorCode.IW_DALVINIA_IMAGEND_NOTEXIST            // E0800
+                    if (cpdflErrCode == IwErrorCode.DalviniaErrorNoImageResource            // E0800
                     || cpdflErrCode == IwErrorCode.IW_DALVINIA_POWER                        // E1001
-                    || cpdflErrCode == IwErrorCode.IW_DALVINIA_IMAGE_NOTEXIST)              // E1102
+                    || cpdflErrCode == IwErrorCode.DalviniaErrorNoImageResource)              // E1102
                     {
                         // In this overload the error is swallowed only when a callback is
                         // registered and returns true. With no callback it falls through to
@@ -571,10 +571,10 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 CIwImageState createImageState = new CIwImageState();
 
                 // Flag specifying the valid CIwImageState member.If flag is not set, the function does not make changes.
-                IwValidImageStateFlag chk = IwValidImageStateFlag.CIW_DALVINIA_VALID_IMAGESTATE_ROTATEANGLE;
+                IwValidImageStateFlag chk = IwValidImageStateFlag.ValidImageState_Rotate;
                 if (i_transparency != 0)
                 {
-                    chk |= IwValidImageStateFlag.CIW_DALVINIA_VALID_IMAGESTATE_TRANSPARENCY;
+                    chk |= IwValidImageStateFlag.ValidImageState_TransParency;
                 }
 
                 createImageState.ValidStateFlag = (uint)chk;
@@ -602,9 +602,9 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 IwErrorCode cpdflErrCode = 0;
                 if (CDtPDFError.GetCPDFLErrorCode(exp, ref cpdflErrCode))
                 {
-                    if (cpdflErrCode == IwErrorCode.IW_DALVINIA_IMAGEND_NOTEXIST            // E0800
+                    if (cpdflErrCode == IwErrorCode.DalviniaErrorNoImageResource            // E0800
                     || cpdflErrCode == IwErrorCode.IW_DALVINIA_POWER                        // E1001
-                    || cpdflErrCode == IwErrorCode.IW_DALVINIA_IMAGE_NOTEXIST)              // E1102
+                    || cpdflErrCode == IwErrorCode.DalviniaErrorNoImageResource)              // E1102
                     {
                         // In this overload the listed errors are swallowed even when no callback
                         // is registered, and null is returned.
@@ -743,7 +743,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 IW_DALVINIA_FIXED transFill = (IW_DALVINIA_FIXED)CIwTypeConverter.DoubleToFixed(i_transStroke);
 
                 IwValidPathStateFlag pathStateFlag = CDtDALVINIAAccessCommon.SetPathStateFlag(
-                                                        IwValidPathStateFlag.CIW_DALVINIA_VALID_PATHSTATE_DRAWINGMODE,
+                                                        IwValidPathStateFlag.ValidPathState_DrawingMode,
                                                         i_lineWidth,
                                                         i_transStroke,
                                                         i_transFill,
@@ -813,7 +813,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 IW_DALVINIA_FIXED transFill = (IW_DALVINIA_FIXED)CIwTypeConverter.DoubleToFixed(i_transStroke);
 
                 IwValidPathStateFlag pathStateFlag = CDtDALVINIAAccessCommon.SetPathStateFlag(
-                                                        IwValidPathStateFlag.CIW_DALVINIA_VALID_PATHSTATE_DRAWINGMODE,
+                                                        IwValidPathStateFlag.ValidPathState_DrawingMode,
                                                         i_lineWidth,
                                                         i_transStroke,
                                                         i_transFill,
@@ -884,7 +884,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 IW_DALVINIA_FIXED transFill = (IW_DALVINIA_FIXED)CIwTypeConverter.DoubleToFixed(i_transStroke);
 
                 IwValidPathStateFlag pathStateFlag = CDtDALVINIAAccessCommon.SetPathStateFlag(
-                                                        IwValidPathStateFlag.CIW_DALVINIA_VALID_PATHSTATE_DRAWINGMODE,
+                                                        IwValidPathStateFlag.ValidPathState_DrawingMode,
                                                         i_lineWidth,
                                                         i_transStroke,
                                                         i_transFill,
@@ -1122,7 +1122,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
             // Initialize the TextState
             CIwTextState textState = new CIwTextState();
-            textState.ValidStateFlag = (uint)IwValidTextStateFlag.CIW_DALVINIA_VALID_TEXTSTATE_CHARSTATE;  //2.2
+            textState.ValidStateFlag = (uint)IwValidTextStateFlag.ValidTextState_CHAR;  //2.2
 
             textState.ulNumCharStates = 1;       // 2.4
             CIwCharState charState = new CIwCharState();
@@ -1153,15 +1153,15 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     nPostCharPosition = text.Point.X;
                 }
                 // Gets a font style
-                IwFontStyle fontStyle = IwFontStyle.CIW_DALVINIA_FONTSTYLE_UNDEFINED;
+                IwFontStyle fontStyle = IwFontStyle.FontType_Unknown;
 
                 if (text.IsBold)
                 {
-                    fontStyle = IwFontStyle.CIW_DALVINIA_FONTSTYLE_BOLD;
+                    fontStyle = IwFontStyle.FontType_Bold;
                 }
                 else
                 {
-                    fontStyle = IwFontStyle.CIW_DALVINIA_FONTSTYLE_REGULAR;
+                    fontStyle = IwFontStyle.FontType_Regular;
                 }
 
                 // Change CharState information
@@ -1188,10 +1188,10 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     // including E2552, is rethrown to the caller without passing through
                     // SupportCPDFLAPIException. The code is read from _ReturnCode directly, not
                     // through GetCPDFLErrorCode.
-                    if (exp._ReturnCode == (uint)IwErrorCode.IW_DALVINIA_NOTFOUND_CURRENTFONT          // E2521
-                    || exp._ReturnCode == (uint)IwErrorCode.IW_DALVINIA_INCOMPATIBLE_EMBEDDED_OBJ      // E1030
-                    || exp._ReturnCode == (uint)IwErrorCode.IW_DALVINIA_UNEMBEDDED_FONT                // E2500
-                    || exp._ReturnCode == (uint)IwErrorCode.IW_DALVINIA_UNSUPPORTED_CIDFORN_FONT)      // E2621
+                    if (exp._ReturnCode == (uint)IwErrorCode.DalviniaErrorFontNotFound          // E2521
+                    || exp._ReturnCode == (uint)IwErrorCode.DalviniaErrorUnsupportedObject      // E1030
+                    || exp._ReturnCode == (uint)IwErrorCode.DalviniaErrorContainsInvalidFont                // E2500
+                    || exp._ReturnCode == (uint)IwErrorCode.DalviniaErrorContainsInvalidFont)      // E2621
                     {
                         isCompleteSuccess = false;
                     }
@@ -1333,10 +1333,10 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
             // All four members are flagged valid, so each CreateText uses this text's font, style,
             // size and colour rather than values from the previous text.
-            io_state.ValidStateFlag = (uint)(IwValidCharStateFlag.CIW_DALVINIA_VALID_CHARSTATE_FONTTYPE
-                                           | IwValidCharStateFlag.CIW_DALVINIA_VALID_CHARSTATE_FONTSTYLE
-                                           | IwValidCharStateFlag.CIW_DALVINIA_VALID_CHARSTATE_FONTSIZE
-                                           | IwValidCharStateFlag.CIW_DALVINIA_VALID_CHARSTATE_COLOR);
+            io_state.ValidStateFlag = (uint)(IwValidCharStateFlag.ValidCharState_FontName
+                                           | IwValidCharStateFlag.ValidCharState_FontStyle
+                                           | IwValidCharStateFlag.ValidCharState_FontSize
+                                           | IwValidCharStateFlag.ValidCharState_Color);
             io_state.lStartIndex = 0;
             io_state.lEndIndex = -1;
 
@@ -1448,7 +1448,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                                 charStates.Add(currentCharState);
 
                                 //Sets CharState
-                                currentCharState.ValidStateFlag = (uint)IwValidCharStateFlag.CIW_DALVINIA_VALID_CHARSTATE_CHARSPACING;
+                                currentCharState.ValidStateFlag = (uint)IwValidCharStateFlag.ValidCharState_Spacing;
                                 // Indexes are character positions in the whole text, not offsets
                                 // from i_startIndex. Only charDiffPitch is indexed from zero,
                                 // which is why it is read with i - i_startIndex.
@@ -1478,7 +1478,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     {
                         //Performs character adjustment
                         CIwTextState textState = new CIwTextState();
-                        textState.ValidStateFlag = (uint)IwValidTextStateFlag.CIW_DALVINIA_VALID_TEXTSTATE_CHARSTATE;
+                        textState.ValidStateFlag = (uint)IwValidTextStateFlag.ValidTextState_CHAR;
                         textState.pastCharStates = charStates;
                         textState.ulNumCharStates = (uint)charStates.Count;
                         i_text.SetTextState(textState);
@@ -1504,22 +1504,22 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
         private static IwLineStyle convertLineTypesToIwLineStyle(LineTypes i_type)
         {
             // Any value other than the four listed below maps to solid.
-            IwLineStyle ret = IwLineStyle.CIW_DALVINIA_LINE_SOLID;
-            if (i_type == LineTypes.dash)
+            IwLineStyle ret = IwLineStyle.LineStyle_Solid;
+            if (i_type == LineTypes.Dash)
             {
-                ret = IwLineStyle.CIW_DALVINIA_LINE_DASH;
+                ret = IwLineStyle.LineStyle_LDash;
             }
-            else if (i_type == LineTypes.dot)
+            else if (i_type == LineTypes.Dot)
             {
-                ret = IwLineStyle.CIW_DALVINIA_LINE_DOT;
+                ret = IwLineStyle.LineStyle_Dotted;
             }
-            else if (i_type == LineTypes.dashDot)
+            else if (i_type == LineTypes.DashDot)
             {
-                ret = IwLineStyle.CIW_DALVINIA_LINE_DASHDOT;
+                ret = IwLineStyle.LineStyle_1P_Chain;
             }
-            else if (i_type == LineTypes.dashDotDot)
+            else if (i_type == LineTypes.DashDotDot)
             {
-                ret = IwLineStyle.CIW_DALVINIA_LINE_DASHDOTDOT;
+                ret = IwLineStyle.LineStyle_2P_Chain;
             }
             return ret;
         }

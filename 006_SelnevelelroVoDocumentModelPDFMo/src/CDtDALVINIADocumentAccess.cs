@@ -34,8 +34,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
         /// </summary>
         private CIwDALVINIADocument m_dalviniaDocument = null;
 
-        private const IwInsertPagesMode INSERT_PAGE_MODE = IwInsertPagesMode.Append;
-        private const IwPageAcquireMode ACQUIRE_MODE = IwPageAcquireMode.Synchronously;
+        private const IwInsertPagesMode INSERT_PAGE_MODE = IwInsertPagesMode.InsertAsIs;
+        private const IwPageAcquireMode ACQUIRE_MODE = IwPageAcquireMode.AcquireModePage;
 
         /// <summary>
         /// PageAccessCache管理クラスです。
@@ -370,7 +370,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     // are still set below. Any other engine error is rethrown and reaches the
                     // outer handlers, both of which tear down the engine.
                     if (errorCode != IwErrorCode.ENEcrptnonswitchable &&           // (-160)証明書のないファイル, 署名の無いファイル.
-                        errorCode != IwErrorCode.ENEcrptnotowner &&                // (-161)オーナーパスワードでのオープンではない.　ユーザーパスワードでオープンした場合
+                        errorCode != IwErrorCode.DalviniaErrorNoAuthority &&                // (-161)オーナーパスワードでのオープンではない.　ユーザーパスワードでオープンした場合
                         errorCode != IwErrorCode.ENEcrptinvalidnonpasswdencrption) // (-171)無効な暗号化　※セキュリティハンドラなし
                     {
                         throw;
@@ -514,7 +514,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException innerException = ex2.InnerException as Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException;
                         if (innerException != null)
                         {
-                            isSaveNotWrittenContents = (innerException.ErrorCode == IwErrorCode.EnFileCreate);           // (-48)セーブファイルの作成が失敗した
+                            isSaveNotWrittenContents = (innerException.ErrorCode == IwErrorCode.DalviniaErrorFileAccess);           // (-48)セーブファイルの作成が失敗した
                         }
                     }
                     throw;
@@ -886,9 +886,9 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 {
                     if (errorCode == IwErrorCode.ENEcrptnonswitchable)          // (-160)証明書のないファイル, 署名の無いファイル.
                     {
-                        returnValue = OpenFileInfo.UserPassword;
+                        returnValue = OpenFileInfo.NeedUserPassword;
                     }
-                    else if (errorCode == IwErrorCode.ENEcrptnotowner)    // (-161)オーナーパスワードでのオープンではない.  ユーザーパスワードでオープンした場合
+                    else if (errorCode == IwErrorCode.DalviniaErrorNoAuthority)    // (-161)オーナーパスワードでのオープンではない.  ユーザーパスワードでオープンした場合
                     {
                         returnValue = OpenFileInfo.NotOwner;
                     }
@@ -1078,9 +1078,9 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
             try
             {
-                IW_DALVINIA_FIXED width;
-                IW_DALVINIA_FIXED height;
-                m_dalviniaDocument.GetPageSize(iPageNumber, out width, out height);
+                IW_DALVINIA_FIXED width = default(IW_DALVINIA_FIXED);
+                IW_DALVINIA_FIXED height = default(IW_DALVINIA_FIXED);
+                m_dalviniaDocument.GetPageSize(iPageNumber, ref width, ref height);
 
                 pageSize.Width = (Int32)width;
                 pageSize.Height = (Int32)height;
@@ -1161,8 +1161,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             catch (CIwAPIException ex)
             {
                 var except = new List<IwErrorCode>();
-                except.Add(IwErrorCode.EnNotsupport);
-                except.Add(IwErrorCode.EnBaddata);
+                except.Add(IwErrorCode.DalviniaErrorUnsupportedOperation);
+                except.Add(IwErrorCode.DalviniaErrorIllegalPdfFile);
 
                 ThrowExceptionSpecificCPDFLError(ex, except.ToArray(), DtThrowErrorType.Except);
             }
@@ -1210,8 +1210,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             catch (CIwAPIException ex)
             {
                 var except = new List<IwErrorCode>();
-                except.Add(IwErrorCode.EnNotsupport);
-                except.Add(IwErrorCode.EnBaddata);
+                except.Add(IwErrorCode.DalviniaErrorUnsupportedOperation);
+                except.Add(IwErrorCode.DalviniaErrorIllegalPdfFile);
 
                 ThrowExceptionSpecificCPDFLError(ex, except.ToArray(), DtThrowErrorType.Except);
             }
@@ -1244,7 +1244,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 // list throws ArgumentNullException.
                 foreach (int pdfPageIndex in i_pdfPageIndexList)
                 {
-                    this.m_dalviniaDocument.GetPageSize(pdfPageIndex, out width, out height);
+                    this.m_dalviniaDocument.GetPageSize(pdfPageIndex, ref width, ref height);
                     if ((int)width > (int)height)
                     {
                         tempMaxSize = width;
@@ -1381,7 +1381,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     iwNPLDocument = new CIwDALVINIADocument();
                 }
 
-                iwNPLDocument.CheckSupportImage(szImageFileName, out boolResult);
+                iwNPLDocument.CheckSupportImage(szImageFileName, ref boolResult);
             }
             catch (CIwAPIException ex)
             {
@@ -1441,7 +1441,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 IW_DALVINIA_FIXED dalviniaTop = (IW_DALVINIA_FIXED)CIwTypeConverter.DoubleToFixed(top);
                 IW_DALVINIA_FIXED dalviniaRight = (IW_DALVINIA_FIXED)CIwTypeConverter.DoubleToFixed(dbRight);
                 IW_DALVINIA_FIXED dalviniaBottom = (IW_DALVINIA_FIXED)CIwTypeConverter.DoubleToFixed(bottom);
-                dalviniaAcroField = new CDtDALVINIAAcroFieldAccess(this.m_dalviniaDocument.CreateAcroField(IwAcroFieldType.Button, left, dalviniaTop, dalviniaRight, dalviniaBottom, szFieldName), this);
+                dalviniaAcroField = new CDtDALVINIAAcroFieldAccess(this.m_dalviniaDocument.CreateAcroField(IwAcroFieldType.AcroFieldButton, left, dalviniaTop, dalviniaRight, dalviniaBottom, szFieldName), this);
             }
             catch (CIwAPIException ex)
             {
@@ -1469,7 +1469,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 // The WPF rectangle is converted against the basic size into the engine's fixed
                 // rectangle, and the field is created without a name.
                 CIwDALVINIAFixedRect dalviniaAcroFieldArea = CDtDALVINIAAccessCommon.ConvertToCPDFLCircumRect(i_rectFieldArea, i_basicSize);
-                dalviniaAcroField = new CDtDALVINIAAcroFieldAccess(this.m_dalviniaDocument.CreateAcroField(IwAcroFieldType.Button, dalviniaAcroFieldArea.Left, dalviniaAcroFieldArea.Top, dalviniaAcroFieldArea.Right, dalviniaAcroFieldArea.Bottom, null), this);
+                dalviniaAcroField = new CDtDALVINIAAcroFieldAccess(this.m_dalviniaDocument.CreateAcroField(IwAcroFieldType.AcroFieldButton, dalviniaAcroFieldArea.Left, dalviniaAcroFieldArea.Top, dalviniaAcroFieldArea.Right, dalviniaAcroFieldArea.Bottom, null), this);
             }
             catch (CIwAPIException ex)
             {
@@ -1552,7 +1552,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             bool isEdited = false;
             try
             {
-                this.m_dalviniaDocument.IsEdited(out isEdited);
+                this.m_dalviniaDocument.IsEdited(ref isEdited);
             }
             catch (CIwAPIException ex)
             {
@@ -1644,12 +1644,12 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
         /// </summary>
         internal DtCanEncryptState CanEncryptOperation()
         {
-            DtCanEncryptState returnValue = DtCanEncryptState.Enable;
+            DtCanEncryptState returnValue = DtCanEncryptState.None;
             try
             {
-                // The state starts as CanEncryptInput and is passed by ref, and the engine's
+                // The state starts as OKCreate and is passed by ref, and the engine's
                 // result is converted to the model's own enum.
-                IwCanEncryptState permission = IwCanEncryptState.CanEncryptInput;
+                IwCanEncryptState permission = IwCanEncryptState.OKCreate;
                 this.m_dalviniaDocument.CanEncryptOperation(ref permission);
                 returnValue = CDtDALVINIAAccessCommon.ConvertToDtCanEncryptState(permission);
             }
@@ -1678,7 +1678,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
             try
             {
-                this.m_dalviniaDocument.CanRedactOperation(out canRedact, out canModify);
+                this.m_dalviniaDocument.CanRedactOperation(ref canRedact, ref canModify);
                 // Both the redaction right and the modification right are required.
                 returnValue = canRedact && canModify;
             }
@@ -1715,7 +1715,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         this.RefreshExistOutsideStickyNote();
                         this.clearPageAccessCache(true);
 
-                        this.m_dalviniaDocument.ApplyRedactions(0, -1, out receivedProcessedPageList);
+                        this.m_dalviniaDocument.ApplyRedactions(0, -1, ref receivedProcessedPageList);
                     }
                     catch
                     {
@@ -2208,7 +2208,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 // Image pages go after index insertPageAfter - 1, so the first one takes index
                 // insertPageAfter. The engine reports how many pages it added; with
                 // insertPageAfter 4 and a count of 2, the list is 4, 5.
-                this.m_dalviniaDocument.InsertImagePage(insertPage - 1, i_imageFilePath, i_filterType, i_factor, false, out insertPageCount);
+                this.m_dalviniaDocument.InsertImagePage(insertPage - 1, i_imageFilePath, i_filterType, i_factor, false, ref insertPageCount);
 
                 returnPageList = new List<int>();
                 for (int pageIndex = 0; pageIndex < insertPageCount; pageIndex++)
@@ -2292,7 +2292,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 // Existing encryption is removed first, which uses the stored password for owner
                 // promotion.
                 this.RemoveEncryption();
-                this.m_dalviniaDocument.CreateEncryption(i_encryptionLevel, i_userPassword, i_ownerPassword, i_permissionValue, IwEncryptionContentsFlag.EncryptAll);
+                this.m_dalviniaDocument.CreateEncryption(i_encryptionLevel, i_userPassword, i_ownerPassword, i_permissionValue, IwEncryptionContentsFlag.EncryptionContentsAll);
                 // The owner password is stored when given, otherwise the user password, so
                 // IsOpenedSecure is true afterwards even with only a user password. If both are
                 // null, the document counts as not secure.
@@ -2568,7 +2568,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 IwPdfAVersion? pdfaVersion = new IwPdfAVersion?(default(IwPdfAVersion));
                 string identifier = String.Empty;
 
-                this.m_dalviniaDocument.GetPdfAVersion(out pdfaVersion, out identifier);
+                this.m_dalviniaDocument.GetPdfAVersion(ref pdfaVersion, ref identifier);
 
                 // When the engine reports a null version, default(IwPdfAVersion) is returned.
                 if (pdfaVersion != null)
@@ -2801,7 +2801,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             {
                 IwPdfVersion? cpdflVersion = new IwPdfVersion?((IwPdfVersion)(-1));
                 string identifer = null;
-                this.m_dalviniaDocument.GetPdfVersion(out cpdflVersion, out identifer);
+                this.m_dalviniaDocument.GetPdfVersion(ref cpdflVersion, ref identifer);
                 pdfVersion = cpdflVersion.Value;
             }
             catch (CIwAPIException ex)
@@ -2848,10 +2848,10 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 // Versions from V10 up to but not including V16 are raised to V16; for example,
                 // V14 becomes V16, while V16 and later stay as they are. The edited flag is reset
                 // afterwards so the correction alone does not mark the document as edited.
-                if ((int)tmpCpdflPdfVersion >= (int)IwPdfVersion.V10 &&
-                    (int)tmpCpdflPdfVersion < (int)IwPdfVersion.V16)
+                if ((int)tmpCpdflPdfVersion >= (int)IwPdfVersion.Version1_0 &&
+                    (int)tmpCpdflPdfVersion < (int)IwPdfVersion.Version1_6)
                 {
-                    this.setPDFVersion(IwPdfVersion.V16);
+                    this.setPDFVersion(IwPdfVersion.Version1_6);
                     this.m_dalviniaDocument.ResetEditedFlag();
                 }
             }
@@ -2872,7 +2872,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
         /// <returns>ファイルの開き状態（暗号化状態）の情報を返す。</returns>
         private OpenFileInfo checkOpenAuthority()
         {
-            OpenFileInfo returnValue = OpenFileInfo.SafeFile;   // デフォルトはパスワード不要で開いたファイルにしておく
+            OpenFileInfo returnValue = OpenFileInfo.TypeNormal;   // デフォルトはパスワード不要で開いたファイルにしておく
 
             try
             {
@@ -2889,21 +2889,21 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     {
                         if (needsUserPassword)
                         {
-                            returnValue = OpenFileInfo.BothPassword;
+                            returnValue = OpenFileInfo.NeedUserAndOwnerPassword;
                         }
                         else
                         {
-                            returnValue = OpenFileInfo.OwnerPassword;
+                            returnValue = OpenFileInfo.NeedOwnerPassword;
                         }
                     }
                     else if (needsUserPassword)
                     {
-                        returnValue = OpenFileInfo.UserPassword;
+                        returnValue = OpenFileInfo.NeedUserPassword;
                     }
                     else
                     {
                         encryptionAccess.ChangeToOwnerAuthority(null);
-                        returnValue = OpenFileInfo.SafeFile;
+                        returnValue = OpenFileInfo.TypeNormal;
                     }
                 }
             }
@@ -2933,9 +2933,9 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 // encrypted or was already promoted by checkOpenAuthority. The password is passed
                 // only when an owner password is needed or only attachments are encrypted;
                 // otherwise null is passed.
-                if (OpenFileInfo.UserPassword == openResult ||    // ユーザーパスワードのみ
-                    OpenFileInfo.OwnerPassword == openResult ||   // オーナーパスワードのみ
-                    OpenFileInfo.BothPassword == openResult)       // 両方のパスワードがかかっている場合
+                if (OpenFileInfo.NeedUserPassword == openResult ||    // ユーザーパスワードのみ
+                    OpenFileInfo.NeedOwnerPassword == openResult ||   // オーナーパスワードのみ
+                    OpenFileInfo.NeedUserAndOwnerPassword == openResult)       // 両方のパスワードがかかっている場合
                 {
 
                     CDtDALVINIAEncryptionAccess dalviniaEncryptionAccess = new CDtDALVINIAEncryptionAccess(this.m_dalviniaDocument.GetEncryption(), this);
@@ -3018,7 +3018,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 for (uint objIndex = 0; objIndex < numAnnot; objIndex++)
                 {
                     CDtDALVINIAAnnotationAccess dalviniaAnnotationAccess = this.m_dalviniaPageAccess.LoadAnnotationIndex((uint)objIndex);
-                    if (dalviniaAnnotationAccess.GetAnnotationType() == IwAnnotationType.Redact)
+                    if (dalviniaAnnotationAccess.GetAnnotationType() == IwAnnotationType.AnnotationRedact)
                     {
                         objIdList.Add(dalviniaAnnotationAccess.GetAnnotationID());
                     }

@@ -11,6 +11,7 @@ using System.Collections.ObjectModel;
 using System.Text;
 
 namespace Selnevel.elroVo.DocumentModel.PDFModel {
+    using CIwAPIException = Selnevel.iW.Wrapper.CPDFL.ThreadManaged.CIwAPIException;
 
     /// <summary>
     /// 
@@ -89,21 +90,21 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
                     textInfo.FontName = fontName;
 
                     // フォントスタイル取得
-                    IwFontStyle fontStyle = IwFontStyle.Unknown;
+                    IwFontStyle fontStyle = IwFontStyle.FontType_Unknown;
                     textElement.GetFontStyle(0, -1, ref fontStyle, ref o_index);
                     // Any style other than the four listed, including Unknown, is reported as
                     // neither bold nor italic.
                     switch ((IwFontStyle)fontStyle) {
-                        case IwFontStyle.Bold:
+                        case IwFontStyle.FontType_Bold:
                             textInfo.IsBold = true; textInfo.IsItalic = false;
                             break;
-                        case IwFontStyle.BoldItalic:
+                        case IwFontStyle.FontType_BoldItalic:
                             textInfo.IsBold = true; textInfo.IsItalic = true;
                             break;
-                        case IwFontStyle.Italic:
+                        case IwFontStyle.FontType_Italic:
                             textInfo.IsBold = false; textInfo.IsItalic = true;
                             break;
-                        case IwFontStyle.Regular:
+                        case IwFontStyle.FontType_Regular:
                             textInfo.IsBold = false; textInfo.IsItalic = false;
                             break;
                         default:
@@ -126,7 +127,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
                     //透過色(テキスト)設定
                     IW_DALVINIA_FIXED fillAlpha = 0;
                     IW_DALVINIA_FIXED strokeAlpha = 0;
-                    IwBlendMode blendMode = IwBlendMode.Normal;
+                    IwBlendMode blendMode = IwBlendMode.BlendMode_Normal;
                     textElement.GetTransparency(ref fillAlpha, ref strokeAlpha, ref blendMode);
                     // Only the fill alpha is kept. The stroke alpha and blend mode are read but
                     // not stored.
@@ -160,13 +161,13 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
             try {
                 //図形種別判定
                 IwEditObjectType type = this.m_editObject.GetObjectType();
-                StampBoxTypes manuType = StampBoxTypes.Rect;
+                StampBoxTypes manuType = StampBoxTypes.Square;
                 // RoundRectangle maps to Circle and Frame to Flame. Every other type, including
                 // non-shapes, maps to Rect.
-                if (IwEditObjectType.RoundRectangle == type) {
-                    manuType = StampBoxTypes.Circle;
+                if (IwEditObjectType.RoundRect == type) {
+                    manuType = StampBoxTypes.Round;
                 } else if (IwEditObjectType.Ellipse == type) {
-                    manuType = StampBoxTypes.Ellipse;
+                    manuType = StampBoxTypes.Oval;
                 } else if (IwEditObjectType.Frame == type) {
                     manuType = StampBoxTypes.Flame;
                 }
@@ -178,13 +179,13 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
                 uint fillColor = 0;
                 IW_DALVINIA_FIXED fillAlpha = 0;
                 IW_DALVINIA_FIXED strokeAlpha = 0;
-                IwBlendMode blendMode = IwBlendMode.Unknown;
+                IwBlendMode blendMode = IwBlendMode.BlendMode_Unknown;
 
                 // ====== 図形情報取得 ======
                 switch (type) {
                     case IwEditObjectType.Rectangle:
                     case IwEditObjectType.Ellipse:
-                    case IwEditObjectType.RoundRectangle:
+                    case IwEditObjectType.RoundRect:
                     case IwEditObjectType.Frame:
                         //線スタイル取得
                         this.m_editObject.GetLineStyle(ref lineStyle);
@@ -197,11 +198,11 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
                         // Colours are read only for the parts the drawing mode enables. A shape
                         // with stroke only keeps fill colour 0, and one with fill only keeps line
                         // colour 0.
-                        if (IwDrawingMode.Stroke == (IwDrawingMode.Stroke & drawingMode)) {
+                        if (IwDrawingMode.DrawMode_Stroke == (IwDrawingMode.DrawMode_Stroke & drawingMode)) {
                             //線の色取得
                             this.m_editObject.GetLineColor(ref lineColor);
                         }
-                        if (IwDrawingMode.Fill == (IwDrawingMode.Fill & drawingMode)) {
+                        if (IwDrawingMode.DrawMode_Fill == (IwDrawingMode.DrawMode_Fill & drawingMode)) {
                             //塗りの色取得
                             this.m_editObject.GetFillColor(ref fillColor);
                         }
@@ -330,7 +331,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
             Dt_CharSpacingStatus returnObj = new Dt_CharSpacingStatus();
             // SUPPORT CPDFL API EXCEPTION
             try {
-                IwValidCharStateFlag state = IwValidCharStateFlag.DALVINIA_VALID_CHARSTATE_CHARSPACING;
+                IwValidCharStateFlag state = IwValidCharStateFlag.ValidCharState_Spacing;
                 CIwCharState[] retVal = null;
                 returnObj.isOverThresholds = false;
 
@@ -612,7 +613,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
             try {
                 CIwDALVINIAEditText textElement = this.m_editObject as CIwDALVINIAEditText;
                 // フォントスタイル取得
-                IwFontStyle iwFontStyle = IwFontStyle.Unknown;
+                IwFontStyle iwFontStyle = IwFontStyle.FontType_Unknown;
                 int o_index = int.MinValue;
                 textElement.GetFontStyle(0, -1, ref iwFontStyle, ref o_index);
                 // Library styles are mapped to DtPdfFontStyle, and None is returned when a library
@@ -735,7 +736,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
                 // characters. Lines, images, groups and other types are left unchanged.
                 switch (type) {
                     case IwEditObjectType.Rectangle:
-                    case IwEditObjectType.RoundRectangle:
+                    case IwEditObjectType.RoundRect:
                     case IwEditObjectType.Frame:
                     case IwEditObjectType.Ellipse:
                         this.m_editObject.SetLineColor(i_color);
@@ -786,12 +787,12 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
                 switch (type) {
                     case IwEditObjectType.Path:
                     case IwEditObjectType.Text:
-                    case IwEditObjectType.RoundRectangle:
+                    case IwEditObjectType.RoundRect:
                     case IwEditObjectType.Frame:
                     case IwEditObjectType.Group:
                     case IwEditObjectType.Ellipse:
                     case IwEditObjectType.Rectangle:
-                        this.m_editObject.SetTransparency(i_transparency, i_transparency, IwBlendMode.Normal);
+                        this.m_editObject.SetTransparency(i_transparency, i_transparency, IwBlendMode.BlendMode_Normal);
                         break;
                     default:
                         break;
@@ -841,12 +842,12 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
                 switch (type) {
                     case IwEditObjectType.Group:
                         CIwDALVINIAEditGroup grp = this.m_editObject as CIwDALVINIAEditGroup;
-                        IwPatternMatchingOption option = IwPatternMatchingOption.PatternMatchingNone;
+                        IwPatternMatchingOption option = IwPatternMatchingOption.PattarnMatching_Non;
                         contentsEditor = new CDtDALVINIAContentsEditorAccess(grp.GetContentsEditor(ref option), this);
                         break;
                     case IwEditObjectType.BatesNumber:
                         CIwDALVINIAEditBatesNumber btg = this.m_editObject as CIwDALVINIAEditBatesNumber;
-                        IwPatternMatchingOption option1 = IwPatternMatchingOption.PatternMatchingNone;
+                        IwPatternMatchingOption option1 = IwPatternMatchingOption.PattarnMatching_Non;
                         contentsEditor = new CDtDALVINIAContentsEditorAccess(btg.GetContentsEditor(ref option1), this);
                         break;
                     default:
@@ -1025,7 +1026,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
                     textList.Add(textElement);
                     break;
                 case IwEditObjectType.Group:
-                    IwPatternMatchingOption option1 = IwPatternMatchingOption.PatternMatchingNone;
+                    IwPatternMatchingOption option1 = IwPatternMatchingOption.PattarnMatching_Non;
                     CDtDALVINIAContentsEditorAccess group = new CDtDALVINIAContentsEditorAccess(
                                                         (this.m_editObject as CIwDALVINIAEditGroup).GetContentsEditor(ref option1), this);
                     foreach (CDtDALVINIAEditObjectAccess editObject in group.GetEditObjects()) {
@@ -1038,7 +1039,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
                 case IwEditObjectType.FormXObject: break;    //[すでに未対応]
                 case IwEditObjectType.Annotation: break;     //[すでに未対応]
                 case IwEditObjectType.BatesNumber:
-                    IwPatternMatchingOption option2 = IwPatternMatchingOption.PatternMatchingNone;
+                    IwPatternMatchingOption option2 = IwPatternMatchingOption.PattarnMatching_Non;
                     CDtDALVINIAContentsEditorAccess batesTxt = new CDtDALVINIAContentsEditorAccess(
                                                            (this.m_editObject as CIwDALVINIAEditBatesNumber).GetContentsEditor(ref option2), this);
                     foreach (CDtDALVINIAEditObjectAccess editObject in batesTxt.GetEditObjects()) {

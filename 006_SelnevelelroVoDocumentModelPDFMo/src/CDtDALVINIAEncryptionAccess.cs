@@ -1,5 +1,6 @@
 namespace Selnevel.elroVo.DocumentModel.PDFModel
 {
+    using CIwAPIException = Selnevel.iW.Wrapper.CPDFL.ThreadManaged.CIwAPIException;
     using Selnevel.iW.Common.Library;
     using Selnevel.iW.Wrapper.CPDFL.Common;
     using Selnevel.iW.Wrapper.CPDFL.ThreadManaged;
@@ -88,7 +89,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 {
                     // Only the exact FileAttachmentsOnly flag counts; every other contents flag
                     // gives false.
-                    if (m_dalviniaEncryption.GetEncryptionContentsFlag() == IwEncryptionContentsFlag.FileAttachmentsOnly)
+                    if (m_dalviniaEncryption.GetEncryptionContentsFlag() == IwEncryptionContentsFlag.EncryptionContentsOnlyFileAttachments)
                     {
                         isFileAttachmentsOnly = true;
                     }
@@ -177,7 +178,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             {
                 if (m_dalviniaEncryption != null)
                 {
-                    if (m_dalviniaEncryption.GetAuthority() != IwAuthority.Owner)
+                    if (m_dalviniaEncryption.GetAuthority() != IwAuthority.EncryptionOwnerAuthority)
                     {
                         isOwnerAuthority = false;
                     }

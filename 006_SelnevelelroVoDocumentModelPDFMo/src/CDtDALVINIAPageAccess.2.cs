@@ -16,6 +16,10 @@ using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 
 namespace Selnevel.elroVo.DocumentModel.PDFModel
 {
+    using CIwDALVINIAFreeTextAnnotation = Selnevel.iW.Wrapper.CPDFL.ThreadManaged.CIwDALVINIAFreeTextAnnotation;
+    using CIwDALVINIAInkAnnotation = Selnevel.iW.Wrapper.CPDFL.ThreadManaged.CIwDALVINIAInkAnnotation;
+    using CIwDALVINIAAnnotation = Selnevel.iW.Wrapper.CPDFL.ThreadManaged.CIwDALVINIAAnnotation;
+    using CIwAPIException = Selnevel.iW.Wrapper.CPDFL.ThreadManaged.CIwAPIException;
     internal partial class CDtDALVINIAPageAccess : CDtPDFError
     {
         #region Signature
@@ -85,7 +89,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 }
                 else
                 {
-                    signatureData.Verify = SignatureValidState.Check;
+                    signatureData.Verify = SignatureValidState.Valid_NOCHECKING;
                 }
 
                 //証明書のファイルパス
@@ -101,18 +105,18 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 // certificate must therefore be read from that file within its own iteration, by
                 // SetPKCS7Data or X509Certificate2, before the next GetCertificate call can write
                 // to the path again.
-                if (certificateType == IwCertificateType.eIwDALVINIA_PKCS7)
+                if (certificateType == IwCertificateType.Signature_CT_PKCS7)
                 {
                     //署名証明書のタイプ
-                    signatureData.CertificateType = SignatureCertificateType.PKCS7;
+                    signatureData.CertificateType = SignatureCertificateType.Signature_CT_PKCS7;
 
                     //PKCS7ファイルを格納
                     signatureData.SetPKCS7Data(certificatePath);
                 }
-                else if (certificateType == IwCertificateType.eIwDALVINIA_X509)
+                else if (certificateType == IwCertificateType.Signature_CT_X509)
                 {
                     //署名証明書のタイプ
-                    signatureData.CertificateType = SignatureCertificateType.X509;
+                    signatureData.CertificateType = SignatureCertificateType.Signature_CT_X509;
 
                     //X509形式を格納
                     if (isCertificate)
@@ -125,7 +129,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 else
                 {
                     //署名証明書のタイプ
-                    signatureData.CertificateType = SignatureCertificateType.None;
+                    signatureData.CertificateType = SignatureCertificateType.Signature_CT_None;
                 }
 
                 //表示
@@ -438,8 +442,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 // circle. When both ends are None, null is passed to the native call. Arrow length
                 // and circle radius are converted from double to the fixed-point type with
                 // DoubleToFixed.
-                if(sPointStyle != IwEndPointStyle.eIwDALVINIA_LependnosPointStyleNone
-                    || ePointStyle != IwEndPointStyle.eIwDALVINIA_LependnosPointStyleNone)
+                if(sPointStyle != IwEndPointStyle.None
+                    || ePointStyle != IwEndPointStyle.None)
                 {
                     arrowCircleSetting = new CIwEndPointSetting();
                     arrowCircleSetting.ArrowUnitLength
@@ -524,8 +528,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 CIwEndPointSetting arrowCircleSetting = null;
                 // Same rule as for straight lines: the setting exists only if either end style is
                 // not None, and otherwise null is passed.
-                if(sPointStyle != IwEndPointStyle.eIwDALVINIA_LependnosPointStyleNone
-                    || ePointStyle != IwEndPointStyle.eIwDALVINIA_LependnosPointStyleNone)
+                if(sPointStyle != IwEndPointStyle.None
+                    || ePointStyle != IwEndPointStyle.None)
                 {
                     arrowCircleSetting = new CIwEndPointSetting();
                     arrowCircleSetting.ArrowUnitLength
@@ -711,7 +715,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     dalviniaRect,
                     attribute,
                     null,
-                    IwEndPointStyle.eIwDALVINIA_LependnosPointStyleNone,
+                    IwEndPointStyle.None,
                     null,
                     null,
                     null,
@@ -734,7 +738,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 // On the normal path, each WillUpdateAppearance is closed by exactly one of
                 // UpdateAppearance (text accepted) or CancelAppearance (entry cancelled). Keep
                 // that pairing if steps are added between them.
-                dalviniaAnnotationAccess.WillUpdateAppearance(IwAnnotationType.eIwDALVINIA_Annot_FreeText);
+                dalviniaAnnotationAccess.WillUpdateAppearance(IwAnnotationType.AnnotationFreeText);
                 // A false result means the text entry was cancelled. Private data and the path
                 // state are stored only after a successful entry, so a cancelled box never
                 // receives them.
@@ -746,7 +750,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
                 if (result == true)
                 {
-                    dalviniaAnnotationAccess.UpdateAppearance(IwAnnotationType.eIwDALVINIA_Annot_FreeText);
+                    dalviniaAnnotationAccess.UpdateAppearance(IwAnnotationType.AnnotationFreeText);
 
                     //プライベートデータを格納する
                     dalviniaAnnotationAccess.SetPrivateData(freeAnnotInfo);
@@ -758,7 +762,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 {
                     //テキスト文字列抽出時キャンセルされた
                     isCanceled = true;
-                    dalviniaAnnotationAccess.CancelAppearance(IwAnnotationType.eIwDALVINIA_Annot_FreeText);
+                    dalviniaAnnotationAccess.CancelAppearance(IwAnnotationType.AnnotationFreeText);
                 }
             }
             catch (CIwAPIException ex)
@@ -870,7 +874,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 // when the start style is not None; otherwise null is passed.
                 IwEndPointStyle startPointStyle = CDtDALVINIAAccessCommon.ConvertToCPDFLLineEndType(calloutAnnotInfo.LineStartPointStyle);
                 CIwEndPointSetting arrowCircleSetting = null;
-                if (startPointStyle != IwEndPointStyle.eIwDALVINIA_LependnosPointStyleNone)
+                if (startPointStyle != IwEndPointStyle.None)
                 {
                     arrowCircleSetting = new CIwEndPointSetting();
                     arrowCircleSetting.ArrowUnitLength
@@ -904,7 +908,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 // Same pairing as for text boxes: this is followed by UpdateAppearance on success
                 // or CancelAppearance on cancel, and the finally block removes the annotation in
                 // the cancelled case.
-                dalviniaAnnotationAccess.WillUpdateAppearance(IwAnnotationType.eIwDALVINIA_Annot_FreeText);
+                dalviniaAnnotationAccess.WillUpdateAppearance(IwAnnotationType.AnnotationFreeText);
                 // Text is laid out in the box area from GetFreeTextBoxArea, not in the whole
                 // annotation area used by CreateFreeTextAnnotation.
                 bool result = dalviniaAnnotationAccess.CreateContentsEditorTextInfo(
@@ -915,7 +919,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
                 if(result == true)
                 {
-                    dalviniaAnnotationAccess.UpdateAppearance(IwAnnotationType.eIwDALVINIA_Annot_FreeText);
+                    dalviniaAnnotationAccess.UpdateAppearance(IwAnnotationType.AnnotationFreeText);
 
                     //プライベートデータを格納する
                     dalviniaAnnotationAccess.SetPrivateData(calloutAnnotInfo);
@@ -927,7 +931,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 {
                     //テキスト文字列抽出時キャンセルされた
                     isCanceled = true;
-                    dalviniaAnnotationAccess.CancelAppearance(IwAnnotationType.eIwDALVINIA_Annot_FreeText);
+                    dalviniaAnnotationAccess.CancelAppearance(IwAnnotationType.AnnotationFreeText);
                 }
             }
             catch (CIwAPIException ex)

@@ -7,10 +7,10 @@ using System.Windows;
 using Selnevel.iW.Wrapper.CPDFL.Common;
 using Selnevel.iW.Wrapper.CPDFL.ThreadManaged;
 using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
-using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon.PropertyWrapper;
 
 namespace Selnevel.elroVo.DocumentModel.PDFModel
 {
+    using CIwAPIException = Selnevel.iW.Wrapper.CPDFL.ThreadManaged.CIwAPIException;
     /// <summary>
     /// The class is instance of CPDFExt.CIwDALVINIAPage.
     /// </summary>
@@ -83,10 +83,10 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     }
                 }
 
-                CDtDALVINIAContentsEditorAccess contentsEditor = annotationAccess.GetContentsEditor(IwAnnotationType.IwstampAnnotation);
+                CDtDALVINIAContentsEditorAccess contentsEditor = annotationAccess.GetContentsEditor(IwAnnotationType.AnnotationStamp);
                 // WillUpdateAppearance opens the appearance edit before the subroutines draw.
                 // Every path below closes it with either UpdateAppearance or CancelAppearance.
-                annotationAccess.WillUpdateAppearance(IwAnnotationType.IwstampAnnotation);
+                annotationAccess.WillUpdateAppearance(IwAnnotationType.AnnotationStamp);
 
                 // Create appearance stream by application type.
                 switch (stampInfo.AppAnnotationType)
@@ -123,7 +123,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     // Transparency is set before the appearance is committed. Path state and
                     // private data are applied after the commit. Keep this order.
                     annotationAccess.SetTextStampV310Transparency(stampInfo);
-                    annotationAccess.UpdateAppearance(IwAnnotationType.IwstampAnnotation);
+                    annotationAccess.UpdateAppearance(IwAnnotationType.AnnotationStamp);
                     annotationAccess.SetTextStampV310PathState(stampInfo);
                     annotationAccess.SetPrivateData(stampInfo);
                 }
@@ -131,7 +131,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 {
                     // A discarded stamp's appearance edit is closed here. The annotation itself is
                     // removed in the finally block.
-                    annotationAccess.CancelAppearance(IwAnnotationType.IwstampAnnotation);
+                    annotationAccess.CancelAppearance(IwAnnotationType.AnnotationStamp);
                 }
             }
             catch (CIwAPIException ex)
@@ -392,7 +392,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         // colour flag it uses: fill colour for highlight and memo, stroke colour
                         // for underline and strike-out. The colour is passed in the matching
                         // argument slot.
-                        IwValidPathStateFlag flags = IwValidPathStateFlag.IW_ANNOT_PS_TRANSPARENCY; // Alpha Flag ON
+                        IwValidPathStateFlag flags = IwValidPathStateFlag.ValidPathState_TransParency; // Alpha Flag ON
 
                         switch (msTextInfo.AppAnnotationType)
                         {
@@ -401,7 +401,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                                 ps = CDtDALVINIAAnnotationAccessEdit.MakePathState(flags, IwDrawingMode.IW_DRAW_WNET,
                                    msTextInfo.Transparency, 0,
                                    msTextInfo.Color, 0,
-                                   LineTypes.lt_SOLID, 0);
+                                   LineTypes.Solid, 0);
 
                                 CIwDALVINIAHighlightAnnotation msHL = null;
                                 if (quadinfoTable != null)
@@ -416,11 +416,11 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                                 msAnnotation = msHL;
                                 break;
                             case AnnotationTypes.a_UnderlineText:
-                                flags |= IwValidPathStateFlag.IW_ANNOT_PS_STROKE_COLOR; // Stroke Color Flag ON
-                                ps = CDtDALVINIAAnnotationAccessEdit.MakePathState(flags, IwDrawingMode.IW_DRAW_ONLY_STROKE,
+                                flags |= IwValidPathStateFlag.ValidPathState_LineColor; // Stroke Color Flag ON
+                                ps = CDtDALVINIAAnnotationAccessEdit.MakePathState(flags, IwDrawingMode.DrawMode_Stroke,
                                     msTextInfo.Transparency, 0,
                                     0, msTextInfo.Color,
-                                    LineTypes.lt_SOLID, 0);
+                                    LineTypes.Solid, 0);
 
                                 CIwDALVINIAUnderlineAnnotation msUL = null;
                                 if (quadinfoTable != null)
@@ -435,11 +435,11 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                                 msAnnotation = msUL;
                                 break;
                             case AnnotationTypes.a_StrikeOutText:
-                                flags |= IwValidPathStateFlag.IW_ANNOT_PS_STROKE_COLOR; // Stroke Color Flag ON
-                                ps = CDtDALVINIAAnnotationAccessEdit.MakePathState(flags, IwDrawingMode.IW_DRAW_ONLY_STROKE,
+                                flags |= IwValidPathStateFlag.ValidPathState_LineColor; // Stroke Color Flag ON
+                                ps = CDtDALVINIAAnnotationAccessEdit.MakePathState(flags, IwDrawingMode.DrawMode_Stroke,
                                     msTextInfo.Transparency, 0,
                                     0, msTextInfo.Color,
-                                    LineTypes.lt_SOLID, 0);
+                                    LineTypes.Solid, 0);
 
                                 CIwDALVINIAStrikeOutAnnotation msSO = null;
                                 if (quadinfoTable != null)
@@ -461,7 +461,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                                 ps = CDtDALVINIAAnnotationAccessEdit.MakePathState(flags, IwDrawingMode.IW_DRAW_WNET,
                                    msTextInfo.Transparency, 0,
                                    msTextInfo.Color, 0,
-                                   LineTypes.lt_SOLID, 0);
+                                   LineTypes.Solid, 0);
 
                                 CIwDALVINIAHighlightAnnotation msMemo = null;
                                 if (quadinfoTable != null)

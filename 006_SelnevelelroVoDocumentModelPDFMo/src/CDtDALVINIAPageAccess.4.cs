@@ -9,6 +9,7 @@ using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 
 namespace Selnevel.elroVo.DocumentModel.PDFModel
 {
+    using CIwAPIException = Selnevel.iW.Wrapper.CPDFL.ThreadManaged.CIwAPIException;
     /// <summary>
     /// CDtDALVINIAPageアクセス
     /// </summary>
@@ -188,7 +189,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     CDtDALVINIAAnnotationAccess access = LoadAnnotation(ai);
                     // Only annotations of unknown type are asked whether they can be deleted.
                     // Skipped IDs are returned to the caller unchanged.
-                    if (!CanEditUnknownAnnotation(access, IwEditAnnotationCommand.WAS_IW_EAC_DELETE))
+                    if (!CanEditUnknownAnnotation(access, IwEditAnnotationCommand.Remove))
                     {
                         remainIDs.Add(ai);
                         continue;
@@ -285,7 +286,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     CDtDALVINIAAnnotationAccess access = LoadAnnotationIndex(index);
                     accessList.Add(access);
                     #region Cpdflでは編集不能なオブジェクトの順序は変更しない
-                    if (!CanEditUnknownAnnotation(access, IwEditAnnotationCommand.WAS_IW_EAC_SETORDER))
+                    if (!CanEditUnknownAnnotation(access, IwEditAnnotationCommand.ChangeOrder))
                     {
                         continue;
                     }
@@ -385,12 +386,12 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 // OrderType keeps the OBJECT_FIRST default.
                 switch (i_orderType)
                 {
-                    case OrderType.AllOnTop:
-                    case OrderType.AnnotationOnTopOne:
+                    case OrderType.MostFront:
+                    case OrderType.Front:
                         order2 = IwOverlapOrder.OBJECT_FIRST;
                         break;
-                    case OrderType.AllOnBottom:
-                    case OrderType.AnnotationOnBottomOne:
+                    case OrderType.MostBack:
+                    case OrderType.Back:
                         order2 = IwOverlapOrder.ANNOTATION_FIRST;
                         break;
                 }
@@ -410,7 +411,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         // Only the unbroken run of neighbours that can change order, counted from
                         // the start of the list, is kept. The first one that cannot change order
                         // ends the run, even if later ones could.
-                        if (LoadAnnotationIndex(index).CanEdit(IwEditAnnotationCommand.WAS_IW_EAC_SETORDER))
+                        if (LoadAnnotationIndex(index).CanEdit(IwEditAnnotationCommand.ChangeOrder))
                         {
                             sortedListTemp.Add(index);
                         }
@@ -585,11 +586,11 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             // "one" orders stop at the group member next to the outermost target.
             switch (i_orderType)
             {
-                case OrderType.AllOnTop:
+                case OrderType.MostFront:
                     start = 0;
                     end = (Int32)groupListSorted[groupListSorted.Count - 1];
                     break;
-                case OrderType.AllOnBottom:
+                case OrderType.MostBack:
                     start = (Int32)groupListSorted[0];
                     end = annotationlength - 1;
                     break;
@@ -597,7 +598,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 // If the highest target is the last group position, end is that target itself. If
                 // the target is not in the group list, IndexOf gives -1 and end falls to the first
                 // group position.
-                case OrderType.AnnotationOnTopOne:
+                case OrderType.Front:
                     start = 0;
                     Int32 endABoon = allListSorted[allListSorted.Count - 1];
                     Int32 endIndex = groupListSorted.IndexOf(endABoon) + 1;
@@ -613,7 +614,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 // Mirror of the top case. start is the group position just below the lowest
                 // target, or the first group position when there is none below it or the target is
                 // not in the group. end runs to the last annotation on the page.
-                case OrderType.AnnotationOnBottomOne:
+                case OrderType.Back:
                     Int32 startABoon = allListSorted[0];
                     Int32 startIndex = groupListSorted.IndexOf(startABoon)-1;
                     if (startIndex >= 0)
@@ -635,7 +636,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             // A single target that already sits at the end of the span needs no swap, and
             // sortedList stays null. Front lists run upward from start to end. Back lists run
             // downward from end to start, so the nearest neighbour comes last.
-            if (i_orderType == OrderType.AllOnTop || i_orderType == OrderType.AnnotationOnTopOne)
+            if (i_orderType == OrderType.MostFront || i_orderType == OrderType.Front)
             {
                 if (!(allListSorted.Count == 1 && end == allListSorted[allListSorted.Count - 1]))
                 {
@@ -860,13 +861,13 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 // the highest target is always the last group position. The one-step orders would
                 // therefore have no group neighbour to step past, and they are widened to the
                 // matching all-the-way order.
-                if (orderType == OrderType.AnnotationOnTopOne)
+                if (orderType == OrderType.Front)
                 {
-                    orderType = OrderType.AllOnTop;
+                    orderType = OrderType.MostFront;
                 }
-                else if (orderType == OrderType.AnnotationOnBottomOne)
+                else if (orderType == OrderType.Back)
                 {
-                    orderType = OrderType.AllOnBottom;
+                    orderType = OrderType.MostBack;
                 }
                 #endregion
 
@@ -907,7 +908,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
                     // Copying asks every annotation whether it allows copy, not just unknown ones.
                     // Form fields and content attachments are never copied.
-                    if (access.CanEdit(IwEditAnnotationCommand.WAS_IW_EAC_COPY))
+                    if (access.CanEdit(IwEditAnnotationCommand.Copy))
                     {
                         AnnotationTypes type = AnalyzeAllAnnotationTypes(access);
 

@@ -9,6 +9,7 @@ using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 
 namespace Selnevel.elroVo.DocumentModel.PDFModel
 {
+    using CIwAPIException = Selnevel.iW.Wrapper.CPDFL.ThreadManaged.CIwAPIException;
     /// <summary>
     /// PDFの1ページ目の情報
     /// iWPDFModel.DataAccess.PDF.PDFModel.CDtCAO_DALVINIAPagePair.cs
@@ -32,7 +33,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             // Stays Unknown when a signature annotation cannot be mapped to a signature.
             var ret = AnnotationTypes.Unknown;
             CDtDALVINIAAnnotationAccess dalviniaAnnotationAccess = i_annotationAccess;
-            if (dalviniaAnnotationAccess.GetAnnotationType() == (IwAnnotationType)IW_ANNOTATION_TYPE.TYPE_SIGNATURE)
+            if (dalviniaAnnotationAccess.GetAnnotationType() == IwAnnotationType.AnnotationWidget)
             {
                 // 署名の場合
                 uint annotationId = dalviniaAnnotationAccess.GetAnnotationID();
@@ -130,7 +131,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             try
             {
                 CDtDALVINIAAnnotationAccess dalviniaAnnotationAccess = i_annotationAccess;
-                if (dalviniaAnnotationAccess.GetAnnotationType() == (IwAnnotationType)IW_ANNOTATION_TYPE.TYPE_SIGNATURE)
+                if (dalviniaAnnotationAccess.GetAnnotationType() == IwAnnotationType.AnnotationWidget)
                 {
                     uint annotationId = dalviniaAnnotationAccess.GetAnnotationID();
                     // This placeholder is only used when the conversion succeeds; after a failure
@@ -584,7 +585,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             if (editObjectAccess != null)
             {
                 // 編集オブジェクトからObjectInfoを取得し、Pointの一覧を取得する
-                objectIndexes = this.collectEditObjectIDs(editObjectAccess.GetContentsEditor());
+                objectIndexes = collectEditObjectIDs(editObjectAccess.GetContentsEditor());
             }
             return objectIndexes;
         }
@@ -694,7 +695,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
         /// <returns>「Edit_SubContentsEditor」以外のオブジェクト群IDのリスト</returns>
         internal IList<int> GetObjectIDs()
         {
-            return this.collectEditObjectIDs(this.getDALVINIAContentsEditorAccess());
+            return collectEditObjectIDs(this.getDALVINIAContentsEditorAccess());
         }
 
         /// <summary>
@@ -997,7 +998,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
                     switch (iwEditObjectType)
                     {
-                        case IwEditObjectType.IW_EDIT_OBJECT_IMAGE:
+                        case IwEditObjectType.Image:
                             // 編集オブジェクトが常に加工画像の場合
                             CDtDALVINIAPieceInfoAccess dalviniaPieceInfoAccess = dalviniaEditObjectAccess.GetPieceInfo();
                             // An image is removed only when its piece info carries Bates number

@@ -5,9 +5,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Media;
 using Selnevel.iW.Common.Exception;
-using Selnevel.iW.Common.Library.Constants;
 using Selnevel.iW.Common.Library.Data;
-using Selnevel.iW.Common.Library.Imaging;
 using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 using Selnevel.elroVo.Common.ImageLib;
 using Selnevel.iW.Wrapper.CPDFL.Common;
@@ -16,6 +14,11 @@ using Selnevel.iW.Wrapper.CPDFL.ThreadManaged;
 
 namespace Selnevel.elroVo.DocumentModel.PDFModel
 {
+    using CIwDALVINIAContentsEditor = Selnevel.iW.Wrapper.CPDFL.ThreadManaged.CIwDALVINIAContentsEditor;
+    using CIwDALVINIADocument = Selnevel.iW.Wrapper.CPDFL.ThreadManaged.CIwDALVINIADocument;
+    using CIwDALVINIAAnnotation = Selnevel.iW.Wrapper.CPDFL.ThreadManaged.CIwDALVINIAAnnotation;
+    using CIwDALVINIAPieceInfo = Selnevel.iW.Wrapper.CPDFL.ThreadManaged.CIwDALVINIAPieceInfo;
+    using CIwAPIException = Selnevel.iW.Wrapper.CPDFL.ThreadManaged.CIwAPIException;
     using Point = System.Windows.Point;
 
     /// <summary>
@@ -229,7 +232,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         // Only the fill colour flag is requested, and only the fill colour is
                         // replaced through i_convertColor.
                         CIwPathState path = new CIwPathState();
-                        IwValidPathStateFlag flag = IwValidPathStateFlag.FillColor;
+                        IwValidPathStateFlag flag = IwValidPathStateFlag.ValidPathState_FillColor;
                         annot.GetPathState(flag, ref path);
                         path.FillColor = i_convertColor(path.FillColor);
                         annot.SetPathState(path);
@@ -259,7 +262,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
         /// <returns>Color type information.</returns>
         internal IwColorType GetColorType(IwControlFlags i_controlValue)
         {
-            IwColorType retValue = IwColorType.Unknown;
+            IwColorType retValue = IwColorType.ColorTypeUndef;
 
             try
             {
@@ -545,13 +548,13 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 {
                     CIwDALVINIAAnnotation annotation = this.m_dalviniaPage.GetAnnotation(annotationsIndex);
 
-                    if ((int)annotation.GetType() == (int)IwAnnotationType.WIDGET_ANNOTATION)
+                    if ((int)annotation.GetType() == (int)IwAnnotationType.AnnotationWidget)
                     {
                         if (i_annotationID == annotation.GetAnnotationID())
                         {
                             // A match whose field is not a signature leaves breakLoop false and
                             // ends in the same ArgumentException as an unknown ID.
-                            if (this.GetAcroFieldAcccess(acroIdArray[acroAccessArrayIndex]).GetAcroFieldType() != IwAcroFieldType.Signature)
+                            if (this.GetAcroFieldAcccess(acroIdArray[acroAccessArrayIndex]).GetAcroFieldType() != IwAcroFieldType.AcroFieldSignature)
                             {
                                 break;
                             }
@@ -611,7 +614,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     {
                         CIwDALVINIAAnnotation annotation = this.m_dalviniaPage.GetAnnotation(annotationsIndex);
 
-                        if ((int)annotation.GetType() == (int)IwAnnotationType.WIDGET_ANNOTATION)
+                        if ((int)annotation.GetType() == (int)IwAnnotationType.AnnotationWidget)
                         {
                             if (signatureIndex == acroAccessArrayIndex)
                             {
@@ -656,12 +659,12 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
         {
             var info = new CIwDrawingInfo();
 
-            info.ControlFlags = IwControlFlags.None;
+            info.ControlFlags = IwControlFlags.DalviniaCFNone;
             if (i_isOutputAnnotation == false)
             {
                 // Replaces None, so when annotations are left out NoDrawAnnotation is the only
                 // control flag.
-                info.ControlFlags = IwControlFlags.NoDrawAnnotation;
+                info.ControlFlags = IwControlFlags.DalviniaCFDisableDrawAnnotation;
             }
 
             info.PageLeft = (IW_DALVINIA_FIXED)int.MaxValue;
@@ -711,7 +714,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
         private IList<int> getAcroFieldObjectIDTable()
         {
             // This overload covers signature fields only; the ID mapping methods pass All.
-            return getAcroFieldObjectIDTable(IwAcroFieldType.Signature);
+            return getAcroFieldObjectIDTable(IwAcroFieldType.AcroFieldSignature);
         }
 
         /// <summary>

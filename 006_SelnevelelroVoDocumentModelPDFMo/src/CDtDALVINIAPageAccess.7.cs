@@ -11,6 +11,7 @@ using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 
 namespace Selnevel.elroVo.DocumentModel.PDFModel
 {
+    using CIwDALVINIAAnnotation = Selnevel.iW.Wrapper.CPDFL.ThreadManaged.CIwDALVINIAAnnotation;
     /// <summary>Page情報取得クラス</summary>
     internal partial class CDtDALVINIAPageAccess : CDtPDFError
     {
@@ -74,7 +75,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 uint index = cnplannotation.GetIndexDALVINIAAnnotationAccess();
                 indexList.Add(index);
 
-                Rect actRect = this.getAnnotationActualRect(annotationInfo);
+                Rect actRect = getAnnotationActualRect(annotationInfo);
                 rectList.Add(actRect);
 
                 annNoteList.Add(annotationInfo.AppAnnotationType);
@@ -192,7 +193,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                             CIwDALVINIAFixedPoint addPoint = CDtPDFModelCommon.ConvertToCPDFLPoint(replaceRect.Location, i_cropBoxSize);
                             // Unlike the group move, this is an absolute move of the upper-left
                             // corner, converted against the crop box size.
-                            m_dalviniaPage.MoveAnnotation(indexes, addPoint, IwCorner.UpperLeft);
+                            m_dalviniaPage.MoveAnnotation(indexes, addPoint, IwCorner.CornerTopLeft);
                         }
                     }
 
@@ -414,15 +415,15 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     IwImageFormat format = IwImageFormat.ImageINVALID;
                     if (DtLogoKinds.Fax == i_stampAnnotationInfo.LogoKind)
                     {
-                        format = IwImageFormat.ImageTIFF;
+                        format = IwImageFormat.ImageTiff;
                     }
                     else if (DtLogoKinds.Image == i_stampAnnotationInfo.LogoKind)
                     {
-                        format = IwImageFormat.ImageJPEG;
+                        format = IwImageFormat.ImageJpeg;
                     }
                     else if (DtLogoKinds.VectorImage == i_stampAnnotationInfo.LogoKind)
                     {
-                        format = IwImageFormat.ImageTIFF_CLASSG;
+                        format = IwImageFormat.ImageCcitt;
                     }
 
                     newObject = i_contentsEditorAccess.CreateEditImage(i_drawingArea, (IW_DALVINIA_FIXED)CIwTypeConverter.DoubleToFixed(i_stampAnnotationInfo.TransFill), (IW_DALVINIA_FIXED)CIwTypeConverter.DoubleToFixed(i_stampAnnotationInfo.DrawRotateAngle), ref logoMemory, format);
@@ -509,8 +510,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 // Other figure types create no border object, and circumFigureObj stays null.
                 switch (i_stampAnnotationInfo.CircumFigureType)
                 {
-                    case StampBoxTypes.Ellipse:
-                    case StampBoxTypes.Circle:
+                    case StampBoxTypes.Oval:
+                    case StampBoxTypes.Round:
                         circumFigureObj = i_contentsEditorAccess.CreateEditEllipse(
                             circumRect,
                             i_stampAnnotationInfo.BorderlineStyle,
@@ -529,7 +530,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
                         break;
 
-                    case StampBoxTypes.Rect:
+                    case StampBoxTypes.Square:
                         circumFigureObj = i_contentsEditorAccess.CreateEditRect(
                             circumRect,
                             i_stampAnnotationInfo.BorderlineStyle,
@@ -546,7 +547,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
                         break;
 
-                    case StampBoxTypes.Square:
+                    case StampBoxTypes.RoundSquare:
                         circumFigureObj = i_contentsEditorAccess.CreateEditRoundRect(
                             circumRect,
                             i_stampAnnotationInfo.BorderlineStyle,
@@ -660,15 +661,15 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     IwImageFormat format = IwImageFormat.ImageINVALID;
                     if (DtLogoKinds.Fax == i_stampAnnotationInfo.LogoKind)
                     {
-                        format = IwImageFormat.ImageTIFF;
+                        format = IwImageFormat.ImageTiff;
                     }
                     else if (DtLogoKinds.Image == i_stampAnnotationInfo.LogoKind)
                     {
-                        format = IwImageFormat.ImageJPEG;
+                        format = IwImageFormat.ImageJpeg;
                     }
                     else if (DtLogoKinds.VectorImage == i_stampAnnotationInfo.LogoKind)
                     {
-                        format = IwImageFormat.ImageTIFF_CLASSG;
+                        format = IwImageFormat.ImageCcitt;
                     }
 
                     circumFigureObj = i_contentsEditorAccess.CreateEditImage(i_drawingArea, (IW_DALVINIA_FIXED)CIwTypeConverter.DoubleToFixed(i_stampAnnotationInfo.TransFill), (IW_DALVINIA_FIXED)CIwTypeConverter.DoubleToFixed(i_stampAnnotationInfo.DrawRotateAngle), ref logoMemory, format);

@@ -8,6 +8,7 @@ using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 
 namespace Selnevel.elroVo.DocumentModel.PDFModel
 {
+    using CIwAPIException = Selnevel.iW.Wrapper.CPDFL.ThreadManaged.CIwAPIException;
     /// <summary>
     /// cnPLの以下のリソースをラップするページ層クラス
     /// 使用者は、このクラス経由以外でリソースをコントロールしてはならない
@@ -60,8 +61,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 switch (i_stampAnnotationInfo.CircumFigureType)
                 {
                     case StampBoxTypes.Oval:
-                    // Fillet is drawn with the same ellipse as Oval.
-                    case StampBoxTypes.Fillet:
+                    // Round is drawn with the same ellipse as Oval.
+                    case StampBoxTypes.Round:
                         editObjectAccess = i_contentsEditorAccess.CreateEditEllipse(
                             borderRect,
                             i_stampAnnotationInfo.BorderlineStyle, i_stampAnnotationInfo.BorderlineWidth, i_stampAnnotationInfo.StrokeColor24Bit, i_stampAnnotationInfo.FillColor24Bit,
@@ -73,7 +74,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                             editObjectAccess.SetClipArea(i_clipArea, i_pageSize);
                         }
                         break;
-                    case StampBoxTypes.Rectangle:
+                    case StampBoxTypes.Square:
                         editObjectAccess = i_contentsEditorAccess.CreateEditRect(
                             borderRect,
                             i_stampAnnotationInfo.BorderlineStyle, i_stampAnnotationInfo.BorderlineWidth, i_stampAnnotationInfo.StrokeColor24Bit, i_stampAnnotationInfo.FillColor24Bit,
@@ -83,7 +84,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                             editObjectAccess.SetClipArea(i_clipArea, i_pageSize);
                         }
                         break;
-                    case StampBoxTypes.RoundRectangle:
+                    case StampBoxTypes.RoundSquare:
                         editObjectAccess = i_contentsEditorAccess.CreateEditRoundRect(
                             borderRect,
                             i_stampAnnotationInfo.BorderlineStyle, i_stampAnnotationInfo.BorderlineWidth, i_stampAnnotationInfo.StrokeColor24Bit, i_stampAnnotationInfo.FillColor24Bit,
@@ -380,7 +381,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 var assert = GetCPDFLErrorCode(exDalvinia, ref err);
 
                 // 存在しなかったらnullでリターンとする
-                if (assert && err == IwErrorCode.PIECE_INFO_DATA_NO_EXIST)
+                if (assert && err == IwErrorCode.DalviniaErrorNoValue)
                 {
                     // A missing Bates entry is returned as null rather than reported.
                     retData = null;
@@ -512,21 +513,21 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 i_wordList.CopyTo(words, 0);
 
                 // A mode not listed below falls back to partial search.
-                IwSearchMode mode = IwSearchMode.PARTIAL_SEARCH;
+                IwSearchMode mode = IwSearchMode.MatchAny;
                 switch (i_mode)
                 {
-                    case DtSearchMode.PartialSearch:
-                        mode = IwSearchMode.PARTIAL_SEARCH;
+                    case DtSearchMode.Any:
+                        mode = IwSearchMode.MatchAny;
                         break;
-                    case DtSearchMode.EntireSearch:
-                        mode = IwSearchMode.ENTIRE_SEARCH;
+                    case DtSearchMode.Exact:
+                        mode = IwSearchMode.MatchExact;
                         break;
                 }
 
-                IwSearchOption option = IwSearchOption.NONE;
-                if (i_option.HasFlag(DtSearchOption.MatchCase))
+                IwSearchOption option = IwSearchOption.None;
+                if (i_option.HasFlag(DtSearchOption.CaseSensitive))
                 {
-                    option |= IwSearchOption.CASE_SENSITIVE;
+                    option |= IwSearchOption.CaseSensitive;
                 }
                 if (i_option.HasFlag(DtSearchOption.Multiscript))
                 {

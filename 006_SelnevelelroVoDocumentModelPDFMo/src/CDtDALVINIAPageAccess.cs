@@ -184,7 +184,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 {
                     m_dalviniaPage.DrawToMemory(i_pageDrawingInfo,
                                             null,
-                                            out imageStream);
+                                            ref imageStream);
                 }
                 catch (Exception e)
                 {
@@ -266,7 +266,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 {
                     m_dalviniaPage.DrawToMemory(info,
                                             null,
-                                            out imageStream);
+                                            ref imageStream);
                 }
                 catch (Exception e)
                 {
@@ -319,7 +319,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             {
                 IW_DALVINIA_FIXED width = 0;
                 IW_DALVINIA_FIXED height = 0;
-                m_dalviniaPage.GetSize(out width, out height);
+                m_dalviniaPage.GetSize(ref width, ref height);
                 // Width and height come back as fixed values and are converted here with
                 // PtToDevPixel. GetPageSizePt converts the same values to points, so the two
                 // results are in different units and must not be mixed.
@@ -350,9 +350,9 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
             try
             {
-                IW_DALVINIA_FIXED width;
-                IW_DALVINIA_FIXED height;
-                m_dalviniaPage.GetSize(out width, out height);
+                IW_DALVINIA_FIXED width = default(IW_DALVINIA_FIXED);
+                IW_DALVINIA_FIXED height = default(IW_DALVINIA_FIXED);
+                m_dalviniaPage.GetSize(ref width, ref height);
                 // Fixed values are in 1/65536 pt, so 51904512 becomes 792.0 pt.
                 pageSize.Width = CIwTypeConverter.FixedToDouble((Int32)width);
                 pageSize.Height = CIwTypeConverter.FixedToDouble((Int32)height);
@@ -388,7 +388,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 IW_DALVINIA_FIXED boxYMin;
                 IW_DALVINIA_FIXED boxXMax;
                 IW_DALVINIA_FIXED boxYMax;
-                m_dalviniaPage.GetBoundaryBox(IwPdfBoxType.BOX_TYPE_MEDIA, IwCoordinateType.COORDINATE_LOWER_LEFT, out boxXMin, out boxYMin, out boxXMax, out boxYMax);
+                m_dalviniaPage.GetBoundaryBox(IwPdfBoxType.MediaBox, IwCoordinateType.COORDINATE_LOWER_LEFT, out boxXMin, out boxYMin, out boxXMax, out boxYMax);
                 // Building a Rect from two points orders the corners itself, so the min/max order
                 // from the library does not matter. Values stay in points with a lower-left
                 // origin. If a library error is handled without a throw, Rect.Empty is returned.
@@ -423,7 +423,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 IW_DALVINIA_FIXED boxTop;
                 IW_DALVINIA_FIXED boxRight;
 
-                m_dalviniaPage.GetBoundaryBox(IwPdfBoxType.BOX_TYPE_MEDIA,
+                m_dalviniaPage.GetBoundaryBox(IwPdfBoxType.MediaBox,
                                           IwCoordinateType.COORDINATE_LOWER_LEFT,
                                           out boxLeft,
                                           out boxTop,
@@ -460,7 +460,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
                 // Only the first output, the lower-left X, is returned; the other three are
                 // discarded.
-                m_dalviniaPage.GetBoundaryBox(IwPdfBoxType.BOX_TYPE_MEDIA,
+                m_dalviniaPage.GetBoundaryBox(IwPdfBoxType.MediaBox,
                                           IwCoordinateType.COORDINATE_LOWER_LEFT,
                                           out mediaBoxLeftFixed,
                                           out boxBottom,
@@ -498,7 +498,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 IW_DALVINIA_FIXED boxYMin;
                 IW_DALVINIA_FIXED boxXMax;
                 IW_DALVINIA_FIXED boxYMax;
-                m_dalviniaPage.GetBoundaryBox(IwPdfBoxType.BOX_TYPE_CROP, IwCoordinateType.COORDINATE_LOWER_LEFT, out boxXMin, out boxYMin, out boxXMax, out boxYMax);
+                m_dalviniaPage.GetBoundaryBox(IwPdfBoxType.CropBox, IwCoordinateType.COORDINATE_LOWER_LEFT, out boxXMin, out boxYMin, out boxXMax, out boxYMax);
                 rect = new Rect(new Point(CIwTypeConverter.FixedToDouble((Int32)boxXMin), CIwTypeConverter.FixedToDouble((Int32)boxYMin))
                               , new Point(CIwTypeConverter.FixedToDouble((Int32)boxXMax), CIwTypeConverter.FixedToDouble((Int32)boxYMax)));
 
@@ -547,8 +547,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 IW_DALVINIA_FIXED cropBoxYMin;
                 IW_DALVINIA_FIXED cropBoxXMax;
                 IW_DALVINIA_FIXED cropBoxYMax;
-                m_dalviniaPage.GetBoundaryBox(IwPdfBoxType.BOX_TYPE_MEDIA, IwCoordinateType.COORDINATE_LOWER_LEFT, out cropBoxXMin, out mediaBoxYMin, out cropBoxXMax, out mediaBoxYMax);
-                m_dalviniaPage.GetBoundaryBox(IwPdfBoxType.BOX_TYPE_CROP, IwCoordinateType.COORDINATE_LOWER_LEFT, out cropBoxXMin, out cropBoxYMin, out cropBoxXMax, out cropBoxYMax);
+                m_dalviniaPage.GetBoundaryBox(IwPdfBoxType.MediaBox, IwCoordinateType.COORDINATE_LOWER_LEFT, out cropBoxXMin, out mediaBoxYMin, out cropBoxXMax, out mediaBoxYMax);
+                m_dalviniaPage.GetBoundaryBox(IwPdfBoxType.CropBox, IwCoordinateType.COORDINATE_LOWER_LEFT, out cropBoxXMin, out cropBoxYMin, out cropBoxXMax, out cropBoxYMax);
 
                 // Values stay in raw fixed units (1/65536 pt), and Y is measured down from the
                 // media box top. For example, a media top of 792 pt (51904512) and a crop top of
@@ -638,8 +638,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             catch (CIwAPIException e)
             {
                 List<IwErrorCode> specificErrorCodeList = new List<IwErrorCode>();
-                specificErrorCodeList.Add(IwErrorCode.ErrorKeyNotFound);
-                specificErrorCodeList.Add(IwErrorCode.ErrorPieceInfoDataNotFound);
+                specificErrorCodeList.Add(IwErrorCode.DalviniaErrorNoValue);
+                specificErrorCodeList.Add(IwErrorCode.DalviniaErrorNoValue);
 
                 // ErrorKeyNotFound and ErrorPieceInfoDataNotFound are passed as the specific
                 // codes. If the call returns instead of throwing, the method returns whatever
@@ -685,8 +685,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             catch (CIwAPIException e)
             {
                 List<IwErrorCode> specificErrorCodeList = new List<IwErrorCode>();
-                specificErrorCodeList.Add(IwErrorCode.ErrorKeyNotFound);
-                specificErrorCodeList.Add(IwErrorCode.ErrorPieceInfoDataNotFound);
+                specificErrorCodeList.Add(IwErrorCode.DalviniaErrorNoValue);
+                specificErrorCodeList.Add(IwErrorCode.DalviniaErrorNoValue);
 
                 CDtPDFError.ThrowExceptionSpecificCPDFLError(e, specificErrorCodeList.ToArray(), DtThrowErrorType.Except);
             }
@@ -844,8 +844,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             catch (CIwAPIException e)
             {
                 List<IwErrorCode> specificErrorCodeList = new List<IwErrorCode>();
-                specificErrorCodeList.Add(IwErrorCode.ErrorKeyNotFound);
-                specificErrorCodeList.Add(IwErrorCode.ErrorPieceInfoDataNotFound);
+                specificErrorCodeList.Add(IwErrorCode.DalviniaErrorNoValue);
+                specificErrorCodeList.Add(IwErrorCode.DalviniaErrorNoValue);
 
                 CDtPDFError.ThrowExceptionSpecificCPDFLError(e, specificErrorCodeList.ToArray(), DtThrowErrorType.Except);
             }
@@ -969,9 +969,9 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             // An empty signature table leaves the result false. The first field whose state is
             // anything other than NOT_SIGNED ends the loop with true. There is no exception
             // handling here, so library errors reach the caller as thrown.
-            foreach (int id in this.getAcroFieldObjectIDTable(IwAcroFieldType.IW_ACROFIELD_SIGNATURE))
+            foreach (int id in this.getAcroFieldObjectIDTable(IwAcroFieldType.AcroFieldSignature))
             {
-                if (this.GetAcroFieldAcccess(id).GetSignatureFieldAccess().GetSignatureValidState() != SignatureValidState.NOT_SIGNED)
+                if (this.GetAcroFieldAcccess(id).GetSignatureFieldAccess().GetSignatureValidState() != SignatureValidState.Valid_NOSIGNATURE)
                 {
                     ret = true;
                     break;
@@ -1028,7 +1028,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException innerException = ex.InnerException as Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException;
                     if (innerException != null)
                     {
-                        if (innerException.ErrorCode == IwErrorCode.ErrorInvalidObject)
+                        if (innerException.ErrorCode == IwErrorCode.DalviniaErrorEditObjectInvalidType)
                         {
                             ret = false;
                         }

@@ -11,6 +11,7 @@ using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 
 namespace Selnevel.elroVo.DocumentModel.PDFModel
 {
+    using CIwAPIException = Selnevel.iW.Wrapper.CPDFL.ThreadManaged.CIwAPIException;
     internal class CDtDALVINIASignatureFieldAccess : CDtPDFError
     {
         private CIwDALVINIASignatureField m_dalviniaSignatureField;
@@ -32,28 +33,28 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
         /// <returns>valid state</returns>
         internal SignatureValidState GetSignatureValidState()
         {
-            SignatureValidState state = SignatureValidState.PDFText_SignValidStateNotVerified;
+            SignatureValidState state = SignatureValidState.Valid_NOCHECKING;
             try
             {
-                IwValidState validState = IwValidState.IW_PKCStateUnknownError;
-                if (!m_dalviniaSignatureField.GetValidState(ref validState)) validState = IwValidState.IW_PKCStateNoSignature;
+                IwValidState validState = IwValidState.VS_UNKNOWN;
+                if (!m_dalviniaSignatureField.GetValidState(ref validState)) validState = IwValidState.VS_BLANK;
 
                 switch (validState)
                 {
-                    case IwValidState.IW_PKCStateSignatureValid:
-                        state = SignatureValidState.PDFText_SignValidStateValid;
+                    case IwValidState.VS_VALID:
+                        state = SignatureValidState.Valid_VALID;
                         break;
-                    case IwValidState.IW_PKCStateNoSignature:
-                        state = SignatureValidState.PDFText_SignValidStateNotSigned;
+                    case IwValidState.VS_BLANK:
+                        state = SignatureValidState.Valid_NOSIGNATURE;
                         break;
-                    case IwValidState.IW_PKCStateContentsModified:
-                        state = SignatureValidState.PDFText_SignValidStateModified;
+                    case IwValidState.VS_VALID_CHANGE:
+                        state = SignatureValidState.Valid_VALID_CHANGE;
                         break;
-                    case IwValidState.IW_PKCStateSignerCertInvalid:
-                        state = SignatureValidState.PDFText_SignValidStateCertError;
+                    case IwValidState.VS_INVALID:
+                        state = SignatureValidState.Valid_INVALID;
                         break;
                     default:
-                        state = SignatureValidState.PDFText_SignValidStateNotVerified;
+                        state = SignatureValidState.Valid_NOCHECKING;
                         break;
                 }
 
@@ -61,13 +62,13 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             catch (CIwAPIException exCPDFL)
             {
                 List<IwErrorCode> listFiltering = new List<IwErrorCode>();
-                listFiltering.Add(IwErrorCode.IW_ERRCODE_INVALID_ARGUMENT);
-                listFiltering.Add(IwErrorCode.IW_ERRCODE_NOT_INITIALIZED);
-                listFiltering.Add(IwErrorCode.IW_ERRCODE_FAILED);
-                listFiltering.Add(IwErrorCode.IW_ERRCODE_RECORD_NOT_FOUND);
+                listFiltering.Add(IwErrorCode.DalviniaErrorInvalidArgument);
+                listFiltering.Add(IwErrorCode.DalviniaErrorDocumentNotOpened);
+                listFiltering.Add(IwErrorCode.DalviniaErrorGeneral);
+                listFiltering.Add(IwErrorCode.DalviniaErrorNoValue);
                 ThrowExceptionSpecificCPDFLError(exCPDFL, listFiltering.ToArray(), DtThrowErrorType.Except);
 
-                state = SignatureValidState.PDFText_SignValidStateNotVerified;
+                state = SignatureValidState.Valid_NOCHECKING;
             }
             catch (Exception e)
             {
@@ -88,28 +89,28 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
         /// <returns>valid state</returns>
         internal SignatureValidState VerifySignature()
         {
-            SignatureValidState state = SignatureValidState.PDFText_SignValidStateNotVerified;
+            SignatureValidState state = SignatureValidState.Valid_NOCHECKING;
             try
             {
-                IwValidState validState = IwValidState.IW_PKCStateUnknownError;
+                IwValidState validState = IwValidState.VS_UNKNOWN;
                 m_dalviniaSignatureField.Verify(ref validState);
 
                 switch (validState)
                 {
-                    case IwValidState.IW_PKCStateSignatureValid:
-                        state = SignatureValidState.PDFText_SignValidStateValid;
+                    case IwValidState.VS_VALID:
+                        state = SignatureValidState.Valid_VALID;
                         break;
-                    case IwValidState.IW_PKCStateNoSignature:
-                        state = SignatureValidState.PDFText_SignValidStateNotSigned;
+                    case IwValidState.VS_BLANK:
+                        state = SignatureValidState.Valid_NOSIGNATURE;
                         break;
-                    case IwValidState.IW_PKCStateContentsModified:
-                        state = SignatureValidState.PDFText_SignValidStateModified;
+                    case IwValidState.VS_VALID_CHANGE:
+                        state = SignatureValidState.Valid_VALID_CHANGE;
                         break;
-                    case IwValidState.IW_PKCStateSignerCertInvalid:
-                        state = SignatureValidState.PDFText_SignValidStateCertError;
+                    case IwValidState.VS_INVALID:
+                        state = SignatureValidState.Valid_INVALID;
                         break;
                     default:
-                        state = SignatureValidState.PDFText_SignValidStateNotVerified;
+                        state = SignatureValidState.Valid_NOCHECKING;
                         break;
                 }
 
@@ -118,14 +119,14 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             {
                 //Identify error type.
                 List<IwErrorCode> listFiltering = new List<IwErrorCode>();
-                listFiltering.Add(IwErrorCode.IW_ERRCODE_NOT_ENOUGH_RESOURCES);
-                listFiltering.Add(IwErrorCode.IW_ERRCODE_FAILED);
+                listFiltering.Add(IwErrorCode.DalviniaErrorNotEnoughMemoryForOperation);
+                listFiltering.Add(IwErrorCode.DalviniaErrorGeneral);
                 ThrowExceptionSpecificCPDFLError(exCPDFL, listFiltering.ToArray(), DtThrowErrorType.Include);
 
                 //If the IwException is IW_ERRCODE_SECURITY_VERIFY_FAILED. 
                 CDtDefines.LOGGER.LogComment(1, "verify_ExceptionReturnCode : {0}", exCPDFL._ReturnCode);
 
-                state = SignatureValidState.PDFText_SignValidStateNotVerified;
+                state = SignatureValidState.Valid_NOCHECKING;
             }
             catch (Exception e)
             {
@@ -157,11 +158,11 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             {
                 //Identify error type.
                 List<IwErrorCode> listFiltering = new List<IwErrorCode>();
-                listFiltering.Add(IwErrorCode.IW_ERRCODE_INVALID_ARGUMENT);
-                listFiltering.Add(IwErrorCode.IW_ERRCODE_NO_FILES);
-                listFiltering.Add(IwErrorCode.IW_ERRCODE_NOT_INITIALIZED);
-                listFiltering.Add(IwErrorCode.IW_ERRCODE_FAILED);
-                listFiltering.Add(IwErrorCode.IW_ERRCODE_RECORD_NOT_FOUND);
+                listFiltering.Add(IwErrorCode.DalviniaErrorInvalidArgument);
+                listFiltering.Add(IwErrorCode.DalviniaErrorNoFileOrDirectory);
+                listFiltering.Add(IwErrorCode.DalviniaErrorDocumentNotOpened);
+                listFiltering.Add(IwErrorCode.DalviniaErrorGeneral);
+                listFiltering.Add(IwErrorCode.DalviniaErrorNoValue);
 
                 ThrowExceptionSpecificCPDFLError(exCPDFL, listFiltering.ToArray(), DtThrowErrorType.Except);
 
@@ -192,10 +193,10 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             {
                 //Identify error type.
                 List<IwErrorCode> listFiltering = new List<IwErrorCode>();
-                listFiltering.Add(IwErrorCode.IW_ERRCODE_INVALID_ARGUMENT);
-                listFiltering.Add(IwErrorCode.IW_ERRCODE_NOT_INITIALIZED);
-                listFiltering.Add(IwErrorCode.IW_ERRCODE_FAILED);
-                listFiltering.Add(IwErrorCode.IW_ERRCODE_RECORD_NOT_FOUND);
+                listFiltering.Add(IwErrorCode.DalviniaErrorInvalidArgument);
+                listFiltering.Add(IwErrorCode.DalviniaErrorDocumentNotOpened);
+                listFiltering.Add(IwErrorCode.DalviniaErrorGeneral);
+                listFiltering.Add(IwErrorCode.DalviniaErrorNoValue);
 
                 ThrowExceptionSpecificCPDFLError(exCPDFL, listFiltering.ToArray(), DtThrowErrorType.Except);
 
@@ -227,9 +228,9 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             {
                 //Identify error type.
                 List<IwErrorCode> listFiltering = new List<IwErrorCode>();
-                listFiltering.Add(IwErrorCode.IW_ERRCODE_INVALID_ARGUMENT);
-                listFiltering.Add(IwErrorCode.IW_ERRCODE_FAILED);
-                listFiltering.Add(IwErrorCode.IW_ERRCODE_RECORD_NOT_FOUND);
+                listFiltering.Add(IwErrorCode.DalviniaErrorInvalidArgument);
+                listFiltering.Add(IwErrorCode.DalviniaErrorGeneral);
+                listFiltering.Add(IwErrorCode.DalviniaErrorNoValue);
                 ThrowExceptionSpecificCPDFLError(exCPDFL, listFiltering.ToArray(), DtThrowErrorType.Except);
 
                 tagetValue = null;
@@ -258,11 +259,11 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             {
                 //Identify error type.
                 List<IwErrorCode> listFiltering = new List<IwErrorCode>();
-                listFiltering.Add(IwErrorCode.IW_ERRCODE_INVALID_ARGUMENT);
+                listFiltering.Add(IwErrorCode.DalviniaErrorInvalidArgument);
                 listFiltering.Add(IwErrorCode.IW_ERRCODE_NO_FIELD);
-                listFiltering.Add(IwErrorCode.IW_ERRCODE_NOT_INITIALIZED);
-                listFiltering.Add(IwErrorCode.IW_ERRCODE_FAILED);
-                listFiltering.Add(IwErrorCode.IW_ERRCODE_RECORD_NOT_FOUND);
+                listFiltering.Add(IwErrorCode.DalviniaErrorDocumentNotOpened);
+                listFiltering.Add(IwErrorCode.DalviniaErrorGeneral);
+                listFiltering.Add(IwErrorCode.DalviniaErrorNoValue);
                 ThrowExceptionSpecificCPDFLError(exCPDFL, listFiltering.ToArray(), DtThrowErrorType.Except);
 
                 tagetValue = null;
@@ -291,10 +292,10 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             {
                 //Identify error type.
                 List<IwErrorCode> listFiltering = new List<IwErrorCode>();
-                listFiltering.Add(IwErrorCode.IW_ERRCODE_NOT_INITIALIZED);
-                listFiltering.Add(IwErrorCode.IW_ERRCODE_INVALID_ARGUMENT);
-                listFiltering.Add(IwErrorCode.IW_ERRCODE_FAILED);
-                listFiltering.Add(IwErrorCode.IW_ERRCODE_RECORD_NOT_FOUND);
+                listFiltering.Add(IwErrorCode.DalviniaErrorDocumentNotOpened);
+                listFiltering.Add(IwErrorCode.DalviniaErrorInvalidArgument);
+                listFiltering.Add(IwErrorCode.DalviniaErrorGeneral);
+                listFiltering.Add(IwErrorCode.DalviniaErrorNoValue);
                 ThrowExceptionSpecificCPDFLError(exCPDFL, listFiltering.ToArray(), DtThrowErrorType.Except);
 
                 tagetValue = null;
@@ -324,10 +325,10 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             {
                 //Identify error type.
                 List<IwErrorCode> listFiltering = new List<IwErrorCode>();
-                listFiltering.Add(IwErrorCode.IW_ERRCODE_NOT_INITIALIZED);
-                listFiltering.Add(IwErrorCode.IW_ERRCODE_INVALID_ARGUMENT);
-                listFiltering.Add(IwErrorCode.IW_ERRCODE_FAILED);
-                listFiltering.Add(IwErrorCode.IW_ERRCODE_RECORD_NOT_FOUND);
+                listFiltering.Add(IwErrorCode.DalviniaErrorDocumentNotOpened);
+                listFiltering.Add(IwErrorCode.DalviniaErrorInvalidArgument);
+                listFiltering.Add(IwErrorCode.DalviniaErrorGeneral);
+                listFiltering.Add(IwErrorCode.DalviniaErrorNoValue);
                 ThrowExceptionSpecificCPDFLError(exCPDFL, listFiltering.ToArray(), DtThrowErrorType.Except);
 
                 tagetValue = null;
@@ -356,10 +357,10 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             {
                 //Identify error type.
                 List<IwErrorCode> listFiltering = new List<IwErrorCode>();
-                listFiltering.Add(IwErrorCode.IW_ERRCODE_NOT_INITIALIZED);
-                listFiltering.Add(IwErrorCode.IW_ERRCODE_INVALID_ARGUMENT);
-                listFiltering.Add(IwErrorCode.IW_ERRCODE_FAILED);
-                listFiltering.Add(IwErrorCode.IW_ERRCODE_RECORD_NOT_FOUND);
+                listFiltering.Add(IwErrorCode.DalviniaErrorDocumentNotOpened);
+                listFiltering.Add(IwErrorCode.DalviniaErrorInvalidArgument);
+                listFiltering.Add(IwErrorCode.DalviniaErrorGeneral);
+                listFiltering.Add(IwErrorCode.DalviniaErrorNoValue);
                 ThrowExceptionSpecificCPDFLError(exCPDFL, listFiltering.ToArray(), DtThrowErrorType.Except);
 
                 tagetValue = null;
@@ -399,11 +400,11 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             {
                 //Identify error type.
                 List<IwErrorCode> listFiltering = new List<IwErrorCode>();
-                listFiltering.Add(IwErrorCode.IW_ERRCODE_NOT_INITIALIZED);
-                listFiltering.Add(IwErrorCode.IW_ERRCODE_INVALID_ARGUMENT);
-                listFiltering.Add(IwErrorCode.IW_ERRCODE_FAILED);
-                listFiltering.Add(IwErrorCode.IW_ERRCODE_INVALID_FORMAT);
-                listFiltering.Add(IwErrorCode.IW_ERRCODE_RECORD_NOT_FOUND);
+                listFiltering.Add(IwErrorCode.DalviniaErrorDocumentNotOpened);
+                listFiltering.Add(IwErrorCode.DalviniaErrorInvalidArgument);
+                listFiltering.Add(IwErrorCode.DalviniaErrorGeneral);
+                listFiltering.Add(IwErrorCode.DalviniaErrorDecodeFailed);
+                listFiltering.Add(IwErrorCode.DalviniaErrorNoValue);
                 ThrowExceptionSpecificCPDFLError(exCPDFL, listFiltering.ToArray(), DtThrowErrorType.Except);
             }
             catch (ArgumentOutOfRangeException)
@@ -469,7 +470,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             CIwSignatureInfo TargetInfo = new CIwSignatureInfo();
             TargetInfo.AppearanceFlag = (IwAppearanceFlag)(0x00000020);
             TargetInfo.Logo = signatureData.LogoImage;
-            TargetInfo.HashAlgorithmType = (IwHashAlgorithmType)IW_DALVINIA_HASH_ALGORITHM.IW_DALVINIA_HASH_ALGORITHM_SHA_1;
+            TargetInfo.HashAlgorithmType = IwHashAlgorithmType.Signature_HA_SHA1;
 
             try
             {

@@ -7,6 +7,7 @@ using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 
 namespace Selnevel.elroVo.DocumentModel.PDFModel
 {
+    using CIwAPIException = Selnevel.iW.Wrapper.CPDFL.ThreadManaged.CIwAPIException;
     /// <summary>
     /// This is a wrapper class for DALVINIA undo manager (CIwDALVINIAUndoManager)
     /// </summary>
@@ -56,12 +57,12 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
         {
             try
             {
-                IW_DALVINIA_FIXED TableStyle;
-                IW_DALVINIA_FIXED TableWidth;
-                IW_DALVINIA_FIXED TableHeight;
-                IW_DALVINIA_FIXED CellMargin;
+                IW_DALVINIA_FIXED TableStyle = default(IW_DALVINIA_FIXED);
+                IW_DALVINIA_FIXED TableWidth = default(IW_DALVINIA_FIXED);
+                IW_DALVINIA_FIXED TableHeight = default(IW_DALVINIA_FIXED);
+                IW_DALVINIA_FIXED CellMargin = default(IW_DALVINIA_FIXED);
 
-                m_dalviniaUndoManager.Undo(out TableStyle, out TableWidth, out TableHeight, out CellMargin);
+                m_dalviniaUndoManager.Undo(ref TableStyle, ref TableWidth, ref TableHeight, ref CellMargin);
             }
             catch (CIwAPIException exCPDFL)
             {
@@ -81,12 +82,12 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
         {
             try
             {
-                IW_DALVINIA_FIXED TableStyle;
-                IW_DALVINIA_FIXED TableWidth;
-                IW_DALVINIA_FIXED TableHeight;
-                IW_DALVINIA_FIXED CellMargin;
+                IW_DALVINIA_FIXED TableStyle = default(IW_DALVINIA_FIXED);
+                IW_DALVINIA_FIXED TableWidth = default(IW_DALVINIA_FIXED);
+                IW_DALVINIA_FIXED TableHeight = default(IW_DALVINIA_FIXED);
+                IW_DALVINIA_FIXED CellMargin = default(IW_DALVINIA_FIXED);
 
-                m_dalviniaUndoManager.Redo(out TableStyle, out TableWidth, out TableHeight, out CellMargin);
+                m_dalviniaUndoManager.Redo(ref TableStyle, ref TableWidth, ref TableHeight, ref CellMargin);
             }
             catch (CIwAPIException exCPDFL)
             {
@@ -204,7 +205,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             Boolean bFlag = false;
             try
             {
-                bFlag = m_dalviniaUndoManager.CanUseCommand(IwEditCommand.IW_DALVINIA_CANDO_UNDOING);
+                bFlag = m_dalviniaUndoManager.CanUseCommand(IwEditCommand.EditCommandUndo);
             }
             catch (CIwAPIException exCPDFL)
             {
@@ -229,7 +230,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             Boolean bFlag = false;
             try
             {
-                bFlag = m_dalviniaUndoManager.CanUseCommand(IwEditCommand.IW_DALVINIA_CANDO_REDOING);
+                bFlag = m_dalviniaUndoManager.CanUseCommand(IwEditCommand.EditCommandRedo);
             }
             catch (CIwAPIException exCPDFL)
             {

@@ -14,6 +14,7 @@ using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 using System.IO;
 namespace Selnevel.elroVo.DocumentModel.PDFModel
 {
+    using CIwAPIException = Selnevel.iW.Wrapper.CPDFL.ThreadManaged.CIwAPIException;
     /// <summary>
     /// 外部ファイルのオブジェクトコピー操作を制御するクラスです。
     /// </summary>
@@ -253,7 +254,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         {
                             // The height is converted from points to device pixels for
                             // PasteAnnotation. CopyFrom passes the GetPageSize height directly.
-                            double destinationPageHeight = Selnevel.iW.Common.Library.Data.CIwUnitConverter.PtToDevPixel(sourcePageSize.Height);
+                            double destinationPageHeight = Selnevel.iW.Common.Library.Data.CIwUnitConverter.PtToDevPixel(Selnevel.iW.Common.Library.Data.CIwTypeConverter.DoubleToFixed(sourcePageSize.Height));
                             // The internal document is the source for this paste, while CopyFrom
                             // passes the external one.
                             destinationPageAccess.Enveloped.PasteAnnotation(
@@ -264,7 +265,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                                     false,
                                     this.m_dalviniaInternalDocument);
                         }
-                        else if (i_makeMethod == DtMakeMethod.PageObject)
+                        else if (i_makeMethod == DtMakeMethod.Contents)
                         {
                             destinationPageAccess.Enveloped.PasteObjects(this.ZERO_POINT, false, this.m_dalviniaInternalDocument);
                         }
@@ -383,7 +384,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                             // キャスト用にコレクションに詰める
                             notGenericCopyTemp = collectPastedAnnotations(i_destinationPageAccess, pastedAnnotations);
                         }
-                        else if (i_makeMethod == DtMakeMethod.PageObject)
+                        else if (i_makeMethod == DtMakeMethod.Contents)
                         {
                             notGenericCopyTemp = i_destinationPageAccess.PasteObjects(i_dislocate, true, this.m_dalviniaExternalDocument);
                         }
@@ -443,7 +444,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 case DtMakeMethod.Annotation:
                     makeMethodType = typeof(CDtAbstractAnnotationInfo);
                     break;
-                case DtMakeMethod.PageObject:
+                case DtMakeMethod.Contents:
                     makeMethodType = typeof(Tuple<EditObjectType, Rect>);
                     break;
             }
@@ -576,7 +577,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     }
                     break;
 
-                case DtMakeMethod.PageObject:
+                case DtMakeMethod.Contents:
                     contentsAccess = i_pageAccess.GetPageContentsEditorAccess();
                     // The count is converted to uint and every index from 0 to count minus 1 is
                     // selected. For example, 3 objects give {0, 1, 2}.

@@ -381,7 +381,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
         {
             try
             {
-                if (objectType == EditObjectType.OBJ_TYPE_TEXT && IsValidText(editObject.Text, editObject.GetStringStatus))
+                if (objectType == EditObjectType.Text && IsValidText(editObject.Text, editObject.GetStringStatus))
                 {
                     double fontSize = editObject.FontSize;
 
@@ -402,7 +402,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         targetHeight = fontSize;
                     }
                 }
-                else if (editObject.ObjectType == EditObjectType.OBJ_TYPE_GROUPED)
+                else if (editObject.ObjectType == EditObjectType.Group)
                 {
                     //Get the child of this group object and check their boundaries.
                     //The largest boundaries will be updated as this group object's bound.
@@ -450,7 +450,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                             currentBottom = editObjects[i].DBox.Bottom;
 
 
-                            if (editObjects[i].ObjectType == EditObjectType.OBJ_TYPE_TEXT && IsValidText(editObjects[i].Text, editObjects[i].GetStringStatus))
+                            if (editObjects[i].ObjectType == EditObjectType.Text && IsValidText(editObjects[i].Text, editObjects[i].GetStringStatus))
                             {
                                 double fontSize = editObjects[i].FontSize;
 
@@ -466,7 +466,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                                     }
                                 }
                             }
-                            else if (editObjects[i].ObjectType == EditObjectType.OBJ_TYPE_GROUPED)
+                            else if (editObjects[i].ObjectType == EditObjectType.Group)
                             {
                                 // A nested group's own box is used untightened, and the object is
                                 // marked possibly valid.
@@ -642,7 +642,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
 
                 //filter out space text objects
-                if (editObject.ObjectType == EditObjectType.OBJ_TYPE_TEXT && !IsValidText(editObject.Text, editObject.GetStringStatus))
+                if (editObject.ObjectType == EditObjectType.Text && !IsValidText(editObject.Text, editObject.GetStringStatus))
                 {
                     // Whitespace-only text is dropped before any location test.
                     return isValid;

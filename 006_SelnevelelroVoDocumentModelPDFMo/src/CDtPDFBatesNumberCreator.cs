@@ -575,7 +575,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             batesNumberData.ApperanceShrink = false;
             batesNumberData.PageRange.StartPage = 0;  // ページ指定していない場合0入力
             batesNumberData.PageRange.StartPage = -1; // ページ指定していない場合-1入力
-            batesNumberData.PageRange.PageSpec = IwPrintPageSpec.IW_PRINT_PAGE_SPEC_ALL;
+            batesNumberData.PageRange.PageSpec = IwPrintPageSpec.PrintAllPages;
 
             // ヘッダ
             if (this.m_headerFooterSettings.HeaderData != null)

@@ -163,12 +163,12 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             bool l_isMatch = false;
             IwErrorCode l_eErrorCode = default(IwErrorCode);
 
-            // Only rethrows when the code is in the list; Except rethrows when it is not. Any
-            // other type value returns without throwing. Example with list {Font}: Only throws for
+            // Include rethrows when the code is in the list; Except rethrows when it is not. Any
+            // other type value returns without throwing. Example with list {Font}: Include throws for
             // Font and returns for Data; Except does the opposite.
             if (GetCPDFLErrorCode(i_e_Wrapper, ref l_eErrorCode))
             {
-                if (i_eThrowErrorType == DtThrowErrorType.Only)
+                if (i_eThrowErrorType == DtThrowErrorType.Include)
                 {
                     foreach (IwErrorCode l_eTmpErrorCode in i_CPDFLErrCodeList)
                     {
@@ -227,11 +227,11 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             {
                 switch (l_eErrorCode)
                 {
-                    case IwErrorCode.Font:
+                    case IwErrorCode.DalviniaErrorContainsInvalidFont:
                         l_pageImageWarning = DtPdfPageImageWarning.InvalidFont;
                         break;
 
-                    case IwErrorCode.Data:
+                    case IwErrorCode.DalviniaErrorUnsupportedPdfData:
                         l_pageImageWarning = DtPdfPageImageWarning.UncreatableData;
                         break;
 

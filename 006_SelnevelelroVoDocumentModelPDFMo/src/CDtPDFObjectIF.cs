@@ -205,7 +205,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         case EditObjectType.Group:
                             type = PDFObjectTypeIF.Group;
                             break;
-                        case EditObjectType.Bates:
+                        case EditObjectType.BatesNumber:
                             type = PDFObjectTypeIF.Bates;
                             break;
                         default:
@@ -258,7 +258,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 Array.Sort(i_index);
                 int i = 0;
                 int index = 0;
-                if (orderType == OrderType.SendToBack)
+                if (orderType == OrderType.MostBack)
                 {
                     for (i = 0; i < i_index.Length; i++)
                     {
@@ -267,7 +267,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         outValue[i] = (pageObjCount - 1) - i;
                     }
                 }
-                else if(orderType == OrderType.BringToFront)
+                else if(orderType == OrderType.MostFront)
                 { 
                     for (i = 0; i < i_index.Length; i++)
                     {
@@ -276,7 +276,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         outValue[i] = i;
                     }
                 }
-                else if (orderType == OrderType.BringForward)
+                else if (orderType == OrderType.Front)
                 {
                     // Walks from the highest selected index down. The highest moves up by one
                     // unless it is already the last index. A lower one keeps its index when it
@@ -306,7 +306,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         index++;
                     }
                 }
-                else if (orderType == OrderType.SendBackward)
+                else if (orderType == OrderType.Back)
                 {
                     // An object keeps its index when it is part of a run packed from 0, except at
                     // position 0. Otherwise it moves down by one. Index 0 stays at the array's
@@ -1316,7 +1316,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
                 Array.Sort(i_index);
 
-                if(orderType == OrderType.SendToBack)
+                if(orderType == OrderType.MostBack)
                 {
                     // Each entry is lowered by the number of selected objects before it: {3, 5, 7}
                     // gives 3, 4, 5.
@@ -1325,7 +1325,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         IndexList.Add(i_index[index] - index);
                     }
                 }
-                else if(orderType == OrderType.BringForward)
+                else if(orderType == OrderType.Front)
                 {
                     // The highest selected index is always added. Every lower one that sits in a
                     // run packed against the last index is left out. With 10 objects and {2, 8, 9}
@@ -1343,7 +1343,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         index++;
                     }
                 }
-                else if (orderType == OrderType.BringToFront)
+                else if (orderType == OrderType.MostFront)
                 {
                     // From the highest index down, each entry is raised by the number of selected
                     // objects above it: {3, 5, 7} gives 7, 6, 5.
@@ -1352,7 +1352,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         IndexList.Add(i_index[index] + (i_index.Length - 1 - index));
                     }
                 }
-                else if (orderType == OrderType.SendBackward)
+                else if (orderType == OrderType.Back)
                 {
                     // The lowest selected index is always added. The others that form a run packed
                     // from 0 are left out: {0, 1, 5} gives 0, 5.
@@ -3354,7 +3354,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     this.GroupObjects(i_pageIndex, ungroupedOjbect, false);
                 }
 
-                if (objType == EditObjectType.Bates)
+                if (objType == EditObjectType.BatesNumber)
                 {
                     bool hasText = false;
                     var batesObjs = m_originalPdf.GetEditBatesObjectInfos(i_pageIndex, objectIndex);

@@ -114,7 +114,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
             // Reads the cached state. Anything other than EXIST, including a state not yet known,
             // gives false.
-            if (m_orignalPdf.GetExistOutsideStickyNoteCache(i_pageIndex) != DtAnnotationExist.EXIST)
+            if (m_orignalPdf.GetExistOutsideStickyNoteCache(i_pageIndex) != DtAnnotationExist.Exist)
             {
                 return false;
             }
@@ -233,7 +233,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                                         // Rewinds so the decoder reads from the start wherever the
                                         // writer left the position.
                                         workImageMemoryStream.Seek(0, SeekOrigin.Begin);
-                                        bitmap = CDtImageConvert.MemoryStream2BitmapImage(workImageMemoryStream);
+                                        bitmap = CDtImageConvert.MemoryStream2BitmapImage(workImageMemoryStream, 100);
                                         // Freezing lets the image be used from threads other than
                                         // the one that created it.
                                         bitmap.Freeze();
@@ -438,7 +438,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                                             // Saving to PNG keeps the alpha channel that
                                             // MakeTransparent produced.
                                             workBitmap.Save(convertMS, System.Drawing.Imaging.ImageFormat.Png);
-                                            tempImage = CDtImageConvert.MemoryStream2BitmapImage(convertMS);
+                                            tempImage = CDtImageConvert.MemoryStream2BitmapImage(convertMS, 100);
                                             tempImage.Freeze();
                                         }
                                     }
@@ -489,7 +489,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
         private static double pointToPixel(double i_convertValue)
         {
-            return CIwUnitConverter.PtToDevPixel(i_convertValue);
+            return CIwUnitConverter.PtToDevPixel(CIwTypeConverter.DoubleToFixed(i_convertValue));
         }
         /// <summary>
         /// pixel→fixed変換
@@ -646,7 +646,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             rect.Bottom = height;
 
             int backColor24Bit = DEFAULT_PAGE_BACKGROUNDCOLOR.ToArgb();
-            return editorAccess.CreateEditRect(rect, LineTypes.SOLID, 0.0, 0, backColor24Bit, 0.0, 0.0);
+            return editorAccess.CreateEditRect(rect, LineTypes.Solid, 0.0, 0, backColor24Bit, 0.0, 0.0);
         }
 
         private Color getWorkPageBackgroundColor(CDtAbstractAnnotationInfo i_annotationInfo)
@@ -852,10 +852,10 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
             {
                 // 既存のボックスを削除してからMediaBoxを再設定する
-                i_workpage.RemoveBoundaryBox(IwPdfBoxType.IW_PDF_BOX_TRIM);
-                i_workpage.RemoveBoundaryBox(IwPdfBoxType.IW_PDF_BOX_ART);
-                i_workpage.RemoveBoundaryBox(IwPdfBoxType.IW_PDF_BOX_BLEED);
-                i_workpage.RemoveBoundaryBox(IwPdfBoxType.IW_PDF_BOX_CROP);
+                i_workpage.RemoveBoundaryBox(IwPdfBoxType.TrimBox);
+                i_workpage.RemoveBoundaryBox(IwPdfBoxType.ArtBox);
+                i_workpage.RemoveBoundaryBox(IwPdfBoxType.BleedBox);
+                i_workpage.RemoveBoundaryBox(IwPdfBoxType.CropBox);
 
                 var delta = (resizeRect.Top < 0) ? Math.Abs(resizeRect.Top) : 0; // resizeされてない場合が存在するためTopの値で判定
                 var bottomDelta = (m_pixelPageBounds.Bottom < resizeRect.Bottom) ? resizeRect.Bottom - m_pixelPageBounds.Bottom : 0;
@@ -871,7 +871,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 var topY = pixelToFixed(resizeRect.Top + toFixedDelta);
                 IW_DALVINIA_FIXED mediaBoxLeft, mediaBoxBottom, mediaBoxRight, mediaBoxTop;
                 mediaBoxLeft = mediaBoxBottom = mediaBoxRight = mediaBoxTop = 0;
-                i_workpage.GetBoundaryBox(IwPdfBoxType.IW_PDF_BOX_CROP, IwCoordinateType.IW_COORDINATE_MEDIABOX, ref mediaBoxLeft, ref mediaBoxBottom, ref mediaBoxRight, ref mediaBoxTop);
+                i_workpage.GetBoundaryBox(IwPdfBoxType.CropBox, IwCoordinateType.IW_COORDINATE_MEDIABOX, ref mediaBoxLeft, ref mediaBoxBottom, ref mediaBoxRight, ref mediaBoxTop);
                 // The media box only grows. Each edge takes the farther of the current crop box
                 // edge and the computed edge, with bottom taking the larger value and top the
                 // smaller.
@@ -879,7 +879,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 mediaBoxBottom = (IW_DALVINIA_FIXED)Math.Max((int)mediaBoxBottom, (int)downY);
                 mediaBoxRight = (IW_DALVINIA_FIXED)Math.Max((int)mediaBoxRight, (int)rightX);
                 mediaBoxTop = (IW_DALVINIA_FIXED)Math.Min((int)mediaBoxTop, (int)topY);
-                i_workpage.SetBoundaryBox(IwPdfBoxType.IW_PDF_BOX_MEDIA, IwCoordinateType.IW_COORDINATE_MEDIABOX, (int)mediaBoxLeft, (int)mediaBoxBottom, (int)mediaBoxRight, (int)mediaBoxTop);
+                i_workpage.SetBoundaryBox(IwPdfBoxType.MediaBox, IwCoordinateType.IW_COORDINATE_MEDIABOX, (int)mediaBoxLeft, (int)mediaBoxBottom, (int)mediaBoxRight, (int)mediaBoxTop);
             }
 
             return resizeRect;

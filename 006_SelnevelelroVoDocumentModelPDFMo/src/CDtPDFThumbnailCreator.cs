@@ -579,7 +579,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             // 画像メモリ確保のためのパラメータ作製
             CIwDrawingInfo info = new CIwDrawingInfo()
             {
-                ControlFlags = IwControlFlags.NONE,
+                ControlFlags = IwControlFlags.DalviniaCFNone,
                 PageLeft = int.MaxValue,
                 PageTop = int.MaxValue,
                 Zoom = CIwTypeConverter.DoubleToFixed(i_dwZoom),

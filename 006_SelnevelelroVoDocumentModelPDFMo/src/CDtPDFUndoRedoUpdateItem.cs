@@ -14,6 +14,7 @@ using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 
 namespace Selnevel.elroVo.DocumentModel.PDFModel
 {
+    using CIwAPIException = Selnevel.iW.Wrapper.CPDFL.ThreadManaged.CIwAPIException;
     /// <summary>
     /// 再取得のタイミングやアクセス方法が異なる更新実施を扱うアイテムクラスです。
     /// </summary>
@@ -96,7 +97,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 // resolves it later.
                 this.AnnotationID = i_history.AnnotationID;
                 var annotation = i_history.DalviniaPage.GetAnnotationByID(AnnotationID);
-                if (annotation == null || annotation.GetType() == IW_DALVINIA_ANNOTATIONTYPE.Invalid)
+                if (annotation == null || annotation.GetType() == IwAnnotationType.AnnotationUnknown)
                 {
                     // 文書が編集されて、対象が見つからないか、タイプが注釈ではなくなった場合
                     this.m_isNeedRegetAnnotationID = true;

@@ -835,7 +835,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     targetIdxs[k] += offset;
 
                     //Check if target object is group
-                    if (m_elements[targetIdx].ObjectType == EditObjectType.GROUP)
+                    if (m_elements[targetIdx].ObjectType == EditObjectType.Group)
                     {
                         //Ungroup current target object and return the computed size.
                         ungrpObjsCount = objIF.UngroupObjects(pageIdx, new int[] { targetIdxs[k] },false).Length;
@@ -982,15 +982,14 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 var pageArea = PageSize.Width * PageSize.Height;
 
                 //Enter Conditional
-                if (t_objInfo.ObjectType != EditObjectType.GROUP && t_objInfoArea >= (pageArea * .64))
+                if (t_objInfo.ObjectType != EditObjectType.Group && t_objInfoArea >= (pageArea * .64))
                 {
                     switch (t_objInfo.ObjectType)
                     {
-                        case EditObjectType.IMAGE:
+                        case EditObjectType.Image:
                         case EditObjectType.OBJECT_D:
                         case EditObjectType.OBJECT_E:
-                        case EditObjectType.OBJECT_TEXT:
-                        case EditObjectType.OBJECT_IMAGE:
+                        case EditObjectType.Text:
                         case EditObjectType.OBJECT_F:
                             isPossibleValid = true;
                             break;
@@ -1113,12 +1112,12 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 var b = false;
 
                 //HFOpearation = 1 object = retain
-                if (HFSettings.HFOperation == CDtHFOperation.Retain)
+                if (HFSettings.HFOperation == CDtHFOperation.RetainHF)
                 {
                     //HFOpearation = 1 object = retain
                     RetainHFObjects();
                 }
-                else if (HFSettings.HFOperation == CDtHFOperation.Delete)
+                else if (HFSettings.HFOperation == CDtHFOperation.DeleteHF)
                 {
                     //HFOpearation = 0 object = delete HF
                     b = DeleteHFObjects();
@@ -1344,7 +1343,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     //Check if Pagination Objects Include Common Elements with Related Footer Objects
                     bool chk = false;
                     // Only group entries are ungrouped. Other entries are skipped.
-                    if (relatedObjects.Elements[i].ObjectType == EditObjectType.GROUP)
+                    if (relatedObjects.Elements[i].ObjectType == EditObjectType.Group)
                     {
                         //Get Index of Pagination Objects
                         var docIdx1 = IndexOf(relatedObjects.Elements[i]);
@@ -1384,9 +1383,9 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         {
                             var ungroupInfo = new CDtObjectInformation(docIdx1, this.originalPdf, pageIdx, false);
 
-                            if (HFSettings.SharedHFGroupObjectsInfo.Contains(ungroupInfo.Bounds) && ungroupInfo.ObjectType == EditObjectType.GROUP)
+                            if (HFSettings.SharedHFGroupObjectsInfo.Contains(ungroupInfo.Bounds) && ungroupInfo.ObjectType == EditObjectType.Group)
                             {
-                                while (ungroupedObjects.Length == 1 && ungroupInfo.ObjectType == EditObjectType.GROUP)
+                                while (ungroupedObjects.Length == 1 && ungroupInfo.ObjectType == EditObjectType.Group)
                                 {                                    
                                     ungroupedObjects = objIF.UngroupObjects(pageIdx, new int[] { docIdx1 },false);
                                 }
@@ -1542,7 +1541,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     int u_1 = obj1.Elements.IndexOf(obj2.Elements[i]);
                     // Only groups present in both candidate sets are handled. A plain object in
                     // both sets stays as it is.
-                    if (u_1 < 0 || obj1.Elements[u_1].ObjectType != EditObjectType.GROUP)
+                    if (u_1 < 0 || obj1.Elements[u_1].ObjectType != EditObjectType.Group)
                     {
                         i++;
                         continue;
@@ -1561,7 +1560,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     CDtObjectInformation objInformation = null;
                     // Ungrouping repeats while it yields a single object that is itself a group,
                     // so a wrapper group is unpacked down to its pieces.
-                    while (ungroupedObjects == null || (ungroupedObjects.Length == 1 && elements[ungroupedObjects[0]].ObjectType == EditObjectType.GROUP))
+                    while (ungroupedObjects == null || (ungroupedObjects.Length == 1 && elements[ungroupedObjects[0]].ObjectType == EditObjectType.Group))
                     {
                         objInformation = new CDtObjectInformation(pgObjIdx, this.originalPdf, this.pageIdx, false);
 
@@ -1735,11 +1734,11 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                             // Text and image objects are typed; everything else counts as Others.
                             switch (validObj.ObjectType)
                             {
-                                case EditObjectType.OBJECT_TEXT:
+                                case EditObjectType.Text:
                                     hfObjType = CDtHFObjectType.Text;
                                     break;
 
-                                case EditObjectType.OBJECT_IMAGE:
+                                case EditObjectType.Image:
                                     hfObjType = CDtHFObjectType.Image;
                                     break;
                                 default:
@@ -1791,7 +1790,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
                 // The page size is converted to device pixels to match ReducedArea and
                 // RenderBounds.
-                sPageSize = new Size(sPageSize.Width.PointToDevPixel(), sPageSize.Height.PointToDevPixel());
+                sPageSize = new Size(CDtPDFModelCommon.PointToDevPixel(sPageSize.Width), CDtPDFModelCommon.PointToDevPixel(sPageSize.Height));
 
                 // The candidate areas are the top and bottom quarter of the page. For a page 1000
                 // device pixels high, the header area spans y 0 to 250 and the footer area spans y
@@ -1868,15 +1867,15 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 Size pageSize = PageSize;
 
                 //Check if HF Mode is not disabled
-                if (HFSettings.HFOperation == CDtHFOperation.Disable)
+                if (HFSettings.HFOperation == CDtHFOperation.NoHF)
                 {
                     // With HF disabled, the state stays HasNoHeaderFooter and nothing is marked.
                     return false;
                 }
 
                 //Check the length and width threshold
-                var lengthThreshold = Math.Abs(HFSettings.SampledPageSize.Width - pageSize.Width.PointToDevPixel());
-                var widthThreshold = Math.Abs(HFSettings.SampledPageSize.Height - pageSize.Height.PointToDevPixel());
+                var lengthThreshold = Math.Abs(HFSettings.SampledPageSize.Width - CDtPDFModelCommon.PointToDevPixel(pageSize.Width));
+                var widthThreshold = Math.Abs(HFSettings.SampledPageSize.Height - CDtPDFModelCommon.PointToDevPixel(pageSize.Height));
 
                 //0.1 centimeters
                 if (lengthThreshold > HF_PAGE_SIZE_THRESHOLD || widthThreshold > HF_PAGE_SIZE_THRESHOLD)
@@ -2670,10 +2669,10 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 // Each object falls into exactly one of the three counters.
                 switch (type)
                 {
-                    case EditObjectType.OBJECT_TEXT:
+                    case EditObjectType.Text:
                         textCtr++;
                         break;
-                    case EditObjectType.OBJECT_IMAGE:
+                    case EditObjectType.Image:
                         imageCtr++;
                         break;
                     default:

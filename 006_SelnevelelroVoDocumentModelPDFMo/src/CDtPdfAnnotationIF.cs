@@ -15,6 +15,7 @@ using System.Windows.Media;
 using System.Drawing.Imaging;
 namespace Selnevel.elroVo.DocumentModel.PDFModel
 {
+  using CIwAPIException = Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException;
   /// <summary>
   /// PDF操作インスタンス.
   /// </summary>
@@ -2763,14 +2764,14 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
           polyLineInfo.CircleUnitRadius = CDtPDFModelCommon.GetCircleUnitRadius(polyLineInfo.LineWidth, i_ratio);
           polyLineInfo.LineWidth *= i_ratio;
           // 以下は旧ソフトの過去のデータの補正.
-          if (i_oldDataCorrect && ((polyLineInfo.LineStartPointStyle == LineEndTypes.EllipsCap) || (polyLineInfo.LineEndPointStyle == LineEndTypes.EllipsCap)))
+          if (i_oldDataCorrect && ((polyLineInfo.LineStartPointStyle == LineEndTypes.Circle) || (polyLineInfo.LineEndPointStyle == LineEndTypes.Circle)))
           {
             // Both end points are converted before either is replaced, so the end cap is computed
             // from the original start point, not the corrected one.
             Point startPoint = new Point(CDtDataConvertCommon.ConvertDevPixelToPoint(polyLineInfo.StartPoint.X), CDtDataConvertCommon.ConvertDevPixelToPoint(polyLineInfo.StartPoint.Y));
             Point endPoint = new Point(CDtDataConvertCommon.ConvertDevPixelToPoint(polyLineInfo.EndPoint.X), CDtDataConvertCommon.ConvertDevPixelToPoint(polyLineInfo.EndPoint.Y));
 
-            if (polyLineInfo.LineStartPointStyle == LineEndTypes.EllipsCap)
+            if (polyLineInfo.LineStartPointStyle == LineEndTypes.Circle)
             {
               // The cap center is computed in points and converted back to device pixels, the unit
               // StartPoint and EndPoint are stored in.
@@ -2779,7 +2780,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
               capCenterPoint.Y = CDtDataConvertCommon.ConvertPointToDevPixel(capCenterPoint.Y);
               polyLineInfo.StartPoint = capCenterPoint;
             }
-            if (polyLineInfo.LineEndPointStyle == LineEndTypes.EllipsCap)
+            if (polyLineInfo.LineEndPointStyle == LineEndTypes.Circle)
             {
               Point capCenterPoint = CDtPDFModelCommon.GetEllipsCapCenterPoint(endPoint.X, endPoint.Y, startPoint.X, startPoint.Y, polyLineInfo.LineWidth, polyLineInfo.ZoomRate);
               capCenterPoint.X = CDtDataConvertCommon.ConvertPointToDevPixel(capCenterPoint.X);

@@ -107,12 +107,11 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     // required. It becomes CDtNeedPasswordException; OpenPassword is the overload
                     // that takes the password. In OpenPassword the same engine code instead means
                     // the supplied password was rejected.
-                    case IwErrorCode.BadPassword: // パスワードが必要
+                    case IwErrorCode.DalviniaErrorPasswordNeeded: // パスワードが必要
                         throw new CDtNeedPasswordException("DPM", 1);
-                    case IwErrorCode.NotSupportedSecurityMethodType: // 未知のセキュリティメソッド
-                    case IwErrorCode.NotSupportedSecurityComponent: // 未知のセキュリティコンポーネント
+                    case IwErrorCode.DalviniaErrorUnsupportedSecurityHandler: // 未知のセキュリティメソッド
                         throw new CDtPdfUnsupportedSecurityException(ex.Message, ex._ModuleId, ex._ReturnCode);
-                    case IwErrorCode.BrokenFile:
+                    case IwErrorCode.DalviniaErrorIllegalPdfFile:
                         throw new CDtBrokenFileException(ex.Message, ex._ModuleId, ex._ReturnCode);
                     default:
                         throw;
@@ -161,7 +160,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     // The state check itself can report a wrong password before any open is
                     // attempted. This path and the engine error codes below end in the same
                     // CDtWrongPasswordException ("DPM", 2).
-                    case OpenFileInfo.ResaultPasswordError:
+                    case OpenFileInfo.UserPasswordWrong:
                         // パスワードが間違えている
                         throw new CDtWrongPasswordException("DPM", 2);
                     // Any other state ends in InvalidOperationException. That includes the initial
@@ -182,14 +181,13 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 // branch.
                 switch (ex.ErrorCode)
                 {
-                    case IwErrorCode.BadPassword:
+                    case IwErrorCode.DalviniaErrorPasswordNeeded:
                     case IwErrorCode.BadSynxFile:
-                    case IwErrorCode.WrongPassword: // パスワードが不正
+                    case IwErrorCode.DalviniaErrorPasswordWrong: // パスワードが不正
                         throw new CDtWrongPasswordException("DPM", 2); // 共通エラーコードに変換する
-                    case IwErrorCode.NotSupportedSecurityMethodType: // 未知のセキュリティメソッド
-                    case IwErrorCode.NotSupportedSecurityComponent: // 未知のセキュリティコンポーネント
+                    case IwErrorCode.DalviniaErrorUnsupportedSecurityHandler: // 未知のセキュリティメソッド
                         throw new CDtPdfUnsupportedSecurityException(ex.Message, ex._ModuleId, ex._ReturnCode);
-                    case IwErrorCode.BrokenFile:
+                    case IwErrorCode.DalviniaErrorIllegalPdfFile:
                         throw new CDtBrokenFileException(ex.Message, ex._ModuleId, ex._ReturnCode);
                     default:
                         throw;
@@ -431,8 +429,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 // error log.
                 switch (ex.ErrorCode)
                 {
-                    case IwErrorCode.BadPassword:
-                    case IwErrorCode.WrongPassword:
+                    case IwErrorCode.DalviniaErrorPasswordNeeded:
+                    case IwErrorCode.DalviniaErrorPasswordWrong:
                     case IwErrorCode.BadSynxFile:
                         // PDF不正、もしくはパスワード不正
                         throw new CDtWrongPasswordException("DPM", 2); // 共通エラーコードに変換する

@@ -167,7 +167,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         for (Int32 l_pageIndex = 0; l_pageIndex < l_addpageCount; l_pageIndex++)
                         {
                             l_changeSettings = new CDtPageChangeSettings();
-                            l_changeSettings.Kind = CDtPageChangeSettings.DtKind.ADD;
+                            l_changeSettings.Kind = CDtPageChangeSettings.DtKind.Add;
                             // -1 marks a page that did not exist in the list before the import.
                             l_changeSettings.OldPageIndex = -1;
                             l_changeSettings.NewPageIndex = l_pageIndex;

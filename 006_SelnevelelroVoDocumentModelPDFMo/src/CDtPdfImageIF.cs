@@ -287,7 +287,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
         /// <exception cref="なし">なし</exception>
         public DtImageFormat GetImageFormat(int i_pageIndex)
         {
-            DtImageFormat imageFormat = DtImageFormat.Unknown;
+            DtImageFormat imageFormat = DtImageFormat.Null;
             try
             {
                 CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME + @"." + CIwLogger.GetMethodName(nameof(GetImageFormat)), @"Argument1 = {0}", i_pageIndex);
@@ -628,7 +628,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
         {
             int pageNumber = i_imageInfo.GetPageNumber();
             string resourceName = i_imageInfo.GetResouceName();
-            IwImageFormat imageFormat = IwImageFormat.IW_IMAGE_FORMAT_BITMAP;
+            IwImageFormat imageFormat = IwImageFormat.ImageBmp;
             byte[] imageData = null;
             // The format the wrapper writes back through imageFormat is not returned; only the
             // bytes are, so callers ask GetImageFormat separately.
@@ -684,7 +684,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
         {
             // A wrapper format not listed below maps to Unknown. The pairs here mirror
             // convertToImageFormat, so PNG and Jpeg2000 round-trip to each other.
-            DtImageFormat imageFormat = DtImageFormat.Unknown;
+            DtImageFormat imageFormat = DtImageFormat.Null;
             switch (i_iwImageFormat)
             {
                 case IwImageFormat.IW_IMAGE_FORMAT_JBIG2:
@@ -692,14 +692,14 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         imageFormat = DtImageFormat.Jbig2;
                         break;
                     }
-                case IwImageFormat.IW_IMAGE_FORMAT_TIFF:
+                case IwImageFormat.ImageTiff:
                     {
                         imageFormat = DtImageFormat.Tiff;
                         break;
                     }
-                case IwImageFormat.IW_IMAGE_FORMAT_BITMAP:
+                case IwImageFormat.ImageBmp:
                     {
-                        imageFormat = DtImageFormat.Bmp;
+                        imageFormat = DtImageFormat.Bitmap;
                         break;
                     }
                 case IwImageFormat.IW_IMAGE_FORMAT_PNG:
@@ -707,7 +707,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         imageFormat = DtImageFormat.Jpeg2000;
                         break;
                     }
-                case IwImageFormat.IW_IMAGE_FORMAT_JPEG:
+                case IwImageFormat.ImageJpeg:
                     {
                         imageFormat = DtImageFormat.Jpeg;
                         break;
@@ -731,19 +731,19 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         imageFormat = IwImageFormat.IW_IMAGE_FORMAT_PNG;
                         break;
                     }
-                case DtImageFormat.Bmp:
+                case DtImageFormat.Bitmap:
                     {
-                        imageFormat = IwImageFormat.IW_IMAGE_FORMAT_BITMAP;
+                        imageFormat = IwImageFormat.ImageBmp;
                         break;
                     }
                 case DtImageFormat.Jpeg:
                     {
-                        imageFormat = IwImageFormat.IW_IMAGE_FORMAT_JPEG;
+                        imageFormat = IwImageFormat.ImageJpeg;
                         break;
                     }
                 case DtImageFormat.Tiff:
                     {
-                        imageFormat = IwImageFormat.IW_IMAGE_FORMAT_TIFF;
+                        imageFormat = IwImageFormat.ImageTiff;
                         break;
                     }
             }

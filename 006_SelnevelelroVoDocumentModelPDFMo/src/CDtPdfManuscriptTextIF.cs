@@ -336,8 +336,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
             CDtCharInfo charInfo = charInfoList[ j ];
             // Only characters that cross the page rectangle can be hit, so a point on a quad that
             // lies off the page finds nothing.
-            if( charInfo != null && charInfo.Quad.IsCross( rect )
-                                 && i_startPosition.IsHit( charInfo.Quad ) ) {
+            if( charInfo != null && CDtPDFModelCommon.IsCross( charInfo.Quad, rect )
+                                 && CDtPDFModelCommon.IsHit( i_startPosition, charInfo.Quad ) ) {
               charPos = new CDtCharPosition();
               charPos.TextIndex = i;
               charPos.CharcterIndex = j;
@@ -374,7 +374,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
             for (int j = 0, charInfoListCnt = charInfoList.Length; j < charInfoListCnt; j++) {
               var charInfo = charInfoList[j];
               // A character belongs to a quad when its centre falls inside it.
-              if (charInfo != null && charInfo.Quad.GetCenterPoint().IsHit(quad)) {
+              if (charInfo != null && CDtPDFModelCommon.IsHit(CDtPDFModelCommon.GetCenterPoint(charInfo.Quad), quad)) {
                 if (startCharIndex == -1) {
                   startCharIndex = j;
                 }
@@ -429,15 +429,15 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
         charInfoList = manuscriptCharInfoList.GetCharInfoList();
         for( int j = 0;j < charInfoList.Length; j++ ) {
           CDtCharInfo charInfo = charInfoList[ j ];
-          if( charInfo != null && charInfo != null && charInfo.Quad.IsCross( rect ) ) {
-            Point centerPos = charInfo.Quad.GetCenterPoint();
+          if( charInfo != null && charInfo != null && CDtPDFModelCommon.IsCross( charInfo.Quad, rect ) ) {
+            Point centerPos = CDtPDFModelCommon.GetCenterPoint(charInfo.Quad);
             if( charPos == null ) {
               charPos = new CDtCharPosition();
               charPos.TextIndex = i;
               charPos.CharcterIndex = j;
-              distance = centerPos.GetDistance( i_pos );
+              distance = CDtPDFModelCommon.GetDistance( centerPos, i_pos );
             } else {
-              double thisDistance = centerPos.GetDistance( i_pos );
+              double thisDistance = CDtPDFModelCommon.GetDistance( centerPos, i_pos );
               // The strict comparison keeps the earliest character when distances tie.
               if( System.Math.Abs( thisDistance ) < System.Math.Abs( distance ) ) {
                 charPos.TextIndex = i;
@@ -528,7 +528,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
             CDtCharInfo charInfo = charInfoList[ j ];
             // Characters whose quad does not cross the page rectangle are left out of both the
             // runs and the quads.
-            if( charInfo != null && charInfo.Quad.IsCross( rect ) ) {
+            if( charInfo != null && CDtPDFModelCommon.IsCross( charInfo.Quad, rect ) ) {
               CDtManuscriptTextInfo manuscriptTextInfo = null;
               bool isNewString = true;
               if( 0 < textInfo.Count ) {

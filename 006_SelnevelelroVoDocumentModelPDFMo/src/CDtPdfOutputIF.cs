@@ -2,7 +2,6 @@ using System.Drawing;
 using System.Globalization;
 using System.Windows;
 using Selnevel.iW.Common.Library;
-using Selnevel.iW.Common.Library.ArgumentCheck;
 using Selnevel.iW.Common.Library.Data;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.iW.Wrapper.CPDFL.Common;
@@ -1218,11 +1217,11 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             try
             {
                 // A MakeMethod other than these two creates nothing and returns true.
-                if (additionData.MakeMethod == DtMakeMethod.AdditionAnnotation)
+                if (additionData.MakeMethod == DtMakeMethod.Annotation)
                 {
                     CDtAccessPDF.CreatePDFGenuineAnnotation((m_outputPdf.GetDALVINIADocumentInstance() as CIwDALVINIADocument), i_abstractAnnotationInfo, i_cbRenderingTextError, null);
                 }
-                if (additionData.MakeMethod == DtMakeMethod.ContentsRewriting)
+                if (additionData.MakeMethod == DtMakeMethod.Contents)
                 {
                     CDtAccessPDF.CreateContents((m_outputPdf.GetDALVINIADocumentInstance() as CIwDALVINIADocument), i_abstractAnnotationInfo, i_cbRenderingTextError, null);
                 }
@@ -1234,7 +1233,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 // an exception. Any other API error is logged here and rethrown. This catches the
                 // Common CIwAPIException, not the ThreadManaged one handled elsewhere in this
                 // class.
-                if (e.ErrorCode == IwErrorCode.FONT_NOT_ENOUGH || e.ErrorCode == IwErrorCode.FONT_NOT_FOUND)
+                if (e.ErrorCode == IwErrorCode.DalviniaErrorContainsInvalidFont || e.ErrorCode == IwErrorCode.DalviniaErrorFontNotFound)
                 {
                     retValue = false;
                 }

@@ -11,7 +11,6 @@ using Selnevel.elroVo.DocumentModel.Common.Exceptions;
 using Selnevel.elroVo.DocumentModel.Common.UndoRedo;
 using Selnevel.elroVo.DocumentModel.PDFModel.AccessPDF;
 using System.Windows;
-using Selnevel.elroVo.Common.OperationRightsSetting;
 using Selnevel.iW.Common.Library.Data;
 using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 
@@ -107,7 +106,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
                     for (int i = 0; i < newIndexList.Count; i++) {
                         CDtPageChangeSettings setting =
                             new CDtPageChangeSettings();
-                        setting.Kind = CDtPageChangeSettings.DtKind.CHANGE;
+                        setting.Kind = CDtPageChangeSettings.DtKind.Move;
                         setting.NewPageIndex = newIndexList[i];
                         setting.OldPageIndex = sortedIndexList[i];
 
@@ -145,7 +144,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
                     for (int index = 0; index < pageCount; index++) {
                         CDtPageChangeSettings pageChangeSettings =
                             new CDtPageChangeSettings();
-                        pageChangeSettings.Kind = CDtPageChangeSettings.DtKind.CHANGE;
+                        pageChangeSettings.Kind = CDtPageChangeSettings.DtKind.Move;
                         // The mapping is a mirror. With 5 pages, 0 goes to 4, 1 to 3, 2 stays at
                         // 2, 3 to 1 and 4 to 0. The page count is unchanged by reversal, so
                         // reading it afterwards gives the same value.
@@ -201,7 +200,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
                     foreach (int pageIndex in sortedIndexList) {
                         //リビュア描画やアノテーション移行には、OldとNewの必要性がなかったためOldを-1にしない
                         CDtPageChangeSettings pageChangeSettings = new CDtPageChangeSettings();
-                        pageChangeSettings.Kind = CDtPageChangeSettings.DtKind.ROTATION;
+                        pageChangeSettings.Kind = CDtPageChangeSettings.DtKind.Update;
                         pageChangeSettings.NewPageIndex = pageIndex;
                         // Rotation does not move a page, so the old and new indexes are the same
                         // value.
@@ -295,7 +294,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
 
                     //リビュア描画やアノテーション移行には、OldとNewの必要性がなかったためOldをNewにしない
                     CDtPageChangeSettings pageChangeSettings = new CDtPageChangeSettings();
-                    pageChangeSettings.Kind = CDtPageChangeSettings.DtKind.REMOVE;
+                    pageChangeSettings.Kind = CDtPageChangeSettings.DtKind.Delete;
                     pageChangeSettings.OldPageIndex = pageIndex;
                     // -1 marks a removed page that has no new position.
                     pageChangeSettings.NewPageIndex = -1;
@@ -410,7 +409,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
                     for(int index=i_pageIndex; index<=endIndex; index++) {
                         CDtPageChangeSettings pageChangeSettings =
                             new CDtPageChangeSettings();
-                        pageChangeSettings.Kind = CDtPageChangeSettings.DtKind.ADD;
+                        pageChangeSettings.Kind = CDtPageChangeSettings.DtKind.Add;
                         pageChangeSettings.OldPageIndex = -1;
                         pageChangeSettings.NewPageIndex = index;
                         changedEvent.PageSettingsList.Add(pageChangeSettings);
@@ -489,7 +488,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
                     //追加したページ番号でソートすること。
                     for (int i = 0; i < pagesCount; i++) {
                         CDtPageChangeSettings pageChangeSettings1 = new CDtPageChangeSettings();
-                        pageChangeSettings1.Kind = CDtPageChangeSettings.DtKind.CHANGE;
+                        pageChangeSettings1.Kind = CDtPageChangeSettings.DtKind.Update;
                         // Each divided page produces a pair of entries. The first is a CHANGE for
                         // the original half, which sits just before its copy. The second is an ADD
                         // for the copy. For example, copy index 5 gives CHANGE to index 4 and ADD
@@ -498,7 +497,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
                         pageChangeSettings1.OldPageIndex = devidePageIndexList[i];
                         changedEvent.PageSettingsList.Add(pageChangeSettings1);
                         CDtPageChangeSettings pageChangeSettings2 = new CDtPageChangeSettings();
-                        pageChangeSettings2.Kind = CDtPageChangeSettings.DtKind.ADD;
+                        pageChangeSettings2.Kind = CDtPageChangeSettings.DtKind.Add;
                         pageChangeSettings2.NewPageIndex = copyPageIndexList[i];
                         pageChangeSettings2.OldPageIndex = -1;
                         changedEvent.PageSettingsList.Add(pageChangeSettings2);
@@ -587,7 +586,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
                     // 2, 3 and 4.
                     for (int i = insertPageNumbers.Count - 1; 0 <= i; i--) {
                         CDtPageChangeSettings pageChangeSettings = new CDtPageChangeSettings();
-                        pageChangeSettings.Kind = CDtPageChangeSettings.DtKind.ADD;
+                        pageChangeSettings.Kind = CDtPageChangeSettings.DtKind.Add;
                         pageChangeSettings.OldPageIndex = -1;
                         pageChangeSettings.NewPageIndex = i_pageIndex + i;
                         changedEvent.PageSettingsList.Insert(0, pageChangeSettings);
@@ -694,7 +693,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
                 for (int index = 0; index < insertCount; index++) {
                     int pageIndex = i_importPageIndex + index;
                     CDtPageChangeSettings pageChangeSettings = new CDtPageChangeSettings();
-                    pageChangeSettings.Kind = CDtPageChangeSettings.DtKind.ADD;
+                    pageChangeSettings.Kind = CDtPageChangeSettings.DtKind.Add;
                     pageChangeSettings.OldPageIndex = -1;
                     pageChangeSettings.NewPageIndex = pageIndex;
                     changedEvent.PageSettingsList.Add(pageChangeSettings);
@@ -829,7 +828,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
                         int newPageIndex = i_toCopyPageIndex + newIndexIdx;
                         CDtPageChangeSettings setting =
                             new CDtPageChangeSettings();
-                        setting.Kind = CDtPageChangeSettings.DtKind.ADD;
+                        setting.Kind = CDtPageChangeSettings.DtKind.Add;
                         setting.OldPageIndex = -1;
                         setting.NewPageIndex = newPageIndex;
                         changedEvent.PageSettingsList.Add(setting);

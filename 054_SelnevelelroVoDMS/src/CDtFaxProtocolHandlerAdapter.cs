@@ -56,7 +56,7 @@ namespace Selnevel.elroVo.DMS
 				// so that the cabinet is checked at connect time.
 				base.Connect();
 				//取得可能プロパティを取得、チェック
-				CDtItem targetItem = new CDtItem(CabinetPath, DtItemType.System)
+				CDtItem targetItem = new CDtItem(CabinetPath, DtItemType.SYSTEM)
 				                     	{
 				                     		ID = "Selnevel.elroVo.Fax"
 				                     	};
@@ -100,7 +100,7 @@ namespace Selnevel.elroVo.DMS
 			// an attribute search limited to 1 result. In every other case, or when nothing is
 			// found, the base lookup is used.
 			if (View330 != null
-			    && i_item.FileType == DtItemType.File
+			    && i_item.FileType == DtItemType.FILE
 			    && !(i_item is CDtFaxItem)
 			    && i_requestingProperties == null)
 			{
@@ -108,7 +108,7 @@ namespace Selnevel.elroVo.DMS
 				CDtSearchCondition condition = new CDtSearchCondition();
 				CDtItemProperty prop = getFaxFileNameProp();
 				prop.Value = i_item.FileLeafName;
-				condition.Add(prop, DtSearchOperator.Is);
+				condition.Add(prop, DtSearchOperator.Equals);
 				s_logger.LogPerformanceStart("AttributeSearch By {0}", i_item.FileLeafName);
 #pragma warning disable 612
 				string pagingKey = null;
@@ -191,7 +191,7 @@ namespace Selnevel.elroVo.DMS
 				"FaxFileName",
 				false,
 				false,
-				DtItemProprtyType.System,
+				DtItemProprtyType.EXTENSION_ITEM_PROPERTY,
 				true,
 				false,
 				true);
@@ -291,7 +291,7 @@ namespace Selnevel.elroVo.DMS
 				// grouped by FaxSendHistoryId. An item that is not a group-by search item yields
 				// an empty list.
 				if (i_item is CDtLibraryItem ||
-				    i_item.FileType == DtItemType.System)
+				    i_item.FileType == DtItemType.SYSTEM)
 				{
 					sItem = createAllCountItem(i_item);
 				}
@@ -325,7 +325,7 @@ namespace Selnevel.elroVo.DMS
 					"FaxSendHistoryId",
 					false,
 					false,
-					DtItemProprtyType.System,
+					DtItemProprtyType.EXTENSION_ITEM_PROPERTY,
 					true,
 					false,
 					true));
@@ -389,7 +389,7 @@ namespace Selnevel.elroVo.DMS
 				setNext(
 					i_sItem,
 					groupByItem,
-					DtSearchOperator.Is,
+					DtSearchOperator.Equals,
 					groupByItem.DisplayName,
 					i_sItem.Location,
 					i_def,
@@ -512,7 +512,7 @@ namespace Selnevel.elroVo.DMS
 			    i_prop.Item == "Selnevel.elroVo.FaxSendMonth" ||
 			    i_prop.Item == "Selnevel.elroVo.FaxSendDay")
 			{
-				return DtSortDirection.DSC;
+				return DtSortDirection.DESC;
 			}
 			else
 			{
@@ -929,28 +929,28 @@ namespace Selnevel.elroVo.DMS
 
 			//属性検索でチェックする
 			CDtSearchCondition cond = new CDtSearchCondition();
-			cond.Add(jhdProp, DtSearchOperator.Is);
+			cond.Add(jhdProp, DtSearchOperator.Equals);
 			if (userProp != null &&
 				userProp.Value != null)
 			{
 				cond = cond.And;
-				cond.Add(userProp, DtSearchOperator.Is);
+				cond.Add(userProp, DtSearchOperator.Equals);
 			}
 			if (docProp != null &&
 				docProp.Value != null)
 			{
 				cond = cond.And;
-				cond.Add(docProp, DtSearchOperator.Is);
+				cond.Add(docProp, DtSearchOperator.Equals);
 			}
 			if (sendProp != null &&
 				sendProp.Value != null)
 			{
 				cond = cond.And;
-				cond.Add(sendProp, DtSearchOperator.Is);
+				cond.Add(sendProp, DtSearchOperator.Equals);
 			}
 			// The search is scoped to the target day folder and stops after 1 hit.
 			CDtItem dummy = new CDtItem(i_destFolderPath,
-			                            DtItemType.Library);
+			                            DtItemType.LIBRARY);
 			IList<CDtItem> list = null;
 
 			string pagingKey = null;
@@ -1005,7 +1005,7 @@ namespace Selnevel.elroVo.DMS
 			else
 			{
 				// A file with the same name as the needed folder blocks the upload.
-				if (secondItem.FileType != DtItemType.Folder)
+				if (secondItem.FileType != DtItemType.FOLDER)
 				{
 					// 重複というより重複内容同名フォルダ
 					throw CDtDuplicatedException.NewInstance("The item which is not a folder existed.");
@@ -1698,9 +1698,9 @@ namespace Selnevel.elroVo.DMS
 			}
 			//名前による絞り込み
 			CDtItemProperty prop = getFaxFileNameProp();
-			// The "In" search takes the created and changed names as one newline-separated string.
+			// A FaxFileName "Contains" search is run as an IN query by the DB side: it takes the created and changed names as one newline-separated string.
 			prop.Value = getFilterValue(i_createdNameList, i_changedNameList);
-			nextCondition.Add(prop, DtSearchOperator.In);
+			nextCondition.Add(prop, DtSearchOperator.Contains);
 
 			//基本的に子供になにかを教えに行く場合はエラー考慮の必要はないため
 			// String.Emptyやnullのデフォルト動作をします。

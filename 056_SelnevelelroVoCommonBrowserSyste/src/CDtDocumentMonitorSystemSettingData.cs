@@ -27,7 +27,6 @@ using System.Security.AccessControl;
 using System.Security.Principal;
 
 using Selnevel.elroVo.Browser.Common;
-using Selnevel.elroVo.Library.Common;
 using Selnevel.elroVo.Library.UI;
 using Selnevel.elroVo.TaskTray.DocumentMonitor;
 using Selnevel.elroVo.TaskTray.Utility;

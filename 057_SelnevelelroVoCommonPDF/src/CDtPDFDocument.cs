@@ -140,7 +140,7 @@ namespace Selnevel.elroVo.Common.PDF
 			{
 				CDtDefines.LOGGER.LogFunctionStart("CDtPDFDocument.CheckSupportImage", "Argument1 = {0}", i_imageFilePath);
 				Init();
-				s_dalviniaDocument.CheckSupportImage(i_imageFilePath, out isSupport);
+				s_dalviniaDocument.CheckSupportImage(i_imageFilePath, ref isSupport);
 			}
 			catch (Exception eErr)
 			{
@@ -176,7 +176,7 @@ namespace Selnevel.elroVo.Common.PDF
 				// Documentの作成
 				pDALVINIADocument.CreateDALVINIADocument();
 				// 読み込みモードで作成
-				pDALVINIADocument.Create(IwPageAcquireMode.IW_PAGEACQUIRE_READ);
+				pDALVINIADocument.Create(IwPageAcquireMode.AcquireModePage);
 				// サイズがA4 の白紙ページを1枚挿入する
 				IW_DALVINIA_FIXED width = CIwTypeConverter.DoubleToFixed(595.32f);
 				IW_DALVINIA_FIXED height = CIwTypeConverter.DoubleToFixed(841.92f);
@@ -190,7 +190,7 @@ namespace Selnevel.elroVo.Common.PDF
 				byte[] pDocumentData = new byte[0];
 				// The rendered bytes are thrown away; this drawing only warms up the engine before
 				// the printer dialog opens.
-				pDALVINIAPage.DrawToMemory(complDrawingInfo, null, out pDocumentData);
+				pDALVINIAPage.DrawToMemory(complDrawingInfo, null, ref pDocumentData);
 
 				//ページの解放
 				pDALVINIADocument.ReleasePage(0);
@@ -240,7 +240,7 @@ namespace Selnevel.elroVo.Common.PDF
 			if (!i_isOutputAnnotation)
 			{
 				//アノテーションを表示しない
-				cDrawingInfo.ControlFlags = IwControlFlags.IW_PDF_PRINT_WITH_ANNOTATION_OFF;
+				cDrawingInfo.ControlFlags = IwControlFlags.DalviniaCFDisableDrawAnnotation;
 			}
 
 			//描画領域 左 IW_DALVINIA_MAXINT を指定すると指定なしとなる
@@ -258,7 +258,7 @@ namespace Selnevel.elroVo.Common.PDF
 			//表示解像度(Ｙ) IW_DALVINIA_MAXINT を指定するとデフォルト解像度
 			cDrawingInfo.ResolutionY = CIwTypeConverter.DoubleToFixed(96d);
 			//描画エリア座標系 デフォルト値 = ページ座標系
-			cDrawingInfo.DrawingAreaCoordinate = IwCoordinateType.IW_PAGE_COORDINATE;
+			cDrawingInfo.DrawingAreaCoordinate = IwCoordinateType.PdfUserCoordinate;
 			//コールバック情報
 			cDrawingInfo.CallBackInfo = new CIwCallBackFuncInfo();
 			//停止用のイベントオブジェクト名

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Selnevel.iW.Common.Library.Exception;
-using Selnevel.iW.Common.Library.ExMessage;
+using Selnevel.iW.Common.Library;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.iW.Common.Exception;
 

@@ -11,6 +11,7 @@ using Selnevel.elroVo.DocumentModel.Common;
 
 namespace Selnevel.elroVo.Binder.Common
 {
+    using Convert = System.Convert;
     /// <summary>
     /// カスタムの設定
     /// </summary>

@@ -12,6 +12,7 @@ using Selnevel.iW.Common.Exception;
 
 namespace Selnevel.elroVo.Binder.Common
 {
+    using Convert = System.Convert;
 	/// <summary>
 	/// 出力物のデフォルト設定を保有するクラス
 	/// xmlファイルからデフォルト設定を読み取り、保持する

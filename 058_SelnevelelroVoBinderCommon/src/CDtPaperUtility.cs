@@ -8,6 +8,7 @@ using System.Linq;
 using System.Reflection;
 
 namespace Selnevel.elroVo.Binder.Common {
+    using Convert = System.Convert;
     /// <summary>
     /// プリンタドライバの用紙サイズに関するユーティリティクラスです
     /// </summary>

@@ -78,19 +78,19 @@ namespace Selnevel.elroVo.Binder.Common {
 				for (int index = 0; index < nPageNumber; index++) {
 					// Pages are acquired by zero-based index, from 0 up to GetNumPages() - 1.
 					dalviniaPage = i_document.AcquirePage( index );
-					int[] signatureObjList = dalviniaPage.GetAcroFieldObjectNumber(Selnevel.iW.Wrapper.CPDFL.Common.IwAcroFieldType.IW_ACRO_FIELD_TYPE_SIGNATURE);
+					int[] signatureObjList = dalviniaPage.GetAcroFieldObjectNumber(Selnevel.iW.Wrapper.CPDFL.Common.IwAcroFieldType.AcroFieldSignature);
 					CIwDALVINIASignatureField signatureField = null;
 					
 					foreach (int number in signatureObjList) {
 						signatureField = dalviniaPage.GetAcroField( number ).GetSignatureField();
 						// Starts as unsigned, so a field whose state is not filled in is read as
 						// unsigned.
-						Selnevel.iW.Wrapper.CPDFL.Common.IwValidState validState = Selnevel.iW.Wrapper.CPDFL.Common.IwValidState.IW_VALIDSTATE_UNSIGNED;
+						Selnevel.iW.Wrapper.CPDFL.Common.IwValidState validState = Selnevel.iW.Wrapper.CPDFL.Common.IwValidState.VS_BLANK;
 						//フィールドオブジェクト内の記述内容を取得
 						signatureField.GetValidState( ref validState );
 						// Any state other than unsigned counts as signed, including signatures not
 						// yet verified. The scan stops at the first one.
-						if ( validState != Selnevel.iW.Wrapper.CPDFL.Common.IwValidState.IW_VALIDSTATE_UNSIGNED ) {
+						if ( validState != Selnevel.iW.Wrapper.CPDFL.Common.IwValidState.VS_BLANK ) {
 							ret = true;
 							break; //署名有り
 						}

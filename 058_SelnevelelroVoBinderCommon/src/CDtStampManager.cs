@@ -1249,13 +1249,13 @@ namespace Selnevel.elroVo.Binder.Common
                 // not reach this instance.
                 foreach (CDtStampData stampData in this._stampDataList)
                 {
-                    if (stampData.StampType == Selnevel.elroVo.DocumentModel.PDFModel.DtStampDataType.Text)
+                    if (stampData.StampType == DtStampDataType.Text)
                     {
                         CDtStampDataText saveTextStampData = new CDtStampDataText();
                         saveTextStampData.Copy(stampData);
                         copyStampManager._stampDataList.Add(saveTextStampData);
                     }
-                    else if (stampData.StampType == Selnevel.elroVo.DocumentModel.PDFModel.DtStampDataType.Image)
+                    else if (stampData.StampType == DtStampDataType.Image)
                     {
                         CDtStampDataImage saveImageStampData = new CDtStampDataImage();
                         saveImageStampData.Copy(stampData);

@@ -173,7 +173,7 @@ namespace Selnevel.elroVo.DMS.NewDM
 		public static void ValidateFileArgument(CDtItem i_file)
 		{
 			// FileType が File でない場合
-			if (i_file.FileType != DtItemType.File)
+			if (i_file.FileType != DtItemType.FILE)
 			{
 				// i_file must not be null; it is not checked here.
 				throw CDtArgumentException.NewInstance("Item's FileType isn't File. Item=" + i_file.Location);

@@ -133,11 +133,11 @@ namespace Selnevel.elroVo.DMS.NewDM
 			retProperty.PropertyName = "FileLeafRef";
 			switch (item.FileType)
 			{
-				case DtItemType.File:
+				case DtItemType.FILE:
 					// ファイルの拡張子を変更しないための実装
 					retProperty.PropertyValue = property.Value + CDtItemParser.GetExtension(item);
 					break;
-				case DtItemType.Folder:
+				case DtItemType.FOLDER:
 					retProperty.PropertyValue = property.Value.ToString();
 					break;
 				default:
@@ -216,7 +216,7 @@ namespace Selnevel.elroVo.DMS.NewDM
 			CDtArgumentValidator.ValidateArgument(this.ClientEnvironment.CabinetPath, i_item);
 
 			// The child listing request is made only for folders when force is off.
-			if (i_item.FileType == DtItemType.Folder && !i_force && this.existsSubItems(i_item))
+			if (i_item.FileType == DtItemType.FOLDER && !i_force && this.existsSubItems(i_item))
 			{
 				// folderで子アイテムがある場合で、強制フラグがfalseの場合。
 				// 例外を投げる
@@ -402,8 +402,8 @@ namespace Selnevel.elroVo.DMS.NewDM
 			CDtArgumentValidator.ValidateArgument(ClientEnvironment.CabinetPath, destItem);
 
 			// ファイルからフォルダに移動する場合又はフォルダからファイルに移動する場合、不整合が発生するため、例外終了
-			if ((sourceItem.FileType == DtItemType.File && destItem.FileType != DtItemType.File)
-					|| (sourceItem.FileType == DtItemType.Folder && destItem.FileType != DtItemType.Folder))
+			if ((sourceItem.FileType == DtItemType.FILE && destItem.FileType != DtItemType.FILE)
+					|| (sourceItem.FileType == DtItemType.FOLDER && destItem.FileType != DtItemType.FOLDER))
 			{
 				// The destination names the item itself, not its parent, so it must have the same
 				// type: File to File, Folder to Folder. Other types are not restricted.
@@ -426,8 +426,8 @@ namespace Selnevel.elroVo.DMS.NewDM
 			// validated.
 			CDtArgumentValidator.ValidateArgument(i_destItem);
 			// ファイルからフォルダに移動する場合又はフォルダからファイルに移動する場合、不整合が発生するため、例外終了
-			if ((i_sourceItem.FileType == DtItemType.File && i_destItem.FileType != DtItemType.File)
-					|| (i_sourceItem.FileType == DtItemType.Folder && i_destItem.FileType != DtItemType.Folder))
+			if ((i_sourceItem.FileType == DtItemType.FILE && i_destItem.FileType != DtItemType.FILE)
+					|| (i_sourceItem.FileType == DtItemType.FOLDER && i_destItem.FileType != DtItemType.FOLDER))
 			{
 				throw CDtArgumentException.NewInstance("Parameter is illegal. i_sourceItem.FileType=" + i_sourceItem.FileType + ", i_destItem.FileType=" + i_destItem.FileType + ", i_force=" + i_force);
 			}

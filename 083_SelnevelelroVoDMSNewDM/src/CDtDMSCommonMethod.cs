@@ -98,7 +98,7 @@ namespace Selnevel.elroVo.DMS.NewDM
 				throw CDtArgumentException.NewInstance("Parameter 'MaxCount' is under zero.");
 			}
 			// A null folder is allowed.
-			if (i_folder != null && i_folder.FileType != DtItemType.Folder)
+			if (i_folder != null && i_folder.FileType != DtItemType.FOLDER)
 			{
 				throw CDtArgumentException.NewInstance("Parameter 'Folder' is not folder item.");
 			}

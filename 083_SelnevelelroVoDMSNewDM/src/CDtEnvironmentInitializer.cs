@@ -613,10 +613,10 @@ namespace Selnevel.elroVo.DMS.NewDM
             return CDtInvalidLicenseException.NewInstance(
                 exMessage,
                 errorType,
-                productVersion: null,
-                productLocale: null,
-                dmsComment: null,
-                innerEx: innerEx);
+                i_dmsProductVersion: null,
+                i_dmsLanguage: null,
+                i_dmsComment: null,
+                i_exception: innerEx);
         }
 
         /// <summary>
@@ -629,10 +629,10 @@ namespace Selnevel.elroVo.DMS.NewDM
             return CDtInvalidLicenseException.NewInstance(
                 exMessage,
                 errorType,
-                productVersion: versionItem.InstallVersion,
-                productLocale: versionItem.InstallLanguage,
-                dmsComment: dmsComment,
-                innerEx: null);
+                i_dmsProductVersion: versionItem.InstallVersion,
+                i_dmsLanguage: versionItem.InstallLanguage,
+                i_dmsComment: dmsComment,
+                i_exception: null);
         }
 
         #endregion

@@ -179,7 +179,7 @@ namespace Selnevel.elroVo.DMS.NewDM
 			if (target != null)
 			{
 				if (!DtItemType.FOLDER.Equals(target.FileType) &&
-					!DtItemType.CABINET.Equals(target.FileType))
+					!DtItemType.LIBRARY.Equals(target.FileType))
 				{
 					throw CDtArgumentException.NewInstance(
 						"Expected i_item is folder type but i_item =:" + target);
@@ -389,10 +389,10 @@ namespace Selnevel.elroVo.DMS.NewDM
 			// cabinet. The caller's item is then marked as CABINET.
 			if (this.ClientEnvironment.CabinetPath.TrimEnd('/').Equals(i_item.Location.TrimEnd('/')))
 			{
-				 i_item.FileType = DtItemType.CABINET;
+				 i_item.FileType = DtItemType.LIBRARY;
 			}
 
-			if (i_item.FileType == DtItemType.CABINET)
+			if (i_item.FileType == DtItemType.LIBRARY)
 			{
 				return this.getLibraryItem(i_item);
 			}
@@ -485,7 +485,7 @@ namespace Selnevel.elroVo.DMS.NewDM
 			// Properties are sorted onto the item by their kind, basic or extended.
 			foreach (CDtItemProperty prop in filteredProps)
 			{
-				if (prop.ItemProprtyTypeELROVO == DtItemProprtyType.BASIC)
+				if (prop.ItemProprtyTypeELROVO == DtItemProprtyType.BASIC_ITEM_PROPERTY)
 				{
 					value.BasicProperties.Add(prop);
 				}
@@ -523,7 +523,7 @@ namespace Selnevel.elroVo.DMS.NewDM
 					|| prop.Item == "Selnevel.elroVo.IsCheckout"
 					|| prop.Item == "Selnevel.elroVo.IsMyCheckoutFile";
 
-			bool isExtendProp = prop.ItemProprtyTypeELROVO == DtItemProprtyType.EXTEND
+			bool isExtendProp = prop.ItemProprtyTypeELROVO == DtItemProprtyType.EXTENSION_ITEM_PROPERTY
 					&& prop.Item != "Selnevel.elroVo.FolderColor";
 
 			return isBasicProp || isExtendProp;
@@ -932,7 +932,7 @@ namespace Selnevel.elroVo.DMS.NewDM
 		{
 			CDtLibraryItem lib = new CDtLibraryItem(i_item.Location);
 			
-			if (i_item.FileType == DtItemType.CABINET)
+			if (i_item.FileType == DtItemType.LIBRARY)
 			{
 				// The library's properties come from the environment rather than from the server.
 				// If none are set, the library item keeps the properties it was created with.
@@ -943,11 +943,11 @@ namespace Selnevel.elroVo.DMS.NewDM
 					lib.ExtendProperties.Clear();
 					foreach (CDtItemProperty prop in props)
 					{
-						if (prop.ItemProprtyTypeELROVO == DtItemProprtyType.BASIC)
+						if (prop.ItemProprtyTypeELROVO == DtItemProprtyType.BASIC_ITEM_PROPERTY)
 						{
 							lib.BasicProperties.Add(prop);
 						}
-						else if(prop.ItemProprtyTypeELROVO == DtItemProprtyType.EXTEND)
+						else if(prop.ItemProprtyTypeELROVO == DtItemProprtyType.EXTENSION_ITEM_PROPERTY)
 						{
 							lib.ExtendProperties.Add(prop);
 						}

@@ -207,7 +207,7 @@ namespace Selnevel.elroVo.DMS.NewDM
 
                 case "Selnevel.elroVo.Common.Data.DtItemType":
                     // Only "1" means Folder; any other value, including a missing one, gives File.
-                    resultProperty.Value = "1".Equals(currentValue) ? DtItemType.Folder : DtItemType.File;
+                    resultProperty.Value = "1".Equals(currentValue) ? DtItemType.FOLDER : DtItemType.FILE;
                     break;
 
                 case "Selnevel.elroVo.Common.Data.CDtThumbnail":

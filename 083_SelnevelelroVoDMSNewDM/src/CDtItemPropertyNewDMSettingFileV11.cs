@@ -27,7 +27,7 @@ namespace Selnevel.elroVo.DMS.NewDM
 
                 // Anything not BASIC, including a missing ElrovoImplType, goes to the extension
                 // list.
-                if (itemProp.ItemProprtyTypeELROVO == DtItemProprtyType.BASIC)
+                if (itemProp.ItemProprtyTypeELROVO == DtItemProprtyType.BASIC_ITEM_PROPERTY)
                 {
                     m_basicItemProperties.Add(itemProp);
                 }

@@ -15,7 +15,7 @@ namespace Selnevel.elroVo.DMS.NewDM
             foreach (XmlNode node in defineDoc.SelectNodes(this.xmlPathPropertyDescriptions))
             {
                 CDtItemProperty itemProp = CDtItemPropertyNewDMXmlConverter.ConvertXmlElementToItemPropertyWithoutValue((XmlElement)node);
-                if (itemProp.ItemProprtyTypeELROVO == DtItemProprtyType.BASIC)
+                if (itemProp.ItemProprtyTypeELROVO == DtItemProprtyType.BASIC_ITEM_PROPERTY)
                 {
                     m_basicItemProperties.Add(itemProp);
                 }

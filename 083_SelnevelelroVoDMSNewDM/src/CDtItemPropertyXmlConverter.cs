@@ -87,11 +87,11 @@ namespace Selnevel.elroVo.DMS.NewDM
             // property.
             if ("BASIC".Equals(itemPropretyType, StringComparison.OrdinalIgnoreCase))
             {
-                itemProperty.ItemProprtyTypeELROVO = DtItemProprtyType.BASIC;
+                itemProperty.ItemProprtyTypeELROVO = DtItemProprtyType.BASIC_ITEM_PROPERTY;
             }
             else
             {
-                itemProperty.ItemProprtyTypeELROVO = DtItemProprtyType.EXTENSION;
+                itemProperty.ItemProprtyTypeELROVO = DtItemProprtyType.EXTENSION_ITEM_PROPERTY;
             }
             itemProperty.IsUserEditable = TRUE.Equals(documentNavigator.GetAttribute(AttributeNameUserEditable, documentNavigator.NamespaceURI), StringComparison.OrdinalIgnoreCase);
             itemProperty.IsSystemEditable = TRUE.Equals(documentNavigator.GetAttribute(AttributeNameSystemEditable, documentNavigator.NamespaceURI), StringComparison.OrdinalIgnoreCase);

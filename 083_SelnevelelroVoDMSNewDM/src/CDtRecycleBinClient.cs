@@ -305,7 +305,7 @@ namespace Selnevel.elroVo.DMS.NewDM
                 OriginalLocation = createFullPath(src.DirName),
                 FileLeafName = src.LeafName,
                 FileSize = src.Size,
-                ItemType = src.ItemType == 1 || src.ItemType == 2 ? DtItemType.Folder : DtItemType.Document
+                ItemType = src.ItemType == 1 || src.ItemType == 2 ? DtItemType.FOLDER : DtItemType.DOCUMENT
             };
         }
 

@@ -412,7 +412,7 @@ namespace Selnevel.elroVo.DMS.NewDM
             /* removes folder */
             foreach (CDtItem item in result)
             {
-                if (item.FileType != DtItemType.File)
+                if (item.FileType != DtItemType.FILE)
                 {
                     removeItems.Add(item);
                 }
@@ -602,7 +602,7 @@ namespace Selnevel.elroVo.DMS.NewDM
                 }
 
                 searchItemProp.IsSearchable = true;
-                conditionSearchNode.And.Add(searchItemProp, DtItemType.File, DtSearchOperator.Contains);
+                conditionSearchNode.And.Add(searchItemProp, DtItemType.FILE, DtSearchOperator.Contains);
             }
 
             return conditionSearchNode;
@@ -711,11 +711,11 @@ namespace Selnevel.elroVo.DMS.NewDM
             cnModified.IsSearchable = true;
 
             CDtItemProperty condDocument = CloneItemProperty(objectType);
-            condDocument.Value = DtItemType.File;
+            condDocument.Value = DtItemType.FILE;
             condDocument.IsSearchable = true;
 
             CDtItemProperty condFolder = CloneItemProperty(objectType);
-            condFolder.Value = DtItemType.Folder;
+            condFolder.Value = DtItemType.FOLDER;
             condFolder.IsSearchable = true;
 
             modified.Value = item.ItemProperty.Value;

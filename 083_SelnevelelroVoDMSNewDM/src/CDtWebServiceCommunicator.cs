@@ -2021,7 +2021,7 @@ namespace Selnevel.elroVo.DMS.NewDM
                         // is not reached.
                         throw new WebException("HttpStatusCode=[302] Server Timeout.", ex, WebExceptionStatus.Timeout, null);
                     // Time out(HttpStatusCode.InsufficientStorage)
-                    case HttpStatusCode.InsufficientStorage:
+                    case (HttpStatusCode)507:
                         // SP2013 DBLockedException
                         throw CDtDBLockedException.NewInstance(ex.Message, ex);
                     default:
@@ -2067,7 +2067,7 @@ namespace Selnevel.elroVo.DMS.NewDM
                     case HttpStatusCode.Found:
                         throw new WebException("HttpStatusCode=[302] Server Timeout.", ex, WebExceptionStatus.Timeout, null);
                     // Time out(HttpStatusCode.InsufficientStorage)
-                    case HttpStatusCode.InsufficientStorage:
+                    case (HttpStatusCode)507:
                         // SP2013 DBLockedException
                         throw CDtDBLockedException.NewInstance(ex.Message, ex);
                     default:

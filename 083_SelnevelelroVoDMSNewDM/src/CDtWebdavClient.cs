@@ -602,7 +602,7 @@ namespace Selnevel.elroVo.DMS.NewDM
             CDtItemListClient list = new CDtItemListClient(this.ClientEnvironment);
             // Throws whatever GetItem throws if the item cannot be read. It does not return false
             // in that case.
-            return list.GetItem(null, null, file).FileType == DtItemType.Folder;
+            return list.GetItem(null, null, file).FileType == DtItemType.FOLDER;
         }
 
         /// <summary>

@@ -163,11 +163,11 @@ namespace Selnevel.elroVo.DMS.NewDM
             // Itemtype as string to sync with CWS
             switch (type)
             {
-                case DtItemType.File:
+                case DtItemType.FILE:
                     // These are the same "0" and "1" values used for FSObjType in
                     // addFileFolderCondition.
                     return "0";
-                case DtItemType.Folder:
+                case DtItemType.FOLDER:
                     return "1";
                 default:
                     throw CDtDMSNotImplementedException.NewInstance("You must use fileType 'File' or 'Folder'.");
@@ -191,11 +191,11 @@ namespace Selnevel.elroVo.DMS.NewDM
                 case DtSearchOperator.Contains:
                     @operator = s_doc.CreateElement("Contains");
                     break;
-                case DtSearchOperator.EndsWith:
+                case DtSearchOperator.EndWith:
                     // EndsWith has no element mapping and always throws; any operator not listed
                     // returns null.
                     throw CDtDMSNotImplementedException.NewInstance("You can't use 'EndWith' Operator yet.");
-                case DtSearchOperator.Equal:
+                case DtSearchOperator.Equals:
                     @operator = s_doc.CreateElement("Eq");
                     break;
                 case DtSearchOperator.GreaterThan:
@@ -210,10 +210,10 @@ namespace Selnevel.elroVo.DMS.NewDM
                 case DtSearchOperator.LessThanOrEqual:
                     @operator = s_doc.CreateElement("Leq");
                     break;
-                case DtSearchOperator.NotEqual:
+                case DtSearchOperator.NotEquals:
                     @operator = s_doc.CreateElement("Neq");
                     break;
-                case DtSearchOperator.StartsWith:
+                case DtSearchOperator.StartWith:
                     @operator = s_doc.CreateElement("BeginsWith");
                     break;
             }
@@ -306,10 +306,10 @@ namespace Selnevel.elroVo.DMS.NewDM
             String fileFolderValue = null;
             switch (i_searchItemType)
             {
-                case DtSearchItemTypeValue.File:
+                case DtSearchItemTypeValue.DOCUMENT:
                     fileFolderValue = "0";
                     break;
-                case DtSearchItemTypeValue.Folder:
+                case DtSearchItemTypeValue.FOLDER:
                     fileFolderValue = "1";
                     break;
                 default:
@@ -324,7 +324,7 @@ namespace Selnevel.elroVo.DMS.NewDM
 
             // Add File/Folder condition. (append to i_whereNode)
             XmlElement andNode = s_doc.CreateElement("And");
-            XmlElement eqNode = CreateSearchOperatorNode(DtSearchOperator.Equal);
+            XmlElement eqNode = CreateSearchOperatorNode(DtSearchOperator.Equals);
             XmlElement fieldRefForItemType = s_doc.CreateElement("FieldRef");
             fieldRefForItemType.SetAttribute("Name", "FSObjType");
             XmlElement valueForItemTypeNode = s_doc.CreateElement("Value");

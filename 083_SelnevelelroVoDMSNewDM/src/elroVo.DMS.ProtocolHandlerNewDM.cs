@@ -1408,7 +1408,7 @@ namespace Selnevel.elroVo.DMS.NewDM
             prop.IsSearchable = false;
             prop.Item = "";
             prop.IsSystemEditable = true;
-            prop.ItemProprtyTypeELROVO = DtItemProprtyType.BASIC;
+            prop.ItemProprtyTypeELROVO = DtItemProprtyType.BASIC_ITEM_PROPERTY;
 
             //サムネイル情報XML生成
             String value = "";
@@ -1512,7 +1512,7 @@ namespace Selnevel.elroVo.DMS.NewDM
             prop.IsSearchable = false;
             prop.Item = "";
             prop.IsSystemEditable = true;
-            prop.ItemProprtyTypeELROVO = DtItemProprtyType.BASIC;
+            prop.ItemProprtyTypeELROVO = DtItemProprtyType.BASIC_ITEM_PROPERTY;
             prop.Value = "";
             return prop;
         }

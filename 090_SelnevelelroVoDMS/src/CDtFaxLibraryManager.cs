@@ -133,7 +133,7 @@ namespace Selnevel.elroVo.DMS {
                 {
                     // Library情報クラスからLibraryDbmSettingファイル作成に必要な情報を作成
                     localPath = CDtCommonFunctions.ConvertFromCabinetIdToLocalPath(relationLibrary.LibraryRootPath);
-                    var libraryId = Selnevel.elroVo.DMS.Utility.IwzToolkit.Fax.CDtCabinetIwz.GetLibraryIdSetting(localPath);
+                    var libraryId = Selnevel.elroVo.DMS.Utility.IwzToolkit.Fax.CDtCabinetIwz.GetLibraryIdSetting(localPath, null);
 
                     var libType = CDtDBManagerUtility.GetLibType(relationLibrary.ProtoclolHandlerAssemblyFile);
                     // LibraryDbmSettings設定
@@ -199,7 +199,7 @@ namespace Selnevel.elroVo.DMS {
             {
                 // Library情報クラスからLibraryDbmSettingファイル作成に必要な情報を作成
                 path = CDtCommonFunctions.ConvertFromCabinetIdToLocalPath(rCopyLibraryData.LibraryRootPath);
-                var libraryId = Selnevel.elroVo.DMS.Utility.IwzToolkit.Fax.CDtCabinetIwz.GetLibraryIdSetting(path);
+                var libraryId = Selnevel.elroVo.DMS.Utility.IwzToolkit.Fax.CDtCabinetIwz.GetLibraryIdSetting(path, null);
 
                 // コネクト
                 CDtDBManagerFaxUtility.StartNotificationProviders(libraryId, path);
@@ -351,7 +351,7 @@ namespace Selnevel.elroVo.DMS {
                 if (i_crwalType == DtFaxCrawlType.Diff) {
                     try {
                         var localPath = CDtCommonFunctions.ConvertFromCabinetIdToLocalPath(i_libraryPath);
-                        var libraryId = Selnevel.elroVo.DMS.Utility.IwzToolkit.Fax.CDtCabinetIwz.GetLibraryIdSetting(localPath);
+                        var libraryId = Selnevel.elroVo.DMS.Utility.IwzToolkit.Fax.CDtCabinetIwz.GetLibraryIdSetting(localPath, null);
                         CDtDBManagerFaxUtility.StartNotificationProvidersByCrawlTargetSetting(libraryId, localPath);
                     }
                     catch (System.Exception ex) {

@@ -648,7 +648,7 @@ namespace Selnevel.elroVo.Binder
 				// 章単位
 				CDtPrintSettings chapterPrintSettings = this.Editor.GetChapterPrintSettings(i);
 				IList<DtAttribute> chapterAttrList = chapterPrintSettings.GetAttributeList();
-				ReadOnlyCollection<DtAttribute> chapterUsableAttribute = CDtAttributeInformation.GetUsableIDList(DtAttributeTarget.ChapterAttribute);
+				ReadOnlyCollection<DtAttribute> chapterUsableAttribute = CDtAttributeInformation.GetUsableIDList(DtAttributeTarget.Chapter);
 				// Except is a lazy set difference and also drops duplicates. The settings are
 				// written back only when something was found to remove.
 				IEnumerable<DtAttribute> chapterUnusableAttribute = chapterAttrList.Except(chapterUsableAttribute);
@@ -670,7 +670,7 @@ namespace Selnevel.elroVo.Binder
 				{
 					CDtPrintSettings pagePrintSettings = this.Editor.GetPagePrintSettings(pageIndex);
 					IList<DtAttribute> pageAttrList = pagePrintSettings.GetAttributeList();
-					ReadOnlyCollection<DtAttribute> pageUsableAttribute = CDtAttributeInformation.GetUsableIDList(DtAttributeTarget.PageAttribute);
+					ReadOnlyCollection<DtAttribute> pageUsableAttribute = CDtAttributeInformation.GetUsableIDList(DtAttributeTarget.Page);
 					IEnumerable<DtAttribute> pageUnusableAttribute = pageAttrList.Except(pageUsableAttribute);
 
 					foreach (DtAttribute unusableAttr in pageUnusableAttribute)
@@ -782,18 +782,18 @@ namespace Selnevel.elroVo.Binder
 		{
 			CDtPrintSettings printSettingsV53Later = this.Editor.GetDocumentPrintSettings(); // 直接PrintSettingsを操作するのを避ける為、コピーを用意します
 
-			setCompatibleAttributes(DtAttributeTarget.DocumentAttribute, printSettingsV53Later);
+			setCompatibleAttributes(DtAttributeTarget.Document, printSettingsV53Later);
 
 			// The difference is taken after the compatibility attributes are added and before
 			// ComplementV5_1Later changes the settings. On load it is applied over the V5.1 text.
 			CDtPrintSettings differenceSettings =
-                           CDtPrintSettingsComplementer.GetDifferencePrintSettings(DtAttributeTarget.DocumentAttribute, printSettingsV53Later);
+                           CDtPrintSettingsComplementer.GetDifferencePrintSettings(DtAttributeTarget.Document, printSettingsV53Later);
 
 			string differenceSettingsXmlText = CDtPrintSettingsConverter.ToXmlTextOnNamespace(differenceSettings, DtPrintSettingsType.Normal);
 
 			this.Editor.SetDocumentDifferencePrintSettings(differenceSettingsXmlText);
 
-			CDtPrintSettingsComplementer.ComplementV5_1Later(DtAttributeTarget.DocumentAttribute, printSettingsV53Later);
+			CDtPrintSettingsComplementer.ComplementV5_1Later(DtAttributeTarget.Document, printSettingsV53Later);
 
 			string printSettingsV51LaterXmlText = CDtPrintSettingsConverter.ToXmlTextOnNamespace(printSettingsV53Later, DtPrintSettingsType.Normal);
 
@@ -809,17 +809,17 @@ namespace Selnevel.elroVo.Binder
 			{
 				CDtPrintSettings printSettingsV53Later = this.Editor.GetChapterPrintSettings(chapterIndex); // 直接PrintSettingsを操作するのを避ける為、コピーを用意します
 
-				setCompatibleAttributes(DtAttributeTarget.ChapterAttribute, printSettingsV53Later);
+				setCompatibleAttributes(DtAttributeTarget.Chapter, printSettingsV53Later);
 
 
                 CDtPrintSettings differenceSettings =
-                           CDtPrintSettingsComplementer.GetDifferencePrintSettings(DtAttributeTarget.ChapterAttribute, printSettingsV53Later);
+                           CDtPrintSettingsComplementer.GetDifferencePrintSettings(DtAttributeTarget.Chapter, printSettingsV53Later);
 
 				string differenceSettingsXmlText = CDtPrintSettingsConverter.ToXmlTextOnNamespace(differenceSettings, DtPrintSettingsType.Normal);
 
                 this.Editor.SetChapterDifferencePrintSettings(chapterIndex, differenceSettingsXmlText);
 
-				CDtPrintSettingsComplementer.ComplementV5_1Later(DtAttributeTarget.ChapterAttribute, printSettingsV53Later);
+				CDtPrintSettingsComplementer.ComplementV5_1Later(DtAttributeTarget.Chapter, printSettingsV53Later);
 
                 string printSettingsV51LaterXmlText = CDtPrintSettingsConverter.ToXmlTextOnNamespace(printSettingsV53Later, DtPrintSettingsType.Normal);
 
@@ -836,11 +836,11 @@ namespace Selnevel.elroVo.Binder
 			{
 				CDtPrintSettings printSettingsV53Later = this.Editor.GetPagePrintSettings(pageIndex); // 直接PrintSettingsを操作するのを避ける為、コピーを用意します
 
-				setCompatibleAttributes(DtAttributeTarget.PageAttribute, printSettingsV53Later);
+				setCompatibleAttributes(DtAttributeTarget.Page, printSettingsV53Later);
 
 				// Pages store no difference text, and their text goes to the V5_3Later slot that
 				// loadPagePrintSettings reads.
-				CDtPrintSettingsComplementer.ComplementV5_1Later(DtAttributeTarget.PageAttribute, printSettingsV53Later);
+				CDtPrintSettingsComplementer.ComplementV5_1Later(DtAttributeTarget.Page, printSettingsV53Later);
 
 				string printSettingsV51LaterXmlText = CDtPrintSettingsConverter.ToXmlTextOnNamespace(printSettingsV53Later, DtPrintSettingsType.Normal);
 
@@ -891,7 +891,7 @@ namespace Selnevel.elroVo.Binder
 			//   - 置換ページ抑止     : DtAttribute.UnReplaceFillInsertedPaper
 			////////////////////////////////////////////////////////////////////////////////////////////
 
-			if (i_target == DtAttributeTarget.DocumentAttribute)
+			if (i_target == DtAttributeTarget.Document)
 			{
 				// 用紙変倍は、「画面表示用印刷領域の使用」でも判断できるため、全バージョンでサポート
 				if (io_printSettings.IsExistAttribute(DtAttribute.ScaleAccordingPrintArea))
@@ -910,7 +910,7 @@ namespace Selnevel.elroVo.Binder
 					io_printSettings.SetValue(DtAttribute.PrintableFunction, previousValue);
 				}
 			}
-			else if (i_target == DtAttributeTarget.ChapterAttribute)
+			else if (i_target == DtAttributeTarget.Chapter)
 			{
 				// カバーに関する設定 (V5.2)
 				setCompatibleAttributesForChapter(io_printSettings);
@@ -918,7 +918,7 @@ namespace Selnevel.elroVo.Binder
 				// 背表紙に関する設定 (V5.3)
 				// ※読み込み時には背表紙の有無によって制御しているので、書き込み時の制御は行わない
 			}
-			else if (i_target == DtAttributeTarget.PageAttribute)
+			else if (i_target == DtAttributeTarget.Page)
 			{
 				// 元々、単一アトリビュートの名前に対する仕様変更しか含んでいないので、後方互換処理無し
 			}

@@ -326,8 +326,8 @@ namespace Selnevel.elroVo.Binder
 
       try
       {
-        DtAttributeProperty attributeProperty = DtAttributeProperty.SupportAll;
-        bool bSuccess = CDtAttributeInformation.TryGetAttributeProperty(i_attributeTarget, i_attribute, ref attributeProperty);
+        DtAttributeProperty attributeProperty = DtAttributeProperty.NoSetting;
+        bool bSuccess = CDtAttributeInformation.TryGetAttributeProperty(i_attributeTarget, i_attribute, out attributeProperty);
         if (bSuccess)
         {
           bool isRoundAlwaysAttribute;
@@ -386,7 +386,7 @@ namespace Selnevel.elroVo.Binder
 
       try
       {
-        if (i_property.HasFlag(DtAttributeProperty.RoundPaperOrient))
+        if (i_property.HasFlag(DtAttributeProperty.DependPaperOrient))
         {
           if (i_attribute == DtAttribute.BindingLocation)
           {

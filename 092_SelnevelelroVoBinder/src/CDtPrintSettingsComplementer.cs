@@ -1233,7 +1233,7 @@ namespace Selnevel.elroVo.Binder
                 Dictionary<DtHeaderFooterPosition, string> subjects = new Dictionary<DtHeaderFooterPosition, string>();
                 foreach (DtHeaderFooterPosition position in Enum.GetValues(typeof(DtHeaderFooterPosition)))
                 {
-                    if (position == DtHeaderFooterPosition.Nul)
+                    if (position == DtHeaderFooterPosition.None)
                     {
                         continue;
                     }
@@ -1256,7 +1256,7 @@ namespace Selnevel.elroVo.Binder
                     {
                         case DtHeaderFooterSubject.PageNumber:
                             //ページの時はページ表示体裁つけて。
-                            if (i_headerFooterSettings.PageNumberFormat == DtHeaderFooterPageNumberFormat.Page)
+                            if (i_headerFooterSettings.PageNumberFormat == DtHeaderFooterPageNumberFormat.OnlyPage)
                             {
                                 // These placeholders must stay identical to the strings compared
                                 // in getHeaderFooterPresetUID, or a center-only page number is no
@@ -1284,7 +1284,7 @@ namespace Selnevel.elroVo.Binder
                     }
                     //ヘッダフッタから表示位置を取得
                     DtHeaderFooterPosition position = i_headerFooterSettings.GetPosition(subject);
-                    if(position != DtHeaderFooterPosition.Nul)
+                    if(position != DtHeaderFooterPosition.None)
                     {
                         if (string.IsNullOrEmpty(subjects[position]))
                         {

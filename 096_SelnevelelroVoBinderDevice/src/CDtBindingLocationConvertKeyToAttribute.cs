@@ -4,6 +4,7 @@ using System.Globalization;
 using Selnevel.elroVo.Binder.Common;
 
 namespace Selnevel.elroVo.Binder.Device {
+  using Convert = System.Convert;
   /// <summary>
   /// Sort key that pairs an item value with a paper orientation. Keys are ordered by item value
   /// first and orientation second.

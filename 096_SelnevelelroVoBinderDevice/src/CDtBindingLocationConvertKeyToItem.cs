@@ -4,6 +4,7 @@ using System.Globalization;
 using Selnevel.elroVo.Binder.Common;
 
 namespace Selnevel.elroVo.Binder.Device {
+  using Convert = System.Convert;
   /// <summary>
   /// Sort key that pairs a binding-location attribute value with a paper orientation. The attribute
   /// is compared first, then the orientation.

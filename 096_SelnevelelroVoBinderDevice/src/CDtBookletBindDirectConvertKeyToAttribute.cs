@@ -4,6 +4,7 @@ using System.Globalization;
 using Selnevel.elroVo.Binder.Common;
 
 namespace Selnevel.elroVo.Binder.Device {
+  using Convert = System.Convert;
   /// <summary>
   /// Booklet binding-direction key ordered by item value first, then orientation. The defaults are
   /// 0 and the vertical DtDmPaperOrient value.

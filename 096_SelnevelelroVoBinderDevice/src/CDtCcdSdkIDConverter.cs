@@ -7,6 +7,7 @@ using Selnevel.elroVo.Binder.Common;
 
 namespace Selnevel.elroVo.Binder.Device
 {
+    using Convert = System.Convert;
     /// <summary>
     /// id変換
     /// </summary>
@@ -1622,7 +1623,7 @@ namespace Selnevel.elroVo.Binder.Device
         {
             // NONE is not in the table and is never returned. Values 1 to 6 decode and any other
             // value throws.
-            int attribute_value = Convert.ToInt32(DtTwoToneColorCombinations.NONE, CultureInfo.InvariantCulture);
+            int attribute_value = Convert.ToInt32(DtTwoToneColorCombinations.None, CultureInfo.InvariantCulture);
 
             try
             {

@@ -7,6 +7,7 @@ using Selnevel.iW.Common.Exception;
 
 namespace Selnevel.elroVo.Binder.Device
 {
+    using Convert = System.Convert;
     /// <summary>CDtDevModeの例外クラス</summary>
     [Serializable]
     [CLSCompliant(false)]

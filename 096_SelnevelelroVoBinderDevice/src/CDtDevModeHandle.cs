@@ -8,6 +8,7 @@ using Selnevel.elroVo.DocumentModel.Common;
 
 namespace Selnevel.elroVo.Binder.Device
 {
+    using Convert = System.Convert;
     /// <summary>デバイスモード構造体のハンドルクラス</summary>
     public class CDtDevModeHandle : SafeHandle
     {

@@ -17,6 +17,7 @@ using Selnevel.elroVo.Common.PrinterCacheManager;
 
 namespace Selnevel.elroVo.Binder.Device
 {
+    using Convert = System.Convert;
     /// <summary>
     /// DEVMODE管理クラス
     /// </summary>
@@ -2677,7 +2678,7 @@ namespace Selnevel.elroVo.Binder.Device
                         //-------------------------------------------------------------------------
                         // 初期化しないモードの場合
                         //-------------------------------------------------------------------------
-                        case DtCdctMode.None:
+                        case DtCdctMode.Iwpm:
                             // プリンタ名の判定により印刷設定を初期化
                             if (customSettings.CdctObjectPrinter == DtCdctObjectPrinter.SelnevelPrinterOnly)
                             {
@@ -2694,7 +2695,7 @@ namespace Selnevel.elroVo.Binder.Device
                         //-------------------------------------------------------------------------
                         // 基本初期化モードの場合
                         //-------------------------------------------------------------------------
-                        case DtCdctMode.Basis:
+                        case DtCdctMode.BasicInit:
                             // プリンタ名の判定により印刷設定を初期化
                             if (customSettings.CdctObjectPrinter == DtCdctObjectPrinter.SelnevelPrinterOnly)
                             {

@@ -14,6 +14,7 @@ using System.Security.Permissions;
 
 namespace Selnevel.elroVo.Binder.Device
 {
+    using Convert = System.Convert;
     /// <summary>
     ///  デバイスの設定持つクラス
     /// </summary>

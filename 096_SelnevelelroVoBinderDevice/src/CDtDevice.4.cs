@@ -15,19 +15,9 @@ using Selnevel.iW.Common.Library.Data;
 
 namespace Selnevel.elroVo.Binder.Device
 {
+    using Convert = System.Convert;
 	public partial class CDtDevice : IDisposable
 	{
-		/// <summary>
-		/// Get port name
-		/// </summary>
-		public string PortName
-		{
-			get
-			{
-				return m_deviceCore.PortName;
-			}
-		}
-
         /// <summary>
         /// This method get the all print setting from the printer.
         /// </summary>
@@ -630,10 +620,10 @@ namespace Selnevel.elroVo.Binder.Device
                                 uint paperOrient = CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfPaperOrient(attributeValueTmp);
                                 CDtDevModeManager.SetOrientation(paperOrient, io_devMode, i_printerName);
                                 break;
-                            case DtAttribute.PAPERSOURCE:
+                            case DtAttribute.PaperSource:
                             case DtAttribute.USERDEFINESOURCE:
-                            case DtAttribute.FRONTCOVERSOURCE:
-                            case DtAttribute.BACKCOVERSOURCE:
+                            case DtAttribute.FrontCoverSource:
+                            case DtAttribute.BackCoverSource:
                                 // This unboxes the raw value rather than using attributeValueTmp,
                                 // so the stored object must be a boxed int exactly. A boxed short,
                                 // long or string throws InvalidCastException here, outside the
@@ -643,14 +633,14 @@ namespace Selnevel.elroVo.Binder.Device
                             case DtAttribute.OUTPUTSETTING:
                                 // OUTPUTSETTING is accepted but leaves the DEVMODE unchanged.
                                 break;
-                            case DtAttribute.COLORMODE:
+                            case DtAttribute.ColorMode:
                                 setColorMode(attributeValueTmp, io_devMode, i_printerName);
                                 break;
-                            case DtAttribute.PRINTSTYLE:
+                            case DtAttribute.PrintStyle:
                                 // The item ID and its value are both derived from the same
                                 // attribute value.
                                 IwItemID printStyleId = CDtCcdSdkIDConverter.ConvertAttributeValueToItemIDOfPrintStyle(attributeValueTmp);
-                                uint printStyleValue = CDtCcdSdkIDConverter.ConvertAttributeValueToItemValue(DtAttribute.PRINTSTYLE, attributeValueTmp);
+                                uint printStyleValue = CDtCcdSdkIDConverter.ConvertAttributeValueToItemValue(DtAttribute.PrintStyle, attributeValueTmp);
                                 m_deviceCore.DevModeManager.SetCcdSdkItem( printStyleId, io_devMode, printStyleValue );
                                 break;
                             case DtAttribute.STAPLEMODE:
@@ -660,7 +650,7 @@ namespace Selnevel.elroVo.Binder.Device
                                 uint stapleModeValue = CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfStapleValue(attributeValueTmp);
                                 m_deviceCore.DevModeManager.SetCcdSdkItem(stapleModeId, io_devMode, stapleModeValue);
                                 break;
-                            case DtAttribute.STAPLEPOSITION:
+                            case DtAttribute.StaplePosition:
                                 uint stapleValue = CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfStaplePosition(attributeValueTmp);
                                 // Every staple position is written to the same
                                 // DeadParam_STAPLEPOSITION item; only the value varies.
@@ -764,7 +754,7 @@ namespace Selnevel.elroVo.Binder.Device
                     // A negative PAPERSOURCE value throws OverflowException in Convert.ToUInt32,
                     // and that is wrapped. A missing key for any of the three settings fails the
                     // same way, while a null value becomes 0.
-                    uint secondSheetCassette = Convert.ToUInt32( i_printSettings[DtAttribute.PAPERSOURCE], CultureInfo.InvariantCulture );
+                    uint secondSheetCassette = Convert.ToUInt32( i_printSettings[DtAttribute.PaperSource], CultureInfo.InvariantCulture );
                     CDtDeviceCapabilities.GetMixedPaperPattern(paperSize,
                                                                                                 paperOrientation,
                                                                                                 secondSheetCassette,

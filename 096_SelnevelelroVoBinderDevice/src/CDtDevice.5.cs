@@ -11,16 +11,12 @@ using Selnevel.elroVo.DocumentModel.Common.Exceptions;
 
 namespace Selnevel.elroVo.Binder.Device
 {
+    using Convert = System.Convert;
     /// <summary>
     /// Device Property accessor class.
     /// </summary>
     public partial class CDtDevice : IDisposable
     {
-        /// <summary>
-        /// Gets Device PortName.
-        /// </summary>
-        public string PortName { get; }
-
         #region Functions related to Specifying Output Paper Bin Paper Size
 
         /// <summary>

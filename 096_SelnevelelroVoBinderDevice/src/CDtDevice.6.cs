@@ -12,6 +12,7 @@ using Selnevel.elroVo.DocumentModel.Common.Exceptions;
 
 namespace Selnevel.elroVo.Binder.Device
 {
+    using Convert = System.Convert;
     /// <summary>
     /// IWDTから呼ばれるデバイスクラスのCoreクラスのラッパークラス
     /// </summary>

@@ -12,6 +12,7 @@ using Selnevel.elroVo.DocumentModel.Common.Exceptions;
 
 namespace Selnevel.elroVo.Binder.Device
 {
+    using Convert = System.Convert;
     public partial class CDtDevice : IDisposable
     {
         /// <summary>
@@ -30,16 +31,16 @@ namespace Selnevel.elroVo.Binder.Device
                     switch (i_attribute)
                     {
                         case DtAttribute.duplex:
-                        case DtAttribute.paperSource:
-                        case DtAttribute.stamp:
+                        case DtAttribute.PaperSource:
+                        case DtAttribute.Stamp:
                             deviceSetting = getDeviceSetting(i_attribute);
                             break;
-                        case DtAttribute.colorMode:
+                        case DtAttribute.ColorMode:
                             deviceSetting = getDeviceSetting(i_attribute);
                             if (deviceSetting.HasValue)
                             {
-                                if ((deviceSetting.Value == Convert.ToInt32(DtColorMode.color, CultureInfo.InvariantCulture)) ||
-                                    (deviceSetting.Value == Convert.ToInt32(DtColorMode.monochrome, CultureInfo.InvariantCulture)))
+                                if ((deviceSetting.Value == Convert.ToInt32(DtColorMode.Color, CultureInfo.InvariantCulture)) ||
+                                    (deviceSetting.Value == Convert.ToInt32(DtColorMode.Monochrome, CultureInfo.InvariantCulture)))
                                 {
                                     // Only a color or monochrome reading is refined here. When the
                                     // colorant item reads black, the attribute is reported as
@@ -160,7 +161,7 @@ namespace Selnevel.elroVo.Binder.Device
                                        // This default is never added. A value the converter
                                        // rejects is skipped by the continue, so the result may be
                                        // shorter than the device list, or empty.
-                                       DtStaplePosition attribute = DtStaplePosition.topLeft;
+                                       DtStaplePosition attribute = DtStaplePosition.TopLeft;
                                        try
                                        {
                                            attribute = (DtStaplePosition)

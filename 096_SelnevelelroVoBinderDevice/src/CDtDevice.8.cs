@@ -12,6 +12,7 @@ using Selnevel.elroVo.Common.PrinterCacheManager;
 
 namespace Selnevel.elroVo.Binder.Device
 {
+    using Convert = System.Convert;
     public partial class CDtDevice : IDisposable
     {
         /// <summary>
@@ -337,8 +338,8 @@ namespace Selnevel.elroVo.Binder.Device
                             // be present for them.
                             if (Convert.ToInt32(i_printSettings[DtAttribute.PAGE_SIZE], CultureInfo.InvariantCulture) != Convert.ToInt32(PaperKind.Custom, CultureInfo.InvariantCulture))
                             {
-                                int height = Convert.ToInt32(i_printSettings[DtAttribute.PAPER_HEIGHT], CultureInfo.InvariantCulture);
-                                int width = Convert.ToInt32(i_printSettings[DtAttribute.PAPER_WIDTH], CultureInfo.InvariantCulture);
+                                int height = Convert.ToInt32(i_printSettings[DtAttribute.PaperHeight], CultureInfo.InvariantCulture);
+                                int width = Convert.ToInt32(i_printSettings[DtAttribute.PaperWidth], CultureInfo.InvariantCulture);
                                 SetPaperSize(rawAttributeValue, height, width);
                             }
                             break;
@@ -347,22 +348,22 @@ namespace Selnevel.elroVo.Binder.Device
                             // For booklet printing the device gets the opposite of the document
                             // orientation. PORTRAIT becomes LANDSCAPE, and every other value, not
                             // only LANDSCAPE, becomes PORTRAIT.
-                            if ((DtPrintStyle)i_printSettings[DtAttribute.PRINT_STYLE] == DtPrintStyle.BOOKLET)
+                            if ((DtPrintStyle)i_printSettings[DtAttribute.PrintStyle] == DtPrintStyle.Booklet)
                             {
-                                if (rawAttributeValue == (int)DtPaperOrient.PORTRAIT)
+                                if (rawAttributeValue == (int)DtPaperOrient.Portrait)
                                 {
-                                    rawAttributeValue = (int)DtPaperOrient.LANDSCAPE;
+                                    rawAttributeValue = (int)DtPaperOrient.Landscape;
                                 }
                                 else
                                 {
-                                    rawAttributeValue = (int)DtPaperOrient.PORTRAIT;
+                                    rawAttributeValue = (int)DtPaperOrient.Portrait;
                                 }
                             }
 
                             SetPaperOrient((DtPaperOrient)rawAttributeValue);
                             break;
 
-                        case DtAttribute.PRINT_STYLE:
+                        case DtAttribute.PrintStyle:
                             itemID = CDtCcdSdkIDConverter.ConvertAttributeValueToItemIDOfPrintStyle(rawAttributeValue);
                             itemValue = CDtCcdSdkIDConverter.ConvertAttributeValueToItemValue(i_attributeID, rawAttributeValue);
 
@@ -373,7 +374,7 @@ namespace Selnevel.elroVo.Binder.Device
                             {
                                 m_deviceCore.DevModeManager.SetCcdSdkItem(itemID, m_deviceCore.DevMode.GetDevMode(), itemValue);
 
-                                if (rawAttributeValue == (int)DtPrintStyle.BOOKLET)
+                                if (rawAttributeValue == (int)DtPrintStyle.Booklet)
                                 {
                                     // 製本印刷方法
                                     if (m_deviceCore.DeviceCapabilities.IsAvailableDeviceCapability(DtDeviceCapability.BookletPrintingProcess))
@@ -409,7 +410,7 @@ namespace Selnevel.elroVo.Binder.Device
                             }
                             break;
 
-                        case DtAttribute.BINDING_LOCATION:
+                        case DtAttribute.BindingLocation:
                             // The binding location item depends on the paper orientation, so
                             // ORIENT must be present in the settings. The setting is applied
                             // directly only in PRINT mode.
@@ -419,7 +420,7 @@ namespace Selnevel.elroVo.Binder.Device
                             m_deviceCore.DevModeManager.SetBindDirect(itemValue, m_deviceCore.DevMode.GetDevMode(), m_deviceCore.Name, isDirect);
                             break;
 
-                        case DtAttribute.COLOR_MODE:
+                        case DtAttribute.ColorMode:
                             setColorMode(rawAttributeValue, m_deviceCore.DevMode.GetDevMode(), m_deviceCore.Name);
                             break;
 
@@ -427,7 +428,7 @@ namespace Selnevel.elroVo.Binder.Device
                             // A two-colour combination is written only in TWO_COLOR mode and only
                             // for a non-zero value. Zero leaves the device's current combination
                             // unchanged.
-                            if (DtColorMode.TWO_COLOR == (DtColorMode)i_printSettings[DtAttribute.COLOR_MODE])
+                            if (DtColorMode.TWO_COLOR == (DtColorMode)i_printSettings[DtAttribute.ColorMode])
                             {
                                 if (rawAttributeValue != 0)
                                 {
@@ -438,7 +439,7 @@ namespace Selnevel.elroVo.Binder.Device
                             }
                             break;
 
-                        case DtAttribute.BOOKLET_TYPE:
+                        case DtAttribute.BookletType:
                             // A booklet type of zero writes nothing, and the device keeps its
                             // current value.
                             if (rawAttributeValue != 0)
@@ -449,15 +450,15 @@ namespace Selnevel.elroVo.Binder.Device
                             }
                             break;
 
-                        case DtAttribute.PAPER_SOURCE:
-                            CDtDevModeManager.SetPaperSource((int)i_printSettings[DtAttribute.PAPER_SOURCE], m_deviceCore.DevMode.GetDevMode(), m_deviceCore.Name);
+                        case DtAttribute.PaperSource:
+                            CDtDevModeManager.SetPaperSource((int)i_printSettings[DtAttribute.PaperSource], m_deviceCore.DevMode.GetDevMode(), m_deviceCore.Name);
                             break;
 
                         case DtAttribute.FRONT_COVER_PAPER_SOURCE:
                             // Cover settings apply only when the front cover is enabled. A
                             // non-inserter cover source is written only in BOOKLET style, together
                             // with the main paper source.
-                            if ((bool)i_printSettings[DtAttribute.FRONT_COVER])
+                            if ((bool)i_printSettings[DtAttribute.FrontCover])
                             {
                                 if (IsInserter((int)i_printSettings[DtAttribute.FRONT_COVER_PAPER_SOURCE]))
                                 {
@@ -466,11 +467,11 @@ namespace Selnevel.elroVo.Binder.Device
                                 }
                                 else
                                 {
-                                    if ((DtPrintStyle)i_printSettings[DtAttribute.PRINT_STYLE] == DtPrintStyle.BOOKLET)
+                                    if ((DtPrintStyle)i_printSettings[DtAttribute.PrintStyle] == DtPrintStyle.Booklet)
                                     {
                                         //製本表紙給紙部を設定
                                         int firstValue = (int)i_printSettings[DtAttribute.FRONT_COVER_PAPER_SOURCE];
-                                        int secondValue = (int)i_printSettings[DtAttribute.PAPER_SOURCE];
+                                        int secondValue = (int)i_printSettings[DtAttribute.PaperSource];
                                         // The cover source is narrowed to ushort, so values above
                                         // 0xFFFF (65535) are rejected. The
                                         // ArgumentOutOfRangeException passes through the
@@ -492,7 +493,7 @@ namespace Selnevel.elroVo.Binder.Device
                             // Unlike the front cover, this flag goes through Convert.ToBoolean, so
                             // any convertible value is accepted. A back cover source that is not
                             // an inserter writes nothing.
-                            var backCoverPrintDataExist = Convert.ToBoolean(i_printSettings[DtAttribute.BACK_COVER], CultureInfo.InvariantCulture);
+                            var backCoverPrintDataExist = Convert.ToBoolean(i_printSettings[DtAttribute.BackCover], CultureInfo.InvariantCulture);
                             if (backCoverPrintDataExist)
                             {
                                 var setValue = (int)i_printSettings[DtAttribute.BACK_COVER_PAPER_SOURCE];
@@ -517,13 +518,13 @@ namespace Selnevel.elroVo.Binder.Device
                                 {
                                     CIwCCDSt_PAPERSELECTION paperSelection = new CIwCCDSt_PAPERSELECTION();
                                     paperSelection.PSType = (uint)CDtCcdSdkConstants.ITEM_VALUE_PaperSelection.PaperSelection.STACK;
-                                    paperSelection.PSOthers = Convert.ToUInt16(i_printSettings[DtAttribute.PAPER_SOURCE], CultureInfo.InvariantCulture);
+                                    paperSelection.PSOthers = Convert.ToUInt16(i_printSettings[DtAttribute.PaperSource], CultureInfo.InvariantCulture);
                                     m_deviceCore.DevModeManager.SetPaperSelection(paperSelection, m_deviceCore.DevMode.GetDevMode());
                                 }
                             }
                             break;
 
-                        case DtAttribute.TAB_PAPER_SOURCE:
+                        case DtAttribute.TabPaperSource:
                             if ((bool)i_printSettings[DtAttribute.TAB_SHEET])
                             {
                                 var isFroldingInserter = false;
@@ -547,13 +548,13 @@ namespace Selnevel.elroVo.Binder.Device
                                 // supports it.
                                 if (!isFroldingInserter)
                                 {
-                                    var settingValue = (int)i_printSettings[DtAttribute.TAB_PAPER_SOURCE];
+                                    var settingValue = (int)i_printSettings[DtAttribute.TabPaperSource];
                                     isTabInserter = IsInserter(settingValue);
                                     if (isTabInserter)
                                     {
                                         CIwCCDSt_PAPERSELECTION paperSelection = new CIwCCDSt_PAPERSELECTION();
                                         paperSelection.PSType = (uint)CDtCcdSdkConstants.ITEM_VALUE_PaperSelection.PaperSelection.STACK;
-                                        paperSelection.PSOthers = Convert.ToUInt16(i_printSettings[DtAttribute.PAPER_SOURCE], CultureInfo.InvariantCulture);
+                                        paperSelection.PSOthers = Convert.ToUInt16(i_printSettings[DtAttribute.PaperSource], CultureInfo.InvariantCulture);
                                         m_deviceCore.DevModeManager.SetPaperSelection(paperSelection, m_deviceCore.DevMode.GetDevMode());
                                     }
                                 }
@@ -562,27 +563,27 @@ namespace Selnevel.elroVo.Binder.Device
                                 // written as a plain item, but only if the device supports it.
                                 if (!isTabInserter && m_deviceCore.DeviceCapabilities.IsAvailableDeviceCapability(DtDeviceCapability.TabPaperSource))
                                 {
-                                    IwItemID tabPaperSourceItemID = CDtCcdSdkIDConverter.ConvertAttributeIDToItemID(DtAttribute.TAB_PAPER_SOURCE);
-                                    int tabPaperSource = (int)i_printSettings[DtAttribute.TAB_PAPER_SOURCE];
+                                    IwItemID tabPaperSourceItemID = CDtCcdSdkIDConverter.ConvertAttributeIDToItemID(DtAttribute.TabPaperSource);
+                                    int tabPaperSource = (int)i_printSettings[DtAttribute.TabPaperSource];
                                     m_deviceCore.DevModeManager.SetCcdSdkItem(tabPaperSourceItemID, m_deviceCore.DevMode.GetDevMode(), (uint)tabPaperSource);
                                 }
                             }
                             break;
 
-                        case DtAttribute.TAB_PAPER_TYPE:
+                        case DtAttribute.TabPaperType:
                             if ((bool)i_printSettings[DtAttribute.TAB_SHEET] && m_deviceCore.DeviceCapabilities.IsAvailableDeviceCapability(DtDeviceCapability.TabPaperType))
                             {
-                                IwItemID tabPaperTypeItemID = CDtCcdSdkIDConverter.ConvertAttributeIDToItemID(DtAttribute.TAB_PAPER_TYPE);
-                                int tabPaperType = (int)i_printSettings[DtAttribute.TAB_PAPER_TYPE];
+                                IwItemID tabPaperTypeItemID = CDtCcdSdkIDConverter.ConvertAttributeIDToItemID(DtAttribute.TabPaperType);
+                                int tabPaperType = (int)i_printSettings[DtAttribute.TabPaperType];
                                 m_deviceCore.DevModeManager.SetCcdSdkItem(tabPaperTypeItemID, m_deviceCore.DevMode.GetDevMode(), (uint)tabPaperType);
                             }
                             break;
 
-                        case DtAttribute.BOOKLET_MANUSCRIPT_ADJUSTMENT:
-                            DtPrintStyle adjustmentPrintStyle = (DtPrintStyle)i_printSettings[DtAttribute.PRINT_STYLE];
-                            if (adjustmentPrintStyle == DtPrintStyle.BOOKLET)
+                        case DtAttribute.BookletManuscriptAdjustment:
+                            DtPrintStyle adjustmentPrintStyle = (DtPrintStyle)i_printSettings[DtAttribute.PrintStyle];
+                            if (adjustmentPrintStyle == DtPrintStyle.Booklet)
                             {
-                                DtBookletManuscriptAdjustment manuscriptAdjustment = (DtBookletManuscriptAdjustment)i_printSettings[DtAttribute.BOOKLET_MANUSCRIPT_ADJUSTMENT];
+                                DtBookletManuscriptAdjustment manuscriptAdjustment = (DtBookletManuscriptAdjustment)i_printSettings[DtAttribute.BookletManuscriptAdjustment];
                                 // Only CENTER causes a write. Any other adjustment leaves the
                                 // device setting as it is.
                                 if (manuscriptAdjustment == DtBookletManuscriptAdjustment.CENTER)
@@ -593,8 +594,8 @@ namespace Selnevel.elroVo.Binder.Device
                             break;
 
                         case DtAttribute.BOOKLET_PRINTING_METHOD:
-                            DtPrintStyle printMethodPrintStyle = (DtPrintStyle)i_printSettings[DtAttribute.PRINT_STYLE];
-                            if (printMethodPrintStyle == DtPrintStyle.BOOKLET)
+                            DtPrintStyle printMethodPrintStyle = (DtPrintStyle)i_printSettings[DtAttribute.PrintStyle];
+                            if (printMethodPrintStyle == DtPrintStyle.Booklet)
                             {
                                 DtBookletPrintMethod bookletPrintMethod = (DtBookletPrintMethod)i_printSettings[DtAttribute.BOOKLET_PRINTING_METHOD];
                                 uint printMethodValue = CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfBookletPrintMethod(Convert.ToInt32(bookletPrintMethod, CultureInfo.InvariantCulture));

@@ -14,6 +14,7 @@ using Selnevel.elroVo.DocumentModel.Common.Exceptions;
 
 namespace Selnevel.elroVo.Binder.Device
 {
+    using Convert = System.Convert;
     public partial class CDtDevice : IDisposable
     {
         /// <summary>

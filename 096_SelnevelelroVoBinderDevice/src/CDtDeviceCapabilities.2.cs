@@ -13,6 +13,7 @@ using System.Security;
 using System.Security.Permissions;
 namespace Selnevel.elroVo.Binder.Device
 {
+    using Convert = System.Convert;
     internal partial class CDtDeviceCapabilities : IDisposable, ISerializable
     {
         #region #Public Methods

@@ -18,6 +18,7 @@ using Selnevel.elroVo.DocumentModel.Common.Domain.Implementation;
 
 namespace Selnevel.elroVo.Binder.Device
 {
+    using Convert = System.Convert;
     internal partial class CDtDeviceCapabilities : IDisposable, ISerializable
     {
         #region public functions

@@ -11,6 +11,7 @@ using Selnevel.iW.Wrapper.CCDSDK.Managed;
 using Selnevel.elroVo.Binder.Common;
 
 namespace Selnevel.elroVo.Binder.Device {
+	using Convert = System.Convert;
 	/// <summary>
 	/// デバイスcapabilityサーバクラス
 	/// </summary>

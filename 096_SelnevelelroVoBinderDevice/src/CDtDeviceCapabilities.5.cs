@@ -13,6 +13,7 @@ using Selnevel.elroVo.Binder.Common;
 
 namespace Selnevel.elroVo.Binder.Device
 {
+    using Convert = System.Convert;
     /// <summary>
     /// デバイス情報クラス
     /// </summary>

@@ -17,6 +17,7 @@ using System.Security.Permissions;
 
 namespace Selnevel.elroVo.Binder.Device
 {
+    using Convert = System.Convert;
 	internal partial class CDtDeviceCapabilities : IDisposable, ISerializable
     {
         #region Method

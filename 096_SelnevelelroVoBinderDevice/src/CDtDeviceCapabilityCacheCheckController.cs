@@ -900,7 +900,7 @@ namespace Selnevel.elroVo.Binder.Device
                                 }
                                 break;
 
-                            case DtDeviceCapabilityIdentifier.HolePunchCondition:
+                            case DtDeviceCapabilityIdentifier.HolePunchAlternative:
                                 CDtHolePunchCondition holePunchCondition = createCacheCheckCondition(i_checkData, i_printerName) as CDtHolePunchCondition;
                                 if (unCheckedCaches[index].Conditions.Contains(holePunchCondition))
                                 {
@@ -908,7 +908,7 @@ namespace Selnevel.elroVo.Binder.Device
                                 }
                                 break;
 
-                            case DtDeviceCapabilityIdentifier.ZFoldMixedPaperCondition:
+                            case DtDeviceCapabilityIdentifier.ZFoldMixedPaperConditionAlternative:
                                 CDtZFoldMixedPaperCondition zFoldMixedPaperCondition = createCacheCheckCondition(i_checkData, i_printerName) as CDtZFoldMixedPaperCondition;
                                 if (unCheckedCaches[index].Conditions.Contains(zFoldMixedPaperCondition))
                                 {
@@ -916,7 +916,7 @@ namespace Selnevel.elroVo.Binder.Device
                                 }
                                 break;
 
-                            case DtDeviceCapabilityIdentifier.FoldingHolePunchCondition:
+                            case DtDeviceCapabilityIdentifier.FoldingHolePunchConditionAlternative:
                                 CDtFoldingHolePunchCondition foldingHolePunchCondition = createCacheCheckCondition(i_checkData, i_printerName) as CDtFoldingHolePunchCondition;
                                 if (unCheckedCaches[index].Conditions.Contains(foldingHolePunchCondition))
                                 {
@@ -924,7 +924,7 @@ namespace Selnevel.elroVo.Binder.Device
                                 }
                                 break;
 
-                            case DtDeviceCapabilityIdentifier.FoldingStaplePosCondition:
+                            case DtDeviceCapabilityIdentifier.FoldingStaplePosConditionAlternative:
                                 CDtFoldingStaplePosCondition foldingStaplePosCondition = createCacheCheckCondition(i_checkData, i_printerName) as CDtFoldingStaplePosCondition;
                                 if (unCheckedCaches[index].Conditions.Contains(foldingStaplePosCondition))
                                 {
@@ -940,7 +940,7 @@ namespace Selnevel.elroVo.Binder.Device
                                 }
                                 break;
 
-                            case DtDeviceCapabilityIdentifier.OutputOffsetCondition:
+                            case DtDeviceCapabilityIdentifier.OutputOffset:
                                 CDtOutputOffsetCondition outputOffsetCondition = createCacheCheckCondition(i_checkData, i_printerName) as CDtOutputOffsetCondition;
                                 if (unCheckedCaches[index].Conditions.Contains(outputOffsetCondition))
                                 {
@@ -948,7 +948,7 @@ namespace Selnevel.elroVo.Binder.Device
                                 }
                                 break;
 
-                            case DtDeviceCapabilityIdentifier.OutputRotateCondition:
+                            case DtDeviceCapabilityIdentifier.OutputRotate:
                                 CDtOutputRotateCondition outputRotateCondition = createCacheCheckCondition(i_checkData, i_printerName) as CDtOutputRotateCondition;
                                 if (unCheckedCaches[index].Conditions.Contains(outputRotateCondition))
                                 {
@@ -957,7 +957,7 @@ namespace Selnevel.elroVo.Binder.Device
                                 break;
 
                             case DtDeviceCapabilityIdentifier.BindingLocationAlternative:
-                            case DtDeviceCapabilityIdentifier.BookletBindingLocation:
+                            case DtDeviceCapabilityIdentifier.BookletBindingLocationAlternative:
                                 // The unboxing cast needs a boxed short, and Contains compares
                                 // with Equals. The stored condition must therefore also be a boxed
                                 // short; a boxed int or uint of the same value does not match.
@@ -976,7 +976,7 @@ namespace Selnevel.elroVo.Binder.Device
                                 }
                                 break;
 
-                            case DtDeviceCapabilityIdentifier.PhysicalPaperSizeList:
+                            case DtDeviceCapabilityIdentifier.PhysicalPaperSize:
                                 // The unboxing cast needs a boxed int, and the stored condition
                                 // must be a boxed int of the same value to be found.
                                 int physicalPaperSizeList = (int)createCacheCheckCondition(i_checkData, i_printerName);
@@ -990,14 +990,14 @@ namespace Selnevel.elroVo.Binder.Device
                             // Conditions.
                             case DtDeviceCapabilityIdentifier.FoldingAlternative:
                             case DtDeviceCapabilityIdentifier.FoldingAlternativeForPaperSize:
-                            case DtDeviceCapabilityIdentifier.MaxColorQualityMode:
-                            case DtDeviceCapabilityIdentifier.FaceDownOutputTray:
-                            case DtDeviceCapabilityIdentifier.MaxPaperSizeConditions:
-                            case DtDeviceCapabilityIdentifier.MinPaperSizeConditions:
+                            case DtDeviceCapabilityIdentifier.ColorModeAlternative:
+                            case DtDeviceCapabilityIdentifier.TwoToneColorCombinationsAlternative:
+                            case DtDeviceCapabilityIdentifier.MaxPaperWidthHeight:
+                            case DtDeviceCapabilityIdentifier.MinPaperWidthHeight:
                             case DtDeviceCapabilityIdentifier.HolePunchNumber:
-                            case DtDeviceCapabilityIdentifier.PublicationUnit:
+                            case DtDeviceCapabilityIdentifier.IsAvailableTrustPrint:
                             case DtDeviceCapabilityIdentifier.SheetInsertDeviceInfo:
-                            case DtDeviceCapabilityIdentifier.MediaInfo:
+                            case DtDeviceCapabilityIdentifier.IsAvailableTwoToneColor:
                                 break;
                         }
                     }
@@ -1037,22 +1037,22 @@ namespace Selnevel.elroVo.Binder.Device
                         conditionData = staplePositionCondition;
                         break;
 
-                    case DtDeviceCapabilityIdentifier.HolePunchCondition:
+                    case DtDeviceCapabilityIdentifier.HolePunchAlternative:
                         CDtHolePunchCondition holePunchCondition = CDtDeviceCapabilityCacheChecker.CreateHolePunchCondition(i_checkData.DeviceCapabilityData.Conditions);
                         conditionData = holePunchCondition;
                         break;
 
-                    case DtDeviceCapabilityIdentifier.ZFoldMixedPaperCondition:
+                    case DtDeviceCapabilityIdentifier.ZFoldMixedPaperConditionAlternative:
                         CDtZFoldMixedPaperCondition zFoldMixedPaperCondition = CDtDeviceCapabilityCacheChecker.CreateZFoldMixedPaperCondition(i_checkData.DeviceCapabilityData.Conditions);
                         conditionData = zFoldMixedPaperCondition;
                         break;
 
-                    case DtDeviceCapabilityIdentifier.FoldingHolePunchCondition:
+                    case DtDeviceCapabilityIdentifier.FoldingHolePunchConditionAlternative:
                         CDtFoldingHolePunchCondition foldingHolePunchCondition = CDtDeviceCapabilityCacheChecker.CreateFoldingHolePunchCondition(i_checkData.DeviceCapabilityData.Conditions);
                         conditionData = foldingHolePunchCondition;
                         break;
 
-                    case DtDeviceCapabilityIdentifier.FoldingStaplePosCondition:
+                    case DtDeviceCapabilityIdentifier.FoldingStaplePosConditionAlternative:
                         CDtFoldingStaplePosCondition foldingStaplePosCondition = CDtDeviceCapabilityCacheChecker.CreateFoldingStaplePosCondition(i_checkData.DeviceCapabilityData.Conditions);
                         conditionData = foldingStaplePosCondition;
                         break;
@@ -1062,18 +1062,18 @@ namespace Selnevel.elroVo.Binder.Device
                         conditionData = outputPatternConditions;
                         break;
 
-                    case DtDeviceCapabilityIdentifier.OutputOffsetCondition:
+                    case DtDeviceCapabilityIdentifier.OutputOffset:
                         CDtOutputOffsetCondition outputOffsetCondition = CDtDeviceCapabilityCacheChecker.CreateOutputOffsetCondition(i_checkData.DeviceCapabilityData.Conditions);
                         conditionData = outputOffsetCondition;
                         break;
 
-                    case DtDeviceCapabilityIdentifier.OutputRotateCondition:
+                    case DtDeviceCapabilityIdentifier.OutputRotate:
                         CDtOutputRotateCondition outputRotateCondition = CDtDeviceCapabilityCacheChecker.CreateOutputRotateCondition(i_checkData.DeviceCapabilityData.Conditions);
                         conditionData = outputRotateCondition;
                         break;
 
                     case DtDeviceCapabilityIdentifier.BindingLocationAlternative:
-                    case DtDeviceCapabilityIdentifier.BookletBindingLocation:
+                    case DtDeviceCapabilityIdentifier.BookletBindingLocationAlternative:
                         // The orientation is unboxed with an int cast, so the stored value must be
                         // a boxed int.
                         short bindingLocationAlternative = CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfPaperOrient(
@@ -1088,21 +1088,21 @@ namespace Selnevel.elroVo.Binder.Device
                         conditionData = outputBinAlternative;
                         break;
 
-                    case DtDeviceCapabilityIdentifier.PhysicalPaperSizeList:
+                    case DtDeviceCapabilityIdentifier.PhysicalPaperSize:
                         int paperSize = (int)i_checkData.DeviceCapabilityData.Conditions[DtAttribute.OutputPaper];
                         conditionData = paperSize;
                         break;
 
                     case DtDeviceCapabilityIdentifier.FoldingAlternative:
                     case DtDeviceCapabilityIdentifier.FoldingAlternativeForPaperSize:
-                    case DtDeviceCapabilityIdentifier.MaxColorQualityMode:
-                    case DtDeviceCapabilityIdentifier.FaceDownOutputTray:
-                    case DtDeviceCapabilityIdentifier.MaxPaperSizeConditions:
-                    case DtDeviceCapabilityIdentifier.MinPaperSizeConditions:
+                    case DtDeviceCapabilityIdentifier.ColorModeAlternative:
+                    case DtDeviceCapabilityIdentifier.TwoToneColorCombinationsAlternative:
+                    case DtDeviceCapabilityIdentifier.MaxPaperWidthHeight:
+                    case DtDeviceCapabilityIdentifier.MinPaperWidthHeight:
                     case DtDeviceCapabilityIdentifier.HolePunchNumber:
-                    case DtDeviceCapabilityIdentifier.PublicationUnit:
+                    case DtDeviceCapabilityIdentifier.IsAvailableTrustPrint:
                     case DtDeviceCapabilityIdentifier.SheetInsertDeviceInfo:
-                    case DtDeviceCapabilityIdentifier.MediaInfo:
+                    case DtDeviceCapabilityIdentifier.IsAvailableTwoToneColor:
                         break;
                 }
             }
@@ -1293,12 +1293,12 @@ namespace Selnevel.elroVo.Binder.Device
             #region CDtDeviceCapabilitiesの項目でCDtDeviceCapabilityIdentifierに対応するもの
             // 特定印刷可能領域
 
-            unCheckedCaches.Add(new CDtDeviceCapabilityConditionData(DtDeviceCapabilityIdentifier.PrintableAreaPageOnly, null));
+            unCheckedCaches.Add(new CDtDeviceCapabilityConditionData(DtDeviceCapabilityIdentifier.AvailableItem, null));
 
             // 出力用紙情報
             if (i_deviceCapabilities.OutputPaperInfo.Count > 0)
             {
-                unCheckedCaches.Add(new CDtDeviceCapabilityConditionData(DtDeviceCapabilityIdentifier.PhysicalPaperSizes, null));
+                unCheckedCaches.Add(new CDtDeviceCapabilityConditionData(DtDeviceCapabilityIdentifier.OutputPaperInfo, null));
             }
             // ビニーング位置選択肢群（用紙方向別）
             if (i_deviceCapabilities.BindingLocationAlternative.Count > 0)
@@ -1355,7 +1355,7 @@ namespace Selnevel.elroVo.Binder.Device
                 {
                     checkConditions.Add(conditions);
                 }
-                unCheckedCaches.Add(new CDtDeviceCapabilityConditionData(DtDeviceCapabilityIdentifier.FoldingHolePunchCondition, checkConditions));
+                unCheckedCaches.Add(new CDtDeviceCapabilityConditionData(DtDeviceCapabilityIdentifier.FoldingHolePunchConditionAlternative, checkConditions));
             }
             // 折り＋ステープル位置選択肢配列
             if (i_deviceCapabilities.FoldingStaplePosConditionAlternative.Count > 0)
@@ -1365,7 +1365,7 @@ namespace Selnevel.elroVo.Binder.Device
                 {
                     checkConditions.Add(conditions);
                 }
-                unCheckedCaches.Add(new CDtDeviceCapabilityConditionData(DtDeviceCapabilityIdentifier.FoldingStaplePosCondition, checkConditions));
+                unCheckedCaches.Add(new CDtDeviceCapabilityConditionData(DtDeviceCapabilityIdentifier.FoldingStaplePosConditionAlternative, checkConditions));
             }
             // Zつ折り違い排紙選択肢配列
             if (i_deviceCapabilities.ZFoldMixedPaperConditionAlternative.Count > 0)
@@ -1375,7 +1375,7 @@ namespace Selnevel.elroVo.Binder.Device
                 {
                     checkConditions.Add(conditions);
                 }
-                unCheckedCaches.Add(new CDtDeviceCapabilityConditionData(DtDeviceCapabilityIdentifier.ZFoldMixedPaperCondition, checkConditions));
+                unCheckedCaches.Add(new CDtDeviceCapabilityConditionData(DtDeviceCapabilityIdentifier.ZFoldMixedPaperConditionAlternative, checkConditions));
             }
             // 穴あけ位置選択肢配列
             if (i_deviceCapabilities.HolePunchAlternative.Count > 0)
@@ -1385,29 +1385,29 @@ namespace Selnevel.elroVo.Binder.Device
                 {
                     checkConditions.Add(conditions);
                 }
-                unCheckedCaches.Add(new CDtDeviceCapabilityConditionData(DtDeviceCapabilityIdentifier.HolePunchCondition, checkConditions));
+                unCheckedCaches.Add(new CDtDeviceCapabilityConditionData(DtDeviceCapabilityIdentifier.HolePunchAlternative, checkConditions));
             }
             // カラー／モノクロ選択肢配列
             if (i_deviceCapabilities.ColorModeAlternative.Count > 0)
             {
-                unCheckedCaches.Add(new CDtDeviceCapabilityConditionData(DtDeviceCapabilityIdentifier.MaxColorQualityMode, null));
+                unCheckedCaches.Add(new CDtDeviceCapabilityConditionData(DtDeviceCapabilityIdentifier.ColorModeAlternative, null));
             }
             // 2色モード選択肢配列
             if (i_deviceCapabilities.TwoToneColorAlternative.Count > 0)
             {
-                unCheckedCaches.Add(new CDtDeviceCapabilityConditionData(DtDeviceCapabilityIdentifier.FaceDownOutputTray, null));
+                unCheckedCaches.Add(new CDtDeviceCapabilityConditionData(DtDeviceCapabilityIdentifier.TwoToneColorCombinationsAlternative, null));
             }
             // 最大用紙サイズ
             if (i_deviceCapabilities.MaxPaperWidthHeight.Width != -100
                 && i_deviceCapabilities.MaxPaperWidthHeight.Height != -100)
             {
-                unCheckedCaches.Add(new CDtDeviceCapabilityConditionData(DtDeviceCapabilityIdentifier.MaxPaperSizeConditions, null));
+                unCheckedCaches.Add(new CDtDeviceCapabilityConditionData(DtDeviceCapabilityIdentifier.MaxPaperWidthHeight, null));
             }
             // 最小用紙サイズ
             if (i_deviceCapabilities.MinPaperWidthHeight.Width != -100
                 && i_deviceCapabilities.MinPaperWidthHeight.Height != -100)
             {
-                unCheckedCaches.Add(new CDtDeviceCapabilityConditionData(DtDeviceCapabilityIdentifier.MinPaperSizeConditions, null));
+                unCheckedCaches.Add(new CDtDeviceCapabilityConditionData(DtDeviceCapabilityIdentifier.MinPaperWidthHeight, null));
             }
             // パンチ穴数配列
             if (i_deviceCapabilities.HolePunchNumber.Count > 0)
@@ -1447,7 +1447,7 @@ namespace Selnevel.elroVo.Binder.Device
             // モノモード最大照合数
             if (i_deviceCapabilities.MaxSaddleStechNumber != null)
             {
-                unCheckedCaches.Add(new CDtDeviceCapabilityConditionData(DtDeviceCapabilityIdentifier.MaxSaddleStechNumber, null));
+                unCheckedCaches.Add(new CDtDeviceCapabilityConditionData(DtDeviceCapabilityIdentifier.MaxSaddleStitchNumber, null));
             }
             // エコモード時の同機最大ステープル匹数
             if (i_deviceCapabilities.MaxEcoStaple != null)
@@ -1457,12 +1457,12 @@ namespace Selnevel.elroVo.Binder.Device
             // 様々な機能を使って印刷する場合に推奨する排紙ビン情報
             if (i_deviceCapabilities.PaperBinInfoList.Count > 0)
             {
-                unCheckedCaches.Add(new CDtDeviceCapabilityConditionData(DtDeviceCapabilityIdentifier.PaperBinInfoList, null));
+                unCheckedCaches.Add(new CDtDeviceCapabilityConditionData(DtDeviceCapabilityIdentifier.PaperBinInfo, null));
             }
             // インデックス紙以外の場合に推奨する排紙ビン情報
             if (i_deviceCapabilities.IndexTabPaperBinInfoList.Count > 0)
             {
-                unCheckedCaches.Add(new CDtDeviceCapabilityConditionData(DtDeviceCapabilityIdentifier.IndexTabPaperBinInfoList, null));
+                unCheckedCaches.Add(new CDtDeviceCapabilityConditionData(DtDeviceCapabilityIdentifier.IndexTabPaperBinInfo, null));
             }
             // インデクス紙設定ごとの種類分けの判定条件
             if (i_deviceCapabilities.IndexTabTypeAlternative.Count > 0)
@@ -1472,7 +1472,7 @@ namespace Selnevel.elroVo.Binder.Device
             // インサータ用紙範囲別使用上の制限
             if (i_deviceCapabilities.InserterInfoList.Count > 0)
             {
-                unCheckedCaches.Add(new CDtDeviceCapabilityConditionData(DtDeviceCapabilityIdentifier.InserterInfoList, null));
+                unCheckedCaches.Add(new CDtDeviceCapabilityConditionData(DtDeviceCapabilityIdentifier.InserterInfo, null));
             }
             // インサータ固有用紙使用上の制限
             if (i_deviceCapabilities.InserterRestrictions != null)
@@ -1490,11 +1490,11 @@ namespace Selnevel.elroVo.Binder.Device
                 unCheckedCaches.Add(new CDtDeviceCapabilityConditionData(DtDeviceCapabilityIdentifier.InserterPaperInfo, null));
             }
             // ステープルできる状態に関する情報
-            unCheckedCaches.Add(new CDtDeviceCapabilityConditionData(DtDeviceCapabilityIdentifier.StapleUnit, null));
+            unCheckedCaches.Add(new CDtDeviceCapabilityConditionData(DtDeviceCapabilityIdentifier.IsAvailableInsert, null));
             // 出力選択肢等配列
             if (i_deviceCapabilities.OutputMethodAlternative.Count > 0)
             {
-                unCheckedCaches.Add(new CDtDeviceCapabilityConditionData(DtDeviceCapabilityIdentifier.SupportedOutputType, null));
+                unCheckedCaches.Add(new CDtDeviceCapabilityConditionData(DtDeviceCapabilityIdentifier.OutputMethodAlternative, null));
             }
             // 最大ずらし製本部数
             if (i_deviceCapabilities.MaxNumberOfCopiesForOffset != null)
@@ -1511,15 +1511,15 @@ namespace Selnevel.elroVo.Binder.Device
             if (i_deviceCapabilities.OutputOffsetList.Count > 0)
             {
                 IList<object> conditions = new List<object>(i_deviceCapabilities.OutputOffsetList.Keys);
-                unCheckedCaches.Add(new CDtDeviceCapabilityConditionData(DtDeviceCapabilityIdentifier.OutputOffsetCondition, conditions));
+                unCheckedCaches.Add(new CDtDeviceCapabilityConditionData(DtDeviceCapabilityIdentifier.OutputOffset, conditions));
             }
             // 丁合マルチビンにおける製本方式対応情報
-            unCheckedCaches.Add(new CDtDeviceCapabilityConditionData(DtDeviceCapabilityIdentifier.PublicationUnit, null));
+            unCheckedCaches.Add(new CDtDeviceCapabilityConditionData(DtDeviceCapabilityIdentifier.IsAvailableTrustPrint, null));
             // 出力方法別回転情報
             if (i_deviceCapabilities.OutputRotateList.Count > 0)
             {
-                IList<object> conditions = new List<object>(i_deviceCapabilities.OutputOffsetList.Keys);
-                unCheckedCaches.Add(new CDtDeviceCapabilityConditionData(DtDeviceCapabilityIdentifier.OutputRotateCondition, conditions));
+                IList<object> conditions = new List<object>(i_deviceCapabilities.OutputRotateList.Keys);
+                unCheckedCaches.Add(new CDtDeviceCapabilityConditionData(DtDeviceCapabilityIdentifier.OutputRotate, conditions));
             }
             // シート挿入元情報
             if (i_deviceCapabilities.SheetInsertDeviceInfo != null)
@@ -1527,7 +1527,7 @@ namespace Selnevel.elroVo.Binder.Device
                 unCheckedCaches.Add(new CDtDeviceCapabilityConditionData(DtDeviceCapabilityIdentifier.SheetInsertDeviceInfo, null));
             }
             // メディア情報
-            unCheckedCaches.Add(new CDtDeviceCapabilityConditionData(DtDeviceCapabilityIdentifier.MediaInfo, null));
+            unCheckedCaches.Add(new CDtDeviceCapabilityConditionData(DtDeviceCapabilityIdentifier.IsAvailableTwoToneColor, null));
             // ブックレット製本の装置固有とじ方向
             if (i_deviceCapabilities.BookletBindingLocationAlternative.Count > 0)
             {
@@ -1537,7 +1537,7 @@ namespace Selnevel.elroVo.Binder.Device
                     object condition = conditions;
                     checkConditions.Add(condition);
                 }
-                unCheckedCaches.Add(new CDtDeviceCapabilityConditionData(DtDeviceCapabilityIdentifier.BookletBindingLocation, checkConditions));
+                unCheckedCaches.Add(new CDtDeviceCapabilityConditionData(DtDeviceCapabilityIdentifier.BookletBindingLocationAlternative, checkConditions));
             }
             // 用紙サイズ別出力選択肢群
             if (i_deviceCapabilities.PhysicalPaperSizeList.Count > 0)
@@ -1548,13 +1548,13 @@ namespace Selnevel.elroVo.Binder.Device
                     object condition = itemValue;
                     checkConditions.Add(condition);
                 }
-                unCheckedCaches.Add(new CDtDeviceCapabilityConditionData(DtDeviceCapabilityIdentifier.PhysicalPaperSizeList, checkConditions));
+                unCheckedCaches.Add(new CDtDeviceCapabilityConditionData(DtDeviceCapabilityIdentifier.PhysicalPaperSize, checkConditions));
             }
             // 異種混載対応情報
             if (i_deviceCapabilities.MixedPaperList.Count > 0)
             {
                 unCheckedCaches.Add(new CDtDeviceCapabilityConditionData(
-                    DtDeviceCapabilityIdentifier.MixedPaperList, null));
+                    DtDeviceCapabilityIdentifier.MixedPaper, null));
             }
             #endregion
 

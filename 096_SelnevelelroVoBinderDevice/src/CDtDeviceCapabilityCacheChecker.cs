@@ -17,6 +17,7 @@ using Selnevel.elroVo.Common.PrinterCacheManager;
 
 namespace Selnevel.elroVo.Binder.Device
 {
+    using Convert = System.Convert;
     /// <summary>
     /// デバイスケイパビリティキャッシュ整合性チェッククラス
     /// </summary>
@@ -145,133 +146,133 @@ namespace Selnevel.elroVo.Binder.Device
             // 番号の小さい機能の順番に記載
             switch (i_conditionData.DeviceCapabilityIdentifier)
             {
-                case DtDeviceCapabilityIdentifier.ITEM_LIST:
+                case DtDeviceCapabilityIdentifier.AvailableItem:
                     checkResult = verifyAvailableItemList(i_verifyTargetDeviceCapabilities, i_realDeviceCapabilities);
                     break;
-                case DtDeviceCapabilityIdentifier.OUTPUT_PAPER_INFO:
+                case DtDeviceCapabilityIdentifier.OutputPaperInfo:
                     checkResult = verifyOutputPaperInfo(i_verifyTargetDeviceCapabilities, i_realDeviceCapabilities);
                     break;
-                case DtDeviceCapabilityIdentifier.BINDING_LOCATION_ALTERNATIVE:
+                case DtDeviceCapabilityIdentifier.BindingLocationAlternative:
                     checkResult = verifyBindingLocationAlternative(i_verifyTargetDeviceCapabilities, i_realDeviceCapabilities);
                     break;
-                case DtDeviceCapabilityIdentifier.STAPLE_POSITION_ALTERNATIVE:
+                case DtDeviceCapabilityIdentifier.StaplePositionAlternative:
                     checkResult = verifyStaplePositionAlternative(i_verifyTargetDeviceCapabilities, i_realDeviceCapabilities);
                     break;
-                case DtDeviceCapabilityIdentifier.FOLDING_ALTERNATIVE:
+                case DtDeviceCapabilityIdentifier.FoldingAlternative:
                     checkResult = verifyFoldingAlternative(i_verifyTargetDeviceCapabilities, i_realDeviceCapabilities);
                     break;
-                case DtDeviceCapabilityIdentifier.FOLDING_ALTERNATIVE_FOR_PAPER_SIZE:
+                case DtDeviceCapabilityIdentifier.FoldingAlternativeForPaperSize:
                     checkResult = verifyFoldingAlternativeForPaperSize(i_verifyTargetDeviceCapabilities, i_realDeviceCapabilities);
                     break;
-                case DtDeviceCapabilityIdentifier.FOLD_PATTERN_ALTERNATIVE:
+                case DtDeviceCapabilityIdentifier.FoldPatternAlternative:
                     checkResult = verifyFoldPatternAlternative(i_verifyTargetDeviceCapabilities, i_realDeviceCapabilities);
                     break;
-                case DtDeviceCapabilityIdentifier.FOLDING_HOLE_PUNCH_CONDITION_ALTERNATIVE:
+                case DtDeviceCapabilityIdentifier.FoldingHolePunchConditionAlternative:
                     checkResult = verifyFoldingHolePunchConditionAlternative(i_verifyTargetDeviceCapabilities, i_realDeviceCapabilities);
                     break;
-                case DtDeviceCapabilityIdentifier.FOLDING_STAPLE_POS_CONDITION_ALTERNATIVE:
+                case DtDeviceCapabilityIdentifier.FoldingStaplePosConditionAlternative:
                     checkResult = verifyFoldingStaplePosConditionAlternative(i_verifyTargetDeviceCapabilities, i_realDeviceCapabilities);
                     break;
-                case DtDeviceCapabilityIdentifier.Z_FOLD_MIXED_PAPER_CONDITION_ALTERNATIVE:
+                case DtDeviceCapabilityIdentifier.ZFoldMixedPaperConditionAlternative:
                     checkResult = verifyZFoldMixedPaperConditionAlternative(i_verifyTargetDeviceCapabilities, i_realDeviceCapabilities);
                     break;
-                case DtDeviceCapabilityIdentifier.HOLE_PUNCH_ALTERNATIVE:
+                case DtDeviceCapabilityIdentifier.HolePunchAlternative:
                     checkResult = verifyHolePunchAlternative(i_verifyTargetDeviceCapabilities, i_realDeviceCapabilities);
                     break;
-                case DtDeviceCapabilityIdentifier.COLOR_MODE_ALTERNATIVE:
+                case DtDeviceCapabilityIdentifier.ColorModeAlternative:
                     checkResult = verifyColorModeAlternative(i_verifyTargetDeviceCapabilities, i_realDeviceCapabilities);
                     break;
-                case DtDeviceCapabilityIdentifier.TWOTONE_COLOR_ALTERNATIVE:
+                case DtDeviceCapabilityIdentifier.TwoToneColorCombinationsAlternative:
                     checkResult = verifyTwoToneColorAlternative(i_verifyTargetDeviceCapabilities, i_realDeviceCapabilities);
                     break;
-                case DtDeviceCapabilityIdentifier.MAX_PAPER_WIDTH_HEIGHT:
+                case DtDeviceCapabilityIdentifier.MaxPaperWidthHeight:
                     // MAX_PAPER_WIDTH_HEIGHT, MIN_PAPER_WIDTH_HEIGH, PRINTABLE_AREA,
                     // PAPER_BIN_INFO, INDEX_TAB_PAPER_BIN_INFO and PHYSICAL_PAPER_SIZE receive the
                     // printer name. Their loading calls need a driver query or a port name.
                     checkResult = verifyMaxPaperWidthHeight(i_verifyTargetDeviceCapabilities, i_realDeviceCapabilities, i_printerName);
                     break;
-                case DtDeviceCapabilityIdentifier.MIN_PAPER_WIDTH_HEIGH:
+                case DtDeviceCapabilityIdentifier.MinPaperWidthHeight:
                     checkResult = verifyMinPaperWidthHeight(i_verifyTargetDeviceCapabilities, i_realDeviceCapabilities, i_printerName);
                     break;
-                case DtDeviceCapabilityIdentifier.HOLE_PUNCH_NUMBER:
+                case DtDeviceCapabilityIdentifier.HolePunchNumber:
                     checkResult = verifyHolePunchNumber(i_verifyTargetDeviceCapabilities, i_realDeviceCapabilities);
                     break;
-                case DtDeviceCapabilityIdentifier.PRINTABLE_AREA:
+                case DtDeviceCapabilityIdentifier.PrintableArea:
                     checkResult = verifyPrintableArea(i_verifyTargetDeviceCapabilities, i_realDeviceCapabilities, i_printerName);
                     break;
-                case DtDeviceCapabilityIdentifier.MIN_BOOKLET_MARGIN:
+                case DtDeviceCapabilityIdentifier.MinBookletMargin:
                     checkResult = verifyMinBookletMargin(i_verifyTargetDeviceCapabilities, i_realDeviceCapabilities);
                     break;
-                case DtDeviceCapabilityIdentifier.MAX_MULTI_BINDER:
+                case DtDeviceCapabilityIdentifier.MaxMultiBinder:
                     checkResult = verifyMaxMultiBinder(i_verifyTargetDeviceCapabilities, i_realDeviceCapabilities);
                     break;
-                case DtDeviceCapabilityIdentifier.MAX_SADDLE_FOLD_NUMBER:
+                case DtDeviceCapabilityIdentifier.MaxSaddleFoldNumber:
                     checkResult = verifyMaxSaddleFoldNumber(i_verifyTargetDeviceCapabilities, i_realDeviceCapabilities);
                     break;
-                case DtDeviceCapabilityIdentifier.MAX_SADDLE_STECH_NUMBER:
+                case DtDeviceCapabilityIdentifier.MaxSaddleStitchNumber:
                     checkResult = verifyMaxSaddleStechNumber(i_verifyTargetDeviceCapabilities, i_realDeviceCapabilities);
                     break;
-                case DtDeviceCapabilityIdentifier.MAX_ECOSTAPLE_NUMBER:
+                case DtDeviceCapabilityIdentifier.MaxEcoStaple:
                     checkResult = verifyMaxEcoStaple(i_verifyTargetDeviceCapabilities, i_realDeviceCapabilities);
                     break;
-                case DtDeviceCapabilityIdentifier.PAPER_BIN_INFO:
+                case DtDeviceCapabilityIdentifier.PaperBinInfo:
                     checkResult = verifyPaperBinInfo(i_verifyTargetDeviceCapabilities, i_realDeviceCapabilities, i_printerName);
                     break;
-                case DtDeviceCapabilityIdentifier.INDEX_TAB_PAPER_BIN_INFO:
+                case DtDeviceCapabilityIdentifier.IndexTabPaperBinInfo:
                     checkResult = verifyIndexTabPaperBinInfo(i_verifyTargetDeviceCapabilities, i_realDeviceCapabilities, i_printerName);
                     break;
-                case DtDeviceCapabilityIdentifier.INDEX_TAB_TYPE_ALTERNATIVE:
+                case DtDeviceCapabilityIdentifier.IndexTabTypeAlternative:
                     checkResult = verifyIndexTabTypeAlternative(i_verifyTargetDeviceCapabilities, i_realDeviceCapabilities);
                     break;
-                case DtDeviceCapabilityIdentifier.INSERTER_INFO:
+                case DtDeviceCapabilityIdentifier.InserterInfo:
                     checkResult = verifyInserterInfo(i_verifyTargetDeviceCapabilities, i_realDeviceCapabilities);
                     break;
-                case DtDeviceCapabilityIdentifier.INSERTER_RESTRICTIONS:
+                case DtDeviceCapabilityIdentifier.InserterRestrictions:
                     checkResult = verifyInserterRestrictions(i_verifyTargetDeviceCapabilities, i_realDeviceCapabilities);
                     break;
-                case DtDeviceCapabilityIdentifier.FINISHING_RESTRICTMEDIA_INFO:
+                case DtDeviceCapabilityIdentifier.FinishingRestrictMediaInfo:
                     checkResult = verifyFinishingRestrictMediaInfo(i_verifyTargetDeviceCapabilities, i_realDeviceCapabilities);
                     break;
-                case DtDeviceCapabilityIdentifier.INSERTER_PAPER_INFO:
+                case DtDeviceCapabilityIdentifier.InserterPaperInfo:
                     checkResult = verifyInserterPaperInfo(i_verifyTargetDeviceCapabilities, i_realDeviceCapabilities);
                     break;
-                case DtDeviceCapabilityIdentifier.IS_AVAILABLE_INSERT:
+                case DtDeviceCapabilityIdentifier.IsAvailableInsert:
                     checkResult = verifyIsAvailableInsert(i_verifyTargetDeviceCapabilities, i_realDeviceCapabilities);
                     break;
-                case DtDeviceCapabilityIdentifier.OUTPUT_METHOD_ALTERNATIVE:
+                case DtDeviceCapabilityIdentifier.OutputMethodAlternative:
                     checkResult = verifyOutputMethodAlternative(i_verifyTargetDeviceCapabilities, i_realDeviceCapabilities);
                     break;
-                case DtDeviceCapabilityIdentifier.MAX_NUMBER_OF_COPIES_FOR_OFFSET:
+                case DtDeviceCapabilityIdentifier.MaxNumberOfCopiesForOffset:
                     checkResult = verifyMaxNumberOfCopiesForOffset(i_verifyTargetDeviceCapabilities, i_realDeviceCapabilities);
                     break;
-                case DtDeviceCapabilityIdentifier.OUTPUT_BIN_ALTERNATIVE:
+                case DtDeviceCapabilityIdentifier.OutputBinAlternative:
                     checkResult = verifyOutputBinAlternative(i_verifyTargetDeviceCapabilities, i_realDeviceCapabilities);
                     break;
-                case DtDeviceCapabilityIdentifier.OUTPUT_OFFSET:
+                case DtDeviceCapabilityIdentifier.OutputOffset:
                     checkResult = verifyOutputOffset(i_verifyTargetDeviceCapabilities, i_realDeviceCapabilities);
                     break;
-                case DtDeviceCapabilityIdentifier.TRUST_PRINT:
+                case DtDeviceCapabilityIdentifier.IsAvailableTrustPrint:
                     checkResult = veridyIsAvailableTrustPrint(i_verifyTargetDeviceCapabilities, i_realDeviceCapabilities);
                     break;
-                case DtDeviceCapabilityIdentifier.OUTPUT_ROTATE:
+                case DtDeviceCapabilityIdentifier.OutputRotate:
                     checkResult = verifyOutputRotate(i_verifyTargetDeviceCapabilities, i_realDeviceCapabilities);
                     break;
-                case DtDeviceCapabilityIdentifier.SHEET_INSERT_DEVICE_INFO:
+                case DtDeviceCapabilityIdentifier.SheetInsertDeviceInfo:
                     checkResult = verifySheetInsertDeviceInfo(i_verifyTargetDeviceCapabilities, i_realDeviceCapabilities);
                     break;
-                case DtDeviceCapabilityIdentifier.TWOTONE_COLOR_PRINT:
+                case DtDeviceCapabilityIdentifier.IsAvailableTwoToneColor:
                     checkResult = verifyIsAvailableTwoTonePrint(i_verifyTargetDeviceCapabilities, i_realDeviceCapabilities);
                     break;
-                case DtDeviceCapabilityIdentifier.BOOKLET_BINDING_LOCATION_ALTERNATIVE:
+                case DtDeviceCapabilityIdentifier.BookletBindingLocationAlternative:
                     checkResult = verifyBookletBindingLocationAlternative(i_verifyTargetDeviceCapabilities, i_realDeviceCapabilities);
                     break;
-                case DtDeviceCapabilityIdentifier.PHYSICAL_PAPER_SIZE:
+                case DtDeviceCapabilityIdentifier.PhysicalPaperSize:
                     checkResult = verifyPhysicalPaperSize(i_verifyTargetDeviceCapabilities, i_realDeviceCapabilities, i_printerName);
                     break;
-                case DtDeviceCapabilityIdentifier.MIXED_PAPER:
+                case DtDeviceCapabilityIdentifier.MixedPaper:
                     checkResult = verifyMixedPaper(i_verifyTargetDeviceCapabilities, i_realDeviceCapabilities);
                     break;
-                case DtDeviceCapabilityIdentifier.MAX_COPIES:
+                case DtDeviceCapabilityIdentifier.MaxCopies:
                     checkResult = verifyMaxCopies(i_verifyTargetDeviceCapabilities, i_realDeviceCapabilities);
                     break;
                 // Identifiers that reach the default case count as a match.
@@ -294,7 +295,7 @@ namespace Selnevel.elroVo.Binder.Device
 
             // PAPERSIZE and PAPERORIENT must be present and unbox to int. A missing key throws
             // from the indexer, and a value of another boxed type throws InvalidCastException.
-            int i_paperSize = (int)i_condition[DtAttribute.PAPERSIZE];
+            int i_paperSize = (int)i_condition[DtAttribute.PaperSize];
 
             // The first PaperSize whose RawKind equals the setting is used. If none matches,
             // PaperSize is not set here. Every element of the list must be a PaperSize, or the
@@ -309,7 +310,7 @@ namespace Selnevel.elroVo.Binder.Device
             }
 
             // Orientation is converted to the item value form before it is stored.
-            result.Orientation = CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfPaperOrient((int)i_condition[DtAttribute.PAPERORIENT]);
+            result.Orientation = CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfPaperOrient((int)i_condition[DtAttribute.PaperOrient]);
 
             return result;
         }
@@ -324,7 +325,7 @@ namespace Selnevel.elroVo.Binder.Device
         {
             CDtStaplePositionCondition result = new CDtStaplePositionCondition();
 
-            int i_paperSize = (int)i_condition[DtAttribute.PAPERSIZE];
+            int i_paperSize = (int)i_condition[DtAttribute.PaperSize];
 
             // For mixed paper, the Cut component is resolved against the output paper list of the
             // passed capabilities, and MixedPaper is set to 1. Otherwise the setting is used
@@ -345,10 +346,10 @@ namespace Selnevel.elroVo.Binder.Device
 
             // PaperOrient must be set first, because the binding location conversion below takes
             // it as an argument.
-            result.PaperOrient = CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfPaperOrient((int)i_condition[DtAttribute.PAPERORIENT]);
-            result.BindingLocation = CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfBindingLocation((int)i_condition[DtAttribute.BINDINGLOCATION], result.PaperOrient);
+            result.PaperOrient = CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfPaperOrient((int)i_condition[DtAttribute.PaperOrient]);
+            result.BindingLocation = CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfBindingLocation((int)i_condition[DtAttribute.BindingLocation], result.PaperOrient);
             // HOLEPUNCH is read unconditionally here, so the key must exist.
-            result.HolePunch = CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfHolePunch((int)i_condition[DtAttribute.HOLEPUNCH]);
+            result.HolePunch = CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfHolePunch((int)i_condition[DtAttribute.HolePunch]);
 
             return result;
         }
@@ -362,7 +363,7 @@ namespace Selnevel.elroVo.Binder.Device
         {
             CDtHolePunchCondition result = new CDtHolePunchCondition();
 
-            int i_paperSize = (int)i_condition[DtAttribute.PAPERSIZE];
+            int i_paperSize = (int)i_condition[DtAttribute.PaperSize];
 
             // Paper size is stored unchanged in both branches, and only the MixedPaper flag
             // differs. Callers resolve the fixed size themselves.
@@ -377,15 +378,15 @@ namespace Selnevel.elroVo.Binder.Device
                 result.MixedPaper = 0;
             }
 
-            result.PaperOrient = CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfPaperOrient((int)i_condition[DtAttribute.PAPERORIENT]);
+            result.PaperOrient = CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfPaperOrient((int)i_condition[DtAttribute.PaperOrient]);
             // Convert.ToUInt32 throws OverflowException for a negative value.
-            result.BindingLocation = Convert.ToUInt32((int)i_condition[DtAttribute.PAPERORIENT], CultureInfo.InvariantCulture);
+            result.BindingLocation = Convert.ToUInt32((int)i_condition[DtAttribute.PaperOrient], CultureInfo.InvariantCulture);
 
-            DtStaple staple = DtStaple.OFF;
+            DtStaple staple = DtStaple.Off;
 
             // Only ECOGROUP_STAPLE, GROUP_STAPLE and NONE_ECOSORT_STAPLE change the value. Every
             // other setting leaves staple at OFF before it is converted.
-            switch ((DtStaple)i_condition[DtAttribute.STAPLE])
+            switch ((DtStaple)i_condition[DtAttribute.Staple])
             {
                 case DtStaple.ECOGROUP_STAPLE:
                     staple = DtStaple.ECOSORT_STAPLE;
@@ -402,13 +403,13 @@ namespace Selnevel.elroVo.Binder.Device
             result.Staple = Convert.ToUInt32(CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfStaple((int)staple));
             result.StapleValue = Convert.ToUInt32(CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfStapleValue((int)staple));
 
-            result.StaplePosition = Convert.ToUInt32(CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfStaplePosition((int)i_condition[DtAttribute.STAPLEPOSITION]));
+            result.StaplePosition = Convert.ToUInt32(CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfStaplePosition((int)i_condition[DtAttribute.StaplePosition]));
 
             // HOLEPUNCH is optional here. When it is absent, HolePunch keeps the default of the
             // condition.
-            if (i_condition.ContainsKey(DtAttribute.HOLEPUNCH))
+            if (i_condition.ContainsKey(DtAttribute.HolePunch))
             {
-                result.HolePunch = Convert.ToUInt32(CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfHolePunch((int)i_condition[DtAttribute.HOLEPUNCH]));
+                result.HolePunch = Convert.ToUInt32(CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfHolePunch((int)i_condition[DtAttribute.HolePunch]));
             }
 
             return result;
@@ -423,14 +424,14 @@ namespace Selnevel.elroVo.Binder.Device
         {
             CDtFoldingHolePunchCondition result = new CDtFoldingHolePunchCondition();
 
-            result.PaperSize = (int)i_condition[DtAttribute.PAPERSIZE];
-            result.PaperOrient = CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfPaperOrient((int)i_condition[DtAttribute.PAPERORIENT]);
+            result.PaperSize = (int)i_condition[DtAttribute.PaperSize];
+            result.PaperOrient = CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfPaperOrient((int)i_condition[DtAttribute.PaperOrient]);
 
             // Mixed paper keeps the raw int as a uint. Other paper converts through the binding
             // location converter using PaperOrient, which must therefore be set first.
             bool isMixedPaper = CDtMixedPaperInformation.IsMixedPaper(result.PaperSize);
 
-            int bindingLocation = (int)i_condition[DtAttribute.PAPERORIENT];
+            int bindingLocation = (int)i_condition[DtAttribute.PaperOrient];
 
             if (isMixedPaper)
             {
@@ -443,7 +444,7 @@ namespace Selnevel.elroVo.Binder.Device
             }
 
             // HOLEPUNCH must be present.
-            result.HolePunch = Convert.ToUInt32(CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfHolePunch((int)i_condition[DtAttribute.HOLEPUNCH]));
+            result.HolePunch = Convert.ToUInt32(CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfHolePunch((int)i_condition[DtAttribute.HolePunch]));
 
             return result;
         }
@@ -457,14 +458,14 @@ namespace Selnevel.elroVo.Binder.Device
         {
             CDtFoldingStaplePosCondition result = new CDtFoldingStaplePosCondition();
 
-            result.PaperSize = (int)i_condition[DtAttribute.PAPERSIZE];
-            result.PaperOrient = CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfPaperOrient((int)i_condition[DtAttribute.PAPERORIENT]);
+            result.PaperSize = (int)i_condition[DtAttribute.PaperSize];
+            result.PaperOrient = CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfPaperOrient((int)i_condition[DtAttribute.PaperOrient]);
 
             // The mixed and non-mixed rule is the same as in CreateFoldingHolePunchCondition.
             // PaperOrient must be assigned before the non-mixed conversion uses it.
             bool isMixedPaper = CDtMixedPaperInformation.IsMixedPaper(result.PaperSize);
 
-            int bindingLocation = (int)i_condition[DtAttribute.PAPERORIENT];
+            int bindingLocation = (int)i_condition[DtAttribute.PaperOrient];
 
             if (isMixedPaper)
             {
@@ -476,7 +477,7 @@ namespace Selnevel.elroVo.Binder.Device
             }
 
             // STAPLEPOSITION must be present.
-            result.StaplePos = Convert.ToUInt32(CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfStaplePosition((int)i_condition[DtAttribute.STAPLEPOSITION]));
+            result.StaplePos = Convert.ToUInt32(CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfStaplePosition((int)i_condition[DtAttribute.StaplePosition]));
 
             return result;
         }
@@ -490,10 +491,10 @@ namespace Selnevel.elroVo.Binder.Device
         {
             CDtZFoldMixedPaperCondition result = new CDtZFoldMixedPaperCondition();
 
-            result.PaperSize = (int)i_condition[DtAttribute.PAPERSIZE];
-            result.PaperOrient = CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfPaperOrient((int)i_condition[DtAttribute.PAPERORIENT]);
+            result.PaperSize = (int)i_condition[DtAttribute.PaperSize];
+            result.PaperOrient = CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfPaperOrient((int)i_condition[DtAttribute.PaperOrient]);
             // A negative value throws OverflowException from Convert.ToUInt32.
-            result.BindingLocation = Convert.ToUInt32((int)i_condition[DtAttribute.PAPERORIENT], CultureInfo.InvariantCulture);
+            result.BindingLocation = Convert.ToUInt32((int)i_condition[DtAttribute.PaperOrient], CultureInfo.InvariantCulture);
 
             return result;
         }
@@ -509,8 +510,8 @@ namespace Selnevel.elroVo.Binder.Device
 
             // The condition holds only paper size and folding. Paper size is not resolved for
             // mixed paper.
-            result.PaperSize = (int)i_condition[DtAttribute.PAPERSIZE];
-            result.Folding = CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfFolding((int)i_condition[DtAttribute.FOLDING]);
+            result.PaperSize = (int)i_condition[DtAttribute.PaperSize];
+            result.Folding = CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfFolding((int)i_condition[DtAttribute.Folding]);
  
             return result;
         }
@@ -524,7 +525,7 @@ namespace Selnevel.elroVo.Binder.Device
         {
             CDtOutputOffsetCondition result = new CDtOutputOffsetCondition();
 
-            result.PaperSize = (int)i_condition[DtAttribute.PAPERSIZE];
+            result.PaperSize = (int)i_condition[DtAttribute.PaperSize];
             
             bool isMixedPaper = CDtMixedPaperInformation.IsMixedPaper(result.PaperSize);
 
@@ -540,8 +541,8 @@ namespace Selnevel.elroVo.Binder.Device
             }
 
             // PRINTSTYLE and STAPLE are stored as raw setting values, with no conversion.
-            result.PrintStyle = (int)i_condition[DtAttribute.PRINTSTYLE];
-            result.Staple = (int)i_condition[DtAttribute.STAPLE];
+            result.PrintStyle = (int)i_condition[DtAttribute.PrintStyle];
+            result.Staple = (int)i_condition[DtAttribute.Staple];
 
             return result;
         }
@@ -555,9 +556,9 @@ namespace Selnevel.elroVo.Binder.Device
         {
             CDtOutputRotateCondition result = new CDtOutputRotateCondition();
 
-            result.PaperSize = (int)i_condition[DtAttribute.PAPERSIZE];
+            result.PaperSize = (int)i_condition[DtAttribute.PaperSize];
             // The condition holds paper size and the converted output method only.
-            result.OutputMethod = CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfOutputMethod((int)i_condition[DtAttribute.OUTPUTMETHOD]);
+            result.OutputMethod = CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfOutputMethod((int)i_condition[DtAttribute.OutputMethod]);
 
             return result;
         }
@@ -572,7 +573,7 @@ namespace Selnevel.elroVo.Binder.Device
         {
             CDtOutputBinConditionBase result = new CDtOutputBinConditionBase();
 
-            int i_paperSize = (int)i_condition[DtAttribute.PAPERSIZE];
+            int i_paperSize = (int)i_condition[DtAttribute.PaperSize];
 
             // A mixed size is resolved to the Cut component against the output paper list of the
             // passed capabilities. This base condition has no MixedPaper flag.
@@ -589,13 +590,13 @@ namespace Selnevel.elroVo.Binder.Device
             }
 
             // PaperOrient must be set before the binding location conversion that uses it.
-            result.PaperOrient = CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfPaperOrient((int)i_condition[DtAttribute.PAPERORIENT]);
-            result.BindingLocation = CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfBindingLocation((int)i_condition[DtAttribute.BINDINGLOCATION], result.PaperOrient);
-            result.OutputOffset = CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfOutputOffset((int)i_condition[DtAttribute.OUTPUTOFFSET]);
+            result.PaperOrient = CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfPaperOrient((int)i_condition[DtAttribute.PaperOrient]);
+            result.BindingLocation = CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfBindingLocation((int)i_condition[DtAttribute.BindingLocation], result.PaperOrient);
+            result.OutputOffset = CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfOutputOffset((int)i_condition[DtAttribute.OutputOffset]);
 
             // C_FOLD_2 and the saddle stitch values replace the result with a subclass built from
             // the base. Any other folding value returns the base condition.
-            int folding = (int)i_condition[DtAttribute.FOLDING];
+            int folding = (int)i_condition[DtAttribute.Folding];
             switch ((DtFolding)folding)
             {
                 case DtFolding.C_FOLD_2:
@@ -613,9 +614,9 @@ namespace Selnevel.elroVo.Binder.Device
                     
                     // SORT_STAPLE and GROUP_STAPLE both map to StapleSort. A value that is not
                     // listed leaves Staple at the default of the subclass.
-                    switch ((DtStaple)i_condition[DtAttribute.STAPLE])
+                    switch ((DtStaple)i_condition[DtAttribute.Staple])
                     {
-                        case DtStaple.OFF:
+                        case DtStaple.Off:
                             staplePunch.Staple = DtStapleKind.Off;
                             break;
                         case DtStaple.SORT_STAPLE:
@@ -644,12 +645,12 @@ namespace Selnevel.elroVo.Binder.Device
                     }
                     else
                     {
-                        staplePunch.StaplePosition = CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfStaplePosition((int)i_condition[DtAttribute.STAPLEPOSITION]);
+                        staplePunch.StaplePosition = CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfStaplePosition((int)i_condition[DtAttribute.StaplePosition]);
                     }
 
                     // HOLEPUNCH is read for every saddle stitch value, whether stapling is on or
                     // off.
-                    staplePunch.HolePunch = CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfHolePunch((int)i_condition[DtAttribute.HOLEPUNCH]);
+                    staplePunch.HolePunch = CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfHolePunch((int)i_condition[DtAttribute.HolePunch]);
 
                     result = staplePunch;
 
@@ -697,21 +698,21 @@ namespace Selnevel.elroVo.Binder.Device
                 {
                     s_verifyDeviceCapabilityUsingConditionDelegateList = new Dictionary<DtDeviceCapabilityIdentifier, verifyDeviceCapabilityUsingConditionDelegate>();
 
-                    s_verifyDeviceCapabilityUsingConditionDelegateList.Add(DtDeviceCapabilityIdentifier.PRINTABLE_AREA, verifyPrintableAreaCapability);
-                    s_verifyDeviceCapabilityUsingConditionDelegateList.Add(DtDeviceCapabilityIdentifier.BOOKLET_BINDING_LOCATION_ALTERNATIVE, verifyBookletBindingLocationAlternativeCapability);
-                    s_verifyDeviceCapabilityUsingConditionDelegateList.Add(DtDeviceCapabilityIdentifier.BINDING_LOCATION_ALTERNATIVE, verifyBindingLocationAlternativeCapability);
-                    s_verifyDeviceCapabilityUsingConditionDelegateList.Add(DtDeviceCapabilityIdentifier.STAPLE_POSITION_ALTERNATIVE, verifyStaplePositionAlternativeCapability);
-                    s_verifyDeviceCapabilityUsingConditionDelegateList.Add(DtDeviceCapabilityIdentifier.HOLE_PUNCH_ALTERNATIVE, verifyHolePunchAlternativeCapability);
-                    s_verifyDeviceCapabilityUsingConditionDelegateList.Add(DtDeviceCapabilityIdentifier.HOLE_PUNCH_NUMBER, verifyHolePunchNumberCapability);
-                    s_verifyDeviceCapabilityUsingConditionDelegateList.Add(DtDeviceCapabilityIdentifier.FOLDING_ALTERNATIVE_FOR_PAPER_SIZE, verifyFoldingAlternativeForPaperSizeCapability);
-                    s_verifyDeviceCapabilityUsingConditionDelegateList.Add(DtDeviceCapabilityIdentifier.FOLDING_HOLE_PUNCH_CONDITION_ALTERNATIVE, verifyFoldingHolePunchConditionAlternativeCapability);
-                    s_verifyDeviceCapabilityUsingConditionDelegateList.Add(DtDeviceCapabilityIdentifier.FOLDING_STAPLE_POS_CONDITION_ALTERNATIVE, verifyFoldingStaplePosConditionAlternativeCapability);
-                    s_verifyDeviceCapabilityUsingConditionDelegateList.Add(DtDeviceCapabilityIdentifier.Z_FOLD_MIXED_PAPER_CONDITION_ALTERNATIVE, verifyZFoldMixedPaperConditionAlternativeCapability);
-                    s_verifyDeviceCapabilityUsingConditionDelegateList.Add(DtDeviceCapabilityIdentifier.FOLD_PATTERN_ALTERNATIVE, verifyFoldPatternAlternativeCapability);
-                    s_verifyDeviceCapabilityUsingConditionDelegateList.Add(DtDeviceCapabilityIdentifier.OUTPUT_BIN_ALTERNATIVE, verifyOutputBinAlternativeCapability);
-                    s_verifyDeviceCapabilityUsingConditionDelegateList.Add(DtDeviceCapabilityIdentifier.OUTPUT_OFFSET, verifyOutputOffsetCapability);
-                    s_verifyDeviceCapabilityUsingConditionDelegateList.Add(DtDeviceCapabilityIdentifier.OUTPUT_ROTATE, verifyOutputRotateCapability);
-                    s_verifyDeviceCapabilityUsingConditionDelegateList.Add(DtDeviceCapabilityIdentifier.PHYSICAL_PAPER_SIZE, verifyPhysicalPaperSizeCapability);
+                    s_verifyDeviceCapabilityUsingConditionDelegateList.Add(DtDeviceCapabilityIdentifier.PrintableArea, verifyPrintableAreaCapability);
+                    s_verifyDeviceCapabilityUsingConditionDelegateList.Add(DtDeviceCapabilityIdentifier.BookletBindingLocationAlternative, verifyBookletBindingLocationAlternativeCapability);
+                    s_verifyDeviceCapabilityUsingConditionDelegateList.Add(DtDeviceCapabilityIdentifier.BindingLocationAlternative, verifyBindingLocationAlternativeCapability);
+                    s_verifyDeviceCapabilityUsingConditionDelegateList.Add(DtDeviceCapabilityIdentifier.StaplePositionAlternative, verifyStaplePositionAlternativeCapability);
+                    s_verifyDeviceCapabilityUsingConditionDelegateList.Add(DtDeviceCapabilityIdentifier.HolePunchAlternative, verifyHolePunchAlternativeCapability);
+                    s_verifyDeviceCapabilityUsingConditionDelegateList.Add(DtDeviceCapabilityIdentifier.HolePunchNumber, verifyHolePunchNumberCapability);
+                    s_verifyDeviceCapabilityUsingConditionDelegateList.Add(DtDeviceCapabilityIdentifier.FoldingAlternativeForPaperSize, verifyFoldingAlternativeForPaperSizeCapability);
+                    s_verifyDeviceCapabilityUsingConditionDelegateList.Add(DtDeviceCapabilityIdentifier.FoldingHolePunchConditionAlternative, verifyFoldingHolePunchConditionAlternativeCapability);
+                    s_verifyDeviceCapabilityUsingConditionDelegateList.Add(DtDeviceCapabilityIdentifier.FoldingStaplePosConditionAlternative, verifyFoldingStaplePosConditionAlternativeCapability);
+                    s_verifyDeviceCapabilityUsingConditionDelegateList.Add(DtDeviceCapabilityIdentifier.ZFoldMixedPaperConditionAlternative, verifyZFoldMixedPaperConditionAlternativeCapability);
+                    s_verifyDeviceCapabilityUsingConditionDelegateList.Add(DtDeviceCapabilityIdentifier.FoldPatternAlternative, verifyFoldPatternAlternativeCapability);
+                    s_verifyDeviceCapabilityUsingConditionDelegateList.Add(DtDeviceCapabilityIdentifier.OutputBinAlternative, verifyOutputBinAlternativeCapability);
+                    s_verifyDeviceCapabilityUsingConditionDelegateList.Add(DtDeviceCapabilityIdentifier.OutputOffset, verifyOutputOffsetCapability);
+                    s_verifyDeviceCapabilityUsingConditionDelegateList.Add(DtDeviceCapabilityIdentifier.OutputRotate, verifyOutputRotateCapability);
+                    s_verifyDeviceCapabilityUsingConditionDelegateList.Add(DtDeviceCapabilityIdentifier.PhysicalPaperSize, verifyPhysicalPaperSizeCapability);
                 }
             }
 
@@ -811,32 +812,32 @@ namespace Selnevel.elroVo.Binder.Device
                 {
                     s_verifyDeviceCapabilityDelegateList = new Dictionary<DtDeviceCapabilityIdentifier, verifyDeviceCapabilityDelegate>();
 
-                    s_verifyDeviceCapabilityDelegateList.Add(DtDeviceCapabilityIdentifier.ITEM_LIST, verifyAvailableItemListCapability);
-                    s_verifyDeviceCapabilityDelegateList.Add(DtDeviceCapabilityIdentifier.OUTPUT_PAPER_INFO, verifyOutputPaperInfoCapability);
-                    s_verifyDeviceCapabilityDelegateList.Add(DtDeviceCapabilityIdentifier.MAX_PAPER_WIDTH_HEIGHT, verifyMaxPaperWidthHeightCapability);
-                    s_verifyDeviceCapabilityDelegateList.Add(DtDeviceCapabilityIdentifier.MIN_PAPER_WIDTH_HEIGH, verifyMinPaperWidthHeightCapability);
-                    s_verifyDeviceCapabilityDelegateList.Add(DtDeviceCapabilityIdentifier.COLOR_MODE_ALTERNATIVE, verifyColorModeAlternativeCapability);
-                    s_verifyDeviceCapabilityDelegateList.Add(DtDeviceCapabilityIdentifier.TWOTONE_COLOR_ALTERNATIVE, verifyTwoToneColorAlternativeCapability);
-                    s_verifyDeviceCapabilityDelegateList.Add(DtDeviceCapabilityIdentifier.INDEX_TAB_TYPE_ALTERNATIVE, verifyIndexTabTypeAlternativeCapability);
-                    s_verifyDeviceCapabilityDelegateList.Add(DtDeviceCapabilityIdentifier.INSERTER_INFO, verifyInserterInfoCapability);
-                    s_verifyDeviceCapabilityDelegateList.Add(DtDeviceCapabilityIdentifier.INSERTER_RESTRICTIONS, verifyInserterRestrictionsCapability);
-                    s_verifyDeviceCapabilityDelegateList.Add(DtDeviceCapabilityIdentifier.FINISHING_RESTRICTMEDIA_INFO, verifyFinishingRestrictMediaInfoCapability);
-                    s_verifyDeviceCapabilityDelegateList.Add(DtDeviceCapabilityIdentifier.IS_AVAILABLE_INSERT, verifyIsAvailableInsertCapability);
-                    s_verifyDeviceCapabilityDelegateList.Add(DtDeviceCapabilityIdentifier.OUTPUT_METHOD_ALTERNATIVE, verifyOutputMethodAlternativeCapability);
-                    s_verifyDeviceCapabilityDelegateList.Add(DtDeviceCapabilityIdentifier.TRUST_PRINT, verifyIsAvailableTrustPrintCapability);
-                    s_verifyDeviceCapabilityDelegateList.Add(DtDeviceCapabilityIdentifier.SHEET_INSERT_DEVICE_INFO, verifySheetInsertDeviceInfoCapability);
-                    s_verifyDeviceCapabilityDelegateList.Add(DtDeviceCapabilityIdentifier.TWOTONE_COLOR_PRINT, verifyIsAvailableTwoToneColorCapability);
-                    s_verifyDeviceCapabilityDelegateList.Add(DtDeviceCapabilityIdentifier.MIXED_PAPER, verifyMixedPaperCapability);
-                    s_verifyDeviceCapabilityDelegateList.Add(DtDeviceCapabilityIdentifier.MAX_COPIES, verifyMaxCopiesCapability);
-                    s_verifyDeviceCapabilityDelegateList.Add(DtDeviceCapabilityIdentifier.MAX_MULTI_BINDER, verifyMaxMultiBinderCapability);
-                    s_verifyDeviceCapabilityDelegateList.Add(DtDeviceCapabilityIdentifier.MAX_ECOSTAPLE_NUMBER, verifyMaxEcoStapleCapability);
-                    s_verifyDeviceCapabilityDelegateList.Add(DtDeviceCapabilityIdentifier.FOLDING_ALTERNATIVE, verifyFoldingAlternativeCapability);
-                    s_verifyDeviceCapabilityDelegateList.Add(DtDeviceCapabilityIdentifier.MAX_NUMBER_OF_COPIES_FOR_OFFSET, verifyMaxNumberOfCopiesForOffsetCapability);
-                    s_verifyDeviceCapabilityDelegateList.Add(DtDeviceCapabilityIdentifier.INSERTER_PAPER_INFO, verifyInserterPaperInfoCapability);
-                    s_verifyDeviceCapabilityDelegateList.Add(DtDeviceCapabilityIdentifier.MIN_BOOKLET_MARGIN, verifyMinBookletMarginCapability);
-                    s_verifyDeviceCapabilityDelegateList.Add(DtDeviceCapabilityIdentifier.MAX_SADDLE_FOLD_NUMBER, verifyMaxSaddleFoldNumberCapability);
-                    s_verifyDeviceCapabilityDelegateList.Add(DtDeviceCapabilityIdentifier.MAX_SADDLE_STECH_NUMBER, verifyMaxSaddleStitchNumberCapability);
-                    s_verifyDeviceCapabilityDelegateList.Add(DtDeviceCapabilityIdentifier.PAPER_BIN_INFO, verifyPaperBinInfoCapability);
+                    s_verifyDeviceCapabilityDelegateList.Add(DtDeviceCapabilityIdentifier.AvailableItem, verifyAvailableItemListCapability);
+                    s_verifyDeviceCapabilityDelegateList.Add(DtDeviceCapabilityIdentifier.OutputPaperInfo, verifyOutputPaperInfoCapability);
+                    s_verifyDeviceCapabilityDelegateList.Add(DtDeviceCapabilityIdentifier.MaxPaperWidthHeight, verifyMaxPaperWidthHeightCapability);
+                    s_verifyDeviceCapabilityDelegateList.Add(DtDeviceCapabilityIdentifier.MinPaperWidthHeight, verifyMinPaperWidthHeightCapability);
+                    s_verifyDeviceCapabilityDelegateList.Add(DtDeviceCapabilityIdentifier.ColorModeAlternative, verifyColorModeAlternativeCapability);
+                    s_verifyDeviceCapabilityDelegateList.Add(DtDeviceCapabilityIdentifier.TwoToneColorCombinationsAlternative, verifyTwoToneColorAlternativeCapability);
+                    s_verifyDeviceCapabilityDelegateList.Add(DtDeviceCapabilityIdentifier.IndexTabTypeAlternative, verifyIndexTabTypeAlternativeCapability);
+                    s_verifyDeviceCapabilityDelegateList.Add(DtDeviceCapabilityIdentifier.InserterInfo, verifyInserterInfoCapability);
+                    s_verifyDeviceCapabilityDelegateList.Add(DtDeviceCapabilityIdentifier.InserterRestrictions, verifyInserterRestrictionsCapability);
+                    s_verifyDeviceCapabilityDelegateList.Add(DtDeviceCapabilityIdentifier.FinishingRestrictMediaInfo, verifyFinishingRestrictMediaInfoCapability);
+                    s_verifyDeviceCapabilityDelegateList.Add(DtDeviceCapabilityIdentifier.IsAvailableInsert, verifyIsAvailableInsertCapability);
+                    s_verifyDeviceCapabilityDelegateList.Add(DtDeviceCapabilityIdentifier.OutputMethodAlternative, verifyOutputMethodAlternativeCapability);
+                    s_verifyDeviceCapabilityDelegateList.Add(DtDeviceCapabilityIdentifier.IsAvailableTrustPrint, verifyIsAvailableTrustPrintCapability);
+                    s_verifyDeviceCapabilityDelegateList.Add(DtDeviceCapabilityIdentifier.SheetInsertDeviceInfo, verifySheetInsertDeviceInfoCapability);
+                    s_verifyDeviceCapabilityDelegateList.Add(DtDeviceCapabilityIdentifier.IsAvailableTwoToneColor, verifyIsAvailableTwoToneColorCapability);
+                    s_verifyDeviceCapabilityDelegateList.Add(DtDeviceCapabilityIdentifier.MixedPaper, verifyMixedPaperCapability);
+                    s_verifyDeviceCapabilityDelegateList.Add(DtDeviceCapabilityIdentifier.MaxCopies, verifyMaxCopiesCapability);
+                    s_verifyDeviceCapabilityDelegateList.Add(DtDeviceCapabilityIdentifier.MaxMultiBinder, verifyMaxMultiBinderCapability);
+                    s_verifyDeviceCapabilityDelegateList.Add(DtDeviceCapabilityIdentifier.MaxEcoStaple, verifyMaxEcoStapleCapability);
+                    s_verifyDeviceCapabilityDelegateList.Add(DtDeviceCapabilityIdentifier.FoldingAlternative, verifyFoldingAlternativeCapability);
+                    s_verifyDeviceCapabilityDelegateList.Add(DtDeviceCapabilityIdentifier.MaxNumberOfCopiesForOffset, verifyMaxNumberOfCopiesForOffsetCapability);
+                    s_verifyDeviceCapabilityDelegateList.Add(DtDeviceCapabilityIdentifier.InserterPaperInfo, verifyInserterPaperInfoCapability);
+                    s_verifyDeviceCapabilityDelegateList.Add(DtDeviceCapabilityIdentifier.MinBookletMargin, verifyMinBookletMarginCapability);
+                    s_verifyDeviceCapabilityDelegateList.Add(DtDeviceCapabilityIdentifier.MaxSaddleFoldNumber, verifyMaxSaddleFoldNumberCapability);
+                    s_verifyDeviceCapabilityDelegateList.Add(DtDeviceCapabilityIdentifier.MaxSaddleStitchNumber, verifyMaxSaddleStitchNumberCapability);
+                    s_verifyDeviceCapabilityDelegateList.Add(DtDeviceCapabilityIdentifier.PaperBinInfo, verifyPaperBinInfoCapability);
                 }
             }
 
@@ -2517,7 +2518,7 @@ namespace Selnevel.elroVo.Binder.Device
 
             // PAPERSIZE is used directly as the user paper size ID, without any mixed-paper
             // resolution.
-            int i_userPaperSizeId = (int)i_condition[DtAttribute.PAPERSIZE];
+            int i_userPaperSizeId = (int)i_condition[DtAttribute.PaperSize];
 
             i_verifyDeviceCahceCheckArgs.RealDeviceCapabilities.CachePhysicalPaperSize(i_userPaperSizeId,
                 i_verifyDeviceCahceCheckArgs.DriverName, i_verifyDeviceCahceCheckArgs.PrinterName);
@@ -2543,7 +2544,7 @@ namespace Selnevel.elroVo.Binder.Device
 
             // Only the orientation from the settings is loaded. The comparison iterates the whole
             // real list.
-            short paperOrient = CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfPaperOrient((int)i_condition[DtAttribute.PAPERORIENT]);
+            short paperOrient = CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfPaperOrient((int)i_condition[DtAttribute.PaperOrient]);
 
             i_verifyDeviceCahceCheckArgs.RealDeviceCapabilities.CacheBindingLocationAlternative(paperOrient);
 
@@ -2676,7 +2677,7 @@ namespace Selnevel.elroVo.Binder.Device
             bool result = true;
 
             // PAPERSIZE is used as given, with no mixed-paper resolution.
-            int paperSize = (int)i_condition[DtAttribute.PAPERSIZE];
+            int paperSize = (int)i_condition[DtAttribute.PaperSize];
 
             i_verifyDeviceCahceCheckArgs.RealDeviceCapabilities.CacheFoldingAlternativeWithPaperSize(paperSize);
 
@@ -2934,7 +2935,7 @@ namespace Selnevel.elroVo.Binder.Device
 
             // Only the orientation from the settings is loaded. The comparison checks that every
             // cached value appears in the real list.
-            short paperOrient = CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfPaperOrient((int)i_condition[DtAttribute.PAPERORIENT]);
+            short paperOrient = CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfPaperOrient((int)i_condition[DtAttribute.PaperOrient]);
 
             i_verifyDeviceCahceCheckArgs.RealDeviceCapabilities.CacheBookletBindingLocationAlternative(paperOrient);
 

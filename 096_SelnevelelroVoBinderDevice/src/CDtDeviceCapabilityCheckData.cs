@@ -9,6 +9,8 @@ using Selnevel.elroVo.DocumentModel.Common;
 
 namespace Selnevel.elroVo.Binder.Device
 {
+    using Convert = System.Convert;
+    using DT_PRINTER_INFO_2 = Selnevel.elroVo.DocumentModel.Common.CDtWin32ApiUtility.DT_PRINTER_INFO_2;
     /// <summary>
     /// デバイスケーパビリティ条件データ
     /// </summary>

@@ -8,6 +8,7 @@ using System.Globalization;
 
 namespace Selnevel.elroVo.Binder.Device
 {
+    using Convert = System.Convert;
     /// <summary>
     /// 装置能力例外使用クラス
     /// </summary>

@@ -16,6 +16,7 @@ using Selnevel.elroVo.DocumentModel.Common;
 
 namespace Selnevel.elroVo.Binder.Device
 {
+    using Convert = System.Convert;
     /// <summary>
     /// Holds one selected printer at a time. Selecting a new printer first drops everything loaded
     /// for the previous one: driver and port names, SDK wrapper, working devmode, capabilities and

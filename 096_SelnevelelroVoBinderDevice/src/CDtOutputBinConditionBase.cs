@@ -6,6 +6,7 @@ using Selnevel.elroVo.Binder.Common;
 
 namespace Selnevel.elroVo.Binder.Device
 {
+    using Convert = System.Convert;
     /// <summary>
     /// 基準排紙トレイ条件
     /// </summary>

@@ -6,6 +6,7 @@ using System.Drawing.Printing;
 
 namespace Selnevel.elroVo.Binder.Device
 {
+    using Convert = System.Convert;
     /// <summary>
     /// Output rotate conditions
     /// </summary>

@@ -4,6 +4,7 @@ using System.Globalization;
 
 namespace Selnevel.elroVo.Binder.Device
 {
+    using Convert = System.Convert;
     using Selnevel.elroVo.Binder.Common;
 
     #region CDtPrintableAreaCondition

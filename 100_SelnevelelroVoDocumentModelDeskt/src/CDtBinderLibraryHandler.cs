@@ -2571,9 +2571,9 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
         /// <param name="i_forced">強制版更新</param>
         public void SetOutputRange(CDtOutputRange i_outputRange, DtOutputMode i_outputMode, bool i_forced)
         {
-            // DtOutputMode.Printer goes to the print handler with true as the second argument.
+            // DtOutputMode.Print goes to the print handler with true as the second argument.
             // Every other mode goes to the PDF handler with false.
-            if (i_outputMode == DtOutputMode.Printer)
+            if (i_outputMode == DtOutputMode.Print)
             {
                 initializeOutputPrintHandler();
                
@@ -4512,7 +4512,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 initializeOutputHandler();
                 // Evaluated after the conflict result is applied, so whether a print range can be
                 // selected reflects the new settings rather than the old ones.
-                changeEventArgs.CanSelectPrint = m_outputHandler.CanSetOutputPageRange(DtOutputMode.Printer);
+                changeEventArgs.CanSelectPrint = m_outputHandler.CanSetOutputPageRange(DtOutputMode.Print);
 
                 m_binderDataHandler.IncrementHistory();
                 NotifyController.TryNotify(changeEventArgs);

@@ -61,7 +61,7 @@ namespace Selnevel.elroVo.Binder.Conflict
                 i_defaultPrintSettings,
                 i_defaultSettings,
                 i_device,
-                DtAttributeTarget.TARGET_CHAPTER,
+                DtAttributeTarget.Chapter,
                 ALTERNATIVE_XML_FILENAME,
                 i_unmaskAttributes)
         {
@@ -229,7 +229,7 @@ namespace Selnevel.elroVo.Binder.Conflict
 
                 PrintMode = i_printMode;
 
-                usableAttributeDictionary = GetUsableAttributes(DtAttributeTarget.TARGET_CHAPTER);
+                usableAttributeDictionary = GetUsableAttributes(DtAttributeTarget.Chapter);
             }
             finally
             {

@@ -57,7 +57,7 @@ namespace Selnevel.elroVo.Binder.Conflict
                 i_defaultPrintSettings,
                 i_defaultSettings,
                 i_device,
-                DtAttributeTarget.TARGET_PAGE,
+                DtAttributeTarget.Page,
                 ALTERNATIVE_XML_FILENAME,
                 i_unmaskAttributes)
         {
@@ -221,7 +221,7 @@ namespace Selnevel.elroVo.Binder.Conflict
 
                 PrintMode = i_printMode;
 
-                usableAttributeDictionary = GetUsableAttributes(DtAttributeTarget.TARGET_PAGE);
+                usableAttributeDictionary = GetUsableAttributes(DtAttributeTarget.Page);
             }
             finally
             {

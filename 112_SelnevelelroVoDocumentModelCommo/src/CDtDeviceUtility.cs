@@ -1301,7 +1301,7 @@ namespace Selnevel.elroVo.DocumentModel.Common
             try
             {
                 // 各プリンタのドライバタイプを保持したキャッシュファイルの取得
-                List<CDtDriverTypeFile> allDriverTypeFileList = CDtPrinterCacheFileManager.GetDriverTypeDataList();
+                IList<CDtDriverTypeFile> allDriverTypeFileList = CDtPrinterCacheFileManager.GetDriverTypeDataList();
                 foreach (CDtDriverTypeFile driverType in allDriverTypeFileList)
                 {
                     lock (s_lockObjectCachePrinterDriverTypeTable)

@@ -72,14 +72,14 @@ namespace Selnevel.elroVo.DocumentModel.Common
 
                 // Out-of-memory is detected either from the inner exception's type or through
                 // CDtPdflUtilityBase.IsOutOfMemoryException. In both cases Result becomes
-                // OutOfMemoryError, while ReturnCode still comes from the exception.
+                // OutOfMemory, while ReturnCode still comes from the exception.
                 if (i_cIwException.InnerException is OutOfMemoryException)
                 {
-                    Result = DtOutputResultCode.OutOfMemoryError;
+                    Result = DtOutputResultCode.OutOfMemory;
                 }
                 else if (CDtPdflUtilityBase.IsOutOfMemoryException(i_cIwException))
                 {
-                    Result = DtOutputResultCode.OutOfMemoryError;
+                    Result = DtOutputResultCode.OutOfMemory;
                 }
                 ModuleId = i_moduleId;
                 ReturnCode = i_cIwException._ReturnCode;
@@ -101,7 +101,7 @@ namespace Selnevel.elroVo.DocumentModel.Common
             // code always comes from the caller, whatever Result becomes.
             if (i_exception is OutOfMemoryException)
             {
-                Result = DtOutputResultCode.OutOfMemoryError;
+                Result = DtOutputResultCode.OutOfMemory;
             }
             ReturnCode = i_returnCode;
             PdfAErrorInfo = null;

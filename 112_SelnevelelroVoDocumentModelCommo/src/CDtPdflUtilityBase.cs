@@ -62,11 +62,11 @@ namespace Selnevel.elroVo.DocumentModel.Common
                     {
                         IwErrorCode pdflErrorCode = pdflApiException.ErrorCode;
 
-                        // ErrorCodeがAboveResourcesLimit , BrushesAboveResourceLimit , FontAboveResourceLimitの場合
+                        // ErrorCodeがDalviniaErrorNotEnoughMemoryForOperation , DalviniaErrorNotEnoughMemoryToLoadPage , DalviniaErrorMemoryAllocationFailedの場合
                         // Out Of Memory確定
-                        if ((IwErrorCode.AboveResourcesLimit == pdflErrorCode) ||
-                            (IwErrorCode.BrushesAboveResourceLimit == pdflErrorCode) ||
-                            (IwErrorCode.FontAboveResourceLimit == pdflErrorCode))
+                        if ((IwErrorCode.DalviniaErrorNotEnoughMemoryForOperation == pdflErrorCode) ||
+                            (IwErrorCode.DalviniaErrorNotEnoughMemoryToLoadPage == pdflErrorCode) ||
+                            (IwErrorCode.DalviniaErrorMemoryAllocationFailed == pdflErrorCode))
                         {
                             result = true;
                         }

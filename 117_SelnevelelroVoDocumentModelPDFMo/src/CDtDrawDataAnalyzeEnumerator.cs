@@ -556,7 +556,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon {
             info.BorderlineWidth = CDtDataConvertCommon.ConvertDevPixelToPoint(thickness);
 
             // 注釈種別から、テキストスタンプか、日付印スタンプかを判断
-            info.StampStyle = (info.AppAnnotationType == AnnotationTypes.DateStamp) ? DtStampStyles.EDate : DtStampStyles.EText;
+            info.StampStyle = (info.AppAnnotationType == AnnotationTypes.DateStamp) ? DtStampStyles.Date : DtStampStyles.Text;
 
             return info;
         }

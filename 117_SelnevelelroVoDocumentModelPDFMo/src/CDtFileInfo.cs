@@ -5,7 +5,7 @@ using System.Security;
 using System.Security.AccessControl;
 using System.Security.Principal;
 using Selnevel.iW.Common.Library.Log;
-using Selnevel.iW.Common.Library.PropertyStore;
+using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 using System.Windows;
 
 

@@ -60,7 +60,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
                 {
                     if (this.ManuscriptTextInfoList.Count == 1)
                     {
-                        IList<CDtQuad> quadList = this.ManuscriptTextInfoList[0].QuadInfos;
+                        IList<CDtQuad> quadList = (IList<CDtQuad>)this.ManuscriptTextInfoList[0].QuadInfos;
                         if (quadList != null)
                         {
                             // This hands out the unit's own list, not a copy.

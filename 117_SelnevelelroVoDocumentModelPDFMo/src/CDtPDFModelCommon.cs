@@ -712,9 +712,9 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
             bool isMemoryError = false;
             switch (i_errCode)
             {
-                case IwErrorCode.InsufficientMemory:             // システムメモリ不足エラー
-                case IwErrorCode.AddDocToLimitResource:          // 上限超過エラー
-                case IwErrorCode.ObjLimitOverErr:                // オブジェクト数上限超過エラー
+                case IwErrorCode.DalviniaErrorMemoryAllocationFailed:             // システムメモリ不足エラー
+                case IwErrorCode.DalviniaErrorNotEnoughMemoryForOperation:          // 上限超過エラー
+                case IwErrorCode.DalviniaErrorNotEnoughMemoryToLoadPage:                // オブジェクト数上限超過エラー
                     isMemoryError = true;
                     break;
                 default:  // その他
@@ -741,12 +741,12 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
             // For OutputIllegalFile the outcome is left to
             // CDtFileUtilityBase.CheckFileAccessRights. A full resource is wrapped with the module
             // and return codes kept, and any other code is rethrown as is.
-            if (i_pdfException.ErrorCode == IwErrorCode.OutputIllegalFile)
+            if (i_pdfException.ErrorCode == IwErrorCode.DalviniaErrorNoAccess)
             {
                 // ファイル未発見,ファイルの読み取り専用属性確認
                 CDtFileUtilityBase.CheckFileAccessRights(i_filePath, i_pdfException);
             }
-            else if (i_pdfException.ErrorCode == IwErrorCode.ResourceIsFull)
+            else if (i_pdfException.ErrorCode == IwErrorCode.DalviniaErrorNoSpaceLeftOnDisk)
             {
                 // ストレージ容量不足
                 throw new CDtLackDiskCapacityException(
@@ -2001,7 +2001,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
             textStateContainer.ValidStateFlag
 
                 // 文字状態
-                = (uint)IwStateValidFlag.CharState;
+                = (uint)IwValidTextStateFlag.ValidTextState_CHAR;
 
             textStateContainer.pastCharStates = textStateList;
             return textStateContainer;
@@ -2034,11 +2034,11 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
             // 0x00BBGGRR with alpha dropped, so pure red (255, 0, 0) becomes 0x0000FF and pure
             // blue becomes 0xFF0000. Spacing is always 0 and decoration always none.
             charState.ValidStateFlag
-                = (uint)IwStateValidFlag.FontName
-                + (uint)IwStateValidFlag.FontSize
-                + (uint)IwStateValidFlag.FontColor
-                + (uint)IwStateValidFlag.FontStyle
-                + (uint)IwStateValidFlag.BBChar;
+                = (uint)IwValidCharStateFlag.ValidCharState_FontName
+                + (uint)IwValidCharStateFlag.ValidCharState_FontSize
+                + (uint)IwValidCharStateFlag.ValidCharState_Color
+                + (uint)IwValidCharStateFlag.ValidCharState_FontStyle
+                + (uint)IwValidCharStateFlag.ValidCharState_Spacing;
 
             // 適用範囲の開始位置
             charState.lStartIndex = i_textStartIndex;
@@ -2063,13 +2063,13 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
             // Bold and italic combine as flags; with neither, the style stays 0.
             if (true == i_isBold)
             {
-                fontStyle |= IwFontStyle.Bold;
+                fontStyle |= IwFontStyle.FontType_Bold;
             }
 
             // 斜体
             if (true == i_isItalic)
             {
-                fontStyle |= IwFontStyle.Italic;
+                fontStyle |= IwFontStyle.FontType_Italic;
             }
 
             // フォントスタイル

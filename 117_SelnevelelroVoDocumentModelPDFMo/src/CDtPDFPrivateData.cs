@@ -37,6 +37,12 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
         protected const char SEPARATOR = '_';
 
         /// <summary>
+        /// 型データのキーと値の区切り文字列
+        /// ("#:" で終わる文字列キーは区切りを含むため空文字列)
+        /// </summary>
+        protected const string TYPEDATA_SEPARATOR_KEYVALUE = "";
+
+        /// <summary>
         /// Dateを表す文字列キー
         /// </summary>
         protected const string STRINGKEY_DATE = "Date:";
@@ -471,8 +477,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
                         ///            AnnotationTypes.VerticalTextStampV420    = 23,
                         ///
                         ///         上記の差分をここで吸収する
-                        if ((((int)AnnotationTypes.HorizontalTextStamp == (int)AnnotationType)
-                             || ((int)AnnotationTypes.VerticalTextStampV420 == (int)AnnotationType)))
+                        if ((((int)AnnotationTypes.TextStamp == (int)AnnotationType)
+                             || ((int)AnnotationTypes.TextStampV310 == (int)AnnotationType)))
                         {
                             // The name as read is kept in OldAnnotationType before both older
                             // stamp names are mapped to HorizontalTextStampV410.

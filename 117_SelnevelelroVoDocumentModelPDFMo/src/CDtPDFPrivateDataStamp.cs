@@ -4,7 +4,7 @@ using System.Globalization;
 using System.Text;
 using Selnevel.elroVo.DocumentModel.PDFModel;
 using Selnevel.elroVo.DocumentModel.Common;
-using Selnevel.iW.Common.Log;
+using Selnevel.iW.Common.Library.Log;
 
 namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
 {
@@ -217,7 +217,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
             ////////////////////////////////////////////////////////////
 
             {
-                string keyData = CDtPDFPrivateData.TYPEDATA_IDENTIFYKEY + STRINGKEY_STAMP_ID + CDtPDFPrivateData.TYPEDATA_SEPARATOR_KEYVALUE;   // _StampID#:
+                string keyData = CDtPDFPrivateData.SEPARATOR + STRINGKEY_STAMP_ID + CDtPDFPrivateData.TYPEDATA_SEPARATOR_KEYVALUE;   // _StampID#:
                 int index = i_serializeData.IndexOf(keyData, StringComparison.Ordinal);
                 // Only a match after position 0 is accepted, so a key at index 0 is treated as
                 // absent. If the key is missing, StampID keeps the value it had before this call.
@@ -230,7 +230,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
                 // Unlike StampID, StampStyle is reset first. A missing key, or a name not found in
                 // DtStampStyles, therefore leaves it null.
                 this.StampStyle = null;
-                string keyData = CDtPDFPrivateData.TYPEDATA_IDENTIFYKEY + STRINGKEY_STAMP_STYLE + CDtPDFPrivateData.TYPEDATA_SEPARATOR_KEYVALUE;   // _StampStyle#:
+                string keyData = CDtPDFPrivateData.SEPARATOR + STRINGKEY_STAMP_STYLE + CDtPDFPrivateData.TYPEDATA_SEPARATOR_KEYVALUE;   // _StampStyle#:
                 int index = i_serializeData.IndexOf(keyData, StringComparison.Ordinal);
                 if (0 < index)
                 {
@@ -501,7 +501,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
             // TypeVersion is overwritten only when checking is requested and the text carries a
             // TypeVersion key. Otherwise the current TypeVersion is kept, and the stamp fields are
             // always read.
-            if (i_isCheckTypeVersion && (i_serializeData.IndexOf(CDtPDFPrivateData.TYPEDATA_IDENTIFYKEY + CDtPDFPrivateData.STRINGKEY_TYPE_VERSION + CDtPDFPrivateData.TYPEDATA_SEPARATOR_KEYVALUE, StringComparison.Ordinal) != -1))
+            if (i_isCheckTypeVersion && (i_serializeData.IndexOf(CDtPDFPrivateData.SEPARATOR + CDtPDFPrivateData.STRINGKEY_TYPE_VERSION + CDtPDFPrivateData.TYPEDATA_SEPARATOR_KEYVALUE, StringComparison.Ordinal) != -1))
             {
                 //派生クラスの生成したシリアライズ文字列で TypeVersion がある場合、派生クラスのデータと整合性をとる
                 this.TypeVersion = CDtPDFPrivateData.getSplitString(i_serializeData, 0, STRINGKEY_TYPE_VERSION);
@@ -516,7 +516,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
             {
                 //BaseStampが設定されていても、処理を継続する
                 //StampID
-                string keyData = CDtPDFPrivateData.TYPEDATA_IDENTIFYKEY + STRINGKEY_STAMP_ID + CDtPDFPrivateData.TYPEDATA_SEPARATOR_KEYVALUE;
+                string keyData = CDtPDFPrivateData.SEPARATOR + STRINGKEY_STAMP_ID + CDtPDFPrivateData.TYPEDATA_SEPARATOR_KEYVALUE;
                 int index = i_serializeData.IndexOf(keyData, StringComparison.Ordinal);
                 // The same rules as in personalDeserialize apply here: a match at index 0 is
                 // ignored, and a missing StampID keeps its old value.
@@ -526,7 +526,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
                 }
                 //StampStyle
                 this.StampStyle = null;
-                keyData = CDtPDFPrivateData.TYPEDATA_IDENTIFYKEY + STRINGKEY_STAMP_STYLE + CDtPDFPrivateData.TYPEDATA_SEPARATOR_KEYVALUE;
+                keyData = CDtPDFPrivateData.SEPARATOR + STRINGKEY_STAMP_STYLE + CDtPDFPrivateData.TYPEDATA_SEPARATOR_KEYVALUE;
                 index = i_serializeData.IndexOf(keyData, StringComparison.Ordinal);
                 if (0 < index)
                 {

@@ -983,7 +983,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
                 // UIElementを取得
                 element = localTextBox;
                 // DrawingGroupリストを取得
-                drawingGroupList = CDtPDFModelCommon.GetDrawingGroupList(element);
+                drawingGroupList = CDtPDFModelCommon.GetDrawingGroupList(localTextBox);
 
                 // テキスト差異データの抽出
                 var filterData = CDtPDFTextInfoAnalyzer.TrimDistinctiveText(io_textBoxSettings.Text,
@@ -1228,7 +1228,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
             fontSettings.FontStretch = i_textBox.FontStretch;
             fontSettings.FontFamily = i_textBox.FontFamily;
             trgRetVal.CultureInfo = new CultureInfo(i_textBox.Language.IetfLanguageTag);
-            fontSettings.FontName = (string)i_textBox.ReadAttribute(ExtendAttributes.Win32FontName);
+            fontSettings.FontName = (string)CDtXamlExtend.ReadAttribute(i_textBox, ExtendAttributes.Win32FontName);
             // Without a stored name, the family name for the box's culture is used, else the first
             // localized name, else FontFamily.Source.
             if (string.IsNullOrEmpty(fontSettings.FontName))
@@ -1249,10 +1249,10 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
             }
 
             // 太字設定
-            object isBold = i_textBox.ReadAttribute(ExtendAttributes.IsBold);
+            object isBold = CDtXamlExtend.ReadAttribute(i_textBox, ExtendAttributes.IsBold);
 
             // イタリック設定
-            object isItalic = i_textBox.ReadAttribute(ExtendAttributes.IsItalic);
+            object isItalic = CDtXamlExtend.ReadAttribute(i_textBox, ExtendAttributes.IsItalic);
 
             // フォントデータを取得
             CDtTextPropertySettings textProp = new CDtTextPropertySettings();
@@ -1295,8 +1295,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
             fontSettings.FontStyle = i_textBox.FontStyle;
             // The size comes from the attribute, not from TextBox.FontSize, and must be stored as
             // a double for the cast.
-            fontSettings.FontSize = (double)i_textBox.ReadAttribute(ExtendAttributes.FontSize);
-            LineStrokeThicknesses thicnesses = (LineStrokeThicknesses)i_textBox.ReadAttribute(ExtendAttributes.LineStrokeThickness);
+            fontSettings.FontSize = (double)CDtXamlExtend.ReadAttribute(i_textBox, ExtendAttributes.FontSize);
+            LineStrokeThicknesses thicnesses = (LineStrokeThicknesses)CDtXamlExtend.ReadAttribute(i_textBox, ExtendAttributes.LineStrokeThickness);
             trgRetVal.BorderThickness = CDtDrawPattern.GetLineStrokeThicknessesPt(thicnesses);
 
             trgRetVal.Text = i_textBox.Text;
@@ -1603,7 +1603,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
             public static string GetWin32FamilyNamesAndMatching(GlyphTypeface grf, StringCollection i_selectFontList)
             {
                 // まずCPDFLが用意するCultureInfoでのフォント名を使用する。
-                CultureInfo infoCpdfl = CDtFontManager.GetFontNameCulture(DtFontNameCultureTypes.PdfLibraryCulture);
+                CultureInfo infoCpdfl = CDtFontManager.GetFontNameCulture(DtFontNameCultureTypes.MatchingCulture);
                 // 指定カルチャ情報がない場合nullを返す仕様のため、結果を他で判定する。
 
                 string orgFontName = grf.Win32FamilyNames[infoCpdfl];
@@ -1611,7 +1611,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
                 if (!isMatchingFontName(orgFontName, i_selectFontList))
                 {
                     // カルチャが存在しない場合は、en-USで実施
-                    CultureInfo infoEnUS = CDtFontManager.GetFontNameCulture(DtFontNameCultureTypes.EnUS);
+                    CultureInfo infoEnUS = CDtFontManager.GetFontNameCulture(DtFontNameCultureTypes.InvariantCulture);
 
                     orgFontName = grf.Win32FamilyNames[infoEnUS];
                     // 取得したフォント名がフォントリストにある場合は返却値としてセット

@@ -10,6 +10,7 @@ using Selnevel.elroVo.DocumentModel.Common.Exceptions;
 
 namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
 {
+    using CIwAPIException = Selnevel.iW.Wrapper.CPDFL.ThreadManaged.CIwAPIException;
     #region 縦書き文字サイズ判別用PDF仮想ページクラス
 
     /// <summary>
@@ -74,7 +75,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
             // 事前に仮想ページを作成
             m_dalviniaDocument.CNPLPDFLInit();
             m_dalviniaDocument.CreateDALVINIADocument();
-            m_dalviniaDocument.Create(IwPageAcquireMode.MODE_DIRECT);
+            m_dalviniaDocument.Create(IwPageAcquireMode.AcquireModePage);
             m_disposed = false;
 
             CIwDALVINIAPage dalviniaPage = null;
@@ -86,7 +87,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
             dalviniaPage = m_dalviniaDocument.AcquirePage(0);
 
             // テキスト用ページコンテンツエディタ取得
-            IwPatternMatchingOption opt = IwPatternMatchingOption.MODE_ALL;
+            IwPatternMatchingOption opt = IwPatternMatchingOption.PattarnMatching_Non;
             m_contentsEditor = dalviniaPage.GetContentsEditor(ref opt);
         }
 
@@ -146,8 +147,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
             else
             {
                 returnSize = new Size(
-                    CIwUnitConverter.PtToDevPixel(i_fontSize),
-                    CIwUnitConverter.PtToDevPixel(i_fontSize));
+                    CIwUnitConverter.PtToDevPixel(CIwTypeConverter.DoubleToFixed(i_fontSize)),
+                    CIwUnitConverter.PtToDevPixel(CIwTypeConverter.DoubleToFixed(i_fontSize)));
             }
 
             return returnSize;
@@ -379,9 +380,9 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
             }
 
             // 以前の設定値と比較し、同じ場合はその値を設定しない。
-            if (!string.Equals(m_dalviniaDocument.GetDefaultFont(false, IwFontSetTarget.IW_FS_TARGET_ALL), targetDefaultFontName))
+            if (!string.Equals(m_dalviniaDocument.GetDefaultFont(false, IwFontSetTarget.FontSet_ALL), targetDefaultFontName))
             {
-                m_dalviniaDocument.SetDefaultFont(targetDefaultFontName, IwFontSetTarget.IW_FS_TARGET_ALL);
+                m_dalviniaDocument.SetDefaultFont(targetDefaultFontName, IwFontSetTarget.FontSet_ALL);
             }
         }
 

@@ -157,8 +157,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
             IwFontStyle fontStyle = new IwFontStyle();
             Int32 fontStyleLength = 0;
             i_editText.GetFontStyle(0, 0, ref fontStyle, ref fontStyleLength);
-            isBold = fontStyle.HasFlag(IwFontStyle.IW_FNTSTYLE_BOLD);
-            isItalic = fontStyle.HasFlag(IwFontStyle.IW_FNTSTYLE_ITALIC);
+            isBold = fontStyle.HasFlag(IwFontStyle.FontType_Bold);
+            isItalic = fontStyle.HasFlag(IwFontStyle.FontType_Italic);
             typeFace = CDtDataConvertCommon.GetTypeface(fontName, isBold, isItalic);
 
             // フォントサイズ取得

@@ -99,7 +99,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon{
                     // SetWpfTypeFace.
                     CultureInfo fontNameCulture = m_currentCulture;
                     if( CultureInfo.InvariantCulture.Equals( fontNameCulture )){
-                        fontNameCulture = Selnevel.elroVo.Common.FontManager.CDtFontManager.GetFontNameCulture( DtFontNameCultureTypes.System );
+                        fontNameCulture = Selnevel.elroVo.Common.FontManager.CDtFontManager.GetFontNameCulture( DtFontNameCultureTypes.MatchingCulture );
                     }
                     _fontName = fontMatchingData.GetFontName( fontNameCulture );
 
@@ -433,7 +433,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon{
                         //When the desired display font creation,in order to resolve the conversion to invariant culture on only "system" culture
                         CultureInfo displayFontNameCulture = m_currentCulture;
                         if( CultureInfo.InvariantCulture.Equals( displayFontNameCulture )){
-                            displayFontNameCulture = Selnevel.elroVo.Common.FontManager.CDtFontManager.GetFontNameCulture( DtFontNameCultureTypes.System );
+                            displayFontNameCulture = Selnevel.elroVo.Common.FontManager.CDtFontManager.GetFontNameCulture( DtFontNameCultureTypes.MatchingCulture );
                         }
                         _fontName = Selnevel.elroVo.Common.FontManager.CDtFontManager.GetSpecifiedCultureFontName( _fontName, displayFontNameCulture );
                     }
@@ -450,7 +450,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon{
 	    {
             // The display font-name culture is the default. GetFontNameMatchingCulture returns the
             // same culture.
-            m_currentCulture = Selnevel.elroVo.Common.FontManager.CDtFontManager.GetFontNameCulture( DtFontNameCultureTypes.Display );
+            m_currentCulture = Selnevel.elroVo.Common.FontManager.CDtFontManager.GetFontNameCulture( DtFontNameCultureTypes.CurrentUICulture );
             this.FontColor = new SolidColorBrush( Colors.Black );
             this.FontSize = 12;
             this.IsStrikethrough = false;
@@ -618,7 +618,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon{
 
                 CultureInfo fontNameCulture = m_currentCulture;
                 if( CultureInfo.InvariantCulture.Equals( fontNameCulture )){
-                    fontNameCulture = Selnevel.elroVo.Common.FontManager.CDtFontManager.GetFontNameCulture( DtFontNameCultureTypes.System );
+                    fontNameCulture = Selnevel.elroVo.Common.FontManager.CDtFontManager.GetFontNameCulture( DtFontNameCultureTypes.MatchingCulture );
                 }
                 _fontName = fontMatchingData.GetFontName( fontNameCulture );
 
@@ -939,7 +939,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon{
         public static CultureInfo GetFontNameMatchingCulture()
         {
             // This is the same culture the default constructor starts with.
-            return Selnevel.elroVo.Common.FontManager.CDtFontManager.GetFontNameCulture( DtFontNameCultureTypes.Display );
+            return Selnevel.elroVo.Common.FontManager.CDtFontManager.GetFontNameCulture( DtFontNameCultureTypes.CurrentUICulture );
         }
 
         #endregion

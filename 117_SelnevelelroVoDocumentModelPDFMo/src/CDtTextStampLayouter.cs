@@ -11,7 +11,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
     /// <summary>
     ///  印影レイアウタ基底クラス
     /// </summary>  
-    internal class CDtTextStampLayouter : CDtTextStampLayouterBase
+    internal abstract class CDtTextStampLayouter : CDtTextStampLayouterBase
     {
         #region 定数
 
@@ -637,7 +637,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
                         {
                             // Empty text adds one placeholder square the size of the font, so the
                             // block still takes space and has one entry.
-                            var bounds = new Size(CIwUnitConverter.PtToDevPixel(fontSetting.FontSize), CIwUnitConverter.PtToDevPixel(fontSetting.FontSize));
+                            var bounds = new Size(CIwUnitConverter.PtToDevPixel(CIwTypeConverter.DoubleToFixed(fontSetting.FontSize)), CIwUnitConverter.PtToDevPixel(CIwTypeConverter.DoubleToFixed(fontSetting.FontSize)));
                             TextSizeList.Add(new CDtBlockIndexTextPair(blockIndex, bounds));
                         }
                     }

@@ -8,7 +8,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
 	/// <summary>
 	/// テキストスタンプの位置・サイズ計算（レガシー式枠付き用）
 	/// </summary>
-	internal class CDtTextStampOldLayouter : CDtTextStampLayouterBase
+	internal abstract class CDtTextStampOldLayouter : CDtTextStampLayouterBase
 	{
 		/// <summary>
 		/// 文字フォント情報

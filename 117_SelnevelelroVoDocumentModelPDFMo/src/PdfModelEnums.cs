@@ -150,6 +150,10 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
         DeleteHF = 0,
         RetainHF = 1,
         NoHF = 2,
+        /// <summary>
+        /// ヘッダー・フッターのグループ化が有効(ヘッダー・フッター情報を検証しない)
+        /// </summary>
+        HFGroupingActive = 3,
     }
 
     /// <summary>

@@ -1,6 +1,6 @@
 using Selnevel.iW.Common.Exception;
 using Selnevel.iW.Common.Library.Log;
-using Selnevel.iW.Common.Library.PropertyStore;
+using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 using System.Windows;
 
 namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon

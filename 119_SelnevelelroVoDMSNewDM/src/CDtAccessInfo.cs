@@ -103,7 +103,7 @@ namespace Selnevel.elroVo.DMS.NewDM
 		[CDtApiId("DMN", "70")]
 		public IList<CDtLibraryAccessInfo> Execute(int i_owner)
 		{
-			CDtLogging.LogFunctionStart(MethodBase.GetCurrentMethod().Name, "");
+			Logging.CDtLogging.LogFunctionStart(MethodBase.GetCurrentMethod().Name, "");
 
 			// Must run before the owner is set, because it creates m_dialog when none exists and
 			// gives it the default access info, connection manager and validator.
@@ -119,7 +119,7 @@ namespace Selnevel.elroVo.DMS.NewDM
 			// Execute the dialog for access the library.
 			bool revelance = showDialogEngine();
 
-			CDtLogging.LogFunctionEnd(MethodBase.GetCurrentMethod().Name, "");
+			Logging.CDtLogging.LogFunctionEnd(MethodBase.GetCurrentMethod().Name, "");
 
 			// On cancel an empty list is returned, never null, and AccessInformationList keeps
 			// whatever it held before.
@@ -143,7 +143,7 @@ namespace Selnevel.elroVo.DMS.NewDM
 		[CDtApiId("DMN", "70")]
 		public IList<CDtLibraryAccessInfo> Execute(Window i_ownerWindow)
 		{
-			CDtLogging.LogFunctionStart(MethodBase.GetCurrentMethod().Name, "");
+			Logging.CDtLogging.LogFunctionStart(MethodBase.GetCurrentMethod().Name, "");
 
 			// As in Execute(int), the dialog must exist before its Owner can be assigned.
 			prepareShowDialog();
@@ -154,7 +154,7 @@ namespace Selnevel.elroVo.DMS.NewDM
 			// Execute the dialog for access the library.
 			bool revelance = showDialogEngine();
 
-			CDtLogging.LogFunctionEnd(MethodBase.GetCurrentMethod().Name, "");
+			Logging.CDtLogging.LogFunctionEnd(MethodBase.GetCurrentMethod().Name, "");
 
 			if (revelance)
 			{

@@ -104,12 +104,12 @@ namespace Selnevel.elroVo.DMS.NewDM
 				// Malformed XML is rethrown unchanged. Any other failure to open or read, such as
 				// a missing file or denied access, is wrapped in CDtItemNotFoundException naming
 				// the path.
-				CDtLogging.LogErrorException(xmlException);
+				Logging.CDtLogging.LogErrorException(xmlException);
 				throw;
 			}
 			catch (System.Exception ex)
 			{
-				CDtLogging.LogErrorException(ex);
+				Logging.CDtLogging.LogErrorException(ex);
 				throw CDtItemNotFoundException.NewInstance(
 						string.Format(CultureInfo.InvariantCulture, "Error : Not Load {0}", accessInfoCapabilityXml),
 						ex);

@@ -269,7 +269,7 @@ namespace Selnevel.elroVo.DMS.NewDM
 						wkLibraryRootPath = xmlReader.GetAttribute("LibraryRootPath");
 						if ((!string.IsNullOrEmpty(wkLibraryRootPath)) && isDuplicatedPath(i_libraryPath, wkLibraryRootPath))
 						{
-							CDtLogging.LogComment("Input library path is duplicated.");
+							Logging.CDtLogging.LogComment("Input library path is duplicated.");
 
 							// Duplicate registration library path [%s] [Bind message] Already [registered(EDMS070054)]
 							CDtMessageBoxHelper.ShowMessageBox(
@@ -302,15 +302,15 @@ namespace Selnevel.elroVo.DMS.NewDM
 			{
 				// A missing file or folder means nothing has been registered yet, so the path
 				// counts as not duplicated.
-				CDtLogging.LogComment("not found 'cabinets.xml'.");
+				Logging.CDtLogging.LogComment("not found 'cabinets.xml'.");
 			}
 			catch (FileNotFoundException)
 			{
-				CDtLogging.LogComment("not found 'cabinets.xml'.");
+				Logging.CDtLogging.LogComment("not found 'cabinets.xml'.");
 			}
 			catch (System.Exception)
 			{
-				CDtLogging.LogErrorComment(
+				Logging.CDtLogging.LogErrorComment(
 					typeof(CDtAccessInfoRegisterDialog),
 					"Cannot read cabinets.xml",
 					1);

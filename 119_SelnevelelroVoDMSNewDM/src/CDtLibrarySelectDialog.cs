@@ -129,12 +129,12 @@ namespace Selnevel.elroVo.DMS.NewDM
         /// <param name="e">イベントパラメータ</param>
         private void ButtonOK_Click(object sender, RoutedEventArgs e)
         {
-            CDtLogging.LogFunctionStart(MethodInfo.GetCurrentMethod().Name, "Operated dialog = [{0}]", this.Title);
+            Logging.CDtLogging.LogFunctionStart(MethodInfo.GetCurrentMethod().Name, "Operated dialog = [{0}]", this.Title);
             // A true DialogResult makes ShowDialog return true; the caller then reads
             // AccessInfoList.
             this.DialogResult = true;
             this.Close();
-            CDtLogging.LogFunctionEnd(MethodInfo.GetCurrentMethod().Name, "Operated dialog = [{0}]", this.Title);
+            Logging.CDtLogging.LogFunctionEnd(MethodInfo.GetCurrentMethod().Name, "Operated dialog = [{0}]", this.Title);
         }
 
         /// <summary>
@@ -144,12 +144,12 @@ namespace Selnevel.elroVo.DMS.NewDM
         /// <param name="e">イベントパラメータ</param>
         private void ButtonCancel_Click(object sender, RoutedEventArgs e)
         {
-            CDtLogging.LogFunctionStart(MethodInfo.GetCurrentMethod().Name, "Operated dialog = [{0}]", this.Title);
+            Logging.CDtLogging.LogFunctionStart(MethodInfo.GetCurrentMethod().Name, "Operated dialog = [{0}]", this.Title);
 
             // DialogResult is left unset, so ShowDialog returns false.
             this.Close();
 
-            CDtLogging.LogFunctionEnd(MethodInfo.GetCurrentMethod().Name, "Operated dialog = [{0}]", this.Title);
+            Logging.CDtLogging.LogFunctionEnd(MethodInfo.GetCurrentMethod().Name, "Operated dialog = [{0}]", this.Title);
         }
 
         /// <summary>
@@ -231,7 +231,7 @@ namespace Selnevel.elroVo.DMS.NewDM
         /// <param name="e">イベントパラメータ</param>
         private void Window_SourceInitialized(object sender, EventArgs e)
         {
-            CDtLogging.LogFunctionStart(MethodInfo.GetCurrentMethod().Name);
+            Logging.CDtLogging.LogFunctionStart(MethodInfo.GetCurrentMethod().Name);
 
             // The window handle exists from SourceInitialized onward, which is why the style is
             // changed in this event.
@@ -251,9 +251,9 @@ namespace Selnevel.elroVo.DMS.NewDM
 
             if (n == 0)
             {
-                CDtLogging.LogOperationComment("Failed to remove WS_MAXIMIZEBOX and WS_MINIMIZEBOX from window style.");
+                Logging.CDtLogging.LogOperationComment("Failed to remove WS_MAXIMIZEBOX and WS_MINIMIZEBOX from window style.");
             }
-            CDtLogging.LogFunctionEnd(MethodInfo.GetCurrentMethod().Name);
+            Logging.CDtLogging.LogFunctionEnd(MethodInfo.GetCurrentMethod().Name);
         }
 
         // Native Methodsクラス

@@ -2,7 +2,7 @@ using Selnevel.iW.Common.Library.Log;
 using System;
 using System.Diagnostics.CodeAnalysis;
 
-namespace Selnevel.elroVo.DMS.NewDM
+namespace Selnevel.elroVo.DMS.Logging
 {
 	/// <summary>This class defines logging for elroVo.</summary>
 	internal class CDtLogging
@@ -48,7 +48,7 @@ namespace Selnevel.elroVo.DMS.NewDM
 		/// <param name="i_args">Arguments.</param>
 		public static void LogFunctionStart(
 			string i_methodName,
-			string i_format,
+			string i_format = null,
 			params object[] i_args)
 		{
 			logger.LogFunctionStart(i_methodName, i_format, i_args);
@@ -60,7 +60,7 @@ namespace Selnevel.elroVo.DMS.NewDM
 		/// <param name="i_args">Arguments.</param>
 		public static void LogFunctionEnd(
 			string i_methodName,
-			string i_format,
+			string i_format = null,
 			params object[] i_args)
 		{
 			logger.LogFunctionEnd(i_methodName, i_format, i_args);

@@ -203,7 +203,7 @@ namespace Selnevel.elroVo.DMS.NewDM
         /// <param name="e">The <see cref="RoutedEventArgs"/> instance containing the event data.</param>
         private void ButtonOK_Click(object sender, RoutedEventArgs e)
         {
-            CDtLogging.LogFunctionStart(MethodBase.GetCurrentMethod().Name
+            Logging.CDtLogging.LogFunctionStart(MethodBase.GetCurrentMethod().Name
                                        , "Operated dialog = [{0}]", this.Title);
             // The finally writes the end log on every path, including the early returns.
             try
@@ -286,7 +286,7 @@ namespace Selnevel.elroVo.DMS.NewDM
                         return;
                     }
                     // Logs the raw text; the values stored below are trimmed.
-                    CDtLogging.LogOperationComment("Input iWDS Library URL = [{0}], LibraryName = [{1}]"
+                    Logging.CDtLogging.LogOperationComment("Input iWDS Library URL = [{0}], LibraryName = [{1}]"
                                                 , TextBoxLibraryURL.Text, TextBoxLibraryName.Text);
                     // アクセス情報リストに追加
                     AccessInfoList.Add(createCabinetAccessInfomation(TextBoxLibraryURL.Text.Trim(),
@@ -321,7 +321,7 @@ namespace Selnevel.elroVo.DMS.NewDM
             }
             finally
             {
-                CDtLogging.LogFunctionEnd(MethodBase.GetCurrentMethod().Name
+                Logging.CDtLogging.LogFunctionEnd(MethodBase.GetCurrentMethod().Name
                                         , "Operated dialog = [{0}]", this.Title);
             }
         }
@@ -333,9 +333,9 @@ namespace Selnevel.elroVo.DMS.NewDM
         /// <param name="e">The <see cref="RoutedEventArgs"/> instance containing the event data.</param>
         private void ButtonTestConnect_Click(object sender, RoutedEventArgs e)
         {
-            CDtLogging.LogFunctionStart(MethodBase.GetCurrentMethod().Name
+            Logging.CDtLogging.LogFunctionStart(MethodBase.GetCurrentMethod().Name
                                        , "Operated dialog = [{0}]", this.Title);
-            CDtLogging.LogOperationComment("Input SharePoint Library URL = [{0}], LibraryName = [{1}]"
+            Logging.CDtLogging.LogOperationComment("Input SharePoint Library URL = [{0}], LibraryName = [{1}]"
                                         , TextBoxLibraryURL.Text, TextBoxLibraryName.Text);
             try
             {
@@ -353,7 +353,7 @@ namespace Selnevel.elroVo.DMS.NewDM
                 // shown.
                 if (!ConnectionManager.TryConnect(this))
                 {
-                    CDtLogging.LogOperationComment("Connect test is canceled.");
+                    Logging.CDtLogging.LogOperationComment("Connect test is canceled.");
                     return;
                 }
                 // 接続成功のメッセージを表示
@@ -383,7 +383,7 @@ namespace Selnevel.elroVo.DMS.NewDM
                 {
                     ConnectionManager.Disconnect(DtDisconnectReason.TestConnect);
                 }
-                CDtLogging.LogFunctionEnd(MethodBase.GetCurrentMethod().Name
+                Logging.CDtLogging.LogFunctionEnd(MethodBase.GetCurrentMethod().Name
                                         , "Operated dialog = [{0}]", this.Title);
             }
         }
@@ -509,10 +509,10 @@ namespace Selnevel.elroVo.DMS.NewDM
                     // showing path selection dialog
                     if (openDlg.ShowDialog() != System.Windows.Forms.DialogResult.OK)
                     {
-                        CDtLogging.LogOperationComment("Libyrary info file dialog is canceled");
+                        Logging.CDtLogging.LogOperationComment("Libyrary info file dialog is canceled");
                         return null;
                     }
-                    CDtLogging.LogOperationComment("Selected libyrary info file path = [{0}]"
+                    Logging.CDtLogging.LogOperationComment("Selected libyrary info file path = [{0}]"
                                                 , openDlg.FileName);
                     try
                     {
@@ -557,13 +557,13 @@ namespace Selnevel.elroVo.DMS.NewDM
         /// <param name="e">The <see cref="RoutedEventArgs"/> instance containing the event data.</param>
         private void ButtonCancel_Click(object sender, RoutedEventArgs e)
         {
-            CDtLogging.LogFunctionStart(MethodBase.GetCurrentMethod().Name
+            Logging.CDtLogging.LogFunctionStart(MethodBase.GetCurrentMethod().Name
                                        , "Operated dialog = [{0}]", this.Title);
             // Cleared so a caller reading AccessInfoList after a cancel sees no entries. Esc
             // reaches this handler through IsCancel; closing from the title bar does not.
             AccessInfoList.Clear();
             this.Close();
-            CDtLogging.LogFunctionEnd(MethodBase.GetCurrentMethod().Name
+            Logging.CDtLogging.LogFunctionEnd(MethodBase.GetCurrentMethod().Name
                                         , "Operated dialog = [{0}]", this.Title);
         }
 
@@ -779,7 +779,7 @@ namespace Selnevel.elroVo.DMS.NewDM
             catch (CDtUnauthorizedAccessException ex)
             {
                 // ファイルへアクセスする権限がないとき
-                CDtLogging.LogErrorException(ex);
+                Logging.CDtLogging.LogErrorException(ex);
                 CDtMessageBoxHelper.ShowMessageBox
                     (
                     this,
@@ -791,7 +791,7 @@ namespace Selnevel.elroVo.DMS.NewDM
             catch (CDtDiskFullException ex)
             {
                 // ディスクの空きがなくなった場合
-                CDtLogging.LogErrorException(ex);
+                Logging.CDtLogging.LogErrorException(ex);
                 CDtMessageBoxHelper.ShowMessageBox
                     (
                     this,
@@ -803,7 +803,7 @@ namespace Selnevel.elroVo.DMS.NewDM
             catch (CDtDMSException ex)
             {
                 // ディスクの空きがなくなった場合を除いたIO例外
-                CDtLogging.LogErrorException(ex);
+                Logging.CDtLogging.LogErrorException(ex);
                 CDtMessageBoxHelper.ShowMessageBox
                     (
                     this,
@@ -816,7 +816,7 @@ namespace Selnevel.elroVo.DMS.NewDM
             catch (CDtArgumentException ex)
             {
                 // String==nullのときに発生
-                CDtLogging.LogErrorException(ex);
+                Logging.CDtLogging.LogErrorException(ex);
                 CDtMessageBoxHelper.ShowMessageBox
                 (
                 this,
@@ -840,7 +840,7 @@ namespace Selnevel.elroVo.DMS.NewDM
         /// <param name="e">This Event Argument</param>
         private void ButtonConnectImageImport_Click(object sender, RoutedEventArgs e)
         {
-            CDtLogging.LogFunctionStart(MethodBase.GetCurrentMethod().Name
+            Logging.CDtLogging.LogFunctionStart(MethodBase.GetCurrentMethod().Name
                                        , "Operated Dialog = [{0}]", this.Title);
             try
             {
@@ -865,7 +865,7 @@ namespace Selnevel.elroVo.DMS.NewDM
             catch (CDtInvalidOperationException ex)
             {
                 //キャンセルの時に発生する想定はできない。
-                CDtLogging.LogErrorException(ex);
+                Logging.CDtLogging.LogErrorException(ex);
                 CDtMessageBoxHelper.ShowMessageBox
                                     (this, false,
                                     "MG_FLV_0215",
@@ -874,7 +874,7 @@ namespace Selnevel.elroVo.DMS.NewDM
             catch (CDtPathTooLongException ex)
             {
                 //アイコン画像用のファイルが保存される場所のパスが長すぎる場合
-                CDtLogging.LogErrorException(ex);
+                Logging.CDtLogging.LogErrorException(ex);
                 CDtMessageBoxHelper.ShowMessageBox
                                     (this, false,
                                     "MG_FLV_0216",
@@ -883,7 +883,7 @@ namespace Selnevel.elroVo.DMS.NewDM
             catch (CDtItemNotFoundException ex)
             {
                 //画像ファイルが見つからない場合
-                CDtLogging.LogErrorException(ex);
+                Logging.CDtLogging.LogErrorException(ex);
                 CDtMessageBoxHelper.ShowMessageBox
                                     (this, false,
                                     "MG_FLV_0217",
@@ -895,7 +895,7 @@ namespace Selnevel.elroVo.DMS.NewDM
                 //System.IO.IOException
                 //System.UnauthorizedAccessException
                 //System.NotSupportedException
-                CDtLogging.LogErrorException(ex);
+                Logging.CDtLogging.LogErrorException(ex);
                 CDtMessageBoxHelper.ShowMessageBox
                                     (this, false,
                                     "MG_FLV_0218",
@@ -903,7 +903,7 @@ namespace Selnevel.elroVo.DMS.NewDM
             }
             finally
             {
-                CDtLogging.LogFunctionEnd(MethodBase.GetCurrentMethod().Name
+                Logging.CDtLogging.LogFunctionEnd(MethodBase.GetCurrentMethod().Name
                                            , "Operated Dialog = [{0}]", this.Title);
             }
         }
@@ -917,7 +917,7 @@ namespace Selnevel.elroVo.DMS.NewDM
         /// <param name="e">This Event Argument</param>
         private void ButtonDefaultConnectImage_Click(object sender, RoutedEventArgs e)
         {
-            CDtLogging.LogFunctionStart(MethodBase.GetCurrentMethod().Name
+            Logging.CDtLogging.LogFunctionStart(MethodBase.GetCurrentMethod().Name
                                         , "Operated Dialog = [{0}]", this.Title);
             try
             {
@@ -930,7 +930,7 @@ namespace Selnevel.elroVo.DMS.NewDM
             }
             finally
             {
-                CDtLogging.LogFunctionEnd(MethodBase.GetCurrentMethod().Name
+                Logging.CDtLogging.LogFunctionEnd(MethodBase.GetCurrentMethod().Name
                                           , "Operated Dialog = [{0}]", this.Title);
             }
         }
@@ -944,7 +944,7 @@ namespace Selnevel.elroVo.DMS.NewDM
         /// <param name="e">This Event Argument</param>
         private void ButtonDisconnectImageImport_Click(object sender, RoutedEventArgs e)
         {
-            CDtLogging.LogFunctionStart(MethodBase.GetCurrentMethod().Name
+            Logging.CDtLogging.LogFunctionStart(MethodBase.GetCurrentMethod().Name
                                        , "Operated Dialog = [{0}]", this.Title);
             try
             {
@@ -967,7 +967,7 @@ namespace Selnevel.elroVo.DMS.NewDM
             catch (CDtInvalidOperationException ex)
             {
                 //キャンセルの時に発生する想定はできない。
-                CDtLogging.LogErrorException(ex);
+                Logging.CDtLogging.LogErrorException(ex);
                 CDtMessageBoxHelper.ShowMessageBox
                                     (this, false,
                                     "MG_FLV_0215",
@@ -976,7 +976,7 @@ namespace Selnevel.elroVo.DMS.NewDM
             catch (CDtPathTooLongException ex)
             {
                 //アイコン画像用のファイルが保存される場所のパスが長すぎる場合
-                CDtLogging.LogErrorException(ex);
+                Logging.CDtLogging.LogErrorException(ex);
                 CDtMessageBoxHelper.ShowMessageBox
                                     (this, false,
                                     "MG_FLV_0216",
@@ -985,7 +985,7 @@ namespace Selnevel.elroVo.DMS.NewDM
             catch (CDtItemNotFoundException ex)
             {
                 //画像ファイルが見つからない場合
-                CDtLogging.LogErrorException(ex);
+                Logging.CDtLogging.LogErrorException(ex);
                 CDtMessageBoxHelper.ShowMessageBox
                                     (this, false,
                                     "MG_FLV_0217",
@@ -997,7 +997,7 @@ namespace Selnevel.elroVo.DMS.NewDM
                 //System.IO.IOException
                 //System.UnauthorizedAccessException
                 //System.NotSupportedException
-                CDtLogging.LogErrorException(ex);
+                Logging.CDtLogging.LogErrorException(ex);
                 CDtMessageBoxHelper.ShowMessageBox
                                     (this, false,
                                     "MG_FLV_0218",
@@ -1005,7 +1005,7 @@ namespace Selnevel.elroVo.DMS.NewDM
             }
             finally
             {
-                CDtLogging.LogFunctionEnd(MethodBase.GetCurrentMethod().Name
+                Logging.CDtLogging.LogFunctionEnd(MethodBase.GetCurrentMethod().Name
                                           , "Operated Dialog = [{0}]", this.Title);
             }
         }
@@ -1019,7 +1019,7 @@ namespace Selnevel.elroVo.DMS.NewDM
         /// <param name="e">This Event Argument</param>
         private void ButtonDefaultDisconnectImage_Click(object sender, RoutedEventArgs e)
         {
-            CDtLogging.LogFunctionStart(MethodBase.GetCurrentMethod().Name
+            Logging.CDtLogging.LogFunctionStart(MethodBase.GetCurrentMethod().Name
                                            , "Operated Dialog = [{0}]", this.Title);
             try
             {
@@ -1032,7 +1032,7 @@ namespace Selnevel.elroVo.DMS.NewDM
             }
             finally
             {
-                CDtLogging.LogFunctionEnd(MethodBase.GetCurrentMethod().Name
+                Logging.CDtLogging.LogFunctionEnd(MethodBase.GetCurrentMethod().Name
                                             , "Operated Dialog = [{0}]", this.Title);
             }
         }

@@ -1,3 +1,4 @@
+using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Common;
 using Selnevel.elroVo.Editor.Variable.Common.Exception;
 using Selnevel.elroVo.Editor.Variable.DBConnector;
@@ -143,10 +144,10 @@ namespace Selnevel.elroVo.CommonUI.FaxSendDialog
             }
             switch (m_architecture)
             {
-                case DtDBArchitecture.x86:
+                case DtDBArchitecture.Normal:
                     m_dBConnector = new CDtDBConnector();
                     break;
-                case DtDBArchitecture.x64:
+                case DtDBArchitecture.Wow64:
                     m_dBConnector = new CDtDBConnectorForWow64();
                     break;
                 // Any falls here and leaves the connector null for fileOpen to choose.
@@ -170,7 +171,7 @@ namespace Selnevel.elroVo.CommonUI.FaxSendDialog
         {
             try
             {
-                CDtDefines.Logger.LogFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + CDtDefines.sDOT + MethodBase.GetCurrentMethod().Name);
+                CDtDefines.Logger.LogFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + CIwLogger.WORD_DOT + MethodBase.GetCurrentMethod().Name);
                 // Only one instance is ever made. Its connector, table, error flag and last sheet
                 // name carry over between reads, so each read must reset what it depends on.
                 if (CDtFaxDBFileManager.m_faxDBFileManager == null)
@@ -182,7 +183,7 @@ namespace Selnevel.elroVo.CommonUI.FaxSendDialog
             }
             finally
             {
-                CDtDefines.Logger.LogFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + CDtDefines.sDOT + MethodBase.GetCurrentMethod().Name);
+                CDtDefines.Logger.LogFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + CIwLogger.WORD_DOT + MethodBase.GetCurrentMethod().Name);
             }
         }
 
@@ -200,7 +201,7 @@ namespace Selnevel.elroVo.CommonUI.FaxSendDialog
         {
             try
             {
-                CDtDefines.Logger.LogFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + CDtDefines.sDOT + MethodBase.GetCurrentMethod().Name);
+                CDtDefines.Logger.LogFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + CIwLogger.WORD_DOT + MethodBase.GetCurrentMethod().Name);
                 // Each read starts a new address book and resets the sheet name and result, so
                 // nothing from an earlier read leaks into this one. The error flag is reset later,
                 // once tables are found.
@@ -366,7 +367,7 @@ namespace Selnevel.elroVo.CommonUI.FaxSendDialog
             }
             finally
             {
-                CDtDefines.Logger.LogFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + CDtDefines.sDOT + MethodBase.GetCurrentMethod().Name);
+                CDtDefines.Logger.LogFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + CIwLogger.WORD_DOT + MethodBase.GetCurrentMethod().Name);
             }
 
         }
@@ -395,7 +396,7 @@ namespace Selnevel.elroVo.CommonUI.FaxSendDialog
             {
                 try
                 {
-                    CDtDefines.Logger.LogFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + CDtDefines.sDOT + MethodBase.GetCurrentMethod().Name);
+                    CDtDefines.Logger.LogFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + CIwLogger.WORD_DOT + MethodBase.GetCurrentMethod().Name);
 
                     if (m_dBConnector != null)
                     {
@@ -421,7 +422,7 @@ namespace Selnevel.elroVo.CommonUI.FaxSendDialog
                 }
                 finally
                 {
-                    CDtDefines.Logger.LogFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + CDtDefines.sDOT + MethodBase.GetCurrentMethod().Name);
+                    CDtDefines.Logger.LogFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + CIwLogger.WORD_DOT + MethodBase.GetCurrentMethod().Name);
                 }
             }
 
@@ -437,7 +438,7 @@ namespace Selnevel.elroVo.CommonUI.FaxSendDialog
         {
             try
             {
-                CDtDefines.Logger.LogLocalFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + CDtDefines.sDOT + MethodBase.GetCurrentMethod().Name);
+                CDtDefines.Logger.LogLocalFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + CIwLogger.WORD_DOT + MethodBase.GetCurrentMethod().Name);
 
                 if (string.IsNullOrEmpty(i_filePath))
                 {
@@ -455,15 +456,15 @@ namespace Selnevel.elroVo.CommonUI.FaxSendDialog
                     // returns an empty list, and the read fails as "no tables".
                     switch (m_architecture)
                     {
-                        case DtDBArchitecture.x86:
+                        case DtDBArchitecture.Normal:
                             m_dBConnector = new CDtDBConnector();
                             m_dBConnector.Open(i_filePath);
                             break;
-                        case DtDBArchitecture.x64:
+                        case DtDBArchitecture.Wow64:
                             m_dBConnector = new CDtDBConnectorForWow64();
                             m_dBConnector.Open(i_filePath);
                             break;
-                        case DtDBArchitecture.Any:
+                        case DtDBArchitecture.NormalOrWow64:
                             // 2 times Try to switch x64/x86
                             try
                             {
@@ -474,7 +475,7 @@ namespace Selnevel.elroVo.CommonUI.FaxSendDialog
                                 // leaves this method.
                                 m_dBConnector = new CDtDBConnectorForWow64();
                                 m_dBConnector.Open(i_filePath);
-                                m_architecture = DtDBArchitecture.x64;
+                                m_architecture = DtDBArchitecture.Wow64;
                             }
                             catch (Exception ex)
                             {
@@ -486,7 +487,7 @@ namespace Selnevel.elroVo.CommonUI.FaxSendDialog
                                 }
                                 m_dBConnector = new CDtDBConnector();
                                 m_dBConnector.Open(i_filePath);
-                                m_architecture = DtDBArchitecture.x86;
+                                m_architecture = DtDBArchitecture.Normal;
                             }
                             break;
                     }
@@ -514,7 +515,7 @@ namespace Selnevel.elroVo.CommonUI.FaxSendDialog
             }
             finally
             {
-                CDtDefines.Logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + CDtDefines.sDOT + MethodBase.GetCurrentMethod().Name);
+                CDtDefines.Logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + CIwLogger.WORD_DOT + MethodBase.GetCurrentMethod().Name);
             }
         }
         
@@ -528,7 +529,7 @@ namespace Selnevel.elroVo.CommonUI.FaxSendDialog
 
             try
             {
-                CDtDefines.Logger.LogLocalFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + CDtDefines.sDOT + MethodBase.GetCurrentMethod().Name);
+                CDtDefines.Logger.LogLocalFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + CIwLogger.WORD_DOT + MethodBase.GetCurrentMethod().Name);
 
                 // A null connector gives an empty list, which DBFileRead reports as no tables.
                 if (m_dBConnector != null)
@@ -545,7 +546,7 @@ namespace Selnevel.elroVo.CommonUI.FaxSendDialog
             finally
             {
                 CDtDefines.Logger.LogComment(1u, "retTableNames:{0}", retTableNames);
-                CDtDefines.Logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + CDtDefines.sDOT + MethodBase.GetCurrentMethod().Name);
+                CDtDefines.Logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + CIwLogger.WORD_DOT + MethodBase.GetCurrentMethod().Name);
             }
         }
 
@@ -556,7 +557,7 @@ namespace Selnevel.elroVo.CommonUI.FaxSendDialog
         {
             try
             {
-                CDtDefines.Logger.LogLocalFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + CDtDefines.sDOT + MethodBase.GetCurrentMethod().Name);
+                CDtDefines.Logger.LogLocalFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + CIwLogger.WORD_DOT + MethodBase.GetCurrentMethod().Name);
                 CDtFaxAddress faxAddress = null;
 
                 // 列の型チェック
@@ -655,7 +656,7 @@ namespace Selnevel.elroVo.CommonUI.FaxSendDialog
             }
             finally
             {
-                CDtDefines.Logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + CDtDefines.sDOT + MethodBase.GetCurrentMethod().Name);
+                CDtDefines.Logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + CIwLogger.WORD_DOT + MethodBase.GetCurrentMethod().Name);
             }
         }
 
@@ -840,7 +841,7 @@ namespace Selnevel.elroVo.CommonUI.FaxSendDialog
             Dictionary<string, Collection<string>> dateTimeDictionary = new Dictionary<string, Collection<string>>();
             try
             {
-                CDtDefines.Logger.LogLocalFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + CDtDefines.sDOT + MethodBase.GetCurrentMethod().Name);
+                CDtDefines.Logger.LogLocalFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + CIwLogger.WORD_DOT + MethodBase.GetCurrentMethod().Name);
 
                 // 1899/12/30を取得
                 DateTime serialDate = new DateTime(1899, 12, 30, 0, 0, 0);
@@ -912,7 +913,7 @@ namespace Selnevel.elroVo.CommonUI.FaxSendDialog
             }
             finally
             {
-                CDtDefines.Logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + CDtDefines.sDOT + MethodBase.GetCurrentMethod().Name);
+                CDtDefines.Logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + CIwLogger.WORD_DOT + MethodBase.GetCurrentMethod().Name);
             }
         }
 

@@ -32,6 +32,53 @@ namespace Selnevel.elroVo.CommonUI.FaxSendDialog
         internal const string MESSAGE_XML_SAVE_ERROR = "XML設定ファイル保存時にエラーが発生しました。";
         #endregion
 
+        #region ErrorCode
+        /// <summary>
+        /// DBファイルにテーブルがないことを示すエラーコードです。
+        /// </summary>
+        internal const string UFX02002 = "UFX02002";
+
+        /// <summary>
+        /// DBファイルのシートの列数が足りないことを示すエラーコードです。
+        /// </summary>
+        internal const string UFX02003 = "UFX02003";
+
+        /// <summary>
+        /// DBファイルに正しい形式のシートがないことを示すエラーコードです。
+        /// </summary>
+        internal const string UFX02004 = "UFX02004";
+
+        /// <summary>
+        /// DBファイルの読込みに失敗したことを示すエラーコードです。
+        /// </summary>
+        internal const string UFX02005 = "UFX02005";
+
+        /// <summary>
+        /// DBファイルが存在しないことを示すエラーコードです。
+        /// </summary>
+        internal const string UFX20001 = "UFX20001";
+
+        /// <summary>
+        /// 開くDBファイルのパスが指定されていないことを示すエラーコードです。
+        /// </summary>
+        internal const string UFX20011 = "UFX20011";
+
+        /// <summary>
+        /// DBファイルを開くデータベースエンジンが見つからないことを示すエラーコードです。
+        /// </summary>
+        internal const string UFX20012 = "UFX20012";
+
+        /// <summary>
+        /// DBファイルの列のデータ型が不正であることを示すエラーコードです。
+        /// </summary>
+        internal const string UFX20021 = "UFX20021";
+
+        /// <summary>
+        /// DBファイルが他のプロセスで開かれていることを示すエラーコードです。
+        /// </summary>
+        internal const string UFX20031 = "UFX20031";
+        #endregion
+
         #region プロパティ
         /// <summary>
         /// <para>このインスタンスに関連付けられたエラーコードを取得または設定します。</para>

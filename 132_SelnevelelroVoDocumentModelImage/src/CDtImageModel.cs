@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Selnevel.iW.Common.Library.Data;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.DocumentModel.Common;
-using Selnevel.elroVo.DocumentModel.Common.ModelEditing;
+using Selnevel.elroVo.DocumentModel.ImageModel;
 using Selnevel.elroVo.DocumentModel.Common.UndoRedo;
 using Selnevel.elroVo.DocumentModel.ImageModel.Internal;
 using Selnevel.elroVo.DocumentModel.ImageModel.Internal.Command;

@@ -39,6 +39,17 @@ namespace Selnevel.elroVo.DMS
 		/// When administrator deleted Client.
 		/// </summary>
 		ForceDelete = 4,
+
+		/// <summary>
+		/// When a library registration dialog closed the connection it opened to test the settings.
+		/// </summary>
+		TestConnect = 5,
+
+		/// <summary>
+		/// When the connection is closed to open it again with a new access token: the cached
+		/// accounts are dropped even if the connection was not open.
+		/// </summary>
+		AccessTokenOpen = 6,
 	};
 
 	/// <summary>

@@ -19,7 +19,7 @@ namespace Selnevel.elroVo.Editor.Variable.Common
         /// </summary>
         /// <param name="i_exception">未処理例外</param>
         [SecurityPermissionAttribute(SecurityAction.Demand, Unrestricted = true)]
-        public static void dumpUnhandledException(Exception i_exception)
+        public static void dumpUnhandledException(System.Exception i_exception)
         {
             // Appends a header and the exception chain to <temp>/<process name>.rpt. Any failure
             // is logged and swallowed, so this handler never throws to its caller.
@@ -49,7 +49,7 @@ namespace Selnevel.elroVo.Editor.Variable.Common
 
                 writeUnhandledException(path, i_exception);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
             }
@@ -65,7 +65,7 @@ namespace Selnevel.elroVo.Editor.Variable.Common
         /// <param name="i_filePath">未処理例外をダンプするファイルパス</param>
         /// <param name="i_exception">未処理例外</param>
         private static void writeUnhandledException(string i_filePath,
-                                                   Exception i_exception)
+                                                   System.Exception i_exception)
         {
             // Writes the outer exception first and then recurses into each inner one. There is no
             // catch here, so an I/O error goes to the handler in dumpUnhandledException.
@@ -97,13 +97,13 @@ namespace Selnevel.elroVo.Editor.Variable.Common
         /// </summary>
         /// <param name="exception">Exception:終了を防ぐ例外</param>
         /// <returns>メモリ不足されている場合 true</returns>
-        public static Boolean IsNotEnoughMemory(Exception exception)
+        public static Boolean IsNotEnoughMemory(System.Exception exception)
         {
             // Walks the InnerException chain and returns true if any level is an
             // OutOfMemoryException. A null argument returns false.
             OutOfMemoryException outOfMemoryException = null;
 
-            for (Exception innerException = exception; innerException != null; innerException = innerException.InnerException)
+            for (System.Exception innerException = exception; innerException != null; innerException = innerException.InnerException)
             {
                 // OutOfMemoryException 例外か ? 
                 outOfMemoryException = innerException as OutOfMemoryException;

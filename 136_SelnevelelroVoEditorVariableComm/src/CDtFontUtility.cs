@@ -280,7 +280,7 @@ namespace Selnevel.elroVo.Editor.Variable.Common
                 // not aborted.
                 o = CDtFontCache.GetWin32FamilyNames(i_typeface);
             }
-            catch (Exception e)
+            catch (System.Exception e)
             {
                 CDtDefines.Logger.LogErrorException(e);
                 CDtEAnalysis.dumpUnhandledException(e);

@@ -68,7 +68,7 @@ namespace Selnevel.elroVo.Editor.Variable.Common
                     APPS.Add(i_appName, o);
                 }
             }
-            catch (Exception e)
+            catch (System.Exception e)
             {
                 CDtDefines.Logger.LogErrorException(e);
                 o = new CDtMessageIDCreator();

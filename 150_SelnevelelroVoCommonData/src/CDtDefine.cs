@@ -346,6 +346,11 @@ namespace Selnevel.elroVo.Common.Data
         /// ワークボックスライブラリ。
         /// </summary>
         WORKBOX,
+
+        /// <summary>
+        /// システム。
+        /// </summary>
+        SYSTEM,
     }
 
     /// <summary>
@@ -650,5 +655,10 @@ namespace Selnevel.elroVo.Common.Data
         /// 一行の文字列。
         /// </summary>
         String,
+
+        /// <summary>
+        /// 真偽値。
+        /// </summary>
+        Boolean,
     }
 }

@@ -13,6 +13,7 @@ using Selnevel.iW.Common.Library.Data;
 
 namespace Selnevel.elroVo.DocumentModel.ImageEdit
 {
+    using NativeMethods = Selnevel.elroVo.DocumentModel.ImageEdit.ImageCorrect.Unmanaged.NativeMethods;
     /// <summary>
     /// Runs page correction through the imaging engine in three steps. Initialize starts the engine
     /// and creates a work folder. Correct is called once per page. Finalize signals completion,
@@ -247,11 +248,11 @@ namespace Selnevel.elroVo.DocumentModel.ImageEdit
                 }
                 else if(swatException != null)
                 {
-                    if(swatException.SwatResult == DtSwatDefines.SWAT_ERR_INSUFFICIENT_MEMORY)
+                    if(swatException.SwatResult == DtSwatResult.Memory)
                     {
                         result = DtImageEditResult.SwatMemoryError;
                     }
-                    else if(swatException.SwatResult == DtSwatDefines.SWAT_ERR_UNSUPPORTED_VERSION)
+                    else if(swatException.SwatResult == DtSwatResult.NonSupportVersion)
                     {
                         result = DtImageEditResult.SwatVersionError;
                     }
@@ -350,7 +351,7 @@ namespace Selnevel.elroVo.DocumentModel.ImageEdit
                                 }
                                 else
                                 {
-                                    result = new CDtCorrectResultData(executeData.ImageKey, DtCorrectStatus.ColorPageSkip);
+                                    result = new CDtCorrectResultData(executeData.ImageKey, DtCorrectStatus.NonProcessingTargetByMonochromaticFunction);
                                     m_correctInformation.NotifyCorrectResult(result);
                                 }
                             }
@@ -380,7 +381,7 @@ namespace Selnevel.elroVo.DocumentModel.ImageEdit
             {
                 // An empty-page error from the engine is reported as Skip, keyed by the page index
                 // rather than ImageKey. All other engine errors go up.
-                if(exception.SwatResult == DtSwatDefines.SWAT_ERR_PDL_EMPTY_PAGE)
+                if(exception.SwatResult == DtSwatResult.Analyze)
                 {
                     result = new CDtCorrectResultData(i_pageIndex, DtCorrectStatus.Skip);
                     m_correctInformation.NotifyCorrectResult(result);
@@ -418,7 +419,7 @@ namespace Selnevel.elroVo.DocumentModel.ImageEdit
 
             CDtCorrectInformationData detectData = i_executeData.Clone();
             detectData.TargetCorrect = DtCorrectMethod.RemoveFrame;
-            CDtJobTicketCreator.CreateJobTicket(createDefaultTicketData(DtImageJobType.Analyze, detectData), ticketXmlFilePath);
+            CDtJobTicketCreator.CreateJobTicket(createDefaultTicketData(DtImageJobType.RotateDetection, detectData), ticketXmlFilePath);
 
             executeSwatImageDetection(ticketXmlFilePath, i_inputImage, resultXmlFilePath);
 
@@ -513,7 +514,7 @@ namespace Selnevel.elroVo.DocumentModel.ImageEdit
                 manualData.TargetCorrect |= DtCorrectMethod.Despeckle;
                 io_detectionData.IsExecutedDespeckle = true;
             }
-            CDtImageJobTicketData ticketData = createDefaultTicketData(DtImageJobType.Correct, manualData);
+            CDtImageJobTicketData ticketData = createDefaultTicketData(DtImageJobType.ImageCorrect, manualData);
             ticketData.IsManualRotation = true;
             ticketData.ManualRotation = io_detectionData.Slant.Angle;
             CDtJobTicketCreator.CreateJobTicket(ticketData, ticketXmlFilePath);
@@ -555,7 +556,7 @@ namespace Selnevel.elroVo.DocumentModel.ImageEdit
             // the result.
             detectData.TargetCorrect = i_executeData.TargetCorrect & (DtCorrectMethod.Skew | DtCorrectMethod.Orientation);
 
-            CDtJobTicketCreator.CreateJobTicket(createDefaultTicketData(DtImageJobType.Analyze, detectData), ticketXmlFilePath);
+            CDtJobTicketCreator.CreateJobTicket(createDefaultTicketData(DtImageJobType.RotateDetection, detectData), ticketXmlFilePath);
 
             executeSwatImageDetection(ticketXmlFilePath, i_inputImage, resultXmlFilePath);
 
@@ -587,7 +588,7 @@ namespace Selnevel.elroVo.DocumentModel.ImageEdit
             {
                 manualData.TargetCorrect |= i_executeData.TargetCorrect & DtCorrectMethod.Despeckle;
             }
-            CDtImageJobTicketData ticketData = createDefaultTicketData(DtImageJobType.Correct, manualData);
+            CDtImageJobTicketData ticketData = createDefaultTicketData(DtImageJobType.ImageCorrect, manualData);
             ticketData.IsManualRotation = true;
             ticketData.ManualRotation = io_detectionData.CalculatedRotate;
             CDtJobTicketCreator.CreateJobTicket(ticketData, ticketXmlFilePath);
@@ -601,7 +602,7 @@ namespace Selnevel.elroVo.DocumentModel.ImageEdit
         private CDtCorrectResultData autoCorrect(CDtCorrectInformationData i_executeData, CDtCorrectImageData i_inputImage)
         {
             string ticketXmlFilePath = createWorkXmlFilePath("auto_correct");
-            CDtJobTicketCreator.CreateJobTicket(createDefaultTicketData(DtImageJobType.Correct, i_executeData), ticketXmlFilePath);
+            CDtJobTicketCreator.CreateJobTicket(createDefaultTicketData(DtImageJobType.ImageCorrect, i_executeData), ticketXmlFilePath);
 
             CDtCorrectImageData output = executeSwatImageCorrect(i_executeData, ticketXmlFilePath, i_inputImage);
             CancelToken.ThrowIfCancellationRequested();
@@ -686,8 +687,8 @@ namespace Selnevel.elroVo.DocumentModel.ImageEdit
                         i_ticketPath,
                         inputSize,
                         inputMemory,
-                        ref outputSize,
-                        ref outputMemory,
+                        out outputSize,
+                        out outputMemory,
                         progressCallback,
                         IntPtr.Zero);
                 }
@@ -787,8 +788,8 @@ namespace Selnevel.elroVo.DocumentModel.ImageEdit
                         i_ticketPath,
                         trimManuscriptSize,
                         trimManuscriptMemory,
-                        ref correctManuscriptSize,
-                        ref correctManuscriptMemory,
+                        out correctManuscriptSize,
+                        out correctManuscriptMemory,
                         progressCallback,
                         IntPtr.Zero);
                 }
@@ -951,7 +952,7 @@ namespace Selnevel.elroVo.DocumentModel.ImageEdit
             // despeckle is requested.
             foreach(DtOCRLanguage language in i_executeData.OCRLanguageList)
             {
-                result.OCRLanguageList.Add(language);
+                result.OCRLanguageList.Add((DtSwatOCRLanguage)language);
             }
 
             return result;

@@ -26,7 +26,7 @@ namespace Selnevel.elroVo.DocumentModel.ImageEdit {
 		/// <param name="i_imageKey">画像key</param>
 		/// <param name="i_executed">補正処理が行われたかどうか.</param>
 		public  CDtCorrectResultData( object i_imageKey , DtCorrectMethod i_executed , CDtCorrectImageData i_outputMemory )
-			: this( i_imageKey , DtCorrectStatus.Complete ) {
+			: this( i_imageKey , DtCorrectStatus.Corrected ) {
 			this.CorrectMethod = i_executed;
 			this.m_outputMemory = i_outputMemory;
 		}
@@ -36,7 +36,7 @@ namespace Selnevel.elroVo.DocumentModel.ImageEdit {
 
 		/// <summary>補正ステータス</summary>
 		/// <remarks>補正対象外の時(一応)、キャンセルの時、Nativeの画像展開Thunderで画像展開失敗した時、
-		/// 一画面(現在はTB2のみ)目の用紙方向補正が失敗した時、Nativeエラー時以外はCompleteを設定する.</remarks>
+		/// 一画面(現在はTB2のみ)目の用紙方向補正が失敗した時、Nativeエラー時以外はCorrectedを設定する.</remarks>
 		public DtCorrectStatus Status { get; private set; }
 
 		/// <summary>補正方法.</summary>

@@ -1,6 +1,5 @@
 using Selnevel.iW.Common.Library.Exceptions;
 using Selnevel.iW.Common.Library.Log;
-using Selnevel.elroVo.Common.ImageLib.Image;
 using Selnevel.elroVo.DocumentModel.Binder;
 using Selnevel.elroVo.DocumentModel.Binder.ApiData;
 using Selnevel.elroVo.DocumentModel.Common;
@@ -28,6 +27,8 @@ using System.Windows.Media.Imaging;
 
 namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel
 {
+    using CDtDefines = Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal.CDtDefines;
+
     #region CDtDesktopDocumentModelインタフェース実装クラス
 
     /// <summary>
@@ -1467,7 +1468,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel
         /// <returns>変更確認結果</returns>
         public DtPrinterConfirmResult ConfirmPrinter(string i_printerName)
         {
-            var retVal = DtPrinterConfirmResult.EqualPrinter;
+            var retVal = DtPrinterConfirmResult.OK;
 
             try
             {
@@ -1582,7 +1583,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel
         /// <returns>変更確認結果</returns>
         public DtPrinterConfirmResult ConfirmDeviceSettingsChange()
         {
-            var retVal = DtPrinterConfirmResult.EqualPrinter;
+            var retVal = DtPrinterConfirmResult.OK;
 
             try
             {

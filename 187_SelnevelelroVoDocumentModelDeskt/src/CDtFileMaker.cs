@@ -4,7 +4,7 @@ using System.Collections.ObjectModel;
 using System.Drawing;
 
 using Selnevel.iW.Common.Library.Log;
-using Selnevel.elroVo.DocumentModel.BinderLibraryHandler;
+using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandler;
 using Selnevel.elroVo.DocumentModel.Common.Exceptions;
 using Selnevel.elroVo.DocumentModel.Common.Import;
 using Selnevel.elroVo.DocumentModel.Common.OutputSettings;
@@ -13,6 +13,8 @@ using Selnevel.elroVo.DocumentModel.Common;
 
 namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel
 {
+    using CDtDefines = Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal.CDtDefines;
+
 	/// <summary>
 	/// DtBinderAccessorのImportExport機能三部作(CanConvert,MakeBinder,MakePdf)を隠蔽してしまうクラス
 	/// VisualImporterにImportExport機能三部作のみを提供して、それ以外は提供しない
@@ -464,7 +466,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel
 			{
 				// The delegate fills password through ref, starting from null.
 				DtPasswordInputResult passwordInputResult = i_needPasswordExceptionHandler(ref password);
-				if (passwordInputResult != DtPasswordInputResult.OK)
+				if (passwordInputResult != DtPasswordInputResult.Success)
 				{
 					password = null;
 					inquireResult = false;

@@ -7,6 +7,8 @@ using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal;
 
 namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel
 {
+    using CDtDefines = Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal.CDtDefines;
+
 	/// <summary>
 	/// ImportFileのConvert処理をまとめたクラス
 	/// </summary>

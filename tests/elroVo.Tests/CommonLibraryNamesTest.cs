@@ -10,6 +10,7 @@ namespace Selnevel.elroVo.Tests
     /// <summary>
     /// The common library (189): the language folders of the app data and the comment-log levels.
     /// </summary>
+    [Collection("CIwLib")]
     public class CommonLibraryNamesTest
     {
         [Fact]

@@ -14,6 +14,7 @@ namespace Selnevel.elroVo.Tests
     /// <summary>
     /// The common library (189): settings files, unit conversion, drawing locks and logging.
     /// </summary>
+    [Collection("CIwLib")]
     public class CommonLibraryTest : IDisposable
     {
         private readonly string m_folder = Path.Combine(Path.GetTempPath(), "CommonLibraryTest_" + Guid.NewGuid().ToString("N"));

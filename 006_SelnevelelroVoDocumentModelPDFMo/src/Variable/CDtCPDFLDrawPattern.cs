@@ -16,19 +16,19 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.Variable
             new Dictionary<IwLineStyle, double[]>
             {
                 // Solid
-                { IwLineStyle.SOLID, new double[] { 1, 0 } },
+                { IwLineStyle.LineStyle_Solid, new double[] { 1, 0 } },
 
                 // Dot2
-                { IwLineStyle.DOT2, new double[] { 2, 2 } },
+                { IwLineStyle.LineStyle_Dotted_2, new double[] { 2, 2 } },
 
                 // Dot3
-                { IwLineStyle.DOT3, new double[] { 3, 3 } },
+                { IwLineStyle.LineStyle_Dotted_3, new double[] { 3, 3 } },
 
                 // DashDot
-                { IwLineStyle.DASH_DOT, new double[] { 4, 4 } },
+                { IwLineStyle.LineStyle_1P_Chain, new double[] { 4, 4 } },
 
                 // DashDotDot
-                { IwLineStyle.DASH_DOT_DOT, new double[] { 4, 2 } },
+                { IwLineStyle.LineStyle_2P_Chain, new double[] { 4, 2 } },
 
                 // Dash2Dot1Space2
                 { IwLineStyle.DASH2_DOT1SPACE2, new double[] { 4, 2, 1, 2 } },

@@ -4,7 +4,6 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.Variable
     using System.Collections.Generic;
     using System.Windows;
     using System.Windows.Media;
-    using elroVo.Common.DocumentModel;
 
     /// <summary>
     /// 描画可能な図形の基底クラス

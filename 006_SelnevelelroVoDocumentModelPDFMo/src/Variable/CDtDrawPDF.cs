@@ -279,7 +279,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.Variable
             i_EditObject.SetTransparency(
                 (DrawLIB.IW_DALVINIA_FIXED)CIwTypeConverter.DoubleToFixed(i_FieldDrawInfo.Transparency),
                 (DrawLIB.IW_DALVINIA_FIXED)CIwTypeConverter.DoubleToFixed(i_FieldDrawInfo.Transparency),
-                DrawLIB.IwBlendMode.Normal);
+                DrawLIB.IwBlendMode.BlendMode_Normal);
         }
         /// <summary>
         /// Text glyphs, underline lines and images are always clipped to the field's ClipFrame.
@@ -321,25 +321,25 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.Variable
 				textState.ulNumCharStates = 1;
 				// Character specified state
 				DrawLIB.CIwCharState charState = new DrawLIB.CIwCharState();
-				DrawLIB.IwFontStyle fontstyle = DrawLIB.IwFontStyle.Regular;
+				DrawLIB.IwFontStyle fontstyle = DrawLIB.IwFontStyle.FontType_Regular;
 				if (glyphData.FontData.IsBold)
 				{
 					if (glyphData.FontData.IsItaric) // fontstyle = 17
 					{
-						fontstyle = DrawLIB.IwFontStyle.Italic | DrawLIB.IwFontStyle.Bold;
+						fontstyle = DrawLIB.IwFontStyle.FontType_Italic | DrawLIB.IwFontStyle.FontType_Bold;
 					}
 					else // fontstyle = 16
 					{
-						fontstyle = DrawLIB.IwFontStyle.Bold;
+						fontstyle = DrawLIB.IwFontStyle.FontType_Bold;
 					}
 				}
 				else if (glyphData.FontData.IsItaric)// fontstyle = 1
 				{
-					fontstyle = DrawLIB.IwFontStyle.Italic;
+					fontstyle = DrawLIB.IwFontStyle.FontType_Italic;
 				}
 				else
 				{
-					fontstyle = DrawLIB.IwFontStyle.Regular;
+					fontstyle = DrawLIB.IwFontStyle.FontType_Regular;
 				}
 				//Get rgb
 				Color foreground = System.Drawing.ColorTranslator.FromHtml(glyphData.FontData.Foreground);
@@ -376,10 +376,10 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.Variable
                     // SupportCPDFLAPIException.
                     if (ret == true)
                     {
-                        if(eErrorCode == IwErrorCode.kIwErrCode_DALVINIA_NotSupport || //244
-                            eErrorCode == IwErrorCode.kIwErrCode_NotSupportFont || //192
-                            eErrorCode == IwErrorCode.kIwErrCode_BadEmbeddStatus || //236
-                            eErrorCode == IwErrorCode.kIwErrCode_InvalidFontInformation || // 245
+                        if(eErrorCode == IwErrorCode.DalviniaErrorUnsupportedApi || //244
+                            eErrorCode == IwErrorCode.DalviniaErrorContainsInvalidFont || //192
+                            eErrorCode == IwErrorCode.DalviniaErrorContainsInvalidFont || //236
+                            eErrorCode == IwErrorCode.DalviniaErrorContainsInvalidFont || // 245
                             eErrorCode == IwErrorCode.kIwErrCode_DALVINIA_EditingLimit) // 255
                         {
                             // The callback receives the inner exception, not the API exception
@@ -533,7 +533,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.Variable
             {
                 // Rotation errors are logged and then handed to SupportCPDFLAPIException. If that
                 // returns, the object stays unrotated but still receives transparency.
-                CDtDefines.LOGGER.LogException(excep.Message, excep);
+                CDtDefines.LOGGER.LogError(excep.Message, excep);
                 SupportCPDFLAPIException(excep);
             }
 
@@ -618,19 +618,19 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.Variable
             DrawLIB.IW_DALVINIA_FIXED x2 = (DrawLIB.IW_DALVINIA_FIXED)rightBottom.X;
             DrawLIB.IW_DALVINIA_FIXED y2 = (DrawLIB.IW_DALVINIA_FIXED)rightBottom.Y;
             DrawLIB.CIwPathState path_state = new DrawLIB.CIwPathState();           
-            DrawLIB.IwValidPathStateFlag validFlag = DrawLIB.IwValidPathStateFlag.LineWidth |
-                DrawLIB.IwValidPathStateFlag.LineColor;
+            DrawLIB.IwValidPathStateFlag validFlag = DrawLIB.IwValidPathStateFlag.ValidPathState_LineWidth |
+                DrawLIB.IwValidPathStateFlag.ValidPathState_LineColor;
             // ToArray fails when StyleCollection is null, so every line and every frame must carry
             // a style collection, even an empty one.
             DrawLIB.IwLineStyle lineStyle = CDtCPDFLDrawPattern.GetLineStyle(linePattern.ToArray<double>());
             // The LineStyle flag is set only for non-continuous patterns. A continuous line leaves
             // the style unset.
-            if (lineStyle != DrawLIB.IwLineStyle.Continuous)
+            if (lineStyle != DrawLIB.IwLineStyle.LineStyle_Solid)
             {
-                validFlag |= DrawLIB.IwValidPathStateFlag.LineStyle;
+                validFlag |= DrawLIB.IwValidPathStateFlag.ValidPathState_LineStyle;
                 path_state.LineStyle = lineStyle;
             }
-            path_state.TransBlendMode = DrawLIB.IwBlendMode.Normal;
+            path_state.TransBlendMode = DrawLIB.IwBlendMode.BlendMode_Normal;
             path_state.ValidStateFlag = (int)validFlag;
             path_state.LineWidth = dLineWidth;
             path_state.LineColor = iColor;
@@ -661,7 +661,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.Variable
             DrawLIB.IW_DALVINIA_FIXED dTop = (DrawLIB.IW_DALVINIA_FIXED)leftTop.Y;
             DrawLIB.IW_DALVINIA_FIXED dRight = (DrawLIB.IW_DALVINIA_FIXED)rightBottom.X;
             DrawLIB.IW_DALVINIA_FIXED dBottom = (DrawLIB.IW_DALVINIA_FIXED)rightBottom.Y;
-            DrawLIB.IwValidPathStateFlag validFlag = DrawLIB.IwValidPathStateFlag.TransStroke | DrawLIB.IwValidPathStateFlag.TransFill;
+            DrawLIB.IwValidPathStateFlag validFlag = DrawLIB.IwValidPathStateFlag.ValidPathState_TransParency | DrawLIB.IwValidPathStateFlag.ValidPathState_TransParency;
 
             DrawLIB.CIwPathState path_state = new DrawLIB.CIwPathState();
             double dParency = CIwUnitConverter.PtToDevPixel((int)transParency);
@@ -671,7 +671,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.Variable
             if (dParency != 0 &&
                 dParency != 1)
             {
-                validFlag |= DrawLIB.IwValidPathStateFlag.TransparencyValid;
+                validFlag |= DrawLIB.IwValidPathStateFlag.ValidPathState_TransParency;
                 path_state.fxTransFill = transParency;
                 path_state.fxTransStroke = transParency;
 

@@ -16,7 +16,7 @@ using Selnevel.elroVo.Common.DMImageLib;
 using Selnevel.elroVo.DocumentModel.Common;
 using Selnevel.elroVo.DocumentModel.Common.AnnotationConvert;
 using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter;
-using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter.Definition;
+using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter.Internal;
 using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter.Internal
 {
@@ -275,8 +275,8 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
                         { DtDMAnnotationKinds.Ellipse, new dmAnnotationConvertMethod(convertDtEllipseAnnotationInfo) },                 // 円
                         { DtDMAnnotationKinds.Line, new dmAnnotationConvertMethod(convertDtLineAnnotationInfo) },                       // 線
                         { DtDMAnnotationKinds.RectangularMarker, new dmAnnotationConvertMethod(convertDtMakerAnnotationInfo) },         // 矩形マーカー
-                        { DtDMAnnotationKinds.BoxMask, new dmAnnotationConvertMethod(convertDtMaskBoxAnnotationInfo) },                // 四角塗り潰し
-                        { DtDMAnnotationKinds.EllipseMask, new dmAnnotationConvertMethod(convertDtMaskEllipseAnnotationInfo) }         // 円塗り潰し
+                        { DtDMAnnotationKinds.MaskBox, new dmAnnotationConvertMethod(convertDtMaskBoxAnnotationInfo) },                // 四角塗り潰し
+                        { DtDMAnnotationKinds.MaskEllipse, new dmAnnotationConvertMethod(convertDtMaskEllipseAnnotationInfo) }         // 円塗り潰し
                 };
                 }
 
@@ -822,7 +822,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
             stampAnnotationInfo.RenderingOffset = new Point(0, 0);
             stampAnnotationInfo.ZoomRate = 1.0;
             stampAnnotationInfo.CircumFigureType = StampBoxTypes.Line;
-            stampAnnotationInfo.BorderlineStyle = LineTypes.NoLines;
+            stampAnnotationInfo.BorderlineStyle = LineTypes.None;
             stampAnnotationInfo.BorderlineWidth = 0;
             stampAnnotationInfo.FillColor24Bit = 0;
             stampAnnotationInfo.StrokeColor24Bit = 0;
@@ -875,7 +875,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
             freeTextAnnotationInfo.RenderingOffset = new Point(0, 0);
             freeTextAnnotationInfo.ZoomRate = 1.0;
             freeTextAnnotationInfo.CircumFigureType = StampBoxTypes.None;
-            freeTextAnnotationInfo.BorderlineStyle = LineTypes.NoLines;
+            freeTextAnnotationInfo.BorderlineStyle = LineTypes.None;
             freeTextAnnotationInfo.BorderlineWidth = 0;
             // 0x80000000 is the no-colour value, so plain text has no background.
             freeTextAnnotationInfo.FillColor24Bit = unchecked((int)0x80000000);     // DT_RGBNONE
@@ -1230,7 +1230,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
             // アノテーション情報の格納.
             object annoType = i_pmAnnotationData;
             // アノテーション格納用インスタンスの生成.   
-            CDtSquareAnnotationInfo squareAnnotationInfo = new CDtSquareAnnotationInfo(AnnotationTypes.Square);
+            CDtSquareAnnotationInfo squareAnnotationInfo = new CDtSquareAnnotationInfo(AnnotationTypes.RectAngle);
 
             uint backGroundColor; //この情報がDT_RGBNONEだったら背景色なし
 
@@ -1282,7 +1282,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
                 backGroundColor = text.FrameSurfaceColor;
             }
             // 規定値の格納.
-            squareAnnotationInfo.AppAnnotationType = AnnotationTypes.Square;
+            squareAnnotationInfo.AppAnnotationType = AnnotationTypes.RectAngle;
             squareAnnotationInfo.DrawRotateAngle = 0;
             squareAnnotationInfo.RenderingOffset = new Point(0, 0);
             squareAnnotationInfo.ZoomRate = 1;
@@ -1333,7 +1333,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
             // アノテーション情報の格納.
             object annoType = i_pmAnnotationData;
             // アノテーション格納用インスタンスの生成.   
-            CDtSquareAnnotationInfo squareAnnotationInfo = new CDtSquareAnnotationInfo(AnnotationTypes.Square);
+            CDtSquareAnnotationInfo squareAnnotationInfo = new CDtSquareAnnotationInfo(AnnotationTypes.RectAngle);
 
             uint backGroundColor; //この情報がDT_RGBNONEだったら背景色なし
 
@@ -1368,7 +1368,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
                 backGroundColor = text.FrameSurfaceColor;
             }
             // 規定値の格納.
-            squareAnnotationInfo.AppAnnotationType = AnnotationTypes.Square;
+            squareAnnotationInfo.AppAnnotationType = AnnotationTypes.RectAngle;
             squareAnnotationInfo.DrawRotateAngle = 0;
             squareAnnotationInfo.RenderingOffset = new Point(0, 0);
             squareAnnotationInfo.ZoomRate = 1;
@@ -1411,7 +1411,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
             // アノテーション情報の格納.
             object annoType = i_pmAnnotationData;
             // アノテーション格納用インスタンスの生成.   
-            CDtCircleAnnotationInfo circleAnnotationInfo = new CDtCircleAnnotationInfo(AnnotationTypes.Circle);
+            CDtCircleAnnotationInfo circleAnnotationInfo = new CDtCircleAnnotationInfo(AnnotationTypes.Ellipse);
 
             uint backGroundColor; //この情報がDT_RGBNONEだったら背景色なし
 
@@ -1468,7 +1468,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
                 backGroundColor = text.FrameSurfaceColor;
             }
             // 規定値の格納.
-            circleAnnotationInfo.AppAnnotationType = AnnotationTypes.Circle;
+            circleAnnotationInfo.AppAnnotationType = AnnotationTypes.Ellipse;
             circleAnnotationInfo.DrawRotateAngle = 0;
             circleAnnotationInfo.RenderingOffset = new Point(0, 0);
             circleAnnotationInfo.ZoomRate = 1;
@@ -1537,7 +1537,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
             squareAnnotationInfo.RenderingOffset = new Point(0, 0);
             squareAnnotationInfo.ZoomRate = 1;
             squareAnnotationInfo.CircumFigureType = StampBoxTypes.None;
-            squareAnnotationInfo.BorderlineStyle = LineTypes.NoLines;
+            squareAnnotationInfo.BorderlineStyle = LineTypes.None;
             squareAnnotationInfo.BorderlineWidth = 0;
             squareAnnotationInfo.StrokeColor24Bit = 0;
             // Same 0.6 values as the IWE rectangular marker in convertDtMakerAnnotationInfo; keep
@@ -1574,7 +1574,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
             #endregion
             io_roundInfo.AnnotaionType = DtRoundedIwdAnnotaionType.Const_DT_PM_RECTMASK;
             // アノテーション格納用インスタンスの生成.   
-            CDtSquareAnnotationInfo squareAnnotationInfo = new CDtSquareAnnotationInfo(AnnotationTypes.Mask);
+            CDtSquareAnnotationInfo squareAnnotationInfo = new CDtSquareAnnotationInfo(AnnotationTypes.MaskRectAngle);
 
             // アノテーション情報の格納.
             object annoType = i_pmAnnotationData;
@@ -1593,12 +1593,12 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
                 squareAnnotationInfo.ExternalRect = ToDtPixelRect(ref tempRect);
             }
             // 規定値の格納.
-            squareAnnotationInfo.AppAnnotationType = AnnotationTypes.Mask;
+            squareAnnotationInfo.AppAnnotationType = AnnotationTypes.MaskRectAngle;
             squareAnnotationInfo.DrawRotateAngle = 0;
             squareAnnotationInfo.RenderingOffset = new Point(0, 0);
             squareAnnotationInfo.ZoomRate = 1;
             squareAnnotationInfo.CircumFigureType = StampBoxTypes.None;
-            squareAnnotationInfo.BorderlineStyle = LineTypes.NoLines;
+            squareAnnotationInfo.BorderlineStyle = LineTypes.None;
             squareAnnotationInfo.BorderlineWidth = 0;
             // Masks are white-filled with no border. The IWE box and ellipse masks use the same
             // defaults; keep them in step.
@@ -1635,7 +1635,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
             #endregion
             io_roundInfo.AnnotaionType = DtRoundedIwdAnnotaionType.Const_DT_PM_CIRCLEMASK;
             // アノテーション格納用インスタンスの生成.   
-            CDtCircleAnnotationInfo circleAnnotationInfo = new CDtCircleAnnotationInfo(AnnotationTypes.Erase);
+            CDtCircleAnnotationInfo circleAnnotationInfo = new CDtCircleAnnotationInfo(AnnotationTypes.MaskEllipse);
 
             // アノテーション情報の格納.
             object annoType = i_pmAnnotationData;
@@ -1654,12 +1654,12 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
                 circleAnnotationInfo.ExternalRect = ToDtPixelRect(ref tempRect);
             }
             // 規定値の格納.
-            circleAnnotationInfo.AppAnnotationType = AnnotationTypes.Erase;
+            circleAnnotationInfo.AppAnnotationType = AnnotationTypes.MaskEllipse;
             circleAnnotationInfo.DrawRotateAngle = 0;
             circleAnnotationInfo.RenderingOffset = new Point(0, 0);
             circleAnnotationInfo.ZoomRate = 1;
             circleAnnotationInfo.CircumFigureType = StampBoxTypes.None;
-            circleAnnotationInfo.BorderlineStyle = LineTypes.NoLines;
+            circleAnnotationInfo.BorderlineStyle = LineTypes.None;
             circleAnnotationInfo.BorderlineWidth = 0;
             // Circle masks become Erase circles with the same white fill and no border.
             circleAnnotationInfo.FillColor24Bit = makeColorref(Colors.White);
@@ -1782,7 +1782,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
             XmlLanguage xmlLangJP = convert.ConvertFrom(null, cultureInfoJP, cultureInfoJP.Name) as XmlLanguage;
             if (false == fontNameDictionary.TryGetValue(xmlLangJP, out retString))
             {
-                CultureInfo cultureInfoEN = CDtFontManager.GetFontNameCulture(DtFontNameCultureTypes.ENUS);
+                CultureInfo cultureInfoEN = CDtFontManager.GetFontNameCulture(DtFontNameCultureTypes.InvariantCulture);
                 XmlLanguage xmlLangEN = convert.ConvertFrom(null, cultureInfoEN, cultureInfoEN.Name) as XmlLanguage;
                 if (false == fontNameDictionary.TryGetValue(xmlLangEN, out retString))
                 {
@@ -1866,7 +1866,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
         /// <returns>テキスト用線種情報.</returns>
         private static LineTypes toDtLineType(short i_pmLineType, out bool o_isRound)
         {
-            LineTypes lineType = LineTypes.NoLines;
+            LineTypes lineType = LineTypes.None;
             o_isRound = false;
             // Codes 1 to 3 are all solid and differ only in width (see ToDtLineWidth); 4 to 7 are
             // patterned. Code 0 is no line and is not reported. Unknown codes also give no line
@@ -1874,31 +1874,31 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
             switch (i_pmLineType)
             {
                 case 0:
-                    lineType = LineTypes.NoLines;
+                    lineType = LineTypes.None;
                     break;
                 case 1:
-                    lineType = LineTypes.SolidLines;
+                    lineType = LineTypes.Solid;
                     break;
                 case 2:
-                    lineType = LineTypes.SolidLines;
+                    lineType = LineTypes.Solid;
                     break;
                 case 3:
-                    lineType = LineTypes.SolidLines;
+                    lineType = LineTypes.Solid;
                     break;
                 case 4:
-                    lineType = LineTypes.Dotted;
+                    lineType = LineTypes.Dot;
                     break;
                 case 5:
-                    lineType = LineTypes.DotDash;
+                    lineType = LineTypes.DashDot;
                     break;
                 case 6:
-                    lineType = LineTypes.DotDot;
+                    lineType = LineTypes.DashDotDot;
                     break;
                 case 7:
-                    lineType = LineTypes.Dashed;
+                    lineType = LineTypes.Dash;
                     break;
                 default:
-                    lineType = LineTypes.NoLines;
+                    lineType = LineTypes.None;
                     o_isRound = true;
                     break;
             }
@@ -1913,26 +1913,26 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
         /// <returns>テキスト用線端種情報.</returns>
 		private static LineEndTypes toDtLineEndType(short i_pmLineEndType, out bool o_isRound)
         {
-            LineEndTypes lineEndType = LineEndTypes.NoLines;
+            LineEndTypes lineEndType = LineEndTypes.None;
             o_isRound = false;
             // End codes: 0 none, 1 open arrow, 2 closed arrow, 5 circle. 3, 4 and any other code
             // become none and are reported.
             switch (i_pmLineEndType)
             {
                 case 0:
-                    lineEndType = LineEndTypes.NoLines;
+                    lineEndType = LineEndTypes.None;
                     break;
                 case 1:
-                    lineEndType = LineEndTypes.OpenArrow;
+                    lineEndType = LineEndTypes.Allow;
                     break;
                 case 2:
-                    lineEndType = LineEndTypes.ClosedArrow;
+                    lineEndType = LineEndTypes.Triangle;
                     break;
                 case 5:
                     lineEndType = LineEndTypes.Circle;
                     break;
                 default:
-                    lineEndType = LineEndTypes.NoLines;
+                    lineEndType = LineEndTypes.None;
                     o_isRound = true;
                     break;
             }
@@ -2222,7 +2222,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 			stampAnnotationInfo.RenderingOffset = new Point(0, 0);
 			stampAnnotationInfo.ZoomRate = 1.0;
 			stampAnnotationInfo.CircumFigureType = StampBoxTypes.Line;
-			stampAnnotationInfo.BorderlineStyle = LineTypes.NoLines;
+			stampAnnotationInfo.BorderlineStyle = LineTypes.None;
 			stampAnnotationInfo.BorderlineWidth = 0;
 			stampAnnotationInfo.FillColor24Bit = 0;
 			stampAnnotationInfo.StrokeColor24Bit = 0;
@@ -2274,7 +2274,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 			squareAnnotationInfo.RenderingOffset = new Point(0, 0);
 			squareAnnotationInfo.ZoomRate = 1;
 			squareAnnotationInfo.CircumFigureType = StampBoxTypes.None;
-			squareAnnotationInfo.BorderlineStyle = LineTypes.NoLines;
+			squareAnnotationInfo.BorderlineStyle = LineTypes.None;
 			squareAnnotationInfo.BorderlineWidth = 0;
 			squareAnnotationInfo.StrokeColor24Bit = 0;
 			squareAnnotationInfo.TransFill = 0.6;
@@ -2345,12 +2345,12 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 				// Only Comment gets a visible solid border. The other kinds keep the width but use
 				// NoLines.
 				freeTextAnnotationInfo.BorderlineWidth = i_dmAnnotationData.LineWidth;
-				freeTextAnnotationInfo.BorderlineStyle = LineTypes.SolidLines;
+				freeTextAnnotationInfo.BorderlineStyle = LineTypes.Solid;
 			}
 			else
 			{
 				freeTextAnnotationInfo.BorderlineWidth = i_dmAnnotationData.LineWidth;
-				freeTextAnnotationInfo.BorderlineStyle = LineTypes.NoLines;
+				freeTextAnnotationInfo.BorderlineStyle = LineTypes.None;
 			}
 			freeTextAnnotationInfo.FillColor24Bit = makeColorref(i_dmAnnotationData.BackGroundColor);
 			// The stroke colour follows the font colour.
@@ -2412,20 +2412,20 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 			io_roundInfo.AnnotaionType = DtRoundedIweAnnotaionType.Box;
 
 			// アノテーション情報格納用インスタンスの生成.   
-			CDtSquareAnnotationInfo squareAnnotationInfo = new CDtSquareAnnotationInfo(AnnotationTypes.Square);
+			CDtSquareAnnotationInfo squareAnnotationInfo = new CDtSquareAnnotationInfo(AnnotationTypes.RectAngle);
 
 			// 開始位置と、終了位置
 			squareAnnotationInfo.ExternalRect = new Rect(i_dmAnnotationData.PositionStartX, i_dmAnnotationData.PositionStartY, i_dmAnnotationData.Width, i_dmAnnotationData.Height);
 
 			// IWE boxes always get a solid border with the source width. Coordinates are used
 			// without unit conversion.
-			squareAnnotationInfo.BorderlineStyle = LineTypes.SolidLines;
+			squareAnnotationInfo.BorderlineStyle = LineTypes.Solid;
 			squareAnnotationInfo.BorderlineWidth = i_dmAnnotationData.LineWidth;
 			squareAnnotationInfo.FillColor24Bit = makeColorref(i_dmAnnotationData.BackGroundColor);
 			squareAnnotationInfo.StrokeColor24Bit = makeColorref(i_dmAnnotationData.LineColor);
 
 			// 規定値の格納.
-			squareAnnotationInfo.AppAnnotationType = AnnotationTypes.Square;
+			squareAnnotationInfo.AppAnnotationType = AnnotationTypes.RectAngle;
 			squareAnnotationInfo.DrawRotateAngle = 0;
 			squareAnnotationInfo.RenderingOffset = new Point(0, 0);
 			squareAnnotationInfo.ZoomRate = 1;
@@ -2468,19 +2468,19 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 			io_roundInfo.AnnotaionType = DtRoundedIweAnnotaionType.Ellipse;
 
 			// アノテーション情報格納用インスタンスの生成.   
-			CDtCircleAnnotationInfo circleAnnotationInfo = new CDtCircleAnnotationInfo(AnnotationTypes.Circle);
+			CDtCircleAnnotationInfo circleAnnotationInfo = new CDtCircleAnnotationInfo(AnnotationTypes.Ellipse);
 
 			// 開始位置と、終了位置
 			circleAnnotationInfo.ExternalRect = new Rect(i_dmAnnotationData.PositionStartX, i_dmAnnotationData.PositionStartY, i_dmAnnotationData.Width, i_dmAnnotationData.Height);
 
 			// Same border and fill handling as convertDtBoxAnnotationInfo, producing a Circle.
-			circleAnnotationInfo.BorderlineStyle = LineTypes.SolidLines;
+			circleAnnotationInfo.BorderlineStyle = LineTypes.Solid;
 			circleAnnotationInfo.BorderlineWidth = i_dmAnnotationData.LineWidth;
 			circleAnnotationInfo.FillColor24Bit = makeColorref(i_dmAnnotationData.BackGroundColor);
 			circleAnnotationInfo.StrokeColor24Bit = makeColorref(i_dmAnnotationData.LineColor);
 
 			// 規定値の格納.
-			circleAnnotationInfo.AppAnnotationType = AnnotationTypes.Circle;
+			circleAnnotationInfo.AppAnnotationType = AnnotationTypes.Ellipse;
 			circleAnnotationInfo.DrawRotateAngle = 0;
 			circleAnnotationInfo.RenderingOffset = new Point(0, 0);
 			circleAnnotationInfo.ZoomRate = 1;
@@ -2534,7 +2534,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 				LineStrokeColor24Bit = makeColorref(i_dmAnnotationData.LineColor),
 				LineFillColor24Bit = makeColorref(i_dmAnnotationData.LineColor),
 				// 線スタイル情報の格納.
-				LineStyle = LineTypes.SolidLines,
+				LineStyle = LineTypes.Solid,
 				LineWidth = i_dmAnnotationData.LineWidth,
 			};
 
@@ -2542,15 +2542,15 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 			// For DtLineStyle.None the flag is true but no branch matches, so nothing is added.
 			if (true == roundFlag)
 			{
-				if (DtLineStyle.Left == i_dmAnnotationData.LineStyle)
+				if (DtLineStyle.Start == i_dmAnnotationData.LineStyle)
 				{
 					io_roundInfo.RoundedSettings |= DtRoundedSettings.LineStartPointType;
 				}
-				else if (DtLineStyle.Right == i_dmAnnotationData.LineStyle)
+				else if (DtLineStyle.End == i_dmAnnotationData.LineStyle)
 				{
 					io_roundInfo.RoundedSettings |= DtRoundedSettings.LineEndPointType;
 				}
-				else if (DtLineStyle.Normal == i_dmAnnotationData.LineStyle)
+				else if (DtLineStyle.Both == i_dmAnnotationData.LineStyle)
 				{
 					// With arrows at both ends, both end-type flags are set.
 					io_roundInfo.RoundedSettings |= (DtRoundedSettings.LineStartPointType | DtRoundedSettings.LineEndPointType);
@@ -2597,17 +2597,17 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 			io_roundInfo.AnnotaionType = DtRoundedIweAnnotaionType.BoxMask;
 
 			// アノテーション情報格納用インスタンスの生成.   
-			CDtSquareAnnotationInfo squareAnnotationInfo = new CDtSquareAnnotationInfo(AnnotationTypes.Mask);
+			CDtSquareAnnotationInfo squareAnnotationInfo = new CDtSquareAnnotationInfo(AnnotationTypes.MaskRectAngle);
 
 			// 開始位置と、終了位置
 			squareAnnotationInfo.ExternalRect = new Rect(i_dmAnnotationData.PositionStartX, i_dmAnnotationData.PositionStartY, i_dmAnnotationData.Width, i_dmAnnotationData.Height);
 			// 規定値の格納.
-			squareAnnotationInfo.AppAnnotationType = AnnotationTypes.Mask;
+			squareAnnotationInfo.AppAnnotationType = AnnotationTypes.MaskRectAngle;
 			squareAnnotationInfo.DrawRotateAngle = 0;
 			squareAnnotationInfo.RenderingOffset = new Point(0, 0);
 			squareAnnotationInfo.ZoomRate = 1;
 			squareAnnotationInfo.CircumFigureType = StampBoxTypes.None;
-			squareAnnotationInfo.BorderlineStyle = LineTypes.NoLines;
+			squareAnnotationInfo.BorderlineStyle = LineTypes.None;
 			squareAnnotationInfo.BorderlineWidth = 0;
 			squareAnnotationInfo.FillColor24Bit = makeColorref(Colors.White);
 			squareAnnotationInfo.StrokeColor24Bit = 0;
@@ -2643,17 +2643,17 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 			io_roundInfo.AnnotaionType = DtRoundedIweAnnotaionType.EllipseMask;
 
 			// アノテーション情報格納用インスタンスの生成.   
-			CDtCircleAnnotationInfo circleAnnotationInfo = new CDtCircleAnnotationInfo(AnnotationTypes.Erase);
+			CDtCircleAnnotationInfo circleAnnotationInfo = new CDtCircleAnnotationInfo(AnnotationTypes.MaskEllipse);
 
 			// 開始位置と、終了位置
 			circleAnnotationInfo.ExternalRect = new Rect(i_dmAnnotationData.PositionStartX, i_dmAnnotationData.PositionStartY, i_dmAnnotationData.Width, i_dmAnnotationData.Height);
 			// 規定値の格納.
-			circleAnnotationInfo.AppAnnotationType = AnnotationTypes.Erase;
+			circleAnnotationInfo.AppAnnotationType = AnnotationTypes.MaskEllipse;
 			circleAnnotationInfo.DrawRotateAngle = 0;
 			circleAnnotationInfo.RenderingOffset = new Point(0, 0);
 			circleAnnotationInfo.ZoomRate = 1;
 			circleAnnotationInfo.CircumFigureType = StampBoxTypes.None;
-			circleAnnotationInfo.BorderlineStyle = LineTypes.NoLines;
+			circleAnnotationInfo.BorderlineStyle = LineTypes.None;
 			circleAnnotationInfo.BorderlineWidth = 0;
 			circleAnnotationInfo.FillColor24Bit = makeColorref(Colors.White);
 			circleAnnotationInfo.StrokeColor24Bit = 0;
@@ -2673,23 +2673,23 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 		private static IList<LineEndTypes> dmLineTypeToDtLineType(DtLineStyle i_dtLineStyle, DtArrowStyle i_dtArrowStyle, out bool o_isRound)
 		{
 			IList<LineEndTypes> lineTypes = new List<LineEndTypes>();
-			LineEndTypes arrowStyle = LineEndTypes.NoLines;
+			LineEndTypes arrowStyle = LineEndTypes.None;
 			o_isRound = false;
 			// Left puts the arrow at the start, Right at the end, Normal at both. None gives no
 			// arrows and is reported.
 			switch (i_dtLineStyle)
 			{
-				case DtLineStyle.Left:
+				case DtLineStyle.Start:
 					arrowStyle = dmLineTypeToArrowStyle(i_dtArrowStyle, out o_isRound);
 					lineTypes.Add(arrowStyle);
-					lineTypes.Add(LineEndTypes.NoLines);
+					lineTypes.Add(LineEndTypes.None);
 					break;
-				case DtLineStyle.Right:
+				case DtLineStyle.End:
 					arrowStyle = dmLineTypeToArrowStyle(i_dtArrowStyle, out o_isRound);
-					lineTypes.Add(LineEndTypes.NoLines);
+					lineTypes.Add(LineEndTypes.None);
 					lineTypes.Add(arrowStyle);
 					break;
-				case DtLineStyle.Normal:
+				case DtLineStyle.Both:
 					arrowStyle = dmLineTypeToArrowStyle(i_dtArrowStyle, out o_isRound);
 					lineTypes.Add(arrowStyle);
 					// Both ends use the same arrow style; the second call gives the same result
@@ -2699,8 +2699,8 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 					break;
 				case DtLineStyle.None:
 				default:
-					lineTypes.Add(LineEndTypes.NoLines);
-					lineTypes.Add(LineEndTypes.NoLines);
+					lineTypes.Add(LineEndTypes.None);
+					lineTypes.Add(LineEndTypes.None);
 					o_isRound = true;
 					break;
 			}
@@ -2715,20 +2715,20 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 		/// <returns>テキストの線先形式情報.</returns>
 		private static LineEndTypes dmLineTypeToArrowStyle(DtArrowStyle i_dtArrowStyle, out bool o_isRound)
 		{
-			LineEndTypes lineStyle = LineEndTypes.NoLines;
+			LineEndTypes lineStyle = LineEndTypes.None;
 			o_isRound = false;
 			switch (i_dtArrowStyle)
 			{
 				case DtArrowStyle.OpenArrow:
-					lineStyle = LineEndTypes.OpenArrow;
+					lineStyle = LineEndTypes.Allow;
 					break;
 				// ClosedArrow is mapped to OpenArrow and reported as approximated.
 				case DtArrowStyle.ClosedArrow:
-					lineStyle = LineEndTypes.OpenArrow;
+					lineStyle = LineEndTypes.Allow;
 					o_isRound = true;
 					break;
 				case DtArrowStyle.Line:
-					lineStyle = LineEndTypes.ClosedArrow;
+					lineStyle = LineEndTypes.Triangle;
 					break;
 				case DtArrowStyle.Circle:
 					lineStyle = LineEndTypes.Circle;
@@ -2739,7 +2739,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 
 				case DtArrowStyle.NoLines:
 				default:
-					lineStyle = LineEndTypes.NoLines;
+					lineStyle = LineEndTypes.None;
 					// NoLines is reported too. A line whose style asks for arrows but whose arrow
 					// style is NoLines sets the flag.
 					o_isRound = true;

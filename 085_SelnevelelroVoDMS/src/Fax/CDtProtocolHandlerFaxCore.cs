@@ -10,7 +10,7 @@ using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.DMS.DBManager.DAO.Fax.ProtocolHandler;
 using Selnevel.elroVo.DMS.Exception;
-using Selnevel.elroVo.DMS.Log;
+using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.DMS.Utility;
 
 namespace Selnevel.elroVo.DMS.Fax
@@ -498,7 +498,7 @@ namespace Selnevel.elroVo.DMS.Fax
             // Names are matched ignoring case. SingleOrDefault throws InvalidOperationException if
             // more than one listed entry matches.
             CDtItem existedChildFolder =
-                GetItemList(parentFolder, null, null, CDtConstants.FULL_COUNT_OF_ABOX, ref pagingKey)
+                GetItemList(parentFolder, null, null, CDtLibrarySettings.ABOX_ITEM_MAX_COUNT, ref pagingKey)
                 .SingleOrDefault(x => x.FileLeafName.Equals(i_childFolderName, StringComparison.OrdinalIgnoreCase));
 
             if (existedChildFolder == null)

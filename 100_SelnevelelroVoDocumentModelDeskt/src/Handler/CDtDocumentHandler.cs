@@ -1,5 +1,6 @@
 namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandler.Handler
 {
+    using CDtDefines = Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandler.CDtDefines;
     using Binder;
     using Binder.Common;
     using Common;

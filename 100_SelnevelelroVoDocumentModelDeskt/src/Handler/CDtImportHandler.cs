@@ -1,5 +1,6 @@
 namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandler.Handler
 {
+	using CDtDefines = Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandler.CDtDefines;
 	using System;
 	using System.Diagnostics.CodeAnalysis;
 	using System.Drawing;
@@ -126,13 +127,13 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 			switch (fileType)
 			{
 				case DtImportFileType.Unknown:
-				case DtImportFileType.Iwb:
+				case DtImportFileType.IWB:
 					// 変換はサポートしない
 					return false;
 			}
 
 			// ＰＤＦ以外→成功、ＰＤＦ
-			return (fileType != DtImportFileType.Pdf);
+			return (fileType != DtImportFileType.PDF);
 		}
 
 		/// <summary>

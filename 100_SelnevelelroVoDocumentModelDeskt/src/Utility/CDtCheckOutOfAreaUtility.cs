@@ -1,5 +1,6 @@
 namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandler.Utility
 {
+    using CDtDefines = Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandler.CDtDefines;
     using System;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;

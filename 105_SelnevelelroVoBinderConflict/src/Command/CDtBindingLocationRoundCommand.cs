@@ -40,7 +40,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             {
                 // Document rounding runs only when the attribute is valid for the document target.
                 // A user paper size makes it invalid; see IsValidDocumentAttribute.
-                if (this.IsValidAttribute(DtAttributeTarget.DT_ATTRIBUTE_TARGET_DOCUMENT, io_documentPrintSettings))
+                if (this.IsValidAttribute(DtAttributeTarget.Document, io_documentPrintSettings))
                 {
                     IList<CDtAlternativeItem> dtBindingLocationAlternativeList = i_documentAlternative.GetBindingLocationAlternative(this.CurrentDevice, this.PrintMode, io_documentPrintSettings);
                     this.TryRoundFirstElementInElements(dtBindingLocationAlternativeList, ref io_documentPrintSettings);
@@ -139,7 +139,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             {
                 if (used)
                 {
-                    used = this.IsValidAttribute(DtAttributeTarget.DT_ATTRIBUTE_TARGET_DOCUMENT, i_documentPrintSettings);
+                    used = this.IsValidAttribute(DtAttributeTarget.Document, i_documentPrintSettings);
                 }
                 if (used)
                 {

@@ -33,7 +33,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             {
                 if (used)
                 {
-                    used = this.IsValidAttribute(DtAttributeTarget.DT_ATTRIBUTE_TARGET_DOCUMENT, i_documentPrintSettings);
+                    used = this.IsValidAttribute(DtAttributeTarget.Document, i_documentPrintSettings);
                 }
                 if (used)
                 {

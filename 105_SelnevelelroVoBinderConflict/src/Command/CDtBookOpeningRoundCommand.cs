@@ -38,7 +38,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         {
             try
             {
-                if (this.IsValidAttribute(DtAttributeTarget.DT_ATTRIBUTE_TARGET_DOCUMENT, io_documentPrintSettings))
+                if (this.IsValidAttribute(DtAttributeTarget.Document, io_documentPrintSettings))
                 {
                     // This initial value is overwritten through the out parameter before it is
                     // read.

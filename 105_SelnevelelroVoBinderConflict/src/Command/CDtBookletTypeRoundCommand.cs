@@ -37,7 +37,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         {
             try
             {
-                if (this.IsValidAttribute(DtAttributeTarget.DT_ATTRIBUTE_TARGET_DOCUMENT, io_documentPrintSettings))
+                if (this.IsValidAttribute(DtAttributeTarget.Document, io_documentPrintSettings))
                 {
                     DtBookletType bookletType = (DtBookletType)io_documentPrintSettings.GetValue(DtAttribute.Dt_Attribute_BOOKLET_TYPE);
                     // NONE is never rounded; only a real booklet type is checked against the

@@ -103,7 +103,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             {
                 if (used)
                 {
-                    used = this.IsValidAttribute(DtAttributeTarget.DT_ATTRIBUTE_TARGET_PAGE, i_documentPrintSettings);
+                    used = this.IsValidAttribute(DtAttributeTarget.Page, i_documentPrintSettings);
                 }
                 if (used)
                 {

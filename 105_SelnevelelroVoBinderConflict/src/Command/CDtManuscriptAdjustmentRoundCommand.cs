@@ -39,7 +39,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 {
                     // The document-level check runs first, and the paper check only runs when it
                     // passes.
-                    valid = this.IsValidAttribute (DtAttributeTarget.DOCUMENT, i_documentPrintSettings);
+                    valid = this.IsValidAttribute (DtAttributeTarget.Document, i_documentPrintSettings);
                 }
 
                 // 原稿サイズが無効の場合はNG

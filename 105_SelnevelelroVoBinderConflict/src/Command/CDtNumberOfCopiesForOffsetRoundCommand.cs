@@ -76,7 +76,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 {
                     // The document-level check runs first; the output method and offset rules run
                     // only when it passes.
-                    valid = this.IsValidAttribute (DtAttributeTarget.DOCUMENT, i_documentPrintSettings);
+                    valid = this.IsValidAttribute (DtAttributeTarget.Document, i_documentPrintSettings);
                 }
 
                 if (valid)

@@ -190,7 +190,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 // 【参照権】ドキュメントの属性値が、不当な属性値かどうかを判定する。
                 if (valid)
                 {
-                    valid = this.IsValidAttribute (DtAttributeTarget.DOCUMENT, i_documentPrintSettings);
+                    valid = this.IsValidAttribute (DtAttributeTarget.Document, i_documentPrintSettings);
                 }
 
                 //紙折りが特定の折りの場合は不当

@@ -271,7 +271,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 // 【参照権】ドキュメントの属性値が、不当な属性値かどうかを判定する。
                 if (valid)
                 {
-                    valid = this.IsValidAttribute (DtAttributeTarget.DOCUMENT, i_documentPrintSettings);
+                    valid = this.IsValidAttribute (DtAttributeTarget.Document, i_documentPrintSettings);
                 }
 
                 // 複写印刷で製本仕上が有効（ブックレットに設定）の場合、

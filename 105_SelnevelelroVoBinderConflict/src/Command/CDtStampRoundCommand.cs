@@ -106,7 +106,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 
             try
             {
-                ret = isValidAttribute(DtAttributeTarget.Chapter_2, i_documentPrintSettings);
+                ret = isValidAttribute(DtAttributeTarget.Chapter, i_documentPrintSettings);
 
             }
             finally
@@ -128,7 +128,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 
             try
             {
-                ret = isValidAttribute(DtAttributeTarget.Page_4, i_documentPrintSettings);
+                ret = isValidAttribute(DtAttributeTarget.Page, i_documentPrintSettings);
             }
             finally
             {

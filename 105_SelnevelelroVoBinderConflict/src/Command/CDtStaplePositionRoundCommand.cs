@@ -252,7 +252,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             {
                 if (true == ret)
                 {
-                    ret = IsValidAttribute(DtAttributeTarget.Document_1, i_documentPrintSettings);
+                    ret = IsValidAttribute(DtAttributeTarget.Document, i_documentPrintSettings);
                 }
 
                 if (true == ret)

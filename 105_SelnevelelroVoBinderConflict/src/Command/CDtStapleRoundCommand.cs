@@ -76,7 +76,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 if (true == isValidAttr)
                 {
                     //ドキュメント属性.章出力(属性ID:2)
-                    isValidAttr = IsValidAttribute(DtAttributeTarget.Chapter_2, i_documentPrintSettings);
+                    isValidAttr = IsValidAttribute(DtAttributeTarget.Chapter, i_documentPrintSettings);
                 }
 
                 if (true == isValidAttr)
@@ -322,7 +322,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             {
                 if (true == ret)
                 {
-                    ret = IsValidAttribute(DtAttributeTarget.Chapter_2, i_documentPrintSettings);
+                    ret = IsValidAttribute(DtAttributeTarget.Chapter, i_documentPrintSettings);
                 }
 
                 if (true == ret)

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Globalization;
-using Selnevel.elroVo.DocumentModel.Common.Handlers.Import;
+using Selnevel.elroVo.DocumentModel.Common.Import;
 
 namespace Selnevel.elroVo.DocumentModel.Common.Import
 {

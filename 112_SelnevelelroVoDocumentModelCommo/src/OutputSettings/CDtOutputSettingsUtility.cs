@@ -4,7 +4,7 @@ using System.Globalization;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.iW.Wrapper.CPDFL.Common;
 using Selnevel.iW.Common.Library.Data;
-using Selnevel.elroVo.DocumentModel.Common.ImageSettings;
+using Selnevel.elroVo.DocumentModel.Common;
 
 namespace Selnevel.elroVo.DocumentModel.Common.OutputSettings
 {
@@ -113,13 +113,13 @@ namespace Selnevel.elroVo.DocumentModel.Common.OutputSettings
             {
                 if(i_pdfSettings.IsLinearized )
                 {
-                    ret |= IwSaveFlags.IW_SAVE_DALVINIA_PDF_LINEARIZED;
+                    ret |= IwSaveFlags.SaveLiniearized;
                 }
 
                 // Unembed対応
                 if (i_pdfSettings.IsUnembeddedFont)
                 {
-                    ret |= IwSaveFlags.IW_SAVE_DALVINIA_PDF_GRAPHIC_SETTING_UNEMBED_FONT;
+                    ret |= IwSaveFlags.SaveFontUnembed;
                 }
             }
             return ret;
@@ -132,38 +132,38 @@ namespace Selnevel.elroVo.DocumentModel.Common.OutputSettings
         /// <returns>変換されたPdfAVersion</returns>
         static public IwPdfAVersion convertToCPDFLPdfAVersion(DtPdfAVersion i_dtPdfAVersion)
         {
-            IwPdfAVersion l_version = IwPdfAVersion.IW_DALVINIA_PDF_A_NEGATIVE;
+            IwPdfAVersion l_version = IwPdfAVersion.Negative;
 
             // One case per DtPdfAVersion member, matched by name; a member with no case here falls
             // through to default.
             switch (i_dtPdfAVersion)
             { 
                 case DtPdfAVersion.None:
-                    l_version = IwPdfAVersion.IW_DALVINIA_PDF_A_NEGATIVE;
+                    l_version = IwPdfAVersion.Negative;
                     break;
                 case DtPdfAVersion.PdfA1a:
-                    l_version = IwPdfAVersion.IW_DALVINIA_PDF_A1a;
+                    l_version = IwPdfAVersion.PDFA1a;
                     break;
                 case DtPdfAVersion.PdfA1b:
-                    l_version = IwPdfAVersion.IW_DALVINIA_PDF_A1b;
+                    l_version = IwPdfAVersion.PDFA1b;
                     break;
                 case DtPdfAVersion.PdfA2a:
-                    l_version = IwPdfAVersion.IW_DALVINIA_PDF_A2a;
+                    l_version = IwPdfAVersion.PDFA2a;
                     break;
                 case DtPdfAVersion.PdfA2b:
-                    l_version = IwPdfAVersion.IW_DALVINIA_PDF_A2b;
+                    l_version = IwPdfAVersion.PDFA2b;
                     break;
                 case DtPdfAVersion.PdfA2u:
-                    l_version = IwPdfAVersion.IW_DALVINIA_PDF_A2u;
+                    l_version = IwPdfAVersion.PDFA2u;
                     break;
                 case DtPdfAVersion.PdfA3a:
-                    l_version = IwPdfAVersion.IW_DALVINIA_PDF_A3a;
+                    l_version = IwPdfAVersion.PDFA3a;
                     break;
                 case DtPdfAVersion.PdfA3b:
-                    l_version = IwPdfAVersion.IW_DALVINIA_PDF_A3b;
+                    l_version = IwPdfAVersion.PDFA3b;
                     break;
                 case DtPdfAVersion.PdfA3u:
-                    l_version = IwPdfAVersion.IW_DALVINIA_PDF_A3u;
+                    l_version = IwPdfAVersion.PDFA3u;
                     break;
                 default:
                     // Any value without a case comes back as (IwPdfAVersion)(-1). unchecked lets

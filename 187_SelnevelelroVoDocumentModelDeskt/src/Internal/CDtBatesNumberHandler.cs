@@ -341,7 +341,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal
         /// <returns>BatesNumber削除結果</returns>
         public DtRemoveBatesNumberResult RemoveBatesNumber()
         {
-            DtRemoveBatesNumberResult retVal = DtRemoveBatesNumberResult.NO_CHANGED;
+            DtRemoveBatesNumberResult retVal = DtRemoveBatesNumberResult.NotExistsBatesNumber;
 
             try
             {
@@ -355,7 +355,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal
                 if (updatePagesIndexList.Count > 0)
                 {
                     notifyUpdatePages(updatePagesIndexList);
-                    retVal = DtRemoveBatesNumberResult.SUCCESS;
+                    retVal = DtRemoveBatesNumberResult.Succeeded;
                 }
             }
             catch (Exception ex)

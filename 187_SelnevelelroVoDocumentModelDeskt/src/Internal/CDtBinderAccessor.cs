@@ -8,7 +8,6 @@ using System.Windows.Media;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.DocumentModel.Common;
 using Selnevel.elroVo.DocumentModel.Common.Import;
-using Selnevel.elroVo.DocumentModel.Common.Import.Code;
 using Selnevel.elroVo.DocumentModel.Common.OutputSettings;
 using Selnevel.elroVo.DocumentModel.Common.Tasks;
 using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandler.Extra;

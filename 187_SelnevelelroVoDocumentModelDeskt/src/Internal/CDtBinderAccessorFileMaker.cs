@@ -1,6 +1,6 @@
 using System;
 using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandler;
-using Selnevel.elroVo.DocumentModel.AnnotationConverter;
+using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter;
 using Selnevel.elroVo.DocumentModel.Common;
 using Selnevel.elroVo.DocumentModel.Common.OutputSettings;
 using Selnevel.elroVo.DocumentModel.Common.Import;
@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Drawing;
 using Selnevel.elroVo.Common.ImageLib;
-using Selnevel.elroVo.Common.ImageLib.Compression;
 using System.Collections.Concurrent;
 
 

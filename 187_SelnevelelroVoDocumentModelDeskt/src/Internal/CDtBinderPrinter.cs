@@ -1,7 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
 
-using Selnevel.elroVo.DocumentModel.BinderLibraryHandler;
+using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandler;
 using Selnevel.elroVo.DocumentModel.Common;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.DocumentModel.Common.Exceptions;
@@ -318,7 +318,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal
                     selectPrinterName,
                     m_printerList,
                     installedPrinterList,
-                    DtDeviceDriverType.Fax.Equals(selectDriverType),
+                    DtDeviceDriverType.CcdFax.Equals(selectDriverType),
                     m_binderAccessor.CanVariablePrint(),
                     m_binderAccessor.CanSetOutputPageRange(DtOutputMode.Visibility));
 
@@ -599,7 +599,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal
                       m_printerList,
                       installedPrinterList,
                       true,
-                      DtDeviceDriverType.Fax.Equals(roundDriverType),
+                      DtDeviceDriverType.CcdFax.Equals(roundDriverType),
                       m_binderAccessor.CanVariablePrint(),
                       m_binderAccessor.CanSetOutputPageRange(DtOutputMode.Visibility));
 
@@ -761,7 +761,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal
                     //シグマ → シグマ
                     if (changeType == DtDeviceDriverType.Sigma)
                     {
-                        result = DtPrinterConfirmResult.NoChange;
+                        result = DtPrinterConfirmResult.OK;
                     }
                     else
                     {

@@ -1474,7 +1474,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal
 			{
 				CDtDefines.LOGGER.LogFunctionStart("CDtFileModel." + CIwLogger.GetMethodName(), "Argument1 = {0} : Argument2 = {1}", i_getPageImageArgs, "o_imageWarning");
 
-				o_imageWarning = DtPageImageWarning.Normal;
+				o_imageWarning = DtPageImageWarning.None;
 
 				BitmapImage retPageImage = null;
 				// Cancellation is checked before rendering, after rendering, before the variable
@@ -1643,7 +1643,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal
 			{
 				CDtDefines.LOGGER.LogFunctionStart("CDtFileModel." + CIwLogger.GetMethodName(), "Argument1 = {0} : Argument2 = {1} : Argument3 = {2}", i_pageIndex, i_zoom, "o_imageWarning");
 
-				o_imageWarning = DtPageImageWarning.Normal;
+				o_imageWarning = DtPageImageWarning.None;
 				// The zoom is given in percent and passed on as a ratio: 150 becomes 1.5.
 				// Annotations are always drawn, and the call cannot be cancelled.
 				double zoomRatio = (i_zoom / 100.0);
@@ -5139,7 +5139,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal
 				result = batesNumberHandler.RemoveBatesNumber();
 
 				// 削除した場合はUndo/Redoバッファを削除する
-				if (result == DtRemoveBatesNumberResult.Success)
+				if (result == DtRemoveBatesNumberResult.Succeeded)
 				{
 					// Undo history is dropped only after a successful removal.
 					m_documentEditor.DeleteUndoRedoBuffer();

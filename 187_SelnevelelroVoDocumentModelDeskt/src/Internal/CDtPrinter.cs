@@ -55,7 +55,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal
         #region Fields
         string _printerName = string.Empty;
         string _driverName = string.Empty;
-        DtDeviceDriverType _driverType = DtDeviceDriverType.NONE;
+        DtDeviceDriverType _driverType = DtDeviceDriverType.None;
         CDtClosedPrinterInformation _closedPrinterInformation = null;
         protected ReadOnlyCollection<string> m_printerList;
         #endregion
@@ -138,7 +138,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal
                                          _printerName,
                                          m_printerList,
                                          printerList,
-                                         (DtDeviceDriverType.FAX == _driverType),
+                                         (DtDeviceDriverType.CcdFax == _driverType),
                                          false,
                                          canSelectPrint());
 
@@ -249,7 +249,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal
                            m_printerList,
                            printerList,
                            false,
-                           (DtDeviceDriverType.FAX == _driverType),
+                           (DtDeviceDriverType.CcdFax == _driverType),
                            false,
                            canSelectPrint());
 
@@ -312,7 +312,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal
                            m_printerList,
                            printerList,
                            true,
-                           (DtDeviceDriverType.FAX == _driverType),
+                           (DtDeviceDriverType.CcdFax == _driverType),
                            false,
                            canSelectPrint());
 
@@ -396,7 +396,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal
             bool isRoundPrinter = false;
             o_roundPrinterName = string.Empty;
             o_roundDriverName = string.Empty;
-            o_roundDriverType = DtDeviceDriverType.NONE;
+            o_roundDriverType = DtDeviceDriverType.None;
 
             try
             {
@@ -485,7 +485,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal
                     // 一つも印刷可能なプリンタがインストールされていない場合、空の値を返す
                     o_roundPrinterName = string.Empty;
                     o_roundDriverName = string.Empty;
-                    o_roundDriverType = DtDeviceDriverType.NONE;
+                    o_roundDriverType = DtDeviceDriverType.None;
                     // With no installed printers the result is empty and counts as rounded, so
                     // callers end up with an empty selection.
                     isRoundPrinter = true;

@@ -94,7 +94,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.AccessPDF.PDFUndoRedo
 
                     // ページ変更の情報
                     CDtPageChangeSettings pageSettings = new CDtPageChangeSettings();
-                    pageSettings.Kind = CDtPageChangeSettings.DtKind.DtInsertPage;
+                    pageSettings.Kind = CDtPageChangeSettings.DtKind.Add;
                     pageSettings.OldPageIndex = -1;
                     pageSettings.NewPageIndex = insertPageIndex;
                     // Entries are appended in ascending index order.
@@ -178,7 +178,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.AccessPDF.PDFUndoRedo
 
                     // ページ変更の情報
                     CDtPageChangeSettings pageSettings = new CDtPageChangeSettings();
-                    pageSettings.Kind = CDtPageChangeSettings.DtKind.DtDeletePage;
+                    pageSettings.Kind = CDtPageChangeSettings.DtKind.Delete;
                     pageSettings.OldPageIndex = deletePageIndex;
                     pageSettings.NewPageIndex = -1;
                     // Prepending reverses the descending loop, so the report lists deletions in

@@ -150,13 +150,13 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.AccessPDF.PDFUndoRedo
 
                     //ページ変更の情報
                     CDtPageChangeSettings pageSettingForDeleteSettings = new CDtPageChangeSettings();
-                    pageSettingForDeleteSettings.Kind = CDtPageChangeSettings.DtKind.DtDeletePage;
+                    pageSettingForDeleteSettings.Kind = CDtPageChangeSettings.DtKind.Delete;
                     pageSettingForDeleteSettings.NewPageIndex = -1;
                     pageSettingForDeleteSettings.OldPageIndex = dividePageIndex;
                     e.PageSettingsList.Insert(0, pageSettingForDeleteSettings);
 
                     CDtPageChangeSettings pageSettingsForChangeSettings = new CDtPageChangeSettings();
-                    pageSettingsForChangeSettings.Kind = CDtPageChangeSettings.DtKind.DtChangePage;
+                    pageSettingsForChangeSettings.Kind = CDtPageChangeSettings.DtKind.Update;
                     // Each of the i lower splits also loses its copy page, so the joined page ends
                     // up i places earlier. Example: copy indices [2,5] have sources 1 and 4, which
                     // end at 1 and 3.
@@ -259,14 +259,14 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.AccessPDF.PDFUndoRedo
 
                     // ページ操作の通知
                     CDtPageChangeSettings pageSettingsForChange = new CDtPageChangeSettings();
-                    pageSettingsForChange.Kind = CDtPageChangeSettings.DtKind.DtChangePage;
+                    pageSettingsForChange.Kind = CDtPageChangeSettings.DtKind.Update;
                     pageSettingsForChange.NewPageIndex = srcPageIndex;
                     // OldPageIndex keeps the position from before any split in this Redo.
                     pageSettingsForChange.OldPageIndex = this.m_redoDividePageIndexList[i];
                     e.PageSettingsList.Add(pageSettingsForChange);
 
                     CDtPageChangeSettings pageSettingsForInsert = new CDtPageChangeSettings();
-                    pageSettingsForInsert.Kind = CDtPageChangeSettings.DtKind.DtInsertPage;
+                    pageSettingsForInsert.Kind = CDtPageChangeSettings.DtKind.Add;
                     pageSettingsForInsert.NewPageIndex = divPageIndex;
                     pageSettingsForInsert.OldPageIndex = -1;
                     e.PageSettingsList.Add(pageSettingsForInsert);

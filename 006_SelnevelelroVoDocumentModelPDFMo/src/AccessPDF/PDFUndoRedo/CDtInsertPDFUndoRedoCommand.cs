@@ -93,7 +93,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.AccessPDF.PDFUndoRedo
                     int deletePageIndex = this.m_accessPDF.ConvertToPageIndex(documentNumber);
                     this.m_accessPDF.DeletePage(deletePageIndex);
                     CDtPageChangeSettings pageSettings = new CDtPageChangeSettings();
-                    pageSettings.Kind = CDtPageChangeSettings.DtKind.DtDeletePage;
+                    pageSettings.Kind = CDtPageChangeSettings.DtKind.Delete;
                     pageSettings.OldPageIndex = deletePageIndex;
                     pageSettings.NewPageIndex = -1;
                     // Prepending reverses the backward loop, so the report follows the sorted list
@@ -175,7 +175,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.AccessPDF.PDFUndoRedo
                     insertPageIndexList.Add(insertedIndex);
 
                     CDtPageChangeSettings pageSettings = new CDtPageChangeSettings();
-                    pageSettings.Kind = CDtPageChangeSettings.DtKind.DtInsertPage;
+                    pageSettings.Kind = CDtPageChangeSettings.DtKind.Add;
                     pageSettings.OldPageIndex = -1;
                     pageSettings.NewPageIndex = this.m_insertPageIndex + i;
                     // Prepending makes the report list inserted indices in ascending order.

@@ -134,7 +134,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.AccessPDF.PDFUndoRedo
                         {
                             CDtPageChangeSettings changedPageInfo = new CDtPageChangeSettings()
                             {
-                                Kind = CDtPageChangeSettings.DtKind.Moved,
+                                Kind = CDtPageChangeSettings.DtKind.Move,
                                 OldPageIndex = pageInfo.PageIndex - (deleteCount + insertCount),
                                 NewPageIndex = pageInfo.PageIndex - deleteCount
                             };
@@ -146,7 +146,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.AccessPDF.PDFUndoRedo
                             // then insertCount becomes 1.
                             CDtPageChangeSettings changedPageInfo = new CDtPageChangeSettings()
                             {
-                                Kind = CDtPageChangeSettings.DtKind.Inserted,
+                                Kind = CDtPageChangeSettings.DtKind.Add,
                                 OldPageIndex = -1,
                                 NewPageIndex = pageInfo.PageIndex - deleteCount
                             };
@@ -255,7 +255,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.AccessPDF.PDFUndoRedo
                         {
                             CDtPageChangeSettings changedPageInfo = new CDtPageChangeSettings()
                             {
-                                Kind = CDtPageChangeSettings.DtKind.Moved,
+                                Kind = CDtPageChangeSettings.DtKind.Move,
                                 OldPageIndex = pageInfo.PageIndex - insertCount,
                                 NewPageIndex = pageInfo.PageIndex - (deleteCount + insertCount)
                             };
@@ -265,7 +265,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.AccessPDF.PDFUndoRedo
                         {
                             CDtPageChangeSettings changedPageInfo = new CDtPageChangeSettings()
                             {
-                                Kind = CDtPageChangeSettings.DtKind.Deleted,
+                                Kind = CDtPageChangeSettings.DtKind.Delete,
                                 OldPageIndex = pageInfo.PageIndex - insertCount,
                                 NewPageIndex = -1
                             };

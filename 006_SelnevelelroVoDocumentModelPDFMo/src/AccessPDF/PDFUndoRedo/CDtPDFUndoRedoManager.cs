@@ -18,7 +18,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.AccessPDF.PDFUndoRedo
         /// <summary>
         /// 内部の履歴情報リスト
         /// </summary>
-        private List<IDtPdfUndoRedoCommand> m_undoRedoItemList;
+        private List<IDtEditUndoRedoCommand> m_undoRedoItemList;
               
         /// <summary>
         /// UNDO・REDO情報を指し示すインデックス
@@ -49,7 +49,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.AccessPDF.PDFUndoRedo
 
                 // m_undoRedoIndex points at the last applied command; -1 means none has been
                 // applied or the history is empty.
-                m_undoRedoItemList = new List<IDtPdfUndoRedoCommand>();
+                m_undoRedoItemList = new List<IDtEditUndoRedoCommand>();
             }
             finally
             {
@@ -105,7 +105,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.AccessPDF.PDFUndoRedo
         /// UNDO・REDO情報を追加する
         /// </summary>
         /// <param name="i_undoRedoCommand">UNDO・REDO情報</param>
-        public void AddUndoCommand(IDtPdfUndoRedoCommand i_undoRedoCommand)
+        public void AddUndoCommand(IDtEditUndoRedoCommand i_undoRedoCommand)
         {
             try
             {

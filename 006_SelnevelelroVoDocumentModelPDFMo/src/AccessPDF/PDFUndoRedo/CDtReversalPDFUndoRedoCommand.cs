@@ -98,7 +98,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.AccessPDF.PDFUndoRedo
                     // 2→1 and 3→0.
                     CDtPageChangeSettings changedPageInfo = new CDtPageChangeSettings()
                     {
-                        Kind = CDtPageChangeSettings.DtKind.Reversed,
+                        Kind = CDtPageChangeSettings.DtKind.Move,
                         NewPageIndex = count - 1 - idx,
                         OldPageIndex = idx
                     };

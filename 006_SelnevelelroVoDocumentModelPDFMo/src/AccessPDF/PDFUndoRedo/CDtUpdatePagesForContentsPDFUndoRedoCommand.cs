@@ -126,12 +126,12 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.AccessPDF.PDFUndoRedo
                 // a new count of 2 gives change 5, change 6, delete 7.
                 if (i < i_newContentsPageCount)
                 {
-                    setting.Kind = CDtPageChangeSettings.DtKind.DtChangePage;
+                    setting.Kind = CDtPageChangeSettings.DtKind.Update;
                     setting.NewPageIndex = setting.OldPageIndex;
                 }
                 else
                 {
-                    setting.Kind = CDtPageChangeSettings.DtKind.DtDeletePage;
+                    setting.Kind = CDtPageChangeSettings.DtKind.Delete;
                     setting.NewPageIndex = -1;
                 }
 
@@ -150,7 +150,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.AccessPDF.PDFUndoRedo
                 {
                     // 挿入処理
                     CDtPageChangeSettings setting = new CDtPageChangeSettings();
-                    setting.Kind = CDtPageChangeSettings.DtKind.DtInsertPage;
+                    setting.Kind = CDtPageChangeSettings.DtKind.Add;
                     setting.OldPageIndex = -1;
                     setting.NewPageIndex = currentOldIndex;
 

@@ -981,7 +981,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelIF.MergeObjectLayout
                     // in both lists is reported as deleted.
                     revisedSettings.OldPageIndex = destTargetPage.Key;
                     revisedSettings.NewPageIndex = -1;
-                    revisedSettings.Kind = (CDtPageChangeSettings.DtKind.DtKindDelete);
+                    revisedSettings.Kind = (CDtPageChangeSettings.DtKind.Delete);
 
                     shiftCount++;
                 }
@@ -990,7 +990,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelIF.MergeObjectLayout
                     // 移動ページ
                     revisedSettings.OldPageIndex = destTargetPage.Key;
                     revisedSettings.NewPageIndex = destTargetPage.Key - shiftCount;
-                    revisedSettings.Kind = (CDtPageChangeSettings.DtKind.DtKindMove);
+                    revisedSettings.Kind = (CDtPageChangeSettings.DtKind.Move);
                 }
                 else
                 {

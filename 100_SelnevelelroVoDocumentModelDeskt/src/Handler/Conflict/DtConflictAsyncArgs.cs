@@ -1,5 +1,5 @@
 using Selnevel.elroVo.Binder.Common;
-using Selnevel.elroVo.Binder.Common.CDtConflictResultSet;
+using static Selnevel.elroVo.Binder.Common.CDtConflictResultSet;
 using System;
 using System.Globalization;
 using System.Text;

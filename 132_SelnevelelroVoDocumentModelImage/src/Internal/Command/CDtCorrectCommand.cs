@@ -346,12 +346,12 @@ namespace Selnevel.elroVo.DocumentModel.ImageModel.Internal.Command
                     // An orientation check recorded as done only counts while the page still has
                     // the angle it had when that correction ran. If the page has been rotated
                     // since, the flag is dropped so the check runs again.
-                    if (executedCorrect.HasFlag(DtCorrectMethod.EnableMethodOnlyUseOrientationCheck))
+                    if (executedCorrect.HasFlag(DtCorrectMethod.Orientation))
                     {
                         int currentRotateAngle = imagePage.GetImageRotate();
                         if (imagePage.CorrectRotatedOrientaion != currentRotateAngle)
                         {
-                            executedCorrect = executedCorrect & ~DtCorrectMethod.EnableMethodOnlyUseOrientationCheck;
+                            executedCorrect = executedCorrect & ~DtCorrectMethod.Orientation;
                         }
                     }
                     // Methods already run on this page are taken out of the request. For example,
@@ -426,7 +426,7 @@ namespace Selnevel.elroVo.DocumentModel.ImageModel.Internal.Command
             {
                 m_resultStorage.RegisterColorByMonochromeSkipPage(imageKey);
             }
-            else if (i_data.Status == DtCorrectStatus.NoneEditableSkip)
+            else if (i_data.Status == DtCorrectStatus.UnCorrectablePageSkip)
             {
                 m_resultStorage.RegisterNonEditableSkipPage(imageKey);
             }
@@ -583,15 +583,15 @@ namespace Selnevel.elroVo.DocumentModel.ImageModel.Internal.Command
             m_baseInformationData.TargetCorrect = DtCorrectMethod.None;
             if (m_imageCorrectParameter.IsExecuteSkewCorrection)
             {
-                m_baseInformationData.TargetCorrect |= DtCorrectMethod.CorrectSkew;
+                m_baseInformationData.TargetCorrect |= DtCorrectMethod.Skew;
             }
             if (m_imageCorrectParameter.IsExecuteOrientationCorrection)
             {
-                m_baseInformationData.TargetCorrect |= DtCorrectMethod.CorrectOrientation;
+                m_baseInformationData.TargetCorrect |= DtCorrectMethod.Orientation;
             }
             if (m_imageCorrectParameter.IsExecuteEraseDust)
             {
-                m_baseInformationData.TargetCorrect |= DtCorrectMethod.RemoveDust;
+                m_baseInformationData.TargetCorrect |= DtCorrectMethod.Despeckle;
                 m_baseInformationData.DespeckleMaxSize = m_imageCorrectParameter.EraseDustSize;
                 m_baseInformationData.DespeckleDilate = m_imageCorrectParameter.EraseDustRange;
             }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.DocumentModel.Common;
 using Selnevel.elroVo.DocumentModel.ImageModel.Internal.ImagePage;
-using Selnevel.elroVo.DocumentModel.PDFModelCommon;
+using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 
 namespace Selnevel.elroVo.DocumentModel.ImageModel.Internal.Command
 {
@@ -197,7 +197,7 @@ namespace Selnevel.elroVo.DocumentModel.ImageModel.Internal.Command
                 }
 
                 retVal = new CDtChangeEventArgs();
-                // Every listed page is reported as a PageContent change with the same old and new
+                // Every listed page is reported as an Update change with the same old and new
                 // index. An empty list gives an empty PageSettingsList, never null. A duplicated
                 // index gives a duplicated entry.
                 retVal.IsImageEdit = true; // 画像編集であることを示すフラグをONにする
@@ -206,7 +206,7 @@ namespace Selnevel.elroVo.DocumentModel.ImageModel.Internal.Command
                 foreach (int item in i_updateList)
                 {
                     CDtPageChangeSettings kind = new CDtPageChangeSettings();
-                    kind.Kind = CDtPageChangeSettings.DtKind.PageContent;
+                    kind.Kind = CDtPageChangeSettings.DtKind.Update;
                     kind.NewPageIndex = item;
                     kind.OldPageIndex = item;
                     retVal.PageSettingsList.Add(kind);

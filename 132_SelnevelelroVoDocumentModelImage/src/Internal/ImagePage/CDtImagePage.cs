@@ -20,7 +20,7 @@ namespace Selnevel.elroVo.DocumentModel.ImageModel.Internal.ImagePage
         /// The only bits kept in ExecutedConsecutiveSkipCorrect. SetCorrectedMethod treats any
         /// other bit as a reset of both.
         /// </summary>
-        private const DtCorrectMethod CONDRCUTIVE_SKIP_CORRECT = DtCorrectMethod.ExecutedSkewCorrect | DtCorrectMethod.ExecutedRotateCorrect;
+        private const DtCorrectMethod CONDRCUTIVE_SKIP_CORRECT = DtCorrectMethod.Skew | DtCorrectMethod.Orientation;
 
 		#region フィールド
         private readonly Selnevel.elroVo.DocumentModel.ImageModel.Internal.ImageSource.IDtImageSource m_imageSource;

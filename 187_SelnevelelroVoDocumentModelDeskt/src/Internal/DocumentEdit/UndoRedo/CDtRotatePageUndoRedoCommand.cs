@@ -3,9 +3,8 @@ using System.Collections.Generic;
 using Selnevel.elroVo.DocumentModel.Common;
 using Selnevel.elroVo.DocumentModel.Common.Exceptions;
 using Selnevel.elroVo.DocumentModel.Common.UndoRedo;
-using Selnevel.elroVo.DocumentModel.Common.Helper;
 using Selnevel.elroVo.DocumentModel.PDFModel;
-using Selnevel.elroVo.DocumentModel.PDFModel.Common;
+using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 
 namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal.DocumentEdit.UndoRedo
 {

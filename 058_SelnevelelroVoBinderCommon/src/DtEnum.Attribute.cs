@@ -1,0 +1,326 @@
+/// <summary>
+/// The Binder common
+/// </summary>
+namespace Selnevel.elroVo.Binder.Common
+{
+    /// <summary>
+    /// カラーモードの属性
+    /// </summary>
+    public enum DtColorMode
+    {
+        /// <summary>
+        /// カラー
+        /// </summary>
+        Color = 1,
+
+        /// <summary>
+        /// 白黒
+        /// </summary>
+        Monochrome = 2,
+
+        /// <summary>
+        /// 2色
+        /// </summary>
+        TwoTone = 4
+    }
+
+    /// <summary>
+    /// 印刷可能領域に合わせるかの属性
+    /// </summary>
+    public enum DtFitPrintableArea
+    {
+        /// <summary>
+        /// 合わせない
+        /// </summary>
+        Off = 0,
+
+        /// <summary>
+        /// 合わせる
+        /// </summary>
+        On = 1
+    }
+
+    /// <summary>
+    /// 製本の種類の属性
+    /// </summary>
+    public enum DtBookletType
+    {
+        /// <summary>
+        /// 製本しない
+        /// </summary>
+        None = 0,
+
+        /// <summary>
+        /// 中とじ
+        /// </summary>
+        SaddleStitch = 1,
+
+        /// <summary>
+        /// 中折り
+        /// </summary>
+        Fold = 2
+    }
+
+    /// <summary>
+    /// インデックス紙の種類の属性（値はデバイスのインデックス紙種別）
+    /// </summary>
+    public enum DtIndexTabType
+    {
+        /// <summary>
+        /// 標準
+        /// </summary>
+        Standard = 0
+    }
+
+    /// <summary>
+    /// 章末処理の属性
+    /// </summary>
+    public enum DtChapterEnd
+    {
+        /// <summary>
+        /// 章末処理しない
+        /// </summary>
+        No = 0,
+
+        /// <summary>
+        /// 章末で改紙する
+        /// </summary>
+        Yes = 1,
+
+        /// <summary>
+        /// 面付けのみ改める
+        /// </summary>
+        LayoutOnly = 2
+    }
+
+    /// <summary>
+    /// ヘッダ・フッタのページの数え方
+    /// </summary>
+    public enum DtHeaderFooterCountMode
+    {
+        /// <summary>
+        /// すべてのページを数える
+        /// </summary>
+        AllPage = 0,
+
+        /// <summary>
+        /// 先頭ページを数えない
+        /// </summary>
+        SkipFirstPage = 1,
+
+        /// <summary>
+        /// 本文のみ数える
+        /// </summary>
+        OnlyBody = 2
+    }
+
+    /// <summary>
+    /// 製本時の原稿位置調整の属性
+    /// </summary>
+    public enum DtBookletManuscriptAdjustment
+    {
+        /// <summary>
+        /// 調整しない
+        /// </summary>
+        Off = 0,
+
+        /// <summary>
+        /// とじ位置へ寄せる
+        /// </summary>
+        MoveToBindingPosition = 1
+    }
+
+    /// <summary>
+    /// 製本の印刷方法の属性
+    /// </summary>
+    public enum DtBookletPrintMethod
+    {
+        /// <summary>
+        /// 全ページを一度に
+        /// </summary>
+        AllPagesAtOnce = 0,
+
+        /// <summary>
+        /// 分冊して
+        /// </summary>
+        DivideIntoSets = 1
+    }
+
+    /// <summary>
+    /// 原稿位置調整の属性
+    /// </summary>
+    public enum DtManuscriptAdjustment
+    {
+        /// <summary>
+        /// 調整しない
+        /// </summary>
+        Off = 0,
+
+        /// <summary>
+        /// 調整する
+        /// </summary>
+        On = 1
+    }
+
+    /// <summary>
+    /// 表紙・裏表紙の印刷モードの属性
+    /// </summary>
+    public enum DtCoverPrintMode
+    {
+        /// <summary>
+        /// 印刷しない
+        /// </summary>
+        No = 0,
+
+        /// <summary>
+        /// 印刷する
+        /// </summary>
+        Yes = 1,
+
+        /// <summary>
+        /// 原稿を印刷する
+        /// </summary>
+        Manuscript = 2
+    }
+
+    /// <summary>
+    /// 合紙の印刷モードの属性
+    /// </summary>
+    public enum DtInsertSheetPrintMode
+    {
+        /// <summary>
+        /// 印刷しない
+        /// </summary>
+        No = 0,
+
+        /// <summary>
+        /// 印刷する
+        /// </summary>
+        Yes = 1,
+
+        /// <summary>
+        /// 原稿を印刷する
+        /// </summary>
+        Manuscript = 2
+    }
+
+    /// <summary>
+    /// 折りパターンの属性
+    /// </summary>
+    public enum DtFoldPattern
+    {
+        /// <summary>
+        /// 指定なし
+        /// </summary>
+        None = 0,
+
+        /// <summary>
+        /// 表左
+        /// </summary>
+        FrontLeft = 1,
+
+        /// <summary>
+        /// 表右
+        /// </summary>
+        FrontRight = 2,
+
+        /// <summary>
+        /// 表裏
+        /// </summary>
+        FrontBack = 3,
+
+        /// <summary>
+        /// その他
+        /// </summary>
+        Other = 4
+    }
+
+    /// <summary>
+    /// 排紙面の属性
+    /// </summary>
+    public enum DtFaceUpDown
+    {
+        /// <summary>
+        /// フェイスアップ
+        /// </summary>
+        FaceUp = 0,
+
+        /// <summary>
+        /// フェイスダウン
+        /// </summary>
+        FaceDown = 1
+    }
+
+    /// <summary>
+    /// 原稿配置の属性
+    /// </summary>
+    public enum DtManuscriptArrange
+    {
+        /// <summary>
+        /// 指定なし
+        /// </summary>
+        None = 0,
+
+        /// <summary>
+        /// 中央
+        /// </summary>
+        Center = 1
+    }
+
+    /// <summary>
+    /// 境界線の属性
+    /// </summary>
+    public enum DtBorderline
+    {
+        /// <summary>
+        /// なし
+        /// </summary>
+        None = 0,
+
+        /// <summary>
+        /// 細い実線
+        /// </summary>
+        SolidThin = 1,
+
+        /// <summary>
+        /// 太い実線
+        /// </summary>
+        SolidThick = 2,
+
+        /// <summary>
+        /// 点線
+        /// </summary>
+        NormalDottedLine = 3,
+
+        /// <summary>
+        /// トンボ（実線）
+        /// </summary>
+        CropMarksSolidLine = 4
+    }
+
+    /// <summary>
+    /// 拡張用紙サイズ（値は DtPaperSize の拡張用紙と同じ）
+    /// </summary>
+    public enum DtExtendedPaper
+    {
+        /// <summary>
+        /// 往復はがき
+        /// </summary>
+        ExtendedPaperFourSidedPostcard = DtPaperSize.ExtendedPaperFourSidedPostcard,
+
+        /// <summary>
+        /// SRA3
+        /// </summary>
+        ExtendedPaperSRA3 = DtPaperSize.ExtendedPaperSRA3,
+
+        /// <summary>
+        /// 12x18
+        /// </summary>
+        ExtendedPaper12X18 = DtPaperSize.ExtendedPaper12X18,
+
+        /// <summary>
+        /// 13x19
+        /// </summary>
+        ExtendedPaper13X19 = DtPaperSize.ExtendedPaper13X19
+    }
+}

@@ -1,0 +1,39 @@
+using System;
+using System.Reflection;
+
+namespace Selnevel.elroVo.Editor.Variable.Common.Exception
+{
+    /// <summary>
+    /// データベースファイルに指定のテーブルが見つからない場合の例外クラス。
+    /// </summary>
+    [Serializable]
+    public class CDtTableNotFoundException : Selnevel.iW.Common.Exception.CIwException
+    {
+        #region コンストラクタ
+        /// <summary>
+        /// このクラスの新しいインスタンスを初期化します。
+        /// </summary>
+        /// <param name="i_target">見つからないテーブル名、またはファイルパス</param>
+        /// <param name="i_message">エラーメッセージ</param>
+        /// <param name="i_moduleId">モジュールID</param>
+        /// <param name="i_methodBase">例外発生メソッド</param>
+        public CDtTableNotFoundException(string i_target, string i_message, string i_moduleId, MethodBase i_methodBase)
+            : base(i_methodBase.DeclaringType.Name + "." + i_methodBase.Name + ": " + i_message + " " + i_target, i_moduleId)
+        {
+        }
+
+        /// <summary>
+        /// このクラスの新しいインスタンスを初期化します。
+        /// </summary>
+        /// <param name="i_target">見つからないテーブル名、またはファイルパス</param>
+        /// <param name="i_message">エラーメッセージ</param>
+        /// <param name="i_innerException">内部例外</param>
+        /// <param name="i_moduleId">モジュールID</param>
+        /// <param name="i_methodBase">例外発生メソッド</param>
+        public CDtTableNotFoundException(string i_target, string i_message, System.Exception i_innerException, string i_moduleId, MethodBase i_methodBase)
+            : base(i_methodBase.DeclaringType.Name + "." + i_methodBase.Name + ": " + i_message + " " + i_target, i_innerException, i_moduleId)
+        {
+        }
+        #endregion
+    }
+}

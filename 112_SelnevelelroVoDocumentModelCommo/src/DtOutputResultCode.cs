@@ -1,0 +1,62 @@
+namespace Selnevel.elroVo.DocumentModel.Common
+{
+    /// <summary>
+    /// 出力結果コード。数値はそのまま出力結果のリターンコードとして使われます。
+    /// </summary>
+    public enum DtOutputResultCode
+    {
+        /// <summary>成功</summary>
+        Success = 0,
+
+        /// <summary>エラー</summary>
+        Error = 1,
+
+        /// <summary>キャンセル</summary>
+        Cancel = 2,
+
+        /// <summary>ライブラリ例外(CIwException)によるエラー</summary>
+        IwExceptionError = 3,
+
+        /// <summary>メモリ不足</summary>
+        OutOfMemory = 4,
+
+        /// <summary>SPDFの上限ページサイズ超過</summary>
+        OverSPdfLimitPageSize = 5,
+
+        /// <summary>システムエラー(原因を特定できないエラー)</summary>
+        SystemError = 6,
+
+        /// <summary>PDF/Aの作成エラー</summary>
+        ErrorOfPdfA = 7,
+
+        /// <summary>ディスクの空き容量不足</summary>
+        NoSpaceOnDisk = 8,
+
+        /// <summary>PDFライブラリのメモリ不足</summary>
+        NotEnoughMemory = 9,
+
+        /// <summary>PDFライブラリのヒープ上限によるメモリ不足</summary>
+        HeapLimitNotEnoughMemory = 10,
+
+        /// <summary>出力データのエラー</summary>
+        ErrorOfOutputData = 11,
+
+        /// <summary>ファイルにアクセスできない</summary>
+        CannotAccessFile = 12,
+
+        /// <summary>ファイルパスが長すぎる</summary>
+        FilePathIsTooLong = 13,
+
+        /// <summary>不正なフォントを含む(出力は継続)</summary>
+        ContainsInvalidFont = 14,
+
+        /// <summary>装飾の出力に失敗したが継続する</summary>
+        OutputDecorationContinue = 15,
+
+        /// <summary>バリアブルテキストの出力に失敗したが継続する</summary>
+        OutputVariableTextContinue = 16,
+
+        /// <summary>バリアブル画像の出力に失敗したが継続する</summary>
+        OutputVariableImageContinue = 17,
+    }
+}

@@ -1,0 +1,17 @@
+namespace Selnevel.elroVo.DocumentModel.Common.OutputSettings
+{
+    /// <summary>
+    /// ファイル作成(書き出し)結果
+    /// </summary>
+    public enum DtMakeFileResult
+    {
+        /// <summary>成功</summary>
+        Success = 0,
+
+        /// <summary>中断</summary>
+        Cancel,
+
+        /// <summary>作成対象(入力)ファイルのエラー</summary>
+        ERROR_INPUTFILE,
+    }
+}

@@ -1,0 +1,107 @@
+using System.Collections.Generic;
+using System.ComponentModel;
+using Selnevel.iW.Common.Exception;
+using Selnevel.iW.Wrapper.CPDFL.Common;
+using Selnevel.elroVo.DocumentModel.Common;
+using Selnevel.elroVo.DocumentModel.Common.OutputSettings;
+using Selnevel.elroVo.DocumentModel.Common.UndoRedo;
+using Xunit;
+
+namespace elroVo.Tests
+{
+    /// <summary>Jobs and rules of the document model common part (112): edit history, change notification, PDF export permissions.</summary>
+    public class DocumentModelCommonTest
+    {
+        /// <summary>An edit command that records which page it touched.</summary>
+        private sealed class PageEdit : IDtEditUndoRedoCommand
+        {
+            private readonly int m_page;
+            public PageEdit(int i_page) { m_page = i_page; }
+            public CDtChangeEventArgs Undo() { return changed(m_page, CDtPageChangeSettings.DtKind.Delete); }
+            public CDtChangeEventArgs Redo() { return changed(m_page, CDtPageChangeSettings.DtKind.Add); }
+            private static CDtChangeEventArgs changed(int i_page, CDtPageChangeSettings.DtKind i_kind)
+            {
+                return new CDtChangeEventArgs { PageSettingsList = new List<CDtPageChangeSettings> { new CDtPageChangeSettings { Kind = i_kind, NewPageIndex = i_page } } };
+            }
+        }
+
+        private sealed class ChildHistory : IDtEditUndoRedoManagerChild
+        {
+            public int Cleared;
+            public void DeleteAllBuffer() { Cleared++; }
+        }
+
+        [Fact]
+        public void UndoAndRedoWalkTheEditHistoryAndANewEditDropsTheRedoSide()
+        {
+            using (CDtEditUndoRedoManager manager = new CDtEditUndoRedoManager())
+            {
+                ChildHistory imageHistory = new ChildHistory();
+                manager.AddChild(imageHistory);
+                manager.AddUndoCommand(new PageEdit(1));
+                manager.AddUndoCommand(new PageEdit(2));
+
+                Assert.Equal(2, manager.Undo().PageSettingsList[0].NewPageIndex);
+                Assert.True(manager.CanRedo());
+                Assert.Equal(2, manager.Redo().PageSettingsList[0].NewPageIndex);
+
+                manager.Undo();
+                manager.AddUndoCommand(new PageEdit(3));
+                Assert.False(manager.CanRedo());
+                Assert.Equal(2, manager.BufferCount);
+                Assert.Equal(3, manager.Undo().PageSettingsList[0].NewPageIndex);
+
+                manager.DeleteAllBuffer();
+                Assert.False(manager.CanUndo());
+                Assert.Equal(1, imageHistory.Cleared);
+                Assert.Throws<System.InvalidOperationException>(() => manager.Undo());
+            }
+        }
+
+        [Fact]
+        public void ChangesMadeWhileCachingAreSentOnceMerged()
+        {
+            CDtChangeEventArgsController controller = new CDtChangeEventArgsController();
+            List<CDtChangeEventArgs> sent = new List<CDtChangeEventArgs>();
+            controller.Notifly = sent.Add;
+
+            controller.BeginCache();
+            Assert.False(controller.TryNotify(new PageEdit(1).Redo()));
+            Assert.False(controller.TryNotify(new CDtChangeEventArgs { ImportMode = DtImportMode.INSERT, IsChangedPrinter = true }));
+            Assert.Empty(sent);
+            controller.EndCache();
+
+            CDtChangeEventArgs merged = Assert.Single(sent);
+            Assert.Single(merged.PageSettingsList);
+            Assert.Equal(DtImportMode.INSERT, merged.ImportMode);
+            Assert.True(merged.IsChangedPrinter);
+        }
+
+        [Fact]
+        public void AnOutputFailureIsReportedAsOutOfMemoryOnlyForMemoryCauses()
+        {
+            CIwException win32OutOfMemory = new CIwException("export", new Win32Exception(14), "PCM", 5);
+            CDtOutputEventArgs result = new CDtOutputEventArgs("MBL", win32OutOfMemory);
+            Assert.Equal(DtOutputResultCode.OutOfMemory, result.Result);
+            Assert.Equal(5, result.ReturnCode);
+
+            Assert.True(CDtPdflUtilityBase.IsOutOfMemoryException(new CIwAPIException(IwErrorCode.DalviniaErrorNotEnoughMemoryToLoadPage)));
+            Assert.Equal(DtOutputResultCode.IwExceptionError, new CDtOutputEventArgs("MBL", new CIwException("export", new Win32Exception(5), "PCM", 5)).Result);
+        }
+
+        [Fact]
+        public void PdfPermissionsFollowTheEncryptionLevelAndCountOnlyWithAnOwnerPassword()
+        {
+            CDtPdfPasswordSettings settings = new CDtPdfPasswordSettings();
+            settings.EncryptionLevel = DtPdfEncryptionLevel.Pdf40Bit;
+            settings.PrintPermission = DtPdfPrintPermission.NotAllowed;
+            Assert.Equal(DtPdfPermissionSetting.Level40Permission, settings.PermissionSetting);
+
+            settings.EncryptionLevel = DtPdfEncryptionLevel.Pdf128Bit;
+            settings.OwnerPassword = "owner";
+            settings.EditPermission = DtPdfEditPermission.CommentFormFillFormSign;
+            settings.ContentsCopyPermission = DtPdfContentsCopyPermission.Approve;
+            Assert.Equal(DtPdfPermissionSetting.Level128DenyPrint | DtPdfPermissionSetting.Level128Edit, settings.PermissionSetting);
+        }
+    }
+}
