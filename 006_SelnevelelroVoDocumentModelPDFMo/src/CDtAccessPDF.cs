@@ -1586,30 +1586,26 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             switch (i_willCreateAnnotation.AppAnnotationType)
             {
                 case AnnotationTypes.TextMemo:
-                case AnnotationTypes.UnderlineLine:
-                case AnnotationTypes.CrossedOutLine:
-                case AnnotationTypes.StrikeOutLine:
+                case AnnotationTypes.Underline:
+                case AnnotationTypes.Strikethrough:
                     annoAccess = i_pageAccess.CreateFreeTextAnnotation(i_willCreateAnnotation);
                     break;
-                case AnnotationTypes.CalloutMemo:
+                case AnnotationTypes.Callout:
                     annoAccess = i_pageAccess.CreateCalloutAnnotation(i_willCreateAnnotation);
                     break;
-                case AnnotationTypes.AnnotationLine:
+                case AnnotationTypes.Line:
                     annoAccess = i_pageAccess.CreateLineAnnotation(i_willCreateAnnotation);
                     break;
-                case AnnotationTypes.BendLineArrow:
+                case AnnotationTypes.Arrow:
                     annoAccess = i_pageAccess.CreatePolylineAnnotation(i_willCreateAnnotation);
                     break;
-                case AnnotationTypes.RectangleArrow:
-                case AnnotationTypes.TriangleArrow:
-                case AnnotationTypes.NormalArrow:
+                case AnnotationTypes.Square:
                     annoAccess = i_pageAccess.CreateSquareAnnotation(i_willCreateAnnotation);
                     break;
                 case AnnotationTypes.Polygon:
                     annoAccess = i_pageAccess.CreatePolygonAnnotation(i_willCreateAnnotation);
                     break;
-                case AnnotationTypes.ClosedCircle:
-                case AnnotationTypes.OpenCircle:
+                case AnnotationTypes.Circle:
                     annoAccess = i_pageAccess.CreateCircleAnnotation(i_willCreateAnnotation);
                     break;
                 case AnnotationTypes.StampApproval:
@@ -1617,18 +1613,15 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 case AnnotationTypes.TemporaryLogoStamp:
                 case AnnotationTypes.DateStamp:
                 case AnnotationTypes.Defects:
-                case AnnotationTypes.Picture:
+                case AnnotationTypes.Image:
                 case AnnotationTypes.MonolithicGraphics:
                 case AnnotationTypes.ConfidentialityStamp:
                     annoAccess = i_pageAccess.CreateStampAnnotation(i_willCreateAnnotation);
                     break;
-                case AnnotationTypes.FreehandText:
-                case AnnotationTypes.RectangleText:
-                case AnnotationTypes.EllipseText:
                 case AnnotationTypes.ManuscriptText:
                     annoAccess = i_pageAccess.CreateManuscriptTextAnnotation(i_willCreateAnnotation);
                     break;
-                case AnnotationTypes.HandDraw:
+                case AnnotationTypes.Ink:
                     annoAccess = i_pageAccess.CreateInkAnnotation(i_willCreateAnnotation);
                     break;
                 default:
@@ -1764,7 +1757,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
         {
             bool exceptionFlg = false;
 
-            if (i_newAnnotationInfo.AppAnnotationType == AnnotationTypes.HandDraw)
+            if (i_newAnnotationInfo.AppAnnotationType == AnnotationTypes.Ink)
             {
                 var annotationInfo = i_annotationAccess.AnalyzeAnnotationInfo();
                 var offset = new Point(
@@ -2980,13 +2973,12 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         switch (annotationInfo.AppAnnotationType)
                         {
                             case AnnotationTypes.TextMemo:
-                            case AnnotationTypes.UnderlineLine:
-                            case AnnotationTypes.CrossedOutLine:
-                            case AnnotationTypes.StrikeOutLine:
+                            case AnnotationTypes.Underline:
+                            case AnnotationTypes.Strikethrough:
                                 (annotationInfo as CDtFreeTextAnnotationInfo).IsHitTextEditArea = annotationAccess.IsHitTextEditRect(i_ptPosition);
                                 (annotationInfo as CDtFreeTextAnnotationInfo).IsHitCaretIndex = annotationAccess.IsHitChar(i_ptPosition);
                                 break;
-                            case AnnotationTypes.CalloutMemo:
+                            case AnnotationTypes.Callout:
                                 CDtCalloutAnnotationInfo calloutInfo = annotationInfo as CDtCalloutAnnotationInfo;
                                 calloutInfo.IsHitTextEditArea = annotationAccess.IsHitTextEditRect(i_ptPosition);
                                 calloutInfo.IsHitCaretIndex = annotationAccess.IsHitChar(i_ptPosition);
@@ -3252,9 +3244,6 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                             // Accepted stamps and the manuscript text types can only be moved, not
                             // resized.
                             if (annoType == AnnotationTypes.StampAccept ||
-                                annoType == AnnotationTypes.FreehandText ||
-                                annoType == AnnotationTypes.RectangleText ||
-                                annoType == AnnotationTypes.EllipseText ||
                                 annoType == AnnotationTypes.ManuscriptText)
                             {
                                 operationType = AnnotationOperationType.MoveNoResize;
@@ -3507,11 +3496,11 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
                 // Line, polyline and polygon types get their own contents; every other type is
                 // created as stamp contents.
-                if (i_willCreateAnnotation.AppAnnotationType == AnnotationTypes.AnnotationLine)
+                if (i_willCreateAnnotation.AppAnnotationType == AnnotationTypes.Line)
                 {
                     pageAccess.CreateLineContents(i_willCreateAnnotation);
                 }
-                else if (i_willCreateAnnotation.AppAnnotationType == AnnotationTypes.BendLineArrow)
+                else if (i_willCreateAnnotation.AppAnnotationType == AnnotationTypes.Arrow)
                 {
                     pageAccess.CreatePolylineContents(i_willCreateAnnotation);
                 }

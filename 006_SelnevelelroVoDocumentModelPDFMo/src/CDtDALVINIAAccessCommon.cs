@@ -353,7 +353,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
         /// <returns>PDFL向け線種</returns>
         internal static IwLineStyle ConvertToCPDFLLineType(LineTypes i_uiLineTypes)
         {
-            IwLineStyle cpdflLineType = IwLineStyle.IW_LINESTYLE_DEFAULT;
+            IwLineStyle cpdflLineType = IwLineStyle.LineStyle_Any;
             try
             {
                 switch (i_uiLineTypes)
@@ -364,39 +364,39 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     case LineTypes.Dash:
                         cpdflLineType = IwLineStyle.LineStyle_LDash;
                         break;
-                    case LineTypes.ShortDash:
-                        cpdflLineType = IwLineStyle.IW_LINESTYLE_SHORTDASH;
+                    case LineTypes.DashDot:
+                        cpdflLineType = IwLineStyle.LineStyle_1P_Chain;
                         break;
-                    case LineTypes.ShortDashLongDash:
-                        cpdflLineType = IwLineStyle.IW_LINESTYLE_SHORTDASH_LONGDASH;
+                    case LineTypes.DotLongDash:
+                        cpdflLineType = IwLineStyle.LineStyle_1P_Chain_4;
                         break;
                     case LineTypes.Dot:
                         cpdflLineType = IwLineStyle.LineStyle_Dotted;
                         break;
-                    case LineTypes.Rectangle:
-                        cpdflLineType = IwLineStyle.IW_LINESTYLE_RECTANGLE;
+                    case LineTypes.DotLarge:
+                        cpdflLineType = IwLineStyle.LineStyle_Dotted_3;
                         break;
-                    case LineTypes.Diamond:
-                        cpdflLineType = IwLineStyle.IW_LINESTYLE_DIAMOND;
+                    case LineTypes.DashDotMiddle:
+                        cpdflLineType = IwLineStyle.LineStyle_1P_Chain_2;
                         break;
-                    case LineTypes.EliminationOfBackground:
-                        cpdflLineType = IwLineStyle.IW_LINESTYLE_EXCLUDEARCH;
+                    case LineTypes.LargeCloud:
+                        cpdflLineType = IwLineStyle.LineStyle_Cloudy_2;
                         break;
-                    case LineTypes.VisibleOnlyInsideBackground:
-                        cpdflLineType = IwLineStyle.IW_LINESTYLE_TRANSPARENT;
+                    case LineTypes.DotMiddle:
+                        cpdflLineType = IwLineStyle.LineStyle_Dotted_2;
                         break;
-                    case LineTypes.BusyLineDrawing:
-                        cpdflLineType = IwLineStyle.IW_LINESTYLE_BUSY;
+                    case LineTypes.Cloud:
+                        cpdflLineType = IwLineStyle.LineStyle_Cloudy_1;
                         break;
-                    case LineTypes.DoubleSolidLine:
-                        cpdflLineType = IwLineStyle.IW_LINESTYLE_DOUBLE;
+                    case LineTypes.DashDotLarge:
+                        cpdflLineType = IwLineStyle.LineStyle_1P_Chain_3;
                         break;
-                    case LineTypes.DoubleShortDash:
-                        cpdflLineType = IwLineStyle.IW_LINESTYLE_DOUBLESHORTDASH;
+                    case LineTypes.DashDotDot:
+                        cpdflLineType = IwLineStyle.LineStyle_2P_Chain;
                         break;
                     // Unlisted UI line types become DEFAULT, which converts back as Unknown.
                     default:
-                        cpdflLineType = IwLineStyle.IW_LINESTYLE_DEFAULT;
+                        cpdflLineType = IwLineStyle.LineStyle_Any;
                         break;
                 }
             }
@@ -426,35 +426,35 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     case IwLineStyle.LineStyle_LDash:
                         elrovoLineTypes = LineTypes.Dash;
                         break;
-                    case IwLineStyle.IW_LINESTYLE_RECTANGLE:
-                        elrovoLineTypes = LineTypes.Rectangle;
+                    case IwLineStyle.LineStyle_Dotted_3:
+                        elrovoLineTypes = LineTypes.DotLarge;
                         break;
-                    case IwLineStyle.IW_LINESTYLE_DIAMOND:
-                        elrovoLineTypes = LineTypes.Diamond;
+                    case IwLineStyle.LineStyle_1P_Chain_2:
+                        elrovoLineTypes = LineTypes.DashDotMiddle;
                         break;
-                    case IwLineStyle.IW_LINESTYLE_SHORTDASH:
-                        elrovoLineTypes = LineTypes.ShortDash;
+                    case IwLineStyle.LineStyle_1P_Chain:
+                        elrovoLineTypes = LineTypes.DashDot;
                         break;
                     case IwLineStyle.LineStyle_Dotted:
                         elrovoLineTypes = LineTypes.Dot;
                         break;
-                    case IwLineStyle.IW_LINESTYLE_SHORTDASH_LONGDASH:
-                        elrovoLineTypes = LineTypes.ShortDashLongDash;
+                    case IwLineStyle.LineStyle_1P_Chain_4:
+                        elrovoLineTypes = LineTypes.DotLongDash;
                         break;
-                    case IwLineStyle.IW_LINESTYLE_DOUBLESHORTDASH:
-                        elrovoLineTypes = LineTypes.DoubleShortDash;
+                    case IwLineStyle.LineStyle_2P_Chain:
+                        elrovoLineTypes = LineTypes.DashDotDot;
                         break;
-                    case IwLineStyle.IW_LINESTYLE_TRANSPARENT:
-                        elrovoLineTypes = LineTypes.VisibleOnlyInsideBackground;
+                    case IwLineStyle.LineStyle_Dotted_2:
+                        elrovoLineTypes = LineTypes.DotMiddle;
                         break;
-                    case IwLineStyle.IW_LINESTYLE_BUSY:
-                        elrovoLineTypes = LineTypes.BusyLineDrawing;
+                    case IwLineStyle.LineStyle_Cloudy_1:
+                        elrovoLineTypes = LineTypes.Cloud;
                         break;
-                    case IwLineStyle.IW_LINESTYLE_EXCLUDEARCH:
-                        elrovoLineTypes = LineTypes.EliminationOfBackground;
+                    case IwLineStyle.LineStyle_Cloudy_2:
+                        elrovoLineTypes = LineTypes.LargeCloud;
                         break;
-                    case IwLineStyle.IW_LINESTYLE_DOUBLE:
-                        elrovoLineTypes = LineTypes.DoubleSolidLine;
+                    case IwLineStyle.LineStyle_1P_Chain_3:
+                        elrovoLineTypes = LineTypes.DashDotLarge;
                         break;
                     default:
                         // Any library style not listed, including DEFAULT, becomes Unknown.
@@ -804,7 +804,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             // The page rectangle starts at (0,0) and has the page size, so points are expected in
             // that page's top-left coordinate space.
             Rect pageRect = new Rect(i_pageAccess.GetPageSize());
-            if (i_annotation.AppAnnotationType == AnnotationTypes.CALLOUT)
+            if (i_annotation.AppAnnotationType == AnnotationTypes.Callout)
             {
                 CDtCalloutAnnotationInfo callout = i_annotation as CDtCalloutAnnotationInfo;
 
@@ -853,7 +853,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     }
                 }
             }
-            else if (i_annotation.AppAnnotationType == AnnotationTypes.LINE)
+            else if (i_annotation.AppAnnotationType == AnnotationTypes.Line)
             {
                 CDtLineAnnotationInfo line = i_annotation as CDtLineAnnotationInfo;
 
@@ -868,7 +868,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 isVisible = isExistsOnThePageWithPoint(pageRect, line.StartPoint, line.EndPoint, lineWidth);
 
             }
-            else if (i_annotation.AppAnnotationType == AnnotationTypes.POLYLINE)
+            else if (i_annotation.AppAnnotationType == AnnotationTypes.Polyline)
             {
                 CDtPolylineAnnotationInfo polyline = i_annotation as CDtPolylineAnnotationInfo;
 
@@ -891,7 +891,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     }
                 }
             }
-            else if (i_annotation.AppAnnotationType == AnnotationTypes.POLYGON)
+            else if (i_annotation.AppAnnotationType == AnnotationTypes.Polygon)
             {
                 CDtPolygonAnnotationInfo polygon = i_annotation as CDtPolygonAnnotationInfo;
 

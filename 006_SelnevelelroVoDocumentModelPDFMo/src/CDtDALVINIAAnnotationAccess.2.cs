@@ -33,15 +33,15 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             {
                 case AnnotationTypes.DateStamp:
                 case AnnotationTypes.ImageStamp:
-                case AnnotationTypes.DateStampOfHorizontal:
-                case AnnotationTypes.DateStampOfVertical:
+                case AnnotationTypes.HorizontalTextStampV410:
+                case AnnotationTypes.VerticalTextStampV410:
                     // For any stamp type the info must be a CDtStampAnnotationInfo, or this cast
                     // throws InvalidCastException. The callout, free-text and reference-area casts
                     // below carry the same precondition for their own info types.
                     CDtStampAnnotationInfo stampAnnotationInfo = (CDtStampAnnotationInfo)i_annotationInfo;
                     // Horizontal and vertical date stamps are serialized as text stamps. The plain
                     // DateStamp is serialized as a date stamp, and ImageStamp as an image stamp.
-                    if (i_annotationInfo.AppAnnotationType == AnnotationTypes.DateStampOfHorizontal || i_annotationInfo.AppAnnotationType == AnnotationTypes.DateStampOfVertical)
+                    if (i_annotationInfo.AppAnnotationType == AnnotationTypes.HorizontalTextStampV410 || i_annotationInfo.AppAnnotationType == AnnotationTypes.VerticalTextStampV410)
                     {
                         newPrivateData = new CDtPDFPrivateDataTextStamp(stampAnnotationInfo, newModifyDate).Serialize();
                     }
@@ -58,12 +58,9 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     newPrivateData = new CDtPDFPrivateDataRichTextObject((CDtCalloutAnnotationInfo)i_annotationInfo, newModifyDate).Serialize();
                     break;
                 case AnnotationTypes.FreeText:
-                case AnnotationTypes.HandwritedText:
-                case AnnotationTypes.FreeTextOfHorizontal:
-                case AnnotationTypes.FreeTextOfVertical:
                     newPrivateData = new CDtPDFPrivateDataRichTextObject((CDtFreeTextAnnotationInfo)i_annotationInfo, newModifyDate).Serialize();
                     break;
-                case AnnotationTypes.PDFReferenceArea:
+                case AnnotationTypes.ManuscriptText:
                     newPrivateData = new CDtPDFPrivateDataRichTextObject((CDtManuscriptTextAnnotationInfo)i_annotationInfo, newModifyDate).Serialize();
                     break;
                 default:
@@ -639,7 +636,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 foreach (CDtNormalizeStampBlockDrawingData text in normalizeStampDrawingData(i_stampAnnotationInfo.PDFTextStampInfo).BlockDataList)
                 {
                     //日付スタンプアノテーションの場合は横書き
-                    bool isHorizontal = (i_stampAnnotationInfo.AppAnnotationType != AnnotationTypes.DateStampOfVertical);
+                    bool isHorizontal = (i_stampAnnotationInfo.AppAnnotationType != AnnotationTypes.VerticalTextStampV410);
                     // Only DateStampOfVertical is laid out vertically. A failed block sets the
                     // result to false, but the remaining blocks are still drawn. Decoration is
                     // added only to blocks whose text was created successfully.

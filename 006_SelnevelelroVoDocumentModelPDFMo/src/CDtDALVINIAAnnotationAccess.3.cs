@@ -208,9 +208,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 {
                     case AnnotationTypes.TextBox:
                     case AnnotationTypes.FreeText:
-                    case AnnotationTypes.FreeTextCalloutArrow:  //callout...Arrow
-                    case AnnotationTypes.FreeTextCalloutCloud:  //callout...Cloud
-                    case AnnotationTypes.FreeTextCalloutRectangle:
+                    case AnnotationTypes.Callout:  //callout...Arrow
                         // Free-text properties are written only when every text object was
                         // created.
                         if (!isImpossibleCreateText)
@@ -562,7 +560,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                             // callouts are never produced here.
                             if (calloutPointArray.Length != 0)
                             {
-                                analyzeAnotationType = AnnotationTypes.FreeTextCalloutArrow;
+                                analyzeAnotationType = AnnotationTypes.Callout;
                             }
                             else
                             {
@@ -584,7 +582,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                             break;
 
                         case IwAnnotationType.AnnotationStrikeOut:
-                            analyzeAnotationType = AnnotationTypes.StrikeOut;
+                            analyzeAnotationType = AnnotationTypes.Strikethrough;
                             break;
 
                         case IwAnnotationType.AnnotationUnderline:
@@ -610,7 +608,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                             // A caret that owns a popup is reported as CaretInclude.
                             if (m_dalviniaAnnotation.GetPopup() != null)
                             {
-                                analyzeAnotationType = AnnotationTypes.CaretInclude;
+                                analyzeAnotationType = AnnotationTypes.Caret;
                             }
                             break;
 
@@ -619,7 +617,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                             break;
 
                         case IwAnnotationType.AnnotationFileAttachment:
-                            analyzeAnotationType = AnnotationTypes.FileAttatchment;
+                            analyzeAnotationType = AnnotationTypes.FileAttachment;
                             break;
 
                         default:
@@ -723,7 +721,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     // Esealアノテーションとして判定する
                     if (IsESealAnnotation(editObjList))
                     {
-                        analyzeAnotationType = AnnotationTypes.Esealing;
+                        analyzeAnotationType = AnnotationTypes.ESeal;
                     }
                     else
                     {
@@ -771,11 +769,11 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         // An empty editor with version 2 data also becomes Picture.
                         if (imgCount + textCount + textPrivateCount + lineCount == 0)
                         {
-                            analyzeAnotationType = AnnotationTypes.Picture;
+                            analyzeAnotationType = AnnotationTypes.Image;
                         }
                         else if ((textPrivateCount + textCount != 0))
                         {
-                            analyzeAnotationType = AnnotationTypes.Picture;
+                            analyzeAnotationType = AnnotationTypes.Image;
                         }
                         else
                         {

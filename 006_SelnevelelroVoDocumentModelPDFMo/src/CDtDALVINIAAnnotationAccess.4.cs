@@ -46,26 +46,26 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     case AnnotationTypes.Movie:
                     case AnnotationTypes.Sound:
                     case AnnotationTypes.Popup:
-                    case AnnotationTypes.Button:
+                    case AnnotationTypes.FormField:
                     case AnnotationTypes.Screen:
                     case AnnotationTypes.PrintMark:
                     case AnnotationTypes.Highlight:
-                    case AnnotationTypes.Squiggle:
+                    case AnnotationTypes.Squiggly:
                     case AnnotationTypes.Underline:
                     case AnnotationTypes.Other:
                     case AnnotationTypes.FileAttachment:
                     case AnnotationTypes.Ellipse3:
                     case AnnotationTypes.Link:
-                    case AnnotationTypes.PolyLine:
+                    case AnnotationTypes.Polyline:
                         break;
                     #endregion
 
                     #region Circle
-                    // Ellipse2 and Rectangle are built as circle info, while Ellipse, Cross and
+                    // Circle and RectAngle are built as circle info, while Ellipse, Cross and
                     // Checkmark are built as square info. Moving a case changes the info class
                     // callers receive.
-                    case AnnotationTypes.Ellipse2:
-                    case AnnotationTypes.Rectangle:
+                    case AnnotationTypes.Circle:
+                    case AnnotationTypes.RectAngle:
                         CDtCircleAnnotationInfo circleAnnotationInfo = this.analyzeCircleAnnotationInfo(annotationTypes);
                         annotationInfo = this.analyzeAnnotationCommonInfo(circleAnnotationInfo);
                         break;
@@ -95,7 +95,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     #endregion
 
                     #region PolyLine
-                    // Arrow is built as polyline info, whereas AnnotationTypes.PolyLine is in the
+                    // Arrow is built as polyline info, whereas AnnotationTypes.Polyline is in the
                     // exclusion group and yields null.
                     case AnnotationTypes.Arrow:
                         CDtPolylineAnnotationInfo polylineAnnotationInfo = this.analyzePolylineAnnotationInfo();
@@ -115,8 +115,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     case AnnotationTypes.Name:
                     case AnnotationTypes.Image:
                     case AnnotationTypes.InsertText:
-                    case AnnotationTypes.GraphicsUnscaled:
-                    case AnnotationTypes.ImageUnscaled:
+                    case AnnotationTypes.TextStampV310:
                         CDtStampAnnotationInfo stampAnnotationInfo = this.analyzeStampAnnotationInfo(annotationTypes, i_dataExclusion);
                         annotationInfo = this.analyzeAnnotationCommonInfo(stampAnnotationInfo);
                         break;
@@ -125,8 +124,6 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     #region FreeText Annotation
                     case AnnotationTypes.FreeText:
                     case AnnotationTypes.TextBox:
-                    case AnnotationTypes.CalloutEndPointingArrow:
-                    case AnnotationTypes.CalloutEndBallOutline:
                         CDtFreeTextAnnotationInfo freeTextAnnotationInfo = this.analyzeFreeTextAnnotationInfo(annotationTypes, i_dataExclusion);
                         annotationInfo = this.analyzeAnnotationCommonInfo(freeTextAnnotationInfo);
                         break;
@@ -140,10 +137,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     #endregion
 
                     #region TextManuscriptFontSize Annotation
-                    case AnnotationTypes.TextManuscriptFontSize16:
-                    case AnnotationTypes.TextManuscriptFontSize24:
-                    case AnnotationTypes.TextManuscriptFontSize32:
-                    case AnnotationTypes.TextManuscriptFontSize48:
+                    case AnnotationTypes.ManuscriptText:
                         CDtManuscriptTextAnnotationInfo manuscriptTextAnnotationInfo = this.analyzeManuscriptTextAnnotationInfo(annotationTypes);
                         annotationInfo = this.analyzeAnnotationCommonInfo(manuscriptTextAnnotationInfo);
                         break;
@@ -640,13 +634,10 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     case AnnotationTypes.FreeText:
                     case AnnotationTypes.TextBox:
                     case AnnotationTypes.Callout:
-                    case AnnotationTypes.CalloutEndPointingArrow:
-                    case AnnotationTypes.CalloutEndBallOutline:
                         result = this.SetResize(i_changeAnnotationInfo);
                         break;
                     case AnnotationTypes.Text:
-                    case AnnotationTypes.GraphicsUnscaled:
-                    case AnnotationTypes.ImageUnscaled:
+                    case AnnotationTypes.TextStampV310:
                         CDtStampAnnotationInfo stampInfo = i_changeAnnotationInfo as CDtStampAnnotationInfo;
                         result = this.remakeTextStamp(stampInfo);
                         break;
@@ -672,10 +663,9 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
         [SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods", MessageId = "0")]
         internal void SetTextStampV310Transparency(CDtStampAnnotationInfo i_stampAnnotationInfo)
         {
-            // Only GraphicsUnscaled and ImageUnscaled text stamps are regrouped. Other types are
+            // Only V3.1.0 text stamps (TextStampV310) are regrouped. Other types are
             // left unchanged.
-            if (i_stampAnnotationInfo.AppAnnotationType == AnnotationTypes.GraphicsUnscaled
-                || i_stampAnnotationInfo.AppAnnotationType == AnnotationTypes.ImageUnscaled)
+            if (i_stampAnnotationInfo.AppAnnotationType == AnnotationTypes.TextStampV310)
             {
                 // This method has no try/catch, so library exceptions propagate without being
                 // logged here. Non-unscaled stamp types are left untouched.
@@ -753,8 +743,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
         {
             try
             {
-                if (i_stampAnnotationInfo.AppAnnotationType == AnnotationTypes.GraphicsUnscaled
-                    || i_stampAnnotationInfo.AppAnnotationType == AnnotationTypes.ImageUnscaled)
+                if (i_stampAnnotationInfo.AppAnnotationType == AnnotationTypes.TextStampV310)
                 {
                     // Only fill colour, fill rule and fill transparency are marked valid. Every
                     // other field of this path state is ignored by SetPathState.

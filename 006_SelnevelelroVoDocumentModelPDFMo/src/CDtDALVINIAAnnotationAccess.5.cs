@@ -45,8 +45,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 							{
 								CDtStampAnnotationInfo info = abstructInfo as CDtStampAnnotationInfo;
 
-								if ((abstructInfo.AppAnnotationType == AnnotationTypes.TextStampV310Manuscript)
-									|| (abstructInfo.AppAnnotationType == AnnotationTypes.TextStampV310TextStamp))
+								if (abstructInfo.AppAnnotationType == AnnotationTypes.TextStampV310)
 								{
 									// 合印、公印の編集オブジェクトは grxFill ではない為、
 									// 見た目は不透明度取得で正常であるが、合印・公印本体以外が
@@ -193,9 +192,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 					switch (i_annotationInfo.AppAnnotationType)
 					{
 						case AnnotationTypes.FreeText:
-						case AnnotationTypes.FreeTextForVirgoServer1030:
 						case AnnotationTypes.Replacement:
-						case AnnotationTypes.ReplacementForVirgoServer1030:
 							{
 								CDtFreeTextAnnotationInfo info = i_annotationInfo as CDtFreeTextAnnotationInfo;
 								adjustRect(info.RichTextData.AnnotationRect);
@@ -246,8 +243,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 							SetVerticesPositions(i_annotationInfo);
 							break;
 
-						case AnnotationTypes.TextStampV310Manuscript:    // TextStampの合印
-						case AnnotationTypes.TextStampV310TextStamp:    // TextStampの公印
+						case AnnotationTypes.TextStampV310:    // TextStampの合印
 							{
 								CDtStampAnnotationInfo info = i_annotationInfo as CDtStampAnnotationInfo;
 								performed = remakeTextStamp(info);
@@ -255,7 +251,6 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 							break;
 
 						case AnnotationTypes.Stamp:
-						case AnnotationTypes.StampWaterMark:
 						case AnnotationTypes.Redact:
 							SetAnnotationRect(i_annotationInfo.ExternalRect);
 							break;
@@ -368,11 +363,9 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 			{
 				switch (i_annotationInfo.AppAnnotationType)
 				{
-					case AnnotationTypes.StampImage:
+					case AnnotationTypes.ImageStamp:
 					case AnnotationTypes.Stamp:
-					case AnnotationTypes.StampWaterMark:
-					case AnnotationTypes.TextStampV310Manuscript:    // TextStampの合印
-					case AnnotationTypes.TextStampV310TextStamp:    // TextStampの公印
+					case AnnotationTypes.TextStampV310:    // TextStampの合印
 						CDtPDFPrivateData privateData = this.GetPrivateData();
 						// The rotation is written only for version 2 private data, and other
 						// stamps keep their current rotation.
@@ -418,9 +411,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
 				switch (annotationTypeForIDP)
 				{
-					case AnnotationTypes.StampImage:
-					case AnnotationTypes.TextStampV310Manuscript:    // TextStampの合印
-					case AnnotationTypes.TextStampV310TextStamp:    // TextStampの公印
+					case AnnotationTypes.ImageStamp:
+					case AnnotationTypes.TextStampV310:    // TextStampの合印
 						if (privateData.IsVersion2())
 						{
 							// grxRotater はEditorが持っている
@@ -539,16 +531,13 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
 						switch (calcType)
 						{
-							case AnnotationTypes.StampImage:
-							case AnnotationTypes.TextStampV310Manuscript:
-							case AnnotationTypes.TextStampV310TextStamp:
+							case AnnotationTypes.ImageStamp:
+							case AnnotationTypes.TextStampV310:
 								info = analyzeStampAnnotationInfo(calcType, DtDataExclusion.None);
 								break;
 
 							case AnnotationTypes.Replacement:
-							case AnnotationTypes.ReplacementForVirgoServer1030:
 							case AnnotationTypes.FreeText:
-							case AnnotationTypes.FreeTextForVirgoServer1030:
 								info = analyzeFreeTextAnnotationInfo(calcType);
 								break;
 

@@ -69,7 +69,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
 
         #region アプリ標識（エディタを一度起動したファイルかどうかを見分ける）処理
         private AnnotationTypes getAnnotationTypesFromPrivateData(DtDataExclusion i_dataExclusion) {
-            AnnotationTypes annotationType = AnnotationTypes.NotApplied;
+            AnnotationTypes annotationType = AnnotationTypes.None;
 
             CDtPDFPrivateData privateData = GetPrivateData();
             // The type is only taken when private data exists, the editor saved the annotation
@@ -81,8 +81,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
 
                     //非表示データを含む場合
                     if(!i_dataExclusion.HasFlag(DtDataExclusion.PDFHiddenData) ) {
-                        if(annotationType == AnnotationTypes.PDFStampAnnotation ||
-                           annotationType == AnnotationTypes.PDFStampAnnotation2) {
+                        if(annotationType == AnnotationTypes.Stamp ||
+                           annotationType == AnnotationTypes.Stamp) {
                             annotationType = analyzeTextStampType(annotationType, privateData);
                         }
                     }
@@ -105,7 +105,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
                     editObjects = editObjects[0].GetContentsEditor().GetEditObjects();
                     foreach(CDtDALVINIAEditObjectAccess editObject in editObjects) {
                         if(editObject.GetEditObjectType() == IwEditObjectType.Text) {
-                            annotationType = AnnotationTypes.PDFTextStampAnnotation2;
+                            annotationType = AnnotationTypes.TextStamp;
                             break;
                         }
                     }
@@ -215,7 +215,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
 
             // The vertices are copied in the order returned, and that order defines the polygon's
             // edges.
-            IList<Point> verticesPosition = getVerticesPositions(AnnotationTypes.PDFPolygonAnnotation);
+            IList<Point> verticesPosition = getVerticesPositions(AnnotationTypes.Polygon);
             foreach (Point pos in verticesPosition) {
                 polygonAnnotationInfo.VerticesPositions.Add(pos);
             }
@@ -247,7 +247,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
             IwValidPathStateFlag validPathState = IwValidPathStateFlag.ValidPathState_All;
             CIwPathState pathState = GetPathState(validPathState);
 
-            lineAnnotationInfo = new CDtLineAnnotationInfo(AnnotationTypes.PDFLineAnnotation);
+            lineAnnotationInfo = new CDtLineAnnotationInfo(AnnotationTypes.Line);
             lineAnnotationInfo.StartPoint = CDtPDFModelCommon.ConvertToWPFPoint(GetLineStartPosition(), m_pageSize);
             lineAnnotationInfo.EndPoint = CDtPDFModelCommon.ConvertToWPFPoint(GetLineEndPosition(), m_pageSize);
             CDtPDFCircumFigureInfo pdfCircumFigureInfo = collectCircumFigureInfo(pathState);
@@ -270,7 +270,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
             lineAnnotationInfo.EnablePathStateType = pdfCircumFigureInfo.EnablePathStateType;
             // Index 0 is the start end and index 1 is the end end, so the returned array must hold
             // at least two entries.
-            IwEndPointStyle[] lineEdgeStyles = GetLineEdgeStyle(AnnotationTypes.PDFLineAnnotation);
+            IwEndPointStyle[] lineEdgeStyles = GetLineEdgeStyle(AnnotationTypes.Line);
             lineAnnotationInfo.LineStartPointStyle = CDtDALVINIAAccessCommon.ConvertToELROVOLineEndTypes(lineEdgeStyles[0]);
             lineAnnotationInfo.LineEndPointStyle = CDtDALVINIAAccessCommon.ConvertToELROVOLineEndTypes(lineEdgeStyles[1]);
 
@@ -322,7 +322,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
             }
             polylineAnnotationInfo.EnablePathStateType = pdfCircumFigureInfo.EnablePathStateType;
 
-            IList<Point> verticesPositions = getVerticesPositions(AnnotationTypes.PDFPolylineAnnotation);
+            IList<Point> verticesPositions = getVerticesPositions(AnnotationTypes.Polyline);
             // With no vertices, StartPoint and EndPoint keep their defaults and the vertex list
             // stays empty. With a single vertex, the start and end are the same point.
             if (0 < verticesPositions.Count) {
@@ -332,7 +332,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
                     polylineAnnotationInfo.VerticesPositions.Add(pos);
                 }
             }
-            IwEndPointStyle[] lineEdgeStyles = GetLineEdgeStyle(AnnotationTypes.PDFPolylineAnnotation);
+            IwEndPointStyle[] lineEdgeStyles = GetLineEdgeStyle(AnnotationTypes.Polyline);
             polylineAnnotationInfo.LineStartPointStyle = CDtDALVINIAAccessCommon.ConvertToELROVOLineEndTypes(lineEdgeStyles[0]);
             polylineAnnotationInfo.LineEndPointStyle = CDtDALVINIAAccessCommon.ConvertToELROVOLineEndTypes(lineEdgeStyles[1]);
 
@@ -426,7 +426,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
             CDtCalloutAnnotationInfo calloutAnnotationInfo = null;
 
             //エディタとして表示可能な注釈種類をCalloutとする
-            calloutAnnotationInfo = new CDtCalloutAnnotationInfo(AnnotationTypes.CalloutAnnotation);
+            calloutAnnotationInfo = new CDtCalloutAnnotationInfo(AnnotationTypes.Callout);
 
             //線の開始位置と終了位置と中間位置を取得
             CIwDALVINIAFreeTextAnnotation dalviniaFreeTextAnnotation = m_dalviniaAnnotation as CIwDALVINIAFreeTextAnnotation;

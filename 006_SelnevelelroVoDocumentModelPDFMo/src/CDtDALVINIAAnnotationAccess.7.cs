@@ -209,7 +209,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             textTransparency = null;
 
             //// OBJECT STAMPはCNPL経由でのLAYERになっているが、専用アノテで作成したコンテンツ編集情報にコンバートして処理する。
-            if ((i_annotationType == AnnotationTypes.FileStamp || i_annotationType == AnnotationTypes.SoundStamp) && 
+            if ((i_annotationType == AnnotationTypes.FileAttachment || i_annotationType == AnnotationTypes.Sound) && 
                 editObjects.Count == 1 && editObjects[0].GetEditObjectType() == IwEditObjectType.IW_EDIT_OBJECT_Layer)
             {
                 textTransparency = editObjects[0].GetTransparency();
@@ -353,7 +353,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     }
                 }
 
-                if (stampAnnotationInfo.AppAnnotationType == AnnotationTypes.FileStamp || stampAnnotationInfo.AppAnnotationType == AnnotationTypes.SoundStamp)
+                if (stampAnnotationInfo.AppAnnotationType == AnnotationTypes.FileAttachment || stampAnnotationInfo.AppAnnotationType == AnnotationTypes.Sound)
                 {
                     CDtPDFPrivateDataTextStamp textStampAnnot = privStamp as CDtPDFPrivateDataTextStamp;
                     if (textStampAnnot != null)
@@ -374,7 +374,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 }
             }
 
-            if (stampAnnotationInfo.AppAnnotationType == AnnotationTypes.TextStamp || stampAnnotationInfo.AppAnnotationType == AnnotationTypes.FileStamp || stampAnnotationInfo.AppAnnotationType == AnnotationTypes.SoundStamp)
+            if (stampAnnotationInfo.AppAnnotationType == AnnotationTypes.TextStamp || stampAnnotationInfo.AppAnnotationType == AnnotationTypes.FileAttachment || stampAnnotationInfo.AppAnnotationType == AnnotationTypes.Sound)
             {
                 // Block and date data are built only for Text, File and Sound stamps. Other stamp
                 // types get no block list.
@@ -493,7 +493,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 }
 
                 //// Note: 現在、textStampは枠線しか返っていない様子
-                if (stampAnnotationInfo.AppAnnotationType == AnnotationTypes.FileStamp || stampAnnotationInfo.AppAnnotationType == AnnotationTypes.SoundStamp)
+                if (stampAnnotationInfo.AppAnnotationType == AnnotationTypes.FileAttachment || stampAnnotationInfo.AppAnnotationType == AnnotationTypes.Sound)
                 {
                     CDtPDFPrivateDataTextStamp textStampAnnot = privStamp as CDtPDFPrivateDataTextStamp;
                     if (textStampAnnot != null)
@@ -551,7 +551,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             IList<CDtDALVINIAEditObjectAccess> editObjects = this.GetContentsEditor(IwAnnotationType.AnnotationStamp).GetEditObjects();
 
             //// OBJECT STAMPはCNPL経由でのLAYERになっているが、専用アノテで作成したコンテンツ編集情報にコンバートして処理する。
-            if ((i_annotationType == AnnotationTypes.FileStamp || i_annotationType == AnnotationTypes.SoundStamp) &&
+            if ((i_annotationType == AnnotationTypes.FileAttachment || i_annotationType == AnnotationTypes.Sound) &&
                 editObjects.Count == 1 && editObjects[0].GetEditObjectType() == IwEditObjectType.IW_EDIT_OBJECT_Layer)
             {
                 textTransparency = editObjects[0].GetTransparency();
@@ -695,7 +695,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             CDtNormalizeStampAnalyzeData stampAnalyzeData = null;
             // File and Sound stamps use the V410 layout, and Text stamps use the date stamp
             // layout. Any other type gets an empty analysis object.
-            if (i_annotationType == AnnotationTypes.FileStamp || i_annotationType == AnnotationTypes.SoundStamp)
+            if (i_annotationType == AnnotationTypes.FileAttachment || i_annotationType == AnnotationTypes.Sound)
             {
                 stampAnalyzeData = normalizeStampV410AnalyzeData(i_privateData, i_pdfTextInfo);
             }

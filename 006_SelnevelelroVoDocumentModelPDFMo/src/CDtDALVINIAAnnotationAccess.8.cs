@@ -541,7 +541,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             {
                 if (i_privateData.IsVersion2())
                 {
-                    AnnotationTypes annotationType = (i_privateData.AnnotationType == null ? AnnotationTypes.Undefined : i_privateData.AnnotationType.Value);
+                    AnnotationTypes annotationType = (i_privateData.AnnotationType == null ? AnnotationTypes.None : i_privateData.AnnotationType.Value);
                     switch (annotationType)
                     {
                         case AnnotationTypes.FreehandLine:

@@ -33,10 +33,9 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 throw new ArgumentNullException("i_stampAnnotationInfo");
             }
 
-            // AuthenticityStamp, UserTextStamp and TextStamp are the only types this method
+            // TextStampV310 and TextStamp are the only types this method
             // accepts.
-            if (i_stampAnnotationInfo.AppAnnotationType != AnnotationTypes.AuthenticityStamp
-                && i_stampAnnotationInfo.AppAnnotationType != AnnotationTypes.UserTextStamp
+            if (i_stampAnnotationInfo.AppAnnotationType != AnnotationTypes.TextStampV310
                 && i_stampAnnotationInfo.AppAnnotationType != AnnotationTypes.TextStamp)
             {
                 throw new ArgumentException("i_stampAnnotationInfo.AppAnnotationType != TextStamp");
@@ -167,7 +166,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
                 // The object must be a CDtPolylineAnnotationInfo. Otherwise "as" yields null and
                 // the property read throws. The resize rect is left unchanged.
-                case AnnotationTypes.PolyLine:
+                case AnnotationTypes.Polyline:
                     // ポリライン情報を取得
                     CDtPolylineAnnotationInfo l_polylineAnnotationInfo =
                         i_abstractAnnotationInfo as CDtPolylineAnnotationInfo;
@@ -186,7 +185,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
                 // These three types set only the resize rect. Line styles and width keep their
                 // incoming values. The object must be a CDtFreeTextAnnotationInfo.
-                case AnnotationTypes.Comment:
+                case AnnotationTypes.FreeText:
                 case AnnotationTypes.RectangleDecision:
                 case AnnotationTypes.EllipseDecision:
                     // フリーテキスト情報を取得

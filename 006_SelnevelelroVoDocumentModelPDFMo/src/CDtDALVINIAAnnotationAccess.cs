@@ -497,8 +497,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     {
                         switch ((AnnotationTypes)privateData.AnnotationType)
                         {
-                            case AnnotationTypes.elroVo_TextStamp:
-                            case AnnotationTypes.elroVo_TextStampWithFreeSentence:
+                            case AnnotationTypes.TextStamp:
                                 var textStamParam = new CDtPDFPrivateDataTextStamp(privateData);
                                 textStamParam.Deserialize(json);
                                 // When the version check reports true, the method returns null
@@ -510,7 +509,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                                 }
                                 privateData = textStamParam;
                                 break;
-                            case AnnotationTypes.elroVo_DateStamp:
+                            case AnnotationTypes.DateStamp:
                                 var dateStampParam = new CDtPDFPrivateDataDateStamp(privateData);
                                 dateStampParam.Deserialize(json);
                                 if (dateStampParam.IsMajorUpTypeVersionStamp())
@@ -519,7 +518,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                                 }
                                 privateData = dateStampParam;
                                 break;
-                            case AnnotationTypes.elroVo_ImageStamp:
+                            case AnnotationTypes.ImageStamp:
                                 var imageStampParam = new CDtPDFPrivateDataImageStamp(privateData);
                                 imageStampParam.Deserialize(json);
                                 if (imageStampParam.IsMajorUpTypeVersionStamp())
@@ -528,12 +527,11 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                                 }
                                 privateData = imageStampParam;
                                 break;
-                            case AnnotationTypes.elroVo_Note:
-                            case AnnotationTypes.elroVo_InsertReplace:
-                            case AnnotationTypes.elroVo_Callout:
-                            case AnnotationTypes.elroVo_ClumsyHandWriting:
-                            case AnnotationTypes.elroVo_FreeTextVertical:
-                            case AnnotationTypes.elroVo_FreeText:
+                            case AnnotationTypes.TextNote:
+                            case AnnotationTypes.Replacement:
+                            case AnnotationTypes.Callout:
+                            case AnnotationTypes.ManuscriptText:
+                            case AnnotationTypes.FreeText:
                                 var richTextParam = new CDtPDFPrivateDataRichTextObject(privateData);
                                 richTextParam.Deserialize(json);
                                 if (richTextParam.IsMajorUpTypeVersionRichText())
@@ -574,53 +572,51 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             // anything is written.
             switch (i_annotationInfo.AppAnnotationType)
             {
-                case AnnotationTypes.elroVo_TextStamp:
-                case AnnotationTypes.elroVo_TextStampWithFreeSentence:
+                case AnnotationTypes.TextStamp:
                     {
                         CDtStampAnnotationInfo info = (CDtStampAnnotationInfo)i_annotationInfo;
                         json = (new CDtPDFPrivateDataTextStamp(info, Date)).Serialize();
                     }
                     break;
-                case AnnotationTypes.elroVo_DateStamp:
+                case AnnotationTypes.DateStamp:
                     {
                         CDtStampAnnotationInfo info = (CDtStampAnnotationInfo)i_annotationInfo;
                         json = (new CDtPDFPrivateDataDateStamp(info, Date)).Serialize();
                     }
                     break;
-                case AnnotationTypes.elroVo_ImageStamp:
+                case AnnotationTypes.ImageStamp:
                     {
                         CDtStampAnnotationInfo info = (CDtStampAnnotationInfo)i_annotationInfo;
                         json = (new CDtPDFPrivateDataImageStamp(info, Date)).Serialize();
                     }
                     break;
-                case AnnotationTypes.elroVo_Note:
+                case AnnotationTypes.TextNote:
                     {
                         CDtFreeTextAnnotationInfo info = (CDtFreeTextAnnotationInfo)i_annotationInfo;
                         json = (new CDtPDFPrivateDataRichTextObject(info, Date)).Serialize();
                     }
                     break;
-                // Callout and ClumsyHandWriting take their own info classes, although they
+                // Callout and ManuscriptText take their own info classes, although they
                 // serialize to the same rich-text record as FreeText.
-                case AnnotationTypes.elroVo_Callout:
+                case AnnotationTypes.Callout:
                     {
                         CDtCalloutAnnotationInfo info = (CDtCalloutAnnotationInfo)i_annotationInfo;
                         json = (new CDtPDFPrivateDataRichTextObject(info, Date)).Serialize();
                     }
                     break;
-                case AnnotationTypes.elroVo_InsertReplace:
+                case AnnotationTypes.Replacement:
                     {
                         CDtFreeTextAnnotationInfo info = (CDtFreeTextAnnotationInfo)i_annotationInfo;
                         json = (new CDtPDFPrivateDataRichTextObject(info, Date)).Serialize();
                     }
                     break;
-                case AnnotationTypes.elroVo_ClumsyHandWriting:
+                case AnnotationTypes.ManuscriptText:
                     {
                         CDtManuscriptTextAnnotationInfo info = (CDtManuscriptTextAnnotationInfo)i_annotationInfo;
                         json = (new CDtPDFPrivateDataRichTextObject(info, Date)).Serialize();
                     }
                     break;
-                case AnnotationTypes.elroVo_FreeTextVertical:
-                case AnnotationTypes.elroVo_FreeText:
+                case AnnotationTypes.FreeText:
                     {
                         CDtFreeTextAnnotationInfo info = (CDtFreeTextAnnotationInfo)i_annotationInfo;
                         json = (new CDtPDFPrivateDataRichTextObject(info, Date)).Serialize();
@@ -664,9 +660,9 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 // When ESeal is requested, or the stored record fails CheckPrivateData, the record
                 // is replaced by a fresh base record typed ESeal, whatever type was passed in, and
                 // its earlier content is dropped. Otherwise only its modify date moves forward.
-                if (i_annotationTypes == AnnotationTypes.elroVo_ESeal || !privateData.CheckPrivateData())
+                if (i_annotationTypes == AnnotationTypes.ESeal || !privateData.CheckPrivateData())
                 {
-                    privateData = new CDtPDFPrivateData(AnnotationTypes.elroVo_ESeal, Date);
+                    privateData = new CDtPDFPrivateData(AnnotationTypes.ESeal, Date);
                 }
                 else
                 {

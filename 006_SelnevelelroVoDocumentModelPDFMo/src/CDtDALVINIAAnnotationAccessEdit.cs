@@ -118,8 +118,6 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 case AnnotationTypes.Square:
                 case AnnotationTypes.Polygon:
                 case AnnotationTypes.FreeText:
-                case AnnotationTypes.FreeTextWithArrow:
-                case AnnotationTypes.FreeTextRotate:
                     IwValidPathStateFlag validStateFlag =
                         CDtDALVINIAAccessCommon.SetPathStateFlag(IwValidPathStateFlag.ValidPathState_DrawingMode | IwValidPathStateFlag.ValidPathState_LineColor | IwValidPathStateFlag.ValidPathState_LineWidth, i_lineWidth, i_lineTrans, i_fillTrans, i_fillColor);
                     drawingMode = CDtDALVINIAAccessCommon.SetDrawingMode(IwDrawingMode.DrawMode_Stroke, i_lineWidth, i_fillTrans, i_fillColor);
@@ -138,7 +136,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 // 丸（フリーハンド）、テキスト、コールアウト型、正方形型
                 case AnnotationTypes.Squiggly:
                 case AnnotationTypes.Text:
-                case AnnotationTypes.StrikeOut:
+                case AnnotationTypes.Strikethrough:
                     pathState = MakePathState(i_fillTrans, i_lineTrans, i_fillColor, i_lineColor, i_lineTypes, i_lineWidth);
 
                     break;
@@ -200,12 +198,12 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
                 // アノテーションの更新を行わない種類の場合
                 case AnnotationTypes.Link:
-                case AnnotationTypes.File:
+                case AnnotationTypes.FileAttachment:
                 case AnnotationTypes.Sound:
                 case AnnotationTypes.Stamp:
                 case AnnotationTypes.ImageStamp:
-                case AnnotationTypes.Sticky:
-                case AnnotationTypes.GalriniaTextStamp:
+                case AnnotationTypes.StickyNote:
+                case AnnotationTypes.TextStamp:
                     break;
 
                 default:
@@ -256,7 +254,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
                     //正方形
                     case AnnotationTypes.Square:
-                    case AnnotationTypes.StrikeOut:
+                    case AnnotationTypes.Strikethrough:
                     case AnnotationTypes.Highlight:
 
                         CDtSquareAnnotationInfo squareAnnotationInfo = i_abstractAnnotationInfo as CDtSquareAnnotationInfo;
@@ -284,8 +282,6 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     //フリーテキスト、フリーテキスト回転入り
                     case AnnotationTypes.Text:
                     case AnnotationTypes.FreeText:
-                    case AnnotationTypes.FreeTextWithArrow:
-                    case AnnotationTypes.FreeTextRotate:
 
                         CDtFreeTextAnnotationInfo freeTextAnnotationInfo = i_abstractAnnotationInfo as CDtFreeTextAnnotationInfo;
                         pathState = MakePathState(i_abstractAnnotationInfo.AppAnnotationType, freeTextAnnotationInfo.TransFill, freeTextAnnotationInfo.TransStroke,

@@ -35,7 +35,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 int pdfTextInfoListIndex = 0;
 
                 // 旧の印影のAnnotationは　1ブロック　注文記号にする
-                if (privateData.OldAnnotationType == AnnotationTypes.TextStampWithoutDate)
+                if (privateData.OldAnnotationType == AnnotationTypes.TextStamp)
                 {
 
                     // Only the first block info is read; its font settings apply to the whole
@@ -198,7 +198,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         break;
                     }
                     case AnnotationTypes.Underline:
-                    case AnnotationTypes.StrikeOut:
+                    case AnnotationTypes.Strikethrough:
                     {
                         info.Color = analyzeLineColor(pathState);
                         info.Transparency = analyzeLineTrans(pathState);
@@ -232,7 +232,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     case AnnotationTypes.Underline:
                         quadList = (m_dalviniaAnnotation as CIwDALVINIAUnderlineAnnotation).GetQuadPoints();
                         break;
-                    case AnnotationTypes.StrikeOut:
+                    case AnnotationTypes.Strikethrough:
                         quadList = (m_dalviniaAnnotation as CIwDALVINIAStrikeOutAnnotation).GetQuadPoints();
                         break;
                     default:
@@ -422,7 +422,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             // For this callout type, the area covers both the leader line and the text box, not
             // the library's circumscribing rect. The cast requires the info to be a
             // CDtCalloutAnnotationInfo.
-            if (info.AppAnnotationType == AnnotationTypes.TextCallout2)
+            if (info.AppAnnotationType == AnnotationTypes.Callout)
             {
                 // 注釈の場合、間違える可能性がある、EditorWindowの範囲も表示エリアになる
                 // 注釈情報は情報を再整理する
@@ -578,7 +578,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         break;
                     }
 
-                    case AnnotationTypes.TextCallout2:
+                    case AnnotationTypes.Callout:
                     {
                         CDtCalloutAnnotationInfo calloutInfo = info as CDtCalloutAnnotationInfo;
                         richTextData = calloutInfo.RichTextData;
@@ -715,7 +715,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
                                 if (AnnotationTypes.Line == i_abstractAnnotationInfo.AppAnnotationType
                                         || AnnotationTypes.Polyline == i_abstractAnnotationInfo.AppAnnotationType
-                                        || AnnotationTypes.TextCallout2 == i_abstractAnnotationInfo.AppAnnotationType
+                                        || AnnotationTypes.Callout == i_abstractAnnotationInfo.AppAnnotationType
                                         || AnnotationTypes.TextCallout == i_abstractAnnotationInfo.AppAnnotationType
 
                                         || AnnotationTypes.Ellipse == i_abstractAnnotationInfo.AppAnnotationType

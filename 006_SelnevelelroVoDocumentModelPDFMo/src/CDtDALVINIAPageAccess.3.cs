@@ -91,30 +91,25 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 // Create appearance stream by application type.
                 switch (stampInfo.AppAnnotationType)
                 {
-                    case AnnotationTypes.a_Special:
-                    case AnnotationTypes.a_NormalStamp:
-                    case AnnotationTypes.a_DtImageStamp:
+                    case AnnotationTypes.ImageStamp:
                         // The subroutine returns true when the stamp should be discarded. Its
                         // appearance is then cancelled and the annotation removed in the finally
                         // block.
                         throwAwayAnnotation = CDtSubroutine.CreateRelationImageStampAnnotation(
                             stampInfo, pageSize, annotationAccess, contentsEditor, drawRect, clipRect);
                         break;
-                    case AnnotationTypes.a_DtTextStamp:
-                    case AnnotationTypes.a_DecorTextStamp:
-                    case AnnotationTypes.a_AccountTextStamp:
-                    case AnnotationTypes.a_DateStamp:
-                    case AnnotationTypes.a_ShachiStamp:
+                    case AnnotationTypes.TextStamp:
+                    case AnnotationTypes.DateStamp:
                         throwAwayAnnotation = CDtSubroutine.CreateRelationTextStampAnnotation(
                             stampInfo, pageSize, annotationAccess, contentsEditor, clipRect);
                         break;
-                    case AnnotationTypes.a_TextBox:
+                    case AnnotationTypes.TextBox:
                         break;
-                    case AnnotationTypes.a_AnnotText:
+                    case AnnotationTypes.Text:
                         break;
-                    case AnnotationTypes.a_FreeText:
+                    case AnnotationTypes.FreeText:
                         break;
-                    case AnnotationTypes.a_Note:
+                    case AnnotationTypes.TextNote:
                         break;
                 }
 
@@ -396,7 +391,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
                         switch (msTextInfo.AppAnnotationType)
                         {
-                            case AnnotationTypes.a_HighlightText:
+                            case AnnotationTypes.Highlight:
                                 flags |= IwValidPathStateFlag.IW_ANNOT_PS_EXT_COLOR; // Ext Color Flag ON
                                 ps = CDtDALVINIAAnnotationAccessEdit.MakePathState(flags, IwDrawingMode.IW_DRAW_WNET,
                                    msTextInfo.Transparency, 0,
@@ -415,7 +410,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
                                 msAnnotation = msHL;
                                 break;
-                            case AnnotationTypes.a_UnderlineText:
+                            case AnnotationTypes.Underline:
                                 flags |= IwValidPathStateFlag.ValidPathState_LineColor; // Stroke Color Flag ON
                                 ps = CDtDALVINIAAnnotationAccessEdit.MakePathState(flags, IwDrawingMode.DrawMode_Stroke,
                                     msTextInfo.Transparency, 0,
@@ -434,7 +429,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
                                 msAnnotation = msUL;
                                 break;
-                            case AnnotationTypes.a_StrikeOutText:
+                            case AnnotationTypes.Strikethrough:
                                 flags |= IwValidPathStateFlag.ValidPathState_LineColor; // Stroke Color Flag ON
                                 ps = CDtDALVINIAAnnotationAccessEdit.MakePathState(flags, IwDrawingMode.DrawMode_Stroke,
                                     msTextInfo.Transparency, 0,
@@ -456,7 +451,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                             // A memo is a highlight with a popup attached. The popup uses the same
                             // default geometry as CreatePopupAnnotation: starting at the page's
                             // horizontal extent, level with the annotation top, 300 by 200.
-                            case AnnotationTypes.a_MemoText:
+                            case AnnotationTypes.TextMemo:
                                 flags |= IwValidPathStateFlag.IW_ANNOT_PS_EXT_COLOR; // Ext Color Flag ON
                                 ps = CDtDALVINIAAnnotationAccessEdit.MakePathState(flags, IwDrawingMode.IW_DRAW_WNET,
                                    msTextInfo.Transparency, 0,
@@ -566,12 +561,10 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 // page unchanged.
                 switch (stampInfo.AppAnnotationType)
                 {
-                    case AnnotationTypes.a_DtTextStamp:
+                    case AnnotationTypes.TextStamp:
                         CDtSubroutine.CreateTextStampContents(stampInfo, pageSize, contentEditor, clipRect);
                         break;
-                    case AnnotationTypes.a_Special:
-                    case AnnotationTypes.a_NormalStamp:
-                    case AnnotationTypes.a_DtImageStamp:
+                    case AnnotationTypes.ImageStamp:
                         CDtSubroutine.CreateImageStampContents(stampInfo, pageSize, contentEditor, drawRect, clipRect);
                         break;
                 }

@@ -912,7 +912,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     {
                         AnnotationTypes type = AnalyzeAllAnnotationTypes(access);
 
-                        if (type != AnnotationTypes.FormField && type != AnnotationTypes.ContentAttachment)
+                        if (type != AnnotationTypes.FormField && type != AnnotationTypes.FileAttachment)
                         {
                             uint index = access.GetIndexDALVINIAAnnotationAccess();
                             sortedList.Add(index);
@@ -967,7 +967,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
                     #region フォームフィールド・添付ファイルはカットしない。
                     AnnotationTypes type = AnalyzeAllAnnotationTypes(access);
-                    if (type == AnnotationTypes.FormField || type == AnnotationTypes.ContentAttachment)
+                    if (type == AnnotationTypes.FormField || type == AnnotationTypes.FileAttachment)
                     {
                         l_out.Add(i);
                     }

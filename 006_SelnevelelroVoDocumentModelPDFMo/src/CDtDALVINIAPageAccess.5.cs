@@ -1065,8 +1065,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         // A null here is a signature that could not be analysed; it is skipped.
                         if (info != null)
                         {
-                            if (info.AppAnnotationType == AnnotationTypes.StickyNote ||
-                                info.AppAnnotationType == AnnotationTypes.StickyNoteWithNoPopup)
+                            if (info.AppAnnotationType == AnnotationTypes.StickyNote)
                             {
                                 // The page size is loaded only when the first sticky note is
                                 // found; Size.Empty marks it as not yet loaded.

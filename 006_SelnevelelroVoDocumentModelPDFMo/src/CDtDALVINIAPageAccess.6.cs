@@ -61,7 +61,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
                     if (info != null)
                     {
-                        if ((info.AppAnnotationType == AnnotationTypes.IDT_ANNOT_TYPE_STRAIGHT_LINE) || (info.AppAnnotationType == AnnotationTypes.IDT_ANNOT_TYPE_LINE_ARROW))
+                        if ((info.AppAnnotationType == AnnotationTypes.Line) || (info.AppAnnotationType == AnnotationTypes.Arrow))
                         {
                             if (size.IsEmpty == true)
                             {
@@ -813,7 +813,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
             if (i_annotationInfo != null)
             {
-                if (AnnotationTypes.IDT_ANNOT_TYPE_LINE == i_annotationInfo.AppAnnotationType)
+                if (AnnotationTypes.Line == i_annotationInfo.AppAnnotationType)
                 {
                     // Convert to rect
                     CDtLineAnnotationInfo annotionInfo = i_annotationInfo as CDtLineAnnotationInfo;
@@ -821,7 +821,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     // right to left still gives a positive width.
                     retValue = new Rect(annotionInfo.StartPoint, annotionInfo.EndPoint);
                 }
-                else if (AnnotationTypes.IDT_ANNOT_TYPE_POLYLINE == i_annotationInfo.AppAnnotationType)
+                else if (AnnotationTypes.Polyline == i_annotationInfo.AppAnnotationType)
                 {
                     // Calculation Top,Left,Right,Bottom
                     CDtPolylineAnnotationInfo annotionInfo = i_annotationInfo as CDtPolylineAnnotationInfo;
@@ -833,7 +833,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         retValue.Union(annotionInfo.VerticesPositions[i]);
                     }
                 }
-                else if (AnnotationTypes.IDT_ANNOT_TYPE_POLYGON == i_annotationInfo.AppAnnotationType)
+                else if (AnnotationTypes.Polygon == i_annotationInfo.AppAnnotationType)
                 {
                     // Calculation Top,Left,Right,Bottom
                     CDtPolygonAnnotationInfo annotionInfo = i_annotationInfo as CDtPolygonAnnotationInfo;

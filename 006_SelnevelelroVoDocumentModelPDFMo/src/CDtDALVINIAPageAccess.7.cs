@@ -81,7 +81,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 annNoteList.Add(annotationInfo.AppAnnotationType);
                 // Ink and sticky notes stay out of wholeRect and the maximum size. They are merged
                 // in by mesureStickyNotePastePosition instead.
-                if (annotationInfo.AppAnnotationType != AnnotationTypes.InkNote &&
+                if (annotationInfo.AppAnnotationType != AnnotationTypes.Ink &&
                     annotationInfo.AppAnnotationType != AnnotationTypes.StickyNote)
                 {
                     wholeRect.Union(actRect);
@@ -105,7 +105,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             }
 
             // 付箋の貼り付け処理
-            if (annNoteList.Contains(AnnotationTypes.InkNote) || annNoteList.Contains(AnnotationTypes.StickyNote))
+            if (annNoteList.Contains(AnnotationTypes.Ink) || annNoteList.Contains(AnnotationTypes.StickyNote))
             {
                 Rect measuredWholeRect;
                 Rect measuredCropBoxRect;
@@ -157,7 +157,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
                         // 付箋の場合は、枠外に出たとしても移動範囲を付箋のサイズ分狭めて移動させるようにする
                         Rect cropRect = Rect.Empty;
-                        if (annNoteList[loopIndex] == AnnotationTypes.InkNote || annNoteList[loopIndex] == AnnotationTypes.StickyNote)
+                        if (annNoteList[loopIndex] == AnnotationTypes.Ink || annNoteList[loopIndex] == AnnotationTypes.StickyNote)
                         {
                             cropRect = cropBoxRect;
                             // Inflate grows every side by the note's own size. A 20x30 note in
@@ -245,7 +245,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             for (int loopcount = 0; loopcount < i_annotationTypes.Count; loopcount++)
             {
                 // 付箋以外のデータは考慮しない
-                if (i_annotationTypes[loopcount] != AnnotationTypes.InkNote && i_annotationTypes[loopcount] != AnnotationTypes.StickyNote)
+                if (i_annotationTypes[loopcount] != AnnotationTypes.Ink && i_annotationTypes[loopcount] != AnnotationTypes.StickyNote)
                 {
                     continue;
                 }

@@ -1,6 +1,7 @@
 using Selnevel.iW.Common.Library.Data;
 using Selnevel.iW.Wrapper.CPDFL.Common;
 using Selnevel.iW.Wrapper.CPDFL.ThreadManaged;
+using Selnevel.elroVo.DocumentModel.Common;
 using Selnevel.elroVo.DocumentModel.Common.BatesNumber;
 using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 using System;

@@ -523,8 +523,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             m_pixelOutsideBounds = m_pixelPageBounds;
             foreach (CDtAbstractAnnotationInfo info in pageInfos)
             {
-                if (info.AppAnnotationType == AnnotationTypes.STICKY_NOTE
-                    || info.AppAnnotationType == AnnotationTypes.SOUND_NOTE)
+                if (info.AppAnnotationType == AnnotationTypes.StickyNote
+                    || info.AppAnnotationType == AnnotationTypes.Sound)
                 {
                     // A note fully inside the page, or not touching it at all, is not counted as
                     // outside.
@@ -556,8 +556,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             m_pixelOutsideBounds = m_pixelPageBounds;
             foreach (CDtAbstractAnnotationInfo info in pageInfos)
             {
-                if (info.AppAnnotationType == AnnotationTypes.STICKY_NOTE
-                    || info.AppAnnotationType == AnnotationTypes.SOUND_NOTE)
+                if (info.AppAnnotationType == AnnotationTypes.StickyNote
+                    || info.AppAnnotationType == AnnotationTypes.Sound)
                 {
                     if (m_pixelPageBounds.IntersectsWith(info.ExternalRect)
                         && !m_pixelPageBounds.Contains(info.ExternalRect))

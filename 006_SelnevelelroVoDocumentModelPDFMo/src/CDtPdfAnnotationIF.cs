@@ -2743,7 +2743,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
       // cap correction. The caller's object is changed in place.
       switch (io_annotationInfo.AppAnnotationType)
       {
-        case AnnotationTypes.RichTextBox:
+        case AnnotationTypes.TextBox:
         case AnnotationTypes.NoteFreetext:
         case AnnotationTypes.NoteStamp:
         case AnnotationTypes.FreeText:
@@ -2791,7 +2791,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
           break;
         // Closed polylines only get their unit sizes recalculated; their width and points are left
         // as they are.
-        case AnnotationTypes.PolylineClose:
+        case AnnotationTypes.Polygon:
           CDtPolylineAnnotationInfo polygonInfo = (CDtPolylineAnnotationInfo)io_annotationInfo;
           polygonInfo.ArrowUnitLength = CDtPDFModelCommon.GetArrowUnitLength(polygonInfo.LineWidth, i_ratio);
           polygonInfo.CircleUnitRadius = CDtPDFModelCommon.GetCircleUnitRadius(polygonInfo.LineWidth, i_ratio);
@@ -2802,7 +2802,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
         case AnnotationTypes.Ellipse:
           ((CDtCircleAnnotationInfo)io_annotationInfo).BorderlineWidth *= i_ratio;
           break;
-        case AnnotationTypes.SimpleBalloon:
+        case AnnotationTypes.Callout:
           CDtCalloutAnnotationInfo calloutInfo = (CDtCalloutAnnotationInfo)io_annotationInfo;
           calloutInfo.StartPoint = toTransform(calloutInfo.StartPoint, i_rotateOffset, i_ratio);
           calloutInfo.EndPoint = toTransform(calloutInfo.EndPoint, i_rotateOffset, i_ratio);

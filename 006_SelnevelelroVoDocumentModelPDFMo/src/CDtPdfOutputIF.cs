@@ -788,8 +788,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                             CDtDALVINIAAnnotationAccess annoManagement = workDALVINIAPage.LoadAnnotationIndex((uint)annoIndex);
                             // Only text and image object annotations are counted. Other annotation
                             // types affect neither the zoom nor the placement.
-                            if (annoManagement.AnalyzeAnnotationTypes() == AnnotationTypes.TextObject
-                                || annoManagement.AnalyzeAnnotationTypes() == AnnotationTypes.ImageObject)
+                            if (annoManagement.AnalyzeAnnotationTypes() == AnnotationTypes.Text
+                                || annoManagement.AnalyzeAnnotationTypes() == AnnotationTypes.Image)
                             {
                                 IW_DALVINIA_FIXED left = 0;
                                 IW_DALVINIA_FIXED right = 0;

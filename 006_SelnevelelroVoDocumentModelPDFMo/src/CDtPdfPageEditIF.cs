@@ -1241,11 +1241,11 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
                 // other type falls to continue and is kept, so only the kept annotations are
                 // copied.
                 switch (annotation.AppAnnotationType) {
-                    case AnnotationTypes.TEXT_EDIT:
-                    case AnnotationTypes.PENCIL_EDIT:
-                    case AnnotationTypes.RECT_EDIT:
-                    case AnnotationTypes.OVAL_EDIT:
-                    case AnnotationTypes.LINE_EDIT:
+                    case AnnotationTypes.TextBox:
+                    case AnnotationTypes.Ink:
+                    case AnnotationTypes.RectAngle:
+                    case AnnotationTypes.Ellipse:
+                    case AnnotationTypes.Line:
                         break;
                     default:
                         continue;

@@ -7,13 +7,14 @@ using System.Xml;
 
 using Selnevel.iW.Common.Library.Data;
 using Selnevel.iW.Common.Library.IO;
-using Selnevel.iW.Common.Library.iWS.Data;
+using Selnevel.iW.Common.Library;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Common.Configuration.Upgrade;
 using Selnevel.elroVo.DMS.DBManager.Utility;
 
 namespace Selnevel.elroVo.DMS.DBManager
 {
+    using Exception = System.Exception;
     /// <summary>
     /// ユーザーデータフォルダアップグレードクラス
     /// </summary>
@@ -387,7 +388,7 @@ namespace Selnevel.elroVo.DMS.DBManager
                         CDtDbmLibrarySettings settings = CDtDbmSettings.Load().Library(i_protocol, i_strLibPath, strProtocolStatus, number);
                         CDtLibraryTypeFactory factory3 = CDtLibraryTypeFactoryLoader.Load(strProtocolStatus);
                         factory3.SetSettings(settings);
-                        CDtLibraryProcessHandler hander = factory3.CreateProtocolHandler(i_protocol, strProtocolStatus, number);                    
+                        CDtDBManagerProtocolHandler hander = factory3.CreateProtocolHandler(i_protocol, strProtocolStatus, number);                    
                     }
                     else if ("Fax".Equals(strProtocolStatus, StringComparison.OrdinalIgnoreCase))
                     {

@@ -7,7 +7,7 @@ using System.Windows;
 using System.Windows.Interop;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.DMS.Exception;
-using Selnevel.elroVo.DMS.UI.Wrapper;
+using Selnevel.elroVo.DMS;
 
 namespace Selnevel.elroVo.DMS.Therefore
 {

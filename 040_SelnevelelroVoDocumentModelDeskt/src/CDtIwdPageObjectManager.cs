@@ -134,7 +134,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
                                             catch (CIwAPIException l_exp)
                                             {
                                                 // エラー無視時以外は想定外のエラーとして処理
-                                                if ((192 != (int)l_exp.ErrorCode) && (IwErrorCode.IW_ERRCODE != l_exp.ErrorCode))
+                                                if ((192 != (int)l_exp.ErrorCode) && (IwErrorCode.DalviniaErrorGeneral != l_exp.ErrorCode))
                                                 {
                                                     CDtDefines.LOGGER.LogErrorException(l_exp);
                                                     throw;
@@ -159,14 +159,14 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
                                                 // setting below.
                                                 if (isPMMemo(l_type))
                                                 {
-                                                    l_roundInfo.AnnotaionType = DtRoundedIwdAnnotaionType.MemoTypeText;
+                                                    l_roundInfo.AnnotaionType = DtRoundedIwdAnnotaionType.Const_DT_PM_MEMO;
                                                 }
                                                 else if (isPMText(l_type))
                                                 {
-                                                    l_roundInfo.AnnotaionType = DtRoundedIwdAnnotaionType.TextFileText;
+                                                    l_roundInfo.AnnotaionType = DtRoundedIwdAnnotaionType.TextAnnotation;
                                                 }
 
-                                                l_roundInfo.RoundedSettings = DtRoundedSettings.DtIwdAnnotationRoundTextError;
+                                                l_roundInfo.RoundedSettings = DtRoundedSettings.RoundededFont;
                                                 m_isCheckTextErrorContinue = false;
                                             }
                                         }
@@ -175,7 +175,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
                                     {
                                         //変換対象外の可能性があるためここでエラー通知を追加する必要はない。
                                         //※アノテーションに紐づかないようなアノテーションとか。
-                                        l_roundInfo.AnnotaionType = DtRoundedIwdAnnotaionType.NotExist;
+                                        l_roundInfo.AnnotaionType = DtRoundedIwdAnnotaionType.None;
                                     }
 
                                     // Only entries whose RoundedSettings has moved away from None
@@ -328,7 +328,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
                 if (null == l_abstractAnnotationInfo)
                 {
                     //使われていないなら、NotExistを出しておく
-                    io_roundedIwdAnnotationInfo.AnnotaionType = DtRoundedIwdAnnotaionType.NotExist;
+                    io_roundedIwdAnnotationInfo.AnnotaionType = DtRoundedIwdAnnotaionType.None;
                     io_roundedIwdAnnotationInfo.RoundedSettings = DtRoundedSettings.None;
                 }
             }

@@ -121,7 +121,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 
                         // A stamp's image is replaced with a supported image file inside the
                         // temporary folder before the annotation is created from it.
-                        if (l_dmAnnotation.Kind == DtDMAnnotationKinds.Stamp)
+                        if (l_dmAnnotation.Kind == DtDMAnnotationKinds.BitmapStamp)
                         {
                             CDtStampAnnotationInfo l_info = l_abstractAnnotationInfo as CDtStampAnnotationInfo;
                             if (null != l_info)
@@ -151,7 +151,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
                     catch (CIwAPIException l_ex)
                     {
                         CDtDefines.LOGGER.LogErrorException(l_ex);
-                        if (IwErrorCode.IW_ERRCODE_INVALID_PARAMETER == l_ex.ErrorCode)
+                        if (IwErrorCode.DalviniaErrorInvalidArgument == l_ex.ErrorCode)
                         {
                             throw;
                         }
@@ -224,11 +224,11 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
                     // Out of memory from the library is rethrown as OutOfMemoryException so that
                     // the caller's matching catch stops the page rather than skipping the
                     // annotation.
-                    if (IwErrorCode.IW_ERRCODE_OUTOFMEMORY == l_ex.ErrorCode)
+                    if (IwErrorCode.DalviniaErrorMemoryAllocationFailed == l_ex.ErrorCode)
                     {
                         throw new OutOfMemoryException("CPDFLでメモリ不足が発生しました", l_ex);
                     }
-                    else if (IwErrorCode.IW_ERRCODE_INVALID_PARAMETER == l_ex.ErrorCode)
+                    else if (IwErrorCode.DalviniaErrorInvalidArgument == l_ex.ErrorCode)
                     {
                         CDtDefines.LOGGER.LogErrorException(l_ex);
                         throw;
@@ -248,8 +248,8 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
                 {
                     switch (i_dmAnnotationKind)
                     {
-                        case DtDMAnnotationKinds.Stamp:
-                            io_roundInfo.AnnotaionType = DtRoundedIweAnnotaionType.Stamp;
+                        case DtDMAnnotationKinds.BitmapStamp:
+                            io_roundInfo.AnnotaionType = DtRoundedIweAnnotaionType.BitmapStamp;
                             break;
                         case DtDMAnnotationKinds.Memo:
                             io_roundInfo.AnnotaionType = DtRoundedIweAnnotaionType.Memo;
@@ -260,8 +260,8 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
                         case DtDMAnnotationKinds.Text:
                             io_roundInfo.AnnotaionType = DtRoundedIweAnnotaionType.Text;
                             break;
-                        case DtDMAnnotationKinds.FillInOutText:
-                            io_roundInfo.AnnotaionType = DtRoundedIweAnnotaionType.FillInOutText;
+                        case DtDMAnnotationKinds.TextStamp:
+                            io_roundInfo.AnnotaionType = DtRoundedIweAnnotaionType.TextStamp;
                             break;
                         // An unlisted kind keeps its AnnotaionType. If that type is None, the
                         // caller drops the entry even though RoundedSettings is set.
@@ -270,7 +270,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
                             break;
                     }
 
-                    io_roundInfo.RoundedSettings = DtRoundedSettings.DtIweAnnotationRoundTextError;
+                    io_roundInfo.RoundedSettings = DtRoundedSettings.RoundededFont;
                     this.m_isCheckErrorContinue = false;
                 }
             }
@@ -301,7 +301,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
                 case DtDMAnnotationKinds.Text:
                     l_isText = true;
                     break;
-                case DtDMAnnotationKinds.FillInOutText:
+                case DtDMAnnotationKinds.TextStamp:
                     l_isText = true;
                     break;
                 default:

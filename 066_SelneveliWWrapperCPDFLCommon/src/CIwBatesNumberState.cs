@@ -7,7 +7,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
     /// <summary>
     /// Batesが出力した情報
     /// </summary>
-    public class CIwBatesNumberState
+    public partial class CIwBatesNumberState
     {
         private string m_psContents;
 

@@ -7,7 +7,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
     /// <summary>
     /// Holds the usage of the optional content data
     /// </summary>
-    public class CIwOptionalContentData
+    public partial class CIwOptionalContentData
     {
         private IwOptionalContentUsage _Usage;
 

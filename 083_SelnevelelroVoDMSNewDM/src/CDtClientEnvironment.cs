@@ -908,9 +908,9 @@ namespace Selnevel.elroVo.DMS.NewDM
 
                 if (item.Format.FullName == CDtNewDMConsts.CLASS_TYPE_STRING)
                 {
-                    // String-typed basic properties default to URLVisibility. A matching server
+                    // String-typed basic properties default to Text. A matching server
                     // field below may change that.
-                    item.TextType = DtTextType.URLVisibility;
+                    item.TextType = DtTextType.Text;
                 }
 
                 foreach (XmlNode nodeField in nlFieldsNode)
@@ -924,10 +924,10 @@ namespace Selnevel.elroVo.DMS.NewDM
                         switch (ftype)
                         {
                             case CDtNewDMConsts.PROPERTY_FORMAT_TEXT:
-                                item.TextType = DtTextType.URLVisibility;
+                                item.TextType = DtTextType.Text;
                                 break;
                             case CDtNewDMConsts.PROPERTY_FORMAT_NOTE:
-                                item.TextType = DtTextType.URLInvisibility;
+                                item.TextType = DtTextType.Note;
                                 break;
                             case CDtNewDMConsts.PROPERTY_FORMAT_DATETIME:
                                 XmlAttribute format = nodeField.Attributes[CDtNewDMConsts.KEY_ATTRIBUTE_FORMAT];
@@ -961,18 +961,18 @@ namespace Selnevel.elroVo.DMS.NewDM
                         switch (ftype)
                         {
                             case CDtNewDMConsts.PROPERTY_FORMAT_TEXT:
-                                item.TextType = DtTextType.URLVisibility;
+                                item.TextType = DtTextType.Text;
                                 break;
                             case CDtNewDMConsts.PROPERTY_FORMAT_NOTE:
                                 // Only the annotation property gets the Annotation text type;
-                                // other note fields get URLInvisibility. The break inside the if
+                                // other note fields get Note. The break inside the if
                                 // leaves the switch.
                                 if (CDtNewDMConsts.ANNOTATION_ITEM.Equals(item.Item, StringComparison.OrdinalIgnoreCase))
                                 {
                                     item.TextType = DtTextType.Annotation;
                                     break;
                                 }
-                                item.TextType = DtTextType.URLInvisibility;
+                                item.TextType = DtTextType.Note;
                                 break;
                             case CDtNewDMConsts.PROPERTY_FORMAT_DATETIME:
                                 XmlAttribute format = nodeField.Attributes[CDtNewDMConsts.KEY_ATTRIBUTE_FORMAT];
@@ -1037,7 +1037,7 @@ namespace Selnevel.elroVo.DMS.NewDM
                     itemProperty.IsVisible = true;
                     itemProperty.IsSystemEditable = true;
                     itemProperty.IsUserEditable = true;
-                    itemProperty.Owner = DtPropertyOwner.User;
+                    itemProperty.Owner = DtPropertyOwner.FILE | DtPropertyOwner.FOLDER;
                     attrValue = ndField.Attributes[CDtNewDMConsts.KEY_ATTRIBUTE_TYPE].Value;
 
                     loggingStr.Append(CDtNewDMConsts.CONNECTOR_DELIMITER).Append(CDtNewDMConsts.KEY_ATTRIBUTE_TYPE).Append(CDtNewDMConsts.ARROW).Append(attrValue);
@@ -1052,14 +1052,14 @@ namespace Selnevel.elroVo.DMS.NewDM
                             attrValue = ndField.Attributes[CDtNewDMConsts.KEY_ATTRIBUTE_MAXLENGTH].Value;
                             loggingStr.Append(CDtNewDMConsts.CONNECTOR_DELIMITER).Append(CDtNewDMConsts.KEY_ATTRIBUTE_MAXLENGTH).Append(CDtNewDMConsts.ARROW).Append(attrValue);
                             itemProperty.MaxLength = Int32.Parse(attrValue, numberFormatProvider);
-                            itemProperty.TextType = DtTextType.URLVisibility;
+                            itemProperty.TextType = DtTextType.Text;
                             break;
                         #endregion
 
                         #region メモの場合
                         case CDtNewDMConsts.PROPERTY_FORMAT_NOTE:
                             itemProperty.Format = s_defaultType;
-                            itemProperty.TextType = DtTextType.URLInvisibility;
+                            itemProperty.TextType = DtTextType.Note;
                             break;
                         #endregion
 
@@ -1143,7 +1143,7 @@ namespace Selnevel.elroVo.DMS.NewDM
                     // Item is CanonicalName except
                     itemProperty.Item = itemProperty.CanonicalName;
                     // For server fields Item mirrors CanonicalName.
-                    itemProperty.ItemProprtyTypeELROVO = DtItemProprtyType.ExtensionProperty;
+                    itemProperty.ItemProprtyTypeELROVO = DtItemProprtyType.EXTENSION_ITEM_PROPERTY;
                     attrRead = ndField.Attributes[CDtNewDMConsts.KEY_ATTRIBUTE_REQUIRED];
                     if (attrRead != null)
                     {
@@ -1252,36 +1252,36 @@ namespace Selnevel.elroVo.DMS.NewDM
 
             value = nlPropertiesNode[0].Attributes[CDtNewDMConsts.KEY_ATTRIBUTE_ENABLEVERSIONING];
             // Minor versioning only counts when versioning is on. true/true gives
-            // MinorVersionManagement, true with anything else gives VersionManagement, and
-            // otherwise NoVersionManagement.
+            // MAJOR_AND_MINOR, true with anything else gives MAJOR_ONLY, and
+            // otherwise NONE.
             if (value != null && String.Equals(value.Value, CDtNewDMConsts.ATTRIBUTE_VALUE_TRUE, StringComparison.OrdinalIgnoreCase))
             {
                 // EnableMinorVersion
                 value = nlPropertiesNode[0].Attributes[CDtNewDMConsts.KEY_ATTRIBUTE_ENABLEMINORVERSION];
                 if (value != null && String.Equals(value.Value, CDtNewDMConsts.ATTRIBUTE_VALUE_TRUE, StringComparison.OrdinalIgnoreCase))
                 {
-                    m_cabinetCapability.HistoryManagement = DtHistoryManagementType.MinorVersionManagement;
+                    m_cabinetCapability.HistoryManagement = DtHistoryManagementType.MAJOR_AND_MINOR;
                 }
                 else
                 {
-                    m_cabinetCapability.HistoryManagement = DtHistoryManagementType.VersionManagement;
+                    m_cabinetCapability.HistoryManagement = DtHistoryManagementType.MAJOR_ONLY;
                 }
             }
             else
             {
-                m_cabinetCapability.HistoryManagement = DtHistoryManagementType.NoVersionManagement;
+                m_cabinetCapability.HistoryManagement = DtHistoryManagementType.NONE;
             }
             // Reads WebAppPath, which runs initialization if needed.
             m_cabinetCapability.AcceptIPAddress = enableAlternateAccessMappings();
             m_cabinetCapability.LocationIgnorecase = true;
             m_cabinetCapability.AcceptLocationSharing = true;
-            m_cabinetCapability.PropertySet = DtPropertySet.BusinessAndDesignProperties;
+            m_cabinetCapability.PropertySet = DtPropertySet.NewDM;
             m_cabinetCapability.FolderColorManagement = true;
             m_cabinetCapability.RecycleBinManagement = true;
             m_cabinetCapability.AnnotationStringManagement = true;
             // The item list limit is fixed at 100.
             m_cabinetCapability.ItemListMaxCount = 100;
-            m_cabinetCapability.ThumbnailManagement = DtAccessibility.Managed;
+            m_cabinetCapability.ThumbnailManagement = DtAccessibility.Gettable | DtAccessibility.Settable;
             m_cabinetCapability.ViewLogOnUserName = false;
             m_cabinetCapability.CanSimpleSearch = true;
             m_cabinetCapability.CanAttributeSearch = true;

@@ -7,7 +7,7 @@ using System.Net;
 using System.Xml;
 using Selnevel.iW.Common.Library.Data;
 using Selnevel.iW.Common.Library.IO;
-using Selnevel.iW.Common.Utility;
+using Selnevel.elroVo.DMS.NewDM.Properties;
 using Selnevel.elroVo.DMS.Exception;
 using Selnevel.elroVo.DMS.NewDM.Lists;
 using Selnevel.elroVo.DMS.NewDM.WebDocumentService;

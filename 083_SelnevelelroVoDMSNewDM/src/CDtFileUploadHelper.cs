@@ -113,7 +113,7 @@ namespace Selnevel.elroVo.DMS.NewDM
 		/// @spec Support of flagship-specific specifications Defact <NewDM-SaaS-1.0-DEFACT-EXE-076> #314
 		private string createCloneTempFile(string sourcePath)
 		{
-			string tempPath = CIwAppEnvironment.GetTempFileName(Path.GetTempPath(), "dmul");
+			string tempPath = CIwAppEnvironment.GetTempFileName(Path.GetTempPath(), "dmul", 0);
 			// The returned path is removed so that the copy starts with no file at that path.
 			File.Delete(tempPath);
 			// Recorded before the copy so that Cleanup also removes a partly written copy.

@@ -220,9 +220,9 @@ namespace Selnevel.elroVo.DMS.NewDM
                     continue;
                 }
 
-                // Only PreDefined items count as basic. Every other value of ItemProprtyTypeELROVO
+                // Only BASIC_ITEM_PROPERTY items count as basic. Every other value of ItemProprtyTypeELROVO
                 // goes to the extension list.
-                if (prop.ItemProprtyTypeELROVO == Selnevel.elroVo.Common.Data.DtItemProprtyType.ItemProprtyTypePreDefined)
+                if (prop.ItemProprtyTypeELROVO == Selnevel.elroVo.Common.Data.DtItemProprtyType.BASIC_ITEM_PROPERTY)
                 {
                     m_basicItemProperties.Add(prop);
                 }

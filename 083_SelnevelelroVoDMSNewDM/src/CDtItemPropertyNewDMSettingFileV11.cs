@@ -13,7 +13,7 @@ namespace Selnevel.elroVo.DMS.NewDM
     {
         protected override void ReadItemPropDefine(XmlDocument defineDoc)
         {
-            foreach (XmlNode node in defineDoc.SelectNodes(this.xmlPathPropertyDescriptions))
+            foreach (XmlNode node in defineDoc.SelectNodes(xmlPathPropertyDescriptions))
             {
                 CDtItemProperty itemProp = CDtItemPropertyNewDMXmlConverter.ConvertXmlElementToItemPropertyWithoutValue((XmlElement)node);
                 if ("Selnevel.elroVo.Memo".Equals(itemProp.Item, StringComparison.OrdinalIgnoreCase) ||

@@ -12,7 +12,7 @@ namespace Selnevel.elroVo.DMS.NewDM
         /// </summary>
         protected override void ReadItemPropDefine(XmlDocument defineDoc)
         {
-            foreach (XmlNode node in defineDoc.SelectNodes(this.xmlPathPropertyDescriptions))
+            foreach (XmlNode node in defineDoc.SelectNodes(xmlPathPropertyDescriptions))
             {
                 CDtItemProperty itemProp = CDtItemPropertyNewDMXmlConverter.ConvertXmlElementToItemPropertyWithoutValue((XmlElement)node);
                 if (itemProp.ItemProprtyTypeELROVO == DtItemProprtyType.BASIC_ITEM_PROPERTY)

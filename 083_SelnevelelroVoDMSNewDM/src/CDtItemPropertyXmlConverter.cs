@@ -98,14 +98,14 @@ namespace Selnevel.elroVo.DMS.NewDM
             itemProperty.DateOnly = TRUE.Equals(documentNavigator.GetAttribute(AttributeNameDateOnly, documentNavigator.NamespaceURI), StringComparison.OrdinalIgnoreCase);
             Int32 numProp;
             // Owner is cast from the integer without checking that it is a defined member. Missing
-            // or non-numeric text gives Unknown.
+            // or non-numeric text gives FILE | FOLDER.
             if (Int32.TryParse(documentNavigator.GetAttribute(AttributeNameOwner, documentNavigator.NamespaceURI), out numProp))
             {
                 itemProperty.Owner = (DtPropertyOwner)numProp;
             }
             else
             {
-                itemProperty.Owner = DtPropertyOwner.Unknown;
+                itemProperty.Owner = DtPropertyOwner.FILE | DtPropertyOwner.FOLDER;
             }
             // Definitions carry no value; values are filled per row elsewhere.
             itemProperty.Value = null;

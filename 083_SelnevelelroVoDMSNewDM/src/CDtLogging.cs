@@ -31,6 +31,38 @@ namespace Selnevel.elroVo.DMS.NewDM
 		private const string MESSAGE_STR = ".Message : ";
 		private const string DETAIL_STR = ".Detail : ";
 
+		/// <summary>
+		/// 引数ログの書式の接尾辞。呼出しIDに付け、引数の文字列を{0}に入れる。
+		/// </summary>
+		public const string ARG_SUFFIX = "-Arg : {0}";
+
+		/// <summary>
+		/// 応答ログの見出しの接尾辞。呼出しIDに付ける。
+		/// </summary>
+		public const string RES_SUFFIX = "-Res";
+
+		/// <summary>
+		/// 優先度ごとのコメントレベル値
+		/// </summary>
+		public static class Priority
+		{
+			/// <summary>
+			/// 詳細(引数、要求、応答)のコメント
+			/// </summary>
+			public const uint MIDLOW = CIwLogger.LogLevel.Low;
+		}
+
+		/// <summary>
+		/// 種別ごとのコメントレベル値
+		/// </summary>
+		public static class CommentType
+		{
+			/// <summary>
+			/// 警告のコメント
+			/// </summary>
+			public const uint WARNING = CIwLogger.LogLevel.LEVEL_CAUTION;
+		}
+
 
 		/// <summary>
 		/// ロガー(Selnevel.iW.Common.Library.Log）
@@ -128,7 +160,7 @@ namespace Selnevel.elroVo.DMS.NewDM
 		/// <param name="i_methodName">メソッド名前空間無し短縮名</param>
 		/// <param name="i_format">書式</param>
 		/// <param name="i_args">値</param>
-		public void LogLocalFunctionStart(string i_methodName, string i_format, params object[] i_args)
+		public void LogLocalFunctionStart(string i_methodName, string i_format = null, params object[] i_args)
 		{
 			this.Logger.LogLocalFunctionStart(i_methodName, i_format, i_args);
 		}
@@ -139,7 +171,7 @@ namespace Selnevel.elroVo.DMS.NewDM
 		/// <param name="i_methodName">メソッド名前空間無し短縮名</param>
 		/// <param name="i_format">書式</param>
 		/// <param name="i_args">値</param>
-		public void LogLocalFunctionEnd(string i_methodName, string i_format, params object[] i_args)
+		public void LogLocalFunctionEnd(string i_methodName, string i_format = null, params object[] i_args)
 		{
 			this.Logger.LogLocalFunctionEnd(i_methodName, i_format, i_args);
 		}

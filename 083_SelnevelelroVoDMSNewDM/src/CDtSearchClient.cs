@@ -659,9 +659,9 @@ namespace Selnevel.elroVo.DMS.NewDM
 
         private static bool hasFileOnlyCondition(CDtSearchData searchData)
         {
-            // A property counts as file-only if its type is File or its name is in
+            // A property counts as file-only if its owner is FILE or its name is in
             // s_hasFileOnlyConditionDefine.
-            return searchData.ItemProperty.ItemProprtyTypeELROVO == DtItemProprtyType.File || s_hasFileOnlyConditionDefine.Contains(searchData.ItemProperty.Item);
+            return searchData.ItemProperty.Owner == DtPropertyOwner.FILE || s_hasFileOnlyConditionDefine.Contains(searchData.ItemProperty.Item);
         }
 
         private static CDtSearchValueList createAnnotationCondtionList(CDtSearchData item)

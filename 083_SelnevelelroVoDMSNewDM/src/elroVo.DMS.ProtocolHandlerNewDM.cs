@@ -1379,10 +1379,10 @@ namespace Selnevel.elroVo.DMS.NewDM
         /// </summary>
         private void checkHistoryManagementType()
         {
-            // Only WHOLE and ELROVO history management allow the version APIs. Any other type throws
+            // Only MAJOR_AND_MINOR and MAJOR_ONLY history management allow the version APIs. Any other type throws
             // CDtDMSNotImplementedException before the server is contacted.
             DtHistoryManagementType historyManageMent = m_environment.CabinetCapability.HistoryManagement;
-            if (DtHistoryManagementType.WHOLE.Equals(historyManageMent) || DtHistoryManagementType.ELROVO.Equals(historyManageMent))
+            if (DtHistoryManagementType.MAJOR_AND_MINOR.Equals(historyManageMent) || DtHistoryManagementType.MAJOR_ONLY.Equals(historyManageMent))
             {
                 return;
             }
@@ -1674,7 +1674,7 @@ namespace Selnevel.elroVo.DMS.NewDM
                     }
 
                     // cacheに登録
-                    if ((hostData.Status == DtHostConvertStatus.OK) || (hostData.Status == DtHostConvertStatus.UploadfilteSendHostResolveResult))
+                    if ((hostData.Status == DtHostConvertStatus.Success) || (hostData.Status == DtHostConvertStatus.Failed))
                     {
                         s_hostDataCache.Add(hostData);
                     }

@@ -6,7 +6,7 @@ using System.Windows.Media;
 using System.Xml;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Common;
-using Selnevel.elroVo.Library.Utility;
+using Selnevel.elroVo.Utility;
 
 namespace Selnevel.elroVo.Browser.Common
 {

@@ -22,7 +22,7 @@ namespace Selnevel.elroVo.Browser.Common
         #region	メンバー変数
         //	変数DtOpenPdfType：
         //		PDFオープンアプリケーションの区分を示す変数です。
-        private DtOpenPdfType m_openPdfType = DtOpenPdfType.Application;
+        private DtOpenPdfType m_openPdfType = DtOpenPdfType.DtOpenPdfApplication;
 
         //	変数string：
         //		ReplyPlugIn番号採番機ファイル名を示す変数です。
@@ -46,7 +46,7 @@ namespace Selnevel.elroVo.Browser.Common
 
         //	変数DtFileOpenType：
         //		ダブルクリック時アプリケーションの起動モードを示す変数です。
-        private DtFileOpenType m_doubleClickOpenType = DtFileOpenType.ReadOnly;
+        private DtFileOpenType m_doubleClickOpenType = DtFileOpenType.Viewer;
 
         //	変数bool：
         //		ワーキングフォルダ表示の有効性を示す変数です。
@@ -165,7 +165,7 @@ namespace Selnevel.elroVo.Browser.Common
         private bool m_isRecyclerAccessRightClearMessage;
 
         //返却の属性をコピーする際のコピー元ファイル名
-        private DtExportFileNameType m_thereforeExportFileNameType = DtExportFileNameType.Summary;
+        private DtExportFileNameType m_thereforeExportFileNameType = DtExportFileNameType.DtExportExportSummary;
 
         //変数bool:
         //  移動・コピー時にインデックスダイアログを表示するか

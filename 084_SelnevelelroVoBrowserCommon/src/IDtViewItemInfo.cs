@@ -29,5 +29,20 @@ namespace Selnevel.elroVo.Browser.Common
         /// アイテムの実データ (FAX アイテムなど)
         /// </summary>
         object ItemInfo { get; }
+
+        /// <summary>
+        /// アイテムの種類 (表示アイテムとしての種類)
+        /// </summary>
+        DtViewItemInfoType ViewItemInfoType { get; }
+
+        /// <summary>
+        /// アドレス (アドレスバーに表示する位置)
+        /// </summary>
+        string Address { get; }
+
+        /// <summary>
+        /// 位置情報 (URI)
+        /// </summary>
+        string Location { get; }
     }
 }

@@ -1,5 +1,5 @@
 using Selnevel.iW.Common.Library.Data;
-using Selnevel.elroVo.Common.Code;
+using Selnevel.elroVo.DMS.Logging;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.DMS.Exception;

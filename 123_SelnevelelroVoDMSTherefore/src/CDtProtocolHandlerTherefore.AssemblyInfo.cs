@@ -1,6 +1,6 @@
 using System.Runtime.CompilerServices;
 using Selnevel.elroVo.Common.Data;
-using Selnevel.elroVo.DMS.Data;
+using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.DMS.Exception;
 using Selnevel.iW.Common.Library.Log;
 #pragma warning disable 0618

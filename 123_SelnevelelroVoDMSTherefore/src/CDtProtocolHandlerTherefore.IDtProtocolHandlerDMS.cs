@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Common.Data;
-using Selnevel.elroVo.DMS.Data;
+using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.DMS.Exception;
 #pragma warning disable 0618
 

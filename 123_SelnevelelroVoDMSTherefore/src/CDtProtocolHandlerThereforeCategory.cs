@@ -15,7 +15,7 @@ using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.Common.Therefore;
 using Selnevel.elroVo.Common.Utility;
 using Selnevel.elroVo.DMS.Exception;
-using Selnevel.elroVo.DMS.Interface;
+using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.DMS.Utility;
 
 namespace Selnevel.elroVo.DMS.Therefore
@@ -206,11 +206,11 @@ namespace Selnevel.elroVo.DMS.Therefore
             try
             {
                 CDtArgumentValidator.ValidateItem(i_item);
-                CDtArgumentValidator.ValidateItemType(i_item, DtItemType.File);
+                CDtArgumentValidator.ValidateItemType(i_item, DtItemType.FILE);
 
                 m_category.DeleteDoc(i_item.ID);
 
-                if(!((int) DtRecycleBinOperation.Force).Equals(i_recycleBinOperation))
+                if(!((int) DtRecycleBinOperation.None).Equals(i_recycleBinOperation))
                 {
                     CDtRecycleBinItem recycleBinItem = new CDtRecycleBinItem();
                     recycleBinItem.ID = i_item.ID;
@@ -380,11 +380,11 @@ namespace Selnevel.elroVo.DMS.Therefore
             {
                 // Argument Check
                 CDtArgumentValidator.ValidateItem(i_item);
-                CDtArgumentValidator.ValidateItemType(i_item, DtItemType.File);
+                CDtArgumentValidator.ValidateItemType(i_item, DtItemType.FILE);
 
                 // A comment is required only in CommentCanDeclare mode; in other modes any value,
                 // null included, is passed on.
-                if(m_LibrarySettings.CabinetCapability.CheckinCommentManagement.Equals(DtCheckinCommentType.CommentCanDeclare))
+                if(m_LibrarySettings.CabinetCapability.CheckinCommentManagement.Equals(DtCheckinCommentType.Optional))
                 {
                     // i_checkinComment Check
                     CDtArgumentValidator.ValidateString(i_checkinComment);
@@ -424,7 +424,7 @@ namespace Selnevel.elroVo.DMS.Therefore
             {
                 // Argument Check
                 CDtArgumentValidator.ValidateItem(i_item);
-                CDtArgumentValidator.ValidateItemType(i_item, DtItemType.File);
+                CDtArgumentValidator.ValidateItemType(i_item, DtItemType.FILE);
 
                 // DMS
                 m_category.CheckOut(i_item.ID);
@@ -453,7 +453,7 @@ namespace Selnevel.elroVo.DMS.Therefore
             {
                 // Argument Check
                 CDtArgumentValidator.ValidateItem(i_item);
-                CDtArgumentValidator.ValidateItemType(i_item, DtItemType.File);
+                CDtArgumentValidator.ValidateItemType(i_item, DtItemType.FILE);
 
                 // DMS
                 m_category.UndoCheckOut(i_item.ID);
@@ -483,7 +483,7 @@ namespace Selnevel.elroVo.DMS.Therefore
             {
                 // Argument Check
                 CDtArgumentValidator.ValidateItem(i_item);
-                CDtArgumentValidator.ValidateItemType(i_item, DtItemType.File);
+                CDtArgumentValidator.ValidateItemType(i_item, DtItemType.FILE);
 
                 // DMS
                 return m_category.GetDocVersions(i_item.ID);
@@ -845,9 +845,9 @@ namespace Selnevel.elroVo.DMS.Therefore
             {
                 // Argument Check
                 CDtArgumentValidator.ValidateItem(i_item);
-                CDtArgumentValidator.ValidateItemType(i_item, DtItemType.File);
+                CDtArgumentValidator.ValidateItemType(i_item, DtItemType.FILE);
 
-                if(m_LibrarySettings.CabinetCapability.CheckinCommentManagement.Equals(DtCheckinCommentType.CommentCanDeclare))
+                if(m_LibrarySettings.CabinetCapability.CheckinCommentManagement.Equals(DtCheckinCommentType.Optional))
                 {
                     // i_checkinComment Check
                     CDtArgumentValidator.ValidateString(i_checkinComment);
@@ -899,9 +899,9 @@ namespace Selnevel.elroVo.DMS.Therefore
 
                 // Argument Check
                 CDtArgumentValidator.ValidateItem(i_destItem);
-                CDtArgumentValidator.ValidateItemType(i_destItem, DtItemType.File);
+                CDtArgumentValidator.ValidateItemType(i_destItem, DtItemType.FILE);
 
-                if(m_LibrarySettings.CabinetCapability.CheckinCommentManagement.Equals(DtCheckinCommentType.CommentCanDeclare))
+                if(m_LibrarySettings.CabinetCapability.CheckinCommentManagement.Equals(DtCheckinCommentType.Optional))
                 {
                     // i_checkinComment Check
                     CDtArgumentValidator.ValidateString(i_checkinComment);
@@ -972,7 +972,7 @@ namespace Selnevel.elroVo.DMS.Therefore
                 // Argument Check
                 CDtArgumentValidator.ValidateNullString(i_destFolderPath);
                 CDtArgumentValidator.ValidateItem(i_sourceItem);
-                CDtArgumentValidator.ValidateItemType(i_sourceItem, DtItemType.File);
+                CDtArgumentValidator.ValidateItemType(i_sourceItem, DtItemType.FILE);
 
                 workFolderPath = CDtThereforeUtilities.CreateUniqueFolderPath(Path.Combine(CDtThereforeDefines.TemporaryPath, "Download"));
 
@@ -1014,7 +1014,7 @@ namespace Selnevel.elroVo.DMS.Therefore
 
                         // The destination path is kept within 255 characters; an empty result
                         // means it cannot be shortened enough.
-                        string destFilePath = CDtThereforeUtilities.GetShortFilePath(i_destFolderPath, originalFileName, 255);
+                        string destFilePath = Selnevel.elroVo.Library.UI.CDtDragDropUtility.GetShortFilePath(i_destFolderPath, originalFileName, 255);
                         if(string.IsNullOrEmpty(destFilePath))
                         {
                             throw CDtPathTooLongException.NewInstance(string.Format(CultureInfo.InvariantCulture, "Path too Long Error. i_destFolderPath=[{0}],originalFileName=[{1}]", i_destFolderPath, originalFileName));
@@ -1046,7 +1046,7 @@ namespace Selnevel.elroVo.DMS.Therefore
 
                 // E.g. summary "Contract A" gives "Contract A.thex".
                 string thexFileName = summary + ".thex";
-                string thexDestFilePath = CDtThereforeUtilities.GetShortFilePath(i_destFolderPath, thexFileName, 255);
+                string thexDestFilePath = Selnevel.elroVo.Library.UI.CDtDragDropUtility.GetShortFilePath(i_destFolderPath, thexFileName, 255);
                 if(string.IsNullOrEmpty(thexDestFilePath))
                 {
                     throw CDtPathTooLongException.NewInstance(string.Format(CultureInfo.InvariantCulture, "Path too Long Error. i_destFolderPath=[{0}],originalFileName=[{1}]", i_destFolderPath, thexFileName));
@@ -1104,9 +1104,9 @@ namespace Selnevel.elroVo.DMS.Therefore
             {
                 // Argument Check
                 CDtArgumentValidator.ValidateItem(i_item);
-                CDtArgumentValidator.ValidateItemType(i_item, DtItemType.File);
+                CDtArgumentValidator.ValidateItemType(i_item, DtItemType.FILE);
 
-                if(m_LibrarySettings.CabinetCapability.CheckinCommentManagement.Equals(DtCheckinCommentType.CommentCanDeclare))
+                if(m_LibrarySettings.CabinetCapability.CheckinCommentManagement.Equals(DtCheckinCommentType.Optional))
                 {
                     // i_checkinComment Check
                     CDtArgumentValidator.ValidateString(i_checkinComment);
@@ -1138,7 +1138,7 @@ namespace Selnevel.elroVo.DMS.Therefore
         private CDtItem DocumentCopy(CDtItem i_sourceItem, CDtItem i_destItem, string i_checkinComment, bool i_isIxResetToDefaults)
         {
             // Copies a document on the server. Server errors are rethrown unconverted so that
-            // DocumentInnerCopy and DocumentExtensionCopy can check for PropertyFormatException
+            // DocumentInnerCopy and DocumentExtensionCopy can check for INVALID_PARAMETER
             // and retry.
             string methodName = CIwLogger.GetMethodName();
             CDtThereforeLogging.Instance.LogLocalFunctionStart(methodName);
@@ -1146,9 +1146,9 @@ namespace Selnevel.elroVo.DMS.Therefore
             {
                 // Argument Check 
                 CDtArgumentValidator.ValidateItem(i_sourceItem);
-                CDtArgumentValidator.ValidateItemType(i_sourceItem, DtItemType.File);
+                CDtArgumentValidator.ValidateItemType(i_sourceItem, DtItemType.FILE);
 
-                if(m_LibrarySettings.CabinetCapability.CheckinCommentManagement.Equals(DtCheckinCommentType.CommentCanDeclare))
+                if(m_LibrarySettings.CabinetCapability.CheckinCommentManagement.Equals(DtCheckinCommentType.Optional))
                 {
                     // i_checkinComment Check
                     CDtArgumentValidator.ValidateString(i_checkinComment);
@@ -1201,7 +1201,7 @@ namespace Selnevel.elroVo.DMS.Therefore
         /// <returns>CDtItem</returns>
         public CDtItem DocumentInnerCopy(CDtItem i_sourceItem, string i_checkinComment, bool i_isIxResetToDefaults)
         {
-            // Copies with no properties first. On PropertyFormatException it reads the source's
+            // Copies with no properties first. On INVALID_PARAMETER it reads the source's
             // current extension values and copies once more with them. Any other error, or a
             // failure of that second attempt, is converted and thrown.
             string methodName = CIwLogger.GetMethodName();
@@ -1222,11 +1222,11 @@ namespace Selnevel.elroVo.DMS.Therefore
                 {
                     try
                     {
-                        if(CDtThereforeException.ErrorKind.PropertyFormatException == exceptionSave.ErrorCode)
+                        if(CDtThereforeException.ErrorKind.INVALID_PARAMETER == exceptionSave.ErrorCode)
                         {
                             CDtThereforeLogging.Instance.LogDebug("Retry DocumentCopy.");
                             CDtArgumentValidator.ValidateItem(i_sourceItem);
-                            CDtArgumentValidator.ValidateItemType(i_sourceItem, DtItemType.File);
+                            CDtArgumentValidator.ValidateItemType(i_sourceItem, DtItemType.FILE);
 
                             // ItemProperty
                             var requestedProperties = new List<CDtItemProperty>();
@@ -1265,7 +1265,7 @@ namespace Selnevel.elroVo.DMS.Therefore
         public CDtItem DocumentExtensionCopy(CDtItem i_sourceItem, CDtItem i_destItem, string i_checkinComment, bool i_isIxResetToDefaults)
         {
             // Copies with the destination's extension values normalized by modifyItemPropertyList.
-            // On PropertyFormatException, every string property with a choice list is set to its
+            // On INVALID_PARAMETER, every string property with a choice list is set to its
             // first choice and the copy is tried once more.
             string methodName = CIwLogger.GetMethodName();
             CDtThereforeLogging.Instance.LogLocalFunctionStart(methodName);
@@ -1300,7 +1300,7 @@ namespace Selnevel.elroVo.DMS.Therefore
                 {
                     try
                     {
-                        if(CDtThereforeException.ErrorKind.PropertyFormatException == exceptionSave.ErrorCode)
+                        if(CDtThereforeException.ErrorKind.INVALID_PARAMETER == exceptionSave.ErrorCode)
                         {
                             CDtThereforeLogging.Instance.LogDebug("Retry DocumentCopy.");
 
@@ -1556,7 +1556,7 @@ namespace Selnevel.elroVo.DMS.Therefore
                 }
 
                 // Files and folders are read the same way, through GetDocProperties.
-                if(DtItemType.File == i_item.FileType || DtItemType.Folder == i_item.FileType)
+                if(DtItemType.FILE == i_item.FileType || DtItemType.FOLDER == i_item.FileType)
                 {
                     IList<CDtItemProperty> properties = m_category.GetDocProperties(i_item.ID, i_requestingProperties);
 
@@ -1566,7 +1566,7 @@ namespace Selnevel.elroVo.DMS.Therefore
 
                     return item;
                 }
-                else if(DtItemType.Library == i_item.FileType)
+                else if(DtItemType.LIBRARY == i_item.FileType)
                 {
                     // Library items come from the cached cabinet properties, with no server call.
                     CDtItem item = (CDtItem)getLibraryItem(location);
@@ -1575,7 +1575,7 @@ namespace Selnevel.elroVo.DMS.Therefore
 
                     return item;
                 }
-                else if(DtItemType.CategorySearchItem == i_item.FileType)
+                else if(DtItemType.CATEGORYSEARCH == i_item.FileType)
                 {
                     CDtItem item = (CDtItem)GetCategorySearchItem((CDtCategorySearchItem)i_item);
 
@@ -1619,7 +1619,7 @@ namespace Selnevel.elroVo.DMS.Therefore
                 // dropped.
                 foreach(CDtItemProperty p in i_properties)
                 {
-                    if(DtItemProprtyType.Basic == p.ItemProprtyTypeELROVO)
+                    if(DtItemProprtyType.BASIC_ITEM_PROPERTY == p.ItemProprtyTypeELROVO)
                     {
                         // Without a summary request, the summary is replaced by a value-less
                         // clone, so the server's summary text is not passed on.
@@ -1633,7 +1633,7 @@ namespace Selnevel.elroVo.DMS.Therefore
                             fileItem.BasicProperties.Add(p);
                         }
                     }
-                    else if(DtItemProprtyType.Extension == p.ItemProprtyTypeELROVO)
+                    else if(DtItemProprtyType.EXTENSION_ITEM_PROPERTY == p.ItemProprtyTypeELROVO)
                     {
                         fileItem.ExtendProperties.Add(p);
                     }
@@ -1673,11 +1673,11 @@ namespace Selnevel.elroVo.DMS.Therefore
 
                     foreach(CDtItemProperty itemProperty in itemProperties)
                     {
-                        if(itemProperty.ItemProprtyTypeELROVO.Equals(DtItemProprtyType.Basic))
+                        if(itemProperty.ItemProprtyTypeELROVO.Equals(DtItemProprtyType.BASIC_ITEM_PROPERTY))
                         {
                             libraryItem.BasicProperties.Add(itemProperty);
                         }
-                        else if(itemProperty.ItemProprtyTypeELROVO.Equals(DtItemProprtyType.Extension))
+                        else if(itemProperty.ItemProprtyTypeELROVO.Equals(DtItemProprtyType.EXTENSION_ITEM_PROPERTY))
                         {
                             libraryItem.ExtendProperties.Add(itemProperty);
                         }
@@ -1715,99 +1715,90 @@ namespace Selnevel.elroVo.DMS.Therefore
 
                 switch (ex.ErrorCode)
                 {
-                    case CDtThereforeException.ErrorKind.ArgumentException:
-                    case CDtThereforeException.ErrorKind.ArgumentNullException:
+                    case CDtThereforeException.ErrorKind.INVALID_PARAMETER:
+                    case CDtThereforeException.ErrorKind.NULL_PARAMETER:
                         // Argument Error 
                         exception = CDtArgumentException.NewInstance(message, ex);
                         break;
-                    case CDtThereforeException.ErrorKind.NodeDeletedException:
-                    case CDtThereforeException.ErrorKind.NotDefinedServerDataType:
-                    // PropertyFormatException becomes a generic DMS exception here, so callers
-                    // outside cannot tell it apart; the copy methods inspect it before converting.
-                    case CDtThereforeException.ErrorKind.PropertyFormatException:
-                    case CDtThereforeException.ErrorKind.RecycleBinAccessDeniedException:
-                    case CDtThereforeException.ErrorKind.RecycleBinItemCanNotBeRestoredException:
-                    case CDtThereforeException.ErrorKind.ResourceException:
-                    case CDtThereforeException.ErrorKind.SearchRequestIllegal:
-                    case CDtThereforeException.ErrorKind.TException:
-                    case CDtThereforeException.ErrorKind.UnknownException:
+
+                    case CDtThereforeException.ErrorKind.CREATE_FILE_ERROR:
+                    case CDtThereforeException.ErrorKind.SEARCH_CONDITION_ERROR:
+                    case CDtThereforeException.ErrorKind.THEREFORE_API_ERROR:
+                    case CDtThereforeException.ErrorKind.UNKNOWN_ERROR:
                         // To DMS.Exception like other than the above 
                         exception = CDtDMSException.NewInstance(message, ex);
                         break;
-                    case CDtThereforeException.ErrorKind.AccountLockedOutException:
+                    case CDtThereforeException.ErrorKind.ACCOUNT_LOCKED:
                         exception = CDtAccountLockedException.NewInstance(message, ex);
                         break;
-                    case CDtThereforeException.ErrorKind.CategoryNotFoundException:
+                    case CDtThereforeException.ErrorKind.CATEGORY_NOT_FOUND:
                         exception = CDtDMSNotFoundException.NewInstance(message, ex);
                         break;                    
-                    case CDtThereforeException.ErrorKind.CategoryDuplicatedException:
+                    case CDtThereforeException.ErrorKind.OTHER_SESSION:
                         var duplicatedConnectionException = CDtDuplicatedConnectionException.NewInstance(message, ex);
                         // ErrorInfo names the connecting node; an empty string is used when it is
                         // absent.
                         duplicatedConnectionException.ConnectingNode = (ex.ErrorInfo == null) ? string.Empty : ex.ErrorInfo.ToString();
                         exception = duplicatedConnectionException;
                         break;
-                    case CDtThereforeException.ErrorKind.IndexDataNotFoundException:
+                    case CDtThereforeException.ErrorKind.INDEX_FIELD_NOT_FOUND:
                         exception = CDtIndexNotFoundException.NewInstance(message, ex);
                         break;
-                    case CDtThereforeException.ErrorKind.KeywordInvalidException: // keyword
-                        exception = CDtInvalidKeywordException.NewInstance(message, ex);
-                        break;
-                    case CDtThereforeException.ErrorKind.NodeLockoutException:
+                    case CDtThereforeException.ErrorKind.DOC_CHECKEDOUT_ANOTHER_USER:
                         exception = CDtItemLockedException.NewInstance(message, ex);
                         break;
-                    case CDtThereforeException.ErrorKind.FileNotFoundException:
+                    case CDtThereforeException.ErrorKind.DOC_NOT_FOUND:
                         exception = CDtItemNotFoundException.NewInstance(message, ex);
                         break;
-                    case CDtThereforeException.ErrorKind.ServerResponseTimeOut:
-                    // A missing recycle-bin item is reported as an operation timeout, the same as
-                    // a server timeout.
-                    case CDtThereforeException.ErrorKind.RecycleBinItemNotFoundException:
+                    case CDtThereforeException.ErrorKind.THEREFORE_TIMEOUT:
+                    // A worker job that does not end in time is reported as an operation timeout,
+                    // the same as a server timeout.
+                    case CDtThereforeException.ErrorKind.OPERATION_TIMEOUT:
                         exception = CDtOperationTimeoutException.NewInstance(message, ex);
                         break;
-                    case CDtThereforeException.ErrorKind.WebApiException:
+                    case CDtThereforeException.ErrorKind.THEREFORE_SERVER_SERVICE_ACCESS_DENIED:
                         exception = new CDtLibraryConnectionException(message, ex);
                         break;
-                    case CDtThereforeException.ErrorKind.LicenseCountException:
-                    case CDtThereforeException.ErrorKind.LicenseServerNotStarted:
+                    case CDtThereforeException.ErrorKind.THEREFORE_CONNECT_LIMIT_EXCEEDED:
+                    case CDtThereforeException.ErrorKind.THEREFORE_CONNECT_LICENSE_ERROR:
                         exception = CDtInvalidLicenseException.NewInstance(message, ex);
                         break;
-                    case CDtThereforeException.ErrorKind.LoadSearchConditionFaildException:
+                    case CDtThereforeException.ErrorKind.LOAD_SEARCH_CONDITION_ERROR:
                         exception = CDtLoadSearchCondtionException.NewInstance(message, ex);
                         break;
-                    case CDtThereforeException.ErrorKind.LocalResourceFileNotFound:
+                    case CDtThereforeException.ErrorKind.FILE_NOT_FOUND:
                         exception = CDtLocalItemNotFoundException.NewInstance(message, ex);
                         break;
-                    case CDtThereforeException.ErrorKind.MustChangePasswordException:
+                    case CDtThereforeException.ErrorKind.USER_MUST_CHANGE_PASSWORD:
                         exception = CDtMustChangePasswordException.NewInstance(message, ex);
                         break;
-                    case CDtThereforeException.ErrorKind.RegexFormatException: // regex
+                    case CDtThereforeException.ErrorKind.REGULAR_EXPRESSION_MISSMATCH: // regex
                         exception = CDtRegexMismatchException.NewInstance(message, ex);
                         break;
-                    case CDtThereforeException.ErrorKind.ThereforeNotInstalled:
+                    case CDtThereforeException.ErrorKind.THEREFORE_NOT_INSTALLED:
                         exception = CDtThereforeClientNotInstalledException.NewInstance(message, ex);
                         break;
-                    case CDtThereforeException.ErrorKind.TClientVersionInvalid:
+                    case CDtThereforeException.ErrorKind.THEREFORE_OLD_CLIENT:
                         exception = CDtThereforeInvalidClientVersionException.NewInstance(message, ex);
                         break;
-                    case CDtThereforeException.ErrorKind.TServerVersionInvalid:
+                    case CDtThereforeException.ErrorKind.THEREFORE_OLD_SERVER:
                         exception = CDtThereforeInvalidServerVersionException.NewInstance(message, ex);
                         break;
-                    case CDtThereforeException.ErrorKind.VersionDataNotFoundException:
+                    case CDtThereforeException.ErrorKind.THEREFORE_NOT_SUPPORTED_VERSION:
                         exception = CDtThereforeInvalidVersionException.NewInstance(message, ex);
                         break;
-                    case CDtThereforeException.ErrorKind.LoginFailed:
-                    case CDtThereforeException.ErrorKind.UnAuthorized:
+                    case CDtThereforeException.ErrorKind.INVALID_LOGON_USER:
+                    case CDtThereforeException.ErrorKind.ACCESS_DENIED:
                         exception = CDtUnauthorizedAccessException.NewInstance(message, ex);
                         break;
-                    case CDtThereforeException.ErrorKind.CheckedOutToOtherUserException:
+                    case CDtThereforeException.ErrorKind.DOC_NOT_CHECKEDOUT:
                         exception = CDtUnCheckedOutException.NewInstance(message, ex);
                         break;
-                    case CDtThereforeException.ErrorKind.CancelException:
+                    case CDtThereforeException.ErrorKind.USER_CANCEL:
                         // The cancel exception carries no inner exception, unlike the other cases.
                         exception = new CDtOperationCanceledException(message, 0);
                         break;
-                    case CDtThereforeException.ErrorKind.IndexFieldLengthOverException:
+                    case CDtThereforeException.ErrorKind.INDEX_FIELD_LENGTH_OVER:
                         var lengthOverException = CDtIndexFieldLengthOverException.NewInstance(message, ex);
                         // ErrorInfo is passed on as the property whose value was too long.
                         lengthOverException.ItemProperty = ex.ErrorInfo;
@@ -1961,7 +1952,7 @@ namespace Selnevel.elroVo.DMS.Therefore
             IList<CDtItemProperty> wkExProperty = new List<CDtItemProperty>();
             foreach(CDtItemProperty p in i_requestingProperties)
             {
-                if(p.ItemProprtyTypeELROVO.Equals(DtItemProprtyType.Basic))
+                if(p.ItemProprtyTypeELROVO.Equals(DtItemProprtyType.BASIC_ITEM_PROPERTY))
                 {
                     switch (p.Item)
                     {
@@ -2011,7 +2002,7 @@ namespace Selnevel.elroVo.DMS.Therefore
                             break;
                     }
                 }
-                else if(p.ItemProprtyTypeELROVO.Equals(DtItemProprtyType.Extension))
+                else if(p.ItemProprtyTypeELROVO.Equals(DtItemProprtyType.EXTENSION_ITEM_PROPERTY))
                 {
                     wkExProperty.Add(p);
                 }
@@ -2111,8 +2102,8 @@ namespace Selnevel.elroVo.DMS.Therefore
         /// <param name="i_isDeleteForMedia">Item to be deleted physically from the physical media of true</param>
         public void DeleteRecycleBinItems(IList<CDtRecycleBinItem> i_deleteItems, bool i_isDeleteForMedia)
         {
-            // Prunes or creates the delete-log folder first, then deletes. For ResourceException,
-            // NodeDeletedException and DeleteLogOutputFailed, the delete is repeated once with an
+            // Prunes or creates the delete-log folder first, then deletes. For CREATE_FILE_ERROR,
+            // DOC_NOT_FOUND and THEREFORE_API_ERROR, the delete is repeated once with an
             // empty log path. A second failure, or any other error, is converted and thrown.
             string methodName = CIwLogger.GetMethodName();
             CDtThereforeLogging.Instance.LogLocalFunctionStart(methodName);
@@ -2128,9 +2119,9 @@ namespace Selnevel.elroVo.DMS.Therefore
                 }
                 catch(CDtThereforeException exception)
                 {
-                    if(CDtThereforeException.ErrorKind.ResourceException == exception.ErrorCode
-                    || CDtThereforeException.ErrorKind.NodeDeletedException == exception.ErrorCode
-                    || CDtThereforeException.ErrorKind.DeleteLogOutputFailed == exception.ErrorCode)
+                    if(CDtThereforeException.ErrorKind.CREATE_FILE_ERROR == exception.ErrorCode
+                    || CDtThereforeException.ErrorKind.DOC_NOT_FOUND == exception.ErrorCode
+                    || CDtThereforeException.ErrorKind.THEREFORE_API_ERROR == exception.ErrorCode)
                     {
                         //exist file resource
                         CDtThereforeLogging.Instance.LogInformation("Retry DeleteRecycleBinItems.");

@@ -161,7 +161,7 @@ namespace Selnevel.elroVo.DMS.Therefore
 
                // Every property that is not Basic, including one with no ElrovoImplType attribute,
                // goes into the extension list.
-               if (item.ItemProprtyTypeELROVO == DtItemProprtyType.Basic)
+               if (item.ItemProprtyTypeELROVO == DtItemProprtyType.BASIC_ITEM_PROPERTY)
                {
                   this.BasicItemProperties.Add(item);
                }
@@ -232,7 +232,7 @@ namespace Selnevel.elroVo.DMS.Therefore
             retval.Item = xNav.GetAttribute(AttributeNameItemName, xNav.NamespaceURI); //Name
 
             //Format
-            retval.Format = CDtThereforeUtilities.GetTypeFromTypeName(xNav.GetAttribute(AttributeNameTypeName, xNav.NamespaceURI));
+            retval.Format = Selnevel.elroVo.DMS.Utility.CDtCommonFunctions.GetTypeFromTypeName(xNav.GetAttribute(AttributeNameTypeName, xNav.NamespaceURI));
             // TextType is set only for string properties. MultiLine "true" in any case gives Memo.
             // The item-name checks run afterwards, so "Selnevel.elroVo.Annotation" becomes
             // Annotation even when MultiLine is TRUE.
@@ -241,11 +241,11 @@ namespace Selnevel.elroVo.DMS.Therefore
                string multilineValue = xNav.GetAttribute(AttributeNameMultiLine, xNav.NamespaceURI);
                if (!string.IsNullOrEmpty(multilineValue) && TRUE.Equals(multilineValue, StringComparison.OrdinalIgnoreCase))
                {
-                  retval.TextType = DtTextType.Memo;
+                  retval.TextType = DtTextType.Text;
                }
                else
                {
-                  retval.TextType = DtTextType.Normal;
+                  retval.TextType = DtTextType.String;
                }
 
                if ("Selnevel.elroVo.Annotation".Equals(retval.Item, StringComparison.OrdinalIgnoreCase))
@@ -254,7 +254,7 @@ namespace Selnevel.elroVo.DMS.Therefore
                }
                else if ("Selnevel.elroVo.Memo".Equals(retval.Item, StringComparison.OrdinalIgnoreCase))
                {
-                  retval.TextType = DtTextType.Memo;
+                  retval.TextType = DtTextType.Text;
                }
             }
             else if (typeof(System.Boolean).Equals(retval.Format))
@@ -283,11 +283,11 @@ namespace Selnevel.elroVo.DMS.Therefore
             {
                // Only "BASIC" in any case gives Basic. A missing or different value gives
                // Extended.
-               retval.ItemProprtyTypeELROVO = DtItemProprtyType.Basic;
+               retval.ItemProprtyTypeELROVO = DtItemProprtyType.BASIC_ITEM_PROPERTY;
             }
             else
             {
-               retval.ItemProprtyTypeELROVO = DtItemProprtyType.Extended;
+               retval.ItemProprtyTypeELROVO = DtItemProprtyType.EXTENSION_ITEM_PROPERTY;
             }
 
             //IsUserEditable
@@ -310,7 +310,7 @@ namespace Selnevel.elroVo.DMS.Therefore
             }
             else
             {
-               retval.Owner = DtPropertyOwner.Any;
+               retval.Owner = DtPropertyOwner.FILE | DtPropertyOwner.FOLDER | DtPropertyOwner.LIBRARY | DtPropertyOwner.SITE;
             }
 
             //MaxLength

@@ -7,6 +7,7 @@ using Selnevel.iW.Common.Library.Control;
 
 namespace Selnevel.elroVo.DMS.DBManager
 {
+    using Exception = System.Exception;
     /// <summary>
     /// DBManager
     /// </summary>

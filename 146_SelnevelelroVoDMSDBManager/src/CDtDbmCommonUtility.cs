@@ -11,6 +11,7 @@ using System.Globalization;
 
 namespace Selnevel.elroVo.DMS.DBManager
 {
+    using Exception = System.Exception;
     internal static class CDtDbmCommonUtility
     {
         /// <summary>

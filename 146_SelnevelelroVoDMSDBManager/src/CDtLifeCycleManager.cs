@@ -4,12 +4,13 @@ using Selnevel.elroVo.DMS.DBManager.Utility;
 using Selnevel.elroVo.DMS.Utility;
 using Selnevel.elroVo.DMS.Utility.DBManager;
 using System.Security.Permissions;
-using Selnevel.elroVo.DMS.Utility.Exceptions;
+using Selnevel.elroVo.DMS.Exception;
 using System.Diagnostics;
 using System.ComponentModel;
 
 namespace Selnevel.elroVo.DMS.DBManager
 {
+    using Exception = System.Exception;
     /// <summary>
     /// CDtLifeCycleManager
     /// </summary>

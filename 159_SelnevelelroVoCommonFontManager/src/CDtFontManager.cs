@@ -1098,6 +1098,13 @@ namespace Selnevel.elroVo.Common.FontManager
                 }
                 else { }
 
+                //縦書きゴシック体フォントの除外
+                if (i_exclusions.HasFlag(DtFontExclusions.ExcludesVerticalGothic))
+                {
+                    allFonts = from x in allFonts where !(x.IsVerticalFont && isGothicFont(x)) select x;
+                }
+                else { }
+
                 // The query runs only here. The orderby uses the default comparer of
                 // CDtFontMatchingData, so that type's own ordering decides the list order.
                 ret = new ReadOnlyCollection<CDtFontMatchingData>(allFonts.ToList());
@@ -1474,6 +1481,25 @@ namespace Selnevel.elroVo.Common.FontManager
 
             }
             return ret;
+        }
+
+        /// <summary>
+        /// ゴシック体フォントであるかを判定する（インバリアント名またはカルチャ名に"Gothic"/"ゴシック"を含む）
+        /// </summary>
+        /// <param name="i_data">マッチングデータ</param>
+        /// <returns>ゴシック体フォントの場合はtrue</returns>
+        private static bool isGothicFont(CDtFontMatchingData i_data)
+        {
+            foreach (string name in new string[] { i_data.InvariantCultureFontName, i_data.CurrentCultureFontName })
+            {
+                if (!string.IsNullOrEmpty(name) &&
+                    (name.IndexOf("Gothic", StringComparison.OrdinalIgnoreCase) >= 0 ||
+                     name.IndexOf("ゴシック", StringComparison.Ordinal) >= 0))
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         /// <summary>

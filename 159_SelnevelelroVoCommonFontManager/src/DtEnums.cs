@@ -53,6 +53,11 @@ namespace Selnevel.elroVo.Common.FontManager
         /// ただし、CurrentCultureでのあとの名前を残します
         /// </remarks>
         InvariantNamesCollision = 2,
+
+        /// <summary>
+        /// 縦書き（名前が"@"で始まる）ゴシック体フォントを除外する。
+        /// </summary>
+        ExcludesVerticalGothic = 4,
     }
 
     /// <summary>

@@ -6,7 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Media.Imaging;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Common.Data;
-using Selnevel.elroVo.Common.Data.Connect;
+using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.DMS.Exception;
 using Selnevel.elroVo.DMS.Utility;
 using Selnevel.elroVo.Library.UI;
@@ -229,7 +229,7 @@ namespace Selnevel.elroVo.DMS.Therefore
                 {
                     // The connection is needed only while picking, so it is dropped on success,
                     // failure and cancel alike.
-                    this.ConnectionManager.Disconnect(DtDisconnectReason.UserDisconnect);
+                    this.ConnectionManager.Disconnect(DtDisconnectReason.UserClosing);
                 }
 
                 CDtLogging.LogFunctionEnd(CIwLogger.GetMethodName("ButtonBrowse_Click"),
@@ -250,11 +250,11 @@ namespace Selnevel.elroVo.DMS.Therefore
             {
                 CDtBitmapImage retValue = new CDtBitmapImage();
                 retValue = CDtIconManager.CreateScaledImage(
-                    sizeX: 16,
-                    sizeY: 16,
-                    myTitle: this.Resources.MergedDictionaries[0]["GL_LIB_0003_0001"].ToString(),  //"Select a Bitmap Image"
-                    filter: this.Resources.MergedDictionaries[0]["GL_LIB_0003_0003"].ToString(),   //"Bitmap Images (*.bmp)|*.bmp"
-                    initialDirectory_originalImage: m_initialDirectory_originalImage);
+                    i_resolutionX: 16,
+                    i_resolutionY: 16,
+                    i_caption: this.Resources.MergedDictionaries[0]["GL_LIB_0003_0001"].ToString(),  //"Select a Bitmap Image"
+                    i_filter: this.Resources.MergedDictionaries[0]["GL_LIB_0003_0003"].ToString(),   //"Bitmap Images (*.bmp)|*.bmp"
+                    i_initialDirectory: m_initialDirectory_originalImage);
 
                 //Display specified icon if import Connect icon is succeeded.
                 if (retValue != null)
@@ -342,11 +342,11 @@ namespace Selnevel.elroVo.DMS.Therefore
             {
                 CDtBitmapImage retValue = new CDtBitmapImage();
                 retValue = CDtIconManager.CreateScaledImage(
-                    sizeX: 16,
-                    sizeY: 16,
-                    myTitle: this.Resources.MergedDictionaries[0]["GL_LIB_0003_0002"].ToString(),  //"Select a Bitmap Image"
-                    filter: this.Resources.MergedDictionaries[0]["GL_LIB_0003_0003"].ToString(),   //"Bitmap Images (*.bmp)|*.bmp"
-                    initialDirectory_originalImage: m_initialDirectory_originalImage);
+                    i_resolutionX: 16,
+                    i_resolutionY: 16,
+                    i_caption: this.Resources.MergedDictionaries[0]["GL_LIB_0003_0002"].ToString(),  //"Select a Bitmap Image"
+                    i_filter: this.Resources.MergedDictionaries[0]["GL_LIB_0003_0003"].ToString(),   //"Bitmap Images (*.bmp)|*.bmp"
+                    i_initialDirectory: m_initialDirectory_originalImage);
 
                 //Display specified icon if import Disconnect icon is succeeded.
                 if (retValue != null)

@@ -409,7 +409,7 @@ namespace Selnevel.elroVo.DMS.Therefore
                 return null;
             }
 
-            i_libAccess.LibraryType = CDtLibraryAccessInfo.EDtLibraryType.DisconnectedLibrary;
+            i_libAccess.LibraryType = (int)DtItemType.LIBRARY;
             return i_libAccess;
         }
 

@@ -1,7 +1,5 @@
-using Selnevel.iW.Common.Library.Exceptions;
+using Selnevel.iW.Common.Library.Exception;
 using Selnevel.iW.Common.Library.Log;
-using Selnevel.elroVo.DocumentModel.Binder;
-using Selnevel.elroVo.DocumentModel.Binder.ApiData;
 using Selnevel.elroVo.DocumentModel.Common;
 using Selnevel.elroVo.DocumentModel.Common.BatesNumber;
 using Selnevel.elroVo.DocumentModel.Common.Exceptions;
@@ -606,7 +604,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel
                 // Any other result leaves m_isClosed true, even when a previous document was
                 // closed above. The result object is returned either way so the caller can inspect
                 // it.
-                if ((ret.Result == DtOpenIwdResult.Succeeded) ||
+                if ((ret.Result == DtOpenIwdResult.Success) ||
                     (ret.Result == DtOpenIwdResult.ConvertAndOpened))
                 {
                     // This path never sets _documentFilePath. After a conversion, IsOpen is false
@@ -3412,7 +3410,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel
         /// <returns></returns>
         private DtCanEncryptState canEncryptOperation()
         {
-            var result = DtCanEncryptState.Impossible;
+            var result = DtCanEncryptState.CANNOT_ENCRYPT;
 
             try
             {

@@ -191,7 +191,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel
 		/// <returns>インポートファイルの形式</returns>
 		public static DtImportFileType GetFileType(string i_filePath)
 		{
-			DtImportFileType result = DtImportFileType.Invalid;
+			DtImportFileType result = DtImportFileType.Unknown;
 			try
 			{
 				CDtDefines.LOGGER.LogFunctionStart(
@@ -234,7 +234,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel
 				if (i_importFile != null)
 				{
 					// IsImportOriginalFileがyes時は true
-					if (i_importFile.IsImportOriginalFile == DtIsImportOriginalFile.yes)
+					if (i_importFile.IsImportOriginalFile == DtIsImportOriginalFile.Yes)
 					{
 						result = true;
 						// The early return still runs the finally, so the end log shows true.
@@ -243,7 +243,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel
 
 					// IsImportOriginalFileが expect 且つバインダー以外の場合true
 					if (i_importFile.IsImportOriginalFile == DtIsImportOriginalFile.expect &&
-						GetFileType(i_importFile.FilePath) != DtImportFileType.Binder)
+						GetFileType(i_importFile.FilePath) != DtImportFileType.IWB)
 					{
 						result = true;
 					}

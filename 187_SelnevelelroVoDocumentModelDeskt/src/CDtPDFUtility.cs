@@ -39,7 +39,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel
 				catch (Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException pe)
 				{
 					// パスワードなしだが、暗号化されている
-					if (pe._ReturnCode == (int)Selnevel.iW.Wrapper.CPDFL.Common.CCMDLResultCodeConstants.PDF_RET_CD_CLASS_ERROR_ISENCRYPTED)
+					if (pe._ReturnCode == (int)Selnevel.iW.Wrapper.CPDFL.Common.IwErrorCode.DalviniaErrorPasswordNeeded)
 					{
 						result |= DtPdfFileTypeCheckResult.Encryption;
 					}

@@ -13,5 +13,11 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel
 
         /// <summary>変換を中止</summary>
         Cancel,
+
+        /// <summary>PDF注釈の追加に失敗（テキスト・画像の例外ハンドラが中止を指示した）</summary>
+        AddAnnotationFailed,
+
+        /// <summary>PieceInfoの注釈データが不正（読み込めない、または変換できない版数）</summary>
+        IllegalData,
     }
 }

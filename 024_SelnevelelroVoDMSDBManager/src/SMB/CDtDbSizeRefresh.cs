@@ -9,6 +9,7 @@ using CIW = Selnevel.iW.Common.Library;
 
 namespace Selnevel.elroVo.DMS.DBManager.SMB
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Runs one database compaction check on a background thread. IsExecutedRefresh and
     /// IsNoFreeSpace describe only the most recent run, because execute clears both first.
@@ -89,7 +90,7 @@ namespace Selnevel.elroVo.DMS.DBManager.SMB
                         return;
 
                     s_log.LogComment(
-                        CDtDbmLogging.LOG_LEVEL_FOR_VALUE_TRACE, 
+                        LogLevel.Trace, 
                         "{0}, file size={1}. FreeSpace={2}.PreviusRefreshDate={3},RefReshTerm={4}",
                         m_ctl.Name, fileSize, CIW.IO.CIwFile.GetFreeSpace(m_ctl.DbFullPath), m_previusRefreshDate, m_RefreshTerm);
 

@@ -37,12 +37,12 @@ namespace Selnevel.elroVo.DMS.DBManager.SMB {
         public CDtDbmItemInfo(CDtItem item) {
             // A null or non-file item leaves m_item null. Every getter then returns what was set,
             // and FileExtension stays null.
-            if (item == null || item.FileType != DtItemType.File) return;
+            if (item == null || item.FileType != DtItemType.FILE) return;
 
             m_item = item;
             // The item must carry exactly one FileExtension property. SingleOrDefault throws on
             // duplicates, and a missing one yields null, so .Value throws.
-            m_fileExtension = m_item.BasicProperties.SingleOrDefault<CDtItemProperty>(x => x.Item == "Selnevel.elroVo.FileExtension").Value;
+            m_fileExtension = m_item.BasicProperties.SingleOrDefault<CDtItemProperty>(x => x.Item == "Selnevel.elroVo.FileExtension").Value as string;
             m_fileExtension = CDtDbmUtility.ExtensionWithoutDot(m_fileExtension);
         }
         

@@ -2,7 +2,7 @@ using System;
 using System.Text;
 using System.Globalization;
 using Selnevel.elroVo.DMS.DBManager.Utility;
-using Selnevel.elroVo.DMS.DBManager.Utility.DTO;
+using Selnevel.elroVo.DMS.DBManager.Utility;
 using Selnevel.elroVo.DMS.DBManager.DAO.SMB.ProtocolHandler;
 
 namespace Selnevel.elroVo.DMS.DBManager.SMB

@@ -37,25 +37,25 @@ namespace Selnevel.elroVo.DMS.DBManager.SMB
 
             if (null == nodeCacheMaxTime)
             {
-                s_logger.LogComment(CDtDbmLogging.LOG_LEVEL_FOR_VALUE_TRACE,
+                s_logger.LogComment(LogLevel.Trace,
                     "Xml load failed. EventCacheMaxTime\' format is broken");
             }
             else if (!int.TryParse(nodeCacheMaxTime.InnerText, out cacheMaxTime))
             {
                 // TryParse writes zero on failure, so the minimum is restored here.
                 cacheMaxTime = this.EventCacheTime;
-                s_logger.LogComment(CDtDbmLogging.LOG_LEVEL_FOR_VALUE_TRACE,
+                s_logger.LogComment(LogLevel.Trace,
                     "Xml load failed. EventCacheMaxTime is not supported format");
             }
             else if (cacheMaxTime < this.EventCacheTime)
             {
-                s_logger.LogComment(CDtDbmLogging.LOG_LEVEL_FOR_VALUE_TRACE,
+                s_logger.LogComment(LogLevel.Trace,
                     "EventCacheMaxTime is less than the minimum time. Minumum time = {0}", this.EventCacheTime);
                 cacheMaxTime = this.EventCacheTime;
             }
             else if (cacheMaxTime > 1000000)
             {
-                s_logger.LogComment(CDtDbmLogging.LOG_LEVEL_FOR_VALUE_TRACE,
+                s_logger.LogComment(LogLevel.Trace,
                     "EventCacheMaxTime is more than the max time. Max time = {0}", 1000000);
                 // Values above 1000000 fall back to the minimum rather than being capped.
                 cacheMaxTime = this.EventCacheTime;
@@ -71,7 +71,7 @@ namespace Selnevel.elroVo.DMS.DBManager.SMB
             // random
             int newCacheTime = new System.Random().Next(min, max + 1) * 1000;
 
-            s_logger.LogComment(CDtDbmLogging.LOG_LEVEL_FOR_VALUE_TRACE,
+            s_logger.LogComment(LogLevel.Trace,
                 "EventCacheTime changed. {0} to {1}", this.EventCacheTime, newCacheTime);
 
             // The minimum is overwritten, so a later call would take this randomised value as its

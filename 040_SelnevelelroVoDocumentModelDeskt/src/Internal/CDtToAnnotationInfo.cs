@@ -262,19 +262,19 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
                 // 各アノテーションの呼び出しメソッドの格納用ディクショナリの生成.
                 if (null == m_dmAnnotationConvertMethod)
                 {
-                    // Keyed by Kind. TextStamp, Comment, TextBox and Marker all go to one text-box
+                    // Keyed by Kind. TextStamp, Memo, Text and Hilight all go to one text-box
                     // converter, which records the kind in the round info.
                     m_dmAnnotationConvertMethod = new Dictionary<DtDMAnnotationKinds, dmAnnotationConvertMethod>
                     {
                         { DtDMAnnotationKinds.TextStamp, new dmAnnotationConvertMethod(convertDtTextBoxAnnotationInfo) },               // テキストスタンプ
-                        { DtDMAnnotationKinds.Comment, new dmAnnotationConvertMethod(convertDtTextBoxAnnotationInfo) },                 // コメント
-                        { DtDMAnnotationKinds.TextBox, new dmAnnotationConvertMethod(convertDtTextBoxAnnotationInfo) },                 // テキストボックス
+                        { DtDMAnnotationKinds.Memo, new dmAnnotationConvertMethod(convertDtTextBoxAnnotationInfo) },                 // コメント
+                        { DtDMAnnotationKinds.Text, new dmAnnotationConvertMethod(convertDtTextBoxAnnotationInfo) },                 // テキストボックス
                         { DtDMAnnotationKinds.BitmapStamp, new dmAnnotationConvertMethod(convertDtBitmapstampAnnotationInfo) },         // ビットマップスタンプ
-                        { DtDMAnnotationKinds.Marker, new dmAnnotationConvertMethod(convertDtTextBoxAnnotationInfo) },                  // マーカー(カレット)
+                        { DtDMAnnotationKinds.Hilight, new dmAnnotationConvertMethod(convertDtTextBoxAnnotationInfo) },                  // マーカー(カレット)
                         { DtDMAnnotationKinds.Box, new dmAnnotationConvertMethod(convertDtBoxAnnotationInfo) },                         // 四角
                         { DtDMAnnotationKinds.Ellipse, new dmAnnotationConvertMethod(convertDtEllipseAnnotationInfo) },                 // 円
                         { DtDMAnnotationKinds.Line, new dmAnnotationConvertMethod(convertDtLineAnnotationInfo) },                       // 線
-                        { DtDMAnnotationKinds.RectangularMarker, new dmAnnotationConvertMethod(convertDtMakerAnnotationInfo) },         // 矩形マーカー
+                        { DtDMAnnotationKinds.Marker, new dmAnnotationConvertMethod(convertDtMakerAnnotationInfo) },         // 矩形マーカー
                         { DtDMAnnotationKinds.MaskBox, new dmAnnotationConvertMethod(convertDtMaskBoxAnnotationInfo) },                // 四角塗り潰し
                         { DtDMAnnotationKinds.MaskEllipse, new dmAnnotationConvertMethod(convertDtMaskEllipseAnnotationInfo) }         // 円塗り潰し
                 };
@@ -617,7 +617,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
             // not kept, and the border pattern is cleared below.
             if (true == roundFlag)
             {
-                io_roundInfo.RoundedSettings |= DtRoundedSettings.TextBoxBorder;
+                io_roundInfo.RoundedSettings |= DtRoundedSettings.Roundeded;
             }
             pdfSetting.SetBorderPattern(null);
             // Plain text types pass line type 0, so their border width is 0.
@@ -625,7 +625,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 
             if (true == roundFlag)
             {
-                io_roundInfo.RoundedSettings |= DtRoundedSettings.TextBoxBorderWidth;
+                io_roundInfo.RoundedSettings |= DtRoundedSettings.Roundeded;
             }
 
             // 文字サイズの変換を行います.
@@ -635,7 +635,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
             string tempString = toMakeFontName(fontName, out roundFlag);
             if (true == roundFlag)
             {
-                io_roundInfo.RoundedSettings |= DtRoundedSettings.TextBoxFontName;
+                io_roundInfo.RoundedSettings |= DtRoundedSettings.RoundededFont;
                 // The original name, with its '@', is kept so the rounding report shows what the
                 // source asked for.
                 io_roundInfo.FontName = fontName;
@@ -661,7 +661,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
             fontSetting.FontWeight = toDtFontWeight(fontStyle, out roundFlag);
             if (true == roundFlag)
             {
-                io_roundInfo.RoundedSettings |= DtRoundedSettings.TextBoxFontBold;
+                io_roundInfo.RoundedSettings |= DtRoundedSettings.RoundededFont;
             }
             // Follows the weight: codes 3 and 4 (ExtraBold) make this true. An unknown code,
             // mapped to Regular, makes it false.
@@ -671,7 +671,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
             fontSetting.FontStyle = toDtFontStyle(fontStyle, out roundFlag);
             if (true == roundFlag)
             {
-                io_roundInfo.RoundedSettings |= DtRoundedSettings.TextBoxFontStyle;
+                io_roundInfo.RoundedSettings |= DtRoundedSettings.RoundededFont;
             }
             // Follows the style: codes 2 and 4 make this true.
             fontSetting.IsItalic = fontSetting.FontStyle != FontStyles.Normal;
@@ -712,7 +712,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 
             if (true == roundFlag)
             {
-                io_roundInfo.RoundedSettings |= DtRoundedSettings.TextBoxFontBold;
+                io_roundInfo.RoundedSettings |= DtRoundedSettings.RoundededFont;
             }
 
             // The unsigned colour is reinterpreted as int: 0x00FF0000 keeps its value, 0xFFFFFFFF
@@ -789,7 +789,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 
             #endregion
 
-            io_roundInfo.AnnotaionType = DtRoundedIwdAnnotaionType.Const_DT_PM_IMAGE;
+            io_roundInfo.AnnotaionType = DtRoundedIwdAnnotaionType.StampAnnotation;
             // アノテーション格納用インスタンスの生成.   
             CDtStampAnnotationInfo stampAnnotationInfo = new CDtStampAnnotationInfo(AnnotationTypes.ImageStamp);
 
@@ -821,7 +821,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
             stampAnnotationInfo.DrawRotateAngle = 0;
             stampAnnotationInfo.RenderingOffset = new Point(0, 0);
             stampAnnotationInfo.ZoomRate = 1.0;
-            stampAnnotationInfo.CircumFigureType = StampBoxTypes.Line;
+            stampAnnotationInfo.CircumFigureType = StampBoxTypes.None;
             stampAnnotationInfo.BorderlineStyle = LineTypes.None;
             stampAnnotationInfo.BorderlineWidth = 0;
             stampAnnotationInfo.FillColor24Bit = 0;
@@ -862,7 +862,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
             // This converter and the text-box one are instance methods because they use
             // m_textPropertySetting and the helper-thread fields. PrepareConvertTextAnnotation
             // must run before either is called.
-            io_roundInfo.AnnotaionType = DtRoundedIwdAnnotaionType.Const_DT_PM_TEXT;
+            io_roundInfo.AnnotaionType = DtRoundedIwdAnnotaionType.TextAnnotation;
             // アノテーション情報格納用インスタンスの生成.   
             CDtFreeTextAnnotationInfo freeTextAnnotationInfo = new CDtFreeTextAnnotationInfo(AnnotationTypes.FreeText);
 
@@ -1007,14 +1007,14 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
             freeTextAnnotationInfo.BorderlineStyle = toDtLineType(lineType, out roundFlag);
             if (true == roundFlag)
             {
-                io_roundInfo.RoundedSettings |= DtRoundedSettings.TextBoxBorder;
+                io_roundInfo.RoundedSettings |= DtRoundedSettings.Roundeded;
             }
             // Style and width come from one code: code 2 gives a solid 3.0 border, code 5 a
             // dot-dash 0.75 border.
             freeTextAnnotationInfo.BorderlineWidth = CDtToAnnotationInfo.ToDtLineWidth(lineType, out roundFlag);
             if (true == roundFlag)
             {
-                io_roundInfo.RoundedSettings |= DtRoundedSettings.TextBoxBorderWidth;
+                io_roundInfo.RoundedSettings |= DtRoundedSettings.Roundeded;
             }
             freeTextAnnotationInfo.FillColor24Bit = (int)frameSurfaceColor;
             freeTextAnnotationInfo.StrokeColor24Bit = (int)lineColor;
@@ -1092,7 +1092,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
             }
 
             #endregion
-            io_roundInfo.AnnotaionType = DtRoundedIwdAnnotaionType.Const_DT_PM_LINE;
+            io_roundInfo.AnnotaionType = DtRoundedIwdAnnotaionType.LineAnnotation;
             bool roundFlag = false; //アノテーション情報に丸め込みが発生したかどうか
             // アノテーション情報の格納.
             object annoType = i_pmAnnotationData;
@@ -1124,25 +1124,25 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
                 {
                     // Line style and width rounding are reported under the TextBox border flags,
                     // the same ones used for boxes and shapes.
-                    io_roundInfo.RoundedSettings |= DtRoundedSettings.TextBoxBorder;
+                    io_roundInfo.RoundedSettings |= DtRoundedSettings.Roundeded;
                 }
 
                 lineAnnotationInfo.LineWidth = CDtToAnnotationInfo.ToDtLineWidth(text.LineType, out roundFlag);
 
                 if (true == roundFlag)
                 {
-                    io_roundInfo.RoundedSettings |= DtRoundedSettings.TextBoxBorderWidth;
+                    io_roundInfo.RoundedSettings |= DtRoundedSettings.Roundeded;
                 }
 
                 lineAnnotationInfo.LineStartPointStyle = toDtLineEndType(text.StartStyle, out roundFlag);
                 if (true == roundFlag)
                 {
-                    io_roundInfo.RoundedSettings |= DtRoundedSettings.LineStartPointType;
+                    io_roundInfo.RoundedSettings |= DtRoundedSettings.Roundeded;
                 }
                 lineAnnotationInfo.LineEndPointStyle = toDtLineEndType(text.EndStyle, out roundFlag);
                 if (true == roundFlag)
                 {
-                    io_roundInfo.RoundedSettings |= DtRoundedSettings.LineEndPointType;
+                    io_roundInfo.RoundedSettings |= DtRoundedSettings.Roundeded;
                 }
             }
             else
@@ -1167,25 +1167,25 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 
                 if (true == roundFlag)
                 {
-                    io_roundInfo.RoundedSettings |= DtRoundedSettings.TextBoxBorder;
+                    io_roundInfo.RoundedSettings |= DtRoundedSettings.Roundeded;
                 }
 
                 lineAnnotationInfo.LineWidth = CDtToAnnotationInfo.ToDtLineWidth(text.LineType, out roundFlag);
 
                 if (true == roundFlag)
                 {
-                    io_roundInfo.RoundedSettings |= DtRoundedSettings.TextBoxBorderWidth;
+                    io_roundInfo.RoundedSettings |= DtRoundedSettings.Roundeded;
                 }
 
                 lineAnnotationInfo.LineStartPointStyle = toDtLineEndType(text.StartStyle, out roundFlag);
                 if (true == roundFlag)
                 {
-                    io_roundInfo.RoundedSettings |= DtRoundedSettings.LineStartPointType;
+                    io_roundInfo.RoundedSettings |= DtRoundedSettings.Roundeded;
                 }
                 lineAnnotationInfo.LineEndPointStyle = toDtLineEndType(text.EndStyle, out roundFlag);
                 if (true == roundFlag)
                 {
-                    io_roundInfo.RoundedSettings |= DtRoundedSettings.LineEndPointType;
+                    io_roundInfo.RoundedSettings |= DtRoundedSettings.Roundeded;
                 }
 
             }
@@ -1225,7 +1225,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
             }
 
             #endregion
-            io_roundInfo.AnnotaionType = DtRoundedIwdAnnotaionType.Const_DT_PM_RECT;
+            io_roundInfo.AnnotaionType = DtRoundedIwdAnnotaionType.RectangleAnnotation;
             bool roundFlag = false; //アノテーション情報に丸め込みが発生したかどうか
             // アノテーション情報の格納.
             object annoType = i_pmAnnotationData;
@@ -1244,13 +1244,13 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
                 squareAnnotationInfo.BorderlineStyle = toDtLineType(text.LineType, out roundFlag);
                 if (true == roundFlag)
                 {
-                    io_roundInfo.RoundedSettings |= DtRoundedSettings.TextBoxBorder;
+                    io_roundInfo.RoundedSettings |= DtRoundedSettings.Roundeded;
                 }
                 squareAnnotationInfo.BorderlineWidth = CDtToAnnotationInfo.ToDtLineWidth(text.LineType, out roundFlag);
 
                 if (true == roundFlag)
                 {
-                    io_roundInfo.RoundedSettings |= DtRoundedSettings.TextBoxBorderWidth;
+                    io_roundInfo.RoundedSettings |= DtRoundedSettings.Roundeded;
                 }
 
                 squareAnnotationInfo.FillColor24Bit = (int)text.FrameSurfaceColor;
@@ -1267,14 +1267,14 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
                 squareAnnotationInfo.BorderlineStyle = toDtLineType(text.LineType, out roundFlag);
                 if (true == roundFlag)
                 {
-                    io_roundInfo.RoundedSettings |= DtRoundedSettings.TextBoxBorder;
+                    io_roundInfo.RoundedSettings |= DtRoundedSettings.Roundeded;
                 }
 
                 squareAnnotationInfo.BorderlineWidth = CDtToAnnotationInfo.ToDtLineWidth(text.LineType, out roundFlag);
 
                 if (true == roundFlag)
                 {
-                    io_roundInfo.RoundedSettings |= DtRoundedSettings.TextBoxBorderWidth;
+                    io_roundInfo.RoundedSettings |= DtRoundedSettings.Roundeded;
                 }
 
                 squareAnnotationInfo.FillColor24Bit = (int)text.FrameSurfaceColor;
@@ -1324,10 +1324,10 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
             }
 
             #endregion
-            io_roundInfo.AnnotaionType = DtRoundedIwdAnnotaionType.Const_DT_PM_ROUNDRECT;
+            io_roundInfo.AnnotaionType = DtRoundedIwdAnnotaionType.RectangleAnnotation;
             // Reported on every conversion, whatever the values; the result is an ordinary Square
             // with no corner setting.
-            io_roundInfo.RoundedSettings |= DtRoundedSettings.TextBoxTextSectionLineType;
+            io_roundInfo.RoundedSettings |= DtRoundedSettings.Roundeded;
 
             bool roundFlag = false; //アノテーション情報に丸め込みが発生したかどうか
             // アノテーション情報の格納.
@@ -1406,7 +1406,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
             }
 
             #endregion
-            io_roundInfo.AnnotaionType = DtRoundedIwdAnnotaionType.Const_DT_PM_CIRCLE;
+            io_roundInfo.AnnotaionType = DtRoundedIwdAnnotaionType.EllipseAnnotation;
             bool roundFlag = false; //アノテーション情報に丸め込みが発生したかどうか
             // アノテーション情報の格納.
             object annoType = i_pmAnnotationData;
@@ -1428,14 +1428,14 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
                 circleAnnotationInfo.BorderlineStyle = toDtLineType(text.LineType, out roundFlag);
                 if (true == roundFlag)
                 {
-                    io_roundInfo.RoundedSettings |= DtRoundedSettings.TextBoxBorder;
+                    io_roundInfo.RoundedSettings |= DtRoundedSettings.Roundeded;
                 }
 
                 circleAnnotationInfo.BorderlineWidth = CDtToAnnotationInfo.ToDtLineWidth(text.LineType, out roundFlag);
 
                 if (true == roundFlag)
                 {
-                    io_roundInfo.RoundedSettings |= DtRoundedSettings.TextBoxBorderWidth;
+                    io_roundInfo.RoundedSettings |= DtRoundedSettings.Roundeded;
                 }
 
                 circleAnnotationInfo.FillColor24Bit = (int)text.FrameSurfaceColor;
@@ -1453,14 +1453,14 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
                 circleAnnotationInfo.BorderlineStyle = toDtLineType(text.LineType, out roundFlag);
                 if (true == roundFlag)
                 {
-                    io_roundInfo.RoundedSettings |= DtRoundedSettings.TextBoxBorder;
+                    io_roundInfo.RoundedSettings |= DtRoundedSettings.Roundeded;
                 }
 
                 circleAnnotationInfo.BorderlineWidth = CDtToAnnotationInfo.ToDtLineWidth(text.LineType, out roundFlag);
 
                 if (true == roundFlag)
                 {
-                    io_roundInfo.RoundedSettings |= DtRoundedSettings.TextBoxBorderWidth;
+                    io_roundInfo.RoundedSettings |= DtRoundedSettings.Roundeded;
                 }
 
                 circleAnnotationInfo.FillColor24Bit = (int)text.FrameSurfaceColor;
@@ -1506,7 +1506,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
             }
 
             #endregion
-            io_roundInfo.AnnotaionType = DtRoundedIwdAnnotaionType.Const_DT_PM_MARKER;
+            io_roundInfo.AnnotaionType = DtRoundedIwdAnnotaionType.HighlightAnnotation;
             // アノテーション格納用インスタンスの生成.   
             CDtSquareAnnotationInfo squareAnnotationInfo = new CDtSquareAnnotationInfo(AnnotationTypes.Highlight);
 
@@ -1707,7 +1707,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
             string tempString = toMakeFontName(i_annotationObject.Win32Font.Face, out roundFlag);
             if (true == roundFlag)
             {
-                io_roundInfo.RoundedSettings |= DtRoundedSettings.TextBoxFontName;
+                io_roundInfo.RoundedSettings |= DtRoundedSettings.RoundededFont;
                 io_roundInfo.FontName = i_annotationObject.Win32Font.Face;
             }
             // Same name fallback as the iWD path. m_textPropertySetting exists only after
@@ -1730,7 +1730,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
             }
             if (true == roundFlag)
             {
-                io_roundInfo.RoundedSettings |= DtRoundedSettings.TextBoxFontStyle;
+                io_roundInfo.RoundedSettings |= DtRoundedSettings.RoundededFont;
                 roundFlag = false;
             }
 
@@ -1742,7 +1742,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
             }
             if (true == roundFlag)
             {
-                io_roundInfo.RoundedSettings |= DtRoundedSettings.TextBoxFontStyle;
+                io_roundInfo.RoundedSettings |= DtRoundedSettings.RoundededFont;
                 roundFlag = false;
             }
             fontSetting.FontName = m_textPropertySetting.FontName;
@@ -1776,7 +1776,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
             LanguageSpecificStringDictionary fontNameDictionary = SystemFonts.CaptionFontFamily.FamilyNames;
             XmlLanguageConverter convert = new XmlLanguageConverter();
             // OS上の日本語判定処理
-            CultureInfo cultureInfoJP = CDtFontManager.GetFontNameCulture(DtFontNameCultureTypes.JAJP);
+            CultureInfo cultureInfoJP = CDtFontManager.GetFontNameCulture(DtFontNameCultureTypes.MatchingCulture);
             // The dictionary is keyed by XmlLanguage, so the culture name is converted to that
             // type first.
             XmlLanguage xmlLangJP = convert.ConvertFrom(null, cultureInfoJP, cultureInfoJP.Name) as XmlLanguage;
@@ -2221,7 +2221,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 			stampAnnotationInfo.DrawRotateAngle = 0;
 			stampAnnotationInfo.RenderingOffset = new Point(0, 0);
 			stampAnnotationInfo.ZoomRate = 1.0;
-			stampAnnotationInfo.CircumFigureType = StampBoxTypes.Line;
+			stampAnnotationInfo.CircumFigureType = StampBoxTypes.None;
 			stampAnnotationInfo.BorderlineStyle = LineTypes.None;
 			stampAnnotationInfo.BorderlineWidth = 0;
 			stampAnnotationInfo.FillColor24Bit = 0;
@@ -2256,7 +2256,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 			}
 
 			#endregion
-			io_roundInfo.AnnotaionType = DtRoundedIweAnnotaionType.RectangularMarker;
+			io_roundInfo.AnnotaionType = DtRoundedIweAnnotaionType.Marker;
 
 			// アノテーション情報格納用インスタンスの生成.   
 			CDtSquareAnnotationInfo squareAnnotationInfo = new CDtSquareAnnotationInfo(AnnotationTypes.Highlight);
@@ -2313,14 +2313,14 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 				case DtDMAnnotationKinds.TextStamp:
 					io_roundInfo.AnnotaionType = DtRoundedIweAnnotaionType.TextStamp;
 					break;
-				case DtDMAnnotationKinds.Comment:
-					io_roundInfo.AnnotaionType = DtRoundedIweAnnotaionType.Comment;
+				case DtDMAnnotationKinds.Memo:
+					io_roundInfo.AnnotaionType = DtRoundedIweAnnotaionType.Memo;
 					break;
-				case DtDMAnnotationKinds.TextBox:
-					io_roundInfo.AnnotaionType = DtRoundedIweAnnotaionType.TextBox;
+				case DtDMAnnotationKinds.Text:
+					io_roundInfo.AnnotaionType = DtRoundedIweAnnotaionType.Text;
 					break;
-				case DtDMAnnotationKinds.Marker:
-					io_roundInfo.AnnotaionType = DtRoundedIweAnnotaionType.Marker;
+				case DtDMAnnotationKinds.Hilight:
+					io_roundInfo.AnnotaionType = DtRoundedIweAnnotaionType.Hilight;
 					break;
 				default:
 					io_roundInfo.AnnotaionType = DtRoundedIweAnnotaionType.TextStamp;
@@ -2340,9 +2340,9 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 			// 文字表示エリア
 			freeTextAnnotationInfo.ExternalRect = new Rect(i_dmAnnotationData.PositionStartX, i_dmAnnotationData.PositionStartY, i_dmAnnotationData.Width, i_dmAnnotationData.Height);
 			// テキスト内容情報.
-			if (i_dmAnnotationData.Kind == DtDMAnnotationKinds.Comment)
+			if (i_dmAnnotationData.Kind == DtDMAnnotationKinds.Memo)
 			{
-				// Only Comment gets a visible solid border. The other kinds keep the width but use
+				// Only Memo gets a visible solid border. The other kinds keep the width but use
 				// NoLines.
 				freeTextAnnotationInfo.BorderlineWidth = i_dmAnnotationData.LineWidth;
 				freeTextAnnotationInfo.BorderlineStyle = LineTypes.Solid;
@@ -2544,16 +2544,16 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 			{
 				if (DtLineStyle.Start == i_dmAnnotationData.LineStyle)
 				{
-					io_roundInfo.RoundedSettings |= DtRoundedSettings.LineStartPointType;
+					io_roundInfo.RoundedSettings |= DtRoundedSettings.Roundeded;
 				}
 				else if (DtLineStyle.End == i_dmAnnotationData.LineStyle)
 				{
-					io_roundInfo.RoundedSettings |= DtRoundedSettings.LineEndPointType;
+					io_roundInfo.RoundedSettings |= DtRoundedSettings.Roundeded;
 				}
 				else if (DtLineStyle.Both == i_dmAnnotationData.LineStyle)
 				{
 					// With arrows at both ends, both end-type flags are set.
-					io_roundInfo.RoundedSettings |= (DtRoundedSettings.LineStartPointType | DtRoundedSettings.LineEndPointType);
+					io_roundInfo.RoundedSettings |= (DtRoundedSettings.Roundeded | DtRoundedSettings.Roundeded);
 				}
 			}
 			// dmLineTypeToDtLineType always returns exactly two entries, start first.
@@ -2719,15 +2719,15 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 			o_isRound = false;
 			switch (i_dtArrowStyle)
 			{
-				case DtArrowStyle.OpenArrow:
+				case DtArrowStyle.TypeV:
 					lineStyle = LineEndTypes.Allow;
 					break;
-				// ClosedArrow is mapped to OpenArrow and reported as approximated.
-				case DtArrowStyle.ClosedArrow:
+				// TriangleTypeV is mapped to the open arrow and reported as approximated.
+				case DtArrowStyle.TriangleTypeV:
 					lineStyle = LineEndTypes.Allow;
 					o_isRound = true;
 					break;
-				case DtArrowStyle.Line:
+				case DtArrowStyle.Triangle:
 					lineStyle = LineEndTypes.Triangle;
 					break;
 				case DtArrowStyle.Circle:
@@ -2737,11 +2737,11 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 					lineStyle = LineEndTypes.Diamond;
 					break;
 
-				case DtArrowStyle.NoLines:
+				case DtArrowStyle.None:
 				default:
 					lineStyle = LineEndTypes.None;
-					// NoLines is reported too. A line whose style asks for arrows but whose arrow
-					// style is NoLines sets the flag.
+					// None is reported too. A line whose style asks for arrows but whose arrow
+					// style is None sets the flag.
 					o_isRound = true;
 					break;
 			}

@@ -10,6 +10,7 @@ using Selnevel.elroVo.DMS.Utility.DBManager;
 
 namespace Selnevel.elroVo.DMS.DBManager.DMConvert
 {
+    using Exception = System.Exception;
     /// <summary>
     /// DBサイズ再構築クラス
     /// </summary>

@@ -45,7 +45,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DMConvert
         /// </summary>
         public CDtDbmItemInfo(CDtItem item)
         {
-            if (item != null && item.FileType == DtItemType.Document)
+            if (item != null && item.FileType == DtItemType.FILE)
             {
                 m_item = item;
                 // The item must carry exactly one FileExtension property; none or several make

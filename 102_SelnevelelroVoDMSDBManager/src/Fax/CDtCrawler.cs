@@ -12,6 +12,7 @@ using Selnevel.elroVo.DMS.Utility.DBManager;
 
 namespace Selnevel.elroVo.DMS.DBManager.Fax
 {
+    using Exception = System.Exception;
 	/// <summary>
 	/// SEND_LOGディレクトリを走査し起動時に溜まっていたデータを取得するスレッドクラス
 	/// <see cref="CDtPooling"/>

@@ -17,6 +17,7 @@ using Selnevel.iW.Common.Library.IO;
 
 namespace Selnevel.elroVo.DMS.DBManager.Fax
 {
+    using Exception = System.Exception;
     /// <summary>
     /// LIBRARYデータベースのリフレッシュ
     /// </summary>

@@ -3,13 +3,14 @@ using System;
 using Selnevel.elroVo.DMS.DBManager.DAO;
 using Selnevel.elroVo.DMS.DBManager.DAO.Fax;
 using Selnevel.elroVo.DMS.DBManager.Utility;
-using Selnevel.elroVo.DMS.Utility.Model;
+using Selnevel.elroVo.DMS.Utility;
 using Selnevel.elroVo.DMS.Utility.DBManager;
 
 using System.Data.Common;
 
 namespace Selnevel.elroVo.DMS.DBManager.Fax
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Compares the version stored in the database with CURRENT_VERSION and starts recovery when
     /// they differ.

@@ -12,6 +12,7 @@ using Selnevel.elroVo.DMS.Utility.DBManager.Fax;
 
 namespace Selnevel.elroVo.DMS.DBManager.Fax
 {
+    using Exception = System.Exception;
     ///**
     // * CDtFileEventWatcher クラス
     // */

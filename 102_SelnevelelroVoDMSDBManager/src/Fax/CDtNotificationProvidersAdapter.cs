@@ -181,7 +181,7 @@ namespace Selnevel.elroVo.DMS.DBManager.Fax
             {
                 CDtDbmLogging.LogFunctionStart(m_dbName);
                 // Uses the connection flag stored by the last crawl request.
-                if (preprocessBeforeCrawl(DtFaxCrawlType.Spot, m_connected))
+                if (preprocessBeforeCrawl(DtFaxCrawlType.DiffSpot, m_connected))
                 {
                     m_crawler.StartDiffSpot(i_targetDir);
                 }

@@ -9,6 +9,7 @@ using Selnevel.elroVo.DMS.DBManager.Utility;
 
 namespace Selnevel.elroVo.DMS.DBManager.DAO
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Owns one SQLite connection for one file. The connection is opened only for the length of
     /// each operation, and lockConnection keeps those operations from overlapping on this instance.

@@ -5,7 +5,7 @@ using System.Threading;
 
 using Selnevel.iW.Wrapper.CPDFL.Common;
 using Selnevel.elroVo.Common.PDF;
-using Selnevel.elroVo.DMS.CabinetManagement;
+using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.DMS.Utility;
 using System.IO;
 using Selnevel.elroVo.DocumentModel.Common.Thumbnail;
@@ -13,6 +13,7 @@ using Selnevel.elroVo.DMS;
 
 namespace Selnevel.elroVo.DMS.DBManager.Utility
 {
+    using Exception = System.Exception;
     /// <summary>
     /// <para>文書から属性及びサムネイルを取得するユーティリティクラス</para>
     /// </summary>

@@ -239,7 +239,7 @@ namespace Selnevel.elroVo.DMS.DBManager.Utility
         /// <param name="i_methodName">クラスメソッド名。</param>
         /// <param name="i_format">フォーマット文字列</param>
         /// <param name="i_args">フォーマット対象引数</param>
-        public void LogLocalFunctionEnd(String i_methodName, String i_format, params Object[] i_args)
+        public void LogLocalFunctionEnd(String i_methodName, String i_format = null, params Object[] i_args)
         {
             // Unlike LogComment and the level methods, the local function and performance methods
             // do not forward to Debug.
@@ -252,7 +252,7 @@ namespace Selnevel.elroVo.DMS.DBManager.Utility
         /// <param name="i_methodName">クラスメソッド名</param>
         /// <param name="i_format">フォーマット文字列</param>
         /// <param name="i_args">引数</param>
-        public void LogLocalFunctionStart(String i_methodName, String i_format, params Object[] i_args)
+        public void LogLocalFunctionStart(String i_methodName, String i_format = null, params Object[] i_args)
         {
             m_logger.LogLocalFunctionStart(i_methodName, i_format, i_args);
         }

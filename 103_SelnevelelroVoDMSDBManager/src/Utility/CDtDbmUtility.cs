@@ -150,7 +150,7 @@ namespace Selnevel.elroVo.DMS.DBManager.Utility
                 {
                     // A null element in the list is not skipped and throws NullReferenceException
                     // here.
-                    if (item.ItemProprtyTypeELROVO == DtItemProprtyType.Extended)
+                    if (item.ItemProprtyTypeELROVO == DtItemProprtyType.EXTENSION_ITEM_PROPERTY)
                     {
                         result = true;
                         break;

@@ -48,7 +48,7 @@ namespace Selnevel.elroVo.DMS.DBManager.Utility
                 if (s_isOutputError)
                 {
                     ErrorWindow.SetErrorMode(
-                        ErrorWindow.ErrorModes.CrashWithoutUI);
+                        ErrorWindow.ErrorModes.SEM_NOGPFAULTERRORBOX);
                     string dumpPath = MiniDump.Write();
 
                     // ExceptionObject need not be an Exception; in that case the dump is still
@@ -83,7 +83,7 @@ namespace Selnevel.elroVo.DMS.DBManager.Utility
                 if (s_isOutputError)
                 {
                     ErrorWindow.SetErrorMode(
-                        ErrorWindow.ErrorModes.CrashWithoutUI);
+                        ErrorWindow.ErrorModes.SEM_NOGPFAULTERRORBOX);
                     string dumpPath = MiniDump.Write();
 
                     if (e.Exception != null)

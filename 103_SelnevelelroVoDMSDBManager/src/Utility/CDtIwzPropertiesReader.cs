@@ -76,7 +76,7 @@ namespace Selnevel.elroVo.DMS.DBManager.Utility
             CDtIwzPropertiesReader reader = new CDtIwzPropertiesReader(i_path);
             // The file is opened before the try block, so CloseFile runs only if the open
             // succeeded.
-            reader.OpenFile(DtIwzFileOpenMode.ReadOnly);
+            reader.OpenFile(DtIwzFileOpenMode.Read);
             try
             {
                 // Both calls must run before CloseFile. The returned dictionary is built in full

@@ -6,6 +6,7 @@ using System.Threading;
 
 namespace Selnevel.elroVo.DMS.DBManager.Utility
 {
+    using Exception = System.Exception;
     /// <summary>
     /// 拡張情報を取得するキューを保持するクラス
     /// </summary>

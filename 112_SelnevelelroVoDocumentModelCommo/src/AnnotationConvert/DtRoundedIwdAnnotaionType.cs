@@ -71,6 +71,21 @@ namespace Selnevel.elroVo.DocumentModel.Common.AnnotationConvert
         /// <summary>
         /// テキストアノテーション
         /// </summary>
-        TextAnnotation
+        TextAnnotation,
+
+        /// <summary>
+        /// メモ(テキストボックス)アノテーション
+        /// </summary>
+        Const_DT_PM_MEMO,
+
+        /// <summary>
+        /// 四角塗り潰しアノテーション
+        /// </summary>
+        Const_DT_PM_RECTMASK,
+
+        /// <summary>
+        /// 円塗り潰しアノテーション
+        /// </summary>
+        Const_DT_PM_CIRCLEMASK
     }
 }

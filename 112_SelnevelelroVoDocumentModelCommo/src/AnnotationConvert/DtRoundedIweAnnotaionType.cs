@@ -46,6 +46,56 @@ namespace Selnevel.elroVo.DocumentModel.Common.AnnotationConvert
         /// <summary>
         /// ボタン
         /// </summary>
-        Button
+        Button,
+
+        /// <summary>
+        /// テキストスタンプ
+        /// </summary>
+        TextStamp,
+
+        /// <summary>
+        /// ビットマップスタンプ
+        /// </summary>
+        BitmapStamp,
+
+        /// <summary>
+        /// メモ
+        /// </summary>
+        Memo,
+
+        /// <summary>
+        /// マーカー(カレット)
+        /// </summary>
+        Hilight,
+
+        /// <summary>
+        /// 矩形マーカー
+        /// </summary>
+        Marker,
+
+        /// <summary>
+        /// 四角
+        /// </summary>
+        Box,
+
+        /// <summary>
+        /// 楕円
+        /// </summary>
+        Ellipse,
+
+        /// <summary>
+        /// 線
+        /// </summary>
+        Line,
+
+        /// <summary>
+        /// 四角塗り潰し
+        /// </summary>
+        BoxMask,
+
+        /// <summary>
+        /// 円塗り潰し
+        /// </summary>
+        EllipseMask
     }
 }

@@ -14,7 +14,7 @@ namespace Selnevel.elroVo.DocumentModel.Common.BatesNumber
         /// </summary>
         public DtBatesNumberFileExportResult Result
         {
-            // Stays None until a result is recorded as Success or Fail, so None marks a result
+            // Stays None until a result is recorded (Success or one of the failures), so None marks a result
             // that was never filled in.
             get;
             set;
@@ -62,7 +62,7 @@ namespace Selnevel.elroVo.DocumentModel.Common.BatesNumber
         /// </summary>
         public Exception Exception
         {
-            // Holds the exception only when Result is Fail; it is null on success and by default.
+            // Holds the exception only when Result is a failure; it is null on success and by default.
             get;
             set;
         }

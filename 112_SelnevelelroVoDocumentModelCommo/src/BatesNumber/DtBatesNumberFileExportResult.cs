@@ -18,6 +18,76 @@ namespace Selnevel.elroVo.DocumentModel.Common.BatesNumber
         /// <summary>
         /// ベイツ付加失敗
         /// </summary>
-        Fail
+        Fail,
+
+        /// <summary>
+        /// 中断
+        /// </summary>
+        Cancel,
+
+        /// <summary>
+        /// 出力失敗
+        /// </summary>
+        ExportFailed,
+
+        /// <summary>
+        /// 出力先パスが長すぎる
+        /// </summary>
+        ExportPathTooLong,
+
+        /// <summary>
+        /// 対象ファイルが存在しない、ファイルパスが不正
+        /// </summary>
+        FileNotFound,
+
+        /// <summary>
+        /// パスワード付き
+        /// </summary>
+        PasswordProtected,
+
+        /// <summary>
+        /// 非対応ファイル形式
+        /// </summary>
+        NotSupported,
+
+        /// <summary>
+        /// 出力先に同名のファイルが存在し、上書きできない
+        /// </summary>
+        ERROR_DUPLICATE_FILE,
+
+        /// <summary>
+        /// フォーマット不正
+        /// </summary>
+        ERROR_INVALID_FORMAT,
+
+        /// <summary>
+        /// データが壊れている、破損、データ不整合
+        /// </summary>
+        ERROR_DATABROKEN,
+
+        /// <summary>
+        /// ライブラリが破損している
+        /// </summary>
+        ERROR_INTERNAL_CONFLICT,
+
+        /// <summary>
+        /// 取り込みでの想定外の問題
+        /// </summary>
+        ERROR_IMPORT_ERROR,
+
+        /// <summary>
+        /// パーミッションでの制限
+        /// </summary>
+        ERROR_INSUFFICIENT_ANNOTATIONRIGHTS,
+
+        /// <summary>
+        /// ページ数が上限を超えている
+        /// </summary>
+        ERROR_INSUFFICIENT_BINDPAGE_LIMIT,
+
+        /// <summary>
+        /// メモリ不足
+        /// </summary>
+        ERROR_INSUFFICIENT_MEMORY
     }
 }

@@ -420,7 +420,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal
                 }
                 
                 //BatesNumber付加番号を最初から付加した場合はファイル別に通し番号が重複するので、ファイル毎に再設定
-                if (DtBatesNumberFileExportResult.SUCCESS == creationData.Result
+                if (DtBatesNumberFileExportResult.Success == creationData.Result
                     && 0 < creationData.EndBatesNumber)
                 {
                     // Advance the running base by the number of pages just stamped, so the next
@@ -485,7 +485,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal
                 //BatesNumber付加PDFファイル作成処理で例外発生
                 CDtDefines.LOGGER.LogWarning("CDtBinderLibraryHandler.MakePdf()で例外発生 : " + ex.ToString());
                 errorOnMakeFile = true;
-                io_creationData.Result = DtBatesNumberFileExportResult.ERROR_ON_MAKE_FILE;
+                io_creationData.Result = DtBatesNumberFileExportResult.Fail;
                 io_creationData.Exception = ex;
             }
 
@@ -494,7 +494,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal
             if (!errorOnMakeFile)
             {
                 //PDF作成処理が終了した時点で中断要求の状態をチェックして処理を切り替える
-                if (makePdfResult.MakeResult == DtMakeFileResult.CANCELED)
+                if (makePdfResult.MakeResult == DtMakeFileResult.Cancel)
                 {
                     //離脱状態が中断ならば、中断終了
                     throw new OperationCanceledException("Canceled in CDtBinderLibraryHandler.MakePdf()");
@@ -505,7 +505,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal
 
                 // OutputFilePath and the numbers are set only on success. A failed file keeps -1,
                 // so it neither advances the base nor gets a number-range name.
-                if (DtBatesNumberFileExportResult.SUCCESS == io_creationData.Result)
+                if (DtBatesNumberFileExportResult.Success == io_creationData.Result)
                 {
                     //成功した場合のみ作成済みファイルパスを格納する
                     io_creationData.OutputFilePath = temporaryFilePath;
@@ -532,12 +532,12 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal
 
             switch (i_makePdfResult.MakeResult)
             {
-            case DtMakeFileResult.SUCCESS:
-                result = DtBatesNumberFileExportResult.SUCCESS;
+            case DtMakeFileResult.Success:
+                result = DtBatesNumberFileExportResult.Success;
                 break;
 
-            case DtMakeFileResult.CANCELED:
-                result = DtBatesNumberFileExportResult.CANCELED;
+            case DtMakeFileResult.Cancel:
+                result = DtBatesNumberFileExportResult.Cancel;
                 break;
 
             case DtMakeFileResult.ERROR_INPUTFILE:
@@ -550,7 +550,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal
                     //ファイルが存在しない、ファイルパスが不正
                     case DtImportResult.ERROR_FILE_NOT_FOUND:
                     case DtImportResult.ERROR_NOT_FOUND_SOURCE_FILE:
-                        result = DtBatesNumberFileExportResult.ERROR_NOT_FOUND_SOURCE_FILE;
+                        result = DtBatesNumberFileExportResult.FileNotFound;
                         break;
                     //フォーマット不正
                     case DtImportResult.ERROR_INVALID_FORMAT:
@@ -570,7 +570,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal
                         break;
                     //パスワード付き
                     case DtImportResult.ERROR_OPENED_BYPASSWARDORDERPINTING:
-                        result = DtBatesNumberFileExportResult.ERROR_OPEN_BYPASSWARDORDERPINTING;
+                        result = DtBatesNumberFileExportResult.PasswordProtected;
                         break;
                     //パーミッションでの制限
                     case DtImportResult.ERROR_INSUFFICIENT_ANNOTATIONRIGHTS:
@@ -582,7 +582,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal
                         break;
                     //非対応ファイル形式
                     case DtImportResult.ERROR_INVALID_SOURCE_FILE_ID:
-                        result = DtBatesNumberFileExportResult.ERROR_INVALID_SOURCE_FILE_ID;
+                        result = DtBatesNumberFileExportResult.NotSupported;
                         break;
                     //メモリ不足
                     case DtImportResult.ERROR_INSUFFICIENT_MEMORY:
@@ -590,18 +590,18 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal
                         break;
                     //中断
                     case DtImportResult.CANCELED:
-                        result = DtBatesNumberFileExportResult.CANCELED;
+                        result = DtBatesNumberFileExportResult.Cancel;
                         break;
                     default:
                         //不明な問題
-                        result = DtBatesNumberFileExportResult.ERROR_ON_MAKE_FILE;
+                        result = DtBatesNumberFileExportResult.Fail;
                         break;
                     }
                     error = i_makePdfResult.ErrorInputFiles[0].Exception;
                 }
                 else
                 {
-                    result = DtBatesNumberFileExportResult.ERROR_ON_MAKE_FILE;
+                    result = DtBatesNumberFileExportResult.Fail;
                 }
                 break;
             }
@@ -657,12 +657,12 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal
                 }
 
                 //値を格納
-                io_creationData.Result = DtBatesNumberFileExportResult.SUCCESS;
+                io_creationData.Result = DtBatesNumberFileExportResult.Success;
             }
             else
             {
                 //ページ数が取得できない
-                io_creationData.Result = DtBatesNumberFileExportResult.ERROR_ON_MAKE_FILE;
+                io_creationData.Result = DtBatesNumberFileExportResult.Fail;
             }
         }
 
@@ -676,7 +676,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal
         private IList<int> createBatesNumberToOpenedDocument(CDtBatesNumberCreationSettings i_creationSettings, int i_digitNumber, ref CDtPdfCreatetionData io_creationData)
         {
             IList<int> updatePagesIndexList = null;
-            if (DtBatesNumberFileExportResult.SUCCESS == io_creationData.Result)
+            if (DtBatesNumberFileExportResult.Success == io_creationData.Result)
             {
                 CDtBatesNumberFileExportSettings fileExportSettings = i_creationSettings.FileExportSettings;
 
@@ -700,7 +700,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal
                         //保持している文書ファイルに対してBatesNumber付加
                         CDtPDFCreateBatesNumberResult createBatesResult = m_pdfModel.GetPdfBatesNumberIF().CreateBatesNumber(headerFooterSettings, baseStartNumber, documentName);
 
-                        io_creationData.Result = DtBatesNumberFileExportResult.SUCCESS;
+                        io_creationData.Result = DtBatesNumberFileExportResult.Success;
                         io_creationData.OutputFilePath = destinationFilePath;
                         // Replace the prepared numbers with the ones actually stamped.
                         io_creationData.StartBatesNumber = createBatesResult.StartBatesNumber;
@@ -711,7 +711,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal
                     {
                         CDtDefines.LOGGER.LogWarning("オープン文書のBatesNumber作成に失敗 : " + ex.ToString());
 
-                        io_creationData.Result = DtBatesNumberFileExportResult.ERROR_ON_EXPORT;
+                        io_creationData.Result = DtBatesNumberFileExportResult.ExportFailed;
                         io_creationData.Exception = ex;
                     }
                 }
@@ -837,7 +837,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal
                 {
                     // Only files whose temporary PDF was built successfully are copied. Other
                     // files keep their earlier error.
-                    if (DtBatesNumberFileExportResult.SUCCESS == creationData.Result)
+                    if (DtBatesNumberFileExportResult.Success == creationData.Result)
                     {
                         string destinationFilePath = getExportFilePath(i_fileExportSettings, i_digitNumber, creationData);
                         //存在するファイルを上書きできるかどうかの情報
@@ -868,12 +868,12 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal
                                 if (typeof(PathTooLongException) == ex.GetType())
                                 {
                                     //ファイルパスが長いエラー：PathTooLongException
-                                    creationData.Result = DtBatesNumberFileExportResult.ERROR_PATH_LENGTH;
+                                    creationData.Result = DtBatesNumberFileExportResult.ExportPathTooLong;
                                 }
                                 else
                                 {
                                     //その他エラー
-                                    creationData.Result = DtBatesNumberFileExportResult.ERROR_ON_EXPORT;
+                                    creationData.Result = DtBatesNumberFileExportResult.ExportFailed;
                                 }
                                 creationData.Exception = ex;
                             }
@@ -899,21 +899,21 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal
 
             //BatesNumber付加情報作成に失敗した時は、最初の設定にかかわらず常にオリジナルファイル名ベースに切り替える
             CDtBatesNumberFileExportSettings.DtBatesNumberFileNameFormat targetFileNameFormat = i_fileExportSettings.FileNameFormat;
-            if (CDtBatesNumberFileExportSettings.DtBatesNumberFileNameFormat.APPEND_BATES_NUMBER == targetFileNameFormat
+            if (CDtBatesNumberFileExportSettings.DtBatesNumberFileNameFormat.UseStartNumberAndEndNumber == targetFileNameFormat
                 && i_creationData.StartBatesNumber < 0)
             {
-                targetFileNameFormat = CDtBatesNumberFileExportSettings.DtBatesNumberFileNameFormat.ORIGINAL_FILE_NAME;
+                targetFileNameFormat = CDtBatesNumberFileExportSettings.DtBatesNumberFileNameFormat.KeepOriginalFileName;
             }
 
             //格納先ファイル名を作成
             switch (targetFileNameFormat)
             {
-            case CDtBatesNumberFileExportSettings.DtBatesNumberFileNameFormat.ADD_PREFIX_AND_SUFFIX:
+            case CDtBatesNumberFileExportSettings.DtBatesNumberFileNameFormat.AddPrefixAndSuffix:
                 //オリジナルファイル名+先頭文字列+末尾文字列
                 destinationFilePath = i_fileExportSettings.FileNamePrefix + sourceFile.SourceFileNameWithoutExtension + i_fileExportSettings.FileNameSuffix;
                 break;
 
-            case CDtBatesNumberFileExportSettings.DtBatesNumberFileNameFormat.APPEND_BATES_NUMBER:
+            case CDtBatesNumberFileExportSettings.DtBatesNumberFileNameFormat.UseStartNumberAndEndNumber:
                 //BatesNumber付加における格納先のファイル名は「開始番号-終了番号」という書式
                 //桁数は設定に従い、番号（桁数が設定値より少ない場合は先頭を「0」で埋める）
                 string numberFormat = string.Empty;
@@ -929,7 +929,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal
                                                 i_creationData.EndBatesNumber);
                 break;
 
-            case CDtBatesNumberFileExportSettings.DtBatesNumberFileNameFormat.ORIGINAL_FILE_NAME:
+            case CDtBatesNumberFileExportSettings.DtBatesNumberFileNameFormat.KeepOriginalFileName:
             default:
                 //オリジナルファイル名
                 destinationFilePath = sourceFile.SourceFileNameWithoutExtension;
@@ -1022,7 +1022,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal
                 foreach (CDtPdfCreatetionData creationData in i_creationDataList)
                 {
                     CDtBatesNumberFileExportResult exportResult = new CDtBatesNumberFileExportResult();
-                    exportResult.Result = DtBatesNumberFileExportResult.CANCELED;
+                    exportResult.Result = DtBatesNumberFileExportResult.Cancel;
                     exportResult.SourceFilePath = creationData.TargetFile.SourceFilePath;
                     exportResult.ExportFilePath = string.Empty;
                     exportResult.StartBatesNumber = string.Empty;
@@ -1041,7 +1041,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal
                 {
                     // A single failed file adds the ERROR flag to the overall result. The other
                     // flags, such as SUCCESS_WITH_EDIT_CACHE, are kept.
-                    if (DtBatesNumberFileExportResult.SUCCESS != creationData.Result)
+                    if (DtBatesNumberFileExportResult.Success != creationData.Result)
                     {
                         //処理対象ファイル単位で1件でもエラーならば全体の結果もエラーにセットする
                         retVal.Result |= DtBatesNumberCreationResult.ERROR;
@@ -1051,7 +1051,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal
                     string exportFilePath = string.Empty;
                     string startBatesNumberText = string.Empty;
                     string endBatesNumberText = string.Empty;
-                    if (DtBatesNumberFileExportResult.SUCCESS == creationData.Result)
+                    if (DtBatesNumberFileExportResult.Success == creationData.Result)
                     {
                         //ファイル格納先情報
                         exportFilePath = creationData.OutputFilePath;
@@ -1110,7 +1110,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal
                 foreach (int updatePageIndex in i_updatePagesIndexList)
                 {
                     CDtPageChangeSettings changeSettings = new CDtPageChangeSettings();
-                    changeSettings.Kind = CDtPageChangeSettings.DtKind.BATESNUMBER;
+                    changeSettings.Kind = CDtPageChangeSettings.DtKind.Update;
                     // Stamping does not move pages, so the old and new indexes are the same.
                     changeSettings.OldPageIndex = updatePageIndex;
                     changeSettings.NewPageIndex = updatePageIndex;

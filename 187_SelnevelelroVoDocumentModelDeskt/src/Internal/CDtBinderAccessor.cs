@@ -2047,7 +2047,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal
             if (m_binderHandler != null)
             {
                 // The argument in fourth position is always passed as null from this method.
-                source = m_binderHandler.GetPrintPagePreview(i_pageIndex, i_zoom, i_isOutputAnnotation, null, out o_imageWarning);
+                source = m_binderHandler.GetPrintPagePreview(i_pageIndex, i_zoom, i_isOutputAnnotation, null, ref o_imageWarning);
             }
             return source;
         }

@@ -4,7 +4,6 @@ using System.Threading;
 using System.Drawing;
 
 using Selnevel.elroVo.DocumentModel.Common;
-using Selnevel.elroVo.DocumentModel.Common.Log;
 using Selnevel.elroVo.DocumentModel.Common.UndoRedo;
 using Selnevel.elroVo.DocumentModel.Common.Exceptions;
 using Selnevel.elroVo.DocumentModel.PDFModel;
@@ -849,7 +848,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal
                 {
                     // An Inserta import is reported to listeners at once and not kept. It is
                     // therefore never merged into a later edit's notification.
-                    if (i_eventArgs.ImportMode == DtImportMode.Inserta)
+                    if (i_eventArgs.ImportMode == DtImportMode.INSERT)
                     {
                         notifyChangeInformation(new CDtChangeIwbEventArgs(i_eventArgs));
                         return;

@@ -645,7 +645,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal
 					{
 						this.OpenState.AuthorityState |= DtAuthorityState.Edit;
 						this.OpenState.FileVersionState = this.PdfModelBasic.IsUpperCompatibility() ?
-							DtFileVersionState.UpperCompatible : DtFileVersionState.Current;
+							DtFileVersionState.UpperPdf : DtFileVersionState.Current;
 					}
 				}
 			}
@@ -1483,7 +1483,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal
 				if (!i_getPageImageArgs.CancellationToken.IsCancellationRequested)
 				{
 					//通常の文書の画像を取得
-					DtPdfPageImageWarning pdfPageImageWarning = DtPdfPageImageWarning.Normal;
+					DtPdfPageImageWarning pdfPageImageWarning = DtPdfPageImageWarning.None;
 					using (MemoryStream imageStream = this.PdfModelBasic.GetPageImage(
 											i_getPageImageArgs.PageIndex,
 											i_getPageImageArgs.Zoom,
@@ -1500,14 +1500,14 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal
 								// producer left the position.
 								imageStream.Seek(0, SeekOrigin.Begin);
 								//BitmapImageの作成
-								retPageImage = CDtImageConvert.MemoryStream2BitmapImage(imageStream);
+								retPageImage = CDtImageConvert.MemoryStream2BitmapImage(imageStream, 100);
 								//スレッドを跨ぐため、Freezeする
 								retPageImage.Freeze();
 								retFixedPageImage = retPageImage;
 							}
 
 							//警告を返却
-							if (pdfPageImageWarning != DtPdfPageImageWarning.Normal)
+							if (pdfPageImageWarning != DtPdfPageImageWarning.None)
 							{
 								// Any non-Normal warning from the PDF layer is reported as Crash.
 								o_imageWarning |= DtPageImageWarning.Crash;
@@ -1647,14 +1647,14 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal
 				// The zoom is given in percent and passed on as a ratio: 150 becomes 1.5.
 				// Annotations are always drawn, and the call cannot be cancelled.
 				double zoomRatio = (i_zoom / 100.0);
-				DtPdfPageImageWarning pdfPageImageWarning = DtPdfPageImageWarning.Normal;
+				DtPdfPageImageWarning pdfPageImageWarning = DtPdfPageImageWarning.None;
 				using (MemoryStream imageStream = this.PdfModelBasic.GetPageImage(i_pageIndex, zoomRatio, true, CancellationToken.None, ref pdfPageImageWarning))
 				{
 					// Rewind before decoding, as in GetPageImage.
 					imageStream.Seek(0, SeekOrigin.Begin);
-					result = CDtImageConvert.MemoryStream2BitmapImage(imageStream);
+					result = CDtImageConvert.MemoryStream2BitmapImage(imageStream, 100);
 
-					if (pdfPageImageWarning != DtPdfPageImageWarning.Normal)
+					if (pdfPageImageWarning != DtPdfPageImageWarning.None)
 					{
 						o_imageWarning |= DtPageImageWarning.Crash;
 					}
@@ -5080,7 +5080,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal
 		/// <returns>ページイメージ</returns>
 		internal ImageSource GetPrintPagePreview(int i_pageIndex, int i_zoom, bool i_isOutputAnnotation, ref DtPageImageWarning o_imageWarning)
 		{
-			return m_binderAccessor.GetPrintPagePreview(i_pageIndex, i_zoom, i_isOutputAnnotation, ref o_imageWarning);
+			return m_binderAccessor.GetPrintPagePreview(i_pageIndex, i_zoom, i_isOutputAnnotation, out o_imageWarning);
 		}
 		#endregion 印刷プレビュー
 
@@ -5109,7 +5109,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal
 				result = batesNumberHandler.CreateBatesNumberDocuments(i_creationSettings);
 
 				// 現在の文書が更新された場合はUndo/Redoバッファを削除する
-				if (result.Result.HasFlag(DtBatesNumberCreationResult.CurrentDocumentUpdated))
+				if (result.Result.HasFlag(DtBatesNumberCreationResult.SUCCESS_WITH_EDIT_CACHE))
 				{
 					// Undo history is dropped only when the current document itself was changed.
 					m_documentEditor.DeleteUndoRedoBuffer();
@@ -5398,7 +5398,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal
 				{
 					result.AuthorityState |= DtAuthorityState.Edit;
 					result.FileVersionState = (pdfModelBasic.IsUpperCompatibility())
-						? DtFileVersionState.UpperCompatible : DtFileVersionState.Current;
+						? DtFileVersionState.UpperPdf : DtFileVersionState.Current;
 				}
 				else
 				{
@@ -6168,7 +6168,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal
 				{
 					// Encryption is set on the model before either save path, including the
 					// signing path.
-					PdfModelBasic.CreateEncryption(i_settings.PasswordSettings.EncryptionLevel, i_settings.PasswordSettings.UserPassword, i_settings.PasswordSettings.OwnerPassword, i_settings.PasswordSettings.PermissionSetting);
+					PdfModelBasic.CreateEncryption((IwEncryptionLevel)i_settings.PasswordSettings.EncryptionLevel, i_settings.PasswordSettings.UserPassword, i_settings.PasswordSettings.OwnerPassword, (IwPermissionFlag)i_settings.PasswordSettings.PermissionSetting);
 				}
 
 				// The signing path ignores the compression, linearize and font options.

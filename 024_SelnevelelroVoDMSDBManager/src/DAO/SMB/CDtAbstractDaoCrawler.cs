@@ -1,6 +1,6 @@
 using System;
 
-using Selnevel.elroVo.DMS.DBManager.Utility.DAO;
+using Selnevel.elroVo.DMS.DBManager.DAO;
 
 namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB
 {

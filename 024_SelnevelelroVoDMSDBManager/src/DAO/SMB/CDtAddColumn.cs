@@ -1,4 +1,4 @@
-using Selnevel.elroVo.DMS.DBManager.Upgrade;
+using Selnevel.elroVo.DMS.DBManager.DAO.SMB;
 using System.Linq;
 using System.Text;
 using System.Data.Common;

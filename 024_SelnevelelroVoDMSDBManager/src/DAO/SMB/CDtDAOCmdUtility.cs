@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Data.Common;
-using Selnevel.elroVo.DMS.DBManager.Upgrade;
+using Selnevel.elroVo.DMS.DBManager.DAO.SMB;
 using Selnevel.elroVo.DMS.DBManager.Utility.DAO.SQL;
 
 namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB

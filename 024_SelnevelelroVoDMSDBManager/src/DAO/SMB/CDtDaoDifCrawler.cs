@@ -95,7 +95,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB
 		/// </summary>
 		///<param name="con">コネクション</param>
 		/// <returns>処理件数</returns>
-		protected override int ExecuteInnerTran(DbConnection con)
+		protected internal override int ExecuteInnerTran(DbConnection con)
 		{
 			s_log.LogPerformanceStart("PollingCrawleDataCache : Library Key={0}", null != con ? con.DataSource : "null");
 			s_log.LogLocalFunctionStart(MethodBase.GetCurrentMethod().Name, "{0} - DbConnection : {1}", this.GetType().Name, null != con ? con.ConnectionString : "null");
@@ -126,7 +126,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB
 				using (var stpwSub = CDtStopWatch.StopWatch(this.DbName + ", Crawler Dif FindFirst"))
 				{
 					// A fresh pass clears leftover staging rows before listing the root again.
-					if (State.WaitStart == this.RunState)
+					if (State.FindBefoer == this.RunState)
 					{
 						this.deleteTemp(con);
 

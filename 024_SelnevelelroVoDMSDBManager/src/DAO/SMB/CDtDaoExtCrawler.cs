@@ -10,6 +10,7 @@ using System;
 using System.Data;
 namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Pages through documents that need extended info, requests it over IPC and stores it. It
     /// deletes records whose file no longer exists and runs the size limiter as it goes.
@@ -100,7 +101,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB
         /// </summary>
         /// <param name="con">接続。</param>
         /// <returns>処理した件数。</returns>
-        protected override int ExecuteInnerTran(DbConnection con)
+        protected internal override int ExecuteInnerTran(DbConnection con)
         {
             s_log.LogLocalFunctionStart(
                                MethodBase.GetCurrentMethod().Name,

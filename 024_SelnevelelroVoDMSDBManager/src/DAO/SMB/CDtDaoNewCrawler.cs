@@ -3,7 +3,7 @@
 using Selnevel.iW.Common.Library.IO;
 using Selnevel.elroVo.DMS.DBManager.SMB;
 using Selnevel.elroVo.DMS.DBManager.Utility;
-using Selnevel.elroVo.DMS.DBManager.Utility.FileUtility;
+using Selnevel.elroVo.DMS.DBManager.Utility;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -50,7 +50,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB
         /// </summary>
         /// <param name="con">Connection</param>
         /// <returns>実行結果</returns>
-        protected override int ExecuteInnerTran(DbConnection con)
+        protected internal override int ExecuteInnerTran(DbConnection con)
         {
             s_log.LogPerformanceStart("CrawleDataCache : Library Key={0}", con != null ? con.DataSource : "null");
             s_log.LogLocalFunctionStart(System.Reflection.MethodBase.GetCurrentMethod().Name, "{0} - DbConnection : {1}", GetType().Name, con != null ? con.ConnectionString : "null");
@@ -85,7 +85,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB
             using (CDtStopWatch.StopWatch(DbName + ", Crawler New FindFirst"))
             {
 
-                if (State.FindRoot == RunState)
+                if (State.FindBefoer == RunState)
                 {
                     r = findRoot(con);
                     // A result below 1 means the root was not found or nothing was stored.

@@ -47,7 +47,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB
         /// </summary>
         /// <param name="con">コネクション.</param>
         /// <returns>0:成功、0以外:失敗.</returns>
-        protected override int ExecuteInnerTran(DbConnection con)
+        protected internal override int ExecuteInnerTran(DbConnection con)
         {
             // "TypeName.MethodName" serves as the key that pairs the start and end log entries.
             string path = this.GetType().Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name;

@@ -3,7 +3,7 @@ using System.Data;
 using System.Data.Common;
 using System.Text;
 using Selnevel.elroVo.DMS.DBManager.Utility;
-using Selnevel.elroVo.DMS.DBManager.Utility.DAO;
+using Selnevel.elroVo.DMS.DBManager.DAO;
 using Selnevel.elroVo.DMS.DBManager.Utility.DAO.SQL;
 
 namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB

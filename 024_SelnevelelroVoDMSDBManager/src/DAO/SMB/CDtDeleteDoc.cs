@@ -1,5 +1,5 @@
 using Selnevel.elroVo.DMS.DBManager.SMB;
-using Selnevel.elroVo.DMS.DBManager.Upgrade;
+using Selnevel.elroVo.DMS.DBManager.DAO.SMB;
 using Selnevel.elroVo.DMS.DBManager.Utility.DAO.SQL;
 using System;
 using System.Data.Common;

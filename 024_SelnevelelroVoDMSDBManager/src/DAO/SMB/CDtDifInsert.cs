@@ -1,10 +1,10 @@
 #region Using
 
-using Selnevel.iW.Common.Library.Resources;
-using Selnevel.elroVo.DMS.DBManager.DAO.SQLiteCommand;
+using Selnevel.iW.Common.Library.IO;
+using Selnevel.elroVo.DMS.DBManager.DAO;
 using Selnevel.elroVo.DMS.DBManager.Utility;
 using Selnevel.elroVo.DMS.DBManager.Utility.DAO.SQL;
-using Selnevel.elroVo.DMS.DBManager.Utility.SQLFileUtility;
+using Selnevel.elroVo.DMS.DBManager.Utility;
 using System;
 using System.Data.Common;
 using System.Linq;

@@ -1,6 +1,6 @@
 using System.Text;
 using Selnevel.elroVo.DMS.DBManager.Utility;
-using Selnevel.elroVo.DMS.DBManager.Utility.DAO;
+using Selnevel.elroVo.DMS.DBManager.DAO;
 using Selnevel.elroVo.DMS.DBManager.Utility.DAO.SQL;
 
 namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB

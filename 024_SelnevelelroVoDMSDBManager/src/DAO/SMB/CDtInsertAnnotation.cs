@@ -1,10 +1,10 @@
 #region Using
 
 using Selnevel.iW.Common.Library.IO;
-using Selnevel.iW.Common.Library.Resources;
+using Selnevel.iW.Common.Library.IO;
 using Selnevel.elroVo.DMS.DBManager.Utility;
 using Selnevel.elroVo.DMS.DBManager.Utility.DAO.SQL;
-using Selnevel.elroVo.DMS.DBManager.Utility.SQLFileUtility;
+using Selnevel.elroVo.DMS.DBManager.Utility;
 using System;
 using System.Data;
 using System.Data.Common;
@@ -120,7 +120,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB
         /// </summary>
         /// <param name="cmd"></param>
         /// <returns></returns>
-        protected override int ExecuteDb(DbCommand cmd)
+        protected internal override int ExecuteDb(DbCommand cmd)
         {
             if (cmd == null) { throw new ArgumentNullException("cmd"); }
             // Returns the count of affected rows.

@@ -1,4 +1,4 @@
-using Selnevel.elroVo.DMS.DBManager.Upgrade;
+using Selnevel.elroVo.DMS.DBManager.DAO.SMB;
 using Selnevel.elroVo.DMS.DBManager.Utility.DAO.SQL;
 using System.Linq;
 using System.Text;

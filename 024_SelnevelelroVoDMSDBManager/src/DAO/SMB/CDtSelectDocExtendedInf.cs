@@ -4,7 +4,7 @@ using System.Data.Common;
 using System.Data;
 using System.IO;
 using Selnevel.elroVo.DMS.DBManager.Utility;
-using Selnevel.elroVo.DMS.DBManager.Utility.DAO;
+using Selnevel.elroVo.DMS.DBManager.DAO;
 using Selnevel.elroVo.DMS.DBManager.Utility.DAO.SQL;
 
 namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB

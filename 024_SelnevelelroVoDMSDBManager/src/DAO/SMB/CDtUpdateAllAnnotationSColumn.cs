@@ -1,4 +1,4 @@
-using Selnevel.elroVo.DMS.DBManager.Upgrade;
+using Selnevel.elroVo.DMS.DBManager.DAO.SMB;
 using Selnevel.elroVo.DMS.DBManager.Utility;
 using Selnevel.elroVo.DMS.DBManager.Utility.DAO.SQL;
 using System;
@@ -47,7 +47,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB
         /// </summary>
         /// <param name="con">コネクション.</param>
         /// <returns>0:成功,0以外 失敗.</returns>
-        protected override int ExecuteInnerTran(DbConnection con)
+        protected internal override int ExecuteInnerTran(DbConnection con)
         {
 
             // The connection is kept so that Read can run the per-row updates on this same
@@ -62,7 +62,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB
         /// </summary>
         /// <param name="con">コネクション.</param>
         /// <returns>取得データ.</returns>
-        protected override CDtAbstractDaoCommand<int>.DisposableCommand ConnectedCommand(DbConnection con)
+        protected internal override CDtAbstractDaoCommand<int>.DisposableCommand ConnectedCommand(DbConnection con)
         {
             // Both entry points store the connection, so m_con is set whichever path leads to
             // Read.

@@ -57,7 +57,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB
         /// [cMethod]
         /// [機  能] トランザクション中の実行関数
         /// </summary>
-        protected override int ExecuteInnerTran(DbConnection con) {
+        protected internal override int ExecuteInnerTran(DbConnection con) {
             m_con = con;
             return base.ExecuteInnerTran(m_con);
         }
@@ -66,7 +66,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB
         /// [cMethod]
         /// [機  能] コネクション初期済み
         /// </summary>
-        protected override DisposableCommand ConnectedCommand(DbConnection con) {
+        protected internal override DisposableCommand ConnectedCommand(DbConnection con) {
             m_con = con;
             return base.ConnectedCommand(m_con);
         }

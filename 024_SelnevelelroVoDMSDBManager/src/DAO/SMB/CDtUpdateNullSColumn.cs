@@ -7,6 +7,7 @@ using Selnevel.elroVo.DMS.Utility;
 
 namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB
 {
+    using Exception = System.Exception;
     /// <summary>【C】
     /// [概  要] 管理情報の設定を更新するDbCommandの取得クラス。
     /// [責  務] 属性情報を更新するSQLを組み立てる。
@@ -34,7 +35,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB
         /// [cMethod]
         /// [機  能] トランザクション中の実行関数
         /// </summary>
-        protected override int ExecuteInnerTran(DbConnection con) {
+        protected internal override int ExecuteInnerTran(DbConnection con) {
             // Fills search columns only where they are still NULL, in the order folder, document,
             // annotation. No transaction is opened here, so updates made before an exception
             // remain.

@@ -11,6 +11,7 @@ using Selnevel.elroVo.DMS.Utility;
 
 namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB
 {
+    using Exception = System.Exception;
     /// <summary>
     /// [cClass]
     /// [概  要] 管理情報の設定を更新するDbCommandの取得クラス。
@@ -50,7 +51,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB
         /// [cMethod]
         /// [機  能] トランザクション中の実行関数
         /// </summary>
-        protected override int ExecuteInnerTran(DbConnection con) {
+        protected internal override int ExecuteInnerTran(DbConnection con) {
             // Runs in two stages. Only when m_need reports true are missing columns added and the
             // search columns of folders, documents and annotations filled. upgaradeExcludeFolder
             // then runs whether or not that stage did.

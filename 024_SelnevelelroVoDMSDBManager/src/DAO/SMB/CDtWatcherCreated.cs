@@ -1,5 +1,5 @@
 using Selnevel.elroVo.DMS.DBManager.Utility;
-using Selnevel.elroVo.DMS.DBManager.Utility.DAO;
+using Selnevel.elroVo.DMS.DBManager.DAO;
 using Selnevel.elroVo.DMS.DBManager.Utility.Ipc;
 using System;
 using System.Collections.Generic;
@@ -53,7 +53,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB
         /// <returns>更新件数。</returns>
         ///--------------------------------------------------------------------
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity", Justification = "DMS1.2.A-インスペクション対応")]
-        protected override Int32 ExecuteInnerTran(DbConnection con)
+        protected internal override Int32 ExecuteInnerTran(DbConnection con)
         {
             // A missing connection is rejected before anything is logged or queried, because every
             // inner command below runs on this same connection.

@@ -88,7 +88,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB
 		/// <summary>
 		/// Returns the affected-row count the provider reports for the whole batch.
 		/// </summary>
-		protected override int ExecuteDb( DbCommand cmd )
+		protected internal override int ExecuteDb( DbCommand cmd )
 		{
 			if( cmd == null ) { throw new ArgumentNullException( "cmd" ); }
 			return cmd.ExecuteNonQuery();

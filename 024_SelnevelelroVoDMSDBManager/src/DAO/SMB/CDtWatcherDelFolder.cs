@@ -79,7 +79,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB
 			s_logger.LogDbParameters( GetType().Name, dbParameters );
 		}
 
-		protected override int ExecuteDb( DbCommand cmd )
+		protected internal override int ExecuteDb( DbCommand cmd )
 		{
 			if( cmd == null ) { throw new ArgumentNullException( "cmd" ); }
 			// Returns the affected-row count the provider reports for the whole batch.

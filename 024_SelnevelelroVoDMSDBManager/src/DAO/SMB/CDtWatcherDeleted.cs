@@ -23,7 +23,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB
 		public CDtWatcherDeleted() : base(false) {}
 		protected override Param NewParameters() { return new Param(); }
 
-		protected override int ExecuteInnerTran( DbConnection con )
+		protected internal override int ExecuteInnerTran( DbConnection con )
 		{
 			s_logger.LogLocalFunctionStart( MethodBase.GetCurrentMethod().Name, "{0} - DbConnection : {1}", GetType().Name, con != null ? con.ConnectionString : "null" );
 

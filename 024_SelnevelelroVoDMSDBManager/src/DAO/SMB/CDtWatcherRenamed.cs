@@ -1,5 +1,5 @@
 using Selnevel.elroVo.DMS.DBManager.Utility;
-using Selnevel.elroVo.DMS.DBManager.Utility.DAO;
+using Selnevel.elroVo.DMS.DBManager.DAO;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -62,7 +62,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB
         /// <returns>更新件数。</returns>
         ///--------------------------------------------------------------------
         [SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity", Justification = "DMS1.2.A-インスペクション対応")]
-        protected override Int32 ExecuteInnerTran(DbConnection con)
+        protected internal override Int32 ExecuteInnerTran(DbConnection con)
         {
             s_logger.LogLocalFunctionStart(MethodInfo.GetCurrentMethod().Name,
                              "{0} - DbConnection : {1}",

@@ -1,6 +1,6 @@
 using Selnevel.iW.Common.Library.IO;
 using Selnevel.elroVo.DMS.DBManager.Utility;
-using Selnevel.elroVo.DMS.DBManager.Utility.DAO;
+using Selnevel.elroVo.DMS.DBManager.DAO;
 using Selnevel.elroVo.DMS.DBManager.Utility.DAO.SQL;
 using System;
 using System.Data;

@@ -32,7 +32,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB
             return new Param();
         }
 
-        protected override int ExecuteInnerTran(DbConnection con)
+        protected internal override int ExecuteInnerTran(DbConnection con)
         {
             s_logger.LogLocalFunctionStart(MethodBase.GetCurrentMethod().Name,
                                            "{0} - DbConnection : {1}",

@@ -36,7 +36,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB
         /// </summary>
         public override string CommandText { get { return ""; } }
         ///<inheritdoc/>
-        protected override int ExecuteInnerTran(DbConnection con)
+        protected internal override int ExecuteInnerTran(DbConnection con)
         {
             string me = this.GetType().Name + "." + MethodBase.GetCurrentMethod().Name;
             s_log.LogLocalFunctionStart(me, "DbName : {0}", DbName);

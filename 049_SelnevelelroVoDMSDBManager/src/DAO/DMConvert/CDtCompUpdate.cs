@@ -1,7 +1,7 @@
 using System.Data.Common;
 using System.IO;
 using Selnevel.elroVo.DMS.DBManager.DMConvert;
-using Selnevel.elroVo.DMS.DBManager.Utility.DAO;
+using Selnevel.elroVo.DMS.DBManager.DAO;
 
 namespace Selnevel.elroVo.DMS.DBManager.DAO.DMConvert
 {

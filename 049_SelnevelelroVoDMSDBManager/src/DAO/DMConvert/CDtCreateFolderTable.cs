@@ -1,6 +1,6 @@
 using System.Data;
 using System.Text;
-using Selnevel.elroVo.DMS.DBManager.DAO.DM;
+using Selnevel.elroVo.DMS.DBManager.DAO.DMConvert;
 using Selnevel.elroVo.DMS.DBManager.Utility.DAO.SQL;
 
 namespace Selnevel.elroVo.DMS.DBManager.DAO.DMConvert

@@ -35,7 +35,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.DMConvert
         /// </summary>
         /// <param name="con"></param>
         /// <returns>処理結果</returns>
-        protected override int ExecuteInnerTran(DbConnection con)
+        protected internal override int ExecuteInnerTran(DbConnection con)
         {
             s_log.LogLocalFunctionStart(MethodBase.GetCurrentMethod().Name, "{0} - DbConnection : {1}", GetType().Name, (con != null ? con.DataSource : "null"));
             try
@@ -66,7 +66,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.DMConvert
                     // The run is a resumable sequence of states: Stop, FindStart,
                     // CompareTempStart, Complete. A stop leaves the current state in place, and
                     // the next run carries on from that step.
-                    if (RunState == State.Stop)
+                    if (RunState == State.FindBefoer)
                     {
                         // 起動時は前回の削除されていないLocalTempを削除
                         deleteTemp(con);

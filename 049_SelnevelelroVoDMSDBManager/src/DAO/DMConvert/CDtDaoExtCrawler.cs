@@ -100,7 +100,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.DMConvert
         /// </summary>
         /// <param name="con"></param>
         /// <returns></returns>
-        protected override int ExecuteInnerTran(DbConnection con)
+        protected internal override int ExecuteInnerTran(DbConnection con)
         {
             s_log.LogLocalFunctionStart(MethodBase.GetCurrentMethod().Name, "{0} - DbConnection : {1}", GetType().Name, (con != null ? con.DataSource : "null"));
             try

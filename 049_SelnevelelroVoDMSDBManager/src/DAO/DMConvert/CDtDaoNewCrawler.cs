@@ -19,7 +19,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.DMConvert
         /// <summary>
         /// The end of the pass is logged even when newCrawler throws.
         /// </summary>
-        protected override int ExecuteInnerTran(DbConnection con)
+        protected internal override int ExecuteInnerTran(DbConnection con)
         {
             s_log.LogLocalFunctionStart(MethodBase.GetCurrentMethod().Name, "{0} - DbConnection : {1}"
                 , GetType().Name, (con != null) ? con.ConnectionString : "null");
@@ -47,7 +47,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.DMConvert
                 // State flow: Init, then FindStart once the root is committed, then Complete when
                 // Next runs out without a stop. A stopped run stays in FindStart, so the next call
                 // skips the root and goes straight to findNext.
-                if (RunState == State.Init)
+                if (RunState == State.FindBefoer)
                 {
                     // ルートフォルダ登録
                     i = findRoot(con);
@@ -246,11 +246,11 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.DMConvert
             // The flag comes from CDtCrawler.NeedGetExtended, evaluated in addTemp.
             if (HasExtended)
             {
-                dbParameters[20 - paramModify].Value = (long) EDTTABLE3InfoGetFlag.OFF;
+                dbParameters[20 - paramModify].Value = (long) DtExtendedInfoState.NotProcessed;
             }
             else
             {
-                dbParameters[20 - paramModify].Value = (long) EDTTABLE3InfoGetFlag.NO_3INFO_FILE;
+                dbParameters[20 - paramModify].Value = (long) DtExtendedInfoState.ExtendedNoRetry;
             }
 
             dbParameters[11 - paramModify].Value = null;

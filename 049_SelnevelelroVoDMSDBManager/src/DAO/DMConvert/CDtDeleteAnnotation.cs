@@ -1,5 +1,5 @@
 using System;
-using Selnevel.elroVo.DMS.DBManager.DAO.SQL;
+using Selnevel.elroVo.DMS.DBManager.Utility.DAO.SQL;
 using Selnevel.elroVo.DMS.DBManager.Utility.DAO.SQL;
 using System.Data;
 using Selnevel.elroVo.DMS.DBManager.Utility;

@@ -6,6 +6,7 @@ using Selnevel.elroVo.DMS.Utility;
 
 namespace Selnevel.elroVo.DMS.DBManager.DAO.DMConvert
 {    
+    using Exception = System.Exception;
     #region CDtFindDataInsert
 
     /// <summary>

@@ -74,7 +74,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.DMConvert
             set { m_documentID = value; }
         }
 
-        protected override int ExecuteDb(DbCommand cmd)
+        protected internal override int ExecuteDb(DbCommand cmd)
         {
             if (cmd == null) { throw new ArgumentNullException("cmd"); }
             return cmd.ExecuteNonQuery();

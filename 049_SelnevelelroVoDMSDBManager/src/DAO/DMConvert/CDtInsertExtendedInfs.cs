@@ -59,7 +59,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.DMConvert
         /// </summary>
         /// <param name="con">DBコネクション</param>
         /// <returns>更新件数</returns>
-        protected override int ExecuteInnerTran(DbConnection con)
+        protected internal override int ExecuteInnerTran(DbConnection con)
         {
             s_logger.LogLocalFunctionStart(System.Reflection.MethodInfo.GetCurrentMethod().Name,
                         "{0} - DbConnection : {1}",
@@ -104,7 +104,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.DMConvert
                 {
                     // Only LongContent documents get child rows and their extended values copied
                     // to DOCUMENT.
-                    if (ext.State == CDt_IWZファイルの状態.LongContent)
+                    if (ext.State == DtExtendedInfoState.ExtendedCompleted)
                     {
                         using (DisposableCommand tia = InternalConnectedCmd(con, m_insAno))
                         using (DisposableCommand tir = InternalConnectedCmd(con, m_repThum))

@@ -132,7 +132,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.DMConvert
         /// sql実行処理
         /// </summary>
         /// <param name="cmd">sqlコマンド</param>
-        protected override int ExecuteDb(DbCommand cmd)
+        protected internal override int ExecuteDb(DbCommand cmd)
         {
             if (cmd == null)
             {

@@ -2,7 +2,7 @@ using System.Collections.ObjectModel;
 using System.Data;
 using System.Data.Common;
 using System.Text;
-using Selnevel.elroVo.DMS.DBManager.DAO.DM;
+using Selnevel.elroVo.DMS.DBManager.DAO.DMConvert;
 using Selnevel.elroVo.DMS.DBManager.Utility;
 using Selnevel.elroVo.DMS.DBManager.Utility.DAO.SQL;
 

@@ -1,5 +1,5 @@
 using System.Text;
-using Selnevel.elroVo.DMS.DBManager.DAO.DM;
+using Selnevel.elroVo.DMS.DBManager.DAO.DMConvert;
 using Selnevel.elroVo.DMS.DBManager.Utility.DAO.SQL;
 
 namespace Selnevel.elroVo.DMS.DBManager.DAO.DMConvert

@@ -2,9 +2,9 @@ using System;
 using System.Data.Common;
 
 using Selnevel.elroVo.DMS.DBManager.Fax;
-using Selnevel.elroVo.DMS.DBManager.LibraryAdapter;
+using Selnevel.elroVo.DMS.Utility;
 using Selnevel.elroVo.DMS.DBManager.Utility;
-using Selnevel.elroVo.DMS.DBManager.Utility.DAO;
+using Selnevel.elroVo.DMS.DBManager.DAO;
 using Selnevel.elroVo.DMS.DBManager.Utility.DAO.SQL;
 
 using Selnevel.elroVo.DMS.Utility.DBManager;
@@ -165,7 +165,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax
         /// </summary>
         private void setActiveSpanAndInitialDate()
         {
-            this.ActiveSpan = CDtCabinetIwz.GetActiveSpanSetting(this.Dir);
+            this.ActiveSpan = CDtCabinetIwz.GetActiveSpanSetting(this.Dir, GetType());
             this.InitialDate = DateTime.Today.AddMonths(-(int)this.ActiveSpan);
         }
         #endregion

@@ -59,7 +59,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax {
                 default:
                     // Any other type is logged and gives null, so callers must handle a null
                     // command.
-                    s_log.LogComment(CDtDbmLogging.LOG_LEVEL_2, "MsgToCmd unknown message type. MessageType={0}", new object[] { type });
+                    s_log.LogComment(LogLevel.CONFIG, "MsgToCmd unknown message type. MessageType={0}", new object[] { type });
                     return null;
             }
         }

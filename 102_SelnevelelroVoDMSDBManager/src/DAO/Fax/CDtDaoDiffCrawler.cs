@@ -52,7 +52,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax
 
         #region implements CDtAbstractDaoCrawler
 
-        protected override Int32 ExecuteInnerTran(DbConnection con)
+        protected internal override Int32 ExecuteInnerTran(DbConnection con)
         {
             s_log.LogLocalFunctionStart(MethodBase.GetCurrentMethod().Name, "{0} - DbConnection : {1}", this.GetType().Name, (con != null) ? con.ConnectionString : "null");
             try
@@ -87,7 +87,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax
                     // RunState makes the run resumable: Start, FindStart, CompareTempStart,
                     // Complete. A stop leaves the state where it was, so a later call continues
                     // from that stage. Only the Start stage clears the staging table.
-                    if (this.RunState == State.Start)
+                    if (this.RunState == State.FindBefore)
                     {
                         // Clears rows left by an earlier run so the stage holds only files found
                         // by this scan.

@@ -7,11 +7,12 @@ using System.Globalization;
 using Selnevel.elroVo.DMS.DBManager.Utility;
 using Selnevel.elroVo.DMS.DBManager.Fax;
 using Selnevel.elroVo.DMS.Utility.DBManager.Fax;
-using Selnevel.elroVo.DMS.Utility.Winapi;
+using Selnevel.elroVo.DMS.DBManager.DAO;
 using Selnevel.elroVo.DMS.Utility.IwzToolkit.Fax;
 
 namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax
 {
+    using Exception = System.Exception;
     /// <summary>
     /// New（送信完了時）用のCrawler
     /// </summary>
@@ -612,7 +613,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax
         /// Notification is started before the crawl and always stopped, even when newCrawler
         /// throws.
         /// </summary>
-        protected override int ExecuteInnerTran(DbConnection con)
+        protected internal override int ExecuteInnerTran(DbConnection con)
         {
             s_log.LogPerformanceStart("CrawleDataCache(FAX) : Library Key={0}", (con != null ? con.DataSource : "null"));
             s_log.LogLocalFunctionStart(System.Reflection.MethodBase.GetCurrentMethod().Name, "{0} - DbConnection : {1}", this.GetType().Name, (con != null ? con.ConnectionString : "null"));

@@ -13,6 +13,7 @@ using Selnevel.elroVo.DMS.DBManager.Utility.DAO.SQL;
 
 namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax
 {
+    using Exception = System.Exception;
 	/// <summary>
 	/// 更新用クローラクラスです。
 	/// 定期的に実行されるクローラです。
@@ -75,7 +76,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax
 		/// </summary>
 		/// <param name="con">コネクション</param>
 		/// <returns>影響を受けた行数</returns>
-		protected override Int32 ExecuteInnerTran( DbConnection con )
+		protected internal override Int32 ExecuteInnerTran( DbConnection con )
 		{
             // Start and end performance entries are paired through the finally block, so an end
             // entry is written even when the crawl throws.
@@ -115,7 +116,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax
 				// IsSpot is true, and it also runs for any count of 0 or more.
 				using( CDtStopWatch.StopWatch( DbName + ", Crawler Update" ) )
 				{
-					if( RunState == State.Start )
+					if( RunState == State.FindBefore )
 					{
 						// 監視中のFaxのID操作XML内容とDBが一致しているかチェック
 						count = checkCrawlXmlAndUpdate( con );

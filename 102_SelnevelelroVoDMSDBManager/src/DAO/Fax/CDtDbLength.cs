@@ -1,7 +1,7 @@
 using System;
 using System.Data.Common;
 using System.Text;
-using Selnevel.elroVo.DMS.DBManager.Utility.DAO;
+using Selnevel.elroVo.DMS.DBManager.DAO;
 
 namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax {
 	/// <summary>

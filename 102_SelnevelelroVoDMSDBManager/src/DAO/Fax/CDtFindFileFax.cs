@@ -6,6 +6,7 @@ using System.Security;
 
 namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Find file(*.iwfu) class for RecursivDirectory.
     /// Find file(*.iwfu) class for specifed date directory.

@@ -73,7 +73,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax
         /// </summary>
         /// <param name="cmd">DbCommand</param>
         /// <returns>戻り値</returns>
-        protected override long ExecuteDb(DbCommand cmd)
+        protected internal override long ExecuteDb(DbCommand cmd)
         {
             if (cmd == null)
             {

@@ -17,7 +17,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax
     {
         #region フィールド
         /// <summary>FAXファイル名を条件とするコマンド</summary>
-        private static readonly string COMMAND = CreateSQL(CDtDaoSendHistoryManagement.TABLE_NAME);
+        private static readonly string COMMAND = CreateSQL(CDtCreateSendHistoryManagementTable.TABLE_NAME);
         /// <summary>パラメータのデータ型が格納されているリスト</summary>
         private static readonly DbType[] COLUMNES_TYPE = CDtCreateSendHistoryManagementTable.COLUMNES_TYPE;
         #endregion

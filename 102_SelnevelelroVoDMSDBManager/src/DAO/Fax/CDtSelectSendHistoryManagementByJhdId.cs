@@ -17,7 +17,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax
     {
         #region フィールド
         /// <summary>JHD IDを条件とするコマンド</summary>
-        private static readonly string COMMAND = CreateSQL(CDtDaoSendHistoryManagement.TABLE_NAME, CDtDaoSendHistory.TABLE_NAME);
+        private static readonly string COMMAND = CreateSQL(CDtCreateSendHistoryManagementTable.TABLE_NAME, CDtCreateSendHistoryTable.TABLE_NAME);
         /// <summary>パラメータのデータ型が格納されているリスト（SendHistory Managementテーブル）</summary>
         private static readonly DbType[] SHM_COLUMNES_TYPE = CDtCreateSendHistoryManagementTable.COLUMNES_TYPE;
         /// <summary>パラメータのデータ型が格納されているリスト（SendHistoryテーブル）</summary>

@@ -21,7 +21,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax
     {
         #region フィールド
         /// <summary>再送元の履歴を条件とするコマンド</summary>
-        private static readonly string COMMAND = CreateSQL(CDtDaoSendHistoryManagement.TABLE_NAME);
+        private static readonly string COMMAND = CreateSQL(CDtCreateSendHistoryManagementTable.TABLE_NAME);
         #endregion
 
         #region クラス定義
@@ -148,7 +148,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax
         {
             // Typed as a string because SetDbParameters passes the date as formatted text, not as
             // a DateTime.
-            ParameterAdd(CDtTokenCharacter.PARAMETER + CDtDaoCommandCreaterFax.SEND_DATE, DbType.String);
+            ParameterAdd(CDtTokenCharacter.PARAMETER + CDtDaoCommandCreaterFax.SENDDATE, DbType.String);
         }
 
         /// <summary>

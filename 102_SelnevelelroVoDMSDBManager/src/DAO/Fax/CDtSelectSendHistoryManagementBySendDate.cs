@@ -20,7 +20,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax
     {
         #region フィールド
         /// <summary>送信日付を条件とするコマンド</summary>
-        private static readonly string COMMAND = CreateSQL(CDtDaoSendHistoryManagement.TABLE_NAME);
+        private static readonly string COMMAND = CreateSQL(CDtCreateSendHistoryManagementTable.TABLE_NAME);
         #endregion
 
         #region クラス定義
@@ -100,7 +100,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax
                     .Append(i_shmTable));
             // Appends the date test for the Equal operator. It relies on the single placeholder
             // named by SEND_DATE, which CreateParameters adds.
-            CDtDaoCommandCreaterFax.SetSendDateCondition(DtSearchOperator.Equal, sb);
+            CDtDaoCommandCreaterFax.SetSendDateCondition(DtSearchOperator.Equals, sb);
 
             return sb.ToString();
         }
@@ -128,7 +128,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax
         protected override void CreateParameters()
         {
             // Typed as a string because the date is supplied as "yyyy-MM-dd" text.
-            ParameterAdd(CDtTokenCharacter.PARAMETER + CDtDaoCommandCreaterFax.SEND_DATE, DbType.String);
+            ParameterAdd(CDtTokenCharacter.PARAMETER + CDtDaoCommandCreaterFax.SENDDATE, DbType.String);
         }
 
         /// <summary>

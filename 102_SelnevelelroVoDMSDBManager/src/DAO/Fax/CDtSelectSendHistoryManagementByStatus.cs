@@ -19,7 +19,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax
     {
         #region フィールド
         /// <summary>送信履歴状態を条件とするコマンド部分</summary>
-        private static readonly string COMMAND = CreateSQL(CDtDaoSendHistorySummary.TABLE_NAME, CDtDaoSendHistoryManagement.TABLE_NAME);
+        private static readonly string COMMAND = CreateSQL(CDtCreateSendHistorySummaryTable.TABLE_NAME, CDtCreateSendHistoryManagementTable.TABLE_NAME);
         /// <summary>パラメータのデータ型が格納されているリスト</summary>
         private static readonly DbType[] COLUMNES_TYPE = CDtCreateSendHistorySummaryTable.COLUMNES_TYPE;
         /// <summary>SQLで使用するテーブル名（略称）：[SendHistorySummary]</summary>

@@ -17,7 +17,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax
     {
         #region フィールド
         /// <summary>データベースアクセスに使用するコマンド</summary>
-        private static readonly string COMMAND = CreateSQL(CDtDaoSendHistory.TABLE_NAME);
+        private static readonly string COMMAND = CreateSQL(CDtCreateSendHistoryTable.TABLE_NAME);
         /// <summary>パラメータのデータ型が格納されているリスト</summary>
         private static readonly DbType[] COLUMNES_TYPE = CDtCreateSendHistoryTable.COLUMNES_TYPE;
         #endregion

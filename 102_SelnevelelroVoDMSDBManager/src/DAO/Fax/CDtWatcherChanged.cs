@@ -40,7 +40,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax {
 		/// </summary>
 		/// <param name="con">connection</param>
 		/// <returns>result</returns>
-		protected override int ExecuteInnerTran(DbConnection con) {
+		protected internal override int ExecuteInnerTran(DbConnection con) {
 
 			s_logger.LogLocalFunctionStart(MethodBase.GetCurrentMethod().Name, "{0} - DbConnection : {1}",
                         GetType().Name, con == null ? "null" : con.ConnectionString);
@@ -82,7 +82,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax {
                 CDtDbmItemInfo info = new CDtDbmItemInfo(path);
                 if (update(con, info)) {
                     result++;
-                    s_logger.LogComment(CDtDbmLogging.LOG_LEVEL_2, "Watcher changed committed. File={0}",
+                    s_logger.LogComment(LogLevel.CONFIG, "Watcher changed committed. File={0}",
                                                 Parameters.Path);
 
                     // Runs only after a commit: the pending Changed notification is cleared and

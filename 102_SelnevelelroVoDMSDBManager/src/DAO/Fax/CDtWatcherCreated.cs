@@ -70,7 +70,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax
         /// Any path not ending in .TIFF (case ignored) returns -1 without touching the database, so
         /// a .tif file is skipped.
         /// </summary>
-        protected override int ExecuteInnerTran(System.Data.Common.DbConnection con)
+        protected internal override int ExecuteInnerTran(System.Data.Common.DbConnection con)
         {
             s_logger.LogLocalFunctionStart(MethodInfo.GetCurrentMethod().Name, "{0} - DbConnection : {1}", GetType().Name, (null == con) ? "null" : con.ConnectionString);
 

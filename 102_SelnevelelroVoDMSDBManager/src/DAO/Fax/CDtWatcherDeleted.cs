@@ -31,7 +31,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax
         /// Always -1, the value CDtWatcherCreated returns when nothing is stored; no statement is
         /// executed.
         /// </summary>
-        protected override int ExecuteInnerTran(System.Data.Common.DbConnection con)
+        protected internal override int ExecuteInnerTran(System.Data.Common.DbConnection con)
         {
             return -1;
         }

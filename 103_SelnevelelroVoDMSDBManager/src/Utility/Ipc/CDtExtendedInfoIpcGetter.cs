@@ -4,6 +4,7 @@ using System.Runtime.Remoting;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Ipc;
 using Selnevel.elroVo.DMS.Exception;
+using Selnevel.elroVo.DMS.Utility;
 using System;
 using System.Globalization;
 

@@ -10,6 +10,7 @@ using Selnevel.iW.Common.Library.Terminal;
 
 namespace Selnevel.elroVo.DMS.DBManager.Utility.Ipc
 {
+    using Exception = System.Exception;
     /// <summary>パス拡張情報提供用IPCサーバ</summary>
     public class CDtExtendedInfoIpcProvider
     {
@@ -124,7 +125,7 @@ namespace Selnevel.elroVo.DMS.DBManager.Utility.Ipc
         /// <returns>パス拡張情報</returns>
         private CDtExtendedInfo getCDtExtendedInfo(CDtIpcExtendedInfoArgument arg)
         {
-            using (CDtExtendedInfoContainer container = new CDtExtendedInfoContainer(arg, simultaneous: true))
+            using (CDtExtendedInfoContainer container = new CDtExtendedInfoContainer(arg, i_isFirstPriority: true))
             {
                 if (arg.Method == DtExtendedInfoMethod.Annotation)
                 {
@@ -151,7 +152,7 @@ namespace Selnevel.elroVo.DMS.DBManager.Utility.Ipc
         /// <returns>設定値</returns>
         private CDtExtendedInfo setCDtExtendedInfo(CDtIpcExtendedInfoArgument arg)
         {
-            using (CDtExtendedInfoContainer container = new CDtExtendedInfoContainer(arg, simultaneous: true))
+            using (CDtExtendedInfoContainer container = new CDtExtendedInfoContainer(arg, i_isFirstPriority: true))
             {
                 CDtExtendedInfo setContainer = new CDtExtendedInfo();
                 if (arg.TotalPages != -1)
@@ -205,7 +206,7 @@ namespace Selnevel.elroVo.DMS.DBManager.Utility.Ipc
         /// <returns>設定値</returns>
         private CDtExtendedInfo setCrawlState(CDtIpcCrawlSettingInfoArgument arg)
         {
-            using (CDtExtendedInfoContainer container = new CDtExtendedInfoContainer(arg, simultaneous: true))
+            using (CDtExtendedInfoContainer container = new CDtExtendedInfoContainer(arg, i_isFirstPriority: true))
             {
                 // ログ出力
                 s_log.LogComment(9u, "IPC({0}) SetCrawlState Begin.", this.GetType().Name);

@@ -607,7 +607,7 @@ namespace Selnevel.elroVo.DocumentModel.ImageModel.Internal.ImageSource
                 case DtImageFormat.TiffCCITTFaxG3:
                     image = CDtImageConvert.ConvertToTiff(
                         i_imageSource,
-                        DtTiffCompressOption.CcittFaxG3,        // 画像補正で出力されるモノクロ画像をモノクロ2階調(CCITT Fax G3)のTIFFに変換
+                        DtTiffCompressOption.Ccitt3,        // 画像補正で出力されるモノクロ画像をモノクロ2階調(CCITT Fax G3)のTIFFに変換
                         i_rotateAngle);
                     break;
                 // Null, Bitmap and any format without its own case all produce a bitmap.

@@ -277,7 +277,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal.DocumentEd
                 for (int i = 0; i < m_destinationChapterIndexList.Count; ++i)
                 {
                     CDtChapterChangeSettings insertChapter = new CDtChapterChangeSettings();
-                    insertChapter.Kind = CDtChapterChangeSettings.DtKind.Insert;
+                    insertChapter.Kind = CDtChapterChangeSettings.DtKind.Add;
                     insertChapter.OldChapterIndex = -1;
                     insertChapter.NewChapterIndex = m_destinationChapterIndexList[i];
                     castedEventArgs.ChapterSettingsList.Add(insertChapter);
@@ -287,7 +287,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal.DocumentEd
                 for (int i = 0; i < m_destinationPageIndexList.Count; ++i)
                 {
                     CDtPageChangeSettings insertPage = new CDtPageChangeSettings();
-                    insertPage.Kind = CDtPageChangeSettings.DtKind.Insert;
+                    insertPage.Kind = CDtPageChangeSettings.DtKind.Add;
                     insertPage.OldPageIndex = -1;
                     insertPage.NewPageIndex = m_destinationPageIndexList[i];
                     castedEventArgs.PageSettingsList.Add(insertPage);

@@ -381,9 +381,9 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal.DocumentEd
                         IList<int> pageIndexList = this.DocumentDataAccessObject.GetPageIndexListInChapter(contentsChapterIndex);
 
                         // 章および目次の変更を行う
-                        changeEventArgs = UndoRedo.CDtUpdateContentsUndoRedoCommand.CreateContentsChangedEventArgs(CDtChapterChangeSettings.DtKind.Insert,
+                        changeEventArgs = UndoRedo.CDtUpdateContentsUndoRedoCommand.CreateContentsChangedEventArgs(CDtChapterChangeSettings.DtKind.Add,
                                                                                                         this.m_chapterIndex,
-                                                                                                        CDtPageChangeSettings.DtKind.Insert,
+                                                                                                        CDtPageChangeSettings.DtKind.Add,
                                                                                                         pageIndexList);
                     }
                     else

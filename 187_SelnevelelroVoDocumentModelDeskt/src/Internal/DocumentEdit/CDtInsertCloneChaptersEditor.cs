@@ -286,7 +286,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal.DocumentEd
                     // 章の挿入された情報を
                     // 文法処理系が繋がるために、イベント引数を作成し、格納しておく                    
                     CDtChapterChangeSettings chapterChangeSettings = new CDtChapterChangeSettings();
-                    chapterChangeSettings.Kind = CDtChapterChangeSettings.DtKind.Insert;
+                    chapterChangeSettings.Kind = CDtChapterChangeSettings.DtKind.Add;
                     // -1 marks an insert, which has no old position.
                     chapterChangeSettings.OldChapterIndex = -1;
                     chapterChangeSettings.NewChapterIndex = this.m_insertedChapterIndexList[insertOffset];
@@ -305,7 +305,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal.DocumentEd
                         for (int pageOffset = 0; pageOffset < chapterPageCount; ++pageOffset)
                         {
                             CDtPageChangeSettings pageChangeSettings = new CDtPageChangeSettings();
-                            pageChangeSettings.Kind = CDtPageChangeSettings.DtKind.Insert;
+                            pageChangeSettings.Kind = CDtPageChangeSettings.DtKind.Add;
                             pageChangeSettings.OldPageIndex = -1;
                             pageChangeSettings.NewPageIndex = firstChapterPageIndex + pageOffset;
                             changeEventArgs.PageSettingsList.Add(pageChangeSettings);

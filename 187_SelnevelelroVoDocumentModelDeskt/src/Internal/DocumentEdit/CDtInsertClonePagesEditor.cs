@@ -345,7 +345,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal.DocumentEd
                     CDtChapterChangeSettings insertChapter =
                         new CDtChapterChangeSettings();
                     insertChapter.Kind =
-                        CDtChapterChangeSettings.DtKind.Insert;
+                        CDtChapterChangeSettings.DtKind.Add;
                     // An old index of -1 marks the chapter as new, with no earlier position.
                     insertChapter.OldChapterIndex = -1;
                     insertChapter.NewChapterIndex = 0;
@@ -359,7 +359,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal.DocumentEd
                     CDtPageChangeSettings insetPage =
                         new CDtPageChangeSettings();
                     insetPage.Kind =
-                        CDtPageChangeSettings.DtKind.Insert;
+                        CDtPageChangeSettings.DtKind.Add;
                     insetPage.OldPageIndex = -1;
                     // Positions are turned into flat page indices when the notice is built, after
                     // all inserts, so each value reflects the final page layout.

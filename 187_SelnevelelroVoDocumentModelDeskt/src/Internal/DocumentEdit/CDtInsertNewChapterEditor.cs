@@ -163,7 +163,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal.DocumentEd
                 // The notification carries a single Insert entry whose new index is the requested
                 // position.
                 CDtChapterChangeSettings chapterChangeSettings = new CDtChapterChangeSettings();
-                chapterChangeSettings.Kind = CDtChapterChangeSettings.DtKind.Insert;
+                chapterChangeSettings.Kind = CDtChapterChangeSettings.DtKind.Add;
                 chapterChangeSettings.NewChapterIndex = this.m_newChapterIndex;
                 chapterChangeSettings.OldChapterIndex = -1; //挿入なので-1
                 changeIwbEventArgs.ChapterSettingsList = new System.Collections.Generic.List<CDtChapterChangeSettings>();

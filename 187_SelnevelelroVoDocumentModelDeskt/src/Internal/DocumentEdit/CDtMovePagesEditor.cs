@@ -266,7 +266,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal.DocumentEd
                 for (int i = 0; i < m_sourcePageIndexList.Count; i++)
                 {
                     var setting = new CDtPageChangeSettings();
-                    setting.Kind = CDtPageChangeSettings.DtKind.PageMove;
+                    setting.Kind = CDtPageChangeSettings.DtKind.Move;
                     setting.OldPageIndex = m_sourcePageIndexList[i];
                     // The new flat index is read after the structure was edited. It is the page's
                     // final index, not the index inside the destination chapter.

@@ -153,7 +153,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal.DocumentEd
                 };
                 var setting = new CDtChapterChangeSettings();
                 // リネーム対象の章情報を変更通知メンバに追加
-                setting.Kind = CDtChapterChangeSettings.DtKind.ChapterRename;
+                setting.Kind = CDtChapterChangeSettings.DtKind.Update;
                 // A rename never moves a chapter, so the old and new indices are the same.
                 setting.OldChapterIndex = m_renameChapterIndex;
                 setting.NewChapterIndex = m_renameChapterIndex;

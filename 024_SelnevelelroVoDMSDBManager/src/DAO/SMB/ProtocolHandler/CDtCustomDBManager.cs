@@ -16,6 +16,7 @@ using DtItemProperty = Selnevel.elroVo.Common.Data.CDtItemProperty;
 
 namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB.ProtocolHandler
 {
+    using Exception = System.Exception;
     /// <summary>
     /// 独自仕様DBManagerクラス
     /// </summary>
@@ -25,7 +26,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB.ProtocolHandler
         /// <summary>プロパティの接頭辞</summary>
         private const string PROPERTY_PREFIX = "Selnevel.elroVo.";
         private CDtDaoController m_selectDaoController;
-        private global::Selnevel.elroVo.DMS.DBManager.DAO.SMB.ProtocolHandler.CDtDaoController m_searchDaoController;
+        private global::Selnevel.elroVo.DMS.DBManager.DAO.CDtDaoController m_searchDaoController;
         private CDtSelectDoc m_selectDoc;
         private CDtSelectNonCrawlList m_selectNonCrawlList;
 
@@ -124,7 +125,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB.ProtocolHandler
             if (io_pagingKey != null) {
                 tempPageingKey = io_pagingKey;
             }
-            if ((searchtype == DtSearchItemTypeValue.Document) || (searchtype == DtSearchItemTypeValue.Folder)) {
+            if ((searchtype == DtSearchItemTypeValue.DOCUMENT) || (searchtype == DtSearchItemTypeValue.FOLDER)) {
                 // Paging条件があれば、オフセット値をset
                 if (!string.IsNullOrEmpty(tempPageingKey)) {
                     string[] pagingkey = tempPageingKey.Split(',');
@@ -146,19 +147,19 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB.ProtocolHandler
             // exception.
             IList<DtItem> temp = SearchExecute(notinCond, i_requestingProperties, i_itemPropertyDefinition, null);
 
-            if (searchtype == DtSearchItemTypeValue.Document) {
+            if (searchtype == DtSearchItemTypeValue.DOCUMENT) {
                 query = CDtSearchSelectDoc.CreateDocumentQuery(localpath, i_searchCondition, i_maxCount, offsetDoc, temp);
                 resultItemList = SearchExecute(query, i_requestingProperties, i_itemPropertyDefinition, null);
                 offsetFolder = offsetDoc + resultItemList.Count;
                 isSearchDoc = true;
             }
-            if (searchtype == DtSearchItemTypeValue.Folder) {
+            if (searchtype == DtSearchItemTypeValue.FOLDER) {
                 query = CDtSearchSelectDoc.CreateFolderQuery(localpath, i_searchCondition, i_maxCount, offsetDoc, temp);
                 resultItemList = SearchExecute(query, i_requestingProperties, i_itemPropertyDefinition, null);
                 offsetFolder = offsetDoc + resultItemList.Count;
                 isSearchDoc = false;
             }
-            if ((searchtype == DtSearchItemTypeValue.All) || (searchtype == DtSearchItemTypeValue.DocumentAndFolder)) {
+            if ((searchtype == DtSearchItemTypeValue.ALL) || (searchtype == DtSearchItemTypeValue.ALL)) {
 
                 Boolean doFolderSearch = false;
                 Int32 totalFolderCount = 0;
@@ -293,7 +294,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB.ProtocolHandler
                     }
                 }
                 if ((null == dbItem) || (0 == dbItem.Properties.Count)) {
-                    s_logger.LogComment(LogDetailLevel.FuncInOut, "GetDBMCache:Can not get cache data");
+                    s_logger.LogComment(LogLevel.Trace, "GetDBMCache:Can not get cache data");
                 }
             } catch (DbException dbex) {
                 s_logger.LogErrorException(dbex);
@@ -329,7 +330,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB.ProtocolHandler
 
                 // During an upgrade the count is reported as 0 without touching the database.
                 if (CDtComponetUpgradeStatus.ProcessingUpgrade) {
-                    s_logger.LogComment(LogDetailLevel.ExceptionInfo, "DBManager processing upgrade.");
+                    s_logger.LogComment(LogLevel.Detail, "DBManager processing upgrade.");
                     return resultDocCount;
                 }
 
@@ -393,7 +394,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB.ProtocolHandler
             try {
                 // During an upgrade an empty dictionary is returned.
                 if (CDtComponetUpgradeStatus.ProcessingUpgrade) {
-                    s_logger.LogComment(LogDetailLevel.ExceptionInfo, "DBManager processing upgrade.");
+                    s_logger.LogComment(LogLevel.Detail, "DBManager processing upgrade.");
                     return resultList;
                 }
 
@@ -431,7 +432,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB.ProtocolHandler
             CDtSelectExtNonAcquiredCount selectExtNonAcquiredCount = null;
             try {
                 if (CDtComponetUpgradeStatus.ProcessingUpgrade) {
-                    s_logger.LogComment(LogDetailLevel.ExceptionInfo, "DBManager processing upgrade.");
+                    s_logger.LogComment(LogLevel.Detail, "DBManager processing upgrade.");
                     return null;
                 }
 
@@ -795,15 +796,15 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB.ProtocolHandler
                             return DtExtendedInfoState.None;
                         }
                     } else {
-                        s_logger.LogComment(LogDetailLevel.FuncInOut, " This state is not use DBData.");
+                        s_logger.LogComment(LogLevel.Trace, " This state is not use DBData.");
                     }
                 } else {
                     s_logger.LogWarning("Propably DB was not able to be accessed or No-Cacheing");
                 }
             } catch (NullReferenceException) {
-                s_logger.LogComment(LogDetailLevel.FuncInOut, "GetDBManagerCache:NullReferenceException target ={0}", i_item.FileLeafName);
+                s_logger.LogComment(LogLevel.Trace, "GetDBManagerCache:NullReferenceException target ={0}", i_item.FileLeafName);
             } catch (InvalidOperationException) {
-                s_logger.LogComment(LogDetailLevel.FuncInOut, "GetDBManagerCache:InvalideOperationException target ={0}", i_item.FileLeafName);
+                s_logger.LogComment(LogLevel.Trace, "GetDBManagerCache:InvalideOperationException target ={0}", i_item.FileLeafName);
             }
             s_logger.LogFunctionEnd(MethodInfo.GetCurrentMethod().Name, "Return[{0}]", dtExtInfoState.ToString());
             return dtExtInfoState;
@@ -824,7 +825,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB.ProtocolHandler
                 // invariant decimal string, so culture and time zone do not affect the match.
                 var item1Modified = i_item.Modified.ToFileTimeUtc().ToString(CultureInfo.InvariantCulture);
 
-                s_logger.LogComment(LogDetailLevel.FuncInOut, "Compare [Modified] item={0} DB={1}", item1Modified, dmsModified);
+                s_logger.LogComment(LogLevel.Trace, "Compare [Modified] item={0} DB={1}", item1Modified, dmsModified);
                 if (item1Modified.Equals(dmsModified, StringComparison.OrdinalIgnoreCase)) {    
                     // 同一更新日付
                     return true;
@@ -832,7 +833,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB.ProtocolHandler
             } else {
                 // Modifiedがないなら他でも入ってない項目だと思っていいはず
                 // SearchとかCrawlした結果DBに入っていないアイテムだと思う
-                s_logger.LogComment(LogDetailLevel.FuncInOut, "Has not MODIFIED. This Item No DB-cacheing.");
+                s_logger.LogComment(LogLevel.Trace, "Has not MODIFIED. This Item No DB-cacheing.");
                 return false;
             }
 
@@ -848,7 +849,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB.ProtocolHandler
             // Only Document and Folder items use the cache; everything else returns false.
             bool isTarget = false;
             if ((null != i_item)) {
-                if (i_item.FileType == DtItemType.Document || i_item.FileType == DtItemType.Folder) {
+                if (i_item.FileType == DtItemType.FILE || i_item.FileType == DtItemType.FOLDER) {
                     isTarget = true;
                 }
             }

@@ -6,7 +6,7 @@ using System.Text;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.DMS.DBManager.DAO;
 using Selnevel.elroVo.DMS.DBManager.DAO.SMB;
-using Selnevel.elroVo.DMS.DBManager.Utility.DTO;
+using Selnevel.elroVo.DMS.DBManager.Utility;
 using Selnevel.elroVo.DMS.DBManager.Utility.DAO.SQL;
 
 namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB.ProtocolHandler
@@ -23,11 +23,11 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB.ProtocolHandler
             .ToString();
 
         public CDtSelectDocCount()
-            : base(poolingCommand: false)
+            : base(isTransaction: false)
         {
         }
         public CDtSelectDocCount(string i_command)
-            : base(poolingCommand: false, i_command: i_command)
+            : base(isTransaction: false, commandText: i_command)
         {
         }
         public static string CreateQuery(string i_targetPath, IDictionary<string, int> i_nonCrawlList
@@ -93,11 +93,11 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB.ProtocolHandler
             .ToString();
 
         public CDtSelectDocCountLimit()
-            : base(poolingCommand: false)
+            : base(isTransaction: false)
         {
         }
         public CDtSelectDocCountLimit(string i_command)
-            : base(poolingCommand: false, i_command: i_command)
+            : base(isTransaction: false, commandText: i_command)
         {
         }
 
@@ -165,11 +165,11 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB.ProtocolHandler
             .ToString();
 
         public CDtSelectExtNonAcquiredCount()
-            : base(poolingCommand: false)
+            : base(isTransaction: false)
         {
         }
         public CDtSelectExtNonAcquiredCount(string i_command)
-            : base(poolingCommand: false, i_command: i_command)
+            : base(isTransaction: false, commandText: i_command)
         {
         }
 
@@ -235,7 +235,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB.ProtocolHandler
                 .ToString();
         private const string TABLE_NAME = "Folder";
         public CDtSelectNonCrawlList()
-            : base(poolingCommand: false)
+            : base(isTransaction: false)
         {
         }
 

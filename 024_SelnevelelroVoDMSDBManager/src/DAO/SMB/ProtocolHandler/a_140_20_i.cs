@@ -13,7 +13,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB.ProtocolHandler
     using Selnevel.iW.Common.Library.IO;
     using Selnevel.iW.Common.Library.Log;
     using Selnevel.elroVo.Common.Data;
-    using Selnevel.elroVo.DMS.DBManager.LibraryAdapter.SQLite;
+    using Selnevel.elroVo.DMS.DBManager.DAO;
     using Selnevel.elroVo.DMS.DBManager.Utility;
     using Selnevel.elroVo.DMS.Exception;
     using Selnevel.elroVo.DMS.Utility;

@@ -8,7 +8,7 @@ using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.DMS.DBManager.Utility;
 using Selnevel.elroVo.DMS.DBManager.Utility.DAO.SQL;
 using Selnevel.elroVo.DMS.Utility;
-using Selnevel.elroVo.DMS.Utility.Property;
+using Selnevel.elroVo.DMS;
 
 namespace Selnevel.elroVo.DMS.DBManager.DAO.DMConvert.ProtocolHandler
 {
@@ -76,7 +76,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.DMConvert.ProtocolHandler
 		/// <summary>
 		/// realy.
 		/// </summary>
-		protected override CDtCmdSelect.OutParam ExecuteInnerTran(DbConnection con)
+		protected internal override CDtCmdSelect.OutParam ExecuteInnerTran(DbConnection con)
 		{
 			s_logger.LogLocalFunctionStart(MethodBase.GetCurrentMethod().Name
 					, "{0} - DbConnection : {1}", this.GetType().Name, (con != null ? this.DbName : "null"));
@@ -123,7 +123,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.DMConvert.ProtocolHandler
 				if (!CDtCmdSelect.ContainsDBColumnTable(prop))
 				{	
 					// 拡張情報で取得する場合
-					if (prop.ItemProprtyTypeELROVO == DtItemProprtyType.EXTENDED)
+					if (prop.ItemProprtyTypeELROVO == DtItemProprtyType.EXTENSION_ITEM_PROPERTY)
 					{
 						// 列 UserIndex0-4 取得用
 						CDtItemProperty reqExtPropClone = prop.CloneExceptValue();

@@ -5,7 +5,7 @@ using System.Drawing;
 
 using Selnevel.iW.Common.Library;
 using Selnevel.iW.Common.Library.Log;
-using Selnevel.elroVo.DMS.DataKind;
+using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.DMS.Utility;
 using Selnevel.elroVo.DMS.DBManager.Utility;
 using Selnevel.elroVo.Common.Data;
@@ -142,7 +142,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.DMConvert.ProtocolHandler
         /// </summary>
         /// <param name="con">[I ]DB接続</param>
         /// <returns>取得結果</returns>
-        protected override CDtCmdSelect.OutParam ExecuteInnerTran( DbConnection con )
+        protected internal override CDtCmdSelect.OutParam ExecuteInnerTran( DbConnection con )
         {
             s_logger.LogLocalFunctionStart( MethodBase.GetCurrentMethod().Name, "{0} - DbConnection : {1}", this.GetType().Name, con != null ? this.DbName : "null" );
             CDtCmdSelect.OutParam data = new CDtCmdSelect.OutParam();
@@ -151,7 +151,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.DMConvert.ProtocolHandler
             // before the first one runs.
             data.Path = this.Parameters.Item.EncodedAbsLocation;
 
-            if( this.Parameters.Item.FileType == DtItemType.Document )
+            if( this.Parameters.Item.FileType == DtItemType.FILE )
             {
                 // A document with no cached row returns here, and its properties are left
                 // untouched.
@@ -176,7 +176,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.DMConvert.ProtocolHandler
                 reqExtProp.Add( property.Item, property );
             }
 
-            if( this.Parameters.Item.FileType == DtItemType.Folder )
+            if( this.Parameters.Item.FileType == DtItemType.FOLDER )
             {
                 // Folders are queried only when FolderColor is requested, the one folder column in
                 // the ext table. Otherwise the state stays None.
@@ -185,7 +185,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.DMConvert.ProtocolHandler
                     setFolder( con, reqExtProp, data );
                 }
             }
-            else if( this.Parameters.Item.FileType == DtItemType.Document )
+            else if( this.Parameters.Item.FileType == DtItemType.FILE )
             {
                 // Copies the requested values out of the columns setDoc read into
                 // data.ExtendProperties. This runs before the UseDBData check, but the early
@@ -194,7 +194,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.DMConvert.ProtocolHandler
                 setExtendProperties( data.ExtendProperties, reqExtProp, data );
                 if( !data.ExtendedInfoState.HasFlag( DtExtendedInfoState.ExtendedCompleted ) )
                 {
-                    s_logger.LogComment( LogId.NORMAL, " This state is not use DBData." );
+                    s_logger.LogComment( LogLevel.CONFIG, " This state is not use DBData." );
                     return data;
                 }
                 // The as-cast yields null for a document item that is not a CDtFileItem, and this

@@ -4,7 +4,7 @@ using System.Linq;
 
 using Selnevel.iW.Common.Library;
 using Selnevel.iW.Common.Library.Log;
-using Selnevel.elroVo.DMS.DataKind;
+using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.DMS.Utility;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.DMS.DBManager.Utility;
@@ -263,11 +263,11 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.DMConvert.ProtocolHandler
             catch( NullReferenceException )
             {
                 // A null reference or invalid operation is only logged, and the result stays None.
-                s_logger.LogComment( LogId.NORMAL, "GetDBManagerCache:NullReferenceException target ={0}", i_item.FileLeafName );
+                s_logger.LogComment( LogLevel.CONFIG, "GetDBManagerCache:NullReferenceException target ={0}", i_item.FileLeafName );
             }
             catch( InvalidOperationException )
             {
-                s_logger.LogComment( LogId.NORMAL, "GetDBManagerCache:InvalideOperationException target ={0}", i_item.FileLeafName );
+                s_logger.LogComment( LogLevel.CONFIG, "GetDBManagerCache:InvalideOperationException target ={0}", i_item.FileLeafName );
             }
             s_logger.LogFunctionEnd(MethodBase.GetCurrentMethod().Name, "Return[{0}]", result.ToString());
 
@@ -307,7 +307,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.DMConvert.ProtocolHandler
 
             if( i_item != null )
             {
-                if( i_item.FileType == DtItemType.Document || i_item.FileType == DtItemType.Folder )
+                if( i_item.FileType == DtItemType.FILE || i_item.FileType == DtItemType.FOLDER )
                 {
                     result = true;
                 }

@@ -161,7 +161,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.DMConvert.ProtocolHandler
                 return createExpression(i_data,true, column);
             }
 
-            if (property.ItemProprtyTypeELROVO == DtItemProprtyType.Base)
+            if (property.ItemProprtyTypeELROVO == DtItemProprtyType.BASIC_ITEM_PROPERTY)
             {
                 return null;
             }
@@ -214,8 +214,8 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.DMConvert.ProtocolHandler
                     switch (i_data.SearchOperator)
                     {
                         case DtSearchOperator.Contains:
-                        case DtSearchOperator.BeginsWith:
-                        case DtSearchOperator.EndsWith:
+                        case DtSearchOperator.StartWith:
+                        case DtSearchOperator.EndWith:
                             return createWhereEscapedLIKE(i_data.SearchOperator,column, value);
                     }
                 }
@@ -224,22 +224,22 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.DMConvert.ProtocolHandler
             string operand;
             switch (i_data.SearchOperator)
             {
-                case DtSearchOperator.Equal:
+                case DtSearchOperator.Equals:
                     operand = "=";
                     break;
-                case DtSearchOperator.NotEqual:
+                case DtSearchOperator.NotEquals:
                     operand = "!=";
                     break;
-                case DtSearchOperator.GreaterOrEqual:
+                case DtSearchOperator.GreaterThanOrEqual:
                     operand = ">=";
                     break;
-                case DtSearchOperator.LessOrEqual:
+                case DtSearchOperator.LessThanOrEqual:
                     operand = "<=";
                     break;
-                case DtSearchOperator.Greater:
+                case DtSearchOperator.GreaterThan:
                     operand = ">";
                     break;
-                case DtSearchOperator.Less:
+                case DtSearchOperator.LessThan:
                     operand = "<";
                     break;
                 default:
@@ -266,9 +266,9 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.DMConvert.ProtocolHandler
                 case DtSearchOperator.Contains:
                     escapedWhere.Append("%");
                     break;
-                case DtSearchOperator.BeginsWith:
+                case DtSearchOperator.StartWith:
                     break;
-                case DtSearchOperator.EndsWith:
+                case DtSearchOperator.EndWith:
                     escapedWhere.Append("%");
                     break;
             }
@@ -278,10 +278,10 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.DMConvert.ProtocolHandler
             switch (searchOperator)
             {
                 case DtSearchOperator.Contains:
-                case DtSearchOperator.BeginsWith:
+                case DtSearchOperator.StartWith:
                     escapedWhere.Append("%");
                     break;
-                case DtSearchOperator.EndsWith:
+                case DtSearchOperator.EndWith:
                     break;
             }
             escapedWhere.Append("' ").Append(ESCAPE_QUERY);
@@ -372,7 +372,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.DMConvert.ProtocolHandler
             // Equal "ab" does not.
             if (i_table == "Annotation")
             {
-                if (i_data.SearchOperator == DtSearchOperator.BeginsWith)
+                if (i_data.SearchOperator == DtSearchOperator.StartWith)
                 {
                     // Begin条件に限定して、移動テーブルのアノテーションのみ比較する。
                     buf.Append("(DocumentId In (select DocumentId from "

@@ -223,8 +223,8 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.DMConvert.ProtocolHandler
             switch (i_searchCondition.SearchItemType)
             {
                 case DtSearchItemTypeValue.IrregularType:
-                case DtSearchItemTypeValue.All:
-                case DtSearchItemTypeValue.DocumentOnly:
+                case DtSearchItemTypeValue.ALL:
+                case DtSearchItemTypeValue.DOCUMENT:
                     string annotationWhere = creater.AnnotationWhere;
                     string userIndexWhere = creater.UserIndexWhere;
                     query.Append(SearchDocumentQuery);
@@ -247,17 +247,17 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.DMConvert.ProtocolHandler
             switch (i_searchCondition.SearchItemType)
             {
                 case DtSearchItemTypeValue.IrregularType:
-                case DtSearchItemTypeValue.All:
+                case DtSearchItemTypeValue.ALL:
                     DaoUtility.UNION(query);
                     break;
-                case DtSearchItemTypeValue.DocumentOnly:
+                case DtSearchItemTypeValue.DOCUMENT:
                     break;
             }
             switch (i_searchCondition.SearchItemType)
             {
                 case DtSearchItemTypeValue.IrregularType:
-                case DtSearchItemTypeValue.All:
-                case DtSearchItemTypeValue.FolderOnly:
+                case DtSearchItemTypeValue.ALL:
+                case DtSearchItemTypeValue.FOLDER:
                     query.Append(SearchFolderQuery);
                     break;
             }

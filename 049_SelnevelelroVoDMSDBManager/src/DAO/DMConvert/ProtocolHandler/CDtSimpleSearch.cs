@@ -62,9 +62,9 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.DMConvert.ProtocolHandler
 
 			switch (searchType)
 			{
-				case DtSearchItemTypeValue.None:
-				case DtSearchItemTypeValue.Document:
-				case DtSearchItemTypeValue.Both:
+				case DtSearchItemTypeValue.NONE:
+				case DtSearchItemTypeValue.DOCUMENT:
+				case DtSearchItemTypeValue.ALL:
 					strb.Append(createSQLDocument(searchTextCount));
 					break;
 				default:
@@ -73,17 +73,17 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.DMConvert.ProtocolHandler
 
 			// A UNION is needed only when both halves are emitted. With Document or Folder alone,
 			// the SQL holds a single SELECT.
-			if (searchType == DtSearchItemTypeValue.None ||
-				searchType == DtSearchItemTypeValue.Both)
+			if (searchType == DtSearchItemTypeValue.NONE ||
+				searchType == DtSearchItemTypeValue.ALL)
 			{
 				strb.UNION();
 			}
 
 			switch (searchType)
 			{
-				case DtSearchItemTypeValue.None:
-				case DtSearchItemTypeValue.Folder:
-				case DtSearchItemTypeValue.Both:
+				case DtSearchItemTypeValue.NONE:
+				case DtSearchItemTypeValue.FOLDER:
+				case DtSearchItemTypeValue.ALL:
 					strb.Append(createSQLFolder(searchTextCount));
 					break;
 				default:

@@ -24,7 +24,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax.ProtocolHandler
 
         public static string GetOperator(DtSearchOperator i_operator)
         {
-            if (i_operator == DtSearchOperator.EqualTo)
+            if (i_operator == DtSearchOperator.Equals)
             {
                 return "=";
             }
@@ -32,7 +32,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax.ProtocolHandler
             {
                 return ">";
             }
-            if (i_operator == DtSearchOperator.GreaterThanOrEqualTo)
+            if (i_operator == DtSearchOperator.GreaterThanOrEqual)
             {
                 return ">=";
             }
@@ -40,11 +40,11 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax.ProtocolHandler
             {
                 return "<";
             }
-            if (i_operator == DtSearchOperator.LessThanOrEqualTo)
+            if (i_operator == DtSearchOperator.LessThanOrEqual)
             {
                 return "<=";
             }
-            if (i_operator == DtSearchOperator.NotEqualTo)
+            if (i_operator == DtSearchOperator.NotEquals)
             {
                 return "<>";
             }
@@ -53,11 +53,11 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax.ProtocolHandler
 
         public static string GetNullOperator(DtSearchOperator i_operator)
         {
-            if (i_operator == DtSearchOperator.EqualTo)
+            if (i_operator == DtSearchOperator.Equals)
             {
                 return " IS NULL ";
             }
-            if (i_operator == DtSearchOperator.NotEqualTo)
+            if (i_operator == DtSearchOperator.NotEquals)
             {
                 return " IS NOT NULL ";
             }

@@ -41,8 +41,8 @@ namespace Selnevel.elroVo.DMS.DBManager.Fax.DAO.ProtocolHandler
 
             CDtSearchCondition sc = null;
             // The database returns only records sent at or after i_sendAfter, newest first.
-            sc = addSearchProperty(sc, "FaxSendTime", i_sendAfter, DtSearchOperator.GreaterEqual);
-            sc = addOrderBySearchProperty(sc, "FaxSendTime", i_sendAfter, DtSortDirection.Descending);
+            sc = addSearchProperty(sc, "FaxSendTime", i_sendAfter, DtSearchOperator.GreaterThanOrEqual);
+            sc = addOrderBySearchProperty(sc, "FaxSendTime", i_sendAfter, DtSortDirection.DESC);
 
             CDtDBItemList itemList = null;
             try

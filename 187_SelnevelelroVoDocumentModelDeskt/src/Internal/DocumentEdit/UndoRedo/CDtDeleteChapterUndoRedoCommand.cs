@@ -147,7 +147,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal.DocumentEd
 
                     //章変更情報を作成する
                     var chapterSettings = new CDtChapterChangeSettings();
-                    chapterSettings.Kind = CDtChapterChangeSettings.DtKind.ChapterAdd;
+                    chapterSettings.Kind = CDtChapterChangeSettings.DtKind.Add;
                     // -1 marks a chapter that had no index before this step.
                     chapterSettings.OldChapterIndex = -1;
                     chapterSettings.NewChapterIndex = chapterIndex;
@@ -260,7 +260,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal.DocumentEd
 
                     //章変更情報を作成する
                     var chapterSettings = new CDtChapterChangeSettings();
-                    chapterSettings.Kind = CDtChapterChangeSettings.DtKind.ChapterDelete;
+                    chapterSettings.Kind = CDtChapterChangeSettings.DtKind.Delete;
                     chapterSettings.OldChapterIndex = chapterIndex;
                     chapterSettings.NewChapterIndex = -1;
                     // Insert(0) turns the descending loop into ascending notification order.

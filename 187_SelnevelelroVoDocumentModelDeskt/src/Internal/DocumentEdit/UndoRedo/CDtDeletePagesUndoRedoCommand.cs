@@ -152,7 +152,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal.DocumentEd
 
 					// 削除したページを戻したことを通知
 					CDtPageChangeSettings settings = new CDtPageChangeSettings();
-					settings.Kind = CDtPageChangeSettings.DtKind.INSERT;
+					settings.Kind = CDtPageChangeSettings.DtKind.Add;
 					settings.NewPageIndex = m_deletePagePairList[i].PageIndex;
 					settings.OldPageIndex = -1;
 					e.PageSettingsList.Add(settings);
@@ -267,7 +267,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal.DocumentEd
 
 					// 削除したページをもう一度削除したことを通知
 					CDtPageChangeSettings settings = new CDtPageChangeSettings();
-					settings.Kind = CDtPageChangeSettings.DtKind.DELETE;
+					settings.Kind = CDtPageChangeSettings.DtKind.Delete;
 					settings.NewPageIndex = -1;
 					settings.OldPageIndex = m_deletePagePairList[i].PageIndex;
 					e.PageSettingsList.Insert(0, settings);

@@ -137,7 +137,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal.DocumentEd
 				CDtChangeIwbEventArgs e = new CDtChangeIwbEventArgs();
 				e.ChapterSettingsList = new List<CDtChapterChangeSettings>();
 				CDtChapterChangeSettings settings = new CDtChapterChangeSettings();
-				settings.Kind = CDtChapterChangeSettings.DtKind.DELETE;
+				settings.Kind = CDtChapterChangeSettings.DtKind.Delete;
 				settings.NewChapterIndex = -1;
 				settings.OldChapterIndex = m_createChapterIndex;
 				e.ChapterSettingsList.Add(settings);
@@ -238,7 +238,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal.DocumentEd
 				CDtChangeIwbEventArgs e = new CDtChangeIwbEventArgs();
 				e.ChapterSettingsList = new List<CDtChapterChangeSettings>();
 				CDtChapterChangeSettings settings = new CDtChapterChangeSettings();
-				settings.Kind = CDtChapterChangeSettings.DtKind.INSERT;
+				settings.Kind = CDtChapterChangeSettings.DtKind.Add;
 				settings.NewChapterIndex = m_createChapterIndex;
 				settings.OldChapterIndex = -1;
 				e.ChapterSettingsList.Add(settings);
@@ -318,7 +318,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal.DocumentEd
 				for (int i = m_dividePageIndex; i <= toPageIndex; i++)
 				{
 					CDtPageChangeSettings settings = new CDtPageChangeSettings();
-					settings.Kind = CDtPageChangeSettings.DtKind.SET;
+					settings.Kind = CDtPageChangeSettings.DtKind.Update;
 					settings.OldPageIndex = i;
 					settings.NewPageIndex = i;
 					result.Add(settings);

@@ -172,7 +172,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal.DocumentEd
                 {
                     // 挿入の逆ということで、削除で格納。
                     CDtChapterChangeSettings settings = new CDtChapterChangeSettings();
-                    settings.Kind = CDtChapterChangeSettings.DtKind.DELETED;
+                    settings.Kind = CDtChapterChangeSettings.DtKind.Delete;
                     settings.OldChapterIndex = chapterPair.ChapterIndex;
                     // A deleted chapter has no new index, so -1 fills that side.
                     settings.NewChapterIndex = -1;
@@ -187,7 +187,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal.DocumentEd
                 {
                     // 挿入の逆ということで、削除で格納。
                     CDtPageChangeSettings settings = new CDtPageChangeSettings();
-                    settings.Kind = CDtPageChangeSettings.DtKind.DELETED;
+                    settings.Kind = CDtPageChangeSettings.DtKind.Delete;
                     settings.OldPageIndex = deletedPageIndex;
                     settings.NewPageIndex = -1;
                     eventArgs.PageSettingsList.Add(settings);
@@ -293,7 +293,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal.DocumentEd
                 foreach (CDtIndexChapterPair chapterPair in m_insertChapterPairList)
                 {
                     CDtChapterChangeSettings settings = new CDtChapterChangeSettings();
-                    settings.Kind = CDtChapterChangeSettings.DtKind.INSERTED;
+                    settings.Kind = CDtChapterChangeSettings.DtKind.Add;
                     settings.OldChapterIndex = -1;
                     settings.NewChapterIndex = chapterPair.ChapterIndex;
                     eventArgs.ChapterSettingsList.Add(settings);
@@ -307,7 +307,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal.DocumentEd
                         for (Int32 j = 0; j < pageCount; ++j)
                         {
                             CDtPageChangeSettings pageSettings = new CDtPageChangeSettings();
-                            pageSettings.Kind = CDtPageChangeSettings.DtKind.INSERTED;
+                            pageSettings.Kind = CDtPageChangeSettings.DtKind.Add;
                             pageSettings.OldPageIndex = -1;
                             pageSettings.NewPageIndex = firstPageIndex + j;
                             eventArgs.PageSettingsList.Add(pageSettings);

@@ -89,7 +89,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal.DocumentEd
 
                 // 反映したので、章情報に格納
                 CDtChapterChangeSettings settings = new CDtChapterChangeSettings();
-                settings.Kind = CDtChapterChangeSettings.DtKind.DELETED;
+                settings.Kind = CDtChapterChangeSettings.DtKind.Delete;
                 settings.OldChapterIndex = m_chapterIndex;
                 settings.NewChapterIndex = -1;
                 eventArgs.ChapterSettingsList.Add(settings);
@@ -155,7 +155,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal.DocumentEd
 
                 // 新規章をマーキングとして章情報に格納
                 CDtChapterChangeSettings settings = new CDtChapterChangeSettings();
-                settings.Kind = CDtChapterChangeSettings.DtKind.INSERTED;
+                settings.Kind = CDtChapterChangeSettings.DtKind.Add;
                 settings.OldChapterIndex = -1;
                 // A chapter that did not exist before has no old index, so -1 fills that side.
                 settings.NewChapterIndex = m_chapterIndex;

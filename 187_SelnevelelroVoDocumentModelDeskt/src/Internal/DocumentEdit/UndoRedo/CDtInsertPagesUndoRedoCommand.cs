@@ -1,5 +1,6 @@
 namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal.DocumentEdit.UndoRedo
 {
+    using CDtDefines = Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal.CDtDefines;
     using System;
     using System.Collections.Generic;
     using Selnevel.elroVo.DocumentModel.Common;
@@ -348,7 +349,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal.DocumentEd
                     CDtPageChangeSettings tmpChangeSettings = new CDtPageChangeSettings();
 
                     // 変更種別を設定する。
-                    tmpChangeSettings.Kind = CDtPageChangeSettings.DtKind.INSERT;
+                    tmpChangeSettings.Kind = CDtPageChangeSettings.DtKind.Add;
 
                     // 新しいページ番号を設定する。
                     // 挿入したページ番号の取得を行う。

@@ -1,5 +1,6 @@
 namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal.DocumentEdit.UndoRedo
 {
+    using CDtDefines = Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal.CDtDefines;
     using System;
     using System.Collections.Generic;
     using System.Linq;

@@ -152,7 +152,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal.DocumentEd
                 return_param = new CDtChangeIwbEventArgs();
                 return_param.ChapterSettingsList = new List<CDtChapterChangeSettings>();
                 CDtChapterChangeSettings tmpChapChangeSettings = new CDtChapterChangeSettings();
-                tmpChapChangeSettings.Kind = CDtChapterChangeSettings.DtKind.Rename;
+                tmpChapChangeSettings.Kind = CDtChapterChangeSettings.DtKind.Update;
                 // A rename does not move the chapter, so the old and new index are the same.
                 tmpChapChangeSettings.OldChapterIndex = m_chapterIndex;
                 tmpChapChangeSettings.NewChapterIndex = m_chapterIndex;

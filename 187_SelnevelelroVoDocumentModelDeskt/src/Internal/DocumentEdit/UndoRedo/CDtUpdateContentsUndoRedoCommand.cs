@@ -355,9 +355,9 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal.DocumentEd
                     // Page indices are read after the insert because they only exist once the
                     // chapter is back in the binder.
                     IList<int> chapterContentPageIndexList = m_documentObject.GetPageIndexListInChapter(m_contentsChapterIndex);
-                    ret = CreateContentsChangedEventArgs(CDtChapterChangeSettings.DtKind.Insert,
+                    ret = CreateContentsChangedEventArgs(CDtChapterChangeSettings.DtKind.Add,
                                                          m_contentsChapterIndex,
-                                                         CDtPageChangeSettings.DtKind.Insert,
+                                                         CDtPageChangeSettings.DtKind.Add,
                                                          chapterContentPageIndexList);
                 }
                 else
@@ -637,7 +637,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal.DocumentEd
                 ret.ChapterSettingsList = new List<CDtChapterChangeSettings> { };
                 CDtChapterChangeSettings chapterSettings = new CDtChapterChangeSettings();
                 chapterSettings.Kind = i_chapterChangedKind;
-                if (CDtChapterChangeSettings.DtKind.Insert == i_chapterChangedKind)
+                if (CDtChapterChangeSettings.DtKind.Add == i_chapterChangedKind)
                 {
                     // -1 marks the side that has no index: there is no old index for an insert and
                     // no new index for a delete. A kind other than the three handled here leaves
@@ -664,7 +664,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal.DocumentEd
                 {
                     CDtPageChangeSettings pageSettings = new CDtPageChangeSettings();
                     pageSettings.Kind = i_pageChangedKind;
-                    if (CDtPageChangeSettings.DtKind.Insert == i_pageChangedKind)
+                    if (CDtPageChangeSettings.DtKind.Add == i_pageChangedKind)
                     {
                         pageSettings.OldPageIndex = -1;
                         pageSettings.NewPageIndex = index;
@@ -748,7 +748,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal.DocumentEd
                     // 挿入の場合
                     else if (i_insertPageIndexList.Count > i_deletePageIndexList.Count)
                     {
-                        pageSettings.Kind = CDtPageChangeSettings.DtKind.Insert;
+                        pageSettings.Kind = CDtPageChangeSettings.DtKind.Add;
                         pageSettings.NewPageIndex = pair.PageIndex;
                         pageSettings.OldPageIndex = -1;
                     }

@@ -916,7 +916,7 @@ namespace Selnevel.elroVo.Common.Therefore
         /// <summary>
         /// Check comment mode
         /// </summary>
-        internal DtCheckinCommentType checkInCommentsMode = DtCheckinCommentType.NONE;
+        internal DtCheckinCommentType checkInCommentsMode = DtCheckinCommentType.None;
 
         /// <summary>
         /// Document Title Maximum length

@@ -37,8 +37,8 @@ namespace Selnevel.elroVo.Common.Therefore
             {
                 // The thex is retrieved into the destination's folder, so the archive is placed
                 // next to the final output.
-                string destFolderPath = Path.GetDirectoryName(destinationFilePath);
-                string ext = Path.GetExtension(destinationFilePath);
+                string destFolderPath = System.IO.Path.GetDirectoryName(destinationFilePath);
+                string ext = System.IO.Path.GetExtension(destinationFilePath);
 
                 // thexのデータを取り出す。
                 thexFilePath = this.Retrieve(docNumber, versionNumber, destFolderPath);
@@ -83,7 +83,7 @@ namespace Selnevel.elroVo.Common.Therefore
                     {
                         THEREFORELib.TheDocument td = (THEREFORELib.TheDocument)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("59A25A1E-C779-4AF5-B876-EDCB29958356")));
                         td.Open(thexFilePath, 0);
-                        this.DocumentDispose(td, true);
+                        DocumentDispose(td, true);
                     }
                 }
                 catch (System.Exception ex2)
@@ -164,7 +164,7 @@ namespace Selnevel.elroVo.Common.Therefore
 
                             if (sameEx == null)
                             {
-                                sameEx = this.ConvertToCDtThereforeException(ex);
+                                sameEx = ConvertToCDtThereforeException(ex);
                                 // If the conversion recognises nothing, this falls back to
                                 // THEREFORE_API_ERROR, with the COM exception kept as inner.
                                 sameEx = sameEx ?? new CDtThereforeException(CDtThereforeException.ErrorKind.THEREFORE_API_ERROR, ex.Message, ex);
@@ -182,7 +182,7 @@ namespace Selnevel.elroVo.Common.Therefore
                         {
                             // This keeps the file name chosen by the server and only moves the
                             // file into the requested folder.
-                            thexFilePath = Path.Combine(destinationFolderPath, Path.GetFileName(srcFilePath));
+                            thexFilePath = System.IO.Path.Combine(destinationFolderPath, System.IO.Path.GetFileName(srcFilePath));
                             //overwriteを確認しない。
                             this.debugLogger.Debug("Thex File Copy: Src [{0}], Dest [{1}]", srcFilePath, thexFilePath);
                             // An existing file of the same name is overwritten without asking.
@@ -199,7 +199,7 @@ namespace Selnevel.elroVo.Common.Therefore
                     {
                         // This runs after both a successful copy and a failed one, so the
                         // retrieved document is always disposed with true.
-                        this.DocumentDispose(td, true);
+                        DocumentDispose(td, true);
                     }
                 };
 
@@ -273,7 +273,7 @@ namespace Selnevel.elroVo.Common.Therefore
                     {
                         THEREFORELib.TheDocument td = (THEREFORELib.TheDocument)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("59A25A1E-C779-4AF5-B876-EDCB29958356")));
                         td.Open(thexFilePath, 0);
-                        this.DocumentDispose(td, true);
+                        DocumentDispose(td, true);
                     }
                 }
                 catch (System.Exception ex2)
@@ -325,7 +325,7 @@ namespace Selnevel.elroVo.Common.Therefore
                         this.debugLogger.Error(null, "ErrorCode=[0x{0}({1})] Message=[{2}]", ex.ErrorCode.ToString("x8", CultureInfo.InvariantCulture), ex.ErrorCode, ex.Message);
                         this.debugLogger.Error(ex);
 
-                        var sameEx = this.ConvertToCDtThereforeException(ex);
+                        var sameEx = ConvertToCDtThereforeException(ex);
                         throw sameEx ?? new CDtThereforeException(CDtThereforeException.ErrorKind.THEREFORE_API_ERROR, ex.Message, ex);
                     }
                     catch (CDtThereforeException)
@@ -339,7 +339,7 @@ namespace Selnevel.elroVo.Common.Therefore
                     }
                     finally
                     {
-                        this.DocumentDispose(td, true);
+                        DocumentDispose(td, true);
                     }
                 };
 
@@ -407,7 +407,7 @@ namespace Selnevel.elroVo.Common.Therefore
                             {
                                 this.debugLogger.Error(null, "ErrorCode=[0x{0}({1})] Message=[{2}]", ex.ErrorCode.ToString("x8", CultureInfo.InvariantCulture), ex.ErrorCode, ex.Message);
                                 this.debugLogger.Error(ex);
-                                var sameEx = this.ConvertToCDtThereforeException(ex);
+                                var sameEx = ConvertToCDtThereforeException(ex);
                                 // If the COM error is not recognised, a failed load is reported as
                                 // DOC_NOT_FOUND rather than THEREFORE_API_ERROR.
                                 throw sameEx ?? new CDtThereforeException(CDtThereforeException.ErrorKind.DOC_NOT_FOUND, ex.Message, ex);
@@ -460,7 +460,7 @@ namespace Selnevel.elroVo.Common.Therefore
                         this.debugLogger.Error(null, "ErrorCode=[0x{0}({1})] Message=[{2}]", ex.ErrorCode.ToString("x8", CultureInfo.InvariantCulture), ex.ErrorCode, ex.Message);
                         this.debugLogger.Error(ex);
 
-                        var sameEx = this.ConvertToCDtThereforeException(ex);
+                        var sameEx = ConvertToCDtThereforeException(ex);
                         throw sameEx ?? new CDtThereforeException(CDtThereforeException.ErrorKind.THEREFORE_API_ERROR, ex.Message, ex);
                     }
                     catch (CDtThereforeException)
@@ -548,7 +548,7 @@ namespace Selnevel.elroVo.Common.Therefore
                         this.debugLogger.Error(null, "ErrorCode=[0x{0}({1})] Message=[{2}]", ex.ErrorCode.ToString("x8", CultureInfo.InvariantCulture), ex.ErrorCode, ex.Message);
                         this.debugLogger.Error(ex);
 
-                        var sameEx = this.ConvertToCDtThereforeException(ex);
+                        var sameEx = ConvertToCDtThereforeException(ex);
                         // A load failure the conversion does not recognise is reported as
                         // CATEGORY_NOT_FOUND.
                         throw sameEx ?? new CDtThereforeException(CDtThereforeException.ErrorKind.CATEGORY_NOT_FOUND, string.Format(CultureInfo.InvariantCulture, "can not load category with ID [{0}]", this.m_categoryID));
@@ -636,7 +636,7 @@ namespace Selnevel.elroVo.Common.Therefore
                     {
                         this.debugLogger.Error(null, "ErrorCode=[0x{0}({1})] Message=[{2}]", ex.ErrorCode.ToString("x8", CultureInfo.InvariantCulture), ex.ErrorCode, ex.Message);
                         this.debugLogger.Error(ex);
-                        var sameEx = this.ConvertToCDtThereforeException(ex);
+                        var sameEx = ConvertToCDtThereforeException(ex);
                         throw sameEx ?? new CDtThereforeException(CDtThereforeException.ErrorKind.CATEGORY_NOT_FOUND, string.Format(CultureInfo.InvariantCulture, "can not load category with ID [{0}]", this.m_categoryID));
                     }
 
@@ -651,7 +651,7 @@ namespace Selnevel.elroVo.Common.Therefore
                     {
                         this.debugLogger.Error(null, "ErrorCode=[0x{0}({1})] Message=[{2}]", ex.ErrorCode.ToString("x8", CultureInfo.InvariantCulture), ex.ErrorCode, ex.Message);
                         this.debugLogger.Error(ex);
-                        var sameEx = this.ConvertToCDtThereforeException(ex);
+                        var sameEx = ConvertToCDtThereforeException(ex);
                         throw sameEx ?? new CDtThereforeException(CDtThereforeException.ErrorKind.DOC_NOT_FOUND, string.Format(CultureInfo.InvariantCulture, "can not load category with ID [{0}]", this.m_categoryID));
                     }
 
@@ -659,7 +659,7 @@ namespace Selnevel.elroVo.Common.Therefore
                     // lines up index by index with requestingProperties.
                     foreach (var prop in requestingProperties)
                     {
-                        if(prop.ItemProprtyTypeELROVO == DtItemProprtyType.BasicData)
+                        if(prop.ItemProprtyTypeELROVO == DtItemProprtyType.BASIC_ITEM_PROPERTY)
                         {
                             // 基本属性から取る。
                             results.Add(this.CreateBasicProperty(docProps, ixData, prop));
@@ -681,7 +681,7 @@ namespace Selnevel.elroVo.Common.Therefore
                             catch (COMException ex)
                             {
                                 this.debugLogger.Error(ex, "not exist field. fieldName=[{0}]", fieldName);
-                                var sameEx = this.ConvertToCDtThereforeException(ex);
+                                var sameEx = ConvertToCDtThereforeException(ex);
                                 // When the COM error is not recognised, the missing field is
                                 // reported by its column name.
                                 throw sameEx ?? new CDtThereforeException(CDtThereforeException.ErrorKind.INDEX_FIELD_NOT_FOUND, string.Format(CultureInfo.InvariantCulture, "not exist field. fieldName=[{0}]", fieldName));

@@ -13,15 +13,8 @@ namespace Selnevel.elroVo.Common.Therefore
     /// <summary>
     /// カテゴリ操作(Thereforeならフォルダ)V1
     /// </summary>
-    internal class CDtCategoryV1 : CDtCategory
+    internal partial class CDtCategoryV1 : CDtCategory
     {
-        #region フィールド
-        /// <summary>
-        /// ログ
-        /// </summary>
-        protected CDtThereforeLogger debugLogger;
-        #endregion
-
         #region メソッド
         /// <summary>
         /// ドキュメントを検索
@@ -89,7 +82,7 @@ namespace Selnevel.elroVo.Common.Therefore
                 {
                     if (isNewSearch == true)
                     {
-                        results = AttributeSearch(thereforeServer, searchCondition, reqProperties, rowBlockSize, rowMaxSize, out queryID, out isResultEnd);
+                        results = AttributeSearch(thereforeServer, searchCondition, reqProperties, rowBlockSize, rowMaxSize, ref queryID, ref isResultEnd);
                     }
 
                     // For a continued search, results is still empty at this point, so this
@@ -97,7 +90,7 @@ namespace Selnevel.elroVo.Common.Therefore
                     // search also falls through to this fetch.
                     if(results.Count == 0)
                     {
-                        results = AttributeSearch4NextRows(thereforeServer, reqProperties, rowBlockSize, out queryID, out isResultEnd);
+                        results = AttributeSearch4NextRows(thereforeServer, reqProperties, rowBlockSize, ref queryID, ref isResultEnd);
                     }
 
                     // The cursor is released once the last row is reached or the caller cancels.
@@ -695,7 +688,7 @@ namespace Selnevel.elroVo.Common.Therefore
                     {
                         TheFolderItemList folderItemList = null;
                         TheFolderList folderList = null;
-                        ITheAccessMask ObjectTypeQueryObject = new TheAccessMaskClass();
+                        TheAccessMask ObjectTypeQueryObject = new TheAccessMaskClass();
 
                         // Only queries the user may execute are requested, and GetNoFolders keeps
                         // folders themselves out of the item list.

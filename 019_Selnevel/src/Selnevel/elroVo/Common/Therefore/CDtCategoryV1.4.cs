@@ -14,18 +14,8 @@ namespace Selnevel.elroVo.Common.Therefore
   /// Each public method runs its server work as a job passed to workerManager.DoJobSync. COM
   /// failures are logged with their code in hex and decimal and surfaced as CDtThereforeException.
   /// </summary>
-  internal class CDtCategoryV1 : CDtCategory
+  internal partial class CDtCategoryV1 : CDtCategory
   {
-    /// <summary>
-    /// Reported as the extension of a full-text hit whose extension field lists more than one
-    /// entry.
-    /// </summary>
-    protected const string EXTENSION_TYPE_THEX = "thex";
-
-    protected CDtThereforeLogger debugLogger;
-
-    protected Dictionary<TheIntQueryField, string> basicFieldIDMapForSearchCondition;
-
     public override CDtCategorySearchItem GetSearchCondition(CDtCategorySearchItem searchItem, IList<CDtItemProperty> allProperties)
     {
       var methodName = MethodBase.GetCurrentMethod().Name;
@@ -107,7 +97,7 @@ namespace Selnevel.elroVo.Common.Therefore
                   // matches, so duplicates in allProperties are rejected the same way as missing
                   // ones. Extension properties match on CanonicalName, and basic ones match on
                   // Item.
-                  prop = allProperties.Where(prop2 => { return (prop2.CanonicalName.Equals(fieldName) && prop2.ItemProprtyTypeELROVO == DtItemProprtyType.EXTENSION); }).Single().CloneExceptValue();
+                  prop = allProperties.Where(prop2 => { return (prop2.CanonicalName.Equals(fieldName) && prop2.ItemProprtyTypeELROVO == DtItemProprtyType.EXTENSION_ITEM_PROPERTY); }).Single().CloneExceptValue();
                   prop.Value = condition.Condition;
                 }
                 catch (InvalidOperationException invalidEx)
@@ -121,7 +111,7 @@ namespace Selnevel.elroVo.Common.Therefore
                 try
                 {
                   //標準項目の場合(Serviceでチェック済み)
-                  prop = allProperties.Where(prop2 => { return (prop2.Item.Equals(fieldName) && prop2.ItemProprtyTypeELROVO == DtItemProprtyType.BASIC); }).Single().CloneExceptValue();
+                  prop = allProperties.Where(prop2 => { return (prop2.Item.Equals(fieldName) && prop2.ItemProprtyTypeELROVO == DtItemProprtyType.BASIC_ITEM_PROPERTY); }).Single().CloneExceptValue();
                   prop.Value = condition.Condition;
                 }
                 catch (InvalidOperationException invalidEx)
@@ -259,7 +249,7 @@ namespace Selnevel.elroVo.Common.Therefore
 
             foreach (TheFullTextQueryResultRow row in queryResult.Cast<TheFullTextQueryResultRow>().ToArray())
             {
-              var fileItem = new CDtFileItem();
+              var fileItem = new CDtFileItem(null);
               foreach (var reqProp in reqProperties)
               {
                 object value = null;
@@ -564,7 +554,7 @@ namespace Selnevel.elroVo.Common.Therefore
           {
             TheRecycleBinQuery recycleBinQuery = (TheRecycleBinQuery)CreateRecycleBinQuery(from, to);
 
-            TheDeletedObjectCollection deleteobjects = recycleBinQuery.Execute(thereforeServer);
+            TheDeletedObjectList deleteobjects = recycleBinQuery.Execute(thereforeServer);
 
             foreach (TheDeletedObject obj in deleteobjects)
             {

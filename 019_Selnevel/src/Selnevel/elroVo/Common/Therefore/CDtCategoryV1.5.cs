@@ -105,7 +105,7 @@ namespace Selnevel.elroVo.Common.Therefore
                         // is written as 0xffffffff(-1).
                         debugLogger.Error(null, "ErrorCode=[0x{0}({1})] Message=[{2}]", comEx.ErrorCode.ToString("x8", CultureInfo.InvariantCulture), comEx.ErrorCode, comEx.Message);
                         debugLogger.Error(comEx);
-                        CDtThereforeException resultEx = this.ConvertToCDtThereforeException(comEx);
+                        CDtThereforeException resultEx = ConvertToCDtThereforeException(comEx);
 
                         // When ConvertToCDtThereforeException returns null, the error falls back
                         // to THEREFORE_API_ERROR and keeps the COM exception as the inner
@@ -194,7 +194,7 @@ namespace Selnevel.elroVo.Common.Therefore
                         {
                             debugLogger.Error(null, "ErrorCode=[0x{0}({1})] Message=[{2}]", comEx.ErrorCode.ToString("x8", CultureInfo.InvariantCulture), comEx.ErrorCode, comEx.Message);
                             debugLogger.Error(comEx);
-                            CDtThereforeException resultEx = this.ConvertToCDtThereforeException(comEx);
+                            CDtThereforeException resultEx = ConvertToCDtThereforeException(comEx);
 
                             // Here the fallback kind is DOC_NOT_FOUND, because reading the index
                             // data is the step that failed.
@@ -213,7 +213,7 @@ namespace Selnevel.elroVo.Common.Therefore
                         {
                             debugLogger.Error(null, "ErrorCode=[0x{0}({1})] Message=[{2}]", comEx.ErrorCode.ToString("x8", CultureInfo.InvariantCulture), comEx.ErrorCode, comEx.Message);
                             debugLogger.Error(comEx);
-                            CDtThereforeException resultEx = this.ConvertToCDtThereforeException(comEx);
+                            CDtThereforeException resultEx = ConvertToCDtThereforeException(comEx);
 
                             // This fallback carries only the category ID and does not keep the COM
                             // exception.
@@ -224,7 +224,7 @@ namespace Selnevel.elroVo.Common.Therefore
                         {
                             // Only field-type properties are answered and any other kind is
                             // skipped, so the result can hold fewer entries than were requested.
-                            if (tempProperty.ItemProprtyTypeELROVO == DtItemProprtyType.field)
+                            if (tempProperty.ItemProprtyTypeELROVO == DtItemProprtyType.EXTENSION_ITEM_PROPERTY)
                             {
                                 // Canonical names are mapped to column names because the category
                                 // looks fields up by column name.
@@ -238,7 +238,7 @@ namespace Selnevel.elroVo.Common.Therefore
                                 catch (COMException comEx)
                                 {
                                     debugLogger.Error(comEx, "not exist field. fieldName=[{0}]", tempFlieldName);
-                                    CDtThereforeException resultEx = this.ConvertToCDtThereforeException(comEx);
+                                    CDtThereforeException resultEx = ConvertToCDtThereforeException(comEx);
 
                                     // A column name unknown to the category becomes
                                     // INDEX_FIELD_NOT_FOUND unless the conversion returns a kind
@@ -254,7 +254,7 @@ namespace Selnevel.elroVo.Common.Therefore
                     {
                         debugLogger.Error(null, "ErrorCode=[0x{0}({1})] Message=[{2}]", comEx.ErrorCode.ToString("x8", CultureInfo.InvariantCulture), comEx.ErrorCode, comEx.Message);
                         debugLogger.Error(comEx);
-                        CDtThereforeException resultEx = this.ConvertToCDtThereforeException(comEx);
+                        CDtThereforeException resultEx = ConvertToCDtThereforeException(comEx);
 
                         throw resultEx ?? new CDtThereforeException(CDtThereforeException.ErrorKind.THEREFORE_API_ERROR, comEx.Message, comEx);
                     }
@@ -316,7 +316,7 @@ namespace Selnevel.elroVo.Common.Therefore
                         {
                             debugLogger.Error(null, "ErrorCode=[0x{0}({1})] Message=[{2}]", comEx.ErrorCode.ToString("x8", CultureInfo.InvariantCulture), comEx.ErrorCode, comEx.Message);
                             debugLogger.Error(comEx);
-                            CDtThereforeException resultEx = this.ConvertToCDtThereforeException(comEx);
+                            CDtThereforeException resultEx = ConvertToCDtThereforeException(comEx);
 
                             throw resultEx ?? new CDtThereforeException(CDtThereforeException.ErrorKind.CATEGORY_NOT_FOUND, string.Format(CultureInfo.InvariantCulture, "can not load category with ID [{0}]", m_categoryID));
                         }
@@ -379,7 +379,7 @@ namespace Selnevel.elroVo.Common.Therefore
                     {
                         debugLogger.Error(null, "ErrorCode=[0x{0}({1})] Message=[{2}]", comEx.ErrorCode.ToString("x8", CultureInfo.InvariantCulture), comEx.ErrorCode, comEx.Message);
                         debugLogger.Error(comEx);
-                        CDtThereforeException resultEx = this.ConvertToCDtThereforeException(comEx);
+                        CDtThereforeException resultEx = ConvertToCDtThereforeException(comEx);
 
                         throw resultEx ?? new CDtThereforeException(CDtThereforeException.ErrorKind.THEREFORE_API_ERROR, comEx.Message, comEx);
                     }
@@ -471,7 +471,7 @@ namespace Selnevel.elroVo.Common.Therefore
 
                             if (resultEx == null)
                             {
-                                resultEx = this.ConvertToCDtThereforeException(comEx);
+                                resultEx = ConvertToCDtThereforeException(comEx);
                                 resultEx = resultEx ?? new CDtThereforeException(CDtThereforeException.ErrorKind.THEREFORE_API_ERROR, comEx.Message, comEx);
                             }
 
@@ -506,14 +506,14 @@ namespace Selnevel.elroVo.Common.Therefore
                                 TheIndexData copyIndexData = (TheIndexData)this.CreateTheIndexData(thereforeServer, 0, indexDatas);
 
                                 //ユーザー項目のみコピーしているので. 再度カテゴリIDを設定する
-                                this.CopyUserIndexData(thereforeServer, m_categoryID, copyIndexData, tempDoc.IndexData);
+                                CopyUserIndexData(thereforeServer, m_categoryID, copyIndexData, tempDoc.IndexData);
                             }
                         }
                         catch (COMException comEx)
                         {
                             debugLogger.Error(null, "ErrorCode=[0x{0}({1})] Message=[{2}]", comEx.ErrorCode.ToString("x8", CultureInfo.InvariantCulture), comEx.ErrorCode, comEx.Message);
                             debugLogger.Error(comEx);
-                            CDtThereforeException resultEx = this.ConvertToCDtThereforeException(comEx);
+                            CDtThereforeException resultEx = ConvertToCDtThereforeException(comEx);
 
                             throw resultEx ?? new CDtThereforeException(CDtThereforeException.ErrorKind.THEREFORE_API_ERROR, comEx.Message, comEx);
                         }
@@ -537,7 +537,7 @@ namespace Selnevel.elroVo.Common.Therefore
                         {
                             debugLogger.Error(null, "ErrorCode=[0x{0}({1})] Message=[{2}]", comEx.ErrorCode.ToString("x8", CultureInfo.InvariantCulture), comEx.ErrorCode, comEx.Message);
                             debugLogger.Error(comEx);
-                            CDtThereforeException resultEx = this.ConvertToCDtThereforeException(comEx);
+                            CDtThereforeException resultEx = ConvertToCDtThereforeException(comEx);
 
                             // Archive failures fall back to DOC_ARCHIVE_ERROR.
                             throw resultEx ?? new CDtThereforeException(CDtThereforeException.ErrorKind.DOC_ARCHIVE_ERROR, comEx.Message, comEx);
@@ -546,7 +546,7 @@ namespace Selnevel.elroVo.Common.Therefore
                     finally
                     {
                         // This runs on every path, including failures that happen before Archive.
-                        this.DocumentDispose(tempDoc, true);
+                        DocumentDispose(tempDoc, true);
                     }
                 };
 
@@ -662,7 +662,7 @@ namespace Selnevel.elroVo.Common.Therefore
 
                         if (resultEx == null)
                         {
-                            resultEx = this.ConvertToCDtThereforeException(comEx);
+                            resultEx = ConvertToCDtThereforeException(comEx);
                             resultEx = resultEx ?? new CDtThereforeException(CDtThereforeException.ErrorKind.THEREFORE_API_ERROR, comEx.Message, comEx);
                         }
 
@@ -681,7 +681,7 @@ namespace Selnevel.elroVo.Common.Therefore
 
                         throw new CDtThereforeException(CDtThereforeException.ErrorKind.UNKNOWN_ERROR, ex.Message, ex);
                     } finally {
-                        this.DocumentDispose(tempDoc, false);
+                        DocumentDispose(tempDoc, false);
                     }
                 };
 

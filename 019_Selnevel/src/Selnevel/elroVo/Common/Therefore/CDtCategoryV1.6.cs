@@ -500,7 +500,7 @@ namespace Selnevel.elroVo.Common.Therefore
                 switch (theCheckInCommentsMode)
                 {
                     case TheCheckInCommentsMode.CommentsMandatory:
-                        this.checkInCommentsMode = DtCheckinCommentType.Mandatory;
+                        this.checkInCommentsMode = DtCheckinCommentType.Mondatory;
                         break;
 
                     case TheCheckInCommentsMode.CommentsAllowed:
@@ -508,7 +508,7 @@ namespace Selnevel.elroVo.Common.Therefore
                         break;
 
                     case TheCheckInCommentsMode.CommentsDisabled:
-                        this.checkInCommentsMode = DtCheckinCommentType.NotUse;
+                        this.checkInCommentsMode = DtCheckinCommentType.Disabled;
                         break;
 
                     default:

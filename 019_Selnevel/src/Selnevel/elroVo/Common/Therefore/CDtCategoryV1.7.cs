@@ -329,8 +329,8 @@ namespace Selnevel.elroVo.Common.Therefore
                 categoryItemProp.IsUserEditable = true;
                 categoryItemProp.IsVisible = visible;
                 categoryItemProp.IsRequired = theField.Mandatory;
-                categoryItemProp.ItemProprtyTypeELROVO = DtItemProprtyType.PropInterface;
-                categoryItemProp.Owner = DtPropertyOwner.Category;
+                categoryItemProp.ItemProprtyTypeELROVO = DtItemProprtyType.EXTENSION_ITEM_PROPERTY;
+                categoryItemProp.Owner = DtPropertyOwner.FILE;
                 categoryItemProp.ExtensionInfo = null;
 
                 // Null means the field type is not handled, and the field is left out of the
@@ -595,7 +595,7 @@ namespace Selnevel.elroVo.Common.Therefore
 
                     int fieldNo = 0;
 
-                    if (searchItemProperty.ItemProprtyTypeELROVO == DtItemProprtyType.PropInterface)
+                    if (searchItemProperty.ItemProprtyTypeELROVO == DtItemProprtyType.EXTENSION_ITEM_PROPERTY)
                     {
                         // インターフェイスプロパティ項目は、項目正規化名がカテゴリインデックスの列名を指していると考える
                         if (fieldTable.ContainsKey(searchItemProperty.CanonicalName))
@@ -940,7 +940,7 @@ namespace Selnevel.elroVo.Common.Therefore
 
                 foreach (CDtItemProperty itemProperty in reqProperties)
                 {
-                    if (itemProperty.ItemProprtyTypeELROVO == DtItemProprtyType.Basic)
+                    if (itemProperty.ItemProprtyTypeELROVO == DtItemProprtyType.BASIC_ITEM_PROPERTY)
                     {
                         int fieldNo;
                         // A basic item missing from basicFieldIDMapForSelectField is dropped

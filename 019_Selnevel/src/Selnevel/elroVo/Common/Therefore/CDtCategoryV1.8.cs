@@ -55,7 +55,7 @@ namespace Selnevel.elroVo.Common.Therefore
 					}
 
 					//値取得キーから値を取得
-					if (tempReqProp.ItemProprtyTypeELROVO == DtItemProprtyType.Basic)
+					if (tempReqProp.ItemProprtyTypeELROVO == DtItemProprtyType.BASIC_ITEM_PROPERTY)
 					{
 						switch (tempReqProp.Item)
 						{
@@ -73,7 +73,7 @@ namespace Selnevel.elroVo.Common.Therefore
 							case "Selnevel.elroVo.CheckoutDateTime":
 								if (docInfoTemp[resultValueKey] != null)
 								{
-									DateTime value = Convert.ChangeType(docInfoTemp[resultValueKey], typeof(DateTime));
+									DateTime value = (DateTime)Convert.ChangeType(docInfoTemp[resultValueKey], typeof(DateTime));
 									tempReqProp.Value = CDtThereforeUtil.ChangeKindUtcForDateTime(value);
 								}
 								docInfo.BasicProperties.Add(tempReqProp);
@@ -95,7 +95,7 @@ namespace Selnevel.elroVo.Common.Therefore
 
 							//固定値代入
 							case "Selnevel.elroVo.FileType":
-								tempReqProp.Value = DtItemType.File;
+								tempReqProp.Value = DtItemType.FILE;
 								docInfo.BasicProperties.Add(tempReqProp);
 								break;
 							case "Selnevel.elroVo.FileExtension":
@@ -109,7 +109,7 @@ namespace Selnevel.elroVo.Common.Therefore
 									{
 										if (docInfoTemp[resultValueKey] != null)
 										{
-											string extension = Convert.ChangeType(docInfoTemp[resultValueKey], tempReqProp.Format);
+											string extension = (string)Convert.ChangeType(docInfoTemp[resultValueKey], tempReqProp.Format);
 											tempReqProp.Value = extension.Trim('|').ToLowerInvariant();
 										}
 									}
@@ -124,7 +124,7 @@ namespace Selnevel.elroVo.Common.Therefore
 							case "Selnevel.elroVo.IsCheckout":
 								if (docInfoTemp[resultValueKey] != null)
 								{
-									int isCheckOut = Convert.ChangeType(docInfoTemp[resultValueKey], typeof(int));
+									int isCheckOut = (int)Convert.ChangeType(docInfoTemp[resultValueKey], typeof(int));
 									// Only 1 and 0 map to true and false. Any other number leaves
 									// the value unset, as cloned.
 									if (isCheckOut == 1)//YES

@@ -1,5 +1,5 @@
 using Selnevel.elroVo.Common.Data;
-using iW.Common.Library.Logger;
+using Selnevel.iW.Common.Library.Log;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -673,7 +673,7 @@ namespace Selnevel.elroVo.Common.Therefore {
                 TheServer svr = (TheServer)server;
                 ThePermissionConstants PermConst = (ThePermissionConstants)(Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("{41a27dfa-2112-4283-84aa-783b53d65a24}"))));
                 // GNXY[ιν[ΰjAbv[h
-                if (!this.HasPermission(svr, 2, docNumber, 0, PermConst.DocumentExport))
+                if (!HasPermission(svr, 2, docNumber, 0, PermConst.DocumentExport))
                 {
                     debugLogger.Error(null, "not right to export a document. docNo=[{0}]", docNumber);
                     throw new CDtThereforeException(

@@ -62,7 +62,7 @@ namespace Selnevel.elroVo.Common.Therefore
                         break;
                     case "Selnevel.elroVo.FileType":
                         // This path always reports a file, whatever the document holds.
-                        elrovoProp.Value = DtItemType.File;
+                        elrovoProp.Value = DtItemType.FILE;
                         break;
                     case "Selnevel.elroVo.CheckoutUser":
                         elrovoProp.Value = docProp.CheckedOutBy;

@@ -137,7 +137,7 @@ namespace Selnevel.elroVo.Common.Therefore
                 foreach (CDtItemProperty prop in properties)
                 {
                     // Only custom properties are written; basic properties are skipped silently.
-                    if (DtItemProprtyType.Custom == prop.ItemProprtyTypeELROVO)
+                    if (DtItemProprtyType.EXTENSION_ITEM_PROPERTY == prop.ItemProprtyTypeELROVO)
                     {
                         if (null == theIndexData)
                         {

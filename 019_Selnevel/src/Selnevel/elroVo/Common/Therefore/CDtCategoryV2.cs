@@ -4,7 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using Therefore.API;
-using Selnevel.elroVo.Common.Exception;
+using Selnevel.iW.Common.Exception;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.iW.Common.Library;
 using Selnevel.elroVo.Common.Utility;
@@ -144,11 +144,11 @@ namespace Selnevel.elroVo.Common.Therefore
                             // カテゴリフィールドに紐づけ多のが無い。
                             if (categoryField.Height >= 30)
                             {
-                                itemProp.TextType = DtTextType.ELROVO_DT_TEXT_TYPE_MULTI;
+                                itemProp.TextType = DtTextType.Note;
                             }
                             else
                             {
-                                itemProp.TextType = DtTextType.ELROVO_DT_TEXT_TYPE_SINGLE;
+                                itemProp.TextType = DtTextType.Text;
                             }
                             itemProp.MaxLength = categoryField.Length;
                         }
@@ -445,7 +445,7 @@ namespace Selnevel.elroVo.Common.Therefore
                 foreach (CDtItemProperty item in properties)
                 {
                     // Only USER_DEFINED properties reach Therefore. All other kinds are skipped.
-                    if (item.ItemProprtyTypeELROVO == DtItemProprtyType.USER_DEFINED)
+                    if (item.ItemProprtyTypeELROVO == DtItemProprtyType.EXTENSION_ITEM_PROPERTY)
                     {
                         if (tempIndexData == null)
                         {
@@ -561,7 +561,7 @@ namespace Selnevel.elroVo.Common.Therefore
                 foreach (CDtItemProperty item in properties)
                 {
                     // Only USER_DEFINED properties reach Therefore. All other kinds are skipped.
-                    if (item.ItemProprtyTypeELROVO == DtItemProprtyType.USER_DEFINED)
+                    if (item.ItemProprtyTypeELROVO == DtItemProprtyType.EXTENSION_ITEM_PROPERTY)
                     {
                         if (tempIndexData == null)
                         {

@@ -873,7 +873,7 @@ namespace Selnevel.elroVo.Common.AddIn.Therefore
                 case DtT4LaunchType.Open:
                     EditrLaunchType = DtEditorLaunchType.Open;
                     break;
-                case DtT4LaunchType.Copy:
+                case DtT4LaunchType.Import:
                     EditrLaunchType = DtEditorLaunchType.Import;
                     break;
             }

@@ -1,0 +1,54 @@
+using System.Collections.Generic;
+using System.IO;
+using Selnevel.iW.Common.Library.Data;
+using Selnevel.elroVo.Common.Therefore;
+using Therefore.API;
+using Xunit;
+
+namespace Selnevel.elroVo.Tests
+{
+    /// <summary>
+    /// The Therefore category (019) where the Therefore client is not installed: the start-up check, the
+    /// sign-in, a server object handed over by the client, and a downloaded file moved under the name
+    /// restriction (NameRestrict.xml).
+    /// </summary>
+    public class ThereforeTest
+    {
+        [Fact]
+        public void StartUpCheckSaysThereforeCannotBeUsedWhenItIsNotInstalled()
+        {
+            Assert.False(CDtThereforeUtility.CheckThereforeVersion());
+        }
+
+        [Fact]
+        public void SignInIsRefusedAsNotInstalled()
+        {
+            CDtThereforeException e = Assert.Throws<CDtThereforeException>(() => CDtCategory.CreateInstance("user", "password", 1));
+            Assert.Equal(CDtThereforeException.ErrorKind.THEREFORE_NOT_INSTALLED, e.ErrorCode);
+        }
+
+        [Fact]
+        public void AServerObjectThatIsNotConnectedIsRefused()
+        {
+            CDtThereforeException e = Assert.Throws<CDtThereforeException>(() => CDtCategory.CreateInstance(new TheServer(), 1));
+            Assert.Equal(CDtThereforeException.ErrorKind.INVALID_PARAMETER, e.ErrorCode);
+        }
+
+        [Fact]
+        public void ADownloadedFileWhosePathPassesTheNameRestrictionsLengthIsMovedUnderAShortenedName()
+        {
+            string root = Path.Combine(CIwAppEnvironment.GetLocalAppDataPath("Therefore"), "test");
+            Directory.CreateDirectory(root);
+            string source = Path.Combine(root, "downloaded.tmp");
+            File.WriteAllText(source, "x");
+
+            ICollection<string> moved = CDtThereforeUtility.RenameDownloadedThereforeFiles(
+                new Dictionary<string, string> { { source, new string('a', 230) + ".pdf" } }, root);
+
+            string target = new List<string>(moved)[0];
+            Assert.Equal(220, target.Length);
+            Assert.EndsWith(".pdf", target);
+            Assert.True(File.Exists(target));
+        }
+    }
+}
