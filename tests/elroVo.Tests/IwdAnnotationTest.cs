@@ -14,6 +14,7 @@ namespace Selnevel.elroVo.Tests
     /// and data file it takes the page marks from, by category, before they become PDF annotations. Its classes
     /// are internal, so they are reached by name.
     /// </summary>
+    [Collection("CIwLib")]
     public class IwdAnnotationTest
     {
         private const string NS = "Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter.Internal.";
@@ -190,6 +191,11 @@ namespace Selnevel.elroVo.Tests
             catch (TargetInvocationException exception)
             {
                 throw exception.InnerException;
+            }
+            finally
+            {
+                // The reader's constructor starts the common library, as its host program's Main would; end it likewise.
+                Selnevel.iW.Common.Library.Control.CIwLib.Shutdown();
             }
             o_marks = (Hashtable)annotation.GetType().GetProperty("PageObjectList").GetValue(annotation, null);
             return Convert.ToInt32(status);
