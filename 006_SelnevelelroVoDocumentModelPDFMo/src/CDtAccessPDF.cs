@@ -293,7 +293,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
         /// <param name="i_fileName">ファイル名</param>
         internal void FileSave(string i_fileName)
         {
-            FileSave(i_fileName, IwSaveFlags.Collect | IwSaveFlags.Compact, null);
+            FileSave(i_fileName, IwSaveFlags.SaveCollectGarbage | IwSaveFlags.SaveCompressed, null);
         }
 
         /// <summary>
@@ -1672,11 +1672,11 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         annoAccess.SetTransparent(willChangeInfo);
                         annoAccess.SetLineInfo(willChangeInfo);
                         break;
-                    case AnnotationPropertyType.Color:
+                    case AnnotationPropertyType.FontColor:
                     case AnnotationPropertyType.FillColor:
-                    case AnnotationPropertyType.Fonttype:
+                    case AnnotationPropertyType.FontName:
                     case AnnotationPropertyType.FontSize:
-                    case AnnotationPropertyType.FontScale:
+                    case AnnotationPropertyType.TextAlignment:
                     case AnnotationPropertyType.Bold:
                     case AnnotationPropertyType.Italic:
                         if (!annoAccess.SetTextProperty(willChangeInfo))
@@ -1686,11 +1686,9 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
                         break;
                     case AnnotationPropertyType.LineWidth:
-                    case AnnotationPropertyType.Corner:
                     case AnnotationPropertyType.LineStartType:
                     case AnnotationPropertyType.LineEndType:
                     case AnnotationPropertyType.LineStyle:
-                    case AnnotationPropertyType.EllipseFlat:
                         // A line width change first adjusts the annotation rectangle. The line
                         // settings are applied only if that succeeded.
                         if (i_propertyType == AnnotationPropertyType.LineWidth)
@@ -1704,8 +1702,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         }
 
                         break;
-                    case AnnotationPropertyType.Handwriting:
-                    case AnnotationPropertyType.HandwritingType:
+                    case AnnotationPropertyType.Underline:
+                    case AnnotationPropertyType.Strikethrough:
                         if (!annoAccess.SetTextProperty(willChangeInfo))
                         {
                             exceptionFlg = true;
@@ -1719,7 +1717,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         }
 
                         break;
-                    case AnnotationPropertyType.BezierPoints:
+                    case AnnotationPropertyType.MoveVerticesPosition:
                         annoAccess.SetVerticesPositions(willChangeInfo);
                         break;
                     default:
@@ -2984,11 +2982,11 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                                 calloutInfo.IsHitCaretIndex = annotationAccess.IsHitChar(i_ptPosition);
                                 if (annotationAccess.IsHitTextbox(i_ptPosition))
                                 {
-                                    calloutInfo.IsHitType = TextMemoType.HitOnText;
+                                    calloutInfo.IsHitType = TextMemoType.TextBox;
                                 }
                                 else
                                 {
-                                    calloutInfo.IsHitType = TextMemoType.HitOnArrow;
+                                    calloutInfo.IsHitType = TextMemoType.Line;
                                 }
 
                                 break;
@@ -3246,7 +3244,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                             if (annoType == AnnotationTypes.StampAccept ||
                                 annoType == AnnotationTypes.ManuscriptText)
                             {
-                                operationType = AnnotationOperationType.MoveNoResize;
+                                operationType = AnnotationOperationType.CanMove;
                             }
                             else if (annoType == AnnotationTypes.StampReject)
                             {
@@ -3255,11 +3253,11 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                                 // i_canHitAnnotation is true.
                                 if (annotationAccess.CanEdit(IwEditAnnotationCommand.Move))
                                 {
-                                    operationType = AnnotationOperationType.MoveQuitEdit;
+                                    operationType = AnnotationOperationType.CanSelect;
                                 }
                                 else
                                 {
-                                    operationType = AnnotationOperationType.MoveNoResize;
+                                    operationType = AnnotationOperationType.CanMove;
                                 }
                             }
                             else
@@ -3268,11 +3266,11 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                                 // the point lies on their text edit rectangle.
                                 if (annotationAccess.IsHitTextEditRect(i_ptPosition))
                                 {
-                                    operationType = AnnotationOperationType.MoveTextEdit;
+                                    operationType = AnnotationOperationType.CanTextEdit;
                                 }
                                 else
                                 {
-                                    operationType = AnnotationOperationType.MoveQuitEdit;
+                                    operationType = AnnotationOperationType.CanSelect;
                                 }
                             }
 
@@ -4770,7 +4768,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 // the box as given.
                 pageAccessor.SetBoundaryBox(
                     controlValue,
-                    IwCoordinateType.DevicePoint,
+                    IwCoordinateType.PdfUserCoordinate,
                     boundaryBox.Left,
                     boundaryBox.Top,
                     boundaryBox.Right,
@@ -4786,7 +4784,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
         /// <returns>指定したページの指定した領域</returns>
         private CDtBoundaryBox getClip(int i_pdfPageIndex, IwPdfBoxType i_pdfBoxType)
         {
-            // Reads a box of a document page in device-point coordinates. The fixed values are
+            // Reads a box of a document page in PDF user coordinates. The fixed values are
             // cast to int for CDtBoundaryBox.
             if (i_pdfPageIndex < 0)
             {
@@ -4802,7 +4800,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
             pageAccessor.GetBoundaryBox(
                 i_pdfBoxType,
-                IwCoordinateType.DevicePoint,
+                IwCoordinateType.PdfUserCoordinate,
                 ref left,
                 ref bottom,
                 ref right,
@@ -5998,7 +5996,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             {
                 // IsOwnerAuthorityDocument queries the library on each call, so the exclusion
                 // reflects the current authority.
-                result |= DtDataExclusion.PrintRestrictions;
+                result |= DtDataExclusion.NeedOwnerAuthority;
             }
 
             return result;

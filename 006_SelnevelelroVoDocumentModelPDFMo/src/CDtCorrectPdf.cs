@@ -248,7 +248,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 var checkFlags = (IwKindOfPDFProblem)0;
                 if (CDtPDFModelSettings.IsCorrectPdfOfWriterW == true)
                 {
-                    checkFlags |= IwKindOfPDFProblem.STPGPROBLEM_WDICT;
+                    checkFlags |= IwKindOfPDFProblem.PdfErrorOfWriterW;
                 }
 
                 if (checkFlags != (IwKindOfPDFProblem)0)
@@ -264,7 +264,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
                         // Repairs run per reported flag. If RestoreWDict throws, the exception is
                         // rethrown and the caller never receives true, so nothing is saved.
-                        if (resultFlags.HasFlag(IwKindOfPDFProblem.STPGPROBLEM_WDICT))
+                        if (resultFlags.HasFlag(IwKindOfPDFProblem.PdfErrorOfWriterW))
                         {
                             //// PDF修正(Wディクト削除)
                             i_restoreWDictDelegate.Invoke();

@@ -394,7 +394,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     case LineTypes.DashDotDot:
                         cpdflLineType = IwLineStyle.LineStyle_2P_Chain;
                         break;
-                    // Unlisted UI line types become DEFAULT, which converts back as Unknown.
+                    // Unlisted UI line types become LineStyle_Any, which converts back as Unknown.
                     default:
                         cpdflLineType = IwLineStyle.LineStyle_Any;
                         break;
@@ -457,7 +457,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         elrovoLineTypes = LineTypes.DashDotLarge;
                         break;
                     default:
-                        // Any library style not listed, including DEFAULT, becomes Unknown.
+                        // Any library style not listed, including LineStyle_Any, becomes Unknown.
                         elrovoLineTypes = LineTypes.Unknown;
                         break;
                 }
@@ -602,11 +602,11 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             EditObjectType type = EditObjectType.Unknown;
             switch (i_iwEditObjectType)
             {
-                case IwEditObjectType.IW_DALVINIA_EDITOBJECT_TYPE_PATH:
-                    type = EditObjectType.PATH;
+                case IwEditObjectType.PolyShape:
+                    type = EditObjectType.PolyShape;
                     break;
-                case IwEditObjectType.IW_DALVINIA_EDITOBJECT_TYPE_PURGEPATH:
-                    type = EditObjectType.PURGE_PATH;
+                case IwEditObjectType.Line:
+                    type = EditObjectType.Line;
                     break;
                 case IwEditObjectType.Image:
                     type = EditObjectType.Image;
@@ -614,23 +614,23 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 case IwEditObjectType.Text:
                     type = EditObjectType.Text;
                     break;
-                case IwEditObjectType.IW_DALVINIA_EDITOBJECT_TYPE_ANNO:
-                    type = EditObjectType.ANNOTATION;
+                case IwEditObjectType.Group:
+                    type = EditObjectType.Group;
                     break;
-                case IwEditObjectType.IW_DALVINIA_EDITOBJECT_TYPE_SPOT:
+                case IwEditObjectType.Shading:
                     type = EditObjectType.Shading;
                     break;
-                case IwEditObjectType.IW_DALVINIA_EDITOBJECT_TYPE_TESTCODE:
-                    type = EditObjectType.TESTCODE;
+                case IwEditObjectType.Rectangle:
+                    type = EditObjectType.Rectangle;
                     break;
-                case IwEditObjectType.IW_DALVINIA_EDITOBJECT_TYPE_BARCODE:
-                    type = EditObjectType.BARCODE;
+                case IwEditObjectType.BatesNumber:
+                    type = EditObjectType.BatesNumber;
                     break;
-                case IwEditObjectType.IW_DALVINIA_EDITOBJECT_TYPE_4X4PATCH:
-                    type = EditObjectType.FOUR_PATCH;
+                case IwEditObjectType.RoundRect:
+                    type = EditObjectType.RoundRect;
                     break;
-                case IwEditObjectType.IW_DALVINIA_EDITOBJECT_TYPE_5X5PATCH:
-                    type = EditObjectType.FIVE_PATCH;
+                case IwEditObjectType.Ellipse:
+                    type = EditObjectType.Ellipse;
                     break;
             }
             return type;

@@ -529,15 +529,11 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         case IwAnnotationType.AnnotationText:
                         case IwAnnotationType.AnnotationInk:
                         case IwAnnotationType.AnnotationUnknown:
-                        case IwAnnotationType.IwAnnotationType_Normal:
-                        case IwAnnotationType.IwAnnotationType_RollOver:
-                        case IwAnnotationType.IwAnnotationType_On:
-                        case IwAnnotationType.IwAnnotationType_Off:
                             analyzeAnotationType = AnnotationTypes.Text;
                             break;
 
                         // These native types have no kind here and stay Unknown.
-                        case IwAnnotationType.IwAnnotationType_None:
+                        case IwAnnotationType.AnnotationAll:
                         case IwAnnotationType.AnnotationSquiggly:
                         case IwAnnotationType.AnnotationCircle:
                         case IwAnnotationType.AnnotationSquare:
@@ -590,9 +586,9 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                             break;
 
                         case IwAnnotationType.AnnotationStamp:
-                            // With the RichTextTmplAnnot exclusion set, a stamp is taken as Text
+                            // With the NeedOwnerAuthority exclusion set, a stamp is taken as Text
                             // without looking at its contents.
-                            if (!((i_dataExclusion & DtDataExclusion.RichTextTmplAnnot) == DtDataExclusion.RichTextTmplAnnot))
+                            if (!((i_dataExclusion & DtDataExclusion.NeedOwnerAuthority) == DtDataExclusion.NeedOwnerAuthority))
                             {
                                 analyzeAnotationType = AnalyzeStampAnnotationType();
                             }
@@ -680,8 +676,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         case IwEditObjectType.Line:
                             lineCount++;
                             break;
-                        case IwEditObjectType.IwEditObjectType_Path:
-                        case IwEditObjectType.IwEditObjectType_Polygon:
+                        case IwEditObjectType.PolyShape:
+                        case IwEditObjectType.Shading:
                             textCount++;
                             isTextObjReadOrder = true;
                             break;
@@ -689,7 +685,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                             imgCount++;
                             isTextObjReadOrder = true;
                             break;
-                        case IwEditObjectType.IwEditObjectType_Table:
+                        case IwEditObjectType.Group:
                             tblCount++;
                             break;
                         default:

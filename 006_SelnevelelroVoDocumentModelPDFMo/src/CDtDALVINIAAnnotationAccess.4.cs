@@ -198,8 +198,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 switch (annotationType)
                 {
                     case IwAnnotationType.AnnotationText:
-                    case IwAnnotationType.Name:
-                    case IwAnnotationType.Image:
+                    case IwAnnotationType.AnnotationStamp:
                     case IwAnnotationType.AnnotationSquare:
                     case IwAnnotationType.AnnotationCircle:
                     case IwAnnotationType.AnnotationLine:
@@ -209,15 +208,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     case IwAnnotationType.AnnotationStrikeOut:
                     case IwAnnotationType.AnnotationUnderline:
                     case IwAnnotationType.AnnotationInk:
-                    case IwAnnotationType.GraphicsUnscaled:
-                    case IwAnnotationType.ImageUnscaled:
                     case IwAnnotationType.AnnotationFreeText:
-                    case IwAnnotationType.Callout:
-                    case IwAnnotationType.InsertText:
-                    case IwAnnotationType.TextManuscriptFontSize16:
-                    case IwAnnotationType.TextManuscriptFontSize24:
-                    case IwAnnotationType.TextManuscriptFontSize32:
-                    case IwAnnotationType.TextManuscriptFontSize48:
+                    case IwAnnotationType.AnnotationCaret:
                         valid = true;
                         break;
                     default:
@@ -390,11 +382,11 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                             // For Line and Arrow, Dotted and Dotted_Custom are folded into Custom.
                             // They therefore take the Custom resize branch below.
                             if (LineTypes.Dot == currentLineType
-                                || LineTypes.Dotted_Custom == currentLineType)
+                                || LineTypes.DotMiddle == currentLineType)
                             {
                                 // NOTE: Dotted line type can not use. 
                                 // Treated as dashed in the viewer because it does not allow the use of Dotted line type.
-                                currentLineType = LineTypes.Custom;
+                                currentLineType = LineTypes.Dash;
                             }
                         }
 
@@ -439,7 +431,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         }
                         // The box is resized only when the stored type is Custom and getLineInfo
                         // filled rect. A rect left at Rect.Empty skips this step.
-                        if (currentLineType == LineTypes.Custom && rect != Rect.Empty)
+                        if (currentLineType == LineTypes.Dash && rect != Rect.Empty)
                         {
                             // Callouts resize their text box instead of the annotation rectangle.
                             if (i_abstractAnnotationInfo.AppAnnotationType == AnnotationTypes.Callout)
@@ -681,7 +673,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     // and the method returns. This keeps a second call from wrapping the existing
                     // form in another group.
                     if (editObjectList.Count == 1 &&
-                        editObjectList[0].GetEditObjectType() == IwEditObjectType.Form)
+                        editObjectList[0].GetEditObjectType() == IwEditObjectType.Group)
                     {
                         editObjectList[0].SetTransparency((IW_DALVINIA_FIXED)CIwTypeConverter.DoubleToFixed(i_stampAnnotationInfo.TransStroke)); // Bug #237163.
                         return;
@@ -752,7 +744,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     // Due to CSRD-0911_00829 [Text stamp][v3.1.0] CSRD reject.
                     pathState.ValidStateFlag = Convert.ToInt32(
                           IwValidPathStateFlag.ValidPathState_FillColor
-                        | IwValidPathStateFlag.FillRule
+                        | IwValidPathStateFlag.ValidPathState_DrawingMode
                         | IwValidPathStateFlag.ValidPathState_TransParency
                         , CultureInfo.InvariantCulture);
 
@@ -848,7 +840,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
                     // A single Form, as built by setTextStampV310Transparency, is opened one level
                     // so the colour reaches its children. Forms nested deeper are not followed.
-                    if (editObjects != null && editObjects.Count == 1 && editObjects[0].GetEditObjectType() == IwEditObjectType.Form)
+                    if (editObjects != null && editObjects.Count == 1 && editObjects[0].GetEditObjectType() == IwEditObjectType.Group)
                     {
                         editObjects = editObjects[0].GetContentsEditor().GetEditObjects();
                     }

@@ -105,7 +105,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 									IwEditObjectType type = ltoEdit.GetEditObjectType();
 									// Only Text and Template edit objects take the new
 									// transparency, and other edit objects keep theirs.
-									if (type == IwEditObjectType.Text || type == IwEditObjectType.Template)
+									if (type == IwEditObjectType.Text || type == IwEditObjectType.Group)
 									{
 										ltoEdit.SetTransparency((IW_DALVINIA_FIXED)CIwTypeConverter.DoubleToFixed(value));
 									}
@@ -423,7 +423,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 							foreach (CDtDALVINIAEditObjectAccess edit in editObjects)
 							{
 								IwEditObjectType type = edit.GetEditObjectType();
-								if (type == IwEditObjectType.Template)
+								if (type == IwEditObjectType.Group)
 								{
 									angle = Convert.ToInt32(edit.GetRotate());      // Rotate値は0以上であれば、整数で扱う
 									m_dalviniaAnnotation.SetRotate(angle);          //回転状態を設定
@@ -661,7 +661,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
 			// 線種が特殊線長でない場合は、特殊線長判定に渡す必要がないので処理終了
 			LineTypes lineType = analyzeLineTypes(GetPathState(IwValidPathStateFlag.ValidPathState_LineStyle));
-			if (LineTypes.SpecialDash == lineType || LineTypes.Special2 == lineType)
+			if (LineTypes.Cloud == lineType || LineTypes.LargeCloud == lineType)
 			{
 				AnnotationTypes annotationType = this.AnalyzeAnnotationTypes();
 				if (AnnotationTypes.Square == annotationType || AnnotationTypes.Polygon == annotationType ||

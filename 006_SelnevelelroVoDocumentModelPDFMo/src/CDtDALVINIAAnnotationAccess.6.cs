@@ -80,7 +80,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
                     annotationType = privateData.AnnotationType.Value;
 
                     //非表示データを含む場合
-                    if(!i_dataExclusion.HasFlag(DtDataExclusion.PDFHiddenData) ) {
+                    if(!i_dataExclusion.HasFlag(DtDataExclusion.NeedOwnerAuthority) ) {
                         if(annotationType == AnnotationTypes.Stamp ||
                            annotationType == AnnotationTypes.Stamp) {
                             annotationType = analyzeTextStampType(annotationType, privateData);
@@ -258,7 +258,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
             lineAnnotationInfo.TransLineFill = pdfCircumFigureInfo.TransFill;
             //四角は、エディタとしては非サポート。BSと同じ判断をする
             if (LineTypes.Dash == pdfCircumFigureInfo.BorderlineStyle ||
-                LineTypes.RectangleLine == pdfCircumFigureInfo.BorderlineStyle) {
+                LineTypes.DotLarge == pdfCircumFigureInfo.BorderlineStyle) {
                 // Both DashLine and RectangleLine are forced to NotSupported. The check below then
                 // clears IsLastEditedAnnotationEditor, so these lines go through the path used for
                 // annotations the editor never opened.
@@ -314,7 +314,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
             polylineAnnotationInfo.TransLineFill = pdfCircumFigureInfo.TransFill;
             //四角は、エディタとしては非サポート。BSと同じ判断をする
             if (LineTypes.Dash == pdfCircumFigureInfo.BorderlineStyle ||
-                LineTypes.RectangleLine == pdfCircumFigureInfo.BorderlineStyle) {
+                LineTypes.DotLarge == pdfCircumFigureInfo.BorderlineStyle) {
                 polylineAnnotationInfo.LineStyle = LineTypes.Unknown;
             }
             else {
@@ -374,7 +374,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
             inkAnnotationInfo.TransLineStroke = pdfCircumFigureInfo.TransStroke;
             //四角は、エディタとしては非サポート。BSと同じ判断をする
             if (LineTypes.Dash == pdfCircumFigureInfo.BorderlineStyle ||
-                LineTypes.RectangleLine == pdfCircumFigureInfo.BorderlineStyle) {
+                LineTypes.DotLarge == pdfCircumFigureInfo.BorderlineStyle) {
                 inkAnnotationInfo.LineStyle = LineTypes.Unknown;
             }
             else {
@@ -395,7 +395,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
                 // When hidden data is excluded, the points are never read. Each stroke is still
                 // added, but with no points and with isMarked still false, so the stroke count is
                 // kept and every stroke is NoMark.
-                if (!i_dataExclusion.HasFlag(DtDataExclusion.PDFHiddenData)) {
+                if (!i_dataExclusion.HasFlag(DtDataExclusion.NeedOwnerAuthority)) {
                     // isMarked is overwritten by every call, so it holds the current stroke's flag
                     // and never carries over from a previous one.
                     IList<CIwDALVINIAFixedPoint> points = dalviniaInkAnnotation.GetInkPoints(i, ref isMarked);

@@ -61,7 +61,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             //// CNPLで編集中の場合、アノテーションに対応するコンテンツ編集情報が一つしかない、
             //// かつ、アノテーションに対する編集状態はREADになっていない値で返す
             double lastTransparency = double.MinValue;
-            if (!(i_dataExclusion.HasFlag(DtDataExclusion.EditingData)))
+            if (!(i_dataExclusion.HasFlag(DtDataExclusion.NeedOwnerAuthority)))
             {
                 /////////////////////////////////////////////
                 // [I_CDT_RD_DALVINIA_01]FreeText Annotationの編集時透過度がRichTextObjectに上書きされる事があったので再取得 ※20160212修正
@@ -70,7 +70,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 foreach (CDtDALVINIAEditObjectAccess editObj in editObjList)
                 {
                     IwEditObjectType editObjType = editObj.GetEditObjectType();
-                    if (editObjType == IwEditObjectType.IW_EDIT_OBJECT_RichTextObject)
+                    if (editObjType == IwEditObjectType.Text)
                     {
                         lastTransparency = editObj.GetTransparency();
                     }
@@ -120,7 +120,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             freeTextInfo.IsLastEditedAnnotationEditor = this.isLastEditedAnnotationEditor(freeTextInfo.PrivateData);
 
             // [I_CDT_RD_DALVINIA_30]矩形を編集した際に解析した線種がCLOUD(CloudyMode)となる事があるので補正する事とした。
-            if (freeTextInfo.IsLastEditedAnnotationEditor && freeTextInfo.BorderlineStyle == LineTypes.Error)
+            if (freeTextInfo.IsLastEditedAnnotationEditor && freeTextInfo.BorderlineStyle == LineTypes.Cloud)
             {
                 freeTextInfo.IsLastEditedAnnotationEditor = false;
             }
@@ -171,7 +171,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
             // With editing data excluded, edit objects are never read. Border, fill and
             // transparency values then come only from fixed defaults.
-            if (!(i_dataExclusion.HasFlag(DtDataExclusion.EditingData)))
+            if (!(i_dataExclusion.HasFlag(DtDataExclusion.NeedOwnerAuthority)))
             {
                 stampAnnotationInfo = this.analyzeStampAnnotationInfoWithOwnerAuthority(i_annotationType, i_dataExclusion);
             }
@@ -210,7 +210,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
             //// OBJECT STAMPはCNPL経由でのLAYERになっているが、専用アノテで作成したコンテンツ編集情報にコンバートして処理する。
             if ((i_annotationType == AnnotationTypes.FileAttachment || i_annotationType == AnnotationTypes.Sound) && 
-                editObjects.Count == 1 && editObjects[0].GetEditObjectType() == IwEditObjectType.IW_EDIT_OBJECT_Layer)
+                editObjects.Count == 1 && editObjects[0].GetEditObjectType() == IwEditObjectType.Group)
             {
                 textTransparency = editObjects[0].GetTransparency();
 
@@ -231,7 +231,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 switch (editObjType)
                 {
                     case IwEditObjectType.Line:
-                        stampAnnotationInfo.CircumFigureType = StampBoxTypes.Line;
+                        stampAnnotationInfo.CircumFigureType = StampBoxTypes.None;
                         circumFigureInfo1 = editObj.GetEditCircumFigureInfo();
                         break;
 
@@ -252,7 +252,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         break;
 
                     case IwEditObjectType.Image:
-                        if (!i_dataExclusion.HasFlag(DtDataExclusion.LogoImage))
+                        if (!i_dataExclusion.HasFlag(DtDataExclusion.ImageStampLogoFilePath))
                         {
                             stampAnnotationInfo.LogoFilePath = this.GetLogo(this.TemporaryImagePath, this.PreFix);
                         }
@@ -261,20 +261,20 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         circumFigureInfo1 = editObj.GetEditCircumFigureInfo();
 
                         // CNPLからいらない情報が返る事があるので矯正化
-                        if (circumFigureInfo1.BorderlineStyle == LineTypes.Error)
+                        if (circumFigureInfo1.BorderlineStyle == LineTypes.Cloud)
                         {
                             circumFigureInfo1.BorderlineStyle = LineTypes.Solid;
                         }
                         
                         break;
 
-                    case IwEditObjectType.IW_EDIT_OBJECT_RichTextObject:
+                    case IwEditObjectType.Text:
                         CDtPDFTextInfo textInfo = editObj.GetEditTextInfo(i_dataExclusion);
                         textInfoList.Add(textInfo);
                         break;
                 }
 
-                if (editObjType == IwEditObjectType.Image || editObjType == IwEditObjectType.IW_EDIT_OBJECT_RichTextObject)
+                if (editObjType == IwEditObjectType.Image || editObjType == IwEditObjectType.Text)
                 {
                     if (privateData != null && privateData.IsVersion2())
                     {
@@ -552,7 +552,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
             //// OBJECT STAMPはCNPL経由でのLAYERになっているが、専用アノテで作成したコンテンツ編集情報にコンバートして処理する。
             if ((i_annotationType == AnnotationTypes.FileAttachment || i_annotationType == AnnotationTypes.Sound) &&
-                editObjects.Count == 1 && editObjects[0].GetEditObjectType() == IwEditObjectType.IW_EDIT_OBJECT_Layer)
+                editObjects.Count == 1 && editObjects[0].GetEditObjectType() == IwEditObjectType.Group)
             {
                 textTransparency = editObjects[0].GetTransparency();
 

@@ -419,7 +419,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             CDtDALVINIAContentsEditorAccess cpdlAccess = null;
             try
             {
-                IwPatternMatchingOption option = IwPatternMatchingOption.iwPattern_CorrectReplacement;
+                IwPatternMatchingOption option = IwPatternMatchingOption.PattarnMatching_TextIObject;
                 CIwDALVINIAContentsEditor dalviniaContentsEditor = null;
                 // Only Stamp and FreeText get an editor. For any other type, a null editor is
                 // passed to the access object. The type given must match the wrapped annotation's

@@ -431,7 +431,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
         {
             IW_DALVINIA_FIXED fxTransparency = CIwTypeConverter.DoubleToFixed(i_textInfo.TextTransparency);
             CIwCharState charState = MakeCharState(i_textInfo, i_pageSize);
-            IwValidTextStateFlag validtextStateFlag = IwValidTextStateFlag.BlendMode;
+            IwValidTextStateFlag validtextStateFlag = IwValidTextStateFlag.ValidTextState_Transparency;
 
             // The blend mode is always valid. Transparency is flagged only when it is non-zero, so
             // 0 sends no transparency value.

@@ -505,21 +505,21 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 if (CDtPDFError.GetCPDFLErrorCode(exp, ref cpdflErrCode))
                 {
                     if (cpdflErrCode == IwErrorCode.DalviniaErrorNoImageResource            // E0800
-                    || cpdflErrCode == IwErrorCode.IW_DALVINIA_POWER                        // E1001
+                    || cpdflErrCode == IwErrorCode.DalviniaErrorUnsupportedImage                        // E1001
                     || cpdflErrCode == IwErrorCode.DalviniaErrorNoImageResource)              // E1102
                     {
                         // In this overload the error is swallowed only when a callback is
                         // registered and returns true. With no callback it falls through to
                         // SupportCPDFLAPIException. The callback receives the inner exception, not
                         // exp itself. Returning false throws a Common.CIwAPIException carrying
-                        // IW_DALVINIA_POWER, which skips the handlers below and reaches the caller.
+                        // DalviniaErrorUnsupportedImage, which skips the handlers below and reaches the caller.
                         if (this.CallbackImageException != null)
                         {
                             // callback
                             if (!this.CallbackImageException(exp.InnerException))
                             {
                                 // continue NO
-                                throw new Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException(IwErrorCode.IW_DALVINIA_POWER);
+                                throw new Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException(IwErrorCode.DalviniaErrorUnsupportedImage);
                             }
                             // throw away the error
                             blnSupported = false;
@@ -603,7 +603,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 if (CDtPDFError.GetCPDFLErrorCode(exp, ref cpdflErrCode))
                 {
                     if (cpdflErrCode == IwErrorCode.DalviniaErrorNoImageResource            // E0800
-                    || cpdflErrCode == IwErrorCode.IW_DALVINIA_POWER                        // E1001
+                    || cpdflErrCode == IwErrorCode.DalviniaErrorUnsupportedImage                        // E1001
                     || cpdflErrCode == IwErrorCode.DalviniaErrorNoImageResource)              // E1102
                     {
                         // In this overload the listed errors are swallowed even when no callback
@@ -614,7 +614,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                             if (!this.CallbackImageException(exp.InnerException))
                             {
                                 // continue NO
-                                throw new Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException(IwErrorCode.IW_DALVINIA_POWER);
+                                throw new Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException(IwErrorCode.DalviniaErrorUnsupportedImage);
                             }
                         }
                         // throw away the error

@@ -369,9 +369,9 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     // password produced, with no version correction; IsFileOpened and m_password
                     // are still set below. Any other engine error is rethrown and reaches the
                     // outer handlers, both of which tear down the engine.
-                    if (errorCode != IwErrorCode.ENEcrptnonswitchable &&           // (-160)証明書のないファイル, 署名の無いファイル.
+                    if (errorCode != IwErrorCode.DalviniaErrorPasswordNeeded &&           // (-160)証明書のないファイル, 署名の無いファイル.
                         errorCode != IwErrorCode.DalviniaErrorNoAuthority &&                // (-161)オーナーパスワードでのオープンではない.　ユーザーパスワードでオープンした場合
-                        errorCode != IwErrorCode.ENEcrptinvalidnonpasswdencrption) // (-171)無効な暗号化　※セキュリティハンドラなし
+                        errorCode != IwErrorCode.DalviniaErrorUnsupportedSecurityHandler) // (-171)無効な暗号化　※セキュリティハンドラなし
                     {
                         throw;
                     }
@@ -663,7 +663,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             {
                 // ファイルクローズ時エラー
                 List<IwErrorCode> exceptIwErrorCodeList = new List<IwErrorCode>();
-                exceptIwErrorCodeList.Add(IwErrorCode.EnCurrentthread);
+                exceptIwErrorCodeList.Add(IwErrorCode.DalviniaErrorCriticalSectionExcept);
 
                 ThrowExceptionSpecificCPDFLError(ex, exceptIwErrorCodeList.ToArray(), DtThrowErrorType.Except);
             }
@@ -836,7 +836,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             catch (CIwAPIException ex)
             {
                 var except = new List<IwErrorCode>();
-                except.Add(IwErrorCode.EnCurrentthread);
+                except.Add(IwErrorCode.DalviniaErrorCriticalSectionExcept);
                 ThrowExceptionSpecificCPDFLError(ex, except.ToArray(), DtThrowErrorType.Except);
             }
             catch (Exception ex)
@@ -855,7 +855,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
         /// <returns>ファイルの開き状態（暗号化状態）の情報</returns>
         internal OpenFileInfo CheckFileOpen(string szFilePath, string szPassword)
         {
-            OpenFileInfo returnValue = OpenFileInfo.OpenFail;
+            OpenFileInfo returnValue = OpenFileInfo.CannotChecking;
 
             // IsFileOpened stays false until both the open and the authority check succeed. Unlike
             // FileOpen, this method does not check for an open file, clear the page cache, correct
@@ -884,17 +884,17 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 // code is passed to SupportCPDFLAPIException.
                 if (GetCPDFLErrorCode(ex, ref errorCode))
                 {
-                    if (errorCode == IwErrorCode.ENEcrptnonswitchable)          // (-160)証明書のないファイル, 署名の無いファイル.
+                    if (errorCode == IwErrorCode.DalviniaErrorPasswordNeeded)          // (-160)証明書のないファイル, 署名の無いファイル.
                     {
                         returnValue = OpenFileInfo.NeedUserPassword;
                     }
                     else if (errorCode == IwErrorCode.DalviniaErrorNoAuthority)    // (-161)オーナーパスワードでのオープンではない.  ユーザーパスワードでオープンした場合
                     {
-                        returnValue = OpenFileInfo.NotOwner;
+                        returnValue = OpenFileInfo.NeedOwnerPassword;
                     }
                     else
                     {
-                        returnValue = OpenFileInfo.OpenFail;
+                        returnValue = OpenFileInfo.CannotChecking;
                     }
                 }
                 else
@@ -929,15 +929,15 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             }
             catch (CIwAPIException ex)
             {
-                // A readable engine code other than ENEcrptnotcertified is taken as certified and
-                // returns true without being reported. ENEcrptnotcertified, or an error without a
+                // A readable engine code other than DalviniaErrorBlankSignature is taken as certified and
+                // returns true without being reported. DalviniaErrorBlankSignature, or an error without a
                 // readable code, goes to SupportCPDFLAPIException with returnValue still false.
                 bool isSupported = true;
 
                 IwErrorCode errorCode = 0;
                 if (GetCPDFLErrorCode(ex, ref errorCode))
                 {
-                    if (errorCode != IwErrorCode.ENEcrptnotcertified)
+                    if (errorCode != IwErrorCode.DalviniaErrorBlankSignature)
                     {
                         returnValue = true;
                         isSupported = false;
@@ -2439,10 +2439,10 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 // Invisible annotations are always excluded, and without owner authority
                 // non-editable ones are excluded too. Text is collected page by page in list
                 // order.
-                DtDataExclusion exclusionFlag = DtDataExclusion.Invisible;
+                DtDataExclusion exclusionFlag = DtDataExclusion.None;
                 if (!this.GetEncryption().IsOwnerAuthority())
                 {
-                    exclusionFlag |= DtDataExclusion.NotEditable;
+                    exclusionFlag |= DtDataExclusion.NeedOwnerAuthority;
                 }
 
                 foreach (int i_pageNumber in i_pageNumberList)

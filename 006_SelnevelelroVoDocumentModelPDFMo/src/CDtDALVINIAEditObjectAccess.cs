@@ -168,12 +168,12 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
                     manuType = StampBoxTypes.Round;
                 } else if (IwEditObjectType.Ellipse == type) {
                     manuType = StampBoxTypes.Oval;
-                } else if (IwEditObjectType.Frame == type) {
-                    manuType = StampBoxTypes.Flame;
+                } else if (IwEditObjectType.Line == type) {
+                    manuType = StampBoxTypes.None;
                 }
                 circumFigure.CircumFigureType = manuType;
 
-                IwLineStyle lineStyle = IwLineStyle.Unknown;
+                IwLineStyle lineStyle = IwLineStyle.LineStyle_Any;
                 IW_DALVINIA_FIXED linewidth = 0;
                 uint lineColor = 0;
                 uint fillColor = 0;
@@ -186,7 +186,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
                     case IwEditObjectType.Rectangle:
                     case IwEditObjectType.Ellipse:
                     case IwEditObjectType.RoundRect:
-                    case IwEditObjectType.Frame:
+                    case IwEditObjectType.Line:
                         //線スタイル取得
                         this.m_editObject.GetLineStyle(ref lineStyle);
                         //線の太さ
@@ -737,7 +737,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
                 switch (type) {
                     case IwEditObjectType.Rectangle:
                     case IwEditObjectType.RoundRect:
-                    case IwEditObjectType.Frame:
+                    case IwEditObjectType.Line:
                     case IwEditObjectType.Ellipse:
                         this.m_editObject.SetLineColor(i_color);
                         break;
@@ -785,10 +785,10 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
                 // Fill and stroke get the same alpha with the Normal blend mode. Types not listed,
                 // such as lines and images, are left unchanged.
                 switch (type) {
-                    case IwEditObjectType.Path:
+                    case IwEditObjectType.PolyShape:
                     case IwEditObjectType.Text:
                     case IwEditObjectType.RoundRect:
-                    case IwEditObjectType.Frame:
+                    case IwEditObjectType.Line:
                     case IwEditObjectType.Group:
                     case IwEditObjectType.Ellipse:
                     case IwEditObjectType.Rectangle:
@@ -1036,8 +1036,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
                         textList.AddRange(dummy.ToArray());
                     }
                     break;
-                case IwEditObjectType.FormXObject: break;    //[すでに未対応]
-                case IwEditObjectType.Annotation: break;     //[すでに未対応]
+                case IwEditObjectType.Shading: break;    //[すでに未対応]
+                case IwEditObjectType.Unknown: break;     //[すでに未対応]
                 case IwEditObjectType.BatesNumber:
                     IwPatternMatchingOption option2 = IwPatternMatchingOption.PattarnMatching_Non;
                     CDtDALVINIAContentsEditorAccess batesTxt = new CDtDALVINIAContentsEditorAccess(

@@ -351,7 +351,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
                         if (quadinfoTable == null)
                         {
-                            IwPatternMatchingOption option = IwPatternMatchingOption.IW_PAT_CHR_IWNOT_SUPPORT;
+                            IwPatternMatchingOption option = IwPatternMatchingOption.PattarnMatching_Non;
                             CDtDALVINIAContentsEditorAccess contentEditor = new CDtDALVINIAContentsEditorAccess(this.m_dalviniaPage.GetContentsEditor(ref option), this);
 
                             dalviniaTextTable = new CIwDALVINIAEditText[count];
@@ -554,7 +554,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     }
                 }
 
-                IwPatternMatchingOption option = IwPatternMatchingOption.IW_PAT_CHR_IWNOT_SUPPORT;
+                IwPatternMatchingOption option = IwPatternMatchingOption.PattarnMatching_Non;
                 CDtDALVINIAContentsEditorAccess contentEditor = new CDtDALVINIAContentsEditorAccess(this.m_dalviniaPage.GetContentsEditor(ref option), this);
 
                 // Of the text stamp types, only a_DtTextStamp is drawn here. Other types leave the
@@ -599,7 +599,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
                 System.Windows.Size pageSize = this.GetPageSize();
 
-                IwPatternMatchingOption option = IwPatternMatchingOption.IW_PAT_CHR_IWNOT_SUPPORT;
+                IwPatternMatchingOption option = IwPatternMatchingOption.PattarnMatching_Non;
                 CDtDALVINIAContentsEditorAccess contentEditor = new CDtDALVINIAContentsEditorAccess(this.m_dalviniaPage.GetContentsEditor(ref option), this);
 
                 CDtSubroutine.CreateLineContents(lineInfo, pageSize, contentEditor, drawRect);
@@ -629,7 +629,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 System.Windows.Rect drawRect = polylineInfo.ExternalRect;
                 System.Windows.Size pageSize = this.GetPageSize();
 
-                IwPatternMatchingOption option = IwPatternMatchingOption.IW_PAT_CHR_IWNOT_SUPPORT;
+                IwPatternMatchingOption option = IwPatternMatchingOption.PattarnMatching_Non;
                 CDtDALVINIAContentsEditorAccess contentEditor = new CDtDALVINIAContentsEditorAccess(this.m_dalviniaPage.GetContentsEditor(ref option), this);
 
                 CDtSubroutine.CreatePolylineContents(polylineInfo, pageSize, contentEditor, drawRect);
@@ -657,7 +657,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 System.Windows.Rect drawRect = polygonInfo.ExternalRect;
                 System.Windows.Size pageSize = this.GetPageSize();
 
-                IwPatternMatchingOption option = IwPatternMatchingOption.IW_PAT_CHR_IWNOT_SUPPORT;
+                IwPatternMatchingOption option = IwPatternMatchingOption.PattarnMatching_Non;
                 CDtDALVINIAContentsEditorAccess contentEditor = new CDtDALVINIAContentsEditorAccess(this.m_dalviniaPage.GetContentsEditor(ref option), this);
 
                 CDtSubroutine.CreatePolygonContents(polygonInfo, pageSize, contentEditor, drawRect);

@@ -39,7 +39,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 foreach (CDtDALVINIAEditObjectAccess editObject in cp2)
                 {
                     editObject.GetDALVINIAEditTextList(
-                        IwPatternMatchingOption.IW_PMO_INCLUDE_ACCENT,
+                        IwPatternMatchingOption.PattarnMatching_SameLineTextObject,
                         ref totalCharCount,
                         i_textInfoList,
                         cpArr,
@@ -105,7 +105,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 List<CIwDALVINIAEditText> editTextList = new List<CIwDALVINIAEditText>();
 
                 // 指定したeditObjectのみ処理を行う
-                IwPatternMatchingOption option = IwPatternMatchingOption.IW_PMO_INCLUDE_ACCENT;
+                IwPatternMatchingOption option = IwPatternMatchingOption.PattarnMatching_SameLineTextObject;
                 // This uses a freshly created contents editor and not the one from
                 // getDALVINIAContentsEditorAccess.
                 var editorAccess = new CDtDALVINIAContentsEditorAccess(m_dalviniaPage.GetContentsEditor(ref option), this);
@@ -380,19 +380,19 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
 
                 #region 重なりオーダーを指定する
-                IwOverlapOrder order2 = IwOverlapOrder.OBJECT_FIRST; //CPDFLに渡すオーダー
+                IwOverlapOrder order2 = IwOverlapOrder.OverlapOrderOverlapToTop; //CPDFLに渡すオーダー
 
-                // Front orders map to OBJECT_FIRST and back orders to ANNOTATION_FIRST. Any other
-                // OrderType keeps the OBJECT_FIRST default.
+                // Front orders map to OverlapOrderOverlapToTop and back orders to OverlapOrderOverlapToBottom. Any other
+                // OrderType keeps the OverlapOrderOverlapToTop default.
                 switch (i_orderType)
                 {
                     case OrderType.MostFront:
                     case OrderType.Front:
-                        order2 = IwOverlapOrder.OBJECT_FIRST;
+                        order2 = IwOverlapOrder.OverlapOrderOverlapToTop;
                         break;
                     case OrderType.MostBack:
                     case OrderType.Back:
-                        order2 = IwOverlapOrder.ANNOTATION_FIRST;
+                        order2 = IwOverlapOrder.OverlapOrderOverlapToBottom;
                         break;
                 }
 
@@ -457,7 +457,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         // front case this means its last position is below the lowest target. For
                         // the back case it means its last position is above the highest target.
                         // Such a move would only shuffle annotations on one side of the targets.
-                        if (order2 == IwOverlapOrder.OBJECT_FIRST)
+                        if (order2 == IwOverlapOrder.OverlapOrderOverlapToTop)
                         {
                             // 前面に
                             if (sortedListTemp[sortedListTemp.Count - 1] < allListSorted[0])
@@ -466,7 +466,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                             }
 
                         }
-                        else if (order2 == IwOverlapOrder.ANNOTATION_FIRST)
+                        else if (order2 == IwOverlapOrder.OverlapOrderOverlapToBottom)
                         {
                             // 背面に
                             if (sortedListTemp[sortedListTemp.Count - 1] > allListSorted[allListSorted.Count - 1])
@@ -707,7 +707,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     // inward after each target is placed.
                     int startIndex = i_lastIndex;
 
-                    if (i_overlapOrder == IwOverlapOrder.OBJECT_FIRST)
+                    if (i_overlapOrder == IwOverlapOrder.OverlapOrderOverlapToTop)
                     {
                         // 上に移動させる
 
@@ -726,7 +726,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                             {
                                 sortedList.CopyTo(array, 0);
                                 // 一個上に移動
-                                m_dalviniaPage.ChangeAnnotationOrder(array, IwOverlapOrder.COST_OBJECT_UP);
+                                m_dalviniaPage.ChangeAnnotationOrder(array, IwOverlapOrder.OverlapOrderOverlapToUp);
                                 // リストも作り直す
                                 sortedList.Clear();
                                 for (int s = 0; s <= i; s++)
@@ -754,7 +754,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                             {
                                 sortedList.CopyTo(array, 0);
                                 // 一個下に移動
-                                m_dalviniaPage.ChangeAnnotationOrder(array, IwOverlapOrder.COST_ANNOTATION_DOWN);
+                                m_dalviniaPage.ChangeAnnotationOrder(array, IwOverlapOrder.OverlapOrderOverlapToDown);
                                 // リストも作り直す
                                 sortedList.Clear();
                                 for (int s = i; s < loopCount; s++)
@@ -958,7 +958,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     CDtDALVINIAAnnotationAccess access = LoadAnnotation(i);
                     // Annotations that cannot go to the clipboard, and form fields and
                     // attachments, stay on the page. They are returned to the caller.
-                    if (!access.CanEdit(IwEditAnnotationCommand.WAS_IW_EAC_CLIPBOARD_STORE))
+                    if (!access.CanEdit(IwEditAnnotationCommand.Copy))
                     {
                         l_out.Add(i);
                         continue;

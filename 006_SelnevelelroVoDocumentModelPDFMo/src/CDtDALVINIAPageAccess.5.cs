@@ -239,9 +239,9 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 // coordinates as other annotation rects.
                 info.ExternalRect = CDtDALVINIAAccessCommon.ConvertToSystemWindowsRect(areaAsRectangle, this.GetPageSize());
                 string filePrefix = CDtDALVINIAAccessCommon.MakeImageFilePreFix(this._pageID, info.AnnotationID);
-                // With SignatureLogo excluded, no logo file is written under TemporaryImagePath
+                // With ImageStampLogoFilePath excluded, no logo file is written under TemporaryImagePath
                 // and LogoFilePath is the empty string.
-                if (!i_dataExclusion.HasFlag(DtDataExclusion.SignatureLogo))
+                if (!i_dataExclusion.HasFlag(DtDataExclusion.ImageStampLogoFilePath))
                 {
                     info.LogoFilePath = sigAccess.GetSignatureLogo(this.TemporaryImagePath, filePrefix);
                 }
@@ -289,7 +289,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             try
             {
                 // ページのコンテンツエディタアクセスを得る
-                IwPatternMatchingOption option = IwPatternMatchingOption.CreateLocationMap;
+                IwPatternMatchingOption option = IwPatternMatchingOption.PattarnMatching_BaselineTextObject;
                 // The option is passed by ref and may be updated by GetContentsEditor. The same
                 // option is then handed to each edit object.
                 CDtDALVINIAContentsEditorAccess dalviniaContentsEditorAccess = new CDtDALVINIAContentsEditorAccess(this.m_dalviniaPage.GetContentsEditor(ref option), this);
@@ -638,7 +638,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 retList = new List<Tuple<EditObjectType, Rect>>();
                 foreach (CDtDALVINIAEditObjectAccess item in objectInfo)
                 {
-                    if (item.GetEditObjectType() == IwEditObjectType.IW_EDIT_OBJECT_LIST)
+                    if (item.GetEditObjectType() == IwEditObjectType.Group)
                     {
                         CDtDALVINIAContentsEditorAccess subContentsEditor = item.GetContentsEditor();
                         int count = subContentsEditor.GetEditObjectNumber();
@@ -983,8 +983,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             try
             {
                 List<int> removeEditObjectsId = new List<int>();
-                var option = IwPatternMatchingOption.CreateLocationMap;
-                // A fresh editor with CreateLocationMap is built here instead of using
+                var option = IwPatternMatchingOption.PattarnMatching_BaselineTextObject;
+                // A fresh editor with PattarnMatching_BaselineTextObject is built here instead of using
                 // getDALVINIAContentsEditorAccess.
                 CDtDALVINIAContentsEditorAccess dalviniaContentsEditorAccess = new CDtDALVINIAContentsEditorAccess(this.m_dalviniaPage.GetContentsEditor(ref option), this);
                 int editObjectCnt = dalviniaContentsEditorAccess.GetEditObjectNumber();
@@ -1013,7 +1013,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                             }
                             break;
                         // Every top-level list object is removed, with no piece-info check.
-                        case IwEditObjectType.IW_EDIT_OBJECT_LIST:
+                        case IwEditObjectType.Group:
                             removeEditObjectsId.Add(i);
                             break;
                     }
@@ -1060,7 +1060,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         CDtDALVINIAAnnotationAccess dalviniaAnnotation = this.LoadAnnotationIndex(i);
                         // Only an explicit true includes the signature logo. Both false and null
                         // exclude it, so this scan writes no logo files in those cases.
-                        DtDataExclusion dataExclusion = i_hasOwnerAuthority == true ? DtDataExclusion.None : DtDataExclusion.SignatureLogo;
+                        DtDataExclusion dataExclusion = i_hasOwnerAuthority == true ? DtDataExclusion.None : DtDataExclusion.ImageStampLogoFilePath;
                         CDtAbstractAnnotationInfo info = this.AnalyzeAllAnnotationInfo(dalviniaAnnotation, dataExclusion);
                         // A null here is a signature that could not be analysed; it is skipped.
                         if (info != null)

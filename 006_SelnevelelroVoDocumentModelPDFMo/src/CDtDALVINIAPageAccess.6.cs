@@ -54,7 +54,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     CDtDALVINIAAnnotationAccess annotationAccess = LoadAnnotation(id);
 
                     // This process excludes editing contents annotation, and annotation by template files and restriction.
-                    DtDataExclusion exclusion = !i_hasOwnerAuthority.GetValueOrDefault() == false ? (DtDataExclusion)0 : DtDataExclusion.AnnotationAllowContentCopyingRestriction;
+                    DtDataExclusion exclusion = !i_hasOwnerAuthority.GetValueOrDefault() == false ? (DtDataExclusion)0 : DtDataExclusion.NeedOwnerAuthority;
                     // A null authority counts as no owner authority and applies the content
                     // copying restriction exclusion. Owner authority applies no exclusion.
                     CDtAbstractAnnotationInfo info = AnalyzeAllAnnotationInfo(annotationAccess, exclusion);
@@ -291,11 +291,11 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
             try
             {
-                // Created once with the EditText matching option and then reused. The option is
+                // Created once with the PattarnMatching_TextIObject matching option and then reused. The option is
                 // passed by reference, so the call may change it.
                 if (this.m_contentsEditorAccess == null)
                 {
-                    IwPatternMatchingOption option = IwPatternMatchingOption.EditText;
+                    IwPatternMatchingOption option = IwPatternMatchingOption.PattarnMatching_TextIObject;
                     CIwDALVINIAContentsEditor editor = m_dalviniaPage.GetContentsEditor(ref option);
                     this.m_contentsEditorAccess = new CDtDALVINIAContentsEditorAccess(editor, this);
                 }
@@ -507,7 +507,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 info.DBox = CDtDALVINIAAccessCommon.ConvertToRectPt(editObjectAccess.GetEditObjectDBox(), pageSize);
                 // Text, its read status and font size are filled only for text boxes and only when
                 // asked for. Other objects keep the defaults of CDtEditObjectInfo.
-                if (i_needTextInfo == true && EditObjectType.TextBox == info.ObjectType)
+                if (i_needTextInfo == true && EditObjectType.Text == info.ObjectType)
                 {
                     // GetText goes in, and the status actually obtained comes back through the
                     // same variable.
@@ -674,7 +674,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             info.Zoom = (IW_DALVINIA_FIXED)CIwTypeConverter.DoubleToFixed(dwZoom);
             info.ResolutionX = (IW_DALVINIA_FIXED)CIwTypeConverter.DoubleToFixed(PDF_DATA_RESOLUTIUON);
             info.ResolutionY = (IW_DALVINIA_FIXED)CIwTypeConverter.DoubleToFixed(PDF_DATA_RESOLUTIUON);
-            info.DrawingAreaCoordinate = IwCoordinateType.PtExceptCrop;
+            info.DrawingAreaCoordinate = IwCoordinateType.PdfUserCoordinate;
 
             info.CallBackInfo = new CIwCallBackFuncInfo();
 
@@ -760,7 +760,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             {
                 IW_DALVINIA_FIXED dwLeft = default(IW_DALVINIA_FIXED), dwBottom = default(IW_DALVINIA_FIXED), dwRight = default(IW_DALVINIA_FIXED), dwTop = default(IW_DALVINIA_FIXED);
                 this.m_dalviniaPage.GetBoundaryBox(IwPdfBoxType.CropBox,
-                    IwCoordinateType.Pt,
+                    IwCoordinateType.PdfUserCoordinate,
                     ref dwLeft, ref dwBottom, ref dwRight, ref dwTop);
 
                 double width = CIwUnitConverter.PtToDevPixel((int)dwRight - (int)dwLeft);

@@ -66,7 +66,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 }
 
                 CDtDALVINIAAnnotationAccess cnplannotation = new CDtDALVINIAAnnotationAccess(item, this._pageID, i_pageSize, this);
-                CDtAbstractAnnotationInfo annotationInfo = cnplannotation.AnalyzeAnnotationInfo(DtDataExclusion.Exclude);
+                CDtAbstractAnnotationInfo annotationInfo = cnplannotation.AnalyzeAnnotationInfo(DtDataExclusion.None);
                 if (annotationInfo == null)
                 {
                     continue;

@@ -536,9 +536,9 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 // The library flags ask for distinction, so they are set when the matching Ignore
                 // option is absent. With no options, both DISTINCT_WIDEHANGLE and DISTINCT_CAPITAL
                 // are set.
-                if (!i_option.HasFlag(DtSearchOption.IgnoreWideNarrow))
+                if (!i_option.HasFlag(DtSearchOption.NotIgnoreWidth))
                 {
-                    option |= IwSearchOption.DISTINCT_WIDEHANGLE;
+                    option |= IwSearchOption.IgnoreWidth;
                 }
                 if (!i_option.HasFlag(DtSearchOption.IgnoreCapitalSmallAlphabet))
                 {

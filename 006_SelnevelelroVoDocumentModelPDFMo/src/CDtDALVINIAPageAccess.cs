@@ -388,7 +388,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 IW_DALVINIA_FIXED boxYMin;
                 IW_DALVINIA_FIXED boxXMax;
                 IW_DALVINIA_FIXED boxYMax;
-                m_dalviniaPage.GetBoundaryBox(IwPdfBoxType.MediaBox, IwCoordinateType.COORDINATE_LOWER_LEFT, out boxXMin, out boxYMin, out boxXMax, out boxYMax);
+                m_dalviniaPage.GetBoundaryBox(IwPdfBoxType.MediaBox, IwCoordinateType.PdfUserCoordinate, out boxXMin, out boxYMin, out boxXMax, out boxYMax);
                 // Building a Rect from two points orders the corners itself, so the min/max order
                 // from the library does not matter. Values stay in points with a lower-left
                 // origin. If a library error is handled without a throw, Rect.Empty is returned.
@@ -424,7 +424,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 IW_DALVINIA_FIXED boxRight;
 
                 m_dalviniaPage.GetBoundaryBox(IwPdfBoxType.MediaBox,
-                                          IwCoordinateType.COORDINATE_LOWER_LEFT,
+                                          IwCoordinateType.PdfUserCoordinate,
                                           out boxLeft,
                                           out boxTop,
                                           out boxRight,
@@ -461,7 +461,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 // Only the first output, the lower-left X, is returned; the other three are
                 // discarded.
                 m_dalviniaPage.GetBoundaryBox(IwPdfBoxType.MediaBox,
-                                          IwCoordinateType.COORDINATE_LOWER_LEFT,
+                                          IwCoordinateType.PdfUserCoordinate,
                                           out mediaBoxLeftFixed,
                                           out boxBottom,
                                           out boxRight,
@@ -498,7 +498,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 IW_DALVINIA_FIXED boxYMin;
                 IW_DALVINIA_FIXED boxXMax;
                 IW_DALVINIA_FIXED boxYMax;
-                m_dalviniaPage.GetBoundaryBox(IwPdfBoxType.CropBox, IwCoordinateType.COORDINATE_LOWER_LEFT, out boxXMin, out boxYMin, out boxXMax, out boxYMax);
+                m_dalviniaPage.GetBoundaryBox(IwPdfBoxType.CropBox, IwCoordinateType.PdfUserCoordinate, out boxXMin, out boxYMin, out boxXMax, out boxYMax);
                 rect = new Rect(new Point(CIwTypeConverter.FixedToDouble((Int32)boxXMin), CIwTypeConverter.FixedToDouble((Int32)boxYMin))
                               , new Point(CIwTypeConverter.FixedToDouble((Int32)boxXMax), CIwTypeConverter.FixedToDouble((Int32)boxYMax)));
 
@@ -547,8 +547,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 IW_DALVINIA_FIXED cropBoxYMin;
                 IW_DALVINIA_FIXED cropBoxXMax;
                 IW_DALVINIA_FIXED cropBoxYMax;
-                m_dalviniaPage.GetBoundaryBox(IwPdfBoxType.MediaBox, IwCoordinateType.COORDINATE_LOWER_LEFT, out cropBoxXMin, out mediaBoxYMin, out cropBoxXMax, out mediaBoxYMax);
-                m_dalviniaPage.GetBoundaryBox(IwPdfBoxType.CropBox, IwCoordinateType.COORDINATE_LOWER_LEFT, out cropBoxXMin, out cropBoxYMin, out cropBoxXMax, out cropBoxYMax);
+                m_dalviniaPage.GetBoundaryBox(IwPdfBoxType.MediaBox, IwCoordinateType.PdfUserCoordinate, out cropBoxXMin, out mediaBoxYMin, out cropBoxXMax, out mediaBoxYMax);
+                m_dalviniaPage.GetBoundaryBox(IwPdfBoxType.CropBox, IwCoordinateType.PdfUserCoordinate, out cropBoxXMin, out cropBoxYMin, out cropBoxXMax, out cropBoxYMax);
 
                 // Values stay in raw fixed units (1/65536 pt), and Y is measured down from the
                 // media box top. For example, a media top of 792 pt (51904512) and a crop top of

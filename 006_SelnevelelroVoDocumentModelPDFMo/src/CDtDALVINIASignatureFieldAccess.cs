@@ -260,7 +260,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 //Identify error type.
                 List<IwErrorCode> listFiltering = new List<IwErrorCode>();
                 listFiltering.Add(IwErrorCode.DalviniaErrorInvalidArgument);
-                listFiltering.Add(IwErrorCode.IW_ERRCODE_NO_FIELD);
+                listFiltering.Add(IwErrorCode.DalviniaErrorBlankSignature);
                 listFiltering.Add(IwErrorCode.DalviniaErrorDocumentNotOpened);
                 listFiltering.Add(IwErrorCode.DalviniaErrorGeneral);
                 listFiltering.Add(IwErrorCode.DalviniaErrorNoValue);

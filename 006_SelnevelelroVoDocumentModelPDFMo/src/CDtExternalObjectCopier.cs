@@ -271,7 +271,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         }
 
                         // コピー＆貼り付けが終ったので、外部ファイルに保存
-                        m_dalviniaExternalDocument.Save(this.m_externalFilePath, IwSaveFlags.CompleteDocument);
+                        m_dalviniaExternalDocument.Save(this.m_externalFilePath, IwSaveFlags.SaveFull);
 
                     }
                     catch (CIwAPIException ex)

@@ -702,7 +702,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
                 // Text is rejected only when nothing remains after trimming and the string was
                 // fully retrieved. Empty text from an incomplete retrieval is kept.
-                if (string.IsNullOrEmpty(text) && status == IwGetString.Complete)
+                if (string.IsNullOrEmpty(text) && status == IwGetString.GetString_Success)
                 {
                     ret = false;
                 }

@@ -226,11 +226,11 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                             if (i_onWholeGroup)
                             {
                                 // アノテーション情報把握。集約IDも。
-                                getAnotInfo = this.m_pdfAnnotationIF.GetAnnotationOnWholeGroup(idListGrouping.Key, idListGrouping.ToList(), DtDataExclusion.MarkupTextQuad);
+                                getAnotInfo = this.m_pdfAnnotationIF.GetAnnotationOnWholeGroup(idListGrouping.Key, idListGrouping.ToList(), DtDataExclusion.None);
                             }
                             else
                             {
-                                getAnotInfo = this.m_pdfAnnotationIF.GetPageAnnotationData(idListGrouping.Key, idListGrouping.ToList(), DtDataExclusion.MarkupTextQuad);
+                                getAnotInfo = this.m_pdfAnnotationIF.GetPageAnnotationData(idListGrouping.Key, idListGrouping.ToList(), DtDataExclusion.None);
                             }
                             foreach (var info in getAnotInfo)
                             {

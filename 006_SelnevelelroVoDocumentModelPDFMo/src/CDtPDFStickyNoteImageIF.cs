@@ -218,7 +218,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                                 drawInfo.Zoom = toFixed(zoom);
                                 drawInfo.ResolutionX = resolution;
                                 drawInfo.ResolutionY = resolution;
-                                drawInfo.DrawingAreaCoordinate = IwCoordinateType.IW_COORDINATE_MEDIABOX;
+                                drawInfo.DrawingAreaCoordinate = IwCoordinateType.PdfUserCoordinate;
                                 drawInfo.CallBackInfo = null;
                                 drawInfo.CancelEvent = null;
                                 drawInfo.ColorSettings = null;
@@ -276,7 +276,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
                             if (imageWarning != DtPdfPageImageWarning.None)
                             {
-                                ret.ImageWaring |= DtPageImageWarning.CanNotGetValidImage;
+                                ret.ImageWaring |= DtPageImageWarning.Crash;
                             }
                         }
                     }
@@ -513,7 +513,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
         /// </summary>
         private void analyzeOutsideStickyNote(int i_pageIndex)
         {
-            var pageInfos = m_orignalPdf.GetPageAnnotationData(i_pageIndex, DtDataExclusion.DoNotExclude);
+            var pageInfos = m_orignalPdf.GetPageAnnotationData(i_pageIndex, DtDataExclusion.None);
             var pageSize = m_orignalPdf.GetPageSize(i_pageIndex);
             m_pixelPageBounds = new Rect(0, 0, pointToPixel(pageSize.Width), pointToPixel(pageSize.Height));
 
@@ -547,7 +547,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             IList<CDtAbstractAnnotationInfo> pageInfos = new List<CDtAbstractAnnotationInfo>();
             if (m_orignalPdf.ExistOutsideStickyNote(i_pageIndex))
             {
-                pageInfos = m_orignalPdf.GetPageAnnotationData(i_pageIndex, DtDataExclusion.DoNotExclude);
+                pageInfos = m_orignalPdf.GetPageAnnotationData(i_pageIndex, DtDataExclusion.None);
             }
             var pageSize = m_orignalPdf.GetPageSize(i_pageIndex);
             m_pixelPageBounds = new Rect(0, 0, pointToPixel(pageSize.Width), pointToPixel(pageSize.Height));
@@ -871,7 +871,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 var topY = pixelToFixed(resizeRect.Top + toFixedDelta);
                 IW_DALVINIA_FIXED mediaBoxLeft, mediaBoxBottom, mediaBoxRight, mediaBoxTop;
                 mediaBoxLeft = mediaBoxBottom = mediaBoxRight = mediaBoxTop = 0;
-                i_workpage.GetBoundaryBox(IwPdfBoxType.CropBox, IwCoordinateType.IW_COORDINATE_MEDIABOX, ref mediaBoxLeft, ref mediaBoxBottom, ref mediaBoxRight, ref mediaBoxTop);
+                i_workpage.GetBoundaryBox(IwPdfBoxType.CropBox, IwCoordinateType.PdfUserCoordinate, ref mediaBoxLeft, ref mediaBoxBottom, ref mediaBoxRight, ref mediaBoxTop);
                 // The media box only grows. Each edge takes the farther of the current crop box
                 // edge and the computed edge, with bottom taking the larger value and top the
                 // smaller.
@@ -879,7 +879,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 mediaBoxBottom = (IW_DALVINIA_FIXED)Math.Max((int)mediaBoxBottom, (int)downY);
                 mediaBoxRight = (IW_DALVINIA_FIXED)Math.Max((int)mediaBoxRight, (int)rightX);
                 mediaBoxTop = (IW_DALVINIA_FIXED)Math.Min((int)mediaBoxTop, (int)topY);
-                i_workpage.SetBoundaryBox(IwPdfBoxType.MediaBox, IwCoordinateType.IW_COORDINATE_MEDIABOX, (int)mediaBoxLeft, (int)mediaBoxBottom, (int)mediaBoxRight, (int)mediaBoxTop);
+                i_workpage.SetBoundaryBox(IwPdfBoxType.MediaBox, IwCoordinateType.PdfUserCoordinate, (int)mediaBoxLeft, (int)mediaBoxBottom, (int)mediaBoxRight, (int)mediaBoxTop);
             }
 
             return resizeRect;

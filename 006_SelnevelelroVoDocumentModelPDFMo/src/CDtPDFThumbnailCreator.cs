@@ -585,7 +585,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 Zoom = CIwTypeConverter.DoubleToFixed(i_dwZoom),
                 ResolutionX = CIwTypeConverter.DoubleToFixed(RESOLUTION_GETTING_ORIGINAL),
                 ResolutionY = CIwTypeConverter.DoubleToFixed(RESOLUTION_GETTING_ORIGINAL),
-                DrawingAreaCoordinate = IwCoordinateType.CROP_INFORMATION,
+                DrawingAreaCoordinate = IwCoordinateType.ApplicationCoordinate,
                 CallBackInfo = null,
                 CancelEvent = null,
                 ColorSettings = null,

@@ -303,7 +303,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             
             var pdfPage = getPage(i_pageIndex);
             pdfPage.GetSize(ref CropboxPageWidth, ref CropboxPageHeight);
-            pdfPage.GetBoundaryBox(IwPdfBoxType.CropBox, IwCoordinateType.Dalvinia, ref CropboxLeft, ref CropboxBottom, ref CropboxRight, ref CropboxTop);
+            pdfPage.GetBoundaryBox(IwPdfBoxType.CropBox, IwCoordinateType.PdfUserCoordinate, ref CropboxLeft, ref CropboxBottom, ref CropboxRight, ref CropboxTop);
             
             o_left = CropboxLeft;
             o_bottom = CropboxBottom;

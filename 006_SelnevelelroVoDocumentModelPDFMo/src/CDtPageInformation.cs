@@ -987,10 +987,10 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     switch (t_objInfo.ObjectType)
                     {
                         case EditObjectType.Image:
-                        case EditObjectType.OBJECT_D:
-                        case EditObjectType.OBJECT_E:
+                        case EditObjectType.Rectangle:
+                        case EditObjectType.PolyShape:
                         case EditObjectType.Text:
-                        case EditObjectType.OBJECT_F:
+                        case EditObjectType.Shading:
                             isPossibleValid = true;
                             break;
                     }

@@ -132,7 +132,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
         public void OpenPassword(string i_filePath, string i_password)
         {
             // 変数定義
-            OpenFileInfo in_fileInfo = OpenFileInfo.Error;
+            OpenFileInfo in_fileInfo = OpenFileInfo.CannotChecking;
 
             // Only whether a password was given is logged, never its text.
             try
@@ -149,11 +149,9 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 // 状態によって開く処理
                 switch (in_fileInfo)
                 {
-                    case OpenFileInfo.OpenEncryptionSecurity:
-                    case OpenFileInfo.OpenEncryptionSecure:
-                    case OpenFileInfo.OpenCertificateSecurity:
-                    case OpenFileInfo.OpenCertificateSecure:
-                    case OpenFileInfo.OpenPasswordSecure:
+                    case OpenFileInfo.NeedUserAndOwnerPassword:
+                    case OpenFileInfo.NeedOwnerPassword:
+                    case OpenFileInfo.NeedUserPassword:
                         // 開ける場合
                         this.m_originalPdf.FileOpenSecure(i_filePath, i_password);
                         break;
@@ -176,13 +174,13 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             }
             catch (CIwAPIException ex)
             {
-                // BadSynxFile is reported as a wrong password, together with BadPassword and
+                // DalviniaErrorDecodeFailed is reported as a wrong password, together with BadPassword and
                 // WrongPassword. Engine codes not listed are rethrown unchanged by the default
                 // branch.
                 switch (ex.ErrorCode)
                 {
                     case IwErrorCode.DalviniaErrorPasswordNeeded:
-                    case IwErrorCode.BadSynxFile:
+                    case IwErrorCode.DalviniaErrorDecodeFailed:
                     case IwErrorCode.DalviniaErrorPasswordWrong: // パスワードが不正
                         throw new CDtWrongPasswordException("DPM", 2); // 共通エラーコードに変換する
                     case IwErrorCode.DalviniaErrorUnsupportedSecurityHandler: // 未知のセキュリティメソッド
@@ -423,7 +421,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             }
             catch (CIwAPIException ex)
             {
-                // BadSynxFile is treated as a wrong password here too. Neither the
+                // DalviniaErrorDecodeFailed is treated as a wrong password here too. Neither the
                 // CDtWrongPasswordException thrown from this clause nor the rethrow in the default
                 // branch is handled by the catch (Exception) below, so neither is written to the
                 // error log.
@@ -431,7 +429,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 {
                     case IwErrorCode.DalviniaErrorPasswordNeeded:
                     case IwErrorCode.DalviniaErrorPasswordWrong:
-                    case IwErrorCode.BadSynxFile:
+                    case IwErrorCode.DalviniaErrorDecodeFailed:
                         // PDF不正、もしくはパスワード不正
                         throw new CDtWrongPasswordException("DPM", 2); // 共通エラーコードに変換する
                     default:

@@ -517,7 +517,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     try
                     {
                         l_newDocument.InsertPage(l_orignalDocument, 0, l_currentPageCount, IwInsertPagesMode.IW_INSERT_PAGES_MODE_NON_SYMBOL, i_changeToStamp);
-                        l_newDocument.FileSave(i_cloneDocumentFilePath, IwSaveFlags.OptimizeResources, null);
+                        l_newDocument.FileSave(i_cloneDocumentFilePath, IwSaveFlags.SaveOptimizeAll, null);
                     }
                     finally
                     {

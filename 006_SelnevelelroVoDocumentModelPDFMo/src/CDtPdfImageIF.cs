@@ -407,7 +407,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 // neither is taken from the caller.
                 int rotateAngle = 90;
 
-                IwFilterType FilterType = IwFilterType.IW_FILTER_TYPE_DCT;
+                IwFilterType FilterType = IwFilterType.FilterDct;
 
                 // The return value is the number of entries InsertImage reports, not a page
                 // position.

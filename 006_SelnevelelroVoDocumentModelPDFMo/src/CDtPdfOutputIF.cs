@@ -1076,7 +1076,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                             CDtAbstractAnnotationInfo workCDtAbstractAnnotationInfo = null;
                             // An entry with no make method or no object type throws. The outer
                             // catch logs and rethrows it, so the remaining entries are not drawn.
-                            if (workCDtAdditionData.MakeMethod == DtMakeMethod.None || workCDtAdditionData.ObjectType == DtObjectType.NoDefine)
+                            if (workCDtAdditionData.MakeMethod == DtMakeMethod.None || workCDtAdditionData.ObjectType == DtObjectType.None)
                             {
                                 throw new ArgumentException("DtMakeMethod is invalid.");
                             }
@@ -1312,7 +1312,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                             break;
                         }
                     //ページ左下
-                    case DtManuscriptPosition.LeftCenterBottom:
+                    case DtManuscriptPosition.LeftBottom:
                         {
                             //X軸初期値 
                             o_adjustmentAmountX = defaultMoveX;
@@ -1329,7 +1329,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                             break;
                         }
                     //中央
-                    case DtManuscriptPosition.CenterCenter:
+                    case DtManuscriptPosition.Center:
                         {
                             //X軸初期値 
                             o_adjustmentAmountX = getXCoordinateForCenterPosition(i_totalExternalRect, i_divisionArea, i_zoomValue, defaultMoveX);

@@ -1231,7 +1231,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
             IDictionary<uint, IList<int>> beforeGroupInfo = new Dictionary<uint, IList<int>>();
 
             IList<CDtAbstractAnnotationInfo> annotations =
-                m_originalPDF.GetPageAnnotationData(i_sourcePage, DtDataExclusion.GROUP_INFO);
+                m_originalPDF.GetPageAnnotationData(i_sourcePage, DtDataExclusion.None);
 
             //テキスト編集、鉛筆編集、矩形編集、楕円編集、線編集を削除する。
             for (int index = annotations.Count - 1; 0 <= index; index--) {

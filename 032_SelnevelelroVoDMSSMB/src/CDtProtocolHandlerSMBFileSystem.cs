@@ -712,7 +712,7 @@ namespace Selnevel.elroVo.DMS.SMB
 					//リサイクルビン運用モード
 					if (CabinetEnvironment.CabinetCapability.RecycleBinManagement)
 					{
-							if (DtRecycleBinOperation.MOVE_RECYCLE_BIN.Equals(i_operationKind))
+							if (DtRecycleBinOperation.User.Equals(i_operationKind))
 							{
 									try
 									{
@@ -724,7 +724,7 @@ namespace Selnevel.elroVo.DMS.SMB
 											// exceptions, because it always returns true. A
 											// too-long path or a not-visible item stops the move
 											// before BinOff runs.
-											RecycleBin.BinOff(i_item, i_bForce, DtRecycleBinOperation.MOVE_RECYCLE_BIN, RecycleBinUsed, false);
+											RecycleBin.BinOff(i_item, i_bForce, DtRecycleBinOperation.User, RecycleBinUsed, false);
 									}
 									catch (PathTooLongException ptle)
 									{
@@ -797,7 +797,7 @@ namespace Selnevel.elroVo.DMS.SMB
 					// リサイクルビン運用モード
 					if (CabinetEnvironment.CabinetCapability.RecycleBinManagement)
 					{
-							if (DtRecycleBinOperation.MOVE_RECYCLE_BIN.Equals(i_operationKind))
+							if (DtRecycleBinOperation.User.Equals(i_operationKind))
 							{
 									if (DtNetworkRecycleMode.UseLocal.Equals((DtNetworkRecycleMode)RecycleBinUsed))
 									{
@@ -816,7 +816,7 @@ namespace Selnevel.elroVo.DMS.SMB
 
 													// Unlike the DtHistoryOn branch, this branch passes
 													// on the caller's progress and cancellation token.
-													RecycleBin.BinOff(i_item, i_bForce, DtRecycleBinOperation.MOVE_RECYCLE_BIN, RecycleBinUsed, i_isLock, i_progress, i_cancellationToken);
+													RecycleBin.BinOff(i_item, i_bForce, DtRecycleBinOperation.User, RecycleBinUsed, i_isLock, i_progress, i_cancellationToken);
 											}
 											catch (PathTooLongException ptle)
 											{
@@ -858,7 +858,7 @@ namespace Selnevel.elroVo.DMS.SMB
 													// cancellation token. A new CancellationToken can
 													// never be cancelled, so this move cannot be stopped
 													// once it has started. Here i_operationKind is
-													// always MOVE_RECYCLE_BIN.
+													// always User (move to the bin).
 													RecycleBin.BinOff(i_item, i_bForce, i_operationKind, RecycleBinUsed, i_isLock, null, new CancellationToken());
 											}
 											catch (PathTooLongException ptle)
@@ -888,7 +888,7 @@ namespace Selnevel.elroVo.DMS.SMB
 											}
 											return;
 									}
-									// With recycle bin management on, a MOVE_RECYCLE_BIN request
+									// With recycle bin management on, a User (move to the bin) request
 									// in a mode other than DtRecycle or DtHistoryOn returns here.
 									// The item is not touched.
 									return;

@@ -86,12 +86,12 @@ namespace Selnevel.elroVo.DMS.SMB
             //ファイル情報でファイルサイズが見当たらない場合、バイナリから取得する。 ごみ箱情報XMLに書き込む際の出力用 
             source = completeFileSize(source);
 
-            // Any operation kind other than HideFileServerRcyclebinMove deletes the item at once
+            // Any operation kind other than User (move to the bin) deletes the item at once
             // without going through the bin.
-            if (DtRecycleBinOperation.HideFileServerRcyclebinMove.Equals(i_opreationKind))
+            if (DtRecycleBinOperation.User.Equals(i_opreationKind))
             {
                 this.GetRecycleBinItemOperatorTemplate(source.FileType).MoveTo(
-                                                        source, i_bForce, i_recycleBinUsed, i_isLock);
+                                                        source, i_bForce, i_recycleBinUsed, i_isLock, null, default(CancellationToken));
                 return;
             }
 
@@ -125,7 +125,7 @@ namespace Selnevel.elroVo.DMS.SMB
 
             // This matches the overload above, but progress and cancellation are passed on to the
             // move and the folder delete. A file delete does not use them.
-            if (DtRecycleBinOperation.HideFileServerRcyclebinMove.Equals(i_opreationKind))
+            if (DtRecycleBinOperation.User.Equals(i_opreationKind))
             {
                 this.GetRecycleBinItemOperatorTemplate(source.FileType).MoveTo(
                                                         source, i_bForce, i_recycleBinUsed, i_isLock, i_progress, i_cancellationToken);
@@ -1029,7 +1029,7 @@ namespace Selnevel.elroVo.DMS.SMB
             // 各ファイル・フォルダを復元
             foreach (CDtRecycleBinItem item in items)
             {
-                this.GetRecycleBinItemOperatorTemplate(item.ItemType).RestoreFrom(item, i_isReadOnlyOperation, i_recycleBinUsed);
+                this.GetRecycleBinItemOperatorTemplate(item.ItemType).RestoreFrom(item, i_isReadOnlyOperation, i_recycleBinUsed, null, default(CancellationToken));
             }
         }
 

@@ -3,7 +3,7 @@ using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.DMS.Exception;
 using Selnevel.elroVo.DMS.Exception;
 using Selnevel.elroVo.DMS.Utility;
-using Selnevel.elroVo.DMS.Utility.Logger;
+using Selnevel.elroVo.DMS.Logging;
 using System.Collections.Concurrent;
 using Selnevel.iW.Common.Library.Log;
 

@@ -916,7 +916,18 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
 		DalviniaErrorCheckPdf,
 		DalviniaErrorEncryptedSignature,
 		DalviniaErrorGdiFailed,
-		DalviniaErrorGeneral
+		DalviniaErrorGeneral,
+		/// <summary>
+		/// Printing, licence and secure-file (policy, owner, file ID) refusals, from 256.
+		/// </summary>
+		PrinterNG = 256,
+		LicenseNG,
+		UnknownLocalPolicy,
+		FileOwnerNotMatch,
+		FileIDLocked,
+		FileIDReceived,
+		FileIDUnknown,
+		FileIDExpired
 	}
 
 	public enum IwFilterType

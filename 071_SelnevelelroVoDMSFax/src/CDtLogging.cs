@@ -139,6 +139,16 @@ namespace Selnevel.elroVo.DMS.Fax
         {
             logger.LogErrorException(i_ex);
         }
+
+        /// <summary>
+        /// Logs the error.
+        /// </summary>
+        /// <param name="i_format">The format.</param>
+        /// <param name="i_args">The args.</param>
+        public static void LogError(string i_format, params object[] i_args)
+        {
+            logger.LogError(i_format, i_args);
+        }
         #endregion
     }
 }

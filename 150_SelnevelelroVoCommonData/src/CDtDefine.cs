@@ -238,7 +238,17 @@ namespace Selnevel.elroVo.Common.Data
         /// <summary>
         /// 送信結果なし
         /// </summary>
-        NoResult = 110
+        NoResult = 110,
+
+        /// <summary>
+        /// 一部送信済み
+        /// </summary>
+        Partial = 120,
+
+        /// <summary>
+        /// プレビュー完了
+        /// </summary>
+        PreviewComplete = 130
     }
 
     /// <summary>

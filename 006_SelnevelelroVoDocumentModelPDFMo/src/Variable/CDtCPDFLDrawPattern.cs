@@ -19,31 +19,31 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.Variable
                 { IwLineStyle.LineStyle_Solid, new double[] { 1, 0 } },
 
                 // Dot2
-                { IwLineStyle.LineStyle_Dotted_2, new double[] { 2, 2 } },
+                { IwLineStyle.LineStyle_Dotted, new double[] { 2, 2 } },
 
                 // Dot3
-                { IwLineStyle.LineStyle_Dotted_3, new double[] { 3, 3 } },
+                { IwLineStyle.LineStyle_Dotted_2, new double[] { 3, 3 } },
 
                 // DashDot
-                { IwLineStyle.LineStyle_1P_Chain, new double[] { 4, 4 } },
+                { IwLineStyle.LineStyle_Dotted_3, new double[] { 4, 4 } },
 
                 // DashDotDot
-                { IwLineStyle.LineStyle_2P_Chain, new double[] { 4, 2 } },
+                { IwLineStyle.LineStyle_LDash, new double[] { 4, 2 } },
 
                 // Dash2Dot1Space2
-                { IwLineStyle.DASH2_DOT1SPACE2, new double[] { 4, 2, 1, 2 } },
+                { IwLineStyle.LineStyle_1P_Chain, new double[] { 4, 2, 1, 2 } },
 
                 // Dash2Dot1Space1
-                { IwLineStyle.DASH2_DOT1SPACE1, new double[] { 4, 3, 2, 3 } },
+                { IwLineStyle.LineStyle_1P_Chain_2, new double[] { 4, 3, 2, 3 } },
 
                 // Dash3Space1
-                { IwLineStyle.DASH3SPACE1, new double[] { 4, 3, 16, 3 } },
+                { IwLineStyle.LineStyle_1P_Chain_4, new double[] { 4, 3, 16, 3 } },
 
                 // Segment5Space4
-                { IwLineStyle.SEGMENT5SPACE4, new double[] { 8, 4, 4, 4 } },
+                { IwLineStyle.LineStyle_1P_Chain_3, new double[] { 8, 4, 4, 4 } },
 
                 // Segment5Space2Dot1Space2
-                { IwLineStyle.SEGMENT5SPACE2_DOT1SPACE2, new double[] { 6, 3, 1, 2, 1, 2 } },
+                { IwLineStyle.LineStyle_2P_Chain, new double[] { 6, 3, 1, 2, 1, 2 } },
             };
 
         /// <summary>
@@ -61,13 +61,13 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.Variable
         /// <returns>LineStyle</returns>
         public static IwLineStyle GetLineStyle(double[] i_drawPattern)
         {
-            // NONE is returned for null input and for any pattern that has no exact match in the
+            // LineStyle_Any is returned for null input and for any pattern that has no exact match in the
             // table.
-            IwLineStyle lineStyle = IwLineStyle.NONE;
+            IwLineStyle lineStyle = IwLineStyle.LineStyle_Any;
             if (i_drawPattern != null)
             {
                 // Styles are tried in Enum.GetValues order, which is ascending by underlying
-                // value, and the first match wins. Styles without a table entry, such as NONE,
+                // value, and the first match wins. Styles without a table entry, such as LineStyle_Any,
                 // yield null and are skipped.
                 foreach (IwLineStyle type in Enum.GetValues(typeof(IwLineStyle)))
                 {
@@ -80,8 +80,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.Variable
                         for (int index = 0; index < i_drawPattern.Length; ++index)
                         {
                             // The comparison is exact, on doubles, and the lengths must be equal.
-                            // For example, {4, 2} gives DASH_DOT_DOT, {4, 2, 1, 2} gives
-                            // DASH2_DOT1SPACE2, and {2, 2.5} gives NONE.
+                            // For example, {4, 2} gives LineStyle_LDash, {4, 2, 1, 2} gives
+                            // LineStyle_1P_Chain, and {2, 2.5} gives LineStyle_Any.
                             if (i_drawPattern[index] != linePattern[index])
                             {
                                 isDifferentPattern = false;

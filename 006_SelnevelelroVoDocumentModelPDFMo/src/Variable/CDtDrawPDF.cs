@@ -81,7 +81,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.Variable
             DrawLIB.IW_DALVINIA_FIXED nHeight = new DrawLIB.IW_DALVINIA_FIXED();
             i_DALVINIAPage.GetSize(ref nWidth, ref nHeight);
             // Get CropBox position.
-            i_DALVINIAPage.GetBoundaryBox(DrawLIB.IwPdfBoxType.CropBox, DrawLIB.IwCoordinateType.TopDown, ref nLeft, ref nTop, ref nRight, ref nBottom);
+            i_DALVINIAPage.GetBoundaryBox(DrawLIB.IwPdfBoxType.CropBox, DrawLIB.IwCoordinateType.PdfUserCoordinate, ref nLeft, ref nTop, ref nRight, ref nBottom);
             o_left = nLeft;
             o_bottom = nBottom;
             o_Height = nHeight;
@@ -370,7 +370,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.Variable
                     CDtDefines.LOGGER.LogError("CPDFLErrorCode={1}", eErrorCode);
                     #endregion
                     // Only the five listed codes can reach the caller's callback. If the callback
-                    // returns false, the draw is cancelled with kIwErrCode_DownloadCancel. If it
+                    // returns false, the draw is cancelled with DalviniaErrorDrawExCanceled. If it
                     // returns true, or no callback is set, the glyph is skipped and null is
                     // returned. Any other code, or a code that cannot be extracted, goes to
                     // SupportCPDFLAPIException.
@@ -380,14 +380,14 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.Variable
                             eErrorCode == IwErrorCode.DalviniaErrorContainsInvalidFont || //192
                             eErrorCode == IwErrorCode.DalviniaErrorContainsInvalidFont || //236
                             eErrorCode == IwErrorCode.DalviniaErrorContainsInvalidFont || // 245
-                            eErrorCode == IwErrorCode.kIwErrCode_DALVINIA_EditingLimit) // 255
+                            eErrorCode == IwErrorCode.DalviniaErrorGeneral) // 255
                         {
                             // The callback receives the inner exception, not the API exception
                             // itself.
                             if (CallbackCreateTextException != null)
                             {
                                 if (!CallbackCreateTextException(excep.InnerException))
-                                    throw new DrawLIB.CIwAPIException(IwErrorCode.kIwErrCode_DownloadCancel);
+                                    throw new DrawLIB.CIwAPIException(IwErrorCode.DalviniaErrorDrawExCanceled);
                             }
                             SupportFlag = false;
                         }
@@ -459,18 +459,18 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.Variable
                 bool SupportFlag = true;
                 IwErrorCode eErrorCode = new IwErrorCode();
                 // Image errors are reported through the same CallbackCreateTextException delegate
-                // as text errors, but only for TargetPageNotExist and DownloadCancel. Returning
+                // as text errors, but only for DalviniaErrorNoFileOrDirectory and DalviniaErrorDrawExCanceled. Returning
                 // false from the callback raises DownloadCancel. Otherwise the image is skipped
                 // and null is returned.
                 if (GetCPDFLErrorCode(excep, ref eErrorCode) == true &&
-                    (eErrorCode == DrawLIB.IwErrorCode.kIwErrCode_TargetPageNotExist ||
-                    DrawLIB.IwErrorCode.kIwErrCode_DownloadCancel == eErrorCode))
+                    (eErrorCode == DrawLIB.IwErrorCode.DalviniaErrorNoFileOrDirectory ||
+                    DrawLIB.IwErrorCode.DalviniaErrorDrawExCanceled == eErrorCode))
                 {
                  
                     if (CallbackCreateTextException != null)
                     {
                         if (!CallbackCreateTextException(excep.InnerException))
-                            throw new DrawLIB.CIwAPIException(IwErrorCode.kIwErrCode_DownloadCancel);
+                            throw new DrawLIB.CIwAPIException(IwErrorCode.DalviniaErrorDrawExCanceled);
                     }
                     SupportFlag = false;
                 }

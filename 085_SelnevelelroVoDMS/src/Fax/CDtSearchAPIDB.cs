@@ -438,7 +438,7 @@ namespace Selnevel.elroVo.DMS.Fax
         {
             //  文字列の設定
             DtFaxStatus status = CDtCommonFunctions.ConvertToStatus(i_status);
-            if (status == DtFaxStatus.Complete)
+            if (status == DtFaxStatus.OK)
             {
                 return CDtLibrarySettings.GetGlossaryDicValue("GL_LIB_0004_0106");   //  "送信完了(内容なし)"
             }
@@ -446,11 +446,11 @@ namespace Selnevel.elroVo.DMS.Fax
             {
                 return CDtLibrarySettings.GetGlossaryDicValue("GL_LIB_0004_0107");   //  "一部送信済み"
             }
-            else if (status == DtFaxStatus.Transmitting)
+            else if (status == DtFaxStatus.Processing)
             {
                 return CDtLibrarySettings.GetGlossaryDicValue("GL_LIB_0004_0108");   //  "送信中"
             }
-            else if (status == DtFaxStatus.CallDisconnect)
+            else if (status == DtFaxStatus.NG)
             {
                 return CDtLibrarySettings.GetGlossaryDicValue("GL_LIB_0004_0109");   //  "接続中止"
             }

@@ -34,11 +34,11 @@ namespace Selnevel.elroVo.DMS.DBManager.Utility
         /// </summary>
         private static readonly List<IwErrorCode> CPDFLNotRetryErrTable = new List<IwErrorCode>()
         {
-            IwErrorCode.NeedPassword,
-            IwErrorCode.Decryption,
+            IwErrorCode.DalviniaErrorPasswordNeeded,
+            IwErrorCode.DalviniaErrorEncryptedFile,
             IwErrorCode.PrinterNG,
             IwErrorCode.LicenseNG,
-            IwErrorCode.UnsupportPDF,
+            IwErrorCode.DalviniaErrorUnsupportedPdfData,
             IwErrorCode.UnknownLocalPolicy,
             IwErrorCode.FileOwnerNotMatch,
             IwErrorCode.FileIDLocked,

@@ -19,6 +19,11 @@ namespace Selnevel.elroVo.DMS.DBManager.Utility
     {
         private static System.Object s_extendedInfoIpcGetter_lock = new System.Object();
         private static CDtExtendedInfoIpcGetter s_extendedInfoIpcGetter = null;
+
+        /// <summary>
+        /// LIKE wildcard for any run of characters.
+        /// </summary>
+        public const string DEF_ALLCHAR = "%";
         #region メソッド
 
         /// <summary>

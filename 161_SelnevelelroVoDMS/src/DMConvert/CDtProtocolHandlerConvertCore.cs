@@ -19,6 +19,9 @@ using Selnevel.elroVo.DMS.Utility;
 
 namespace Selnevel.elroVo.DMS.DMConvert {
     using CDtAbstractItemData = Selnevel.elroVo.DMS.SMB.CDtAbstractItemData;
+    using CDtFileIoApi = Selnevel.elroVo.DMS.SMB.CDtFileIoApi;
+    using CDtDotNetIoApiWrapper = Selnevel.elroVo.DMS.SMB.CDtDotNetIoApiWrapper;
+    using CDtRecycleBin = Selnevel.elroVo.DMS.Local.CDtRecycleBin;
     /// <summary>
     /// CDtProtocolHandlerConvert ライブラリ処理クラス
     /// </summary>

@@ -63,6 +63,17 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.DMConvert
             S_ConvertAuthor,
             S_ConvertComment,
         };
+
+        /// <summary>
+        /// ExtendedInfoState values the search queries test: not yet loaded (1), loaded (4), only
+        /// the image loaded (131072).
+        /// </summary>
+        internal enum ExtInfoType
+        {
+            NOLOADED = 1,
+            LOADED = 4,
+            ONLYIMGLOADED = 131072,
+        }
         /// <summary>
         /// Static initializers run in textual order, so COLUMNES must stay declared above this
         /// counter. Each SQL_COLUMNES row takes the next name, making row k name column k.

@@ -155,7 +155,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.DMConvert
                 }
                 foreach (CDtUpdateFolderExt.Param fdrPath in items)
                 {
-                    CDtExtendedInfo colorName = CDtIwzUtility.GetIwzProperties(fdrPath.Path);
+                    CDtExtendedInfo colorName = CDtIwzUtility.GetIwzProperties(fdrPath.Path, null);
                     if (IsStop)
                     {
                         return ret;
@@ -309,7 +309,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.DMConvert
                         var argIpc = new Selnevel.elroVo.DMS.DBManager.Utility.Ipc.CDtIpcExtendedInfoArgument(
                             Selnevel.elroVo.DMS.DBManager.Utility.Ipc.DtExtendedInfoMethod.IwzInfo,
                             extParam.Path, extParam.FileExtension, extParam.Created, extParam.Modified, extParam.FileSize);
-                        using (var extCon = new Utility.CDtExtendedInfoContainer(argIpc))
+                        using (var extCon = new Utility.CDtExtendedInfoContainer(argIpc, false))
                         {
                             s_log.LogComment(7u, "Crawler({0}) GetExtended-Iwz Begin. target:{1}", GetType().Name, argIpc.Path);
                             // Thumbnails are requested only while the database is below its size

@@ -114,7 +114,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax
                             .Append(i_shmTable))
                         .Append(CDtCreateSendHistoryManagementTable.Columns.FaxSourceSendHistoryId)));
             // 送信日付の条件を指定
-            CDtDaoCommandCreaterFax.SetSendDateCondition(DtSearchOperator.Other, sb);
+            CDtDaoCommandCreaterFax.SetSendDateCondition(DtSearchOperator.Equals, sb);
 
             // Closes the bracket opened after IN so the send-date condition stays inside the
             // subquery. The subquery picks records on that date that name a source record, and the

@@ -522,7 +522,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB.ProtocolHandler
                 // SMBパスはフォルダ名、ファイル名が大文字小文字関係なく同一とみなされるため
                 using (CDtStopWatch.StopWatch("CDtSelectFolderRowIdCaseExclude DAOController.Execute", s_logger))
                 {
-                    using (var folderSelectCommand = new global::Selnevel.elroVo.DMS.DBManager.DAO.SMB.ProtocolHandler.CDtSelectFolderRowIdCaseExclude())
+                    using (var folderSelectCommand = new global::Selnevel.elroVo.DMS.DBManager.DAO.SMB.CDtSelectFolderRowIdCaseExclude())
                     {
                         var result =
                           this.m_selectDaoController.Execute(folderSelectCommand);

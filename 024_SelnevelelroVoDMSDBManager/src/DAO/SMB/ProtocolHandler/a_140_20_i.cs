@@ -60,13 +60,13 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB.ProtocolHandler
         {
             get
             {
-                DtItemType itemType = DtItemType.File;
+                DtItemType itemType = DtItemType.FILE;
 
                 // A folder is recognized only by DocumentId "-1". A missing or null DocumentId
                 // reads as "", so such an item counts as a File.
                 if (GetProperty("DocumentId").Equals((-1).ToString(CultureInfo.InvariantCulture)))
                 {
-                    itemType = DtItemType.Folder;
+                    itemType = DtItemType.FOLDER;
                 }
                 return itemType;
             }
@@ -166,7 +166,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB.ProtocolHandler
 
             // A null item, or a type other than File or Folder, is disabled. A file must pass the
             // name, extension and attribute checks. A folder is checked on attributes only.
-            if (i_dbItem.ItemType == DtItemType.File)
+            if (i_dbItem.ItemType == DtItemType.FILE)
             {
                 //If file, exclude by file name, by extension and by attribute
                 if (enableName(i_dbItem.FileLeafName, s_invalidFileName)
@@ -176,7 +176,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB.ProtocolHandler
                     return true;
                 }
             }
-            else if (i_dbItem.ItemType == DtItemType.Folder)
+            else if (i_dbItem.ItemType == DtItemType.FOLDER)
             {
                 //If folder, Exclusion(Normal folder or Hide folder(Exclusion attribute)
                 if (enableAttributes(i_dbItem.FileAttributes, s_invalidDirectoryAttributes))
@@ -295,10 +295,10 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB.ProtocolHandler
             // String search columns are stored normalized under an "S_" name. This list must stay
             // the same as the one in GetDataSetColumnValue, which normalizes the search value the
             // same way.
-            if (item == CDtItemProperty.DTPN_FILELEAFNAME
-                    || item == CDtItemProperty.DTPN_NAME
-                    || item == CDtItemProperty.DTPN_FILEEXTENSION
-                    || item == CDtItemProperty.DTPN_ANNOTATION)
+            if (item == CDtItemBasicDefine.ITEM_PROPERTY_FILELEAFNAME
+                    || item == CDtItemBasicDefine.ITEM_PROPERTY_NAME
+                    || item == CDtItemBasicDefine.ITEM_PROPERTY_FILEEXTENSION
+                    || item == CDtItemBasicDefine.ITEM_PROPERTY_ANNOTATION)
             {
                 return i_itemProperty.Item.Replace("Selnevel.elroVo.", "S_");
             }
@@ -312,10 +312,10 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB.ProtocolHandler
         {
             string item = i_itemProperty.Item;
 
-            if (item == CDtItemProperty.DTPN_FILELEAFNAME
-                    || item == CDtItemProperty.DTPN_NAME
-                    || item == CDtItemProperty.DTPN_FILEEXTENSION
-                    || item == CDtItemProperty.DTPN_ANNOTATION)
+            if (item == CDtItemBasicDefine.ITEM_PROPERTY_FILELEAFNAME
+                    || item == CDtItemBasicDefine.ITEM_PROPERTY_NAME
+                    || item == CDtItemBasicDefine.ITEM_PROPERTY_FILEEXTENSION
+                    || item == CDtItemBasicDefine.ITEM_PROPERTY_ANNOTATION)
             {
                 string stringValue = i_itemProperty.Value as string;
                 if (stringValue != null)
@@ -337,13 +337,13 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB.ProtocolHandler
             // Annotation conditions are built as subqueries, so they do not use this prefix.
             // Document searches use alias d and folder searches use alias f, which must match the
             // aliases in the queries.
-            if (item == CDtItemProperty.DTPN_ANNOTATION)
+            if (item == CDtItemBasicDefine.ITEM_PROPERTY_ANNOTATION)
             {
                 return "a.";
             }
             else
             {
-                if (type == DtSearchItemTypeValue.Document)
+                if (type == DtSearchItemTypeValue.DOCUMENT)
                 {
                     return "d.";
                 }
@@ -362,9 +362,9 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB.ProtocolHandler
             string item = i_itemProperty.Item;
 
             // Folder rows have only these three searchable columns.
-            if (item == CDtItemProperty.DTPN_CREATED
-                || item == CDtItemProperty.DTPN_FILELEAFNAME
-                || item == CDtItemProperty.DTPN_MODIFIED)
+            if (item == CDtItemBasicDefine.ITEM_PROPERTY_CREATED
+                || item == CDtItemBasicDefine.ITEM_PROPERTY_FILELEAFNAME
+                || item == CDtItemBasicDefine.ITEM_PROPERTY_MODIFIED)
             {
                 return true;
             }
@@ -376,7 +376,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB.ProtocolHandler
         /// <returns>specified operator</returns>
         private static string GetOperator(DtSearchOperator i_operator)
         {
-            if (i_operator == DtSearchOperator.EqualTo)
+            if (i_operator == DtSearchOperator.Equals)
             {
                 return "=";
             }
@@ -401,7 +401,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB.ProtocolHandler
                 return "<=";
             }
 
-            if (i_operator == DtSearchOperator.NotEqual)
+            if (i_operator == DtSearchOperator.NotEquals)
             {
                 return "<>";
             }
@@ -453,7 +453,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB.ProtocolHandler
                 {
                     CDtSearchData searchData = searchValue[nLoop] as CDtSearchData;
 
-                    if (type == DtSearchItemTypeValue.Folder)
+                    if (type == DtSearchItemTypeValue.FOLDER)
                     {
 
                         // Only conditions that folder rows can satisfy are kept when searching
@@ -489,7 +489,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB.ProtocolHandler
                         string encodeValue = Injection(GetSqlCharEncord(GetDataSetColumnValue(searchData.ItemProperty) as string, i_sqlEncords));
                         string itemFlag = searchData.ItemProperty.Item;
 
-                        if (itemFlag == CDtItemProperty.DTPN_ANNOTATION)
+                        if (itemFlag == CDtItemBasicDefine.ITEM_PROPERTY_ANNOTATION)
                         {
                             // A prefix search is tested per annotation row, skipping null and
                             // empty annotations, so any single annotation starting with the value
@@ -581,7 +581,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB.ProtocolHandler
         /// <param name="value">target string</param>
         private static void SearchOperator(StringBuilder i_stb, CDtSearchData searchData, string value)
         {
-            if (searchData.SearchOperator == DtSearchOperator.PartialMatch)
+            if (searchData.SearchOperator == DtSearchOperator.Contains)
             {
                 // Every LIKE form ends with " escape '@' " so the '@' inserted by GetSqlCharEncord
                 // makes the following % or _ match literally.
@@ -778,7 +778,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB.ProtocolHandler
             }
             SqlQueryDoc += hiddenFolderArray;
 
-            SqlQueryDoc += " and " + CDtQueryCreater.GetWhereString(i_searchCondition, DtSearchItemTypeValue.Document);
+            SqlQueryDoc += " and " + CDtQueryCreater.GetWhereString(i_searchCondition, DtSearchItemTypeValue.DOCUMENT);
 
             // The filtered query is wrapped so that ordering and paging apply to the complete
             // result, including the hidden-folder exclusion and the where clause. Example:
@@ -814,7 +814,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB.ProtocolHandler
             }
             SqlQueryFolder += hiddenFolderArray;
 
-            SqlQueryFolder += " and " + CDtQueryCreater.GetWhereString(i_searchCondition, DtSearchItemTypeValue.Folder);
+            SqlQueryFolder += " and " + CDtQueryCreater.GetWhereString(i_searchCondition, DtSearchItemTypeValue.FOLDER);
 
             return new StringBuilder()
                 .Append(" SELECT * FROM (").Append(SqlQueryFolder).Append(") ")
@@ -908,40 +908,40 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB.ProtocolHandler
             // The id is the string hash of the cabinet id, so the same path gives the same id
             // within a process.
             string itemId = cabID.GetHashCode().ToString(CultureInfo.InvariantCulture);
-            CDtDbmUtility.SetItemBasicProperties(item, itemId, CDtItemProperty.DTPN_ID, ipd);
-            CDtDbmUtility.SetItemBasicProperties(item, encodedAbsLocation, CDtItemProperty.DTPN_ENCODEDABSLOCATION, ipd); // EncodedAbsLocation
-            CDtDbmUtility.SetItemBasicProperties(item, cabID, CDtItemProperty.DTPN_LOCATION, ipd);
-            CDtDbmUtility.SetItemBasicProperties(item, FileLeafNameString, CDtItemProperty.DTPN_FILELEAFNAME, ipd);
+            CDtDbmUtility.SetItemBasicProperties(item, itemId, CDtItemBasicDefine.ITEM_PROPERTY_ID, ipd);
+            CDtDbmUtility.SetItemBasicProperties(item, encodedAbsLocation, CDtItemBasicDefine.ITEM_PROPERTY_ENCODEDABSLOCATION, ipd); // EncodedAbsLocation
+            CDtDbmUtility.SetItemBasicProperties(item, cabID, CDtItemBasicDefine.ITEM_PROPERTY_LOCATION, ipd);
+            CDtDbmUtility.SetItemBasicProperties(item, FileLeafNameString, CDtItemBasicDefine.ITEM_PROPERTY_FILELEAFNAME, ipd);
 
             if (false == r.IsDBNull(NAME))
             {
                 string Name = r.GetString(NAME);
-                CDtDbmUtility.SetItemBasicProperties(item, Name, CDtItemProperty.DTPN_NAME, ipd);
+                CDtDbmUtility.SetItemBasicProperties(item, Name, CDtItemBasicDefine.ITEM_PROPERTY_NAME, ipd);
             }
 
             if (false == r.IsDBNull(FILEEXTENSION))
             {
                 string FileExtension = r.GetString(FILEEXTENSION);
-                CDtDbmUtility.SetItemBasicProperties(item, FileExtension, CDtItemProperty.DTPN_FILEEXTENSION, ipd);
+                CDtDbmUtility.SetItemBasicProperties(item, FileExtension, CDtItemBasicDefine.ITEM_PROPERTY_FILEEXTENSION, ipd);
             }
 
             if (false == r.IsDBNull(FILESIZE))
             {
                 long FileSize = r.GetInt64(FILESIZE);
-                CDtDbmUtility.SetItemBasicProperties(item, FileSize, CDtItemProperty.DTPN_FILESIZE, ipd);
+                CDtDbmUtility.SetItemBasicProperties(item, FileSize, CDtItemBasicDefine.ITEM_PROPERTY_FILESIZE, ipd);
             }
 
             if (false == r.IsDBNull(CREATED))
             {
                 // Dates are stored as UTC file-time ticks and are returned with Kind Utc.
                 DateTime Created = DateTime.FromFileTimeUtc(r.GetInt64(CREATED));
-                CDtDbmUtility.SetItemBasicProperties(item, Created, CDtItemProperty.DTPN_CREATED, ipd);
+                CDtDbmUtility.SetItemBasicProperties(item, Created, CDtItemBasicDefine.ITEM_PROPERTY_CREATED, ipd);
             }
 
             if (false == r.IsDBNull(MODIFIED))
             {
                 DateTime Modified = DateTime.FromFileTimeUtc(r.GetInt64(MODIFIED));
-                CDtDbmUtility.SetItemBasicProperties(item, Modified, CDtItemProperty.DTPN_MODIFIED, ipd);
+                CDtDbmUtility.SetItemBasicProperties(item, Modified, CDtItemBasicDefine.ITEM_PROPERTY_MODIFIED, ipd);
             }
 
 
@@ -950,13 +950,13 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB.ProtocolHandler
             if (false == r.IsDBNull(HASANNNOTATION))
             {
                 hasAnnotation = r.GetBoolean(HASANNNOTATION);
-                CDtDbmUtility.SetItemExtendProperties(item, hasAnnotation.Value, CDtItemProperty.DTPN_HASANNOTATION, ipd);
+                CDtDbmUtility.SetItemExtendProperties(item, hasAnnotation.Value, CDtItemDefine.EXTENSION_ITEM_PROPERTY_HASANNOTATION, ipd);
             }
 
             if (false == r.IsDBNull(TOTALPAGES))
             {
                 long totalPages = r.GetInt64(TOTALPAGES);
-                CDtDbmUtility.SetItemExtendProperties(item, totalPages, CDtItemProperty.DTPN_TOTALPAGES, ipd);
+                CDtDbmUtility.SetItemExtendProperties(item, totalPages, CDtItemDefine.EXTENSION_ITEM_PROPERTY_TOTALPAGES, ipd);
             }
 
             return item;
@@ -969,18 +969,18 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB.ProtocolHandler
         /// </summary>
         private static readonly string DocumentQuery = new StringBuilder()
             .Append("SELECT ")
-               .Append("d.").Append(CDtDbmUtility.TB_COL_DOCUMENTID)
-               .Append(",d.").Append(CDtDbmUtility.TB_COL_DOCUMENT_FILELEAFNAME)
-               .Append(",d.").Append(CDtDbmUtility.TB_COL_DOCUMENT_NAME)
-               .Append(",d.").Append(CDtDbmUtility.TB_COL_DOCUMENT_FILEEXTENSION)
-               .Append(",d.").Append(CDtDbmUtility.TB_COL_DOCUMENT_FILEATTRIBUTES)
-               .Append(",d.").Append(CDtDbmUtility.TB_COL_DOCUMENT_FILESIZE)
-               .Append(",d.").Append(CDtDbmUtility.TB_COL_DOCUMENT_CREATED)
-               .Append(",d.").Append(CDtDbmUtility.TB_COL_DOCUMENT_MODIFIED)
-               .Append(",d.").Append(CDtDbmUtility.TB_COL_DOCUMENT_HASANNOTATION)
-               .Append(",d.").Append(CDtDbmUtility.TB_COL_DOCUMENT_TOTALPAGES)
-               .Append(",d.").Append(CDtDbmUtility.TB_COL_DOCUMENT_EXTENDEDINFOSTATE)
-               .Append(",f.").Append(CDtDbmUtility.TB_COL_FOLDER_ENCODEDABSLOCATION)
+               .Append("d.").Append(CDtDBDefine.KEY_COLUMN_DOCUMENTID)
+               .Append(",d.").Append(CDtDBDefine.KEY_COLUMN_FILELEAFNAME)
+               .Append(",d.").Append(CDtDBDefine.KEY_COLUMN_NAME)
+               .Append(",d.").Append(CDtDBDefine.KEY_COLUMN_FILEEXTENSION)
+               .Append(",d.").Append(CDtDBDefine.KEY_COLUMN_FILEATTRIBUTES)
+               .Append(",d.").Append(CDtDBDefine.KEY_COLUMN_FILESIZE)
+               .Append(",d.").Append(CDtDBDefine.KEY_COLUMN_CREATED)
+               .Append(",d.").Append(CDtDBDefine.KEY_COLUMN_MODIFIED)
+               .Append(",d.").Append(CDtDBDefine.KEY_COLUMN_HASANNNOTATION)
+               .Append(",d.").Append(CDtDBDefine.KEY_COLUMN_TOTALPAGES)
+               .Append(",d.").Append(CDtDBDefine.KEY_COLUMN_EXTENDED_INFO_STATE)
+               .Append(",f.").Append(CDtDBDefine.KEY_COLUMN_ENCODEDABSLOCATION)
                .Append(CDtDAOCmdUtility.CreateSelectDocCommonSentence())
                .ToString();
 
@@ -993,37 +993,37 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB.ProtocolHandler
         /// </summary>
         private static readonly string FolderQuery = new StringBuilder()
            .Append(" SELECT ")
-             .Append(CDtDbmUtility.SORT_FOLDERID_FOLDER).Append(" as ").Append(CDtDbmUtility.TB_COL_DOCUMENTID)
-             .Append(",f.").Append(CDtDbmUtility.TB_COL_FOLDER_FILELEAFNAME)
-             .Append(",f.").Append(CDtDbmUtility.TB_COL_FOLDER_NAME)
-             .Append(", null as ").Append(CDtDbmUtility.TB_COL_DOCUMENT_FILEEXTENSION)
-             .Append(",f.").Append(CDtDbmUtility.TB_COL_FOLDER_FILEATTRIBUTES)
-             .Append(", null as ").Append(CDtDbmUtility.TB_COL_DOCUMENT_FILESIZE)
-             .Append(",f.").Append(CDtDbmUtility.TB_COL_FOLDER_CREATED)
-             .Append(",f.").Append(CDtDbmUtility.TB_COL_FOLDER_MODIFIED)
-             .Append(", null as ").Append(CDtDbmUtility.TB_COL_DOCUMENT_HASANNOTATION)
-             .Append(", null as ").Append(CDtDbmUtility.TB_COL_DOCUMENT_TOTALPAGES)
-             .Append(",").Append(CDtDbmUtility.ALL_UNRETRIEVED).Append(" as ").Append(CDtDbmUtility.TB_COL_DOCUMENT_EXTENDEDINFOSTATE)
-             .Append(",f.").Append(CDtDbmUtility.TB_COL_FOLDER_ENCODEDABSLOCATION)
-           .Append(" FROM ").Append(CDtDbmUtility.DEF_TABLE_FOLDER).Append(" f ")
+             .Append(CDtDBDefine.KEY_COLUMN_SPECIFIC_DOCUMENTID).Append(" as ").Append(CDtDBDefine.KEY_COLUMN_DOCUMENTID)
+             .Append(",f.").Append(CDtDBDefine.KEY_COLUMN_FILELEAFNAME)
+             .Append(",f.").Append(CDtDBDefine.KEY_COLUMN_NAME)
+             .Append(", null as ").Append(CDtDBDefine.KEY_COLUMN_FILEEXTENSION)
+             .Append(",f.").Append(CDtDBDefine.KEY_COLUMN_FILEATTRIBUTES)
+             .Append(", null as ").Append(CDtDBDefine.KEY_COLUMN_FILESIZE)
+             .Append(",f.").Append(CDtDBDefine.KEY_COLUMN_CREATED)
+             .Append(",f.").Append(CDtDBDefine.KEY_COLUMN_MODIFIED)
+             .Append(", null as ").Append(CDtDBDefine.KEY_COLUMN_HASANNNOTATION)
+             .Append(", null as ").Append(CDtDBDefine.KEY_COLUMN_TOTALPAGES)
+             .Append(",").Append((long)DtExtendedInfoState.NotProcessed).Append(" as ").Append(CDtDBDefine.KEY_COLUMN_EXTENDED_INFO_STATE)
+             .Append(",f.").Append(CDtDBDefine.KEY_COLUMN_ENCODEDABSLOCATION)
+           .Append(" FROM ").Append(CDtDBDefine.TABLE_NAME_FOLDER).Append(" f ")
            .Append(" WHERE ")
-             .Append("f.").Append(CDtDbmUtility.TB_COL_FOLDER_ENCODEDABSLOCATION)
+             .Append("f.").Append(CDtDBDefine.KEY_COLUMN_ENCODEDABSLOCATION)
              .Append(" LIKE ").Append("\"").Append("{0}")
                               .Append("\\").Append(CDtDbmUtility.DEF_ALLCHAR)
              .Append("\"")
              .Append(" and ")// exclude hidden folder
-             .Append(" f.").Append(CDtDbmUtility.TB_COL_FOLDER_FILEATTRIBUTES)
+             .Append(" f.").Append(CDtDBDefine.KEY_COLUMN_FILEATTRIBUTES)
              .Append(" &  ").Append((int)FileAttributes.Hidden).Append(" = 0 ")
              .Append(" and ")// exclude reparse point
-             .Append(" f.").Append(CDtDbmUtility.TB_COL_FOLDER_FILEATTRIBUTES)
+             .Append(" f.").Append(CDtDBDefine.KEY_COLUMN_FILEATTRIBUTES)
              .Append(" &  ").Append((int)FileAttributes.ReparsePoint).Append(" = 0 ")
              .Append(" and not ")
              .Append("(")
-             .Append("f.").Append(CDtDbmUtility.TB_COL_FOLDER_ENCODEDABSLOCATION)
+             .Append("f.").Append(CDtDBDefine.KEY_COLUMN_ENCODEDABSLOCATION)
              .Append(" LIKE ").Append("\"")
                               .Append("%\\$Recycler.DT")
              .Append("\"").Append(" OR ")
-             .Append("f.").Append(CDtDbmUtility.TB_COL_FOLDER_ENCODEDABSLOCATION)
+             .Append("f.").Append(CDtDBDefine.KEY_COLUMN_ENCODEDABSLOCATION)
              .Append(" LIKE ")
                               .Append("\"").Append("%\\$Recycler.DT").Append("\\").Append(CDtDbmUtility.DEF_ALLCHAR).Append("\"")
              .Append(")")
@@ -1035,37 +1035,37 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB.ProtocolHandler
         /// </summary>
         private static readonly string HiddenFolderQuery = new StringBuilder()
             .Append(" SELECT ")
-               .Append(CDtDbmUtility.SORT_FOLDERID_FOLDER).Append(" as ").Append(CDtDbmUtility.TB_COL_DOCUMENTID)
-               .Append(",f.").Append(CDtDbmUtility.TB_COL_FOLDER_FILELEAFNAME)
-               .Append(",f.").Append(CDtDbmUtility.TB_COL_FOLDER_NAME)
-               .Append(", null as ").Append(CDtDbmUtility.TB_COL_DOCUMENT_FILEEXTENSION)
-               .Append(",f.").Append(CDtDbmUtility.TB_COL_FOLDER_FILEATTRIBUTES)
-               .Append(", null as ").Append(CDtDbmUtility.TB_COL_DOCUMENT_FILESIZE)
-               .Append(",f.").Append(CDtDbmUtility.TB_COL_FOLDER_CREATED)
-               .Append(",f.").Append(CDtDbmUtility.TB_COL_FOLDER_MODIFIED)
-               .Append(", null as ").Append(CDtDbmUtility.TB_COL_DOCUMENT_HASANNOTATION)
-               .Append(", null as ").Append(CDtDbmUtility.TB_COL_DOCUMENT_TOTALPAGES)
-               .Append(",").Append(CDtDbmUtility.ALL_UNRETRIEVED).Append(" as ").Append(CDtDbmUtility.TB_COL_DOCUMENT_EXTENDEDINFOSTATE)
-               .Append(",f.").Append(CDtDbmUtility.TB_COL_FOLDER_ENCODEDABSLOCATION)
-             .Append(" FROM ").Append(CDtDbmUtility.DEF_TABLE_FOLDER).Append(" f ")
+               .Append(CDtDBDefine.KEY_COLUMN_SPECIFIC_DOCUMENTID).Append(" as ").Append(CDtDBDefine.KEY_COLUMN_DOCUMENTID)
+               .Append(",f.").Append(CDtDBDefine.KEY_COLUMN_FILELEAFNAME)
+               .Append(",f.").Append(CDtDBDefine.KEY_COLUMN_NAME)
+               .Append(", null as ").Append(CDtDBDefine.KEY_COLUMN_FILEEXTENSION)
+               .Append(",f.").Append(CDtDBDefine.KEY_COLUMN_FILEATTRIBUTES)
+               .Append(", null as ").Append(CDtDBDefine.KEY_COLUMN_FILESIZE)
+               .Append(",f.").Append(CDtDBDefine.KEY_COLUMN_CREATED)
+               .Append(",f.").Append(CDtDBDefine.KEY_COLUMN_MODIFIED)
+               .Append(", null as ").Append(CDtDBDefine.KEY_COLUMN_HASANNNOTATION)
+               .Append(", null as ").Append(CDtDBDefine.KEY_COLUMN_TOTALPAGES)
+               .Append(",").Append((long)DtExtendedInfoState.NotProcessed).Append(" as ").Append(CDtDBDefine.KEY_COLUMN_EXTENDED_INFO_STATE)
+               .Append(",f.").Append(CDtDBDefine.KEY_COLUMN_ENCODEDABSLOCATION)
+             .Append(" FROM ").Append(CDtDBDefine.TABLE_NAME_FOLDER).Append(" f ")
              .Append(" WHERE ")
-               .Append("f.").Append(CDtDbmUtility.TB_COL_FOLDER_ENCODEDABSLOCATION)
+               .Append("f.").Append(CDtDBDefine.KEY_COLUMN_ENCODEDABSLOCATION)
                .Append(" LIKE ").Append("\"").Append("{0}")
                                 .Append("\\").Append(CDtDbmUtility.DEF_ALLCHAR)
                .Append("\"")
                .Append(" and ")
-               .Append(" f.").Append(CDtDbmUtility.TB_COL_FOLDER_FILEATTRIBUTES)
+               .Append(" f.").Append(CDtDBDefine.KEY_COLUMN_FILEATTRIBUTES)
                .Append(" &  ").Append((int)FileAttributes.Hidden).Append(" = " + (int)FileAttributes.Hidden + " ") // select hide folder
                .Append(" and ")
-               .Append(" f.").Append(CDtDbmUtility.TB_COL_FOLDER_FILEATTRIBUTES)
+               .Append(" f.").Append(CDtDBDefine.KEY_COLUMN_FILEATTRIBUTES)
                .Append(" &  ").Append((int)FileAttributes.ReparsePoint).Append(" = 0 ")// exclude reparse point
                .Append(" and not ")
                .Append("(")
-               .Append("f.").Append(CDtDbmUtility.TB_COL_FOLDER_ENCODEDABSLOCATION)
+               .Append("f.").Append(CDtDBDefine.KEY_COLUMN_ENCODEDABSLOCATION)
                .Append(" LIKE ").Append("\"")
                                 .Append("%\\$Recycler.DT")
                .Append("\"").Append(" OR ")
-               .Append("f.").Append(CDtDbmUtility.TB_COL_FOLDER_ENCODEDABSLOCATION)
+               .Append("f.").Append(CDtDBDefine.KEY_COLUMN_ENCODEDABSLOCATION)
                .Append(" LIKE ")
                             .Append("\"").Append("%\\$Recycler.DT").Append("\\").Append(CDtDbmUtility.DEF_ALLCHAR).Append("\"")
                .Append(")")
@@ -1091,47 +1091,47 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB.ProtocolHandler
                 .Append(",a.*")
                 .Append(",t.*")
                 .Append(" FROM ")
-                .Append(CDtDBManager.DEF_TABLE_DOCUMENT)
+                .Append(CDtDBDefine.TABLE_NAME_DOCUMET)
                 .Append(" d ")
                 .Append(" INNER JOIN ")
-                .Append(CDtDBManager.DEF_TABLE_FOLDER)
+                .Append(CDtDBDefine.TABLE_NAME_FOLDER)
                 .Append(" f ")
                 .Append(" ON ")
                 .Append("d.")
-                .Append(CDtDBManager.TB_COL_DOCUMENT_FOLDERID)
+                .Append(CDtDBDefine.KEY_COLUMN_FOLDERID)
                 .Append(" = ")
                 .Append("f.")
-                .Append(CDtDBManager.TB_COL_FOLDER_FOLDERID)
+                .Append(CDtDBDefine.KEY_COLUMN_FOLDERID)
                 .Append(" AND ")
                 .Append("f.")
-                .Append(CDtDBManager.TB_COL_FOLDER_ENCODEDABSLOCATION)
+                .Append(CDtDBDefine.KEY_COLUMN_ENCODEDABSLOCATION)
                 .Append(" = ")
                 .Append("@")
-                .Append(CDtDBManager.TB_COL_FOLDER_ENCODEDABSLOCATION)
+                .Append(CDtDBDefine.KEY_COLUMN_ENCODEDABSLOCATION)
                 .Append(" AND ")
                 .Append("d.")
-                .Append(CDtDBManager.TB_COL_DOCUMENT_FILELEAFNAME)
+                .Append(CDtDBDefine.KEY_COLUMN_FILELEAFNAME)
                 .Append(" = ")
                 .Append("@")
-                .Append(CDtDBManager.TB_COL_DOCUMENT_FILELEAFNAME)
+                .Append(CDtDBDefine.KEY_COLUMN_FILELEAFNAME)
                 .Append(" LEFT JOIN ")
-                .Append(CDtDBManager.DEF_TABLE_ANNOTATION)
+                .Append(CDtDBDefine.TABLE_NAME_ANNOTATION)
                 .Append(" a ")
                 .Append(" ON ")
                 .Append("d.")
-                .Append(CDtDBManager.TB_COL_DOCUMENT_DOCUMENTID)
+                .Append(CDtDBDefine.KEY_COLUMN_DOCUMENTID)
                 .Append(" = ")
                 .Append("a.")
-                .Append(CDtDBManager.TB_COL_ANNOTATION_DOCUMENTID)
+                .Append(CDtDBDefine.KEY_COLUMN_DOCUMENTID)
                 .Append(" LEFT JOIN ")
-                .Append(CDtDBManager.DEF_TABLE_THUMBNAIL)
+                .Append(CDtDBDefine.TABLE_NAME_THUMBNAIL)
                 .Append(" t ")
                 .Append(" ON ")
                 .Append("d.")
-                .Append(CDtDBManager.TB_COL_DOCUMENT_DOCUMENTID)
+                .Append(CDtDBDefine.KEY_COLUMN_DOCUMENTID)
                 .Append(" = ")
                 .Append("t.")
-                .Append(CDtDBManager.TB_COL_THUMBNAIL_DOCUMENTID)
+                .Append(CDtDBDefine.KEY_COLUMN_DOCUMENTID)
                 .ToString();
 
         /// <summary>Initialization</summary>
@@ -1193,7 +1193,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB.ProtocolHandler
                         if (!r.IsDBNull(index))
                         {
                             string getName = r.GetName(index);
-                            if (string.Equals(getName, CDtDBManager.ANNOTATION_NUM))
+                            if (string.Equals(getName, CDtDBDefine.KEY_COLUMN_NUM))
                             {
                                 // annotationNum is kept across columns and rows and is used by the
                                 // annotation column that follows. ANNOTATION_NUM must therefore
@@ -1204,13 +1204,13 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB.ProtocolHandler
                             }
                             else
                             {
-                                if (string.Equals(getName, CDtDBManager.ANNOTATION))
+                                if (string.Equals(getName, CDtDBDefine.KEY_COLUMN_TEXT))
                                 {
                                     // Fusion of the annotation number. Because there is two or more annotations ("Annotation", "Annotation1").
                                     getName += annotationNum.ToString(CultureInfo.InvariantCulture);
                                 }
                                 // setting the thumbnail size
-                                if (string.Equals(getName, CDtDBManager.THUMBNAIL_SIZE))
+                                if (string.Equals(getName, CDtDBDefine.KEY_COLUMN_SIZE))
                                 {
                                     // The size letter is applied to the THUMBNAIL_DATA column that
                                     // follows, so the size column must precede the data column in
@@ -1221,9 +1221,9 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB.ProtocolHandler
                                 else
                                 {
                                     // Fusion of the thumbnail data and thumbnail size. Because there is two or more annotations ("ThumnnailSize", "ThumnnailData").
-                                    if (string.Equals(getName, CDtDBManager.THUMBNAIL_DATA))
+                                    if (string.Equals(getName, CDtDBDefine.KEY_COLUMN_DATA))
                                     {
-                                        getName = CDtDBManager.THUMBNAIL + thumbnailSizeType;
+                                        getName = CDtDBDefine.KEY_COLUMN_THUMBNAIL + thumbnailSizeType;
                                     }
                                     // The joins repeat document columns on every row and repeat
                                     // each annotation once per thumbnail row. Only the first

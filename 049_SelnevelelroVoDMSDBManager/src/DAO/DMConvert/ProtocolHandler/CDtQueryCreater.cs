@@ -555,7 +555,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.DMConvert.ProtocolHandler
 
         private static bool isUserIndexKey(CDtItemProperty i_property)
         {
-            return i_property.ItemProprtyTypeELROVO == DtItemProprtyType.UserIndex;
+            return i_property.ItemProprtyTypeELROVO == DtItemProprtyType.EXTENSION_ITEM_PROPERTY;
         }
     }
 }

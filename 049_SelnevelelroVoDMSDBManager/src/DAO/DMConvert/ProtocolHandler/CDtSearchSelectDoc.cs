@@ -222,7 +222,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.DMConvert.ProtocolHandler
             query.Append(SearchDocumentMainSelect).Append("(");
             switch (i_searchCondition.SearchItemType)
             {
-                case DtSearchItemTypeValue.IrregularType:
+                case DtSearchItemTypeValue.NONE:
                 case DtSearchItemTypeValue.ALL:
                 case DtSearchItemTypeValue.DOCUMENT:
                     string annotationWhere = creater.AnnotationWhere;
@@ -246,7 +246,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.DMConvert.ProtocolHandler
             // present. DocumentOnly has no folder branch, and FolderOnly starts directly with it.
             switch (i_searchCondition.SearchItemType)
             {
-                case DtSearchItemTypeValue.IrregularType:
+                case DtSearchItemTypeValue.NONE:
                 case DtSearchItemTypeValue.ALL:
                     DaoUtility.UNION(query);
                     break;
@@ -255,7 +255,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.DMConvert.ProtocolHandler
             }
             switch (i_searchCondition.SearchItemType)
             {
-                case DtSearchItemTypeValue.IrregularType:
+                case DtSearchItemTypeValue.NONE:
                 case DtSearchItemTypeValue.ALL:
                 case DtSearchItemTypeValue.FOLDER:
                     query.Append(SearchFolderQuery);

@@ -144,7 +144,7 @@ namespace Selnevel.elroVo.DMS.DBManager.Fax.DAO.ProtocolHandler
             // property type comes from the value's runtime type.
             CDtItemProperty ret = new CDtItemProperty("Selnevel.elroVo." + i_key,
                 i_value.GetType(), null, "Selnevel.elroVo." + i_key, i_key, true, true,
-                DtItemProprtyType.ItemHolder, true, false, true);
+                DtItemProprtyType.BASIC_ITEM_PROPERTY, true, false, true);
             ret.Value = i_value;
             return ret;
         }
