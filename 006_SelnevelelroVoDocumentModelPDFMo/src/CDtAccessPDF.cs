@@ -4512,7 +4512,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     foreach (int copyPageIndex in i_pageIndexList)
                     {
                         int copyPageNumber = this.m_pdfPageListManager.ConvertToDocumentNumber(copyPageIndex);
-                        exportDocument.InsertPage(source, copyPageNumber, 1, IwInsertPagesMode.All, true);
+                        exportDocument.InsertPage(source, copyPageNumber, 1, IwInsertPagesMode.InsertInternalize, true);
                     }
 
                     if (i_pdfMetaDataList != null)
@@ -5625,7 +5625,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             // OptionalContentを作成
             CIwOptionalContentData opt = new CIwOptionalContentData();
             // One optional content with view usage is created and shared by all numbered pages.
-            opt.Usage = IwOptionalContentUsage.View;
+            opt.Usage = IwOptionalContentUsage.HeaderFooter;
             CIwDALVINIAOptionalContent optionalContent = this.m_dalviniaDocumentAccess.CreateOptionalContent(opt);
 
             // 在生成器を作る

@@ -58,7 +58,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
                         try
                         {
-                            document.Open(i_filePath, IwPageAcquireMode.NonESPages);
+                            document.Open(i_filePath, IwPageAcquireMode.AcquireModePage);
 
                             // Save sits inside this try so that Close still runs if the correction
                             // or the save throws. The file is overwritten only when a problem was
@@ -72,7 +72,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                                 if (ret)
                                 {
                                     // 暗号化は掛けない上書き保存
-                                    document.Save(i_filePath, IwSaveFlags.STPG_SAVE);
+                                    document.Save(i_filePath, IwSaveFlags.SaveFull);
                                 }
                             }
                             finally

@@ -653,7 +653,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 {
                     textStampBlockInfo.TextStampAlignment = blockData.TextStampAlignment.Value;
                 }
-                else if (textStampBlockInfo.TextStampAlignment == DtTextStampAlignment.Unknown)
+                else if (textStampBlockInfo.TextStampAlignment == DtTextStampAlignment.None)
                 {
                     textStampBlockInfo.TextStampAlignment = DtTextStampAlignment.Left;
                 }

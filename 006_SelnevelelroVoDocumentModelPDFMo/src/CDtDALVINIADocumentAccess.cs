@@ -771,7 +771,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             {
                 // This reads the FontSubstitution target, not Preference, which SetDefaultFont
                 // writes.
-                fontFaceName = this.m_dalviniaDocument.GetDefaultFont(i_isHorizontal, IwFontSetTarget.FontSubstitution);
+                fontFaceName = this.m_dalviniaDocument.GetDefaultFont(i_isHorizontal, IwFontSetTarget.FontSet_ALL);
             }
             catch (CIwAPIException ex)
             {
@@ -803,13 +803,13 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 // is set to that font.
                 if (String.IsNullOrEmpty(i_fontName))
                 {
-                    string defaultConvertFont = this.m_dalviniaDocument.GetDefaultFont(!i_isHorizontal, IwFontSetTarget.FontSubstitution);
-                    this.m_dalviniaDocument.SetDefaultFont(string.Empty, IwFontSetTarget.Preference);
-                    this.m_dalviniaDocument.SetDefaultFont(defaultConvertFont, IwFontSetTarget.Preference);
+                    string defaultConvertFont = this.m_dalviniaDocument.GetDefaultFont(!i_isHorizontal, IwFontSetTarget.FontSet_ALL);
+                    this.m_dalviniaDocument.SetDefaultFont(string.Empty, IwFontSetTarget.FontSet_ALL);
+                    this.m_dalviniaDocument.SetDefaultFont(defaultConvertFont, IwFontSetTarget.FontSet_ALL);
                 }
                 else
                 {
-                    this.m_dalviniaDocument.SetDefaultFont(i_fontName, IwFontSetTarget.Preference);
+                    this.m_dalviniaDocument.SetDefaultFont(i_fontName, IwFontSetTarget.FontSet_ALL);
                 }
             }
             catch (CIwAPIException ex)
@@ -922,7 +922,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             {
                 bool isCertified = false;
                 // permission starts as ALL and is passed by ref; only the certified flag is used.
-                IwPermissionFlag permission = IwPermissionFlag.ALL;
+                IwPermissionFlag permission = IwPermissionFlag.NotCertified;
 
                 this.m_dalviniaDocument.IsCertifiedDocument(ref isCertified, ref permission);
                 returnValue = isCertified;
@@ -2239,7 +2239,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
         {
             try
             {
-                this.m_dalviniaDocument.SetInfo(i_infoKey, i_infoValue, IwEncodingType.Unknown);
+                this.m_dalviniaDocument.SetInfo(i_infoKey, i_infoValue, IwEncodingType.Unicode);
             }
             catch (CIwAPIException ex)
             {

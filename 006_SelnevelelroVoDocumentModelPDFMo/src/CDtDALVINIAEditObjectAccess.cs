@@ -193,7 +193,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
                         this.m_editObject.GetLineWidth(ref linewidth);
 
                         //描画モード取得
-                        IwDrawingMode drawingMode = IwDrawingMode.Window;
+                        IwDrawingMode drawingMode = IwDrawingMode.DrawMode_Invisible;
                         this.m_editObject.GetDrawingMode(ref drawingMode);
                         // Colours are read only for the parts the drawing mode enables. A shape
                         // with stroke only keeps fill colour 0, and one with fill only keeps line

@@ -511,7 +511,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 {
                     // GetText goes in, and the status actually obtained comes back through the
                     // same variable.
-                    IwGetString getStatus = IwGetString.GetText;
+                    IwGetString getStatus = IwGetString.GetString_Success;
                     info.Text = editObjectAccess.GetEditTextString(ref getStatus);
                     info.GetStringStatus = getStatus;
                     info.FontSize = editObjectAccess.GetEditTextFontSize();

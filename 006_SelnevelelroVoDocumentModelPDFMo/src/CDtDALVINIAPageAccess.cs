@@ -384,11 +384,11 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 //boxYMin        出力の下辺から下にある非表示領域の幅[pt]。(1/65536が最小単位)
                 //boxXMax        出力の左辺から右にある非表示領域の幅[pt]。(1/65536が最小単位)
                 //boxYMax        出力の下辺から上にある非表示領域の幅[pt]。(1/65536が最小単位)
-                IW_DALVINIA_FIXED boxXMin;
-                IW_DALVINIA_FIXED boxYMin;
-                IW_DALVINIA_FIXED boxXMax;
-                IW_DALVINIA_FIXED boxYMax;
-                m_dalviniaPage.GetBoundaryBox(IwPdfBoxType.MediaBox, IwCoordinateType.PdfUserCoordinate, out boxXMin, out boxYMin, out boxXMax, out boxYMax);
+                IW_DALVINIA_FIXED boxXMin = 0;
+                IW_DALVINIA_FIXED boxYMin = 0;
+                IW_DALVINIA_FIXED boxXMax = 0;
+                IW_DALVINIA_FIXED boxYMax = 0;
+                m_dalviniaPage.GetBoundaryBox(IwPdfBoxType.MediaBox, IwCoordinateType.PdfUserCoordinate, ref boxXMin, ref boxYMin, ref boxXMax, ref boxYMax);
                 // Building a Rect from two points orders the corners itself, so the min/max order
                 // from the library does not matter. Values stay in points with a lower-left
                 // origin. If a library error is handled without a throw, Rect.Empty is returned.
@@ -419,16 +419,16 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
             try
             {
-                IW_DALVINIA_FIXED boxLeft;
-                IW_DALVINIA_FIXED boxTop;
-                IW_DALVINIA_FIXED boxRight;
+                IW_DALVINIA_FIXED boxLeft = 0;
+                IW_DALVINIA_FIXED boxTop = 0;
+                IW_DALVINIA_FIXED boxRight = 0;
 
                 m_dalviniaPage.GetBoundaryBox(IwPdfBoxType.MediaBox,
                                           IwCoordinateType.PdfUserCoordinate,
-                                          out boxLeft,
-                                          out boxTop,
-                                          out boxRight,
-                                          out mediaBoxBottomFix);
+                                          ref boxLeft,
+                                          ref boxTop,
+                                          ref boxRight,
+                                          ref mediaBoxBottomFix);
             }
             catch (CIwAPIException e)
             {
@@ -454,18 +454,18 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
             try
             {
-                IW_DALVINIA_FIXED boxBottom;
-                IW_DALVINIA_FIXED boxTop;
-                IW_DALVINIA_FIXED boxRight;
+                IW_DALVINIA_FIXED boxBottom = 0;
+                IW_DALVINIA_FIXED boxTop = 0;
+                IW_DALVINIA_FIXED boxRight = 0;
 
                 // Only the first output, the lower-left X, is returned; the other three are
                 // discarded.
                 m_dalviniaPage.GetBoundaryBox(IwPdfBoxType.MediaBox,
                                           IwCoordinateType.PdfUserCoordinate,
-                                          out mediaBoxLeftFixed,
-                                          out boxBottom,
-                                          out boxRight,
-                                          out boxTop);
+                                          ref mediaBoxLeftFixed,
+                                          ref boxBottom,
+                                          ref boxRight,
+                                          ref boxTop);
             }
             catch (CIwAPIException e)
             {
@@ -494,11 +494,11 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 //boxYMin        出力の下辺から下にある非表示領域の幅[pt]。(1/65536が最小単位)
                 //boxXMax        出力の左辺から右にある非表示領域の幅[pt]。(1/65536が最小単位)
                 //boxYMax        出力の下辺から上にある非表示領域の幅[pt]。(1/65536が最小単位)
-                IW_DALVINIA_FIXED boxXMin;
-                IW_DALVINIA_FIXED boxYMin;
-                IW_DALVINIA_FIXED boxXMax;
-                IW_DALVINIA_FIXED boxYMax;
-                m_dalviniaPage.GetBoundaryBox(IwPdfBoxType.CropBox, IwCoordinateType.PdfUserCoordinate, out boxXMin, out boxYMin, out boxXMax, out boxYMax);
+                IW_DALVINIA_FIXED boxXMin = 0;
+                IW_DALVINIA_FIXED boxYMin = 0;
+                IW_DALVINIA_FIXED boxXMax = 0;
+                IW_DALVINIA_FIXED boxYMax = 0;
+                m_dalviniaPage.GetBoundaryBox(IwPdfBoxType.CropBox, IwCoordinateType.PdfUserCoordinate, ref boxXMin, ref boxYMin, ref boxXMax, ref boxYMax);
                 rect = new Rect(new Point(CIwTypeConverter.FixedToDouble((Int32)boxXMin), CIwTypeConverter.FixedToDouble((Int32)boxYMin))
                               , new Point(CIwTypeConverter.FixedToDouble((Int32)boxXMax), CIwTypeConverter.FixedToDouble((Int32)boxYMax)));
 
@@ -540,15 +540,15 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 //boxXMax       出力の左辺から右にある非表示領域の幅[pt]。(1/65536が最小単位)
                 //boxYMax       出力の下辺から上にある非表示領域の幅[pt]。(1/65536が最小単位)
                 IW_DALVINIA_FIXED mediaBoxXMin;
-                IW_DALVINIA_FIXED mediaBoxYMin;
+                IW_DALVINIA_FIXED mediaBoxYMin = 0;
                 IW_DALVINIA_FIXED mediaBoxXMax;
-                IW_DALVINIA_FIXED mediaBoxYMax;
-                IW_DALVINIA_FIXED cropBoxXMin;
-                IW_DALVINIA_FIXED cropBoxYMin;
-                IW_DALVINIA_FIXED cropBoxXMax;
-                IW_DALVINIA_FIXED cropBoxYMax;
-                m_dalviniaPage.GetBoundaryBox(IwPdfBoxType.MediaBox, IwCoordinateType.PdfUserCoordinate, out cropBoxXMin, out mediaBoxYMin, out cropBoxXMax, out mediaBoxYMax);
-                m_dalviniaPage.GetBoundaryBox(IwPdfBoxType.CropBox, IwCoordinateType.PdfUserCoordinate, out cropBoxXMin, out cropBoxYMin, out cropBoxXMax, out cropBoxYMax);
+                IW_DALVINIA_FIXED mediaBoxYMax = 0;
+                IW_DALVINIA_FIXED cropBoxXMin = 0;
+                IW_DALVINIA_FIXED cropBoxYMin = 0;
+                IW_DALVINIA_FIXED cropBoxXMax = 0;
+                IW_DALVINIA_FIXED cropBoxYMax = 0;
+                m_dalviniaPage.GetBoundaryBox(IwPdfBoxType.MediaBox, IwCoordinateType.PdfUserCoordinate, ref cropBoxXMin, ref mediaBoxYMin, ref cropBoxXMax, ref mediaBoxYMax);
+                m_dalviniaPage.GetBoundaryBox(IwPdfBoxType.CropBox, IwCoordinateType.PdfUserCoordinate, ref cropBoxXMin, ref cropBoxYMin, ref cropBoxXMax, ref cropBoxYMax);
 
                 // Values stay in raw fixed units (1/65536 pt), and Y is measured down from the
                 // media box top. For example, a media top of 792 pt (51904512) and a crop top of

@@ -212,7 +212,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 // 外部ドキュメントを作成
                 if (!m_isOpenPDF)
                 {
-                    m_dalviniaExternalDocument.Create(IwPageAcquireMode.Basis);
+                    m_dalviniaExternalDocument.Create(IwPageAcquireMode.AcquireModePage);
                     // The flag is set before InitializeUndoManager so that a failure there still
                     // lets closeExternalDocument call Close.
                     m_isOpenPDF = true;
@@ -352,7 +352,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         CDtDefines.LOGGER.LogError("指定された外部ドキュメントが存在しません");
                         throw new InvalidOperationException("not exists external document file");
                     }
-                    m_dalviniaExternalDocument.Open(m_externalFilePath, IwPageAcquireMode.Basis);
+                    m_dalviniaExternalDocument.Open(m_externalFilePath, IwPageAcquireMode.AcquireModePage);
                     m_isOpenPDF = true;
                     // As in PasteTo, the flag is set before the undo manager is initialized so
                     // Close still runs if that fails.

@@ -684,9 +684,9 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             string replaceText = string.Empty;
             switch (i_macro)
             {
-                case DtBatesNumberMacroFormat.PageNumber:
-                case DtBatesNumberMacroFormat.PageNumberForFormat01:
-                case DtBatesNumberMacroFormat.PageNumberForSlash:
+                case DtBatesNumberMacroFormat.PageNo:
+                case DtBatesNumberMacroFormat.PageNoWithHyphen:
+                case DtBatesNumberMacroFormat.PageNoAndTotalPages:
                     {
                         // All three page-number macros share the area's settings, so header and
                         // footer can number pages differently.
@@ -705,11 +705,11 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                                 pageNumberFormat = numberSettings.PageNumberFormat;
                             }
 
-                            if (i_macro == DtBatesNumberMacroFormat.PageNumber)
+                            if (i_macro == DtBatesNumberMacroFormat.PageNo)
                             {
                                 replaceText = toNumberFormat(pageNumber, pageNumberFormat);
                             }
-                            else if (i_macro == DtBatesNumberMacroFormat.PageNumberForFormat01)
+                            else if (i_macro == DtBatesNumberMacroFormat.PageNoWithHyphen)
                             {
                                 string convertedText = toNumberFormat(pageNumber, pageNumberFormat);
                                 replaceText = string.Format(CultureInfo.CurrentCulture, "- {0} -", convertedText);
@@ -723,7 +723,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         }
                     }
                     break;
-                case DtBatesNumberMacroFormat.PrintKey:
+                case DtBatesNumberMacroFormat.DocumentName:
                     // The print key macro is replaced by the document name given to the
                     // constructor.
                     replaceText = this.m_documentName;

@@ -590,7 +590,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
             // The viewer page index is converted to the document page number before copying.
             int copyPageIndex = m_orignalPdf.ConvertToDocumentNumber(i_targetPageIndex);
-            workDocument.InsertPages(-1, originalPdf, copyPageIndex, 1, false, IwInsertPagesMode.IW_INSERTPAGESMODE_NORMAL, null, true);
+            workDocument.InsertPages(-1, originalPdf, copyPageIndex, 1, false, IwInsertPagesMode.InsertAsIs, null, true);
 
             // The work document is freshly created and holds only the copied page, so that page is
             // page 0.

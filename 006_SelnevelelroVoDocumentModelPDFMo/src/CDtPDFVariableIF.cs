@@ -169,7 +169,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     throw new InvalidOperationException(message);
                 }
 
-                m_variablePdf.Open(i_path, IwPageAcquireMode.Cache);
+                m_variablePdf.Open(i_path, IwPageAcquireMode.AcquireModeContents);
                 // The flag is set only after Open returns, so if Open throws, the page methods
                 // keep rejecting calls as if the model were closed.
                 m_isDocumentOpen = true;

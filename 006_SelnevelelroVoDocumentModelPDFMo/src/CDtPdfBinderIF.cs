@@ -415,7 +415,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     //書き換え後ドキュメントを生成
                     l_ExportPdf = new CIwDALVINIADocument(sourceDoc.Thread); //スレッド内でインスタンスを生成しない。
                     l_ExportPdf.CreateDALVINIADocument();
-                    l_ExportPdf.Create(IwPageAcquireMode.AS_NEEDED_UNLOCK); //ページの開放
+                    l_ExportPdf.Create(IwPageAcquireMode.AcquireModeOnDemand); //ページの開放
                     // This flag is set only after Create succeeds, so the finally block calls
                     // Close only on a document that was actually created.
                     l_dalviniaDocumentCreated = true;
@@ -427,7 +427,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     {
                         Int32 maxCopyCount = insertDocMap[oldPageKey]; // 連続してコピーするページ数
                         //コピー先のページはコピー方式(縮小版)で設定する。
-                        l_ExportPdf.InsertPages(insertPointNum, sourceDoc, oldPageKey, maxCopyCount, false, IwInsertPagesMode.IW_INSERT_PAGES_MODE_NON_SYMBOL, null);
+                        l_ExportPdf.InsertPages(insertPointNum, sourceDoc, oldPageKey, maxCopyCount, false, IwInsertPagesMode.InsertInternalize, null);
 
                         //次の挿入位置を決定(PD改の挿入式は<挿入先>-<挿入元Max>-<挿入元min>)
                         insertPointNum += maxCopyCount;
@@ -436,7 +436,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     //ページ数が0でない場合
                     if (0 < l_ExportPdf.GetNumPages())
                     {
-                        l_ExportPdf.Save(i_exportFilePath, IwSaveFlags.No_Opt);
+                        l_ExportPdf.Save(i_exportFilePath, IwSaveFlags.SaveFull);
                     }
                 }
             }
@@ -516,7 +516,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
                     try
                     {
-                        l_newDocument.InsertPage(l_orignalDocument, 0, l_currentPageCount, IwInsertPagesMode.IW_INSERT_PAGES_MODE_NON_SYMBOL, i_changeToStamp);
+                        l_newDocument.InsertPage(l_orignalDocument, 0, l_currentPageCount, IwInsertPagesMode.InsertInternalize, i_changeToStamp);
                         l_newDocument.FileSave(i_cloneDocumentFilePath, IwSaveFlags.SaveOptimizeAll, null);
                     }
                     finally

@@ -368,7 +368,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     hasSamePageSize = dstPage.PageSize.Equals(srcPage.PageSize);
                 }
 
-                if (this.HFSettings.HFOperation != CDtHFOperation.DtHFOpDetectStart || !hasSamePageSize)
+                if (this.HFSettings.HFOperation != CDtHFOperation.HFGroupingActive || !hasSamePageSize)
                 {
                     // Unload objects only if HF detection has not started because all
                     // of it's objects are possible candidates for HF detection.
@@ -1000,7 +1000,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
                     // In detection mode blocks are not built here; IsMergeable builds them for the
                     // pair it checks.
-                    if (HFSettings.HFOperation != CDtHFOperation.DtHFOpDetectStart)
+                    if (HFSettings.HFOperation != CDtHFOperation.HFGroupingActive)
                     {
                         GenerateBlocks(m_dstPage);
                     }
@@ -1039,7 +1039,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     
                     RemoveNestedGroup(m_srcPage);
 
-                    if (HFSettings.HFOperation != CDtHFOperation.DtHFOpDetectStart)
+                    if (HFSettings.HFOperation != CDtHFOperation.HFGroupingActive)
                     {
                         GenerateBlocks(m_srcPage);
                     }
@@ -1176,7 +1176,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         switchBackInfo[m_dstPage].VirtuallyMoveBlocks(switchBackInfo[m_srcPage], numBlocks);
                     }
 
-                    if (this.HFSettings.HFOperation == CDtHFOperation.DtHFOpDetectStart)
+                    if (this.HFSettings.HFOperation == CDtHFOperation.HFGroupingActive)
                     {
                         // Ignore MergeType.Overflow behavior upon scanning for hf objects
                         // Treat blocks that will overflow as unmergeable if other target pages exists
@@ -2350,7 +2350,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     mergeType = this.IsMergeable(ref insertBlock);
 
                     // This part is intended for merging pages.                                        
-                    if (this.HFSettings.HFOperation != CDtHFOperation.DtHFOpDetectStart
+                    if (this.HFSettings.HFOperation != CDtHFOperation.HFGroupingActive
                         && mergeType != MergeType.Unmergeable)
                     {
                         this.SpaceCompress(this.m_dstPage, this.m_srcPage, insertBlock);

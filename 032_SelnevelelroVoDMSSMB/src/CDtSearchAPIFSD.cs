@@ -248,7 +248,7 @@ namespace Selnevel.elroVo.DMS.SMB
                         CDtSearchValueList wrapper = new CDtAnnotationSearchValueList(o_destSearchValueList, false);
 
                         string searchOperator = string.Empty;
-                        if (original.SearchOperator == DtSearchOperator.And)
+                        if (original.SearchOperator == DtSearchOperator.Equals)
                         {
                             searchOperator = SEARCH_OPERATOR_AND;
                         }
@@ -259,7 +259,7 @@ namespace Selnevel.elroVo.DMS.SMB
 
                         // In mode 0 one annotation condition becomes 50 conditions on the numbered
                         // annotation properties, 1 through 50. They are joined by the original
-                        // operator: And stays AND, anything else becomes OR.
+                        // operator: Equals gives AND, anything else gives OR.
                         for (int changeNo = 0; changeNo < MAX_ANNOTATION_ITEM_NO; changeNo++)
                         {
                             CDtSearchData clonedSearchData = cloneSearchData(original, changeNo + 1);

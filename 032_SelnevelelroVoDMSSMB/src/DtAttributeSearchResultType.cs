@@ -10,7 +10,9 @@ namespace Selnevel.elroVo.DMS.SMB
 		/// <summary>再帰検索</summary>
 		Recursive,
 		/// <summary>直下一括検索</summary>
-		ExcludeSelf
+		ExcludeSelf,
+		/// <summary>フォルダ配下のファイルとフォルダを子孫まで返す(フォルダ自身除く)</summary>
+		Both = Recursive | ExcludeSelf
 	}
 
 }

@@ -253,6 +253,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
         /// The 40-bit flags occupy bits 0x01 to 0x10 and the 128-bit flags 0x20 to 0x8000, so the
         /// two sets never share a bit.
         /// </summary>
+        NotCertified = 0x00000000,   // No certification permission (the engine gives 0 for a document that is not certified)
         Encryption40DefaultPermission = 0x00000001,   // Use encryption level 40 
         Encryption40DenyPrint = 0x00000002,   // (Encryption 40 bits) Prohibited printing
         Encryption40DenyEdit = 0x00000004,   // (Encryption 40 bits) Prohibit editing text and graphics

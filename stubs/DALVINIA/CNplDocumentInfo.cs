@@ -438,7 +438,7 @@ namespace DALVINIA
         /// <summary>Sets the default font of the targets given (bit set of 1, 2 and 4).</summary>
         internal void SetDefaultFont(string i_fontName, int i_targets)
         {
-            if (string.IsNullOrEmpty(i_fontName) || (i_targets & 7) == 0 || (i_targets & ~7) != 0)
+            if (i_fontName == null || (i_targets & 7) == 0 || (i_targets & ~7) != 0)
             {
                 throw CNplError.Fail(CNplError.INVALID_ARGUMENT);
             }
@@ -446,7 +446,15 @@ namespace DALVINIA
             {
                 if ((i_targets & bit) != 0)
                 {
-                    m_defaultFonts[bit] = i_fontName.TrimStart('@');
+                    // An empty name clears the target's preference.
+                    if (i_fontName.Length == 0)
+                    {
+                        m_defaultFonts.Remove(bit);
+                    }
+                    else
+                    {
+                        m_defaultFonts[bit] = i_fontName.TrimStart('@');
+                    }
                 }
             }
         }

@@ -71,7 +71,7 @@ namespace Selnevel.elroVo.DMS.DMConvert
                 io_targetItem.ExtendProperties.Clear();
                 foreach (CDtItemProperty prop in i_requestingProperties)
                 {
-                    if (prop.ItemProprtyTypeELROVO == DtItemProprtyType.Extended)
+                    if (prop.ItemProprtyTypeELROVO == DtItemProprtyType.EXTENSION_ITEM_PROPERTY)
                     {
                         io_targetItem.ExtendProperties.Add(prop.CloneExceptValue());
                     }
