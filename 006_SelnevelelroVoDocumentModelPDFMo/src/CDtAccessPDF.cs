@@ -1599,12 +1599,14 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 case AnnotationTypes.Arrow:
                     annoAccess = i_pageAccess.CreatePolylineAnnotation(i_willCreateAnnotation);
                     break;
+                case AnnotationTypes.RectAngle:
                 case AnnotationTypes.Square:
                     annoAccess = i_pageAccess.CreateSquareAnnotation(i_willCreateAnnotation);
                     break;
                 case AnnotationTypes.Polygon:
                     annoAccess = i_pageAccess.CreatePolygonAnnotation(i_willCreateAnnotation);
                     break;
+                case AnnotationTypes.Ellipse:
                 case AnnotationTypes.Circle:
                     annoAccess = i_pageAccess.CreateCircleAnnotation(i_willCreateAnnotation);
                     break;

@@ -394,7 +394,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
                 CDtInkStroke inkStroke = new CDtInkStroke();
                 // When hidden data is excluded, the points are never read. Each stroke is still
                 // added, but with no points and with isMarked still false, so the stroke count is
-                // kept and every stroke is NoMark.
+                // kept and every stroke is PointSet.
                 if (!i_dataExclusion.HasFlag(DtDataExclusion.NeedOwnerAuthority)) {
                     // isMarked is overwritten by every call, so it holds the current stroke's flag
                     // and never carries over from a previous one.
@@ -405,9 +405,9 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
                     }
                 }
 
-                InkTypes inkType = InkTypes.NoMark;
+                InkTypes inkType = InkTypes.PointSet;
                 if (isMarked) {
-                    inkType = InkTypes.Marked;
+                    inkType = InkTypes.Bezier;
                 }
                 inkStroke.InkType = inkType;
                 inkAnnotationInfo.InkStrokes.Add(inkStroke);

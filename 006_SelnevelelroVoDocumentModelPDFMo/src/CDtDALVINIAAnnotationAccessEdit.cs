@@ -357,7 +357,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             {
                 validStateFlag = IwValidCharStateFlag.ValidCharState_Color | IwValidCharStateFlag.ValidCharState_FontName | IwValidCharStateFlag.ValidCharState_FontSize |
                          IwValidCharStateFlag.ValidCharState_FontStyle | IwValidCharStateFlag.ValidCharState_Spacing |
-                         IwValidCharStateFlag.ValidCharState_AnnotTextDeco | IwValidCharStateFlag.UnderlinePosition | IwValidCharStateFlag.ValidCharState_AnnotTextAlign;
+                         IwValidCharStateFlag.ValidCharState_AnnotTextDeco | IwValidCharStateFlag.ValidCharState_AnnotBaseline | IwValidCharStateFlag.ValidCharState_AnnotTextAlign;
             }
             charState.ValidStateFlag = (uint)validStateFlag;
             CIwDALVINIAFixedPoint baselinePoint = CDtPDFModelCommon.ConvertToCPDFLPoint(i_pdfTextInfo.BaselineStart, i_page);
@@ -739,7 +739,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 // mismatch its invalid flag is set and later entries are no longer checked for it,
                 // so the stored value stays the first entry's. A property already flagged on input
                 // is never overwritten. An empty list leaves the settings untouched.
-                if (!pdfTextStampBlockInfo.InvalidTextProperty.HasFlag(DtInvalidTextPropertyFlags.TextTranceparency))
+                if (!pdfTextStampBlockInfo.InvalidTextProperty.HasFlag(DtInvalidTextPropertyFlags.FontColor))
                 {
                     if (i == 0)
                     {
@@ -749,7 +749,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     else if (pdfFontSettings.Color != pdfText.FontColor
                         || pdfFontSettings.Transparency != pdfText.TextTransparency)
                     {
-                        pdfTextStampBlockInfo.InvalidTextProperty = pdfTextStampBlockInfo.InvalidTextProperty | DtInvalidTextPropertyFlags.TextTranceparency;
+                        pdfTextStampBlockInfo.InvalidTextProperty = pdfTextStampBlockInfo.InvalidTextProperty | DtInvalidTextPropertyFlags.FontColor;
                     }
                 }
 

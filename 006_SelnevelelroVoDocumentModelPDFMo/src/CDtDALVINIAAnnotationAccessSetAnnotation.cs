@@ -45,7 +45,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     // バージョン410の印影の情報
                     CDtNormalizeStampBlockAnalyzeData blockData = new CDtNormalizeStampBlockAnalyzeData();
                     blockData.TextStampAlignment = DtTextStampAlignment.Center;
-                    blockData.BlockType = DtBlockType.OrderMarkStampBlock;
+                    blockData.BlockType = DtBlockType.Normal;
                     // The old stamp becomes a single line, so no spacing between lines applies.
                     blockData.LineSpacing = 0;
                     blockData.FontSettings = blockInfo.FontSettings;
@@ -364,7 +364,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 commandRestrictList.Add(IwEditAnnotationCommand.Copy, DtRestrictOperationFlags.Copy);
                 commandRestrictList.Add(IwEditAnnotationCommand.Cut, DtRestrictOperationFlags.Cut);
                 commandRestrictList.Add(IwEditAnnotationCommand.Remove, DtRestrictOperationFlags.Remove);
-                commandRestrictList.Add(IwEditAnnotationCommand.Edit, DtRestrictOperationFlags.Edit);
+                commandRestrictList.Add(IwEditAnnotationCommand.ChangeOrder, DtRestrictOperationFlags.ChangeZindex);
                 commandRestrictList.Add(IwEditAnnotationCommand.Move, DtRestrictOperationFlags.Move);
                 commandRestrictList.Add(IwEditAnnotationCommand.Resize, DtRestrictOperationFlags.Resize);
 

@@ -591,8 +591,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
                 var dalviniaPDFAConversionSettings = new CIwPDFAConversionSettings
                 {
-                    Option = IwPDFAConversionOption.Drop,
-                    ColorSpace = IwPDFAConversionColorSpace.UseFreeIcc,
+                    Option = IwPDFAConversionOption.None,
+                    ColorSpace = IwPDFAConversionColorSpace.PDFAConvertRGB,
                     Version = i_pdfAVersion
                 };
 

@@ -392,8 +392,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         switch (msTextInfo.AppAnnotationType)
                         {
                             case AnnotationTypes.Highlight:
-                                flags |= IwValidPathStateFlag.IW_ANNOT_PS_EXT_COLOR; // Ext Color Flag ON
-                                ps = CDtDALVINIAAnnotationAccessEdit.MakePathState(flags, IwDrawingMode.IW_DRAW_WNET,
+                                flags |= IwValidPathStateFlag.ValidPathState_FillColor; // Ext Color Flag ON
+                                ps = CDtDALVINIAAnnotationAccessEdit.MakePathState(flags, IwDrawingMode.DrawMode_Fill,
                                    msTextInfo.Transparency, 0,
                                    msTextInfo.Color, 0,
                                    LineTypes.Solid, 0);
@@ -452,8 +452,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                             // default geometry as CreatePopupAnnotation: starting at the page's
                             // horizontal extent, level with the annotation top, 300 by 200.
                             case AnnotationTypes.TextMemo:
-                                flags |= IwValidPathStateFlag.IW_ANNOT_PS_EXT_COLOR; // Ext Color Flag ON
-                                ps = CDtDALVINIAAnnotationAccessEdit.MakePathState(flags, IwDrawingMode.IW_DRAW_WNET,
+                                flags |= IwValidPathStateFlag.ValidPathState_FillColor; // Ext Color Flag ON
+                                ps = CDtDALVINIAAnnotationAccessEdit.MakePathState(flags, IwDrawingMode.DrawMode_Fill,
                                    msTextInfo.Transparency, 0,
                                    msTextInfo.Color, 0,
                                    LineTypes.Solid, 0);

@@ -413,15 +413,15 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     logoMemory = i_stampAnnotationInfo.LogoMemory;
                     // Any other logo kind is passed on as ImageINVALID.
                     IwImageFormat format = IwImageFormat.ImageINVALID;
-                    if (DtLogoKinds.Fax == i_stampAnnotationInfo.LogoKind)
+                    if (DtLogoKinds.Tiff == i_stampAnnotationInfo.LogoKind)
                     {
                         format = IwImageFormat.ImageTiff;
                     }
-                    else if (DtLogoKinds.Image == i_stampAnnotationInfo.LogoKind)
+                    else if (DtLogoKinds.Jpeg == i_stampAnnotationInfo.LogoKind)
                     {
                         format = IwImageFormat.ImageJpeg;
                     }
-                    else if (DtLogoKinds.VectorImage == i_stampAnnotationInfo.LogoKind)
+                    else if (DtLogoKinds.Bmp == i_stampAnnotationInfo.LogoKind)
                     {
                         format = IwImageFormat.ImageCcitt;
                     }
@@ -659,15 +659,15 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     byte[] logoMemory = new byte[i_stampAnnotationInfo.LogoMemory.Length];
                     logoMemory = i_stampAnnotationInfo.LogoMemory;
                     IwImageFormat format = IwImageFormat.ImageINVALID;
-                    if (DtLogoKinds.Fax == i_stampAnnotationInfo.LogoKind)
+                    if (DtLogoKinds.Tiff == i_stampAnnotationInfo.LogoKind)
                     {
                         format = IwImageFormat.ImageTiff;
                     }
-                    else if (DtLogoKinds.Image == i_stampAnnotationInfo.LogoKind)
+                    else if (DtLogoKinds.Jpeg == i_stampAnnotationInfo.LogoKind)
                     {
                         format = IwImageFormat.ImageJpeg;
                     }
-                    else if (DtLogoKinds.VectorImage == i_stampAnnotationInfo.LogoKind)
+                    else if (DtLogoKinds.Bmp == i_stampAnnotationInfo.LogoKind)
                     {
                         format = IwImageFormat.ImageCcitt;
                     }

@@ -531,18 +531,18 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 }
                 if (i_option.HasFlag(DtSearchOption.Multiscript))
                 {
-                    option |= IwSearchOption.MULTISCRIPT;
+                    option |= IwSearchOption.IgnoreKanaType;
                 }
-                // The library flags ask for distinction, so they are set when the matching Ignore
-                // option is absent. With no options, both DISTINCT_WIDEHANGLE and DISTINCT_CAPITAL
-                // are set.
+                // IgnoreWidth is set unless NotIgnoreWidth is given, and CaseSensitive unless
+                // IgnoreCapitalSmallAlphabet is given. With no options, both IgnoreWidth and
+                // CaseSensitive are set.
                 if (!i_option.HasFlag(DtSearchOption.NotIgnoreWidth))
                 {
                     option |= IwSearchOption.IgnoreWidth;
                 }
                 if (!i_option.HasFlag(DtSearchOption.IgnoreCapitalSmallAlphabet))
                 {
-                    option |= IwSearchOption.DISTINCT_CAPITAL;
+                    option |= IwSearchOption.CaseSensitive;
                 }
 
                 // 検索

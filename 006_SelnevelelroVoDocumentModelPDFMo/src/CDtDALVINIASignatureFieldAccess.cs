@@ -151,7 +151,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 FileInfo fiFile = new FileInfo(szFilePath);
                 fiFile.Delete();
 
-                certType = IwCertificateType.IW_DALVINIA_SDL;
+                certType = IwCertificateType.IW_DALVINIA_NONE;
                 m_dalviniaSignatureField.GetCertificate(szFilePath, ref certType);
             }
             catch (CIwAPIException exCPDFL)

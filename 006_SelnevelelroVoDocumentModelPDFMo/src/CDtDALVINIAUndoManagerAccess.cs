@@ -272,7 +272,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
         {
             try
             {
-                m_dalviniaUndoManager.BeginEditObject(IwEditCommand.IW_DALVINIA_CANDO_ALL);
+                m_dalviniaUndoManager.BeginEditObject(IwEditCommand.EditCommandNo_Op);
             }
             catch (CIwAPIException exCPDFL)
             {

@@ -454,7 +454,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             // 各マクロの置き換え
             foreach (DtBatesNumberMacroFormat macroFormat in Enum.GetValues(typeof(DtBatesNumberMacroFormat)))
             {
-                if (macroFormat != DtBatesNumberMacroFormat.None)
+                if (macroFormat != DtBatesNumberMacroFormat.BatesNo)
                 {
                     if (CDtBatesNumberMacroUtility.HasMacro(fixText, macroFormat))
                     {
@@ -696,7 +696,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                             int pageNumber = pages.Item1;
                             int totalPageNumber = pages.Item2;
 
-                            var pageNumberFormat = DtBatesNumberHeaderFooterNumberFormat.Arabic;
+                            var pageNumberFormat = DtBatesNumberHeaderFooterNumberFormat.None;
                             var numberSettings = this.getPageNumberSettings(i_headerFooterArea);
                             // Without number settings the page number is written in the Arabic
                             // format.
@@ -833,11 +833,11 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 string format = "{0:D" + ((int)i_numberFormat).ToString(CultureInfo.InvariantCulture) + "}";
                 replaceText = string.Format(CultureInfo.CurrentCulture, format, i_number);
             }
-            else if (DtBatesNumberHeaderFooterNumberFormat.RomanLowerCase == i_numberFormat)
+            else if (DtBatesNumberHeaderFooterNumberFormat.RomanNumberLower == i_numberFormat)
             {
                 replaceText = CDtBatesNumberMacroUtility.ToRoman(i_number).ToLower(CultureInfo.CurrentCulture);
             }
-            else if (DtBatesNumberHeaderFooterNumberFormat.RomanUpperCase == i_numberFormat)
+            else if (DtBatesNumberHeaderFooterNumberFormat.RomanNumberUpper == i_numberFormat)
             {
                 replaceText = CDtBatesNumberMacroUtility.ToRoman(i_number).ToUpper(CultureInfo.CurrentCulture);
             }

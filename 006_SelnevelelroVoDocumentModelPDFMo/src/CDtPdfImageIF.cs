@@ -642,8 +642,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             int numPixelsHeight = 0;
             i_imageInfo.GetPixelSize(ref numPixelsWidth, ref numPixelsHeight);
 
-            IW_DALVINIA_FIXED pointWidth = IW_DALVINIA_FIXED.IW_DALVINIA_MINUS_INF_FIX;
-            IW_DALVINIA_FIXED pointHeight = IW_DALVINIA_FIXED.IW_DALVINIA_MINUS_INF_FIX;
+            IW_DALVINIA_FIXED pointWidth = IW_DALVINIA_FIXED.ZERO;
+            IW_DALVINIA_FIXED pointHeight = IW_DALVINIA_FIXED.ZERO;
             i_imageInfo.GetScaleSize(ref pointWidth, ref pointHeight);
 
             double inchX = Selnevel.iW.Common.Library.Data.CIwUnitConverter.PtToInch((int)pointWidth);
@@ -682,12 +682,12 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
         private static DtImageFormat convertToDtImageFormat(IwImageFormat i_iwImageFormat)
         {
-            // A wrapper format not listed below maps to Unknown. The pairs here mirror
-            // convertToImageFormat, so PNG and Jpeg2000 round-trip to each other.
+            // A wrapper format not listed below maps to Null. The pairs here mirror
+            // convertToImageFormat, so ImageBmpZip and Jpeg2000 round-trip to each other.
             DtImageFormat imageFormat = DtImageFormat.Null;
             switch (i_iwImageFormat)
             {
-                case IwImageFormat.IW_IMAGE_FORMAT_JBIG2:
+                case IwImageFormat.ImageCcitt:
                     {
                         imageFormat = DtImageFormat.Jbig2;
                         break;
@@ -702,7 +702,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         imageFormat = DtImageFormat.Bitmap;
                         break;
                     }
-                case IwImageFormat.IW_IMAGE_FORMAT_PNG:
+                case IwImageFormat.ImageBmpZip:
                     {
                         imageFormat = DtImageFormat.Jpeg2000;
                         break;
@@ -717,18 +717,18 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
         }
         private static IwImageFormat convertToImageFormat(DtImageFormat i_dtImageFormat)
         {
-            // Any DtImageFormat not listed below, Unknown included, maps to JBIG2.
-            IwImageFormat imageFormat = IwImageFormat.IW_IMAGE_FORMAT_JBIG2;
+            // Any DtImageFormat not listed below, Null included, maps to ImageCcitt.
+            IwImageFormat imageFormat = IwImageFormat.ImageCcitt;
             switch (i_dtImageFormat)
             {
                 case DtImageFormat.Jbig2:
                     {
-                        imageFormat = IwImageFormat.IW_IMAGE_FORMAT_JBIG2;
+                        imageFormat = IwImageFormat.ImageCcitt;
                         break;
                     }
                 case DtImageFormat.Jpeg2000:
                     {
-                        imageFormat = IwImageFormat.IW_IMAGE_FORMAT_PNG;
+                        imageFormat = IwImageFormat.ImageBmpZip;
                         break;
                     }
                 case DtImageFormat.Bitmap:

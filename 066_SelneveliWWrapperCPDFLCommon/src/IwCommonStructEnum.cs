@@ -84,8 +84,9 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
     public enum IwImageFormat
     {
         /// <summary>
-        /// Values start at 1, so default(IwImageFormat) is 0 and names no format.
+        /// ImageINVALID 0 names no format, as default(IwImageFormat) does.
         /// </summary>
+        ImageINVALID = 0,
         ImageJpeg = 1, // JPEG image
         ImageCcitt = 2, // CCITT image
         ImageBmp = 3, // BMP image

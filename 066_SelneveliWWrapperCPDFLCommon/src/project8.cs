@@ -383,10 +383,12 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
 	}
 
 	/// <summary>
-	/// Numbering starts at 1, so default(IwAcroFieldType) is 0 and matches no member.
+	/// Numbering starts at 1; 0 is All, which the engine takes as every field type when it lists
+	/// a page's fields.
 	/// </summary>
 	public enum IwAcroFieldType
 	{
+		All = 0,
 		AcroFieldButton = 1,
 		AcroFieldCheckBox,
 		AcroFieldRadioButton,
@@ -573,8 +575,9 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
 	public enum IwCertificateType
 	{
 		/// <summary>
-		/// Starts at 1, so the default 0 has no name.
+		/// No certificate was got; the engine's default 0.
 		/// </summary>
+		IW_DALVINIA_NONE = 0,
 		Signature_CT_PKCS7 = 1,
 		Signature_CT_X509
 	}

@@ -48,6 +48,16 @@ namespace Selnevel.elroVo.DocumentModel.Common
         /// <summary>
         /// ページ: 1
         /// </summary>
-        PageNumberOnlyWithPage
+        PageNumberOnlyWithPage,
+
+        /// <summary>
+        /// i, ii, iii (outside 1 to 99, which readers take as a zero-padding width)
+        /// </summary>
+        RomanNumberLower = 100,
+
+        /// <summary>
+        /// I, II, III
+        /// </summary>
+        RomanNumberUpper = 101
     }
 }

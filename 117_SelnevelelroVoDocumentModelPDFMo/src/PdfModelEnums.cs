@@ -479,6 +479,11 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
         RightTop = 7,
         RightCenter = 8,
         RightBottom = 9,
+        /// <summary>
+        /// Left edge, top-aligned, with the move offset applied; outside the 1 to 9 grid. LeftTop
+        /// leaves the origin unadjusted.
+        /// </summary>
+        LeftCenterTop = 10,
     }
 
     /// <summary>
@@ -556,6 +561,14 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
         IncludeAnnotation = 4,
         NotIgnoreKanaType = 8,
         NotIgnoreWidth = 16,
+        /// <summary>
+        /// Match across scripts (the library's IgnoreKanaType).
+        /// </summary>
+        Multiscript = 32,
+        /// <summary>
+        /// Match capital and small letters alike. Without it the search distinguishes them.
+        /// </summary>
+        IgnoreCapitalSmallAlphabet = 64,
     }
 
     /// <summary>
