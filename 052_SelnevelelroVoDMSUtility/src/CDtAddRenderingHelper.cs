@@ -11,6 +11,8 @@ using Selnevel.elroVo.DocumentModel.Common.Thumbnail;
 
 namespace Selnevel.elroVo.DMS.Utility
 {
+    using Exception = System.Exception;
+
     /// <summary>
     /// CDtAddRenderingHelperクラス
     /// </summary>
@@ -204,7 +206,7 @@ namespace Selnevel.elroVo.DMS.Utility
         {
             IwErrorCode? errorCode = null;
             // The branches are tried in order and the first match wins, so a
-            // CDtNeedPasswordException always maps to eIwErr_NeedPassword without reading a code
+            // CDtNeedPasswordException always maps to DalviniaErrorPasswordNeeded without reading a code
             // from the exception. Any other exception type leaves the result null.
             if (ex is CDtNeedPasswordException)
             {
@@ -212,7 +214,7 @@ namespace Selnevel.elroVo.DMS.Utility
                     "CDtAddRenderingHelper {0}:{1}",
                     ex.GetType().Name,
                     ex.Message);
-                errorCode = IwErrorCode.eIwErr_NeedPassword;
+                errorCode = IwErrorCode.DalviniaErrorPasswordNeeded;
             }
             else if (ex is CIwAPIException)
             {
@@ -260,8 +262,8 @@ namespace Selnevel.elroVo.DMS.Utility
             {
                 // Only these two codes send the thumbnail to the operating system; every other
                 // code gives false.
-                if ((IwErrorCode)ec == IwErrorCode.eIwErr_NeedPassword ||
-                    (IwErrorCode)ec == IwErrorCode.eIwErr_CantError_NotSupportEncryptPDFVersion)
+                if ((IwErrorCode)ec == IwErrorCode.DalviniaErrorPasswordNeeded ||
+                    (IwErrorCode)ec == IwErrorCode.DalviniaErrorUnsupportedSecurityHandler)
                 {
                     return true;
                 }

@@ -1,8 +1,12 @@
 using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
+using System.Text;
 using System.Text.RegularExpressions;
+using Selnevel.elroVo.Common.Data;
 using Selnevel.iW.Common.Library.IO;
 
 namespace Selnevel.elroVo.DMS.Utility
@@ -11,7 +15,7 @@ namespace Selnevel.elroVo.DMS.Utility
     /// Item operations shared by the library connectors: conversion between an item location
     /// and its file system path, file deletion and the network error check.
     /// </summary>
-    public static class CDtCommonItemOperation
+    public static partial class CDtCommonItemOperation
     {
         #region 定数
         /// <summary>
@@ -31,6 +35,11 @@ namespace Selnevel.elroVo.DMS.Utility
         /// ERROR_SEM_TIMEOUT, ERROR_NETWORK_UNREACHABLE, ERROR_CONNECTION_ABORTED.
         /// </summary>
         private static readonly int[] s_retryNetworkErrors = new int[] { 53, 54, 59, 64, 121, 1231, 1236 };
+
+        /// <summary>
+        /// Most annotation texts an item keeps (the connectors' MAX_ITEM_PROPERTY_ANNOTATION).
+        /// </summary>
+        private const int MAX_ANNOTATION_COUNT = 100;
         #endregion
 
         #region パス変換
@@ -96,6 +105,50 @@ namespace Selnevel.elroVo.DMS.Utility
             }
             int errorCode = Marshal.GetHRForException(i_ex) & 0xFFFF;
             return s_retryNetworkErrors.Contains(errorCode);
+        }
+        #endregion
+
+        #region プロパティ作成
+        /// <summary>
+        /// Makes the annotation properties of an uploaded document from the cabinet's extension
+        /// definitions: Selnevel.elroVo.Annotation holds the first 100 texts, each followed by a
+        /// line break, and Selnevel.elroVo.HasAnnotation the flag. A property the cabinet does not
+        /// define is left out.
+        /// </summary>
+        /// <param name="i_definition">cabinet item property definition</param>
+        /// <param name="i_annotationTexts">annotation texts of the document (null gives an empty text)</param>
+        /// <param name="i_hasAnnotation">whether the document has annotations</param>
+        /// <returns>annotation properties</returns>
+        public static IEnumerable<CDtItemProperty> CreateAnnotationProperty(CDtCabinetItemPropertyDefinition i_definition, StringCollection i_annotationTexts, bool i_hasAnnotation)
+        {
+            List<CDtItemProperty> properties = new List<CDtItemProperty>();
+
+            CDtItemProperty annotation = i_definition.GetExtensionItemProperty(CDtItemDefine.EXTENSION_ITEM_PROPERTY_ANNOTATIONTEXT);
+            if (annotation != null)
+            {
+                StringBuilder text = new StringBuilder();
+                if (i_annotationTexts != null)
+                {
+                    int count = Math.Min(MAX_ANNOTATION_COUNT, i_annotationTexts.Count);
+                    for (int i = 0; i < count; i++)
+                    {
+                        text.AppendLine(i_annotationTexts[i]);
+                    }
+                }
+                annotation = annotation.CloneExceptValue();
+                annotation.Value = text.ToString();
+                properties.Add(annotation);
+            }
+
+            CDtItemProperty hasAnnotation = i_definition.GetExtensionItemProperty(CDtItemDefine.EXTENSION_ITEM_PROPERTY_HASANNOTATION);
+            if (hasAnnotation != null)
+            {
+                hasAnnotation = hasAnnotation.CloneExceptValue();
+                hasAnnotation.Value = i_hasAnnotation;
+                properties.Add(hasAnnotation);
+            }
+
+            return properties;
         }
         #endregion
     }

@@ -121,7 +121,7 @@ namespace Selnevel.elroVo.Browser.Common {
     public static bool IsSeitonFaxConfigFileName(string i_targetName, DtItemType i_itemType) {
       if (!string.IsNullOrEmpty(i_targetName)) {
         // Only documents are matched; a folder with the same name is not reported.
-        if (DtItemType.Document.Equals(i_itemType)) {
+        if (DtItemType.DOCUMENT.Equals(i_itemType)) {
           try {
             // As with the trash check, only the last segment counts and case is ignored.
             string folderName = Path.GetFileName(i_targetName);

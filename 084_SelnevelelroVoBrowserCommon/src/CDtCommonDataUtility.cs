@@ -111,7 +111,7 @@ namespace Selnevel.elroVo.Browser.Common
         public static CDtFileItem CreateFileItem(string i_location, IList<CDtItemProperty> i_basics, IList<CDtItemProperty> i_extensions)
         {
             // 既存の引数無しを維持しモジュール間の影響を排除する。
-            return CreateFileItem(i_location, i_basics, i_extensions, DtItemType.Unknown);
+            return CreateFileItem(i_location, i_basics, i_extensions, DtItemType.UNKNOWN);
         }
 
         /// <summary>
@@ -182,7 +182,7 @@ namespace Selnevel.elroVo.Browser.Common
             // read from categorySearchItem.ID.
             categorySearchItem.ID = i_id;
             categorySearchItem.Name = i_name;
-            categorySearchItem.FileType = DtItemType.CategorySearchItem;
+            categorySearchItem.FileType = DtItemType.CATEGORYSEARCH;
 
             // A null or empty property list leaves the item without search properties. Entries are
             // applied in list order.

@@ -239,7 +239,7 @@ namespace Selnevel.elroVo.Browser.Common
                         {
                             // A null ID causes the entry to be skipped at the add below.
                             id = null;
-                            CDtDefines.Logger.LogComment(Log.CDtLogLevel.TRACE, "XPathException:TagName={0}", XMLNODE_ID);
+                            CDtDefines.Logger.LogComment(CDtLogLevel.TRACE, "XPathException:TagName={0}", XMLNODE_ID);
                             CDtDefines.Logger.LogErrorException(e);
                         }
 
@@ -259,7 +259,7 @@ namespace Selnevel.elroVo.Browser.Common
                         catch (XPathException e)
                         {
                             dialogLabel = null;
-                            CDtDefines.Logger.LogComment(Log.CDtLogLevel.TRACE, "XPathException:TagName={0}", XMLNODE_DIALOGLABEL);
+                            CDtDefines.Logger.LogComment(CDtLogLevel.TRACE, "XPathException:TagName={0}", XMLNODE_DIALOGLABEL);
 
                             CDtDefines.Logger.LogErrorException(e);
                         }
@@ -280,7 +280,7 @@ namespace Selnevel.elroVo.Browser.Common
                         catch (XPathException e)
                         {
                             inputNameLabel = null;
-                            CDtDefines.Logger.LogComment(Log.CDtLogLevel.TRACE, "XPathException:TagName={0}", XMLNODE_INPUTNAMELABEL);
+                            CDtDefines.Logger.LogComment(CDtLogLevel.TRACE, "XPathException:TagName={0}", XMLNODE_INPUTNAMELABEL);
                             CDtDefines.Logger.LogErrorException(e);
                         }
 

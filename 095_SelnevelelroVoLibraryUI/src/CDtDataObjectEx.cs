@@ -71,7 +71,7 @@ namespace Selnevel.elroVo.Library.UI
 	/// <summary>
 	/// ドラッグ＆ドロップの拡張
 	/// </summary>
-	public class CDtDataObjectEx : DataObject, System.Runtime.InteropServices.ComTypes.IDataObject
+	public class CDtDataObjectEx : DataObject, System.Runtime.InteropServices.ComTypes.IDataObject, System.Windows.IDataObject
 	{
 		/// <summary>
 		/// Cached after the first non-null result. A null result makes the next FileDrop request

@@ -670,5 +670,10 @@ namespace Selnevel.elroVo.Common.Data
         /// 真偽値。
         /// </summary>
         Boolean,
+
+        /// <summary>
+        /// 選択肢リストのあるテキスト。
+        /// </summary>
+        TextList,
     }
 }

@@ -14,21 +14,16 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
 	using Selnevel.elroVo.Binder;
 	using Selnevel.elroVo.Binder.Common;
-	using Selnevel.elroVo.Binder.Common.Model;
-	using Selnevel.elroVo.Binder.Common.Paper;
 	using Selnevel.elroVo.Binder.Conflict;
 	using Selnevel.elroVo.Binder.Contents;
 	using Selnevel.elroVo.Binder.Device;
-	using Selnevel.elroVo.Binder.Device.Common;
 	using Selnevel.elroVo.Binder.Preview;
-	using Selnevel.elroVo.Binder.Properties;
 	using CBinder = Selnevel.elroVo.Binder;
 	using Selnevel.elroVo.Binder.Import;
 	using Selnevel.elroVo.Binder.Prepress;
 	using Selnevel.elroVo.Binder.PrintTemplate;
 	using Selnevel.elroVo.DocumentModel.Common;
 	using Selnevel.elroVo.DocumentModel.Common.Import;
-	using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderCom;
 	using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandler;
 
 	/// <summary>

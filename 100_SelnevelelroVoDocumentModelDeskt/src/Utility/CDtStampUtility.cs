@@ -9,7 +9,7 @@ using Selnevel.iW.Common.Library.Data;
 using Selnevel.iW.Wrapper.CPDFL.Managed;
 using Selnevel.elroVo.Binder.Preview;
 using Selnevel.elroVo.Binder.Prepress;
-using Selnevel.elroVo.Binder.Common.LogManage.UserAPI;
+using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Binder.Common;
 using Selnevel.elroVo.DocumentModel.Common;
 
