@@ -213,28 +213,28 @@ namespace Selnevel.elroVo.Binder.Preview
 
                     switch (i_fold)
                     {
-                        case DtFolding.Z:
+                        case DtFolding.ZFold:
                             foldLineInformation1 = new CDtFoldLineInformation();
                             foldLineInformation2 = new CDtFoldLineInformation();
                             isFold = setZFoldLineInformation(foldLineInformation1, foldLineInformation2, i_bindingLocation, i_documentPaperSize, i_targetPaperSize, i_paperSide);
                             break;
-                        case DtFolding.C:
+                        case DtFolding.CFold:
                             // Only the C fold asks for fold numbers to be drawn.
                             isDrawFoldNumber = true;
                             foldLineInformation1 = new CDtFoldLineInformation();
                             foldLineInformation2 = new CDtFoldLineInformation();
                             setCFoldInformation(foldLineInformation1, foldLineInformation2, i_foldPattern, i_bindingLocation, i_paperOrient, i_paperSide);
                             break;
-                        case DtFolding.Half:
+                        case DtFolding.TwoFold:
                             foldLineInformation1 = new CDtFoldLineInformation();
                             setHalfFoldInformation(foldLineInformation1, i_foldPattern);
                             break;
-                        case DtFolding.AccZ:
+                        case DtFolding.OuterThreeFold:
                             foldLineInformation1 = new CDtFoldLineInformation();
                             foldLineInformation2 = new CDtFoldLineInformation();
                             setAccordionZFoldInformation(foldLineInformation1, foldLineInformation2, i_foldPattern, i_bindingLocation, i_paperOrient, i_paperSide);
                             break;
-                        case DtFolding.DoubleParallel:
+                        case DtFolding.FourFold:
                             foldLineInformation1 = new CDtFoldLineInformation();
                             foldLineInformation2 = new CDtFoldLineInformation();
                             foldLineInformation3 = new CDtFoldLineInformation();
@@ -322,7 +322,7 @@ namespace Selnevel.elroVo.Binder.Preview
                 // caller gets null. A document size that is not mixed never skips the fold.
                 if (CDtMixedPaperInformation.IsMixedPaper(i_documentPaperSize))
                 {
-                    int posEqualityPaperSizeID = CDtMixedPaperInformation.GetFixedPaperSizeID(i_documentPaperSize, DtComponentMixedPaper.Other);
+                    int posEqualityPaperSizeID = CDtMixedPaperInformation.GetFixedPaperSizeID(i_documentPaperSize, DtComponentMixedPaper.SmallPaper);
                     if (posEqualityPaperSizeID == i_targetPaperSize)
                     {
                         isFold = false;

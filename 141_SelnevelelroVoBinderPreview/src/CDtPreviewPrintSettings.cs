@@ -51,18 +51,18 @@ namespace Selnevel.elroVo.Binder.Preview
             this.StaplePosition = DtStaplePosition.TopLeft;
             this.HolePunch = DtHolePunch.Off;
             this.HolePunchNumber = 0;
-            this.BindingLocation = DtBindingLocation.LeftBinding;
-            this.BookOpening = DtBookOpening.RightOpening;
-            this.BookletType = DtBookletType.NotUse;
+            this.BindingLocation = DtBindingLocation.Left;
+            this.BookOpening = DtBookOpening.OPENING_RIGHT;
+            this.BookletType = DtBookletType.None;
             this.TabPaperFormat = DtTabPaperFormat.NormalSize;
-            this.TabPaperOrder = DtTabPaperOrder.FirstTabIsTop;
+            this.TabPaperOrder = DtTabPaperOrder.DownFromUpper;
             this.TabCustomData = null;
             this.PaperSize = 0;
             this.PaperWidth = 0;
             this.PaperHeight = 0;
             this.FoldType = DtFolding.Off;
             this.FoldParttern = DtFoldPattern.HalfInside;
-            this.BookletPrintMethod = DtBookletPrintMethod.Division;
+            this.BookletPrintMethod = DtBookletPrintMethod.DivideIntoSets;
             this.BookletSheetsPerSet = 0;
 
         }

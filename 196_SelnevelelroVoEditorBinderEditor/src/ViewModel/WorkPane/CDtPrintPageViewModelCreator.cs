@@ -454,7 +454,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                 // Booklet is handled only for front covers. The other key methods return an empty
                 // key for booklet.
                 case DtPrintStyle.Booklet:
-                    if (i_imageType.Equals(DtImageType.Standard)
+                    if (i_imageType.Equals(DtImageType.Normal)
                         || i_imageType.Equals(DtImageType.CoverPrintableAreaLeft))
                     {
                         returns = "PREVIEW_FRAME_PAGE_NAME_FRONT_COVER_FRONT_SIDE";

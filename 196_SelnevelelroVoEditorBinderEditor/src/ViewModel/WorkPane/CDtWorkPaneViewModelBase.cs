@@ -3168,7 +3168,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
             private CDtPrintPageViewModel getChapterFrontCover(int i_chapterIndex)
             {
                 CDtPrintPageViewModel target = null;
-                IList<CDtPrintPageViewModel> printPageList = this.getPrintPageList(DtSideType.Front);
+                IList<CDtPrintPageViewModel> printPageList = this.getPrintPageList(DtSideType.FrontCover);
                 if (0 < printPageList.Count)
                 {
                     CDtPrintPageViewModel printPage = printPageList.First();
@@ -3227,7 +3227,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
             private CDtPrintPageViewModel getChapterTabPaper(int i_chapterIndex)
             {
                 CDtPrintPageViewModel target = null;
-                IList<CDtPrintPageViewModel> printPageList = this.getPrintPageList(DtSideType.Insert);
+                IList<CDtPrintPageViewModel> printPageList = this.getPrintPageList(DtSideType.TabPaper);
                 if (0 < printPageList.Count)
                 {
                     IEnumerable<int> range = Enumerable.Range(0, i_chapterIndex + 1);
@@ -3256,7 +3256,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
             private CDtPrintPageViewModel getChapterInsertedSheet(int i_chapterIndex)
             {
                 CDtPrintPageViewModel target = null;
-                IList<CDtPrintPageViewModel> printPageList = this.getPrintPageList(DtSideType.Insert2);
+                IList<CDtPrintPageViewModel> printPageList = this.getPrintPageList(DtSideType.InsertedSheet);
                 if (printPageList != null && 0 < printPageList.Count)
                 {
                     IEnumerable<int> range = Enumerable.Range(0, i_chapterIndex + 1);
@@ -3319,7 +3319,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                     // Only the first print page covering the chapter is considered, and only when
                     // its first layout is a back side with a selected page.
                     DtSideType sideType = printPage.ImageInformation.LayoutInformations.FirstOrDefault().SideType;
-                    if (DtSideType.Back.Equals(sideType))
+                    if (DtSideType.BackCover.Equals(sideType))
                     {
                         if (printPage.Pages.Where(page => { return page.IsSelected; }).Any())
                         {
