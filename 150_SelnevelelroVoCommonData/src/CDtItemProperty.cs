@@ -360,6 +360,15 @@ namespace Selnevel.elroVo.Common.Data {
             this.m_define.DefaultValue = null;
         }
 
+        /// <summary>
+        /// 項目名、型、値、正規名と読み取り専用かどうかを指定して生成します。
+        /// 表示名以下の定義はデフォルトのコンストラクタと同じ値で、読み取り専用でなければユーザーとシステムが編集できます。
+        /// </summary>
+        public CDtItemProperty(string i_Item, Type i_Format, Object i_Value, string i_CanonicalName, bool isReadOnly = false)
+            : this(i_Item, i_Format, i_Value, i_CanonicalName, String.Empty, false, false,
+                   DtItemProprtyType.BASIC_ITEM_PROPERTY, true, !isReadOnly, !isReadOnly) {
+        }
+
         // コンストラクタ、クローン用.
         protected CDtItemProperty(CDtItemProperty original) {
             // クローンの場合は定義を共有する.

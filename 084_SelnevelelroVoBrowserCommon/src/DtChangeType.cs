@@ -1,0 +1,18 @@
+namespace Selnevel.elroVo.Browser.Common
+{
+    /// <summary>
+    /// ホットフォルダ設定の変更種別 (CDtHotFolderConstants.CanChangeHotFolderIcon)。
+    /// </summary>
+    public enum DtChangeType
+    {
+        /// <summary>
+        /// 新規作成
+        /// </summary>
+        Create,
+
+        /// <summary>
+        /// 編集
+        /// </summary>
+        Edit,
+    }
+}
