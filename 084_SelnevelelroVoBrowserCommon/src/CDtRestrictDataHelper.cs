@@ -965,13 +965,13 @@ namespace Selnevel.elroVo.Browser.Common
                 }
 
                 // フォルダ名の入力有効文字チェック
-                if (DtItemType.Folder.Equals(i_item.FileType))
+                if (DtItemType.FOLDER.Equals(i_item.FileType))
                 {
                     i_restrictData.FolderNameRules.CanUseCharacter(i_itemName);
                 }
 
                 // ファイル名の入力有効文字チェック
-                if (DtItemType.File.Equals(i_item.FileType))
+                if (DtItemType.FILE.Equals(i_item.FileType))
                 {
                     i_restrictData.FileNameRules.CanUseCharacter(i_itemName);
                 }
