@@ -141,7 +141,7 @@ namespace Selnevel.elroVo.Common.Utility
         }
 
 
-        private static string replacePartMatch(string i_targetValue, List<string> i_partCheckStringsAll, string i_replaceString)
+        internal static string replacePartMatch(string i_targetValue, List<string> i_partCheckStringsAll, string i_replaceString)
         {
             try
             {
@@ -161,7 +161,7 @@ namespace Selnevel.elroVo.Common.Utility
             }
         }
 
-        private static string replaceFirstMatch(string i_targetValue, List<string> i_preCheckStringsAll, string i_replaceString)
+        internal static string replaceFirstMatch(string i_targetValue, List<string> i_preCheckStringsAll, string i_replaceString)
         {
             try
             {
@@ -192,7 +192,7 @@ namespace Selnevel.elroVo.Common.Utility
             }
         }
 
-        private static string replaceLastMatch(string i_targetValue, List<string> i_postCheckStringsAll, string i_replaceString)
+        internal static string replaceLastMatch(string i_targetValue, List<string> i_postCheckStringsAll, string i_replaceString)
         {
             try
             {
@@ -221,7 +221,7 @@ namespace Selnevel.elroVo.Common.Utility
             }
         }
 
-        private static string replacePerfectMatch(string i_targetValue, List<string> i_perfCheckStringsAll, string i_replaceString)
+        internal static string replacePerfectMatch(string i_targetValue, List<string> i_perfCheckStringsAll, string i_replaceString)
         {
             try
             {

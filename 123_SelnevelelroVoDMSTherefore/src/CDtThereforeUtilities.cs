@@ -2,9 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.Text;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
+using Selnevel.elroVo.Common.Utility;
 
 namespace Selnevel.elroVo.DMS.Therefore
 {
@@ -112,12 +112,7 @@ namespace Selnevel.elroVo.DMS.Therefore
         /// <returns>replaced string</returns>
         public static string ReplacePartMatch(string i_targetValue, List<string> i_checkStrings, string i_replaceString)
         {
-            string resultValue = i_targetValue;
-            foreach (string partCheck in i_checkStrings)
-            {
-                resultValue = stringReplace(resultValue, partCheck, i_replaceString);
-            }
-            return resultValue;
+            return CDtReplaceStringUtility.replacePartMatch(i_targetValue, i_checkStrings, i_replaceString);
         }
 
         /// <summary>
@@ -129,14 +124,7 @@ namespace Selnevel.elroVo.DMS.Therefore
         /// <returns>replaced string</returns>
         public static string ReplaceFirstMatch(string i_targetValue, List<string> i_checkStrings, string i_replaceString)
         {
-            foreach (string preCheck in i_checkStrings)
-            {
-                if (i_targetValue.StartsWith(preCheck, StringComparison.OrdinalIgnoreCase))
-                {
-                    return i_replaceString + i_targetValue.Substring(preCheck.Length);
-                }
-            }
-            return i_targetValue;
+            return CDtReplaceStringUtility.replaceFirstMatch(i_targetValue, i_checkStrings, i_replaceString);
         }
 
         /// <summary>
@@ -148,14 +136,7 @@ namespace Selnevel.elroVo.DMS.Therefore
         /// <returns>replaced string</returns>
         public static string ReplaceLastMatch(string i_targetValue, List<string> i_checkStrings, string i_replaceString)
         {
-            foreach (string postCheck in i_checkStrings)
-            {
-                if (i_targetValue.EndsWith(postCheck, StringComparison.OrdinalIgnoreCase))
-                {
-                    return i_targetValue.Substring(0, i_targetValue.Length - postCheck.Length) + i_replaceString;
-                }
-            }
-            return i_targetValue;
+            return CDtReplaceStringUtility.replaceLastMatch(i_targetValue, i_checkStrings, i_replaceString);
         }
 
         /// <summary>
@@ -167,43 +148,7 @@ namespace Selnevel.elroVo.DMS.Therefore
         /// <returns>replaced string</returns>
         public static string ReplacePerfectMatch(string i_targetValue, List<string> i_checkStrings, string i_replaceString)
         {
-            foreach (string perfectCheck in i_checkStrings)
-            {
-                if (i_targetValue.Equals(perfectCheck, StringComparison.OrdinalIgnoreCase))
-                {
-                    return i_replaceString;
-                }
-            }
-            return i_targetValue;
-        }
-
-        /// <summary>
-        /// Case-insensitive replace of every non-overlapping occurrence.
-        /// </summary>
-        private static string stringReplace(string i_targetValue, string i_beforeValue, string i_afterValue)
-        {
-            if (string.IsNullOrEmpty(i_beforeValue))
-            {
-                return i_targetValue;
-            }
-            CompareInfo compareInfo = CultureInfo.InvariantCulture.CompareInfo;
-            var sb = new StringBuilder(i_targetValue.Length);
-            int index = 0;
-            while (index < i_targetValue.Length)
-            {
-                int next = compareInfo.IndexOf(i_targetValue, i_beforeValue, index, CompareOptions.OrdinalIgnoreCase);
-                if (next < 0)
-                {
-                    break;
-                }
-                sb.Append(i_targetValue, index, next - index).Append(i_afterValue);
-                index = next + i_beforeValue.Length;
-            }
-            if (index < i_targetValue.Length)
-            {
-                sb.Append(i_targetValue, index, i_targetValue.Length - index);
-            }
-            return sb.ToString();
+            return CDtReplaceStringUtility.replacePerfectMatch(i_targetValue, i_checkStrings, i_replaceString);
         }
         #endregion
     }
