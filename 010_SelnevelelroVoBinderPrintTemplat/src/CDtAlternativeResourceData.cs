@@ -43,8 +43,8 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                 this.ResourceKey = i_resourceKey;
                 // When no orientation or page order is given, both are set to NONE rather than
                 // left null.
-                this.PaperOrient = Common.DtPaperOrient.NONE;
-                this.PageLayoutOrder = Common.DtPageLayoutOrder.NONE;
+                this.PaperOrient = Common.DtPaperOrient.None;
+                this.PageLayoutOrder = Common.DtPageLayoutOrder.None;
                 // The reading, tooltip and icon keys start empty in every constructor that takes
                 // arguments. They are filled through their setters after construction.
                 this.ReadingResourceKey = string.Empty;
@@ -69,7 +69,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                 this.AttributeValue = i_attributeValue;
                 this.PaperOrient = i_paperOrient;
                 this.ResourceKey = i_resourceKey;
-                this.PageLayoutOrder = Common.DtPageLayoutOrder.NONE;
+                this.PageLayoutOrder = Common.DtPageLayoutOrder.None;
                 this.ReadingResourceKey = string.Empty;
                 this.ToolTipResourceKey = string.Empty;
                 this.IconKey = string.Empty;

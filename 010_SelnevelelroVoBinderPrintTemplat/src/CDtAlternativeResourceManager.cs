@@ -65,181 +65,181 @@ namespace 	Selnevel.elroVo.Binder.PrintTemplate {
                 // Page layout rows also carry an orientation and a page order, which only the
                 // overload taking both of them compares. AUTO and NONE in a row act as wildcards
                 // there.
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.ONEUP, DtPaperOrient.AUTO, DtPageLayoutOrder.NONE, "TEMPLATE_SETTINGS_PAGE_LAYOUT_ONEUP"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.TWOUP, DtPaperOrient.AUTO, DtPageLayoutOrder.UPTODOWN, "TEMPLATE_SETTINGS_PAGE_LAYOUT_TWOUP_ORDER_UP_TO_DOWN"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.TWOUP, DtPaperOrient.AUTO, DtPageLayoutOrder.LEFTTORIGHT, "TEMPLATE_SETTINGS_PAGE_LAYOUT_TWOUP_ORDER_LEFT_TO_RIGHT"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.TWOUP, DtPaperOrient.AUTO, DtPageLayoutOrder.RIGHTTOLEFT, "TEMPLATE_SETTINGS_PAGE_LAYOUT_TWOUP_ORDER_RIGHT_TO_LEFT"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.TWOUP, DtPaperOrient.AUTO, DtPageLayoutOrder.MANUSCRIPTORDER, "GL_BND_0073_0064"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.FOURUP, DtPaperOrient.AUTO, DtPageLayoutOrder.ACROSSFROMUPPERLEFT, "TEMPLATE_SETTINGS_PAGE_LAYOUT_FOURUP_ORDER_ACROSSFROMUPPERLEFT"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.FOURUP, DtPaperOrient.AUTO, DtPageLayoutOrder.DOWNFROMUPPERLEFT, "TEMPLATE_SETTINGS_PAGE_LAYOUT_FOURUP_ORDER_DOWNFROMUPPERLEFT"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.FOURUP, DtPaperOrient.AUTO, DtPageLayoutOrder.ACROSSFROMUPPERRIGHT, "TEMPLATE_SETTINGS_PAGE_LAYOUT_FOURUP_ORDER_ACROSSFROMUPPERRIGHT"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.FOURUP, DtPaperOrient.AUTO, DtPageLayoutOrder.DOWNFROMUPPERRIGHT, "TEMPLATE_SETTINGS_PAGE_LAYOUT_FOURUP_ORDER_DOWNFROMUPPERRIGHT"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.FOURUP, DtPaperOrient.AUTO, DtPageLayoutOrder.MANUSCRIPTORDERLEFTHORIZONTAL, "GL_BND_0073_0065"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.FOURUP, DtPaperOrient.AUTO, DtPageLayoutOrder.MANUSCRIPTORDERLEFTVERTICAL, "GL_BND_0073_0070"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.FOURUP, DtPaperOrient.AUTO, DtPageLayoutOrder.MANUSCRIPTORDERRIGHTHORIZONTAL, "GL_BND_0073_0075"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.FOURUP, DtPaperOrient.AUTO, DtPageLayoutOrder.MANUSCRIPTORDERRIGHTVERTICAL, "GL_BND_0073_0080"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.OneUp, DtPaperOrient.Auto, DtPageLayoutOrder.None, "TEMPLATE_SETTINGS_PAGE_LAYOUT_ONEUP"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.TwoUp, DtPaperOrient.Auto, DtPageLayoutOrder.TopToBottom, "TEMPLATE_SETTINGS_PAGE_LAYOUT_TWOUP_ORDER_UP_TO_DOWN"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.TwoUp, DtPaperOrient.Auto, DtPageLayoutOrder.LeftToRight, "TEMPLATE_SETTINGS_PAGE_LAYOUT_TWOUP_ORDER_LEFT_TO_RIGHT"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.TwoUp, DtPaperOrient.Auto, DtPageLayoutOrder.RightToLeft, "TEMPLATE_SETTINGS_PAGE_LAYOUT_TWOUP_ORDER_RIGHT_TO_LEFT"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.TwoUp, DtPaperOrient.Auto, DtPageLayoutOrder.ManuscriptOrder, "GL_BND_0073_0064"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.FourUp, DtPaperOrient.Auto, DtPageLayoutOrder.AcrossFromUpperLeft, "TEMPLATE_SETTINGS_PAGE_LAYOUT_FOURUP_ORDER_ACROSSFROMUPPERLEFT"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.FourUp, DtPaperOrient.Auto, DtPageLayoutOrder.DownFromUpperLeft, "TEMPLATE_SETTINGS_PAGE_LAYOUT_FOURUP_ORDER_DOWNFROMUPPERLEFT"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.FourUp, DtPaperOrient.Auto, DtPageLayoutOrder.AcrossFromUpperRight, "TEMPLATE_SETTINGS_PAGE_LAYOUT_FOURUP_ORDER_ACROSSFROMUPPERRIGHT"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.FourUp, DtPaperOrient.Auto, DtPageLayoutOrder.DownFromUpperRight, "TEMPLATE_SETTINGS_PAGE_LAYOUT_FOURUP_ORDER_DOWNFROMUPPERRIGHT"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.FourUp, DtPaperOrient.Auto, DtPageLayoutOrder.ManuscriptOrderLeftHorizontal, "GL_BND_0073_0065"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.FourUp, DtPaperOrient.Auto, DtPageLayoutOrder.ManuscriptOrderLeftVertical, "GL_BND_0073_0070"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.FourUp, DtPaperOrient.Auto, DtPageLayoutOrder.ManuscriptOrderRightHorizontal, "GL_BND_0073_0075"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.FourUp, DtPaperOrient.Auto, DtPageLayoutOrder.ManuscriptOrderRightVertical, "GL_BND_0073_0080"));
                 // SIXUP and EIGHTUP are the only layouts split into PORTRAIT and LANDSCAPE rows.
                 // Both halves map each order to the same key, so the split only decides that an
                 // AUTO orientation finds no row for these layouts.
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.SIXUP, DtPaperOrient.PORTRAIT, DtPageLayoutOrder.ACROSSFROMUPPERLEFT, "TEMPLATE_SETTINGS_PAGE_LAYOUT_SIXUP_ORDER_ACROSSFROMUPPERLEFT"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.SIXUP, DtPaperOrient.PORTRAIT, DtPageLayoutOrder.DOWNFROMUPPERLEFT, "TEMPLATE_SETTINGS_PAGE_LAYOUT_SIXUP_ORDER_DOWNFROMUPPERLEFT"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.SIXUP, DtPaperOrient.PORTRAIT, DtPageLayoutOrder.ACROSSFROMUPPERRIGHT, "TEMPLATE_SETTINGS_PAGE_LAYOUT_SIXUP_ORDER_ACROSSFROMUPPERRIGHT"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.SIXUP, DtPaperOrient.PORTRAIT, DtPageLayoutOrder.DOWNFROMUPPERRIGHT, "TEMPLATE_SETTINGS_PAGE_LAYOUT_SIXUP_ORDER_DOWNFROMUPPERRIGHT"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.SIXUP, DtPaperOrient.PORTRAIT, DtPageLayoutOrder.MANUSCRIPTORDERLEFTHORIZONTAL, "GL_BND_0073_0066"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.SIXUP, DtPaperOrient.PORTRAIT, DtPageLayoutOrder.MANUSCRIPTORDERLEFTVERTICAL, "GL_BND_0073_0071"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.SIXUP, DtPaperOrient.PORTRAIT, DtPageLayoutOrder.MANUSCRIPTORDERRIGHTHORIZONTAL, "GL_BND_0073_0076"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.SIXUP, DtPaperOrient.PORTRAIT, DtPageLayoutOrder.MANUSCRIPTORDERRIGHTVERTICAL, "GL_BND_0073_0081"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.SIXUP, DtPaperOrient.LANDSCAPE, DtPageLayoutOrder.ACROSSFROMUPPERLEFT, "TEMPLATE_SETTINGS_PAGE_LAYOUT_SIXUP_ORDER_ACROSSFROMUPPERLEFT"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.SIXUP, DtPaperOrient.LANDSCAPE, DtPageLayoutOrder.DOWNFROMUPPERLEFT, "TEMPLATE_SETTINGS_PAGE_LAYOUT_SIXUP_ORDER_DOWNFROMUPPERLEFT"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.SIXUP, DtPaperOrient.LANDSCAPE, DtPageLayoutOrder.ACROSSFROMUPPERRIGHT, "TEMPLATE_SETTINGS_PAGE_LAYOUT_SIXUP_ORDER_ACROSSFROMUPPERRIGHT"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.SIXUP, DtPaperOrient.LANDSCAPE, DtPageLayoutOrder.DOWNFROMUPPERRIGHT, "TEMPLATE_SETTINGS_PAGE_LAYOUT_SIXUP_ORDER_DOWNFROMUPPERRIGHT"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.SIXUP, DtPaperOrient.LANDSCAPE, DtPageLayoutOrder.MANUSCRIPTORDERLEFTHORIZONTAL, "GL_BND_0073_0066"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.SIXUP, DtPaperOrient.LANDSCAPE, DtPageLayoutOrder.MANUSCRIPTORDERLEFTVERTICAL, "GL_BND_0073_0071"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.SIXUP, DtPaperOrient.LANDSCAPE, DtPageLayoutOrder.MANUSCRIPTORDERRIGHTHORIZONTAL, "GL_BND_0073_0076"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.SIXUP, DtPaperOrient.LANDSCAPE, DtPageLayoutOrder.MANUSCRIPTORDERRIGHTVERTICAL, "GL_BND_0073_0081"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.EIGHTUP, DtPaperOrient.PORTRAIT, DtPageLayoutOrder.ACROSSFROMUPPERLEFT, "TEMPLATE_SETTINGS_PAGE_LAYOUT_EIGHTUP_ORDER_ACROSSFROMUPPERLEFT"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.EIGHTUP, DtPaperOrient.PORTRAIT, DtPageLayoutOrder.DOWNFROMUPPERLEFT, "TEMPLATE_SETTINGS_PAGE_LAYOUT_EIGHTUP_ORDER_DOWNFROMUPPERLEFT"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.EIGHTUP, DtPaperOrient.PORTRAIT, DtPageLayoutOrder.ACROSSFROMUPPERRIGHT, "TEMPLATE_SETTINGS_PAGE_LAYOUT_EIGHTUP_ORDER_ACROSSFROMUPPERRIGHT"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.EIGHTUP, DtPaperOrient.PORTRAIT, DtPageLayoutOrder.DOWNFROMUPPERRIGHT, "TEMPLATE_SETTINGS_PAGE_LAYOUT_EIGHTUP_ORDER_DOWNFROMUPPERRIGHT"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.EIGHTUP, DtPaperOrient.PORTRAIT, DtPageLayoutOrder.MANUSCRIPTORDERLEFTHORIZONTAL, "GL_BND_0073_0067"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.EIGHTUP, DtPaperOrient.PORTRAIT, DtPageLayoutOrder.MANUSCRIPTORDERLEFTVERTICAL, "GL_BND_0073_0072"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.EIGHTUP, DtPaperOrient.PORTRAIT, DtPageLayoutOrder.MANUSCRIPTORDERRIGHTHORIZONTAL, "GL_BND_0073_0077"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.EIGHTUP, DtPaperOrient.PORTRAIT, DtPageLayoutOrder.MANUSCRIPTORDERRIGHTVERTICAL, "GL_BND_0073_0082"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.EIGHTUP, DtPaperOrient.LANDSCAPE, DtPageLayoutOrder.ACROSSFROMUPPERLEFT, "TEMPLATE_SETTINGS_PAGE_LAYOUT_EIGHTUP_ORDER_ACROSSFROMUPPERLEFT"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.EIGHTUP, DtPaperOrient.LANDSCAPE, DtPageLayoutOrder.DOWNFROMUPPERLEFT, "TEMPLATE_SETTINGS_PAGE_LAYOUT_EIGHTUP_ORDER_DOWNFROMUPPERLEFT"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.EIGHTUP, DtPaperOrient.LANDSCAPE, DtPageLayoutOrder.ACROSSFROMUPPERRIGHT, "TEMPLATE_SETTINGS_PAGE_LAYOUT_EIGHTUP_ORDER_ACROSSFROMUPPERRIGHT"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.EIGHTUP, DtPaperOrient.LANDSCAPE, DtPageLayoutOrder.DOWNFROMUPPERRIGHT, "TEMPLATE_SETTINGS_PAGE_LAYOUT_EIGHTUP_ORDER_DOWNFROMUPPERRIGHT"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.EIGHTUP, DtPaperOrient.LANDSCAPE, DtPageLayoutOrder.MANUSCRIPTORDERLEFTHORIZONTAL, "GL_BND_0073_0067"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.EIGHTUP, DtPaperOrient.LANDSCAPE, DtPageLayoutOrder.MANUSCRIPTORDERLEFTVERTICAL, "GL_BND_0073_0072"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.EIGHTUP, DtPaperOrient.LANDSCAPE, DtPageLayoutOrder.MANUSCRIPTORDERRIGHTHORIZONTAL, "GL_BND_0073_0077"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.EIGHTUP, DtPaperOrient.LANDSCAPE, DtPageLayoutOrder.MANUSCRIPTORDERRIGHTVERTICAL, "GL_BND_0073_0082"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.NINEUP, DtPaperOrient.AUTO, DtPageLayoutOrder.ACROSSFROMUPPERLEFT, "TEMPLATE_SETTINGS_PAGE_LAYOUT_NINEUP_ORDER_ACROSSFROMUPPERLEFT"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.NINEUP, DtPaperOrient.AUTO, DtPageLayoutOrder.DOWNFROMUPPERLEFT, "TEMPLATE_SETTINGS_PAGE_LAYOUT_NINEUP_ORDER_DOWNFROMUPPERLEFT"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.NINEUP, DtPaperOrient.AUTO, DtPageLayoutOrder.ACROSSFROMUPPERRIGHT, "TEMPLATE_SETTINGS_PAGE_LAYOUT_NINEUP_ORDER_ACROSSFROMUPPERRIGHT"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.NINEUP, DtPaperOrient.AUTO, DtPageLayoutOrder.DOWNFROMUPPERRIGHT, "TEMPLATE_SETTINGS_PAGE_LAYOUT_NINEUP_ORDER_DOWNFROMUPPERRIGHT"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.NINEUP, DtPaperOrient.AUTO, DtPageLayoutOrder.MANUSCRIPTORDERLEFTHORIZONTAL, "GL_BND_0073_0068"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.NINEUP, DtPaperOrient.AUTO, DtPageLayoutOrder.MANUSCRIPTORDERLEFTVERTICAL, "GL_BND_0073_0073"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.NINEUP, DtPaperOrient.AUTO, DtPageLayoutOrder.MANUSCRIPTORDERRIGHTHORIZONTAL, "GL_BND_0073_0078"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.NINEUP, DtPaperOrient.AUTO, DtPageLayoutOrder.MANUSCRIPTORDERRIGHTVERTICAL, "GL_BND_0073_0083"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.SIXTEENUP, DtPaperOrient.AUTO, DtPageLayoutOrder.ACROSSFROMUPPERLEFT, "TEMPLATE_SETTINGS_PAGE_LAYOUT_SIXTEENUP_ORDER_ACROSSFROMUPPERLEFT"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.SIXTEENUP, DtPaperOrient.AUTO, DtPageLayoutOrder.DOWNFROMUPPERLEFT, "TEMPLATE_SETTINGS_PAGE_LAYOUT_SIXTEENUP_ORDER_DOWNFROMUPPERLEFT"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.SIXTEENUP, DtPaperOrient.AUTO, DtPageLayoutOrder.ACROSSFROMUPPERRIGHT, "TEMPLATE_SETTINGS_PAGE_LAYOUT_SIXTEENUP_ORDER_ACROSSFROMUPPERRIGHT"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.SIXTEENUP, DtPaperOrient.AUTO, DtPageLayoutOrder.DOWNFROMUPPERRIGHT, "TEMPLATE_SETTINGS_PAGE_LAYOUT_SIXTEENUP_ORDER_DOWNFROMUPPERRIGHT"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.SIXTEENUP, DtPaperOrient.AUTO, DtPageLayoutOrder.MANUSCRIPTORDERLEFTHORIZONTAL, "GL_BND_0073_0069"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.SIXTEENUP, DtPaperOrient.AUTO, DtPageLayoutOrder.MANUSCRIPTORDERLEFTVERTICAL, "GL_BND_0073_0074"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.SIXTEENUP, DtPaperOrient.AUTO, DtPageLayoutOrder.MANUSCRIPTORDERRIGHTHORIZONTAL, "GL_BND_0073_0079"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.SIXTEENUP, DtPaperOrient.AUTO, DtPageLayoutOrder.MANUSCRIPTORDERRIGHTVERTICAL, "GL_BND_0073_0084"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.SixUp, DtPaperOrient.Portrait, DtPageLayoutOrder.AcrossFromUpperLeft, "TEMPLATE_SETTINGS_PAGE_LAYOUT_SIXUP_ORDER_ACROSSFROMUPPERLEFT"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.SixUp, DtPaperOrient.Portrait, DtPageLayoutOrder.DownFromUpperLeft, "TEMPLATE_SETTINGS_PAGE_LAYOUT_SIXUP_ORDER_DOWNFROMUPPERLEFT"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.SixUp, DtPaperOrient.Portrait, DtPageLayoutOrder.AcrossFromUpperRight, "TEMPLATE_SETTINGS_PAGE_LAYOUT_SIXUP_ORDER_ACROSSFROMUPPERRIGHT"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.SixUp, DtPaperOrient.Portrait, DtPageLayoutOrder.DownFromUpperRight, "TEMPLATE_SETTINGS_PAGE_LAYOUT_SIXUP_ORDER_DOWNFROMUPPERRIGHT"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.SixUp, DtPaperOrient.Portrait, DtPageLayoutOrder.ManuscriptOrderLeftHorizontal, "GL_BND_0073_0066"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.SixUp, DtPaperOrient.Portrait, DtPageLayoutOrder.ManuscriptOrderLeftVertical, "GL_BND_0073_0071"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.SixUp, DtPaperOrient.Portrait, DtPageLayoutOrder.ManuscriptOrderRightHorizontal, "GL_BND_0073_0076"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.SixUp, DtPaperOrient.Portrait, DtPageLayoutOrder.ManuscriptOrderRightVertical, "GL_BND_0073_0081"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.SixUp, DtPaperOrient.Landscape, DtPageLayoutOrder.AcrossFromUpperLeft, "TEMPLATE_SETTINGS_PAGE_LAYOUT_SIXUP_ORDER_ACROSSFROMUPPERLEFT"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.SixUp, DtPaperOrient.Landscape, DtPageLayoutOrder.DownFromUpperLeft, "TEMPLATE_SETTINGS_PAGE_LAYOUT_SIXUP_ORDER_DOWNFROMUPPERLEFT"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.SixUp, DtPaperOrient.Landscape, DtPageLayoutOrder.AcrossFromUpperRight, "TEMPLATE_SETTINGS_PAGE_LAYOUT_SIXUP_ORDER_ACROSSFROMUPPERRIGHT"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.SixUp, DtPaperOrient.Landscape, DtPageLayoutOrder.DownFromUpperRight, "TEMPLATE_SETTINGS_PAGE_LAYOUT_SIXUP_ORDER_DOWNFROMUPPERRIGHT"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.SixUp, DtPaperOrient.Landscape, DtPageLayoutOrder.ManuscriptOrderLeftHorizontal, "GL_BND_0073_0066"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.SixUp, DtPaperOrient.Landscape, DtPageLayoutOrder.ManuscriptOrderLeftVertical, "GL_BND_0073_0071"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.SixUp, DtPaperOrient.Landscape, DtPageLayoutOrder.ManuscriptOrderRightHorizontal, "GL_BND_0073_0076"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.SixUp, DtPaperOrient.Landscape, DtPageLayoutOrder.ManuscriptOrderRightVertical, "GL_BND_0073_0081"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.EightUp, DtPaperOrient.Portrait, DtPageLayoutOrder.AcrossFromUpperLeft, "TEMPLATE_SETTINGS_PAGE_LAYOUT_EIGHTUP_ORDER_ACROSSFROMUPPERLEFT"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.EightUp, DtPaperOrient.Portrait, DtPageLayoutOrder.DownFromUpperLeft, "TEMPLATE_SETTINGS_PAGE_LAYOUT_EIGHTUP_ORDER_DOWNFROMUPPERLEFT"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.EightUp, DtPaperOrient.Portrait, DtPageLayoutOrder.AcrossFromUpperRight, "TEMPLATE_SETTINGS_PAGE_LAYOUT_EIGHTUP_ORDER_ACROSSFROMUPPERRIGHT"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.EightUp, DtPaperOrient.Portrait, DtPageLayoutOrder.DownFromUpperRight, "TEMPLATE_SETTINGS_PAGE_LAYOUT_EIGHTUP_ORDER_DOWNFROMUPPERRIGHT"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.EightUp, DtPaperOrient.Portrait, DtPageLayoutOrder.ManuscriptOrderLeftHorizontal, "GL_BND_0073_0067"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.EightUp, DtPaperOrient.Portrait, DtPageLayoutOrder.ManuscriptOrderLeftVertical, "GL_BND_0073_0072"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.EightUp, DtPaperOrient.Portrait, DtPageLayoutOrder.ManuscriptOrderRightHorizontal, "GL_BND_0073_0077"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.EightUp, DtPaperOrient.Portrait, DtPageLayoutOrder.ManuscriptOrderRightVertical, "GL_BND_0073_0082"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.EightUp, DtPaperOrient.Landscape, DtPageLayoutOrder.AcrossFromUpperLeft, "TEMPLATE_SETTINGS_PAGE_LAYOUT_EIGHTUP_ORDER_ACROSSFROMUPPERLEFT"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.EightUp, DtPaperOrient.Landscape, DtPageLayoutOrder.DownFromUpperLeft, "TEMPLATE_SETTINGS_PAGE_LAYOUT_EIGHTUP_ORDER_DOWNFROMUPPERLEFT"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.EightUp, DtPaperOrient.Landscape, DtPageLayoutOrder.AcrossFromUpperRight, "TEMPLATE_SETTINGS_PAGE_LAYOUT_EIGHTUP_ORDER_ACROSSFROMUPPERRIGHT"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.EightUp, DtPaperOrient.Landscape, DtPageLayoutOrder.DownFromUpperRight, "TEMPLATE_SETTINGS_PAGE_LAYOUT_EIGHTUP_ORDER_DOWNFROMUPPERRIGHT"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.EightUp, DtPaperOrient.Landscape, DtPageLayoutOrder.ManuscriptOrderLeftHorizontal, "GL_BND_0073_0067"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.EightUp, DtPaperOrient.Landscape, DtPageLayoutOrder.ManuscriptOrderLeftVertical, "GL_BND_0073_0072"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.EightUp, DtPaperOrient.Landscape, DtPageLayoutOrder.ManuscriptOrderRightHorizontal, "GL_BND_0073_0077"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.EightUp, DtPaperOrient.Landscape, DtPageLayoutOrder.ManuscriptOrderRightVertical, "GL_BND_0073_0082"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.NineUp, DtPaperOrient.Auto, DtPageLayoutOrder.AcrossFromUpperLeft, "TEMPLATE_SETTINGS_PAGE_LAYOUT_NINEUP_ORDER_ACROSSFROMUPPERLEFT"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.NineUp, DtPaperOrient.Auto, DtPageLayoutOrder.DownFromUpperLeft, "TEMPLATE_SETTINGS_PAGE_LAYOUT_NINEUP_ORDER_DOWNFROMUPPERLEFT"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.NineUp, DtPaperOrient.Auto, DtPageLayoutOrder.AcrossFromUpperRight, "TEMPLATE_SETTINGS_PAGE_LAYOUT_NINEUP_ORDER_ACROSSFROMUPPERRIGHT"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.NineUp, DtPaperOrient.Auto, DtPageLayoutOrder.DownFromUpperRight, "TEMPLATE_SETTINGS_PAGE_LAYOUT_NINEUP_ORDER_DOWNFROMUPPERRIGHT"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.NineUp, DtPaperOrient.Auto, DtPageLayoutOrder.ManuscriptOrderLeftHorizontal, "GL_BND_0073_0068"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.NineUp, DtPaperOrient.Auto, DtPageLayoutOrder.ManuscriptOrderLeftVertical, "GL_BND_0073_0073"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.NineUp, DtPaperOrient.Auto, DtPageLayoutOrder.ManuscriptOrderRightHorizontal, "GL_BND_0073_0078"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.NineUp, DtPaperOrient.Auto, DtPageLayoutOrder.ManuscriptOrderRightVertical, "GL_BND_0073_0083"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.SixteenUp, DtPaperOrient.Auto, DtPageLayoutOrder.AcrossFromUpperLeft, "TEMPLATE_SETTINGS_PAGE_LAYOUT_SIXTEENUP_ORDER_ACROSSFROMUPPERLEFT"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.SixteenUp, DtPaperOrient.Auto, DtPageLayoutOrder.DownFromUpperLeft, "TEMPLATE_SETTINGS_PAGE_LAYOUT_SIXTEENUP_ORDER_DOWNFROMUPPERLEFT"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.SixteenUp, DtPaperOrient.Auto, DtPageLayoutOrder.AcrossFromUpperRight, "TEMPLATE_SETTINGS_PAGE_LAYOUT_SIXTEENUP_ORDER_ACROSSFROMUPPERRIGHT"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.SixteenUp, DtPaperOrient.Auto, DtPageLayoutOrder.DownFromUpperRight, "TEMPLATE_SETTINGS_PAGE_LAYOUT_SIXTEENUP_ORDER_DOWNFROMUPPERRIGHT"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.SixteenUp, DtPaperOrient.Auto, DtPageLayoutOrder.ManuscriptOrderLeftHorizontal, "GL_BND_0073_0069"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.SixteenUp, DtPaperOrient.Auto, DtPageLayoutOrder.ManuscriptOrderLeftVertical, "GL_BND_0073_0074"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.SixteenUp, DtPaperOrient.Auto, DtPageLayoutOrder.ManuscriptOrderRightHorizontal, "GL_BND_0073_0079"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPageLayout.SixteenUp, DtPaperOrient.Auto, DtPageLayoutOrder.ManuscriptOrderRightVertical, "GL_BND_0073_0084"));
                 // Each of these rows is built from a value and a key only, so only the value-only
                 // overload and the exact match on AttributeValue find them.
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPrintStyle.BOTHSIDES, "TEMPLATE_SETTINGS_PRINT_STYLE_BOTHSIDES"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPrintStyle.ONESIDE, "TEMPLATE_SETTINGS_PRINT_STYLE_ONESIDE"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPrintStyle.BOOKLET, "TEMPLATE_SETTINGS_PRINT_STYLE_BOOKLET"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPrintStyle.BothSides, "TEMPLATE_SETTINGS_PRINT_STYLE_BOTHSIDES"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPrintStyle.OneSide, "TEMPLATE_SETTINGS_PRINT_STYLE_ONESIDE"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPrintStyle.Booklet, "TEMPLATE_SETTINGS_PRINT_STYLE_BOOKLET"));
                 // Binding location rows add an orientation for the overload that compares it. For
                 // each edge the LANDSCAPE row comes first, so the value-only overload returns the
                 // landscape key.
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtBindingLocation.Down, DtPaperOrient.LANDSCAPE, "TEMPLATE_SETTINGS_BINDING_LOCATION_BOTTOMEDGE_LANDSCAPE"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtBindingLocation.Down, DtPaperOrient.PORTRAIT, "TEMPLATE_SETTINGS_BINDING_LOCATION_BOTTOMEDGE_PORTRAIT"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtBindingLocation.Left, DtPaperOrient.LANDSCAPE, "TEMPLATE_SETTINGS_BINDING_LOCATION_LEFTEDGE_LANDSCAPE"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtBindingLocation.Left, DtPaperOrient.PORTRAIT, "TEMPLATE_SETTINGS_BINDING_LOCATION_LEFTEDGE_PORTRAIT"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtBindingLocation.Right, DtPaperOrient.LANDSCAPE, "TEMPLATE_SETTINGS_BINDING_LOCATION_RIGHTEDGE_LANDSCAPE"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtBindingLocation.Right, DtPaperOrient.PORTRAIT, "TEMPLATE_SETTINGS_BINDING_LOCATION_RIGHTEDGE_PORTRAIT"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtBindingLocation.Up, DtPaperOrient.LANDSCAPE, "TEMPLATE_SETTINGS_BINDING_LOCATION_TOPEDGE_LANDSCAPE"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtBindingLocation.Up, DtPaperOrient.PORTRAIT, "TEMPLATE_SETTINGS_BINDING_LOCATION_TOPEDGE_PORTRAIT"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtBindingLocation.Down, DtPaperOrient.Landscape, "TEMPLATE_SETTINGS_BINDING_LOCATION_BOTTOMEDGE_LANDSCAPE"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtBindingLocation.Down, DtPaperOrient.Portrait, "TEMPLATE_SETTINGS_BINDING_LOCATION_BOTTOMEDGE_PORTRAIT"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtBindingLocation.Left, DtPaperOrient.Landscape, "TEMPLATE_SETTINGS_BINDING_LOCATION_LEFTEDGE_LANDSCAPE"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtBindingLocation.Left, DtPaperOrient.Portrait, "TEMPLATE_SETTINGS_BINDING_LOCATION_LEFTEDGE_PORTRAIT"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtBindingLocation.Right, DtPaperOrient.Landscape, "TEMPLATE_SETTINGS_BINDING_LOCATION_RIGHTEDGE_LANDSCAPE"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtBindingLocation.Right, DtPaperOrient.Portrait, "TEMPLATE_SETTINGS_BINDING_LOCATION_RIGHTEDGE_PORTRAIT"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtBindingLocation.Up, DtPaperOrient.Landscape, "TEMPLATE_SETTINGS_BINDING_LOCATION_TOPEDGE_LANDSCAPE"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtBindingLocation.Up, DtPaperOrient.Portrait, "TEMPLATE_SETTINGS_BINDING_LOCATION_TOPEDGE_PORTRAIT"));
                 ResourceDataList.Add(new CDtAlternativeResourceData(DtBookOpening.OPENING_LEFT, "TEMPLATE_SETTINGS_BOOK_OPENING_LEFT"));
                 ResourceDataList.Add(new CDtAlternativeResourceData(DtBookOpening.OPENING_RIGHT, "TEMPLATE_SETTINGS_BOOK_OPENING_RIGHT"));
                 ResourceDataList.Add(new CDtAlternativeResourceData(DtBookOpening.OPENING_TOP, "TEMPLATE_SETTINGS_BOOK_OPENING_TOP"));
                 ResourceDataList.Add(new CDtAlternativeResourceData(DtBookOpening.OPENING_BOTTOM, "TEMPLATE_SETTINGS_BOOK_OPENING_BOTTOM"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtStaple.OFF, "TEMPLATE_SETTINGS_STAPLE_OFF"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtStaplePosition.BOTTOMLEFT, "TEMPLATE_SETTINGS_STAPLE_POSITION_BOTTOMLEFT"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtStaplePosition.BOTTOMRIGHT, "TEMPLATE_SETTINGS_STAPLE_POSITION_BOTTOMRIGHT"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtStaplePosition.DUALBOTTOM, "TEMPLATE_SETTINGS_STAPLE_POSITION_DUALBOTTOM"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtStaplePosition.DUALLEFT, "TEMPLATE_SETTINGS_STAPLE_POSITION_DUALLEFT"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtStaplePosition.DUALRIGHT, "TEMPLATE_SETTINGS_STAPLE_POSITION_DUALRIGHT"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtStaplePosition.DUALTOP, "TEMPLATE_SETTINGS_STAPLE_POSITION_DUALTOP"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtStaplePosition.TOPLEFT, "TEMPLATE_SETTINGS_STAPLE_POSITION_TOPLEFT"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtStaplePosition.TOPRIGHT, "TEMPLATE_SETTINGS_STAPLE_POSITION_TOPRIGHT"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtHolePunch.REGIONALHOLE, "GL_BND_0046_0080"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtHolePunch.TWOHOLES, "GL_BND_0046_0079"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtColorMode.AUTO, "TEMPLATE_SETTINGS_COLOR_MODE_AUTO"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtColorMode.COLOR, "TEMPLATE_SETTINGS_COLOR_MODE_COLOR"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtColorMode.MONOCHROME, "TEMPLATE_SETTINGS_COLOR_MODE_MONO"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtColorMode.TWOTONEANDCOLOR, "GL_BND_0073_0049"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtTwoToneColorCombinations.KCR_WHITE, "GL_BND_0073_0051"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtTwoToneColorCombinations.CGRAY_WHITE, "GL_BND_0073_0052"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtTwoToneColorCombinations.B_WHITE, "GL_BND_0073_0053"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtTwoToneColorCombinations.KCR_CGRAY, "GL_BND_0073_0054"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtTwoToneColorCombinations.B_CGRAY, "GL_BND_0073_0055"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtTwoToneColorCombinations.B_KCR, "GL_BND_0073_0056"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtFolding.ZFOLD, "GL_BND_0073_0058"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtFoldPattern.TRIPLEROLLFOLDING_L, "GL_BND_0073_0060"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtFoldPattern.TRIPLEROLLFOLDING_R, "GL_BND_0073_0061"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtFoldPattern.TRIPLEROLLFOLDING_Z, "GL_BND_0073_0062"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtFoldPattern.TRIPLEROLLFOLDING_W, "GL_BND_0073_0063"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtBookletType.NONE, "TEMPLATE_SETTINGS_BOOKLET_TYPE_NONE"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtBookletType.FOLD, "TEMPLATE_SETTINGS_BOOKLET_TYPE_FOLD"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtBookletType.SADDLESTITCH, "TEMPLATE_SETTINGS_BOOKLET_TYPE_SADDLESTITCH"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtStaple.Off, "TEMPLATE_SETTINGS_STAPLE_OFF"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtStaplePosition.BottomLeft, "TEMPLATE_SETTINGS_STAPLE_POSITION_BOTTOMLEFT"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtStaplePosition.BottomRight, "TEMPLATE_SETTINGS_STAPLE_POSITION_BOTTOMRIGHT"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtStaplePosition.DualBottom, "TEMPLATE_SETTINGS_STAPLE_POSITION_DUALBOTTOM"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtStaplePosition.Dualleft, "TEMPLATE_SETTINGS_STAPLE_POSITION_DUALLEFT"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtStaplePosition.DualRight, "TEMPLATE_SETTINGS_STAPLE_POSITION_DUALRIGHT"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtStaplePosition.DualTop, "TEMPLATE_SETTINGS_STAPLE_POSITION_DUALTOP"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtStaplePosition.TopLeft, "TEMPLATE_SETTINGS_STAPLE_POSITION_TOPLEFT"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtStaplePosition.TopRight, "TEMPLATE_SETTINGS_STAPLE_POSITION_TOPRIGHT"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtHolePunch.RegionalHole, "GL_BND_0046_0080"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtHolePunch.TwoHoles, "GL_BND_0046_0079"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtColorMode.Auto, "TEMPLATE_SETTINGS_COLOR_MODE_AUTO"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtColorMode.Color, "TEMPLATE_SETTINGS_COLOR_MODE_COLOR"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtColorMode.Monochrome, "TEMPLATE_SETTINGS_COLOR_MODE_MONO"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtColorMode.TwoToneAndColor, "GL_BND_0073_0049"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtTwoToneColorCombinations.KcrWhite, "GL_BND_0073_0051"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtTwoToneColorCombinations.CgrayWhite, "GL_BND_0073_0052"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtTwoToneColorCombinations.BWhite, "GL_BND_0073_0053"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtTwoToneColorCombinations.KcrCgray, "GL_BND_0073_0054"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtTwoToneColorCombinations.BCgray, "GL_BND_0073_0055"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtTwoToneColorCombinations.BKcr, "GL_BND_0073_0056"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtFolding.ZFold, "GL_BND_0073_0058"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtFoldPattern.TripleRollFoldingL, "GL_BND_0073_0060"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtFoldPattern.TripleRollFoldingR, "GL_BND_0073_0061"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtFoldPattern.TripleRollFoldingZ, "GL_BND_0073_0062"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtFoldPattern.TripleRollFoldingW, "GL_BND_0073_0063"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtBookletType.None, "TEMPLATE_SETTINGS_BOOKLET_TYPE_NONE"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtBookletType.Fold, "TEMPLATE_SETTINGS_BOOKLET_TYPE_FOLD"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtBookletType.SaddleStitch, "TEMPLATE_SETTINGS_BOOKLET_TYPE_SADDLESTITCH"));
                 // These rows hold the display keys for the orientation value itself. The page
                 // layout query never compares them, because it checks the attribute value before
                 // it reads PaperOrient.
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPaperOrient.AUTO, "TEMPLATE_SETTINGS_ORIENTATION_AUTO"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPaperOrient.LANDSCAPE, "TEMPLATE_SETTINGS_ORIENTATION_LANDSCAPE"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPaperOrient.PORTRAIT, "TEMPLATE_SETTINGS_ORIENTATION_PORTRAIT"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtChapterEnd.NONE, "TEMPLATE_SETTINGS_CHAPTER_END_NONE"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtChapterEnd.FROMNEWPAGE, "TEMPLATE_SETTINGS_CHAPTER_END_FROM_NEW_PAGE"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtChapterEnd.FROMNEWSHEET, "TEMPLATE_SETTINGS_CHAPTER_END_FROM_NEW_SHEET"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtManuscriptAdjustment.ACTUALSIZE, "GL_BND_0073_0035"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtManuscriptAdjustment.FIT, "GL_BND_0073_0034"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtBookletManuscriptAdjustment.FIT, "GL_BND_0073_0012"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtBookletManuscriptAdjustment.ACTUALSIZE, "GL_BND_0073_0011"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtBookletPrintMethod.SHEETBYSHEET, "GL_BND_0073_0014"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtBookletPrintMethod.BYSET, "GL_BND_0073_0015"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtStaple.OFF, "TEMPLATE_SETTINGS_STAPLE_OFF"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtStaple.PIN2, "GL_BND_0073_0018"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtStaple.PIN4, "GL_BND_0073_0019"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtStaple.PIN6, "GL_BND_0073_0020"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtStaple.PIN4RIGHT, "GL_BND_0073_0107"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtStaple.PIN4LEFT, "GL_BND_0073_0108"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtSecurityPrint.MASK, "GL_BND_0073_0087"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtSecurityPrint.PINNED, "GL_BND_0073_0086"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtOutputMethod.SHEETBYSHEET, "GL_BND_0073_0093"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtOutputMethod.SETBYSRT, "GL_BND_0073_0094"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtOutputMethod.SETBYCHAPTER, "GL_BND_0073_0095"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtOutputMethod.CAPTAIN, "GL_BND_0073_0096"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtOutputMethod.FULLOUTPUT, "GL_BND_0073_0097"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtOutputMethod.CHAPTERBYFULLOUTPUT, "GL_BND_0073_0098"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtOutputMethod.CAPTAINBYFULLOUTPUT, "GL_BND_0073_0099"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtFaceUpDown.FACEUP, "GL_BND_0073_0102"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtFaceUpDown.FACEDOWN, "GL_BND_0073_0103"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtFaceUpDown.ALTERNATE, "GL_BND_0073_0104"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtOutputBin.AUTOBIN, "GL_BND_0073_0106"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtScaleAccordingPrintArea.FIT, "GL_BND_0073_0111"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtScaleAccordingPrintArea.ACTUALSIZE, "GL_BND_0073_0110"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPrintAreaType.DOCUMENTSIZE, "GL_BND_0073_0113"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPrintAreaType.MANUSCRIPTSIZE, "GL_BND_0073_0114"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPrintAreaType.PRINTABLEAREA, "GL_BND_0073_0142"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtManuscriptArrange.LEFTTOP, "GL_BND_0073_0116"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtManuscriptArrange.CENTERTOP, "GL_BND_0073_0117"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtManuscriptArrange.RIGHTTOP, "GL_BND_0073_0118"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtManuscriptArrange.LEFTCENTER, "GL_BND_0073_0119"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtManuscriptArrange.MANUSCRIPTCENTER, "GL_BND_0073_0120"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtManuscriptArrange.RIGHTCENTER, "GL_BND_0073_0121"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtManuscriptArrange.LEFTBOTTOM, "GL_BND_0073_0122"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtManuscriptArrange.CENTERBOTTOM, "GL_BND_0073_0123"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtManuscriptArrange.RIGHTBOTTOM, "GL_BND_0073_0124"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtBorderline.NONE, "GL_BND_0073_0126"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtBorderline.BELLYFOLD_FOLD, "GL_BND_0073_0127"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtBorderline.BELLYFOLD_CUT, "GL_BND_0073_0128"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtBorderline.A3Z_WINDOWED_FOLD, "GL_BND_0073_0129"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtBorderline.A3Z_WINDOWED_CUT, "GL_BND_0073_0130"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtBorderline.A4Z_WINDOWED_FOLD, "GL_BND_0073_0131"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtBorderline.A4Z_WINDOWED_CUT, "GL_BND_0073_0132"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtBorderline.BELLYBINDING, "GL_BND_0073_0133"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtBorderline.BELLYBINDING_INSERTION, "GL_BND_0073_0134"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPrintFirstPage.PRINT, "GL_BND_0073_0136"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPrintFirstPage.NONPRINT, "GL_BND_0073_0137"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPrintLastPage.PRINT, "GL_BND_0073_0139"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPrintLastPage.NONPRINT, "GL_BND_0073_0140"));
-                ResourceDataList.Add(new CDtAlternativeResourceData(DtPrintLastPage.INSERTION, "GL_BND_0073_0141"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPaperOrient.Auto, "TEMPLATE_SETTINGS_ORIENTATION_AUTO"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPaperOrient.Landscape, "TEMPLATE_SETTINGS_ORIENTATION_LANDSCAPE"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPaperOrient.Portrait, "TEMPLATE_SETTINGS_ORIENTATION_PORTRAIT"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtChapterEnd.No, "TEMPLATE_SETTINGS_CHAPTER_END_NONE"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtChapterEnd.LayoutOnly, "TEMPLATE_SETTINGS_CHAPTER_END_FROM_NEW_PAGE"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtChapterEnd.Yes, "TEMPLATE_SETTINGS_CHAPTER_END_FROM_NEW_SHEET"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtManuscriptAdjustment.Off, "GL_BND_0073_0035"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtManuscriptAdjustment.On, "GL_BND_0073_0034"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtBookletManuscriptAdjustment.Fit, "GL_BND_0073_0012"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtBookletManuscriptAdjustment.Off, "GL_BND_0073_0011"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtBookletPrintMethod.AllPagesAtOnce, "GL_BND_0073_0014"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtBookletPrintMethod.DivideIntoSets, "GL_BND_0073_0015"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtStaple.Off, "TEMPLATE_SETTINGS_STAPLE_OFF"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtStaple.Pin2, "GL_BND_0073_0018"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtStaple.Pin4, "GL_BND_0073_0019"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtStaple.Pin6, "GL_BND_0073_0020"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtStaple.Pin4Right, "GL_BND_0073_0107"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtStaple.Pin4Left, "GL_BND_0073_0108"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtSecurityPrint.Mask, "GL_BND_0073_0087"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtSecurityPrint.Pinned, "GL_BND_0073_0086"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtOutputMethod.Group, "GL_BND_0073_0093"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtOutputMethod.Collate, "GL_BND_0073_0094"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtOutputMethod.SetByChapter, "GL_BND_0073_0095"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtOutputMethod.Captain, "GL_BND_0073_0096"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtOutputMethod.FullOutput, "GL_BND_0073_0097"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtOutputMethod.ChapterByFullOutput, "GL_BND_0073_0098"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtOutputMethod.CaptainByFullOutput, "GL_BND_0073_0099"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtFaceUpDown.FaceUp, "GL_BND_0073_0102"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtFaceUpDown.FaceDown, "GL_BND_0073_0103"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtFaceUpDown.Alternate, "GL_BND_0073_0104"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtOutputBin.Auto, "GL_BND_0073_0106"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtScaleAccordingPrintArea.FitPrintArea, "GL_BND_0073_0111"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtScaleAccordingPrintArea.OriginalSize, "GL_BND_0073_0110"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPrintAreaType.PaperArea, "GL_BND_0073_0113"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPrintAreaType.ManuscriptSize, "GL_BND_0073_0114"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPrintAreaType.DevicePrintableArea, "GL_BND_0073_0142"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtManuscriptArrange.LeftTop, "GL_BND_0073_0116"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtManuscriptArrange.CenterTop, "GL_BND_0073_0117"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtManuscriptArrange.RightTop, "GL_BND_0073_0118"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtManuscriptArrange.LeftCenter, "GL_BND_0073_0119"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtManuscriptArrange.Center, "GL_BND_0073_0120"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtManuscriptArrange.RightCenter, "GL_BND_0073_0121"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtManuscriptArrange.LeftBottom, "GL_BND_0073_0122"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtManuscriptArrange.CenterBottom, "GL_BND_0073_0123"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtManuscriptArrange.RightBottom, "GL_BND_0073_0124"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtBorderline.None, "GL_BND_0073_0126"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtBorderline.BellyFoldFold, "GL_BND_0073_0127"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtBorderline.BellyFoldCut, "GL_BND_0073_0128"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtBorderline.A3ZWindowedFold, "GL_BND_0073_0129"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtBorderline.A3ZWindowedCut, "GL_BND_0073_0130"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtBorderline.A4ZWindowedFold, "GL_BND_0073_0131"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtBorderline.A4ZWindowedCut, "GL_BND_0073_0132"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtBorderline.BellyBinding, "GL_BND_0073_0133"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtBorderline.BellyBindingInsertion, "GL_BND_0073_0134"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPrintFirstPage.FollowPageOrder, "GL_BND_0073_0136"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPrintFirstPage.NonPrint, "GL_BND_0073_0137"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPrintLastPage.FollowPageOrder, "GL_BND_0073_0139"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPrintLastPage.NonPrint, "GL_BND_0073_0140"));
+                ResourceDataList.Add(new CDtAlternativeResourceData(DtPrintLastPage.Insertion, "GL_BND_0073_0141"));
             } finally {
             }
         }
@@ -321,8 +321,8 @@ namespace 	Selnevel.elroVo.Binder.PrintTemplate {
                     // and order are read only for rows whose attribute value already matched.
                     var resource = from r in ResourceDataList
                                    where r.AttributeValue.Equals(i_attributeValue)
-                                   && (r.PaperOrient.Equals(DtPaperOrient.AUTO) || r.PaperOrient.Equals(i_paperOrient))
-                                   && (r.PageLayoutOrder.Equals(DtPageLayoutOrder.NONE) || r.PageLayoutOrder.Equals(i_pageLayoutOrder))
+                                   && (r.PaperOrient.Equals(DtPaperOrient.Auto) || r.PaperOrient.Equals(i_paperOrient))
+                                   && (r.PageLayoutOrder.Equals(DtPageLayoutOrder.None) || r.PageLayoutOrder.Equals(i_pageLayoutOrder))
                                    select r;
 
                     // 永続化リソースのキーを取得.
@@ -388,11 +388,11 @@ namespace 	Selnevel.elroVo.Binder.PrintTemplate {
             string presetResourceKey = string.Empty;
             // Equals is called on the argument, so a null value throws NullReferenceException,
             // which the public callers log and rethrow. Enum.Equals also checks the type, so only
-            // DtPageLayout.TWOUP matches here.
+            // DtPageLayout.TwoUp matches here.
             try {
 
                 // ページレイアウト 見開きレイアウト
-                if (i_attributeValue.Equals(DtPageLayout.TWOUP)) {
+                if (i_attributeValue.Equals(DtPageLayout.TwoUp)) {
                     presetResourceKey = "TEMPLATE_SETTINGS_PRESAET_PAGE_LAYOUT_TWOUP";
                 }
                 // 綴じ方
@@ -621,29 +621,29 @@ namespace 	Selnevel.elroVo.Binder.PrintTemplate {
                     m_autoPaperOrientResourceData = new Dictionary<CDtAlternativeAutoPaperOrientResourceData, string>();
                     // ページレイアウト順番自動
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
-                        (DtAttribute.PageLayout, new List<Enum>() { DtPageLayoutOrder.LEFTTORIGHT })
+                        (DtAttribute.PageLayout, new List<Enum>() { DtPageLayoutOrder.LeftToRight })
                         ,"TEMPLATE_SETTINGS_PRESAET_PAGE_LAYOUT_TWOUP"
                         );
                     // LEFTTORIGHT and UPTODOWN share the preset two-up key, and RIGHTTOLEFT and
                     // MANUSCRIPTORDER share GL_BND_0046_0131. No other page order has an entry, so
                     // the four-up and larger orders get an empty string.
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
-                        (DtAttribute.PageLayout, new List<Enum>() { DtPageLayoutOrder.UPTODOWN })
+                        (DtAttribute.PageLayout, new List<Enum>() { DtPageLayoutOrder.TopToBottom })
                         , "TEMPLATE_SETTINGS_PRESAET_PAGE_LAYOUT_TWOUP"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
-                        (DtAttribute.PageLayout, new List<Enum>() { DtPageLayoutOrder.RIGHTTOLEFT })
+                        (DtAttribute.PageLayout, new List<Enum>() { DtPageLayoutOrder.RightToLeft })
                         ,"GL_BND_0046_0131"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
-                        (DtAttribute.PageLayout, new List<Enum>() { DtPageLayoutOrder.MANUSCRIPTORDER })
+                        (DtAttribute.PageLayout, new List<Enum>() { DtPageLayoutOrder.ManuscriptOrder })
                         , "GL_BND_0046_0131"
                         );
 
                     // 綴じ位置 綴じ開き位置に応じて綴じ位置を決める
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
                         (DtAttribute.BindingLocation
-                        , new List<Enum>() { DtBindingLocation.Left, DtPaperOrient.PORTRAIT })
+                        , new List<Enum>() { DtBindingLocation.Left, DtPaperOrient.Portrait })
                         ,"TEMPLATE_SETTINGS_PRESAET_BINDING_LOCATION"
                         );
                     // Each binding key is shared by one PORTRAIT pair and one LANDSCAPE pair.
@@ -653,37 +653,37 @@ namespace 	Selnevel.elroVo.Binder.PrintTemplate {
                     // entry.
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
                         (DtAttribute.BindingLocation
-                        , new List<Enum>() { DtBindingLocation.Up, DtPaperOrient.LANDSCAPE })
+                        , new List<Enum>() { DtBindingLocation.Up, DtPaperOrient.Landscape })
                         , "TEMPLATE_SETTINGS_PRESAET_BINDING_LOCATION"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
                         (DtAttribute.BindingLocation
-                        , new List<Enum>() { DtBindingLocation.Right, DtPaperOrient.PORTRAIT })
+                        , new List<Enum>() { DtBindingLocation.Right, DtPaperOrient.Portrait })
                         , "GL_BND_0046_0132"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
                         (DtAttribute.BindingLocation
-                        , new List<Enum>() { DtBindingLocation.Down, DtPaperOrient.LANDSCAPE })
+                        , new List<Enum>() { DtBindingLocation.Down, DtPaperOrient.Landscape })
                         , "GL_BND_0046_0132"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
                         (DtAttribute.BindingLocation
-                        , new List<Enum>() { DtBindingLocation.Up, DtPaperOrient.PORTRAIT })
+                        , new List<Enum>() { DtBindingLocation.Up, DtPaperOrient.Portrait })
                         , "GL_BND_0046_0133"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
                         (DtAttribute.BindingLocation
-                        , new List<Enum>() { DtBindingLocation.Left, DtPaperOrient.LANDSCAPE })
+                        , new List<Enum>() { DtBindingLocation.Left, DtPaperOrient.Landscape })
                         , "GL_BND_0046_0133"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
                         (DtAttribute.BindingLocation
-                        , new List<Enum>() { DtBindingLocation.Down, DtPaperOrient.PORTRAIT })
+                        , new List<Enum>() { DtBindingLocation.Down, DtPaperOrient.Portrait })
                         , "GL_BND_0046_0134"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
                         (DtAttribute.BindingLocation
-                        , new List<Enum>() { DtBindingLocation.Right, DtPaperOrient.LANDSCAPE })
+                        , new List<Enum>() { DtBindingLocation.Right, DtPaperOrient.Landscape })
                         , "GL_BND_0046_0134"
                         );
 
@@ -715,7 +715,7 @@ namespace 	Selnevel.elroVo.Binder.PrintTemplate {
                     // 0 綴じ位置,1 給紙方向,2 ステープル位置
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
                         (DtAttribute.StaplePosition
-                        , new List<Enum>() { DtBindingLocation.Left, DtPaperOrient.PORTRAIT, DtStaplePosition.TOPLEFT })
+                        , new List<Enum>() { DtBindingLocation.Left, DtPaperOrient.Portrait, DtStaplePosition.TopLeft })
                         , "TEMPLATE_SETTINGS_STAPLE_POSITION_TOPLEFT"
                         );
                     // The value order given above is for reading only. The public overload passes
@@ -723,117 +723,117 @@ namespace 	Selnevel.elroVo.Binder.PrintTemplate {
                     // here, such as TOPEDGE/PORTRAIT/BOTTOMLEFT, returns an empty string.
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
                         (DtAttribute.StaplePosition
-                        , new List<Enum>() { DtBindingLocation.Up, DtPaperOrient.PORTRAIT, DtStaplePosition.TOPLEFT })
+                        , new List<Enum>() { DtBindingLocation.Up, DtPaperOrient.Portrait, DtStaplePosition.TopLeft })
                         , "TEMPLATE_SETTINGS_STAPLE_POSITION_TOPLEFT"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
                         (DtAttribute.StaplePosition
-                        , new List<Enum>() { DtBindingLocation.Up, DtPaperOrient.LANDSCAPE, DtStaplePosition.TOPLEFT })
+                        , new List<Enum>() { DtBindingLocation.Up, DtPaperOrient.Landscape, DtStaplePosition.TopLeft })
                         , "TEMPLATE_SETTINGS_STAPLE_POSITION_TOPLEFT"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
                         (DtAttribute.StaplePosition
-                        , new List<Enum>() { DtBindingLocation.Left, DtPaperOrient.LANDSCAPE, DtStaplePosition.TOPLEFT })
+                        , new List<Enum>() { DtBindingLocation.Left, DtPaperOrient.Landscape, DtStaplePosition.TopLeft })
                         , "TEMPLATE_SETTINGS_STAPLE_POSITION_TOPLEFT"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
                         (DtAttribute.StaplePosition
-                        , new List<Enum>() { DtBindingLocation.Left, DtPaperOrient.PORTRAIT, DtStaplePosition.BOTTOMLEFT })
+                        , new List<Enum>() { DtBindingLocation.Left, DtPaperOrient.Portrait, DtStaplePosition.BottomLeft })
                         , "GL_BND_0046_0135"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
                         (DtAttribute.StaplePosition
-                        , new List<Enum>() { DtBindingLocation.Left, DtPaperOrient.LANDSCAPE, DtStaplePosition.BOTTOMLEFT })
+                        , new List<Enum>() { DtBindingLocation.Left, DtPaperOrient.Landscape, DtStaplePosition.BottomLeft })
                         , "GL_BND_0046_0135"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
                         (DtAttribute.StaplePosition
-                        , new List<Enum>() { DtBindingLocation.Left, DtPaperOrient.PORTRAIT, DtStaplePosition.DUALLEFT })
+                        , new List<Enum>() { DtBindingLocation.Left, DtPaperOrient.Portrait, DtStaplePosition.Dualleft })
                         , "GL_BND_0046_0136"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
                         (DtAttribute.StaplePosition
-                        , new List<Enum>() { DtBindingLocation.Up, DtPaperOrient.PORTRAIT, DtStaplePosition.DUALTOP })
+                        , new List<Enum>() { DtBindingLocation.Up, DtPaperOrient.Portrait, DtStaplePosition.DualTop })
                         , "GL_BND_0046_0136"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
                         (DtAttribute.StaplePosition
-                        , new List<Enum>() { DtBindingLocation.Up, DtPaperOrient.LANDSCAPE, DtStaplePosition.DUALTOP })
+                        , new List<Enum>() { DtBindingLocation.Up, DtPaperOrient.Landscape, DtStaplePosition.DualTop })
                         , "GL_BND_0046_0136"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
                         (DtAttribute.StaplePosition
-                        , new List<Enum>() { DtBindingLocation.Left, DtPaperOrient.LANDSCAPE, DtStaplePosition.DUALLEFT })
+                        , new List<Enum>() { DtBindingLocation.Left, DtPaperOrient.Landscape, DtStaplePosition.Dualleft })
                         , "GL_BND_0046_0136"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
                         (DtAttribute.StaplePosition
-                        , new List<Enum>() { DtBindingLocation.Right, DtPaperOrient.PORTRAIT, DtStaplePosition.TOPRIGHT })
+                        , new List<Enum>() { DtBindingLocation.Right, DtPaperOrient.Portrait, DtStaplePosition.TopRight })
                         , "GL_BND_0046_0137"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
                         (DtAttribute.StaplePosition
-                        , new List<Enum>() { DtBindingLocation.Down, DtPaperOrient.PORTRAIT, DtStaplePosition.BOTTOMLEFT })
+                        , new List<Enum>() { DtBindingLocation.Down, DtPaperOrient.Portrait, DtStaplePosition.BottomLeft })
                         , "GL_BND_0046_0137"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
                         (DtAttribute.StaplePosition
-                        , new List<Enum>() { DtBindingLocation.Down, DtPaperOrient.LANDSCAPE, DtStaplePosition.BOTTOMLEFT })
+                        , new List<Enum>() { DtBindingLocation.Down, DtPaperOrient.Landscape, DtStaplePosition.BottomLeft })
                         , "GL_BND_0046_0137"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
                         (DtAttribute.StaplePosition
-                        , new List<Enum>() { DtBindingLocation.Right, DtPaperOrient.LANDSCAPE, DtStaplePosition.TOPRIGHT })
+                        , new List<Enum>() { DtBindingLocation.Right, DtPaperOrient.Landscape, DtStaplePosition.TopRight })
                         , "GL_BND_0046_0137"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
                         (DtAttribute.StaplePosition
-                        , new List<Enum>() { DtBindingLocation.Right, DtPaperOrient.PORTRAIT, DtStaplePosition.DUALRIGHT })
+                        , new List<Enum>() { DtBindingLocation.Right, DtPaperOrient.Portrait, DtStaplePosition.DualRight })
                         , "GL_BND_0046_0138"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
                         (DtAttribute.StaplePosition
-                        , new List<Enum>() { DtBindingLocation.Down, DtPaperOrient.PORTRAIT, DtStaplePosition.DUALBOTTOM })
+                        , new List<Enum>() { DtBindingLocation.Down, DtPaperOrient.Portrait, DtStaplePosition.DualBottom })
                         , "GL_BND_0046_0138"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
                         (DtAttribute.StaplePosition
-                        , new List<Enum>() { DtBindingLocation.Down, DtPaperOrient.LANDSCAPE, DtStaplePosition.DUALBOTTOM })
+                        , new List<Enum>() { DtBindingLocation.Down, DtPaperOrient.Landscape, DtStaplePosition.DualBottom })
                         , "GL_BND_0046_0138"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
                         (DtAttribute.StaplePosition
-                        , new List<Enum>() { DtBindingLocation.Right, DtPaperOrient.LANDSCAPE, DtStaplePosition.DUALRIGHT })
+                        , new List<Enum>() { DtBindingLocation.Right, DtPaperOrient.Landscape, DtStaplePosition.DualRight })
                         , "GL_BND_0046_0138"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
                         (DtAttribute.StaplePosition
-                        , new List<Enum>() { DtBindingLocation.Up, DtPaperOrient.PORTRAIT, DtStaplePosition.TOPRIGHT })
+                        , new List<Enum>() { DtBindingLocation.Up, DtPaperOrient.Portrait, DtStaplePosition.TopRight })
                         , "GL_BND_0046_0139"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
                         (DtAttribute.StaplePosition
-                        , new List<Enum>() { DtBindingLocation.Up, DtPaperOrient.LANDSCAPE, DtStaplePosition.TOPRIGHT })
+                        , new List<Enum>() { DtBindingLocation.Up, DtPaperOrient.Landscape, DtStaplePosition.TopRight })
                         , "GL_BND_0046_0139"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
                         (DtAttribute.StaplePosition
-                        , new List<Enum>() { DtBindingLocation.Right, DtPaperOrient.PORTRAIT, DtStaplePosition.BOTTOMRIGHT })
+                        , new List<Enum>() { DtBindingLocation.Right, DtPaperOrient.Portrait, DtStaplePosition.BottomRight })
                         , "TEMPLATE_SETTINGS_STAPLE_POSITION_BOTTOMRIGHT"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
                         (DtAttribute.StaplePosition
-                        , new List<Enum>() { DtBindingLocation.Down, DtPaperOrient.PORTRAIT, DtStaplePosition.BOTTOMRIGHT })
+                        , new List<Enum>() { DtBindingLocation.Down, DtPaperOrient.Portrait, DtStaplePosition.BottomRight })
                         , "TEMPLATE_SETTINGS_STAPLE_POSITION_BOTTOMRIGHT"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
                         (DtAttribute.StaplePosition
-                        , new List<Enum>() { DtBindingLocation.Right, DtPaperOrient.LANDSCAPE, DtStaplePosition.BOTTOMRIGHT })
+                        , new List<Enum>() { DtBindingLocation.Right, DtPaperOrient.Landscape, DtStaplePosition.BottomRight })
                         , "TEMPLATE_SETTINGS_STAPLE_POSITION_BOTTOMRIGHT"
                         );
                     m_autoPaperOrientResourceData.Add(new CDtAlternativeAutoPaperOrientResourceData
                         (DtAttribute.StaplePosition
-                        , new List<Enum>() { DtBindingLocation.Down, DtPaperOrient.LANDSCAPE, DtStaplePosition.BOTTOMRIGHT })
+                        , new List<Enum>() { DtBindingLocation.Down, DtPaperOrient.Landscape, DtStaplePosition.BottomRight })
                         , "TEMPLATE_SETTINGS_STAPLE_POSITION_BOTTOMRIGHT"
                         );
                 }

@@ -379,19 +379,19 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                     string mixedPaperStr = string.Empty;
                     switch (paperSizeValue)
                     {
-                        case (int)DtPaperSize.LTRLGLMixedPaper:
+                        case (int)DtPaperSize.MixedPaperLTRLGL:
                             mixedPaperStr = s_resourceDictionary["TEMPLATE_SETTINGS_PAPERSIZE_MIXEDPAPER_LTRLGL"] as string;
                             break;
 
-                        case (int)DtPaperSize.LTR1117MixedPaper:
+                        case (int)DtPaperSize.MixedPaperLTR1117:
                             mixedPaperStr = s_resourceDictionary["TEMPLATE_SETTINGS_PAPERSIZE_MIXEDPAPER_LTR1117"] as string;
                             break;
 
-                        case (int)DtPaperSize.B5B4MixedPaper:
+                        case (int)DtPaperSize.MixedPaperB5B4:
                             mixedPaperStr = s_resourceDictionary["TEMPLATE_SETTINGS_PAPERSIZE_MIXEDPAPER_B5B4"] as string;
                             break;
 
-                        case (int)DtPaperSize.A4A3MixedPaper:
+                        case (int)DtPaperSize.MixedPaperA4A3:
                             mixedPaperStr = s_resourceDictionary["TEMPLATE_SETTINGS_PAPERSIZE_MIXEDPAPER_A4A3"] as string;
                             break;
                     }
@@ -457,7 +457,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                     if (s_isPreset || s_isAutoPaperOrient)
                     {
                         // プリセットに関連する場合や、自動の場合は縦固定
-                        string resourceKeyTmp = s_resourceManager.GetResourceKey(DtPaperOrient.Vertical, false);
+                        string resourceKeyTmp = s_resourceManager.GetResourceKey(DtPaperOrient.Portrait, false);
                         paperOrientData.Value = s_resourceDictionary[resourceKeyTmp] as string;
                     }
                     else
@@ -503,7 +503,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                 // and that key is built from the layout order alone. Auto orientation with any
                 // other layout falls through to the regular key, which includes the stored
                 // orientation and s_isPreset.
-                if (s_isAutoPaperOrient && pageLayout == DtPageLayout.and2)
+                if (s_isAutoPaperOrient && pageLayout == DtPageLayout.TwoUp)
                 {
                     resourceKey = s_resourceManager.GetResourceKey4AutoPaperOrient(DtAttribute.PageLayout, (DtPageLayoutOrder)s_printSettings.GetValue(DtAttribute.PageLayoutOrder));
                 }
@@ -689,7 +689,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                     // Only "none" is shown from the glossary, using the preset-dependent key. Any
                     // other punch value needs a device-supplied text. Without one, the row stays
                     // listed with an empty value.
-                    if (DtHolePunch.None == holePunch)
+                    if (DtHolePunch.Off == holePunch)
                     {
                         string resourceKey = s_resourceManager.GetResourceKey(holePunch, s_isPreset);
                         holePunchData.Value = s_resourceDictionary[resourceKey] as string;
@@ -1360,7 +1360,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
 
                 // 冊子の場合で、折
                 if (printStyle == DtPrintStyle.Booklet &&
-                    booktePrintMethod == DtBookletPrintMethod.Saddle)
+                    booktePrintMethod == DtBookletPrintMethod.DivideIntoSets)
                 {
                     bookletSheetData = new CDtSettingString();
                     bookletSheetData.Name = s_resourceDictionary["GL_BND_0073_0016"] as string;
@@ -1434,7 +1434,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                 DtStaple staple = (DtStaple)s_printSettings.GetValue(DtAttribute.Staple);
 
                 // ステープルありの場合
-                if (staple != DtStaple.None)
+                if (staple != DtStaple.Off)
                 {
                     staplePositionData = new CDtSettingString();
                     staplePositionData.Name = s_resourceDictionary["GL_BND_0073_0021"] as string;
@@ -1824,7 +1824,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                     // count of 2 and the multiple-selection text.
                     foreach (CDtStampData dtStampData in dtStampManager.StampList)
                     {
-                        if (dtStampData.State == DtStampState.Effective)
+                        if (dtStampData.State == DtStampState.Valid)
                         {
                             validStampCount++;
                             firstStampData = dtStampData;
@@ -2039,7 +2039,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                 {
                     // For booklets the output rows appear only when the binding center is Saddle.
                     if (DtPrintStyle.Booklet != (DtPrintStyle)s_printSettings.GetValue(DtAttribute.PrintStyle)                      // ！冊子
-                        || DtBookletType.Saddle == (DtBookletType)s_printSettings.GetValue(DtAttribute.BindingCenter))              // 冊子組み部＝中綴じ
+                        || DtBookletType.SaddleStitch == (DtBookletType)s_printSettings.GetValue(DtAttribute.BindingCenter))              // 冊子組み部＝中綴じ
                     {
                         outputMethodData = new CDtSettingString();
                         outputMethodData.Name = s_resourceDictionary["GL_BND_0073_0088"] as string;
@@ -2057,29 +2057,29 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                         // Other methods pass through unchanged.
                         switch (outputMethodValue)
                         {
-                            case DtOutputMethod.stack:
-                                if (outputOffsetValue == DtOutputOffset.use &&
-                                    outputRotateValue == DtOutputRotate.disable)
+                            case DtOutputMethod.Group:
+                                if (outputOffsetValue == DtOutputOffset.True &&
+                                    outputRotateValue == DtOutputRotate.False)
                                 {
-                                    outputMethodValue = DtOutputMethod.stackOffset;
+                                    outputMethodValue = DtOutputMethod.GroupOffset;
                                 }
-                                else if (outputOffsetValue == DtOutputOffset.disable &&
-                                    outputRotateValue == DtOutputRotate.use)
+                                else if (outputOffsetValue == DtOutputOffset.False &&
+                                    outputRotateValue == DtOutputRotate.True)
                                 {
-                                    outputMethodValue = DtOutputMethod.stackRotate;
+                                    outputMethodValue = DtOutputMethod.GroupRotate;
                                 }
                                 break;
 
-                            case DtOutputMethod.sort:
-                                if (outputOffsetValue == DtOutputOffset.use &&
-                                    outputRotateValue == DtOutputRotate.disable)
+                            case DtOutputMethod.Collate:
+                                if (outputOffsetValue == DtOutputOffset.True &&
+                                    outputRotateValue == DtOutputRotate.False)
                                 {
-                                    outputMethodValue = DtOutputMethod.sortOffset;
+                                    outputMethodValue = DtOutputMethod.CollateOffset;
                                 }
-                                else if (outputOffsetValue == DtOutputOffset.disable &&
-                                    outputRotateValue == DtOutputRotate.use)
+                                else if (outputOffsetValue == DtOutputOffset.False &&
+                                    outputRotateValue == DtOutputRotate.True)
                                 {
-                                    outputMethodValue = DtOutputMethod.sortRotate;
+                                    outputMethodValue = DtOutputMethod.CollateRotate;
                                 }
                                 break;
                         }
@@ -2113,10 +2113,10 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                 // The copies row needs OutputCopies to exist and offset to be "use". It then
                 // follows the same booklet rule as the output method row.
                 if (s_printSettings.IsExistAttribute(DtAttribute.OutputCopies)
-                    && (DtOutputOffset)s_printSettings.GetValue(DtAttribute.OutputOffset) == DtOutputOffset.use)
+                    && (DtOutputOffset)s_printSettings.GetValue(DtAttribute.OutputOffset) == DtOutputOffset.True)
                 {
                     if (DtPrintStyle.Booklet != (DtPrintStyle)s_printSettings.GetValue(DtAttribute.PrintStyle)                      // ！冊子
-                        || DtBookletType.Saddle == (DtBookletType)s_printSettings.GetValue(DtAttribute.BindingCenter))              // 冊子組み部＝中綴じ
+                        || DtBookletType.SaddleStitch == (DtBookletType)s_printSettings.GetValue(DtAttribute.BindingCenter))              // 冊子組み部＝中綴じ
                     {
                         numOfCopiesForOffsetData = new CDtSettingString();
                         numOfCopiesForOffsetData.Name = s_resourceDictionary["GL_BND_0073_0089"] as string;
@@ -2168,7 +2168,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                         outputBinData.Value = s_templateAttributeSettingsStrings[DtTemplateAttribute.OutputBin];
                         outputBinData.DependenceDevice = true;
                     }
-                    else if (outputBin == DtOutputBin.AutoSelect)
+                    else if (outputBin == DtOutputBin.Auto)
                     {
                         string resourceKey = s_resourceManager.GetResourceKey(outputBin, s_isPreset);
                         outputBinData.Value = s_resourceDictionary[resourceKey] as string;
@@ -2238,7 +2238,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                 DtOutputBin outputBin = (DtOutputBin)s_printSettings.GetValue(DtAttribute.OutputBin);
 
                 // プリンタから取得した文字列が存在するか、排紙ビンの設定を表示する文言か
-                if (s_templateAttributeSettingsStrings.ContainsKey(DtTemplateAttribute.OutputBin) || outputBin == DtOutputBin.AutoSelect)
+                if (s_templateAttributeSettingsStrings.ContainsKey(DtTemplateAttribute.OutputBin) || outputBin == DtOutputBin.Auto)
                 {
                     DtPrintStyle printStyle = (DtPrintStyle)s_printSettings.GetValue(DtAttribute.PrintStyle);
                     DtBookletType bookletType = (DtBookletType)s_printSettings.GetValue(DtAttribute.BindingCenter);
@@ -2248,11 +2248,11 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                     if (printStyle == DtPrintStyle.Booklet)
                     {
                         // 冊子組み部中綴じ
-                        if (bookletType == DtBookletType.Saddle)
+                        if (bookletType == DtBookletType.SaddleStitch)
                         {
                             // 折り_中折りあり左右２／３折り以外
                             if (folding != DtFolding.HalfDoubleParallel &&               // 中折りあり左右２
-                                folding != DtFolding.TripleParallel &&                   // ３折り（折り方）
+                                folding != DtFolding.CFold &&                   // ３折り（折り方）
                                 folding != DtFolding.TripleCross)                        // ３折り（折り方）クロス（みどり３折り）
                             {
                                 canOutputBin = true;
@@ -2264,7 +2264,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                     {
                         // 折り_中折りあり左右２／３折り以外
                         if (folding != DtFolding.HalfDoubleParallel &&                   // 中折りあり左右２
-                            folding != DtFolding.TripleParallel &&                       // ３折り（折り方）
+                            folding != DtFolding.CFold &&                       // ３折り（折り方）
                             folding != DtFolding.TripleCross)                            // ３折り（折り方）クロス（みどり３折り）
                         {
                             canOutputBin = true;
@@ -2293,7 +2293,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                 // 折り_中折りあり全て、３折り 以外
                 if (folding != DtFolding.HalfDoubleParallel &&                  // 中折りあり左右２
                     folding != DtFolding.HalfDoubleCross &&                     // 中折りあり左右２クロス
-                    folding != DtFolding.TripleParallel &&                      // ３折り（折り方）
+                    folding != DtFolding.CFold &&                      // ３折り（折り方）
                     folding != DtFolding.TripleCross)                           // ３折り（折り方）クロス（みどり３折り）
                 {
                     canFaceUpDown = true;
@@ -2416,7 +2416,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
             {
                 // 面付けの場合だけ
                 if (s_printSettings.IsExistAttribute(DtAttribute.PageLayout) &&
-                    (DtPageLayout)s_printSettings.GetValue(DtAttribute.PageLayout) != DtPageLayout.direct)
+                    (DtPageLayout)s_printSettings.GetValue(DtAttribute.PageLayout) != DtPageLayout.OneUp)
                 {
                     // プロパティ値が存在するかどうか
                     if (s_printSettings.IsExistAttribute(DtAttribute.Borderline))
@@ -2455,7 +2455,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
             {
                 // 冊子ではない場合
                 if (s_printSettings.IsExistAttribute(DtAttribute.PrintStyle) &&
-                    (DtPrintStyle)s_printSettings.GetValue(DtAttribute.PrintStyle) != DtPrintStyle.Pamphlet)
+                    (DtPrintStyle)s_printSettings.GetValue(DtAttribute.PrintStyle) != DtPrintStyle.Booklet)
                 {
                     // プロパティ値が存在するかどうか
                     if (s_printSettings.IsExistAttribute(DtAttribute.PrintFirstPage))
@@ -2494,7 +2494,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
             {
                 // 冊子ではない場合
                 if (s_printSettings.IsExistAttribute(DtAttribute.PrintStyle) &&
-                    (DtPrintStyle)s_printSettings.GetValue(DtAttribute.PrintStyle) != DtPrintStyle.Pamphlet)
+                    (DtPrintStyle)s_printSettings.GetValue(DtAttribute.PrintStyle) != DtPrintStyle.Booklet)
                 {
                     // プロパティ値が存在するかどうか
                     if (s_printSettings.IsExistAttribute(DtAttribute.PrintLastPage))
@@ -2551,19 +2551,19 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                     {
                         // Both letter-based mixed sizes share one glossary text here, unlike the
                         // preview paper-size getter, which has a separate text for each.
-                        case (int)DtPaperSize.LTRLGLMixedPaper:
+                        case (int)DtPaperSize.MixedPaperLTRLGL:
                             mixedPaperStr = s_resourceDictionary["GL_BND_0073_0043"] as string;
                             break;
 
-                        case (int)DtPaperSize.LTR1117MixedPaper:
+                        case (int)DtPaperSize.MixedPaperLTR1117:
                             mixedPaperStr = s_resourceDictionary["GL_BND_0073_0043"] as string;
                             break;
 
-                        case (int)DtPaperSize.B5B4MixedPaper:
+                        case (int)DtPaperSize.MixedPaperB5B4:
                             mixedPaperStr = s_resourceDictionary["GL_BND_0073_0042"] as string;
                             break;
 
-                        case (int)DtPaperSize.A4A3MixedPaper:
+                        case (int)DtPaperSize.MixedPaperA4A3:
                             mixedPaperStr = s_resourceDictionary["GL_BND_0073_0041"] as string;
                             break;
                     }
@@ -2663,7 +2663,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                     // With a staple set, the value is the staple position text. One row then
                     // carries both the staple setting and its position, where the preview list
                     // uses two rows.
-                    if (DtStaple.None == staple)        // ステープルなし
+                    if (DtStaple.Off == staple)        // ステープルなし
                     {
                         resourceKey = s_resourceManager.GetResourceKey(staple, false);
                     }

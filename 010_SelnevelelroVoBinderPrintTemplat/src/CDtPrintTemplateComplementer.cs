@@ -9,6 +9,7 @@ using Selnevel.elroVo.Binder.Common;
 
 namespace Selnevel.elroVo.Binder.PrintTemplate
 {
+    using Convert = System.Convert;
     internal static class CDtPrintTemplateComplementer
     {
         /// <summary>
@@ -63,7 +64,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                     // Booklet templates take only the paper source, from index 9, and no hole
                     // punch entry. Other templates read indices 7 and 8 when the paper size is 0,
                     // and 9 and 10 otherwise.
-                    if ((DtPrintStyle)completedPrintSettings.GetValue(DtAttribute.PrintStyle) != DtPrintStyle.dtPrintStyleBooklet)
+                    if ((DtPrintStyle)completedPrintSettings.GetValue(DtAttribute.PrintStyle) != DtPrintStyle.Booklet)
                     {
                         if ((int)completedPrintSettings.GetValue(DtAttribute.PaperSize) != 0)
                         {
@@ -128,7 +129,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
 
                 compatiblePrintSettings = new SortedList<int, object>();
                 ReadOnlyCollection<DtAttribute> attributeList = CDtAttributeInformation.GetUsableIDList(
-                    DtAttributeTarget.dtPrintSettings,
+                    DtAttributeTarget.Document,
                     5u,
                     2u
                 );
@@ -138,7 +139,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                     object value = null;
 
                     // dtFitToMedia is always taken from the defaults, whatever the input holds.
-                    if (id == DtAttribute.dtFitToMedia)
+                    if (id == DtAttribute.FitPrintableArea)
                     {
                         value = s_defaultPrintSettings.GetValue(id);
                     }
@@ -147,7 +148,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                         // A mixed paper size is collapsed to a fixed size using the A4 component.
                         if (CDtMixedPaperInformation.IsMixedPaper((int)i_printSettings[ID]))
                         {
-                            value = CDtMixedPaperInformation.GetFixedPaperSizeID((int)i_printSettings[ID], DtComponentMixedPaper.dtA4);
+                            value = CDtMixedPaperInformation.GetFixedPaperSizeID((int)i_printSettings[ID], DtComponentMixedPaper.SmallPaper);
                         }
                         else
                         {
@@ -158,10 +159,10 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                     {
                         // Only none and top stapling survive; every other staple value becomes
                         // none.
-                        if ((DtStaple)i_printSettings[ID] != DtStaple.dtStapleNone &&
-                            (DtStaple)i_printSettings[ID] != DtStaple.dtStapleTop)
+                        if ((DtStaple)i_printSettings[ID] != DtStaple.Off &&
+                            (DtStaple)i_printSettings[ID] != DtStaple.TopLeft)
                         {
-                            value = DtStaple.dtStapleNone;
+                            value = DtStaple.Off;
                         }
                         else
                         {
@@ -172,13 +173,13 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                     {
                         // Unknown falls back to the default format, and any value above 8 becomes
                         // dtTabPaperFormatA4TabNone.
-                        if ((DtTabPaperFormat)i_printSettings[ID] == DtTabPaperFormat.dtTabPaperFormatUnknown)
+                        if ((DtTabPaperFormat)i_printSettings[ID] == DtTabPaperFormat.Unknown)
                         {
                             value = s_defaultPrintSettings.GetValue(id);
                         }
                         else if ((int)i_printSettings[ID] > 8)
                         {
-                            value = DtTabPaperFormat.dtTabPaperFormatA4TabNone;
+                            value = DtTabPaperFormat.A4TabNone;
                         }
                         else
                         {
@@ -189,9 +190,9 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                     {
                         // Auto colour mode is narrowed to dtColorModeAutoColor, the same rule
                         // GetBasePrintSettings applies.
-                        if ((DtColorMode)i_printSettings[ID] == DtColorMode.dtColorModeAuto)
+                        if ((DtColorMode)i_printSettings[ID] == DtColorMode.Auto)
                         {
-                            value = DtColorMode.dtColorModeAutoColor;
+                            value = DtColorMode.Auto;
                         }
                         else
                         {
@@ -204,26 +205,26 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                         // together.
                         switch ((DtPageLayoutOrder)i_printSettings[ID])
                         {
-                            case DtPageLayoutOrder.dtPageLayoutOrder:
+                            case DtPageLayoutOrder.None:
                                 // The plain dtPageLayoutOrder value needs dtPageLayout in the
                                 // input to choose between booklet and top-left order.
                                 DtPageLayout layout = (DtPageLayout)i_printSettings[(int)DtAttribute.PageLayout];
                                 // Print style of Booklet is 1-up or 2-up.
-                                if (layout == DtPageLayout.dtPageLayout2Up)
+                                if (layout == DtPageLayout.TwoUp)
                                 {
-                                    value = DtPageLayoutOrder.dtPageLayoutOrderBooklet;
+                                    value = DtPageLayoutOrder.Booklet;
                                 }
                                 else
                                 {
-                                    value = DtPageLayoutOrder.dtPageLayoutOrderTopLeft;
+                                    value = DtPageLayoutOrder.AcrossFromUpperLeft;
                                 }
                                 break;
 
-                            case DtPageLayoutOrder.dtPageLayoutOrderBopRight:
-                            case DtPageLayoutOrder.dtPageLayoutOrderRightBop:
-                            case DtPageLayoutOrder.dtPageLayoutOrderRightTop:
+                            case DtPageLayoutOrder.LeftFromLowerRight:
+                            case DtPageLayoutOrder.UpperFromLowerRight:
+                            case DtPageLayoutOrder.DownFromUpperRight:
                                 // Layout order of Booklet is TopLeft.
-                                value = DtPageLayoutOrder.dtPageLayoutOrderTopLeft;
+                                value = DtPageLayoutOrder.AcrossFromUpperLeft;
                                 break;
 
                             default:
@@ -266,7 +267,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                 CDtDefines.LOGGER.LogFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "Argument1 = {0}", i_printSettings);
 
                 basePrintSettings = new SortedList<int, object>();
-                ReadOnlyCollection<DtAttribute> attributeList = CDtAttributeInformation.GetUsableIDList(DtAttributeTarget.dtPrintSettings);
+                ReadOnlyCollection<DtAttribute> attributeList = CDtAttributeInformation.GetUsableIDList(DtAttributeTarget.Document);
                 foreach (DtAttribute id in attributeList)
                 {
                     int ID = (int)id;
@@ -299,22 +300,22 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                     {
                         value = getBasePrintSettingsOfTabPaperFormat(i_printSettings);
                     }
-                    else if (id.Equals(DtAttribute.dtOutputOffsetTop) && 
-                        (DtPrintStyle)(i_printSettings[(int)DtAttribute.PrintStyle]) == DtPrintStyle.dtPrintStyleBooklet &&
-                        (uint)(int)(DtBookletType)i_printSettings[(int)DtAttribute.dtBookletArrange] != 0)
+                    else if (id.Equals(DtAttribute.OutputOffset) && 
+                        (DtPrintStyle)(i_printSettings[(int)DtAttribute.PrintStyle]) == DtPrintStyle.Booklet &&
+                        (uint)(int)(DtBookletType)i_printSettings[(int)DtAttribute.BookletType] != 0)
                     {
-                        value = DtOutputOffset.dtOutputOffsetNone;
+                        value = DtOutputOffset.False;
                     }
-                    else if (id.Equals(DtAttribute.dtOutputOffsetTop) && 
-                        (DtPrintStyle)(i_printSettings[(int)DtAttribute.PrintStyle]) != DtPrintStyle.dtPrintStyleBooklet &&
-                        (DtStaple)i_printSettings[(int)DtAttribute.Staple] != DtStaple.dtStapleNone)
+                    else if (id.Equals(DtAttribute.OutputOffset) && 
+                        (DtPrintStyle)(i_printSettings[(int)DtAttribute.PrintStyle]) != DtPrintStyle.Booklet &&
+                        (DtStaple)i_printSettings[(int)DtAttribute.Staple] != DtStaple.Off)
                     {
-                        value = DtOutputOffset.dtOutputOffsetNone;
+                        value = DtOutputOffset.False;
                     }
                     else if (id.Equals(DtAttribute.OutputMethod) && 
-                        (DtStaple)i_printSettings[(int)DtAttribute.Staple] == DtStaple.dtStapleSaddleStitch)
+                        (DtStaple)i_printSettings[(int)DtAttribute.Staple] == DtStaple.SaddleStitch)
                     {
-                        value = DtOutputMethod.dtOutputMethodNoOffset;
+                        value = DtOutputMethod.Off;
                     }
                     else if (id.Equals(DtAttribute.ManuscriptArrange))
                     {
@@ -362,7 +363,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                 CDtDefines.LOGGER.LogFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "Argument1 = {0}", i_printSettings);
 
                 differentPrintSettings = new SortedList<int, object>();
-                ReadOnlyCollection<DtAttribute> attributeList = CDtAttributeInformation.GetUsableIDList(DtAttributeTarget.dtPrintSettings);
+                ReadOnlyCollection<DtAttribute> attributeList = CDtAttributeInformation.GetUsableIDList(DtAttributeTarget.Document);
                 foreach (DtAttribute id in attributeList)
                 {
                     int ID = (int)id;
@@ -713,7 +714,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                     CDtStampManager stampManager = (CDtStampManager)i_printSettings[(int)DtAttribute.StampSetting];
                     if (stampManager != null)
                     {
-                        bool isCheckedData = stampManager.StampList.Any(element => element.State == DtStampState.dtStampStateValid);
+                        bool isCheckedData = stampManager.StampList.Any(element => element.State == DtStampState.Valid);
                         if (!isCheckedData)
                         {
                             value = false;
@@ -748,7 +749,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                     {
                         foreach (CDtStampData stamp in stampManager.StampList)
                         {
-                            stampManager.SetStampState(stamp.Id, DtStampState.dtStampStateInvalid);
+                            stampManager.SetStampState(stamp.Id, DtStampState.Invalid);
                         }
                     }
                 }
@@ -770,9 +771,9 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
             {
                 CDtDefines.LOGGER.LogLocalFunctionStart(strMethodName, "Argument1 = {0}", i_printSettings);
 
-                if ((DtColorMode)i_printSettings[(int)DtAttribute.ColorMode] == DtColorMode.dtColorModeAuto)
+                if ((DtColorMode)i_printSettings[(int)DtAttribute.ColorMode] == DtColorMode.Auto)
                 {
-                    value = DtColorMode.dtColorModeAutoColor;
+                    value = DtColorMode.Auto;
                 }
                 else
                 {
@@ -802,24 +803,24 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
 
                 switch ((DtPageLayoutOrder)i_printSettings[(int)DtAttribute.PageLayoutOrder])
                 {
-                    case DtPageLayoutOrder.dtPageLayoutOrder:
+                    case DtPageLayoutOrder.None:
                         DtPageLayout layout = (DtPageLayout)i_printSettings[(int)DtAttribute.PageLayout];
                         // Print style of Booklet is 1-up or 2-up.
-                        if (layout == DtPageLayout.dtPageLayout2Up)
+                        if (layout == DtPageLayout.TwoUp)
                         {
-                            value = DtPageLayoutOrder.dtPageLayoutOrderBooklet;
+                            value = DtPageLayoutOrder.Booklet;
                         }
                         else
                         {
-                            value = DtPageLayoutOrder.dtPageLayoutOrderTopLeft;
+                            value = DtPageLayoutOrder.AcrossFromUpperLeft;
                         }
                         break;
 
-                    case DtPageLayoutOrder.dtPageLayoutOrderBopRight:
-                    case DtPageLayoutOrder.dtPageLayoutOrderRightBop:
-                    case DtPageLayoutOrder.dtPageLayoutOrderRightTop:
+                    case DtPageLayoutOrder.LeftFromLowerRight:
+                    case DtPageLayoutOrder.UpperFromLowerRight:
+                    case DtPageLayoutOrder.DownFromUpperRight:
                         // Layout order of Booklet is TopLeft.
-                        value = DtPageLayoutOrder.dtPageLayoutOrderTopLeft;
+                        value = DtPageLayoutOrder.AcrossFromUpperLeft;
                         break;
 
                     default:
@@ -849,9 +850,9 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
 
                 switch ((DtStaple)i_printSettings[(int)DtAttribute.Staple])
                 {
-                    case DtStaple.dtStapleSaddleStitchStaple55:
-                    case DtStaple.dtStapleSaddleStitchStaple65:
-                        value = DtStaple.dtStapleNone;
+                    case DtStaple.SaddleStitchStaple55:
+                    case DtStaple.SaddleStitchStaple65:
+                        value = DtStaple.Off;
                         break;
 
                     default:
@@ -880,7 +881,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
             {
                 CDtDefines.LOGGER.LogLocalFunctionStart(strMethodName, "Argument1 = {0}", i_printSettings);
 
-                if ((DtTabPaperFormat)i_printSettings[(int)DtAttribute.TabPaperFormat] == DtTabPaperFormat.dtTabPaperFormatUnknown)
+                if ((DtTabPaperFormat)i_printSettings[(int)DtAttribute.TabPaperFormat] == DtTabPaperFormat.Unknown)
                 {
                     value = (DtTabPaperFormat)s_defaultPrintSettings.GetValue(DtAttribute.TabPaperFormat);
                 }
@@ -912,9 +913,9 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
 
                 if (!i_printSettings.ContainsKey((int)DtAttribute.ManuscriptArrange))
                 {
-                    if (!(bool)i_printSettings[(int)DtAttribute.dtFitToMedia])
+                    if (!(bool)i_printSettings[(int)DtAttribute.FitPrintableArea])
                     {
-                        value = DtManuscriptArrange.dtManuscriptArrangeEqualSize;
+                        value = DtManuscriptArrange.AutoAdjustPageLayout;
                     }
                 }
                 else
@@ -955,29 +956,29 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                 if (i_printSettings.ContainsKey((int)DtAttribute.ScaleAccordingPrintArea))
                 {
                     value = i_printSettings[(int)DtAttribute.ScaleAccordingPrintArea];
-                    if ((DtScaleAccordingPrintArea)value == DtScaleAccordingPrintArea.dtScaleAccordingPrintAreaOn)
+                    if ((DtScaleAccordingPrintArea)value == DtScaleAccordingPrintArea.FitPrintArea)
                     {
                         DtPrintAreaType printAreaType = (DtPrintAreaType)i_printSettings[(int)DtAttribute.PrintAreaType];
-                        bool fitToMedia = printAreaType == DtPrintAreaType.dtPrintAreaTypeRecommend ? true : false;
-                        io_settings.Add((int)DtAttribute.dtFitToMedia, fitToMedia);
+                        bool fitToMedia = printAreaType == DtPrintAreaType.DevicePrintableArea ? true : false;
+                        io_settings.Add((int)DtAttribute.FitPrintableArea, fitToMedia);
                     }
                     else
                     {
-                        io_settings.Add((int)DtAttribute.dtFitToMedia, false);
+                        io_settings.Add((int)DtAttribute.FitPrintableArea, false);
                     }
                 }
                 else
                 {
-                    bool value1 = (bool)i_printSettings[(int)DtAttribute.dtFitToMedia];
+                    bool value1 = (bool)i_printSettings[(int)DtAttribute.FitPrintableArea];
                     if (value1)
                     {
-                        value = DtScaleAccordingPrintArea.dtScaleAccordingPrintAreaOn;
+                        value = DtScaleAccordingPrintArea.FitPrintArea;
                     }
                     else
                     {
-                        value = DtScaleAccordingPrintArea.dtScaleAccordingPrintAreaOff;
+                        value = DtScaleAccordingPrintArea.OriginalSize;
                     }
-                    io_settings.Add((int)DtAttribute.dtFitToMedia, value1);
+                    io_settings.Add((int)DtAttribute.FitPrintableArea, value1);
                 }
             }
             finally
@@ -1008,7 +1009,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                     object bookletManuscriptAdjustment;
                     if (i_printSettings.TryGetValue((int)DtAttribute.BookletManuscriptAdjustment, out bookletManuscriptAdjustment))
                     {
-                        if ((DtBookletManuscriptAdjustment)bookletManuscriptAdjustment == DtBookletManuscriptAdjustment.dtBookletManuscriptAdjustmentTostio)
+                        if ((DtBookletManuscriptAdjustment)bookletManuscriptAdjustment == DtBookletManuscriptAdjustment.MoveToBindingPosition)
                         {
                             marginArea.InSideMargin = 0;
                         }

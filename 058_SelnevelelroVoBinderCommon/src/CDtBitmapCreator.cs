@@ -172,21 +172,21 @@ namespace Selnevel.elroVo.Binder.Common
 				//カラーモードがAutoColorの場合は原稿を解析し、カラー種別を判定する
 				if (ColorMode.AutoColor == this.ColorFormat) {
 					//アノテーションを描画しないオプション
-					IwControlFlags drawOptionFlags = IwControlFlags.None;
+					IwControlFlags drawOptionFlags = IwControlFlags.DalviniaCFNone;
 					// The annotation flag matches the one DrawPdfPage uses, so detection judges
 					// the same content that is rendered.
 					if (!this.IsAnnotationDrawing) {
-						drawOptionFlags |= IwControlFlags.ImagingOptionsNoAnnotsImagingFlag;
+						drawOptionFlags |= IwControlFlags.DalviniaCFDisableDrawAnnotation;
 					}
 					IwColorType colorType = i_pdfDocument.GetColorType(i_targetPageNo, drawOptionFlags);
 					switch (colorType) {
-						case IwColorType.Monochrome:
+						case IwColorType.ColorTypeBlackAndWhite:
 							{
 								//モノクロ
 								this.ColorFormat = ColorMode.Monochrome;
 							}
 							break;
-						case IwColorType.Grayscale:
+						case IwColorType.ColorTypeGrayscale:
 							{
 								//グレースケール
 								this.ColorFormat = ColorMode.GrayScale;
@@ -364,22 +364,22 @@ namespace Selnevel.elroVo.Binder.Common
 				drawingInfo.ResolutionY = (IW_DALVINIA_FIXED)CIwTypeConverter.DoubleToFixed(this.DpiY);
 				drawingInfo.PageRotateAngle = CIwTypeConverter.Int32ToFixed(0);
 				drawingInfo.ColorSettings = new CIwColorConversionSettings();
-				drawingInfo.DrawingAreaCoordinate = IwCoordinateType.MediaBox;
+				drawingInfo.DrawingAreaCoordinate = IwCoordinateType.PdfUserCoordinate;
 				drawingInfo.CallBackInfo = new CIwCallBackFuncInfo();
 				drawingInfo.CancelEvent = null;
-				drawingInfo.ControlFlags = IwControlFlags.None;
+				drawingInfo.ControlFlags = IwControlFlags.DalviniaCFNone;
 
                 //グレースケール画像保存
                 if (this.ColorFormat == ColorMode.GrayScale)
 				{
 					// Only GrayScale sets this flag. Monochrome is drawn without it and binarized
 					// later in CreateBitmapFrame.
-					drawingInfo.ControlFlags |= IwControlFlags.GrayscaleImageSelection;
+					drawingInfo.ControlFlags |= IwControlFlags.DalviniaCFDrawGrayScale;
 				}
 				//アノテーションを描画しないオプション
 				if (!this.IsAnnotationDrawing)
 				{
-					drawingInfo.ControlFlags |= IwControlFlags.ImagingOptionsNoAnnotsImagingFlag;
+					drawingInfo.ControlFlags |= IwControlFlags.DalviniaCFDisableDrawAnnotation;
 				}
 
 				//描画を行う
@@ -453,20 +453,20 @@ namespace Selnevel.elroVo.Binder.Common
 				drawingInfo.ResolutionY = (IW_DALVINIA_FIXED)CIwTypeConverter.DoubleToFixed(this.DpiY);
 				drawingInfo.PageRotateAngle = CIwTypeConverter.Int32ToFixed(0);
 				drawingInfo.ColorSettings = new CIwColorConversionSettings();
-				drawingInfo.DrawingAreaCoordinate = IwCoordinateType.MediaBox;
+				drawingInfo.DrawingAreaCoordinate = IwCoordinateType.PdfUserCoordinate;
 				drawingInfo.CallBackInfo = new CIwCallBackFuncInfo();
 				drawingInfo.CancelEvent = null;
-				drawingInfo.ControlFlags = IwControlFlags.None;
+				drawingInfo.ControlFlags = IwControlFlags.DalviniaCFNone;
 
 				//グレースケール画像保存
 				if (this.ColorFormat == ColorMode.GrayScale)
 				{
-					drawingInfo.ControlFlags |= IwControlFlags.GrayscaleImageSelection;
+					drawingInfo.ControlFlags |= IwControlFlags.DalviniaCFDrawGrayScale;
 				}
 				//アノテーションを描画しないオプション
 				if (!this.IsAnnotationDrawing)
 				{
-					drawingInfo.ControlFlags |= IwControlFlags.ImagingOptionsNoAnnotsImagingFlag;
+					drawingInfo.ControlFlags |= IwControlFlags.DalviniaCFDisableDrawAnnotation;
 				}
 
 				//描画を行う

@@ -47,8 +47,8 @@ namespace Selnevel.elroVo.Binder.Common
         {
             DtPdfPageImageWarning warning = DtPdfPageImageWarning.None;
             // The rendering warning is received into a local and then dropped, so callers of this
-            // accessor never see it. The None set above is always replaced by the out value.
-            return m_pdfModelData.PdfModel.GetPdfBasicIF().GetPageImage(i_pageIndex, i_pageDrawingInfo, out warning);
+            // accessor never see it. The None set above is passed in and may be replaced by the call.
+            return m_pdfModelData.PdfModel.GetPdfBasicIF().GetPageImage(i_pageIndex, i_pageDrawingInfo, ref warning);
         }
         /// <summary>
         /// 注釈情報の有無を取得

@@ -945,8 +945,8 @@ namespace Selnevel.elroVo.Binder.Common
         /// <returns>指定ページ番号の画像</returns>
         public MemoryStream GetPageImage( int i_pageIndex, CIwDrawingInfo i_pageDrawingInfo )
         {
-            // Starts from NotWarning, and the warning the call reports is discarded.
-            DtPdfPageImageWarning imageWarning = DtPdfPageImageWarning.NotWarning;
+            // Starts from None, and the warning the call reports is discarded.
+            DtPdfPageImageWarning imageWarning = DtPdfPageImageWarning.None;
             MemoryStream pageImage = GetPageImage(i_pageIndex, i_pageDrawingInfo, ref imageWarning);
 
             return pageImage;

@@ -79,5 +79,74 @@ namespace Selnevel.elroVo.Binder.Common
 
         /// <summary>オフセット可能な最大部数</summary>
         MAX_NUM_OF_COPY_FOR_OFFSET,
+
+        /// <summary>用紙サイズ</summary>
+        PaperSize,
+
+        /// <summary>用紙方向</summary>
+        PaperOrient,
+
+        /// <summary>ページレイアウト</summary>
+        PageLayout,
+
+        /// <summary>ページレイアウト順序</summary>
+        PageLayoutOrder,
+
+        /// <summary>チャプター終端</summary>
+        ChapterEnd,
+
+        /// <summary>カラーモード</summary>
+        ColorMode,
+
+        /// <summary>2色の組み合わせ</summary>
+        TwoToneColorCombinations,
+
+        /// <summary>印刷形式</summary>
+        PrintStyle,
+
+        /// <summary>とじ位置</summary>
+        BindingLocation,
+
+        /// <summary>ステープル</summary>
+        Staple,
+
+        /// <summary>折り</summary>
+        Folding,
+
+        /// <summary>折りパターン</summary>
+        FoldPattern,
+
+        /// <summary>製本の種類</summary>
+        BookletType,
+
+        /// <summary>開き方向</summary>
+        BookOpening,
+
+        /// <summary>給紙トレイ</summary>
+        PaperSource,
+
+        /// <summary>表紙の給紙トレイ</summary>
+        FrontCoverSource,
+
+        /// <summary>挿入紙の給紙トレイ</summary>
+        InsertedSheetSource,
+
+        /// <summary>裏表紙の給紙トレイ</summary>
+        BackCoverSource,
+
+        /// <summary>出力方法</summary>
+        OutputMethod,
+
+        /// <summary>排紙先</summary>
+        OutputBin,
+
+        /// <summary>排紙面</summary>
+        FaceUpDown,
+
+        /// <summary>境界線</summary>
+        Borderline,
+
+        /// <summary>原稿の配置</summary>
+        ManuscriptArrange,
     }
 }

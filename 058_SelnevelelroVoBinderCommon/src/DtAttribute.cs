@@ -385,5 +385,167 @@ namespace Selnevel.elroVo.Binder.Common
 
         /// <summary>UseLayoutedHeaderFooter</summary>
         UseLayoutedHeaderFooter = 126,
+
+        /// <summary>FrontCoverSheetPrint</summary>
+        FrontCoverSheetPrint = 127,
+
+        /// <summary>BackCoverSheetPrint</summary>
+        BackCoverSheetPrint = 128,
+
+        /// <summary>FrontSpineSheetPrint</summary>
+        FrontSpineSheetPrint = 129,
+
+        /// <summary>BackSpineSheetPrint</summary>
+        BackSpineSheetPrint = 130,
+
+        /// <summary>FrontCoverSheetString</summary>
+        FrontCoverSheetString = 131,
+
+        /// <summary>BackCoverSheetString</summary>
+        BackCoverSheetString = 132,
+
+        /// <summary>FrontSpineSheetString</summary>
+        FrontSpineSheetString = 133,
+
+        /// <summary>BackSpineSheetString</summary>
+        BackSpineSheetString = 134,
+
+        /// <summary>FrontSpine</summary>
+        FrontSpine = 135,
+
+        /// <summary>FrontCoverSheetHeaderFooter</summary>
+        FrontCoverSheetHeaderFooter = 136,
+
+        /// <summary>FrontSpineSheetHeaderFooter</summary>
+        FrontSpineSheetHeaderFooter = 137,
+
+        /// <summary>TrustPrint</summary>
+        TrustPrint = 138,
+
+        /// <summary>Cover</summary>
+        Cover = 139,
+
+        /// <summary>USERDEFINESOURCE</summary>
+        USERDEFINESOURCE = 140,
+
+        /// <summary>OUTPUTSETTING</summary>
+        OUTPUTSETTING = 141,
+
+        /// <summary>MAKEBOOKLET</summary>
+        MAKEBOOKLET = 142,
+
+        /// <summary>USINGFAX</summary>
+        USINGFAX = 143,
+
+        /// <summary>FOLDER</summary>
+        FOLDER = 144,
+
+        /// <summary>FOLDER_PAPER_SOURCE</summary>
+        FOLDER_PAPER_SOURCE = 145,
+
+        /// <summary>WIN32DEVMODE_PAPERSIZE</summary>
+        WIN32DEVMODE_PAPERSIZE = 146,
+
+        /// <summary>WIN32DEVMODE_PAPERORIENT</summary>
+        WIN32DEVMODE_PAPERORIENT = 147,
+
+        /// <summary>WIN32DEVMODE_BINDING</summary>
+        WIN32DEVMODE_BINDING = 148,
+
+        /// <summary>WIN32DEVMODE_PRINTSTYLE</summary>
+        WIN32DEVMODE_PRINTSTYLE = 149,
+
+        /// <summary>WIN32DEVMODE_PAPERWEIGHT</summary>
+        WIN32DEVMODE_PAPERWEIGHT = 150,
+
+        /// <summary>WIN32DEVMODE_STAPLE</summary>
+        WIN32DEVMODE_STAPLE = 151,
+
+        /// <summary>WIN32DEVMODE_DUPLEX</summary>
+        WIN32DEVMODE_DUPLEX = 152,
+
+        /// <summary>WIN32DEVMODE_STAPLE_POSITION</summary>
+        WIN32DEVMODE_STAPLE_POSITION = 153,
+
+        /// <summary>WIN32DEVMODE_PUNCH</summary>
+        WIN32DEVMODE_PUNCH = 154,
+
+        /// <summary>WIN32DEVMODE_REFINEDETAILLEVEL</summary>
+        WIN32DEVMODE_REFINEDETAILLEVEL = 155,
+
+        /// <summary>WIN32DEVMODE_COPIES</summary>
+        WIN32DEVMODE_COPIES = 156,
+
+        /// <summary>WIN32DEVMODE_COLLATE</summary>
+        WIN32DEVMODE_COLLATE = 157,
+
+        /// <summary>WIN32DEVMODE_SMOOTHING</summary>
+        WIN32DEVMODE_SMOOTHING = 158,
+
+        /// <summary>WIN32DEVMODE_ENHANCECOLOR</summary>
+        WIN32DEVMODE_ENHANCECOLOR = 159,
+
+        /// <summary>WIN32DEVMODE_ADVANCEDSETTING1</summary>
+        WIN32DEVMODE_ADVANCEDSETTING1 = 160,
+
+        /// <summary>WIN32DEVMODE_ADVANCEDSETTING2</summary>
+        WIN32DEVMODE_ADVANCEDSETTING2 = 161,
+
+        /// <summary>WIN32DEVMODE_ADVANCEDSETTING3</summary>
+        WIN32DEVMODE_ADVANCEDSETTING3 = 162,
+
+        /// <summary>WIN32DEVMODE_ADVANCEDSETTING4</summary>
+        WIN32DEVMODE_ADVANCEDSETTING4 = 163,
+
+        /// <summary>WIN32DEVMODE_ADVANCEDSETTING5</summary>
+        WIN32DEVMODE_ADVANCEDSETTING5 = 164,
+
+        /// <summary>WIN32DEVMODE_INSERTER</summary>
+        WIN32DEVMODE_INSERTER = 165,
+
+        /// <summary>WIN32DEVMODE_INSERTERSPLIT</summary>
+        WIN32DEVMODE_INSERTERSPLIT = 166,
+
+        /// <summary>WIN32DEVMODE_INSERTERPAGENUMBER</summary>
+        WIN32DEVMODE_INSERTERPAGENUMBER = 167,
+
+        /// <summary>WIN32DEVMODE_COLORMODE</summary>
+        WIN32DEVMODE_COLORMODE = 168,
+
+        /// <summary>WIN32DEVMODE_COVERPAGE_PAPER_SOURCE</summary>
+        WIN32DEVMODE_COVERPAGE_PAPER_SOURCE = 169,
+
+        /// <summary>WIN32DEVMODE_COVERPAGE_DUPLEX</summary>
+        WIN32DEVMODE_COVERPAGE_DUPLEX = 170,
+
+        /// <summary>WIN32DEVMODE_COVERPAGE_PAPERTYPE</summary>
+        WIN32DEVMODE_COVERPAGE_PAPERTYPE = 171,
+
+        /// <summary>WIN32DEVMODE_COVERPAGE_INSERTER</summary>
+        WIN32DEVMODE_COVERPAGE_INSERTER = 172,
+
+        /// <summary>WIN32DEVMODE_COVERPAGE_INSERTERSPLIT</summary>
+        WIN32DEVMODE_COVERPAGE_INSERTERSPLIT = 173,
+
+        /// <summary>WIN32DEVMODE_COVERPAGE_CONTINUOUSMODE</summary>
+        WIN32DEVMODE_COVERPAGE_CONTINUOUSMODE = 174,
+
+        /// <summary>WIN32DEVMODE_FINE_PAPERWIDTH</summary>
+        WIN32DEVMODE_FINE_PAPERWIDTH = 175,
+
+        /// <summary>WIN32DEVMODE_FINE_PAPERHEIGHT</summary>
+        WIN32DEVMODE_FINE_PAPERHEIGHT = 176,
+
+        /// <summary>WIN32DEVMODE_COVERPAGE_FINE_PAPERWIDTH</summary>
+        WIN32DEVMODE_COVERPAGE_FINE_PAPERWIDTH = 177,
+
+        /// <summary>WIN32DEVMODE_COVERPAGE_FINE_PAPERHEIGHT</summary>
+        WIN32DEVMODE_COVERPAGE_FINE_PAPERHEIGHT = 178,
+
+        /// <summary>UseCoverHeaderFooter</summary>
+        UseCoverHeaderFooter = 179,
+
+        /// <summary>UseSlipSheetHeaderFooter</summary>
+        UseSlipSheetHeaderFooter = 180,
     }
 }

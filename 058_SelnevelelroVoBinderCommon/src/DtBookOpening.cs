@@ -23,6 +23,26 @@ namespace Selnevel.elroVo.Binder.Common
         /// <summary>
         /// 下開き
         /// </summary>
-        OPENING_BOTTOM = 4
+        OPENING_BOTTOM = 4,
+
+        /// <summary>
+        /// 横原稿の左開き
+        /// </summary>
+        LeftFromHorizontal = 5,
+
+        /// <summary>
+        /// 横原稿の右開き
+        /// </summary>
+        RightFromHorizontal = 6,
+
+        /// <summary>
+        /// 縦原稿の左開き
+        /// </summary>
+        LeftFromVertical = 7,
+
+        /// <summary>
+        /// 縦原稿の右開き
+        /// </summary>
+        RightFromVertical = 8
     }
 }

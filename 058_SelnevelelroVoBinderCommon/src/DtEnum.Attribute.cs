@@ -21,7 +21,32 @@ namespace Selnevel.elroVo.Binder.Common
         /// <summary>
         /// 2色
         /// </summary>
-        TwoTone = 4
+        TwoTone = 4,
+
+        /// <summary>
+        /// 自動
+        /// </summary>
+        Auto = 3,
+
+        /// <summary>
+        /// 2色/カラー自動
+        /// </summary>
+        TwoToneAndColor = 5,
+
+        /// <summary>
+        /// 対象外
+        /// </summary>
+        NA = 6,
+
+        /// <summary>
+        /// 黒のモノクロ
+        /// </summary>
+        blackMonochrome = 7,
+
+        /// <summary>
+        /// ECOモノクロ
+        /// </summary>
+        DtColorMode_EcoMono = 8
     }
 
     /// <summary>
@@ -127,7 +152,17 @@ namespace Selnevel.elroVo.Binder.Common
         /// <summary>
         /// とじ位置へ寄せる
         /// </summary>
-        MoveToBindingPosition = 1
+        MoveToBindingPosition = 1,
+
+        /// <summary>
+        /// 用紙に合わせる
+        /// </summary>
+        Fit = 2,
+
+        /// <summary>
+        /// 中央
+        /// </summary>
+        CENTER = 3
     }
 
     /// <summary>
@@ -232,7 +267,27 @@ namespace Selnevel.elroVo.Binder.Common
         /// <summary>
         /// その他
         /// </summary>
-        Other = 4
+        Other = 4,
+
+        /// <summary>
+        /// 三つ巻き折り（L）
+        /// </summary>
+        TripleRollFoldingL = 5,
+
+        /// <summary>
+        /// 三つ巻き折り（R）
+        /// </summary>
+        TripleRollFoldingR = 6,
+
+        /// <summary>
+        /// 三つ巻き折り（Z）
+        /// </summary>
+        TripleRollFoldingZ = 7,
+
+        /// <summary>
+        /// 三つ巻き折り（W）
+        /// </summary>
+        TripleRollFoldingW = 8
     }
 
     /// <summary>
@@ -248,7 +303,27 @@ namespace Selnevel.elroVo.Binder.Common
         /// <summary>
         /// フェイスダウン
         /// </summary>
-        FaceDown = 1
+        FaceDown = 1,
+
+        /// <summary>
+        /// 交互
+        /// </summary>
+        Alternate = 2,
+
+        /// <summary>
+        /// すべての部
+        /// </summary>
+        AllCopy = 3,
+
+        /// <summary>
+        /// 表紙の部
+        /// </summary>
+        CoverCopy = 4,
+
+        /// <summary>
+        /// 挿入紙の部
+        /// </summary>
+        InsertionCopy = 5
     }
 
     /// <summary>
@@ -264,7 +339,57 @@ namespace Selnevel.elroVo.Binder.Common
         /// <summary>
         /// 中央
         /// </summary>
-        Center = 1
+        Center = 1,
+
+        /// <summary>
+        /// 左上
+        /// </summary>
+        LeftTop = 2,
+
+        /// <summary>
+        /// 中央上
+        /// </summary>
+        CenterTop = 3,
+
+        /// <summary>
+        /// 右上
+        /// </summary>
+        RightTop = 4,
+
+        /// <summary>
+        /// 左中央
+        /// </summary>
+        LeftCenter = 5,
+
+        /// <summary>
+        /// 右中央
+        /// </summary>
+        RightCenter = 6,
+
+        /// <summary>
+        /// 左下
+        /// </summary>
+        LeftBottom = 7,
+
+        /// <summary>
+        /// 中央下
+        /// </summary>
+        CenterBottom = 8,
+
+        /// <summary>
+        /// 右下
+        /// </summary>
+        RightBottom = 9,
+
+        /// <summary>
+        /// 等倍（印刷エリアに合わせない）
+        /// </summary>
+        AutoAdjustPageLayout = 10,
+
+        /// <summary>
+        /// 任意調整（原稿配置オフセットで配置する）
+        /// </summary>
+        Custom = 11
     }
 
     /// <summary>
@@ -295,7 +420,67 @@ namespace Selnevel.elroVo.Binder.Common
         /// <summary>
         /// トンボ（実線）
         /// </summary>
-        CropMarksSolidLine = 4
+        CropMarksSolidLine = 4,
+
+        /// <summary>
+        /// 観音折り（折り線）
+        /// </summary>
+        BellyFoldFold = 5,
+
+        /// <summary>
+        /// 観音折り（断裁線）
+        /// </summary>
+        BellyFoldCut = 6,
+
+        /// <summary>
+        /// A3 Z折り窓付き（折り線）
+        /// </summary>
+        A3ZWindowedFold = 7,
+
+        /// <summary>
+        /// A3 Z折り窓付き（断裁線）
+        /// </summary>
+        A3ZWindowedCut = 8,
+
+        /// <summary>
+        /// A4 Z折り窓付き（折り線）
+        /// </summary>
+        A4ZWindowedFold = 9,
+
+        /// <summary>
+        /// A4 Z折り窓付き（断裁線）
+        /// </summary>
+        A4ZWindowedCut = 10,
+
+        /// <summary>
+        /// 観音製本
+        /// </summary>
+        BellyBinding = 11,
+
+        /// <summary>
+        /// 観音製本（挿入紙）
+        /// </summary>
+        BellyBindingInsertion = 12,
+
+        /// <summary>
+        /// 実線（標準）
+        /// </summary>
+        NormalSingleLine = 13,
+
+        /// <summary>
+        /// 破線
+        /// </summary>
+        NormalDash2Line = 14,
+
+        /// <summary>
+        /// 一点鎖線
+        /// </summary>
+        NormalDashDotLine = 15,
+
+        /// <summary>
+        /// 二点鎖線
+        /// </summary>
+        NormalDashDotDotLine = 16
     }
 
     /// <summary>

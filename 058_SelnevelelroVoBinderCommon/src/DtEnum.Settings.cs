@@ -29,7 +29,12 @@ namespace Selnevel.elroVo.Binder.Common
         /// <summary>
         /// ページ
         /// </summary>
-        Page = 4
+        Page = 4,
+
+        /// <summary>
+        /// 印刷
+        /// </summary>
+        Print = 8
     }
 
     /// <summary>
@@ -467,7 +472,17 @@ namespace Selnevel.elroVo.Binder.Common
         /// <summary>
         /// 指定されたプリンタ
         /// </summary>
-        SpecifiedPrinter = 1
+        SpecifiedPrinter = 1,
+
+        /// <summary>
+        /// Selnevelプリンタのみ
+        /// </summary>
+        SelnevelPrinterOnly = 2,
+
+        /// <summary>
+        /// すべてのプリンタ
+        /// </summary>
+        AllPrinter = 3
     }
 
     /// <summary>
@@ -614,7 +629,47 @@ namespace Selnevel.elroVo.Binder.Common
         /// <summary>
         /// 外三つ折り
         /// </summary>
-        OuterThreeFold = 6
+        OuterThreeFold = 6,
+
+        /// <summary>
+        /// 中折りあり左右２
+        /// </summary>
+        HalfDoubleParallel = 7,
+
+        /// <summary>
+        /// 中折りあり左右２クロス
+        /// </summary>
+        HalfDoubleCross = 8,
+
+        /// <summary>
+        /// ３折りクロス
+        /// </summary>
+        TripleCross = 9,
+
+        /// <summary>
+        /// すき間なし折り
+        /// </summary>
+        Nogapless = 10,
+
+        /// <summary>
+        /// 折りあり
+        /// </summary>
+        FoldOn = 11,
+
+        /// <summary>
+        /// 温度異常
+        /// </summary>
+        TemperatureAbnormal = 12,
+
+        /// <summary>
+        /// 中とじ
+        /// </summary>
+        SADDLESTITCH = 13,
+
+        /// <summary>
+        /// 中とじ(三つ折り)
+        /// </summary>
+        SADDLESTITCH_THREE = 14
     }
 
     /// <summary>
@@ -660,6 +715,11 @@ namespace Selnevel.elroVo.Binder.Common
         /// <summary>
         /// 12穴（上）
         /// </summary>
-        TwelveHolesTop = 6
+        TwelveHolesTop = 6,
+
+        /// <summary>
+        /// 地域別の穴
+        /// </summary>
+        RegionalHole = 7
     }
 }

@@ -43,7 +43,47 @@ namespace Selnevel.elroVo.Binder.Common
         /// <summary>
         /// グループ[回転]
         /// </summary>
-        GroupRotate = 6
+        GroupRotate = 6,
+
+        /// <summary>
+        /// 章ごとに部単位
+        /// </summary>
+        SetByChapter = 7,
+
+        /// <summary>
+        /// Captain
+        /// </summary>
+        Captain = 8,
+
+        /// <summary>
+        /// 一括出力
+        /// </summary>
+        FullOutput = 9,
+
+        /// <summary>
+        /// 章ごとに一括出力
+        /// </summary>
+        ChapterByFullOutput = 10,
+
+        /// <summary>
+        /// Captainごとに一括出力
+        /// </summary>
+        CaptainByFullOutput = 11,
+
+        /// <summary>
+        /// 通常
+        /// </summary>
+        Normal = 12,
+
+        /// <summary>
+        /// フェイスダウン
+        /// </summary>
+        FaceDown = 13,
+
+        /// <summary>
+        /// 逆順
+        /// </summary>
+        Reverse = 14
     }
 
     /// <summary>
@@ -75,7 +115,17 @@ namespace Selnevel.elroVo.Binder.Common
         /// <summary>
         /// True
         /// </summary>
-        True = 1
+        True = 1,
+
+        /// <summary>
+        /// DX1
+        /// </summary>
+        DX1 = 2,
+
+        /// <summary>
+        /// DX2
+        /// </summary>
+        DX2 = 3
     }
 
     /// <summary>
@@ -91,7 +141,17 @@ namespace Selnevel.elroVo.Binder.Common
         /// <summary>
         /// True
         /// </summary>
-        True = 1
+        True = 1,
+
+        /// <summary>
+        /// マスク
+        /// </summary>
+        Mask = 2,
+
+        /// <summary>
+        /// 暗証
+        /// </summary>
+        Pinned = 3
     }
 
     /// <summary>
@@ -148,7 +208,17 @@ namespace Selnevel.elroVo.Binder.Common
         /// <summary>
         /// 16up
         /// </summary>
-        SixteenUp = 16
+        SixteenUp = 16,
+
+        /// <summary>
+        /// 自動レイアウト（混合紙はページごとに用紙を決める）
+        /// </summary>
+        AutoLayout = 17,
+
+        /// <summary>
+        /// 交互ページレイアウト
+        /// </summary>
+        AlternatePages = 18
     }
 
     /// <summary>
@@ -199,7 +269,92 @@ namespace Selnevel.elroVo.Binder.Common
         /// <summary>
         /// 下から上、右から左
         /// </summary>
-        UpperFromLowerRight = 12
+        UpperFromLowerRight = 12,
+
+        /// <summary>
+        /// 左から右
+        /// </summary>
+        LeftToRight = 5,
+
+        /// <summary>
+        /// 右から左
+        /// </summary>
+        RightToLeft = 6,
+
+        /// <summary>
+        /// 上から下
+        /// </summary>
+        TopToBottom = 7,
+
+        /// <summary>
+        /// 原稿順
+        /// </summary>
+        ManuscriptOrder = 8,
+
+        /// <summary>
+        /// 原稿順（左開き・横）
+        /// </summary>
+        ManuscriptOrderLeftHorizontal = 13,
+
+        /// <summary>
+        /// 原稿順（左開き・縦）
+        /// </summary>
+        ManuscriptOrderLeftVertical = 14,
+
+        /// <summary>
+        /// 原稿順（右開き・横）
+        /// </summary>
+        ManuscriptOrderRightHorizontal = 15,
+
+        /// <summary>
+        /// 原稿順（右開き・縦）
+        /// </summary>
+        ManuscriptOrderRightVertical = 16,
+
+        /// <summary>
+        /// 冊子
+        /// </summary>
+        Booklet = 17,
+
+        /// <summary>
+        /// 表面左
+        /// </summary>
+        FrontLeft = 18,
+
+        /// <summary>
+        /// 表面上
+        /// </summary>
+        FrontTop = 19,
+
+        /// <summary>
+        /// 表裏2ページ
+        /// </summary>
+        FrontToBack2Pages = 20,
+
+        /// <summary>
+        /// 表裏4ページ
+        /// </summary>
+        FrontToBack4Pages = 21,
+
+        /// <summary>
+        /// 表左・裏Nアップ
+        /// </summary>
+        FrontLeftBackNup = 22,
+
+        /// <summary>
+        /// 表Nアップ・裏右
+        /// </summary>
+        FrontNupBackRight = 23,
+
+        /// <summary>
+        /// 左から右(反転)
+        /// </summary>
+        LeftToRightMirror = 24,
+
+        /// <summary>
+        /// 上から下(右から)
+        /// </summary>
+        TopToBottomRight = 25
     }
     /// <summary>
     /// 印刷対象と排出順の属性
@@ -244,7 +399,12 @@ namespace Selnevel.elroVo.Binder.Common
         /// <summary>
         /// 用紙領域
         /// </summary>
-        PaperArea = 3
+        PaperArea = 3,
+
+        /// <summary>
+        /// 原稿サイズ
+        /// </summary>
+        ManuscriptSize = 4
     }
     /// <summary>
     /// オブジェクト排出方法の属性
@@ -311,7 +471,53 @@ namespace Selnevel.elroVo.Binder.Common
         /// <summary>
         /// 13X19の属性
         /// </summary>
-        ExtendedPaper13X19 = 4323
+        ExtendedPaper13X19 = 4323,
+
+        /// <summary>
+        /// ユーザー定義(DMPAPER_USER)
+        /// </summary>
+        UserDefined = 256,
+
+        /// <summary>
+        /// 混載(自動用紙選択)
+        /// </summary>
+        MA_AUTO = -5,
+
+        /// <summary>
+        /// 混載(推奨用紙選択)
+        /// </summary>
+        MA_RECOMMEND = -6,
+
+        /// <summary>
+        /// 混載(任意用紙選択)
+        /// </summary>
+        MA_MANUAL = -7,
+
+        /// <summary>
+        /// 混載(めくり)
+        /// </summary>
+        MA_COMBINE = -8,
+
+        /// <summary>
+        /// 混載(A3)
+        /// </summary>
+        PaperSizeMixedA3 = -9,
+
+        /// <summary>
+        /// 混載(A3ノビ)
+        /// </summary>
+        PaperSizeMixedA3Nori = -10,
+
+        /// <summary>
+        /// 混載(A4)
+        /// </summary>
+        PaperSizeMixedA4 = -11,
+
+        /// <summary>
+        /// 混載(B4)
+        /// </summary>
+        PaperSizeMixedB4 = -12
+
         #endregion
     }
     /// <summary>
@@ -352,7 +558,12 @@ namespace Selnevel.elroVo.Binder.Common
         /// <summary>
         /// 短手
         /// </summary>
-        Landscape = 2
+        Landscape = 2,
+
+        /// <summary>
+        /// 自動
+        /// </summary>
+        Auto = 3
     }
 
     /// <summary>
@@ -418,7 +629,17 @@ namespace Selnevel.elroVo.Binder.Common
         /// <summary>
         /// 合計が12面以下のカスタムタブ
         /// </summary>
-        CustomTab = 100
+        CustomTab = 100,
+
+        /// <summary>
+        /// 不明
+        /// </summary>
+        Unknown = -1,
+
+        /// <summary>
+        /// A4タブなし
+        /// </summary>
+        A4TabNone = -2
     }
 
     /// <summary>
@@ -463,6 +684,10 @@ namespace Selnevel.elroVo.Binder.Common
     /// </summary>
     public enum DtPrintStyle
     {
+        /// <summary>
+        /// 指定なし
+        /// </summary>
+        None = 0,
 
         /// <summary>
         /// OneSide
@@ -477,9 +702,24 @@ namespace Selnevel.elroVo.Binder.Common
 
 
         /// <summary>
-        /// Booklet
+        /// 製本
         /// </summary>
-        Booklet = 3
+        Booklet = 3,
+
+        /// <summary>
+        /// 両面(製本)
+        /// </summary>
+        Back2Back = 4,
+
+        /// <summary>
+        /// 無線とじ
+        /// </summary>
+        PerfectBinding = 5,
+
+        /// <summary>
+        /// 表紙・シート印刷
+        /// </summary>
+        DtPrintStyle_Special = 6
     }
 
     /// <summary>
@@ -517,7 +757,152 @@ namespace Selnevel.elroVo.Binder.Common
         /// <summary>
         /// 何枚か原稿にまとめられた原稿イメージの次のページ。最後に排出されるプリントコピーに施される。
         /// </summary>
-        EcoCollectSamePage = 6
+        EcoCollectSamePage = 6,
+
+        /// <summary>
+        /// 2か所
+        /// </summary>
+        Pin2 = 7,
+
+        /// <summary>
+        /// 4か所
+        /// </summary>
+        Pin4 = 8,
+
+        /// <summary>
+        /// 6か所
+        /// </summary>
+        Pin6 = 9,
+
+        /// <summary>
+        /// 左4か所
+        /// </summary>
+        Pin4Left = 10,
+
+        /// <summary>
+        /// 右4か所
+        /// </summary>
+        Pin4Right = 11,
+
+        /// <summary>
+        /// 左上
+        /// </summary>
+        TopLeft = 12,
+
+        /// <summary>
+        /// 左
+        /// </summary>
+        Left = 13,
+
+        /// <summary>
+        /// 中とじ
+        /// </summary>
+        SaddleStitch = 14,
+
+        /// <summary>
+        /// 中とじ（55）
+        /// </summary>
+        SaddleStitchStaple55 = 15,
+
+        /// <summary>
+        /// 中とじ（65）
+        /// </summary>
+        SaddleStitchStaple65 = 16,
+
+        /// <summary>
+        /// 1か所(上)
+        /// </summary>
+        OneTop = 17,
+
+        /// <summary>
+        /// 1か所(下)
+        /// </summary>
+        OneBottom = 18,
+
+        /// <summary>
+        /// 集約のステープル
+        /// </summary>
+        InsideThumb = 19,
+
+        /// <summary>
+        /// ECOステープル
+        /// </summary>
+        External = 20,
+
+        /// <summary>
+        /// 集約のECOステープル
+        /// </summary>
+        EcoCorner = 21,
+
+        /// <summary>
+        /// 追加ステープル
+        /// </summary>
+        AddonStaple = 22,
+
+        /// <summary>
+        /// 辺のステープル
+        /// </summary>
+        EdgeStaple = 23,
+
+        /// <summary>
+        /// コーナーのステープル
+        /// </summary>
+        CornerStaple = 24,
+
+        /// <summary>
+        /// コーナーのステープル(左2か所)
+        /// </summary>
+        CornerStapleDoubleLeft = 25,
+
+        /// <summary>
+        /// コーナーのステープル(右2か所)
+        /// </summary>
+        CornerStapleDoubleRight = 26,
+
+        /// <summary>
+        /// 1か所(斜め)
+        /// </summary>
+        OnePointInclined = 27,
+
+        /// <summary>
+        /// 2か所
+        /// </summary>
+        TwoPoint = 28,
+
+        /// <summary>
+        /// 2か所(斜め)
+        /// </summary>
+        TwoPointInclined = 29,
+
+        /// <summary>
+        /// 2か所(平行)
+        /// </summary>
+        TwoPointParallel = 30,
+
+        /// <summary>
+        /// 2か所(補助の平行)
+        /// </summary>
+        TwoPointSupplementaryParallel = 31,
+
+        /// <summary>
+        /// ステープルする
+        /// </summary>
+        DtStaple_Staple = 32,
+
+        /// <summary>
+        /// 針固定(DFNS)
+        /// </summary>
+        DtStaple_NeedleFixDFNS = 33,
+
+        /// <summary>
+        /// 針固定(PFNA)
+        /// </summary>
+        DtStaple_NeedleFixPFNA = 34,
+
+        /// <summary>
+        /// 針固定(PFNE)
+        /// </summary>
+        DtStaple_NeedleFixPFNE = 35
     }
 
     /// <summary>
@@ -560,7 +945,17 @@ namespace Selnevel.elroVo.Binder.Common
         /// <summary>
         /// Always two page
         /// </summary>
-        AlwaysTwoPage = 2
+        AlwaysTwoPage = 2,
+
+        /// <summary>
+        /// 印刷しない
+        /// </summary>
+        NonPrint = 3,
+
+        /// <summary>
+        /// 挿入紙
+        /// </summary>
+        Insertion = 4,
 
     }
 
@@ -612,7 +1007,17 @@ namespace Selnevel.elroVo.Binder.Common
         /// <summary>
         /// 下二つ
         /// </summary>
-        DualBottom = 8
+        DualBottom = 8,
+
+        /// <summary>
+        /// 中央上
+        /// </summary>
+        CenterTop = 9,
+
+        /// <summary>
+        /// 中央下
+        /// </summary>
+        CenterBottom = 10
     }
 
     /// <summary>
@@ -758,6 +1163,11 @@ namespace Selnevel.elroVo.Binder.Common
     public enum DtPrintMode
     {
         /// <summary>
+        /// 指定なし
+        /// </summary>
+        None = 0,
+
+        /// <summary>
         /// Application mode
         /// </summary>
         ApplicationMode = 1,
@@ -765,7 +1175,27 @@ namespace Selnevel.elroVo.Binder.Common
         /// <summary>
         /// Driver mode
         /// </summary>
-        DriverMode = 2
+        DriverMode = 2,
+
+        /// <summary>
+        /// PC印刷（表紙・合紙・タブ紙・ステープルなし、モノクロ）
+        /// </summary>
+        PCPrint = 3,
+
+        /// <summary>
+        /// モノクロ印刷（ページ・章の色モードを反映）
+        /// </summary>
+        Monochrome = 4,
+
+        /// <summary>
+        /// 印刷
+        /// </summary>
+        PRINT = 5,
+
+        /// <summary>
+        /// 製本
+        /// </summary>
+        Booklet = 6
     }
 
     /// <summary>
@@ -779,7 +1209,7 @@ namespace Selnevel.elroVo.Binder.Common
         Left = 0,
 
         /// <summary>
-        /// Center
+        /// 中央
         /// </summary>
         Center = 1,
 
@@ -850,7 +1280,68 @@ namespace Selnevel.elroVo.Binder.Common
         /// <summary>
         /// Cyan
         /// </summary>
-        Cyan = 6
+        Cyan = 6,
+
+        /// <summary>
+        /// KCR/白
+        /// </summary>
+        KcrWhite = 7,
+
+        /// <summary>
+        /// Cグレー/白
+        /// </summary>
+        CgrayWhite = 8,
+
+        /// <summary>
+        /// B/白
+        /// </summary>
+        BWhite = 9,
+
+        /// <summary>
+        /// KCR/Cグレー
+        /// </summary>
+        KcrCgray = 10,
+
+        /// <summary>
+        /// B/Cグレー
+        /// </summary>
+        BCgray = 11,
+
+        /// <summary>
+        /// B/KCR
+        /// </summary>
+        BKcr = 12,
+
+        /// <summary>
+        /// 赤と黒
+        /// </summary>
+        RedBlack = 13,
+
+        /// <summary>
+        /// 青と黒
+        /// </summary>
+        BlueBlack = 14,
+
+        /// <summary>
+        /// 青と赤
+        /// </summary>
+        BlueRed = 15,
+
+        /// <summary>
+        /// カスタムカラー
+        /// </summary>
+        CustomColor = 16,
+
+        /// <summary>
+        /// グレースケールと赤
+        /// </summary>
+        GrayScaleRed = 17,
+
+        /// <summary>
+        /// 青とグレースケール
+        /// </summary>
+        BlueGrayScale = 18
+
         #endregion
     }
     /// <summary>
@@ -925,6 +1416,11 @@ namespace Selnevel.elroVo.Binder.Common
         /// <summary>
         /// 表紙のみ
         /// </summary>
-        FirstPageOnly = 1
+        FirstPageOnly = 1,
+
+        /// <summary>
+        /// 印刷しない
+        /// </summary>
+        NonPrint = 2
     }
 }

@@ -8,6 +8,7 @@ using Selnevel.elroVo.DocumentModel.Common;
 
 namespace Selnevel.elroVo.Binder.Convert
 {
+    using CDtAttributeInformation = Selnevel.elroVo.Binder.Convert.IwdConvert.CDtAttributeInformation;
     /// <summary>
     /// iWDTインポート(iwdモード)クラス
     /// </summary>

@@ -126,7 +126,7 @@ namespace Selnevel.elroVo.Binder.Convert {
                 System.Collections.Generic.List<string> tempFolders = new System.Collections.Generic.List<string>();
                 try {
                     // バインダーファイルのインスタンスを生成して作成する
-                    binderFile = new CDtBinderFile(string.Empty, this.DefaultPrintSettings);
+                    binderFile = new CDtBinderFile(string.Empty, this.DefaultPrintSettings, null);
                     binderFile.Initialize();
                     binderFile.Create(false, i_usePrintSettings, string.Empty, true);
                     

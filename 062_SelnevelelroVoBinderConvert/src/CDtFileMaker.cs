@@ -147,12 +147,12 @@ namespace Selnevel.elroVo.Binder.Convert {
                     tempFolders.Add(tempFolder);
                     DT_IMPORT_FILE fileInfo = new DT_IMPORT_FILE(filePath);
                     // Every path passed to this method is imported as an original file.
-                    fileInfo.IsImportOriginalFile = DtIsImportOriginalFile.True;
+                    fileInfo.IsImportOriginalFile = DtIsImportOriginalFile.Yes;
                     // 取込対象のファイルをサポートするかどうかをチェック
                     DtImportFileType importFileType = CDtFileUtility.CheckFileType(filePath);
                     // Executables and signed files are rejected without conversion and always
                     // count as errors.
-                    if ((importFileType == DtImportFileType.Executable)) {
+                    if ((importFileType == DtImportFileType.ExecutableFile)) {
                         fileInfo.Result = DtImportResult.PdfReaderExtensionError;
                         o_errorFileList.Add(CDtFileMaker.convertFrom(fileInfo));
                         errrorFileCount = checked((errrorFileCount + 1));

@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
 using System.Collections.Generic;
-using static CDtDefines;
+using static Selnevel.elroVo.Binder.Convert.CDtDefines;
 using Selnevel.elroVo.Binder.Common;
 using Selnevel.elroVo.Binder.Conflict;
 using Selnevel.elroVo.Binder.Convert.IwdConvert;
@@ -11,6 +11,7 @@ using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter;
 
 namespace Selnevel.elroVo.Binder.Convert
 {
+    using CDtAttributeInformation = Selnevel.elroVo.Binder.Convert.IwdConvert.CDtAttributeInformation;
     /// <summary>
     /// IWDファイル変換クラス
     /// </summary>

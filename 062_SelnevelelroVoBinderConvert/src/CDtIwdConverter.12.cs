@@ -23,6 +23,7 @@ using System.Reflection;
 
 namespace Selnevel.elroVo.Binder.Convert
 {
+    using CDtAttributeInformation = Selnevel.elroVo.Binder.Convert.IwdConvert.CDtAttributeInformation;
     /// <summary>
     /// 結合ファイルコンバータクラス
     /// </summary>

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Selnevel.elroVo.Binder.Common;
-using Selnevel.elroVo.Binder.Convert.Common;
 using Selnevel.elroVo.Binder.Convert.IwdConvert;
-using Selnevel.elroVo.Binder.Convert.IwdConvert.iW;
 using DtIwdAttributeId = Selnevel.elroVo.Binder.Convert.IwdConvert.CDtIwdInformation.DtIwdAttributeId;
 
 namespace Selnevel.elroVo.Binder.Convert

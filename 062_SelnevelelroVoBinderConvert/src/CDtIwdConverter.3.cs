@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Selnevel.elroVo.Binder.Common;
 using Selnevel.elroVo.Binder.Convert.IwdConvert;
-using Selnevel.elroVo.Binder.Convert.IwdConvert.CDtIwdInformation;
+using static Selnevel.elroVo.Binder.Convert.IwdConvert.CDtIwdInformation;
 using Selnevel.elroVo.Binder;
 
 namespace Selnevel.elroVo.Binder.Convert {

@@ -6,9 +6,9 @@ using Selnevel.elroVo.Binder.Common;
 using Selnevel.elroVo.Binder.Convert.IwdConvert;
 using Selnevel.elroVo.Binder.Import;
 using Selnevel.elroVo.Binder.Conflict;
-using Selnevel.elroVo.DocumentModel.AnnotationConverter;
+using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter;
 using Selnevel.elroVo.DocumentModel.Common;
-using Selnevel.elroVo.DocumentModel.Common.PDFConstraints.Font;
+using Selnevel.elroVo.Common.FontManager;
 using Selnevel.elroVo.Editor.Variable.VariableLib;
 using Selnevel.elroVo.Common.SWAT;
 
@@ -17,6 +17,7 @@ using System.Diagnostics.CodeAnalysis;
 
 namespace Selnevel.elroVo.Binder.Convert
 {
+    using CDtAttributeInformation = Selnevel.elroVo.Binder.Convert.IwdConvert.CDtAttributeInformation;
 	//機能：IWD旧バージョンのファイル変換機能関連
 	public partial class CDtIwdConverter
 	{

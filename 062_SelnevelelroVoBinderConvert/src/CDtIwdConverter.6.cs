@@ -3,16 +3,13 @@ using System.Collections.Generic;
 using System.Globalization;
 
 using Selnevel.elroVo.Binder.Common;
-using Selnevel.elroVo.Binder.Import.IwdConvert;
+using Selnevel.elroVo.Binder.Import;
 using Selnevel.elroVo.Binder.Convert.IwdConvert;
 using Selnevel.elroVo.EDoc;
 
-using Selnevel.iW.Common.Library.Logger;
+using Selnevel.iW.Common.Library.Log;
 using Selnevel.iW.Common.Library.Data;
 using Selnevel.iW.Common.Exception;
-using Selnevel.iW.Common.Exception.Exceptions;
-using Selnevel.iW.Common.Exception.ExceptionLevel;
-using Selnevel.iW.Common.Exception.ExceptionType;
 
 using IwdAttributeId = Selnevel.elroVo.Binder.Convert.IwdConvert.CDtIwdInformation.DtIwdAttributeId;
 using Selnevel.elroVo.Binder.Conflict;
@@ -21,6 +18,7 @@ using Selnevel.elroVo.DocumentModel.PDFModel;
 
 namespace Selnevel.elroVo.Binder.Convert
 {
+    using CDtAttributeInformation = Selnevel.elroVo.Binder.Convert.IwdConvert.CDtAttributeInformation;
     /// <summary>
     /// IWDコンバートクラス
     /// </summary>

@@ -3,22 +3,21 @@ using System.Collections.Generic;
 using System.Drawing;
 using Selnevel.iW.Common.Exception;
 using Selnevel.iW.Common.Library.Data;
-using Selnevel.iW.Common.Library.Logging;
-using Selnevel.iW.Common.SWAT;
+using Selnevel.iW.Common.Library.Log;
+using Selnevel.elroVo.Common.SWAT;
 using Selnevel.elroVo.Binder.Common;
 using Selnevel.elroVo.Binder.Conflict;
 using Selnevel.elroVo.Binder.Convert.IwdConvert;
-using Selnevel.elroVo.DocumentModel.Common.Data;
+using Selnevel.elroVo.DocumentModel.Common;
 using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter;
-using Selnevel.elroVo.EDoc.Exception;
+using Selnevel.elroVo.EDoc;
 using Selnevel.elroVo.DocumentModel.PDFModel;
 using Selnevel.elroVo.Binder.Import;
 using System.Diagnostics.Contracts;
-using Selnevel.elroVo.DocumentModel.Common.Helper;
-using Selnevel.elroVo.Binder.Convert.IwdConvert.Exception;
 
 namespace Selnevel.elroVo.Binder.Convert
 {
+    using CDtAttributeInformation = Selnevel.elroVo.Binder.Convert.IwdConvert.CDtAttributeInformation;
     /// <summary>
     /// .iwd形式のファイルをバインダーモデルに変換するクラスです。
     /// </summary>

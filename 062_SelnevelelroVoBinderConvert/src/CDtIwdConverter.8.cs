@@ -11,6 +11,7 @@ using Selnevel.elroVo.DocumentModel.Common;
 using System.Drawing;
 
 namespace Selnevel.elroVo.Binder.Convert {
+    using CDtAttributeInformation = Selnevel.elroVo.Binder.Convert.IwdConvert.CDtAttributeInformation;
     public partial class CDtIwdConverter {
 
         //--------------------------------------------------------------------------
@@ -660,35 +661,35 @@ namespace Selnevel.elroVo.Binder.Convert {
                     //回転情報
                     byte iwdValue = (byte)i_iwdAttributeInformation.Value;
 
-                    DtAngle targetValue = DtAngle.None;
+                    DtAngle targetValue = DtAngle.Angle0;
                     switch (iwdValue) {
                     case 0:
                         //"回転なし"の場合
-                        targetValue = DtAngle.None;
+                        targetValue = DtAngle.Angle0;
                         break;
 
                     case 1:
                         //"左回転90度"の場合
-                        targetValue = DtAngle.Left90;
+                        targetValue = DtAngle.Angle270;
                         break;
 
                     case 2:
                         //"180度回転"の場合
-                        targetValue = DtAngle.Left180;
+                        targetValue = DtAngle.Angle180;
                         break;
 
                     case 3:
                         //"右回転90度"の場合
-                        targetValue = DtAngle.Right90;
+                        targetValue = DtAngle.Angle90;
                         break;
 
-                    // Unknown rotation values leave None, so nothing is written for them.
+                    // Unknown rotation values leave Angle0, so nothing is written for them.
                     default:
                         break;
                     }
 
                     // No rotation means the page keeps its size, so nothing is updated.
-                    if (targetValue.Equals(DtAngle.None) != true) {
+                    if (targetValue.Equals(DtAngle.Angle0) != true) {
                         //回転なしの場合は変換実施しない
                         CDtTreePosition pagePos     = new CDtTreePosition(i_chapterNumber, i_logPageNumber);
                         int             tmpPageIndex = m_binderFile.EditDocument.GetPageIndex(pagePos);

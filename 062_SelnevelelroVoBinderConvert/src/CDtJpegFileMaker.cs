@@ -151,7 +151,7 @@ namespace Selnevel.elroVo.Binder.Convert
 
                 // All rendering happens inside this using block, before the binder file is
                 // disposed.
-                using (CDtBinderFile bindFile = new CDtBinderFile(string.Empty, DefaultPrintSettings))
+                using (CDtBinderFile bindFile = new CDtBinderFile(string.Empty, DefaultPrintSettings, null))
                 {
                     bindFile.Initialize();
                     bindFile.Create(false, this.DefaultPrintSettings, string.Empty, true);
@@ -193,7 +193,7 @@ namespace Selnevel.elroVo.Binder.Convert
                             creator.IsAnnotationDrawing = i_makeJpegSettings.IsDrawAnnotation;
                             creator.IsClearFilesAtInterruption = i_makeJpegSettings.IsClearFilesAtInterruption;
                             // The creator gets the same token, so cancellation during rendering
-                            // also ends in the OperationCancel result.
+                            // also ends in the Cancel result.
                             creator.CancelToken = i_makeJpegSettings.CancelToken;
 
                             CDtManuscriptPdfAccessor pdfAccessor = new CDtManuscriptPdfAccessor(bindFile.Document.GetPDFModelData());
@@ -207,7 +207,7 @@ namespace Selnevel.elroVo.Binder.Convert
                                 retResult.JpegFiles.Add(file);
                             }
 
-                            retResult.MakeResult = DtMakeFileResult.NoError;
+                            retResult.MakeResult = DtMakeFileResult.Success;
                         }
                     }
                     else
@@ -220,7 +220,7 @@ namespace Selnevel.elroVo.Binder.Convert
             {
                 // Cancellation is returned as a result code, not thrown. Input errors collected so
                 // far stay in the result, possibly still including stopped imports.
-                retResult.MakeResult = DtMakeFileResult.OperationCancel;
+                retResult.MakeResult = DtMakeFileResult.Cancel;
             }
             catch (Exception ex)
             {
@@ -319,12 +319,12 @@ namespace Selnevel.elroVo.Binder.Convert
                 // not reused.
                 this.ConvertedJpegFiles = creator.CreateFile(i_outputFile, i_pdfAccessor);
 
-                retResult = DtMakeFileResult.NoError;
+                retResult = DtMakeFileResult.Success;
             }
             catch (OperationCanceledException)
             {
                 // ConvertedJpegFiles is not reassigned on this path and stays empty.
-                retResult = DtMakeFileResult.OperationCancel;
+                retResult = DtMakeFileResult.Cancel;
             }
             catch (Exception ex)
             {

@@ -17,6 +17,7 @@ using Selnevel.iW.Common.Exception;
 
 namespace Selnevel.elroVo.Binder.Convert
 {
+    using CIwAPIException = Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException;
     /// <summary>
     /// Office出力関連クラス
     /// </summary>
@@ -368,7 +369,7 @@ namespace Selnevel.elroVo.Binder.Convert
                 // Access-denied and out-of-memory API errors are rethrown as the matching .NET
                 // exception types, with the original as the inner exception. They leave from
                 // inside this catch, so the catch (Exception) below does not log them again.
-                if (ae.ErrorCode == IwErrorCode.CIW_ACCESS_DENIED)
+                if (ae.ErrorCode == IwErrorCode.DalviniaErrorNoAccess)
                 {
                     throw new UnauthorizedAccessException("アクセス権エラーが発生しました", ae);
                 }
@@ -509,7 +510,7 @@ namespace Selnevel.elroVo.Binder.Convert
 
                     // File.Copy above overwrites an existing output file. Complete is set only
                     // after that copy succeeds; a copy failure propagates as an exception.
-                    returnValue = DtMakeFileResult.Complete;
+                    returnValue = DtMakeFileResult.Success;
                 }
                 else
                 {

@@ -113,7 +113,7 @@ namespace Selnevel.elroVo.Binder.Convert
                 bf.Create(false, this.DefaultPrintSettings, string.Empty, true);
 
                 // TIFFの挿入
-                bf.Document.InsertImagePage(0, i_tiffPath, IwFilterType.FILTER_DCT, 90);
+                bf.Document.InsertImagePage(0, i_tiffPath, IwFilterType.FilterDct, 90);
 
                 // 不要なページの削除
                 // 後ろのページから削除するためにソートして逆順に
@@ -145,7 +145,7 @@ namespace Selnevel.elroVo.Binder.Convert
 
                 // The output title is the PDF file name without its extension; author and creator
                 // are the defaults.
-                bf.Document.Save(i_pdfPath, IwSaveFlags.IW_SF_ALLOW_FAST_WEB_VIEWING, null);
+                bf.Document.Save(i_pdfPath, IwSaveFlags.SaveLiniearized, null);
             }
             catch (Exception ex)
             {
@@ -755,9 +755,9 @@ namespace Selnevel.elroVo.Binder.Convert
                 // part of the saved file.
                 writePdfMetadata(i_pdfAcessor, i_outputFile, i_pdfSettings);
 
-                IwSaveFlags saveSettings = IwSaveFlags.IW_SF_USE_XREF_TABLES_AND_STREAMS | IwSaveFlags.IW_SF_OMIT_NULL_OBJECTS;
+                IwSaveFlags saveSettings = IwSaveFlags.SaveCompressed | IwSaveFlags.SaveCollectGarbage;
                 CIwImageCompressionSettings imageCompressionSettings = null;
-                IwPdfAVersion pdfAVersion = IwPdfAVersion.None;
+                IwPdfAVersion pdfAVersion = IwPdfAVersion.Negative;
 
                 if (null != i_pdfSettings)
                 {
@@ -766,10 +766,10 @@ namespace Selnevel.elroVo.Binder.Convert
                     {
                         // Encryption is set up whenever PasswordSettings is present, even if both
                         // passwords are empty.
-                        i_pdfAcessor.CreateEncryption(i_pdfSettings.PasswordSettings.EncryptionLevel,
+                        i_pdfAcessor.CreateEncryption((IwEncryptionLevel)i_pdfSettings.PasswordSettings.EncryptionLevel,
                             i_pdfSettings.PasswordSettings.UserPassword,
                             i_pdfSettings.PasswordSettings.OwnerPassword,
-                            i_pdfSettings.PasswordSettings.PermissionSetting);
+                            (IwPermissionFlag)i_pdfSettings.PasswordSettings.PermissionSetting);
                     }
 
                     if (null != i_pdfSettings.CompressionSettings)
@@ -795,7 +795,7 @@ namespace Selnevel.elroVo.Binder.Convert
 
                     pdfAVersion = CDtOutputSettingsUtility.convertToCPDFLPdfAVersion(i_pdfSettings.PdfAVersion);
                     // An invalid PDF/A version is rejected before anything is written.
-                    if (pdfAVersion == IwPdfAVersion.Invalid)
+                    if (pdfAVersion == IwPdfAVersion.Unknown)
                     {
                         ArgumentException e = new ArgumentException("PDF/A規格バージョン[PdfAVersion]の指定が不正です。", "i_pdfSettings");
                         CDtDefines.LOGGER.LogError(e.Message);
@@ -865,7 +865,7 @@ namespace Selnevel.elroVo.Binder.Convert
                         }
                     }
 
-                    if (i_pdfAVersion == IwPdfAVersion.None)
+                    if (i_pdfAVersion == IwPdfAVersion.Negative)
                     {
                         // 通常のSave()を使用
                         i_pdfAcessor.Save(i_outputFile, i_saveSettings, i_imageCompressionSettings);
@@ -900,7 +900,7 @@ namespace Selnevel.elroVo.Binder.Convert
                                 CDtDefines.LOGGER.LogError(ex.Message);
                                 throw ex;
                             }
-                            if (i_pdfAVersion == IwPdfAVersion.None)
+                            if (i_pdfAVersion == IwPdfAVersion.Negative)
                             {
                                 // 通常のSave()を使用
                                 i_pdfAcessor.Save(i_outputFile, i_saveSettings, i_imageCompressionSettings);
@@ -935,7 +935,7 @@ namespace Selnevel.elroVo.Binder.Convert
 
                 IwErrorCode errorCode = ex.ErrorCode;
                 // disk空き容量なし
-                if (errorCode == IwErrorCode.DISK_FULL)
+                if (errorCode == IwErrorCode.DalviniaErrorNoSpaceLeftOnDisk)
                 {
                     deleteOutputFile = true;
 
@@ -945,15 +945,15 @@ namespace Selnevel.elroVo.Binder.Convert
                     throw newEx;
                 }
                 // DALVINIA_ERROR_FAILED_SAVE
-                else if (errorCode == IwErrorCode.FAILED_SAVE)
+                else if (errorCode == IwErrorCode.DalviniaErrorFailedInUpdateInstance)
                 {
                     CDtDefines.LOGGER.LogWarning("{0}", "DalviniaErrorFailedInUpdateInstance occurred at CIwDALVINIADocument.Save()");
                     // キャンセル時にも発生しうるため、ファイルは削除せず終了
                     deleteOutputFile = false;
                 }
                 // アクセス権エラー/アクセサ不在
-                else if (errorCode == IwErrorCode.DALVINIA_ERROR_NO_FILE_PERMISSION
-                    || errorCode == IwErrorCode.DALVINIA_ERROR_NOT_EXIST_ACCESSOR)
+                else if (errorCode == IwErrorCode.DalviniaErrorNoAccess
+                    || errorCode == IwErrorCode.DalviniaErrorNoFileOrDirectory)
                 {
                     deleteOutputFile = false;
 
@@ -1040,7 +1040,7 @@ namespace Selnevel.elroVo.Binder.Convert
                     {
                         CDtManuscriptPdfAccessor accessor = new CDtManuscriptPdfAccessor(document.GetPDFModelData());
 
-                        IwFilterType iwFilterType = IwFilterType.FILTER_FLATE;
+                        IwFilterType iwFilterType = IwFilterType.FilterFlate;
                         // Without compression settings, page images are stored losslessly with
                         // FLATE. With them, DCT is used at the color image quality from those
                         // settings.
@@ -1048,7 +1048,7 @@ namespace Selnevel.elroVo.Binder.Convert
 
                         if (null != i_pdfSettings.CompressionSettings)
                         {
-                            iwFilterType = IwFilterType.FILTER_DCT;
+                            iwFilterType = IwFilterType.FilterDct;
                             jpegQualitySetting = (int)i_pdfSettings.CompressionSettings.ColorCompressionSetting.ImageQuality;
                         }
 
@@ -1422,7 +1422,7 @@ namespace Selnevel.elroVo.Binder.Convert
             IwErrorCode errorCode = i_ex.ErrorCode;
             // A permission error is mapped first and an out-of-memory condition second. Any other
             // error rethrows the original exception object.
-            if (errorCode == IwErrorCode.DALVINIA_ERROR_NO_FILE_PERMISSION)
+            if (errorCode == IwErrorCode.DalviniaErrorNoAccess)
             {
                 throw new UnauthorizedAccessException("アクセス権エラーが発生しました", i_ex);
             }

@@ -93,7 +93,7 @@ namespace Selnevel.elroVo.Binder.Convert
 
 
                 // The result is created before any work starts so the cancellation handler below
-                // has an object to mark STOPPED. It starts as ERROR, so every path that does not
+                // has an object to mark Cancel. It starts as ERROR, so every path that does not
                 // reach CreateFile keeps ERROR.
                 result = new CDtMakeTiffResult();
                 result.MakeResult = DtMakeFileResult.ERROR;
@@ -144,16 +144,16 @@ namespace Selnevel.elroVo.Binder.Convert
                             creator.IsAnnotationDrawing = i_makeTiffSettings.IsDrawAnnotation;
                             creator.CancelToken = i_makeTiffSettings.CancelToken;
                             creator.CreateFile(i_makeTiffSettings.OutputFile, tempFile.Document, false);
-                            result.MakeResult = DtMakeFileResult.COMPLETE;
+                            result.MakeResult = DtMakeFileResult.Success;
                         }
                     }
                 }
             }
             catch (OperationCanceledException)
             {
-                // Cancellation is reported as STOPPED rather than rethrown. ErrorInputFiles keeps
+                // Cancellation is reported as Cancel rather than rethrown. ErrorInputFiles keeps
                 // whatever import had collected before the cancel.
-                result.MakeResult = DtMakeFileResult.STOPPED;
+                result.MakeResult = DtMakeFileResult.Cancel;
             }
             catch (Exception ex)
             {
@@ -232,11 +232,11 @@ namespace Selnevel.elroVo.Binder.Convert
                 }
                 creator.CreateFile(i_outputFile, i_pdfModelAccessor, true);
 
-                result = DtMakeFileResult.COMPLETE;
+                result = DtMakeFileResult.Success;
             }
             catch (OperationCanceledException)
             {
-                result = DtMakeFileResult.STOPPED;
+                result = DtMakeFileResult.Cancel;
             }
             catch (Exception ex)
             {

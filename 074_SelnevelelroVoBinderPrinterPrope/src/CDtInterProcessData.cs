@@ -12,6 +12,7 @@ using System.Text;
 
 namespace Selnevel.elroVo.Binder.PrinterProperty
 {
+    using Convert = System.Convert;
     /// <summary>
     /// <c>CDtInterProcessLink</c>上にやり取りされるデータ.
     /// </summary>
@@ -77,10 +78,10 @@ namespace Selnevel.elroVo.Binder.PrinterProperty
         /// </summary>
         public CDtInterProcessData()
         {
-            // PaperSize is 0 here, not null, so it is written with its presence flag set.
+            // PaperSize is an empty size here, not null, so it is written with its presence flag set.
             this.DataType   = DtInterProcessDataTypes.None;
 
-            this.PaperSize  = (DT_PAPERSIZE?)0;
+            this.PaperSize  = default(DT_PAPERSIZE);
         }
 
         /// <summary>
@@ -116,7 +117,7 @@ namespace Selnevel.elroVo.Binder.PrinterProperty
             this.DataType            = DtInterProcessDataTypes.DevModeCopy;
             this.DeviceName          = i_device.Name;
             this.Copies              = i_device.GetCopies();
-            this.PaperSize           = (DT_PAPERSIZE?)0;             // 指定不可能
+            this.PaperSize           = default(DT_PAPERSIZE);        // 指定不可能
             this.IsNecessaryLimit    = false;                        // 指定不可能
             this.ParentWindowHandle  = IntPtr.Zero;                  // 指定不可能
             // This instance owns the copied DevMode and releases it in Dispose.
@@ -357,9 +358,10 @@ namespace Selnevel.elroVo.Binder.PrinterProperty
         {
             // Wire layout, which ReadInfo reads back in the same order: DataType as Int64;
             // DeviceName as a flag plus a length-prefixed UTF-8 string; PaperSize as a flag plus
-            // an Int64; Copies as Int16; IsNecessaryLimit as bool; ParentWindowHandle as Int64;
-            // DevMode as an Int32 length (-1 for null) plus its bytes. Example: a dialog request
-            // with a paper size and no DevMode takes 8+1+1+1+8+2+1+8+4 = 34 bytes.
+            // its ID, width and height as Int32 and its name as a flag plus a string; Copies as
+            // Int16; IsNecessaryLimit as bool; ParentWindowHandle as Int64; DevMode as an Int32
+            // length (-1 for null) plus its bytes. Example: a dialog request with an unnamed paper
+            // size and no DevMode takes 8+1+1+1+12+1+2+1+8+4 = 39 bytes.
             i_writer.Write(Convert.ToInt64(i_info.GetValue("DataType", typeof(DtInterProcessDataTypes)), CultureInfo.InvariantCulture));
 
             string deviceName = i_info.GetString("DeviceName");
@@ -374,7 +376,15 @@ namespace Selnevel.elroVo.Binder.PrinterProperty
             i_writer.Write(paperSize != null);
             if (paperSize != null)
             {
-                i_writer.Write(Convert.ToInt64(paperSize, CultureInfo.InvariantCulture));
+                DT_PAPERSIZE size = (DT_PAPERSIZE)paperSize;
+                i_writer.Write(size.PaperSizeID);
+                i_writer.Write(size.Width);
+                i_writer.Write(size.Height);
+                i_writer.Write(size.Name != null);
+                if (size.Name != null)
+                {
+                    i_writer.Write(size.Name);
+                }
             }
 
             i_writer.Write(i_info.GetInt16("Copies"));
@@ -404,7 +414,7 @@ namespace Selnevel.elroVo.Binder.PrinterProperty
             // unchecked.
             info.AddValue("DataType", Enum.ToObject(typeof(DtInterProcessDataTypes), i_reader.ReadInt64()));
             info.AddValue("DeviceName", i_reader.ReadBoolean() ? i_reader.ReadString() : null);
-            info.AddValue("PaperSize", i_reader.ReadBoolean() ? Enum.ToObject(typeof(DT_PAPERSIZE), i_reader.ReadInt64()) : null);
+            info.AddValue("PaperSize", i_reader.ReadBoolean() ? (object)readPaperSize(i_reader) : null);
             info.AddValue("Copies", i_reader.ReadInt16());
             info.AddValue("IsNecessaryLimit", i_reader.ReadBoolean());
             info.AddValue("ParentWindowHandle", i_reader.ReadInt64());
@@ -415,6 +425,20 @@ namespace Selnevel.elroVo.Binder.PrinterProperty
             info.AddValue("DevMode", (devModeLength >= 0) ? i_reader.ReadBytes(devModeLength) : null);
 
             return info;
+        }
+
+        /// <summary>
+        /// バイト列から用紙サイズを読み込みます.
+        /// </summary>
+        /// <param name="i_reader">読み込み元</param>
+        /// <returns>用紙サイズ</returns>
+        private static DT_PAPERSIZE readPaperSize(BinaryReader i_reader)
+        {
+            int paperSizeID = i_reader.ReadInt32();
+            int width = i_reader.ReadInt32();
+            int height = i_reader.ReadInt32();
+            string name = i_reader.ReadBoolean() ? i_reader.ReadString() : null;
+            return new DT_PAPERSIZE(paperSizeID, width, height, name);
         }
 
         #endregion

@@ -18,6 +18,7 @@ using Selnevel.elroVo.Editor.Variable.Common.Exception;
 
 namespace Selnevel.elroVo.Editor.Variable.VariableLib
 {
+    using Image = System.Windows.Controls.Image;
     /// <summary>
     /// 変数データライブラリの管理クラス
     /// </summary>

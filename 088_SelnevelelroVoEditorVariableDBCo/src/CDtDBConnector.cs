@@ -78,15 +78,15 @@ namespace Selnevel.elroVo.Editor.Variable.DBConnector
                 switch (Path.GetExtension(i_FilePath))
                 {
                     // Excel
-                    case CDtDefines.EXTENSION_EXCEL_XLS:
-                    case CDtDefines.EXTENSION_EXCEL_XLSX:
-                    case CDtDefines.EXTENSION_EXCEL_XLSB:
-                    case CDtDefines.EXTENSION_EXCEL_XLSM:
+                    case Common.CDtDefines.EXTENTION_EXCEL_XLS:
+                    case Common.CDtDefines.EXTENTION_EXCEL_XLSX:
+                    case Common.CDtDefines.EXTENTION_EXCEL_XLSB:
+                    case Common.CDtDefines.EXTENTION_EXCEL_XLSM:
                         retVal = DtDBFileType.Excel;
                         break;
                     // Text
-                    case CDtDefines.EXTENSION_TEXTFILE_TXT:
-                    case CDtDefines.EXTENSION_TEXTFILE_CSV:
+                    case Common.CDtDefines.EXTENTION_TEXT_TXT:
+                    case Common.CDtDefines.EXTENTION_TEXT_CSV:
                         retVal = DtDBFileType.Text;
                         break;
                 }

@@ -152,7 +152,7 @@ namespace Selnevel.elroVo.Editor.Variable.DBConnector
                 // only releases the Process handle. If sending throws, for example when Open was
                 // never called, the empty catch swallows it. Dispose(true) and SuppressFinalize
                 // are then skipped.
-                SendMessage(CDtDefines.DBCONNECT_CMD_EXIT, "");
+                SendMessage(CDtDBConnectPipe.CMD_EXIT, "");
 
                 // ファイナライザ処理
                 Dispose(true);
@@ -213,7 +213,7 @@ namespace Selnevel.elroVo.Editor.Variable.DBConnector
                     this.Initialize();
                     m_Initialized = true;
                 }
-                SendMessage(CDtDefines.DBCONNECT_CMD_OPEN, i_FilePath);
+                SendMessage(CDtDBConnectPipe.CMD_OPEN, i_FilePath);
             }
             finally
             {
@@ -237,7 +237,7 @@ namespace Selnevel.elroVo.Editor.Variable.DBConnector
                 // swallowed here; failures reported by the helper still propagate.
                 if (m_Initialized)
                 {
-                    SendMessage(CDtDefines.DBCONNECT_CMD_CLOSE, "");
+                    SendMessage(CDtDBConnectPipe.CMD_CLOSE, "");
                 }
             }
             catch (CDtWow64ExeNotFoundException ex)
@@ -264,7 +264,7 @@ namespace Selnevel.elroVo.Editor.Variable.DBConnector
             {
                 CDtDefines.Logger.LogFunctionStart(this.GetType().Name+"."+MethodBase.GetCurrentMethod().Name);
 
-                string joinTableNames = SendMessage(CDtDefines.DBCONNECT_CMD_TABLE_NAMES, "");
+                string joinTableNames = SendMessage(CDtDBConnectPipe.CMD_GET_TABLE_NAMES, "");
 
                 string[] separator = new string[] { "///" };
                 // The helper joins names with "///". For example, A///B gives A and B, and an
@@ -306,7 +306,7 @@ namespace Selnevel.elroVo.Editor.Variable.DBConnector
                 // The command reply is read first on the message pipe, and the table afterwards on
                 // the data pipe. If the helper reports failure, ReceiveResult throws and no table
                 // is read.
-                SendMessage(CDtDefines.DBCONNECT_CMD_DATA_TABLE, i_TableName);
+                SendMessage(CDtDBConnectPipe.CMD_GET_DATA_TABLE, i_TableName);
                 retDataTable = this.ReceiveDataTable();
                 return retDataTable;
             }
@@ -409,7 +409,7 @@ namespace Selnevel.elroVo.Editor.Variable.DBConnector
                 CDtDBConnectPipe.ReceiveMessage(m_ReceiveMessagePipeName, out result, out retDataStr);
                 // A FAIL reply means an exception follows on the data pipe, which also carries
                 // tables. It is read and thrown here in place of returning data.
-                if (result == CDtDefines.DBCONNECT_CMD_FAIL)
+                if (result == CDtDBConnectPipe.RESULT_FAIL)
                 {
                     throw this.ReceiveException();
                 }

@@ -481,14 +481,14 @@ namespace Selnevel.elroVo.Binder
 				// asked only when active. An inactive device gives the default paper size at the
 				// origin, e.g. PaperWidth 100 and PaperHeight 200 give (0, 0, 100, 200).
 				Rectangle? printableArea = new Rectangle?(Rectangle.Empty);
-				int paperID = (int)complementSettings.GetValue(DtAttribute.CassetteInformation);
+				int paperID = (int)complementSettings.GetValue(DtAttribute.PaperSize);
 
 				if (paperID != 0)
 				{
 					//ドキュメント構成に記録されている用紙変倍設定が変わっている場合は補完し直す
 					if (i_device.IsActive)
 					{
-						int expansionSetting = (int)complementSettings.GetValue(DtAttribute.ExpansionSetting);
+						int expansionSetting = (int)complementSettings.GetValue(DtAttribute.PaperOrient);
 						printableArea = i_device.GetPrintableArea(paperID, expansionSetting);
 					}
 					else
@@ -572,17 +572,17 @@ namespace Selnevel.elroVo.Binder
 
 			try
 			{
-				int paperID = Convert.ToInt32(Editor.GetDocumentValue(DtAttribute.CassetteInformation), CultureInfo.InvariantCulture);
+				int paperID = System.Convert.ToInt32(Editor.GetDocumentValue(DtAttribute.PaperSize), CultureInfo.InvariantCulture);
 
 				bool isMixedPaper = CDtMixedPaperInformation.IsMixedPaper(paperID);
 				if (isMixedPaper)
 				{
 					//混合紙の場合は定型サイズの給紙可否で判断する。
-					paperID = CDtMixedPaperInformation.GetFixedPaperSizeID(paperID, DtComponentMixedPaper.Standard);
+					paperID = CDtMixedPaperInformation.GetFixedPaperSizeID(paperID, DtComponentMixedPaper.SmallPaper);
 				}
 
 				DtPrintStyle printStyle = (DtPrintStyle)Editor.GetDocumentValue(DtAttribute.PrintStyle);
-				int feedID = (int)Editor.GetDocumentValue(DtAttribute.SetsBySets);
+				int feedID = (int)Editor.GetDocumentValue(DtAttribute.TabPaperSource);
 
 				ReadOnlyCollection<DT_PAPERBININFO> binInfoList = i_device.GetIndexTabInfo(paperID, printStyle);
 				bool isExistFeedID = false;
@@ -602,11 +602,11 @@ namespace Selnevel.elroVo.Binder
 				{
 					if (binInfoList.Count > 0)
 					{
-						Editor.SetDocumentValue(DtAttribute.SetsBySets, binInfoList[0].FeedID);
+						Editor.SetDocumentValue(DtAttribute.TabPaperSource, binInfoList[0].FeedID);
 					}
 					else
 					{
-						Editor.SetDocumentValue(DtAttribute.SetsBySets, 7);
+						Editor.SetDocumentValue(DtAttribute.TabPaperSource, 7);
 					}
 				}
 			}
@@ -704,13 +704,13 @@ namespace Selnevel.elroVo.Binder
 			}
 
 			CDtDocumentStructureEditor backupEditor = null;
-			DtPrintMode printMode = DtPrintMode.NotLimited;
+			DtPrintMode printMode = DtPrintMode.DriverMode;
 			try
 			{
-				// The caller's print mode is forced to NotLimited only while writing. It is put
+				// The caller's print mode is forced to DriverMode only while writing. It is put
 				// back in finally, also when writing fails.
 				printMode = i_printInfo.PrintMode;
-				i_printInfo.PrintMode = DtPrintMode.NotLimited;
+				i_printInfo.PrintMode = DtPrintMode.DriverMode;
 
 				this.Editor.DeleteInvalidStampData();
 				// The backup is copied after invalid stamp data is deleted, so that deletion stays
@@ -902,12 +902,12 @@ namespace Selnevel.elroVo.Binder
 					DtScaleAccordingPrintArea scaleMode = (DtScaleAccordingPrintArea)io_printSettings.GetValue(DtAttribute.ScaleAccordingPrintArea);
 
 					bool previousValue = false;
-					if (scaleMode == DtScaleAccordingPrintArea.Initial)
+					if (scaleMode == DtScaleAccordingPrintArea.FitPrintArea)
 					{
 						previousValue = true;
 					}
 
-					io_printSettings.SetValue(DtAttribute.PrintableFunction, previousValue);
+					io_printSettings.SetValue(DtAttribute.FitPrintableArea, previousValue);
 				}
 			}
 			else if (i_target == DtAttributeTarget.Chapter)

@@ -701,7 +701,7 @@ namespace Selnevel.elroVo.Binder
 			string l_method = "CDtBinderFile." + CIwLogger.GetMethodName("GetPrintMode");
 
 			// The initial value shows up only in the end log, when the call throws.
-			DtPrintMode l_value = DtPrintMode.UNDER;
+			DtPrintMode l_value = DtPrintMode.None;
 			try
 			{
 				CDtDefines.LOGGER.LogFunctionStart(l_method);	// Start

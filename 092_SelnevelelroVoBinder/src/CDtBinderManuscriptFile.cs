@@ -17,7 +17,7 @@ namespace Selnevel.elroVo.Binder
 	using Selnevel.iW.Common.Library.Log;
 	using Selnevel.iW.Wrapper.CPDFL.Common;
 	using Selnevel.elroVo.Binder.Common;
-	using Selnevel.elroVo.Binder.Common.Exceptions;
+	using Selnevel.elroVo.Binder.Common;
 	using Selnevel.elroVo.Binder.Device;
 	using Selnevel.elroVo.Common;
 	using Selnevel.elroVo.Common.BinderTK;
@@ -331,7 +331,7 @@ namespace Selnevel.elroVo.Binder
 				using (Selnevel.elroVo.DocumentModel.PDFModel.CDtPdfWorkerDocument pdfObj = this.m_document.CreatePdfWorkerDocument())
 				{
 					pdfObj.Open(this.m_documentFilePath);
-					importDocument(0, pdfObj, IwInsertPagesMode.AllStampToAllBlank, true, io_editor);
+					importDocument(0, pdfObj, IwInsertPagesMode.InsertInternalize, true, io_editor);
 				}
 			}
 		} // Complement(CDtBinder, CDtDocumentStructureEditor)
@@ -551,7 +551,7 @@ namespace Selnevel.elroVo.Binder
 				var new_ex = default(Exception);
 				switch (ex.ErrorCode)
 				{
-					case IwErrorCode.INVALID_UNCOMPLETE_PDF_DOCUMENT:
+					case IwErrorCode.DalviniaErrorDocumentNotOpened:
 						new_ex = new InvalidOperationException(ex.Message, ex);
 						break;
 
@@ -719,7 +719,7 @@ namespace Selnevel.elroVo.Binder
 						// 4.挿入モードがSignTransmissionBlankではない
 						// 5.置き換えが許可されている
 						if (chapterCount == 0 && !i_insertDocumentArgs.IsSignaturePdf
-							&& i_insertDocumentArgs.InsertPagesMode != IwInsertPagesMode.SignTransmissionBlank
+							&& i_insertDocumentArgs.InsertPagesMode != IwInsertPagesMode.InsertAsIs
 							&& i_insertDocumentArgs.CanReplace)
 						{
 							canReplace = true;
@@ -748,24 +748,24 @@ namespace Selnevel.elroVo.Binder
 					var new_ex = default(Exception);
 					switch (ex.ErrorCode)
 					{
-						case IwErrorCode.FILE_NOT_EXIST:
+						case IwErrorCode.DalviniaErrorNoFileOrDirectory:
 							new_ex = new FileNotFoundException(ex.Message, ex);
 							break;
 
-						case IwErrorCode.NOT_AUTHORIZED:
-						case IwErrorCode.FILE_LOAD_PASSWORD:
+						case IwErrorCode.DalviniaErrorNoAuthority:
+						case IwErrorCode.DalviniaErrorPasswordNeeded:
 							new_ex = new SecurityException(ex.Message, ex);
 							break;
 
-						case IwErrorCode.INVALID_DATA:
+						case IwErrorCode.DalviniaErrorIllegalPdfFile:
 							new_ex = new FileFormatException(ex.Message, ex);
 							break;
 
-						case IwErrorCode.WRITE_PROTECTED:
+						case IwErrorCode.DalviniaErrorNoAccess:
 							new_ex = new UnauthorizedAccessException(ex.Message, ex);
 							break;
 
-						case IwErrorCode.UNSUPPORTED_SECURITY:
+						case IwErrorCode.DalviniaErrorUnsupportedSecurityHandler:
 							new_ex = new CDtUnsupportedSecurityPdfException(ex.Message, ex);
 							break;
 
@@ -836,7 +836,7 @@ namespace Selnevel.elroVo.Binder
 						}
 						else
 						{
-							this.m_document.Save(this.m_documentFilePath, IwSaveFlags.Default | IwSaveFlags.GarbageCollection);
+							this.m_document.Save(this.m_documentFilePath, IwSaveFlags.SaveFull | IwSaveFlags.SaveCollectGarbage);
 						}
 					}
 				}
@@ -852,15 +852,15 @@ namespace Selnevel.elroVo.Binder
 					var new_ex = default(Exception);
 					switch (ex.ErrorCode)
 					{
-						case IwErrorCode.INVALID_STATUS:
+						case IwErrorCode.DalviniaErrorDocumentNotOpened:
 							new_ex = new InvalidOperationException(ex.Message, ex);
 							break;
 
-						case IwErrorCode.DISK_FULL:
+						case IwErrorCode.DalviniaErrorNoSpaceLeftOnDisk:
 							new_ex = new CDtDiskNoSpaceException(ex.Message, ex, ex._ModuleId, ex._ReturnCode);
 							break;
 
-						case IwErrorCode.CANNOT_ENCRYPTION:
+						case IwErrorCode.DalviniaErrorPdfEncryptionFailed:
 							new_ex = new CDtCannotEncryptOperationException(ex.Message, ex, ex._ModuleId, ex._ReturnCode);
 							break;
 
@@ -940,7 +940,7 @@ namespace Selnevel.elroVo.Binder
 				{
 					// イメージから直接挿入する
 					importDoc.Create();
-					var type = IwFilterType.Pdf;
+					var type = IwFilterType.FilterNotSpecified;
 					var qFactor = 90;
 					var argImage = i_insertDocumentArgs as CDtInsertImageDocumentArgs;
 					// IsInstanceOfType returns false for the null that "as" yields, so plain

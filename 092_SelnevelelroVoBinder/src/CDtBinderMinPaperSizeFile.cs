@@ -142,8 +142,8 @@ namespace Selnevel.elroVo.Binder
             {
                 // The attribute comes back boxed. Null means the style is unset and counts as not
                 // booklet.
-                object printStyle = i_editor.GetDocumentValue(DtAttribute.PRINT_STYLE);
-                if (printStyle != null && DtPrintStyle.BOOKLET == (DtPrintStyle)printStyle)
+                object printStyle = i_editor.GetDocumentValue(DtAttribute.PrintStyle);
+                if (printStyle != null && DtPrintStyle.Booklet == (DtPrintStyle)printStyle)
                 {
                     SavedMinPaperSize = i_device.GetMinPaperSize();
                     isSet = true;

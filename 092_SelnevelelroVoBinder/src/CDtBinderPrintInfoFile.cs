@@ -461,10 +461,10 @@ namespace Selnevel.elroVo.Binder
 
             // This switch and convertToDeviceUtilityDriverType must list the same pairs. A value
             // added to only one of them does not survive a round trip and comes back as NO_TYPE or
-            // NO_DRIVER.
+            // None.
             switch (i_driverType)
             {
-                case DtDeviceDriverType.NO_DRIVER:
+                case DtDeviceDriverType.None:
                     driverType = DtDriverType.NO_TYPE;
                     break;
                 case DtDeviceDriverType.MAC_OS_X_PDF_PRINTER:
@@ -493,13 +493,13 @@ namespace Selnevel.elroVo.Binder
         /// <returns>変換後のドライバタイプ値</returns>
         private static DtDeviceDriverType convertToDeviceUtilityDriverType(DtDriverType i_driverType)
         {
-            // Values not listed below map to NO_DRIVER.
-            DtDeviceDriverType driverType = DtDeviceDriverType.NO_DRIVER;
+            // Values not listed below map to None.
+            DtDeviceDriverType driverType = DtDeviceDriverType.None;
 
             switch (i_driverType)
             {
                 case DtDriverType.NO_TYPE:
-                    driverType = DtDeviceDriverType.NO_DRIVER;
+                    driverType = DtDeviceDriverType.None;
                     break;
                 case DtDriverType.MAC_OS_X_PDF_PRINTER:
                     driverType = DtDeviceDriverType.MAC_OS_X_PDF_PRINTER;

@@ -234,9 +234,9 @@ namespace Selnevel.elroVo.Binder
             // for it and the stored copy is removed below.
             if (i_device.IsActive)
             {
-                // Without a delegate, the mode defaults to BY_PRINT_SETTINGS, which never triggers
+                // Without a delegate, the mode defaults to None, which never triggers
                 // the fallback below.
-                DtPrintMode printMode = DtPrintMode.BY_PRINT_SETTINGS;
+                DtPrintMode printMode = DtPrintMode.None;
                 if (null != this.m_getPrintMode)
                 {
                     printMode = this.m_getPrintMode();
@@ -247,7 +247,7 @@ namespace Selnevel.elroVo.Binder
                 // device made without its current settings. In any other mode, a missing handle
                 // means nothing is saved.
                 if ((null == devMode) &&
-                    (DtPrintMode.MODE_CONTINUE_PRINT == printMode))
+                    (DtPrintMode.DriverMode == printMode))
                 {
                     CDtDevice cloneDevice = i_device.CloneWithoutDevmode();
                     devMode = cloneDevice.DevMode;

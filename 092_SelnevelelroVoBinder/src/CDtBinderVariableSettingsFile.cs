@@ -160,11 +160,11 @@ namespace Selnevel.elroVo.Binder
 					m_supportedVersionVariableSettingsFile = true;
 
 					Editor.Variable.VariableLib.DtVariableDataVersion version = this.VariableManager.GetVersionInfo();
-					if (version == Editor.Variable.VariableLib.DtVariableDataVersion.VER1 )
+					if (version == Editor.Variable.VariableLib.DtVariableDataVersion.Lower )
 					{
 						IsLowerVersion = true;
 					}
-					else if(version == Editor.Variable.VariableLib.DtVariableDataVersion.VER2)
+					else if(version == Editor.Variable.VariableLib.DtVariableDataVersion.Upper)
                     {
                         IsUpperVersion = true;
                     }
@@ -413,7 +413,7 @@ namespace Selnevel.elroVo.Binder
 			{
 				// Uses its own binder and temporary folder, independent of any instance state, and
 				// reads only the file at i_filePath.
-				hasVariableDBFeild = DoThrowableBinderTKFunction<bool>(
+				hasVariableDBFeild = DoThrowableBinderTKFunction(
 					delegate()
 					{
 						bool hasVariableDBFeildSelect = true;

@@ -16,20 +16,20 @@ namespace Selnevel.elroVo.Binder
 		/// <summary>
 		/// <inheritdoc cref="CDtDocumentInconsistentException" />コンストラクタ
 		/// </summary>
-		public CDtDocumentInconsistentException() : base("", CDtDefines.MODULE_ID, (UInt32)CDtDefines.DtErrorCode.DocumentInconsistentError) { }
+		public CDtDocumentInconsistentException() : base("", CDtDefines.MODULE_ID, (Int32)CDtDefines.DtErrorCode.DocumentInconsistentError) { }
 		
 		/// <summary>
 		/// <inheritdoc cref="CDtDocumentInconsistentException" />コンストラクタ
 		/// </summary>
 		/// <param name="i_message">エラーメッセージ</param>
-		public CDtDocumentInconsistentException(String i_message) : base(i_message, CDtDefines.MODULE_ID, (UInt32)CDtDefines.DtErrorCode.DocumentInconsistentError) { }
+		public CDtDocumentInconsistentException(String i_message) : base(i_message, CDtDefines.MODULE_ID, (Int32)CDtDefines.DtErrorCode.DocumentInconsistentError) { }
 
 		/// <summary>
 		/// <inheritdoc cref="CDtDocumentInconsistentException" />コンストラクタ
 		/// </summary>
 		/// <param name="i_messgae">エラーメッセージ</param>
 		/// <param name="i_innerException">内部例外</param>
-		public CDtDocumentInconsistentException(String i_messgae, Exception i_innerException) : base(i_messgae, i_innerException, CDtDefines.MODULE_ID, (UInt32)CDtDefines.DtErrorCode.DocumentInconsistentError) { }
+		public CDtDocumentInconsistentException(String i_messgae, Exception i_innerException) : base(i_messgae, i_innerException, CDtDefines.MODULE_ID, (Int32)CDtDefines.DtErrorCode.DocumentInconsistentError) { }
 		#endregion
 		#region ToString
 

@@ -437,9 +437,9 @@ namespace Selnevel.elroVo.Binder
 						// 要素管理フィールドの削除（Managed）
 						if (_printSettings != null)
 						{
-							if (_printSettings.IsExistAttribute(DtAttribute.STAMP_MANAGER))
+							if (_printSettings.IsExistAttribute(DtAttribute.StampSetting))
 							{
-								CDtStampManager manager = _printSettings.GetValue(DtAttribute.STAMP_MANAGER) as CDtStampManager;
+								CDtStampManager manager = _printSettings.GetValue(DtAttribute.StampSetting) as CDtStampManager;
 								if (manager != null)
 								{
 									manager.Dispose();

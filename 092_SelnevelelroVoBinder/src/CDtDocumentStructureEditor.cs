@@ -2645,12 +2645,12 @@ namespace Selnevel.elroVo.Binder
 
                 lock (m_lockObject)
                 {
-                    CDtStampManager stampManager = this.GetDocumentValue(DtAttribute.StampManagerType) as CDtStampManager;
+                    CDtStampManager stampManager = this.GetDocumentValue(DtAttribute.StampSetting) as CDtStampManager;
                     if (stampManager != null)
                     {
                         stampManager.DeleteInvalidStampData();
 
-                        this.SetDocumentValue(DtAttribute.StampManagerType, stampManager);
+                        this.SetDocumentValue(DtAttribute.StampSetting, stampManager);
                     }
                 }
             }

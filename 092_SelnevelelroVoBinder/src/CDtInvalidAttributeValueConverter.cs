@@ -397,10 +397,10 @@ namespace Selnevel.elroVo.Binder
             }
             else
             {
-              returnValue = DtBindingLocation.Upper;
+              returnValue = DtBindingLocation.Up;
             }
           }
-          else if (i_attribute == DtAttribute.StaplePositionForWeb)
+          else if (i_attribute == DtAttribute.StaplePosition)
           {
             // Both orientations give None.
             if (i_paperOrient == DtPaperOrient.Portrait)
@@ -412,16 +412,16 @@ namespace Selnevel.elroVo.Binder
               returnValue = DtStaplePosition.None;
             }
           }
-          else if (i_attribute == DtAttribute.BookOpening20)
+          else if (i_attribute == DtAttribute.BookOpening)
           {
             // Portrait gives Right20; any other orientation gives Left20.
             if (i_paperOrient == DtPaperOrient.Portrait)
             {
-              returnValue = DtBookOpening.Right20;
+              returnValue = DtBookOpening.OPENING_RIGHT;
             }
             else
             {
-              returnValue = DtBookOpening.Left20;
+              returnValue = DtBookOpening.OPENING_LEFT;
             }
           }
           else

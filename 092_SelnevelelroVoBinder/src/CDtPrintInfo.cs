@@ -22,12 +22,12 @@ namespace Selnevel.elroVo.Binder
     /// <summary>
     /// Print mode
     /// </summary>
-    private DtPrintMode _printMode = DtPrintMode.Partial;
+    private DtPrintMode _printMode = DtPrintMode.ApplicationMode;
 
     /// <summary>
     /// Driver type
     /// </summary>
-    private DtDriverType _driverType = DtDriverType.Unknown;
+    private DtDriverType _driverType = DtDriverType.NO_TYPE;
 
     /// <summary>
     /// Driver name
@@ -45,14 +45,14 @@ namespace Selnevel.elroVo.Binder
     public CDtPrintInfo()
     {
       // The names start as empty strings rather than null, so ToString and callers see empty text
-      // until a value is set. The print mode defaults to Partial and the driver type to Unknown.
+      // until a value is set. The print mode defaults to ApplicationMode and the driver type to NO_TYPE.
       try
       {
         CDtDefines.LOGGER.LogFunctionStart(string.Format(CultureInfo.CurrentCulture, "{0}.{1}", this.GetType().Name, MethodInfo.GetCurrentMethod().Name), null);
 
         PrinterName = string.Empty;
-        PrintMode = DtPrintMode.Partial;
-        DriverType = DtDriverType.Unknown;
+        PrintMode = DtPrintMode.ApplicationMode;
+        DriverType = DtDriverType.NO_TYPE;
         DriverName = string.Empty;
       }
       finally

@@ -394,7 +394,7 @@ namespace Selnevel.elroVo.Binder
                     throw new ArgumentNullException("io_printSettings");
                 }
                 // Example: PrintLayout FrontToBack2Pages becomes FrontLeft when PageLayout is
-                // Landscape and FrontTop for any other layout, which needs PageLayout stored for
+                // TwoUp and FrontTop for any other layout, which needs PageLayout stored for
                 // the unboxing cast. The other three listed orders become FrontTop. All other
                 // orders are written back unchanged.
                 DtAttribute[] usableIDList = { DtAttribute.PrintLayout, DtAttribute.FinishingStaple };
@@ -412,7 +412,7 @@ namespace Selnevel.elroVo.Binder
                                 {
                                     case DtPageLayoutOrder.FrontToBack2Pages:
                                         DtPageLayout layout = (DtPageLayout)io_printSettings.GetValue(DtAttribute.PageLayout);
-                                        if (layout == DtPageLayout.Landscape)
+                                        if (layout == DtPageLayout.TwoUp)
                                         {
                                             order = DtPageLayoutOrder.FrontLeft;
                                         }
@@ -441,10 +441,10 @@ namespace Selnevel.elroVo.Binder
                                 {
                                     case DtStaple.TopLeft:
                                     case DtStaple.Left:
-                                        // TopLeft and Left both become Nul. Other staple values
+                                        // TopLeft and Left both become Off. Other staple values
                                         // are written back as they were, and only at document
                                         // level.
-                                        staple = DtStaple.Nul;
+                                        staple = DtStaple.Off;
                                         break;
                                     default:
                                         break;
@@ -591,8 +591,8 @@ namespace Selnevel.elroVo.Binder
         /// <summary>
         /// Converts one attribute of io_printSettings in place for 5.0 compatibility.
         /// FitPrintableAreaMargin is removed at document level. PrintLayout uses the same mapping
-        /// as ComplementV5_1Later at document and chapter level. At document level only, Color
-        /// Advanced becomes Black and staple TopLeft or Left becomes Nul. Other attributes and
+        /// as ComplementV5_1Later at document and chapter level. At document level only, ColorMode
+        /// TwoTone becomes Monochrome and staple TopLeft or Left becomes Off. Other attributes and
         /// targets are left alone.
         /// </summary>
         private static void complementAttributeValueV5(DtAttributeTarget i_target, DtAttribute i_attribute, 
@@ -627,7 +627,7 @@ namespace Selnevel.elroVo.Binder
                                 // For FrontToBack2Pages, the unboxing cast needs PageLayout stored
                                 // in the same settings.
                                 DtPageLayout layout = (DtPageLayout)io_printSettings.GetValue(DtAttribute.PageLayout);
-                                if (layout == DtPageLayout.Landscape)
+                                if (layout == DtPageLayout.TwoUp)
                                 {
                                     newValue = DtPageLayoutOrder.FrontLeft;
                                 }
@@ -651,20 +651,20 @@ namespace Selnevel.elroVo.Binder
                         io_printSettings.SetValue(DtAttribute.PrintLayout, newValue);
                     }
                 }
-                else if (i_attribute == DtAttribute.Color)
+                else if (i_attribute == DtAttribute.ColorMode)
                 {
                     if (i_target == DtAttributeTarget.Document)
                     {
-                        DtColorMode beforeValue = (DtColorMode)io_printSettings.GetValue(DtAttribute.Color);
+                        DtColorMode beforeValue = (DtColorMode)io_printSettings.GetValue(DtAttribute.ColorMode);
                         DtColorMode newValue = beforeValue;
 
                         switch (beforeValue)
                         {
-                            case DtColorMode.Advanced:
-                                // Only Advanced is converted, and Color is written only when it
+                            case DtColorMode.TwoTone:
+                                // Only TwoTone is converted, and ColorMode is written only when it
                                 // changes.
-                                newValue = DtColorMode.Black;
-                                io_printSettings.SetValue(DtAttribute.Color, newValue);
+                                newValue = DtColorMode.Monochrome;
+                                io_printSettings.SetValue(DtAttribute.ColorMode, newValue);
                                 break;
                             default:
                                 break;
@@ -683,7 +683,7 @@ namespace Selnevel.elroVo.Binder
                         {
                             case DtStaple.TopLeft:
                             case DtStaple.Left:
-                                newValue = DtStaple.Nul;
+                                newValue = DtStaple.Off;
                                 io_printSettings.SetValue(DtAttribute.FinishingStaple, newValue);
                                 break;
                             default:
@@ -799,13 +799,13 @@ namespace Selnevel.elroVo.Binder
                             Value = complementHeaderFooterLayoutedPageSettings(settings, i_defaultPrintSettings);
                         }
                         else if (attribute.Equals(DtAttribute.OutputOffset) && ((DtPrintStyle)i_targetPrintSettings.GetValue(DtAttribute.PrintStyle) == DtPrintStyle.Booklet) &&
-                            ((DtBookletType)i_targetPrintSettings.GetValue(DtAttribute.BookletType)) != DtBookletType.Middle)
+                            ((DtBookletType)i_targetPrintSettings.GetValue(DtAttribute.BookletType)) != DtBookletType.None)
                         {
                             //オフセット出力設定（冊子レイアウト時はサポートしないので、ダイアログの仕様に従う・・・。）
-                            Value = DtOutputOffset.Off;
-                            // OutputOffset is forced Off here for a Booklet whose type is not
-                            // Middle. The next branch covers non-booklet styles with a staple
-                            // other than Nul. A Middle booklet, or a non-booklet with staple Nul,
+                            Value = DtOutputOffset.False;
+                            // OutputOffset is forced False here for a Booklet whose type is not
+                            // None. The next branch covers non-booklet styles with a staple
+                            // other than Off. A None booklet, or a non-booklet with staple Off,
                             // falls through to the default value. The casts need PrintStyle
                             // stored, and BookletType for booklets or FinishingStaple otherwise.
                             if (o_complementAttributeList != null)
@@ -814,21 +814,21 @@ namespace Selnevel.elroVo.Binder
                             }
                         }
                         else if (attribute.Equals(DtAttribute.OutputOffset) && ((DtPrintStyle)i_targetPrintSettings.GetValue(DtAttribute.PrintStyle) != DtPrintStyle.Booklet) &&
-                            ((DtStaple)i_targetPrintSettings.GetValue(DtAttribute.FinishingStaple)) != DtStaple.Nul)
+                            ((DtStaple)i_targetPrintSettings.GetValue(DtAttribute.FinishingStaple)) != DtStaple.Off)
                         {
                             //オフセット出力設定（ステイプル印刷時はサポートしないので、ダイアログの仕様に従う・・・。）
-                            Value = DtOutputOffset.Off;
+                            Value = DtOutputOffset.False;
                             if (o_complementAttributeList != null)
                             {
                                 o_complementAttributeList.Add(attribute);
                             }
                         }
                         else if (attribute.Equals(DtAttribute.OutputMethod) && 
-                            (DtStaple)i_targetPrintSettings.GetValue(DtAttribute.FinishingStaple) == DtStaple.On)
+                            (DtStaple)i_targetPrintSettings.GetValue(DtAttribute.FinishingStaple) == DtStaple.SaddleStitch)
                         {
                             //出力方法設定（穴あけ印刷時はサポートしないので・・・。）
-                            Value = DtOutputMethod.Special;
-                            // OutputMethod is forced to Special only when FinishingStaple is On.
+                            Value = DtOutputMethod.Off;
+                            // OutputMethod is forced to Off only when FinishingStaple is SaddleStitch.
                             // Any other staple value falls through to later checks.
                             if (o_complementAttributeList != null)
                             {
@@ -853,7 +853,7 @@ namespace Selnevel.elroVo.Binder
                         else if (attribute.Equals(DtAttribute.ScaleAccordingPrintArea) && !(bool)i_targetPrintSettings.GetValue(DtAttribute.FitPrintableAreaMargin))
                         {
                             //拡大縮小設定（印刷エリアに合わせるがOffの場合、補完MGが出来ず...）
-                            Value = DtScaleAccordingPrintArea.UnAvailable;
+                            Value = DtScaleAccordingPrintArea.OriginalSize;
                             if (o_complementAttributeList != null)
                             {
                                 o_complementAttributeList.Add(attribute);
@@ -865,11 +865,11 @@ namespace Selnevel.elroVo.Binder
                             CDtMarginArea newMargin = i_defaultPrintSettings.GetValue(attribute) as CDtMarginArea;
                             // BookletManuscriptAdjustment is null-checked, so a null value keeps
                             // the default inside margin. The inside margin is set to 0 only when
-                            // the adjustment is On.
+                            // the adjustment is MoveToBindingPosition.
                             object valueBookletMomArranagemnet = i_targetPrintSettings.GetValue(DtAttribute.BookletManuscriptAdjustment);
                             if (valueBookletMomArranagemnet != null)
                             {
-                                if ((DtBookletManuscriptAdjustment)valueBookletMomArranagemnet == DtBookletManuscriptAdjustment.On)
+                                if ((DtBookletManuscriptAdjustment)valueBookletMomArranagemnet == DtBookletManuscriptAdjustment.MoveToBindingPosition)
                                 {
                                     newMargin.InSideMargin = 0;
                                 }
@@ -931,7 +931,7 @@ namespace Selnevel.elroVo.Binder
                 {
                     // Convert.ToBoolean with InvariantCulture accepts a bool or the strings "True"
                     // and "False". Any other string throws FormatException.
-                    bool oldValue = Convert.ToBoolean(i_targetPrintSettings.GetValue(DtAttribute.AddSeparateStampBooklet), System.Globalization.CultureInfo.InvariantCulture);
+                    bool oldValue = System.Convert.ToBoolean(i_targetPrintSettings.GetValue(DtAttribute.AddSeparateStampBooklet), System.Globalization.CultureInfo.InvariantCulture);
                     if (oldValue == false)
                     {
                         //章印刷設定刻印の有無が存在するが、その値がfalseのものに対して補完対象
@@ -939,7 +939,7 @@ namespace Selnevel.elroVo.Binder
                         if (manager != null)
                         {
                             //文書印刷設定に刻印情報が存在する。
-                            bool result = manager.StampList.Any(element => element.State == DtStampState.Use);
+                            bool result = manager.StampList.Any(element => element.State == DtStampState.Valid);
                             if (result)
                             {
                                 //刻印を使用する刻印がある場合は有り
@@ -971,7 +971,7 @@ namespace Selnevel.elroVo.Binder
 
                 // Convert.ToBoolean returns false for null, so a null flag reads as false and this
                 // method never returns null.
-                Value = Convert.ToBoolean(i_printSettings.GetValue(DtAttribute.AddSeparateStampBooklet), System.Globalization.CultureInfo.InvariantCulture);
+                Value = System.Convert.ToBoolean(i_printSettings.GetValue(DtAttribute.AddSeparateStampBooklet), System.Globalization.CultureInfo.InvariantCulture);
                 if (true == Value)
                 {
                     //刻印設定が存在あるが、刻印の有無は存在しない場合
@@ -982,7 +982,7 @@ namespace Selnevel.elroVo.Binder
                     if (manager != null)
                     {
                         //刻印設定が存在する場合
-                        bool result = manager.StampList.Any(element => element.State == DtStampState.Use);
+                        bool result = manager.StampList.Any(element => element.State == DtStampState.Valid);
                         if (!result)
                         {
                             //刻印を使用する刻印が無い場合はなし
@@ -1014,7 +1014,7 @@ namespace Selnevel.elroVo.Binder
                     @"Argument1 = {0}", i_printSettings);
 
                 Value = i_printSettings.GetValue(DtAttribute.SeparateStampBooklet) as CDtStampManager;
-                bool addSeparateStampBooklet = Convert.ToBoolean(i_printSettings.GetValue(DtAttribute.AddSeparateStampBooklet), System.Globalization.CultureInfo.InvariantCulture);
+                bool addSeparateStampBooklet = System.Convert.ToBoolean(i_printSettings.GetValue(DtAttribute.AddSeparateStampBooklet), System.Globalization.CultureInfo.InvariantCulture);
                 // When the flag reads false, every Use stamp is set to Unuse so that the stamp
                 // list agrees with the flag. When the flag is true, the manager is returned as
                 // read. The result is null when no CDtStampManager is stored.
@@ -1025,9 +1025,9 @@ namespace Selnevel.elroVo.Binder
                         //刻印の有無がないのに、刻印設定に使用情報があるものはなしに変更
                         foreach (var item in Value.StampList)
                         {
-                            if (item.State == DtStampState.Use)
+                            if (item.State == DtStampState.Valid)
                             {
-                                Value.SetStampState(item.Id, DtStampState.Unuse);
+                                Value.SetStampState(item.Id, DtStampState.Invalid);
                             }
                         }
                     }
@@ -1067,7 +1067,7 @@ namespace Selnevel.elroVo.Binder
                     {
                         changingHeaderFooterMarginAutoResizeAttribute = DtAttribute.HeaderFooterMarginAutoResizeBooklet;
                     }
-                    bool isHeaderFooterMarginAutoResize = Convert.ToBoolean(i_printSettings.GetValue(changingHeaderFooterMarginAutoResizeAttribute), System.Globalization.CultureInfo.InvariantCulture);
+                    bool isHeaderFooterMarginAutoResize = System.Convert.ToBoolean(i_printSettings.GetValue(changingHeaderFooterMarginAutoResizeAttribute), System.Globalization.CultureInfo.InvariantCulture);
                     // With auto-resize on, the stored value is returned unchanged.
                     if (false == isHeaderFooterMarginAutoResize)
                     {

@@ -864,7 +864,7 @@ namespace Selnevel.elroVo.Binder
                                 else
                                 {
                                     // 列挙型以外の場合は文字列に変換する
-                                    _value = Convert.ChangeType(i_printSettings.GetValue(att), elem.AttrType, CultureInfo.InvariantCulture).ToString();
+                                    _value = System.Convert.ChangeType(i_printSettings.GetValue(att), elem.AttrType, CultureInfo.InvariantCulture).ToString();
                                 }
 
                                 // For plain values the reader ignores this Attribute text and goes
@@ -1007,7 +1007,7 @@ namespace Selnevel.elroVo.Binder
                                 // Unlike a bad enum name, which is skipped, text that does not
                                 // convert throws FormatException or OverflowException here and
                                 // aborts the whole read. Bool accepts "True" or "False".
-                                _data = Convert.ChangeType(printSettingElement.Value, valueType, CultureInfo.InvariantCulture);
+                                _data = System.Convert.ChangeType(printSettingElement.Value, valueType, CultureInfo.InvariantCulture);
                             }
 
                             // SetValue receives the value already converted to the recorded type.
@@ -1075,18 +1075,18 @@ namespace Selnevel.elroVo.Binder
                             case ATTRIBUTE_PRINTABLEAREA_X:
                                 // Convert.ToInt32 throws on text that is not an integer, and that
                                 // aborts the read.
-                                _printableArea.X = Convert.ToInt32(printSettingElement.Value, CultureInfo.InvariantCulture);
+                                _printableArea.X = System.Convert.ToInt32(printSettingElement.Value, CultureInfo.InvariantCulture);
                                 break;
 
                             case ATTRIBUTE_PRINTABLEAREA_Y:
-                                _printableArea.Y = Convert.ToInt32(printSettingElement.Value, CultureInfo.InvariantCulture);
+                                _printableArea.Y = System.Convert.ToInt32(printSettingElement.Value, CultureInfo.InvariantCulture);
                                 break;
 
                             case ATTRIBUTE_PRINTABLEAREA_WIDTH:
-                                _printableArea.Width = Convert.ToInt32(printSettingElement.Value, CultureInfo.InvariantCulture);
+                                _printableArea.Width = System.Convert.ToInt32(printSettingElement.Value, CultureInfo.InvariantCulture);
                                 break;
                             case ATTRIBUTE_PRINTABLEAREA_HEIGHT:
-                                _printableArea.Height = Convert.ToInt32(printSettingElement.Value, CultureInfo.InvariantCulture);
+                                _printableArea.Height = System.Convert.ToInt32(printSettingElement.Value, CultureInfo.InvariantCulture);
                                 break;
                         }
                     }
@@ -1179,16 +1179,16 @@ namespace Selnevel.elroVo.Binder
                             case ATTRIBUTE_HEADERFOOTER_FONTSIZE:
                                 // Size is parsed with the invariant culture, for example "10.5",
                                 // matching how it is written.
-                                _headerFooterSetting.FontSettings.Size = Convert.ToDouble(printSettingElement.Value ,CultureInfo.InvariantCulture);
+                                _headerFooterSetting.FontSettings.Size = System.Convert.ToDouble(printSettingElement.Value ,CultureInfo.InvariantCulture);
                                 break;
                             case ATTRIBUTE_HEADERFOOTER_FONTCOLOR_R:
-                                colorR = Convert.ToByte(printSettingElement.Value ,CultureInfo.InvariantCulture);
+                                colorR = System.Convert.ToByte(printSettingElement.Value ,CultureInfo.InvariantCulture);
                                 break;
                             case ATTRIBUTE_HEADERFOOTER_FONTCOLOR_G:
-                                colorG = Convert.ToByte(printSettingElement.Value ,CultureInfo.InvariantCulture);
+                                colorG = System.Convert.ToByte(printSettingElement.Value ,CultureInfo.InvariantCulture);
                                 break;
                             case ATTRIBUTE_HEADERFOOTER_FONTCOLOR_B:
-                                colorB = Convert.ToByte(printSettingElement.Value ,CultureInfo.InvariantCulture);
+                                colorB = System.Convert.ToByte(printSettingElement.Value ,CultureInfo.InvariantCulture);
                                 break;
                             #endregion フォント情報
 
@@ -1196,7 +1196,7 @@ namespace Selnevel.elroVo.Binder
                             case ATTRIBUTE_HEADERFOOTER_ISREVERSE_LEFTRIGHT:
                                 // Convert.ToBoolean accepts "True" or "False" in any case and
                                 // throws on anything else.
-                                _headerFooterSetting.IsReverseLeftRightPosition = Convert.ToBoolean(printSettingElement.Value, CultureInfo.InvariantCulture);
+                                _headerFooterSetting.IsReverseLeftRightPosition = System.Convert.ToBoolean(printSettingElement.Value, CultureInfo.InvariantCulture);
                                 break;
                             #endregion 表紙・裏表紙・見開き印刷時のヘッダーフッターの配置を入れ替え
 
@@ -1213,7 +1213,7 @@ namespace Selnevel.elroVo.Binder
 
                             #region フリーテキスト情報
                             case ATTRIBUTE_HEADERFOOTER_FREETEXT:
-                                _headerFooterSetting.FreeText = Convert.ToString(printSettingElement.Value,CultureInfo.InvariantCulture);
+                                _headerFooterSetting.FreeText = System.Convert.ToString(printSettingElement.Value,CultureInfo.InvariantCulture);
                                 break;
                             #endregion フリーテキスト情報
                         }
@@ -1254,7 +1254,7 @@ namespace Selnevel.elroVo.Binder
                         {
                             case ATTRIBUTE_ISPRINT_TAB:
                                 // Matches the "True" or "False" text written by bool.ToString.
-                                _tabPrintSetting.IsPrint = Convert.ToBoolean(printSettingElement.Value, CultureInfo.InvariantCulture);
+                                _tabPrintSetting.IsPrint = System.Convert.ToBoolean(printSettingElement.Value, CultureInfo.InvariantCulture);
                                 break;
 
                             #region フォント情報
@@ -1268,19 +1268,19 @@ namespace Selnevel.elroVo.Binder
                                 break;
 
                             case ATTRIBUTE_TABPRINT_FONTSIZE:
-                                _tabPrintSetting.FontSettings.Size = Convert.ToDouble(printSettingElement.Value ,CultureInfo.InvariantCulture);
+                                _tabPrintSetting.FontSettings.Size = System.Convert.ToDouble(printSettingElement.Value ,CultureInfo.InvariantCulture);
                                 break;
 
                             case ATTRIBUTE_TABPRINT_FONTCOLOR_R:
-                                colorR = Convert.ToByte(printSettingElement.Value, CultureInfo.InvariantCulture);
+                                colorR = System.Convert.ToByte(printSettingElement.Value, CultureInfo.InvariantCulture);
                                 break;
 
                             case ATTRIBUTE_TABPRINT_FONTCOLOR_G:
-                                colorG = Convert.ToByte(printSettingElement.Value ,CultureInfo.InvariantCulture);
+                                colorG = System.Convert.ToByte(printSettingElement.Value ,CultureInfo.InvariantCulture);
                                 break;
 
                             case ATTRIBUTE_TABPRINT_FONTCOLOR_B:
-                                colorB = Convert.ToByte(printSettingElement.Value ,CultureInfo.InvariantCulture);
+                                colorB = System.Convert.ToByte(printSettingElement.Value ,CultureInfo.InvariantCulture);
                                 break;
                             #endregion フォント情報
 

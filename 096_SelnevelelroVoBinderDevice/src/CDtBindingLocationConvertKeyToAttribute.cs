@@ -22,7 +22,7 @@ namespace Selnevel.elroVo.Binder.Device {
         // Orientation defaults to the vertical DtDmPaperOrient value. Convert throws
         // OverflowException if that value does not fit a short, and the error is logged before
         // being rethrown.
-        this._orientation = Convert.ToInt16(DtDmPaperOrient.DtDmPaperOrientVert, CultureInfo.InvariantCulture);
+        this._orientation = Convert.ToInt16(DtDmPaperOrient.Portrait, CultureInfo.InvariantCulture);
       }
       catch (Exception lea) {
         CDtDefines.LOGGER.LogErrorException(lea);

@@ -23,7 +23,7 @@ namespace Selnevel.elroVo.Binder.Device {
         // Convert throw OverflowException, which is logged and rethrown.
         this._attributeValue = Convert.ToInt32(DtBindingLocation.DtBindingLocation2324, CultureInfo.InvariantCulture);
         // The Int16 result widens into the int field, so only values within short range pass here.
-        this._paperOrient = Convert.ToInt16(DtPaperOrient.DtPaperOrientVert, CultureInfo.InvariantCulture);
+        this._paperOrient = Convert.ToInt16(DtPaperOrient.Portrait, CultureInfo.InvariantCulture);
       }
       catch (Exception lea) {
         CDtDefines.LOGGER.LogErrorException(lea);

@@ -28,7 +28,7 @@ namespace Selnevel.elroVo.Binder.Device {
         this.ItemValue = 0;
         // Convert throws OverflowException if the enum value exceeds short range, and the error is
         // logged and rethrown.
-        this.OrientationValue = Convert.ToInt16(DtDmPaperOrient.DtDmPaperOrientVert, CultureInfo.InvariantCulture);
+        this.OrientationValue = Convert.ToInt16(DtDmPaperOrient.Portrait, CultureInfo.InvariantCulture);
       }
       catch (Exception lea) {
         CDtDefines.LOGGER.LogErrorException(lea);

@@ -49,6 +49,11 @@ namespace Selnevel.elroVo.Binder.Device
         private static SortedList<int, UInt32> s_attributeValueToItemValueTableOfStaple = null;
 
         /// <summary>
+        /// ステープル種類のアイテムID変換テーブル
+        /// </summary>
+        private static SortedList<int, UInt32> s_attributeValueToItemIDTableOfStaple = null;
+
+        /// <summary>
         /// ステープル位置対象変換テーブル
         /// </summary>
         private static SortedList<int, UInt32> s_attributeValueToItemValueTableOfStaplePosition = null;
@@ -304,26 +309,26 @@ namespace Selnevel.elroVo.Binder.Device
                         // depends on the chosen value. They go through
                         // ConvertAttributeValueToItemID. Any attribute missing from this table
                         // throws.
-                        s_attributeIDToItemIDTable.Add(DtAttribute.PageLayout, DtDefines.ITEM_ID_PAGE_SETTING_LAYOUT);    // 面付け
-                        s_attributeIDToItemIDTable.Add(DtAttribute.PageLayoutOrder, DtDefines.ITEM_ID_LAYOUT_ORDER);   // 面付け順
-                        s_attributeIDToItemIDTable.Add(DtAttribute.BindingLocation, DtDefines.ITEM_ID_BINDING_LOCATION);   // とじ
-                        s_attributeIDToItemIDTable.Add(DtAttribute.Staple, DtDefines.ITEM_ID_STAPLE);    // ステープル
-                        s_attributeIDToItemIDTable.Add(DtAttribute.StaplePosition, DtDefines.ITEM_ID_STAPLE_POSITION); // ステープル位置
-                        s_attributeIDToItemIDTable.Add(DtAttribute.Folding, DtDefines.ITEM_ID_FOLD);    // 折り
-                        s_attributeIDToItemIDTable.Add(DtAttribute.FoldPattern, DtDefines.ITEM_ID_FOLD_PATTERN);    // 折りパターン
-                        s_attributeIDToItemIDTable.Add(DtAttribute.HolePunch, DtDefines.ITEM_ID_HOLE_PUNCH_PATTERN);   // パンチ
-                        s_attributeIDToItemIDTable.Add(DtAttribute.ColorMode, DtDefines.ITEM_ID_COLOR_MODE);    // カラーモード
-                        s_attributeIDToItemIDTable.Add(DtAttribute.TwoToneColorCombinations, DtDefines.ITEM_ID_TWO_COLOR_MODE);   // 2色印刷形状
-                        s_attributeIDToItemIDTable.Add(DtAttribute.BookOpening, DtDefines.ITEM_ID_BIND_DIRECT);   // 製本開き方向
-                        s_attributeIDToItemIDTable.Add(DtAttribute.TabPaperSource, DtDefines.ITEM_ID_TAB_PAPER_SOURCE);   // インデックス用紙源
-                        s_attributeIDToItemIDTable.Add(DtAttribute.TabPaperType, DtDefines.ITEM_ID_TAB_PAPER_TYPE);   // インデックスタブ形状
-                        s_attributeIDToItemIDTable.Add(DtAttribute.TrustPrint, DtDefines.ITEM_ID_TRUST_PRINT);    // トラスト印刷
-                        s_attributeIDToItemIDTable.Add(DtAttribute.OutputMethod, DtDefines.ITEM_ID_EJECTION_METHOD);    // 排紙手段
-                        s_attributeIDToItemIDTable.Add(DtAttribute.OutputOffset, DtDefines.ITEM_ID_OFFSET);     // 排出位置
-                        s_attributeIDToItemIDTable.Add(DtAttribute.OutputRotate, DtDefines.ITEM_ID_OUTPUT_PAGE_ROTATE);   // 排紙面を回転
-                        s_attributeIDToItemIDTable.Add(DtAttribute.PaperOrient, DtDefines.ITEM_ID_ORIENTAION);    // 用紙向き
-                        s_attributeIDToItemIDTable.Add(DtAttribute.OutputBin, DtDefines.ITEM_ID_OUTPUT_DEST);    // 排紙先
-                        s_attributeIDToItemIDTable.Add(DtAttribute.FaceUpDown, DtDefines.ITEM_ID_FACE_UP_DOWN);    // 用紙面を裏返す
+                        s_attributeIDToItemIDTable.Add(DtAttribute.PageLayout, IwItemID.ITEM_ID_PAGE_SETTING_LAYOUT);    // 面付け
+                        s_attributeIDToItemIDTable.Add(DtAttribute.PageLayoutOrder, IwItemID.ITEM_ID_LAYOUT_ORDER);   // 面付け順
+                        s_attributeIDToItemIDTable.Add(DtAttribute.BindingLocation, IwItemID.CiwcsetBinding);   // とじ
+                        s_attributeIDToItemIDTable.Add(DtAttribute.Staple, IwItemID.Staple);    // ステープル
+                        s_attributeIDToItemIDTable.Add(DtAttribute.StaplePosition, IwItemID._PF_STAPLE_POS); // ステープル位置
+                        s_attributeIDToItemIDTable.Add(DtAttribute.Folding, IwItemID.CiwcsetFolding);    // 折り
+                        s_attributeIDToItemIDTable.Add(DtAttribute.FoldPattern, IwItemID.ITEM_ID_FOLD_PATTERN);    // 折りパターン
+                        s_attributeIDToItemIDTable.Add(DtAttribute.HolePunch, IwItemID._PF_PUNCH);   // パンチ
+                        s_attributeIDToItemIDTable.Add(DtAttribute.ColorMode, IwItemID._PF_COLOR);    // カラーモード
+                        s_attributeIDToItemIDTable.Add(DtAttribute.TwoToneColorCombinations, IwItemID._PF_COLORADJUST_COLORCOMBINATION);   // 2色印刷形状
+                        s_attributeIDToItemIDTable.Add(DtAttribute.BookOpening, IwItemID.ITEM_ID_BIND_DIRECT);   // 製本開き方向
+                        s_attributeIDToItemIDTable.Add(DtAttribute.TabPaperSource, IwItemID.ITEM_ID_TAB_PAPER_SOURCE);   // インデックス用紙源
+                        s_attributeIDToItemIDTable.Add(DtAttribute.TabPaperType, IwItemID.ITEM_ID_TAB_PAPER_TYPE);   // インデックスタブ形状
+                        s_attributeIDToItemIDTable.Add(DtAttribute.TrustPrint, IwItemID.ITEM_ID_TRUST_PRINT);    // トラスト印刷
+                        s_attributeIDToItemIDTable.Add(DtAttribute.OutputMethod, IwItemID.OutputMethod);    // 排紙手段
+                        s_attributeIDToItemIDTable.Add(DtAttribute.OutputOffset, IwItemID.OutputOffset);     // 排出位置
+                        s_attributeIDToItemIDTable.Add(DtAttribute.OutputRotate, IwItemID.ITEM_ID_OUTPUT_PAGE_ROTATE);   // 排紙面を回転
+                        s_attributeIDToItemIDTable.Add(DtAttribute.PaperOrient, IwItemID.CiwcsetPrnOrient);    // 用紙向き
+                        s_attributeIDToItemIDTable.Add(DtAttribute.OutputBin, IwItemID.OutputDestination);    // 排紙先
+                        s_attributeIDToItemIDTable.Add(DtAttribute.FaceUpDown, IwItemID.ITEM_ID_FACE_UP_DOWN);    // 用紙面を裏返す
                     }
                 }
 
@@ -372,8 +377,8 @@ namespace Selnevel.elroVo.Binder.Device
                         // book-opening reverse tables depend on this pairing for their orientation
                         // keys.
                         s_attributeValueToItemValueTableOfPaperOrient = new SortedList<int, Int16>();
-                        s_attributeValueToItemValueTableOfPaperOrient.Add(Convert.ToInt32(DtPaperOrient.Vertical, CultureInfo.InvariantCulture), Convert.ToInt16(DtDmPaperOrient.Portrait, CultureInfo.InvariantCulture));
-                        s_attributeValueToItemValueTableOfPaperOrient.Add(Convert.ToInt32(DtPaperOrient.Horizontal, CultureInfo.InvariantCulture), Convert.ToInt16(DtDmPaperOrient.Landscape, CultureInfo.InvariantCulture));
+                        s_attributeValueToItemValueTableOfPaperOrient.Add(Convert.ToInt32(DtPaperOrient.Portrait, CultureInfo.InvariantCulture), Convert.ToInt16(DtDmPaperOrient.Portrait, CultureInfo.InvariantCulture));
+                        s_attributeValueToItemValueTableOfPaperOrient.Add(Convert.ToInt32(DtPaperOrient.Landscape, CultureInfo.InvariantCulture), Convert.ToInt16(DtDmPaperOrient.Landscape, CultureInfo.InvariantCulture));
                     }
                 }
 
@@ -462,11 +467,11 @@ namespace Selnevel.elroVo.Binder.Device
                     {
                         // Duplex and Back2Back both give 1.
                         // ConvertAttributeValueToItemIDOfPrintStyle sends Back2Back to
-                        // ITEM_ID_BOOKLET_PRINT rather than ITEM_ID_PRINT_STYLE, so the same 1 is
+                        // ITEM_ID_BOOKLET_PRINT rather than DtDuplexPrintID, so the same 1 is
                         // written to a different item.
                         s_attributeValueToItemValueTableOfPrintStyle = new SortedList<int, UInt32>();
                         s_attributeValueToItemValueTableOfPrintStyle.Add(Convert.ToInt32(DtPrintStyle.OneSide, CultureInfo.InvariantCulture), 0);
-                        s_attributeValueToItemValueTableOfPrintStyle.Add(Convert.ToInt32(DtPrintStyle.Duplex, CultureInfo.InvariantCulture), 1);
+                        s_attributeValueToItemValueTableOfPrintStyle.Add(Convert.ToInt32(DtPrintStyle.BothSides, CultureInfo.InvariantCulture), 1);
                         s_attributeValueToItemValueTableOfPrintStyle.Add(Convert.ToInt32(DtPrintStyle.Back2Back, CultureInfo.InvariantCulture), 1);
                     }
                 }
@@ -520,35 +525,35 @@ namespace Selnevel.elroVo.Binder.Device
                         s_attributeValueToItemValueTableOfBindingLocation = new SortedList<CDtBindingLocationConvertKeyToItem, UInt32>();
                         CDtBindingLocationConvertKeyToItem key = new CDtBindingLocationConvertKeyToItem();
                         key.AttributeValue = Convert.ToInt32(DtBindingLocation.Left, CultureInfo.InvariantCulture);
-                        key.PaperOrient = Convert.ToInt32(DtPaperOrient.Vertical, CultureInfo.InvariantCulture);
+                        key.PaperOrient = Convert.ToInt32(DtPaperOrient.Portrait, CultureInfo.InvariantCulture);
                         s_attributeValueToItemValueTableOfBindingLocation.Add(key, 0);
                         key = new CDtBindingLocationConvertKeyToItem();
                         key.AttributeValue = Convert.ToInt32(DtBindingLocation.Up, CultureInfo.InvariantCulture);
-                        key.PaperOrient = Convert.ToInt32(DtPaperOrient.Horizontal, CultureInfo.InvariantCulture);
+                        key.PaperOrient = Convert.ToInt32(DtPaperOrient.Landscape, CultureInfo.InvariantCulture);
                         s_attributeValueToItemValueTableOfBindingLocation.Add(key, 0);
                         key = new CDtBindingLocationConvertKeyToItem();
                         key.AttributeValue = Convert.ToInt32(DtBindingLocation.Right, CultureInfo.InvariantCulture);
-                        key.PaperOrient = Convert.ToInt32(DtPaperOrient.Vertical, CultureInfo.InvariantCulture);
+                        key.PaperOrient = Convert.ToInt32(DtPaperOrient.Portrait, CultureInfo.InvariantCulture);
                         s_attributeValueToItemValueTableOfBindingLocation.Add(key, 1);
                         key = new CDtBindingLocationConvertKeyToItem();
                         key.AttributeValue = Convert.ToInt32(DtBindingLocation.Down, CultureInfo.InvariantCulture);
-                        key.PaperOrient = Convert.ToInt32(DtPaperOrient.Horizontal, CultureInfo.InvariantCulture);
+                        key.PaperOrient = Convert.ToInt32(DtPaperOrient.Landscape, CultureInfo.InvariantCulture);
                         s_attributeValueToItemValueTableOfBindingLocation.Add(key, 1);
                         key = new CDtBindingLocationConvertKeyToItem();
                         key.AttributeValue = Convert.ToInt32(DtBindingLocation.Up, CultureInfo.InvariantCulture);
-                        key.PaperOrient = Convert.ToInt32(DtPaperOrient.Vertical, CultureInfo.InvariantCulture);
+                        key.PaperOrient = Convert.ToInt32(DtPaperOrient.Portrait, CultureInfo.InvariantCulture);
                         s_attributeValueToItemValueTableOfBindingLocation.Add(key, 2);
                         key = new CDtBindingLocationConvertKeyToItem();
                         key.AttributeValue = Convert.ToInt32(DtBindingLocation.Right, CultureInfo.InvariantCulture);
-                        key.PaperOrient = Convert.ToInt32(DtPaperOrient.Horizontal, CultureInfo.InvariantCulture);
+                        key.PaperOrient = Convert.ToInt32(DtPaperOrient.Landscape, CultureInfo.InvariantCulture);
                         s_attributeValueToItemValueTableOfBindingLocation.Add(key, 2);
                         key = new CDtBindingLocationConvertKeyToItem();
                         key.AttributeValue = Convert.ToInt32(DtBindingLocation.Down, CultureInfo.InvariantCulture);
-                        key.PaperOrient = Convert.ToInt32(DtPaperOrient.Vertical, CultureInfo.InvariantCulture);
+                        key.PaperOrient = Convert.ToInt32(DtPaperOrient.Portrait, CultureInfo.InvariantCulture);
                         s_attributeValueToItemValueTableOfBindingLocation.Add(key, 3);
                         key = new CDtBindingLocationConvertKeyToItem();
                         key.AttributeValue = Convert.ToInt32(DtBindingLocation.Left, CultureInfo.InvariantCulture);
-                        key.PaperOrient = Convert.ToInt32(DtPaperOrient.Horizontal, CultureInfo.InvariantCulture);
+                        key.PaperOrient = Convert.ToInt32(DtPaperOrient.Landscape, CultureInfo.InvariantCulture);
                         s_attributeValueToItemValueTableOfBindingLocation.Add(key, 3);
                     }
                 }
@@ -589,7 +594,7 @@ namespace Selnevel.elroVo.Binder.Device
         /// <returns>ステープル値</returns>
         public static UInt32 ConvertAttributeValueToItemValueOfStapleValue(int i_attributeValue)
         {
-            // Maps a staple kind to on or off for ITEM_ID_STAPLE. An unknown kind throws, so the
+            // Maps a staple kind to on or off for IwItemID.Staple. An unknown kind throws, so the
             // initial 0 is never returned.
             UInt32 item_value = 0;
 
@@ -603,7 +608,7 @@ namespace Selnevel.elroVo.Binder.Device
                         // Every staple kind except None gives 1, so this item carries only on or
                         // off. Which kind was chosen is not recoverable from this value alone.
                         s_attributeValueToItemValueTableOfStaple = new SortedList<int, UInt32>();
-                        s_attributeValueToItemValueTableOfStaple.Add(Convert.ToInt32(DtStaple.None, CultureInfo.InvariantCulture), 0);
+                        s_attributeValueToItemValueTableOfStaple.Add(Convert.ToInt32(DtStaple.Off, CultureInfo.InvariantCulture), 0);
                         s_attributeValueToItemValueTableOfStaple.Add(Convert.ToInt32(DtStaple.OneTop, CultureInfo.InvariantCulture), 1);
                         s_attributeValueToItemValueTableOfStaple.Add(Convert.ToInt32(DtStaple.OneBottom, CultureInfo.InvariantCulture), 1);
                         s_attributeValueToItemValueTableOfStaple.Add(Convert.ToInt32(DtStaple.InsideThumb, CultureInfo.InvariantCulture), 1);
@@ -632,6 +637,53 @@ namespace Selnevel.elroVo.Binder.Device
         }
 
         /// <summary>
+        /// ステープル属性(選択肢ID→アイテムID)
+        /// </summary>
+        /// <param name="i_attributeValue">属性値</param>
+        /// <returns>ステープルの種類を設定するアイテムID</returns>
+        public static UInt32 ConvertAttributeValueToItemValueOfStaple(int i_attributeValue)
+        {
+            // The staple kind selects the item that ConvertAttributeValueToItemValueOfStapleValue's
+            // on/off value is written to; the item-to-attribute tables decode the same pairs.
+            UInt32 item_id = 0;
+
+            try
+            {
+                //スレッド排他ロック
+                lock (s_lockObject)
+                {
+                    if ((null == s_attributeValueToItemIDTableOfStaple) || (0 == s_attributeValueToItemIDTableOfStaple.Count))
+                    {
+                        s_attributeValueToItemIDTableOfStaple = new SortedList<int, UInt32>();
+                        s_attributeValueToItemIDTableOfStaple.Add(Convert.ToInt32(DtStaple.Off, CultureInfo.InvariantCulture), (UInt32)IwItemID.Staple);
+                        s_attributeValueToItemIDTableOfStaple.Add(Convert.ToInt32(DtStaple.OneTop, CultureInfo.InvariantCulture), (UInt32)IwItemID.Staple);
+                        s_attributeValueToItemIDTableOfStaple.Add(Convert.ToInt32(DtStaple.OneBottom, CultureInfo.InvariantCulture), (UInt32)IwItemID.Staple);
+                        s_attributeValueToItemIDTableOfStaple.Add(Convert.ToInt32(DtStaple.InsideThumb, CultureInfo.InvariantCulture), (UInt32)IwItemID.ITEM_ID_STAPLE_GROUPING);
+                        s_attributeValueToItemIDTableOfStaple.Add(Convert.ToInt32(DtStaple.External, CultureInfo.InvariantCulture), (UInt32)IwItemID.CiwcsetEcoStapleMode);
+                        s_attributeValueToItemIDTableOfStaple.Add(Convert.ToInt32(DtStaple.EcoCorner, CultureInfo.InvariantCulture), (UInt32)IwItemID.ITEM_ID_ECO_STAPLE_GROUP);
+                    }
+                }
+
+                //に存在する場合
+                if (true == s_attributeValueToItemIDTableOfStaple.ContainsKey(i_attributeValue))
+                {
+                    item_id = s_attributeValueToItemIDTableOfStaple[i_attributeValue];
+                }
+                //に存在しない場合
+                else
+                {
+                    //例外
+                    String wk_strMessage = String.Format(CultureInfo.InvariantCulture, "存在しない属性選択肢ID({0})が指定されました。", Convert.ToInt32(i_attributeValue, CultureInfo.InvariantCulture));
+                    throw new ArgumentException(wk_strMessage);
+                }
+            }
+            finally
+            {
+            }
+            return item_id;
+        }
+
+        /// <summary>
         /// ステープル位置属性(選択肢ID→値)
         /// </summary>
         /// <param name="i_attributeValue">属性値</param>
@@ -653,13 +705,13 @@ namespace Selnevel.elroVo.Binder.Device
 
                         // The numbering starts at 1. No position produces 0, so a 0 read back
                         // throws in the reverse table.
-                        s_attributeValueToItemValueTableOfStaplePosition.Add(Convert.ToInt32(DtStaplePosition.LeftTop, CultureInfo.InvariantCulture), 1);
-                        s_attributeValueToItemValueTableOfStaplePosition.Add(Convert.ToInt32(DtStaplePosition.LeftBottom, CultureInfo.InvariantCulture), 2);
-                        s_attributeValueToItemValueTableOfStaplePosition.Add(Convert.ToInt32(DtStaplePosition.TopEdge, CultureInfo.InvariantCulture), 3);
-                        s_attributeValueToItemValueTableOfStaplePosition.Add(Convert.ToInt32(DtStaplePosition.RightTop, CultureInfo.InvariantCulture), 4);
-                        s_attributeValueToItemValueTableOfStaplePosition.Add(Convert.ToInt32(DtStaplePosition.RightBottom, CultureInfo.InvariantCulture), 5);
+                        s_attributeValueToItemValueTableOfStaplePosition.Add(Convert.ToInt32(DtStaplePosition.TopLeft, CultureInfo.InvariantCulture), 1);
+                        s_attributeValueToItemValueTableOfStaplePosition.Add(Convert.ToInt32(DtStaplePosition.BottomLeft, CultureInfo.InvariantCulture), 2);
+                        s_attributeValueToItemValueTableOfStaplePosition.Add(Convert.ToInt32(DtStaplePosition.DualTop, CultureInfo.InvariantCulture), 3);
+                        s_attributeValueToItemValueTableOfStaplePosition.Add(Convert.ToInt32(DtStaplePosition.TopRight, CultureInfo.InvariantCulture), 4);
+                        s_attributeValueToItemValueTableOfStaplePosition.Add(Convert.ToInt32(DtStaplePosition.BottomRight, CultureInfo.InvariantCulture), 5);
                         s_attributeValueToItemValueTableOfStaplePosition.Add(Convert.ToInt32(DtStaplePosition.CenterTop, CultureInfo.InvariantCulture), 6);
-                        s_attributeValueToItemValueTableOfStaplePosition.Add(Convert.ToInt32(DtStaplePosition.LeftEdge, CultureInfo.InvariantCulture), 7);
+                        s_attributeValueToItemValueTableOfStaplePosition.Add(Convert.ToInt32(DtStaplePosition.Dualleft, CultureInfo.InvariantCulture), 7);
                         s_attributeValueToItemValueTableOfStaplePosition.Add(Convert.ToInt32(DtStaplePosition.CenterBottom, CultureInfo.InvariantCulture), 8);
                     }
                 }
@@ -848,8 +900,8 @@ namespace Selnevel.elroVo.Binder.Device
                         s_attributeValueToItemValueTableOfColorMode = new SortedList<int, UInt32>();
 
                         s_attributeValueToItemValueTableOfColorMode.Add(Convert.ToInt32(DtColorMode.Color, CultureInfo.InvariantCulture), 0);
-                        s_attributeValueToItemValueTableOfColorMode.Add(Convert.ToInt32(DtColorMode.GrayScale, CultureInfo.InvariantCulture), 1);
-                        s_attributeValueToItemValueTableOfColorMode.Add(Convert.ToInt32(DtColorMode.TwoToneColor, CultureInfo.InvariantCulture), 2);
+                        s_attributeValueToItemValueTableOfColorMode.Add(Convert.ToInt32(DtColorMode.Monochrome, CultureInfo.InvariantCulture), 1);
+                        s_attributeValueToItemValueTableOfColorMode.Add(Convert.ToInt32(DtColorMode.TwoTone, CultureInfo.InvariantCulture), 2);
                         // NA shares 0 with Color. The reverse table decodes 0 as Color, so NA
                         // never survives a round trip.
                         s_attributeValueToItemValueTableOfColorMode.Add(Convert.ToInt32(DtColorMode.NA, CultureInfo.InvariantCulture), 0);
@@ -1001,9 +1053,9 @@ namespace Selnevel.elroVo.Binder.Device
         public static int ConvertItemValueToAttributeValueOfPaperOrient(Int16 i_itemValue)
         {
             // This is the inverse of the paper-orientation table: Portrait gives Vertical and
-            // Landscape gives Horizontal. Any other Int16 throws. The Vertical default is never
+            // Landscape gives Horizontal. Any other Int16 throws. The Portrait default is never
             // returned.
-            int attribute_value = Convert.ToInt32(DtPaperOrient.Vertical, CultureInfo.InvariantCulture);
+            int attribute_value = Convert.ToInt32(DtPaperOrient.Portrait, CultureInfo.InvariantCulture);
 
             try
             {
@@ -1015,8 +1067,8 @@ namespace Selnevel.elroVo.Binder.Device
                         // Values are stored as Int16 and widened to int in the table, which gives
                         // the same numbers the forward table keys on.
                         s_itemValueToAttributeValueTableOfPaperOrient = new SortedList<Int16, int>();
-                        s_itemValueToAttributeValueTableOfPaperOrient.Add(Convert.ToInt16(DtDmPaperOrient.Portrait, CultureInfo.InvariantCulture), (Int16)Convert.ToInt16(DtPaperOrient.Vertical, CultureInfo.InvariantCulture));
-                        s_itemValueToAttributeValueTableOfPaperOrient.Add(Convert.ToInt16(DtDmPaperOrient.Landscape, CultureInfo.InvariantCulture), (Int16)Convert.ToInt16(DtPaperOrient.Horizontal, CultureInfo.InvariantCulture));
+                        s_itemValueToAttributeValueTableOfPaperOrient.Add(Convert.ToInt16(DtDmPaperOrient.Portrait, CultureInfo.InvariantCulture), (Int16)Convert.ToInt16(DtPaperOrient.Portrait, CultureInfo.InvariantCulture));
+                        s_itemValueToAttributeValueTableOfPaperOrient.Add(Convert.ToInt16(DtDmPaperOrient.Landscape, CultureInfo.InvariantCulture), (Int16)Convert.ToInt16(DtPaperOrient.Landscape, CultureInfo.InvariantCulture));
                     }
                 }
 
@@ -1218,7 +1270,7 @@ namespace Selnevel.elroVo.Binder.Device
                         // setting read back through this table therefore returns Duplex.
                         s_itemValueToAttributeValueTableOfPrintStyle = new SortedList<UInt32, int>();
                         s_itemValueToAttributeValueTableOfPrintStyle.Add(0, Convert.ToInt32(DtPrintStyle.OneSide, CultureInfo.InvariantCulture));
-                        s_itemValueToAttributeValueTableOfPrintStyle.Add(1, Convert.ToInt32(DtPrintStyle.Duplex, CultureInfo.InvariantCulture));
+                        s_itemValueToAttributeValueTableOfPrintStyle.Add(1, Convert.ToInt32(DtPrintStyle.BothSides, CultureInfo.InvariantCulture));
                     }
                 }
 
@@ -1337,8 +1389,8 @@ namespace Selnevel.elroVo.Binder.Device
         /// <returns>ステープル値</returns>
         public static int ConvertItemValueToAttributeValueOfStaple(UInt32 i_itemValue)
         {
-            // Only 0 and 1 decode. Any other value throws. The None default is never returned.
-            int attribute_value = Convert.ToInt32(DtStaple.None, CultureInfo.InvariantCulture);
+            // Only 0 and 1 decode. Any other value throws. The Off default is never returned.
+            int attribute_value = Convert.ToInt32(DtStaple.Off, CultureInfo.InvariantCulture);
 
             try
             {
@@ -1348,11 +1400,11 @@ namespace Selnevel.elroVo.Binder.Device
                     if ((null == s_itemValueToAttributeValueTableOfStaple) || (0 == s_itemValueToAttributeValueTableOfStaple.Count))
                     {
                         // 1 decodes to OneTop here. The same item value 1 decodes to InsideThumb
-                        // under ITEM_ID_STAPLE_GROUPING, External under ITEM_ID_ECO_STAPLE, and
+                        // under ITEM_ID_STAPLE_GROUPING, External under CiwcsetEcoStapleMode, and
                         // EcoCorner under ITEM_ID_ECO_STAPLE_GROUP. The item ID alone decides
                         // which staple kind a 1 restores.
                         s_itemValueToAttributeValueTableOfStaple = new SortedList<UInt32, int>();
-                        s_itemValueToAttributeValueTableOfStaple.Add(0, Convert.ToInt32(DtStaple.None, CultureInfo.InvariantCulture));
+                        s_itemValueToAttributeValueTableOfStaple.Add(0, Convert.ToInt32(DtStaple.Off, CultureInfo.InvariantCulture));
                         s_itemValueToAttributeValueTableOfStaple.Add(1, Convert.ToInt32(DtStaple.OneTop, CultureInfo.InvariantCulture));
                     }
                 }
@@ -1383,9 +1435,9 @@ namespace Selnevel.elroVo.Binder.Device
         /// <returns>ステープル位置値</returns>
         public static int ConvertItemValueToAttributeValueOfStaplePosition(UInt32 i_itemValue)
         {
-            // Values 1 through 8 decode. A 0 or anything above 8 throws. The LeftTop default is
+            // Values 1 through 8 decode. A 0 or anything above 8 throws. The TopLeft default is
             // never returned.
-            int attribute_value = Convert.ToInt32(DtStaplePosition.LeftTop, CultureInfo.InvariantCulture);
+            int attribute_value = Convert.ToInt32(DtStaplePosition.TopLeft, CultureInfo.InvariantCulture);
 
             try
             {
@@ -1396,13 +1448,13 @@ namespace Selnevel.elroVo.Binder.Device
                     {
                         s_itemValueToAttributeValueTableOfStaplePosition = new SortedList<UInt32, int>();
 
-                        s_itemValueToAttributeValueTableOfStaplePosition.Add(1, Convert.ToInt32(DtStaplePosition.LeftTop, CultureInfo.InvariantCulture));
-                        s_itemValueToAttributeValueTableOfStaplePosition.Add(2, Convert.ToInt32(DtStaplePosition.LeftBottom, CultureInfo.InvariantCulture));
-                        s_itemValueToAttributeValueTableOfStaplePosition.Add(3, Convert.ToInt32(DtStaplePosition.TopEdge, CultureInfo.InvariantCulture));
-                        s_itemValueToAttributeValueTableOfStaplePosition.Add(4, Convert.ToInt32(DtStaplePosition.RightTop, CultureInfo.InvariantCulture));
-                        s_itemValueToAttributeValueTableOfStaplePosition.Add(5, Convert.ToInt32(DtStaplePosition.RightBottom, CultureInfo.InvariantCulture));
+                        s_itemValueToAttributeValueTableOfStaplePosition.Add(1, Convert.ToInt32(DtStaplePosition.TopLeft, CultureInfo.InvariantCulture));
+                        s_itemValueToAttributeValueTableOfStaplePosition.Add(2, Convert.ToInt32(DtStaplePosition.BottomLeft, CultureInfo.InvariantCulture));
+                        s_itemValueToAttributeValueTableOfStaplePosition.Add(3, Convert.ToInt32(DtStaplePosition.DualTop, CultureInfo.InvariantCulture));
+                        s_itemValueToAttributeValueTableOfStaplePosition.Add(4, Convert.ToInt32(DtStaplePosition.TopRight, CultureInfo.InvariantCulture));
+                        s_itemValueToAttributeValueTableOfStaplePosition.Add(5, Convert.ToInt32(DtStaplePosition.BottomRight, CultureInfo.InvariantCulture));
                         s_itemValueToAttributeValueTableOfStaplePosition.Add(6, Convert.ToInt32(DtStaplePosition.CenterTop, CultureInfo.InvariantCulture));
-                        s_itemValueToAttributeValueTableOfStaplePosition.Add(7, Convert.ToInt32(DtStaplePosition.LeftEdge, CultureInfo.InvariantCulture));
+                        s_itemValueToAttributeValueTableOfStaplePosition.Add(7, Convert.ToInt32(DtStaplePosition.Dualleft, CultureInfo.InvariantCulture));
                         s_itemValueToAttributeValueTableOfStaplePosition.Add(8, Convert.ToInt32(DtStaplePosition.CenterBottom, CultureInfo.InvariantCulture));
                     }
                 }
@@ -1590,8 +1642,8 @@ namespace Selnevel.elroVo.Binder.Device
                         s_itemValueToAttributeValueTableOfColorMode = new SortedList<UInt32, int>();
                         // No entry produces NA, and a 0 always comes back as Color.
                         s_itemValueToAttributeValueTableOfColorMode.Add(0, Convert.ToInt32(DtColorMode.Color, CultureInfo.InvariantCulture));
-                        s_itemValueToAttributeValueTableOfColorMode.Add(1, Convert.ToInt32(DtColorMode.GrayScale, CultureInfo.InvariantCulture));
-                        s_itemValueToAttributeValueTableOfColorMode.Add(2, Convert.ToInt32(DtColorMode.TwoToneColor, CultureInfo.InvariantCulture));
+                        s_itemValueToAttributeValueTableOfColorMode.Add(1, Convert.ToInt32(DtColorMode.Monochrome, CultureInfo.InvariantCulture));
+                        s_itemValueToAttributeValueTableOfColorMode.Add(2, Convert.ToInt32(DtColorMode.TwoTone, CultureInfo.InvariantCulture));
                     }
                 }
 
@@ -1751,37 +1803,37 @@ namespace Selnevel.elroVo.Binder.Device
                         // Only these item IDs are decoded here. The binding, book-opening and
                         // orientation items need an orientation argument or an Int16, so they
                         // cannot fit the delegate. Any other ID, including
-                        // ITEM_ID_EJECTION_METHOD, throws.
+                        // OutputMethod, throws.
                         s_itemValueToAttributeValueConvertMethod = new SortedList<IwItemID, itemValueToAttributeValueConvertMethodHandler>();
 
                         //面付け
-                        s_itemValueToAttributeValueConvertMethod.Add(DtDefines.ITEM_ID_PAGE_SETTING_LAYOUT, new itemValueToAttributeValueConvertMethodHandler(ConvertItemValueToAttributeValueOfPageLayout));
+                        s_itemValueToAttributeValueConvertMethod.Add(IwItemID.ITEM_ID_PAGE_SETTING_LAYOUT, new itemValueToAttributeValueConvertMethodHandler(ConvertItemValueToAttributeValueOfPageLayout));
                         // The two layout item IDs are routed to different tables because their
                         // numbering differs (see ConvertItemValueToAttributeValueOfLayout).
                         // Swapping these registrations would silently change the decoded layout
                         // for values 3 and up.
-                        s_itemValueToAttributeValueConvertMethod.Add(DtDefines.ITEM_ID_LAYOUT, new itemValueToAttributeValueConvertMethodHandler(ConvertItemValueToAttributeValueOfLayout));
-                        s_itemValueToAttributeValueConvertMethod.Add(DtDefines.ITEM_ID_LAYOUT_ORDER, new itemValueToAttributeValueConvertMethodHandler(ConvertItemValueToAttributeValueOfPageLayoutOrder));
+                        s_itemValueToAttributeValueConvertMethod.Add(IwItemID.ITEM_ID_LAYOUT, new itemValueToAttributeValueConvertMethodHandler(ConvertItemValueToAttributeValueOfLayout));
+                        s_itemValueToAttributeValueConvertMethod.Add(IwItemID.ITEM_ID_LAYOUT_ORDER, new itemValueToAttributeValueConvertMethodHandler(ConvertItemValueToAttributeValueOfPageLayoutOrder));
                         //印刷スタイル
-                        s_itemValueToAttributeValueConvertMethod.Add(DtDefines.ITEM_ID_PRINT_STYLE, new itemValueToAttributeValueConvertMethodHandler(ConvertItemValueToAttributeValueOfPrintStyle));
+                        s_itemValueToAttributeValueConvertMethod.Add(IwItemID.DtDuplexPrintID, new itemValueToAttributeValueConvertMethodHandler(ConvertItemValueToAttributeValueOfPrintStyle));
                         //ステープル
-                        s_itemValueToAttributeValueConvertMethod.Add(DtDefines.ITEM_ID_STAPLE, new itemValueToAttributeValueConvertMethodHandler(ConvertItemValueToAttributeValueOfStaple));
-                        s_itemValueToAttributeValueConvertMethod.Add(DtDefines.ITEM_ID_STAPLE_POSITION, new itemValueToAttributeValueConvertMethodHandler(ConvertItemValueToAttributeValueOfStaplePosition));
+                        s_itemValueToAttributeValueConvertMethod.Add(IwItemID.Staple, new itemValueToAttributeValueConvertMethodHandler(ConvertItemValueToAttributeValueOfStaple));
+                        s_itemValueToAttributeValueConvertMethod.Add(IwItemID._PF_STAPLE_POS, new itemValueToAttributeValueConvertMethodHandler(ConvertItemValueToAttributeValueOfStaplePosition));
                         //折り
-                        s_itemValueToAttributeValueConvertMethod.Add(DtDefines.ITEM_ID_FOLD, new itemValueToAttributeValueConvertMethodHandler(ConvertItemValueToAttributeValueOfFolding));
-                        s_itemValueToAttributeValueConvertMethod.Add(DtDefines.ITEM_ID_FOLD_PATTERN, new itemValueToAttributeValueConvertMethodHandler(ConvertItemValueToAttributeValueOfFoldPattern));
+                        s_itemValueToAttributeValueConvertMethod.Add(IwItemID.CiwcsetFolding, new itemValueToAttributeValueConvertMethodHandler(ConvertItemValueToAttributeValueOfFolding));
+                        s_itemValueToAttributeValueConvertMethod.Add(IwItemID.ITEM_ID_FOLD_PATTERN, new itemValueToAttributeValueConvertMethodHandler(ConvertItemValueToAttributeValueOfFoldPattern));
                         //パンチ
-                        s_itemValueToAttributeValueConvertMethod.Add(DtDefines.ITEM_ID_HOLE_PUNCH_PATTERN, new itemValueToAttributeValueConvertMethodHandler(ConvertItemValueToAttributeValueOfHolePunch));
+                        s_itemValueToAttributeValueConvertMethod.Add(IwItemID._PF_PUNCH, new itemValueToAttributeValueConvertMethodHandler(ConvertItemValueToAttributeValueOfHolePunch));
                         //カラーモード
-                        s_itemValueToAttributeValueConvertMethod.Add(DtDefines.ITEM_ID_COLOR_MODE, new itemValueToAttributeValueConvertMethodHandler(ConvertItemValueToAttributeValueOfColorMode));
+                        s_itemValueToAttributeValueConvertMethod.Add(IwItemID._PF_COLOR, new itemValueToAttributeValueConvertMethodHandler(ConvertItemValueToAttributeValueOfColorMode));
                         //2色印刷カラーモード
-                        s_itemValueToAttributeValueConvertMethod.Add(DtDefines.ITEM_ID_TWO_COLOR_MODE, new itemValueToAttributeValueConvertMethodHandler(ConvertItemValueToAttributeValueOfTwoToneColorCombinations));
+                        s_itemValueToAttributeValueConvertMethod.Add(IwItemID._PF_COLORADJUST_COLORCOMBINATION, new itemValueToAttributeValueConvertMethodHandler(ConvertItemValueToAttributeValueOfTwoToneColorCombinations));
                         // 集約のステイプル
-                        s_itemValueToAttributeValueConvertMethod.Add(DtDefines.ITEM_ID_STAPLE_GROUPING, new itemValueToAttributeValueConvertMethodHandler(ConvertItemValueToAttributeValueOfGroupStaple));
+                        s_itemValueToAttributeValueConvertMethod.Add(IwItemID.ITEM_ID_STAPLE_GROUPING, new itemValueToAttributeValueConvertMethodHandler(ConvertItemValueToAttributeValueOfGroupStaple));
                         // ECOステイプル(単一)
-                        s_itemValueToAttributeValueConvertMethod.Add(DtDefines.ITEM_ID_ECO_STAPLE, new itemValueToAttributeValueConvertMethodHandler(ConvertItemValueToAttributeValueOfEcoStaple));
+                        s_itemValueToAttributeValueConvertMethod.Add(IwItemID.CiwcsetEcoStapleMode, new itemValueToAttributeValueConvertMethodHandler(ConvertItemValueToAttributeValueOfEcoStaple));
                         // ECOステイプル(集約)
-                        s_itemValueToAttributeValueConvertMethod.Add(DtDefines.ITEM_ID_ECO_STAPLE_GROUP, new itemValueToAttributeValueConvertMethodHandler(ConvertItemValueToAttributeValueOfEcoStapleGroup));
+                        s_itemValueToAttributeValueConvertMethod.Add(IwItemID.ITEM_ID_ECO_STAPLE_GROUP, new itemValueToAttributeValueConvertMethodHandler(ConvertItemValueToAttributeValueOfEcoStapleGroup));
                     }
                 }
 
@@ -1894,44 +1946,44 @@ namespace Selnevel.elroVo.Binder.Device
                     if ((null == s_capabilityIDToItemID) || (0 == s_capabilityIDToItemID.Count))
                     {
                         // All fold shapes, plus the general Folding capability, share
-                        // ITEM_ID_FOLD. StapleSamePages maps to ITEM_ID_STAPLE_GROUPING here, even
+                        // CiwcsetFolding. StapleSamePages maps to ITEM_ID_STAPLE_GROUPING here, even
                         // though it shares Staple's flag in the paper-info table. Capabilities not
                         // listed throw.
                         s_capabilityIDToItemID = new SortedList<DtDeviceCapability, IwItemID>();
 
-                        s_capabilityIDToItemID.Add(DtDeviceCapability.TwoSidedPrint, DtDefines.ITEM_ID_PRINT_STYLE);           // 両面印刷
-                        s_capabilityIDToItemID.Add(DtDeviceCapability.BookletPrint, DtDefines.ITEM_ID_BOOKLET_PRINT);           // 製本印刷
-                        s_capabilityIDToItemID.Add(DtDeviceCapability.Staple, DtDefines.ITEM_ID_STAPLE);                        // ステープル
-                        s_capabilityIDToItemID.Add(DtDeviceCapability.Folding, DtDefines.ITEM_ID_FOLD);                       // 折り
-                        s_capabilityIDToItemID.Add(DtDeviceCapability.CFold, DtDefines.ITEM_ID_FOLD);                       // C折り
-                        s_capabilityIDToItemID.Add(DtDeviceCapability.ZFold, DtDefines.ITEM_ID_FOLD);                        // Z折り
-                        s_capabilityIDToItemID.Add(DtDeviceCapability.TwoFold, DtDefines.ITEM_ID_FOLD);                     // 二つ折り
-                        s_capabilityIDToItemID.Add(DtDeviceCapability.OuterThreeFold, DtDefines.ITEM_ID_FOLD);              // 外三つ折り
-                        s_capabilityIDToItemID.Add(DtDeviceCapability.FourFold, DtDefines.ITEM_ID_FOLD);                    // 四つ折り
-                        s_capabilityIDToItemID.Add(DtDeviceCapability.FoldPattern, DtDefines.ITEM_ID_FOLD_PATTERN);            // 折りパターン
-                        s_capabilityIDToItemID.Add(DtDeviceCapability.HolePunch, DtDefines.ITEM_ID_HOLE_PUNCH_PATTERN);        // パンチ
-                        s_capabilityIDToItemID.Add(DtDeviceCapability.ColorMode, DtDefines.ITEM_ID_COLOR_MODE);                // カラーモード
-                        s_capabilityIDToItemID.Add(DtDeviceCapability.TwoTonePrint, DtDefines.ITEM_ID_TWO_COLOR_PRINT);         // 2色印刷
-                        s_capabilityIDToItemID.Add(DtDeviceCapability.SaddleStitch, DtDefines.ITEM_ID_SADDLE_STITCH);          //　中綴じ
-                        s_capabilityIDToItemID.Add(DtDeviceCapability.SaddleFold, DtDefines.ITEM_ID_SADDLE_FOLD);              // 中綴じ折り
-                        s_capabilityIDToItemID.Add(DtDeviceCapability.PaperSource, DtDefines.ITEM_ID_PAPER_SOURCE);            // 用紙源
-                        s_capabilityIDToItemID.Add(DtDeviceCapability.TabPaperSource, DtDefines.ITEM_ID_TAB_PAPER_SOURCE);      // インデックス用紙源
-                        s_capabilityIDToItemID.Add(DtDeviceCapability.TabPaperType, DtDefines.ITEM_ID_TAB_PAPER_TYPE);          // インデックスタブ形状
-                        s_capabilityIDToItemID.Add(DtDeviceCapability.SingleFrontInsertion, DtDefines.ITEM_ID_INSERTION_FRONT);          // 使用形状用紙挿入
-                        s_capabilityIDToItemID.Add(DtDeviceCapability.MultiInserter, DtDefines.ITEM_ID_MULTI_INSERTER);          // マルチインサーター
-                        s_capabilityIDToItemID.Add(DtDeviceCapability.BookletPrintingProcess, DtDefines.ITEM_ID_PRINTING_PROCESS);    // 製本印刷処理
-                        s_capabilityIDToItemID.Add(DtDeviceCapability.BookletMargin, DtDefines.ITEM_ID_MARGIN);                       // 製本マージン
-                        s_capabilityIDToItemID.Add(DtDeviceCapability.BookletDivide, DtDefines.ITEM_ID_DIVIDE);                        // 製本前均等分割
-                        s_capabilityIDToItemID.Add(DtDeviceCapability.StapleSamePages, DtDefines.ITEM_ID_STAPLE_GROUPING);             // 集約のステイプル
-                        s_capabilityIDToItemID.Add(DtDeviceCapability.TrustPrint, DtDefines.ITEM_ID_TRUST_PRINT);              // トラスト印刷
-                        s_capabilityIDToItemID.Add(DtDeviceCapability.OutputMethod, DtDefines.ITEM_ID_EJECTION_METHOD);        // 排紙手段
-                        s_capabilityIDToItemID.Add(DtDeviceCapability.OutputOffset, DtDefines.ITEM_ID_OFFSET);                 // 排出位置
-                        s_capabilityIDToItemID.Add(DtDeviceCapability.OutputRotate, DtDefines.ITEM_ID_OUTPUT_PAGE_ROTATE);     // 排紙面を回転
-                        s_capabilityIDToItemID.Add(DtDeviceCapability.OutputBin, DtDefines.ITEM_ID_OUTPUT_DEST);               // 排紙先
-                        s_capabilityIDToItemID.Add(DtDeviceCapability.FaceUpDown, DtDefines.ITEM_ID_FACE_UP_DOWN);             // 用紙面を裏返す
-                        s_capabilityIDToItemID.Add(DtDeviceCapability.SingleBackInsertion, DtDefines.ITEM_ID_INSERTION_POSITION_BACK_COVER);             // 使用形状用紙挿入位置（後表紙）
-                        s_capabilityIDToItemID.Add(DtDeviceCapability.EcoStaple, DtDefines.ITEM_ID_ECO_STAPLE);     // ECOステイプル(単一)
-                        s_capabilityIDToItemID.Add(DtDeviceCapability.EcoStapleGroup, DtDefines.ITEM_ID_ECO_STAPLE_GROUP);     // ECOステイプル(集約)
+                        s_capabilityIDToItemID.Add(DtDeviceCapability.TwoSidedPrint, IwItemID.DtDuplexPrintID);           // 両面印刷
+                        s_capabilityIDToItemID.Add(DtDeviceCapability.BookletPrint, IwItemID.ITEM_ID_BOOKLET_PRINT);           // 製本印刷
+                        s_capabilityIDToItemID.Add(DtDeviceCapability.Staple, IwItemID.Staple);                        // ステープル
+                        s_capabilityIDToItemID.Add(DtDeviceCapability.Folding, IwItemID.CiwcsetFolding);                       // 折り
+                        s_capabilityIDToItemID.Add(DtDeviceCapability.CFold, IwItemID.CiwcsetFolding);                       // C折り
+                        s_capabilityIDToItemID.Add(DtDeviceCapability.ZFold, IwItemID.CiwcsetFolding);                        // Z折り
+                        s_capabilityIDToItemID.Add(DtDeviceCapability.TwoFold, IwItemID.CiwcsetFolding);                     // 二つ折り
+                        s_capabilityIDToItemID.Add(DtDeviceCapability.OuterThreeFold, IwItemID.CiwcsetFolding);              // 外三つ折り
+                        s_capabilityIDToItemID.Add(DtDeviceCapability.FourFold, IwItemID.CiwcsetFolding);                    // 四つ折り
+                        s_capabilityIDToItemID.Add(DtDeviceCapability.FoldPattern, IwItemID.ITEM_ID_FOLD_PATTERN);            // 折りパターン
+                        s_capabilityIDToItemID.Add(DtDeviceCapability.HolePunch, IwItemID._PF_PUNCH);        // パンチ
+                        s_capabilityIDToItemID.Add(DtDeviceCapability.ColorMode, IwItemID._PF_COLOR);                // カラーモード
+                        s_capabilityIDToItemID.Add(DtDeviceCapability.TwoTonePrint, IwItemID.kOutputAttributes_DoubleOut);         // 2色印刷
+                        s_capabilityIDToItemID.Add(DtDeviceCapability.SaddleStitch, IwItemID.ITEM_ID_SADDLE_STITCH);          //　中綴じ
+                        s_capabilityIDToItemID.Add(DtDeviceCapability.SaddleFold, IwItemID.ITEM_ID_SADDLE_FOLD);              // 中綴じ折り
+                        s_capabilityIDToItemID.Add(DtDeviceCapability.PaperSource, IwItemID.ITEM_ID_PAPER_SOURCE);            // 用紙源
+                        s_capabilityIDToItemID.Add(DtDeviceCapability.TabPaperSource, IwItemID.ITEM_ID_TAB_PAPER_SOURCE);      // インデックス用紙源
+                        s_capabilityIDToItemID.Add(DtDeviceCapability.TabPaperType, IwItemID.ITEM_ID_TAB_PAPER_TYPE);          // インデックスタブ形状
+                        s_capabilityIDToItemID.Add(DtDeviceCapability.SingleFrontInsertion, IwItemID.ITEM_ID_INSERTION_FRONT);          // 使用形状用紙挿入
+                        s_capabilityIDToItemID.Add(DtDeviceCapability.MultiInserter, IwItemID.ITEM_ID_MULTI_INSERTER);          // マルチインサーター
+                        s_capabilityIDToItemID.Add(DtDeviceCapability.BookletPrintingProcess, IwItemID.ITEM_ID_BookletPrintingProcess);    // 製本印刷処理
+                        s_capabilityIDToItemID.Add(DtDeviceCapability.BookletMargin, IwItemID.ITEM_ID_BookletMarginInner);                       // 製本マージン
+                        s_capabilityIDToItemID.Add(DtDeviceCapability.BookletDivide, IwItemID.ITEM_ID_DIVIDE);                        // 製本前均等分割
+                        s_capabilityIDToItemID.Add(DtDeviceCapability.StapleSamePages, IwItemID.ITEM_ID_STAPLE_GROUPING);             // 集約のステイプル
+                        s_capabilityIDToItemID.Add(DtDeviceCapability.TrustPrint, IwItemID.ITEM_ID_TRUST_PRINT);              // トラスト印刷
+                        s_capabilityIDToItemID.Add(DtDeviceCapability.OutputMethod, IwItemID.OutputMethod);        // 排紙手段
+                        s_capabilityIDToItemID.Add(DtDeviceCapability.OutputOffset, IwItemID.OutputOffset);                 // 排出位置
+                        s_capabilityIDToItemID.Add(DtDeviceCapability.OutputRotate, IwItemID.ITEM_ID_OUTPUT_PAGE_ROTATE);     // 排紙面を回転
+                        s_capabilityIDToItemID.Add(DtDeviceCapability.OutputBin, IwItemID.OutputDestination);               // 排紙先
+                        s_capabilityIDToItemID.Add(DtDeviceCapability.FaceUpDown, IwItemID.ITEM_ID_FACE_UP_DOWN);             // 用紙面を裏返す
+                        s_capabilityIDToItemID.Add(DtDeviceCapability.SingleBackInsertion, IwItemID.ITEM_ID_INSERTION_POSITION_BACK_COVER);             // 使用形状用紙挿入位置（後表紙）
+                        s_capabilityIDToItemID.Add(DtDeviceCapability.EcoStaple, IwItemID.CiwcsetEcoStapleMode);     // ECOステイプル(単一)
+                        s_capabilityIDToItemID.Add(DtDeviceCapability.EcoStapleGroup, IwItemID.ITEM_ID_ECO_STAPLE_GROUP);     // ECOステイプル(集約)
                     }
                 }
 
@@ -2092,8 +2144,8 @@ namespace Selnevel.elroVo.Binder.Device
                         // CoverPaper gives 2 and Normal gives 1, so no booklet type produces 0.
                         // The item these values go to is chosen by
                         // ConvertAttributeValueToItemIDOfBookletType.
-                        s_attributeValueToItemValueTableOfBookletType.Add(Convert.ToInt32(DtBookletType.CoverPaper, CultureInfo.InvariantCulture), 2);
-                        s_attributeValueToItemValueTableOfBookletType.Add(Convert.ToInt32(DtBookletType.Normal, CultureInfo.InvariantCulture), 1);
+                        s_attributeValueToItemValueTableOfBookletType.Add(Convert.ToInt32(DtBookletType.Fold, CultureInfo.InvariantCulture), 2);
+                        s_attributeValueToItemValueTableOfBookletType.Add(Convert.ToInt32(DtBookletType.SaddleStitch, CultureInfo.InvariantCulture), 1);
                     }
                 }
 
@@ -2134,11 +2186,11 @@ namespace Selnevel.elroVo.Binder.Device
                     if ((null == s_attributeValueToItemIDOfPrintStyle) || (0 == s_attributeValueToItemIDOfPrintStyle.Count))
                     {
                         s_attributeValueToItemIDOfPrintStyle = new SortedList<int, IwItemID>();
-                        s_attributeValueToItemIDOfPrintStyle.Add(Convert.ToInt32(DtPrintStyle.OneSide, CultureInfo.InvariantCulture), DtDefines.ITEM_ID_PRINT_STYLE);
-                        s_attributeValueToItemIDOfPrintStyle.Add(Convert.ToInt32(DtPrintStyle.Duplex, CultureInfo.InvariantCulture), DtDefines.ITEM_ID_PRINT_STYLE);
+                        s_attributeValueToItemIDOfPrintStyle.Add(Convert.ToInt32(DtPrintStyle.OneSide, CultureInfo.InvariantCulture), IwItemID.DtDuplexPrintID);
+                        s_attributeValueToItemIDOfPrintStyle.Add(Convert.ToInt32(DtPrintStyle.BothSides, CultureInfo.InvariantCulture), IwItemID.DtDuplexPrintID);
                         // Back2Back is the only print style whose item ID differs. Its item value
                         // still comes from the PrintStyle table, where it is 1.
-                        s_attributeValueToItemIDOfPrintStyle.Add(Convert.ToInt32(DtPrintStyle.Back2Back, CultureInfo.InvariantCulture), DtDefines.ITEM_ID_BOOKLET_PRINT);
+                        s_attributeValueToItemIDOfPrintStyle.Add(Convert.ToInt32(DtPrintStyle.Back2Back, CultureInfo.InvariantCulture), IwItemID.ITEM_ID_BOOKLET_PRINT);
                     }
                 }
 
@@ -2182,8 +2234,8 @@ namespace Selnevel.elroVo.Binder.Device
                         // ITEM_ID_SADDLE_STITCH. Their values come from the BookletType table, 2
                         // and 1 respectively.
                         s_attributeValueToItemIDOfBookletType = new SortedList<int, IwItemID>();
-                        s_attributeValueToItemIDOfBookletType.Add(Convert.ToInt32(DtBookletType.CoverPaper, CultureInfo.InvariantCulture), DtDefines.ITEM_ID_SADDLE_FOLD);
-                        s_attributeValueToItemIDOfBookletType.Add(Convert.ToInt32(DtBookletType.Normal, CultureInfo.InvariantCulture), DtDefines.ITEM_ID_SADDLE_STITCH);
+                        s_attributeValueToItemIDOfBookletType.Add(Convert.ToInt32(DtBookletType.Fold, CultureInfo.InvariantCulture), IwItemID.ITEM_ID_SADDLE_FOLD);
+                        s_attributeValueToItemIDOfBookletType.Add(Convert.ToInt32(DtBookletType.SaddleStitch, CultureInfo.InvariantCulture), IwItemID.ITEM_ID_SADDLE_STITCH);
                     }
                 }
 
@@ -2317,9 +2369,9 @@ namespace Selnevel.elroVo.Binder.Device
             UInt32 i_itemValue
         )
         {
-            // The result is returned as the int value of DtStaple. A miss throws, so the None
+            // The result is returned as the int value of DtStaple. A miss throws, so the Off
             // default is never returned.
-            DtStaple attribute_value = DtStaple.None;
+            DtStaple attribute_value = DtStaple.Off;
             try
             {
                 //スレッド排他ロック
@@ -2333,7 +2385,7 @@ namespace Selnevel.elroVo.Binder.Device
 
                         s_itemValueToAttributeValueTableOfGroupStaple.Add(
                             0,
-                            DtStaple.None
+                            DtStaple.Off
                         );
                         // Under the grouping staple item, 1 decodes to InsideThumb rather than
                         // OneTop.
@@ -2572,8 +2624,8 @@ namespace Selnevel.elroVo.Binder.Device
                     if ((null == s_attributeValueToItemValueTableOfRotate) || (0 == s_attributeValueToItemValueTableOfRotate.Count))
                     {
                         s_attributeValueToItemValueTableOfRotate = new SortedList<int, UInt32>();
-                        s_attributeValueToItemValueTableOfRotate.Add((int)DtRotate.NonRotation, 0);
-                        s_attributeValueToItemValueTableOfRotate.Add((int)DtRotate.Rotation, 1);
+                        s_attributeValueToItemValueTableOfRotate.Add((int)DtOutputRotate.False, 0);
+                        s_attributeValueToItemValueTableOfRotate.Add((int)DtOutputRotate.True, 1);
                     }
                 }
 
@@ -2652,7 +2704,7 @@ namespace Selnevel.elroVo.Binder.Device
         {
             // The same int-returning shape as the grouping staple converter, so it can be
             // registered in the dispatch table. Only 0 and 1 decode.
-            DtStaple attribute_value = DtStaple.None;
+            DtStaple attribute_value = DtStaple.Off;
             try
             {
                 //スレッド排他ロック
@@ -2666,7 +2718,7 @@ namespace Selnevel.elroVo.Binder.Device
 
                         s_itemValueToAttributeValueTableOfEcoStaple.Add(
                             0,
-                            DtStaple.None
+                            DtStaple.Off
                         );
                         // Under the single ECO staple item, 1 decodes to External.
                         s_itemValueToAttributeValueTableOfEcoStaple.Add(
@@ -2707,9 +2759,9 @@ namespace Selnevel.elroVo.Binder.Device
             uint i_itemValue
         )
         {
-            // Only 0 and 1 decode. Any other value throws before the None default could be
+            // Only 0 and 1 decode. Any other value throws before the Off default could be
             // returned.
-            DtStaple attribute_value = DtStaple.None;
+            DtStaple attribute_value = DtStaple.Off;
             try
             {
                 //スレッド排他ロック
@@ -2723,7 +2775,7 @@ namespace Selnevel.elroVo.Binder.Device
 
                         s_itemValueToAttributeValueTableOfEcoStapleGroup.Add(
                             0,
-                            DtStaple.None
+                            DtStaple.Off
                         );
                         // Under the grouped ECO staple item, 1 decodes to EcoCorner.
                         s_itemValueToAttributeValueTableOfEcoStapleGroup.Add(

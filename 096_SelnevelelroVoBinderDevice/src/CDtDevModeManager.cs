@@ -774,7 +774,7 @@ namespace Selnevel.elroVo.Binder.Device
                 {
                     // CCDAPIによる設定
                     IwItemID attrType = CDtCcdSdkIDConverter.ConvertAttributeValueToItemIDOfPrintStyle(i_printStyle);
-                    uint attrValue = CDtCcdSdkIDConverter.ConvertAttributeValueToItemValue(DtAttribute.PrintStyles, i_printStyle);
+                    uint attrValue = CDtCcdSdkIDConverter.ConvertAttributeValueToItemValue(DtAttribute.PrintStyle, i_printStyle);
                     this.m_ccdSdkWrapper.SelnevelDeviceModeExSetItem(attrType, io_devMode, attrValue);
                 }
                 else
@@ -782,7 +782,7 @@ namespace Selnevel.elroVo.Binder.Device
                     //DEVMODE構造体をDT_DEVMODE構造体へ変換
                     DT_DEVMODE dtDevMode = (DT_DEVMODE)Marshal.PtrToStructure(io_devMode, typeof(DT_DEVMODE));
                     //両面印刷を設定
-                    if (Convert.ToUInt32(DtAttributeValueOfPrintStyle.DtAttributeValueOfPrintStyleOnBothSides, CultureInfo.InvariantCulture) == i_printStyle)
+                    if (Convert.ToUInt32(DtPrintStyle.BothSides, CultureInfo.InvariantCulture) == i_printStyle)
                     {
                         // 両面印刷のとじ方による印刷面を設定
                         switch ((DtBindingLocation)i_bindDirect)
@@ -792,10 +792,10 @@ namespace Selnevel.elroVo.Binder.Device
                             case DtBindingLocation.ShortEdgeLeft:
                                 // Left binding: portrait gives On2Side, and any other orientation
                                 // gives On3Side.
-                                switch ((DtAttributeValueOfPaperOrientation)i_paperOrient)
+                                switch ((DtPaperOrient)i_paperOrient)
                                 {
                                     //排紙方向=縦　→　印刷面=Obverse
-                                    case DtAttributeValueOfPaperOrientation.Portrait:
+                                    case DtPaperOrient.Portrait:
                                         dtDevMode.DmDuplex = Convert.ToInt16(DtDmDuplex.DtDmDuplexOn2Side, CultureInfo.InvariantCulture);
                                         break;
                                     default:
@@ -807,10 +807,10 @@ namespace Selnevel.elroVo.Binder.Device
                             case DtBindingLocation.ShortEdgeRight:
                                 // Right binding is the reverse: portrait gives On3Side, and any
                                 // other orientation gives On2Side.
-                                switch ((DtAttributeValueOfPaperOrientation)i_paperOrient)
+                                switch ((DtPaperOrient)i_paperOrient)
                                 {
                                     //排紙方向=縦　→　印刷面=Reverse
-                                    case DtAttributeValueOfPaperOrientation.Portrait:
+                                    case DtPaperOrient.Portrait:
                                         dtDevMode.DmDuplex = Convert.ToInt16(DtDmDuplex.DtDmDuplexOn3Side, CultureInfo.InvariantCulture);
                                         break;
                                     default:
@@ -3173,7 +3173,7 @@ namespace Selnevel.elroVo.Binder.Device
                     item.Value = 0u;
                     initItemList.Add(item);
 
-                    item.Item = IwItemID.DtPageLayoutOrderID;
+                    item.Item = IwItemID.ITEM_ID_LAYOUT_ORDER;
                     item.Value = 0u;
                     initItemList.Add(item);
 

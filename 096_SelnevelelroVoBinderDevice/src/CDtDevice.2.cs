@@ -135,7 +135,7 @@ namespace Selnevel.elroVo.Binder.Device
                         List<uint> alternativeOfName = m_deviceCore.DeviceCapabilities.FoldPatternAlternative[condition];
                         for (int i = 0; i < alternativeOfName.Count; i++)
                         {
-                            DtFoldPattern item = DtFoldPattern.FoldPatternNone;
+                            DtFoldPattern item = DtFoldPattern.None;
                             // Item values the converter rejects with ArgumentException are
                             // skipped. The remaining values keep the device's order.
                             try
@@ -239,7 +239,7 @@ namespace Selnevel.elroVo.Binder.Device
 
                             var o_paper = this.GetOutputPaperAlternative();
 
-                            outputPaperID = CDtMixedPaperInformation.GetFixedPaperSizeID(i_paperSize, DtComponentMixedPaper.OuterPaper, o_paper);
+                            outputPaperID = CDtMixedPaperInformation.GetFixedPaperSizeID(i_paperSize, DtComponentMixedPaper.LargePaper, o_paper);
                         }
                         else
                         {
@@ -284,7 +284,7 @@ namespace Selnevel.elroVo.Binder.Device
                             // values the converter rejects.
                             if (m_deviceCore.DeviceCapabilities.HolePunchString.ContainsKey(itemValue))
                             {
-                                DT_HOLEPUNCH hp = new DT_HOLEPUNCH(DtHolePunch.HolePunchNone, "");
+                                DT_HOLEPUNCH hp = new DT_HOLEPUNCH(DtHolePunch.Off, "");
 
                                 try
                                 {
@@ -364,7 +364,7 @@ namespace Selnevel.elroVo.Binder.Device
 
                     for (int i = 0; i < m_deviceCore.DeviceCapabilities.TwoToneColorAlternative.Count; i++)
                     {
-                        DtTwoToneColorCombinations item = DtTwoToneColorCombinations.TwocolorNone;
+                        DtTwoToneColorCombinations item = DtTwoToneColorCombinations.None;
                         try
                         {
                             item = (DtTwoToneColorCombinations)CDtCcdSdkIDConverter.ConvertItemValueToAttributeValueOfTwoToneColorCombinations(m_deviceCore.DeviceCapabilities.TwoToneColorAlternative[i]);

@@ -1,6 +1,5 @@
 using Selnevel.iW.Common.Exception;
 using Selnevel.iW.Common.Library.Data;
-using Selnevel.iW.Common.Library.Util;
 using Selnevel.iW.Wrapper.CCDSDK.Common;
 using Selnevel.iW.Wrapper.CCDSDK.Managed;
 using Selnevel.elroVo.Binder.Common;
@@ -88,12 +87,12 @@ namespace Selnevel.elroVo.Binder.Device
                             // The second component is checked first, and the first only if the
                             // second passed. This path calls the overload without i_useCcdSdk, so
                             // that flag has no effect for mixed paper.
-                            int iCompID = CDtMixedPaperInformation.GetFixedPaperSizeID(i_paperSize, DtComponentMixedPaper.objectSecond, lstAlternatePaperSize);
+                            int iCompID = CDtMixedPaperInformation.GetFixedPaperSizeID(i_paperSize, DtComponentMixedPaper.LargePaper, lstAlternatePaperSize);
                             bIsDeviceZip = m_deviceCore.DeviceCapabilities.IsAvailableDeviceCapability(i_deviceCapability, iCompID);
 
                             if (bIsDeviceZip == true)
                             {
-                                iCompID = CDtMixedPaperInformation.GetFixedPaperSizeID(i_paperSize, DtComponentMixedPaper.objectFirst, lstAlternatePaperSize);
+                                iCompID = CDtMixedPaperInformation.GetFixedPaperSizeID(i_paperSize, DtComponentMixedPaper.SmallPaper, lstAlternatePaperSize);
                                 bIsDeviceZip = m_deviceCore.DeviceCapabilities.IsAvailableDeviceCapability(i_deviceCapability, iCompID);
                             }
 
@@ -275,7 +274,7 @@ namespace Selnevel.elroVo.Binder.Device
                             value = Convert.ToInt32(paperSize, System.Globalization.CultureInfo.InvariantCulture);
                             break;
 
-                        case DtAttribute.CustomPageSizeWidth:
+                        case DtAttribute.PaperWidth:
                             DT_PAPERSIZE customPaper = new DT_PAPERSIZE(-1, 0, 0, ""); // dummy
                             customPaper = CDtDevModeManager.GetCustomPaperSize(m_deviceCore.DevMode.GetDevMode());
                             double dWidth = Convert.ToDouble(customPaper.Width);
@@ -284,7 +283,7 @@ namespace Selnevel.elroVo.Binder.Device
                             value = CIwUnitConverter.MmToPt(dWidth / 10);
                             break;
 
-                        case DtAttribute.CustomPageSizeHeight:
+                        case DtAttribute.PaperHeight:
                             DT_PAPERSIZE customPaper2 = new DT_PAPERSIZE(-1, 0, 0, ""); // dummy
                             customPaper2 = CDtDevModeManager.GetCustomPaperSize(m_deviceCore.DevMode.GetDevMode());
                             double dHeight = Convert.ToDouble(customPaper2.Height);
@@ -301,12 +300,12 @@ namespace Selnevel.elroVo.Binder.Device
                             value = CDtCcdSdkIDConverter.ConvertItemValueToAttributeValueOfPaperOrient(Convert.ToInt16(itemValue));
                             break;
 
-                        case DtAttribute.Duplex:
+                        case DtAttribute.PrintStyle:
                             itemValue = m_deviceCore.DevModeManager.Get2SidedPrint(m_deviceCore.DevMode.GetDevMode());
                             value = CDtCcdSdkIDConverter.ConvertItemValueToAttributeValueOfPrintStyle(itemValue);
                             break;
 
-                        case DtAttribute.DocBindDirection:
+                        case DtAttribute.BindingLocation:
                             // The binding direction depends on both the print mode and the current
                             // orientation. i_printMode is used only by this case.
                             bool bIsBookletPrint = DtPrintMode.Booklet == i_printMode;

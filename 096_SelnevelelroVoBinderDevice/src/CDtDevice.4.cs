@@ -561,7 +561,7 @@ namespace Selnevel.elroVo.Binder.Device
                     {
                         // A missing key throws KeyNotFoundException, which this catch does not
                         // take, so it ends up wrapped in CDtDeviceException. A null value converts
-                        // to 0, and for PAGESIZE 0 equals PaperKind.Custom, so it takes the
+                        // to 0, and for PaperSize 0 equals PaperKind.Custom, so it takes the
                         // custom-size path.
                         attributeValue = Convert.ToInt32(i_printSettings[i_attributeID], CultureInfo.InvariantCulture);
                     }
@@ -576,17 +576,17 @@ namespace Selnevel.elroVo.Binder.Device
 
                         switch (i_attributeID)
                         {
-                            case DtAttribute.PAGESIZE:
+                            case DtAttribute.PaperSize:
                                 int CustomPageSize = Convert.ToInt32(PaperKind.Custom, CultureInfo.InvariantCulture);
                                 // Both PaperKind.Custom (0) and 256 are sent to the custom-size
                                 // branch. Every other value is set as a standard paper size.
                                 if (attributeValueTmp == CustomPageSize || attributeValueTmp == 256)
                                 {
-                                    // Custom paper needs PHYSICALWIDTH and PHYSICALHEIGHT in the
+                                    // Custom paper needs PaperWidth and PaperHeight in the
                                     // same list, in points. If either key is missing, the call
                                     // fails with a wrapped exception.
-                                    int customWidth = Convert.ToInt32(i_printSettings[DtAttribute.PHYSICALWIDTH], CultureInfo.InvariantCulture);
-                                    int customHeight = Convert.ToInt32(i_printSettings[DtAttribute.PHYSICALHEIGHT], CultureInfo.InvariantCulture);
+                                    int customWidth = Convert.ToInt32(i_printSettings[DtAttribute.PaperWidth], CultureInfo.InvariantCulture);
+                                    int customHeight = Convert.ToInt32(i_printSettings[DtAttribute.PaperHeight], CultureInfo.InvariantCulture);
 
                                     // PaperWidthとPaperHeightは0より大きくなければ設定しない(アクセプトしない)
                                     if (0 < customWidth && 0 < customHeight)
@@ -614,10 +614,10 @@ namespace Selnevel.elroVo.Binder.Device
                                     CDtDevModeManager.SetPaperSize(System.Convert.ToInt16(attributeValueTmp), io_devMode, i_printerName);
                                 }
                                 break;
-                            case DtAttribute.PAGEORIENTATION:
+                            case DtAttribute.PaperOrient:
                                 // The attribute value is converted to the CCD SDK orientation
                                 // value before it is set.
-                                uint paperOrient = CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfPaperOrient(attributeValueTmp);
+                                short paperOrient = CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfPaperOrient(attributeValueTmp);
                                 CDtDevModeManager.SetOrientation(paperOrient, io_devMode, i_printerName);
                                 break;
                             case DtAttribute.PaperSource:
@@ -643,7 +643,7 @@ namespace Selnevel.elroVo.Binder.Device
                                 uint printStyleValue = CDtCcdSdkIDConverter.ConvertAttributeValueToItemValue(DtAttribute.PrintStyle, attributeValueTmp);
                                 m_deviceCore.DevModeManager.SetCcdSdkItem( printStyleId, io_devMode, printStyleValue );
                                 break;
-                            case DtAttribute.STAPLEMODE:
+                            case DtAttribute.Staple:
                                 // The item ID depends on the value, so different staple modes can
                                 // write different CCD SDK items.
                                 IwItemID stapleModeId = (IwItemID)CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfStaple(attributeValueTmp);
@@ -653,10 +653,10 @@ namespace Selnevel.elroVo.Binder.Device
                             case DtAttribute.StaplePosition:
                                 uint stapleValue = CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfStaplePosition(attributeValueTmp);
                                 // Every staple position is written to the same
-                                // DeadParam_STAPLEPOSITION item; only the value varies.
-                                m_deviceCore.DevModeManager.SetCcdSdkItem(IwItemID.DeadParam_STAPLEPOSITION, io_devMode, stapleValue );
+                                // staple position item (_PF_STAPLE_POS); only the value varies.
+                                m_deviceCore.DevModeManager.SetCcdSdkItem(IwItemID._PF_STAPLE_POS, io_devMode, stapleValue );
                                 break;
-                            case DtAttribute.PUNCHMODE:
+                            case DtAttribute.HolePunch:
                             case DtAttribute.MAKEBOOKLET:
                             case DtAttribute.USINGFAX:
                                 //非対象項目(仕様変更の為、以下の項目が不要となったので対応外項目へ移行)
@@ -749,8 +749,8 @@ namespace Selnevel.elroVo.Binder.Device
                     // Both values are set only by GetMixedPaperPattern below.
                     uint cassetteAlternative;
                     uint cassettePattern;
-                    int paperSize = Convert.ToInt32( i_printSettings[DtAttribute.PAGESIZE], CultureInfo.InvariantCulture );
-                    short paperOrientation = Convert.ToInt16( i_printSettings[DtAttribute.PAGEORIENTATION], CultureInfo.InvariantCulture );
+                    int paperSize = Convert.ToInt32( i_printSettings[DtAttribute.PaperSize], CultureInfo.InvariantCulture );
+                    short paperOrientation = Convert.ToInt16( i_printSettings[DtAttribute.PaperOrient], CultureInfo.InvariantCulture );
                     // A negative PAPERSOURCE value throws OverflowException in Convert.ToUInt32,
                     // and that is wrapped. A missing key for any of the three settings fails the
                     // same way, while a null value becomes 0.

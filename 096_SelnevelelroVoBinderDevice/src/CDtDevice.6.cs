@@ -637,7 +637,7 @@ namespace Selnevel.elroVo.Binder.Device
 
                     // The value is read from io_devmode as an SDK item value, so the requested
                     // position is converted to the same item value space above before comparing.
-                    uint itemOfPrinter = this.m_deviceCore.DevModeManager.GetCcdSdkItem(IwItemID.IwItemId_StaplePosition, io_devmode);
+                    uint itemOfPrinter = this.m_deviceCore.DevModeManager.GetCcdSdkItem(IwItemID._PF_STAPLE_POS, io_devmode);
 
                     if (itemOfPostion == itemOfPrinter)
                     {
@@ -746,7 +746,7 @@ namespace Selnevel.elroVo.Binder.Device
                     {
                         // Attribute値から、対応するCcdSdkItemIDの値に変換
                         // DT_MIXED_PAPERとして渡された場合も考慮する必要がある
-                        conditionBase.PaperSize = CDtMixedPaperInformation.GetFixedPaperSizeID(i_paperSize, DtComponentMixedPaper.Binder, this.GetOutputPaperAlternative());
+                        conditionBase.PaperSize = CDtMixedPaperInformation.GetFixedPaperSizeID(i_paperSize, DtComponentMixedPaper.SmallPaper, this.GetOutputPaperAlternative());
                     }
                     else
                     {
@@ -776,7 +776,7 @@ namespace Selnevel.elroVo.Binder.Device
                     {
                         // This condition carries only the fold item; the staple, staple position
                         // and punch arguments are not used for it.
-                        case DtFolding.SaddleOn:
+                        case DtFolding.SaddleFold:
                             //折りONデバイスキャッシュ作成
                             CDtOutputBinConditionForFold conditionFoldOn
                                 = new CDtOutputBinConditionForFold(conditionBase);
@@ -800,19 +800,19 @@ namespace Selnevel.elroVo.Binder.Device
                                 case DtStaple.Off:
                                     conditionFoldOff.Staple = DtStapleKind.Off;
                                     break;
-                                case DtStaple.Sort:
+                                case DtStaple.CollectAllPages:
                                     conditionFoldOff.Staple = DtStapleKind.StapleSort;
                                     break;
-                                case DtStaple.OnlyOne:
+                                case DtStaple.CollectEveryChapter:
                                     conditionFoldOff.Staple = DtStapleKind.StapleSort;
                                     break;
-                                case DtStaple.Group:
+                                case DtStaple.CollectSamePage:
                                     conditionFoldOff.Staple = DtStapleKind.StapleGroup;
                                     break;
-                                case DtStaple.EcoSort:
+                                case DtStaple.EcoCollectAllPages:
                                     conditionFoldOff.Staple = DtStapleKind.EcoStapleSort;
                                     break;
-                                case DtStaple.EcoGroup:
+                                case DtStaple.EcoCollectSamePage:
                                     conditionFoldOff.Staple = DtStapleKind.EcoStapleGroup;
                                     break;
                             }

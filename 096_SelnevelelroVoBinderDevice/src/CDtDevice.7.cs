@@ -30,7 +30,7 @@ namespace Selnevel.elroVo.Binder.Device
                 {
                     switch (i_attribute)
                     {
-                        case DtAttribute.duplex:
+                        case DtAttribute.PrintStyle:
                         case DtAttribute.PaperSource:
                         case DtAttribute.Stamp:
                             deviceSetting = getDeviceSetting(i_attribute);
@@ -57,7 +57,7 @@ namespace Selnevel.elroVo.Binder.Device
                                 }
                             }
                             break;
-                        case DtAttribute.cover:
+                        case DtAttribute.Cover:
                             {
                                 var attributeList = new List<int> { Convert.ToInt32(DtCover.externalOfSheet, CultureInfo.InvariantCulture),
                                                           Convert.ToInt32(DtCover.internalOfCopy, CultureInfo.InvariantCulture),
@@ -82,7 +82,7 @@ namespace Selnevel.elroVo.Binder.Device
                                 }
                             }
                             break;
-                        case DtAttribute.punch:
+                        case DtAttribute.HolePunch:
                             {
                                 var attributeList = new List<int> { Convert.ToInt32(DtCover.internalOfCopy, CultureInfo.InvariantCulture),
                                                           Convert.ToInt32(DtCover.cover, CultureInfo.InvariantCulture)};
@@ -130,7 +130,7 @@ namespace Selnevel.elroVo.Binder.Device
                                        // to 1. A mixed and a plain request that resolve to the
                                        // same fixed size therefore use different cache keys.
                                        condition.PaperSize = CDtMixedPaperInformation.GetFixedPaperSizeID(i_paperSize,
-                                           DtComponentMixedPaper.smallerLength, GetOutputPaperAlternative());
+                                           DtComponentMixedPaper.SmallPaper, GetOutputPaperAlternative());
                                        condition.MixedPaper = 1;
                                    }
                                    else

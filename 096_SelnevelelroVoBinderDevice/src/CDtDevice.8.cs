@@ -262,7 +262,7 @@ namespace Selnevel.elroVo.Binder.Device
 
                     if (m_deviceCore.DeviceCapabilities.FoldingString.ContainsKey(id))
                     {
-                        DT_FOLDING folding = new DT_FOLDING(DtFolding.NOTUSE, string.Empty);
+                        DT_FOLDING folding = new DT_FOLDING(DtFolding.Off, string.Empty);
 
                         try
                         {
@@ -332,11 +332,11 @@ namespace Selnevel.elroVo.Binder.Device
                     // wrapped as CDtDeviceException.
                     switch (i_attributeID)
                     {
-                        case DtAttribute.PAGE_SIZE:
+                        case DtAttribute.PaperSize:
                             // Custom page sizes are not written here. Only standard paper kinds
                             // pass their height and width on, so PAPER_HEIGHT and PAPER_WIDTH must
                             // be present for them.
-                            if (Convert.ToInt32(i_printSettings[DtAttribute.PAGE_SIZE], CultureInfo.InvariantCulture) != Convert.ToInt32(PaperKind.Custom, CultureInfo.InvariantCulture))
+                            if (Convert.ToInt32(i_printSettings[DtAttribute.PaperSize], CultureInfo.InvariantCulture) != Convert.ToInt32(PaperKind.Custom, CultureInfo.InvariantCulture))
                             {
                                 int height = Convert.ToInt32(i_printSettings[DtAttribute.PaperHeight], CultureInfo.InvariantCulture);
                                 int width = Convert.ToInt32(i_printSettings[DtAttribute.PaperWidth], CultureInfo.InvariantCulture);
@@ -344,7 +344,7 @@ namespace Selnevel.elroVo.Binder.Device
                             }
                             break;
 
-                        case DtAttribute.ORIENT:
+                        case DtAttribute.PaperOrient:
                             // For booklet printing the device gets the opposite of the document
                             // orientation. PORTRAIT becomes LANDSCAPE, and every other value, not
                             // only LANDSCAPE, becomes PORTRAIT.
@@ -369,7 +369,7 @@ namespace Selnevel.elroVo.Binder.Device
 
                             // Only PRINT mode writes the print style item itself. Other modes
                             // express the style as two-sided printing, with a binding location
-                            // derived from ORIENT.
+                            // derived from PaperOrient.
                             if (DtPrintMode.PRINT == i_printMode)
                             {
                                 m_deviceCore.DevModeManager.SetCcdSdkItem(itemID, m_deviceCore.DevMode.GetDevMode(), itemValue);
@@ -379,24 +379,24 @@ namespace Selnevel.elroVo.Binder.Device
                                     // 製本印刷方法
                                     if (m_deviceCore.DeviceCapabilities.IsAvailableDeviceCapability(DtDeviceCapability.BookletPrintingProcess))
                                     {
-                                        IwItemID id1 = CDtCcdSdkConstants.ITEM_ID_BookletPrintingProcess;
+                                        IwItemID id1 = IwItemID.ITEM_ID_BookletPrintingProcess;
                                         uint value1 = (uint)CDtCcdSdkConstants.ITEM_VALUE_BookletPrintingProcess.SHEETREPRINTING;
                                         m_deviceCore.DevModeManager.SetCcdSdkItem(id1, m_deviceCore.DevMode.GetDevMode(), value1);
                                     }
 
                                     // コピー枚数
-                                    IwItemID id = CDtCcdSdkConstants.ITEM_ID_SET;
-                                    // In BOOKLET style this item is filled from the PAGE_SIZE
-                                    // entry, so PAGE_SIZE must hold a value that converts to a
+                                    IwItemID id = IwItemID.ITEM_ID_SET;
+                                    // In BOOKLET style this item is filled from the PaperSize
+                                    // entry, so PaperSize must hold a value that converts to a
                                     // non-negative integer here. Convert.ToUInt32 throws
                                     // OverflowException for a negative value, and the general
                                     // handler wraps that as CDtDeviceException.
-                                    uint value = Convert.ToUInt32(i_printSettings[DtAttribute.PAGE_SIZE], CultureInfo.InvariantCulture);
+                                    uint value = Convert.ToUInt32(i_printSettings[DtAttribute.PaperSize], CultureInfo.InvariantCulture);
                                     m_deviceCore.DevModeManager.SetCcdSdkItem(id, m_deviceCore.DevMode.GetDevMode(), value);
 
                                     if (m_deviceCore.DeviceCapabilities.IsAvailableDeviceCapability(DtDeviceCapability.BookletMargin))
                                     {
-                                        IwItemID id2 = CDtCcdSdkConstants.ITEM_ID_BookletMarginInner;
+                                        IwItemID id2 = IwItemID.ITEM_ID_BookletMarginInner;
                                         m_deviceCore.DevModeManager.FactoryResetCcdSdkItem(id2, m_deviceCore.DevMode.GetDevMode());
                                     }
                                 }
@@ -404,7 +404,7 @@ namespace Selnevel.elroVo.Binder.Device
                             else
                             {
                                 itemValue = CDtCcdSdkIDConverter.ConvertAttributeValueToItemValue(i_attributeID, rawAttributeValue);
-                                int bindingLocation = Convert.ToInt32(i_printSettings[DtAttribute.ORIENT], CultureInfo.InvariantCulture);
+                                int bindingLocation = Convert.ToInt32(i_printSettings[DtAttribute.PaperOrient], CultureInfo.InvariantCulture);
                                 uint newBindingLocation = CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfBindingLocation(rawAttributeValue, bindingLocation);
                                 Set2SidedPrint(bindingLocation, (int)itemValue, (int)newBindingLocation, false);
                             }
@@ -412,9 +412,9 @@ namespace Selnevel.elroVo.Binder.Device
 
                         case DtAttribute.BindingLocation:
                             // The binding location item depends on the paper orientation, so
-                            // ORIENT must be present in the settings. The setting is applied
+                            // PaperOrient must be present in the settings. The setting is applied
                             // directly only in PRINT mode.
-                            int paperOrient = Convert.ToInt32(i_printSettings[DtAttribute.ORIENT], CultureInfo.InvariantCulture);
+                            int paperOrient = Convert.ToInt32(i_printSettings[DtAttribute.PaperOrient], CultureInfo.InvariantCulture);
                             itemValue = CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfBindingLocation(rawAttributeValue, paperOrient);
                             bool isDirect = DtPrintMode.PRINT == i_printMode;
                             m_deviceCore.DevModeManager.SetBindDirect(itemValue, m_deviceCore.DevMode.GetDevMode(), m_deviceCore.Name, isDirect);
@@ -424,11 +424,11 @@ namespace Selnevel.elroVo.Binder.Device
                             setColorMode(rawAttributeValue, m_deviceCore.DevMode.GetDevMode(), m_deviceCore.Name);
                             break;
 
-                        case DtAttribute.TWO_TIME_COLOR:
+                        case DtAttribute.TwoToneColorCombinations:
                             // A two-colour combination is written only in TWO_COLOR mode and only
                             // for a non-zero value. Zero leaves the device's current combination
                             // unchanged.
-                            if (DtColorMode.TWO_COLOR == (DtColorMode)i_printSettings[DtAttribute.ColorMode])
+                            if (DtColorMode.TwoTone == (DtColorMode)i_printSettings[DtAttribute.ColorMode])
                             {
                                 if (rawAttributeValue != 0)
                                 {
@@ -454,15 +454,15 @@ namespace Selnevel.elroVo.Binder.Device
                             CDtDevModeManager.SetPaperSource((int)i_printSettings[DtAttribute.PaperSource], m_deviceCore.DevMode.GetDevMode(), m_deviceCore.Name);
                             break;
 
-                        case DtAttribute.FRONT_COVER_PAPER_SOURCE:
+                        case DtAttribute.FrontCoverSource:
                             // Cover settings apply only when the front cover is enabled. A
                             // non-inserter cover source is written only in BOOKLET style, together
                             // with the main paper source.
                             if ((bool)i_printSettings[DtAttribute.FrontCover])
                             {
-                                if (IsInserter((int)i_printSettings[DtAttribute.FRONT_COVER_PAPER_SOURCE]))
+                                if (IsInserter((int)i_printSettings[DtAttribute.FrontCoverSource]))
                                 {
-                                    int setvalue = (int)i_printSettings[DtAttribute.FRONT_COVER_PAPER_SOURCE];
+                                    int setvalue = (int)i_printSettings[DtAttribute.FrontCoverSource];
                                     m_deviceCore.DevModeManager.SetFrontCoverInserter((uint)setvalue, m_deviceCore.DevMode.GetDevMode());
                                 }
                                 else
@@ -470,7 +470,7 @@ namespace Selnevel.elroVo.Binder.Device
                                     if ((DtPrintStyle)i_printSettings[DtAttribute.PrintStyle] == DtPrintStyle.Booklet)
                                     {
                                         //製本表紙給紙部を設定
-                                        int firstValue = (int)i_printSettings[DtAttribute.FRONT_COVER_PAPER_SOURCE];
+                                        int firstValue = (int)i_printSettings[DtAttribute.FrontCoverSource];
                                         int secondValue = (int)i_printSettings[DtAttribute.PaperSource];
                                         // The cover source is narrowed to ushort, so values above
                                         // 0xFFFF (65535) are rejected. The
@@ -489,14 +489,14 @@ namespace Selnevel.elroVo.Binder.Device
                             }
                             break;
 
-                        case DtAttribute.BACK_COVER_PAPER_SOURCE:
+                        case DtAttribute.BackCoverSource:
                             // Unlike the front cover, this flag goes through Convert.ToBoolean, so
                             // any convertible value is accepted. A back cover source that is not
                             // an inserter writes nothing.
                             var backCoverPrintDataExist = Convert.ToBoolean(i_printSettings[DtAttribute.BackCover], CultureInfo.InvariantCulture);
                             if (backCoverPrintDataExist)
                             {
-                                var setValue = (int)i_printSettings[DtAttribute.BACK_COVER_PAPER_SOURCE];
+                                var setValue = (int)i_printSettings[DtAttribute.BackCoverSource];
                                 var isInserter = IsInserter(setValue);
                                 if (isInserter)
                                 {
@@ -525,7 +525,7 @@ namespace Selnevel.elroVo.Binder.Device
                             break;
 
                         case DtAttribute.TabPaperSource:
-                            if ((bool)i_printSettings[DtAttribute.TAB_SHEET])
+                            if ((bool)i_printSettings[DtAttribute.TabPaper])
                             {
                                 var isFroldingInserter = false;
 
@@ -571,7 +571,7 @@ namespace Selnevel.elroVo.Binder.Device
                             break;
 
                         case DtAttribute.TabPaperType:
-                            if ((bool)i_printSettings[DtAttribute.TAB_SHEET] && m_deviceCore.DeviceCapabilities.IsAvailableDeviceCapability(DtDeviceCapability.TabPaperType))
+                            if ((bool)i_printSettings[DtAttribute.TabPaper] && m_deviceCore.DeviceCapabilities.IsAvailableDeviceCapability(DtDeviceCapability.TabPaperType))
                             {
                                 IwItemID tabPaperTypeItemID = CDtCcdSdkIDConverter.ConvertAttributeIDToItemID(DtAttribute.TabPaperType);
                                 int tabPaperType = (int)i_printSettings[DtAttribute.TabPaperType];
@@ -593,20 +593,20 @@ namespace Selnevel.elroVo.Binder.Device
                             }
                             break;
 
-                        case DtAttribute.BOOKLET_PRINTING_METHOD:
+                        case DtAttribute.BookletPrintMethod:
                             DtPrintStyle printMethodPrintStyle = (DtPrintStyle)i_printSettings[DtAttribute.PrintStyle];
                             if (printMethodPrintStyle == DtPrintStyle.Booklet)
                             {
-                                DtBookletPrintMethod bookletPrintMethod = (DtBookletPrintMethod)i_printSettings[DtAttribute.BOOKLET_PRINTING_METHOD];
+                                DtBookletPrintMethod bookletPrintMethod = (DtBookletPrintMethod)i_printSettings[DtAttribute.BookletPrintMethod];
                                 uint printMethodValue = CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfBookletPrintMethod(Convert.ToInt32(bookletPrintMethod, CultureInfo.InvariantCulture));
-                                // SUBSET sends the BOOKLET_SHEET count, and ALL_AT_ONCE always
+                                // SUBSET sends the BookletSheetsPerSet count, and ALL_AT_ONCE always
                                 // sends 1. Any other method writes nothing.
-                                if (bookletPrintMethod == DtBookletPrintMethod.SUBSET)
+                                if (bookletPrintMethod == DtBookletPrintMethod.DivideIntoSets)
                                 {
-                                    uint sheetCount = Convert.ToUInt32(i_printSettings[DtAttribute.BOOKLET_SHEET], CultureInfo.InvariantCulture);
+                                    uint sheetCount = Convert.ToUInt32(i_printSettings[DtAttribute.BookletSheetsPerSet], CultureInfo.InvariantCulture);
                                     m_deviceCore.DevModeManager.SetBookletPrintingMethod(printMethodValue, sheetCount, m_deviceCore.DevMode.GetDevMode());
                                 }
-                                else if (bookletPrintMethod == DtBookletPrintMethod.ALL_AT_ONCE)
+                                else if (bookletPrintMethod == DtBookletPrintMethod.AllPagesAtOnce)
                                 {
                                     m_deviceCore.DevModeManager.SetBookletPrintingMethod(printMethodValue, 1u, m_deviceCore.DevMode.GetDevMode());
                                 }
@@ -682,13 +682,13 @@ namespace Selnevel.elroVo.Binder.Device
 
                     // RT側がアテンションの無効値をあつかわなくなった場合の暫定対応
                     // ˄˄˄デバイスの現在値取得範囲ここから˄˄˄
-                    if ((int)iteamID == (int)CDtCcdSdkConstants.ITEM_ID_PaperInfo_Sensor && itemValue == 0u) // 新規設定取得範囲
+                    if ((int)iteamID == (int)IwItemID.ITEM_ID_PaperInfo_Sensor && itemValue == 0u) // 新規設定取得範囲
                     {
                         Dictionary<IwItemID, uint> checkList = new Dictionary<IwItemID, uint>()
                         {
-                            {CDtCcdSdkConstants.ITEM_ID_PaperSize, 0u},   // 用紙サイズ
-                            {CDtCcdSdkConstants.ITEM_ID_Sheet_PaperType, 0u},   // 用紙種        
-                            {CDtCcdSdkConstants.ITEM_ID_PaperWeight, 0u}  // 用紙重量    
+                            {IwItemID.ITEM_ID_PaperSize, 0u},   // 用紙サイズ
+                            {IwItemID.ITEM_ID_Sheet_PaperType, 0u},   // 用紙種        
+                            {IwItemID.ITEM_ID_PaperWeight, 0u}  // 用紙重量    
                         };
 
                         foreach (KeyValuePair<IwItemID, uint> checkInfo in checkList)

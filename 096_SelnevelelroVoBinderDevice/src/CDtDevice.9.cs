@@ -206,7 +206,7 @@ namespace Selnevel.elroVo.Binder.Device
                     printerFunctionItem = CDtCcdSdkIDConverter.ConvertAttributeIDToItemID(i_attributeID);
 
                     // The ID for introducing paper for D-Finish need fix
-                    if (printerFunctionItem == IwItemID.IwItemIdStaple)
+                    if (printerFunctionItem == IwItemID.Staple)
                     {
                         DtStaple i_staple_setting = (DtStaple)i_printSettings[DtAttribute.WIN32DEVMODE_STAPLE];
                         if (i_staple_setting == DtStaple.DtStaple_NeedleFixDFNS)
@@ -360,7 +360,7 @@ namespace Selnevel.elroVo.Binder.Device
         {
             // If reading fails, the exception propagates. This default only shows in the
             // end-of-function log.
-            int o_attributeColorMode = (int)DtColorMode.DtColorMode_Mono;
+            int o_attributeColorMode = (int)DtColorMode.Monochrome;
             try
             {
                 CDtDefines.LOGGER.LogLocalFunctionStart(GetType().Name + "." + MethodBase.GetCurrentMethod().Name);
@@ -369,7 +369,7 @@ namespace Selnevel.elroVo.Binder.Device
 
                 // Only X-Book GW 2 Color that can use "for Mono" has the function of "two tone color" "for Mono".
                 // When "ECO/Mono" is specified about X-Book GW2 Mono, two tone color is set.
-                if (o_attributeColorMode == Convert.ToInt32(DtColorMode.DtColorMode_Mono, CultureInfo.InvariantCulture))
+                if (o_attributeColorMode == Convert.ToInt32(DtColorMode.Monochrome, CultureInfo.InvariantCulture))
                 {
                     bool isMonoEmpSupported = IsAvailableDeviceCapability(DtDeviceCapability.TwoTonePrint);
                     if (isMonoEmpSupported)
@@ -419,13 +419,13 @@ namespace Selnevel.elroVo.Binder.Device
                 uint ccdSdkValue;
 
                 // A device without color printing is set to mono when it supports auto color.
-                if (attributeColor == (int)DtColorMode.DtColorMode_Color)
+                if (attributeColor == (int)DtColorMode.Color)
                 {
                     if (!IsAvailableDeviceCapability(DtDeviceCapability.ColorPrint))
                     {
                         if (IsAvailableDeviceCapability(DtDeviceCapability.AutoColorPrint))
                         {
-                            attributeColor = (int)DtColorMode.DtColorMode_Mono;
+                            attributeColor = (int)DtColorMode.Monochrome;
                         }
                         else
                         {
@@ -444,7 +444,7 @@ namespace Selnevel.elroVo.Binder.Device
                         bool isSpecial2TCSupported = IsAvailableDeviceCapability(DtDeviceCapability.TwoTonePrint);
                         if (isSpecial2TCSupported)
                         {
-                            attributeColor = Convert.ToInt32(DtColorMode.DtColorMode_Mono, CultureInfo.InvariantCulture);
+                            attributeColor = Convert.ToInt32(DtColorMode.Monochrome, CultureInfo.InvariantCulture);
                             specialCase = true;
                         }
                     }
@@ -697,12 +697,12 @@ namespace Selnevel.elroVo.Binder.Device
                                 if (!CDtMixedPaperInformation.IsSamePaperOrient(mixedPaperID))
                                 {
                                     // Obtain the small fixed paper size in the mixed paper.
-                                    int fixedPaperSmall = CDtMixedPaperInformation.GetFixedPaperSizeID(mixedPaperID, DtComponentMixedPaper.DtComponentMixedPaper_Small);
+                                    int fixedPaperSmall = CDtMixedPaperInformation.GetFixedPaperSizeID(mixedPaperID, DtComponentMixedPaper.SmallPaper);
 
                                     if (fixedPaperSmall != i_FirstPrintPageSize.Value)
                                     {
                                         DtPaperOrient paperOrietnConfi = (DtPaperOrient)i_printSettings[DtAttribute.WIN32DEVMODE_PAPERORIENT];
-                                        if (paperOrietnConfi == DtPaperOrient.DtPaperOrient_Portrait)
+                                        if (paperOrietnConfi == DtPaperOrient.Portrait)
                                         {
                                             // This overwrites the caller's orientation entry in
                                             // place. The flip works only because
@@ -711,11 +711,11 @@ namespace Selnevel.elroVo.Binder.Device
                                             // the next pass writes the inverted value. Moving
                                             // PAPERORIENT before PAPERSIZE would silently drop the
                                             // inversion.
-                                            i_printSettings[DtAttribute.WIN32DEVMODE_PAPERORIENT] = DtPaperOrient.DtPaperOrient_Landscape;
+                                            i_printSettings[DtAttribute.WIN32DEVMODE_PAPERORIENT] = DtPaperOrient.Landscape;
                                         }
                                         else
                                         {
-                                            i_printSettings[DtAttribute.WIN32DEVMODE_PAPERORIENT] = DtPaperOrient.DtPaperOrient_Portrait;
+                                            i_printSettings[DtAttribute.WIN32DEVMODE_PAPERORIENT] = DtPaperOrient.Portrait;
                                         }
                                     }
                                 }
@@ -791,7 +791,7 @@ namespace Selnevel.elroVo.Binder.Device
                 int mixedPaperID = Convert.ToInt32(i_printSettings[DtAttribute.WIN32DEVMODE_PAPERSIZE], CultureInfo.InvariantCulture);
 
                 // Obtains the small Fixed Paper size of the mixed paper.
-                int fixedPaperSize = CDtMixedPaperInformation.GetFixedPaperSizeID(mixedPaperID, DtComponentMixedPaper.DtComponentMixedPaper_Small);
+                int fixedPaperSize = CDtMixedPaperInformation.GetFixedPaperSizeID(mixedPaperID, DtComponentMixedPaper.SmallPaper);
 
                 // If the front side paper size of a mixed paper is different from start page of a print document by the continuous print attribute, DEVMODE needs to be reflected the mixed paper size in the front page of a print document.
                 // Therefore, it is necessary to acquire front paper size of mixed paper.
@@ -817,7 +817,7 @@ namespace Selnevel.elroVo.Binder.Device
                 SetPaperSize(i_firstPaperSize, width, height);
 
                 // The mixable paper turns on, and it sets up.
-                m_deviceCore.DevModeManager.SetCcdSdkItem(IwItemID.IwItemIdMixedPaper, m_deviceCore.DevMode.GetDevMode(), (uint)Parameter.DtParameter_SwitchMixedPaper.DtParameter_SwitchMixedPaper_On);
+                m_deviceCore.DevModeManager.SetCcdSdkItem(IwItemID.kMixedPaper_MixedPaper, m_deviceCore.DevMode.GetDevMode(), (uint)Parameter.DtParameter_SwitchMixedPaper.DtParameter_SwitchMixedPaper_On);
 
                 // The paper orient setting value of designated paper size in the mixable paper Fixed Paper by the start page set in DEVMODE. 
                 // When the paper orient of the start page by mixable paper is different from this paper orient, the adjustment process of a paper orient is performed.
@@ -946,8 +946,8 @@ namespace Selnevel.elroVo.Binder.Device
             // Paper size list made to Device cache is acquired.
             ReadOnlyCollection<DT_PAPERSIZE> outputPaperList = GetOutputPaperAlternative();
 
-            o_smallPaperID = CDtMixedPaperInformation.GetFixedPaperSizeID(i_mixedPaperID, DtComponentMixedPaper.DtComponentMixedPaper_Small, outputPaperList);
-            o_largePaperID = CDtMixedPaperInformation.GetFixedPaperSizeID(i_mixedPaperID, DtComponentMixedPaper.DtComponentMixedPaper_Large, outputPaperList);
+            o_smallPaperID = CDtMixedPaperInformation.GetFixedPaperSizeID(i_mixedPaperID, DtComponentMixedPaper.SmallPaper, outputPaperList);
+            o_largePaperID = CDtMixedPaperInformation.GetFixedPaperSizeID(i_mixedPaperID, DtComponentMixedPaper.LargePaper, outputPaperList);
         }
 
         /// <summary>

@@ -42,7 +42,7 @@ namespace Selnevel.elroVo.Binder.Device
                         CDtDefines.LOGGER.LogFunctionStart(this.GetType().Name + "." + MethodBase.GetCurrentMethod().Name, "Argument1 = {0} : Argument2 = {1} : Argument3 = {2} : Argument4 = {3} : Argument5 = {4} : Argument6 = {5}", i_paperSize, i_paperOrient, i_bindingLocation, i_staple, i_staplePos, i_holePunch);
 
                         // Not require holepunch in custom paper size.
-                        if (i_paperSize != Convert.ToInt32(PaperKind.Custom, CultureInfo.InvariantCulture) && i_holePunch != Convert.ToInt32(DtHolePunch.NoHolePunch, CultureInfo.InvariantCulture))
+                        if (i_paperSize != Convert.ToInt32(PaperKind.Custom, CultureInfo.InvariantCulture) && i_holePunch != Convert.ToInt32(DtHolePunch.Off, CultureInfo.InvariantCulture))
                         {
                             // Check whether device support Get Hole Punch Number
                             bool available = this.m_deviceCore.DeviceCapabilities.IsAvailableDeviceCapability(DtDeviceCapability.HolePunch);
@@ -62,7 +62,7 @@ namespace Selnevel.elroVo.Binder.Device
                                     // for the Z component from the output paper alternatives, not
                                     // the caller's size, and MixedPaper is set to 1. The cache key
                                     // is therefore the resolved size plus the flag.
-                                    holePunchCondition.PaperSize = (int)CDtMixedPaperInformation.GetFixedPaperSizeID(i_paperSize, DtComponentMixedPaper.Z, this.GetOutputPaperAlternative());
+                                    holePunchCondition.PaperSize = (int)CDtMixedPaperInformation.GetFixedPaperSizeID(i_paperSize, DtComponentMixedPaper.LargePaper, this.GetOutputPaperAlternative());
                                     holePunchCondition.MixedPaper = 1;
                                 }
                                 else
@@ -203,7 +203,7 @@ namespace Selnevel.elroVo.Binder.Device
                         {
                             offsetCondition.MixedPaper = 1;
                             System.Collections.ObjectModel.ReadOnlyCollection<DT_PAPERSIZE> outputPaperSizeAlternative = this.GetOutputPaperAlternative();
-                            deviceFixedPaperSize = (int)CDtMixedPaperInformation.GetFixedPaperSizeID(i_paperSize, DtComponentMixedPaper.Z, outputPaperSizeAlternative);
+                            deviceFixedPaperSize = (int)CDtMixedPaperInformation.GetFixedPaperSizeID(i_paperSize, DtComponentMixedPaper.LargePaper, outputPaperSizeAlternative);
                         }
                         else
                         {
@@ -762,7 +762,7 @@ namespace Selnevel.elroVo.Binder.Device
                         // other value gives OneSide, whatever style was requested.
                         if (1u == sides)
                         {
-                            checkedPrintstyle = DtPrintStyle.TwoSide;
+                            checkedPrintstyle = DtPrintStyle.BothSides;
                         }
                         else
                         {
@@ -821,7 +821,7 @@ namespace Selnevel.elroVo.Binder.Device
                             ReadOnlyCollection<DT_PAPERSIZE> outputPaperSizeAlternative = this.GetOutputPaperAlternative();
                             // The Z-component fixed size is resolved only on a cache miss, since
                             // only the device query needs it. The key keeps the caller's size.
-                            int unitPaperSize = (int)CDtMixedPaperInformation.GetFixedPaperSizeID(i_paperSize, DtComponentMixedPaper.Z, outputPaperSizeAlternative);
+                            int unitPaperSize = (int)CDtMixedPaperInformation.GetFixedPaperSizeID(i_paperSize, DtComponentMixedPaper.LargePaper, outputPaperSizeAlternative);
 
                             this.m_deviceCore.DeviceCapabilities.CacheZFoldAvailableWithMixedPaper(zFoldCondition, unitPaperSize);
                             isZFold = this.m_deviceCore.DeviceCapabilities.ZFoldMixedPaperConditionAlternative[zFoldCondition];

@@ -490,7 +490,7 @@ namespace Selnevel.elroVo.Binder.Device
                     List<uint> items = m_deviceCore.DeviceCapabilities.BindingLocationAlternative[converteOrient];
                     for (int i = 0; i < items.Count; ++i)
                     {
-                        DtBindingLocation bindingLocation = DtBindingLocation.Top;
+                        DtBindingLocation bindingLocation = DtBindingLocation.Up;
 
                         // 値変換できない物はスキップ対象とする
                         try
@@ -512,9 +512,9 @@ namespace Selnevel.elroVo.Binder.Device
                     // four edges are offered in the order Top, Left, Bottom, Right.
                     if (result.Count == 0)
                     {
-                        result.Add(Convert.ToInt32(DtBindingLocation.Top,              CultureInfo.InvariantCulture));
+                        result.Add(Convert.ToInt32(DtBindingLocation.Up,              CultureInfo.InvariantCulture));
                         result.Add(Convert.ToInt32(DtBindingLocation.Left,             CultureInfo.InvariantCulture));
-                        result.Add(Convert.ToInt32(DtBindingLocation.Bottom,           CultureInfo.InvariantCulture));
+                        result.Add(Convert.ToInt32(DtBindingLocation.Down,           CultureInfo.InvariantCulture));
                         result.Add(Convert.ToInt32(DtBindingLocation.Right,            CultureInfo.InvariantCulture));
                     }
 
@@ -573,7 +573,7 @@ namespace Selnevel.elroVo.Binder.Device
                     List<uint> items = m_deviceCore.DeviceCapabilities.BookletBindingLocationAlternative;
                     for (int i = 0; i < items.Count; ++i)
                     {
-                        DtBookOpening bookOpening = DtBookOpening.Left;
+                        DtBookOpening bookOpening = DtBookOpening.OPENING_LEFT;
 
                         // 値変換できない物はスキップ対象とする
                         try
@@ -652,7 +652,7 @@ namespace Selnevel.elroVo.Binder.Device
                         bool isMixedPaper = CDtMixedPaperInformation.IsMixedPaper(i_paperSize);
                         if (isMixedPaper)
                         {
-                            condition.PaperSize = CDtMixedPaperInformation.GetFixedPaperSizeID(i_paperSize, DtComponentMixedPaper.CoverPart, GetOutputPaperAlternative());
+                            condition.PaperSize = CDtMixedPaperInformation.GetFixedPaperSizeID(i_paperSize, DtComponentMixedPaper.LargePaper, GetOutputPaperAlternative());
                             condition.MixedPaper = 1u;
                         }
                         else

@@ -1,7 +1,6 @@
 using Selnevel.iW.Wrapper.CCDSDK.Common;
 using Selnevel.iW.Wrapper.CCDSDK.Managed;
 using Selnevel.elroVo.Binder.Common;
-using Selnevel.elroVo.Common.Paper;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -169,7 +168,7 @@ namespace Selnevel.elroVo.Binder.Device
                         // Orientation is first forced to Land and only then set to the requested
                         // one. This way every query starts from the same orientation, whatever an
                         // earlier query left in _copyDevMode.
-                        this._ccdSdkWrapper.SelnevelDeviceModeExSetItem(IwItemID.CiwcsetPrnOrient, this._copyDevMode, (uint)CDtOrientation.Land);
+                        this._ccdSdkWrapper.SelnevelDeviceModeExSetItem(IwItemID.CiwcsetPrnOrient, this._copyDevMode, (uint)DtDmPaperOrient.Landscape);
                         // Queries change only _copyDevMode, so the settings in _devMode are never
                         // changed by these probes.
                         CDtDevModeManager.SetOrientation(i_orientation, this._copyDevMode, this._printerSettings.PrinterName);
@@ -214,7 +213,7 @@ namespace Selnevel.elroVo.Binder.Device
                     var isBindingLocationAvailable = this._availableItemList.ContainsKey(IwItemID.CiwcsetImpositionMode);
                     if (isBindingLocationAvailable)
                     {
-                        this._ccdSdkWrapper.SelnevelDeviceModeExSetItem(IwItemID.CiwcsetPrnOrient, this._copyDevMode, (uint)CDtOrientation.Land);
+                        this._ccdSdkWrapper.SelnevelDeviceModeExSetItem(IwItemID.CiwcsetPrnOrient, this._copyDevMode, (uint)DtDmPaperOrient.Landscape);
                         var dm = new CDtDevModeManager(this._ccdSdkWrapper, this._availableItemList);
 
                         var currPaperSize = (int)0;
@@ -235,7 +234,7 @@ namespace Selnevel.elroVo.Binder.Device
 
                         // Booklet is switched on in the copy before the count, so the imposition
                         // modes listed are the booklet ones.
-                        this._ccdSdkWrapper.SelnevelDeviceModeExSetItem(IwItemID.CiwcsetBooklet, this._copyDevMode, 1);
+                        this._ccdSdkWrapper.SelnevelDeviceModeExSetItem(IwItemID.ITEM_ID_BOOKLET_PRINT, this._copyDevMode, 1);
                         var nativeSize = 0u;
                         CIwCCD_UInt32[] bindingLocationList = null;
                         try
@@ -291,7 +290,7 @@ namespace Selnevel.elroVo.Binder.Device
                                 {
                                     this._bookletBindingLocationAlternative.Add((uint)DtBookletBinding.Off);
                                 }
-                                if (bindingLocationAttributeValueList.Contains(DtBindingLocation.TopBottom) || bindingLocationAttributeValueList.Contains(DtBindingLocation.Top))
+                                if (bindingLocationAttributeValueList.Contains(DtBindingLocation.TopBottom) || bindingLocationAttributeValueList.Contains(DtBindingLocation.Up))
                                 {
                                     this._bookletBindingLocationAlternative.Add((uint)DtBookletBinding.On);
                                 }
@@ -302,7 +301,7 @@ namespace Selnevel.elroVo.Binder.Device
                         {
                             try
                             {
-                                this._ccdSdkWrapper.SelnevelDeviceModeExSetItem(IwItemID.CiwcsetBooklet, this._copyDevMode, 0);
+                                this._ccdSdkWrapper.SelnevelDeviceModeExSetItem(IwItemID.ITEM_ID_BOOKLET_PRINT, this._copyDevMode, 0);
                                 dm.SetPaperSize(getCurrPaperSize, this._copyDevMode, this._printerSettings.PrinterName);
                             }
                             catch (CIwAPIException)
@@ -310,7 +309,7 @@ namespace Selnevel.elroVo.Binder.Device
                                 // If the restore is rejected, orientation is reset to Land and the
                                 // paper set is tried once more. A second failure goes to the
                                 // caller.
-                                this._ccdSdkWrapper.SelnevelDeviceModeExSetItem(IwItemID.CiwcsetPrnOrient, this._copyDevMode, (uint)CDtOrientation.Land);
+                                this._ccdSdkWrapper.SelnevelDeviceModeExSetItem(IwItemID.CiwcsetPrnOrient, this._copyDevMode, (uint)DtDmPaperOrient.Landscape);
                                 dm.SetPaperSize(getCurrPaperSize, this._copyDevMode, this._printerSettings.PrinterName);
                             }
                         }
@@ -518,7 +517,7 @@ namespace Selnevel.elroVo.Binder.Device
                 {
                     List<uint> alternativeList = new List<uint>();
 
-                    var isFoldPatternAvailable = this._availableItemList.ContainsKey(IwItemID.CiwcsetZfold);
+                    var isFoldPatternAvailable = this._availableItemList.ContainsKey(IwItemID.ITEM_ID_FOLD_PATTERN);
                     var isFoldingPaper = this.IsAvailableDeviceCapability(DtDeviceCapability.Folding, i_foldPatternCondition.PaperSize);
                     // Patterns are listed only when the device has the Z-fold item and the paper
                     // can be folded. Otherwise the condition is cached with an empty list.
@@ -527,7 +526,7 @@ namespace Selnevel.elroVo.Binder.Device
                         var dm = new CDtDevModeManager(this._ccdSdkWrapper, this._availableItemList);
 
                         // 対象用紙サイズを設定
-                        this._ccdSdkWrapper.SelnevelDeviceModeExSetItem(IwItemID.CiwcsetPrnOrient, this._copyDevMode, (uint)CDtOrientation.Land);
+                        this._ccdSdkWrapper.SelnevelDeviceModeExSetItem(IwItemID.CiwcsetPrnOrient, this._copyDevMode, (uint)DtDmPaperOrient.Landscape);
                         dm.SetPaperSize(i_foldPatternCondition.PaperSize, this._copyDevMode, this._printerSettings.PrinterName);
 
                         // The fold type is applied before the count, so the patterns listed belong
@@ -539,7 +538,7 @@ namespace Selnevel.elroVo.Binder.Device
 
                         var nativeSize = 0u;
                         CIwCCD_UInt32[] foldPatternList = null;
-                        this._ccdSdkWrapper.SelnevelDeviceModeExGetCount(IwItemID.CiwcsetZfold, this._copyDevMode, ref nativeSize);
+                        this._ccdSdkWrapper.SelnevelDeviceModeExGetCount(IwItemID.ITEM_ID_FOLD_PATTERN, this._copyDevMode, ref nativeSize);
                         if (nativeSize != 0)
                         {
                             foldPatternList = new CIwCCD_UInt32[nativeSize];
@@ -548,7 +547,7 @@ namespace Selnevel.elroVo.Binder.Device
                                 foldPatternList[i] = new CIwCCD_UInt32();
                             }
 
-                            this._ccdSdkWrapper.SelnevelDeviceModeExEnumItems(IwItemID.CiwcsetZfold, this._copyDevMode, foldPatternList);
+                            this._ccdSdkWrapper.SelnevelDeviceModeExEnumItems(IwItemID.ITEM_ID_FOLD_PATTERN, this._copyDevMode, foldPatternList);
                             for (var i = 0; i < foldPatternList.Length; i++)
                             {
                                 alternativeList.Add(foldPatternList[i].Value);
@@ -583,12 +582,12 @@ namespace Selnevel.elroVo.Binder.Device
                         var customDm = new CDtDevModeManager(this._ccdSdkWrapper, this._availableItemList);
 
                         // 折り設定可能かチェック
-                        this._ccdSdkWrapper.SelnevelDeviceModeExSetItem(IwItemID.CiwcsetPrnOrient, this._copyDevMode, (uint)CDtOrientation.Land);
+                        this._ccdSdkWrapper.SelnevelDeviceModeExSetItem(IwItemID.CiwcsetPrnOrient, this._copyDevMode, (uint)DtDmPaperOrient.Landscape);
                         customDm.SetPaperSize(i_foldingHolePunchCondition.PaperSize, this._copyDevMode, this._printerSettings.PrinterName);
                         CDtDevModeManager.SetOrientation(i_foldingHolePunchCondition.PaperOrient, this._copyDevMode, this._printerSettings.PrinterName);
                         customDm.SetBindDirect(i_foldingHolePunchCondition.BindingLocation, this._copyDevMode, this._printerSettings.PrinterName);
                         // 穴数の設定
-                        customDm.SetCcdSdkItem(IwItemID.CiwcsetHolePunch, this._copyDevMode, i_foldingHolePunchCondition.HolePunch);
+                        customDm.SetCcdSdkItem(IwItemID._PF_PUNCH, this._copyDevMode, i_foldingHolePunchCondition.HolePunch);
 
                         // 折りの設定が必要な複合機の場合
                         var isFoldingAvailable = this._availableItemList.ContainsKey(IwItemID.CiwcsetFolding);
@@ -631,14 +630,14 @@ namespace Selnevel.elroVo.Binder.Device
 
                     // Both the staple-position item and a staple-capable paper are needed.
                     // Otherwise the result is false.
-                    var isStaplePos = this._availableItemList.ContainsKey(IwItemID.CiwcsetStaplePosition);
+                    var isStaplePos = this._availableItemList.ContainsKey(IwItemID._PF_STAPLE_POS);
                     var isStaple = this.IsAvailableDeviceCapability(DtDeviceCapability.Staple, i_foldingStaplePosCondition.PaperSize);
 
                     if (isStaplePos && isStaple)
                     {
                         var customDm = new CDtDevModeManager(this._ccdSdkWrapper, this._availableItemList);
 
-                        this._ccdSdkWrapper.SelnevelDeviceModeExSetItem(IwItemID.CiwcsetPrnOrient, this._copyDevMode, (uint)CDtOrientation.Land);
+                        this._ccdSdkWrapper.SelnevelDeviceModeExSetItem(IwItemID.CiwcsetPrnOrient, this._copyDevMode, (uint)DtDmPaperOrient.Landscape);
                         customDm.SetPaperSize(i_foldingStaplePosCondition.PaperSize, this._copyDevMode, this._printerSettings.PrinterName);
                         CDtDevModeManager.SetOrientation(i_foldingStaplePosCondition.PaperOrient, this._copyDevMode, this._printerSettings.PrinterName);
                         customDm.SetBindDirect(i_foldingStaplePosCondition.BindingLocation, this._copyDevMode, this._printerSettings.PrinterName);
@@ -650,12 +649,12 @@ namespace Selnevel.elroVo.Binder.Device
                         }
                         else
                         {
-                            customDm.SetCcdSdkItem(IwItemID.CiwcsetStaple, this._copyDevMode, Convert.ToUInt32(1));
+                            customDm.SetCcdSdkItem(IwItemID.Staple, this._copyDevMode, Convert.ToUInt32(1));
                         }
 
                         // The staple position is set after stapling is on and before folding, so
                         // the Z-fold check sees it.
-                        customDm.SetCcdSdkItem(IwItemID.CiwcsetStaplePosition, this._copyDevMode, i_foldingStaplePosCondition.StaplePos);
+                        customDm.SetCcdSdkItem(IwItemID._PF_STAPLE_POS, this._copyDevMode, i_foldingStaplePosCondition.StaplePos);
 
                         // 折りの設定が必要な複合機の場合
                         var isFoldingAvailable = this._availableItemList.ContainsKey(IwItemID.CiwcsetFolding);
@@ -690,7 +689,7 @@ namespace Selnevel.elroVo.Binder.Device
                 {
                     bool isAvailable = false;
 
-                    var isStaplePos = this._availableItemList.ContainsKey(IwItemID.CiwcsetStaplePosition);
+                    var isStaplePos = this._availableItemList.ContainsKey(IwItemID._PF_STAPLE_POS);
                     // For mixed papers, both the small and the large size must allow stapling. The
                     // large size is checked only if the small one passes.
                     var isStaple = this.IsAvailableDeviceCapability(DtDeviceCapability.Staple, i_smallPaperID);
@@ -705,7 +704,7 @@ namespace Selnevel.elroVo.Binder.Device
                         var customDm = new CDtDevModeManager(this._ccdSdkWrapper, this._availableItemList);
 
                         // 小サイズ用紙の設定
-                        this._ccdSdkWrapper.SelnevelDeviceModeExSetItem(IwItemID.CiwcsetPrnOrient, this._copyDevMode, (uint)CDtOrientation.Land);
+                        this._ccdSdkWrapper.SelnevelDeviceModeExSetItem(IwItemID.CiwcsetPrnOrient, this._copyDevMode, (uint)DtDmPaperOrient.Landscape);
                         // The small paper is set as the device paper. The condition's PaperSize,
                         // not i_largePaperID, is what goes to setMixedPaperRelatedSetting.
                         customDm.SetPaperSize(i_smallPaperID, this._copyDevMode, this._printerSettings.PrinterName);
@@ -721,10 +720,10 @@ namespace Selnevel.elroVo.Binder.Device
                         }
                         else
                         {
-                            customDm.SetCcdSdkItem(IwItemID.CiwcsetStaple, this._copyDevMode, Convert.ToUInt32(1));
+                            customDm.SetCcdSdkItem(IwItemID.Staple, this._copyDevMode, Convert.ToUInt32(1));
                         }
 
-                        customDm.SetCcdSdkItem(IwItemID.CiwcsetStaplePosition, this._copyDevMode, i_foldingStaplePosCondition.StaplePos);
+                        customDm.SetCcdSdkItem(IwItemID._PF_STAPLE_POS, this._copyDevMode, i_foldingStaplePosCondition.StaplePos);
 
                         // 折りの設定が必要な複合機の場合
                         var isFoldingAvailable = this._availableItemList.ContainsKey(IwItemID.CiwcsetFolding);
@@ -774,7 +773,7 @@ namespace Selnevel.elroVo.Binder.Device
                         var customDm = new CDtDevModeManager(this._ccdSdkWrapper, this._availableItemList);
 
                         // 小サイズ用紙の設定
-                        this._ccdSdkWrapper.SelnevelDeviceModeExSetItem(IwItemID.CiwcsetPrnOrient, this._copyDevMode, (uint)CDtOrientation.Land);
+                        this._ccdSdkWrapper.SelnevelDeviceModeExSetItem(IwItemID.CiwcsetPrnOrient, this._copyDevMode, (uint)DtDmPaperOrient.Landscape);
                         customDm.SetPaperSize(i_smallPaperID, this._copyDevMode, this._printerSettings.PrinterName);
                         CDtDevModeManager.SetOrientation(i_foldingHolePunchCondition.PaperOrient, this._copyDevMode, this._printerSettings.PrinterName);
 
@@ -782,7 +781,7 @@ namespace Selnevel.elroVo.Binder.Device
                         this.setMixedPaperRelatedSetting(customDm, i_foldingHolePunchCondition.PaperSize, i_foldingHolePunchCondition.PaperOrient, i_foldingHolePunchCondition.BindingLocation);
 
                         // 穴数の設定
-                        customDm.SetCcdSdkItem(IwItemID.CiwcsetHolePunch, this._copyDevMode, i_foldingHolePunchCondition.HolePunch);
+                        customDm.SetCcdSdkItem(IwItemID._PF_PUNCH, this._copyDevMode, i_foldingHolePunchCondition.HolePunch);
 
                         // 折りの設定が必要な複合機の場合
                         var isFoldingAvailable = this._availableItemList.ContainsKey(IwItemID.CiwcsetFolding);

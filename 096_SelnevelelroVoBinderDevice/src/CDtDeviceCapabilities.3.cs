@@ -2,8 +2,6 @@ using Selnevel.iW.Common.Exception;
 using Selnevel.iW.Wrapper.CCDSDK.Common;
 using Selnevel.iW.Wrapper.CCDSDK.Managed;
 using Selnevel.elroVo.Binder.Common;
-using Selnevel.elroVo.Binder.Common.DeviceInfo;
-using Selnevel.elroVo.DocumentModel.Common.Domain;
 using Selnevel.elroVo.Common.PrinterCacheManager;
 using System;
 using System.Collections.Generic;
@@ -11,10 +9,6 @@ using System.Drawing.Printing;
 using System.Globalization;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using Selnevel.elroVo.Common.PaperUtility.Domain;
-using Selnevel.elroVo.Common.PaperUtility.Domain.PaperAttribute;
-using Selnevel.elroVo.Common.PaperUtility.UseCase;
-using Selnevel.elroVo.DocumentModel.Common.Domain.Implementation;
 
 namespace Selnevel.elroVo.Binder.Device
 {
@@ -155,7 +149,7 @@ namespace Selnevel.elroVo.Binder.Device
                                  }
                                  else
                                  {
-                                     dataManager.SetCcdSdkItem(IwItemID._PF_STAPLE, _copyDevMode, 1);
+                                     dataManager.SetCcdSdkItem(IwItemID.Staple, _copyDevMode, 1);
                                  }
 
                                  dataManager.SetCcdSdkItem(IwItemID._PF_STAPLE_POS, _copyDevMode, i_foldingStaplePosCondition.StaplePos);
@@ -273,7 +267,7 @@ namespace Selnevel.elroVo.Binder.Device
                                  }
                                  else
                                  {
-                                     dataManager.SetCcdSdkItem(IwItemID._PF_STAPLE, _copyDevMode, 1);
+                                     dataManager.SetCcdSdkItem(IwItemID.Staple, _copyDevMode, 1);
                                  }
 
                                  dataManager.SetCcdSdkItem(IwItemID._PF_STAPLE_POS, _copyDevMode, i_foldingStaplePosCondition.StaplePos);
@@ -405,7 +399,7 @@ namespace Selnevel.elroVo.Binder.Device
                                                        // The staple item itself is not guarded. A refusal
                                                        // here leaves WriteAccess, and nothing is cached for
                                                        // the condition.
-                                                       dataManager.SetCcdSdkItem(IwItemID._PF_STAPLE, _copyDevMode, 1);
+                                                       dataManager.SetCcdSdkItem(IwItemID.Staple, _copyDevMode, 1);
                                                    }
                                                    else
                                                    {

@@ -111,7 +111,7 @@ namespace Selnevel.elroVo.Binder.Device {
 					originalDevModeHandle.HDevMode = _devMode;
 					// Paper size and orientation are changed on a copy. The shared _devMode keeps
 					// its current settings for later queries.
-					cloneDevModeHandle = this.CopyDevMode(originalDevModeHandle);
+					cloneDevModeHandle = CDtDeviceCapabilities.CopyDevMode(originalDevModeHandle);
 					IntPtr cloneDevMode = cloneDevModeHandle.GetDevMode();
 
 					// checked makes a RawKind outside the short range throw OverflowException
@@ -152,7 +152,7 @@ namespace Selnevel.elroVo.Binder.Device {
 					// 印刷可能領域取得を実施
 					originalDevModeHandle = new CDtDevModeHandle();
 					originalDevModeHandle.HDevMode = _devMode;
-					cloneDevModeHandle = this.CopyDevMode(originalDevModeHandle);
+					cloneDevModeHandle = CDtDeviceCapabilities.CopyDevMode(originalDevModeHandle);
 					IntPtr cloneDevMode = cloneDevModeHandle.GetDevMode();
 
 					// 物理単位（1/100インチ）から物理単位（1/10mm）に変換
@@ -328,7 +328,7 @@ namespace Selnevel.elroVo.Binder.Device {
 							_ccdSdkWrapper.SelnevelDeviceModeExSetItem(IwItemID.OutputEnable, _copyDevMode, 1);
 							dtDevModeManager1.SetPaperSize(index, _copyDevMode, _printerSettings.PrinterName);
 							CDtDevModeManager.SetOrientation(Convert.ToInt16(DtDmPaperOrient.Landscape, CultureInfo.InvariantCulture), _copyDevMode, _printerSettings.PrinterName);
-							dtDevModeManager1.SetCcdSdkItem(IwItemID.Booklet, _copyDevMode, 1);
+							dtDevModeManager1.SetCcdSdkItem(IwItemID.ITEM_ID_BOOKLET_PRINT, _copyDevMode, 1);
 							dtDevModeManager1.SetBookletPrintingMethod(1, 15, _copyDevMode); // methodはSaddle
 							CIwCCDSt_BOOKLETPRINTINGMETHOD bookletPrintingMethod = dtDevModeManager1.GetBookletPrintingMethod(_copyDevMode);
 							if (bookletPrintingMethod != null && bookletPrintingMethod.Method == 1 && bookletPrintingMethod.Num == 15) {
@@ -418,7 +418,7 @@ namespace Selnevel.elroVo.Binder.Device {
 						// for it.
 						if (i_outputBinConditionBase is CDtOutputBinConditionForFold) {
 							CDtOutputBinConditionForFold foldParameter = i_outputBinConditionBase as CDtOutputBinConditionForFold;
-							dtDevModeManager.SetCcdSdkItem(IwItemID.FoldKind, _copyDevMode, foldParameter.Fold);
+							dtDevModeManager.SetCcdSdkItem(IwItemID.CiwcsetFolding, _copyDevMode, foldParameter.Fold);
 						} else if (i_outputBinConditionBase is CDtOutputBinConditionForStaplePunch) {
 							CDtOutputBinConditionForStaplePunch outputBinConditionForStaplePunch = i_outputBinConditionBase as CDtOutputBinConditionForStaplePunch;
 							try {
@@ -433,7 +433,7 @@ namespace Selnevel.elroVo.Binder.Device {
 											dtDevModeManager.SetCcdSdkItem(IwItemID.Staple, _copyDevMode, 0);
 											break;
 										case DtStapleKind.StapleGroup:
-											dtDevModeManager.SetCcdSdkItem(IwItemID.StapleGroup, _copyDevMode, 1);
+											dtDevModeManager.SetCcdSdkItem(IwItemID.ITEM_ID_STAPLE_GROUPING, _copyDevMode, 1);
 											isSetStaplePosition = true;
 											break;
 										case DtStapleKind.StapleSort:
@@ -445,13 +445,13 @@ namespace Selnevel.elroVo.Binder.Device {
 											isSetStaplePosition = true;
 											break;
 										case DtStapleKind.EcoStapleGroup:
-											dtDevModeManager.SetCcdSdkItem(IwItemID.EcoStapleGroupEnable, _copyDevMode, 1);
+											dtDevModeManager.SetCcdSdkItem(IwItemID.ITEM_ID_ECO_STAPLE_GROUP, _copyDevMode, 1);
 											isSetStaplePosition = true;
 											break;
 									}
 								}
 								if (isSetStaplePosition) {
-									dtDevModeManager.SetCcdSdkItem(IwItemID.StaplePosition, _copyDevMode, outputBinConditionForStaplePunch.StaplePosition);
+									dtDevModeManager.SetCcdSdkItem(IwItemID._PF_STAPLE_POS, _copyDevMode, outputBinConditionForStaplePunch.StaplePosition);
 								}
 							} catch (CIwAPIException ex) {
 								// InvalidParam means the option is not accepted with the current
@@ -463,9 +463,9 @@ namespace Selnevel.elroVo.Binder.Device {
 							}
 
 							try {
-								bool isAvailableHolePunch = _availableItemList.ContainsKey(IwItemID.HolePunch);
+								bool isAvailableHolePunch = _availableItemList.ContainsKey(IwItemID._PF_PUNCH);
 								if (isAvailableHolePunch) {
-									dtDevModeManager.SetCcdSdkItem(IwItemID.HolePunch, _copyDevMode, outputBinConditionForStaplePunch.HolePunch);
+									dtDevModeManager.SetCcdSdkItem(IwItemID._PF_PUNCH, _copyDevMode, outputBinConditionForStaplePunch.HolePunch);
 								}
 							} catch (CIwAPIException ex) {
 								if (ex.ErrorCode != IwReturnCode.InvalidParam) {
@@ -552,7 +552,7 @@ namespace Selnevel.elroVo.Binder.Device {
 				}
 
 				Action action = () => {
-					Dictionary<String, int> outputBinByTray = new Dictionary<string, int>();
+					bool available = false;
 
 					// ジョブ設定をデフォルトに設定
 					_ccdSdkWrapper.SelnevelDeviceModeExSetItem(IwItemID.OutputEnable, this._copyDevMode, 1);
@@ -562,61 +562,22 @@ namespace Selnevel.elroVo.Binder.Device {
 					// i_smallPaper is used as the paper size for the offset check, not the
 					// condition's own paper.
 					dtDevModeManager.SetPaperSize(i_smallPaper, this._copyDevMode, _printerSettings.PrinterName);
-					CDtDevModeManager.SetOrientation(i_outputOffsetCondition.PaperOrient, this._copyDevMode, _printerSettings.PrinterName);
 
-					// OutputMethod is first set to 1 through the driver. The Copy case below
-					// overrides it with 0.
-					CDtDevModeManager.CDtCcdSdkDriver.SelnevelDeviceModeExSetItem(IwItemID.OutputMethod, this._copyDevMode, 1);
-
-					// 出力先
-					switch (i_outputOffsetCondition.OutputOffset) {
-						case CDtOutputOffsetCondition.OutputOffsetItemType.Bundle:
-							CIwCCDSt_OUTPUTBININFO_WITH_TOTAL_WIDTH[] outputBinInfoWithParam = null;
-							// This returns the bins for the requested offset type, mapped by name
-							// to their maximum copy count. A duplicate bin name would make the Add
-							// below throw.
-							_ccdSdkWrapper.SelnevelDeviceModeExGetItemWithParam(IwItemID.OutputBinInfoWithTotalWidth
-																			, this._copyDevMode, (uint)i_outputOffsetCondition.OutputOffsetType
-																			, ref outputBinInfoWithParam);
-							if (outputBinInfoWithParam != null) {
-								foreach (CIwCCDSt_OUTPUTBININFO_WITH_TOTAL_WIDTH temp in outputBinInfoWithParam) {
-									if (temp.BinId != (uint)DtOutputBinExtID.StackTray) {
-										outputBinByTray.Add(temp.BinName, temp.MaxNumberOfCopiesForEnhancedOffset);
-									}
-								}
-							}
-							break;
-						// For Copy, nothing is added to outputBinByTray, so every condition is
-						// removed below and an empty map is cached.
-						case CDtOutputOffsetCondition.OutputOffsetItemType.Copy:
-							dtDevModeManager.SetCcdSdkItem(IwItemID.OutputMethod, _copyDevMode, 0);
-							break;
-					}
-
-					// The copy keeps the shared _outputBinAlternative cache untouched. The result
-					// depends on CacheOutputBinAlternative having run first, because an empty
-					// source gives an empty result.
-					Dictionary<CDtOutputBinConditionBase, Dictionary<UInt32, String>> outputBinAlternative = new Dictionary<CDtOutputBinConditionBase, Dictionary<UInt32, String>>(_outputBinAlternative);
-
-					// Removals are gathered first, because removing from a Dictionary while
-					// enumerating its keys throws InvalidOperationException.
-					List<CDtOutputBinConditionBase> removeList = new List<CDtOutputBinConditionBase>();
-					foreach (CDtOutputBinConditionBase item in outputBinAlternative.Keys) {
-						// ジョグ上段ではBundle Center| Output Destination[2]の項目は表示しない。it114181_248
-						if (item.PaperOrient == DtDmPaperOrient.Landscape && item.BindingLocation == DtBindingLocation.Center) {
-							removeList.Add(item);
-						} else {
-							string key = getOutputBinKey(item.PaperSize, item.PaperOrient);
-							if (!outputBinByTray.ContainsKey(key)) {
-								removeList.Add(item);
-							}
+					// The offset is available when the driver takes it with the condition's print
+					// style, staple and mixed paper set; a refused item caches false.
+					try {
+						dtDevModeManager.SetCcdSdkItem(IwItemID.DtDuplexPrintID, _copyDevMode, CDtCcdSdkIDConverter.ConvertAttributeValueToItemValue(DtAttribute.PrintStyle, i_outputOffsetCondition.PrintStyle));
+						dtDevModeManager.SetCcdSdkItem(IwItemID.Staple, _copyDevMode, CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfStaple(i_outputOffsetCondition.Staple));
+						if (_availableItemList.ContainsKey(IwItemID.kMixedPaper_MixedPaper)) {
+							dtDevModeManager.SetCcdSdkItem(IwItemID.kMixedPaper_MixedPaper, _copyDevMode, i_outputOffsetCondition.MixedPaper);
 						}
-					}
-					foreach (CDtOutputBinConditionBase item in removeList) {
-						outputBinAlternative.Remove(item);
+						dtDevModeManager.SetCcdSdkItem(IwItemID.OutputOffset, _copyDevMode, 1);
+						available = true;
+					} catch (CIwAPIException) {
+						available = false;
 					}
 
-					_outputOffsetList.Add(i_outputOffsetCondition, outputBinAlternative);
+					_outputOffsetList.Add(i_outputOffsetCondition, available);
 				};
 
 				m_dataAccessor.WriteAccess(action);
@@ -635,74 +596,25 @@ namespace Selnevel.elroVo.Binder.Device {
 				}
 
 				Action action = () => {
-					Dictionary<UInt32, String> outputBinIdList = new Dictionary<UInt32, String>();
-					bool outputDestinationEnable = _availableItemList.ContainsKey(IwItemID.OutputDestinationEnable);
-					bool outputBinInfo = _availableItemList.ContainsKey(IwItemID.OutputBinInfo);
-					if (outputDestinationEnable && outputBinInfo) {
+					bool available = false;
+					if (_availableItemList.ContainsKey(IwItemID.ITEM_ID_OUTPUT_PAGE_ROTATE)) {
 						// ジョブ設定をデフォルトに設定
 						_ccdSdkWrapper.SelnevelDeviceModeExSetItem(IwItemID.OutputEnable, this._copyDevMode, 1);
 
-						// The output method of the condition is applied before the enabled
-						// destinations are enumerated, so the bin list reflects that method.
-						this.SetCcdSdkItemWithAssert(IwItemID.OutputMethod, this._copyDevMode, (uint)i_outputRotateCondition.OutputMethod);
+						CDtDevModeManager dtDevModeManager = new CDtDevModeManager(this._ccdSdkWrapper, this._availableItemList);
+						dtDevModeManager.SetPaperSize(i_outputRotateCondition.PaperSize, this._copyDevMode, _printerSettings.PrinterName);
 
-						// This shares the name table built by CacheOutputBinAlternative. It is
-						// filled here only if that method has not filled it yet.
-						if (m_outputBinInfoList.Count == 0) {
-							uint countBinInfo = 0;
-							_ccdSdkWrapper.SelnevelDeviceModeExGetCount(IwItemID.OutputBinInfo, _copyDevMode, ref countBinInfo);
-							if (countBinInfo != 0) {
-								CIwCCDSt_OUTPUTBININFO[] outputBinInfoArray = new CIwCCDSt_OUTPUTBININFO[countBinInfo];
-								for (int i = 0; i < outputBinInfoArray.Length; i++) {
-									outputBinInfoArray[i] = new CIwCCDSt_OUTPUTBININFO();
-								}
-								_ccdSdkWrapper.SelnevelDeviceModeExEnumItems(IwItemID.OutputBinInfo, _copyDevMode, outputBinInfoArray);
-								foreach (CIwCCDSt_OUTPUTBININFO bin in outputBinInfoArray) {
-									if (bin.BinId == (uint)DtOutputBinExtID.StackTray) {
-										continue;
-									}
-									if (!m_outputBinInfoList.ContainsKey(bin.BinId)) {
-										this.m_outputBinInfoList.Add(bin.BinId, bin.BinName);
-									}
-								}
-							}
-						}
-						uint count = 0;
-						_ccdSdkWrapper.SelnevelDeviceModeExGetCount(IwItemID.OutputDestinationEnable, this._copyDevMode, ref count);
-						if (count != 0) {
-							CIwCCD_UInt32[] outputDestinationEnable2 = new CIwCCD_UInt32[count];
-							for (int i = 0; i < outputDestinationEnable2.Length; i++) {
-								outputDestinationEnable2[i] = new CIwCCD_UInt32();
-							}
-							_ccdSdkWrapper.SelnevelDeviceModeExEnumItems(IwItemID.OutputDestinationEnable, this._copyDevMode, outputDestinationEnable2);
-							foreach (CIwCCD_UInt32 outputBin in outputDestinationEnable2) {
-								if (outputBin.Value == (uint)DtOutputBinExtID.StackTray) {
-									continue;
-								}
-								// A bin is kept only when three things hold. It is enabled for the
-								// chosen method, it appears with a non-null name in at least one
-								// cached bin alternative, and it is listed in the rotate
-								// condition.
-								foreach (KeyValuePair<CDtOutputBinConditionBase, Dictionary<UInt32, String>> binCondition in _outputBinAlternative) {
-									if (!binCondition.Value.ContainsKey(outputBin.Value)) {
-										continue;
-									}
-									if (binCondition.Value[outputBin.Value] == null) { // 既にnullが格納されている場合はスキップ
-										continue;
-									}
-
-									foreach (CIwCCDSt_OUTPUTBININFO_WITH_TOTAL_WIDTH rotateBinInfo in i_outputRotateCondition.OutputBinInfoWithWidthList) {
-										if (rotateBinInfo.BinId == outputBin.Value) {
-											outputBinIdList.Add(outputBin.Value, m_outputBinInfoList[outputBin.Value]);
-										}
-									}
-								}
-							}
+						// The rotation is available when the driver takes it after the condition's
+						// output method; a refused item caches false.
+						try {
+							dtDevModeManager.SetCcdSdkItem(IwItemID.OutputMethod, this._copyDevMode, i_outputRotateCondition.OutputMethod);
+							dtDevModeManager.SetCcdSdkItem(IwItemID.ITEM_ID_OUTPUT_PAGE_ROTATE, this._copyDevMode, 1);
+							available = true;
+						} catch (CIwAPIException) {
+							available = false;
 						}
 					}
-					// Bins are checked against _outputBinAlternative, so that cache must be filled
-					// first. Otherwise every rotate condition caches an empty map.
-					_outputRotateList.Add(i_outputRotateCondition, outputBinIdList);
+					_outputRotateList.Add(i_outputRotateCondition, available);
 				};
 
 				m_dataAccessor.WriteAccess(action);

@@ -808,8 +808,8 @@ namespace Selnevel.elroVo.Binder.Device
                         if ((this._finishingRestrictMediaInfo.Value & 1u) == 1u)
                         {
                             // ステープル処理指定時
-                            if (i_staple != DtStaple.NoStaple || 
-                                i_punchInfo != DtHolePunch.NoPunch)
+                            if (i_staple != DtStaple.Off || 
+                                i_punchInfo != DtHolePunch.Off)
                             {
                                 isRestrict = true;
                             }
@@ -853,7 +853,7 @@ namespace Selnevel.elroVo.Binder.Device
                         // 挿入表紙制限対象処理判定
                         var targetList = new[]
                         {
-                            new { RestrictionsFlag = 1u, PrintStyle = DtPrintStyle.Duplex },
+                            new { RestrictionsFlag = 1u, PrintStyle = DtPrintStyle.BothSides },
                             new { RestrictionsFlag = 2u, PrintStyle = DtPrintStyle.Booklet },
                             new { RestrictionsFlag = 4u, PrintStyle = DtPrintStyle.PerfectBinding }
                         };
@@ -1007,7 +1007,7 @@ namespace Selnevel.elroVo.Binder.Device
                     handle.HDevMode = this._devMode;
 
                     // 保持しているdevModeを変更しないよう、クローンを作成して使用する
-                    clonedHandle = this.CopyDevMode(handle);
+                    clonedHandle = CDtDeviceCapabilities.CopyDevMode(handle);
 
                     IntPtr clonedDevMode = clonedHandle.GetDevMode();
 
@@ -1019,7 +1019,7 @@ namespace Selnevel.elroVo.Binder.Device
 
                     // Orientation is forced to portrait, so the cached width and height are always
                     // reported in portrait order.
-                    int attributeValueOfPaperOrient = Convert.ToInt32(DtPaperOrient.PortraitPaper, CultureInfo.InvariantCulture);
+                    int attributeValueOfPaperOrient = Convert.ToInt32(DtPaperOrient.Portrait, CultureInfo.InvariantCulture);
                     short paperOrient = CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfPaperOrient(attributeValueOfPaperOrient);
 
                     CDtDevModeManager.SetOrientation(
@@ -1264,7 +1264,7 @@ namespace Selnevel.elroVo.Binder.Device
                 // always gives bottom.
                 if (isA3Nobi)
                 {
-                    if (i_paperOrient == (int)DtPaperOrient.PortraitPaper)
+                    if (i_paperOrient == (int)DtPaperOrient.Portrait)
                     {
                         // 縦の場合には下
                         o_paperAlignmentPattern = 0;
@@ -1286,7 +1286,7 @@ namespace Selnevel.elroVo.Binder.Device
                 }
                 else
                 {
-                    if (i_paperOrient == (int)DtPaperOrient.PortraitPaper)
+                    if (i_paperOrient == (int)DtPaperOrient.Portrait)
                     {
                         if ((int)i_bindingLocation == (int)DtOriginalBindingLocation.RightBinding)
                         {

@@ -218,7 +218,7 @@ namespace Selnevel.elroVo.Binder.Device
 			{
 				Action WriteAccess = delegate
 				{
-					byte[] tmpDevMode = CDtPrinterCacheFileManager.LoadDevMode(i_printerName, CDtPrinterCacheFileManager.DevModeType.Initial);
+					byte[] tmpDevMode = CDtPrinterCacheFileManager.LoadDevMode(i_printerName, CDtPrinterCacheFileManager.DevModeType.InitialDevMode);
 					if (tmpDevMode != null)
 					{
 						using (CDtDevModeHandle SrcDevHandle = new CDtDevModeHandle())
@@ -798,7 +798,7 @@ namespace Selnevel.elroVo.Binder.Device
                                         _ccdSdkWrapper.SelnevelDeviceModeExSetItem(IwItemID.IW_KEY_MULTIPLE_DOCS, _copyDevMode, 1);
 
                                         //---ItemIDの設定順序に依存があるため順番の変更禁止
-                                        devModeManager.SetCcdSdkItem(IwItemID.IW_KEY_DUPLEX, _copyDevMode, 3u);
+                                        devModeManager.SetCcdSdkItem(IwItemID.DtDuplexPrintID, _copyDevMode, 3u);
 
                                         // 2色カラーがcode値がサポートされていることチェック
                                         devModeManager.SetCcdSdkItem(IwItemID.IW_KEY_COLOR_TYPE, _copyDevMode, 2u);

@@ -114,7 +114,7 @@ namespace Selnevel.elroVo.Binder.Device
                 uint bookBindingOrient;
                 // The out arguments come orient first, then location, the reverse of the local
                 // declarations. Swapping them would write each value to the other item.
-                this.GetMixedPaperPattern(i_paperSize, i_paperOrient, i_bindingLocation, out bookBindingOrient, out bookBindingLocation);
+                CDtDeviceCapabilities.GetMixedPaperPattern(i_paperSize, i_paperOrient, i_bindingLocation, out bookBindingOrient, out bookBindingLocation);
 
                 // 本と表紙の束位置
                 i_devModeManager.SetCcdSdkItem(IwItemID.kMixedPaper_BookBindingLocation, this._copyDevMode, bookBindingLocation);
@@ -139,10 +139,10 @@ namespace Selnevel.elroVo.Binder.Device
                 // the read.
                 this._outputDestinationSetting = uint.MaxValue;
 
-                if (this._availableItemList.ContainsKey(IwItemID.kOutputAttributes_OutputDestination))
+                if (this._availableItemList.ContainsKey(IwItemID.OutputDestination))
                 {
                     // 現在の設定が更新されている可能性もあるので最新値を取得
-                    devModeHandle = this.CopyDevMode(this._initialDevmodeHandle);
+                    devModeHandle = CDtDeviceCapabilities.CopyDevMode(this._initialDevmodeHandle);
 
                     try
                     {
@@ -152,7 +152,7 @@ namespace Selnevel.elroVo.Binder.Device
 
                         if (pDevMode != IntPtr.Zero)
                         {
-                            this._ccdSdkWrapper.SelnevelDeviceModeExGetItem(IwItemID.kOutputAttributes_OutputDestination, pDevMode, ref this._outputDestinationSetting);
+                            this._ccdSdkWrapper.SelnevelDeviceModeExGetItem(IwItemID.OutputDestination, pDevMode, ref this._outputDestinationSetting);
                         }
                     }
                     finally
@@ -372,13 +372,13 @@ namespace Selnevel.elroVo.Binder.Device
 
             switch (i_itemID)
             {
-                case IwItemID.kFinishings_Staple:
+                case IwItemID.Staple:
                     isStaple = i_stalpeValue == 1u;
                     break;
                 case IwItemID.kFinishings_StapleAndSaddleStitch_Staple:
                     isStaple = i_stalpeValue == 1u;
                     break;
-                case IwItemID.kFinishings_EcoStaple:
+                case IwItemID.CiwcsetEcoStapleMode:
                     isStaple = i_stalpeValue == 1u;
                     break;
                 case IwItemID.kFinishings_StapleMixedPaper:

@@ -1077,7 +1077,7 @@ namespace Selnevel.elroVo.Binder.Device
                         // The orientation is unboxed with an int cast, so the stored value must be
                         // a boxed int.
                         short bindingLocationAlternative = CDtCcdSdkIDConverter.ConvertAttributeValueToItemValueOfPaperOrient(
-                            (int)i_checkData.DeviceCapabilityData.Conditions[DtAttribute.Orientation]);
+                            (int)i_checkData.DeviceCapabilityData.Conditions[DtAttribute.PaperOrient]);
                         conditionData = bindingLocationAlternative;
                         break;
 
@@ -1089,7 +1089,7 @@ namespace Selnevel.elroVo.Binder.Device
                         break;
 
                     case DtDeviceCapabilityIdentifier.PhysicalPaperSize:
-                        int paperSize = (int)i_checkData.DeviceCapabilityData.Conditions[DtAttribute.OutputPaper];
+                        int paperSize = (int)i_checkData.DeviceCapabilityData.Conditions[DtAttribute.PaperSize];
                         conditionData = paperSize;
                         break;
 

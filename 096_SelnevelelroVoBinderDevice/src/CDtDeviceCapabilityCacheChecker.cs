@@ -334,7 +334,7 @@ namespace Selnevel.elroVo.Binder.Device
             {
                 result.PaperSize = CDtMixedPaperInformation.GetFixedPaperSizeID(
                     i_paperSize,
-                    DtComponentMixedPaper.Cut,
+                    DtComponentMixedPaper.SmallPaper,
                     getOutputPaperAlternative(i_deviceCapabilities));
                 result.MixedPaper = 1;
             }
@@ -388,12 +388,12 @@ namespace Selnevel.elroVo.Binder.Device
             // other setting leaves staple at OFF before it is converted.
             switch ((DtStaple)i_condition[DtAttribute.Staple])
             {
-                case DtStaple.ECOGROUP_STAPLE:
-                    staple = DtStaple.ECOSORT_STAPLE;
+                case DtStaple.EcoCollectSamePage:
+                    staple = DtStaple.EcoCollectAllPages;
                     break;
-                case DtStaple.GROUP_STAPLE:
-                case DtStaple.NONE_ECOSORT_STAPLE:
-                    staple = DtStaple.SORT_STAPLE;
+                case DtStaple.CollectEveryChapter:
+                case DtStaple.CollectSamePage:
+                    staple = DtStaple.CollectAllPages;
                     break;
                 default:
                     break;
@@ -581,7 +581,7 @@ namespace Selnevel.elroVo.Binder.Device
             {
                 result.PaperSize = CDtMixedPaperInformation.GetFixedPaperSizeID(
                     i_paperSize,
-                    DtComponentMixedPaper.Cut,
+                    DtComponentMixedPaper.SmallPaper,
                     getOutputPaperAlternative(i_deviceCapabilities));
             }
             else
@@ -599,7 +599,7 @@ namespace Selnevel.elroVo.Binder.Device
             int folding = (int)i_condition[DtAttribute.Folding];
             switch ((DtFolding)folding)
             {
-                case DtFolding.C_FOLD_2:
+                case DtFolding.CFold:
                     // The subclass is constructed from result so that the base fields set above
                     // carry over, and only Fold is added.
                     CDtOutputBinConditionForFold cFold = new CDtOutputBinConditionForFold(result);
@@ -619,17 +619,17 @@ namespace Selnevel.elroVo.Binder.Device
                         case DtStaple.Off:
                             staplePunch.Staple = DtStapleKind.Off;
                             break;
-                        case DtStaple.SORT_STAPLE:
-                        case DtStaple.GROUP_STAPLE:
+                        case DtStaple.CollectAllPages:
+                        case DtStaple.CollectEveryChapter:
                             staplePunch.Staple = DtStapleKind.StapleSort;
                             break;
-                        case DtStaple.NONE_ECOSORT_STAPLE:
+                        case DtStaple.CollectSamePage:
                             staplePunch.Staple = DtStapleKind.StapleGroup;
                             break;
-                        case DtStaple.ECOSORT_STAPLE:
+                        case DtStaple.EcoCollectAllPages:
                             staplePunch.Staple = DtStapleKind.EcoStapleSort;
                             break;
-                        case DtStaple.ECOGROUP_STAPLE:
+                        case DtStaple.EcoCollectSamePage:
                             staplePunch.Staple = DtStapleKind.EcoStapleGroup;
                             break;
                         default:
@@ -1050,7 +1050,7 @@ namespace Selnevel.elroVo.Binder.Device
                     {
                         paperSize = CDtMixedPaperInformation.GetFixedPaperSizeID(
                             condCahce.PaperSize,
-                            DtComponentMixedPaper.Cut,
+                            DtComponentMixedPaper.SmallPaper,
                             getOutputPaperAlternative(i_verifyTargetDeviceCapabilities));
                     }
 
@@ -1644,7 +1644,7 @@ namespace Selnevel.elroVo.Binder.Device
                     {
                         paperSize = CDtMixedPaperInformation.GetFixedPaperSizeID(
                             condCache.PaperSize,
-                            DtComponentMixedPaper.Cut,
+                            DtComponentMixedPaper.SmallPaper,
                             getOutputPaperAlternative(i_verifyTargetDeviceCapabilities));
                     }
 
@@ -1681,7 +1681,7 @@ namespace Selnevel.elroVo.Binder.Device
                     {
                         paperSize = CDtMixedPaperInformation.GetFixedPaperSizeID(
                             condCache.PaperSize,
-                            DtComponentMixedPaper.Cut,
+                            DtComponentMixedPaper.SmallPaper,
                             getOutputPaperAlternative(i_verifyTargetDeviceCapabilities));
                     }
 
@@ -1719,11 +1719,11 @@ namespace Selnevel.elroVo.Binder.Device
                         // the Cut component.
                         int stapleSheet = CDtMixedPaperInformation.GetFixedPaperSizeID(
                             condCache.PaperSize,
-                            DtComponentMixedPaper.Cut,
+                            DtComponentMixedPaper.SmallPaper,
                             getOutputPaperAlternative(i_verifyTargetDeviceCapabilities));
                         int stapleCover = CDtMixedPaperInformation.GetFixedPaperSizeID(
                             condCache.PaperSize,
-                            DtComponentMixedPaper.Cut,
+                            DtComponentMixedPaper.SmallPaper,
                             getOutputPaperAlternative(i_verifyTargetDeviceCapabilities));
                         i_realDeviceCapabilities.CacheStapleAvailableWithZFoldForMixedPaper(condCache, stapleSheet, stapleCover);
                     }
@@ -1764,11 +1764,11 @@ namespace Selnevel.elroVo.Binder.Device
                         // resolved with the Cut component.
                         int punchSheet = CDtMixedPaperInformation.GetFixedPaperSizeID(
                             condCache.PaperSize,
-                            DtComponentMixedPaper.Cut,
+                            DtComponentMixedPaper.SmallPaper,
                             getOutputPaperAlternative(i_verifyTargetDeviceCapabilities));
                         int punchCover = CDtMixedPaperInformation.GetFixedPaperSizeID(
                             condCache.PaperSize,
-                            DtComponentMixedPaper.Cut,
+                            DtComponentMixedPaper.SmallPaper,
                             getOutputPaperAlternative(i_verifyTargetDeviceCapabilities));
                         i_realDeviceCapabilities.CachePunchAvailableWithZFoldForMixedPaper(condCache, punchSheet, punchCover);
                     }
@@ -2605,7 +2605,7 @@ namespace Selnevel.elroVo.Binder.Device
             {
                 paperSize = CDtMixedPaperInformation.GetFixedPaperSizeID(
                     condCache.PaperSize,
-                    DtComponentMixedPaper.Cut,
+                    DtComponentMixedPaper.SmallPaper,
                     getOutputPaperAlternative(i_verifyDeviceCahceCheckArgs.CacheCapabilities));
             }
             else
@@ -2642,7 +2642,7 @@ namespace Selnevel.elroVo.Binder.Device
             {
                 paperSize = CDtMixedPaperInformation.GetFixedPaperSizeID(
                     condCache.PaperSize,
-                    DtComponentMixedPaper.Cut,
+                    DtComponentMixedPaper.SmallPaper,
                     getOutputPaperAlternative(i_verifyDeviceCahceCheckArgs.CacheCapabilities));
             }
             else
@@ -2709,12 +2709,12 @@ namespace Selnevel.elroVo.Binder.Device
                 // the same pair of sizes.
                 int punchSheet = CDtMixedPaperInformation.GetFixedPaperSizeID(
                     condCache.PaperSize,
-                    DtComponentMixedPaper.Cut,
+                    DtComponentMixedPaper.SmallPaper,
                     getOutputPaperAlternative(i_verifyDeviceCahceCheckArgs.CacheCapabilities));
 
                 int punchCover = CDtMixedPaperInformation.GetFixedPaperSizeID(
                     condCache.PaperSize,
-                    DtComponentMixedPaper.Foldable,
+                    DtComponentMixedPaper.LargePaper,
                     getOutputPaperAlternative(i_verifyDeviceCahceCheckArgs.CacheCapabilities));
 
                 // Two loading calls fill the real list: Z-fold-with-punch and punch-with-Z-fold.
@@ -2754,13 +2754,13 @@ namespace Selnevel.elroVo.Binder.Device
             {
                 int stapleSheet = CDtMixedPaperInformation.GetFixedPaperSizeID(
                     condCache.PaperSize,
-                    DtComponentMixedPaper.Cut,
+                    DtComponentMixedPaper.SmallPaper,
                     getOutputPaperAlternative(i_verifyDeviceCahceCheckArgs.CacheCapabilities));
                 // As in the hole-punch case, the sheet uses the Cut component and the cover uses
                 // the Foldable component.
                 int stapleCover = CDtMixedPaperInformation.GetFixedPaperSizeID(
                     condCache.PaperSize,
-                    DtComponentMixedPaper.Foldable,
+                    DtComponentMixedPaper.LargePaper,
                     getOutputPaperAlternative(i_verifyDeviceCahceCheckArgs.CacheCapabilities));
 
                 // Both directions, Z-fold-with-staple and staple-with-Z-fold, are loaded into the
@@ -2799,7 +2799,7 @@ namespace Selnevel.elroVo.Binder.Device
             // component, whatever IsMixedPaper would report for this size.
             int paperSize = CDtMixedPaperInformation.GetFixedPaperSizeID(
                 condCache.PaperSize,
-                DtComponentMixedPaper.Cut,
+                DtComponentMixedPaper.SmallPaper,
                 getOutputPaperAlternative(i_verifyDeviceCahceCheckArgs.CacheCapabilities));
 
             i_verifyDeviceCahceCheckArgs.RealDeviceCapabilities.CacheZFoldAvailableWithMixedPaper(condCache, paperSize);
@@ -2856,7 +2856,7 @@ namespace Selnevel.elroVo.Binder.Device
             {
                 paperSize = CDtMixedPaperInformation.GetFixedPaperSizeID(
                     condCache.PaperSize,
-                    DtComponentMixedPaper.Cut,
+                    DtComponentMixedPaper.SmallPaper,
                     getOutputPaperAlternative(i_verifyDeviceCahceCheckArgs.CacheCapabilities));
             }
 

@@ -17,6 +17,7 @@ using Selnevel.elroVo.DocumentModel.Common;
 namespace Selnevel.elroVo.Binder.Device
 {
     using Convert = System.Convert;
+    using DT_PRINTER_INFO_2 = Selnevel.elroVo.DocumentModel.Common.CDtWin32ApiUtility.DT_PRINTER_INFO_2;
     /// <summary>
     /// Holds one selected printer at a time. Selecting a new printer first drops everything loaded
     /// for the previous one: driver and port names, SDK wrapper, working devmode, capabilities and
@@ -707,7 +708,7 @@ namespace Selnevel.elroVo.Binder.Device
                 // Status text is looked up in comdlg32's string resources by the ID from
                 // getPrinterStateId. If the library does not load, the status is an empty string.
                 hdlResource = NativeMethods.LoadLibrary("comdlg32.dll");
-                int printerStatusId = getPrinterStateId((int) pPrinterInfo2.status);
+                int printerStatusId = getPrinterStateId((int) pPrinterInfo2.Status);
                 StringBuilder printerStateString = new StringBuilder(1024);
                 if (hdlResource != IntPtr.Zero)
                 {

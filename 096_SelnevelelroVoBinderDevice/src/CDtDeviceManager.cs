@@ -72,7 +72,7 @@ namespace Selnevel.elroVo.Binder.Device
         public static void Initialize()
         {
             var func = LOG_CLASS_NAME + "." + CIwLogger.GetMethodName();
-            using (new CDtUsingLocker(CDtUsingLocker.DtAction.WriteAll, s_lockObject)) {
+            using (new CDtUsingLocker(CDtUsingLocker.DtAction.Write, s_lockObject)) {
                 try {
                     CDtDefines.LOGGER.LogFunctionStart(func);
                     if (s_deviceCacheInfoList == null) {
@@ -113,7 +113,7 @@ namespace Selnevel.elroVo.Binder.Device
                 CDtDeviceCapabilityCacheCheckController.Terminate();
             }
 
-            using (new CDtUsingLocker(CDtUsingLocker.DtAction.WriteAll, s_lockObject)) {
+            using (new CDtUsingLocker(CDtUsingLocker.DtAction.Write, s_lockObject)) {
                 try {
                     CDtDefines.LOGGER.LogFunctionStart(func);
                     if (s_deviceCacheInfoList != null) {
@@ -185,7 +185,7 @@ namespace Selnevel.elroVo.Binder.Device
         {
             var func = LOG_CLASS_NAME + "." + CIwLogger.GetMethodName();
             var ret = false;
-            using (new CDtUsingLocker(CDtUsingLocker.DtAction.WriteAll, s_lockObject)) {
+            using (new CDtUsingLocker(CDtUsingLocker.DtAction.Write, s_lockObject)) {
                 try {
                     CDtDefines.LOGGER.LogFunctionStart(func, "Argument1 = {0}",
                                                        i_printerName);
@@ -209,7 +209,7 @@ namespace Selnevel.elroVo.Binder.Device
         public static void SaveResetDevMode(string i_printerName)
         {
             var func = LOG_CLASS_NAME + "." + CIwLogger.GetMethodName();
-            using (new CDtUsingLocker(CDtUsingLocker.DtAction.WriteAll, s_lockObject)) {
+            using (new CDtUsingLocker(CDtUsingLocker.DtAction.Write, s_lockObject)) {
                 try {
                     if (s_deviceCacheInfoList.ContainsKey(i_printerName)) {
                         CDtPrinterCacheFileManager.SaveDevMode(i_printerName,
@@ -230,7 +230,7 @@ namespace Selnevel.elroVo.Binder.Device
         public static void ClearAllDeviceCapabilitiesCache()
         {
             var func = LOG_CLASS_NAME + "." + CIwLogger.GetMethodName();
-            using (new CDtUsingLocker(CDtUsingLocker.DtAction.WriteAll, s_lockObject)) {
+            using (new CDtUsingLocker(CDtUsingLocker.DtAction.Write, s_lockObject)) {
                 try {
                     CDtDefines.LOGGER.LogFunctionStart(func);
                     var printList = new List<string>(s_deviceCacheInfoList.Keys);
@@ -255,7 +255,7 @@ namespace Selnevel.elroVo.Binder.Device
                                                                     i_notifyChangedDeviceCapabilities)
         {
             var func = LOG_CLASS_NAME + "." + CIwLogger.GetMethodName();
-            using (new CDtUsingLocker(CDtUsingLocker.DtAction.WriteAll, s_lockObject)) {
+            using (new CDtUsingLocker(CDtUsingLocker.DtAction.Write, s_lockObject)) {
                 try {
                     CDtDefines.LOGGER.LogFunctionStart(func, "Argument1 = {0}",
                                                        i_notifyChangedDeviceCapabilities);
@@ -278,7 +278,7 @@ namespace Selnevel.elroVo.Binder.Device
         {
             var func = LOG_CLASS_NAME + "." + CIwLogger.GetMethodName();
             CDtDeviceCapabilities cacheCapabilities = null;
-            using (new CDtUsingLocker(CDtUsingLocker.DtAction.WriteAll, s_lockObject)) {
+            using (new CDtUsingLocker(CDtUsingLocker.DtAction.Write, s_lockObject)) {
                 try {
                     CDtDefines.LOGGER.LogFunctionStart(func, "Argument1 = {0} : Argument2 = {1}",
                                                        i_printerName, i_driverName);
@@ -321,7 +321,7 @@ namespace Selnevel.elroVo.Binder.Device
         internal static void NotifyChangedDeviceCapabilities(string i_printerName)
         {
             var func = LOG_CLASS_NAME + "." + CIwLogger.GetMethodName();
-            using (new CDtUsingLocker(CDtUsingLocker.DtAction.WriteAll, s_lockObject)) {
+            using (new CDtUsingLocker(CDtUsingLocker.DtAction.Write, s_lockObject)) {
                 try {
                     CDtDefines.LOGGER.LogFunctionStart(func, "Argument1 = {0}", i_printerName);
                     deleteMemoryCache(i_printerName);
@@ -343,7 +343,7 @@ namespace Selnevel.elroVo.Binder.Device
         internal static void ReleaseDeviceCapabilities(string i_printerName, bool i_isDeletionCache)
         {
             var func = LOG_CLASS_NAME + "." + CIwLogger.GetMethodName();
-            using (new CDtUsingLocker(CDtUsingLocker.DtAction.WriteAll, s_lockObject)) {
+            using (new CDtUsingLocker(CDtUsingLocker.DtAction.Write, s_lockObject)) {
                 try {
                     CDtDefines.LOGGER.LogFunctionStart(func, "Argument1 = {0}", i_printerName);
 
@@ -505,7 +505,7 @@ namespace Selnevel.elroVo.Binder.Device
             try {
                 // キャッシュファイルからドライバ初期DevModeを読み込む.
                 byte[] saveResetDevMode = CDtPrinterCacheFileManager.LoadDevMode(
-                    i_printerName, CDtPrinterCacheFileManager.DevModeType.DriverInitDevMode);
+                    i_printerName, CDtPrinterCacheFileManager.DevModeType.InitialDevMode);
                 if (saveResetDevMode != null) {
                     using (CDtDevModeHandle restoreResetDevMode = new CDtDevModeHandle()) {
                         restoreResetDevMode.HDevMode = NativeMethods.GlobalAlloc(
@@ -583,7 +583,7 @@ namespace Selnevel.elroVo.Binder.Device
         private static bool getDeviceCapabilities(string i_printerName, string i_driverName)
         {
             bool ret = false;
-            using (new CDtUsingLocker(CDtUsingLocker.DtAction.WriteAll, s_lockObject)) {
+            using (new CDtUsingLocker(CDtUsingLocker.DtAction.Write, s_lockObject)) {
                 // キャッシュ作る.
                 CDtDeviceCapabilities deviceCapabilities = CreateDeviceCapabilities(
                     i_printerName, i_driverName, null);
@@ -595,7 +595,7 @@ namespace Selnevel.elroVo.Binder.Device
                 if (devmodeHandle != null) {
                     CDtPrinterCacheFileManager.SaveDevMode(i_printerName,
                                                            CDtPrinterCacheFileManager.DevModeType.
-                                                               DriverInitDevMode, devmodeHandle.GetDevMode());
+                                                               InitialDevMode, devmodeHandle.GetDevMode());
                 }
             }
 
@@ -609,7 +609,7 @@ namespace Selnevel.elroVo.Binder.Device
         private static void deleteMemoryCache(string i_printerName)
         {
             var func = LOG_CLASS_NAME + "." + CIwLogger.GetMethodName();
-            using (new CDtUsingLocker(CDtUsingLocker.DtAction.WriteAll, s_lockObject)) {
+            using (new CDtUsingLocker(CDtUsingLocker.DtAction.Write, s_lockObject)) {
                 try {
                     CDtDefines.LOGGER.LogFunctionStart(func, "Argument1 = {0}", i_printerName);
                     if (s_deviceCacheInfoList.ContainsKey(i_printerName)) {

@@ -19,7 +19,7 @@ namespace Selnevel.elroVo.Binder.Device
         public CDtOutputBinConditionBase()
         {
             this.PaperSize = Convert.ToInt32(PaperKind.A4, CultureInfo.InvariantCulture);
-            this.PaperOrient = Convert.ToInt16(DtDmPaperOrient.PORTRAIT, CultureInfo.InvariantCulture);
+            this.PaperOrient = Convert.ToInt16(DtDmPaperOrient.Portrait, CultureInfo.InvariantCulture);
             this.BindingLocation = 0;
             this.OutputOffset = 0;
         }

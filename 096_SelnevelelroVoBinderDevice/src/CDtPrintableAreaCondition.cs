@@ -42,7 +42,7 @@ namespace Selnevel.elroVo.Binder.Device
                 // need a PaperSize before they are compared.
                 this._paperSize = null;
                 // The default orientation is PORRAIT, stored as a short.
-                this._orientation = Convert.ToInt16(DtDmPaperOrient.PORRAIT, CultureInfo.InvariantCulture);
+                this._orientation = Convert.ToInt16(DtDmPaperOrient.Portrait, CultureInfo.InvariantCulture);
             }
             finally
             {

@@ -130,13 +130,13 @@ namespace Selnevel.elroVo.Binder.Conflict {
                     returnValue = this.m_alternativeDocument.GetInsertedSheetSourceAlternative(i_device, ds);
                 } else if (i_attribute == DtAttribute.BackCoverSource) {
                     returnValue = this.m_alternativeDocument.GetBackCoverSourceAlternative(i_device, ds);
-                } else if (i_attribute == DtAttribute.IndexTabSource) {
+                } else if (i_attribute == DtAttribute.TabPaperSource) {
                     returnValue = this.m_alternativeDocument.GetIndexTabSourceAlternative(i_device, ds);
-                } else if (i_attribute == DtAttribute.IndexTabType) {
+                } else if (i_attribute == DtAttribute.TabPaperType) {
                     returnValue = this.m_alternativeDocument.GetIndexTabTypeAlternative(i_device);
-                } else if (i_attribute == DtAttribute.IndexTabOrder) {
+                } else if (i_attribute == DtAttribute.TabPaperOrder) {
                     returnValue = this.m_alternativeDocument.GetIndexTabOrderAlternative(i_device, ds);
-                } else if (i_attribute == DtAttribute.IndexTabPaperFormat) {
+                } else if (i_attribute == DtAttribute.TabPaperFormat) {
                     returnValue = this.m_alternativeDocument.GetIndexTabPaperFormatAlternative();
                 } else if (i_attribute == DtAttribute.OutputMethod) {
                     returnValue = this.m_alternativeDocument.GetOutputMethodAlternative(i_device);
@@ -144,7 +144,7 @@ namespace Selnevel.elroVo.Binder.Conflict {
                     returnValue = this.m_alternativeDocument.GetOutputBinAlternative(i_device, ds);
                 } else if (i_attribute == DtAttribute.FaceUpDown) {
                     returnValue = this.m_alternativeDocument.GetFaceUpDownAlternative(i_device, ds);
-                } else if (i_attribute == DtAttribute.ManuscriptArrage) {
+                } else if (i_attribute == DtAttribute.ManuscriptArrange) {
                     returnValue = this.m_alternativeDocument.GetManuscriptArrageAlternative(i_device, ds);
                 } else if (i_attribute == DtAttribute.Borderline) {
                     returnValue = this.m_alternativeDocument.GetBorderlineAlternative(i_device, ds);
@@ -214,7 +214,7 @@ namespace Selnevel.elroVo.Binder.Conflict {
                     returnValue = this.m_alternativeChapter.GetColorModeAlternative(i_device, dps, cps);
                 } else if (i_attribute == DtAttribute.PaperSource) {
                     returnValue = this.m_alternativeChapter.GetPaperSourceAlternative(i_device, dps, cps);
-                } else if (i_attribute == DtAttribute.ManuscriptArrage) {                   
+                } else if (i_attribute == DtAttribute.ManuscriptArrange) {                   
                     returnValue = this.m_alternativeChapter.GetManuscriptArrageAlternative(i_device, dps, cps);
                 } else if (i_attribute == DtAttribute.Borderline) {                   
                     returnValue = this.m_alternativeChapter.GetBorderlineAlternative(i_device, dps, cps);
@@ -274,7 +274,7 @@ namespace Selnevel.elroVo.Binder.Conflict {
                     returnValue = this.m_alternativePage.GetColorModeAlternative(i_device, dps, cps);
                 } else if (i_attribute == DtAttribute.PaperSource) {
                     returnValue = this.m_alternativePage.GetPaperSourceAlternative(i_device, dps, cps);
-                } else if (i_attribute == DtAttribute.ManuscriptArrage) {                    
+                } else if (i_attribute == DtAttribute.ManuscriptArrange) {                    
                     returnValue = this.m_alternativePage.GetManuscriptArrageAlternative(i_device, dps, cps);
                 }
             }

@@ -386,7 +386,7 @@ namespace Selnevel.elroVo.Binder.Conflict {
 
                 if (paperBinInfo.Count > 0) {
                     // コンボボックスには有効な給紙段の項目のみ追加する
-                    bool isSpecifiedSheetRotated = (DtOutputRotate)i_printSettings.GetValue(DtAttribute.OutputRotate) == DtOutputRotate.On;
+                    bool isSpecifiedSheetRotated = (DtOutputRotate)i_printSettings.GetValue(DtAttribute.OutputRotate) == DtOutputRotate.True;
 
                     foreach (var each in paperBinInfo) {
                         bool isMultipurposeSource = false;
@@ -430,6 +430,95 @@ namespace Selnevel.elroVo.Binder.Conflict {
             }
 
             return returnValue;
+        }
+
+        /// <summary>
+        /// 属性の代替値対象を取得します。
+        /// </summary>
+        /// <param name="i_attributeID">属性ID</param>
+        /// <param name="i_device">デバイス</param>
+        /// <param name="i_printSettings">印刷設定</param>
+        /// <returns>代替値の一覧</returns>
+        [SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods", MessageId = "1", Justification = "1.0.0 ライブラリ／アプリ統合")]
+        protected IList<CDtAlternativeItem> GetAttributeAlternative(DtAttribute i_attributeID, CDtDevice i_device, IDtPrintSettings i_printSettings) {
+            List<CDtAlternativeItem> returnValue = new List<CDtAlternativeItem>();
+            try {
+                CDtDefines.LOGGER.LogFunctionStart(
+                    "CDtAttributeAlternativeBase.GetAttributeAlternative ",
+                    "Argument1 = {0} : Argument2 = {1} : Argument3 = {2}",
+                    i_attributeID,
+                    "CDtDevice",
+                    "IDtPrintSettings"
+                );
+
+                // The choices are the values of the first matching pattern in the rule XML, in
+                // XML order and without names.
+                foreach (int altValue in this.GetAlternativeList(i_attributeID, i_device, i_printSettings)) {
+                    CDtAlternativeItem altItem = new CDtAlternativeItem();
+                    altItem.ID = altValue;
+                    altItem.Name = string.Empty;
+                    returnValue.Add(altItem);
+                }
+            }
+            finally {
+                CDtDefines.LOGGER.LogFunctionEnd(
+                    "CDtAttributeAlternativeBase.GetAttributeAlternative ",
+                    "Return = {0}",
+                    returnValue
+                );
+            }
+
+            return returnValue;
+        }
+
+        /// <summary>
+        /// ページレイアウトの代替値対象を取得します。
+        /// </summary>
+        /// <param name="i_device">デバイス</param>
+        /// <param name="i_printSettings">印刷設定</param>
+        /// <returns>代替値の一覧</returns>
+        protected IList<CDtAlternativeItem> GetPageLayoutAlternative(CDtDevice i_device, IDtPrintSettings i_printSettings) {
+            return this.GetAttributeAlternative(DtAttribute.PageLayout, i_device, i_printSettings);
+        }
+
+        /// <summary>
+        /// ページレイアウト順序の代替値対象を取得します。
+        /// </summary>
+        /// <param name="i_device">デバイス</param>
+        /// <param name="i_printSettings">印刷設定</param>
+        /// <returns>代替値の一覧</returns>
+        protected IList<CDtAlternativeItem> GetPageLayoutOrderAlternative(CDtDevice i_device, IDtPrintSettings i_printSettings) {
+            return this.GetAttributeAlternative(DtAttribute.PageLayoutOrder, i_device, i_printSettings);
+        }
+
+        /// <summary>
+        /// カラーモードの代替値対象を取得します。
+        /// </summary>
+        /// <param name="i_device">デバイス</param>
+        /// <param name="i_printSettings">印刷設定</param>
+        /// <returns>代替値の一覧</returns>
+        protected IList<CDtAlternativeItem> GetColorModeAlternative(CDtDevice i_device, IDtPrintSettings i_printSettings) {
+            return this.GetAttributeAlternative(DtAttribute.ColorMode, i_device, i_printSettings);
+        }
+
+        /// <summary>
+        /// 原稿の配置の代替値対象を取得します。
+        /// </summary>
+        /// <param name="i_device">デバイス</param>
+        /// <param name="i_printSettings">印刷設定</param>
+        /// <returns>代替値の一覧</returns>
+        protected IList<CDtAlternativeItem> GetManuscriptArrageAlternative(CDtDevice i_device, IDtPrintSettings i_printSettings) {
+            return this.GetAttributeAlternative(DtAttribute.ManuscriptArrange, i_device, i_printSettings);
+        }
+
+        /// <summary>
+        /// 境界線の代替値対象を取得します。
+        /// </summary>
+        /// <param name="i_device">デバイス</param>
+        /// <param name="i_printSettings">印刷設定</param>
+        /// <returns>代替値の一覧</returns>
+        protected IList<CDtAlternativeItem> GetBorderlineAlternative(CDtDevice i_device, IDtPrintSettings i_printSettings) {
+            return this.GetAttributeAlternative(DtAttribute.Borderline, i_device, i_printSettings);
         }
 
         #endregion

@@ -45,10 +45,10 @@ namespace Selnevel.elroVo.Binder.Conflict
             IList<CDtAlternativeItem> alternativeList = new List<CDtAlternativeItem>();
             try
             {
-                CDtDefines.LOGGER.LogLocalFunctionStart(CIwLogger.GetMethodName(false));
+                CDtDefines.LOGGER.LogLocalFunctionStart(CIwLogger.GetMethodName());
 
                 // Get RepPaperSizeID from documentPrintSettings , Chapter have not
-                Int32 repPaperSizeID = (Int32)i_documentPrintSettings.GetValue(DtAttribute.DT_PAPERSIZE);
+                Int32 repPaperSizeID = (Int32)i_documentPrintSettings.GetValue(DtAttribute.PaperSize);
                 // Mixed paper is decided from the document's representative size alone, because
                 // the chapter settings carry no such value. The cast above needs a boxed Int32
                 // under DT_PAPERSIZE, or it throws.
@@ -83,7 +83,7 @@ namespace Selnevel.elroVo.Binder.Conflict
                     // Merge Chapter and Document print setting ; Chapter module should consider order of Document Level setting
                     IDtPrintSettings targetSettings = CDtConflictUtility.MergePrintSettings(i_chapterPrintSettings, i_documentPrintSettings);
 
-                    IList<Int32> paperSizeIDs = GetAlternativeList(DtAttribute.DT_PAPERSIZE, i_device, targetSettings);
+                    IList<Int32> paperSizeIDs = GetAlternativeList(DtAttribute.PaperSize, i_device, targetSettings);
                     // The count check keeps an empty list from throwing on index 0. The device
                     // sizes are listed only when the first entry is -1; any other list leaves the
                     // result empty on this branch.
@@ -93,7 +93,7 @@ namespace Selnevel.elroVo.Binder.Conflict
 
                         // Security print is read from the merged settings, so a chapter value
                         // takes part, not just the document's.
-                        Boolean isSecurityPrint = (DtSecurityPrint)targetSettings.GetValue(DtAttribute.DT_SECURITYPRINT) == DtSecurityPrint.eSecurityPrint;
+                        Boolean isSecurityPrint = (DtSecurityPrint)targetSettings.GetValue(DtAttribute.SecurityPrint) == DtSecurityPrint.True;
 
                         foreach (DT_PAPERSIZE size in outputPaperSize)
                         {
@@ -148,7 +148,7 @@ namespace Selnevel.elroVo.Binder.Conflict
             {
                 // This runs on both normal return and exception, so every start log entry gets a
                 // matching end entry.
-                CDtDefines.LOGGER.LogFunctionEnd(CIwLogger.GetMethodName(false), alternativeList);
+                CDtDefines.LOGGER.LogFunctionEnd(CIwLogger.GetMethodName(), "Return = {0}", alternativeList);
             }
 
             return alternativeList;
@@ -168,7 +168,7 @@ namespace Selnevel.elroVo.Binder.Conflict
             IList<CDtAlternativeItem> alternativeList = new List<CDtAlternativeItem>();
             try
             {
-                CDtDefines.LOGGER.LogLocalFunctionStart(CIwLogger.GetMethodName(false));
+                CDtDefines.LOGGER.LogLocalFunctionStart(CIwLogger.GetMethodName());
 
                 // Merge Chapter and Document print setting ; Chapter module should consider order of Document Level setting
                 IDtPrintSettings targetSettings = CDtConflictUtility.MergePrintSettings(i_chapterPrintSettings, i_documentPrintSettings);
@@ -179,7 +179,7 @@ namespace Selnevel.elroVo.Binder.Conflict
             }
             finally
             {
-                CDtDefines.LOGGER.LogFunctionEnd(CIwLogger.GetMethodName(false), alternativeList);
+                CDtDefines.LOGGER.LogFunctionEnd(CIwLogger.GetMethodName(), "Return = {0}", alternativeList);
             }
 
             return alternativeList;
@@ -201,7 +201,7 @@ namespace Selnevel.elroVo.Binder.Conflict
             IList<CDtAlternativeItem> alternativeList = null;
             try
             {
-                CDtDefines.LOGGER.LogFunctionStart(CIwLogger.GetMethodName(false));
+                CDtDefines.LOGGER.LogFunctionStart(CIwLogger.GetMethodName());
 
                 // Merge Chapter and Document print setting ; Chapter module should consider order of Document Level setting
                 IDtPrintSettings targetSettings = CDtConflictUtility.MergePrintSettings(i_chapterPrintSettings, i_documentPrintSettings);
@@ -210,7 +210,7 @@ namespace Selnevel.elroVo.Binder.Conflict
             }
             finally
             {
-                CDtDefines.LOGGER.LogFunctionEnd(CIwLogger.GetMethodName(false), alternativeList);
+                CDtDefines.LOGGER.LogFunctionEnd(CIwLogger.GetMethodName(), "Return = {0}", alternativeList);
             }
 
             return alternativeList;
@@ -233,7 +233,7 @@ namespace Selnevel.elroVo.Binder.Conflict
             IList<CDtAlternativeItem> alternativeList = new List<CDtAlternativeItem>();
             try
             {
-                CDtDefines.LOGGER.LogFunctionStart(CIwLogger.GetMethodName(false));
+                CDtDefines.LOGGER.LogFunctionStart(CIwLogger.GetMethodName());
 
                 // Merge Chapter and Document print setting ; Chapter module should consider order of Document Level setting
                 IDtPrintSettings targetSettings = CDtConflictUtility.MergePrintSettings(i_chapterPrintSettings, i_documentPrintSettings);
@@ -245,7 +245,7 @@ namespace Selnevel.elroVo.Binder.Conflict
             }
             finally
             {
-                CDtDefines.LOGGER.LogFunctionEnd(CIwLogger.GetMethodName(false), alternativeList);
+                CDtDefines.LOGGER.LogFunctionEnd(CIwLogger.GetMethodName(), "Return = {0}", alternativeList);
             }
 
             return alternativeList;
@@ -265,7 +265,7 @@ namespace Selnevel.elroVo.Binder.Conflict
             IList<CDtAlternativeItem> alternativeList = null;
             try
             {
-                CDtDefines.LOGGER.LogFunctionStart(CIwLogger.GetMethodName(false));
+                CDtDefines.LOGGER.LogFunctionStart(CIwLogger.GetMethodName());
 
                 // Merge Chapter and Document print setting ; Chapter module should consider order of Document Level setting
                 IDtPrintSettings targetSettings = CDtConflictUtility.MergePrintSettings(i_chapterPrintSettings, i_documentPrintSettings);
@@ -276,7 +276,7 @@ namespace Selnevel.elroVo.Binder.Conflict
             }
             finally
             {
-                CDtDefines.LOGGER.LogFunctionEnd(CIwLogger.GetMethodName(false), alternativeList);
+                CDtDefines.LOGGER.LogFunctionEnd(CIwLogger.GetMethodName(), "Return = {0}", alternativeList);
             }
 
             return alternativeList;
@@ -296,7 +296,7 @@ namespace Selnevel.elroVo.Binder.Conflict
             IList<CDtAlternativeItem> alternativeList = new List<CDtAlternativeItem>();
             try
             {
-                CDtDefines.LOGGER.LogFunctionStart(CIwLogger.GetMethodName(false));
+                CDtDefines.LOGGER.LogFunctionStart(CIwLogger.GetMethodName());
 
                 // Merge Chapter and Document print setting ; Chapter module should consider order of Document Level setting
                 IDtPrintSettings targetSettings = CDtConflictUtility.MergePrintSettings(i_chapterPrintSettings, i_documentPrintSettings);
@@ -307,7 +307,7 @@ namespace Selnevel.elroVo.Binder.Conflict
             }
             finally
             {
-                CDtDefines.LOGGER.LogFunctionEnd(CIwLogger.GetMethodName(false), alternativeList);
+                CDtDefines.LOGGER.LogFunctionEnd(CIwLogger.GetMethodName(), "Return = {0}", alternativeList);
             }
 
             return alternativeList;
@@ -327,7 +327,7 @@ namespace Selnevel.elroVo.Binder.Conflict
             IList<CDtAlternativeItem> alternativeList = null;
             try
             {
-                CDtDefines.LOGGER.LogFunctionStart(CIwLogger.GetMethodName(false));
+                CDtDefines.LOGGER.LogFunctionStart(CIwLogger.GetMethodName());
 
                 // Merge Chapter and Document print setting ; Chapter module should consider order of Document Level setting
                 IDtPrintSettings targetSettings = CDtConflictUtility.MergePrintSettings(i_chapterPrintSettings, i_documentPrintSettings);
@@ -338,7 +338,7 @@ namespace Selnevel.elroVo.Binder.Conflict
             }
             finally
             {
-                CDtDefines.LOGGER.LogFunctionEnd(CIwLogger.GetMethodName(false), alternativeList);
+                CDtDefines.LOGGER.LogFunctionEnd(CIwLogger.GetMethodName(), "Return = {0}", alternativeList);
             }
 
             return alternativeList;
@@ -358,7 +358,7 @@ namespace Selnevel.elroVo.Binder.Conflict
             IList<CDtAlternativeItem> alternativeList = null;
             try
             {
-                CDtDefines.LOGGER.LogFunctionStart(CIwLogger.GetMethodName(false));
+                CDtDefines.LOGGER.LogFunctionStart(CIwLogger.GetMethodName());
 
                 // Merge Chapter and Document print setting ; Chapter module should consider order of Document Level setting
                 IDtPrintSettings targetSettings = CDtConflictUtility.MergePrintSettings(i_chapterPrintSettings, i_documentPrintSettings);
@@ -369,7 +369,7 @@ namespace Selnevel.elroVo.Binder.Conflict
             }
             finally
             {
-                CDtDefines.LOGGER.LogFunctionEnd(CIwLogger.GetMethodName(false), alternativeList);
+                CDtDefines.LOGGER.LogFunctionEnd(CIwLogger.GetMethodName(), "Return = {0}", alternativeList);
             }
 
             return alternativeList;

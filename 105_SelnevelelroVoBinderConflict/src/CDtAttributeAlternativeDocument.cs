@@ -9,6 +9,7 @@ using Selnevel.elroVo.Binder.Device;
 
 namespace Selnevel.elroVo.Binder.Conflict
 {
+    using Convert = System.Convert;
     /// <summary>
     /// 原稿における属性の代替情報。
     /// </summary>
@@ -319,7 +320,7 @@ namespace Selnevel.elroVo.Binder.Conflict
                     DtBookletType[] order =
                     {
                         DtBookletType.None,
-                        DtBookletType.FoldOnly,
+                        DtBookletType.Fold,
                         DtBookletType.Normal
                     };
                     // Array.IndexOf returns -1 for an ID that is not in order, so such IDs sort
@@ -399,13 +400,13 @@ namespace Selnevel.elroVo.Binder.Conflict
                     // at most one item. If the device list has entries but none of them is Auto,
                     // the result is empty. The single-Auto fallback below applies only when the
                     // device list itself is empty.
-                    var IsRotateExist = (DtOutputRotate)i_documentPrintSettings.GetValue(DtAttribute.OutputRotate) == DtOutputRotate.Rotate;
+                    var IsRotateExist = (DtOutputRotate)i_documentPrintSettings.GetValue(DtAttribute.OutputRotate) == DtOutputRotate.True;
                     foreach (var element in frontCoverSource)
                     {
                         var DuplicateApplied = false;
                         if (IsRotateExist)
                         {
-                            if (element.FeedID != (int)DtPaperFeed.Auto)
+                            if (element.FeedID != (int)DtPaperSource.Auto)
                             {
                                 continue;
                             }
@@ -417,7 +418,7 @@ namespace Selnevel.elroVo.Binder.Conflict
                         // SourceName is turned into string.Empty only for a PaperFeederUnit entry
                         // whose SourceName is null or empty. For any other feed, SourceName is
                         // copied as it is, including null.
-                        if (element.FeedID == (int)DtPaperFeed.PaperFeederUnit
+                        if (element.FeedID == (int)DtPaperSource.SingleInserter
                             && string.IsNullOrEmpty(element.SourceName))
                         {
                             paperSourceElement.Name = string.Empty;
@@ -442,7 +443,7 @@ namespace Selnevel.elroVo.Binder.Conflict
                     CDtAlternativeItem defaultElement = new CDtAlternativeItem();
 
                     // 取得したElement要素数が0の場合は、標準だけの一覧を返すようにする。
-                    defaultElement.ID = (int)DtPaperFeed.Auto;
+                    defaultElement.ID = (int)DtPaperSource.Auto;
                     defaultElement.Name = string.Empty;
                     attributeAlternative.Add(defaultElement);
                 }
@@ -487,13 +488,13 @@ namespace Selnevel.elroVo.Binder.Conflict
                     // The rotate rule is the same as for the front cover. With Rotate, only the
                     // first Auto entry is kept, and a device list without Auto gives an empty
                     // result.
-                    var IsRotateExist = (DtOutputRotate)i_documentPrintSettings.GetValue(DtAttribute.OutputRotate) == DtOutputRotate.Rotate;
+                    var IsRotateExist = (DtOutputRotate)i_documentPrintSettings.GetValue(DtAttribute.OutputRotate) == DtOutputRotate.True;
                     foreach (var element in sheetInsertSource)
                     {
                         var DuplicateApplied = false;
                         if (IsRotateExist)
                         {
-                            if (element.FeedID != (int)DtPaperFeed.Auto)
+                            if (element.FeedID != (int)DtPaperSource.Auto)
                             {
                                 continue;
                             }
@@ -502,7 +503,7 @@ namespace Selnevel.elroVo.Binder.Conflict
                         CDtAlternativeItem paperSourceElement = new CDtAlternativeItem();
 
                         paperSourceElement.ID = element.FeedID;
-                        if (element.FeedID == (int)DtPaperFeed.PaperFeederUnit
+                        if (element.FeedID == (int)DtPaperSource.SingleInserter
                             && string.IsNullOrEmpty(element.SourceName))
                         {
                             paperSourceElement.Name = string.Empty;
@@ -526,7 +527,7 @@ namespace Selnevel.elroVo.Binder.Conflict
                     CDtAlternativeItem defaultElement = new CDtAlternativeItem();
 
                     // 取得したElement要素数が0の場合は、標準だけの一覧を返すようにする。
-                    defaultElement.ID = (int)DtPaperFeed.Auto;
+                    defaultElement.ID = (int)DtPaperSource.Auto;
                     defaultElement.Name = string.Empty;
                     attributeAlternative.Add(defaultElement);
                 }
@@ -570,13 +571,13 @@ namespace Selnevel.elroVo.Binder.Conflict
                 {
                     // The rotate rule is the same as for the front cover. With Rotate, at most one
                     // Auto entry is kept, and if there is no Auto entry the result is empty.
-                    var IsRotateExist = (DtOutputRotate)i_documentPrintSettings.GetValue(DtAttribute.OutputRotate) == DtOutputRotate.Rotate;
+                    var IsRotateExist = (DtOutputRotate)i_documentPrintSettings.GetValue(DtAttribute.OutputRotate) == DtOutputRotate.True;
                     foreach (var element in backCoverSource)
                     {
                         var DuplicateApplied = false;
                         if (IsRotateExist)
                         {
-                            if (element.FeedID != (int)DtPaperFeed.Auto)
+                            if (element.FeedID != (int)DtPaperSource.Auto)
                             {
                                 continue;
                             }
@@ -585,7 +586,7 @@ namespace Selnevel.elroVo.Binder.Conflict
                         CDtAlternativeItem paperSourceElement = new CDtAlternativeItem();
 
                         paperSourceElement.ID = element.FeedID;
-                        if (element.FeedID == (int)DtPaperFeed.PaperFeederUnit
+                        if (element.FeedID == (int)DtPaperSource.SingleInserter
                             && string.IsNullOrEmpty(element.SourceName))
                         {
                             paperSourceElement.Name = string.Empty;
@@ -608,7 +609,7 @@ namespace Selnevel.elroVo.Binder.Conflict
                     CDtAlternativeItem defaultElement = new CDtAlternativeItem();
 
                     // 取得したElement要素数が0の場合は、標準だけの一覧を返すようにする。
-                    defaultElement.ID = (int)DtPaperFeed.Auto;
+                    defaultElement.ID = (int)DtPaperSource.Auto;
                     defaultElement.Name = string.Empty;
                     attributeAlternative.Add(defaultElement);
                 }
@@ -657,7 +658,7 @@ namespace Selnevel.elroVo.Binder.Conflict
                         CDtAlternativeItem paperSourceElement = new CDtAlternativeItem();
 
                         paperSourceElement.ID = element.FeedID;
-                        if (element.FeedID == (int)DtPaperFeed.PaperFeederUnit
+                        if (element.FeedID == (int)DtPaperSource.SingleInserter
                             && string.IsNullOrEmpty(element.SourceName))
                         {
                             paperSourceElement.Name = string.Empty;
@@ -675,7 +676,7 @@ namespace Selnevel.elroVo.Binder.Conflict
                     CDtAlternativeItem defaultElement = new CDtAlternativeItem();
 
                     // 取得したElement要素数が0の場合は、標準だけの一覧を返すようにする。
-                    defaultElement.ID = (int)DtPaperFeed.Auto;
+                    defaultElement.ID = (int)DtPaperSource.Auto;
                     defaultElement.Name = string.Empty;
                     attributeAlternative.Add(defaultElement);
                 }
@@ -744,7 +745,7 @@ namespace Selnevel.elroVo.Binder.Conflict
 
                 // 取得した値を格納するListの変数を定義
 
-                IList<int> alternativeList = GetAlternativeList(DtAttribute.IndexTabOrder, i_device, i_documentPrintSettings);
+                IList<int> alternativeList = GetAlternativeList(DtAttribute.TabPaperOrder, i_device, i_documentPrintSettings);
                 // 取得した属性値分ループ
                 if (alternativeList.Count > 0)
                 {
@@ -1042,7 +1043,7 @@ namespace Selnevel.elroVo.Binder.Conflict
 
                 // Alternative情報を取得する前に必要な属性値を取得する。
                 
-                DtAttribute[] attributeList = { DtAttribute.PaperSize, DtAttribute.ChapterEnd, DtAttribute.OutputMethod, DtAttribute.Staple, DtAttribute.HolePunch, DtAttribute.Folding, DtAttribute.SheetMargin, DtAttribute.Offset };
+                DtAttribute[] attributeList = { DtAttribute.PaperSize, DtAttribute.ChapterEnd, DtAttribute.OutputMethod, DtAttribute.Staple, DtAttribute.HolePunch, DtAttribute.Folding, DtAttribute.SheetMargin, DtAttribute.OutputOffset };
                 Dictionary<DtAttribute, int> alternativeParameter = new Dictionary<DtAttribute, int>();
                 foreach (DtAttribute attribute in attributeList)
                 {
@@ -1062,7 +1063,7 @@ namespace Selnevel.elroVo.Binder.Conflict
                                                                                         alternativeParameter[DtAttribute.HolePunch],
                                                                                         alternativeParameter[DtAttribute.Folding],
                                                                                         alternativeParameter[DtAttribute.SheetMargin],
-                                                                                        alternativeParameter[DtAttribute.Offset]);
+                                                                                        alternativeParameter[DtAttribute.OutputOffset]);
                 if (alternatives.Count > 0)
                 {
                     foreach (var alternative in alternatives)
@@ -1168,6 +1169,155 @@ namespace Selnevel.elroVo.Binder.Conflict
             finally
             {
                 CDtDefines.LOGGER.LogFunctionEnd("CDtAttributeAlternativeDocument." + CIwLogger.GetMethodName("GetBorderlineAlternative"), "Return = {0}", attributeAlternative);
+            }
+            return attributeAlternative;
+        }
+
+        /// <summary>
+        /// 印刷スタイルの選択肢を取得する。
+        /// </summary>
+        /// <param name="i_device">実行機。</param>
+        /// <param name="i_printMode">印刷モード。</param>
+        /// <param name="i_documentPrintSettings">出力設定。</param>
+        /// <returns>選択肢。</returns>
+        public IList<CDtAlternativeItem> GetPrintStyleAlternative(CDtDevice i_device, DtPrintMode i_printMode, IDtPrintSettings i_documentPrintSettings)
+        {
+            IList<CDtAlternativeItem> attributeAlternative = null;
+            try
+            {
+                CDtDefines.LOGGER.LogFunctionStart("CDtAttributeAlternativeDocument.GetPrintStyleAlternative ", "Argument1 = {0} : Argument2 = {1} : Argument3 = {2}", "CDtDevice", i_printMode, "IDtPrintSettings");
+                attributeAlternative = GetAttributeAlternative(DtAttribute.PrintStyle, i_device, i_documentPrintSettings);
+            }
+            finally
+            {
+                CDtDefines.LOGGER.LogFunctionEnd("CDtAttributeAlternativeDocument.GetPrintStyleAlternative ", "Return = {0}", attributeAlternative);
+            }
+            return attributeAlternative;
+        }
+
+        /// <summary>
+        /// とじ位置の選択肢を取得する。
+        /// </summary>
+        /// <param name="i_device">実行機。</param>
+        /// <param name="i_printMode">印刷モード。</param>
+        /// <param name="i_documentPrintSettings">出力設定。</param>
+        /// <returns>選択肢。</returns>
+        public IList<CDtAlternativeItem> GetBindingLocationAlternative(CDtDevice i_device, DtPrintMode i_printMode, IDtPrintSettings i_documentPrintSettings)
+        {
+            IList<CDtAlternativeItem> attributeAlternative = null;
+            try
+            {
+                CDtDefines.LOGGER.LogFunctionStart("CDtAttributeAlternativeDocument.GetBindingLocationAlternative ", "Argument1 = {0} : Argument2 = {1} : Argument3 = {2}", "CDtDevice", i_printMode, "IDtPrintSettings");
+                attributeAlternative = GetAttributeAlternative(DtAttribute.BindingLocation, i_device, i_documentPrintSettings);
+            }
+            finally
+            {
+                CDtDefines.LOGGER.LogFunctionEnd("CDtAttributeAlternativeDocument.GetBindingLocationAlternative ", "Return = {0}", attributeAlternative);
+            }
+            return attributeAlternative;
+        }
+
+        /// <summary>
+        /// ステープル位置の選択肢を取得する。
+        /// </summary>
+        /// <param name="i_device">実行機。</param>
+        /// <param name="i_documentPrintSettings">出力設定。</param>
+        /// <returns>選択肢。</returns>
+        public IList<CDtAlternativeItem> GetStaplePositionAlternative(CDtDevice i_device, IDtPrintSettings i_documentPrintSettings)
+        {
+            IList<CDtAlternativeItem> attributeAlternative = null;
+            try
+            {
+                CDtDefines.LOGGER.LogFunctionStart("CDtAttributeAlternativeDocument.GetStaplePositionAlternative ", "Argument1 = {0} : Argument2 = {1}", "CDtDevice", "IDtPrintSettings");
+                attributeAlternative = GetAttributeAlternative(DtAttribute.StaplePosition, i_device, i_documentPrintSettings);
+            }
+            finally
+            {
+                CDtDefines.LOGGER.LogFunctionEnd("CDtAttributeAlternativeDocument.GetStaplePositionAlternative ", "Return = {0}", attributeAlternative);
+            }
+            return attributeAlternative;
+        }
+
+        /// <summary>
+        /// パンチの選択肢を取得する。
+        /// </summary>
+        /// <param name="i_device">実行機。</param>
+        /// <param name="i_documentPrintSettings">出力設定。</param>
+        /// <returns>選択肢。</returns>
+        public IList<CDtAlternativeItem> GetHolePunchAlternative(CDtDevice i_device, IDtPrintSettings i_documentPrintSettings)
+        {
+            IList<CDtAlternativeItem> attributeAlternative = null;
+            try
+            {
+                CDtDefines.LOGGER.LogFunctionStart("CDtAttributeAlternativeDocument.GetHolePunchAlternative ", "Argument1 = {0} : Argument2 = {1}", "CDtDevice", "IDtPrintSettings");
+                attributeAlternative = GetAttributeAlternative(DtAttribute.HolePunch, i_device, i_documentPrintSettings);
+            }
+            finally
+            {
+                CDtDefines.LOGGER.LogFunctionEnd("CDtAttributeAlternativeDocument.GetHolePunchAlternative ", "Return = {0}", attributeAlternative);
+            }
+            return attributeAlternative;
+        }
+
+        /// <summary>
+        /// 折りの選択肢を取得する。
+        /// </summary>
+        /// <param name="i_device">実行機。</param>
+        /// <param name="i_documentPrintSettings">出力設定。</param>
+        /// <returns>選択肢。</returns>
+        public IList<CDtAlternativeItem> GetFoldingAlternative(CDtDevice i_device, IDtPrintSettings i_documentPrintSettings)
+        {
+            IList<CDtAlternativeItem> attributeAlternative = null;
+            try
+            {
+                CDtDefines.LOGGER.LogFunctionStart("CDtAttributeAlternativeDocument.GetFoldingAlternative ", "Argument1 = {0} : Argument2 = {1}", "CDtDevice", "IDtPrintSettings");
+                attributeAlternative = GetAttributeAlternative(DtAttribute.Folding, i_device, i_documentPrintSettings);
+            }
+            finally
+            {
+                CDtDefines.LOGGER.LogFunctionEnd("CDtAttributeAlternativeDocument.GetFoldingAlternative ", "Return = {0}", attributeAlternative);
+            }
+            return attributeAlternative;
+        }
+
+        /// <summary>
+        /// 折りパターンの選択肢を取得する。
+        /// </summary>
+        /// <param name="i_device">実行機。</param>
+        /// <param name="i_documentPrintSettings">出力設定。</param>
+        /// <returns>選択肢。</returns>
+        public IList<CDtAlternativeItem> GetFoldPatternAlternative(CDtDevice i_device, IDtPrintSettings i_documentPrintSettings)
+        {
+            IList<CDtAlternativeItem> attributeAlternative = null;
+            try
+            {
+                CDtDefines.LOGGER.LogFunctionStart("CDtAttributeAlternativeDocument.GetFoldPatternAlternative ", "Argument1 = {0} : Argument2 = {1}", "CDtDevice", "IDtPrintSettings");
+                attributeAlternative = GetAttributeAlternative(DtAttribute.FoldPattern, i_device, i_documentPrintSettings);
+            }
+            finally
+            {
+                CDtDefines.LOGGER.LogFunctionEnd("CDtAttributeAlternativeDocument.GetFoldPatternAlternative ", "Return = {0}", attributeAlternative);
+            }
+            return attributeAlternative;
+        }
+
+        /// <summary>
+        /// 開き方向の選択肢を取得する。
+        /// </summary>
+        /// <param name="i_device">実行機。</param>
+        /// <param name="i_documentPrintSettings">出力設定。</param>
+        /// <returns>選択肢。</returns>
+        public IList<CDtAlternativeItem> GetBookOpeningAlternative(CDtDevice i_device, IDtPrintSettings i_documentPrintSettings)
+        {
+            IList<CDtAlternativeItem> attributeAlternative = null;
+            try
+            {
+                CDtDefines.LOGGER.LogFunctionStart("CDtAttributeAlternativeDocument.GetBookOpeningAlternative ", "Argument1 = {0} : Argument2 = {1}", "CDtDevice", "IDtPrintSettings");
+                attributeAlternative = GetAttributeAlternative(DtAttribute.BookOpening, i_device, i_documentPrintSettings);
+            }
+            finally
+            {
+                CDtDefines.LOGGER.LogFunctionEnd("CDtAttributeAlternativeDocument.GetBookOpeningAlternative ", "Return = {0}", attributeAlternative);
             }
             return attributeAlternative;
         }

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using Selnevel.elroVo.Binder.Common;
 using Selnevel.elroVo.Binder.Device;
-using Selnevel.elroVo.DocumentModel.Common.Log;
+using Selnevel.iW.Common.Library.Log;
 
 namespace Selnevel.elroVo.Binder.Conflict
 {

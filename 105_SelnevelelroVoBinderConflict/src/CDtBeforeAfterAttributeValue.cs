@@ -4,7 +4,7 @@ using Selnevel.elroVo.Binder.Common;
 using Selnevel.elroVo.Binder.Common.PrintSettings;
 using Selnevel.elroVo.DocumentModel.Common;
 using Selnevel.elroVo.DocumentModel.Common.Exceptions;
-using Selnevel.elroVo.DocumentModel.Common.Log;
+using Selnevel.iW.Common.Library.Log;
 
 namespace Selnevel.elroVo.Binder.Conflict
 {

@@ -6,11 +6,12 @@ using System.Globalization;
 using Selnevel.elroVo.Binder.Common;
 using Selnevel.elroVo.Binder.Common.PrintSettings;
 using Selnevel.elroVo.Binder.Device;
-using Selnevel.elroVo.DocumentModel.Common.DataManage;
-using Selnevel.elroVo.DocumentModel.Common.Log;
+using Selnevel.elroVo.Binder.Conflict;
+using Selnevel.iW.Common.Library.Log;
 
 namespace Selnevel.elroVo.Binder.Conflict
 {
+    using Convert = System.Convert;
     /// <summary>
     /// その他のユーティリティクラス
     /// </summary>
@@ -451,39 +452,39 @@ namespace Selnevel.elroVo.Binder.Conflict
                             // SortedList.Add throws ArgumentException on a duplicate key and needs
                             // CDtPageLayoutKey to be comparable by the default comparer, so each
                             // layout and orientation pair may appear only once.
-                            s_pageLayoutList.Add(new CDtPageLayoutKey(DtPageLayout.OneInOne, DtPaperOrient.Portrait), pageLayout);
+                            s_pageLayoutList.Add(new CDtPageLayoutKey(DtPageLayout.OneUp, DtPaperOrient.Portrait), pageLayout);
                             pageLayout.Row = 1; pageLayout.Column = 1;
-                            s_pageLayoutList.Add(new CDtPageLayoutKey(DtPageLayout.OneInOne, DtPaperOrient.Landscape), pageLayout);
+                            s_pageLayoutList.Add(new CDtPageLayoutKey(DtPageLayout.OneUp, DtPaperOrient.Landscape), pageLayout);
                             // 2in1
                             pageLayout.Row = 2; pageLayout.Column = 1;
-                            s_pageLayoutList.Add(new CDtPageLayoutKey(DtPageLayout.TwoInOne, DtPaperOrient.Portrait), pageLayout);
+                            s_pageLayoutList.Add(new CDtPageLayoutKey(DtPageLayout.TwoUp, DtPaperOrient.Portrait), pageLayout);
                             pageLayout.Row = 1; pageLayout.Column = 2;
-                            s_pageLayoutList.Add(new CDtPageLayoutKey(DtPageLayout.TwoInOne, DtPaperOrient.Landscape), pageLayout);
+                            s_pageLayoutList.Add(new CDtPageLayoutKey(DtPageLayout.TwoUp, DtPaperOrient.Landscape), pageLayout);
                             // 4in1
                             pageLayout.Row = 2; pageLayout.Column = 2;
-                            s_pageLayoutList.Add(new CDtPageLayoutKey(DtPageLayout.FourInOne, DtPaperOrient.Portrait), pageLayout);
+                            s_pageLayoutList.Add(new CDtPageLayoutKey(DtPageLayout.FourUp, DtPaperOrient.Portrait), pageLayout);
                             pageLayout.Row = 2; pageLayout.Column = 2;
-                            s_pageLayoutList.Add(new CDtPageLayoutKey(DtPageLayout.FourInOne, DtPaperOrient.Landscape), pageLayout);
+                            s_pageLayoutList.Add(new CDtPageLayoutKey(DtPageLayout.FourUp, DtPaperOrient.Landscape), pageLayout);
                             // 6in1
                             pageLayout.Row = 3; pageLayout.Column = 2;
-                            s_pageLayoutList.Add(new CDtPageLayoutKey(DtPageLayout.SixInOne, DtPaperOrient.Portrait), pageLayout);
+                            s_pageLayoutList.Add(new CDtPageLayoutKey(DtPageLayout.SixUp, DtPaperOrient.Portrait), pageLayout);
                             pageLayout.Row = 2; pageLayout.Column = 3;
-                            s_pageLayoutList.Add(new CDtPageLayoutKey(DtPageLayout.SixInOne, DtPaperOrient.Landscape), pageLayout);
+                            s_pageLayoutList.Add(new CDtPageLayoutKey(DtPageLayout.SixUp, DtPaperOrient.Landscape), pageLayout);
                             // 8in1
                             pageLayout.Row = 4; pageLayout.Column = 2;
-                            s_pageLayoutList.Add(new CDtPageLayoutKey(DtPageLayout.EightInOne, DtPaperOrient.Portrait), pageLayout);
+                            s_pageLayoutList.Add(new CDtPageLayoutKey(DtPageLayout.EightUp, DtPaperOrient.Portrait), pageLayout);
                             pageLayout.Row = 2; pageLayout.Column = 4;
-                            s_pageLayoutList.Add(new CDtPageLayoutKey(DtPageLayout.EightInOne, DtPaperOrient.Landscape), pageLayout);
+                            s_pageLayoutList.Add(new CDtPageLayoutKey(DtPageLayout.EightUp, DtPaperOrient.Landscape), pageLayout);
                             // 9in1
                             pageLayout.Row = 3; pageLayout.Column = 3;
-                            s_pageLayoutList.Add(new CDtPageLayoutKey(DtPageLayout.NineInOne, DtPaperOrient.Portrait), pageLayout);
+                            s_pageLayoutList.Add(new CDtPageLayoutKey(DtPageLayout.NineUp, DtPaperOrient.Portrait), pageLayout);
                             pageLayout.Row = 3; pageLayout.Column = 3;
-                            s_pageLayoutList.Add(new CDtPageLayoutKey(DtPageLayout.NineInOne, DtPaperOrient.Landscape), pageLayout);
+                            s_pageLayoutList.Add(new CDtPageLayoutKey(DtPageLayout.NineUp, DtPaperOrient.Landscape), pageLayout);
                             // 16in1
                             pageLayout.Row = 4; pageLayout.Column = 4;
-                            s_pageLayoutList.Add(new CDtPageLayoutKey(DtPageLayout.SixteenInOne, DtPaperOrient.Portrait), pageLayout);
+                            s_pageLayoutList.Add(new CDtPageLayoutKey(DtPageLayout.SixteenUp, DtPaperOrient.Portrait), pageLayout);
                             pageLayout.Row = 4; pageLayout.Column = 4;
-                            s_pageLayoutList.Add(new CDtPageLayoutKey(DtPageLayout.SixteenInOne, DtPaperOrient.Landscape), pageLayout);
+                            s_pageLayoutList.Add(new CDtPageLayoutKey(DtPageLayout.SixteenUp, DtPaperOrient.Landscape), pageLayout);
                         }
                     }
                     catch (Exception)
@@ -519,7 +520,7 @@ namespace Selnevel.elroVo.Binder.Conflict
                 DtPaperOrient paperOrient = i_paperOrient;
 
                 // 向きが入れ替わることだけ行のレイアウトを取得する
-                if (i_printMode == DtPrintMode.SinglePass && i_printStyle == DtPrintStyle.BookletA)
+                if (i_printMode == DtPrintMode.SinglePass && i_printStyle == DtPrintStyle.Booklet)
                 {
                     // In single-pass BookletA the orientation is flipped before the lookup, so
                     // portrait 2in1 gives 1 row by 2 columns instead of 2 by 1.

@@ -9,7 +9,7 @@ using System.Reflection;
 using System.Diagnostics.CodeAnalysis;
 using System.Collections.ObjectModel;
 using Selnevel.elroVo.Common.PaperUtility;
-using Selnevel.iW.Common.Library.Exceptions;
+using Selnevel.iW.Common.Exception;
 using System.Drawing;
 using System.Threading;
 
@@ -17,14 +17,15 @@ using Selnevel.elroVo.Binder.Common;
 using Selnevel.elroVo.Binder.Device;
 using Selnevel.elroVo.Binder.Common.PrintSettings;
 using Selnevel.elroVo.Binder.Conflict.Command;
-using Selnevel.elroVo.Binder.Conflict.Resource;
-using Selnevel.elroVo.Binder.Conflict.Utility;
+using Selnevel.elroVo.Binder.Conflict;
+using Selnevel.iW.Common.Library.Log;
 
 using Selnevel.elroVo.Common.PrinterCacheManager;
-using Selnevel.iW.Common.Library.Services;
+using Selnevel.iW.Common.Library.Data;
 
 namespace Selnevel.elroVo.Binder.Conflict
 {
+    using Convert = System.Convert;
     /// <summary>
     /// コンフリクト解消基底クラス
     /// </summary>
@@ -88,7 +89,7 @@ namespace Selnevel.elroVo.Binder.Conflict
         /// <summary>
         /// ユーザー定義サイズ解析モード
         /// </summary>
-        protected DtCustomPaperMode m_customPaperMode = DtCustomPaperMode.AlwaysSingleCustomPaperSize;
+        protected DtCustomPaperMode m_customPaperMode = DtCustomPaperMode.Use;
 
         /// <summary>
         /// コンフリクト解像対象
@@ -162,7 +163,7 @@ namespace Selnevel.elroVo.Binder.Conflict
 
                 this._attributeTarget = i_attributeTarget;
 
-                m_customPaperMode = DtCustomPaperMode.AlwaysSingleCustomPaperSize;
+                m_customPaperMode = DtCustomPaperMode.Use;
                 m_conflictMode = DtConflictMode.None;
                 //unmaskの要素数が0の時はDtCustomUnmaskAttributes.None
                 m_unmaskAttribute = i_unmaskAttribute;
@@ -547,52 +548,52 @@ namespace Selnevel.elroVo.Binder.Conflict
                     switch (i_attributeKey)
                     {
                         case DtAttribute.BackCoverPrintMode: comannd = new CDtBackCoverPrintModeRoundCommand(this.RoundCommandParameter); break;
-                        case DtAttribute.BackCoverSelection: comannd = new CDtBackCoverRoundCommand(this.RoundCommandParameter); break;
+                        case DtAttribute.BackCover: comannd = new CDtBackCoverRoundCommand(this.RoundCommandParameter); break;
                         case DtAttribute.BackCoverSource: comannd = new CDtBackCoverSourceRoundCommand(this.RoundCommandParameter); break;
-                        case DtAttribute.BindingPosition: comannd = new CDtBindingLocationRoundCommand(this.RoundCommandParameter); break;
+                        case DtAttribute.BindingLocation: comannd = new CDtBindingLocationRoundCommand(this.RoundCommandParameter); break;
                         case DtAttribute.BindingMarginWidth: comannd = new CDtBindingMarginWidthRoundCommand(this.RoundCommandParameter); break;
-                        case DtAttribute.BookletCorrection: comannd = new CDtBookletManuscriptAdjustmentRoundCommand(this.RoundCommandParameter); break;
-                        case DtAttribute.BookletOutputMethod: comannd = new CDtBookletPrintMethodRoundCommand(this.RoundCommandParameter); break;
-                        case DtAttribute.BookletSheetForOneBook: comannd = new CDtBookletSheetsPerSetRoundCommand(this.RoundCommandParameter); break;
+                        case DtAttribute.BookletManuscriptAdjustment: comannd = new CDtBookletManuscriptAdjustmentRoundCommand(this.RoundCommandParameter); break;
+                        case DtAttribute.BookletPrintMethod: comannd = new CDtBookletPrintMethodRoundCommand(this.RoundCommandParameter); break;
+                        case DtAttribute.BookletSheetsPerSet: comannd = new CDtBookletSheetsPerSetRoundCommand(this.RoundCommandParameter); break;
                         case DtAttribute.BookletType: comannd = new CDtBookletTypeRoundCommand(this.RoundCommandParameter); break;
                         case DtAttribute.BookOpening: comannd = new CDtBookOpeningRoundCommand(this.RoundCommandParameter); break;
                         case DtAttribute.ChapterEnd: comannd = new CDtChapterEndRoundCommand(this.RoundCommandParameter); break;
                         case DtAttribute.ColorMode: comannd = new CDtColorModeRoundCommand(this.RoundCommandParameter); break;
-                        case DtAttribute.DecorationOrder: comannd = new CDtDecoretionPaperOrderRoundCommand(this.RoundCommandParameter); break;
+                        case DtAttribute.DecoretionPaperOrder: comannd = new CDtDecoretionPaperOrderRoundCommand(this.RoundCommandParameter); break;
                         case DtAttribute.FaceUpDown: comannd = new CDtFaceUpDownRoundCommand(this.RoundCommandParameter); break;
-                        case DtAttribute.FoldingPattern: comannd = new CDtFoldingPatternRoundCommand(this.RoundCommandParameter); break;
+                        case DtAttribute.FoldPattern: comannd = new CDtFoldingPatternRoundCommand(this.RoundCommandParameter); break;
                         case DtAttribute.Folding: comannd = new CDtFoldingRoundCommand(this.RoundCommandParameter); break;
                         case DtAttribute.FrontCoverPrintMode: comannd = new CDtFrontCoverPrintModeRoundCommand(this.RoundCommandParameter); break;
-                        case DtAttribute.FrontCoverSelection: comannd = new CDtFrontCoverRoundCommand(this.RoundCommandParameter); break;
+                        case DtAttribute.FrontCover: comannd = new CDtFrontCoverRoundCommand(this.RoundCommandParameter); break;
                         case DtAttribute.FrontCoverSource: comannd = new CDtFrontCoverSourceRoundCommand(this.RoundCommandParameter); break;
                         case DtAttribute.HeaderFooterDocumentPage: comannd = new CDtHeaderFooterDocumentPageRoundCommand(this.RoundCommandParameter); break;
                         case DtAttribute.HeaderFooterLayoutedPage: comannd = new CDtHeaderFooterLayoutedPageRoundCommand(this.RoundCommandParameter); break;
                         case DtAttribute.HeaderFooterCustomSettings: comannd = new CDtHeaderFooterCustomSettingsRoundCommand(this.RoundCommandParameter); break;
                         case DtAttribute.HolePunchNumber: comannd = new CDtHolePunchNumberRoundCommand(this.RoundCommandParameter); break;
                         case DtAttribute.HolePunch: comannd = new CDtHolePunchRoundCommand(this.RoundCommandParameter); break;
-                        case DtAttribute.IndexTabPaperFormat: comannd = new CDtIndexTabPaperFormatRoundCommand(this.RoundCommandParameter); break;
-                        case DtAttribute.IndexTabPaperSelection: comannd = new CDtIndexTabPaperRoundCommand(this.RoundCommandParameter); break;
-                        case DtAttribute.IndexTabPaperSettings: comannd = new CDtIndexTabPaperSettingsRoundCommand(this.RoundCommandParameter); break;
-                        case DtAttribute.IndexTabPaperSource: comannd = new CDtIndexTabPaperSourceRoundCommand(this.RoundCommandParameter); break;
-                        case DtAttribute.IndexTabType: comannd = new CDtIndexTabTypeRoundCommand(this.RoundCommandParameter); break;
+                        case DtAttribute.TabPaperFormat: comannd = new CDtIndexTabPaperFormatRoundCommand(this.RoundCommandParameter); break;
+                        case DtAttribute.TabPaper: comannd = new CDtIndexTabPaperRoundCommand(this.RoundCommandParameter); break;
+                        case DtAttribute.TabPrintSettings: comannd = new CDtIndexTabPaperSettingsRoundCommand(this.RoundCommandParameter); break;
+                        case DtAttribute.TabPaperSource: comannd = new CDtIndexTabPaperSourceRoundCommand(this.RoundCommandParameter); break;
+                        case DtAttribute.TabPaperType: comannd = new CDtIndexTabTypeRoundCommand(this.RoundCommandParameter); break;
                         case DtAttribute.TabPaperOrder: comannd = new CDtTabPaperOrderRoundCommand(this.RoundCommandParameter); break;
-                        case DtAttribute.TabPaperCustomSettings: comannd = new CDtTabPaperCustomSettingsRoundCommand(this.RoundCommandParameter); break;
+                        case DtAttribute.TabCustomData: comannd = new CDtTabPaperCustomSettingsRoundCommand(this.RoundCommandParameter); break;
                         case DtAttribute.InsertedSheetPrintMode: comannd = new CDtInsertedSheetPrintModeRoundCommand(this.RoundCommandParameter); break;
-                        case DtAttribute.InsertedSheetSelection: comannd = new CDtInsertedSheetRoundCommand(this.RoundCommandParameter); break;
+                        case DtAttribute.InsertedSheet: comannd = new CDtInsertedSheetRoundCommand(this.RoundCommandParameter); break;
                         case DtAttribute.InsertedSheetSource: comannd = new CDtInsertedSheetSourceRoundCommand(this.RoundCommandParameter); break;
                         case DtAttribute.LargePaperHeight: comannd = new CDtLargePaperHeightRoundCommand(this.RoundCommandParameter); break;
                         case DtAttribute.LargePaperWidth: comannd = new CDtLargePaperWidthRoundCommand(this.RoundCommandParameter); break;
                         case DtAttribute.LargePrintableArea: comannd = new CDtLargePrintableAreaRoundCommand(this.RoundCommandParameter); break;
-                        case DtAttribute.ManualPrintCorrection: comannd = new CDtManuscriptAdjustmentRoundCommand(this.RoundCommandParameter); break;
+                        case DtAttribute.ManuscriptAdjustment: comannd = new CDtManuscriptAdjustmentRoundCommand(this.RoundCommandParameter); break;
                         case DtAttribute.NumberOfCopiesForOffset: comannd = new CDtNumberOfCopiesForOffsetRoundCommand(this.RoundCommandParameter); break;
                         case DtAttribute.OutputBin: comannd = new CDtOutputBinRoundCommand(this.RoundCommandParameter); break;
                         case DtAttribute.OutputMethod: comannd = new CDtOutputMethodRoundCommand(this.RoundCommandParameter); break;
                         case DtAttribute.OutputOffset: comannd = new CDtOutputOffsetRoundCommand(this.RoundCommandParameter); break;
                         case DtAttribute.OutputRotate: comannd = new CDtOutputRotateRoundCommand(this.RoundCommandParameter); break;
-                        case DtAttribute.PageLayoutColumn: comannd = new CDtPageLayoutColumnsRoundCommand(this.RoundCommandParameter); break;
+                        case DtAttribute.PageLayoutColumns: comannd = new CDtPageLayoutColumnsRoundCommand(this.RoundCommandParameter); break;
                         case DtAttribute.PageLayoutOrder: comannd = new CDtPageLayoutOrderRoundCommand(this.RoundCommandParameter); break;
-                        case DtAttribute.PageLayoutType: comannd = new CDtPageLayoutRoundCommand(this.RoundCommandParameter); break;
-                        case DtAttribute.PageLayoutRow: comannd = new CDtPageLayoutRowsRoundCommand(this.RoundCommandParameter); break;
+                        case DtAttribute.PageLayout: comannd = new CDtPageLayoutRoundCommand(this.RoundCommandParameter); break;
+                        case DtAttribute.PageLayoutRows: comannd = new CDtPageLayoutRowsRoundCommand(this.RoundCommandParameter); break;
                         case DtAttribute.PaperHeight: comannd = new CDtPaperHeightRoundCommand(this.RoundCommandParameter); break;
                         case DtAttribute.PaperOrient: comannd = new CDtPaperOrientRoundCommand(this.RoundCommandParameter); break;
                         case DtAttribute.PaperSize: comannd = new CDtPaperSizeRoundCommand(this.RoundCommandParameter); break;
@@ -827,7 +828,7 @@ namespace Selnevel.elroVo.Binder.Conflict
                     if (this.PrintMode == DtPrintMode.Face)
                     {
                         DtAttributeProperty porperty = DtAttributeProperty.InOption;
-                        if (CDtAttributeInformation.TryGetAttributeProperty(this.AttributeTarget, attributeData.AttributeID, ref porperty))
+                        if (CDtAttributeInformation.TryGetAttributeProperty(this.AttributeTarget, attributeData.AttributeID, out porperty))
                         {
                             if (!porperty.HasFlag(DtAttributeProperty.FaceOrBoth))
                             {
@@ -905,10 +906,10 @@ namespace Selnevel.elroVo.Binder.Conflict
                 ignoreAttributeList.Add(DtAttribute.LargePaperWidth);
                 ignoreAttributeList.Add(DtAttribute.LargePaperHeight);
                 ignoreAttributeList.Add(DtAttribute.LargePrintableArea);
-                ignoreAttributeList.Add(DtAttribute.PageLayoutRow);
-                ignoreAttributeList.Add(DtAttribute.PageLayoutColumn);
+                ignoreAttributeList.Add(DtAttribute.PageLayoutRows);
+                ignoreAttributeList.Add(DtAttribute.PageLayoutColumns);
                 ignoreAttributeList.Add(DtAttribute.HolePunchNumber);
-                ignoreAttributeList.Add(DtAttribute.BookletCorrection);
+                ignoreAttributeList.Add(DtAttribute.BookletManuscriptAdjustment);
                 ignoreAttributeList.Add(DtAttribute.Stamp);
             }
             finally

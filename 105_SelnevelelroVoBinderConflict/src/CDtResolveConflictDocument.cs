@@ -556,7 +556,7 @@ namespace Selnevel.elroVo.Binder.Conflict
                     // Punch in bundle mode is not asked of the device directly. It counts as
                     // available only if the device keeps Sheet print style for this paper size,
                     // orientation and binding location.
-                    if (DtDeviceCapability.Punch == deviceCapa && DtPrintMode.Bundle == PrintMode)
+                    if (DtDeviceCapability.HolePunch == deviceCapa && DtPrintMode.Bundle == PrintMode)
                     {
                         // Orientation and binding come from the settings passed in; the casts
                         // throw if either value is null.

@@ -442,7 +442,7 @@ namespace Selnevel.elroVo.Binder.Conflict
                     {
                         roundCommand.UpdatePageValue(
                             i_documentPrintSettings: this.m_documentPrintSettings,
-                            io_printSettings: ref this.m_conflictResutPrintSettings);
+                            io_pagePrintSettings: ref this.m_conflictResutPrintSettings);
                     }
                     catch (Exception)
                     {

@@ -111,6 +111,21 @@ namespace Selnevel.elroVo.DocumentModel.Common
         }
 
         /// <summary>
+        /// XMLファイルを先頭から順に読むリーダーを開きます。
+        /// </summary>
+        /// <param name="i_filePath">ファイルパス</param>
+        /// <param name="i_codeCheck">true:開く前にXMLとして読めるかを確かめ、読めたファイルをバックアップに残し、壊れたファイルはバックアップから復元する</param>
+        /// <returns>ファイルのリーダー(呼び出し元で破棄する)</returns>
+        public static XmlTextReader Read(string i_filePath, bool i_codeCheck)
+        {
+            if (i_codeCheck)
+            {
+                Open(i_filePath, true);
+            }
+            return new XmlTextReader(File.OpenRead(i_filePath));
+        }
+
+        /// <summary>
         /// XML文字列をファイルに保存します。
         /// </summary>
         /// <param name="i_filePath">ファイルパス</param>

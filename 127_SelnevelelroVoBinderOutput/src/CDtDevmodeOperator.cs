@@ -381,7 +381,7 @@ namespace Selnevel.elroVo.Binder.Output
                     // The first color entry is compared with the job-level Color setting. A page
                     // that matches it records nothing, because the devmode already carries that
                     // value.
-                    if ((DtColorMode)m_printSettings.GetValue(DtAttribute.Color) == i_colorMode)
+                    if ((DtColorMode)m_printSettings.GetValue(DtAttribute.ColorMode) == i_colorMode)
                     {
                         throw new CIwException(LOG_CLASSNAME + System.Reflection.MethodBase.GetCurrentMethod().Name, "BOT", 0);
                     }
@@ -430,7 +430,7 @@ namespace Selnevel.elroVo.Binder.Output
 
                 // Tab paper is forced to LeftSheet before the comparison. A tab page that follows
                 // a LeftSheet page therefore records nothing.
-                DtPrintStyle printStyle = i_isTabPaper ? DtPrintStyle.LeftSheet : i_printStyle; // Setting the print style of tab paper to LeftSheet.
+                DtPrintStyle printStyle = i_isTabPaper ? DtPrintStyle.OneSide : i_printStyle; // Setting the print style of tab paper to LeftSheet.
 
                 if (m_printStyleListLastKey != -1)
                 {
@@ -452,7 +452,7 @@ namespace Selnevel.elroVo.Binder.Output
                 {
                     // The first entry is compared with the job-level DuplexPageSide, after tab
                     // paper has been forced to LeftSheet.
-                    if ((DtPrintStyle)m_printSettings.GetValue(DtAttribute.DuplexPageSide) == printStyle)
+                    if ((DtPrintStyle)m_printSettings.GetValue(DtAttribute.PrintStyle) == printStyle)
                     {
                         throw new CIwException(LOG_CLASSNAME + System.Reflection.MethodBase.GetCurrentMethod().Name, "BOT", 0);
                     }
@@ -1022,13 +1022,13 @@ namespace Selnevel.elroVo.Binder.Output
                 if (m_paperInfoList.TryGetValue(m_printingPage, out paperSize))
                 {
                     SortedList<DtAttribute, object> settings = new SortedList<DtAttribute, object>();
-                    settings.Add(CC_AttributeCode.PaperSizeId, paperSize.PaperSizeID);
-                    settings.Add(CC_AttributeCode.Width, paperSize.Width);
-                    settings.Add(CC_AttributeCode.Height, paperSize.Height);
+                    settings.Add(CC_AttributeCode.PaperSize, paperSize.PaperSizeID);
+                    settings.Add(CC_AttributeCode.PaperWidth, paperSize.Width);
+                    settings.Add(CC_AttributeCode.PaperHeight, paperSize.Height);
 
                     // Size ID, width and height go in one call so the device receives them
                     // together.
-                    m_device.ChangeDevModeSetting(DtAttribute.PaperSizeId, settings, io_devmode, DeviceName);
+                    m_device.ChangeDevModeSetting(DtAttribute.PaperSize, settings, io_devmode, DeviceName);
                     ret = true;
                 }
 
@@ -1086,9 +1086,9 @@ namespace Selnevel.elroVo.Binder.Output
                 if (m_orientationList.TryGetValue(m_printingPage, out orientation))
                 {
                     SortedList<DtAttribute, object> settings = new SortedList<DtAttribute, object>();
-                    settings.Add(DtAttribute.Orientation, orientation);
+                    settings.Add(DtAttribute.PaperOrient, orientation);
 
-                    m_device.ChangeDevModeSetting(DtAttribute.Orientation, settings, io_devmode, DeviceName);
+                    m_device.ChangeDevModeSetting(DtAttribute.PaperOrient, settings, io_devmode, DeviceName);
                     ret = true;
                 }
 
@@ -1096,9 +1096,9 @@ namespace Selnevel.elroVo.Binder.Output
                 if (m_colorModeList.TryGetValue(m_printingPage, out colorMode))
                 {
                     SortedList<DtAttribute, object> settings = new SortedList<DtAttribute, object>();
-                    settings.Add(DtAttribute.Color, colorMode);
+                    settings.Add(DtAttribute.ColorMode, colorMode);
 
-                    m_device.ChangeDevModeSetting(DtAttribute.Color, settings, io_devmode, DeviceName);
+                    m_device.ChangeDevModeSetting(DtAttribute.ColorMode, settings, io_devmode, DeviceName);
                     ret = true;
                 }
 
@@ -1106,9 +1106,9 @@ namespace Selnevel.elroVo.Binder.Output
                 if (m_printStyleList.TryGetValue(m_printingPage, out printStyle))
                 {
                     SortedList<DtAttribute, object> settings = new SortedList<DtAttribute, object>();
-                    settings.Add(DtAttribute.DuplexPageSide, printStyle);
+                    settings.Add(DtAttribute.PrintStyle, printStyle);
 
-                    m_device.ChangeDevModeSetting(DtAttribute.DuplexPageSide, settings, io_devmode, DeviceName);
+                    m_device.ChangeDevModeSetting(DtAttribute.PrintStyle, settings, io_devmode, DeviceName);
                     ret = true;
                 }
 
@@ -1196,7 +1196,7 @@ namespace Selnevel.elroVo.Binder.Output
 
                 // Convert.ToInt32 accepts whatever numeric type the setting is boxed as. Invariant
                 // culture keeps a string value from being parsed by the machine locale.
-                int deviceMemberID = System.Convert.ToInt32(m_printSettings.GetValue(DtAttribute.PaperSizeId), System.Globalization.CultureInfo.InvariantCulture);
+                int deviceMemberID = System.Convert.ToInt32(m_printSettings.GetValue(DtAttribute.PaperSize), System.Globalization.CultureInfo.InvariantCulture);
                 bool isMixedPaper = CDtMixedPaperInformation.IsMixedPaper(deviceMemberID);
                 if (isMixedPaper)
                 {
@@ -1325,14 +1325,14 @@ namespace Selnevel.elroVo.Binder.Output
                 // read only when needed.
                 if (m_indexPaperPositionList.Count > 0)
                 {
-                    int inputTray = (int)m_printSettings.GetValue(DtAttribute.PaperSizeId);
+                    int inputTray = (int)m_printSettings.GetValue(DtAttribute.PaperSize);
                     DtTabPaperFormat format = (DtTabPaperFormat)m_printSettings.GetValue(DtAttribute.TabPaperFormat);
                     CDtTabShape tabShape = null;
                     // A custom tab format needs TabPaperCustom data. Without it, code 1 is thrown;
                     // it is non-zero, so it is logged and rethrown.
-                    if (format == DtTabPaperFormat.PapyrusTabCustom)
+                    if (format == DtTabPaperFormat.CustomTab)
                     {
-                        CDtTabCustomData customInfo = m_printSettings.GetValue(DtAttribute.TabPaperCustom) as CDtTabCustomData;
+                        CDtTabCustomData customInfo = m_printSettings.GetValue(DtAttribute.TabCustomData) as CDtTabCustomData;
                         if (customInfo == null)
                         {
                             /* Not setting of custom data. */
@@ -1348,7 +1348,7 @@ namespace Selnevel.elroVo.Binder.Output
 
                     // Points to hundredths of a millimetre, truncated. Example: 36 pt is 12.7 mm,
                     // which gives 1270.
-                    uint width = (uint)(iW.Common.Library.Data.CIwUnitConverter.PtToMm((double)tabShape.FirstTabRectangularCoordinate.Width) * 100d);
+                    uint width = (uint)(iW.Common.Library.Data.CIwUnitConverter.PtToMm(tabShape.FirstTabRectangularCoordinate.Width) * 100d);
                     m_device.SetIndexTabShiftWidth(width, io_devmode);
 
                     // Sends every stored position, 1-based and absolute across the whole job.

@@ -127,7 +127,7 @@ namespace Selnevel.elroVo.Binder.Output
 							DtImageKind format = default(DtImageKind);
 							if (decorateBitmap.RawFormat.Guid == ImageFormat.Bmp.Guid)
 							{
-								format = DtImageKind.Bitmap;
+								format = DtImageKind.Bmp;
 							}
 							else if (decorateBitmap.RawFormat.Guid == ImageFormat.Jpeg.Guid)
 							{
@@ -230,7 +230,7 @@ namespace Selnevel.elroVo.Binder.Output
 		/// <summary>
 		/// 出力モード
 		/// </summary>
-		private DtPrintMode m_printMode = DtPrintMode.Direct;
+		private DtPrintMode m_printMode = DtPrintMode.DriverMode;
 		/// <summary>
 		/// Variable描画エラーのキャンセルフラグ
 		/// </summary>
@@ -764,14 +764,14 @@ namespace Selnevel.elroVo.Binder.Output
 							// Colour mode, print style, paper source, blank paper, index position
 							// and binder info are recorded only in Direct mode. Paper size and
 							// orientation are recorded in every mode.
-							if (m_printMode == DtPrintMode.Direct)
+							if (m_printMode == DtPrintMode.DriverMode)
 							{
 								DevmodeOperator.AddColorMode(m_pageNumber, i_prepress.ColorMode);
 
 								// The print style is not recorded for CoverFirstPage.
 								if (i_prepress.PrintStyle != DtPrintStyle.CoverFirstPage)
 								{
-									bool isUseIndexPaper = i_prepress.PrintedPaperType == DtPrintedPaperType.IndexPaper;
+									bool isUseIndexPaper = i_prepress.PrintedPaperType == DtPrintedPaperType.TabPaper;
 									DevmodeOperator.AddPrintStyle(m_pageNumber, i_prepress.PrintStyle, isUseIndexPaper);
 								}
 								
@@ -779,7 +779,7 @@ namespace Selnevel.elroVo.Binder.Output
 								bool isSetPaperSource = false;
 								// The paper source is left out for index paper, and for a cover
 								// first page fed manually.
-								if ((i_prepress.PrintedPaperType == DtPrintedPaperType.IndexPaper) ||
+								if ((i_prepress.PrintedPaperType == DtPrintedPaperType.TabPaper) ||
 									((i_prepress.PrintStyle == DtPrintStyle.CoverFirstPage) &&
 										(i_prepress.PrintedPaperType == DtPrintedPaperType.ManualFeed)))
 								{
@@ -810,7 +810,7 @@ namespace Selnevel.elroVo.Binder.Output
 								DevmodeOperator.AddBlankPaper(m_pageNumber, isSetBlankPaper);
 
 								// 紙種がインデックス紙の場合はインデックス紙位置情報を設定する
-								if (DtPrintedPaperType.IndexPaper == i_prepress.PrintedPaperType)
+								if (DtPrintedPaperType.TabPaper == i_prepress.PrintedPaperType)
 								{
 									DevmodeOperator.AddIndexPaperPosition(m_pageNumber);
 								}
@@ -850,7 +850,7 @@ namespace Selnevel.elroVo.Binder.Output
 						}
 
                         // 挿紙情報の追加
-                        if (((i_prepress.PrintedPaperType == DtPrintedPaperType.InsertPaper) || (i_prepress.PrintedPaperType == DtPrintedPaperType.IndexPaper))
+                        if (((i_prepress.PrintedPaperType == DtPrintedPaperType.InsertedSheet) || (i_prepress.PrintedPaperType == DtPrintedPaperType.TabPaper))
                             && (true == layoutedPage.IsInserter) && (false == isAddedMailerPosition))
                         {
 							// This is recorded at most once per prepress, for the first inserter
@@ -916,21 +916,21 @@ namespace Selnevel.elroVo.Binder.Output
 							}
 							break;
 
-						case DtManuscriptArrange.Top:
+						case DtManuscriptArrange.CenterTop:
 							{
-								io_manuscriptPosition = PDFModelCommon.DtManuscriptPosition.Top;
+								io_manuscriptPosition = PDFModelCommon.DtManuscriptPosition.CenterTop;
 							}
 							break;
 
-						case DtManuscriptArrange.TopRight:
+						case DtManuscriptArrange.RightTop:
 							{
-								io_manuscriptPosition = PDFModelCommon.DtManuscriptPosition.TopRight;
+								io_manuscriptPosition = PDFModelCommon.DtManuscriptPosition.RightTop;
 							}
 							break;
 
-						case DtManuscriptArrange.Left:
+						case DtManuscriptArrange.LeftCenter:
 							{
-								io_manuscriptPosition = PDFModelCommon.DtManuscriptPosition.Left;
+								io_manuscriptPosition = PDFModelCommon.DtManuscriptPosition.LeftCenter;
 							}
 							break;
 
@@ -946,27 +946,27 @@ namespace Selnevel.elroVo.Binder.Output
 							}
 							break;
 
-						case DtManuscriptArrange.Right:
+						case DtManuscriptArrange.RightCenter:
 							{
-								io_manuscriptPosition = PDFModelCommon.DtManuscriptPosition.Right;
+								io_manuscriptPosition = PDFModelCommon.DtManuscriptPosition.RightCenter;
 							}
 							break;
 
-						case DtManuscriptArrange.BottomLeft:
+						case DtManuscriptArrange.LeftBottom:
 							{
-								io_manuscriptPosition = PDFModelCommon.DtManuscriptPosition.BottomLeft;
+								io_manuscriptPosition = PDFModelCommon.DtManuscriptPosition.LeftBottom;
 							}
 							break;
 
-						case DtManuscriptArrange.Bottom:
+						case DtManuscriptArrange.CenterBottom:
 							{
-								io_manuscriptPosition = PDFModelCommon.DtManuscriptPosition.Bottom;
+								io_manuscriptPosition = PDFModelCommon.DtManuscriptPosition.CenterBottom;
 							}
 							break;
 
-						case DtManuscriptArrange.BottomRight:
+						case DtManuscriptArrange.RightBottom:
 							{
-								io_manuscriptPosition = PDFModelCommon.DtManuscriptPosition.BottomRight;
+								io_manuscriptPosition = PDFModelCommon.DtManuscriptPosition.RightBottom;
 							}
 							break;
 					}
@@ -1296,13 +1296,13 @@ namespace Selnevel.elroVo.Binder.Output
 				}
 
 				//装飾種別のビットからオブジェクトタイプを判定する
-				PDFModelCommon.DtObjectType objectType = PDFModelCommon.DtObjectType.NONE;
+				PDFModelCommon.DtObjectType objectType = PDFModelCommon.DtObjectType.None;
 				// The tests run in this order, so a Kind with bits in the low nibble is treated as
 				// Letter even if figure or image bits are also set. A Kind matching none of the
 				// masks throws ArgumentException.
 				if ((((int)i_decoration.Kind) & 0x0F) != 0)
 				{
-					objectType = PDFModelCommon.DtObjectType.Letter;
+					objectType = PDFModelCommon.DtObjectType.Text;
 				}
 				else if ((((int)i_decoration.Kind) & 0xF0) != 0)
 				{
@@ -1550,9 +1550,9 @@ namespace Selnevel.elroVo.Binder.Output
 				ret.BaselineStart = textBaselineStart;
 				ret.TextWriteOffset = textWriteOffset;
 				ret.IsBold =
-					((i_decorationItemText.FontSettings.Style & DtTextStyle.Bold) != 0) ? true : false;
+					((i_decorationItemText.FontSettings.Style & DtFontStyle.Bold) != 0) ? true : false;
 				ret.IsItalic =
-					((i_decorationItemText.FontSettings.Style & DtTextStyle.Italic) != 0) ? true : false;
+					((i_decorationItemText.FontSettings.Style & DtFontStyle.Italic) != 0) ? true : false;
 				// Transparent is a percentage. For example, 30 gives an opacity of 0.7, and 100
 				// gives 0.
 				ret.Opacity = (100 - i_decorationItemText.Transparent) / 100.0;
@@ -1605,7 +1605,7 @@ namespace Selnevel.elroVo.Binder.Output
 
 				// 装飾データ
 				ret = new PDFModelCommon.CDtCircumFigureData();
-				ret.CircumFigureType = PDFModelCommon.DtCircumFigureType.Elipse;
+				ret.CircumFigureType = PDFModelCommon.DtCircumFigureType.Circle;
 				ret.LineType = PDFModelCommon.DtLineType.Solid;
 				ret.LineWidth = TypeConvert.FixedToDouble(i_decorationItemCircle.LineWidth);
 
@@ -1655,7 +1655,7 @@ namespace Selnevel.elroVo.Binder.Output
 
 				// 装飾データ
 				ret = new PDFModelCommon.CDtCircumFigureData();
-				ret.CircumFigureType = PDFModelCommon.DtCircumFigureType.Rectangle;
+				ret.CircumFigureType = PDFModelCommon.DtCircumFigureType.Square;
 				ret.LineType = PDFModelCommon.DtLineType.Solid;
 				ret.LineWidth = TypeConvert.FixedToDouble(i_decorationItemRectangle.LineWidth);
 

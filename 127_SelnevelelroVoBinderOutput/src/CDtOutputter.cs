@@ -572,16 +572,16 @@ namespace Selnevel.elroVo.Binder.Output
                 Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException pdflException = i_exception as Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException;
                 IwErrorCode errorCode = pdflException.ErrorCode;
 
-                if (errorCode == IwErrorCode.E_ALLOC_ERROR)
+                if (errorCode == IwErrorCode.DalviniaErrorNoSpaceLeftOnDisk)
                 {
                     outputResult.Result = DtOutputResultCode.NoSpaceOnDisk;
                 }
-                else if (errorCode == IwErrorCode.E_OUT_OF_MEMORY)
+                else if (errorCode == IwErrorCode.DalviniaErrorMemoryAllocationFailed)
                 {
                     outputResult.Result = DtOutputResultCode.NotEnoughMemory;
                 }
                 // メモリ不足であるがHeapLimitによるもの。
-                else if (errorCode == IwErrorCode.E_HEAP_LIMIT)
+                else if (errorCode == IwErrorCode.DalviniaErrorNotEnoughMemoryForOperation)
                 {
                     outputResult.Result = DtOutputResultCode.HeapLimitNotEnoughMemory;
                 }
@@ -1134,7 +1134,7 @@ namespace Selnevel.elroVo.Binder.Output
                     {
                         // Only E_ALLOC_ERROR becomes CDtDiskNoSpaceException. Every other error is
                         // rethrown unchanged with its original stack.
-                        if (pdflException.ErrorCode == IwErrorCode.E_ALLOC_ERROR)
+                        if (pdflException.ErrorCode == IwErrorCode.DalviniaErrorNoSpaceLeftOnDisk)
                         {
                             CDtDiskNoSpaceException diskNoSpaceException = new CDtDiskNoSpaceException("PDFModel内のCPDFLでディスク容量不足が発生しました", ex);
                             CDtDefines.LOGGER.LogError("{0}, InnerExceptio:{1}",
@@ -1183,9 +1183,9 @@ namespace Selnevel.elroVo.Binder.Output
                 // A name ending in the binder extension (compared case-insensitively) has the
                 // extension stripped before the job name is built. A null or other name is used as
                 // it stands.
-                if (i_documentName?.EndsWith(CDtDefines.IWB_EXTENSION, StringComparison.OrdinalIgnoreCase) == true)
+                if (i_documentName?.EndsWith(CDtDefines.BINDER_EXTENSION, StringComparison.OrdinalIgnoreCase) == true)
                 {
-                    iwbFilePath = i_documentName.Substring(0, i_documentName.Length - (CDtDefines.IWB_EXTENSION.Length));
+                    iwbFilePath = i_documentName.Substring(0, i_documentName.Length - (CDtDefines.BINDER_EXTENSION.Length));
                 }
                 else
                 {

@@ -4,7 +4,7 @@ namespace Selnevel.elroVo.Binder.Output
 	using System;
 	using System.Globalization;
 	using System.Text;
-    using Selnevel.elroVo.Binder.Device.Printer;
+    using Selnevel.elroVo.Binder.Device;
 
     /// <summary>
     /// 原稿印刷

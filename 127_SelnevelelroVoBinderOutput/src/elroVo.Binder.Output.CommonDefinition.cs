@@ -6,7 +6,7 @@ namespace Selnevel.elroVo.Binder.Output
 	using System.Diagnostics.CodeAnalysis;
 	using System.Drawing.Printing;
 	using System.Globalization;
-	using Selnevel.elroVo.Binder.Device.Driver;
+	using Selnevel.elroVo.Binder.Device;
     /// <summary>
     /// 原稿印刷設定
     /// </summary>

@@ -14,7 +14,7 @@ namespace Selnevel.elroVo.Editor.Variable.Common
         /// <summary>
         /// Each entry holds a dash pattern in points and the same pattern in pixels, where pixels =
         /// points × 96 / 72. For example, Dash {4, 2} pt becomes {5.333…, 2.667} px. None and
-        /// MultiSelected have no arrays, so every getter returns null for them.
+        /// MultipleValues have no arrays, so every getter returns null for them.
         /// </summary>
         private static readonly Dictionary<DtLineTypes, CDtPatternData> s_drawPatternDictionary = new Dictionary<DtLineTypes, CDtPatternData>()
         {
@@ -33,7 +33,7 @@ namespace Selnevel.elroVo.Editor.Variable.Common
 
             { DtLineTypes.DotLongDash, new CDtPatternData(new double[]{ 4, 3, 16, 3 }, new double[]{ 4 * 96.0 / 72, 3 * 96.0 / 72, 16 * 96.0 / 72, 3 * 96.0 / 72 }) },
 
-            { DtLineTypes.MultiSelected, new CDtPatternData() } 
+            { DtLineTypes.MultipleValues, new CDtPatternData() } 
         };
 
         /// <summary>
@@ -118,7 +118,7 @@ namespace Selnevel.elroVo.Editor.Variable.Common
 
                 foreach (DtLineTypes type in Enum.GetValues(typeof(DtLineTypes)))
                 {
-                    // None and MultiSelected yield null here and are skipped, so they can never be
+                    // None and MultipleValues yield null here and are skipped, so they can never be
                     // returned as a match.
                     DoubleCollection lineCollection = GetLinePatternPt(type);
                     if (lineCollection == null)

@@ -333,9 +333,9 @@ namespace Selnevel.elroVo.Binder.Preview
                     // 伸縮方法
                     switch (itemImage.ScalingMode)
                     {
-                        // Fit on the decoration side maps to FitInternal on the overlay side. None
+                        // FitInternal on the decoration side maps to FitInternal on the overlay side. None
                         // maps to None.
-                        case DtDecorationItemImageScaling.Fit:
+                        case DtDecorationItemImageScaling.FitInternal:
                             image.ScalingMode = DtAdornerItemImageScaling.FitInternal;
                             break;
                         case DtDecorationItemImageScaling.None:

@@ -284,8 +284,8 @@ namespace Selnevel.elroVo.Binder.Preview
                 // position is also set. The three lines are parallel 45-degree strokes inside a
                 // square of side 2 * ecoStapleSize at the top-left. Margin 10 and size 8 give
                 // (18,10)-(26,18), (14,14)-(22,22) and (10,18)-(18,26).
-                if (i_infomation.PrintSettings.Staple == DtStaple.EcoStapleToFrontRightTop ||                 // フロント右上 Eco ステープル
-                    i_infomation.PrintSettings.Staple == DtStaple.EcoStapleToDirectlyAboveRightHandPage)      // 右ページ直上 Eco ステープル
+                if (i_infomation.PrintSettings.Staple == DtStaple.EcoCollectAllPages ||                 // フロント右上 Eco ステープル
+                    i_infomation.PrintSettings.Staple == DtStaple.EcoCollectSamePage)      // 右ページ直上 Eco ステープル
                 {
                     CDtLineInformation retLineInformation0 = new CDtLineInformation();
                     CDtLineInformation retLineInformation1 = new CDtLineInformation();
@@ -325,8 +325,8 @@ namespace Selnevel.elroVo.Binder.Preview
                             retLineInformation6.End     = new Point(i_infomation.FrameArea.Left + stapleSide, i_infomation.FrameArea.Top + stapleSide + stapleSize);
                             retLineInformationList.Add(retLineInformation6);
                             break;
-                        case DtStaplePosition.LeftDouble:                           // 左辺余白上下
-                        case DtStaplePosition.RightDouble:                          // 右辺余白上下
+                        case DtStaplePosition.Dualleft:                           // 左辺余白上下
+                        case DtStaplePosition.DualRight:                          // 右辺余白上下
                             CDtLineInformation retLineInformation7 = new CDtLineInformation();
                             CDtLineInformation retLineInformation8 = new CDtLineInformation();
 
@@ -345,8 +345,8 @@ namespace Selnevel.elroVo.Binder.Preview
                             retLineInformationList.Add(retLineInformation7);
                             retLineInformationList.Add(retLineInformation8);
                             break;
-                        case DtStaplePosition.TopDouble:                            // 上辺余白左右
-                        case DtStaplePosition.BottomDouble:                         // 下辺余白左右
+                        case DtStaplePosition.DualTop:                            // 上辺余白左右
+                        case DtStaplePosition.DualBottom:                         // 下辺余白左右
                             CDtLineInformation retLineInformation9 = new CDtLineInformation();
                             CDtLineInformation retLineInformation10 = new CDtLineInformation();
 
@@ -377,7 +377,7 @@ namespace Selnevel.elroVo.Binder.Preview
                 // 右上、右下、右辺余白上下の場合
                 if (i_infomation.PrintSettings.StaplePosition == DtStaplePosition.TopRight ||
                     i_infomation.PrintSettings.StaplePosition == DtStaplePosition.BottomRight ||
-                    i_infomation.PrintSettings.StaplePosition == DtStaplePosition.RightDouble)
+                    i_infomation.PrintSettings.StaplePosition == DtStaplePosition.DualRight)
                 {
                     // 水平反転
                     retLineInformationList = reversePoint(retLineInformationList, i_infomation.FrameArea, DtOrientation.Horizontal);
@@ -386,7 +386,7 @@ namespace Selnevel.elroVo.Binder.Preview
                 // 左下、右下、下辺余白左右の場合
                 if (i_infomation.PrintSettings.StaplePosition == DtStaplePosition.BottomLeft ||
                     i_infomation.PrintSettings.StaplePosition == DtStaplePosition.BottomRight ||
-                    i_infomation.PrintSettings.StaplePosition == DtStaplePosition.BottomDouble)
+                    i_infomation.PrintSettings.StaplePosition == DtStaplePosition.DualBottom)
                 {
                     // 垂直反転
                     retLineInformationList = reversePoint(retLineInformationList, i_infomation.FrameArea, DtOrientation.Vertical);
@@ -422,7 +422,7 @@ namespace Selnevel.elroVo.Binder.Preview
                         case DtStaple.CollectAllPages:          // ステープル(全ページまとめる)
                             brush = STAPLE_BRUSH_OF_COLLECTALLPAGES;
                             break;
-                        case DtStaple.CollectEveryCahpter:          // ステープル(章ごとにまとめる)
+                        case DtStaple.CollectEveryChapter:          // ステープル(章ごとにまとめる)
                             // ステープル指定があった場合
                             if (i_infomation.IsSubsetStaple)
                             {
@@ -449,11 +449,11 @@ namespace Selnevel.elroVo.Binder.Preview
                         case DtStaple.CollectSamePage:              // ステープル(同ページをまとめる)
                             brush = STAPLE_BRUSH_OF_COLLECTSAMEPAGE;
                             break;
-                        case DtStaple.EcoStapleToFrontRightTop:     // フロント右上 Eco ステープル
-                        case DtStaple.EcoStapleToDirectlyAboveRightHandPage:     // 右ページ直上 Eco ステープル
+                        case DtStaple.EcoCollectAllPages:     // フロント右上 Eco ステープル
+                        case DtStaple.EcoCollectSamePage:     // 右ページ直上 Eco ステープル
                             brush = STAPLE_BRUSH_OF_ECOSTAPLE;      // Eco ステープル
                             break;
-                        case DtStaple.None:                         // ステープルなし
+                        case DtStaple.Off:                         // ステープルなし
                         default:
                             // A default SolidColorBrush has a transparent colour. The lines are
                             // still emitted but cannot be seen, the same as for the chapter case
@@ -468,14 +468,14 @@ namespace Selnevel.elroVo.Binder.Preview
                     {
                         case DtStaple.CollectAllPages:              // ステープル(全ページまとめる)
                         case DtStaple.CollectSamePage:              // ステープル(同ページをまとめる)
-                        case DtStaple.EcoStapleToFrontRightTop:     // フロント右上 Eco ステープル
-                        case DtStaple.EcoStapleToDirectlyAboveRightHandPage:     // 右ページ直上 Eco ステープル
+                        case DtStaple.EcoCollectAllPages:     // フロント右上 Eco ステープル
+                        case DtStaple.EcoCollectSamePage:     // 右ページ直上 Eco ステープル
                             // On the back, every staple type that has marks uses the back-side
                             // grey. The type decides only whether the lines are visible, and
                             // chapter parity plays no part.
                             brush = DECORATION_BACK_SIDE_PEN_COLOR_BRUSH;
                             break;
-                        case DtStaple.CollectEveryCahpter:          // ステープル(章ごとにまとめる)
+                        case DtStaple.CollectEveryChapter:          // ステープル(章ごとにまとめる)
                             if (i_infomation.IsSubsetStaple)
                             {
                                 // ステープル指定した場合
@@ -487,7 +487,7 @@ namespace Selnevel.elroVo.Binder.Preview
                                 brush = new System.Windows.Media.SolidColorBrush();
                             }
                             break;
-                        case DtStaple.None:                         // ステープルなし
+                        case DtStaple.Off:                         // ステープルなし
                         default:
                             brush = new System.Windows.Media.SolidColorBrush();
                             break;
@@ -513,7 +513,7 @@ namespace Selnevel.elroVo.Binder.Preview
                     // The front side and both eco types are drawn as one solid stroke. Any other
                     // back-side mark is split into its first and last thirds, which shows as a
                     // broken line.
-                    if ((i_infomation.PaperSide == DtPaperSide.Front) || (i_infomation.PrintSettings.Staple == DtStaple.EcoStapleToFrontRightTop) || (i_infomation.PrintSettings.Staple == DtStaple.EcoStapleToDirectlyAboveRightHandPage))
+                    if ((i_infomation.PaperSide == DtPaperSide.Front) || (i_infomation.PrintSettings.Staple == DtStaple.EcoCollectAllPages) || (i_infomation.PrintSettings.Staple == DtStaple.EcoCollectSamePage))
                     {
                         // element is declared without initialisation and filled field by field,
                         // which compiles only because DT_FRAME_DRAW_ELEMENT is a value type. Every
@@ -633,7 +633,7 @@ namespace Selnevel.elroVo.Binder.Preview
                 // Right and left opening put the two marks on a vertical line through the centre;
                 // any other opening puts them on a horizontal line. Centre (300, 400), span 200
                 // and size 20 give Y ranges 290 to 310 and 490 to 510.
-                if (saddleStitchPosition.Equals(DtBookOpening.RightOpening) || saddleStitchPosition.Equals(DtBookOpening.LeftOpening))
+                if (saddleStitchPosition.Equals(DtBookOpening.OPENING_RIGHT) || saddleStitchPosition.Equals(DtBookOpening.OPENING_LEFT))
                 {
                     // 2つ分の中綴じの開始座標が基点から等間隔になるよう計算
                     retLineInformation1.Start = new Point(center.X, center.Y - halfStapleSpan - halfSaddleStitchSize);
@@ -828,7 +828,7 @@ namespace Selnevel.elroVo.Binder.Preview
                             // Any binding other than Top puts the row along the bottom edge. This
                             // includes values switchFaceBindLocation passes through unchanged for
                             // the front side.
-                            if (bindLocation == DtBindingLocation.Top)
+                            if (bindLocation == DtBindingLocation.Up)
                             {
                                 // 上辺とじの場合、フレーム領域上辺を基準点とする
                                 holeLocationFirst.Y = i_infomation.FrameArea.Top + holeSide;
@@ -1154,12 +1154,12 @@ namespace Selnevel.elroVo.Binder.Preview
                             retVal = DtBindingLocation.Right;
                             break;
 
-                        case DtBindingLocation.Top:
-                            retVal = DtBindingLocation.Bottom;
+                        case DtBindingLocation.Up:
+                            retVal = DtBindingLocation.Down;
                             break;
 
-                        case DtBindingLocation.Bottom:
-                            retVal = DtBindingLocation.Top;
+                        case DtBindingLocation.Down:
+                            retVal = DtBindingLocation.Up;
                             break;
 
                         // Only the four edges are accepted on the back; any other value throws

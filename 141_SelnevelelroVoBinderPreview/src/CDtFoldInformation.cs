@@ -399,7 +399,7 @@ namespace Selnevel.elroVo.Binder.Preview
 
                 switch (i_foldPattern)
                 {
-                    case DtFoldPattern.ParallelFoldingInMountain:
+                    case DtFoldPattern.FrontLeft:
                         io_foldLineInformation1.FoldLineType = DtFoldLineType.Mountain;
                         io_foldLineInformation2.FoldLineType = DtFoldLineType.Mountain;
                         if (i_paperOrient == DtPaperOrient.Portrait)
@@ -413,7 +413,7 @@ namespace Selnevel.elroVo.Binder.Preview
                             io_foldLineInformation2.LeftTopDistance = leftTopDistance_b;
                         }
                         break;
-                    case DtFoldPattern.ParallelFoldingInValley:
+                    case DtFoldPattern.FrontRight:
                         io_foldLineInformation1.FoldLineType = DtFoldLineType.Mountain;
                         io_foldLineInformation2.FoldLineType = DtFoldLineType.Mountain;
                         if (i_paperOrient == DtPaperOrient.Portrait)
@@ -427,7 +427,7 @@ namespace Selnevel.elroVo.Binder.Preview
                             io_foldLineInformation2.LeftTopDistance = leftTopDistance_a;
                         }
                         break;
-                    case DtFoldPattern.MountainValley:
+                    case DtFoldPattern.FrontBack:
                         io_foldLineInformation1.FoldLineType = DtFoldLineType.Valley;
                         io_foldLineInformation2.FoldLineType = DtFoldLineType.Valley;
                         if (i_paperOrient == DtPaperOrient.Portrait)
@@ -441,7 +441,7 @@ namespace Selnevel.elroVo.Binder.Preview
                             io_foldLineInformation2.LeftTopDistance = leftTopDistance_a;
                         }
                         break;
-                    case DtFoldPattern.ValleyMountain:
+                    case DtFoldPattern.Other:
                         io_foldLineInformation1.FoldLineType = DtFoldLineType.Valley;
                         io_foldLineInformation2.FoldLineType = DtFoldLineType.Valley;
 
@@ -506,15 +506,15 @@ namespace Selnevel.elroVo.Binder.Preview
 
                 // The half fold ignores binding edge, orientation and side. The single line is
                 // always at 0.5, and only its type depends on the pattern. Any pattern other than
-                // the two parallel ones throws ArgumentException. On the back side
+                // FrontLeft and FrontRight throws ArgumentException. On the back side
                 // CreateFoldInformation still reverses the type.
                 switch (i_foldPattern)
                 {
-                    case DtFoldPattern.ParallelFoldingInMountain:
+                    case DtFoldPattern.FrontLeft:
                         io_foldLineInformation.FoldLineType = DtFoldLineType.Mountain;
                         io_foldLineInformation.LeftTopDistance = 0.5;
                         break;
-                    case DtFoldPattern.ParallelFoldingInValley:
+                    case DtFoldPattern.FrontRight:
                         io_foldLineInformation.FoldLineType = DtFoldLineType.Valley;
                         io_foldLineInformation.LeftTopDistance = 0.5;
                         break;
@@ -549,7 +549,7 @@ namespace Selnevel.elroVo.Binder.Preview
 
                 switch (i_foldPattern)
                 {
-                    case DtFoldPattern.ParallelFoldingInMountain:
+                    case DtFoldPattern.FrontLeft:
                         // Both patterns use the same positions before the back-side swap. Pattern
                         // and orientation decide only which line is mountain and which is valley,
                         // and the two lines always get different types.
@@ -566,7 +566,7 @@ namespace Selnevel.elroVo.Binder.Preview
                             io_foldLineInformation2.FoldLineType = DtFoldLineType.Mountain;
                         }
                         break;
-                    case DtFoldPattern.ParallelFoldingInValley:
+                    case DtFoldPattern.FrontRight:
                         io_foldLineInformation1.LeftTopDistance = leftTopDistance_a;
                         io_foldLineInformation2.LeftTopDistance = leftTopDistance_b;
                         if (i_paperOrient == DtPaperOrient.Portrait)
@@ -640,7 +640,7 @@ namespace Selnevel.elroVo.Binder.Preview
 
                 switch (i_foldPattern)
                 {
-                    case DtFoldPattern.ParallelFoldingInMountain:
+                    case DtFoldPattern.FrontLeft:
                         if (i_paperOrient == DtPaperOrient.Portrait)
                         {
                             io_foldLineInformation1.FoldLineType = DtFoldLineType.Mountain;
@@ -654,7 +654,7 @@ namespace Selnevel.elroVo.Binder.Preview
                             io_foldLineInformation3.FoldLineType = DtFoldLineType.Mountain;
                         }
                         break;
-                    case DtFoldPattern.ParallelFoldingInValley:
+                    case DtFoldPattern.FrontRight:
                         if (i_paperOrient == DtPaperOrient.Portrait)
                         {
                             io_foldLineInformation1.FoldLineType = DtFoldLineType.Mountain;
@@ -668,7 +668,7 @@ namespace Selnevel.elroVo.Binder.Preview
                             io_foldLineInformation3.FoldLineType = DtFoldLineType.Valley;
                         }
                         break;
-                    case DtFoldPattern.MountainValley:
+                    case DtFoldPattern.FrontBack:
                         if (i_paperOrient == DtPaperOrient.Portrait)
                         {
                             io_foldLineInformation1.FoldLineType = DtFoldLineType.Valley;
@@ -682,7 +682,7 @@ namespace Selnevel.elroVo.Binder.Preview
                             io_foldLineInformation3.FoldLineType = DtFoldLineType.Valley;
                         }
                         break;
-                    case DtFoldPattern.ValleyMountain:
+                    case DtFoldPattern.Other:
                         if (i_paperOrient == DtPaperOrient.Portrait)
                         {
                             io_foldLineInformation1.FoldLineType = DtFoldLineType.Valley;

@@ -110,7 +110,7 @@ namespace Selnevel.elroVo.Binder.Preview
 
             try
             {
-                CDtDefines.LOGGER.LogFunctionStart(DtType.IMAGE_DRAWER + ".CDtImageDrawer");
+                CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME + ".CDtImageDrawer");
 
                 m_disposed = false;
 
@@ -140,7 +140,7 @@ namespace Selnevel.elroVo.Binder.Preview
             }
             finally
             {
-                CDtDefines.LOGGER.LogFunctionEnd(DtType.IMAGE_DRAWER + ".CDtImageDrawer");
+                CDtDefines.LOGGER.LogFunctionEnd(LOG_CLASS_NAME + ".CDtImageDrawer");
             }
 
         }
@@ -155,7 +155,7 @@ namespace Selnevel.elroVo.Binder.Preview
         {
             try
             {
-                CDtDefines.LOGGER.LogFunctionStart(DtType.IMAGE_DRAWER + ".CDtImageDrawer", "Argument1 = {0}", null);
+                CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME + ".CDtImageDrawer", "Argument1 = {0}", null);
                 if (i_binderFile == null)
                 {
                     ArgumentNullException argnullException = new ArgumentNullException("i_binderFile");
@@ -189,7 +189,7 @@ namespace Selnevel.elroVo.Binder.Preview
             }
             finally
             {
-                CDtDefines.LOGGER.LogFunctionEnd(DtType.IMAGE_DRAWER + ".CDtImageDrawer");
+                CDtDefines.LOGGER.LogFunctionEnd(LOG_CLASS_NAME + ".CDtImageDrawer");
             }
         }
         #endregion
@@ -203,13 +203,13 @@ namespace Selnevel.elroVo.Binder.Preview
         {
             try
             {
-                CDtDefines.LOGGER.LogFunctionStart(DtType.IMAGE_DRAWER + ".Dispose");
+                CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME + ".Dispose");
                 Dispose(true);
                 GC.SuppressFinalize(this);
             }
             finally
             {
-                CDtDefines.LOGGER.LogFunctionEnd(DtType.IMAGE_DRAWER + ".Dispose");
+                CDtDefines.LOGGER.LogFunctionEnd(LOG_CLASS_NAME + ".Dispose");
             }
         }
 
@@ -226,7 +226,7 @@ namespace Selnevel.elroVo.Binder.Preview
         {
             try
             {
-                CDtDefines.LOGGER.LogLocalFunctionStart(DtType.IMAGE_DRAWER + ".Dispose", "Argument1 = {0}", i_disposing);
+                CDtDefines.LOGGER.LogLocalFunctionStart(LOG_CLASS_NAME + ".Dispose", "Argument1 = {0}", i_disposing);
                 if (m_disposed == false)
                 {
                     if (i_disposing == true)
@@ -248,7 +248,7 @@ namespace Selnevel.elroVo.Binder.Preview
             }
             finally
             {
-                CDtDefines.LOGGER.LogLocalFunctionEnd(DtType.IMAGE_DRAWER + ".Dispose");
+                CDtDefines.LOGGER.LogLocalFunctionEnd(LOG_CLASS_NAME + ".Dispose");
             }
         }
 
@@ -280,7 +280,7 @@ namespace Selnevel.elroVo.Binder.Preview
 
             try
             {
-                CDtDefines.LOGGER.LogFunctionStart(this.GetType().Name + "." + DtType.IMAGE_DRAWER + ".Draw", "Argument1 = {0} : Argument2 = {1}", i_infomation, "o_imageWarning");
+                CDtDefines.LOGGER.LogFunctionStart(this.GetType().Name + "." + LOG_CLASS_NAME + ".Draw", "Argument1 = {0} : Argument2 = {1}", i_infomation, "o_imageWarning");
                 if (m_disposed == true)
                 {
                     ObjectDisposedException objException = new ObjectDisposedException(this.GetType().FullName);
@@ -423,7 +423,7 @@ namespace Selnevel.elroVo.Binder.Preview
             }
             finally
             {
-                CDtDefines.LOGGER.LogFunctionEnd(this.GetType().Name + "." + DtType.IMAGE_DRAWER + ".Draw", "Return = {0} : Result1 = {1}", retImage, o_imageWarning);
+                CDtDefines.LOGGER.LogFunctionEnd(this.GetType().Name + "." + LOG_CLASS_NAME + ".Draw", "Return = {0} : Result1 = {1}", retImage, o_imageWarning);
             }
         }
 
@@ -448,9 +448,9 @@ namespace Selnevel.elroVo.Binder.Preview
 
             try
             {
-                CDtDefines.LOGGER.LogFunctionStart(DtType.IMAGE_DRAWER + ".CreateVariableRectangleImage",
+                CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME + ".CreateVariableRectangleImage",
                     "Argument1 = {0} : Argument2 = {1} : Argument3 = {2} : Argument4 = {3} : Argument5 = {4} : Argument6 = {5}",
-                    DtType.VDP_MANAGER, i_pageIndex, i_zoom, i_width, i_height, i_variableFeildIDList);
+                    i_variableManager, i_pageIndex, i_zoom, i_width, i_height, i_variableFeildIDList);
 
                 if (i_pageIndex < 0)
                 {
@@ -501,7 +501,7 @@ namespace Selnevel.elroVo.Binder.Preview
             }
             finally
             {
-                CDtDefines.LOGGER.LogFunctionEnd(DtType.IMAGE_DRAWER + ".CreateVariableRectangleImage", "Return = {0}", imageSource);
+                CDtDefines.LOGGER.LogFunctionEnd(LOG_CLASS_NAME + ".CreateVariableRectangleImage", "Return = {0}", imageSource);
             }
 
             return imageSource;
@@ -547,7 +547,7 @@ namespace Selnevel.elroVo.Binder.Preview
                                 Typeface typeface;
                                 bool isBold = (text.FontSettings.Style & DtFontStyle.Bold) == DtFontStyle.Bold;
                                 bool isItalic = (text.FontSettings.Style & DtFontStyle.Italic) == DtFontStyle.Italic;
-                                typeface = CDtFontManager.GetTypeface(text.FontSettings.Font, isBold, isItalic, DtFontMatchingListAction.None);
+                                typeface = CDtFontManager.GetTypeface(text.FontSettings.Font, isItalic, isBold, DtFontMatchingListAction.NoInitialize);
 
                                 // FormattedTextの高さはBaselineを表すので、ベースラインの差分だけ上記にずらして文字のみのサイズにする
                                 // ※通常PgUpオブジェクトはベースラインから描く
@@ -840,7 +840,7 @@ namespace Selnevel.elroVo.Binder.Preview
                         // On tab paper, the back side keeps its colours even when its layout is
                         // monochrome.
                         bool isDifferentColorPaperBack = CDtTabPaperUtility.IsTabPaper(i_information.ImageType) && i_information.PaperSide == DtPaperSide.Back;
-                        if(layoutInformation.ColorMode == DtColorMode.Mono && !isDifferentColorPaperBack) {
+                        if(layoutInformation.ColorMode == DtColorMode.Monochrome && !isDifferentColorPaperBack) {
 
                             ImageSource grayImage;
 
@@ -1027,8 +1027,8 @@ namespace Selnevel.elroVo.Binder.Preview
                     if (pdfPageImageWarning != DtPdfPageImageWarning.None)
                     {
                         // Any renderer warning other than None is reduced to the single
-                        // PdfPageAcquisitionFailed flag.
-                        o_imageWarning |= DtPageImageWarning.PdfPageAcquisitionFailed;
+                        // Crash flag.
+                        o_imageWarning |= DtPageImageWarning.Crash;
                     }
                 }
 
@@ -1053,7 +1053,7 @@ namespace Selnevel.elroVo.Binder.Preview
 
                 // A page-event failure does not abort the preview. A 1×1 white placeholder is
                 // returned instead, and createLayoutImage places it at that 1×1 size.
-                if (ex.ErrorCode == IwRetCode.PDF_ERR_PAGE_EVENT_FAIL)
+                if (ex.ErrorCode == IwErrorCode.DalviniaErrorCancelEventFailed)
                 {
                     var drawGroup = new DrawingGroup();
                     DrawingContext drawContext = drawGroup.Open();
@@ -1093,7 +1093,7 @@ namespace Selnevel.elroVo.Binder.Preview
 
             try
             {
-                CDtDefines.LOGGER.LogLocalFunctionStart(DtType.IMAGE_DRAWER + ".createDrawingInfo", "Argument1 = {0}", i_pageInformation);
+                CDtDefines.LOGGER.LogLocalFunctionStart(LOG_CLASS_NAME + ".createDrawingInfo", "Argument1 = {0}", i_pageInformation);
                 drawingInfo = new CIwDrawingInfo();
 
                 // The resolution is converted to fixed-point once and used for both X and Y.
@@ -1113,7 +1113,7 @@ namespace Selnevel.elroVo.Binder.Preview
                 drawingInfo.ColorSettings = new CIwColorConversionSettings();
 
                 //描画時の座標系のタイプ
-                drawingInfo.DrawingAreaCoordinate = IwCoordinateType.LeftTopOriginDown;
+                drawingInfo.DrawingAreaCoordinate = IwCoordinateType.ApplicationCoordinate;
                 drawingInfo.CallBackInfo = new CIwCallBackFuncInfo();
 
                 // Passes the same named event to the page renderer, so cancellation can also reach
@@ -1121,33 +1121,33 @@ namespace Selnevel.elroVo.Binder.Preview
                 drawingInfo.CancelEvent = ImageCreateCancelEventName;
 
                 // 描画制御フラグを初期化する。
-                drawingInfo.ControlFlags = IwControlFlags.None;
+                drawingInfo.ControlFlags = IwControlFlags.DalviniaCFNone;
 
                 // 注釈を出力しない場合は、注釈の描画を行わない。
                 if (i_pageInformation.IsOutputAnnotation == false)
                 {
-                    drawingInfo.ControlFlags |= IwControlFlags.IW_DRAW_NO_ANNOTATION;
+                    drawingInfo.ControlFlags |= IwControlFlags.DalviniaCFDisableDrawAnnotation;
                 }
 
                 // スムージング
                 if (((m_smooth & DtImageSmoothing.Text) == DtImageSmoothing.None) && (s_limitSmoothingTextOffZoomMin < i_pageInformation.Zoom))
                 {
-                    drawingInfo.ControlFlags |= IwControlFlags.IW_DRAW_NO_SMOOTHING;
+                    drawingInfo.ControlFlags |= IwControlFlags.DalviniaCFDisableFontSmoothing;
                 }
                 // Image and graphic smoothing follow their flags at every zoom.
                 if ((m_smooth & DtImageSmoothing.Image) == DtImageSmoothing.None)
                 {
-                    drawingInfo.ControlFlags |= IwControlFlags.IW_DRAW_NO_SMOOTHING_IMAGE;
+                    drawingInfo.ControlFlags |= IwControlFlags.DalviniaCFDisableImageSmoothing;
                 }
                 if ((m_smooth & DtImageSmoothing.Graphic) == DtImageSmoothing.None)
                 {
-                    drawingInfo.ControlFlags |= IwControlFlags.IW_DRAW_NO_SMOOTHING_VECTOR;
+                    drawingInfo.ControlFlags |= IwControlFlags.DalviniaCFDisableGraphicsSmoothing;
                 }
 
             }
             finally
             {
-                CDtDefines.LOGGER.LogLocalFunctionEnd(DtType.IMAGE_DRAWER + ".createDrawingInfo", "Return = {0}", drawingInfo);
+                CDtDefines.LOGGER.LogLocalFunctionEnd(LOG_CLASS_NAME + ".createDrawingInfo", "Return = {0}", drawingInfo);
             }
 
             return drawingInfo;
@@ -1222,30 +1222,30 @@ namespace Selnevel.elroVo.Binder.Preview
                     throw argnullException;
                 }
 
-                if (!DtHolePunch.None.Equals(i_information.PrintSettings.HolePunch))
+                if (!DtHolePunch.Off.Equals(i_information.PrintSettings.HolePunch))
                 {
-                    // Punch and staple marks are drawn only for the WithEmptySheets and
-                    // WithContentSheets print styles.
-                    if (DtPrintStyle.WithEmptySheets.Equals(i_information.PrintStyle) || DtPrintStyle.WithContentSheets.Equals(i_information.PrintStyle))
+                    // Punch and staple marks are drawn only for the OneSide and
+                    // BothSides print styles.
+                    if (DtPrintStyle.OneSide.Equals(i_information.PrintStyle) || DtPrintStyle.BothSides.Equals(i_information.PrintStyle))
                     {
                         retDecoration = retDecoration | DtDecorations.Punch;
                     }
                 }
 
-                if (!DtStaple.None.Equals(i_information.PrintSettings.Staple))
+                if (!DtStaple.Off.Equals(i_information.PrintSettings.Staple))
                 {
-                    if (DtPrintStyle.WithEmptySheets.Equals(i_information.PrintStyle) || DtPrintStyle.WithContentSheets.Equals(i_information.PrintStyle))
+                    if (DtPrintStyle.OneSide.Equals(i_information.PrintStyle) || DtPrintStyle.BothSides.Equals(i_information.PrintStyle))
                     {
                         retDecoration = retDecoration | DtDecorations.Staple;
                     }
                 }
 
 
-                if (DtBookletType.Right.Equals(i_information.PrintSettings.BookletType))
+                if (DtBookletType.SaddleStitch.Equals(i_information.PrintSettings.BookletType))
                 {
-                    // Saddle-stitch marks need all three at once: a Right booklet, the
-                    // ContentSheetsGroupedInBooklet style and an open-booklet image.
-                    if (DtPrintStyle.ContentSheetsGroupedInBooklet.Equals(i_information.PrintStyle) && DtImageType.BookletOpen.Equals(i_information.ImageType))
+                    // Saddle-stitch marks need all three at once: a SaddleStitch booklet, the
+                    // Booklet style and an open-booklet image.
+                    if (DtPrintStyle.Booklet.Equals(i_information.PrintStyle) && DtImageType.BookletOpen.Equals(i_information.ImageType))
                     {
                         retDecoration = retDecoration | DtDecorations.SaddleStitch;
                     }

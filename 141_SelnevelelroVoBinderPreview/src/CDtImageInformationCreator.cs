@@ -146,8 +146,8 @@ namespace Selnevel.elroVo.Binder.Preview
                             }
                             break;
 
-                        case DtPrintStyle.Normal:
-                        case DtPrintStyle.Double:
+                        case DtPrintStyle.OneSide:
+                        case DtPrintStyle.BothSides:
                         default:
                             // ノーマル、ダブルのため、+1
                             layoutedPageId++;
@@ -186,8 +186,8 @@ namespace Selnevel.elroVo.Binder.Preview
                 CDtPrepress addresspre = i_prepressList[prepressIndex];
                 switch (addresspre.PrintStyle)
                 {
-                    case DtPrintStyle.Normal:
-                    case DtPrintStyle.Double:
+                    case DtPrintStyle.OneSide:
+                    case DtPrintStyle.BothSides:
                         // A single image always numbers its layoutable page as 1, because no
                         // earlier pages are walked.
                         int cnt = 1;
@@ -263,15 +263,15 @@ namespace Selnevel.elroVo.Binder.Preview
                 // must point at an existing layouted page.
                 if (null != i_prepressPosition && !i_prepressPosition.IsInvalid)
                 {
-                    int prepressIndex = i_prepressPosition.PrepressIndex;
-                    if (prepressIndex < 0 || i_prepressList.Count <= prepressIndex)
+                    int targetPrepressIndex = i_prepressPosition.PrepressIndex;
+                    if (targetPrepressIndex < 0 || i_prepressList.Count <= targetPrepressIndex)
                     {
                         ArgumentOutOfRangeException exception = new ArgumentOutOfRangeException("i_prepressPosition");
                         CDtDefines.LOGGER.LogError(exception.Message);
                         throw exception;
                     }
 
-                    CDtPrepress targetPrepress = i_prepressList[prepressIndex];
+                    CDtPrepress targetPrepress = i_prepressList[targetPrepressIndex];
                     if (null == targetPrepress)
                     {
                         ArgumentException exception = new ArgumentException("Prepress情報が不正です");
@@ -403,8 +403,8 @@ namespace Selnevel.elroVo.Binder.Preview
                         CDtImageInformation createdInfomation = null;
                         switch (prepress.PrintStyle)
                         {
-                            case DtPrintStyle.Normal:
-                            case DtPrintStyle.Double:
+                            case DtPrintStyle.OneSide:
+                            case DtPrintStyle.BothSides:
                                 {
                                     // ノーマル印刷
                                     createdInfomation = createNormal(i_prepressList, prepressIndex, layoutedPageId, i_prepressAnalyzer, i_printSettings, i + 1, imageType, i_scale, i_isOutputAnnotation,
@@ -791,7 +791,7 @@ namespace Selnevel.elroVo.Binder.Preview
 
                 // Booklets, unfolded jobs and images without fold information get a frame area
                 // equal to the whole image, with no extra space.
-                if (io_imageInformation.PrintSettings.FoldType == DtFolding.NoFolding ||
+                if (io_imageInformation.PrintSettings.FoldType == DtFolding.Off ||
                     io_imageInformation.PrintStyle == DtPrintStyle.Booklet ||
                     io_imageInformation.FoldInformation == null)
                 {
@@ -905,7 +905,7 @@ namespace Selnevel.elroVo.Binder.Preview
             }
 
             // Double side counting reads every earlier prepress, so each of them must be non-null.
-            if (prepress.PrintStyle.Equals(DtPrintStyle.Double))
+            if (prepress.PrintStyle.Equals(DtPrintStyle.BothSides))
             {
                 // dummyが含まれているとnullの可能性があるのでチェック 
                 for (int i = 0; i < i_prepressIndex; i++)
@@ -975,16 +975,16 @@ namespace Selnevel.elroVo.Binder.Preview
             information.ImageNo = i_imageNo;
             switch (prepress.SubsetStapleState)
             {
-                case DtSubsetStapleState.First:
-                case DtSubsetStapleState.EveryParts:
+                case DtSubsetStapleState.Staple:
+                case DtSubsetStapleState.Continue:
                     // 組特開始offsetを算出
                     int? _stapleCnt = null;
-                    // The staple index is the number of First prepresses up to and including this
-                    // one, minus one. With First at 0 and 2 and NotFirst at 1, prepress 2 gets
-                    // index 1. An EveryParts prepress with no First before it gets 0.
+                    // The staple index is the number of Staple prepresses up to and including this
+                    // one, minus one. With Staple at 0 and 2 and None at 1, prepress 2 gets
+                    // index 1. A Continue prepress with no Staple before it gets 0.
                     for (int i = 0; i <= i_prepressIndex; i++)
                     {
-                        if (DtSubsetStapleState.First == i_prepressList[i].SubsetStapleState)
+                        if (DtSubsetStapleState.Staple == i_prepressList[i].SubsetStapleState)
                         {
                             if (_stapleCnt == null)
                             {
@@ -1004,7 +1004,7 @@ namespace Selnevel.elroVo.Binder.Preview
                     information.IsSubsetStaple = true;
                     information.SubsetStapleIndex = (int)_stapleCnt;
                     break;
-                case DtSubsetStapleState.NotFirst:
+                case DtSubsetStapleState.None:
                 default:
                     information.IsSubsetStaple = false;
                     information.SubsetStapleIndex = -1;
@@ -1013,11 +1013,11 @@ namespace Selnevel.elroVo.Binder.Preview
 
             switch (information.PrintStyle)
             {
-                case DtPrintStyle.Normal:
+                case DtPrintStyle.OneSide:
                     information.PaperSide = DtPaperSide.Front;
                     break;
 
-                case DtPrintStyle.Double:
+                case DtPrintStyle.BothSides:
                     int total = 0;
                     CDtPrepress bufPrepress;
                     // Double printing alternates sides over the pages of all Double prepresses so
@@ -1026,7 +1026,7 @@ namespace Selnevel.elroVo.Binder.Preview
                     for (int bufIndex = 0; bufIndex < i_prepressIndex; bufIndex = checked(bufIndex + 1))
                     {
                         bufPrepress = i_prepressList[bufIndex];
-                        if (bufPrepress.PrintStyle == DtPrintStyle.Double)
+                        if (bufPrepress.PrintStyle == DtPrintStyle.BothSides)
                         {
                             total = checked(total + bufPrepress.LayoutedPageList.Count);
                         }
@@ -1140,7 +1140,7 @@ namespace Selnevel.elroVo.Binder.Preview
             SetFrameOffset(information, i_scale);
 
             //折り設定があり、インサータ用紙でないか判定
-            if (information.PrintSettings.FoldType != DtFolding.NoFolding &&
+            if (information.PrintSettings.FoldType != DtFolding.Off &&
                 !layoutedPage.IsInserter)
             {
                 //折り情報が存在する場合は折り情報を作成
@@ -1369,8 +1369,8 @@ namespace Selnevel.elroVo.Binder.Preview
                 double calculatableDefultWidth = 0;
                 double calculatableDefultHeight = 0;
 
-                if (i_printSettings.BookOpening.Equals(DtBookOpening.Left) ||
-                    i_printSettings.BookOpening.Equals(DtBookOpening.Right))
+                if (i_printSettings.BookOpening.Equals(DtBookOpening.OPENING_LEFT) ||
+                    i_printSettings.BookOpening.Equals(DtBookOpening.OPENING_RIGHT))
                 {
                     // 開きが右左、左右の場合
                     calculatableDefultWidth = longerSide / 2;
@@ -1468,8 +1468,8 @@ namespace Selnevel.elroVo.Binder.Preview
                 var bookOpening = i_printSettings.BookOpening;
                 // After a side is placed, the offset moves by one side width for left/right
                 // opening or one side height for up/down, so the next side sits next to it.
-                if (bookOpening.Equals(DtBookOpening.Left) ||
-                    bookOpening.Equals(DtBookOpening.Right))
+                if (bookOpening.Equals(DtBookOpening.OPENING_LEFT) ||
+                    bookOpening.Equals(DtBookOpening.OPENING_RIGHT))
                 {
                     // 開きが右左、左右の場合
                     offsetPoint.X = pWidthPx;
@@ -1514,7 +1514,7 @@ namespace Selnevel.elroVo.Binder.Preview
                     // 400-wide sides in an 800-wide image, the first moves to x = 400 and the
                     // second to x = 0. This runs before the frame is added, so ImageSize does not
                     // yet include it.
-                    case DtBookOpening.Right:
+                    case DtBookOpening.OPENING_RIGHT:
                         // 左開き（右左）
                         double loplacementX = information.ImageSize.Width;
                         double loOriginalPlacementX = information.OriginalImageSizeWithoutFrame.Width;
@@ -1536,7 +1536,7 @@ namespace Selnevel.elroVo.Binder.Preview
                         break;
 
                     // Same reversal as Right, along the height; X is set to 0.
-                    case DtBookOpening.Down:
+                    case DtBookOpening.OPENING_BOTTOM:
                         // 上開き （下上）
                         double upPlacementX = information.ImageSize.Height;
                         double upOriginalPlacementX = information.OriginalImageSizeWithoutFrame.Height;
@@ -1782,7 +1782,7 @@ namespace Selnevel.elroVo.Binder.Preview
                 {
                     case DtPrintStyle.Booklet:
                         bool isMono = false;
-                        if (DtBookletPrintMethod.Unit.Equals(i_printSettings.BookletPrintMethod))
+                        if (DtBookletPrintMethod.DivideIntoSets.Equals(i_printSettings.BookletPrintMethod))
                         {
                             isMono = true;
                         }
@@ -1848,8 +1848,8 @@ namespace Selnevel.elroVo.Binder.Preview
                         }
                         break;
 
-                    case DtPrintStyle.Normal:
-                    case DtPrintStyle.Double:
+                    case DtPrintStyle.OneSide:
+                    case DtPrintStyle.BothSides:
                     default:
                         result = DtImageType.Normal;
                         break;
@@ -1951,14 +1951,14 @@ namespace Selnevel.elroVo.Binder.Preview
                 CDtPrintSettings printSettings = i_prepressAnalyzer.EditDocument.GetDocumentPrintSettings();
                 if (printSettings.IsExistAttribute(DtAttribute.BookletPrintMethod))
                 {
-                    if (DtBookletPrintMethod.Unit.Equals(printSettings.GetValue(DtAttribute.BookletPrintMethod)))
+                    if (DtBookletPrintMethod.DivideIntoSets.Equals(printSettings.GetValue(DtAttribute.BookletPrintMethod)))
                     {
                         // A unit holds the Booklet value times 2 sides times 2 pages per side, so
                         // Booklet = 2 means 8 layouted pages per unit. Then 10 pages make 2 units
                         // and 10/2 + 2 = 7 images. The value must be a positive int. A non-int
                         // leaves a null int?, whose cast throws, and zero would divide by zero
                         // below.
-                        int pagePerUnits = checked((int)(printSettings.GetValue(DtAttribute.Booklet) as int?) * 2 * 2);
+                        int pagePerUnits = checked((int)(printSettings.GetValue(DtAttribute.BookletSheetsPerSet) as int?) * 2 * 2);
                         if ((totalPages % pagePerUnits) == 0)
                         {
                             lastCreateMaxPagePosition = totalPages/pagePerUnits;
@@ -2314,7 +2314,7 @@ namespace Selnevel.elroVo.Binder.Preview
                 // Left opening keeps the first side on the left. In an 820-wide framed image with
                 // a first layout at x = 10 that is 400 wide, the first side owns x 0 to 410. The
                 // second side, at x = 410, owns 410 to 820.
-                case DtBookOpening.Left:
+                case DtBookOpening.OPENING_LEFT:
                     if (i_isFirstSide)
                     {
                         //一段目
@@ -2338,7 +2338,7 @@ namespace Selnevel.elroVo.Binder.Preview
                     break;
                 // Up opening keeps the first side on top; it owns from the image top to its own
                 // bottom, and the second side owns from its own top to the image bottom.
-                case DtBookOpening.Up:
+                case DtBookOpening.OPENING_TOP:
                     if (i_isFirstSide)
                     {
                         //一段目
@@ -2362,7 +2362,7 @@ namespace Selnevel.elroVo.Binder.Preview
                     break;
                 // This mirrors Left, because createBooklet moved the first side to the right for
                 // this opening.
-                case DtBookOpening.Right:
+                case DtBookOpening.OPENING_RIGHT:
                     if (i_isFirstSide)
                     {
                         //一段目
@@ -2386,7 +2386,7 @@ namespace Selnevel.elroVo.Binder.Preview
                     break;
                 // This mirrors Up, because createBooklet moved the first side to the bottom for
                 // this opening.
-                case DtBookOpening.Down:
+                case DtBookOpening.OPENING_BOTTOM:
                     if (i_isFirstSide)
                     {
                         //一段目

@@ -21,7 +21,7 @@ namespace Selnevel.elroVo.Binder.Preview
             this.ChangePosition = new CDtPrepressPosition();
             IsCompleted = false;
             EditDocument = null;
-            PrintMode = DtPrintMode.DisplayArea;
+            PrintMode = DtPrintMode.None;
             Scale = 1.0;
             IsOutputAnnotation = true;
             Callback = null;
@@ -46,7 +46,7 @@ namespace Selnevel.elroVo.Binder.Preview
                 this.ChangePosition = new CDtPrepressPosition();
                 IsCompleted = false;
                 EditDocument = null;
-                PrintMode = DtPrintMode.DisplayArea;
+                PrintMode = DtPrintMode.None;
                 Scale = 1.0;
                 IsOutputAnnotation = true;
                 Callback = null;

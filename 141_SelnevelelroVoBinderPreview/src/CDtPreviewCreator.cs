@@ -801,8 +801,8 @@ namespace Selnevel.elroVo.Binder.Preview
             previewPrintSettings.PaperWidth = (int)i_printSettings.GetValue(DtAttribute.PaperWidth);
             previewPrintSettings.PaperHeight = (int)i_printSettings.GetValue(DtAttribute.PaperHeight);
 
-            // Finishing settings are read only in Bookmaking mode.
-            if (DtPrintMode.Bookmaking.Equals(i_printMode))
+            // Finishing settings are read only in ApplicationMode.
+            if (DtPrintMode.ApplicationMode.Equals(i_printMode))
             {
                 previewPrintSettings.Staple = (DtStaple)i_printSettings.GetValue(DtAttribute.Staple);
                 previewPrintSettings.StaplePosition = (DtStaplePosition)i_printSettings.GetValue(DtAttribute.StaplePosition);
@@ -816,7 +816,7 @@ namespace Selnevel.elroVo.Binder.Preview
                 // The tab data uses "as", so a value of another type becomes null instead of
                 // throwing like the casts around it.
                 previewPrintSettings.TabCustomData = i_printSettings.GetValue(DtAttribute.TabCustomData) as CDtTabCustomData;
-                previewPrintSettings.FoldType = (DtFolding)i_printSettings.GetValue(DtAttribute.FoldType);
+                previewPrintSettings.FoldType = (DtFolding)i_printSettings.GetValue(DtAttribute.Folding);
                 previewPrintSettings.FoldParttern = (DtFoldPattern)i_printSettings.GetValue(DtAttribute.FoldPattern);
                 previewPrintSettings.BookletPrintMethod = (DtBookletPrintMethod)i_printSettings.GetValue(DtAttribute.BookletPrintMethod);
                 previewPrintSettings.BookletSheetsPerSet = (int)i_printSettings.GetValue(DtAttribute.BookletSheetsPerSet);
@@ -826,10 +826,10 @@ namespace Selnevel.elroVo.Binder.Preview
                 // Other modes preview without finishing: no staple, hole punch or fold, and a
                 // single booklet type. Fields not set here keep the defaults of
                 // CDtPreviewPrintSettings.
-                previewPrintSettings.Staple = DtStaple.None; // Stapleはなし
-                previewPrintSettings.HolePunch = DtHolePunch.None;// Holeはなし
-                previewPrintSettings.BookletType = DtBookletType.Single;// BookletTypeは単一
-                previewPrintSettings.FoldType = DtFolding.None; // Foldはなし
+                previewPrintSettings.Staple = DtStaple.Off; // Stapleはなし
+                previewPrintSettings.HolePunch = DtHolePunch.Off;// Holeはなし
+                previewPrintSettings.BookletType = DtBookletType.None;// BookletTypeは単一
+                previewPrintSettings.FoldType = DtFolding.Off; // Foldはなし
                 previewPrintSettings.FoldParttern = DtFoldPattern.None; // Foldパターンもなし
             }
 

@@ -54,14 +54,14 @@ namespace Selnevel.elroVo.Binder.Preview
             this.BindingLocation = DtBindingLocation.Left;
             this.BookOpening = DtBookOpening.OPENING_RIGHT;
             this.BookletType = DtBookletType.None;
-            this.TabPaperFormat = DtTabPaperFormat.NormalSize;
+            this.TabPaperFormat = DtTabPaperFormat.TwoTab;
             this.TabPaperOrder = DtTabPaperOrder.DownFromUpper;
             this.TabCustomData = null;
             this.PaperSize = 0;
             this.PaperWidth = 0;
             this.PaperHeight = 0;
             this.FoldType = DtFolding.Off;
-            this.FoldParttern = DtFoldPattern.HalfInside;
+            this.FoldParttern = DtFoldPattern.None;
             this.BookletPrintMethod = DtBookletPrintMethod.DivideIntoSets;
             this.BookletSheetsPerSet = 0;
 

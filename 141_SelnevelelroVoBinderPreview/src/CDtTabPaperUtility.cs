@@ -78,7 +78,7 @@ namespace Selnevel.elroVo.Binder.Preview
                 // Custom format takes its shape from the caller's custom data. Every other format
                 // looks up a preset by paper size and format. CreateTabInformation makes the same
                 // choice, so keep the two in step.
-                if (DtTabPaperFormat.CustomSize == i_tabPaperFormat)
+                if (DtTabPaperFormat.CustomTab == i_tabPaperFormat)
                 {
                     // 引数の事前条件を確認します。
                     if (null == i_tabCustomData)
@@ -180,7 +180,7 @@ namespace Selnevel.elroVo.Binder.Preview
                 CDtTabShape l_tabShape = null;
                 // The shape must be known before the range check, because the upper bound is its
                 // TabCount.
-                if (DtTabPaperFormat.CustomSize == i_tabPaperFormat)
+                if (DtTabPaperFormat.CustomTab == i_tabPaperFormat)
                 {
                     // 引数の事前条件を確認します。
                     if (null == i_tabCustomData)
@@ -211,7 +211,7 @@ namespace Selnevel.elroVo.Binder.Preview
                 // Index = (タブ番号 - 1) % タブ数
                 int l_tabNumber = (i_tabNumber - 1) % l_tabShape.TabCount;
                 // 用紙から開く場合は反転させます。
-                if (DtTabPaperOrder.FirstTabIsBottom == i_tabPaperOrder)
+                if (DtTabPaperOrder.UpperFromLower == i_tabPaperOrder)
                 {
                     // Reverses the stacking order. With 5 tabs, tab 1 becomes index 4 and sits in
                     // the last slot.

@@ -10,6 +10,7 @@ using System.Reflection;
 using System.Text;
 using Selnevel.elroVo.Binder.Common;
 using Selnevel.elroVo.Binder.Text;
+using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 
 namespace Selnevel.elroVo.Binder.Contents
 {
@@ -631,7 +632,7 @@ namespace Selnevel.elroVo.Binder.Contents
                     DtHorizontalAlignment.Left,
                     DtVerticalAlignment.Baseline,
                     1.0,
-                    DtAngle.Degree0);
+                    DtAngle.Angle0);
 
                 List<CDtLayoutData> titleLayoutDataList =
                     new List<CDtLayoutData>();
@@ -792,7 +793,7 @@ namespace Selnevel.elroVo.Binder.Contents
                     DtHorizontalAlignment.Left,
                     DtVerticalAlignment.Baseline,
                     1.0,
-                    DtAngle.Degree0);
+                    DtAngle.Angle0);
 
                 List<CDtLayoutData> layoutDataList =
                     new List<CDtLayoutData>();
@@ -1154,13 +1155,13 @@ namespace Selnevel.elroVo.Binder.Contents
                 switch (m_contentsSettings.HeaderSign)
                 {
                     // なし
-                    case DtContentsHeaderSign.None:
+                    case DtContentsHeaderSign.NotApplied:
                         // Nothing is laid out and m_layoutPoint stays put, so the name starts at
                         // the left margin.
                         headerSign = String.Empty;
                         break;
                     // 数字
-                    case DtContentsHeaderSign.Number:
+                    case DtContentsHeaderSign.Applied:
                         // Chapter 3 becomes "3. " in the current culture. The trailing space is
                         // the rightmost glyph, so the name starts after it.
                         headerSign
@@ -1188,7 +1189,7 @@ namespace Selnevel.elroVo.Binder.Contents
                         DtHorizontalAlignment.Left,
                         DtVerticalAlignment.Baseline,
                         1.0,
-                        DtAngle.Degree0);
+                        DtAngle.Angle0);
 
                     List<CDtLayoutData> layoutDataList =
                         new List<CDtLayoutData>();
@@ -1287,7 +1288,7 @@ namespace Selnevel.elroVo.Binder.Contents
                     DtHorizontalAlignment.Left,
                     DtVerticalAlignment.Baseline,
                     TITLE_TEXT_FONT_SIZE_SCALE,
-                    DtAngle.Degree0);
+                    DtAngle.Angle0);
 
                 List<CDtLayoutData> layoutDataList =
                     new List<CDtLayoutData>();
@@ -1431,7 +1432,7 @@ namespace Selnevel.elroVo.Binder.Contents
                     i_layoutChapter.PageNo.HorizontalAlignment,
                     i_layoutChapter.PageNo.VerticalAlignment,
                     1.0,
-                    DtAngle.Degree0);
+                    DtAngle.Angle0);
 
                 List<CDtLayoutData> layoutDataList =
                     new List<CDtLayoutData>();
@@ -1574,7 +1575,7 @@ namespace Selnevel.elroVo.Binder.Contents
                         = new StringBuilder("");
                     switch (m_contentsSettings.LeadLine)
                     {
-                        case DtContentsLeadLine.ReaderLine:
+                        case DtContentsLeadLine.Applied:
                             // 引けるだけ「.」を入れる
                             int count = leadLineDrawableLength / m_periodWidth;
                             for (int i = 0; i < count; i++)
@@ -1584,7 +1585,7 @@ namespace Selnevel.elroVo.Binder.Contents
                             break;
                         // None leaves the builder empty, so nothing is laid out and the preview
                         // data stays.
-                        case DtContentsLeadLine.None:
+                        case DtContentsLeadLine.NotApplied:
                             // リード線を引かない
                             break;
                         default:
@@ -1605,7 +1606,7 @@ namespace Selnevel.elroVo.Binder.Contents
                             DtHorizontalAlignment.Left,
                             DtVerticalAlignment.Baseline,
                             1.0,
-                            DtAngle.Degree0);
+                            DtAngle.Angle0);
 
                         List<CDtLayoutData> layoutDataList =
                             new List<CDtLayoutData>();
@@ -1700,7 +1701,7 @@ namespace Selnevel.elroVo.Binder.Contents
                     DtHorizontalAlignment.Left,
                     DtVerticalAlignment.Baseline,
                     1.0,
-                    DtAngle.Degree0);
+                    DtAngle.Angle0);
 
                 for (int i = 0; i < glyphDataList.Count; i++)
                 {

@@ -219,7 +219,7 @@ namespace Selnevel.elroVo.Binder.Contents
 		#region Private methods
 		/// <summary>
 		/// Builds one page number string for each chapter whose ContentsVisibility is not
-		/// InVisible, in chapter order. A chapter gets a blank entry in these cases: it has no
+		/// Hidden, in chapter order. A chapter gets a blank entry in these cases: it has no
 		/// pages, its first page has no valid laid-out position, numbering is off, no header/footer
 		/// setting is found on that side, or none of the known macros appears in it.
 		/// </summary>
@@ -244,17 +244,17 @@ namespace Selnevel.elroVo.Binder.Contents
 				}
 
 				CDtHeaderFooterArea.DtArea headerFooterPosition;
-				// On_None and any value outside the enum map to None. None skips every
+				// DocumentPageNumber and any value outside the enum map to None. None skips every
 				// header/footer lookup, so every entry stays blank.
 				switch (i_pageNumbering)
 				{
-					case DtContentsPageNumbering.On_Right:
-						headerFooterPosition = CDtHeaderFooterArea.DtArea.Right;
+					case DtContentsPageNumbering.PrintPageNumber:
+						headerFooterPosition = CDtHeaderFooterArea.DtArea.Header;
 						break;
-					case DtContentsPageNumbering.On_Left:
-						headerFooterPosition = CDtHeaderFooterArea.DtArea.Left;
+					case DtContentsPageNumbering.FilePageNumber:
+						headerFooterPosition = CDtHeaderFooterArea.DtArea.Footer;
 						break;
-					case DtContentsPageNumbering.On_None:
+					case DtContentsPageNumbering.DocumentPageNumber:
 					default:
 						headerFooterPosition = CDtHeaderFooterArea.DtArea.None;
 						break;
@@ -270,7 +270,7 @@ namespace Selnevel.elroVo.Binder.Contents
 					for (var chapterIndex = 0; chapterIndex < chapterCount; chapterIndex = checked(chapterIndex + 1))
 					{
 						var chapter = i_editDocument.GetChapter(chapterIndex) as CDtChapter;
-						if (DtContentsVisibility.InVisible == chapter.ContentsVisibility)
+						if (DtContentsVisibility.Hidden == chapter.ContentsVisibility)
 						{
 							//　目次要素としての表示の可視が不可の章はドローする対象として登録しない
 							continue;
@@ -294,7 +294,7 @@ namespace Selnevel.elroVo.Binder.Contents
 										DtHeaderFooterMacroFormat drawingMacroFormat;
 										// Only settings that contain a known page number macro
 										// yield text. The returned format is the one to draw, so
-										// the odd-only and even-only macros are drawn as アラビア数字.
+										// the hyphenated and total-pages macros are drawn as PageNo.
 										bool isDrawingMacro = CDtHeaderFooterMacroHelper.TryGetDrawingMacro(headerFooterArea, out drawingMacroFormat);
 										if (isDrawingMacro)
 										{
@@ -341,7 +341,7 @@ namespace Selnevel.elroVo.Binder.Contents
 				bool result = false;
 
 				// Set before the search so the out value is defined even when false is returned.
-				o_headerFooterMacroFormat = DtHeaderFooterMacroFormat.アラビア数字;
+				o_headerFooterMacroFormat = DtHeaderFooterMacroFormat.PageNo;
 
 				try
 				{
@@ -385,10 +385,10 @@ namespace Selnevel.elroVo.Binder.Contents
 			/// </summary>
 			private static readonly List<CDtMacroData> s_macroList = new List<CDtMacroData>()
 			{
-				new CDtMacroData(DtHeaderFooterMacroFormat.アラビア数字, null),
-				new CDtMacroData(DtHeaderFooterMacroFormat.アラビア数字_奇数ページのみ, DtHeaderFooterMacroFormat.アラビア数字),
-				new CDtMacroData(DtHeaderFooterMacroFormat.アラビア数字_偶数ページのみ, DtHeaderFooterMacroFormat.アラビア数字),
-				new CDtMacroData(DtHeaderFooterMacroFormat.フル修飾_トンボ, null)
+				new CDtMacroData(DtHeaderFooterMacroFormat.PageNo, null),
+				new CDtMacroData(DtHeaderFooterMacroFormat.PageNoWithHyphen, DtHeaderFooterMacroFormat.PageNo),
+				new CDtMacroData(DtHeaderFooterMacroFormat.PageNoAndTotalPages, DtHeaderFooterMacroFormat.PageNo),
+				new CDtMacroData(DtHeaderFooterMacroFormat.ChapterNoAndPageNoInChapter, null)
 			};
 
 			internal class CDtMacroData

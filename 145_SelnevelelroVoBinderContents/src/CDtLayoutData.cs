@@ -1,5 +1,6 @@
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Binder.Text;
+using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 using System;
 using System.Drawing;
 using System.Globalization;

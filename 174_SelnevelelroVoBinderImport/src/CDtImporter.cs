@@ -5,13 +5,11 @@ using Selnevel.elroVo.Common.DMImageLib;
 using Selnevel.elroVo.Common.ImageLib;
 using Selnevel.elroVo.Common.Utility;
 using Selnevel.elroVo.DocumentModel.Common;
-using Selnevel.elroVo.DocumentModel.Common.DMImageLib;
 using Selnevel.elroVo.DocumentModel.Common.Exceptions;
 using Selnevel.elroVo.DocumentModel.Common.Import;
 using Selnevel.elroVo.DocumentModel.PDFModel;
-using Selnevel.elroVo.DocumentModel.PDFModelCommon.Segment;
+using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 using Selnevel.elroVo.EDoc;
-using Selnevel.elroVo.Writer.FileConvert.JpegConverter;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -27,6 +25,7 @@ using DMImageLib = Selnevel.elroVo.Common.DMImageLib;
 
 namespace Selnevel.elroVo.Binder.Import
 {
+    using CDtWin32ApiUtility = Selnevel.elroVo.DocumentModel.Common.CDtWin32ApiUtility;
     /// <summary>
     /// Binderファイルにデータを取り込む機能を提供する。
     /// </summary>
@@ -242,7 +241,7 @@ namespace Selnevel.elroVo.Binder.Import
                                         result = importIwd(i_importFile, i_fileTemporaryFolder, i_isPageImport);
                                         break;
                                     }
-                                case ConvertFileKind.Pdf:
+                                case ConvertFileKind.PDF:
                                     {
                                         result = importPdf(i_importFile, i_fileTemporaryFolder, i_isPageImport, i_isForPrint);
                                         break;
@@ -391,7 +390,7 @@ namespace Selnevel.elroVo.Binder.Import
                 DtImportFileType docfileType = CDtFileUtility.GetFileType(i_importFile.FilePath);
 
                 //ドキュメント(IWP,IWB)の場合
-                if (docfileType == DtImportFileType.IwpIwb)
+                if (docfileType == DtImportFileType.IWB)
                 {
                     // isBind decides the failure code in both the result mapping and the catch:
                     // OriginalFileBindError for IWP/IWB, OriginalFileOverflow for every other
@@ -431,7 +430,7 @@ namespace Selnevel.elroVo.Binder.Import
                         }
 
                         //すべてのファイル名リストを取得
-                        string[] fileNameList = documentFile.GetOriginalFileList();
+                        ReadOnlyCollection<string> fileNameList = documentFile.GetOriginalFileList();
                         // Each name from the source document goes through combineFolderPath, which
                         // throws ArgumentException for a name resolving outside the temporary
                         // folder. That ends the loop and is reported by the outer catch as
@@ -483,7 +482,7 @@ namespace Selnevel.elroVo.Binder.Import
 
                 }
                 //Iwd、IweファイルからのOriginalファイル取り出し
-                else if (docfileType == DtImportFileType.IweIwd)
+                else if (docfileType == DtImportFileType.IWE || docfileType == DtImportFileType.IWD)
                 {
                     // For these types the converted document is attached instead of the source
                     // file, in place and without a copy.
@@ -608,7 +607,7 @@ namespace Selnevel.elroVo.Binder.Import
                                 int index2 = excludePages[index] - index;
                                 pdfFileAccessor.DeletePage(index2);
                             }
-                            pdfFileAccessor.Save(filePath, CPDFL.IwSaveFlags.FullsaveFlags);
+                            pdfFileAccessor.Save(filePath, CPDFL.IwSaveFlags.SaveFull);
                         }
                         pdfFileAccessor.Close();
                     }
@@ -742,7 +741,7 @@ namespace Selnevel.elroVo.Binder.Import
                     var insertMode = CPDFL.IwInsertPagesMode.Internalize_effective;
                     if(CDtFileUtility.IsInsertInternalizeMode(i_insertData.OriginalFilePath))
                     {
-                        insertMode = CPDFL.IwInsertPagesMode.Internalize_all;
+                        insertMode = CPDFL.IwInsertPagesMode.InsertInternalize;
                     }
 
                     if (0 < i_insertData.ExcludedPages.Count)
@@ -894,19 +893,19 @@ namespace Selnevel.elroVo.Binder.Import
                     var insertMode = CPDFL.IwInsertPagesMode.Internalize_effective;
                     if(CDtFileUtility.IsInsertInternalizeMode(convertData.SupportedImagePathList[index]))
                     {
-                        insertMode = CPDFL.IwInsertPagesMode.Internalize_all;
+                        insertMode = CPDFL.IwInsertPagesMode.InsertInternalize;
                     }
 
                     // 画像フィルターの指定
-                    CPDFL.IwFilterType docFilterType = CPDFL.IwFilterType.DCT;
+                    CPDFL.IwFilterType docFilterType = CPDFL.IwFilterType.FilterDct;
                     // Filter types other than DCT and JBIG keep DCT.
                     switch (convertData.FilterType)
                     {
                         case DtPDFFilterType.DCT:
-                            docFilterType = CPDFL.IwFilterType.DCT;
+                            docFilterType = CPDFL.IwFilterType.FilterDct;
                             break;
                         case DtPDFFilterType.JBIG:
-                            docFilterType = CPDFL.IwFilterType.JBIG;
+                            docFilterType = CPDFL.IwFilterType.FilterJbig2;
                             break;
                     }
 
@@ -1001,7 +1000,7 @@ namespace Selnevel.elroVo.Binder.Import
                    i_importFile.ChapterName,
                    false,
                    false,
-                   convertData.InsertPagesMode,
+                   (CPDFL.IwInsertPagesMode)convertData.InsertPagesMode,
                    m_insertChapterIndex,
                    i_isPageImport,
                    true,
@@ -1073,7 +1072,7 @@ namespace Selnevel.elroVo.Binder.Import
                        i_importFile.ChapterName,
                        false,
                        false,
-                       convertData.InsertPagesMode,
+                       (CPDFL.IwInsertPagesMode)convertData.InsertPagesMode,
                        m_insertChapterIndex,
                        i_isPageImport,
                        true,
@@ -1178,7 +1177,7 @@ namespace Selnevel.elroVo.Binder.Import
                             i_importFile.ChapterName,
                             convertData.IsCorrectPdf,
                             convertData.IsSignature,
-                            convertData.InsertPagesMode,
+                            (CPDFL.IwInsertPagesMode)convertData.InsertPagesMode,
                             m_insertChapterIndex,
                             i_isPageImport,
                             true,
@@ -1287,7 +1286,7 @@ namespace Selnevel.elroVo.Binder.Import
                             }
 
                             //すべてのファイル名リストを取得
-                            string[] fileNameList = binderFile.GetOriginalFileList();
+                            ReadOnlyCollection<string> fileNameList = binderFile.GetOriginalFileList();
                             // Names pass through combineFolderPath, and a name resolving outside
                             // the folder ends the loop with OriginalFileBindError. Pages already
                             // inserted stay.
@@ -1390,7 +1389,7 @@ namespace Selnevel.elroVo.Binder.Import
                     // チャプター数を取得
                     int chapterCount = m_binderFile.EditDocument.GetChapterCount();
                     if ((chapterCount == 0)
-                        && (!convertData.IsSignature) && (docInsertMode != CPDFL.IwInsertPagesMode.Internalize_all))
+                        && (!convertData.IsSignature) && (docInsertMode != CPDFL.IwInsertPagesMode.InsertInternalize))
                     {
                         if (i_isForPrint)
                         {
@@ -1566,7 +1565,7 @@ namespace Selnevel.elroVo.Binder.Import
                        i_importFile.ChapterName,
                        false,
                        false,
-                       convertData.InsertPagesMode,
+                       (CPDFL.IwInsertPagesMode)convertData.InsertPagesMode,
                        m_insertChapterIndex,
                        i_isPageImport,
                        isCreateTempbl,

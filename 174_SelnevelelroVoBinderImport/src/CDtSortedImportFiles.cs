@@ -161,7 +161,7 @@ namespace Selnevel.elroVo.Binder.Import
                 // stored element, while the caller's own value keeps its old result.
                 switch (CDtFileUtility.CheckFileType(i_importFile.FilePath))
                 {
-                    case DtImportFileType.Binder:
+                    case DtImportFileType.IWB:
                         _binderFiles.Add(i_importFile);
                         break;
                     case DtImportFileType.IWD:
@@ -170,17 +170,17 @@ namespace Selnevel.elroVo.Binder.Import
                     case DtImportFileType.PDF:
                         _pdfFiles.Add(i_importFile);
                         break;
-                    case DtImportFileType.App:
+                    case DtImportFileType.ApplicationFile:
                         _appFiles.Add(i_importFile);
                         break;
-                    case DtImportFileType.Image:
+                    case DtImportFileType.ImageFile:
                         _imageFiles.Add(i_importFile);
                         break;
                     case DtImportFileType.NotExist:
                         i_importFile.Result = DtImportResult.ExistErrorImportFile;
                         _notSupportedFiles.Add(i_importFile);
                         break;
-                    case DtImportFileType.NotSupport:
+                    case DtImportFileType.NotSupportedFile:
                         i_importFile.Result = DtImportResult.NotSupportFile;
                         _notSupportedFiles.Add(i_importFile);
                         break;

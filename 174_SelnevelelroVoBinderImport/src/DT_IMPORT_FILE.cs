@@ -212,7 +212,7 @@ namespace Selnevel.elroVo.Binder.Import
 
             _filePath = i_filePath;
             _password = null;
-            _isImportOriginalFile = DtIsImportOriginalFile.None;
+            _isImportOriginalFile = DtIsImportOriginalFile.Default;
             _chapterName = null;
             // Every constructor except the five-argument one starts the result at Ok.
             _result = DtImportResult.Ok;
@@ -233,7 +233,7 @@ namespace Selnevel.elroVo.Binder.Import
 
             _filePath = i_filePath;
             _password = i_password;
-            _isImportOriginalFile = DtIsImportOriginalFile.None;
+            _isImportOriginalFile = DtIsImportOriginalFile.Default;
             _chapterName = null;
             _result = DtImportResult.Ok;
             _exception = null;

@@ -11,6 +11,7 @@ using System.Windows.Media.TextFormatting;
 using Selnevel.elroVo.Common.FontManager;
 using Selnevel.iW.Common.Library.Data;
 using Selnevel.elroVo.Binder.Common;
+using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 using System.Diagnostics.CodeAnalysis;
 using Point = System.Drawing.Point;
 using Size = System.Drawing.Size;
@@ -138,15 +139,15 @@ namespace Selnevel.elroVo.Binder.Text
                         // Y+10). Any other angle leaves it unrotated.
                         int baseX = i_point.X - gdtPoint.X;
                         int baseY = i_point.Y - gdtPoint.Y;
-                        if (DtAngle.ANGLE_90 == i_angle)
+                        if (DtAngle.Angle90 == i_angle)
                         {
                             gdtPoint = new Point(i_point.X - baseY, i_point.Y + baseX);
                         }
-                        else if (DtAngle.ANGLE_180 == i_angle)
+                        else if (DtAngle.Angle180 == i_angle)
                         {
                             gdtPoint = new Point(i_point.X + baseX, i_point.Y + baseY);
                         }
-                        else if (DtAngle.ANGLE_270 == i_angle)
+                        else if (DtAngle.Angle270 == i_angle)
                         {
                             gdtPoint = new Point(i_point.X + baseY, i_point.Y - baseX);
                         }
@@ -175,7 +176,7 @@ namespace Selnevel.elroVo.Binder.Text
                         if (FontStyles.Italic == glyphRun.GlyphRun.GlyphTypeface.Style ||
                             FontStyles.Oblique == glyphRun.GlyphRun.GlyphTypeface.Style)
                         {
-                            Typeface tfNormal = CDtFontManager.GetTypeface(dtFont.Font, false, false, DtFontMatchingListAction.UseCurrentList);
+                            Typeface tfNormal = CDtFontManager.GetTypeface(dtFont.Font, false, false, DtFontMatchingListAction.NoInitialize);
 
                             if (null != tfNormal &&
                                 FontStyles.Normal == tfNormal.Style)
@@ -187,7 +188,7 @@ namespace Selnevel.elroVo.Binder.Text
                         bool isBold = false;
                         // The family is looked up as bold with the italic state found above. If
                         // the run's weight matches that bold face, the run is bold.
-                        Typeface tfItalic = CDtFontManager.GetTypeface(dtFont.Font, isItalic, true, DtFontMatchingListAction.UseCurrentList);
+                        Typeface tfItalic = CDtFontManager.GetTypeface(dtFont.Font, isItalic, true, DtFontMatchingListAction.NoInitialize);
                         if (glyphRun.GlyphRun.GlyphTypeface.Weight == tfItalic.Weight)
                         {
                             // イタリック(オブリーク)と標準化ボールド(見出し)以上の太さが判別できれば正規のボールドの状態を検索して、
@@ -405,7 +406,7 @@ namespace Selnevel.elroVo.Binder.Text
                 {
                     bool isItalic = (DtFontStyle.Italic == (DtFontStyle.Italic & i_fontInfo.Style)) ? true : false;
                     bool isBold = (DtFontStyle.Bold == (DtFontStyle.Bold & i_fontInfo.Style)) ? true : false;
-                    typeface = CDtFontManager.GetTypeface(i_fontInfo.Font, isItalic, isBold, DtFontMatchingListAction.UseCurrentList);
+                    typeface = CDtFontManager.GetTypeface(i_fontInfo.Font, isItalic, isBold, DtFontMatchingListAction.NoInitialize);
                 }
                 catch (CDtInvalidFontException)
                 {

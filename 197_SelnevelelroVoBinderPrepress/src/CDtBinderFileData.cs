@@ -24,7 +24,7 @@ namespace Selnevel.elroVo.Binder.Prepress
         #region コンストラクタ、デストラクタ
 
         /// <summary>
-        /// This starts with no master file, so every property is cleared and PrintMode is SIMPLEX.
+        /// This starts with no master file, so every property is cleared and PrintMode is None.
         /// SavedMinPaperSize, CurrentDevice and StampManager read from the master, so they throw
         /// NullReferenceException until a master is set.
         /// </summary>
@@ -92,7 +92,7 @@ namespace Selnevel.elroVo.Binder.Prepress
 
                     // The fresh stamp manager goes on the working copy only. The StampManager
                     // property reads the master's document, not this copy.
-                    this.EditDocument.SetDocumentValue(DtAttribute.STAMPMANAGER, new CDtStampManager());
+                    this.EditDocument.SetDocumentValue(DtAttribute.StampSetting, new CDtStampManager());
                 }
                 else
                 {
@@ -211,7 +211,7 @@ namespace Selnevel.elroVo.Binder.Prepress
         {
             get
             {
-                return this.m_masterBinderFile.EditDocument.GetDocumentValue(DtAttribute.STAMPMANAGER) as CDtStampManager;
+                return this.m_masterBinderFile.EditDocument.GetDocumentValue(DtAttribute.StampSetting) as CDtStampManager;
             }
         }
 
@@ -231,7 +231,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                 this.EditDocument.Dispose();
                 this.EditDocument = null;
             }
-            this.PrintMode = DtPrintMode.SIMPLEX;
+            this.PrintMode = DtPrintMode.None;
         }
 
         /// <summary>

@@ -3,9 +3,9 @@ using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using Selnevel.iW.Common.Exception;
 using Selnevel.elroVo.Binder.Common;
-using Selnevel.elroVo.Binder.Common.Text;
+using Selnevel.elroVo.Binder.Text;
 using Selnevel.elroVo.DocumentModel.Common;
-using Selnevel.elroVo.DocumentModel.PDFModel.Common;
+using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 
 namespace Selnevel.elroVo.Binder.Prepress
 {

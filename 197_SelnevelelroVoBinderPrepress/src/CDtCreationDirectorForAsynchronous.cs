@@ -951,10 +951,10 @@ namespace Selnevel.elroVo.Binder.Prepress
                                             }
 
                                             // チャプターの先頭ページ以降のトンボや任意Blkなどの非ページを探す。
-                                            while (!prepressPosition.IsInvalid && m_prepressList[prepressPosition.PrepressIndex].PrintedPaperType != DtPrintedPaperType.Paper)
+                                            while (!prepressPosition.IsInvalid && m_prepressList[prepressPosition.PrepressIndex].PrintedPaperType != DtPrintedPaperType.Normal)
                                             {
                                                 // Steps back one laid-out page at a time while the
-                                                // page's prepress is not DtPrintedPaperType.Paper.
+                                                // page's prepress is not DtPrintedPaperType.Normal.
                                                 // Stepping back from flat index 0 gives (-1,-1),
                                                 // which ends the loop.
                                                 int prev = prepressAnalyzer.GetLayoutedPageIndex(prepressPosition);
@@ -1218,7 +1218,7 @@ namespace Selnevel.elroVo.Binder.Prepress
         {
             CDtPrepressPosition position = i_position;
 
-            if (m_prepressList[i_position.PrepressIndex].PrintStyle != DtPrintStyle.Single)
+            if (m_prepressList[i_position.PrepressIndex].PrintStyle != DtPrintStyle.OneSide)
             {
                 if (this.isLastLayoutablePage(i_position))
                 {
@@ -1235,11 +1235,11 @@ namespace Selnevel.elroVo.Binder.Prepress
 
             CDtPrepress prepress = m_prepressList[i_position.PrepressIndex];
 
-            // Number of pages to look back: 2 for Duplex, 4 for Booklet, and 0 for any other
+            // Number of pages to look back: 2 for BothSides, 4 for Booklet, and 0 for any other
             // style, which returns i_position unchanged.
             int backIndex = 0;
 
-            if (prepress.PrintStyle == DtPrintStyle.Duplex)
+            if (prepress.PrintStyle == DtPrintStyle.BothSides)
             {
                 backIndex = 2;
             }
@@ -1271,7 +1271,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                 }
 
                 // Later matches overwrite earlier ones, so the result is the blank page farthest
-                // back within the window. Example: Duplex at (2,0), where prepress 1 has 8 pages.
+                // back within the window. Example: BothSides at (2,0), where prepress 1 has 8 pages.
                 // If (1,7) and (1,6) are both blank, this returns (1,6); if only (1,7) is blank,
                 // (1,7).
                 if (m_prepressList[prepressIndex].LayoutedPageList[page].IsBlank)

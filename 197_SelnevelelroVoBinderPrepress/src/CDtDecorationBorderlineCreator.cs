@@ -1,8 +1,5 @@
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Binder.Common;
-using Selnevel.elroVo.Binder.Enums;
-using Selnevel.elroVo.DocumentModel.PDF.Abstract;
-using Selnevel.elroVo.DocumentModel.PDFInfo;
 using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 using System;
 using System.Collections.Generic;
@@ -152,21 +149,21 @@ namespace Selnevel.elroVo.Binder.Prepress
             s_borderlineTable = new Dictionary<DtBorderline, Tuple<LineTypes, double>>()
             {
                 // 細線(単)
-                { DtBorderline.FineSingleLine, new Tuple<LineTypes, double>(LineTypes.SOLID, FINE ) },
+                { DtBorderline.SolidThin, new Tuple<LineTypes, double>(LineTypes.Solid, FINE ) },
                 // 標準線(単)
-                { DtBorderline.NomalSingleLine, new Tuple<LineTypes, double>(LineTypes.SOLID, NORMAL ) },
+                { DtBorderline.NormalSingleLine, new Tuple<LineTypes, double>(LineTypes.Solid, NORMAL ) },
                 // 太線(単)
-                { DtBorderline.BoldSingleLine, new Tuple<LineTypes, double>(LineTypes.SOLID, BOLD ) },
+                { DtBorderline.SolidThick, new Tuple<LineTypes, double>(LineTypes.Solid, BOLD ) },
                 // 標準線(2点破線)
-                { DtBorderline.NormalDash2Line, new Tuple<LineTypes, double>(LineTypes.DASH, FINE ) },
+                { DtBorderline.NormalDash2Line, new Tuple<LineTypes, double>(LineTypes.Dash, FINE ) },
                 // 標準線(一点鎖線)
-                { DtBorderline.NormalDashDotLine, new Tuple<LineTypes, double>(LineTypes.DASH_DOT, FINE) },
+                { DtBorderline.NormalDashDotLine, new Tuple<LineTypes, double>(LineTypes.DashDot, FINE) },
                 // 標準線(3点鎖線)
-                { DtBorderline.NormalDashDotDotLine, new Tuple<LineTypes, double>(LineTypes.DASH_DOT_DOT, FINE) },
+                { DtBorderline.NormalDashDotDotLine, new Tuple<LineTypes, double>(LineTypes.DashDotDot, FINE) },
                 // 標準線(点線)
-                { DtBorderline.NormalDottedLine, new Tuple<LineTypes, double>(LineTypes.DOT, FINE ) },
+                { DtBorderline.NormalDottedLine, new Tuple<LineTypes, double>(LineTypes.Dot, FINE ) },
                 // トリムマーク
-                { DtBorderline.CropMarksSolidLine, new Tuple<LineTypes, double>(LineTypes.SOLID, FINE ) },
+                { DtBorderline.CropMarksSolidLine, new Tuple<LineTypes, double>(LineTypes.Solid, FINE ) },
             };
         }
 

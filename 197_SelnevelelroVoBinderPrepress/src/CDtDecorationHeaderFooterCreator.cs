@@ -7,6 +7,7 @@ using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Binder.Common;
 using Selnevel.elroVo.Binder.Device;
 using Selnevel.elroVo.Binder.Text;
+using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 
 namespace Selnevel.elroVo.Binder.Prepress
 {
@@ -759,7 +760,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                 ReadOnlyCollection<CDtGlyphData> glyphDataClass = null;
                 try
                 {
-                    glyphDataClass = CDtTextFormatter.AlignGlyphs(i_text, i_fontSettings, new Point(0, 0), i_boundWidth, i_horizontalAlignment, DtVerticalAlignment.Bottom, 1.0, DtAngle.Angle_0);
+                    glyphDataClass = CDtTextFormatter.AlignGlyphs(i_text, i_fontSettings, new Point(0, 0), i_boundWidth, i_horizontalAlignment, DtVerticalAlignment.Bottom, 1.0, DtAngle.Angle0);
                 }
                 catch (CDtNotAlignWidthException ex)
                 {
@@ -909,11 +910,11 @@ namespace Selnevel.elroVo.Binder.Prepress
 
                 DtDecorationItemImageScaling scalingMode = DtDecorationItemImageScaling.None;
                 double scale = 0.0;
-                if (i_headerFooterPosition.ImageScalingType == CDtHeaderFooterPosition.DtHeaderFooterImageScalingType.Adjust)
+                if (i_headerFooterPosition.ImageScalingType == CDtHeaderFooterPosition.DtHeaderFooterImageScalingType.OriginalSize)
                 {
                     scale = 1.0 * i_decorationScale;
                 }
-                else if (i_headerFooterPosition.ImageScalingType == CDtHeaderFooterPosition.DtHeaderFooterImageScalingType.NotAdjust)
+                else if (i_headerFooterPosition.ImageScalingType == CDtHeaderFooterPosition.DtHeaderFooterImageScalingType.Free)
                 {
                     scale = (i_headerFooterPosition.Scale / 100.0) * i_decorationScale;
                 }

@@ -7,6 +7,7 @@ namespace Selnevel.elroVo.Binder.Prepress
 	using Selnevel.iW.Common.Library.Data;
 	using Selnevel.elroVo.Binder.Common;
 	using Selnevel.elroVo.Binder.Text;
+	using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 
 	/// <summary>
 	/// スタンプ演出の生成機能クラス
@@ -425,15 +426,15 @@ namespace Selnevel.elroVo.Binder.Prepress
 				double scaling = 0;
 
 				// スケーリングタイプと倍率の作成
-				if (i_imageStampData.ImageScaling == DtStampImageScaling.FitInternal) {
+				if (i_imageStampData.ImageScaling == DtStampImageScaling.FitPaper) {
 					// The decoration scale is not applied here because the drawing area later fits
 					// the image to the bound area.
 					scalingMode = DtDecorationItemImageScaling.FitInternal;
 					scaling = 1;
-				} else if (i_imageStampData.ImageScaling == DtStampImageScaling.OriginalSize) {
+				} else if (i_imageStampData.ImageScaling == DtStampImageScaling.Original) {
 					scaling = 1 * i_decorationScale;
-				} else if (i_imageStampData.ImageScaling == DtStampImageScaling.Zoom) {
-					// Zoom is a percentage: 150 with a decoration scale of 2 gives 3.0.
+				} else if (i_imageStampData.ImageScaling == DtStampImageScaling.Free) {
+					// Free is a percentage: 150 with a decoration scale of 2 gives 3.0.
 					scaling = (i_imageStampData.Zoom / 100.0) * i_decorationScale;
 				} else {
 					var exception = new ArgumentException("イメージの拡縮設定が不正なスタンプデータが指定されました");
@@ -701,7 +702,7 @@ namespace Selnevel.elroVo.Binder.Prepress
 			try {
 				CDtDefines.LOGGER.LogLocalFunctionStart(CURRENT_FUNCTION_NAME, "Argument1 = {0} : Argument2 = {1} : Argument3 = {2}", i_stampDecorationBase, i_areaWidth, i_areaHeight);
 
-				if (i_stampDecorationBase.AngleType ==  DtStampAngleType.Original) {
+				if (i_stampDecorationBase.AngleType ==  DtStampAngleType.Free) {
 					// 角度種類がオリジナル角度の場合、指定された角度を返す
 					paramCreate = i_stampDecorationBase.Angle;
 				} else {
@@ -715,9 +716,9 @@ namespace Selnevel.elroVo.Binder.Prepress
 
 					// 回転の方向によって描画角度が変化する
 					var stampAngleDegrees = stampAngle * (180 / Math.PI);
-					if (i_stampDecorationBase.AngleType == DtStampAngleType.Left) {
+					if (i_stampDecorationBase.AngleType == DtStampAngleType.RightUp) {
 						paramCreate = -stampAngleDegrees;
-					} else if (i_stampDecorationBase.AngleType == DtStampAngleType.Right) {
+					} else if (i_stampDecorationBase.AngleType == DtStampAngleType.RightDown) {
 						paramCreate = stampAngleDegrees;
 					}
 				}

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Selnevel.elroVo.Binder.Common;
-using Selnevel.elroVo.Binder.Prepress.Control.Scrivener.XObject;
+using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 using System.Drawing;
 using Selnevel.elroVo.Binder.Text;
 using System.Collections.ObjectModel;
@@ -38,17 +38,17 @@ namespace Selnevel.elroVo.Binder.Prepress
 
                 // Square paper counts as upright; only a width strictly greater than the height is
                 // landscape.
-                DtPaperOrient orient = DtPaperOrient.Vertical;
+                DtPaperOrient orient = DtPaperOrient.Portrait;
                 if (i_properties.PageWidth > i_properties.PageHeight)
                 {
-                    orient = DtPaperOrient.Horizontal;
+                    orient = DtPaperOrient.Landscape;
                 }
 
                 CDtTabShape tabShape = null;
 
                 // A custom format needs TabCustomData. Its absence throws ArgumentException, which
                 // the catch below logs and rethrows.
-                if (i_properties.TabPaperFormat == DtTabPaperFormat.Custom)
+                if (i_properties.TabPaperFormat == DtTabPaperFormat.CustomTab)
                 {
                     // カスタム可変サイズのタブ作成の場合
 
@@ -141,7 +141,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                 // DivideByZeroException, and a chapter number below 1 gives a negative remainder.
                 Math.DivRem((i_chapterCount - 1), i_tabShape.TabCount, out verticalCount);
 
-                if (i_tabPaperOrder == DtTabPaperOrder.FrontToRearSurface)
+                if (i_tabPaperOrder == DtTabPaperOrder.UpperFromLower)
                 {
                     // Reverse order counts positions from the far end of the sheet. With TabCount
                     // 5, position 1 becomes 5 - 1 - 1 = 3.
@@ -158,7 +158,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                 // quarter turn from the paper's right edge and its width and height swap. With
                 // paper width 600 and an area at X 10, Y 50, 30 wide and 100 high, the result is X
                 // 600 - 50 - 100 = 450, Y 10, 100 wide and 30 high.
-                if (i_orient == DtPaperOrient.Horizontal)
+                if (i_orient == DtPaperOrient.Landscape)
                 {
                     // 横の場合は座標変換.
                     int x = i_paperWidth - stringAreaBase.Y - stringAreaBase.Height;
@@ -357,82 +357,82 @@ namespace Selnevel.elroVo.Binder.Prepress
                 // On upright paper the text runs along the tab's height. Inside alignments turn it
                 // 90 degrees and align to the top; outside alignments turn it 270 degrees and
                 // align to the bottom.
-                if (i_orient == DtPaperOrient.Vertical)
+                if (i_orient == DtPaperOrient.Portrait)
                 {
                     returnSetting.AreaWidth = i_drawArea.Height;
-                    if (i_alignment == DtTabPrintAlignment.ClockwiseInsideLeft)
+                    if (i_alignment == DtTabPrintAlignment.LeftTop)
                     {
                         returnSetting.Angle = DtAngle.Angle90;
                         returnSetting.HorizontalAlignment = DtHorizontalAlignment.Left;
                         returnSetting.VerticalAlignment = DtVerticalAlignment.Top;
                     }
-                    else if (i_alignment == DtTabPrintAlignment.ClockwiseInsideCenter)
+                    else if (i_alignment == DtTabPrintAlignment.CenterTop)
                     {
                         returnSetting.Angle = DtAngle.Angle90;
                         returnSetting.HorizontalAlignment = DtHorizontalAlignment.Center;
                         returnSetting.VerticalAlignment = DtVerticalAlignment.Top;
                     }
-                    else if (i_alignment == DtTabPrintAlignment.ClockwiseInsideRight)
+                    else if (i_alignment == DtTabPrintAlignment.RightTop)
                     {
                         returnSetting.Angle = DtAngle.Angle90;
                         returnSetting.HorizontalAlignment = DtHorizontalAlignment.Right;
                         returnSetting.VerticalAlignment = DtVerticalAlignment.Top;
                     }
-                    else if (i_alignment == DtTabPrintAlignment.ClockwiseOutsideLeft)
+                    else if (i_alignment == DtTabPrintAlignment.LeftBottom)
                     {
                         returnSetting.Angle = DtAngle.Angle270;
                         returnSetting.HorizontalAlignment = DtHorizontalAlignment.Left;
                         returnSetting.VerticalAlignment = DtVerticalAlignment.Bottom;
                     }
-                    else if (i_alignment == DtTabPrintAlignment.ClockwiseOutsideCenter)
+                    else if (i_alignment == DtTabPrintAlignment.CenterBottom)
                     {
                         returnSetting.Angle = DtAngle.Angle270;
                         returnSetting.HorizontalAlignment = DtHorizontalAlignment.Center;
                         returnSetting.VerticalAlignment = DtVerticalAlignment.Bottom;
                     }
-                    else if (i_alignment == DtTabPrintAlignment.ClockwiseOutsideRight)
+                    else if (i_alignment == DtTabPrintAlignment.RightBottom)
                     {
                         returnSetting.Angle = DtAngle.Angle270;
                         returnSetting.HorizontalAlignment = DtHorizontalAlignment.Right;
                         returnSetting.VerticalAlignment = DtVerticalAlignment.Bottom;
                     }
                 }
-                else if (i_orient == DtPaperOrient.Horizontal)
+                else if (i_orient == DtPaperOrient.Landscape)
                 {
                     // On landscape paper the text runs along the tab's width. Inside alignments
                     // turn it 180 degrees; outside alignments leave it at 0.
                     returnSetting.AreaWidth = i_drawArea.Width;
-                    if (i_alignment == DtTabPrintAlignment.ClockwiseInsideLeft)
+                    if (i_alignment == DtTabPrintAlignment.LeftTop)
                     {
                         returnSetting.Angle = DtAngle.Angle180;
                         returnSetting.HorizontalAlignment = DtHorizontalAlignment.Left;
                         returnSetting.VerticalAlignment = DtVerticalAlignment.Top;
                     }
-                    else if (i_alignment == DtTabPrintAlignment.ClockwiseInsideCenter)
+                    else if (i_alignment == DtTabPrintAlignment.CenterTop)
                     {
                         returnSetting.Angle = DtAngle.Angle180;
                         returnSetting.HorizontalAlignment = DtHorizontalAlignment.Center;
                         returnSetting.VerticalAlignment = DtVerticalAlignment.Top;
                     }
-                    else if (i_alignment == DtTabPrintAlignment.ClockwiseInsideRight)
+                    else if (i_alignment == DtTabPrintAlignment.RightTop)
                     {
                         returnSetting.Angle = DtAngle.Angle180;
                         returnSetting.HorizontalAlignment = DtHorizontalAlignment.Right;
                         returnSetting.VerticalAlignment = DtVerticalAlignment.Top;
                     }
-                    else if (i_alignment == DtTabPrintAlignment.ClockwiseOutsideLeft)
+                    else if (i_alignment == DtTabPrintAlignment.LeftBottom)
                     {
                         returnSetting.Angle = DtAngle.Angle0;
                         returnSetting.HorizontalAlignment = DtHorizontalAlignment.Left;
                         returnSetting.VerticalAlignment = DtVerticalAlignment.Bottom;
                     }
-                    else if (i_alignment == DtTabPrintAlignment.ClockwiseOutsideCenter)
+                    else if (i_alignment == DtTabPrintAlignment.CenterBottom)
                     {
                         returnSetting.Angle = DtAngle.Angle0;
                         returnSetting.HorizontalAlignment = DtHorizontalAlignment.Center;
                         returnSetting.VerticalAlignment = DtVerticalAlignment.Bottom;
                     }
-                    else if (i_alignment == DtTabPrintAlignment.ClockwiseOutsideRight)
+                    else if (i_alignment == DtTabPrintAlignment.RightBottom)
                     {
                         returnSetting.Angle = DtAngle.Angle0;
                         returnSetting.HorizontalAlignment = DtHorizontalAlignment.Right;

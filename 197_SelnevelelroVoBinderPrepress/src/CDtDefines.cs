@@ -18,6 +18,28 @@ namespace Selnevel.elroVo.Binder.Prepress
         public static readonly CIwLogger LOGGER = CIwLogManager.GetLogger(MODULE_ID);
 
         /// <summary>
+        /// コード分析の抑制で使用するカテゴリ
+        /// </summary>
+        internal static class SuppressMessageCategories
+        {
+            /// <summary>
+            /// CA1506 のカテゴリ
+            /// </summary>
+            public const string CA1506 = "Microsoft.Maintainability";
+        }
+
+        /// <summary>
+        /// コード分析の抑制で使用するチェックID
+        /// </summary>
+        internal static class SuppressMessageCheckIds
+        {
+            /// <summary>
+            /// クラス結合の過多
+            /// </summary>
+            public const string CA1506 = "CA1506:AvoidExcessiveClassCoupling";
+        }
+
+        /// <summary>
         /// 印刷用原稿エラー番号定義
         /// </summary>
         /// <remarks>内部で発行しているエラー番号。エラーを見た使用者には具体的には理解できない。</remarks>

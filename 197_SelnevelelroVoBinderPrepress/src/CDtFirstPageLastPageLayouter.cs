@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Selnevel.elroVo.Binder.Common;
-using Selnevel.elroVo.CommonPaperUtility;
+using Selnevel.elroVo.Common.PaperUtility;
 
 namespace Selnevel.elroVo.Binder.Prepress
 {
@@ -46,9 +46,9 @@ namespace Selnevel.elroVo.Binder.Prepress
                         "Argument1 = {0} : Argument2 = {1} : Argument3 = {2} : Argument4 = {3} : Argument5 = {4}",
                         i_prepressList, i_settingsManager, i_prepressCreatorSettings, i_prepress, i_isChangePaper);
 
-                // Only the Want setting adds the blank inside-cover page. Every other value leaves
+                // Only the FirstPageOnly setting adds the blank inside-cover page. Every other value leaves
                 // i_prepress unchanged.
-                if(i_prepressCreatorSettings.PrintFirstPage == DtPrintFirstPage.Want)
+                if(i_prepressCreatorSettings.PrintFirstPage == DtPrintFirstPage.FirstPageOnly)
                 {
                     // 表紙裏白きりレイアウトレイアウト
                     CDtLayoutedPage layoutedPage = null;
@@ -92,7 +92,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                     if(layoutedPageCount == 1 && canLayout == true)
                     {
                         // 片面製本はレイアウトを行わない
-                        if(i_prepressCreatorSettings.PrintStyle != DtPrintStyle.One)
+                        if(i_prepressCreatorSettings.PrintStyle != DtPrintStyle.OneSide)
                         {
                             // 用紙変更の場合は、ここではレイアウトを行わない
                             if(i_isChangePaper == false)
@@ -150,10 +150,10 @@ namespace Selnevel.elroVo.Binder.Prepress
                     i_createPrepressCreatorSettingsCreateFunc);
 
                 // Callers always get a non-null position. This default comes back when
-                // PrintLastPage is DoNot or no trailing page is found.
+                // PrintLastPage is FollowPageOrder or no trailing page is found.
                 movedPagePosition = new CDtPrepressPosition();
                 // 裏表紙白きり印刷チェック
-                if(i_prepressCreatorSettings.PrintLastPage != DtPrintLastPage.DoNot)
+                if(i_prepressCreatorSettings.PrintLastPage != DtPrintLastPage.FollowPageOrder)
                 {
                     // 最後に出力するページのPrepressのポジション情報と、その手前に出力するページのPrepressのポジション情報を取得
                     Tuple<CDtPrepressPosition, CDtPrepressPosition> lastPages = findLastPages(i_prepressList, i_prepressCreatorSettings);
@@ -203,8 +203,8 @@ namespace Selnevel.elroVo.Binder.Prepress
 
                 // 先頭ページの終端位置を取得する(2枚目がある場合は2枚目)
                 CDtPrepressPosition endLayoutedPagePosition = firstPages.Item1;
-                // With PrintFirstPage Want the forward search stops after one page and Item2 stays
-                // null, so the end is Item1. With DoNot the end is the position right after the
+                // With PrintFirstPage FirstPageOnly the forward search stops after one page and Item2 stays
+                // null, so the end is Item1. With FollowPageOrder the end is the position right after the
                 // first laid-out page.
                 if(firstPages.Item2 != null)
                 {
@@ -275,9 +275,9 @@ namespace Selnevel.elroVo.Binder.Prepress
 
                     // 表紙裏白きりを行う場合は1枚目、行わない場合は2枚目が設定された時点で終了
                     if((firstLayoutedPagePosition != null &&
-                        i_prepressCreatorSettings.PrintFirstPage == DtPrintFirstPage.Want) ||
+                        i_prepressCreatorSettings.PrintFirstPage == DtPrintFirstPage.FirstPageOnly) ||
                        (secondLayoutedPagePosition != null &&
-                        i_prepressCreatorSettings.PrintFirstPage == DtPrintFirstPage.DoNot))
+                        i_prepressCreatorSettings.PrintFirstPage == DtPrintFirstPage.FollowPageOrder))
                     {
                         break;
                     }
@@ -350,7 +350,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                     }
 
                     // 片面製本の裏は、最後のページを使用しない
-                    if(prepress.PrintStyle == DtPrintStyle.One)
+                    if(prepress.PrintStyle == DtPrintStyle.OneSide)
                     {
                         break;
                     }
@@ -406,9 +406,9 @@ namespace Selnevel.elroVo.Binder.Prepress
 
                     // 1ページ出力のモードでは1枚目、2ページ出力のモードでは2枚目が設定された時点で終了
                     if((firstLayoutedPagePosition != null &&
-                        i_prepressCreatorSettings.PrintLastPage == DtPrintLastPage.Want) ||
+                        i_prepressCreatorSettings.PrintLastPage == DtPrintLastPage.AlwaysLastPage) ||
                        (secondLayoutedPagePosition != null &&
-                        i_prepressCreatorSettings.PrintLastPage == DtPrintLastPage.WantBothSides))
+                        i_prepressCreatorSettings.PrintLastPage == DtPrintLastPage.AlwaysTwoPage))
                     {
                         break;
                     }

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using Selnevel.elroVo.Binder.Common;
-using Selnevel.elroVo.CommonPaperUtility;
+using Selnevel.elroVo.Common.PaperUtility;
 using System.Linq;
 
 namespace Selnevel.elroVo.Binder.Prepress

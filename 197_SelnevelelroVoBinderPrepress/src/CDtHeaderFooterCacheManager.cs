@@ -40,7 +40,7 @@ namespace Selnevel.elroVo.Binder.Prepress
 
         /// <summary>
         /// Stores chapter range data for one area of one page type. Page types other than
-        /// DocumentPage and LayoutedPage are ignored without an error.
+        /// Chapter (document pages) and Prepress (layouted pages) are ignored without an error.
         /// </summary>
         public void CacheRangeData(DtHeaderFooterPageType i_pageType, CDtHeaderFooterArea.DtArea i_area, CDtHeaderFooterRangeData i_position, int i_lastChapterIndex)
         {
@@ -59,11 +59,11 @@ namespace Selnevel.elroVo.Binder.Prepress
                     throw ex;
                 }
 
-                if (DtHeaderFooterPageType.DocumentPage == i_pageType)
+                if (DtHeaderFooterPageType.Chapter == i_pageType)
                 {
                     m_documentPage[i_area].CachePositionData(i_position, i_lastChapterIndex);
                 }
-                else if (DtHeaderFooterPageType.LayoutedPage == i_pageType)
+                else if (DtHeaderFooterPageType.Prepress == i_pageType)
                 {
                     m_layoutedPage[i_area].CachePositionData(i_position, i_lastChapterIndex);
                 }
@@ -127,7 +127,7 @@ namespace Selnevel.elroVo.Binder.Prepress
         }
 
         /// <summary>
-        /// Returns null when the page type is neither DocumentPage nor LayoutedPage. Otherwise it
+        /// Returns null when the page type is neither Chapter nor Prepress. Otherwise it
         /// returns whatever the area's cache holds for the chapter.
         /// </summary>
         public CDtHeaderFooterRangeData GetRangeData(DtHeaderFooterPageType i_pageType, CDtHeaderFooterArea.DtArea i_area, int i_chapterIndex)
@@ -146,11 +146,11 @@ namespace Selnevel.elroVo.Binder.Prepress
                     throw ex;
                 }
 
-                if (DtHeaderFooterPageType.DocumentPage == i_pageType)
+                if (DtHeaderFooterPageType.Chapter == i_pageType)
                 {
                     result = m_documentPage[i_area].GetPosition(i_chapterIndex);
                 }
-                else if (DtHeaderFooterPageType.LayoutedPage == i_pageType)
+                else if (DtHeaderFooterPageType.Prepress == i_pageType)
                 {
                     result = m_layoutedPage[i_area].GetPosition(i_chapterIndex);
                 }

@@ -14,6 +14,7 @@ using Selnevel.elroVo.DocumentModel.Common;
 /// </summary>
 namespace Selnevel.elroVo.Binder.Prepress
 {
+    using Convert = System.Convert;
     /// <summary>
     /// ヘッダーフッター設定情報保持クラス
     /// </summary>
@@ -254,7 +255,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                     throw ae;
                 }
 
-                if (i_area == CDtHeaderFooterArea.DtArea.Unknown)
+                if (i_area == CDtHeaderFooterArea.DtArea.None)
                 {
                     string message = string.Format(CultureInfo.CurrentCulture, "描画領域の指定が間違っていています。DtArea: {0}", i_area);
                     ArgumentException ae = new ArgumentException(message, "i_area");
@@ -310,7 +311,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                     throw ae;
                 }
 
-                if (i_area == CDtHeaderFooterArea.DtArea.Unknown)
+                if (i_area == CDtHeaderFooterArea.DtArea.None)
                 {
                     string message = string.Format(CultureInfo.CurrentCulture, "描画領域の指定が間違っていています。DtArea: {0}", i_area);
                     ArgumentException ae = new ArgumentException(message, "i_area");
@@ -318,7 +319,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                     throw ae;
                 }
 
-                if (i_drawPosition == CDtHeaderFooterPosition.DtPosition.Unknown)
+                if (i_drawPosition == CDtHeaderFooterPosition.DtPosition.None)
                 {
                     string message = string.Format(CultureInfo.CurrentCulture, "描画位置の指定が間違っていています。DtPosition: {0}", i_drawPosition);
                     ArgumentException ae = new ArgumentException(message, "i_drawPosition");
@@ -426,7 +427,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                     throw ae;
                 }
 
-                if (i_area == CDtHeaderFooterArea.DtArea.Unknown)
+                if (i_area == CDtHeaderFooterArea.DtArea.None)
                 {
                     string message = string.Format(CultureInfo.CurrentCulture, "描画領域の指定が間違っていています。DtArea: {0}", i_area);
                     ArgumentException ae = new ArgumentException(message, "i_area");
@@ -434,7 +435,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                     throw ae;
                 }
 
-                if (i_drawPosition == CDtHeaderFooterPosition.DtPosition.Unknown)
+                if (i_drawPosition == CDtHeaderFooterPosition.DtPosition.None)
                 {
                     string message = string.Format(CultureInfo.CurrentCulture, "描画位置の指定が間違っていています。DtPosition: {0}", i_drawPosition);
                     ArgumentException ae = new ArgumentException(message, "i_drawPosition");
@@ -509,7 +510,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                     throw ae;
                 }
 
-                if (i_area == CDtHeaderFooterArea.DtArea.Unknown)
+                if (i_area == CDtHeaderFooterArea.DtArea.None)
                 {
                     string message = string.Format(CultureInfo.CurrentCulture, "描画領域の指定が間違っていています。DtArea: {0}", i_area);
                     ArgumentException ae = new ArgumentException(message, "i_area");
@@ -686,7 +687,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                     throw ae;
                 }
 
-                if (i_area == CDtHeaderFooterArea.DtArea.Unknown)
+                if (i_area == CDtHeaderFooterArea.DtArea.None)
                 {
                     string message = string.Format(CultureInfo.CurrentCulture, "描画領域の指定が間違っていています。DtArea: {0}", i_area);
                     ArgumentException ae = new ArgumentException(message, "i_area");
@@ -765,7 +766,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                     throw ae;
                 }
 
-                if (i_area == CDtHeaderFooterArea.DtArea.Unknown)
+                if (i_area == CDtHeaderFooterArea.DtArea.None)
                 {
                     string message = string.Format(CultureInfo.CurrentCulture, "描画領域の指定が間違っています。DtArea: {0}", i_area);
                     ArgumentException ae = new ArgumentException(message, "i_area");
@@ -773,7 +774,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                     throw ae;
                 }
 
-                if (i_drawPosition == CDtHeaderFooterPosition.DtPosition.Unknown)
+                if (i_drawPosition == CDtHeaderFooterPosition.DtPosition.None)
                 {
                     string message = string.Format(CultureInfo.CurrentCulture, "描画位置の指定が間違っていています。DtPosition: {0}", i_drawPosition);
                     ArgumentException ae = new ArgumentException(message, "i_drawPosition");
@@ -814,7 +815,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                 CDtDefines.LOGGER.LogFunctionStart("CDtHeaderFooterTextManager." + Selnevel.iW.Common.Library.Log.CIwLogger.GetMethodName(), "Argument1 = {0} : Argument2 = {1} : Argument3 = {2}", i_layoutedPageIndex, i_area, i_drawPosition);
                 CheckExceptionDisposed();
 
-                if (i_area == CDtHeaderFooterArea.DtArea.Unknown)
+                if (i_area == CDtHeaderFooterArea.DtArea.None)
                 {
                     string message = string.Format(CultureInfo.CurrentCulture, "描画領域の指定が間違っていています。DtArea: {0}", i_area);
                     ArgumentException ae = new ArgumentException(message, "i_area");
@@ -822,7 +823,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                     throw ae;
                 }
 
-                if (i_drawPosition == CDtHeaderFooterPosition.DtPosition.Unknown)
+                if (i_drawPosition == CDtHeaderFooterPosition.DtPosition.None)
                 {
                     string message = string.Format(CultureInfo.CurrentCulture, "描画位置の指定が間違っていています。DtPosition: {0}", i_drawPosition);
                     ArgumentException ae = new ArgumentException(message, "i_drawPosition");
@@ -1229,10 +1230,10 @@ namespace Selnevel.elroVo.Binder.Prepress
             {
                 CDtDefines.LOGGER.LogLocalFunctionStart("CDtHeaderFooterTextManager.getHeaderFooterSettings", "Argument1 = {0}", i_pageType);
 
-                DtAttribute attribute = DtAttribute.Unknown;
+                DtAttribute attribute = default(DtAttribute);
                 if (i_pageType == DtHeaderFooterPageType.Prepress)
                 {
-                    attribute = DtAttribute.DocumentHeaderFooterInfo;
+                    attribute = DtAttribute.LayoutedPageHeaderFooter;
                 }
                 else
                 {
@@ -1266,7 +1267,7 @@ namespace Selnevel.elroVo.Binder.Prepress
         /// <returns>ドキュメントのヘッダー、フッター設定タイプ</returns>
         private DtHeaderFooterSettingType getHeaderFooterSettingType(DtHeaderFooterPageType i_pageType, CDtHeaderFooterArea.DtArea i_area)
         {
-            DtHeaderFooterSettingType settingType = DtHeaderFooterSettingType.Unknown;
+            DtHeaderFooterSettingType settingType = DtHeaderFooterSettingType.None;
 
             try
             {
@@ -1274,7 +1275,7 @@ namespace Selnevel.elroVo.Binder.Prepress
 
                 CDtHeaderFooter headerFooter = m_headerFooterSettings[i_pageType];
 
-                // Any other area yields Unknown. Unknown is not EveryChapter, so the range lookup
+                // Any other area yields None. None is not EveryChapter, so the range lookup
                 // treats it as document-wide, while the count lookups leave the walk ending at the
                 // requested page.
                 if (i_area == CDtHeaderFooterArea.DtArea.Header)
@@ -1307,14 +1308,14 @@ namespace Selnevel.elroVo.Binder.Prepress
             {
                 CDtDefines.LOGGER.LogLocalFunctionStart("CDtHeaderFooterTextManager.isUseHeaderFooterOfDocument", "Argument1 = {0}", i_pageType);
 
-                DtAttribute attribute = DtAttribute.Unknown;
+                DtAttribute attribute = default(DtAttribute);
                 if (i_pageType == DtHeaderFooterPageType.Prepress)
                 {
-                    attribute = DtAttribute.IsUseOfDocumentHeaderFooterInfo;
+                    attribute = DtAttribute.UseLayoutedHeaderFooter;
                 }
                 else
                 {
-                    attribute = DtAttribute.IsUseOfDocumentHeaderFooter;
+                    attribute = DtAttribute.UseDocumentHeaderFooter;
                 }
 
                 // A missing value means off, which makes every range DocumentOff with no area.
@@ -1355,27 +1356,27 @@ namespace Selnevel.elroVo.Binder.Prepress
                 // Chapter indexes at or past the chapter count throw ArgumentOutOfRangeException.
                 if (count > i_chapterIndex)
                 {
-                    DtAttribute attribute = DtAttribute.Unknown;
+                    DtAttribute attribute = default(DtAttribute);
                     if (i_pageType == DtHeaderFooterPageType.Prepress)
                     {
                         if (i_headerOrFooter == DtHeaderFooter.Header)
                         {
-                            attribute = DtAttribute.IsUsePrepressChapterHeader;
+                            attribute = DtAttribute.IsHeaderLayoutedPage;
                         }
                         else
                         {
-                            attribute = DtAttribute.IsUsePrepressChapterFooter;
+                            attribute = DtAttribute.IsFooterLayoutedPage;
                         }
                     }
                     else
                     {
                         if (i_headerOrFooter == DtHeaderFooter.Header)
                         {
-                            attribute = DtAttribute.IsUseOfChapterHeaderInfo;
+                            attribute = DtAttribute.IsHeaderDocumentPage;
                         }
                         else
                         {
-                            attribute = DtAttribute.IsUseOfChapterFooterInfo;
+                            attribute = DtAttribute.IsFooterDocumentPage;
                         }
                     }
 
@@ -1469,27 +1470,27 @@ namespace Selnevel.elroVo.Binder.Prepress
             {
                 CDtDefines.LOGGER.LogLocalFunctionStart(funcName, "Argument1 = {0} : Argument2 = {1} : Argument3 = {2} : Argument4 = {3}", i_pageType, i_headerOrFooter, i_chapterIndex, i_pageIndex);
 
-                DtAttribute attribute = DtAttribute.Unknown;
+                DtAttribute attribute = default(DtAttribute);
                 if (i_pageType == DtHeaderFooterPageType.Prepress)
                 {
                     if (i_headerOrFooter == DtHeaderFooter.Header)
                     {
-                        attribute = DtAttribute.IsUsePrepressChapterHeader;
+                        attribute = DtAttribute.IsHeaderLayoutedPage;
                     }
                     else
                     {
-                        attribute = DtAttribute.IsUsePrepressChapterFooter;
+                        attribute = DtAttribute.IsFooterLayoutedPage;
                     }
                 }
                 else
                 {
                     if (i_headerOrFooter == DtHeaderFooter.Header)
                     {
-                        attribute = DtAttribute.IsUseOfChapterHeaderInfo;
+                        attribute = DtAttribute.IsHeaderDocumentPage;
                     }
                     else
                     {
-                        attribute = DtAttribute.IsUseOfChapterFooterInfo;
+                        attribute = DtAttribute.IsFooterDocumentPage;
                     }
                 }
 
@@ -1539,28 +1540,28 @@ namespace Selnevel.elroVo.Binder.Prepress
                 int count = m_document.GetChapterCount();
                 if (count > i_chapterIndex)
                 {
-                    DtAttribute attribute = DtAttribute.Unknown;
+                    DtAttribute attribute = default(DtAttribute);
 
                     if (i_pageType == DtHeaderFooterPageType.Chapter)
                     {
                         if (i_headerOrFooter == DtHeaderFooter.Header)
                         {
-                            attribute = DtAttribute.IsCountHeaderInfoOfPageInChapter;
+                            attribute = DtAttribute.IsHeaderDocumentPageCount;
                         }
                         else
                         {
-                            attribute = DtAttribute.IsCountFooterInfoOfPageInChapter;
+                            attribute = DtAttribute.IsFooterDocumentPageCount;
                         }
                     }
                     else
                     {
                         if (i_headerOrFooter == DtHeaderFooter.Header)
                         {
-                            attribute = DtAttribute.IsCountHeaderInfoOfPageInPrepress;
+                            attribute = DtAttribute.IsHeaderLayoutedPageCount;
                         }
                         else
                         {
-                            attribute = DtAttribute.IsCountFooterInfoOfPageInPrepress;
+                            attribute = DtAttribute.IsFooterLayoutedPageCount;
                         }
                     }
 
@@ -1661,27 +1662,27 @@ namespace Selnevel.elroVo.Binder.Prepress
             {
                 CDtDefines.LOGGER.LogLocalFunctionStart(funcName, "Argument1 = {0} : Argument2 = {1} : Argument3 = {2} : Argument4 = {3}", i_pageType, i_headerOrFooter, i_chapterIndex, i_pageIndex);
 
-                DtAttribute attribute = DtAttribute.Unknown;
+                DtAttribute attribute = default(DtAttribute);
                 if (i_pageType == DtHeaderFooterPageType.Chapter)
                 {
                     if (i_headerOrFooter == DtHeaderFooter.Header)
                     {
-                        attribute = DtAttribute.IsCountHeaderInfoOfPageInChapter;
+                        attribute = DtAttribute.IsHeaderDocumentPageCount;
                     }
                     else
                     {
-                        attribute = DtAttribute.IsCountFooterInfoOfPageInChapter;
+                        attribute = DtAttribute.IsFooterDocumentPageCount;
                     }
                 }
                 else
                 {
                     if (i_headerOrFooter == DtHeaderFooter.Header)
                     {
-                        attribute = DtAttribute.IsCountHeaderInfoOfPageInPrepress;
+                        attribute = DtAttribute.IsHeaderLayoutedPageCount;
                     }
                     else
                     {
-                        attribute = DtAttribute.IsCountFooterInfoOfPageInPrepress;
+                        attribute = DtAttribute.IsFooterLayoutedPageCount;
                     }
                 }
 
@@ -1770,27 +1771,27 @@ namespace Selnevel.elroVo.Binder.Prepress
             {
                 CDtDefines.LOGGER.LogLocalFunctionStart(funcName, "Argument1 = {0} : Argument2 = {1} : Argument3 = {2} : Argument4 = {3}", i_pageType, i_headerOrFooter, i_chapterIndex, i_pageIndex);
 
-                DtAttribute attribute = DtAttribute.Unknown;
+                DtAttribute attribute = default(DtAttribute);
                 if (i_pageType == DtHeaderFooterPageType.Chapter)
                 {
                     if (i_headerOrFooter == DtHeaderFooter.Header)
                     {
-                        attribute = DtAttribute.IsCountChapterPageHeaderInfoOfPageInChapter;
+                        attribute = DtAttribute.IsHeaderDocumentPageChapterPageCount;
                     }
                     else
                     {
-                        attribute = DtAttribute.IsCountChapterPageFooterInfoOfPageInChapter;
+                        attribute = DtAttribute.IsFooterDocumentPageChapterPageCount;
                     }
                 }
                 else
                 {
                     if (i_headerOrFooter == DtHeaderFooter.Header)
                     {
-                        attribute = DtAttribute.IsCountChapterPageHeaderInfoOfPageInPrepress;
+                        attribute = DtAttribute.IsHeaderLayoutedPageChapterPageCount;
                     }
                     else
                     {
-                        attribute = DtAttribute.IsCountChapterPageFooterInfoOfPageInPrepress;
+                        attribute = DtAttribute.IsFooterLayoutedPageChapterPageCount;
                     }
                 }
 
@@ -2345,10 +2346,10 @@ namespace Selnevel.elroVo.Binder.Prepress
                                 }
 
                                 DtApplyTextFlag flag = DtApplyTextFlag.None;
-                                // With DrawsFirstPage set, the first page of a document-wide range
+                                // With FirstPage set, the first page of a document-wide range
                                 // receives the suppress flag. Pages in chapter ranges never get
                                 // this flag here.
-                                if (rangeData.Conditions == DtPositionDataConditions.DocumentOn && rangeData.HeaderFooterArea.DrawOption.HasFlag(DtHeaderFooterDrawOption.DrawsFirstPage) == true)
+                                if (rangeData.Conditions == DtPositionDataConditions.DocumentOn && rangeData.HeaderFooterArea.DrawOption.HasFlag(DtHeaderFooterDrawOption.FirstPage) == true)
                                 {
                                     if (rangeData.FirstDocumentPagePosition.Equals(treePosition))
                                     {
@@ -2356,9 +2357,9 @@ namespace Selnevel.elroVo.Binder.Prepress
                                     }
                                 }
 
-                                // With DrawsFirstPageInChapter set, page index 0 of every chapter
+                                // With FirstPageInChapter set, page index 0 of every chapter
                                 // receives the suppress flag.
-                                if (rangeData.HeaderFooterArea.DrawOption.HasFlag(DtHeaderFooterDrawOption.DrawsFirstPageInChapter) == true)
+                                if (rangeData.HeaderFooterArea.DrawOption.HasFlag(DtHeaderFooterDrawOption.FirstPageInChapter) == true)
                                 {
                                     if (treePosition.PageIndex == 0)
                                     {
@@ -2765,7 +2766,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                             }
 
                             DtApplyTextFlag flag = DtApplyTextFlag.None;
-                            if (rangeData.Conditions == DtPositionDataConditions.DocumentOn && rangeData.HeaderFooterArea.DrawOption.HasFlag(DtHeaderFooterDrawOption.DrawsFirstPage) == true)
+                            if (rangeData.Conditions == DtPositionDataConditions.DocumentOn && rangeData.HeaderFooterArea.DrawOption.HasFlag(DtHeaderFooterDrawOption.FirstPage) == true)
                             {
                                 if (rangeData.FirstLayoutedPagePosition.Equals(prepressPosition))
                                 {
@@ -2774,13 +2775,13 @@ namespace Selnevel.elroVo.Binder.Prepress
                             }
 
                             // Last-page suppression applies only to prepress settings that are
-                            // document-wide, have DrawsLastPage set and a print style other than
-                            // BacksideSkip, and only after the structure is created. The print
+                            // document-wide, have LastPage set and a print style other than
+                            // Booklet, and only after the structure is created. The print
                             // style value is unboxed directly to DtPrintStyle. The last page is
                             // the final layouted page of the final prepress; since pages that
                             // cannot be laid out are skipped above, no page gets this flag when
                             // that final page is one of them.
-                            if (i_pageType == DtHeaderFooterPageType.Prepress && rangeData.Conditions == DtPositionDataConditions.DocumentOn && (DtPrintStyle)m_document.GetDocumentValue(DtAttribute.PrintStyle) != DtPrintStyle.BacksideSkip && rangeData.HeaderFooterArea.DrawOption.HasFlag(DtHeaderFooterDrawOption.DrawsLastPage) == true)
+                            if (i_pageType == DtHeaderFooterPageType.Prepress && rangeData.Conditions == DtPositionDataConditions.DocumentOn && (DtPrintStyle)m_document.GetDocumentValue(DtAttribute.PrintStyle) != DtPrintStyle.Booklet && rangeData.HeaderFooterArea.DrawOption.HasFlag(DtHeaderFooterDrawOption.LastPage) == true)
                             {
                                 if (this.IsCreatedStructure == true)
                                 {
@@ -2795,7 +2796,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                                 }
                             }
 
-                            if (rangeData.HeaderFooterArea.DrawOption.HasFlag(DtHeaderFooterDrawOption.DrawsFirstPageInChapter) == true)
+                            if (rangeData.HeaderFooterArea.DrawOption.HasFlag(DtHeaderFooterDrawOption.FirstPageInChapter) == true)
                             {
                                 if (lastTreePosition.PageIndex == 0)
                                 {
@@ -3170,9 +3171,9 @@ namespace Selnevel.elroVo.Binder.Prepress
 
                 switch (i_macro)
                 {
-                    case DtHeaderFooterMacroFormat.MacroPageAndTotalPage:
-                    case DtHeaderFooterMacroFormat.MacroPageOnly:
-                    case DtHeaderFooterMacroFormat.MacroTotalPageOnly:
+                    case DtHeaderFooterMacroFormat.PageNoAndTotalPages:
+                    case DtHeaderFooterMacroFormat.PageNo:
+                    case DtHeaderFooterMacroFormat.PageNoWithHyphen:
                         // Page macros are blank on pages before the starting page. Exclusion from
                         // page counting does not blank them, so such a page shows the number of
                         // the last counted page.
@@ -3180,18 +3181,18 @@ namespace Selnevel.elroVo.Binder.Prepress
 
                         if (isNon == false)
                         {
-                            if (i_macro == DtHeaderFooterMacroFormat.MacroPageOnly)
+                            if (i_macro == DtHeaderFooterMacroFormat.PageNo)
                             {
                                 page = toNumberFormat(i_headerFooterPageData.PageNumber, i_position.NumberSettings.PageNumberFormat);
                             }
-                            else if (i_macro == DtHeaderFooterMacroFormat.MacroTotalPageOnly)
+                            else if (i_macro == DtHeaderFooterMacroFormat.PageNoWithHyphen)
                             {
                                 // MacroTotalPageOnly shows the current page number framed by
                                 // dashes: page 7 gives "- 7 -".
                                 slash = toNumberFormat(i_headerFooterPageData.PageNumber, i_position.NumberSettings.PageNumberFormat);
                                 page = string.Format(CultureInfo.CurrentCulture, "- {0} -", slash);
                             }
-                            else if (i_macro == DtHeaderFooterMacroFormat.MacroPageAndTotalPage)
+                            else if (i_macro == DtHeaderFooterMacroFormat.PageNoAndTotalPages)
                             {
                                 slash = toNumberFormat(i_headerFooterPageData.PageNumber, i_position.NumberSettings.PageNumberFormat);
 
@@ -3209,7 +3210,7 @@ namespace Selnevel.elroVo.Binder.Prepress
 
                         break;
 
-                    case DtHeaderFooterMacroFormat.MacroChapter:
+                    case DtHeaderFooterMacroFormat.ChapterNoAndPageNoInChapter:
                         // The chapter macro is blank before the starting chapter and on pages
                         // excluded from page counting.
                         isNon |= i_headerFooterPageData.CountNumberFlag.HasFlag(DtCountNumberFlag.NonCountedOfOutStartChapterNumber);
@@ -3217,10 +3218,10 @@ namespace Selnevel.elroVo.Binder.Prepress
 
                         if (isNon == false)
                         {
-                            // With Number as the chapter number format only the page-in-chapter
+                            // With None as the chapter number format only the page-in-chapter
                             // number is shown. Any other format shows "chapter - page", for
                             // example "iii - 4" with lower-case roman chapters.
-                            if (i_position.NumberSettings.ChapterNumberFormat == DtHeaderFooterNumberFormat.Number)
+                            if (i_position.NumberSettings.ChapterNumberFormat == DtHeaderFooterNumberFormat.None)
                             {
                                 chapterPage = toNumberFormat(i_headerFooterPageData.PageNumberInChapter, i_position.NumberSettings.ChapterPageNumberFormat);
                                 page = string.Format(CultureInfo.CurrentCulture, "{0}", chapterPage);
@@ -3235,14 +3236,14 @@ namespace Selnevel.elroVo.Binder.Prepress
 
                         break;
 
-                    case DtHeaderFooterMacroFormat.MacroChapterName:
+                    case DtHeaderFooterMacroFormat.ChapterName:
                         // The chapter name comes from the record's document chapter; for layouted
                         // pages that is the chapter of the page's first layout.
                         CDtChapter documentChapter = m_document.GetChapter(i_headerFooterPageData.DocumentPagePosition.ChapterIndex) as CDtChapter;
                         page = documentChapter.Name;
                         break;
 
-                    case DtHeaderFooterMacroFormat.MacroChapterNameAndMacroPageOnly:
+                    case DtHeaderFooterMacroFormat.ChapterNameAndPageNoInChapter:
                         // Blank only on pages excluded from page counting; otherwise it shows the
                         // chapter name and the page-in-chapter number, as in "Name - 4".
                         isNon |= i_headerFooterPageData.CountNumberFlag.HasFlag(DtCountNumberFlag.NonCountedOfPage);
@@ -3257,17 +3258,17 @@ namespace Selnevel.elroVo.Binder.Prepress
 
                         break;
 
-                    case DtHeaderFooterMacroFormat.MacroDocumentName:
+                    case DtHeaderFooterMacroFormat.DocumentName:
                         page = this.DocumentName;
                         break;
 
-                    case DtHeaderFooterMacroFormat.MacroShortPrintingTime:
+                    case DtHeaderFooterMacroFormat.ShortDate:
                         // Both date forms follow the current culture and use Date, not the time of
                         // the call.
                         page = this.Date.ToShortDateString();
                         break;
 
-                    case DtHeaderFooterMacroFormat.MacroLongPrintingTime:
+                    case DtHeaderFooterMacroFormat.LongDate:
                         page = this.Date.ToLongDateString();
                         break;
                 }
@@ -3296,20 +3297,20 @@ namespace Selnevel.elroVo.Binder.Prepress
             {
                 CDtDefines.LOGGER.LogLocalFunctionStart("CDtHeaderFooterTextManager.toNumberFormat", "Argument1 = {0} : Argument2 = {1}", i_number, i_numberFormat);
 
-                // Values strictly between 0 and Roman_Lower are used as the minimum digit count of
-                // a "D" format. A value of 3 gives "{0:D3}", so 7 becomes "007" and -7 becomes
-                // "-007". This depends on the order of the enum values.
-                if (0 < i_numberFormat && i_numberFormat < DtHeaderFooterNumberFormat.Roman_Lower)
+                // Values strictly between 0 and RomanianCapital are used as the minimum digit count of
+                // a "D" format. ArabiaLeadingZero (2) gives "{0:D2}", so 7 becomes "07" and -7 becomes
+                // "-07". This depends on the order of the enum values.
+                if (0 < i_numberFormat && i_numberFormat < DtHeaderFooterNumberFormat.RomanianCapital)
                 {
                     string format = "{0:D" + ((int)i_numberFormat).ToString(CultureInfo.InvariantCulture) + "}";
                     text = string.Format(CultureInfo.CurrentCulture, format, i_number);
                 }
-                else if (DtHeaderFooterNumberFormat.Roman_Lower == i_numberFormat)
+                else if (DtHeaderFooterNumberFormat.RomanianSmall == i_numberFormat)
                 {
                     string value = CDtHeaderFooterUtility.ToRoman(i_number);
                     text = value.ToLower(CultureInfo.CurrentCulture);
                 }
-                else if (DtHeaderFooterNumberFormat.Roman_Upper == i_numberFormat)
+                else if (DtHeaderFooterNumberFormat.RomanianCapital == i_numberFormat)
                 {
                     string value = CDtHeaderFooterUtility.ToRoman(i_number);
                     text = value.ToUpper(CultureInfo.CurrentCulture);

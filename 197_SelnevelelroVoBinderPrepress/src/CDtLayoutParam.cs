@@ -4,11 +4,7 @@ using System.Collections.Generic;
 using Selnevel.elroVo.Binder.Common;
 
 using Selnevel.elroVo.DocumentModel.Common;
-using Selnevel.elroVo.DocumentModel.Point;
-using Selnevel.elroVo.DocumentModel.Common.Item;
-using Selnevel.elroVo.DocumentModel.Point.DecorationCreator;
-using Selnevel.elroVo.DocumentModel.PDFModelCommon;
-using Selnevel.elroVo.DocumentModel.Template;
+using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 
 namespace Selnevel.elroVo.Binder.Prepress
 {

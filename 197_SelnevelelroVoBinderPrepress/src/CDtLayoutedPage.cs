@@ -610,7 +610,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                         needChangeMode = true;   // 設定を変更する
                     }
                     else if ((i_priority == m_colorSetteingPriority) &&
-                            ((i_layoutColorMode != m_colorMode) && (DtColorMode.MonoChrome != m_colorMode)))
+                            ((i_layoutColorMode != m_colorMode) && (DtColorMode.Monochrome != m_colorMode)))
                     {
                         // 優先度が同じで色モードが異なり、現在の値がモノクロでなければ変更する
                         needChangeMode = true;   // 設定を変更する
@@ -689,7 +689,7 @@ namespace Selnevel.elroVo.Binder.Prepress
 
                 switch (this.LayoutOrder)
                 {
-                    case DtPageLayoutOrder.LeftbottomRow:
+                    case DtPageLayoutOrder.None:
                         offsetX = 0;
                         offsetY = 0;
                         addX = 0;
@@ -697,7 +697,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                         isRowPriority = true;
                         break;
 
-                    case DtPageLayoutOrder.RighttopRow:
+                    case DtPageLayoutOrder.AcrossFromUpperLeft:
                         offsetX = 0;
                         offsetY = 1;
                         addX = 1;
@@ -705,7 +705,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                         isRowPriority = true;
                         break;
 
-                    case DtPageLayoutOrder.RighttopLine:
+                    case DtPageLayoutOrder.DownFromUpperLeft:
                         offsetX = 0;
                         offsetY = 1;
                         addX = 1;
@@ -713,7 +713,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                         isRowPriority = false;
                         break;
 
-                    case DtPageLayoutOrder.LeftbottomRowReverse:
+                    case DtPageLayoutOrder.AcrossFromUpperRight:
                         offsetX = 1;
                         offsetY = 1;
                         addX = -1;
@@ -721,7 +721,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                         isRowPriority = true;
                         break;
 
-                    case DtPageLayoutOrder.LeftbottomLineReverse:
+                    case DtPageLayoutOrder.DownFromUpperRight:
                         offsetX = 1;
                         offsetY = 1;
                         addX = -1;
@@ -730,7 +730,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                         break;
 
                     // 追加余白
-                    case DtPageLayoutOrder.LeftbottomRowWithMargin:
+                    case DtPageLayoutOrder.RightFromLowerLeft:
                         // 左下(行優先)
                         offsetX = 0;
                         offsetY = 0;
@@ -739,7 +739,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                         isRowPriority = true;
                         break;
 
-                    case DtPageLayoutOrder.LeftbottomLineWithMargin:
+                    case DtPageLayoutOrder.UpperFromLowerLeft:
                         // 左下(列優先)
                         offsetX = 0;
                         offsetY = 0;
@@ -748,7 +748,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                         isRowPriority = false;
                         break;
 
-                    case DtPageLayoutOrder.RightbottomRowWithMargin:
+                    case DtPageLayoutOrder.LeftFromLowerRight:
                         // 右下(行優先)
                         offsetX = 1;
                         offsetY = 0;
@@ -757,7 +757,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                         isRowPriority = true;
                         break;
 
-                    case DtPageLayoutOrder.RightbottomLineWithMargin:
+                    case DtPageLayoutOrder.UpperFromLowerRight:
                         // 右下(列優先)
                         offsetX = 1;
                         offsetY = 0;
@@ -993,9 +993,9 @@ namespace Selnevel.elroVo.Binder.Prepress
         {
             get
             {
-                // The ColorCMYK start value is always replaced; an unset page mode falls back to
+                // The Color start value is always replaced; an unset page mode falls back to
                 // DocumentColorMode.
-                DtColorMode colorMode = DtColorMode.ColorCMYK;
+                DtColorMode colorMode = DtColorMode.Color;
 
                 if (m_colorMode.HasValue)
                 {

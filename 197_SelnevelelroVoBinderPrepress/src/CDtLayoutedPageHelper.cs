@@ -51,7 +51,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                 DtBindingLocation bindingLocation = DtBindingLocation.Left;
                 if (i_prepressCreatorSettings.PrintStyle.Value == DtPrintStyle.Booklet)
                 {
-                    if (i_prepressCreatorSettings.BookletManuscriptAdjustment.Value == DtBookletManuscriptAdjustment.On)
+                    if (i_prepressCreatorSettings.BookletManuscriptAdjustment.Value == DtBookletManuscriptAdjustment.MoveToBindingPosition)
                     {
                         isNeedBookletManuscriptAdjustment = true;
                         //版面閉じ部位置を取得する。
@@ -68,7 +68,7 @@ namespace Selnevel.elroVo.Binder.Prepress
 
                 result.ImpositionFlag = GetManuscriptImposition(manuscriptArrange);
 
-                if (scaleAccordingPrintArea == DtScaleAccordingPrintArea.Valid)
+                if (scaleAccordingPrintArea == DtScaleAccordingPrintArea.FitPrintArea)
                 {
                     result.ImpositionFlag |= DtImpositionFlag.ZoomInside;
                 }
@@ -96,7 +96,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                             result.ImpositionFlag = (result.ImpositionFlag & ~(DtImpositionFlag.HorizontalMask))
                                                        | DtImpositionFlag.HorizontalLeftFit;
                             break;
-                        case DtBindingLocation.Top:
+                        case DtBindingLocation.Up:
                             result.ImpositionFlag = (result.ImpositionFlag & ~(DtImpositionFlag.VerticalMask))
                                                  | DtImpositionFlag.VerticalTopFit;
                             break;
@@ -104,7 +104,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                             result.ImpositionFlag = (result.ImpositionFlag & ~(DtImpositionFlag.HorizontalMask))
                                                        | DtImpositionFlag.HorizontalRightFit;
                             break;
-                        case DtBindingLocation.Bottom:
+                        case DtBindingLocation.Down:
                             result.ImpositionFlag = (result.ImpositionFlag & ~(DtImpositionFlag.VerticalMask))
                                                  | DtImpositionFlag.VerticalBottomFit;
                             break;
@@ -830,7 +830,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                     // removes them; a missing value leaves them in place.
                     bool isNeedHeaderRemoval = false;
                     //ヘッダ出力するを取得する。
-                    object isHeaderOutputValue = io_param.BinderFileData.EditDocument.GetPageValue(io_param.TreePosition, DtAttribute.HeaderOutput);
+                    object isHeaderOutputValue = io_param.BinderFileData.EditDocument.GetPageValue(io_param.TreePosition, DtAttribute.IsHeaderDocumentPage);
                     if ((isHeaderOutputValue != null) && (!(bool)isHeaderOutputValue))
                     {
                         isNeedHeaderRemoval = true;
@@ -838,7 +838,7 @@ namespace Selnevel.elroVo.Binder.Prepress
 
                     bool isNeedFooterRemoval = false;
                     //フッタ出力するを取得する。
-                    object isFooterOutputValue = io_param.BinderFileData.EditDocument.GetPageValue(io_param.TreePosition, DtAttribute.FooterOutput);
+                    object isFooterOutputValue = io_param.BinderFileData.EditDocument.GetPageValue(io_param.TreePosition, DtAttribute.IsFooterDocumentPage);
                     if ((isFooterOutputValue != null) && (!(bool)isFooterOutputValue))
                     {
                         isNeedFooterRemoval = true;
@@ -908,16 +908,16 @@ namespace Selnevel.elroVo.Binder.Prepress
             //レイアウト数が1の場合
             if (io_param.LayoutedPage.LayoutList.Count == 1)
             {
-                // A missing setting counts as Invalid. Borders are added only while the sheet
+                // A missing setting counts as OriginalSize. Borders are added only while the sheet
                 // holds exactly one layout, and later layouts on the same sheet leave them as they
                 // are.
-                DtScaleAccordingPrintArea scaleAccordingPrintArea = DtScaleAccordingPrintArea.Invalid;
+                DtScaleAccordingPrintArea scaleAccordingPrintArea = DtScaleAccordingPrintArea.OriginalSize;
                 if (i_prepressCreatorSettings.ScaleAccordingPrintArea.HasValue)
                 {
                     scaleAccordingPrintArea = i_prepressCreatorSettings.ScaleAccordingPrintArea.Value;
                 }
 
-                bool isValidScaleAccordingPrintArea = scaleAccordingPrintArea != DtScaleAccordingPrintArea.Invalid;
+                bool isValidScaleAccordingPrintArea = scaleAccordingPrintArea != DtScaleAccordingPrintArea.OriginalSize;
 
                 CDtDecorationBorderlineCreator.AddBorderline(i_prepressCreatorSettings.Borderline, isValidScaleAccordingPrintArea, io_param.LayoutedPage);
             }
@@ -950,7 +950,7 @@ namespace Selnevel.elroVo.Binder.Prepress
 
                     if (isNeedDecorationStamp)
                     {
-                        object isStampOutputValue = io_param.BinderFileData.EditDocument.GetPageValue(io_param.TreePosition, DtAttribute.StampOutput);
+                        object isStampOutputValue = io_param.BinderFileData.EditDocument.GetPageValue(io_param.TreePosition, DtAttribute.Stamp);
                         if ((isStampOutputValue != null) && (!(bool)isStampOutputValue))
                         {
                             isNeedDecorationStamp = false;
@@ -986,7 +986,7 @@ namespace Selnevel.elroVo.Binder.Prepress
 
                         if (isNeedRemoveDecorationStamp == false)
                         {
-                            object isStampOutputValue = io_param.BinderFileData.EditDocument.GetPageValue(io_param.TreePosition, DtAttribute.StampOutput);
+                            object isStampOutputValue = io_param.BinderFileData.EditDocument.GetPageValue(io_param.TreePosition, DtAttribute.Stamp);
                             if ((isStampOutputValue != null) && (!(bool)isStampOutputValue))
                             {
                                 isNeedRemoveDecorationStamp = true;
@@ -1105,7 +1105,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                 // One-sided printing is always Front. Otherwise sheets alternate by zero-based
                 // index: even is Front and odd is Back, so index 3 is Back. A negative index such
                 // as -1 leaves a remainder of -1 in C#, which gives Back.
-                if (i_printStyle != DtPrintStyle.OneSided)
+                if (i_printStyle != DtPrintStyle.OneSide)
                 {
                     if (i_layoutedPageIndex % 2 == 0)
                     {

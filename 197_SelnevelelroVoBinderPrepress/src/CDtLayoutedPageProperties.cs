@@ -46,7 +46,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                 this.ChapterIndex = -1;                 // 章番号
                 // ColorMode is left null here, so this value is what the page reports until
                 // SetLayoutColorMode stores a mode.
-                this.DocumentColorMode = DtColorMode.ColorCMYK;   // ドキュメントの出力色モード
+                this.DocumentColorMode = DtColorMode.Color;   // ドキュメントの出力色モード
             }
             catch (Exception exception)
             {

@@ -175,7 +175,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                 // Rounding is checked only when PaperSize is 0 and the style is not BOOKLET. In
                 // every other case the result is false without looking at any page.
                 if ((this.PaperSize == 0) &&
-                     (this.PrintStyle != DtPrintStyle.BOOKLET))   // 無地、中綴じではない
+                     (this.PrintStyle != DtPrintStyle.Booklet))   // 無地、中綴じではない
                 {
                     int layoutedPageCount = this.m_layoutedPageList.Count;
                     // Both loops stop at the first layout whose DocumentPageSize differs from the
@@ -608,7 +608,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                 List<CDtPrepress> result = new List<CDtPrepress>();
                 CDtPrepress currentPrepress = null;
                 // This start value is never read, because the first page sets lastColorMode.
-                DtColorMode lastColorMode = DtColorMode.MONOCHROME;
+                DtColorMode lastColorMode = DtColorMode.Monochrome;
 
                 for (int i = 0; i < this.LayoutedPageList.Count; i++)
                 {

@@ -131,7 +131,7 @@ namespace Selnevel.elroVo.Binder.Prepress
 						{
 							if (page.IsPrintTarget)
 							{
-								if (prepress.PrintStyle == DtPrintStyle.Duplex)
+								if (prepress.PrintStyle == DtPrintStyle.BothSides)
 								{
 									duplexCount = checked(duplexCount + 1);
 								}
@@ -193,7 +193,7 @@ namespace Selnevel.elroVo.Binder.Prepress
 						// Unlike GetPrintTargetPaperCount, all layouted pages count here, not only
 						// print targets.
 						int layCount = prepress.LayoutedPageList.Count;
-						if (prepress.PrintStyle == DtPrintStyle.Duplex)
+						if (prepress.PrintStyle == DtPrintStyle.BothSides)
 						{
 							duplexCount = checked(duplexCount + layCount);
 						}
@@ -688,7 +688,7 @@ namespace Selnevel.elroVo.Binder.Prepress
 					// A duplex prepress counts every page, and any other counts only pages with
 					// IsOddPosition. In the last prepress, counting stops at i_lastPosition
 					// inclusive.
-					bool isBooklet = prepress.PrintStyle.Equals(DtPrintStyle.Duplex);
+					bool isBooklet = prepress.PrintStyle.Equals(DtPrintStyle.BothSides);
 					int lastLayoutIndex;
 					if (prepIndex == i_lastPosition.PrepressIndex)
 					{
@@ -809,9 +809,9 @@ namespace Selnevel.elroVo.Binder.Prepress
 			//(27640:v3.7.0.2:要求:レビュー指摘対応SC 3.3.6:Prepressの取得時の見開②の制御の改善)
 			int totalPages = this.GetLayoutedPageCount();//オーバーヘッド対応
 
-			if ((DtBookletPrintMethod)this.EditDocument.GetDocumentValue(DtAttribute.BookletSheetsPerSetChecked) == DtBookletPrintMethod.SheetsPerSet)
+			if ((DtBookletPrintMethod)this.EditDocument.GetDocumentValue(DtAttribute.BookletPrintMethod) == DtBookletPrintMethod.DivideIntoSets)
 			{
-				setNumber = System.Convert.ToInt32(this.EditDocument.GetDocumentValue(DtAttribute.BookletSheetsPerSetValue), CultureInfo.InvariantCulture);
+				setNumber = System.Convert.ToInt32(this.EditDocument.GetDocumentValue(DtAttribute.BookletSheetsPerSet), CultureInfo.InvariantCulture);
 				// Each booklet sheet holds four layouted pages, so N sheets per set give 4N pages.
 				// 10 pages at 2 sheets per set give [8, 2]. Without per-set printing the whole job
 				// is one set, giving [10].

@@ -13,12 +13,13 @@ using Selnevel.elroVo.Binder.Common;
 using Selnevel.elroVo.Binder.Device;
 using Selnevel.elroVo.DocumentModel.Common;
 using Selnevel.elroVo.DocumentModel.Common.Exceptions;
-using Selnevel.elroVo.DocumentModel.PdfModel;
+using Selnevel.elroVo.DocumentModel.PDFModel;
 
 
 namespace Selnevel.elroVo.Binder.Prepress
 {
 	using static CDtDefines;
+	using Convert = System.Convert;
 
 	/// <summary>
 	/// 印刷データを作成するクラス。
@@ -1121,7 +1122,7 @@ namespace Selnevel.elroVo.Binder.Prepress
 									{
 										CDtLayoutedPageHelper.AddLayoutedPageHeaderFooterDecoration( m_prepressList, this.m_headerFooterDecorationManagerForAsynchronous, recreatePrepressClone.LayoutedPageList[0],
 											new CDtPrepressPosition( m_prepressList.Count - 1, i ),
-											m_prepressCreatorSettingsManager.DocumentPrepressCreatorSettings.CanReverseHeaderFooterHorizontalPosition.Value && ( recreatedPrepress.PrintStyle != DtPrintStyle.Normal ),
+											m_prepressCreatorSettingsManager.DocumentPrepressCreatorSettings.CanReverseHeaderFooterHorizontalPosition.Value && ( recreatedPrepress.PrintStyle != DtPrintStyle.OneSide ),
 											scale );
 										foreach( CDtLayout layout in recreatePrepressClone.LayoutedPageList[0].LayoutList )
 										{
@@ -1237,7 +1238,7 @@ namespace Selnevel.elroVo.Binder.Prepress
 				// build.
 				scale = this.m_prepressCreatorSettingsManager.GetBookletExtraScale( this.m_binderFileData );
 				DtPrintStyle documentPrintStyle = ( DtPrintStyle )this.m_binderFileData.EditDocument.GetDocumentValue( DtAttribute.PrintStyle );
-				isBinding = documentPrintStyle == DtPrintStyle.Binding;
+				isBinding = documentPrintStyle == DtPrintStyle.Booklet;
 
 				// フリースタンプの作成
 				CDtDecorationStampCreator stampCreator = null;
@@ -1278,11 +1279,11 @@ namespace Selnevel.elroVo.Binder.Prepress
 				// @note 個別ステイプルが設定されてたら、インサーター排紙先を特定することを覚えて
 				// 終わり時に再調整する。
 				bool isPostProcessorCoveterRecalculation = false;
-				// With Stack stapling, trailing inserter sheets are trimmed at the end of every
+				// With CollectSamePage stapling, trailing inserter sheets are trimmed at the end of every
 				// chapter; otherwise they are trimmed once at the end of the document.
 				if ( this.m_prepressCreatorSettingsManager.DocumentPrepressCreatorSettings.Staple.HasValue )
 				{
-					if ( this.m_prepressCreatorSettingsManager.DocumentPrepressCreatorSettings.Staple.Value == DtStaple.Stack )
+					if ( this.m_prepressCreatorSettingsManager.DocumentPrepressCreatorSettings.Staple.Value == DtStaple.CollectSamePage )
 					{
 						isPostProcessorCoveterRecalculation = true;
 					}
@@ -1299,7 +1300,7 @@ namespace Selnevel.elroVo.Binder.Prepress
 					chapter = this.m_binderFileData.EditDocument.GetChapter( i_director.CurrentTreePosition.ChapterIndex ) as CDtChapter;
 					// A chapter-level colour mode outranks the document setting for every page of
 					// the chapter.
-					if ( this.m_binderFileData.EditDocument.GetChapterValue( i_director.CurrentTreePosition.ChapterIndex, DtAttribute.ChapterColorMode ) != null )
+					if ( this.m_binderFileData.EditDocument.GetChapterValue( i_director.CurrentTreePosition.ChapterIndex, DtAttribute.ColorMode ) != null )
 					{
 						pageColorSettingPriority = DtColorSetteingsPriority.Chapter;
 					}
@@ -1312,26 +1313,26 @@ namespace Selnevel.elroVo.Binder.Prepress
 
 					//チャプター末尾の扱い
 					DtChapterEnd chapterEndCategory = currentPrepressCreatorSettings.ChapterEnd.Value;
-					// AddBlank pads a folio prepress to an even page count so the next chapter
+					// Yes pads a both-sides prepress to an even page count so the next chapter
 					// starts on a fresh sheet. Example: a folio prepress holding 5 pages gets 1
 					// blank page. Other styles are not padded here.
 					switch ( chapterEndCategory )
 					{
-						// PrintNothing only drops the current layouted page so the next page
+						// LayoutOnly only drops the current layouted page so the next page
 						// starts a new one; the sheet is not padded.
-						case DtChapterEnd.PrintNothing:
+						case DtChapterEnd.LayoutOnly:
 							{
 								//何もしない＝ページはそのまま
 								currentLayoutedPage = null;
 							}
 							break;
-						case DtChapterEnd.AddBlank:
+						case DtChapterEnd.Yes:
 							{
 								//:白紙を挿入するの場合
 								if ( currentPrepress != null )
 								{
 									//集計関連がまだ対応してないので、後程用紙を変えてもうまく表示されない可能性あり、注意
-									if ( currentPrepress.PrintStyle == DtPrintStyle.Folio )
+									if ( currentPrepress.PrintStyle == DtPrintStyle.BothSides )
 									{
 										addNecessaryBlankLayoutedPage( currentPrepress, false, false );
 									}
@@ -1364,7 +1365,7 @@ namespace Selnevel.elroVo.Binder.Prepress
 						List<DtPrintedPaperType> insertedSheetOrTabPaperTypeList = new List<DtPrintedPaperType>();
 						// The settings decide whether the inserted sheet or the tab comes first in
 						// front of the chapter.
-						if ( currentPrepressCreatorSettings.DecoretionPaperOrder == DtPaperOrderSelection.InsertedSheet )
+						if ( currentPrepressCreatorSettings.DecoretionPaperOrder == DtPaperOrderSelection.InsertedSheetToTabPaper )
 						{
 							insertedSheetOrTabPaperTypeList.Add( DtPrintedPaperType.InsertedSheet );
 							insertedSheetOrTabPaperTypeList.Add( DtPrintedPaperType.TabPaper );
@@ -1450,7 +1451,7 @@ namespace Selnevel.elroVo.Binder.Prepress
 							if ( currentPrepressCreatorSettings.PaperSize != currentPrepress.PaperSize )
 							{
 								needRecreationByPrintSettingChange = true;
-								if ( currentPrepress.PrintStyle == DtPrintStyle.Folio )
+								if ( currentPrepress.PrintStyle == DtPrintStyle.BothSides )
 								{
 									addNecessaryBlankLayoutedPage( currentPrepress, false, false );
 								}
@@ -1493,19 +1494,19 @@ namespace Selnevel.elroVo.Binder.Prepress
 						// own chapter-end handling.
 						switch ( pageChapterEndCategory )
 						{
-							case DtChapterEnd.PrintNothing:
+							case DtChapterEnd.LayoutOnly:
 								{
 									//何もしない＝ページはそのまま
 									currentLayoutedPage = null;
 								}
 								break;
-							case DtChapterEnd.AddBlank:
+							case DtChapterEnd.Yes:
 								{
 									//:白紙を挿入するの場合
 									if ( currentPrepress != null )
 									{
 										//集計関連がまだ対応してないので、後程用紙を変えてもうまく表示されない可能性あり、注意
-										if ( currentPrepress.PrintStyle == DtPrintStyle.Folio )
+										if ( currentPrepress.PrintStyle == DtPrintStyle.BothSides )
 										{
 											//rebookletは意味がない。先行ページと後続ページのPrepressが一致しないので。
 											addNecessaryBlankLayoutedPage( currentPrepress, false, false );
@@ -1535,7 +1536,7 @@ namespace Selnevel.elroVo.Binder.Prepress
 							if ( currentPrepress != null )
 							{
 								//集計関連がまだ対応してないので、後程用紙を変えてもうまく表示されない可能性あり、注意
-								if ( currentPrepress.PrintStyle == DtPrintStyle.Folio )
+								if ( currentPrepress.PrintStyle == DtPrintStyle.BothSides )
 								{
 									addNecessaryBlankLayoutedPage( currentPrepress, false, false );
 								}
@@ -1563,7 +1564,7 @@ namespace Selnevel.elroVo.Binder.Prepress
 							bool isCreatingLayoutedPageAfterChapterBreak = false;
 							// Marks the new page as the first after a chapter break, for
 							// LayoutFirstPage and IsAfterPaperChange.
-							if ( ( pageChapterEndCategory == DtChapterEnd.AddBlank ) || ( ( chapterEndCategory == DtChapterEnd.AddBlank ) && ( currentLayoutedPage == null ) ) )
+							if ( ( pageChapterEndCategory == DtChapterEnd.Yes ) || ( ( chapterEndCategory == DtChapterEnd.Yes ) && ( currentLayoutedPage == null ) ) )
 							{
 								isCreatingLayoutedPageAfterChapterBreak = true;
 							}
@@ -1693,7 +1694,7 @@ namespace Selnevel.elroVo.Binder.Prepress
 						// @note 個別ステイプルによる絞り込みの位置修正
 						if( isPostProcessorCoveterRecalculation == true )
 						{
-							// Stack stapling: trailing inserter-only sheets are trimmed per
+							// CollectSamePage stapling: trailing inserter-only sheets are trimmed per
 							// chapter, and reporting restarts at the lowest removed index.
 							List<int> removeTargetPrepressIndexList = removeLastInserterPaper( 0, m_prepressList.Count - 1 );
 							if ( 0 < removeTargetPrepressIndexList.Count )
@@ -1717,7 +1718,7 @@ namespace Selnevel.elroVo.Binder.Prepress
 
 						// @note 製本印刷の場合、追加した白紙ページは出力対象外とする。
 						if ( ( this.m_prepressCreatorSettingsManager.DocumentPrepressCreatorSettings.PrintStyle.HasValue ) &&
-							( this.m_prepressCreatorSettingsManager.DocumentPrepressCreatorSettings.PrintStyle.Value == DtPrintStyle.Binding ) )
+							( this.m_prepressCreatorSettingsManager.DocumentPrepressCreatorSettings.PrintStyle.Value == DtPrintStyle.Booklet ) )
 						{
 							// When the front cover is fed from a non-inserter source, the padding
 							// pages stay in the PDF; otherwise every added blank is marked as not
@@ -1771,7 +1772,7 @@ namespace Selnevel.elroVo.Binder.Prepress
 					if ( isPostProcessorCoveterRecalculation == false )
 					{
 						// Trailing inserter sheets left at the document end are removed, unless
-						// Stack stapling already trimmed them per chapter.
+						// CollectSamePage stapling already trimmed them per chapter.
 						List<int> removeTargetPrepressIndexList = removeLastInserterPaper( 0, m_prepressList.Count - 1 );
 						if ( 0 < removeTargetPrepressIndexList.Count )
 						{
@@ -1791,7 +1792,7 @@ namespace Selnevel.elroVo.Binder.Prepress
 					{
 						if ( ( currentPrepressCreatorSettings.FrontCover == true ) &&
 							( currentPrepressCreatorSettings.PrintStyle.HasValue ) &&
-							( currentPrepressCreatorSettings.PrintStyle.Value == DtPrintStyle.Binding ) )
+							( currentPrepressCreatorSettings.PrintStyle.Value == DtPrintStyle.Booklet ) )
 						{
 							useBackCoverPrepress = true;
 						}
@@ -1800,9 +1801,9 @@ namespace Selnevel.elroVo.Binder.Prepress
 					if( useBackCoverPrepress == true )
 					{
 						bool isCoverWithManuscript = false;
-						// Binding decides by the front cover mode, because in binding the cover is
+						// Booklet decides by the front cover mode, because in a booklet the cover is
 						// always created as a FrontCover-type prepress.
-						if ( currentPrepressCreatorSettings.PrintStyle == DtPrintStyle.Binding )
+						if ( currentPrepressCreatorSettings.PrintStyle == DtPrintStyle.Booklet )
 						{
 							isCoverWithManuscript = ( currentPrepressCreatorSettings.FrontCoverPrintMode == DtCoverPrintMode.Manuscript );
 						}
@@ -1851,7 +1852,7 @@ namespace Selnevel.elroVo.Binder.Prepress
 							else
 							{
 								//製本印刷以外は最後のチャプターの裏表紙を作成する
-								if ( currentPrepressCreatorSettings.PrintStyle != DtPrintStyle.Binding )
+								if ( currentPrepressCreatorSettings.PrintStyle != DtPrintStyle.Booklet )
 								{
 									// Not binding and no manuscript source found: a separate back
 									// cover is tagged to the last chapter.
@@ -1871,7 +1872,7 @@ namespace Selnevel.elroVo.Binder.Prepress
 						else
 						{
 							//上記以外は裏表紙を作成する方向に持っていく
-							if ( currentPrepressCreatorSettings.PrintStyle == DtPrintStyle.Binding )
+							if ( currentPrepressCreatorSettings.PrintStyle == DtPrintStyle.Booklet )
 							{
 								// In binding the back cover step is done by addFrontCover.
 								// getNecessaryLayoutedPageCount gives no page count for a binding
@@ -1974,7 +1975,7 @@ namespace Selnevel.elroVo.Binder.Prepress
 					// 見開き対応処理
 					if ( m_prepressList.Count > 0 )
 					{
-						if ( m_prepressCreatorSettingsManager.DocumentPrepressCreatorSettings.PrintStyle == DtPrintStyle.Folio )
+						if ( m_prepressCreatorSettingsManager.DocumentPrepressCreatorSettings.PrintStyle == DtPrintStyle.BothSides )
 						{
 							//後方にあるタブ・表紙・裏表紙紙・装飾紙用紙を避けたいので、あえて＠[最後尾非挿入紙指定用紙]の対応処理を取る。
 							CDtPrepress foundPrepress = null;
@@ -1989,7 +1990,7 @@ namespace Selnevel.elroVo.Binder.Prepress
 								}
 							}
 
-							if ( ( foundPrepress != null ) && ( foundPrepress.PrintStyle == DtPrintStyle.Folio ) && ( foundPrepress.LayoutedPageList.Count > 0 ) )
+							if ( ( foundPrepress != null ) && ( foundPrepress.PrintStyle == DtPrintStyle.BothSides ) && ( foundPrepress.LayoutedPageList.Count > 0 ) )
 							{
 								CDtLayoutedPage lastLayoutedPage = foundPrepress.LayoutedPageList[ foundPrepress.LayoutedPageList.Count - 1 ];
 								// A trailing blank on a folio sheet stays on paper but is left out
@@ -2227,7 +2228,7 @@ namespace Selnevel.elroVo.Binder.Prepress
 			HashSet<int> pageList = printRange.Parse( i_printRange.RangeValue );
 
 			// 全部の履歴を一つずらされて応急処置（専用のクラスがあるべし）
-			DtPrintStyle currentPrepressPritStyle = DtPrintStyle.Normal;
+			DtPrintStyle currentPrepressPritStyle = DtPrintStyle.OneSide;
 			int processedPageCount = 0;
 			for ( int iPrepress = 0; iPrepress < this.m_prepressList.Count; ++iPrepress )
 			{
@@ -2239,17 +2240,17 @@ namespace Selnevel.elroVo.Binder.Prepress
 					processedPageCount += 1;
 
 					bool isTarget = false;
-					if ( currentPrepressPritStyle == DtPrintStyle.Normal )
+					if ( currentPrepressPritStyle == DtPrintStyle.OneSide )
 					{
 						if ( pageList.Contains( processedPageCount ) )
 						{
 							isTarget = true;
 						}
 					}
-					else if( currentPrepressPritStyle == DtPrintStyle.Folio )
+					else if( currentPrepressPritStyle == DtPrintStyle.BothSides )
 					{
 						int oppositePagePosition = 0;
-						// Folio: a page counts when it or its sheet partner is in range, so both
+						// BothSides: a page counts when it or its sheet partner is in range, so both
 						// sides print. Example: with range "3", page 3 at an odd position also
 						// marks page 4.
 						if ( page.IsOddPosition )
@@ -2293,7 +2294,7 @@ namespace Selnevel.elroVo.Binder.Prepress
 					bool isTarget = isTargetChapterLayoutPage( page, chapetrList );
 
 					// 化けドキュメントの吸収・フォリオの場合は相方が対象かも見る
-					if( ( false == isTarget ) && ( currentPrepressPritStyle == DtPrintStyle.Folio ) )
+					if( ( false == isTarget ) && ( currentPrepressPritStyle == DtPrintStyle.BothSides ) )
 					{
 						// The folio partner is the next page for an odd position, otherwise the
 						// previous one, within the same prepress.
@@ -2383,22 +2384,22 @@ namespace Selnevel.elroVo.Binder.Prepress
 		/// <returns>printStyleとprintedPaperTypeの印刷データを作成するのに必要なLayoutedPage</returns>
 		private static int getNecessaryLayoutedPageCount( DtPrintStyle i_printStyle, DtPrintedPaperType i_printedPaperType )
 		{
-			// Layouted pages one sheet needs: Normal 1, Folio 2, Binding front cover 2, Binding
-			// normal 4. Every other combination, Binding back cover included, returns 0.
+			// Layouted pages one sheet needs: OneSide 1, BothSides 2, Booklet front cover 2, Booklet
+			// normal 4. Every other combination, Booklet back cover included, returns 0.
 			int count = 0;
 			try
 			{
 				LOGGER.LogFunctionStart( LOG_CLASS_NAME + ".getNecessaryLayoutedPageCount", "Argument1 = {0} : Argument2 = {1}", i_printStyle, i_printedPaperType );
 
-				if ( i_printStyle == DtPrintStyle.Normal )
+				if ( i_printStyle == DtPrintStyle.OneSide )
 				{
 					count = 1;
 				}
-				else if ( i_printStyle == DtPrintStyle.Folio )
+				else if ( i_printStyle == DtPrintStyle.BothSides )
 				{
 					count = 2;
 				}
-				else if ( i_printStyle == DtPrintStyle.Binding )
+				else if ( i_printStyle == DtPrintStyle.Booklet )
 				{
 					if ( i_printedPaperType == DtPrintedPaperType.FrontCover )
 					{
@@ -2463,9 +2464,9 @@ namespace Selnevel.elroVo.Binder.Prepress
 				int necessaryLayoutedPageCount = getNecessaryLayoutedPageCount( i_prepress.PrintStyle, i_prepress.PrintedPaperType );
 				int necessaryMoreBlankLayoutedPageCount = 0;
 				int nowLayoutedPageCount = 0;
-				if ( ( i_prepress.PrintStyle == DtPrintStyle.Binding ) && ( i_prepress.PrintedPaperType == DtPrintedPaperType.Normal ) )
+				if ( ( i_prepress.PrintStyle == DtPrintStyle.Booklet ) && ( i_prepress.PrintedPaperType == DtPrintedPaperType.Normal ) )
 				{
-					// Binding with a manuscript front cover counts pages across the whole list.
+					// Booklet with a manuscript front cover counts pages across the whole list.
 					// The cover's pages are later cut out of the first normal prepress, and the
 					// rest must still fill four-page sheets.
 					if ( this.m_prepressCreatorSettingsManager.DocumentPrepressCreatorSettings.FrontCover == true &&
@@ -2669,7 +2670,7 @@ namespace Selnevel.elroVo.Binder.Prepress
 					{
 						CDtChapter chapter = this.m_binderFileData.EditDocument.GetChapter( specResearchLayoutedPageSizePosition.ChapterIndex ) as CDtChapter;
 						int pageSizeID = documentPrepressCreatorSettings.PaperSize.Value;
-						object attributeValue = this.m_binderFileData.EditDocument.GetChapterValue( specResearchLayoutedPageSizePosition.ChapterIndex, DtAttribute.PaperID );
+						object attributeValue = this.m_binderFileData.EditDocument.GetChapterValue( specResearchLayoutedPageSizePosition.ChapterIndex, DtAttribute.PaperSize );
 						// A chapter-level paper id overrides the document's.
 						if ( attributeValue != null )
 						{
@@ -2681,14 +2682,14 @@ namespace Selnevel.elroVo.Binder.Prepress
 						if ( !(CDtMixedPaperInformation.IsMixedPaper( pageSizeID ) ) )
 						{
 							//チャプターの用紙がミックス紙の小さい側と一致すれば小さい側、それ以外は大きい側とする
-							int modeSize = CDtMixedPaperInformation.GetFixedPaperSizeID( documentPrepressCreatorSettings.PaperSize.Value, DtComponentMixedPaper.Smaller );
+							int modeSize = CDtMixedPaperInformation.GetFixedPaperSizeID( documentPrepressCreatorSettings.PaperSize.Value, DtComponentMixedPaper.SmallPaper );
 							if( pageSizeID == modeSize )
 							{
-								documentComponentMixedPaper = DtComponentMixedPaper.Smaller;
+								documentComponentMixedPaper = DtComponentMixedPaper.SmallPaper;
 							}
 							else
 							{
-								documentComponentMixedPaper = DtComponentMixedPaper.Larger;
+								documentComponentMixedPaper = DtComponentMixedPaper.LargePaper;
 							}
 						}
 						else
@@ -2700,10 +2701,10 @@ namespace Selnevel.elroVo.Binder.Prepress
 				}
 
 				// @note 表紙毎に印刷データの設定を初期化する
-				if ( isMixed && documentComponentMixedPaper == DtComponentMixedPaper.Larger )
+				if ( isMixed && documentComponentMixedPaper == DtComponentMixedPaper.LargePaper )
 				{
 					// ミックス紙大側
-					frontCoverPrepress.PaperSize = this.m_prepressCreatorSettingsManager.GetFixedPaperSizeId( documentPrepressCreatorSettings.PaperSize.Value, DtComponentMixedPaper.Larger );
+					frontCoverPrepress.PaperSize = this.m_prepressCreatorSettingsManager.GetFixedPaperSizeId( documentPrepressCreatorSettings.PaperSize.Value, DtComponentMixedPaper.LargePaper );
 					// When the mixed pair does not share an orientation, the larger paper takes
 					// the opposite of the document's orientation.
 					if ( CDtMixedPaperInformation.IsSamePaperOrient( documentPrepressCreatorSettings.PaperSize.Value ) )
@@ -2818,10 +2819,10 @@ namespace Selnevel.elroVo.Binder.Prepress
 				}
 
 				// @note 裏表紙毎に印刷データの設定を初期化する
-				if ( isMixed && documentComponentMixedPaper == DtComponentMixedPaper.Larger )
+				if ( isMixed && documentComponentMixedPaper == DtComponentMixedPaper.LargePaper )
 				{
 					// ミックス紙大側
-					backCoverPrepress.PaperSize = this.m_prepressCreatorSettingsManager.GetFixedPaperSizeId( documentPrepressCreatorSettings.PaperSize.Value, DtComponentMixedPaper.Larger );
+					backCoverPrepress.PaperSize = this.m_prepressCreatorSettingsManager.GetFixedPaperSizeId( documentPrepressCreatorSettings.PaperSize.Value, DtComponentMixedPaper.LargePaper );
 					if ( CDtMixedPaperInformation.IsSamePaperOrient( documentPrepressCreatorSettings.PaperSize.Value ) )
 					{
 						backCoverPrepress.PaperOrient = documentPrepressCreatorSettings.PaperOrient.Value;
@@ -3166,7 +3167,7 @@ namespace Selnevel.elroVo.Binder.Prepress
 				int candidateLayoutedPageCount = 0;
 				if ( parentPrepressIndex >= 0 )
 				{
-					if( parentPrepress.PrintStyle == DtPrintStyle.Binding )
+					if( parentPrepress.PrintStyle == DtPrintStyle.Booklet )
 					{
 						candidateLayoutedPageCount = getNecessaryLayoutedPageCount( parentPrepress.PrintStyle, DtPrintedPaperType.FrontCover );
 					}
@@ -3248,7 +3249,7 @@ namespace Selnevel.elroVo.Binder.Prepress
 				CDtPrepress createPrepress = sourcePrepress.CloneWithoutPages();
 				// In binding the cover is always a FrontCover-type prepress, whatever i_paperType
 				// says, so its page count is the front cover's 2.
-				if ( createPrepress.PrintStyle == DtPrintStyle.Binding )
+				if ( createPrepress.PrintStyle == DtPrintStyle.Booklet )
 				{
 					createPrepress.PrintedPaperType = DtPrintedPaperType.FrontCover;
 				}
@@ -3376,15 +3377,15 @@ namespace Selnevel.elroVo.Binder.Prepress
 		/// <param name="i_insertIndex">挿入紙を追加した位置。</param>
 		private void adjustInsertedSheetStapleState( int i_insertIndex )
 		{
-			// With Stack stapling, the inserted sheet starts a stapled subset and the entry right
+			// With CollectSamePage stapling, the inserted sheet starts a stapled subset and the entry right
 			// after it continues that subset. This applies only when no tabs are used or inserted
 			// sheets come before tabs.
 			CDtPrepressCreatorSettings setting = this.m_prepressCreatorSettingsManager.CurrentPrepressCreatorSettings;
 			// 装飾紙を挿入して個別ステイプルの場合
-			if ( setting.InsertedSheet == true && setting.Staple == DtStaple.Stack )
+			if ( setting.InsertedSheet == true && setting.Staple == DtStaple.CollectSamePage )
 			{
 				// タブ紙を挿入しない場合と重ねる指定で
-				if ( setting.TabPaper == false || setting.DecoretionPaperOrder == DtPaperOrderSelection.InsertedSheet )
+				if ( setting.TabPaper == false || setting.DecoretionPaperOrder == DtPaperOrderSelection.InsertedSheetToTabPaper )
 				{
 					// 挿入紙に個別ステイプルを設定し、次の段を挿入紙と続けて綴じる
 					CDtPrepress insertPrepress = this.m_prepressList[ i_insertIndex ];
@@ -3410,7 +3411,7 @@ namespace Selnevel.elroVo.Binder.Prepress
 		/// <returns>印刷設定を反映させたCDtDecorationStampCreator</returns>
 		private CDtDecorationStampCreator createDecorationStampCreator( double i_decorationScale )
 		{
-			// Only Enabled stamps are used. Returns null when there is no stamp manager or stamp
+			// Only Valid stamps are used. Returns null when there is no stamp manager or stamp
 			// list; createPrepress then passes null on and adds no stamps.
 			CDtDecorationStampCreator result = null;
 			try
@@ -3423,7 +3424,7 @@ namespace Selnevel.elroVo.Binder.Prepress
 					List<CDtStampData> targetStampDataList = new List<CDtStampData>();
 					foreach ( CDtStampData stampData in currentStampManager.StampList )
 					{
-						if ( DtStampState.Enabled == stampData.State )
+						if ( DtStampState.Valid == stampData.State )
 						{
 							targetStampDataList.Add( stampData );
 						}
@@ -3475,7 +3476,7 @@ namespace Selnevel.elroVo.Binder.Prepress
 						{
 							CDtLayoutedPageHelper.AddLayoutedPageHeaderFooterDecoration( this.m_prepressList, i_headerFooterDecorationManager, layoutedPage,
 								prepressPosition,
-								i_canReverseHeaderFooterHorizontalPosition && ( this.m_prepressList[ prepressPosition.PrepressIndex ].PrintStyle != DtPrintStyle.Normal ),
+								i_canReverseHeaderFooterHorizontalPosition && ( this.m_prepressList[ prepressPosition.PrepressIndex ].PrintStyle != DtPrintStyle.OneSide ),
 								scale );
 						}
 
@@ -3535,7 +3536,7 @@ namespace Selnevel.elroVo.Binder.Prepress
 								{
 									if( layoutedPage.ColorMode != layoutedPage2.ColorMode )
 									{
-										if( layoutedPage.ColorMode == DtColorMode.MonoColor )
+										if( layoutedPage.ColorMode == DtColorMode.Monochrome )
 										{
 											DtColorMode? colorMode = new DtColorMode?( layoutedPage.ColorMode );
 											layoutedPage2.SetLayoutColorMode( colorMode, layoutedPage.ColorSetteingsPriority );

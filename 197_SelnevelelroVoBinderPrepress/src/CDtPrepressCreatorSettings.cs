@@ -338,30 +338,30 @@ namespace  Selnevel.elroVo.Binder.Prepress
 
                     // Attributes missing from the job leave their property null. Merge treats null
                     // as not set, so such a property never overrides another object's value.
-                    if (i_printSettings.IsExistAttribute(DtAttribute.Layout))
+                    if (i_printSettings.IsExistAttribute(DtAttribute.PageLayout))
                     {
                         // GetValue returns object, so each cast here unboxes it. A stored value of
                         // another type raises InvalidCastException, and a stored null raises
                         // NullReferenceException. Either one leaves through the catch below, and
                         // no result is returned.
-                        prepressCreatorSettings.Layout = (DtPageLayout) i_printSettings.GetValue(DtAttribute.Layout);
+                        prepressCreatorSettings.Layout = (DtPageLayout) i_printSettings.GetValue(DtAttribute.PageLayout);
                     }
 
-                    if (i_printSettings.IsExistAttribute(DtAttribute.LayoutOrder))
+                    if (i_printSettings.IsExistAttribute(DtAttribute.PageLayoutOrder))
                     {
-                        prepressCreatorSettings.LayoutOrder = (DtPageLayoutOrder) i_printSettings.GetValue(DtAttribute.LayoutOrder);
+                        prepressCreatorSettings.LayoutOrder = (DtPageLayoutOrder) i_printSettings.GetValue(DtAttribute.PageLayoutOrder);
                     }
 
-                    if (i_printSettings.IsExistAttribute(DtAttribute.LayoutRows))
+                    if (i_printSettings.IsExistAttribute(DtAttribute.PageLayoutRows))
                     {
                         // Row and column counts are stored as read, with no range check. A zero or
                         // negative count passes through unchanged.
-                        prepressCreatorSettings.LayoutRows = (int) i_printSettings.GetValue(DtAttribute.LayoutRows);
+                        prepressCreatorSettings.LayoutRows = (int) i_printSettings.GetValue(DtAttribute.PageLayoutRows);
                     }
 
-                    if (i_printSettings.IsExistAttribute(DtAttribute.LayoutColumns))
+                    if (i_printSettings.IsExistAttribute(DtAttribute.PageLayoutColumns))
                     {
-                        prepressCreatorSettings.LayoutCols = (int)i_printSettings.GetValue(DtAttribute.LayoutColumns);
+                        prepressCreatorSettings.LayoutCols = (int)i_printSettings.GetValue(DtAttribute.PageLayoutColumns);
                     }
 
                     if (i_printSettings.IsExistAttribute(DtAttribute.PaperSize))
@@ -422,11 +422,11 @@ namespace  Selnevel.elroVo.Binder.Prepress
                         prepressCreatorSettings.IsManuscriptZoom = (bool)i_printSettings.GetValue(DtAttribute.IsManuscriptZoom);
                     }
 
-                    if (i_printSettings.IsExistAttribute(DtAttribute.OriginalPrintableArea))
+                    if (i_printSettings.IsExistAttribute(DtAttribute.PrintableArea))
                     {
                         // Rectangle is a struct, so unboxing gives this object its own copy. Later
                         // changes to the value held by the job are not seen here.
-                        prepressCreatorSettings.OriginalPrintableArea = (Rectangle)i_printSettings.GetValue(DtAttribute.OriginalPrintableArea);
+                        prepressCreatorSettings.OriginalPrintableArea = (Rectangle)i_printSettings.GetValue(DtAttribute.PrintableArea);
                     }
 
                     if (i_printSettings.IsExistAttribute(DtAttribute.BookOpening))
@@ -529,9 +529,9 @@ namespace  Selnevel.elroVo.Binder.Prepress
                         prepressCreatorSettings.LargePaperHeight = (int)i_printSettings.GetValue(DtAttribute.LargePaperHeight);
                     }
 
-                    if (i_printSettings.IsExistAttribute(DtAttribute.LargePaperPrintableArea))
+                    if (i_printSettings.IsExistAttribute(DtAttribute.LargePrintableArea))
                     {
-                        prepressCreatorSettings.LargePrintableArea = (Rectangle)i_printSettings.GetValue(DtAttribute.LargePaperPrintableArea);
+                        prepressCreatorSettings.LargePrintableArea = (Rectangle)i_printSettings.GetValue(DtAttribute.LargePrintableArea);
                     }
 
                     if (i_printSettings.IsExistAttribute(DtAttribute.BookletManuscriptAdjustment))
@@ -578,16 +578,16 @@ namespace  Selnevel.elroVo.Binder.Prepress
                     prepressCreatorSettings.HeaderFooterLayoutedPageChapter = false;
                     // The flag was just set to false, so every result of this method holds a value
                     // here even when the job has no header or footer. It turns true only when both
-                    // attributes exist and the header or footer type is LayoutedPageChapter. Only
-                    // the presence of IsLayoutedPageHeaderFooter is tested, not its value.
-                    if (i_printSettings.IsExistAttribute(DtAttribute.IsLayoutedPageHeaderFooter)
+                    // attributes exist and the header or footer type is EveryChapter. Only
+                    // the presence of UseLayoutedHeaderFooter is tested, not its value.
+                    if (i_printSettings.IsExistAttribute(DtAttribute.UseLayoutedHeaderFooter)
                         && i_printSettings.IsExistAttribute(DtAttribute.HeaderFooter))
                     {
                         // A null value stored under HeaderFooter makes the property reads below
                         // raise NullReferenceException. The catch logs and rethrows it.
                         CDtHeaderFooter headerFooter = (CDtHeaderFooter)i_printSettings.GetValue(DtAttribute.HeaderFooter);
-                        if (   (headerFooter.HeaderSettingType == DtHeaderFooterSettingType.LayoutedPageChapter)
-                            || (headerFooter.FooterSettingType == DtHeaderFooterSettingType.LayoutedPageChapter) )
+                        if (   (headerFooter.HeaderSettingType == DtHeaderFooterSettingType.EveryChapter)
+                            || (headerFooter.FooterSettingType == DtHeaderFooterSettingType.EveryChapter) )
                         {
                             prepressCreatorSettings.HeaderFooterLayoutedPageChapter = true;
                         }
@@ -597,35 +597,35 @@ namespace  Selnevel.elroVo.Binder.Prepress
                     // the two separate attributes below, so that a job carrying both forms ends
                     // with the separate header or footer value. Swapping the order would let the
                     // combined value win.
-                    if (i_printSettings.IsExistAttribute(DtAttribute.IsLayoutedPageHeaderFooter))
+                    if (i_printSettings.IsExistAttribute(DtAttribute.UseLayoutedHeaderFooter))
                     {
-                        bool isLayoutedPageHeaderFooter = (bool)i_printSettings.GetValue(DtAttribute.IsLayoutedPageHeaderFooter);
+                        bool isLayoutedPageHeaderFooter = (bool)i_printSettings.GetValue(DtAttribute.UseLayoutedHeaderFooter);
                         prepressCreatorSettings.IsHeaderLayoutedPage = isLayoutedPageHeaderFooter;
                         prepressCreatorSettings.IsFooterLayoutedPage = isLayoutedPageHeaderFooter;
                     }
 
                     // Overrides the header value taken from the combined attribute above. Left
                     // absent, the header keeps the combined value.
-                    if (i_printSettings.IsExistAttribute(DtAttribute.IsLayoutedPageHeader))
+                    if (i_printSettings.IsExistAttribute(DtAttribute.IsHeaderLayoutedPage))
                     {
-                        prepressCreatorSettings.IsHeaderLayoutedPage = (bool)i_printSettings.GetValue(DtAttribute.IsLayoutedPageHeader);
+                        prepressCreatorSettings.IsHeaderLayoutedPage = (bool)i_printSettings.GetValue(DtAttribute.IsHeaderLayoutedPage);
                     }
 
-                    if (i_printSettings.IsExistAttribute(DtAttribute.IsLayoutedPageFooter))
+                    if (i_printSettings.IsExistAttribute(DtAttribute.IsFooterLayoutedPage))
                     {
                         // Overrides the footer value taken from the combined attribute above. Left
                         // absent, the footer keeps the combined value.
-                        prepressCreatorSettings.IsFooterLayoutedPage = (bool)i_printSettings.GetValue(DtAttribute.IsLayoutedPageFooter);
+                        prepressCreatorSettings.IsFooterLayoutedPage = (bool)i_printSettings.GetValue(DtAttribute.IsFooterLayoutedPage);
                     }
 
-                    if (i_printSettings.IsExistAttribute(DtAttribute.IsLayoutedPageHeaderCount))
+                    if (i_printSettings.IsExistAttribute(DtAttribute.IsHeaderLayoutedPageCount))
                     {
-                        prepressCreatorSettings.IsHeaderLayoutedPageCount = (bool)i_printSettings.GetValue(DtAttribute.IsLayoutedPageHeaderCount);
+                        prepressCreatorSettings.IsHeaderLayoutedPageCount = (bool)i_printSettings.GetValue(DtAttribute.IsHeaderLayoutedPageCount);
                     }
 
-                    if (i_printSettings.IsExistAttribute(DtAttribute.IsLayoutedPageFooterCount))
+                    if (i_printSettings.IsExistAttribute(DtAttribute.IsFooterLayoutedPageCount))
                     {
-                        prepressCreatorSettings.IsFooterLayoutedPageCount = (bool)i_printSettings.GetValue(DtAttribute.IsLayoutedPageFooterCount);
+                        prepressCreatorSettings.IsFooterLayoutedPageCount = (bool)i_printSettings.GetValue(DtAttribute.IsFooterLayoutedPageCount);
                     }
 
                     if (i_printSettings.IsExistAttribute(DtAttribute.ManuscriptArrange))

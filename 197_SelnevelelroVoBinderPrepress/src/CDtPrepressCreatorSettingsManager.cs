@@ -7,7 +7,7 @@ using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Binder.Common;
 using Selnevel.elroVo.Binder.Device;
 using Selnevel.elroVo.DocumentModel.Common;
-using Selnevel.elroVo.DocumentModel.PDFModelCommon;
+using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 
 namespace Selnevel.elroVo.Binder.Prepress
 {
@@ -179,11 +179,11 @@ namespace Selnevel.elroVo.Binder.Prepress
                     settings.BackCover = false;
                     settings.InsertedSheet = false;
                     settings.TabPaper = false;
-                    settings.FrontCoverPrintMode = DtCoverPrintMode.Simple;
-                    settings.BackCoverPrintMode = DtCoverPrintMode.Simple;
-                    settings.InsertedSheetPrintMode = DtInsertSheetPrintMode.Simple;
-                    settings.Staple = DtStaple.NoStaple;
-                    settings.ColorMode = DtColorMode.Monotone;
+                    settings.FrontCoverPrintMode = DtCoverPrintMode.No;
+                    settings.BackCoverPrintMode = DtCoverPrintMode.No;
+                    settings.InsertedSheetPrintMode = DtInsertSheetPrintMode.No;
+                    settings.Staple = DtStaple.Off;
+                    settings.ColorMode = DtColorMode.Monochrome;
                 }
 
                 // Read before changePaperSizeSettings rewrites the size fields for Booklet. The
@@ -280,7 +280,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                 }
 
                 // No subset staple is running at document start; chapter updates set Staple when a
-                // chapter uses DtStaple.SubsetType.
+                // chapter uses DtStaple.CollectEveryChapter.
                 settings.SubsetStapleState = DtSubsetStapleState.None;
                 m_documentPrepressCreatorSettings = settings;
 
@@ -337,7 +337,7 @@ namespace Selnevel.elroVo.Binder.Prepress
 
                     // Without scaling to the print area the chapter does not carry its own print
                     // area type.
-                    if (DtScaleAccordingPrintArea.None == prepressCreatorSettings.ScaleAccordingPrintArea)
+                    if (DtScaleAccordingPrintArea.OriginalSize == prepressCreatorSettings.ScaleAccordingPrintArea)
                     {
                         prepressCreatorSettings.PrintAreaType = null;
                     }
@@ -577,7 +577,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                 {
                     if (DtPrintedPaperType.Normal != i_printedPaperType)
                     {
-                        settings.PaperSize = this.GetFixedPaperSizeId(m_documentPrepressCreatorSettings.PaperSize.Value, DtComponentMixedPaper.Small);
+                        settings.PaperSize = this.GetFixedPaperSizeId(m_documentPrepressCreatorSettings.PaperSize.Value, DtComponentMixedPaper.SmallPaper);
                         settings.PaperWidth = m_documentPrepressCreatorSettings.PaperWidth.Value;
                         settings.PaperHeight = m_documentPrepressCreatorSettings.PaperHeight.Value;
                         settings.PaperOrient = m_documentPrepressCreatorSettings.PaperOrient.Value;
@@ -776,9 +776,9 @@ namespace Selnevel.elroVo.Binder.Prepress
                 // 文書の用紙が混合紙の場合
                 if (true == CDtMixedPaperInformation.IsMixedPaper(m_documentPrepressCreatorSettings.PaperSize.Value))
                 {
-                    // For mixed document paper the page uses the document small paper; for Vrtical
+                    // For mixed document paper the page uses the document small paper; for Landscape
                     // the stored width and height are swapped.
-                    if (m_documentPrepressCreatorSettings.PaperOrient.Value == DtPaperOrient.Vrtical)
+                    if (m_documentPrepressCreatorSettings.PaperOrient.Value == DtPaperOrient.Landscape)
                     {
                         pageSize.Width = m_documentPrepressCreatorSettings.PaperHeight.Value;
                         pageSize.Height = m_documentPrepressCreatorSettings.PaperWidth.Value;
@@ -846,7 +846,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                 // 文書の用紙が混合紙の場合
                 if (true == CDtMixedPaperInformation.IsMixedPaper(m_documentPrepressCreatorSettings.PaperSize.Value))
                 {
-                    if (m_documentPrepressCreatorSettings.PaperOrient.Value == DtPaperOrient.Vrtical)
+                    if (m_documentPrepressCreatorSettings.PaperOrient.Value == DtPaperOrient.Landscape)
                     {
                         pageSize.Width = m_documentPrepressCreatorSettings.PaperHeight.Value;
                         pageSize.Height = m_documentPrepressCreatorSettings.PaperWidth.Value;
@@ -913,7 +913,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                 // 文書の用紙が混合紙の場合
                 if (true == CDtMixedPaperInformation.IsMixedPaper(m_documentPrepressCreatorSettings.PaperSize.Value))
                 {
-                    if (m_documentPrepressCreatorSettings.PaperOrient.Value == DtPaperOrient.Vrtical)
+                    if (m_documentPrepressCreatorSettings.PaperOrient.Value == DtPaperOrient.Landscape)
                     {
                         pageSize.Width = m_documentPrepressCreatorSettings.PaperHeight.Value;
                         pageSize.Height = m_documentPrepressCreatorSettings.PaperWidth.Value;
@@ -963,7 +963,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                 {
                     // In side-by-side duplex a tab on an even position gets no PDF; only odd
                     // positions do.
-                    if ((DtPrintStyle.PrintTwoSidesSideBySide == settings.PrintStyle) &&
+                    if ((DtPrintStyle.BothSides == settings.PrintStyle) &&
                         (false == layoutedPageProperties.IsOddPosition))
                     {
                         layoutedPageProperties.IsMakablePdf = false;
@@ -1008,7 +1008,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                 // 文書の用紙が混合紙の場合
                 if (true == CDtMixedPaperInformation.IsMixedPaper(m_documentPrepressCreatorSettings.PaperSize.Value))
                 {
-                    if (m_documentPrepressCreatorSettings.PaperOrient.Value == DtPaperOrient.Vrtical)
+                    if (m_documentPrepressCreatorSettings.PaperOrient.Value == DtPaperOrient.Landscape)
                     {
                         pageSize.Width = m_documentPrepressCreatorSettings.PaperHeight.Value;
                         pageSize.Height = m_documentPrepressCreatorSettings.PaperWidth.Value;
@@ -1081,15 +1081,16 @@ namespace Selnevel.elroVo.Binder.Prepress
                     settings = this.CurrentPrepressCreatorSettings;
                 }
 
-                // Top-bottom duplex keeps the set binding on both sides, with no back-side
-                // mirroring.
-                if (DtPrintStyle.PrintTwoSidesUpDown == settings.PrintStyle.Value)
+                // Top-bottom duplex (both sides, bound up or down) keeps the set binding on both
+                // sides, with no back-side mirroring.
+                if (DtPrintStyle.BothSides == settings.PrintStyle.Value &&
+                    (DtBindingLocation.Up == settings.BindingLocation.Value || DtBindingLocation.Down == settings.BindingLocation.Value))
                 {
                     bindingLocation = settings.BindingLocation.Value;
                 }
                 else
                 {
-                    if (DtPrintStyle.PrintTwoSidesSideBySide == settings.PrintStyle.Value)
+                    if (DtPrintStyle.BothSides == settings.PrintStyle.Value)
                     {
                         bindingLocation = settings.BindingLocation.Value;
                     }
@@ -1100,16 +1101,16 @@ namespace Selnevel.elroVo.Binder.Prepress
                         // top.
                         switch (settings.BookOpening.Value)
                         {
-                            case DtBookOpening.LeftRightOpening:
+                            case DtBookOpening.OPENING_LEFT:
                                 bindingLocation = DtBindingLocation.Right;
                                 break;
-                            case DtBookOpening.LeftUpOpening:
+                            case DtBookOpening.OPENING_TOP:
                                 bindingLocation = DtBindingLocation.Down;
                                 break;
-                            case DtBookOpening.RightLeftOpening:
+                            case DtBookOpening.OPENING_RIGHT:
                                 bindingLocation = DtBindingLocation.Left;
                                 break;
-                            case DtBookOpening.RightUpOpening:
+                            case DtBookOpening.OPENING_BOTTOM:
                                 bindingLocation = DtBindingLocation.Up;
                                 break;
                         }
@@ -1287,7 +1288,7 @@ namespace Selnevel.elroVo.Binder.Prepress
 
                 // Marks the start of a subset staple; CreatePrepress moves it to Continue after
                 // the first sheet.
-                if (m_currentPrepressCreatorSettings.Staple.Equals(DtStaple.SubsetType))
+                if (m_currentPrepressCreatorSettings.Staple.Equals(DtStaple.CollectEveryChapter))
                 {
                     m_currentPrepressCreatorSettings.SubsetStapleState = DtSubsetStapleState.Staple;
                 }
@@ -1363,7 +1364,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                     {
                         // A subset staple always ends the chapter, so each such chapter starts its
                         // own staple set.
-                        if (m_currentPrepressCreatorSettings.Staple.Equals(DtStaple.SubsetType) ||
+                        if (m_currentPrepressCreatorSettings.Staple.Equals(DtStaple.CollectEveryChapter) ||
                             !m_currentPrepressCreatorSettings.Staple.Equals(m_pastPrepressCreatorSettings.Staple))
                         {
                             // 章終わりに設定する
@@ -1583,10 +1584,10 @@ namespace Selnevel.elroVo.Binder.Prepress
                 CDtDefines.LOGGER.LogLocalFunctionStart("CDtPrepressCreatorSettingsManager.correctRectangleOrient",
                     "Argument1 = {0} : Argument2 = {1} : Argument3 = {2}", i_rectangle, i_height, i_paperOrient);
 
-                // Turns only when the rectangle shape contradicts the orientation: Side expects
-                // height at least width, Vrtical width at least height. A square is never turned.
-                if ((i_paperOrient == DtPaperOrient.Side && i_rectangle.Width > i_rectangle.Height) ||
-                    (i_paperOrient == DtPaperOrient.Vrtical && i_rectangle.Height > i_rectangle.Width))
+                // Turns only when the rectangle shape contradicts the orientation: Portrait expects
+                // height at least width, Landscape width at least height. A square is never turned.
+                if ((i_paperOrient == DtPaperOrient.Portrait && i_rectangle.Width > i_rectangle.Height) ||
+                    (i_paperOrient == DtPaperOrient.Landscape && i_rectangle.Height > i_rectangle.Width))
                 {
                     // A quarter turn inside a page of height i_height. Example: (10, 20, 300, 200)
                     // with i_height 400 becomes (20, 90, 200, 300), since 400 minus the right edge
@@ -1746,13 +1747,13 @@ namespace Selnevel.elroVo.Binder.Prepress
                     paperHeight = paperWidth;
                     paperWidth = paperHeight2 / 2;
 
-                    if (DtPaperOrient.Side == paperOrient)
+                    if (DtPaperOrient.Portrait == paperOrient)
                     {
-                        paperOrient = DtPaperOrient.Vrtical;
+                        paperOrient = DtPaperOrient.Landscape;
                     }
-                    else if (DtPaperOrient.Vrtical == paperOrient)
+                    else if (DtPaperOrient.Landscape == paperOrient)
                     {
-                        paperOrient = DtPaperOrient.Side;
+                        paperOrient = DtPaperOrient.Portrait;
                     }
                     o_prepressCreatorSettings.PaperSize = paperSize;
                     o_prepressCreatorSettings.PaperWidth = paperWidth;
@@ -1792,15 +1793,15 @@ namespace Selnevel.elroVo.Binder.Prepress
 
                 int height = 0;
                 int width = 0;
-                DtPaperOrient paperOrient = DtPaperOrient.Side;
+                DtPaperOrient paperOrient = DtPaperOrient.Portrait;
 
-                // Side gives height at least width and Vrtical width at least height. Example:
-                // 2100 x 2970 with Vrtical becomes 2970 x 2100.
+                // Portrait gives height at least width and Landscape width at least height. Example:
+                // 2100 x 2970 with Landscape becomes 2970 x 2100.
                 width = i_settings.PaperWidth.Value;
                 height = i_settings.PaperHeight.Value;
                 paperOrient = i_settings.PaperOrient.Value;
-                if ((paperOrient == DtPaperOrient.Side && width > height) ||
-                    (paperOrient == DtPaperOrient.Vrtical && height > width))
+                if ((paperOrient == DtPaperOrient.Portrait && width > height) ||
+                    (paperOrient == DtPaperOrient.Landscape && height > width))
                 {
                     // 用紙方向と幅・高さの関係が合わない場合は、
                     // 幅と高さを入れ替える。
@@ -1850,13 +1851,13 @@ namespace Selnevel.elroVo.Binder.Prepress
                     throw e;
                 }
                 // The page is normalised to be taller than wide, and a wider page is marked
-                // Vrtical. Example: page 2970 x 2100 gives Vrtical and a lookup size of 2100 x
+                // Landscape. Example: page 2970 x 2100 gives Landscape and a lookup size of 2100 x
                 // 2970.
                 Size pageSize = i_pageSize;
-                DtPaperOrient paperOrient = DtPaperOrient.Side;
+                DtPaperOrient paperOrient = DtPaperOrient.Portrait;
                 if (pageSize.Width > pageSize.Height)
                 {
-                    paperOrient = DtPaperOrient.Vrtical;
+                    paperOrient = DtPaperOrient.Landscape;
                     pageSize.Width = i_pageSize.Height;
                     pageSize.Height = i_pageSize.Width;
                 }
@@ -1888,7 +1889,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                     }
                     int height = pageSize.Height;
                     int width = pageSize.Width;
-                    if (paperOrient == DtPaperOrient.Vrtical)
+                    if (paperOrient == DtPaperOrient.Landscape)
                     {
                         width = pageSize.Height;
                         height = pageSize.Width;
@@ -1976,9 +1977,9 @@ namespace Selnevel.elroVo.Binder.Prepress
                 CDtPrepressCreatorSettings docPrepressCreatorSettings = m_documentPrepressCreatorSettings;
 
                 // 大きい用紙情報を通す場合
-                if (DtComponentMixedPaper.Large == i_componentMixedPaper)
+                if (DtComponentMixedPaper.LargePaper == i_componentMixedPaper)
                 {
-                    m_currentPrepressCreatorSettings.PaperSize = GetFixedPaperSizeId(docPrepressCreatorSettings.PaperSize.Value, DtComponentMixedPaper.Large);
+                    m_currentPrepressCreatorSettings.PaperSize = GetFixedPaperSizeId(docPrepressCreatorSettings.PaperSize.Value, DtComponentMixedPaper.LargePaper);
 
                     // When the large component lies across the small one, its orientation is the
                     // opposite of the document's.
@@ -1988,10 +1989,10 @@ namespace Selnevel.elroVo.Binder.Prepress
                     }
                     else
                     {
-                        m_currentPrepressCreatorSettings.PaperOrient = (docPrepressCreatorSettings.PaperOrient.Value == DtPaperOrient.Side) ? DtPaperOrient.Vrtical : DtPaperOrient.Side;
+                        m_currentPrepressCreatorSettings.PaperOrient = (docPrepressCreatorSettings.PaperOrient.Value == DtPaperOrient.Portrait) ? DtPaperOrient.Landscape : DtPaperOrient.Portrait;
                     }
-                    // Large sizes are stored in Side order, so Vrtical swaps them.
-                    if (DtPaperOrient.Side == m_currentPrepressCreatorSettings.PaperOrient.Value)
+                    // Large sizes are stored in Portrait order, so Landscape swaps them.
+                    if (DtPaperOrient.Portrait == m_currentPrepressCreatorSettings.PaperOrient.Value)
                     {
                         m_currentPrepressCreatorSettings.PaperWidth = docPrepressCreatorSettings.LargePaperWidth;
                         m_currentPrepressCreatorSettings.PaperHeight = docPrepressCreatorSettings.LargePaperHeight;
@@ -2009,7 +2010,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                 }
                 else
                 {
-                    m_currentPrepressCreatorSettings.PaperSize = GetFixedPaperSizeId(docPrepressCreatorSettings.PaperSize.Value, DtComponentMixedPaper.Small);
+                    m_currentPrepressCreatorSettings.PaperSize = GetFixedPaperSizeId(docPrepressCreatorSettings.PaperSize.Value, DtComponentMixedPaper.SmallPaper);
                     m_currentPrepressCreatorSettings.PaperOrient = docPrepressCreatorSettings.PaperOrient;
                     m_currentPrepressCreatorSettings.PaperWidth = docPrepressCreatorSettings.PaperWidth;
                     m_currentPrepressCreatorSettings.PaperHeight = docPrepressCreatorSettings.PaperHeight;
@@ -2057,21 +2058,21 @@ namespace Selnevel.elroVo.Binder.Prepress
 
                 // 余白領域を求める
                 Rectangle marginArea = Rectangle.Empty;
-                // Only Fix scaling uses the chosen print area type; other scaling, and an unlisted
+                // Only FitPrintArea scaling uses the chosen print area type; other scaling, and an unlisted
                 // type, lay out on the whole paper.
-                if (DtScaleAccordingPrintArea.Fix == settings.ScaleAccordingPrintArea.Value)
+                if (DtScaleAccordingPrintArea.FitPrintArea == settings.ScaleAccordingPrintArea.Value)
                 {
-                    if (DtPrintAreaType.PrintableArea == settings.PrintAreaType.Value)
+                    if (DtPrintAreaType.DevicePrintableArea == settings.PrintAreaType.Value)
                     {
                         marginArea = settings.OriginalPrintableArea.Value;
                     }
-                    else if (DtPrintAreaType.Margin == settings.PrintAreaType.Value)
+                    else if (DtPrintAreaType.MarginPrintArea == settings.PrintAreaType.Value)
                     {
                         // i_settings is passed on as given; when null, the called method also
                         // falls back to the current settings.
                         marginArea = this.getMarginArea(i_settings, i_sideKind);
                     }
-                    else if (DtPrintAreaType.Paper == settings.PrintAreaType.Value)
+                    else if (DtPrintAreaType.PaperArea == settings.PrintAreaType.Value)
                     {
                         marginArea = this.getPaperArea(i_settings, i_sideKind);
                     }
@@ -2185,8 +2186,8 @@ namespace Selnevel.elroVo.Binder.Prepress
                 // 用紙領域切り出しエリアを求める
                 Rectangle layoutArea = paperArea;
                 // 余白に合わせる場合
-                if (DtScaleAccordingPrintArea.Fix == settings.ScaleAccordingPrintArea.Value &&
-                    DtPrintAreaType.Margin == settings.PrintAreaType.Value)
+                if (DtScaleAccordingPrintArea.FitPrintArea == settings.ScaleAccordingPrintArea.Value &&
+                    DtPrintAreaType.MarginPrintArea == settings.PrintAreaType.Value)
                 {
                     // 余白領域を求める
                     layoutArea = this.getMarginArea(settings, i_sideKind);
@@ -2462,9 +2463,9 @@ namespace Selnevel.elroVo.Binder.Prepress
                         // 綴じしろを移動する場合
                         if (false == bindMarginMovement.IsEmpty)
                         {
-                            // MovingPointFrom moves the whole area by the offset and keeps its
+                            // Off moves the whole area by the offset and keeps its
                             // size.
-                            if (DtManuscriptAdjustment.MovingPointFrom == settings.ManuscriptAdjustment.Value)
+                            if (DtManuscriptAdjustment.Off == settings.ManuscriptAdjustment.Value)
                             {
                                 result.X = result.X + bindMarginMovement.X;
                                 result.Y = result.Y + bindMarginMovement.Y;
@@ -2503,7 +2504,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                 else
                 {
                     // 小冊子時の余白設定が移動を行う場合
-                    if (settings.BookletManuscriptAdjustment.Value == DtBookletManuscriptAdjustment.AdjustToMargin)
+                    if (settings.BookletManuscriptAdjustment.Value == DtBookletManuscriptAdjustment.MoveToBindingPosition)
                     {
                         // かつ、ソフトウェアでの中央移動通知が中央移動の場合
                         if (true == m_creationMode.IsBookletMoveToCenterBySoftware)
@@ -2604,7 +2605,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                 else
                 {
                     // 小冊子時の余白設定が移動を行う場合
-                    if (settings.BookletManuscriptAdjustment.Value == DtBookletManuscriptAdjustment.AdjustToMargin)
+                    if (settings.BookletManuscriptAdjustment.Value == DtBookletManuscriptAdjustment.MoveToBindingPosition)
                     {
                         // Booklet offsets move the printable edge on the binding side onto the
                         // page edge. Example: page width 1485 with printable area from 40 to 1440
@@ -2662,13 +2663,13 @@ namespace Selnevel.elroVo.Binder.Prepress
                 // side-by-side duplex bound left or right.
                 if (i_printStyle == DtPrintStyle.Booklet)
                 {
-                    if (i_bookOpening == DtBookOpening.LeftRightOpening ||
-                        i_bookOpening == DtBookOpening.RightLeftOpening)
+                    if (i_bookOpening == DtBookOpening.OPENING_LEFT ||
+                        i_bookOpening == DtBookOpening.OPENING_RIGHT)
                     {
                         result = true;
                     }
                 }
-                else if (i_printStyle == DtPrintStyle.PrintTwoSidesSideBySide)
+                else if (i_printStyle == DtPrintStyle.BothSides)
                 {
                     if (i_bindingLocation == DtBindingLocation.Right ||
                         i_bindingLocation == DtBindingLocation.Left)
@@ -2708,15 +2709,15 @@ namespace Selnevel.elroVo.Binder.Prepress
                 // the same shift, leaves the area where it was. Example: Right binding with a
                 // printable left edge of 50 gives an offset of -50; X rises by 50 here and drops
                 // by 50 there when the software centres pages. Without software centring only this
-                // step applies. With Fix and PrintableArea nothing is subtracted.
-                if (i_settings.BookletManuscriptAdjustment.Value == DtBookletManuscriptAdjustment.AdjustToMargin)
+                // step applies. With FitPrintArea and DevicePrintableArea nothing is subtracted.
+                if (i_settings.BookletManuscriptAdjustment.Value == DtBookletManuscriptAdjustment.MoveToBindingPosition)
                 {
                     // 拡大縮小しない
                     // or 用紙に合わせて拡大縮小する
                     // or 余白に合わせて拡大縮小する
-                    if (i_settings.ScaleAccordingPrintArea.Value == DtScaleAccordingPrintArea.None ||
-                        (i_settings.ScaleAccordingPrintArea.Value == DtScaleAccordingPrintArea.Fix && i_settings.PrintAreaType.Value == DtPrintAreaType.Paper) ||
-                        (i_settings.ScaleAccordingPrintArea.Value == DtScaleAccordingPrintArea.Fix && i_settings.PrintAreaType.Value == DtPrintAreaType.Margin))
+                    if (i_settings.ScaleAccordingPrintArea.Value == DtScaleAccordingPrintArea.OriginalSize ||
+                        (i_settings.ScaleAccordingPrintArea.Value == DtScaleAccordingPrintArea.FitPrintArea && i_settings.PrintAreaType.Value == DtPrintAreaType.PaperArea) ||
+                        (i_settings.ScaleAccordingPrintArea.Value == DtScaleAccordingPrintArea.FitPrintArea && i_settings.PrintAreaType.Value == DtPrintAreaType.MarginPrintArea))
                     {
                         Point bookletMarginMovement = this.getBindMarginMovement(i_settings, i_sideKind);
                         if (false == bookletMarginMovement.IsEmpty)
@@ -2740,7 +2741,7 @@ namespace Selnevel.elroVo.Binder.Prepress
             {
                 // With AutoLayout the paper id stays mixed. The current paper id must still be the
                 // mixed id, since it is used for the component lookup.
-                DtComponentMixedPaper componentMixedPaper = DtComponentMixedPaper.Large;
+                DtComponentMixedPaper componentMixedPaper = DtComponentMixedPaper.LargePaper;
                 int paperSize = m_currentPrepressCreatorSettings.PaperSize.Value;
                 Size pageSize = Size.Empty;
                 pageSize = i_page.Size;

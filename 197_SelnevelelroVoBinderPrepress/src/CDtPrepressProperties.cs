@@ -91,10 +91,10 @@ namespace Selnevel.elroVo.Binder.Prepress
             // Rectangle.Empty has zero position and zero size, so no printable area exists until a
             // caller supplies one.
             this.PrintableArea = Rectangle.Empty;
-            this.PrintStyle = DtPrintStyle.NORMAL;
+            this.PrintStyle = DtPrintStyle.OneSide;
             this.PrintedPaperType = DtPrintedPaperType.Normal;
             this.PaperSource = 0;
-            this.ColorMode = DtColorMode.MONOCHROME;
+            this.ColorMode = DtColorMode.Monochrome;
             this.SubsetStapleState = DtSubsetStapleState.None;
         }
 

@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
 using System.Reflection;
 
 namespace Selnevel.elroVo.Binder.Common.PrintSettings
@@ -8,6 +11,120 @@ namespace Selnevel.elroVo.Binder.Common.PrintSettings
     /// </summary>
     public static class CDtPrintSettingsUtility
     {
+        #region 選択肢種別と属性IDの対応
+
+        /// <summary>
+        /// 選択肢種別と属性IDの対応(選択肢を印刷設定ライブラリから取得する属性項目)
+        /// </summary>
+        private static readonly Dictionary<DtAlternativeKind, DtAttribute> s_attributeByAlternativeKind = new Dictionary<DtAlternativeKind, DtAttribute>
+        {
+            { DtAlternativeKind.PaperSize, DtAttribute.PaperSize },
+            { DtAlternativeKind.PaperOrient, DtAttribute.PaperOrient },
+            { DtAlternativeKind.PageLayout, DtAttribute.PageLayout },
+            { DtAlternativeKind.PageLayoutOrder, DtAttribute.PageLayoutOrder },
+            { DtAlternativeKind.ChapterEnd, DtAttribute.ChapterEnd },
+            { DtAlternativeKind.ColorMode, DtAttribute.ColorMode },
+            { DtAlternativeKind.TwoToneColorCombinations, DtAttribute.TwoToneColorCombinations },
+            { DtAlternativeKind.PrintStyle, DtAttribute.PrintStyle },
+            { DtAlternativeKind.BindingLocation, DtAttribute.BindingLocation },
+            { DtAlternativeKind.Staple, DtAttribute.Staple },
+            { DtAlternativeKind.StaplePosition, DtAttribute.StaplePosition },
+            { DtAlternativeKind.HolePunch, DtAttribute.HolePunch },
+            { DtAlternativeKind.Folding, DtAttribute.Folding },
+            { DtAlternativeKind.FoldPattern, DtAttribute.FoldPattern },
+            { DtAlternativeKind.BookletType, DtAttribute.BookletType },
+            { DtAlternativeKind.BookOpening, DtAttribute.BookOpening },
+            { DtAlternativeKind.PaperSource, DtAttribute.PaperSource },
+            { DtAlternativeKind.FrontCoverSource, DtAttribute.FrontCoverSource },
+            { DtAlternativeKind.InsertedSheetSource, DtAttribute.InsertedSheetSource },
+            { DtAlternativeKind.BackCoverSource, DtAttribute.BackCoverSource },
+            { DtAlternativeKind.OutputMethod, DtAttribute.OutputMethod },
+            { DtAlternativeKind.OutputBin, DtAttribute.OutputBin },
+            { DtAlternativeKind.FaceUpDown, DtAttribute.FaceUpDown },
+            { DtAlternativeKind.Borderline, DtAttribute.Borderline },
+            { DtAlternativeKind.ManuscriptArrange, DtAttribute.ManuscriptArrange },
+            { DtAlternativeKind.Stamp, DtAttribute.Stamp },
+        };
+
+        /// <summary>
+        /// 属性IDと選択肢種別の対応(上の表の逆引き)
+        /// </summary>
+        private static readonly Dictionary<DtAttribute, DtAlternativeKind> s_alternativeKindByAttribute = s_attributeByAlternativeKind.ToDictionary(pair => pair.Value, pair => pair.Key);
+
+        #endregion
+
+        /// <summary>
+        /// 選択肢種別を属性IDに変換できるかを判定する
+        /// </summary>
+        /// <param name="i_kind">選択肢種別</param>
+        /// <returns>true:変換できる false:変換できない(ライブラリにない属性項目)</returns>
+        public static bool CanCanvertToAttributeIDFromAlternativeKind(DtAlternativeKind i_kind)
+        {
+            return s_attributeByAlternativeKind.ContainsKey(i_kind);
+        }
+
+        /// <summary>
+        /// 選択肢種別を属性IDに変換する
+        /// </summary>
+        /// <param name="i_kind">選択肢種別</param>
+        /// <returns>属性ID</returns>
+        /// <exception cref="ArgumentException">属性IDに変換できない選択肢種別の場合</exception>
+        public static DtAttribute ConvertToAttributeIDFromAlternativeKind(DtAlternativeKind i_kind)
+        {
+            DtAttribute attribute;
+            if (!s_attributeByAlternativeKind.TryGetValue(i_kind, out attribute))
+            {
+                throw new ArgumentException(string.Format(CultureInfo.InvariantCulture, "属性IDに変換できない選択肢種別です: {0}", i_kind), "i_kind");
+            }
+            return attribute;
+        }
+
+        /// <summary>
+        /// 属性IDを選択肢種別に変換できるかを判定する
+        /// </summary>
+        /// <param name="i_attribute">属性ID</param>
+        /// <returns>true:変換できる false:変換できない</returns>
+        public static bool CanConvertToAlternativeKindFromAttributeID(DtAttribute i_attribute)
+        {
+            return s_alternativeKindByAttribute.ContainsKey(i_attribute);
+        }
+
+        /// <summary>
+        /// 属性IDを選択肢種別に変換する
+        /// </summary>
+        /// <param name="i_attribute">属性ID</param>
+        /// <returns>選択肢種別</returns>
+        /// <exception cref="ArgumentException">選択肢種別に変換できない属性IDの場合</exception>
+        public static DtAlternativeKind ConvertToAlternativeKindFromAttributeID(DtAttribute i_attribute)
+        {
+            DtAlternativeKind kind;
+            if (!s_alternativeKindByAttribute.TryGetValue(i_attribute, out kind))
+            {
+                throw new ArgumentException(string.Format(CultureInfo.InvariantCulture, "選択肢種別に変換できない属性IDです: {0}", i_attribute), "i_attribute");
+            }
+            return kind;
+        }
+
+        /// <summary>
+        /// 印刷設定を属性IDごとの値の一覧に変換する
+        /// </summary>
+        /// <param name="i_printSettings">印刷設定</param>
+        /// <returns>属性IDをキーとした設定値の一覧</returns>
+        public static SortedList<DtAttribute, object> ConvertPrintSettingsToSortedList(IDtPrintSettings i_printSettings)
+        {
+            if (i_printSettings == null)
+            {
+                throw new ArgumentNullException("i_printSettings");
+            }
+
+            var result = new SortedList<DtAttribute, object>();
+            foreach (DtAttribute attribute in i_printSettings.GetAttributeList())
+            {
+                result.Add(attribute, i_printSettings.GetValue(attribute));
+            }
+            return result;
+        }
+
         /// <summary>
         /// 印刷設定値の複製を作成する
         /// </summary>

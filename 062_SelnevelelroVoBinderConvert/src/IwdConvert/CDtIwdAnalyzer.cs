@@ -1,9 +1,9 @@
 using System;
-using Selnevel.elroVo.Binder.Convert.Logger;
+using Selnevel.iW.Common.Library.Log;
 using System.Collections.Generic;
 using System.IO;
 using Selnevel.elroVo.EDoc;
-using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Common;
+using Selnevel.elroVo.DocumentModel.Common;
 using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter;
 using System.Globalization;
 using System.Text;
@@ -1971,7 +1971,7 @@ namespace Selnevel.elroVo.Binder.Convert.IwdConvert
                 // Only annotation objects are requested. Reading both files and handling their
                 // errors belong to CDtIwdPageObjectManager, and any exception there passes up to
                 // Analyze.
-                annotationInformationList = CDtIwdPageObjectManager.GetIwdPageObjectList( i_annotationIndexFile, i_annotationDataFile, DtPMCategory.ANNOTATION );
+                annotationInformationList = CDtIwdPageObjectManager.GetIwdPageObjectList( i_annotationIndexFile, i_annotationDataFile, DtPMCategory.Annotation );
             }
             finally
             {

@@ -454,20 +454,20 @@ namespace Selnevel.elroVo.Binder.Convert.PdfConvert
                     if (!this.IsAnnotationDrawing)
                     {
                         // IsAnnotationDrawingがfalseの場合は注釈の色無視する
-                        flags |= IwControlFlags.AutoColorDetectMode;
+                        flags |= IwControlFlags.DalviniaCFDisableDrawAnnotation;
                     }
                     // ページの色を判定する
                     switch (i_pdfDocument.GetColorType(i_pageIndex, flags))
                     {
                         // Black-and-white pages are written as greyscale, because the bitmap
                         // creator is only given Color or GrayScale.
-                        case IwColorType.GrayScale:
-                        case IwColorType.BlackWhite:
+                        case IwColorType.ColorTypeGrayscale:
+                        case IwColorType.ColorTypeBlackAndWhite:
                             this.ColorFormat = ColorMoode.GrayScale;
                             break;
                         // Colour pages and any unrecognised colour type fall back to colour
                         // output.
-                        case IwColorType.Columer:
+                        case IwColorType.ColorTypeColor:
                         default:
                             this.ColorFormat = ColorMoode.Color;
                             break;

@@ -438,20 +438,20 @@ namespace Selnevel.elroVo.Binder.Convert.PdfConvert {
                     //PDF単体から色情報取得
                     IwControlFlags controlFlags = 0;
                     if (!IsAnnotationDrawing) {
-                        controlFlags |= IwControlFlags.NOT_PLACE_ANOT;
+                        controlFlags |= IwControlFlags.DalviniaCFDisableDrawAnnotation;
                     }
                     // When annotations are not drawn, they are also excluded from color detection,
                     // so the detected mode matches what is rendered.
                     IwColorType colorType = i_pdfDocument.GetPDFModelData().PdfModel.GetPdfPageDataIF().GetColorType(i_targetPageNo, controlFlags);
 			        switch (colorType)
                     {
-                        case IwColorType.BLACK_AND_WHITE:
+                        case IwColorType.ColorTypeBlackAndWhite:
                             this.ColorFormat = CDtTiffCreator.ColorMoode.Monochrome;
 				            break;
-			            case IwColorType.GRAY_SCALE:
+			            case IwColorType.ColorTypeGrayscale:
                             this.ColorFormat = CDtTiffCreator.ColorMoode.GrayScale;
 				            break;
-			            case IwColorType.COLOR:
+			            case IwColorType.ColorTypeColor:
                         // An unrecognized color type falls back to full color.
                         default:
                             this.ColorFormat = CDtTiffCreator.ColorMoode.Color;
@@ -651,16 +651,16 @@ namespace Selnevel.elroVo.Binder.Convert.PdfConvert {
         /// <returns>BitmapCreater用のカラーモード</returns>
         private static CDtBitmapCreator.ColorMode convertToBitmapCreatorColorMode(ColorMoode i_tiffColorMode) {
 
-            CDtBitmapCreator.ColorMode rtn = CDtBitmapCreator.ColorMode.COLOR;
+            CDtBitmapCreator.ColorMode rtn = CDtBitmapCreator.ColorMode.Color;
 
             try {
                 CDtDefines.LOGGER.LogLocalFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name,
                     "Argument1 = {0}", i_tiffColorMode);
 
                 switch (i_tiffColorMode) {
-                    case ColorMoode.Color: rtn = CDtBitmapCreator.ColorMode.COLOR; break;
-                    case ColorMoode.GrayScale: rtn = CDtBitmapCreator.ColorMode.GRAY_SCALE; break;
-                    case ColorMoode.Monochrome: rtn = CDtBitmapCreator.ColorMode.MONOCHROME; break;
+                    case ColorMoode.Color: rtn = CDtBitmapCreator.ColorMode.Color; break;
+                    case ColorMoode.GrayScale: rtn = CDtBitmapCreator.ColorMode.GrayScale; break;
+                    case ColorMoode.Monochrome: rtn = CDtBitmapCreator.ColorMode.Monochrome; break;
                     // AutoColor reaches here only if it was not resolved to a concrete mode first.
                     default:
                         throw new ArgumentException("ColorMode指定が不正です", "i_tiffColorMode");    // プログラム上の問題なので引数不正エラーのまま使う

@@ -349,7 +349,7 @@ namespace Selnevel.elroVo.Binder.Convert.Swat
                 {
                     // Each element goes through the conversion from DtOCRLanguage to
                     // DtSwatOCRLanguage. A null list gives an empty list, never null.
-                    ret.Add(ocrLanguage);
+                    ret.Add((DtSwatOCRLanguage)ocrLanguage);
                 }
             }
             return ret;

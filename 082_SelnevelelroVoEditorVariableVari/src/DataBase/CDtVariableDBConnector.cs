@@ -15,7 +15,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.DataBase
         private string m_FilePath = "";
         private string m_TableName = "";
         private DataTable m_DataTable;
-        private DtDBArchitecture m_Architecture = DtDBArchitecture.Unknown;
+        private DtDBArchitecture m_Architecture = DtDBArchitecture.None;
         private Collection<string> m_ColumnNamesAdjustedData;
         private DataTable m_OriginalDataTable;
         public DataTable DataTable
@@ -38,8 +38,8 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.DataBase
         }
         private Dictionary<DtFilterCondition, string> m_FilterConditionDictionary;
         /// <summary>
-        /// Chooses the connector build once per instance. For x64_or_x86 no connector is created
-        /// here, and Open probes which one works; for NotEnvironment none is ever created and Open
+        /// Chooses the connector build once per instance. For NormalOrWow64 no connector is created
+        /// here, and Open probes which one works; for None (no usable database engine found) none is ever created and Open
         /// throws.
         /// </summary>
         public CDtVariableDBConnector()
@@ -47,7 +47,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.DataBase
             try
             {
                 CDtDefines.Logger.LogFunctionStart(GetType().Name + "." + MethodBase.GetCurrentMethod().Name);
-                if (m_Architecture == DtDBArchitecture.Unknown)
+                if (m_Architecture == DtDBArchitecture.None)
                 {
                     m_Architecture = CDtDBAccessEnvironment.GetArchitectureCanDBAccess();
                 }
@@ -59,10 +59,10 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.DataBase
                 }
                 switch (m_Architecture)
                 {
-                    case DtDBArchitecture.x86:
+                    case DtDBArchitecture.Normal:
                         m_DBConnector = new CDtDBConnector();
                         break;
-                    case DtDBArchitecture.x64:
+                    case DtDBArchitecture.Wow64:
                         m_DBConnector = new CDtDBConnectorForWow64();
                         break;
                 }
@@ -156,7 +156,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.DataBase
                 {
                     throw new CDtArgumentException("FilePath null", "VRL", MethodBase.GetCurrentMethod());
                 }
-                if (m_Architecture == DtDBArchitecture.NotEnvironment)
+                if (m_Architecture == DtDBArchitecture.None)
                 {
                     throw new CDtAccessDBEngineNotFoundException("VRL", MethodBase.GetCurrentMethod());
                 }
@@ -164,23 +164,23 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.DataBase
                 {
                     switch (m_Architecture)
                     {
-                        case DtDBArchitecture.x86:
+                        case DtDBArchitecture.Normal:
                             m_DBConnector = new CDtDBConnector();
                             m_DBConnector.Open(i_FilePath);
                             break;
-                        case DtDBArchitecture.x64:
+                        case DtDBArchitecture.Wow64:
                             m_DBConnector = new CDtDBConnectorForWow64();
                             m_DBConnector.Open(i_FilePath);
                             break;
                         // Tries the Wow64 connector first and falls back to the x86 one. The
                         // architecture that worked is stored, so later opens skip the probe. If
                         // the fallback also throws, the exception reaches the caller.
-                        case DtDBArchitecture.x64_or_x86:
+                        case DtDBArchitecture.NormalOrWow64:
                             try
                             {
                                 m_DBConnector = new CDtDBConnectorForWow64();
                                 m_DBConnector.Open(i_FilePath);
-                                m_Architecture = DtDBArchitecture.x64;
+                                m_Architecture = DtDBArchitecture.Wow64;
                             }
                             catch (Exception e)
                             {
@@ -191,7 +191,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.DataBase
                                 }
                                 m_DBConnector = new CDtDBConnector();
                                 m_DBConnector.Open(i_FilePath);
-                                m_Architecture = DtDBArchitecture.x86;
+                                m_Architecture = DtDBArchitecture.Normal;
                             }
                             break;
                     }

@@ -18,7 +18,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.DataBase
 
         #region フィールド
 
-        private DtDBArchitecture m_Architecture = DtDBArchitecture.Unknown;
+        private DtDBArchitecture m_Architecture = DtDBArchitecture.None;
         private CDtVariableDBConnector m_VDBConnector = null;
         private CDtVariableDBConnector m_VDBConnectorTmp = null;
         private string m_FilePath = "";
@@ -143,8 +143,8 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.DataBase
 
                 // If no architecture is reported, X64 is assumed. m_Architecture is only set here.
                 m_Architecture = CDtDBAccessEnvironment.GetArchitectureCanDBAccess();
-                if (m_Architecture == DtDBArchitecture.Unknown) {
-                    m_Architecture = DtDBArchitecture.X64;
+                if (m_Architecture == DtDBArchitecture.None) {
+                    m_Architecture = DtDBArchitecture.Wow64;
                 }
                 if (m_VDBConnector == null) {
                     m_VDBConnector = new CDtVariableDBConnector();
@@ -275,7 +275,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.DataBase
                 if (string.IsNullOrEmpty(i_FilePath)) {
                     throw new CDtArgumentException("FilePath null", "VRL", MethodBase.GetCurrentMethod());
                 }
-                if (m_Architecture == DtDBArchitecture.Unknown) {
+                if (m_Architecture == DtDBArchitecture.None) {
                     throw new CDtAccessDBEngineNotFoundException("VRL", MethodBase.GetCurrentMethod());
                 }
                 if (!File.Exists(i_FilePath)) {

@@ -221,7 +221,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.DataConvert
             CDtAttributes attribute = i_vfdfFieldProperty.Attributes;
             CDtFieldPositionSetting fieldPositionSetting = null;
 
-            if (attribute.FieldType == DtFieldAttributes.Text)
+            if (attribute.FieldType == DtVFDFFieldType.Text)
             {
                 // The defaults are cloned, so the edits below do not change the shared default
                 // settings.
@@ -284,7 +284,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.DataConvert
             }
 
             //DtTextPositionSetting用
-            if (attribute.FieldType == DtFieldAttributes.Text)
+            if (attribute.FieldType == DtVFDFFieldType.Text)
             {
                 // Margins become padding only for text fields. Image fields keep the default
                 // padding.

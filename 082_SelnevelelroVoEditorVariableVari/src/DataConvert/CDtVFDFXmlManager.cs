@@ -9,10 +9,10 @@ using System.Globalization;
 using Selnevel.elroVo.Editor.Variable.Common;
 using Selnevel.elroVo.Editor.Variable.VariableLib.Common;
 using Selnevel.elroVo.Editor.Variable.DBConnector;
-using Selnevel.elroVo.Editor.Variable.VariableLib.Excel;
+using Selnevel.elroVo.Editor.Variable.Common;
 using Selnevel.elroVo.Editor.Variable.VariableLib.DataConvert;
 using Selnevel.iW.Common.Library;
-using Selnevel.iW.Common.Library.Base;
+using Selnevel.iW.Common.Library.Data;
 using Selnevel.iW.Common.Library.Data;
 using Selnevel.elroVo.DocumentModel.PDFModel;
 using Selnevel.elroVo.DocumentModel.PDFModel.Variable;
@@ -723,7 +723,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.DataConvert
                 // This must come after ReadNodesInAttributes. The Line.Style attribute is read
                 // before the Color child that sets FrameNone, so checking earlier would always see
                 // the default.
-                lv_attributes.LineStyle = DtLineTypes.DT_Nothing;
+                lv_attributes.LineStyle = DtLineTypes.None;
             }
 
             return lv_attributes;
@@ -876,24 +876,24 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.DataConvert
         /// <returns></returns>
         private static DtLineTypes GetLineStyle(string value)
         {
-            // An empty or unknown code gives DT_Nothing, the same result as having no line.
-            var result = DtLineTypes.DT_Nothing;
+            // An empty or unknown code gives None, the same result as having no line.
+            var result = DtLineTypes.None;
             switch (value)
             {
                 case "0":
-                    result = DtLineTypes.DT_Solid;
+                    result = DtLineTypes.Solid;
                     break;
                 case "1":
-                    result = DtLineTypes.DT_Dashed;
+                    result = DtLineTypes.Dash;
                     break;
                 case "2":
-                    result = DtLineTypes.DT_DashDot;
+                    result = DtLineTypes.DashDot;
                     break;
                 case "3":
-                    result = DtLineTypes.DT_DashDotDot;
+                    result = DtLineTypes.DashDotDot;
                     break;
                 case "4":
-                    result = DtLineTypes.DT_Dot;
+                    result = DtLineTypes.Dot;
                     break;
             }
             return result;

@@ -1,6 +1,6 @@
 using Selnevel.elroVo.Editor.Variable.Common.Exception;
 using Selnevel.elroVo.Editor.Variable.VariableLib.Field;
-using Selnevel.elroVo.Editor.Variable.VariableLib.Page;
+using Selnevel.elroVo.Editor.Variable.VariableLib.Document;
 using Selnevel.elroVo.Editor.Variable.VariableLib.PDF;
 using System.Collections.ObjectModel;
 using System.Reflection;

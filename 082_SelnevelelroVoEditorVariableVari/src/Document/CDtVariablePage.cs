@@ -77,14 +77,14 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.Document
                 CDtDefines.Logger.LogFunctionStart(GetType().Name + "." + System.Reflection.MethodInfo.GetCurrentMethod().Name, "Argument1 = {0} : Argument2 = {1} : Argument3 = {2} : Argument4 = {3}", i_PageNumber, io_VariableBinderPage, i_FieldDictionary,i_PDFManager);
 
                 if (io_VariableBinderPage == null)
-                    throw new CDtArgumentException("io_VariableBinderPage", CDtDefines.LogCategories.VRL, System.Reflection.MethodInfo.GetCurrentMethod());
+                    throw new CDtArgumentException("io_VariableBinderPage", CDtDefines.MODULE_ID, System.Reflection.MethodInfo.GetCurrentMethod());
                 if (io_VariableBinderPage.FieldIDCollection == null)
-                    throw new CDtArgumentException("io_VariableBinderPage.FieldIDCollection", CDtDefines.LogCategories.VRL, System.Reflection.MethodInfo.GetCurrentMethod());
+                    throw new CDtArgumentException("io_VariableBinderPage.FieldIDCollection", CDtDefines.MODULE_ID, System.Reflection.MethodInfo.GetCurrentMethod());
                 if (i_FieldDictionary == null)
-                    throw new CDtArgumentException("i_FieldDictionary", CDtDefines.LogCategories.VRL, System.Reflection.MethodInfo.GetCurrentMethod());
+                    throw new CDtArgumentException("i_FieldDictionary", CDtDefines.MODULE_ID, System.Reflection.MethodInfo.GetCurrentMethod());
 
                 if (i_PDFManager == null)
-                    throw new CDtArgumentException("i_PDFManager", CDtDefines.LogCategories.VRL, System.Reflection.MethodInfo.GetCurrentMethod());
+                    throw new CDtArgumentException("i_PDFManager", CDtDefines.MODULE_ID, System.Reflection.MethodInfo.GetCurrentMethod());
 
                 this.m_PDFManager      = i_PDFManager ;
                 this.m_PageNumber              = i_PageNumber;
@@ -115,11 +115,11 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.Document
                 CDtDefines.Logger.LogFunctionStart(GetType().Name + "." + System.Reflection.MethodInfo.GetCurrentMethod().Name, "Argument1 = {0} : Argument2 = {1} : Argument3 = {2} : Argument4 = {3}", i_PageNumber, io_VariableBinderPage, i_FieldDictionary);
 
                 if (io_VariableBinderPage == null)
-                    throw new CDtArgumentException("io_VariableBinderPage", CDtDefines.LogCategories.VRL, System.Reflection.MethodInfo.GetCurrentMethod());
+                    throw new CDtArgumentException("io_VariableBinderPage", CDtDefines.MODULE_ID, System.Reflection.MethodInfo.GetCurrentMethod());
                 if (io_VariableBinderPage.FieldIDCollection == null)
-                    throw new CDtArgumentException("io_VariableBinderPage.FieldIDCollection", CDtDefines.LogCategories.VRL, System.Reflection.MethodInfo.GetCurrentMethod());
+                    throw new CDtArgumentException("io_VariableBinderPage.FieldIDCollection", CDtDefines.MODULE_ID, System.Reflection.MethodInfo.GetCurrentMethod());
                 if (i_FieldDictionary == null)
-                    throw new CDtArgumentException("i_FieldDictionary", CDtDefines.LogCategories.VRL, System.Reflection.MethodInfo.GetCurrentMethod());
+                    throw new CDtArgumentException("i_FieldDictionary", CDtDefines.MODULE_ID, System.Reflection.MethodInfo.GetCurrentMethod());
 
                 // This constructor leaves both the PDF manager and the coordinate info null until
                 // ExportPage supplies them.
@@ -261,7 +261,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.Document
         static public Path GetFieldFramePath(CDtFieldPositionSetting i_FieldPosition, DtFieldKind i_FieldKind, double i_zoom)
         {
             if (i_FieldPosition == null)
-                throw new CDtArgumentException(CDtDefines.LogCategories.VRL, System.Reflection.MethodInfo.GetCurrentMethod());
+                throw new CDtArgumentException(CDtDefines.MODULE_ID, System.Reflection.MethodInfo.GetCurrentMethod());
 
             Path path = new Path();
             path.Width = CIwUnitConverter.PtToDevPixel((int)i_FieldPosition.Width) * i_zoom;
@@ -361,7 +361,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.Document
                     catch (Exception e1)
                     {
                         CDtDefines.Logger.LogErrorException(e1);
-                        throw new CDtModelRestoreFailedException("Add Field", e1, CDtDefines.LogCategories.VRL, System.Reflection.MethodInfo.GetCurrentMethod());
+                        throw new CDtModelRestoreFailedException("Add Field", e1, CDtDefines.MODULE_ID, System.Reflection.MethodInfo.GetCurrentMethod());
                     }
                 }
 
@@ -389,7 +389,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.Document
                 CDtDefines.Logger.LogFunctionStart(GetType().Name + "." + System.Reflection.MethodInfo.GetCurrentMethod().Name, "Argument1 = {0}", i_FieldProperty);
 
                 if (i_FieldProperty == null)
-                    throw new CDtArgumentException("i_FieldProperty is null", CDtDefines.LogCategories.VRL, System.Reflection.MethodInfo.GetCurrentMethod());
+                    throw new CDtArgumentException("i_FieldProperty is null", CDtDefines.MODULE_ID, System.Reflection.MethodInfo.GetCurrentMethod());
 
                 // 新規のFieldを作る。
                 toret = m_FieldDictionary.CreateField(i_FieldProperty);
@@ -416,7 +416,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.Document
                 CDtDefines.Logger.LogFunctionStart(GetType().Name + "." + System.Reflection.MethodInfo.GetCurrentMethod().Name, "Argument1 = {0}", i_Field);
 
                 if (i_Field == null)
-                    throw new CDtArgumentException("Field is null", CDtDefines.LogCategories.VRL, System.Reflection.MethodInfo.GetCurrentMethod());
+                    throw new CDtArgumentException("Field is null", CDtDefines.MODULE_ID, System.Reflection.MethodInfo.GetCurrentMethod());
 
                 m_FieldDictionary.DeleteField(i_Field);
                 deletedField = true;
@@ -443,7 +443,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.Document
                     catch (Exception e1)
                     {
                         CDtDefines.Logger.LogErrorException(e1);
-                        throw new CDtModelRestoreFailedException("DeleteField", e1, CDtDefines.LogCategories.VRL, System.Reflection.MethodInfo.GetCurrentMethod());
+                        throw new CDtModelRestoreFailedException("DeleteField", e1, CDtDefines.MODULE_ID, System.Reflection.MethodInfo.GetCurrentMethod());
                     }
                 }
 
@@ -487,7 +487,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.Document
             Boolean flg = false;
 
             if (i_Field == null)
-                throw new CDtArgumentException("Field", CDtDefines.LogCategories.VRL, System.Reflection.MethodInfo.GetCurrentMethod());
+                throw new CDtArgumentException("Field", CDtDefines.MODULE_ID, System.Reflection.MethodInfo.GetCurrentMethod());
 
             // This needs PDFPageCoordinateInfo. The constructor without a PDF manager leaves it
             // null until ExportPage sets it.
@@ -889,13 +889,13 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.Document
                     page = m_VariableDocumentAdapter.GetVariablePage(base.PageIndex);
                     currentFieldIndex = page.m_VariableBinderPage.FieldIDCollection.IndexOf(i_FieldID);
                     if (currentFieldIndex == -1)
-                        throw new CDtArgumentException("Field None", CDtDefines.LogCategories.VRL, System.Reflection.MethodInfo.GetCurrentMethod());
+                        throw new CDtArgumentException("Field None", CDtDefines.MODULE_ID, System.Reflection.MethodInfo.GetCurrentMethod());
 
                     // The range is checked against the count before removal, so i_InsertIndex may
                     // equal the full count. Any value from 0 to Count passes; a negative value or
                     // one above Count throws before anything changes.
                     if (page.m_VariableBinderPage.FieldIDCollection.Count < i_InsertIndex || i_InsertIndex < 0)
-                        throw new CDtArgumentException("InsertIndex OutofRange", CDtDefines.LogCategories.VRL, System.Reflection.MethodInfo.GetCurrentMethod());
+                        throw new CDtArgumentException("InsertIndex OutofRange", CDtDefines.MODULE_ID, System.Reflection.MethodInfo.GetCurrentMethod());
 
 
                     page.m_VariableBinderPage.FieldIDCollection.Remove(i_FieldID);
@@ -932,7 +932,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.Document
                         catch (Exception e1)
                         {
                             CDtDefines.Logger.LogErrorException(e1);
-                            throw new CDtModelRestoreFailedException("ChangeFieldOrder", e1, CDtDefines.LogCategories.VRL, System.Reflection.MethodInfo.GetCurrentMethod());
+                            throw new CDtModelRestoreFailedException("ChangeFieldOrder", e1, CDtDefines.MODULE_ID, System.Reflection.MethodInfo.GetCurrentMethod());
                         }
                     }
 

@@ -141,7 +141,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.DrawInfo
                             if (i_ExistTextAlignmentIsJustify)
                             {
                                 //単語ごとに分ける
-                                List<CDtGlyphData> wordUnitGlyphData = CDtTextFieldDrawInfoWorker.GetGlyphDataUnitOfWord(i_TextFieldProperty.FieldPositionSetting, pt, grd);
+                                IList<CDtGlyphData> wordUnitGlyphData = CDtTextFieldDrawInfoWorker.GetGlyphDataUnitOfWord(i_TextFieldProperty.FieldPositionSetting, pt, grd);
                                 foreach (CDtGlyphData gd2 in wordUnitGlyphData)
                                 {
                                     m_GlyphDataList.Add(gd2);
@@ -168,7 +168,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.DrawInfo
                             CDtTextFieldDrawInfoWorker.DrawEachCharactorMode = true;
 
                             //単語ごとに分ける・・・　CDtTextFieldDrawInfoWorker.GetGlyphDataUnitOfWord のメソッドで文字ごとにフォントの種類、サイズ、色を判定してくれる
-                            List<CDtGlyphData> wordUnitGlyphData = CDtTextFieldDrawInfoWorker.GetGlyphDataUnitOfWord(i_TextFieldProperty.FieldPositionSetting, pt, grd);
+                            IList<CDtGlyphData> wordUnitGlyphData = CDtTextFieldDrawInfoWorker.GetGlyphDataUnitOfWord(i_TextFieldProperty.FieldPositionSetting, pt, grd);
                             foreach (CDtGlyphData gd2 in wordUnitGlyphData)
                             {
                                 m_GlyphDataList.Add(gd2);

@@ -9,6 +9,7 @@ using System.Windows;
 
 namespace Selnevel.elroVo.Editor.Variable.VariableLib.Field
 {
+	using Image = System.Windows.Controls.Image;
 	/// <summary>
 	/// フィールド枠用 Image クラス.
 	/// Canvas に子要素として DrawingVisual を乗せると、ときどき以下の例外が発生するため、

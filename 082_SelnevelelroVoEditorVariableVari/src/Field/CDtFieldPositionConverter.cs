@@ -78,7 +78,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.Field
 			// the original must pass a clone.
 			CDtFieldPositionSetting returnedField = i_FieldPositionSetting ;
 
-			if( i_Coordinate == DtCoordinate.Variable )
+			if( i_Coordinate == DtCoordinate.PDF )
 			{
 				// To Variable, Left loses the page left offset and Top is flipped about the media
 				// box height plus bottom. Example with height 792, left 10 and bottom 0: Left 110

@@ -161,7 +161,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.Field
 				// A null padding is logged first and then rejected.
 				if (i_Padding == null)
 				{
-					throw new Common.Exception.CDtArgumentException("i_Padding is null", "VRL", System.Reflection.MethodInfo.GetCurrentMethod());
+					throw new Variable.Common.Exception.CDtArgumentException("i_Padding is null", "VRL", System.Reflection.MethodInfo.GetCurrentMethod());
 				}
 
 				//位置情報
@@ -263,7 +263,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.Field
 						System.Reflection.MethodInfo.GetCurrentMethod().Name, "Argument1 = {0}", new object[] { i_setting });
 				if (i_setting == null)
 				{
-					throw new Common.Exception.CDtArgumentException("i_setting is null", "VRL", System.Reflection.MethodInfo.GetCurrentMethod());
+					throw new Variable.Common.Exception.CDtArgumentException("i_setting is null", "VRL", System.Reflection.MethodInfo.GetCurrentMethod());
 				}
 
 				// Fields are compared in order and the first mismatch returns false. Both Padding

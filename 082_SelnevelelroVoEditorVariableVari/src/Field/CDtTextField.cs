@@ -17,7 +17,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.Field
 	using Selnevel.elroVo.Editor.Variable.VariableLib;
 	using Selnevel.elroVo.Editor.Variable.VariableLib.Common;
 	using Selnevel.elroVo.Editor.Variable.VariableLib.DataBase;
-	using Selnevel.elroVo.Editor.Variable.VariableLib.Field.Property;
+	using Selnevel.elroVo.Editor.Variable.VariableLib.Field;
 
 	/// <summary>
 	/// Defines the <see cref="CDtTextField" />.
@@ -771,7 +771,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.Field
 					if (IsNotSetDate(dt, value))
 					{
 						// 日付から時間のみを出力
-						if (dateTime == DtDateTime.None)
+						if (dateTime == DtDateTime.DateAndTime)
 						{
 							// A value without a date shows only its time when no kind is set, and
 							// yields an empty string when only the date is wanted.
@@ -783,7 +783,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.Field
 							return detailedPreview;
 						}
 					}
-					else if (IsNotSetTime(dt) && (dateTime == DtDateTime.None))
+					else if (IsNotSetTime(dt) && (dateTime == DtDateTime.DateAndTime))
 					{
 						// 時間から日付のみを出力
 						dateTime = DtDateTime.Date;

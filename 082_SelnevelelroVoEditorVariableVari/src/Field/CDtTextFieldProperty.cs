@@ -1,6 +1,6 @@
 using System;
 using System.Windows;
-using Selnevel.elroVo.Editor.Variable.VariableLib.Output;
+using Selnevel.elroVo.Editor.Variable.VariableLib.Field;
 
 namespace Selnevel.elroVo.Editor.Variable.VariableLib.Field
 {
@@ -102,12 +102,12 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.Field
 				// Only null is rejected; an empty string is stored as is.
 				if (i_RTBXamlStr == null)
 				{
-					throw new	Common.Exception.CDtArgumentException("VRL", System.Reflection.MethodInfo.GetCurrentMethod());
+					throw new	Variable.Common.Exception.CDtArgumentException("VRL", System.Reflection.MethodInfo.GetCurrentMethod());
 				}
 
 				if (i_TextPositionSetting == null)
 				{
-					throw new	Common.Exception.CDtArgumentException("VRL", System.Reflection.MethodInfo.GetCurrentMethod());
+					throw new	Variable.Common.Exception.CDtArgumentException("VRL", System.Reflection.MethodInfo.GetCurrentMethod());
 				}
 
 				this.m_RTBXamlString = i_RTBXamlStr;
@@ -141,12 +141,12 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.Field
 						System.Reflection.MethodInfo.GetCurrentMethod().Name, null, null);
 				if (i_RTBXamlStr == null)
 				{
-					throw new Common.Exception.CDtArgumentException("VRL", System.Reflection.MethodInfo.GetCurrentMethod());
+					throw new Variable.Common.Exception.CDtArgumentException("VRL", System.Reflection.MethodInfo.GetCurrentMethod());
 				}
 
 				if (i_TextPositionSetting == null)
 				{
-					throw new Common.Exception.CDtArgumentException("VRL", System.Reflection.MethodInfo.GetCurrentMethod());
+					throw new Variable.Common.Exception.CDtArgumentException("VRL", System.Reflection.MethodInfo.GetCurrentMethod());
 				}
 
 				this.m_RTBXamlString = i_RTBXamlStr;

@@ -199,7 +199,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.Field
 						System.Reflection.MethodInfo.GetCurrentMethod().Name, "Argument1 = {0}", new object[] { i_setting });
 				if (i_setting == null)
 				{
-					throw new	Common.Exception.CDtArgumentException("i_setting is null", "VRL", System.Reflection.MethodInfo.GetCurrentMethod());
+					throw new	Variable.Common.Exception.CDtArgumentException("i_setting is null", "VRL", System.Reflection.MethodInfo.GetCurrentMethod());
 				}
 
 				// LineHeight uses exact double equality, so two values that should match may

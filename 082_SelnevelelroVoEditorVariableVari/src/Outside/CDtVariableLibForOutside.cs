@@ -128,7 +128,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.Outside
         }
 
         // Every coordinate other than Variable is drawn in WPF coordinates.
-        if( i_Coordinate != DtCoordinate.Variable )
+        if( i_Coordinate != DtCoordinate.PDF )
         {
           frameInfoVariableCoordinate = GetWPFFieldFrameInfo( frameInfoVariableCoordinate, i_pdfBasicIF , i_pageIndex );
         }

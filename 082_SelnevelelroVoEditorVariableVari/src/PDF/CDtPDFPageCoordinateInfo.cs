@@ -86,10 +86,10 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.PDF
         /// <param name="pageNumber">ページ番号</param>
         internal CDtPDFPageCoordinateInfo(CDtPDFVariableIF pdfVariableIF, int pageNumber)
         {
-            pdfVariableIF.GetCropBoxPosition(pageNumber, out m_PdfPositionLeft, out m_PdfPositionBottom, out m_PdfMediaBoxHeight);
+            pdfVariableIF.GetCropBoxPosition(pageNumber, ref m_PdfPositionLeft, ref m_PdfPositionBottom, ref m_PdfMediaBoxHeight);
             IW_DALVINIA_FIXED pageWidthFixed = new IW_DALVINIA_FIXED();
             IW_DALVINIA_FIXED pageHeightFixed = new IW_DALVINIA_FIXED();
-            pdfVariableIF.GetPageSize(pageNumber, out pageWidthFixed, out pageHeightFixed);
+            pdfVariableIF.GetPageSize(pageNumber, ref pageWidthFixed, ref pageHeightFixed);
             // The PDF variable IF returns the size as fixed values, which are cast to int for
             // Size. The other constructor stores the size as returned.
             m_PageSize = new Size((int)pageWidthFixed, (int)pageHeightFixed);

@@ -34,7 +34,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 			try
 			{
 				// Validity follows BackCoverInsertionSetting, not this command's own attribute.
-				ls_result = IsValidInsertionSheetSubAttribute( DtAttribute.BackCoverInsertionSetting, i_documentPrintSettings );
+				ls_result = IsValidInsertionSheetSubAttribute( DtAttribute.BackCover, i_documentPrintSettings );
 			}
 			finally
 			{

@@ -9,7 +9,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 
 		protected override DtAttribute AttributeID
 		{
-			get { return DtAttribute.BackCoverInsertionSetting; }
+			get { return DtAttribute.BackCover; }
 		}
 
 		#endregion
@@ -41,7 +41,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 			{
 				// Any change to a masking attribute turns back-cover insertion off, whatever value
 				// the changed attribute now has.
-				io_documentPrintSettings.SetValue( DtAttribute.BackCoverInsertionSetting, false );
+				io_documentPrintSettings.SetValue( DtAttribute.BackCover, false );
 			}
 			finally
 			{

@@ -80,7 +80,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 			try
 			{
 				// As with the print mode command, validity follows BackCoverInsertionSetting.
-				ls_result = IsValidInsertionSheetSubAttribute( DtAttribute.BackCoverInsertionSetting, i_documentPrintSettings );
+				ls_result = IsValidInsertionSheetSubAttribute( DtAttribute.BackCover, i_documentPrintSettings );
 			}
 			finally
 			{

@@ -17,7 +17,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         {
             get
             {
-                return DtAttribute.Dt_Attribute_BINDING_LOCATION;
+                return DtAttribute.BindingLocation;
             }
         }
 
@@ -73,7 +73,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 // against the alternatives below.
                 bool isBindingLocationChange = this.ChangedHistory
                                                 .Any(element => (
-                                                     element.AttributeID == DtAttribute.Dt_Attribute_BINDING_LOCATION &&
+                                                     element.AttributeID == DtAttribute.BindingLocation &&
                                                     !object.Equals(element.BeforeValue, element.AfterValue)
                                                 ));
 
@@ -83,12 +83,12 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     // attribute goes straight to the alternatives check.
                     switch (i_changedAttribute.AttributeID)
                     {
-                        case DtAttribute.Dt_Attribute_PAPER_SIZE:
+                        case DtAttribute.PaperSize:
                             {
                                 isUpdate = tryRoundBindingLocationByChangedPaperSize(io_documentPrintSettings, out dtOriginBindingLocation);
                                 break;
                             }
-                        case DtAttribute.Dt_Attribute_PAPER_ORIENT:
+                        case DtAttribute.PaperOrient:
                             {
                                 isUpdate = this.tryRoundBindingLocationByChangedPaperOrient(io_documentPrintSettings, out dtOriginBindingLocation);
                                 break;
@@ -119,7 +119,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 // check changed the value.
                 if (isUpdate)
                 {
-                    io_documentPrintSettings.SetValue(DtAttribute.Dt_Attribute_BINDING_LOCATION, dtOriginBindingLocation);
+                    io_documentPrintSettings.SetValue(DtAttribute.BindingLocation, dtOriginBindingLocation);
                 }
             }
             finally
@@ -144,7 +144,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 if (used)
                 {
                     // A user paper size turns off document rounding for the binding location.
-                    int paper_size = (int)i_documentPrintSettings.GetValue(DtAttribute.Dt_Attribute_PAPER_SIZE);
+                    int paper_size = (int)i_documentPrintSettings.GetValue(DtAttribute.PaperSize);
                     if (paper_size == (int)DtPaperSize.Paper_Size_User_Size)
                     {
                         used = false;
@@ -169,22 +169,22 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 
             // The out value must be set before any return. TOP also stays as the result for an
             // orientation that is neither portrait nor landscape.
-            o_bindingLocation = DtBindingLocation.Dt_Location_TOP;
+            o_bindingLocation = DtBindingLocation.Up;
 
-            int paperSize = (int)i_documentPrintSettings.GetValue(DtAttribute.Dt_Attribute_PAPER_SIZE);
+            int paperSize = (int)i_documentPrintSettings.GetValue(DtAttribute.PaperSize);
 
             if (paperSize == (int)DtPaperSize.Paper_Size_User_Size)
             {
                 DtPaperOrient paperOrient = (DtPaperOrient)
-                                            i_documentPrintSettings.GetValue(DtAttribute.Dt_Attribute_PAPER_ORIENT);
+                                            i_documentPrintSettings.GetValue(DtAttribute.PaperOrient);
 
-                if (paperOrient == DtPaperOrient.Paper_Orient_Portrait)
+                if (paperOrient == DtPaperOrient.Portrait)
                 {
-                    o_bindingLocation = DtBindingLocation.Dt_Location_TOP;
+                    o_bindingLocation = DtBindingLocation.Up;
                 }
-                else if(paperOrient == DtPaperOrient.Paper_Orient_Landscape)
+                else if(paperOrient == DtPaperOrient.Landscape)
                 {
-                    o_bindingLocation = DtBindingLocation.Dt_Location_LEFT;
+                    o_bindingLocation = DtBindingLocation.Left;
                 }
 
                 isExecuted = true;
@@ -192,7 +192,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 
             if (!isExecuted)
             {
-                o_bindingLocation = (DtBindingLocation)i_documentPrintSettings.GetValue(DtAttribute.Dt_Attribute_BINDING_LOCATION);
+                o_bindingLocation = (DtBindingLocation)i_documentPrintSettings.GetValue(DtAttribute.BindingLocation);
             }
 
             return isExecuted;
@@ -208,16 +208,16 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         {
             bool isExecuted = false;
 
-            o_bindingLocation = DtBindingLocation.Dt_Location_TOP;
+            o_bindingLocation = DtBindingLocation.Up;
 
             DtBindingLocation dtOriginBindingLocation = (DtBindingLocation)
-                                                        i_documentPrintSettings.GetValue(DtAttribute.Dt_Attribute_BINDING_LOCATION);
+                                                        i_documentPrintSettings.GetValue(DtAttribute.BindingLocation);
 
             // A paper size change to a user size in the history takes priority. The orientation
             // swap is then skipped and the current value is kept.
             bool isCustomSizeChanged = this.ChangedHistory
                                             .Any(element => (
-                                                  element.AttributeID == DtAttribute.Dt_Attribute_PAPER_SIZE &&
+                                                  element.AttributeID == DtAttribute.PaperSize &&
                                                   (int)element.AfterValue == (int)DtPaperSize.Paper_Size_User_Size
                                                 ));
             // カスタムサイズが変更されている場合は、スルーする
@@ -226,7 +226,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 // 用紙方向が変更されている場合
                 bool isPaperOrientOnlyChanged = this.ChangedHistory
                                               .Any(element => (
-                                                   element.AttributeID == DtAttribute.Dt_Attribute_PAPER_ORIENT &&
+                                                   element.AttributeID == DtAttribute.PaperOrient &&
                                                    !object.Equals(element.BeforeValue, element.AfterValue)
                                                  ));
                 if (isPaperOrientOnlyChanged)
@@ -236,24 +236,24 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     // four leaves the TOP default from above while still reporting a change.
                     switch (dtOriginBindingLocation)
                     {
-                        case DtBindingLocation.Dt_Location_LEFT:
+                        case DtBindingLocation.Left:
                             {
-                                o_bindingLocation = DtBindingLocation.Dt_Location_TOP;
+                                o_bindingLocation = DtBindingLocation.Up;
                                 break;
                             }
-                        case DtBindingLocation.Dt_Location_RIGHT:
+                        case DtBindingLocation.Right:
                             {
-                                o_bindingLocation = DtBindingLocation.Dt_Location_BOTTOM;
+                                o_bindingLocation = DtBindingLocation.Down;
                                 break;
                             }
-                        case DtBindingLocation.Dt_Location_TOP:
+                        case DtBindingLocation.Up:
                             {
-                                o_bindingLocation = DtBindingLocation.Dt_Location_LEFT;
+                                o_bindingLocation = DtBindingLocation.Left;
                                 break;
                             }
-                        case DtBindingLocation.Dt_Location_BOTTOM:
+                        case DtBindingLocation.Down:
                             {
-                                o_bindingLocation = DtBindingLocation.Dt_Location_RIGHT;
+                                o_bindingLocation = DtBindingLocation.Right;
                                 break;
                             }
                     }

@@ -12,7 +12,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         {
             get
             {
-                return DtAttribute.Dt_Attribute_BINDING_MARGIN_WIDTH;
+                return DtAttribute.BindingMarginWidth;
             }
         }
 
@@ -37,7 +37,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 }
                 if (used)
                 {
-                    int paper_size = (int)i_documentPrintSettings.GetValue(DtAttribute.Dt_Attribute_PAPER_SIZE);
+                    int paper_size = (int)i_documentPrintSettings.GetValue(DtAttribute.PaperSize);
                     // A user paper size leaves the margin width out of document rounding, the same
                     // rule the binding location command uses.
                     if (paper_size == (int)DtPaperSize.Paper_Size_User_Size)

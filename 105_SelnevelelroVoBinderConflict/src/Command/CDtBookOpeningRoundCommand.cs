@@ -17,7 +17,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         {
             get
             {
-                return DtAttribute.Dt_Attribute_BOOK_OPENING;
+                return DtAttribute.BookOpening;
             }
         }
 
@@ -47,7 +47,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     if (this.tryRoundBookOpening(i_documentAlternative, io_documentPrintSettings, out dtBookOpening))
                     {
                         // 開き方を更新する
-                        io_documentPrintSettings.SetValue(DtAttribute.Dt_Attribute_BOOK_OPENING, dtBookOpening);
+                        io_documentPrintSettings.SetValue(DtAttribute.BookOpening, dtBookOpening);
                     }
                 }
             }
@@ -73,7 +73,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 if (this.tryRoundBookOpening(i_documentAlternative, io_documentPrintSettings, out dtBookOpening))
                 {
                     // 開き方を更新する
-                    io_documentPrintSettings.SetValue(DtAttribute.Dt_Attribute_BOOK_OPENING, dtBookOpening);
+                    io_documentPrintSettings.SetValue(DtAttribute.BookOpening, dtBookOpening);
                 }
             }
             finally
@@ -99,32 +99,32 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 
             // 「用紙方向」を取得する
             DtPaperOrient paperOrient = (DtPaperOrient)
-                                            i_documentPrintSettings.GetValue(DtAttribute.Dt_Attribute_PAPER_ORIENT);
+                                            i_documentPrintSettings.GetValue(DtAttribute.PaperOrient);
             // 開き方を取得する
             DtBookOpening dtOriginBookOpening = (DtBookOpening)
-                                            i_documentPrintSettings.GetValue(DtAttribute.Dt_Attribute_BOOK_OPENING);
+                                            i_documentPrintSettings.GetValue(DtAttribute.BookOpening);
 
             // 用紙方向が横の場合
-            if (paperOrient == DtPaperOrient.Paper_Orient_Landscape)
+            if (paperOrient == DtPaperOrient.Landscape)
             {
                 // Only the two openings that conflict with landscape are rewritten. Everything
                 // else falls to default unchanged.
                 switch (dtOriginBookOpening)
                 {
                     // 「縦開き」の場合
-                    case DtBookOpening.Dt_LEFT_OPEN_BOOK:
+                    case DtBookOpening.OPENING_LEFT:
                         {
                             // 「横開き」ボタン状態を更新するフラグ
                             isExecuted = true;
-                            dtOriginBookOpening = DtBookOpening.Dt_TOP_OPEN_BOOK;
+                            dtOriginBookOpening = DtBookOpening.OPENING_TOP;
                             break;
                         }
                     // 「右縦開き」の場合
-                    case DtBookOpening.Dt_RIGHT_OPEN_BOOK:
+                    case DtBookOpening.OPENING_RIGHT:
                         {
                             // 「横開き」ボタン状態を更新するフラグ
                             isExecuted = true;
-                            dtOriginBookOpening = DtBookOpening.Dt_BOTTOM_OPEN_BOOK;
+                            dtOriginBookOpening = DtBookOpening.OPENING_BOTTOM;
                             break;
                         }
                     default:
@@ -139,19 +139,19 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 switch (dtOriginBookOpening)
                 {
                     // 「横開き」の場合
-                    case DtBookOpening.Dt_TOP_OPEN_BOOK:
+                    case DtBookOpening.OPENING_TOP:
                         {
                             // 「縦開き」ボタン状態を更新するフラグ
                             isExecuted = true;
-                            dtOriginBookOpening = DtBookOpening.Dt_LEFT_OPEN_BOOK;
+                            dtOriginBookOpening = DtBookOpening.OPENING_LEFT;
                             break;
                         }
                     // 「右横開き」の場合
-                    case DtBookOpening.Dt_BOTTOM_OPEN_BOOK:
+                    case DtBookOpening.OPENING_BOTTOM:
                         {
                             // 「縦開き」ボタン状態を更新するフラグ
                             isExecuted = true;
-                            dtOriginBookOpening = DtBookOpening.Dt_RIGHT_OPEN_BOOK;
+                            dtOriginBookOpening = DtBookOpening.OPENING_RIGHT;
                             break;
                         }
                     default:
@@ -163,7 +163,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 
             // 「印刷スタイル」を取得する
             DtPrintStyle dtPrintStyle = (DtPrintStyle)
-                                            i_documentPrintSettings.GetValue(DtAttribute.Dt_Attribute_PRINT_STYLE);
+                                            i_documentPrintSettings.GetValue(DtAttribute.PrintStyle);
 
             // 印刷スタイルがフォトモードの場合
             if (dtPrintStyle == DtPrintStyle.Dt_Attribute_PRINT_STYLE_PHOTO)

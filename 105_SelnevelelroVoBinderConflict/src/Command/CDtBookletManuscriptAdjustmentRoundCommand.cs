@@ -1,7 +1,7 @@
 using Selnevel.elroVo.Binder.Common;
 using Selnevel.elroVo.Binder.Device;
-using Selnevel.elroVo.Common.Library;
-using Selnevel.elroVo.Common.Exception;
+using Selnevel.elroVo.Binder.Conflict;
+using Selnevel.elroVo.Binder.Conflict.Command;
 
 namespace Selnevel.elroVo.Binder.Conflict.Command
 {
@@ -17,7 +17,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         {
             get
             {
-                return DtAttribute.Dt_Attribute_BOOKLET_MANUSCRIPT_ADJUSTMENT;
+                return DtAttribute.BookletManuscriptAdjustment;
             }
         }
 
@@ -45,7 +45,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     {
                         // Without capability 0845 the value is forced to OFF whatever it was, so
                         // running this again changes nothing.
-                        io_documentPrintSettings.SetValue(DtAttribute.Dt_Attribute_BOOKLET_MANUSCRIPT_ADJUSTMENT, DtBookletManuscriptAdjustment.Dt_BookletManuscriptAdjustment_OFF);
+                        io_documentPrintSettings.SetValue(DtAttribute.BookletManuscriptAdjustment, DtBookletManuscriptAdjustment.Off);
                     }
                 }
             }

@@ -1,7 +1,7 @@
 using Selnevel.elroVo.Binder.Common;
 using Selnevel.elroVo.Binder.Device;
-using Selnevel.elroVo.Common.Library;
-using Selnevel.elroVo.Common.Exception;
+using Selnevel.elroVo.Binder.Conflict;
+using Selnevel.elroVo.Binder.Conflict.Command;
 
 namespace Selnevel.elroVo.Binder.Conflict.Command
 {
@@ -17,7 +17,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         {
             get
             {
-                return DtAttribute.Dt_Attribute_BOOKLET_PRINT_METHOD;
+                return DtAttribute.BookletPrintMethod;
             }
         }
 
@@ -72,7 +72,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         private void roundBookletPrintMethod(IDtPrintSettings io_documentPrintSettings)
         {
             // 製本形式の指定が 製本(DT_Booklet_Print_Method_BOOKLET) の場合
-            DtBookletPrintMethod bookletPrintMethod = (DtBookletPrintMethod)io_documentPrintSettings.GetValue(DtAttribute.Dt_Attribute_BOOKLET_PRINT_METHOD);
+            DtBookletPrintMethod bookletPrintMethod = (DtBookletPrintMethod)io_documentPrintSettings.GetValue(DtAttribute.BookletPrintMethod);
             // Only the BOOKLET method is checked. Any other method value passes through unchanged.
             if (bookletPrintMethod == DtBookletPrintMethod.DT_Booklet_Print_Method_BOOKLET)
             {
@@ -80,12 +80,12 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 if (!this.CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.IDS_DT_DEVICECAPABILITY_CONST_0847))
                 {
                     // OFF(DT_Booklet_Print_Method_OFF)を出力する
-                    io_documentPrintSettings.SetValue(DtAttribute.Dt_Attribute_BOOKLET_PRINT_METHOD, DtBookletPrintMethod.DT_Booklet_Print_Method_OFF);
+                    io_documentPrintSettings.SetValue(DtAttribute.BookletPrintMethod, DtBookletPrintMethod.DT_Booklet_Print_Method_OFF);
                 }
                 else
                 {
                     // 製本形式の指定値を取得する
-                    DtBookletType bookletType = (DtBookletType)io_documentPrintSettings.GetValue(DtAttribute.Dt_Attribute_BOOKLET_TYPE);
+                    DtBookletType bookletType = (DtBookletType)io_documentPrintSettings.GetValue(DtAttribute.BookletType);
 
                     // 取得した製本形式で、グループステッチに対して組枚数最大値を取得する
                     int bookletSheetsPerSetMax = this.GetBookletSheetsPerSetsMax(bookletType);
@@ -94,7 +94,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     if (bookletSheetsPerSetMax <= 0)
                     {
                         // OFF(DT_Booklet_Print_Method_OFF)を出力する
-                        io_documentPrintSettings.SetValue(DtAttribute.Dt_Attribute_BOOKLET_PRINT_METHOD, DtBookletPrintMethod.DT_Booklet_Print_Method_OFF);
+                        io_documentPrintSettings.SetValue(DtAttribute.BookletPrintMethod, DtBookletPrintMethod.DT_Booklet_Print_Method_OFF);
                     }
                 }
             }

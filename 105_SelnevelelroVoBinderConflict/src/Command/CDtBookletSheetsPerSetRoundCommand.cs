@@ -1,7 +1,7 @@
 using Selnevel.elroVo.Binder.Common;
 using Selnevel.elroVo.Binder.Device;
-using Selnevel.elroVo.Common.Library;
-using Selnevel.elroVo.Common.Exception;
+using Selnevel.elroVo.Binder.Conflict;
+using Selnevel.elroVo.Binder.Conflict.Command;
 
 namespace Selnevel.elroVo.Binder.Conflict.Command
 {
@@ -17,7 +17,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         {
             get
             {
-                return DtAttribute.Dt_Attribute_BOOKLET_SHEETS_PER_SET;
+                return DtAttribute.BookletSheetsPerSet;
             }
         }
 
@@ -79,7 +79,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 }
                 if (used)
                 {
-                    DtBookletPrintMethod bookletPrintMethod = (DtBookletPrintMethod)i_documentPrintSettings.GetValue(DtAttribute.Dt_Attribute_BOOKLET_PRINT_METHOD);
+                    DtBookletPrintMethod bookletPrintMethod = (DtBookletPrintMethod)i_documentPrintSettings.GetValue(DtAttribute.BookletPrintMethod);
                     // When the print method is OFF, the sheets-per-set value is left out of
                     // document rounding.
                     if (bookletPrintMethod == DtBookletPrintMethod.DT_Booklet_Print_Method_OFF)
@@ -104,27 +104,27 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             if (this.CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.IDS_DT_DEVICECAPABILITY_CONST_0847))
             {
                 // 製本形式の指定値を取得する
-                DtBookletType bookletType = (DtBookletType)io_documentPrintSettings.GetValue(DtAttribute.Dt_Attribute_BOOKLET_TYPE);
+                DtBookletType bookletType = (DtBookletType)io_documentPrintSettings.GetValue(DtAttribute.BookletType);
 
                 // 取得した製本形式で、グループステッチに対して組枚数最大値を取得する
                 int bookletSheetsPerSetMax = this.GetBookletSheetsPerSetsMax(bookletType);
 
                 // 小冊子組枚数の指定値が、取得した組枚数最大値を超える場合
-                int bookletSheetsPerSet = (int)io_documentPrintSettings.GetValue(DtAttribute.Dt_Attribute_BOOKLET_SHEETS_PER_SET);
+                int bookletSheetsPerSet = (int)io_documentPrintSettings.GetValue(DtAttribute.BookletSheetsPerSet);
                 // Only values above the maximum are lowered. For example, 10 with a maximum of 5
                 // becomes 5. Values at or below the maximum stay as they are, and a maximum of
                 // zero or less pulls any larger value down to it.
                 if (bookletSheetsPerSet > bookletSheetsPerSetMax)
                 {
                     // 組枚数最大値を採用する
-                    io_documentPrintSettings.SetValue(DtAttribute.Dt_Attribute_BOOKLET_SHEETS_PER_SET, bookletSheetsPerSetMax);
+                    io_documentPrintSettings.SetValue(DtAttribute.BookletSheetsPerSet, bookletSheetsPerSetMax);
                 }
             }
             // 機能「折形O」と機能「折形P」が機能保有プロパティに含まれていない場合
             else
             {
                 // 属性値に0を採用する
-                io_documentPrintSettings.SetValue(DtAttribute.Dt_Attribute_BOOKLET_SHEETS_PER_SET, 0);
+                io_documentPrintSettings.SetValue(DtAttribute.BookletSheetsPerSet, 0);
             }
         }
 

@@ -16,7 +16,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         {
             get
             {
-                return DtAttribute.Dt_Attribute_BOOKLET_TYPE;
+                return DtAttribute.BookletType;
             }
         }
 
@@ -39,10 +39,10 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             {
                 if (this.IsValidAttribute(DtAttributeTarget.Document, io_documentPrintSettings))
                 {
-                    DtBookletType bookletType = (DtBookletType)io_documentPrintSettings.GetValue(DtAttribute.Dt_Attribute_BOOKLET_TYPE);
+                    DtBookletType bookletType = (DtBookletType)io_documentPrintSettings.GetValue(DtAttribute.BookletType);
                     // NONE is never rounded; only a real booklet type is checked against the
                     // device alternatives.
-                    if (bookletType != DtBookletType.Dt_BOOKLET_NONE)
+                    if (bookletType != DtBookletType.None)
                     {
                         IList<CDtAlternativeItem> dtBookletTypeAlternativeList = i_documentAlternative.GetBookletTypeAlternative(this.CurrentDevice, io_documentPrintSettings);
                         this.TryRoundFirstElementInElements(dtBookletTypeAlternativeList, ref io_documentPrintSettings);
@@ -66,7 +66,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             {
                 // Any other attribute change resets the booklet type to NONE, whichever attribute
                 // changed and whether or not the type was supported.
-                io_documentPrintSettings.SetValue(DtAttribute.Dt_Attribute_BOOKLET_TYPE, DtBookletType.Dt_BOOKLET_NONE);
+                io_documentPrintSettings.SetValue(DtAttribute.BookletType, DtBookletType.None);
             }
             finally
             {

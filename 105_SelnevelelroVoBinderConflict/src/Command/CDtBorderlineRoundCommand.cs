@@ -10,7 +10,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         {
             get
             {
-                return DtAttribute.Dt_Attribute_BORDERLINE;
+                return DtAttribute.Borderline;
             }
         }
 
@@ -32,22 +32,22 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 // The value is written back only when the borderline is on and the document layout
                 // is booklet.
                 bool update = false;
-                object borderlineObj = io_documentPrintSettings.GetValue(DtAttribute.Dt_Attribute_BORDERLINE);
+                object borderlineObj = io_documentPrintSettings.GetValue(DtAttribute.Borderline);
 
                 // With no borderline value stored there is nothing to round.
                 if (borderlineObj != null)
                 {
                     DtBorderline borderline = ((DtBorderline)borderlineObj);
-                    if (borderline != DtBorderline.Dt_BORDERLINE_OFF)
+                    if (borderline != DtBorderline.None)
                     {
                         if (!update)
                         {
-                            DtPageLayout pageLayout = (DtPageLayout)io_documentPrintSettings.GetValue(DtAttribute.Dt_Attribute_PAGE_LAYOUT);
+                            DtPageLayout pageLayout = (DtPageLayout)io_documentPrintSettings.GetValue(DtAttribute.PageLayout);
                             // A booklet layout and a borderline are exclusive, so the booklet
                             // layout forces the borderline OFF.
                             if (pageLayout == DtPageLayout.Dt_PAGE_LAYOUT_BOOKLET)
                             {
-                                borderline = DtBorderline.Dt_BORDERLINE_OFF;
+                                borderline = DtBorderline.None;
                                 update = true;
                             }
                         }
@@ -55,7 +55,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 
                     if (update)
                     {
-                        io_documentPrintSettings.SetValue(DtAttribute.Dt_Attribute_BORDERLINE, borderline);
+                        io_documentPrintSettings.SetValue(DtAttribute.Borderline, borderline);
                     }
                 }
             }
@@ -74,22 +74,22 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             try
             {
                 // 変更属性が用紙サイズの場合
-                if (DtAttribute.Dt_Attribute_PAPER_SIZE == i_changedAttribute.AttributeID)
+                if (DtAttribute.PaperSize == i_changedAttribute.AttributeID)
                 {
-                    if (!io_chapterPrintSettings.IsExistAttribute(DtAttribute.Dt_Attribute_PAPER_SIZE))
+                    if (!io_chapterPrintSettings.IsExistAttribute(DtAttribute.PaperSize))
                     {
-                        if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.Dt_Attribute_BORDERLINE))
+                        if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.Borderline))
                         {
-                            io_chapterPrintSettings.RemoveAttribute(DtAttribute.Dt_Attribute_BORDERLINE);
+                            io_chapterPrintSettings.RemoveAttribute(DtAttribute.Borderline);
                         }
                     }
                 }
                 else
                 {
                     // 章設定に対象属性が存在する場合
-                    if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.Dt_Attribute_BORDERLINE))
+                    if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.Borderline))
                     {
-                        io_chapterPrintSettings.RemoveAttribute(DtAttribute.Dt_Attribute_BORDERLINE);
+                        io_chapterPrintSettings.RemoveAttribute(DtAttribute.Borderline);
                     }
                 }
             }
@@ -110,25 +110,25 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             try
             {
                 // 変更属性がレイアウトの場合
-                if (i_changedAttribute.AttributeID == DtAttribute.Dt_Attribute_PAGE_LAYOUT)
+                if (i_changedAttribute.AttributeID == DtAttribute.PageLayout)
                 {
                     // 章設定にレイアウト属性が存在する場合
-                    if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.Dt_Attribute_PAGE_LAYOUT))
+                    if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.PageLayout))
                     {
                         // A chapter whose own layout is booklet gets an explicit borderline OFF,
                         // the same exclusion that applies at document level.
-                        DtPageLayout pageLayout = (DtPageLayout)io_chapterPrintSettings.GetValue(DtAttribute.Dt_Attribute_PAGE_LAYOUT);
+                        DtPageLayout pageLayout = (DtPageLayout)io_chapterPrintSettings.GetValue(DtAttribute.PageLayout);
 
                         // 排他制約に従って章属性を矯正する
                         if (pageLayout == DtPageLayout.Dt_PAGE_LAYOUT_BOOKLET)
                         {
-                            io_chapterPrintSettings.SetValue(DtAttribute.Dt_Attribute_BORDERLINE, DtBorderline.Dt_BORDERLINE_OFF);
+                            io_chapterPrintSettings.SetValue(DtAttribute.Borderline, DtBorderline.None);
                         }
                     }
                     // 章設定に対象属性が存在する場合
-                    else if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.Dt_Attribute_BORDERLINE))
+                    else if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.Borderline))
                     {
-                        io_chapterPrintSettings.RemoveAttribute(DtAttribute.Dt_Attribute_BORDERLINE);
+                        io_chapterPrintSettings.RemoveAttribute(DtAttribute.Borderline);
                     }
                 }
             }
@@ -153,7 +153,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 }
                 if (used)
                 {
-                    DtPageLayout pagelayout = (DtPageLayout)i_documentPrintSettings.GetValue(DtAttribute.Dt_Attribute_PAGE_LAYOUT);
+                    DtPageLayout pagelayout = (DtPageLayout)i_documentPrintSettings.GetValue(DtAttribute.PageLayout);
                     if (pagelayout == DtPageLayout.Dt_PAGE_LAYOUT_BOOKLET)
                     {
                         used = false;
@@ -186,10 +186,10 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     // The effective layout is the chapter's override when it has one, otherwise
                     // the document's. For example, a document with a normal layout and a chapter
                     // set to booklet makes the attribute invalid.
-                    DtPageLayout dtPageLayout = (DtPageLayout)i_documentPrintSettings.GetValue(DtAttribute.Dt_Attribute_PAGE_LAYOUT);
-                    if (i_chapterPrintSettings.IsExistAttribute(DtAttribute.Dt_Attribute_PAGE_LAYOUT))
+                    DtPageLayout dtPageLayout = (DtPageLayout)i_documentPrintSettings.GetValue(DtAttribute.PageLayout);
+                    if (i_chapterPrintSettings.IsExistAttribute(DtAttribute.PageLayout))
                     {
-                        dtPageLayout = (DtPageLayout)i_chapterPrintSettings.GetValue(DtAttribute.Dt_Attribute_PAGE_LAYOUT);
+                        dtPageLayout = (DtPageLayout)i_chapterPrintSettings.GetValue(DtAttribute.PageLayout);
                     }
                     if (dtPageLayout == DtPageLayout.Dt_PAGE_LAYOUT_BOOKLET)
                     {

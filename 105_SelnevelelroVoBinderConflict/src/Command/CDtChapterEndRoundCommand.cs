@@ -17,7 +17,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         {
             get
             {
-                return DtAttribute.PrintDivideChapter;
+                return DtAttribute.ChapterEnd;
             }
         }
         #endregion
@@ -41,7 +41,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         /// <param name="io_documentPrintSettings">書類印刷属性</param>
         public override void RoundDocumentValueByNonDeviceCapability(CDtAttributeAlternativeDocument i_documentAlternative, ref IDtPrintSettings io_documentPrintSettings)
         {
-            DtChapterEnd chapterEnd = (DtChapterEnd)io_documentPrintSettings.GetValue(DtAttribute.PrintDivideChapter);
+            DtChapterEnd chapterEnd = (DtChapterEnd)io_documentPrintSettings.GetValue(DtAttribute.ChapterEnd);
 
             // A zero value is kept without consulting the alternatives. Any other value must be
             // offered for the current PrintMode, or it falls back to OneSheet.
@@ -53,7 +53,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 // The current value is matched against the list by its int ID.
                 if (!CDtRoundCommand.HasAlternativeItem((int)chapterEnd, listChapterEndAlternativeItem))
                 {
-                    io_documentPrintSettings.SetValue(DtAttribute.PrintDivideChapter, DtChapterEnd.OneSheet);
+                    io_documentPrintSettings.SetValue(DtAttribute.ChapterEnd, DtChapterEnd.OneSheet);
                 }
             }
         }
@@ -79,7 +79,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             }
             else
             {
-                DtChapterEnd chapterEnd = (DtChapterEnd)io_documentPrintSettings.GetValue(DtAttribute.PrintDivideChapter);
+                DtChapterEnd chapterEnd = (DtChapterEnd)io_documentPrintSettings.GetValue(DtAttribute.ChapterEnd);
 
                 //指定した章単位を格納する
                 IList<CDtAlternativeItem> listChapterEndAlternativeItem = i_documentAlternative.GetChapterEndAlternative(this.PrintMode, io_documentPrintSettings);
@@ -96,7 +96,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 
             if (isUseDefaultChapterEnd)
             {
-                io_documentPrintSettings.SetValue(DtAttribute.PrintDivideChapter, DtChapterEnd.OneSheet);
+                io_documentPrintSettings.SetValue(DtAttribute.ChapterEnd, DtChapterEnd.OneSheet);
             }
         }
         #endregion

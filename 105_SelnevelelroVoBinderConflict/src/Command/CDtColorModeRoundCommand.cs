@@ -135,12 +135,12 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 
                         // Only a chapter set to FullColor is tested against the device. Every
                         // other mode is kept.
-                        if(DtColorMode.FullColor == (DtColorMode)l_colorModeObj)
+                        if(DtColorMode.Color == (DtColorMode)l_colorModeObj)
                         {
                             bool l_isAutoFullColorAvailable =
-                                CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.AutoFullColor);
+                                CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.AutoColorPrint);
                             bool l_isFullColorAvailable =
-                                CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.FullColor);
+                                CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.ColorPrint);
                             // FullColor stays if the device offers either AutoFullColor or
                             // FullColor. It is dropped only when both are missing.
                             if(!l_isAutoFullColorAvailable && !l_isFullColorAvailable)
@@ -200,9 +200,9 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                             // Unlike the chapter case, any page color mode is removed when the
                             // device lacks both full-color capabilities, not just FullColor.
                             bool l_isAutoFullColorAvailable =
-                                    CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.AutoFullColor);
+                                    CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.AutoColorPrint);
                             bool l_isFullColorAvailable =
-                                CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.FullColor);
+                                CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.ColorPrint);
                             if(!l_isAutoFullColorAvailable && !l_isFullColorAvailable)
                             {
                                 l_removeColorMode = true;
@@ -349,7 +349,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     // throws here.
                     DtColorMode l_colorMode =
                         (DtColorMode)i_documentPrintSettings.GetValue(DtAttribute.ColorMode);
-                    if (l_colorMode == elroVo.Binder.Common.DtColorMode.Mono)
+                    if (l_colorMode == elroVo.Binder.Common.DtColorMode.Monochrome)
                     {
                         l_flag = false;
                     }

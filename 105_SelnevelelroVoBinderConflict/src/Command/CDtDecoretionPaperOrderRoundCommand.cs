@@ -5,6 +5,7 @@ using Selnevel.elroVo.Binder.Device;
 
 namespace Selnevel.elroVo.Binder.Conflict.Command
 {
+    using Convert = System.Convert;
     ///	<summary>
     /// DtDecoretionPaperOrderRoundCommand class.
     ///	</summary>
@@ -19,7 +20,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         {
             get
             {
-                return DtAttribute.DecorationPaperOrder;
+                return DtAttribute.DecoretionPaperOrder;
             }
         }
 

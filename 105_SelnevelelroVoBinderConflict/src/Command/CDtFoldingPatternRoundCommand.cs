@@ -145,7 +145,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             {
                 switch (i_folding)
                 {
-                    case DtFolding.NotSet:
+                    case DtFolding.Off:
                     case DtFolding.ZFoldIn:
                         {
                             l_flag = false;

@@ -55,7 +55,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 
                 // NotSet and Auto are not rounded against device alternatives. Only a specific
                 // folding is checked.
-                if (l_folding != DtFolding.NotSet
+                if (l_folding != DtFolding.Off
                     && l_folding != DtFolding.Auto)
                 {
                     IList<CDtAlternativeItem> l_alternatives =
@@ -89,7 +89,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 int iMediaID = (int)io_documentPrintSettings.GetValue(DtAttribute.MediaSelection);
                 DtFolding l_folding = (DtFolding)io_documentPrintSettings.GetValue(DtAttribute.Folding);
                 // With no folding set there is nothing to check.
-                if (l_folding != DtFolding.NotSet)
+                if (l_folding != DtFolding.Off)
                 {
                     if (iMediaID == 0)
                     {
@@ -147,7 +147,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                                     {
                                         DtBindingLocation l_bindingLocation
                                             = (DtBindingLocation)io_documentPrintSettings.GetValue(DtAttribute.BindingLocation);
-                                        if (l_bindingLocation == DtBindingLocation.Bottom
+                                        if (l_bindingLocation == DtBindingLocation.Down
                                             || l_bindingLocation == DtBindingLocation.Right)
                                         {
                                             bIsRequireRound = true; 
@@ -176,7 +176,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                                     DtBindingLocation l_bindingLocation
                                         = (DtBindingLocation)io_documentPrintSettings.GetValue(DtAttribute.BindingLocation);
                                     DtPaperOrient l_paperOrient = (DtPaperOrient)io_documentPrintSettings.GetValue(DtAttribute.PaperOrient);
-                                    if (l_paperOrient == DtPaperOrient.Horizontal)
+                                    if (l_paperOrient == DtPaperOrient.Landscape)
                                     {
                                         if (l_bindingLocation == DtBindingLocation.Left
                                            || l_bindingLocation == DtBindingLocation.Right)
@@ -187,8 +187,8 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                                     }
                                     else
                                     {
-                                        if (l_bindingLocation == DtBindingLocation.Top
-                                            || l_bindingLocation == DtBindingLocation.Bottom)
+                                        if (l_bindingLocation == DtBindingLocation.Up
+                                            || l_bindingLocation == DtBindingLocation.Down)
                                         {
                                             bIsRequireRound = true;
                                         }
@@ -199,7 +199,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                             if (false == bIsRequireRound)
                             {
                                 DtStaple l_staple = (DtStaple)io_documentPrintSettings.GetValue(DtAttribute.Staple);
-                                if (l_staple != DtStaple.None)
+                                if (l_staple != DtStaple.Off)
                                 {
                                     int l_iMediaId = iMediaID;
                                     DtPaperOrient l_paperOrient = (DtPaperOrient)io_documentPrintSettings.GetValue(DtAttribute.PaperOrient);
@@ -229,8 +229,8 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                             if (false == bIsRequireRound)
                             {
                                 DtHolePunch l_punch =
-                                    (DtHolePunch)io_documentPrintSettings.GetValue(DtAttribute.Punch);
-                                if (l_punch != DtHolePunch.None)
+                                    (DtHolePunch)io_documentPrintSettings.GetValue(DtAttribute.HolePunch);
+                                if (l_punch != DtHolePunch.Off)
                                 {
                                     int l_iMediaId = iMediaID;
                                     DtPaperOrient l_paperOrientation = (DtPaperOrient)io_documentPrintSettings.GetValue(DtAttribute.PaperOrient);
@@ -257,8 +257,8 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                             // Any folding other than ZFoldIn is cleared by stapling or punching;
                             // either one alone is enough.
                             DtStaple l_staple = (DtStaple)io_documentPrintSettings.GetValue(DtAttribute.Staple);
-                            DtHolePunch l_punch =(DtHolePunch)io_documentPrintSettings.GetValue(DtAttribute.Punch);
-                            if ((l_staple != DtStaple.None) || (l_punch != DtHolePunch.None))
+                            DtHolePunch l_punch =(DtHolePunch)io_documentPrintSettings.GetValue(DtAttribute.HolePunch);
+                            if ((l_staple != DtStaple.Off) || (l_punch != DtHolePunch.Off))
                             {
                                 bIsRequireRound = true;
                             }
@@ -269,7 +269,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 {
                     // The folding is reset to NotSet rather than to an alternative. No
                     // alternatives are consulted in this path.
-                    io_documentPrintSettings.SetValue(DtAttribute.Folding, DtFolding.NotSet);
+                    io_documentPrintSettings.SetValue(DtAttribute.Folding, DtFolding.Off);
                 }
             }
             finally

@@ -22,7 +22,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         {
             get
             {
-                return DtAttribute.FrontCoverSheetsPaperSource;
+                return DtAttribute.FrontCoverSource;
             }
         }
 
@@ -105,7 +105,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             {
                 // Check valid attribute of FrontCoverSheets.
                 isValid = this.IsValidInsertionSheetSubAttribute(
-                    DtAttribute.FrontCoverSheets,
+                    DtAttribute.FrontCover,
                     i_documentPrintSettings);
 
                 return (isValid);

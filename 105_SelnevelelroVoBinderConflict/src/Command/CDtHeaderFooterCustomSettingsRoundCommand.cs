@@ -14,7 +14,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         {
             get
             {
-                return DtAttribute.AdditionalInsertionHFSetting;
+                return DtAttribute.HeaderFooterCustomSettings;
             }
         }
 

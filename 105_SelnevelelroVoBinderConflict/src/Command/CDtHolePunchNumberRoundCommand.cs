@@ -19,7 +19,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         {
             get
             {
-                return DtAttribute.HolePunchNumbers;
+                return DtAttribute.HolePunchNumber;
             }
         }
 
@@ -61,7 +61,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     // A punch count has no meaning without a punch type, so a None punch hides
                     // this attribute.
                     DtHolePunch punchHole = (DtHolePunch)i_documentPrintSettings.GetValue(DtAttribute.HolePunch);
-                    if (punchHole == DtHolePunch.DtPunchHoleNone)
+                    if (punchHole == DtHolePunch.Off)
                     {
                         isValid = false;
                     }
@@ -87,8 +87,8 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     // Get attribute.
                     int paperSize = (int)io_documentPrintSettings.GetValue(DtAttribute.PaperSourceDefault);
                     int PaperOrient = (int)io_documentPrintSettings.GetValue(DtAttribute.PaperOrient);
-                    int bindingEdge = (int)io_documentPrintSettings.GetValue(DtAttribute.BindingEdge);
-                    int stapleType = (int)io_documentPrintSettings.GetValue(DtAttribute.StapleType);
+                    int bindingEdge = (int)io_documentPrintSettings.GetValue(DtAttribute.BindingLocation);
+                    int stapleType = (int)io_documentPrintSettings.GetValue(DtAttribute.Staple);
                     int stapleNumber = (int)io_documentPrintSettings.GetValue(DtAttribute.StapleNumbers);
                     int holePunch = (int)io_documentPrintSettings.GetValue(DtAttribute.HolePunch);
 
@@ -101,7 +101,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                         // DtStapleNone value.
                         if (stapleNumber == 0)
                         {
-                            stapleNumber = (int)DtStaple.DtStapleNone;
+                            stapleNumber = (int)DtStaple.Off;
                         }
                         // The device works out the count from paper, orientation, binding edge,
                         // staple and punch type. Outside finishing mode the stored number is left
@@ -114,7 +114,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                                                                                 holePunch);
                     }
                     // Set hole punch number.
-                    io_documentPrintSettings.SetValue(DtAttribute.HolePunchNumbers, holePunchNumber);
+                    io_documentPrintSettings.SetValue(DtAttribute.HolePunchNumber, holePunchNumber);
                 }
                 return;
             }

@@ -51,14 +51,14 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             {
                 DtHolePunch holePunch = (DtHolePunch)io_documentPrintSettings.GetValue(DtAttribute.HolePunch);
                 // Nothing happens if punch hole is None.
-                if (DtHolePunch.DtPunchHoleNone != holePunch)
+                if (DtHolePunch.Off != holePunch)
                 {
                     // With no punch unit, no alternative can apply. The punch is forced to None
                     // without consulting the alternatives.
                     if (this.CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.HolePunch) == false)
                     {
                         // Remove punch hole if the device doesnot have punch unit.
-                        io_documentPrintSettings.SetValue(DtAttribute.HolePunch, DtHolePunch.DtPunchHoleNone);
+                        io_documentPrintSettings.SetValue(DtAttribute.HolePunch, DtHolePunch.Off);
                     }
                     else
                     {
@@ -100,7 +100,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     DtAttribute.HolePunch);
 
                 // Skip if the CurrentHolePunchID is None
-                if (holePunch != DtHolePunch.DtPunchHoleNone)
+                if (holePunch != DtHolePunch.Off)
                 {
                     // Get the Document material.
                     int documentMaterial = (int)io_documentPrintSettings.GetValue(DtAttribute.PaperSourceDefault);
@@ -143,14 +143,14 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                             // The punch is tested against the binding edge only when Z-fold itself
                             // is available for this material and orientation. Otherwise this step
                             // leaves the punch alone and the alternative check decides.
-                            case DtFolding.DtZFold:
+                            case DtFolding.ZFold:
                                 {
                                     // Get the paper orientation.
                                     DtPaperOrient paperOrient = (DtPaperOrient)io_documentPrintSettings.GetValue(
                                         DtAttribute.PaperOrient);
 
                                     bool isAvailableFoldingParameters = this.IsFoldAvailableWithPaper(
-                                        DtDeviceCapability.ZFolding,
+                                        DtDeviceCapability.ZFold,
                                         documentMaterial,
                                         paperOrient);
 
@@ -158,7 +158,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                                     {
                                         // Get the Document Material's Binding Edge.
                                         int documentMaterialBindingEdgeID = (int)io_documentPrintSettings.GetValue(
-                                            DtAttribute.BindingEdge);
+                                            DtAttribute.BindingLocation);
 
                                         // For mixed paper, use Mixed Paper Binding location instead of ignored binding location.
                                         if (CDtMixedPaperInformation.IsMixedPaper(documentMaterial))
@@ -187,7 +187,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                                 }
                             // These folds always clear the punch. Folding values not listed here
                             // leave the decision to the alternative check below.
-                            case DtFolding.DtFoldInHalf:
+                            case DtFolding.TwoFold:
                             case DtFolding.DtLetterFold:
                             case DtFolding.DtReverseGateFold:
                             case DtFolding.DtRollFold:
@@ -221,7 +221,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 {
                     io_documentPrintSettings.SetValue(
                         DtAttribute.HolePunch,
-                        (int)DtHolePunch.DtPunchHoleNone);
+                        (int)DtHolePunch.Off);
                 }
                 return;
             }

@@ -13,7 +13,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         {
             get
             {
-                return DtAttribute.IndexTabPaperFormat_29;
+                return DtAttribute.TabPaperFormat;
             }
         }
 
@@ -48,9 +48,9 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 
 
                     DtTabPaperFormat defaultTabPaperFormat
-                        = (DtTabPaperFormat)DefaultPrintSettings.GetValue(DtAttribute.IndexTabPaperFormat_29);
+                        = (DtTabPaperFormat)DefaultPrintSettings.GetValue(DtAttribute.TabPaperFormat);
 
-                    io_documentPrintSettings.SetValue(DtAttribute.IndexTabPaperFormat_29
+                    io_documentPrintSettings.SetValue(DtAttribute.TabPaperFormat
                         , defaultTabPaperFormat);
                 }
             }
@@ -73,7 +73,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             {
                 // Validity is decided by the insertion sheet list attribute, not by the size value
                 // itself.
-                ret = IsValidInsertionSheetSubAttribute(DtAttribute.InsertionSheetList_27, i_documentPrintSettings);
+                ret = IsValidInsertionSheetSubAttribute(DtAttribute.TabPaper, i_documentPrintSettings);
             }
             finally
             {

@@ -5,6 +5,7 @@ using System.Globalization;
 
 namespace Selnevel.elroVo.Binder.Conflict.Command
 {
+    using Convert = System.Convert;
     /// <summary>
     /// インデックス付用紙で指定設定の値を最適化するクラスです。
     /// </summary>
@@ -17,7 +18,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         /// </summary>
         protected override DtAttribute AttributeID
         {
-            get { return DtAttribute.IndexTabPaperStart; }
+            get { return DtAttribute.TabPaper; }
         }
 
         #endregion プロパティ
@@ -50,13 +51,13 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 
                 // A null value converts to false, so nothing is done. This step only ever switches
                 // the option off and never on.
-                Boolean isAllow = Convert.ToBoolean(io_documentPrintSettings.GetValue(DtAttribute.IndexTabPaperStart), CultureInfo.InvariantCulture);
+                Boolean isAllow = Convert.ToBoolean(io_documentPrintSettings.GetValue(DtAttribute.TabPaper), CultureInfo.InvariantCulture);
                 if (isAllow)
                 {
                     Boolean isCheck = CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.IndexTab);
                     if (isCheck == false)
                     {
-                        io_documentPrintSettings.SetValue(DtAttribute.IndexTabPaperStart, false);
+                        io_documentPrintSettings.SetValue(DtAttribute.TabPaper, false);
                     }
                 }
 
@@ -96,15 +97,15 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 
                 if (isCheck)
                 {
-                    if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.IndexTabPaperStart))
+                    if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.TabPaper))
                     {
                         // Convert.ToBoolean maps a null value to false, so a document with no
                         // value also clears the chapter setting. A chapter's own value survives
                         // only while the document allows it.
-                        Boolean isAllow = Convert.ToBoolean(i_documentPrintSettings.GetValue(DtAttribute.IndexTabPaperStart), CultureInfo.InvariantCulture);
+                        Boolean isAllow = Convert.ToBoolean(i_documentPrintSettings.GetValue(DtAttribute.TabPaper), CultureInfo.InvariantCulture);
                         if (isAllow == false)
                         {
-                            io_chapterPrintSettings.RemoveAttribute(DtAttribute.IndexTabPaperStart);
+                            io_chapterPrintSettings.RemoveAttribute(DtAttribute.TabPaper);
                         }
                     }
                 }
@@ -164,7 +165,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     // Book print style always forces the option off, whatever the other settings
                     // are.
                     DtPrintStyle style = (DtPrintStyle)io_documentPrintSettings.GetValue(DtAttribute.PrintStyle);
-                    if (style == DtPrintStyle.Book)
+                    if (style == DtPrintStyle.Booklet)
                     {
                         isChange = true;
                     }
@@ -177,7 +178,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     DtBindingLocation binding = (DtBindingLocation)io_documentPrintSettings.GetValue(DtAttribute.BindingLocation);
                     // && binds tighter than ||, so this reads as two pairs: portrait needs top
                     // binding and landscape needs left binding. Any other orientation passes.
-                    if ((orient == DtPaperOrient.Portrait && binding != DtBindingLocation.Top) ||
+                    if ((orient == DtPaperOrient.Portrait && binding != DtBindingLocation.Up) ||
                          orient == DtPaperOrient.Landscape && binding != DtBindingLocation.Left)
                     {
                         isChange = true;
@@ -232,7 +233,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     {
                         case DtFolding.SingleLefthand:
                         case DtFolding.HalfFoldAlbum:
-                        case DtFolding.ZFolding:
+                        case DtFolding.ZFold:
                         case DtFolding.FastLinedInside:
                             isChange = true;
                             break;
@@ -246,7 +247,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 {
                     // This only turns the option off. Clearing every conflict never sets it back
                     // to true.
-                    io_documentPrintSettings.SetValue(DtAttribute.IndexTabPaperStart, false);
+                    io_documentPrintSettings.SetValue(DtAttribute.TabPaper, false);
                 }
 
                 #endregion IndexTab機能変更条件
@@ -270,9 +271,9 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 
                 // The chapter value is dropped on any document attribute change, whatever
                 // i_changedAttribute holds and whatever the document value is.
-                if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.IndexTabPaperStart))
+                if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.TabPaper))
                 {
-                    io_chapterPrintSettings.RemoveAttribute(DtAttribute.IndexTabPaperStart);
+                    io_chapterPrintSettings.RemoveAttribute(DtAttribute.TabPaper);
                 }
 
                 #endregion ドキュメント属性と競合の場合は、値を消去する。
@@ -324,7 +325,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 if (isValid)
                 {
                     DtPrintStyle style = (DtPrintStyle)i_documentPrintSettings.GetValue(DtAttribute.PrintStyle);
-                    if (style == DtPrintStyle.Book)
+                    if (style == DtPrintStyle.Booklet)
                     {
                         isValid = false;
                     }
@@ -337,7 +338,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     DtBindingLocation binding = (DtBindingLocation)i_documentPrintSettings.GetValue(DtAttribute.BindingLocation);
                     // This is the same pairing rule as in the rounding: portrait needs top
                     // binding, landscape needs left binding, and other orientations pass.
-                    if ((orient == DtPaperOrient.Portrait && binding != DtBindingLocation.Top) ||
+                    if ((orient == DtPaperOrient.Portrait && binding != DtBindingLocation.Up) ||
                          orient == DtPaperOrient.Landscape && binding != DtBindingLocation.Left)
                     {
                         isValid = false;
@@ -353,7 +354,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     {
                         case DtFolding.SingleLefthand:
                         case DtFolding.HalfFoldAlbum:
-                        case DtFolding.ZFolding:
+                        case DtFolding.ZFold:
                         case DtFolding.FastLinedInside:
                             isValid = false;
                             break;
@@ -438,7 +439,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 {
                     // A null document value converts to false, so the chapter is also invalid when
                     // the document has no value.
-                    Boolean isAllow = Convert.ToBoolean(i_documentPrintSettings.GetValue(DtAttribute.IndexTabPaperStart), CultureInfo.InvariantCulture);
+                    Boolean isAllow = Convert.ToBoolean(i_documentPrintSettings.GetValue(DtAttribute.TabPaper), CultureInfo.InvariantCulture);
                     if (isAllow == false)
                     {
                         isValid = false;

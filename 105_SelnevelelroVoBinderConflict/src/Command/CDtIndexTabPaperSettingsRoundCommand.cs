@@ -13,7 +13,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         {
             get
             {
-                return DtAttribute.IndexTabPaper_31;
+                return DtAttribute.TabPrintSettings;
             }
         }
 
@@ -36,7 +36,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             {
                 // This is the same insertion sheet list check used by the tab size and tab custom
                 // settings commands. This command adds no rounding of its own.
-                ret = IsValidInsertionSheetSubAttribute(DtAttribute.InsertionSheetList_27, i_documentPrintSettings);
+                ret = IsValidInsertionSheetSubAttribute(DtAttribute.TabPaper, i_documentPrintSettings);
             }
             finally
             {

@@ -20,7 +20,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         {
             get
             {
-                return DtAttribute.IndexTabSheetsPaperSource;
+                return DtAttribute.TabPaperSource;
             }
         }
 

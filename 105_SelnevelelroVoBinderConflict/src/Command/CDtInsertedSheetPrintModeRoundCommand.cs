@@ -5,6 +5,7 @@ using Selnevel.elroVo.Binder.Device;
 
 namespace Selnevel.elroVo.Binder.Conflict.Command
 {
+    using Convert = System.Convert;
     #region Class CDtInsertedSheetPrintModeRoundCommand
 
     /// <summary>
@@ -106,7 +107,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             {
                 // Check valid attribute of InsertSheets.
                 isValid = this.IsValidInsertionSheetSubAttribute(
-                                            DtAttribute.InsertSheets,
+                                            DtAttribute.InsertedSheet,
                                             i_documentPrintSettings);
 
                 return (isValid);
@@ -148,7 +149,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     // Convert.ToBoolean with the invariant culture accepts a boxed bool or a
                     // "True"/"False" string. A null value reads as false.
                     bool isInsertSheets = Convert.ToBoolean(
-                        i_documentPrintSettings.GetValue(DtAttribute.InsertSheets),
+                        i_documentPrintSettings.GetValue(DtAttribute.InsertedSheet),
                         CultureInfo.InvariantCulture);
                     // Invalid if it is no inserted sheet.
                     if (isInsertSheets == false)
@@ -162,7 +163,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     // Print mode should be specified if document has inserted sheet.
                     DtInsertSheetPrintMode insertedSheetPrintMode = (DtInsertSheetPrintMode)i_documentPrintSettings.GetValue(DtAttribute.InsertedSheetPrintMode);
                     // With no document print mode there is nothing for a chapter to override.
-                    if (insertedSheetPrintMode == DtInsertSheetPrintMode.DtInsertSheetPrintModeNone)
+                    if (insertedSheetPrintMode == DtInsertSheetPrintMode.No)
                     {
                         isValid = false;
                     }
@@ -175,10 +176,10 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 {
                     // A chapter without its own InsertSheets follows the document decision above.
                     // Only an explicit chapter value of false hides the print mode.
-                    if (i_chapterPrintSettings.IsExistAttribute(DtAttribute.InsertSheets) == true)
+                    if (i_chapterPrintSettings.IsExistAttribute(DtAttribute.InsertedSheet) == true)
                     {
                         bool insertSheets = Convert.ToBoolean(
-                                                       i_chapterPrintSettings.GetValue(DtAttribute.InsertSheets),
+                                                       i_chapterPrintSettings.GetValue(DtAttribute.InsertedSheet),
                                                        CultureInfo.InvariantCulture);
                         // Invalid if it is no inserted sheet.
                         if (insertSheets == false)

@@ -5,6 +5,7 @@ using Selnevel.elroVo.Binder.Device;
 
 namespace Selnevel.elroVo.Binder.Conflict.Command
 {
+    using Convert = System.Convert;
     #region Class CDtInsertedSheetRoundCommand
 
     /// <summary>
@@ -21,7 +22,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         {
             get
             {
-                return DtAttribute.InsertSheets;
+                return DtAttribute.InsertedSheet;
             }
         }
 
@@ -80,7 +81,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 {
                     // This only ever switches inserted sheets off. It never turns them back on
                     // when the conflict goes away.
-                    io_documentPrintSettings.SetValue(DtAttribute.InsertSheets, false);
+                    io_documentPrintSettings.SetValue(DtAttribute.InsertedSheet, false);
                 }
                 return;
             }
@@ -170,7 +171,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     // The chapter setting is shown only while the document has inserted sheets on.
                     // The chapter's own value is not consulted here.
                     bool isInsertSheets = Convert.ToBoolean(
-                                                    i_documentPrintSettings.GetValue(DtAttribute.InsertSheets),
+                                                    i_documentPrintSettings.GetValue(DtAttribute.InsertedSheet),
                                                     CultureInfo.InvariantCulture);
                     // Invalid if document is no inserted sheet.
                     if (isInsertSheets == false)
@@ -228,7 +229,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 // Check valid attribute of Current Stapling
                 if (isValid)
                 {
-                    DtStaple currentStaple = (DtStaple)i_documentPrintSettings.GetValue(DtAttribute.StapleType);
+                    DtStaple currentStaple = (DtStaple)i_documentPrintSettings.GetValue(DtAttribute.Staple);
                     // Every staple type not listed, including no staple, leaves the sheets valid.
                     switch (currentStaple)
                     {
@@ -254,7 +255,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     // stay valid.
                     switch (currentFolding)
                     {
-                        case DtFolding.DtFoldInHalf:
+                        case DtFolding.TwoFold:
                         case DtFolding.DtLetterFold:
                         case DtFolding.DtReverseGateFold:
                         case DtFolding.DtRollFold:

@@ -20,7 +20,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         {
             get
             {
-                return DtAttribute.InsertedSheetsPaperSource;
+                return DtAttribute.InsertedSheetSource;
             }
         }
 
@@ -96,7 +96,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             {
                 // Check valid attribute of InsertedSheet.
                 isValid = this.IsValidInsertionSheetSubAttribute(
-                    DtAttribute.InsertSheets,
+                    DtAttribute.InsertedSheet,
                     i_documentPrintSettings);
 
                 return (isValid);

@@ -8,6 +8,7 @@ using Selnevel.elroVo.Binder.Device;
 
 namespace Selnevel.elroVo.Binder.Conflict.Command
 {
+    using Convert = System.Convert;
     #region Class CDtInsertionSheetBaseRoundCommand
 
     /// <summary>
@@ -120,22 +121,22 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     // An AttributeID not listed leaves paperBinInfos null, so the value is kept.
                     switch (AttributeID)
                     {
-                        case DtAttribute.IndexTabSheetsPaperSource:
+                        case DtAttribute.TabPaperSource:
                             {
                                 paperBinInfos = CurrentDevice.GetIndexTabInfo(docMaterial, printStyle);
                                 break;
                             }
-                        case DtAttribute.InsertedSheetsPaperSource:
+                        case DtAttribute.InsertedSheetSource:
                             {
                                 paperBinInfos = CurrentDevice.GetSheetInsertInfo(docMaterial, printStyle);
                                 break;
                             }
-                        case DtAttribute.FrontCoverSheetsPaperSource:
+                        case DtAttribute.FrontCoverSource:
                             {
                                 paperBinInfos = CurrentDevice.GetFrontCoverInfo(docMaterial, printStyle);
                                 break;
                             }
-                        case DtAttribute.BackCoverSheetsPaperSource:
+                        case DtAttribute.BackCoverSource:
                             {
                                 paperBinInfos = CurrentDevice.GetBackCoverInfo(docMaterial, printStyle);
                                 break;
@@ -187,21 +188,21 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     // and the value is kept.
                     switch (AttributeID)
                     {
-                        case DtAttribute.InsertedSheetsPaperSource:
+                        case DtAttribute.InsertedSheetSource:
                             {
                                 elements = i_documentAlternative.GetInsertedSheetSourceAlternative(
                                     CurrentDevice,
                                     i_documentPrintSettings);
                                 break;
                             }
-                        case DtAttribute.FrontCoverSheetsPaperSource:
+                        case DtAttribute.FrontCoverSource:
                             {
                                 elements = i_documentAlternative.GetFrontCoverSourceAlternative(
                                     CurrentDevice,
                                     i_documentPrintSettings);
                                 break;
                             }
-                        case DtAttribute.BackCoverSheetsPaperSource:
+                        case DtAttribute.BackCoverSource:
                             {
                                 elements = i_documentAlternative.GetBackCoverSourceAlternative(
                                     CurrentDevice,

@@ -4,6 +4,7 @@ using Selnevel.elroVo.Binder.Common;
 
 namespace Selnevel.elroVo.Binder.Conflict.Command
 {
+    using Convert = System.Convert;
     /// <summary>
     /// フッター付きか(ドキュメント内の各章枚数)のRoundCommandクラスです
     /// </summary>
@@ -16,7 +17,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         {
             get
             {
-                return DtAttribute.Dt_Attribute_IS_FOOTER_DOCUMENT_PAGE_CHAPTER_PAGECOUNT;
+                return DtAttribute.IsFooterDocumentPageChapterPageCount;
             }
         }
 
@@ -39,10 +40,10 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             try
             {
                 // ページ設定にフッター付きか(ドキュメント内の各章枚数)属性が存在する場合
-                if (io_pagePrintSettings.IsExistAttribute(DtAttribute.Dt_Attribute_IS_FOOTER_DOCUMENT_PAGE_CHAPTER_PAGECOUNT))
+                if (io_pagePrintSettings.IsExistAttribute(DtAttribute.IsFooterDocumentPageChapterPageCount))
                 {
                     // ページ設定から削除する
-                    io_pagePrintSettings.RemoveAttribute(DtAttribute.Dt_Attribute_IS_FOOTER_DOCUMENT_PAGE_CHAPTER_PAGECOUNT);
+                    io_pagePrintSettings.RemoveAttribute(DtAttribute.IsFooterDocumentPageChapterPageCount);
                 }
             }
             finally
@@ -62,25 +63,25 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             try
             {
                 // 変更属性がフッター付きか(章ごと)の場合
-                if (i_changedAttribute.AttributeID == DtAttribute.Dt_Attribute_IS_FOOTER_CHAPTER_PAGE_PAGECOUNT)
+                if (i_changedAttribute.AttributeID == DtAttribute.IsFooterDocumentPage)
                 {
                     // ページ設定にフッター付きか(章ごと)属性が存在する場合
-                    if (io_pagePrintSettings.IsExistAttribute(DtAttribute.Dt_Attribute_IS_FOOTER_CHAPTER_PAGE_PAGECOUNT))
+                    if (io_pagePrintSettings.IsExistAttribute(DtAttribute.IsFooterDocumentPage))
                     {
                         // ページ設定にフッター付きか(ドキュメント内の各章枚数)属性が存在する場合
-                        if (io_pagePrintSettings.IsExistAttribute(DtAttribute.Dt_Attribute_IS_FOOTER_DOCUMENT_PAGE_CHAPTER_PAGECOUNT))
+                        if (io_pagePrintSettings.IsExistAttribute(DtAttribute.IsFooterDocumentPageChapterPageCount))
                         {
                             // trueを採用する
-                            io_pagePrintSettings.SetValue(DtAttribute.Dt_Attribute_IS_FOOTER_DOCUMENT_PAGE_CHAPTER_PAGECOUNT, true);
+                            io_pagePrintSettings.SetValue(DtAttribute.IsFooterDocumentPageChapterPageCount, true);
                         }
                     }
                     else
                     {
                         // ページ設定にフッター付きか(ドキュメント内の各章枚数)属性が存在する場合
-                        if (io_pagePrintSettings.IsExistAttribute(DtAttribute.Dt_Attribute_IS_FOOTER_DOCUMENT_PAGE_CHAPTER_PAGECOUNT))
+                        if (io_pagePrintSettings.IsExistAttribute(DtAttribute.IsFooterDocumentPageChapterPageCount))
                         {
                             // ページ設定から削除する
-                            io_pagePrintSettings.RemoveAttribute(DtAttribute.Dt_Attribute_IS_FOOTER_DOCUMENT_PAGE_CHAPTER_PAGECOUNT);
+                            io_pagePrintSettings.RemoveAttribute(DtAttribute.IsFooterDocumentPageChapterPageCount);
                         }
                     }
                 }
@@ -109,7 +110,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 {
                     // Convert.ToBoolean returns false for a null value, so a missing footer
                     // setting makes the attribute invalid.
-                    bool dtIsFooter = Convert.ToBoolean(i_documentPrintSettings.GetValue(DtAttribute.Dt_Attribute_IS_FOOTER), System.Globalization.CultureInfo.InvariantCulture);
+                    bool dtIsFooter = Convert.ToBoolean(i_documentPrintSettings.GetValue(DtAttribute.UseDocumentHeaderFooter), System.Globalization.CultureInfo.InvariantCulture);
                     if (dtIsFooter == false)
                     {
                         used = false;
@@ -119,9 +120,9 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 {
                     // A per-chapter footer flag set to true on the page excludes this attribute.
                     // If the flag is absent or false, the attribute stays valid.
-                    if (i_pagePrintSettings.IsExistAttribute(DtAttribute.Dt_Attribute_IS_FOOTER_CHAPTER_PAGE_PAGECOUNT))
+                    if (i_pagePrintSettings.IsExistAttribute(DtAttribute.IsFooterDocumentPage))
                     {
-                        bool dtIsFooterChapterPagePageCount = Convert.ToBoolean(i_pagePrintSettings.GetValue(DtAttribute.Dt_Attribute_IS_FOOTER_CHAPTER_PAGE_PAGECOUNT), System.Globalization.CultureInfo.InvariantCulture);
+                        bool dtIsFooterChapterPagePageCount = Convert.ToBoolean(i_pagePrintSettings.GetValue(DtAttribute.IsFooterDocumentPage), System.Globalization.CultureInfo.InvariantCulture);
                         if (dtIsFooterChapterPagePageCount == true)
                         {
                             used = false;

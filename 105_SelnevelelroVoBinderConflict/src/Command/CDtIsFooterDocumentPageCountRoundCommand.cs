@@ -1,10 +1,11 @@
 using System;
 
 using Selnevel.elroVo.Binder.Common;
-using Selnevel.elroVo.Binder.Conflict.Algorithm;
+using Selnevel.elroVo.Binder.Conflict;
 
 namespace Selnevel.elroVo.Binder.Conflict.Command
 {
+    using Convert = System.Convert;
     /// <summary>
     /// Rounding command for the IsFooterDocumentPageCount override held in chapter and page print
     /// settings. When the document value of this count changes, the override is removed. When
@@ -223,7 +224,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     // Convert.ToBoolean returns false for null, so a null IsBrokenPageUsed makes
                     // the count invalid. A string that is not a Boolean literal throws
                     // FormatException.
-                    bool isBrokenPageUsed = Convert.ToBoolean(i_documentPrintSettings.GetValue(DtAttribute.IsBrokenPageUsed)
+                    bool isBrokenPageUsed = Convert.ToBoolean(i_documentPrintSettings.GetValue(DtAttribute.UseDocumentHeaderFooter)
                                                                         , System.Globalization.CultureInfo.InvariantCulture);
                     // ドキュメント側印刷設定のIsBrokenPageUsedがfalseならばfalseを返す
                     if (!isBrokenPageUsed)

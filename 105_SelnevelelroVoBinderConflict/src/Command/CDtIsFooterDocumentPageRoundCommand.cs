@@ -1,10 +1,11 @@
 using System;
 
 using Selnevel.elroVo.Binder.Common;
-using Selnevel.elroVo.Binder.Conflict.Algorithm;
+using Selnevel.elroVo.Binder.Conflict;
 
 namespace Selnevel.elroVo.Binder.Conflict.Command
 {
+    using Convert = System.Convert;
     /// <summary>
     /// Rounding command for IsFooterDocumentPage itself in chapter and page settings. Unlike the
     /// count command, it does not react to changes of other attributes. Its validity depends only
@@ -134,7 +135,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 
                     // A null value converts to false, which makes the item invalid; a non-Boolean
                     // string throws FormatException.
-                    bool isBrokenPageUsed = Convert.ToBoolean(i_documentPrintSettings.GetValue(DtAttribute.IsBrokenPageUsed)
+                    bool isBrokenPageUsed = Convert.ToBoolean(i_documentPrintSettings.GetValue(DtAttribute.UseDocumentHeaderFooter)
                                                                         , System.Globalization.CultureInfo.InvariantCulture);
                     // ドキュメント側印刷設定のIsBrokenPageUsedがfalseならばfalseを返す
                     if (!isBrokenPageUsed)

@@ -1,10 +1,11 @@
 using System;
 
 using Selnevel.elroVo.Binder.Common;
-using Selnevel.elroVo.Binder.Conflict.Algorithm;
+using Selnevel.elroVo.Binder.Conflict;
 
 namespace Selnevel.elroVo.Binder.Conflict.Command
 {
+    using Convert = System.Convert;
     /// <summary>
     /// Rounding command for IsFooterLayoutedPageChapterPageCount. Only page-level rounding and
     /// validity are overridden here. Its trigger is IsFooterLayoutedPageChapterPage, and its gate
@@ -60,13 +61,13 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             try
             {
                 // 変更属性がIsFooterLayoutedPageの場合
-                if (i_changedAttribute.AttributeID == DtAttribute.IsFooterLayoutedPageChapterPage)
+                if (i_changedAttribute.AttributeID == DtAttribute.IsFooterLayoutedPage)
                 {
                     // Only a change of IsFooterLayoutedPageChapterPage gets here. If the page
                     // holds that key, whatever its value, an existing count override is set to
                     // true, and a missing one is not added. Otherwise the count override is
                     // removed.
-                    if (io_pagePrintSettings.IsExistAttribute(DtAttribute.IsFooterLayoutedPageChapterPage))
+                    if (io_pagePrintSettings.IsExistAttribute(DtAttribute.IsFooterLayoutedPage))
                     {
                         if (io_pagePrintSettings.IsExistAttribute(DtAttribute.IsFooterLayoutedPageChapterPageCount))
                         {
@@ -114,7 +115,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 
                     // Convert.ToBoolean gives false for null, so a null IsLayoutedPageUsed makes
                     // the count invalid. A non-Boolean string throws FormatException.
-                    bool isLayoutedPageUsed = Convert.ToBoolean(i_documentPrintSettings.GetValue(DtAttribute.IsLayoutedPageUsed)
+                    bool isLayoutedPageUsed = Convert.ToBoolean(i_documentPrintSettings.GetValue(DtAttribute.UseLayoutedHeaderFooter)
                                                                         , System.Globalization.CultureInfo.InvariantCulture);
                     // ドキュメント側印刷設定のIsLayoutedPageUsedがfalseならばfalseを返す
                     if (!isLayoutedPageUsed)
@@ -129,9 +130,9 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     // This reads the page settings, not the document settings. An absent
                     // IsFooterLayoutedPageChapterPage leaves the count valid; a value of true
                     // makes it invalid.
-                    if (i_pagePrintSettings.IsExistAttribute(DtAttribute.IsFooterLayoutedPageChapterPage))
+                    if (i_pagePrintSettings.IsExistAttribute(DtAttribute.IsFooterLayoutedPage))
                     {
-                        bool isFooterLayoutedPage = Convert.ToBoolean(i_pagePrintSettings.GetValue(DtAttribute.IsFooterLayoutedPageChapterPage)
+                        bool isFooterLayoutedPage = Convert.ToBoolean(i_pagePrintSettings.GetValue(DtAttribute.IsFooterLayoutedPage)
                                                                 , System.Globalization.CultureInfo.InvariantCulture);
 
                         if (isFooterLayoutedPage)

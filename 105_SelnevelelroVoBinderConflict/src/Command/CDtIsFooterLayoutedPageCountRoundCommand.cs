@@ -1,10 +1,11 @@
 using System;
 
 using Selnevel.elroVo.Binder.Common;
-using Selnevel.elroVo.Binder.Conflict.Algorithm;
+using Selnevel.elroVo.Binder.Conflict;
 
 namespace Selnevel.elroVo.Binder.Conflict.Command
 {
+    using Convert = System.Convert;
     /// <summary>
     /// Rounding command for the IsFooterLayoutedPageCount override in chapter and page settings. It
     /// is removed on a document-level change of the count. It follows
@@ -61,13 +62,13 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             try
             {
                 // 変更属性がIsFooterLayoutedPageの場合
-                if (i_changedAttribute.AttributeID == DtAttribute.IsFooterLayoutedPageChapterPage)
+                if (i_changedAttribute.AttributeID == DtAttribute.IsFooterLayoutedPage)
                 {
                     // Only a change of IsFooterLayoutedPageChapterPage gets here, not of a key
                     // named IsFooterLayoutedPage. If the chapter holds that key, an existing count
                     // override is set to true and a missing one is never added. Otherwise the
                     // override is removed.
-                    if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.IsFooterLayoutedPageChapterPage))
+                    if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.IsFooterLayoutedPage))
                     {
                         // Presence is tested, not value, so a trigger key stored as false still
                         // forces the count to true.
@@ -125,11 +126,11 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             try
             {
                 // 変更属性がIsFooterLayoutedPageの場合
-                if (i_changedAttribute.AttributeID == DtAttribute.IsFooterLayoutedPageChapterPage)
+                if (i_changedAttribute.AttributeID == DtAttribute.IsFooterLayoutedPage)
                 {
                     // Same rule as for chapters, applied to the page's own
                     // IsFooterLayoutedPageChapterPage and count override.
-                    if (io_pagePrintSettings.IsExistAttribute(DtAttribute.IsFooterLayoutedPageChapterPage))
+                    if (io_pagePrintSettings.IsExistAttribute(DtAttribute.IsFooterLayoutedPage))
                     {
                         if (io_pagePrintSettings.IsExistAttribute(DtAttribute.IsFooterLayoutedPageCount))
                         {
@@ -218,7 +219,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 
                     // A null IsLayoutedPageUsed converts to false and makes the count invalid; a
                     // non-Boolean string throws FormatException.
-                    bool isLayoutedPageUsed = Convert.ToBoolean(i_documentPrintSettings.GetValue(DtAttribute.IsLayoutedPageUsed)
+                    bool isLayoutedPageUsed = Convert.ToBoolean(i_documentPrintSettings.GetValue(DtAttribute.UseLayoutedHeaderFooter)
                                                                         , System.Globalization.CultureInfo.InvariantCulture);
                     // ドキュメント側印刷設定のIsLayoutedPageUsedがfalseならばfalseを返す
                     if (!isLayoutedPageUsed)
@@ -233,9 +234,9 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     // This reads the chapter or page settings passed in, not the document
                     // settings. A value of true for IsFooterLayoutedPageChapterPage there makes
                     // the count invalid; an absent key does not.
-                    if (i_targetPrintSettings.IsExistAttribute(DtAttribute.IsFooterLayoutedPageChapterPage))
+                    if (i_targetPrintSettings.IsExistAttribute(DtAttribute.IsFooterLayoutedPage))
                     {
-                        bool isFooterLayoutedPage = Convert.ToBoolean(i_targetPrintSettings.GetValue(DtAttribute.IsFooterLayoutedPageChapterPage)
+                        bool isFooterLayoutedPage = Convert.ToBoolean(i_targetPrintSettings.GetValue(DtAttribute.IsFooterLayoutedPage)
                                                                 , System.Globalization.CultureInfo.InvariantCulture);
 
                         if (isFooterLayoutedPage)

@@ -1,10 +1,11 @@
 using System;
 
 using Selnevel.elroVo.Binder.Common;
-using Selnevel.elroVo.Binder.Conflict.Algorithm;
+using Selnevel.elroVo.Binder.Conflict;
 
 namespace Selnevel.elroVo.Binder.Conflict.Command
 {
+    using Convert = System.Convert;
     /// <summary>
     /// Rounding command for IsFooterLayoutedPageChapterPage, the key the layouted count commands
     /// use as their trigger. It does not react to changes of other attributes. Its validity depends
@@ -17,7 +18,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         {
             get
             {
-                return DtAttribute.IsFooterLayoutedPageChapterPage;
+                return DtAttribute.IsFooterLayoutedPage;
             }
         }
 
@@ -38,9 +39,9 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             {
                 // A document-level change drops the chapter override so the document value
                 // applies. The removal happens only when the key is present.
-                if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.IsFooterLayoutedPageChapterPage))
+                if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.IsFooterLayoutedPage))
                 {
-                    io_chapterPrintSettings.RemoveAttribute(DtAttribute.IsFooterLayoutedPageChapterPage);
+                    io_chapterPrintSettings.RemoveAttribute(DtAttribute.IsFooterLayoutedPage);
                 }
             }
             finally
@@ -59,9 +60,9 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             try
             {
                 // Same as for chapters: the page override is removed only when present.
-                if (io_pagePrintSettings.IsExistAttribute(DtAttribute.IsFooterLayoutedPageChapterPage))
+                if (io_pagePrintSettings.IsExistAttribute(DtAttribute.IsFooterLayoutedPage))
                 {
-                    io_pagePrintSettings.RemoveAttribute(DtAttribute.IsFooterLayoutedPageChapterPage);
+                    io_pagePrintSettings.RemoveAttribute(DtAttribute.IsFooterLayoutedPage);
                 }
             }
             finally
@@ -133,7 +134,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 
                     // A null value converts to false, which makes the item invalid; a non-Boolean
                     // string throws FormatException.
-                    bool isLayoutedPageUsed = Convert.ToBoolean(i_documentPrintSettings.GetValue(DtAttribute.IsLayoutedPageUsed)
+                    bool isLayoutedPageUsed = Convert.ToBoolean(i_documentPrintSettings.GetValue(DtAttribute.UseLayoutedHeaderFooter)
                                                                         , System.Globalization.CultureInfo.InvariantCulture);
                     // ドキュメント側印刷設定のIsLayoutedPageUsedがfalseならばfalseを返す
                     if (!isLayoutedPageUsed)

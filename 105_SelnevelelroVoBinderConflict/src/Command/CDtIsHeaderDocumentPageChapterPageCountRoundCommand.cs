@@ -1,10 +1,11 @@
 using System;
 
 using Selnevel.elroVo.Binder.Common;
-using Selnevel.elroVo.Binder.Conflict.Algorithm;
+using Selnevel.elroVo.Binder.Conflict;
 
 namespace Selnevel.elroVo.Binder.Conflict.Command
 {
+    using Convert = System.Convert;
     /// <summary>
     /// Rounding command for IsHeaderDocumentPageChapterPageCount. Only page-level rounding and
     /// validity are overridden here. Its trigger is IsHeaderDocumentPageChapterPage, and its gate
@@ -60,13 +61,13 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             try
             {
                 // 変更属性がIsHeaderDocumentPageChapterPageの場合
-                if (i_changedAttribute.AttributeID == DtAttribute.IsHeaderDocumentPageChapterPage)
+                if (i_changedAttribute.AttributeID == DtAttribute.IsHeaderDocumentPage)
                 {
                     // Only a change of IsHeaderDocumentPageChapterPage gets here. If the page
                     // holds that key, whatever its value, an existing count override is set to
                     // true and a missing one is not added. Otherwise the count override is
                     // removed.
-                    if (io_pagePrintSettings.IsExistAttribute(DtAttribute.IsHeaderDocumentPageChapterPage))
+                    if (io_pagePrintSettings.IsExistAttribute(DtAttribute.IsHeaderDocumentPage))
                     {
                         if (io_pagePrintSettings.IsExistAttribute(DtAttribute.IsHeaderDocumentPageChapterPageCount))
                         {
@@ -114,7 +115,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 
                     // Convert.ToBoolean gives false for null, so a null IsBrokenPageUsed makes the
                     // count invalid. A non-Boolean string throws FormatException.
-                    bool isBrokenPageUsed = Convert.ToBoolean(i_documentPrintSettings.GetValue(DtAttribute.IsBrokenPageUsed)
+                    bool isBrokenPageUsed = Convert.ToBoolean(i_documentPrintSettings.GetValue(DtAttribute.UseDocumentHeaderFooter)
                                                                         , System.Globalization.CultureInfo.InvariantCulture);
                     // ドキュメント側印刷設定のIsBrokenPageUsedがfalseならばfalseを返す
                     if (!isBrokenPageUsed)
@@ -129,9 +130,9 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     // This reads the page settings, not the document settings. An absent
                     // IsHeaderDocumentPageChapterPage leaves the count valid; a value of true
                     // makes it invalid.
-                    if (i_pagePrintSettings.IsExistAttribute(DtAttribute.IsHeaderDocumentPageChapterPage))
+                    if (i_pagePrintSettings.IsExistAttribute(DtAttribute.IsHeaderDocumentPage))
                     {
-                        bool isHeaderDocumentPage = Convert.ToBoolean(i_pagePrintSettings.GetValue(DtAttribute.IsHeaderDocumentPageChapterPage)
+                        bool isHeaderDocumentPage = Convert.ToBoolean(i_pagePrintSettings.GetValue(DtAttribute.IsHeaderDocumentPage)
                                                                 , System.Globalization.CultureInfo.InvariantCulture);
 
                         if (isHeaderDocumentPage)

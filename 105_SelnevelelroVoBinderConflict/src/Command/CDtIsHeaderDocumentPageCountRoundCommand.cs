@@ -1,10 +1,11 @@
 using System;
 
 using Selnevel.elroVo.Binder.Common;
-using Selnevel.elroVo.Binder.Conflict.Algorithm;
+using Selnevel.elroVo.Binder.Conflict;
 
 namespace Selnevel.elroVo.Binder.Conflict.Command
 {
+    using Convert = System.Convert;
     /// <summary>
     /// Rounding command for the IsHeaderDocumentPageCount override in chapter and page settings. It
     /// is removed on a document-level change of the count. It follows
@@ -61,12 +62,12 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             try
             {
                 // 変更属性がIsHeaderDocumentPageChapterPageの場合
-                if (i_changedAttribute.AttributeID == DtAttribute.IsHeaderDocumentPageChapterPage)
+                if (i_changedAttribute.AttributeID == DtAttribute.IsHeaderDocumentPage)
                 {
                     // Only a change of IsHeaderDocumentPageChapterPage gets here. If the chapter
                     // holds that key, an existing count override is set to true and a missing one
                     // is never added. Otherwise the override is removed.
-                    if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.IsHeaderDocumentPageChapterPage))
+                    if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.IsHeaderDocumentPage))
                     {
                         // Presence is tested, not value, so a trigger key stored as false still
                         // forces the count to true.
@@ -124,11 +125,11 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             try
             {
                 // 変更属性がIsHeaderDocumentPageChapterPageの場合
-                if (i_changedAttribute.AttributeID == DtAttribute.IsHeaderDocumentPageChapterPage)
+                if (i_changedAttribute.AttributeID == DtAttribute.IsHeaderDocumentPage)
                 {
                     // Same rule as for chapters, applied to the page's own
                     // IsHeaderDocumentPageChapterPage and count override.
-                    if (io_pagePrintSettings.IsExistAttribute(DtAttribute.IsHeaderDocumentPageChapterPage))
+                    if (io_pagePrintSettings.IsExistAttribute(DtAttribute.IsHeaderDocumentPage))
                     {
                         if (io_pagePrintSettings.IsExistAttribute(DtAttribute.IsHeaderDocumentPageCount))
                         {
@@ -217,7 +218,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 
                     // A null IsBrokenPageUsed converts to false and makes the count invalid; a
                     // non-Boolean string throws FormatException.
-                    bool isBrokenPageUsed = Convert.ToBoolean(i_documentPrintSettings.GetValue(DtAttribute.IsBrokenPageUsed)
+                    bool isBrokenPageUsed = Convert.ToBoolean(i_documentPrintSettings.GetValue(DtAttribute.UseDocumentHeaderFooter)
                                                                         , System.Globalization.CultureInfo.InvariantCulture);
                     // ドキュメント側印刷設定のIsBrokenPageUsedがfalseならばfalseを返す
                     if (!isBrokenPageUsed)
@@ -232,9 +233,9 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     // This reads the chapter or page settings passed in, not the document
                     // settings. A value of true for IsHeaderDocumentPageChapterPage there makes
                     // the count invalid; an absent key does not.
-                    if (i_targetPrintSettings.IsExistAttribute(DtAttribute.IsHeaderDocumentPageChapterPage))
+                    if (i_targetPrintSettings.IsExistAttribute(DtAttribute.IsHeaderDocumentPage))
                     {
-                        bool isHeaderDocumentPage = Convert.ToBoolean(i_targetPrintSettings.GetValue(DtAttribute.IsHeaderDocumentPageChapterPage)
+                        bool isHeaderDocumentPage = Convert.ToBoolean(i_targetPrintSettings.GetValue(DtAttribute.IsHeaderDocumentPage)
                                                                 , System.Globalization.CultureInfo.InvariantCulture);
 
                         if (isHeaderDocumentPage)

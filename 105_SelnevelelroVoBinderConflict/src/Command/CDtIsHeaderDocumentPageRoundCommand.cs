@@ -5,6 +5,7 @@ using Selnevel.elroVo.Binder.Common;
 
 namespace Selnevel.elroVo.Binder.Conflict.Command
 {
+    using Convert = System.Convert;
     /// <summary>
     /// ヘッダー/フッター設定での、書類総ページ数頁をラウンド処理するためのコマンド
     /// </summary>
@@ -20,7 +21,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             // handling.
             get
             {
-                return DtAttribute.AdditionalInsertionHFSettingTotalPage;
+                return DtAttribute.IsHeaderDocumentPage;
             }
         }
 
@@ -42,9 +43,9 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             // Any document-level change drops the chapter override, so the chapter follows the
             // document value again. The existence check means a chapter without the attribute is
             // left untouched.
-            if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.AdditionalInsertionHFSettingTotalPage))
+            if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.IsHeaderDocumentPage))
             {
-                io_chapterPrintSettings.RemoveAttribute(DtAttribute.AdditionalInsertionHFSettingTotalPage);
+                io_chapterPrintSettings.RemoveAttribute(DtAttribute.IsHeaderDocumentPage);
             }
         }
 
@@ -58,9 +59,9 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         {
             // This applies the same rule to pages: the page override is removed whenever the
             // document attribute changes.
-            if (io_pagePrintSettings.IsExistAttribute(DtAttribute.AdditionalInsertionHFSettingTotalPage))
+            if (io_pagePrintSettings.IsExistAttribute(DtAttribute.IsHeaderDocumentPage))
             {
-                io_pagePrintSettings.RemoveAttribute(DtAttribute.AdditionalInsertionHFSettingTotalPage);
+                io_pagePrintSettings.RemoveAttribute(DtAttribute.IsHeaderDocumentPage);
             }
         }
 
@@ -122,7 +123,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 // This item depends on IsAdditionalInsertionHeaderFooter, not
                 // IsAdditionalInsertionInsert like the layouted-page commands. A null value
                 // converts to false and makes the item not editable.
-                bool isAdditionalInsertionFlag = Convert.ToBoolean(i_documentPrintSettings.GetValue(DtAttribute.IsAdditionalInsertionHeaderFooter), System.Globalization.CultureInfo.InvariantCulture);
+                bool isAdditionalInsertionFlag = Convert.ToBoolean(i_documentPrintSettings.GetValue(DtAttribute.UseDocumentHeaderFooter), System.Globalization.CultureInfo.InvariantCulture);
 
                 if (isAdditionalInsertionFlag == false)
                 {

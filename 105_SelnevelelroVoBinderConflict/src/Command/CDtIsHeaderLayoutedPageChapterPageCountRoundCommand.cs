@@ -5,6 +5,7 @@ using Selnevel.elroVo.Binder.Common;
 
 namespace Selnevel.elroVo.Binder.Conflict.Command
 {
+    using Convert = System.Convert;
     /// <summary>
     /// ヘッダー/フッター設定での、章総ページ数頁をラウンド処理するためのコマンド
     /// </summary>
@@ -17,7 +18,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         {
             get
             {
-                return DtAttribute.AdditionalInsertionHFSettingChapterPage;
+                return DtAttribute.IsHeaderLayoutedPageChapterPageCount;
             }
         }
 
@@ -42,9 +43,9 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         {
             // A document-level change drops the page override, so the page follows the document
             // value again.
-            if (io_pagePrintSettings.IsExistAttribute(DtAttribute.AdditionalInsertionHFSettingChapterPage))
+            if (io_pagePrintSettings.IsExistAttribute(DtAttribute.IsHeaderLayoutedPageChapterPageCount))
             {
-                io_pagePrintSettings.RemoveAttribute(DtAttribute.AdditionalInsertionHFSettingChapterPage);
+                io_pagePrintSettings.RemoveAttribute(DtAttribute.IsHeaderLayoutedPageChapterPageCount);
             }
         }
 
@@ -58,25 +59,25 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         {
             // Only a change of PrintLayoutedPage triggers anything here. Every other changed
             // attribute leaves the page as it is.
-            if (i_changedAttribute.AttributeID == DtAttribute.PrintLayoutedPage)
+            if (i_changedAttribute.AttributeID == DtAttribute.IsHeaderLayoutedPage)
             {
                 // If the page holds its own PrintLayoutedPage, an existing chapter-page override
                 // is set to true. An absent override is never created. The layouted value itself
                 // is not read, so this happens whether it is true or false.
-                if (io_pagePrintSettings.IsExistAttribute(DtAttribute.PrintLayoutedPage))
+                if (io_pagePrintSettings.IsExistAttribute(DtAttribute.IsHeaderLayoutedPage))
                 {
-                    if (io_pagePrintSettings.IsExistAttribute(DtAttribute.AdditionalInsertionHFSettingChapterPage))
+                    if (io_pagePrintSettings.IsExistAttribute(DtAttribute.IsHeaderLayoutedPageChapterPageCount))
                     {
-                        io_pagePrintSettings.SetValue(DtAttribute.AdditionalInsertionHFSettingChapterPage, true);
+                        io_pagePrintSettings.SetValue(DtAttribute.IsHeaderLayoutedPageChapterPageCount, true);
                     }
                 }
                 else
                 {
                     // Without a page-level PrintLayoutedPage, the override is removed and the page
                     // inherits again.
-                    if (io_pagePrintSettings.IsExistAttribute(DtAttribute.AdditionalInsertionHFSettingChapterPage))
+                    if (io_pagePrintSettings.IsExistAttribute(DtAttribute.IsHeaderLayoutedPageChapterPageCount))
                     {
-                        io_pagePrintSettings.RemoveAttribute(DtAttribute.AdditionalInsertionHFSettingChapterPage);
+                        io_pagePrintSettings.RemoveAttribute(DtAttribute.IsHeaderLayoutedPageChapterPageCount);
                     }
                 }
             }
@@ -102,7 +103,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             {
                 // Editing is gated by IsAdditionalInsertionInsert. A null value converts to false
                 // and blocks editing.
-                bool isAdditionalInsertionFlag = Convert.ToBoolean(i_documentPrintSettings.GetValue(DtAttribute.IsAdditionalInsertionInsert), System.Globalization.CultureInfo.InvariantCulture);
+                bool isAdditionalInsertionFlag = Convert.ToBoolean(i_documentPrintSettings.GetValue(DtAttribute.UseLayoutedHeaderFooter), System.Globalization.CultureInfo.InvariantCulture);
 
                 if (isAdditionalInsertionFlag == false)
                 {
@@ -115,9 +116,9 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 // A page without its own PrintLayoutedPage passes this check. Only an explicit
                 // true value at page level blocks editing; the document-level value is not looked
                 // at.
-                if (i_pagePrintSettings.IsExistAttribute(DtAttribute.PrintLayoutedPage))
+                if (i_pagePrintSettings.IsExistAttribute(DtAttribute.IsHeaderLayoutedPage))
                 {
-                    bool isLayoutedPage = Convert.ToBoolean(i_pagePrintSettings.GetValue(DtAttribute.PrintLayoutedPage), System.Globalization.CultureInfo.InvariantCulture);
+                    bool isLayoutedPage = Convert.ToBoolean(i_pagePrintSettings.GetValue(DtAttribute.IsHeaderLayoutedPage), System.Globalization.CultureInfo.InvariantCulture);
 
                     if (isLayoutedPage)
                     {

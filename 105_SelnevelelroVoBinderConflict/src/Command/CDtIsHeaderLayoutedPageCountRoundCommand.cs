@@ -5,6 +5,7 @@ using Selnevel.elroVo.Binder.Common;
 
 namespace Selnevel.elroVo.Binder.Conflict.Command
 {
+    using Convert = System.Convert;
     /// <summary>
     /// ヘッダー/フッター設定での、文書内総ページ数頁、章内総ページ数頁以外の総ページ数頁に関する属性をラウンド処理するためのコマンド
     /// </summary>
@@ -17,7 +18,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         {
             get
             {
-                return DtAttribute.AdditionalInsertionHFSettingOtherPage;
+                return DtAttribute.IsHeaderLayoutedPageCount;
             }
         }
 
@@ -42,9 +43,9 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         {
             // A document-level change drops the chapter override, so the chapter follows the
             // document value again.
-            if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.AdditionalInsertionHFSettingOtherPage))
+            if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.IsHeaderLayoutedPageCount))
             {
-                io_chapterPrintSettings.RemoveAttribute(DtAttribute.AdditionalInsertionHFSettingOtherPage);
+                io_chapterPrintSettings.RemoveAttribute(DtAttribute.IsHeaderLayoutedPageCount);
             }
         }
 
@@ -58,25 +59,25 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         {
             // Only a PrintLayoutedPage change matters here. Any other changed attribute is
             // ignored.
-            if (i_changedAttribute.AttributeID == DtAttribute.PrintLayoutedPage)
+            if (i_changedAttribute.AttributeID == DtAttribute.IsHeaderLayoutedPage)
             {
                 // If the chapter carries its own PrintLayoutedPage, an existing override is
                 // overwritten with true, but an absent one is not created. The stored layouted
                 // value is not read, so true and false are treated alike.
-                if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.PrintLayoutedPage))
+                if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.IsHeaderLayoutedPage))
                 {
-                    if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.AdditionalInsertionHFSettingOtherPage))
+                    if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.IsHeaderLayoutedPageCount))
                     {
-                        io_chapterPrintSettings.SetValue(DtAttribute.AdditionalInsertionHFSettingOtherPage, true);
+                        io_chapterPrintSettings.SetValue(DtAttribute.IsHeaderLayoutedPageCount, true);
                     }
                 }
                 else
                 {
                     // With no chapter-level PrintLayoutedPage, the override is removed and the
                     // chapter inherits again.
-                    if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.AdditionalInsertionHFSettingOtherPage))
+                    if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.IsHeaderLayoutedPageCount))
                     {
-                        io_chapterPrintSettings.RemoveAttribute(DtAttribute.AdditionalInsertionHFSettingOtherPage);
+                        io_chapterPrintSettings.RemoveAttribute(DtAttribute.IsHeaderLayoutedPageCount);
                     }
                 }
             }
@@ -91,9 +92,9 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         public override void RoundPageValueByDocuemntAttributeModification(CDtAttributeData i_changedAttribute, IDtPrintSettings i_documentPrintSettings, ref IDtPrintSettings io_pagePrintSettings)
         {
             // This is the page-level counterpart of the chapter removal above.
-            if (io_pagePrintSettings.IsExistAttribute(DtAttribute.AdditionalInsertionHFSettingOtherPage))
+            if (io_pagePrintSettings.IsExistAttribute(DtAttribute.IsHeaderLayoutedPageCount))
             {
-                io_pagePrintSettings.RemoveAttribute(DtAttribute.AdditionalInsertionHFSettingOtherPage);
+                io_pagePrintSettings.RemoveAttribute(DtAttribute.IsHeaderLayoutedPageCount);
             }
         }
 
@@ -106,20 +107,20 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         public override void RoundPageValueByOtherAttributeModification(CDtAttributeAlternativePage i_pageAlternative, CDtAttributeData i_changedAttribute, IDtPrintSettings i_documentPrintSettings, ref IDtPrintSettings io_pagePrintSettings)
         {
             // These are the same branches as the chapter version, applied to the page settings.
-            if (i_changedAttribute.AttributeID == DtAttribute.PrintLayoutedPage)
+            if (i_changedAttribute.AttributeID == DtAttribute.IsHeaderLayoutedPage)
             {
-                if (io_pagePrintSettings.IsExistAttribute(DtAttribute.PrintLayoutedPage))
+                if (io_pagePrintSettings.IsExistAttribute(DtAttribute.IsHeaderLayoutedPage))
                 {
-                    if (io_pagePrintSettings.IsExistAttribute(DtAttribute.AdditionalInsertionHFSettingOtherPage))
+                    if (io_pagePrintSettings.IsExistAttribute(DtAttribute.IsHeaderLayoutedPageCount))
                     {
-                        io_pagePrintSettings.SetValue(DtAttribute.AdditionalInsertionHFSettingOtherPage, true);
+                        io_pagePrintSettings.SetValue(DtAttribute.IsHeaderLayoutedPageCount, true);
                     }
                 }
                 else
                 {
-                    if (io_pagePrintSettings.IsExistAttribute(DtAttribute.AdditionalInsertionHFSettingOtherPage))
+                    if (io_pagePrintSettings.IsExistAttribute(DtAttribute.IsHeaderLayoutedPageCount))
                     {
-                        io_pagePrintSettings.RemoveAttribute(DtAttribute.AdditionalInsertionHFSettingOtherPage);
+                        io_pagePrintSettings.RemoveAttribute(DtAttribute.IsHeaderLayoutedPageCount);
                     }
                 }
             }
@@ -179,7 +180,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             {
                 // A null IsAdditionalInsertionInsert converts to false and makes the item not
                 // editable.
-                bool isAdditionalInsertionFlag = Convert.ToBoolean(i_documentPrintSettings.GetValue(DtAttribute.IsAdditionalInsertionInsert), System.Globalization.CultureInfo.InvariantCulture);
+                bool isAdditionalInsertionFlag = Convert.ToBoolean(i_documentPrintSettings.GetValue(DtAttribute.UseLayoutedHeaderFooter), System.Globalization.CultureInfo.InvariantCulture);
 
                 if (isAdditionalInsertionFlag == false)
                 {
@@ -192,10 +193,10 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 // If PrintLayoutedPage is absent at this level, the target counts as not layouted.
                 // Only an explicit true blocks editing, and the document-level value is not
                 // consulted.
-                if (i_targetPrintSettings.IsExistAttribute(DtAttribute.PrintLayoutedPage))
+                if (i_targetPrintSettings.IsExistAttribute(DtAttribute.IsHeaderLayoutedPage))
                 {
                     // A null value converts to false, so it does not block editing.
-                    bool isLayoutedPage = Convert.ToBoolean(i_targetPrintSettings.GetValue(DtAttribute.PrintLayoutedPage), System.Globalization.CultureInfo.InvariantCulture);
+                    bool isLayoutedPage = Convert.ToBoolean(i_targetPrintSettings.GetValue(DtAttribute.IsHeaderLayoutedPage), System.Globalization.CultureInfo.InvariantCulture);
 
                     if (isLayoutedPage)
                     {

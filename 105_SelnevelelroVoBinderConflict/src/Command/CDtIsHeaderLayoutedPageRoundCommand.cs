@@ -4,6 +4,7 @@ using System.Globalization;
 using Selnevel.elroVo.Binder.Common;
 namespace Selnevel.elroVo.Binder.Conflict.Command
 {
+    using Convert = System.Convert;
     /// <summary>
     /// ヘッダー/フッター設定での、レイアウト印刷されるページであるか頁をラウンド処理するためのコマンド
     /// </summary>
@@ -16,7 +17,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         {
             get
             {
-                return DtAttribute.PrintLayoutedPage;
+                return DtAttribute.IsHeaderLayoutedPage;
             }
         }
 
@@ -41,9 +42,9 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         {
             // A document-level change removes the chapter's own PrintLayoutedPage. After that, the
             // count commands' validity checks treat the chapter as not layouted.
-            if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.PrintLayoutedPage))
+            if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.IsHeaderLayoutedPage))
             {
-                io_chapterPrintSettings.RemoveAttribute(DtAttribute.PrintLayoutedPage);
+                io_chapterPrintSettings.RemoveAttribute(DtAttribute.IsHeaderLayoutedPage);
             }
         }
 
@@ -57,9 +58,9 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         {
             // This applies the same removal at page level, so pages inherit the document setting
             // again.
-            if (io_pagePrintSettings.IsExistAttribute(DtAttribute.PrintLayoutedPage))
+            if (io_pagePrintSettings.IsExistAttribute(DtAttribute.IsHeaderLayoutedPage))
             {
-                io_pagePrintSettings.RemoveAttribute(DtAttribute.PrintLayoutedPage);
+                io_pagePrintSettings.RemoveAttribute(DtAttribute.IsHeaderLayoutedPage);
             }
         }
 
@@ -116,7 +117,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             {
                 // A null IsAdditionalInsertionInsert converts to false, so the item cannot be
                 // edited at chapter or page level.
-                bool isAdditionalInsertionFlag = Convert.ToBoolean(i_documentPrintSettings.GetValue(DtAttribute.IsAdditionalInsertionInsert), System.Globalization.CultureInfo.InvariantCulture);
+                bool isAdditionalInsertionFlag = Convert.ToBoolean(i_documentPrintSettings.GetValue(DtAttribute.UseLayoutedHeaderFooter), System.Globalization.CultureInfo.InvariantCulture);
 
                 if (isAdditionalInsertionFlag == false)
                 {

@@ -16,7 +16,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         {
             get
             {
-                return DtAttribute.LargePrintWidth;
+                return DtAttribute.LargePaperWidth;
             }
         }
 

@@ -16,7 +16,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         protected override DtAttribute AttributeID
         {
             // Every read and write in this command targets LARGE_PRINTABLE_AREA.
-            get { return DtAttribute.LARGE_PRINTABLE_AREA;}
+            get { return DtAttribute.LargePrintableArea;}
         }
 
         /// <summary>
@@ -39,7 +39,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 Rectangle? printableArea = new Rectangle?(Rectangle.Empty);
                 // INPUT_PAPER is unboxed straight to int, so the stored value must be a boxed int
                 // or this cast throws.
-                int documentInputPaper = (int)io_documentPrintSettings.GetValue(DtAttribute.INPUT_PAPER);
+                int documentInputPaper = (int)io_documentPrintSettings.GetValue(DtAttribute.PaperSize);
                 //混載能力チェック
                 bool isMixedPaper = CDtMixedPaperInformation.IsMixedPaper(documentInputPaper);
 
@@ -60,25 +60,25 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                         {
                             // 指示書の用紙の配置を取得する
                             DtPaperOrient documentOrient = 
-                                (DtPaperOrient)io_documentPrintSettings.GetValue(DtAttribute.PAPER_ORIENT);
+                                (DtPaperOrient)io_documentPrintSettings.GetValue(DtAttribute.PaperOrient);
 
                             // 混載構成の小、大の用紙の配置が同じでない場合
                             if ( CDtMixedPaperInformation.IsSamePaperOrient(documentInputPaper) == false )
                             {
                                 // 指示書の用紙の配置が縦置きの場合
-                                if ( DtPaperOrient.PORTRAIT.Equals(documentOrient))
+                                if ( DtPaperOrient.Portrait.Equals(documentOrient))
                                 {
                                     // When the small and large papers of the mixed layout lie
                                     // differently, the smaller paper's area is looked up in the
                                     // opposite orientation; a portrait document asks for the
                                     // landscape area.
-                                    documentOrient = DtPaperOrient.LANDSCAPE;
+                                    documentOrient = DtPaperOrient.Landscape;
                                 }
                                 else
                                 {
                                     // Any orientation other than PORTRAIT, not only LANDSCAPE,
                                     // maps to PORTRAIT here.
-                                    documentOrient = DtPaperOrient.PORTRAIT;
+                                    documentOrient = DtPaperOrient.Portrait;
                                 }
                             }
 
@@ -91,8 +91,8 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                             {
                                 //画像サイズ(大)
                                 printableArea = new Rectangle(0, 0,
-                                                              (int)io_documentPrintSettings.GetValue(DtAttribute.LARGE_IMAGE_WIDTH),
-                                                              (int)io_documentPrintSettings.GetValue(DtAttribute.LARGE_IMAGE_HEIGHT));
+                                                              (int)io_documentPrintSettings.GetValue(DtAttribute.LargePaperWidth),
+                                                              (int)io_documentPrintSettings.GetValue(DtAttribute.LargePaperHeight));
                             }
                         }
                         else
@@ -118,7 +118,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 // This stores the device area, or a rectangle at the origin of LARGE_IMAGE_WIDTH
                 // by LARGE_IMAGE_HEIGHT when the device returns null or empty, or Rectangle.Empty
                 // when there is no mixed paper or no active device.
-                io_documentPrintSettings.SetValue(DtAttribute.LARGE_PRINTABLE_AREA, printableArea);                           
+                io_documentPrintSettings.SetValue(DtAttribute.LargePrintableArea, printableArea);                           
             }
             finally
             {                

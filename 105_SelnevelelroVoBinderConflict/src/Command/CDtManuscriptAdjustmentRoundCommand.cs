@@ -13,7 +13,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         protected override DtAttribute AttributeID
         {
             // This command reads and writes PAGE_LAYOUT_MODE.
-            get { return DtAttribute.PAGE_LAYOUT_MODE; }
+            get { return DtAttribute.ManuscriptAdjustment; }
         }
 
         /// <summary>
@@ -45,7 +45,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 // 原稿サイズが無効の場合はNG
                 if (valid)
                 {
-                    int inputPaper = (int)i_documentPrintSettings.GetValue(DtAttribute.INPUT_PAPER);
+                    int inputPaper = (int)i_documentPrintSettings.GetValue(DtAttribute.PaperSize);
                     // An INPUT_PAPER of 0 makes the layout mode invalid even when the
                     // document-level check passed.
                     if (inputPaper == 0)

@@ -11,7 +11,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         {
             get
             {
-                return DtAttribute.ScaleRate;
+                return DtAttribute.ManuscriptScaleRate;
             }
         }
 

@@ -13,7 +13,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         protected override DtAttribute AttributeID
         {
             // Every read and write in this command targets NUMBER_OF_COPIES_FOR_OFFSET.
-            get { return DtAttribute.NUMBER_OF_COPIES_FOR_OFFSET; }
+            get { return DtAttribute.NumberOfCopiesForOffset; }
         }
 
         /// <summary>
@@ -51,7 +51,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 {
                     // The value is reset to 1 as a boxed int whenever the output method or offset
                     // setting rules out a per-offset copy count.
-                    io_documentPrintSettings.SetValue(DtAttribute.NUMBER_OF_COPIES_FOR_OFFSET, 1);
+                    io_documentPrintSettings.SetValue(DtAttribute.NumberOfCopiesForOffset, 1);
                 }
             }
             finally
@@ -109,7 +109,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 //  指示書【オフセット用の部数】は無効
                 if (valid)
                 {
-                    DtOutputMethod outputMethod = (DtOutputMethod)i_documentPrintSettings.GetValue(DtAttribute.OUTPUT_METHOD);
+                    DtOutputMethod outputMethod = (DtOutputMethod)i_documentPrintSettings.GetValue(DtAttribute.OutputMethod);
                     // 折製本
                     if ( DtOutputMethod.BOOKLET_FOLDING_AND_BINDING == outputMethod)
                     {
@@ -122,8 +122,8 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 
                 if (valid)
                 {
-                    DtOutputOffset outputOffset = (DtOutputOffset)i_documentPrintSettings.GetValue(DtAttribute.OUTPUT_OFFSET);
-                    if (outputOffset == DtOutputOffset.NONE)
+                    DtOutputOffset outputOffset = (DtOutputOffset)i_documentPrintSettings.GetValue(DtAttribute.OutputOffset);
+                    if (outputOffset == DtOutputOffset.False)
                     {
                         valid = false;
                     }

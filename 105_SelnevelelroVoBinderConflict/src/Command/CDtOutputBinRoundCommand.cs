@@ -7,6 +7,7 @@ using Selnevel.elroVo.Binder.Device;
 
 namespace Selnevel.elroVo.Binder.Conflict.Command
 {
+    using Convert = System.Convert;
     /// <summary>
     /// 【丸め】出力命令段数の有効性をチェックを行うコマンドクラスです。
     /// </summary>
@@ -19,7 +20,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         {
             // Every write in this command targets OUTPUT_BIN, and PRIORITY is the only value it
             // rounds to here.
-            get { return DtAttribute.OUTPUT_BIN; }
+            get { return DtAttribute.OutputBin; }
         }
 
         /// <summary>
@@ -40,7 +41,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         {
             try
             {
-                DtOutputBin outputBin = (DtOutputBin)io_documentPrintSettings.GetValue(DtAttribute.OUTPUT_BIN);
+                DtOutputBin outputBin = (DtOutputBin)io_documentPrintSettings.GetValue(DtAttribute.OutputBin);
 
                 // 出力排出段数：優先が指定されている場合は、以降の処理はスキップする。
                 if ( DtOutputBin.PRIORITY != outputBin )
@@ -80,7 +81,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 //紙折りが特定の折りの場合、出力排出段数を「優先」に丸める
                 if (!needRound)
                 {
-                    DtFolding folding = (DtFolding)io_documentPrintSettings.GetValue(DtAttribute.FOLDING);
+                    DtFolding folding = (DtFolding)io_documentPrintSettings.GetValue(DtAttribute.Folding);
                     switch (folding)
                     {
                         // Only these three folding values force PRIORITY; every other folding
@@ -96,8 +97,8 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 //製本仕上（ブックレット属性）
                 if (!needRound)
                 {
-                    DtBookletType bookletType = (DtBookletType)io_documentPrintSettings.GetValue(DtAttribute.BOOKLET_TYPE);
-                    if (bookletType != DtBookletType.NONE)
+                    DtBookletType bookletType = (DtBookletType)io_documentPrintSettings.GetValue(DtAttribute.BookletType);
+                    if (bookletType != DtBookletType.None)
                     {
                         // Any booklet type other than NONE forces PRIORITY.
                         needRound = true;
@@ -110,14 +111,14 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     // dictionary lookup throws KeyNotFoundException.
                     List<DtAttribute> attributes = new List<DtAttribute> 
                     {
-                        DtAttribute.INPUT_PAPER,
-                        DtAttribute.PAPER_ORIENT,
-                        DtAttribute.BINDING_LOCATION,
-                        DtAttribute.STAPLE,
-                        DtAttribute.PUNCH,
+                        DtAttribute.PaperSize,
+                        DtAttribute.PaperOrient,
+                        DtAttribute.BindingLocation,
+                        DtAttribute.Staple,
+                        DtAttribute.HolePunch,
                         DtAttribute.PUNCH_POSITION,
-                        DtAttribute.FOLDING,
-                        DtAttribute.OUTPUT_OFFSET
+                        DtAttribute.Folding,
+                        DtAttribute.OutputOffset
                     };
                     Dictionary<DtAttribute, int> attributePairs = new Dictionary<DtAttribute, int>();
                     foreach (DtAttribute attribute in attributes)
@@ -130,17 +131,17 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 
                     ReadOnlyCollection<DT_OUTPUTBININFO> outputBinAlternatives = 
                                     CurrentDevice.GetOutputBinAlternative(
-                                    attributePairs[DtAttribute.INPUT_PAPER],
-                                    attributePairs[DtAttribute.PAPER_ORIENT],
-                                    attributePairs[DtAttribute.BINDING_LOCATION],
-                                    attributePairs[DtAttribute.STAPLE],
-                                    attributePairs[DtAttribute.PUNCH],
+                                    attributePairs[DtAttribute.PaperSize],
+                                    attributePairs[DtAttribute.PaperOrient],
+                                    attributePairs[DtAttribute.BindingLocation],
+                                    attributePairs[DtAttribute.Staple],
+                                    attributePairs[DtAttribute.HolePunch],
                                     attributePairs[DtAttribute.PUNCH_POSITION],
-                                    attributePairs[DtAttribute.FOLDING],
-                                    attributePairs[DtAttribute.OUTPUT_OFFSET]);
+                                    attributePairs[DtAttribute.Folding],
+                                    attributePairs[DtAttribute.OutputOffset]);
 
                     //出力排出段数選択肢には先に算出した選択肢が含まれないならtrue
-                    var outputBin = (int)io_documentPrintSettings.GetValue(DtAttribute.OUTPUT_BIN);
+                    var outputBin = (int)io_documentPrintSettings.GetValue(DtAttribute.OutputBin);
                     bool isMatchExistOutputBinID =  false;
 
                     // This is a linear search on OutputBinID; an empty choice list leaves no
@@ -164,7 +165,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 if (needRound)
                 {
                     // PRIORITY is written as the enum value itself, not as an int.
-                    io_documentPrintSettings.SetValue(DtAttribute.OUTPUT_BIN, DtOutputBin.PRIORITY);
+                    io_documentPrintSettings.SetValue(DtAttribute.OutputBin, DtOutputBin.PRIORITY);
                 }
             }
             finally
@@ -196,7 +197,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 //紙折りが特定の折りの場合は不当
                 if (valid)
                 {
-                    DtFolding folding = (DtFolding)i_documentPrintSettings.GetValue(DtAttribute.FOLDING);
+                    DtFolding folding = (DtFolding)i_documentPrintSettings.GetValue(DtAttribute.Folding);
                     switch (folding)
                     {
                         case DtFolding.GATEFOLD:    //Ａ４一回折 
@@ -210,8 +211,8 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 //製本仕上（ブックレット属性）
                 if (valid)
                 {
-                    DtBookletType bookletType = (DtBookletType)i_documentPrintSettings.GetValue(DtAttribute.BOOKLET_TYPE);
-                    if (bookletType != DtBookletType.NONE)
+                    DtBookletType bookletType = (DtBookletType)i_documentPrintSettings.GetValue(DtAttribute.BookletType);
+                    if (bookletType != DtBookletType.None)
                     {
                         valid = false;
                     }
@@ -220,7 +221,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 //装置機能が出力排出段数属性に対応していない場合は不当
                 if (valid)
                 {
-                    bool isOutputSubstate = CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.OUTPUT_BIN_ATTRIBUTE);
+                    bool isOutputSubstate = CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.OutputBin);
                     
                     if (!isOutputSubstate)
                     {

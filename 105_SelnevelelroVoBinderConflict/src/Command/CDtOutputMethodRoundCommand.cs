@@ -7,6 +7,7 @@ using Selnevel.elroVo.Binder.Device;
 
 namespace Selnevel.elroVo.Binder.Conflict.Command
 {
+    using Convert = System.Convert;
     /// <summary>
     /// 【丸め】出力形態に対して有効性をチェックを行うコマンドクラスです。
     /// </summary>
@@ -18,7 +19,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         protected override DtAttribute AttributeID
         {
             // Every write in this command targets OUTPUT_METHOD.
-            get { return DtAttribute.OUTPUT_METHOD; }
+            get { return DtAttribute.OutputMethod; }
         }
 
         /// <summary>
@@ -44,7 +45,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     i_documentAlternative.GetOutputMethodAlternative(CurrentDevice);
 
                 // 丸め対象の属性値を取得する。
-                int outputMethodValue = (int)io_documentPrintSettings.GetValue(DtAttribute.OUTPUT_METHOD);
+                int outputMethodValue = (int)io_documentPrintSettings.GetValue(DtAttribute.OutputMethod);
                 
                 // 装置機能(出力形態)によって、属性値の有無を判断を行います。
                 bool findAttribute = HasAlternativeItem(outputMethodValue, alternativeItems);
@@ -65,7 +66,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                             // the first entry.
                             if (((int)DtOutputMethod.NORMAL) == (int)altItem.ID)
                             {
-                                io_documentPrintSettings.SetValue(DtAttribute.OUTPUT_METHOD, altItem.ID);
+                                io_documentPrintSettings.SetValue(DtAttribute.OutputMethod, altItem.ID);
                                 find = true;
                                 break;
                             }
@@ -74,7 +75,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                         if (!find)
                         {
                             // The first choice is used only when NORMAL is not among the choices.
-                            io_documentPrintSettings.SetValue(DtAttribute.OUTPUT_METHOD, alternativeItems.First().ID);
+                            io_documentPrintSettings.SetValue(DtAttribute.OutputMethod, alternativeItems.First().ID);
                         }
 
                     }
@@ -107,7 +108,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 // 【丸め①】ドキュメントの【刷り方】に「複写印刷」が存在している。
                 if (!needRound)
                 {
-                    DtPrintStyle printStyle = (DtPrintStyle)io_documentPrintSettings.GetValue(DtAttribute.PRINT_STYLE);
+                    DtPrintStyle printStyle = (DtPrintStyle)io_documentPrintSettings.GetValue(DtAttribute.PrintStyle);
 
                     if (printStyle == DtPrintStyle.PRINT_AND_SAVE)
                     {
@@ -118,11 +119,11 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 // 【丸め②】ドキュメントの【ステープル】の値に対応する【出力形態】と異なる場合、対応する値に丸める。
                 if (!needRound)
                 {
-                    DtOutputMethod outputMethod = (DtOutputMethod)io_documentPrintSettings.GetValue(DtAttribute.OUTPUT_METHOD);
+                    DtOutputMethod outputMethod = (DtOutputMethod)io_documentPrintSettings.GetValue(DtAttribute.OutputMethod);
                     // Each staple value fixes the method it needs. DELICATE, PETTIBOOK and
                     // WELDING_HILLOCK need NORMAL, while BOOKBINDING and CUTBACK need
                     // BOOKLET_FOLDING_AND_BINDING. Any other staple value leaves the method free.
-                    switch ((DtStaple)io_documentPrintSettings.GetValue(DtAttribute.STAPLE))
+                    switch ((DtStaple)io_documentPrintSettings.GetValue(DtAttribute.Staple))
                     {
                         case DtStaple.DELICATE:        // 丁合
                         case DtStaple.PETTIBOOK:       // プチブック
@@ -160,7 +161,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 {
                     // At most one write happens, with the target chosen by the first rule that
                     // matched.
-                    io_documentPrintSettings.SetValue(DtAttribute.OUTPUT_METHOD, outputMethodToRound);
+                    io_documentPrintSettings.SetValue(DtAttribute.OutputMethod, outputMethodToRound);
                 }
             }
             finally
@@ -190,7 +191,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 // 指示書の【刷り方】が「複写印刷」場合は不当
                 if (valid)
                 {
-                    DtPrintStyle printStyle = (DtPrintStyle)i_documentPrintSettings.GetValue(DtAttribute.PRINT_STYLE);
+                    DtPrintStyle printStyle = (DtPrintStyle)i_documentPrintSettings.GetValue(DtAttribute.PrintStyle);
 
                     if (printStyle == DtPrintStyle.PRINT_AND_SAVE)
                     {
@@ -201,8 +202,8 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 // ドキュメントのステープル属性が（ノンステープル）以外ならば不当
                 if (valid)
                 {
-                    DtStaple staple = (DtStaple)i_documentPrintSettings.GetValue(DtAttribute.STAPLE);
-                    if (staple != DtStaple.NONSTAPLE)
+                    DtStaple staple = (DtStaple)i_documentPrintSettings.GetValue(DtAttribute.Staple);
+                    if (staple != DtStaple.Off)
                     {
                         valid = false;
                     }
@@ -237,13 +238,13 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             bool valid = false;
 
             bool coverInsertionRequest = 
-                Convert.ToBoolean(i_documentPrintSettings.GetValue(DtAttribute.COVER_INSERTION_REQUEST), CultureInfo.InvariantCulture);
+                Convert.ToBoolean(i_documentPrintSettings.GetValue(DtAttribute.FrontCover), CultureInfo.InvariantCulture);
             bool backInsertionRequest =
-                Convert.ToBoolean(i_documentPrintSettings.GetValue(DtAttribute.BACK_INSERTION_REQUEST), CultureInfo.InvariantCulture);
+                Convert.ToBoolean(i_documentPrintSettings.GetValue(DtAttribute.BackCover), CultureInfo.InvariantCulture);
             bool leafInsertionRequest =
-                Convert.ToBoolean(i_documentPrintSettings.GetValue(DtAttribute.LEAF_INSERTION_REQUEST), CultureInfo.InvariantCulture);
+                Convert.ToBoolean(i_documentPrintSettings.GetValue(DtAttribute.InsertedSheet), CultureInfo.InvariantCulture);
             bool chapterInsertionRequest =
-                Convert.ToBoolean(i_documentPrintSettings.GetValue(DtAttribute.CHAPTER_INSERTION_REQUEST), CultureInfo.InvariantCulture);
+                Convert.ToBoolean(i_documentPrintSettings.GetValue(DtAttribute.TabPaper), CultureInfo.InvariantCulture);
 
             // いずれかの差込紙が設定されている場合
             if ( coverInsertionRequest | backInsertionRequest | leafInsertionRequest | chapterInsertionRequest)

@@ -16,7 +16,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         {
             // Every write in this command targets OUTPUT_OFFSET, and NONE is the only rounding
             // value.
-            get { return DtAttribute.OUTPUT_OFFSET; }
+            get { return DtAttribute.OutputOffset; }
         }
 
         /// <summary>
@@ -40,10 +40,10 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 bool needRound = false;
 
                 // (2)【丸め】(1)項目が「オフセットする」の場合、
-                DtOutputOffset outputOffset = (DtOutputOffset)io_documentPrintSettings.GetValue(DtAttribute.OUTPUT_OFFSET);
+                DtOutputOffset outputOffset = (DtOutputOffset)io_documentPrintSettings.GetValue(DtAttribute.OutputOffset);
                 // Only a value of OFFSET is examined on this path; any other value is left as it
                 // is.
-                if (outputOffset == DtOutputOffset.OFFSET )
+                if (outputOffset == DtOutputOffset.True )
                 {
                     //(2)-a)ドキュメントの【刷り方】が「複写」のとき
                     //      ドキュメントの【製本仕上】が「とじなし」の場合、
@@ -53,20 +53,20 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                         // For PRINT_AND_SAVE with no booklet, the device is asked about OFFSET
                         // itself as the third argument. PRINT_AND_SAVE with a booklet is not
                         // rounded on this path.
-                        DtPrintStyle printStyle = (DtPrintStyle)io_documentPrintSettings.GetValue(DtAttribute.PRINT_STYLE);
+                        DtPrintStyle printStyle = (DtPrintStyle)io_documentPrintSettings.GetValue(DtAttribute.PrintStyle);
                         if (printStyle == DtPrintStyle.PRINT_AND_SAVE)
                         {
-                            DtBookletType bookletType = (DtBookletType)io_documentPrintSettings.GetValue(DtAttribute.BOOKLET_TYPE);
-                            if (bookletType == DtBookletType.NONE)
+                            DtBookletType bookletType = (DtBookletType)io_documentPrintSettings.GetValue(DtAttribute.BookletType);
+                            if (bookletType == DtBookletType.None)
                             {
-                                int inputPaper = (int)io_documentPrintSettings.GetValue(DtAttribute.INPUT_PAPER);
+                                int inputPaper = (int)io_documentPrintSettings.GetValue(DtAttribute.PaperSize);
 
                                 //特定の装置機能が存在するかを判定する(a-a)
                                 bool isExist =
                                     CurrentDevice.IsAvailableOutputOffset(
                                     inputPaper,
                                     (int)printStyle,
-                                    (int)DtOutputOffset.OFFSET);
+                                    (int)DtOutputOffset.True);
                                 if (!isExist)
                                 {
                                     needRound = true;
@@ -82,33 +82,33 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                         // For any other print style, the device is asked only when a method is
                         // chosen and folding is NONE or ROUND_FOLD_SUPPORT. Other folding values
                         // leave OFFSET unchanged here.
-                        DtPrintStyle printStyle = (DtPrintStyle)io_documentPrintSettings.GetValue(DtAttribute.PRINT_STYLE); 
+                        DtPrintStyle printStyle = (DtPrintStyle)io_documentPrintSettings.GetValue(DtAttribute.PrintStyle); 
                         if (printStyle != DtPrintStyle.PRINT_AND_SAVE)
                         {
                             // 出力形態が「無効（選択しない）」の場合、丸めはしない
-                            DtOutputMethod outputMethod = (DtOutputMethod)io_documentPrintSettings.GetValue(DtAttribute.OUTPUT_METHOD);
-                            if (outputMethod != DtOutputMethod.NONE)
+                            DtOutputMethod outputMethod = (DtOutputMethod)io_documentPrintSettings.GetValue(DtAttribute.OutputMethod);
+                            if (outputMethod != DtOutputMethod.Off)
                             {
-                                DtFolding folding = (DtFolding)io_documentPrintSettings.GetValue(DtAttribute.FOLDING);
-                                if (folding == DtFolding.NONE || folding == DtFolding.ROUND_FOLD_SUPPORT )
+                                DtFolding folding = (DtFolding)io_documentPrintSettings.GetValue(DtAttribute.Folding);
+                                if (folding == DtFolding.Off || folding == DtFolding.ROUND_FOLD_SUPPORT )
                                 {
                                     bool isExist = false;
 
                                     // 装置機能の確認
-                                    int inputPaper = (int)io_documentPrintSettings.GetValue(DtAttribute.INPUT_PAPER);
+                                    int inputPaper = (int)io_documentPrintSettings.GetValue(DtAttribute.PaperSize);
                                     // An INPUT_PAPER of 0 cannot be used for the paper-specific
                                     // lookup, so the general CAN_OFFSET_PRINT_OUT_BIN capability
                                     // decides instead.
                                     if (inputPaper != 0)
                                     {
-                                        int staple = (int)io_documentPrintSettings.GetValue(DtAttribute.STAPLE);
+                                        int staple = (int)io_documentPrintSettings.GetValue(DtAttribute.Staple);
                                         // On this path the third argument is the staple value, not
                                         // the offset value used for PRINT_AND_SAVE.
                                         isExist = CurrentDevice.IsAvailableOutputOffset(inputPaper, (int)printStyle, (int)staple);
                                     }
                                     else
                                     {
-                                        isExist = CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.CAN_OFFSET_PRINT_OUT_BIN);
+                                        isExist = CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.OutputOffset);
                                     }
 
                                     // 装置機能が存在しない場合、丸める
@@ -126,7 +126,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 if (needRound)
                 {
                     // NONE is written as the enum value itself.
-                    io_documentPrintSettings.SetValue(DtAttribute.OUTPUT_OFFSET, DtOutputOffset.NONE);
+                    io_documentPrintSettings.SetValue(DtAttribute.OutputOffset, DtOutputOffset.False);
                 }
             }
             finally
@@ -155,24 +155,24 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     //「オフセットする」が存在するか否かをチェックする→存在しないなら丸める
                 if (!needRound)
                 {
-                    DtPrintStyle printStyle = (DtPrintStyle)io_documentPrintSettings.GetValue(DtAttribute.PRINT_STYLE);
+                    DtPrintStyle printStyle = (DtPrintStyle)io_documentPrintSettings.GetValue(DtAttribute.PrintStyle);
                     if (printStyle == DtPrintStyle.PRINT_AND_SAVE)
                     {
-                        DtBookletType bookletType = (DtBookletType)io_documentPrintSettings.GetValue(DtAttribute.BOOKLET_TYPE);
-                        if (bookletType != DtBookletType.NONE)
+                        DtBookletType bookletType = (DtBookletType)io_documentPrintSettings.GetValue(DtAttribute.BookletType);
+                        if (bookletType != DtBookletType.None)
                         {
                             needRound = true;
                         }
                         else
                         {
-                            int inputPaper = (int)io_documentPrintSettings.GetValue(DtAttribute.INPUT_PAPER);
+                            int inputPaper = (int)io_documentPrintSettings.GetValue(DtAttribute.PaperSize);
 
                             //特定の装置機能が存在するかを判定する(a-a)
                             bool isExist =
                                 CurrentDevice.IsAvailableOutputOffset(
                                 inputPaper,
                                 (int)printStyle,
-                                (int)DtOutputOffset.OFFSET);
+                                (int)DtOutputOffset.True);
 
                             if (!isExist)
                             {
@@ -186,19 +186,19 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     //「オフセットする」が存在するか否かをチェックする。
                 if (!needRound)
                 {
-                    DtPrintStyle printStyle = (DtPrintStyle)io_documentPrintSettings.GetValue(DtAttribute.PRINT_STYLE);
+                    DtPrintStyle printStyle = (DtPrintStyle)io_documentPrintSettings.GetValue(DtAttribute.PrintStyle);
                     if (printStyle != DtPrintStyle.PRINT_AND_SAVE)
                     {
-                        DtOutputMethod outputMethod = (DtOutputMethod)io_documentPrintSettings.GetValue(DtAttribute.OUTPUT_METHOD);
-                        if (outputMethod == DtOutputMethod.NONE)
+                        DtOutputMethod outputMethod = (DtOutputMethod)io_documentPrintSettings.GetValue(DtAttribute.OutputMethod);
+                        if (outputMethod == DtOutputMethod.Off)
                         {
                             // 出力形態が「無効（選択しない）」の場合、丸める
                             needRound = true;
                         }
                         else
                         {
-                            DtFolding folding = (DtFolding)io_documentPrintSettings.GetValue(DtAttribute.FOLDING);
-                            if (folding != DtFolding.NONE && folding != DtFolding.ROUND_FOLD_SUPPORT)
+                            DtFolding folding = (DtFolding)io_documentPrintSettings.GetValue(DtAttribute.Folding);
+                            if (folding != DtFolding.Off && folding != DtFolding.ROUND_FOLD_SUPPORT)
                             {
                                 // 紙折りが設定されている場合、丸める
                                 needRound = true;
@@ -210,15 +210,15 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                                 bool isExist = false;
 
                                 // 装置機能の確認
-                                int inputPaper = (int)io_documentPrintSettings.GetValue(DtAttribute.INPUT_PAPER);
+                                int inputPaper = (int)io_documentPrintSettings.GetValue(DtAttribute.PaperSize);
                                 if (inputPaper != 0)
                                 {
-                                    int staple = (int)io_documentPrintSettings.GetValue(DtAttribute.STAPLE);
+                                    int staple = (int)io_documentPrintSettings.GetValue(DtAttribute.Staple);
                                     isExist = CurrentDevice.IsAvailableOutputOffset(inputPaper, (int)printStyle, staple);
                                 }
                                 else
                                 {
-                                    isExist = CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.CAN_OFFSET_PRINT_OUT_BIN);
+                                    isExist = CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.OutputOffset);
                                 }
 
                                 // 装置機能が存在しない場合、丸める
@@ -237,7 +237,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 {
                     // PETTIBOOK is checked last; it only matters when no earlier rule has already
                     // forced NONE.
-                    DtStaple staple = (DtStaple)io_documentPrintSettings.GetValue(DtAttribute.STAPLE);
+                    DtStaple staple = (DtStaple)io_documentPrintSettings.GetValue(DtAttribute.Staple);
                     if (staple == DtStaple.PETTIBOOK)
                     {
                         needRound = true;
@@ -247,7 +247,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 // 丸め対象のドキュメント属性「オフセット」に対して、丸め値にセットする。
                 if (needRound)
                 {
-                    io_documentPrintSettings.SetValue(DtAttribute.OUTPUT_OFFSET, DtOutputOffset.NONE);
+                    io_documentPrintSettings.SetValue(DtAttribute.OutputOffset, DtOutputOffset.False);
                 }
             }
             finally
@@ -278,11 +278,11 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 //  オフセットは無効('しない')。
                 if (valid)
                 {
-                    DtPrintStyle printStyle = (DtPrintStyle)i_documentPrintSettings.GetValue(DtAttribute.PRINT_STYLE);
-                    DtBookletType bookletType = (DtBookletType)i_documentPrintSettings.GetValue(DtAttribute.BOOKLET_TYPE);
+                    DtPrintStyle printStyle = (DtPrintStyle)i_documentPrintSettings.GetValue(DtAttribute.PrintStyle);
+                    DtBookletType bookletType = (DtBookletType)i_documentPrintSettings.GetValue(DtAttribute.BookletType);
                     // PRINT_AND_SAVE is invalid only together with a booklet; without a booklet
                     // the device check below decides.
-                    if (printStyle == DtPrintStyle.PRINT_AND_SAVE && bookletType != DtBookletType.NONE)
+                    if (printStyle == DtPrintStyle.PRINT_AND_SAVE && bookletType != DtBookletType.None)
                     {
                         valid = false;
                     }
@@ -292,7 +292,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 //  指示書の【オフセット】は「無効（オフセットしない）」
                 if (valid)
                 {
-                    DtFolding folding = (DtFolding)i_documentPrintSettings.GetValue(DtAttribute.FOLDING);
+                    DtFolding folding = (DtFolding)i_documentPrintSettings.GetValue(DtAttribute.Folding);
                     switch (folding)
                     {
                         // FOLD is invalid here as well, while NONE, ROUND_FOLD_SUPPORT and any
@@ -310,8 +310,8 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 //      オフセットは無効('しない')。
                 if (valid)
                 {
-                    DtOutputMethod outputMethod = (DtOutputMethod)i_documentPrintSettings.GetValue(DtAttribute.OUTPUT_METHOD);
-                    if (outputMethod == DtOutputMethod.NONE)
+                    DtOutputMethod outputMethod = (DtOutputMethod)i_documentPrintSettings.GetValue(DtAttribute.OutputMethod);
+                    if (outputMethod == DtOutputMethod.Off)
                     {
                         valid = false;
                     }
@@ -320,7 +320,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 // 指示書の【ステープル】が「プチブック」の場合、指示書の【オフセット】は「無効（オフセットしない）」
                 if (valid)
                 {
-                    DtStaple staple = (DtStaple)i_documentPrintSettings.GetValue(DtAttribute.STAPLE);
+                    DtStaple staple = (DtStaple)i_documentPrintSettings.GetValue(DtAttribute.Staple);
                     if (staple == DtStaple.PETTIBOOK)
                     {
                         valid = false;
@@ -332,18 +332,18 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 {
                     // Unlike rounding, this check passes the staple value as the third argument
                     // for every print style, including PRINT_AND_SAVE.
-                    int inputPaper = (int)i_documentPrintSettings.GetValue(DtAttribute.INPUT_PAPER);
+                    int inputPaper = (int)i_documentPrintSettings.GetValue(DtAttribute.PaperSize);
                     if (inputPaper != 0)
                     {
-                        int printStyle = (int)i_documentPrintSettings.GetValue(DtAttribute.PRINT_STYLE);
-                        int staple = (int)i_documentPrintSettings.GetValue(DtAttribute.STAPLE);
+                        int printStyle = (int)i_documentPrintSettings.GetValue(DtAttribute.PrintStyle);
+                        int staple = (int)i_documentPrintSettings.GetValue(DtAttribute.Staple);
                         // The device result replaces valid outright, so it is the final answer
                         // whenever the earlier rules passed.
                         valid = CurrentDevice.IsAvailableOutputOffset(inputPaper, printStyle, staple);
                     }
                     else
                     {
-                        valid = CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.CAN_OFFSET_PRINT_OUT_BIN);
+                        valid = CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.OutputOffset);
                     }
                 }
             }

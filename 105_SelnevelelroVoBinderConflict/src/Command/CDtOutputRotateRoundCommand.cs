@@ -6,6 +6,7 @@ using Selnevel.elroVo.Binder.Device;
 
 namespace Selnevel.elroVo.Binder.Conflict.Command
 {
+    using Convert = System.Convert;
     /// <summary>
     /// 排紙回転 丸め処理クラス。
     /// </summary>
@@ -102,7 +103,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                             {
                                 // Even when the device can rotate, a device that reports finishing
                                 // offset support forces rotation off.
-                                bool isSupportFinishingOffset = CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.FinishingOffsetSupport, deviceID);
+                                bool isSupportFinishingOffset = CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.OutputOffset, deviceID);
                                 if (isSupportFinishingOffset)
                                 {
                                     isAdjust = true;
@@ -116,7 +117,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 // never turns rotation on.
                 if (isAdjust)
                 {
-                    io_documentPrintSettings.SetValue(DtAttribute.OutputRotate, DtOutputRotate.Off);
+                    io_documentPrintSettings.SetValue(DtAttribute.OutputRotate, DtOutputRotate.False);
                 }
             }
             finally
@@ -174,7 +175,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     }
                     else
                     {
-                        isSupportOffset = CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.FinishingOffsetSupport);
+                        isSupportOffset = CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.OutputOffset);
                     }
 
                     int outputMethod = (int)i_documentPrintSettings.GetValue(DtAttribute.OutputMethod);

@@ -149,7 +149,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 if (!isAdjust)
                 {
                     //   文書単位で、文書単位のページレイアウトが単一ページの場合、常に左から右の値に変換する。
-                    if (pageLayout == DtPageLayout.SinglePage)
+                    if (pageLayout == DtPageLayout.OneUp)
                     {
                         pageLayoutOrder = DtPageLayoutOrder.LeftToRight;
                         isAdjust = true;
@@ -224,7 +224,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 if (!isAdjust)
                 {
                     //文書単位で、文書単位のページレイアウトが単一ページ、行(列指定)のどちらかではない場合、常に下から左の値に変換する。
-                    if (pageLayout != DtPageLayout.SinglePage
+                    if (pageLayout != DtPageLayout.OneUp
                         && pageLayout != DtPageLayout.RowColumn)
                     {
                         pageLayoutOrder = DtPageLayoutOrder.BottomToLeft;
@@ -343,7 +343,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     // 予定値：文書単位か章単位のどちらかに属性自体を必ずもち、値を持つか持たないかが確定していない。
                     // この属性(ページレイアウト)はどちらも確定値のため、
 
-                    DtPaperOrient paperOrient = DtPaperOrient.UnDecided;
+                    DtPaperOrient paperOrient = DtPaperOrient.None;
                     // Each input is taken from the chapter when it has its own value, otherwise
                     // from the document. The initial defaults are always replaced by one of the
                     // two branches.
@@ -356,7 +356,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                         paperOrient = (DtPaperOrient)io_chapterPrintSettings.GetValue(DtAttribute.PaperOrient);
                     }
 
-                    DtPrintStyle printStyle = DtPrintStyle.OneSided;
+                    DtPrintStyle printStyle = DtPrintStyle.OneSide;
                     if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.PrintStyle) == false)
                     {
                         printStyle = (DtPrintStyle)i_documentPrintSettings.GetValue(DtAttribute.PrintStyle);
@@ -366,7 +366,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                         printStyle = (DtPrintStyle)io_chapterPrintSettings.GetValue(DtAttribute.PrintStyle);
                     }
 
-                    DtPageLayout pageLayout = DtPageLayout.SinglePage;
+                    DtPageLayout pageLayout = DtPageLayout.OneUp;
                     if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.PageLayout) == false)
                     {
                         pageLayout = (DtPageLayout)i_documentPrintSettings.GetValue(DtAttribute.PageLayout);
@@ -396,7 +396,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     if (!isAdjust)
                     {
                         //   章単位で、章単位のページレイアウトが単一ページの場合、常に左から右の値に変換する。
-                        if (pageLayout == DtPageLayout.SinglePage)
+                        if (pageLayout == DtPageLayout.OneUp)
                         {
                             pageLayoutOrder = DtPageLayoutOrder.LeftToRight;
                             isAdjust = true;
@@ -452,23 +452,23 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                                 // such as UnDecided, is not swapped and sets no order.
                                 if (printStyle == DtPrintStyle.Booklet)
                                 {
-                                    if (paperOrient == DtPaperOrient.Vertical)
+                                    if (paperOrient == DtPaperOrient.Portrait)
                                     {
-                                        paperOrient = DtPaperOrient.Horizontal;
+                                        paperOrient = DtPaperOrient.Landscape;
                                     }
-                                    else if (paperOrient == DtPaperOrient.Horizontal)
+                                    else if (paperOrient == DtPaperOrient.Landscape)
                                     {
-                                        paperOrient = DtPaperOrient.Vertical;
+                                        paperOrient = DtPaperOrient.Portrait;
                                     }
                                 }
 
                                 // 縦方向を最優先にする。
-                                if (paperOrient == DtPaperOrient.Vertical)
+                                if (paperOrient == DtPaperOrient.Portrait)
                                 {
                                     pageLayoutOrder = DtPageLayoutOrder.TopToLeft;
                                     isAdjust = true;
                                 }
-                                else if (paperOrient == DtPaperOrient.Horizontal)
+                                else if (paperOrient == DtPaperOrient.Landscape)
                                 {
                                     pageLayoutOrder = DtPageLayoutOrder.BottomToLeft;
                                     isAdjust = true;
@@ -482,7 +482,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     if (!isAdjust)
                     {
                         //章単位で、章単位のページレイアウトが単一ページ、行(列指定)のどちらかではない場合、常に下から左の値に変換する。
-                        if (pageLayout != DtPageLayout.SinglePage
+                        if (pageLayout != DtPageLayout.OneUp
                             && pageLayout != DtPageLayout.RowColumn)
                         {
                             pageLayoutOrder = DtPageLayoutOrder.BottomToLeft;
@@ -529,7 +529,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     DtPageLayout pageLayout = (DtPageLayout)i_documentPrintSettings.GetValue(DtAttribute.PageLayout);
                     // Single page makes the order unusable, because rounding always forces
                     // LeftToRight for that layout.
-                    if (pageLayout == DtPageLayout.SinglePage)
+                    if (pageLayout == DtPageLayout.OneUp)
                     {
                         isValid = false;
                     }
@@ -570,7 +570,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     {
                         pageLayout = (DtPageLayout)i_chapterPrintSettings.GetValue(DtAttribute.PageLayout);
                     }
-                    if (pageLayout == DtPageLayout.SinglePage)
+                    if (pageLayout == DtPageLayout.OneUp)
                     {
                         isValid = false;
                     }

@@ -45,7 +45,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             {
                 // The document layout is always reset to single page, whatever attribute changed
                 // and whatever value was stored.
-                io_documentPrintSettings.SetValue(DtAttribute.PageLayout, DtPageLayout.SinglePage);
+                io_documentPrintSettings.SetValue(DtAttribute.PageLayout, DtPageLayout.OneUp);
             }
             finally
             {
@@ -108,7 +108,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 // In every other case nothing is written.
                 if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.PageLayout))
                 {
-                    io_chapterPrintSettings.SetValue(DtAttribute.PageLayout, DtPageLayout.SinglePage);
+                    io_chapterPrintSettings.SetValue(DtAttribute.PageLayout, DtPageLayout.OneUp);
                 }
                 else
                 {
@@ -117,7 +117,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                         int deviceID = (int)io_chapterPrintSettings.GetValue(DtAttribute.DeviceID);
                         if(deviceID == 0)
                         {
-                            io_chapterPrintSettings.SetValue(DtAttribute.PageLayout, DtPageLayout.SinglePage);
+                            io_chapterPrintSettings.SetValue(DtAttribute.PageLayout, DtPageLayout.OneUp);
                         }
                     }
                 }

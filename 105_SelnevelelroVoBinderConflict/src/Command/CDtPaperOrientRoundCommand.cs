@@ -7,6 +7,7 @@ using Selnevel.elroVo.Binder.Device;
 
 namespace Selnevel.elroVo.Binder.Conflict.Command
 {
+    using Convert = System.Convert;
     /// <summary>
     /// 用紙方向の端数調整Commandクラスです。<br />
     /// <br />
@@ -27,7 +28,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         /// <br />
         /// このCommandクラスが担当する属性のIDを返します。<br />
         /// </summary>
-        protected override DtAttribute AttributeID { get { return DtAttribute.attPaperOrient; } }
+        protected override DtAttribute AttributeID { get { return DtAttribute.PaperOrient; } }
         #endregion
 
         #region Constructer
@@ -66,14 +67,14 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 // 端数丸め対象属性の値を文書印刷設定から取得
                 DtPaperOrient currentValue =
                     (DtPaperOrient)io_documentPrintSettings.GetValue(
-                                                            DtAttribute.attPaperOrient);
+                                                            DtAttribute.PaperOrient);
 
                 // Only paper size, hole orientation and print style can change the document
                 // orientation here.
                 switch (i_changedAttribute.AttributeID)
                 {
                     // 用紙サイズ
-                    case DtAttribute.attPaperSize:
+                    case DtAttribute.PaperSize:
                         // 印刷用紙属性の変更後の値が未使用の場合
                         if ((int)i_changedAttribute.Value == NO_PAPER_ID)
                         {
@@ -84,7 +85,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                                 if (FirstPageSize.Value.Width > FirstPageSize.Value.Height)
                                 {
                                     // 用紙方向に長手を設定
-                                    currentValue = DtPaperOrient.Horizontal;
+                                    currentValue = DtPaperOrient.Landscape;
                                 }
                                 else
                                 {
@@ -109,16 +110,16 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                         // 文書印刷設定から用紙方向取得
                         DtPaperOrient orgValue =
                             (DtPaperOrient)io_documentPrintSettings.GetValue(
-                                                            DtAttribute.attPaperOrient);
+                                                            DtAttribute.PaperOrient);
 
                         // 用紙方向が縦の場合
                         if (orgValue == DtPaperOrient.Portrait)
                         {
                             // 用紙方向を横に変更
-                            currentValue = DtPaperOrient.Horizontal;
+                            currentValue = DtPaperOrient.Landscape;
                         }
                         // 用紙方向が横の場合
-                        else if (orgValue == DtPaperOrient.Horizontal)
+                        else if (orgValue == DtPaperOrient.Landscape)
                         {
                             // 用紙方向を縦に変更
                             currentValue = DtPaperOrient.Portrait;
@@ -128,20 +129,20 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                         break;
 
                     // 印刷スタイル
-                    case DtAttribute.attPrintStyle:
+                    case DtAttribute.PrintStyle:
                         // 片面
                         bool isOneSideDuplex = false;
 
                         // 文書用紙が未使用ではない場合、
                         if ((int)io_documentPrintSettings.GetValue(
-                                            DtAttribute.attPaperSize)
+                                            DtAttribute.PaperSize)
                                    != NO_PAPER_ID)
                         {
                             // コンフリクト解消時の値履歴に印刷スタイルの値履歴があり、
                             // 変更前が片面、変更後が片面でない もしくは
                             // 変更前が片面でない、変更後が片面
                             if (ChangedHistory.Any(element =>
-                                                element.AttributeID == DtAttribute.attPrintStyle))
+                                                element.AttributeID == DtAttribute.PrintStyle))
                             {
                                 // Only two history entries matter: the before value of the
                                 // earliest print-style entry and the after value of the latest.
@@ -149,9 +150,9 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                                 // OneSide, so orientation is not flipped. The Any check above
                                 // ensures First and Last find an entry and do not throw.
                                 CDtBeforeAfterAttributeValue beforeValue = ChangedHistory.First(
-                                        element => element.AttributeID == DtAttribute.attPrintStyle);
+                                        element => element.AttributeID == DtAttribute.PrintStyle);
                                 CDtBeforeAfterAttributeValue afterValue = ChangedHistory.Last(
-                                        element => element.AttributeID == DtAttribute.attPrintStyle);
+                                        element => element.AttributeID == DtAttribute.PrintStyle);
 
                                 // Orientation flips only when exactly one end is OneSideDuplex,
                                 // meaning the net change moves into or out of that style. A change
@@ -175,16 +176,16 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                             // 文書印刷設定から用紙方向取得
                             DtPaperOrient orgValueBooklet =
                                 (DtPaperOrient)io_documentPrintSettings.GetValue(
-                                                                DtAttribute.attPaperOrient);
+                                                                DtAttribute.PaperOrient);
 
                             // 用紙方向が縦の場合
                             if (orgValueBooklet == DtPaperOrient.Portrait)
                             {
                                 // 用紙方向を横に変更
-                                currentValue = DtPaperOrient.Horizontal;
+                                currentValue = DtPaperOrient.Landscape;
                             }
                             // 用紙方向が横の場合
-                            else if (orgValueBooklet == DtPaperOrient.Horizontal)
+                            else if (orgValueBooklet == DtPaperOrient.Landscape)
                             {
                                 // 用紙方向を縦に変更
                                 currentValue = DtPaperOrient.Portrait;
@@ -200,7 +201,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 
                 // 端数化した用紙方向を印刷設定にセットする。
                 io_documentPrintSettings.SetValue(
-                                    DtAttribute.attPaperOrient, currentValue);
+                                    DtAttribute.PaperOrient, currentValue);
             }
             finally
             {
@@ -243,10 +244,10 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 if (isNeedChange == true)
                 {
                     // 章用紙が未使用の場合
-                    if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.attPaperSize) == false)
+                    if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.PaperSize) == false)
                     {
                         // 文書印刷設定から取得した属性値に端数化する。
-                        io_chapterPrintSettings.RemoveAttribute(DtAttribute.attPaperOrient);
+                        io_chapterPrintSettings.RemoveAttribute(DtAttribute.PaperOrient);
                     }
                 }
             }
@@ -285,26 +286,26 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.attHoleOrient) == false)
                     {
                         // 章印刷設定の用紙方向を解消
-                        if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.attPaperOrient))
+                        if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.PaperOrient))
                         {
                             // A chapter that sets its own hole orientation keeps its own paper
                             // orientation. Only chapters without a hole orientation lose theirs.
-                            io_chapterPrintSettings.RemoveAttribute(DtAttribute.attPaperOrient);
+                            io_chapterPrintSettings.RemoveAttribute(DtAttribute.PaperOrient);
                         }
                     }
                 }
-                else if ((i_changedAttribute.AttributeID != DtAttribute.attPaperSize)
-                    && (i_changedAttribute.AttributeID != DtAttribute.attPaperOrient)
+                else if ((i_changedAttribute.AttributeID != DtAttribute.PaperSize)
+                    && (i_changedAttribute.AttributeID != DtAttribute.PaperOrient)
                     && (i_changedAttribute.AttributeID != DtAttribute.attMixedPaper))
                 {
                     // 通知された変更属性に用紙サイズ属性、用紙方向属性以外が含まれている場合、
                     // 章印刷設定が用紙方向を保持しているか
-                    if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.attPaperOrient) == true)
+                    if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.PaperOrient) == true)
                     {
                         // 文書印刷設定の用紙属性を取得
                         int documentPaperID =
                             (int)i_documentPrintSettings.GetValue(
-                                                            DtAttribute.attPaperSize);
+                                                            DtAttribute.PaperSize);
                         // With mixed document paper, the chapter keeps its orientation only if its
                         // paper equals the parent or child fixed size. With non-mixed document
                         // paper, any chapter orientation is dropped. The helper is called only
@@ -326,14 +327,14 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                             if (isExist == false)
                             {
                                 // 文書印刷設定から取得した属性値に端数化する。
-                                io_chapterPrintSettings.RemoveAttribute(DtAttribute.attPaperOrient);
+                                io_chapterPrintSettings.RemoveAttribute(DtAttribute.PaperOrient);
                             }
                         }
                         // 文書印刷設定の用紙属性が混載用紙ではない場合
                         else
                         {
                             // 文書印刷設定から取得した属性値に端数化する。
-                            io_chapterPrintSettings.RemoveAttribute(DtAttribute.attPaperOrient);
+                            io_chapterPrintSettings.RemoveAttribute(DtAttribute.PaperOrient);
                         }
                     }
                 }
@@ -341,13 +342,13 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 {
                     // 章用紙と文書用紙は別で設定する。
                     // 章用紙が未使用の場合、章用紙(用紙方向)を解消
-                    if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.attPaperSize) == false)
+                    if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.PaperSize) == false)
                     {
                         // Removal happens only when an orientation is present, so a chapter
                         // without one is left as is.
-                        if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.attPaperOrient))
+                        if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.PaperOrient))
                         {
-                            io_chapterPrintSettings.RemoveAttribute(DtAttribute.attPaperOrient);
+                            io_chapterPrintSettings.RemoveAttribute(DtAttribute.PaperOrient);
                         }
                     }
                     else
@@ -356,7 +357,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                         // 必ず使用可能値状態である文書印刷設定の用紙サイズを取得
                         int documentPaperID =
                             (int)i_documentPrintSettings.GetValue(
-                                                        DtAttribute.attPaperSize);
+                                                        DtAttribute.PaperSize);
                         bool isDocumentMixedPaper =
                             CDtMixedPaperInformation.IsMixedPaper(documentPaperID);
 
@@ -366,11 +367,11 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                             // 必ず使用可能値状態である文書印刷設定の用紙方向を取得
                             DtPaperOrient documentPaperOrient =
                                 (DtPaperOrient)i_documentPrintSettings.GetValue(
-                                                        DtAttribute.attPaperOrient);
+                                                        DtAttribute.PaperOrient);
                             // 必ず使用可能値である章印刷設定の用紙サイズを取得
                             int chapterPaperID =
                                 (int)io_chapterPrintSettings.GetValue(
-                                                        DtAttribute.attPaperSize);
+                                                        DtAttribute.PaperSize);
 
                             // 混載用紙の親用紙より長い方が長手かつ長辺が親用紙と一致する用紙
                             int fixedPaperSize =
@@ -394,7 +395,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                                 && (fixedPaperSize != chapterPaperID))
                             {
                                 // 用紙方向が横の場合
-                                if (documentPaperOrient.Equals(DtPaperOrient.Horizontal))
+                                if (documentPaperOrient.Equals(DtPaperOrient.Landscape))
                                 {
                                     // 用紙方向を縦に変更
                                     fixedPaperOrient = DtPaperOrient.Portrait;
@@ -403,7 +404,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                                 else
                                 {
                                     // 用紙方向を横に変更
-                                    fixedPaperOrient = DtPaperOrient.Horizontal;
+                                    fixedPaperOrient = DtPaperOrient.Landscape;
                                 }
                             }
                             else
@@ -413,13 +414,13 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 
                             // 章印刷設定に用紙方向を上書き
                             io_chapterPrintSettings.SetValue(
-                                        DtAttribute.attPaperOrient, fixedPaperOrient);
+                                        DtAttribute.PaperOrient, fixedPaperOrient);
                         }
                         // 文書印刷設定の用紙属性が混載用紙ではない場合
                         else
                         {
                             // 章印刷設定の用紙サイズが未使用の場合
-                            int paperID = (int)io_chapterPrintSettings.GetValue(DtAttribute.attPaperSize);
+                            int paperID = (int)io_chapterPrintSettings.GetValue(DtAttribute.PaperSize);
                             // This handles a chapter paper attribute that exists but holds
                             // NO_PAPER_ID. Width must strictly exceed height for Horizontal, so a
                             // square first page gives Portrait. Without a first-page size, the
@@ -437,7 +438,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                                     if (FirstPageSize.Value.Width > FirstPageSize.Value.Height)
                                     {
                                         // 用紙方向に長手を設定
-                                        paperOrient = DtPaperOrient.Horizontal;
+                                        paperOrient = DtPaperOrient.Landscape;
                                     }
                                     else
                                     {
@@ -449,12 +450,12 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                                 {
                                     // 文書印刷設定から用紙方向を取得
                                     paperOrient = (DtPaperOrient)i_documentPrintSettings.GetValue(
-                                                                    DtAttribute.attPaperOrient);
+                                                                    DtAttribute.PaperOrient);
                                 }
 
                                 // 章印刷設定に用紙方向を上書き
                                 io_chapterPrintSettings.SetValue(
-                                            DtAttribute.attPaperOrient, paperOrient);
+                                            DtAttribute.PaperOrient, paperOrient);
                             }
                         }
                     }
@@ -492,12 +493,12 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             try
             {
                 // 章用紙が使用されている場合
-                if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.attPaperSize))
+                if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.PaperSize))
                 {
                     // 必ず使用可能値状態である文書印刷設定の用紙属性を取得
                     DtPaperOrient fixedPaperOrient = default(DtPaperOrient);
                     int documentPaperID = (int)i_documentPrintSettings.GetValue(
-                                                        DtAttribute.attPaperSize);
+                                                        DtAttribute.PaperSize);
                     bool isDocumentMixedPaper =
                         CDtMixedPaperInformation.IsMixedPaper(documentPaperID);
 
@@ -507,7 +508,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                         // 必ず使用可能値状態である文書印刷設定の用紙方向を取得
                         DtPaperOrient documentPaperOrient =
                                 (DtPaperOrient)i_documentPrintSettings.GetValue(
-                                                            DtAttribute.attPaperOrient);
+                                                            DtAttribute.PaperOrient);
 
                         // The rule matches the document-modification path. The result starts as
                         // the document orientation and flips only when IsSamePaperOrient is false
@@ -529,13 +530,13 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                             // 必ず使用可能値状態である章印刷設定の用紙属性を取得
                             int chapterPaperID =
                                 (int)io_chapterPrintSettings.GetValue(
-                                                        DtAttribute.attPaperSize);
+                                                        DtAttribute.PaperSize);
 
                             // 章用紙のサイズが親用紙と同じではない場合
                             if (fixedPaperSize != chapterPaperID)
                             {
                                 // 用紙方向が横の場合
-                                if (documentPaperOrient.Equals(DtPaperOrient.Horizontal))
+                                if (documentPaperOrient.Equals(DtPaperOrient.Landscape))
                                 {
                                     // 用紙方向を縦に変更
                                     fixedPaperOrient = DtPaperOrient.Portrait;
@@ -544,13 +545,13 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                                 else
                                 {
                                     // 用紙方向を横に変更
-                                    fixedPaperOrient = DtPaperOrient.Horizontal;
+                                    fixedPaperOrient = DtPaperOrient.Landscape;
                                 }
                             }
                         }
                         // 章印刷設定に用紙方向を上書き
                         io_chapterPrintSettings.SetValue(
-                                        DtAttribute.attPaperOrient, fixedPaperOrient);
+                                        DtAttribute.PaperOrient, fixedPaperOrient);
                     }
                     // 文書印刷設定の用紙属性が混載用紙ではない場合
                     else
@@ -558,7 +559,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                         // 章印刷設定の用紙サイズが未使用の場合
                         int chapterPaperID = 
                             (int)io_chapterPrintSettings.GetValue(
-                                                    DtAttribute.attPaperSize);
+                                                    DtAttribute.PaperSize);
                         // The first-page rule matches the document path: 842 by 595 gives
                         // Horizontal, and 595 by 595 gives Portrait. Without a first-page size,
                         // the fallback here is DefaultSettings.PaperOrient. In this case the
@@ -573,7 +574,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                                 if (firstPageSize.Height < firstPageSize.Width)
                                 {
                                     // 用紙方向に長手を設定
-                                    fixedPaperOrient = DtPaperOrient.Horizontal;
+                                    fixedPaperOrient = DtPaperOrient.Landscape;
                                 }
                                 else
                                 {
@@ -588,23 +589,23 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                             }
                             // 章印刷設定に用紙方向を上書き
                             io_chapterPrintSettings.SetValue(
-                                        DtAttribute.attPaperOrient, fixedPaperOrient);
+                                        DtAttribute.PaperOrient, fixedPaperOrient);
                         }
                         else
                         {
                             // 章印刷設定の用紙方向が未設定の場合
-                            if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.attPaperOrient)
+                            if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.PaperOrient)
                                                                 == false)
                             {
                                 // 文書印刷設定の用紙方向を取得し章印刷設定に用紙方向を上書き
                                 DtPaperOrient paperOrient =
                                     (DtPaperOrient)i_documentPrintSettings.GetValue(
-                                                                    DtAttribute.attPaperOrient);
+                                                                    DtAttribute.PaperOrient);
                                 // For a real non-mixed chapter paper, an orientation already on
                                 // the chapter is kept. Only a missing one is filled from the
                                 // document.
                                 io_chapterPrintSettings.SetValue(
-                                                DtAttribute.attPaperOrient, paperOrient);
+                                                DtAttribute.PaperOrient, paperOrient);
                             }
                         }
                     }
@@ -612,7 +613,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 else
                 {
                     // 章用紙が未使用の場合、章用紙(用紙方向)を解消
-                    io_chapterPrintSettings.RemoveAttribute(DtAttribute.attPaperOrient);
+                    io_chapterPrintSettings.RemoveAttribute(DtAttribute.PaperOrient);
                 }
             }
             finally
@@ -650,7 +651,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 if (isValid == true)
                 {
                     int currentValue =
-                        (int)i_documentPrintSettings.GetValue(DtAttribute.attPaperSize);
+                        (int)i_documentPrintSettings.GetValue(DtAttribute.PaperSize);
 
                     if (currentValue == NO_PAPER_ID)
                     {
@@ -696,10 +697,10 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 if (isValid == true)
                 {
                     // 章印刷設定に章用紙属性が有る場合
-                    if (i_chapterPrintSettings.IsExistAttribute(DtAttribute.attPaperSize))
+                    if (i_chapterPrintSettings.IsExistAttribute(DtAttribute.PaperSize))
                     {
                         // 章用紙が未使用の場合
-                        if ((int)i_chapterPrintSettings.GetValue(DtAttribute.attPaperSize)
+                        if ((int)i_chapterPrintSettings.GetValue(DtAttribute.PaperSize)
                                                         == NO_PAPER_ID)
                         {
                             // A chapter paper set to NO_PAPER_ID makes the chapter invalid. A
@@ -715,7 +716,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     // A mixed document paper makes every chapter invalid, whatever the chapter
                     // paper is.
                     int currentValue = (int)i_documentPrintSettings.GetValue(
-                                                        DtAttribute.attPaperSize);
+                                                        DtAttribute.PaperSize);
                     bool isMixedPaper =
                         CDtMixedPaperInformation.IsMixedPaper(currentValue);
                     if (isMixedPaper == true)
@@ -737,11 +738,11 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     if (this.PrintMode == DtPrintMode.Zoom)
                     {
                         // 章印刷設定に章用紙属性が無い場合
-                        if (i_chapterPrintSettings.IsExistAttribute(DtAttribute.attPaperSize)
+                        if (i_chapterPrintSettings.IsExistAttribute(DtAttribute.PaperSize)
                                                         == false)
                         {
                             int currentPaperID =
-                                (int)i_documentPrintSettings.GetValue(DtAttribute.attPaperSize);
+                                (int)i_documentPrintSettings.GetValue(DtAttribute.PaperSize);
 
                             // 文書用紙が混載用紙の場合
                             if (CDtMixedPaperInformation.IsMixedPaper(currentPaperID))
@@ -762,7 +763,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                                 {
                                     // 文書の印刷スタイルが片面以外の場合
                                     if ((DtPrintStyle)i_documentPrintSettings.GetValue(
-                                                    DtAttribute.attPrintStyle)
+                                                    DtAttribute.PrintStyle)
                                                         !=
                                         DtPrintStyle.OneSide)
                                     {
@@ -770,25 +771,25 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                                     }
                                     // ステープルが有効か
                                     else if ((DtStaple)i_documentPrintSettings.GetValue(
-                                                        DtAttribute.attUTStapleID)
+                                                        DtAttribute.Staple)
                                                                 !=
-                                        DtStaple.None)
+                                        DtStaple.Off)
                                     {
                                         isValid = false;
                                     }
                                     // 穴あけが有効か
                                     else if ((DtHolePunch)i_documentPrintSettings.GetValue(
-                                                        DtAttribute.attHolePunchID)
+                                                        DtAttribute.HolePunch)
                                                                 !=
-                                        DtHolePunch.None)
+                                        DtHolePunch.Off)
                                     {
                                         isValid = false;
                                     }
                                     // 文書折りが有効か
                                     else if ((DtFolding)i_documentPrintSettings.GetValue(
-                                                        DtAttribute.attUTFoldingID)
+                                                        DtAttribute.Folding)
                                                                 !=
-                                        DtFolding.None)
+                                        DtFolding.Off)
                                     {
                                         isValid = false;
                                     }
@@ -805,7 +806,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                                         // 文書先頭用紙挿入が有効な場合
                                         else if (Convert.ToBoolean(
                                             i_documentPrintSettings.GetValue(
-                                                    DtAttribute.attInsertFirstPaper),
+                                                    DtAttribute.FrontCover),
                                                     CultureInfo.InvariantCulture))
                                         {
                                             isValid = false;
@@ -821,7 +822,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                                         // 文書挿入紙が有効な場合
                                         else if (Convert.ToBoolean(
                                             i_documentPrintSettings.GetValue(
-                                                    DtAttribute.attInsertPaper),
+                                                    DtAttribute.InsertedSheet),
                                                     CultureInfo.InvariantCulture))
                                         {
                                             isValid = false;
@@ -862,12 +863,12 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 }
 
                 // 章印刷設定に章用紙が用意されている場合
-                if (i_chapterPrintSettings.IsExistAttribute(DtAttribute.attPaperSize))
+                if (i_chapterPrintSettings.IsExistAttribute(DtAttribute.PaperSize))
                 {
                     // 文書用紙属性と章用紙属性の用紙サイズの固定サイズを比較
                     int chapterPaperSize =
                         Convert.ToInt32(
-                            i_chapterPrintSettings.GetValue(DtAttribute.attPaperSize),
+                            i_chapterPrintSettings.GetValue(DtAttribute.PaperSize),
                             CultureInfo.InvariantCulture);
                     // The parent's fixed size is compared first. The child's fixed size is looked
                     // up only when the parent does not match.

@@ -8,6 +8,7 @@ using Selnevel.elroVo.Binder.Device;
 
 namespace Selnevel.elroVo.Binder.Conflict.Command
 {
+    using Convert = System.Convert;
     /// <summary>
     /// Paper size rounding command. It keeps the document's and each chapter's PaperSize consistent
     /// with what the current device offers, and with finishing settings changed elsewhere.
@@ -34,8 +35,8 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 IList<CDtAlternativeItem> paperSizeAlternative = i_documentAlternative.GetPaperSizeAlternative(CurrentDevice, PrintMode, io_documentPrintSettings);
 
                 int paperSize = (int)io_documentPrintSettings.GetValue(DtAttribute.PaperSize);
-                int paperWidth = (int)io_documentPrintSettings.GetValue(DtAttribute.UserPaperW);
-                int paperHeight = (int)io_documentPrintSettings.GetValue(DtAttribute.UserPaperH);
+                int paperWidth = (int)io_documentPrintSettings.GetValue(DtAttribute.PaperWidth);
+                int paperHeight = (int)io_documentPrintSettings.GetValue(DtAttribute.PaperHeight);
 
                 bool isRound = true;
 
@@ -194,8 +195,8 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                         int coverSheetPaperSize = (int)io_chapterPrintSettings.GetValue(DtAttribute.PaperSize);
                         // paperSize holds the chapter's width, read as 0 when UserPaperW is null;
                         // paperHeight is read the same way.
-                        int paperSize = (io_chapterPrintSettings.GetValue(DtAttribute.UserPaperW) != null) ? (int)io_chapterPrintSettings.GetValue(DtAttribute.UserPaperW) : 0;
-                        int paperHeight = (io_chapterPrintSettings.GetValue(DtAttribute.UserPaperH) != null) ? (int)io_chapterPrintSettings.GetValue(DtAttribute.UserPaperH) : 0;
+                        int paperSize = (io_chapterPrintSettings.GetValue(DtAttribute.PaperWidth) != null) ? (int)io_chapterPrintSettings.GetValue(DtAttribute.PaperWidth) : 0;
+                        int paperHeight = (io_chapterPrintSettings.GetValue(DtAttribute.PaperHeight) != null) ? (int)io_chapterPrintSettings.GetValue(DtAttribute.PaperHeight) : 0;
 
                         if (coverSheetPaperSize != 0)
                         {
@@ -424,8 +425,8 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                                     // A chapter size of 0 is kept as it is, without re-matching.
                                     if (chapterCoverSheetPaperSize != 0)
                                     {
-                                        int chapterCoverSheetPaperWidth = (int)io_chapterPrintSettings.GetValue(DtAttribute.UserPaperW);
-                                        int chapterCoverSheetPaperHeight = (int)io_chapterPrintSettings.GetValue(DtAttribute.UserPaperH);
+                                        int chapterCoverSheetPaperWidth = (int)io_chapterPrintSettings.GetValue(DtAttribute.PaperWidth);
+                                        int chapterCoverSheetPaperHeight = (int)io_chapterPrintSettings.GetValue(DtAttribute.PaperHeight);
 
                                         // On a hit the ID may be replaced through ref, and that
                                         // replacement is what gets stored.
@@ -653,9 +654,9 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                                     else
                                     {
                                         // 本章のみの場合特殊な処理が必要なのでデバイスデータのクローンを使用する。
-                                        DtPaperOrient documentPaperDirection = (DtPaperOrient)i_documentPrintSettings.GetValue(DtAttribute.PaperDirection);
+                                        DtPaperOrient documentPaperDirection = (DtPaperOrient)i_documentPrintSettings.GetValue(DtAttribute.PaperOrient);
                                         DtPrintStyle documentCurrentPrintStyle = (DtPrintStyle)i_documentPrintSettings.GetValue(DtAttribute.PrintStyle);
-                                        DtBindingLocation documentBindingPosition = (DtBindingLocation)i_documentPrintSettings.GetValue(DtAttribute.BindingPosition);
+                                        DtBindingLocation documentBindingPosition = (DtBindingLocation)i_documentPrintSettings.GetValue(DtAttribute.BindingLocation);
                                         CDtDevice deviceDataClone = this.CurrentDevice.Clone();
                                         deviceDataClone.ResetDevMode();
                                         DtPrintStyle currentPrintStyle = deviceDataClone.CheckPrintStyleChanged(paperSize.Value.PaperSizeID, documentCurrentPrintStyle, documentPaperDirection, documentBindingPosition);
@@ -676,7 +677,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                                         case DtFolding.SingleLetter:
                                         {
                                             int mixedPaperID = int.MaxValue;
-                                            DtPaperOrient paperOrient = (DtPaperOrient)i_documentPrintSettings.GetValue(DtAttribute.PaperDirection);
+                                            DtPaperOrient paperOrient = (DtPaperOrient)i_documentPrintSettings.GetValue(DtAttribute.PaperOrient);
                                             // On success the returned size is the mixed paper ID,
                                             // not the nearest size itself.
                                             if (tryParseMixedPaperIDWithZFold(paperSize.Value.PaperSizeID, paperOrient, out mixedPaperID))
@@ -753,7 +754,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                                 case DtFolding.SingleLetter:
                                     {
                                         int mixedPaperID = int.MaxValue;
-                                        DtPaperOrient paperOrient = (DtPaperOrient)i_documentPrintSettings.GetValue(DtAttribute.PaperDirection);
+                                        DtPaperOrient paperOrient = (DtPaperOrient)i_documentPrintSettings.GetValue(DtAttribute.PaperOrient);
                                         if (tryParseMixedPaperIDWithZFold(currentPaperSize, paperOrient, out mixedPaperID))
                                         {
                                             roundPaperSize = mixedPaperID;
@@ -788,9 +789,9 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                             if (DtPrintMode.Chapter == this.PrintMode)
                             {
                                 // 本章のみの場合特殊な処理が必要なのでデバイスデータのクローンを使用する。
-                                DtPaperOrient documentPaperDirection = (DtPaperOrient)i_documentPrintSettings.GetValue(DtAttribute.PaperDirection);
+                                DtPaperOrient documentPaperDirection = (DtPaperOrient)i_documentPrintSettings.GetValue(DtAttribute.PaperOrient);
                                 DtPrintStyle documentCurrentPrintStyle = (DtPrintStyle)i_documentPrintSettings.GetValue(DtAttribute.PrintStyle);
-                                DtBindingLocation documentBindingPosition = (DtBindingLocation)i_documentPrintSettings.GetValue(DtAttribute.BindingPosition);
+                                DtBindingLocation documentBindingPosition = (DtBindingLocation)i_documentPrintSettings.GetValue(DtAttribute.BindingLocation);
                                 CDtDevice deviceDataClone = this.CurrentDevice.Clone();
                                 deviceDataClone.ResetDevMode();
                                 DtPrintStyle currentPrintStyle = deviceDataClone.CheckPrintStyleChanged(currentPaperSize, documentCurrentPrintStyle, documentPaperDirection, documentBindingPosition);
@@ -885,7 +886,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                             {
                                 case DtFolding.SingleLetter:
                                     {
-                                        DtPaperOrient currentPaperOrient = (DtPaperOrient)i_documentPrintSettings.GetValue(DtAttribute.PaperDirection);
+                                        DtPaperOrient currentPaperOrient = (DtPaperOrient)i_documentPrintSettings.GetValue(DtAttribute.PaperOrient);
 
                                         ReadOnlyCollection<DT_PAPERSIZE> paperSizeAlternative = this.CurrentDevice.GetOutputPaperAlternative();
                                         foreach (DT_PAPERSIZE paperSize in paperSizeAlternative)
@@ -1012,10 +1013,10 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             bool result = false;
             try
             {
-                int paperDirection = (int)i_documentPrintSettings.GetValue(DtAttribute.PaperDirection);
-                int bindingDirection = (int)i_documentPrintSettings.GetValue(DtAttribute.BindingPosition);
+                int paperDirection = (int)i_documentPrintSettings.GetValue(DtAttribute.PaperOrient);
+                int bindingDirection = (int)i_documentPrintSettings.GetValue(DtAttribute.BindingLocation);
                 int bindingType = (int)i_documentPrintSettings.GetValue(DtAttribute.Staple);
-                int bindingMargin = (int)i_documentPrintSettings.GetValue(DtAttribute.StapleIntervalMetric);
+                int bindingMargin = (int)i_documentPrintSettings.GetValue(DtAttribute.BindingMarginWidth);
 
                 // A staple interval of 0 is passed to the device as 1.
                 if (bindingMargin == 0)
@@ -1109,7 +1110,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     switch (documentFolding)
                     {
                         case DtFolding.SingleLetter:
-                            DtPaperOrient paperOrient = (DtPaperOrient)i_documentPrintSettings.GetValue(DtAttribute.PaperDirection);
+                            DtPaperOrient paperOrient = (DtPaperOrient)i_documentPrintSettings.GetValue(DtAttribute.PaperOrient);
                             result = this.IsFoldAvailableWithPaper(DtDeviceCapability.MixedPaperFolding, i_paperSize, paperOrient);
                             break;
                         case DtFolding.OneThird:
@@ -1164,7 +1165,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                             result = this.CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.SaddleDownStapling, i_paperSize);
                             break;
                         default:
-                            result = this.CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.Stapling, i_paperSize);
+                            result = this.CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.Staple, i_paperSize);
                             break;
                     }
                 }

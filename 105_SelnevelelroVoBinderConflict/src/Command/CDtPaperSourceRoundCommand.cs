@@ -18,7 +18,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             get
             {
                 // Ties this command to the paper source attribute.
-                return DtAttribute.kAttr_PaperSource;
+                return DtAttribute.PaperSource;
             }
         }
 
@@ -41,12 +41,12 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         {
             try
             {
-                DtPaperSource documentPaperSource = (DtPaperSource)io_documentPrintSettings.GetValue(DtAttribute.kAttr_PaperSource);
+                DtPaperSource documentPaperSource = (DtPaperSource)io_documentPrintSettings.GetValue(DtAttribute.PaperSource);
                 // Auto is left as it is and no alternatives are looked up. Any other source is
                 // checked against the paper source alternatives for the current device and
                 // document settings, and TryRoundFirstElementInElements may replace it through the
                 // ref parameter.
-                if (documentPaperSource != DtPaperSource.kPaperSource_Auto)
+                if (documentPaperSource != DtPaperSource.Auto)
                 {
                     IList<CDtAlternativeItem> paperSourceAlternatives = i_documentAlternative.GetPaperSourceAlternative(this.CurrentDevice, io_documentPrintSettings);
 
@@ -82,12 +82,12 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     // A chapter paper source that matches no tray FeedID of the current device is
                     // removed, not rounded to another source. Chapters without their own paper
                     // source are skipped.
-                    if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.kAttr_PaperSource))
+                    if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.PaperSource))
                     {
                         bool isExistPaperSource = this.hasPaperSource(io_chapterPrintSettings);
                         if (!isExistPaperSource)
                         {
-                            io_chapterPrintSettings.RemoveAttribute(DtAttribute.kAttr_PaperSource);
+                            io_chapterPrintSettings.RemoveAttribute(DtAttribute.PaperSource);
                         }
                     }
                 }
@@ -118,12 +118,12 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 
                 if (isTargetAvailable)
                 {
-                    if (io_pagePrintSettings.IsExistAttribute(DtAttribute.kAttr_PaperSource))
+                    if (io_pagePrintSettings.IsExistAttribute(DtAttribute.PaperSource))
                     {
                         bool isExistPaperSource = this.hasPaperSource(io_pagePrintSettings);
                         if (!isExistPaperSource)
                         {
-                            io_pagePrintSettings.RemoveAttribute(DtAttribute.kAttr_PaperSource);
+                            io_pagePrintSettings.RemoveAttribute(DtAttribute.PaperSource);
                         }
                     }
                 }
@@ -146,7 +146,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 // Any change to another document attribute resets the document paper source to
                 // Auto. i_changedAttribute is not consulted, so the reset does not depend on which
                 // attribute changed.
-                io_documentPrintSettings.SetValue(DtAttribute.kAttr_PaperSource, DtPaperSource.kPaperSource_Auto);
+                io_documentPrintSettings.SetValue(DtAttribute.PaperSource, DtPaperSource.Auto);
             }
             finally
             {
@@ -165,9 +165,9 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             {
                 // Every document attribute change drops the chapter's own paper source, so no
                 // chapter override survives it.
-                if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.kAttr_PaperSource))
+                if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.PaperSource))
                 {
-                    io_chapterPrintSettings.RemoveAttribute(DtAttribute.kAttr_PaperSource);
+                    io_chapterPrintSettings.RemoveAttribute(DtAttribute.PaperSource);
                 }
             }
             finally
@@ -187,9 +187,9 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             {
                 // Every document attribute change drops the page's own paper source, as for
                 // chapters.
-                if (io_pagePrintSettings.IsExistAttribute(DtAttribute.kAttr_PaperSource))
+                if (io_pagePrintSettings.IsExistAttribute(DtAttribute.PaperSource))
                 {
-                    io_pagePrintSettings.RemoveAttribute(DtAttribute.kAttr_PaperSource);
+                    io_pagePrintSettings.RemoveAttribute(DtAttribute.PaperSource);
                 }
             }
             finally
@@ -221,7 +221,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 
                 if (result)
                 {
-                    DtPrintStyle printStyle = (DtPrintStyle)i_documentPrintSettings.GetValue(DtAttribute.kAttr_PrintStyle);
+                    DtPrintStyle printStyle = (DtPrintStyle)i_documentPrintSettings.GetValue(DtAttribute.PrintStyle);
                     if (printStyle == DtPrintStyle.kPrintStyle_NUp)
                     {
                         result = false;
@@ -230,8 +230,8 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 
                 if (result)
                 {
-                    DtOutputRotate outputRotate = (DtOutputRotate)i_documentPrintSettings.GetValue(DtAttribute.kAttr_OutputRotate);
-                    if (outputRotate == DtOutputRotate.kOutputRotate_90)
+                    DtOutputRotate outputRotate = (DtOutputRotate)i_documentPrintSettings.GetValue(DtAttribute.OutputRotate);
+                    if (outputRotate == DtOutputRotate.True)
                     {
                         result = false;
                     }
@@ -267,7 +267,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 
                 if (result)
                 {
-                    DtPrintStyle printStyle = (DtPrintStyle)i_documentPrintSettings.GetValue(DtAttribute.kAttr_PrintStyle);
+                    DtPrintStyle printStyle = (DtPrintStyle)i_documentPrintSettings.GetValue(DtAttribute.PrintStyle);
                     if (printStyle == DtPrintStyle.kPrintStyle_NUp)
                     {
                         result = false;
@@ -276,8 +276,8 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 
                 if (result)
                 {
-                    DtOutputRotate outputRotate = (DtOutputRotate)i_documentPrintSettings.GetValue(DtAttribute.kAttr_OutputRotate);
-                    if (outputRotate == DtOutputRotate.kOutputRotate_90)
+                    DtOutputRotate outputRotate = (DtOutputRotate)i_documentPrintSettings.GetValue(DtAttribute.OutputRotate);
+                    if (outputRotate == DtOutputRotate.True)
                     {
                         result = false;
                     }
@@ -304,9 +304,9 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             // Returns false when the attribute is absent. Example: trays with FeedID 1 and 2 give
             // true for a setting of 2 and false for a setting of 3.
             bool result = false;
-            if (i_printSettings.IsExistAttribute(DtAttribute.kAttr_PaperSource))
+            if (i_printSettings.IsExistAttribute(DtAttribute.PaperSource))
             {
-                int paperSource = (int)i_printSettings.GetValue(DtAttribute.kAttr_PaperSource);
+                int paperSource = (int)i_printSettings.GetValue(DtAttribute.PaperSource);
 
                 // 給紙トレイ情報を取得する
                 ReadOnlyCollection<DT_PAPERBININFO> paperBinInfos = this.CurrentDevice.GetPaperBinInfo();
@@ -326,7 +326,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 }
                 else // 給紙トレイが取得できない場合はAutoの給紙口IDのみ有効とする
                 {
-                    result = paperSource == (int)DtPaperSource.kPaperSource_Auto;
+                    result = paperSource == (int)DtPaperSource.Auto;
                 }
             }
 

@@ -15,7 +15,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         {
             get
             {
-                return DtAttribute.kAttr_CustomPaperWidth;
+                return DtAttribute.PaperWidth;
             }
         }
 

@@ -13,7 +13,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         {
             get
             {
-                return DtAttribute.AdditionalInsertionHFSettingPrintAreaType;
+                return DtAttribute.PrintAreaType;
             }
         }
 

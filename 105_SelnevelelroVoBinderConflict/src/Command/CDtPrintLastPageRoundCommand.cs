@@ -14,7 +14,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         {
             get
             {
-                return DtAttribute.AdditionalInsertionHFSettingLastPage;
+                return DtAttribute.PrintLastPage;
             }
         }
 

@@ -16,7 +16,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         {
             get
             {
-                return DtAttribute.kAttr_PrintStyle;
+                return DtAttribute.PrintStyle;
             }
         }
 
@@ -39,7 +39,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         {
             try
             {
-                DtPrintStyle documentPrintStyle = (DtPrintStyle)io_documentPrintSettings.GetValue(DtAttribute.kAttr_PrintStyle);
+                DtPrintStyle documentPrintStyle = (DtPrintStyle)io_documentPrintSettings.GetValue(DtAttribute.PrintStyle);
                 // Standard is left as it is and needs no alternatives. Other styles are checked
                 // against the alternatives for the current device, the print mode and the document
                 // settings.
@@ -76,7 +76,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 {
                     // A CapWithParam chapter style is dropped when the device lacks the
                     // parameter-set capability. Other chapter styles pass this step unchanged.
-                    object chapterPrintStyle = io_chapterPrintSettings.GetValue(DtAttribute.kAttr_PrintStyle);
+                    object chapterPrintStyle = io_chapterPrintSettings.GetValue(DtAttribute.PrintStyle);
 
                     // 章設定がパラメータ設定で、デバイスケーパビリティパラメータ設定能力がない場合、
                     // その設定値は削除する
@@ -86,7 +86,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                         {
                             if (!this.CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.kDeviceCap_DeviceCapParamSet))
                             {
-                                io_chapterPrintSettings.RemoveAttribute(DtAttribute.kAttr_PrintStyle);
+                                io_chapterPrintSettings.RemoveAttribute(DtAttribute.PrintStyle);
                             }
                         }
                     }
@@ -98,12 +98,12 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 if (isTargetAvailable)
                 {
                     // 文書属性がパラメータ設定でない場合は、章の設定値を削除する
-                    if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.kAttr_PrintStyle))
+                    if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.PrintStyle))
                     {
-                        object documentPrintStyle = i_documentPrintSettings.GetValue(DtAttribute.kAttr_PrintStyle);
+                        object documentPrintStyle = i_documentPrintSettings.GetValue(DtAttribute.PrintStyle);
                         if ((DtPrintStyle)documentPrintStyle != DtPrintStyle.kPrintStyle_CapWithParam)
                         {
-                            io_chapterPrintSettings.RemoveAttribute(DtAttribute.kAttr_PrintStyle);
+                            io_chapterPrintSettings.RemoveAttribute(DtAttribute.PrintStyle);
                         }
                     }
                 }
@@ -127,16 +127,16 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 // the PrintStyle branch can set it for a style other than Standard.
                 bool isSetDocumentPrintStyleIsStandard = false;
 
-                DtPrintStyle documentPrintStyle = (DtPrintStyle)io_documentPrintSettings.GetValue(DtAttribute.kAttr_PrintStyle);
-                int paperSizeId = (int)io_documentPrintSettings.GetValue(DtAttribute.kAttr_PaperSize);
-                DtPaperOrient paperOrient = (DtPaperOrient)io_documentPrintSettings.GetValue(DtAttribute.kAttr_PaperOrientation);
-                DtBindingLocation bindingLocation = (DtBindingLocation)io_documentPrintSettings.GetValue(DtAttribute.kAttr_BindingLocation);
+                DtPrintStyle documentPrintStyle = (DtPrintStyle)io_documentPrintSettings.GetValue(DtAttribute.PrintStyle);
+                int paperSizeId = (int)io_documentPrintSettings.GetValue(DtAttribute.PaperSize);
+                DtPaperOrient paperOrient = (DtPaperOrient)io_documentPrintSettings.GetValue(DtAttribute.PaperOrient);
+                DtBindingLocation bindingLocation = (DtBindingLocation)io_documentPrintSettings.GetValue(DtAttribute.BindingLocation);
 
                 // Only a paper size or print style change can keep the current style. Any other
                 // changed attribute forces Standard.
                 switch (i_changedAttribute.AttributeID)
                 {
-                    case DtAttribute.kAttr_PaperSize:
+                    case DtAttribute.PaperSize:
                         // 用紙サイズが「指定なし」ならば、フォース変更
                         if (!isSetDocumentPrintStyleIsStandard)
                         {
@@ -199,7 +199,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 
                         break;
 
-                    case DtAttribute.kAttr_PrintStyle:
+                    case DtAttribute.PrintStyle:
                         // The style is checked against the device only in mobile mode and only for
                         // CapWithParam. The style the device reports replaces it when the two
                         // differ.
@@ -233,7 +233,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 // When no rule applied, the document style is not written at all.
                 if (isSetDocumentPrintStyleIsStandard)
                 {
-                    io_documentPrintSettings.SetValue(DtAttribute.kAttr_PrintStyle, documentPrintStyle);
+                    io_documentPrintSettings.SetValue(DtAttribute.PrintStyle, documentPrintStyle);
                 }
             }
             finally
@@ -252,9 +252,9 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             try
             {
                 // Any document attribute change drops the chapter's own print style.
-                if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.kAttr_PrintStyle))
+                if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.PrintStyle))
                 {
-                    io_chapterPrintSettings.RemoveAttribute(DtAttribute.kAttr_PrintStyle);
+                    io_chapterPrintSettings.RemoveAttribute(DtAttribute.PrintStyle);
                 }
             }
             finally
@@ -284,7 +284,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 if (result)
                 {
                     // A chapter print style is valid only when the document style is CapWithParam.
-                    DtPrintStyle printStyle = (DtPrintStyle)i_documentPrintSettings.GetValue(DtAttribute.kAttr_PrintStyle);
+                    DtPrintStyle printStyle = (DtPrintStyle)i_documentPrintSettings.GetValue(DtAttribute.PrintStyle);
                     if (printStyle != DtPrintStyle.kPrintStyle_CapWithParam)
                     {
                         result = false;

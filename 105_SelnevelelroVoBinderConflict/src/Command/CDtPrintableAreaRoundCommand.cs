@@ -17,7 +17,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         {
             get
             {
-                return DtAttribute.kAttr_PrintableArea;
+                return DtAttribute.PrintableArea;
             }
         }
 
@@ -43,9 +43,9 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             {
                 // Any document attribute change drops the chapter printable area.
                 // UpdateChapterValue sets it again when the chapter has its own paper size.
-                if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.kAttr_PrintableArea))
+                if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.PrintableArea))
                 {
-                    io_chapterPrintSettings.RemoveAttribute(DtAttribute.kAttr_PrintableArea);
+                    io_chapterPrintSettings.RemoveAttribute(DtAttribute.PrintableArea);
                 }
             }
             finally
@@ -88,7 +88,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 
                 // A paper size ID of 0 means no paper is specified. The printable area is then
                 // Rectangle.Empty rather than a device value.
-                int paperSizeId = (int)io_documentPrintSettings.GetValue(DtAttribute.kAttr_PaperSize);
+                int paperSizeId = (int)io_documentPrintSettings.GetValue(DtAttribute.PaperSize);
 
                 // 用紙指定ありの場合
                 if (paperSizeId != 0)
@@ -103,9 +103,9 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                         targetPaperSizeId = CDtConflictUtility.GetFixedPaperSizeID(CurrentDevice, paperSizeId, DtComponentMixedPaper.SmallPaperSize);
                     }
 
-                    DtPaperOrient paperOrientation = (DtPaperOrient)io_documentPrintSettings.GetValue(DtAttribute.kAttr_PaperOrientation);
-                    int customPaperHeight = (int)io_documentPrintSettings.GetValue(DtAttribute.kAttr_CustomPaperHeight);
-                    int customPaperWidht = (int)io_documentPrintSettings.GetValue(DtAttribute.kAttr_CustomPaperWidth);
+                    DtPaperOrient paperOrientation = (DtPaperOrient)io_documentPrintSettings.GetValue(DtAttribute.PaperOrient);
+                    int customPaperHeight = (int)io_documentPrintSettings.GetValue(DtAttribute.PaperHeight);
+                    int customPaperWidht = (int)io_documentPrintSettings.GetValue(DtAttribute.PaperWidth);
                     printableArea = this.getPrintableArea(targetPaperSizeId, paperOrientation, customPaperWidht, customPaperHeight);
                 }
                 else
@@ -115,7 +115,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 
                 // getPrintableArea never returns null, so Value does not throw here. The area is
                 // always written, even when it is empty.
-                io_documentPrintSettings.SetValue(DtAttribute.kAttr_PrintableArea, printableArea.Value);
+                io_documentPrintSettings.SetValue(DtAttribute.PrintableArea, printableArea.Value);
             }
             finally
             {
@@ -134,25 +134,25 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 // A chapter gets a printable area only when it has its own paper size. Otherwise
                 // any existing chapter area is removed, so no area is kept without a chapter paper
                 // size.
-                if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.kAttr_PaperSize))
+                if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.PaperSize))
                 {
                     Rectangle? printableArea = new Rectangle?(Rectangle.Empty);
 
-                    int paperSizeId = (int)io_chapterPrintSettings.GetValue(DtAttribute.kAttr_PaperSize);
+                    int paperSizeId = (int)io_chapterPrintSettings.GetValue(DtAttribute.PaperSize);
 
                     // 用紙指定ありの場合
                     if (paperSizeId != 0)
                     {
                         // The chapter orientation falls back to the document orientation when the
                         // chapter has none. Width and height are still read from the chapter only.
-                        object paperOrientation = io_chapterPrintSettings.GetValue(DtAttribute.kAttr_PaperOrientation);
+                        object paperOrientation = io_chapterPrintSettings.GetValue(DtAttribute.PaperOrient);
                         if (paperOrientation == null)
                         {
-                            paperOrientation = i_documentPrintSettings.GetValue(DtAttribute.kAttr_PaperOrientation);
+                            paperOrientation = i_documentPrintSettings.GetValue(DtAttribute.PaperOrient);
                         }
 
-                        int customPaperWidht = (int)io_chapterPrintSettings.GetValue(DtAttribute.kAttr_CustomPaperWidth);
-                        int customPaperHeight = (int)io_chapterPrintSettings.GetValue(DtAttribute.kAttr_CustomPaperHeight);
+                        int customPaperWidht = (int)io_chapterPrintSettings.GetValue(DtAttribute.PaperWidth);
+                        int customPaperHeight = (int)io_chapterPrintSettings.GetValue(DtAttribute.PaperHeight);
                         printableArea = this.getPrintableArea(paperSizeId, (DtPaperOrient)paperOrientation, customPaperWidht, customPaperHeight);
                     }
                     else
@@ -160,11 +160,11 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                         printableArea = new Rectangle?(Rectangle.Empty);
                     }
 
-                    io_chapterPrintSettings.SetValue(DtAttribute.kAttr_PrintableArea, printableArea.Value);
+                    io_chapterPrintSettings.SetValue(DtAttribute.PrintableArea, printableArea.Value);
                 }
                 else
                 {
-                    io_chapterPrintSettings.RemoveAttribute(DtAttribute.kAttr_PrintableArea);
+                    io_chapterPrintSettings.RemoveAttribute(DtAttribute.PrintableArea);
                 }
             }
             finally

@@ -9,6 +9,7 @@ using Selnevel.elroVo.Common.PaperUtility;
 
 namespace Selnevel.elroVo.Binder.Conflict.Command
 {
+	using Convert = System.Convert;
 	/// <summary>
 	///  ラウンドルールの戻り値を制御する手続きです
 	/// </summary>
@@ -376,7 +377,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 
 				if ( returnValue )
 				{
-					Int32 documentPaperValue = (Int32)i_documentPrintSettings.GetValue( DtAttribute.PaperSizeAttribute );
+					Int32 documentPaperValue = (Int32)i_documentPrintSettings.GetValue( DtAttribute.PaperSize );
 
 					Boolean isMixedPaper = CDtMixedPaperInformation.IsMixedPaper( documentPaperValue );
 
@@ -420,7 +421,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 					// modes the target check alone decides.
 					if ( this.PrintMode == DtPrintMode.Normal )
 					{
-						Int32 documentPaperValue = (Int32)i_documentPrintSettings.GetValue( DtAttribute.PaperSizeAttribute );
+						Int32 documentPaperValue = (Int32)i_documentPrintSettings.GetValue( DtAttribute.PaperSize );
 
 						Boolean isMixedPaper = CDtMixedPaperInformation.IsMixedPaper( documentPaperValue );
 
@@ -430,19 +431,19 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 						// of the checks does not change the result.
 						if ( !isMixedPaper )
 						{
-							if ( (DtPrintStyle)i_documentPrintSettings.GetValue( DtAttribute.PrintPatternAttribute ) != DtPrintStyle.OneSided )
+							if ( (DtPrintStyle)i_documentPrintSettings.GetValue( DtAttribute.PrintStyle ) != DtPrintStyle.OneSide )
 							{
 								returnValue = false;
 							}
-							else if ( (DtStaple)i_documentPrintSettings.GetValue( DtAttribute.StapleAttribute ) != DtStaple.NoStaple )
+							else if ( (DtStaple)i_documentPrintSettings.GetValue( DtAttribute.Staple ) != DtStaple.Off )
 							{
 								returnValue = false;
 							}
-							else if ( (DtHolePunch)i_documentPrintSettings.GetValue( DtAttribute.HolePunchAttribute ) != DtHolePunch.NoHolePunch )
+							else if ( (DtHolePunch)i_documentPrintSettings.GetValue( DtAttribute.HolePunch ) != DtHolePunch.Off )
 							{
 								returnValue = false;
 							}
-							else if ( (DtFolding)i_documentPrintSettings.GetValue( DtAttribute.Folding ) != DtFolding.DtFoldingOff )
+							else if ( (DtFolding)i_documentPrintSettings.GetValue( DtAttribute.Folding ) != DtFolding.Off )
 							{
 								returnValue = false;
 							}
@@ -450,7 +451,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 							{
 								returnValue = false;
 							}
-							else if ( Convert.ToBoolean( i_documentPrintSettings.GetValue( DtAttribute.InsertSheet ), CultureInfo.InvariantCulture ) )
+							else if ( Convert.ToBoolean( i_documentPrintSettings.GetValue( DtAttribute.InsertedSheet ), CultureInfo.InvariantCulture ) )
 							{
 								returnValue = false;
 							}
@@ -493,7 +494,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 				{
 					// The print style is always read from the document settings, even when the
 					// target is a chapter or a page.
-					DtPrintStyle printStyle = (DtPrintStyle)i_documentPrintSettings.GetValue( DtAttribute.PrintPatternAttribute );
+					DtPrintStyle printStyle = (DtPrintStyle)i_documentPrintSettings.GetValue( DtAttribute.PrintStyle );
 					returnValue = CDtAttributeInformation.IsValidAttribute( i_attributeTarget, this.PrintMode, printStyle, this.AttributeID );
 				}
 			}
@@ -514,7 +515,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 		{
 			try
 			{
-				Int32 documentPaperValue = (Int32)io_documentPrintSettings.GetValue( DtAttribute.PaperSizeAttribute );
+				Int32 documentPaperValue = (Int32)io_documentPrintSettings.GetValue( DtAttribute.PaperSize );
 
 				Boolean isMixedPaper = CDtMixedPaperInformation.IsMixedPaper( documentPaperValue );
 
@@ -530,11 +531,11 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 					{
 						// Only the two large-size attributes are written here. For any other
 						// attribute ID the setting is left untouched when a size is found.
-						if ( this.AttributeID == DtAttribute.PaperHeightLarge )
+						if ( this.AttributeID == DtAttribute.LargePaperHeight )
 						{
 							io_documentPrintSettings.SetValue( this.AttributeID, paperSize.Value.Height );
 						}
-						else if ( this.AttributeID == DtAttribute.PaperWidthLarge )
+						else if ( this.AttributeID == DtAttribute.LargePaperWidth )
 						{
 							io_documentPrintSettings.SetValue( this.AttributeID, paperSize.Value.Width );
 						}
@@ -564,7 +565,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 		{
 			try
 			{
-				Int32 documentPaperValue = (Int32)io_documentPrintSettings.GetValue( DtAttribute.PaperSizeAttribute );
+				Int32 documentPaperValue = (Int32)io_documentPrintSettings.GetValue( DtAttribute.PaperSize );
 
 				// A paper value of 0 writes 0. For a mixed value the small component is resolved
 				// first, and a single value is looked up directly.
@@ -637,9 +638,9 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 			{
 				// A chapter without its own paper size has its width or height attribute removed
 				// instead of set, so the chapter carries no value of its own.
-				if ( io_chapterPrintSettings.IsExistAttribute( DtAttribute.PaperSizeAttribute ) )
+				if ( io_chapterPrintSettings.IsExistAttribute( DtAttribute.PaperSize ) )
 				{
-					Int32 chapterPaperValue = (Int32)io_chapterPrintSettings.GetValue( DtAttribute.PaperSizeAttribute );
+					Int32 chapterPaperValue = (Int32)io_chapterPrintSettings.GetValue( DtAttribute.PaperSize );
 
 					// The chapter paper value is looked up as is, with no mixed-paper resolution
 					// as in the document update.
@@ -705,16 +706,16 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 			{
 				DtPageLayout pageLayoutValue = (DtPageLayout)io_documentPrintSettings.GetValue( DtAttribute.PageLayout );
 				DtPaperOrient paperOrientValue = (DtPaperOrient)io_documentPrintSettings.GetValue( DtAttribute.PaperOrient );
-				DtPrintStyle printStyleValue = (DtPrintStyle)io_documentPrintSettings.GetValue( DtAttribute.PrintPatternAttribute );
+				DtPrintStyle printStyleValue = (DtPrintStyle)io_documentPrintSettings.GetValue( DtAttribute.PrintStyle );
 				// Columns and rows derive from print mode, print style, layout and orientation
 				// together, so both are taken from a single lookup.
 				DT_PAGE_LAYOUT rowColumnValue = CDtConflictUtility.GetPageLayoutRowColumn( this.PrintMode, printStyleValue, pageLayoutValue, paperOrientValue );
 
-				if ( this.AttributeID == DtAttribute.Column )
+				if ( this.AttributeID == DtAttribute.PageLayoutColumns )
 				{
 					io_documentPrintSettings.SetValue( this.AttributeID, rowColumnValue.Column );
 				}
-				else if ( this.AttributeID == DtAttribute.Row )
+				else if ( this.AttributeID == DtAttribute.PageLayoutRows )
 				{
 					io_documentPrintSettings.SetValue( this.AttributeID, rowColumnValue.Row );
 				}
@@ -757,22 +758,22 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 						pageLayoutValue = i_documentPrintSettings.GetValue( DtAttribute.PageLayout );
 					}
 
-					Object printStyleValue = io_chapterPrintSettings.GetValue( DtAttribute.PrintPatternAttribute );
+					Object printStyleValue = io_chapterPrintSettings.GetValue( DtAttribute.PrintStyle );
 
 					// Print style falls back when the attribute is absent, not when the value is
 					// null, unlike orientation and layout.
-					if ( !io_chapterPrintSettings.IsExistAttribute( DtAttribute.PrintPatternAttribute ) )
+					if ( !io_chapterPrintSettings.IsExistAttribute( DtAttribute.PrintStyle ) )
 					{
-						printStyleValue = i_documentPrintSettings.GetValue( DtAttribute.PrintPatternAttribute );
+						printStyleValue = i_documentPrintSettings.GetValue( DtAttribute.PrintStyle );
 					}
 
 					DT_PAGE_LAYOUT rowColumnValue = CDtConflictUtility.GetPageLayoutRowColumn( this.PrintMode, (DtPrintStyle)printStyleValue, (DtPageLayout)pageLayoutValue, (DtPaperOrient)paperOrientValue );
 
-					if ( this.AttributeID == DtAttribute.Column )
+					if ( this.AttributeID == DtAttribute.PageLayoutColumns )
 					{
 						io_chapterPrintSettings.SetValue( this.AttributeID, rowColumnValue.Column );
 					}
-					else if ( this.AttributeID == DtAttribute.Row )
+					else if ( this.AttributeID == DtAttribute.PageLayoutRows )
 					{
 						io_chapterPrintSettings.SetValue( this.AttributeID, rowColumnValue.Row );
 					}
@@ -889,23 +890,23 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 						// Landscape gives left bind and portrait gives top bind, reversed when the
 						// paper's pattern is LeftBindLandscapeTopBindPortrait. Any other
 						// orientation keeps left bind.
-						DtBindingLocation locate = DtBindingLocation.LeftBind;
+						DtBindingLocation locate = DtBindingLocation.Left;
 						DtBindLocationPattern bindLocation = CDtMixedPaperInformation.GetBindLocationPattern( i_paperSize );
 						if( i_paperOrient == DtPaperOrient.Landscape && bindLocation != DtBindLocationPattern.LeftBindLandscapeTopBindPortrait)
 						{
-							locate = DtBindingLocation.LeftBind;
+							locate = DtBindingLocation.Left;
 						}
 						else if( i_paperOrient == DtPaperOrient.Landscape && bindLocation == DtBindLocationPattern.LeftBindLandscapeTopBindPortrait)
 						{
-							locate = DtBindingLocation.TopBind;
+							locate = DtBindingLocation.Up;
 						}
 						else if (i_paperOrient == DtPaperOrient.Portrait && bindLocation != DtBindLocationPattern.LeftBindLandscapeTopBindPortrait)
 						{
-							locate = DtBindingLocation.TopBind;
+							locate = DtBindingLocation.Up;
 						}
 						else if( i_paperOrient == DtPaperOrient.Portrait && bindLocation == DtBindLocationPattern.LeftBindLandscapeTopBindPortrait )
 						{
-							locate = DtBindingLocation.LeftBind;
+							locate = DtBindingLocation.Left;
 						}
 
 						// Orientation and binding location are passed as their integer values.
@@ -952,7 +953,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 				{
 					result = CurrentDevice.GetMaxFoldingNumber( DtBookletDivideSetting.MaxSheetsWithCSTrim );
 				}
-				else if( i_bookletType == DtBookletType.BookletOff )
+				else if( i_bookletType == DtBookletType.None )
 				{
 					result = CurrentDevice.GetMaxFoldingNumber( DtBookletDivideSetting.StapleOnly );
 				}
@@ -982,16 +983,16 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 				// Folding values with no case here, including folding off, map to Invalid.
 				switch( i_folding )
 				{
-					case DtFolding.DtFoldingZ:
+					case DtFolding.ZFold:
 						dtFolding = DtDeviceCapability.ZFold;
 						break;
 
-					case DtFolding.DtFoldingHalf:
-						dtFolding = DtDeviceCapability.HalfFold;
+					case DtFolding.TwoFold:
+						dtFolding = DtDeviceCapability.TwoFold;
 						break;
 
-					case DtFolding.DtFoldingInner3:
-						dtFolding = DtDeviceCapability.InPlus3Fold;
+					case DtFolding.CFold:
+						dtFolding = DtDeviceCapability.CFold;
 						break;
 
 					case DtFolding.DtFoldingInner4:

@@ -11,7 +11,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 	{
 		protected override DtAttribute AttributeID
 		{
-			get { return DtAttribute.SecurityPrintAttribute; }
+			get { return DtAttribute.SecurityPrint; }
 		}
 
 		public CDtSecurityPrintRoundCommand( CDtRoundCommandParameter i_parameter )
@@ -34,11 +34,11 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 			{
 				// Only a setting that is On is checked here; a value of Off is never turned on by
 				// this rule.
-				DtSecurityPrint schinkenPrinting = (DtSecurityPrint)io_documentPrintSettings.GetValue( DtAttribute.SecurityPrintAttribute );
+				DtSecurityPrint schinkenPrinting = (DtSecurityPrint)io_documentPrintSettings.GetValue( DtAttribute.SecurityPrint );
 
-				if ( schinkenPrinting == DtSecurityPrint.On )
+				if ( schinkenPrinting == DtSecurityPrint.True )
 				{
-					Int32 paperValue = (Int32)io_documentPrintSettings.GetValue( DtAttribute.PaperSizeAttribute );
+					Int32 paperValue = (Int32)io_documentPrintSettings.GetValue( DtAttribute.PaperSize );
 
 					Boolean returnValue = this.isAvailableTrustPrint( paperValue );
 
@@ -46,7 +46,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 					// is forced Off.
 					if ( !returnValue )
 					{
-						io_documentPrintSettings.SetValue( DtAttribute.SecurityPrintAttribute, DtSecurityPrint.Off );
+						io_documentPrintSettings.SetValue( DtAttribute.SecurityPrint, DtSecurityPrint.False );
 					}
 				}
 			}
@@ -76,9 +76,9 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 				// Any change other than paper size turns secure printing Off. After a paper size
 				// change it stays only if the device supports secure printing on that paper, and a
 				// paper value of 0 also turns it Off.
-				if ( (DtAttribute)i_changedAttribute.AttributeID == DtAttribute.PaperSizeAttribute )
+				if ( (DtAttribute)i_changedAttribute.AttributeID == DtAttribute.PaperSize )
 				{
-					Int32 paperValue = (Int32)io_documentPrintSettings.GetValue( DtAttribute.PaperSizeAttribute );
+					Int32 paperValue = (Int32)io_documentPrintSettings.GetValue( DtAttribute.PaperSize );
 
 					if ( paperValue != 0 )
 					{
@@ -101,7 +101,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 
 				if ( isRound )
 				{
-					io_documentPrintSettings.SetValue( DtAttribute.SecurityPrintAttribute, DtSecurityPrint.Off );
+					io_documentPrintSettings.SetValue( DtAttribute.SecurityPrint, DtSecurityPrint.False );
 				}
 			}
 			finally
@@ -124,7 +124,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 				{
 					// The attribute is also invalid when secure printing is unavailable for the
 					// document paper, in addition to the target check above.
-					Int32 paperSize = (Int32)i_documentPrintSettings.GetValue( DtAttribute.PaperSizeAttribute );
+					Int32 paperSize = (Int32)i_documentPrintSettings.GetValue( DtAttribute.PaperSize );
 
 					Boolean availableTrustPrint = this.isAvailableTrustPrint( paperSize );
 

@@ -15,7 +15,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         {
             get
             {
-                return DtAttribute.StampPrinting_47;
+                return DtAttribute.Stamp;
             }
         }
 
@@ -40,7 +40,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 bool isTrue = false;
                 // Stamp printing is not set directly. It is derived here from the stamp list, so
                 // the flag always follows the stamps that exist.
-                CDtStampManager dtStampManager = io_documentPrintSettings.GetValue(DtAttribute.Stamp_48) as CDtStampManager;
+                CDtStampManager dtStampManager = io_documentPrintSettings.GetValue(DtAttribute.StampSetting) as CDtStampManager;
                 if (null != dtStampManager)
                 {
                     // Only stamps in the Exist state count. An empty list gives false.
@@ -51,7 +51,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     }
                 }
                 // This is written every time, so any earlier document value is overwritten.
-                io_documentPrintSettings.SetValue(DtAttribute.StampPrinting_47, (object)isTrue);
+                io_documentPrintSettings.SetValue(DtAttribute.Stamp, (object)isTrue);
             }
             finally
             {
@@ -149,15 +149,15 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             {
                 // This is a direct unboxing cast. The document value must hold a bool, as
                 // UpdateDocumentValue writes it; null or any other type throws.
-                bool isStampPrinting = (bool)i_documentPrintSettings.GetValue(DtAttribute.StampPrinting_47);
+                bool isStampPrinting = (bool)i_documentPrintSettings.GetValue(DtAttribute.Stamp);
                 // When the document has stamp printing off, a local override is removed so a
                 // chapter or page cannot turn it on. When it is on, the local value is left as it
                 // is.
                 if (false == isStampPrinting)
                 {
-                    if (io_printSettings.IsExistAttribute(DtAttribute.StampPrinting_47))
+                    if (io_printSettings.IsExistAttribute(DtAttribute.Stamp))
                     {
-                        io_printSettings.RemoveAttribute(DtAttribute.StampPrinting_47);
+                        io_printSettings.RemoveAttribute(DtAttribute.Stamp);
                     }
                 }
             }
@@ -189,7 +189,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 {
                     // A chapter or page value is valid only while the document has stamp printing
                     // on.
-                    ret = (bool)i_documentPrintSettings.GetValue(DtAttribute.StampPrinting_47);
+                    ret = (bool)i_documentPrintSettings.GetValue(DtAttribute.Stamp);
                 }
             }
             finally

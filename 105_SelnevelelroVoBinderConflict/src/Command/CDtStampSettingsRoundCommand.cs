@@ -17,7 +17,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             {
                 // Only the attribute ID is supplied here; all correction behaviour comes from the
                 // base command.
-                return DtAttribute.Stamp_48;
+                return DtAttribute.StampSetting;
             }
         }
 

@@ -18,7 +18,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         {
             get
             {
-                return DtAttribute.StaplePosition_12;
+                return DtAttribute.StaplePosition;
             }
         }
 
@@ -52,11 +52,11 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         {
             try
             {
-                DtStaple staple = (DtStaple)io_documentPrintSettings.GetValue(DtAttribute.Staple_11);
+                DtStaple staple = (DtStaple)io_documentPrintSettings.GetValue(DtAttribute.Staple);
 
                 // This applies only when staple is not Off and the print mode is
                 // NotIntelligentPrint_1. Otherwise the position is not touched.
-                if ((DtStaple.Off_1 != staple)
+                if ((DtStaple.Off != staple)
                     && (DtPrintMode.NotIntelligentPrint_1 == PrintMode))
                 {
                     // ステイプル位置の選択肢がない場合はオフ、それ以外は選択肢の先頭の値に補正する
@@ -67,7 +67,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     // rounding method throws in the same case.
                     if (0 == staplePositionList.Count)
                     {
-                        io_documentPrintSettings.SetValue(DtAttribute.StaplePosition_12, (DtStaplePosition)DtStaplePosition.Off_1);
+                        io_documentPrintSettings.SetValue(DtAttribute.StaplePosition, (DtStaplePosition)DtStaplePosition.None);
                     }
                     else
                     {
@@ -97,7 +97,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 // The first step that rounds sets this flag. Later steps are skipped, and the
                 // value is written only once, at the end.
                 bool isRoundSuccess = false;
-                DtStaplePosition currentStaplePosition = (DtStaplePosition)io_documentPrintSettings.GetValue(DtAttribute.StaplePosition_12);
+                DtStaplePosition currentStaplePosition = (DtStaplePosition)io_documentPrintSettings.GetValue(DtAttribute.StaplePosition);
 
                 if (false == isRoundSuccess)
                 {
@@ -106,9 +106,9 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     // position would still be valid.
                     bool isStapleChanged = ChangedHistory.Any(
                          element =>
-                             element.AttributeID == DtAttribute.Staple_11
-                             && (DtStaple.Off_1 == (DtStaple)element.BeforeValue)
-                             && (DtStaple.Off_1 != (DtStaple)element.AfterValue));
+                             element.AttributeID == DtAttribute.Staple
+                             && (DtStaple.Off == (DtStaple)element.BeforeValue)
+                             && (DtStaple.Off != (DtStaple)element.AfterValue));
                     if (isStapleChanged)
                     {
                         // ステイプルがオフからオフ以外に変更された場合は
@@ -132,10 +132,10 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 if (false == isRoundSuccess)
                 {
                     // ステープル位置が関連する値を取り出す
-                    DtStaple currentStaple = (DtStaple)io_documentPrintSettings.GetValue(DtAttribute.Staple_11);
+                    DtStaple currentStaple = (DtStaple)io_documentPrintSettings.GetValue(DtAttribute.Staple);
 
                     // ステイプルがオフの場合は判定不要
-                    if (DtStaple.Off_1 != currentStaple)
+                    if (DtStaple.Off != currentStaple)
                     {
                         // The paper type is needed only for the capability checks, so it is read
                         // only when staple is on.
@@ -184,7 +184,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 
 
                             // 現在のステープル位置の設定値が選択肢内にあるか判定
-                            int currentStaplePositionID = (int)io_documentPrintSettings.GetValue(DtAttribute.StaplePosition_12);
+                            int currentStaplePositionID = (int)io_documentPrintSettings.GetValue(DtAttribute.StaplePosition);
                             // A current position that is among the alternatives is kept. The flag
                             // stays false and nothing is written.
                             if (false == CDtRoundCommand.HasAlternativeItem(currentStaplePositionID, staplePositionList))
@@ -230,7 +230,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 {
                     // The setting is written only when a step rounded it. A valid position is
                     // never rewritten.
-                    io_documentPrintSettings.SetValue(DtAttribute.StaplePosition_12, (object)currentStaplePosition);
+                    io_documentPrintSettings.SetValue(DtAttribute.StaplePosition, (object)currentStaplePosition);
                 }
             }
             finally
@@ -257,10 +257,10 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 
                 if (true == ret)
                 {
-                    DtStaple staple = (DtStaple)i_documentPrintSettings.GetValue(DtAttribute.Staple_11);
+                    DtStaple staple = (DtStaple)i_documentPrintSettings.GetValue(DtAttribute.Staple);
 
                     // ステイプル値がOFFならステイプル位置は無効
-                    if (DtStaple.Off_1 == staple)
+                    if (DtStaple.Off == staple)
                     {
                         // With staple Off, the position attribute is invalid at document level.
                         ret = false;

@@ -17,7 +17,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         {
             get
             {
-                return DtAttribute.Staple_11;
+                return DtAttribute.Staple;
             }
         }
 
@@ -39,11 +39,11 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         {
             try
             {
-                DtStaple staple = (DtStaple)io_documentPrintSettings.GetValue(DtAttribute.Staple_11);
+                DtStaple staple = (DtStaple)io_documentPrintSettings.GetValue(DtAttribute.Staple);
 
                 // Off is always accepted and never rounded. Any other value is passed to the base
                 // rounding together with the staple alternatives.
-                if (DtStaple.Off_1 != staple)
+                if (DtStaple.Off != staple)
                 {
                     IList<CDtAlternativeItem> stapleList =
                 i_documentAlternative.GetStapleAlternative(CurrentDevice, io_documentPrintSettings);
@@ -82,15 +82,15 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 if (true == isValidAttr)
                 {
                     //章印刷設定
-                    if (true == io_chapterPrintSettings.IsExistAttribute(DtAttribute.Staple_11))
+                    if (true == io_chapterPrintSettings.IsExistAttribute(DtAttribute.Staple))
                     {
-                        DtStaple documentStaple = (DtStaple)(i_documentPrintSettings.GetValue(DtAttribute.Staple_11));
+                        DtStaple documentStaple = (DtStaple)(i_documentPrintSettings.GetValue(DtAttribute.Staple));
                         // A chapter staple is kept only while the document uses saddle staple. Any
                         // other document staple drops the chapter value.
                         if (DtStaple.Saddle_3 != documentStaple)
                         {
                             //中綴じ以外の場合、以下内容を行う。
-                            io_chapterPrintSettings.RemoveAttribute(DtAttribute.Staple_11);
+                            io_chapterPrintSettings.RemoveAttribute(DtAttribute.Staple);
                         }
                     }
                 }
@@ -122,7 +122,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 if (false == isValidAttr)
                 {
                     //プリントスタイル
-                    DtPrintStyle printStyle = (DtPrintStyle)io_documentPrintSettings.GetValue(DtAttribute.PrintStyle_9);
+                    DtPrintStyle printStyle = (DtPrintStyle)io_documentPrintSettings.GetValue(DtAttribute.PrintStyle);
                     // Information print always forces staple Off.
                     if (DtPrintStyle.InfoPrint_3 == printStyle)
                     {
@@ -133,7 +133,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 
                 if (false == isValidAttr)
                 {
-                    DtStaple staple = (DtStaple)(io_documentPrintSettings.GetValue(DtAttribute.Staple_11));
+                    DtStaple staple = (DtStaple)(io_documentPrintSettings.GetValue(DtAttribute.Staple));
 
                     DtDeviceCapability neccesaryDeviceCapability = CDtRoundCommand.ConvertStapleToDtDeviceCapabilityFromDtStaple(staple);
 
@@ -179,24 +179,24 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     //折りと組み合わさったときの処理
 
                     //ドキュメント属性.折り形式(属性ID:55)
-                    DtFolding foldingType = (DtFolding)(io_documentPrintSettings.GetValue(DtAttribute.FoldType_55));
+                    DtFolding foldingType = (DtFolding)(io_documentPrintSettings.GetValue(DtAttribute.Folding));
 
                     // Two-fold and tri-fold types always force staple Off. Z-fold needs the checks
                     // below. Any other fold type leaves staple unchanged.
                     switch (foldingType)
                     {
-                        case DtFolding.ZFold_3:
-                            DtPaperOrient paperOrient = (DtPaperOrient)(io_documentPrintSettings.GetValue(DtAttribute.PaperOrient_4));
+                        case DtFolding.ZFold:
+                            DtPaperOrient paperOrient = (DtPaperOrient)(io_documentPrintSettings.GetValue(DtAttribute.PaperOrient));
 
                             // Z折の有効判定
                             bool isZFoldAvailable
-                                = IsFoldAvailableWithPaper(DtDeviceCapability.ZFold_25, currentPaper, paperOrient);
+                                = IsFoldAvailableWithPaper(DtDeviceCapability.ZFold, currentPaper, paperOrient);
                             // If Z-fold itself is unavailable for this paper and orientation,
                             // staple is turned Off.
                             if (isZFoldAvailable)
                             {
                                 DtBindingLocation currentBindingLocation
-                                    = (DtBindingLocation)io_documentPrintSettings.GetValue(DtAttribute.BindingLocation_10);
+                                    = (DtBindingLocation)io_documentPrintSettings.GetValue(DtAttribute.BindingLocation);
 
                                 // For mixed paper, the binding location is derived from the paper
                                 // and orientation instead of taken from the stored setting.
@@ -207,10 +207,10 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                                 }
 
                                 DtStaplePosition staplePosition
-                                    = (DtStaplePosition)io_documentPrintSettings.GetValue(DtAttribute.StaplePosition_12);
+                                    = (DtStaplePosition)io_documentPrintSettings.GetValue(DtAttribute.StaplePosition);
 
                                 DtStaple staple
-                                    = (DtStaple)io_documentPrintSettings.GetValue(DtAttribute.Staple_11);
+                                    = (DtStaple)io_documentPrintSettings.GetValue(DtAttribute.Staple);
 
                                 // The staple and position must both be allowed together with
                                 // Z-fold on this device. Otherwise staple goes to Off.
@@ -243,7 +243,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 {
                     // Only Off is ever written. This method never turns staple on or picks another
                     // staple value.
-                    io_documentPrintSettings.SetValue(DtAttribute.Staple_11, (object)DtStaple.Off_1);
+                    io_documentPrintSettings.SetValue(DtAttribute.Staple, (object)DtStaple.Off);
 
 
                 }
@@ -275,7 +275,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 if (false == isValidAttr)
                 {
                     //プリントスタイル
-                    DtPrintStyle printStyle = (DtPrintStyle)i_documentPrintSettings.GetValue(DtAttribute.PrintStyle_9);
+                    DtPrintStyle printStyle = (DtPrintStyle)i_documentPrintSettings.GetValue(DtAttribute.PrintStyle);
                     if (DtPrintStyle.InfoPrint_3 == printStyle)
                     {
                         //情報印刷
@@ -285,7 +285,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 if (false == isValidAttr)
                 {
 
-                    DtStaple staple = (DtStaple)i_documentPrintSettings.GetValue(DtAttribute.Staple_11);
+                    DtStaple staple = (DtStaple)i_documentPrintSettings.GetValue(DtAttribute.Staple);
                     if (DtStaple.Saddle_3 != staple)
                     {
                         //中綴じ以外の場合
@@ -296,9 +296,9 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 if (true == isValidAttr)
                 {
                     //ステイプル
-                    if (true == io_chapterPrintSettings.IsExistAttribute(DtAttribute.Staple_11))
+                    if (true == io_chapterPrintSettings.IsExistAttribute(DtAttribute.Staple))
                     {
-                        io_chapterPrintSettings.RemoveAttribute(DtAttribute.Staple_11);
+                        io_chapterPrintSettings.RemoveAttribute(DtAttribute.Staple);
                     }
                 }
             }
@@ -328,7 +328,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 if (true == ret)
                 {
                     // プリントスタイルが情報印刷だったら有効な値ではない。
-                    DtPrintStyle printStyle = (DtPrintStyle)i_documentPrintSettings.GetValue(DtAttribute.PrintStyle_9);
+                    DtPrintStyle printStyle = (DtPrintStyle)i_documentPrintSettings.GetValue(DtAttribute.PrintStyle);
                     // These rules mirror the chapter rounding methods, so validity and rounding
                     // agree.
                     if (DtPrintStyle.InfoPrint_3 == printStyle)
@@ -340,7 +340,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 if (true == ret)
                 {
                     // ステイプル値が中綴じ以外なら有効ではない
-                    DtStaple staple = (DtStaple)i_documentPrintSettings.GetValue(DtAttribute.Staple_11);
+                    DtStaple staple = (DtStaple)i_documentPrintSettings.GetValue(DtAttribute.Staple);
                     if (DtStaple.Saddle_3 != staple)
                     {
                         ret = false;

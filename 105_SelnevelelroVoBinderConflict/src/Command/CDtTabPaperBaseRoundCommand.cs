@@ -29,12 +29,12 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             bool roundNecessity = false;
 
             // 挿入タブ用紙設定機能は対応機種か(タブ属性帯有無で判定)
-            var isValiTabPaperCustomSettings = this.IsValidInsertionSheetSubAttribute(DtAttribute.TabSettingSheetUse, i_documentPrintSettings);
+            var isValiTabPaperCustomSettings = this.IsValidInsertionSheetSubAttribute(DtAttribute.TabPaper, i_documentPrintSettings);
             // If TabSettingSheetUse is not valid for these settings, the result is always false.
             if (isValiTabPaperCustomSettings)
             {
                 // タブ用紙形式
-                DtTabPaperFormat tabPaperFormat = (DtTabPaperFormat)i_documentPrintSettings.GetValue(DtAttribute.TabSettingSheetStyle);
+                DtTabPaperFormat tabPaperFormat = (DtTabPaperFormat)i_documentPrintSettings.GetValue(DtAttribute.TabPaperFormat);
 
                 // 属性変更前の値
                 DtTabPaperFormat beforeTabPaperFormat = tabPaperFormat;
@@ -42,10 +42,10 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 // The last recorded change of TabSettingSheetStyle supplies the value before the
                 // change. The Any check guards Last, which throws when nothing matches. With no
                 // such change, the before value equals the current one.
-                if (this.ChangedHistory.Any(element => element.AttributeID == DtAttribute.TabSettingSheetStyle))
+                if (this.ChangedHistory.Any(element => element.AttributeID == DtAttribute.TabPaperFormat))
                 {
                     // 変更されているかを判定
-                    var data = this.ChangedHistory.Last(element => element.AttributeID == DtAttribute.TabSettingSheetStyle);
+                    var data = this.ChangedHistory.Last(element => element.AttributeID == DtAttribute.TabPaperFormat);
                     if (data != null) beforeTabPaperFormat = (DtTabPaperFormat)data.BeforeValue;
                 }
 
@@ -56,7 +56,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     var tabBeforePaperId = (int)i_documentPrintSettings.GetValue(DtAttribute.TabSettingPaperID);
 
                     // タブ用紙設定
-                    var tabPaperTabCustomSettings = i_documentPrintSettings.GetValue(DtAttribute.TabSettingUserSetting) as CDtTabCustomData;
+                    var tabPaperTabCustomSettings = i_documentPrintSettings.GetValue(DtAttribute.TabCustomData) as CDtTabCustomData;
                     // A round is needed when the custom tab data belongs to a paper ID other than
                     // the current TabSettingPaperID. Because the previous format is also checked,
                     // switching away from custom settings still triggers it. Missing custom data

@@ -15,7 +15,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         {
             get
             {
-                return DtAttribute.TabPaperCustomSettings_67;
+                return DtAttribute.TabCustomData;
             }
         }
 
@@ -44,7 +44,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 {
                     // 見出し（タブ）紙のカスタム設定を空に補正する。
                     io_documentPrintSettings.SetValue
-                        (DtAttribute.TabPaperCustomSettings_67
+                        (DtAttribute.TabCustomData
                         , CDtTabDataManager.CreateEmptyTabCustomData());
                 }
             }
@@ -67,7 +67,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             {
                 // Validity follows the insertion sheet list attribute, like the other tab paper
                 // commands.
-                ret = IsValidInsertionSheetSubAttribute(DtAttribute.InsertionSheetList_27, i_documentPrintSettings);
+                ret = IsValidInsertionSheetSubAttribute(DtAttribute.TabPaper, i_documentPrintSettings);
             }
             finally
             {

@@ -19,7 +19,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         {
             get
             {
-                return DtAttribute.TwoColorCombine_58;
+                return DtAttribute.TwoToneColorCombinations;
             }
         }
 
@@ -39,10 +39,10 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             try
             {
                 //ドキュメント属性.カラーモード
-                DtColorMode documentColorMode = (DtColorMode)io_documentPrintSettings.GetValue(DtAttribute.ColorMode_14);
+                DtColorMode documentColorMode = (DtColorMode)io_documentPrintSettings.GetValue(DtAttribute.ColorMode);
 
                 //2カラー
-                if (DtColorMode.TwoColor_4 == documentColorMode)
+                if (DtColorMode.TwoTone == documentColorMode)
                 {
                     //2トーン選択可能か確認
                     if (CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.ZoukuTone_29))
@@ -52,13 +52,13 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                           getCombinationColors();
 
                         DtTwoToneColorCombinations twoColorCombineValue =
-                            (DtTwoToneColorCombinations)io_documentPrintSettings.GetValue(DtAttribute.TwoColorCombine_58);
+                            (DtTwoToneColorCombinations)io_documentPrintSettings.GetValue(DtAttribute.TwoToneColorCombinations);
 
                         //選択肢一覧から該当の値が取得できることを確認。
                         if (false == twoColorCombine.Contains((int)twoColorCombineValue))
                         {
                             //先頭の値に補正する
-                            io_documentPrintSettings.SetValue(DtAttribute.TwoColorCombine_58, (DtTwoToneColorCombinations)twoColorCombine[0]);
+                            io_documentPrintSettings.SetValue(DtAttribute.TwoToneColorCombinations, (DtTwoToneColorCombinations)twoColorCombine[0]);
                         }
                     }
                 }
@@ -80,10 +80,10 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 bool isValidAttr = false;
 
                 //ドキュメント属性.カラーモード
-                DtColorMode documentColorMode = (DtColorMode)io_documentPrintSettings.GetValue(DtAttribute.ColorMode_14);
+                DtColorMode documentColorMode = (DtColorMode)io_documentPrintSettings.GetValue(DtAttribute.ColorMode);
 
                 //2カラー
-                if (DtColorMode.TwoColor_4 == documentColorMode)
+                if (DtColorMode.TwoTone == documentColorMode)
                 {
                     // This default is only a placeholder. It is written only when isValidAttr is
                     // set below.
@@ -99,7 +99,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 
                         //ドキュメント属性.二トーン色の組み合わせ
                         twoColorCombineValue =
-                            (DtTwoToneColorCombinations)io_documentPrintSettings.GetValue(DtAttribute.TwoColorCombine_58);
+                            (DtTwoToneColorCombinations)io_documentPrintSettings.GetValue(DtAttribute.TwoToneColorCombinations);
 
                         //選択肢一覧から該当の値が取得できることを確認。
                         if (false == twoColorCombine.Contains((int)twoColorCombineValue))
@@ -116,7 +116,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     if (isValidAttr)
                     {
                         //ドキュメント属性.二トーン色の組み合わせ
-                        io_documentPrintSettings.SetValue(DtAttribute.TwoColorCombine_58, twoColorCombineValue);
+                        io_documentPrintSettings.SetValue(DtAttribute.TwoToneColorCombinations, twoColorCombineValue);
                     }
                 }
             }
@@ -141,10 +141,10 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 
                 if (true == ret)
                 {
-                    DtColorMode documentColorMode = (DtColorMode)i_documentPrintSettings.GetValue(DtAttribute.ColorMode_14);
+                    DtColorMode documentColorMode = (DtColorMode)i_documentPrintSettings.GetValue(DtAttribute.ColorMode);
 
                     //2カラー
-                    if (DtColorMode.TwoColor_4 != documentColorMode)
+                    if (DtColorMode.TwoTone != documentColorMode)
                     {
                         ret = false;
                     }

@@ -429,12 +429,12 @@ namespace Selnevel.elroVo.Binder.Preview.DrawFrame
                 {
                     var bookOpen = i_data.PrintSettings.BookOpening;
 
-                    // LeftSpiralTop and LeftSpiralBottom share the landscape margins, and every
+                    // OPENING_LEFT and OPENING_RIGHT share the landscape margins, and every
                     // other opening falls to the portrait branch. These ratios must match the
                     // shadow extents built in updateLandscapeBookletGeometry and
                     // updatePortraitBookletGeometry, or the reserved margin will not match the
                     // drawn shadow.
-                    if (DtBookOpening.LeftSpiralTop.Equals(bookOpen) || DtBookOpening.LeftSpiralBottom.Equals(bookOpen))
+                    if (DtBookOpening.OPENING_LEFT.Equals(bookOpen) || DtBookOpening.OPENING_RIGHT.Equals(bookOpen))
                     {
                         // Example: an 800 x 600 page gets left and right 16.13 (800 x 0.02015873)
                         // and bottom 21.38 (600 x 0.035634119). Top stays 0 because the landscape
@@ -564,7 +564,7 @@ namespace Selnevel.elroVo.Binder.Preview.DrawFrame
                 // every later call rebuilds and throws again.
                 var bookOpen = this.Information.PrintSettings.BookOpening;
 
-                if (DtBookOpening.LeftSpiralTop.Equals(bookOpen) || DtBookOpening.LeftSpiralBottom.Equals(bookOpen))
+                if (DtBookOpening.OPENING_LEFT.Equals(bookOpen) || DtBookOpening.OPENING_RIGHT.Equals(bookOpen))
                 {
                     this.updateLandscapeBookletGeometry();
                 }
@@ -1017,7 +1017,7 @@ namespace Selnevel.elroVo.Binder.Preview.DrawFrame
                 #region -----区分別処理-----
                 var bookOpen = this.Information.PrintSettings.BookOpening;
 
-                if (DtBookOpening.LeftSpiralTop.Equals(bookOpen) || DtBookOpening.LeftSpiralBottom.Equals(bookOpen))
+                if (DtBookOpening.OPENING_LEFT.Equals(bookOpen) || DtBookOpening.OPENING_RIGHT.Equals(bookOpen))
                 {
                     // Landscape: the light line runs up the left side and along the top, and the
                     // dark line runs down the right side and along the bottom. Both ends of the
@@ -1038,10 +1038,10 @@ namespace Selnevel.elroVo.Binder.Preview.DrawFrame
                     darkPathFigure.Segments.Add(new LineSegment(paperFrameRect.BottomRight, true));
                     darkPathFigure.Segments.Add(new LineSegment(paperFrameRect.BottomLeft, true));
 
-                    // For LeftSpiralTop the fold is at the first page's right edge; otherwise it
+                    // For OPENING_LEFT the fold is at the first page's right edge; otherwise it
                     // is at its left edge. The line spans the paper frame's full height.
                     double bookOpenTop = 0d;
-                    if (DtBookOpening.LeftSpiralTop.Equals(bookOpen))
+                    if (DtBookOpening.OPENING_LEFT.Equals(bookOpen))
                     {
                         bookOpenTop = imageAreaRect.Right;
                     }
@@ -1080,11 +1080,11 @@ namespace Selnevel.elroVo.Binder.Preview.DrawFrame
                     darkPathFigure.Segments.Add(new LineSegment(paperFrameRect.BottomLeft, true));
                     darkPathFigure.Segments.Add(new LineSegment(paperFrameRect.TopLeft, true));
 
-                    // Only RightSpiralTop puts the fold at the first page's bottom, and every
+                    // Only OPENING_TOP puts the fold at the first page's bottom, and every
                     // other opening that reaches here uses its top. The line crosses the frame
                     // from right to left.
                     double bookOpenTop = 0d;
-                    if (DtBookOpening.RightSpiralTop.Equals(bookOpen))
+                    if (DtBookOpening.OPENING_TOP.Equals(bookOpen))
                     {
                         bookOpenTop = imageAreaRect.Bottom;
                     }

@@ -1,0 +1,25 @@
+using System;
+using System.Reflection;
+
+namespace Selnevel.elroVo.Editor.Variable.Common.Exception
+{
+    /// <summary>
+    /// フォルダが存在しない場合の例外クラス。
+    /// </summary>
+    [Serializable]
+    public class CDtFolderNotFoundException : CDtVariableCommonException
+    {
+        #region コンストラクタ
+        /// <summary>
+        /// このクラスの新しいインスタンスを初期化します。
+        /// </summary>
+        /// <param name="i_message">エラーメッセージ</param>
+        /// <param name="i_moduleId">モジュールID</param>
+        /// <param name="i_methodBase">例外発生メソッド</param>
+        public CDtFolderNotFoundException(string i_message, string i_moduleId, MethodBase i_methodBase)
+            : base(i_message, i_moduleId, i_methodBase)
+        {
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,24 @@
+using System;
+using System.Reflection;
+
+namespace Selnevel.elroVo.Editor.Variable.Common.Exception
+{
+    /// <summary>
+    /// 重複しないIDを作成できなかった場合の例外クラス。
+    /// </summary>
+    [Serializable]
+    public class CDtMakeGUIDException : CDtVariableCommonException
+    {
+        #region コンストラクタ
+        /// <summary>
+        /// このクラスの新しいインスタンスを初期化します。
+        /// </summary>
+        /// <param name="i_moduleId">モジュールID</param>
+        /// <param name="i_methodBase">例外発生メソッド</param>
+        public CDtMakeGUIDException(string i_moduleId, MethodBase i_methodBase)
+            : base(i_moduleId, i_methodBase)
+        {
+        }
+        #endregion
+    }
+}
