@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using Microsoft.Win32;
 
 namespace Selnevel.elroVo.Common.Utility
@@ -34,13 +35,75 @@ namespace Selnevel.elroVo.Common.Utility
 		/// <returns>true:取り込み可能/false:取り込み不可</returns>
 		public static bool CheckImportableFile(string i_extension)
 		{
-			if (string.IsNullOrEmpty(i_extension))
+			return getStoreOfficeAppUserModelId(i_extension) != null;
+		}
+
+		/// <summary>
+		/// ファイルの拡張子がストアアプリに関連付けられているかを判定します。
+		/// </summary>
+		/// <param name="i_fileName">ファイルパスまたは拡張子(".docx"など)</param>
+		/// <returns>true:ストアアプリに関連付けられている/false:それ以外</returns>
+		public static bool IsAssociatedStoreApp(string i_fileName)
+		{
+			return getStoreAppProgId(i_fileName) != null;
+		}
+
+		/// <summary>
+		/// 拡張子に関連付けられたストアアプリ版Officeのアプリケーションの種類を返します。
+		/// </summary>
+		/// <remarks>
+		/// The application id follows the '!' of the Office package's AppUserModelID, e.g.
+		/// "Microsoft.Office.Desktop_8wekyb3d8bbwe!Word". Any other store app, or no store app, gives
+		/// UnKnown.
+		/// </remarks>
+		/// <param name="i_extension">拡張子(".docx"など)</param>
+		/// <returns>アプリケーションの種類</returns>
+		public static DtStoreAppDocumentType GetDocumentType(string i_extension)
+		{
+			DtStoreAppDocumentType documentType = DtStoreAppDocumentType.UnKnown;
+			string appUserModelId = getStoreOfficeAppUserModelId(i_extension);
+			if (appUserModelId != null)
 			{
-				return false;
+				string applicationId = appUserModelId.Substring(appUserModelId.IndexOf('!') + 1);
+				if (applicationId.Equals("Word", StringComparison.OrdinalIgnoreCase))
+				{
+					documentType = DtStoreAppDocumentType.Word;
+				}
+				else if (applicationId.Equals("Excel", StringComparison.OrdinalIgnoreCase))
+				{
+					documentType = DtStoreAppDocumentType.Excel;
+				}
+				else if (applicationId.Equals("PowerPoint", StringComparison.OrdinalIgnoreCase))
+				{
+					documentType = DtStoreAppDocumentType.PowerPoint;
+				}
+			}
+			return documentType;
+		}
+		#endregion
+
+		#region private メソッド
+		/// <summary>
+		/// 拡張子にユーザーが選んだストアアプリのProgIDを返します。
+		/// </summary>
+		/// <param name="i_fileName">ファイルパスまたは拡張子(".docx"など)</param>
+		/// <returns>ストアアプリのProgID(AppX...)、ストアアプリでなければnull</returns>
+		private static string getStoreAppProgId(string i_fileName)
+		{
+			if (string.IsNullOrEmpty(i_fileName))
+			{
+				return null;
+			}
+
+			// Path.GetExtension returns ".docx" for both "a.docx" and ".docx".
+			string extension = Path.GetExtension(i_fileName);
+			if (string.IsNullOrEmpty(extension))
+			{
+				return null;
 			}
 
 			string progId = null;
-			using (RegistryKey userChoice = Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Windows\CurrentVersion\Explorer\FileExts\" + i_extension + @"\UserChoice"))
+			using (RegistryKey userChoice = Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Windows\CurrentVersion\Explorer\FileExts\" + extension + @"\UserChoice"))
 			{
 				if (userChoice != null)
 				{
@@ -50,13 +113,32 @@ namespace Selnevel.elroVo.Common.Utility
 
 			if (progId == null || !progId.StartsWith(STORE_APP_PROGID_PREFIX, StringComparison.OrdinalIgnoreCase))
 			{
-				return false;
+				return null;
+			}
+			return progId;
+		}
+
+		/// <summary>
+		/// 拡張子にユーザーが選んだストアアプリ版OfficeのアプリユーザーモデルIDを返します。
+		/// </summary>
+		/// <param name="i_extension">拡張子(".docx"など)</param>
+		/// <returns>アプリユーザーモデルID、ストアアプリ版Officeでなければnull</returns>
+		private static string getStoreOfficeAppUserModelId(string i_extension)
+		{
+			string progId = getStoreAppProgId(i_extension);
+			if (progId == null)
+			{
+				return null;
 			}
 
 			using (RegistryKey application = Registry.ClassesRoot.OpenSubKey(progId + @"\Application"))
 			{
 				string appUserModelId = (application != null) ? application.GetValue("AppUserModelID") as string : null;
-				return appUserModelId != null && appUserModelId.StartsWith(STORE_OFFICE_APP_USER_MODEL_ID_PREFIX, StringComparison.OrdinalIgnoreCase);
+				if (appUserModelId == null || !appUserModelId.StartsWith(STORE_OFFICE_APP_USER_MODEL_ID_PREFIX, StringComparison.OrdinalIgnoreCase))
+				{
+					return null;
+				}
+				return appUserModelId;
 			}
 		}
 		#endregion

@@ -716,7 +716,7 @@ namespace Selnevel.elroVo.EDoc
 				IW_DALVINIA_FIXED top = (IW_DALVINIA_FIXED)0;
 				IW_DALVINIA_FIXED right = (IW_DALVINIA_FIXED)0;
 				IW_DALVINIA_FIXED bottom = (IW_DALVINIA_FIXED)0;
-				i_targetPage.GetBoundaryBox(i_pdfBoxType, IwCoordinateType.Point, ref left, ref top, ref right, ref bottom);
+				i_targetPage.GetBoundaryBox(i_pdfBoxType, IwCoordinateType.PdfUserCoordinate, ref left, ref top, ref right, ref bottom);
 				boundaryBox = new CDtPdfBoundaryBox((int)left, (int)top, (int)right, (int)bottom);
 			}
 			finally
@@ -744,7 +744,7 @@ namespace Selnevel.elroVo.EDoc
 				IW_DALVINIA_FIXED right = (IW_DALVINIA_FIXED)i_boundaryBox.Right;
 				IW_DALVINIA_FIXED top = (IW_DALVINIA_FIXED)i_boundaryBox.Top;
 				IW_DALVINIA_FIXED left = (IW_DALVINIA_FIXED)i_boundaryBox.Left;
-				i_targetPage.SetBoundaryBox(i_pdfBoxType, IwCoordinateType.Point, left, top, right, bottom);
+				i_targetPage.SetBoundaryBox(i_pdfBoxType, IwCoordinateType.PdfUserCoordinate, left, top, right, bottom);
 			}
 			finally
 			{
@@ -932,5 +932,696 @@ namespace Selnevel.elroVo.EDoc
 			// touching managed objects.
 			this.releaseUnmanagedResources();
 		}
+
+		#region EDocTK
+
+		/// <summary>File name of the document PDF taken out of the EDoc.</summary>
+		private const string DOCUMENT_FILE_NAME = "document.pdf";
+
+		/// <summary>File name of the annotation index file taken out of the EDoc.</summary>
+		private const string ANNOTATION_INDEX_FILE_NAME = "annotation.idx";
+
+		/// <summary>File name of the annotation data file taken out of the EDoc.</summary>
+		private const string ANNOTATION_DATA_FILE_NAME = "annotation.dat";
+
+		/// <summary>Size of an edit information record header: a 4-byte id, a 1-byte data type and a 4-byte data size.</summary>
+		private const int EDITINFO_RECORD_HEADER_SIZE = 9;
+
+		/// <summary>First byte of an edit information file of the R2 format, the only one that holds records.</summary>
+		private const byte EDITINFO_FORMAT_R2 = (byte)'!';
+
+		private const uint GENERIC_READ = 0x80000000u;
+
+		private const uint FILE_SHARE_READ = 0x00000001u;
+
+		private const uint OPEN_EXISTING = 3u;
+
+		private const uint FILE_ATTRIBUTE_NORMAL = 0x00000080u;
+
+		private const uint FILE_BEGIN = 0u;
+
+		/// <summary>
+		/// The toolkit's names: the edit information file as it is taken out, the toolkit module and its two
+		/// exports. They live for the whole process, like the native strings they stand for.
+		/// </summary>
+		static unsafe CDtEDocFile()
+		{
+			EDITINFOFILE_NAME = (char*)Marshal.StringToHGlobalUni("editinfo");
+			EDOC_DLL_NAME = (char*)Marshal.StringToHGlobalUni(EDocModule.MODULE_NAME);
+			EDOC_API_CREATE = (sbyte*)Marshal.StringToHGlobalAnsi("CreateEDocHandle");
+			EDOC_API_DELETE = (sbyte*)Marshal.StringToHGlobalAnsi("DeleteEDocHandle");
+		}
+
+		[SecurityPermission(SecurityAction.LinkDemand, Unrestricted = true)]
+		public unsafe void Open(string i_filePath, [MarshalAs(UnmanagedType.U1)] bool i_isConvertVariableData)
+		{
+			try
+			{
+				CDtDefines.LOGGER.LogFunctionStart(GetType().Name + "." + MethodInfo.GetCurrentMethod().Name, "Argument1 = {0} : Argument2 = {1}", new object[]
+				{
+				i_filePath,
+				i_isConvertVariableData
+				});
+				this.verifyAccessBeforeDispose();
+				this.verifyAccessUnmanagedInstance();
+				if (string.IsNullOrEmpty(i_filePath))
+				{
+					ArgumentNullException ex = new ArgumentNullException("i_filePath");
+					CDtDefines.LOGGER.LogError("{0}, InnerException : {1}", new object[]
+					{
+					ex.Message,
+					ex.InnerException
+					});
+					throw ex;
+				}
+				// An EDoc already open is closed first, with its taken-out files.
+				this.closeEDoc();
+				// Each open takes its files out into a folder of its own under the extract root, so two
+				// instances never share them.
+				this.createExtractRootFolder();
+				string extractedFolder = Path.Combine(this.m_extractedFilePath, Path.GetRandomFileName());
+				this.m_extractedFilePath = string.Empty;
+				Directory.CreateDirectory(extractedFolder);
+				this.m_extractedFilePath = extractedFolder;
+				int result;
+				fixed (char* filePath = i_filePath)
+				{
+					result = eDocHandle.Open(this.m_eDocHandle, filePath);
+				}
+				if (result == eDocHandle.EDOC_SUCCESS)
+				{
+					// The edit information is read by every later call, so an EDoc without it cannot be
+					// converted.
+					result = this.extractPart(eDocHandle.EDOC_PART_EDIT_INFORMATION, this.getExtractedFilePath(new string(EDITINFOFILE_NAME)));
+					if (result == eDocHandle.EDOC_NO_DATA)
+					{
+						result = (int)DtEDocErrorCode.UNSUPPORTED_EDIT;
+					}
+				}
+				if (result != eDocHandle.EDOC_SUCCESS)
+				{
+					this.closeEDoc();
+					verifyToolKitResult(result);
+				}
+				this.m_isConvertVariableData = i_isConvertVariableData;
+			}
+			finally
+			{
+				CDtDefines.LOGGER.LogFunctionEnd(GetType().Name + "." + MethodInfo.GetCurrentMethod().Name, null, new object[0]);
+			}
+		}
+
+		public void Close()
+		{
+			try
+			{
+				CDtDefines.LOGGER.LogFunctionStart(GetType().Name + "." + MethodInfo.GetCurrentMethod().Name, null, new object[0]);
+				this.verifyAccessBeforeDispose();
+				this.verifyAccessUnmanagedInstance();
+				this.closeEDoc();
+			}
+			finally
+			{
+				CDtDefines.LOGGER.LogFunctionEnd(GetType().Name + "." + MethodInfo.GetCurrentMethod().Name, null, new object[0]);
+			}
+		}
+
+		public string GetEditInformationFilePath()
+		{
+			string filePath = null;
+			try
+			{
+				CDtDefines.LOGGER.LogFunctionStart(GetType().Name + "." + MethodInfo.GetCurrentMethod().Name, null, new object[0]);
+				this.verifyAccessBeforeDispose();
+				this.verifyAccessUnmanagedInstance();
+				// Open has taken the edit information file out already.
+				unsafe
+				{
+					filePath = this.getExtractedFilePath(new string(EDITINFOFILE_NAME));
+				}
+			}
+			finally
+			{
+				CDtDefines.LOGGER.LogFunctionEnd(GetType().Name + "." + MethodInfo.GetCurrentMethod().Name, "Return = {0}", new object[]
+				{
+				filePath
+				});
+			}
+			return filePath;
+		}
+
+		public string GetAnnotationIndexFile()
+		{
+			string filePath = null;
+			try
+			{
+				CDtDefines.LOGGER.LogFunctionStart(GetType().Name + "." + MethodInfo.GetCurrentMethod().Name, null, new object[0]);
+				this.verifyAccessBeforeDispose();
+				this.verifyAccessUnmanagedInstance();
+				filePath = this.getPartFilePath(eDocHandle.EDOC_PART_ANNOTATION_INDEX, ANNOTATION_INDEX_FILE_NAME);
+			}
+			finally
+			{
+				CDtDefines.LOGGER.LogFunctionEnd(GetType().Name + "." + MethodInfo.GetCurrentMethod().Name, "Return = {0}", new object[]
+				{
+				filePath
+				});
+			}
+			return filePath;
+		}
+
+		public string GetAnnotationDataFile()
+		{
+			string filePath = null;
+			try
+			{
+				CDtDefines.LOGGER.LogFunctionStart(GetType().Name + "." + MethodInfo.GetCurrentMethod().Name, null, new object[0]);
+				this.verifyAccessBeforeDispose();
+				this.verifyAccessUnmanagedInstance();
+				filePath = this.getPartFilePath(eDocHandle.EDOC_PART_ANNOTATION_DATA, ANNOTATION_DATA_FILE_NAME);
+			}
+			finally
+			{
+				CDtDefines.LOGGER.LogFunctionEnd(GetType().Name + "." + MethodInfo.GetCurrentMethod().Name, "Return = {0}", new object[]
+				{
+				filePath
+				});
+			}
+			return filePath;
+		}
+
+		/// <summary>
+		/// Writes the EDoc as a PDF: one page per logical page in edit order, each the PDF page its record names
+		/// (zero-based, so the two halves of a divided page take the same PDF page), then the divided pages are cut
+		/// and the annotations converted onto the pages.
+		/// </summary>
+		[SecurityPermission(SecurityAction.LinkDemand, Unrestricted = true)]
+		public CDtIwdAnnotationConvertResult ExportDocument(string i_pdfFilePath, string i_authorName)
+		{
+			CDtIwdAnnotationConvertResult result = null;
+			CIwDALVINIADocument sourceDocument = null;
+			CIwDALVINIADocument targetDocument = null;
+			bool isSourceOpened = false;
+			bool isTargetOpened = false;
+			try
+			{
+				CDtDefines.LOGGER.LogFunctionStart(GetType().Name + "." + MethodInfo.GetCurrentMethod().Name, "Argument1 = {0} : Argument2 = {1}", new object[]
+				{
+				i_pdfFilePath,
+				i_authorName
+				});
+				this.verifyAccessBeforeDispose();
+				this.verifyAccessUnmanagedInstance();
+				if (string.IsNullOrEmpty(i_pdfFilePath))
+				{
+					ArgumentNullException ex = new ArgumentNullException("i_pdfFilePath");
+					CDtDefines.LOGGER.LogError("{0}, InnerException : {1}", new object[]
+					{
+					ex.Message,
+					ex.InnerException
+					});
+					throw ex;
+				}
+				string documentFilePath = this.getPartFilePath(eDocHandle.EDOC_PART_DOCUMENT, DOCUMENT_FILE_NAME);
+				if (string.IsNullOrEmpty(documentFilePath))
+				{
+					verifyToolKitResult((int)DtEDocErrorCode.UNSUPPORTED_EDIT);
+				}
+				List<int> pageOrder = this.getPageOrder();
+				sourceDocument = new CIwDALVINIADocument();
+				sourceDocument.CreateDALVINIADocument();
+				sourceDocument.Open(documentFilePath, IwPageAcquireMode.AcquireModePage);
+				isSourceOpened = true;
+				targetDocument = new CIwDALVINIADocument();
+				targetDocument.CreateDALVINIADocument();
+				targetDocument.Create(IwPageAcquireMode.AcquireModePage);
+				isTargetOpened = true;
+				if (pageOrder != null)
+				{
+					for (int i = 0; i < pageOrder.Count; i++)
+					{
+						targetDocument.InsertPages(targetDocument.GetNumPages() - 1, sourceDocument, pageOrder[i], 1, false, IwInsertPagesMode.InsertAsIs, null);
+					}
+				}
+				else
+				{
+					// Without a page order the PDF is taken as it is.
+					int numPages = sourceDocument.GetNumPages();
+					if (numPages > 0)
+					{
+						targetDocument.InsertPages(-1, sourceDocument, 0, numPages, false, IwInsertPagesMode.InsertAsIs, null);
+					}
+				}
+				this.updateDividedPages(targetDocument);
+				result = this.convertAnnotationData(targetDocument, i_authorName);
+				targetDocument.Save(i_pdfFilePath, IwSaveFlags.SaveFull);
+			}
+			finally
+			{
+				if (targetDocument != null)
+				{
+					if (isTargetOpened)
+					{
+						targetDocument.Close();
+					}
+					targetDocument.DeleteDALVINIADocument();
+					targetDocument.Dispose();
+				}
+				if (sourceDocument != null)
+				{
+					if (isSourceOpened)
+					{
+						sourceDocument.Close();
+					}
+					sourceDocument.DeleteDALVINIADocument();
+					sourceDocument.Dispose();
+				}
+				CDtDefines.LOGGER.LogFunctionEnd(GetType().Name + "." + MethodInfo.GetCurrentMethod().Name, "Return = {0}", new object[]
+				{
+				result
+				});
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// Takes the variable data files (control, database and image files) out into a folder, all side by side,
+		/// and lists their file names.
+		/// </summary>
+		[SecurityPermission(SecurityAction.LinkDemand, Unrestricted = true)]
+		public unsafe CDtVariableDataFile ExtractVariableDataFile(string i_outputFolder)
+		{
+			CDtVariableDataFile variableDataFile = null;
+			try
+			{
+				CDtDefines.LOGGER.LogFunctionStart(GetType().Name + "." + MethodInfo.GetCurrentMethod().Name, "Argument1 = {0}", new object[]
+				{
+				i_outputFolder
+				});
+				this.verifyAccessBeforeDispose();
+				this.verifyAccessUnmanagedInstance();
+				if (!this.m_isConvertVariableData)
+				{
+					InvalidOperationException ex = new InvalidOperationException("バリアブルのコンバートが無効です");
+					CDtDefines.LOGGER.LogError("{0}, InnerException : {1}", new object[]
+					{
+					ex.Message,
+					ex.InnerException
+					});
+					throw ex;
+				}
+				if (string.IsNullOrEmpty(i_outputFolder))
+				{
+					ArgumentNullException ex2 = new ArgumentNullException("i_outputFolder");
+					CDtDefines.LOGGER.LogError("{0}, InnerException : {1}", new object[]
+					{
+					ex2.Message,
+					ex2.InnerException
+					});
+					throw ex2;
+				}
+				variableDataFile = new CDtVariableDataFile();
+				string[] fileNames;
+				fixed (char* outputFolder = i_outputFolder)
+				{
+					verifyToolKitResult(eDocHandle.ExtractVariableFiles(this.m_eDocHandle, eDocHandle.EDOC_VARIABLE_CONTROL, outputFolder, out fileNames));
+					foreach (string fileName in fileNames)
+					{
+						variableDataFile.AddControlFile(fileName);
+					}
+					verifyToolKitResult(eDocHandle.ExtractVariableFiles(this.m_eDocHandle, eDocHandle.EDOC_VARIABLE_DATABASE, outputFolder, out fileNames));
+					foreach (string fileName in fileNames)
+					{
+						variableDataFile.AddDataBaseFile(fileName);
+					}
+					verifyToolKitResult(eDocHandle.ExtractVariableFiles(this.m_eDocHandle, eDocHandle.EDOC_VARIABLE_IMAGE, outputFolder, out fileNames));
+					foreach (string fileName in fileNames)
+					{
+						variableDataFile.AddImageFile(fileName);
+					}
+				}
+			}
+			finally
+			{
+				CDtDefines.LOGGER.LogFunctionEnd(GetType().Name + "." + MethodInfo.GetCurrentMethod().Name, "Return = {0}", new object[]
+				{
+				variableDataFile
+				});
+			}
+			return variableDataFile;
+		}
+
+		private unsafe void loadEDocTK()
+		{
+			try
+			{
+				CDtDefines.LOGGER.LogLocalFunctionStart(GetType().Name + "." + MethodInfo.GetCurrentMethod().Name, null, new object[0]);
+				this.m_eDocModule = EDocModule.LoadLibraryW(EDOC_DLL_NAME);
+				if (this.m_eDocModule == null)
+				{
+					CDtDefines.LOGGER.LogError("failed to load the EDocTK. ErrorCode = {0}", new object[]
+					{
+					EDocModule.GetLastError()
+					});
+					throw new CDtInitializationException();
+				}
+				IntPtr createApi = EDocModule.GetProcAddress(this.m_eDocModule, EDOC_API_CREATE);
+				if (createApi != IntPtr.Zero)
+				{
+					PFN_EDOC_CREATE create = (PFN_EDOC_CREATE)Marshal.GetDelegateForFunctionPointer(createApi, typeof(PFN_EDOC_CREATE));
+					this.m_eDocHandle = (eDocHandle*)create().ToPointer();
+				}
+				if (this.m_eDocHandle == null)
+				{
+					CDtDefines.LOGGER.LogError("failed to create the EDocTK handle. ErrorCode = {0}", new object[]
+					{
+					EDocModule.GetLastError()
+					});
+					// The module is let go here, since the constructor that called this does not finish.
+					EDocModule.FreeLibrary(this.m_eDocModule);
+					this.m_eDocModule = null;
+					throw new CDtInitializationException();
+				}
+			}
+			finally
+			{
+				CDtDefines.LOGGER.LogLocalFunctionEnd(GetType().Name + "." + MethodInfo.GetCurrentMethod().Name, null, new object[0]);
+			}
+		}
+
+		private unsafe void unloadEDocTK()
+		{
+			try
+			{
+				CDtDefines.LOGGER.LogLocalFunctionStart(GetType().Name + "." + MethodInfo.GetCurrentMethod().Name, null, new object[0]);
+				if (this.m_eDocHandle != null)
+				{
+					this.closeEDoc();
+					IntPtr deleteApi = EDocModule.GetProcAddress(this.m_eDocModule, EDOC_API_DELETE);
+					if (deleteApi == IntPtr.Zero)
+					{
+						CDtDefines.LOGGER.LogError("failed to get the EDocTK API. ErrorCode = {0}", new object[]
+						{
+						EDocModule.GetLastError()
+						});
+						throw new CDtTerminationException();
+					}
+					PFN_EDOC_DELETE delete = (PFN_EDOC_DELETE)Marshal.GetDelegateForFunctionPointer(deleteApi, typeof(PFN_EDOC_DELETE));
+					int result = delete((IntPtr)this.m_eDocHandle);
+					this.m_eDocHandle = null;
+					if (result != eDocHandle.EDOC_SUCCESS)
+					{
+						CDtDefines.LOGGER.LogError("failed to delete the EDocTK handle. Result = {0}", new object[]
+						{
+						result
+						});
+						throw new CDtTerminationException();
+					}
+				}
+				if (this.m_eDocModule != null)
+				{
+					HINSTANCE__* module = this.m_eDocModule;
+					this.m_eDocModule = null;
+					if (EDocModule.FreeLibrary(module) == 0)
+					{
+						CDtDefines.LOGGER.LogError("failed to free the EDocTK. ErrorCode = {0}", new object[]
+						{
+						EDocModule.GetLastError()
+						});
+						throw new CDtTerminationException();
+					}
+				}
+			}
+			finally
+			{
+				CDtDefines.LOGGER.LogLocalFunctionEnd(GetType().Name + "." + MethodInfo.GetCurrentMethod().Name, null, new object[0]);
+			}
+		}
+
+		/// <summary>
+		/// Closes the open EDoc, if any: the edit information file, the toolkit's EDoc and the files taken out.
+		/// </summary>
+		private unsafe void closeEDoc()
+		{
+			try
+			{
+				CDtDefines.LOGGER.LogLocalFunctionStart(GetType().Name + "." + MethodInfo.GetCurrentMethod().Name, null, new object[0]);
+				if (this.m_hEditInfoFile != null)
+				{
+					if (!CloseHandle(this.m_hEditInfoFile))
+					{
+						CDtDefines.LOGGER.LogError("failed to close the EDITINFOFILE. ErrorCode = {0}", new object[]
+						{
+						Marshal.GetLastWin32Error()
+						});
+					}
+					this.m_hEditInfoFile = null;
+				}
+				int result = eDocHandle.Close(this.m_eDocHandle);
+				if (result != eDocHandle.EDOC_SUCCESS)
+				{
+					CDtDefines.LOGGER.LogError("failed to close the EDoc. Result = {0}", new object[]
+					{
+					result
+					});
+				}
+				if (!string.IsNullOrEmpty(this.m_extractedFilePath))
+				{
+					string extractedFolder = this.m_extractedFilePath;
+					this.m_extractedFilePath = string.Empty;
+					try
+					{
+						Directory.Delete(extractedFolder, true);
+					}
+					catch (IOException ex)
+					{
+						CDtDefines.LOGGER.LogErrorException(ex);
+					}
+					catch (UnauthorizedAccessException ex2)
+					{
+						CDtDefines.LOGGER.LogErrorException(ex2);
+					}
+				}
+				this.m_isConvertVariableData = false;
+				this.m_pmVariableDataList = null;
+				this.clearCachedData();
+			}
+			finally
+			{
+				CDtDefines.LOGGER.LogLocalFunctionEnd(GetType().Name + "." + MethodInfo.GetCurrentMethod().Name, null, new object[0]);
+			}
+		}
+
+		/// <summary>
+		/// Path of a file in the open EDoc's folder of taken-out files.
+		/// </summary>
+		private string getExtractedFilePath(string i_fileName)
+		{
+			if (string.IsNullOrEmpty(this.m_extractedFilePath))
+			{
+				InvalidOperationException ex = new InvalidOperationException("EDoc is not open.");
+				CDtDefines.LOGGER.LogError("{0}, InnerException : {1}", new object[]
+				{
+				ex.Message,
+				ex.InnerException
+				});
+				throw ex;
+			}
+			return Path.Combine(this.m_extractedFilePath, i_fileName);
+		}
+
+		/// <summary>
+		/// Path of a part of the open EDoc, taken out on first use; empty when the EDoc has no such part.
+		/// </summary>
+		private string getPartFilePath(int i_part, string i_fileName)
+		{
+			string filePath = this.getExtractedFilePath(i_fileName);
+			if (!File.Exists(filePath))
+			{
+				int result = this.extractPart(i_part, filePath);
+				if (result == eDocHandle.EDOC_NO_DATA)
+				{
+					filePath = string.Empty;
+				}
+				else
+				{
+					verifyToolKitResult(result);
+				}
+			}
+			return filePath;
+		}
+
+		private unsafe int extractPart(int i_part, string i_filePath)
+		{
+			int result;
+			fixed (char* filePath = i_filePath)
+			{
+				result = eDocHandle.ExtractPart(this.m_eDocHandle, i_part, filePath);
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// Throws the toolkit's error as <see cref="CDtEDocToolKitException"/>; success does nothing.
+		/// </summary>
+		private static void verifyToolKitResult(int i_result)
+		{
+			if (i_result != eDocHandle.EDOC_SUCCESS)
+			{
+				CDtEDocToolKitException ex = new CDtEDocToolKitException((DtEDocErrorCode)i_result);
+				CDtDefines.LOGGER.LogError("{0}, InnerException : {1}", new object[]
+				{
+				ex.Message,
+				ex.InnerException
+				});
+				throw ex;
+			}
+		}
+
+		/// <summary>
+		/// Opens the edit information file, or goes back to its start, and reads its format byte. Records follow
+		/// only in the R2 format ("!"), for which true is returned.
+		/// </summary>
+		[return: MarshalAs(UnmanagedType.U1)]
+		private unsafe bool initEditInfoFileHandle()
+		{
+			bool isFormatR2 = false;
+			try
+			{
+				CDtDefines.LOGGER.LogLocalFunctionStart(GetType().Name + "." + MethodInfo.GetCurrentMethod().Name, null, new object[0]);
+				if (this.m_hEditInfoFile == null)
+				{
+					void* handle = CreateFileW(this.getExtractedFilePath(new string(EDITINFOFILE_NAME)), GENERIC_READ, FILE_SHARE_READ, IntPtr.Zero, OPEN_EXISTING, FILE_ATTRIBUTE_NORMAL, IntPtr.Zero);
+					if (handle == (void*)-1)
+					{
+						throwEditInfoFileError("failed to open the EDITINFOFILE. ErrorCode = {0}");
+					}
+					this.m_hEditInfoFile = handle;
+				}
+				else if (SetFilePointer(this.m_hEditInfoFile, 0, IntPtr.Zero, FILE_BEGIN) == 4294967295u)
+				{
+					throwEditInfoFileError("failed to move the file pointer of the EDITINFOFILE. ErrorCode = {0}");
+				}
+				byte[] format = this.readEditInfoFile(1);
+				isFormatR2 = (format != null && format[0] == EDITINFO_FORMAT_R2);
+			}
+			finally
+			{
+				CDtDefines.LOGGER.LogLocalFunctionEnd(GetType().Name + "." + MethodInfo.GetCurrentMethod().Name, "Return = {0}", new object[]
+				{
+				isFormatR2
+				});
+			}
+			return isFormatR2;
+		}
+
+		/// <summary>
+		/// Reads on from the current record to the first record of i_attrID and returns its data. Null when the
+		/// file ends first, or when a record of i_endAttrID (-1: none) is passed first.
+		/// </summary>
+		private byte[] getEditInfoFileData(int i_attrID, int i_endAttrID)
+		{
+			byte[] data = null;
+			try
+			{
+				CDtDefines.LOGGER.LogLocalFunctionStart(GetType().Name + "." + MethodInfo.GetCurrentMethod().Name, "Argument1 = {0} : Argument2 = {1}", new object[]
+				{
+				i_attrID,
+				i_endAttrID
+				});
+				bool isFinish = false;
+				while (!isFinish)
+				{
+					byte[] header = this.readEditInfoFile(EDITINFO_RECORD_HEADER_SIZE);
+					if (header == null)
+					{
+						isFinish = true;
+					}
+					else
+					{
+						int id = BitConverter.ToInt32(header, 0);
+						int dataSize = BitConverter.ToInt32(header, 5);
+						if (id == i_attrID)
+						{
+							data = this.readEditInfoFile(dataSize);
+							isFinish = true;
+						}
+						else
+						{
+							this.moveEditInfoFilePointer((uint)dataSize);
+							isFinish = (id == i_endAttrID);
+						}
+					}
+				}
+			}
+			finally
+			{
+				CDtDefines.LOGGER.LogLocalFunctionEnd(GetType().Name + "." + MethodInfo.GetCurrentMethod().Name, "Return = {0}", new object[]
+				{
+				data
+				});
+			}
+			return data;
+		}
+
+		/// <summary>
+		/// Reads i_size bytes of the edit information file; null when the file ends first.
+		/// </summary>
+		private unsafe byte[] readEditInfoFile(int i_size)
+		{
+			if (this.m_hEditInfoFile == null || i_size < 0)
+			{
+				CDtDefines.LOGGER.LogError("EDITINFOFILE read error. Size = {0}", new object[]
+				{
+				i_size
+				});
+				throw new CDtInternalException();
+			}
+			byte[] data = new byte[i_size];
+			uint readSize = 0u;
+			if (i_size > 0)
+			{
+				fixed (byte* buffer = data)
+				{
+					if (!ReadFile(this.m_hEditInfoFile, buffer, (uint)i_size, out readSize, IntPtr.Zero))
+					{
+						throwEditInfoFileError("failed to read the EDITINFOFILE. ErrorCode = {0}");
+					}
+				}
+			}
+			return (readSize == (uint)i_size) ? data : null;
+		}
+
+		/// <summary>
+		/// Throws for a failed Win32 call on the edit information file: OutOfMemoryException for a memory error,
+		/// CDtEDocException otherwise.
+		/// </summary>
+		private static void throwEditInfoFileError(string i_logFormat)
+		{
+			int lastError = Marshal.GetLastWin32Error();
+			if (CDtWin32ApiUtility.IsOutOfMemoryError((uint)lastError))
+			{
+				CDtDefines.LOGGER.LogError("memory allocate error.", new object[0]);
+				throw new OutOfMemoryException();
+			}
+			CDtDefines.LOGGER.LogError(i_logFormat, new object[]
+			{
+			lastError
+			});
+			throw new CDtEDocException();
+		}
+
+		[DllImport("kernel32.dll", CharSet = CharSet.Unicode, SetLastError = true)]
+		private static extern unsafe void* CreateFileW(string lpFileName, uint dwDesiredAccess, uint dwShareMode, IntPtr lpSecurityAttributes, uint dwCreationDisposition, uint dwFlagsAndAttributes, IntPtr hTemplateFile);
+
+		[DllImport("kernel32.dll", SetLastError = true)]
+		[return: MarshalAs(UnmanagedType.Bool)]
+		private static extern unsafe bool ReadFile(void* hFile, byte* lpBuffer, uint nNumberOfBytesToRead, out uint lpNumberOfBytesRead, IntPtr lpOverlapped);
+
+		[DllImport("kernel32.dll", SetLastError = true)]
+		[return: MarshalAs(UnmanagedType.Bool)]
+		private static extern unsafe bool CloseHandle(void* hObject);
+
+		#endregion
 	}
 }

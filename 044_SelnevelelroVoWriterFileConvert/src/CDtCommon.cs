@@ -277,9 +277,10 @@ namespace Selnevel.elroVo.Writer.FileConvert
         public static readonly string[] PRINT_TO_COMMAND_EXTENSIONS = { ".SXC", ".SXD", ".SXG", ".SXI", ".SXM", ".SXW" };
 
         /// <summary>
-        /// Parsing "FFFFFFFF" in base 16 into Int32 gives -1, the signed form of WAIT_INFINITE.
+        /// Parsing "FFFFFFFF" in base 16 into UInt32 gives 0xFFFFFFFF, the value of WAIT_INFINITE,
+        /// so it compares equal to a uint time-out of that value.
         /// </summary>
-        internal static int INFINITE = Convert.ToInt32("FFFFFFFF", 16);
+        internal static uint INFINITE = Convert.ToUInt32("FFFFFFFF", 16);
         #endregion
 
         #region パブリックメソッド

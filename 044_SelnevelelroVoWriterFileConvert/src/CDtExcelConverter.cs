@@ -383,7 +383,7 @@ namespace Selnevel.elroVo.Writer.FileConvert
 							destinationPDF.CreateDALVINIADocument();
 							// The document is opened ReadWrite so later sheets can be inserted
 							// into it.
-							destinationPDF.Open(sourcePath, IwPageAcquireMode.ReadWrite);
+							destinationPDF.Open(sourcePath, IwPageAcquireMode.AcquireModePage);
 							isPDFOpen = true;
 						}
 						else
@@ -431,7 +431,7 @@ namespace Selnevel.elroVo.Writer.FileConvert
 					if (DtFileConvertResult.Success == result)
 					{
 						//変換先PDF保存
-						destinationPDF.Save(sourcePath, IwSaveFlags.Full);
+						destinationPDF.Save(sourcePath, IwSaveFlags.SaveFull);
 						// The merged pages are written to the work file first, and the document is
 						// closed so the file can be renamed.
 						destinationPDF.Close();
@@ -497,7 +497,7 @@ namespace Selnevel.elroVo.Writer.FileConvert
 				result = DtFileConvertResult.Failure;
 				// DiskFull is reported separately; every other library error is treated as a merge
 				// failure.
-				if(IwErrorCode.DiskFull.Equals(exception.ErrorCode))
+				if(IwErrorCode.DalviniaErrorNoSpaceLeftOnDisk.Equals(exception.ErrorCode))
 				{
 					ErrorCode = DtFileConvertErrorResult.DiskFull;
 				}
@@ -652,7 +652,7 @@ namespace Selnevel.elroVo.Writer.FileConvert
 
 				sourceDoc = new CIwDALVINIADocument();
 				sourceDoc.CreateDALVINIADocument();
-				sourceDoc.Open(i_sourcePath, IwPageAcquireMode.ReadWrite);
+				sourceDoc.Open(i_sourcePath, IwPageAcquireMode.AcquireModePage);
 				isSourceDocOpen = true;
 
 				int numPages = sourceDoc.GetNumPages();
@@ -664,7 +664,7 @@ namespace Selnevel.elroVo.Writer.FileConvert
 					int currentNum = i_destinationDoc.GetNumPages();
 
 					//	挿入
-					i_destinationDoc.InsertPages(currentNum - 1, sourceDoc, 0, numPages, false, IwInsertPagesMode.TransferAnnotCopyAll, null);
+					i_destinationDoc.InsertPages(currentNum - 1, sourceDoc, 0, numPages, false, IwInsertPagesMode.InsertAsIs, null);
 				}
 
 				result = true;
@@ -675,7 +675,7 @@ namespace Selnevel.elroVo.Writer.FileConvert
 				//	Logging
 				//--------------------------
 				CDtDefines.LOGGER.LogErrorException(exception);
-				if(IwErrorCode.DiskFull.Equals(exception.ErrorCode))
+				if(IwErrorCode.DalviniaErrorNoSpaceLeftOnDisk.Equals(exception.ErrorCode))
 				{
 					// DiskFull is rethrown so printOut can report DiskFull instead of a generic
 					// merge failure.

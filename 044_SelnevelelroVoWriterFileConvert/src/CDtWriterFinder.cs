@@ -9,6 +9,8 @@ using Selnevel.iW.Wrapper.CCDSDK.Managed;
 
 namespace Selnevel.elroVo.Writer.FileConvert
 {
+    using DT_PRINTER_INFO_2 = Selnevel.elroVo.Browser.Common.DT_PRINTER_INFO_2;
+
     /// <summary>
     /// プリンター関係検索クラス
     /// </summary>
@@ -214,7 +216,7 @@ namespace Selnevel.elroVo.Writer.FileConvert
         /// <param name="i_printerInformation">プリンタ情報</param>
         /// <returns>true:対応しているローカルプリンタ false:それ以外</returns>
         [EnvironmentPermissionAttribute(SecurityAction.Demand, Unrestricted = true)]
-        private bool isWriterPortPrinter(uint i_DriverType, NativeMethods.DT_PRINTER_INFO_2 i_printerInformation)
+        private bool isWriterPortPrinter(uint i_DriverType, DT_PRINTER_INFO_2 i_printerInformation)
         {
             bool boStat = false;
             // There is no catch here, so an exception reaches the caller, where getCCDDriverType
@@ -270,7 +272,7 @@ namespace Selnevel.elroVo.Writer.FileConvert
         /// <param name="i_printerInformation">調査対象プリンタ情報</param>
         /// <returns>true:正常(該当プリンタがローカルプリンタ) false:異常(該当プリンタがネットワークプリンタ)</returns>
         [EnvironmentPermissionAttribute(SecurityAction.Demand, Unrestricted = true)]
-        private bool isPrinterLocal(NativeMethods.DT_PRINTER_INFO_2 i_printerInformation)
+        private bool isPrinterLocal(DT_PRINTER_INFO_2 i_printerInformation)
         {
             // The result starts as local. Every path that cannot decide, including the exception
             // handler below, leaves it true.
@@ -464,12 +466,12 @@ namespace Selnevel.elroVo.Writer.FileConvert
                         }
                         else
                         {
-                            NativeMethods.DT_PRINTER_INFO_2 tPrinterInfo;
-                            System.Type typePrinterInfo2 = typeof(NativeMethods.DT_PRINTER_INFO_2);
+                            DT_PRINTER_INFO_2 tPrinterInfo;
+                            System.Type typePrinterInfo2 = typeof(DT_PRINTER_INFO_2);
                             // The marshalled pDevMode still points into pDevModeVoid.
                             // getCCDDriverType must therefore run before that buffer is freed in
                             // the finally block.
-                            tPrinterInfo = (NativeMethods.DT_PRINTER_INFO_2)Marshal.PtrToStructure(
+                            tPrinterInfo = (DT_PRINTER_INFO_2)Marshal.PtrToStructure(
                                     pDevModeVoid, typePrinterInfo2);
 
                             // The name used to open the printer replaces the marshalled one, so
@@ -515,7 +517,7 @@ namespace Selnevel.elroVo.Writer.FileConvert
         /// <param name="i_printerPointer">プリンタハンドル</param>
         /// <returns>プリンタドライバタイプ</returns>
         [EnvironmentPermissionAttribute(SecurityAction.Demand, Unrestricted = true)]
-        private int getCCDDriverType(NativeMethods.DT_PRINTER_INFO_2 i_printerInformation, IntPtr i_printerPointer)
+        private int getCCDDriverType(DT_PRINTER_INFO_2 i_printerInformation, IntPtr i_printerPointer)
         {
             // The method returns DRIVER_TYPE_DOCUMENT_WRITER only when driver version, driver
             // type, first port and locality all match; otherwise it returns -1.
@@ -611,12 +613,12 @@ namespace Selnevel.elroVo.Writer.FileConvert
                             uint iValue = 0;
                             try
                             {
-                                cCCDAPI.SelnevelDeviceModeExGetItem((IwItemID)CCDSDKDefines.IwItemID.IWSysFIMGW_DrvVersion, pDevModeVoid, ref iValue);
+                                cCCDAPI.SelnevelDeviceModeExGetItem((IwItemID)IwItemID.iwDeviceVer, pDevModeVoid, ref iValue);
                                 if (DRIVER_VERSION_MIN <= iValue)
                                 {
                                     // iValue is reused here, so it now holds the driver type
                                     // instead of the version.
-                                    cCCDAPI.SelnevelDeviceModeExGetItem((IwItemID)CCDSDKDefines.IwItemID.IWSysOEMDrvType, pDevModeVoid, ref iValue);
+                                    cCCDAPI.SelnevelDeviceModeExGetItem((IwItemID)IwItemID.iwPrinterType, pDevModeVoid, ref iValue);
                                     switch (iValue)
                                     {
                                         case DRIVER_TYPE_DOCUMENT_WRITER:
@@ -749,16 +751,16 @@ namespace Selnevel.elroVo.Writer.FileConvert
                             // so each one is read at a fixed stride of the structure's marshalled
                             // size.
                             long offset = pBuff.ToInt64();
-                            Type type = typeof(NativeMethods.DT_PRINTER_INFO_2);
+                            Type type = typeof(DT_PRINTER_INFO_2);
                             int increment = Marshal.SizeOf(type);
 
                             // Set the array to the size for the number of structures returned by
                             // EnumPrinters, then iterate through the returned list to set each
                             // element to the proper structure type.
-                            NativeMethods.DT_PRINTER_INFO_2[] info = new NativeMethods.DT_PRINTER_INFO_2[pcReturned];
+                            DT_PRINTER_INFO_2[] info = new DT_PRINTER_INFO_2[pcReturned];
                             for (int i = 0; i < pcReturned; i++)
                             {
-                                info[i] = (NativeMethods.DT_PRINTER_INFO_2)Marshal.PtrToStructure(
+                                info[i] = (DT_PRINTER_INFO_2)Marshal.PtrToStructure(
                                     new IntPtr(offset), type);
 
                                 CDtPrinterInformation onetemp = new CDtPrinterInformation();

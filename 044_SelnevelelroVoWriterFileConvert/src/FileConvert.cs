@@ -9,8 +9,8 @@ using System.Reflection;
 using System.Security;
 using System.Security.Permissions;
 
-using Selnevel.Iw.Exception;
-using Selnevel.elroVo.Print.OfficeInterop.PrintManager;
+using Selnevel.iW.Common.Exception;
+using Selnevel.elroVo.Common.OfficeInterop;
 using Selnevel.elroVo.Common.Utility;
 
 namespace Selnevel.elroVo.Writer.FileConvert

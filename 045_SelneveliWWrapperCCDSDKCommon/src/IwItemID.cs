@@ -868,7 +868,52 @@ namespace Selnevel.iW.Wrapper.CCDSDK.Common
         /// <summary>
         /// トナーセーブ。
         /// </summary>
-        DtTonerSaveID = 171
+        DtTonerSaveID = 171,
+
+        /// <summary>
+        /// FAXのカバーページのテンプレート(CIwCCDSt_CDMFaxCPTemplateの選択肢)。
+        /// </summary>
+        IW_ITEM_ID_FAX_COVERPAGE_TEMPLATE = 172,
+
+        /// <summary>
+        /// FAXの同報送信の仕様(CIwCCDSt_CDMFaxBroadcastSpec)。
+        /// </summary>
+        IW_ITEM_ID_FAX_BROADCAST_SPEC = 173,
+
+        /// <summary>
+        /// FAXの回線(CIwCCDSt_FAXLINEINFOの選択肢)。
+        /// </summary>
+        IW_ITEM_ID_FAX_LINE_INFO = 174,
+
+        /// <summary>
+        /// FAXのFコード送信の可否(1: 可)。
+        /// </summary>
+        IW_ITEM_ID_FAX_FCODE = 175,
+
+        /// <summary>
+        /// FAXのISDNサブアドレスの可否(1: 可)。
+        /// </summary>
+        IW_ITEM_ID_FAX_ISDN_SUBADDRESS = 176,
+
+        /// <summary>
+        /// FAXで使える通信モード(モード1～4をビット1, 2, 4, 8で表す)。
+        /// </summary>
+        IW_ITEM_ID_FAX_COMMUNICATION_MODE = 177,
+
+        /// <summary>
+        /// FAXドライバの送信結果通知(CIwFaxConfirmationTypeの値)。
+        /// </summary>
+        IW_ITEM_ID_FAX_CONFIRMATION_MODE = 178,
+
+        /// <summary>
+        /// 印刷時にFAXドライバが読むFAXデータファイルのSEED値。
+        /// </summary>
+        IW_ITEM_ID_FAX_DATA_SEED = 179,
+
+        /// <summary>
+        /// FAXドライバのアドレス帳ファイル(.abk)のパス。
+        /// </summary>
+        IW_ITEM_ID_FAX_ADDRESS_BOOK_PATH = 180
 
         #endregion
     }

@@ -547,5 +547,11 @@ namespace Selnevel.elroVo.Binder.Common
 
         /// <summary>UseSlipSheetHeaderFooter</summary>
         UseSlipSheetHeaderFooter = 180,
+
+        /// <summary>属性なし(未指定の属性を表す)</summary>
+        NULL = 0,
+
+        /// <summary>生産性優先(原稿位置どおりのステープル時にジョブのみの部数指定を使う)</summary>
+        UsePerformanceFactor = 181,
     }
 }

@@ -43,6 +43,11 @@ namespace Selnevel.elroVo.Binder.Common
         /// <summary>
         /// 縦原稿の右開き
         /// </summary>
-        RightFromVertical = 8
+        RightFromVertical = 8,
+
+        /// <summary>
+        /// 指定なし
+        /// </summary>
+        Dt_BOOK_OPENING_NOT_SPECIFIED = 0
     }
 }

@@ -287,7 +287,12 @@ namespace Selnevel.elroVo.Binder.Common
         /// <summary>
         /// 三つ巻き折り（W）
         /// </summary>
-        TripleRollFoldingW = 8
+        TripleRollFoldingW = 8,
+
+        /// <summary>
+        /// 自動
+        /// </summary>
+        Auto = 9
     }
 
     /// <summary>

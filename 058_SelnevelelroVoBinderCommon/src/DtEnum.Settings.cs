@@ -669,7 +669,52 @@ namespace Selnevel.elroVo.Binder.Common
         /// <summary>
         /// 中とじ(三つ折り)
         /// </summary>
-        SADDLESTITCH_THREE = 14
+        SADDLESTITCH_THREE = 14,
+
+        /// <summary>
+        /// 自動
+        /// </summary>
+        Auto = 15,
+
+        /// <summary>
+        /// 製本（綴じ）
+        /// </summary>
+        Breading = 16,
+
+        /// <summary>
+        /// Ａ４一回折
+        /// </summary>
+        GATEFOLD = 17,
+
+        /// <summary>
+        /// タイト
+        /// </summary>
+        HARD_COVER = 18,
+
+        /// <summary>
+        /// 2枚から差し込み
+        /// </summary>
+        Insert_from_2_Sheets = 19,
+
+        /// <summary>
+        /// 丸め折り対応
+        /// </summary>
+        ROUND_FOLD_SUPPORT = 20,
+
+        /// <summary>
+        /// ホワイトタイ
+        /// </summary>
+        WHITE_TIE = 21,
+
+        /// <summary>
+        /// 1枚から巻き
+        /// </summary>
+        Wrap_from_1_Sheet = 22,
+
+        /// <summary>
+        /// 2枚から巻き
+        /// </summary>
+        Wrap_from_2_Sheets = 23
     }
 
     /// <summary>

@@ -83,7 +83,12 @@ namespace Selnevel.elroVo.Binder.Common
         /// <summary>
         /// 逆順
         /// </summary>
-        Reverse = 14
+        Reverse = 14,
+
+        /// <summary>
+        /// 折製本
+        /// </summary>
+        BOOKLET_FOLDING_AND_BINDING = 15
     }
 
     /// <summary>
@@ -218,7 +223,17 @@ namespace Selnevel.elroVo.Binder.Common
         /// <summary>
         /// 交互ページレイアウト
         /// </summary>
-        AlternatePages = 18
+        AlternatePages = 18,
+
+        /// <summary>
+        /// 行列指定
+        /// </summary>
+        RowColumn = 19,
+
+        /// <summary>
+        /// 製本レイアウト
+        /// </summary>
+        Dt_PAGE_LAYOUT_BOOKLET = 20
     }
 
     /// <summary>
@@ -639,7 +654,12 @@ namespace Selnevel.elroVo.Binder.Common
         /// <summary>
         /// A4タブなし
         /// </summary>
-        A4TabNone = -2
+        A4TabNone = -2,
+
+        /// <summary>
+        /// タブ紙種類に合わせる
+        /// </summary>
+        PaperType = 101
     }
 
     /// <summary>
@@ -719,7 +739,27 @@ namespace Selnevel.elroVo.Binder.Common
         /// <summary>
         /// 表紙・シート印刷
         /// </summary>
-        DtPrintStyle_Special = 6
+        DtPrintStyle_Special = 6,
+
+        /// <summary>
+        /// 情報印刷
+        /// </summary>
+        InfoPrint_3 = 7,
+
+        /// <summary>
+        /// 複写印刷
+        /// </summary>
+        PRINT_AND_SAVE = 8,
+
+        /// <summary>
+        /// 選択シートだけ
+        /// </summary>
+        SelectedSheetOnly = 9,
+
+        /// <summary>
+        /// 表紙1ページ目(面付けで決まる、ドライバーに印刷方法を渡さない面)
+        /// </summary>
+        CoverFirstPage = 10
     }
 
     /// <summary>
@@ -902,7 +942,132 @@ namespace Selnevel.elroVo.Binder.Common
         /// <summary>
         /// 針固定(PFNE)
         /// </summary>
-        DtStaple_NeedleFixPFNE = 35
+        DtStaple_NeedleFixPFNE = 35,
+
+        /// <summary>
+        /// 綴じ（補修）
+        /// </summary>
+        BindingWithMend = 36,
+
+        /// <summary>
+        /// 綴じ（ステープル）
+        /// </summary>
+        BindingWithStaple = 37,
+
+        /// <summary>
+        /// 無線綴じ
+        /// </summary>
+        BOOKBINDING = 38,
+
+        /// <summary>
+        /// 無線綴じ断裁
+        /// </summary>
+        CUTBACK = 39,
+
+        /// <summary>
+        /// 丁合
+        /// </summary>
+        DELICATE = 40,
+
+        /// <summary>
+        /// 隅とじ（1時）
+        /// </summary>
+        DocumentCornerStaple_1_OClock = 41,
+
+        /// <summary>
+        /// 隅とじ（3時）
+        /// </summary>
+        DocumentCornerStaple_3_OClock = 42,
+
+        /// <summary>
+        /// 隅とじ（7時）
+        /// </summary>
+        DocumentCornerStaple_7_OClock = 43,
+
+        /// <summary>
+        /// 隅とじ（9時）
+        /// </summary>
+        DocumentCornerStaple_9_OClock = 44,
+
+        /// <summary>
+        /// とじ辺の隅とじ
+        /// </summary>
+        DtCornerStapleBindingEdge = 45,
+
+        /// <summary>
+        /// とじ辺に垂直な隅とじ
+        /// </summary>
+        DtCornerStaplePerpendicularBindingEdge = 46,
+
+        /// <summary>
+        /// 2箇所とじ
+        /// </summary>
+        DtDualStaple = 47,
+
+        /// <summary>
+        /// 2箇所斜め
+        /// </summary>
+        DualDiagonal = 48,
+
+        /// <summary>
+        /// 2箇所縦
+        /// </summary>
+        DualVertical = 49,
+
+        /// <summary>
+        /// プチブック
+        /// </summary>
+        PETTIBOOK = 50,
+
+        /// <summary>
+        /// 中とじ（下）
+        /// </summary>
+        SaddleDown = 51,
+
+        /// <summary>
+        /// 中とじ（上）
+        /// </summary>
+        SaddleUp = 52,
+
+        /// <summary>
+        /// とじ辺の角
+        /// </summary>
+        SquareOnBound = 53,
+
+        /// <summary>
+        /// 横の角
+        /// </summary>
+        SquareOnLandscape = 54,
+
+        /// <summary>
+        /// 縦の角
+        /// </summary>
+        SquareOnPortrait = 55,
+
+        /// <summary>
+        /// 余白にステープル
+        /// </summary>
+        StapleOnExcessive = 56,
+
+        /// <summary>
+        /// 左右の余白にステープル
+        /// </summary>
+        StapleOnLeftAndRightExcessive = 57,
+
+        /// <summary>
+        /// 縦
+        /// </summary>
+        Vertical = 58,
+
+        /// <summary>
+        /// 中綴じ溶着
+        /// </summary>
+        WELDING_HILLOCK = 59,
+
+        /// <summary>
+        /// 原稿の位置設定どおり(出力設定のステープル位置に戻す)
+        /// </summary>
+        UseOriginalPositionSetting = 60
     }
 
     /// <summary>
@@ -1195,7 +1360,32 @@ namespace Selnevel.elroVo.Binder.Common
         /// <summary>
         /// 製本
         /// </summary>
-        Booklet = 6
+        Booklet = 6,
+
+        /// <summary>
+        /// 束
+        /// </summary>
+        Bundle = 7,
+
+        /// <summary>
+        /// コンプリート原稿出力
+        /// </summary>
+        CompleteManuscript = 8,
+
+        /// <summary>
+        /// 両面回転
+        /// </summary>
+        DT_PRINT_MODE_DUPLEX_ROTATION = 9,
+
+        /// <summary>
+        /// インテリジェント印刷でない
+        /// </summary>
+        NotIntelligentPrint_1 = 10,
+
+        /// <summary>
+        /// モバイル
+        /// </summary>
+        kPrintMode_Mobile = 11
     }
 
     /// <summary>

@@ -153,11 +153,11 @@ namespace Selnevel.elroVo.Binder.Convert {
                     // Executables and signed files are rejected without conversion and always
                     // count as errors.
                     if ((importFileType == DtImportFileType.ExecutableFile)) {
-                        fileInfo.Result = DtImportResult.PdfReaderExtensionError;
+                        fileInfo.Result = DtImportResult.ERROR_INVALID_SOURCE_FILE_ID;
                         o_errorFileList.Add(CDtFileMaker.convertFrom(fileInfo));
                         errrorFileCount = checked((errrorFileCount + 1));
                     } else if ((importFileType == DtImportFileType.SignAttached)) {
-                        fileInfo.Result = DtImportResult.SignedFileError;
+                        fileInfo.Result = DtImportResult.FailNotAllowEditBySignature;
                         o_errorFileList.Add(CDtFileMaker.convertFrom(fileInfo));
                         errrorFileCount = checked((errrorFileCount + 1));
                     } else {
@@ -288,7 +288,7 @@ namespace Selnevel.elroVo.Binder.Convert {
                     this.ImportTimeoutEventHandler(this, i_args);
                 } else {
                     // キャンセル押下後はタイムアウトが発生しても後処理を実施させずリソースのみ破棄
-                    i_args.TimeoutPostProcessing = DtTimeoutPostProcessing.Only;
+                    i_args.TimeoutPostProcessing = DtTimeoutPostProcessing.Cancel;
                 }
             }
         }

@@ -171,7 +171,7 @@ namespace Selnevel.elroVo.Binder.Convert
                         // 入力失敗ファイルリストから、入力失敗中断になった場合、入力失敗は削除する。
                         for (int index = retResult.ErrorInputFiles.Count - 1; 0 <= index; index--)
                         {
-                            if (retResult.ErrorInputFiles[index].Result == DtImportResult.ImportStop)
+                            if (retResult.ErrorInputFiles[index].Result == DtImportResult.CANCELED)
                             {
                                 retResult.ErrorInputFiles.RemoveAt(index);
                             }

@@ -354,7 +354,7 @@ namespace Selnevel.elroVo.Binder.Convert
                     }
                     else
                     {
-                        returnValue.MakeResult = DtMakeFileResult.Failure;
+                        returnValue.MakeResult = DtMakeFileResult.ERROR_INPUTFILE;
                     }
                 }
             }

@@ -298,7 +298,7 @@ namespace Selnevel.elroVo.Binder.Convert
                     }
                     else
                     {
-                        returnValue.MakeResult = DtMakeFileResult.Fail;
+                        returnValue.MakeResult = DtMakeFileResult.ERROR_INPUTFILE;
                     }
                 }
             }
@@ -1230,9 +1230,8 @@ namespace Selnevel.elroVo.Binder.Convert
             // errorInputFileからのみ判定を行う
             foreach (CDtImportFile importFile in i_errorImportFiles)
             {
-                // Result is a flag set. The first failed import that carries OverMaxPageSize
-                // throws, whatever other flags it has.
-                if (importFile.Result.HasFlag(DtImportResult.OverMaxPageSize))
+                // The first failed import whose result is SPdfLimitPageSizeError throws.
+                if (importFile.Result == DtImportResult.SPdfLimitPageSizeError)
                 {
                     throw new CDtOverSPdfLimitPageSizeException("DtImportResult.OverMaxPageSize error.", "BCN", 4);
                 }

@@ -96,7 +96,7 @@ namespace Selnevel.elroVo.Binder.Convert
                 // has an object to mark Cancel. It starts as ERROR, so every path that does not
                 // reach CreateFile keeps ERROR.
                 result = new CDtMakeTiffResult();
-                result.MakeResult = DtMakeFileResult.ERROR;
+                result.MakeResult = DtMakeFileResult.ERROR_INPUTFILE;
 
                 // These are instance members, so two overlapping calls on one instance would
                 // overwrite each other's token and handler. The finally block resets instance data
@@ -122,7 +122,7 @@ namespace Selnevel.elroVo.Binder.Convert
                         // 2 unchanged.
                         for (int errorCount = result.ErrorInputFiles.Count - 1; errorCount >= 0; errorCount--)
                         {
-                            if (result.ErrorInputFiles[errorCount].Result == DtImportResult.NEED_OUTPUT_PASSWORD)
+                            if (result.ErrorInputFiles[errorCount].Result == DtImportResult.ERROR_OPENED_BYPASSWARDORDERPINTING)
                             {
                                 //パスワード有りエラーは、処理上で問題ない(ユーザが確認する必要はない）ので、エラー一覧から削除しておく
                                 result.ErrorInputFiles.RemoveAt(errorCount);

@@ -1193,7 +1193,7 @@ namespace Selnevel.elroVo.Browser.Common
                 {
                     CDtItemExtensionProperty strValue = (CDtItemExtensionProperty)i_value;
                     if (null != strValue
-                        && DtExtensionPropertyType.Choice == strValue.PropertyType)
+                        && DtExtensionPropertyType.CCabChoice == strValue.PropertyType)
                     {
                         // Choice values are held in invariant form and shown in the current
                         // culture, then trimmed as text by the recursive call. A value that fails

@@ -831,7 +831,7 @@ namespace Selnevel.elroVo.Browser.Common
 
                     if (!Directory.Exists(info.FullName))
                     {
-                        CDtDefines.Logger.LogComment(LogLevel.Debug, "CreateDirectory:{0} at {1}", info.FullName, thisMethodName);
+                        CDtDefines.Logger.LogComment(CIwLogger.LogLevel.Debug, "CreateDirectory:{0} at {1}", info.FullName, thisMethodName);
                         Directory.CreateDirectory(info.FullName);
                     }
 
@@ -867,7 +867,7 @@ namespace Selnevel.elroVo.Browser.Common
                     }
 
                     // 保存したいボタン一覧の先頭の名前を検索し、変更
-                    if (!CDtSBSettingSendDataConstants.NONE_WATCH_STATUS.Equals(i_sendButtonData.WatchStatus))
+                    if (!CDtHotFolderConstants.NONE_WATCH_STATUS.Equals(i_sendButtonData.WatchStatus))
                     {
                         // 新規作成時
                         element = doc.CreateElement(ELEMENT_INPUTBUTTON);
@@ -885,7 +885,7 @@ namespace Selnevel.elroVo.Browser.Common
                                && i_sendButtonData.InputButtonUuid.Equals(inputButtonElement.GetAttribute("uuid")))
                             {
                                 element = inputButtonElement;
-                                i_sendButtonData.WatchStatus = CDtSBSettingSendDataConstants.VALID_WATCH_STATUS;
+                                i_sendButtonData.WatchStatus = CDtHotFolderConstants.VALID_WATCH_STATUS;
                                 break;
                             }
                         }
@@ -1080,7 +1080,7 @@ namespace Selnevel.elroVo.Browser.Common
 
                     if (!Directory.Exists(info.FullName))
                     {
-                        CDtDefines.Logger.LogComment(LogLevel.Debug, "CreateDirectory:{0} at {1}", info.FullName, thisMethodName);
+                        CDtDefines.Logger.LogComment(CIwLogger.LogLevel.Debug, "CreateDirectory:{0} at {1}", info.FullName, thisMethodName);
                         Directory.CreateDirectory(info.FullName);
                     }
 
@@ -2020,12 +2020,12 @@ namespace Selnevel.elroVo.Browser.Common
                 System.IO.DirectoryInfo errorFolderInfo
                     = new System.IO.DirectoryInfo(hotFolderPath + System.IO.Path.DirectorySeparatorChar + CDtBrowserDataFileConstants.ERROR_FOLDER_NAME);
 
-                CDtDefines.Logger.LogComment(LogLevel.Debug, "CreateDirectory:{0} at {1}", errorFolderInfo.FullName, thisMethodName);
+                CDtDefines.Logger.LogComment(CIwLogger.LogLevel.Debug, "CreateDirectory:{0} at {1}", errorFolderInfo.FullName, thisMethodName);
                 errorFolderInfo.Create();
 
                 System.IO.DirectoryInfo panelMoveFolderInfo
                     = new System.IO.DirectoryInfo(hotFolderPath + System.IO.Path.DirectorySeparatorChar + CDtBrowserDataFileConstants.MOVE_FOLDER_NAME);
-                CDtDefines.Logger.LogComment(LogLevel.Debug, "CreateDirectory:{0} at {1}", panelMoveFolderInfo.FullName, thisMethodName);
+                CDtDefines.Logger.LogComment(CIwLogger.LogLevel.Debug, "CreateDirectory:{0} at {1}", panelMoveFolderInfo.FullName, thisMethodName);
                 panelMoveFolderInfo.Create();
                 // |= adds Hidden and keeps the folder's existing attributes.
                 panelMoveFolderInfo.Attributes |= System.IO.FileAttributes.Hidden;
@@ -2838,7 +2838,7 @@ namespace Selnevel.elroVo.Browser.Common
                 CDtDefines.Logger.LogLocalFunctionStart("CDtHotFolderConstants." + CIwLogger.GetMethodName(), null);
 
                 setAttributes(deleteFileName, System.IO.FileAttributes.Normal);
-                CDtDefines.Logger.LogComment(LogLevel.Debug, "DeleteFile:{0} at {1}", deleteFileName, "CDtHotFolderConstants." + CIwLogger.GetMethodName());
+                CDtDefines.Logger.LogComment(CIwLogger.LogLevel.Debug, "DeleteFile:{0} at {1}", deleteFileName, "CDtHotFolderConstants." + CIwLogger.GetMethodName());
                 File.Delete(deleteFileName);
             }
             catch (System.IO.IOException ieEx)
@@ -3123,7 +3123,7 @@ namespace Selnevel.elroVo.Browser.Common
                         // WriteInputBarListXml later finds such an entry by uuid and reuses it.
                         if (i_xmlFileName.Equals(INPUT_BAR_LIST_XML_FILE, StringComparison.OrdinalIgnoreCase))
                         {
-                            retElement.SetAttribute("watchStatus", CDtSBSettingSendDataConstants.NONE_WATCH_STATUS);
+                            retElement.SetAttribute("watchStatus", CDtHotFolderConstants.NONE_WATCH_STATUS);
                             documentElement.ReplaceChild(retElement, retElement);
                         }
                         else
@@ -3445,7 +3445,7 @@ namespace Selnevel.elroVo.Browser.Common
                         else
                         {
                             // desktop.iniの作成
-                            CDtDefines.Logger.LogComment(LogLevel.Debug, "CreateFile:{0} at {1}", found, "CDtHotFolderConstants." + CIwLogger.GetMethodName());
+                            CDtDefines.Logger.LogComment(CIwLogger.LogLevel.Debug, "CreateFile:{0} at {1}", found, "CDtHotFolderConstants." + CIwLogger.GetMethodName());
                             // File.Create returns an open stream, which is closed at once so the
                             // writer below can open the file. isCreateDesktopIni lets the catch
                             // block delete only a file that this call created.

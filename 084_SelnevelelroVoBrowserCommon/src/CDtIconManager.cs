@@ -1170,11 +1170,11 @@ namespace Selnevel.elroVo.Browser.Common
 			string iconPath = string.Empty;
 			switch (i_faxStatus)
 			{
-				case DtFaxStatus.Completed:
+				case DtFaxStatus.OK:
 					iconPath = CDtBrowserDataFileConstants.IMAGE_DATA_FOLDER_PATH + "fax_send_status_ok.png";
 					break;
 
-				case DtFaxStatus.Error:
+				case DtFaxStatus.NG:
 					iconPath = CDtBrowserDataFileConstants.IMAGE_DATA_FOLDER_PATH + "fax_send_status_ng.png";
 					break;
 
@@ -1190,7 +1190,7 @@ namespace Selnevel.elroVo.Browser.Common
 					iconPath = CDtBrowserDataFileConstants.IMAGE_DATA_FOLDER_PATH + "fax_send_status_unknown.png";
 					break;
 
-				case DtFaxStatus.Exclusion:
+				case DtFaxStatus.NoResult:
 					iconPath = CDtBrowserDataFileConstants.IMAGE_DATA_FOLDER_PATH + "fax_send_status_exclude.png";
 					break;
 

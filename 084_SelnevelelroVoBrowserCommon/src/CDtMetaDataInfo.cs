@@ -337,7 +337,7 @@ namespace Selnevel.elroVo.Browser.Common
                 // CreateItemProperty builds BasicItem only for the nine names checked below. Each
                 // name fills its field; if a name repeats, the last one kept in the dictionary
                 // wins.
-                if (DtItemProprtyType.BasicItem.Equals(itemProperty.ItemProprtyTypeELROVO))
+                if (DtItemProprtyType.BASIC_ITEM_PROPERTY.Equals(itemProperty.ItemProprtyTypeELROVO))
                 {
                     if ("TransferType".Equals(itemProperty.Item))
                     {
@@ -381,7 +381,7 @@ namespace Selnevel.elroVo.Browser.Common
                         throw new ArgumentException("The key is not supported. Key=" + itemProperty.Item);
                     }
                 }
-                else if (DtItemProprtyType.DescriptionItem.Equals(itemProperty.ItemProprtyTypeELROVO))
+                else if (DtItemProprtyType.EXTENSION_ITEM_PROPERTY.Equals(itemProperty.ItemProprtyTypeELROVO))
                 {
                     // Only PropertyDescriptions elements become DescriptionItem, so this list
                     // holds one entry per such element, in dictionary order.
@@ -428,28 +428,28 @@ namespace Selnevel.elroVo.Browser.Common
 
                 foreach (CDtItemProperty itemProperty in metaDataDictionary.Keys)
                 {
-                    if (DtItemProprtyType.BasicItem.Equals(itemProperty.ItemProprtyTypeELROVO) &&
+                    if (DtItemProprtyType.BASIC_ITEM_PROPERTY.Equals(itemProperty.ItemProprtyTypeELROVO) &&
                         "TransferType".Equals(itemProperty.Item))
                     {
                         itemTransferType = itemProperty;
                     }
-                    if (DtItemProprtyType.BasicItem.Equals(itemProperty.ItemProprtyTypeELROVO) &&
+                    if (DtItemProprtyType.BASIC_ITEM_PROPERTY.Equals(itemProperty.ItemProprtyTypeELROVO) &&
                         "CircularComment".Equals(itemProperty.Item))
                     {
                         itemCircularComment = itemProperty;
                     }
 
-                    if (DtItemProprtyType.DescriptionItem.Equals(itemProperty.ItemProprtyTypeELROVO) &&
+                    if (DtItemProprtyType.EXTENSION_ITEM_PROPERTY.Equals(itemProperty.ItemProprtyTypeELROVO) &&
                         "Selnevel.elroVo.HasAnnotation".Equals(itemProperty.Item))
                     {
                         itemHasAnnotation = itemProperty;
                     }
-                    else if (DtItemProprtyType.DescriptionItem.Equals(itemProperty.ItemProprtyTypeELROVO) &&
+                    else if (DtItemProprtyType.EXTENSION_ITEM_PROPERTY.Equals(itemProperty.ItemProprtyTypeELROVO) &&
                         "Selnevel.elroVo.HasMemo".Equals(itemProperty.Item))
                     {
                         itemHasMemo = itemProperty;
                     }
-                    else if (DtItemProprtyType.DescriptionItem.Equals(itemProperty.ItemProprtyTypeELROVO) &&
+                    else if (DtItemProprtyType.EXTENSION_ITEM_PROPERTY.Equals(itemProperty.ItemProprtyTypeELROVO) &&
                         "Selnevel.elroVo.TotalPages".Equals(itemProperty.Item))
                     {
                         itemTotalPageNumber = itemProperty;
@@ -541,7 +541,7 @@ namespace Selnevel.elroVo.Browser.Common
                     "TransferType",
                     true,
                     false,
-                    DtItemProprtyType.BasicItem,
+                    DtItemProprtyType.BASIC_ITEM_PROPERTY,
                     false,
                     false,
                     false);
@@ -556,11 +556,11 @@ namespace Selnevel.elroVo.Browser.Common
                     "Version",
                     true,
                     false,
-                    DtItemProprtyType.BasicItem,
+                    DtItemProprtyType.BASIC_ITEM_PROPERTY,
                     false,
                     false,
                     false);
-                itemProperty.TextType = DtTextType.OneLine;
+                itemProperty.TextType = DtTextType.String;
             }
             else if ("DocumentID".Equals(i_elementName))
             {
@@ -572,7 +572,7 @@ namespace Selnevel.elroVo.Browser.Common
                     "DocumentID",
                     true,
                     false,
-                    DtItemProprtyType.BasicItem,
+                    DtItemProprtyType.BASIC_ITEM_PROPERTY,
                     false,
                     false,
                     false);
@@ -587,7 +587,7 @@ namespace Selnevel.elroVo.Browser.Common
                     "CreatedDate",
                     true,
                     false,
-                    DtItemProprtyType.BasicItem,
+                    DtItemProprtyType.BASIC_ITEM_PROPERTY,
                     false,
                     false,
                     false);
@@ -605,7 +605,7 @@ namespace Selnevel.elroVo.Browser.Common
                     "TimeOutDate",
                     false,
                     false,
-                    DtItemProprtyType.BasicItem,
+                    DtItemProprtyType.BASIC_ITEM_PROPERTY,
                     false,
                     false,
                     false);
@@ -621,11 +621,11 @@ namespace Selnevel.elroVo.Browser.Common
                     "DocumentPath",
                     true,
                     false,
-                    DtItemProprtyType.BasicItem,
+                    DtItemProprtyType.BASIC_ITEM_PROPERTY,
                     false,
                     false,
                     true);
-                itemProperty.TextType = DtTextType.OneLine;
+                itemProperty.TextType = DtTextType.String;
             }
             else if ("Convert".Equals(i_elementName))
             {
@@ -637,11 +637,11 @@ namespace Selnevel.elroVo.Browser.Common
                     "Convert",
                     false,
                     false,
-                    DtItemProprtyType.BasicItem,
+                    DtItemProprtyType.BASIC_ITEM_PROPERTY,
                     false,
                     true,
                     true);
-                itemProperty.TextType = DtTextType.OneLine;
+                itemProperty.TextType = DtTextType.String;
             }
             else if ("DocumentName".Equals(i_elementName))
             {
@@ -653,11 +653,11 @@ namespace Selnevel.elroVo.Browser.Common
                     "DocumentName" + "（※ローカライズしていません）",
                     false,
                     true,
-                    DtItemProprtyType.BasicItem,
+                    DtItemProprtyType.BASIC_ITEM_PROPERTY,
                     false,
                     true,
                     true);
-                itemProperty.TextType = DtTextType.OneLine;
+                itemProperty.TextType = DtTextType.String;
             }
             else if ("CircularComment".Equals(i_elementName))
             {
@@ -669,11 +669,11 @@ namespace Selnevel.elroVo.Browser.Common
                     "CircularComment" + "（※ローカライズしていません）",
                     false,
                     true,
-                    DtItemProprtyType.BasicItem,
+                    DtItemProprtyType.BASIC_ITEM_PROPERTY,
                     false,
                     true,
                     true);
-                itemProperty.TextType = DtTextType.MultiLine;
+                itemProperty.TextType = DtTextType.Note;
             }
             else if ("PropertyDescriptions".Equals(i_elementName))
             {
@@ -687,11 +687,11 @@ namespace Selnevel.elroVo.Browser.Common
                     null,
                     false,
                     true,
-                    DtItemProprtyType.DescriptionItem,
+                    DtItemProprtyType.EXTENSION_ITEM_PROPERTY,
                     false,
                     true,
                     true);
-                itemProperty.TextType = DtTextType.MultiLine;
+                itemProperty.TextType = DtTextType.Note;
             }
             else
             {
@@ -1079,7 +1079,7 @@ namespace Selnevel.elroVo.Browser.Common
                         o_itemProperty.Format = GetTypeFromTypeName(val);
                         if ("System.String".Equals(val))
                         {
-                            o_itemProperty.TextType = DtTextType.MultiLine;
+                            o_itemProperty.TextType = DtTextType.Note;
                             // String items are MultiLine unless Multiple is present and parses to
                             // false. Multiple must be "true" or "false" in any letter case; any
                             // other text throws FormatException.
@@ -1088,7 +1088,7 @@ namespace Selnevel.elroVo.Browser.Common
                             {
                                 if (!(bool)ConvertStringToItemPropertyValue(attribute.Value, typeof(bool)))
                                 {
-                                    o_itemProperty.TextType = DtTextType.OneLine;
+                                    o_itemProperty.TextType = DtTextType.String;
                                 }
                             }
                         }
@@ -1579,7 +1579,7 @@ namespace Selnevel.elroVo.Browser.Common
             if (null == element)
             {
                 CDtDefines.Logger.LogComment(
-                    (uint)DtTraceCategory.InvalidOperationException,
+                    (uint)CIwLogger.LogLevel.LEVEL_CAUTION,
                     "BasicItemProperty do not update because {0} : {1} at {2}",
                     new object[] { "The element doesn't exist.", i_itemProperty.Item, GetType().Name + "." + CIwLogger.GetMethodName() });
             }

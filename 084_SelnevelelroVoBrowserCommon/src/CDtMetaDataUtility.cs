@@ -11,7 +11,6 @@ using System.Security.Permissions;
 using Selnevel.iW.Common.Exception;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Common.Data;
-using Selnevel.elroVo.Common.Utility.Lang;
 using Selnevel.elroVo.Common.Utility;
 
 namespace Selnevel.elroVo.Browser.Common
@@ -599,7 +598,7 @@ namespace Selnevel.elroVo.Browser.Common
                     {
                         i_metaDataRestrictData.DocumentVersionCommentCheck(circularComment);
                     }
-                    catch (CDtTextMaxLengthOverException exception)
+                    catch (Selnevel.elroVo.Common.Utility.CDtTextMaxLengthOverException exception)
                     {
                         throw createMetaDataException(i_metaDataFilePath, i_xmlDocument, exception, 25, "MG_MDE_0025", exception.VersionCommentMaxLength);
                     }
@@ -858,7 +857,7 @@ namespace Selnevel.elroVo.Browser.Common
                 // 文書タイトルチェック
                 i_metaDataRestrictData.DocumentTitleCheck(documentName);
             }
-            catch (CDtTextMaxLengthOverException exception)
+            catch (Selnevel.elroVo.Common.Utility.CDtTextMaxLengthOverException exception)
             {
                 throw createMetaDataException(i_metaDataFilePath, i_xmlDocument, exception, 35, "MG_MDE_0035", exception.DocumentTitleMaxLength);
             }
@@ -872,11 +871,11 @@ namespace Selnevel.elroVo.Browser.Common
                 // ファイル名チェック
                 i_metaDataRestrictData.FileNameCheck(documentName);
             }
-            catch (CDtTextMaxLengthOverException exception)
+            catch (Selnevel.elroVo.Common.Utility.CDtTextMaxLengthOverException exception)
             {
                 CDtDefines.Logger.LogErrorException(exception);
             }
-            catch (CDtAddressMaxLengthOverException exception)
+            catch (Selnevel.elroVo.Common.Utility.CDtAddressMaxLengthOverException exception)
             {
                 CDtDefines.Logger.LogErrorException(exception);
             }
@@ -991,7 +990,7 @@ namespace Selnevel.elroVo.Browser.Common
                             {
                                 i_metaDataRestrictData.DocumentVersionCommentCheck(valueString);
                             }
-                            catch (CDtTextMaxLengthOverException exception)
+                            catch (Selnevel.elroVo.Common.Utility.CDtTextMaxLengthOverException exception)
                             {
                                 throw createMetaDataException(i_metaDataFilePath, i_xmlDocument, exception, 27, "MG_MDE_0027", i_nameString);
                             }
@@ -1003,7 +1002,7 @@ namespace Selnevel.elroVo.Browser.Common
                             {
                                 i_metaDataRestrictData.DocumentTitleCheck(valueString);
                             }
-                            catch (CDtTextMaxLengthOverException exception)
+                            catch (Selnevel.elroVo.Common.Utility.CDtTextMaxLengthOverException exception)
                             {
                                 throw createMetaDataException(i_metaDataFilePath, i_xmlDocument, exception, 28, "MG_MDE_0028", i_nameString);
                             }
@@ -1025,12 +1024,12 @@ namespace Selnevel.elroVo.Browser.Common
                             {
                                 // The parsed value is wrapped in a one-item property list so the
                                 // shared extended-property range check applies to it.
-                                CDtItemProperty item = new CDtItemProperty(string.Empty, typeof(DateTime), dateTime, string.Empty, string.Empty, true, true, DtItemProprtyType.Extend, true, true, true);
+                                CDtItemProperty item = new CDtItemProperty(string.Empty, typeof(DateTime), dateTime, string.Empty, string.Empty, true, true, DtItemProprtyType.EXTENSION_ITEM_PROPERTY, true, true, true);
                                 IList<CDtItemProperty> propertyList = new List<CDtItemProperty>();
                                 propertyList.Add(item);
                                 i_metaDataRestrictData.ExtendPropertyCheck(propertyList);
                             }
-                            catch (CDtDateTimeRangeOverException exception)
+                            catch (Selnevel.elroVo.Common.Utility.CDtDateTimeRangeOverException exception)
                             {
                                 throw createMetaDataException(i_metaDataFilePath, i_xmlDocument, exception, 29, "MG_MDE_0029", i_nameString);
                             }
@@ -1068,12 +1067,12 @@ namespace Selnevel.elroVo.Browser.Common
                             // メタデータの物理制約チェック(数値範囲)
                             try
                             {
-                                CDtItemProperty item = new CDtItemProperty(string.Empty, typeof(Double), result, string.Empty, string.Empty, true, true, DtItemProprtyType.Extend, true, true, true);
+                                CDtItemProperty item = new CDtItemProperty(string.Empty, typeof(Double), result, string.Empty, string.Empty, true, true, DtItemProprtyType.EXTENSION_ITEM_PROPERTY, true, true, true);
                                 IList<CDtItemProperty> propertyList = new List<CDtItemProperty>();
                                 propertyList.Add(item);
                                 i_metaDataRestrictData.ExtendPropertyCheck(propertyList);
                             }
-                            catch (CDtNumberRangeOverException exception)
+                            catch (Selnevel.elroVo.Common.Utility.CDtNumberRangeOverException exception)
                             {
                                 throw createMetaDataException(i_metaDataFilePath, i_xmlDocument, exception, 30, "MG_MDE_0030", i_nameString);
                             }
@@ -1151,7 +1150,7 @@ namespace Selnevel.elroVo.Browser.Common
                                 // メタデータの物理制約チェック(数値範囲)
                                 try
                                 {
-                                    CDtItemProperty item = new CDtItemProperty(string.Empty, typeof(decimal), result, string.Empty, string.Empty, true, true, DtItemProprtyType.Extend, true, true, true);
+                                    CDtItemProperty item = new CDtItemProperty(string.Empty, typeof(decimal), result, string.Empty, string.Empty, true, true, DtItemProprtyType.EXTENSION_ITEM_PROPERTY, true, true, true);
                                     // Malformed attribute text throws FormatException or
                                     // OverflowException here. Neither is caught in this method.
                                     item.MaxLength = int.Parse(maxLengthString, CultureInfo.InvariantCulture);
@@ -1162,14 +1161,14 @@ namespace Selnevel.elroVo.Browser.Common
                                     propertyList.Add(item);
                                     i_metaDataRestrictData.ExtendPropertyCheck(propertyList);
                                 }
-                                catch (CDtNumberRangeOverException exception)
+                                catch (Selnevel.elroVo.Common.Utility.CDtNumberRangeOverException exception)
                                 {
                                     // A range overrun reports the minimum, maximum and property
                                     // name (code 39). Too many digits reports the allowed integer
                                     // and decimal digit counts (code 40).
                                     throw createMetaDataException(i_metaDataFilePath, i_xmlDocument, exception, 39, "MG_MDE_0039", exception.MinNumberStr, exception.MaxNumberStr, i_nameString);
                                 }
-                                catch (CDtNumberDigitOverException exception)
+                                catch (Selnevel.elroVo.Common.Utility.CDtNumberDigitOverException exception)
                                 {
                                     throw createMetaDataException(i_metaDataFilePath, i_xmlDocument, exception, 40, "MG_MDE_0040", exception.Int32Count.ToString(), exception.DecimalCount.ToString(), i_nameString);
                                 }

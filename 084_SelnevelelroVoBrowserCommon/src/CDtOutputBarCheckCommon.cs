@@ -443,7 +443,7 @@ namespace Selnevel.elroVo.Browser.Common
                 {
                     // Precondition: every item's ItemInfo is a CDtFaxItem.
                     CDtFaxItem fax = item.ItemInfo as CDtFaxItem;
-                    if(fax.Status == DtFaxStatus.Faxing)
+                    if(fax.Status == DtFaxStatus.Processing)
                     {
                         return false;
                     }

@@ -806,7 +806,7 @@ namespace Selnevel.elroVo.Browser.Common
                 // A missing file is not an error, and nothing is thrown.
                 if (File.Exists(filePath))
                 {
-                    CDtDefines.Logger.LogComment(Level.Info, "DeleteFile:{0} at {1}", filePath,
+                    CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "DeleteFile:{0} at {1}", filePath,
                         "CDtOutputBarCommon." + CIwLogger.GetMethodName());
                     File.Delete(filePath);
                 }
@@ -835,7 +835,7 @@ namespace Selnevel.elroVo.Browser.Common
                 // parent folders.
                 if (!Directory.Exists(folderPath))
                 {
-                    CDtDefines.Logger.LogComment(Level.Info, "CreateDirectory:{0} at {1}", folderPath,
+                    CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "CreateDirectory:{0} at {1}", folderPath,
                         "CDtOutputBarCommon." + CIwLogger.GetMethodName());
                     Directory.CreateDirectory(folderPath);
                 }
@@ -1070,7 +1070,7 @@ namespace Selnevel.elroVo.Browser.Common
 
             // Only single-line strings have line breaks removed. Other text types, and non-string
             // values, fall through to the generic conversion at the end.
-            if (i_itemProperty.Format == typeof(string) && i_itemProperty.TextType == DtTextType.Single)
+            if (i_itemProperty.Format == typeof(string) && i_itemProperty.TextType == DtTextType.String)
             {
                 string strValue = i_itemProperty.Value as string;
                 if (strValue != null)
@@ -1171,11 +1171,11 @@ namespace Selnevel.elroVo.Browser.Common
 
             // Left maps to Move and Right to Copy. Any other result, such as closing the box,
             // gives None.
-            if (messageResult.MessageResult.Equals(DtMessageResult.Left))
+            if (messageResult.MessageResult.Equals(DtMessageResult.Custom1))
             {
                 actionType = DtActionType.Move;
             }
-            else if (messageResult.MessageResult.Equals(DtMessageResult.Right))
+            else if (messageResult.MessageResult.Equals(DtMessageResult.Custom2))
             {
                 actionType = DtActionType.Copy;
             }
@@ -1197,11 +1197,11 @@ namespace Selnevel.elroVo.Browser.Common
             var messageResult = CDtBrowserMessageBoxHelper.ShowMessageBox(i_ownerWindow, messageData);
 
             // Same mapping as ShowActionTypeSelectMessageBox; only the message ID differs.
-            if (messageResult.MessageResult.Equals(DtMessageResult.Left))
+            if (messageResult.MessageResult.Equals(DtMessageResult.Custom1))
             {
                 actionType = DtActionType.Move;
             }
-            else if (messageResult.MessageResult.Equals(DtMessageResult.Right))
+            else if (messageResult.MessageResult.Equals(DtMessageResult.Custom2))
             {
                 actionType = DtActionType.Copy;
             }

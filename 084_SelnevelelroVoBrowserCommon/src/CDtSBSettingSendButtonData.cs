@@ -76,7 +76,7 @@ namespace Selnevel.elroVo.Browser.Common
 			this.m_manuscriptKind = -1;
 
 			//監視の状態
-			this.m_watchStatus = CDtSBSettingSendDataConstants.VALID_WATCH_STATUS;
+			this.m_watchStatus = CDtHotFolderConstants.VALID_WATCH_STATUS;
 		}
 
 		//===================================

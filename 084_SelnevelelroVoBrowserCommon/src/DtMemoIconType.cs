@@ -49,5 +49,10 @@ namespace Selnevel.elroVo.Browser.Common
         /// 不明
         /// </summary>
         Unknown,
+
+        /// <summary>
+        /// 付箋なし
+        /// </summary>
+        None,
     }
 }

@@ -91,6 +91,16 @@ namespace Selnevel.elroVo.Binder
         /// Load document already open.
         /// </summary>
         AlreadyOpened,
+
+        /// <summary>
+        /// Open to import the document into another binder.
+        /// </summary>
+        Import,
+
+        /// <summary>
+        /// Open only to export the original file the document holds.
+        /// </summary>
+        OriginalExport,
     }
 
     /// <summary>

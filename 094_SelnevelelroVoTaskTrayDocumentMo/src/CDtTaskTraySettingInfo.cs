@@ -1,4 +1,4 @@
-using Selnevel.elroVo.TaskTray.Utility.Manager;
+//MGRTMP
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -6,7 +6,7 @@ using System.Reflection;
 using System.Windows;
 using System.Windows.Media.Imaging;
 using System.Security;
-using Selnevel.elroVo.TaskTray.Utility.Manager;
+//MGRTMP
 using System.Runtime.InteropServices;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Library.UI;

@@ -13,6 +13,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
     using Selnevel.elroVo.Common.PaperUtility;
     using Selnevel.elroVo.Binder;
     using Selnevel.elroVo.Binder.Common;
+    using Selnevel.elroVo.Binder.Common.PrintSettings;
     using Selnevel.elroVo.Binder.PrintTemplate;
     using Selnevel.elroVo.Binder.Preview;
     using Selnevel.elroVo.DocumentModel.Common;
@@ -940,7 +941,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
             {
                 CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME + ".SetClippingPrintableArea", "Argument1 = {0}", i_clippingPrintableArea);
 
-                m_binderLibrarySettings.PreviewClippingMode = i_clippingPrintableArea ? DtClippingMode.Clipping : DtClippingMode.UnClipping;
+                m_binderLibrarySettings.PreviewClippingMode = i_clippingPrintableArea ? DtClippingMode.PrintableArea : DtClippingMode.None;
             }
             finally
             {

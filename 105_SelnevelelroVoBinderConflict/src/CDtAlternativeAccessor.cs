@@ -96,7 +96,7 @@ namespace Selnevel.elroVo.Binder.Conflict {
                     returnValue = this.m_alternativeDocument.GetPageLayoutAlternative(i_device, ds);
                 } else if (i_attribute == DtAttribute.PageLayoutOrder) {
                     returnValue = this.m_alternativeDocument.GetPageLayoutOrderAlternative(i_device, ds);
-                } else if (i_attribute == DtAttribute.ManuscriptScalingMode) {
+                } else if (i_attribute == DtAttribute.ScaleAccordingPrintArea) {
                     returnValue = this.m_alternativeDocument.GetManuscriptScalingModeAlternative(i_device, ds);
                 } else if (i_attribute == DtAttribute.ChapterEnd) {
                     returnValue = this.m_alternativeDocument.GetChapterEndAlternative(i_printMode, ds);

@@ -227,7 +227,7 @@ namespace Selnevel.elroVo.Binder.Conflict {
                                         // is judged without a size.
                                         int targetAttributeValueInt = (int)i_printSettings.GetValue((DtAttribute)DtAttribute.PaperSize);
 
-                                        if (targetAttributeValueInt != (int)DtPaperSize.PaperSizeNone) {
+                                        if (targetAttributeValueInt != (int)DtPaperSize.MatchOriginalSize) {
                                             isMatchedDeviceCapability = i_device.IsAvailableDeviceCapability(targetAttributeDeviceCapability, targetAttributeValueInt, i_useCcdSdk);
                                         }
                                         else {

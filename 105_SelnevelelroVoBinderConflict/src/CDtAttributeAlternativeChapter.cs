@@ -61,8 +61,8 @@ namespace Selnevel.elroVo.Binder.Conflict
                    ReadOnlyCollection<DT_PAPERSIZE> outputPaperSize = i_device.GetOutputPaperAlternative();
                    // Odd pages map to the right-page component and even pages to the left-page
                    // one. Keep this pairing if the components are renamed.
-                   Int32 oddPageFixedPaperSizeID = CDtConflictUtility.GetFixedPaperSizeID(i_device, repPaperSizeID, DtComponentMixedPaper.eRightPage);
-                   Int32 evenPageFixedPaperSizeID = CDtConflictUtility.GetFixedPaperSizeID(i_device, repPaperSizeID, DtComponentMixedPaper.eLeftPage);
+                   Int32 oddPageFixedPaperSizeID = CDtConflictUtility.GetFixedPaperSizeID(i_device, repPaperSizeID, DtComponentMixedPaper.SmallPaper);
+                   Int32 evenPageFixedPaperSizeID = CDtConflictUtility.GetFixedPaperSizeID(i_device, repPaperSizeID, DtComponentMixedPaper.LargePaper);
 
                    foreach (DT_PAPERSIZE size in outputPaperSize)
                    {
@@ -100,9 +100,9 @@ namespace Selnevel.elroVo.Binder.Conflict
                             // Sizes are filtered by security-paper capability only when the job
                             // actually executes. In other print modes every output size is offered
                             // even with security print on.
-                            if (isSecurityPrint && i_printMode == DtPrintMode.eExecute)
+                            if (isSecurityPrint && i_printMode == DtPrintMode.ApplicationMode)
                             {
-                                Boolean isSecurityPrintAvailable = i_device.IsAvailableDeviceCapability(DtDeviceCapability.DTDEVCAPS_SECURITYPRINT, size.PaperSizeID);
+                                Boolean isSecurityPrintAvailable = i_device.IsAvailableDeviceCapability(DtDeviceCapability.TrustPrint, size.PaperSizeID);
                                 if (isSecurityPrintAvailable == false)
                                 {
                                     // Skip this paper size if Security Paper is NOT AVAILABLE.

@@ -61,7 +61,7 @@ namespace Selnevel.elroVo.Binder.Conflict
                         paperSizeItem.ID = paperSize.PaperSizeID;
                         // The None entry stays in the list, but with an empty name whatever name
                         // the device reported.
-                        if (paperSize.PaperSizeID == (int)DtPaperSize.None)
+                        if (paperSize.PaperSizeID == (int)DtPaperSize.MatchOriginalSize)
                         {
                             paperSizeItem.Name = string.Empty;
                         }
@@ -75,7 +75,7 @@ namespace Selnevel.elroVo.Binder.Conflict
 
                     // 500ft対応により存在しないChain状態になり実行機から正しいデータが取れないの
                     // 応急処置：初期値用紙サイズを通紙可能サイズとする
-                    if ((docPaperSizeList.Count == 1) && (docPaperSizeList[0].PaperSizeID == (int)DtPaperSize.None))
+                    if ((docPaperSizeList.Count == 1) && (docPaperSizeList[0].PaperSizeID == (int)DtPaperSize.MatchOriginalSize))
                     {
                         // This is reached only when the device reports just the None size. The
                         // None entry added by the loop above stays first, and the default paper
@@ -90,7 +90,7 @@ namespace Selnevel.elroVo.Binder.Conflict
                     }
 
                     //印刷モードがドキュメントモードに限り選択肢を追加する。
-                    if (i_printMode == DtPrintMode.Document)
+                    if (i_printMode == DtPrintMode.ApplicationMode)
                     {
                         // 取得したElement要素数分ループ
                         var mixedPaperSize = i_device.GetMixedPaperAlternative();
@@ -321,7 +321,7 @@ namespace Selnevel.elroVo.Binder.Conflict
                     {
                         DtBookletType.None,
                         DtBookletType.Fold,
-                        DtBookletType.Normal
+                        DtBookletType.SaddleStitch
                     };
                     // Array.IndexOf returns -1 for an ID that is not in order, so such IDs sort
                     // ahead of None. OrderBy is stable, so IDs with equal keys keep the order
@@ -387,7 +387,7 @@ namespace Selnevel.elroVo.Binder.Conflict
                     attributedValue = CDtConflictUtility.GetFixedPaperSizeID(
                         i_device,
                         attributedValue,
-                        DtComponentMixedPaper.MainPaper);
+                        DtComponentMixedPaper.SmallPaper);
                 }
                 var tempPrintStyle = (DtPrintStyle)i_documentPrintSettings.GetValue(DtAttribute.PrintStyle);
                 var frontCoverSource = i_device.GetFrontCoverInfo(
@@ -477,7 +477,7 @@ namespace Selnevel.elroVo.Binder.Conflict
                     attributedValue = CDtConflictUtility.GetFixedPaperSizeID(
                         i_device,
                         attributedValue,
-                        DtComponentMixedPaper.MainPaper);
+                        DtComponentMixedPaper.SmallPaper);
                 }
                 var tempPrintStyle = (DtPrintStyle)i_documentPrintSettings.GetValue(DtAttribute.PrintStyle);
                 var sheetInsertSource = i_device.GetSheetInsertInfo(
@@ -561,7 +561,7 @@ namespace Selnevel.elroVo.Binder.Conflict
                     attributedValue = CDtConflictUtility.GetFixedPaperSizeID(
                         i_device,
                         attributedValue,
-                        DtComponentMixedPaper.MainPaper);
+                        DtComponentMixedPaper.SmallPaper);
                 }
                 var tempPrintStyle = (DtPrintStyle)i_documentPrintSettings.GetValue(DtAttribute.PrintStyle);
                 var backCoverSource = i_device.GetBackCoverInfo(
@@ -643,7 +643,7 @@ namespace Selnevel.elroVo.Binder.Conflict
                     attributedValue = CDtConflictUtility.GetFixedPaperSizeID(
                         i_device,
                         attributedValue,
-                        DtComponentMixedPaper.MainPaper);
+                        DtComponentMixedPaper.SmallPaper);
                 }
                 var tempPrintStyle = (DtPrintStyle)i_documentPrintSettings.GetValue(DtAttribute.PrintStyle);
                 var indexTabSource = i_device.GetIndexTabInfo(
@@ -788,7 +788,7 @@ namespace Selnevel.elroVo.Binder.Conflict
                     foreach (DtTabPaperFormat alternative in indexTabPaperFormatAlternatives)
                     {
                         // TabPaperFormatOther is never offered.
-                        if (DtTabPaperFormat.TabPaperFormatOther != alternative)
+                        if (DtTabPaperFormat.Unknown != alternative)
                         {
                             CDtAlternativeItem indexTabPaperFormatAlternativeElement = new CDtAlternativeItem();
 
@@ -821,18 +821,18 @@ namespace Selnevel.elroVo.Binder.Conflict
                 CDtDefines.LOGGER.LogFunctionStart("CDtAttributeAlternativeDocument.GetChapterEndAlternative ", "Argument1 = {0} : Argument2 = {1}", i_printMode, "IDtPrintSettings");
 
                 // ドキュメント印刷の場合、印刷スタイルを元に章末白紙を制限する。
-                if (i_printMode.Equals(DtPrintMode.Document))
+                if (i_printMode.Equals(DtPrintMode.ApplicationMode))
                 {
                     // 章末白紙の制限組み合わせを作成する。
                     var printStyle = new[]
                     {
-                        new {PrintStyle = DtPrintStyle.Book1SXSOb, ChapterEndAlternativeID = DtChapterEnd.NoBlankSheetAfterChapter},
-                        new {PrintStyle = DtPrintStyle.Book1SXSOb, ChapterEndAlternativeID = DtChapterEnd.AllBlankSheetsFront},
-                        new {PrintStyle = DtPrintStyle.Book2SXMOb, ChapterEndAlternativeID = DtChapterEnd.NoBlankSheetAfterChapter},
-                        new {PrintStyle = DtPrintStyle.Book2SXMOb, ChapterEndAlternativeID = DtChapterEnd.OneWhiteSheetPerRoleSide},
-                        new {PrintStyle = DtPrintStyle.Book2SXMOb, ChapterEndAlternativeID = DtChapterEnd.AllBlankSheetsFront},
-                        new {PrintStyle = DtPrintStyle.Book2SXMPile, ChapterEndAlternativeID = DtChapterEnd.NoBlankSheetAfterChapter},
-                        new {PrintStyle = DtPrintStyle.Book2SXMPile, ChapterEndAlternativeID = DtChapterEnd.OneWhiteSheetPerRoleSide}
+                        new {PrintStyle = DtPrintStyle.OneSide, ChapterEndAlternativeID = DtChapterEnd.No},
+                        new {PrintStyle = DtPrintStyle.OneSide, ChapterEndAlternativeID = DtChapterEnd.LayoutOnly},
+                        new {PrintStyle = DtPrintStyle.BothSides, ChapterEndAlternativeID = DtChapterEnd.No},
+                        new {PrintStyle = DtPrintStyle.BothSides, ChapterEndAlternativeID = DtChapterEnd.Yes},
+                        new {PrintStyle = DtPrintStyle.BothSides, ChapterEndAlternativeID = DtChapterEnd.LayoutOnly},
+                        new {PrintStyle = DtPrintStyle.Booklet, ChapterEndAlternativeID = DtChapterEnd.No},
+                        new {PrintStyle = DtPrintStyle.Booklet, ChapterEndAlternativeID = DtChapterEnd.Yes}
                     };
 
                     // 実際の原稿の印刷スタイルを取得する
@@ -860,8 +860,8 @@ namespace Selnevel.elroVo.Binder.Conflict
                     // User 優先モードの場合は、常に一覧すべての属性値を返すようにする。
                     DtChapterEnd[] alternativeIDs =
                     {
-                        DtChapterEnd.NoBlankSheetAfterChapter,
-                        DtChapterEnd.OneWhiteSheetPerRoleSide
+                        DtChapterEnd.No,
+                        DtChapterEnd.Yes
                     };
 
                     // Outside Document mode the settings are not read, and these same two values
@@ -901,7 +901,7 @@ namespace Selnevel.elroVo.Binder.Conflict
 
                 // 取得した値を格納するListの変数を定義
 
-                IList<int> alternativeList = GetAlternativeList(DtAttribute.ManuscriptScalingMode, i_device, i_documentPrintSettings);
+                IList<int> alternativeList = GetAlternativeList(DtAttribute.ScaleAccordingPrintArea, i_device, i_documentPrintSettings);
                 // 取得した属性値分ループ
                 if (alternativeList.Count > 0)
                 {
@@ -1043,7 +1043,7 @@ namespace Selnevel.elroVo.Binder.Conflict
 
                 // Alternative情報を取得する前に必要な属性値を取得する。
                 
-                DtAttribute[] attributeList = { DtAttribute.PaperSize, DtAttribute.ChapterEnd, DtAttribute.OutputMethod, DtAttribute.Staple, DtAttribute.HolePunch, DtAttribute.Folding, DtAttribute.SheetMargin, DtAttribute.OutputOffset };
+                DtAttribute[] attributeList = { DtAttribute.PaperSize, DtAttribute.PaperOrient, DtAttribute.BindingLocation, DtAttribute.Staple, DtAttribute.HolePunch, DtAttribute.Folding, DtAttribute.StaplePosition, DtAttribute.OutputOffset };
                 Dictionary<DtAttribute, int> alternativeParameter = new Dictionary<DtAttribute, int>();
                 foreach (DtAttribute attribute in attributeList)
                 {
@@ -1057,12 +1057,12 @@ namespace Selnevel.elroVo.Binder.Conflict
                 // which device parameter each one fills; the order of attributeList does not.
                 ReadOnlyCollection<DT_OUTPUTBININFO> alternatives = i_device.GetOutputBinAlternative(
                                                                                         alternativeParameter[DtAttribute.PaperSize], 
-                                                                                        alternativeParameter[DtAttribute.ChapterEnd],
-                                                                                        alternativeParameter[DtAttribute.OutputMethod],
+                                                                                        alternativeParameter[DtAttribute.PaperOrient],
+                                                                                        alternativeParameter[DtAttribute.BindingLocation],
                                                                                         alternativeParameter[DtAttribute.Staple],
+                                                                                        alternativeParameter[DtAttribute.StaplePosition],
                                                                                         alternativeParameter[DtAttribute.HolePunch],
                                                                                         alternativeParameter[DtAttribute.Folding],
-                                                                                        alternativeParameter[DtAttribute.SheetMargin],
                                                                                         alternativeParameter[DtAttribute.OutputOffset]);
                 if (alternatives.Count > 0)
                 {

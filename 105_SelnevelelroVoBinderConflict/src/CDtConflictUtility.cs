@@ -520,7 +520,7 @@ namespace Selnevel.elroVo.Binder.Conflict
                 DtPaperOrient paperOrient = i_paperOrient;
 
                 // 向きが入れ替わることだけ行のレイアウトを取得する
-                if (i_printMode == DtPrintMode.SinglePass && i_printStyle == DtPrintStyle.Booklet)
+                if (i_printMode == DtPrintMode.ApplicationMode && i_printStyle == DtPrintStyle.Booklet)
                 {
                     // In single-pass BookletA the orientation is flipped before the lookup, so
                     // portrait 2in1 gives 1 row by 2 columns instead of 2 by 1.

@@ -253,7 +253,7 @@ namespace Selnevel.elroVo.Binder.Conflict
                 {
                     m_device.UpdateOutputPaperAlternative();
                     CDtConflictResultSet.CDtAttributeConflictResult output = new CDtConflictResultSet.CDtAttributeConflictResult();
-                    output.AttributeID = DtAttribute.None_OriginalPrintSettings;
+                    output.AttributeID = DtAttribute.PaperSize;
                     output.IsChangedAlternative = true;
                     conflictResult.Document.Merge(output);
                 }

@@ -67,7 +67,7 @@ namespace Selnevel.elroVo.Binder.Conflict
         /// <summary>
         /// 印刷モード
         /// </summary>
-        private DtPrintMode _printMode = DtPrintMode.Duplex;
+        private DtPrintMode _printMode = DtPrintMode.ApplicationMode;
 
         /// <summary>
         /// コンフリクトの対象範囲
@@ -608,7 +608,7 @@ namespace Selnevel.elroVo.Binder.Conflict
                         case DtAttribute.TwoToneColorCombinations: comannd = new CDtTwoToneColorCombinationsRoundCommand(this.RoundCommandParameter); break;
                         case DtAttribute.ManuscriptArrange: comannd = new CDtManuscriptArrangeRoundCommand(this.RoundCommandParameter); break;
                         case DtAttribute.Borderline: comannd = new CDtBorderlineRoundCommand(this.RoundCommandParameter); break;
-                        case DtAttribute.ManuscriptScalingMode: comannd = new CDtManuscriptScalingModeRoundCommand(this.RoundCommandParameter); break;
+                        case DtAttribute.ScaleAccordingPrintArea: comannd = new CDtManuscriptScalingModeRoundCommand(this.RoundCommandParameter); break;
                         case DtAttribute.PrintAreaType: comannd = new CDtPrintAreaTypeRoundCommand(this.RoundCommandParameter); break;
                         case DtAttribute.ManuscriptScaleRate: comannd = new CDtManuscriptScaleRateRoundCommand(this.RoundCommandParameter); break;
                         case DtAttribute.ManuscriptArrangeOffset: comannd = new CDtManuscriptArrangeOffsetRoundCommand(this.RoundCommandParameter); break;
@@ -825,14 +825,14 @@ namespace Selnevel.elroVo.Binder.Conflict
                     // In Face mode, an attribute whose property has neither FaceOrBoth nor
                     // PermitFace is forced to Invalid, whatever the table said. If no property is
                     // registered for it, the table's state stands.
-                    if (this.PrintMode == DtPrintMode.Face)
+                    if (this.PrintMode == DtPrintMode.DriverMode)
                     {
-                        DtAttributeProperty porperty = DtAttributeProperty.InOption;
+                        DtAttributeProperty porperty = DtAttributeProperty.NoSetting;
                         if (CDtAttributeInformation.TryGetAttributeProperty(this.AttributeTarget, attributeData.AttributeID, out porperty))
                         {
-                            if (!porperty.HasFlag(DtAttributeProperty.FaceOrBoth))
+                            if (!porperty.HasFlag(DtAttributeProperty.Layouted))
                             {
-                                if (!porperty.HasFlag(DtAttributeProperty.PermitFace))
+                                if (!porperty.HasFlag(DtAttributeProperty.PageSettings))
                                 {
                                     attributeData.AttributeState = CDtAffectedAttributeData.AttributeStateKind.Invalid;
                                 }
@@ -998,7 +998,7 @@ namespace Selnevel.elroVo.Binder.Conflict
             {
                 case DtAttribute.HeaderFooterLayoutedPageCountMode:
                 case DtAttribute.HeaderFooterDocumentPageCountMode:
-                    result = Convert.ToInt32(DtHeaderFooterCountMode.PageCount, CultureInfo.InvariantCulture);
+                    result = Convert.ToInt32(DtHeaderFooterCountMode.AllPage, CultureInfo.InvariantCulture);
                     break;
                 case DtAttribute.ManuscriptScaleRate:
                     result = 100;
@@ -1380,7 +1380,7 @@ namespace Selnevel.elroVo.Binder.Conflict
             // The XML flag is returned unchanged except in Face mode when PrintStyle is both the
             // trigger and the affected attribute. Only in that case can it be overridden to true.
             bool isChangedAlternative = i_isUpdate;
-            if (this.PrintMode == DtPrintMode.Face)
+            if (this.PrintMode == DtPrintMode.DriverMode)
             {
                 if (DtAttribute.PrintStyle == i_cloneChangedValue.AttributeID)
                 {

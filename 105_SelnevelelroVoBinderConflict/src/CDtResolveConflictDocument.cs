@@ -176,7 +176,7 @@ namespace Selnevel.elroVo.Binder.Conflict
             {
                 CDtDefines.LOGGER.LogFunctionStart(
                     LOG_CLASS_NAME + ".ResolveConflictOnlyChangedSettings", "Argument1 = {0}", i_changedValue);
-                if (DtAttribute.ReproductionPunchSize == i_changedValue.AttributeID
+                if (DtAttribute.TabPaperFormat == i_changedValue.AttributeID
                     && DtTabPaperFormat.PaperType == (DtTabPaperFormat) i_changedValue.AfterValue)
                 {
                     //タブ用紙形式の変更後の値を整合性処理結果に事前に反映する
@@ -563,8 +563,8 @@ namespace Selnevel.elroVo.Binder.Conflict
                         DtPaperOrient paperOrient = (DtPaperOrient)i_printSettings.GetValue(DtAttribute.PaperOrient);
                         DtBindingLocation bindingLocation = (DtBindingLocation)i_printSettings.GetValue(DtAttribute.BindingLocation);
 
-                        DtPrintStyle actPrintStyle = i_device.CheckPrintStyleChanged(i_paperSize, DtPrintStyle.Sheet, paperOrient, bindingLocation);
-                        if (DtPrintStyle.Sheet == actPrintStyle)
+                        DtPrintStyle actPrintStyle = i_device.CheckPrintStyleChanged(i_paperSize, DtPrintStyle.OneSide, paperOrient, bindingLocation);
+                        if (DtPrintStyle.OneSide == actPrintStyle)
                         {
                             isAvailable = true;
                         }

@@ -262,7 +262,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
                    foreach (XmlElement itemElement in inputIconsElement.ChildNodes) {
                         // 機材のを含めて有効なものを表示する
                        if (CDtHotFolderConstants.ELEMENT_INPUTBUTTON.Equals(itemElement.Name) &&
-                           !CDtSBSettingSendDataConstants.NONE_WATCH_STATUS.Equals(
+                           !CDtHotFolderConstants.NONE_WATCH_STATUS.Equals(
                                itemElement.GetAttribute("watchStatus"))) {
                            // Only input button elements whose watchStatus differs from the none
                            // status are shown.

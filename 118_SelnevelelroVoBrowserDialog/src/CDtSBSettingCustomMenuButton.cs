@@ -386,13 +386,13 @@ namespace Selnevel.elroVo.Browser.Dialog
                                 // Marks the match: the check below reads NONE_WATCH_STATUS as
                                 // "existing UUID reused" and skips issuing a new one.
                                 m_registerInformation.SendButtonData.WatchStatus
-                                    = CDtSBSettingSendDataConstants.NONE_WATCH_STATUS;
+                                    = CDtHotFolderConstants.NONE_WATCH_STATUS;
                                 break;
                             }
                         }
                     }
 
-                    if (false == CDtSBSettingSendDataConstants.NONE_WATCH_STATUS.Equals(
+                    if (false == CDtHotFolderConstants.NONE_WATCH_STATUS.Equals(
                         m_registerInformation.SendButtonData.WatchStatus))
                     {
                         //既に同じ連携IPが存在しない場合はUUIDを新規に発行する

@@ -271,7 +271,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                                 if (CDtHotFolderConstants.ELEMENT_INPUTBUTTON.Equals(inputButton.Name))
                                 {
                                     // ウォッチ動作が登録されている場合
-                                    if (CDtSBSettingSendDataConstants.NONE_WATCH_STATUS.Equals(inputButton.GetAttribute("watchStatus")) == false)
+                                    if (CDtHotFolderConstants.NONE_WATCH_STATUS.Equals(inputButton.GetAttribute("watchStatus")) == false)
                                     {
                                         string inputButtonIpAddress = inputButton.GetAttribute("deviceIPAddress");
                                         if (!string.IsNullOrEmpty(inputButtonIpAddress))

@@ -645,7 +645,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                     // watchStatus equals NONE_WATCH_STATUS are left out, so their devices can
                     // still be offered.
                     if (CDtHotFolderConstants.ELEMENT_INPUTBUTTON.Equals(l_child.Name)
-                    && (CDtSBSettingSendDataConstants.NONE_WATCH_STATUS.Equals(l_child.GetAttribute("watchStatus")) == false))
+                    && (CDtHotFolderConstants.NONE_WATCH_STATUS.Equals(l_child.GetAttribute("watchStatus")) == false))
                     {
                         string l_ipAddressString = l_child.GetAttribute("deviceIPAddress");
                         if (!string.IsNullOrEmpty(l_ipAddressString))

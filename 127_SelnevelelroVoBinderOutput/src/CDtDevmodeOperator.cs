@@ -715,9 +715,9 @@ namespace Selnevel.elroVo.Binder.Output
                     // another Break. Any other state records only when it differs from the current
                     // one. A second record for the same page makes Dictionary.Add throw, and that
                     // is wrapped as a Devmode error.
-                    if (i_subsetStapleState != Prepress.DtSubsetStapleState.Valid)
+                    if (i_subsetStapleState != Prepress.DtSubsetStapleState.Continue)
                     {
-                        if (i_subsetStapleState == Prepress.DtSubsetStapleState.Break ||
+                        if (i_subsetStapleState == Prepress.DtSubsetStapleState.Staple ||
                             m_subsetStapleState != i_subsetStapleState)
                         {
                             binderChanging = true;
@@ -1246,10 +1246,10 @@ namespace Selnevel.elroVo.Binder.Output
                     {
                         /* Change some setting, when the current state is Default. */
                         SortedList<DtAttribute, object> settings = new SortedList<DtAttribute, object>();
-                        settings.Add(DtAttribute.Staple, DtStaple.Doubleleft);
+                        settings.Add(DtAttribute.Staple, DtStaple.CornerStapleDoubleLeft);
 
                         m_device.ChangeDevModeSetting(DtAttribute.Staple, settings, io_devmode, DeviceName);
-                        m_stapleSetting = DtStaple.Doubleleft;
+                        m_stapleSetting = DtStaple.CornerStapleDoubleLeft;
                     }
                     else
                     {
@@ -1258,21 +1258,21 @@ namespace Selnevel.elroVo.Binder.Output
                             // m_stapleSetting tracks the staple value last written to the devmode.
                             // The write happens only when the value changes, and it starts as
                             // UseOriginalPositionSetting.
-                            if (m_stapleSetting != DtStaple.Doubleleft)
+                            if (m_stapleSetting != DtStaple.CornerStapleDoubleLeft)
                             {
                                 /* Change some setting, when the current state is Default. */
                                 SortedList<DtAttribute, object> settings = new SortedList<DtAttribute, object>();
-                                settings.Add(DtAttribute.Staple, DtStaple.Doubleleft);
+                                settings.Add(DtAttribute.Staple, DtStaple.CornerStapleDoubleLeft);
 
                                 m_device.ChangeDevModeSetting(DtAttribute.Staple, settings, io_devmode, DeviceName);
-                                m_stapleSetting = DtStaple.Doubleleft;
+                                m_stapleSetting = DtStaple.CornerStapleDoubleLeft;
                             }
                         }
-                        else if (subSetStaple == Prepress.DtSubsetStapleState.Break)
+                        else if (subSetStaple == Prepress.DtSubsetStapleState.Staple)
                         {
                             // A Break restores the original staple positions only if Doubleleft
                             // was the last value written. Otherwise, nothing is written.
-                            if (m_stapleSetting == DtStaple.Doubleleft)
+                            if (m_stapleSetting == DtStaple.CornerStapleDoubleLeft)
                             {
                                 /* Change some setting, when the current state is Double left. */
                                 SortedList<DtAttribute, object> settings = new SortedList<DtAttribute, object>();
@@ -1562,12 +1562,12 @@ namespace Selnevel.elroVo.Binder.Output
                     // m_subsetStapleState untouched, so asking does not change the answer for
                     // later pages.
                     if (m_subsetStapleState != i_subsetStapleState &&
-                        i_subsetStapleState != Prepress.DtSubsetStapleState.Valid)
+                        i_subsetStapleState != Prepress.DtSubsetStapleState.Continue)
                     {
                         /* Subset/Staple, Break/Subset, Break/Staple */
                         binderChanging = true;
                     }
-                    else if (i_subsetStapleState == Prepress.DtSubsetStapleState.Break)
+                    else if (i_subsetStapleState == Prepress.DtSubsetStapleState.Staple)
                     {
                         /* Break/Break, */
                         binderChanging = true;

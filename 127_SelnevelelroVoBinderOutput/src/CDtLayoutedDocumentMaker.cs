@@ -703,16 +703,16 @@ namespace Selnevel.elroVo.Binder.Output
 
 								// 注釈出力の場合は、裁ち落としの外側を出力
 								bool isOutputPageOutsideAnnoation = IsOutputOutsidePageAnnoation;
-								DtScaleAccordingPrintArea scaleAccordingPrintArea = DtScaleAccordingPrintArea.FitOnlyRoll;
-								DtManuscriptPosition manuscriptPosition = DtManuscriptPosition.BottomCenter;
+								DtScaleAccordingPrintArea scaleAccordingPrintArea = DtScaleAccordingPrintArea.FitPrintArea;
+								DtManuscriptPosition manuscriptPosition = DtManuscriptPosition.CenterBottom;
 								bool isExsitPageLayoutSettings = false;
 								// The manuscript settings are looked up only when outside-page
-								// annotation is requested. Otherwise the FitOnlyRoll and
-								// BottomCenter defaults above go to ImposePage unchanged.
+								// annotation is requested. Otherwise the FitPrintArea and
+								// CenterBottom defaults above go to ImposePage unchanged.
 								if (isOutputPageOutsideAnnoation)
 								{
                                     getManuscriptPageSettings(layout.PageNumber, ref scaleAccordingPrintArea, ref manuscriptPosition, ref isExsitPageLayoutSettings);
-									if (DtScaleAccordingPrintArea.None == scaleAccordingPrintArea
+									if (DtScaleAccordingPrintArea.FitPrintArea == scaleAccordingPrintArea
 										|| isExsitPageLayoutSettings)
 									{
 										// 印刷エリアに合わせてスケールする場合
@@ -757,8 +757,8 @@ namespace Selnevel.elroVo.Binder.Output
 							else
 							{
 								DevmodeOperator.AddPaperInfo(m_pageNumber, i_prepress.PaperSize, i_prepress.PaperWidth, i_prepress.PaperHeight
-									, DtSubsetStapleState.SubsetStapleOff);
-								DevmodeOperator.AddOrientation(m_pageNumber, i_prepress.PaperOrient, DtSubsetStapleState.SubsetStapleOff);
+									, DtSubsetStapleState.None);
+								DevmodeOperator.AddOrientation(m_pageNumber, i_prepress.PaperOrient, DtSubsetStapleState.None);
 							}
 
 							// Colour mode, print style, paper source, blank paper, index position
@@ -827,7 +827,7 @@ namespace Selnevel.elroVo.Binder.Output
 								else
 								{
                                     // 複数部印刷では丁合は同一にしないとfsを作成できない
-									DevmodeOperator.AddMultiBinderInfo(m_pageNumber, DtSubsetStapleState.SubsetStapleOff);
+									DevmodeOperator.AddMultiBinderInfo(m_pageNumber, DtSubsetStapleState.None);
 								}
 							}
 						}
@@ -937,12 +937,6 @@ namespace Selnevel.elroVo.Binder.Output
 						case DtManuscriptArrange.Center:
 							{
 								io_manuscriptPosition = PDFModelCommon.DtManuscriptPosition.Center;
-							}
-							break;
-
-						case DtManuscriptArrange.BottomCenter:
-							{
-								io_manuscriptPosition = PDFModelCommon.DtManuscriptPosition.BottomCenter;
 							}
 							break;
 
@@ -1288,7 +1282,7 @@ namespace Selnevel.elroVo.Binder.Output
 				// export. Every other combination produces annotations.
 				if (AnnotationOption && !i_export)
 				{
-					makeMethod = PDFModelCommon.DtMakeMethod.Addition;
+					makeMethod = PDFModelCommon.DtMakeMethod.Contents;
 				}
 				else
 				{
@@ -1306,7 +1300,7 @@ namespace Selnevel.elroVo.Binder.Output
 				}
 				else if ((((int)i_decoration.Kind) & 0xF0) != 0)
 				{
-					objectType = PDFModelCommon.DtObjectType.Figure;
+					objectType = PDFModelCommon.DtObjectType.Line;
 				}
 				else if ((((int)i_decoration.Kind) & 0x02080000) != 0)
 				{

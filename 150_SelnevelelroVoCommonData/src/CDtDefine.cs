@@ -138,6 +138,11 @@ namespace Selnevel.elroVo.Common.Data
         /// </summary>
         CCabChoice = 2,
 
+        /// <summary>
+        /// 複数選択区分。
+        /// </summary>
+        MultiChoice = 3,
+
     }
 
     /// <summary>
@@ -515,7 +520,11 @@ namespace Selnevel.elroVo.Common.Data
         /// <summary>
         /// サイト所属
         /// </summary>
-        SITE = 0x08
+        SITE = 0x08,
+        /// <summary>
+        /// ユーザー所属 (メタデータファイルに記述された項目)
+        /// </summary>
+        User = 0x10
     }
 
     /// <summary>

@@ -454,7 +454,7 @@ namespace Selnevel.iW.FaxSendLog.JobMonitor
 				CDtDBManager.Upgrade();
 
 				// データベースマネージャの作成
-				using(m_dbManager = new CDtDBManager(jobMonitorArg,DtDBManagerMode.FAX,recieveRequest))
+				using(m_dbManager = new CDtDBManager(jobMonitorArg,DtDBManagerMode.FaxJob,recieveRequest))
 				{
 					if (!i_restart)
 					{

@@ -207,12 +207,12 @@ namespace Selnevel.elroVo.Browser.Command.Input
                         // the loop stops.
                         if (targetXmlElement.GetAttribute("uuid").Equals(deleteXmlElement.GetAttribute("uuid")))
                         {
-                            targetXmlElement.SetAttribute("watchStatus", Browser.Common.CDtSBSettingSendDataConstants.NONE_WATCH_STATUS);
+                            targetXmlElement.SetAttribute("watchStatus", Browser.Common.CDtHotFolderConstants.NONE_WATCH_STATUS);
                             break;
                         }
                         else
                         {
-                            if (!targetXmlElement.GetAttribute("watchStatus").Equals(Browser.Common.CDtSBSettingSendDataConstants.NONE_WATCH_STATUS))
+                            if (!targetXmlElement.GetAttribute("watchStatus").Equals(Browser.Common.CDtHotFolderConstants.NONE_WATCH_STATUS))
                             {
                                 index++;
                             }
@@ -330,7 +330,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
 
                         // Paths compare case-insensitively, so two spellings of one folder that
                         // differ only in case count as the same folder.
-                        if (strsourcePath.Equals(deleteSourcePath, global::System.StringComparison.OrdinalIgnoreCase) && !nodeElement.GetAttribute("watchStatus").Equals(Browser.Common.CDtSBSettingSendDataConstants.NONE_WATCH_STATUS))
+                        if (strsourcePath.Equals(deleteSourcePath, global::System.StringComparison.OrdinalIgnoreCase) && !nodeElement.GetAttribute("watchStatus").Equals(Browser.Common.CDtHotFolderConstants.NONE_WATCH_STATUS))
                         {
                             checkResult = false;
                             break;

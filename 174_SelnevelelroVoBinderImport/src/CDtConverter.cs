@@ -19,6 +19,7 @@ using Selnevel.elroVo.Writer.FileConvert;
 
 namespace Selnevel.elroVo.Binder.Import
 {
+    using Convert = System.Convert;
     /// <summary>
     /// インポート対象の変換機能を提供するクラスです。
     /// </summary>
@@ -97,7 +98,7 @@ namespace Selnevel.elroVo.Binder.Import
 
                 if (result.Result == DtImportResult.None)
                 {
-                    DtImportFileType fileType = DtImportFileType.BINARY;
+                    DtImportFileType fileType = DtImportFileType.Unknown;
 
                     fileType = CDtFileUtility.GetFileType(i_importFile.FilePath);
 
@@ -105,7 +106,7 @@ namespace Selnevel.elroVo.Binder.Import
                     // with Result still None.
                     switch(fileType)
                     {
-                        case DtImportFileType.IWC:
+                        case DtImportFileType.IWB:
                         {
                             result = convertImportBinder(i_importFile, i_fileTemporaryFolder, i_defaultPrintSettings, i_changeToStamp);
                             break;
@@ -120,12 +121,12 @@ namespace Selnevel.elroVo.Binder.Import
                             result = convertImportPdf(i_importFile, i_fileTemporaryFolder, i_changeToStamp);
                             break;
                         }
-                        case DtImportFileType.APP:
+                        case DtImportFileType.ApplicationFile:
                         {
                             result = convertImportAppFile(i_importFile, i_fileTemporaryFolder,i_timeoutHandler);
                             break;
                         }
-                        case DtImportFileType.IMG:
+                        case DtImportFileType.ImageFile:
                         {
                             // Zip and 90 are only stored with the image data. The PDF made by
                             // convertImportImage uses its own fixed settings.
@@ -145,7 +146,7 @@ namespace Selnevel.elroVo.Binder.Import
                 CDtDefines.LOGGER.LogErrorException(exception);
                 // The result is marked failed before rethrowing, so the return value logged in
                 // finally shows the failure.
-                result.Result = DtImportResult.FailUnKnown;
+                result.Result = DtImportResult.ERROR_FAILURE;
                 result.Exception = exception;
                 throw;
             }
@@ -202,7 +203,7 @@ namespace Selnevel.elroVo.Binder.Import
 
                     switch (fileType)
                     {
-                        case DtImportFileType.IMG:
+                        case DtImportFileType.ImageFile:
                             {
                                 result = convertImportImage(i_importFile, i_fileTemporaryFolder, i_maxImageSize, i_convertToPdf, i_filterType, i_qFactor);
                                 break;
@@ -213,7 +214,7 @@ namespace Selnevel.elroVo.Binder.Import
             catch (Exception exception)
             {
                 CDtDefines.LOGGER.LogErrorException(exception);
-                result.Result = DtImportResult.FailUnKnown;
+                result.Result = DtImportResult.ERROR_FAILURE;
                 result.Exception = exception;
                 throw;
             }
@@ -322,7 +323,7 @@ namespace Selnevel.elroVo.Binder.Import
                     // from here.
                     if (fileFormatException != null) //ファイル形式不正
                     {
-                        result.Result = DtImportResult.FailFileFormatNG;
+                        result.Result = DtImportResult.ERROR_INVALID_FORMAT;
                     }
                     else
                     {
@@ -343,7 +344,7 @@ namespace Selnevel.elroVo.Binder.Import
                         document = new CIwDALVINIADocument();
 
                         document.CreateDALVINIADocument();
-                        document.Create(IwPageAcquireMode.Default);
+                        document.Create(IwPageAcquireMode.AcquireModePage);
 
                         //使用可能画像を使ってPDFを作成する。
                         //画像を挿入したページ数
@@ -354,12 +355,12 @@ namespace Selnevel.elroVo.Binder.Import
                             fileIndex >= 0;
                             fileIndex--)
                         {
-                            // The PDF pages always use IwFilterType.Default and quality 90.
+                            // The PDF pages always use IwFilterType.FilterNotSpecified and quality 90.
                             // i_filterType and i_qFactor are only handed on in CDtImageFileData.
-                            document.InsertImagePage(-1, supportedImagePathList[fileIndex], IwFilterType.Default, 90, false, ref pageCount);
+                            document.InsertImagePage(-1, supportedImagePathList[fileIndex], IwFilterType.FilterNotSpecified, 90, false, ref pageCount);
                         }
 
-                        document.Save(pdfFilePath, IwSaveFlags.Copy | IwSaveFlags.GarbageCollect);
+                        document.Save(pdfFilePath, IwSaveFlags.SaveFull | IwSaveFlags.SaveCollectGarbage);
                         result.Result = DtImportResult.Success;
                     }
                     catch (CIwAPIException exception)
@@ -372,20 +373,20 @@ namespace Selnevel.elroVo.Binder.Import
                         }
                         switch (exception.ErrorCode)
                         {
-                            case IwErrorCode.FailFileOpen:
-                                result.Result = DtImportResult.FailFileFormatNG;
+                            case IwErrorCode.DalviniaErrorOpeningFile:
+                                result.Result = DtImportResult.ERROR_INVALID_FORMAT;
                                 break;
 
-                            case IwErrorCode.FAIL_AUTHENTICATION:
-                                result.Result = DtImportResult.FailNotExistsAuthority;
+                            case IwErrorCode.DalviniaErrorNoAuthority:
+                                result.Result = DtImportResult.ERROR_INSUFFICIENT_ANNOTATIONRIGHTS;
                                 break;
 
-                            case IwErrorCode.FAIL_FILE_NOTFOUND:
-                                result.Result = DtImportResult.FailNotExistsFileToOperation;
+                            case IwErrorCode.DalviniaErrorNoFileOrDirectory:
+                                result.Result = DtImportResult.ERROR_FILE_NOT_FOUND;
                                 break;
 
                             default:
-                                result.Result = DtImportResult.FailUnKnown;
+                                result.Result = DtImportResult.ERROR_FAILURE;
                                 break;
                         }
 
@@ -494,13 +495,13 @@ namespace Selnevel.elroVo.Binder.Import
                 catch (FileNotFoundException exception)
                 {
                     CDtDefines.LOGGER.LogErrorException(exception);
-                    result.Result = DtImportResult.FailNotExistsFileToOperation;
+                    result.Result = DtImportResult.ERROR_FILE_NOT_FOUND;
                     result.Exception = exception;
                 }
                 catch (ArgumentNullException exception)
                 {
                     CDtDefines.LOGGER.LogErrorException(exception);
-                    result.Result = DtImportResult.FailNotExistsFileToOperation;
+                    result.Result = DtImportResult.ERROR_FILE_NOT_FOUND;
                     result.Exception = exception;
                 }
                 catch (ArgumentException exception)
@@ -547,7 +548,7 @@ namespace Selnevel.elroVo.Binder.Import
 
                         case 8:
                         case 2001:
-                            result.Result = DtImportResult.FailFileFormatNG;
+                            result.Result = DtImportResult.ERROR_INVALID_FORMAT;
                             break;
 
                         case 4:
@@ -565,7 +566,7 @@ namespace Selnevel.elroVo.Binder.Import
                         // Error codes not listed above end as FailUnKnown.
                         default:
                             //異常発生
-                            result.Result = DtImportResult.FailUnKnown;
+                            result.Result = DtImportResult.ERROR_FAILURE;
                             break;
                     }
                     result.Exception = exception;
@@ -592,7 +593,7 @@ namespace Selnevel.elroVo.Binder.Import
                     // Internalize or Reference is chosen from the source path alone. The same rule
                     // is used by every converter here.
                     IwInsertPagesMode insertPagesMode = CDtFileUtility.IsInsertInternalizeMode(i_importFile.FilePath) ?
-                        IwInsertPagesMode.Internalize : IwInsertPagesMode.Reference;
+                        IwInsertPagesMode.InsertInternalize : IwInsertPagesMode.InsertExternalize;
                     result.ConvertData = new CDtAppFileData(pdfFilePath, insertPagesMode);
 
                     result.Result = DtImportResult.Success;
@@ -682,16 +683,16 @@ namespace Selnevel.elroVo.Binder.Import
                         }
                         else if ((int)exception.ErrorCode == -38)
                         {
-                            result.Result = DtImportResult.FailDiskNoSpace;
+                            result.Result = DtImportResult.InsufficientDiskCapacity;
                         }
                         else if ((int)exception.ErrorCode == -10)
                         {
-                            result.Result = DtImportResult.FailNotExistsFileToOperation;
+                            result.Result = DtImportResult.ERROR_FILE_NOT_FOUND;
                         }
                         else
                         {
                             //予期せぬ原因
-                            result.Result = DtImportResult.FailUnKnown;
+                            result.Result = DtImportResult.ERROR_FAILURE;
                         }
 
                         result.Exception = exception;
@@ -706,7 +707,7 @@ namespace Selnevel.elroVo.Binder.Import
                     catch (Exception exception)
                     {
                         CDtDefines.LOGGER.LogErrorException(exception);
-                        result.Result = DtImportResult.FailUnKnown;
+                        result.Result = DtImportResult.ERROR_FAILURE;
                         result.Exception = exception;
                     }
                     finally
@@ -729,7 +730,7 @@ namespace Selnevel.elroVo.Binder.Import
                         }
 
                         IwInsertPagesMode insertPagesMode = CDtFileUtility.IsInsertInternalizeMode(i_importFile.FilePath) ?
-                            IwInsertPagesMode.Internalize : IwInsertPagesMode.Reference;
+                            IwInsertPagesMode.InsertInternalize : IwInsertPagesMode.InsertExternalize;
                         result.ConvertData = new CDtIwdFileData(pdfFilePath, insertPagesMode, isConvertSupportedVersion, isAnnotationRounded);
                     }
                 }
@@ -744,7 +745,7 @@ namespace Selnevel.elroVo.Binder.Import
                 {
                     //不明なエラー
                     CDtDefines.LOGGER.LogErrorException(exception);
-                    result.Result = DtImportResult.FailUnKnown;
+                    result.Result = DtImportResult.ERROR_FAILURE;
                     result.Exception = exception;
                 }
             }
@@ -833,7 +834,7 @@ namespace Selnevel.elroVo.Binder.Import
                             false,
                             canReadFilePath,
                             i_importFile.Password,
-                            DtOpenMode.NormalBind);
+                            DtOpenMode.Import);
                     }
                     catch (CDtUpperVersionException)
                     {
@@ -852,7 +853,7 @@ namespace Selnevel.elroVo.Binder.Import
 
                         document = new CIwDALVINIADocument();
                         document.CreateDALVINIADocument();
-                        document.Open(pdfFilePath, IwPageAcquireMode.Default);
+                        document.Open(pdfFilePath, IwPageAcquireMode.AcquireModePage);
 
                         // The signature flag is read from the exported PDF before any correction
                         // is saved.
@@ -860,7 +861,7 @@ namespace Selnevel.elroVo.Binder.Import
                         // PDF補修を行い、変更があった場合は保存する
                         if (CDtCorrectPdf.DoCorrect(document))
                         {
-                            document.Save(pdfFilePath, IwSaveFlags.Full);
+                            document.Save(pdfFilePath, IwSaveFlags.SaveFull);
                         }
                         document.Close();
 
@@ -870,7 +871,7 @@ namespace Selnevel.elroVo.Binder.Import
                             i_importFile.ChapterName = Path.GetFileNameWithoutExtension(i_importFile.FilePath);
                         }
 
-                        IwInsertPagesMode insertPagesMode = CDtFileUtility.IsInsertInternalizeMode(i_importFile.FilePath) ? IwInsertPagesMode.Internalize : IwInsertPagesMode.Reference;
+                        IwInsertPagesMode insertPagesMode = CDtFileUtility.IsInsertInternalizeMode(i_importFile.FilePath) ? IwInsertPagesMode.InsertInternalize : IwInsertPagesMode.InsertExternalize;
                         result.ConvertData = new CDtBinderFileData(pdfFilePath, false, isSignature, insertPagesMode, i_changeToStamp);
                         result.Result = DtImportResult.Success;
                     }
@@ -912,13 +913,13 @@ namespace Selnevel.elroVo.Binder.Import
                 catch (ArgumentException exception)
                 {
                     CDtDefines.LOGGER.LogErrorException(exception);
-                    result.Result = DtImportResult.FailNotExistsFileToOperation;
+                    result.Result = DtImportResult.ERROR_FILE_NOT_FOUND;
                     result.Exception = exception;
                 }
                 catch (FileNotFoundException exception)
                 {
                     CDtDefines.LOGGER.LogErrorException(exception);
-                    result.Result = DtImportResult.FailNotExistsFileToOperation;
+                    result.Result = DtImportResult.ERROR_FILE_NOT_FOUND;
                     result.Exception = exception;
                 }
                 catch (SecurityException exception)
@@ -926,19 +927,19 @@ namespace Selnevel.elroVo.Binder.Import
                     CDtDefines.LOGGER.LogErrorException(exception);
                     // A SecurityException while opening the binder is reported as a password
                     // mismatch.
-                    result.Result = DtImportResult.FailNotMatchPassword;
+                    result.Result = DtImportResult.ERROR_OPENED_BYPASSWARDORDERPINTING;
                     result.Exception = exception;
                 }
                 catch (UnauthorizedAccessException exception)
                 {
                     CDtDefines.LOGGER.LogErrorException(exception);
-                    result.Result = DtImportResult.FailNotExistsAuthority;
+                    result.Result = DtImportResult.ERROR_INSUFFICIENT_ANNOTATIONRIGHTS;
                     result.Exception = exception;
                 }
                 catch (Exception exception)
                 {
                     CDtDefines.LOGGER.LogErrorException(exception);
-                    result.Result = DtImportResult.FailUnKnown;
+                    result.Result = DtImportResult.ERROR_FAILURE;
                     result.Exception = exception;
                 }
 
@@ -1038,7 +1039,7 @@ namespace Selnevel.elroVo.Binder.Import
                         pdfFilePath = outputPath + "\\Document.pdf";
                         //暗号化PDF
                         sourceDocument.OpenSecure(i_importFile.FilePath, i_importFile.Password,
-                            IwPageAcquireMode.Default);
+                            IwPageAcquireMode.AcquireModePage);
 
                         //PDF署名情報
                         isSignature = CDtPdflUtility.IsSignaturePDF(sourceDocument);
@@ -1046,7 +1047,7 @@ namespace Selnevel.elroVo.Binder.Import
                         //パスワードチェック用
                         var encryptOpen = sourceDocument.GetEncryption();
                         //ユーザーパスワードで開いた場合は、オーナー権限への変更を行う。
-                        if (encryptOpen.GetAuthority() == IwAuthority.UserPassword)
+                        if (encryptOpen.GetAuthority() == IwAuthority.EncryptionUserAuthority)
                         {
                             // When opened with the user password, the document is raised to owner
                             // authority. With an owner password set, the given password is tried
@@ -1059,11 +1060,11 @@ namespace Selnevel.elroVo.Binder.Import
                                 IwEncryptionContentsFlag contentFlag = encryptOpen.GetEncryptionContentsFlag();
                                 switch(contentFlag)
                                 {
-                                    case IwEncryptionContentsFlag.Unknown:
+                                    case IwEncryptionContentsFlag.EncryptionContentsUnknown:
                                         CDtDefines.LOGGER.LogError("EncryptionContentsUnknown");
                                         throw new IOException("EncryptionContentsUnknown");
 
-                                    case IwEncryptionContentsFlag.EnableContent:
+                                    case IwEncryptionContentsFlag.EncryptionContentsAll:
                                         // For EnableContent, the given password is used only when
                                         // a user password is set. Otherwise an empty string is
                                         // passed.
@@ -1089,7 +1090,7 @@ namespace Selnevel.elroVo.Binder.Import
                             result.IsRemovedPdfReaderExtension = true;
                         }
 
-                        targetDocument.Create(IwPageAcquireMode.Default);
+                        targetDocument.Create(IwPageAcquireMode.AcquireModePage);
 
                         //ページ数を取得
                         int pageCount = sourceDocument.GetNumPages();
@@ -1102,7 +1103,7 @@ namespace Selnevel.elroVo.Binder.Import
                             needCorrectPdf = false;
                         }
 
-                        IwInsertPagesMode sourceInsertPagesMode = CDtFileUtility.IsInsertInternalizeMode(i_importFile.FilePath) ? IwInsertPagesMode.Internalize : IwInsertPagesMode.Reference;
+                        IwInsertPagesMode sourceInsertPagesMode = CDtFileUtility.IsInsertInternalizeMode(i_importFile.FilePath) ? IwInsertPagesMode.InsertInternalize : IwInsertPagesMode.InsertExternalize;
                         // All pages from 0 to pageCount are copied into a new document, which is
                         // saved to the temporary folder. Stamp conversion is passed through.
                         targetDocument.InsertPages(-1,
@@ -1114,7 +1115,7 @@ namespace Selnevel.elroVo.Binder.Import
                             null,
                             i_changeToStamp);
 
-                        targetDocument.Save(pdfFilePath, IwSaveFlags.Copy | IwSaveFlags.GarbageCollect);
+                        targetDocument.Save(pdfFilePath, IwSaveFlags.SaveFull | IwSaveFlags.SaveCollectGarbage);
 
                         targetDocument.Close();
 
@@ -1130,7 +1131,7 @@ namespace Selnevel.elroVo.Binder.Import
                         pdfFilePath = i_importFile.FilePath;
                         // 入力ドキュメントを開く
                         sourceDocument.Open(i_importFile.FilePath,
-                            IwPageAcquireMode.Default);
+                            IwPageAcquireMode.AcquireModePage);
 
                         // エンクリプション取得
                         CIwDALVINIAEncryption enc = sourceDocument.GetEncryption();
@@ -1148,7 +1149,7 @@ namespace Selnevel.elroVo.Binder.Import
                             {
                                 // パスワードが必要なPDF
                                 sourceDocument.Close();
-                                throw new CDtImportException("Error NeedPassword", DtImportResult.FailNotMatchPassword);
+                                throw new CDtImportException("Error NeedPassword", DtImportResult.ERROR_OPENED_BYPASSWARDORDERPINTING);
                             }
                         }
 
@@ -1192,9 +1193,9 @@ namespace Selnevel.elroVo.Binder.Import
                             if (isInternalizeMode || enc != null)
                             {
                                 // ドキュメントイメージ作成
-                                targetDocument.Create(IwPageAcquireMode.Full);
+                                targetDocument.Create(IwPageAcquireMode.AcquireModeContents);
                                 int pageCount = sourceDocument.GetNumPages();
-                                IwInsertPagesMode sourceInsertPagesMode = isInternalizeMode ? IwInsertPagesMode.Internalize : IwInsertPagesMode.Reference;
+                                IwInsertPagesMode sourceInsertPagesMode = isInternalizeMode ? IwInsertPagesMode.InsertInternalize : IwInsertPagesMode.InsertExternalize;
                                 // ソースからコピー
                                 targetDocument.InsertPages(-1,
                                     sourceDocument,
@@ -1204,14 +1205,14 @@ namespace Selnevel.elroVo.Binder.Import
                                     null,
                                     i_changeToStamp);
 
-                                targetDocument.Save(pdfFilePath, IwSaveFlags.Copy | IwSaveFlags.GarbageCollect);
+                                targetDocument.Save(pdfFilePath, IwSaveFlags.SaveFull | IwSaveFlags.SaveCollectGarbage);
 
                                 targetDocument.Close();
                             }
                             else
                             {
                                 // 読み込んだファイルで保存を行う
-                                sourceDocument.Save(pdfFilePath, IwSaveFlags.Copy | IwSaveFlags.GarbageCollect);
+                                sourceDocument.Save(pdfFilePath, IwSaveFlags.SaveFull | IwSaveFlags.SaveCollectGarbage);
                             }
                         }
 
@@ -1220,7 +1221,7 @@ namespace Selnevel.elroVo.Binder.Import
 
                     // Both branches have run the correction by now, so needCorrectPdf is always
                     // false here.
-                    IwInsertPagesMode insertPagesMode = CDtFileUtility.IsInsertInternalizeMode(i_importFile.FilePath) ? IwInsertPagesMode.Internalize : IwInsertPagesMode.Reference;
+                    IwInsertPagesMode insertPagesMode = CDtFileUtility.IsInsertInternalizeMode(i_importFile.FilePath) ? IwInsertPagesMode.InsertInternalize : IwInsertPagesMode.InsertExternalize;
                     result.ConvertData = new CDtPDFFileData(pdfFilePath,  //変換後のファイルパス
                         needCorrectPdf,
                         isSignature,               // 署名付きPDFフラグ
@@ -1249,31 +1250,31 @@ namespace Selnevel.elroVo.Binder.Import
                     }
                     switch(exception.ErrorCode)
                     {
-                        case IwErrorCode.FAIL_FILE_NOTFOUND:
-                        case IwErrorCode.FAIL_GET_FILE_INFO:
-                        case IwErrorCode.FAIL_OVER_FILE_SIZE:
+                        case IwErrorCode.DalviniaErrorNoFileOrDirectory:
+                        case IwErrorCode.DalviniaErrorFileAccess:
+                        case IwErrorCode.DalviniaErrorExceededFileSizeLimit:
                             // ファイルが見つからない。ファイル情報の獲得に失敗した場合。
                             // ファイルサイズが上限を超えている場合。
-                            result.Result = DtImportResult.FailNotExistsFileToOperation;
+                            result.Result = DtImportResult.ERROR_FILE_NOT_FOUND;
                             break;
 
-                        case IwErrorCode.FAIL_PASSWORD:
+                        case IwErrorCode.DalviniaErrorPasswordWrong:
                             // パスワードの認証に失敗した場合。
-                            result.Result = DtImportResult.FailNotMatchPassword;
+                            result.Result = DtImportResult.ERROR_OPENED_BYPASSWARDORDERPINTING;
                             break;
 
-                        case IwErrorCode.NOT_SUPPORT_VERSION_UP_PDF:
-                        case IwErrorCode.NOT_SUPPORT_VERSION_UP_PDF_NF:
-                        case IwErrorCode.FailKeyValueNotFound:
+                        case IwErrorCode.DalviniaErrorUnsupportedPdfData:
+                        case IwErrorCode.DalviniaErrorUnsupportedSecurityHandler:
+                        case IwErrorCode.DalviniaErrorNoValue:
                             result.Result = DtImportResult.UnsupportedVersion;
                             break;
 
-                        case IwErrorCode.FAIL_BROKEN_FILE:
-                            result.Result = DtImportResult.FailOpenNg;
+                        case IwErrorCode.DalviniaErrorIllegalPdfFile:
+                            result.Result = DtImportResult.ERROR_DATABROKEN;
                             break;
 
                         default:
-                            result.Result = DtImportResult.FailUnKnown;
+                            result.Result = DtImportResult.ERROR_FAILURE;
                             break;
                     }
                     result.Exception = exception;
@@ -1287,7 +1288,7 @@ namespace Selnevel.elroVo.Binder.Import
             catch (CDtDiskNoSpaceException exception)
             {
                 CDtDefines.LOGGER.LogErrorException(exception);
-                result.Result = DtImportResult.FailDiskNoSpace;
+                result.Result = DtImportResult.InsufficientDiskCapacity;
                 result.Exception = exception;
             }
             catch (CDtImportException exception)
@@ -1300,7 +1301,7 @@ namespace Selnevel.elroVo.Binder.Import
             catch (Exception exception)
             {
                 CDtDefines.LOGGER.LogErrorException(exception);
-                result.Result = DtImportResult.FailUnKnown;
+                result.Result = DtImportResult.ERROR_FAILURE;
                 result.Exception = exception;
             }
             finally
@@ -1373,41 +1374,41 @@ namespace Selnevel.elroVo.Binder.Import
                         CDtDefines.LOGGER.LogErrorException(exeption);
                         switch (exeption.ErrorCode)
                         {
-                            case IwErrorCode.FAIL_FILE_NOTFOUND:
-                            case IwErrorCode.FAIL_GET_FILE_INFO:
-                            case IwErrorCode.FAIL_OVER_FILE_SIZE:
+                            case IwErrorCode.DalviniaErrorNoFileOrDirectory:
+                            case IwErrorCode.DalviniaErrorFileAccess:
+                            case IwErrorCode.DalviniaErrorExceededFileSizeLimit:
                                 //ファイルが見つからない。ファイル情報の獲得に失敗した場合。
-                                importFileResult.Result = DtImportResult.FailNotExistsFileToOperation;
+                                importFileResult.Result = DtImportResult.ERROR_FILE_NOT_FOUND;
                                 break;
 
-                            case IwErrorCode.FAIL_PASSWORD: // パスワードの認証に失敗した場合。
-                                importFileResult.Result = DtImportResult.FailNotMatchPassword;
+                            case IwErrorCode.DalviniaErrorPasswordWrong: // パスワードの認証に失敗した場合。
+                                importFileResult.Result = DtImportResult.ERROR_OPENED_BYPASSWARDORDERPINTING;
                                 break;
 
-                            case IwErrorCode.NOT_SUPPORT_VERSION_UP_PDF:
-                            case IwErrorCode.NOT_SUPPORT_VERSION_UP_PDF_NF:
-                            case IwErrorCode.FailKeyValueNotFound:
+                            case IwErrorCode.DalviniaErrorUnsupportedPdfData:
+                            case IwErrorCode.DalviniaErrorUnsupportedSecurityHandler:
+                            case IwErrorCode.DalviniaErrorNoValue:
                                 importFileResult.Result = DtImportResult.UnsupportedVersion;
                                 break;
 
-                            case IwErrorCode.FAIL_BROKEN_FILE:
-                                importFileResult.Result = DtImportResult.FailOpenNg;
+                            case IwErrorCode.DalviniaErrorIllegalPdfFile:
+                                importFileResult.Result = DtImportResult.ERROR_DATABROKEN;
                                 break;
 
-                            case IwErrorCode.FAIL_DISK_FULL:
-                                importFileResult.Result = DtImportResult.FailDiskNoSpace;
+                            case IwErrorCode.DalviniaErrorNoSpaceLeftOnDisk:
+                                importFileResult.Result = DtImportResult.InsufficientDiskCapacity;
                                 break;
 
-                            case IwErrorCode.FailFileOpen:
-                                importFileResult.Result = DtImportResult.FailFileFormatNG;
+                            case IwErrorCode.DalviniaErrorOpeningFile:
+                                importFileResult.Result = DtImportResult.ERROR_INVALID_FORMAT;
                                 break;
 
-                            case IwErrorCode.FAIL_AUTHENTICATION: // 認証失敗。
-                                importFileResult.Result = DtImportResult.FailNotExistsAuthority;
+                            case IwErrorCode.DalviniaErrorNoAuthority: // 認証失敗。
+                                importFileResult.Result = DtImportResult.ERROR_INSUFFICIENT_ANNOTATIONRIGHTS;
                                 break;
 
                             default:
-                                importFileResult.Result = DtImportResult.FailUnKnown;
+                                importFileResult.Result = DtImportResult.ERROR_FAILURE;
                                 break;
                         }
                     }
@@ -1455,7 +1456,7 @@ namespace Selnevel.elroVo.Binder.Import
                             if (analyzeApiExceptionResult() == false)
                             {
                                 CDtDefines.LOGGER.LogErrorException(exceptionInThread);
-                                importFileResult.Result = DtImportResult.FailUnKnown;
+                                importFileResult.Result = DtImportResult.ERROR_FAILURE;
 
                                 if (exceptionHandler != null)
                                 {
@@ -1560,7 +1561,7 @@ namespace Selnevel.elroVo.Binder.Import
                         outputDocument.CreateDALVINIADocument();
                         IsCreate = true;
 
-                        outputDocument.Create(IwPageAcquireMode.Default);
+                        outputDocument.Create(IwPageAcquireMode.AcquireModePage);
                         IsOpenOrCreate = true;
 
                         // 挿入ページ数
@@ -1607,7 +1608,7 @@ namespace Selnevel.elroVo.Binder.Import
                                 
                                 outputDocument.InsertImagePage(targetPageIndex,
                                     dmPageList[dmIndex].SupportedImageList[supportedImageIndex],
-                                    IwFilterType.Default,
+                                    IwFilterType.FilterNotSpecified,
                                     90,
                                     false,
                                     ref insertPages);
@@ -1629,7 +1630,7 @@ namespace Selnevel.elroVo.Binder.Import
                             string outputFileName = Path.GetFileNameWithoutExtension(i_importFile.FilePath) + CDtDefines.PDF_EXTENSION[0];
                             outputPdfFilePath = Path.Combine(outputPath, outputFileName);
 
-                            outputDocument.Save(outputPdfFilePath, IwSaveFlags.Copy | IwSaveFlags.GarbageCollect);
+                            outputDocument.Save(outputPdfFilePath, IwSaveFlags.SaveFull | IwSaveFlags.SaveCollectGarbage);
                         }
                     }
                     catch (OutOfMemoryException)
@@ -1643,7 +1644,7 @@ namespace Selnevel.elroVo.Binder.Import
                         if (isApiException == false)
                         {
                             CDtDefines.LOGGER.LogErrorException(exception);
-                            importFileResult.Result = DtImportResult.FailUnKnown;
+                            importFileResult.Result = DtImportResult.ERROR_FAILURE;
                         }
                     }
                     finally
@@ -1716,7 +1717,7 @@ namespace Selnevel.elroVo.Binder.Import
                         }
 
                         // 更新を保存
-                        pdfModelAccessor.Save(outputPdfFilePath, IwSaveFlags.Copy | IwSaveFlags.GarbageCollect);
+                        pdfModelAccessor.Save(outputPdfFilePath, IwSaveFlags.SaveFull | IwSaveFlags.SaveCollectGarbage);
                     }
                     catch (OutOfMemoryException)
                     {
@@ -1758,7 +1759,7 @@ namespace Selnevel.elroVo.Binder.Import
                         i_importFile.ChapterName = Path.GetFileNameWithoutExtension(i_importFile.FilePath);
                     }
 
-                    IwInsertPagesMode insertPagesMode = CDtFileUtility.IsInsertInternalizeMode(i_importFile.FilePath) ? IwInsertPagesMode.Internalize : IwInsertPagesMode.Reference;
+                    IwInsertPagesMode insertPagesMode = CDtFileUtility.IsInsertInternalizeMode(i_importFile.FilePath) ? IwInsertPagesMode.InsertInternalize : IwInsertPagesMode.InsertExternalize;
                     importFileResult.ConvertData = new CDtIweFileData(outputPdfFilePath, insertPagesMode, isAnnotationRounded);
                     importFileResult.Result = DtImportResult.Success;
                 }
@@ -1820,13 +1821,13 @@ namespace Selnevel.elroVo.Binder.Import
                 //ファイルアクセス権限チェック
                 if (!CDtFileUtility.CanReadFile(i_importFile.FilePath))
                 {
-                    result.Result = DtImportResult.FailNotExistsAuthority;
+                    result.Result = DtImportResult.ERROR_INSUFFICIENT_ANNOTATIONRIGHTS;
                     result.Exception = null;
                 }
             }
             else
             {
-                result.Result = DtImportResult.FailNotExistsFileToOperation;
+                result.Result = DtImportResult.ERROR_FILE_NOT_FOUND;
                 result.Exception = null;
 
 
@@ -1935,7 +1936,7 @@ namespace Selnevel.elroVo.Binder.Import
 
                     // Only a Warning status consults the handler. Any other status ends the
                     // process.
-                    if (i_status == DtFileConvertStatus.Warning)
+                    if (i_status == DtFileConvertStatus.Timeout)
                     {
                         if (m_timeoutEventHandler != null)
                         {
@@ -1951,12 +1952,12 @@ namespace Selnevel.elroVo.Binder.Import
                         else
                         {
                             // With no handler, a timeout warning always ends the process.
-                            callBackResult.TimeoutPostProcessing = DtTimeoutPostProcessing.EndProcess;
+                            callBackResult.TimeoutPostProcessing = DtTimeoutPostProcessing.Cancel;
                         }
                     }
                     else
                     {
-                        callBackResult.TimeoutPostProcessing = DtTimeoutPostProcessing.EndProcess;
+                        callBackResult.TimeoutPostProcessing = DtTimeoutPostProcessing.Cancel;
                     }
                 }
                 catch (Exception exception)

@@ -256,7 +256,7 @@ namespace Selnevel.elroVo.Binder.Import
                                         result = importImage(i_importFile, i_fileTemporaryFolder, i_isPageImport);
                                         break;
                                     }
-                                case ConvertFileKind.EDoc:
+                                case ConvertFileKind.Iwe:
                                     {
                                         result = importIwe(i_importFile, i_fileTemporaryFolder, i_isPageImport);
                                         break;
@@ -279,7 +279,7 @@ namespace Selnevel.elroVo.Binder.Import
                 }
                 else
                 {
-                    result.Result = DtImportResult.UnsupportedFormat;
+                    result.Result = DtImportResult.ERROR_INVALID_SOURCE_FILE_ID;
                     result.Exception = null;
                 }
             }
@@ -504,7 +504,7 @@ namespace Selnevel.elroVo.Binder.Import
                 // Cancel判定
                 if (i_cancelToken.IsCancellationRequested)
                 {
-                    docImportFileResult.Result = DtImportResult.ImportCancel;
+                    docImportFileResult.Result = DtImportResult.CANCELED;
                     docImportFileResult.Exception = null;
                 }
                 else
@@ -589,7 +589,7 @@ namespace Selnevel.elroVo.Binder.Import
                         // 取り込みページ数のチェック
                         if (!(pdfFileAccessor.GetPageCount() > i_insertData.ExcludedPages.Count))
                         {
-                            result = DtImportResult.OtherError;
+                            result = DtImportResult.ERROR_FAILURE;
                         }
                         else
                         {
@@ -673,7 +673,7 @@ namespace Selnevel.elroVo.Binder.Import
                         throw new OutOfMemoryException("CPDFLラッパーでメモリ不足が発生しました", ex);
                     }
 
-                    i_insertData.Result = DtImportResult.OtherError;
+                    i_insertData.Result = DtImportResult.ERROR_FAILURE;
                     i_insertData.Exception = ex;
                 }
             }
@@ -697,7 +697,7 @@ namespace Selnevel.elroVo.Binder.Import
             catch (Exception ex)
             {
                 CDtDefines.LOGGER.LogErrorException(ex);
-                i_insertData.Result = DtImportResult.OtherError;
+                i_insertData.Result = DtImportResult.ERROR_FAILURE;
                 i_insertData.Exception = ex;
             }
             finally
@@ -738,7 +738,7 @@ namespace Selnevel.elroVo.Binder.Import
                     int destPageCount = documentAccessor.GetPageCount();
                     //挿入時に必ず取り込むページは存在するため、挿入の方式は必ず埋め込みで行う
                     //（PDFファイルの特性上、取り込むファイル全ページが特定ページの参照として存在するとの考慮はしない）
-                    var insertMode = CPDFL.IwInsertPagesMode.Internalize_effective;
+                    var insertMode = CPDFL.IwInsertPagesMode.InsertNoCareExternalizedPDF;
                     if(CDtFileUtility.IsInsertInternalizeMode(i_insertData.OriginalFilePath))
                     {
                         insertMode = CPDFL.IwInsertPagesMode.InsertInternalize;
@@ -811,7 +811,7 @@ namespace Selnevel.elroVo.Binder.Import
                     // キャンセル判定
                     if (i_cancelToken.IsCancellationRequested)
                     {
-                        i_insertData.Result = DtImportResult.ImportCancel;
+                        i_insertData.Result = DtImportResult.CANCELED;
                         i_insertData.Exception = null;
                     }
                     else
@@ -829,7 +829,7 @@ namespace Selnevel.elroVo.Binder.Import
                         throw new OutOfMemoryException("CPDFLラッパーでメモリ不足が発生しました", ex);
                     }
 
-                    i_insertData.Result = DtImportResult.OtherError;
+                    i_insertData.Result = DtImportResult.ERROR_FAILURE;
                     i_insertData.Exception = ex;
                 }
             }
@@ -841,7 +841,7 @@ namespace Selnevel.elroVo.Binder.Import
             catch (Exception ex)
             {
                 CDtDefines.LOGGER.LogErrorException(ex);
-                i_insertData.Result = DtImportResult.OtherError;
+                i_insertData.Result = DtImportResult.ERROR_FAILURE;
                 i_insertData.Exception = ex;
             }
             finally
@@ -890,7 +890,7 @@ namespace Selnevel.elroVo.Binder.Import
                     }
 
                     // ページ取り込みルール
-                    var insertMode = CPDFL.IwInsertPagesMode.Internalize_effective;
+                    var insertMode = CPDFL.IwInsertPagesMode.InsertNoCareExternalizedPDF;
                     if(CDtFileUtility.IsInsertInternalizeMode(convertData.SupportedImagePathList[index]))
                     {
                         insertMode = CPDFL.IwInsertPagesMode.InsertInternalize;
@@ -948,7 +948,7 @@ namespace Selnevel.elroVo.Binder.Import
                 {
                     // The original is attached only after all images went in. A failed attach
                     // turns the result into OriginalFileOverflow, while the inserted pages stay.
-                    if (i_importFile.IsImportOriginalFile == DtIsImportOriginalFile.NeedToInport
+                    if (i_importFile.IsImportOriginalFile == DtIsImportOriginalFile.Yes
                         || i_importFile.IsImportOriginalFile == DtIsImportOriginalFile.AllYes)
                     {
 
@@ -1019,7 +1019,7 @@ namespace Selnevel.elroVo.Binder.Import
                 if (docImportFileResult.Result == DtImportResult.Success)
                 {
                     // オリジナルファイルを取り込む
-                    if (i_importFile.IsImportOriginalFile == DtIsImportOriginalFile.NeedToInport
+                    if (i_importFile.IsImportOriginalFile == DtIsImportOriginalFile.Yes
                         || i_importFile.IsImportOriginalFile == DtIsImportOriginalFile.AllYes)
                     {
                         // A failed attach gives OriginalFileOverflow, while the inserted pages
@@ -1090,7 +1090,7 @@ namespace Selnevel.elroVo.Binder.Import
                     if (docImportFileResult.Result == DtImportResult.Success)
                     {
                         // オリジナルファイルを取り込む
-                        if (i_importFile.IsImportOriginalFile == DtIsImportOriginalFile.NeedToInport)
+                        if (i_importFile.IsImportOriginalFile == DtIsImportOriginalFile.Yes)
                         {
                             CDtImportResult fileRslt = importOriginalFile(i_importFile.FilePath, false, i_fileTemporaryFolder);
                             if (fileRslt.Result != DtImportResult.Success)
@@ -1108,12 +1108,12 @@ namespace Selnevel.elroVo.Binder.Import
                         if (!convertData.IsSupportedVersion)
                         {
                             // サポート外IWDバージョンの場合、警告と判断して終了
-                            docImportFileResult.Result = DtImportResult.UnSupportedIwdVerion;
+                            docImportFileResult.Result = DtImportResult.UnsupportedVersionIwdFile;
                         }
                         else if (convertData.IsAnnDataRounded)
                         {
                             // 軽微な警告アノテーションのバイナリデータが丸められている場合
-                            docImportFileResult.Result = DtImportResult.WarningAnnRoundData;
+                            docImportFileResult.Result = DtImportResult.WordCommentIsRounded;
                         }
 
                     }
@@ -1127,7 +1127,7 @@ namespace Selnevel.elroVo.Binder.Import
                 catch (Exception ex)
                 {
                     CDtDefines.LOGGER.LogErrorException(ex);
-                    docImportFileResult.Result = DtImportResult.OtherError;
+                    docImportFileResult.Result = DtImportResult.ERROR_FAILURE;
                     docImportFileResult.Exception = ex;
                 }
             }
@@ -1244,14 +1244,14 @@ namespace Selnevel.elroVo.Binder.Import
                 catch (Exception ex)
                 {
                     CDtDefines.LOGGER.LogErrorException(ex);
-                    docImportFileResult.Result = DtImportResult.OtherError;
+                    docImportFileResult.Result = DtImportResult.ERROR_FAILURE;
                     docImportFileResult.Exception = ex;
                 }
 
                 // オリジナルファイルを取り込む
                 if (docImportFileResult.Result == DtImportResult.Success)
                 {
-                    if (i_importFile.IsImportOriginalFile == DtIsImportOriginalFile.NeedToInport
+                    if (i_importFile.IsImportOriginalFile == DtIsImportOriginalFile.Yes
                         || i_importFile.IsImportOriginalFile == DtIsImportOriginalFile.AllYes)
                     {
                         // 取り込み元のBinderファイルを生成する。
@@ -1464,7 +1464,7 @@ namespace Selnevel.elroVo.Binder.Import
                 // オリジナルファイルを取り込む
                 if (docImportFileResult.Result == DtImportResult.Success)
                 {
-                    if (i_importFile.IsImportOriginalFile == DtIsImportOriginalFile.NeedToInport
+                    if (i_importFile.IsImportOriginalFile == DtIsImportOriginalFile.Yes
                         || i_importFile.IsImportOriginalFile == DtIsImportOriginalFile.AllYes)
                     {
                         CDtImportResult fileRslt = importOriginalFile(i_importFile.FilePath, false, i_fileTemporaryFolder);
@@ -1508,7 +1508,7 @@ namespace Selnevel.elroVo.Binder.Import
             catch (Exception ex)
             {
                 CDtDefines.LOGGER.LogErrorException(ex);
-                docImportFileResult.Result = DtImportResult.OtherError;
+                docImportFileResult.Result = DtImportResult.ERROR_FAILURE;
                 docImportFileResult.Exception = ex;
             }
             finally
@@ -1550,7 +1550,7 @@ namespace Selnevel.elroVo.Binder.Import
                     CDtIweFileData convertData = i_importFile.ConvertData as CDtIweFileData;
 
                     bool isCreateTemp = false;
-                    if (i_importFile.IsImportOriginalFile == DtIsImportOriginalFile.NeedToInport
+                    if (i_importFile.IsImportOriginalFile == DtIsImportOriginalFile.Yes
                         || i_importFile.IsImportOriginalFile == DtIsImportOriginalFile.AllYes)
                     {
                         //Originalファイルを取り込む場合はそちらにサポートファイル名がリネームされつつ取りこまれているので、
@@ -1600,7 +1600,7 @@ namespace Selnevel.elroVo.Binder.Import
                         if (convertData.IsAnnDataRounded)
                         {
                             // 軽微な警告アノテーションのバイナリデータが丸められている場合
-                            docImportFileResult.Result = DtImportResult.WarningAnnRoundData;
+                            docImportFileResult.Result = DtImportResult.WordCommentIsRounded;
                         }
 
                     }
@@ -1612,7 +1612,7 @@ namespace Selnevel.elroVo.Binder.Import
                 catch (Exception ex)
                 {
                     CDtDefines.LOGGER.LogErrorException(ex);
-                    docImportFileResult.Result = DtImportResult.OtherError;
+                    docImportFileResult.Result = DtImportResult.ERROR_FAILURE;
                     docImportFileResult.Exception = ex;
                 }
             }
@@ -1674,7 +1674,7 @@ namespace Selnevel.elroVo.Binder.Import
             }
             catch (FileFormatException ex)
             {
-                result.Result = DtImportResult.UnsupportedFormat;
+                result.Result = DtImportResult.ERROR_INVALID_SOURCE_FILE_ID;
                 result.Exception = ex;
             }
             catch (SecurityException ex)
@@ -1701,7 +1701,7 @@ namespace Selnevel.elroVo.Binder.Import
             catch (Exception ex)
             {
                 CDtDefines.LOGGER.LogErrorException(ex);
-                result.Result = DtImportResult.OtherError;
+                result.Result = DtImportResult.ERROR_FAILURE;
                 result.Exception = ex;
             }
             finally
@@ -1811,7 +1811,7 @@ namespace Selnevel.elroVo.Binder.Import
             catch (Exception ex)
             {
                 CDtDefines.LOGGER.LogErrorException(ex);
-                importOriginalResult.Result = DtImportResult.OtherError;
+                importOriginalResult.Result = DtImportResult.ERROR_FAILURE;
                 importOriginalResult.Exception = ex;
             }
             finally

@@ -177,11 +177,11 @@ namespace Selnevel.elroVo.Binder.Import
                         _imageFiles.Add(i_importFile);
                         break;
                     case DtImportFileType.NotExist:
-                        i_importFile.Result = DtImportResult.ExistErrorImportFile;
+                        i_importFile.Result = DtImportResult.ERROR_FILE_NOT_FOUND;
                         _notSupportedFiles.Add(i_importFile);
                         break;
                     case DtImportFileType.NotSupportedFile:
-                        i_importFile.Result = DtImportResult.NotSupportFile;
+                        i_importFile.Result = DtImportResult.ERROR_INVALID_SOURCE_FILE_ID;
                         _notSupportedFiles.Add(i_importFile);
                         break;
                     // A file type not listed above is stored in no list at all.

@@ -581,10 +581,10 @@ namespace Selnevel.elroVo.Binder.Import
                 // the paper type is 0, when width or height is missing, or when the paper exceeds
                 // the importable maximum.
                 importSize = i_systemSettingsImportImageSize;
-                bool isExistPaperType = i_printSettings.IsExistAttribute(DtAttribute.PaperType);
+                bool isExistPaperType = i_printSettings.IsExistAttribute(DtAttribute.PaperSize);
                 if (isExistPaperType)
                 {
-                    int paperTypeValue = (int)i_printSettings.GetValue(DtAttribute.PaperType);
+                    int paperTypeValue = (int)i_printSettings.GetValue(DtAttribute.PaperSize);
                     if (paperTypeValue != 0)
                     {
                         DtAttribute paperWidthAttribute = DtAttribute.NULL;
@@ -595,8 +595,8 @@ namespace Selnevel.elroVo.Binder.Import
                         // instead of PaperWidth and PaperHeight.
                         if (isMixed)
                         {
-                            paperWidthAttribute = DtAttribute.UniFormatWidth;
-                            paperHeightAttribute = DtAttribute.UniFormatHeight;
+                            paperWidthAttribute = DtAttribute.LargePaperWidth;
+                            paperHeightAttribute = DtAttribute.LargePaperHeight;
                         }
                         else
                         {
@@ -664,7 +664,7 @@ namespace Selnevel.elroVo.Binder.Import
                             IW_DALVINIA_FIXED maxWidth = default(IW_DALVINIA_FIXED);
                             IW_DALVINIA_FIXED maxHeight = default(IW_DALVINIA_FIXED);
 
-                            pdflDocument.Open(i_importFile, IwPageAcquireMode.EDIT_MODE);
+                            pdflDocument.Open(i_importFile, IwPageAcquireMode.AcquireModePage);
 
                             try
                             {

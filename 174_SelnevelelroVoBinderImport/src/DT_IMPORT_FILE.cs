@@ -215,7 +215,7 @@ namespace Selnevel.elroVo.Binder.Import
             _isImportOriginalFile = DtIsImportOriginalFile.Default;
             _chapterName = null;
             // Every constructor except the five-argument one starts the result at Ok.
-            _result = DtImportResult.Ok;
+            _result = DtImportResult.None;
             _exception = null;
             _isRemovedPdfReaderExtension = false;
             _excludedPages = new Collection<int>();
@@ -235,7 +235,7 @@ namespace Selnevel.elroVo.Binder.Import
             _password = i_password;
             _isImportOriginalFile = DtIsImportOriginalFile.Default;
             _chapterName = null;
-            _result = DtImportResult.Ok;
+            _result = DtImportResult.None;
             _exception = null;
             _isRemovedPdfReaderExtension = false;
             _excludedPages = new Collection<int>();
@@ -256,7 +256,7 @@ namespace Selnevel.elroVo.Binder.Import
             _password = null;
             _isImportOriginalFile = i_isImportOriginalFile;
             _chapterName = i_chapterName;
-            _result = DtImportResult.Ok;
+            _result = DtImportResult.None;
             _exception = null;
             _isRemovedPdfReaderExtension = false;
             _excludedPages = new Collection<int>();

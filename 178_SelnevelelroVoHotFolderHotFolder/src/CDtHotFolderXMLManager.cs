@@ -39,8 +39,8 @@ namespace Selnevel.elroVo.HotFolder.HotFolderManager
                {
                   // Entries with any other status are dropped. Folders marked invalid are still
                   // returned alongside valid ones, so they remain listed.
-                  if ( hotFolderColumn.WatchStatus == CDtSBSettingSendDataConstants.VALID_WATCH_STATUS ||
-                             hotFolderColumn.WatchStatus == CDtSBSettingSendDataConstants.INVALID_WATCH_STATUS )
+                  if ( hotFolderColumn.WatchStatus == CDtHotFolderConstants.VALID_WATCH_STATUS ||
+                             hotFolderColumn.WatchStatus == CDtHotFolderConstants.INVALID_WATCH_STATUS )
                   {
                      hotFolderList.Add( hotFolderColumn );
                   }
@@ -77,8 +77,8 @@ namespace Selnevel.elroVo.HotFolder.HotFolderManager
             {
                if ( !string.IsNullOrEmpty( hotFolderColumn.HFSourcePath ) )
                {
-                  if ( hotFolderColumn.WatchStatus == CDtSBSettingSendDataConstants.VALID_WATCH_STATUS ||
-                             hotFolderColumn.WatchStatus == CDtSBSettingSendDataConstants.INVALID_WATCH_STATUS )
+                  if ( hotFolderColumn.WatchStatus == CDtHotFolderConstants.VALID_WATCH_STATUS ||
+                             hotFolderColumn.WatchStatus == CDtHotFolderConstants.INVALID_WATCH_STATUS )
                   {
                      hotFolderList.Add( hotFolderColumn );
                   }

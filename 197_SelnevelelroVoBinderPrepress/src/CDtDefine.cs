@@ -90,6 +90,7 @@ namespace Selnevel.elroVo.Binder.Prepress
         BackCover       = 2,		/** The back cover		*/
         TabPaper        = 3,		/** Tab paper		*/
         InsertedSheet   = 4,		/** Was inserted paper		*/
+        ManualFeed      = 5,		/** Fed by hand (manual feed)		*/
     };
     
     /** 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using Selnevel.iW.Common.Library.Data;
 
 namespace Selnevel.elroVo.Binder.Common.PrintSettings
 {
@@ -123,6 +124,34 @@ namespace Selnevel.elroVo.Binder.Common.PrintSettings
                 result.Add(attribute, i_printSettings.GetValue(attribute));
             }
             return result;
+        }
+
+        /// <summary>
+        /// 属性IDの値(int)をキーとした設定値の一覧を印刷設定に変換する
+        /// </summary>
+        /// <remarks>
+        /// 印刷テンプレートが保持する印刷設定(SortedList)を印刷設定クラスにする。値は複製される。
+        /// </remarks>
+        /// <param name="i_printSettings">属性IDの値をキーとした設定値の一覧</param>
+        /// <returns>印刷設定</returns>
+        public static CDtPrintSettings ConvertSortedListToPrintSettings(SortedList<int, object> i_printSettings)
+        {
+            return new CDtPrintSettings(i_printSettings);
+        }
+
+        /// <summary>
+        /// デフォルトの印刷設定を読み込む
+        /// </summary>
+        /// <remarks>
+        /// BinderLib の共通アプリケーションデータフォルダにある DefaultPrintSettings.xml を読み込む
+        /// (印刷テンプレートの補完と同じファイル)。呼び出しごとに新しいインスタンスを返す。
+        /// </remarks>
+        /// <returns>デフォルトの印刷設定</returns>
+        public static CDtPrintSettings ReadDefaultPrintSettings()
+        {
+            string filePath = CIwAppEnvironment.GetCommonAppDataPath("BinderLib", LocaleType.Neutral) + "\\DefaultPrintSettings.xml";
+
+            return CDtPrintSettingsConverter.FromXmlFile(filePath);
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Runtime.InteropServices;
 using Selnevel.iW.Wrapper.CCDSDK.Common;
 
 namespace Selnevel.iW.Wrapper.CCDSDK.Managed
@@ -188,6 +189,18 @@ namespace Selnevel.iW.Wrapper.CCDSDK.Managed
                     case CIwCCDSt_CDMFaxCPTemplate _:
                         o_data.FromUnmanaged(i_ptrData);
                         break;
+                    case CIwCCDSt_CDMFaxBroadcastSpec broadcastSpec:
+                        broadcastSpec.DevBroadcastSpec = *(short*)(i_ptrData + 0);
+                        broadcastSpec.MaxBroadcastNone = *(short*)(i_ptrData + 2);
+                        broadcastSpec.MaxBroadcastAll = *(short*)(i_ptrData + 4);
+                        broadcastSpec.MaxBroadcastEach = *(short*)(i_ptrData + 6);
+                        break;
+                    case CIwCCDSt_FAXLINEINFO faxLineInfo:
+                        // 回線(2) + 回線名称(Ansi 24バイト + 終端2バイト) + ステータス(2)
+                        faxLineInfo.Line = *(short*)(i_ptrData + 0);
+                        faxLineInfo.LineName = readAnsiName(i_ptrData + 2, faxLineInfo.LineNameMaxLen);
+                        faxLineInfo.Status = *(short*)(i_ptrData + 4 + faxLineInfo.LineNameMaxLen);
+                        break;
                     case CIwCCD_POINTL pointL:
                         pointL.X = *(int*)(i_ptrData + 0);
                         pointL.Y = *(int*)(i_ptrData + 4);
@@ -347,6 +360,22 @@ namespace Selnevel.iW.Wrapper.CCDSDK.Managed
                 length++;
             }
             return new string(ptrChar, 0, length);
+        }
+
+        /// <summary>
+        /// Ansi文字列の項目から終端までの文字列を読み込みます(終端がなければ最大バイト数まで)。
+        /// </summary>
+        /// <param name="i_ptrName">Ansi文字列の項目</param>
+        /// <param name="i_maxLength">最大バイト数</param>
+        /// <returns>文字列</returns>
+        private static unsafe string readAnsiName(byte* i_ptrName, int i_maxLength)
+        {
+            int length = 0;
+            while (length < i_maxLength && i_ptrName[length] != 0)
+            {
+                length++;
+            }
+            return Marshal.PtrToStringAnsi(new IntPtr(i_ptrName), length);
         }
 
         #endregion

@@ -127,7 +127,7 @@ namespace Selnevel.elroVo.Binder.Convert.Swat
                     if (m_progressChangedEventHandler != null)
                     {
                         var args = new DocumentModel.Common.OutputSettings.CDtProgressChangedArgs();
-                        args.Reason = DocumentModel.Common.OutputSettings.DtProgressChangedReason.ConfirmContinue;
+                        args.Reason = DocumentModel.Common.OutputSettings.DtProgressChangedReason.ConfirmContinueOutput;
                         args.IsCancel = false;
                         // The handler answers through args.IsCancel. Setting it to true makes this
                         // method return false, and the caller decides whether to stop.

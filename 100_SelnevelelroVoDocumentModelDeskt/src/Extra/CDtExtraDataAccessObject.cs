@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Selnevel.elroVo.Binder;
 using Selnevel.elroVo.Binder.Common;
+using Selnevel.elroVo.Binder.Common.PrintSettings;
 using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandler.Extra.Element;
 using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandler.Extra.Protected;
 using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandler.Utility;

@@ -505,17 +505,17 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 CDtDefines.LOGGER.LogLocalFunctionStart("CDtAlternativeHandler.getPageNumberFormatAlternative");
 
                 // ヘッダーフッターに関する設定から選択肢を取得
-                foreach (DtHeaderFooterPageNumberDetailFormat data in new DtHeaderFooterPageNumberDetailFormat[] {
-                    DtHeaderFooterPageNumberDetailFormat.Arabia,
-                    DtHeaderFooterPageNumberDetailFormat.ArabiaLeadingZero,
-                    DtHeaderFooterPageNumberDetailFormat.RomanianCapital,
-                    DtHeaderFooterPageNumberDetailFormat.RomanianSmall,
-                    DtHeaderFooterPageNumberDetailFormat.AlphabetCapital,
-                    DtHeaderFooterPageNumberDetailFormat.AlphabetSmall,
-                    DtHeaderFooterPageNumberDetailFormat.LeftToRightNumberVerticallyWideningWithoutLeadingZero,
-                    DtHeaderFooterPageNumberDetailFormat.RightToLeftNumberVerticallyWideningWithoutLeadingZero,
-                    DtHeaderFooterPageNumberDetailFormat.FullwidthDecimal,
-                    DtHeaderFooterPageNumberDetailFormat.FullwidthIdeographicDecimal,
+                foreach (DtHeaderFooterNumberFormat data in new DtHeaderFooterNumberFormat[] {
+                    DtHeaderFooterNumberFormat.Arabia,
+                    DtHeaderFooterNumberFormat.ArabiaLeadingZero,
+                    DtHeaderFooterNumberFormat.RomanianCapital,
+                    DtHeaderFooterNumberFormat.RomanianSmall,
+                    DtHeaderFooterNumberFormat.AlphabetCapital,
+                    DtHeaderFooterNumberFormat.AlphabetSmall,
+                    DtHeaderFooterNumberFormat.LeftToRightNumberVerticallyWideningWithoutLeadingZero,
+                    DtHeaderFooterNumberFormat.RightToLeftNumberVerticallyWideningWithoutLeadingZero,
+                    DtHeaderFooterNumberFormat.FullwidthDecimal,
+                    DtHeaderFooterNumberFormat.FullwidthIdeographicDecimal,
                 })
                 {
                     var value = new CDtAlternativeItem();
@@ -540,7 +540,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
         {
             // Starts with None, then follows with the same ten styles in the same order as the
             // page number list. These are typed as DtHeaderFooterNumberFormat rather than
-            // DtHeaderFooterPageNumberDetailFormat, so IDs from the two lists are values of
+            // DtHeaderFooterNumberFormat, so IDs from the two lists are values of
             // different enum types.
             IList<CDtAlternativeItem> result = new List<CDtAlternativeItem>();
             try
@@ -590,17 +590,17 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 CDtDefines.LOGGER.LogLocalFunctionStart("CDtAlternativeHandler.getChaperInPageNumberFormatAlternative");
 
                 // ヘッダーフッターに関する設定から選択肢を取得
-                foreach (DtHeaderFooterPageNumberDetailFormat data in new DtHeaderFooterPageNumberDetailFormat[] {
-                    DtHeaderFooterPageNumberDetailFormat.Arabia,
-                    DtHeaderFooterPageNumberDetailFormat.ArabiaLeadingZero,
-                    DtHeaderFooterPageNumberDetailFormat.RomanianCapital,
-                    DtHeaderFooterPageNumberDetailFormat.RomanianSmall,
-                    DtHeaderFooterPageNumberDetailFormat.AlphabetCapital,
-                    DtHeaderFooterPageNumberDetailFormat.AlphabetSmall,
-                    DtHeaderFooterPageNumberDetailFormat.LeftToRightNumberVerticallyWideningWithoutLeadingZero,
-                    DtHeaderFooterPageNumberDetailFormat.RightToLeftNumberVerticallyWideningWithoutLeadingZero,
-                    DtHeaderFooterPageNumberDetailFormat.FullwidthDecimal,
-                    DtHeaderFooterPageNumberDetailFormat.FullwidthIdeographicDecimal,
+                foreach (DtHeaderFooterNumberFormat data in new DtHeaderFooterNumberFormat[] {
+                    DtHeaderFooterNumberFormat.Arabia,
+                    DtHeaderFooterNumberFormat.ArabiaLeadingZero,
+                    DtHeaderFooterNumberFormat.RomanianCapital,
+                    DtHeaderFooterNumberFormat.RomanianSmall,
+                    DtHeaderFooterNumberFormat.AlphabetCapital,
+                    DtHeaderFooterNumberFormat.AlphabetSmall,
+                    DtHeaderFooterNumberFormat.LeftToRightNumberVerticallyWideningWithoutLeadingZero,
+                    DtHeaderFooterNumberFormat.RightToLeftNumberVerticallyWideningWithoutLeadingZero,
+                    DtHeaderFooterNumberFormat.FullwidthDecimal,
+                    DtHeaderFooterNumberFormat.FullwidthIdeographicDecimal,
                 })
                 {
                     var value = new CDtAlternativeItem();

@@ -204,7 +204,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                         // The attribute values come back untyped. InvariantCulture keeps any
                         // string parse independent of the user's locale.
                         int origWidth = Convert.ToInt32(documentStructureEditor.GetDocumentValue(DtAttribute.PaperWidth), CultureInfo.InvariantCulture);
-                        int origHeight = Convert.ToInt32(documentStructureEditor.GetDocumentValue(DtAttribute.PaperLength), CultureInfo.InvariantCulture);
+                        int origHeight = Convert.ToInt32(documentStructureEditor.GetDocumentValue(DtAttribute.PaperHeight), CultureInfo.InvariantCulture);
                         // The custom paper is replaced only when it exists with these exact
                         // dimensions and the chosen printer has a matching binder size. Otherwise
                         // the custom-paper flag stays set.
@@ -215,7 +215,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                             {
                                 documentStructureEditor.SetDocumentValue(DtAttribute.PaperSize, binderPaperSize.Value.PaperSizeID);
                                 documentStructureEditor.SetDocumentValue(DtAttribute.PaperWidth, binderPaperSize.Value.Width);
-                                documentStructureEditor.SetDocumentValue(DtAttribute.PaperLength, binderPaperSize.Value.Height);
+                                documentStructureEditor.SetDocumentValue(DtAttribute.PaperHeight, binderPaperSize.Value.Height);
 
                                 // Clearing the flag marks the document paper as mapped to a binder
                                 // size.
@@ -233,7 +233,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                             // OverflowException when ChapterNo is int.MinValue.
                             int chapterNo = checked(unSupportedChapterSettings.ChapterNo - 1);
                             int origWidth = Convert.ToInt32(documentStructureEditor.GetChapterValue(chapterNo, DtAttribute.PaperWidth), CultureInfo.InvariantCulture);
-                            int origHeight = Convert.ToInt32(documentStructureEditor.GetChapterValue(chapterNo, DtAttribute.PaperLength), CultureInfo.InvariantCulture);
+                            int origHeight = Convert.ToInt32(documentStructureEditor.GetChapterValue(chapterNo, DtAttribute.PaperHeight), CultureInfo.InvariantCulture);
                             if (CDtPaperUtility.IsExistCustomPaper(unSupportedChapterSettings.CustomPaperName, origWidth, origHeight))
                             {
                                 DT_PAPERSIZE? binderPaperSize = CDtPaperUtility.GetBinderPaperSize(printerName, unSupportedChapterSettings.CustomPaperName, origWidth, origHeight);
@@ -241,7 +241,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                                 {
                                     documentStructureEditor.SetChapterValue(chapterNo, DtAttribute.PaperSize, binderPaperSize.Value.PaperSizeID);
                                     documentStructureEditor.SetChapterValue(chapterNo, DtAttribute.PaperWidth, binderPaperSize.Value.Width);
-                                    documentStructureEditor.SetChapterValue(chapterNo, DtAttribute.PaperLength, binderPaperSize.Value.Height);
+                                    documentStructureEditor.SetChapterValue(chapterNo, DtAttribute.PaperHeight, binderPaperSize.Value.Height);
 
                                     // Clearing the flag marks this chapter's paper as mapped to a
                                     // binder size.

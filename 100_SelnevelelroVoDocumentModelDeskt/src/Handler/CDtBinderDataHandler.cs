@@ -277,7 +277,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 _binderFile.Initialize();
 
                 // OpenModeの指定を反映させる
-                DtOpenMode requestOpenMode = (i_isReadOnlyOpen ? DtOpenMode.ReadOnly : DtOpenMode.OpenWrite);
+                DtOpenMode requestOpenMode = (i_isReadOnlyOpen ? DtOpenMode.ReadOnlyFile : DtOpenMode.ReadWrite);
 
                 // This is a placeholder only; every path that reaches the lock check assigns it
                 // from Open or from OpenMode.
@@ -300,7 +300,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                     openMode = _binderFile.OpenMode;                   // OpenMode
 
                     // 製本ライブラリにまつわる例外時は補完処理を行う
-                    if (e.ExceptionSource.HasFlag(DtVersionExceptionSource.BINDERLIB))
+                    if (e.ExceptionSource.HasFlag(DtVersionExceptionSource.Binder))
                     {
                         // Completion runs only when the version mismatch came from the binder
                         // library; mismatches from other sources leave the loaded data as it is.
@@ -329,7 +329,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                     openMode = _binderFile.OpenMode;                  // OpenMode
 
                     // 製本ライブラリにまつわる下位バージョンの例外発生時は補完処理を行う
-                    if (e.ExceptionSource.HasFlag(DtVersionExceptionSource.BINDERLIB))
+                    if (e.ExceptionSource.HasFlag(DtVersionExceptionSource.Binder))
                     {
                         _binderFile.Complement(defaultPrintSettings, i_defaultSettings);
                         result.IsComplementBinderFile = true;
@@ -347,7 +347,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 }
 
                 // ファイルの状態確認
-                if (openMode == DtOpenMode.FileLocked)
+                if (openMode == DtOpenMode.AlreadyOpened)
                 {
                     // ファイルがロックされている場合
                     throw new CDtFileLockedException("ファイルが使用中のためOpenに失敗.", "MBL", 1);

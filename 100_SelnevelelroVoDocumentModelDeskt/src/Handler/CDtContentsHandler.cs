@@ -181,8 +181,8 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 if (pageCountPrint && contentChapterIndex >= 0)
                 {
 
-                    object header = m_printSettingsHandler.GetChapterValue(contentChapterIndex, DtAttribute.ChapterHeaderPrint);
-                    object footer = m_printSettingsHandler.GetChapterValue(contentChapterIndex, DtAttribute.ChapterFooterPrint);
+                    object header = m_printSettingsHandler.GetChapterValue(contentChapterIndex, DtAttribute.IsHeaderLayoutedPage);
+                    object footer = m_printSettingsHandler.GetChapterValue(contentChapterIndex, DtAttribute.IsFooterLayoutedPage);
 
                     // Tri-state rule. Both sides set and equal gives that value, and both set but
                     // different leaves IsHeaderFooterLayoutedPage null. With only one side set,
@@ -220,8 +220,8 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                     }
 
                     // ページ数印刷
-                    object headerPageCount = m_printSettingsHandler.GetChapterValue(contentChapterIndex, DtAttribute.ChapterHeaderPageCountPrint);
-                    object footerPageCount = m_printSettingsHandler.GetChapterValue(contentChapterIndex, DtAttribute.ChapterFooterPageCountPrint);
+                    object headerPageCount = m_printSettingsHandler.GetChapterValue(contentChapterIndex, DtAttribute.IsHeaderLayoutedPageCount);
+                    object footerPageCount = m_printSettingsHandler.GetChapterValue(contentChapterIndex, DtAttribute.IsFooterLayoutedPageCount);
 
                     // Same rule for page-number printing. Equal values are copied, differing
                     // values stay null, and a single set side counts only when it is true.
@@ -264,7 +264,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 // The orientation comes from the cache filled by CacheContentsInformation, so this
                 // method must follow a call to it.
                 CDtContentsSettings contentsSettings = m_contentsInformation.Settings;
-                if (DtPaperOrient.Notset == contentsSettings.PaperOrient)
+                if (DtPaperOrient.None == contentsSettings.PaperOrient)
                 {
                     // 目次の向きが指定されていない。
                     throw new InvalidOperationException("目次設定の用紙の向きが不正です");
@@ -301,7 +301,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
                 // Landscape swaps width and height, so 2100 by 2970 becomes 2970 by 2100. The
                 // maximum-size check above has already run on the unrotated size.
-                if (DtPaperOrient.Landspace == contentsSettings.PaperOrient)
+                if (DtPaperOrient.Landscape == contentsSettings.PaperOrient)
                 {
                     // 横向きなので高さと幅をひっくり返す
                     paperSize = new Size(orgPaperSize.Height, orgPaperSize.Width);
@@ -385,7 +385,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                             bool visibilityChapter = m_contentsInformation.VisibilityChapters[visibilityChaptersIndex];
 
                             var editChapter = this.m_binderFile.EditDocument.GetChapter(chapterIndex) as CDtChapter;
-                            editChapter.ContentsVisibility = visibilityChapter ? DtContentsVisibility.Visible : DtContentsVisibility.Invisible;
+                            editChapter.ContentsVisibility = visibilityChapter ? DtContentsVisibility.Visible : DtContentsVisibility.Hidden;
                             visibilityChaptersIndex++;
                         }
                     }
@@ -397,7 +397,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                         var editChapter = this.m_binderFile.EditDocument.GetChapter(chapterIndex) as CDtChapter;
 
                         bool visibilityChapter = m_contentsInformation.VisibilityChapters[chapterIndex];
-                        editChapter.ContentsVisibility = visibilityChapter ? DtContentsVisibility.Visible : DtContentsVisibility.Invisible;
+                        editChapter.ContentsVisibility = visibilityChapter ? DtContentsVisibility.Visible : DtContentsVisibility.Hidden;
                     }
                 }
 
@@ -576,8 +576,8 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                         if (chapter.ChapterContentsType == DtChapterContentsType.NewChapter)
                         {
                             bool locked = false;
-                            object header = m_printSettingsHandler.GetChapterValue(chapterIndex, DtAttribute.ChapterHeaderPrint);
-                            object footer = m_printSettingsHandler.GetChapterValue(chapterIndex, DtAttribute.ChapterFooterPrint);
+                            object header = m_printSettingsHandler.GetChapterValue(chapterIndex, DtAttribute.IsHeaderLayoutedPage);
+                            object footer = m_printSettingsHandler.GetChapterValue(chapterIndex, DtAttribute.IsFooterLayoutedPage);
 
                             // どちらも設定がないので特に何もやらなくていい。
                             if (header == null && footer == null && m_contentsInformation.IsHeaderFooterLayoutedPage == true)
@@ -599,14 +599,14 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                                 // null with layouted false writes false.
                                 if (header != null || !m_contentsInformation.IsHeaderFooterLayoutedPage.Value)
                                 {
-                                    m_printSettingsHandler.SetChapterValue(chapterIndex, DtAttribute.ChapterHeaderPrint, m_contentsInformation.IsHeaderFooterLayoutedPage.Value);
+                                    m_printSettingsHandler.SetChapterValue(chapterIndex, DtAttribute.IsHeaderLayoutedPage, m_contentsInformation.IsHeaderFooterLayoutedPage.Value);
                                     // The locals are updated so that the page-count step below
                                     // sees the values just written, not the ones read.
                                     header = m_contentsInformation.IsHeaderFooterLayoutedPage.Value;
                                 }
                                 if (footer != null || !m_contentsInformation.IsHeaderFooterLayoutedPage.Value)
                                 {
-                                    m_printSettingsHandler.SetChapterValue(chapterIndex, DtAttribute.ChapterFooterPrint, m_contentsInformation.IsHeaderFooterLayoutedPage.Value);
+                                    m_printSettingsHandler.SetChapterValue(chapterIndex, DtAttribute.IsFooterLayoutedPage, m_contentsInformation.IsHeaderFooterLayoutedPage.Value);
                                     footer = m_contentsInformation.IsHeaderFooterLayoutedPage.Value;
                                 }
                             }
@@ -669,12 +669,12 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 if (onHeader && i_isHeaderLayoutedPageValue != null)
                 {
                     //部全体
-                    m_printSettingsHandler.SetChapterValue(i_contentsIndex, DtAttribute.ChapterHeaderPageCountPrint, m_contentsInformation.IsHeaderFooterLayoutedPageCount.Value);
+                    m_printSettingsHandler.SetChapterValue(i_contentsIndex, DtAttribute.IsHeaderLayoutedPageCount, m_contentsInformation.IsHeaderFooterLayoutedPageCount.Value);
                 }
                 if (onFooter && i_isFooterLayoutedPageValue != null)
                 {
                     // 部全体
-                    m_printSettingsHandler.SetChapterValue(i_contentsIndex, DtAttribute.ChapterFooterPageCountPrint, m_contentsInformation.IsHeaderFooterLayoutedPageCount.Value);
+                    m_printSettingsHandler.SetChapterValue(i_contentsIndex, DtAttribute.IsFooterLayoutedPageCount, m_contentsInformation.IsHeaderFooterLayoutedPageCount.Value);
                 }
             }
             finally

@@ -421,7 +421,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
             {
                 CDtDefines.LOGGER.LogFunctionStart(methodName, null);
 
-                result = this.m_binderFile.CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.COLOR);
+                result = this.m_binderFile.CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.ColorPrint);
             }
             finally
             {
@@ -445,7 +445,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
             {
                 CDtDefines.LOGGER.LogFunctionStart(methodName, null);
 
-                result = this.m_binderFile.CurrentDevice.IsAvailableChangeResetDC(DtDeviceCapability.COLOR);
+                result = this.m_binderFile.CurrentDevice.IsAvailableChangeResetDC(DtDeviceCapability.ColorPrint);
             }
             finally
             {
@@ -467,7 +467,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
             {
                 CDtDefines.LOGGER.LogFunctionStart(methodName, null);
 
-                ret = this.m_binderFile.CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.BOOKLET_OFFSET);
+                ret = this.m_binderFile.CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.ApproachBookletCenter);
             }
             finally
             {
@@ -493,7 +493,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
                 // Booklet availability depends on the paper size passed in, unlike the
                 // paper-independent check used in GetMaxFoldingNumber.
-                ret = this.m_binderFile.CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.BOOKLET, i_paperSize);
+                ret = this.m_binderFile.CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.BookletPrint, i_paperSize);
             }
             finally
             {
@@ -647,14 +647,14 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
                 //PrintMode＝Bindかつ、ブックレットが利用可能
                 if (this.m_printSettingsHandler.GetPrintMode() == DtPrintMode.BIND &&
-                    this.m_binderFile.CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.BOOKLET))
+                    this.m_binderFile.CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.BookletPrint))
                 {
                     //PrintStyleがブックレットの場合
-                    if ((DtPrintStyle)(this.m_printSettingsHandler.GetDocumentValue(DtAttribute.PRINT_STYLE)) == DtPrintStyle.BOOKLET)
+                    if ((DtPrintStyle)(this.m_printSettingsHandler.GetDocumentValue(DtAttribute.PrintStyle)) == DtPrintStyle.Booklet)
                     {
                         // Each booklet type maps to its own divide setting, so the same device can
                         // report different maxima for plain, 2-in-1 and user-defined booklets.
-                        switch ((DtBookletType)(this.m_printSettingsHandler.GetDocumentValue(DtAttribute.BOOKLET_TYPE)))
+                        switch ((DtBookletType)(this.m_printSettingsHandler.GetDocumentValue(DtAttribute.BookletType)))
                         {
                             case DtBookletType.BOOKLET:
                                 returnValue = this.m_binderFile.CurrentDevice.GetMaxFoldingNumber(DtBookletDivideSetting.FOLD_UNIT);

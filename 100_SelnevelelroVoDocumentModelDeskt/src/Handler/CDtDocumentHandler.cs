@@ -331,7 +331,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                     CDtPrintSettings printSettings = null;
                     // A chapter-level paper size takes precedence. Otherwise the whole document's
                     // settings supply both the size and the orientation.
-                    if (this.m_printSettingsHandler.GetChapterValue(i_chapterIndex, DtAttribute.PAPER_SIZE) != null)
+                    if (this.m_printSettingsHandler.GetChapterValue(i_chapterIndex, DtAttribute.PaperSize) != null)
                     {
                         printSettings = this.m_printSettingsHandler.GetChapterPrintSettings(i_chapterIndex);
                     }
@@ -339,9 +339,9 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                     {
                         printSettings = this.m_printSettingsHandler.GetDocumentPrintSettings();
                     }
-                    int paperSize = (int)printSettings.GetValue(DtAttribute.PAPER_SIZE);
+                    int paperSize = (int)printSettings.GetValue(DtAttribute.PaperSize);
 
-                    DtPaperOrient paperOrient = DtPaperOrient.PORTRAIT;
+                    DtPaperOrient paperOrient = DtPaperOrient.Portrait;
 
                     // Paper size 0 falls back to the width, height and orientation held in the
                     // default settings, ignoring the print settings' orientation.
@@ -353,13 +353,13 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                     }
                     else if (CDtMixedPaperInformation.IsMixedPaper(paperSize))
                     {
-                        paperOrient = (DtPaperOrient)printSettings.GetValue(DtAttribute.PAPER_ORIENT);
+                        paperOrient = (DtPaperOrient)printSettings.GetValue(DtAttribute.PaperOrient);
 
                         var list = this.m_binderFile.CurrentDevice.GetOutputPaperAlternative();
                         // Mixed paper has no single size, so it is resolved to the short-side
                         // fixed paper ID from the device's output paper alternatives before the
                         // size is looked up.
-                        int mixedPaperId = CDtMixedPaperInformation.GetFixedPaperSizeID(paperSize, DtComponentMixedPaper.MIXED_PAPER_SHORT, list);
+                        int mixedPaperId = CDtMixedPaperInformation.GetFixedPaperSizeID(paperSize, DtComponentMixedPaper.SmallPaper, list);
 
                         var tmpSize = this.m_binderFile.CurrentDevice.GetMatchingPaperSize(mixedPaperId);
                         sizeAPIWrapper.Width = tmpSize.Value.Width;
@@ -367,7 +367,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                     }
                     else
                     {
-                        paperOrient = (DtPaperOrient)printSettings.GetValue(DtAttribute.PAPER_ORIENT);
+                        paperOrient = (DtPaperOrient)printSettings.GetValue(DtAttribute.PaperOrient);
 
                         var tmpSize = this.m_binderFile.CurrentDevice.GetMatchingPaperSize(paperSize);
                         sizeAPIWrapper.Width = tmpSize.Value.Width;
@@ -377,7 +377,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                     // The width and height are stored portrait-wise and swapped for landscape. For
                     // example, 210 by 297 becomes 297 by 210, applied to whichever source supplied
                     // the size.
-                    if (DtPaperOrient.LANDSCAPE == paperOrient)
+                    if (DtPaperOrient.Landscape == paperOrient)
                     {
                         var temp = sizeAPIWrapper.Width;
                         sizeAPIWrapper.Width = sizeAPIWrapper.Height;

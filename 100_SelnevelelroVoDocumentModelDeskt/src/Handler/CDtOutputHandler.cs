@@ -321,9 +321,9 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
                 if (i_outputMode == DtOutputMode.Print)
                 {
-                    DtStaple staple = (DtStaple)_binderFile.EditDocument.GetDocumentValue(DtAttribute.StaplingType);
+                    DtStaple staple = (DtStaple)_binderFile.EditDocument.GetDocumentValue(DtAttribute.Staple);
 
-                    if (printerKind != DtPrintMode.Server && (printStyle == DtPrintStyle.Unsorted || scratchEnabled || staple == DtStaple.None))
+                    if (printerKind != DtPrintMode.Server && (printStyle == DtPrintStyle.Unsorted || scratchEnabled || staple == DtStaple.Off))
                     {
                         // 不可
                         result = false;

@@ -9,6 +9,7 @@ using System.Collections.ObjectModel;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Binder;
 using Selnevel.elroVo.Binder.Common;
+using Selnevel.elroVo.Binder.Common.PrintSettings;
 using Selnevel.elroVo.Binder.Conflict;
 using Selnevel.elroVo.Binder.Device;
 using Selnevel.elroVo.Binder.Output;
@@ -23,6 +24,7 @@ using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandler.Ut
 
 namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandler.Handler
 {
+    using NativeMethods = Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandler.Utility.NativeMethods;
     /// <summary>
     /// ドキュメントモデル出力印刷処理で使用されるハンドラです。
     /// </summary>
@@ -742,8 +744,8 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
                 // Both conditions are required: scaling to the printable area must be Valid, and
                 // the area type must be ExcludeOutsideRear.
-                if (((DtScaleAccordingPrintArea)m_printSettingsHandler.GetDocumentValue(DtAttribute.PrintScaleAccordingPrintArea)
-                            == DtScaleAccordingPrintArea.Valid)
+                if (((DtScaleAccordingPrintArea)m_printSettingsHandler.GetDocumentValue(DtAttribute.ScaleAccordingPrintArea)
+                            == DtScaleAccordingPrintArea.FitPrintArea)
                     && ((DtPrintAreaType)m_printSettingsHandler.GetDocumentValue(DtAttribute.PrintAreaType)
                             == DtPrintAreaType.ExcludeOutsideRear))
                 {
@@ -823,7 +825,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
             {
                 CDtDefines.LOGGER.LogFunctionStart(METHOD_NAME);
 
-                CDtConfirmDepartmentIDInfo.DtResultType resultType = CDtConfirmDepartmentIDInfo.DtResultType.DepartmentNotConfirm;
+                CDtConfirmDepartmentIDInfo.DtResultType resultType = CDtConfirmDepartmentIDInfo.DtResultType.NotConfirm;
 
                 // 部門モードでなければ何もしない。
                 CDtAccountInformation accountInformation = PrintDevice.GetAccountInformation();
@@ -840,7 +842,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                             if (accountInformation.IsConfirmAccountSetting == true)
                             {
                                 // すでにチェック済みの場合はチェックしない
-                                resultType = CDtConfirmDepartmentIDInfo.DtResultType.DepartmentConfirm;
+                                resultType = CDtConfirmDepartmentIDInfo.DtResultType.ConfirmID;
                             }
                             else
                             {
@@ -851,7 +853,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                                     {
                                         // A failed match reports DepartmentError, which carries
                                         // the stored ID and password to the caller.
-                                        resultType = CDtConfirmDepartmentIDInfo.DtResultType.DepartmentError;
+                                        resultType = CDtConfirmDepartmentIDInfo.DtResultType.CheckDeviceChangeAndConfirm;
                                     }
                                 }
                                 catch (CDtDeviceException oEx)
@@ -859,21 +861,21 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                                     CDtDefines.LOGGER.LogErrorException(oEx);
 
                                     // 確認できない場合は確認済みとして扱う
-                                    resultType = CDtConfirmDepartmentIDInfo.DtResultType.DepartmentConfirm;
+                                    resultType = CDtConfirmDepartmentIDInfo.DtResultType.ConfirmID;
                                 }
                             }
                         }
                         else
                         {
                             // PINが未登録の場合、チェックは不要なのでダイアログ表示は不要
-                            resultType = CDtConfirmDepartmentIDInfo.DtResultType.DepartmentConfirm;
+                            resultType = CDtConfirmDepartmentIDInfo.DtResultType.ConfirmID;
                         }
                     }
                 }
 
                 // Only results other than DepartmentNotConfirm carry the account ID and password
                 // read from the device.
-                if (resultType != CDtConfirmDepartmentIDInfo.DtResultType.DepartmentNotConfirm)
+                if (resultType != CDtConfirmDepartmentIDInfo.DtResultType.NotConfirm)
                 {
                     result = new CDtConfirmDepartmentIDInfo(resultType, accountInformation.AccountID, accountInformation.PassWord);
                 }
@@ -952,16 +954,16 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 CDtDefines.LOGGER.LogFunctionStart(METHOD_NAME, "Argument1 = {0} : Argument2 = {1}", i_isFitPrintableArea, i_printRange);
 
                 DtScaleAccordingPrintArea newValue =
-                    (i_isFitPrintableArea == true) ? DtScaleAccordingPrintArea.Valid : DtScaleAccordingPrintArea.Invalid;
+                    (i_isFitPrintableArea == true) ? DtScaleAccordingPrintArea.FitPrintArea : DtScaleAccordingPrintArea.OriginalSize;
                 DtScaleAccordingPrintArea oldValue =
-                    (DtScaleAccordingPrintArea)m_printSettingsHandler.GetDocumentValue(DtAttribute.PrintScaleAccordingPrintArea);
+                    (DtScaleAccordingPrintArea)m_printSettingsHandler.GetDocumentValue(DtAttribute.ScaleAccordingPrintArea);
 
                 // Nothing happens when the value is unchanged. Otherwise the change is resolved,
                 // merged into PrintChangeEventArgs, and the prepress list is rebuilt for the given
                 // range so the layout follows the new setting.
                 if (newValue != oldValue)
                 {
-                    m_printSettingsHandler.SetDocumentValue(DtAttribute.PrintScaleAccordingPrintArea, newValue);
+                    m_printSettingsHandler.SetDocumentValue(DtAttribute.ScaleAccordingPrintArea, newValue);
                     m_conflictHandler.ResolveConflictOnlyChangedSettings();
                     this.PrintChangeEventArgs = m_conflictHandler.ApplyConflictResolutionResult();
                     CreatePrepressList(i_printRange, true, true);
@@ -1556,7 +1558,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 CDtDefines.LOGGER.LogLocalFunctionStart(METHOD_NAME);
                 // タブ紙挿入の場合のみ判断
                 if ((m_outputHandler.BinderFile.GetPrintMode() == DtPrintMode.ApplicationMode)
-                        && (bool)m_outputHandler.BinderFile.EditDocument.GetDocumentValue(DtAttribute.EntryTabSheetAdd))
+                        && (bool)m_outputHandler.BinderFile.EditDocument.GetDocumentValue(DtAttribute.TabPaper))
                 {
                     uint tabPaperCount = 0;
                     // 挿入数の取得
@@ -1564,7 +1566,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
                     // 挿入ユニットが利用されているか
                     bool isUsedInserter = CDtDevice.IsInserter((int)m_outputHandler.BinderFile.EditDocument.GetDocumentValue(
-                                                                                DtAttribute.EntryTabPaperSource));
+                                                                                DtAttribute.TabPaperSource));
 
                     // 出力するタブ紙数を算出して最大数を超えていれば競合とする
                     foreach (CDtPrepress prepress in m_printPrepressList)
@@ -1572,7 +1574,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                         // Only tab prepresses count, and only when the tab source is not an
                         // inserter. Tab sheets fed from an inserter are counted by
                         // isOutOfMaxInserterPaperCount instead.
-                        if ((prepress.PrintedPaperType == DtPrintedPaperType.Tab) && (!isUsedInserter))
+                        if ((prepress.PrintedPaperType == DtPrintedPaperType.TabPaper) && (!isUsedInserter))
                         {
                             tabPaperCount++;
 
@@ -1614,22 +1616,22 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                     bool isUsedInserter = false;
 
                     // タブ紙挿入
-                    if ((bool)m_outputHandler.BinderFile.EditDocument.GetDocumentValue(DtAttribute.EntryTabSheetAdd) == true)
+                    if ((bool)m_outputHandler.BinderFile.EditDocument.GetDocumentValue(DtAttribute.TabPaper) == true)
                     {
 
                         // 挿入ユニットが利用されているか
                         isUsedInserter = CDtDevice.IsInserter((int)m_outputHandler.BinderFile.EditDocument.GetDocumentValue(
-                                                                                        DtAttribute.EntryTabPaperSource));
+                                                                                        DtAttribute.TabPaperSource));
                     }
 
                     // 挿入紙
                     if ((isUsedInserter == false) & (bool)m_outputHandler.BinderFile.EditDocument.GetDocumentValue(
-                                                                DtAttribute.EntryBackSheetAdd))
+                                                                DtAttribute.BackCover))
                     {
 
                         // 挿入ユニットが利用されているか
                         isUsedInserter = CDtDevice.IsInserter((int)m_outputHandler.BinderFile.EditDocument.GetDocumentValue(
-                                                                                    DtAttribute.EntryBackPaperSource));
+                                                                                    DtAttribute.BackCoverSource));
                     }
 
                     // 挿入ユニットが利用されている場合
@@ -1645,8 +1647,8 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                         foreach (CDtPrepress prepress in m_printPrepressList)
                         {
                             // 挿入設定が入っているかどうかの判定
-                            if ((prepress.PrintedPaperType == DtPrintedPaperType.Tab)
-                                        || (prepress.PrintedPaperType == DtPrintedPaperType.Back))
+                            if ((prepress.PrintedPaperType == DtPrintedPaperType.TabPaper)
+                                        || (prepress.PrintedPaperType == DtPrintedPaperType.BackCover))
                             {
                                 // 挿入ユニットが利用されているか
                                 if (CDtDevice.IsInserter(prepress.PaperSource) == true)
@@ -1841,7 +1843,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                         // Fit-to-printable-area is forced on and resolved before the file is read.
                         // The device mode from the file is therefore loaded last and is not
                         // overwritten by this resolution.
-                        m_printSettingsHandler.SetDocumentValue(DtAttribute.PrintScaleAccordingPrintArea, DtScaleAccordingPrintArea.Valid);
+                        m_printSettingsHandler.SetDocumentValue(DtAttribute.ScaleAccordingPrintArea, DtScaleAccordingPrintArea.FitPrintArea);
                         m_conflictHandler.ResolveConflictOnlyChangedSettings();
                         m_conflictHandler.ApplyConflictResolutionResult();
                         PrintDevice.ReadDevModeFile(oOutputSettingsEventArgs.DevmodeFilePath);
@@ -1967,7 +1969,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                             // into PrintChangeEventArgs, and both the layout and the device are
                             // rebuilt. The checks that follow, and the job itself, then see the
                             // new setting.
-                            m_printSettingsHandler.SetDocumentValue(DtAttribute.Staple, DtStaple.None);
+                            m_printSettingsHandler.SetDocumentValue(DtAttribute.Staple, DtStaple.Off);
                             m_conflictHandler.ResolveConflictOnlyChangedSettings();
                             this.PrintChangeEventArgs = m_conflictHandler.ApplyConflictResolutionResult();
 
@@ -2091,9 +2093,9 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                     // On Yes, each kind of inserted sheet is turned off only if its configured
                     // source is an inserter. A setting fed from an ordinary tray is kept.
                     bool isConflictInsertedSheet = CDtDevice.IsInserter((int)m_outputHandler.BinderFile.EditDocument.GetDocumentValue(
-                                                                                DtAttribute.EntryBackPaperSource));
+                                                                                DtAttribute.BackCoverSource));
                     bool isConflictTabPaper = CDtDevice.IsInserter((int)m_outputHandler.BinderFile.EditDocument.GetDocumentValue(
-                                                                                DtAttribute.EntryTabPaperSource));
+                                                                                DtAttribute.TabPaperSource));
 
                     insertSheetConflict(isConflictInsertedSheet, isConflictTabPaper);
 
@@ -2273,7 +2275,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                     // 部数が1でステープルとタブ紙挿入が設定されており、
                     // デバイスがジョブ単位の部数指定に対応していない場合は確認する
                     DtStaple stapleSetting = (DtStaple)m_printSettingsHandler.GetDocumentValue(DtAttribute.Staple);
-                    bool isEntryTabSheetAdd = (bool)m_printSettingsHandler.GetDocumentValue(DtAttribute.EntryTabSheetAdd);
+                    bool isEntryTabSheetAdd = (bool)m_printSettingsHandler.GetDocumentValue(DtAttribute.TabPaper);
                     if ((stapleSetting == DtStaple.Multi) && isEntryTabSheetAdd && (!m_outputHandler.BinderFile.CurrentDevice.IsAvailableJobCopiesJobOnly()))
                     {
                         io_outputSettingsEventArgs.OutputSettingType = DtOutputSettingType.OutPutConfirmWithDocStaple;
@@ -2298,7 +2300,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 CDtDefines.LOGGER.LogLocalFunctionStart(METHOD_NAME);
 
                 // ステープルを「なし」に変更する
-                m_printSettingsHandler.SetDocumentValue(DtAttribute.Staple, DtStaple.None);
+                m_printSettingsHandler.SetDocumentValue(DtAttribute.Staple, DtStaple.Off);
                 m_conflictHandler.ResolveConflictOnlyChangedSettings();
                 this.PrintChangeEventArgs = m_conflictHandler.ApplyConflictResolutionResult();
 
@@ -2581,12 +2583,12 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 // even when both flags are false.
                 if (i_isConflictInsertedSheet == true)
                 {
-                    m_printSettingsHandler.SetDocumentValue(DtAttribute.EntryBackSheetAdd, false);
+                    m_printSettingsHandler.SetDocumentValue(DtAttribute.BackCover, false);
                 }
 
                 if (i_isConflictTabPaper == true)
                 {
-                    m_printSettingsHandler.SetDocumentValue(DtAttribute.EntryTabSheetAdd, false);
+                    m_printSettingsHandler.SetDocumentValue(DtAttribute.TabPaper, false);
                 }
 
                 m_conflictHandler.ResolveConflictOnlyChangedSettings();
@@ -2720,8 +2722,8 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                     var checkAttribute = new[]{
                         DtAttribute.EntryOutputLimit,
                         DtAttribute.EntryRunLimit,
-                        DtAttribute.EntryBackSheetAdd,
-                        DtAttribute.EntryTabSheetAdd
+                        DtAttribute.BackCover,
+                        DtAttribute.TabPaper
                     };
 
                     // Any one of these four document flags set to true is enough. A missing value
@@ -2795,7 +2797,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
                 // 文章の印刷設定を取得する
                 DtScaleAccordingPrintArea docScale =
-                    (DtScaleAccordingPrintArea)m_outputHandler.BinderFile.EditDocument.GetDocumentValue(DtAttribute.PrintScaleAccordingPrintArea);
+                    (DtScaleAccordingPrintArea)m_outputHandler.BinderFile.EditDocument.GetDocumentValue(DtAttribute.ScaleAccordingPrintArea);
                 DtManuscriptArrange docArrange =
                     (DtManuscriptArrange)m_outputHandler.BinderFile.EditDocument.GetDocumentValue(DtAttribute.ManuscriptArrange);
 
@@ -2811,7 +2813,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                     // 章に印刷設定が設定されている場合は、章の印刷設定を有効とする
                     // 章に印刷設定が設定されていない場合は、文書の印刷設定を適用する
                     object chapterScale =
-                        m_outputHandler.BinderFile.EditDocument.GetChapterValue(chapterIndex, DtAttribute.PrintScaleAccordingPrintArea);
+                        m_outputHandler.BinderFile.EditDocument.GetChapterValue(chapterIndex, DtAttribute.ScaleAccordingPrintArea);
 
                     // A chapter value, when present, overrides the document value for every page
                     // in that chapter.
@@ -2868,7 +2870,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
                     // An outside-page annotation request is dropped when the document merge count
                     // is above zero and annotation size adjustment is set to Adjusted.
-                    if ((docCount > 0) && (docArrange == DtManuscriptAdjustment.Adjusted))
+                    if ((docCount > 0) && (docArrange == DtManuscriptAdjustment.On))
                     {
                         isResult = false;
                     }

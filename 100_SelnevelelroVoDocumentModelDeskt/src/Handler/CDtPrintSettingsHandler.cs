@@ -348,7 +348,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
                 try
                 {
-                    CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME, i_key);
+                    CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME, "Argument1 = {0}", i_key);
 
                     // GetDocumentLatestChangedValues returns entries newest first, so the first
                     // match is the most recent change to i_key since the last bookmark. Older
@@ -365,7 +365,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 }
                 finally
                 {
-                    CDtDefines.LOGGER.LogFunctionEnd(LOG_CLASS_NAME, result);
+                    CDtDefines.LOGGER.LogFunctionEnd(LOG_CLASS_NAME, "Return = {0}", result);
                 }
 
                 return result;
@@ -387,7 +387,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 }
                 finally
                 {
-                    CDtDefines.LOGGER.LogFunctionEnd(LOG_CLASS_NAME, result);
+                    CDtDefines.LOGGER.LogFunctionEnd(LOG_CLASS_NAME, "Return = {0}", result);
                 }
 
                 return result;
@@ -407,7 +407,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
                 try
                 {
-                    CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME, i_chapterIndex);
+                    CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME, "Argument1 = {0}", i_chapterIndex);
 
                     // Chapters with no entries yield an empty list, not null. Entries are clones,
                     // so changing them does not alter the history.
@@ -418,7 +418,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 }
                 finally
                 {
-                    CDtDefines.LOGGER.LogFunctionEnd(LOG_CLASS_NAME, result);
+                    CDtDefines.LOGGER.LogFunctionEnd(LOG_CLASS_NAME, "Return = {0}", result);
                 }
 
                 return result;
@@ -438,7 +438,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
                 try
                 {
-                    CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME, i_pageIndex);
+                    CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME, "Argument1 = {0}", i_pageIndex);
 
                     if (this.m_pageHistoryList.ContainsKey(i_pageIndex))
                     {
@@ -547,7 +547,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
             {
                 try
                 {
-                    CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME, i_beforeAfterValue);
+                    CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME, "Argument1 = {0}", i_beforeAfterValue);
 
                     this.m_documentHistoryList.Add(i_beforeAfterValue);
                 }
@@ -566,7 +566,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
             {
                 try
                 {
-                    CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME, i_chapterIndex, i_beforeAfterValue);
+                    CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME, "Argument1 = {0} : Argument2 = {1}", i_chapterIndex, i_beforeAfterValue);
 
                     // The chapter's list is created with its first entry, so
                     // ChangeChapterIndexList contains only chapters that have had an entry since
@@ -595,7 +595,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
                 try
                 {
-                    CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME, i_chapterIndex, i_beforeAfterValues);
+                    CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME, "Argument1 = {0} : Argument2 = {1}", i_chapterIndex, i_beforeAfterValues);
 
                     // The chapter's existing history is copied before appending, with entries
                     // cloned and bookmarks kept as null. A failure partway through the appends can
@@ -669,7 +669,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
             {
                 try
                 {
-                    CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME, i_pageIndex, i_beforeAfterValue);
+                    CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME, "Argument1 = {0} : Argument2 = {1}", i_pageIndex, i_beforeAfterValue);
 
                     // The page's list is created with its first entry, so ChangePageIndexList
                     // contains only pages that have had an entry since the last Clear.
@@ -697,7 +697,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
                 try
                 {
-                    CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME, i_pageIndex, i_beforeAfterValues);
+                    CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME, "Argument1 = {0} : Argument2 = {1}", i_pageIndex, i_beforeAfterValues);
 
                     // The page's existing history is copied before appending, with entries cloned
                     // and bookmarks kept as null, so a failure partway through can put the list
@@ -767,7 +767,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
             {
                 try
                 {
-                    CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME, i_printMode);
+                    CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME, "Argument1 = {0}", i_printMode);
 
                     this.m_printModeHistory.Add(i_printMode);
                 }
@@ -789,7 +789,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
                 try
                 {
-                    CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME, i_isPreset, i_beforeAfterValues);
+                    CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME, "Argument1 = {0} : Argument2 = {1}", i_isPreset, i_beforeAfterValues);
 
                     // The document history is copied before appending, with entries cloned and
                     // bookmarks kept, so a failure can restore it as a whole.
@@ -1053,7 +1053,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
         {
             try
             {
-                CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME, i_printMode);
+                CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME, "Argument1 = {0}", i_printMode);
                 // 印刷設定変更元の章・ページ枚数を控えておく
                 this.cacheEditDocument();
                 // 印刷設定変更元の印刷設定を控えておく
@@ -1171,7 +1171,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
         {
             try
             {
-                CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME, i_attributeKey, i_value);
+                CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME, "Argument1 = {0} : Argument2 = {1}", i_attributeKey, i_value);
 
                 // Order matters here. Derived cover settings and the ID reset are written first,
                 // so the requested value is the last history entry this call produces.
@@ -1198,7 +1198,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
             try
             {
-                CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME, i_chapterIndex, i_attributeKey, i_value);
+                CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME, "Argument1 = {0} : Argument2 = {1} : Argument3 = {2}", i_chapterIndex, i_attributeKey, i_value);
 
                 this.cacheEditDocument();
 
@@ -1254,7 +1254,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
             try
             {
-                CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME, i_pageIndex, i_attributeKey, i_value);
+                CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME, "Argument1 = {0} : Argument2 = {1} : Argument3 = {2}", i_pageIndex, i_attributeKey, i_value);
 
                 this.cacheEditDocument();
 
@@ -1330,7 +1330,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
             try
             {
-                CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME, i_chapterIndex);
+                CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME, "Argument1 = {0}", i_chapterIndex);
 
                 this.cacheEditDocument();
 
@@ -1384,7 +1384,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
             try
             {
-                CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME, i_pageIndex);
+                CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME, "Argument1 = {0}", i_pageIndex);
 
                 this.cacheEditDocument();
 
@@ -1436,7 +1436,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
             try
             {
-                CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME, i_chapterIndex, i_attributeKey);
+                CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME, "Argument1 = {0} : Argument2 = {1}", i_chapterIndex, i_attributeKey);
 
                 this.cacheEditDocument();
 
@@ -1500,7 +1500,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
             try
             {
-                CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME, i_pageIndex, i_attributeKey);
+                CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME, "Argument1 = {0} : Argument2 = {1}", i_pageIndex, i_attributeKey);
 
                 this.cacheEditDocument();
 
@@ -1541,7 +1541,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
             try
             {
-                CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME, i_printSettings, i_isPreset);
+                CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME, "Argument1 = {0} : Argument2 = {1}", i_printSettings, i_isPreset);
 
                 this.cacheEditDocument();
 
@@ -1549,12 +1549,12 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
                 // テンプレートの印刷設定に変更するが、設定しないスキップ項目は元々の印刷設定を引き継ぎ
                 // 見開き印刷はテンプレート登録しておらず、設定しないスキップ項目で見開き印刷設定は引き継ぐ
-                var skipAttributeList = Utility.CDtPrintSettingsUtility.GetSkipTemplateSettings(i_printSettings);
+                var skipAttributeList = CDtPrintSettingsUtility.GetSkipTemplateSettings(i_printSettings);
                 foreach (var attributeKey in i_printSettings.GetAttributeList())
                 {
                     if (!skipAttributeList.Contains(attributeKey))
                     {
-                        if (attributeKey.Equals(DtAttribute.PrintTabConfigurationValue))
+                        if (attributeKey.Equals(DtAttribute.TabPrint))
                         {
                             // 他項目と異なり、テンプレートオブジェクト内のIsPrintがfalseで他の内容を保存していることにも配慮して、
                             CDtTabPrintSettings templateTab = (CDtTabPrintSettings)i_printSettings.GetValue(attributeKey);
@@ -1579,21 +1579,21 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                                 }
                             }
                         }
-                        else if (attributeKey.Equals(DtAttribute.StampConfigurationValue))
+                        else if (attributeKey.Equals(DtAttribute.StampSetting))
                         {
                             // スタンプ画像の照合ロジック
                             CDtStampManager sManagerTemplate =
                                 i_printSettings.GetValue(attributeKey) as CDtStampManager;
                             CDtStampManager sManagerCache =
-                                m_cacheEditDocument.GetDocumentValue(DtAttribute.StampConfigurationValue) as CDtStampManager;
+                                m_cacheEditDocument.GetDocumentValue(DtAttribute.StampSetting) as CDtStampManager;
                             // The template's stamp data is merged into the working copy's existing
                             // stamp manager instead of replacing the object. This requires the
                             // working copy to already hold a CDtStampManager under this attribute.
                             sManagerCache.ReplaceStampData(sManagerTemplate);
-                            m_cacheEditDocument.SetDocumentValue(DtAttribute.StampConfigurationValue, sManagerCache);
+                            m_cacheEditDocument.SetDocumentValue(DtAttribute.StampSetting, sManagerCache);
                         }
-                        else if (attributeKey.Equals(DtAttribute.PrintHeaderConfigurationValue)
-                            || attributeKey.Equals(DtAttribute.PrintFooterConfigurationValue))
+                        else if (attributeKey.Equals(DtAttribute.LayoutedPageHeaderFooter)
+                            || attributeKey.Equals(DtAttribute.DocumentHeaderFooter))
                         {
                             var value = i_printSettings.GetValue(attributeKey) as CDtHeaderFooter;
                             // The cover image file is saved before the value that refers to it is
@@ -1714,7 +1714,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
             try
             {
-                CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME, i_sourceChapterIndex, i_toChapterIndex);
+                CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME, "Argument1 = {0} : Argument2 = {1}", i_sourceChapterIndex, i_toChapterIndex);
 
                 this.cacheEditDocument();
                 // The destination settings are read before being overwritten so they can be both
@@ -1763,7 +1763,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
             try
             {
-                CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME, i_sourcePageIndex, i_toPageIndex);
+                CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME, "Argument1 = {0} : Argument2 = {1}", i_sourcePageIndex, i_toPageIndex);
 
                 this.cacheEditDocument();
                 // The destination settings are read before being overwritten so they can be both
@@ -1886,7 +1886,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
             }
             finally
             {
-                CDtDefines.LOGGER.LogFunctionEnd(LOG_CLASS_NAME, result);
+                CDtDefines.LOGGER.LogFunctionEnd(LOG_CLASS_NAME, "Return = {0}", result);
             }
 
             return result;
@@ -1906,13 +1906,13 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
             try
             {
-                CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME, i_chapterIndex);
+                CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME, "Argument1 = {0}", i_chapterIndex);
 
                 result = this.getEditDocument().GetChapterAttributeList(i_chapterIndex);
             }
             finally
             {
-                CDtDefines.LOGGER.LogFunctionEnd(LOG_CLASS_NAME, result);
+                CDtDefines.LOGGER.LogFunctionEnd(LOG_CLASS_NAME, "Return = {0}", result);
             }
 
             return result;
@@ -1932,13 +1932,13 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
             try
             {
-                CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME, i_pageIndex);
+                CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME, "Argument1 = {0}", i_pageIndex);
 
                 result = this.getEditDocument().GetPageAttributeList(i_pageIndex);
             }
             finally
             {
-                CDtDefines.LOGGER.LogFunctionEnd(LOG_CLASS_NAME, result);
+                CDtDefines.LOGGER.LogFunctionEnd(LOG_CLASS_NAME, "Return = {0}", result);
             }
 
             return result;
@@ -1994,7 +1994,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
             }
             finally
             {
-                CDtDefines.LOGGER.LogFunctionEnd(LOG_CLASS_NAME, result);
+                CDtDefines.LOGGER.LogFunctionEnd(LOG_CLASS_NAME, "Return = {0}", result);
             }
 
             return result;
@@ -2103,7 +2103,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
             }
             finally
             {
-                CDtDefines.LOGGER.LogFunctionEnd(LOG_CLASS_NAME, result);
+                CDtDefines.LOGGER.LogFunctionEnd(LOG_CLASS_NAME, "Return = {0}", result);
             }
 
             return result;
@@ -2148,7 +2148,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
         {
             try
             {
-                CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME, i_disposing);
+                CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME, "Argument1 = {0}", i_disposing);
 
                 // Repeated calls do nothing. Only the working copy is disposed. The master
                 // document is obtained from the binder file and is not disposed here.
@@ -2201,8 +2201,8 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
         public void DeleteHeaderFooterImageFile(IList<string> i_useHeaderFooterImageFilePathList)
         {
             IList<string> useHeaderFooterImageFilePathList = i_useHeaderFooterImageFilePathList;
-            CDtHeaderFooter layoutedPageHeaderFooter = this.GetDocumentValue(DtAttribute.PrintHeaderConfigurationValue) as CDtHeaderFooter;
-            CDtHeaderFooter documentPageHeaderFooter = this.GetDocumentValue(DtAttribute.PrintFooterConfigurationValue) as CDtHeaderFooter;
+            CDtHeaderFooter layoutedPageHeaderFooter = this.GetDocumentValue(DtAttribute.LayoutedPageHeaderFooter) as CDtHeaderFooter;
+            CDtHeaderFooter documentPageHeaderFooter = this.GetDocumentValue(DtAttribute.DocumentHeaderFooter) as CDtHeaderFooter;
 
             foreach (string fileName in CDtHeaderFooterImageCoordinator.GetHeaderFooterImageFilePath(layoutedPageHeaderFooter, documentPageHeaderFooter, true))
             {
@@ -2229,7 +2229,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
             {
                 CDtDefines.LOGGER.LogLocalFunctionStart(LOG_CLASS_NAME, CIwLogger.GetMethodName(), i_attribute, i_value);
 
-                if (i_attribute == DtAttribute.PrintHeaderFooterCustomSettingsId)
+                if (i_attribute == DtAttribute.HeaderFooterCustomSettings)
                 {
                     // 表紙裏表紙-インスタンスの生成後に表紙裏表紙IDを持っている
                     var headerFooterCustomSettings = CDtExtraHeaderFooterDataAccessObject.GetHeaderFooterCustomSettings((Guid)i_value);
@@ -2242,11 +2242,11 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                         // 表紙裏表紙-内部で持っている設定項目の値
                         // 表紙裏表紙-原稿全体ではオブジェクト1つで4項目の設定を持っています
                         // 印刷画面表紙-設定する
-                        setAttributePairs.Add(DtAttribute.PrintHeaderConfigurationIsHeader, headerFooterCustomSettings.IsLayoutedPageHeaderFooter);
-                        setAttributePairs.Add(DtAttribute.PrintHeaderConfigurationValue, headerFooterCustomSettings.LayoutedPageHeaderFooter);
+                        setAttributePairs.Add(DtAttribute.UseLayoutedHeaderFooter, headerFooterCustomSettings.IsLayoutedPageHeaderFooter);
+                        setAttributePairs.Add(DtAttribute.LayoutedPageHeaderFooter, headerFooterCustomSettings.LayoutedPageHeaderFooter);
                         // 印刷画面裏表紙-設定する
-                        setAttributePairs.Add(DtAttribute.PrintFooterConfigurationIsFooter, headerFooterCustomSettings.IsDocumentPageHeaderFooter);
-                        setAttributePairs.Add(DtAttribute.PrintFooterConfigurationValue, headerFooterCustomSettings.DocumentPageHeaderFooter);
+                        setAttributePairs.Add(DtAttribute.UseDocumentHeaderFooter, headerFooterCustomSettings.IsDocumentPageHeaderFooter);
+                        setAttributePairs.Add(DtAttribute.DocumentHeaderFooter, headerFooterCustomSettings.DocumentPageHeaderFooter);
 
                         // These four values go through setDocumentValue directly, not
                         // SetDocumentValue, so they do not re-enter this method and reset the ID
@@ -2255,14 +2255,14 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                     }
                 }
 
-                if (i_attribute == DtAttribute.PrintHeaderConfigurationIsHeader
-                    || i_attribute == DtAttribute.PrintHeaderConfigurationValue
-                    || i_attribute == DtAttribute.PrintFooterConfigurationIsFooter
-                    || i_attribute == DtAttribute.PrintFooterConfigurationValue)
+                if (i_attribute == DtAttribute.UseLayoutedHeaderFooter
+                    || i_attribute == DtAttribute.LayoutedPageHeaderFooter
+                    || i_attribute == DtAttribute.UseDocumentHeaderFooter
+                    || i_attribute == DtAttribute.DocumentHeaderFooter)
                 {
                     // 印刷画面 表表紙 裏表紙-各インスタンスの値
-                    if (i_attribute == DtAttribute.PrintHeaderConfigurationValue
-                        || i_attribute == DtAttribute.PrintFooterConfigurationValue)
+                    if (i_attribute == DtAttribute.LayoutedPageHeaderFooter
+                        || i_attribute == DtAttribute.DocumentHeaderFooter)
                     {
                         this.setHeaderFooterImage(i_attribute, i_value as CDtHeaderFooter);
                     }
@@ -2272,7 +2272,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                     // custom setting. This runs before SetDocumentValue writes the edited value
                     // itself.
                     Guid blankGuid = CDtExtraHeaderFooterDataAccessObject.GetBlankId();
-                    this.setDocumentValue(DtAttribute.PrintHeaderFooterCustomSettingsId, blankGuid);
+                    this.setDocumentValue(DtAttribute.HeaderFooterCustomSettings, blankGuid);
                 }
             }
             finally
@@ -2591,7 +2591,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
         {
             try
             {
-                CDtDefines.LOGGER.LogLocalFunctionStart(LOG_CLASS_NAME, i_args);
+                CDtDefines.LOGGER.LogLocalFunctionStart(LOG_CLASS_NAME, "Argument1 = {0}", i_args);
 
                 // While any print-settings change is pending, composition edits on the master
                 // document are refused. The flag clears only after ApplyPrintSettings succeeds or
@@ -2600,7 +2600,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
             }
             finally
             {
-                CDtDefines.LOGGER.LogFunctionEnd(LOG_CLASS_NAME, i_args);
+                CDtDefines.LOGGER.LogFunctionEnd(LOG_CLASS_NAME, "Argument1 = {0}", i_args);
             }
         }
         #endregion プライベートメソッド

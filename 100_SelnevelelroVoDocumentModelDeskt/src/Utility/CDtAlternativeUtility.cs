@@ -36,7 +36,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
 				// One item per matching font, in the order returned. ID holds the matching data
 				// object itself, and Name holds the font name in the current language.
-				CDtFontMatchingData[] FontMatchingDataIDs = CDtFontManager.GetMachingFontList();
+				IList<CDtFontMatchingData> FontMatchingDataIDs = CDtFontManager.GetMachingFontList();
 				foreach (CDtFontMatchingData FontMatchingDataID in FontMatchingDataIDs)
 				{
 					//選択肢のインスタンス化

@@ -410,7 +410,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 int paperHeight = 0;
                 // The larger dimension becomes the width for Landcape and the height otherwise,
                 // whatever order the prepress stores them in.
-                if (i_prepress.PaperOrient == DtPaperOrient.Landcape)
+                if (i_prepress.PaperOrient == DtPaperOrient.Landscape)
                 {
                     paperWidth = Math.Max(i_prepress.PaperWidth, i_prepress.PaperHeight);
                     paperHeight = Math.Min(i_prepress.PaperWidth, i_prepress.PaperHeight);

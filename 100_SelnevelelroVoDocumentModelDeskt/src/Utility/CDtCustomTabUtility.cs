@@ -42,7 +42,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
             // The cast assumes TAB_PAPER_FORMAT holds a DtTabPaperFormat. Any other type throws
             // InvalidCastException, and null throws NullReferenceException on unboxing.
             CDtPrintSettings printSettings = CDtExtraCommonData.GetDefaultPrintSettings();
-            return (DtTabPaperFormat)printSettings.GetValue(DtAttribute.TAB_PAPER_FORMAT);
+            return (DtTabPaperFormat)printSettings.GetValue(DtAttribute.TabPaperFormat);
         }
 
         #region カスタムタブの雛形情報
@@ -65,10 +65,10 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
             CDtPrintSettings defaultSetting = CDtExtraCommonData.GetDefaultPrintSettings();
 			// With "as", a value of another type becomes null, and that null is passed into the
 			// new custom tab data unchanged.
-			CDtTabPrintSettings tabPrintSettings = defaultSetting.GetValue(DtAttribute.TAB_PRINT_SETTINGS) as CDtTabPrintSettings;
+			CDtTabPrintSettings tabPrintSettings = defaultSetting.GetValue(DtAttribute.TabPrint) as CDtTabPrintSettings;
 
             // 用紙サイズ
-            DtTabPaperFormat tabPaperFormat = (DtTabPaperFormat)defaultSetting.GetValue(DtAttribute.TAB_PAPER_FORMAT);
+            DtTabPaperFormat tabPaperFormat = (DtTabPaperFormat)defaultSetting.GetValue(DtAttribute.TabPaperFormat);
 
             // タブ形状の取得
             CDtTabShape tabShape = CDtTabDataManager.GetPresetTabShape((int)CDtExtraCommonData.GetDefaultBinderSettings().PaperSize, tabPaperFormat);

@@ -18,7 +18,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 		public CDtOutOfAreaHeaderFooter()
 		{
 			IsFoundOutOfArea = false;
-			SettingType = DtHeaderFooterSettingType.Document;
+			SettingType = DtHeaderFooterSettingType.EntireDocument;
 			ChapterIndex = -1;
 			PaperOffset = 0;
 		}

@@ -302,7 +302,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                             String registerStampFilePath = Path.Combine( managedGetPath , "PrintStamps.xml" );
                             bool isAvailable = false;
 
-                            m_registerStampManager = new CDtStampManager(registerStampFilePath, ref isAvailable);
+                            m_registerStampManager = new CDtStampManager(registerStampFilePath, out isAvailable);
 
                             // If the register file cannot be used, it is deleted and rebuilt from
                             // all installed stamps. The read-only attribute is cleared first,
@@ -327,7 +327,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
                                 // The availability flag from this second construction is not
                                 // checked before the file is filled.
-                                m_registerStampManager = new CDtStampManager( registerStampFilePath , ref isAvailable);
+                                m_registerStampManager = new CDtStampManager( registerStampFilePath , out isAvailable);
 
                                 // インストールスタンプと同一の状態で作成する
                                 CDtStampManager installStampManager = getInstallStampManager();
@@ -764,7 +764,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
                             // This reads the current disk contents under the same mutex. The
                             // availability flag it returns is not checked.
-                            using ( CDtStampManager originalRegisterStampManager = new CDtStampManager( registerStampFilePath, ref isAvailable) )
+                            using ( CDtStampManager originalRegisterStampManager = new CDtStampManager( registerStampFilePath, out isAvailable) )
                             {
                                 // 現在のディスク上のデータに対して、変更点だけを適用する処理.
 

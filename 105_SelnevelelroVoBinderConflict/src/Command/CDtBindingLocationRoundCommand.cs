@@ -145,7 +145,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 {
                     // A user paper size turns off document rounding for the binding location.
                     int paper_size = (int)i_documentPrintSettings.GetValue(DtAttribute.PaperSize);
-                    if (paper_size == (int)DtPaperSize.Paper_Size_User_Size)
+                    if (paper_size == (int)DtPaperSize.UserDefined)
                     {
                         used = false;
                     }
@@ -173,7 +173,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 
             int paperSize = (int)i_documentPrintSettings.GetValue(DtAttribute.PaperSize);
 
-            if (paperSize == (int)DtPaperSize.Paper_Size_User_Size)
+            if (paperSize == (int)DtPaperSize.UserDefined)
             {
                 DtPaperOrient paperOrient = (DtPaperOrient)
                                             i_documentPrintSettings.GetValue(DtAttribute.PaperOrient);
@@ -218,7 +218,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             bool isCustomSizeChanged = this.ChangedHistory
                                             .Any(element => (
                                                   element.AttributeID == DtAttribute.PaperSize &&
-                                                  (int)element.AfterValue == (int)DtPaperSize.Paper_Size_User_Size
+                                                  (int)element.AfterValue == (int)DtPaperSize.UserDefined
                                                 ));
             // カスタムサイズが変更されている場合は、スルーする
             if (!isCustomSizeChanged)

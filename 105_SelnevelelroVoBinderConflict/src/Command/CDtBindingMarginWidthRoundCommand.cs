@@ -40,7 +40,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     int paper_size = (int)i_documentPrintSettings.GetValue(DtAttribute.PaperSize);
                     // A user paper size leaves the margin width out of document rounding, the same
                     // rule the binding location command uses.
-                    if (paper_size == (int)DtPaperSize.Paper_Size_User_Size)
+                    if (paper_size == (int)DtPaperSize.UserDefined)
                     {
                         used = false;
                     }

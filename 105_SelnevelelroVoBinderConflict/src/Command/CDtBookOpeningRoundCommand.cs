@@ -166,7 +166,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                                             i_documentPrintSettings.GetValue(DtAttribute.PrintStyle);
 
             // 印刷スタイルがフォトモードの場合
-            if (dtPrintStyle == DtPrintStyle.Dt_Attribute_PRINT_STYLE_PHOTO)
+            if (dtPrintStyle == DtPrintStyle.Booklet)
             {
                 // Only in photo style is the value, after any orientation swap, also checked
                 // against the device alternatives.

@@ -41,7 +41,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 if (this.PrintMode == DtPrintMode.DT_PRINT_MODE_DUPLEX_ROTATION)
                 {
                     // 機能「原紙位置微調整機能」が機能保有プロパティに含まれていない場合は、属性値に0を採用する
-                    if (!this.CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.IDS_DT_DEVICECAPABILITY_CONST_0845))
+                    if (!this.CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.ApproachBookletCenter))
                     {
                         // Without capability 0845 the value is forced to OFF whatever it was, so
                         // running this again changes nothing.

@@ -74,13 +74,13 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             // 製本形式の指定が 製本(DT_Booklet_Print_Method_BOOKLET) の場合
             DtBookletPrintMethod bookletPrintMethod = (DtBookletPrintMethod)io_documentPrintSettings.GetValue(DtAttribute.BookletPrintMethod);
             // Only the BOOKLET method is checked. Any other method value passes through unchanged.
-            if (bookletPrintMethod == DtBookletPrintMethod.DT_Booklet_Print_Method_BOOKLET)
+            if (bookletPrintMethod == DtBookletPrintMethod.DivideIntoSets)
             {
                 // 機能「折形O」と機能「折形P」が機能保有プロパティに含まれていない場合
-                if (!this.CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.IDS_DT_DEVICECAPABILITY_CONST_0847))
+                if (!this.CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.BookletDivide))
                 {
                     // OFF(DT_Booklet_Print_Method_OFF)を出力する
-                    io_documentPrintSettings.SetValue(DtAttribute.BookletPrintMethod, DtBookletPrintMethod.DT_Booklet_Print_Method_OFF);
+                    io_documentPrintSettings.SetValue(DtAttribute.BookletPrintMethod, DtBookletPrintMethod.AllPagesAtOnce);
                 }
                 else
                 {
@@ -94,7 +94,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     if (bookletSheetsPerSetMax <= 0)
                     {
                         // OFF(DT_Booklet_Print_Method_OFF)を出力する
-                        io_documentPrintSettings.SetValue(DtAttribute.BookletPrintMethod, DtBookletPrintMethod.DT_Booklet_Print_Method_OFF);
+                        io_documentPrintSettings.SetValue(DtAttribute.BookletPrintMethod, DtBookletPrintMethod.AllPagesAtOnce);
                     }
                 }
             }

@@ -82,7 +82,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     DtBookletPrintMethod bookletPrintMethod = (DtBookletPrintMethod)i_documentPrintSettings.GetValue(DtAttribute.BookletPrintMethod);
                     // When the print method is OFF, the sheets-per-set value is left out of
                     // document rounding.
-                    if (bookletPrintMethod == DtBookletPrintMethod.DT_Booklet_Print_Method_OFF)
+                    if (bookletPrintMethod == DtBookletPrintMethod.AllPagesAtOnce)
                     {
                         used = false;
                     }
@@ -101,7 +101,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         private void roundBookletSheetsPerSet(IDtPrintSettings io_documentPrintSettings)
         {
             // 機能「折形O」と機能「折形P」が機能保有プロパティに含まれている場合
-            if (this.CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.IDS_DT_DEVICECAPABILITY_CONST_0847))
+            if (this.CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.BookletDivide))
             {
                 // 製本形式の指定値を取得する
                 DtBookletType bookletType = (DtBookletType)io_documentPrintSettings.GetValue(DtAttribute.BookletType);

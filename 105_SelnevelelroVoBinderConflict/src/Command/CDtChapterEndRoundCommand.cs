@@ -53,7 +53,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 // The current value is matched against the list by its int ID.
                 if (!CDtRoundCommand.HasAlternativeItem((int)chapterEnd, listChapterEndAlternativeItem))
                 {
-                    io_documentPrintSettings.SetValue(DtAttribute.ChapterEnd, DtChapterEnd.OneSheet);
+                    io_documentPrintSettings.SetValue(DtAttribute.ChapterEnd, DtChapterEnd.No);
                 }
             }
         }
@@ -96,7 +96,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 
             if (isUseDefaultChapterEnd)
             {
-                io_documentPrintSettings.SetValue(DtAttribute.ChapterEnd, DtChapterEnd.OneSheet);
+                io_documentPrintSettings.SetValue(DtAttribute.ChapterEnd, DtChapterEnd.No);
             }
         }
         #endregion

@@ -71,27 +71,23 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                         // than forcing Color.
                         if ((l_alternatives != null) && (l_alternatives.Count > 0))
                         {
-                            // Each alternative is paired with its index in the job's default
-                            // priority list for color mode. Negative indices are dropped and the
-                            // rest sorted ascending, so the lowest index wins. For example,
-                            // alternatives at indices 3, -1 and 1 give the one at 1.
+                            // Each alternative is paired with its index in the device's own
+                            // order of color mode alternatives, so the first one the device offers
+                            // wins.
                             IEnumerable<DtColorMode> l_roundedColorModeCandidates =
                                 from alternative in l_alternatives
                                 select new
                                 {
                                     element = alternative,
-                                    index = FindIndexInPriorities((int)alternative.ID,
-                                        DtDeviceCapability.ColorMode,
-                                        DtPropertyType.DefaultPriority,
-                                        i_documentAlternative.PrintJobAlternative.DefaultPriority)
+                                    index = l_alternatives.IndexOf(alternative)
                                 }
                                 into pairs
                                 where pairs.index >= 0
                                 orderby pairs.index
                                 select (DtColorMode)pairs.element.ID;
 
-                            // The query runs only here. If no alternative has a priority entry,
-                            // DefaultIfEmpty makes Color the result, so First never throws.
+                            // The query runs only here. DefaultIfEmpty makes Color the result of an
+                            // empty query, so First never throws.
                             io_documentPrintSettings.SetValue(
                                 DtAttribute.ColorMode,
                                 l_roundedColorModeCandidates.DefaultIfEmpty(DtColorMode.Color).First()

@@ -61,7 +61,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 {
                     // If decoration sheet/Full Bleed sheet are in both front and back, return true
                     bool l_bIsDecorationInsertedFront = Convert.ToBoolean(
-                        i_documentPrintSettings.GetValue(DtAttribute.FrontDecorationSheet), CultureInfo.InvariantCulture);
+                        i_documentPrintSettings.GetValue(DtAttribute.FrontCover), CultureInfo.InvariantCulture);
                     // Convert.ToBoolean turns a null value into false, so an attribute that was
                     // never set counts as not inserted. A string other than a boolean text throws.
                     bool l_bIsDecorationInsertedBack = Convert.ToBoolean(

@@ -114,10 +114,10 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     // other folding pass.
                     switch(l_folding)
                     {
-                        case DtFolding.InnerFold:
-                        case DtFolding.OuterFold:
-                        case DtFolding.Pamphlet:
-                        case DtFolding.TriFoldIn:
+                        case DtFolding.FourFold:
+                        case DtFolding.OuterThreeFold:
+                        case DtFolding.TwoFold:
+                        case DtFolding.CFold:
                             {
                                 l_flag = false;
                                 break;
@@ -132,7 +132,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 {
                     // Without the ScanMode capability the attribute is invalid even when the
                     // folding allows it.
-                    bool l_ScanMode = CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.ScanMode);
+                    bool l_ScanMode = CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.FaceUpDown);
                     if (!l_ScanMode)
                     {
                         l_flag = false;

@@ -63,7 +63,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                             CurrentDevice, io_documentPrintSettings);
                     TryRoundFirstElementInElements(l_alternatives, ref io_documentPrintSettings);
                 } else {
-                    io_documentPrintSettings.SetValue(DtAttribute.FoldPattern, DtFoldPattern.NotSet);
+                    io_documentPrintSettings.SetValue(DtAttribute.FoldPattern, DtFoldPattern.None);
                 }
             }
             finally
@@ -90,7 +90,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 // becomes NotSet or Auto based only on the folding, discarding any explicit
                 // pattern the user chose.
                 if (!isValidFoldingPattern(l_folding)) {
-                    io_documentPrintSettings.SetValue(DtAttribute.FoldPattern, DtFoldPattern.NotSet);
+                    io_documentPrintSettings.SetValue(DtAttribute.FoldPattern, DtFoldPattern.None);
                 } else {
                     io_documentPrintSettings.SetValue(DtAttribute.FoldPattern, DtFoldPattern.Auto);
                 }
@@ -146,7 +146,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 switch (i_folding)
                 {
                     case DtFolding.Off:
-                    case DtFolding.ZFoldIn:
+                    case DtFolding.ZFold:
                         {
                             l_flag = false;
                             break;

@@ -86,7 +86,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 bool bIsRequireRound = false;
                 // Unboxed to int, so a media selection must be present. A media ID of 0 always
                 // forces the reset.
-                int iMediaID = (int)io_documentPrintSettings.GetValue(DtAttribute.MediaSelection);
+                int iMediaID = (int)io_documentPrintSettings.GetValue(DtAttribute.PaperSize);
                 DtFolding l_folding = (DtFolding)io_documentPrintSettings.GetValue(DtAttribute.Folding);
                 // With no folding set there is nothing to check.
                 if (l_folding != DtFolding.Off)
@@ -110,7 +110,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                         // Mixed paper allows only ZFoldIn. Any other folding on mixed paper is
                         // cleared.
                         if ((CDtMixedPaperInformation.IsMixedPaper(iMediaID))
-                            && (l_folding != DtFolding.ZFoldIn))
+                            && (l_folding != DtFolding.ZFold))
                         {
                             bIsRequireRound = true;
                         }
@@ -131,7 +131,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     if (false == bIsRequireRound)
                     {
                         // if Z Fold in, consider bindinglocation
-                        if (DtFolding.ZFoldIn == l_folding)
+                        if (DtFolding.ZFold == l_folding)
                         {
                             if (false == bIsRequireRound)
                             {
@@ -142,7 +142,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                                     // This applies only when the change was to media selection or
                                     // binding location, so other changes do not trigger this
                                     // check.
-                                    if ((i_changedAttribute.AttributeID == DtAttribute.MediaSelection)
+                                    if ((i_changedAttribute.AttributeID == DtAttribute.PaperSize)
                                         || (i_changedAttribute.AttributeID == DtAttribute.BindingLocation))
                                     {
                                         DtBindingLocation l_bindingLocation
@@ -171,7 +171,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                                 // binding change on single paper leaves only Top for horizontal
                                 // and only Left otherwise.
                                 if ((false == bIsMixedPaper)
-                                    || (bIsMixedPaper && (l_mixedPaperBindLocationPattern == DtBindLocationPattern.Type2)))
+                                    || (bIsMixedPaper && (l_mixedPaperBindLocationPattern == DtBindLocationPattern.SameEdge)))
                                 {
                                     DtBindingLocation l_bindingLocation
                                         = (DtBindingLocation)io_documentPrintSettings.GetValue(DtAttribute.BindingLocation);

@@ -89,7 +89,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 
                         // Any booklet print method other than NotSet makes the front cover
                         // invalid.
-                        if(l_dtBookletPrintMethod != DtBookletPrintMethod.NotSet)
+                        if(l_dtBookletPrintMethod != DtBookletPrintMethod.AllPagesAtOnce)
                         {
                             l_flag = false;
                         }
@@ -105,7 +105,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                         // value pass.
                         switch(l_staple)
                         {
-                            case DtStaple.Corner:
+                            case DtStaple.CornerStaple:
                             case DtStaple.DualDiagonal:
                             case DtStaple.DualVertical:
                             case DtStaple.Vertical:
@@ -128,10 +128,10 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                         // cover. NotSet, Auto, ZFoldIn and others pass.
                         switch (l_folding)
                         {
-                            case DtFolding.InnerFold:
-                            case DtFolding.OuterFold:
-                            case DtFolding.Pamphlet:
-                            case DtFolding.TriFoldIn:
+                            case DtFolding.FourFold:
+                            case DtFolding.OuterThreeFold:
+                            case DtFolding.TwoFold:
+                            case DtFolding.CFold:
                                 {
                                     l_flag = false;
                                     break;

@@ -51,7 +51,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 // Check valid attribute.
                 if (isValid)
                 {
-                    isValid = this.IsValidAttribute(DtAttributeTarget.DocumentFinishing,
+                    isValid = this.IsValidAttribute(DtAttributeTarget.Document,
                                                     i_documentPrintSettings);
                 }
 
@@ -82,14 +82,14 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             try
             {
                 // Only do in finishing mode.
-                if (this.PrintMode == DtPrintMode.DtFinishing)
+                if (this.PrintMode == DtPrintMode.ApplicationMode)
                 {
                     // Get attribute.
-                    int paperSize = (int)io_documentPrintSettings.GetValue(DtAttribute.PaperSourceDefault);
+                    int paperSize = (int)io_documentPrintSettings.GetValue(DtAttribute.PaperSize);
                     int PaperOrient = (int)io_documentPrintSettings.GetValue(DtAttribute.PaperOrient);
                     int bindingEdge = (int)io_documentPrintSettings.GetValue(DtAttribute.BindingLocation);
                     int stapleType = (int)io_documentPrintSettings.GetValue(DtAttribute.Staple);
-                    int stapleNumber = (int)io_documentPrintSettings.GetValue(DtAttribute.StapleNumbers);
+                    int stapleNumber = (int)io_documentPrintSettings.GetValue(DtAttribute.StaplePosition);
                     int holePunch = (int)io_documentPrintSettings.GetValue(DtAttribute.HolePunch);
 
                     // Stays 0 when no default paper source is set (value 0). The stored number is

@@ -103,7 +103,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 if (holePunch != DtHolePunch.Off)
                 {
                     // Get the Document material.
-                    int documentMaterial = (int)io_documentPrintSettings.GetValue(DtAttribute.PaperSourceDefault);
+                    int documentMaterial = (int)io_documentPrintSettings.GetValue(DtAttribute.PaperSize);
 
                     // Get the Print Style.
                     if (isSetNone == false)
@@ -112,7 +112,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                             DtAttribute.PrintStyle);
 
                         // If the Print Style is Saddle, then Punch Hole is not available.
-                        if (currPrintStyle == DtPrintStyle.DtSaddleStitch)
+                        if (currPrintStyle == DtPrintStyle.Booklet)
                         {
                             isSetNone = true;
                         }
@@ -188,9 +188,9 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                             // These folds always clear the punch. Folding values not listed here
                             // leave the decision to the alternative check below.
                             case DtFolding.TwoFold:
-                            case DtFolding.DtLetterFold:
-                            case DtFolding.DtReverseGateFold:
-                            case DtFolding.DtRollFold:
+                            case DtFolding.CFold:
+                            case DtFolding.FourFold:
+                            case DtFolding.OuterThreeFold:
                                 {
                                     // These Fold Type types availability is yet to be decided.
                                     // set it to None for the time being.

@@ -54,7 +54,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 Boolean isAllow = Convert.ToBoolean(io_documentPrintSettings.GetValue(DtAttribute.TabPaper), CultureInfo.InvariantCulture);
                 if (isAllow)
                 {
-                    Boolean isCheck = CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.IndexTab);
+                    Boolean isCheck = CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.TabPaperType);
                     if (isCheck == false)
                     {
                         io_documentPrintSettings.SetValue(DtAttribute.TabPaper, false);
@@ -88,7 +88,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 {
                     // If the document fails validation for DocumentAndChapter, the chapter
                     // settings are left untouched.
-                    isCheck = this.IsValidAttribute(DtAttributeTarget.DocumentAndChapter, i_documentPrintSettings);
+                    isCheck = this.IsValidAttribute(DtAttributeTarget.Document, i_documentPrintSettings);
                 }
 
                 #endregion ドキュメントの有効性を検証する条件
@@ -139,7 +139,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 //IndexTab機能を使用できない場合は強制変更
                 if (isChange == false)
                 {
-                    Boolean isCheck = CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.IndexTab);
+                    Boolean isCheck = CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.TabPaperType);
                     if (isCheck == false)
                     {
                         isChange = true;
@@ -231,10 +231,10 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     // option as it is.
                     switch ((DtFolding)io_documentPrintSettings.GetValue(DtAttribute.Folding))
                     {
-                        case DtFolding.SingleLefthand:
-                        case DtFolding.HalfFoldAlbum:
+                        case DtFolding.OuterThreeFold:
+                        case DtFolding.TwoFold:
                         case DtFolding.ZFold:
-                        case DtFolding.FastLinedInside:
+                        case DtFolding.CFold:
                             isChange = true;
                             break;
                         default:
@@ -314,7 +314,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 //IndexTab機能を使用できない場合は不許可
                 if (isValid)
                 {
-                    Boolean isCheck = CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.IndexTab);
+                    Boolean isCheck = CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.TabPaperType);
                     if (isCheck == false)
                     {
                         isValid = false;
@@ -352,10 +352,10 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     // rounding.
                     switch ((DtFolding)i_documentPrintSettings.GetValue(DtAttribute.Folding))
                     {
-                        case DtFolding.SingleLefthand:
-                        case DtFolding.HalfFoldAlbum:
+                        case DtFolding.OuterThreeFold:
+                        case DtFolding.TwoFold:
                         case DtFolding.ZFold:
-                        case DtFolding.FastLinedInside:
+                        case DtFolding.CFold:
                             isValid = false;
                             break;
                         default:
@@ -428,7 +428,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 {
                     // Chapter validity first requires the document to pass validation for
                     // DocumentAndChapter.
-                    isValid = this.IsValidAttribute(DtAttributeTarget.DocumentAndChapter, i_documentPrintSettings);
+                    isValid = this.IsValidAttribute(DtAttributeTarget.Document, i_documentPrintSettings);
                 }
 
                 #endregion ドキュメントの有効性を検証する条件

@@ -60,7 +60,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     // value.
                     io_chapterPrintSettings.SetValue(
                                 this.AttributeID,
-                                DtInsertSheetPrintMode.DtInsertSheetPrintOnCoverPages);
+                                DtInsertSheetPrintMode.Yes);
                 }
                 return;
             }
@@ -140,7 +140,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 if (isValid)
                 {
                     isValid = this.IsValidAttribute(
-                        DtAttributeTarget.ChapterFinishing,
+                        DtAttributeTarget.Chapter,
                         i_documentPrintSettings);
                 }
                 // Check valid

@@ -58,7 +58,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 // Get the paper source.
                 if (isInvalidInsertedSheet == false)
                 {
-                    int paperSource = (int)io_documentPrintSettings.GetValue(DtAttribute.PaperSourceDefault);
+                    int paperSource = (int)io_documentPrintSettings.GetValue(DtAttribute.PaperSize);
 
                     // A default paper source of 0 means no paper is selected, so inserted sheets
                     // are switched off.
@@ -129,7 +129,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 // Check valid attribute.
                 if (isValid)
                 {
-                    isValid = this.IsValidAttribute(DtAttributeTarget.DocumentFinishing,
+                    isValid = this.IsValidAttribute(DtAttributeTarget.Document,
                                                     i_documentPrintSettings);
                 }
                 // Check valid attribute of Inserted Sheet.
@@ -162,7 +162,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 // Check valid attribute.
                 if (isValid)
                 {
-                    isValid = this.IsValidAttribute(DtAttributeTarget.ChapterFinishing,
+                    isValid = this.IsValidAttribute(DtAttributeTarget.Chapter,
                                                     i_documentPrintSettings);
                 }
                 // Check valid
@@ -207,7 +207,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 {
                     DtPrintStyle currentPrintStyle = (DtPrintStyle)i_documentPrintSettings.GetValue(DtAttribute.PrintStyle);
                     // Invalid if it is Saddle stitch.
-                    if (currentPrintStyle == DtPrintStyle.DtSaddleStitch)
+                    if (currentPrintStyle == DtPrintStyle.Booklet)
                     {
                         isValid = false;
                     }
@@ -216,7 +216,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 // Invalid if it is a mixed paper.
                 if (isValid)
                 {
-                    int currentSourceID = (int)i_documentPrintSettings.GetValue(DtAttribute.PaperSourceDefault);
+                    int currentSourceID = (int)i_documentPrintSettings.GetValue(DtAttribute.PaperSize);
 
                     Boolean isMixedPaper = CDtMixedPaperInformation.IsMixedPaper(currentSourceID);
 
@@ -256,9 +256,9 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     switch (currentFolding)
                     {
                         case DtFolding.TwoFold:
-                        case DtFolding.DtLetterFold:
-                        case DtFolding.DtReverseGateFold:
-                        case DtFolding.DtRollFold:
+                        case DtFolding.CFold:
+                        case DtFolding.FourFold:
+                        case DtFolding.OuterThreeFold:
                             {
                                 // Invalid if it is a folding other than z-fold.
                                 isValid = false;

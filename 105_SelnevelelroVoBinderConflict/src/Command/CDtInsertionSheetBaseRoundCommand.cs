@@ -103,7 +103,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 // print style. Other sources are checked against the attribute's alternatives.
                 if (CDtDevice.IsInserter(paperSource) == true)
                 {
-                    int docMaterial = (int)i_documentPrintSettings.GetValue(DtAttribute.PaperSourceDefault);
+                    int docMaterial = (int)i_documentPrintSettings.GetValue(DtAttribute.PaperSize);
                     bool isMixedPaper = CDtMixedPaperInformation.IsMixedPaper(docMaterial);
 
                     if (isMixedPaper == true)
@@ -112,7 +112,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                         // sheet component before the device lookup.
                         docMaterial = CDtMixedPaperInformation.GetFixedPaperSizeID(
                             docMaterial,
-                            DtComponentMixedPaper.DtInsertionSheetMixedPaper);
+                            DtComponentMixedPaper.SmallPaper);
                     }
 
                     DtPrintStyle printStyle = (DtPrintStyle)i_documentPrintSettings.GetValue(DtAttribute.PrintStyle);
@@ -241,7 +241,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 if (isValid)
                 {
                     isValid = this.IsValidAttribute(
-                        DtAttributeTarget.DocumentFinishing,
+                        DtAttributeTarget.Document,
                         i_documentPrintSettings);
                 }
 

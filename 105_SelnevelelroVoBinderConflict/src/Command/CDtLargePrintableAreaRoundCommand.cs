@@ -54,7 +54,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                         int fixedSmallerPaperID = 
                             CDtConflictUtility.GetFixedPaperSizeID(CurrentDevice,
                                                                    documentInputPaper,
-                                                                   DtComponentMixedPaper.SmallerPaperSizeID);
+                                                                   DtComponentMixedPaper.SmallPaper);
                         // 小さい用紙サイズが見つかった場合
                         if ( CurrentDevice.GetMatchingPaperSize(fixedSmallerPaperID).HasValue )
                         {

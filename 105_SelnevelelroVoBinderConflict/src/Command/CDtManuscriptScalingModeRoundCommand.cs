@@ -14,7 +14,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         {
             // Only the attribute ID is given here, so all rounding and validation for
             // SCALING_MODE_CONTROL comes from CDtRoundCommand.
-            get { return DtAttribute.SCALING_MODE_CONTROL; }
+            get { return DtAttribute.ScaleAccordingPrintArea; }
         }
 
         /// <summary>

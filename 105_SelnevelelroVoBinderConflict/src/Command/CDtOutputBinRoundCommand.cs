@@ -44,7 +44,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 DtOutputBin outputBin = (DtOutputBin)io_documentPrintSettings.GetValue(DtAttribute.OutputBin);
 
                 // 出力排出段数：優先が指定されている場合は、以降の処理はスキップする。
-                if ( DtOutputBin.PRIORITY != outputBin )
+                if ( DtOutputBin.Auto != outputBin )
                 {
                     // PRIORITY is never rounded on this path; any other bin is checked against the
                     // choices offered for the current device and settings.
@@ -116,7 +116,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                         DtAttribute.BindingLocation,
                         DtAttribute.Staple,
                         DtAttribute.HolePunch,
-                        DtAttribute.PUNCH_POSITION,
+                        DtAttribute.StaplePosition,
                         DtAttribute.Folding,
                         DtAttribute.OutputOffset
                     };
@@ -135,8 +135,8 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                                     attributePairs[DtAttribute.PaperOrient],
                                     attributePairs[DtAttribute.BindingLocation],
                                     attributePairs[DtAttribute.Staple],
+                                    attributePairs[DtAttribute.StaplePosition],
                                     attributePairs[DtAttribute.HolePunch],
-                                    attributePairs[DtAttribute.PUNCH_POSITION],
                                     attributePairs[DtAttribute.Folding],
                                     attributePairs[DtAttribute.OutputOffset]);
 
@@ -165,7 +165,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 if (needRound)
                 {
                     // PRIORITY is written as the enum value itself, not as an int.
-                    io_documentPrintSettings.SetValue(DtAttribute.OutputBin, DtOutputBin.PRIORITY);
+                    io_documentPrintSettings.SetValue(DtAttribute.OutputBin, DtOutputBin.Auto);
                 }
             }
             finally

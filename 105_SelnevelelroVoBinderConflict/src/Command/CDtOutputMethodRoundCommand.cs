@@ -64,7 +64,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                             // NORMAL is preferred over list order. For example, with choices
                             // [BOOKLET_FOLDING_AND_BINDING, NORMAL] the value becomes NORMAL, not
                             // the first entry.
-                            if (((int)DtOutputMethod.NORMAL) == (int)altItem.ID)
+                            if (((int)DtOutputMethod.Normal) == (int)altItem.ID)
                             {
                                 io_documentPrintSettings.SetValue(DtAttribute.OutputMethod, altItem.ID);
                                 find = true;
@@ -103,7 +103,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 // PRINT_AND_SAVE forces NORMAL before any staple rule is checked, even for
                 // BOOKBINDING.
                 bool needRound = false; 
-                DtOutputMethod outputMethodToRound = DtOutputMethod.NORMAL;
+                DtOutputMethod outputMethodToRound = DtOutputMethod.Normal;
 
                 // 【丸め①】ドキュメントの【刷り方】に「複写印刷」が存在している。
                 if (!needRound)
@@ -113,7 +113,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     if (printStyle == DtPrintStyle.PRINT_AND_SAVE)
                     {
                         needRound = true;
-                        outputMethodToRound = DtOutputMethod.NORMAL; //プリント
+                        outputMethodToRound = DtOutputMethod.Normal; //プリント
                     }
                 }
                 // 【丸め②】ドキュメントの【ステープル】の値に対応する【出力形態】と異なる場合、対応する値に丸める。
@@ -128,10 +128,10 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                         case DtStaple.DELICATE:        // 丁合
                         case DtStaple.PETTIBOOK:       // プチブック
                         case DtStaple.WELDING_HILLOCK: // 中綴じ溶着
-                            if (outputMethod != DtOutputMethod.NORMAL)
+                            if (outputMethod != DtOutputMethod.Normal)
                             {
                                 needRound = true;
-                                outputMethodToRound = DtOutputMethod.NORMAL;
+                                outputMethodToRound = DtOutputMethod.Normal;
                             }
                             break;
                         case DtStaple.BOOKBINDING: // 無線綴じ
@@ -153,7 +153,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     if (isSettingInsertionSheet(io_documentPrintSettings))
                     {
                         needRound = true;
-                        outputMethodToRound = DtOutputMethod.NORMAL;
+                        outputMethodToRound = DtOutputMethod.Normal;
                     }
                 }
 

@@ -298,7 +298,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                         // FOLD is invalid here as well, while NONE, ROUND_FOLD_SUPPORT and any
                         // unlisted folding value pass on to the next rule.
                         case DtFolding.GATEFOLD:
-                        case DtFolding.FOLD:
+                        case DtFolding.FoldOn:
                         case DtFolding.WHITE_TIE:
                         case DtFolding.HARD_COVER:
                             valid = false;

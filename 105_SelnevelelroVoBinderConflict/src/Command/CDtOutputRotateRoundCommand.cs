@@ -69,7 +69,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     DtOutputMethod outputMethod = (DtOutputMethod)io_documentPrintSettings.GetValue(DtAttribute.OutputMethod);
                     // Past this point the output method is known not to be Stack, and that same
                     // value is passed to the device query further down.
-                    if (outputMethod == DtOutputMethod.Stack)
+                    if (outputMethod == DtOutputMethod.Group)
                     {
                         isAdjust = true;
                     }
@@ -78,7 +78,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                         //文書単位、
                         //文書印刷設定、オフセットが有効になっている場合、
                         //無効にする。
-                        bool isSupportOffset = Convert.ToBoolean(io_documentPrintSettings.GetValue(DtAttribute.SupportOffsetFinishing), CultureInfo.InvariantCulture);
+                        bool isSupportOffset = Convert.ToBoolean(io_documentPrintSettings.GetValue(DtAttribute.OutputOffset), CultureInfo.InvariantCulture);
                         // Convert.ToBoolean with the invariant culture accepts a stored bool or a
                         // "True"/"False" string. A null value reads as false, and any other string
                         // throws.
@@ -91,7 +91,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                             // 文書単位、
                             // 装置の排紙回転が利用できない場合、または装置の排紙オフセットが利用できる場合、
                             // 無効にする。
-                            int deviceID = (int)io_documentPrintSettings.GetValue(DtAttribute.DeviceID);
+                            int deviceID = (int)io_documentPrintSettings.GetValue(DtAttribute.PaperSize);
                             // The device ID is used as stored. Unlike the validity check below, a
                             // device ID of zero gets no separate path here.
                             bool isSupportDeviceOffset = CurrentDevice.IsAvailableOutputRotate(deviceID, (int)outputMethod);
@@ -163,14 +163,14 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     //無効にする。
                     bool isSupportOffset = false;
 
-                    int deviceID = (int)i_documentPrintSettings.GetValue(DtAttribute.DeviceID);
+                    int deviceID = (int)i_documentPrintSettings.GetValue(DtAttribute.PaperSize);
                     // With a device ID, the offset test also depends on print style and the long
                     // exclude size. With zero, only the general capability is asked. The rounding
                     // method above asks only the device capability.
                     if (deviceID != 0)
                     {
                         int printStyle = (int)i_documentPrintSettings.GetValue(DtAttribute.PrintStyle);
-                        int normalExcludeSize = (int)i_documentPrintSettings.GetValue(DtAttribute.PrintLayoutLongExcludeSize);
+                        int normalExcludeSize = (int)i_documentPrintSettings.GetValue(DtAttribute.Staple);
                         isSupportOffset = CurrentDevice.IsAvailableOutputOffset(deviceID, printStyle, normalExcludeSize);
                     }
                     else
@@ -194,7 +194,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     //文書単位、
                     //文書印刷設定、オフセットが有効になっている場合、
                     //無効にする。
-                    bool isSupportOffset = Convert.ToBoolean(i_documentPrintSettings.GetValue(DtAttribute.SupportOffsetFinishing), CultureInfo.InvariantCulture);
+                    bool isSupportOffset = Convert.ToBoolean(i_documentPrintSettings.GetValue(DtAttribute.OutputOffset), CultureInfo.InvariantCulture);
                     // The document's own offset setting is checked last, after the device checks
                     // have passed.
                     if (isSupportOffset)

@@ -227,7 +227,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     if (pageLayout != DtPageLayout.OneUp
                         && pageLayout != DtPageLayout.RowColumn)
                     {
-                        pageLayoutOrder = DtPageLayoutOrder.BottomToLeft;
+                        pageLayoutOrder = DtPageLayoutOrder.UpperFromLowerLeft;
                         isAdjust = true;
                     }
                 }
@@ -258,11 +258,11 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             {
                 // There are three cases, chosen by which document attribute changed: device ID,
                 // orientation, or anything else.
-                if (DtAttribute.DeviceID == i_changedAttribute.AttributeID)
+                if (DtAttribute.PaperSize == i_changedAttribute.AttributeID)
                 {
                     // Only a chapter without its own device ID loses its order and falls back to
                     // the document's. A chapter with its own device keeps its value.
-                    if (!io_chapterPrintSettings.IsExistAttribute(DtAttribute.DeviceID))
+                    if (!io_chapterPrintSettings.IsExistAttribute(DtAttribute.PaperSize))
                     {
                         // 章設定装置IDが文書単位の場合、章単位の属性値を削除する。
                         if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.PageLayoutOrder))
@@ -279,7 +279,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     // かつ章単位設定が行列指定の場合、
                     // かつ小サイズ用紙用紙設定(出力向き)横方向かつ(製本増し刷り)両面をした場合、
                     // ページレイアウト順序を変更する。
-                    if (!io_chapterPrintSettings.IsExistAttribute(DtAttribute.DeviceID)
+                    if (!io_chapterPrintSettings.IsExistAttribute(DtAttribute.PaperSize)
                         && io_chapterPrintSettings.IsExistAttribute(DtAttribute.PageLayout))
                     {
                         // The order is re-rounded only for a chapter that follows the document's
@@ -465,12 +465,12 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                                 // 縦方向を最優先にする。
                                 if (paperOrient == DtPaperOrient.Portrait)
                                 {
-                                    pageLayoutOrder = DtPageLayoutOrder.TopToLeft;
+                                    pageLayoutOrder = DtPageLayoutOrder.AcrossFromUpperLeft;
                                     isAdjust = true;
                                 }
                                 else if (paperOrient == DtPaperOrient.Landscape)
                                 {
-                                    pageLayoutOrder = DtPageLayoutOrder.BottomToLeft;
+                                    pageLayoutOrder = DtPageLayoutOrder.UpperFromLowerLeft;
                                     isAdjust = true;
                                 }
                             }
@@ -485,7 +485,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                         if (pageLayout != DtPageLayout.OneUp
                             && pageLayout != DtPageLayout.RowColumn)
                         {
-                            pageLayoutOrder = DtPageLayoutOrder.BottomToLeft;
+                            pageLayoutOrder = DtPageLayoutOrder.UpperFromLowerLeft;
                             isAdjust = true;
                         }
                     }

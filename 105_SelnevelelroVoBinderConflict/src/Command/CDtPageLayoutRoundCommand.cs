@@ -62,11 +62,11 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
         {
             try
             {
-                if (DtAttribute.DeviceID == i_changedAttribute.AttributeID)
+                if (DtAttribute.PaperSize == i_changedAttribute.AttributeID)
                 {
                     // Only a chapter that follows the document's device loses its own layout. A
                     // chapter with its own device ID keeps it.
-                    if (!io_chapterPrintSettings.IsExistAttribute(DtAttribute.DeviceID))
+                    if (!io_chapterPrintSettings.IsExistAttribute(DtAttribute.PaperSize))
                     {
                         // 章設定装置IDが文書単位の場合、章単位の属性値を削除する。
                         if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.PageLayout))
@@ -112,9 +112,9 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 }
                 else
                 {
-                    if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.DeviceID))
+                    if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.PaperSize))
                     {
-                        int deviceID = (int)io_chapterPrintSettings.GetValue(DtAttribute.DeviceID);
+                        int deviceID = (int)io_chapterPrintSettings.GetValue(DtAttribute.PaperSize);
                         if(deviceID == 0)
                         {
                             io_chapterPrintSettings.SetValue(DtAttribute.PageLayout, DtPageLayout.OneUp);

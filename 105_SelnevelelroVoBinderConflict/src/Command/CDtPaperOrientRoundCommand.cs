@@ -106,7 +106,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                         break;
 
                     // 綴じ方向
-                    case DtAttribute.attHoleOrient:
+                    case DtAttribute.BindingLocation:
                         // 文書印刷設定から用紙方向取得
                         DtPaperOrient orgValue =
                             (DtPaperOrient)io_documentPrintSettings.GetValue(
@@ -158,10 +158,10 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                                 // meaning the net change moves into or out of that style. A change
                                 // between two other styles leaves orientation alone, and so does
                                 // one that starts and ends on OneSideDuplex.
-                                if ((((DtPrintStyle)beforeValue.BeforeValue == DtPrintStyle.OneSideDuplex)
-                                            && ((DtPrintStyle)afterValue.AfterValue != DtPrintStyle.OneSideDuplex)) 
-                                        || (((DtPrintStyle)beforeValue.BeforeValue != DtPrintStyle.OneSideDuplex)
-                                            && ((DtPrintStyle)afterValue.AfterValue == DtPrintStyle.OneSideDuplex)))
+                                if ((((DtPrintStyle)beforeValue.BeforeValue == DtPrintStyle.Booklet)
+                                            && ((DtPrintStyle)afterValue.AfterValue != DtPrintStyle.Booklet)) 
+                                        || (((DtPrintStyle)beforeValue.BeforeValue != DtPrintStyle.Booklet)
+                                            && ((DtPrintStyle)afterValue.AfterValue == DtPrintStyle.Booklet)))
                                 {
                                     isOneSideDuplex = true;
                                 }
@@ -237,7 +237,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 // 属性値の変更前から変更後も使用可能値状態(有効な値)を保っているなら
                 if (isNeedChange == true)
                 {
-                    isNeedChange = IsValidAttribute(DtAttributeTarget.Content,
+                    isNeedChange = IsValidAttribute(DtAttributeTarget.Chapter,
                                                     i_documentPrintSettings);
                 }
 
@@ -280,10 +280,10 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             try
             {
                 // 綴じ方向が変更された場合
-                if (i_changedAttribute.AttributeID == DtAttribute.attHoleOrient)
+                if (i_changedAttribute.AttributeID == DtAttribute.BindingLocation)
                 {
                     // 章印刷設定に綴じ方向の設定がない場合
-                    if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.attHoleOrient) == false)
+                    if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.BindingLocation) == false)
                     {
                         // 章印刷設定の用紙方向を解消
                         if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.PaperOrient))
@@ -296,7 +296,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 }
                 else if ((i_changedAttribute.AttributeID != DtAttribute.PaperSize)
                     && (i_changedAttribute.AttributeID != DtAttribute.PaperOrient)
-                    && (i_changedAttribute.AttributeID != DtAttribute.attMixedPaper))
+                    && (i_changedAttribute.AttributeID != DtAttribute.LargePaperWidth))
                 {
                     // 通知された変更属性に用紙サイズ属性、用紙方向属性以外が含まれている場合、
                     // 章印刷設定が用紙方向を保持しているか
@@ -376,7 +376,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                             // 混載用紙の親用紙より長い方が長手かつ長辺が親用紙と一致する用紙
                             int fixedPaperSize =
                                 CDtConflictUtility.GetFixedPaperSizeID(
-                                    this.CurrentDevice, documentPaperID, DtComponentMixedPaper.Parent);
+                                    this.CurrentDevice, documentPaperID, DtComponentMixedPaper.LargePaper);
 
                             // 混載用紙の親用紙が縦長横長と違うかを調べる
                             bool isSamePaperOrient =
@@ -519,7 +519,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                         // 混載用紙の親用紙より長い方が長手かつ長辺が親用紙と一致する用紙
                         int fixedPaperSize =
                             CDtConflictUtility.GetFixedPaperSizeID(
-                                this.CurrentDevice, documentPaperID, DtComponentMixedPaper.Parent);
+                                this.CurrentDevice, documentPaperID, DtComponentMixedPaper.LargePaper);
 
                         // 混載用紙の親用紙が縦長横長と違うかを調べる
                         bool isSamePaperOrient =
@@ -689,7 +689,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 {
                     // The chapter check tests the document settings against the Content target.
                     // The chapter settings are consulted only for paper size.
-                    isValid = this.IsValidAttribute(DtAttributeTarget.Content,
+                    isValid = this.IsValidAttribute(DtAttributeTarget.Chapter,
                                                     i_documentPrintSettings);
                 }
 
@@ -735,7 +735,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 if (isValid == true)
                 {
                     // 文書印刷単位がZoomの場合
-                    if (this.PrintMode == DtPrintMode.Zoom)
+                    if (this.PrintMode == DtPrintMode.ApplicationMode)
                     {
                         // 章印刷設定に章用紙属性が無い場合
                         if (i_chapterPrintSettings.IsExistAttribute(DtAttribute.PaperSize)
@@ -798,7 +798,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                                         // 文書先頭用紙強制給紙が有効な場合
                                         if (Convert.ToBoolean(
                                                         i_documentPrintSettings.GetValue(
-                                                        DtAttribute.attFirstPageSpecialFeed),
+                                                        DtAttribute.BackCover),
                                                         CultureInfo.InvariantCulture))
                                         {
                                             isValid = false;
@@ -814,7 +814,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                                         // 文書挿入紙強制給紙が有効な場合
                                         else if (Convert.ToBoolean(
                                             i_documentPrintSettings.GetValue(
-                                                    DtAttribute.attInsertSpecialFeed),
+                                                    DtAttribute.TabPaper),
                                                     CultureInfo.InvariantCulture))
                                         {
                                             isValid = false;
@@ -875,7 +875,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     int firstFixedPaperID =
                         CDtConflictUtility.GetFixedPaperSizeID(
                             this.CurrentDevice, i_mixedPaperSize,
-                            DtComponentMixedPaper.Parent);
+                            DtComponentMixedPaper.LargePaper);
                     // 混載用紙に含まれる場合
                     isIn = true;
 
@@ -885,7 +885,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                         int secondFixedPaperID =
                             CDtConflictUtility.GetFixedPaperSizeID(
                                 this.CurrentDevice, i_mixedPaperSize,
-                                DtComponentMixedPaper.Child);
+                                DtComponentMixedPaper.SmallPaper);
 
                         // 混載用紙の子用紙にも含まれない場合
                         if (!(chapterPaperSize == secondFixedPaperID))

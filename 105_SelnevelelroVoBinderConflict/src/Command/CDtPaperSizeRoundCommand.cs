@@ -339,14 +339,14 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 {
                     // A SheetCoverType change drops the chapter size unless the chapter also sets
                     // its own SheetCoverType.
-                    if (DtAttribute.SheetCoverType == i_changedAttribute.AttributeID)
+                    if (DtAttribute.PaperSource == i_changedAttribute.AttributeID)
                     {
-                        if (!io_chapterPrintSettings.IsExistAttribute(DtAttribute.SheetCoverType))
+                        if (!io_chapterPrintSettings.IsExistAttribute(DtAttribute.PaperSource))
                         {
                             io_chapterPrintSettings.RemoveAttribute(DtAttribute.PaperSize);
                         }
                     }
-                    else if (DtAttribute.CoverSheetPrint == i_changedAttribute.AttributeID)
+                    else if (DtAttribute.InsertedSheet == i_changedAttribute.AttributeID)
                     {
                         int coverSheetPaperSize = (int)io_chapterPrintSettings.GetValue(DtAttribute.PaperSize);
                         // Size 0 counts as unavailable without asking the device, so it is removed
@@ -355,7 +355,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                         // 0 の場合は使用不可とする
                         if (0 != coverSheetPaperSize)
                         {
-                            available = CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.CoverInsertionPaperSource, coverSheetPaperSize);
+                            available = CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.SingleFrontInsertion, coverSheetPaperSize);
                         }
                         if (!available)
                         {
@@ -399,15 +399,15 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                                 DtStaple documentStaple = (DtStaple)i_documentPrintSettings.GetValue(DtAttribute.Staple);
                                 DtHolePunch documentHolePunch = (DtHolePunch)i_documentPrintSettings.GetValue(DtAttribute.HolePunch);
                                 DtFolding documentFolding = (DtFolding)i_documentPrintSettings.GetValue(DtAttribute.Folding);
-                                bool documentMusubiFiller = (bool)i_documentPrintSettings.GetValue(DtAttribute.MusubiFiller);
-                                bool documentInCenterFolding = (bool)i_documentPrintSettings.GetValue(DtAttribute.InCenterFolding);
+                                bool documentMusubiFiller = (bool)i_documentPrintSettings.GetValue(DtAttribute.FrontCover);
+                                bool documentInCenterFolding = (bool)i_documentPrintSettings.GetValue(DtAttribute.InsertedSheet);
                                 bool documentTabPaper = (bool)i_documentPrintSettings.GetValue(DtAttribute.TabPaper);
-                                bool documentInCenterGuideFolding = (bool)i_documentPrintSettings.GetValue(DtAttribute.InCenterGuideFolding);
+                                bool documentInCenterGuideFolding = (bool)i_documentPrintSettings.GetValue(DtAttribute.BackCover);
 
                                 // These are the same conditions IsValidChapterAttribute uses to
                                 // call a chapter paper setting invalid, so the two lists are kept
                                 // in step.
-                                if (documentPrintStyle != DtPrintStyle.ReducedPrintAuto
+                                if (documentPrintStyle != DtPrintStyle.OneSide
                                 || documentStaple != DtStaple.Off
                                 || documentHolePunch != DtHolePunch.Off
                                 || documentFolding != DtFolding.Off
@@ -514,14 +514,14 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 
                 if (result)
                 {
-                    if (PrintMode == DtPrintMode.Document)
+                    if (PrintMode == DtPrintMode.ApplicationMode)
                     {
                         int documentPaperSize = (int)i_documentPrintSettings.GetValue(DtAttribute.PaperSize);
                         bool isMixedPaper = CDtMixedPaperInformation.IsMixedPaper(documentPaperSize);
 
                         if (!isMixedPaper)
                         {
-                            if ((DtPrintStyle)i_documentPrintSettings.GetValue(DtAttribute.PrintStyle) != DtPrintStyle.ReducedPrintAuto)
+                            if ((DtPrintStyle)i_documentPrintSettings.GetValue(DtAttribute.PrintStyle) != DtPrintStyle.OneSide)
                             {
                                 result = false;
                             }
@@ -537,11 +537,11 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                             {
                                 result = false;
                             }
-                            else if (Convert.ToBoolean(i_documentPrintSettings.GetValue(DtAttribute.MusubiFiller), System.Globalization.CultureInfo.InvariantCulture))
+                            else if (Convert.ToBoolean(i_documentPrintSettings.GetValue(DtAttribute.FrontCover), System.Globalization.CultureInfo.InvariantCulture))
                             {
                                 result = false;
                             }
-                            else if (Convert.ToBoolean(i_documentPrintSettings.GetValue(DtAttribute.InCenterFolding), System.Globalization.CultureInfo.InvariantCulture))
+                            else if (Convert.ToBoolean(i_documentPrintSettings.GetValue(DtAttribute.InsertedSheet), System.Globalization.CultureInfo.InvariantCulture))
                             {
                                 result = false;
                             }
@@ -549,7 +549,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                             {
                                 result = false;
                             }
-                            else if (Convert.ToBoolean(i_documentPrintSettings.GetValue(DtAttribute.InCenterGuideFolding), System.Globalization.CultureInfo.InvariantCulture))
+                            else if (Convert.ToBoolean(i_documentPrintSettings.GetValue(DtAttribute.BackCover), System.Globalization.CultureInfo.InvariantCulture))
                             {
                                 result = false;
                             }
@@ -647,7 +647,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                                     // clone of the device with its DevMode reset, and accept the
                                     // size only if the probe leaves the document's print style
                                     // unchanged. The clone is disposed right after the probe.
-                                    if (DtPrintMode.Document == this.PrintMode)
+                                    if (DtPrintMode.ApplicationMode == this.PrintMode)
                                     {
                                         isDone = this.isAvailablePrintStyle(paperSize.Value.PaperSizeID, i_documentPrintSettings);
                                     }
@@ -674,7 +674,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                                 {
                                     switch ((DtFolding)i_changedAttribute.Value)
                                     {
-                                        case DtFolding.SingleLetter:
+                                        case DtFolding.ZFold:
                                         {
                                             int mixedPaperID = int.MaxValue;
                                             DtPaperOrient paperOrient = (DtPaperOrient)i_documentPrintSettings.GetValue(DtAttribute.PaperOrient);
@@ -687,18 +687,18 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                                             }
                                             break;
                                         }
-                                        case DtFolding.OneThird:
-                                        case DtFolding.OneThirdInside:
-                                        case DtFolding.TwoThird:
-                                        case DtFolding.FourInside:
+                                        case DtFolding.TwoFold:
+                                        case DtFolding.CFold:
+                                        case DtFolding.OuterThreeFold:
+                                        case DtFolding.FourFold:
                                             isDone = this.isAvailableFolding(paperSize.Value.PaperSizeID, i_documentPrintSettings);
                                             break;
                                     }
                                 }
                                 break;
-                            case DtAttribute.CoverSheetPrint:
+                            case DtAttribute.InsertedSheet:
                                 {
-                                    isDone = this.CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.CoverInsertionPaperSource, paperSize.Value.PaperSizeID);
+                                    isDone = this.CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.SingleFrontInsertion, paperSize.Value.PaperSizeID);
                                 }
                                 break;
                             default:
@@ -751,7 +751,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                             DtFolding currentFolding = (DtFolding)i_changedAttribute.Value;
                             switch (currentFolding)
                             {
-                                case DtFolding.SingleLetter:
+                                case DtFolding.ZFold:
                                     {
                                         int mixedPaperID = int.MaxValue;
                                         DtPaperOrient paperOrient = (DtPaperOrient)i_documentPrintSettings.GetValue(DtAttribute.PaperOrient);
@@ -762,10 +762,10 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                                         }
                                         break;
                                     }
-                                case DtFolding.OneThird:
-                                case DtFolding.OneThirdInside:
-                                case DtFolding.TwoThird:
-                                case DtFolding.FourInside:
+                                case DtFolding.TwoFold:
+                                case DtFolding.CFold:
+                                case DtFolding.OuterThreeFold:
+                                case DtFolding.FourFold:
                                     {
                                         DtDeviceCapability capability = CDtRoundCommand.ConvertFoldingToDtDeviceCapabilityFromDtFolding(currentFolding);
                                         isDone = this.CurrentDevice.IsAvailableDeviceCapability(capability, currentPaperSize);
@@ -779,14 +779,14 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                             isDone = this.isAvailableStaple(currentPaperSize, i_documentPrintSettings);
                         }
                         break;
-                    case DtAttribute.CoverSheetPrint:
+                    case DtAttribute.InsertedSheet:
                         {
-                            isDone = this.CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.CoverInsertionPaperSource, currentPaperSize);
+                            isDone = this.CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.SingleFrontInsertion, currentPaperSize);
                         }
                         break;
                     case DtAttribute.PrintStyle:
                         {
-                            if (DtPrintMode.Chapter == this.PrintMode)
+                            if (DtPrintMode.ApplicationMode == this.PrintMode)
                             {
                                 // 本章のみの場合特殊な処理が必要なのでデバイスデータのクローンを使用する。
                                 DtPaperOrient documentPaperDirection = (DtPaperOrient)i_documentPrintSettings.GetValue(DtAttribute.PaperOrient);
@@ -838,7 +838,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             bool result = false;
             if (CDtMixedPaperInformation.TryParseMixedPaperID(i_paperSizeId, out o_mixedPaperId))
             {
-                bool isPossible = this.IsFoldAvailableWithPaper(DtDeviceCapability.MixedPaperFolding, o_mixedPaperId, i_paperOrient);
+                bool isPossible = this.IsFoldAvailableWithPaper(DtDeviceCapability.ZFold, o_mixedPaperId, i_paperOrient);
                 if (isPossible)
                 {
                     result = true;
@@ -884,14 +884,14 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                             DtFolding currentFolding = (DtFolding)i_changedAttribute.Value;
                             switch (currentFolding)
                             {
-                                case DtFolding.SingleLetter:
+                                case DtFolding.ZFold:
                                     {
                                         DtPaperOrient currentPaperOrient = (DtPaperOrient)i_documentPrintSettings.GetValue(DtAttribute.PaperOrient);
 
                                         ReadOnlyCollection<DT_PAPERSIZE> paperSizeAlternative = this.CurrentDevice.GetOutputPaperAlternative();
                                         foreach (DT_PAPERSIZE paperSize in paperSizeAlternative)
                                         {
-                                            bool availablePaperSize = this.IsFoldAvailableWithPaper(DtDeviceCapability.MixedPaperFolding, paperSize.PaperSizeID, currentPaperOrient);
+                                            bool availablePaperSize = this.IsFoldAvailableWithPaper(DtDeviceCapability.ZFold, paperSize.PaperSizeID, currentPaperOrient);
                                             if (availablePaperSize)
                                             {
                                                 roundPaperSize = paperSize.PaperSizeID;
@@ -901,10 +901,10 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                                         }
                                         break;
                                     }
-                                case DtFolding.OneThird:
-                                case DtFolding.OneThirdInside:
-                                case DtFolding.TwoThird:
-                                case DtFolding.FourInside:
+                                case DtFolding.TwoFold:
+                                case DtFolding.CFold:
+                                case DtFolding.OuterThreeFold:
+                                case DtFolding.FourFold:
                                     {
                                         DtDeviceCapability capability = CDtRoundCommand.ConvertFoldingToDtDeviceCapabilityFromDtFolding(currentFolding);
 
@@ -939,12 +939,12 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                             }
                         }
                         break;
-                    case DtAttribute.CoverSheetPrint:
+                    case DtAttribute.InsertedSheet:
                         {
                             ReadOnlyCollection<DT_PAPERSIZE> paperSizeAlternative = this.CurrentDevice.GetOutputPaperAlternative();
                             foreach (DT_PAPERSIZE paperSize in paperSizeAlternative)
                             {
-                                bool available = this.CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.CoverInsertionPaperSource, paperSize.PaperSizeID);
+                                bool available = this.CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.SingleFrontInsertion, paperSize.PaperSizeID);
                                 if (available)
                                 {
                                     roundPaperSize = paperSize.PaperSizeID;
@@ -1055,17 +1055,17 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             try
             {
                 DtPrintStyle printStyle = (DtPrintStyle)i_documentPrintSettings.GetValue(DtAttribute.PrintStyle);
-                if (printStyle == DtPrintStyle.ReducedPrintAuto)
+                if (printStyle == DtPrintStyle.OneSide)
                 {
                     result = true;
                 }
-                else if (printStyle == DtPrintStyle.DoubleSidedReducing)
+                else if (printStyle == DtPrintStyle.BothSides)
                 {
-                    result = this.CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.ReducedDuplexPrinting, i_paperSize);
+                    result = this.CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.TwoSidedPrint, i_paperSize);
                 }
-                else if (printStyle == DtPrintStyle.DoubleSidedBookletWriting)
+                else if (printStyle == DtPrintStyle.Booklet)
                 {
-                    result = this.CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.BookletDuplexPrinting, i_paperSize);
+                    result = this.CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.BookletPrint, i_paperSize);
 
                     if (result)
                     {
@@ -1109,14 +1109,14 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 {
                     switch (documentFolding)
                     {
-                        case DtFolding.SingleLetter:
+                        case DtFolding.ZFold:
                             DtPaperOrient paperOrient = (DtPaperOrient)i_documentPrintSettings.GetValue(DtAttribute.PaperOrient);
-                            result = this.IsFoldAvailableWithPaper(DtDeviceCapability.MixedPaperFolding, i_paperSize, paperOrient);
+                            result = this.IsFoldAvailableWithPaper(DtDeviceCapability.ZFold, i_paperSize, paperOrient);
                             break;
-                        case DtFolding.OneThird:
-                        case DtFolding.OneThirdInside:
-                        case DtFolding.TwoThird:
-                        case DtFolding.FourInside:
+                        case DtFolding.TwoFold:
+                        case DtFolding.CFold:
+                        case DtFolding.OuterThreeFold:
+                        case DtFolding.FourFold:
                             if (CDtMixedPaperInformation.IsMixedPaper(i_paperSize))
                             {
                                 result = false;
@@ -1159,10 +1159,10 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     switch (staple)
                     {
                         case DtStaple.SaddleUp:
-                            result = this.CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.SaddleUpStapling, i_paperSize);
+                            result = this.CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.SaddleStitch, i_paperSize);
                             break;
                         case DtStaple.SaddleDown:
-                            result = this.CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.SaddleDownStapling, i_paperSize);
+                            result = this.CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.SaddleStitch, i_paperSize);
                             break;
                         default:
                             result = this.CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.Staple, i_paperSize);
@@ -1198,13 +1198,13 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 if (isUserDefinedPaperSize)
                 {
                     int chapterCoverSheetPaperSize = (int)i_chapterPrintSettings.GetValue(DtAttribute.PaperSize);
-                    int frontComponentPaperSize = CDtConflictUtility.GetFixedPaperSizeID(this.CurrentDevice, i_mixedPaperSize, DtComponentMixedPaper.FrontCopy);
+                    int frontComponentPaperSize = CDtConflictUtility.GetFixedPaperSizeID(this.CurrentDevice, i_mixedPaperSize, DtComponentMixedPaper.SmallPaper);
                     result = true;
                     // The front-copy component is compared first, then the cover component; a
                     // match with either one counts.
                     if (chapterCoverSheetPaperSize != frontComponentPaperSize)
                     {
-                        frontComponentPaperSize = CDtConflictUtility.GetFixedPaperSizeID(this.CurrentDevice, i_mixedPaperSize, DtComponentMixedPaper.Cover);
+                        frontComponentPaperSize = CDtConflictUtility.GetFixedPaperSizeID(this.CurrentDevice, i_mixedPaperSize, DtComponentMixedPaper.LargePaper);
                         if (chapterCoverSheetPaperSize != frontComponentPaperSize)
                         {
                             result = false;

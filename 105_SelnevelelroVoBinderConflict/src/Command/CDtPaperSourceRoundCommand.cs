@@ -222,7 +222,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 if (result)
                 {
                     DtPrintStyle printStyle = (DtPrintStyle)i_documentPrintSettings.GetValue(DtAttribute.PrintStyle);
-                    if (printStyle == DtPrintStyle.kPrintStyle_NUp)
+                    if (printStyle == DtPrintStyle.BothSides)
                     {
                         result = false;
                     }
@@ -268,7 +268,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 if (result)
                 {
                     DtPrintStyle printStyle = (DtPrintStyle)i_documentPrintSettings.GetValue(DtAttribute.PrintStyle);
-                    if (printStyle == DtPrintStyle.kPrintStyle_NUp)
+                    if (printStyle == DtPrintStyle.BothSides)
                     {
                         result = false;
                     }

@@ -43,7 +43,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 // Standard is left as it is and needs no alternatives. Other styles are checked
                 // against the alternatives for the current device, the print mode and the document
                 // settings.
-                if (documentPrintStyle != DtPrintStyle.kPrintStyle_Standard)
+                if (documentPrintStyle != DtPrintStyle.OneSide)
                 {
                     IList<CDtAlternativeItem> printStyleAlternatives = i_documentAlternative.GetPrintStyleAlternative(this.CurrentDevice, this.PrintMode, io_documentPrintSettings);
 
@@ -82,9 +82,9 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     // その設定値は削除する
                     if (chapterPrintStyle != null)
                     {
-                        if ((DtPrintStyle)chapterPrintStyle == DtPrintStyle.kPrintStyle_CapWithParam)
+                        if ((DtPrintStyle)chapterPrintStyle == DtPrintStyle.BothSides)
                         {
-                            if (!this.CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.kDeviceCap_DeviceCapParamSet))
+                            if (!this.CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.TwoSidedPrint))
                             {
                                 io_chapterPrintSettings.RemoveAttribute(DtAttribute.PrintStyle);
                             }
@@ -101,7 +101,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     if (io_chapterPrintSettings.IsExistAttribute(DtAttribute.PrintStyle))
                     {
                         object documentPrintStyle = i_documentPrintSettings.GetValue(DtAttribute.PrintStyle);
-                        if ((DtPrintStyle)documentPrintStyle != DtPrintStyle.kPrintStyle_CapWithParam)
+                        if ((DtPrintStyle)documentPrintStyle != DtPrintStyle.BothSides)
                         {
                             io_chapterPrintSettings.RemoveAttribute(DtAttribute.PrintStyle);
                         }
@@ -147,7 +147,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                             // Standard at this first check.
                             if (paperSizeId == 0)
                             {
-                                documentPrintStyle = DtPrintStyle.kPrintStyle_Standard;
+                                documentPrintStyle = DtPrintStyle.OneSide;
                                 isSetDocumentPrintStyleIsStandard = true;
                             }
                         }
@@ -157,9 +157,9 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                         {
                             // Any style other than N-up is forced to Standard when the paper size
                             // changes, including one that is already Standard.
-                            if (documentPrintStyle != DtPrintStyle.kPrintStyle_NUp)
+                            if (documentPrintStyle != DtPrintStyle.BothSides)
                             {
-                                documentPrintStyle = DtPrintStyle.kPrintStyle_Standard;
+                                documentPrintStyle = DtPrintStyle.OneSide;
                                 isSetDocumentPrintStyleIsStandard = true;
                             }
                         }
@@ -170,7 +170,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                             bool isMixedPaper = CDtMixedPaperInformation.IsMixedPaper(paperSizeId);
                             if (isMixedPaper)
                             {
-                                documentPrintStyle = DtPrintStyle.kPrintStyle_Standard;
+                                documentPrintStyle = DtPrintStyle.OneSide;
                                 isSetDocumentPrintStyleIsStandard = true;
                             }
                         }
@@ -178,10 +178,10 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                         // デバイスケーパビリティの能力がないならば、フォース変更
                         if (!isSetDocumentPrintStyleIsStandard)
                         {
-                            bool isAvailableDeviceCapability = CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.kDeviceCap_DeviceCapParam, paperSizeId);
+                            bool isAvailableDeviceCapability = CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.TwoSidedPrint, paperSizeId);
                             if (!isAvailableDeviceCapability)
                             {
-                                documentPrintStyle = DtPrintStyle.kPrintStyle_Standard;
+                                documentPrintStyle = DtPrintStyle.OneSide;
                                 isSetDocumentPrintStyleIsStandard = true;
                             }
                         }
@@ -192,7 +192,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                             bool isLongPaperSize = CDtConflictUtility.IsLongPaperSize(this.CurrentDevice, paperSizeId);
                             if (isLongPaperSize)
                             {
-                                documentPrintStyle = DtPrintStyle.kPrintStyle_Standard;
+                                documentPrintStyle = DtPrintStyle.OneSide;
                                 isSetDocumentPrintStyleIsStandard = true;
                             }
                         }
@@ -205,7 +205,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                         // differ.
                         if (this.PrintMode == DtPrintMode.kPrintMode_Mobile)
                         {
-                            if (documentPrintStyle == DtPrintStyle.kPrintStyle_CapWithParam)
+                            if (documentPrintStyle == DtPrintStyle.BothSides)
                             {
                                 // ResetDevMode and CheckPrintStyleChanged are called on the clone
                                 // returned by Clone, not on CurrentDevice. The clone is disposed
@@ -225,7 +225,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 
                         break;
                     default:
-                        documentPrintStyle = DtPrintStyle.kPrintStyle_Standard;
+                        documentPrintStyle = DtPrintStyle.OneSide;
                         isSetDocumentPrintStyleIsStandard = true;
                         break;
                 }
@@ -285,7 +285,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 {
                     // A chapter print style is valid only when the document style is CapWithParam.
                     DtPrintStyle printStyle = (DtPrintStyle)i_documentPrintSettings.GetValue(DtAttribute.PrintStyle);
-                    if (printStyle != DtPrintStyle.kPrintStyle_CapWithParam)
+                    if (printStyle != DtPrintStyle.BothSides)
                     {
                         result = false;
                     }

@@ -100,7 +100,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     // mix.
                     if (CDtMixedPaperInformation.IsMixedPaper(paperSizeId))
                     {
-                        targetPaperSizeId = CDtConflictUtility.GetFixedPaperSizeID(CurrentDevice, paperSizeId, DtComponentMixedPaper.SmallPaperSize);
+                        targetPaperSizeId = CDtConflictUtility.GetFixedPaperSizeID(CurrentDevice, paperSizeId, DtComponentMixedPaper.SmallPaper);
                     }
 
                     DtPaperOrient paperOrientation = (DtPaperOrient)io_documentPrintSettings.GetValue(DtAttribute.PaperOrient);

@@ -419,7 +419,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 				{
 					// The paper and finishing checks apply only in Normal print mode. In other
 					// modes the target check alone decides.
-					if ( this.PrintMode == DtPrintMode.Normal )
+					if ( this.PrintMode == DtPrintMode.ApplicationMode )
 					{
 						Int32 documentPaperValue = (Int32)i_documentPrintSettings.GetValue( DtAttribute.PaperSize );
 
@@ -524,7 +524,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 				// 0.
 				if ( isMixedPaper )
 				{
-					Int32 fixedPaperSizeId = CDtConflictUtility.GetFixedPaperSizeID( this.CurrentDevice, documentPaperValue, DtComponentMixedPaper.Large );
+					Int32 fixedPaperSizeId = CDtConflictUtility.GetFixedPaperSizeID( this.CurrentDevice, documentPaperValue, DtComponentMixedPaper.LargePaper );
 					DT_PAPERSIZE? paperSize = this.CurrentDevice.GetMatchingPaperSize( fixedPaperSizeId );
 
 					if ( paperSize != null )
@@ -576,7 +576,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 
 					if ( isMixedPaper )
 					{
-						paperValue = CDtConflictUtility.GetFixedPaperSizeID( this.CurrentDevice, documentPaperValue, DtComponentMixedPaper.Small );
+						paperValue = CDtConflictUtility.GetFixedPaperSizeID( this.CurrentDevice, documentPaperValue, DtComponentMixedPaper.SmallPaper );
 					}
 
 					DT_PAPERSIZE? matchingPaperSize = this.CurrentDevice.GetMatchingPaperSize( paperValue );
@@ -892,19 +892,19 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 						// orientation keeps left bind.
 						DtBindingLocation locate = DtBindingLocation.Left;
 						DtBindLocationPattern bindLocation = CDtMixedPaperInformation.GetBindLocationPattern( i_paperSize );
-						if( i_paperOrient == DtPaperOrient.Landscape && bindLocation != DtBindLocationPattern.LeftBindLandscapeTopBindPortrait)
+						if( i_paperOrient == DtPaperOrient.Landscape && bindLocation != DtBindLocationPattern.DifferentEdge)
 						{
 							locate = DtBindingLocation.Left;
 						}
-						else if( i_paperOrient == DtPaperOrient.Landscape && bindLocation == DtBindLocationPattern.LeftBindLandscapeTopBindPortrait)
+						else if( i_paperOrient == DtPaperOrient.Landscape && bindLocation == DtBindLocationPattern.DifferentEdge)
 						{
 							locate = DtBindingLocation.Up;
 						}
-						else if (i_paperOrient == DtPaperOrient.Portrait && bindLocation != DtBindLocationPattern.LeftBindLandscapeTopBindPortrait)
+						else if (i_paperOrient == DtPaperOrient.Portrait && bindLocation != DtBindLocationPattern.DifferentEdge)
 						{
 							locate = DtBindingLocation.Up;
 						}
-						else if( i_paperOrient == DtPaperOrient.Portrait && bindLocation == DtBindLocationPattern.LeftBindLandscapeTopBindPortrait )
+						else if( i_paperOrient == DtPaperOrient.Portrait && bindLocation == DtBindLocationPattern.DifferentEdge )
 						{
 							locate = DtBindingLocation.Left;
 						}
@@ -945,17 +945,17 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 
 			try
 			{
-				if( i_bookletType == DtBookletType.BookletWithCorseTrimming )
+				if( i_bookletType == DtBookletType.SaddleStitch )
 				{
-					result = CurrentDevice.GetMaxFoldingNumber( DtBookletDivideSetting.MaxSheetsNoCSTrim );
+					result = CurrentDevice.GetMaxFoldingNumber( DtBookletDivideSetting.SaddleStech );
 				}
-				else if( i_bookletType == DtBookletType.BookletWithoutCoseTrimming )
+				else if( i_bookletType == DtBookletType.Fold )
 				{
-					result = CurrentDevice.GetMaxFoldingNumber( DtBookletDivideSetting.MaxSheetsWithCSTrim );
+					result = CurrentDevice.GetMaxFoldingNumber( DtBookletDivideSetting.Fole );
 				}
 				else if( i_bookletType == DtBookletType.None )
 				{
-					result = CurrentDevice.GetMaxFoldingNumber( DtBookletDivideSetting.StapleOnly );
+					result = CurrentDevice.GetMaxFoldingNumber( DtBookletDivideSetting.None );
 				}
 			}
 			finally
@@ -976,7 +976,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 		protected static DtDeviceCapability ConvertFoldingToDtDeviceCapabilityFromDtFolding( DtFolding i_folding )
 		{
 			// 返却用
-			DtDeviceCapability dtFolding = DtDeviceCapability.Invalid;
+			DtDeviceCapability dtFolding = DtDeviceCapability.None;
 
 			try
 			{
@@ -995,12 +995,12 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 						dtFolding = DtDeviceCapability.CFold;
 						break;
 
-					case DtFolding.DtFoldingInner4:
-						dtFolding = DtDeviceCapability.InFrame4Fold;
+					case DtFolding.FourFold:
+						dtFolding = DtDeviceCapability.FourFold;
 						break;
 
-					case DtFolding.DtFoldingOutside4:
-						dtFolding = DtDeviceCapability.OutPlus4Fold;
+					case DtFolding.OuterThreeFold:
+						dtFolding = DtDeviceCapability.OuterThreeFold;
 						break;
 
 					// 値の最大までで判定しているので基本はここは通らない
@@ -1027,7 +1027,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 		protected static DtDeviceCapability ConvertStapleToDtDeviceCapabilityFromDtStaple( DtStaple i_stapte )
 		{
 			// 返却用
-			DtDeviceCapability dtFolding = DtDeviceCapability.Invalid;
+			DtDeviceCapability dtFolding = DtDeviceCapability.None;
 
 			try
 			{
@@ -1035,28 +1035,28 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 				switch( i_stapte )
 				{
 					// 「ステープルS」
-					case DtStaple.LeftStaple:
-						dtFolding = DtDeviceCapability.StapleS;
+					case DtStaple.OneTop:
+						dtFolding = DtDeviceCapability.Staple;
 						break;
 
 					// 「ステープルM」
-					case DtStaple.RightStaple:
-						dtFolding = DtDeviceCapability.StapleM;
+					case DtStaple.OneBottom:
+						dtFolding = DtDeviceCapability.Staple;
 						break;
 
 					// 「ステープルE」
-					case DtStaple.TopStaple:
-						dtFolding = DtDeviceCapability.StapleE;
+					case DtStaple.InsideThumb:
+						dtFolding = DtDeviceCapability.StapleSamePages;
 						break;
 
 					// 「両端ステープル２箇所」
-					case DtStaple.DtStapleLorRx2:
-						dtFolding = DtDeviceCapability.TwoStaple;
+					case DtStaple.External:
+						dtFolding = DtDeviceCapability.EcoStaple;
 						break;
 
 					// 「両端ステープル３箇所」
-					case DtStaple.DtStapleLorRx3:
-						dtFolding = DtDeviceCapability.ThreeStaple;
+					case DtStaple.EcoCorner:
+						dtFolding = DtDeviceCapability.EcoStapleGroup;
 						break;
 
 					// 値の最大までで判定しているので基本はここは通らない

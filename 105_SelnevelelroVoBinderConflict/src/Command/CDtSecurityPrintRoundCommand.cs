@@ -82,7 +82,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 
 					if ( paperValue != 0 )
 					{
-						Boolean available = this.CurrentDevice.IsAvailableDeviceCapability( DtDeviceCapability.SecurePrint, paperValue );
+						Boolean available = this.CurrentDevice.IsAvailableDeviceCapability( DtDeviceCapability.TrustPrint, paperValue );
 
 						if ( !available )
 						{
@@ -157,11 +157,11 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 			// than for one paper size.
 			if ( i_paperSize != 0 )
 			{
-				returnValue = this.CurrentDevice.IsAvailableDeviceCapability( DtDeviceCapability.SecurePrint, i_paperSize );
+				returnValue = this.CurrentDevice.IsAvailableDeviceCapability( DtDeviceCapability.TrustPrint, i_paperSize );
 			}
 			else
 			{
-				returnValue = this.CurrentDevice.IsAvailableDeviceCapability( DtDeviceCapability.SecurePrint );
+				returnValue = this.CurrentDevice.IsAvailableDeviceCapability( DtDeviceCapability.TrustPrint );
 			}
 
 			return returnValue;

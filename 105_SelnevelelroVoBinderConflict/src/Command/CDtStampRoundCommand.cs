@@ -44,7 +44,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 if (null != dtStampManager)
                 {
                     // Only stamps in the Exist state count. An empty list gives false.
-                    bool isExist = dtStampManager.StampList.Any(element => element.State == DtStampState.Exist);
+                    bool isExist = dtStampManager.StampList.Any(element => element.State == DtStampState.Valid);
                     if (isExist)
                     {
                         isTrue = true;

@@ -33,10 +33,10 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
             // These are the four two-point positions. They are used to keep a two-point setting
             // two-point when the position has to be rounded.
             m_dualStaplePositionList = new List<DtStaplePosition>()
-            { DtStaplePosition.DoubleStaple23,
-              DtStaplePosition.DoubleStaple25,
-              DtStaplePosition.DoubleStaple47,
-              DtStaplePosition.DoubleStaple49
+            { DtStaplePosition.DualTop,
+              DtStaplePosition.Dualleft,
+              DtStaplePosition.DualRight,
+              DtStaplePosition.DualBottom
             };
         }
 
@@ -139,7 +139,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     {
                         // The paper type is needed only for the capability checks, so it is read
                         // only when staple is on.
-                        int currentPaperType = (int)io_documentPrintSettings.GetValue(DtAttribute.Paper_1);
+                        int currentPaperType = (int)io_documentPrintSettings.GetValue(DtAttribute.PaperSize);
 
                         DtDeviceCapability necessaryDeviceCapability =
                             CDtRoundCommand.ConvertStapleToDtDeviceCapabilityFromDtStaple(currentStaple);
@@ -148,14 +148,14 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 
                         // ダブルステイプルがあるかそのものを見ていると
                         // 片側だけできない（とか）が判定できないので注意
-                        if (DtDeviceCapability.DoubleStaple_20
+                        if (DtDeviceCapability.Staple
                             == necessaryDeviceCapability)
                         {
                             // For double staple, both checks must pass: horizontal staple for the
                             // current paper, and double staple itself, which is checked without a
                             // paper type.
                             bool isHorizontalStapleValid =
-                                CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.HorizontalStaple_3
+                                CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.Staple
                                 , currentPaperType);
                             if (isHorizontalStapleValid)
                             {

@@ -87,7 +87,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                         DtStaple documentStaple = (DtStaple)(i_documentPrintSettings.GetValue(DtAttribute.Staple));
                         // A chapter staple is kept only while the document uses saddle staple. Any
                         // other document staple drops the chapter value.
-                        if (DtStaple.Saddle_3 != documentStaple)
+                        if (DtStaple.SaddleStitch != documentStaple)
                         {
                             //中綴じ以外の場合、以下内容を行う。
                             io_chapterPrintSettings.RemoveAttribute(DtAttribute.Staple);
@@ -117,7 +117,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 //適用チェック
                 bool isValidAttr = false;
                 //紙種類
-                int currentPaper = (int)(io_documentPrintSettings.GetValue(DtAttribute.Paper_1));
+                int currentPaper = (int)(io_documentPrintSettings.GetValue(DtAttribute.PaperSize));
 
                 if (false == isValidAttr)
                 {
@@ -140,14 +140,14 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     bool isStapleCapability = false;
                     // ダブルステイプルがあるかそのものを見ていると
                     // 片側だけできない（とか）が判定できないので注意
-                    if (DtDeviceCapability.DoubleStaple_20
+                    if (DtDeviceCapability.Staple
                         == neccesaryDeviceCapability)
                     {
                         // This uses the same double staple rule as the staple position command:
                         // horizontal staple for this paper, plus double staple without a paper
                         // type.
                         bool isHorizontalStapleValid
-                            = CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.HorizontalStaple_3, currentPaper);
+                            = CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.Staple, currentPaper);
                         if (isHorizontalStapleValid)
                         {
                             bool isVerticalStapleValid
@@ -228,10 +228,10 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                                 isValidAttr = true;
                             }
                             break;
-                        case DtFolding.OutsideTwoFolding_2:
-                        case DtFolding.InsideTwoFolding_4:
-                        case DtFolding.ReverseInsideTwoFolding_5:
-                        case DtFolding.TriFolding_6:
+                        case DtFolding.TwoFold:
+                        case DtFolding.CFold:
+                        case DtFolding.FourFold:
+                        case DtFolding.OuterThreeFold:
                             isValidAttr = true;
                             break;
                         default:
@@ -286,7 +286,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 {
 
                     DtStaple staple = (DtStaple)i_documentPrintSettings.GetValue(DtAttribute.Staple);
-                    if (DtStaple.Saddle_3 != staple)
+                    if (DtStaple.SaddleStitch != staple)
                     {
                         //中綴じ以外の場合
                         isValidAttr = true;
@@ -341,7 +341,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 {
                     // ステイプル値が中綴じ以外なら有効ではない
                     DtStaple staple = (DtStaple)i_documentPrintSettings.GetValue(DtAttribute.Staple);
-                    if (DtStaple.Saddle_3 != staple)
+                    if (DtStaple.SaddleStitch != staple)
                     {
                         ret = false;
                     }

@@ -50,10 +50,10 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 }
 
                 // タブ用紙形式が「タブ用紙タブ設定」か検索                   
-                if (DtTabPaperFormat.TabCustomSettings == tabPaperFormat || DtTabPaperFormat.TabCustomSettings == beforeTabPaperFormat)
+                if (DtTabPaperFormat.CustomTab == tabPaperFormat || DtTabPaperFormat.CustomTab == beforeTabPaperFormat)
                 {
                     // 変更前のタブ用紙IDを取り出す
-                    var tabBeforePaperId = (int)i_documentPrintSettings.GetValue(DtAttribute.TabSettingPaperID);
+                    var tabBeforePaperId = (int)i_documentPrintSettings.GetValue(DtAttribute.PaperSize);
 
                     // タブ用紙設定
                     var tabPaperTabCustomSettings = i_documentPrintSettings.GetValue(DtAttribute.TabCustomData) as CDtTabCustomData;

@@ -45,7 +45,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 if (DtColorMode.TwoTone == documentColorMode)
                 {
                     //2トーン選択可能か確認
-                    if (CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.ZoukuTone_29))
+                    if (CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.TwoTonePrint))
                     {
                         //デバイス属性.二トーン色の組み合わせの選択肢一覧を取得
                         ReadOnlyCollection<int> twoColorCombine =

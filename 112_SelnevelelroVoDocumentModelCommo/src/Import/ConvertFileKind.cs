@@ -22,5 +22,8 @@ namespace Selnevel.elroVo.DocumentModel.Common.Import
 
         /// <summary>IWEファイル</summary>
         Iwe,
+
+        /// <summary>種類なし</summary>
+        None,
     }
 }

@@ -31,5 +31,11 @@ namespace Selnevel.elroVo.DocumentModel.Common.Import
 
         /// <summary>印刷の関連付けがなく取り込めないファイル</summary>
         NotSupportedFile,
+
+        /// <summary>ファイルが存在しない</summary>
+        NotExist,
+
+        /// <summary>署名が付いたファイル</summary>
+        SignAttached,
     }
 }

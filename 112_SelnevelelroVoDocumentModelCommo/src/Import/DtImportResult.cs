@@ -43,5 +43,101 @@ namespace Selnevel.elroVo.DocumentModel.Common.Import
 
         /// <summary>メモリ不足</summary>
         ERROR_INSUFFICIENT_MEMORY,
+
+        /// <summary>成功</summary>
+        Success,
+
+        /// <summary>PDF STANDARD 非対応紙サイズ(sPDFの上限ページサイズを超えている)</summary>
+        SPdfLimitPageSizeError,
+
+        /// <summary>最大ページサイズを超えたページを除いて取り込んだ</summary>
+        OverFullPage,
+
+        /// <summary>オリジナルファイルの添付に失敗した</summary>
+        OriginalFileOverflow,
+
+        /// <summary>オリジナルファイルのバインド(Binder取込)に失敗した</summary>
+        OriginalFileBindError,
+
+        /// <summary>引数不正・変換ファイルが存在しない</summary>
+        ArgumentError,
+
+        /// <summary>ディスク容量不足</summary>
+        InsufficientDiskCapacity,
+
+        /// <summary>ファイル変換のタイムアウト</summary>
+        FailOperationTimeout,
+
+        /// <summary>変換ファイルの読込み・アクセスに失敗した</summary>
+        ConvertFileError,
+
+        /// <summary>セキュリティ警告</summary>
+        WarningSecurity,
+
+        /// <summary>署名付きファイルの警告</summary>
+        WarningFileSignature,
+
+        /// <summary>アノテーションのデータが丸められた</summary>
+        WordCommentIsRounded,
+
+        /// <summary>サポート外のバージョン</summary>
+        UnsupportedVersion,
+
+        /// <summary>サポート外のIWDバージョン(警告)</summary>
+        UnsupportedVersionIwdFile,
+
+        /// <summary>署名付きのため編集が許可されない</summary>
+        FailNotAllowEditBySignature,
+
+        /// <summary>ページ画像の取得に失敗した(IWE)</summary>
+        FailIwedImageConvertNG,
+
+        /// <summary>ページ画像の変換に失敗した(IWE)</summary>
+        FailIwedImageConvert,
+
+        /// <summary>変換アプリケーションへのアクセスに失敗した</summary>
+        FailInternalAppAccess,
+
+        /// <summary>サポート外のセキュリティ付きPDF(警告)</summary>
+        WarningUnSupportSecurityPdf,
+
+        /// <summary>編集できない文書</summary>
+        FailUnsupportedEdit,
+
+        /// <summary>エクスポートファイルが存在しない</summary>
+        FailNotExistsExportFile,
+
+        /// <summary>アノテーションの変換に失敗した(IWE)</summary>
+        FailIweAnnotationConvert,
+
+        /// <summary>IWE情報の取得に失敗した</summary>
+        FailGetIweInfo,
+
+        /// <summary>暗号化ファイルのチェックで失敗した</summary>
+        FailEncryptFileCheck,
+
+        /// <summary>変換設定値の不正</summary>
+        FailConvertSettingValue,
+
+        /// <summary>変換プロセスが終了した</summary>
+        FailConvertProcessClose,
+
+        /// <summary>変換アプリケーションの起動に失敗した</summary>
+        FailAppStartUp,
+
+        /// <summary>ネットワーク上のファイル</summary>
+        FailAccessNetworkFile,
+
+        /// <summary>前処理でのキャンセル</summary>
+        PreprocessingCancel,
+
+        /// <summary>妥当性チェックの警告</summary>
+        ValidationCheckWarning,
+
+        /// <summary>sPDFの不正なページ番号</summary>
+        SPdfInvalidPageNumber,
+
+        /// <summary>取込ファイルの削除をキャンセルした</summary>
+        ImportFileDeleteCanceled,
     }
 }

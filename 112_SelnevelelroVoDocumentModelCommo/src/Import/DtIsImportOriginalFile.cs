@@ -13,5 +13,8 @@ namespace Selnevel.elroVo.DocumentModel.Common.Import
 
         /// <summary>バインダー以外なら取り込む</summary>
         expect,
+
+        /// <summary>すべて取り込む(IWDは添付しない)</summary>
+        AllYes,
     }
 }

@@ -10,5 +10,8 @@ namespace Selnevel.elroVo.DocumentModel.Common.Import
 
         /// <summary>変換処理を中止する</summary>
         Cancel = 1,
+
+        /// <summary>変換処理を残りのファイルから再開する</summary>
+        Retry = 2,
     }
 }

@@ -13,5 +13,11 @@ namespace Selnevel.elroVo.DocumentModel.Common.OutputSettings
 
         /// <summary>作成対象(入力)ファイルのエラー</summary>
         ERROR_INPUTFILE,
+
+        /// <summary>未作成</summary>
+        None,
+
+        /// <summary>取込は済んだが作成する文書がなく実行されなかった</summary>
+        NotExecuted,
     }
 }

@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Reflection;
 
 using Selnevel.elroVo.Binder.Common;
+using Selnevel.elroVo.Binder.Common.PrintSettings;
 using Selnevel.elroVo.Binder.PrintTemplate;
 using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandler.Utility;
 

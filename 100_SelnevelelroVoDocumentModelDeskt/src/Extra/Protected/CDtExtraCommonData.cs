@@ -1,5 +1,6 @@
 using Selnevel.elroVo.Binder;
 using Selnevel.elroVo.Binder.Common;
+using Selnevel.elroVo.Binder.Common.PrintSettings;
 using Selnevel.elroVo.Common.PaperUtility;
 using Selnevel.elroVo.DocumentModel.Common;
 using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandler.Utility;

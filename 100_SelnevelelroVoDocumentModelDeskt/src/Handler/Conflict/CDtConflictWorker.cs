@@ -8,6 +8,7 @@ using System.Linq;
 using System.Threading;
 using Selnevel.elroVo.Binder;
 using Selnevel.elroVo.Binder.Common;
+using Selnevel.elroVo.Binder.Common.PrintSettings;
 using Selnevel.elroVo.Binder.Conflict;
 using Selnevel.elroVo.Binder.Device;
 using Selnevel.elroVo.DocumentModel.Common;
@@ -156,7 +157,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                     this.setPaperOrientByChangedPrintMode();
                 }
                 // コンフリクトを解消する。
-                conflictResultSet = this.resolveConflictAllSettings(DtConflictMode.Check);
+                conflictResultSet = this.resolveConflictAllSettings(DtConflictMode.Normal);
 
                 // 印刷テンプレートを使用したことによって、給紙方向が変わる場合は、給紙方向リサイクル最適化処理を行う。
                 if (this.isMustPaperOrientOptimizationByPrintTemplate())
@@ -267,7 +268,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 // Attributes absent from the defaults keep their current document value.
                 foreach (DtAttribute attributeID in documentPrintSetting.GetAttributeList())
                 {
-                    if (attributeID.Equals(DtAttribute.Document_Stamp))
+                    if (attributeID.Equals(DtAttribute.StampSetting))
                     {
                         #region スタンプ用処理
                         // スタンプ設定は、現在の設定に既定のスタンプデータを置き換えて設定する。
@@ -275,9 +276,9 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                         // The document must already hold a stamp manager here. The current manager
                         // object is kept and only its stamp data is replaced from the defaults, so
                         // whatever else the manager carries survives the reset.
-                        CDtStampManager documentStampInformation = m_printSettingsHandler.GetDocumentValue(DtAttribute.Document_Stamp) as CDtStampManager;
+                        CDtStampManager documentStampInformation = m_printSettingsHandler.GetDocumentValue(DtAttribute.StampSetting) as CDtStampManager;
                         documentStampInformation.ReplaceStampData(stampInformation);
-                        m_printSettingsHandler.SetDocumentValue(DtAttribute.Document_Stamp, documentStampInformation);
+                        m_printSettingsHandler.SetDocumentValue(DtAttribute.StampSetting, documentStampInformation);
                         #endregion
                     }
                     else
@@ -289,7 +290,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 // The full resolve runs after all defaults are written, so the defaults are
                 // checked against the current device as one set. A conflict between two defaults
                 // is thus settled in one pass rather than attribute by attribute.
-                CDtConflictResultSet resolveConflictResultSet = this.resolveConflictAllSettings(DtConflictMode.Check);
+                CDtConflictResultSet resolveConflictResultSet = this.resolveConflictAllSettings(DtConflictMode.Normal);
                 conflictResultSet.Merge(resolveConflictResultSet);
                 // Unlike the plain full resolve, a reset always reflects the device settings and
                 // always runs the paper-direction optimisation, whether or not a template was
@@ -360,7 +361,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 this.setPaperOrientByChangedPrintMode();
 
                 // コンフリクトを解消する。
-                CDtConflictResultSet resolveStapleResultSet = this.resolveConflictAllSettings(DtConflictMode.Check);
+                CDtConflictResultSet resolveStapleResultSet = this.resolveConflictAllSettings(DtConflictMode.Normal);
                 // Hole-punch rounding runs after the full resolve because it relies on the resolve
                 // having already set the hole-punch attribute to its rounded value. It only
                 // replaces that value when the loaded value is not among the device's candidates.
@@ -412,7 +413,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 throwExceptionIfCancelTokenOn();
 
                 // コンフリクトを解消する。
-                conflictResultSet = this.resolveConflictAllSettings(DtConflictMode.Output);
+                conflictResultSet = this.resolveConflictAllSettings(DtConflictMode.OutputPrint);
                 throwExceptionIfCancelTokenOn();
 
                 // 1択属性のコンフリクトを解消する
@@ -518,7 +519,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
                     // コンフリクトを解消する。
                     CDtConflictResultSet conflictResultSet = m_conflictAccessoer.ResolveConflictInChapterOnlyChangedSettings(i_chapterIndex,
-                        chapterHistoryPrintSettings, DtConflictMode.Check, documentSettings, chapterSettings);
+                        chapterHistoryPrintSettings, DtConflictMode.Normal, documentSettings, chapterSettings);
 
                     // Results are applied and the bookmark is moved only on conflict. Without a
                     // conflict the history keeps the change, so a later change-based resolve sees
@@ -580,7 +581,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
                     // コンフリクトを解消する。
                     CDtConflictResultSet conflictResultSet = m_conflictAccessoer.ResolveConflictInPageOnlyChangedSettings(i_pageIndex,
-                        pageHistoryPrintSettings, DtConflictMode.Check, documentSettings, pageSettings);
+                        pageHistoryPrintSettings, DtConflictMode.Normal, documentSettings, pageSettings);
                     if (conflictResultSet.IsConflict)
                     {
                         // 結果を反映する。
@@ -685,7 +686,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 throwExceptionIfCancelTokenOn();
 
                 // 印刷テンプレートの印刷設定のコンフリクトを解消する。
-                CDtConflictResultSet resultSet = m_conflictAccessoer.ResolveConflictAllSettings(DtConflictMode.Check, templatePropertyList, new Dictionary<Int32, CDtStructure>(), new Dictionary<Int32, CDtStructure>());
+                CDtConflictResultSet resultSet = m_conflictAccessoer.ResolveConflictAllSettings(DtConflictMode.Normal, templatePropertyList, new Dictionary<Int32, CDtStructure>(), new Dictionary<Int32, CDtStructure>());
                 throwExceptionIfCancelTokenOn();
                 // The unmodified template settings, not the clone, decide which attributes are
                 // left out of the comparison.
@@ -724,7 +725,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 m_printSettingsHandler.HistoryPrintSettings.Clear();
 
                 // ドキュメントの印刷設定を解消する。
-                resultSet = this.resolveConflictAllSettings(DtConflictMode.Check);
+                resultSet = this.resolveConflictAllSettings(DtConflictMode.Normal);
 
                 CDtConflictResultSet.CDtPrintSettingsConflictResult result = null;
                 result = createTemplateResolveConflictResult(resultSet.Document.ConflictResultSet, m_printSettingsHandler.GetDocumentPrintSettings(), i_isPresetTemplate);
@@ -889,7 +890,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
                 // ドキュメントのカラーモードが白黒で、チャプター又はページにカラーモードが設定されている場合は、
                 // ドキュメントのカラーモードを変更する。
-                if ((DtColorMode)m_printSettingsHandler.GetDocumentValue(DtAttribute.Document_ColorMode) == DtColorMode.Monochrome)
+                if ((DtColorMode)m_printSettingsHandler.GetDocumentValue(DtAttribute.ColorMode) == DtColorMode.Monochrome)
                 {
                     // The flag starts false, so the chapter scan below always runs. The page scan
                     // runs only when no chapter has its own colour mode.
@@ -903,7 +904,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                         // would otherwise override those settings.
                         for (int chapterIndex = 0, chapterCount = m_printSettingsHandler.EditDocumentCache.GetChapterCount(); chapterIndex < chapterCount; chapterIndex++)
                         {
-                            if (null != m_printSettingsHandler.GetChapterValue(chapterIndex, DtAttribute.Document_ColorMode))
+                            if (null != m_printSettingsHandler.GetChapterValue(chapterIndex, DtAttribute.ColorMode))
                             {
                                 has2ToneColorPage = true;
                                 break;
@@ -915,7 +916,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                     {
                         for (int pageIndex = 0, pageCount = m_printSettingsHandler.EditDocumentCache.GetTotalPageCount(); pageIndex < pageCount; pageIndex++)
                         {
-                            if (null != m_printSettingsHandler.GetPageValue(pageIndex, DtAttribute.Document_ColorMode))
+                            if (null != m_printSettingsHandler.GetPageValue(pageIndex, DtAttribute.ColorMode))
                             {
                                 has2ToneColorPage = true;
                                 break;
@@ -927,7 +928,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                     if (has2ToneColorPage)
                     {
                         // チャプター又はページにカラーモードが設定されている場合、ドキュメント属性のカラーモードを変更する
-                        m_printSettingsHandler.SetDocumentValue(DtAttribute.Document_ColorMode, DtColorMode.Color);
+                        m_printSettingsHandler.SetDocumentValue(DtAttribute.ColorMode, DtColorMode.Color);
                         // 変更された項目のコンフリクトを解消する
                         this.ResolveConflictOnlyChangedSettings();
                     }
@@ -1063,11 +1064,11 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 if (null != dtPrintSettings)
                 {
                     // スタンプがNullとなるため、Nullにならない様に適切な値を取得して設定
-                    CDtStampManager stampInformation = m_printSettingsHandler.GetDocumentValue(DtAttribute.Document_Stamp) as CDtStampManager;
+                    CDtStampManager stampInformation = m_printSettingsHandler.GetDocumentValue(DtAttribute.StampSetting) as CDtStampManager;
                     // Settings from the cache or from a fresh load carry no stamp, so the
                     // document's current stamp manager is copied into them before they replace the
                     // document settings.
-                    dtPrintSettings.SetValue(DtAttribute.Document_Stamp, stampInformation);
+                    dtPrintSettings.SetValue(DtAttribute.StampSetting, stampInformation);
 
                     // The returned settings replace the whole document print settings and are
                     // applied to the document at once, not through conflict resolution.
@@ -1208,7 +1209,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 else
                 {
                     // 用紙サイズのカテゴリIDが0ならON。
-                    if ((Int32)m_printSettingsHandler.GetDocumentValue(DtAttribute.Document_PaperSize) == 0)
+                    if ((Int32)m_printSettingsHandler.GetDocumentValue(DtAttribute.PaperSize) == 0)
                     {
                         isMust = true;
                     }
@@ -1299,7 +1300,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                     // コンフリクトを解消する。
                     CDtConflictResultSet conflictResultSet = m_conflictAccessoer.ResolveConflictInDocumentOnlyChangedSettings(
                         chapterHistoryPrintSettings.ToList(),
-                        DtConflictMode.Check,
+                        DtConflictMode.Normal,
                         documentSettings,
                         chapterStructPropertyList,
                         pageStructPropertyList);
@@ -1363,7 +1364,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                         // コンフリクトを解消する。
                         CDtConflictResultSet conflictResultSet = m_conflictAccessoer.ResolveConflictInChapterOnlyChangedSettings(chapterIndex,
                             chapterHistoryPrintSettings.ToList(),
-                            DtConflictMode.Check, documentSettings, chapterSettings);
+                            DtConflictMode.Normal, documentSettings, chapterSettings);
                         // 特定操作による処理遅延対策
                         throwExceptionIfCancelTokenOn();
 
@@ -1453,7 +1454,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                         // コンフリクトを解消する。
                         CDtConflictResultSet conflictResultSet = m_conflictAccessoer.ResolveConflictInPageOnlyChangedSettings(pageIndex,
                             pageHistoryPrintSettings.ToList(),
-                            DtConflictMode.Check, documentSettings, pageSettings);
+                            DtConflictMode.Normal, documentSettings, pageSettings);
                         if (conflictResultSet.IsConflict)
                         {
                             result.Merge(conflictResultSet);
@@ -1761,7 +1762,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
                 {
                     // 現在の給紙方向属性の値を記憶しておく。
-                    DtPaperOrient currentPaperOrient = (DtPaperOrient)m_printSettingsHandler.GetDocumentValue(DtAttribute.Document_PaperEntryDirection);
+                    DtPaperOrient currentPaperOrient = (DtPaperOrient)m_printSettingsHandler.GetDocumentValue(DtAttribute.PaperOrient);
                     // ドキュメントの最初のページのサイズを取得する。
                     Size? pageSize = getFirstPageSizeInDocument();
                     // The Auto start value is always overwritten below: by the page shape when a
@@ -1775,7 +1776,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                         // The paper size is read as a category ID. Mixed-paper categories need the
                         // page's dimensions reinterpreted before the width and height are
                         // compared.
-                        Int32 paperSizeCategoryId = (Int32)m_printSettingsHandler.GetDocumentValue(DtAttribute.Document_PaperSize);
+                        Int32 paperSizeCategoryId = (Int32)m_printSettingsHandler.GetDocumentValue(DtAttribute.PaperSize);
                         // 混載紙の場合
                         if (CDtMixedPaperInformation.IsMixedPaper(paperSizeCategoryId))
                         {
@@ -1785,7 +1786,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                             // sheet is compared as 420 x 297 and so gives Horizontal.
                             Size currentSize = pageSize.Value;
                             // 混載紙の長い方の用紙の場合は、幅と高さを入れ替える。
-                            if (DtComponentMixedPaper.LongerPaper == CDtMixedPaperInformation.GetComponentMixedPaper(paperSizeCategoryId, currentSize))
+                            if (DtComponentMixedPaper.LargePaper == CDtMixedPaperInformation.GetComponentMixedPaper(paperSizeCategoryId, currentSize))
                             {
                                 Int32 temp = sizeHeight;
                                 sizeHeight = sizeWidth;
@@ -1798,11 +1799,11 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                         // 300 gives Vertical.
                         if (sizeHeight < sizeWidth)
                         {
-                            pageSizeBasedPaperOrientation = DtPaperOrient.Horizontal;
+                            pageSizeBasedPaperOrientation = DtPaperOrient.Landscape;
                         }
                         else
                         {
-                            pageSizeBasedPaperOrientation = DtPaperOrient.Vertical;
+                            pageSizeBasedPaperOrientation = DtPaperOrient.Portrait;
                         }
                     }
                     else
@@ -1814,41 +1815,41 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                         pageSizeBasedPaperOrientation = m_defaultSettings.PaperOrient;
                     }
                     // ロールレンズモードかつ面付けの場合は、縦横を逆転させる。
-                    DtPrintStyle currentPrintStyle = (DtPrintStyle)m_printSettingsHandler.GetDocumentValue(DtAttribute.Document_PrintStyle);
+                    DtPrintStyle currentPrintStyle = (DtPrintStyle)m_printSettingsHandler.GetDocumentValue(DtAttribute.PrintStyle);
                     // In roll-lens mode with imposition the sheet is fed turned by a quarter, so
                     // the direction found from the page shape is inverted. Any value other than
                     // Vertical, including Auto, becomes Vertical here.
                     if (DtPrintMode.RollLens == m_binderFile.GetPrintMode() &&
                         DtPrintStyle.Imposition == currentPrintStyle)
                     {
-                        if (DtPaperOrient.Vertical == pageSizeBasedPaperOrientation)
+                        if (DtPaperOrient.Portrait == pageSizeBasedPaperOrientation)
                         {
-                            pageSizeBasedPaperOrientation = DtPaperOrient.Horizontal;
+                            pageSizeBasedPaperOrientation = DtPaperOrient.Landscape;
                         }
                         else
                         {
-                            pageSizeBasedPaperOrientation = DtPaperOrient.Vertical;
+                            pageSizeBasedPaperOrientation = DtPaperOrient.Portrait;
                         }
                     }
 
                     // 現在のレイアウト(裏表両面印刷などの設定)属性を記憶しておく。
-                    DtPageLayout currentPageLayout = (DtPageLayout)m_printSettingsHandler.GetDocumentValue(DtAttribute.Document_PageLayout);
+                    DtPageLayout currentPageLayout = (DtPageLayout)m_printSettingsHandler.GetDocumentValue(DtAttribute.PageLayout);
                     // The layout order and borderline are saved together with the layout, because
                     // switching the layout off can make the resolver clear or change them. All
                     // three are written back after the new direction is in place.
-                    DtPageLayoutOrder currentPageLayoutOrder = (DtPageLayoutOrder)m_printSettingsHandler.GetDocumentValue(DtAttribute.Document_PageLayoutOrder);
-                    DtBorderline currentBorderline = (DtBorderline)m_printSettingsHandler.GetDocumentValue(DtAttribute.Document_Borderline);
-                    DtStaple currentStaple = (DtStaple)m_printSettingsHandler.GetDocumentValue(DtAttribute.Document_Staple);
+                    DtPageLayoutOrder currentPageLayoutOrder = (DtPageLayoutOrder)m_printSettingsHandler.GetDocumentValue(DtAttribute.PageLayoutOrder);
+                    DtBorderline currentBorderline = (DtBorderline)m_printSettingsHandler.GetDocumentValue(DtAttribute.Borderline);
+                    DtStaple currentStaple = (DtStaple)m_printSettingsHandler.GetDocumentValue(DtAttribute.Staple);
                     // The staple position is read only while stapling is on, since the position
                     // attribute is only meaningful then. Top is only a placeholder that the staple
                     // branch below never uses, because that branch also requires stapling.
                     DtStaplePosition currentStaplePosition = DtStaplePosition.Top;
-                    if (currentStaple != DtStaple.None)
+                    if (currentStaple != DtStaple.Off)
                     {
-                        currentStaplePosition = (DtStaplePosition)m_printSettingsHandler.GetDocumentValue(DtAttribute.Document_StaplePosition);
+                        currentStaplePosition = (DtStaplePosition)m_printSettingsHandler.GetDocumentValue(DtAttribute.StaplePosition);
                     }
                     // レイアウトをOFFにして、
-                    m_printSettingsHandler.SetDocumentValue(DtAttribute.Document_PageLayout, DtPageLayout.Off);
+                    m_printSettingsHandler.SetDocumentValue(DtAttribute.PageLayout, DtPageLayout.OneUp);
                     {
                         // With the layout off, fewer attributes constrain the paper direction, so
                         // the new direction can be set without the layout forcing it back. This
@@ -1860,7 +1861,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                         // The direction from the page shape is written only after the layout-off
                         // resolve. A change in this order would make the resolver judge the
                         // direction against the old layout.
-                        m_printSettingsHandler.SetDocumentValue(DtAttribute.Document_PaperEntryDirection, pageSizeBasedPaperOrientation);
+                        m_printSettingsHandler.SetDocumentValue(DtAttribute.PaperOrient, pageSizeBasedPaperOrientation);
                         {
                             CDtConflictResultSet paperOrientConflictResult = resolveConflictInDocumentOnlyChangedSettings();
                             result.Merge(paperOrientConflictResult);
@@ -1868,9 +1869,9 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                             // The saved layout, order and borderline are written back together and
                             // resolved in one go. The resolver may then reject some of them, or
                             // change the paper direction again, to fit the new direction.
-                            m_printSettingsHandler.SetDocumentValue(DtAttribute.Document_PageLayout, currentPageLayout);
-                            m_printSettingsHandler.SetDocumentValue(DtAttribute.Document_PageLayoutOrder, currentPageLayoutOrder);
-                            m_printSettingsHandler.SetDocumentValue(DtAttribute.Document_Borderline, currentBorderline);
+                            m_printSettingsHandler.SetDocumentValue(DtAttribute.PageLayout, currentPageLayout);
+                            m_printSettingsHandler.SetDocumentValue(DtAttribute.PageLayoutOrder, currentPageLayoutOrder);
+                            m_printSettingsHandler.SetDocumentValue(DtAttribute.Borderline, currentBorderline);
 
                             {
                                 CDtConflictResultSet layoutOnConflictResult = resolveConflictInDocumentOnlyChangedSettings();
@@ -1882,7 +1883,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                                     // For both-sided layout the direction after restoring the
                                     // layout can differ from the one the document had when this
                                     // method started.
-                                    DtPaperOrient currentPageLayoutOrderBasePaperEntryDirection = (DtPaperOrient)m_printSettingsHandler.GetDocumentValue(DtAttribute.Document_PaperEntryDirection);
+                                    DtPaperOrient currentPageLayoutOrderBasePaperEntryDirection = (DtPaperOrient)m_printSettingsHandler.GetDocumentValue(DtAttribute.PaperOrient);
                                     if (currentPaperOrient != currentPageLayoutOrderBasePaperEntryDirection)
                                     {
                                         // The original direction is set and resolved first, and
@@ -1890,12 +1891,12 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                                         // The final change the resolver sees therefore starts from
                                         // the original direction. Both intermediate results are
                                         // merged, so notifications cover both steps.
-                                        m_printSettingsHandler.SetDocumentValue(DtAttribute.Document_PaperEntryDirection, currentPaperOrient);
+                                        m_printSettingsHandler.SetDocumentValue(DtAttribute.PaperOrient, currentPaperOrient);
                                         CDtConflictResultSet restoreConflictResult = resolveConflictInDocumentOnlyChangedSettings();
                                         result.Merge(restoreConflictResult);
 
                                         // 変更後の給紙方向をもう一度設定して、コンフリクトを解消する。
-                                        m_printSettingsHandler.SetDocumentValue(DtAttribute.Document_PaperEntryDirection, currentPageLayoutOrderBasePaperEntryDirection);
+                                        m_printSettingsHandler.SetDocumentValue(DtAttribute.PaperOrient, currentPageLayoutOrderBasePaperEntryDirection);
                                         CDtConflictResultSet tmpConflictResult = resolveConflictInDocumentOnlyChangedSettings();
                                         result.Merge(tmpConflictResult);
                                     }
@@ -1904,12 +1905,12 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                                 // before. It must also not have been turned off by one of the
                                 // resolves above: the entry is missing, unchanged, or its after
                                 // value is something other than None.
-                                if (DtStaple.None != currentStaple)
+                                if (DtStaple.Off != currentStaple)
                                 {
-                                    CDtConflictResultSet.CDtAttributeConflictResult stapleAttribute = result.Document.GetValue(DtAttribute.Document_Staple);
-                                    if (null == stapleAttribute || false == stapleAttribute.IsChangedValue || (DtStaple)stapleAttribute.AfterValue != DtStaple.None)
+                                    CDtConflictResultSet.CDtAttributeConflictResult stapleAttribute = result.Document.GetValue(DtAttribute.Staple);
+                                    if (null == stapleAttribute || false == stapleAttribute.IsChangedValue || (DtStaple)stapleAttribute.AfterValue != DtStaple.Off)
                                     {
-                                        CDtConflictResultSet.CDtAttributeConflictResult staplePositionAttribute = result.Document.GetValue(DtAttribute.Document_StaplePosition);
+                                        CDtConflictResultSet.CDtAttributeConflictResult staplePositionAttribute = result.Document.GetValue(DtAttribute.StaplePosition);
                                         // The original position is put back only when the resolves
                                         // changed it and the device's current alternatives still
                                         // offer it. An unavailable position would only be rejected
@@ -1919,7 +1920,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                                             // Restoring the position is itself a document change,
                                             // so it gets its own resolve, and the result is merged
                                             // like the others.
-                                            m_printSettingsHandler.SetDocumentValue(DtAttribute.Document_StaplePosition, currentStaplePosition);
+                                            m_printSettingsHandler.SetDocumentValue(DtAttribute.StaplePosition, currentStaplePosition);
                                             CDtConflictResultSet staplePositionConflictResult = resolveConflictInDocumentOnlyChangedSettings();
                                             result.Merge(staplePositionConflictResult);
                                         }
@@ -2208,29 +2209,29 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                     else
                     {
                         // ヘッダー・フッターのチェック
-                        if (attributeID == DtAttribute.Document_HeaderFooter)
+                        if (attributeID == DtAttribute.DocumentHeaderFooter)
                         {
-                            if (isUpdateAlternativeHeaderFooter(DtHeaderFooterSettingPosition.DocumentHeader, prop))
+                            if (isUpdateAlternativeHeaderFooter(DtHeaderFooterSettingPosition.DocumentPageHeader, prop))
                             {
                                 result.DocumentPrintSettings.UpdateAlternativeList.Add(DtAlternativeKind.DocumentHeader);
                             }
-                            if (isUpdateAlternativeHeaderFooter(DtHeaderFooterSettingPosition.DocumentFooter, prop))
+                            if (isUpdateAlternativeHeaderFooter(DtHeaderFooterSettingPosition.DocumentPageFooter, prop))
                             {
                                 result.DocumentPrintSettings.UpdateAlternativeList.Add(DtAlternativeKind.DocumentFooter);
                             }
                         }
-                        else if (attributeID == DtAttribute.Document_HeaderFooter_PrintPage)
+                        else if (attributeID == DtAttribute.LayoutedPageHeaderFooter)
                         {
-                            if (isUpdateAlternativeHeaderFooter(DtHeaderFooterSettingPosition.PrintPageHeader, prop))
+                            if (isUpdateAlternativeHeaderFooter(DtHeaderFooterSettingPosition.LayoutedPageHeader, prop))
                             {
                                 result.DocumentPrintSettings.UpdateAlternativeList.Add(DtAlternativeKind.PrintPageHeader);
                             }
-                            if (isUpdateAlternativeHeaderFooter(DtHeaderFooterSettingPosition.PrintPageFooter, prop))
+                            if (isUpdateAlternativeHeaderFooter(DtHeaderFooterSettingPosition.LayoutedPageFooter, prop))
                             {
                                 result.DocumentPrintSettings.UpdateAlternativeList.Add(DtAlternativeKind.PrintPageFooter);
                             }
                         }
-                        else if (attributeID == DtAttribute.Document_Stamp)
+                        else if (attributeID == DtAttribute.StampSetting)
                         {
                             // Whenever the stamp attribute is in the result without an alternative
                             // change, the stamp alternatives are always flagged for refresh.
@@ -2421,7 +2422,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
             }
             else if (i_sourceValue == null && i_destValue != null)
             {
-                kind = CDtChangeIwbEventArgs.CDtPrintSettings.DtKind.Create;
+                kind = CDtChangeIwbEventArgs.CDtPrintSettings.DtKind.Add;
             }
             else
             {
@@ -2485,22 +2486,22 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 DtHeaderFooterSettingType settingType = 0;
                 switch (i_settingPostion)
                 {
-                    case DtHeaderFooterSettingPosition.DocumentHeader:
+                    case DtHeaderFooterSettingPosition.DocumentPageHeader:
                         currentArea = afterValue.EntireDocumentHeader;
                         headerFooter = DtHeaderFooter.Header;
                         settingType = afterValue.HeaderSettingType;
                         break;
-                    case DtHeaderFooterSettingPosition.DocumentFooter:
+                    case DtHeaderFooterSettingPosition.DocumentPageFooter:
                         currentArea = afterValue.EntireDocumentFooter;
                         headerFooter = DtHeaderFooter.Footer;
                         settingType = afterValue.FooterSettingType;
                         break;
-                    case DtHeaderFooterSettingPosition.PrintPageHeader:
+                    case DtHeaderFooterSettingPosition.LayoutedPageHeader:
                         currentArea = afterValue.EntireDocumentHeader;
                         headerFooter = DtHeaderFooter.Header;
                         settingType = afterValue.HeaderSettingType;
                         break;
-                    case DtHeaderFooterSettingPosition.PrintPageFooter:
+                    case DtHeaderFooterSettingPosition.LayoutedPageFooter:
                         currentArea = afterValue.EntireDocumentFooter;
                         headerFooter = DtHeaderFooter.Footer;
                         settingType = afterValue.FooterSettingType;
@@ -2522,14 +2523,14 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                         || !String.IsNullOrEmpty(currentArea.Right.ImageFilePath))
                     {
                         // アルタネイティブが一択かチェック
-                        if (DtHeaderFooterSettingPosition.DocumentHeader == i_settingPostion
-                                                    || DtHeaderFooterSettingPosition.DocumentFooter == i_settingPostion)
+                        if (DtHeaderFooterSettingPosition.DocumentPageHeader == i_settingPostion
+                                                    || DtHeaderFooterSettingPosition.DocumentPageFooter == i_settingPostion)
                         {
                             // 割り付けのヘッダー／フッターを見る場合
                             headerFooterPresetData = CDtHeaderFooterPrestSettings.GetMatchDocumentPageHeaderFooterPresetData(headerFooter, afterValue);
                         }
-                        else if (DtHeaderFooterSettingPosition.PrintPageHeader == i_settingPostion
-                            || DtHeaderFooterSettingPosition.PrintPageFooter == i_settingPostion)
+                        else if (DtHeaderFooterSettingPosition.LayoutedPageHeader == i_settingPostion
+                            || DtHeaderFooterSettingPosition.LayoutedPageFooter == i_settingPostion)
                         {
                             // チャプター／ページのヘッダー／フッターを見る場合
                             headerFooterPresetData = CDtHeaderFooterPrestSettings.GetMatchPrintPageHeaderFooterPresetData(headerFooter, afterValue);
@@ -2568,26 +2569,26 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
                 CDtDevice currentDevice = m_binderFile.CurrentDevice;
 
-                Nullable<Int32> colorMode = currentDevice.GetDeviceSettins(DtAttribute.Document_ColorMode);
+                Nullable<Int32> colorMode = currentDevice.GetDeviceSettins(DtAttribute.ColorMode);
                 throwExceptionIfCancelTokenOn();
                 // A device without a colour mode setting leaves the document untouched. An equal
                 // value is skipped to avoid a needless resolve.
                 if (colorMode.HasValue)
                 {
-                    if (colorMode != (Int32)m_printSettingsHandler.GetDocumentValue(DtAttribute.Document_ColorMode))
+                    if (colorMode != (Int32)m_printSettingsHandler.GetDocumentValue(DtAttribute.ColorMode))
                     {
-                        m_printSettingsHandler.SetDocumentValue(DtAttribute.Document_ColorMode, (DtColorMode)colorMode);
+                        m_printSettingsHandler.SetDocumentValue(DtAttribute.ColorMode, (DtColorMode)colorMode);
                         // The two-tone combination is taken from the device only when the new mode
                         // is two-tone colour, and it is written only if it differs.
-                        if (colorMode == (Int32)DtColorMode.TwoToneColor)
+                        if (colorMode == (Int32)DtColorMode.TwoTone)
                         {
-                            Nullable<Int32> twoToneColorCombinations = currentDevice.GetDeviceSettins(DtAttribute.Document_TwoToneColorCombinations);
+                            Nullable<Int32> twoToneColorCombinations = currentDevice.GetDeviceSettins(DtAttribute.TwoToneColorCombinations);
                             throwExceptionIfCancelTokenOn();
                             if (twoToneColorCombinations.HasValue)
                             {
-                                if (twoToneColorCombinations != (Int32)m_printSettingsHandler.GetDocumentValue(DtAttribute.Document_TwoToneColorCombinations))
+                                if (twoToneColorCombinations != (Int32)m_printSettingsHandler.GetDocumentValue(DtAttribute.TwoToneColorCombinations))
                                 {
-                                    m_printSettingsHandler.SetDocumentValue(DtAttribute.Document_TwoToneColorCombinations, (DtTwoToneColorCombinations)twoToneColorCombinations);
+                                    m_printSettingsHandler.SetDocumentValue(DtAttribute.TwoToneColorCombinations, (DtTwoToneColorCombinations)twoToneColorCombinations);
                                 }
                             }
                         }
@@ -2615,22 +2616,22 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
                 CDtDevice currentDevice = m_binderFile.CurrentDevice;
 
-                Nullable<Int32> printStyle = currentDevice.GetDeviceSettins(DtAttribute.Document_PrintStyle);
+                Nullable<Int32> printStyle = currentDevice.GetDeviceSettins(DtAttribute.PrintStyle);
                 throwExceptionIfCancelTokenOn();
                 if (printStyle.HasValue)
                 {
                     // The print style is written and resolved whenever the device provides one,
                     // even when it equals the current value.
-                    m_printSettingsHandler.SetDocumentValue(DtAttribute.Document_PrintStyle, (DtPrintStyle)printStyle);
+                    m_printSettingsHandler.SetDocumentValue(DtAttribute.PrintStyle, (DtPrintStyle)printStyle);
                     if (printStyle == (int)DtPrintStyle.Imposition)
                     {
-                        Nullable<Int32> bookletType = currentDevice.GetDeviceSettins(DtAttribute.Document_BookletType);
+                        Nullable<Int32> bookletType = currentDevice.GetDeviceSettins(DtAttribute.BookletType);
                         throwExceptionIfCancelTokenOn();
                         if (bookletType.HasValue)
                         {
-                            if (bookletType != (Int32)m_printSettingsHandler.GetDocumentValue(DtAttribute.Document_BookletType))
+                            if (bookletType != (Int32)m_printSettingsHandler.GetDocumentValue(DtAttribute.BookletType))
                             {
-                                m_printSettingsHandler.SetDocumentValue(DtAttribute.Document_BookletType, (DtBookletType)bookletType);
+                                m_printSettingsHandler.SetDocumentValue(DtAttribute.BookletType, (DtBookletType)bookletType);
                             }
                         }
                     }
@@ -2656,28 +2657,28 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 CDtDefines.LOGGER.LogLocalFunctionStart("CDtConflictWorker.reflectPageLayoutDeviceSettings");
 
                 CDtDevice currentDevice = m_binderFile.CurrentDevice;
-                Nullable<Int32> pageLayoutKind = currentDevice.GetDeviceSettins(DtAttribute.Document_PageLayout);
+                Nullable<Int32> pageLayoutKind = currentDevice.GetDeviceSettins(DtAttribute.PageLayout);
                 throwExceptionIfCancelTokenOn();
                 if (pageLayoutKind.HasValue)
                 {
-                    if (pageLayoutKind != (Int32)m_printSettingsHandler.GetDocumentValue(DtAttribute.Document_PageLayout))
+                    if (pageLayoutKind != (Int32)m_printSettingsHandler.GetDocumentValue(DtAttribute.PageLayout))
                     {
                         // The paper direction is saved before the layout changes, because
                         // resolving a new layout can change the direction.
-                        DtPaperOrient currentPaperOrient = (DtPaperOrient)m_printSettingsHandler.GetDocumentValue(DtAttribute.Document_PaperEntryDirection);
+                        DtPaperOrient currentPaperOrient = (DtPaperOrient)m_printSettingsHandler.GetDocumentValue(DtAttribute.PaperOrient);
 
-                        m_printSettingsHandler.SetDocumentValue(DtAttribute.Document_PageLayout, (DtPageLayout)pageLayoutKind);
+                        m_printSettingsHandler.SetDocumentValue(DtAttribute.PageLayout, (DtPageLayout)pageLayoutKind);
 
                         // The layout order is taken from the device only when the layout is not
                         // Off.
-                        if (pageLayoutKind != (Int32)DtPageLayout.Off)
+                        if (pageLayoutKind != (Int32)DtPageLayout.OneUp)
                         {
-                            Nullable<Int32> pageLayoutOrderKind = currentDevice.GetDeviceSettins(DtAttribute.Document_PageLayoutOrder);
+                            Nullable<Int32> pageLayoutOrderKind = currentDevice.GetDeviceSettins(DtAttribute.PageLayoutOrder);
                             if (pageLayoutOrderKind.HasValue)
                             {
-                                if (pageLayoutOrderKind != (Int32)m_printSettingsHandler.GetDocumentValue(DtAttribute.Document_PageLayoutOrder))
+                                if (pageLayoutOrderKind != (Int32)m_printSettingsHandler.GetDocumentValue(DtAttribute.PageLayoutOrder))
                                 {
-                                    m_printSettingsHandler.SetDocumentValue(DtAttribute.Document_PageLayoutOrder, (DtPageLayoutOrder)pageLayoutOrderKind);
+                                    m_printSettingsHandler.SetDocumentValue(DtAttribute.PageLayoutOrder, (DtPageLayoutOrder)pageLayoutOrderKind);
                                 }
                             }
                         }
@@ -2685,13 +2686,13 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                         ResolveConflictOnlyChangedSettings();
                         throwExceptionIfCancelTokenOn();
 
-                        DtPaperOrient changedPaperOrient = (DtPaperOrient)m_printSettingsHandler.GetDocumentValue(DtAttribute.Document_PaperEntryDirection);
+                        DtPaperOrient changedPaperOrient = (DtPaperOrient)m_printSettingsHandler.GetDocumentValue(DtAttribute.PaperOrient);
                         // For both-sided layout the original paper direction is put back and
                         // resolved again. The device layout must not leave the document feeding
                         // paper in a different direction.
                         if (pageLayoutKind == (Int32)DtPageLayout.BothSided && currentPaperOrient != changedPaperOrient)
                         {
-                            m_printSettingsHandler.SetDocumentValue(DtAttribute.Document_PaperEntryDirection, currentPaperOrient);
+                            m_printSettingsHandler.SetDocumentValue(DtAttribute.PaperOrient, currentPaperOrient);
                             throwExceptionIfCancelTokenOn();
                             ResolveConflictOnlyChangedSettings();
                         }
@@ -2759,7 +2760,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
             // The settings passed in are those from before any resolution. The value read here is
             // the hole punch as stored in the loaded file.
-            DtHolePunch currentSetVaule = (DtHolePunch)i_beforePrintSettings.GetValue(DtAttribute.Document_HolePunch);
+            DtHolePunch currentSetVaule = (DtHolePunch)i_beforePrintSettings.GetValue(DtAttribute.HolePunch);
             if (DtHolePunch.NoAssign != currentSetVaule)
             {
                 // 様式非選択の値を取得
@@ -2790,7 +2791,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                         // The first candidate is used when Off is not offered. If the candidate
                         // list is empty, nothing is changed and an empty result set is returned.
                         DtHolePunch fixValue = (DtHolePunch)alternativeSource.First();
-                        m_printSettingsHandler.SetDocumentValue(DtAttribute.Document_HolePunch, fixValue);
+                        m_printSettingsHandler.SetDocumentValue(DtAttribute.HolePunch, fixValue);
                         // The replaced value is a document change, so it goes through the
                         // change-based resolve, and that result is what the caller merges.
                         result = this.resolveConflictInDocumentOnlyChangedSettings();
@@ -2811,7 +2812,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
             CDtPrintSettingsHandler.CDtChangedPrintMode changedPrintMode = m_printSettingsHandler.HistoryPrintSettings.GetPrintModeOldestChangedValue();
             if (null != changedPrintMode && changedPrintMode.IsChangedValue)
             {
-                CDtBeforeAfterAttributeValue changedPrintStyle = m_printSettingsHandler.HistoryPrintSettings.GetDocumentLatestChangedValue(DtAttribute.Document_PrintStyle);
+                CDtBeforeAfterAttributeValue changedPrintStyle = m_printSettingsHandler.HistoryPrintSettings.GetDocumentLatestChangedValue(DtAttribute.PrintStyle);
                 if (null != changedPrintStyle)
                 {
                     DtPrintStyle printStyleOldMode = (DtPrintStyle)changedPrintStyle.BeforeValue;
@@ -2823,16 +2824,16 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                     if ((DtPrintStyle.Imposition == printStyleOldMode && DtPrintStyle.Imposition != printStyleChangeMode)
                      || (DtPrintStyle.Imposition != printStyleOldMode && DtPrintStyle.Imposition == printStyleChangeMode))
                     {
-                        DtPaperOrient paperOrient = (DtPaperOrient)m_printSettingsHandler.GetDocumentValue(DtAttribute.Document_PaperEntryDirection);
+                        DtPaperOrient paperOrient = (DtPaperOrient)m_printSettingsHandler.GetDocumentValue(DtAttribute.PaperOrient);
                         // Vertical becomes Horizontal, and anything else, including Auto, becomes
                         // Vertical.
-                        if (DtPaperOrient.Vertical == paperOrient)
+                        if (DtPaperOrient.Portrait == paperOrient)
                         {
-                            m_printSettingsHandler.SetDocumentValue(DtAttribute.Document_PaperEntryDirection, DtPaperOrient.Horizontal);
+                            m_printSettingsHandler.SetDocumentValue(DtAttribute.PaperOrient, DtPaperOrient.Landscape);
                         }
                         else
                         {
-                            m_printSettingsHandler.SetDocumentValue(DtAttribute.Document_PaperEntryDirection, DtPaperOrient.Vertical);
+                            m_printSettingsHandler.SetDocumentValue(DtAttribute.PaperOrient, DtPaperOrient.Portrait);
                         }
                     }
                 }

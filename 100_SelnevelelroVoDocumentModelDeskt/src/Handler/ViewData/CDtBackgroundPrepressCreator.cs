@@ -498,7 +498,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 				// A start job does not move m_pushTreePosition. Only page and chapter jobs do, as
 				// pushJob shows.
 				CDtAsynchronousJobData jobData = new CDtAsynchronousJobData();
-				jobData.Kind = DtAsynchronousJobKind.PrepressStartClassKind;
+				jobData.Kind = DtAsynchronousJobKind.StartCreate;
 				// The position is wrapped in a new CDtTreePosition. i_prepressList is not checked,
 				// so null is queued as given.
 				jobData.TreePosition = new CDtTreePosition(i_currentTreePosition);
@@ -585,7 +585,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 				// The end job carries neither position nor data. This only queues it and does not
 				// wait for the worker to reach it.
 				CDtAsynchronousJobData jobData = new CDtAsynchronousJobData();
-				jobData.Kind = DtAsynchronousJobKind.PrepressEndKind;
+				jobData.Kind = DtAsynchronousJobKind.FinishCreate;
 				jobData.TreePosition = null;
 				jobData.Data = null;
 				// ジョブにプッシュする
@@ -626,14 +626,14 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 					throw exception;
 				}
 
-				// caller shouldn't use DtReasonReCreate.NONE
-				if (i_reasonReCreate == DtReasonReCreate.NONE)
+				// caller shouldn't use DtReasonReCreate.None
+				if (i_reasonReCreate == DtReasonReCreate.None)
 				{
 					throw new ArgumentException("i_reasonReCreateの値が不正");
 				}
 
 				CDtAsynchronousJobData jobData = new CDtAsynchronousJobData();
-				jobData.Kind = DtAsynchronousJobKind.ReCreateKind;
+				jobData.Kind = DtAsynchronousJobKind.StartReCreate;
 				jobData.TreePosition = null;
 				jobData.Data = i_reasonReCreate;
 
@@ -828,13 +828,13 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
 				// Only page and chapter jobs advance the pushed position. Start, end and re-create
 				// jobs leave it as it is.
-				if (i_job.Kind == DtAsynchronousJobKind.PrepressCreateKind)
+				if (i_job.Kind == DtAsynchronousJobKind.AddPage)
 				{
 					// A page job records exactly the page pushed.
 					m_pushTreePosition.ChapterIndex = ((CDtTreePosition)i_job.TreePosition).ChapterIndex;
 					m_pushTreePosition.PageIndex = ((CDtTreePosition)i_job.TreePosition).PageIndex;
 				}
-				else if (i_job.Kind == DtAsynchronousJobKind.PrepressChapterKind)
+				else if (i_job.Kind == DtAsynchronousJobKind.AddChapter)
 				{
 					CDtChapter chapter = i_job.Data as CDtChapter;
 
@@ -902,12 +902,12 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 						// The job holds the object returned by Copy(), not the one the editor
 						// keeps.
 						CDtPage page = m_editDocument.GetPage(i_treePosition).Copy() as CDtPage;
-						asynchronousJobData = new CDtAsynchronousJobData(DtAsynchronousJobKind.PrepressCreateKind, treePosition, page);
+						asynchronousJobData = new CDtAsynchronousJobData(DtAsynchronousJobKind.AddPage, treePosition, page);
 					}
 					else
 					{
 						CDtChapter chapter = m_editDocument.GetChapter(treePosition.ChapterIndex).Copy() as CDtChapter;
-						asynchronousJobData = new CDtAsynchronousJobData(DtAsynchronousJobKind.PrepressChapterKind, treePosition, chapter);
+						asynchronousJobData = new CDtAsynchronousJobData(DtAsynchronousJobKind.AddChapter, treePosition, chapter);
 					}
 					// ジョブにプッシュする
 					pushJob(asynchronousJobData);

@@ -371,7 +371,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 }
                 // The result carries a clone of the image history so the viewer can tell which
                 // document state the images belong to.
-                returnValue = new CDtImageInformationData(m_imageHistory.Clone(), informationList);
+                returnValue = new CDtImageInformationData((CDtHistory)m_imageHistory.Clone(), informationList);
 
                 // 再生成の場合、再生成の指示を一つ分を実行したので、再生成状態を"2:再生成中"から"0:処理していない"に戻す。
                 if(m_state == DtBackgroundState.ReCreating) {
@@ -1103,7 +1103,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
                 // 画像の更新情報構造体を生成する。
                 CDtImageUpdateInformation imageUpdateInformation = new CDtImageUpdateInformation();
-                imageUpdateInformation.ImageHistory = imageHistory.Clone();
+                imageUpdateInformation.ImageHistory = (CDtHistory)imageHistory.Clone();
                 imageUpdateInformation.InformationList.Add(i_information);
                 imageUpdateInformation.Effect = DtImageUpdateEffect.Normal;
                 // Images made during a rebuild fade in rather than appear normally.
@@ -1262,7 +1262,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                     // Incrementing the image history marks images made from the previous copy as
                     // belonging to an older state.
                     m_imageHistory.Increment();
-                    m_binderFileHistory = m_binderFile.UpdateHistory.Clone();
+                    m_binderFileHistory = (CDtHistory)m_binderFile.UpdateHistory.Clone();
                     returnValue = true;
                 }
             } catch(Exception exception) {
