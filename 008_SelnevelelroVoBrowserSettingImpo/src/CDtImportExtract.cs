@@ -142,7 +142,7 @@ namespace Selnevel.elroVo.Browser.SettingImport
         /// <returns>true:エラー無し false:エラー有り</returns>
         private bool setSourceXmlRootNode(ref CDtImportResultEx o_importResult, string i_workFolderPath)
         {
-            string _extractSettingXmlFilePath = Path.Combine(i_workFolderPath, CDtSettingImportExportConstants.XML_NAME_EXTRACTSETTINGS);
+            string _extractSettingXmlFilePath = Path.Combine(i_workFolderPath, CDtExtractManager.FILE_NAME_EXTRACTSETTINGS);
 
             if (!File.Exists(_extractSettingXmlFilePath))
             {
@@ -173,7 +173,7 @@ namespace Selnevel.elroVo.Browser.SettingImport
             {
                 CDtDefines.Logger.LogError(
                     "Not supported version. xml={0} value={1}",
-                    CDtSettingImportExportConstants.XML_NAME_EXTRACTSETTINGS,
+                    CDtExtractManager.FILE_NAME_EXTRACTSETTINGS,
                     this.m_extractSettingXmlVersion);
                 o_importResult.Result = DtImportResultKinds.NG;
                 o_importResult.Error = DtImportErrorType.VersionError;

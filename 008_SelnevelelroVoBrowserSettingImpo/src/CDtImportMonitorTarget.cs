@@ -345,11 +345,11 @@ namespace Selnevel.elroVo.Browser.SettingImport
                     DtMonitorTargetType monitorTargetType = (DtMonitorTargetType)Enum.Parse(typeof(DtMonitorTargetType), typeNode.InnerText);
 
                     if (DtMonitorTargetType.Normal.Equals(monitorTargetType) ||
-                        DtMonitorTargetType.SharedFolder.Equals(monitorTargetType))
+                        DtMonitorTargetType.CategoryGlobalSearchCondition.Equals(monitorTargetType))
                     {
                         m_sourceMonitorTargetCount++;
                     }
-                    else if (DtMonitorTargetType.Local.Equals(monitorTargetType))
+                    else if (DtMonitorTargetType.CategoryLocalSearchCondition.Equals(monitorTargetType))
                     {
                         // 取込み条件が一つ以上存在する場合ならばOK
                         if (checkLocalSearchCondition(folderPathNode))

@@ -129,7 +129,7 @@ namespace Selnevel.elroVo.TaskTray.Gadget
 
                 // Only Succeeded counts as success. The error input files are passed back either
                 // way.
-                ret.IsSuccess = makeResult.MakeResult == DtMakeFileResult.Succeeded ? true : false;
+                ret.IsSuccess = makeResult.MakeResult == DtMakeFileResult.Success ? true : false;
                 ret.ResultData = makeResult.ErrorInputFiles;
                 ret.OutputFilePath = outputFilePath;
                 if (i_outputType == OutputType.PDF || i_outputType == OutputType.PDFEx)
@@ -139,7 +139,7 @@ namespace Selnevel.elroVo.TaskTray.Gadget
                         // The two removal flags are filled only for a single PDF source that
                         // converted successfully when no confirm dialog has been shown. Otherwise
                         // they keep their defaults.
-                        if (targetFiles[0].EndsWith(PDF_EXTENSION, StringComparison.OrdinalIgnoreCase) && makeResult.MakeResult == DtMakeFileResult.Succeeded && !i_isDialogShown)
+                        if (targetFiles[0].EndsWith(PDF_EXTENSION, StringComparison.OrdinalIgnoreCase) && makeResult.MakeResult == DtMakeFileResult.Success && !i_isDialogShown)
                         {
                             // This cast holds because convertToPDF always returns
                             // CDtMakePdfResult.
@@ -377,7 +377,7 @@ namespace Selnevel.elroVo.TaskTray.Gadget
                 {
                     if (!string.IsNullOrEmpty(i_targetFiles[0]))
                     {
-                        if (i_targetFiles[0].EndsWith(PDF_EXTENSION, StringComparison.OrdinalIgnoreCase) && makeResult != null && makeResult.MakeResult == DtMakeFileResult.Succeeded)
+                        if (i_targetFiles[0].EndsWith(PDF_EXTENSION, StringComparison.OrdinalIgnoreCase) && makeResult != null && makeResult.MakeResult == DtMakeFileResult.Success)
                         {
                             // Runs only when PDF/A output was not requested, with a null setting
                             // counting as not requested. True then means the source was PDF/A and

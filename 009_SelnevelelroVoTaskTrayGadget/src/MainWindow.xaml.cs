@@ -3376,7 +3376,7 @@ namespace Selnevel.elroVo.TaskTray.Gadget
 
                     // Any cancelled item means the user cancelled the conversion, and no error
                     // message follows.
-                    if (errorFile.Result == DtImportResult.Cancel)
+                    if (errorFile.Result == DtImportResult.CANCELED)
                     {
                         isCancel = true;
                     }

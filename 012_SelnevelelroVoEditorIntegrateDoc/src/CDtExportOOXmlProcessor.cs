@@ -325,7 +325,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
 
             switch (i_args.Reason)
             {
-                case DtProgressChangedReason.Progress:
+                case DtProgressChangedReason.ProgressUpdated:
                     // Progress is posted with BeginInvoke so the worker never waits for the UI.
                     // The confirmation at 372 uses Invoke instead, because the worker must block
                     // until the user's answer is written to IsCancel.

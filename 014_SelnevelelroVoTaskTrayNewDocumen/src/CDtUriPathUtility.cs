@@ -25,7 +25,7 @@ namespace Selnevel.elroVo.TaskTray.NewDocumentArrival.Common
             }
         }
 
-        public static string GetLocalPathString(string i_uriPath)
+        public static string GetLocalPathString(this string i_uriPath)
         {
             // Throws for a null, relative or malformed string; only the Uri overload returns empty
             // for null.

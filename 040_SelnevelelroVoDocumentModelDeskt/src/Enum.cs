@@ -141,6 +141,16 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 
         /// <summary>印鑑</summary>
         Stamp,
+
+        /// <summary>
+        /// 透過(IWD)
+        /// </summary>
+        Trans,
+
+        /// <summary>
+        /// 反転(IWD)
+        /// </summary>
+        Inverse
     }
 
     #endregion
@@ -194,6 +204,26 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 
         /// <summary>下</summary>
         Bottom,
+
+        /// <summary>
+        /// 縦書き左上
+        /// </summary>
+        VerticalLeftTop,
+
+        /// <summary>
+        /// 縦書き左下
+        /// </summary>
+        VerticalLeftDown,
+
+        /// <summary>
+        /// 縦書き右上
+        /// </summary>
+        VerticalRightTop,
+
+        /// <summary>
+        /// 縦書き右下
+        /// </summary>
+        VerticalRightDown
     }
 
     /// <summary>トンボ出力対象指定</summary>
@@ -334,6 +364,11 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 
         /// <summary>画像倍率</summary>
         Zoom,
+
+        /// <summary>
+        /// 並べて表示(IWD)
+        /// </summary>
+        Tiling
     };
 
     /// <summary>矢印種別</summary>

@@ -553,5 +553,62 @@ namespace Selnevel.elroVo.Binder.Common
 
         /// <summary>生産性優先(原稿位置どおりのステープル時にジョブのみの部数指定を使う)</summary>
         UsePerformanceFactor = 181,
+
+        /// <summary>章の用紙ごとの拡大(IWDの用紙透かし)</summary>
+        ChapterZoomForPaper = 182,
+
+        /// <summary>論理ページの拡大なし(IWD)</summary>
+        LogPageNoZoom = 183,
+
+        /// <summary>文書本体ヘッダ・フッタ(両面)の左上</summary>
+        DOC_DOUBLE_TOP_LEFT = 184,
+
+        /// <summary>文書本体ヘッダ・フッタ(両面)の右上</summary>
+        DOC_DOUBLE_TOP_RIGHT = 185,
+
+        /// <summary>用紙ヘッダ・フッタ(見開き)の左上</summary>
+        DOC_FACING_TOP_LEFT = 186,
+
+        /// <summary>用紙ヘッダ・フッタ(見開き)の右上</summary>
+        DOC_FACING_TOP_RIGHT = 187,
+
+        /// <summary>面付けの結合(IWD)</summary>
+        PAGE_LAYOUT_MERGE = 188,
+
+        /// <summary>装飾パターン: 用紙サイズ単位</summary>
+        SetSizePerSheet = 189,
+
+        /// <summary>装飾パターン: 合冊単位</summary>
+        SetBinding = 190,
+
+        /// <summary>装飾パターン: 小冊子単位</summary>
+        SetBooklet = 191,
+
+        /// <summary>装飾パターン: 章扉紙の統一</summary>
+        UnifiedBase = 192,
+
+        /// <summary>部分印刷の印刷エリアに合わせる</summary>
+        EnableScaleAccordingPartPrint = 193,
+
+        /// <summary>部分印刷の種類</summary>
+        PartPrintType = 194,
+
+        /// <summary>提携先ID(IWD)</summary>
+        JPARTNERID = 195,
+
+        /// <summary>最小余白の領域(IWD)</summary>
+        ISLEASTMARGIN = 196,
+
+        /// <summary>最小余白の近い側の値(IWD)</summary>
+        NLEASTVALUENEAR = 197,
+
+        /// <summary>最小余白の遠い側の値(IWD)</summary>
+        ILEASTVALUEFAR = 198,
+
+        /// <summary>基準線(帯)の種類(IWD)</summary>
+        STRIPTYPE = 199,
+
+        /// <summary>基準線(帯)の位置(IWD)</summary>
+        STRIPPOSITION = 200,
     }
 }

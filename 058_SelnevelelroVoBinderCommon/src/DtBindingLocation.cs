@@ -63,6 +63,11 @@ namespace Selnevel.elroVo.Binder.Common
         /// <summary>
         /// とじ位置の既定値
         /// </summary>
-        DtBindingLocation2324 = 12
+        DtBindingLocation2324 = 12,
+
+        /// <summary>
+        /// 無効(簡易製本時、IWD)
+        /// </summary>
+        Disable = 13
     }
 }

@@ -46,7 +46,12 @@ namespace Selnevel.elroVo.Binder.Common
         /// <summary>
         /// ECOモノクロ
         /// </summary>
-        DtColorMode_EcoMono = 8
+        DtColorMode_EcoMono = 8,
+
+        /// <summary>
+        /// 文書の設定に従う(IWD)
+        /// </summary>
+        CDtDocument = 9
     }
 
     /// <summary>
@@ -115,7 +120,27 @@ namespace Selnevel.elroVo.Binder.Common
         /// <summary>
         /// 面付けのみ改める
         /// </summary>
-        LayoutOnly = 2
+        LayoutOnly = 2,
+
+        /// <summary>
+        /// 次の用紙から(IWDの章分割)
+        /// </summary>
+        NextSheet = 3,
+
+        /// <summary>
+        /// 章ごと(IWD)
+        /// </summary>
+        Chapter = 4,
+
+        /// <summary>
+        /// 半章(両面印刷時の章区切り、IWD)
+        /// </summary>
+        HalfChapter = 5,
+
+        /// <summary>
+        /// 挿入しない(IWD)
+        /// </summary>
+        NotInsert = 6
     }
 
     /// <summary>
@@ -178,7 +203,12 @@ namespace Selnevel.elroVo.Binder.Common
         /// <summary>
         /// 分冊して
         /// </summary>
-        DivideIntoSets = 1
+        DivideIntoSets = 1,
+
+        /// <summary>
+        /// 二重化なし(小冊子の印刷方法、IWD)
+        /// </summary>
+        WithoutDoubling = 2
     }
 
     /// <summary>
@@ -394,7 +424,47 @@ namespace Selnevel.elroVo.Binder.Common
         /// <summary>
         /// 任意調整（原稿配置オフセットで配置する）
         /// </summary>
-        Custom = 11
+        Custom = 11,
+
+        /// <summary>
+        /// 複写(IWDの章配置)
+        /// </summary>
+        Replicate = 12,
+
+        /// <summary>
+        /// 重ね合わせ(IWDの章配置)
+        /// </summary>
+        Overlay = 13,
+
+        /// <summary>
+        /// トンボ(IWDの章配置)
+        /// </summary>
+        Cutmark = 14,
+
+        /// <summary>
+        /// 十字トンボ(IWDの章配置)
+        /// </summary>
+        Crossmark = 15,
+
+        /// <summary>
+        /// 右方向(IWDの章配置)
+        /// </summary>
+        RightDirection = 16,
+
+        /// <summary>
+        /// 下方向(IWDの章配置)
+        /// </summary>
+        DownDirection = 17,
+
+        /// <summary>
+        /// 左方向(IWDの章配置)
+        /// </summary>
+        LeftDirection = 18,
+
+        /// <summary>
+        /// 上方向(IWDの章配置)
+        /// </summary>
+        UpDirection = 19
     }
 
     /// <summary>
@@ -485,7 +555,77 @@ namespace Selnevel.elroVo.Binder.Common
         /// <summary>
         /// 二点鎖線
         /// </summary>
-        NormalDashDotDotLine = 16
+        NormalDashDotDotLine = 16,
+
+        /// <summary>
+        /// 破線(細、IWD)
+        /// </summary>
+        DashedThin = 17,
+
+        /// <summary>
+        /// 破線(太、IWD)
+        /// </summary>
+        DashedThick = 18,
+
+        /// <summary>
+        /// 点線(細、IWD)
+        /// </summary>
+        DottedThin = 19,
+
+        /// <summary>
+        /// 点線(太、IWD)
+        /// </summary>
+        DottedThick = 20,
+
+        /// <summary>
+        /// 二重線(細、IWD)
+        /// </summary>
+        DoubleThin = 21,
+
+        /// <summary>
+        /// 二重線(太、IWD)
+        /// </summary>
+        DoubleThick = 22,
+
+        /// <summary>
+        /// 全枠(IWDの章の枠)
+        /// </summary>
+        FULL1 = 23,
+
+        /// <summary>
+        /// 横線1(IWDの章の枠)
+        /// </summary>
+        HORI1 = 24,
+
+        /// <summary>
+        /// 縦線1(IWDの章の枠)
+        /// </summary>
+        VERT1 = 25,
+
+        /// <summary>
+        /// 上下枠(IWDの章の枠)
+        /// </summary>
+        TBOX1 = 26,
+
+        /// <summary>
+        /// 縦向き枠(IWDの章の枠)
+        /// </summary>
+        PORT1 = 27,
+
+        /// <summary>
+        /// 全体枠(IWDの章の枠)
+        /// </summary>
+        TTAL1 = 28,
+
+        /// <summary>
+        /// 縦線2(IWDの章の枠)
+        /// </summary>
+        VERT2 = 29,
+
+        /// <summary>
+        /// 横線2(IWDの章の枠)
+        /// </summary>
+        HORI2 = 30
     }
 
     /// <summary>

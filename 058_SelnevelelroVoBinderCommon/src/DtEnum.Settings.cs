@@ -143,7 +143,17 @@ namespace Selnevel.elroVo.Binder.Common
         /// <summary>
         /// 章ごとの設定
         /// </summary>
-        EveryChapter = 2
+        EveryChapter = 2,
+
+        /// <summary>
+        /// 自動(IWD)
+        /// </summary>
+        DtAuto = 3,
+
+        /// <summary>
+        /// 手動(IWD)
+        /// </summary>
+        DtManual = 4
     }
 
     /// <summary>
@@ -273,7 +283,27 @@ namespace Selnevel.elroVo.Binder.Common
         /// <summary>
         /// 全角漢数字
         /// </summary>
-        FullwidthIdeographicDecimal = 10
+        FullwidthIdeographicDecimal = 10,
+
+        /// <summary>
+        /// 数字(ピリオド付き、IWD)
+        /// </summary>
+        DtNumberWithPoint = 11,
+
+        /// <summary>
+        /// 全角数字(ピリオド付き、IWD)
+        /// </summary>
+        DtFullWidthNumberWithPoint = 12,
+
+        /// <summary>
+        /// タイ数字(IWD)
+        /// </summary>
+        DtDaedthong = 13,
+
+        /// <summary>
+        /// タイ語(IWD)
+        /// </summary>
+        DtThai = 14
     }
 
     /// <summary>
@@ -765,6 +795,11 @@ namespace Selnevel.elroVo.Binder.Common
         /// <summary>
         /// 地域別の穴
         /// </summary>
-        RegionalHole = 7
+        RegionalHole = 7,
+
+        /// <summary>
+        /// 穴あけあり(IWD)
+        /// </summary>
+        Punch = 8
     }
 }

@@ -369,7 +369,52 @@ namespace Selnevel.elroVo.Binder.Common
         /// <summary>
         /// 上から下(右から)
         /// </summary>
-        TopToBottomRight = 25
+        TopToBottomRight = 25,
+
+        /// <summary>
+        /// 右下から(IWDの章の面付け順)
+        /// </summary>
+        LowerRight = 26,
+
+        /// <summary>
+        /// 左下から(IWDの章の面付け順)
+        /// </summary>
+        LowerLeft = 27,
+
+        /// <summary>
+        /// 右上から(IWDの章の面付け順)
+        /// </summary>
+        UpperRight = 28,
+
+        /// <summary>
+        /// 左上から(IWDの章の面付け順)
+        /// </summary>
+        UpperLeft = 29,
+
+        /// <summary>
+        /// 右へ(IWDの章の面付け順)
+        /// </summary>
+        Right = 30,
+
+        /// <summary>
+        /// 左へ(IWDの章の面付け順)
+        /// </summary>
+        Left = 31,
+
+        /// <summary>
+        /// 下へ(IWDの章の面付け順)
+        /// </summary>
+        Bottom = 32,
+
+        /// <summary>
+        /// 上へ(IWDの章の面付け順)
+        /// </summary>
+        Up = 33,
+
+        /// <summary>
+        /// 下から上へ(IWDの章の面付け順)
+        /// </summary>
+        Down = 34
     }
     /// <summary>
     /// 印刷対象と排出順の属性
@@ -419,7 +464,27 @@ namespace Selnevel.elroVo.Binder.Common
         /// <summary>
         /// 原稿サイズ
         /// </summary>
-        ManuscriptSize = 4
+        ManuscriptSize = 4,
+
+        /// <summary>
+        /// 用紙の端(IWD)
+        /// </summary>
+        PageBorder = 5,
+
+        /// <summary>
+        /// 描画範囲(IWD)
+        /// </summary>
+        Bbox = 6,
+
+        /// <summary>
+        /// 用紙の中央(IWDの部分印刷)
+        /// </summary>
+        CenterOfPage = 7,
+
+        /// <summary>
+        /// 用紙の右上(IWDの部分印刷)
+        /// </summary>
+        UpperRightOfPage = 8
     }
     /// <summary>
     /// オブジェクト排出方法の属性
@@ -695,7 +760,22 @@ namespace Selnevel.elroVo.Binder.Common
         /// <summary>
         /// 右下
         /// </summary>
-        RightBottom = 5
+        RightBottom = 5,
+
+        /// <summary>
+        /// 縦書き左上(IWD)
+        /// </summary>
+        VerticalLeftTop = 6,
+
+        /// <summary>
+        /// 縦書き右上(IWD)
+        /// </summary>
+        VerticalRightTop = 7,
+
+        /// <summary>
+        /// 縦書き左下(IWD)
+        /// </summary>
+        VerticalLeftDown = 8
 
     }
 
@@ -759,7 +839,17 @@ namespace Selnevel.elroVo.Binder.Common
         /// <summary>
         /// 表紙1ページ目(面付けで決まる、ドライバーに印刷方法を渡さない面)
         /// </summary>
-        CoverFirstPage = 10
+        CoverFirstPage = 10,
+
+        /// <summary>
+        /// プレス印刷(IWD)
+        /// </summary>
+        PressPrint = 11,
+
+        /// <summary>
+        /// プレプリント(IWD)
+        /// </summary>
+        PrePrint = 12
     }
 
     /// <summary>
@@ -1067,7 +1157,22 @@ namespace Selnevel.elroVo.Binder.Common
         /// <summary>
         /// 原稿の位置設定どおり(出力設定のステープル位置に戻す)
         /// </summary>
-        UseOriginalPositionSetting = 60
+        UseOriginalPositionSetting = 60,
+
+        /// <summary>
+        /// 2か所(IWD)
+        /// </summary>
+        Double = 61,
+
+        /// <summary>
+        /// セット単位(IWDの章)
+        /// </summary>
+        SET = 62,
+
+        /// <summary>
+        /// シンプル(IWDの章)
+        /// </summary>
+        SIMPLE = 63
     }
 
     /// <summary>
@@ -1121,6 +1226,16 @@ namespace Selnevel.elroVo.Binder.Common
         /// 挿入紙
         /// </summary>
         Insertion = 4,
+
+        /// <summary>
+        /// 表面で終わる(IWD)
+        /// </summary>
+        FrontSide = 5,
+
+        /// <summary>
+        /// 裏面で終わる(IWD)
+        /// </summary>
+        BackSide = 6
 
     }
 
@@ -1385,7 +1500,12 @@ namespace Selnevel.elroVo.Binder.Common
         /// <summary>
         /// モバイル
         /// </summary>
-        kPrintMode_Mobile = 11
+        kPrintMode_Mobile = 11,
+
+        /// <summary>
+        /// 簡易(IWD変換時の面付け計算)
+        /// </summary>
+        Simple = 12
     }
 
     /// <summary>
@@ -1590,7 +1710,12 @@ namespace Selnevel.elroVo.Binder.Common
         /// <summary>
         /// As paper size
         /// </summary>
-        FitPaper = 3
+        FitPaper = 3,
+
+        /// <summary>
+        /// 並べて表示(IWD)
+        /// </summary>
+        CDtTiling = 4
     }
 
     /// <summary>
@@ -1611,6 +1736,11 @@ namespace Selnevel.elroVo.Binder.Common
         /// <summary>
         /// 印刷しない
         /// </summary>
-        NonPrint = 2
+        NonPrint = 2,
+
+        /// <summary>
+        /// 裏面から(IWD)
+        /// </summary>
+        BackSide = 3
     }
 }

@@ -72,7 +72,7 @@ namespace Selnevel.elroVo.Binder.Convert
                     }
 
                     CDtTreePosition compositionPlace = new CDtTreePosition(i_chapterNumber, i_logPageNumber);
-                    m_binderFile.EditDocument.SetPageValue(compositionPlace, DtAttribute.CompositionZoom, convertZoom);
+                    m_binderFile.EditDocument.SetPageValue(compositionPlace, DtAttribute.ManuscriptScaleRate, convertZoom);
                 }
             }
             finally
@@ -213,17 +213,17 @@ namespace Selnevel.elroVo.Binder.Convert
                     // This runs only when the attribute is the matching no-print id and
                     // isNecessaryConvertHeaderFooter agreed. For any other attribute id, the page
                     // is left unchanged.
-                    m_binderFile.EditDocument.SetPageValue(compositionPlace, DtAttribute.HeaderDocument, false);
+                    m_binderFile.EditDocument.SetPageValue(compositionPlace, DtAttribute.IsHeaderDocumentPage, false);
                     // ページ番号を出力するかどうか
                     bool isPageNumber = isEffectiveHeaderFooterCountPage(headerFooterAccessor, targetHeaderFooterType, i_chapterNumber);
                     // The stored existence flag is the negation of the count-only-printed-pages
                     // check. If the chapter has a page number and its count-only flag is 1, false
                     // is stored. Otherwise true is stored.
-                    m_binderFile.EditDocument.SetPageValue(compositionPlace, DtAttribute.PageNumberExistenceDocumentHeader, !isPageNumber);
+                    m_binderFile.EditDocument.SetPageValue(compositionPlace, DtAttribute.IsHeaderDocumentPageCount, !isPageNumber);
 
                     // チャプタページ番号を出力するかどうか
                     bool isChapterPageNumber = isEffectiveHeaderFooterCountChapterPage(headerFooterAccessor, targetHeaderFooterType, i_chapterNumber);
-                    m_binderFile.EditDocument.SetPageValue(compositionPlace, DtAttribute.ChapterPageNumberExistenceDocumentHeader, !isChapterPageNumber);
+                    m_binderFile.EditDocument.SetPageValue(compositionPlace, DtAttribute.IsHeaderDocumentPageChapterPageCount, !isChapterPageNumber);
                 }
             }
             finally
@@ -265,14 +265,14 @@ namespace Selnevel.elroVo.Binder.Convert
                 if (isTarget)
                 {
                     CDtTreePosition compositionPlace = new CDtTreePosition(i_chapterNumber, i_logPageNumber);
-                    m_binderFile.EditDocument.SetPageValue(compositionPlace, DtAttribute.FooterDocument, false);
+                    m_binderFile.EditDocument.SetPageValue(compositionPlace, DtAttribute.IsFooterDocumentPage, false);
                     // ページ番号を出力するかどうか
                     bool isPageNumber = isEffectiveHeaderFooterCountPage(headerFooterAccessor, targetHeaderFooterType, i_chapterNumber);
-                    m_binderFile.EditDocument.SetPageValue(compositionPlace, DtAttribute.PageNumberExistenceDocumentFooter, !isPageNumber);
+                    m_binderFile.EditDocument.SetPageValue(compositionPlace, DtAttribute.IsFooterDocumentPageCount, !isPageNumber);
 
                     // チャプタページ番号を出力するかどうか
                     bool isChapterPageNumber = isEffectiveHeaderFooterCountChapterPage(headerFooterAccessor, targetHeaderFooterType, i_chapterNumber);
-                    m_binderFile.EditDocument.SetPageValue(compositionPlace, DtAttribute.ChapterPageNumberExistenceDocumentFooter, !isChapterPageNumber);
+                    m_binderFile.EditDocument.SetPageValue(compositionPlace, DtAttribute.IsFooterDocumentPageChapterPageCount, !isChapterPageNumber);
                 }
             }
             finally
@@ -314,14 +314,14 @@ namespace Selnevel.elroVo.Binder.Convert
                 if (isTarget)
                 {
                     CDtTreePosition compositionPlace = new CDtTreePosition(i_chapterNumber, i_logPageNumber);
-                    m_binderFile.EditDocument.SetPageValue(compositionPlace, DtAttribute.HeaderLayouted, false);
+                    m_binderFile.EditDocument.SetPageValue(compositionPlace, DtAttribute.IsHeaderLayoutedPage, false);
                     // ページ番号を出力するかどうか
                     bool isPageNumber = isEffectiveHeaderFooterCountPage(headerFooterAccessor, targetHeaderFooterType, i_chapterNumber);
-                    m_binderFile.EditDocument.SetPageValue(compositionPlace, DtAttribute.PageNumberExistenceLayoutedPageHeader, !isPageNumber);
+                    m_binderFile.EditDocument.SetPageValue(compositionPlace, DtAttribute.IsHeaderLayoutedPageCount, !isPageNumber);
 
                     // チャプタページ番号を出力するかどうか
                     bool isChapterPageNumber = isEffectiveHeaderFooterCountChapterPage(headerFooterAccessor, targetHeaderFooterType, i_chapterNumber);
-                    m_binderFile.EditDocument.SetPageValue(compositionPlace, DtAttribute.ChapterPageNumberExistenceLayoutedPageHeader, !isChapterPageNumber);
+                    m_binderFile.EditDocument.SetPageValue(compositionPlace, DtAttribute.IsHeaderLayoutedPageChapterPageCount, !isChapterPageNumber);
                 }
             }
             finally
@@ -363,14 +363,14 @@ namespace Selnevel.elroVo.Binder.Convert
                 if (isTarget)
                 {
                     CDtTreePosition compositionPlace = new CDtTreePosition(i_chapterNumber, i_logPageNumber);
-                    m_binderFile.EditDocument.SetPageValue(compositionPlace, DtAttribute.FooterLayouted, false);
+                    m_binderFile.EditDocument.SetPageValue(compositionPlace, DtAttribute.IsFooterLayoutedPage, false);
                     // ページ番号を出力するかどうか
                     bool isPageNumber = isEffectiveHeaderFooterCountPage(headerFooterAccessor, targetHeaderFooterType, i_chapterNumber);
-                    m_binderFile.EditDocument.SetPageValue(compositionPlace, DtAttribute.PageNumberExistenceLayoutedPageFooter, !isPageNumber);
+                    m_binderFile.EditDocument.SetPageValue(compositionPlace, DtAttribute.IsFooterLayoutedPageCount, !isPageNumber);
 
                     // チャプタページ番号を出力するかどうか
                     bool isChapterPageNumber = isEffectiveHeaderFooterCountChapterPage(headerFooterAccessor, targetHeaderFooterType, i_chapterNumber);
-                    m_binderFile.EditDocument.SetPageValue(compositionPlace, DtAttribute.ChapterPageNumberExistenceLayoutedPageFooter, !isChapterPageNumber);
+                    m_binderFile.EditDocument.SetPageValue(compositionPlace, DtAttribute.IsFooterLayoutedPageChapterPageCount, !isChapterPageNumber);
                 }
             }
             finally

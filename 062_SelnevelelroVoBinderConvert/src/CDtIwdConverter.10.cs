@@ -35,9 +35,9 @@ namespace Selnevel.elroVo.Binder.Convert
                 o_unSupportedHeaderFooter = new CDtUnSupportedHeaderFooterSettings.CDtHeaderFooter();
                 // Left, center and right are converted one after another into the same area and
                 // the same unsupported record. Each call writes only its own slot.
-                convertHeaderFooterPosition(ref io_headerFooterArea, CDtHeaderFooterPosition.DtPosition.DtLeft, i_iwdHeaderFooterInformation, i_iwdInformationAccessor, ref o_unSupportedHeaderFooter);
-                convertHeaderFooterPosition(ref io_headerFooterArea, CDtHeaderFooterPosition.DtPosition.DtCenter, i_iwdHeaderFooterInformation, i_iwdInformationAccessor, ref o_unSupportedHeaderFooter);
-                convertHeaderFooterPosition(ref io_headerFooterArea, CDtHeaderFooterPosition.DtPosition.DtRight, i_iwdHeaderFooterInformation, i_iwdInformationAccessor, ref o_unSupportedHeaderFooter);
+                convertHeaderFooterPosition(ref io_headerFooterArea, CDtHeaderFooterPosition.DtPosition.Left, i_iwdHeaderFooterInformation, i_iwdInformationAccessor, ref o_unSupportedHeaderFooter);
+                convertHeaderFooterPosition(ref io_headerFooterArea, CDtHeaderFooterPosition.DtPosition.Center, i_iwdHeaderFooterInformation, i_iwdInformationAccessor, ref o_unSupportedHeaderFooter);
+                convertHeaderFooterPosition(ref io_headerFooterArea, CDtHeaderFooterPosition.DtPosition.Right, i_iwdHeaderFooterInformation, i_iwdInformationAccessor, ref o_unSupportedHeaderFooter);
                 io_headerFooterArea.DrawOption = convertHeaderFooterDrawOption(i_iwdHeaderFooterInformation);
                 Object reverseLeftRightAttributeValue = CDtIwdHeaderFooterUtility.GetAttributeValue(i_iwdHeaderFooterInformation, CDtIwdInformation.DtIwdAttributeId.HfinfSettingMethod);
                 if (reverseLeftRightAttributeValue != null)
@@ -113,13 +113,13 @@ namespace Selnevel.elroVo.Binder.Convert
                 // NumberSettings.
                 switch(i_targetPosition)
                 {
-                    case CDtHeaderFooterPosition.DtPosition.DtLeft:
+                    case CDtHeaderFooterPosition.DtPosition.Left:
                         convertedNumberSettings = io_headerFooterArea.Left.NumberSettings.Clone();
                         break;
-                    case CDtHeaderFooterPosition.DtPosition.DtCenter:
+                    case CDtHeaderFooterPosition.DtPosition.Center:
                         convertedNumberSettings = io_headerFooterArea.Center.NumberSettings.Clone();
                         break;
-                    case CDtHeaderFooterPosition.DtPosition.DtRight:
+                    case CDtHeaderFooterPosition.DtPosition.Right:
                         convertedNumberSettings = io_headerFooterArea.Right.NumberSettings.Clone();
                         break;
                 }
@@ -134,19 +134,19 @@ namespace Selnevel.elroVo.Binder.Convert
                     // All four values are written together. A position without an annotation still
                     // receives its coordinates and number settings, but with empty text and a null
                     // font.
-                    case CDtHeaderFooterPosition.DtPosition.DtLeft:
+                    case CDtHeaderFooterPosition.DtPosition.Left:
                         io_headerFooterArea.Left.Text = convertedText;
                         io_headerFooterArea.Left.FontSettings = convertedFontSettings;
                         io_headerFooterArea.Left.Coordinates = convertedCoordinates;
                         io_headerFooterArea.Left.NumberSettings = convertedNumberSettings;
                         break;
-                    case CDtHeaderFooterPosition.DtPosition.DtCenter:
+                    case CDtHeaderFooterPosition.DtPosition.Center:
                         io_headerFooterArea.Center.Text = convertedText;
                         io_headerFooterArea.Center.FontSettings = convertedFontSettings;
                         io_headerFooterArea.Center.Coordinates = convertedCoordinates;
                         io_headerFooterArea.Center.NumberSettings = convertedNumberSettings;
                         break;
-                    case CDtHeaderFooterPosition.DtPosition.DtRight:
+                    case CDtHeaderFooterPosition.DtPosition.Right:
                         io_headerFooterArea.Right.Text = convertedText;
                         io_headerFooterArea.Right.FontSettings = convertedFontSettings;
                         io_headerFooterArea.Right.Coordinates = convertedCoordinates;
@@ -181,7 +181,7 @@ namespace Selnevel.elroVo.Binder.Convert
                     byte val = (byte)documentFirstHeaderFooterNotPrint;
                     if (val == 1)
                     {
-                        o_drawOption |= DtHeaderFooterDrawOption.DT_DRAW_OPTION_NOT_PRINT_FIRST_DOCUMENT;
+                        o_drawOption |= DtHeaderFooterDrawOption.FirstPage;
                     }
                 }
 
@@ -192,7 +192,7 @@ namespace Selnevel.elroVo.Binder.Convert
                     byte val = (byte)chapterFirstHeaderFooterNotPrint;
                     if (val == 1)
                     {
-                        o_drawOption |= DtHeaderFooterDrawOption.DT_DRAW_OPTION_NOT_PRINT_FIRST_CHAPTER;
+                        o_drawOption |= DtHeaderFooterDrawOption.FirstPageInChapter;
                     }
                 }
 
@@ -203,7 +203,7 @@ namespace Selnevel.elroVo.Binder.Convert
                     byte val = (byte)documentLastHeaderFooterNotPrint;
                     if (val == 1)
                     {
-                        o_drawOption |= DtHeaderFooterDrawOption.DT_DRAW_OPTION_NOT_PRINT_LAST_DOCUMENT;
+                        o_drawOption |= DtHeaderFooterDrawOption.LastPage;
                     }
                 }
             }
@@ -352,13 +352,13 @@ namespace Selnevel.elroVo.Binder.Convert
                 CDtIwdInformation.DtIwdAttributeId annotationIdAttributeId = CDtIwdInformation.DtIwdAttributeId.HfinfFaceAnnidLeft;
                 switch (i_targetPosition)
                 {
-                    case CDtHeaderFooterPosition.DtPosition.DtLeft:
+                    case CDtHeaderFooterPosition.DtPosition.Left:
                         annotationIdAttributeId = CDtIwdInformation.DtIwdAttributeId.HfinfFaceAnnidLeft;
                         break;
-                    case CDtHeaderFooterPosition.DtPosition.DtCenter:
+                    case CDtHeaderFooterPosition.DtPosition.Center:
                         annotationIdAttributeId = CDtIwdInformation.DtIwdAttributeId.HfinfFaceAnnidCenter;
                         break;
-                    case CDtHeaderFooterPosition.DtPosition.DtRight:
+                    case CDtHeaderFooterPosition.DtPosition.Right:
                         annotationIdAttributeId = CDtIwdInformation.DtIwdAttributeId.HfinfFaceAnnidRight;
                         break;
                 }
@@ -393,15 +393,15 @@ namespace Selnevel.elroVo.Binder.Convert
                 CDtIwdInformation.DtIwdAttributeId horizontalCoordinateAttributeId = CDtIwdInformation.DtIwdAttributeId.HfinfFacePosLeftHor;
                 switch (i_targetPosition)
                 {
-                    case CDtHeaderFooterPosition.DtPosition.DtLeft:
+                    case CDtHeaderFooterPosition.DtPosition.Left:
                         verticalCoordinateAttributeId = CDtIwdInformation.DtIwdAttributeId.HfinfFacePosLeftVer;
                         horizontalCoordinateAttributeId = CDtIwdInformation.DtIwdAttributeId.HfinfFacePosLeftHor;
                         break;
-                    case CDtHeaderFooterPosition.DtPosition.DtCenter:
+                    case CDtHeaderFooterPosition.DtPosition.Center:
                         verticalCoordinateAttributeId = CDtIwdInformation.DtIwdAttributeId.HfinfFacePosCenterVer;
                         horizontalCoordinateAttributeId = CDtIwdInformation.DtIwdAttributeId.HfinfFacePosCenterHor;
                         break;
-                    case CDtHeaderFooterPosition.DtPosition.DtRight:
+                    case CDtHeaderFooterPosition.DtPosition.Right:
                         verticalCoordinateAttributeId = CDtIwdInformation.DtIwdAttributeId.HfinfFacePosRightVer;
                         horizontalCoordinateAttributeId = CDtIwdInformation.DtIwdAttributeId.HfinfFacePosRightHor;
                         break;
@@ -409,7 +409,7 @@ namespace Selnevel.elroVo.Binder.Convert
                 int x = 0;
                 // The horizontal attribute is never read for the center position, so its X always
                 // stays 0. Only left and right take an X value from the IWD data.
-                if(i_targetPosition != CDtHeaderFooterPosition.DtPosition.DtCenter)
+                if(i_targetPosition != CDtHeaderFooterPosition.DtPosition.Center)
                 {
                     Object xOfAttrValue = CDtIwdHeaderFooterUtility.GetFaceAttributeValue(i_iwdHeaderFooterFaceInformation, horizontalCoordinateAttributeId);
                     if (xOfAttrValue != null)
@@ -457,25 +457,25 @@ namespace Selnevel.elroVo.Binder.Convert
                     switch ((int)numberFormatAttribute)
                     {
                         case 1:
-                            o_numberFormat = DtHeaderFooterNumberFormat.DtNumber;
+                            o_numberFormat = DtHeaderFooterNumberFormat.Arabia;
                             break;
                         case 2:
                             o_numberFormat = DtHeaderFooterNumberFormat.DtNumberWithPoint;
                             break;
                         case 3:
-                            o_numberFormat = DtHeaderFooterNumberFormat.DtLowerAlpabet;
+                            o_numberFormat = DtHeaderFooterNumberFormat.AlphabetSmall;
                             break;
                         case 4:
-                            o_numberFormat = DtHeaderFooterNumberFormat.DtUpperAlpabet;
+                            o_numberFormat = DtHeaderFooterNumberFormat.AlphabetCapital;
                             break;
                         case 5:
-                            o_numberFormat = DtHeaderFooterNumberFormat.DtLowerRoman;
+                            o_numberFormat = DtHeaderFooterNumberFormat.RomanianSmall;
                             break;
                         case 6:
-                            o_numberFormat = DtHeaderFooterNumberFormat.DtUpperRoman;
+                            o_numberFormat = DtHeaderFooterNumberFormat.RomanianCapital;
                             break;
                         case 7:
-                            o_numberFormat = DtHeaderFooterNumberFormat.DtFullWidthNumber;
+                            o_numberFormat = DtHeaderFooterNumberFormat.FullwidthDecimal;
                             break;
                         case 8:
                             o_numberFormat = DtHeaderFooterNumberFormat.DtFullWidthNumberWithPoint;
@@ -555,7 +555,7 @@ namespace Selnevel.elroVo.Binder.Convert
 					// then left unchanged.
 					if (watermarks != null)
 					{
-						var stampManager = m_binderFile.EditDocument.GetDocumentValue(DtAttribute.StampManager) as CDtStampManager;
+						var stampManager = m_binderFile.EditDocument.GetDocumentValue(DtAttribute.StampSetting) as CDtStampManager;
 						foreach (var watermark in watermarks)
 						{
 							// The exact runtime type is compared, so subclasses of the two
@@ -612,7 +612,7 @@ namespace Selnevel.elroVo.Binder.Convert
 							// The stamp flag and the manager are set together, so the document
 							// never shows stamps enabled without the manager that holds them.
 							m_binderFile.EditDocument.SetDocumentValue(DtAttribute.Stamp, true);
-							m_binderFile.EditDocument.SetDocumentValue(DtAttribute.StampManager, stampManager);
+							m_binderFile.EditDocument.SetDocumentValue(DtAttribute.StampSetting, stampManager);
 						}
 					}
 				}

@@ -51,13 +51,13 @@ namespace Selnevel.elroVo.Binder.Convert {
                 // turn.
                 switch (returnValue.AngleType) {
                     // 左に90°回転 ⇒ フリーアングル45°
-                    case DtStampAngleType.CDtFree90L:
-                        returnValue.AngleType = DtStampAngleType.CDtFree;
+                    case DtStampAngleType.RightUp:
+                        returnValue.AngleType = DtStampAngleType.Free;
                         returnValue.Angle = 45;
                         break;
                     // 右に90°回転 ⇒ フリーアングル315°
-                    case DtStampAngleType.CDtFree90R:
-                        returnValue.AngleType = DtStampAngleType.CDtFree;
+                    case DtStampAngleType.RightDown:
+                        returnValue.AngleType = DtStampAngleType.Free;
                         returnValue.Angle = 315;
                         break;
                     default:
@@ -139,24 +139,24 @@ namespace Selnevel.elroVo.Binder.Convert {
 		/// <returns>回転種類</returns>
 		private DtStampAngleType convertAnnotationObjectAngleType(DtPMAngleType i_annotationObjectAngleType)
 		{
-			DtStampAngleType returnValue = DtStampAngleType.CDtHorizontal;
+			DtStampAngleType returnValue = DtStampAngleType.None;
 
 			try {
 				CDtDefines.LOGGER.LogLocalFunctionStart(GetType().Name + "." + MethodBase.GetCurrentMethod().Name, 
 				"Argument1 = {0}",new object[] { i_annotationObjectAngleType});
 
 				switch (i_annotationObjectAngleType) {
-					case DtPMAngleType.Horizontal:
-						returnValue = DtStampAngleType.CDtHorizontal;
+					case DtPMAngleType.None:
+						returnValue = DtStampAngleType.None;
 						break;
 					case DtPMAngleType.Free:
-						returnValue = DtStampAngleType.CDtFree;
+						returnValue = DtStampAngleType.Free;
 						break;
-					case DtPMAngleType.Free90_R:
-						returnValue = DtStampAngleType.CDtFree90L;
+					case DtPMAngleType.Right:
+						returnValue = DtStampAngleType.RightUp;
 						break;
-					case DtPMAngleType.Free90_L:
-						returnValue = DtStampAngleType.CDtFree90R;
+					case DtPMAngleType.Left:
+						returnValue = DtStampAngleType.RightDown;
 						break;
 					// An unknown rotation falls back to horizontal.
 					default:
@@ -178,7 +178,7 @@ namespace Selnevel.elroVo.Binder.Convert {
 		/// <returns>フォントスタイル</returns>
 		private DtFontStyle convertAnnotationObjectFontStyle(DtPMFontStyle i_annotationObjectFontStyle)
 		{
-			DtFontStyle returnValue = DtFontStyle.CDtNormal;
+			DtFontStyle returnValue = DtFontStyle.Normal;
 
 			try {
 				CDtDefines.LOGGER.LogLocalFunctionStart(GetType().Name + "." + MethodBase.GetCurrentMethod().Name, 
@@ -186,18 +186,18 @@ namespace Selnevel.elroVo.Binder.Convert {
 
 				switch (i_annotationObjectFontStyle) {
 					case DtPMFontStyle.Normal:
-						returnValue = DtFontStyle.CDtNormal;
+						returnValue = DtFontStyle.Normal;
 						break;
 					case DtPMFontStyle.Bold:
-						returnValue = DtFontStyle.CDtBold;
+						returnValue = DtFontStyle.Bold;
 						break;
 					case DtPMFontStyle.Italic:
-						returnValue = DtFontStyle.CDtItalic;
+						returnValue = DtFontStyle.Italic;
 						break;
 					// Bold and italic are combined as flags, so DtFontStyle values can be OR-ed.
 					case DtPMFontStyle.BoldItalic:
-						returnValue = DtFontStyle.CDtBold;
-						returnValue |= DtFontStyle.CDtItalic;
+						returnValue = DtFontStyle.Bold;
+						returnValue |= DtFontStyle.Italic;
 						break;
 					// An unknown style falls back to normal.
 					default:
@@ -224,7 +224,7 @@ namespace Selnevel.elroVo.Binder.Convert {
 				"Argument1 = {0}",new object[] { i_annotationObjectEffect});
 
 				switch (i_annotationObjectEffect) {
-					case DtPMEffect.Normal:
+					case DtPMEffect.None:
 						returnValue = 0;
 						break;
 					case DtPMEffect.Trans:
@@ -252,19 +252,19 @@ namespace Selnevel.elroVo.Binder.Convert {
 		/// <returns>囲み種類列挙子</returns>
 		private DtStampEncircleType convertAnnotationObjectFrameStyle(DtPMFrameStyle i_annotationObjectFrameStyle)
 		{
-			DtStampEncircleType returnValue = DtStampEncircleType.CDtNone;
+			DtStampEncircleType returnValue = DtStampEncircleType.None;
 			try {
 				CDtDefines.LOGGER.LogLocalFunctionStart(GetType().Name + "." + MethodBase.GetCurrentMethod().Name, 
 				"Argument1 = {0}",new object[] { i_annotationObjectFrameStyle});
 				switch (i_annotationObjectFrameStyle) {
 					case DtPMFrameStyle.None:
-						returnValue = DtStampEncircleType.CDtNone;
+						returnValue = DtStampEncircleType.None;
 						break;
-					case DtPMFrameStyle.Square:
-						returnValue = DtStampEncircleType.CDtSquare;
+					case DtPMFrameStyle.Rect:
+						returnValue = DtStampEncircleType.Rectangle;
 						break;
-					case DtPMFrameStyle.Oval:
-						returnValue = DtStampEncircleType.CDtOval;
+					case DtPMFrameStyle.Circle:
+						returnValue = DtStampEncircleType.Circle;
 						break;
 					// An unknown frame style gives no frame.
 					default:
@@ -285,18 +285,18 @@ namespace Selnevel.elroVo.Binder.Convert {
 		/// <returns>拡縮方法列挙子</returns>
 		private DtStampImageScaling convertAnnotationObjectImageSizeType(DtPMImageSizeType i_annotationObjectImageSizeType)
 		{
-			DtStampImageScaling returnValue = DtStampImageScaling.CDtPage;
+			DtStampImageScaling returnValue = DtStampImageScaling.FitPaper;
 			try {
 				CDtDefines.LOGGER.LogLocalFunctionStart(GetType().Name + "." + MethodBase.GetCurrentMethod().Name, 
 				"Argument1 = {0}",new object[] { i_annotationObjectImageSizeType});
 				switch (i_annotationObjectImageSizeType) {
 					//ページに合わせて貼付
-					case DtPMImageSizeType.Fit:
-						returnValue = DtStampImageScaling.CDtPage;
+					case DtPMImageSizeType.Paper:
+						returnValue = DtStampImageScaling.FitPaper;
 						break;
 					//実寸で貼付
-					case DtPMImageSizeType.Raw:
-						returnValue = DtStampImageScaling.CDtActual;
+					case DtPMImageSizeType.Actual:
+						returnValue = DtStampImageScaling.Original;
 						break;
 					//タイリングして貼付
 					case DtPMImageSizeType.Tiling:
@@ -304,7 +304,7 @@ namespace Selnevel.elroVo.Binder.Convert {
 						break;
 					//ズーム率で貼付
 					case DtPMImageSizeType.Zoom:
-						returnValue = DtStampImageScaling.CDtZoom;
+						returnValue = DtStampImageScaling.Free;
 						break;
 					// An unknown scaling type gives fit to page.
 					default:
@@ -392,11 +392,11 @@ namespace Selnevel.elroVo.Binder.Convert {
 				switch (i_iwdColorMode){
 					case 1:
 						// カラー⇒カラー
-						returnValue = DtColorMode.CDtColor;
+						returnValue = DtColorMode.Color;
 						break;
 					case 2:
 						// カラー⇒モノクロ
-						returnValue = DtColorMode.CDtGray;
+						returnValue = DtColorMode.Monochrome;
 						break;
 					case 3:
 						// Auto(処理加工で利用されない指定のため「ドキュメントグループ設定に従う」として処理する)

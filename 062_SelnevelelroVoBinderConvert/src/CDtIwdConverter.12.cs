@@ -85,7 +85,7 @@ namespace Selnevel.elroVo.Binder.Convert
         {
             // Stays NoError unless one of the handlers below maps an exception to a specific
             // result.
-            DtOpenIwdResult result = DtOpenIwdResult.NoError;
+            DtOpenIwdResult result = DtOpenIwdResult.Success;
 
             try
             {

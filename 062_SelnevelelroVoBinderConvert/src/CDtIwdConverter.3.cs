@@ -22,80 +22,80 @@ namespace Selnevel.elroVo.Binder.Convert {
 			m_bookAttributeSimpleIdConvertTable = new Dictionary<DtIwdAttributeId, DtAttribute>();
 
 			// 用紙サイズ
-			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.PaperSize, DtAttribute.PropDocPaperSize);
-			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.DocOrientation, DtAttribute.PropDocOrient);
+			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.PaperSize, DtAttribute.PaperSize);
+			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.DocOrientation, DtAttribute.PaperOrient);
 			// 面付け
-			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.PageLayout, DtAttribute.PropPageLayout);
+			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.PageLayout, DtAttribute.PageLayout);
 
 			// 面付け方向
-			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.PageOrder, DtAttribute.PropPageLayoutOrder);
+			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.PageOrder, DtAttribute.PageLayoutOrder);
 
 			// 章分割
-			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.ChapDivide, DtAttribute.PropChapterEnd);
+			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.ChapDivide, DtAttribute.ChapterEnd);
 
 			// 印刷スタイル
-			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.PrintStyle, DtAttribute.PropPrintStyle);
+			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.PrintStyle, DtAttribute.PrintStyle);
 
 			// 開き側
-			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.BindLocation, DtAttribute.PropBindingLocation);
+			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.BindLocation, DtAttribute.BindingLocation);
 			// 原稿横縮小
-			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.MsAdjust, DtAttribute.PropManuscriptAdjustment);
+			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.MsAdjust, DtAttribute.ManuscriptAdjustment);
 
 			// ステープル
-			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.Staple, DtAttribute.PropStaple);
+			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.Staple, DtAttribute.Staple);
 			// ステープル位置
-			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.StaplePos, DtAttribute.PropStaplePosition);
+			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.StaplePos, DtAttribute.StaplePosition);
 			// 2分断(不連続)
-			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.ZFold, DtAttribute.PropFolding);
+			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.ZFold, DtAttribute.Folding);
 
 			// 開き方向
-			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.BkltOpen, DtAttribute.PropBookOpening);
+			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.BkltOpen, DtAttribute.BookOpening);
 			// 帳合方法
-			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.BkltSaddleStitch, DtAttribute.PropBookletType);
+			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.BkltSaddleStitch, DtAttribute.BookletType);
 
 			// センターでの断裁
-			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.BkltBindCenter, DtAttribute.PropBookletManuscriptAdjustment);
+			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.BkltBindCenter, DtAttribute.BookletManuscriptAdjustment);
 			// 印刷方法
-			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.BkltUnit, DtAttribute.PropBookletPrintMethod);
+			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.BkltUnit, DtAttribute.BookletPrintMethod);
 			// 冊子ページ数
-			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.BkltVolPage, DtAttribute.PropBookletPageCountPerVolume);
+			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.BkltVolPage, DtAttribute.BookletSheetsPerSet);
 
 			// 表紙の給紙方法
-			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.FrontCoverSource, DtAttribute.PropBookletFrontCoverPaperSource);
+			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.FrontCoverSource, DtAttribute.FrontCoverSource);
 			// 裏表紙の給紙方法
-			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.BackCoverSource, DtAttribute.PropBookletBackCoverPaperSource);
+			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.BackCoverSource, DtAttribute.BackCoverSource);
 			// タブ紙の給紙方法
-			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.TabpSource, DtAttribute.PropBookletTabpPaperSource);
+			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.TabpSource, DtAttribute.TabPaperSource);
 			// タブ紙のフォーマットタイプ
-			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.TabpType, DtAttribute.PropBookletTabpFormat);
+			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.TabpType, DtAttribute.TabPaperFormat);
 			// 挿入紙の給紙方法
-			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.InterleaveSource, DtAttribute.PropBookletInsertSheetPaperSource);
+			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.InterleaveSource, DtAttribute.InsertedSheetSource);
 
 			// 挿入紙あとの印刷方法
-			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.InterleavePrint, DtAttribute.PropBookletInsertSheetPrintMode);
+			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.InterleavePrint, DtAttribute.InsertedSheetPrintMode);
 
 			// 表(1ページ目)インデックス紙のタイプ
-			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.IndextabType, DtAttribute.PropBookletIndextab1stPageFormat);
+			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.IndextabType, DtAttribute.TabPaperType);
 			// 表紙の印刷面
-			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.FrontCoverPrint, DtAttribute.PropBookletFrontCoverPrint);
+			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.FrontCoverPrint, DtAttribute.FrontCoverPrintMode);
 			// 裏表紙の印刷面
-			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.BackCoverPrint, DtAttribute.PropBookletBackCoverPrint);
+			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.BackCoverPrint, DtAttribute.BackCoverPrintMode);
 
 			// 穴あけサイズ
-			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.HolePunch, DtAttribute.PropHolePunch);
+			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.HolePunch, DtAttribute.HolePunch);
 
 			// トラストプリント
-			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.Trustprint, DtAttribute.PropTrustprint);
+			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.Trustprint, DtAttribute.TrustPrint);
 			// 枠
-			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.BorderLine, DtAttribute.PropBorderline);
+			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.BorderLine, DtAttribute.Borderline);
 
 			// 配置方法
-			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.MsArrange, DtAttribute.PropManuscriptArrange);
+			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.MsArrange, DtAttribute.ManuscriptArrange);
 
 			// 指定開始ページ
-			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.FirstPage, DtAttribute.PropPrintFirstPage);
+			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.FirstPage, DtAttribute.PrintFirstPage);
 			// 指定終了ページ
-			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.LastPage, DtAttribute.PropPrintLastPage);
+			m_bookAttributeSimpleIdConvertTable.Add(DtIwdAttributeId.LastPage, DtAttribute.PrintLastPage);
 
 			//////////////////////////////////////////
 			// Value-Value ConvertTable
@@ -115,13 +115,13 @@ namespace Selnevel.elroVo.Binder.Convert {
 			// The keys are positions in a list, not page counts. For example, key 3 gives Layout4
 			// and key 7 gives Layout16.
 			Dictionary<object, object> IwdProjMapK2I_PageLayout = new Dictionary<object, object> {
-				{ (byte)1, DtPageLayout.Layout1 },
-				{ (byte)2, DtPageLayout.Layout2 },
-				{ (byte)3, DtPageLayout.Layout4 },
-				{ (byte)4, DtPageLayout.Layout6 },
-				{ (byte)5, DtPageLayout.Layout8 },
-				{ (byte)6, DtPageLayout.Layout9 },
-				{ (byte)7, DtPageLayout.Layout16 },
+				{ (byte)1, DtPageLayout.OneUp },
+				{ (byte)2, DtPageLayout.TwoUp },
+				{ (byte)3, DtPageLayout.FourUp },
+				{ (byte)4, DtPageLayout.SixUp },
+				{ (byte)5, DtPageLayout.EightUp },
+				{ (byte)6, DtPageLayout.NineUp },
+				{ (byte)7, DtPageLayout.SixteenUp },
 			};
 			m_bookAttributeSimpleValueConvertTable.Add(DtIwdAttributeId.PageLayout, IwdProjMapK2I_PageLayout);
 
@@ -130,31 +130,31 @@ namespace Selnevel.elroVo.Binder.Convert {
 			// value. Key 0 gives None.
 			Dictionary<object, object> IwdProjMapK2I_PageOrder = new Dictionary<object, object> {
 				{ (byte)0, DtPageLayoutOrder.None },
-				{ (byte)1, DtPageLayoutOrder.LeftRightTopBottom },
-				{ (byte)2, DtPageLayoutOrder.RightLeftTopBottom },
-				{ (byte)3, DtPageLayoutOrder.TopBottomLeftRight },
-				{ (byte)4, DtPageLayoutOrder.BottomTopLeftRight },
-				{ (byte)5, DtPageLayoutOrder.LeftRightTopBottom },
-				{ (byte)6, DtPageLayoutOrder.RightLeftTopBottom },
-				{ (byte)7, DtPageLayoutOrder.TopBottomLeftRight },
-				{ (byte)8, DtPageLayoutOrder.TopBottomRightLeft },
-				{ (byte)9, DtPageLayoutOrder.LeftRightBottomTop },
-				{ (byte)10, DtPageLayoutOrder.RightLeftBottomTop },
-				{ (byte)11, DtPageLayoutOrder.BottomTopLeftRight },
-				{ (byte)12, DtPageLayoutOrder.BottomTopRightLeft },
+				{ (byte)1, DtPageLayoutOrder.AcrossFromUpperLeft },
+				{ (byte)2, DtPageLayoutOrder.AcrossFromUpperRight },
+				{ (byte)3, DtPageLayoutOrder.DownFromUpperLeft },
+				{ (byte)4, DtPageLayoutOrder.UpperFromLowerLeft },
+				{ (byte)5, DtPageLayoutOrder.AcrossFromUpperLeft },
+				{ (byte)6, DtPageLayoutOrder.AcrossFromUpperRight },
+				{ (byte)7, DtPageLayoutOrder.DownFromUpperLeft },
+				{ (byte)8, DtPageLayoutOrder.DownFromUpperRight },
+				{ (byte)9, DtPageLayoutOrder.RightFromLowerLeft },
+				{ (byte)10, DtPageLayoutOrder.LeftFromLowerRight },
+				{ (byte)11, DtPageLayoutOrder.UpperFromLowerLeft },
+				{ (byte)12, DtPageLayoutOrder.UpperFromLowerRight },
 			};
 			m_bookAttributeSimpleValueConvertTable.Add(DtIwdAttributeId.PageOrder, IwdProjMapK2I_PageOrder);
 
 			Dictionary<object, object> IwdProjMapK2I_ChapDivide = new Dictionary<object, object> {
-				{ (byte)0, DtChapterEnd.None },
-				{ (byte)1, DtChapterEnd.NextPage },
+				{ (byte)0, DtChapterEnd.No },
+				{ (byte)1, DtChapterEnd.Yes },
 				{ (byte)2, DtChapterEnd.NextSheet },
 			};
 			m_bookAttributeSimpleValueConvertTable.Add(DtIwdAttributeId.ChapDivide, IwdProjMapK2I_ChapDivide);
 
 			Dictionary<object, object> IwdProjMapK2I_PrintStyle = new Dictionary<object, object> {
-				{ (byte)1, DtPrintStyle.Simplex },
-				{ (byte)2, DtPrintStyle.Duplex },
+				{ (byte)1, DtPrintStyle.OneSide },
+				{ (byte)2, DtPrintStyle.BothSides },
 				{ (byte)3, DtPrintStyle.Booklet },
 			};
 			m_bookAttributeSimpleValueConvertTable.Add(DtIwdAttributeId.PrintStyle, IwdProjMapK2I_PrintStyle);
@@ -162,12 +162,12 @@ namespace Selnevel.elroVo.Binder.Convert {
 			// Keys 5 to 8 repeat the results of 1 to 4 (Top, Bottom, Left, Right), so two source
 			// values lead to each location.
 			Dictionary<object, object> IwdProjMapK2I_BindLocation = new Dictionary<object, object> {
-				{ (byte)1, DtBindingLocation.Top },
-				{ (byte)2, DtBindingLocation.Bottom },
+				{ (byte)1, DtBindingLocation.Up },
+				{ (byte)2, DtBindingLocation.Down },
 				{ (byte)3, DtBindingLocation.Left },
 				{ (byte)4, DtBindingLocation.Right },
-				{ (byte)5, DtBindingLocation.Top },
-				{ (byte)6, DtBindingLocation.Bottom },
+				{ (byte)5, DtBindingLocation.Up },
+				{ (byte)6, DtBindingLocation.Down },
 				{ (byte)7, DtBindingLocation.Left },
 				{ (byte)8, DtBindingLocation.Right },
 			};
@@ -180,8 +180,8 @@ namespace Selnevel.elroVo.Binder.Convert {
 			m_bookAttributeSimpleValueConvertTable.Add(DtIwdAttributeId.MsAdjust, IwdProjMapK2I_MsAdjust);
 
 			Dictionary<object, object> IwdProjMapK2I_Staple = new Dictionary<object, object> {
-				{ (byte)0, DtStaple.None },
-				{ (byte)1, DtStaple.Corner },
+				{ (byte)0, DtStaple.Off },
+				{ (byte)1, DtStaple.CornerStaple },
 				{ (byte)2, DtStaple.Double },
 				{ (byte)3, DtStaple.SaddleStitch },
 			};
@@ -192,42 +192,42 @@ namespace Selnevel.elroVo.Binder.Convert {
 				{ (byte)2, DtStaplePosition.BottomLeft },
 				{ (byte)3, DtStaplePosition.TopRight },
 				{ (byte)4, DtStaplePosition.BottomRight },
-				{ (byte)5, DtStaplePosition.Left },
-				{ (byte)6, DtStaplePosition.Right },
-				{ (byte)7, DtStaplePosition.Top },
-				{ (byte)8, DtStaplePosition.Bottom },
+				{ (byte)5, DtStaplePosition.Dualleft },
+				{ (byte)6, DtStaplePosition.DualRight },
+				{ (byte)7, DtStaplePosition.DualTop },
+				{ (byte)8, DtStaplePosition.DualBottom },
 			};
 			m_bookAttributeSimpleValueConvertTable.Add(DtIwdAttributeId.StaplePos, IwdProjMapK2I_StaplePos);
 
 			Dictionary<object, object> IwdProjMapK2I_ZFold = new Dictionary<object, object> {
-				{ (byte)0, DtFolding.None },
+				{ (byte)0, DtFolding.Off },
 				{ (byte)1, DtFolding.ZFold },
 			};
 			m_bookAttributeSimpleValueConvertTable.Add(DtIwdAttributeId.ZFold, IwdProjMapK2I_ZFold);
 
 			Dictionary<object, object> IwdBookMapK2I_Open = new Dictionary<object, object> {
-				{ (byte)1, DtBookOpening.Left },
-				{ (byte)2, DtBookOpening.Right },
-				{ (byte)3, DtBookOpening.Top },
-				{ (byte)4, DtBookOpening.Bottom },
+				{ (byte)1, DtBookOpening.OPENING_LEFT },
+				{ (byte)2, DtBookOpening.OPENING_RIGHT },
+				{ (byte)3, DtBookOpening.OPENING_TOP },
+				{ (byte)4, DtBookOpening.OPENING_BOTTOM },
 			};
 			m_bookAttributeSimpleValueConvertTable.Add(DtIwdAttributeId.BkltOpen, IwdBookMapK2I_Open);
 
 			Dictionary<object, object> IwdBookMapK2I_SaddleStitch = new Dictionary<object, object> {
-				{ (byte)0, DtBookletType.Standard },
+				{ (byte)0, DtBookletType.None },
 				{ (byte)1, DtBookletType.SaddleStitch },
 			};
 			m_bookAttributeSimpleValueConvertTable.Add(DtIwdAttributeId.BkltSaddleStitch, IwdBookMapK2I_SaddleStitch);
 
 			Dictionary<object, object> IwdBookMapK2I_BindCenter = new Dictionary<object, object> {
 				{ (byte)0, DtBookletManuscriptAdjustment.Off },
-				{ (byte)1, DtBookletManuscriptAdjustment.On },
+				{ (byte)1, DtBookletManuscriptAdjustment.CENTER },
 			};
 			m_bookAttributeSimpleValueConvertTable.Add(DtIwdAttributeId.BkltBindCenter, IwdBookMapK2I_BindCenter);
 
 			Dictionary<object, object> IwdBookMapK2I_BkltUnit = new Dictionary<object, object> {
-				{ (byte)1, DtBookletPrintMethod.Single },
-				{ (byte)2, DtBookletPrintMethod.Split },
+				{ (byte)1, DtBookletPrintMethod.AllPagesAtOnce },
+				{ (byte)2, DtBookletPrintMethod.DivideIntoSets },
 			};
 			m_bookAttributeSimpleValueConvertTable.Add(DtIwdAttributeId.BkltUnit, IwdBookMapK2I_BkltUnit);
 
@@ -261,24 +261,24 @@ namespace Selnevel.elroVo.Binder.Convert {
 			// lead to the same nine formats: 2 to 10 and 22 to 30. For example, both 4 and 24 give
 			// Tab3; the tab number is the key minus 1, or the key minus 21.
 			Dictionary<object, object> IwdBookMapK2I_TabpType = new Dictionary<object, object> {
-				{ (short)2, DtTabPaperFormat.Tab1 },
-				{ (short)3, DtTabPaperFormat.Tab2 },
-				{ (short)4, DtTabPaperFormat.Tab3 },
-				{ (short)5, DtTabPaperFormat.Tab4 },
-				{ (short)6, DtTabPaperFormat.Tab5 },
-				{ (short)7, DtTabPaperFormat.Tab6 },
-				{ (short)8, DtTabPaperFormat.Tab7 },
-				{ (short)9, DtTabPaperFormat.Tab8 },
-				{ (short)10, DtTabPaperFormat.Tab9 },
-				{ (short)22, DtTabPaperFormat.Tab1 },
-				{ (short)23, DtTabPaperFormat.Tab2 },
-				{ (short)24, DtTabPaperFormat.Tab3 },
-				{ (short)25, DtTabPaperFormat.Tab4 },
-				{ (short)26, DtTabPaperFormat.Tab5 },
-				{ (short)27, DtTabPaperFormat.Tab6 },
-				{ (short)28, DtTabPaperFormat.Tab7 },
-				{ (short)29, DtTabPaperFormat.Tab8 },
-				{ (short)30, DtTabPaperFormat.Tab9 },
+				{ (short)2, DtTabPaperFormat.TwoTab },
+				{ (short)3, DtTabPaperFormat.ThreeTab },
+				{ (short)4, DtTabPaperFormat.FourTab },
+				{ (short)5, DtTabPaperFormat.FiveTab },
+				{ (short)6, DtTabPaperFormat.SixTab },
+				{ (short)7, DtTabPaperFormat.SevenTab },
+				{ (short)8, DtTabPaperFormat.EightTab },
+				{ (short)9, DtTabPaperFormat.NineTab },
+				{ (short)10, DtTabPaperFormat.TenTab },
+				{ (short)22, DtTabPaperFormat.TwoTab },
+				{ (short)23, DtTabPaperFormat.ThreeTab },
+				{ (short)24, DtTabPaperFormat.FourTab },
+				{ (short)25, DtTabPaperFormat.FiveTab },
+				{ (short)26, DtTabPaperFormat.SixTab },
+				{ (short)27, DtTabPaperFormat.SevenTab },
+				{ (short)28, DtTabPaperFormat.EightTab },
+				{ (short)29, DtTabPaperFormat.NineTab },
+				{ (short)30, DtTabPaperFormat.TenTab },
 			};
 			m_bookAttributeSimpleValueConvertTable.Add(DtIwdAttributeId.TabpType, IwdBookMapK2I_TabpType);
 
@@ -290,8 +290,8 @@ namespace Selnevel.elroVo.Binder.Convert {
 			m_bookAttributeSimpleValueConvertTable.Add(DtIwdAttributeId.InterleaveSource, IwdBookMapK2I_InterleaveSource);
 
 			Dictionary<object, object> IwdBookMapK2I_InterleavePrint = new Dictionary<object, object> {
-				{ (byte)0, DtInsertSheetPrintMode.NoPrint },
-				{ (byte)1, DtInsertSheetPrintMode.Print },
+				{ (byte)0, DtInsertSheetPrintMode.No },
+				{ (byte)1, DtInsertSheetPrintMode.Yes },
 			};
 			m_bookAttributeSimpleValueConvertTable.Add(DtIwdAttributeId.InterleavePrint, IwdBookMapK2I_InterleavePrint);
 
@@ -305,19 +305,19 @@ namespace Selnevel.elroVo.Binder.Convert {
 			m_bookAttributeSimpleValueConvertTable.Add(DtIwdAttributeId.IndextabType, IwdBookMapK2I_IndextabType);
 
 			Dictionary<object, object> IwdBookMapK2I_FrontCoverPrint = new Dictionary<object, object> {
-				{ (byte)0, DtCoverPrintMode.NoPrint },
-				{ (byte)1, DtCoverPrintMode.Print },
+				{ (byte)0, DtCoverPrintMode.No },
+				{ (byte)1, DtCoverPrintMode.Yes },
 			};
 			m_bookAttributeSimpleValueConvertTable.Add(DtIwdAttributeId.FrontCoverPrint, IwdBookMapK2I_FrontCoverPrint);
 
 			Dictionary<object, object> IwdBookMapK2I_BackCoverPrint = new Dictionary<object, object> {
-				{ (byte)0, DtCoverPrintMode.NoPrint },
-				{ (byte)1, DtCoverPrintMode.Print },
+				{ (byte)0, DtCoverPrintMode.No },
+				{ (byte)1, DtCoverPrintMode.Yes },
 			};
 			m_bookAttributeSimpleValueConvertTable.Add(DtIwdAttributeId.BackCoverPrint, IwdBookMapK2I_BackCoverPrint);
 
 			Dictionary<object, object> IwdBookMapK2I_HolePunch = new Dictionary<object, object> {
-				{ (byte)0, DtHolePunch.None },
+				{ (byte)0, DtHolePunch.Off },
 				{ (byte)1, DtHolePunch.Punch },
 			};
 			m_bookAttributeSimpleValueConvertTable.Add(DtIwdAttributeId.HolePunch, IwdBookMapK2I_HolePunch);
@@ -348,28 +348,28 @@ namespace Selnevel.elroVo.Binder.Convert {
 			// Keys 1 to 9 cover a 3×3 grid row by row, top to bottom and left to right. For
 			// example, 5 gives Center and 7 gives BottomLeft.
 			Dictionary<object, object> IwdBookMapK2I_MsArrange = new Dictionary<object, object> {
-				{ (byte)1, DtManuscriptArrange.TopLeft },
-				{ (byte)2, DtManuscriptArrange.TopCenter },
-				{ (byte)3, DtManuscriptArrange.TopRight },
-				{ (byte)4, DtManuscriptArrange.MiddleLeft },
+				{ (byte)1, DtManuscriptArrange.LeftTop },
+				{ (byte)2, DtManuscriptArrange.CenterTop },
+				{ (byte)3, DtManuscriptArrange.RightTop },
+				{ (byte)4, DtManuscriptArrange.LeftCenter },
 				{ (byte)5, DtManuscriptArrange.Center },
-				{ (byte)6, DtManuscriptArrange.MiddleRight },
-				{ (byte)7, DtManuscriptArrange.BottomLeft },
-				{ (byte)8, DtManuscriptArrange.BottomCenter },
-				{ (byte)9, DtManuscriptArrange.BottomRight },
+				{ (byte)6, DtManuscriptArrange.RightCenter },
+				{ (byte)7, DtManuscriptArrange.LeftBottom },
+				{ (byte)8, DtManuscriptArrange.CenterBottom },
+				{ (byte)9, DtManuscriptArrange.RightBottom },
 			};
 			m_bookAttributeSimpleValueConvertTable.Add(DtIwdAttributeId.MsArrange, IwdBookMapK2I_MsArrange);
 
 			// There is no key 0. Only 1 (Default) and 2 (BackSide) are listed.
 			Dictionary<object, object> IwdProjMapK2I_FirstPage = new Dictionary<object, object> {
-				{ (byte)1, DtPrintFirstPage.Default },
+				{ (byte)1, DtPrintFirstPage.FollowPageOrder },
 				{ (byte)2, DtPrintFirstPage.BackSide },
 			};
 			m_bookAttributeSimpleValueConvertTable.Add(DtIwdAttributeId.FirstPage, IwdProjMapK2I_FirstPage);
 
 			// There is no key 0. Values 1 to 3 give Default, FrontSide and BackSide.
 			Dictionary<object, object> IwdProjMapK2I_LastPage = new Dictionary<object, object> {
-				{ (byte)1, DtPrintLastPage.Default },
+				{ (byte)1, DtPrintLastPage.FollowPageOrder },
 				{ (byte)2, DtPrintLastPage.FrontSide },
 				{ (byte)3, DtPrintLastPage.BackSide },
 			};

@@ -22,17 +22,17 @@ namespace Selnevel.elroVo.Binder.Convert
             m_chapterAttributeSimpleIdConvertTable = new Dictionary<CDtIwdInformation.DtIwdAttributeId, DtAttribute>();
 
             /// 用紙サイズ
-            m_chapterAttributeSimpleIdConvertTable.Add(CDtIwdInformation.DtIwdAttributeId.PaperSize, DtAttribute.ChapterPaperSize);
+            m_chapterAttributeSimpleIdConvertTable.Add(CDtIwdInformation.DtIwdAttributeId.PaperSize, DtAttribute.PaperSize);
             /// 印刷の方向
-            m_chapterAttributeSimpleIdConvertTable.Add(CDtIwdInformation.DtIwdAttributeId.PrintStyle, DtAttribute.ChapterPrintStyle);
+            m_chapterAttributeSimpleIdConvertTable.Add(CDtIwdInformation.DtIwdAttributeId.PrintStyle, DtAttribute.PrintStyle);
             /// ステイプルオフセットチャプター
-            m_chapterAttributeSimpleIdConvertTable.Add(CDtIwdInformation.DtIwdAttributeId.StapleChap, DtAttribute.ChapterStaple);
+            m_chapterAttributeSimpleIdConvertTable.Add(CDtIwdInformation.DtIwdAttributeId.StapleChap, DtAttribute.Staple);
             /// 用紙に合わせる
             m_chapterAttributeSimpleIdConvertTable.Add(CDtIwdInformation.DtIwdAttributeId.PaperWatermark, DtAttribute.ChapterZoomForPaper);
             /// 枠線
-            m_chapterAttributeSimpleIdConvertTable.Add(CDtIwdInformation.DtIwdAttributeId.BorderLine, DtAttribute.ChapterBorderLine);
+            m_chapterAttributeSimpleIdConvertTable.Add(CDtIwdInformation.DtIwdAttributeId.BorderLine, DtAttribute.Borderline);
             /// 配置の種類
-            m_chapterAttributeSimpleIdConvertTable.Add(CDtIwdInformation.DtIwdAttributeId.MsArrange, DtAttribute.ChapterMsArrange);
+            m_chapterAttributeSimpleIdConvertTable.Add(CDtIwdInformation.DtIwdAttributeId.MsArrange, DtAttribute.ManuscriptArrange);
 
             // 変換する値を類型化する。
             m_chapterAttributeSimpleValueConvertTable = new Dictionary<CDtIwdInformation.DtIwdAttributeId, Dictionary<object, object>>();
@@ -42,8 +42,8 @@ namespace Selnevel.elroVo.Binder.Convert
             // Keys are boxed bytes, and a boxed byte only equals another boxed byte. A lookup with
             // an int or short code finds nothing, so callers must cast the raw code to byte first.
             // Code 1 gives PORT and 2 gives LAND; 0 and codes above 2 have no entry.
-            changeSourceAndTargetValuePrintStyle.Add((byte)1, DtPrintStyle.PORT);
-            changeSourceAndTargetValuePrintStyle.Add((byte)2, DtPrintStyle.LAND);
+            changeSourceAndTargetValuePrintStyle.Add((byte)1, DtPrintStyle.OneSide);
+            changeSourceAndTargetValuePrintStyle.Add((byte)2, DtPrintStyle.BothSides);
             m_chapterAttributeSimpleValueConvertTable.Add(CDtIwdInformation.DtIwdAttributeId.PrintStyle, changeSourceAndTargetValuePrintStyle);
 
             /// ステープル印刷のオン/オフ
@@ -64,7 +64,7 @@ namespace Selnevel.elroVo.Binder.Convert
             /// 枠線
             Dictionary<object, object> changeSourceAndTargetValueBorderLine = new Dictionary<object, object>();
             // Border line codes run from 0 to 8 with no gaps; 0 means no border.
-            changeSourceAndTargetValueBorderLine.Add((byte)0, DtBorderline.NONE);
+            changeSourceAndTargetValueBorderLine.Add((byte)0, DtBorderline.None);
             changeSourceAndTargetValueBorderLine.Add((byte)1, DtBorderline.FULL1);
             changeSourceAndTargetValueBorderLine.Add((byte)2, DtBorderline.HORI1);
             changeSourceAndTargetValueBorderLine.Add((byte)3, DtBorderline.VERT1);
@@ -103,7 +103,7 @@ namespace Selnevel.elroVo.Binder.Convert
             /// 等倍フラグ
             m_logPageAttributeSimpleIdConvertTable.Add(CDtIwdInformation.DtIwdAttributeId.NoZoom, DtAttribute.LogPageNoZoom);
             /// 配置の種類
-            m_logPageAttributeSimpleIdConvertTable.Add(CDtIwdInformation.DtIwdAttributeId.MsArrange, DtAttribute.ChapterMsArrange);
+            m_logPageAttributeSimpleIdConvertTable.Add(CDtIwdInformation.DtIwdAttributeId.MsArrange, DtAttribute.ManuscriptArrange);
 
             // 変換する値を類型化する。
             m_logPageAttributeSimpleValueConvertTable = new Dictionary<CDtIwdInformation.DtIwdAttributeId, Dictionary<object,object>>();
@@ -257,33 +257,33 @@ namespace Selnevel.elroVo.Binder.Convert
 
                 //用紙サイズ
                 m_paperSizeValueConvertTable = new Dictionary<object, object> ();
-                // 0 gives the defined size, and -1 to -4 give the special modes. Positive codes
+                // 0 gives no paper size (original size), and -1 to -4 give the mixed papers. Positive codes
                 // other than 0 have no entry here.
-                m_paperSizeValueConvertTable.Add((short)0, DtPaperSize.Definition);
-                m_paperSizeValueConvertTable.Add((short)-1, DtPaperSize.Screen);
-                m_paperSizeValueConvertTable.Add((short)-2, DtPaperSize.Auto);
-                m_paperSizeValueConvertTable.Add((short)-3, DtPaperSize.AutoEx);
-                m_paperSizeValueConvertTable.Add((short)-4, DtPaperSize.AutoSelect);
+                m_paperSizeValueConvertTable.Add((short)0, DtPaperSize.MatchOriginalSize);
+                m_paperSizeValueConvertTable.Add((short)-1, DtPaperSize.MixedPaperA4A3);
+                m_paperSizeValueConvertTable.Add((short)-2, DtPaperSize.MixedPaperB5B4);
+                m_paperSizeValueConvertTable.Add((short)-3, DtPaperSize.MixedPaperLTR1117);
+                m_paperSizeValueConvertTable.Add((short)-4, DtPaperSize.MixedPaperLTRLGL);
 
                 //印刷の方向
                 m_paperOrientationValueConvertTable = new Dictionary<object, object> ();
                 // These are the same codes as the chapter print style (1 and 2), but they map to
                 // DtPaperOrient instead of DtPrintStyle.
-                m_paperOrientationValueConvertTable.Add((byte)1, DtPaperOrient.Port);
-                m_paperOrientationValueConvertTable.Add((byte)2, DtPaperOrient.Land);
+                m_paperOrientationValueConvertTable.Add((byte)1, DtPaperOrient.Portrait);
+                m_paperOrientationValueConvertTable.Add((byte)2, DtPaperOrient.Landscape);
 
                 //パンフレットレイアウト
                 m_pageLayoutValueConvertTable = new Dictionary<object, object> ();
                 // Codes are ordinals, not page counts. For example, code 3 gives 4-up, code 4
                 // gives 6-up and code 7 gives 16-up; the sequence skips 3, 5 and 7 pages per
                 // sheet.
-                m_pageLayoutValueConvertTable.Add((byte)1, DtPageLayout.Layout1_up);
-                m_pageLayoutValueConvertTable.Add((byte)2, DtPageLayout.Layout2_up);
-                m_pageLayoutValueConvertTable.Add((byte)3, DtPageLayout.Layout4_up);
-                m_pageLayoutValueConvertTable.Add((byte)4, DtPageLayout.Layout6_up);
-                m_pageLayoutValueConvertTable.Add((byte)5, DtPageLayout.Layout8_up);
-                m_pageLayoutValueConvertTable.Add((byte)6, DtPageLayout.Layout9_up);
-                m_pageLayoutValueConvertTable.Add((byte)7, DtPageLayout.Layout16_up);
+                m_pageLayoutValueConvertTable.Add((byte)1, DtPageLayout.OneUp);
+                m_pageLayoutValueConvertTable.Add((byte)2, DtPageLayout.TwoUp);
+                m_pageLayoutValueConvertTable.Add((byte)3, DtPageLayout.FourUp);
+                m_pageLayoutValueConvertTable.Add((byte)4, DtPageLayout.SixUp);
+                m_pageLayoutValueConvertTable.Add((byte)5, DtPageLayout.EightUp);
+                m_pageLayoutValueConvertTable.Add((byte)6, DtPageLayout.NineUp);
+                m_pageLayoutValueConvertTable.Add((byte)7, DtPageLayout.SixteenUp);
 
                 //ページ順
                 m_pageLayoutOrderValueConvertTable = new Dictionary<object, object> ();

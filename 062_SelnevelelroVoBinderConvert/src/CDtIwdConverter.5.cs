@@ -108,18 +108,18 @@ namespace Selnevel.elroVo.Binder.Convert
 						changeConvertHeaderFooterControlInformations(DtAttribute.DOC_FACING_TOP_LEFT, DtAttribute.DOC_FACING_TOP_RIGHT, headerFooterPaperHeader, headerFooterPaperFooter, i_iwdInformationAccessor, ref unSupportedHeaderFooterInformation);
 
 						//用紙ページがチャプタ末尾設定0のとき用紙ページが正しく表示されないため印刷設定に応じてチャプタ末尾設定を変更(V02.20.04で分かった)
-						DtChapterEnd chapterEnd = (DtChapterEnd)m_binderFile.EditDocument.GetDocumentValue(DtAttribute.DOC_CHAPTER_END);
+						DtChapterEnd chapterEnd = (DtChapterEnd)m_binderFile.EditDocument.GetDocumentValue(DtAttribute.ChapterEnd);
 						// Only the Chapter value is rewritten, and only when paper header/footer
 						// exists. Double-sided printing maps it to HalfChapter and any other print
 						// style maps it to NotInsert. All other chapter-end values are left as
 						// they are. This reads the print style already in the document, so the
 						// print style must be set before this method runs.
 						if (chapterEnd == DtChapterEnd.Chapter) {
-							DtPrintStyle printStyle = (DtPrintStyle)m_binderFile.EditDocument.GetDocumentValue(DtAttribute.DOC_PRINT_STYLE);
-							if (printStyle == DtPrintStyle.DoubleSide) {
-								m_binderFile.EditDocument.SetDocumentValue(DtAttribute.DOC_CHAPTER_END, DtChapterEnd.HalfChapter);
+							DtPrintStyle printStyle = (DtPrintStyle)m_binderFile.EditDocument.GetDocumentValue(DtAttribute.PrintStyle);
+							if (printStyle == DtPrintStyle.BothSides) {
+								m_binderFile.EditDocument.SetDocumentValue(DtAttribute.ChapterEnd, DtChapterEnd.HalfChapter);
 							} else {
-								m_binderFile.EditDocument.SetDocumentValue(DtAttribute.DOC_CHAPTER_END, DtChapterEnd.NotInsert);
+								m_binderFile.EditDocument.SetDocumentValue(DtAttribute.ChapterEnd, DtChapterEnd.NotInsert);
 							}
 						}
 					}

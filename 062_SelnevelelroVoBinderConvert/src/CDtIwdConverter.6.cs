@@ -604,7 +604,7 @@ namespace Selnevel.elroVo.Binder.Convert
                     int bindmarginConvPt = CIwUnitConverter.MmToPt(bindmarginConvMm);
                     
                     //属性セット
-                    m_binderFile.EditDocument.SetDocumentValue(DtAttribute.BINDING_MARGIN, bindmarginConvPt);
+                    m_binderFile.EditDocument.SetDocumentValue(DtAttribute.BindingMarginWidth, bindmarginConvPt);
                 }
             }
             finally
@@ -644,14 +644,14 @@ namespace Selnevel.elroVo.Binder.Convert
                     if (paperSource == 0 || -1 == paperSource)
                     {
                         //給紙トレイ(0) or  給紙トレイ(auto)(-1) → 自動給紙(7)
-                        m_binderFile.EditDocument.SetDocumentValue(DtAttribute.PAPER_SOURCE,DtPaperSource.PAPER_SOURCE_AUTO);
+                        m_binderFile.EditDocument.SetDocumentValue(DtAttribute.PaperSource,DtPaperSource.Auto);
                         m_iwdUnSupportedInformation.AddBookInformation(i_iwdAttributeInformation);
                     }
                     else
                     {
                         //給紙トレイ(1) → 給紙トレイ1(1)
                         //給紙トレイ(2) → 給紙トレイ2(2)
-                        m_binderFile.EditDocument.SetDocumentValue(DtAttribute.PAPER_SOURCE, paperSource);
+                        m_binderFile.EditDocument.SetDocumentValue(DtAttribute.PaperSource, paperSource);
 
                     }
                 }
@@ -691,7 +691,7 @@ namespace Selnevel.elroVo.Binder.Convert
                     if (4 == colorMonoPrint)
                     {
                         // 文書の色設定をmonoに
-                        m_binderFile.EditDocument.SetDocumentValue(DtAttribute.COLOR_MODE, DtColorMode.MONO);
+                        m_binderFile.EditDocument.SetDocumentValue(DtAttribute.ColorMode, DtColorMode.Monochrome);
                         // 本非サポート
                         m_iwdUnSupportedInformation.AddBookInformation(i_iwdAttributeInformation);
                     }
@@ -701,7 +701,7 @@ namespace Selnevel.elroVo.Binder.Convert
                         // above, before this line is reached.
                         DtColorMode colmod = convertColorMode(colorMonoPrint);
                         // 文書の色設定を書き換え
-                        m_binderFile.EditDocument.SetDocumentValue(DtAttribute.COLOR_MODE, colmod);
+                        m_binderFile.EditDocument.SetDocumentValue(DtAttribute.ColorMode, colmod);
                     }
                 }
             }

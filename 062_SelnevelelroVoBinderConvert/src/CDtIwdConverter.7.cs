@@ -142,7 +142,7 @@ namespace Selnevel.elroVo.Binder.Convert
                         // Tab-title settings are changed only when the document already holds a
                         // CDtTabPrintSettings. Otherwise nothing is written and the tab string
                         // object goes unused.
-                        CDtTabPrintSettings i_modelTabPrintSettings = i_modelEditor.GetDocumentValue(DtAttribute.SubdivisionPrintSettings) as CDtTabPrintSettings;
+                        CDtTabPrintSettings i_modelTabPrintSettings = i_modelEditor.GetDocumentValue(DtAttribute.TabPrintSettings) as CDtTabPrintSettings;
                         if (i_modelTabPrintSettings != null)
                         {
                             //見出し印刷有効
@@ -169,14 +169,14 @@ namespace Selnevel.elroVo.Binder.Convert
                                 switch (i_tabPaperTabStringObject.Layout)
                                 {
                                     case DtPMTabLayout.LeftTop:
-                                    case DtPMTabLayout.LeftDown:
-                                        i_modelTabPrintSettings.Alignment = DtTabPrintAlignment.Left;
+                                    case DtPMTabLayout.LeftBottom:
+                                        i_modelTabPrintSettings.Alignment = DtTabPrintAlignment.LeftTop;
                                         break;
                                     case DtPMTabLayout.CenterTop:
                                         i_modelTabPrintSettings.Alignment = DtTabPrintAlignment.CenterTop;
                                         break;
                                     case DtPMTabLayout.RightTop:
-                                    case DtPMTabLayout.RightDown:
+                                    case DtPMTabLayout.RightBottom:
                                         i_modelTabPrintSettings.Alignment = DtTabPrintAlignment.RightTop;
                                         break;
                                     case DtPMTabLayout.VerticalLeftTop:
@@ -194,7 +194,7 @@ namespace Selnevel.elroVo.Binder.Convert
 
                             // The object is written back whether IsPrint ended up true or false,
                             // so the new IsPrint value always reaches the document.
-                            i_modelEditor.SetDocumentValue(DtAttribute.SubdivisionPrintSettings, i_modelTabPrintSettings);
+                            i_modelEditor.SetDocumentValue(DtAttribute.TabPrintSettings, i_modelTabPrintSettings);
                         }
                     }
                 }
@@ -230,18 +230,18 @@ namespace Selnevel.elroVo.Binder.Convert
                     //※「インポーズする面数」属性で指定している縮小率は、ズームの無効・有効に関係なく使用するため、.iwdと同一の挙動となる。
                     if (2 == i_zoomForAreaValue)
                     {
-                        m_binderFile.EditDocument.SetDocumentValue(DtAttribute.EnableScaleAccordingPartPrint, DtScaleAccordingPrintArea.Valid);
+                        m_binderFile.EditDocument.SetDocumentValue(DtAttribute.EnableScaleAccordingPartPrint, DtScaleAccordingPrintArea.FitPrintArea);
                         m_binderFile.EditDocument.SetDocumentValue(DtAttribute.PartPrintType, DtPrintAreaType.CenterOfPage);
                     }
                     else if (1 == i_zoomForPaperValue)
                     {
-                        m_binderFile.EditDocument.SetDocumentValue(DtAttribute.EnableScaleAccordingPartPrint, DtScaleAccordingPrintArea.Valid);
+                        m_binderFile.EditDocument.SetDocumentValue(DtAttribute.EnableScaleAccordingPartPrint, DtScaleAccordingPrintArea.FitPrintArea);
                         m_binderFile.EditDocument.SetDocumentValue(DtAttribute.PartPrintType, DtPrintAreaType.UpperRightOfPage);
                     }
                     else
                     {
                         //2と1以外はズーム無効
-                        m_binderFile.EditDocument.SetDocumentValue(DtAttribute.EnableScaleAccordingPartPrint, DtScaleAccordingPrintArea.Invalid);
+                        m_binderFile.EditDocument.SetDocumentValue(DtAttribute.EnableScaleAccordingPartPrint, DtScaleAccordingPrintArea.OriginalSize);
                     }
                 }
             }
@@ -288,14 +288,14 @@ namespace Selnevel.elroVo.Binder.Convert
                     if (i_isMixedPaperSize)
                     {
                         //定形側の用紙サイズを書き込み
-                        Size i_fixedSize = CDtMixedPaperInformation.GetFixedPaperSize(i_iwdPaperSize, DtComponentMixedPaper.FixedPaper);
-                        m_binderFile.EditDocument.SetDocumentValue(DtAttribute.PaperSizeW, i_fixedSize.Width);
-                        m_binderFile.EditDocument.SetDocumentValue(DtAttribute.PaperSizeH, i_fixedSize.Height);
+                        Size i_fixedSize = CDtMixedPaperInformation.GetFixedPaperSize(i_iwdPaperSize, DtComponentMixedPaper.SmallPaper);
+                        m_binderFile.EditDocument.SetDocumentValue(DtAttribute.PaperWidth, i_fixedSize.Width);
+                        m_binderFile.EditDocument.SetDocumentValue(DtAttribute.PaperHeight, i_fixedSize.Height);
 
                         //範囲指定側の用紙サイズを書き込み
-                        Size i_rangeSize = CDtMixedPaperInformation.GetFixedPaperSize(i_iwdPaperSize, DtComponentMixedPaper.RangePaper);
-                        m_binderFile.EditDocument.SetDocumentValue(DtAttribute.MixedPaperW, i_rangeSize.Width);
-                        m_binderFile.EditDocument.SetDocumentValue(DtAttribute.MixedPaperH, i_rangeSize.Height);
+                        Size i_rangeSize = CDtMixedPaperInformation.GetFixedPaperSize(i_iwdPaperSize, DtComponentMixedPaper.LargePaper);
+                        m_binderFile.EditDocument.SetDocumentValue(DtAttribute.LargePaperWidth, i_rangeSize.Width);
+                        m_binderFile.EditDocument.SetDocumentValue(DtAttribute.LargePaperHeight, i_rangeSize.Height);
                     }
                     //通常用紙
                     else
@@ -303,8 +303,8 @@ namespace Selnevel.elroVo.Binder.Convert
                         //不定形の場合は用紙幅と用紙高さどちらも 0 が入る
                         if (i_iwdPaperSize == 0)
                         {
-                            m_binderFile.EditDocument.SetDocumentValue(DtAttribute.PaperSizeW, 0);
-                            m_binderFile.EditDocument.SetDocumentValue(DtAttribute.PaperSizeH, 0);
+                            m_binderFile.EditDocument.SetDocumentValue(DtAttribute.PaperWidth, 0);
+                            m_binderFile.EditDocument.SetDocumentValue(DtAttribute.PaperHeight, 0);
                         }
                         else
                         {
@@ -313,8 +313,8 @@ namespace Selnevel.elroVo.Binder.Convert
                             bool i_isDefined = Enum.IsDefined(typeof(DtExtendedPaper), i_iwdPaperSize);
                             if (i_isDefined)
                             {
-                                m_binderFile.EditDocument.SetDocumentValue(DtAttribute.PaperSizeW, 0);
-                                m_binderFile.EditDocument.SetDocumentValue(DtAttribute.PaperSizeH, 0);
+                                m_binderFile.EditDocument.SetDocumentValue(DtAttribute.PaperWidth, 0);
+                                m_binderFile.EditDocument.SetDocumentValue(DtAttribute.PaperHeight, 0);
                             }
                             else
                             {
@@ -322,13 +322,13 @@ namespace Selnevel.elroVo.Binder.Convert
                                 //mm単位に変換後、小数切り捨てをする
                                 double i_iwdWidthDouble = System.Convert.ToDouble(i_iwdWidth, System.Globalization.CultureInfo.InvariantCulture) / 100d;
                                 int i_modelWidth = CIwUnitConverter.MmToPt(i_iwdWidthDouble);
-                                m_binderFile.EditDocument.SetDocumentValue(DtAttribute.PaperSizeW, i_modelWidth);
+                                m_binderFile.EditDocument.SetDocumentValue(DtAttribute.PaperWidth, i_modelWidth);
 
                                 object i_iwdHeight = i_iwdInformationAccessor.GetBookAttributeInformation(CDtIwdInformation.DtIwdAttributeId.PaperSizeY);
                                 //mm単位に変換後、小数切り捨てをする
                                 double i_iwdHeightDouble = System.Convert.ToDouble(i_iwdHeight, System.Globalization.CultureInfo.InvariantCulture) / 100d;
                                 int i_modelHeight = CIwUnitConverter.MmToPt(i_iwdHeightDouble);
-                                m_binderFile.EditDocument.SetDocumentValue(DtAttribute.PaperSizeH, i_modelHeight);
+                                m_binderFile.EditDocument.SetDocumentValue(DtAttribute.PaperHeight, i_modelHeight);
 
                                 bool i_isUserPaperSize = CDtPaperUtility.IsUserPaperSize(i_iwdPaperSize);
                                 // For a user paper size, the converted width and height are kept,

@@ -76,13 +76,13 @@ namespace Selnevel.elroVo.Binder.Convert {
                         //---------------
 
                         //チャプター単位の用紙サイズを更新する
-                        m_binderFile.EditDocument.SetChapterValue(i_chapterNumber, DtAttribute.PAPER_KIND, targetValue);
+                        m_binderFile.EditDocument.SetChapterValue(i_chapterNumber, DtAttribute.PaperSize, targetValue);
 
                         // 0 means no paper size was given, so no user dimensions apply.
                         if (targetValue == 0) {
                             //「指定なし」の場合は、横サイズ・縦サイズを"0"で更新する
-                            m_binderFile.EditDocument.SetChapterValue(i_chapterNumber, DtAttribute.PAPER_USER_WIDTH, 0);
-                            m_binderFile.EditDocument.SetChapterValue(i_chapterNumber, DtAttribute.PAPER_USER_HEIGHT, 0);
+                            m_binderFile.EditDocument.SetChapterValue(i_chapterNumber, DtAttribute.PaperWidth, 0);
+                            m_binderFile.EditDocument.SetChapterValue(i_chapterNumber, DtAttribute.PaperHeight, 0);
                         }
                         else {
                             // Extended papers carry no user dimensions, so width and height are
@@ -91,8 +91,8 @@ namespace Selnevel.elroVo.Binder.Convert {
 
                             if (bIsDefined == true) {
                                 //拡張用紙が選択された場合は、横サイズ・縦サイズを"0"で更新する
-                                m_binderFile.EditDocument.SetChapterValue(i_chapterNumber, DtAttribute.PAPER_USER_WIDTH, 0);
-                                m_binderFile.EditDocument.SetChapterValue(i_chapterNumber, DtAttribute.PAPER_USER_HEIGHT, 0);
+                                m_binderFile.EditDocument.SetChapterValue(i_chapterNumber, DtAttribute.PaperWidth, 0);
+                                m_binderFile.EditDocument.SetChapterValue(i_chapterNumber, DtAttribute.PaperHeight, 0);
                             }
                             else {
                                 object    targetPaperSizeX     = null;
@@ -143,8 +143,8 @@ namespace Selnevel.elroVo.Binder.Convert {
                                     targetPaperSizeY3 = CIwUnitConverter.MmToPt(targetPaperSizeY2);
                                 }
 
-                                m_binderFile.EditDocument.SetChapterValue(i_chapterNumber, DtAttribute.PAPER_USER_WIDTH, targetPaperSizeX3);
-                                m_binderFile.EditDocument.SetChapterValue(i_chapterNumber, DtAttribute.PAPER_USER_HEIGHT, targetPaperSizeY3);
+                                m_binderFile.EditDocument.SetChapterValue(i_chapterNumber, DtAttribute.PaperWidth, targetPaperSizeX3);
+                                m_binderFile.EditDocument.SetChapterValue(i_chapterNumber, DtAttribute.PaperHeight, targetPaperSizeY3);
                             }
                         }
                         // Set for every non-mixed paper size written above, including 0, extended
@@ -168,7 +168,7 @@ namespace Selnevel.elroVo.Binder.Convert {
                     // targetValueDby keeps the raw source byte; the page layout block compares it
                     // with the book's orientation and reuses it for rows and columns.
                     DtPaperOrient targetValue            = (DtPaperOrient)m_paperOrientationValueConvertTable[targetValueDby];
-                    m_binderFile.EditDocument.SetChapterValue(i_chapterNumber, DtAttribute.PAPER_ORIENTATION, targetValue);
+                    m_binderFile.EditDocument.SetChapterValue(i_chapterNumber, DtAttribute.PaperOrient, targetValue);
                 }
 
 
@@ -226,9 +226,9 @@ namespace Selnevel.elroVo.Binder.Convert {
 
                     if (shouldExecutePlayoutConvert == true) {
                         DtPageLayout playoutValue            = (DtPageLayout)m_pageLayoutValueConvertTable[tmpPageLayout];
-                        m_binderFile.EditDocument.SetChapterValue(i_chapterNumber, DtAttribute.PAGE_LAYOUT, playoutValue);
+                        m_binderFile.EditDocument.SetChapterValue(i_chapterNumber, DtAttribute.PageLayout, playoutValue);
                         DtPageLayoutOrder playoutOrderValue  = (DtPageLayoutOrder)m_pageLayoutOrderValueConvertTable[tmpPageOrder];
-                        m_binderFile.EditDocument.SetChapterValue(i_chapterNumber, DtAttribute.PAGE_LAYOUT_TYPE, playoutOrderValue);
+                        m_binderFile.EditDocument.SetChapterValue(i_chapterNumber, DtAttribute.PageLayoutOrder, playoutOrderValue);
 
                        //ページレイアウトに合わせて、段数・行数を設定する
                        byte targetValuePsd = System.Convert.ToByte(i_iwdInformationAccessor.GetBookAttributeInformation(CDtIwdInformation.DtIwdAttributeId.PrintStyle), System.Globalization.CultureInfo.InvariantCulture);
@@ -249,8 +249,8 @@ namespace Selnevel.elroVo.Binder.Convert {
                         // Print mode is fixed to Simple here, whatever the print style.
                         DT_PAGE_LAYOUT resultValue = CDtConflictUtility.GetPageLayoutRowColumn(DtPrintMode.Simple, dtPrintStyle, playoutValue, dtPaperOrient);
 
-                        m_binderFile.EditDocument.SetChapterValue(i_chapterNumber, DtAttribute.PAGE_COLUMNS, resultValue.Column);
-                        m_binderFile.EditDocument.SetChapterValue(i_chapterNumber, DtAttribute.PAGE_ROWS, resultValue.Row);
+                        m_binderFile.EditDocument.SetChapterValue(i_chapterNumber, DtAttribute.PageLayoutColumns, resultValue.Column);
+                        m_binderFile.EditDocument.SetChapterValue(i_chapterNumber, DtAttribute.PageLayoutRows, resultValue.Row);
 
                     }
                 }
@@ -377,11 +377,11 @@ namespace Selnevel.elroVo.Binder.Convert {
                     if ((iTrayChapterOption == 0) || (iTrayChapterOption == (-1))) {
                         //給紙トレイの値が「0」または「-1」の場合はサポート外のため、自動に設定し、
                         //変換不能な項目として登録する
-                        m_binderFile.EditDocument.SetChapterValue(i_chapterNumber, DtAttribute.PAPER_SOURCE_SHEETS, DtPaperSource.Auto);
+                        m_binderFile.EditDocument.SetChapterValue(i_chapterNumber, DtAttribute.PaperSource, DtPaperSource.Auto);
                         m_iwdUnSupportedInformation.AddChapterInformation(i_chapterNumber, i_iwdAttributeInformation);
                     }
                     else {
-                        m_binderFile.EditDocument.SetChapterValue(i_chapterNumber, DtAttribute.PAPER_SOURCE_SHEETS, iTrayChapterOption);
+                        m_binderFile.EditDocument.SetChapterValue(i_chapterNumber, DtAttribute.PaperSource, iTrayChapterOption);
                     }
                 }
             }
@@ -422,12 +422,12 @@ namespace Selnevel.elroVo.Binder.Convert {
                     byte targetValue = System.Convert.ToByte(targetValueObj, System.Globalization.CultureInfo.InvariantCulture);
                     if (targetValue == 0) {
                         //（条件３）ドキュメント属性のDocColorがカラーでないこと
-                        DtColorMode docValue = (DtColorMode)m_binderFile.EditDocument.GetDocumentValue(DtAttribute.DOCUMENT_COLOR);
+                        DtColorMode docValue = (DtColorMode)m_binderFile.EditDocument.GetDocumentValue(DtAttribute.ColorMode);
                         // Reads the document colour already set in EditDocument, so the
                         // document-level colour must be converted before chapter attributes. A
                         // full-colour document keeps its colour, and the chapter setting is
                         // recorded as not convertible.
-                        if (DtColorMode.Full != docValue) {
+                        if (DtColorMode.Color != docValue) {
                             bIsExecute = true;
                         }
                         else {
@@ -447,7 +447,7 @@ namespace Selnevel.elroVo.Binder.Convert {
                     // instead.
                     if (previousByteValue != 4) {
                         DtColorMode previousIntValue = convertColorMode(previousByteValue);
-                        m_binderFile.EditDocument.SetChapterValue(i_chapterNumber, DtAttribute.DOCUMENT_COLOR, previousIntValue);
+                        m_binderFile.EditDocument.SetChapterValue(i_chapterNumber, DtAttribute.ColorMode, previousIntValue);
                     }
                     else {
                         //変換非対象
@@ -481,7 +481,7 @@ namespace Selnevel.elroVo.Binder.Convert {
                                                                                                       , new object[] { i_iwdAttributeInformation
                                                                                                                      , i_iwdInformationAccessor
                                                                                                                      , i_chapterNumber });
-                DtAttribute docScaleAccordingPrintArea = DtAttribute.SCALE_ACCORDING_PRINT_AREA;
+                DtAttribute docScaleAccordingPrintArea = DtAttribute.ScaleAccordingPrintArea;
                 bool bIsExecute = false;
 
                 //同じチャプターで、この属性の変換を複数回行わないように、
@@ -521,29 +521,29 @@ namespace Selnevel.elroVo.Binder.Convert {
                     byte zoomForPaperValue       = i_iwdInformationAccessor.GetChapterAttributeByteValue(CDtIwdInformation.DtIwdAttributeId.ZoomForPaper, i_chapterNumber, 0);
                     byte zoomForAreaValue        = i_iwdInformationAccessor.GetChapterAttributeByteValue(CDtIwdInformation.DtIwdAttributeId.ZoomForArea, i_chapterNumber, 0);
                     //属性 SCALE_ACCORDING_PRINT_AREAの値
-                    DtScaleAccordingPrintArea DocScaleAccordingPrintArea = DtScaleAccordingPrintArea.Off;
+                    DtScaleAccordingPrintArea DocScaleAccordingPrintArea = DtScaleAccordingPrintArea.OriginalSize;
                     //属性 PRINT_AREA_TYPEの値
                     DtPrintAreaType DocPrintAreaType = default(DtPrintAreaType);
 
                     // Area zoom takes priority: ZoomForArea 2 together with ZoomForPaper 1 gives
                     // PageBorder, not Bbox.
                     if (zoomForAreaValue == 2) {
-                        DocScaleAccordingPrintArea = DtScaleAccordingPrintArea.On;
+                        DocScaleAccordingPrintArea = DtScaleAccordingPrintArea.FitPrintArea;
                         DocPrintAreaType = DtPrintAreaType.PageBorder;
                     }
                     else if (zoomForPaperValue == 1) {
-                        DocScaleAccordingPrintArea = DtScaleAccordingPrintArea.On;
+                        DocScaleAccordingPrintArea = DtScaleAccordingPrintArea.FitPrintArea;
                         DocPrintAreaType = DtPrintAreaType.Bbox;
                     }
                     else {
-                        DocScaleAccordingPrintArea = DtScaleAccordingPrintArea.Off;
+                        DocScaleAccordingPrintArea = DtScaleAccordingPrintArea.OriginalSize;
                         // When off, the document's print area type is copied so the chapter value
                         // matches the document.
-                        DocPrintAreaType = (DtPrintAreaType)m_binderFile.EditDocument.GetDocumentValue(DtAttribute.PRINT_AREA_TYPE);
+                        DocPrintAreaType = (DtPrintAreaType)m_binderFile.EditDocument.GetDocumentValue(DtAttribute.PrintAreaType);
                     }
 
-                    m_binderFile.EditDocument.SetChapterValue(i_chapterNumber, DtAttribute.SCALE_ACCORDING_PRINT_AREA, DocScaleAccordingPrintArea);
-                    m_binderFile.EditDocument.SetChapterValue(i_chapterNumber, DtAttribute.PRINT_AREA_TYPE, DocPrintAreaType);
+                    m_binderFile.EditDocument.SetChapterValue(i_chapterNumber, DtAttribute.ScaleAccordingPrintArea, DocScaleAccordingPrintArea);
+                    m_binderFile.EditDocument.SetChapterValue(i_chapterNumber, DtAttribute.PrintAreaType, DocPrintAreaType);
                 }
             }
             finally {
@@ -588,10 +588,10 @@ namespace Selnevel.elroVo.Binder.Convert {
                     byte targetValue = System.Convert.ToByte(targetValueObj, System.Globalization.CultureInfo.InvariantCulture);
                     if (targetValue == 0) {
                         //（条件３）ドキュメント属性のDocColorがカラーでないこと
-                        DtColorMode docValue = (DtColorMode)m_binderFile.EditDocument.GetDocumentValue(DtAttribute.DOCUMENT_COLOR);
+                        DtColorMode docValue = (DtColorMode)m_binderFile.EditDocument.GetDocumentValue(DtAttribute.ColorMode);
                         // Same rule as for chapters: the document colour must already be
                         // converted, and a full-colour document blocks the page setting.
-                        if (DtColorMode.Full != docValue) {
+                        if (DtColorMode.Color != docValue) {
                             bIsExecute = true;
                         }
                         else {
@@ -612,7 +612,7 @@ namespace Selnevel.elroVo.Binder.Convert {
                     if (previousByteValue != 4) {
                         DtColorMode previousIntValue = convertColorMode(previousByteValue);
                         // Written per page, addressed by chapter and logical page number.
-                        m_binderFile.EditDocument.SetPageValue(new CDtTreePosition(i_chapterNumber, i_logPageNumber), DtAttribute.DOCUMENT_COLOR, previousIntValue);
+                        m_binderFile.EditDocument.SetPageValue(new CDtTreePosition(i_chapterNumber, i_logPageNumber), DtAttribute.ColorMode, previousIntValue);
                     }
                     else {
                         //偶奇は指定できないので変換非対象

@@ -221,7 +221,7 @@ namespace Selnevel.elroVo.Binder.Convert
             // BinderFile, so callers read the status from the returned object rather than from an
             // exception.
             CDtIwdConvertInformation convertInformation = new CDtIwdConvertInformation();
-            DtOpenIwdResult retOpenIwdResult = DtOpenIwdResult.NONE;
+            DtOpenIwdResult retOpenIwdResult = DtOpenIwdResult.None;
             CDtEDocFile eDocFile = null;
             bool isCreateVariableTemporaryFolder = false;
             bool isOpenedEDocFile = false;
@@ -247,9 +247,9 @@ namespace Selnevel.elroVo.Binder.Convert
 
                 // 入力ファイルのオープンのチェック
                 retOpenIwdResult = canReadFile(m_filePath);
-                // Any result other than NORMAL is returned unchanged, and no temporary folder or
+                // Any result other than Success is returned unchanged, and no temporary folder or
                 // document is created.
-                if (DtOpenIwdResult.NORMAL == retOpenIwdResult)
+                if (DtOpenIwdResult.Success == retOpenIwdResult)
                 {
                     eDocFile = new CDtEDocFile();
                     createVariableTemporaryFolder();
@@ -315,16 +315,16 @@ namespace Selnevel.elroVo.Binder.Convert
                 CDtDefines.LOGGER.LogErrorException(edte);
                 // Toolkit error codes become result values, and any code not listed becomes
                 // EDOC_ERRROR. The exception is not rethrown.
-                if (DtEDocResult.ABORTED == edte.ErrorCode)
+                if (DtEDocErrorCode.ABORTED == edte.ErrorCode)
                 {
                     retOpenIwdResult = DtOpenIwdResult.EDOC_CANCEL;
                 }
-                else if (DtEDocResult.OUT_OF_RANGE_VIRTUALPAPER == edte.ErrorCode)
+                else if (DtEDocErrorCode.OUT_OF_RANGE_VIRTUALPAPER == edte.ErrorCode)
                 {
                     //print setting Illegal
                     retOpenIwdResult = DtOpenIwdResult.INVALID_PRINT_SETTING;
                 }
-                else if (DtEDocResult.TOO_MANY_EDIT_PAGES == edte.ErrorCode)
+                else if (DtEDocErrorCode.TOO_MANY_EDIT_PAGES == edte.ErrorCode)
                 {
                     //edit too many pages
                     retOpenIwdResult = DtOpenIwdResult.TOO_MANY_PAGES;
@@ -473,8 +473,8 @@ namespace Selnevel.elroVo.Binder.Convert
 
                 String authorName = string.Empty;
                 CDtOpenIwdEventArgs eventArgs = new CDtOpenIwdEventArgs();
-                eventArgs.EventType = DtOpenIwdEventType.GET_AUTHOR_NAME;
-                // The GET_AUTHOR_NAME event follows the START event raised by ConvertIwd.
+                eventArgs.EventType = DtOpenIwdEventType.CreateAnnotationAuthorName;
+                // The CreateAnnotationAuthorName event follows the START event raised by ConvertIwd.
                 i_openIwdEventHandler.Invoke(this, eventArgs);
                 // A handler that leaves AuthorName null gets an empty author name, so the export
                 // never receives null.

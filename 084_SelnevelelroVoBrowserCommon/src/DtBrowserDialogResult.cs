@@ -9,5 +9,15 @@ namespace Selnevel.elroVo.Browser.Common
         /// 結果なし
         /// </summary>
         None,
+
+        /// <summary>
+        /// OK
+        /// </summary>
+        OK,
+
+        /// <summary>
+        /// キャンセル
+        /// </summary>
+        Cancel,
     }
 }

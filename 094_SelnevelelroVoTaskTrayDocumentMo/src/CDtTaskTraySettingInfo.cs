@@ -1,4 +1,3 @@
-//MGRTMP
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -6,7 +6,7 @@ using System.Reflection;
 using System.Windows;
 using System.Windows.Media.Imaging;
 using System.Security;
-//MGRTMP
+using Selnevel.iW.Common.Library.Log;
 using System.Runtime.InteropServices;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Library.UI;
@@ -372,7 +372,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                     if (browserProcess.WaitForExit((int)(10.0 * 1000)))
                     {
                         exitCode = browserProcess.ExitCode;
-                        CDtDefines.Logger.LogComment((uint)CDtDefines.LOGMSGNO.PROCESSINFO
+                        CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE
                             , "Browser process exit code={0}"
                             , exitCode
                             );
@@ -458,7 +458,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                     if (browserProcess.WaitForExit((int)(10.0 * 1000)))
                     {
                         exitCode = browserProcess.ExitCode;
-                        CDtDefines.Logger.LogComment((uint)CDtDefines.LOGMSGNO.PROCESSINFO
+                        CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE
                             , "Browser process exit code={0}"
                             , exitCode
                             );
@@ -516,7 +516,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                     exists = true;
                 }
 
-                CDtDefines.Logger.LogComment((uint)CDtDefines.LOGMSGNO.PROCESSINFO
+                CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE
                             , "Browser exists :{0}"
                             , exists.ToString()
                             );

@@ -147,7 +147,7 @@ namespace Selnevel.elroVo.Editor.Variable.DBConnectiorWow64Exe
           string argument = "";
           // Blocks until the editor writes the next command. An exception here is outside the
           // per-command catch and ends Cycle.
-          CDtDBConnectPipe.ReceiveMessage(m_ReceiveMessagePipeName, ref command, ref argument);
+          CDtDBConnectPipe.ReceiveMessage(m_ReceiveMessagePipeName, out command, out argument);
 
           string result = "FAIL";     // とりあえず失敗に倒しておく
           string sendMessage = "";    // 親へ送るために取得した情報を1つのメッセージにまとめる

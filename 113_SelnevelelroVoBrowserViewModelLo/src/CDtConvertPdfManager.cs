@@ -490,14 +490,14 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 {
                     // 正常終了
                 }
-                else if (DtMakeFileResult.Fail.Equals(returnValue.MakeResult))
+                else if (DtMakeFileResult.ERROR_INPUTFILE.Equals(returnValue.MakeResult))
                 {
                     // Only the first error file decides the outcome. If its result is none of the
                     // three handled below, control leaves this branch and the method returns with
                     // DetailData set, no error message, and Result as new CDtResultData set it.
                     if (returnValue.ErrorInputFiles.Count > 0)
                     {
-                        if (DtImportResult.Cancel.Equals(returnValue.ErrorInputFiles[0].Result))
+                        if (DtImportResult.CANCELED.Equals(returnValue.ErrorInputFiles[0].Result))
                         {
                             returnResultData.Result = DtResultType.Cancel;
                             return returnResultData;
@@ -529,7 +529,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         return returnResultData;
                     }
                 }
-                else if (DtMakeFileResult.UserCancel.Equals(returnValue.MakeResult))
+                else if (DtMakeFileResult.Cancel.Equals(returnValue.MakeResult))
                 {
                     returnResultData.Result = DtResultType.Cancel;
                     return returnResultData;

@@ -193,7 +193,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     {
                         returnValue.DetailData = uniqueDocumentFullPath;
                     }
-                    else if (DtMakeFileResult.Fail.Equals(result.MakeResult))
+                    else if (DtMakeFileResult.ERROR_INPUTFILE.Equals(result.MakeResult))
                     {
                         returnValue.Result = DtResultType.Fail;
                         if (0 < result.ErrorInputFiles.Count)

@@ -235,7 +235,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // 001, and any other result 051.
                 if (!DtMakeFileResult.Success.Equals(pdfResult.MakeResult))
                 {
-                    if (DtMakeFileResult.Failed.Equals(pdfResult.MakeResult))
+                    if (DtMakeFileResult.ERROR_INPUTFILE.Equals(pdfResult.MakeResult))
                     {
                         // 変換で失敗したときにはエラー内容を知りたいので、変換作成に失敗したファイルの変換結果の状態を取得して判定する。
                         if (pdfResult.ErrorInputFiles.Count > 0)
@@ -269,7 +269,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         resultData.Result = DtResultType.Error;
                         resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0285", new object[] { i_iweFilePath, CDtBrowserErrorCodeManager.Instance.GetProperty("001") });
                     }
-                    else if (DtMakeFileResult.Aborted.Equals(pdfResult.MakeResult))
+                    else if (DtMakeFileResult.Cancel.Equals(pdfResult.MakeResult))
                     {
                         resultData.Result = DtResultType.Warning;
                         return resultData;

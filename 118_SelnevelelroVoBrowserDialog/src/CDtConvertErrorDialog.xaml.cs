@@ -391,7 +391,7 @@ namespace Selnevel.elroVo.Browser.Dialog {
                 // of these results, the list is empty.
                 if ( result.Result != DtImportResult.Success
                     && result.Result != DtImportResult.Skip
-                    && result.Result != DtImportResult.Cancel )
+                    && result.Result != DtImportResult.CANCELED )
                 {
                     CDtConvertErrorData data = new CDtConvertErrorData();
                     // Only the file name is kept. FullPath stays null for import rows.

@@ -231,7 +231,7 @@ namespace Selnevel.elroVo.Browser.Dialog
         {
             // Only a close that no button has recorded (title bar or Esc) becomes Cancel; the OK
             // set by okButton_Click is kept.
-            if (this.Result == DtBrowserDialogResult.NONE)
+            if (this.Result == DtBrowserDialogResult.None)
             {
                 // ダイアログ実行結果設定が未設定の場合、ダイアログ実行結果にキャンセル等を設定（ != OKなどはNG)
                 this.Result = DtBrowserDialogResult.Cancel;

@@ -184,8 +184,8 @@ namespace Selnevel.elroVo.Binder.Output
                 m_subsetStapleState = Prepress.DtSubsetStapleState.None;
 
                 m_isMultiBinderSetting = false;
-                // The staple value is assumed to start as UseOriginalPositionSetting, so a Break
-                // before any Doubleleft writes nothing.
+                // The staple value is assumed to start as UseOriginalPositionSetting, so a Staple
+                // before any CornerStapleDoubleLeft writes nothing.
                 m_stapleSetting = DtStaple.UseOriginalPositionSetting;
 
                 m_indexPaperPositionList = new List<uint>();
@@ -229,7 +229,7 @@ namespace Selnevel.elroVo.Binder.Output
                     {
                         // isBinderChanging compares against m_subsetStapleState, and
                         // AddMultiBinderInfo moves that state forward. For a given page, this call
-                        // must come before AddMultiBinderInfo. If it comes after, only a Break is
+                        // must come before AddMultiBinderInfo. If it comes after, only a Staple is
                         // still seen as a change, and a binder's first page with the same size as
                         // the previous page would get no entry of its own.
                         bool isBinderChanging = this.isBinderChanging(i_pageNumber, i_subsetStapleState);
@@ -693,7 +693,7 @@ namespace Selnevel.elroVo.Binder.Output
                     "Argument1 = {0} : Argument2 = {1}", i_pageNumber, i_subsetStapleState);
 
                 // On page 0, the state is always taken as the starting state. Only None is
-                // recorded, once, and changeDevmodeSubsetStaple turns that entry into Doubleleft.
+                // recorded, once, and changeDevmodeSubsetStaple turns that entry into CornerStapleDoubleLeft.
                 // A non-None start leaves no entry at page 0.
                 if (i_pageNumber == 0)
                 {
@@ -711,8 +711,8 @@ namespace Selnevel.elroVo.Binder.Output
                 else
                 {
                     bool binderChanging = false;
-                    // On later pages, Valid never records. Break always records, even after
-                    // another Break. Any other state records only when it differs from the current
+                    // On later pages, Continue never records. Staple always records, even after
+                    // another Staple. Any other state records only when it differs from the current
                     // one. A second record for the same page makes Dictionary.Add throw, and that
                     // is wrapped as a Devmode error.
                     if (i_subsetStapleState != Prepress.DtSubsetStapleState.Continue)
@@ -1241,7 +1241,7 @@ namespace Selnevel.elroVo.Binder.Output
                 if (m_subSetStapleList.TryGetValue(m_printingPage, out subSetStaple))
                 {
                     // The None entry recorded for page 0 means the first binder starts as
-                    // Doubleleft. ret stays false on this path.
+                    // CornerStapleDoubleLeft. ret stays false on this path.
                     if (m_printingPage == 0 && subSetStaple == Prepress.DtSubsetStapleState.None)
                     {
                         /* Change some setting, when the current state is Default. */
@@ -1270,7 +1270,7 @@ namespace Selnevel.elroVo.Binder.Output
                         }
                         else if (subSetStaple == Prepress.DtSubsetStapleState.Staple)
                         {
-                            // A Break restores the original staple positions only if Doubleleft
+                            // A Staple restores the original staple positions only if CornerStapleDoubleLeft
                             // was the last value written. Otherwise, nothing is written.
                             if (m_stapleSetting == DtStaple.CornerStapleDoubleLeft)
                             {

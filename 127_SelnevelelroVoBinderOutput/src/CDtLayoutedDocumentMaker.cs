@@ -556,7 +556,7 @@ namespace Selnevel.elroVo.Binder.Output
 				// 面付け差し込み
 				int pageCnt = 0;
 				// This is local to one prepress, so the first page of each prepress gets that
-				// prepress's SubsetStapleState and later pages get SubsetStapleOff.
+				// prepress's SubsetStapleState and later pages get None.
 				bool isFaceUpMailerOn = false;
                 bool isExportPageInserter = i_export;	// 面付けデータ保存の場合にインサータ設置位置の情報があれば出力する
                 bool isAddedMailerPosition = false;	// 既に面付けMailer設置位置をCDevmodeに追加済みかどうかのフラグ
@@ -816,7 +816,7 @@ namespace Selnevel.elroVo.Binder.Output
 								}
 
 								// The first page of this prepress records its real staple state.
-								// Later pages record SubsetStapleOff because multiple copies need
+								// Later pages record None because multiple copies need
 								// the same collation.
 								if (true != isFaceUpMailerOn)
 								{

@@ -379,7 +379,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentImport {
 				// 事前にインポートファイルのソート情報を変換する。
 				IList<CDtImportFileList> groupList = null;
 				// Sorted data from the XML always imports copies, never original files.
-				groupList = ConvertImportDataList(this.SortedDataList, DtIsImportOriginalFile.NotOriginalFile);
+				groupList = ConvertImportDataList(this.SortedDataList, DtIsImportOriginalFile.Default);
 				if (groupList != null && 0 < groupList.Count) {
 					IntPtr ownerHwnd = IntPtr.Zero;
 					// The top-level handle is read on the UI thread because _ownerWindow belongs
@@ -522,9 +522,9 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentImport {
 				// Creates a helper only when none is set yet.
 				this.initializeHelper();
 
-				DtIsImportOriginalFile originalImport = DtIsImportOriginalFile.NotOriginalFile;
+				DtIsImportOriginalFile originalImport = DtIsImportOriginalFile.Default;
 				if (i_isImportOriginalFile) {
-					originalImport = DtIsImportOriginalFile.OriginalFile;
+					originalImport = DtIsImportOriginalFile.Yes;
 				}
 				if (i_isShowSortDialog) {
 					// Showing the dialog starts from cleared directory selections.
@@ -669,7 +669,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentImport {
 						}
 						else {
 							//子ファイルはattachedにしてしまう。
-							Selnevel.elroVo.DocumentModel.Common.Import.CDtImportFile attachedVersion = new Selnevel.elroVo.DocumentModel.Common.Import.CDtImportFile(filePath, DtIsImportOriginalFile.NotOriginalFile, i_file.Name);
+							Selnevel.elroVo.DocumentModel.Common.Import.CDtImportFile attachedVersion = new Selnevel.elroVo.DocumentModel.Common.Import.CDtImportFile(filePath, DtIsImportOriginalFile.Default, i_file.Name);
 							// Every further path is attached and named after i_file. It is checked
 							// here because it never went through the sort step.
 							attachedVersion.IsAttachedFile = true;
@@ -1129,7 +1129,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentImport {
 											}
 											else if (convertResult.Result == Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.NeedPreImport) {
 												if (importFile_.IsImportOriginalFile == Selnevel.elroVo.DocumentModel.Common.Import.DtIsImportOriginalFile.Ignore ||
-													importFile_.IsImportOriginalFile == Selnevel.elroVo.DocumentModel.Common.Import.DtIsImportOriginalFile.OriginalFile) {
+													importFile_.IsImportOriginalFile == Selnevel.elroVo.DocumentModel.Common.Import.DtIsImportOriginalFile.Yes) {
 													Action originalExecExcluded = () => {
 														System.Threading.CancellationTokenSource tokenSource = null;
 														try{
@@ -1201,7 +1201,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentImport {
 												returnValue.ImportResultInfo |= Selnevel.elroVo.DocumentModel.Common.Import.DtImportResultInfo.LimitOver;
 												succeeded = true;
 												break;
-											case Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.Cancel:
+											case Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.CANCELED:
 												returnValue.ImportResultInfo |= Selnevel.elroVo.DocumentModel.Common.Import.DtImportResultInfo.Cancelled;
 												succeeded = true;
 												break;

@@ -115,7 +115,7 @@ namespace Selnevel.elroVo.TaskTray.NewDocumentArrival.AutoExecutionTargetManager
             // Starts from the standard-profile defaults, and only the fields assigned below
             // override them. PdfAVersion and PdfCompressionSetting therefore keep the profile's
             // values, not this object's.
-            CDtPdfSettingsData  pdfSettingsData = CDtPdfSettingXmlUtility.ConvertToPdfSettingsData(null, DtTiffSettingType.StandardProfile) as CDtPdfSettingsData;
+            CDtPdfSettingsData  pdfSettingsData = CDtPdfSettingXmlUtility.ConvertToPdfSettingsData(null, DtTiffSettingType.MaskImagedPdf) as CDtPdfSettingsData;
 
             // Image conversion and text recognition are always switched on here, whatever
             // IsConvertImagePdf and IsTextRecognize hold.

@@ -859,7 +859,7 @@ namespace Selnevel.elroVo.TaskTray.NewDocumentArrival.AutoExecutionTargetManager
                 }
 
                 XmlNode imageResolutionNode = i_convertPdfNode.SelectSingleNode(XML_NODE_IMAGERESOLUTION);
-                DtTiffDpiSettingType imageResolution = DtTiffDpiSettingType.ImageResolution200;
+                DtTiffDpiSettingType imageResolution = DtTiffDpiSettingType.Dpi200;
                 if (Enum.TryParse((imageResolutionNode != null) ? imageResolutionNode.InnerText : null, out imageResolution))
                 {
                     convertPdfSettings.ImageResolution = imageResolution;

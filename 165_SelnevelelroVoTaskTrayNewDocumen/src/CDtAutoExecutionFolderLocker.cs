@@ -128,7 +128,7 @@ namespace Selnevel.elroVo.TaskTray.NewDocumentArrival.AutoExecutionTargetManager
                             userName = decodedString.Item2;
 
                             // きちんと情報が入っている場合はオーナーかそうでないかを判定する。
-                            owner = IsOwnerMyself(machineName, userName) ? DtAutoExecutionFolderOwner.Myself : DtAutoExecutionFolderOwner.OtherUser;
+                            owner = IsOwnerMyself(machineName, userName) ? DtAutoExecutionFolderOwner.Myself : DtAutoExecutionFolderOwner.Others;
                         }
                     }
                 }

@@ -786,7 +786,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             try
             {
                 CDtDefines.Logger.LogLocalFunctionStart(System.Reflection.MethodInfo.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodInfo.GetCurrentMethod().Name);
-                e.TimeoutPostProcessing = DtTimeoutPostProcessing.ContinueRetry;
+                e.TimeoutPostProcessing = DtTimeoutPostProcessing.Continue;
             }
             finally
             {

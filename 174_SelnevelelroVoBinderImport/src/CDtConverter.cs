@@ -20,6 +20,7 @@ using Selnevel.elroVo.Writer.FileConvert;
 namespace Selnevel.elroVo.Binder.Import
 {
     using Convert = System.Convert;
+    using DtTimeoutPostProcessing = Selnevel.elroVo.Writer.FileConvert.DtTimeoutPostProcessing;
     /// <summary>
     /// インポート対象の変換機能を提供するクラスです。
     /// </summary>
@@ -319,7 +320,7 @@ namespace Selnevel.elroVo.Binder.Import
                     //FileFormatException以外の場合は例外を再発生する。
                     var fileFormatException = exceptionInSynchronousThread as FileFormatException;
                     // Only a FileFormatException from the image step becomes a result code
-                    // (FailFileFormatNG). Any other exception raised inside Run is thrown again
+                    // (ERROR_INVALID_FORMAT). Any other exception raised inside Run is thrown again
                     // from here.
                     if (fileFormatException != null) //ファイル形式不正
                     {
@@ -563,7 +564,7 @@ namespace Selnevel.elroVo.Binder.Import
                             result.Result = DtImportResult.FailConvertProcessClose;
                             break;
 
-                        // Error codes not listed above end as FailUnKnown.
+                        // Error codes not listed above end as ERROR_FAILURE.
                         default:
                             //異常発生
                             result.Result = DtImportResult.ERROR_FAILURE;
@@ -676,7 +677,7 @@ namespace Selnevel.elroVo.Binder.Import
                     {
                         CDtDefines.LOGGER.LogErrorException(exception);
                         // Toolkit codes -3, -38 and -10 map to the results below, and any other
-                        // code gives FailUnKnown. The exception is kept in every case.
+                        // code gives ERROR_FAILURE. The exception is kept in every case.
                         if ((int)exception.ErrorCode == -3)
                         {
                             result.Result = DtImportResult.FailUnsupportedEdit;
@@ -700,7 +701,7 @@ namespace Selnevel.elroVo.Binder.Import
                     catch (OutOfMemoryException exception)
                     {
                         // OutOfMemoryException is caught ahead of the general catch so it is not
-                        // turned into FailUnKnown. It is rethrown again by the next layer.
+                        // turned into ERROR_FAILURE. It is rethrown again by the next layer.
                         CDtDefines.LOGGER.LogErrorException(exception);
                         throw;
                     }
@@ -737,7 +738,7 @@ namespace Selnevel.elroVo.Binder.Import
                 catch (OutOfMemoryException)
                 {
                     // Failures outside the toolkit calls, such as creating the temporary folder or
-                    // the CDtEDocFile, become FailUnKnown here. Memory shortage still escapes.
+                    // the CDtEDocFile, become ERROR_FAILURE here. Memory shortage still escapes.
                     throw;
                 }
 
@@ -883,7 +884,7 @@ namespace Selnevel.elroVo.Binder.Import
                             // OutOfMemoryException例外発生で主処理にスロー
                             throw new OutOfMemoryException("CPDFLでメモリ不足が発生しました", exception);
                         }
-                        // Other library errors are rethrown and end as FailUnKnown in the general
+                        // Other library errors are rethrown and end as ERROR_FAILURE in the general
                         // catch below.
                         throw;
                     }
@@ -892,7 +893,7 @@ namespace Selnevel.elroVo.Binder.Import
                         // A missing file here means the exported PDF could not be found, so
                         // FailNotExistsExportFile is set without recording the exception. A
                         // missing binder in Open before this try reaches the outer catch as
-                        // FailNotExistsFileToOperation.
+                        // ERROR_FILE_NOT_FOUND.
                         result.Result = DtImportResult.FailNotExistsExportFile;
                     }
                     finally
@@ -1053,7 +1054,7 @@ namespace Selnevel.elroVo.Binder.Import
                             // authority. With an owner password set, the given password is tried
                             // as the owner password. Without one, the password used depends on the
                             // content flag, and Unknown aborts with IOException, which ends as
-                            // FailUnKnown.
+                            // ERROR_FAILURE.
                             if (encryptOpen.IsOwnerPasswordSetUp() == false)
                             {
                                 string password;
@@ -1143,7 +1144,7 @@ namespace Selnevel.elroVo.Binder.Import
                                 isPasswordSetUp = enc.IsUserPasswordSetUp();
                             }
                             // If either password is set, the source is closed and the import stops
-                            // with FailNotMatchPassword. The catch for CDtImportException below
+                            // with ERROR_OPENED_BYPASSWARDORDERPINTING. The catch for CDtImportException below
                             // picks up that code.
                             if (isPasswordSetUp)
                             {
@@ -1451,7 +1452,7 @@ namespace Selnevel.elroVo.Binder.Import
 
                             // For a library error, the Result comes from the error code and
                             // exceptionHandler is not called. For any other failure, the Result is
-                            // first set to FailUnKnown, and then exceptionHandler may replace it
+                            // first set to ERROR_FAILURE, and then exceptionHandler may replace it
                             // with a more specific code.
                             if (analyzeApiExceptionResult() == false)
                             {
@@ -1815,7 +1816,7 @@ namespace Selnevel.elroVo.Binder.Import
             var result = i_importFile;
 
             // File.Exists is false for a null or missing path, and that gives
-            // FailNotExistsFileToOperation. A readable file leaves Result and Exception untouched.
+            // ERROR_FILE_NOT_FOUND. A readable file leaves Result and Exception untouched.
             if (File.Exists(i_importFile.FilePath))
             {
                 //ファイルアクセス権限チェック
@@ -1946,7 +1947,7 @@ namespace Selnevel.elroVo.Binder.Import
                             m_timeoutEventHandler(timeoutEventArgs);
                             // The choice is read from the event args after the handler returns, so
                             // the handler must set it before returning.
-                            callBackResult.TimeoutPostProcessing = timeoutEventArgs.TimeoutPostProcessing;
+                            callBackResult.TimeoutPostProcessing = (DtTimeoutPostProcessing)timeoutEventArgs.TimeoutPostProcessing;
                             callBackResult.Timeout = 60; // 次回処理待ちの秒数
                         }
                         else

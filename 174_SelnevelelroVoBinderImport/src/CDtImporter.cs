@@ -185,7 +185,7 @@ namespace Selnevel.elroVo.Binder.Import
                 CDtDefines.LOGGER.LogFunctionStart(methodName, "Argument1 = {0} : Argument2 = {1} : Argument3 = {2} : Argument4 = {3}",
                                                    i_importFile, i_fileTemporaryFolder, i_isPageImport, i_isForPrint);
 
-                // ConvertData must be set; Kind None is reported as UnsupportedFormat.
+                // ConvertData must be set; Kind None is reported as ERROR_INVALID_SOURCE_FILE_ID.
                 if (i_importFile.ConvertData.Kind != ConvertFileKind.None)
                 {
                     // 変換ファイルの存在チェック
@@ -621,7 +621,7 @@ namespace Selnevel.elroVo.Binder.Import
                         // The Win32 error must be read right after the failed copy, before another
                         // call can overwrite it. A disk-full code becomes CDtDiskNoSpaceException,
                         // reported below as InsufficientDiskCapacity. Any other code becomes an
-                        // IOException, reported as OtherError.
+                        // IOException, reported as ERROR_FAILURE.
                         if (!CDtWin32ApiUtility.CopyFile(i_insertData.FilePath, filePath, false))
                         {
                             // 失敗時の対応
@@ -654,7 +654,7 @@ namespace Selnevel.elroVo.Binder.Import
                     }
 
                     // ReplaceDocument runs only on Success. When too many pages are excluded the
-                    // document stays as it was, but the OtherError result is still recorded.
+                    // document stays as it was, but the ERROR_FAILURE result is still recorded.
                     if (result == DtImportResult.Success)
                     {
                         m_binderFile.ReplaceDocument(filePath, false);
@@ -667,7 +667,7 @@ namespace Selnevel.elroVo.Binder.Import
                     CDtDefines.LOGGER.LogErrorException(ex);
                     // Out-of-memory from the PDF library is raised as OutOfMemoryException so the
                     // outer catch rethrows it. Every other library error is reported as
-                    // OtherError.
+                    // ERROR_FAILURE.
                     if (CDtPdflUtility.IsOutOfMemoryException(ex))
                     {
                         throw new OutOfMemoryException("CPDFLラッパーでメモリ不足が発生しました", ex);
@@ -1086,7 +1086,7 @@ namespace Selnevel.elroVo.Binder.Import
                     }
 
                     // Unlike the other kinds, AllYes does not attach the original file for IWD;
-                    // only NeedToInport does.
+                    // only Yes does.
                     if (docImportFileResult.Result == DtImportResult.Success)
                     {
                         // オリジナルファイルを取り込む
@@ -1121,7 +1121,7 @@ namespace Selnevel.elroVo.Binder.Import
                 catch (OutOfMemoryException)
                 {
                     // Out-of-memory passes through unlogged at this level. Any other exception
-                    // becomes OtherError.
+                    // becomes ERROR_FAILURE.
                     throw;
                 }
                 catch (Exception ex)
@@ -1411,7 +1411,7 @@ namespace Selnevel.elroVo.Binder.Import
                                 int lastError = Marshal.GetLastWin32Error();
                                 // Disk-full becomes CDtDiskNoSpaceException, reported by the catch
                                 // below as InsufficientDiskCapacity. Any other copy failure is
-                                // reported as OtherError.
+                                // reported as ERROR_FAILURE.
                                 if (CDtWin32ApiUtility.IsDiskFullError(lastError))
                                 {
                                     // ディスク容量不足
@@ -1746,7 +1746,7 @@ namespace Selnevel.elroVo.Binder.Import
                         // 失敗時の対応
                         int lastError = Marshal.GetLastWin32Error();
                         // Disk-full raises CDtDiskNoSpaceException, which the general catch here
-                        // reports as OtherError. Callers turn any failure into
+                        // reports as ERROR_FAILURE. Callers turn any failure into
                         // OriginalFileOverflow or OriginalFileBindError.
                         if (CDtWin32ApiUtility.IsDiskFullError(lastError))
                         {

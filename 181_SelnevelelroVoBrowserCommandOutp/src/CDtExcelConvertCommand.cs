@@ -239,7 +239,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         this.LogicViewModel.Agent.Invoke((UpdateDialogOperationMessageDelegate)this.UpdateDialogOperationMessage);
                     }
                 }
-                else if (DtMakeFileResult.Error.Equals(errorInformation.MakeResult))
+                else if (DtMakeFileResult.ERROR_INPUTFILE.Equals(errorInformation.MakeResult))
                 {
                     // An Error result with per-file entries is not treated as a hard failure.
                     // Unless the first entry is a cancel, it falls through to the per-file error

@@ -323,7 +323,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
                 if (!DtMakeFileResult.Success.Equals(makeResultJpeg.MakeResult))
                 {
-                    if (DtMakeFileResult.ImportError.Equals(makeResultJpeg.MakeResult))
+                    if (DtMakeFileResult.ERROR_INPUTFILE.Equals(makeResultJpeg.MakeResult))
                     {
                         // An ImportError with a non-empty error list is ended here only for
                         // AlreadyDenyEncrypted, and no message is shown. Any other first result
@@ -345,7 +345,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                             return DtResultLoopType.Break;
                         }
                     }
-                    else if (DtMakeFileResult.ConvertCanceled.Equals(makeResultJpeg.MakeResult))
+                    else if (DtMakeFileResult.Cancel.Equals(makeResultJpeg.MakeResult))
                     {
                         // A conversion cancelled inside the maker is reported as Cancel, not
                         // Error.

@@ -245,7 +245,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 }
                 
                 // TrueSuccess skips these branches and goes straight to the error-list check.
-                if (!DtMakeFileResult.TrueSuccess.Equals(result.MakeResult))
+                if (!DtMakeFileResult.Success.Equals(result.MakeResult))
                 {
                     if (DtMakeFileResult.SuccessWithoutViewUpdate.Equals(result.MakeResult))
                     {

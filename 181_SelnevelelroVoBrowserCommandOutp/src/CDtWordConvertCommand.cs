@@ -254,7 +254,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 // An Ok result can still carry error input files, and so can an ErrorSource result
                 // whose first error is not a missing import-temp file. Both fall through to the
                 // error check after this chain.
-                if (DtMakeFileResult.Ok.Equals(makeWordResult.MakeResult))
+                if (DtMakeFileResult.Success.Equals(makeWordResult.MakeResult))
                 {
                     if (this.ProgressDialog is CDtProgressDialog)
                     {
@@ -263,7 +263,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         this.LogicViewModel.Agent.Invoke(new UpdateDialogOperationMessageDelegate(this.UpdateDialogOperationMessage));
                     }
                 }
-                else if (DtMakeFileResult.ErrorSource.Equals(makeWordResult.MakeResult))
+                else if (DtMakeFileResult.ERROR_INPUTFILE.Equals(makeWordResult.MakeResult))
                 {
                     if (errorInputFiles.Count > 0)
                     {

@@ -202,7 +202,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
                         isSelectExportFolder = true;            // 変数DBをエクスポートするか
 
                         break;
-                    case DtOpenIwdEventType.VariableDBError_COMPLETE:
+                    case DtOpenIwdEventType.CDtExportVariableDBComplete:
                         CDtMessageBox.ShowMessageBox(
                             m_Dialog,
                             "MG_ITE_0052",

@@ -364,10 +364,10 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
                 filterType = DtPDFFilterType.Lossless;             //lossless compression
             }
 
-            DtIsImportOriginalFile isImportOriginalFile = DtIsImportOriginalFile.False;
+            DtIsImportOriginalFile isImportOriginalFile = DtIsImportOriginalFile.Default;
             if (i_isImportOriginalFile)
             {
-                isImportOriginalFile = DtIsImportOriginalFile.True;
+                isImportOriginalFile = DtIsImportOriginalFile.Yes;
             }
 
             // Every file gets the same name, so all scanned pages go into the same new chapter.

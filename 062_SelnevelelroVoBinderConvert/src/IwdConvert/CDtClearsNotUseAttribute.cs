@@ -77,7 +77,7 @@ namespace Selnevel.elroVo.Binder.Convert.IwdConvert
             Dictionary<CDtKeyAttributeBase, CDtClearAttributeInformation> listClearNotUesAttributeInfomation = new Dictionary<CDtKeyAttributeBase, CDtClearAttributeInformation>();
 
             // Least margin values
-            CDtkeyAttributeForIntValue cDtkeyAttributeForIntValue = new CDtkeyAttributeForIntValue(Selnevel.elroVo.Binder.Common.DtAttribute.JPARTNERID, System.Convert.ToInt32(Selnevel.elroVo.Binder.Common.DtPaperSize.Disable, CultureInfo.InvariantCulture));
+            CDtkeyAttributeForIntValue cDtkeyAttributeForIntValue = new CDtkeyAttributeForIntValue(Selnevel.elroVo.Binder.Common.DtAttribute.JPARTNERID, System.Convert.ToInt32(Selnevel.elroVo.Binder.Common.DtPaperSize.MatchOriginalSize, CultureInfo.InvariantCulture));
             CDtClearAttributeInformation cDtClearAttributeInformation = new CDtClearAttributeInformation();
             cDtClearAttributeInformation.AddInfomation(Selnevel.elroVo.Binder.Common.DtAttribute.ISLEASTMARGIN, new Rectangle());
             cDtClearAttributeInformation.AddInfomation(Selnevel.elroVo.Binder.Common.DtAttribute.NLEASTVALUENEAR, 0);
@@ -85,64 +85,64 @@ namespace Selnevel.elroVo.Binder.Convert.IwdConvert
             listClearNotUesAttributeInfomation.Add(cDtkeyAttributeForIntValue, cDtClearAttributeInformation);
 
             // Press Print
-            cDtkeyAttributeForIntValue = new CDtkeyAttributeForIntValue(Selnevel.elroVo.Binder.Common.DtAttribute.BOOKLET, System.Convert.ToInt32(Selnevel.elroVo.Binder.Common.DtPrintStyle.PressPrint, CultureInfo.InvariantCulture));
+            cDtkeyAttributeForIntValue = new CDtkeyAttributeForIntValue(Selnevel.elroVo.Binder.Common.DtAttribute.PrintStyle, System.Convert.ToInt32(Selnevel.elroVo.Binder.Common.DtPrintStyle.PressPrint, CultureInfo.InvariantCulture));
             // Press print and pre print clear the same five attributes to the same values.
             cDtClearAttributeInformation = new CDtClearAttributeInformation();
-            cDtClearAttributeInformation.AddInfomation(Selnevel.elroVo.Binder.Common.DtAttribute.NEWTTYPE, Selnevel.elroVo.Binder.Common.DtBookOpening.Disable);
-            cDtClearAttributeInformation.AddInfomation(Selnevel.elroVo.Binder.Common.DtAttribute.CHECKORIMARK, Selnevel.elroVo.Binder.Common.DtBookletType.None);
-            cDtClearAttributeInformation.AddInfomation(Selnevel.elroVo.Binder.Common.DtAttribute.PRINTSIDEOPPOSITESIDE, Selnevel.elroVo.Binder.Common.DtBookletPrintMethod.WithoutDoubling);
-            cDtClearAttributeInformation.AddInfomation(Selnevel.elroVo.Binder.Common.DtAttribute.BOOKLET_IN_SADDLE_STITCH, 0);
-            cDtClearAttributeInformation.AddInfomation(Selnevel.elroVo.Binder.Common.DtAttribute.BOOKLET_IN_SADDLE_STITCH_SHEET_ADJUST, Selnevel.elroVo.Binder.Common.DtBookletManuscriptAdjustment.Disable);
+            cDtClearAttributeInformation.AddInfomation(Selnevel.elroVo.Binder.Common.DtAttribute.BookOpening, Selnevel.elroVo.Binder.Common.DtBookOpening.Dt_BOOK_OPENING_NOT_SPECIFIED);
+            cDtClearAttributeInformation.AddInfomation(Selnevel.elroVo.Binder.Common.DtAttribute.BookletType, Selnevel.elroVo.Binder.Common.DtBookletType.None);
+            cDtClearAttributeInformation.AddInfomation(Selnevel.elroVo.Binder.Common.DtAttribute.BookletPrintMethod, Selnevel.elroVo.Binder.Common.DtBookletPrintMethod.WithoutDoubling);
+            cDtClearAttributeInformation.AddInfomation(Selnevel.elroVo.Binder.Common.DtAttribute.BookletSheetsPerSet, 0);
+            cDtClearAttributeInformation.AddInfomation(Selnevel.elroVo.Binder.Common.DtAttribute.BookletManuscriptAdjustment, Selnevel.elroVo.Binder.Common.DtBookletManuscriptAdjustment.Off);
             listClearNotUesAttributeInfomation.Add(cDtkeyAttributeForIntValue, cDtClearAttributeInformation);
 
             // Pre Print
-            cDtkeyAttributeForIntValue = new CDtkeyAttributeForIntValue(Selnevel.elroVo.Binder.Common.DtAttribute.BOOKLET, System.Convert.ToInt32(Selnevel.elroVo.Binder.Common.DtPrintStyle.PrePrint, CultureInfo.InvariantCulture));
+            cDtkeyAttributeForIntValue = new CDtkeyAttributeForIntValue(Selnevel.elroVo.Binder.Common.DtAttribute.PrintStyle, System.Convert.ToInt32(Selnevel.elroVo.Binder.Common.DtPrintStyle.PrePrint, CultureInfo.InvariantCulture));
             cDtClearAttributeInformation = new CDtClearAttributeInformation();
-            cDtClearAttributeInformation.AddInfomation(Selnevel.elroVo.Binder.Common.DtAttribute.NEWTTYPE, Selnevel.elroVo.Binder.Common.DtBookOpening.Disable);
-            cDtClearAttributeInformation.AddInfomation(Selnevel.elroVo.Binder.Common.DtAttribute.CHECKORIMARK, Selnevel.elroVo.Binder.Common.DtBookletType.None);
-            cDtClearAttributeInformation.AddInfomation(Selnevel.elroVo.Binder.Common.DtAttribute.PRINTSIDEOPPOSITESIDE, Selnevel.elroVo.Binder.Common.DtBookletPrintMethod.WithoutDoubling);
-            cDtClearAttributeInformation.AddInfomation(Selnevel.elroVo.Binder.Common.DtAttribute.BOOKLET_IN_SADDLE_STITCH, 0);
-            cDtClearAttributeInformation.AddInfomation(Selnevel.elroVo.Binder.Common.DtAttribute.BOOKLET_IN_SADDLE_STITCH_SHEET_ADJUST, Selnevel.elroVo.Binder.Common.DtBookletManuscriptAdjustment.Disable);
+            cDtClearAttributeInformation.AddInfomation(Selnevel.elroVo.Binder.Common.DtAttribute.BookOpening, Selnevel.elroVo.Binder.Common.DtBookOpening.Dt_BOOK_OPENING_NOT_SPECIFIED);
+            cDtClearAttributeInformation.AddInfomation(Selnevel.elroVo.Binder.Common.DtAttribute.BookletType, Selnevel.elroVo.Binder.Common.DtBookletType.None);
+            cDtClearAttributeInformation.AddInfomation(Selnevel.elroVo.Binder.Common.DtAttribute.BookletPrintMethod, Selnevel.elroVo.Binder.Common.DtBookletPrintMethod.WithoutDoubling);
+            cDtClearAttributeInformation.AddInfomation(Selnevel.elroVo.Binder.Common.DtAttribute.BookletSheetsPerSet, 0);
+            cDtClearAttributeInformation.AddInfomation(Selnevel.elroVo.Binder.Common.DtAttribute.BookletManuscriptAdjustment, Selnevel.elroVo.Binder.Common.DtBookletManuscriptAdjustment.Off);
             listClearNotUesAttributeInfomation.Add(cDtkeyAttributeForIntValue, cDtClearAttributeInformation);
 
             // Staple is released
             // Disables Staple Position
-            cDtkeyAttributeForIntValue = new CDtkeyAttributeForIntValue(Selnevel.elroVo.Binder.Common.DtAttribute.STAPLE, System.Convert.ToInt32(Selnevel.elroVo.Binder.Common.DtStaple.Disable, CultureInfo.InvariantCulture));
+            cDtkeyAttributeForIntValue = new CDtkeyAttributeForIntValue(Selnevel.elroVo.Binder.Common.DtAttribute.Staple, System.Convert.ToInt32(Selnevel.elroVo.Binder.Common.DtStaple.Off, CultureInfo.InvariantCulture));
             // Simple book mode sets STAPLE to Disable, but this rule is added earlier and does not
             // see that write. That is why the simple book rule clears STAPLEPOSSELECT itself.
             cDtClearAttributeInformation = new CDtClearAttributeInformation();
-            cDtClearAttributeInformation.AddInfomation(Selnevel.elroVo.Binder.Common.DtAttribute.STAPLEPOSSELECT, Selnevel.elroVo.Binder.Common.DtStaplePosition.Disable);
+            cDtClearAttributeInformation.AddInfomation(Selnevel.elroVo.Binder.Common.DtAttribute.StaplePosition, Selnevel.elroVo.Binder.Common.DtStaplePosition.None);
             listClearNotUesAttributeInfomation.Add(cDtkeyAttributeForIntValue, cDtClearAttributeInformation);
 
             // Punch is released
             // Datum Line Clipart Line = 0
-            cDtkeyAttributeForIntValue = new CDtkeyAttributeForIntValue(Selnevel.elroVo.Binder.Common.DtAttribute.HOLEPUNCH, System.Convert.ToInt32(Selnevel.elroVo.Binder.Common.DtHolePunch.Disable, CultureInfo.InvariantCulture));
+            cDtkeyAttributeForIntValue = new CDtkeyAttributeForIntValue(Selnevel.elroVo.Binder.Common.DtAttribute.HolePunch, System.Convert.ToInt32(Selnevel.elroVo.Binder.Common.DtHolePunch.Off, CultureInfo.InvariantCulture));
             cDtClearAttributeInformation = new CDtClearAttributeInformation();
             cDtClearAttributeInformation.AddInfomation(Selnevel.elroVo.Binder.Common.DtAttribute.STRIPTYPE, 0);
             listClearNotUesAttributeInfomation.Add(cDtkeyAttributeForIntValue, cDtClearAttributeInformation);
 
             // Folding is released
             // Disables Folding pattern
-            cDtkeyAttributeForIntValue = new CDtkeyAttributeForIntValue(Selnevel.elroVo.Binder.Common.DtAttribute.FOLDING, System.Convert.ToInt32(Selnevel.elroVo.Binder.Common.DtFolding.Disable, CultureInfo.InvariantCulture));
+            cDtkeyAttributeForIntValue = new CDtkeyAttributeForIntValue(Selnevel.elroVo.Binder.Common.DtAttribute.Folding, System.Convert.ToInt32(Selnevel.elroVo.Binder.Common.DtFolding.Off, CultureInfo.InvariantCulture));
             cDtClearAttributeInformation = new CDtClearAttributeInformation();
-            cDtClearAttributeInformation.AddInfomation(Selnevel.elroVo.Binder.Common.DtAttribute.FOLDLIST, Selnevel.elroVo.Binder.Common.DtFoldPattern.Disable);
+            cDtClearAttributeInformation.AddInfomation(Selnevel.elroVo.Binder.Common.DtAttribute.FoldPattern, Selnevel.elroVo.Binder.Common.DtFoldPattern.None);
             listClearNotUesAttributeInfomation.Add(cDtkeyAttributeForIntValue, cDtClearAttributeInformation);
 
             // When a simple book mode
-            cDtkeyAttributeForIntValue = new CDtkeyAttributeForIntValue(Selnevel.elroVo.Binder.Common.DtAttribute.BOOKLET, System.Convert.ToInt32(Selnevel.elroVo.Binder.Common.DtPrintStyle.SimpleBook, CultureInfo.InvariantCulture));
+            cDtkeyAttributeForIntValue = new CDtkeyAttributeForIntValue(Selnevel.elroVo.Binder.Common.DtAttribute.PrintStyle, System.Convert.ToInt32(Selnevel.elroVo.Binder.Common.DtPrintStyle.Booklet, CultureInfo.InvariantCulture));
             cDtClearAttributeInformation = new CDtClearAttributeInformation();
 
             // Simple book mode: Binding Orientation = Disable
-            cDtClearAttributeInformation.AddInfomation(Selnevel.elroVo.Binder.Common.DtAttribute.BINDPOSITION, Selnevel.elroVo.Binder.Common.DtBindingLocation.Disable);
+            cDtClearAttributeInformation.AddInfomation(Selnevel.elroVo.Binder.Common.DtAttribute.BindingLocation, Selnevel.elroVo.Binder.Common.DtBindingLocation.Disable);
 
             // Simple book mode: Staple = Disable
-            cDtClearAttributeInformation.AddInfomation(Selnevel.elroVo.Binder.Common.DtAttribute.STAPLE, Selnevel.elroVo.Binder.Common.DtStaple.Disable);
+            cDtClearAttributeInformation.AddInfomation(Selnevel.elroVo.Binder.Common.DtAttribute.Staple, Selnevel.elroVo.Binder.Common.DtStaple.Off);
 
             // Simple book mode: Staple Position = Disable
-            cDtClearAttributeInformation.AddInfomation(Selnevel.elroVo.Binder.Common.DtAttribute.STAPLEPOSSELECT, Selnevel.elroVo.Binder.Common.DtStaplePosition.Disable);
+            cDtClearAttributeInformation.AddInfomation(Selnevel.elroVo.Binder.Common.DtAttribute.StaplePosition, Selnevel.elroVo.Binder.Common.DtStaplePosition.None);
 
             // Simple book mode: Punch = Disable
-            cDtClearAttributeInformation.AddInfomation(Selnevel.elroVo.Binder.Common.DtAttribute.HOLEPUNCH, Selnevel.elroVo.Binder.Common.DtHolePunch.Disable);
+            cDtClearAttributeInformation.AddInfomation(Selnevel.elroVo.Binder.Common.DtAttribute.HolePunch, Selnevel.elroVo.Binder.Common.DtHolePunch.Off);
 
             // Simple book mode: Datum Line Clipart Line = No
             cDtClearAttributeInformation.AddInfomation(Selnevel.elroVo.Binder.Common.DtAttribute.STRIPTYPE, 0);
@@ -152,20 +152,20 @@ namespace Selnevel.elroVo.Binder.Convert.IwdConvert
             cDtClearAttributeInformation.AddInfomation(Selnevel.elroVo.Binder.Common.DtAttribute.STRIPPOSITION, 0);
 
             // Simple book mode: Folding = Disable
-            cDtClearAttributeInformation.AddInfomation(Selnevel.elroVo.Binder.Common.DtAttribute.FOLDING, Selnevel.elroVo.Binder.Common.DtFolding.Disable);
+            cDtClearAttributeInformation.AddInfomation(Selnevel.elroVo.Binder.Common.DtAttribute.Folding, Selnevel.elroVo.Binder.Common.DtFolding.Off);
 
             // Simple book mode: Folding pattern = Disable
-            cDtClearAttributeInformation.AddInfomation(Selnevel.elroVo.Binder.Common.DtAttribute.FOLDLIST, Selnevel.elroVo.Binder.Common.DtFoldPattern.Disable);
+            cDtClearAttributeInformation.AddInfomation(Selnevel.elroVo.Binder.Common.DtAttribute.FoldPattern, Selnevel.elroVo.Binder.Common.DtFoldPattern.None);
             listClearNotUesAttributeInfomation.Add(cDtkeyAttributeForIntValue, cDtClearAttributeInformation);
 
             // Booklet print method without doubling
-            cDtkeyAttributeForIntValue = new CDtkeyAttributeForIntValue(Selnevel.elroVo.Binder.Common.DtAttribute.PRINTSIDEOPPOSITESIDE, System.Convert.ToInt32(Selnevel.elroVo.Binder.Common.DtBookletPrintMethod.WithoutDoubling, CultureInfo.InvariantCulture));
+            cDtkeyAttributeForIntValue = new CDtkeyAttributeForIntValue(Selnevel.elroVo.Binder.Common.DtAttribute.BookletPrintMethod, System.Convert.ToInt32(Selnevel.elroVo.Binder.Common.DtBookletPrintMethod.WithoutDoubling, CultureInfo.InvariantCulture));
             // This rule is added last, so it sees the WithoutDoubling value written by the press
             // print and pre print rules.
             cDtClearAttributeInformation = new CDtClearAttributeInformation();
 
             // Booklet in saddle stitch = 0
-            cDtClearAttributeInformation.AddInfomation(Selnevel.elroVo.Binder.Common.DtAttribute.BOOKLET_IN_SADDLE_STITCH, 0);
+            cDtClearAttributeInformation.AddInfomation(Selnevel.elroVo.Binder.Common.DtAttribute.BookletSheetsPerSet, 0);
             listClearNotUesAttributeInfomation.Add(cDtkeyAttributeForIntValue, cDtClearAttributeInformation);
 
             return listClearNotUesAttributeInfomation;

@@ -1626,12 +1626,12 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
                     // 挿入紙
                     if ((isUsedInserter == false) & (bool)m_outputHandler.BinderFile.EditDocument.GetDocumentValue(
-                                                                DtAttribute.BackCover))
+                                                                DtAttribute.InsertedSheet))
                     {
 
                         // 挿入ユニットが利用されているか
                         isUsedInserter = CDtDevice.IsInserter((int)m_outputHandler.BinderFile.EditDocument.GetDocumentValue(
-                                                                                    DtAttribute.BackCoverSource));
+                                                                                    DtAttribute.InsertedSheetSource));
                     }
 
                     // 挿入ユニットが利用されている場合
@@ -1648,7 +1648,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                         {
                             // 挿入設定が入っているかどうかの判定
                             if ((prepress.PrintedPaperType == DtPrintedPaperType.TabPaper)
-                                        || (prepress.PrintedPaperType == DtPrintedPaperType.BackCover))
+                                        || (prepress.PrintedPaperType == DtPrintedPaperType.InsertedSheet))
                             {
                                 // 挿入ユニットが利用されているか
                                 if (CDtDevice.IsInserter(prepress.PaperSource) == true)
@@ -2093,7 +2093,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                     // On Yes, each kind of inserted sheet is turned off only if its configured
                     // source is an inserter. A setting fed from an ordinary tray is kept.
                     bool isConflictInsertedSheet = CDtDevice.IsInserter((int)m_outputHandler.BinderFile.EditDocument.GetDocumentValue(
-                                                                                DtAttribute.BackCoverSource));
+                                                                                DtAttribute.InsertedSheetSource));
                     bool isConflictTabPaper = CDtDevice.IsInserter((int)m_outputHandler.BinderFile.EditDocument.GetDocumentValue(
                                                                                 DtAttribute.TabPaperSource));
 
@@ -2583,7 +2583,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 // even when both flags are false.
                 if (i_isConflictInsertedSheet == true)
                 {
-                    m_printSettingsHandler.SetDocumentValue(DtAttribute.BackCover, false);
+                    m_printSettingsHandler.SetDocumentValue(DtAttribute.InsertedSheet, false);
                 }
 
                 if (i_isConflictTabPaper == true)
@@ -2722,7 +2722,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                     var checkAttribute = new[]{
                         DtAttribute.EntryOutputLimit,
                         DtAttribute.EntryRunLimit,
-                        DtAttribute.BackCover,
+                        DtAttribute.InsertedSheet,
                         DtAttribute.TabPaper
                     };
 

@@ -2,6 +2,7 @@ namespace Selnevel.elroVo.DocumentModel.Common.Import
 {
     /// <summary>
     /// 取込み時のファイル変換がタイムアウトした後の処理(CDtTimeoutEventArgs で呼び出し元が指定)
+    /// 値は Writer.FileConvert.DtTimeoutPostProcessing と同じ(Binder.Import がキャストして変換SDKへ返す)
     /// </summary>
     public enum DtTimeoutPostProcessing
     {

@@ -439,7 +439,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic.AutoExecutionTask
 
                 switch (result.MakeResult)
                 {
-                    case DtMakeFileResult.Complete:
+                    case DtMakeFileResult.Success:
                         status = DtAutoExecutionTaskStatus.Success;
                         break;
                     case DtMakeFileResult.Cancel:

@@ -841,7 +841,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor {
                 // back on even if an exception occurs, whatever the flag was before.
                 m_binderStatusViewModel.CommonStatusViewModel.CanUpdateView = false;
 
-                CDtStampManager stampManager = m_binderStatusViewModel.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.StampManager) as CDtStampManager;
+                CDtStampManager stampManager = m_binderStatusViewModel.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.StampSetting) as CDtStampManager;
 
                 CDtStampItemData item = i_selectedItem;
 
@@ -895,7 +895,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor {
                             }
                             // The whole manager is written back, which also runs
                             // checkApplyPrintSettings and the change notification.
-                            SetDocumentPrintSetting(DtAttribute.StampManager, stampManager);
+                            SetDocumentPrintSetting(DtAttribute.StampSetting, stampManager);
                         }
                     }
                 }

@@ -702,7 +702,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor.Import
                 CDtDefines.Logger.LogLocalFunctionStart(GetType().Name + "." + MethodBase.GetCurrentMethod().Name, "Argument1 = {0}", i_importFile);
 
                 // 原本添付を明示的に設定している場合は原本ファイルを取り込む
-                if (i_importFile.IsImportOriginalFile == DtIsImportOriginalFile.IncludeOriginal)
+                if (i_importFile.IsImportOriginalFile == DtIsImportOriginalFile.Yes)
                 {
                     retValue = true;
                 }
@@ -710,7 +710,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor.Import
                 else if (i_importFile.IsImportOriginalFile == DtIsImportOriginalFile.IncludeAuto)
                 {
                     DtImportFileType orignalFileType = CDtImportFileConverter.GetFileType(i_importFile.FilePath);
-                    if (orignalFileType != DtImportFileType.Pdf)
+                    if (orignalFileType != DtImportFileType.PDF)
                     {
                         retValue = true;
                     }
@@ -969,7 +969,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor.Import
                 // Cancellation overrides any result, including Success.
                 if (m_cancellationTokenSource.IsCancellationRequested)
                 {
-                    importFile.Result = DtImportResult.Canceled;
+                    importFile.Result = DtImportResult.CANCELED;
                 }
 
                 retValue.ImportFile = importFile;
@@ -1030,7 +1030,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor.Import
                 {
                     // Without a TimeoutEventHandler subscriber, a timeout always stops the
                     // conversion.
-                    io_eventArgs.TimeoutPostProcessing = DtTimeoutPostProcessing.Stop;
+                    io_eventArgs.TimeoutPostProcessing = DtTimeoutPostProcessing.Cancel;
                 }
             }
             finally
@@ -1134,7 +1134,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor.Import
                 else
                 {
                     // キャンセル
-                    retValue.SetResult(DtImportResult.Canceled, null);
+                    retValue.SetResult(DtImportResult.CANCELED, null);
                 }
 
                 // 成功ならば完了通知をし、キャンセルならば中止として通知
@@ -1228,7 +1228,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor.Import
                 else
                 {
                     // キャンセル
-                    retValue.SetResult(DtImportResult.Canceled, null);
+                    retValue.SetResult(DtImportResult.CANCELED, null);
                 }
             }
             catch (OutOfMemoryException outOfMmoryException)
@@ -1244,7 +1244,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor.Import
                 {
                     // A failure on an iwd source is reported as AccessIwdFileNotOverwritten. If
                     // the type cannot be read, ImportProcessSystemError stays.
-                    if (DtImportFileType.IwdDocument == CDtImportFileConverter.GetFileType(i_importProcessFile.ImportFile.FilePath))
+                    if (DtImportFileType.IWD == CDtImportFileConverter.GetFileType(i_importProcessFile.ImportFile.FilePath))
                     {
                         result = DtImportResult.AccessIwdFileNotOverwritten;
                     }

@@ -255,7 +255,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor.Import
                 var list = new CDtImportFileList();
                 // Writer imports are never treated as original files and always go into a chapter
                 // with the given name.
-                list.Add(new CDtImportFile(i_filePath, DtIsImportOriginalFile.No, i_chapterName));
+                list.Add(new CDtImportFile(i_filePath, DtIsImportOriginalFile.Default, i_chapterName));
 
                 // Passing true registers the imported file as a temporary file, so it is queued
                 // for deletion after the import.
@@ -341,7 +341,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor.Import
                     DtIsImportOriginalFile isImportOriginalFile = DtIsImportOriginalFile.Yes;
                     if (CDtSystemSettingsManager.IsImportOriginalDocument == false)
                     {
-                        isImportOriginalFile = DtIsImportOriginalFile.No;
+                        isImportOriginalFile = DtIsImportOriginalFile.Default;
                     }
 
                     // The data comes from the processor's already sorted list, not from reading

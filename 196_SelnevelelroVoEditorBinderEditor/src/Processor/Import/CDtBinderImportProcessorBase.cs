@@ -1126,7 +1126,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor.Import
 										// Only Success and Canceled count as non-failures. Every
 										// other result goes into the failure handling.
 										if (errorFile.ImportResult.Result != DtImportResult.Success &&
-											errorFile.ImportResult.Result != DtImportResult.Canceled)
+											errorFile.ImportResult.Result != DtImportResult.CANCELED)
 										{
 											// インポート処理でエラーになったファイル
 											this.ImportManager.AddImportFailedFile(errorFile);

@@ -1221,7 +1221,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
 
                     if (s_cacheDataManager != null)
                     {
-                        CDtStampManager s_manager = s_cacheDataManager.PrintSettings.GetValue(DtAttribute.StampManager) as CDtStampManager;
+                        CDtStampManager s_manager = s_cacheDataManager.PrintSettings.GetValue(DtAttribute.StampSetting) as CDtStampManager;
 
                         if (s_manager != null)
                         {
