@@ -426,7 +426,7 @@ namespace Selnevel.elroVo.DMS.Utility
                 // Error code 243 from the API is absorbed, and Close then returns normally. Any
                 // other code is rethrown. The end log in the finally block runs in both cases.
                 var handlesAsError = true;
-                if (ex.ErrorCode == 243)
+                if ((int)ex.ErrorCode == 243)
                 {
                     handlesAsError = false;
                 }
@@ -506,11 +506,11 @@ namespace Selnevel.elroVo.DMS.Utility
                 // ".IWB" or no extension at all, saves as PDF.
                 if (extension == ".iwb")
                 {
-                    docType = DtDocumentType.IWB;
+                    docType = DtDocumentType.Iwb;
                 }
                 else
                 {
-                    docType = DtDocumentType.PDF;
+                    docType = DtDocumentType.Pdf;
                 }
 
                 lock (this.m_lock)
@@ -577,7 +577,7 @@ namespace Selnevel.elroVo.DMS.Utility
                             return;
                         }
 
-                        pageImage = this.Source.GetFilePageImage(pageIndex, i_zoomValue, out imageWarning);
+                        pageImage = this.Source.GetFilePageImage(pageIndex, i_zoomValue, ref imageWarning);
                     };
                     CDtModelTaskFactory.RunNew(this.Source.TaskScheduler, getPageImage);
                     // The warning is copied to the ref argument only when Source exists. If the
@@ -627,7 +627,7 @@ namespace Selnevel.elroVo.DMS.Utility
                         {
                             // Non-PDF documents always yield null. So does any page for which
                             // ExistOutsideStickyNote returns false.
-                            if (this.Source.DocumentType == DtDocumentType.PDF)
+                            if (this.Source.DocumentType == DtDocumentType.Pdf)
                             {
                                 if (this.Source.ExistOutsideStickyNote(pageIndex))
                                 {
@@ -675,7 +675,7 @@ namespace Selnevel.elroVo.DMS.Utility
                             // This follows the same rules as the image variant: non-PDF documents
                             // and pages without an outside sticky note yield null, and no image is
                             // rendered.
-                            if (this.Source.DocumentType == DtDocumentType.PDF)
+                            if (this.Source.DocumentType == DtDocumentType.Pdf)
                             {
                                 if (this.Source.ExistOutsideStickyNote(pageIndex))
                                 {
@@ -713,7 +713,7 @@ namespace Selnevel.elroVo.DMS.Utility
                     {
                         Action exportPdf = delegate ()
                         {
-                            if (this.Source.DocumentType == DtDocumentType.PDF)
+                            if (this.Source.DocumentType == DtDocumentType.Pdf)
                             {
                                 // Non-PDF documents report false without asking the model.
                                 result = this.Source.ExistOutsideStickyNoteInDocument();
@@ -846,7 +846,7 @@ namespace Selnevel.elroVo.DMS.Utility
                         // Without Read authority, an empty collection is returned instead of the
                         // texts. When OpenState is null this check is skipped and the texts are
                         // read.
-                        if (this.Source.OpenState != null && !this.Source.OpenState.AuthorityState.HasFlag(DtAuthorityState.Read))
+                        if (this.Source.OpenState != null && !this.Source.OpenState.AuthorityState.HasFlag(DtAuthorityState.View))
                         {
                             result = new StringCollection();
                             return;
@@ -893,7 +893,7 @@ namespace Selnevel.elroVo.DMS.Utility
 
                         // This uses the same authority rule as the whole-document list: without
                         // Read, the result is an empty collection, not null.
-                        if (this.Source.OpenState != null && !this.Source.OpenState.AuthorityState.HasFlag(DtAuthorityState.Read))
+                        if (this.Source.OpenState != null && !this.Source.OpenState.AuthorityState.HasFlag(DtAuthorityState.View))
                         {
                             result = new StringCollection();
                             return;

@@ -153,7 +153,12 @@ namespace Selnevel.elroVo.Binder.Common
         /// <summary>
         /// 手動(IWD)
         /// </summary>
-        DtManual = 4
+        DtManual = 4,
+
+        /// <summary>
+        /// ユーザー定義(プリセットから選んだヘッダ・フッタ)
+        /// </summary>
+        Custom = 5
     }
 
     /// <summary>

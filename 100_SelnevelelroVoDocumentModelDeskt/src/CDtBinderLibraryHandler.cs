@@ -1284,7 +1284,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
                 // Only Office mode checks the stored DevMode against the printer. General mode
                 // reports true without asking the device handler.
-                if (GetPrintMode() == DtPrintMode.Office)
+                if (GetPrintMode() == DtPrintMode.DriverMode)
                 {
                     result = m_deviceHandler.CanReadDevMode(i_printerName);
                 }
@@ -1371,7 +1371,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 // the currently named printer's driver are XPS. For example, document XPS and
                 // printer XPS gives false, document XPS and printer non-XPS gives true, and any
                 // non-XPS document gives true.
-                if (GetPrintMode() == DtPrintMode.General)
+                if (GetPrintMode() == DtPrintMode.ApplicationMode)
                 {
                     if (GetDriverType() == DtDeviceDriverType.Xps)
                     {
@@ -1626,7 +1626,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                     // value keeps the current orientation. The value is unboxed with an int cast,
                     // so it must be stored as a boxed int; any other boxed type makes the cast
                     // throw InvalidCastException.
-                    if ((int)m_printSettingsHandler.GetDocumentValue(DtAttribute.AutoPaperOrient) == 0)
+                    if ((int)m_printSettingsHandler.GetDocumentValue(DtAttribute.PaperOrient) == 0)
                     {
                         optimizePaperOrientForImport();
                     }
@@ -1793,7 +1793,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                     // CDtCannotReadTemplateException. Catching that exception here makes an
                     // unreadable template a false result: no print setting or import flag is
                     // changed.
-                    printTemplate = getPrintTemplate(i_printTemplateFileName, DtGetTemplateItemMode.ReadOnly);
+                    printTemplate = getPrintTemplate(i_printTemplateFileName, DtGetTemplateItemMode.Print);
                 }
                 catch (CDtCannotReadTemplateException)
                 {
@@ -2161,7 +2161,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 // 印刷物テンプレ名が指定されている場合、印刷物テンプレを取得する
                 if (!string.IsNullOrEmpty(i_printTemplateName))
                 {
-                    printTemplate = getPrintTemplate(i_printTemplateName, DtGetTemplateItemMode.ReadOnly);
+                    printTemplate = getPrintTemplate(i_printTemplateName, DtGetTemplateItemMode.Print);
                 }
 
                 // True when a print template conflict was resolved. Without a template, null is
@@ -6086,7 +6086,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                             foreach (var pageIndex in editPage)
                             {
                                 var setting = new CDtPageChangeSettings();
-                                setting.Kind = CDtPageChangeSettings.DtKind.VariableFieldUpdate;
+                                setting.Kind = CDtPageChangeSettings.DtKind.Update;
                                 setting.IsVariableFieldEditing = true;
                                 // A variable-field update does not move a page, so the old and new
                                 // index are the same value.

@@ -75,7 +75,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
         /// <summary>
         /// 印刷モードを取得・設定します。
         /// </summary>
-        private DtPrintMode m_printMode = DtPrintMode.On;
+        private DtPrintMode m_printMode = DtPrintMode.None;
 
         /// <summary>
         /// 外装印刷モードを取得します。

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -51,6 +52,23 @@ namespace Selnevel.elroVo.Binder.Common.PrintSettings
         /// 属性IDと選択肢種別の対応(上の表の逆引き)
         /// </summary>
         private static readonly Dictionary<DtAttribute, DtAlternativeKind> s_alternativeKindByAttribute = s_attributeByAlternativeKind.ToDictionary(pair => pair.Value, pair => pair.Key);
+
+        #endregion
+
+        #region 反転型ページレイアウト順序の対応
+
+        /// <summary>
+        /// 反転型のページレイアウト順序と、丸め後のページレイアウト順序の対応
+        /// </summary>
+        /// <remarks>
+        /// 反転型左上から右方向(右上から左方向) → 左上から右方向、
+        /// 反転型左下から右方向(右下から左方向) → 左下から右方向。
+        /// </remarks>
+        private static readonly Dictionary<DtPageLayoutOrder, DtPageLayoutOrder> s_optimizedPageLayoutOrderByReversedOrder = new Dictionary<DtPageLayoutOrder, DtPageLayoutOrder>
+        {
+            { DtPageLayoutOrder.AcrossFromUpperRight, DtPageLayoutOrder.AcrossFromUpperLeft },
+            { DtPageLayoutOrder.LeftFromLowerRight, DtPageLayoutOrder.RightFromLowerLeft },
+        };
 
         #endregion
 
@@ -152,6 +170,121 @@ namespace Selnevel.elroVo.Binder.Common.PrintSettings
             string filePath = CIwAppEnvironment.GetCommonAppDataPath("BinderLib", LocaleType.Neutral) + "\\DefaultPrintSettings.xml";
 
             return CDtPrintSettingsConverter.FromXmlFile(filePath);
+        }
+
+        /// <summary>
+        /// 印刷テンプレート適用時に設定しないスキップ項目を取得する
+        /// </summary>
+        /// <remarks>
+        /// 見開き印刷(製本)ではない印刷テンプレートは見開き印刷の設定を登録していないため、
+        /// 製本印刷でのみ有効な属性はスキップ項目とし、文書の元々の設定を引き継ぐ。
+        /// </remarks>
+        /// <param name="i_printSettings">印刷テンプレートの印刷設定</param>
+        /// <returns>スキップ項目の属性ID</returns>
+        public static ReadOnlyCollection<DtAttribute> GetSkipTemplateSettings(IDtPrintSettings i_printSettings)
+        {
+            if (i_printSettings == null)
+            {
+                throw new ArgumentNullException("i_printSettings");
+            }
+
+            var result = new List<DtAttribute>();
+            object printStyle = i_printSettings.GetValue(DtAttribute.PrintStyle);
+            if (printStyle == null || (DtPrintStyle)printStyle != DtPrintStyle.Booklet)
+            {
+                foreach (DtAttribute attribute in i_printSettings.GetAttributeList())
+                {
+                    DtAttributeProperty property;
+                    if (CDtAttributeInformation.TryGetAttributeProperty(DtAttributeTarget.Document, attribute, out property)
+                        && (property & DtAttributeProperty.ValidBooklet) == DtAttributeProperty.ValidBooklet)
+                    {
+                        result.Add(attribute);
+                    }
+                }
+            }
+            return result.AsReadOnly();
+        }
+
+        /// <summary>
+        /// 印刷テンプレートの印刷設定比較処理対象外の属性を取得する
+        /// </summary>
+        /// <remarks>
+        /// プリセット印刷テンプレート、または用紙サイズのカテゴリIDが0の印刷テンプレートは、
+        /// 適用後に用紙方向を最適化し直すため、用紙方向を比較しない。
+        /// </remarks>
+        /// <param name="i_templatePrintSettings">印刷テンプレートの印刷設定</param>
+        /// <param name="i_isPresetTemplate">プリセット印刷テンプレートであることを示すフラグ</param>
+        /// <returns>比較処理対象外の属性ID</returns>
+        public static ReadOnlyCollection<DtAttribute> GetIgnoreCompareTemplateSettings(IDtPrintSettings i_templatePrintSettings, bool i_isPresetTemplate)
+        {
+            if (i_templatePrintSettings == null)
+            {
+                throw new ArgumentNullException("i_templatePrintSettings");
+            }
+
+            var result = new List<DtAttribute>();
+            object paperSize = i_templatePrintSettings.GetValue(DtAttribute.PaperSize);
+            if (i_isPresetTemplate || (paperSize != null && (int)paperSize == 0))
+            {
+                result.Add(DtAttribute.PaperOrient);
+            }
+            return result.AsReadOnly();
+        }
+
+        /// <summary>
+        /// 印刷テンプレートの印刷設定を適用できるかを判定する
+        /// </summary>
+        /// <remarks>
+        /// 比較処理対象外・スキップ項目以外の属性で、競合解消により値が変わったものが無ければ適用できる。
+        /// </remarks>
+        /// <param name="i_templatePrintSettings">印刷テンプレートの印刷設定</param>
+        /// <param name="i_conflictResult">印刷テンプレートの競合解消結果</param>
+        /// <param name="i_isPresetTemplate">プリセット印刷テンプレートであることを示すフラグ</param>
+        /// <returns>true:適用できる false:適用できない設定がある</returns>
+        public static bool CanApplyTemplateSettings(IDtPrintSettings i_templatePrintSettings, CDtConflictResultSet.CDtPrintSettingsConflictResult i_conflictResult, bool i_isPresetTemplate)
+        {
+            if (i_conflictResult == null)
+            {
+                throw new ArgumentNullException("i_conflictResult");
+            }
+
+            ReadOnlyCollection<DtAttribute> ignoreAttributes = GetIgnoreCompareTemplateSettings(i_templatePrintSettings, i_isPresetTemplate);
+            ReadOnlyCollection<DtAttribute> skipAttributes = GetSkipTemplateSettings(i_templatePrintSettings);
+            foreach (CDtConflictResultSet.CDtAttributeConflictResult attributeResult in i_conflictResult.ConflictResultSet)
+            {
+                if (!ignoreAttributes.Contains(attributeResult.AttributeID)
+                    && !skipAttributes.Contains(attributeResult.AttributeID)
+                    && attributeResult.IsChangedValue)
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// ページレイアウト順序を丸める
+        /// </summary>
+        /// <remarks>
+        /// ページレイアウトが行(列指定)、用紙方向が縦または横、印刷スタイルが片面または見開き(製本)の場合、
+        /// 反転型左上から右方向を左上から右方向に、反転型左下から右方向を左下から右方向に変換する。
+        /// </remarks>
+        /// <param name="i_paperOrient">用紙方向</param>
+        /// <param name="i_printStyle">印刷スタイル</param>
+        /// <param name="i_pageLayout">ページレイアウト</param>
+        /// <param name="i_pageLayoutOrder">ページレイアウト順序</param>
+        /// <returns>丸めたページレイアウト順序。変換しない場合は null</returns>
+        public static DtPageLayoutOrder? OptimizePageLayoutOrder(DtPaperOrient i_paperOrient, DtPrintStyle i_printStyle, DtPageLayout i_pageLayout, DtPageLayoutOrder i_pageLayoutOrder)
+        {
+            DtPageLayoutOrder optimizedOrder;
+            if (i_pageLayout == DtPageLayout.RowColumn
+                && (i_paperOrient == DtPaperOrient.Portrait || i_paperOrient == DtPaperOrient.Landscape)
+                && (i_printStyle == DtPrintStyle.OneSide || i_printStyle == DtPrintStyle.Booklet)
+                && s_optimizedPageLayoutOrderByReversedOrder.TryGetValue(i_pageLayoutOrder, out optimizedOrder))
+            {
+                return optimizedOrder;
+            }
+            return null;
         }
 
         /// <summary>

@@ -323,13 +323,13 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 // The document's SelectableStamp value is cast to CDtStampManager. Any other type
                 // throws InvalidCastException. A null value passes the cast, but the loop below
                 // then throws NullReferenceException.
-                CDtStampManager l_documentStampManagerTmp = (CDtStampManager)this.m_printSettingsHandler.GetDocumentValue(DtAttribute.SelectableStamp);
+                CDtStampManager l_documentStampManagerTmp = (CDtStampManager)this.m_printSettingsHandler.GetDocumentValue(DtAttribute.StampSetting);
                 List<CDtStampData> l_UseStampList = new List<CDtStampData>(); //document_StampManagerの中で有効になっているスタンプリスト
                 // Only registered stamps whose State is NonSelectable are kept. Stamps in every
                 // other state are dropped from this list.
                 foreach (var item in l_documentStampManager.StampList)
                 {
-                    if (item.State == DtStampState.NonSelectable)
+                    if (item.State == DtStampState.Valid)
                     {
                         l_UseStampList.Add(item);
                     }
@@ -630,14 +630,12 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
                 // ヘッダーフッターに関する設定から選択肢を取得
                 foreach (string data in new List<string>() { 
-                    CDtHeaderFooterUtility.ToText( DtHeaderFooterMacroFormat.DocumentPageNumber ), // ドキュメントページ
-                    CDtHeaderFooterUtility.ToText( DtHeaderFooterMacroFormat.DocumentTotalPage ),       // ドキュメント総ページ
-                    CDtHeaderFooterUtility.ToText( DtHeaderFooterMacroFormat.ChapterPageNumber ),  // チャプターページ
-                    CDtHeaderFooterUtility.ToText( DtHeaderFooterMacroFormat.ChapterTotalPage ),        // チャプター総ページ
-                    CDtHeaderFooterUtility.ToText( DtHeaderFooterMacroFormat.FilePageNumber ),     // ファイルページ
-                    CDtHeaderFooterUtility.ToText( DtHeaderFooterMacroFormat.FileTotalPage ),           // ファイル総ページ
-                    CDtHeaderFooterUtility.ToText( DtHeaderFooterMacroFormat.FileName ),                // ファイル名
-                    CDtHeaderFooterUtility.ToText( DtHeaderFooterMacroFormat.FolderName ),              // フォルダ名
+                    CDtHeaderFooterUtility.ToText( DtHeaderFooterMacroFormat.PageNo ),
+                    CDtHeaderFooterUtility.ToText( DtHeaderFooterMacroFormat.PageNoWithHyphen ),
+                    CDtHeaderFooterUtility.ToText( DtHeaderFooterMacroFormat.PageNoAndTotalPages ),
+                    CDtHeaderFooterUtility.ToText( DtHeaderFooterMacroFormat.ChapterNoAndPageNoInChapter ),
+                    CDtHeaderFooterUtility.ToText( DtHeaderFooterMacroFormat.ChapterNameAndPageNoInChapter ),
+                    CDtHeaderFooterUtility.ToText( DtHeaderFooterMacroFormat.DocumentName ),
                     CDtHeaderFooterUtility.ToText( DtHeaderFooterMacroFormat.ChapterName ),             // チャプター名
                     DateTime.Now.ToShortDateString(),   // 短い日付書式
                     DateTime.Now.ToLongDateString(),    // 長い日付書式

@@ -157,7 +157,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 {
                     // Yes and Success both mean the file produced materials. Any other result
                     // drops the binder.
-                    case DtOpenIwdResult.Yes:
+                    case DtOpenIwdResult.ConvertAndOpened:
                     case DtOpenIwdResult.Success:
                         materialsExist = true;
                         break;

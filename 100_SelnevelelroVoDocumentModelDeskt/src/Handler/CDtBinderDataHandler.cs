@@ -998,7 +998,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                     previewCreator.PrepressCreator = prepressCreator;
                     previewCreator.BinderFile = _binderFile;
                     previewCreator.PageDrawingResolution = THUMBNAIL_IMAGE_RESOLUTION;
-                    previewCreator.Smooth = DtImageSmoothing.THUMBNAIL;                 // サムネイル用のスムージングを設定
+                    previewCreator.Smooth = DtImageSmoothing.imagingSmoothingModeHighQualityBilinear;                 // サムネイル用のスムージングを設定
                     
                     // The first page is rendered at resolution 144 into 256x256 bounds. The
                     // smaller sizes are all scaled down from this one image.

@@ -1071,7 +1071,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                     if (m_isAutoPaperOrientPrintTemplate.HasValue && m_isAutoPaperOrientPrintTemplate == false)
                     {
                         // 自動用紙方向補正なしの場合は「原稿タイプ=テキスト」のときだけ通知を受け付ける
-                        if ((int)m_printSettingsHandler.GetDocumentValue(DtAttribute.PageProperty_ManuscriptType) == (int)DtManuscriptType.Text)
+                        if ((int)m_printSettingsHandler.GetDocumentValue(DtAttribute.PaperOrient) == (int)DtPaperOrient.None)
                         {
                             m_isReceivedPaperOrientOptimization = true;
                         }

@@ -158,7 +158,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                     var chapter = editDocument.GetChapter(chapterIndex) as CDtChapter;
                     bool isVisibilityOfTOHead = (chapter.ContentsVisibility == DtContentsVisibility.Visible);
                     visibilityOfTableOfContentsHead.Add(isVisibilityOfTOHead);
-                    if (chapter.ChapterContentsType == DtChapterContentsType.NewChapter)
+                    if (chapter.ChapterContentsType == DtChapterContentsType.StandardContents)
                     {
                         //目次の追加予定である章
                         contentChapterIndex = chapterIndex;
@@ -169,7 +169,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 contentsInformation.SetVisibilityChapters(visibilityOfTableOfContentsHead);
                 // Convert.ToBoolean with the invariant culture also accepts a stored "True" or
                 // "False" string.
-                bool pageCountPrint = Convert.ToBoolean(editDocument.GetDocumentValue(DtAttribute.PageCountPrint), CultureInfo.InvariantCulture);
+                bool pageCountPrint = Convert.ToBoolean(editDocument.GetDocumentValue(DtAttribute.HeaderFooterLayoutedPage), CultureInfo.InvariantCulture);
 
                 // Null means there is no common value. Both stay null when page counts are not
                 // printed or no chapter is of type NewChapter.
@@ -274,7 +274,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 // ID 0 falls back to the default paper size. A mixed-paper ID is first mapped to a
                 // fixed size for the contents component and then looked up on the current device.
                 // Any other ID uses the document's original paper size.
-                int usePaperID = (int)editDocument.GetDocumentValue(DtAttribute.UsedPaperID);
+                int usePaperID = (int)editDocument.GetDocumentValue(DtAttribute.PaperSize);
                 if (0 == usePaperID)
                 {
                     // デフォルトサイズを割り当てる
@@ -283,14 +283,14 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 else if (CDtMixedPaperInformation.IsMixedPaper(usePaperID))
                 {
                     // 任意設定用紙なら原寸法サイズをもとめる
-                    int convertedPaperId = CDtConflictUtility.GetFixedPaperSizeID(m_binderFile.CurrentDevice, usePaperID, DtComponentMixedPaper.Contents);
+                    int convertedPaperId = CDtConflictUtility.GetFixedPaperSizeID(m_binderFile.CurrentDevice, usePaperID, DtComponentMixedPaper.SmallPaper);
                     var outerPaperSize = m_binderFile.CurrentDevice.GetMatchingPaperSize(convertedPaperId);
                     orgPaperSize = new Size(outerPaperSize.Value.Width, outerPaperSize.Value.Height);
                 }
                 else
                 {
                     // 印刷物サイズを割り当てる
-                    orgPaperSize = new Size((int)editDocument.GetDocumentValue(DtAttribute.OrgPaperWidth), (int)editDocument.GetDocumentValue(DtAttribute.OrgPaperHeight));
+                    orgPaperSize = new Size((int)editDocument.GetDocumentValue(DtAttribute.PaperWidth), (int)editDocument.GetDocumentValue(DtAttribute.PaperHeight));
                 }
 
                 // 目次ページ用紙サイズチェック
@@ -480,7 +480,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                     var chapter = editDocument.GetChapter(chapterIndex) as CDtChapter;
                     // Only the first chapter of type NewChapter receives the contents. If that
                     // chapter has no pages, the list stays empty and the method throws below.
-                    if (chapter.ChapterContentsType == DtChapterContentsType.NewChapter)
+                    if (chapter.ChapterContentsType == DtChapterContentsType.StandardContents)
                     {
                         int chapterPageCount = chapter.Pages.Count;
                         if (chapterPageCount <= 0)
@@ -563,7 +563,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
                 // Header and footer settings change only when the document prints page counts, the
                 // same condition under which GetContentsInformation reads them.
-                if ((bool)editDocument.GetDocumentValue(DtAttribute.PageCountPrint))
+                if ((bool)editDocument.GetDocumentValue(DtAttribute.HeaderFooterLayoutedPage))
                 {
                     // 目次があったらヘッダー/フッタの設定を変更する
                     int chapterCount = editDocument.GetChapterCount();
@@ -573,7 +573,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
                         // Every path inside this block leaves the loop, so only the first chapter
                         // of type NewChapter is changed.
-                        if (chapter.ChapterContentsType == DtChapterContentsType.NewChapter)
+                        if (chapter.ChapterContentsType == DtChapterContentsType.StandardContents)
                         {
                             bool locked = false;
                             object header = m_printSettingsHandler.GetChapterValue(chapterIndex, DtAttribute.IsHeaderLayoutedPage);

@@ -646,7 +646,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 }
 
                 //PrintMode＝Bindかつ、ブックレットが利用可能
-                if (this.m_printSettingsHandler.GetPrintMode() == DtPrintMode.BIND &&
+                if (this.m_printSettingsHandler.GetPrintMode() == DtPrintMode.ApplicationMode &&
                     this.m_binderFile.CurrentDevice.IsAvailableDeviceCapability(DtDeviceCapability.BookletPrint))
                 {
                     //PrintStyleがブックレットの場合
@@ -656,14 +656,14 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                         // report different maxima for plain, 2-in-1 and user-defined booklets.
                         switch ((DtBookletType)(this.m_printSettingsHandler.GetDocumentValue(DtAttribute.BookletType)))
                         {
-                            case DtBookletType.BOOKLET:
-                                returnValue = this.m_binderFile.CurrentDevice.GetMaxFoldingNumber(DtBookletDivideSetting.FOLD_UNIT);
+                            case DtBookletType.SaddleStitch:
+                                returnValue = this.m_binderFile.CurrentDevice.GetMaxFoldingNumber(DtBookletDivideSetting.SaddleStech);
                                 break;
-                            case DtBookletType.TWO_IN_ONE_BOOKLET:
-                                returnValue = this.m_binderFile.CurrentDevice.GetMaxFoldingNumber(DtBookletDivideSetting.TWO_IN_ONE_FOLD_UNIT);
+                            case DtBookletType.Fold:
+                                returnValue = this.m_binderFile.CurrentDevice.GetMaxFoldingNumber(DtBookletDivideSetting.Fole);
                                 break;
-                            case DtBookletType.USER_DEFINED:
-                                returnValue = this.m_binderFile.CurrentDevice.GetMaxFoldingNumber(DtBookletDivideSetting.USER_DEFINED_FOLD_UNIT);
+                            case DtBookletType.None:
+                                returnValue = this.m_binderFile.CurrentDevice.GetMaxFoldingNumber(DtBookletDivideSetting.None);
                                 break;
                             default:
                                 break;

@@ -308,10 +308,10 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 DtPrintMode printerKind = _binderFile.GetPrintMode();
 
                 // 書込み禁止取得
-                bool bookBinding = (bool)_binderFile.EditDocument.GetDocumentValue(DtAttribute.BookBinding);
-                bool printStart = (bool)_binderFile.EditDocument.GetDocumentValue(DtAttribute.TopPageScratch);
-                bool printEnd = (bool)_binderFile.EditDocument.GetDocumentValue(DtAttribute.LastPageScratch);
-                bool outputExclude = (bool)_binderFile.EditDocument.GetDocumentValue(DtAttribute.PageScratch);
+                bool bookBinding = (bool)_binderFile.EditDocument.GetDocumentValue(DtAttribute.TabPaper);
+                bool printStart = (bool)_binderFile.EditDocument.GetDocumentValue(DtAttribute.FrontCover);
+                bool printEnd = (bool)_binderFile.EditDocument.GetDocumentValue(DtAttribute.BackCover);
+                bool outputExclude = (bool)_binderFile.EditDocument.GetDocumentValue(DtAttribute.InsertedSheet);
                 // This is true if any one of the four flags is set. Each value is unboxed from
                 // object, so a value that is not bool throws InvalidCastException.
                 bool scratchEnabled = (bool)(bookBinding || printStart || printEnd || outputExclude);
@@ -323,7 +323,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 {
                     DtStaple staple = (DtStaple)_binderFile.EditDocument.GetDocumentValue(DtAttribute.Staple);
 
-                    if (printerKind != DtPrintMode.Server && (printStyle == DtPrintStyle.Unsorted || scratchEnabled || staple == DtStaple.Off))
+                    if (printerKind != DtPrintMode.DriverMode && (printStyle == DtPrintStyle.Booklet || scratchEnabled || staple == DtStaple.Off))
                     {
                         // 不可
                         result = false;
@@ -335,7 +335,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 }
                 else
                 {
-                    if (printerKind == DtPrintMode.Server || (printStyle != DtPrintStyle.Unsorted && !scratchEnabled))
+                    if (printerKind == DtPrintMode.DriverMode || (printStyle != DtPrintStyle.Booklet && !scratchEnabled))
                     {
                         result = true;
                     }
@@ -376,7 +376,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
                 // Unlike page ranges, chapter ranges ignore scratch flags and stapling, and the
                 // rule is the same for every mode except None.
-                if (printerKind == DtPrintMode.Server || printStyle != DtPrintStyle.Unsorted)
+                if (printerKind == DtPrintMode.DriverMode || printStyle != DtPrintStyle.Booklet)
                 {
                     result = true;
                 }

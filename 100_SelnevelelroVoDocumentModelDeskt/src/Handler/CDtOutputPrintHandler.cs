@@ -747,7 +747,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 if (((DtScaleAccordingPrintArea)m_printSettingsHandler.GetDocumentValue(DtAttribute.ScaleAccordingPrintArea)
                             == DtScaleAccordingPrintArea.FitPrintArea)
                     && ((DtPrintAreaType)m_printSettingsHandler.GetDocumentValue(DtAttribute.PrintAreaType)
-                            == DtPrintAreaType.ExcludeOutsideRear))
+                            == DtPrintAreaType.DevicePrintableArea))
                 {
                     isFitPrintableArea = true;
                 }
@@ -1179,7 +1179,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
             // over the limit.
             if (m_outputHandler.BinderFile != null)
             {
-                maxCount = m_outputHandler.BinderFile.CurrentDevice.GetMaxFoldingNumber(DtBookletDivideSetting.PaperClip);
+                maxCount = m_outputHandler.BinderFile.CurrentDevice.GetMaxFoldingNumber(DtBookletDivideSetting.SaddleStech);
             }
 
             // 出力用紙数の判定
@@ -1223,7 +1223,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
             if (isManuscriptPrint == true)
             {
                 if ((DtChapterEnd)m_printSettingsHandler.GetDocumentValue(DtAttribute.ChapterEnd)
-                        != DtChapterEnd.IndividualPage)
+                        != DtChapterEnd.No)
                 {
                     isManuscriptPrint = false;
                 }
@@ -1232,7 +1232,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
             // ビーチング効果、階段効果、ひし形効果を設定している場合は折丁印刷は行わない。
             if (isManuscriptPrint == true)
             {
-                if ((bool)m_printSettingsHandler.GetDocumentValue(DtAttribute.BeachEffect) == true)
+                if ((bool)m_printSettingsHandler.GetDocumentValue(DtAttribute.Stamp) == true)
                 {
                     isManuscriptPrint = false;
                 }
@@ -1240,7 +1240,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
             if (isManuscriptPrint == true)
             {
-                if ((bool)m_printSettingsHandler.GetDocumentValue(DtAttribute.StepEffect) == true)
+                if ((bool)m_printSettingsHandler.GetDocumentValue(DtAttribute.HeaderFooterLayoutedPage) == true)
                 {
                     isManuscriptPrint = false;
                 }
@@ -1248,7 +1248,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
             if (isManuscriptPrint == true)
             {
-                if ((bool)m_printSettingsHandler.GetDocumentValue(DtAttribute.DiamondEffect) == true)
+                if ((bool)m_printSettingsHandler.GetDocumentValue(DtAttribute.HeaderFooterDocumentPage) == true)
                 {
                     isManuscriptPrint = false;
                 }
@@ -1928,21 +1928,21 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
             CDtOutputSettingEventArgs io_outputSettingsEventArgs)
         {
             // Saddle printing is never checked against the eco staple limit.
-            if ((DtPrintStyle)m_printSettingsHandler.GetDocumentValue(DtAttribute.PrintStyle) != DtPrintStyle.Saddle)
+            if ((DtPrintStyle)m_printSettingsHandler.GetDocumentValue(DtAttribute.PrintStyle) != DtPrintStyle.Booklet)
             {
                 // ステープル設定
                 DtStaple stapleSetting = (DtStaple)m_printSettingsHandler.GetDocumentValue(DtAttribute.Staple);
-                if ((stapleSetting == DtStaple.Eco1) || (stapleSetting == DtStaple.Eco12))
+                if ((stapleSetting == DtStaple.EcoCollectAllPages) || (stapleSetting == DtStaple.EcoCollectSamePage))
                 {
                     // 枚数の取得
                     int iPaperCount = 0;
                     // Eco1 compares the number of sheets in the print target. Eco12 compares the
                     // number of copies.
-                    if (stapleSetting == DtStaple.Eco1)
+                    if (stapleSetting == DtStaple.EcoCollectAllPages)
                     {
                         iPaperCount = CDtPrepressAnalyzer.GetPrintTargetPaperCount(this.m_printPrepressList);
                     }
-                    else if (stapleSetting == DtStaple.Eco12)
+                    else if (stapleSetting == DtStaple.EcoCollectSamePage)
                     {
                         iPaperCount = i_copies;
                     }
@@ -1999,7 +1999,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
         {
             // ステープル設定
             object stapleSetting = m_outputHandler.BinderFile.EditDocument.GetDocumentValue(DtAttribute.Staple);
-            if ((stapleSetting != null) && ((DtStaple)stapleSetting == DtStaple.Multi))
+            if ((stapleSetting != null) && ((DtStaple)stapleSetting == DtStaple.CollectEveryChapter))
             {
                 // Multi-Binder設定値の変更が必要な場合
                 if (this.isMultiBinderWithinMaxRange() == false)
@@ -2193,7 +2193,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 if (this.m_outputHandler.BinderFile.GetPrintMode() == DtPrintMode.ApplicationMode)
                 {
                     // ①印刷対象の印刷単位ごとのページ塊の集積数を抽出する
-                    DtSubsetStapleState previous = DtSubsetStapleState.Mix;
+                    DtSubsetStapleState previous = DtSubsetStapleState.Staple;
                     // This counts runs of subset-staple states in prepress order. The first
                     // prepress starts the count at 1. Down never adds a run and never updates
                     // previous. Mix always adds one. Any other state adds one only when it differs
@@ -2218,9 +2218,9 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
                             // １．集積不可でない場合は前の集積状態が違うときのみ繰り上げる
                             // ２．集積状態が混合の場合は前集積の状態がなんであっても繰り上げる
-                            if (current != DtSubsetStapleState.Down)
+                            if (current != DtSubsetStapleState.Continue)
                             {
-                                if ((current == DtSubsetStapleState.Mix) || (previous != current))
+                                if ((current == DtSubsetStapleState.Staple) || (previous != current))
                                 {
                                     isAddCount = true;
                                 }
@@ -2276,7 +2276,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                     // デバイスがジョブ単位の部数指定に対応していない場合は確認する
                     DtStaple stapleSetting = (DtStaple)m_printSettingsHandler.GetDocumentValue(DtAttribute.Staple);
                     bool isEntryTabSheetAdd = (bool)m_printSettingsHandler.GetDocumentValue(DtAttribute.TabPaper);
-                    if ((stapleSetting == DtStaple.Multi) && isEntryTabSheetAdd && (!m_outputHandler.BinderFile.CurrentDevice.IsAvailableJobCopiesJobOnly()))
+                    if ((stapleSetting == DtStaple.CollectEveryChapter) && isEntryTabSheetAdd && (!m_outputHandler.BinderFile.CurrentDevice.IsAvailableJobCopiesJobOnly()))
                     {
                         io_outputSettingsEventArgs.OutputSettingType = DtOutputSettingType.OutPutConfirmWithDocStaple;
                         i_checkOutputSettingsMethod(this, io_outputSettingsEventArgs);
@@ -2339,7 +2339,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                     object printStyle = m_outputHandler.BinderFile.EditDocument.GetDocumentValue(DtAttribute.PrintStyle);
                     if (printStyle != null)
                     {
-                        bDoNextProcess = ((DtPrintStyle)printStyle == DtPrintStyle.Saddle);
+                        bDoNextProcess = ((DtPrintStyle)printStyle == DtPrintStyle.Booklet);
                     }
                     else
                     {
@@ -2412,7 +2412,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                         // For mixed paper, the fixed size ID is paired with the document width and
                         // height, and the name is left empty.
                         int fixedPaperSizeID = CDtMixedPaperInformation.GetFixedPaperSizeID(
-                                                    paperSizeValue, DtComponentMixedPaper.Combined);
+                                                    paperSizeValue, DtComponentMixedPaper.SmallPaper);
                         int height = Convert.ToInt32(m_outputHandler.BinderFile.EditDocument.GetDocumentValue(DtAttribute.PaperHeight), CultureInfo.InvariantCulture);
                         int width = Convert.ToInt32(m_outputHandler.BinderFile.EditDocument.GetDocumentValue(DtAttribute.PaperWidth), CultureInfo.InvariantCulture);
 
@@ -2664,7 +2664,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
             if (bookletType != null)
             {
                 // Only the Quarter booklet type counts, and a missing value gives false.
-                result = ((DtBookletType)(bookletType) == DtBookletType.Quarter);
+                result = ((DtBookletType)(bookletType) == DtBookletType.SaddleStitch);
             }
             else
             {
@@ -2720,8 +2720,8 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 {
                     // 1.文書の設定をチェックし、有効が一つでもあれば「限定実施する」と判定する
                     var checkAttribute = new[]{
-                        DtAttribute.EntryOutputLimit,
-                        DtAttribute.EntryRunLimit,
+                        DtAttribute.FrontCover,
+                        DtAttribute.BackCover,
                         DtAttribute.InsertedSheet,
                         DtAttribute.TabPaper
                     };
@@ -2746,7 +2746,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                         for (int i = 0; i < m_outputHandler.BinderFile.EditDocument.GetChapterCount(); i++)
                         {
                             object chapterPrintStyle = m_outputHandler.BinderFile.EditDocument.GetChapterValue(i, DtAttribute.PrintStyle);
-                            object chapterNewPartInserter = m_outputHandler.BinderFile.EditDocument.GetChapterValue(i, DtAttribute.NewPartInserter);
+                            object chapterNewPartInserter = m_outputHandler.BinderFile.EditDocument.GetChapterValue(i, DtAttribute.InsertedSheet);
 
                             // Any chapter value for print style or new-part inserter counts,
                             // whatever it is; only its presence matters.
@@ -2766,7 +2766,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                         // Page indices run over the whole document, not per chapter.
                         for (int i = 0; i < m_outputHandler.BinderFile.EditDocument.GetTotalPageCount(); i++)
                         {
-                            object pageNewPartInserter = m_outputHandler.BinderFile.EditDocument.GetPageValue(i, DtAttribute.NewPartInserter);
+                            object pageNewPartInserter = m_outputHandler.BinderFile.EditDocument.GetPageValue(i, DtAttribute.InsertedSheet);
 
                             if (pageNewPartInserter != null)
                             {
@@ -2833,7 +2833,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                         bool isSetAnnotationOffsetPaperAdjust = false;
                         // The flag records only whether the page settings contain the attribute,
                         // not what its value is.
-                        if (m_outputHandler.BinderFile.EditDocument.GetPagePrintSettings(pageIndex).IsExistAttribute(DtAttribute.PageChapterAnnotationOffsetAdjSizSwitch))
+                        if (m_outputHandler.BinderFile.EditDocument.GetPagePrintSettings(pageIndex).IsExistAttribute(DtAttribute.ManuscriptArrangeOffset))
                         {
                             isSetAnnotationOffsetPaperAdjust = true;
                         }
@@ -2864,9 +2864,9 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 if (isResult == true)
                 {
                     // 枚数を取得する
-                    int docCount = (int)m_outputHandler.BinderFile.EditDocument.GetDocumentValue(DtAttribute.MergeNumberOfOrient);
+                    int docCount = (int)m_outputHandler.BinderFile.EditDocument.GetDocumentValue(DtAttribute.ManuscriptScaleRate);
                     DtManuscriptAdjustment docArrange =
-                       (DtManuscriptAdjustment)m_outputHandler.BinderFile.EditDocument.GetDocumentValue(DtAttribute.AnnotionSizAdjMask);
+                       (DtManuscriptAdjustment)m_outputHandler.BinderFile.EditDocument.GetDocumentValue(DtAttribute.ManuscriptAdjustment);
 
                     // An outside-page annotation request is dropped when the document merge count
                     // is above zero and annotation size adjustment is set to Adjusted.

@@ -76,8 +76,8 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
             {
                 // Both default to Page, so a new instance reports no change until Before or After
                 // is set.
-                this.Before = DtPrintMode.Page;
-                this.After = DtPrintMode.Page;
+                this.Before = DtPrintMode.DriverMode;
+                this.After = DtPrintMode.DriverMode;
             }
 
             #endregion コンストラクタ
@@ -1032,11 +1032,11 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 // switch.
                 if (this.m_binderFile.GetDriverType() == DtDeviceDriverType.UD)
                 {
-                    this.SetPrintMode(DtPrintMode.Page);
+                    this.SetPrintMode(DtPrintMode.DriverMode);
                 }
                 else
                 {
-                    this.SetPrintMode(DtPrintMode.Binding);
+                    this.SetPrintMode(DtPrintMode.ApplicationMode);
                 }
             }
             finally
@@ -2078,7 +2078,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                     for (int i = 0, iLength = this.m_binderFile.EditDocument.GetChapterCount(); i < iLength; i++)
                     {
                         object value = this.m_binderFile.EditDocument.GetChapterValue(
-                            i, DtAttribute.OutputResultingObjectColorModeInMonochrome);
+                            i, DtAttribute.ColorMode);
                         if (value != null)
                         {
                             result = true;
@@ -2092,7 +2092,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                     for (int i = 0, iLength = this.m_binderFile.EditDocument.GetTotalPageCount(); i < iLength; i++)
                     {
                         object value = this.m_binderFile.EditDocument.GetPageValue(
-                            i, DtAttribute.OutputResultingObjectColorModeInMonochrome);
+                            i, DtAttribute.ColorMode);
                         if (value != null)
                         {
                             result = true;

@@ -79,7 +79,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 }
 
                 // If the header/footer setting is invalid, not to check.
-                if (Convert.ToBoolean(i_editDocument.GetDocumentValue(DtAttribute.FunHdFValid), CultureInfo.CurrentCulture))
+                if (Convert.ToBoolean(i_editDocument.GetDocumentValue(DtAttribute.HeaderFooterLayoutedPage), CultureInfo.CurrentCulture))
                 {
                     returnValue = decideResult(makeOutList(i_prepressList, i_editDocument));
                 }
@@ -197,7 +197,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 hftManager.Date = DateTime.Now;
 
                 analyzer = new CDtPrepressAnalyzer(i_prepressList, i_editDocument);
-                CDtHeaderFooter documentHeaderFooterSetting = i_editDocument.GetDocumentValue(DtAttribute.FunHdFAll) as CDtHeaderFooter;
+                CDtHeaderFooter documentHeaderFooterSetting = i_editDocument.GetDocumentValue(DtAttribute.HeaderFooterLayoutedPageSettings) as CDtHeaderFooter;
                 // One position object is advanced in place by the loops below, so the manager and
                 // analyzer calls always see the current prepress and page.
                 CDtPrepressPosition position = new CDtPrepressPosition(0, 0);
@@ -337,7 +337,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
                 foreach (CDtOutOfAreaHeaderFooter model in i_outList)
                 {
-                    if (DtHeaderFooterSettingType.Book == model.SettingType)
+                    if (DtHeaderFooterSettingType.EntireDocument == model.SettingType)
                     {
                         // both are Book, chooses the largest offset.
                         if (null == foundModelBooklet)
@@ -349,7 +349,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                             foundModelBooklet = model;
                         }
                     }
-                    else if (null == foundModelBooklet && DtHeaderFooterSettingType.BookAll == model.SettingType)
+                    else if (null == foundModelBooklet && DtHeaderFooterSettingType.EveryChapter == model.SettingType)
                     {
                         // both are BookAll, chooses the smallest chapter index,
                         // and the largest offset when both chapters are same.

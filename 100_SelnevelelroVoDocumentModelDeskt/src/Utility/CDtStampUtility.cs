@@ -357,7 +357,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                                 foreach (var installStampData in installStampManager.StampList)
                                 {
                                     // スタンプは無視する。
-                                    if (installStampData.Attribute == DtStampAttribute.Text)
+                                    if (installStampData.Attribute == DtStampAttribute.Preset)
                                     {
                                         installStampList.Add(installStampData);
                                     }
@@ -367,7 +367,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                                 foreach (var registerStampData in m_registerStampManager.StampList)
                                 {
                                     // スタンプは無視する。
-                                    if (registerStampData.Attribute == DtStampAttribute.Text)
+                                    if (registerStampData.Attribute == DtStampAttribute.Preset)
                                     {
                                         registerStampList.Add(registerStampData);
                                     }

@@ -1819,8 +1819,8 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                     // In roll-lens mode with imposition the sheet is fed turned by a quarter, so
                     // the direction found from the page shape is inverted. Any value other than
                     // Vertical, including Auto, becomes Vertical here.
-                    if (DtPrintMode.RollLens == m_binderFile.GetPrintMode() &&
-                        DtPrintStyle.Imposition == currentPrintStyle)
+                    if (DtPrintMode.ApplicationMode == m_binderFile.GetPrintMode() &&
+                        DtPrintStyle.Booklet == currentPrintStyle)
                     {
                         if (DtPaperOrient.Portrait == pageSizeBasedPaperOrientation)
                         {
@@ -1843,7 +1843,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                     // The staple position is read only while stapling is on, since the position
                     // attribute is only meaningful then. Top is only a placeholder that the staple
                     // branch below never uses, because that branch also requires stapling.
-                    DtStaplePosition currentStaplePosition = DtStaplePosition.Top;
+                    DtStaplePosition currentStaplePosition = DtStaplePosition.None;
                     if (currentStaple != DtStaple.Off)
                     {
                         currentStaplePosition = (DtStaplePosition)m_printSettingsHandler.GetDocumentValue(DtAttribute.StaplePosition);
@@ -1878,7 +1878,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                                 result.Merge(layoutOnConflictResult);
 
                                 // 裏表両方の印刷で給紙方向が変わった場合は、元の給紙方向に戻す。
-                                if (DtPageLayout.BothSided == currentPageLayout)
+                                if (DtPageLayout.TwoUp == currentPageLayout)
                                 {
                                     // For both-sided layout the direction after restoring the
                                     // layout can differ from the one the document had when this
@@ -2623,7 +2623,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                     // The print style is written and resolved whenever the device provides one,
                     // even when it equals the current value.
                     m_printSettingsHandler.SetDocumentValue(DtAttribute.PrintStyle, (DtPrintStyle)printStyle);
-                    if (printStyle == (int)DtPrintStyle.Imposition)
+                    if (printStyle == (int)DtPrintStyle.Booklet)
                     {
                         Nullable<Int32> bookletType = currentDevice.GetDeviceSettins(DtAttribute.BookletType);
                         throwExceptionIfCancelTokenOn();
@@ -2690,7 +2690,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                         // For both-sided layout the original paper direction is put back and
                         // resolved again. The device layout must not leave the document feeding
                         // paper in a different direction.
-                        if (pageLayoutKind == (Int32)DtPageLayout.BothSided && currentPaperOrient != changedPaperOrient)
+                        if (pageLayoutKind == (Int32)DtPageLayout.TwoUp && currentPaperOrient != changedPaperOrient)
                         {
                             m_printSettingsHandler.SetDocumentValue(DtAttribute.PaperOrient, currentPaperOrient);
                             throwExceptionIfCancelTokenOn();
@@ -2768,7 +2768,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 // Rounding applies only when the device supports not selecting a form and the
                 // loaded value is Off. In every other case, including NoAssign, the document keeps
                 // what the full resolve produced.
-                if (device.IsAvailableDeviceCapability(DtDeviceCapability.HolePunch_FormNoAssign)
+                if (device.IsAvailableDeviceCapability(DtDeviceCapability.HolePunch)
                     && DtHolePunch.Off == currentSetVaule)
                 {
                     // デバイスが様式非選択対応且つ、解消前の属性値がオフだったケース
@@ -2821,8 +2821,8 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                     // The paper direction is flipped only when the print style moved into or out
                     // of imposition, because imposition turns the sheet by a quarter. A change
                     // between two non-imposition styles keeps the direction.
-                    if ((DtPrintStyle.Imposition == printStyleOldMode && DtPrintStyle.Imposition != printStyleChangeMode)
-                     || (DtPrintStyle.Imposition != printStyleOldMode && DtPrintStyle.Imposition == printStyleChangeMode))
+                    if ((DtPrintStyle.Booklet == printStyleOldMode && DtPrintStyle.Booklet != printStyleChangeMode)
+                     || (DtPrintStyle.Booklet != printStyleOldMode && DtPrintStyle.Booklet == printStyleChangeMode))
                     {
                         DtPaperOrient paperOrient = (DtPaperOrient)m_printSettingsHandler.GetDocumentValue(DtAttribute.PaperOrient);
                         // Vertical becomes Horizontal, and anything else, including Auto, becomes

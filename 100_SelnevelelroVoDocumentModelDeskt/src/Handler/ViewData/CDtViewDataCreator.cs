@@ -214,7 +214,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 m_resultQueue = new Queue<CDtViewDataCreatorResult>();
                 m_lastRequest = DtViewDataCreatorRequest.None;
                 m_state = DtBackgroundState.None;
-                m_printMode = DtPrintMode.Process;
+                m_printMode = DtPrintMode.None;
                 m_editDocument = null;
                 m_documentPrintSettings = null;
                 m_binderFileHistory = null;
@@ -1675,7 +1675,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 CDtDefines.LOGGER.LogLocalFunctionStart(LOG_CLASS_NAME + ".getReasonReCreate");
 
                 List<DtHeaderFooterMacroFormat> macroFormatList = new List<DtHeaderFooterMacroFormat>();
-                macroFormatList.Add(DtHeaderFooterMacroFormat.Total);
+                macroFormatList.Add(DtHeaderFooterMacroFormat.PageNoAndTotalPages);
 
                 #region 柱に総ページ数のみを含んでいるか
 
@@ -1684,13 +1684,13 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 Boolean actionIsSet = false;
                 {
                     Boolean isSet = false;
-                    Object isHeaderObj = m_editDocument.GetDocumentValue(DtAttribute.IsHeader);
+                    Object isHeaderObj = m_editDocument.GetDocumentValue(DtAttribute.IsHeaderLayoutedPage);
                     if(isHeaderObj != null && (Boolean)isHeaderObj) {
                         isSet = true;
                     }
 
                     if(isSet) {
-                        CDtHeaderFooter header = m_editDocument.GetDocumentValue(DtAttribute.HeaderDef) as CDtHeaderFooter;
+                        CDtHeaderFooter header = m_editDocument.GetDocumentValue(DtAttribute.Header) as CDtHeaderFooter;
                         if(header != null) {
                             actionIsSet = CDtHeaderFooterUtility.IsHeaderFooterMacro(header, macroFormatList);
                         }
@@ -1699,12 +1699,12 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
                 if(actionIsSet == false) {
                     Boolean isSet = false;
-                    Object isFooterObj = m_editDocument.GetDocumentValue(DtAttribute.IsFooter);
+                    Object isFooterObj = m_editDocument.GetDocumentValue(DtAttribute.IsFooterLayoutedPage);
                     if(isFooterObj != null && (Boolean)isFooterObj) {
                         isSet = true;
                     }
                     if(isSet) {
-                        CDtHeaderFooter headerFooter = m_editDocument.GetDocumentValue(DtAttribute.FooterDef) as CDtHeaderFooter;
+                        CDtHeaderFooter headerFooter = m_editDocument.GetDocumentValue(DtAttribute.Footer) as CDtHeaderFooter;
                         if(headerFooter != null) {
                             actionIsSet = CDtHeaderFooterUtility.IsHeaderFooterMacro(headerFooter, macroFormatList);
                         }
@@ -1712,7 +1712,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 }
 
                 if(actionIsSet) {
-                    returnValue |= DtReasonReCreate.TotalPage;
+                    returnValue |= DtReasonReCreate.HeaderFooterSetting;
                 }
 
                 #endregion 柱に総ページ数のみを含んでいるか
@@ -1724,7 +1724,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 DtPrintStyle printStyle = (DtPrintStyle)m_editDocument.GetDocumentValue(DtAttribute.PrintStyle);
                 // Insert patterns matter only for this print style. The scan stops at the first
                 // chapter, or page inside a chapter, that has one.
-                if(DtPrintStyle.SignatureExtream == printStyle) {
+                if(DtPrintStyle.Booklet == printStyle) {
                     Int32 chapterCount = m_editDocument.GetChapterCount();
 
                     for(Int32 i = 0; i < chapterCount; ++i) {
@@ -1733,7 +1733,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
                         // An insert pattern on the chapter itself is enough, so its pages are not
                         // scanned.
-                        if(m_editDocument.GetChapterValue(i, DtAttribute.InsertPattern) != null) {
+                        if(m_editDocument.GetChapterValue(i, DtAttribute.ColorMode) != null) {
                             actionIsSet = true;
                         }
                         #endregion 挿入指定のある章の場合
@@ -1745,7 +1745,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                             Int32 pageCount = chapter.GetPageCount();
                             for(Int32 j = 0; j < pageCount; ++j) {
                                 CDtCompositionPlace compositionPlace = new CDtCompositionPlace(i, j);
-                                if(m_editDocument.GetPageValue(compositionPlace, DtAttribute.InsertPattern) != null) {
+                                if(m_editDocument.GetPageValue(compositionPlace, DtAttribute.ColorMode) != null) {
                                     actionIsSet = true;
                                     break;
                                 }
@@ -1760,7 +1760,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 }
 
                 if(actionIsSet) {
-                    returnValue |= DtReasonReCreate.SignitureExtreme;
+                    returnValue |= DtReasonReCreate.ExceptionBookletColorSetting;
                 }
 
                 #endregion 面付で「見開きを集中配置する」が指定されているか
