@@ -1282,7 +1282,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 
                 initializeDeviceHandler();
 
-                // Only Office mode checks the stored DevMode against the printer. General mode
+                // Only driver mode checks the stored DevMode against the printer. Application mode
                 // reports true without asking the device handler.
                 if (GetPrintMode() == DtPrintMode.DriverMode)
                 {
@@ -1367,7 +1367,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
             {
                 CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME + ".IsNeedRestorePrinterInfo");
                 
-                // In General mode a restore is needed unless both the document's stored driver and
+                // In application mode a restore is needed unless both the document's stored driver and
                 // the currently named printer's driver are XPS. For example, document XPS and
                 // printer XPS gives false, document XPS and printer non-XPS gives true, and any
                 // non-XPS document gives true.
@@ -1389,7 +1389,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 }
                 else 
                 {
-                    // In Office mode a restore is needed when the stored DevMode cannot be read
+                    // In driver mode a restore is needed when the stored DevMode cannot be read
                     // for the current printer. A CDtDeviceException from that check is logged and
                     // treated as "no restore needed" instead of being passed to the caller.
                     try
@@ -1622,9 +1622,9 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                     initializePrintSettingsHandler();
 
                     // With a template that is neither preset nor auto-orient, orientation is
-                    // optimized only when the document's AutoPaperOrient value is 0. Any other
+                    // optimized only when the document's PaperOrient value is 0 (None). Any other
                     // value keeps the current orientation. The value is unboxed with an int cast,
-                    // so it must be stored as a boxed int; any other boxed type makes the cast
+                    // which a boxed DtPaperOrient allows; any other boxed type makes the cast
                     // throw InvalidCastException.
                     if ((int)m_printSettingsHandler.GetDocumentValue(DtAttribute.PaperOrient) == 0)
                     {

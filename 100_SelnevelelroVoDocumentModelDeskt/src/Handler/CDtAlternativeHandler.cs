@@ -312,7 +312,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
         private IList<CDtAlternativeItem> getSelectableStampAlternative()
         {
             // Builds the stamp options from two sources: the registered stamp manager and the
-            // document's SelectableStamp value.
+            // document's StampSetting value.
             List<CDtAlternativeItem> l_list = new List<CDtAlternativeItem>();
             try
             {
@@ -320,12 +320,12 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
                 // 印刷書式の「使用スタンプ」を取得
                 CDtStampManager l_documentStampManager = this.m_registerStampManager;
-                // The document's SelectableStamp value is cast to CDtStampManager. Any other type
+                // The document's StampSetting value is cast to CDtStampManager. Any other type
                 // throws InvalidCastException. A null value passes the cast, but the loop below
                 // then throws NullReferenceException.
                 CDtStampManager l_documentStampManagerTmp = (CDtStampManager)this.m_printSettingsHandler.GetDocumentValue(DtAttribute.StampSetting);
                 List<CDtStampData> l_UseStampList = new List<CDtStampData>(); //document_StampManagerの中で有効になっているスタンプリスト
-                // Only registered stamps whose State is NonSelectable are kept. Stamps in every
+                // Only registered stamps whose State is Valid are kept. Stamps in every
                 // other state are dropped from this list.
                 foreach (var item in l_documentStampManager.StampList)
                 {
@@ -359,7 +359,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 }
                 // The result lists the unmatched document stamps first, in document order, then
                 // the kept registered stamps in registration order. Example: document stamps A and
-                // B, with registered NonSelectable stamps B and C, give A, then the registered B,
+                // B, with registered Valid stamps B and C, give A, then the registered B,
                 // then C.
                 l_StampList_tmp.AddRange(l_UseStampList);
 

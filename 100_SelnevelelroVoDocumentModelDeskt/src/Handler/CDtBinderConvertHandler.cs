@@ -155,7 +155,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 bool materialsExist = false;
                 switch (iwdConvertInformation.Result)
                 {
-                    // Yes and Success both mean the file produced materials. Any other result
+                    // ConvertAndOpened and Success both mean the file produced materials. Any other result
                     // drops the binder.
                     case DtOpenIwdResult.ConvertAndOpened:
                     case DtOpenIwdResult.Success:

@@ -1066,7 +1066,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                     }
 
                     // This decides whether the orientation step at the end of this thread runs. An
-                    // explicit false from the template allows it only for text manuscripts, while
+                    // explicit false from the template allows it only while the document's paper orientation is None, while
                     // true or no value always allows it.
                     if (m_isAutoPaperOrientPrintTemplate.HasValue && m_isAutoPaperOrientPrintTemplate == false)
                     {

@@ -152,7 +152,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
                 int chapterCount = editDocument.GetChapterCount();
                 // The loop does not stop at a match, so when several chapters are of type
-                // NewChapter the last one supplies the index used below.
+                // StandardContents the last one supplies the index used below.
                 for (int chapterIndex = 0; chapterIndex < chapterCount; ++chapterIndex)
                 {
                     var chapter = editDocument.GetChapter(chapterIndex) as CDtChapter;
@@ -172,7 +172,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 bool pageCountPrint = Convert.ToBoolean(editDocument.GetDocumentValue(DtAttribute.HeaderFooterLayoutedPage), CultureInfo.InvariantCulture);
 
                 // Null means there is no common value. Both stay null when page counts are not
-                // printed or no chapter is of type NewChapter.
+                // printed or no chapter is of type StandardContents.
                 contentsInformation.IsHeaderFooterLayoutedPage = null;
                 contentsInformation.IsHeaderFooterLayoutedPageCount = null;
 
@@ -478,7 +478,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 for (int chapterIndex = 0; chapterIndex < editDocument.GetChapterCount(); chapterIndex++)
                 {
                     var chapter = editDocument.GetChapter(chapterIndex) as CDtChapter;
-                    // Only the first chapter of type NewChapter receives the contents. If that
+                    // Only the first chapter of type StandardContents receives the contents. If that
                     // chapter has no pages, the list stays empty and the method throws below.
                     if (chapter.ChapterContentsType == DtChapterContentsType.StandardContents)
                     {
@@ -572,7 +572,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                         var chapter = editDocument.GetChapter(chapterIndex) as CDtChapter;
 
                         // Every path inside this block leaves the loop, so only the first chapter
-                        // of type NewChapter is changed.
+                        // of type StandardContents is changed.
                         if (chapter.ChapterContentsType == DtChapterContentsType.StandardContents)
                         {
                             bool locked = false;

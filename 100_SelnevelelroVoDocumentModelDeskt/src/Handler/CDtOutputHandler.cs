@@ -287,10 +287,10 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
         /// <returns>ページ単位の指定が可能なら true を、不可能なら false を返す。</returns>
         internal bool CanSetOutputPageRange(DtOutputMode i_outputMode)
         {
-            // For Print, page ranges are allowed when the printer mode is Server, or when the
-            // style is not Unsorted, no scratch flag is set and stapling is not None. For other
-            // modes the staple setting is ignored. For example, a non-server binder that is
-            // sorted, has no scratch flags and has no stapling gives false for Print but true for
+            // For Print, page ranges are allowed when the print mode is DriverMode, or when the
+            // style is not Booklet, no scratch flag is set and stapling is not None. For other
+            // modes the staple setting is ignored. For example, an application-mode binder that is
+            // not a booklet, has no scratch flags and has no stapling gives false for Print but true for
             // other modes.
             bool result = false;
 

@@ -743,7 +743,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 CDtDefines.LOGGER.LogFunctionStart(METHOD_NAME);
 
                 // Both conditions are required: scaling to the printable area must be Valid, and
-                // the area type must be ExcludeOutsideRear.
+                // the area type must be DevicePrintableArea.
                 if (((DtScaleAccordingPrintArea)m_printSettingsHandler.GetDocumentValue(DtAttribute.ScaleAccordingPrintArea)
                             == DtScaleAccordingPrintArea.FitPrintArea)
                     && ((DtPrintAreaType)m_printSettingsHandler.GetDocumentValue(DtAttribute.PrintAreaType)
@@ -1927,7 +1927,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
             EventHandler<CDtOutputSettingEventArgs> i_checkOutputSettingsMethod,
             CDtOutputSettingEventArgs io_outputSettingsEventArgs)
         {
-            // Saddle printing is never checked against the eco staple limit.
+            // Booklet printing is never checked against the eco staple limit.
             if ((DtPrintStyle)m_printSettingsHandler.GetDocumentValue(DtAttribute.PrintStyle) != DtPrintStyle.Booklet)
             {
                 // ステープル設定
@@ -1936,7 +1936,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 {
                     // 枚数の取得
                     int iPaperCount = 0;
-                    // Eco1 compares the number of sheets in the print target. Eco12 compares the
+                    // EcoCollectAllPages compares the number of sheets in the print target. EcoCollectSamePage compares the
                     // number of copies.
                     if (stapleSetting == DtStaple.EcoCollectAllPages)
                     {
@@ -2195,8 +2195,8 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                     // ①印刷対象の印刷単位ごとのページ塊の集積数を抽出する
                     DtSubsetStapleState previous = DtSubsetStapleState.Staple;
                     // This counts runs of subset-staple states in prepress order. The first
-                    // prepress starts the count at 1. Down never adds a run and never updates
-                    // previous. Mix always adds one. Any other state adds one only when it differs
+                    // prepress starts the count at 1. Continue never adds a run and never updates
+                    // previous. Staple always adds one. Any other state adds one only when it differs
                     // from previous. Example: X, X, Down, X, Mix, Mix, with X standing for any
                     // other state, gives 3. An empty list gives 0.
                     int count = 0;
@@ -2268,7 +2268,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
             try
             {
                 CDtDefines.LOGGER.LogLocalFunctionStart(METHOD_NAME, "Argument1 = {0} : Argument2 = {1} : Argument3 = {2}", i_copies, i_checkOutputSettingsMethod, io_outputSettingsEventArgs);
-                // Only a single-copy job is checked. The prompt is raised when Multi staple and
+                // Only a single-copy job is checked. The prompt is raised when CollectEveryChapter staple and
                 // tab sheet insertion are both on and the device does not support job-only copies.
                 if (io_outputSettingsEventArgs.Continue && (i_copies == 1))
                 {
@@ -2321,8 +2321,8 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
             {
                 CDtDefines.LOGGER.LogFunctionStart(METHOD_NAME);
 
-                // Each gate runs only if the previous one passed: application mode, saddle style,
-                // Quarter booklet type, all pages at once, and finally the paper-clip folding
+                // Each gate runs only if the previous one passed: application mode, booklet style,
+                // SaddleStitch booklet type, all pages at once, and finally the saddle-stitch folding
                 // limit.
                 bool bDoNextProcess = true;
 
@@ -2663,7 +2663,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
             if (bookletType != null)
             {
-                // Only the Quarter booklet type counts, and a missing value gives false.
+                // Only the SaddleStitch booklet type counts, and a missing value gives false.
                 result = ((DtBookletType)(bookletType) == DtBookletType.SaddleStitch);
             }
             else
@@ -2748,7 +2748,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                             object chapterPrintStyle = m_outputHandler.BinderFile.EditDocument.GetChapterValue(i, DtAttribute.PrintStyle);
                             object chapterNewPartInserter = m_outputHandler.BinderFile.EditDocument.GetChapterValue(i, DtAttribute.InsertedSheet);
 
-                            // Any chapter value for print style or new-part inserter counts,
+                            // Any chapter value for print style or inserted sheet counts,
                             // whatever it is; only its presence matters.
                             if ((chapterPrintStyle != null) || (chapterNewPartInserter != null))
                             {

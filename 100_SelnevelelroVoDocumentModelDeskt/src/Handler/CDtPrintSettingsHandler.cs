@@ -74,7 +74,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
             /// </summary>
             public CDtChangedPrintMode()
             {
-                // Both default to Page, so a new instance reports no change until Before or After
+                // Both default to DriverMode, so a new instance reports no change until Before or After
                 // is set.
                 this.Before = DtPrintMode.DriverMode;
                 this.After = DtPrintMode.DriverMode;
@@ -1027,7 +1027,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
             {
                 CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME);
 
-                // The UD driver type gets Page mode and every other type gets Binding. The switch
+                // The UD driver type gets DriverMode and every other type gets ApplicationMode. The switch
                 // goes through SetPrintMode, so it is recorded in the history like any other
                 // switch.
                 if (this.m_binderFile.GetDriverType() == DtDeviceDriverType.UD)
@@ -2073,7 +2073,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 {
                     // This reads the committed document through the binder file, not the working
                     // copy, so unapplied edits are not considered. Only
-                    // OutputResultingObjectColorModeInMonochrome is checked, at chapter level
+                    // ColorMode is checked, at chapter level
                     // first and then page level.
                     for (int i = 0, iLength = this.m_binderFile.EditDocument.GetChapterCount(); i < iLength; i++)
                     {

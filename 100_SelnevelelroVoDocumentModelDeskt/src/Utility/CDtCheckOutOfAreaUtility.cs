@@ -281,7 +281,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                                         {
                                             // The chapter index is taken from the first tree
                                             // position on the page. decideResult uses it to rank
-                                            // BookAll entries.
+                                            // EveryChapter entries.
                                             CDtTreePosition tp = analyzer.GetFirstTreePosition(position);
 
                                             CDtOutOfAreaHeaderFooter outModel = new CDtOutOfAreaHeaderFooter();
@@ -325,8 +325,8 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
         /// <returns>The instance of header/footer.</returns>
         private static CDtOutOfAreaHeaderFooter decideResult(IList<CDtOutOfAreaHeaderFooter> i_outList)
         {
-            // Selection rules: any Book entry beats every BookAll entry. Among Book entries the
-            // largest PaperOffset wins. Among BookAll entries the smallest ChapterIndex wins, then
+            // Selection rules: any EntireDocument entry beats every EveryChapter entry. Among EntireDocument entries the
+            // largest PaperOffset wins. Among EveryChapter entries the smallest ChapterIndex wins, then
             // the largest PaperOffset. Ties keep the earlier entry, and other setting types are
             // ignored.
             CDtOutOfAreaHeaderFooter returnValue = null;
@@ -339,7 +339,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 {
                     if (DtHeaderFooterSettingType.EntireDocument == model.SettingType)
                     {
-                        // both are Book, chooses the largest offset.
+                        // both are EntireDocument, chooses the largest offset.
                         if (null == foundModelBooklet)
                         {
                             foundModelBooklet = model;
@@ -351,7 +351,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                     }
                     else if (null == foundModelBooklet && DtHeaderFooterSettingType.EveryChapter == model.SettingType)
                     {
-                        // both are BookAll, chooses the smallest chapter index,
+                        // both are EveryChapter, chooses the smallest chapter index,
                         // and the largest offset when both chapters are same.
                         if (null == foundModelBooks)
                         {
@@ -386,7 +386,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 // Returns if the result is no found.
                 if (null == returnValue)
                 {
-                    // An empty list, or a list with no Book or BookAll entries, yields a new
+                    // An empty list, or a list with no EntireDocument or EveryChapter entries, yields a new
                     // default instance instead of null.
                     returnValue = new CDtOutOfAreaHeaderFooter();
                 }

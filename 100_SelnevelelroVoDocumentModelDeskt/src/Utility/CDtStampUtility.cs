@@ -351,7 +351,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                                 List<String> updateList = new List<String>();
                                 
                                 List<CDtStampData> installStampList = new List<CDtStampData>();
-                                // Only stamps with the Text attribute take part in the sync.
+                                // Only stamps with the Preset attribute take part in the sync.
                                 // Register stamps with any other attribute are never added,
                                 // deleted or updated here.
                                 foreach (var installStampData in installStampManager.StampList)

@@ -1816,7 +1816,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                     }
                     // ロールレンズモードかつ面付けの場合は、縦横を逆転させる。
                     DtPrintStyle currentPrintStyle = (DtPrintStyle)m_printSettingsHandler.GetDocumentValue(DtAttribute.PrintStyle);
-                    // In roll-lens mode with imposition the sheet is fed turned by a quarter, so
+                    // In application mode with booklet printing the sheet is fed turned by a quarter, so
                     // the direction found from the page shape is inverted. Any value other than
                     // Vertical, including Auto, becomes Vertical here.
                     if (DtPrintMode.ApplicationMode == m_binderFile.GetPrintMode() &&
@@ -1841,7 +1841,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                     DtBorderline currentBorderline = (DtBorderline)m_printSettingsHandler.GetDocumentValue(DtAttribute.Borderline);
                     DtStaple currentStaple = (DtStaple)m_printSettingsHandler.GetDocumentValue(DtAttribute.Staple);
                     // The staple position is read only while stapling is on, since the position
-                    // attribute is only meaningful then. Top is only a placeholder that the staple
+                    // attribute is only meaningful then. None is only a placeholder that the staple
                     // branch below never uses, because that branch also requires stapling.
                     DtStaplePosition currentStaplePosition = DtStaplePosition.None;
                     if (currentStaple != DtStaple.Off)
@@ -1880,7 +1880,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                                 // 裏表両方の印刷で給紙方向が変わった場合は、元の給紙方向に戻す。
                                 if (DtPageLayout.TwoUp == currentPageLayout)
                                 {
-                                    // For both-sided layout the direction after restoring the
+                                    // For 2-up layout the direction after restoring the
                                     // layout can differ from the one the document had when this
                                     // method started.
                                     DtPaperOrient currentPageLayoutOrderBasePaperEntryDirection = (DtPaperOrient)m_printSettingsHandler.GetDocumentValue(DtAttribute.PaperOrient);
@@ -2687,7 +2687,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                         throwExceptionIfCancelTokenOn();
 
                         DtPaperOrient changedPaperOrient = (DtPaperOrient)m_printSettingsHandler.GetDocumentValue(DtAttribute.PaperOrient);
-                        // For both-sided layout the original paper direction is put back and
+                        // For 2-up layout the original paper direction is put back and
                         // resolved again. The device layout must not leave the document feeding
                         // paper in a different direction.
                         if (pageLayoutKind == (Int32)DtPageLayout.TwoUp && currentPaperOrient != changedPaperOrient)
@@ -2765,7 +2765,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
             {
                 // 様式非選択の値を取得
                 CDtDevice device = m_binderFile.CurrentDevice;
-                // Rounding applies only when the device supports not selecting a form and the
+                // Rounding applies only when the device supports hole punching and the
                 // loaded value is Off. In every other case, including NoAssign, the document keeps
                 // what the full resolve produced.
                 if (device.IsAvailableDeviceCapability(DtDeviceCapability.HolePunch)
@@ -2819,8 +2819,8 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                     DtPrintStyle printStyleChangeMode = (DtPrintStyle)changedPrintStyle.AfterValue;
 
                     // The paper direction is flipped only when the print style moved into or out
-                    // of imposition, because imposition turns the sheet by a quarter. A change
-                    // between two non-imposition styles keeps the direction.
+                    // of booklet, because booklet printing turns the sheet by a quarter. A change
+                    // between two non-booklet styles keeps the direction.
                     if ((DtPrintStyle.Booklet == printStyleOldMode && DtPrintStyle.Booklet != printStyleChangeMode)
                      || (DtPrintStyle.Booklet != printStyleOldMode && DtPrintStyle.Booklet == printStyleChangeMode))
                     {

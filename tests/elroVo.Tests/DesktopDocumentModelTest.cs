@@ -1,0 +1,26 @@
+using System;
+using System.IO;
+using Selnevel.elroVo.DocumentModel.DesktopDocumentModel;
+using Xunit;
+
+namespace Selnevel.elroVo.Tests
+{
+    /// <summary>
+    /// The document model's entry (187 CDtDesktopDocumentModel) over the binder library handler (100). Opening a PDF
+    /// itself cannot run under Mono: the PDF model (006) always starts its engine in the worker-thread mode, whose
+    /// thread ends through the WPF dispatcher, which Mono does not have.
+    /// </summary>
+    public class DesktopDocumentModelTest
+    {
+        [Fact]
+        public void OpeningAMissingFileFailsAndLeavesTheModelClosed()
+        {
+            string missing = Path.Combine(Path.GetTempPath(), "DesktopDocumentModelTest_" + Guid.NewGuid().ToString("N") + ".pdf");
+            using (CDtDesktopDocumentModel model = new CDtDesktopDocumentModel())
+            {
+                Assert.Throws<FileNotFoundException>(() => model.Open(missing, null));
+                Assert.False(model.IsOpen);
+            }
+        }
+    }
+}
