@@ -190,7 +190,7 @@ namespace Selnevel.elroVo.Browser.Output.BinderEditor
             if (i_commandId == DtCommandId.ID_605203)
             {
                 // Only the reference is cleared here. After this, the status bar commands return
-                // Unexecuted and ID_605201 becomes available again. m_menuIcon is left in place.
+                // NotExecuted and ID_605201 becomes available again. m_menuIcon is left in place.
                 m_icon = null;
 
                 return true;
@@ -225,7 +225,7 @@ namespace Selnevel.elroVo.Browser.Output.BinderEditor
                 case DtCommandId.ID_605107:
                     // The command runs only when an icon is placed, the caller's icon info matches
                     // it, and the targets pass the check with the second argument true. Otherwise
-                    // it falls through to Unexecuted.
+                    // it falls through to NotExecuted.
                     if (m_icon != null && m_icon.IconInfo.EqualsItem(i_iconInfo as CDtOutputIconInfo) && m_icon.CanExecute(i_targetItems, true))
                     {
                         // コマンドの実行情報の編集
@@ -259,7 +259,7 @@ namespace Selnevel.elroVo.Browser.Output.BinderEditor
             }
 
             // 上記不一致時はコマンドが実行されていない事を返す
-            return DtOutputExecuteCommandResult.Unexecuted;
+            return DtOutputExecuteCommandResult.NotExecuted;
         }
 
         /// <summary>

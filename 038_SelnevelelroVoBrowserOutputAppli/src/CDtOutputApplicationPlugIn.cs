@@ -220,7 +220,7 @@ namespace Selnevel.elroVo.Browser.Output.Application
             if (i_commandId == DtCommandId.ExecuteApplicationMenuDescription ||
                 i_commandId == DtCommandId.ExecuteDoubleClicked)
             {
-                // An icon that was never registered through GetIcon or AddIcon yields NotExecute.
+                // An icon that was never registered through GetIcon or AddIcon yields NotExecuted.
                 var icon = CDtOutputIconHelper.GetIcon(this.m_iconList, i_iconInfo as CDtOutputIconInfo);
                 if(icon != null)
                 {
@@ -233,7 +233,7 @@ namespace Selnevel.elroVo.Browser.Output.Application
                     }
                 }
             }
-            return DtOutputExecuteCommandResult.NotExecute;
+            return DtOutputExecuteCommandResult.NotExecuted;
         }
 
         [System.Security.SecurityCriticalAttribute]

@@ -183,7 +183,7 @@ namespace Selnevel.elroVo.HotFolder.AutoImport
 					return DtHFUploadResult.FailureNextFile;
 				}
 
-				if (CDtBrowserCheckUtility.IsSeitonFaxConfigFileName(i_sourceFileName, DtItemType.File))
+				if (CDtBrowserCheckUtility.IsSeitonFaxConfigFileName(i_sourceFileName, DtItemType.FILE))
 				{
 					movedir = getDestinationFileName(i_sourceFileName, i_errorFolderName);
 					moveExecute(i_sourceFileName, movedir);
@@ -224,7 +224,7 @@ namespace Selnevel.elroVo.HotFolder.AutoImport
 						m_cabinet.CabinetCapability = this.m_cabinetCapability;
 
 						//　取り込み先ファイルのパス名を作成
-						destinationItem = CDtCommonDataUtility.CreateItem(destinationFileName, DtItemType.File);
+						destinationItem = CDtCommonDataUtility.CreateItem(destinationFileName, DtItemType.FILE);
 
 						// ファイルアップロードを実行する
 						CDtProtocolHandlerHelper.Upload(this.m_cabinet, m_protocolHandlerData.ProtocolHandler, i_sourceFileName, destinationItem, false, true, null);
@@ -294,14 +294,14 @@ namespace Selnevel.elroVo.HotFolder.AutoImport
 								exception = new CDtConnectFailedException(
 								"Connection Processing Canceled.",
 								CDtBrowserModuleIDManager.Instance.GetProperty(ns),
-								(UInt32)UploadFailedReason.ConnectionProcessCanceled);
+								(int)UploadFailedReason.ConnectionProcessCanceled);
 							}
 							else
 							{
 								exception = new CDtConnectFailedException(
 								"Connection Processing Failed.",
 								CDtBrowserModuleIDManager.Instance.GetProperty(ns),
-								(UInt32)UploadFailedReason.ConnectionProcessFailed);
+								(int)UploadFailedReason.ConnectionProcessFailed);
 							}
 						}
 						else//mirrowerエラーならMHAを終了したい。
@@ -309,7 +309,7 @@ namespace Selnevel.elroVo.HotFolder.AutoImport
 							exception = new CDtConnectFailedException(
 								"No Uploaded Authority.",
 								CDtBrowserModuleIDManager.Instance.GetProperty(ns),
-								(UInt32)UploadFailedReason.NoAuthority);
+								(int)UploadFailedReason.NoAuthority);
 						}
 						throw exception;
 					}
@@ -510,7 +510,7 @@ namespace Selnevel.elroVo.HotFolder.AutoImport
 						throw new CDtConnectFailedException(
 							"Library Not Found.",
 							CDtBrowserModuleIDManager.Instance.GetProperty(ns),
-							(UInt32)UploadFailedReason.ConnectionProcessFailed);
+							(int)UploadFailedReason.ConnectionProcessFailed);
 					}
 					catch (CDtLibraryResolveTimeoutException e)
 					{
@@ -520,7 +520,7 @@ namespace Selnevel.elroVo.HotFolder.AutoImport
 						throw new CDtConnectFailedException(
 							"Library Resolve Timeout.",
 							CDtBrowserModuleIDManager.Instance.GetProperty(ns),
-							(UInt32)UploadFailedReason.ConnectionProcessFailed);
+							(int)UploadFailedReason.ConnectionProcessFailed);
 					}
 				}
 				return result;
@@ -543,12 +543,12 @@ namespace Selnevel.elroVo.HotFolder.AutoImport
 				m_logger.LogFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, null, i_destinationFolder);
 				// This depends on m_destinationFileName, m_cabinetCapability and
 				// m_protocolHandlerData, all set by an earlier AutoUpload on this instance.
-				CDtItem checkinItem = CDtCommonDataUtility.CreateItem(m_destinationFileName, DtItemType.File);
+				CDtItem checkinItem = CDtCommonDataUtility.CreateItem(m_destinationFileName, DtItemType.FILE);
 				// If the library requires checkout, the item is always checked in. Otherwise it is
 				// checked in only when it is currently checked out by some user.
 				if (m_cabinetCapability.RequireCheckout)
 				{
-					CDtProtocolHandlerHelper.CheckIn(m_cabinet, m_protocolHandlerData.ProtocolHandler, checkinItem, DtVersionType.Minor, String.Empty);
+					CDtProtocolHandlerHelper.CheckIn(m_cabinet, m_protocolHandlerData.ProtocolHandler, checkinItem, DtVersionType.MINOR_UP, String.Empty);
 					m_logger.LogComment(15, "CheckInItem:{0}", checkinItem.Location);
 				}
 				else
@@ -557,7 +557,7 @@ namespace Selnevel.elroVo.HotFolder.AutoImport
 					folder = CDtProtocolHandlerHelper.GetItem(m_protocolHandlerData.ProtocolHandler, null, null, checkinItem) as CDtFileItem;
 					if (!(folder == null) && !String.IsNullOrEmpty(folder.CheckoutUser))
 					{
-						CDtProtocolHandlerHelper.CheckIn(m_cabinet, m_protocolHandlerData.ProtocolHandler, checkinItem, DtVersionType.Minor, String.Empty);
+						CDtProtocolHandlerHelper.CheckIn(m_cabinet, m_protocolHandlerData.ProtocolHandler, checkinItem, DtVersionType.MINOR_UP, String.Empty);
 						m_logger.LogComment(15, "CheckInItem:{0}", checkinItem.Location);
 					}
 				}

@@ -100,7 +100,7 @@ namespace Selnevel.elroVo.HotFolder.AutoImport
             {
                 item = CDtCommonDataUtility.CreateItem(
                         i_protocolHandler.CabinetPath,
-                        DtItemType.Cabinet);
+                        DtItemType.LIBRARY);
 
                 cabinetCapability = i_protocolHandler.GetCabinetCapability(item);
             }
@@ -108,7 +108,7 @@ namespace Selnevel.elroVo.HotFolder.AutoImport
             {
                 item = CDtCommonDataUtility.CreateItem(
                         i_protocolHandler.CabinetPath,
-                        DtItemType.File);
+                        DtItemType.FILE);
 
                 cabinet = i_protocolHandler.GetItem(
                                                       null,
@@ -120,7 +120,7 @@ namespace Selnevel.elroVo.HotFolder.AutoImport
                 // item of type Cabinet. For "/a/b/c" the queries go to "/a/b/c", "/a/b" and "/a".
                 // Once the last "/" is at index 0 the loop stops, so the top level itself is never
                 // queried and null is returned if no cabinet was found.
-                if (cabinet.FileType == DtItemType.Directory)
+                if (cabinet.FileType == DtItemType.FOLDER)
                 {
                     int backSeparatorIndex = 0;
                     do
@@ -130,14 +130,14 @@ namespace Selnevel.elroVo.HotFolder.AutoImport
 
                         item = CDtCommonDataUtility.CreateItem(
                                 folderPath,
-                                DtItemType.File);
+                                DtItemType.FILE);
 
                         cabinet = i_protocolHandler.GetItem(
                                                               null,
                                                               null,
                                                               item);
 
-                        if (cabinet.FileType == DtItemType.Cabinet)
+                        if (cabinet.FileType == DtItemType.LIBRARY)
                         {
                             cabinetCapability = i_protocolHandler.GetCabinetCapability(cabinet);
                             break;

@@ -16,7 +16,10 @@ namespace Selnevel.elroVo.HotFolder.Unit
         SpecifiedFolder = 2,
 
         // 指定ファイル
-        SpecifiedFile = 3
+        SpecifiedFile = 3,
+
+        // すべて
+        All = 4
     }
 
     /// <summary>
@@ -32,6 +35,12 @@ namespace Selnevel.elroVo.HotFolder.Unit
 
         // ログファイルを出力
         OutputLogFile =2,
+
+        // 前処理のエラー
+        PreProcessError = 3,
+
+        // 実行処理のエラー
+        ExecutorError = 4,
     }
 
     /// <summary>
@@ -68,7 +77,10 @@ namespace Selnevel.elroVo.HotFolder.Unit
         MODE4 = 4,
 
         // MODE5
-        MODE5 = 5
+        MODE5 = 5,
+
+        // 自動実行
+        AUTOMATIC = 6
     }
 
     // ユニットの処理結果
@@ -85,5 +97,11 @@ namespace Selnevel.elroVo.HotFolder.Unit
 
         // Skip
         Skip = 3,
+
+        // 再試行
+        Retry = 4,
+
+        // 即時スキップ
+        SKIPIMMEDIATELY = 5,
     }
 }

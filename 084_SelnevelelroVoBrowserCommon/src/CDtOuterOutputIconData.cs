@@ -489,7 +489,7 @@ namespace Selnevel.elroVo.Browser.Common
                     try
                     {
                         CachedImageSource = CDtOutputBarCommon.CreateBitmapImage(m_iconInfo.UserImagePath, DtIconSize.Large);
-                        ToolTipImageSource = CDtOutputBarCommon.CreateBitmapImage(m_iconInfo.UserImagePath, DtIconSize.ToolTip);
+                        ToolTipImageSource = CDtOutputBarCommon.CreateBitmapImage(m_iconInfo.UserImagePath, DtIconSize.Large);
                         return CachedImageSource;
                     }
                     catch (CDtOutputBarException)

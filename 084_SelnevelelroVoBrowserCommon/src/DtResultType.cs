@@ -24,5 +24,10 @@ namespace Selnevel.elroVo.Browser.Common
         /// 結果なし
         /// </summary>
         None,
+
+        /// <summary>
+        /// 対象のファイルがない
+        /// </summary>
+        FileNotFound,
     }
 }

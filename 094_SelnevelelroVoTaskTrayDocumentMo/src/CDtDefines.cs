@@ -13,6 +13,11 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
         public const string MODULE_ID = "TDM";
 
         /// <summary>
+        /// トレース用ログカテゴリ (LogComment のレベル。他のログ出力が直接書く 15u と同じ値)
+        /// </summary>
+        public const uint CATEGORY_TRACE = 15u;
+
+        /// <summary>
         /// Logger
         /// </summary>
         private static CIwLogger s_logger;

@@ -8,7 +8,7 @@ using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.ViewModel.Logic.AutoExecutionTask;
 using Selnevel.elroVo.Common.Data;
-using Selnevel.elroVo.DMS.ConnectionManager;
+using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.DMS.Utility;
 using Selnevel.elroVo.HotFolder.HotFolderManager;
 using Selnevel.elroVo.Library.UI;
@@ -210,7 +210,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
 
         private void notifyAutoExecutionTaskManager(CDtAutoExecutionTarget i_targetFolder, CDtAutoExecutionFileItem i_fileItem)
         {
-            var cloudProtocolHandlerWrapper = this.getProtocolHandlerWrapper(i_targetFolder.CabinetPath);
+            var cloudProtocolHandlerWrapper = getProtocolHandlerWrapper(i_targetFolder.CabinetPath);
 
             // First throws when no item matches the file's location; nothing in this method
             // catches it.
@@ -251,14 +251,14 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
             try
 			{
 				// An unregistered folder gives an empty cabinet path.
-				var protocolHandlerWrapper = this.getProtocolHandlerWrapper(getCabinetPathFromAutoExecutionTargetList(i_folderPath));
+				var protocolHandlerWrapper = getProtocolHandlerWrapper(getCabinetPathFromAutoExecutionTargetList(i_folderPath));
 
 				if (protocolHandlerWrapper != null)
 				{
 					// GetItemList runs here, but the folder filter runs when the caller
 					// enumerates, outside this try.
 					retVal = from a in protocolHandlerWrapper.GetItemList(i_folderPath)
-                             where !a.FileType.Equals(DtItemType.Folder)
+                             where !a.FileType.Equals(DtItemType.FOLDER)
                              select a.FileLeafName;
                 }
 			}
@@ -287,7 +287,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
         {
             var addFileList = new List<CDtAutoExecutionFileItem>();
 
-            var protocolHandlerWrapper = this.getProtocolHandlerWrapper(i_cabinetPath);
+            var protocolHandlerWrapper = getProtocolHandlerWrapper(i_cabinetPath);
 
             if (protocolHandlerWrapper != null)
             {
@@ -303,14 +303,14 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                     // case-insensitively.
                     var isNewFile = !preloadFilesInfoList.Any(a => a.Location.Equals(reloadInfo.Location, StringComparison.OrdinalIgnoreCase));
 
-					if (!DtItemType.Folder.Equals(reloadInfo.FileType))
+					if (!DtItemType.FOLDER.Equals(reloadInfo.FileType))
 					{
 						if (isNewFile)
 						{
 							file = this.getAutoExecutionFileItem(
 								reloadInfo.FileLeafName,
 								reloadInfo.Location,
-								DtAutoExecutionTaskStatus.Waiting,
+								DtAutoExecutionTaskStatus.NotExecuted,
 								new CDtAutoExecutionResult());
 
 							addFileList.Add(file);

@@ -11,7 +11,7 @@ using Selnevel.elroVo.Common.SystemSettings;
 using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.TaskTray.NewDocumentArrival.AutoExecutionFilesManager;
 using Selnevel.elroVo.TaskTray.NewDocumentArrival.AutoExecutionTargetManager;
-using Selnevel.elroVo.TaskTray.NewDocumentArrival.Common.Define;
+using Selnevel.elroVo.TaskTray.NewDocumentArrival.Common;
 using Selnevel.elroVo.TaskTray.NewDocumentArrival.MonitorFilesManager;
 using Selnevel.elroVo.TaskTray.NewDocumentArrival.MonitorTargetManager;
 

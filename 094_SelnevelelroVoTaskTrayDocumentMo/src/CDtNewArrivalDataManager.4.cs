@@ -55,7 +55,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
 
             // ProtocolHandler 取得
             CDtProtocolHandlerWrapper wrapper =
-                this.getProtocolHandlerWrapper(cabinetPath);
+                getProtocolHandlerWrapper(cabinetPath);
 
             if (wrapper != null)
             {
@@ -78,7 +78,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                     dmsFileItemList = wrapper.GetItemList(folderPath);
                     // This is evaluated once per pass and decides whether modifications of known
                     // files are reported as updates.
-                    bool isSharingCabinet = this.checkSharingCabinet(wrapper, cabinetPath, folderPath);
+                    bool isSharingCabinet = checkSharingCabinet(wrapper, cabinetPath, folderPath);
 
                     // A null list counts as failure. An empty list continues, and then every
                     // existing entry ends up deleted.
@@ -186,7 +186,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                         }
 
                         // フォルダとオーディオファイルとドキュメントファイル以外は除外する。
-                        if (this.isNotSupportItem(item))
+                        if (isNotSupportItem(item))
                         {
                             // This counts every item isNotSupportItem rejects, not only audio
                             // files. The total is subtracted from the item count passed to
@@ -245,14 +245,14 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                                 // cabinet is shared, and IsNotifyNewArrivalDocuments is false. Any
                                 // other case keeps the previous flags.
                                 CDtMonitorFileItem monitorFileItem =
-                                    this.getHitMonitorFileItem(monitorFiles, item.FileLeafName);
+                                    getHitMonitorFileItem(monitorFiles, item.FileLeafName);
 
                                 // コレクションに既存のファイルがある場合
                                 if (newArrivalData != null)
                                 {
                                     // Downloadingなどの変更チェック
                                     bool isChangedTotalPages = false;
-                                    long totalPages = this.getTotalPages(item);
+                                    long totalPages = getTotalPages(item);
                                     if (newArrivalData.NumberOfTotalPages != totalPages)
                                     {
                                         newArrivalData.NumberOfTotalPages = totalPages;
@@ -260,7 +260,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                                     }
 
                                     bool isChangedSummary = false;
-                                    String summary = this.getSummary(item);
+                                    String summary = getSummary(item);
                                     if (newArrivalData.Summary != summary)
                                     {
                                         newArrivalData.Summary = summary;
@@ -277,7 +277,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                                         {
                                             // ファイルを上位に移動(削除して新規に挿入)
                                             // 監視ファイルを更新
-                                            monitorFile = this.getMonitorFileItem(monitorFileItem.FileName, this.getSummary(item),
+                                            monitorFile = this.getMonitorFileItem(monitorFileItem.FileName, getSummary(item),
                                                 monitorFileItem.Location, item.Editor, item.LastModified, monitorFileItem.IsEmphasis, true);
                                             nowMonitorItemList.Add(monitorFile);
                                             // コレクションを更新
@@ -306,7 +306,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
 
                                             // ログ出力用ファイルアイテム作成
                                             CDtFileItemNewDoc logFileItem =
-                                                this.createLogFileItem(monitorFile, now);
+                                                createLogFileItem(monitorFile, now);
                                             // A file with no log item is still notified. It is
                                             // only left out of the log.
                                             if (logFileItem != null)
@@ -328,7 +328,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                                             // and LastModified but keeps the previous emphasis and
                                             // update flags. No log item is written on this path.
                                             monitorFile = this.getMonitorFileItem(monitorFileItem.FileName,
-                                                this.getSummary(item),
+                                                getSummary(item),
                                                 monitorFileItem.Location, item.Editor, item.LastModified,
                                                 monitorFileItem.IsEmphasis, monitorFileItem.IsUpdated);
                                             nowMonitorItemList.Add(monitorFile);
@@ -380,7 +380,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                                         }
 
                                         // 監視ファイルを更新
-                                        monitorFile = this.getMonitorFileItem(item.FileLeafName, this.getSummary(item),
+                                        monitorFile = this.getMonitorFileItem(item.FileLeafName, getSummary(item),
                                             item.Location, item.Editor, item.LastModified, isEmphasis, isUpdated);
                                         nowMonitorItemList.Add(monitorFile);
                                     }
@@ -399,7 +399,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                                         {
                                             // 監視ファイルを更新
                                             monitorFile = this.getMonitorFileItem(item.FileLeafName,
-                                                this.getSummary(item),
+                                                getSummary(item),
                                                 item.Location, item.Editor, item.LastModified,
                                                 monitorFileItem.IsEmphasis, true);
                                             nowMonitorItemList.Add(monitorFile);
@@ -416,8 +416,8 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                                             // 新規ファイルを作成して
                                             newArrivalData = new CDtNewArrivalDocumentData(
                                                 item.FileLeafName, documentType,
-                                                item.Location, this.getTotalPages(item),
-                                                this.getSummary(item));
+                                                item.Location, getTotalPages(item),
+                                                getSummary(item));
                                             // The direct reference path is optional. When it is
                                             // empty, the entry keeps only its cabinet location.
                                             var refferingPath = wrapper.GetDirectReferencePath(item);
@@ -428,7 +428,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
 
                                             // ログ出力用ファイルアイテム作成
                                             CDtFileItemNewDoc logFileItem =
-                                                this.createLogFileItem(monitorFile, now);
+                                                createLogFileItem(monitorFile, now);
                                             if (logFileItem != null)
                                             {
                                                 logItemList.Add(logFileItem);
@@ -446,7 +446,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                                         else
                                         {
                                             monitorFile = this.getMonitorFileItem(item.FileLeafName,
-                                                this.getSummary(item),
+                                                getSummary(item),
                                                 item.Location, item.Editor, item.LastModified,
                                                 monitorFileItem.IsEmphasis, monitorFileItem.IsUpdated);
                                             nowMonitorItemList.Add(monitorFile);
@@ -476,8 +476,8 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                                                 // 新規ファイルを作成して
                                                 newArrivalData = new CDtNewArrivalDocumentData(
                                                     item.FileLeafName, documentType,
-                                                    item.Location, this.getTotalPages(item),
-                                                    this.getSummary(item));
+                                                    item.Location, getTotalPages(item),
+                                                    getSummary(item));
                                                 var refferingPath = wrapper.GetDirectReferencePath(item);
                                                 if (!string.IsNullOrEmpty(refferingPath))
                                                 {
@@ -498,7 +498,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                                     else
                                     {
                                         // 監視ファイルを更新
-                                        monitorFile = this.getMonitorFileItem(item.FileLeafName, this.getSummary(item),
+                                        monitorFile = this.getMonitorFileItem(item.FileLeafName, getSummary(item),
                                             item.Location, item.Editor, item.LastModified, true, false);
                                         // A file with no record and no entry is treated as a
                                         // brand-new unread arrival: emphasized, and not updated.
@@ -507,7 +507,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                                         // 新規ファイルを作成して
                                         newArrivalData = new CDtNewArrivalDocumentData(
                                             item.FileLeafName, DtNewArrivalDocumentTypes.UnreadDocument,
-                                            item.Location, this.getTotalPages(item), this.getSummary(item));
+                                            item.Location, getTotalPages(item), getSummary(item));
                                         var refferingPath = wrapper.GetDirectReferencePath(item);
                                         if (!string.IsNullOrEmpty(refferingPath))
                                         {
@@ -516,7 +516,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
 
                                         // ログ出力用ファイルアイテム作成
                                         CDtFileItemNewDoc logFileItem =
-                                            this.createLogFileItem(monitorFile, now);
+                                            createLogFileItem(monitorFile, now);
                                         if (logFileItem != null)
                                         {
                                             logItemList.Add(logFileItem);
@@ -774,7 +774,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
         /// <exception cref="SystemException">その他例外発生時</exception>
         private bool monitorAutoExecutionFolder(string i_folderPath, bool i_isStart)
         {
-            string cabinetPath = this.getCabinetPathFromAutoExecutionTargetList(i_folderPath);
+            string cabinetPath = getCabinetPathFromAutoExecutionTargetList(i_folderPath);
             // Without a cabinet path, nothing is read or changed.
             if (string.IsNullOrEmpty(cabinetPath))
             {
@@ -784,7 +784,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
 
             // ProtocolHandler 取得
             CDtProtocolHandlerWrapper wrapper =
-                this.getProtocolHandlerWrapper(cabinetPath);
+                getProtocolHandlerWrapper(cabinetPath);
 
             // When no wrapper is available, the comparison is skipped, but start handling and the
             // status refresh still run and the method returns true.
@@ -795,14 +795,14 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                     CDtAutoExecutionFilesManager.Instance.GetAllFiles(i_folderPath);
                 foreach (CDtItem item in dmsFileItemList)
                 {
-                    if (!item.FileType.Equals(DtItemType.Folder))
+                    if (!item.FileType.Equals(DtItemType.FOLDER))
                     {
                         // Only non-folder items whose location is absent from the stored list,
                         // compared case-insensitively, are added as New.
                         if (!prevFileItemList.Any(a => a.Location.Equals(item.Location, StringComparison.OrdinalIgnoreCase)))
                         {
                             CDtAutoExecutionFileItem fileItem = this.getAutoExecutionFileItem(
-                                item.FileLeafName, item.Location, DtAutoExecutionTaskStatus.AutoExecStatus_New,
+                                item.FileLeafName, item.Location, DtAutoExecutionTaskStatus.NotExecuted,
                                 new CDtAutoExecutionResult());
                             nowFileItemList.Add(fileItem);
                         }
@@ -835,7 +835,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                 // 自動実行状態保存ファイルに保存されているファイルを自動実行エラー状態に遷移させる
                 IList<CDtAutoExecutionFileItem> fileItems =
                     CDtAutoExecutionFilesManager.Instance.GetFiles(
-                        i_folderPath, DtAutoExecutionTaskStatus.AutoExecStatus_Running);
+                        i_folderPath, DtAutoExecutionTaskStatus.Executing);
                 if (fileItems != null && fileItems.Count > 0)
                 {
                     foreach (CDtAutoExecutionFileItem fileItem in fileItems)
@@ -850,11 +850,11 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                             SavedPath = string.Empty
                         };
                         CDtAutoExecutionFilesManager.Instance.SetFileExecutionStatus(
-                            i_folderPath, fileItem.Location, DtAutoExecutionTaskStatus.AutoExecStatus_Error, result);
+                            i_folderPath, fileItem.Location, DtAutoExecutionTaskStatus.Error, result);
 
                         // ログ出力用ファイルアイテムを作成してバッファリング
                         this.addAutoExecutionFileItemToLog(
-                            i_folderPath, fileItem, DtAutoExecutionTaskStatus.AutoExecStatus_Error, now);
+                            i_folderPath, fileItem, DtAutoExecutionTaskStatus.Error, now);
                         // The log is saved after each file, so every error is written even if a
                         // later file fails.
                         this.saveAutoExecutionFileItemToLog();
@@ -867,7 +867,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                 if (CDtAutoExecutionFolderManager.Instance.GetAutoExecutionTarget(i_folderPath)?.IsSuspended == false)
                 {
                     IList<CDtAutoExecutionFileItem> currentItems =
-                        CDtAutoExecutionFilesManager.Instance.GetFiles(i_folderPath, DtAutoExecutionTaskStatus.AutoExecStatus_New);
+                        CDtAutoExecutionFilesManager.Instance.GetFiles(i_folderPath, DtAutoExecutionTaskStatus.NotExecuted);
                     if (currentItems != null && currentItems.Count > 0)
                     {
                         foreach (CDtAutoExecutionFileItem fileItem in currentItems)
@@ -878,7 +878,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                 }
             }
 
-            this.updateAutoExecutionFilesStatus(i_folderPath);
+            updateAutoExecutionFilesStatus(i_folderPath);
 
             return true;
         }
@@ -890,7 +890,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
             foreach (string filePath in i_filePathList)
             {
                 newFileItem = this.getAutoExecutionFileItem(
-                    Path.GetFileName(filePath), filePath, DtAutoExecutionTaskStatus.AutoExecStatus_New,
+                    Path.GetFileName(filePath), filePath, DtAutoExecutionTaskStatus.NotExecuted,
                     new CDtAutoExecutionResult());
                 nowFileItemList.Add(newFileItem);
             }
@@ -929,7 +929,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                 if (!fileNames.Any(a => a.Equals(fileName, StringComparison.OrdinalIgnoreCase)))
                 {
                     fileItem = this.getAutoExecutionFileItem(
-                        fileName, filePath, DtAutoExecutionTaskStatus.AutoExecStatus_New,
+                        fileName, filePath, DtAutoExecutionTaskStatus.NotExecuted,
                         new CDtAutoExecutionResult());
                     deleteFileItems.Add(fileItem);
                 }
@@ -950,7 +950,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                     this.addFileToAutoExecutionFolder(i_folderPath, new List<string> { prevPath });
                     this.deleteFileFromAutoExecutionFolder(i_folderPath, new List<string> { nextPath });
                     // The status refresh runs only after both the add and the delete.
-                    this.updateAutoExecutionFilesStatus(i_folderPath);
+                    updateAutoExecutionFilesStatus(i_folderPath);
                 }
             }
         }

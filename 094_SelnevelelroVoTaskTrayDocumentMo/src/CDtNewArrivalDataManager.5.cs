@@ -12,12 +12,10 @@ using Selnevel.elroVo.TaskTray.NewDocumentArrival.Common;
 using Selnevel.elroVo.TaskTray.NewDocumentArrival.MonitorFilesManager;
 using Selnevel.elroVo.TaskTray.NewDocumentArrival.MonitorTargetManager;
 using Selnevel.elroVo.TaskTray.Utility;
-using Selnevel.iW.Common.Library.File;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.TaskTray.NewDocumentArrival.AutoExecutionFilesManager;
 using Selnevel.elroVo.Common.SystemSettings;
 using System.IO;
-using Selnevel.elroVo.Common.SystemSettings.Def;
 
 namespace Selnevel.elroVo.TaskTray.DocumentMonitor
 {

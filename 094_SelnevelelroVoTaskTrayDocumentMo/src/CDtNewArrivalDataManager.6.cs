@@ -278,7 +278,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                             // An Update status re-sorts the entry for this notification's folder.
                             // A Remove status deletes the monitoring files of the listed folder.
                             // Any other status is only logged.
-                            if (updateTargetData.UpdateTargetStatus.Equals(DtUpdateTargetStatus.Update))
+                            if (updateTargetData.UpdateTargetStatus.Equals(DtUpdateTargetStatus.Change))
                             {
                                 changeNewArrivalPosition(folderPath);
                             }

@@ -10,7 +10,7 @@ using Selnevel.elroVo.TaskTray.NewDocumentArrival.Common;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.TaskTray.Utility;
-using Selnevel.elroVo.DMS.ConnectionManager;
+using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.DMS.Exception;
 using Selnevel.elroVo.DMS.LibraryManager;
 using Selnevel.elroVo.TaskTray.NewDocumentArrival.AutoExecutionFilesManager;

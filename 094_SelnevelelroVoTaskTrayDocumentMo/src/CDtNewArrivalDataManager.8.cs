@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.ViewModel.Logic;
 using Selnevel.elroVo.Common.Data;
-using Selnevel.elroVo.Common.Data.Setting;
 using Selnevel.elroVo.Common.SystemSettings;
 using Selnevel.elroVo.DMS.Exception;
 using Selnevel.elroVo.DMS;
@@ -14,7 +13,6 @@ using Selnevel.elroVo.TaskTray.NewDocumentArrival.Common;
 using Selnevel.elroVo.TaskTray.NewDocumentArrival.MonitorFilesManager;
 using Selnevel.elroVo.TaskTray.NewDocumentArrival.MonitorTargetManager;
 using Selnevel.elroVo.TaskTray.Utility;
-using Selnevel.elroVo.TaskTray.Utility.Setting;
 using Selnevel.iW.Common.Library.Log;
 
 namespace Selnevel.elroVo.TaskTray.DocumentMonitor

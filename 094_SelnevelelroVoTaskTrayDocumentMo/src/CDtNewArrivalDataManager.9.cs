@@ -88,7 +88,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                     {
                         // Only the meta-data path is needed to build the request; GetItem reads
                         // the rest from disk without thumbnails.
-                        item = new CDtWorkingFolderItem(metaPath, null, null, null, DtTransferType.Unknown, "CabinetPlugIn", string.Empty);
+                        item = new CDtWorkingFolderItem(metaPath, null, null, null, DtTransferType.None, "CabinetPlugIn", string.Empty);
                         item = CDtWorkingFolderIOHelper.GetItem(item, new CDtThumbnailsRequest(false, false, false), false);
                     }
                     catch (ArgumentException)
@@ -271,7 +271,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                 CDtWorkingFolderItem item = null;
                 try
                 {
-                    item = new CDtWorkingFolderItem(metaDataPath, null, null, null, DtTransferType.Unknown, "CabinetPlugIn", string.Empty);
+                    item = new CDtWorkingFolderItem(metaDataPath, null, null, null, DtTransferType.None, "CabinetPlugIn", string.Empty);
                     item = CDtWorkingFolderIOHelper.GetItem(item, new CDtThumbnailsRequest(false, false, false), false);
                 }
                 catch (ArgumentException)
@@ -539,7 +539,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
             // files are not supported.
             if (i_item != null)
             {
-                if (i_item.FileType.Equals(DtItemType.File) == false
+                if (i_item.FileType.Equals(DtItemType.FILE) == false
                         || CDtBrowserCheckUtility.IsTrushName(i_item.FileLeafName)
                         || CDtBrowserCheckUtility.IsSeitonFaxConfigFileName(i_item.FileLeafName, i_item.FileType))
                 {
@@ -788,7 +788,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                         cabinetPath, folderPath, null);
                 IDtProtocolHandler protocolHandler = result.ProtocolHandler;
                 CDtCabinetCapability cabinetCapability = result.CabinetCapability;
-                if (result.ResultData.Result == DtResultType.Failed)
+                if (result.ResultData.Result == DtResultType.Failure)
                 {
                     return;
                 }
@@ -805,7 +805,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                     folderItemWrapper, 
                     DtFolderMonitorExecutorSettingType.ApplyCheck, 
                     false);
-                if (dataPTH01.Result == DtResultType.Failed)
+                if (dataPTH01.Result == DtResultType.Failure)
                 {
                     return;
                 }
@@ -865,7 +865,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                     CDtFolderMonitorExecutorMessageBoxData dataCA01 = CDtFolderMonitorExecutor.CanAddMonitorTarget(
                         newMonitorTarget.CabinetPath,
                         newMonitorTarget.FolderPath);
-                    if (dataCA01.Result == DtResultType.Failed)
+                    if (dataCA01.Result == DtResultType.Failure)
                     {
                         return;
                     }
@@ -909,7 +909,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                 CDtProtocolHandlerWrapper protocolHandlerWrapper = getProtocolHandlerWrapper(i_cabinetPath);
                 if (protocolHandlerWrapper == null)
                 {
-                    result.ResultData.Result = DtResultType.Failed;
+                    result.ResultData.Result = DtResultType.Failure;
                     return result;
                 }
 
@@ -920,7 +920,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                     // プロトコルハンドラとの接続
                     if (protocolHandlerWrapper.Connect(i_cabinetPath) == null)
                     {
-                        result.ResultData.Result = DtResultType.Failed;
+                        result.ResultData.Result = DtResultType.Failure;
                         return result;
                     }
                 }

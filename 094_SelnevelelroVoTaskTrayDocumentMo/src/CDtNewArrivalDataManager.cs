@@ -5,7 +5,6 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Threading;
 using Selnevel.iW.Common.Exception;
-using Selnevel.iW.Common.Library.Extensions;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.ViewModel.Logic.AutoExecutionTask;
@@ -20,7 +19,6 @@ using Selnevel.elroVo.TaskTray.NewDocumentArrival.Common;
 using Selnevel.elroVo.TaskTray.NewDocumentArrival.MonitorFilesManager;
 using Selnevel.elroVo.TaskTray.NewDocumentArrival.MonitorTargetManager;
 using Selnevel.elroVo.TaskTray.Utility;
-using Selnevel.elroVo.TaskTray.Utility.Extensions;
 using Selnevel.elroVo.DMS;
 
 namespace Selnevel.elroVo.TaskTray.DocumentMonitor
@@ -261,7 +259,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                     // IsBackground lets the process exit without waiting for it.
                     this.m_thread.SetApartmentState(ApartmentState.STA);
 
-                    CDtDefines.Logger.LogComment(ViLogger.ELogLevel.Info, "UpdateNewArrivalDataThread Thread Start.");
+                    CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "UpdateNewArrivalDataThread Thread Start.");
                     // The dispatcher is handed over as the thread start parameter, so the worker
                     // gets the dispatcher value read at this moment.
                     this.m_thread.Start(DocumentMonitorMain.s_dispatcher);
@@ -545,7 +543,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                         mQueueData.DataType == DtNewArrivalUpdateDataTypes.InitializeAutoExecutionQueueAndFolder &&
                         mQueueData.FolderPath == string.Empty)
                     {
-                        CDtDefines.Logger.LogComment(ViLogger.ELogLevel.Info, "Has Auto Execute Initialize Task.");
+                        CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "Has Auto Execute Initialize Task.");
                         lastTask = mQueueData;
                         // Only the first matching request is kept, so after an error the queue
                         // holds at most one entry.
@@ -572,7 +570,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
             // value is shared by every caller.
             if (i_manager == null)
             {
-                CDtDefines.Logger.LogComment(ViLogger.ELogLevel.Error, "CDtNotificationWindowManager is null at {0}.", this.GetType().Name + "." + CIwLogger.GetMethodName());
+                CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "CDtNotificationWindowManager is null at {0}.", this.GetType().Name + "." + CIwLogger.GetMethodName());
             }
 
             s_notificationWindowManager = i_manager;

@@ -149,8 +149,8 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor {
 					if (cc != null) {
 						// Only the Available bit is tested, so other flags in ThumbnailManagement
 						// do not affect the result.
-						DtAccessibility av = cc.ThumbnailManagement & DtAccessibility.Available;
-						if (av.Equals(DtAccessibility.Available)) {
+						DtAccessibility av = cc.ThumbnailManagement & DtAccessibility.Gettable;
+						if (av.Equals(DtAccessibility.Gettable)) {
 							item = protocolWrapper.GetFileItemForThumbnail(i_data.m_filePath);
 						}
 					}

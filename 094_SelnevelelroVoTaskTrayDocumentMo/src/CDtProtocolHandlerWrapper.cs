@@ -119,7 +119,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
 
 		public static readonly Size MEDIUM_THUMBNAIL_SIZE = new Size(96, 96);
 
-		private DtItemType m_itemType = DtItemType.Unknown;
+		private DtItemType m_itemType = DtItemType.UNKNOWN;
 
 		// Cab File System mannaged list
 		private Dictionary<string, CDtFileSystemHandlers> m_fileSystemHandlerDictionary = new Dictionary<string, CDtFileSystemHandlers>();
@@ -205,17 +205,17 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
 				if (this.IsTherefore)
 				{
 					item.ID = this.CabinetID;
-					item.FileType = DtItemType.CabinetFile;
+					item.FileType = DtItemType.LIBRARY;
 				}
 
 				item = this.m_protocolHandler.GetItem(null, null, item);
 				if (item != null)
 				{
-					if (item.FileType.Equals(DtItemType.CabinetFile))
+					if (item.FileType.Equals(DtItemType.LIBRARY))
 					{
 						targetItem = item;
 					}
-					else if (item.FileType.Equals(DtItemType.SiteFile))
+					else if (item.FileType.Equals(DtItemType.SITE))
 					{
 						string[] splitChars = { "/" };
 						// The monitored path relative to the root is split into segments. Root
@@ -229,11 +229,11 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
 							targetItem = this.getCabinetItem(item.Location, i_folderPath, separateList);
 						}
 					}
-					else if (item.FileType.Equals(DtItemType.Folder))
+					else if (item.FileType.Equals(DtItemType.FOLDER))
 					{
 						// A plain folder counts as the cabinet only when it is the connected
 						// cabinet path itself and the library type is CabinetFile.
-						if (!string.IsNullOrEmpty(this.CabinetPath) && this.CabinetPath.Equals(i_rootPath, StringComparison.OrdinalIgnoreCase) && this.ItemType.Equals(DtItemType.CabinetFile))
+						if (!string.IsNullOrEmpty(this.CabinetPath) && this.CabinetPath.Equals(i_rootPath, StringComparison.OrdinalIgnoreCase) && this.ItemType.Equals(DtItemType.LIBRARY))
 						{
 							targetItem = item;
 						}
@@ -300,11 +300,11 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
 				item = this.m_protocolHandler.GetItem(null, null, item);
 				if (item != null)
 				{
-					if (item.FileType.Equals(DtItemType.CabinetFile))
+					if (item.FileType.Equals(DtItemType.LIBRARY))
 					{
 						return item;
 					}
-					else if (item.FileType.Equals(DtItemType.SiteFile))
+					else if (item.FileType.Equals(DtItemType.SITE))
 					{
 						// This is the caller's list, not a copy. Each level removes its head
 						// segment, so the list shrinks as the walk descends through nested sites.
@@ -445,12 +445,12 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
 					return isSite;
 				}
 
-				CDtItem item = CDtCommonDataUtility.CreateItem(i_cabinetPath, DtItemType.Unknown);
+				CDtItem item = CDtCommonDataUtility.CreateItem(i_cabinetPath, DtItemType.UNKNOWN);
 				// Uses the handler created by Connect, so Connect must have succeeded first. A
 				// null handler or a null result here throws NullReferenceException, which none of
 				// the catch blocks handle.
 				CDtItem i_item = this.m_protocolHandler.GetItem(null, null, item);
-				if (i_item.FileType == DtItemType.SiteFile)
+				if (i_item.FileType == DtItemType.SITE)
 				{
 					isSite = true;
 				}
@@ -676,7 +676,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
 				{
 					try
 					{
-						CDtItem folder = CDtCommonDataUtility.CreateItem(i_folderID, DtItemType.Folder);
+						CDtItem folder = CDtCommonDataUtility.CreateItem(i_folderID, DtItemType.FOLDER);
 						IList<CDtItemProperty> itemProperties = null;
 						CDtThumbnailsRequest thumbnailReq = null;
 						string nextNoticeoccurrence = null;
@@ -777,7 +777,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
 			{
 				CDtDefines.Logger.LogFunctionStart(this.GetType().Name + "." + CIwLogger.GetMethodName("GetFileItemForThumbnail"), "filePath={0}", i_filePath);
 
-				CDtItem item = CDtCommonDataUtility.CreateItem(i_filePath, DtItemType.File);
+				CDtItem item = CDtCommonDataUtility.CreateItem(i_filePath, DtItemType.FILE);
 				CDtThumbnailsRequest thumbnailReq = new CDtThumbnailsRequest(true, true, false);
 
 				CDtItem getItem = null;
@@ -1061,7 +1061,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
 			{
 				CDtDefines.Logger.LogLocalFunctionStart("CDtProtocolHandlerWrapper." + CIwLogger.GetMethodName("checkFolderIsTargetToCabinet"), "folderName={0};directoryID={1}", folderName, directoryID);
 
-				CDtItem folder = CDtCommonDataUtility.CreateItem(directoryID, DtItemType.Folder);
+				CDtItem folder = CDtCommonDataUtility.CreateItem(directoryID, DtItemType.FOLDER);
 				IList<CDtItemProperty> itemProperties = null;
 				CDtThumbnailsRequest thumbnailReq = null;
 				int itemGetMax = 100;
@@ -1384,7 +1384,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
 				// connection manager, so a later Connect reuses them.
 				if (this.m_cm != null)
 				{
-					this.m_cm.Disconnect(DtDisconnectReason.Unknown);
+					this.m_cm.Disconnect(DtDisconnectReason.None);
 					this.m_cabinetCapability = null;
 					this.m_credentialObject = null;
 				}

@@ -1766,8 +1766,8 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                 CDtAutoExecutionFilesManager.Instance.SetFileExecutionStatus(folderPath, filePath, executionStatus, executionResult);
 
                 // Only final states are logged; any other status only updates the file status.
-                if (executionStatus.Equals(DtAutoExecutionTaskStatus.ExecutionCompletion) ||
-                    executionStatus.Equals(DtAutoExecutionTaskStatus.ExecutionFailure))
+                if (executionStatus.Equals(DtAutoExecutionTaskStatus.Completed) ||
+                    executionStatus.Equals(DtAutoExecutionTaskStatus.Error))
                 {
                     // Folder paths match case-insensitively. When no target matches, or the match
                     // has no cabinet path, the status is updated but no log entry is written.
@@ -2722,7 +2722,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
 
             // The resource strings are looked up even when no error is reported, and FindResource
             // throws if a key is missing.
-            if (i_args.Error != DtAutoExecutionFolderErrorType.None)
+            if (i_args.Error != DtAutoExecutionFolderError.None)
             {
                 // The sleep after the balloon blocks the thread that raised the event for 5
                 // seconds.

@@ -1477,7 +1477,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                 CDtMessageData msgData = CDtMessageBoxHelper.GetMessageData("MG_TDM_0033");
                 // The confirmation is owned by this window (logWindow is its x:Name), and nothing
                 // is cleared unless the answer is Yes.
-                CDtMessageResult result = CDtMessageBoxHelper.ShowMessageBox(logWindow, msgData);
+                CDtMessageBoxResultData result = CDtMessageBoxHelper.ShowMessageBox(logWindow, msgData);
                 if (result.MessageResult == DtMessageResult.Yes)
                 {
                     var control = sender as Control;

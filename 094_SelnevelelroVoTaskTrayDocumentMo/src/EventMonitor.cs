@@ -823,7 +823,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                         {
                             // Watchers are cleared only on cabinet-type wrappers. The cabinet path
                             // is passed as both cabinet and folder for the capability check.
-                            if (protocolHandlerWrapper.ItemType.Equals(DtItemType.Cabinet))
+                            if (protocolHandlerWrapper.ItemType.Equals(DtItemType.LIBRARY))
                             {
                                 CDtCabinetCapability cabinetCapability =
                                     protocolHandlerWrapper.GetCabinetCapability(

@@ -73,13 +73,13 @@ namespace Selnevel.elroVo.HotFolder.Unit.PDFConvert
 
       // [PDF Convert Condition check]
       // check if the PdfConvertCondition condition is True or False
-      if (i_inputMetaData.ConvertType != DtConvertType.PDFConvert)
+      if (i_inputMetaData.ConvertType != DtConvertType.PdfPre)
       {
         // This job is not a PDF-convert job, so the result is Ignore. ExecutingMetaData is the
         // caller's own metadata object, not a copy, so clearing DestinationFilePath also changes
         // what later stages see.
         result = new CDtExecuteResult();
-        result.Result = ResultKinds.Ignore;
+        result.Result = ResultKinds.Skip;
         result.ExecutingMetaData = i_inputMetaData;
         result.ExecutingMetaData.DestinationFilePath = null;
 
@@ -88,7 +88,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.PDFConvert
 
       // [TargetType Check]
       // For PDF Convert, only Metadata is accepted as TargetType.
-      if (i_inputMetaData.TargetType != DtTargetTypes.MetaData )
+      if (i_inputMetaData.TargetType != DtTargetTypes.FILEPATH )
       {
         //Error meg stacking: TargetType Error
         s_logger.LogError("TargetType={0}", i_inputMetaData.TargetType);
@@ -98,7 +98,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.PDFConvert
         var errorMessage = string.Format(CultureInfo.CurrentCulture, "Invalid TargetType:{0}", i_inputMetaData.TargetType);
         result = new CDtExecuteResult();
         result.AddToErrorInfoCollection(new CDtErrorInfo("0x02000001", errorMessage, ""));
-        result.Result = ResultKinds.Error;
+        result.Result = ResultKinds.NG;
         result.ErrorType = DtErrorType.PreProcessError;
         result.ExecutingMetaData = i_inputMetaData;
         s_logger.LogComment(65535u, "Error Message=[{0}]", errorMessage);
@@ -117,7 +117,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.PDFConvert
         var errorMessage = string.Format(CultureInfo.CurrentCulture, "Invalid document file path.  Document file path:{0}", i_inputMetaData.SourceFilePath);
         result = new CDtExecuteResult();
         result.AddToErrorInfoCollection(new CDtErrorInfo("0x02000002", errorMessage, ""));
-        result.Result = ResultKinds.Error;
+        result.Result = ResultKinds.NG;
         result.ErrorType = DtErrorType.PreProcessError;
         result.ExecutingMetaData = i_inputMetaData;
         s_logger.LogComment(65535u, "Error Message=[{0}]", errorMessage);
@@ -134,7 +134,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.PDFConvert
       {
         s_logger.LogComment(65535u, "Skip PDF convert. Document file is PDF format.   Document File Path:{0}", i_inputMetaData.SourceFilePath);
         result = new CDtExecuteResult();
-        result.Result = ResultKinds.Ignore;
+        result.Result = ResultKinds.Skip;
         result.ExecutingMetaData = i_inputMetaData;
         result.ExecutingMetaData.DestinationFilePath = null;
 
@@ -144,7 +144,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.PDFConvert
       // Only the MetaData and OutputFolder destinations are checked here. SourceFolder and All
       // build their path from the source path, which was validated above. Both failure branches
       // use the same code, 0x02000003.
-      if(i_inputMetaData.DestinationType == DtDestinationTypes.MetaData)
+      if(i_inputMetaData.DestinationType == DtDestinationTypes.SpecifiedFile)
       {
         if(!CDtHotFolderUnitUtility.ValidatePathAndUriFormat(i_inputMetaData.DestinationFilePath))
         {
@@ -153,7 +153,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.PDFConvert
           var errorMessage = string.Format(CultureInfo.CurrentCulture, "Invalid destination path.   Destination path:{0}", i_inputMetaData.DestinationFilePath);
           result = new CDtExecuteResult();
           result.AddToErrorInfoCollection(new CDtErrorInfo("0x02000003", errorMessage, ""));
-          result.Result = ResultKinds.Error;
+          result.Result = ResultKinds.NG;
           result.ErrorType = DtErrorType.PreProcessError;
           result.ExecutingMetaData = i_inputMetaData;
           s_logger.LogComment(65535u, "Error Message=[{0}]", errorMessage);
@@ -162,7 +162,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.PDFConvert
 
       }
 
-      else if(i_inputMetaData.DestinationType == DtDestinationTypes.OutputFolder)
+      else if(i_inputMetaData.DestinationType == DtDestinationTypes.SpecifiedFolder)
       {
         if(!CDtHotFolderUnitUtility.ValidatePathAndUriFormat(i_inputMetaData.DestinationFolderPath))
         { 
@@ -171,7 +171,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.PDFConvert
           var errorMessage = string.Format(CultureInfo.CurrentCulture, "Invalid destination path.   Destination path:{0}", i_inputMetaData.DestinationFolderPath);
           result = new CDtExecuteResult();
           result.AddToErrorInfoCollection(new CDtErrorInfo("0x02000003", errorMessage, ""));
-          result.Result = ResultKinds.Error;
+          result.Result = ResultKinds.NG;
           result.ErrorType = DtErrorType.PreProcessError;
           result.ExecutingMetaData = i_inputMetaData;
           s_logger.LogComment(65535u, "Error Message=[{0}]", errorMessage);
@@ -192,7 +192,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.PDFConvert
         var errorMessage = string.Format(CultureInfo.CurrentCulture, "Document file is .iwb format.  Document file path:{0}", i_inputMetaData.SourceFilePath);
         result = new CDtExecuteResult();
         result.AddToErrorInfoCollection(new CDtErrorInfo("0x02000004", errorMessage, ""));
-        result.Result = ResultKinds.Error;
+        result.Result = ResultKinds.NG;
         result.ErrorType = DtErrorType.PreProcessError;
         result.ExecutingMetaData = i_inputMetaData;
         s_logger.LogComment(65535u, "Error Message=[{0}]", errorMessage);
@@ -213,7 +213,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.PDFConvert
         var errorMessage = string.Format(CultureInfo.CurrentCulture, "Document file is not found.  Document file path:{0}", i_inputMetaData.SourceFilePath);
         result = new CDtExecuteResult();
         result.AddToErrorInfoCollection(new CDtErrorInfo("0x02000005", errorMessage, ""));
-        result.Result = ResultKinds.Error;
+        result.Result = ResultKinds.NG;
         result.ErrorType = DtErrorType.PreProcessError;
         result.ExecutingMetaData = i_inputMetaData;
         s_logger.LogComment(65535u, "Error Message=[{0}]", errorMessage);
@@ -246,17 +246,17 @@ namespace Selnevel.elroVo.HotFolder.Unit.PDFConvert
         // used exactly as given. If the destination type matches none of these, the path stays
         // null.
         string dstFilePath = null;
-        if(i_executeMetaData.DestinationType == DtDestinationTypes.SourceFolder || i_executeMetaData.DestinationType == DtDestinationTypes.All)
+        if(i_executeMetaData.DestinationType == DtDestinationTypes.CurrentFolder || i_executeMetaData.DestinationType == DtDestinationTypes.All)
         {
           dstFilePath = Path.GetDirectoryName(i_executeMetaData.SourceFilePath)+Path.DirectorySeparatorChar+ 
                                    Path.GetFileNameWithoutExtension(i_executeMetaData.SourceFilePath)+PDF_EXTENSION;
         }
-        else if(i_executeMetaData.DestinationType == DtDestinationTypes.OutputFolder)
+        else if(i_executeMetaData.DestinationType == DtDestinationTypes.SpecifiedFolder)
         {
           dstFilePath = i_executeMetaData.DestinationFolderPath + Path.DirectorySeparatorChar +
                                             Path.GetFileNameWithoutExtension(i_executeMetaData.SourceFilePath)+PDF_EXTENSION;
         }
-        else if (i_executeMetaData.DestinationType == DtDestinationTypes.MetaData)
+        else if (i_executeMetaData.DestinationType == DtDestinationTypes.SpecifiedFile)
         {
           dstFilePath = i_executeMetaData.DestinationFilePath;
         }
@@ -299,9 +299,9 @@ namespace Selnevel.elroVo.HotFolder.Unit.PDFConvert
           // file name from DestinationFilePath.
           i_executeMetaData.DestinationFilePath = dstFilePath;
           CDtResult updateResult = updateMetaDataFile(i_executeMetaData);
-          if(updateResult.Result == ResultKinds.Error)
+          if(updateResult.Result == ResultKinds.NG)
           {
-            result.Result = ResultKinds.Error;
+            result.Result = ResultKinds.NG;
             if(null != updateResult.ErrorInfoCollection[0])
             {
               string errorMessage = "PDF convert has been done, but failed to update Meta Data file.  " + updateResult.ErrorInfoCollection[0].ErrorString;
@@ -314,7 +314,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.PDFConvert
             // logged, and the result stays Error with the metadata error code.
             i_executeMetaData.DestinationFilePath = null;
             CDtResult deleteResult = CDtHotFolderUnitUtility.ExecuteDeleteFile(dstFilePath);
-            if(deleteResult.Result ==  ResultKinds.Error)
+            if(deleteResult.Result ==  ResultKinds.NG)
             {
               string deleteFileResultDetailMessage = null;
               if(null != deleteResult.ErrorInfoCollection[0])
@@ -326,7 +326,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.PDFConvert
           }
           else
           {
-            result.Result = ResultKinds.Success;
+            result.Result = ResultKinds.OK;
             // The source is queued for disposal only when both the PDF and the metadata update
             // succeed. On any error the source file is kept.
             result.AddToDisposalFiles(i_executeMetaData.SourceFilePath);
@@ -354,7 +354,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.PDFConvert
         s_logger.LogErrorException(ioE);
 
         var errorMessage = string.Format(CultureInfo.CurrentCulture,"PDF convert is failed. Document file path:{0} Detail:{1} ",i_executeMetaData.SourceFilePath,ioE.Message);
-        result.Result = ResultKinds.Error;
+        result.Result = ResultKinds.NG;
         result.ErrorType = DtErrorType.ExecutorError;
         result.AddToErrorInfoCollection(new CDtErrorInfo("0x0200001F",errorMessage, ""));
       }
@@ -363,7 +363,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.PDFConvert
         s_logger.LogComment(15u, "srcFile={0},dstFile={1}", i_executeMetaData.SourceFilePath, i_executeMetaData.DestinationFilePath);
 
         var errorMessage = string.Format(CultureInfo.CurrentCulture,"PDF convert is failed. Unauthorized access error occured.  Document file path:{0} Detail:{1} ",i_executeMetaData.SourceFilePath,unauthE.Message);
-        result.Result = ResultKinds.Error;
+        result.Result = ResultKinds.NG;
         result.ErrorType = DtErrorType.ExecutorError;
         // This is the same code as FailureUnauthorizedAccessError in handleMakePDFError, so an
         // access failure reads the same whether it came back as a result or was thrown.
@@ -375,7 +375,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.PDFConvert
         s_logger.LogComment(15u, "srcFile={0},dstFile={1}", i_executeMetaData.SourceFilePath, i_executeMetaData.DestinationFilePath);
         s_logger.LogErrorException(oom);
         var errorMessage = string.Format(CultureInfo.CurrentCulture, "PDF convert is failed. Document file path:{0} Detail:{1} ", i_executeMetaData.SourceFilePath, oom.Message);
-        result.Result = ResultKinds.Error;
+        result.Result = ResultKinds.NG;
         result.ErrorType = DtErrorType.ExecutorError;
         result.AddToErrorInfoCollection(new CDtErrorInfo("0x0200001F", errorMessage, ""));
       }
@@ -385,7 +385,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.PDFConvert
         s_logger.LogErrorException(e);
 
         var errorMessage = string.Format(CultureInfo.CurrentCulture,"PDF convert is failed. Document file path:{0} Detail:{1} ",i_executeMetaData.SourceFilePath,e.Message);
-        result.Result = ResultKinds.Error;
+        result.Result = ResultKinds.NG;
         result.ErrorType = DtErrorType.ExecutorError;
         result.AddToErrorInfoCollection(new CDtErrorInfo("0x0200001F",errorMessage, ""));
       }
@@ -416,34 +416,34 @@ namespace Selnevel.elroVo.HotFolder.Unit.PDFConvert
       // value falls through to 0x0200001F. The path in every message is the PDF output path passed
       // in, not the source path.
       string errorMessage;
-      if (importResult == DtImportResult.FailureFileNotFound)
+      if (importResult == DtImportResult.ERROR_FILE_NOT_FOUND)
       {
         errorMessage = string.Format(CultureInfo.CurrentCulture,"PDF convert is failed. File not Found.  Document file path:{0} DtImportResult:{1} ", i_pdfFilePath, importResult.ToString());
-        i_result.Result = ResultKinds.Error;
+        i_result.Result = ResultKinds.NG;
         i_result.ErrorType = DtErrorType.ExecutorError;
         i_result.AddToErrorInfoCollection(new CDtErrorInfo("0x02000010",errorMessage, ""));
         s_logger.LogComment(65535u, "Error Message=[{0}]", errorMessage);
       }
-      else if (importResult == DtImportResult.FailureUserCancelation)
+      else if (importResult == DtImportResult.CANCELED)
       {
         errorMessage = string.Format(CultureInfo.CurrentCulture,"PDF convert is canceled.  Document file path:{0}  DtImportResult:{1} ", i_pdfFilePath,importResult.ToString());
-        i_result.Result = ResultKinds.Error;
+        i_result.Result = ResultKinds.NG;
         i_result.ErrorType = DtErrorType.ExecutorError;
         i_result.AddToErrorInfoCollection(new CDtErrorInfo("0x02000011",errorMessage, ""));
         s_logger.LogComment(65535u, "Error Message=[{0}]", errorMessage);
       }
-      else if (importResult == DtImportResult.FailureNeedsPassword)
+      else if (importResult == DtImportResult.ERROR_OPENED_BYPASSWARDORDERPINTING)
       {
         errorMessage = string.Format(CultureInfo.CurrentCulture,"PDF convert is failed. Password is need.  Document file path:{0}  DtImportResult:{1} ", i_pdfFilePath,importResult.ToString());
-        i_result.Result = ResultKinds.Error;
+        i_result.Result = ResultKinds.NG;
         i_result.ErrorType = DtErrorType.ExecutorError;
         i_result.AddToErrorInfoCollection(new CDtErrorInfo("0x02000012",errorMessage, ""));
         s_logger.LogComment(65535u, "Error Message=[{0}]", errorMessage);
       }
-      else if (importResult == DtImportResult.FailureNotSupportedFileFmt)
+      else if (importResult == DtImportResult.ERROR_INVALID_FORMAT)
       {
         errorMessage = string.Format(CultureInfo.CurrentCulture,"PDF convert is failed. Not Supported file format.  Document file path:{0} DtImportResult:{1} ", i_pdfFilePath, importResult.ToString());
-        i_result.Result = ResultKinds.Error;
+        i_result.Result = ResultKinds.NG;
         i_result.ErrorType = DtErrorType.ExecutorError;
         i_result.AddToErrorInfoCollection(new CDtErrorInfo("0x02000013",errorMessage, ""));
         s_logger.LogComment(65535u, "Error Message=[{0}]", errorMessage);
@@ -451,15 +451,15 @@ namespace Selnevel.elroVo.HotFolder.Unit.PDFConvert
       else if (importResult == DtImportResult.FailureUnauthorizedAccessError)
       {
         errorMessage = string.Format(CultureInfo.CurrentCulture,"PDF convert is failed. Unauthorized access error occured.  Document file path:{0} DtImportResult:{1} ", i_pdfFilePath, importResult.ToString());
-        i_result.Result = ResultKinds.Error;
+        i_result.Result = ResultKinds.NG;
         i_result.ErrorType = DtErrorType.ExecutorError;
         i_result.AddToErrorInfoCollection(new CDtErrorInfo("0x02000014",errorMessage, ""));
         s_logger.LogComment(65535u, "Error Message=[{0}]", errorMessage);
       }
-      else if (importResult == DtImportResult.FailureToImportOriginalDocument)
+      else if (importResult == DtImportResult.OriginalFileBindError)
       {
         errorMessage = string.Format(CultureInfo.CurrentCulture,"PDF convert is failed. Cannot import an original document.  Document file path:{0} DtImportResult:{1} ", i_pdfFilePath, importResult.ToString());
-        i_result.Result = ResultKinds.Error;
+        i_result.Result = ResultKinds.NG;
         i_result.ErrorType = DtErrorType.ExecutorError;
         i_result.AddToErrorInfoCollection(new CDtErrorInfo("0x02000015",errorMessage, ""));
         s_logger.LogComment(65535u, "Error Message=[{0}]", errorMessage);
@@ -467,7 +467,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.PDFConvert
       else if (importResult == DtImportResult.FailureToGetApplicationExPath)
       {
         errorMessage = string.Format(CultureInfo.CurrentCulture,"PDF convert is failed. Application for opening document is not found.  Document file path:{0} DtImportResult:{1} ", i_pdfFilePath, importResult.ToString());
-        i_result.Result = ResultKinds.Error;
+        i_result.Result = ResultKinds.NG;
         i_result.ErrorType = DtErrorType.ExecutorError;
         i_result.AddToErrorInfoCollection(new CDtErrorInfo("0x02000016",errorMessage, ""));
         s_logger.LogComment(65535u, "Error Message=[{0}]", errorMessage);
@@ -475,7 +475,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.PDFConvert
       else if (importResult == DtImportResult.FailureApplicationNotInstalled)
       {
         errorMessage = string.Format(CultureInfo.CurrentCulture,"PDF convert is failed. Document Writer is not found(installed).  Document file path:{0} DtImportResult:{1} ", i_pdfFilePath, importResult.ToString());
-        i_result.Result = ResultKinds.Error;
+        i_result.Result = ResultKinds.NG;
         i_result.ErrorType = DtErrorType.ExecutorError;
         i_result.AddToErrorInfoCollection(new CDtErrorInfo("0x02000017",errorMessage, ""));
         s_logger.LogComment(65535u, "Error Message=[{0}]", errorMessage);
@@ -493,7 +493,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.PDFConvert
       else if (importResult == DtImportResult.FailureAlreadyOpenedDocFile)
       {
         errorMessage = string.Format(CultureInfo.CurrentCulture,"PDF convert is failed. Document file is now opened.  Document file path:{0} DtImportResult:{1} ", i_pdfFilePath, importResult.ToString());
-        i_result.Result = ResultKinds.Error;
+        i_result.Result = ResultKinds.NG;
         i_result.ErrorType = DtErrorType.ExecutorError;
         i_result.AddToErrorInfoCollection(new CDtErrorInfo("0x02000019",errorMessage, ""));
         s_logger.LogComment(65535u, "Error Message=[{0}]", errorMessage);
@@ -501,7 +501,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.PDFConvert
       else if (importResult == DtImportResult.FailurePathTooLong)
       {
         errorMessage = string.Format(CultureInfo.CurrentCulture,"PDF convert is failed. Document file path is too long.  Document file path:{0} DtImportResult:{1} ", i_pdfFilePath, importResult.ToString());
-        i_result.Result = ResultKinds.Error;
+        i_result.Result = ResultKinds.NG;
         i_result.ErrorType = DtErrorType.ExecutorError;
         i_result.AddToErrorInfoCollection(new CDtErrorInfo("0x0200001A",errorMessage, ""));
         s_logger.LogComment(65535u, "Error Message=[{0}]", errorMessage);
@@ -509,31 +509,31 @@ namespace Selnevel.elroVo.HotFolder.Unit.PDFConvert
       else if (importResult == DtImportResult.FailureObjectNumberTooLarge)
       {
         errorMessage = string.Format(CultureInfo.CurrentCulture,"PDF convert is failed. Document file contains too many objects.  Document file path:{0} DtImportResult:{1} ", i_pdfFilePath, importResult.ToString());
-        i_result.Result = ResultKinds.Error;
+        i_result.Result = ResultKinds.NG;
         i_result.ErrorType = DtErrorType.ExecutorError;
         i_result.AddToErrorInfoCollection(new CDtErrorInfo("0x0200001B",errorMessage, ""));
         s_logger.LogComment(65535u, "Error Message=[{0}]", errorMessage);
       }
-      else if (importResult == DtImportResult.FailureUnsupportedSecurity)
+      else if (importResult == DtImportResult.WarningSecurity)
       {
         errorMessage = string.Format(CultureInfo.CurrentCulture,"PDF convert is failed. Not supported security is set to document file.  Document file path:{0} DtImportResult:{1} ", i_pdfFilePath, importResult.ToString());
-        i_result.Result = ResultKinds.Error;
+        i_result.Result = ResultKinds.NG;
         i_result.ErrorType = DtErrorType.ExecutorError;
         i_result.AddToErrorInfoCollection(new CDtErrorInfo("0x0200001C",errorMessage, ""));
         s_logger.LogComment(65535u, "Error Message=[{0}]", errorMessage);
       }
-      else if (importResult == DtImportResult.FailurePaperSizeTooLarge)
+      else if (importResult == DtImportResult.SPdfLimitPageSizeError)
       {
         errorMessage = string.Format(CultureInfo.CurrentCulture,"PDF convert is failed. Page size of document is too large.  Document file path:{0} DtImportResult:{1} ", i_pdfFilePath, importResult.ToString());
-        i_result.Result = ResultKinds.Error;
+        i_result.Result = ResultKinds.NG;
         i_result.ErrorType = DtErrorType.ExecutorError;
         i_result.AddToErrorInfoCollection(new CDtErrorInfo("0x0200001D",errorMessage, ""));
         s_logger.LogComment(65535u, "Error Message=[{0}]", errorMessage);
       }
-      else if (importResult == DtImportResult.FailureDiskFull)
+      else if (importResult == DtImportResult.InsufficientDiskCapacity)
       {
         errorMessage = string.Format(CultureInfo.CurrentCulture,"PDF convert is failed. Disk space is not enough to convert pdf.  Document file path:{0} DtImportResult:{1} ", i_pdfFilePath, importResult.ToString());
-        i_result.Result = ResultKinds.Error;
+        i_result.Result = ResultKinds.NG;
         i_result.ErrorType = DtErrorType.ExecutorError;
         i_result.AddToErrorInfoCollection(new CDtErrorInfo("0x0200001E",errorMessage, ""));
         s_logger.LogComment(65535u, "Error Message=[{0}]", errorMessage);
@@ -541,7 +541,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.PDFConvert
       else
       {
         errorMessage = string.Format(CultureInfo.CurrentCulture,"PDF convert is failed. Document file path:{0} DtImportResult:{1} ", i_pdfFilePath, importResult.ToString());
-        i_result.Result = ResultKinds.Error;
+        i_result.Result = ResultKinds.NG;
         i_result.ErrorType = DtErrorType.ExecutorError;
         i_result.AddToErrorInfoCollection(new CDtErrorInfo("0x0200001F",errorMessage, ""));
         s_logger.LogComment(65535u, "Error Message=[{0}]", errorMessage);
@@ -579,7 +579,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.PDFConvert
           // catch clauses below.
           CDtMetaDataUtility.SaveMetaData(i_executeMetaData.MetaDataInfo);
           i_executeMetaData.DocumentRelativePath = updateDocumentRelativePath;
-          updateResult.Result = ResultKinds.Success;
+          updateResult.Result = ResultKinds.OK;
         }
         else
         {
@@ -590,7 +590,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.PDFConvert
       {
         s_logger.LogErrorException(ufe);
         var errorMessage = string.Format(CultureInfo.CurrentCulture," MetaData file path:{0} Detail:{1} ",i_executeMetaData.MetaDataFilePath,ufe.Message);
-        updateResult.Result = ResultKinds.Error;
+        updateResult.Result = ResultKinds.NG;
         updateResult.AddToErrorInfoCollection(new CDtErrorInfo("0x02000028",errorMessage, ""));
         s_logger.LogComment(65535u, "Error Message=[{0}]", errorMessage);
       }
@@ -598,7 +598,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.PDFConvert
       {
         s_logger.LogErrorException(ae);
         var errorMessage = string.Format(CultureInfo.CurrentCulture," MetaData file path:{0} Detail:{1} ",i_executeMetaData.MetaDataFilePath,ae.Message);
-        updateResult.Result = ResultKinds.Error;
+        updateResult.Result = ResultKinds.NG;
         updateResult.AddToErrorInfoCollection(new CDtErrorInfo("0x02000028",errorMessage, ""));
         s_logger.LogComment(65535u, "Error Message=[{0}]", errorMessage);
       }
@@ -606,7 +606,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.PDFConvert
       {
         s_logger.LogErrorException(ioe);
         var errorMessage = string.Format(CultureInfo.CurrentCulture," MetaData file path:{0} Detail:{1} ",i_executeMetaData.MetaDataFilePath,ioe.Message);
-        updateResult.Result = ResultKinds.Error;
+        updateResult.Result = ResultKinds.NG;
         updateResult.AddToErrorInfoCollection(new CDtErrorInfo("0x02000020",errorMessage, ""));
         s_logger.LogComment(65535u, "Error Message=[{0}]", errorMessage);
       }
@@ -614,7 +614,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.PDFConvert
       {
         s_logger.LogErrorException(dnfe);
         var errorMessage = string.Format(CultureInfo.CurrentCulture," MetaData file path:{0} Detail:{1} ",i_executeMetaData.MetaDataFilePath,dnfe.Message);
-        updateResult.Result = ResultKinds.Error;
+        updateResult.Result = ResultKinds.NG;
         updateResult.AddToErrorInfoCollection(new CDtErrorInfo("0x02000021",errorMessage, ""));
         s_logger.LogComment(65535u, "Error Message=[{0}]", errorMessage);
       }
@@ -622,7 +622,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.PDFConvert
       {
         s_logger.LogErrorException(fnfe);
         var errorMessage = string.Format(CultureInfo.CurrentCulture," MetaData file path:{0} Detail:{1} ",i_executeMetaData.MetaDataFilePath,fnfe.Message);
-        updateResult.Result = ResultKinds.Error;
+        updateResult.Result = ResultKinds.NG;
         updateResult.AddToErrorInfoCollection(new CDtErrorInfo("0x02000022",errorMessage, ""));
         s_logger.LogComment(65535u, "Error Message=[{0}]", errorMessage);
       }
@@ -630,7 +630,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.PDFConvert
       {
         s_logger.LogErrorException(ioe);
         var errorMessage = string.Format(CultureInfo.CurrentCulture," MetaData file path:{0} Detail:{1} ",i_executeMetaData.MetaDataFilePath,ioe.Message);
-        updateResult.Result = ResultKinds.Error;
+        updateResult.Result = ResultKinds.NG;
         updateResult.AddToErrorInfoCollection(new CDtErrorInfo("0x02000023",errorMessage, ""));
         s_logger.LogComment(65535u, "Error Message=[{0}]", errorMessage);
       }
@@ -638,7 +638,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.PDFConvert
       {
         s_logger.LogErrorException(se);
         var errorMessage = string.Format(CultureInfo.CurrentCulture," MetaData file path:{0} Detail:{1} ",i_executeMetaData.MetaDataFilePath,se.Message);
-        updateResult.Result = ResultKinds.Error;
+        updateResult.Result = ResultKinds.NG;
         updateResult.AddToErrorInfoCollection(new CDtErrorInfo("0x02000024",errorMessage, ""));
         s_logger.LogComment(65535u, "Error Message=[{0}]", errorMessage);
       }
@@ -646,7 +646,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.PDFConvert
       {
         s_logger.LogErrorException(uae);
         var errorMessage = string.Format(CultureInfo.CurrentCulture," MetaData file path:{0} Detail:{1} ",i_executeMetaData.MetaDataFilePath,uae.Message);
-        updateResult.Result = ResultKinds.Error;
+        updateResult.Result = ResultKinds.NG;
         updateResult.AddToErrorInfoCollection(new CDtErrorInfo("0x02000025",errorMessage, ""));
         s_logger.LogComment(65535u, "Error Message=[{0}]", errorMessage);
       }
@@ -654,7 +654,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.PDFConvert
       {
         s_logger.LogErrorException(schemaE);
         var errorMessage = string.Format(CultureInfo.CurrentCulture," MetaData file path:{0} Detail:{1} ",i_executeMetaData.MetaDataFilePath,schemaE.Message);
-        updateResult.Result = ResultKinds.Error;
+        updateResult.Result = ResultKinds.NG;
         updateResult.AddToErrorInfoCollection(new CDtErrorInfo("0x02000026",errorMessage, ""));
         s_logger.LogComment(65535u, "Error Message=[{0}]", errorMessage);
       }
@@ -662,7 +662,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.PDFConvert
       {
         s_logger.LogErrorException(syntaxE);
         var errorMessage = string.Format(CultureInfo.CurrentCulture," MetaData file path:{0} Detail:{1} ",i_executeMetaData.MetaDataFilePath,syntaxE.Message);
-        updateResult.Result = ResultKinds.Error;
+        updateResult.Result = ResultKinds.NG;
         updateResult.AddToErrorInfoCollection(new CDtErrorInfo("0x02000027",errorMessage, ""));
         s_logger.LogComment(65535u, "Error Message=[{0}]", errorMessage);
       }

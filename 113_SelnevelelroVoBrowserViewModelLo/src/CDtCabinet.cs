@@ -12,7 +12,7 @@ using Selnevel.iW.Common.Exception;
 using Selnevel.iW.Common.Library.Data;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Browser.Common;
-using Selnevel.elroVo.Browser.ViewModelCommon;
+using Selnevel.elroVo.Browser.ViewModel.Common;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.Common.Utility;
 using Selnevel.elroVo.DMS;
@@ -324,14 +324,14 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 						t_process.WaitForExit();
 						if (t_process.ExitCode == 0)
 						{
-							resultData.Result = CDtResultType.SUCCESS;
+							resultData.Result = DtResultType.Success;
 						}
 						else
 						{
 							// A non-zero exit code ends the connect with error code 221. An
 							// exception while starting the tool, such as a missing executable,
 							// ends it with 241 instead.
-							resultData.Result = CDtResultType.FAILED;
+							resultData.Result = DtResultType.Failure;
 							resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_FHL_0033",
 								CDtBrowserErrorCodeManager.Instance.GetProperty("221"));
 							return resultData;
@@ -341,7 +341,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 				catch (Exception ex)
 				{
 					CDtDefines.Logger.LogErrorException(ex);
-					resultData.Result = CDtResultType.FAILED;
+					resultData.Result = DtResultType.Failure;
 					resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_FHL_0033",
 								CDtBrowserErrorCodeManager.Instance.GetProperty("241"));
 					return resultData;
@@ -381,7 +381,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 					// be obtained. One of the two is enough to continue.
 					if (tryGetProtocolHandler() == null && tryGetConnectionManager() == null)
 					{
-						t_resultData.Result = CDtResultType.FAILED;
+						t_resultData.Result = DtResultType.Failure;
 						t_resultData.ErrorType = CDtResultErrorType.SYSTEM_ERROR;
 						t_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("211"));
 						return t_resultData;
@@ -409,7 +409,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 						m_isCanMemo = false;
 
 						t_resultData = this.connectExecute(i_ownerWindowInfo, i_logicViewModel, true);
-						if (!CDtResultType.SUCCESS.Equals(t_resultData.Result))
+						if (!DtResultType.Success.Equals(t_resultData.Result))
 						{
 							// Restore data 。
 							m_cabinetCapability = oldCabinetCapability;
@@ -430,7 +430,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 				}
 				catch (CDtPlugInNotFoundException ex)
 				{
-					t_resultData.Result = CDtResultType.FAILED;
+					t_resultData.Result = DtResultType.Failure;
 					t_resultData.ErrorType = CDtResultErrorType.SYSTEM_ERROR;
 					t_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0163", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
 					return t_resultData;
@@ -589,7 +589,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 				}
 
 				m_cabinetCapability = t_cabinetCapability;
-				t_resultData.Result = CDtResultType.SUCCESS;
+				t_resultData.Result = DtResultType.Success;
 
 				return t_resultData;
 			}
@@ -655,7 +655,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 					m_cabinetProperties = t_cabinetProperties;
 				}
 
-				t_resultData.Result = CDtResultType.SUCCESS;
+				t_resultData.Result = DtResultType.Success;
 
 				return t_resultData;
 			}
@@ -742,7 +742,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 					//Do not do anything 
 				}
 
-				t_resultData.Result = CDtResultType.SUCCESS;
+				t_resultData.Result = DtResultType.Success;
 
 				return t_resultData;
 			}
@@ -785,7 +785,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 				}
 
 				m_restrictData = t_restrictData;
-				t_resultData.Result = CDtResultType.SUCCESS;
+				t_resultData.Result = DtResultType.Success;
 
 				return t_resultData;
 			}
@@ -828,7 +828,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 				}
 
 				m_searchCapability = t_searchCapability;
-				t_resultData.Result = CDtResultType.SUCCESS;
+				t_resultData.Result = DtResultType.Success;
 
 				return t_resultData;
 			}
@@ -1081,7 +1081,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 					CDtResultData t_result = getCabinetCapability();
 
 					// Reads the message of acquisition error processing (crawling of Fax library takes priority in that case).
-					if (!CDtResultType.SUCCESS.Equals(t_result.Result))
+					if (!DtResultType.Success.Equals(t_result.Result))
 					{
 						CDtCabinetHelper.showMessageInformationData(t_result);
 					}
@@ -1110,7 +1110,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 					CDtResultData t_result = getCabinetItemPropertyDefinition();
 
 					// Reads the message of acquisition error processing.
-					if (!CDtResultType.SUCCESS.Equals(t_result.Result))
+					if (!DtResultType.Success.Equals(t_result.Result))
 					{
 						CDtCabinetHelper.showMessageInformationData(t_result);
 					}
@@ -1141,7 +1141,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 					CDtResultData t_result = getCabinetItemPropertyDefinition();
 
 					// Reads the message of acquisition error processing.
-					if (!CDtResultType.SUCCESS.Equals(t_result.Result))
+					if (!DtResultType.Success.Equals(t_result.Result))
 					{
 						CDtCabinetHelper.showMessageInformationData(t_result);
 					}
@@ -1167,7 +1167,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 					CDtResultData t_result = getCabinetItemPropertyDefinition();
 
 					// Reads the message of acquisition error processing.
-					if (!CDtResultType.SUCCESS.Equals(t_result.Result))
+					if (!DtResultType.Success.Equals(t_result.Result))
 					{
 						CDtCabinetHelper.showMessageInformationData(t_result);
 					}
@@ -1192,7 +1192,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 					CDtResultData t_result = getCabinetItemPropertyDefinition();
 
 					// Reads the message of acquisition error processing.
-					if (!CDtResultType.SUCCESS.Equals(t_result.Result))
+					if (!DtResultType.Success.Equals(t_result.Result))
 					{
 						CDtCabinetHelper.showMessageInformationData(t_result);
 					}
@@ -1220,7 +1220,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 					CDtResultData t_result = getRestrictData();
 
 					// Reads the message of acquisition error processing.
-					if (!CDtResultType.SUCCESS.Equals(t_result.Result))
+					if (!DtResultType.Success.Equals(t_result.Result))
 					{
 						CDtCabinetHelper.showMessageInformationData(t_result);
 					}
@@ -1250,7 +1250,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 					CDtResultData t_result = getSearchCapability();
 
 					// Reads the message of acquisition error processing (crawling of Fax library takes priority in that case).
-					if (!CDtResultType.SUCCESS.Equals(t_result.Result))
+					if (!DtResultType.Success.Equals(t_result.Result))
 					{
 						CDtCabinetHelper.showMessageInformationData(t_result);
 					}
@@ -1475,7 +1475,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 			{
 				// Bit test: a capability carrying both Upload and Download still passes, because
 				// only the Upload bit is compared.
-				return (((int)CDtCabinetHelper.getCabinetCapabilityOrDefault(this).UploadDownloadCapability & (int)DtUploadDownloadType.Upload) == (int)DtUploadDownloadType.Upload);
+				return (((int)CDtCabinetHelper.getCabinetCapabilityOrDefault(this).UploadDownloadCapability & (int)DtUploadDownloadCapability.Upload) == (int)DtUploadDownloadCapability.Upload);
 			}
 		}
 
@@ -1497,7 +1497,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 		{
 			get
 			{
-				return (((int)CDtCabinetHelper.getCabinetCapabilityOrDefault(this).CopyMoveCapability & (int)DtCopyMoveType.Copy) == (int)DtCopyMoveType.Copy);
+				return (((int)CDtCabinetHelper.getCabinetCapabilityOrDefault(this).CopyMoveCapability & (int)DtCopyMoveCapability.InnerCopy) == (int)DtCopyMoveCapability.InnerCopy);
 			}
 		}
 
@@ -1508,7 +1508,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 		{
 			get
 			{
-				return (((int)CDtCabinetHelper.getCabinetCapabilityOrDefault(this).CopyMoveCapability & (int)DtCopyMoveType.Move) == (int)DtCopyMoveType.Move);
+				return (((int)CDtCabinetHelper.getCabinetCapabilityOrDefault(this).CopyMoveCapability & (int)DtCopyMoveCapability.InnerMove) == (int)DtCopyMoveCapability.InnerMove);
 			}
 		}
 
@@ -1521,7 +1521,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 			{
 				// Only the Move bit of the delete capability counts here, so other delete modes
 				// alone give false.
-				return ((int)CDtCabinetHelper.getCabinetCapabilityOrDefault(this).DeleteCapability & (int)DtDeleteType.Move) == (int)DtDeleteType.Move;
+				return ((int)CDtCabinetHelper.getCabinetCapabilityOrDefault(this).DeleteCapability & (int)DtDeleteCapability.MoveDelete) == (int)DtDeleteCapability.MoveDelete;
 			}
 		}
 
@@ -1891,7 +1891,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 				{
 					CDtResultData t_resultDataWk1 = this.getCabinetCapability();
 					// item count retrieval processingReturns the result if it has failed even once.
-					if (!CDtResultType.SUCCESS.Equals(t_resultDataWk1.Result))
+					if (!DtResultType.Success.Equals(t_resultDataWk1.Result))
 					{
 						return t_resultDataWk1;
 					}
@@ -1901,7 +1901,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 				if ((m_libraryData != null && m_cabinetProperties == null) || m_libraryData == null && m_item == null)
 				{
 					CDtResultData t_resultDataWk2 = this.getCabinetProperties();
-					if (!CDtResultType.SUCCESS.Equals(t_resultDataWk2.Result))
+					if (!DtResultType.Success.Equals(t_resultDataWk2.Result))
 					{
 						return t_resultDataWk2;
 					}
@@ -1910,7 +1910,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 				if (this.m_cabinetItemPropertyDefinition == null)
 				{
 					CDtResultData t_resultDataWk3 = this.getCabinetItemPropertyDefinition();
-					if (!CDtResultType.SUCCESS.Equals(t_resultDataWk3.Result))
+					if (!DtResultType.Success.Equals(t_resultDataWk3.Result))
 					{
 						return t_resultDataWk3;
 					}
@@ -1919,7 +1919,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 				if (this.m_restrictData == null)
 				{
 					CDtResultData t_resultDataWk4 = this.getRestrictData();
-					if (!CDtResultType.SUCCESS.Equals(t_resultDataWk4.Result))
+					if (!DtResultType.Success.Equals(t_resultDataWk4.Result))
 					{
 						return t_resultDataWk4;
 					}
@@ -1927,7 +1927,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
 				// The search capability is deliberately not included. It is fetched lazily by its
 				// getter.
-				return new CDtResultData(CDtResultType.SUCCESS);
+				return new CDtResultData(DtResultType.Success);
 			}
 			finally
 			{

@@ -853,7 +853,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     {
                         // CallingId is only added to the log line when the command was issued on
                         // behalf of another command. Otherwise the shorter format is used.
-                        if (i_commandParameter.CallingId == DtCommandId.Undefined)
+                        if (i_commandParameter.CallingId == DtCommandId.UnDefined)
                         {
                             CDtDefines.Logger.LogCommand(false,
                                 i_commandParameter.Id.ToString(),

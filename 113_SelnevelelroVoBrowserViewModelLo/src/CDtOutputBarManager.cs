@@ -746,7 +746,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 if (i_iconInfo == null)
                 {
                     CDtDefines.Logger.LogError("ExecuteIconInfo is null.");
-                    rtn = DtOutputExecuteCommandResult.Error;
+                    rtn = DtOutputExecuteCommandResult.NG;
                     return rtn;
                 }
 

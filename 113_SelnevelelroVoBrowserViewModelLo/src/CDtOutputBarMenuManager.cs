@@ -381,7 +381,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             // An Item with no child nodes yields null even when its commandId is valid.
             if (element != null && element.HasChildNodes)
             {
-                DtCommandId commandId = DtCommandId.Undefined;
+                DtCommandId commandId = DtCommandId.UnDefined;
                 try
                 {
                     // A missing commandId reads as "" and throws ArgumentException, so the Item is

@@ -386,7 +386,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 else
                 {
                     // 検索中の表示を解除しようとしているが、各画面での検索動作中の場合は処理しない
-                    if (i_logicViewModel.ActionCommandInvoker.ContainsMultiActionCommand(i_type, DtActionCommandRunFromType.Dock))
+                    if (i_logicViewModel.ActionCommandInvoker.ContainsMultiActionCommand(i_type, DtActionCommandRunFromType.FromMainWindow))
                     {
                         // The flag is not cleared while a dock-run command of i_type is still
                         // active, so the searching display and lock stay in place.

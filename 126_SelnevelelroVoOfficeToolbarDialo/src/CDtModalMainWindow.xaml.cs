@@ -17,7 +17,7 @@ using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.BrowserLib;
 using Selnevel.elroVo.Library.PrintTemplateSelectDialog;
 using System.Reflection;
-using Selnevel.elroVo.Common.Configuration.Permission;
+using Selnevel.elroVo.Common.Configuration.Common;
 using System.ComponentModel;
 using Selnevel.elroVo.Common.Configuration.Upgrade;
 using System.Collections.ObjectModel;
@@ -95,22 +95,22 @@ namespace Selnevel.elroVo.OfficeToolbar.Dialog
         InitializeComponent();
         addListText = new delgAddListText(DebugWriteExec);
 
-        m_logger.LogComment((uint)OutputInfo.LogLevel.DEBUG, "**CultureInfo.CurrentCulture.IetfLanguageTag=" + System.Globalization.CultureInfo.CurrentCulture.IetfLanguageTag);
-        m_logger.LogComment((uint)OutputInfo.LogLevel.DEBUG, "**CultureInfo.CurrentCulture.Name=" + System.Globalization.CultureInfo.CurrentCulture.Name);
-        m_logger.LogComment((uint)OutputInfo.LogLevel.DEBUG, "**CultureInfo.CurrentCulture.TwoLetterISOLanguageName=" + System.Globalization.CultureInfo.CurrentCulture.TwoLetterISOLanguageName);
-        m_logger.LogComment((uint)OutputInfo.LogLevel.DEBUG, "**CultureInfo.CurrentCulture.ThreeLetterISOLanguageName=" + System.Globalization.CultureInfo.CurrentCulture.ThreeLetterISOLanguageName);
+        m_logger.LogComment((uint)CIwLogger.LogLevel.Debug, "**CultureInfo.CurrentCulture.IetfLanguageTag=" + System.Globalization.CultureInfo.CurrentCulture.IetfLanguageTag);
+        m_logger.LogComment((uint)CIwLogger.LogLevel.Debug, "**CultureInfo.CurrentCulture.Name=" + System.Globalization.CultureInfo.CurrentCulture.Name);
+        m_logger.LogComment((uint)CIwLogger.LogLevel.Debug, "**CultureInfo.CurrentCulture.TwoLetterISOLanguageName=" + System.Globalization.CultureInfo.CurrentCulture.TwoLetterISOLanguageName);
+        m_logger.LogComment((uint)CIwLogger.LogLevel.Debug, "**CultureInfo.CurrentCulture.ThreeLetterISOLanguageName=" + System.Globalization.CultureInfo.CurrentCulture.ThreeLetterISOLanguageName);
 
-        m_logger.LogComment((uint)OutputInfo.LogLevel.DEBUG, "**CultureInfo.CurrentUICulture.IetfLanguageTag=" + System.Globalization.CultureInfo.CurrentUICulture.IetfLanguageTag);
-        m_logger.LogComment((uint)OutputInfo.LogLevel.DEBUG, "**CultureInfo.CurrentUICulture.Name=" + System.Globalization.CultureInfo.CurrentUICulture.Name);
-        m_logger.LogComment((uint)OutputInfo.LogLevel.DEBUG, "**CultureInfo.CurrentUICulture.TwoLetterISOLanguageName=" + System.Globalization.CultureInfo.CurrentUICulture.TwoLetterISOLanguageName);
-        m_logger.LogComment((uint)OutputInfo.LogLevel.DEBUG, "**CultureInfo.CurrentUICulture.ThreeLetterISOLanguageName=" + System.Globalization.CultureInfo.CurrentUICulture.ThreeLetterISOLanguageName);
+        m_logger.LogComment((uint)CIwLogger.LogLevel.Debug, "**CultureInfo.CurrentUICulture.IetfLanguageTag=" + System.Globalization.CultureInfo.CurrentUICulture.IetfLanguageTag);
+        m_logger.LogComment((uint)CIwLogger.LogLevel.Debug, "**CultureInfo.CurrentUICulture.Name=" + System.Globalization.CultureInfo.CurrentUICulture.Name);
+        m_logger.LogComment((uint)CIwLogger.LogLevel.Debug, "**CultureInfo.CurrentUICulture.TwoLetterISOLanguageName=" + System.Globalization.CultureInfo.CurrentUICulture.TwoLetterISOLanguageName);
+        m_logger.LogComment((uint)CIwLogger.LogLevel.Debug, "**CultureInfo.CurrentUICulture.ThreeLetterISOLanguageName=" + System.Globalization.CultureInfo.CurrentUICulture.ThreeLetterISOLanguageName);
 
         String[] args = Environment.GetCommandLineArgs();
         m_parentWindowPnt = long.Parse(args[1], System.Globalization.CultureInfo.CurrentCulture);
-        m_logger.LogComment((uint)OutputInfo.LogLevel.DEBUG, "ENVPARAM SELNEVEL_OFFICE_TOOLBAR_PARENT_WINDOW_PNT=" + m_parentWindowPnt);
+        m_logger.LogComment((uint)CIwLogger.LogLevel.Debug, "ENVPARAM SELNEVEL_OFFICE_TOOLBAR_PARENT_WINDOW_PNT=" + m_parentWindowPnt);
         m_parentProcess = Process.GetProcessById(int.Parse(args[2], System.Globalization.CultureInfo.CurrentCulture));
         m_pipeId = args[3];
-        m_logger.LogComment((uint)OutputInfo.LogLevel.DEBUG, "ENVPARAM SELNEVEL_OFFICE_TOOLBAR_PIPE_ID=" + m_pipeId);
+        m_logger.LogComment((uint)CIwLogger.LogLevel.Debug, "ENVPARAM SELNEVEL_OFFICE_TOOLBAR_PIPE_ID=" + m_pipeId);
 
         PlumLabel.Content = "*PROCESS_ID:" + Process.GetCurrentProcess().Id.ToString() + "*PIPE_ID:" + m_pipeId + (m_isNowDbg ? "(DEBUG)" : "");
 
@@ -134,14 +134,14 @@ namespace Selnevel.elroVo.OfficeToolbar.Dialog
 
         this.Loaded += new RoutedEventHandler(LoadedForm);
 
-        m_logger.LogComment((uint)OutputInfo.LogLevel.DEBUG, "Create NamedPipeClientStream");
+        m_logger.LogComment((uint)CIwLogger.LogLevel.Debug, "Create NamedPipeClientStream");
         pipeClient = new NamedPipeClientStream(".", "SELNEVEL_OFFICE_TOOLBAR_PIPE_ID_" + m_pipeId);
-        m_logger.LogComment((uint)OutputInfo.LogLevel.DEBUG, "Connect NamedPipeClientStream");
+        m_logger.LogComment((uint)CIwLogger.LogLevel.Debug, "Connect NamedPipeClientStream");
         pipeClient.Connect();
-        m_logger.LogComment((uint)OutputInfo.LogLevel.DEBUG, "Open StreamWriter");
+        m_logger.LogComment((uint)CIwLogger.LogLevel.Debug, "Open StreamWriter");
         pipeStreamWriter = new StreamWriter(pipeClient, Encoding.Unicode);
         pipeStreamWriter.AutoFlush = true;
-        m_logger.LogComment((uint)OutputInfo.LogLevel.DEBUG, "Open StreamReader");
+        m_logger.LogComment((uint)CIwLogger.LogLevel.Debug, "Open StreamReader");
         pipeStreamReader = new StreamReader(pipeClient, Encoding.Unicode);
 
         // Add Task33755 Start
@@ -178,19 +178,19 @@ namespace Selnevel.elroVo.OfficeToolbar.Dialog
       }
       try
       {
-        m_logger.LogComment((uint)OutputInfo.LogLevel.DEBUG, "ProcessWatchFunc Thread start..");
+        m_logger.LogComment((uint)CIwLogger.LogLevel.Debug, "ProcessWatchFunc Thread start..");
         processControlThread = new Thread(new ThreadStart(ProcessWatchFunc));
         processControlThread.SetApartmentState(ApartmentState.STA);
         processControlThread.Start();
 
-        m_logger.LogComment((uint)OutputInfo.LogLevel.DEBUG, "Success");
+        m_logger.LogComment((uint)CIwLogger.LogLevel.Debug, "Success");
 
-        m_logger.LogComment((uint)OutputInfo.LogLevel.DEBUG, "WorkerThreadFunc Thread start..");
+        m_logger.LogComment((uint)CIwLogger.LogLevel.Debug, "WorkerThreadFunc Thread start..");
         pipeAccessThread = new Thread(new ThreadStart(WorkerThreadFunc));
         pipeAccessThread.SetApartmentState(ApartmentState.STA);
         pipeAccessThread.Start();
 
-        m_logger.LogComment((uint)OutputInfo.LogLevel.DEBUG, "Success");
+        m_logger.LogComment((uint)CIwLogger.LogLevel.Debug, "Success");
       }
       catch (Exception ex)
       {
@@ -214,7 +214,7 @@ namespace Selnevel.elroVo.OfficeToolbar.Dialog
       {
         /* 親プロセスが終了するのを待つ */
         m_parentProcess.WaitForExit();
-        m_logger.LogComment((uint)OutputInfo.LogLevel.DEBUG, "Parent process killed.");
+        m_logger.LogComment((uint)CIwLogger.LogLevel.Debug, "Parent process killed.");
         m_logger.LogFlush();
         DebugWrite("SYST\tPIPE_END");
       }
@@ -238,7 +238,7 @@ namespace Selnevel.elroVo.OfficeToolbar.Dialog
         }
         catch (Exception ex2)
         {
-          m_logger.LogComment((uint)OutputInfo.LogLevel.DEBUG, "!!AllFinalizeCallExec has any Exception!!");
+          m_logger.LogComment((uint)CIwLogger.LogLevel.Debug, "!!AllFinalizeCallExec has any Exception!!");
           m_logger.LogErrorException(ex2);
         }
         m_logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().Name);
@@ -270,7 +270,7 @@ namespace Selnevel.elroVo.OfficeToolbar.Dialog
             if (message.StartsWith("KILL", StringComparison.OrdinalIgnoreCase))
             {
               /* プロセス終了要求 */
-              m_logger.LogComment((uint)OutputInfo.LogLevel.DEBUG, "It's kill sign.Goodby!");
+              m_logger.LogComment((uint)CIwLogger.LogLevel.Debug, "It's kill sign.Goodby!");
 
               Environment.Exit(0);
             }
@@ -333,7 +333,7 @@ namespace Selnevel.elroVo.OfficeToolbar.Dialog
               {
                 m_paramTable.Add(messageKey, messageValue);
               }
-              m_logger.LogComment((uint)OutputInfo.LogLevel.DEBUG, "Param set(" + messageKey + "=" + messageValue + ")");
+              m_logger.LogComment((uint)CIwLogger.LogLevel.Debug, "Param set(" + messageKey + "=" + messageValue + ")");
             }
           }
           catch (Exception e)
@@ -386,12 +386,12 @@ namespace Selnevel.elroVo.OfficeToolbar.Dialog
           openFileDialog.FileType = (string)m_paramTable["FILEFILTER"];
           openFileDialog.FileTypeIndex = int.Parse((string)m_paramTable["FILETYPEINDEX"], CultureInfo.CurrentCulture);
           openFileDialog.Topmost = bool.Parse((string)m_paramTable["TOPMOST"]);
-          m_logger.LogComment((uint)OutputInfo.LogLevel.DEBUG, "ShowOpenDialog show start");
-          m_logger.LogComment((uint)OutputInfo.LogLevel.DEBUG, "ShowOpenDialog [FileTypeIndex=" + openFileDialog.FileTypeIndex + "]");
-          m_logger.LogComment((uint)OutputInfo.LogLevel.DEBUG, "ShowOpenDialog [FileType=" + openFileDialog.FileType + "]");
-          m_logger.LogComment((uint)OutputInfo.LogLevel.DEBUG, "ShowOpenDialog [Topmost=" + openFileDialog.Topmost.ToString() + "]");
+          m_logger.LogComment((uint)CIwLogger.LogLevel.Debug, "ShowOpenDialog show start");
+          m_logger.LogComment((uint)CIwLogger.LogLevel.Debug, "ShowOpenDialog [FileTypeIndex=" + openFileDialog.FileTypeIndex + "]");
+          m_logger.LogComment((uint)CIwLogger.LogLevel.Debug, "ShowOpenDialog [FileType=" + openFileDialog.FileType + "]");
+          m_logger.LogComment((uint)CIwLogger.LogLevel.Debug, "ShowOpenDialog [Topmost=" + openFileDialog.Topmost.ToString() + "]");
           DtBrowserDialogResult dtBrowserDialogResult = openFileDialog.ShowBrowserDialog(long.Parse((string)m_paramTable["WHND"], CultureInfo.CurrentCulture));
-          m_logger.LogComment((uint)OutputInfo.LogLevel.DEBUG, "ShowOpenDialog show end(" + dtBrowserDialogResult + ")");
+          m_logger.LogComment((uint)CIwLogger.LogLevel.Debug, "ShowOpenDialog show end(" + dtBrowserDialogResult + ")");
           if (dtBrowserDialogResult == DtBrowserDialogResult.OK)
           {
             CDtLibraryFileData fileData = openFileDialog.GetFileData();
@@ -436,13 +436,13 @@ namespace Selnevel.elroVo.OfficeToolbar.Dialog
           saveFileDialog.FileType = (string)m_paramTable["FILEFILTER"];
           saveFileDialog.Topmost = bool.Parse((string)m_paramTable["TOPMOST"]);
           saveFileDialog.WindowStartupLocation = WindowStartupLocation.CenterOwner;
-          m_logger.LogComment((uint)OutputInfo.LogLevel.DEBUG, "ShowSaveDialog show start");
-          m_logger.LogComment((uint)OutputInfo.LogLevel.DEBUG, "ShowSaveDialog [FileName=" + saveFileDialog.FileName + "]");
-          m_logger.LogComment((uint)OutputInfo.LogLevel.DEBUG, "ShowSaveDialog [FileTypeIndex=" + saveFileDialog.FileTypeIndex + "]");
-          m_logger.LogComment((uint)OutputInfo.LogLevel.DEBUG, "ShowSaveDialog [FileType=" + saveFileDialog.FileType + "]");
-          m_logger.LogComment((uint)OutputInfo.LogLevel.DEBUG, "ShowSaveDialog [Topmost=" + saveFileDialog.Topmost.ToString() + "]");
+          m_logger.LogComment((uint)CIwLogger.LogLevel.Debug, "ShowSaveDialog show start");
+          m_logger.LogComment((uint)CIwLogger.LogLevel.Debug, "ShowSaveDialog [FileName=" + saveFileDialog.FileName + "]");
+          m_logger.LogComment((uint)CIwLogger.LogLevel.Debug, "ShowSaveDialog [FileTypeIndex=" + saveFileDialog.FileTypeIndex + "]");
+          m_logger.LogComment((uint)CIwLogger.LogLevel.Debug, "ShowSaveDialog [FileType=" + saveFileDialog.FileType + "]");
+          m_logger.LogComment((uint)CIwLogger.LogLevel.Debug, "ShowSaveDialog [Topmost=" + saveFileDialog.Topmost.ToString() + "]");
           DtBrowserDialogResult dtBrowserDialogResult = saveFileDialog.ShowBrowserDialog(long.Parse((string)m_paramTable["WHND"], CultureInfo.CurrentCulture));
-          m_logger.LogComment((uint)OutputInfo.LogLevel.DEBUG, "ShowSaveDialog show end(" + dtBrowserDialogResult + ")");
+          m_logger.LogComment((uint)CIwLogger.LogLevel.Debug, "ShowSaveDialog show end(" + dtBrowserDialogResult + ")");
           if (dtBrowserDialogResult == DtBrowserDialogResult.OK)
           {
             CDtLibraryFileData fileData = saveFileDialog.GetFileData();
@@ -578,7 +578,7 @@ namespace Selnevel.elroVo.OfficeToolbar.Dialog
       try
       {
         string app = (string)m_paramTable["APPNAME"];
-        m_logger.LogComment((uint)OutputInfo.LogLevel.DEBUG, "ApplicationName[Value=" + app + "]");
+        m_logger.LogComment((uint)CIwLogger.LogLevel.Debug, "ApplicationName[Value=" + app + "]");
         //Change E201#078 Start
         bool validResult = CDtLicenseControler.GetValidLicenseResult();
         //Change E201#078 End
@@ -592,7 +592,7 @@ namespace Selnevel.elroVo.OfficeToolbar.Dialog
         if (!CDtUpgradeHandler.IsUpgradeDone() && upgradeStasues == UpdateStatusKinds.NotNeed)
         {
           CDtUpgradeStatus upgradeStatus = getUpgradeHandler().CheckUpgrade();
-          m_logger.LogComment((uint)OutputInfo.LogLevel.DEBUG, "upgradeStatus[Value=" + upgradeStatus.UpgradeStatus + "]");
+          m_logger.LogComment((uint)CIwLogger.LogLevel.Debug, "upgradeStatus[Value=" + upgradeStatus.UpgradeStatus + "]");
           if (upgradeStatus.UpgradeStatus != UpdateStatusKinds.NotNeed && upgradeStatus.UpgradeStatus != UpdateStatusKinds.Done)
           {
             upgradeStasues = UpdateStatusKinds.UnDone;
@@ -682,10 +682,10 @@ namespace Selnevel.elroVo.OfficeToolbar.Dialog
         {
           locations = fileData.Locations[0];
         }
-        if (resltData.Result == DtResultType.OK && m_backgroundTable.Contains(locations))
+        if (resltData.Result == DtResultType.Success && m_backgroundTable.Contains(locations))
         {
           m_backgroundTable.Remove(locations);
-          m_logger.LogComment((uint)OutputInfo.LogLevel.DEBUG, "It's Finalize is called.But redownload... remove it from table");
+          m_logger.LogComment((uint)CIwLogger.LogLevel.Debug, "It's Finalize is called.But redownload... remove it from table");
         }
         //[2015.09.08] End
         Send("WORKERRESULT:" + resltData.Result);
@@ -765,10 +765,10 @@ namespace Selnevel.elroVo.OfficeToolbar.Dialog
         {
           locations = fileData.Locations[0];
         }
-        if (resultData.Result == DtResultType.OK && m_backgroundTable.Contains(locations))
+        if (resultData.Result == DtResultType.Success && m_backgroundTable.Contains(locations))
         {
           m_backgroundTable.Remove(locations);
-          m_logger.LogComment((uint)OutputInfo.LogLevel.DEBUG, "It's Finalize is called.But reupload... remove it from table");
+          m_logger.LogComment((uint)CIwLogger.LogLevel.Debug, "It's Finalize is called.But reupload... remove it from table");
         }
         //[2015.09.08] End
         //RootLocation
@@ -804,7 +804,7 @@ namespace Selnevel.elroVo.OfficeToolbar.Dialog
         w = CDtBrowserFileUtility.GetFinalizeBackgroundWorker(ownerWindowInfo, fileData);
         //[2015.09.08] Begin
         m_backgroundTable.Add(fileData.Locations[0], w);
-        doWorkerThread(w, new RunWorkerCompletedEventHandler(FinalizeBackgroundWorkerExit), DtProcessType.First);
+        doWorkerThread(w, new RunWorkerCompletedEventHandler(FinalizeBackgroundWorkerExit), DtProcessType.AllOrFirstStep);
         //[2015.09.08] End
       }
       catch (Exception e)
@@ -864,7 +864,7 @@ namespace Selnevel.elroVo.OfficeToolbar.Dialog
     private void PrintoutBackgroundWorkerExec()
     {
       m_logger.LogLocalFunctionStart(MethodBase.GetCurrentMethod().Name);
-      CDtResultData resultData = new CDtResultData(DtResultType.OK);
+      CDtResultData resultData = new CDtResultData(DtResultType.Success);
       try
       {
         m_autoResetEvent.Reset();
@@ -978,24 +978,24 @@ namespace Selnevel.elroVo.OfficeToolbar.Dialog
             if (fileData != null && fileData.Locations.Count > 0)
             {
               locations = fileData.Locations[0];
-              m_logger.LogComment((uint)OutputInfo.LogLevel.DEBUG, "FILALIZE_SECOND(" + locations + ")");
+              m_logger.LogComment((uint)CIwLogger.LogLevel.Debug, "FILALIZE_SECOND(" + locations + ")");
               if (m_backgroundTable.ContainsKey(locations))
               {
                 w = m_backgroundTable[locations] as BackgroundWorker;
                 if (w != null)
                 {
-                  m_logger.LogComment((uint)OutputInfo.LogLevel.DEBUG, "FILALIZE_SECOND:ALREADY_FIRST_DONE(DtProcessType.Second)(" + locations + ")");
-                  doWorkerThread(w, new RunWorkerCompletedEventHandler(FinalizeBackgroundWorkerExit), DtProcessType.Second);
+                  m_logger.LogComment((uint)CIwLogger.LogLevel.Debug, "FILALIZE_SECOND:ALREADY_FIRST_DONE(DtProcessType.Second)(" + locations + ")");
+                  doWorkerThread(w, new RunWorkerCompletedEventHandler(FinalizeBackgroundWorkerExit), DtProcessType.SecondStep);
         m_backgroundTable[locations] = "Finished!!";
                 }
                 else
                 {
-                  m_logger.LogComment((uint)OutputInfo.LogLevel.DEBUG, "FILALIZE_FINISHED(Skip task)(" + locations + ")");
+                  m_logger.LogComment((uint)CIwLogger.LogLevel.Debug, "FILALIZE_FINISHED(Skip task)(" + locations + ")");
                 }
               }
               else
               {
-                m_logger.LogComment((uint)OutputInfo.LogLevel.DEBUG, "FILALIZE_FIRST is not called!)(" + locations + ")");
+                m_logger.LogComment((uint)CIwLogger.LogLevel.Debug, "FILALIZE_FIRST is not called!)(" + locations + ")");
               }
             }
           }
@@ -1032,7 +1032,7 @@ namespace Selnevel.elroVo.OfficeToolbar.Dialog
     private void Send(string i_message)
     {
       DebugWrite("SEND\t" + i_message + Environment.NewLine);
-      m_logger.LogComment((uint)OutputInfo.LogLevel.DEBUG, "SEND(" + i_message + ")");
+      m_logger.LogComment((uint)CIwLogger.LogLevel.Debug, "SEND(" + i_message + ")");
       pipeStreamWriter.WriteLine(i_message);
       m_logger.LogFlush();
     }
@@ -1061,7 +1061,7 @@ namespace Selnevel.elroVo.OfficeToolbar.Dialog
 
     private void doWorkerThread(BackgroundWorker i_worker, RunWorkerCompletedEventHandler i_event)
     {
-      doWorkerThread(i_worker, i_event, DtProcessType.None);
+      doWorkerThread(i_worker, i_event, DtProcessType.Noset);
     }
 
     private void doWorkerThread(BackgroundWorker i_worker, RunWorkerCompletedEventHandler i_event, DtProcessType i_processType)
@@ -1069,7 +1069,7 @@ namespace Selnevel.elroVo.OfficeToolbar.Dialog
       i_worker.RunWorkerCompleted += i_event;
       m_autoResetEvent.Reset();
       //[2015.09.08] Begin
-      if (i_processType == DtProcessType.First || i_processType == DtProcessType.Second)
+      if (i_processType == DtProcessType.AllOrFirstStep || i_processType == DtProcessType.SecondStep)
       {
         i_worker.RunWorkerAsync(i_processType);
       }
@@ -1106,13 +1106,13 @@ namespace Selnevel.elroVo.OfficeToolbar.Dialog
 
         if (m_tenplateItems == null || String.IsNullOrEmpty(m_history))
         {
-          m_tenplateItems = CDtPrintTemplateManager.GetFavoriteList(m_maxTempItem, ref m_history);
+          m_tenplateItems = CDtPrintTemplateManager.GetFavoriteList(m_maxTempItem, out m_history);
         }
         else
         {
           if (!m_history.Equals(CDtPrintTemplateManager.GetFavoriteListHistory(), StringComparison.OrdinalIgnoreCase))
           {
-            m_tenplateItems = CDtPrintTemplateManager.GetFavoriteList(m_maxTempItem, ref m_history);
+            m_tenplateItems = CDtPrintTemplateManager.GetFavoriteList(m_maxTempItem, out m_history);
           }
         }
       }
@@ -1149,7 +1149,7 @@ namespace Selnevel.elroVo.OfficeToolbar.Dialog
 
         m_cultureInfo = targetCultureInfo;
         Thread.CurrentThread.CurrentUICulture = m_cultureInfo;
-        m_logger.LogComment((uint)OutputInfo.LogLevel.TRACE, "Culture = {0}", locale);
+        m_logger.LogComment((uint)CIwLogger.LogLevel.Low, "Culture = {0}", locale);
       }
       finally
       {
@@ -1197,7 +1197,7 @@ namespace Selnevel.elroVo.OfficeToolbar.Dialog
                   System.IO.File.SetAttributes(fileInfo.FullName, fileAttributes);
                 }
 
-                m_logger.LogComment((uint)OutputInfo.LogLevel.TRACE, "DeleteFile:{0} at {1}", fileInfo.FullName, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
+                m_logger.LogComment((uint)CIwLogger.LogLevel.Low, "DeleteFile:{0} at {1}", fileInfo.FullName, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
                 File.Delete(fileInfo.FullName);
               }
               catch (System.IO.IOException ex)

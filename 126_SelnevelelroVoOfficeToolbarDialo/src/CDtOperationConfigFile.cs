@@ -102,13 +102,13 @@ namespace Selnevel.elroVo.OfficeToolbar.Dialog
             try
             {
                 resultType = loadXmlDocument(filePath, ref xmlDocument);
-                if (!resultType.Equals(DtResultType.Succeed))
+                if (!resultType.Equals(DtResultType.Success))
                 {
                     return false;
                 }
 
                 resultType = readXmlDocument(xmlDocument);
-                if (resultType.Equals(DtResultType.Succeed))
+                if (resultType.Equals(DtResultType.Success))
                 {
                     // 取得成功
                     m_logger.LogComment(1u, "read {0}. Selected Printer Name is {1}", new object[] { i_configFile, SelectPrinter });
@@ -174,13 +174,13 @@ namespace Selnevel.elroVo.OfficeToolbar.Dialog
                 }
 
                 resultType = writeXmlDocument(i_writeData, ref xmlDocument);
-                if (!resultType.Equals(DtResultType.Succeed))
+                if (!resultType.Equals(DtResultType.Success))
                 {
                     return false;
                 }
 
                 resultType = saveXmlDocument(filePath, xmlDocument);
-                if (resultType.Equals(DtResultType.Succeed))
+                if (resultType.Equals(DtResultType.Success))
                 {
                     // 保存成功
                     m_logger.LogComment(1u, "save {0}. Selected Printer Name is {1}", new object[] { i_configFile, SelectPrinter });
@@ -385,7 +385,7 @@ namespace Selnevel.elroVo.OfficeToolbar.Dialog
             }
 
             Selnevel.iW.Common.Library.IO.CIwFile.Load(ref io_xmlDocument, i_configPath);
-            return (DtResultType.Succeed);
+            return (DtResultType.Success);
         }
 
         private DtResultType saveXmlDocument(string i_configPath, XmlDocument i_xmlDocument)
@@ -396,7 +396,7 @@ namespace Selnevel.elroVo.OfficeToolbar.Dialog
             }
 
             Selnevel.iW.Common.Library.IO.CIwFile.Save(i_xmlDocument, i_configPath);
-            return (DtResultType.Succeed);
+            return (DtResultType.Success);
         }
 
         private DtResultType readXmlDocument(XmlDocument i_xmlDocument)
@@ -414,7 +414,7 @@ namespace Selnevel.elroVo.OfficeToolbar.Dialog
                 if (!string.IsNullOrEmpty(SelectPrinter))
                 {
                     // 前回出力プリンタ名がある場合は、デフォルトで選択する。
-                    resultType = DtResultType.Succeed;
+                    resultType = DtResultType.Success;
                 }
             }
             return (resultType);
@@ -431,7 +431,7 @@ namespace Selnevel.elroVo.OfficeToolbar.Dialog
                 foreach (XmlElement node in xmlElement.ChildNodes)
                 {
                     node.InnerText = i_writeData;
-                    resultType = DtResultType.Succeed;
+                    resultType = DtResultType.Success;
                 }
             }
             else
@@ -439,7 +439,7 @@ namespace Selnevel.elroVo.OfficeToolbar.Dialog
                 // 一回目の書き込みの場合は、子要素を作成してから、値を書き込む
                 XmlNodeList elementList = i_xmlDocument.GetElementsByTagName("SelectPrinters");
                 addXmlElement(i_xmlDocument, (XmlElement)elementList.Item(0), i_writeData);
-                resultType = DtResultType.Succeed;
+                resultType = DtResultType.Success;
             }
             return (resultType);
         }

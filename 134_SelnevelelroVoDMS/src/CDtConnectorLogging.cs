@@ -50,6 +50,12 @@ namespace Selnevel.elroVo.DMS
 		/// accounts are dropped even if the connection was not open.
 		/// </summary>
 		AccessTokenOpen = 6,
+
+		/// <summary>
+		/// When an automatic job (hot folder) ends its session: only the working window is closed,
+		/// the application itself stays open.
+		/// </summary>
+		AccessExpire = 7,
 	};
 
 	/// <summary>

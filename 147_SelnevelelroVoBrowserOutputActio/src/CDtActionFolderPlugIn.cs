@@ -356,7 +356,7 @@ namespace Selnevel.elroVo.Browser.Output.ActionFolder
             {
                 CDtActionFolderIconViewModel iconVM = CDtOutputIconHelper.GetIcon<CDtActionFolderIconViewModel>(m_iconList, iconInfo);
                 // Success only when the icon is tracked and accepts the items. Otherwise this
-                // falls through to Ignored.
+                // falls through to NotExecuted.
                 if (iconVM != null && iconVM.CanExecute(i_targetItems, true))
                 {
                     iconVM.Execute(i_targetItems);
@@ -377,9 +377,9 @@ namespace Selnevel.elroVo.Browser.Output.ActionFolder
             // フォルダマスタ更新通知
             else if (i_commandId == DtCommandId.CmdRefrectFolderMaster)
             {
-                DtOutputExecuteCommandResult result = DtOutputExecuteCommandResult.Faile;
+                DtOutputExecuteCommandResult result = DtOutputExecuteCommandResult.NG;
                 // For this command, Tag holds the folder path that changed. Null or empty gives
-                // Faile.
+                // NG.
                 string eventFolderPath = iconInfo.Tag as string;
                 if (!string.IsNullOrEmpty(eventFolderPath))
                 {
@@ -408,7 +408,7 @@ namespace Selnevel.elroVo.Browser.Output.ActionFolder
                 return result;
             }
 
-            return DtOutputExecuteCommandResult.Ignored;
+            return DtOutputExecuteCommandResult.NotExecuted;
         }
 
         /// <summary>

@@ -40,7 +40,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         /// </summary>
         public override DtActionCommandPriorityType ActionCommandPriority
         {
-            get { return DtActionCommandPriorityType.HighPriority; }
+            get { return DtActionCommandPriorityType.High; }
         }
 
         #endregion

@@ -1000,12 +1000,12 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     CDtCommandParameter<object> paramForIsIncludeActionFolder =
                         new CDtCommandParameter<object>(DtCommandId.IsIncludeActionFolderOutputBarCommand, i_oldPath);
                     // The output bar's ActionFolder controller decides whether the path holds
-                    // action folders. Only an Executed result counts as affected.
+                    // action folders. Only a Success result counts as affected.
                     DtOutputExecuteCommandResult isIncludeActionFolderCommand =
                             i_logicViewModel.OutputBarManager.Controller.ExecuteCommand(
                             "ActionFolder", paramForIsIncludeActionFolder);
 
-                    if (DtOutputExecuteCommandResult.Executed.Equals(isIncludeActionFolderCommand))
+                    if (DtOutputExecuteCommandResult.Success.Equals(isIncludeActionFolderCommand))
                     {
                         return true;
                     }

@@ -742,13 +742,13 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         {
                             // サブウィンドウにも通知
                             CDtMonitorTargetUpdate.UpdateDocumentMonitorWindow(
-                                LogicViewModel, CommandParameter.BrowserType, updateList, DtNewArrivalUpdateDataTypes.UPDATE);
+                                LogicViewModel, CommandParameter.BrowserType, updateList, DtNewArrivalUpdateDataTypes.Update);
                         }
                         if (addList.Count > 0)
                         {
                             // サブウィンドウにも通知
                             CDtMonitorTargetUpdate.UpdateDocumentMonitorWindow(
-                                LogicViewModel, CommandParameter.BrowserType, addList, DtNewArrivalUpdateDataTypes.CREATE);
+                                LogicViewModel, CommandParameter.BrowserType, addList, DtNewArrivalUpdateDataTypes.Create);
                         }
                     }
                     else
@@ -757,7 +757,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         {
                             // サブウィンドウにも通知
                             CDtMonitorTargetUpdate.UpdateDocumentMonitorWindow(
-                                LogicViewModel, CommandParameter.BrowserType, removeList, DtNewArrivalUpdateDataTypes.RENAME);
+                                LogicViewModel, CommandParameter.BrowserType, removeList, DtNewArrivalUpdateDataTypes.Rename);
                         }
                     }
                 }
@@ -1256,7 +1256,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         updateType = DtUpdateType.Delete;
                         break;
                     case WatcherChangeTypes.Renamed:
-                        updateType = DtUpdateType.Rename;
+                        updateType = DtUpdateType.Renamed;
                         break;
                     // All is mapped to Overflow. The pending queue is cleared and the whole list
                     // is fetched again instead of applying single changes.
@@ -1278,7 +1278,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     CDtViewMonitorAcquireData data = null;
                     // Only renames carry an old path. Other events pass an empty string, so
                     // UpdateBrowserWindow skips the old-path lookup.
-                    if (DtUpdateType.Rename.Equals(updateType))
+                    if (DtUpdateType.Renamed.Equals(updateType))
                     {
                         oldFilePath = e.OldFullPath;
                     }

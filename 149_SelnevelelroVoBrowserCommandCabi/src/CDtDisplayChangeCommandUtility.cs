@@ -1589,7 +1589,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     UpdateMainWindow(i_logicViewModel, i_selectedItem);
 
-                    if (i_logicViewModel.GetCommandManager(DtCommandManagerType.NavigationPaneCheckOutFolderSelectCommandManager) is CDtDisplayFolderSelectCommandManager)
+                    if (i_logicViewModel.GetCommandManager(DtCommandManagerType.DisplayFolderSelectCommandManager) is CDtDisplayFolderSelectCommandManager)
                     {
                         // If change the check out folder in Check out Window, need update it.
                         UpdateItemList(i_commandParameter, i_selectedItem, false, i_logicViewModel);

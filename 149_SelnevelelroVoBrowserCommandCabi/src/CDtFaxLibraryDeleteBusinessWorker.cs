@@ -158,7 +158,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // RemoveListViewFormatDictionary takes a list of libraries, so the single
                     // library is wrapped in a one-element list.
                     libData.Add(faxCabinet.LibraryData);
-                    this.CabinetPlugInDataManager.CabinetGridViewManager.RemoveListViewFormatDictionary(faxCabinet.CabinetUniqueData, libData, DtGridViewType.FileDetail);
+                    this.CabinetPlugInDataManager.CabinetGridViewManager.RemoveListViewFormatDictionary(faxCabinet.CabinetUniqueData, libData, DtGridViewType.FaxLibrary);
                     // Entries are removed twice: once for the FileDetail grid type above, and once
                     // through the overload without a grid type.
                     this.CabinetPlugInDataManager.CabinetGridViewManager.RemoveListViewFormatDictionary(faxCabinet.CabinetUniqueData, libData);

@@ -68,7 +68,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (cabinet == null)
                 {
                     //FAX履歴ライブラリライセンスチェック
-                    DtFaxLicenseResult licenseCheckResult = DtFaxLicenseResult.Error;
+                    DtFaxLicenseResult licenseCheckResult = DtFaxLicenseResult.Failure;
 
                     // The licence check shows UI against the owner window, so it runs through the
                     // agent. The captured result is read after Invoke returns and stays Error

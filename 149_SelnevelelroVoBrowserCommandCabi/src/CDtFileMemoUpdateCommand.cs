@@ -1021,7 +1021,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     CDtFileItem fileItem = this.m_targetItemWrapper.FileItem;
                     if (CDtAutoCheckInUtility.ExistFileItemBind(fileItem.Location))
                     {
-                        this.ResultData = CDtAutoCheckInUtility.RemoveFileItemBind(fileItem.Location, null, DtProcessType.MANUAL);
+                        this.ResultData = CDtAutoCheckInUtility.RemoveFileItemBind(fileItem.Location, null, DtProcessType.Manual);
                     }
                 }
                 return this.ResultData;

@@ -56,21 +56,21 @@ namespace Selnevel.elroVo.HotFolder.Unit.Move
             if (i_executeMetaData == null)
             {
                 // 実行結果に異常終了を設定
-                executeResult.Result = ResultKinds.Fail;
+                executeResult.Result = ResultKinds.NG;
                 // メソッドを終了
                 return executeResult;
             }
 
             // 実行結果に通常終了を設定
-            executeResult.Result = ResultKinds.Success;
+            executeResult.Result = ResultKinds.OK;
 
             // 移動先パス検証結果 
             CDtMoveValidationResult validateResult = validateDestinationPath(i_executeMetaData);
             // 異常終了したら
-            if (validateResult.Result.Result == ResultKinds.Fail)
+            if (validateResult.Result.Result == ResultKinds.NG)
             {
                 // 実行結果に異常終了を設定
-                executeResult.Result = ResultKinds.Fail;
+                executeResult.Result = ResultKinds.NG;
                 // エラー情報の取得
                 foreach (CDtErrorInfo errInfo in validateResult.Result.ErrorInfoCollection)
                 {
@@ -83,7 +83,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.Move
                     errInfo.Code = code;
                     errInfo.ErrorString = str;
                     executeResult.AddToErrorInfoCollection(errInfo);
-                    s_logger.LogComment(LogMessage.None, "Error Message=[{0}]", str);
+                    s_logger.LogComment(CIwLogLevel.LL_RELEASE, "Error Message=[{0}]", str);
                 }
 
                 // 実行パラメータを実行結果に設定
@@ -103,10 +103,10 @@ namespace Selnevel.elroVo.HotFolder.Unit.Move
             // ドキュメントファイルのコピー処理(コピー先パスの取得)
             copyFileResult1 = CDtHotFolderUnitUtility.ExecuteCopyFile(docSourcePath, docDestinationPath);
             // ドキュメントファイルのコピーが正常終了してなかったら
-            if (copyFileResult1.Result == ResultKinds.Fail)
+            if (copyFileResult1.Result == ResultKinds.NG)
             {
                 // 実行結果に異常終了を設定
-                executeResult.Result = ResultKinds.Fail;
+                executeResult.Result = ResultKinds.NG;
 
                 // ドキュメントファイルのコピー結果のエラー情報をまとめる
                 foreach (CDtErrorInfo errInfo in copyFileResult1.ErrorInfoCollection)
@@ -116,7 +116,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.Move
                     errInfo.Code = code;
                     errInfo.ErrorString = str;
                     executeResult.AddToErrorInfoCollection(errInfo);
-                    s_logger.LogComment(LogMessage.None, "Error Message=[{0}]", str);
+                    s_logger.LogComment(CIwLogLevel.LL_RELEASE, "Error Message=[{0}]", str);
                 }
 
                 // 実行パラメータを実行結果に設定
@@ -137,7 +137,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.Move
                 // A failure here leaves only the copied document at the destination, because the
                 // metadata has not been copied yet. Deleting that copy and its created folder is
                 // enough to undo the move.
-                if (updateResult.Result == ResultKinds.Fail)
+                if (updateResult.Result == ResultKinds.NG)
                 {
                     // ドキュメントファイルのコピーのロールバック
                     CDtHotFolderUnitUtility.ExecuteDeleteFile(copyFileResult1.ResultPath);
@@ -145,7 +145,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.Move
                     deleteRelativeDirectory(metaDestinationPath, copyFileResult1.ResultPath);
 
                     // 実行結果に異常終了を設定
-                    executeResult.Result = ResultKinds.Fail;
+                    executeResult.Result = ResultKinds.NG;
 
                     // メタデータファイルの更新結果のエラー情報をまとめる
                     foreach (CDtErrorInfo errInfo in updateResult.ErrorInfoCollection)
@@ -165,7 +165,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.Move
             // メタデータファイルのコピー処理
             copyFileResult2 = CDtHotFolderUnitUtility.ExecuteCopyFile(metaSourcePath, metaDestinationPath);
             // メタデータファイルのコピーが正常終了してなかったら
-            if (copyFileResult2.Result == ResultKinds.Fail)
+            if (copyFileResult2.Result == ResultKinds.NG)
             {
                 // ドキュメントファイルのコピーのロールバック
                 CDtResult delResult = CDtHotFolderUnitUtility.ExecuteDeleteFile(copyFileResult1.ResultPath);
@@ -174,10 +174,10 @@ namespace Selnevel.elroVo.HotFolder.Unit.Move
                 deleteRelativeDirectory(metaDestinationPath, copyFileResult1.ResultPath);
 
                 // ロールバック結果
-                if (delResult.Result == ResultKinds.Fail)
+                if (delResult.Result == ResultKinds.NG)
                 {
                     // 実行結果に異常終了を設定
-                    executeResult.Result = ResultKinds.Fail;
+                    executeResult.Result = ResultKinds.NG;
                     // ロールバックしたLocalFileのエラー情報をまとめる
                     foreach (CDtErrorInfo errInfo in delResult.ErrorInfoCollection)
                     {
@@ -186,7 +186,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.Move
                         errInfo.Code = code;
                         errInfo.ErrorString = str;
                         executeResult.AddToErrorInfoCollection(errInfo);
-                        s_logger.LogComment(LogMessage.None, "Error Message=[{0}]", str);
+                        s_logger.LogComment(CIwLogLevel.LL_RELEASE, "Error Message=[{0}]", str);
                     }
                     // 実行パラメータを実行結果に設定
                     executeResult.ExecutingMetaData = i_executeMetaData;
@@ -194,7 +194,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.Move
                 else
                 {
                     // 実行結果に異常終了を設定
-                    executeResult.Result = ResultKinds.Fail;
+                    executeResult.Result = ResultKinds.NG;
 
                     // メタデータファイルのコピー結果のエラー情報をまとめる
                     foreach (CDtErrorInfo errInfo in copyFileResult2.ErrorInfoCollection)
@@ -204,7 +204,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.Move
                         errInfo.Code = code;
                         errInfo.ErrorString = str;
                         executeResult.AddToErrorInfoCollection(errInfo);
-                        s_logger.LogComment(LogMessage.None, "Error Message=[{0}]", str);
+                        s_logger.LogComment(CIwLogLevel.LL_RELEASE, "Error Message=[{0}]", str);
                     }
 
                     // 実行パラメータを実行結果に設定
@@ -253,7 +253,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.Move
             }
 
             // 実行結果に通常終了を設定
-            executeResult.Result = ResultKinds.Success;
+            executeResult.Result = ResultKinds.OK;
 
             // 実行結果に実行パラメータを設定
             executeResult.ExecutingMetaData = i_executeMetaData;
@@ -280,11 +280,11 @@ namespace Selnevel.elroVo.HotFolder.Unit.Move
                                                             String i_metaSourcePath, String i_docSourcePath)
         {
             // IWCと文書の両方削除に失敗
-            if (i_deleteIwcResult.Result == ResultKinds.Fail &&
-                i_deleteDocResult.Result == ResultKinds.Fail)
+            if (i_deleteIwcResult.Result == ResultKinds.NG &&
+                i_deleteDocResult.Result == ResultKinds.NG)
             {
                 // 実行結果に異常終了を設定
-                i_executeResult.Result = ResultKinds.Fail;
+                i_executeResult.Result = ResultKinds.NG;
                 // IWC削除結果のエラー情報をまとめる
                 foreach (CDtErrorInfo errInfo in i_deleteIwcResult.ErrorInfoCollection)
                 {
@@ -293,7 +293,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.Move
                     errInfo.Code = code;
                     errInfo.ErrorString = str;
                     i_executeResult.AddToErrorInfoCollection(errInfo);
-                    s_logger.LogComment(LogMessage.None, "Error Message=[{0}]", str);
+                    s_logger.LogComment(CIwLogLevel.LL_RELEASE, "Error Message=[{0}]", str);
                 }
 
                 // 文書削除結果のエラー情報をまとめる
@@ -304,7 +304,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.Move
                     errInfo.Code = code;
                     errInfo.ErrorString = str;
                     i_executeResult.AddToErrorInfoCollection(errInfo);
-                    s_logger.LogComment(LogMessage.None, "Error Message=[{0}]", str);
+                    s_logger.LogComment(CIwLogLevel.LL_RELEASE, "Error Message=[{0}]", str);
                 }
 
                 // This summary error is added only when both deletes fail, after the per-file
@@ -315,13 +315,13 @@ namespace Selnevel.elroVo.HotFolder.Unit.Move
 
                 // 実行パラメータを実行結果に設定
                 i_executeResult.ExecutingMetaData = i_executeMetaData;
-                s_logger.LogComment(LogMessage.None, "Error Message=[{0}]", str2);
+                s_logger.LogComment(CIwLogLevel.LL_RELEASE, "Error Message=[{0}]", str2);
                 return i_executeResult;
             }
-            else if (i_deleteIwcResult.Result == ResultKinds.Fail)
+            else if (i_deleteIwcResult.Result == ResultKinds.NG)
             {
                 // 実行結果に異常終了を設定
-                i_executeResult.Result = ResultKinds.Fail;
+                i_executeResult.Result = ResultKinds.NG;
 
                 // IWC削除結果のエラー情報をまとめる
                 foreach (CDtErrorInfo errInfo in i_deleteIwcResult.ErrorInfoCollection)
@@ -331,7 +331,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.Move
                     errInfo.Code = code;
                     errInfo.ErrorString = str;
                     i_executeResult.AddToErrorInfoCollection(errInfo);
-                    s_logger.LogComment(LogMessage.None, "Error Message=[{0}]", str);
+                    s_logger.LogComment(CIwLogLevel.LL_RELEASE, "Error Message=[{0}]", str);
                 }
 
                 // 実行パラメータを実行結果に設定
@@ -339,10 +339,10 @@ namespace Selnevel.elroVo.HotFolder.Unit.Move
 
                 return i_executeResult;
             }
-            else if(i_deleteDocResult.Result == ResultKinds.Fail )
+            else if(i_deleteDocResult.Result == ResultKinds.NG )
             {
                 // 結果は異常
-                i_executeResult.Result = ResultKinds.Fail;
+                i_executeResult.Result = ResultKinds.NG;
                 // 文書削除の失敗時のエラー情報をまとめる
                 foreach (CDtErrorInfo errInfo in i_deleteDocResult.ErrorInfoCollection)
                 {
@@ -351,7 +351,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.Move
                     errInfo.Code = code;
                     errInfo.ErrorString = str;
                     i_executeResult.AddToErrorInfoCollection(errInfo);
-                    s_logger.LogComment(LogMessage.None, "Error Message=[{0}]", str);
+                    s_logger.LogComment(CIwLogLevel.LL_RELEASE, "Error Message=[{0}]", str);
                 }
 
                 // 実行パラメータを実行結果に設定
@@ -396,7 +396,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.Move
             // A null or empty path returns false without touching the file system.
             if (!String.IsNullOrEmpty(i_directoryPath))
             {
-                s_logger.LogComment(LogLevel.DEBUG, "Delete relative directory :{0}", i_directoryPath);
+                s_logger.LogComment(CIwLogger.LogLevel.Debug, "Delete relative directory :{0}", i_directoryPath);
                 result = CDtHotFolderUnitUtility.DeleteDirectoryIfFileNotExist(i_directoryPath);
             }
             return result;
@@ -467,7 +467,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.Move
 
                     // メタデータファイル内の相対パスを更新
                     i_executeMetaData.DocumentRelativePath = copyRelativePath;
-                    s_logger.LogComment(LogMessage.None, "updateMetaDataFile [{0}] -> [{1}]", fromName, toName);
+                    s_logger.LogComment(CIwLogLevel.LL_RELEASE, "updateMetaDataFile [{0}] -> [{1}]", fromName, toName);
 
                     // メタデータを取得
                     CDtMetaDataInfo metaData = CDtMetaDataUtility.LoadMetaData(i_executeMetaData.MetaDataFilePath);
@@ -486,11 +486,11 @@ namespace Selnevel.elroVo.HotFolder.Unit.Move
                     // 実行パラメータに相対パスを設定する
                     i_executeMetaData.DocumentRelativePath = copyRelativePath;
 
-                    result.Result = ResultKinds.Success;
+                    result.Result = ResultKinds.OK;
                 }
                 else
                 {
-                    s_logger.LogComment(LogLevel.DEBUG, "DestinationFilePath={0}", i_executeMetaData.DestinationFilePath);
+                    s_logger.LogComment(CIwLogger.LogLevel.Debug, "DestinationFilePath={0}", i_executeMetaData.DestinationFilePath);
                 }
             }
             catch (ArgumentException argumentEx)
@@ -499,7 +499,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.Move
 
                 string str = string.Format(Thread.CurrentThread.CurrentCulture, " MetaData file path:{0} Detail:{1} ", i_executeMetaData.MetaDataFilePath, argumentEx.Message);
 
-                result.Result = ResultKinds.Fail;
+                result.Result = ResultKinds.NG;
                 result.AddToErrorInfoCollection(new CDtErrorInfo("0x03000078", str, ""));
 
             }
@@ -509,7 +509,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.Move
 
                 string str = string.Format(Thread.CurrentThread.CurrentCulture, " MetaData file path:{0} Detail:{1} ", i_executeMetaData.MetaDataFilePath, formattEx.Message);
 
-                result.Result = ResultKinds.Fail;
+                result.Result = ResultKinds.NG;
                 result.AddToErrorInfoCollection(new CDtErrorInfo("0x03000078", str, ""));
             }
             catch (InvalidOperationException invalidEx)
@@ -518,7 +518,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.Move
 
                 string str = string.Format(Thread.CurrentThread.CurrentCulture, " MetaData file path:{0} Detail:{1} ", i_executeMetaData.MetaDataFilePath, invalidEx.Message);
 
-                result.Result = ResultKinds.Fail;
+                result.Result = ResultKinds.NG;
                 result.AddToErrorInfoCollection(new CDtErrorInfo("0x03000070", str, ""));
             }
             catch (DirectoryNotFoundException directoryEx)
@@ -527,7 +527,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.Move
 
                 string str = string.Format(Thread.CurrentThread.CurrentCulture, " MetaData file path:{0} Detail:{1} ", i_executeMetaData.MetaDataFilePath, directoryEx.Message);
 
-                result.Result = ResultKinds.Fail;
+                result.Result = ResultKinds.NG;
                 result.AddToErrorInfoCollection(new CDtErrorInfo("0x03000071", str, ""));
             }
             catch (FileNotFoundException fileEx)
@@ -536,7 +536,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.Move
 
                 string str = string.Format(Thread.CurrentThread.CurrentCulture, " MetaData file path:{0} Detail:{1} ", i_executeMetaData.MetaDataFilePath, fileEx.Message);
 
-                result.Result = ResultKinds.Fail;
+                result.Result = ResultKinds.NG;
                 result.AddToErrorInfoCollection(new CDtErrorInfo("0x03000072", str, ""));
             }
             catch (IOException ioEx)
@@ -545,7 +545,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.Move
 
                 string str = string.Format(Thread.CurrentThread.CurrentCulture, " MetaData file path:{0} Detail:{1} ", i_executeMetaData.MetaDataFilePath, ioEx.Message);
 
-                result.Result = ResultKinds.Fail;
+                result.Result = ResultKinds.NG;
                 result.AddToErrorInfoCollection(new CDtErrorInfo("0x03000073", str, ""));
             }
             catch (System.Security.SecurityException secEx)
@@ -554,7 +554,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.Move
 
                 string str = string.Format(Thread.CurrentThread.CurrentCulture, " MetaData file path:{0} Detail:{1} ", i_executeMetaData.MetaDataFilePath, secEx.Message);
 
-                result.Result = ResultKinds.Fail;
+                result.Result = ResultKinds.NG;
                 result.AddToErrorInfoCollection(new CDtErrorInfo("0x03000074", str, ""));
             }
             catch (UnauthorizedAccessException unAuthEx)
@@ -563,7 +563,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.Move
 
                 string str = string.Format(Thread.CurrentThread.CurrentCulture, " MetaData file path:{0} Detail:{1} ", i_executeMetaData.MetaDataFilePath, unAuthEx.Message);
 
-                result.Result = ResultKinds.Fail;
+                result.Result = ResultKinds.NG;
                 result.AddToErrorInfoCollection(new CDtErrorInfo("0x03000075", str, ""));
             }
             catch (CDtMetaDataSchemaValidationException schemaValidationEx)
@@ -572,7 +572,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.Move
 
                 string str = string.Format(Thread.CurrentThread.CurrentCulture, " MetaData file path:{0} Detail:{1} ", i_executeMetaData.MetaDataFilePath, schemaValidationEx.Message);
 
-                result.Result = ResultKinds.Fail;
+                result.Result = ResultKinds.NG;
                 result.AddToErrorInfoCollection(new CDtErrorInfo("0x03000076", str, ""));
             }
             catch (CDtMetaDataSyntaxErrorException syntaxErrEx)
@@ -581,7 +581,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.Move
 
                 string str = string.Format(Thread.CurrentThread.CurrentCulture, " MetaData file path:{0} Detail:{1} ", i_executeMetaData.MetaDataFilePath, syntaxErrEx.Message);
 
-                result.Result = ResultKinds.Fail;
+                result.Result = ResultKinds.NG;
                 result.AddToErrorInfoCollection(new CDtErrorInfo("0x03000077", str, ""));
             }
             finally
@@ -628,7 +628,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.Move
                 s_logger.LogLocalFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, null, "");
 
                 // 移動先のフォルダが指定されている場合
-                if (i_executeMetaData.DestinationType == DtDestinationTypes.Folder)
+                if (i_executeMetaData.DestinationType == DtDestinationTypes.SpecifiedFolder)
                 {
                     validateResult.MetaDataSourcePath = i_executeMetaData.MetaDataFilePath;
                     // The folder path is passed through ValidatePathWithEndSeparator before the
@@ -642,12 +642,12 @@ namespace Selnevel.elroVo.HotFolder.Unit.Move
                     validateResult.DocDestinationPath = CDtHotFolderUnitUtility.MakeAbsolutePath(i_executeMetaData.DestinationFolderPath, i_executeMetaData.DocumentRelativePath);
                     
                     CDtResult result = new CDtResult();
-                    result.Result = ResultKinds.Success;
+                    result.Result = ResultKinds.OK;
 
                     validateResult.Result = result;
                 }
                 // 移動先のファイルが指定されている場合
-                else if (i_executeMetaData.DestinationType == DtDestinationTypes.File)
+                else if (i_executeMetaData.DestinationType == DtDestinationTypes.SpecifiedFile)
                 {
                     validateResult.MetaDataSourcePath = i_executeMetaData.MetaDataFilePath;
                     // For a file destination the metadata is placed in the target file's folder
@@ -658,7 +658,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.Move
                     validateResult.DocDestinationPath = i_executeMetaData.DestinationFilePath;
 
                     CDtResult result = new CDtResult();
-                    result.Result = ResultKinds.Success;
+                    result.Result = ResultKinds.OK;
 
                     validateResult.Result = result;
                 }
@@ -670,7 +670,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.Move
                                                                                       i_executeMetaData.MetaDataFilePath, i_executeMetaData.DocumentRelativePath, i_executeMetaData.DestinationFolderPath);
 
                     CDtResult result = new CDtResult();
-                    result.Result = ResultKinds.Fail;
+                    result.Result = ResultKinds.NG;
                     result.AddToErrorInfoCollection(new CDtErrorInfo("0x00000007", str, ""));
 
                     validateResult.Result = result;
@@ -685,7 +685,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.Move
                                                                                   i_executeMetaData.MetaDataFilePath, i_executeMetaData.DocumentRelativePath, i_executeMetaData.DestinationFolderPath, argumentNullException.Message);
 
                 CDtResult result = new CDtResult();
-                result.Result = ResultKinds.Fail;
+                result.Result = ResultKinds.NG;
                 result.AddToErrorInfoCollection(new CDtErrorInfo("0x00000007", str, ""));
                 
                 validateResult.Result = result;
@@ -699,7 +699,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.Move
                                                                                   i_executeMetaData.MetaDataFilePath, i_executeMetaData.DocumentRelativePath, i_executeMetaData.DestinationFolderPath, argumentException.Message);
 
                 CDtResult result = new CDtResult();
-                result.Result = ResultKinds.Fail;
+                result.Result = ResultKinds.NG;
                 result.AddToErrorInfoCollection(new CDtErrorInfo("0x00000007", str, ""));
 
                 validateResult.Result = result;
@@ -713,7 +713,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.Move
                                                                                   i_executeMetaData.MetaDataFilePath, i_executeMetaData.DocumentRelativePath, i_executeMetaData.DestinationFolderPath, uriFormatException.Message);
 
                 CDtResult result = new CDtResult();
-                result.Result = ResultKinds.Fail;
+                result.Result = ResultKinds.NG;
                 result.AddToErrorInfoCollection(new CDtErrorInfo("0x00000007", str, ""));
 
                 validateResult.Result = result;
@@ -727,7 +727,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.Move
                                                                                   i_executeMetaData.MetaDataFilePath, i_executeMetaData.DocumentRelativePath, i_executeMetaData.DestinationFolderPath, securityException.Message);
 
                 CDtResult result = new CDtResult();
-                result.Result = ResultKinds.Fail;
+                result.Result = ResultKinds.NG;
                 // Only security errors (0x00000006) and over-long paths (0x0000000D) get their own
                 // codes; every other path problem is reported as 0x00000007.
                 result.AddToErrorInfoCollection(new CDtErrorInfo("0x00000006", str, ""));
@@ -743,7 +743,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.Move
                                                                                   i_executeMetaData.MetaDataFilePath, i_executeMetaData.DocumentRelativePath, i_executeMetaData.DestinationFolderPath, pathTooLongException.Message);
 
                 CDtResult result = new CDtResult();
-                result.Result = ResultKinds.Fail;
+                result.Result = ResultKinds.NG;
                 result.AddToErrorInfoCollection(new CDtErrorInfo("0x0000000D", str, ""));
 
                 validateResult.Result = result;
@@ -757,7 +757,7 @@ namespace Selnevel.elroVo.HotFolder.Unit.Move
                                                                                   i_executeMetaData.MetaDataFilePath, i_executeMetaData.DocumentRelativePath, i_executeMetaData.DestinationFolderPath, notSupportedException.Message);
 
                 CDtResult result = new CDtResult();
-                result.Result = ResultKinds.Fail;
+                result.Result = ResultKinds.NG;
                 result.AddToErrorInfoCollection(new CDtErrorInfo("0x00000007", str, ""));
 
                 validateResult.Result = result;

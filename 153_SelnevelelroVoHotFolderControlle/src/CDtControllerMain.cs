@@ -390,7 +390,7 @@ namespace Selnevel.elroVo.HotFolder.Controller.WorkingFolder
                     return null;
                 }
 
-                if (tempResult != null && tempResult.Result == ResultKinds.ERROR)
+                if (tempResult != null && tempResult.Result == ResultKinds.NG)
                 {
                     // check the cause of the error
                     string errorCode = getLastErrorCode(tempResult.ErrorInfoCollection);
@@ -424,7 +424,7 @@ namespace Selnevel.elroVo.HotFolder.Controller.WorkingFolder
                     CDtResult moveErrResult = CDtHotFolderUnitUtility.ExecuteMoveFile(i_iwcFilePath, moveErrFilePath);
                     if (moveErrResult != null)
                     {
-                        if (moveErrResult.Result == ResultKinds.ERROR)
+                        if (moveErrResult.Result == ResultKinds.NG)
                         {
                             errorCode = getLastErrorCode(moveErrResult.ErrorInfoCollection);
                             documentName = iwcFileName;
@@ -444,7 +444,7 @@ namespace Selnevel.elroVo.HotFolder.Controller.WorkingFolder
                     return null;
                 } // end if
 
-                if (tempResult != null && tempResult.Result == ResultKinds.ERROR)
+                if (tempResult != null && tempResult.Result == ResultKinds.NG)
                 {
                     // move iwc file
                     CDtResult moveErrFileCdxResult = null;
@@ -463,7 +463,7 @@ namespace Selnevel.elroVo.HotFolder.Controller.WorkingFolder
                         // move iwc file
                         moveErrFileCdxResult = CDtHotFolderUnitUtility.ExecuteMoveFile(i_iwcFilePath, moveErrFilePath);
                         if (moveErrFileCdxResult != null
-                            && moveErrFileCdxResult.Result == ResultKinds.ERROR)
+                            && moveErrFileCdxResult.Result == ResultKinds.NG)
                         {
                             errorLogMessageCode = getLastErrorCode(moveErrFileCdxResult.ErrorInfoCollection);
                             CDtMessageBoxHelper.ShowMessageBox(false, "MG_TDM_0028", moveErrIwcFileName, SourceFolderPath, errorLogMessageCode);
@@ -480,7 +480,7 @@ namespace Selnevel.elroVo.HotFolder.Controller.WorkingFolder
                             moveErrFileDocFileResult = CDtHotFolderUnitUtility.ExecuteMoveFile(execData.SourceFilePath, moveErrFilePath2);
                         }
                         if (moveErrFileDocFileResult != null
-                            && moveErrFileDocFileResult.Result == ResultKinds.ERROR)
+                            && moveErrFileDocFileResult.Result == ResultKinds.NG)
                         {
                             errorLogMessageCode = getLastErrorCode(moveErrFileDocFileResult.ErrorInfoCollection);
                             string documentName = null;
@@ -526,7 +526,7 @@ namespace Selnevel.elroVo.HotFolder.Controller.WorkingFolder
                         moveErrFileCdxResult = CDtHotFolderUnitUtility.ExecuteMoveFile(i_iwcFilePath, moveErrFilePath);
 
                         if (moveErrFileCdxResult != null
-                            && moveErrFileCdxResult.Result == ResultKinds.ERROR)
+                            && moveErrFileCdxResult.Result == ResultKinds.NG)
                         {
                             errorLogMessageCode = getLastErrorCode(moveErrFileCdxResult.ErrorInfoCollection);
                             CDtMessageBoxHelper.ShowMessageBox(false, "MG_TDM_0028", moveErrIwcFileName, SourceFolderPath, errorLogMessageCode);
@@ -554,7 +554,7 @@ namespace Selnevel.elroVo.HotFolder.Controller.WorkingFolder
                     return null;
                 }
 
-                execData.TargetType = DtTargetTypes.TARGET_FOLDER;
+                execData.TargetType = DtTargetTypes.FILEPATH;
                 execData.MetaDataFilePath = i_iwcFilePath;
 
                 currentErrorInfoList.DocumentID = execData.DocumentID.ToString();
@@ -562,7 +562,7 @@ namespace Selnevel.elroVo.HotFolder.Controller.WorkingFolder
 
                 if (tempResult.Result == ResultKinds.OK)
                 {
-                    execData.DestinationType = DtDestinationTypes.DTFOLDER;
+                    execData.DestinationType = DtDestinationTypes.CurrentFolder;
                     CDtExecuteResult convertResult = convertToPDF(execData);
 
                     if (convertResult.DisposalFiles.Count > 0)
@@ -588,7 +588,7 @@ namespace Selnevel.elroVo.HotFolder.Controller.WorkingFolder
                     }
 
                     if (convertResult.Result == ResultKinds.OK
-                       || convertResult.Result == ResultKinds.SKIP)
+                       || convertResult.Result == ResultKinds.Skip)
                     {
                         execData = convertResult.ExecutingMetaData;
                         if (convertResult.Result == ResultKinds.OK)
@@ -597,9 +597,9 @@ namespace Selnevel.elroVo.HotFolder.Controller.WorkingFolder
                             execData.DestinationFilePath = null;
                         }
                     }
-                    else if (convertResult.Result == ResultKinds.ERROR)
+                    else if (convertResult.Result == ResultKinds.NG)
                     {
-                        currentRunResult = ResultKinds.ERROR;
+                        currentRunResult = ResultKinds.NG;
                         execData = convertResult.ExecutingMetaData;
 
                         foreach (CDtErrorInfo errors in convertResult.ErrorInfoCollection)
@@ -614,9 +614,9 @@ namespace Selnevel.elroVo.HotFolder.Controller.WorkingFolder
                         return null;
                     }
                 } // end if
-                else if (tempResult.Result == ResultKinds.ERROR)
+                else if (tempResult.Result == ResultKinds.NG)
                 {
-                    currentRunResult = ResultKinds.ERROR;
+                    currentRunResult = ResultKinds.NG;
 
                     foreach (CDtErrorInfo errors in tempResult.ErrorInfoCollection)
                     {
@@ -652,16 +652,16 @@ namespace Selnevel.elroVo.HotFolder.Controller.WorkingFolder
                 }
 
                 // if move to target folder fails , move Old metadata to Error folder
-                if (moveResult.Result == ResultKinds.ERROR)
+                if (moveResult.Result == ResultKinds.NG)
                 {
-                    currentRunResult = ResultKinds.ERROR;
+                    currentRunResult = ResultKinds.NG;
                     CDtExecuteResult errorResult = moveErrorFiles(execData, currentErrorInfoList);
 
                     if (errorResult.Result == ResultKinds.OK)
                     {
                         CDtMessageBoxHelper.ShowMessageBox(false, "MG_TDM_0023", SourceFolderPath, getLastErrorCode(moveResult.ErrorInfoCollection));
                     } // end if
-                    else if (errorResult.Result == ResultKinds.ERROR)
+                    else if (errorResult.Result == ResultKinds.NG)
                     {
                         // error message(event log)
                         string errorLogCode = getLastErrorCode(errorResult.ErrorInfoCollection);
@@ -714,7 +714,7 @@ namespace Selnevel.elroVo.HotFolder.Controller.WorkingFolder
                 {
                     // output error file
                     CDtResult outputErrFileReuslt = outputErrorFile(DestFolderPath, currentErrorInfoList, i_iwcFilePath);
-                    if (outputErrFileReuslt.Result == ResultKinds.ERROR)
+                    if (outputErrFileReuslt.Result == ResultKinds.NG)
                     {
                         CDtMessageBoxHelper.ShowMessageBox(false, "MG_TDM_0029", getLastErrorCode(outputErrFileReuslt.ErrorInfoCollection));
                     }
@@ -727,7 +727,7 @@ namespace Selnevel.elroVo.HotFolder.Controller.WorkingFolder
                         foreach (string fileName in disposalFiles)
                         {
                             CDtResult result = CDtHotFolderUnitUtility.ExecuteDeleteFile(fileName);
-                            if (result.Result == ResultKinds.ERROR)
+                            if (result.Result == ResultKinds.NG)
                             {
                                 foreach (CDtErrorInfo err in result.ErrorInfoCollection)
                                 {
@@ -742,7 +742,7 @@ namespace Selnevel.elroVo.HotFolder.Controller.WorkingFolder
                         {
                             string errFilePath = WFErrorFolderPath + Path.GetFileName(fileName);
                             CDtResult result = CDtHotFolderUnitUtility.ExecuteMoveFile(fileName, errFilePath);
-                            if (result.Result == ResultKinds.ERROR)
+                            if (result.Result == ResultKinds.NG)
                             {
                                 foreach (CDtErrorInfo err in result.ErrorInfoCollection)
                                 {
@@ -794,8 +794,8 @@ namespace Selnevel.elroVo.HotFolder.Controller.WorkingFolder
                 {
                     s_logger.LogComment(15, "invalid path  i_iwcFilePath=" + "{0}", i_iwcFilePath);
                     string message = String.Format(CultureInfo.CurrentCulture, "Invalid Meta Data file path.   Meta Data file path:{0}", i_iwcFilePath);// fixed no
-                    executeResult.Result = ResultKinds.ERROR;
-                    executeResult.AddToErrorInfoCollection(new CDtErrorInfo("0x10000001", message));// fixed no
+                    executeResult.Result = ResultKinds.NG;
+                    executeResult.AddToErrorInfoCollection(new CDtErrorInfo("0x10000001", message, ""));// fixed no
                     executeResult.ExecutingMetaData = executeMetaData;
                     return executeResult;
                 }
@@ -822,18 +822,18 @@ namespace Selnevel.elroVo.HotFolder.Controller.WorkingFolder
                             {
                                 s_logger.LogErrorException(e);
                                 string message2 = String.Format(CultureInfo.CurrentCulture, "Cannot access Document File.  Meta Data file path:{0}  Detail:{1}.", i_iwcFilePath, e.Message);
-                                executeResult.Result = ResultKinds.ERROR;
+                                executeResult.Result = ResultKinds.NG;
                                 executeResult.ExecutingMetaData = executeMetaData;
-                                executeResult.AddToErrorInfoCollection(new CDtErrorInfo("0x10000002", message2));
+                                executeResult.AddToErrorInfoCollection(new CDtErrorInfo("0x10000002", message2, ""));
                                 return executeResult;
                             }
                             catch (PathTooLongException e)
                             {
                                 s_logger.LogErrorException(e);
                                 string message2 = String.Format(CultureInfo.CurrentCulture, "Cannot access Document File.  Meta Data file path:{0}  Detail:{1}.", i_iwcFilePath, e.Message);
-                                executeResult.Result = ResultKinds.ERROR;
+                                executeResult.Result = ResultKinds.NG;
                                 executeResult.ExecutingMetaData = executeMetaData;
-                                executeResult.AddToErrorInfoCollection(new CDtErrorInfo("0x10000003", message2));
+                                executeResult.AddToErrorInfoCollection(new CDtErrorInfo("0x10000003", message2, ""));
                                 return executeResult;
                             }
                         }
@@ -870,20 +870,20 @@ namespace Selnevel.elroVo.HotFolder.Controller.WorkingFolder
                     {
                         s_logger.LogErrorException(se);
                         string message = String.Format(CultureInfo.CurrentCulture, "Cannot access Document File.  Meta Data file path:{0}  Detail:{1}.", i_iwcFilePath, se.Message);
-                        executeResult.Result = ResultKinds.ERROR;
+                        executeResult.Result = ResultKinds.NG;
                         executeMetaData.DocumentRelativePath = e.DocumentPath;
                         executeResult.ExecutingMetaData = executeMetaData;
-                        executeResult.AddToErrorInfoCollection(new CDtErrorInfo("0x10000002", message));
+                        executeResult.AddToErrorInfoCollection(new CDtErrorInfo("0x10000002", message, ""));
                         return executeResult;
                     }
                     catch (PathTooLongException pe)
                     {
                         s_logger.LogErrorException(pe);
                         string message = String.Format(CultureInfo.CurrentCulture, "Cannot access Document File.  Meta Data file path:{0}  Detail:{1}.", i_iwcFilePath, pe.Message);
-                        executeResult.Result = ResultKinds.ERROR;
+                        executeResult.Result = ResultKinds.NG;
                         executeMetaData.DocumentRelativePath = e.DocumentPath;
                         executeResult.ExecutingMetaData = executeMetaData;
-                        executeResult.AddToErrorInfoCollection(new CDtErrorInfo("0x10000003", message));
+                        executeResult.AddToErrorInfoCollection(new CDtErrorInfo("0x10000003", message, ""));
                         return executeResult;
                     }
                 }
@@ -905,7 +905,7 @@ namespace Selnevel.elroVo.HotFolder.Controller.WorkingFolder
                 error.ErrorString = e.Message;
                 error.ErrorType = executeMetaData.TransferType.ToString();
 
-                executeResult.Result = ResultKinds.ERROR;
+                executeResult.Result = ResultKinds.NG;
                 executeResult.ExecutingMetaData = executeMetaData;
                 executeResult.AddToErrorInfoCollection(error);
             }
@@ -925,20 +925,20 @@ namespace Selnevel.elroVo.HotFolder.Controller.WorkingFolder
                     {
                         s_logger.LogErrorException(se);
                         string message = String.Format(CultureInfo.CurrentCulture, "Cannot access Document File.  Meta Data file path:{0}  Detail:{1}.", i_iwcFilePath, e.Message);
-                        executeResult.Result = ResultKinds.ERROR;
+                        executeResult.Result = ResultKinds.NG;
                         executeMetaData.DocumentRelativePath = e.DocumentPath;
                         executeResult.ExecutingMetaData = executeMetaData;
-                        executeResult.AddToErrorInfoCollection(new CDtErrorInfo("0x10000002", message));
+                        executeResult.AddToErrorInfoCollection(new CDtErrorInfo("0x10000002", message, ""));
                         return executeResult;
                     }
                     catch (PathTooLongException pe)
                     {
                         s_logger.LogErrorException(pe);
                         string message = String.Format(CultureInfo.CurrentCulture, "Cannot access Document File.  Meta Data file path:{0}  Detail:{1}.", i_iwcFilePath, pe.Message);
-                        executeResult.Result = ResultKinds.ERROR;
+                        executeResult.Result = ResultKinds.NG;
                         executeMetaData.DocumentRelativePath = e.DocumentPath;
                         executeResult.ExecutingMetaData = executeMetaData;
-                        executeResult.AddToErrorInfoCollection(new CDtErrorInfo("0x10000003", message));
+                        executeResult.AddToErrorInfoCollection(new CDtErrorInfo("0x10000003", message, ""));
                         return executeResult;
                     }
                 }
@@ -960,7 +960,7 @@ namespace Selnevel.elroVo.HotFolder.Controller.WorkingFolder
                 error.ErrorString = e.Message;
                 error.ErrorType = executeMetaData.TransferType.ToString();
 
-                executeResult.Result = ResultKinds.ERROR;
+                executeResult.Result = ResultKinds.NG;
                 executeResult.ExecutingMetaData = executeMetaData;
                 executeResult.AddToErrorInfoCollection(error);
             }
@@ -992,17 +992,17 @@ namespace Selnevel.elroVo.HotFolder.Controller.WorkingFolder
             {
                 s_logger.LogErrorException(e);
                 string message = String.Format(CultureInfo.CurrentCulture, "Cannot access Meta Data File.  Meta Data file path:{0}  Detail:{1}.", i_iwcFilePath, e.Message);
-                executeResult.Result = ResultKinds.ERROR;
+                executeResult.Result = ResultKinds.NG;
                 executeResult.ExecutingMetaData = executeMetaData;
-                executeResult.AddToErrorInfoCollection(new CDtErrorInfo("0x10000002", message));
+                executeResult.AddToErrorInfoCollection(new CDtErrorInfo("0x10000002", message, ""));
             }
             catch (SecurityException e)
             {
                 s_logger.LogErrorException(e);
                 string message = String.Format(CultureInfo.CurrentCulture, "Cannot access Meta Data File.  Meta Data file path:{0}  Detail:{1}.", i_iwcFilePath, e.Message);
-                executeResult.Result = ResultKinds.ERROR;
+                executeResult.Result = ResultKinds.NG;
                 executeResult.ExecutingMetaData = executeMetaData;
-                executeResult.AddToErrorInfoCollection(new CDtErrorInfo("0x10000002", message));
+                executeResult.AddToErrorInfoCollection(new CDtErrorInfo("0x10000002", message, ""));
             }
             catch (IOException e)
             {
@@ -1016,9 +1016,9 @@ namespace Selnevel.elroVo.HotFolder.Controller.WorkingFolder
                 else
                 {
                     string message = String.Format(CultureInfo.CurrentCulture, "Failed read Meta Data File. I/O Error occured.  Meta Data file path:{0}  Detail:{1}.", i_iwcFilePath, e.Message);
-                    executeResult.Result = ResultKinds.ERROR;
+                    executeResult.Result = ResultKinds.NG;
                     executeResult.ExecutingMetaData = executeMetaData;
-                    executeResult.AddToErrorInfoCollection(new CDtErrorInfo("0x10000004", message));
+                    executeResult.AddToErrorInfoCollection(new CDtErrorInfo("0x10000004", message, ""));
                 }
             }
             finally
@@ -1038,11 +1038,11 @@ namespace Selnevel.elroVo.HotFolder.Controller.WorkingFolder
             s_logger.LogFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
             //Declare parameter
             CDtPDFConvertExecutor pdfConvertExe = new CDtPDFConvertExecutor();
-            i_executeData.TargetType = DtTargetTypes.TARGET_FOLDER;
-            i_executeData.DestinationType = DtDestinationTypes.DTFOLDER;
+            i_executeData.TargetType = DtTargetTypes.FILEPATH;
+            i_executeData.DestinationType = DtDestinationTypes.CurrentFolder;
             CDtExecuteResult convertResult = pdfConvertExe.Execute(i_executeData, ExecuteTypes.AUTOMATIC);
 
-            if (convertResult.Result == ResultKinds.ERROR)
+            if (convertResult.Result == ResultKinds.NG)
             {
                 foreach (CDtErrorInfo err in convertResult.ErrorInfoCollection)
                 {
@@ -1066,7 +1066,7 @@ namespace Selnevel.elroVo.HotFolder.Controller.WorkingFolder
             s_logger.LogFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
             CDtExecuteResult moveResult = new CDtMoveExecutor().Execute(i_executeMetaData, ExecuteTypes.AUTOMATIC);
 
-            if (moveResult.Result == ResultKinds.ERROR)
+            if (moveResult.Result == ResultKinds.NG)
             {
                 foreach (CDtErrorInfo err in moveResult.ErrorInfoCollection)
                 {
@@ -1090,7 +1090,7 @@ namespace Selnevel.elroVo.HotFolder.Controller.WorkingFolder
         {
             s_logger.LogFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
             //set condition
-            i_executeMetaData.DestinationType = DtDestinationTypes.HOTFOLDER;
+            i_executeMetaData.DestinationType = DtDestinationTypes.SpecifiedFolder;
             CDtExecuteResult moveResult = null;
 
             if (i_currentRunResult == ResultKinds.OK)
@@ -1099,9 +1099,9 @@ namespace Selnevel.elroVo.HotFolder.Controller.WorkingFolder
                 i_executeMetaData.DestinationFolderPath = CDtHotFolderUnitUtility.ValidatePathWithEndSeparator(DestFolderPath);
                 moveResult = move(i_executeMetaData);
 
-                if (moveResult.Result == ResultKinds.ERROR)
+                if (moveResult.Result == ResultKinds.NG)
                 {
-                    i_currentRunResult = ResultKinds.ERROR;
+                    i_currentRunResult = ResultKinds.NG;
                     foreach (CDtErrorInfo errorInfo in moveResult.ErrorInfoCollection)
                     {
                         i_currentErrorInfoList.ErrorInfoCollection.Add(errorInfo);
@@ -1115,9 +1115,9 @@ namespace Selnevel.elroVo.HotFolder.Controller.WorkingFolder
                 i_executeMetaData.DestinationFolderPath = folderPathTempWithGuid;
                 moveResult = move(i_executeMetaData);
 
-                if (moveResult.Result == ResultKinds.ERROR)
+                if (moveResult.Result == ResultKinds.NG)
                 {
-                    i_currentRunResult = ResultKinds.ERROR;
+                    i_currentRunResult = ResultKinds.NG;
                     foreach (CDtErrorInfo errorInfo in moveResult.ErrorInfoCollection)
                     {
                         i_currentErrorInfoList.ErrorInfoCollection.Add(errorInfo);
@@ -1138,14 +1138,14 @@ namespace Selnevel.elroVo.HotFolder.Controller.WorkingFolder
         {
             s_logger.LogFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
             //set condition
-            i_executeMetaData.DestinationType = DtDestinationTypes.HOTFOLDER;
+            i_executeMetaData.DestinationType = DtDestinationTypes.SpecifiedFolder;
             CDtExecuteResult moveResult = null;
 
             // move to Error folder
             i_executeMetaData.DestinationFolderPath = CDtHotFolderUnitUtility.ValidatePathWithEndSeparator(HFErrorFolderPath) + i_executeMetaData.DocumentID;
             moveResult = move(i_executeMetaData);
 
-            if (moveResult.Result == ResultKinds.ERROR)
+            if (moveResult.Result == ResultKinds.NG)
             {
                 foreach (CDtErrorInfo errorInfo in moveResult.ErrorInfoCollection)
                 {
@@ -1201,14 +1201,14 @@ namespace Selnevel.elroVo.HotFolder.Controller.WorkingFolder
 
                     // move error file
                     CDtResult resultMove = CDtHotFolderUnitUtility.ExecuteMoveFile(errorFileName, moveErrorPath);
-                    if (resultMove.Result == ResultKinds.ERROR)
+                    if (resultMove.Result == ResultKinds.NG)
                     {
                         if (File.Exists(errorFileName))
                         {
                             CDtHotFolderUnitUtility.ExecuteDeleteFile(errorFileName);
                         }
 
-                        resultOut.Result = ResultKinds.ERROR;
+                        resultOut.Result = ResultKinds.NG;
                         foreach (CDtErrorInfo errorInfo in resultMove.ErrorInfoCollection)
                         {
                             resultOut.AddToErrorInfoCollection(errorInfo);
@@ -1226,8 +1226,8 @@ namespace Selnevel.elroVo.HotFolder.Controller.WorkingFolder
                     CDtHotFolderUnitUtility.ExecuteDeleteFile(errorFileName);
                 }
 
-                resultOut.Result = ResultKinds.ERROR;
-                CDtErrorInfo errorInfo = new CDtErrorInfo("0x14000001", e.Message);
+                resultOut.Result = ResultKinds.NG;
+                CDtErrorInfo errorInfo = new CDtErrorInfo("0x14000001", e.Message, "");
                 resultOut.AddToErrorInfoCollection(errorInfo);
 
                 return resultOut;
@@ -1240,8 +1240,8 @@ namespace Selnevel.elroVo.HotFolder.Controller.WorkingFolder
                     CDtHotFolderUnitUtility.ExecuteDeleteFile(errorFileName);
                 }
 
-                resultOut.Result = ResultKinds.ERROR;
-                CDtErrorInfo errorInfo = new CDtErrorInfo("0x14000002", e.Message);
+                resultOut.Result = ResultKinds.NG;
+                CDtErrorInfo errorInfo = new CDtErrorInfo("0x14000002", e.Message, "");
                 resultOut.AddToErrorInfoCollection(errorInfo);
 
                 return resultOut;
@@ -1254,8 +1254,8 @@ namespace Selnevel.elroVo.HotFolder.Controller.WorkingFolder
                     CDtHotFolderUnitUtility.ExecuteDeleteFile(errorFileName);
                 }
 
-                resultOut.Result = ResultKinds.ERROR;
-                CDtErrorInfo errorInfo = new CDtErrorInfo("0x14000003", e.Message);
+                resultOut.Result = ResultKinds.NG;
+                CDtErrorInfo errorInfo = new CDtErrorInfo("0x14000003", e.Message, "");
                 resultOut.AddToErrorInfoCollection(errorInfo);
 
                 return resultOut;

@@ -545,12 +545,12 @@ namespace Selnevel.iW.FaxSendLog.JobMonitor
 				}
 
 				// パターンを振り分けてメッセージを作成
-				if(e.EventType == DtHistoryEventType.Import)
+				if(e.EventType == DtHistoryEventType.Upload)
 				{
 					const DtMessageType type = DtMessageType.AddDocument;
 					msg = CIwProcessHelper.CreateDBMessage(m_libraryKey,m_libraryPath,m_libraryType,0,type,e.Item);
 				}
-				else if(e.EventType == DtHistoryEventType.Edit)
+				else if(e.EventType == DtHistoryEventType.Update)
 				{
 					const DtMessageType type = DtMessageType.UpdateDocument;
 					msg = CIwProcessHelper.CreateDBMessage(m_libraryKey,m_libraryPath,m_libraryType,0,type,e.Item);

@@ -309,8 +309,8 @@ namespace Selnevel.elroVo.Browser.Output.EditProperty
                     if (CDtEditPropertyIconViewModel.CanExecute(i_targetItems))
                     {
                         viewModel.Execute(i_targetItems);
-                        // SaveState is returned only after the view model has actually run.
-                        return DtOutputExecuteCommandResult.SaveState;
+                        // SuccessSave is returned only after the view model has actually run.
+                        return DtOutputExecuteCommandResult.SuccessSave;
                     }
                 }
             }

@@ -2766,12 +2766,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
 
         private void executePdfOnePageDivideCommand(object param)
         {
-            this.OwnerViewModel.CommandPublisher.Execute(DtCommandId.PDFOnePageDivide);
+            this.OwnerViewModel.CommandPublisher.Execute(DtCommandId.PdfOnePageDivide);
         }
 
         private bool canExecutePdfOnePageDivideCommand(object param)
         {
-            return this.OwnerViewModel.CommandPublisher.CanExecute(DtCommandId.PDFOnePageDivide);
+            return this.OwnerViewModel.CommandPublisher.CanExecute(DtCommandId.PdfOnePageDivide);
         }
 
 
@@ -2824,13 +2824,13 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
 
         private void executePdfConvertCommand(object param)
         {
-            this.OwnerViewModel.CommandPublisher.Execute(DtCommandId.PDFConvert);
+            this.OwnerViewModel.CommandPublisher.Execute(DtCommandId.PdfConvert);
         }
 
 
         private bool canExecutePdfConvertCommand(object param)
         {
-            return this.OwnerViewModel.CommandPublisher.CanExecute(DtCommandId.PDFConvert);
+            return this.OwnerViewModel.CommandPublisher.CanExecute(DtCommandId.PdfConvert);
         }
 
 
@@ -2854,12 +2854,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
 
         private void executePdfConvertToOneCommand(object param)
         {
-            this.OwnerViewModel.CommandPublisher.Execute(DtCommandId.PDFConvertToOne);
+            this.OwnerViewModel.CommandPublisher.Execute(DtCommandId.PdfConvertToOne);
         }
 
         private bool canExecutePdfConvertToOneCommand(object param)
         {
-            return this.OwnerViewModel.CommandPublisher.CanExecute(DtCommandId.PDFConvertToOne);
+            return this.OwnerViewModel.CommandPublisher.CanExecute(DtCommandId.PdfConvertToOne);
         }
 
 

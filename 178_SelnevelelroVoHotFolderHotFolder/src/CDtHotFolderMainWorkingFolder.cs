@@ -465,7 +465,7 @@ namespace Selnevel.elroVo.HotFolder.HotFolderManager
 
                     //指定したフォルダが利用可能かどうか
                     CDtResultData result = CDtHotFolderConstants.IsMyHotFolder(hotFolderPathSet.HFSourcePath);
-                    if (DtResultType.USED_OTHERS.Equals(result.Result))
+                    if (DtResultType.Failure.Equals(result.Result))
                     {
                         s_logger.LogError("Other user use the hotfolder. Stop monitoring.");
                         CDtHotFolderConstants.SetStatusWorkingFolderHF(hotFolderPathSet.HFSourcePath, CDtHotFolderConstants.INVALID_WATCH_STATUS);

@@ -254,7 +254,7 @@ namespace Selnevel.elroVo.HotFolder.HotFolderManager
                         foreach (CDtHotFolderPathSet hotFolder in hotFolderInfoArray)
                         {
                             createSubFolderResult = CDtHotFolderConstants.CreateHotFolderSubFolder(hotFolder.HFSourcePath);
-                            if (DtResultType.result_error.Equals(createSubFolderResult.Result))
+                            if (DtResultType.Failure.Equals(createSubFolderResult.Result))
                             {
                                 s_logger.LogError("Failed to create sub folder. Stop monitoring");
                                 CDtHotFolderConstants.SetWatchStatus(hotFolder.HFSourcePath, CDtHotFolderConstants.INVALID_WATCH_STATUS);
@@ -275,7 +275,7 @@ namespace Selnevel.elroVo.HotFolder.HotFolderManager
                             // file; a folder used by another user is marked invalid and the
                             // returned message is shown.
                             createSubFolderResult = CDtHotFolderConstants.IsMyHotFolder(hotFolder.HFSourcePath);
-                            if (DtResultType.result_error.Equals(createSubFolderResult.Result))
+                            if (DtResultType.Failure.Equals(createSubFolderResult.Result))
                             {
                                 s_logger.LogError("Other user use the hotfolder. Stop monitoring.");
                                 CDtHotFolderConstants.SetWatchStatus(hotFolder.HFSourcePath, CDtHotFolderConstants.INVALID_WATCH_STATUS);
@@ -359,7 +359,7 @@ namespace Selnevel.elroVo.HotFolder.HotFolderManager
                         foreach (CDtHotFolderPathSet hotFolder in hotFolderInfoArray)
                         {
                             createSubFolderResult = CDtHotFolderConstants.CreateHotFolderSubFolder(hotFolder.HFSourcePath);
-                            if (DtResultType.result_error.Equals(createSubFolderResult.Result))
+                            if (DtResultType.Failure.Equals(createSubFolderResult.Result))
                             {
                                 s_logger.LogError("Failed to create sub folder. Stop monitoring");
                                 CDtHotFolderConstants.SetWatchStatus(hotFolder.HFSourcePath, CDtHotFolderConstants.INVALID_WATCH_STATUS);
@@ -377,7 +377,7 @@ namespace Selnevel.elroVo.HotFolder.HotFolderManager
                             }
 
                             createSubFolderResult = CDtHotFolderConstants.IsMyHotFolder(hotFolder.HFSourcePath);
-                            if (DtResultType.result_error.Equals(createSubFolderResult.Result))
+                            if (DtResultType.Failure.Equals(createSubFolderResult.Result))
                             {
                                 s_logger.LogError("Other user use the hotfolder. Stop monitoring.");
                                 CDtHotFolderConstants.SetWatchStatus(hotFolder.HFSourcePath, CDtHotFolderConstants.INVALID_WATCH_STATUS);
@@ -469,13 +469,13 @@ namespace Selnevel.elroVo.HotFolder.HotFolderManager
                 // unit. Only the first element's type is checked; the foreach casts every element.
                 if ((null == hotFolderInfoArray) || (0 == hotFolderInfoArray.Count))
                 {
-                    createSubFolderResult.Result = DtResultType.result_ok;
+                    createSubFolderResult.Result = DtResultType.Success;
                     return;
                 }
 
                 if (!(hotFolderInfoArray[0] is CDtHotFolderPathSet))
                 {
-                    createSubFolderResult.Result = DtResultType.result_ok;
+                    createSubFolderResult.Result = DtResultType.Success;
                     return;
                 }
 
@@ -490,7 +490,7 @@ namespace Selnevel.elroVo.HotFolder.HotFolderManager
                     if (hotFolder.WatchStatus.Equals(CDtHotFolderConstants.VALID_WATCH_STATUS))
                     {
                         createSubFolderResult = CDtHotFolderConstants.CreateHotFolderSubFolder(hotFolder.HFSourcePath);
-                        if (DtResultType.result_error.Equals(createSubFolderResult.Result))
+                        if (DtResultType.Failure.Equals(createSubFolderResult.Result))
                         {
                             s_logger.LogError("Failed to create sub folder. Stop monitoring");
                             CDtHotFolderConstants.SetWatchStatus(hotFolder.HFSourcePath, CDtHotFolderConstants.INVALID_WATCH_STATUS);
@@ -504,7 +504,7 @@ namespace Selnevel.elroVo.HotFolder.HotFolderManager
                             continue;
                         }
                             createSubFolderResult = CDtHotFolderConstants.IsMyHotFolder(hotFolder.HFSourcePath);
-                            if (DtResultType.result_error.Equals(createSubFolderResult.Result))
+                            if (DtResultType.Failure.Equals(createSubFolderResult.Result))
                             {
                                 s_logger.LogError("Other user use the hotfolder. Stop monitoring.");
                                 CDtHotFolderConstants.SetWatchStatus(hotFolder.HFSourcePath, CDtHotFolderConstants.INVALID_WATCH_STATUS);

@@ -56,7 +56,7 @@ namespace Selnevel.elroVo.HotFolder.HotFolderManager
          {
             s_logger.LogFunctionStart( this.GetType().Name + "." + CIwLogger.GetMethodName( "WatchUnit" ), "sourceFolder={0}", this.m_sourceFolder );
 
-            DtHFUploadResult result = DtHFUploadResult.Normal;
+            DtHFUploadResult result = DtHFUploadResult.Success;
             // Both working folders are subfolders of the source folder. For example, "C:\in" gives
             // "C:\in\" followed by MOVE_FOLDER_NAME. A source path that already ends in a
             // separator gets a doubled one.
@@ -107,14 +107,14 @@ namespace Selnevel.elroVo.HotFolder.HotFolderManager
                }
 
                // アップロードを中止する場合
-               if ( result.Equals( DtHFUploadResult.UploadStop ) )
+               if ( result.Equals( DtHFUploadResult.FailureEndUpload ) )
                {
-                  // UploadStop ends the whole pass at once. Remaining files wait for the next
+                  // FailureEndUpload ends the whole pass at once. Remaining files wait for the next
                   // pass, and the summary message below is not shown even if isMessage is already
                   // set.
                   return;
                }
-               else if ( result.Equals( DtHFUploadResult.Error ) )
+               else if ( result.Equals( DtHFUploadResult.FailureNextFile ) )
                {
                   // An error on one file does not stop the others. Failures are collected into one
                   // message after both loops.
@@ -155,13 +155,13 @@ namespace Selnevel.elroVo.HotFolder.HotFolderManager
                }
 
                // アップロードを中止する場合
-               if ( result.Equals( DtHFUploadResult.UploadStop ) )
+               if ( result.Equals( DtHFUploadResult.FailureEndUpload ) )
                {
                   return;
                }
-               else if ( result.Equals( DtHFUploadResult.Error ) )
+               else if ( result.Equals( DtHFUploadResult.FailureNextFile ) )
                {
-                  // Only files taken from the source folder are moved back on Error, so they are
+                  // Only files taken from the source folder are moved back on FailureNextFile, so they are
                   // picked up again on a later pass. Files that fail in the staging loop above
                   // stay in the staging folder.
                   isMessage = true;
@@ -263,19 +263,19 @@ namespace Selnevel.elroVo.HotFolder.HotFolderManager
             // 読み取り専用属性の削除を行う。失敗した場合は、処理を終了する。
             bool isRemoveReadonly = CDtBrowserUtility.RemoveReadonlyAttribute( i_moveFileName );
             // If the read-only attribute cannot be removed, the file is left in place and reported
-            // as Error rather than UploadStop, so the caller carries on with the next file.
+            // as FailureNextFile rather than FailureEndUpload, so the caller carries on with the next file.
             if ( !isRemoveReadonly )
             {
-               return DtHFUploadResult.Error;
+               return DtHFUploadResult.FailureNextFile;
             }
 
-            // Any result other than Normal is returned unchanged, with no check-in, and the file
+            // Any result other than Success is returned unchanged, with no check-in, and the file
             // is neither removed nor moved here.
             result = unitUpload( i_autoImport, i_moveFileName, i_errorFolderName );
 
             // 取込に成功している場合
             bool succeed = false;
-            if ( result.Equals( DtHFUploadResult.Normal ) )
+            if ( result.Equals( DtHFUploadResult.Success ) )
             {
                // チェックインを行う
                succeed = i_autoImport.AutoCheckin( this.m_destinationFolder );
@@ -297,9 +297,9 @@ namespace Selnevel.elroVo.HotFolder.HotFolderManager
                i_autoImport.FileMove( i_moveFileName, i_errorFolderName );
             }
 
-            // Normal is returned whether check-in succeeded or the file went to the error folder.
+            // Success is returned whether check-in succeeded or the file went to the error folder.
             // So a failed check-in neither stops the pass nor raises the summary message.
-            result = DtHFUploadResult.Normal;
+            result = DtHFUploadResult.Success;
          }
          finally
          {
@@ -324,9 +324,9 @@ namespace Selnevel.elroVo.HotFolder.HotFolderManager
          {
             s_logger.LogLocalFunctionStart( this.GetType().Name + "." + CIwLogger.GetMethodName( "unitUpload" ) );
 
-            // Default result. Every exception from AutoUpload below is turned into UploadStop, so
+            // Default result. Every exception from AutoUpload below is turned into FailureEndUpload, so
             // none escapes this method.
-            result = DtHFUploadResult.Normal;
+            result = DtHFUploadResult.Success;
 
             //自動取込クラスの自動アップロードメソッドを呼出し、レスポンスを受領する
             try
@@ -341,10 +341,10 @@ namespace Selnevel.elroVo.HotFolder.HotFolderManager
                s_logger.LogErrorException( ex );
 
                //プロパティファイルからメッセージ取得
-               string[] args = { CDtBrowserErrorCodeManager.Instance.GetProperty( CDtBrowserErrorCode.CO_BRW_001_E ) };
+               string[] args = { CDtBrowserErrorCodeManager.Instance.GetProperty( CDtBrowserErrorCode.Code001 ) };
                //エラー表示
                CDtMessageBoxHelper.ShowMessageBox( false, CDtMessageCode.MG_FLV_0102, args );
-               result = DtHFUploadResult.UploadStop;
+               result = DtHFUploadResult.FailureEndUpload;
             }
             catch ( CDtNetworkFolderUnReadyException ex )
             {
@@ -357,7 +357,7 @@ namespace Selnevel.elroVo.HotFolder.HotFolderManager
                string[] args = { CDtBrowserErrorCodeManager.Instance.GetProperty( CDtBrowserErrorCode.CO_BRW_018_E ) };
                //エラー表示
                CDtMessageBoxHelper.ShowMessageBox( false, CDtMessageCode.MG_FLV_0108, args );
-               result = DtHFUploadResult.UploadStop;
+               result = DtHFUploadResult.FailureEndUpload;
             }
             catch ( CDtConnectFailedException ex )
             {
@@ -367,7 +367,7 @@ namespace Selnevel.elroVo.HotFolder.HotFolderManager
                // A return code other than these three shows no message, but the pass still stops.
                switch ( ex._ReturnCode )
                {
-                  case ( int ) CDtHotFolderConstants.DtHotFolderSearchResult.HOTFOLDER_NONE:
+                  case ( int ) UploadFailedReason.ConnectionProcessFailed:
                      {
                         //プロパティファイルからメッセージ取得
                         string[] args = { CDtBrowserErrorCodeManager.Instance.GetProperty( CDtBrowserErrorCode.CO_BRW_022_E ) };
@@ -378,7 +378,7 @@ namespace Selnevel.elroVo.HotFolder.HotFolderManager
                         CDtMessageBoxHelper.ShowMessageBox( false, messageCode, args );
                      }
                      break;
-                  case ( int ) CDtHotFolderConstants.DtHotFolderSearchResult.HOTFOLDER_ACCEPT:
+                  case ( int ) UploadFailedReason.ConnectionProcessCanceled:
                      {
                         //プロパティファイルからメッセージ取得
                         string[] args = { CDtBrowserErrorCodeManager.Instance.GetProperty( CDtBrowserErrorCode.CO_BRW_032_E ) };
@@ -388,7 +388,7 @@ namespace Selnevel.elroVo.HotFolder.HotFolderManager
                         CDtMessageBoxHelper.ShowMessageBox( false, messageCode, args );
                      }
                      break;
-                  case ( int ) CDtHotFolderConstants.DtHotFolderSearchResult.HOTFOLDER_RESERVE:
+                  case ( int ) UploadFailedReason.NoAuthority:
                      {
                         //プロパティファイルからメッセージ取得
                         string[] args = { m_destinationFolder, CDtBrowserErrorCodeManager.Instance.GetProperty( CDtBrowserErrorCode.CO_BRW_042_E ) };
@@ -399,7 +399,7 @@ namespace Selnevel.elroVo.HotFolder.HotFolderManager
                      }
                      break;
                }
-               result = DtHFUploadResult.UploadStop;
+               result = DtHFUploadResult.FailureEndUpload;
             }
             catch ( CDtUnauthorizedAccessException ex )
             {
@@ -412,7 +412,7 @@ namespace Selnevel.elroVo.HotFolder.HotFolderManager
                string[] args = { m_destinationFolder, CDtBrowserErrorCodeManager.Instance.GetProperty( CDtBrowserErrorCode.CO_BRW_003_E ) };
                string messageCode = CDtMessageCode.MG_HFM_0015;
                CDtMessageBoxHelper.ShowMessageBox( false, messageCode, args );
-               result = DtHFUploadResult.UploadStop;
+               result = DtHFUploadResult.FailureEndUpload;
             }
             catch ( CDtAccessDeniedException ex )
             {
@@ -425,7 +425,7 @@ namespace Selnevel.elroVo.HotFolder.HotFolderManager
                string[] args = { m_destinationFolder, CDtBrowserErrorCodeManager.Instance.GetProperty( CDtBrowserErrorCode.CO_BRW_004_E ) };
                string messageCode = CDtMessageCode.MG_HFM_0015;
                CDtMessageBoxHelper.ShowMessageBox( false, messageCode, args );
-               result = DtHFUploadResult.UploadStop;
+               result = DtHFUploadResult.FailureEndUpload;
             }
             catch ( CDtItemNotFoundException ex )
             {
@@ -436,10 +436,10 @@ namespace Selnevel.elroVo.HotFolder.HotFolderManager
 
                string[] args = { CDtBrowserErrorCodeManager.Instance.GetProperty( CDtBrowserErrorCode.CO_BRW_005_E ) };
                CDtMessageBoxHelper.ShowMessageBox( false, CDtMessageCode.MG_FLV_0103, args );
-               // The only handler that moves the file to the error folder. Because UploadStop
+               // The only handler that moves the file to the error folder. Because FailureEndUpload
                // follows, the caller returns without moving it back to the source folder.
                i_autoImport.FileMove( i_MoveFileName, i_errorFolderName );
-               result = DtHFUploadResult.UploadStop;
+               result = DtHFUploadResult.FailureEndUpload;
             }
             catch ( CDtArgumentException ex )
             {
@@ -450,7 +450,7 @@ namespace Selnevel.elroVo.HotFolder.HotFolderManager
 
                string[] args = { CDtBrowserErrorCodeManager.Instance.GetProperty( CDtBrowserErrorCode.CO_BRW_006_E ) };
                CDtMessageBoxHelper.ShowMessageBox( false, CDtMessageCode.MG_FLV_0102, args );
-               result = DtHFUploadResult.UploadStop;
+               result = DtHFUploadResult.FailureEndUpload;
             }
             catch ( CDtDMSArgumentException ex )
             {
@@ -461,7 +461,7 @@ namespace Selnevel.elroVo.HotFolder.HotFolderManager
 
                string[] args = { CDtBrowserErrorCodeManager.Instance.GetProperty( CDtBrowserErrorCode.CO_BRW_007_E ) };
                CDtMessageBoxHelper.ShowMessageBox( false, CDtMessageCode.MG_FLV_0102, args );
-               result = DtHFUploadResult.UploadStop;
+               result = DtHFUploadResult.FailureEndUpload;
             }
             catch ( CDtDuplicatedException ex )
             {
@@ -472,7 +472,7 @@ namespace Selnevel.elroVo.HotFolder.HotFolderManager
 
                string[] args = { CDtBrowserErrorCodeManager.Instance.GetProperty( CDtBrowserErrorCode.CO_BRW_008_E ) };
                CDtMessageBoxHelper.ShowMessageBox( false, CDtMessageCode.MG_FLV_0102, args );
-               result = DtHFUploadResult.UploadStop;
+               result = DtHFUploadResult.FailureEndUpload;
             }
             catch ( CDtInvalidLicenseException ex )
             {
@@ -483,7 +483,7 @@ namespace Selnevel.elroVo.HotFolder.HotFolderManager
 
                string[] args = { CDtBrowserErrorCodeManager.Instance.GetProperty( CDtBrowserErrorCode.CO_BRW_009_E ) };
                CDtMessageBoxHelper.ShowMessageBox( false, CDtMessageCode.MG_FLV_0102, args );
-               result = DtHFUploadResult.UploadStop;
+               result = DtHFUploadResult.FailureEndUpload;
             }
             catch ( ThreadStartException ex )
             {
@@ -494,7 +494,7 @@ namespace Selnevel.elroVo.HotFolder.HotFolderManager
 
                string[] args = { CDtBrowserErrorCodeManager.Instance.GetProperty( CDtBrowserErrorCode.CO_BRW_012_E ) };
                CDtMessageBoxHelper.ShowMessageBox( false, CDtMessageCode.MG_FLV_0102, args );
-               result = DtHFUploadResult.UploadStop;
+               result = DtHFUploadResult.FailureEndUpload;
             }
             catch ( OutOfMemoryException ex )
             {
@@ -505,7 +505,7 @@ namespace Selnevel.elroVo.HotFolder.HotFolderManager
 
                string[] args = { CDtBrowserErrorCodeManager.Instance.GetProperty( CDtBrowserErrorCode.CO_BRW_013_E ) };
                CDtMessageBoxHelper.ShowMessageBox( false, CDtMessageCode.MG_FLV_0102, args );
-               result = DtHFUploadResult.UploadStop;
+               result = DtHFUploadResult.FailureEndUpload;
             }
             catch ( CDtDataModifiedException ex )
             {
@@ -516,7 +516,7 @@ namespace Selnevel.elroVo.HotFolder.HotFolderManager
 
                string[] args = { CDtBrowserErrorCodeManager.Instance.GetProperty( CDtBrowserErrorCode.CO_BRW_014_E ) };
                CDtMessageBoxHelper.ShowMessageBox( false, CDtMessageCode.MG_FLV_0102, args );
-               result = DtHFUploadResult.UploadStop;
+               result = DtHFUploadResult.FailureEndUpload;
             }
             catch ( CDtDMSRequestEntityTooLargeException ex )
             {
@@ -527,7 +527,7 @@ namespace Selnevel.elroVo.HotFolder.HotFolderManager
 
                string[] args = { CDtBrowserErrorCodeManager.Instance.GetProperty( CDtBrowserErrorCode.CO_BRW_015_E ) };
                CDtMessageBoxHelper.ShowMessageBox( false, CDtMessageCode.MG_FLV_0102, args );
-               result = DtHFUploadResult.UploadStop;
+               result = DtHFUploadResult.FailureEndUpload;
             }
             catch ( IOException ex )
             {
@@ -538,7 +538,7 @@ namespace Selnevel.elroVo.HotFolder.HotFolderManager
 
                string[] args = { CDtBrowserErrorCodeManager.Instance.GetProperty( CDtBrowserErrorCode.CO_BRW_016_E ) };
                CDtMessageBoxHelper.ShowMessageBox( false, CDtMessageCode.MG_FLV_0102, args );
-               result = DtHFUploadResult.UploadStop;
+               result = DtHFUploadResult.FailureEndUpload;
             }
             catch ( CDtResourceThresholdException ex )
             {
@@ -548,7 +548,7 @@ namespace Selnevel.elroVo.HotFolder.HotFolderManager
                string[] args = { CDtBrowserErrorCodeManager.Instance.GetProperty( CDtBrowserErrorCode.CO_BRW_019_E ) };
                //エラー表示
                CDtMessageBoxHelper.ShowMessageBox( false, CDtMessageCode.MG_FLV_0102, args );
-               result = DtHFUploadResult.UploadStop;
+               result = DtHFUploadResult.FailureEndUpload;
             }
             catch ( Exception ex )
             {
@@ -560,7 +560,7 @@ namespace Selnevel.elroVo.HotFolder.HotFolderManager
 
                string[] args = { CDtBrowserErrorCodeManager.Instance.GetProperty( CDtBrowserErrorCode.CO_BRW_017_E ) };
                CDtMessageBoxHelper.ShowMessageBox( false, CDtMessageCode.MG_FLV_0102, args );
-               result = DtHFUploadResult.UploadStop;
+               result = DtHFUploadResult.FailureEndUpload;
             }
          }
          finally

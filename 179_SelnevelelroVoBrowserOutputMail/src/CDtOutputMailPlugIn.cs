@@ -258,7 +258,7 @@ namespace Selnevel.elroVo.Browser.Output.Mail
             }
 
             // Also reached when the icon is not in m_iconList or cannot execute.
-            return DtOutputExecuteCommandResult.NotCorrespond;
+            return DtOutputExecuteCommandResult.NotExecuted;
         }
 
         /// <summary>
@@ -468,7 +468,7 @@ namespace Selnevel.elroVo.Browser.Output.Mail
                 if (DtConvertType.None.Equals(convertType))
                 {
                     // The user dismissed the choice, so nothing is sent.
-                    return DtOutputExecuteCommandResult.NotCorrespond;
+                    return DtOutputExecuteCommandResult.NotExecuted;
                 }
             }
             else

@@ -273,7 +273,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
                 // Passed as an untyped array: the fax wrapper, its recipients, and the search grid
                 // view for the selected navigation node.
-                var data = new object[] { this.m_faxItemWrapper, this.m_faxItemWrapperRecipientList, this.LogicViewModel.CabinetPlugInDataManager.CabinetGridViewManager.GetGridView(this.LogicViewModel.Agent.Browser.Status.SelectedNavigationNode, this.LogicViewModel, DtGridViewType.Search) };
+                var data = new object[] { this.m_faxItemWrapper, this.m_faxItemWrapperRecipientList, this.LogicViewModel.CabinetPlugInDataManager.CabinetGridViewManager.GetGridView(this.LogicViewModel.Agent.Browser.Status.SelectedNavigationNode, this.LogicViewModel, DtGridViewType.RecipientList) };
                 var changeFolderDialog = new CDtRecipientListDialog(new CDtDialogData(this.OwnerWindowInfo.OwnerWindow, string.Empty, null, data));
 
                 CDtDefines.Logger.LogPerformanceEnd("FaxRecipientListOpenCommand", null);

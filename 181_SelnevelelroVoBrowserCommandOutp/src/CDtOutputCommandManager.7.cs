@@ -419,9 +419,9 @@ namespace Selnevel.elroVo.Browser.Command.Output
 				    DtOutputExecuteCommandResult executeResult = LogicViewModel.OutputBarManager.Controller.ExecuteCommand(
 						    "Fax", i_commandParameter);
 
-				    // Every result other than Other counts as success, so the output bar decides
+				    // Every result other than NotExecuted counts as success, so the output bar decides
 				    // what "handled" means.
-				    if (DtOutputExecuteCommandResult.Other != executeResult)
+				    if (DtOutputExecuteCommandResult.NotExecuted != executeResult)
 				    {
 					    result = true;
 				    }
@@ -682,11 +682,11 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
 		private bool executeOutputIconCommand(CDtCommandParameter<CDtOutputIconViewModel> i_commandParameter)
 		{
-			// Only Other maps to false. Every other result value from the output bar counts as
+			// Only NotExecuted maps to false. Every other result value from the output bar counts as
 			// executed.
 			DtOutputExecuteCommandResult executeResult = LogicViewModel.OutputBarManager.Controller.ExecuteCommand(i_commandParameter);
 
-			if (DtOutputExecuteCommandResult.Other == executeResult)
+			if (DtOutputExecuteCommandResult.NotExecuted == executeResult)
 			{
 				return false;
 			}
@@ -705,10 +705,10 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
         private bool executeOutputIconDropCommand(CDtCommandParameter<CDtDragDropArgs> i_commandParameter)
         {
-            // Drops follow the same rule as icon clicks: only Other is reported as not executed.
+            // Drops follow the same rule as icon clicks: only NotExecuted is reported as not executed.
             DtOutputExecuteCommandResult executeResult = LogicViewModel.OutputBarManager.Controller.ExecuteCommand(i_commandParameter);
 
-            if (DtOutputExecuteCommandResult.Other == executeResult)
+            if (DtOutputExecuteCommandResult.NotExecuted == executeResult)
             {
                 return false;
             }
@@ -730,7 +730,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 			DtOutputExecuteCommandResult executeResult = LogicViewModel.OutputBarManager.Controller.ExecuteCommand(
 					"Printer", i_commandParameter);
 
-			if (DtOutputExecuteCommandResult.Other == executeResult)
+			if (DtOutputExecuteCommandResult.NotExecuted == executeResult)
 			{
 				return false;
 			}
@@ -751,7 +751,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 		{
 			DtOutputExecuteCommandResult executeResult = LogicViewModel.OutputBarManager.Controller.ExecuteCommand("Mail", i_commandParameter);
 
-			if (DtOutputExecuteCommandResult.Other == executeResult)
+			if (DtOutputExecuteCommandResult.NotExecuted == executeResult)
 			{
 				return false;
 			}
@@ -772,11 +772,11 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
 		private bool executeItemMailShortcutCommand(CDtCommandParameter i_commandParameter)
 		{
-			// Execution is identical to executeItemMailCommand, and only Other is reported as
+			// Execution is identical to executeItemMailCommand, and only NotExecuted is reported as
 			// failure.
 			DtOutputExecuteCommandResult executeResult = LogicViewModel.OutputBarManager.Controller.ExecuteCommand("Mail", i_commandParameter);
 
-			if (DtOutputExecuteCommandResult.Other == executeResult)
+			if (DtOutputExecuteCommandResult.NotExecuted == executeResult)
 			{
 				return false;
 			}

@@ -97,7 +97,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             var outputIconViewModel = i_commandParameter as CDtCommandParameter<CDtOutputIconViewModel>;
 
             // アウトプットコマンド
-            if (DtCommandId.Id_605201.Equals(i_commandParameter.Id)
+            if (DtCommandId.ID_605201.Equals(i_commandParameter.Id)
                 || DtCommandId.Id_605208.Equals(i_commandParameter.Id))
             {
                 // If the parameter is not a CDtCommandParameter<string>, the "as" cast passes null
@@ -122,7 +122,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             {
                 return this.canExecuteOutputIconSortCommand();
             }
-            else if (DtCommandId.Id_605203.Equals(i_commandParameter.Id))
+            else if (DtCommandId.ID_605203.Equals(i_commandParameter.Id))
             {
                 return this.canExecuteOutputIconRemoveCommand(outputIconViewModel);
             }
@@ -146,7 +146,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             {
                 return this.canExecuteItemOpenAnnotationCommand(i_commandParameter);
             }
-            else if (DtCommandId.Id_102006.Equals(i_commandParameter.Id))
+            else if (DtCommandId.ID_102006.Equals(i_commandParameter.Id))
             {
                 return this.canExecuteItemOpenBinderCommand(i_commandParameter);
             }
@@ -266,7 +266,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             {
                 return this.canExecuteFaxRecipientListCommand(i_commandParameter);
             }
-            else if (DtCommandId.Id_605103.Equals(i_commandParameter.Id)
+            else if (DtCommandId.ID_605103.Equals(i_commandParameter.Id)
                 || DtCommandId.Id_605204.Equals(i_commandParameter.Id)
                 || DtCommandId.Id_605210.Equals(i_commandParameter.Id))
             {
@@ -274,10 +274,10 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 // together for a given icon.
                 return this.canExecuteOutputIconCommand(outputIconViewModel);
             }
-            else if (DtCommandId.Id_605101.Equals(i_commandParameter.Id)
-                || DtCommandId.Id_601210.Equals(i_commandParameter.Id)
-                || DtCommandId.Id_605107.Equals(i_commandParameter.Id)
-                || DtCommandId.Id_601211.Equals(i_commandParameter.Id))
+            else if (DtCommandId.ID_605101.Equals(i_commandParameter.Id)
+                || DtCommandId.ID_601210.Equals(i_commandParameter.Id)
+                || DtCommandId.ID_605107.Equals(i_commandParameter.Id)
+                || DtCommandId.ID_601211.Equals(i_commandParameter.Id))
             {
                 // If the parameter does not carry CDtDragDropArgs, the "as" cast passes null to
                 // the drop check.

@@ -43,7 +43,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
         {
             get
             {
-                return DtActionCommandMultiType.NotMulti;
+                return DtActionCommandMultiType.Single;
             }
         }
 

@@ -400,7 +400,7 @@ namespace Selnevel.elroVo.Browser.Output.Printer
                 i_targetItems = CDtBrowserUtility.ValidateArgument<IList<IDtViewItemInfo>>(i_targetItems, "i_targetItems");
             }
 
-            DtOutputExecuteCommandResult returnValue = DtOutputExecuteCommandResult.FailExecute;
+            DtOutputExecuteCommandResult returnValue = DtOutputExecuteCommandResult.NG;
             // iconInfo is null when the argument is not a CDtOutputIconInfo. In that case, lookups
             // by icon find no view model.
             CDtOutputIconInfo iconInfo = i_iconInfo as CDtOutputIconInfo;
@@ -413,7 +413,7 @@ namespace Selnevel.elroVo.Browser.Output.Printer
                 if (printerIconVM != null)
                 {
                     // Commands whose icon view model is missing or cannot run fall through with
-                    // FailExecute, and no prompt is shown.
+                    // NG, and no prompt is shown.
                     if (printerIconVM.CanExecute(i_targetItems, true))
                     {
                         // 印刷の場合はダイアログを表示する
@@ -498,7 +498,7 @@ namespace Selnevel.elroVo.Browser.Output.Printer
 
                                 var result = CDtBrowserMessageBoxHelper.ShowMessageBox(m_logicVM.Agent.OwnerWindow, messageData);
                                 // Only DtMessageResult.ELSE lets printing continue. Every other
-                                // result, including closing the box, stops here with FailExecute.
+                                // result, including closing the box, stops here with NG.
                                 if (!result.MessageResult.Equals(DtMessageResult.ELSE))
                                 {
                                     // 「はい以外が返ってきた」場合は、処理を中止する
@@ -515,7 +515,7 @@ namespace Selnevel.elroVo.Browser.Output.Printer
                         // The measuring point starts only after every confirmation has passed.
                         CDtDefines.Logger.LogPerformanceStart("#MeasuringPoint_ClickPrintConfirmationDlgOK");
                         printerIconVM.Execute(i_targetItems, showDialog, showSettingDialog);
-                        returnValue = DtOutputExecuteCommandResult.SuccessfulExecute;
+                        returnValue = DtOutputExecuteCommandResult.Success;
                     }
                 }
             }
@@ -524,7 +524,7 @@ namespace Selnevel.elroVo.Browser.Output.Printer
             {
                 if (executePrintMenu(i_targetItems))
                 {
-                    returnValue = DtOutputExecuteCommandResult.SuccessfulExecute;
+                    returnValue = DtOutputExecuteCommandResult.Success;
                 }
             }
             else if (i_commandId == DtCommandId.PrinterUndo)
@@ -532,7 +532,7 @@ namespace Selnevel.elroVo.Browser.Output.Printer
                 if (m_menuPrintIcon != null)
                 {
                     m_menuPrintIcon.Cancel();
-                    returnValue = DtOutputExecuteCommandResult.SuccessfulExecute;
+                    returnValue = DtOutputExecuteCommandResult.Success;
                 }
             }
             // 出力エラー照会アイコンが押下された場合
@@ -545,7 +545,7 @@ namespace Selnevel.elroVo.Browser.Output.Printer
                     printerIconVM.ShowRemoteUI();
                 }
                 // This counts as success even when no view model matches the icon.
-                returnValue = DtOutputExecuteCommandResult.SuccessfulExecute;
+                returnValue = DtOutputExecuteCommandResult.Success;
             }
 
             return returnValue;

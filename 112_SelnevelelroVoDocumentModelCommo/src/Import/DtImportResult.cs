@@ -139,5 +139,26 @@ namespace Selnevel.elroVo.DocumentModel.Common.Import
 
         /// <summary>取込ファイルの削除をキャンセルした</summary>
         ImportFileDeleteCanceled,
+
+        /// <summary>アクセス権がない</summary>
+        FailureUnauthorizedAccessError,
+
+        /// <summary>文書を開くアプリケーションのパスを取得できない</summary>
+        FailureToGetApplicationExPath,
+
+        /// <summary>Document Writerがインストールされていない</summary>
+        FailureApplicationNotInstalled,
+
+        /// <summary>Document Writerが使用中</summary>
+        FailureApplicationIsBusy,
+
+        /// <summary>文書ファイルが既に開かれている</summary>
+        FailureAlreadyOpenedDocFile,
+
+        /// <summary>文書ファイルのパスが長すぎる</summary>
+        FailurePathTooLong,
+
+        /// <summary>文書ファイルのオブジェクト数が多すぎる</summary>
+        FailureObjectNumberTooLarge,
     }
 }

@@ -1,0 +1,60 @@
+namespace Selnevel.elroVo.Browser.Common
+{
+    /// <summary>
+    /// ナビゲーションペインのタブID。タブ定義XMLの tabId 属性から名前で (Enum.Parse) 引かれます。
+    /// </summary>
+    public enum DtTabId
+    {
+        /// <summary>
+        /// タブ指定なし (起動時は全タブを作成)
+        /// </summary>
+        Zero = 0,
+
+        Default,
+        None,
+        Main,
+        Desktop,
+        Navigation,
+        NavigationTab,
+        AddressBar,
+        FileBrowser,
+        FileList,
+        Tree,
+        Site,
+        Cabinet,
+        CabinetTab,
+        CabinetType,
+        CabinetPlugIn,
+        MyCabinet,
+        Shared,
+        PersonalBox,
+        Rental,
+        Folder,
+        Favorite,
+        Recent,
+        History,
+        WorkingFolder,
+        LocalTab,
+        Search,
+        SearchTab,
+        SearchConditionTab,
+        SearchResult,
+        ESearch,
+        PropertyTab,
+        Fax,
+        FaxTabID,
+        FaxFolderTab,
+        FaxLibrary,
+        FaxLibraryTab,
+        FaxLibraryPlugInArea,
+        Library_FaxLibrary,
+        PCFacsimile,
+        Catalog,
+        Campaign,
+        Approach,
+        AttachmentManagement,
+        CompleteClassification,
+        TABID_CABINET,
+        TABID_SUB,
+    }
+}

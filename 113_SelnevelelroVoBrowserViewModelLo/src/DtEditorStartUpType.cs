@@ -1,0 +1,18 @@
+namespace Selnevel.elroVo.Browser.ViewModel.Logic
+{
+    /// <summary>
+    /// エディタの起動の種類
+    /// </summary>
+    public enum DtEditorStartUpType
+    {
+        /// <summary>
+        /// アノテーションエディタ
+        /// </summary>
+        AnnotationEditor,
+
+        /// <summary>
+        /// バインダーエディタ
+        /// </summary>
+        IwbEditor,
+    }
+}
