@@ -33,7 +33,9 @@ namespace Selnevel.elroVo.TaskTray.NewDocumentArrival.MonitorTargetManager
 		/// <summary> フォルダ、検索条件変更 </summary>
 		Change = 2,
 		/// <summary> フォルダ、検索条件削除 </summary>
-		Remove = 3
+		Remove = 3,
+		/// <summary> 監視対象の更新失敗 </summary>
+		Failed = 4
 	}
 
 	/// <summary>

@@ -57,7 +57,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
 
 				// Only SEITONFolderChild targets are diffed; for any other type the add list stays
 				// empty and the delete list keeps every new path.
-				if (io_monitorTarget.MonitorTargetType.Equals(DtMonitorTargetType.SEITONFolderChild))
+				if (io_monitorTarget.MonitorTargetType.Equals(DtMonitorTargetType.SeitonFax))
 				{
 					// Loops over a snapshot, so changes to SeitonFaxTargetList while the loop runs
 					// are not seen.
@@ -101,7 +101,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
 						addTarget = i_updateMonitorTarget.Clone();
 						// With the same path and a changed type, the old target is only dropped
 						// when it was a FaxFolder.
-						if (io_monitorTarget.MonitorTargetType.Equals(DtMonitorTargetType.FaxFolder))
+						if (io_monitorTarget.MonitorTargetType.Equals(DtMonitorTargetType.SeitonFax))
 						{
 							delFolder = io_monitorTarget.Clone();
 						}
@@ -197,7 +197,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
 
         private void notifyAutoExecutionTaskManager(CDtAutoExecutionFileItem i_fileItem)
         {
-            var folderPath = CDtBrowserPathUtility.GetFolderPath(i_fileItem.Location);
+            var folderPath = CDtBrowserPathUtility.GetFolderPath(i_fileItem.Location, false);
 
             var autoExecutionTarget = CDtAutoExecutionFolderManager.Instance.GetAutoExecutionTarget(folderPath);
 
@@ -307,7 +307,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
 					{
 						if (isNewFile)
 						{
-							file = this.getAutoExecutionFileItem(
+							file = getAutoExecutionFileItem(
 								reloadInfo.FileLeafName,
 								reloadInfo.Location,
 								DtAutoExecutionTaskStatus.NotExecuted,

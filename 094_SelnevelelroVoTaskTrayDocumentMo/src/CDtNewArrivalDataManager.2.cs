@@ -105,7 +105,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                                     if (!string.IsNullOrEmpty(workingFolderPath))
                                     {
                                         // ワーキングフォルダを「新着」領域に追加
-                                        CDtNewArrivalFolderData workingFolder = new CDtNewArrivalFolderData((string)App.Current.FindResource(
+                                        CDtNewArrivalFolderData workingFolder = new CDtNewArrivalFolderData((string)System.Windows.Application.Current.FindResource(
                                                                                                                 "GL_TDM_0006_0007"),
                                                                                                                 DtNewArrivalFolderTypes.MyTray,
                                                                                                                 workingFolderPath);

@@ -110,7 +110,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                                     if (target.IsSeitonFaxInitialized == true)
                                     {
                                         //FAX着信転送設定の監視先が、FAX着信転送用の監視先に存在するか確認する
-                                        if (DtMonitorTargetType.FaxDocuments.Equals(target.MonitorTargetType))
+                                        if (DtMonitorTargetType.SeitonFax.Equals(target.MonitorTargetType))
                                         {
                                             //FAX着信転送の一時保存フォルダ/状態フォルダを監視する
                                             updateSeitonFaxSettingFolder(target, target, true);

@@ -169,11 +169,11 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                         // Each matching item is inserted at index 0, so m_insertItemList ends up
                         // in reverse of this sort order. For example, if A, B and C sort in that
                         // order and all are new, the list becomes C, B, A.
-                        fileItemList.Sort(this.categoryFileItemListComparision);
+                        fileItemList.Sort(categoryFileItemListComparision);
                     }
                     else
                     {
-                        fileItemList.Sort(this.cabinetFileItemListComparision);
+                        fileItemList.Sort(cabinetFileItemListComparision);
                     }
 
                     foreach (CDtItem item in fileItemList)
@@ -277,7 +277,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                                         {
                                             // ファイルを上位に移動(削除して新規に挿入)
                                             // 監視ファイルを更新
-                                            monitorFile = this.getMonitorFileItem(monitorFileItem.FileName, getSummary(item),
+                                            monitorFile = getMonitorFileItem(monitorFileItem.FileName, getSummary(item),
                                                 monitorFileItem.Location, item.Editor, item.LastModified, monitorFileItem.IsEmphasis, true);
                                             nowMonitorItemList.Add(monitorFile);
                                             // コレクションを更新
@@ -327,7 +327,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                                             // The record takes the item's current summary, editor
                                             // and LastModified but keeps the previous emphasis and
                                             // update flags. No log item is written on this path.
-                                            monitorFile = this.getMonitorFileItem(monitorFileItem.FileName,
+                                            monitorFile = getMonitorFileItem(monitorFileItem.FileName,
                                                 getSummary(item),
                                                 monitorFileItem.Location, item.Editor, item.LastModified,
                                                 monitorFileItem.IsEmphasis, monitorFileItem.IsUpdated);
@@ -380,7 +380,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                                         }
 
                                         // 監視ファイルを更新
-                                        monitorFile = this.getMonitorFileItem(item.FileLeafName, getSummary(item),
+                                        monitorFile = getMonitorFileItem(item.FileLeafName, getSummary(item),
                                             item.Location, item.Editor, item.LastModified, isEmphasis, isUpdated);
                                         nowMonitorItemList.Add(monitorFile);
                                     }
@@ -398,7 +398,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                                             && CDtSettigInfoHandler.TaskTraySetting.IsNotifyNewArrivalDocuments == false)
                                         {
                                             // 監視ファイルを更新
-                                            monitorFile = this.getMonitorFileItem(item.FileLeafName,
+                                            monitorFile = getMonitorFileItem(item.FileLeafName,
                                                 getSummary(item),
                                                 item.Location, item.Editor, item.LastModified,
                                                 monitorFileItem.IsEmphasis, true);
@@ -445,7 +445,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                                         }
                                         else
                                         {
-                                            monitorFile = this.getMonitorFileItem(item.FileLeafName,
+                                            monitorFile = getMonitorFileItem(item.FileLeafName,
                                                 getSummary(item),
                                                 item.Location, item.Editor, item.LastModified,
                                                 monitorFileItem.IsEmphasis, monitorFileItem.IsUpdated);
@@ -498,7 +498,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                                     else
                                     {
                                         // 監視ファイルを更新
-                                        monitorFile = this.getMonitorFileItem(item.FileLeafName, getSummary(item),
+                                        monitorFile = getMonitorFileItem(item.FileLeafName, getSummary(item),
                                             item.Location, item.Editor, item.LastModified, true, false);
                                         // A file with no record and no entry is treated as a
                                         // brand-new unread arrival: emphasized, and not updated.
@@ -660,7 +660,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                     // A folder owned by AutoExecutionExecuter is handled like an existing lock.
                     // The throw is caught below, so the result is false with no exception.
                     if (manager.GetOwnerInfo(i_folderPath).Owner !=
-                        DtAutoExecutionFolderOwner.AutoExecutionExecuter)
+                        DtAutoExecutionFolderOwner.Others)
                     {
                         manager.Lock(i_folderPath);
                         locked = true;
@@ -801,7 +801,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                         // compared case-insensitively, are added as New.
                         if (!prevFileItemList.Any(a => a.Location.Equals(item.Location, StringComparison.OrdinalIgnoreCase)))
                         {
-                            CDtAutoExecutionFileItem fileItem = this.getAutoExecutionFileItem(
+                            CDtAutoExecutionFileItem fileItem = getAutoExecutionFileItem(
                                 item.FileLeafName, item.Location, DtAutoExecutionTaskStatus.NotExecuted,
                                 new CDtAutoExecutionResult());
                             nowFileItemList.Add(fileItem);
@@ -889,7 +889,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
             List<CDtAutoExecutionFileItem> nowFileItemList = new List<CDtAutoExecutionFileItem>();
             foreach (string filePath in i_filePathList)
             {
-                newFileItem = this.getAutoExecutionFileItem(
+                newFileItem = getAutoExecutionFileItem(
                     Path.GetFileName(filePath), filePath, DtAutoExecutionTaskStatus.NotExecuted,
                     new CDtAutoExecutionResult());
                 nowFileItemList.Add(newFileItem);
@@ -928,7 +928,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                 // item.
                 if (!fileNames.Any(a => a.Equals(fileName, StringComparison.OrdinalIgnoreCase)))
                 {
-                    fileItem = this.getAutoExecutionFileItem(
+                    fileItem = getAutoExecutionFileItem(
                         fileName, filePath, DtAutoExecutionTaskStatus.NotExecuted,
                         new CDtAutoExecutionResult());
                     deleteFileItems.Add(fileItem);

@@ -799,7 +799,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                     = CDtFolderItemWrapper.CreateInstance(folderItem, null);
 
                 // 監視対象フォルダの親フォルダに対して共通処理チェック
-                CDtFolderMonitorExecutorMessageBoxData dataPTH01 = CDtFolderMonitorExecutor.CheckMonitorTargetFolder(
+                CDtResultData dataPTH01 = CDtFolderMonitorExecutor.CheckMonitorTargetFolder(
                     protocolHandler, 
                     cabinetCapability,
                     folderItemWrapper, 
@@ -862,7 +862,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                     }
 
                     // 監視対象の設定可能チェック
-                    CDtFolderMonitorExecutorMessageBoxData dataCA01 = CDtFolderMonitorExecutor.CanAddMonitorTarget(
+                    CDtResultData dataCA01 = CDtFolderMonitorExecutor.CanAddMonitorTarget(
                         newMonitorTarget.CabinetPath,
                         newMonitorTarget.FolderPath);
                     if (dataCA01.Result == DtResultType.Failure)

@@ -627,7 +627,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
 								maxCount = remainingCount;
 							}
 
-							foreach (CDtItem fileItem in ((IDtSearch)this.m_protocolHandler).AttributeSearch(condition, categorySearchItem, itemProperties, thumbnailReq, maxCount, out nextNoticeoccurrence, out canTurn))
+							foreach (CDtItem fileItem in ((IDtSearch)this.m_protocolHandler).AttributeSearch(condition, categorySearchItem, itemProperties, thumbnailReq, maxCount, ref nextNoticeoccurrence, ref canTurn))
 							{
 								CDtCommonDataUtility.SetFileLocationQueryParameter(CDtCommonDataUtility.CreateCategorySearchConditionFullLocation(this.CabinetPath, categorySearchItem), fileItem);
 
@@ -650,7 +650,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
 						if (nextNoticeoccurrence != null)
 						{
 							canTurn = true;
-							((IDtSearch)this.m_protocolHandler).AttributeSearch(condition, categorySearchItem, itemProperties, thumbnailReq, maxCount, out nextNoticeoccurrence, out canTurn);
+							((IDtSearch)this.m_protocolHandler).AttributeSearch(condition, categorySearchItem, itemProperties, thumbnailReq, maxCount, ref nextNoticeoccurrence, ref canTurn);
 						}
 
 						IList<CDtItem> documentList = new List<CDtItem>();
@@ -738,7 +738,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
 								maxCount = remainingCount;
 							}
 
-							foreach (CDtItem fileItem in this.m_protocolHandler.GetItemList(folder, itemProperties, thumbnailReq, maxCount, out nextNoticeoccurrence))
+							foreach (CDtItem fileItem in this.m_protocolHandler.GetItemList(folder, itemProperties, thumbnailReq, maxCount, ref nextNoticeoccurrence))
 							{
 								filelist.Add(fileItem);
 								itemCount++;
@@ -1071,7 +1071,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
 				{
 					// Lists the parent in pages of 100 and reads every page, even after a match.
 					// The comparison uses the leaf name, ignoring case under the current culture.
-					foreach (CDtItem item in protocolHandler.GetItemList(folder, itemProperties, thumbnailReq, itemGetMax, out nextNoticeoccurrence))
+					foreach (CDtItem item in protocolHandler.GetItemList(folder, itemProperties, thumbnailReq, itemGetMax, ref nextNoticeoccurrence))
 					{
 						if (item.FileLeafName.Equals(folderName, StringComparison.CurrentCultureIgnoreCase))
 						{

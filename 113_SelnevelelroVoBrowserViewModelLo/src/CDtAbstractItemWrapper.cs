@@ -450,10 +450,10 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         // Folder and files only those flagged File, while other wrapper kinds pass
                         // both checks. For example, a property owned only by File stays a hidden
                         // placeholder on a folder.
-                        if (folderData == null || ((basicProperty.Owner & DtPropertyReferenceOwner.Folder) == DtPropertyReferenceOwner.Folder))
+                        if (folderData == null || ((basicProperty.Owner & DtPropertyOwner.FOLDER) == DtPropertyOwner.FOLDER))
                         {
                             //基本プロパティがファイルのプロパティ情報でない場合、取得しない。
-                            if (fileData == null || ((basicProperty.Owner & DtPropertyReferenceOwner.File) == DtPropertyReferenceOwner.File))
+                            if (fileData == null || ((basicProperty.Owner & DtPropertyOwner.FILE) == DtPropertyOwner.FILE))
                             {
                                 //プロパティが非表示の場合、取得しない。
                                 if (basicProperty.IsVisible)

@@ -16,9 +16,9 @@ using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.ViewModel.Common;
 using Selnevel.elroVo.Common.Data;
-using Selnevel.elroVo.Common.ImageData;
+using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.Configuration.SystemSettingsCommon;
-using Selnevel.elroVo.Configuration.SystemSettingsCommon.Browser;
+using Selnevel.elroVo.Configuration.SystemSettingsCommon;
 using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.DMS.Exception;
 

@@ -2,7 +2,7 @@ using System.Windows.Controls;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.ViewModel;
 using Selnevel.elroVo.Common.Data;
-using Selnevel.elroVo.Common.Utility.LogUtility;
+using Selnevel.elroVo.Common.Utility;
 
 namespace Selnevel.elroVo.Browser.ViewModel.Logic
 {

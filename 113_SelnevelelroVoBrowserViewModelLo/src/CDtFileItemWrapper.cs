@@ -11,7 +11,7 @@ using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.DMS;
 using Selnevel.iW.Common.Exception;
-using Selnevel.iW.Common.Library.Enum;
+using Selnevel.iW.Common.Library;
 using System.Net.Sockets;
 using Selnevel.elroVo.DMS.Exception;
 using System.Drawing;

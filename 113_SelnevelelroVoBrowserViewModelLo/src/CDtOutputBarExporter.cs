@@ -10,7 +10,7 @@ using System.Xml.XPath;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.ViewModel.Common;
 using Selnevel.elroVo.CommonUI.SettingImportExport;
-using Selnevel.elroVo.Common.Data.DmsCommon;
+using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.Common.SettingImportExportLib;
 using Selnevel.elroVo.Common.SettingImportExportLib.Common;
 using Selnevel.elroVo.Library.UI;

@@ -99,23 +99,23 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 return null;
             }
-            if (CDtCommandId.ItemDragStart.Equals(i_commandParameter.Id))
+            if (DtCommandId.ItemDragStart.Equals(i_commandParameter.Id))
             {
                 returnValue = this.canExecuteItemDragStartCommand(i_commandParameter);
             }
-            else if (CDtCommandId.ItemDrop.Equals(i_commandParameter.Id))
+            else if (DtCommandId.ItemDrop.Equals(i_commandParameter.Id))
             {
                 returnValue = this.canExecuteItemDropCommand(i_commandParameter);
             }
-            else if (CDtCommandId.ItemDropMove.Equals(i_commandParameter.Id))
+            else if (DtCommandId.ItemDropMove.Equals(i_commandParameter.Id))
             {
                 returnValue = this.canExecuteItemDropMoveCommand(i_commandParameter);
             }
-            else if (CDtCommandId.ItemDropCopy.Equals(i_commandParameter.Id))
+            else if (DtCommandId.ItemDropCopy.Equals(i_commandParameter.Id))
             {
                 returnValue = this.canExecuteItemDropCopyCommand(i_commandParameter);
             }
-            else if (CDtCommandId.ItemDropCancel.Equals(i_commandParameter.Id))
+            else if (DtCommandId.ItemDropCancel.Equals(i_commandParameter.Id))
             {
                 returnValue = canExecuteItemDropCancelCommand();
             }
@@ -140,35 +140,35 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 return null;
             }
-            if (CDtCommandId.ItemDragStart.Equals(i_commandParameter.Id))
+            if (DtCommandId.ItemDragStart.Equals(i_commandParameter.Id))
             {
                 returnValue = this.executeItemDragStartCommand(i_commandParameter);
             }
-            else if (CDtCommandId.ItemDragEnd.Equals(i_commandParameter.Id))
+            else if (DtCommandId.ItemDragEnd.Equals(i_commandParameter.Id))
             {
                 returnValue = this.executeItemDragEndCommand(i_commandParameter);
             }
-            else if (CDtCommandId.ItemDragFeedBack.Equals(i_commandParameter.Id))
+            else if (DtCommandId.ItemDragFeedBack.Equals(i_commandParameter.Id))
             {
                 returnValue = this.executeItemDragFeedBackCommand(i_commandParameter);
             }
-            else if (CDtCommandId.ItemDragContinue.Equals(i_commandParameter.Id))
+            else if (DtCommandId.ItemDragContinue.Equals(i_commandParameter.Id))
             {
                 returnValue = this.executeItemDragContinueCommand(i_commandParameter);
             }
-            else if (CDtCommandId.ItemDrop.Equals(i_commandParameter.Id))
+            else if (DtCommandId.ItemDrop.Equals(i_commandParameter.Id))
             {
                 returnValue = this.executeItemDropCommand(i_commandParameter);
             }
-            else if (CDtCommandId.ItemDropMove.Equals(i_commandParameter.Id))
+            else if (DtCommandId.ItemDropMove.Equals(i_commandParameter.Id))
             {
                 returnValue = this.executeItemDropMoveCommand(i_commandParameter);
             }
-            else if (CDtCommandId.ItemDropCopy.Equals(i_commandParameter.Id))
+            else if (DtCommandId.ItemDropCopy.Equals(i_commandParameter.Id))
             {
                 returnValue = this.executeItemDropCopyCommand(i_commandParameter);
             }
-            else if (CDtCommandId.ItemDropCancel.Equals(i_commandParameter.Id))
+            else if (DtCommandId.ItemDropCancel.Equals(i_commandParameter.Id))
             {
                 returnValue = executeItemDropCancelCommand();
             }

@@ -207,10 +207,10 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogLocalFunctionStart(base.GetType().Name + "." + CIwLogger.GetMethodName(), null, null);
                 // Sort-related calling commands sync the custom sort before the list is fetched,
                 // so the new listing uses it.
-                if (CDtCommandId.ExecuteSmartSortAscending.Equals(CommandParameter.CallingId) ||
-                    CDtCommandId.ExecuteSmartSortDescending.Equals(CommandParameter.CallingId) ||
-                    CDtCommandId.ExecuteCopySortConditionFromContextMenu.Equals(CommandParameter.CallingId) || 
-                    CDtCommandId.ExecuteCopySortConditionFromTabDragDrop.Equals(CommandParameter.CallingId))
+                if (DtCommandId.ExecuteSmartSortAscending.Equals(CommandParameter.CallingId) ||
+                    DtCommandId.ExecuteSmartSortDescending.Equals(CommandParameter.CallingId) ||
+                    DtCommandId.ExecuteCopySortConditionFromContextMenu.Equals(CommandParameter.CallingId) || 
+                    DtCommandId.ExecuteCopySortConditionFromTabDragDrop.Equals(CommandParameter.CallingId))
                 {
                     CDtItemSortCommon.SyncCustomSort(LogicViewModel.Agent, NavigationTreeItem);
                 }
@@ -350,7 +350,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     SetConnectSuccessStatus();
                 }
                 // Check RetrieveGroup
-                if (!CDtCommandId.CheckRetrieveGroup.Equals(CommandParameter.Id))
+                if (!DtCommandId.CheckRetrieveGroup.Equals(CommandParameter.Id))
                 {
                     CDtCabinetCommandUtility.SetContextMenuCollapseList(Cabinet, LogicViewModel.Agent);
                 }
@@ -501,7 +501,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                     if (DtResultType.Success.Equals(resultData.Result))
                     {
-                        if (CDtCommandId.CheckRetrieveGroup.Equals(this.CommandParameter.Id))
+                        if (DtCommandId.CheckRetrieveGroup.Equals(this.CommandParameter.Id))
                         {
                             // The cache-update flag is turned off only for this refresh and then
                             // restored to its previous value.
@@ -553,7 +553,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // CheckRetrieveGroup runs show no messages. Otherwise the information message
                     // comes before the caller's handler and the document-count-over message after
                     // it.
-                    if (CDtCommandId.CheckRetrieveGroup.Equals(this.CommandParameter.Id))
+                    if (DtCommandId.CheckRetrieveGroup.Equals(this.CommandParameter.Id))
                     {
                         this.FolderFileListGetWorkerCompletedEventHandler(sender, e);
                     }
@@ -612,7 +612,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 if (DtResultType.Success.Equals(resultData.Result))
                 {
-                    if (CDtCommandId.CheckRetrieveGroup.Equals(this.CommandParameter.Id))
+                    if (DtCommandId.CheckRetrieveGroup.Equals(this.CommandParameter.Id))
                     {
                         Boolean updateCache = this.LogicViewModel.Agent.NavigationHelper.DoUpdateCache;
                         this.LogicViewModel.Agent.NavigationHelper.DoUpdateCache = false;
@@ -706,7 +706,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 }
 
                 // Overflow messages are suppressed for CheckRetrieveGroup runs.
-                if (!CDtCommandId.CheckRetrieveGroup.Equals(this.CommandParameter.Id))
+                if (!DtCommandId.CheckRetrieveGroup.Equals(this.CommandParameter.Id))
                 {
                     CDtMessageDataCommon.ShowFileListViewOverflowMessage(resultData, this.OwnerWindowInfo, this.NavigationTreeItem);
                 }

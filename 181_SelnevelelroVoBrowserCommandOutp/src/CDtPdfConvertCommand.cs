@@ -184,12 +184,12 @@ namespace Selnevel.elroVo.Browser.Command.Output
         {
             try
             {
-                if (CDtCommandId.PdfConvert.Equals(this.CommandParameter.Id))
+                if (DtCommandId.PdfConvert.Equals(this.CommandParameter.Id))
                 {
                     // 開始計測メッセージ出力
                     CDtDefines.Logger.LogPerformanceStart("PdfConvertCommand");
                 }
-                else if (CDtCommandId.PdfConvertOnePdf.Equals(this.CommandParameter.Id))
+                else if (DtCommandId.PdfConvertToOne.Equals(this.CommandParameter.Id))
                 {
                     // 開始計測メッセージ出力
                     CDtDefines.Logger.LogPerformanceStart("PdfConvertToOneCommand");
@@ -992,7 +992,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             IDtSynchronizableBusinessWorker bussinessworker = base.LogicViewModel.PlugInManager.GetNavigationPanePlugInPointManager().GetCommand("CabinetPlugIn", importCommandId) as IDtSynchronizableBusinessWorker;
             if (null != bussinessworker as CDtActionCommandBase)
             {
-                ((CDtActionCommandBase)bussinessworker).CommandParameter = CDtLogicViewModelUtility.CreateCommandParameter(this.CommandParameter, CDtCommandId.ImportSync, this.CommandParameter.IsSync);
+                ((CDtActionCommandBase)bussinessworker).CommandParameter = CDtLogicViewModelUtility.CreateCommandParameter(this.CommandParameter, DtCommandId.ImportSync, this.CommandParameter.IsSync);
             }
 
             // The importer reads these entries by position, so their order and count must match
