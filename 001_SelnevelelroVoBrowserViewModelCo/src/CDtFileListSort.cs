@@ -388,10 +388,10 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
                 else
                 {
                     //DataType依存の始めの方向を指定
-                    if (targetColumn.DataType.Equals(DtColumnDataType.INTEGER) ||
-                                targetColumn.DataType.Equals(DtColumnDataType.FLOAT) ||
-                                targetColumn.DataType.Equals(DtColumnDataType.DATETIME) ||
-                                targetColumn.DataType.Equals(DtColumnDataType.BOOLEAN))
+                    if (targetColumn.DataType.Equals(DtColumnDataType.COLUMN_DATA_TYPE_NUMERIC) ||
+                                targetColumn.DataType.Equals(DtColumnDataType.COLUMN_DATA_TYPE_NUMERIC) ||
+                                targetColumn.DataType.Equals(DtColumnDataType.COLUMN_DATA_TYPE_DATETIME) ||
+                                targetColumn.DataType.Equals(DtColumnDataType.COLUMN_DATA_TYPE_BOOLEAN))
                     {
                         retVal = false;        // 降順
                     }

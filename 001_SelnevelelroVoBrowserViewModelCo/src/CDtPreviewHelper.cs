@@ -339,7 +339,7 @@ public class CDtPreviewHelper : IDisposable
             }
             else
             {
-                status = DtPreviewItemStatus.None;
+                status = DtPreviewItemStatus.NONE;
             }
         }
 

@@ -371,7 +371,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
             DirectoryInfo parentDirPath = Directory.GetParent(SEARCH_CONDITION_PATH);
             if (!Directory.Exists(parentDirPath.FullName))
             {
-                CDtDefines.Logger.LogComment(CDtDefines.LogLevel.Debug, "CreateDirectory:{0} at {1}", parentDirPath.FullName, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
+                CDtDefines.Logger.LogComment(Selnevel.iW.Common.Library.Log.CIwLogger.LogLevel.Debug, "CreateDirectory:{0} at {1}", parentDirPath.FullName, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
                 // The folder is created on the first save so the file can be written into it.
                 Directory.CreateDirectory(parentDirPath.FullName);
             }

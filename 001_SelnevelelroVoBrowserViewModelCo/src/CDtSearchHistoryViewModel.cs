@@ -11,7 +11,7 @@ using Selnevel.iW.Common.Library.Log;
 using Selnevel.iW.Marvel.Library.UI.Library.SelnevelUtility;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.CommonUI.MVVMToolKit;
-using Selnevel.elroVo.Library.UI.Library.Helper;
+using Selnevel.elroVo.Library.UI;
 
 namespace Selnevel.elroVo.Browser.ViewModel.Common
 {

@@ -548,7 +548,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
         /// </summary>
         private void propertySelectionChangedText()
         {
-            this.SearchValueBoxType = DtSearchValueBoxType.Text;
+            this.SearchValueBoxType = DtSearchValueBoxType.ComboBox;
             this.IsSearchValueBoxEnabled = true;
             // A property with choices gets a read-only list of them, and each choice is cast to
             // string.
@@ -648,7 +648,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
         private void propertySelectionChangedColor()
         {
             // 色
-            this.SearchValueBoxType = DtSearchValueBoxType.Enum;
+            this.SearchValueBoxType = DtSearchValueBoxType.MemoIcon;
             this.IsSearchValueBoxEnabled = true;
 
             // 前回入力値があれば

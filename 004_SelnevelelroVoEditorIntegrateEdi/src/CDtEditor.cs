@@ -432,9 +432,9 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor
 				var commandType = i_startupInformation.CommandType;
 				// File access for DMS exchange
 				CDtT4FileProcessor t4FileProcessor = null;
-				// Only OpenFile goes through the read-only check and the file lock. Other command
+				// Only Open goes through the read-only check and the file lock. Other command
 				// types open without a lock.
-				if (commandType == DtCommandType.OpenFile)
+				if (commandType == DtCommandType.Open)
 				{
 					if (string.IsNullOrEmpty(i_startupInformation.OpenFilePath))
 					{
@@ -500,7 +500,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor
 					}
 				}
 				// Root folder path of T4Info at the time of launching Editor by T4Import
-				else if (commandType == DtCommandType.T4Import)
+				else if (commandType == DtCommandType.Import)
 				{
 					// The path is kept only when given, so closedCallBack disposes that T4Info
 					// when the editor closes.

@@ -748,7 +748,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
                 {
                     // The thumbnail viewer always starts here without rotation, whereas the switch
                     // path passes the cached rotation.
-                    resultData = this.ThumbnailViewer.ShowPreview(tempShowPreviewData, i_selectPages, totalPage, i_previewSettingData.ThumbnailZoom, i_previewSettingData.IsGrabMode, i_previewSettingData.BitmapScalingMode, DtRotateAngleType.None, tempShowPreviewData.AllPageSize);
+                    resultData = this.ThumbnailViewer.ShowPreview(tempShowPreviewData, i_selectPages, totalPage, i_previewSettingData.ThumbnailZoom, i_previewSettingData.IsGrabMode, i_previewSettingData.BitmapScalingMode, DtRotateAngleType.Rotate0, tempShowPreviewData.AllPageSize);
                 }
                 else
                 {
@@ -3309,7 +3309,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             if (DtPreviewViewerType.PagePreview.Equals(io_tempShowPreviewData.PreviewViewerType))
             {
                 // 表示状態がPagePreviewの場合回転情報をクリアする
-                io_tempShowPreviewData.RotateAngleType = DtRotateAngleType.None;
+                io_tempShowPreviewData.RotateAngleType = DtRotateAngleType.Rotate0;
                 // Example: a requested zoom of 800 with a maximum of 400 is stored as 400.
                 if (io_tempShowPreviewData.PreviewPaneZoom > this.PageViewer.m_controlToolBar.ZoomSliderData.MaxZoomRate)
                 {

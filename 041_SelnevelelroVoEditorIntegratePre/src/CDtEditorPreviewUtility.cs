@@ -786,8 +786,8 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
         previewItemData.ScalingMode = thumbnailViewer.ScalingMode;
 
         // 回転時
-        if (DtRotateAngleType.NotRotate.Equals(thumbnailViewer.ShowPreviewData.RotateAngleType) ||
-            DtRotateAngleType.Degree180.Equals(thumbnailViewer.ShowPreviewData.RotateAngleType))
+        if (DtRotateAngleType.Rotate0.Equals(thumbnailViewer.ShowPreviewData.RotateAngleType) ||
+            DtRotateAngleType.Rotate180.Equals(thumbnailViewer.ShowPreviewData.RotateAngleType))
         {
           previewItemData.Height = i_information.ImageSize.Height;
           previewItemData.Width = i_information.ImageSize.Width;

@@ -374,7 +374,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess {
 				s_logger.LogFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "launchType={0}, canIgnore={1}, aquiredLicense={2}", launchType.ToString(), canIgnoreLicenceCertificationResult, false);
 
 				// 新規起動時
-				if (launchType == DtLaunchType.LAUNCH_EDITOR) {
+				if (launchType == DtLaunchType.EditorLaunch) {
 					if (!IsRunningEditorProcess()) {
 						result = CDtEditorProcessLicenseManager.IsValidLicense(DtEditorProcessLicenseType.LaunchEditor, false);
 
@@ -427,7 +427,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess {
 
 				// The exception only routes to the catch below, which shows the launch error,
 				// removes T4 data and writes the crash report.
-				if (startInfo.ErrorType != DtStartupInformationErrorType.NONE) {
+				if (startInfo.ErrorType != DtStartupInformationErrorType.None) {
 					// 例外は画面終了に対して無害なので握りつぶす
 					throw new InvalidOperationException();
 				}
@@ -438,7 +438,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess {
 				bool success = true;
 				// Licence and user-data import run only for editor launch and output. Other launch
 				// types keep validLicense and success true.
-				if (startInfo.LaunchType == DtLaunchType.LAUNCH_EDITOR || startInfo.LaunchType == DtLaunchType.OUTPUT) {
+				if (startInfo.LaunchType == DtLaunchType.EditorLaunch || startInfo.LaunchType == DtLaunchType.Output) {
 					validLicense = isValidLicense(startInfo.LaunchType, startInfo.CanIgnoreLicenceCertificationResult, out aquiredLicenseForLaunchEditor);
 					if (validLicense || startInfo.CanIgnoreLicenceCertificationResult) {
 						// ユーザデータのインポートとアップグレードを行う
@@ -453,7 +453,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess {
 					s_PDFDocumentInitialized = true;
 
 					// 出力
-					if (startInfo.LaunchType == DtLaunchType.OUTPUT) {
+					if (startInfo.LaunchType == DtLaunchType.Output) {
 						try {
 							app.ShutdownMode = ShutdownMode.OnExplicitShutdown;
 
@@ -464,7 +464,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess {
 								// JOBOPERATE turns this output run into an editor launch. Because
 								// LaunchType is no longer OUTPUT, the block after this try runs in
 								// the same call, while the exit code set below stays JOBOPERATE.
-								startInfo.LaunchType = DtLaunchType.LAUNCH_EDITOR;
+								startInfo.LaunchType = DtLaunchType.EditorLaunch;
 								startInfo.CommandType = DtCommandType.STARTUP_OPEN_PRINT_EUT;
 							}
 
@@ -476,13 +476,13 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess {
 					}
 
 					// 印刷ジョブ投入後の起動
-					if (startInfo.LaunchType != DtLaunchType.OUTPUT) {
+					if (startInfo.LaunchType != DtLaunchType.Output) {
 						bool isRunningEditorProcess = IsRunningEditorProcess();
 
 						// 常駐の指定を確認し、前面起動の場合のみ起動を始める
 						if (isRunningEditorProcess == false || !startInfo.NeedStandBy) {
 							//常駐の指定を確認し、すでに起動している状態で前面起動時はライセンスを獲得できていれば起動中プロセスへ依頼する
-							if (isRunningEditorProcess && startInfo.LaunchType == DtLaunchType.LAUNCH_EDITOR) {
+							if (isRunningEditorProcess && startInfo.LaunchType == DtLaunchType.EditorLaunch) {
 								if (CDtEditorProcessLicenseManager.CanAquiringLicense()) {
 									RequestLaunchStandbyEditorProcess(startInfo);
 								}
@@ -784,7 +784,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess {
 
 			// Only an editor launch opens a window at once; every other launch type starts
 			// resident only.
-			if (EditorProcessMain.StartupInformation.LaunchType == DtLaunchType.LAUNCH_EDITOR) {
+			if (EditorProcessMain.StartupInformation.LaunchType == DtLaunchType.EditorLaunch) {
 				standbyOnly = false;
 				// The splash is shown only when this process acquired the launch licence itself.
 				if(aquiredLicenseForLaunchEditor){
@@ -820,7 +820,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess {
 				s_EditorTaskTrayManager = new CDtEditorTaskTrayManager(launchNewEventForEditorTaskTray, exitEventForEditorTaskTray);
 
 				//常駐後初回起動の場合
-				if (EditorProcessMain.StartupInformation.LaunchType != DtLaunchType.LAUNCH_EDITOR) {
+				if (EditorProcessMain.StartupInformation.LaunchType != DtLaunchType.EditorLaunch) {
 					s_EditorTaskTrayManager.Create();
 				} else {	//前面起動の場合
 					EditorProcessMain.EditorManager.Launched += createEditorTaskTray;
@@ -829,7 +829,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess {
 			}
 
 			// オープン起動
-			if (EditorProcessMain.StartupInformation.LaunchType == DtLaunchType.LAUNCH_EDITOR) {
+			if (EditorProcessMain.StartupInformation.LaunchType == DtLaunchType.EditorLaunch) {
 				LaunchEditor(EditorProcessMain.StartupInformation,aquiredLicenseForLaunchEditor);
 			}
 

@@ -409,9 +409,9 @@ namespace Selnevel.elroVo.Browser.Common
             {
                 // The text type only matters for string. Any other text type value yields
                 // StringType.
-                if (i_textType == DtTextType.ChoiceType)
+                if (i_textType == DtTextType.List)
                     retType = DtSearchValueType.ChoiceType;
-                else if (i_textType == DtTextType.NoteType)
+                else if (i_textType == DtTextType.Note)
                     retType = DtSearchValueType.NoteType;
                 else if (i_textType == DtTextType.Annotation)
                     retType = DtSearchValueType.Annotation;

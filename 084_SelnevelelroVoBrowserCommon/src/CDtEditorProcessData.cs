@@ -28,7 +28,7 @@ namespace Selnevel.elroVo.Browser.Common
 				// and is returned again once the mode is turned off.
 				if(PageViewerOnlyMode)
 				{
-					return DtPreviewViewerType.Page;
+					return DtPreviewViewerType.PagePreview;
 				}
 				return m_previewViewType;
 			}

@@ -259,7 +259,7 @@ namespace Selnevel.elroVo.Browser.Common
                         if (!oDtEditorProcess.WaitForInputIdle(30000))
                         {
                             // WaitForInputIdleのタイムアウト
-                            CDtDefines.Logger.LogComment(LogLevel.DEBUG, "WaitForInputIdle is false. at {0}", this.GetType().Name + "." + CIwLogger.GetMethodName());
+                            CDtDefines.Logger.LogComment(CIwLogger.LogLevel.Debug, "WaitForInputIdle is false. at {0}", this.GetType().Name + "." + CIwLogger.GetMethodName());
                         }
 
                         // Reached even when WaitForInputIdle timed out after 30000 ms (30 s); the
@@ -319,8 +319,8 @@ namespace Selnevel.elroVo.Browser.Common
                 {
                     // Runs before the remote shutdown for every stored window entry, including
                     // entries whose handles were never created and are still IntPtr.Zero.
-                    CDtBrowserUtility.MoveWindow(oEditorProcessData.PageViewerWindowHandle, 0, 0, 0, false);
-                    CDtBrowserUtility.MoveWindow(oEditorProcessData.ThumbnailViewerWindowHandle, 0, 0, 0, false);
+                    CDtBrowserUtility.MoveWindow(oEditorProcessData.PageViewerWindowHandle, IntPtr.Zero, 0, 0, false);
+                    CDtBrowserUtility.MoveWindow(oEditorProcessData.ThumbnailViewerWindowHandle, IntPtr.Zero, 0, 0, false);
                 }
 
                 // ディスプレイ解像度変更イベントへのイベントハンドラを解除する。
@@ -370,7 +370,7 @@ namespace Selnevel.elroVo.Browser.Common
                 var oEditorProcessData = this.GetEditorProcessData(i_previewWindow);
                 if (oEditorProcessData == null)
                 {
-                    CDtDefines.Logger.LogComment(LogLevel.DEBUG, "previewData is null. at {0}", this.GetType().Name + "." + CIwLogger.GetMethodName());
+                    CDtDefines.Logger.LogComment(CIwLogger.LogLevel.Debug, "previewData is null. at {0}", this.GetType().Name + "." + CIwLogger.GetMethodName());
                     return oDtResultData;
                 }
                 else if (IntPtr.Zero != oEditorProcessData.PageViewerWindowHandle || IntPtr.Zero != oEditorProcessData.ThumbnailViewerWindowHandle)
@@ -390,7 +390,7 @@ namespace Selnevel.elroVo.Browser.Common
                 }
                 else
                 {
-                    CDtDefines.Logger.LogComment(LogLevel.DEBUG, "m_previewWindowHandle is IntPtr.Zero. at {0}", this.GetType().Name + "." + CIwLogger.GetMethodName());
+                    CDtDefines.Logger.LogComment(CIwLogger.LogLevel.Debug, "m_previewWindowHandle is IntPtr.Zero. at {0}", this.GetType().Name + "." + CIwLogger.GetMethodName());
                 }
 
                 // IPC結果情報結果クラスのインスタンスを返す。
@@ -573,7 +573,7 @@ namespace Selnevel.elroVo.Browser.Common
                     // unchanged.
                     if (this.m_isDisplaySettingsChanged)
                     {
-                        CDtDefines.Logger.LogComment(LogLevel.DEBUG, "IsDisplaySettingsChanged is True.");
+                        CDtDefines.Logger.LogComment(CIwLogger.LogLevel.Debug, "IsDisplaySettingsChanged is True.");
 
                         var isMainWindow = true;
                         var isSearchWindow = true;
@@ -590,7 +590,7 @@ namespace Selnevel.elroVo.Browser.Common
                         {
                             isSearchWindow = false;
                         }
-                        else if (DtPreviewWindow.All.Equals(this.IsDisplaySettingsChangedIsFirstExecution))
+                        else if (DtPreviewWindow.Both.Equals(this.IsDisplaySettingsChangedIsFirstExecution))
                         {
                             isMainWindow = false;
                             isSearchWindow = false;
@@ -775,7 +775,7 @@ namespace Selnevel.elroVo.Browser.Common
                 {
                     // The zero check keeps a handle created by an earlier attempt. Only a restart,
                     // which zeroes the handles, makes this call ask the editor again.
-                    CDtDefines.Logger.LogComment(LogLevel.DEBUG, "Argument i_wndHandle:[{0}]", i_wndHandle);
+                    CDtDefines.Logger.LogComment(CIwLogger.LogLevel.Debug, "Argument i_wndHandle:[{0}]", i_wndHandle);
 
                     // プレビューウィンドウ作成。
                     var longhandle = oDtRemotoObject.CreatePreviewWindow(i_wndHandle, i_previewWindow);
@@ -789,7 +789,7 @@ namespace Selnevel.elroVo.Browser.Common
             {
                 // Runs even after an exception, so the logged handle is whatever the data holds at
                 // that point, possibly IntPtr.Zero.
-                CDtDefines.Logger.LogComment(LogLevel.DEBUG, "previewWindowHandle:[{0}] at {1}", io_previewData.PageViewerWindowHandle, this.GetType().Name + "." + CIwLogger.GetMethodName());
+                CDtDefines.Logger.LogComment(CIwLogger.LogLevel.Debug, "previewWindowHandle:[{0}] at {1}", io_previewData.PageViewerWindowHandle, this.GetType().Name + "." + CIwLogger.GetMethodName());
 
                 // ログ(コード追跡)
                 CDtDefines.Logger.LogLocalFunctionEnd(this.GetType().Name + "." + CIwLogger.GetMethodName(), "Result1 = {0}", io_previewData.PageViewerWindowHandle);
@@ -814,7 +814,7 @@ namespace Selnevel.elroVo.Browser.Common
                 // エディタプロセスが起動している場合に処理を行う
                 if (oDtRemotoObject != null && IntPtr.Zero == io_previewData.ThumbnailViewerWindowHandle)
                 {
-                    CDtDefines.Logger.LogComment(LogLevel.DEBUG, "Argument i_wndHandle:[{0}]", i_wndHandle);
+                    CDtDefines.Logger.LogComment(CIwLogger.LogLevel.Debug, "Argument i_wndHandle:[{0}]", i_wndHandle);
 
                     // サムネイルウィンドウ作成。
                     var longhandle = oDtRemotoObject.CreateThumbnailViewerWindow(i_wndHandle, i_previewWindow);
@@ -825,7 +825,7 @@ namespace Selnevel.elroVo.Browser.Common
             }
             finally
             {
-                CDtDefines.Logger.LogComment(LogLevel.DEBUG, "thumbnailViewerWindowHandle:[{0}] at {1}", io_previewData.ThumbnailViewerWindowHandle, this.GetType().Name + "." + CIwLogger.GetMethodName());
+                CDtDefines.Logger.LogComment(CIwLogger.LogLevel.Debug, "thumbnailViewerWindowHandle:[{0}] at {1}", io_previewData.ThumbnailViewerWindowHandle, this.GetType().Name + "." + CIwLogger.GetMethodName());
 
                 // ログ(コード追跡)
                 CDtDefines.Logger.LogLocalFunctionEnd(this.GetType().Name + "." + CIwLogger.GetMethodName(), "Result1 = {0}", io_previewData.ThumbnailViewerWindowHandle);
@@ -946,9 +946,9 @@ namespace Selnevel.elroVo.Browser.Common
                     }
 
                     // ページビューワーとサムネイルビューワーのどちらのビューワーを表示するかにより、判別方法が変わります。
-                    if ((DtPreviewViewerType.Page.Equals(oEditorProcessData.PreviewViewerType) &&
+                    if ((DtPreviewViewerType.PagePreview.Equals(oEditorProcessData.PreviewViewerType) &&
                         IntPtr.Zero != oEditorProcessData.PageViewerWindowHandle) ||
-                        (DtPreviewViewerType.Thumbnail.Equals(oEditorProcessData.PreviewViewerType) &&
+                        (DtPreviewViewerType.ThumbnailPreview.Equals(oEditorProcessData.PreviewViewerType) &&
                         IntPtr.Zero != oEditorProcessData.ThumbnailViewerWindowHandle))
                     {
                         //エディタプロセスのIPC情報を取得する。
@@ -988,7 +988,7 @@ namespace Selnevel.elroVo.Browser.Common
                     }
                     else
                     {
-                        CDtDefines.Logger.LogComment(LogLevel.WARN, "DtPreviewViewerType[{0}] is NonSupport.", oEditorProcessData.PreviewViewerType);
+                        CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "DtPreviewViewerType[{0}] is NonSupport.", oEditorProcessData.PreviewViewerType);
                     }
 
                     // IPC情報取得結果クラスのインスタンスを返す。
@@ -1059,17 +1059,17 @@ namespace Selnevel.elroVo.Browser.Common
                         // method.
                         if (resultData == null)
                         {
-                            CDtDefines.Logger.LogComment(LogLevel.DEBUG, "CDtIpcResultData is null. at {0}", this.GetType().Name + "." + CIwLogger.GetMethodName());
+                            CDtDefines.Logger.LogComment(CIwLogger.LogLevel.Debug, "CDtIpcResultData is null. at {0}", this.GetType().Name + "." + CIwLogger.GetMethodName());
                         }
                         else
                         {
-                            CDtDefines.Logger.LogComment(LogLevel.DEBUG, "IpcResult:{0} at {1}", resultData.Result, this.GetType().Name + "." + CIwLogger.GetMethodName());
+                            CDtDefines.Logger.LogComment(CIwLogger.LogLevel.Debug, "IpcResult:{0} at {1}", resultData.Result, this.GetType().Name + "." + CIwLogger.GetMethodName());
                         }
                     }
                 }
                 else
                 {
-                    CDtDefines.Logger.LogComment(LogLevel.DEBUG, "m_previewWindowHandle is IntPtr.Zero. at {0}", this.GetType().Name + "." + CIwLogger.GetMethodName());
+                    CDtDefines.Logger.LogComment(CIwLogger.LogLevel.Debug, "m_previewWindowHandle is IntPtr.Zero. at {0}", this.GetType().Name + "." + CIwLogger.GetMethodName());
                 }
             }
             catch (Exception exception)
@@ -1109,9 +1109,9 @@ namespace Selnevel.elroVo.Browser.Common
                     }
 
                     // ページビューワーとサムネイルビューワーのどちらのビューワーを表示するかにより、判別方法が変わります。
-                    if ((DtPreviewViewerType.Page.Equals(oEditorProcessData.PreviewViewerType) &&
+                    if ((DtPreviewViewerType.PagePreview.Equals(oEditorProcessData.PreviewViewerType) &&
                         IntPtr.Zero != oEditorProcessData.PageViewerWindowHandle) ||
-                        (DtPreviewViewerType.Thumbnail.Equals(oEditorProcessData.PreviewViewerType) &&
+                        (DtPreviewViewerType.ThumbnailPreview.Equals(oEditorProcessData.PreviewViewerType) &&
                         IntPtr.Zero != oEditorProcessData.ThumbnailViewerWindowHandle))
                     {
                         // Sends the viewer type that GetEditorProcessData refreshed from user
@@ -1125,7 +1125,7 @@ namespace Selnevel.elroVo.Browser.Common
                     }
                     else
                     {
-                        CDtDefines.Logger.LogComment(LogLevel.WARN, "DtPreviewViewerType[{0}] is NonSupport.", oEditorProcessData.PreviewViewerType);
+                        CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "DtPreviewViewerType[{0}] is NonSupport.", oEditorProcessData.PreviewViewerType);
                     }
 
                     // IPC情報取得結果クラスのインスタンスを返す。
@@ -1183,7 +1183,7 @@ namespace Selnevel.elroVo.Browser.Common
                 }
                 else
                 {
-                    CDtDefines.Logger.LogComment(LogLevel.DEBUG, "m_previewWindowHandle is IntPtr.Zero. at {0}", this.GetType().Name + "." + CIwLogger.GetMethodName());
+                    CDtDefines.Logger.LogComment(CIwLogger.LogLevel.Debug, "m_previewWindowHandle is IntPtr.Zero. at {0}", this.GetType().Name + "." + CIwLogger.GetMethodName());
                 }
 
                 // IPC情報取得結果クラスのインスタンスを返す。
@@ -1256,7 +1256,7 @@ namespace Selnevel.elroVo.Browser.Common
                 }
                 else
                 {
-                    CDtDefines.Logger.LogComment(LogLevel.DEBUG, "m_previewWindowHandle is IntPtr.Zero. at {0}", this.GetType().Name + "." + CIwLogger.GetMethodName());
+                    CDtDefines.Logger.LogComment(CIwLogger.LogLevel.Debug, "m_previewWindowHandle is IntPtr.Zero. at {0}", this.GetType().Name + "." + CIwLogger.GetMethodName());
                 }
 
                 return oDtResultData;
@@ -1394,7 +1394,7 @@ namespace Selnevel.elroVo.Browser.Common
                         // editor and one for an exception; here they are 121 and 131. A logged
                         // code therefore identifies both the method and the path. MG_FLV_0019 is
                         // shared by all edit and PDF operations.
-                        CDtDefines.Logger.LogComment(LogLevel.WARN, "editorRemotoObject is null. at {0}", this.GetType().Name + "." + CIwLogger.GetMethodName());
+                        CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "editorRemotoObject is null. at {0}", this.GetType().Name + "." + CIwLogger.GetMethodName());
                         // 失敗にする。
                         oDtResultData.Result = DtResultType.Failure;
                         // エラーメッセージIDを取得
@@ -1449,7 +1449,7 @@ namespace Selnevel.elroVo.Browser.Common
                     {
                         // Edit uses the restart path like EditStart; codes 141 (no editor) and 151
                         // (exception).
-                        CDtDefines.Logger.LogComment(LogLevel.WARN, "editorRemotoObject is null. at {0}", this.GetType().Name + "." + CIwLogger.GetMethodName());
+                        CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "editorRemotoObject is null. at {0}", this.GetType().Name + "." + CIwLogger.GetMethodName());
                         // 失敗にする。
                         oDtResultData.Result = DtResultType.Failure;
                         // エラーメッセージIDを取得
@@ -1512,7 +1512,7 @@ namespace Selnevel.elroVo.Browser.Common
                     }
                     else
                     {
-                        CDtDefines.Logger.LogComment(LogLevel.DEBUG, "m_previewWindowHandle is IntPtr.Zero. at {0}", this.GetType().Name + "." + CIwLogger.GetMethodName());
+                        CDtDefines.Logger.LogComment(CIwLogger.LogLevel.Debug, "m_previewWindowHandle is IntPtr.Zero. at {0}", this.GetType().Name + "." + CIwLogger.GetMethodName());
                     }
 
                     // IPC情報取得結果クラスのインスタンスを返す。
@@ -1587,7 +1587,7 @@ namespace Selnevel.elroVo.Browser.Common
                     }
                     else
                     {
-                        CDtDefines.Logger.LogComment(LogLevel.WARN, "editorRemotoObject is null. at {0}", this.GetType().Name + "." + CIwLogger.GetMethodName());
+                        CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "editorRemotoObject is null. at {0}", this.GetType().Name + "." + CIwLogger.GetMethodName());
                         // 失敗にする。
                         oDtResultData.Result = DtResultType.Failure;
                         // エラーメッセージIDを取得
@@ -1649,7 +1649,7 @@ namespace Selnevel.elroVo.Browser.Common
                     }
                     else
                     {
-                        CDtDefines.Logger.LogComment(LogLevel.WARN, "editorRemotoObject is null. at {0}", this.GetType().Name + "." + CIwLogger.GetMethodName());
+                        CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "editorRemotoObject is null. at {0}", this.GetType().Name + "." + CIwLogger.GetMethodName());
                         // 失敗にする。
                         oDtResultData.Result = DtResultType.Failure;
                         // エラーメッセージIDを取得
@@ -1711,7 +1711,7 @@ namespace Selnevel.elroVo.Browser.Common
                     }
                     else
                     {
-                        CDtDefines.Logger.LogComment(LogLevel.WARN, "editorRemotoObject is null. at {0}", this.GetType().Name + "." + CIwLogger.GetMethodName());
+                        CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "editorRemotoObject is null. at {0}", this.GetType().Name + "." + CIwLogger.GetMethodName());
                         // 失敗にする。
                         oDtResultData.Result = DtResultType.Failure;
                         // エラーメッセージIDを取得
@@ -1772,7 +1772,7 @@ namespace Selnevel.elroVo.Browser.Common
                     }
                     else
                     {
-                        CDtDefines.Logger.LogComment(LogLevel.WARN, "editorRemotoObject is null. at {0}", this.GetType().Name + "." + CIwLogger.GetMethodName());
+                        CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "editorRemotoObject is null. at {0}", this.GetType().Name + "." + CIwLogger.GetMethodName());
                         // 失敗にする。
                         oDtResultData.Result = DtResultType.Failure;
                         // エラーメッセージIDを取得
@@ -1834,7 +1834,7 @@ namespace Selnevel.elroVo.Browser.Common
                     }
                     else
                     {
-                        CDtDefines.Logger.LogComment(LogLevel.WARN, "editorRemotoObject is null. at {0}", this.GetType().Name + "." + CIwLogger.GetMethodName());
+                        CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "editorRemotoObject is null. at {0}", this.GetType().Name + "." + CIwLogger.GetMethodName());
                         // 失敗にする。
                         oDtResultData.Result = DtResultType.Failure;
                         // エラーメッセージIDを取得
@@ -1873,7 +1873,7 @@ namespace Selnevel.elroVo.Browser.Common
         /// <param name="i_pageIndexes">回転対象のページ位置のコレクション</param>
         /// <param name="i_angle">回転度数</param>
         /// <returns>IPC情報結果クラスのインスタンス</returns>
-        public CDtIpcResultData RotatePdfPage(IList<int> i_pageIndexes, DtRotateAngle i_angle)
+        public CDtIpcResultData RotatePdfPage(IList<int> i_pageIndexes, Selnevel.elroVo.DocumentModel.DesktopDocumentModel.DtRotateAngle i_angle)
         {
             // Same pattern, without restart; codes 161 (no editor) and 171 (exception). Only the
             // page indexes are logged, not the angle.
@@ -1896,7 +1896,7 @@ namespace Selnevel.elroVo.Browser.Common
                     }
                     else
                     {
-                        CDtDefines.Logger.LogComment(LogLevel.WARN, "editorRemotoObject is null. at {0}", this.GetType().Name + "." + CIwLogger.GetMethodName());
+                        CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "editorRemotoObject is null. at {0}", this.GetType().Name + "." + CIwLogger.GetMethodName());
                         // 失敗にする。
                         oDtResultData.Result = DtResultType.Failure;
                         // エラーメッセージIDを取得
@@ -1955,7 +1955,7 @@ namespace Selnevel.elroVo.Browser.Common
                     }
                     else
                     {
-                        CDtDefines.Logger.LogComment(LogLevel.WARN, "editorRemotoObject is null. at {0}", this.GetType().Name + "." + CIwLogger.GetMethodName());
+                        CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "editorRemotoObject is null. at {0}", this.GetType().Name + "." + CIwLogger.GetMethodName());
                         // 失敗にする。
                         oDtResultData.Result = DtResultType.Failure;
                         // エラーメッセージIDを取得
@@ -2015,7 +2015,7 @@ namespace Selnevel.elroVo.Browser.Common
                     }
                     else
                     {
-                        CDtDefines.Logger.LogComment(LogLevel.WARN, "editorRemotoObject is null. at {0}", this.GetType().Name + "." + CIwLogger.GetMethodName());
+                        CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "editorRemotoObject is null. at {0}", this.GetType().Name + "." + CIwLogger.GetMethodName());
                         // 失敗にする。
                         oDtResultData.Result = DtResultType.Failure;
                         // エラーメッセージIDを取得
@@ -2075,7 +2075,7 @@ namespace Selnevel.elroVo.Browser.Common
                     }
                     else
                     {
-                        CDtDefines.Logger.LogComment(LogLevel.WARN, "editorRemotoObject is null. at {0}", this.GetType().Name + "." + CIwLogger.GetMethodName());
+                        CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "editorRemotoObject is null. at {0}", this.GetType().Name + "." + CIwLogger.GetMethodName());
                         // 失敗にする。
                         oDtResultData.Result = DtResultType.Failure;
                         // エラーメッセージIDを取得
@@ -2158,7 +2158,7 @@ namespace Selnevel.elroVo.Browser.Common
                         // OpenEditor reports MG_BRW_0002 instead of MG_FLV_0019; codes 081 (no
                         // editor after 10 attempts) and 091 (exception).
                         CDtDefines.Logger.LogComment(
-                            LogLevel.WARN,
+                            CIwLogger.LogLevel.LEVEL_CAUTION,
                             "editorRemotoObject is null. at {0}",
                             this.GetType().Name + "." + CIwLogger.GetMethodName());
                         // 失敗にする
@@ -2515,7 +2515,7 @@ namespace Selnevel.elroVo.Browser.Common
                 // it finds no editor process running.
                 if (this.m_isShutdownCalled)
                 {
-                    CDtDefines.Logger.LogComment(LogLevel.DEBUG, "m_isShutdownCalled is True.");
+                    CDtDefines.Logger.LogComment(CIwLogger.LogLevel.Debug, "m_isShutdownCalled is True.");
                     return null;
                 }
 
@@ -2600,7 +2600,7 @@ namespace Selnevel.elroVo.Browser.Common
                                 throw new InvalidOperationException("EditorProcessMain is null.");
                             }
 
-                            CDtDefines.Logger.LogComment(LogLevel.DEBUG, "EditorProcess is Remoting. at {0}", this.GetType().Name + "." + CIwLogger.GetMethodName());
+                            CDtDefines.Logger.LogComment(CIwLogger.LogLevel.Debug, "EditorProcess is Remoting. at {0}", this.GetType().Name + "." + CIwLogger.GetMethodName());
                             break;
                         }
                         catch (System.Runtime.Remoting.RemotingException)

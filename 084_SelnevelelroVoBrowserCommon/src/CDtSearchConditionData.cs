@@ -193,7 +193,7 @@ namespace Selnevel.elroVo.Browser.Common
                 this.m_propertyName.Add(
                     CDtBrowserLocalizeData.Instance.GetProperty("GL_SEA_0002_0015"));
                 this.m_itemName.Add("Selnevel.elroVo.FileLeafName");
-                this.m_operator.Add(DtSearchOperator.ContainsWords);
+                this.m_operator.Add(DtSearchOperator.Contains);
                 // An empty value also makes a row count as unused when the name is derived.
                 this.m_value.Add(string.Empty);
                 this.m_valueType.Add(DtSearchValueType.NoneType);

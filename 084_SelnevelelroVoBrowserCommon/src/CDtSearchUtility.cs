@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 
-using Selnevel.elroVo.DMS.LibraryManager.Protocol.DB;
+using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.DMS.Utility;
 using Selnevel.elroVo.DMS;
 
@@ -169,7 +169,7 @@ namespace Selnevel.elroVo.Browser.Common
                 // If the mode check is off, any SMB library gives true. If it is on, only SMB
                 // libraries not in Regist mode give true.
                 if ( (i_isCheckLibraryMode == false)
-                    || (i_libraryData.LibraryMode != InteroperableLibraryMode.Regist) )
+                    || (i_libraryData.LibraryMode != (int)DtLibraryMode.UsedDB) )
                 {
                     result = true;
                 }

@@ -19,5 +19,10 @@ namespace Selnevel.elroVo.Browser.Common
         /// 処理対象外
         /// </summary>
         FileNotTarget,
+
+        /// <summary>
+        /// 未処理
+        /// </summary>
+        FileNotExecuted,
     }
 }

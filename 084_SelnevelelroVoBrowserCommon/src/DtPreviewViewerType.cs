@@ -14,5 +14,10 @@ namespace Selnevel.elroVo.Browser.Common
         /// 不明 (設定しない)
         /// </summary>
         Unknown,
+
+        /// <summary>
+        /// サムネイルプレビュー
+        /// </summary>
+        ThumbnailPreview,
     }
 }

@@ -14,5 +14,13 @@ namespace Selnevel.elroVo.Browser.Common
         /// 検索ウィンドウ
         /// </summary>
         SearchWindow,
+        /// <summary>
+        /// なし (対象のウィンドウがない)
+        /// </summary>
+        None,
+        /// <summary>
+        /// メインウィンドウと検索ウィンドウの両方
+        /// </summary>
+        Both,
     }
 }

@@ -9,5 +9,10 @@ namespace Selnevel.elroVo.Browser.Common
         /// ブラウザ画面の種類
         /// </summary>
         DtBrowserType Type { get; }
+
+        /// <summary>
+        /// ファイルリストペインのコントロール
+        /// </summary>
+        System.Windows.Controls.UserControl FileListViewPaneControl { get; }
     }
 }

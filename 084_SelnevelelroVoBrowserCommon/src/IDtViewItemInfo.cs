@@ -44,5 +44,72 @@ namespace Selnevel.elroVo.Browser.Common
         /// 位置情報 (URI)
         /// </summary>
         string Location { get; }
+
+        /// <summary>
+        /// アイコン画像
+        /// </summary>
+        System.Windows.Media.ImageSource IconImageSource { get; }
+
+        /// <summary>
+        /// 表示用のファイル名
+        /// </summary>
+        string DisplayFileLeafName { get; }
+
+        /// <summary>
+        /// 展開状態
+        /// </summary>
+        bool IsExpanded { get; set; }
+
+        /// <summary>
+        /// 切り取り中のアイテムか否か
+        /// </summary>
+        bool IsCutItem { get; set; }
+
+        /// <summary>
+        /// 検索結果のアイテムか否か
+        /// </summary>
+        bool IsSearchResult { get; }
+
+        /// <summary>
+        /// 子アイテムの数
+        /// </summary>
+        int ItemCount { get; }
+
+        /// <summary>
+        /// 展開アイコンの表示が子アイテムに依存するか否か
+        /// </summary>
+        bool IsVisibleExpandIconDependentItem { get; }
+
+        /// <summary>
+        /// 同じアイテムか否か
+        /// </summary>
+        /// <param name="i_data">比較するアイテム</param>
+        /// <returns>同じアイテムならtrue</returns>
+        bool EqualsItem(IDtViewItemInfo i_data);
+
+        /// <summary>
+        /// 位置情報が同じか否か
+        /// </summary>
+        /// <param name="i_location">比較する位置情報</param>
+        /// <param name="i_stringComparison">比較方法</param>
+        /// <returns>同じならtrue</returns>
+        bool EqualsLocation(string i_location, System.StringComparison i_stringComparison);
+
+        /// <summary>
+        /// アイテムの情報を更新する
+        /// </summary>
+        /// <param name="i_data">更新元のアイテム</param>
+        void UpdateData(IDtViewItemInfo i_data);
+
+        /// <summary>
+        /// キャッシュデータをクリアする
+        /// </summary>
+        void ClearCacheData();
+
+        /// <summary>
+        /// プロパティ値の変更を通知する
+        /// </summary>
+        /// <param name="i_propertyName">プロパティ名</param>
+        void NotifyPropertyChanged(string i_propertyName);
     }
 }

@@ -848,7 +848,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
 		public virtual void Disconnect()
 		{
-			Disconnect(DtDisconnectReason.DisconnectButton);
+			Disconnect(DtDisconnectReason.UserClosing);
 		}
 
 		public virtual void Disconnect(DtDisconnectReason i_disconnectReason)
@@ -1725,7 +1725,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 								{
 									GetType().Name + "." + CIwLogger.GetMethodName("connectExecute")
 								});
-								ConnectionManager.Disconnect(DtDisconnectReason.ConnectFailed);
+								ConnectionManager.Disconnect(DtDisconnectReason.CanNotConnect);
 							}
 							catch (Exception ex5)
 							{

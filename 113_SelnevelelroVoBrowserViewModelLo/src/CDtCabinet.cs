@@ -303,7 +303,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 				//認証成功はスキーマ作成に移行
 				if (certificationResult != DtFaxLicenseResult.Success)
 				{
-					resultData.Result = CDtResultType.INFORMATION;
+					resultData.Result = DtResultType.Information;
 					//If license certification was cancel. Delete the registry.
 					if (certificationResult == DtFaxLicenseResult.CertificationCancel)
 					{
@@ -382,7 +382,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 					if (tryGetProtocolHandler() == null && tryGetConnectionManager() == null)
 					{
 						t_resultData.Result = DtResultType.Failure;
-						t_resultData.ErrorType = CDtResultErrorType.SYSTEM_ERROR;
+						t_resultData.ErrorType = DtResultErrorType.SYSTEM_ERROR;
 						t_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("211"));
 						return t_resultData;
 					}
@@ -431,7 +431,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 				catch (CDtPlugInNotFoundException ex)
 				{
 					t_resultData.Result = DtResultType.Failure;
-					t_resultData.ErrorType = CDtResultErrorType.SYSTEM_ERROR;
+					t_resultData.ErrorType = DtResultErrorType.SYSTEM_ERROR;
 					t_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0163", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
 					return t_resultData;
 				}
@@ -454,7 +454,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 		/// </summary>
 		public override void Disconnect()
 		{
-			Disconnect(DtDisconnectReason.UserDisconnected);
+			Disconnect(DtDisconnectReason.UserClosing);
 		}
 
 		/// <summary>
@@ -621,7 +621,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 				}
 				else
 				{
-					t_libraryItem = CDtCommonDataUtility.CreateItem(this.m_libraryData.LibraryRootPath, DtItemType.Library);
+					t_libraryItem = CDtCommonDataUtility.CreateItem(this.m_libraryData.LibraryRootPath, DtItemType.LIBRARY);
 				}
 
 				try
@@ -1673,12 +1673,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 					return false;
 				}
 
-				if (this.HistoryManagement.Equals(DtHistoryManagementType.None))
+				if (this.HistoryManagement.Equals(DtHistoryManagementType.NONE))
 				{
 					return false;
 				}
 
-				if (this.CheckinCommentManagement.Equals(DtCheckinCommentType.Required)
+				if (this.CheckinCommentManagement.Equals(DtCheckinCommentType.Mondatory)
 				|| this.CheckinCommentManagement.Equals(DtCheckinCommentType.Optional)
 				|| this.CheckinCommentManagement.Equals(DtCheckinCommentType.Default))
 				{
@@ -1944,7 +1944,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 			try
 			{
 				//Retrieves item information of cabinet.
-				CDtItem t_itemInfo = CDtCommonDataUtility.CreateItem(this.Address, DtItemType.Library);
+				CDtItem t_itemInfo = CDtCommonDataUtility.CreateItem(this.Address, DtItemType.LIBRARY);
 				// m_item is replaced only when an item comes back. Errors are logged and not
 				// passed on, so the previous item stays in place.
 				CDtItem t_item = this.GetItem(null, this.ThumbnailsRequest, t_itemInfo);

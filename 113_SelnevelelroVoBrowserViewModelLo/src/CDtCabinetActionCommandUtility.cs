@@ -51,14 +51,14 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         // 種類のチェック
                         if (viewPaneItem is CDtFileItemWrapper)
                         {
-                            if (!selectItem.FileType.Equals(DtItemType.File))
+                            if (!selectItem.FileType.Equals(DtItemType.FILE))
                             {
                                 continue;
                             }
                         }
                         else if (viewPaneItem is CDtFolderItemWrapper)
                         {
-                            if (!selectItem.FileType.Equals(DtItemType.Directory))
+                            if (!selectItem.FileType.Equals(DtItemType.FOLDER))
                             {
                                 continue;
                             }
@@ -100,12 +100,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // 対象の選択情報を反映
                 CDtLogicViewModelUtility.UnselectAllFileList(i_agent.Browser);
                 i_agent.Browser.Status.SetSelectedFileItems(selectItems);
-                CDtLogicViewModelUtility.SetCurrentPane(i_agent, DtPaneType.List);
+                CDtLogicViewModelUtility.SetCurrentPane(i_agent, DtPaneType.FileList);
             }
             else
             {
                 CDtLogicViewModelUtility.UnselectAllFileList(i_agent.Browser);
-                CDtLogicViewModelUtility.SetCurrentPane(i_agent, DtPaneType.List);
+                CDtLogicViewModelUtility.SetCurrentPane(i_agent, DtPaneType.FileList);
             }
         }
 

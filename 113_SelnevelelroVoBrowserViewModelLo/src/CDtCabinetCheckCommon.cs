@@ -104,7 +104,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
         // Files and folders get different messages here. For a file, the checkout state decides
         // between a category error and a system error.
-        if (DtItemType.File.Equals(currentEntryItem.FileType)) {
+        if (DtItemType.FILE.Equals(currentEntryItem.FileType)) {
           CDtFileItem currentEntryFileItem = currentEntryItem as CDtFileItem;
           // The file is checked out by a different user. This is reported as a category error that
           // names the item's display name, instead of a generic delete failure.
@@ -382,7 +382,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
       CDtUIAgent agent = CDtCabinetGetListCommon.GetAgentFromCommandParm(i_logicViewModel, i_commandParameter);
 
       // ファイルリストView内でフォーカスを受けていること
-      if (agent.Browser.Status.CurrentPane != DtPaneType.FileListPane) {
+      if (agent.Browser.Status.CurrentPane != DtPaneType.FileList) {
         // Shared-document commands act on the file list selection, so the file list pane must have
         // focus.
         return false;
@@ -513,7 +513,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
       // the result.
       CDtUIAgent agent = i_logicViewModel.GetTargetAgent(DtBrowserType.SearchResultWindow);
       if (agent != null) {
-        if (DtPaneType.FileListPane.Equals(agent.Browser.Status.CurrentPane)) {
+        if (DtPaneType.FileList.Equals(agent.Browser.Status.CurrentPane)) {
           return true;
         }
       }

@@ -247,7 +247,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
           return;
         }
 
-        if (i_item.FileType.Equals(DtItemType.File))
+        if (i_item.FileType.Equals(DtItemType.FILE))
         {
           // ファイルアイテムの場合
           // 対象クラスへキャストを行う
@@ -264,7 +264,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         }
 
         // The folder's own cache is cleared first, then each cached sub-folder in list order.
-        if (i_item.FileType.Equals(DtItemType.Folder))
+        if (i_item.FileType.Equals(DtItemType.FOLDER))
         {
           // 親フォルダ情報の削除処理
           CDtFileCacheManager.ClearCacheFolder(i_item.Location);
@@ -455,7 +455,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
       CDtCabinet i_cabinet,
       IList<CDtItemProperty> i_extensionProperties)
     {
-      CDtItem topFolder = CDtCommonDataUtility.CreateItem(i_urlString, DtItemType.Folder);
+      CDtItem topFolder = CDtCommonDataUtility.CreateItem(i_urlString, DtItemType.FOLDER);
 
       // Page size for each GetItemList call.
       int getCount = i_cabinet.ItemListMaxCount;

@@ -676,7 +676,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         if ((viewItem.ViewItemType.Equals(DtFileType.Document) &&
                              sourceItem.FileType.Equals(DtItemType.Document)) ||
                              (viewItem.ViewItemType.Equals(DtFileType.Folder) &&
-                                sourceItem.FileType.Equals(DtItemType.Folder)))
+                                sourceItem.FileType.Equals(DtItemType.FOLDER)))
                         {
                             containedFileList.Add(viewItem);
                             // Only the first matching entry per selected item is taken. Unmatched

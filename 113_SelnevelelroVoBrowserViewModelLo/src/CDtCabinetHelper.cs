@@ -52,7 +52,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 s_tempDefaultCabinetCapability.UndoCheckoutManagement = false; // チェックアウト取消の管理有無フラグ = false:無(DtUndoCheckoutManagementType.無)
                 s_tempDefaultCabinetCapability.CompleteDeleteManagement = true;    // 完全削除管理の有無フラグ = DtCompleteDeleteManagementType.有
                 s_tempDefaultCabinetCapability.CheckinManagement = false;          // チェックイン管理有無フラグ = DtCheckinManagementType.無
-                s_tempDefaultCabinetCapability.HistoryManagement = DtHistoryManagementType.None;    //履歴管理有無フラグ = DtHistoryManagementType.無
+                s_tempDefaultCabinetCapability.HistoryManagement = DtHistoryManagementType.NONE;    //履歴管理有無フラグ = DtHistoryManagementType.無
                 s_tempDefaultCabinetCapability.LicenseManagement = false;          // ライセンス管理有無フラグ = false
                 s_tempDefaultCabinetCapability.AuthorizedFunction = false;         // アンロック管理有無フラグ = false
                 s_tempDefaultCabinetCapability.FileDirectReference = true;         // ファイル直接参照機能の有無フラグ = true

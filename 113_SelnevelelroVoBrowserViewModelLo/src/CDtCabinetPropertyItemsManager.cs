@@ -286,7 +286,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
             }
 
             foreach(CDtItemProperty basicProperty in i_rootFolder.@BasicProperties) {
-                if(basicProperty.@IsVisible && basicProperty.@Owner.@HasFlag(DtPropertyOwner.@File) &&
+                if(basicProperty.@IsVisible && basicProperty.@Owner.@HasFlag(DtPropertyOwner.@FILE) &&
                     propertyPaneData.@PropertyItemList.Contains(basicProperty.@Item)) {
 
                     // FileLeafName becomes read-only once a second file joins the selection.
@@ -449,7 +449,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
             }
 
             foreach(CDtItemProperty basicProperty in i_rootFolder.@BasicProperties) {
-                if(basicProperty.@IsVisible && basicProperty.@Owner.@HasFlag(DtPropertyOwner.@Folder) &&
+                if(basicProperty.@IsVisible && basicProperty.@Owner.@HasFlag(DtPropertyOwner.@FOLDER) &&
                     propertyPaneData.@PropertyItemList.Contains(basicProperty.@Item)) {
                     DtPropertyReferenceType referenceType = DtPropertyReferenceType.@Library;
                     if(i_rootFolder.@IsThereforeLibrary) {
@@ -675,7 +675,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
             foreach(string visibilityPropertyId in propertyPaneDisplayData.@VisibilityPropertyIdList) {
                 foreach(CDtItemProperty basicProperty in rootFolder.@BasicProperties) {
                     if(basicProperty.@Item.Equals(visibilityPropertyId, System.StringComparison.@OrdinalIgnoreCase) && basicProperty.@IsVisible &&
-                        basicProperty.@Owner.@HasFlag(DtPropertyOwner.@File)) {
+                        basicProperty.@Owner.@HasFlag(DtPropertyOwner.@FILE)) {
                         DtPropertyReferenceType referenceType = DtPropertyReferenceType.@Library;
                         if(rootFolder.@IsThereforeLibrary) {
                             referenceType = DtPropertyReferenceType.@Category;
@@ -764,7 +764,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
                     }
                 }
 
-                if(itemPropertyFromDefinition.@IsVisible && itemPropertyFromDefinition.@Owner.@HasFlag(DtPropertyOwner.@File)) {
+                if(itemPropertyFromDefinition.@IsVisible && itemPropertyFromDefinition.@Owner.@HasFlag(DtPropertyOwner.@FILE)) {
                     object propertyValue;
                     // Single throws when the file has no entry with this id or more than one. Both
                     // cases show the property with no value. Ids are matched here with
@@ -811,7 +811,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
             foreach(string visibilityPropertyId in propertyPaneDisplayData.@VisibilityPropertyIdList) {
                 foreach(CDtItemProperty basicProperty in rootFolder.@BasicProperties) {
                     if(basicProperty.@Item.Equals(visibilityPropertyId, System.StringComparison.@OrdinalIgnoreCase) && basicProperty.@IsVisible &&
-                        basicProperty.@Owner.@HasFlag(DtPropertyOwner.@Folder)) {
+                        basicProperty.@Owner.@HasFlag(DtPropertyOwner.@FOLDER)) {
                         DtPropertyReferenceType referenceType = DtPropertyReferenceType.@Library;
                         if(rootFolder.@IsThereforeLibrary) {
                             referenceType = DtPropertyReferenceType.@Category;
@@ -853,7 +853,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
             }
 
             foreach(CDtItemProperty itemPropertyFromDefinition in rootFolder.@ExtensionProperties) {
-                if(itemPropertyFromDefinition.@IsVisible && itemPropertyFromDefinition.@Owner.@HasFlag(DtPropertyOwner.@Folder)) {
+                if(itemPropertyFromDefinition.@IsVisible && itemPropertyFromDefinition.@Owner.@HasFlag(DtPropertyOwner.@FOLDER)) {
                     object propertyValue;
                     try {
                         propertyValue = folderItemWrapper.@ExtendProperties.@Single(x => x.@Item == itemPropertyFromDefinition.@Item)
@@ -934,7 +934,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
                     // Configured cabinet entries get fixed sub-parameters: no choices, no text
                     // limit, Folder as owner and zero limits.
                     propertyPaneData.@UpdateItemPropertySubParameter(visibilityPropertyId, null, false, DtTextType.@NoLimit,
-                        DtPropertyOwner.@Folder, 0, null, null, 0, false, null);
+                        DtPropertyOwner.@FOLDER, 0, null, null, 0, false, null);
                 }
 
                 if(cabinet.@LibraryItem != null && cabinet.@LibraryItem.@BasicProperties != null) {
@@ -1019,7 +1019,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
                         propertyPaneDisplayData.@PropertyDetailParameterDictionary[visibilityPropertyId].@IsSystemEditable), DtDisplayItemType.@Cabinet);
 
                     propertyPaneData.@UpdateItemPropertySubParameter(visibilityPropertyId, null, false, DtTextType.@NoLimit,
-                        DtPropertyOwner.@Folder, 0, null, null, 0, false, null);
+                        DtPropertyOwner.@FOLDER, 0, null, null, 0, false, null);
                 }
 
                 if(site.@SiteItem != null && site.@SiteItem.@BasicProperties != null) {

@@ -84,7 +84,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 // The default comment is non-empty only when comments are required. Otherwise an
                 // empty comment stays empty in checkDocumentVersionComment.
-                if (CheckinCommentManagement.Equals(DtCheckinCommentType.Required))
+                if (CheckinCommentManagement.Equals(DtCheckinCommentType.Mondatory))
                 {
                     return CDtBrowserLocalizeData.Instance.GetProperty("GL_FLV_0001_0009", new object[] { "" });
                 }
@@ -100,7 +100,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 // A temporary library item that carries only the library ID is enough to fetch the
                 // category's own item.
-                CDtItem tempItem = CDtCommonDataUtility.CreateItem(this.Address, DtItemType.Library);
+                CDtItem tempItem = CDtCommonDataUtility.CreateItem(this.Address, DtItemType.LIBRARY);
                 tempItem.ID = this.LibraryData.LibraryId;
                 CDtItem catItem = GetItem(null, null, tempItem);
                 // m_item is replaced only on success. Exceptions are logged and swallowed, so a
@@ -137,7 +137,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 //this.Itemをセットするとtop item情報の取得要求を無視してしまうため、ここではセットしない。
                 i_item.ID = this.LibraryData.LibraryId;
-                i_item.FileType = DtItemType.Library;
+                i_item.FileType = DtItemType.LIBRARY;
                 i_item.Location = this.Address;
                 return ProtocolHandlerHelper.GetItem(this, i_requestingProperties, i_thumbnail, i_item);
             }
@@ -147,14 +147,14 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // returned unchanged.
                 return i_item;
             }
-            else if (i_item.FileType.Equals(DtItemType.SearchCondition))
+            else if (i_item.FileType.Equals(DtItemType.CATEGORYSEARCH))
             {
                 // The item goes through GetCategorySearchItem, which first checks it against the
                 // server's global search list.
                 CDtCategorySearchItem catSearchItem = i_item as CDtCategorySearchItem;
                 return this.GetCategorySearchItem(catSearchItem);
             }
-            else if (i_item.FileType.Equals(DtItemType.Folder))
+            else if (i_item.FileType.Equals(DtItemType.FOLDER))
             {
                 // Folders are fetched with a summary request, then re-addressed under the caller's
                 // location.
@@ -803,7 +803,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             // The default is substituted only for a null or empty comment. A comment of only
             // spaces or tabs is not empty, so it skips the default, is trimmed in the next step,
             // and the restriction check sees the trimmed result.
-            if (this.CheckinCommentManagement.Equals(DtCheckinCommentType.Required) && string.IsNullOrEmpty(i_checkinComment))
+            if (this.CheckinCommentManagement.Equals(DtCheckinCommentType.Mondatory) && string.IsNullOrEmpty(i_checkinComment))
             {
                 comment = this.DefaultCheckinComment;
             }

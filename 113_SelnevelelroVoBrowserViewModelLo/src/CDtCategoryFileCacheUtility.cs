@@ -207,7 +207,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                 // Only items of file type are handled. An item that is not already a CDtFileItem
                 // is rebuilt from its location, which is what the cache folder is derived from.
-                if (i_item.FileType.Equals(DtItemType.File))
+                if (i_item.FileType.Equals(DtItemType.FILE))
                 {
                     CDtFileItem fileItem = i_item as CDtFileItem;
                     if (fileItem == null)

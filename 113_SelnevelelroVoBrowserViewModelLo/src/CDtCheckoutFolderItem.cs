@@ -508,7 +508,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // A null file item is replaced by a placeholder built from an empty location and
                 // typed as File, so m_item is never null after this.
                 CDtFileItem fileItem = CDtCommonDataUtility.CreateFileItem("");
-                fileItem.FileType = DtItemType.File;
+                fileItem.FileType = DtItemType.FILE;
                 i_fileItem = fileItem;
             }
             else if (i_originalItemInfo != null)

@@ -218,7 +218,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 CDtItem resultItem = null;
                 string formatString = string.Empty;
 
-                if (DtItemType.File.Equals(i_sourceItem.FileType))
+                if (DtItemType.FILE.Equals(i_sourceItem.FileType))
                 {
                     string fileName = Path.GetFileNameWithoutExtension(i_sourceItem.Location);
                     // A customized name replaces only the base name. The extension always comes
@@ -244,7 +244,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         {
                             formatString = "{0}{1} {2} ({3}){4}";
                         }
-                        resultItem = CDtCommonDataUtility.CreateItem(string.Format(System.Threading.Thread.CurrentThread.CurrentCulture, formatString, CDtBrowserPathUtility.ConcatSeparator(i_innerCopyTargetFolderItem.Address), fileName, i_glossary, i_generationNumber, fileExtension), DtItemType.File);
+                        resultItem = CDtCommonDataUtility.CreateItem(string.Format(System.Threading.Thread.CurrentThread.CurrentCulture, formatString, CDtBrowserPathUtility.ConcatSeparator(i_innerCopyTargetFolderItem.Address), fileName, i_glossary, i_generationNumber, fileExtension), DtItemType.FILE);
                     }
                     else
                     {
@@ -256,10 +256,10 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         {
                             formatString = "{0}{1} {2}{3}";
                         }
-                        resultItem = CDtCommonDataUtility.CreateItem(string.Format(System.Threading.Thread.CurrentThread.CurrentCulture, formatString, CDtBrowserPathUtility.ConcatSeparator(i_innerCopyTargetFolderItem.Address), fileName, i_glossary, fileExtension), DtItemType.File);
+                        resultItem = CDtCommonDataUtility.CreateItem(string.Format(System.Threading.Thread.CurrentThread.CurrentCulture, formatString, CDtBrowserPathUtility.ConcatSeparator(i_innerCopyTargetFolderItem.Address), fileName, i_glossary, fileExtension), DtItemType.FILE);
                     }
                 }
-                else if (DtItemType.Folder.Equals(i_sourceItem.FileType))
+                else if (DtItemType.FOLDER.Equals(i_sourceItem.FileType))
                 {
                     string folderName = Path.GetFileName(i_sourceItem.Location);
                     if (i_generationNumber > 1)
@@ -273,7 +273,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             formatString = "{0}{1} {2} ({3})";
                         }
 
-                        resultItem = CDtCommonDataUtility.CreateItem(string.Format(System.Threading.Thread.CurrentThread.CurrentCulture, formatString, CDtBrowserPathUtility.ConcatSeparator(i_innerCopyTargetFolderItem.Address), folderName, i_glossary, i_generationNumber), DtItemType.Folder);
+                        resultItem = CDtCommonDataUtility.CreateItem(string.Format(System.Threading.Thread.CurrentThread.CurrentCulture, formatString, CDtBrowserPathUtility.ConcatSeparator(i_innerCopyTargetFolderItem.Address), folderName, i_glossary, i_generationNumber), DtItemType.FOLDER);
                     }
                     else
                     {
@@ -286,7 +286,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             formatString = "{0}{1} {2}";
                         }
 
-                        resultItem = CDtCommonDataUtility.CreateItem(string.Format(System.Threading.Thread.CurrentThread.CurrentCulture, formatString, CDtBrowserPathUtility.ConcatSeparator(i_innerCopyTargetFolderItem.Address), folderName, i_glossary), DtItemType.Folder);
+                        resultItem = CDtCommonDataUtility.CreateItem(string.Format(System.Threading.Thread.CurrentThread.CurrentCulture, formatString, CDtBrowserPathUtility.ConcatSeparator(i_innerCopyTargetFolderItem.Address), folderName, i_glossary), DtItemType.FOLDER);
                     }
                 }
 
@@ -325,7 +325,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             if (DragDropEffects.Move.Equals(i_clipboardMode))
             {
                 // The result is always created as a File item, whatever the destination type.
-                resultItem = CDtCommonDataUtility.CreateItem(string.Format(System.Threading.Thread.CurrentThread.CurrentCulture, "{0} ({1}){2}", removeExtensionString, i_generationNumber, fileExtension), DtItemType.File);
+                resultItem = CDtCommonDataUtility.CreateItem(string.Format(System.Threading.Thread.CurrentThread.CurrentCulture, "{0} ({1}){2}", removeExtensionString, i_generationNumber, fileExtension), DtItemType.FILE);
             }
             else
             {
@@ -340,7 +340,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         removeExtensionString,
                         i_glossary,
                         i_generationNumber,
-                        fileExtension), DtItemType.File);
+                        fileExtension), DtItemType.FILE);
                 }
                 else
                 {
@@ -349,7 +349,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         "{0} {1}{2}",
                         removeExtensionString,
                         i_glossary,
-                        fileExtension), DtItemType.File);
+                        fileExtension), DtItemType.FILE);
                 }
             }
 
@@ -413,20 +413,20 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                 CDtItem resultItem = null;
 
-                if (DtItemType.File.Equals(i_sourceItem.FileType))
+                if (DtItemType.FILE.Equals(i_sourceItem.FileType))
                 {
                     string fileName = Path.GetFileNameWithoutExtension(i_sourceItem.Location);
                     string fileExtension = Path.GetExtension(i_sourceItem.Location);
                     // A file is numbered unconditionally, so generation 1 still gives "name
                     // (1).ext".
-                    resultItem = CDtCommonDataUtility.CreateItem(string.Format(System.Threading.Thread.CurrentThread.CurrentCulture, "{0}{1} ({2}){3}", CDtBrowserPathUtility.ConcatSeparator(i_innerCopyTargetFolderItem.Address), fileName, i_generationNumber, fileExtension), DtItemType.File);
+                    resultItem = CDtCommonDataUtility.CreateItem(string.Format(System.Threading.Thread.CurrentThread.CurrentCulture, "{0}{1} ({2}){3}", CDtBrowserPathUtility.ConcatSeparator(i_innerCopyTargetFolderItem.Address), fileName, i_generationNumber, fileExtension), DtItemType.FILE);
                 }
-                else if (DtItemType.Folder.Equals(i_sourceItem.FileType))
+                else if (DtItemType.FOLDER.Equals(i_sourceItem.FileType))
                 {
                     // A folder's new name is built from the source's own full location, so the
                     // copy is placed beside the source. The target folder argument is only
                     // validated for this branch.
-                    resultItem = CDtCommonDataUtility.CreateItem(string.Format(System.Threading.Thread.CurrentThread.CurrentCulture, "{0} ({1})", i_sourceItem.Location, i_generationNumber), DtItemType.Folder);
+                    resultItem = CDtCommonDataUtility.CreateItem(string.Format(System.Threading.Thread.CurrentThread.CurrentCulture, "{0} ({1})", i_sourceItem.Location, i_generationNumber), DtItemType.FOLDER);
                 }
 
                 return resultItem;

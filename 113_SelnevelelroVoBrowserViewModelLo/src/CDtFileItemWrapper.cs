@@ -1853,7 +1853,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // A null file item becomes an empty-location item of type File, so FileItem is
                 // never null after initialize.
                 fileItem = CDtCommonDataUtility.CreateFileItem(string.Empty);
-                fileItem.FileType = DtItemType.File;
+                fileItem.FileType = DtItemType.FILE;
             }
             else
             {

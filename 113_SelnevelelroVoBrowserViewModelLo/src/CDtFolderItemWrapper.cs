@@ -1310,7 +1310,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
             // passed.
             if (i_folderItem == null) {
                 createFolderItem = CDtCommonDataUtility.CreateFolderItem( "" );
-                createFolderItem.FileType = DtItemType.Directory;
+                createFolderItem.FileType = DtItemType.FOLDER;
             } else if (i_originalItemInfo != null) {
                 CDtFolderItemWrapper folderItemInfo = i_originalItemInfo as CDtFolderItemWrapper;
                 if (folderItemInfo != null) {
@@ -1328,7 +1328,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
                 }
                 // FileType is forced to Directory whenever a new item is built here; a passed item
                 // used as is keeps its own type.
-                createFolderItem.FileType = DtItemType.Directory;
+                createFolderItem.FileType = DtItemType.FOLDER;
             } else {
                 createFolderItem = i_folderItem;
             }

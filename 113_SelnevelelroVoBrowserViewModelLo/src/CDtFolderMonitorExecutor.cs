@@ -934,7 +934,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 }
 
                 // フォルダが存在にCanAccessFile.探す。
-                CDtItem cabinetItem = CDtCommonDataUtility.CreateItem(targetViewItemInfo.MonitorTargetLocation, DtItemType.Folder);
+                CDtItem cabinetItem = CDtCommonDataUtility.CreateItem(targetViewItemInfo.MonitorTargetLocation, DtItemType.FOLDER);
                 int cabinetItemMaxCount = 1;
                 string cabinetItemNextSearchKey = null;
                 try
@@ -1053,7 +1053,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 {
                     // 聖王FAX設定ファイル型アイテム
                     CDtItem seitonConfigItem = i_protocolHandler.GetItem(null, null, CDtCommonDataUtility.CreateItem(configFileLocation));
-                    if (!seitonConfigItem.FileType.Equals(DtItemType.File))
+                    if (!seitonConfigItem.FileType.Equals(DtItemType.FILE))
                     {
                         // ファイルタイプがファイルでなかった場合
                         throw CDtItemNotFoundException.NewInstance("FileType of SeitonFax.iwsf is not FILE. FileType=[" + seitonConfigItem.FileType + "]");

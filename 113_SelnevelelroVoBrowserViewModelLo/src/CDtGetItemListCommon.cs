@@ -141,11 +141,11 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 					// item.
 					if (cabinet.LibraryData != null)
 					{
-						item = CDtCommonDataUtility.CreateItem(i_location, DtItemType.Folder);
+						item = CDtCommonDataUtility.CreateItem(i_location, DtItemType.FOLDER);
 					}
 					else
 					{
-						item = CDtCommonDataUtility.CreateItem(i_location, DtItemType.Library);
+						item = CDtCommonDataUtility.CreateItem(i_location, DtItemType.LIBRARY);
 					}
 				}
 				else if (searchItemWrapper != null)
@@ -154,7 +154,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 				}
 				else
 				{
-					item = CDtCommonDataUtility.CreateItem(i_location, DtItemType.Folder);
+					item = CDtCommonDataUtility.CreateItem(i_location, DtItemType.FOLDER);
 				}
 
 				IList<CDtItemProperty> extensionProperties = null;
@@ -489,7 +489,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 						// count.
 						if (DtBrowserType.FolderBrowserFileSelect.Equals(i_browserType) && (i_cabinet.CabinetID.Equals(i_location, StringComparison.OrdinalIgnoreCase) == false))
 						{
-							CDtItem targetItem = CDtCommonDataUtility.CreateItem(i_location, DtItemType.Folder);
+							CDtItem targetItem = CDtCommonDataUtility.CreateItem(i_location, DtItemType.FOLDER);
 							i_navigationTreeItem.ViewItem.ItemCount = CDtDBAccessHelper.GetDocumentCount(i_cabinet, targetItem);
 						}
 					}
@@ -2163,7 +2163,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 			{
 				foreach (CDtItem item in i_removeExceededLocationLengthItems)
 				{
-					if (DtItemType.Folder.Equals(item.FileType))
+					if (DtItemType.FOLDER.Equals(item.FileType))
 					{
 						isRequiredMessage = true;
 						break;

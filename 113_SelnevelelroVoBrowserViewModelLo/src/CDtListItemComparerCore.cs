@@ -258,7 +258,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 // Only entries of file type report their size. Folders in the bin give 0, unlike
                 // GetFileSize, which gives -1 for folders.
-                if (recycleBinItemWrapper.ItemType.Equals(DtItemType.File))
+                if (recycleBinItemWrapper.ItemType.Equals(DtItemType.FILE))
                 {
                     return recycleBinItemWrapper.FileSize;
                 }

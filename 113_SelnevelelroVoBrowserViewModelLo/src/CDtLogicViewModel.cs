@@ -1313,7 +1313,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         if (this.LicenseManager != null)
                         {
                             DtLicenseArgument option = DtLicenseArgument.None;
-                            this.LicenseManager.ReleaseMutex(option |= DtLicenseArgument.ClearSharedArea);
+                            this.LicenseManager.ReleaseMutex(option |= DtLicenseArgument.LICENSEFUNC_RM_RELEASEMUTEX);
                             this.LicenseManager = null;
                         }
                     }

@@ -228,7 +228,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     // Outside startup the requested tab is selected and focus moves to the
                     // navigation pane; the break ends the loop, since only one tab is wanted.
                     i_logicViewModel.Agent.NavigationHelper.SetSelectedNavigationData(i_createTabId);
-                    SetCurrentPane(i_logicViewModel.Agent, DtPaneType.NavigationPane);
+                    SetCurrentPane(i_logicViewModel.Agent, DtPaneType.Navigation);
                     break;
                 }
 
@@ -514,7 +514,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 {
                     checkResult = true;
                 }
-                else if (DtPaneType.FileListPane.Equals(i_logicViewModel.Agent.Browser.Status.CurrentPane))
+                else if (DtPaneType.FileList.Equals(i_logicViewModel.Agent.Browser.Status.CurrentPane))
                 {
                     checkResult = false;
                     // Check to see if a search result file list exists.
@@ -523,20 +523,20 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 }
 
                 i_logicViewModel.Agent.NavigationHelper.SetSelectedNavigationData(i_selectTabId);
-                SetCurrentPane(i_logicViewModel.Agent, DtPaneType.NavigationPane);
+                SetCurrentPane(i_logicViewModel.Agent, DtPaneType.Navigation);
 
                 // A null checkResult takes this branch, just as false does.
                 if (checkResult != true)
                 {
                     if (null != i_logicViewModel.Agent.Browser.Status.SelectedNavigationNode &&
-                        !DtPaneType.NavigationPane.Equals(i_logicViewModel.Agent.Browser.Status.CurrentPane))
+                        !DtPaneType.Navigation.Equals(i_logicViewModel.Agent.Browser.Status.CurrentPane))
                     {
-                        SetCurrentPane(i_logicViewModel.Agent, DtPaneType.NavigationPane);
+                        SetCurrentPane(i_logicViewModel.Agent, DtPaneType.Navigation);
                     }
                 }
                 else if (hasSearchResult)
                 {
-                    SetCurrentPane(i_logicViewModel.Agent, DtPaneType.FileListPane);
+                    SetCurrentPane(i_logicViewModel.Agent, DtPaneType.FileList);
                 }
             }
         }
@@ -626,7 +626,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     var executedRegexp = i_executedItem.Location.Split(splitKey, StringSplitOptions.RemoveEmptyEntries);
                     if (executedRegexp.Length < selectedRegexp.Length)
                     {
-                        if (DtItemType.Folder.Equals(i_executedItem.FileType))
+                        if (DtItemType.FOLDER.Equals(i_executedItem.FileType))
                         {
                             bool isMatched = true;
                             for (int idx = 0; idx < executedRegexp.Length; idx++)
@@ -690,11 +690,11 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 {
                     var item = createItem(copyItemData);
                     IDtViewItemInfo itemwrapper = null;
-                    if (DtItemType.File.Equals(item.FileType))
+                    if (DtItemType.FILE.Equals(item.FileType))
                     {
                         itemwrapper = CDtFileItemWrapper.CreateInstance(item as CDtFileItem); ;
                     }
-                    else if (DtItemType.Folder.Equals(item.FileType))
+                    else if (DtItemType.FOLDER.Equals(item.FileType))
                     {
                         itemwrapper = CDtFolderItemWrapper.CreateInstance(item as CDtFolderItem, new CDtThumbnailsRequest());
                     }
@@ -751,7 +751,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // when the requested pane is already current.
                 if (i_paneType.Equals(i_agent.Browser.Status.CurrentPane))
                 {
-                    i_agent.Browser.Status.CurrentPane = DtPaneType.None;
+                    i_agent.Browser.Status.CurrentPane = DtPaneType.Unknown;
                 }
                 //Specify pane type.
                 i_agent.Browser.Status.CurrentPane = i_paneType;

@@ -471,7 +471,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 resultData 
                     = CDtBrowserCheckUtility.CheckItemNameEqualsSeitonFaxConfigFile(
                           i_sourceFilePath
-                        , DtItemType.File);
+                        , DtItemType.FILE);
                 if (DtResultType.Failed.Equals(resultData.Result))
                 {
                     io_resultData.SetResultData(resultData);
@@ -536,7 +536,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 }
                 else
                 {
-                    CDtItem originalItem = CDtCommonDataUtility.CreateItem(destFilePath, DtItemType.File);
+                    CDtItem originalItem = CDtCommonDataUtility.CreateItem(destFilePath, DtItemType.FILE);
                     destItem = originalItem;
 
                     // Suffix numbering starts at 2. The loop ends only when isUploaded becomes
@@ -611,7 +611,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             CDtDefines.Logger.LogErrorException(renameEx);
 
                             // rename処理の場合はリトライ行わない。
-                            destItem = CDtCommonDataUtility.CreateItem(renameEx.RenamedItemLocation, DtItemType.File);
+                            destItem = CDtCommonDataUtility.CreateItem(renameEx.RenamedItemLocation, DtItemType.FILE);
                             isUploaded = true;
                             if (m_firstFileUploadedEvent != null)
                             {

@@ -486,7 +486,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                 var startupInformation = new CDtStartupInformation();
                 startupInformation.StartModeKey = DtEditorStartUpType.AnnotationEditor.ToString();
-                startupInformation.CommandType = DtCommandType.FileName;
+                startupInformation.CommandType = DtCommandType.Open;
                 startupInformation.OpenFilePath = localPath;
                 startupInformation.ReadOnly = false;
                 startupInformation.FaxAddressFilePath = null;
@@ -754,7 +754,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                 var startupInformation = new CDtStartupInformation();
                 startupInformation.StartModeKey = i_editorStartUpType.ToString();
-                startupInformation.CommandType = DtCommandType.FileName;
+                startupInformation.CommandType = DtCommandType.Open;
                 startupInformation.OpenFilePath = browseFilePath;
                 startupInformation.ReadOnly = readOnly;
                 startupInformation.FaxAddressFilePath = faxAddressFilePath;

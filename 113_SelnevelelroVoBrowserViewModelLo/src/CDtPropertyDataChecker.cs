@@ -754,7 +754,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 return resultData;
             }
 
-            CDtResultData seitonfaxConfigResult = CDtBrowserCheckUtility.CheckItemNameEqualsSeitonFaxConfigFile(io_newName.Trim(), DtItemType.File);
+            CDtResultData seitonfaxConfigResult = CDtBrowserCheckUtility.CheckItemNameEqualsSeitonFaxConfigFile(io_newName.Trim(), DtItemType.FILE);
             if (DtResultType.Error.Equals(seitonfaxConfigResult.Result))
             {
                 resultData = seitonfaxConfigResult;

@@ -72,7 +72,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             bool finalForce = i_force;
             // A folder destination always yields true, and files return i_force unchanged. The log
             // entry is written only when the value changes.
-            if (DtItemType.Folder.Equals(i_destItem.FileType) && !i_force)
+            if (DtItemType.FOLDER.Equals(i_destItem.FileType) && !i_force)
             {
                 finalForce = true;
                 CDtDefines.Logger.LogComment(15u, "Changed the force parameter {0} -> {1} at {2}", i_force, finalForce, "CDtProtocolHandlerCommonHelper." + CIwLogger.GetMethodName(nameof(GetForceParameterForFileLockRetry)));
@@ -470,7 +470,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     // A null o_extension means no extension property was given. A file then keeps
                     // its current extension, so name "report" on "a.docx" becomes "report.docx".
                     // Folders and files without an extension get none.
-                    if (DtItemType.File.Equals(i_destItem.FileType) && !string.IsNullOrEmpty(fileItem.FileExtension))
+                    if (DtItemType.FILE.Equals(i_destItem.FileType) && !string.IsNullOrEmpty(fileItem.FileExtension))
                     {
                         // ファイルの拡張子が空でない場合
                         o_extension = "." + fileItem.FileExtension;
@@ -978,7 +978,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // A file's preview is cancelled only if it was previewed with cache, while a
                 // folder always triggers cancellation. Any other item type returns without
                 // removing anything.
-                if (i_item.FileType.Equals(DtItemType.File))
+                if (i_item.FileType.Equals(DtItemType.FILE))
                 {
                     CDtFileItem fileItem = i_item as CDtFileItem;
                     if (fileItem == null)
@@ -997,7 +997,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         isCacheFile = true;
                     }
                 }
-                else if (i_item.FileType.Equals(DtItemType.Folder))
+                else if (i_item.FileType.Equals(DtItemType.FOLDER))
                 {
                     CDtFolderItem folderItem = i_item as CDtFolderItem;
 

@@ -42,7 +42,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 try
                 {
                     // Folders always get the fixed folder icon, never an icon chosen by file type.
-                    if (ItemType == DtItemType.Folder)
+                    if (ItemType == DtItemType.FOLDER)
                     {
                         string imageFilePath = CDtBrowserDataFileConstants.IMAGE_DATA_FOLDER_PATH + CDtBrowserDataFileConstants.FOLDER_FFFF99_SICON_NAME;
                         return CDtIconManager.Instance.GetFolderIcon(imageFilePath);
@@ -115,7 +115,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 // ファイルの場合は拡張子設定をチェックする
                 string name = FileLeafName;
-                if (ItemType.Equals(DtItemType.File))
+                if (ItemType.Equals(DtItemType.FILE))
                 {
                     try
                     {
@@ -242,7 +242,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 // Folders report long.MinValue whatever size is stored, and this compares below
                 // every real size.
-                if (ItemType.Equals(DtItemType.Folder))
+                if (ItemType.Equals(DtItemType.FOLDER))
                 {
                     return long.MinValue;
                 }
@@ -282,7 +282,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             get
             {
                 // Folders show empty size text, matching the long.MinValue from FileSize.
-                if (ItemType == DtItemType.Folder)
+                if (ItemType == DtItemType.FOLDER)
                 {
                     return "";
                 }

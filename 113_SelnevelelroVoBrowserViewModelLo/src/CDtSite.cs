@@ -326,7 +326,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 // If the request returns null or throws, the current m_item is kept. Exceptions
                 // are only logged.
-                CDtItem reqItem = CDtCommonDataUtility.CreateItem(this.Address, DtItemType.File);
+                CDtItem reqItem = CDtCommonDataUtility.CreateItem(this.Address, DtItemType.FILE);
                 CDtItem resItem = GetItem(null, this.ThumbnailsRequest, reqItem);
                 if (null != resItem)
                 {

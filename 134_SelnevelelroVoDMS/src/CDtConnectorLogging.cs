@@ -56,6 +56,11 @@ namespace Selnevel.elroVo.DMS
 		/// the application itself stays open.
 		/// </summary>
 		AccessExpire = 7,
+
+		/// <summary>
+		/// When the connection could not be opened and what was opened of it is closed again.
+		/// </summary>
+		CanNotConnect = 8,
 	};
 
 	/// <summary>

@@ -503,7 +503,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     if (!(fileListViewItem is CDtFolderItemWrapper) && fileListViewItem.EqualsItem(fileItemWRapper))
                     {
                         this.LogicViewModel.Agent.Browser.Status.SetSelectedFileItems(new Collection<IDtViewItemInfo>() { fileListViewItem });
-                        CDtLogicViewModelUtility.SetCurrentPane(this.LogicViewModel.Agent, DtPaneType.FileListView);
+                        CDtLogicViewModelUtility.SetCurrentPane(this.LogicViewModel.Agent, DtPaneType.FileList);
                         return;
                     }
                 }
@@ -519,7 +519,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     if (fileListViewItem.EqualsItem(workingFolderItemWrapper))
                     {
                         this.LogicViewModel.Agent.Browser.Status.SetSelectedFileItems(new Collection<IDtViewItemInfo>() { fileListViewItem });
-                        CDtLogicViewModelUtility.SetCurrentPane(this.LogicViewModel.Agent, DtPaneType.FileListView);
+                        CDtLogicViewModelUtility.SetCurrentPane(this.LogicViewModel.Agent, DtPaneType.FileList);
                         return;
                     }
                 }
@@ -532,7 +532,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             else
             {
                 // There is no item to select, so only the focus moves to the file list.
-                CDtLogicViewModelUtility.SetCurrentPane(this.LogicViewModel.Agent, DtPaneType.FileListView);
+                CDtLogicViewModelUtility.SetCurrentPane(this.LogicViewModel.Agent, DtPaneType.FileList);
             }
         }
 
@@ -548,7 +548,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             // and selected again.
             if (this.LogicViewModel.Agent.Browser.Status.SelectedFileListItems.Count != 0)
             {
-                CDtLogicViewModelUtility.SetCurrentPane(this.LogicViewModel.Agent, DtPaneType.FileListView);
+                CDtLogicViewModelUtility.SetCurrentPane(this.LogicViewModel.Agent, DtPaneType.FileList);
             }
 
         }
@@ -585,7 +585,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                 LogicViewModel.LogicStatus.CanPreviewCancel = false;
                             }
                             LogicViewModel.Agent.Browser.Status.SetSelectedFileItems(new Collection<IDtViewItemInfo>() { fileListViewItem });
-                            CDtLogicViewModelUtility.SetCurrentPane(LogicViewModel.Agent, DtPaneType.FileListView);
+                            CDtLogicViewModelUtility.SetCurrentPane(LogicViewModel.Agent, DtPaneType.FileList);
                         }
                         finally
                         {
@@ -608,14 +608,14 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     if (!(fileListViewItem is CDtFileItemWrapper) && fileListViewItem.EqualsItem(folderItemWrapper))
                     {
                         LogicViewModel.Agent.Browser.Status.SetSelectedFileItems(new Collection<IDtViewItemInfo>() { fileListViewItem });
-                        CDtLogicViewModelUtility.SetCurrentPane(LogicViewModel.Agent, DtPaneType.FileListView);
+                        CDtLogicViewModelUtility.SetCurrentPane(LogicViewModel.Agent, DtPaneType.FileList);
                         return;
                     }
                 }
             }
             else
             {
-                CDtLogicViewModelUtility.SetCurrentPane(LogicViewModel.Agent, DtPaneType.FileListView);
+                CDtLogicViewModelUtility.SetCurrentPane(LogicViewModel.Agent, DtPaneType.FileList);
             }
         }
 

@@ -326,7 +326,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         // AlreadyPreview or None. Any other status returns null and nothing is
                         // queued.
                         if (DtPreviewItemStatus.AlreadyPreview.Equals(isExecuted) ||
-                            DtPreviewItemStatus.None.Equals(isExecuted))
+                            DtPreviewItemStatus.NONE.Equals(isExecuted))
                         {
                             // The command gets its own parameter with the preview download command
                             // id. Its browser type is then aligned with the target pane.

@@ -1004,7 +1004,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 if (CabinetPlugInDataManager != null
                     && (!DtTabId.History.Equals(this.LogicViewModel.Agent.Browser.Status.SelectedNavigationTab)
-                    || !DtPaneType.PropertyPane.Equals(this.LogicViewModel.Agent.Browser.Status.CurrentPane)))
+                    || !DtPaneType.Property.Equals(this.LogicViewModel.Agent.Browser.Status.CurrentPane)))
                 {
                     CabinetPlugInDataManager.PropertyItemsSelector.UpdatePropertyPaneData();
                 }

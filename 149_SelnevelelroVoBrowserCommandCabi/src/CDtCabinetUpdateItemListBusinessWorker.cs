@@ -783,7 +783,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     selectNode = this.LogicViewModel.Agent.Browser.Status.SelectedNavigationNode;
                     cabinet = selectNode.LogicalRootNode.ViewItem as CDtCabinet;
-                    isFileListViewPaneFocused = DtPaneType.FileListPane.Equals(this.LogicViewModel.Agent.Browser.Status.CurrentPane);
+                    isFileListViewPaneFocused = DtPaneType.FileList.Equals(this.LogicViewModel.Agent.Browser.Status.CurrentPane);
                     subFolderFileInfos = selectNode.FileListItems.ViewItemInfoList.SubFolderFileInfos;
                     if (this.LogicViewModel.Agent.Browser.Status.SelectedFileListItems.Count == 1)
                     {
@@ -1147,7 +1147,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                                         if (isSelectLost && isFileListViewPaneFocused && (!IsNewDocuemntArrivalMinimized))
                                         {
-                                            CDtLogicViewModelUtility.SetCurrentPane(this.LogicViewModel.Agent, DtPaneType.FileListPane);
+                                            CDtLogicViewModelUtility.SetCurrentPane(this.LogicViewModel.Agent, DtPaneType.FileList);
                                         }
                                     };
 

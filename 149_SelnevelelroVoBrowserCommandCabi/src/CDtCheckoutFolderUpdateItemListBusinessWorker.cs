@@ -54,7 +54,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			}
 
 			Boolean isFileListViewPaneFocused = (
-				this.LogicViewModel.Agent.Browser.Status.CurrentPane == DtPaneType.FileListView);
+				this.LogicViewModel.Agent.Browser.Status.CurrentPane == DtPaneType.FileList);
 
 			// The selection is tracked only when exactly one file list item is selected.
 			if(this.LogicViewModel.Agent.Browser.Status.SelectedFileListItems.Count == 1)
@@ -107,7 +107,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 					if (isSelectionLost && isFileListViewPaneFocused && !isDetailSearchVisible)
 					{
 						// Correct lost selection by focusing the file list view.
-						CDtLogicViewModelUtility.SetCurrentPane(this.LogicViewModel.Agent, DtPaneType.FileListView);
+						CDtLogicViewModelUtility.SetCurrentPane(this.LogicViewModel.Agent, DtPaneType.FileList);
 					}
 					return;
 				});

@@ -215,7 +215,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 // Only the item-list pane of the search result tab is blocked; other panes of that
                 // tab may still update the address.
-                if (DtPaneType.ItemList.Equals(this.LogicViewModel.Agent.Browser.Status.CurrentPane))
+                if (DtPaneType.FileList.Equals(this.LogicViewModel.Agent.Browser.Status.CurrentPane))
                 {
                     return false;
                 }

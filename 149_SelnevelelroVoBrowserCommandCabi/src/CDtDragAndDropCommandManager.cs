@@ -876,7 +876,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         // choose between cancel and drop once the button is released. On the
                         // search tab of the navigation pane nothing is recorded, so the previous
                         // value stays.
-                        if (DtPaneType.NavigationPane.Equals(commandParameter.Args.DragPane))
+                        if (DtPaneType.Navigation.Equals(commandParameter.Args.DragPane))
                         {
                             // ネビゲーションパネルから
                             if (DtTabId.PropertyTab.Equals(this.LogicViewModel.Agent.Browser.Status.SelectedNavigationTab.Id))
@@ -954,7 +954,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 if (i_commandParameter is CDtCommandParameter<CDtDragDropArgs> commandParameter)
                 {
-                    if (DtPaneType.NavigationPane.Equals(commandParameter.Args.DragPane))
+                    if (DtPaneType.Navigation.Equals(commandParameter.Args.DragPane))
                     {
                         returnValue = this.dragContinueFromNavigation(commandParameter);
                     }
@@ -1386,7 +1386,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     && 0 < commandParameter.TargetItems.Count)
                 {
                     // ドロップ先を決定
-                    if (DtPaneType.FileListPane.Equals(commandParameter.Args.DropPane))
+                    if (DtPaneType.FileList.Equals(commandParameter.Args.DropPane))
                     {
                         IDtViewItemInfo dragDropItem = commandParameter.TargetItems[0];
                         CDtFileItemWrapper clipboardFileItem = null;

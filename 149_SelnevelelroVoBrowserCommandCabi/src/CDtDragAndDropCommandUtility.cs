@@ -187,7 +187,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     {
                         // copyMoveInSide is true only for a drop in the file list view that did
                         // not come through a shortcut.
-                        if (DtPaneType.FileListView.Equals(i_commandParameter.Args.DropPane))
+                        if (DtPaneType.FileList.Equals(i_commandParameter.Args.DropPane))
                         {
                             copyMoveInSide = true;
                         }
@@ -437,13 +437,13 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 return null;
             }
             CDtTreeItemViewModel dropTarget = null;
-            if (DtPaneType.NavigationTree.Equals(i_dragDropArgs.DropPane))
+            if (DtPaneType.Navigation.Equals(i_dragDropArgs.DropPane))
             {
                 // In the tree pane the event source is the target; any source that is not a tree
                 // item gives null.
                 dropTarget = i_dragDropArgs.Source as CDtTreeItemViewModel;
             }
-            else if (DtPaneType.FileListView.Equals(i_dragDropArgs.DropPane))
+            else if (DtPaneType.FileList.Equals(i_dragDropArgs.DropPane))
             {
                 CDtTreeItemViewModel dropSource = i_logicViewModel.Agent.Browser.Status.SelectedNavigationNode;
                 if (dropSource != null)
@@ -704,7 +704,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 if (((i_commandParameter.Args.KeyStates & DragDropKeyStates.ControlKey) == DragDropKeyStates.ControlKey &&
                     (i_commandParameter.Args.DragEffects & DragDropEffects.Copy) == DragDropEffects.Copy) &&
-                    i_commandParameter.Args.DropPane.Equals(DtPaneType.FileListView))
+                    i_commandParameter.Args.DropPane.Equals(DtPaneType.FileList))
                 {
                     ////選択フォルダとドロップしたフォルダが一緒でもコピーは可能とする
                     if (i_logicViewModel.Agent.Browser.Status.FileListData != null &&
@@ -1234,7 +1234,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     // On an Iwlf target in the navigation tree pane, only data dragged from the
                     // other browser is accepted.
-                    if (DtPaneType.NavigationTree.Equals(i_logicViewModel.Agent.Browser.Status.CurrentPane))
+                    if (DtPaneType.Navigation.Equals(i_logicViewModel.Agent.Browser.Status.CurrentPane))
                     {
                         if (!i_clipboardData.DragSourceType.Equals(DtDragSourceType.OtherBrowser))
                         {

@@ -119,7 +119,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                             CDtLogicViewModelUtility.SetCurrentPane(
                                 LogicViewModel.Agent,
-                                DtPaneType.NavigationPane);
+                                DtPaneType.Navigation);
                         }
                     }
                     else

@@ -177,7 +177,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 }
                 #endregion
 
-                isFileListViewPaneFocused = this.LogicViewModel.Agent.Browser.Status.CurrentPane == DtPaneType.FileListPane;
+                isFileListViewPaneFocused = this.LogicViewModel.Agent.Browser.Status.CurrentPane == DtPaneType.FileList;
                 faxItemWrapperList = this.DirectoryItemViewModel.FileListItems.ViewItemInfoList.FileInfos;
 
                 // A preview reload or a recipient list refresh needs exactly one selected item.
@@ -460,7 +460,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     }
                     if (isSelectLost & isFileListViewPaneFocused && !isTargetAgentVisible)
                     {
-                        CDtLogicViewModelUtility.SetCurrentPane(this.LogicViewModel.Agent, DtPaneType.FileListPane);
+                        CDtLogicViewModelUtility.SetCurrentPane(this.LogicViewModel.Agent, DtPaneType.FileList);
                     }
                     #endregion
                 };
@@ -1143,7 +1143,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // Focusの設定
                     if (this.LogicViewModel.Agent.Browser.Status.SelectedFileListItems.Count != 0)
                     {
-                        CDtLogicViewModelUtility.SetCurrentPane(this.LogicViewModel.Agent, DtPaneType.FileListPane);
+                        CDtLogicViewModelUtility.SetCurrentPane(this.LogicViewModel.Agent, DtPaneType.FileList);
                     }
                 };
                 this.LogicViewModel.Agent.Invoke(ExeAction1);

@@ -221,7 +221,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
     protected virtual void setCurrentPane()
     {
-      CDtLogicViewModelUtility.SetCurrentPane(ExecuteAgent, DtPaneType.FileListView);
+      CDtLogicViewModelUtility.SetCurrentPane(ExecuteAgent, DtPaneType.FileList);
     }
 
     protected virtual void SortDeleteItems()

@@ -1018,7 +1018,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     {
                         // 自分自身にドラッグ＆ドロップしようとしているとき。
 
-                        if (DtPaneType.ListPane.Equals(i_dropEventSourcePaneType))
+                        if (DtPaneType.FileList.Equals(i_dropEventSourcePaneType))
                         {
                             CDtMessageData messageData = CDtMessageDataCommon.CreateBrowserMessageData(null,
                                 "MG_FLV_0251", new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("031") });

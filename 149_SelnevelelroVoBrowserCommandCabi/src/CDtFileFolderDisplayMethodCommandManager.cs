@@ -346,7 +346,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 if( DtCommandId.id103008.Equals( i_commandParameter.Id ) )
                 {
-                    fileListTpye = DtFileListType.Thumbnail;
+                    fileListTpye = DtFileListType.THUMBNAIL;
                     isLargeThubmnail = true;
                 }
                 else if( DtCommandId.id103009.Equals( i_commandParameter.Id ) )

@@ -260,7 +260,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 // ファイル一覧ファイルリストビューペインにフォーカスが当たっているか
                 this.m_isFileListViewPaneFocused = false;
-                if (DtPaneType.FileListViewPane.Equals(LogicViewModel.Agent.Browser.Status.CurrentPane))
+                if (DtPaneType.FileList.Equals(LogicViewModel.Agent.Browser.Status.CurrentPane))
                 {
                     this.m_isFileListViewPaneFocused = true;
                 }
@@ -673,7 +673,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // is selected now.
                     if (selectedFileListItems != null && selectedFileListItems.Count != 0)
                     {
-                        CDtLogicViewModelUtility.SetCurrentPane(LogicViewModel.Agent, DtPaneType.FileListViewPane);
+                        CDtLogicViewModelUtility.SetCurrentPane(LogicViewModel.Agent, DtPaneType.FileList);
                     }
                 }
             }

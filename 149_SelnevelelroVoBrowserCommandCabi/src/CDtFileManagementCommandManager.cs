@@ -732,7 +732,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 (CDtCabinetGetListCommon.GetFileListFocusedItems(LogicViewModel.Agent) != null
                  && CDtCabinetGetListCommon.GetFileListFocusedItems(LogicViewModel.Agent).Count >= 1
                  ||
-                 DtPaneType.NAVIGATION.Equals(LogicViewModel.Agent.Browser.Status.CurrentPane) == false))
+                 DtPaneType.Navigation.Equals(LogicViewModel.Agent.Browser.Status.CurrentPane) == false))
             {
                 return false;
             }

@@ -495,7 +495,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         // whether to contact the DMS.
                         if (fileItemWrapper.MemoIconType == memoDialog.MemoIconColor)
                         {
-                            updateType = DtMemoUpdateType.NOT_UPDATE;
+                            updateType = DtMemoUpdateType.NotUpdate;
                         }
                     }
 

@@ -184,7 +184,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 DtMemoUpdateType type;
 
                 // Memo updating
-                type = DtMemoUpdateType.UPDATE;
+                type = DtMemoUpdateType.Update;
                 if (type.Equals(this.MemoUpdateType))
                 {
                     string memoText = string.Empty;                    
@@ -265,7 +265,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 else
                 {
                     // Memo Deleting
-                    type = DtMemoUpdateType.DELETE;
+                    type = DtMemoUpdateType.Deleted;
                     if (type.Equals(MemoUpdateType))
                     {
                         ShowMessageBoxDelegate method = CDtBrowserMessageBoxHelper.ShowMessageBox;

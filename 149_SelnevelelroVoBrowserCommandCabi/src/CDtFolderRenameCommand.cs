@@ -195,7 +195,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     if (item.ViewItem.EqualsItem(this.ViewItemInfo))
                     {
-                        if (DtPaneType.SearchPane.Equals(this.m_executedPane))
+                        if (DtPaneType.Search.Equals(this.m_executedPane))
                         {
                             IDtViewItemInfo clickedItem = item.ViewItem;
                             if (this.isUpdateAddressBar(clickedItem))

@@ -85,7 +85,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         }
         else
         {
-          if (DtPaneType.NavigationTree.Equals(this.LogicViewModel.Agent.Browser.Status.CurrentPane) && 0 != CommandParameter.TargetItems.Count)
+          if (DtPaneType.Navigation.Equals(this.LogicViewModel.Agent.Browser.Status.CurrentPane) && 0 != CommandParameter.TargetItems.Count)
           {
             this.m_currentPane = DtPaneType.FileList;
           }
@@ -210,7 +210,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         }
         #endregion
       }
-      else if (DtPaneType.NavigationTree.Equals(this.m_currentPane))
+      else if (DtPaneType.Navigation.Equals(this.m_currentPane))
       {
         if (!this.checkMaxTierCount())
         {

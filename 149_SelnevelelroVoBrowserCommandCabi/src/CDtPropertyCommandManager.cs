@@ -268,7 +268,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     //fix DS000327244.131226a
                     // if FileList foced
-                    if (DtPaneType.NavigationPane.Equals(LogicViewModel.Agent.Browser.Status.CurrentPane) &&
+                    if (DtPaneType.Navigation.Equals(LogicViewModel.Agent.Browser.Status.CurrentPane) &&
                         !LogicViewModel.Agent.Browser.Status.IsEditProperty)
                     {
                         return false;

@@ -173,7 +173,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 // With no focused item, the selected navigation node decides, and a
                 // CDtCategoryRecycleBin node does not enable emptying.
-                if (DtPaneType.Navigations.Equals(LogicViewModel.Agent.Browser.Status.CurrentPane))
+                if (DtPaneType.Navigation.Equals(LogicViewModel.Agent.Browser.Status.CurrentPane))
                 {
                     var treeItem = LogicViewModel.Agent.Browser.Status.SelectedNavigationNode;
 

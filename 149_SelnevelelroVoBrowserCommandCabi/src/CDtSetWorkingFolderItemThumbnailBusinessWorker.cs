@@ -81,7 +81,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtThumbnailsRequest thumbnailsRequest = CDtCabinetActionCommandUtility.GetThumbnailRequest(fileListType);
 
                 // 詳細表示の場合
-                if (fileListType == DtFileListType.DETAIL)
+                if (fileListType == DtFileListType.Detail)
                 {
                     // Detail view fetches no image. The request is only stored on the item, and
                     // DetailData carries a null image.

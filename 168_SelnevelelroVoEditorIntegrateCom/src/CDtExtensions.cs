@@ -74,7 +74,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Common
             }
         }
 
-        public static bool IsMatchExtension( string i_filePath, string i_extension)
+        public static bool IsMatchExtension( this string i_filePath, string i_extension)
         {
             bool ret = false;
 

@@ -1,6 +1,6 @@
 using System;
 using Selnevel.iW.Common.Library.Data;
-using Selnevel.iW.Common.Library.ProcessResult;
+using Selnevel.iW.Common.Library;
 
 namespace Selnevel.elroVo.License.LicenseManager
 {

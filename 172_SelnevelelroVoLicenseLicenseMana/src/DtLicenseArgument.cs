@@ -72,6 +72,11 @@ namespace Selnevel.elroVo.License.LicenseManager
         /// <summary>
         /// No message box will be shown.
         /// </summary>
-        LICENSEFUNC_HIDE_MESSAGEBOX = 0x1000
+        LICENSEFUNC_HIDE_MESSAGEBOX = 0x1000,
+
+        /// <summary>
+        /// No flag set (the start value that callers add flags to).
+        /// </summary>
+        None = 0x0000
     }
 }

@@ -426,13 +426,13 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
             if (Status.SelectedNavigationTab != null && Status.SelectedNavigationTab.Id == DtTabId.AttachmentManagement)
             {
                 //ナビゲーションツリー選択時は非活性
-                if (DtPaneType.NavigationTree.Equals(Status.CurrentPane))
+                if (DtPaneType.Navigation.Equals(Status.CurrentPane))
                 {
                     return false;
                 }
             }
             //下記以外は全選択を非活性
-            if (!(DtPaneType.LeftFileList.Equals(Status.CurrentPane) || DtPaneType.NavigationTree.Equals(Status.CurrentPane)))
+            if (!(DtPaneType.FileList.Equals(Status.CurrentPane) || DtPaneType.Navigation.Equals(Status.CurrentPane)))
             {
                 return false;
             }

@@ -2019,13 +2019,13 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                         this.PropertyPaneShowHideCommand.Execute(null);
                     }
 
-                    if (DtPaneType.FileListView == this.Status.CurrentPane)
+                    if (DtPaneType.FileList == this.Status.CurrentPane)
                     {
                         // Stepping through NavigationPane guarantees that setting FileListView
                         // raises a change even when it is already current.
-                        this.Status.CurrentPane = DtPaneType.NavigationPane; // 一回変えて変更を通知するように。
+                        this.Status.CurrentPane = DtPaneType.Navigation; // 一回変えて変更を通知するように。
                     }
-                    this.Status.CurrentPane = DtPaneType.FileListView;
+                    this.Status.CurrentPane = DtPaneType.FileList;
 
                     Status.FileListData.IsScroll = true;
 

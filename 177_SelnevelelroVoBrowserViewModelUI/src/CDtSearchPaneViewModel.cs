@@ -87,7 +87,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                     // Hidden fields are not checked. Fields visited before a failing one have
                     // already had their date text copied into SearchValue when the message box
                     // aborts the search.
-                    if (searchProperty.IsVisible && searchProperty.SearchValueBoxType == DtSearchValueBoxType.DateTimeValue)
+                    if (searchProperty.IsVisible && searchProperty.SearchValueBoxType == DtSearchValueBoxType.DateTime)
                     {
                         if (CDtBrowserCheckUtility.CanEditDateTimeStr(searchProperty.DateTimeText))
                         {

@@ -415,7 +415,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 this.m_selectedPageIndexes = this.LogicViewModel.Agent.Browser.Status.PreviewItem.SelectPagesInEditor;
 
                 // 回転表示で開いている場合
-                if (!DtRotateAngleType.Normal.Equals(this.LogicViewModel.Agent.Browser.Status.PreviewItem.RotateAngleTypeInEditor))
+                if (!DtRotateAngleType.Rotate0.Equals(this.LogicViewModel.Agent.Browser.Status.PreviewItem.RotateAngleTypeInEditor))
                 {
                     // 警告
                     this.RequestShowMessage(CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0327", CDtBrowserErrorCodeManager.Instance.GetProperty("041")));

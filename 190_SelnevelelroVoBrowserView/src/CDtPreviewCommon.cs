@@ -141,7 +141,7 @@ namespace Selnevel.elroVo.Browser.View {
                     m_previewPane.PreviewInfo.SetSelectPagesInEditor(new Collection<int>() { 0 });
 
                     //編集中の回転角度を初期化する
-                    m_previewPane.PreviewInfo.RotateAngleTypeInEditor = DtRotateAngleType.Neutral;
+                    m_previewPane.PreviewInfo.RotateAngleTypeInEditor = DtRotateAngleType.Rotate0;
                 }
 
             } finally {

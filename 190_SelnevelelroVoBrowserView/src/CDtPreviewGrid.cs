@@ -198,7 +198,7 @@ namespace Selnevel.elroVo.Browser.View
 
         public static readonly DependencyProperty TotalPageInEditorProperty = DependencyProperty.Register("ActualTotalPageInEditor", typeof(int), typeof(CDtPreviewGrid), new PropertyMetadata(0));
 
-        public static readonly DependencyProperty RotateAngleTypeInEditorProperty = DependencyProperty.Register("ActualRotateAngleTypeInEditor", typeof(DtRotateAngleType), typeof(CDtPreviewGrid), new PropertyMetadata(DtRotateAngleType.RotateAngleType0));
+        public static readonly DependencyProperty RotateAngleTypeInEditorProperty = DependencyProperty.Register("ActualRotateAngleTypeInEditor", typeof(DtRotateAngleType), typeof(CDtPreviewGrid), new PropertyMetadata(DtRotateAngleType.Rotate0));
 
         public static readonly DependencyProperty ZoomProperty = DependencyProperty.Register("ActualZoom", typeof(int), typeof(CDtPreviewGrid), new PropertyMetadata(0));
 

@@ -267,16 +267,16 @@ namespace Selnevel.elroVo.Browser.View
                     // rotates nothing.
                     switch ( (DtRotateAngleType)m_previewPane.ControlData.RotateAngle )
                     {
-                        case DtRotateAngleType.L0:
+                        case DtRotateAngleType.Rotate0:
                             nextAngle = 270;
                             break;
-                        case DtRotateAngleType.L90:
+                        case DtRotateAngleType.Rotate90:
                             nextAngle = 0;
                             break;
-                        case DtRotateAngleType.L180:
+                        case DtRotateAngleType.Rotate180:
                             nextAngle = 90;
                             break;
-                        case DtRotateAngleType.L270:
+                        case DtRotateAngleType.Rotate270:
                             nextAngle = 180;
                             break;
                         default:
@@ -331,16 +331,16 @@ namespace Selnevel.elroVo.Browser.View
                     // 90→180, 180→270, 270→0. Any other stored value shows error code "081".
                     switch ( (DtRotateAngleType)m_previewPane.ControlData.RotateAngle )
                     {
-                        case DtRotateAngleType.L0:
+                        case DtRotateAngleType.Rotate0:
                             nextAngle = 90;
                             break;
-                        case DtRotateAngleType.L90:
+                        case DtRotateAngleType.Rotate90:
                             nextAngle = 180;
                             break;
-                        case DtRotateAngleType.L180:
+                        case DtRotateAngleType.Rotate180:
                             nextAngle = 270;
                             break;
-                        case DtRotateAngleType.L270:
+                        case DtRotateAngleType.Rotate270:
                             nextAngle = 0;
                             break;
                         default:

@@ -137,7 +137,7 @@ namespace Selnevel.elroVo.Browser.View
                 {
                     // long.MinValue marks a root without a valid size. Only folders and dynamic
                     // properties treat it so; other item types format it as a number.
-                    if (itemPropertyInfo.DisplayItemType == DtDisplayItemType.Folder
+                    if (itemPropertyInfo.DisplayItemType == DtDisplayItemType.FOLDER
                         || itemPropertyInfo.DisplayItemType == DtDisplayItemType.DynamicProperty)
                     {
                         // invalid size in case of system root, logical root or share root.

@@ -171,7 +171,7 @@ namespace Selnevel.elroVo.Browser.View
                 }
                 else
                 {
-                    if (itemPropertyInfo.DisplayItemType == DtDisplayItemType.Folder
+                    if (itemPropertyInfo.DisplayItemType == DtDisplayItemType.FOLDER
                         || itemPropertyInfo.DisplayItemType == DtDisplayItemType.DynamicProperty)
                     {
                         // invalid size in case of system root, logical root or share root.

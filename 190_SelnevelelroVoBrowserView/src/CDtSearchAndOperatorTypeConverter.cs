@@ -43,7 +43,7 @@ namespace Selnevel.elroVo.Browser.View
             DtSearchAndOperatorType type = (DtSearchAndOperatorType)value;
 
             // Only Or maps to index 1. Every other enum value falls through to And at index 0.
-            if (DtSearchAndOperatorType.Or == type)
+            if (DtSearchAndOperatorType.OR == type)
             {
                 return INDEX_SEARCH_TARGET_OR;
             }
@@ -72,10 +72,10 @@ namespace Selnevel.elroVo.Browser.View
 
             if (INDEX_SEARCH_TARGET_OR == selectedValue.Value)
             {
-                return DtSearchAndOperatorType.Or;
+                return DtSearchAndOperatorType.OR;
             }
 
-            return DtSearchAndOperatorType.And;
+            return DtSearchAndOperatorType.AND;
         }
     }
 }

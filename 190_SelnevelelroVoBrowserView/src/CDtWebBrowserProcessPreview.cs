@@ -258,7 +258,7 @@ namespace Selnevel.elroVo.Browser.View
             else if (i_ipcResult.Result.Equals(DtResultType.RESULT_CANCEL))
             {
                 // キャンセルの場合
-                if (i_ipcResult.DisplayMessageType.Equals(DtDisplayMessageType.EDITOR_RUNNING))
+                if (i_ipcResult.DisplayMessageType.Equals(DtDisplayMessageType.EditorRunning))
                 {
                     m_previewPane.WebBrowserPreviewHost.ReleasePreview(m_previewPane.WebBrowserPreviewHostBorder);
                     m_previewPane.PreviewDisplayMessageCommon.EditorRunningMessageDisplayHandler();

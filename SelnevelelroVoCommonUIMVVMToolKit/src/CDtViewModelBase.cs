@@ -36,6 +36,15 @@ namespace Selnevel.elroVo.CommonUI.MVVMToolKit
             }
         }
 
+        /// <summary>
+        /// 指定したプロパティの値の変更を外部から通知する
+        /// </summary>
+        /// <param name="i_propertyName">プロパティ名</param>
+        public void UpdatePropertyNotify(string i_propertyName)
+        {
+            NotifyPropertyChanged(i_propertyName);
+        }
+
         #endregion
     }
 }

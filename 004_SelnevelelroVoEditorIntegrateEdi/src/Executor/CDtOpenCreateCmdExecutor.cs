@@ -545,8 +545,8 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
                 // current and the startup mode.
                 launchInformation.StartModeKey = "Annotation";
                 launchInformation.LaunchType = DtLaunchType.EachWindow;
-                launchInformation.CommandType = DtCommandType.OpenIwb;
-                // The manual is always opened with the OpenIwb command, never as an import,
+                launchInformation.CommandType = DtCommandType.Open;
+                // The manual is always opened with the Open command, never as an import,
                 // whatever the path's extension.
                 launchInformation.OpenFilePath = CDtCommonDefines.ManualBeginnersLiteFilePath;
                 launchInformation.DMSFileData = null;
@@ -637,13 +637,13 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
             // downloaded from the cabinet is therefore not linked back to it.
             if (startupInformation.OpenFilePath.IsMatchExtension(".iwd"))
             {
-                startupInformation.CommandType = DtCommandType.ImportIwd;
+                startupInformation.CommandType = DtCommandType.ConvertIwd;
                 startupInformation.DMSFileData = null;
             }
             else
             {
-                // Every other extension, PDF included, uses the OpenIwb command.
-                startupInformation.CommandType = DtCommandType.OpenIwb;
+                // Every other extension, PDF included, uses the Open command.
+                startupInformation.CommandType = DtCommandType.Open;
             }
 
             startupInformation.StartModeKey = getLaunchModeKey();

@@ -36,7 +36,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                 switch (cmd)
                 {
                     // create file mode
-                    case DtCommandType.Create:
+                    case DtCommandType.New:
                         {
                             CDtDefines.Logger.LogPerformanceStart("CreateDocument");
                             // create new file
@@ -148,7 +148,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                         }
 
                     // writer import mode
-                    case DtCommandType.WriterImport:
+                    case DtCommandType.Writer:
                         {
                             // create file
                             bool executeResult = commonStatusViewModel.DocumentViewModel.CreateDocument();

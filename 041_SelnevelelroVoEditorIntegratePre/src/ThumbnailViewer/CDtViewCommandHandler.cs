@@ -193,40 +193,40 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview.ThumbnailViewer
 
                 if (CDtMainWindow.RightRotatePageCommand.Equals(io_args.Command))
                 {
-                    if (thumbnailViwer.ShowPreviewData.RotateAngleType == Browser.Common.DtRotateAngleType.ROTATE_ANGLE_VPCL_NONE)
+                    if (thumbnailViwer.ShowPreviewData.RotateAngleType == Browser.Common.DtRotateAngleType.Rotate0)
                     {
-                        rAngle = Browser.Common.DtRotateAngleType.ROTATE_ANGLE_VPCL_CLOCKWISE;
+                        rAngle = Browser.Common.DtRotateAngleType.Rotate90;
                     }
-                    else if (thumbnailViwer.ShowPreviewData.RotateAngleType == Browser.Common.DtRotateAngleType.ROTATE_ANGLE_VPCL_CLOCKWISE)
+                    else if (thumbnailViwer.ShowPreviewData.RotateAngleType == Browser.Common.DtRotateAngleType.Rotate90)
                     {
-                        rAngle = Browser.Common.DtRotateAngleType.ROTATE_ANGLE_VPCL_DOUBLE;
+                        rAngle = Browser.Common.DtRotateAngleType.Rotate180;
                     }
-                    else if (thumbnailViwer.ShowPreviewData.RotateAngleType == Browser.Common.DtRotateAngleType.ROTATE_ANGLE_VPCL_DOUBLE)
+                    else if (thumbnailViwer.ShowPreviewData.RotateAngleType == Browser.Common.DtRotateAngleType.Rotate180)
                     {
-                        rAngle = Browser.Common.DtRotateAngleType.ROTATE_ANGLE_VPCL_COUNTERCLOCKWISE;
+                        rAngle = Browser.Common.DtRotateAngleType.Rotate270;
                     }
-                    else if (thumbnailViwer.ShowPreviewData.RotateAngleType == Browser.Common.DtRotateAngleType.ROTATE_ANGLE_VPCL_COUNTERCLOCKWISE)
+                    else if (thumbnailViwer.ShowPreviewData.RotateAngleType == Browser.Common.DtRotateAngleType.Rotate270)
                     {
-                        rAngle = Browser.Common.DtRotateAngleType.ROTATE_ANGLE_VPCL_NONE;
+                        rAngle = Browser.Common.DtRotateAngleType.Rotate0;
                     }
                 }
                 else
                 {
-                    if (thumbnailViwer.ShowPreviewData.RotateAngleType == Browser.Common.DtRotateAngleType.ROTATE_ANGLE_VPCL_NONE)
+                    if (thumbnailViwer.ShowPreviewData.RotateAngleType == Browser.Common.DtRotateAngleType.Rotate0)
                     {
-                        rAngle = Browser.Common.DtRotateAngleType.ROTATE_ANGLE_VPCL_COUNTERCLOCKWISE;
+                        rAngle = Browser.Common.DtRotateAngleType.Rotate270;
                     }
-                    else if (thumbnailViwer.ShowPreviewData.RotateAngleType == Browser.Common.DtRotateAngleType.ROTATE_ANGLE_VPCL_CLOCKWISE)
+                    else if (thumbnailViwer.ShowPreviewData.RotateAngleType == Browser.Common.DtRotateAngleType.Rotate90)
                     {
-                        rAngle = Browser.Common.DtRotateAngleType.ROTATE_ANGLE_VPCL_NONE;
+                        rAngle = Browser.Common.DtRotateAngleType.Rotate0;
                     }
-                    else if (thumbnailViwer.ShowPreviewData.RotateAngleType == Browser.Common.DtRotateAngleType.ROTATE_ANGLE_VPCL_DOUBLE)
+                    else if (thumbnailViwer.ShowPreviewData.RotateAngleType == Browser.Common.DtRotateAngleType.Rotate180)
                     {
-                        rAngle = Browser.Common.DtRotateAngleType.ROTATE_ANGLE_VPCL_CLOCKWISE;
+                        rAngle = Browser.Common.DtRotateAngleType.Rotate90;
                     }
-                    else if (thumbnailViwer.ShowPreviewData.RotateAngleType == Browser.Common.DtRotateAngleType.ROTATE_ANGLE_VPCL_COUNTERCLOCKWISE)
+                    else if (thumbnailViwer.ShowPreviewData.RotateAngleType == Browser.Common.DtRotateAngleType.Rotate270)
                     {
-                        rAngle = Browser.Common.DtRotateAngleType.ROTATE_ANGLE_VPCL_DOUBLE;
+                        rAngle = Browser.Common.DtRotateAngleType.Rotate180;
                     }
                 }
                 thumbnailViwer.ShowPreviewData.RotateAngleType = rAngle;

@@ -1,0 +1,14 @@
+namespace Selnevel.elroVo.Browser.Common
+{
+    /// <summary>
+    /// 検索対象アイテムの種別。
+    /// </summary>
+    public enum DtSearchItemType
+    {
+        All,
+        File,
+        Folder,
+        Document,
+        Text,
+    }
+}
