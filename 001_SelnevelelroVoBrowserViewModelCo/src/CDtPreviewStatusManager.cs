@@ -84,7 +84,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
 
                 // 比較対象のウインドウ種別を取得してステータスチェック
                 CDtPreviewStatusData l_currentDisplayData = new CDtPreviewStatusData(GetEachTypeViewModel(i_windowVM, i_previewWindow), i_viewItemInfo, i_previewWindow);
-                if (DtPreviewWindow.MAIN.Equals(i_previewWindow))
+                if (DtPreviewWindow.MainWindow.Equals(i_previewWindow))
                 {
                     // This must run before this window's record is replaced. It reads the status
                     // of the item previously shown here, so a pending REPREVIEW still reaches the
@@ -99,7 +99,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
                     l_currentDisplayData.PreviewItemStatus = l_status;
                     m_mainWindowDisplayData = l_currentDisplayData;
                 }
-                else if (DtPreviewWindow.SEARCH.Equals(i_previewWindow))
+                else if (DtPreviewWindow.SearchWindow.Equals(i_previewWindow))
                 {
                     setRePreviewOtherWindow(m_searchWindowDisplayData, m_mainWindowDisplayData);
                     l_status = checkPreviewItemStatus(m_mainWindowDisplayData, l_currentDisplayData, DtPreviewItemStatus.REOPEN);
@@ -141,7 +141,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
             try
             {
                 // メイン/サブウインドウを判定してステータスを更新
-                if (DtPreviewWindow.MAIN.Equals(i_previewWindow))
+                if (DtPreviewWindow.MainWindow.Equals(i_previewWindow))
                 {
                     // プレビュー情報判定用データが作成済みかチェック
                     if (m_mainWindowDisplayData != null)
@@ -173,7 +173,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
                         }
                     }
                 }
-                else if (DtPreviewWindow.SEARCH.Equals(i_previewWindow))
+                else if (DtPreviewWindow.SearchWindow.Equals(i_previewWindow))
                 {
                     // プレビュー情報判定用データが作成済みかチェック
                     if (m_searchWindowDisplayData != null)
@@ -216,7 +216,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
             try
             {
                 // メイン/サブウインドウを判定してデータ消去
-                if (DtPreviewWindow.MAIN.Equals(i_previewWindow))
+                if (DtPreviewWindow.MainWindow.Equals(i_previewWindow))
                 {
                     // プレビュー情報判定用データが作成済みかチェック
                     if (m_mainWindowDisplayData != null)
@@ -227,7 +227,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
                         m_mainWindowDisplayData = null;
                     }
                 }
-                else if (DtPreviewWindow.SEARCH.Equals(i_previewWindow))
+                else if (DtPreviewWindow.SearchWindow.Equals(i_previewWindow))
                 {
                     // プレビュー情報判定用データが作成済みかチェック
                     if (m_searchWindowDisplayData != null)
@@ -259,17 +259,17 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
             IDtViewItemInfo l_previewItem = null;
             // The stored status counts only while the agent still reports the same item as the one
             // being previewed. Otherwise the result is NONE.
-            if (DtPreviewWindow.MAIN.Equals(i_previewWindow) && m_mainWindowDisplayData != null)
+            if (DtPreviewWindow.MainWindow.Equals(i_previewWindow) && m_mainWindowDisplayData != null)
             {
-                l_previewItem = i_agent.PreviewHelper.GetPreviewItem(DtPreviewWindow.MAIN, false);
+                l_previewItem = i_agent.PreviewHelper.GetPreviewItem(DtPreviewWindow.MainWindow, false);
                 if (m_mainWindowDisplayData.ViewItemInfo.EqualsItem(l_previewItem))
                 {
                     l_status = m_mainWindowDisplayData.PreviewItemStatus;
                 }
             }
-            else if (DtPreviewWindow.SEARCH.Equals(i_previewWindow) && m_searchWindowDisplayData != null)
+            else if (DtPreviewWindow.SearchWindow.Equals(i_previewWindow) && m_searchWindowDisplayData != null)
             {
-                l_previewItem = i_agent.PreviewHelper.GetPreviewItem(DtPreviewWindow.SEARCH, false);
+                l_previewItem = i_agent.PreviewHelper.GetPreviewItem(DtPreviewWindow.SearchWindow, false);
                 if (m_searchWindowDisplayData.ViewItemInfo.EqualsItem(l_previewItem))
                 {
                     l_status = m_searchWindowDisplayData.PreviewItemStatus;
@@ -287,14 +287,14 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
         public DtPreviewItemStatus GetPreviewItemStatus(IDtViewItemInfo i_viewItemInfo, DtPreviewWindow i_previewWindow)
         {
             DtPreviewItemStatus l_status = DtPreviewItemStatus.NONE;
-            if (DtPreviewWindow.MAIN.Equals(i_previewWindow))
+            if (DtPreviewWindow.MainWindow.Equals(i_previewWindow))
             {
                 if (m_mainWindowDisplayData != null && m_mainWindowDisplayData.ViewItemInfo.EqualsItem(i_viewItemInfo))
                 {
                     l_status = m_mainWindowDisplayData.PreviewItemStatus;
                 }
             }
-            else if (DtPreviewWindow.SEARCH.Equals(i_previewWindow))
+            else if (DtPreviewWindow.SearchWindow.Equals(i_previewWindow))
             {
                 if (m_searchWindowDisplayData != null && m_searchWindowDisplayData.ViewItemInfo.EqualsItem(i_viewItemInfo))
                 {
@@ -331,7 +331,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
                     return m_mainWindowDisplayData.PreviewWindowType;
                 }
             }
-            return DtPreviewWindow.NONE;
+            return DtPreviewWindow.None;
         }
 
         /// <summary>
@@ -344,20 +344,20 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
             // Decision order: main with a previous status of OPEN gives MAIN, then search with a
             // previous status of OPEN gives SEARCH. Otherwise the first window whose item matches
             // is returned, or NONE.
-            DtPreviewWindow l_window = DtPreviewWindow.NONE;
+            DtPreviewWindow l_window = DtPreviewWindow.None;
             DtPreviewItemStatus l_beforeStatus = DtPreviewItemStatus.NONE;
             if (m_mainWindowDisplayData != null)
             {
                 if (((IDtLocationData)m_mainWindowDisplayData.ViewItemInfo).EqualsLocation(i_location, StringComparison.OrdinalIgnoreCase))
                 {
                     l_beforeStatus = m_mainWindowDisplayData.BeforePreviewItemStatus;
-                    l_window = DtPreviewWindow.MAIN;
+                    l_window = DtPreviewWindow.MainWindow;
                 }
                 // If the main item does not match, l_beforeStatus is still NONE here, so this
                 // branch cannot fire.
                 if (DtPreviewItemStatus.OPEN.Equals(l_beforeStatus))
                 {
-                    return DtPreviewWindow.MAIN;
+                    return DtPreviewWindow.MainWindow;
                 }
             }
             if (m_searchWindowDisplayData != null)
@@ -367,14 +367,14 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
                     l_beforeStatus = m_searchWindowDisplayData.BeforePreviewItemStatus;
                     // MAIN is kept when both windows show the location. Search replaces it only
                     // when main did not match.
-                    if (!DtPreviewWindow.MAIN.Equals(l_window))
+                    if (!DtPreviewWindow.MainWindow.Equals(l_window))
                     {
-                        l_window = DtPreviewWindow.SEARCH;
+                        l_window = DtPreviewWindow.SearchWindow;
                     }
                 }
                 if (DtPreviewItemStatus.OPEN.Equals(l_beforeStatus))
                 {
-                    return DtPreviewWindow.SEARCH;
+                    return DtPreviewWindow.SearchWindow;
                 }
             }
             return l_window;
@@ -420,7 +420,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
             bool l_result = false;
             if (DtPreviewItemStatus.OPEN.Equals(i_itemStatus))
             {
-                if (DtPreviewWindow.MAIN.Equals(i_previewWindow))
+                if (DtPreviewWindow.MainWindow.Equals(i_previewWindow))
                 {
                     if (m_mainWindowDisplayData != null && m_searchWindowDisplayData != null)
                     {
@@ -433,7 +433,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
                         }
                     }
                 }
-                else if (DtPreviewWindow.SEARCH.Equals(i_previewWindow))
+                else if (DtPreviewWindow.SearchWindow.Equals(i_previewWindow))
                 {
                     if (m_mainWindowDisplayData != null && m_searchWindowDisplayData != null)
                     {
@@ -523,7 +523,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
             {
                 return null;
             }
-            if (DtPreviewWindow.MAIN.Equals(i_previewWindow))
+            if (DtPreviewWindow.MainWindow.Equals(i_previewWindow))
             {
                 if (i_windowVM.Type == DtBrowserType.MAIN)
                 {
@@ -534,7 +534,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
                     return i_windowVM.GetRelatedViewModel(DtBrowserType.MAIN);
                 }
             }
-            else if (DtPreviewWindow.SEARCH.Equals(i_previewWindow))
+            else if (DtPreviewWindow.SearchWindow.Equals(i_previewWindow))
             {
                 if (i_windowVM.Type == DtBrowserType.SEARCH)
                 {

@@ -377,7 +377,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
         }
         else if (Thread.CurrentThread.Equals(CDtEditorPreviewMain.DispatcherForSearchWindowPreview?.Thread))
         {
-          previewWindow = DtPreviewWindow.Search;
+          previewWindow = DtPreviewWindow.SearchWindow;
         }
 
         return previewWindow;

@@ -653,7 +653,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess
                         );
                     }
                 }
-                else if (i_beforePreviewWindow == DtPreviewWindow.Search)
+                else if (i_beforePreviewWindow == DtPreviewWindow.SearchWindow)
                 {
                     CDtEditorPreviewManager editorPreviewManagerForSearch = (Application.Current as CDtEditorProcessMain)?.EditorPreviewManagerForSearch;
                     if (editorPreviewManagerForSearch != null)

@@ -34,14 +34,14 @@ namespace Selnevel.elroVo.Browser.Common
             // Retrieve the automatic execution type display string.
             get
             {
-                // Only AutoPrint and AutoConvertPdf have a label; any other type shows an empty
+                // Only Print and ConvertPdf have a label; any other type shows an empty
                 // string.
                 string autoExecutionTypeLabel = string.Empty;
-                if(AutoExecutionType.Equals(DtAutoExecutionType.AutoPrint))
+                if(AutoExecutionType.Equals(DtAutoExecutionType.Print))
                 {
                     autoExecutionTypeLabel = CDtBrowserLocalizeData.Instance.GetProperty("GL_FLV_0065_0005");
                 }
-                else if(AutoExecutionType.Equals(DtAutoExecutionType.AutoConvertPdf))
+                else if(AutoExecutionType.Equals(DtAutoExecutionType.ConvertPdf))
                 {
                     autoExecutionTypeLabel = CDtBrowserLocalizeData.Instance.GetProperty("GL_FLV_0065_0006");
                 }

@@ -46,7 +46,7 @@ namespace Selnevel.elroVo.Browser.Common
         /// <param name="i_request"> DtPreviewRequest </param>
         /// <param name="i_windowKind">DtPreviewWindow </param>
         /// <param name="i_args">Array argument</param>
-        public CDtPreviewArgs(DtPreviewRequest i_request, DtPreviewWindow i_windowKind, object[] i_args)
+        public CDtPreviewArgs(DtPreviewRequest i_request, DtPreviewWindow i_windowKind, params object[] i_args)
             : this(i_request, i_windowKind)
         {
             // The array is stored as given, not copied, and GetArgs hands back this same

@@ -603,7 +603,7 @@ namespace Selnevel.elroVo.Browser.Common
                         {
                             searchCreatedFirst = false;
                         }
-                        else if (DtPreviewWindow.All.Equals(IsDisplaySettingsChangedIsFirstExecution))
+                        else if (DtPreviewWindow.Both.Equals(IsDisplaySettingsChangedIsFirstExecution))
                         {
                             mainCreatedFirst = false;
                             searchCreatedFirst = false;

@@ -19,5 +19,10 @@ namespace Selnevel.elroVo.Browser.Common
         /// コピー
         /// </summary>
         Copy,
+
+        /// <summary>
+        /// 名前の変更
+        /// </summary>
+        Rename,
     }
 }

@@ -24,5 +24,20 @@ namespace Selnevel.elroVo.Browser.Common
         /// 未処理
         /// </summary>
         FileNotExecuted,
+
+        /// <summary>
+        /// 処理待ち
+        /// </summary>
+        Waiting,
+
+        /// <summary>
+        /// 処理中
+        /// </summary>
+        Processing,
+
+        /// <summary>
+        /// 停止 (ルートアイテムは自動実行しない)
+        /// </summary>
+        Stop,
     }
 }

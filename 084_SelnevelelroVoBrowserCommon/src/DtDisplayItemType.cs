@@ -26,5 +26,7 @@ namespace Selnevel.elroVo.Browser.Common
         FILE_DESIGN_INFORMATION,
         FILE_DESIGN_INFORMATION_MLF_DOWNLOAD,
         FILE_DESIGN_GET_PROPERTYONLY,
+        Site,
+        Cabinet,
     }
 }

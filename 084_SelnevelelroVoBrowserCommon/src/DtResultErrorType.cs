@@ -24,5 +24,10 @@ namespace Selnevel.elroVo.Browser.Common
         /// 情報
         /// </summary>
         Information,
+
+        /// <summary>
+        /// システムエラー
+        /// </summary>
+        SystemError,
     }
 }

@@ -29,5 +29,10 @@ namespace Selnevel.elroVo.Browser.Common
         /// 対象のファイルがない
         /// </summary>
         FileNotFound,
+
+        /// <summary>
+        /// 情報 (処理は続けてメッセージを表示する)
+        /// </summary>
+        Information,
     }
 }

@@ -56,6 +56,26 @@ namespace Selnevel.elroVo.Browser.Common
         string DisplayFileLeafName { get; }
 
         /// <summary>
+        /// アイテムを扱うプラグイン名
+        /// </summary>
+        string PlugInName { get; }
+
+        /// <summary>
+        /// サムネイル画像 (大)
+        /// </summary>
+        System.Windows.Media.ImageSource LargeThumbnailImageSource { get; set; }
+
+        /// <summary>
+        /// サムネイル画像 (中)
+        /// </summary>
+        System.Windows.Media.ImageSource MiddleThumbnailImageSource { get; set; }
+
+        /// <summary>
+        /// サムネイル画像 (小)
+        /// </summary>
+        System.Windows.Media.ImageSource SmallThumbnailImageSource { get; set; }
+
+        /// <summary>
         /// 展開状態
         /// </summary>
         bool IsExpanded { get; set; }

@@ -53,11 +53,11 @@ namespace Selnevel.elroVo.Browser.WebBrowserPreview
                 // never matches, and any other thread yields ERROR.
                 if (Thread.CurrentThread.Equals(CDtWebBrowserPreviewMain.DispatcherForBrowser?.Thread))
                 {
-                    previewWindow = DtPreviewWindow.MAIN;
+                    previewWindow = DtPreviewWindow.MainWindow;
                 }
                 else if (Thread.CurrentThread.Equals(CDtWebBrowserPreviewMain.DispatcherForSearch?.Thread))
                 {
-                    previewWindow = DtPreviewWindow.SEARCH;
+                    previewWindow = DtPreviewWindow.SearchWindow;
                 }
 
                 return previewWindow;

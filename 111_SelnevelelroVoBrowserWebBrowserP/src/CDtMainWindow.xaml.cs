@@ -73,11 +73,11 @@ namespace Selnevel.elroVo.Browser.WebBrowserPreview
 
                 if (Thread.CurrentThread.Equals(CDtWebBrowserPreviewMain.DispatcherForBrowser?.Thread))
                 {
-                    previewWindow = DtPreviewWindow.MAIN;
+                    previewWindow = DtPreviewWindow.MainWindow;
                 }
                 else if (Thread.CurrentThread.Equals(CDtWebBrowserPreviewMain.DispatcherForSearch?.Thread))
                 {
-                    previewWindow = DtPreviewWindow.SEARCH;
+                    previewWindow = DtPreviewWindow.SearchWindow;
                 }
 
                 return previewWindow;

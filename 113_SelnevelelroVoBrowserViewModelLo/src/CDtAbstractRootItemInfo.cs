@@ -1243,7 +1243,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
 		public virtual CDtResultData SetTemporaryFile(IList<IDtViewItemInfo> i_fileListViewItemList, CDtTreeItemViewModel i_directoryItem, bool i_isIncludeIwe, bool i_doDownload, bool i_isFolderImport, CDtLogicViewModel i_logicViewModel)
 		{
-			return CDtCabinetFileCacheManager.SetTemporaryFile(i_fileListViewItemList, i_directoryItem, i_isIncludeIwe, i_doDownload, i_isFolderImport, i_isAlternativeFile: false, i_logicViewModel);
+			return CDtCabinetFileCacheManager.SetTemporaryFile(i_fileListViewItemList, i_directoryItem, i_isIncludeIwe, i_doDownload, i_isFolderImport, i_useSummary: false, i_logicViewModel);
 		}
 
 		public virtual CDtResultData SetTemporaryFile(CDtTreeItemViewModel i_directoryItem, bool i_isIncludeIwe, bool i_isFolderImport, CDtLogicViewModel i_logicViewModel)

@@ -789,7 +789,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             // than null.
             get;
             set;
-        } = DtAutoExecutionItemStatus.None;
+        } = DtAutoExecutionItemStatus.FileNotExecuted;
 
         /// <summary>
         /// Gets the image source for the read status icon of ViewItemInfo.

@@ -1056,11 +1056,11 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     m_logicViewModel.Agents[DtBrowserType.Search].Browser.Cursor = mouseCursor;
                     if (EditorProcessManager != null)
                     {
-                        EditorProcessManager.SetMouseCursor(mouseCursor, DtPreviewWindow.Search);
+                        EditorProcessManager.SetMouseCursor(mouseCursor, DtPreviewWindow.SearchWindow);
                     }
                     if (CDtWebBrowserProcessPreviewManager.IsInstance)
                     {
-                        CDtWebBrowserProcessPreviewManager.Instance.SetMouseCursor(mouseCursor, DtPreviewWindow.Search);
+                        CDtWebBrowserProcessPreviewManager.Instance.SetMouseCursor(mouseCursor, DtPreviewWindow.SearchWindow);
                     }
                 }
             }

@@ -417,7 +417,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                 // Stays NONE unless a preview was cancelled. Each finally block restores only
                 // MainPanel or SubPanel.
-                DtPreviewWindow sourcePreviewWindow = DtPreviewWindow.NONE;
+                DtPreviewWindow sourcePreviewWindow = DtPreviewWindow.None;
 
                 //チェックインする
                 if (i_result.Equals(DtBrowserDialogResult.AutoCheckInDialogCheckIn))
@@ -1265,7 +1265,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         /// <returns>キャンセル前にいたプレビュー状態</returns>
         private static DtPreviewWindow requestCancelPreview(CDtItem i_fileItem, CDtLogicViewModel i_logicViewModel)
         {
-            DtPreviewWindow previewWindow = DtPreviewWindow.NONE;
+            DtPreviewWindow previewWindow = DtPreviewWindow.None;
 
             // Without a view model no preview is cancelled and NONE is returned, so nothing is
             // restored later.
@@ -1287,7 +1287,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         /// <returns>キャンセル前にいたプレビュー状態</returns>
         private static DtPreviewWindow cancelPreview(CDtLogicViewModel i_logicViewModel, CDtItem i_fileItem)
         {
-            DtPreviewWindow previewWindow = DtPreviewWindow.NONE;
+            DtPreviewWindow previewWindow = DtPreviewWindow.None;
 
             try
             {
@@ -1296,7 +1296,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // The panel currently previewing the file, falling back to the panel recorded
                 // before. That value is what the caller restores.
                 previewWindow = i_logicViewModel.Agent.PreviewHelper.GetPreviewWindowType(i_fileItem.Location);
-                if (DtPreviewWindow.NONE.Equals(previewWindow))
+                if (DtPreviewWindow.None.Equals(previewWindow))
                 {
                     previewWindow = i_logicViewModel.Agent.PreviewHelper.StatusManager.GetBeforePreviewWindowType(i_fileItem.Location);
                 }

@@ -342,7 +342,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         {
             if (i_fileItem == null)
             {
-                i_fileItem = CDtBrowserUtility.ValidateArgument(i_fileItem, "i_fileItem");
+                i_fileItem = CDtBrowserUtility.ValidateArgument<CDtItem>(i_fileItem, "i_fileItem");
             }
 
             bool ret = false;
@@ -927,7 +927,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 CDtDefines.Logger.LogFunctionStart(typeof(CDtAutoCheckInUtility).Name + "." + CIwLogger.GetMethodName(), "File={0} Location={1}", i_dlPath, i_fileItem != null ? i_fileItem.Location : string.Empty);
                 if (i_dlPath == null)
                 {
-                    i_dlPath = CDtBrowserUtility.ValidateArgument(i_dlPath, "i_dlPath");
+                    i_dlPath = CDtBrowserUtility.ValidateArgument<string>(i_dlPath, "i_dlPath");
                 }
 
                 bool exsit = false;
@@ -993,7 +993,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     docXmlFile.AppendChild(rootNode);
                     if (urlList == null)
                     {
-                        urlList = CDtBrowserUtility.ValidateArgument(urlList, "urlList");
+                        urlList = CDtBrowserUtility.ValidateArgument<Collection<DtFileItemBind>>(urlList, "urlList");
                     }
 
                     foreach (DtFileItemBind fileItemBind in urlList)
@@ -1141,7 +1141,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         {
             if (i_fileItem == null)
             {
-                i_fileItem = CDtBrowserUtility.ValidateArgument(i_fileItem, "i_fileItem");
+                i_fileItem = CDtBrowserUtility.ValidateArgument<CDtItem>(i_fileItem, "i_fileItem");
             }
 
             string path = string.Empty;

@@ -382,7 +382,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 					if (tryGetProtocolHandler() == null && tryGetConnectionManager() == null)
 					{
 						t_resultData.Result = DtResultType.Failure;
-						t_resultData.ErrorType = DtResultErrorType.SYSTEM_ERROR;
+						t_resultData.ErrorType = DtResultErrorType.SystemError;
 						t_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("211"));
 						return t_resultData;
 					}
@@ -431,7 +431,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 				catch (CDtPlugInNotFoundException ex)
 				{
 					t_resultData.Result = DtResultType.Failure;
-					t_resultData.ErrorType = DtResultErrorType.SYSTEM_ERROR;
+					t_resultData.ErrorType = DtResultErrorType.SystemError;
 					t_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0163", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
 					return t_resultData;
 				}

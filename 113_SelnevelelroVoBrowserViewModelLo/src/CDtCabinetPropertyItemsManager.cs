@@ -91,7 +91,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
             // The first item sets the pane's item kind, and every later item must be of that same
             // kind.
             bool isFirstItem = true;
-            DtDisplayItemType itemType = DtDisplayItemType.@None;
+            DtDisplayItemType itemType = DtDisplayItemType.@NULL;
             CDtCabinet rootFolder = null;
             bool isDisableAnnotation = false;
 
@@ -137,7 +137,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
                     // Mixing kinds, such as a file after a folder, gives an empty pane instead of
                     // a partial one.
                     if((itemType.@Equals(DtDisplayItemType.@File) && fileItemWrapper == null) ||
-                        (itemType.@Equals(DtDisplayItemType.@Folder) && folderItemWrapper == null) ||
+                        (itemType.@Equals(DtDisplayItemType.@FOLDER) && folderItemWrapper == null) ||
                         (itemType.@Equals(DtDisplayItemType.@Cabinet) && cabinet == null) ||
                         (itemType.@Equals(DtDisplayItemType.@Site) && site == null)) {
                         return new CDtPropertyPaneData();
@@ -157,7 +157,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
                             }
                         }
                     }
-                    else if(itemType.@Equals(DtDisplayItemType.@Folder)) {
+                    else if(itemType.@Equals(DtDisplayItemType.@FOLDER)) {
                         CDtResultData result = @composePropertyPaneDataItem(folderItemWrapper, rootFolder, propertyPaneData);
                         if(result.@Result.Equals(DtResultType.@Fail)) {
                             return result.@DetailData as CDtPropertyPaneData;
@@ -244,7 +244,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
 
                 propertyPaneDisplayData = @createFolderPropertyPaneData(propertyPaneData, propertyPaneDisplayData, i_rootFolder, folderItemWrapper);
 
-                propertyPaneData.@ItemType = DtDisplayItemType.@Folder;
+                propertyPaneData.@ItemType = DtDisplayItemType.@FOLDER;
             }
             else if(cabinet != null) {
                 propertyPaneDisplayData = @createCabinetPropertyPaneData(propertyPaneData, propertyPaneDisplayData, m_propertySetCheckList, cabinet);
@@ -637,7 +637,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
 
                 propertyPaneDisplayData = @createFolderPropertyPaneData(propertyPaneData, propertyPaneDisplayData, rootFolder, folderItemWrapper);
 
-                propertyPaneData.@ItemType = DtDisplayItemType.@Folder;
+                propertyPaneData.@ItemType = DtDisplayItemType.@FOLDER;
             }
             else if(cabinet != null) {
 
@@ -833,7 +833,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
                             bindingByLibrary,
                             basicProperty.@CanonicalName, basicProperty.@DisplayName, basicProperty.@IsRequired, basicProperty.@IsVisible,
                             DtItemProprtyType.@DeclaredItem, false, basicProperty.@IsUserEditable, basicProperty.@IsSystemEditable),
-                            DtDisplayItemType.@Folder, isBasicPropertyCompletedAcquisition);
+                            DtDisplayItemType.@FOLDER, isBasicPropertyCompletedAcquisition);
 
                         propertyPaneData.@UpdateItemPropertySubParameter(basicProperty.@Item, basicProperty.@ChoiceItems, basicProperty.@DateOnly,
                             basicProperty.@TextType, basicProperty.@Owner, basicProperty.@MaxLength, basicProperty.@MaxValue,
@@ -868,7 +868,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
                         itemPropertyFromDefinition.@CanonicalName, itemPropertyFromDefinition.@DisplayName, itemPropertyFromDefinition.@IsRequired,
                         itemPropertyFromDefinition.@IsVisible, itemPropertyFromDefinition.@ItemProprtyTypeELROVO,
                         itemPropertyFromDefinition.@IsSearchable, itemPropertyFromDefinition.@IsUserEditable, itemPropertyFromDefinition.@IsSystemEditable),
-                        DtDisplayItemType.@Folder, isBasicPropertyCompletedAcquisition);
+                        DtDisplayItemType.@FOLDER, isBasicPropertyCompletedAcquisition);
 
                     propertyPaneData.@UpdateItemPropertySubParameter(itemPropertyFromDefinition.@Item, itemPropertyFromDefinition.@ChoiceItems,
                         itemPropertyFromDefinition.@DateOnly, itemPropertyFromDefinition.@TextType, itemPropertyFromDefinition.@Owner,
@@ -1068,7 +1068,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
                 if(uniqueData.@DisplayItemType.@Equals(DtDisplayItemType.@Cabinet)) {
                     this.m_libraryUniqueData = uniqueData;
                 }
-                else if(uniqueData.@DisplayItemType.@Equals(DtDisplayItemType.@Folder)) {
+                else if(uniqueData.@DisplayItemType.@Equals(DtDisplayItemType.@FOLDER)) {
                     this.m_folderUniqueData = uniqueData;
                 }
                 else if(uniqueData.@DisplayItemType.@Equals(DtDisplayItemType.@File)) {

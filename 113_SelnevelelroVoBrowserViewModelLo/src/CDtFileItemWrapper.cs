@@ -79,7 +79,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         /// <summary>
         /// Auto Execution Status
         /// </summary>
-        private DtAutoExecutionItemStatus m_autoExecutionStatus = DtAutoExecutionItemStatus.None;
+        private DtAutoExecutionItemStatus m_autoExecutionStatus = DtAutoExecutionItemStatus.FileNotExecuted;
 
         /// <summary>
         /// Auto Execution Status Tool Tip Text
@@ -1675,7 +1675,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             get
             {
                 // No status means no icon is looked up.
-                if (DtAutoExecutionItemStatus.None.Equals(this.AutoExecutionStatus))
+                if (DtAutoExecutionItemStatus.FileNotExecuted.Equals(this.AutoExecutionStatus))
                 {
                     return null;
                 }
@@ -1703,7 +1703,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         {
             get
             {
-                if (DtAutoExecutionItemStatus.None.Equals(this.AutoExecutionStatus))
+                if (DtAutoExecutionItemStatus.FileNotExecuted.Equals(this.AutoExecutionStatus))
                 {
                     // With no status, the icon is hidden and takes no layout space.
                     return Visibility.Collapsed;

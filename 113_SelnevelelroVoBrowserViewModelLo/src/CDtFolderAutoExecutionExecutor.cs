@@ -722,7 +722,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                                         // IsAutoExecutionFolder holds.
                                         CDtFileItemWrapper itemWrapper = cacheItem as CDtFileItemWrapper;
 
-                                        itemWrapper.AutoExecutionStatus = DtAutoExecutionItemStatus.Nothing;
+                                        itemWrapper.AutoExecutionStatus = DtAutoExecutionItemStatus.FileNotExecuted;
                                         itemWrapper.AutoExecutionStatusToolTipText = string.Empty;
                                     }
                                 }

@@ -37,7 +37,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     "Current={0}", i_currentField);
                 if (i_logicViewModel == null)
                 {
-                    i_logicViewModel = CDtBrowserUtility.ValidateArgument(i_logicViewModel, "i_logicViewModel");
+                    i_logicViewModel = CDtBrowserUtility.ValidateArgument<CDtLogicViewModel>(i_logicViewModel, "i_logicViewModel");
                 }
                 bool isOpnend = false;
                 var targetSearchAgent = DtSearchManagerTypes.BrowserSearchManager;
@@ -78,7 +78,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                 if (i_logicViewModel == null)
                 {
-                    i_logicViewModel = CDtBrowserUtility.ValidateArgument(i_logicViewModel, "i_logicViewModel");
+                    i_logicViewModel = CDtBrowserUtility.ValidateArgument<CDtLogicViewModel>(i_logicViewModel, "i_logicViewModel");
                 }
 
                 bool isStartUp = false;
@@ -403,7 +403,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             // Logic Validation Check
             if (i_logicViewModel == null)
             {
-                i_logicViewModel = CDtBrowserUtility.ValidateArgument(i_logicViewModel, "i_logicViewModel");
+                i_logicViewModel = CDtBrowserUtility.ValidateArgument<CDtLogicViewModel>(i_logicViewModel, "i_logicViewModel");
             }
 
             bool isNext = true;
@@ -551,7 +551,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         {
             if (i_logicViewModel == null)
             {
-                i_logicViewModel = CDtBrowserUtility.ValidateArgument(i_logicViewModel, "i_logicViewModel");
+                i_logicViewModel = CDtBrowserUtility.ValidateArgument<CDtLogicViewModel>(i_logicViewModel, "i_logicViewModel");
             }
             i_logicViewModel.LogicStatus.IsAddressExpanding = i_isExpanding;
             // ChangeCanExecute runs only when the caller asks for it.
@@ -580,7 +580,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
             if (i_executedItemList == null)
             {
-                i_executedItemList = CDtBrowserUtility.ValidateArgument(i_executedItemList, "i_executedItemList");
+                i_executedItemList = CDtBrowserUtility.ValidateArgument<IList<CDtItem>>(i_executedItemList, "i_executedItemList");
             }
 
             CDtUIAgent targetAgent = i_LogicViewModel.GetTargetAgent(i_browserType);
@@ -887,7 +887,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         {
             if (i_logicViewModel == null)
             {
-                i_logicViewModel = CDtBrowserUtility.ValidateArgument(i_logicViewModel, "i_logicViewModel");
+                i_logicViewModel = CDtBrowserUtility.ValidateArgument<CDtLogicViewModel>(i_logicViewModel, "i_logicViewModel");
             }
 
             // History addition permission state setting.

@@ -302,7 +302,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         {
             if (i_agent == null)
             {
-                i_agent = CDtBrowserUtility.ValidateArgument(i_agent, "i_agent");
+                i_agent = CDtBrowserUtility.ValidateArgument<CDtUIAgent>(i_agent, "i_agent");
             }
 
             CDtResultData loO_resultData = new CDtResultData();
@@ -392,7 +392,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         {
             if (i_agent == null)
             {
-                i_agent = CDtBrowserUtility.ValidateArgument(i_agent, "i_agent");
+                i_agent = CDtBrowserUtility.ValidateArgument<CDtUIAgent>(i_agent, "i_agent");
             }
 
             var returnValue = new CDtResultData();
@@ -907,7 +907,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         {
             if (i_navigationPaneDirectoryItem == null)
             {
-                i_navigationPaneDirectoryItem = CDtBrowserUtility.ValidateArgument(i_navigationPaneDirectoryItem, "i_navigationPaneDirectoryItem");
+                i_navigationPaneDirectoryItem = CDtBrowserUtility.ValidateArgument<CDtTreeItemViewModel>(i_navigationPaneDirectoryItem, "i_navigationPaneDirectoryItem");
             }
 
             CDtResultData loO_resultData = new CDtResultData();
@@ -1010,7 +1010,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             CDtResultData loO_resultData = new CDtResultData();
             if (i_logicViewModel == null)
             {
-                i_logicViewModel = CDtBrowserUtility.ValidateArgument(i_logicViewModel, "i_logicViewModel");
+                i_logicViewModel = CDtBrowserUtility.ValidateArgument<CDtLogicViewModel>(i_logicViewModel, "i_logicViewModel");
             }
 
             if (i_parentDirectoryItem == null)
@@ -1186,7 +1186,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         {
             if (i_navigationPaneDirectoryItem == null)
             {
-                i_navigationPaneDirectoryItem = CDtBrowserUtility.ValidateArgument(i_navigationPaneDirectoryItem, "i_navigationPaneDirectoryItem");
+                i_navigationPaneDirectoryItem = CDtBrowserUtility.ValidateArgument<CDtTreeItemViewModel>(i_navigationPaneDirectoryItem, "i_navigationPaneDirectoryItem");
             }
 
             CDtResultData loO_resultData = new CDtResultData();
@@ -1814,7 +1814,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         {
             if (i_navigationPaneDirectoryItem == null)
             {
-                i_navigationPaneDirectoryItem = CDtBrowserUtility.ValidateArgument(i_navigationPaneDirectoryItem, "i_navigationPaneDirectoryItem");
+                i_navigationPaneDirectoryItem = CDtBrowserUtility.ValidateArgument<CDtTreeItemViewModel>(i_navigationPaneDirectoryItem, "i_navigationPaneDirectoryItem");
             }
 
             CDtResultData loO_resultData = new CDtResultData();
@@ -1907,7 +1907,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             // The tooltip is filled only for Failed with a non-empty Detail. Every
                             // other outcome writes an empty string, so a message from an earlier
                             // failure does not stay on the file.
-                            if (DtAutoExecutionItemStatus.Failed.Equals(targetResultAutoExecutionItemStatus) 
+                            if (DtAutoExecutionItemStatus.FileError.Equals(targetResultAutoExecutionItemStatus) 
                                 && string.IsNullOrEmpty(autoExecutionFile.ExecutionResult?.Detail) == false)
                             {
                                 fileItemWrapper.AutoExecutionStatusToolTipText = autoExecutionFile.ExecutionResult.Detail;
@@ -1919,7 +1919,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         }
                         else
                         {
-                            fileItemWrapper.AutoExecutionStatus = DtAutoExecutionItemStatus.None;
+                            fileItemWrapper.AutoExecutionStatus = DtAutoExecutionItemStatus.FileNotExecuted;
                             fileItemWrapper.AutoExecutionStatusToolTipText = string.Empty;
                         }
                     }

@@ -540,7 +540,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                 if (null == i_iconVM)
                 {
-                    i_iconVM = CDtBrowserUtility.ValidateArgument(
+                    i_iconVM = CDtBrowserUtility.ValidateArgument<CDtOutputIconViewModel>(
                         i_iconVM, "i_iconVM");
                 }
 
@@ -640,7 +640,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                 if (null == i_icons)
                 {
-                    i_icons = CDtBrowserUtility.ValidateArgument(
+                    i_icons = CDtBrowserUtility.ValidateArgument<IList<CDtOutputIconViewModel>>(
                         i_icons, "i_icons");
                 }
 
@@ -765,7 +765,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                 if (null == i_iconVM)
                 {
-                    i_iconVM = CDtBrowserUtility.ValidateArgument(
+                    i_iconVM = CDtBrowserUtility.ValidateArgument<CDtOutputIconViewModel>(
                         i_iconVM, "i_iconVM");
                 }
 

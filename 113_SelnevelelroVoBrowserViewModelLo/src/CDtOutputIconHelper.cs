@@ -68,7 +68,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             if (i_logicVM == null)
             {
                 // Reached only for a null argument; whatever ValidateArgument returns replaces it.
-                i_logicVM = CDtBrowserUtility.ValidateArgument(i_logicVM, "i_logicVM");
+                i_logicVM = CDtBrowserUtility.ValidateArgument<CDtLogicViewModel>(i_logicVM, "i_logicVM");
             }
 
             m_logicVM = i_logicVM;
@@ -572,7 +572,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         {
             if (i_iconVM == null)
             {
-                i_iconVM = CDtBrowserUtility.ValidateArgument(i_iconVM, "i_iconVM");
+                i_iconVM = CDtBrowserUtility.ValidateArgument<CDtOutputIconViewModel>(i_iconVM, "i_iconVM");
             }
 
             if (m_filePathsGetWorker != null)

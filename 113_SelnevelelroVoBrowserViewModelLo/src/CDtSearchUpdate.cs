@@ -79,7 +79,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                 if (i_logicViewModel == null)
                 {
-                    i_logicViewModel = CDtBrowserUtility.ValidateArgument(i_logicViewModel, "i_logicViewModel");
+                    i_logicViewModel = CDtBrowserUtility.ValidateArgument<CDtLogicViewModel>(i_logicViewModel, "i_logicViewModel");
                 }
 
                 CDtUIAgent searchAgent = CDtSearchManagerCommon.GetUIAgent(i_logicViewModel, m_searchManagerType);
@@ -155,17 +155,17 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                 if (i_searchAgent == null)
                 {
-                    i_searchAgent = CDtBrowserUtility.ValidateArgument(i_searchAgent, "i_searchAgent");
+                    i_searchAgent = CDtBrowserUtility.ValidateArgument<CDtUIAgent>(i_searchAgent, "i_searchAgent");
                 }
 
                 if (i_searchCond == null)
                 {
-                    i_searchCond = CDtBrowserUtility.ValidateArgument(i_searchCond, "i_searchCond");
+                    i_searchCond = CDtBrowserUtility.ValidateArgument<CDtSearchConditionData>(i_searchCond, "i_searchCond");
                 }
 
                 if (i_cabinetAddress == null)
                 {
-                    i_cabinetAddress = CDtBrowserUtility.ValidateArgument(i_cabinetAddress, "i_cabinetAddress");
+                    i_cabinetAddress = CDtBrowserUtility.ValidateArgument<string>(i_cabinetAddress, "i_cabinetAddress");
                 }
 
                 // History is recorded only for Browser agents. The easy search takes priority, and
@@ -421,7 +421,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                 if (i_logicViewModel == null)
                 {
-                    i_logicViewModel = CDtBrowserUtility.ValidateArgument(
+                    i_logicViewModel = CDtBrowserUtility.ValidateArgument<CDtLogicViewModel>(
                         i_logicViewModel, "i_logicViewModel");
                 }
 
@@ -506,7 +506,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                 if (i_logicViewModel == null)
                 {
-                    i_logicViewModel = CDtBrowserUtility.ValidateArgument(i_logicViewModel, "i_logicViewModel");
+                    i_logicViewModel = CDtBrowserUtility.ValidateArgument<CDtLogicViewModel>(i_logicViewModel, "i_logicViewModel");
                 }
 
                 // equalProp is only trusted when both lists are non-null and have the same count.

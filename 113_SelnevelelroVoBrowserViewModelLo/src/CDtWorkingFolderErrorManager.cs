@@ -7,6 +7,7 @@ using Selnevel.iW.Common.Library.Log;
 
 namespace Selnevel.elroVo.Browser.ViewModel.Logic
 {
+    using Common = Selnevel.elroVo.Browser.Common;
     /// <summary>
     /// Working Folder Error file management class.
     /// </summary>

@@ -392,7 +392,7 @@ namespace Selnevel.elroVo.Browser.Main
                                 }
                             }
                         }
-                        var args = new CDtPreviewArgs(DtPreviewRequest.PreviewEdit, DtPreviewWindow.Main)
+                        var args = new CDtPreviewArgs(DtPreviewRequest.PreviewEdit, DtPreviewWindow.MainWindow)
                         {
                             IsEditPreview = i_isEditPreview,
                             IsModified = i_isModified
@@ -992,7 +992,7 @@ namespace Selnevel.elroVo.Browser.Main
             {
                 // Any value other than Main selects the related preview window. The result is null
                 // when that window is absent or is not an IDtBrowserWindow.
-                if (DtPreviewWindow.Main.Equals(i_previewWindow))
+                if (DtPreviewWindow.MainWindow.Equals(i_previewWindow))
                 {
                     window = s_window;
                 }
@@ -1018,7 +1018,7 @@ namespace Selnevel.elroVo.Browser.Main
             // model.
             if (s_windowViewModel != null)
             {
-                if (DtPreviewWindow.Main.Equals(i_previewWindow))
+                if (DtPreviewWindow.MainWindow.Equals(i_previewWindow))
                 {
                     vm = s_windowViewModel;
                 }

@@ -2403,7 +2403,7 @@ namespace Selnevel.elroVo.Browser.Command.Application
                                         LogicViewModel,
                                         this.LogicViewModel.Agent,
                                         DtPreviewCancelType.ClearOnly,
-                                        DtPreviewWindow.Main );
+                                        DtPreviewWindow.MainWindow );
                                 }
                                 else
                                 {
@@ -2481,7 +2481,7 @@ namespace Selnevel.elroVo.Browser.Command.Application
                           propertyPreview.IsActive )
                         {
                             LogicViewModel.EditorProcessManager.
-                                IsDisplaySettingsChangedIsFirstExecution = DtPreviewWindow.Main;
+                                IsDisplaySettingsChangedIsFirstExecution = DtPreviewWindow.MainWindow;
                         }
                     }
                     else if ( doCancelFirstPreview )
@@ -2496,7 +2496,7 @@ namespace Selnevel.elroVo.Browser.Command.Application
                           propertyPreview.IsActive )
                         {
                             LogicViewModel.EditorProcessManager.
-                                IsDisplaySettingsChangedIsFirstExecution = DtPreviewWindow.Main;
+                                IsDisplaySettingsChangedIsFirstExecution = DtPreviewWindow.MainWindow;
                         }
                     }
                     else if ( doCancelSecondPreview )
@@ -2530,7 +2530,7 @@ namespace Selnevel.elroVo.Browser.Command.Application
                 else if ( doCancelFirstPreview )
                 {
                     LogicViewModel.EditorProcessManager.
-                        IsDisplaySettingsChangedIsFirstExecution = DtPreviewWindow.Main;
+                        IsDisplaySettingsChangedIsFirstExecution = DtPreviewWindow.MainWindow;
                 }
                 else if ( doCancelSecondPreview )
                 {
@@ -2552,11 +2552,11 @@ namespace Selnevel.elroVo.Browser.Command.Application
                     new List<DtPreviewWindow>();
                 if ( doCancelFirstPreview )
                 {
-                    winList.Add( DtPreviewWindow.Main );
+                    winList.Add( DtPreviewWindow.MainWindow );
                 }
                 if ( doCancelSecondPreview )
                 {
-                    if ( DtPreviewWindow.Main.Equals(
+                    if ( DtPreviewWindow.MainWindow.Equals(
                         LogicViewModel.EditorProcessManager.
                         IsDisplaySettingsChangedIsFirstExecution ) )
                     {

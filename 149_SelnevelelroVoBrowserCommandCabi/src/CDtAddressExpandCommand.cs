@@ -969,7 +969,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // cancels it only when the cabinet cannot download previews.
                 if ((workingFolderItemWrapper != null) || (!previewDownload))
                 {
-                    CDtPreviewCommon.CancelPreview(this.LogicViewModel, this.LogicViewModel.Agent, DtPreviewCancelType.ContentChanged, DtPreviewWindow.Main);
+                    CDtPreviewCommon.CancelPreview(this.LogicViewModel, this.LogicViewModel.Agent, DtPreviewCancelType.ContentChanged, DtPreviewWindow.MainWindow);
                 }
 
                 // プロパティビュー情報を更新する
@@ -1198,7 +1198,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (this.CommandParameter != null && this.CommandParameter.Id != DtCommandId.ShowContentCopyHistoryWindow
                     && !CDtPreviewCommon.CanPreviewDownload(this.Cabinet))
                 {
-                    CDtPreviewCommon.CancelPreview(this.LogicViewModel, this.LogicViewModel.Agent, DtPreviewCancelType.ContentChanged, DtPreviewWindow.Main);
+                    CDtPreviewCommon.CancelPreview(this.LogicViewModel, this.LogicViewModel.Agent, DtPreviewCancelType.ContentChanged, DtPreviewWindow.MainWindow);
                 }
 
                 // プロパティビュー情報を更新する

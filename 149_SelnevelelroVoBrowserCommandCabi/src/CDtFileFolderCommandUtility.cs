@@ -667,7 +667,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             else
             {
                 // プレビューをキャンセルする。
-                WaitForCancelPreview(i_logicViewModel, DtPreviewCancelType.CircularTransmission, DtPreviewWindow.Main);
+                WaitForCancelPreview(i_logicViewModel, DtPreviewCancelType.CircularTransmission, DtPreviewWindow.MainWindow);
             }
 
             CDtFileDeleteToRecycleCommand deleteCommand = getFileDeleteToRecycleCommand(
@@ -1271,7 +1271,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 // メインプレビューファイルパス取得
                 string previewFilePath = string.Empty;
-                IDtViewItemInfo mainPreviewItem = i_logicViewModel.Agent.PreviewHelper.GetPreviewItem(DtPreviewWindow.Main, true);
+                IDtViewItemInfo mainPreviewItem = i_logicViewModel.Agent.PreviewHelper.GetPreviewItem(DtPreviewWindow.MainWindow, true);
                 if (mainPreviewItem != null)
                 {
                     previewFilePath = mainPreviewItem.Address;
@@ -1283,7 +1283,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
 
                     bPreviewCancel = true;
-                    cancelTarget = DtPreviewWindow.Main;
+                    cancelTarget = DtPreviewWindow.MainWindow;
                     break;
                 }
 

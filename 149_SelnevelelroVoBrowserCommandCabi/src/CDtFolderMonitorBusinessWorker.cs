@@ -142,9 +142,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet {
                     // An item that is already a monitor setting folder is changed; any other item
                     // gets a new monitor.
                     if (isMonitorTargetChanged) {
-                        monitorSettingType = DtFolderMonitorExecutorSettingType.ChangeMonitor;
+                        monitorSettingType = DtFolderMonitorExecutorSettingType.Mod;
                     } else {
-                        monitorSettingType = DtFolderMonitorExecutorSettingType.NewMonitor;
+                        monitorSettingType = DtFolderMonitorExecutorSettingType.Add;
                     }
 
                     m_folderMonitorSetting

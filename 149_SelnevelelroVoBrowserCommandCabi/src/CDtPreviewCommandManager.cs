@@ -355,7 +355,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             else if (DtBrowserType.Search.Equals(agent.Browser.Type))
                             {
                                 //検索結果ブラウザが起動元のプレビューダウンロードコマンドをランSPに追加する
-                                this.m_previewDownloadFileCommandForSearchWindow = CDtCabinetCommandUtility.PushPreviewDownloadCommand(this.LogicViewModel, i_commandParameter, DtPreviewWindow.Search);
+                                this.m_previewDownloadFileCommandForSearchWindow = CDtCabinetCommandUtility.PushPreviewDownloadCommand(this.LogicViewModel, i_commandParameter, DtPreviewWindow.SearchWindow);
 
                                 if (this.m_previewDownloadFileCommandForSearchWindow != null)
                                 {
@@ -837,7 +837,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     case DtPreviewWindow.ContentsBrowserPreview:
                         browserType = DtBrowserType.ContentsBrowser;
                         break;
-                    case DtPreviewWindow.Search:
+                    case DtPreviewWindow.SearchWindow:
                         browserType = DtBrowserType.Search;
                         break;
                 }
@@ -999,7 +999,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 case DtPreviewWindow.ContentsBrowserPreview:
                     browserType = DtBrowserType.ContentsBrowser;
                     break;
-                case DtPreviewWindow.Search:
+                case DtPreviewWindow.SearchWindow:
                     browserType = DtBrowserType.Search;
                     break;
             }
@@ -1368,16 +1368,16 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         {
                             // The search window's own preview status is read from the search
                             // agent.
-                            DtPreviewItemStatus searchStatus = searchViewModel.PreviewHelper.StatusManager.GetPreviewItemStatus(searchViewModel, DtPreviewWindow.Search);
+                            DtPreviewItemStatus searchStatus = searchViewModel.PreviewHelper.StatusManager.GetPreviewItemStatus(searchViewModel, DtPreviewWindow.SearchWindow);
                             if (DtPreviewItemStatus.Preparation.Equals(searchStatus))
                             {
                                 //プレビュー外部プロセスの終了
-                                CDtPreviewCommon.CancelPreview(i_logicViewModel, searchViewModel, DtPreviewCancelType.CloseExternalProcess, DtPreviewWindow.Search);
+                                CDtPreviewCommon.CancelPreview(i_logicViewModel, searchViewModel, DtPreviewCancelType.CloseExternalProcess, DtPreviewWindow.SearchWindow);
                             }
                         }
                     }
                 }
-                else if (DtPreviewWindow.Search.Equals(i_previewWindow))
+                else if (DtPreviewWindow.SearchWindow.Equals(i_previewWindow))
                 {
                     if (DtDisplayMessageType.ItemsNotEnoughMemory.Equals(i_displayType))
                     {

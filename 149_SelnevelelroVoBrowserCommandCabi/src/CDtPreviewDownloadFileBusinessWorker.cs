@@ -265,7 +265,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         // Searchウィンドウのプレビューの場合、
                         // cabinetの更新日時をチェックした後にキャッシュを取得する必要がある為、
                         // cabinetのgetDocumentCacheの流れに合わせる
-                        if (PreviewWindowType.Equals(DtPreviewWindow.Search))
+                        if (PreviewWindowType.Equals(DtPreviewWindow.SearchWindow))
                         {
                             path = getFilePathForSearchWindow(viewItemInfo, cabinet);
                         }

@@ -242,9 +242,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     DtPreviewWindow type = DtPreviewWindow.None;
                     if (DtPreviewWindow.Browser.Equals(m_previewWindowType))
                     {
-                        type = DtPreviewWindow.Search;
+                        type = DtPreviewWindow.SearchWindow;
                     }
-                    else if (DtPreviewWindow.Search.Equals(m_previewWindowType))
+                    else if (DtPreviewWindow.SearchWindow.Equals(m_previewWindowType))
                     {
                         type = DtPreviewWindow.Browser;
                     }

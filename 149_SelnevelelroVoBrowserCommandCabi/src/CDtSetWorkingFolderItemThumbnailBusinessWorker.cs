@@ -138,7 +138,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // never be reached.
                 CDtDefines.Logger.LogErrorException(e);
                 result.Result = DtResultType.ERROR;
-                result.ErrorType = DtResultErrorType.SYSTEM_ERROR;
+                result.ErrorType = DtResultErrorType.SystemError;
             }
             catch (OutOfMemoryException e)
             {

@@ -93,7 +93,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 foreach (IDtViewItemInfo item in viewitem)
                 {
                     //またPreview表示遅延の対応が入ることで、item.FileLeafNameが異なったら実行不可に考える。
-                    IDtViewItemInfo pitem = LogicViewModel.Agent.PreviewHelper.GetPreviewItem(DtPreviewWindow.Main, true);
+                    IDtViewItemInfo pitem = LogicViewModel.Agent.PreviewHelper.GetPreviewItem(DtPreviewWindow.MainWindow, true);
                     // The preview item is fetched before the null checks. Either a null selection
                     // or a missing preview blocks the command.
                     if (item == null)

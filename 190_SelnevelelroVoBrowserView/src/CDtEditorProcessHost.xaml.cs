@@ -128,7 +128,7 @@ namespace Selnevel.elroVo.Browser.View
             // resizeWindow always moves the hosted windows.
             this.EditorProcessWindowWidth = -1;
             this.EditorProcessWindowHeigh = -1;
-            this.WindowKind = DtPreviewWindow.Main;
+            this.WindowKind = DtPreviewWindow.MainWindow;
             Panel panel = getPreviewPanel();
             // Fill docking makes the panel follow the host size. Its SizeChanged event is what
             // drives resizing of the editor windows.
@@ -319,7 +319,7 @@ namespace Selnevel.elroVo.Browser.View
 
                 // 初回のみ「メイン」ウィンドウをアクティブにする
                 if (this.EditorProcessManager.IsFirstExecution
-                    && this.WindowKind == DtPreviewWindow.Main)
+                    && this.WindowKind == DtPreviewWindow.MainWindow)
                 {
                     Window mainWindow = Window.GetWindow(this);
                     if (mainWindow != null)
@@ -339,7 +339,7 @@ namespace Selnevel.elroVo.Browser.View
 
                 // 初回のみ「検索」ウィンドウをアクティブにする
                 if (this.EditorProcessManager.IsFirstExecutionForSearchWindow
-                    && this.WindowKind == DtPreviewWindow.Search)
+                    && this.WindowKind == DtPreviewWindow.SearchWindow)
                 {
                     Window searchWindow = Window.GetWindow(this);
                     if (searchWindow != null)
@@ -377,11 +377,11 @@ namespace Selnevel.elroVo.Browser.View
             // delegate is registered, and kinds other than Main and Search are never registered.
             if (this.EditorProcessManager != null)
             {
-                if (this.WindowKind == DtPreviewWindow.Main)
+                if (this.WindowKind == DtPreviewWindow.MainWindow)
                 {
                     this.EditorProcessManager.InitializeMainWindowDelegate = this.initializeWindowSize;
                 }
-                else if (this.WindowKind == DtPreviewWindow.Search)
+                else if (this.WindowKind == DtPreviewWindow.SearchWindow)
                 {
                     this.EditorProcessManager.InitializeSearchWindowDelegate = this.initializeWindowSize;
                 }

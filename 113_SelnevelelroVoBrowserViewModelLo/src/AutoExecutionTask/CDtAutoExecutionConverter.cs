@@ -28,7 +28,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic.AutoExecutionTask
         public static DtAutoExecutionItemStatus ConvertToDtAutoExecutionItemStatus(DtAutoExecutionTaskStatus taskStatus)
         {
             // None is also returned for any status value not listed in the switch.
-            DtAutoExecutionItemStatus result = DtAutoExecutionItemStatus.None;
+            DtAutoExecutionItemStatus result = DtAutoExecutionItemStatus.FileNotExecuted;
             switch (taskStatus)
             {
                 case DtAutoExecutionTaskStatus.Waiting:
@@ -38,14 +38,14 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic.AutoExecutionTask
                     result = DtAutoExecutionItemStatus.Processing;
                     break;
                 case DtAutoExecutionTaskStatus.Error:
-                    result = DtAutoExecutionItemStatus.Error;
+                    result = DtAutoExecutionItemStatus.FileError;
                     break;
                 case DtAutoExecutionTaskStatus.Completed:
-                    result = DtAutoExecutionItemStatus.Completed;
+                    result = DtAutoExecutionItemStatus.FileCompleted;
                     break;
                 case DtAutoExecutionTaskStatus.None:
                 default:
-                    result = DtAutoExecutionItemStatus.None;
+                    result = DtAutoExecutionItemStatus.FileNotExecuted;
                     break;
             }
             return result;
