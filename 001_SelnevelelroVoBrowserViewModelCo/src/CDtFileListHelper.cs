@@ -258,7 +258,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
                 if (io_resultData == null)
                 {
                     CDtDefines.Logger.LogError("io_resultData is null");
-                    io_resultData = new CDtResultData(DtResultType.ErrorOther);
+                    io_resultData = new CDtResultData(DtResultType.Error);
                     return;
                 }
 
@@ -267,9 +267,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
                     CDtDefines.Logger.LogError("i_insertItems is null");
                     // An error already recorded in the result is kept; ErrorOther only replaces
                     // Successful.
-                    if (io_resultData.Result == DtResultType.Successful)
+                    if (io_resultData.Result == DtResultType.Success)
                     {
-                        io_resultData.Result = DtResultType.ErrorOther;
+                        io_resultData.Result = DtResultType.Error;
                     }
 
                     return;
@@ -278,9 +278,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
                 if (i_viewItemInfoList == null)
                 {
                     CDtDefines.Logger.LogError("i_viewItemInfoList is null");
-                    if (io_resultData.Result == DtResultType.Successful)
+                    if (io_resultData.Result == DtResultType.Success)
                     {
-                        io_resultData.Result = DtResultType.ErrorOther;
+                        io_resultData.Result = DtResultType.Error;
                     }
 
                     return;

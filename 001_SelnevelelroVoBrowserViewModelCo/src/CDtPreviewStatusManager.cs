@@ -164,7 +164,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
                             {
                                 // GetRelatedViewModel may return null, so the pulse is skipped
                                 // when there is no search window.
-                                IDtBrowserViewModel l_searchViewModel = i_windowVM.GetRelatedViewModel(DtBrowserType.SEARCH);
+                                IDtBrowserViewModel l_searchViewModel = i_windowVM.GetRelatedViewModel(DtBrowserType.Search);
                                 if (l_searchViewModel != null)
                                 {
                                     l_searchViewModel.Status.PreviewItem.PushPreviewCommand = true;
@@ -189,7 +189,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
                             if (isPushPreviewCommand(i_previewWindow, i_itemStatus))
                             {
                                 // Mainウィンドウへプレビュー起動指示出し
-                                IDtBrowserViewModel l_mainViewModel = i_windowVM.GetRelatedViewModel(DtBrowserType.MAIN);
+                                IDtBrowserViewModel l_mainViewModel = i_windowVM.GetRelatedViewModel(DtBrowserType.MainBrowser);
                                 if (l_mainViewModel != null)
                                 {
                                     l_mainViewModel.Status.PreviewItem.PushPreviewCommand = true;
@@ -525,24 +525,24 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
             }
             if (DtPreviewWindow.MainWindow.Equals(i_previewWindow))
             {
-                if (i_windowVM.Type == DtBrowserType.MAIN)
+                if (i_windowVM.Type == DtBrowserType.MainBrowser)
                 {
                     return i_windowVM;
                 }
                 else
                 {
-                    return i_windowVM.GetRelatedViewModel(DtBrowserType.MAIN);
+                    return i_windowVM.GetRelatedViewModel(DtBrowserType.MainBrowser);
                 }
             }
             else if (DtPreviewWindow.SearchWindow.Equals(i_previewWindow))
             {
-                if (i_windowVM.Type == DtBrowserType.SEARCH)
+                if (i_windowVM.Type == DtBrowserType.Search)
                 {
                     return i_windowVM;
                 }
                 else
                 {
-                    return i_windowVM.GetRelatedViewModel(DtBrowserType.SEARCH);
+                    return i_windowVM.GetRelatedViewModel(DtBrowserType.Search);
                 }
             }
             else

@@ -97,7 +97,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
 
 
                     // Search WindowにMessageを送信して、Plugin item側のPropertyPaneDataに値をセットする。
-                    if (m_browserViewModel.Type == DtBrowserType.MAIN)
+                    if (m_browserViewModel.Type == DtBrowserType.MainBrowser)
                     {
                         CDtPropertyArgs l_propArgs = new CDtPropertyArgs(DtPropertyRequestType.PROPERTY_UPDATE);
                         l_propArgs.PropertyId = l_item.Item;

@@ -81,9 +81,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
                     IDtBrowserViewModel l_cabinetViewMode = i_browserViewModel;
                     // Navigation root nodes are always read from the Collapsed browser. Any other
                     // browser type looks up its related Collapsed view model.
-                    if (!DtBrowserType.Collapsed.Equals(i_browserViewModel.Type))
+                    if (!DtBrowserType.MainBrowser.Equals(i_browserViewModel.Type))
                     {
-                        l_cabinetViewMode = i_browserViewModel.GetRelatedViewModel(DtBrowserType.Collapsed);
+                        l_cabinetViewMode = i_browserViewModel.GetRelatedViewModel(DtBrowserType.MainBrowser);
                     }
                     // Single throws unless exactly one navigation tab has the Navigation id.
                     foreach (var l_rootNode in (l_cabinetViewMode.Status.NavigationTabs.Single(x => x.Id.Equals(DtTabId.Navigation)) as CDtNavigationTreeData).RootNodes)

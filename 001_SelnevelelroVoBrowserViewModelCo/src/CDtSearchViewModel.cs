@@ -691,7 +691,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
         {
             // The Integration browser gets a single placeholder property with a localized name.
             // The Count check stops a repeat call from adding a second one.
-            if (ItemProperties.Count == 0 && i_browserType == DtBrowserType.Integration)
+            if (ItemProperties.Count == 0 && i_browserType == DtBrowserType.Search)
             {
                 CDtItemProperty data = new CDtItemProperty();
                 data.DisplayName = CDtBrowserLocalizeData.Instance.GetProperty("GL_SEA_0002_0015");

@@ -119,7 +119,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
             // - 状態がコネクトされていない
             // - 共有キャビネットの更新は行わない(ColumnConfigはローカライズ別アセンブリに存在するため共有ライブラリからは参照できない)
             if (i_browserViewModel != null
-                && i_browserViewModel.Type == DtBrowserType.Viewer
+                && i_browserViewModel.Type == DtBrowserType.MainBrowser
                 && i_targetTreeItemVM.IsSelected)
             {
                 if ((i_browserViewModel.Status.FileListData.ColumnConfig == null)

@@ -459,7 +459,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
                         if (window.Equals(i_mainWindow) == false)
                         {
                             IDtBrowserViewModel viewModel = window.DataContext as IDtBrowserViewModel;
-                            if (viewModel != null && viewModel.Type != DtBrowserType.VirtualFolder)
+                            if (viewModel != null && viewModel.Type != DtBrowserType.Search)
                             {
                                 viewModel = null;
                             }
@@ -517,7 +517,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
         {
             // Only Folder browsers drop the window here. After that, every dispatch call through
             // this agent becomes a no-op.
-            if (m_browser != null && m_browser.Type == DtBrowserType.Folder)
+            if (m_browser != null && m_browser.Type == DtBrowserType.MainBrowser)
             {
                 m_ownerWindow = null;
             }

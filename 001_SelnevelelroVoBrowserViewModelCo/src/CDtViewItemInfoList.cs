@@ -1077,10 +1077,10 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
 			if (null != io_resultData)
 			{
 				// io_resultDataのResultTypeがDefaultの場合のみ処理を行う
-				if (((int)DtResultType.Default).Equals((int)io_resultData.Result) && string.IsNullOrEmpty(io_resultData.ErrorMessage))
+				if (((int)DtResultType.Success).Equals((int)io_resultData.Result) && string.IsNullOrEmpty(io_resultData.ErrorMessage))
 				{
 					// io_resultDataのResultのResultErrorTypeがDefault(0)の場合のみ処理を行う(ここまで初期値が継続していたら)
-					if (((int)DtResultErrorType.Default).Equals((int)io_resultData.ErrorType))
+					if (((int)DtResultErrorType.None).Equals((int)io_resultData.ErrorType))
 					{
 						// The checks above let only the first overflow set the message. Once
 						// Result, ErrorType or ErrorMessage has moved off its initial value, later

@@ -31,7 +31,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor
                 if (result?.ResultData !=  null)
                 {
                     // 0byteの場合はメッセージを表示
-                    if (result.ResultData.Result == DtResultType.NG_NULL_ASSET)
+                    if (result.ResultData.Result == DtResultType.Failure)
                     {
                         CDtMessageBox.ShowMessageBox(transparencyTempWindow.Window, result.ResultData);
 
@@ -43,7 +43,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor
                         // いるためファイルを削除できない。
                         result.DownloadFilePath = string.Empty;
                     }
-                    else if (result.ResultData.Result == DtResultType.CANCEL)
+                    else if (result.ResultData.Result == DtResultType.Cancel)
                     {
                         // DMS常駐プロセスがDMSファイルをキャッシュした時にダウンロード処理に失敗した場合は
                         // 関数の最後でDMSファイルのTempDirを削除することで.NETからDMSファイルが使用できる

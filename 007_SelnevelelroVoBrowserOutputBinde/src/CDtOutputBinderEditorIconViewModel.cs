@@ -142,7 +142,7 @@ namespace Selnevel.elroVo.Browser.Output.BinderEditor {
 						CDtResultData t_result = this.m_logicVM.OutputBarManager.IconHelper.ApplicationResult;
 
 						// 例外発生してるかの確認
-						if (( t_result != null ) && ( t_result.Result == DtResultType.ExecuteFailedApp )) {
+						if (( t_result != null ) && ( t_result.Result == DtResultType.Failure )) {
 							if (t_result.DetailData is CIwException) {
 								CIwException t_innerException = t_result.DetailData as CIwException;
 								// 内部例外のエラーコードを取得
@@ -222,7 +222,7 @@ namespace Selnevel.elroVo.Browser.Output.BinderEditor {
 				} finally {
 					// Runs even when the wait threw. An exception thrown here then replaces the
 					// one being rethrown.
-					if ((this.m_logicVM.OutputBarManager.IconHelper.SelectedFilePathsGetResult != null) && (this.m_logicVM.OutputBarManager.IconHelper.SelectedFilePathsGetResult.Result == DtResultType.ExecuteFailedApp)) {
+					if ((this.m_logicVM.OutputBarManager.IconHelper.SelectedFilePathsGetResult != null) && (this.m_logicVM.OutputBarManager.IconHelper.SelectedFilePathsGetResult.Result == DtResultType.Failure)) {
 						throwFileGetFailedException( this.m_logicVM.OutputBarManager.IconHelper.SelectedFilePathsGetResult );
 					}
 				}
@@ -254,7 +254,7 @@ namespace Selnevel.elroVo.Browser.Output.BinderEditor {
 							if (i_binderItems[0].IsSearchResult) {
 								// For search results the initial directory is the parent node of
 								// the search-result view, not of the current browser view.
-								t_lastChooseFolderPath = this.m_logicVM.Agent.Browser.GetRelatedViewModel( DtBrowserType.SearchResult ).Status.FileListData.ParentNode.ViewItem.Address;
+								t_lastChooseFolderPath = this.m_logicVM.Agent.Browser.GetRelatedViewModel( DtBrowserType.Search ).Status.FileListData.ParentNode.ViewItem.Address;
 								t_helper.SelectedLibraryDirectoryForFile = t_lastChooseFolderPath;
 								t_helper.SelectedLibraryDirectoryForFolder = t_lastChooseFolderPath;
 								t_sortResult = t_helper.SortImportData( t_selectedDocItems, this.m_logicVM.Agent.OwnerWindow, new CDtBinderImportChecker(), true, t_dtbCacheFolder );

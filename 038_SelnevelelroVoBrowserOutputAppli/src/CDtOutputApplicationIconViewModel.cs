@@ -298,7 +298,7 @@ namespace Selnevel.elroVo.Browser.Output.Application
 
 
                     var t_applicationResult = this.m_logicVM.OutputBarManager.IconHelper.ApplicationResult;
-                    if (t_applicationResult != null && t_applicationResult.Result == DtResultType.Fail)
+                    if (t_applicationResult != null && t_applicationResult.Result == DtResultType.Failure)
                     {
                         //カスタムAPの場合Detailに入れて、exceptionでthrowする
                         if (t_applicationResult.DetailData is CIwException)

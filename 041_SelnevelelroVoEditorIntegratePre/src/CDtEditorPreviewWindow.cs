@@ -369,7 +369,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
     public CDtIpcResultData ShowPreview(CDtShowPreviewData i_showPreviewData)
     {
       CDtIpcResultData result = new CDtIpcResultData();
-      result.Result = DtResultType.Unsuccessful;
+      result.Result = DtResultType.Failure;
       try
       {
         CDtDefines.Logger.LogFunctionStart(
@@ -419,7 +419,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
       catch (Exception exception)
       {
         CDtDefines.Logger.LogErrorException(exception);
-        result.Result = DtResultType.Unsuccessful;
+        result.Result = DtResultType.Failure;
         result.InnerException = exception;
         return result;
       }
@@ -842,7 +842,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
         // 外づつみ用のIPC出力結果OKでファイルパス情報がある場合のみ、生成したファイルパスを返却する
         // 無い場合はファイル名、ファイル数に影響が出ないように現状即時返却する
         // 今回は、１ファイルのみのIPC出力なので、作成できたファイルが１ファイルの可能性を考慮し１ファイルで処理する
-        if (m_outerDropResult != null && m_outerDropResult.Result == DtResultType.Successful)
+        if (m_outerDropResult != null && m_outerDropResult.Result == DtResultType.Success)
         {
           // Exactly one entry is returned, and only after a Successful export whose file is on
           // disk; otherwise the receiver gets null.
@@ -929,7 +929,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
                   CDtIpcResultData cpCheck = CDtBrowserProcessManager.CheckCacheDateTime(PreviewData.LibraryFilePath);
                   // When the cache time check fails, MG_FLV_0248 is shown and no export is done.
                   // m_outerDropResult then stays null, so no file is offered to the drop target.
-                  if (cpCheck.Result == DtResultType.Unsuccessful)
+                  if (cpCheck.Result == DtResultType.Failure)
                   {
                     // [%1] ブラウザ装置からプレビュー表示を行ってください。
                     string errMsg = "MG_FLV_0248";
@@ -972,7 +972,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
                         m_exportTempFolderPath,       // 出力パス
                         dropFileName);                // 出力ファイル名
 
-                    if (m_outerDropResult.Result == DtResultType.Successful)
+                    if (m_outerDropResult.Result == DtResultType.Success)
                     {
                       // 出力されたファイルのパスを一時ファイルパスとして保持する
                       if (useDataObjectEx == true)
@@ -1014,7 +1014,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
                       }
                     }
                     // 切出し(編集反映)で任意指定出力できない場合、エラーダイアログを表示する。
-                    else if (m_outerDropResult.Result == DtResultType.Unsuccessful)
+                    else if (m_outerDropResult.Result == DtResultType.Failure)
                     {
                       // MG_PRV_0002 and code "011" are used only when the result supplies no
                       // message ID or code of its own.

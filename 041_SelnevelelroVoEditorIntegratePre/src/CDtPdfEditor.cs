@@ -102,7 +102,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
                     wrapper = this.getWrapper(i_cacheFilePath, dividedFilePath1, i_libraryFilePath, true, DtPreviewWindow.ThumbnailViewer );
                     if (wrapper == null)
                     {
-                        resultData.Result = DtResultType.Negative;
+                        resultData.Result = DtResultType.Failure;
                         resultData.ErrorType = DtResultErrorType.Retry;
                         resultData.ErrorMessageID = "MG_FLV_0121";
                         resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("001");
@@ -111,14 +111,14 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
                     }
 
                     // A null OpenState lets the document through. Otherwise its authority state
-                    // must include InputPassword, or the operation is refused as an Exclusion
+                    // must include InputPassword, or the operation is refused as an Error
                     // rather than a Retry.
                     if (wrapper.OpenState != null)
                     {
                         if (!wrapper.OpenState.AuthorityState.HasFlag(DtAuthorityState.InputPassword))
                         {
-                            resultData.Result = DtResultType.Negative;
-                            resultData.ErrorType = DtResultErrorType.Exclusion;
+                            resultData.Result = DtResultType.Failure;
+                            resultData.ErrorType = DtResultErrorType.Error;
                             resultData.ErrorMessageID = "MG_FLV_0368";
                             resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("651");
                             resultData.InnerException = null;
@@ -149,11 +149,11 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
                     // SaveAs has not run at this point.
                     if (wrapper.IsPdfCertifiedDocument())
                     {
-                        resultData.Result = DtResultType.Negative;
+                        resultData.Result = DtResultType.Failure;
 
                         resultData.ErrorMessageID = "MG_PRV_0008";
                         resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("561");
-                        resultData.ErrorType = DtResultErrorType.Exclusion;
+                        resultData.ErrorType = DtResultErrorType.Error;
                         return resultData;
                     }
 
@@ -209,7 +209,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
                     // failed open.
                     if (wrapper == null || wrapper.DocumentUsageMode != DtDocumentUsageMode.Separate || !wrapper.IsOpen)
                     {
-                        resultData.Result = DtResultType.Negative;
+                        resultData.Result = DtResultType.Failure;
                         resultData.ErrorType = DtResultErrorType.Retry;
                         resultData.ErrorMessageID = "MG_FLV_0121";
                         resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("002");
@@ -237,11 +237,11 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 
                     if (wrapper.IsPdfCertifiedDocument())
                     {
-                        resultData.Result = DtResultType.Negative;
+                        resultData.Result = DtResultType.Failure;
 
                         resultData.ErrorMessageID = "MG_PRV_0008";
                         resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("571");
-                        resultData.ErrorType = DtResultErrorType.Exclusion;
+                        resultData.ErrorType = DtResultErrorType.Error;
                         return resultData;
                     }
 
@@ -274,7 +274,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
                 // exception type also logs ErrorCode on a line of its own.
                 CDtDefines.Logger.LogError("ErrorCode:{0} at {1}", wex.ErrorCode, _methodName);
                 CDtDefines.Logger.LogErrorException(wex);
-                resultData.Result = DtResultType.Negative;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorType = DtResultErrorType.Retry;
                 resultData.ErrorMessageID = "MG_FLV_0121";
                 resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty(wex._ReturnCode);
@@ -282,7 +282,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             catch (ThreadManaged.CIwAPIException tex)
             {
                 CDtDefines.Logger.LogErrorException(tex);
-                resultData.Result = DtResultType.Negative;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorType = DtResultErrorType.Retry;
                 resultData.ErrorMessageID = "MG_FLV_0121";
                 resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty(tex._ReturnCode);
@@ -292,7 +292,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
                 // getDividedFilePath raises this through GetFullPath when the built name is too
                 // long. The exception is kept as InnerException.
                 CDtDefines.Logger.LogErrorException(pex);
-                resultData.Result = DtResultType.Negative;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorType = DtResultErrorType.Retry;
                 resultData.ErrorMessageID = "MG_FLV_0093";
                 resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("011");
@@ -301,7 +301,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             catch (Exception ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.Negative;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorType = DtResultErrorType.Retry;
                 resultData.ErrorMessageID = "MG_FLV_0121";
                 resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("021");
@@ -333,7 +333,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
                 getPageInfomationWrapper = this.getWrapper(i_cacheFilePath, i_cacheFilePath, i_libraryFilePath, true, DtPreviewWindow.ThumbnailViewer);
                 if (getPageInfomationWrapper == null)
                 {
-                    resultData.Result = DtResultType.Negative;
+                    resultData.Result = DtResultType.Failure;
                     resultData.ErrorType = DtResultErrorType.Retry;
                     resultData.ErrorMessageID = "MG_FLV_0193";
                     resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("041");
@@ -345,8 +345,8 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
                 {
                     if (!getPageInfomationWrapper.OpenState.AuthorityState.HasFlag(DtAuthorityState.InputPassword))
                     {
-                        resultData.Result = DtResultType.Negative;
-                        resultData.ErrorType = DtResultErrorType.Exclusion;
+                        resultData.Result = DtResultType.Failure;
+                        resultData.ErrorType = DtResultErrorType.Error;
                         resultData.ErrorMessageID = "MG_FLV_0368";
                         resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("661");
                         resultData.InnerException = null;
@@ -374,11 +374,11 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 
                 if (getPageInfomationWrapper.IsPdfCertifiedDocument())
                 {
-                    resultData.Result = DtResultType.Negative;
+                    resultData.Result = DtResultType.Failure;
 
                     resultData.ErrorMessageID = "MG_PRV_0008";
                     resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("581");
-                    resultData.ErrorType = DtResultErrorType.Exclusion;
+                    resultData.ErrorType = DtResultErrorType.Error;
                     return resultData;
                 }
 
@@ -436,7 +436,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             {
                 CDtDefines.Logger.LogError("ErrorCode:{0} at {1}", wex.ErrorCode, _methodName);
                 CDtDefines.Logger.LogErrorException(wex);
-                resultData.Result = DtResultType.Negative;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorType = DtResultErrorType.Retry;
                 resultData.ErrorMessageID = "MG_FLV_0193";
                 resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty(wex._ReturnCode);
@@ -444,7 +444,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             catch (ThreadManaged.CIwAPIException tex)
             {
                 CDtDefines.Logger.LogErrorException(tex);
-                resultData.Result = DtResultType.Negative;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorType = DtResultErrorType.Retry;
                 resultData.ErrorMessageID = "MG_FLV_0193";
                 resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty(tex._ReturnCode);
@@ -452,7 +452,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             catch (PathTooLongException pex)
             {
                 CDtDefines.Logger.LogErrorException(pex);
-                resultData.Result = DtResultType.Negative;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorType = DtResultErrorType.Retry;
                 resultData.ErrorMessageID = "MG_FLV_0093";
                 resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("051");
@@ -461,7 +461,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             catch (Exception ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.Negative;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorType = DtResultErrorType.Retry;
                 resultData.ErrorMessageID = "MG_FLV_0193";
                 resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("061");
@@ -507,7 +507,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
                 copyWrapper = this.getWrapper(i_cacheFilePath, i_cacheFilePath, i_libraryFilePath, false, DtPreviewWindow.ThumbnailViewer);
                 if (copyWrapper == null)
                 {
-                    resultData.Result = DtResultType.Negative;
+                    resultData.Result = DtResultType.Failure;
                     resultData.ErrorType = DtResultErrorType.Retry;
                     resultData.ErrorMessageID = "MG_FLV_0195";
                     resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("081");
@@ -519,8 +519,8 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
                 {
                     if (!copyWrapper.OpenState.AuthorityState.HasFlag(DtAuthorityState.InputPassword))
                     {
-                        resultData.Result = DtResultType.Negative;
-                        resultData.ErrorType = DtResultErrorType.Exclusion;
+                        resultData.Result = DtResultType.Failure;
+                        resultData.ErrorType = DtResultErrorType.Error;
                         resultData.ErrorMessageID = "MG_FLV_0368";
                         resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("671");
                         resultData.InnerException = null;
@@ -577,7 +577,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             {
                 CDtDefines.Logger.LogError("ErrorCode:{0} at {1}", wex.ErrorCode, _methodName);
                 CDtDefines.Logger.LogErrorException(wex);
-                resultData.Result = DtResultType.Negative;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorType = DtResultErrorType.Retry;
                 resultData.ErrorMessageID = "MG_FLV_0195";
                 resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty(wex._ReturnCode);
@@ -585,7 +585,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             catch (ThreadManaged.CIwAPIException tex)
             {
                 CDtDefines.Logger.LogErrorException(tex);
-                resultData.Result = DtResultType.Negative;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorType = DtResultErrorType.Retry;
                 resultData.ErrorMessageID = "MG_FLV_0195";
                 resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty(tex._ReturnCode);
@@ -593,7 +593,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             catch (PathTooLongException pex)
             {
                 CDtDefines.Logger.LogErrorException(pex);
-                resultData.Result = DtResultType.Negative;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorType = DtResultErrorType.Retry;
                 resultData.ErrorMessageID = "MG_FLV_0093";
                 resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("091");
@@ -602,7 +602,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             catch (Exception ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.Negative;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorType = DtResultErrorType.Retry;
                 resultData.ErrorMessageID = "MG_FLV_0195";
                 resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("101");
@@ -671,7 +671,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 
                     if (deleteWrapper == null)
                     {
-                        resultData.Result = DtResultType.Negative;
+                        resultData.Result = DtResultType.Failure;
                         resultData.ErrorType = DtResultErrorType.Retry;
                         resultData.ErrorMessageID = "MG_PRV_0001";
                         resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("471");
@@ -683,8 +683,8 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
                     {
                         if (!deleteWrapper.OpenState.AuthorityState.HasFlag(DtAuthorityState.InputPassword))
                         {
-                            resultData.Result = DtResultType.Negative;
-                            resultData.ErrorType = DtResultErrorType.Exclusion;
+                            resultData.Result = DtResultType.Failure;
+                            resultData.ErrorType = DtResultErrorType.Error;
                             resultData.ErrorMessageID = "MG_FLV_0368";
                             resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("681");
                             resultData.InnerException = null;
@@ -710,7 +710,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
                     // allowed. The count comes from the list length, not from distinct pages.
                     if (!(editingInformation.EditingPage < editingInformation.SourceTotalPage))
                     {
-                        resultData.Result = DtResultType.Negative;
+                        resultData.Result = DtResultType.Failure;
                         resultData.ErrorType = DtResultErrorType.Retry;
                         resultData.ErrorMessageID = "MG_FLV_0267";
                         resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("521");
@@ -750,7 +750,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             {
                 CDtDefines.Logger.LogError("ErrorCode:{0} at {1}", wex.ErrorCode, _methodName);
                 CDtDefines.Logger.LogErrorException(wex);
-                resultData.Result = DtResultType.Negative;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorType = DtResultErrorType.Retry;
                 if (isEditMode)
                 {
@@ -765,7 +765,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             catch (ThreadManaged.CIwAPIException tex)
             {
                 CDtDefines.Logger.LogErrorException(tex);
-                resultData.Result = DtResultType.Negative;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorType = DtResultErrorType.Retry;
                 if (isEditMode)
                 {
@@ -780,7 +780,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             catch (PathTooLongException pex)
             {
                 CDtDefines.Logger.LogErrorException(pex);
-                resultData.Result = DtResultType.Negative;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorType = DtResultErrorType.Retry;
                 if (isEditMode)
                 {
@@ -796,7 +796,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             catch (Exception ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.Negative;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorType = DtResultErrorType.Retry;
                 if (isEditMode)
                 {
@@ -838,7 +838,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             // getWrapper returns null when the file was not open in View mode.
             if (i_wrapper == null)
             {
-                resultData.Result = DtResultType.Negative;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorType = DtResultErrorType.Retry;
                 resultData.ErrorMessageID = "MG_FLV_0244";
                 resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("121");
@@ -850,8 +850,8 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             {
                 if (!i_wrapper.OpenState.AuthorityState.HasFlag(DtAuthorityState.InputPassword))
                 {
-                    resultData.Result = DtResultType.Negative;
-                    resultData.ErrorType = DtResultErrorType.Exclusion;
+                    resultData.Result = DtResultType.Failure;
+                    resultData.ErrorType = DtResultErrorType.Error;
                     resultData.ErrorMessageID = "MG_FLV_0368";
                     resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("691");
                     resultData.InnerException = null;
@@ -879,11 +879,11 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 
             if (i_wrapper.IsPdfCertifiedDocument())
             {
-                resultData.Result = DtResultType.Negative;
+                resultData.Result = DtResultType.Failure;
 
                 resultData.ErrorMessageID = "MG_PRV_0008";
                 resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("591");
-                resultData.ErrorType = DtResultErrorType.Exclusion;
+                resultData.ErrorType = DtResultErrorType.Error;
                 return resultData;
             }
 
@@ -904,7 +904,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             // Deleting every page is refused; at least one must stay.
             if (!(editingInformation.EditingPage < editingInformation.SourceTotalPage))
             {
-                resultData.Result = DtResultType.Negative;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorType = DtResultErrorType.Retry;
                 resultData.ErrorMessageID = "MG_FLV_0267";
                 resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("151");
@@ -957,7 +957,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 
                 if (mainWindow == null)
                 {
-                    resultData.Result = DtResultType.Negative;
+                    resultData.Result = DtResultType.Failure;
                     resultData.ErrorType = DtResultErrorType.Retry;
                     resultData.ErrorMessageID = "MG_PRV_0001";
                     resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("241");
@@ -974,7 +974,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
                 rotateWrapper = mainWindow.ShowPreviewData.Wrapper;
                 if (rotateWrapper == null)
                 {
-                    resultData.Result = DtResultType.Negative;
+                    resultData.Result = DtResultType.Failure;
                     resultData.ErrorType = DtResultErrorType.Retry;
                     resultData.ErrorMessageID = "MG_PRV_0001";
                     resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("251");
@@ -986,8 +986,8 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
                 {
                     if (!rotateWrapper.OpenState.AuthorityState.HasFlag(DtAuthorityState.InputPassword))
                     {
-                        resultData.Result = DtResultType.Negative;
-                        resultData.ErrorType = DtResultErrorType.Exclusion;
+                        resultData.Result = DtResultType.Failure;
+                        resultData.ErrorType = DtResultErrorType.Error;
                         resultData.ErrorMessageID = "MG_FLV_0368";
                         resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("701");
                         resultData.InnerException = null;
@@ -1038,7 +1038,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             {
                 CDtDefines.Logger.LogError("ErrorCode:{0} at {1}", wex.ErrorCode, _methodName);
                 CDtDefines.Logger.LogErrorException(wex);
-                resultData.Result = DtResultType.Negative;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorType = DtResultErrorType.Retry;
                 resultData.ErrorMessageID = "MG_PRV_0001";
                 resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty(wex._ReturnCode);
@@ -1046,7 +1046,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             catch (ThreadManaged.CIwAPIException tex)
             {
                 CDtDefines.Logger.LogErrorException(tex);
-                resultData.Result = DtResultType.Negative;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorType = DtResultErrorType.Retry;
                 resultData.ErrorMessageID = "MG_PRV_0001";
                 resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty(tex._ReturnCode);
@@ -1054,7 +1054,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             catch (Exception ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.Negative;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorType = DtResultErrorType.Retry;
                 resultData.ErrorMessageID = "MG_PRV_0001";
                 resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("261");
@@ -1087,7 +1087,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 
                 if (mainWindow == null)
                 {
-                    resultData.Result = DtResultType.Negative;
+                    resultData.Result = DtResultType.Failure;
                     resultData.ErrorType = DtResultErrorType.Retry;
                     resultData.ErrorMessageID = "MG_PRV_0001";
                     resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("271");
@@ -1104,7 +1104,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
                 moveWrapper = mainWindow.ShowPreviewData.Wrapper;
                 if (moveWrapper == null)
                 {
-                    resultData.Result = DtResultType.Negative;
+                    resultData.Result = DtResultType.Failure;
                     resultData.ErrorType = DtResultErrorType.Retry;
                     resultData.ErrorMessageID = "MG_PRV_0001";
                     resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("281");
@@ -1143,7 +1143,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             {
                 CDtDefines.Logger.LogError("ErrorCode:{0} at {1}", wex.ErrorCode, _methodName);
                 CDtDefines.Logger.LogErrorException(wex);
-                resultData.Result = DtResultType.Negative;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorType = DtResultErrorType.Retry;
                 resultData.ErrorMessageID = "MG_PRV_0001";
                 resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty(wex._ReturnCode);
@@ -1151,7 +1151,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             catch (ThreadManaged.CIwAPIException tex)
             {
                 CDtDefines.Logger.LogErrorException(tex);
-                resultData.Result = DtResultType.Negative;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorType = DtResultErrorType.Retry;
                 resultData.ErrorMessageID = "MG_PRV_0001";
                 resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty(tex._ReturnCode);
@@ -1159,7 +1159,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             catch (Exception ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.Negative;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorType = DtResultErrorType.Retry;
                 resultData.ErrorMessageID = "MG_PRV_0001";
                 resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("291");
@@ -1182,7 +1182,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 
                 if (mainWindow == null)
                 {
-                    resultData.Result = DtResultType.Negative;
+                    resultData.Result = DtResultType.Failure;
                     resultData.ErrorType = DtResultErrorType.Retry;
                     resultData.ErrorMessageID = "MG_PRV_0001";
                     resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("481");
@@ -1199,7 +1199,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
                 CDtDesktopDocumentModelWrapper moveWrapper = mainWindow.ShowPreviewData.Wrapper;
                 if (moveWrapper == null)
                 {
-                    resultData.Result = DtResultType.Negative;
+                    resultData.Result = DtResultType.Failure;
                     resultData.ErrorType = DtResultErrorType.Retry;
                     resultData.ErrorMessageID = "MG_PRV_0001";
                     resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("491");
@@ -1225,7 +1225,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             {
                 CDtDefines.Logger.LogError("ErrorCode:{0} at {1}", wex.ErrorCode, _methodName);
                 CDtDefines.Logger.LogErrorException(wex);
-                resultData.Result = DtResultType.Negative;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorType = DtResultErrorType.Retry;
                 resultData.ErrorMessageID = "MG_PRV_0001";
                 resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty(wex._ReturnCode);
@@ -1233,7 +1233,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             catch (ThreadManaged.CIwAPIException tex)
             {
                 CDtDefines.Logger.LogErrorException(tex);
-                resultData.Result = DtResultType.Negative;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorType = DtResultErrorType.Retry;
                 resultData.ErrorMessageID = "MG_PRV_0001";
                 resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty(tex._ReturnCode);
@@ -1241,7 +1241,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             catch (Exception ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.Negative;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorType = DtResultErrorType.Retry;
                 resultData.ErrorMessageID = "MG_PRV_0001";
                 resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("501");
@@ -1275,7 +1275,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 
                 if (mainWindow == null)
                 {
-                    resultData.Result = DtResultType.Negative;
+                    resultData.Result = DtResultType.Failure;
                     resultData.ErrorType = DtResultErrorType.Retry;
                     resultData.ErrorMessageID = "MG_PRV_0002";
                     resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("301");
@@ -1287,7 +1287,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 
                 if (exportWrapper == null)
                 {
-                    resultData.Result = DtResultType.Negative;
+                    resultData.Result = DtResultType.Failure;
                     resultData.ErrorType = DtResultErrorType.Retry;
                     resultData.ErrorMessageID = "MG_PRV_0002";
                     resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("311");
@@ -1299,8 +1299,8 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
                 {
                     if (!exportWrapper.OpenState.AuthorityState.HasFlag(DtAuthorityState.InputPassword))
                     {
-                        resultData.Result = DtResultType.Negative;
-                        resultData.ErrorType = DtResultErrorType.Exclusion;
+                        resultData.Result = DtResultType.Failure;
+                        resultData.ErrorType = DtResultErrorType.Error;
                         resultData.ErrorMessageID = "MG_FLV_0368";
                         resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("711");
                         resultData.InnerException = null;
@@ -1366,7 +1366,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             {
                 CDtDefines.Logger.LogError("ErrorCode:{0} at {1}", wex.ErrorCode, _methodName);
                 CDtDefines.Logger.LogErrorException(wex);
-                resultData.Result = DtResultType.Negative;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorType = DtResultErrorType.Retry;
                 resultData.ErrorMessageID = "MG_PRV_0002";
                 resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty(wex._ReturnCode);
@@ -1374,7 +1374,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             catch (ThreadManaged.CIwAPIException tex)
             {
                 CDtDefines.Logger.LogErrorException(tex);
-                resultData.Result = DtResultType.Negative;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorType = DtResultErrorType.Retry;
                 resultData.ErrorMessageID = "MG_PRV_0002";
                 resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty(tex._ReturnCode);
@@ -1382,7 +1382,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             catch (PathTooLongException pex)
             {
                 CDtDefines.Logger.LogErrorException(pex);
-                resultData.Result = DtResultType.Negative;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorType = DtResultErrorType.Retry;
                 resultData.ErrorMessageID = "MG_FLV_0093";
                 resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("321");
@@ -1391,7 +1391,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             catch (Exception ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.Negative;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorType = DtResultErrorType.Retry;
                 resultData.ErrorMessageID = "MG_PRV_0002";
                 resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("331");
@@ -1424,7 +1424,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
         {
             CDtIpcResultData resultData = new CDtIpcResultData();
             // Starts Negative; Positive is set only after UndoPage returns.
-            resultData.Result = DtResultType.Negative;
+            resultData.Result = DtResultType.Failure;
 
             CDtMainWindow mainWindow = null;
 
@@ -1439,7 +1439,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 
 				if (mainWindow == null)
 				{
-					resultData.Result = DtResultType.Negative;
+					resultData.Result = DtResultType.Failure;
 					resultData.ErrorType = DtResultErrorType.Retry;
 					resultData.ErrorMessageID = "MG_PRV_0073";
 					resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("411");
@@ -1457,7 +1457,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 				CDtDesktopDocumentModelWrapper undoWrapper = mainWindow.ShowPreviewData.Wrapper;
 				if (undoWrapper == null)
 				{
-					resultData.Result = DtResultType.Negative;
+					resultData.Result = DtResultType.Failure;
 					resultData.ErrorType = DtResultErrorType.Retry;
 					resultData.ErrorMessageID = "MG_PRV_0073";
 					resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("421");
@@ -1466,13 +1466,13 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 				}
 
 				undoWrapper.UndoPage();
-				resultData.Result = DtResultType.Positive;
+				resultData.Result = DtResultType.Success;
 			}
 			catch (CIwAPIException wex)
 			{
 				CDtDefines.Logger.LogError("ErrorCode:{0} at {1}", wex.ErrorCode, _methodName);
 				CDtDefines.Logger.LogErrorException(wex);
-				resultData.Result = DtResultType.Negative;
+				resultData.Result = DtResultType.Failure;
 				resultData.ErrorType = DtResultErrorType.Retry;
 				resultData.ErrorMessageID = "MG_PRV_0073";
 				resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty(wex._ReturnCode);
@@ -1480,7 +1480,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 			catch (ThreadManaged.CIwAPIException tex)
 			{
 				CDtDefines.Logger.LogErrorException(tex);
-				resultData.Result = DtResultType.Negative;
+				resultData.Result = DtResultType.Failure;
 				resultData.ErrorType = DtResultErrorType.Retry;
 				resultData.ErrorMessageID = "MG_PRV_0073";
 				resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty(tex._ReturnCode);
@@ -1488,7 +1488,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 			catch (Exception ex)
 			{
 				CDtDefines.Logger.LogErrorException(ex);
-				resultData.Result = DtResultType.Negative;
+				resultData.Result = DtResultType.Failure;
 				resultData.ErrorType = DtResultErrorType.Retry;
 				resultData.ErrorMessageID = "MG_PRV_0073";
 				resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("431");
@@ -1505,7 +1505,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
         {
             CDtIpcResultData resultData = new CDtIpcResultData();
             // Starts Negative; Positive is set only after RedoPage returns.
-            resultData.Result = DtResultType.Negative;
+            resultData.Result = DtResultType.Failure;
 
             CDtMainWindow mainWindow = null;
 			
@@ -1519,7 +1519,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 
                 if (mainWindow == null)
                 {
-                    resultData.Result = DtResultType.Negative;
+                    resultData.Result = DtResultType.Failure;
                     resultData.ErrorType = DtResultErrorType.Retry;
                     resultData.ErrorMessageID = "MG_PRV_0074";
                     resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("441");
@@ -1536,7 +1536,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
                 CDtDesktopDocumentModelWrapper redoWrapper = mainWindow.ShowPreviewData.Wrapper;
                 if (redoWrapper == null)
                 {
-                    resultData.Result = DtResultType.Negative;
+                    resultData.Result = DtResultType.Failure;
                     resultData.ErrorType = DtResultErrorType.Retry;
                     resultData.ErrorMessageID = "MG_PRV_0074";
                     resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("451");
@@ -1545,13 +1545,13 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
                 }
 
                 redoWrapper.RedoPage();
-                resultData.Result = DtResultType.Positive;
+                resultData.Result = DtResultType.Success;
             }
             catch (CIwAPIException wex)
             {
                 CDtDefines.Logger.LogError("ErrorCode:{0} at {1}", wex.ErrorCode, _methodName);
                 CDtDefines.Logger.LogErrorException(wex);
-                resultData.Result = DtResultType.Negative;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorType = DtResultErrorType.Retry;
                 resultData.ErrorMessageID = "MG_PRV_0074";
                 resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty(wex._ReturnCode);
@@ -1559,7 +1559,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             catch (ThreadManaged.CIwAPIException tex)
             {
                 CDtDefines.Logger.LogErrorException(tex);
-                resultData.Result = DtResultType.Negative;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorType = DtResultErrorType.Retry;
                 resultData.ErrorMessageID = "MG_PRV_0074";
                 resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty(tex._ReturnCode);
@@ -1567,7 +1567,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             catch (Exception ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.Negative;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorType = DtResultErrorType.Retry;
                 resultData.ErrorMessageID = "MG_PRV_0074";
                 resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("461");
@@ -1609,7 +1609,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
                 mainWindow = m_editorPreviewManager.ThumbnailViewer;
                 if (mainWindow == null)
                 {
-                    resultData.Result = DtResultType.Negative;
+                    resultData.Result = DtResultType.Failure;
                     resultData.ErrorType = DtResultErrorType.Retry;
                     resultData.ErrorMessageID = "MG_PRV_0009";
                     resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("351");
@@ -1631,7 +1631,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 
                     if (wrapper == null)
                     {
-                        resultData.Result = DtResultType.Negative;
+                        resultData.Result = DtResultType.Failure;
                         resultData.ErrorType = DtResultErrorType.Retry;
                         resultData.ErrorMessageID = "MG_PRV_0015";
                         resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("601");
@@ -1665,7 +1665,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
                 // that lock again.
                 if (wrapper.DocumentUsageMode == DtDocumentUsageMode.Edit)
                 {
-                    resultData.Result = DtResultType.Negative;
+                    resultData.Result = DtResultType.Failure;
                     resultData.ErrorType = DtResultErrorType.Retry;
                     resultData.ErrorMessageID = "MG_PRV_0004";
                     resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("611");
@@ -1694,7 +1694,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
                     // repreview replaces resultData with ShowPreview's result, so a result that is
                     // not Negative carries on into the checks below.
                     resultData = this.repreview(mainWindow, i_editPreviewInformation);
-                    if (resultData.Result == DtResultType.Negative)
+                    if (resultData.Result == DtResultType.Failure)
                     {
                         return resultData;
                     }
@@ -1711,8 +1711,8 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
                 {
                     if (!mainWindow.ShowPreviewData.Wrapper.OpenState.AuthorityState.HasFlag(DtAuthorityState.InputPassword))
                     {
-                        resultData.Result = DtResultType.Negative;
-                        resultData.ErrorType = DtResultErrorType.Exclusion;
+                        resultData.Result = DtResultType.Failure;
+                        resultData.ErrorType = DtResultErrorType.Error;
                         resultData.ErrorMessageID = "MG_FLV_0368";
                         resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("641");
                         resultData.InnerException = null;
@@ -1722,7 +1722,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 
                 if (!mainWindow.ShowPreviewData.Wrapper.IsSupportablePageSize(null))
                 {
-                    resultData.Result = DtResultType.Negative;
+                    resultData.Result = DtResultType.Failure;
                     resultData.ErrorType = DtResultErrorType.Retry;
                     resultData.ErrorMessageID = "MG_PRV_0017";
                     resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("531");
@@ -1773,11 +1773,11 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 
                 if (mainWindow.ShowPreviewData.Wrapper.IsPdfCertifiedDocument())
                 {
-                    resultData.Result = DtResultType.Negative;
+                    resultData.Result = DtResultType.Failure;
 
                     resultData.ErrorMessageID = "MG_PRV_0008";
                     resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("361");
-                    resultData.ErrorType = DtResultErrorType.Exclusion;
+                    resultData.ErrorType = DtResultErrorType.Error;
                     return resultData;
                 }
 
@@ -1802,7 +1802,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             {
                 CDtDefines.Logger.LogError("ErrorCode:{0} at {1}", wex.ErrorCode, classMethodName);
                 CDtDefines.Logger.LogErrorException(wex);
-                resultData.Result = DtResultType.Negative;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorType = DtResultErrorType.Retry;
                 resultData.ErrorMessageID = "MG_PRV_0009";
                 resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty(wex._ReturnCode);
@@ -1810,7 +1810,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             catch (ThreadManaged.CIwAPIException tex)
             {
                 CDtDefines.Logger.LogErrorException(tex);
-                resultData.Result = DtResultType.Negative;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorType = DtResultErrorType.Retry;
                 resultData.ErrorMessageID = "MG_PRV_0009";
                 resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty(tex._ReturnCode);
@@ -1818,7 +1818,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             catch (PathTooLongException pex)
             {
                 CDtDefines.Logger.LogErrorException(pex);
-                resultData.Result = DtResultType.Negative;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorType = DtResultErrorType.Retry;
                 resultData.ErrorMessageID = "MG_FLV_0093";
                 resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("371");
@@ -1827,7 +1827,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             catch (Exception ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.Negative;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorType = DtResultErrorType.Retry;
                 resultData.ErrorMessageID = "MG_PRV_0009";
                 resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("381");
@@ -1836,7 +1836,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             {
                 // Success leaves the lock held for Edit. Only a Negative or Cancel result after
                 // the lock was taken releases it here.
-                if (isLock && (resultData.Result == DtResultType.Negative || resultData.Result == DtResultType.Cancel))
+                if (isLock && (resultData.Result == DtResultType.Failure || resultData.Result == DtResultType.Cancel))
                 {
                     this.fileUnlock();
                 }
@@ -1875,7 +1875,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
                 mainWindow = m_editorPreviewManager.ThumbnailViewer;
                 if (mainWindow == null)
                 {
-                    resultData.Result = DtResultType.Negative;
+                    resultData.Result = DtResultType.Failure;
                     resultData.ErrorType = DtResultErrorType.Retry;
                     resultData.ErrorMessageID = "MG_PRV_0009";
                     resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("391");
@@ -1920,7 +1920,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
                     // though the save failed.
                     isCancel = save(wrapper, ref resultData);
                     if (resultData.Result == DtResultType.Cancel ||
-                        resultData.Result == DtResultType.Negative)
+                        resultData.Result == DtResultType.Failure)
                     {
                         return resultData;
                     }
@@ -1934,7 +1934,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
                     using (CDtCabinetDialogUtility _cabinetDialogUtility = new CDtCabinetDialogUtility())
                     {
                         CDtResultData saveResultData = _cabinetDialogUtility.RunSaveSync(mainWindow, m_editorPreviewManager.EditPreviewInfomation.LibraryFileData, annotationList: annotationList, isContainAnnotation: isContainAnnotation, pageCount: totalPageCount, createData: createData);
-                        if (saveResultData.Result == DtResultType.Negative)
+                        if (saveResultData.Result == DtResultType.Failure)
                         {
                             showMessageBox(mainWindow, saveResultData.ErrorMessageData);
                         }
@@ -1950,7 +1950,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
                 }
 
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.Negative;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorType = DtResultErrorType.Retry;
                 resultData.ErrorMessageID = "MG_PRV_0025";
                 // Every failure in Edit maps to the same message and code; an API exception only
@@ -1983,7 +1983,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
                             CDtBrowserDialogOwnerWindowInfo dialogOwner = new CDtBrowserDialogOwnerWindowInfo(m_editorPreviewManager.OwnerWindowHandle.ToInt64());
                             dialogOwner.OwnerWindow = mainWindow;
                             CDtResultData finalizeResultData = _cabinetDialogUtility.Finalize(dialogOwner, m_editorPreviewManager.EditPreviewInfomation.LibraryFileData, isModified);
-                            if (finalizeResultData.Result == DtResultType.Negative)
+                            if (finalizeResultData.Result == DtResultType.Failure)
                             {
                                 showMessageBox(mainWindow, finalizeResultData.ErrorMessageData);
                             }
@@ -2042,7 +2042,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
                         // IsRepreviewAtSave. Every other case refreshes LocationInfo. IsModified
                         // is read here, before it is reset below.
                         DtAutoUpdateType autoUpdateValue = DtAutoUpdateType.PreviewInfo_ThumbnailList_Annotation;
-                        if (DtResultType.Negative.Equals(resultData.Result) || DtResultType.Cancel.Equals(resultData.Result))
+                        if (DtResultType.Failure.Equals(resultData.Result) || DtResultType.Cancel.Equals(resultData.Result))
                         {
                             autoUpdateValue = DtAutoUpdateType.LocationInfo;
                         }
@@ -2124,7 +2124,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             catch (Selnevel.elroVo.DocumentModel.Common.Exceptions.CDtLackDiskCapacityException diskEx)
             {
                 CDtDefines.Logger.LogErrorException(diskEx);
-                io_ipcResultData.Result = DtResultType.Negative;
+                io_ipcResultData.Result = DtResultType.Failure;
                 io_ipcResultData.ErrorType = DtResultErrorType.Retry;
                 io_ipcResultData.ErrorMessageID = "MG_PRV_0068";
                 io_ipcResultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty(diskEx._ReturnCode);
@@ -2133,7 +2133,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             catch (Selnevel.elroVo.DocumentModel.Common.Exceptions.CDtReopenException dtreopenEx)
             {
                 CDtDefines.Logger.LogErrorException(dtreopenEx);
-                io_ipcResultData.Result = DtResultType.Negative;
+                io_ipcResultData.Result = DtResultType.Failure;
                 io_ipcResultData.ErrorType = DtResultErrorType.Retry;
                 io_ipcResultData.ErrorMessageID = "MG_PRV_0072";
                 io_ipcResultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty(dtreopenEx._ReturnCode);
@@ -2142,7 +2142,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             catch (UnauthorizedAccessException authorizedEx)
             {
                 CDtDefines.Logger.LogErrorException(authorizedEx);
-                io_ipcResultData.Result = DtResultType.Negative;
+                io_ipcResultData.Result = DtResultType.Failure;
                 io_ipcResultData.ErrorType = DtResultErrorType.Retry;
                 io_ipcResultData.ErrorMessageID = "MG_PRV_0069";
                 io_ipcResultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("621");
@@ -2151,7 +2151,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             catch (Selnevel.elroVo.DocumentModel.Common.Exceptions.CDtFileLockedException lockedEx)
             {
                 CDtDefines.Logger.LogErrorException(lockedEx);
-                io_ipcResultData.Result = DtResultType.Negative;
+                io_ipcResultData.Result = DtResultType.Failure;
                 io_ipcResultData.ErrorType = DtResultErrorType.Retry;
                 io_ipcResultData.ErrorMessageID = "MG_PRV_0070";
                 io_ipcResultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty(lockedEx._ReturnCode);
@@ -2160,7 +2160,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             catch (Selnevel.elroVo.DocumentModel.Common.Exceptions.CDtFileReadOnlyException readOnlyEx)
             {
                 CDtDefines.Logger.LogErrorException(readOnlyEx);
-                io_ipcResultData.Result = DtResultType.Negative;
+                io_ipcResultData.Result = DtResultType.Failure;
                 io_ipcResultData.ErrorType = DtResultErrorType.Retry;
                 io_ipcResultData.ErrorMessageID = "MG_PRV_0070";
                 io_ipcResultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty(readOnlyEx._ReturnCode);
@@ -2186,7 +2186,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
                         notEnoughErrorMsg = "MG_PRV_0025";
                         break;
                 }
-                io_ipcResultData.Result = DtResultType.Negative;
+                io_ipcResultData.Result = DtResultType.Failure;
                 io_ipcResultData.ErrorType = DtResultErrorType.Retry;
                 io_ipcResultData.ErrorMessageID = notEnoughErrorMsg;
                 io_ipcResultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("631");
@@ -2383,10 +2383,10 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 						io_resultData.ErrorMessageID = "MG_PRV_0005";
 						io_resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("161");
 						io_resultData.ErrorType = DtResultErrorType.Retry;
-						io_resultData.Result = DtResultType.Negative;
+						io_resultData.Result = DtResultType.Failure;
 						break;
 
-					// Without lock holder details this is an Exclusion with MG_PRV_0004. With
+					// Without lock holder details this is an Error with MG_PRV_0004. With
 					// them, code 511 is kept only to be shown in the message below.
 					case DtFileLockResult.ReloadRequired:
 						isLockCancel = true;
@@ -2396,8 +2396,8 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 						{
 							io_resultData.ErrorMessageID = "MG_PRV_0004";
 							io_resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("171");
-							io_resultData.ErrorType = DtResultErrorType.Exclusion;
-							io_resultData.Result = DtResultType.Negative;
+							io_resultData.ErrorType = DtResultErrorType.Error;
+							io_resultData.Result = DtResultType.Failure;
 						}
 						else
 						{
@@ -2412,7 +2412,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 						io_resultData.ErrorMessageID = "MG_PRV_0007";
 						io_resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("191");
 						io_resultData.ErrorType = DtResultErrorType.Retry;
-						io_resultData.Result = DtResultType.Negative;
+						io_resultData.Result = DtResultType.Failure;
 						break;
 
 					case DtFileLockResult.CanNotCreateFileID:
@@ -2420,7 +2420,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 						io_resultData.ErrorMessageID = "MG_PRV_0006";
 						io_resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("201");
 						io_resultData.ErrorType = DtResultErrorType.Retry;
-						io_resultData.Result = DtResultType.Negative;
+						io_resultData.Result = DtResultType.Failure;
 						break;
 
 					case DtFileLockResult.CanNotCreateFileIDSource:
@@ -2428,7 +2428,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 						io_resultData.ErrorMessageID = "MG_PRV_0006";
 						io_resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("211");
 						io_resultData.ErrorType = DtResultErrorType.Retry;
-						io_resultData.Result = DtResultType.Negative;
+						io_resultData.Result = DtResultType.Failure;
 						break;
 
 					case DtFileLockResult.CanNotGetLockSummary:
@@ -2436,7 +2436,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 						io_resultData.ErrorMessageID = "MG_PRV_0006";
 						io_resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("221");
 						io_resultData.ErrorType = DtResultErrorType.Retry;
-						io_resultData.Result = DtResultType.Negative;
+						io_resultData.Result = DtResultType.Failure;
 						break;
 
 					default:
@@ -2444,7 +2444,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 						io_resultData.ErrorMessageID = "MG_PRV_0006";
 						io_resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("231");
 						io_resultData.ErrorType = DtResultErrorType.Retry;
-						io_resultData.Result = DtResultType.Negative;
+						io_resultData.Result = DtResultType.Failure;
 						break;
 				}
 
@@ -2463,7 +2463,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 						// display.
 						io_resultData.ErrorMessageID = string.Empty;
 						io_resultData.ErrorCode = string.Empty;
-						io_resultData.ErrorType = DtResultErrorType.Free;
+						io_resultData.ErrorType = DtResultErrorType.None;
 						io_resultData.Result = DtResultType.Cancel;
 					}
 
@@ -2532,7 +2532,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
                 else
                 {
                     CDtDefines.Logger.LogError("ShowPreviewData is null.");
-                    resultData.Result = DtResultType.Negative;
+                    resultData.Result = DtResultType.Failure;
                     resultData.ErrorType = DtResultErrorType.Retry;
                     resultData.ErrorMessageID = "MG_PRV_0009";
                     resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("551");
@@ -2570,7 +2570,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             catch (Exception ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.Negative;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorType = DtResultErrorType.Retry;
                 resultData.ErrorMessageID = "MG_PRV_0009";
                 resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("541");

@@ -413,12 +413,12 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess
                         {
                             CDtIpcResultData activateResultData = tryActivateEditor(wrapper);
 
-                            if (activateResultData.Result == DtResultType.Succeed)
+                            if (activateResultData.Result == DtResultType.Success)
                             {
                                 // アクティベートで終了
                                 return resultData;
                             }
-                            else if (activateResultData.Result == DtResultType.Fail)
+                            else if (activateResultData.Result == DtResultType.Failure)
                             {
                                 // アクティベート失敗
                                 resultData = activateResultData;
@@ -608,9 +608,9 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess
 
         private static CDtIpcResultData getFailureResult(CDtIpcResultData resultData, string messageID, string errorCode)
         {
-            resultData.Result = DtResultType.Fail;
+            resultData.Result = DtResultType.Failure;
             // The same object is changed and returned. The error is shown by this process only.
-            resultData.ErrorType = DtResultErrorType.MessageBoxOnSelfProcessOnly;
+            resultData.ErrorType = DtResultErrorType.Error;
             resultData.ErrorMessageID = messageID;
             resultData.ErrorCode = errorCode;
             resultData.InnerException = null;
@@ -748,7 +748,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess
         {
             CDtIpcResultData resultData = new CDtIpcResultData();
             // No means no editor shows this model yet.
-            resultData.Result = DtResultType.No;
+            resultData.Result = DtResultType.None;
             lock (s_editorListLock)
             {
                 foreach (CDtEditorWrapper editor in m_editorList)
@@ -758,14 +758,14 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess
                     {
                         if(editor.Activate())
                         {
-                            resultData.Result = DtResultType.Succeed;
+                            resultData.Result = DtResultType.Success;
                         }
                         else
                         {
                             // Activation was refused. The caller returns this failure and opens
                             // nothing.
-                            resultData.Result = DtResultType.Fail;
-                            resultData.ErrorType = DtResultErrorType.OnlyComplementButtonClick;
+                            resultData.Result = DtResultType.Failure;
+                            resultData.ErrorType = DtResultErrorType.Error;
                             resultData.ErrorMessageID = "MG_FLV_0331";
                             resultData.InnerException = null;
                         }
@@ -1564,7 +1564,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess
         {
             // 起動処理を行う。
             CDtIpcResultData resultData = OpenEditor(startupInfomation, saveFilePath, DtPreviewWindow.Browser);
-            if (resultData.Result == DtResultType.Fail)
+            if (resultData.Result == DtResultType.Failure)
             {
                 CDtCommonMessageBox.ShowMessageBox(
                     window,

@@ -682,7 +682,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess {
 				//起動中プロセスに前面起動を依頼する
 				CDtIpcResultData result = editorProcessMgr.OpenEditor(StartupInformation, StartupInformation.OpenFilePath);
 				//依頼結果がエラー（通信の問題・プロセスからの応答エラー）
-				if (result == null || result.Result == DtResultType.ERROR) {
+				if (result == null || result.Result == DtResultType.Error) {
 					isErrorResult = true;
 					if (result != null) {
 						// MG_BRW_0002 is replaced by the default message ID, but its error code is
@@ -692,7 +692,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess {
 						}
 						errorCode = result.ErrorCode;
 					}
-				} else if (result.Result == DtResultType.WARNING) {
+				} else if (result.Result == DtResultType.Warning) {
 					isWarningResult = true;
 				}
 			} catch (Exception ex) {
@@ -1961,7 +1961,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess {
 					CDtIpcResultData openResult = app.EditorManager.OpenEditor(i_StartupInformation, i_StartupInformation.OpenFilePath, DtPreviewWindow.UNKNOWN_WINDOW, aquiredLicenseForLaunchEditor);
 					if (openResult != null) {
 						// A message appears only for ERROR with a non-empty message ID.
-						if (openResult.Result == DtResultType.ERROR && openResult.ErrorMessageID != null && !openResult.ErrorMessageID.Equals("")) {
+						if (openResult.Result == DtResultType.Error && openResult.ErrorMessageID != null && !openResult.ErrorMessageID.Equals("")) {
 							//エラーメッセージ表示
 							showMessageByLaunchEditor(openResult.ErrorMessageID, openResult.ErrorCode);
 						}

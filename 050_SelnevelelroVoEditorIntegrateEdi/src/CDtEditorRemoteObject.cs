@@ -598,7 +598,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess
                 if (EditorPreviewManager.PreviewCancelRequest)
                 {
                     ipcResultData = new CDtIpcResultData();
-                    ipcResultData.Result = DtResultType.UserCanceled;
+                    ipcResultData.Result = DtResultType.Cancel;
                     return ipcResultData;
                 }
 

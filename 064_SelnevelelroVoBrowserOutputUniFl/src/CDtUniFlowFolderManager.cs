@@ -154,7 +154,7 @@ namespace Selnevel.elroVo.Browser.Output.UniFlowFolder
                         CDtResultData changeHotFolderResult = CDtHotFolderConstants.CanChangeHotFolderIcon(i_ownerWindow, desktopHFPath, DtChangeType.ApplyCanCancel);
                         // Only an Ok result leads to the preset. A Cancel from either step shows
                         // its message, but the button is still returned.
-                        if (DtResultType.Ok.Equals(changeHotFolderResult.Result))
+                        if (DtResultType.Success.Equals(changeHotFolderResult.Result))
                         {
                             string UniFlowPath = CDtHotFolderConstants.GetWorkingFolderHF(CDtHotFolderConstants.ELEMENT_UNIFLOW_HF);
                             changeHotFolderResult = CDtHotFolderConstants.PresetHotFolder(desktopHFPath, UniFlowPath, DtHotFolderType.Desktop);

@@ -201,7 +201,7 @@ namespace Selnevel.elroVo.Browser.Output.CooperativeFolder
                 // modal dialog. By the time runExportWorker returns, it therefore holds this run's
                 // result. A cancel with message data rethrows that message; a cancel without one
                 // uses code 004.
-                if ((m_exportResult != null) && (m_exportResult.Result == DtResultType.Canceled))
+                if ((m_exportResult != null) && (m_exportResult.Result == DtResultType.Cancel))
                 {
                     if (m_exportResult.ErrorMessageData != null)
                     {
@@ -237,7 +237,7 @@ namespace Selnevel.elroVo.Browser.Output.CooperativeFolder
                     {
                         // For search results the parent is taken from the inner search browser's
                         // logical root, not from the main browser.
-                        parent = this.m_logicVM.Agent.Browser.GetRelatedViewModel(DtBrowserType.InnerSearch).Status.FileListData.ParentNode.LogicalRootNode.ViewItem;
+                        parent = this.m_logicVM.Agent.Browser.GetRelatedViewModel(DtBrowserType.Search).Status.FileListData.ParentNode.LogicalRootNode.ViewItem;
                     }
                     else
                     {
@@ -311,7 +311,7 @@ namespace Selnevel.elroVo.Browser.Output.CooperativeFolder
                     // Executesearchresultdisplayor not
                     if (i_targetItems[0].IsSearchResult == true)
                     {
-                        IDtBrowserViewModel relatedViewModel = m_logicVM.Agent.Browser.GetRelatedViewModel(DtBrowserType.InnerSearch);
+                        IDtBrowserViewModel relatedViewModel = m_logicVM.Agent.Browser.GetRelatedViewModel(DtBrowserType.Search);
                         arguments[8] = relatedViewModel.Status.FileListData.ParentNode;
                         arguments[9] = true;
                     }

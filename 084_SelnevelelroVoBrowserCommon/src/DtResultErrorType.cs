@@ -29,5 +29,30 @@ namespace Selnevel.elroVo.Browser.Common
         /// システムエラー
         /// </summary>
         SystemError,
+
+        /// <summary>
+        /// キャンセル (メッセージの ImageName と名前で照合される)
+        /// </summary>
+        Cancel,
+
+        /// <summary>
+        /// 実行しない (メッセージの ImageName と名前で照合される)
+        /// </summary>
+        NoExecute,
+
+        /// <summary>
+        /// 制限 (メッセージの ImageName と名前で照合される)
+        /// </summary>
+        Limitation,
+
+        /// <summary>
+        /// アプリケーションエラー (対象外のアイテムへの処理のメッセージ)
+        /// </summary>
+        ApplicationError,
+
+        /// <summary>
+        /// 再実行可能なエラー
+        /// </summary>
+        Retry,
     }
 }

@@ -34,5 +34,40 @@ namespace Selnevel.elroVo.Browser.Common
         /// 情報 (処理は続けてメッセージを表示する)
         /// </summary>
         Information,
+
+        /// <summary>
+        /// エラー (<see cref="Failure"/> とは別に、呼び出し元がエラーとして扱う)
+        /// </summary>
+        Error,
+
+        /// <summary>
+        /// 警告 (処理は終わり、警告を表示する)
+        /// </summary>
+        Warning,
+
+        /// <summary>
+        /// 対象外 (この処理に対応していない)
+        /// </summary>
+        NonSupport,
+
+        /// <summary>
+        /// 中止 (処理を途中で止めた)
+        /// </summary>
+        Abort,
+
+        /// <summary>
+        /// 継続 (後続処理へ続ける、成功とは別に扱う)
+        /// </summary>
+        Continue,
+
+        /// <summary>
+        /// 一部成功
+        /// </summary>
+        Partial,
+
+        /// <summary>
+        /// 再入力エラー (入力をやり直させる)
+        /// </summary>
+        ReInputError,
     }
 }

@@ -126,7 +126,7 @@ namespace Selnevel.elroVo.Browser.WebBrowserPreview
             catch (Exception ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                ipcResultData.Result = DtResultType.Exception;
+                ipcResultData.Result = DtResultType.Error;
                 ipcResultData.InnerException = ex;
                 return ipcResultData;
             }

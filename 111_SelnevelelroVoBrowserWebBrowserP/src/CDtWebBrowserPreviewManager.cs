@@ -389,7 +389,7 @@ namespace Selnevel.elroVo.Browser.WebBrowserPreview
 
                 //エラーリターンをセットする
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.KnownError;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageID = "MG_FLV_0019";
                 // Each IPC handler uses its own error-code key with the same message ID.
                 resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("001");
@@ -439,7 +439,7 @@ namespace Selnevel.elroVo.Browser.WebBrowserPreview
 
                 //エラーリターンをセットする
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.KnownError;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageID = "MG_FLV_0019";
                 resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("002");
                 resultData.InnerException = null;
@@ -480,7 +480,7 @@ namespace Selnevel.elroVo.Browser.WebBrowserPreview
 
                 //エラーリターンをセットする
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.KnownError;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageID = "MG_FLV_0019";
                 resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("004");
                 resultData.InnerException = null;
@@ -535,7 +535,7 @@ namespace Selnevel.elroVo.Browser.WebBrowserPreview
 
                 //エラーリターンをセットする
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.KnownError;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageID = "MG_FLV_0019";
                 resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("003");
                 resultData.InnerException = null;
@@ -579,7 +579,7 @@ namespace Selnevel.elroVo.Browser.WebBrowserPreview
 
                 //エラーリターンをセットする
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.KnownError;
+                resultData.ErrorType = DtResultErrorType.Error;
 
                 return resultData;
             }

@@ -351,7 +351,7 @@ namespace Selnevel.elroVo.Browser.WebBrowserPreview
 				if (webBrowserPreviewManager.PreviewCancelRequest)
 				{
 					ipcResultData = new CDtIpcResultData();
-					ipcResultData.Result = DtResultType.DoIt;
+					ipcResultData.Result = DtResultType.Success;
 					return ipcResultData;
 				}
 				webBrowserPreviewManager.PreviewCancelRequest = true;

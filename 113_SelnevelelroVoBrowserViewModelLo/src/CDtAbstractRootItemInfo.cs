@@ -767,7 +767,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 					if (tryGetProtocolHandler() == null || tryGetConnectionManager() == null)
 					{
 						cDtResultData.Result = DtResultType.Error;
-						cDtResultData.ErrorType = DtResultErrorType.DisplayDialog;
+						cDtResultData.ErrorType = DtResultErrorType.Error;
 						cDtResultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("201"));
 						return cDtResultData;
 					}
@@ -783,7 +783,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 				catch (CDtPlugInNotFoundException ex)
 				{
 					cDtResultData.Result = DtResultType.Error;
-					cDtResultData.ErrorType = DtResultErrorType.DisplayDialog;
+					cDtResultData.ErrorType = DtResultErrorType.Error;
 					cDtResultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0163", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
 					return cDtResultData;
 				}
@@ -811,7 +811,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 					if (tryGetProtocolHandler() == null && tryGetConnectionManager() == null)
 					{
 						cDtResultData.Result = DtResultType.Error;
-						cDtResultData.ErrorType = DtResultErrorType.DisplayDialog;
+						cDtResultData.ErrorType = DtResultErrorType.Error;
 						cDtResultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("211"));
 						return cDtResultData;
 					}
@@ -823,7 +823,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 				catch (CDtPlugInNotFoundException ex)
 				{
 					cDtResultData.Result = DtResultType.Error;
-					cDtResultData.ErrorType = DtResultErrorType.DisplayDialog;
+					cDtResultData.ErrorType = DtResultErrorType.Error;
 					cDtResultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0163", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
 					return cDtResultData;
 				}
@@ -1695,7 +1695,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 						CDtDefines.Logger.LogErrorException(ex3);
 						cDtResultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex3, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("231"));
 						cDtResultData.Result = DtResultType.Error;
-						cDtResultData.ErrorType = DtResultErrorType.DisplayDialog;
+						cDtResultData.ErrorType = DtResultErrorType.Error;
 						cDtResultData.DetailData = ex3;
 					}
 					catch (Exception ex4)
@@ -1703,7 +1703,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 						CDtDefines.Logger.LogErrorException(ex4);
 						cDtResultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex4, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("221"));
 						cDtResultData.Result = DtResultType.Error;
-						cDtResultData.ErrorType = DtResultErrorType.DisplayDialog;
+						cDtResultData.ErrorType = DtResultErrorType.Error;
 					}
 					// getInitialInfo runs only after a successful connect. Subclasses may turn the
 					// result into a failure, and that failure then reaches the disconnect branch

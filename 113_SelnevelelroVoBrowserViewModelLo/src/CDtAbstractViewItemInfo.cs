@@ -660,7 +660,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         /// <value>The type of the view item information.</value>
         public virtual DtViewItemInfoType ViewItemInfoType
         {
-            get { return DtViewItemInfoType.Unknown; }
+            get { return DtViewItemInfoType.None; }
         }
 
         /// <summary>

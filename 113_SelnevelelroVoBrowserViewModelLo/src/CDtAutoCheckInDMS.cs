@@ -153,7 +153,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             i_agent.Invoke(new ShowMessageBoxOwnerWindowInfoDelegate(CDtBrowserMessageBoxHelper.ShowMessageBox), new object[] { i_ownerWindowInfo, messageData });
                             // DetailData stays INIT on this path, and downloadDocument treats INIT
                             // as nothing to download.
-                            result.Result = DtResultType.FAILED;
+                            result.Result = DtResultType.Failure;
                         }
                         else
                         {
@@ -172,7 +172,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             // any other answer there keeps READ_ONLY without setting FAILED.
                             if (null == resultData || !resultData.MessageResult.Equals(DtMessageResult.Yes))
                             {
-                                result.Result = DtResultType.FAILED;
+                                result.Result = DtResultType.Failure;
                             }
                         }
                         return result;
@@ -191,7 +191,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             // nothing is downloaded.
                             if (!CDtCabinetUtility.ShowCabinetFileCheckOutConfirmMessageFromBackground(i_agent, i_ownerWindowInfo).Equals(DtBrowserDialogResult.Yes))
                             {
-                                result.Result = DtResultType.FAILED;
+                                result.Result = DtResultType.Failure;
                                 return result;
                             }
                         }
@@ -227,7 +227,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                                                                      CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode)
                                                                             });
                         i_agent.Invoke(new ShowMessageBoxOwnerWindowInfoDelegate(CDtBrowserMessageBoxHelper.ShowMessageBox), new object[] { i_ownerWindowInfo, messageData });
-                        result.Result = DtResultType.FAILED;
+                        result.Result = DtResultType.Failure;
                         return result;
                     }
                     else if (i_isOpen)
@@ -245,7 +245,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         // returns READ_ONLY with Result left as initialised.
                         if (null == resultData || resultData.MessageResult.Equals(DtMessageResult.No))
                         {
-                            result.Result = DtResultType.FAILED;
+                            result.Result = DtResultType.Failure;
                         }
                         return result;
                     }
@@ -269,7 +269,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                                                                        messageId: CDtCabinetHelper.GetMessageId_MG_FLV_0183_OR_MG_THR_0001(i_cabinet),
                                                                        args: new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode) });
                         i_agent.Invoke(new ShowMessageBoxOwnerWindowInfoDelegate(CDtBrowserMessageBoxHelper.ShowMessageBox), new object[] { i_ownerWindowInfo, messageData });
-                        result.Result = DtResultType.FAILED;
+                        result.Result = DtResultType.Failure;
                         return result;
                     }
                     else if (i_isOpen)
@@ -282,7 +282,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         CDtMessageBoxResultData resultData = i_agent.Invoke(new ShowMessageBoxOwnerWindowInfoDelegate(CDtBrowserMessageBoxHelper.ShowMessageBox), new object[] { i_ownerWindowInfo, messageData }) as CDtMessageBoxResultData;
                         if (null == resultData || resultData.MessageResult.Equals(DtMessageResult.No))
                         {
-                            result.Result = DtResultType.FAILED;
+                            result.Result = DtResultType.Failure;
                         }
                         return result;
                     }
@@ -304,7 +304,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                                                                        messageId: CDtMessageIDBrowser.MG_FLV_0183,
                                                                        args: new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode) });
                         i_agent.Invoke(new ShowMessageBoxOwnerWindowInfoDelegate(CDtBrowserMessageBoxHelper.ShowMessageBox), new object[] { i_ownerWindowInfo, messageData });
-                        result.Result = DtResultType.FAILED;
+                        result.Result = DtResultType.Failure;
                         return result;
                     }
                     else if (i_isOpen)
@@ -320,7 +320,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                               as CDtMessageBoxResultData;
                         if (null == resultData || resultData.MessageResult.Equals(DtMessageResult.No))
                         {
-                            result.Result = DtResultType.FAILED;
+                            result.Result = DtResultType.Failure;
                         }
                         return result;
                     }
@@ -779,7 +779,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     if (null == resultData || resultData.MessageResult.Equals(DtMessageResult.No))
                     {
                         // キャンセル
-                        returnValue.Result = DtResultType.FAILED;
+                        returnValue.Result = DtResultType.Failure;
                         return returnValue;
                     }
                     // チェックアウト管理キャビネット以外であればチェックアウトを行う
@@ -828,8 +828,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                                 // before CDtDMSException. If they derive from it, the compiler
                                 // requires them to stay in this order.
                                 CDtDefines.Logger.LogErrorException(exception);
-                                returnValue.Result = DtResultType.ERROR;
-                                returnValue.ErrorType = DtResultErrorType.ERROR_OUT_TITLE_MSG;
+                                returnValue.Result = DtResultType.Error;
+                                returnValue.ErrorType = DtResultErrorType.Error;
                                 returnValue.ErrorMessageData
                                     = CDtMessageDataCommon.CreateBrowserMessageData(
                                                            exception: exception,
@@ -840,8 +840,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             catch (CDtDBLockedException exception)
                             {
                                 CDtDefines.Logger.LogErrorException(exception);
-                                returnValue.Result = DtResultType.ERROR;
-                                returnValue.ErrorType = DtResultErrorType.ERROR_OUT_EXIT_MSG;
+                                returnValue.Result = DtResultType.Error;
+                                returnValue.ErrorType = DtResultErrorType.Error;
                                 returnValue.ErrorMessageData
                                     = CDtMessageDataCommon.CreateBrowserMessageData(
                                                            exception: exception,
@@ -861,14 +861,14 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                         // A declined checkout, or no answer object, fails without error message
                         // data.
-                        returnValue.Result = DtResultType.FAILED;
+                        returnValue.Result = DtResultType.Failure;
                         return returnValue;
                     }
 
                     // The file is checked out by another user, and uploading over it is refused as
                     // a title-style error.
-                    returnValue.Result = DtResultType.ERROR;
-                    returnValue.ErrorType = DtResultErrorType.ERROR_OUT_TITLE_MSG;
+                    returnValue.Result = DtResultType.Error;
+                    returnValue.ErrorType = DtResultErrorType.Error;
                     //他ユーザへのアップロードは出来ません。
                     returnValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_COF_0004", new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("101") });
                 }
@@ -969,7 +969,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     // attribute side effects reach the caller.
                     if (null == resultItem)
                     {
-                        returnValue.Result = DtResultType.FAILED;
+                        returnValue.Result = DtResultType.Failure;
                         return returnValue;
                     }
                     // NOTE
@@ -1002,7 +1002,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             catch (IOException exception)
             {
                 CDtDefines.Logger.LogErrorException(exception);
-                returnValue.Result = DtResultType.ERROR;
+                returnValue.Result = DtResultType.Error;
                 //ファイルの取り出しに失敗しました。
                 returnValue.ErrorMessageData
                     = CDtMessageDataCommon.CreateBrowserMessageData(
@@ -1014,13 +1014,13 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(exception);
 
-                returnValue.Result = DtResultType.ERROR;
+                returnValue.Result = DtResultType.Error;
                 // The is test shows CDtItemLockedException is a CDtAccessDeniedException. A locked
                 // item gets MG_FLV_0232 with a title-style error, and other access denials get
                 // MG_FLV_0019 with ErrorType left unset.
                 if (exception is CDtItemLockedException)
                 {
-                    returnValue.ErrorType = DtResultErrorType.ERROR_OUT_TITLE_MSG;
+                    returnValue.ErrorType = DtResultErrorType.Error;
                     returnValue.ErrorMessageData
                         = CDtMessageDataCommon.CreateBrowserMessageData(
                                                        exception: exception,
@@ -1040,7 +1040,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(exception);
 
-                returnValue.Result = DtResultType.ERROR;
+                returnValue.Result = DtResultType.Error;
                 returnValue.ErrorMessageData
                     = CDtMessageDataCommon.CreateBrowserMessageData(
                                                    exception: exception,
@@ -1051,8 +1051,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(exception);
 
-                returnValue.Result = DtResultType.ERROR;
-                returnValue.ErrorType = DtResultErrorType.ERROR_OUT_TITLE_MSG;
+                returnValue.Result = DtResultType.Error;
+                returnValue.ErrorType = DtResultErrorType.Error;
                 returnValue.ErrorMessageData
                     = CDtMessageDataCommon.CreateBrowserMessageData(
                                                    exception: exception,
@@ -1063,7 +1063,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(exception);
 
-                returnValue.Result = DtResultType.ERROR;
+                returnValue.Result = DtResultType.Error;
                 returnValue.ErrorMessageData
                     = CDtMessageDataCommon.CreateBrowserMessageData(
                                                    exception: exception,
@@ -1082,16 +1082,16 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(exception);
 
-                returnValue.Result = DtResultType.ERROR;
-                returnValue.ErrorType = DtResultErrorType.ERROR_OUT_TITLE_MSG;
+                returnValue.Result = DtResultType.Error;
+                returnValue.ErrorType = DtResultErrorType.Error;
                 returnValue.ErrorMessageData = exception.DisplayMessageData;
             }
             catch (CDtItemNotFoundException exception)
             {
                 CDtDefines.Logger.LogErrorException(exception);
 
-                returnValue.Result = DtResultType.ERROR;
-                returnValue.ErrorType = DtResultErrorType.ERROR_OUT_TITLE_MSG;
+                returnValue.Result = DtResultType.Error;
+                returnValue.ErrorType = DtResultErrorType.Error;
                 returnValue.ErrorMessageData
                     = CDtMessageDataCommon.CreateBrowserMessageData(
                                                    exception: exception,
@@ -1105,7 +1105,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // separately above.
                 CDtDefines.Logger.LogErrorException(ex);
 
-                returnValue.Result = DtResultType.ERROR;
+                returnValue.Result = DtResultType.Error;
                 //詳細メッセージを作成して格納
                 CDtMessageDataCommon.SetScenarioCommonErrorMessage(ex, returnValue, i_cabinet);
             }
@@ -1163,7 +1163,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             // replaces it.
             CDtResultData returnValue = new CDtResultData();
             // 初期値をセット
-            returnValue.Result = DtResultType.Executed;
+            returnValue.Result = DtResultType.Success;
 
             try
             {
@@ -1176,8 +1176,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(exception);
 
-                returnValue.Result = DtResultType.ERROR;
-                returnValue.ErrorType = DtResultErrorType.ERROR_OUT_TITLE_MSG;
+                returnValue.Result = DtResultType.Error;
+                returnValue.ErrorType = DtResultErrorType.Error;
                 returnValue.ErrorMessageData
                         = CDtMessageDataCommon.CreateBrowserMessageData(
                                                    exception: exception,
@@ -1188,8 +1188,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(exception);
 
-                returnValue.Result = DtResultType.ERROR;
-                returnValue.ErrorType = DtResultErrorType.ERROR_OUT_TITLE_MSG;
+                returnValue.Result = DtResultType.Error;
+                returnValue.ErrorType = DtResultErrorType.Error;
                 returnValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                                                    exception: exception,
                                                    messageId: CDtMessageIDBrowser.MG_FLV_0018,
@@ -1199,7 +1199,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(exception);
 
-                returnValue.Result = DtResultType.ERROR;
+                returnValue.Result = DtResultType.Error;
                 returnValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                                                    exception: exception,
                                                    messageId: CDtMessageIDBrowser.MG_FLV_0042,
@@ -1209,16 +1209,16 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(exception);
 
-                returnValue.Result = DtResultType.ERROR;
-                returnValue.ErrorType = DtResultErrorType.ERROR_OUT_TITLE_MSG;
+                returnValue.Result = DtResultType.Error;
+                returnValue.ErrorType = DtResultErrorType.Error;
                 returnValue.ErrorMessageData = exception.DisplayMessageData;
             }
             catch (CDtTextMaxLengthOverException exception)
             {
                 CDtDefines.Logger.LogErrorException(exception);
 
-                returnValue.Result = DtResultType.ERROR;
-                returnValue.ErrorType = DtResultErrorType.ERROR_OUT_TITLE_MSG;
+                returnValue.Result = DtResultType.Error;
+                returnValue.ErrorType = DtResultErrorType.Error;
                 // A positive VersionCommentMaxLength means the comment was too long, and the limit
                 // is shown. Otherwise the folder and file name limits are shown instead.
                 if (exception.VersionCommentMaxLength > 0)
@@ -1240,8 +1240,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(exception);
 
-                returnValue.Result = DtResultType.ERROR;
-                returnValue.ErrorType = DtResultErrorType.ERROR_OUT_TITLE_MSG;
+                returnValue.Result = DtResultType.Error;
+                returnValue.ErrorType = DtResultErrorType.Error;
                 returnValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                                                    exception: exception,
                                                    messageId: CDtMessageIDBrowser.MG_FLV_0046,
@@ -1251,7 +1251,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(exception);
 
-                returnValue.Result = DtResultType.ERROR;
+                returnValue.Result = DtResultType.Error;
                 returnValue.ErrorMessageData
                     = CDtMessageDataCommon.CreateBrowserMessageData(
                                                    exception: exception,
@@ -1262,7 +1262,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(exception);
 
-                returnValue.Result = DtResultType.ERROR;
+                returnValue.Result = DtResultType.Error;
                 returnValue.ErrorMessageData
                     = CDtMessageDataCommon.CreateBrowserMessageData(
                                                    exception: exception,
@@ -1273,7 +1273,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(exception);
 
-                returnValue.Result = DtResultType.ERROR;
+                returnValue.Result = DtResultType.Error;
                 returnValue.ErrorMessageData
                     = CDtMessageDataCommon.CreateBrowserMessageData(
                                                    exception: exception,
@@ -1288,8 +1288,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // above it if it derives from it.
                 CDtDefines.Logger.LogErrorException(exception);
 
-                returnValue.Result = DtResultType.ERROR;
-                returnValue.ErrorType = DtResultErrorType.ERROR_OUT_TITLE_MSG;
+                returnValue.Result = DtResultType.Error;
+                returnValue.ErrorType = DtResultErrorType.Error;
                 //コメントに指定可能な文字以外が含まれています。
                 returnValue.ErrorMessageData = exception.DisplayMessageData;
             }
@@ -1297,7 +1297,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(exception);
 
-                returnValue.Result = DtResultType.ERROR;
+                returnValue.Result = DtResultType.Error;
                 returnValue.ErrorMessageData
                     = CDtMessageDataCommon.CreateBrowserMessageData(
                                                    exception: exception,
@@ -1353,7 +1353,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             // only CDtDMSArgumentException occurs.
             CDtResultData returnValue = new CDtResultData();
             // 初期値をセット
-            returnValue.Result = DtResultType.Executed;
+            returnValue.Result = DtResultType.Success;
 
             try
             {
@@ -1367,7 +1367,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // already covered by an earlier one, it cannot derive from CDtArgumentException.
                 CDtDefines.Logger.LogErrorException(exception);
 
-                returnValue.Result = DtResultType.ERROR;
+                returnValue.Result = DtResultType.Error;
                 returnValue.ErrorMessageData
                     = CDtMessageDataCommon.CreateBrowserMessageData(
                                                    exception: exception,
@@ -1378,8 +1378,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(exception);
 
-                returnValue.Result = DtResultType.ERROR;
-                returnValue.ErrorType = DtResultErrorType.ERROR_OUT_TITLE_MSG;
+                returnValue.Result = DtResultType.Error;
+                returnValue.ErrorType = DtResultErrorType.Error;
                 returnValue.ErrorMessageData
                     = CDtMessageDataCommon.CreateBrowserMessageData(
                                                    exception: exception,
@@ -1390,7 +1390,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(exception);
 
-                returnValue.Result = DtResultType.ERROR;
+                returnValue.Result = DtResultType.Error;
                 returnValue.ErrorMessageData
                     = CDtMessageDataCommon.CreateBrowserMessageData(
                                                    exception: exception,
@@ -1402,7 +1402,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // Credential and license failures both use MG_FLV_0010.
                 CDtDefines.Logger.LogErrorException(exception);
 
-                returnValue.Result = DtResultType.ERROR;
+                returnValue.Result = DtResultType.Error;
                 returnValue.ErrorMessageData
                     = CDtMessageDataCommon.CreateBrowserMessageData(
                                                    exception: exception,
@@ -1413,8 +1413,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(exception);
 
-                returnValue.Result = DtResultType.ERROR;
-                returnValue.ErrorType = DtResultErrorType.ERROR_OUT_TITLE_MSG;
+                returnValue.Result = DtResultType.Error;
+                returnValue.ErrorType = DtResultErrorType.Error;
                 returnValue.ErrorMessageData
                     = CDtMessageDataCommon.CreateBrowserMessageData(
                                                    exception: exception,
@@ -1428,14 +1428,14 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 CDtDefines.Logger.LogErrorException(exception);
 
                 // メッセージ出さずに処理終了
-                returnValue.Result = DtResultType.FAILED;
+                returnValue.Result = DtResultType.Failure;
             }
             catch (CDtInvalidOperationException exception)
             {
                 CDtDefines.Logger.LogErrorException(exception);
 
-                returnValue.Result = DtResultType.ERROR;
-                returnValue.ErrorType = DtResultErrorType.ERROR_OUT_TITLE_MSG;
+                returnValue.Result = DtResultType.Error;
+                returnValue.ErrorType = DtResultErrorType.Error;
                 returnValue.ErrorMessageData
                     = CDtMessageDataCommon.CreateBrowserMessageData(
                                                    exception: exception,
@@ -1446,7 +1446,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(exception);
 
-                returnValue.Result = DtResultType.ERROR;
+                returnValue.Result = DtResultType.Error;
                 returnValue.ErrorMessageData
                     = CDtMessageDataCommon.CreateBrowserMessageData(
                                                    exception: exception,
@@ -1457,8 +1457,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(exception);
 
-                returnValue.Result = DtResultType.ERROR;
-                returnValue.ErrorType = DtResultErrorType.ERROR_OUT_TITLE_MSG;
+                returnValue.Result = DtResultType.Error;
+                returnValue.ErrorType = DtResultErrorType.Error;
                 //パス、ドキュメント名に指定可能な文字以外が含まれています。
                 returnValue.ErrorMessageData = exception.DisplayMessageData;
             }
@@ -1466,8 +1466,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(exception);
 
-                returnValue.Result = DtResultType.ERROR;
-                returnValue.ErrorType = DtResultErrorType.ERROR_OUT_TITLE_MSG;
+                returnValue.Result = DtResultType.Error;
+                returnValue.ErrorType = DtResultErrorType.Error;
                 returnValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                                                    exception: exception,
                                                    messageId: CDtMessageIDBrowser.MG_FLV_0049,
@@ -1477,8 +1477,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(exception);
 
-                returnValue.Result = DtResultType.ERROR;
-                returnValue.ErrorType = DtResultErrorType.ERROR_OUT_TITLE_MSG;
+                returnValue.Result = DtResultType.Error;
+                returnValue.ErrorType = DtResultErrorType.Error;
                 returnValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                                                    exception: exception,
                                                    messageId: CDtMessageIDBrowser.MG_FLV_0046,
@@ -1495,7 +1495,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(exception);
                 
-                returnValue.Result = DtResultType.ERROR;
+                returnValue.Result = DtResultType.Error;
                 returnValue.ErrorMessageData
                     = CDtMessageDataCommon.CreateBrowserMessageData(
                                                    exception: exception,
@@ -1506,7 +1506,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(exception);
                 
-                returnValue.Result = DtResultType.ERROR;
+                returnValue.Result = DtResultType.Error;
                 returnValue.ErrorMessageData
                     = CDtMessageDataCommon.CreateBrowserMessageData(
                                                    exception: exception,

@@ -275,7 +275,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // Direct-reference cabinets report Init and leave the checkout list alone.
                 if (i_cabinet.FileDirectReference)
                 {
-                    resultData.Result = DtResultType.Init;
+                    resultData.Result = DtResultType.None;
                     return resultData;
                 }
 
@@ -295,7 +295,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 if (string.IsNullOrEmpty(bind.CabinetId))
                 {
                     resultData.Result = DtResultType.Error;
-                    resultData.ErrorType = DtResultErrorType.Message;
+                    resultData.ErrorType = DtResultErrorType.Warning;
                     var messageId = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("081"));
                     resultData.ErrorMessageData = messageId;
 
@@ -509,7 +509,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                                         {
                                             CDtDefines.Logger.LogErrorException(ex);
                                             resultData.Result = DtResultType.Error;
-                                            resultData.ErrorType = DtResultErrorType.ModalDilog;
+                                            resultData.ErrorType = DtResultErrorType.Error;
                                             resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtCabinetHelper.GetMessageId_MG_FLV_0099_OR_MG_THR_0004(i_cabinet), CDtBrowserErrorCodeManager.Instance.GetProperty("131"));//0099
                                             return resultData;
                                         }
@@ -517,7 +517,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                                         {
                                             CDtDefines.Logger.LogErrorException(ex);
                                             resultData.Result = DtResultType.Error;
-                                            resultData.ErrorType = DtResultErrorType.Message;
+                                            resultData.ErrorType = DtResultErrorType.Warning;
                                             resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0185", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                                             return resultData;
                                         }
@@ -643,7 +643,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                                 {
                                     CDtDefines.Logger.LogErrorException(ex);
                                     resultData.Result = DtResultType.Error;
-                                    resultData.ErrorType = DtResultErrorType.ModalDilog;
+                                    resultData.ErrorType = DtResultErrorType.Error;
                                     resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtCabinetHelper.GetMessageId_MG_FLV_0099_OR_MG_THR_0004(i_cabinet), CDtBrowserErrorCodeManager.Instance.GetProperty("151"));
                                     return resultData;
                                 }
@@ -651,7 +651,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                                 {
                                     CDtDefines.Logger.LogErrorException(ex);
                                     resultData.Result = DtResultType.Error;
-                                    resultData.ErrorType = DtResultErrorType.Message;
+                                    resultData.ErrorType = DtResultErrorType.Warning;
                                     resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0185", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                                     return resultData;
                                 }
@@ -700,7 +700,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                                         {
                                             CDtDefines.Logger.LogErrorException(ex);
                                             resultData.Result = DtResultType.Error;
-                                            resultData.ErrorType = DtResultErrorType.ModalDilog;
+                                            resultData.ErrorType = DtResultErrorType.Error;
                                             resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtCabinetHelper.GetMessageId_MG_FLV_0099_OR_MG_THR_0004(i_cabinet), CDtBrowserErrorCodeManager.Instance.GetProperty("141"));//0099
                                             return resultData;
                                         }
@@ -708,7 +708,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                                         {
                                             CDtDefines.Logger.LogErrorException(ex);
                                             resultData.Result = DtResultType.Error;
-                                            resultData.ErrorType = DtResultErrorType.Message;
+                                            resultData.ErrorType = DtResultErrorType.Warning;
                                             resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0185", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                                             return resultData;
                                         }
@@ -1136,7 +1136,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             {
                                 //ここに来てcabinetがNULLの場合はAPI失敗なので設定を補正する
                                 resultData.Result = DtResultType.Error;
-                                resultData.ErrorType = DtResultErrorType.Message;
+                                resultData.ErrorType = DtResultErrorType.Warning;
                                 //タイムアウトエラーコード
                                 var messageId = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0188", CDtBrowserErrorCodeManager.Instance.GetProperty("031"));
                                 resultData.ErrorMessageData = messageId;
@@ -1178,7 +1178,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             if (!item.FileType.Equals(DtItemType.FileItem))
                             {
                                 resultData.Result = DtResultType.Error;
-                                resultData.ErrorType = DtResultErrorType.ModalDilog;
+                                resultData.ErrorType = DtResultErrorType.Error;
                                 var target = i_cabinet.GetDisplayItemName(item.Location);
                                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0051", target, CDtBrowserErrorCodeManager.Instance.GetProperty("091"));
                                 return resultData;

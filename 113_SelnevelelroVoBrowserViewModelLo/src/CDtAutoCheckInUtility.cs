@@ -588,7 +588,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     if (!checkDelete)
                     {
                         result.Result = DtResultType.Error;
-                        result.ErrorType = DtResultErrorType.Exception;
+                        result.ErrorType = DtResultErrorType.Error;
                         result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_COF_0001", CDtBrowserErrorCodeManager.Instance.GetProperty("001"));
                         return result;
                     }
@@ -664,7 +664,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             {
                                 CDtDefines.Logger.LogErrorException(exp);
                                 result.Result = DtResultType.Error;
-                                result.ErrorType = DtResultErrorType.Exception;
+                                result.ErrorType = DtResultErrorType.Error;
                                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exp, "MG_COF_0001", CDtBrowserErrorCodeManager.Instance.GetProperty("011"));
                                 return result;
                             }
@@ -701,7 +701,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             // reached.
                             CDtDefines.Logger.LogErrorException(exp);
                             result.Result = DtResultType.Error;
-                            result.ErrorType = DtResultErrorType.Exception;
+                            result.ErrorType = DtResultErrorType.Error;
                             result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exp, "MG_COF_0001", CDtBrowserErrorCodeManager.Instance.GetProperty("021"));
                             return result;
                         }

@@ -1030,10 +1030,10 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 			{
 				if (IsFaxLibrary)
 				{
-					return DtViewItemInfoType.FAX_LIBRARY;
+					return DtViewItemInfoType.FaxLibrary;
 				}
 
-				return DtViewItemInfoType.NORMAL_CATEGORY;
+				return DtViewItemInfoType.Cabinet;
 			}
 		}
 

@@ -47,9 +47,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         // ライブラリ不在
         CDtDefines.Logger.LogErrorException(e);
         //業務ロジックの失敗。業務ロジック失敗時は必ず設定する。
-        o_resultData.Result = DtResultType.Fatal;
+        o_resultData.Result = DtResultType.Error;
         //エラー種別
-        o_resultData.ErrorType = DtResultErrorType.Category;
+        o_resultData.ErrorType = DtResultErrorType.Error;
         //エラーメッセージ設定
         o_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, "MG_FLV_0040", CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
         //後処理。ViewModel側で、ExceptionHandlingにて処理します。
@@ -57,7 +57,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
       } catch (CDtItemNotFoundException e) {
         CDtDefines.Logger.LogErrorException(e);
         //業務ロジックの失敗。業務ロジック失敗時は必ず設定する。
-        o_resultData.Result = DtResultType.Fatal;
+        o_resultData.Result = DtResultType.Error;
         //エラーメッセージ設定
         o_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, CDtCabinetHelper.GetMessageId_MG_FLV_0041_OR_MG_THR_0003(i_rootItemInfo),
           CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
@@ -66,7 +66,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
       } catch (CDtDMSArgumentException e) {
         CDtDefines.Logger.LogErrorException(e);
         //業務ロジックの失敗。業務ロジック失敗時は必ず設定する。
-        o_resultData.Result = DtResultType.Fatal;
+        o_resultData.Result = DtResultType.Error;
         //エラーメッセージ設定
         o_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, "MG_FLV_0132", CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
         //後処理。ViewModel側で、ExceptionHandlingにて処理します。
@@ -74,8 +74,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
       } catch (CDtItemLockedException e) {
         CDtDefines.Logger.LogErrorException(e);
-        o_resultData.Result = DtResultType.Fatal;
-        o_resultData.ErrorType = DtResultErrorType.Category;
+        o_resultData.Result = DtResultType.Error;
+        o_resultData.ErrorType = DtResultErrorType.Error;
         // エラーメッセージ
         o_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, CDtCabinetHelper.GetMessageId_MG_FLV_0099_OR_MG_THR_0004(i_rootItemInfo),
           CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
@@ -88,7 +88,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         // throws the worker exception for the ViewModel to handle.
         CDtDefines.Logger.LogErrorException(e);
         //業務ロジックの失敗。業務ロジック失敗時は必ず設定する。
-        o_resultData.Result = DtResultType.Fatal;
+        o_resultData.Result = DtResultType.Error;
 
         CDtItem currentEntryItem = deleteItem;
         try {
@@ -110,20 +110,20 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
           // names the item's display name, instead of a generic delete failure.
           if (!currentEntryFileItem.IsMyCheckoutFile && !string.IsNullOrEmpty(currentEntryFileItem.CheckoutUser)) {
             //エラー種別
-            o_resultData.ErrorType = DtResultErrorType.Category;
+            o_resultData.ErrorType = DtResultErrorType.Error;
             //エラーメッセージ設定(MG_FLV_0018)
             o_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, "MG_FLV_0018", i_rootItemInfo.GetDisplayItemName(currentEntryFileItem.Location), CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
 
           } else {
             //エラー種別
-            o_resultData.ErrorType = DtResultErrorType.System;
+            o_resultData.ErrorType = DtResultErrorType.SystemError;
             //エラーメッセージ設定(ファイル)
             o_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, "MG_FLV_0010", CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
           }
 
         } else {
           //エラー種別
-          o_resultData.ErrorType = DtResultErrorType.System;
+          o_resultData.ErrorType = DtResultErrorType.SystemError;
           //エラーメッセージ設定(フォルダ)
           o_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, "MG_FLV_0160", CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
         }
@@ -484,7 +484,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
       }
 
       // 検索結果ウィンドウの状態確認
-      CDtUIAgent agent = i_logicViewModel.GetTargetAgent(DtBrowserType.SearchResultWindow);
+      CDtUIAgent agent = i_logicViewModel.GetTargetAgent(DtBrowserType.Search);
       // Memo editing in the search result window also counts as edit mode, even when this view
       // model's own agent is idle.
       if (agent != null && agent.Browser.Status.IsEditMemo) {
@@ -505,13 +505,13 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         i_logicViewModel = CDtBrowserUtility.ValidateArgument<CDtLogicViewModel>(i_logicViewModel, "i_logicViewModel");
       }
 
-      if (!DtBrowserType.SearchResultWindow.Equals(i_browserType)) {
+      if (!DtBrowserType.Search.Equals(i_browserType)) {
         return false;
       }
 
       // The caller's own agent is not used. Only the search result window's current pane decides
       // the result.
-      CDtUIAgent agent = i_logicViewModel.GetTargetAgent(DtBrowserType.SearchResultWindow);
+      CDtUIAgent agent = i_logicViewModel.GetTargetAgent(DtBrowserType.Search);
       if (agent != null) {
         if (DtPaneType.FileList.Equals(agent.Browser.Status.CurrentPane)) {
           return true;

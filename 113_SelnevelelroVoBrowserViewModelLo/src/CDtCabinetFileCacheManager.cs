@@ -169,8 +169,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                                 // since it was cached.
                                 if (!fileCacheData.EqualModifiedAndSize(item))
                                 {
-                                    resultData.Result = DtResultType.ERROR;
-                                    resultData.ErrorType = DtResultErrorType.ProhibitChangeFileInCache;
+                                    resultData.Result = DtResultType.Error;
+                                    resultData.ErrorType = DtResultErrorType.Error;
                                     resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_FLV_0248", new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("003") });
                                 }
                             }
@@ -429,7 +429,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 i_directoryItem = CDtBrowserUtility.ValidateArgument<CDtTreeItemViewModel>(i_directoryItem, "i_directoryItem");
             }
 
-            CDtResultData resultData = new CDtResultData(DtResultType.NONE);
+            CDtResultData resultData = new CDtResultData(DtResultType.None);
             if (i_directoryItem.LogicalRootNode != null)
             {
                 CDtCabinet cabinet = i_directoryItem.LogicalRootNode.ViewItem as CDtCabinet;
@@ -452,7 +452,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 }
                 else
                 {
-                    resultData.Result = DtResultType.WARNING;
+                    resultData.Result = DtResultType.Warning;
                     return resultData;
                 }
             }
@@ -465,7 +465,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     return setTemporaryFileFromSite(i_fileListViewItemList, i_isFolderImport, i_logicViewModel);
                 }
 
-                resultData.Result = DtResultType.WARNING;
+                resultData.Result = DtResultType.Warning;
                 return resultData;
             }
         }
@@ -485,7 +485,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 i_directoryItem = CDtBrowserUtility.ValidateArgument<CDtTreeItemViewModel>(i_directoryItem, "i_directoryItem");
             }
 
-            CDtResultData resultData = new CDtResultData(DtResultType.NONE);
+            CDtResultData resultData = new CDtResultData(DtResultType.None);
             if (i_directoryItem.LogicalRootNode != null)
             {
                 CDtCabinet cabinet = i_directoryItem.LogicalRootNode.ViewItem as CDtCabinet;
@@ -517,7 +517,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             else
             {
                 // なにもしない
-                resultData.Result = DtResultType.WARNING;
+                resultData.Result = DtResultType.Warning;
                 return resultData;
             }
         }
@@ -1241,7 +1241,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // Files already copied at this level stay in place.
                 if (CDtIwePdfManager.CheckFileNameWithoutExtension(baseName, sameNameFileList, iwePdfFileList))
                 {
-                    io_iweConvertResult.Result = DtResultType.ERROR;
+                    io_iweConvertResult.Result = DtResultType.Error;
                     io_iweConvertResult.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0274", new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("001") });
                     return;
                 }
@@ -1302,7 +1302,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
         private static CDtResultData setTemporaryFileFromLibrary(CDtCabinet i_cabinet, IList<IDtViewItemInfo> i_fileListViewItemList, bool i_isIncludeIwe, bool i_isFolderImport, bool i_useSummary, CDtLogicViewModel i_logicViewModel)
         {
-            CDtResultData resultData = new CDtResultData(DtResultType.NONE);
+            CDtResultData resultData = new CDtResultData(DtResultType.None);
 
             // Same condition as in setPathListInCabinet, where such files are given by their
             // server path and nothing needs placing.
@@ -1326,7 +1326,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 {
                     if (CDtIwePdfManager.CheckFileNameWithoutExtension(fileItem.FileLeafName, sameNameFileList, iwePdfFileList))
                     {
-                        resultData.Result = DtResultType.ERROR;
+                        resultData.Result = DtResultType.Error;
                         resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0274", new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("002") });
                         return resultData;
                     }
@@ -1350,7 +1350,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                 // Any result other than NONE, including one set by folder placement, ends the
                 // loop.
-                if (!DtResultType.NONE.Equals(resultData.Result))
+                if (!DtResultType.None.Equals(resultData.Result))
                 {
                     return resultData;
                 }
@@ -1472,7 +1472,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
         private static CDtResultData setTemporaryFileFromSite(IList<IDtViewItemInfo> i_fileListViewItemList, bool i_isFolderImport, CDtLogicViewModel i_logicViewModel)
         {
-            CDtResultData resultData = new CDtResultData(DtResultType.NONE);
+            CDtResultData resultData = new CDtResultData(DtResultType.None);
 
             // Only a selection of exactly one cabinet is placed. Anything else returns NONE with
             // nothing placed.

@@ -181,9 +181,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // The Explorer agent is used only when the parameter asks for Explorer and that
                 // agent exists. Otherwise the view model's own agent is used.
                 // GetAgentFromCommandParm applies the same rule, so keep the two in step.
-                if (DtBrowserType.Explorer.Equals(i_commandParameter.BrowserType))
+                if (DtBrowserType.Search.Equals(i_commandParameter.BrowserType))
                 {
-                    CDtUIAgent explorerAgent = i_logicViewModel.GetTargetAgent(DtBrowserType.Explorer);
+                    CDtUIAgent explorerAgent = i_logicViewModel.GetTargetAgent(DtBrowserType.Search);
                     if (explorerAgent != null)
                     {
                         return explorerAgent.OwnerWindow;
@@ -209,9 +209,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
             if (i_commandParameter != null)
             {
-                if (DtBrowserType.Explorer.Equals(i_commandParameter.BrowserType))
+                if (DtBrowserType.Search.Equals(i_commandParameter.BrowserType))
                 {
-                    CDtUIAgent explorerAgent = i_logicViewModel.GetTargetAgent(DtBrowserType.Explorer);
+                    CDtUIAgent explorerAgent = i_logicViewModel.GetTargetAgent(DtBrowserType.Search);
                     if (explorerAgent != null)
                     {
                         return explorerAgent;
@@ -260,8 +260,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // Only this exception is reported as a data-get failure. A null return with no
                 // failure set means either no cabinet was found or a connect failure was already
                 // recorded by GetCabinetFromPath.
-                io_resultData.Result = DtResultType.Fail;
-                io_resultData.ErrorType = DtResultErrorType.DataGetError;
+                io_resultData.Result = DtResultType.Failure;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData =
                     CDtMessageDataCommon.CreateBrowserMessageData(
                     cEx, 

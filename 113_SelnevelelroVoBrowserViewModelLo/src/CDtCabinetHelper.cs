@@ -86,7 +86,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             // Every exception is logged first and then mapped. CIwException goes to the shared
             // mapping, which is the only place i_cabinet is used. WebException gives MG_FLV_0074
             // with SystemError. IOException gives MG_FLV_0045, and anything else gives
-            // MG_FLV_0019, both with AccessError. The five acquisition-error methods differ only
+            // MG_FLV_0019, both with ErrorType Error. The five acquisition-error methods differ only
             // in their fixed error code keys, which here are 051, 061 and 071.
             CDtResultData resultData = new CDtResultData();
 
@@ -106,13 +106,13 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0074",
                     CDtBrowserErrorCodeManager.Instance.GetProperty("051"));
-                resultData.Result = DtResultType.E004BrowserError;
+                resultData.Result = DtResultType.Error;
                 resultData.ErrorType = DtResultErrorType.SystemError;
             }
             else if (ex is System.IO.IOException)
             {
-                resultData.Result = DtResultType.E004BrowserError;
-                resultData.ErrorType = DtResultErrorType.AccessError;
+                resultData.Result = DtResultType.Error;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0045",
                     CDtBrowserErrorCodeManager.Instance.GetProperty("061"));
             }
@@ -120,8 +120,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019",
                     CDtBrowserErrorCodeManager.Instance.GetProperty("071"));
-                resultData.Result = DtResultType.E004BrowserError;
-                resultData.ErrorType = DtResultErrorType.AccessError;
+                resultData.Result = DtResultType.Error;
+                resultData.ErrorType = DtResultErrorType.Error;
             }
 
             return resultData;
@@ -155,13 +155,13 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0074",
                     CDtBrowserErrorCodeManager.Instance.GetProperty("081"));
-                resultData.Result = DtResultType.E004BrowserError;
+                resultData.Result = DtResultType.Error;
                 resultData.ErrorType = DtResultErrorType.SystemError;
             }
             else if (ex is System.IO.IOException)
             {
-                resultData.Result = DtResultType.E004BrowserError;
-                resultData.ErrorType = DtResultErrorType.AccessError;
+                resultData.Result = DtResultType.Error;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0045",
                     CDtBrowserErrorCodeManager.Instance.GetProperty("091"));
             }
@@ -169,8 +169,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019",
                     CDtBrowserErrorCodeManager.Instance.GetProperty("101"));
-                resultData.Result = DtResultType.E004BrowserError;
-                resultData.ErrorType = DtResultErrorType.AccessError;
+                resultData.Result = DtResultType.Error;
+                resultData.ErrorType = DtResultErrorType.Error;
             }
 
             return resultData;
@@ -204,13 +204,13 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0074",
                     CDtBrowserErrorCodeManager.Instance.GetProperty("111"));
-                resultData.Result = DtResultType.E004BrowserError;
+                resultData.Result = DtResultType.Error;
                 resultData.ErrorType = DtResultErrorType.SystemError;
             }
             else if (ex is System.IO.IOException)
             {
-                resultData.Result = DtResultType.E004BrowserError;
-                resultData.ErrorType = DtResultErrorType.AccessError;
+                resultData.Result = DtResultType.Error;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0045",
                     CDtBrowserErrorCodeManager.Instance.GetProperty("121"));
             }
@@ -218,8 +218,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019",
                     CDtBrowserErrorCodeManager.Instance.GetProperty("131"));
-                resultData.Result = DtResultType.E004BrowserError;
-                resultData.ErrorType = DtResultErrorType.AccessError;
+                resultData.Result = DtResultType.Error;
+                resultData.ErrorType = DtResultErrorType.Error;
             }
 
             return resultData;
@@ -252,13 +252,13 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0074",
                     CDtBrowserErrorCodeManager.Instance.GetProperty("141"));
-                resultData.Result = DtResultType.E004BrowserError;
+                resultData.Result = DtResultType.Error;
                 resultData.ErrorType = DtResultErrorType.SystemError;
             }
             else if (ex is System.IO.IOException)
             {
-                resultData.Result = DtResultType.E004BrowserError;
-                resultData.ErrorType = DtResultErrorType.AccessError;
+                resultData.Result = DtResultType.Error;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0045",
                     CDtBrowserErrorCodeManager.Instance.GetProperty("151"));
             }
@@ -266,8 +266,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019",
                     CDtBrowserErrorCodeManager.Instance.GetProperty("161"));
-                resultData.Result = DtResultType.E004BrowserError;
-                resultData.ErrorType = DtResultErrorType.AccessError;
+                resultData.Result = DtResultType.Error;
+                resultData.ErrorType = DtResultErrorType.Error;
             }
 
             return resultData;
@@ -300,13 +300,13 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0074",
                     CDtBrowserErrorCodeManager.Instance.GetProperty("171"));
-                resultData.Result = DtResultType.E004BrowserError;
+                resultData.Result = DtResultType.Error;
                 resultData.ErrorType = DtResultErrorType.SystemError;
             }
             else if (ex is System.IO.IOException)
             {
-                resultData.Result = DtResultType.E004BrowserError;
-                resultData.ErrorType = DtResultErrorType.AccessError;
+                resultData.Result = DtResultType.Error;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0045",
                     CDtBrowserErrorCodeManager.Instance.GetProperty("181"));
             }
@@ -314,8 +314,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019",
                     CDtBrowserErrorCodeManager.Instance.GetProperty("191"));
-                resultData.Result = DtResultType.E004BrowserError;
-                resultData.ErrorType = DtResultErrorType.AccessError;
+                resultData.Result = DtResultType.Error;
+                resultData.ErrorType = DtResultErrorType.Error;
             }
 
             return resultData;
@@ -341,11 +341,11 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 //CredentialException（資格情報例外）
 
-                io_resultData.Result = DtResultType.E005BrowserNeedLogon;
+                io_resultData.Result = DtResultType.Failure;
                 // A credential failure sets no ErrorMessageData. The caller has only
-                // E005BrowserNeedLogon and LinkError to act on, and any message data is whatever
+                // E005BrowserNeedLogon and ErrorType Error to act on, and any message data is whatever
                 // the result object already held.
-                io_resultData.ErrorType = DtResultErrorType.LinkError;
+                io_resultData.ErrorType = DtResultErrorType.Error;
 
                 return;
             }
@@ -354,7 +354,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 //NetworkFolderUnReadyException（ネットワークフォルダ・アンレディ例外）
 
-                io_resultData.Result = DtResultType.E004BrowserError;
+                io_resultData.Result = DtResultType.Error;
                 io_resultData.ErrorType = DtResultErrorType.SystemError;
                 // The message ID is converted per cabinet, so the same exception can show a
                 // different text depending on i_cabinet.
@@ -371,7 +371,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(i_cIwEx, "MG_FLV_0115",
                     CDtBrowserErrorCodeManager.Instance.GetProperty(i_cIwEx._ReturnCode));
-                io_resultData.Result = DtResultType.E004BrowserError;
+                io_resultData.Result = DtResultType.Error;
                 io_resultData.ErrorType = DtResultErrorType.SystemError;
 
                 return;
@@ -383,7 +383,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(i_cIwEx, "MG_FLV_0075",
                     CDtBrowserErrorCodeManager.Instance.GetProperty(i_cIwEx._ReturnCode));
-                io_resultData.Result = DtResultType.E004BrowserError;
+                io_resultData.Result = DtResultType.Error;
                 io_resultData.ErrorType = DtResultErrorType.SystemError;
 
                 return;
@@ -393,8 +393,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 //Acquisitionの「対象Itemが存在しますが　アクセス権を持たない場合」
 
-                io_resultData.Result = DtResultType.E004BrowserError;
-                io_resultData.ErrorType = DtResultErrorType.AccessError;
+                io_resultData.Result = DtResultType.Error;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(i_cIwEx, "MG_FLV_0010",
                     CDtBrowserErrorCodeManager.Instance.GetProperty(i_cIwEx._ReturnCode));
 
@@ -451,10 +451,10 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 }
 
                 // These two assignments apply to every licence error type. An ErrorType not listed
-                // above still gets E004BrowserError and AccessError, but ErrorMessageData stays
+                // above still gets E004BrowserError and ErrorType Error, but ErrorMessageData stays
                 // unset.
-                io_resultData.Result = DtResultType.E004BrowserError;
-                io_resultData.ErrorType = DtResultErrorType.AccessError;
+                io_resultData.Result = DtResultType.Error;
+                io_resultData.ErrorType = DtResultErrorType.Error;
 
                 return;
             }
@@ -463,8 +463,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 //ItemNotFoundException（Itemが見つからない例外）
 
-                io_resultData.Result = DtResultType.E004BrowserError;
-                io_resultData.ErrorType = DtResultErrorType.AccessError;
+                io_resultData.Result = DtResultType.Error;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 // The cabinet itself is passed as the view item. A null cabinet gives MG_FLV_0041,
                 // a cabinet whose view type counts as a category gives MG_THR_0003, a fax-library
                 // cabinet gives MG_FHL_0014, and any other cabinet gives MG_FLV_0041.
@@ -477,7 +477,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 //CDtResourceThresholdException（リソース閾値エラー例外）
 
-                io_resultData.Result = DtResultType.E004BrowserError;
+                io_resultData.Result = DtResultType.Error;
                 io_resultData.ErrorType = DtResultErrorType.SystemError;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(i_cIwEx, "MG_FLV_0230",
                     CDtBrowserErrorCodeManager.Instance.GetProperty(i_cIwEx._ReturnCode));
@@ -488,8 +488,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             // Any other CIwException gets the same message ID as the non-Iw fallback in the
             // callers. Here, though, the error code comes from the exception's _ReturnCode instead
             // of a fixed key.
-            io_resultData.Result = DtResultType.E004BrowserError;
-            io_resultData.ErrorType = DtResultErrorType.AccessError;
+            io_resultData.Result = DtResultType.Error;
+            io_resultData.ErrorType = DtResultErrorType.Error;
             io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(i_cIwEx, "MG_FLV_0019",
                 CDtBrowserErrorCodeManager.Instance.GetProperty(i_cIwEx._ReturnCode));
         }
@@ -565,7 +565,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     // 251, so the two kinds of failure can be told apart.
                     if (0 != iwCliExProcess.ExitCode)
                     {
-                        o_resultData.Result = DtResultType.E004BrowserError;
+                        o_resultData.Result = DtResultType.Error;
                         o_resultData.ErrorMessageData = CDtBrowserMessageBoxHelper
                             .GetMessageData("MG_FHL_0034",
                                 CDtBrowserErrorCodeManager.Instance.GetProperty("231"));
@@ -576,7 +576,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                o_resultData.Result = DtResultType.E004BrowserError;
+                o_resultData.Result = DtResultType.Error;
                 o_resultData.ErrorMessageData = CDtBrowserMessageBoxHelper
                     .GetMessageData("MG_FHL_0034", CDtBrowserErrorCodeManager.Instance.GetProperty("251"));
             }
@@ -918,7 +918,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             // not on the CDtCategory type used in the root checks. A null item returns false.
             if (null != i_itemInfo)
             {
-                if (DtViewItemInfoType.FaxRootCabinetViewItem.Equals(i_itemInfo.ViewItemInfoType) ||
+                if (DtViewItemInfoType.FaxLibrary.Equals(i_itemInfo.ViewItemInfoType) ||
                     DtViewItemInfoType.OwnedSystemFaxQueryResults.Equals(i_itemInfo.ViewItemInfoType) ||
                     DtViewItemInfoType.OwnedFaxResultRoot.Equals(i_itemInfo.ViewItemInfoType) ||
                     DtViewItemInfoType.SearchResultReportDisplay.Equals(i_itemInfo.ViewItemInfoType) ||

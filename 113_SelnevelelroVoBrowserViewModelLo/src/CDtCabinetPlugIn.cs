@@ -127,7 +127,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
 						if (this.m_logicViewModel != null &&
 							this.m_logicViewModel.Agent != null &&
-							this.m_logicViewModel.Agent.Browser.Type == DtBrowserType.Desktop &&
+							this.m_logicViewModel.Agent.Browser.Type == DtBrowserType.MainBrowser &&
 							this.m_logicViewModel.Agent.MainBrowserController != null)
 						{
 							// The controller is given this callback only in the Desktop browser
@@ -149,7 +149,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
 					// Working and checkout folders exist only in the Desktop browser. They are
 					// added before the libraries, so they come first in the tree.
-					if (DtBrowserType.Desktop.Equals(logicViewModel.Agent.Browser.Type))
+					if (DtBrowserType.MainBrowser.Equals(logicViewModel.Agent.Browser.Type))
 					{
 						if (CDtMainWindowUserSettings.CheckWorkingFolderShow())
 						{
@@ -483,7 +483,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 						{
 							// Without a registered view model, the command parameter defaults to
 							// the Desktop browser type.
-							cabinetBusinessWorkerBase.CommandParameter = new CDtCommandParameter(DtCommandId.UnDefined, DtBrowserType.Desktop, false);
+							cabinetBusinessWorkerBase.CommandParameter = new CDtCommandParameter(DtCommandId.UnDefined, DtBrowserType.MainBrowser, false);
 						}
 						else
 						{
@@ -523,7 +523,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 					command.LogicViewModel = this.m_logicViewModel;
 					if (this.m_logicViewModel == null)
 					{
-						command.CommandParameter = new CDtCommandParameter(DtCommandId.UnDefined, DtBrowserType.Desktop, false);
+						command.CommandParameter = new CDtCommandParameter(DtCommandId.UnDefined, DtBrowserType.MainBrowser, false);
 					}
 					else
 					{
@@ -938,7 +938,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
 				if (i_logicViewModel != null)
 				{
-					if (DtBrowserType.Desktop.Equals(i_logicViewModel.Agent.Browser.Type)	&& i_logicViewModel.EditorProcessManager != null)
+					if (DtBrowserType.MainBrowser.Equals(i_logicViewModel.Agent.Browser.Type)	&& i_logicViewModel.EditorProcessManager != null)
 					{
 						i_logicViewModel.EditorProcessManager.RePreviewForDisplaySettingsChangedDelegate = i_logicViewModel.RePreviewForDisplaySettingsChangedDelegate;
 						i_logicViewModel.ActionCommandInvoker.EditorProcessManager = i_logicViewModel.EditorProcessManager;

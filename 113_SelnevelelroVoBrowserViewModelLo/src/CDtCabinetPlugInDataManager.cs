@@ -502,7 +502,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
             // Only the DBManager browser sets crawl-target check boxes. This reads through
             // m_logicViewModel, so the manager must have been built with a view model.
-            if (DtBrowserType.DBManager.Equals(i_browserType))
+            if (DtBrowserType.FolderBrowserDBManagerCrawlScopeSetDialog.Equals(i_browserType))
             {
                 // Set the default value of the crawl target
                 CDtLogicViewModelUtility.InitializeCheckBox(treeItemViewModel,

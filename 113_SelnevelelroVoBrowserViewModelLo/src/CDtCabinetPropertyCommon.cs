@@ -78,7 +78,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // Not-found, access and credential errors share one message choice, filled from
                 // the exception's return code.
                 CDtDefines.Logger.LogErrorException(ex);
-                io_resultData.Result = DtResultType.NG;
+                io_resultData.Result = DtResultType.Failure;
                 io_resultData.ErrorMessageData =
                 CDtMessageDataCommon.CreateBrowserMessageData(
                 ex,
@@ -88,7 +88,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             catch (CDtUnauthorizedAccessException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                io_resultData.Result = DtResultType.NG;
+                io_resultData.Result = DtResultType.Failure;
                 io_resultData.ErrorMessageData =
                 CDtMessageDataCommon.CreateBrowserMessageData(
                 ex,
@@ -98,7 +98,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             catch (CDtCredentialException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                io_resultData.Result = DtResultType.NG;
+                io_resultData.Result = DtResultType.Failure;
                 io_resultData.ErrorMessageData =
                 CDtMessageDataCommon.CreateBrowserMessageData(
                 ex,
@@ -108,13 +108,13 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             catch (CIwException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                io_resultData.Result = DtResultType.NG;
+                io_resultData.Result = DtResultType.Failure;
                 CDtMessageDataCommon.SetScenarioCommonErrorMessage(ex, io_resultData, i_cabinet);
             }
             catch (IOException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                io_resultData.Result = DtResultType.NG;
+                io_resultData.Result = DtResultType.Failure;
                 // File errors always map to the fixed message id and error code, whatever the
                 // exception says.
                 io_resultData.ErrorMessageData =

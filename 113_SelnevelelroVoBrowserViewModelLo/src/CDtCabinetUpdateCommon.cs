@@ -125,7 +125,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 o_resultData.Result = DtResultType.Error;
-                o_resultData.ErrorType = DtResultErrorType.Nothing;
+                o_resultData.ErrorType = DtResultErrorType.None;
                 o_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_KTD_0007", CDtBrowserErrorCodeManager.Instance.GetProperty("151"));
             }
             finally
@@ -357,7 +357,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             if (i_searchDeleteList.Count != 0)
             {
                 // Falls back to this window's agent when no search manager window is available.
-                CDtUIAgent targetAgent = i_logicViewModel.GetTargetAgent(DtBrowserType.SearchManager);
+                CDtUIAgent targetAgent = i_logicViewModel.GetTargetAgent(DtBrowserType.Search);
                 if (targetAgent == null)
                 {
                     targetAgent = i_logicViewModel.Agent;
@@ -510,12 +510,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
             CDtSearchGetItemListCommon.GetSearchItemList(i_logicViewModel, i_cabinet, i_directoryItemViewModel, i_worker, i_thumbnailsRequest, io_resultData, i_location, true);
 
-            if (io_resultData.Result == DtResultType.Normal)
+            if (io_resultData.Result == DtResultType.Success)
             {
                 // The display action runs only in a main window. With i_displayUpdateAsync it is
                 // queued through BeginInvoke, so the walk continues without waiting for the
                 // display.
-                if (DtBrowserType.MainWindows.Equals(i_logicViewModel.Agent.Browser.Type))
+                if (DtBrowserType.MainBrowser.Equals(i_logicViewModel.Agent.Browser.Type))
                 {
                     if (i_displayUpdateAsync)
                     {
@@ -555,7 +555,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                 // io_resultData is shared by every level, so a cancel or failure deep in the tree
                 // also stops the sibling loops of all ancestors.
-                if (io_resultData.Result != DtResultType.Normal)
+                if (io_resultData.Result != DtResultType.Success)
                 {
                     break;
                 }

@@ -27,7 +27,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         {
             if (o_resultData != null)
             {
-                o_resultData.Result = DtResultType.Canceled;
+                o_resultData.Result = DtResultType.Cancel;
                 o_resultData.ErrorMessageData = new CDtMessageData();
                 o_resultData.ErrorType = DtResultErrorType.None;
                 o_resultData.DetailData = null;

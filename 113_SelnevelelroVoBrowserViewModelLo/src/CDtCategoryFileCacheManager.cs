@@ -230,12 +230,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             CDtItem item = category.GetItem(null, null, i_fileItemWrapper.FileItem);
                             // A file the library no longer returns is not reported as modified.
                             // Only a cached file whose date or size differs from the library sets
-                            // Abort with DocumentModified.
+                            // Abort with ErrorType Error.
                             if (item != null && !fileCacheData.EqualModifiedAndSize(item))
                             {
                                 // ファイルが編集されているため、処理ステータスを中断にする
                                 result.Result = DtResultType.Abort;
-                                result.ErrorType = DtResultErrorType.DocumentModified;
+                                result.ErrorType = DtResultErrorType.Error;
                                 result.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_FLV_0248", new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("003") });
                             }
                         }

@@ -31,7 +31,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             get
             {
                 // Constant for every category bin. ViewItemInfoType below gives the
-                // category-specific CategoryRecycleBinData for detail information.
+                // category-specific CategoryRecycleBin for detail information.
                 return DtFileType.RecycleBinData;
             }
         }
@@ -43,7 +43,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         {
             get
             {
-                return DtViewItemInfoType.CategoryRecycleBinData;
+                return DtViewItemInfoType.CategoryRecycleBin;
             }
         }
 

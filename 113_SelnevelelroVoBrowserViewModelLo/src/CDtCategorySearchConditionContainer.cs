@@ -305,7 +305,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                                 newCondition.SearchProperties = new List<CDtItemProperty>();
 
                                 // ローカル検索かどうか判定を行います。
-                                if (categorySearchWrapper.ViewItemInfoType == DtViewItemInfoType.CategoryLocalSearch)
+                                if (categorySearchWrapper.ViewItemInfoType == DtViewItemInfoType.CategoryLocalSearchItem)
                                 {
                                     newCondition.Type = CDtCategorySearchConditionContainer.SEARCH_CONDITION_TYPE_LOCAL;
 
@@ -444,7 +444,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                                         i_category.Address,
                                         i_thumbnailsRequest,
                                         i_category.LogOnUserName,
-                                        DtViewItemInfoType.CategoryGlobalSearch,
+                                        DtViewItemInfoType.CategoryGlobalSearchItem,
                                         searchItem);
 
                                     listRet.Add(wrapper);
@@ -489,7 +489,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                                 i_category.Address,
                                 i_thumbnailsRequest,
                                 i_category.LogOnUserName,
-                                DtViewItemInfoType.CategoryGlobalSearch,
+                                DtViewItemInfoType.CategoryGlobalSearchItem,
                                 searchItem);
 
                             // 未設定のリストに格納を行います。
@@ -522,7 +522,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             CDtBrowserErrorCodeManager.Instance.GetProperty(
                                 "072"));
                         io_resultData.AddMessageInformationList("MG_FLV_0380",
-                            DtResultErrorType.MessageError, messageData);
+                            DtResultErrorType.Error, messageData);
                     }
 
                     return listRet;
@@ -656,7 +656,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         i_categoryLocation,
                         i_thumbnailsRequest,
                         i_logOnUserName,
-                        DtViewItemInfoType.CategoryLocalSearch,
+                        DtViewItemInfoType.CategoryLocalSearchItem,
                         searchItem);
                 }
                 finally

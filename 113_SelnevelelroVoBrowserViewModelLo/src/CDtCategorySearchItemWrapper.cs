@@ -27,8 +27,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 // Only real search conditions have an item name. Any other type shows the
                 // localized "add new" text.
-                if (m_viewItemInfoType.Equals(DtViewItemInfoType.CategoryLocalSearchCondition) ||
-                    m_viewItemInfoType.Equals(DtViewItemInfoType.CategoryGlobalSearchCondition))
+                if (m_viewItemInfoType.Equals(DtViewItemInfoType.CategoryLocalSearchItem) ||
+                    m_viewItemInfoType.Equals(DtViewItemInfoType.CategoryGlobalSearchItem))
                 {
                     return this.m_item.Name;
                 }
@@ -53,7 +53,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 // Only local search conditions can be renamed. Global ones and the placeholder
                 // cannot.
-                if (m_viewItemInfoType.Equals(DtViewItemInfoType.CategoryLocalSearchCondition))
+                if (m_viewItemInfoType.Equals(DtViewItemInfoType.CategoryLocalSearchItem))
                 {
                     return true;
                 }
@@ -70,11 +70,11 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 string fileName = null;
                 if (IsMonitoringFolder)
                 {
-                    if (m_viewItemInfoType.Equals(DtViewItemInfoType.CategoryLocalSearchCondition))
+                    if (m_viewItemInfoType.Equals(DtViewItemInfoType.CategoryLocalSearchItem))
                     {
                         fileName = CDtBrowserDataFileConstants.IMAGE_DATA_FOLDER_PATH + CDtBrowserDataFileConstants.CATEGORY_LOCAL_SEARCH_ITEM_MONITORING_ICON_NAME;
                     }
-                    else if (m_viewItemInfoType.Equals(DtViewItemInfoType.CategoryGlobalSearchCondition))
+                    else if (m_viewItemInfoType.Equals(DtViewItemInfoType.CategoryGlobalSearchItem))
                     {
                         fileName = CDtBrowserDataFileConstants.IMAGE_DATA_FOLDER_PATH + CDtBrowserDataFileConstants.CATEGORY_GLOBAL_SEARCH_ITEM_MONITORING_ICON_NAME;
                     }
@@ -85,11 +85,11 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     // global. While monitoring, those other types leave fileName null.
                     fileName = CDtBrowserDataFileConstants.IMAGE_DATA_FOLDER_PATH + CDtBrowserDataFileConstants.CATEGORY_NEW_SEARCH_ITEM_ICON_NAME;
 
-                    if (m_viewItemInfoType.Equals(DtViewItemInfoType.CategoryLocalSearchCondition))
+                    if (m_viewItemInfoType.Equals(DtViewItemInfoType.CategoryLocalSearchItem))
                     {
                         fileName = CDtBrowserDataFileConstants.IMAGE_DATA_FOLDER_PATH + CDtBrowserDataFileConstants.CATEGORY_LOCAL_SEARCH_ITEM_ICON_NAME;
                     }
-                    else if (m_viewItemInfoType.Equals(DtViewItemInfoType.CategoryGlobalSearchCondition))
+                    else if (m_viewItemInfoType.Equals(DtViewItemInfoType.CategoryGlobalSearchItem))
                     {
                         fileName = CDtBrowserDataFileConstants.IMAGE_DATA_FOLDER_PATH + CDtBrowserDataFileConstants.CATEGORY_GLOBAL_SEARCH_ITEM_ICON_NAME;
                     }
@@ -161,8 +161,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         {
             get
             {
-                if (m_viewItemInfoType.Equals(DtViewItemInfoType.CategoryLocalSearchCondition) ||
-                    m_viewItemInfoType.Equals(DtViewItemInfoType.CategoryGlobalSearchCondition))
+                if (m_viewItemInfoType.Equals(DtViewItemInfoType.CategoryLocalSearchItem) ||
+                    m_viewItemInfoType.Equals(DtViewItemInfoType.CategoryGlobalSearchItem))
                 {
                     // The address is the category address joined by ConcatSeparator to the item
                     // name, or to the placeholder name for other types.
@@ -386,8 +386,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         {
             get
             {
-                if (m_viewItemInfoType.Equals(DtViewItemInfoType.CategoryLocalSearchCondition) ||
-                    m_viewItemInfoType.Equals(DtViewItemInfoType.CategoryGlobalSearchCondition))
+                if (m_viewItemInfoType.Equals(DtViewItemInfoType.CategoryLocalSearchItem) ||
+                    m_viewItemInfoType.Equals(DtViewItemInfoType.CategoryGlobalSearchItem))
                 {
                     return m_item.ID;
                 }
@@ -505,7 +505,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                 // Only local search conditions take the new name. Other types keep their current
                 // FileLeafName.
-                if (m_viewItemInfoType.Equals(DtViewItemInfoType.CategoryLocalSearchCondition))
+                if (m_viewItemInfoType.Equals(DtViewItemInfoType.CategoryLocalSearchItem))
                 {
                     //ローカルの時のみファイル名を更新する
                     this.FileLeafName = data.FileLeafName;

@@ -513,7 +513,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         else if (DtImportResult.ExistSoftLockFile.Equals(returnValue.ErrorInputFiles[0].Result))
                         {
                             returnResultData.Result = DtResultType.Abort;
-                            returnResultData.ErrorType = DtResultErrorType.ExistSoftLockFile;
+                            returnResultData.ErrorType = DtResultErrorType.Error;
                             // ErrorType is set only in this case, so callers can tell a soft lock
                             // apart from other aborts.
                             returnResultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0106", CDtBrowserErrorCodeManager.Instance.GetProperty("2" + CDtBrowserConvertUtility.ParseToString("{0:D2}", (int)returnValue.ErrorInputFiles[0].Result)));

@@ -656,7 +656,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     {
                         isCheck = true;
                         CDtResultData extensionResultData = CDtPropertyDataChecker.CheckExtensionInfo(property);
-                        if (extensionResultData.Result.Equals(DtResultType.OK))
+                        if (extensionResultData.Result.Equals(DtResultType.Success))
                         {
                             resultItems.Add(property);
                         }
@@ -699,7 +699,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         (IDtViewItemInfo)null,
                         ref isCorrected);
 
-                    if (!resultData.Result.Equals(DtResultType.OK))
+                    if (!resultData.Result.Equals(DtResultType.Success))
                     {
                         CDtDefines.Logger.LogComment(
                             15u,

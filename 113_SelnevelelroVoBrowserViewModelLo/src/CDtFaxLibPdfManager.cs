@@ -162,7 +162,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // attempted.
                 if ( string.IsNullOrEmpty( uniqueDocumentFullPath ) == true )
                 {
-                    returnValue.Result = DtResultType.Fail;
+                    returnValue.Result = DtResultType.Failure;
                     CDtMessageData errorMessageData =
                         CDtMessageDataCommon.CreateBrowserMessageData( null, "MG_OTB_0153", i_faxItemWrapper.DisplayFileLeafName,
                             CDtBrowserErrorCodeManager.Instance.GetProperty( "021" ) );
@@ -195,7 +195,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     }
                     else if (DtMakeFileResult.ERROR_INPUTFILE.Equals(result.MakeResult))
                     {
-                        returnValue.Result = DtResultType.Fail;
+                        returnValue.Result = DtResultType.Failure;
                         if (0 < result.ErrorInputFiles.Count)
                         {
                             // Only the first failed input is inspected. Lack of disk space turns
@@ -222,7 +222,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     else
                     {
                         // 変更禁止
-                        returnValue.Result = DtResultType.Fail;
+                        returnValue.Result = DtResultType.Failure;
                         // Unlike the other failure paths, this one sets no DetailData.
                         returnValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                             null,
@@ -253,7 +253,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // Any exception, including one from the conversion calls, becomes failure code
                 // 011.
                 CDtDefines.Logger.LogErrorException( ex );
-                returnValue.Result = DtResultType.Fail;
+                returnValue.Result = DtResultType.Failure;
                 CDtMessageData errorMessageData =
                     CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_OTB_0153", i_faxItemWrapper.DisplayFileLeafName,
                         CDtBrowserErrorCodeManager.Instance.GetProperty("011"));

@@ -242,7 +242,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             if( i_logicViewModel.Agent.NavigationHelper.IsFaxLibraryActive )
             {
                 // ファクスライブラリからの参照は無効
-                if( i_commandParameter != null && DtBrowserType.FaxLibrary.Equals( i_commandParameter.BrowserType ) )
+                if( i_commandParameter != null && DtBrowserType.FaxLibraryBrowser.Equals( i_commandParameter.BrowserType ) )
                 {
                     return false;
                 }

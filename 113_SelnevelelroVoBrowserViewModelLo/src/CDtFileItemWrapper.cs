@@ -1286,7 +1286,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         /// </summary>
         public override DtViewItemInfoType ViewItemInfoType
         {
-            get { return DtViewItemInfoType.FileItemWrapper; }
+            get { return DtViewItemInfoType.File; }
         }
 
         /// <summary>

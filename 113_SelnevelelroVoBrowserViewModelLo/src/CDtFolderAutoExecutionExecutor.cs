@@ -169,7 +169,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                 // Returning here leaves FolderAutoExecutionResultList empty, so the refresh
                 // changes no tree item or document monitor entry.
-                if (result.Result == DtResultType.ExecutionFailed)
+                if (result.Result == DtResultType.Failure)
                 {
                     return result;
                 }
@@ -180,7 +180,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             catch (ArgumentException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                result.Result = DtResultType.ExecutionFailed;
+                result.Result = DtResultType.Failure;
                 // Each exception type has its own error code key under the same message ID ("001"
                 // argument, "011" I/O, "021" other), so the shown code tells which kind of failure
                 // occurred.
@@ -190,7 +190,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             catch (IOException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                result.Result = DtResultType.ExecutionFailed;
+                result.Result = DtResultType.Failure;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019",
                     CDtBrowserErrorCodeManager.Instance.GetProperty("011"));
             }
@@ -203,7 +203,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             catch (Exception ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                result.Result = DtResultType.ExecutionFailed;
+                result.Result = DtResultType.Failure;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019",
                     CDtBrowserErrorCodeManager.Instance.GetProperty("021"));
             }
@@ -256,12 +256,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // For an AutoExecutionType other than Print or ConvertPdf the target stays null
                 // and the result is still Succeeded.
                 o_addAutoExecutionTarget = autoExecutionTarget;
-                result.Result = DtResultType.ExecutionSucceeded;
+                result.Result = DtResultType.Success;
             }
             catch (Exception ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                result.Result = DtResultType.ExecutionFailed;
+                result.Result = DtResultType.Failure;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019",
                     CDtBrowserErrorCodeManager.Instance.GetProperty("031"));
                 o_addAutoExecutionTarget = null;
@@ -319,12 +319,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 LogicViewModel.AutoExecutionTaskManager.TaskDispatcher?.
                      BeginInvoke(suspendAutoExecutionTaskManager);
 
-                result.Result = DtResultType.ExecutionSucceeded;
+                result.Result = DtResultType.Success;
             }
             catch (ArgumentException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                result.Result = DtResultType.ExecutionFailed;
+                result.Result = DtResultType.Failure;
                 // Removal uses its own keys ("041", "051", "061"), so the same kinds of failure
                 // are told apart from adding.
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019",
@@ -333,7 +333,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             catch (IOException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                result.Result = DtResultType.ExecutionFailed;
+                result.Result = DtResultType.Failure;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019",
                     CDtBrowserErrorCodeManager.Instance.GetProperty("051"));
             }
@@ -345,7 +345,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             catch (Exception ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                result.Result = DtResultType.ExecutionFailed;
+                result.Result = DtResultType.Failure;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019",
                     CDtBrowserErrorCodeManager.Instance.GetProperty("061"));
             }
@@ -391,12 +391,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 LogicViewModel.AutoExecutionTaskManager.TaskDispatcher?.
                      BeginInvoke(suspendAutoExecutionTaskManager);
 
-                result.Result = DtResultType.ExecutionSucceeded;
+                result.Result = DtResultType.Success;
             }
             catch (Exception ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                result.Result = DtResultType.ExecutionFailed;
+                result.Result = DtResultType.Failure;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019",
                     CDtBrowserErrorCodeManager.Instance.GetProperty("071"));
                 return result;
@@ -431,12 +431,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                 // Resuming only restarts folder monitoring; unlike suspend and remove, the task
                 // manager is not touched.
-                result.Result = DtResultType.ExecutionSucceeded;
+                result.Result = DtResultType.Success;
             }
             catch (Exception ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                result.Result = DtResultType.ExecutionFailed;
+                result.Result = DtResultType.Failure;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019",
                     CDtBrowserErrorCodeManager.Instance.GetProperty("081"));
                 return result;
@@ -459,7 +459,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             CDtResultData result = new CDtResultData();
             // Starts as Failed, so an AutoExecutionType other than Print or ConvertPdf returns
             // Failed with no error message and no settings update.
-            result.Result = DtResultType.ExecutionFailed;
+            result.Result = DtResultType.Failure;
             try
             {
                 CDtDefines.Logger.LogLocalFunctionStart(GetType().Name + "." +
@@ -476,7 +476,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     CDtAutoExecutionFolderManager.Instance.UpdateSettings(target,
                     PrintSettings, FolderAutoExecutionResultList);
 
-                    result.Result = DtResultType.ExecutionSucceeded;
+                    result.Result = DtResultType.Success;
                 }
                 //PDF変換
                 else if (AutoExecutionType.Equals(DtAutoExecutionType.ConvertPdf))
@@ -484,13 +484,13 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     CDtAutoExecutionFolderManager.Instance.UpdateSettings(target,
                      ConvertPdfSettings, FolderAutoExecutionResultList);
 
-                    result.Result = DtResultType.ExecutionSucceeded;
+                    result.Result = DtResultType.Success;
                 }
             }
             catch (Exception ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                result.Result = DtResultType.ExecutionFailed;
+                result.Result = DtResultType.Failure;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019",
                     CDtBrowserErrorCodeManager.Instance.GetProperty("091"));
                 return result;
@@ -583,7 +583,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             }
 
                             // 一覧フォルダの自動実行カラムの表示制御
-                            if ((DtBrowserType.Main.Equals(i_executeAgent.Browser.Type) &&
+                            if ((DtBrowserType.MainBrowser.Equals(i_executeAgent.Browser.Type) &&
                                  CDtCabinetGetListCommon.GetNavigationFileListViewFocusedItems(i_executeAgent) != null) ||
                                 isSelectNode)
                             {
@@ -625,7 +625,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         {
             // Only the main browser feeds the document monitor; a null delegate means nothing is
             // sent.
-            if (DtBrowserType.Main.Equals(i_logicViewModel.Agent.Browser.Type))
+            if (DtBrowserType.MainBrowser.Equals(i_logicViewModel.Agent.Browser.Type))
             {
                 Delegate updateDocumentMonitorDelegate = i_logicViewModel.Agent.MainBrowserController.UpdateDocumentMonitorWindowDelegate;
 
@@ -687,7 +687,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                     foreach (CDtTreeItemViewModel cabinet in cabinetItems)
                     {
-                        // Print and ConvertPdf both search for Folder; Nothing searches for Void.
+                        // Print and ConvertPdf both search for Folder; Nothing searches for None.
                         DtViewItemInfoType targetType = ConvertDtViewItemInfoType(item.AutoExecutionType);
                         // node is reassigned for each cabinet, so a folder found under several
                         // cabinets is updated in each.
@@ -762,11 +762,11 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         private static DtViewItemInfoType ConvertDtViewItemInfoType(DtAutoExecutionType i_type)
         {
             // Example: Print gives Folder, ConvertPdf gives Folder, Nothing or any other value
-            // gives Void.
-            DtViewItemInfoType retType = DtViewItemInfoType.Void;
+            // gives None.
+            DtViewItemInfoType retType = DtViewItemInfoType.None;
             if (i_type.Equals(DtAutoExecutionType.Nothing))
             {
-                    retType = DtViewItemInfoType.Void;
+                    retType = DtViewItemInfoType.None;
             }
             else if (i_type.Equals(DtAutoExecutionType.Print))
             {
@@ -801,9 +801,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     as CDtCategorySearchItemWrapper;
 
                 // 条件で選択したフォルダが自動実行フォルダのアイテムだったら、自動実行フォルダのアイテムとみなす
-                if (wrapper.ViewItemInfoType != DtViewItemInfoType.SearchFolder)
+                if (wrapper.ViewItemInfoType != DtViewItemInfoType.CategorySearchFolder)
                 {
-                    // A category search item counts unless it is itself a SearchFolder.
+                    // A category search item counts unless it is itself a CategorySearchFolder.
                     return true;
                 }
             }

@@ -965,7 +965,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
         }
 
 		public override DtViewItemInfoType ViewItemInfoType {
-			get { return DtViewItemInfoType.Item_Folder; }
+			get { return DtViewItemInfoType.Folder; }
 		}
    
         /// <summary>

@@ -247,11 +247,11 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             }
             else if (i_type.Equals(DtMonitorTargetType.ManualConditionSettingCategorySearch))
             {
-                viewItemType = DtViewItemInfoType.CommonCategory;
+                viewItemType = DtViewItemInfoType.CategoryGlobalSearchItem;
             }
             else if (i_type.Equals(DtMonitorTargetType.FullTextCategorySearch))
             {
-                viewItemType = DtViewItemInfoType.FullTextCategory;
+                viewItemType = DtViewItemInfoType.CategoryLocalSearchItem;
             }
             else
             {
@@ -395,7 +395,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 }
 
                 returnResultData.Result = DtResultType.Failure;
-                returnResultData.ErrorType = DtResultErrorType.MonitorTargetOutOfMaximumTarget;
+                returnResultData.ErrorType = DtResultErrorType.Error;
                 returnResultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(maxExceptione, messageID, CDtBrowserErrorCodeManager.Instance.GetProperty("011"));
             }
             catch (CDtMonitorXmlLoadException monitorXmlLoadException)
@@ -494,11 +494,11 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     DtViewItemInfoType categorySearchItemType = CDtCommonDataUtility.GetCategorySearchItemType((this.ArgumentAddTargetItem as CDtCategorySearchItemWrapper).MonitorTargetLocation);
 
                     DtMonitorTargetType newMonitorTargetType = DtMonitorTargetType.None;
-                    if (categorySearchItemType.Equals(DtViewItemInfoType.CommonCategory))
+                    if (categorySearchItemType.Equals(DtViewItemInfoType.CategoryGlobalSearchItem))
                     {
                         newMonitorTargetType = DtMonitorTargetType.ManualConditionSettingCategorySearch;
                     }
-                    else if (categorySearchItemType.Equals(DtViewItemInfoType.FullTextCategory))
+                    else if (categorySearchItemType.Equals(DtViewItemInfoType.CategoryLocalSearchItem))
                     {
                         newMonitorTargetType = DtMonitorTargetType.FullTextCategorySearch;
                     }
@@ -734,7 +734,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 }
 
                 returnResultData.Result = DtResultType.Failure;
-                returnResultData.ErrorType = DtResultErrorType.MonitorTargetOutOfMaximumTarget;
+                returnResultData.ErrorType = DtResultErrorType.Error;
                 returnResultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(maxException, messageID, CDtBrowserErrorCodeManager.Instance.GetProperty("121"));
                 return returnResultData;
             }
@@ -802,7 +802,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(monitorXmlLoadException);
                 returnResultData.Result = DtResultType.Failure;
-                returnResultData.ErrorType = DtResultErrorType.MonitorTargetOutOfMaximumTarget;
+                returnResultData.ErrorType = DtResultErrorType.Error;
 
                 string errorCode = string.Format(Thread.CurrentThread.CurrentCulture, "{0:D3}", monitorXmlLoadException._ReturnCode);
                 returnResultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(monitorXmlLoadException, "MG_NTF_0010", CDtBrowserErrorCodeManager.Instance.GetProperty(errorCode));
@@ -1019,7 +1019,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             }
 
             CDtCategorySearchItemWrapper monitorTarget = i_monitorTarget as CDtCategorySearchItemWrapper;
-            if (monitorTarget != null && !monitorTarget.ViewItemInfoType.Equals(DtViewItemInfoType.CategoryItems))
+            if (monitorTarget != null && !monitorTarget.ViewItemInfoType.Equals(DtViewItemInfoType.CategorySearchItemTypeDirectory))
             {
                 // 分類検索フォルダの場合、カテゴリ型フォルダ項目以外はセット可能
                 return true;
@@ -1400,7 +1400,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 CDtDefines.Logger.LogLocalFunctionStart("CDtFolderMonitorExecutor." + CIwLogger.GetMethodName("updateMonitorTargetType"));
 
                 // モニタ種別をツリーのNode情報に反映
-                CDtNavigationObservableCollection selectedRootNavigationNode = i_logicViewModel.Agent.NavigationHelper.GetNavigationNodes((DtTabId)DtBrowserType.Browser);
+                CDtNavigationObservableCollection selectedRootNavigationNode = i_logicViewModel.Agent.NavigationHelper.GetNavigationNodes((DtTabId)DtBrowserType.MainBrowser);
                 if (selectedRootNavigationNode != null)
                 {
                     // ファイラーキャビネットモニタ更新対象情報分ループ
@@ -1461,7 +1461,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 {
                     if (i_executeAgent != null && i_executeAgent.Browser != null && i_executeAgent.Browser.Status != null && i_executeAgent.Browser.Status.FileListItems != null)
                     {
-                        if (i_executeAgent.Browser.Type.Equals(DtBrowserType.SearchWindow))
+                        if (i_executeAgent.Browser.Type.Equals(DtBrowserType.Search))
                         {
                             foreach (CDtUpdateTargetData updateTargetData in i_folderMonitorResultList)
                             {
@@ -1522,7 +1522,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             try
             {
                 CDtDefines.Logger.LogLocalFunctionStart("CDtFolderMonitorExecutor." + CIwLogger.GetMethodName("updateDocumentMonitor"));
-                if (i_logicViewModel.Agent.Browser.Type.Equals(DtBrowserType.Browser))
+                if (i_logicViewModel.Agent.Browser.Type.Equals(DtBrowserType.MainBrowser))
                 {
                     // ドキュメントモニター情報
                     Delegate monitorTargetUpdateDelegate = i_logicViewModel.Agent.MainBrowserController.UpdateDocumentMonitorEventDelegate;
@@ -1630,7 +1630,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         }
 
                         // グリッドビュー
-                        CDtTreeItemViewModel navigationSelectedNode = i_logicViewModel.Agent.NavigationHelper.GetNavigationSelectedNode((DtTabId)DtBrowserType.Browser);
+                        CDtTreeItemViewModel navigationSelectedNode = i_logicViewModel.Agent.NavigationHelper.GetNavigationSelectedNode((DtTabId)DtBrowserType.MainBrowser);
                         CDtColumnConfig gridView = i_logicViewModel.CabinetPlugInDataManager.CabinetGridViewManager.GetGridView(navigationSelectedNode, i_logicViewModel);
 
                         if (gridView != null)
@@ -1650,7 +1650,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                                     dtColumn.IsVisible = false;
                                 }
 
-                                if (i_executeAgent.Browser.Type.Equals(DtBrowserType.Browser) && CDtCabinetGetListCommon.GetNavigationFocusedItem(i_executeAgent) != null || !IsBrowserTrigger(i_triggerType) && isFileListEqualsMonitorTarget)
+                                if (i_executeAgent.Browser.Type.Equals(DtBrowserType.MainBrowser) && CDtCabinetGetListCommon.GetNavigationFocusedItem(i_executeAgent) != null || !IsBrowserTrigger(i_triggerType) && isFileListEqualsMonitorTarget)
                                 {
                                     i_logicViewModel.Agent.Browser.Status.FileListData.ColumnConfig = gridView;
                                 }
@@ -1740,7 +1740,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     // キャビネットが取得できない
                     CDtDefines.Logger.LogComment(15, "It failed in the acquisition of CDtCabinet. {0} at {1}", i_libraryRootPath, "CDtFolderMonitorExecutor." + CIwLogger.GetMethodName("getProtocolHandler"));
                     returnResultData.ResultData.Result = DtResultType.Failure;
-                    returnResultData.ResultData.ErrorType = DtResultErrorType.ConnectFailed;
+                    returnResultData.ResultData.ErrorType = DtResultErrorType.Error;
                     returnResultData.ResultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("271"));
                     return returnResultData;
                 }
@@ -1752,7 +1752,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(ex); 
                 returnResultData.ResultData.Result = DtResultType.Failure;
-                returnResultData.ResultData.ErrorType = DtResultErrorType.ConnectFailed;
+                returnResultData.ResultData.ErrorType = DtResultErrorType.Error;
                 returnResultData.ResultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("281"));
                 returnResultData.ProtocolHandler = null;
                 returnResultData.CabinetCapability = null;

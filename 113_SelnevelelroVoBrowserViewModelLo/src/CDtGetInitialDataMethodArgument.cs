@@ -32,7 +32,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         /// <summary>コンストラクタ</summary>
         [CLSCompliantAttribute(false)]
         public CDtGetInitialDataMethodArgument(CDtLibraryData i_libraryData)
-            : base(DtBrowserType.Unknown)
+            : base(DtBrowserType.None)
         {
             this.LibraryData = i_libraryData;
         }

@@ -109,7 +109,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
 				// A library-select folder browser lists nothing below a cabinet, and the result
 				// data is left as it was.
-				if (DtBrowserType.FolderBrowserLibrarySelect.Equals(browserType))
+				if (DtBrowserType.FolderBrowserLibraryOnlyDialog.Equals(browserType))
 				{
 					CDtDefines.Logger.LogComment(15u,
 						"The GetItemList was canceled because DtFolderBrowserSelectionMode is selected Library.: at {0}",
@@ -122,7 +122,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 				// towards totalMaxCount.
 				if (i_cabinet.CabinetID.Equals(i_location, StringComparison.OrdinalIgnoreCase))
 				{
-					if (DtBrowserType.Viewer.Equals(browserType))
+					if (DtBrowserType.MainBrowser.Equals(browserType))
 					{
 						if (i_cabinet.RecycleBinManagement)
 						{
@@ -308,7 +308,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 						pagingKey = null;
 					}
 
-					if (DtBrowserType.Viewer.Equals(i_browserType))
+					if (DtBrowserType.MainBrowser.Equals(i_browserType))
 					{
 						// In the viewer the page size shrinks to what is still allowed. For
 						// example, with totalMaxCount 1000, 950 items collected and
@@ -547,7 +547,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 				io_resultData.Result = DtResultType.Error;
 				// An invalid item name is reported as an exclusion with the message carried by the
 				// exception itself.
-				io_resultData.ErrorType = DtResultErrorType.Exclusion;
+				io_resultData.ErrorType = DtResultErrorType.Error;
 				io_resultData.ErrorMessageData = invalidItemNameException.DisplayMessageData;
 			}
 			else if (ex is CDtItemNotFoundException)
@@ -755,7 +755,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 			{
 				CDtDefines.Logger.LogErrorException(e);
 				io_resultData.Result = DtResultType.Error;
-				io_resultData.ErrorType = DtResultErrorType.Exclusion;
+				io_resultData.ErrorType = DtResultErrorType.Error;
 				io_resultData.ErrorMessageData = e.DisplayMessageData;
 			}
 			catch (CDtItemNotFoundException e)
@@ -906,7 +906,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 					return;
 				}
 
-				if (DtBrowserType.FolderBrowserLibrarySelect.Equals(i_logicViewModel.Agent.Browser.Type))
+				if (DtBrowserType.FolderBrowserLibraryOnlyDialog.Equals(i_logicViewModel.Agent.Browser.Type))
 				{
 					CDtDefines.Logger.LogComment(15u,
 						"The GetItemList was canceled because DtFolderBrowserSelectionMode is selected Library.: at {0}",
@@ -940,7 +940,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 					CDtCategorySearchCondition searchCondition;
 					// A temporary search item is rebuilt from the category's current data before
 					// its condition is read.
-					if (searchItemWrapper.ViewItemInfoType.Equals(DtViewItemInfoType.TemporaryCategorySearchItem))
+					if (searchItemWrapper.ViewItemInfoType.Equals(DtViewItemInfoType.CategoryGlobalSearchItem))
 					{
 						CDtCategorySearchItem categorySearchItem = category.GetCategorySearchItem(searchItemWrapper.Item);
 						var newItemsSearchItemWrapper = CDtCabinetUtility.CreateCategorySearchItemWrapper(
@@ -948,7 +948,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 							category.Address,
 							searchItemWrapper.ThumbnailsRequest,
 							category.LogOnUserName,
-							DtViewItemInfoType.TemporaryCategorySearchItem,
+							DtViewItemInfoType.CategoryGlobalSearchItem,
 							categorySearchItem);
 						searchItemWrapper.UpdateData(newItemsSearchItemWrapper);
 					}
@@ -957,7 +957,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 					// Registered searches take their condition from the open dialog. Without a
 					// dialog view model, or with a closed one when invoked by the properties
 					// registered search command, nothing is listed.
-					if (searchItemWrapper.ViewItemInfoType.Equals(DtViewItemInfoType.RegisteredCategorySearchItem))
+					if (searchItemWrapper.ViewItemInfoType.Equals(DtViewItemInfoType.CategoryNewSearchItem))
 					{
 						if (i_commandParameter != null)
 						{
@@ -1157,7 +1157,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 						i_category.Address,
 						i_thumbnailsRequest,
 						i_category.LogOnUserName,
-						DtViewItemInfoType.RegisteredCategorySearchItem,
+						DtViewItemInfoType.CategoryNewSearchItem,
 						newItemsCatSI);
 					newItemsSearchItemWrapper.UpdateData(newItemsSearchItemWrapper);
 
@@ -1166,7 +1166,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 					o_folderViewItemInfoCollection.Add(newItemsSearchItemWrapper);
 
 					// If it is DocuWork, it displays Trash can.
-					if (DtBrowserType.Viewer.Equals(i_logicViewModel.Agent.Browser.Type))
+					if (DtBrowserType.MainBrowser.Equals(i_logicViewModel.Agent.Browser.Type))
 					{
 						if (i_category.RecycleBinManagement)
 						{
@@ -1390,7 +1390,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 							pagingKey = null;
 						}
 
-						if (DtBrowserType.Viewer.Equals(browserType))
+						if (DtBrowserType.MainBrowser.Equals(browserType))
 						{
 							int restMaxCount = totalMaxCount - gotItemCount;
 							if (restMaxCount < itemListMaxCount)
@@ -1555,7 +1555,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
 				// Only the viewer refreshes latest items; other browser types return without a
 				// result.
-				if (DtBrowserType.Viewer.Equals(i_logicViewModel.Agent.Browser.Type) == false)
+				if (DtBrowserType.MainBrowser.Equals(i_logicViewModel.Agent.Browser.Type) == false)
 				{
 					return;
 				}
@@ -2181,7 +2181,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 				// is not changed.
 				CDtResultData exceededLocationLengthResultData = new CDtResultData();
 				exceededLocationLengthResultData.Result = DtResultType.Information;
-				exceededLocationLengthResultData.ErrorType = DtResultErrorType.Exclusion;
+				exceededLocationLengthResultData.ErrorType = DtResultErrorType.Error;
 				exceededLocationLengthResultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0134", CDtBrowserErrorCodeManager.Instance.GetProperty("012"));
 
 				// To manage different information of same detail data, Use key and its value in DetailData which should be IEnumerable.

@@ -290,7 +290,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
             // The search-and-replace browser keeps its file list on the browser status, and other
             // browsers keep it on the tree item.
-            if (DtBrowserType.SearchAndReplace.Equals(i_agent.Browser.Type))
+            if (DtBrowserType.Search.Equals(i_agent.Browser.Type))
             {
                 sortedCollection = i_agent.Browser.Status.FileListItems as CDtFileListViewObservableCollection;
             }
@@ -338,7 +338,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             i_agent.Browser.Status.FileListData.Sort.EnabledCustomSort = false;
 
             // 置き換え一覧でない場合
-            if (!DtBrowserType.SearchAndReplace.Equals(i_agent.Browser.Type))
+            if (!DtBrowserType.Search.Equals(i_agent.Browser.Type))
             {
                 // 件数の差分チェック
                 var dtViewItemInfoList = i_viewItemInfoList.GetFilteredSubFolderFileInfos(i_agent.Browser.FilterList);

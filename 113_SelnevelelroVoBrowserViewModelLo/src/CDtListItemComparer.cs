@@ -641,11 +641,11 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                 // カテゴリ地名の追加ボタン
                 // 一番左に表示させる
-                if (itemX.ViewItemInfoType.Equals(DtViewItemInfoType.CategorySearchAppender))
+                if (itemX.ViewItemInfoType.Equals(DtViewItemInfoType.CategoryNewSearchItem))
                 {
                     return -1;
                 }
-                else if (yCategorySearch.ViewItemInfoType.Equals(DtViewItemInfoType.CategorySearchAppender))
+                else if (yCategorySearch.ViewItemInfoType.Equals(DtViewItemInfoType.CategoryNewSearchItem))
                 {
                     return 1;
                 }

@@ -194,8 +194,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         }
 
                         // エラー設定
-                        function_result.Result = DtResultType.FAIL;
-                        function_result.ErrorType = DtResultErrorType.INTEGRATED_ERROR;
+                        function_result.Result = DtResultType.Failure;
+                        function_result.ErrorType = DtResultErrorType.Error;
                         // 読み取りのみ可能な作業フォルダファイルはFALLBACKとして移動メッセージだけ表示
                         if (moveLockMessageData != null)
                         {
@@ -210,8 +210,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     else
                     {
                         // エラー設定
-                        function_result.Result = DtResultType.FAIL;
-                        function_result.ErrorType = DtResultErrorType.INTEGRATED_ERROR;
+                        function_result.Result = DtResultType.Failure;
+                        function_result.ErrorType = DtResultErrorType.Error;
                         function_result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtMessageDataKeys.MG_FLV_0099,
                                             CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                     }
@@ -219,8 +219,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 else
                 {
                     // エラー設定
-                    function_result.Result = DtResultType.FAIL;
-                    function_result.ErrorType = DtResultErrorType.INTEGRATED_ERROR;
+                    function_result.Result = DtResultType.Failure;
+                    function_result.ErrorType = DtResultErrorType.Error;
                     function_result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtMessageDataKeys.MG_FLV_0099,
                                         CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                 }
@@ -238,9 +238,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // ログ出力
                 CDtDefines.Logger.LogErrorException(ex);
 
-                function_result.Result = DtResultType.FAIL;
-                function_result.ErrorType = DtResultErrorType.COMMON_ERROR;
-                // Any other exception becomes COMMON_ERROR, using error code property "081".
+                function_result.Result = DtResultType.Failure;
+                function_result.ErrorType = DtResultErrorType.Error;
+                // Any other exception becomes Error, using error code property "081".
                 function_result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtMessageDataKeys.MG_FLV_0019,
                         CDtBrowserErrorCodeManager.Instance.GetProperty("081"));
             }

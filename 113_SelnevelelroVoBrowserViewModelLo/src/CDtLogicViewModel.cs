@@ -643,7 +643,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         /// Initializes new instance of CDtLogicViewModel.
         /// </summary>
         public CDtLogicViewModel()
-            : this(DtBrowserType.Undefined)
+            : this(DtBrowserType.None)
         {
         }
 
@@ -664,7 +664,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         public CDtLogicViewModel(DtBrowserType i_browserType, bool i_isCalledBrowserMain)
         {
             //Dummy check.
-            if (DtBrowserType.Dummy.Equals(i_browserType))
+            if (DtBrowserType.Invalid.Equals(i_browserType))
             {
                 return;
             }
@@ -743,7 +743,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             CDtUIAgent targetAgent = CDtCabinetGetListCommon.GetAgentFromCommandParm(this, i_commandParameter);
 
             // This logical will be true if i_CommandParameter not null.
-            if (DtBrowserType.CDSearch.Equals(targetAgent.Browser.Type) && i_commandParameter != null
+            if (DtBrowserType.Search.Equals(targetAgent.Browser.Type) && i_commandParameter != null
                 && CDtSearchCommandIdList.NeedToCheckForMainWindow.Contains((DtCommandId)i_commandParameter.Id) 
                 && !CDtSearchCheck.CanExecuteOnSearchWindow(this))
             {

@@ -41,7 +41,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 }
                 bool isOpnend = false;
                 var targetSearchAgent = DtSearchManagerTypes.BrowserSearchManager;
-                var searchManager = i_logicViewModel.GetTargetAgent(DtBrowserType.SearchWindow);
+                var searchManager = i_logicViewModel.GetTargetAgent(DtBrowserType.Search);
                 if (searchManager != null)
                 {
                     // SearchWindow is opened
@@ -588,7 +588,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             // When the call names the search window and that window exists, it both runs the
             // removal and is its target. Otherwise the main agent runs it, and the search window
             // is targeted only when i_isSearchWindow is set.
-            if (targetAgent != null && DtBrowserType.SearchWindow.Equals(i_browserType))
+            if (targetAgent != null && DtBrowserType.Search.Equals(i_browserType))
             {
                 searchAgent = targetAgent;
             }
@@ -599,7 +599,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 //refreshed target is searchWindow
                 if (i_isSearchWindow)
                 {
-                    searchAgent = i_LogicViewModel.GetTargetAgent(DtBrowserType.SearchWindow);
+                    searchAgent = i_LogicViewModel.GetTargetAgent(DtBrowserType.Search);
                 }
             }
 
@@ -852,7 +852,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             // items.
             commandParameter = new CDtCommandParameter<object[]>(
                                          DtCommandId.AddressExpandForSystem,
-                                         i_commandParameter == null ? DtBrowserType.ControlWindow : i_commandParameter.BrowserType,
+                                         i_commandParameter == null ? DtBrowserType.None : i_commandParameter.BrowserType,
                                          false,
                                          i_isFocus,
                                          tmmArgs);

@@ -182,7 +182,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         CDtWorkingFolder workingFolder = new CDtWorkingFolder();
                         // A null parent is passed because the item becomes a root node of the
                         // navigation pane. A new working-folder object is made on every call.
-                        rootFolderItem = i_logicViewModel.CabinetPlugInDataManager.CreateNavigationPaneDirectoryItem(null, workingFolder, DtBrowserType.FirstBrowser);
+                        rootFolderItem = i_logicViewModel.CabinetPlugInDataManager.CreateNavigationPaneDirectoryItem(null, workingFolder, DtBrowserType.MainBrowser);
                     }
                 }
                 finally

@@ -219,7 +219,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         {
             // The result starts as ExceptionError, so every early return or exception counts as a
             // failure. Only the final successful CreateExportFile sets Success.
-            CDtResultData l_result = new CDtResultData(DtResultType.ExceptionError);
+            CDtResultData l_result = new CDtResultData(DtResultType.Error);
             try
             {
                 object[] l_args = e.Argument as object[];
@@ -256,7 +256,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     // only ExceptionError.
                     if (l_exportResult.Result != DtExportResultKinds.OK)
                     {
-                        l_result.Result = DtResultType.Failed;
+                        l_result.Result = DtResultType.Failure;
                         return;
                     }
 
@@ -354,7 +354,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 CDtResultData l_result = e.Result as CDtResultData;
                 if (!(l_result is null))
                 {
-                    if (DtResultType.ExceptionError.Equals(l_result.Result))
+                    if (DtResultType.Error.Equals(l_result.Result))
                     {
                         // 異常終了の場合
                         if (l_result.ErrorMessageData is null || string.IsNullOrEmpty(l_result.ErrorMessageData.MessageId))

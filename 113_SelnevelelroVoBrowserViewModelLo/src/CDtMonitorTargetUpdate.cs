@@ -169,7 +169,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 return;
             }
 
-            var isSearchWindow = DtBrowserType.SearchResultWindow.Equals(i_browserType);
+            var isSearchWindow = DtBrowserType.Search.Equals(i_browserType);
             if (DtBrowserType.MainBrowser.Equals(i_browserType) == false)
             {
                 return;
@@ -234,7 +234,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 return;
             }
 
-            var isSearchWindow = DtBrowserType.SearchResultWindow.Equals(i_browserType);
+            var isSearchWindow = DtBrowserType.Search.Equals(i_browserType);
             if (DtBrowserType.MainBrowser.Equals(i_browserType) == false)
             {
                 return;
@@ -334,7 +334,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // such as "051" passed to GetProperty elsewhere.
                 var returnCode = string.Format(System.Threading.Thread.CurrentThread.CurrentCulture, "{0:D3}", loX_ex._ReturnCode);
                 var messageData = CDtMessageDataCommon.CreateBrowserMessageData(loX_ex, "MG_FLV_0125", CDtBrowserErrorCodeManager.Instance.GetProperty(returnCode, (int)DtFileCheckErrorType.FileIsNotFound));
-                loO_resultData = setResultData(DtResultType.Warning, DtResultErrorType.ErrorMessageDialog, messageData);
+                loO_resultData = setResultData(DtResultType.Warning, DtResultErrorType.Error, messageData);
                 return loO_resultData;
             }
 
@@ -343,7 +343,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 CDtDefines.Logger.LogErrorException(loX_ex);
                 var returnCode = string.Format(System.Threading.Thread.CurrentThread.CurrentCulture, "{0:D3}", loX_ex._ReturnCode);
                 var messageData = CDtMessageDataCommon.CreateBrowserMessageData(loX_ex, "MG_FLV_0123", CDtBrowserErrorCodeManager.Instance.GetProperty(returnCode, (int)DtFileCheckErrorType.FileIsNotFound));
-                loO_resultData = setResultData(DtResultType.Warning, DtResultErrorType.ErrorMessageDialog, messageData);
+                loO_resultData = setResultData(DtResultType.Warning, DtResultErrorType.Error, messageData);
                 //常時更新づく影響を防ぐ為に
                 CDtMoniFilesManager.Instance.Clear();
                 NewArrivalUpdate(i_agent);
@@ -355,9 +355,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(loX_ex);
                 var messageData = CDtMessageDataCommon.CreateBrowserMessageData(loX_ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("051", (int)DtFileCheckErrorType.FileIsNotFound));
-                // ArgumentException and the catch-all report Warning with ErrorNoDialog. The
-                // monitor-specific failures use ErrorMessageDialog.
-                loO_resultData = setResultData(DtResultType.Warning, DtResultErrorType.ErrorNoDialog, messageData);
+                // ArgumentException and the catch-all report Warning with ErrorType Error. The
+                // monitor-specific failures do the same.
+                loO_resultData = setResultData(DtResultType.Warning, DtResultErrorType.Error, messageData);
                 return loO_resultData;
             }
             catch (CDtMonitorTargetException loX_ex)
@@ -365,7 +365,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 CDtDefines.Logger.LogErrorException(loX_ex);
                 var returnCode = string.Format(System.Threading.Thread.CurrentThread.CurrentCulture, "{0:D3}", loX_ex._ReturnCode);
                 var messageData = CDtMessageDataCommon.CreateBrowserMessageData(loX_ex, "MG_FLV_0123", CDtBrowserErrorCodeManager.Instance.GetProperty(returnCode, (int)DtFileCheckErrorType.FileIsNotFound));
-                loO_resultData = setResultData(DtResultType.Warning, DtResultErrorType.ErrorMessageDialog, messageData);
+                loO_resultData = setResultData(DtResultType.Warning, DtResultErrorType.Error, messageData);
                 //常時更新づく影響を防ぐ為に
                 CDtMoniFilesManager.Instance.Clear();
                 NewArrivalUpdate(i_agent);
@@ -376,7 +376,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(loX_ex);
                 var messageData = CDtMessageDataCommon.CreateBrowserMessageData(loX_ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("061", (int)DtFileCheckErrorType.FileIsNotFound));
-                loO_resultData = setResultData(DtResultType.Warning, DtResultErrorType.ErrorNoDialog, messageData);
+                loO_resultData = setResultData(DtResultType.Warning, DtResultErrorType.Error, messageData);
                 return loO_resultData;
             }
         }
@@ -418,7 +418,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(loX_ex);
                 returnValue.Result = DtResultType.Warning;
-                returnValue.ErrorType = DtResultErrorType.ErrorMessageDialog;
+                returnValue.ErrorType = DtResultErrorType.Error;
                 var returnCode = string.Format(System.Threading.Thread.CurrentThread.CurrentCulture, "{0:D3}", loX_ex._ReturnCode);
                 returnValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(loX_ex, "MG_FLV_0125", CDtBrowserErrorCodeManager.Instance.GetProperty(returnCode, (int)DtFileCheckErrorType.FileIsNotFound));
                 return returnValue;
@@ -428,7 +428,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(loX_ex);
                 returnValue.Result = DtResultType.Warning;
-                returnValue.ErrorType = DtResultErrorType.ErrorMessageDialog;
+                returnValue.ErrorType = DtResultErrorType.Error;
                 var returnCode = string.Format(System.Threading.Thread.CurrentThread.CurrentCulture, "{0:D3}", loX_ex._ReturnCode);
                 returnValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(loX_ex, "MG_FLV_0123", CDtBrowserErrorCodeManager.Instance.GetProperty(returnCode, (int)DtFileCheckErrorType.FileIsNotFound));
                 //常時更新づく影響を防ぐ為に
@@ -451,7 +451,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(loX_ex);
                 returnValue.Result = DtResultType.Warning;
-                returnValue.ErrorType = DtResultErrorType.ErrorNoDialog;
+                returnValue.ErrorType = DtResultErrorType.Error;
                 returnValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(loX_ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("041", (int)DtFileCheckErrorType.FileIsNotFound));
                 return returnValue;
             }
@@ -459,7 +459,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(loX_ex);
                 returnValue.Result = DtResultType.Warning;
-                returnValue.ErrorType = DtResultErrorType.ErrorMessageDialog;
+                returnValue.ErrorType = DtResultErrorType.Error;
                 var returnCode = string.Format(System.Threading.Thread.CurrentThread.CurrentCulture, "{0:D3}", loX_ex._ReturnCode);
                 returnValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(loX_ex, "MG_FLV_0123", CDtBrowserErrorCodeManager.Instance.GetProperty(returnCode, (int)DtFileCheckErrorType.FileIsNotFound));
                 //常時更新づく影響を防ぐ為に
@@ -577,7 +577,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(loX_ex);
                 CDtMessageInformation errorinfo = new CDtMessageInformation();
-                errorinfo.MessageType = DtResultErrorType.ErrorMessageDialog;
+                errorinfo.MessageType = DtResultErrorType.Error;
                 errorinfo.MessageData = CDtMessageDataCommon.CreateBrowserMessageData(loX_ex, "MG_NTF_0010", CDtBrowserErrorCodeManager.Instance.GetProperty(loX_ex._ReturnCode));
 
                 // メッセージの表示タイミングは、『以後：特に意識しない』
@@ -647,7 +647,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             if (i_logicViewModel == null)
             {
                 loO_resultData.Result = DtResultType.Error;
-                loO_resultData.ErrorType = DtResultErrorType.ErrorNoDialog;
+                loO_resultData.ErrorType = DtResultErrorType.Error;
                 loO_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("101", (int)DtFileCheckErrorType.FileIsNotFound));
                 loO_resultData.DetailData = "MG_FLV_0019";
                 updateNavigationPaneDirectoryItem(i_navigationPaneDirectoryItem);
@@ -684,7 +684,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(loX_ex);
                 loO_resultData.Result = DtResultType.Error;
-                loO_resultData.ErrorType = DtResultErrorType.ErrorNoDialog;
+                loO_resultData.ErrorType = DtResultErrorType.Error;
                 loO_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(loX_ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("111", (int)DtFileCheckErrorType.FileIsNotFound));
                 loO_resultData.DetailData = "MG_FLV_0019";
                 updateNavigationPaneDirectoryItem(i_navigationPaneDirectoryItem);
@@ -732,7 +732,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(loX_ex);
                 o_resultData.Result = DtResultType.Error;
-                o_resultData.ErrorType = DtResultErrorType.ErrorMessageDialog;
+                o_resultData.ErrorType = DtResultErrorType.Error;
                 var returnCode = string.Format(System.Threading.Thread.CurrentThread.CurrentCulture, "{0:D3}", loX_ex._ReturnCode);
                 o_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(loX_ex, "MG_FLV_0123", CDtBrowserErrorCodeManager.Instance.GetProperty(returnCode, (int)DtFileCheckErrorType.FileIsRead));
                 o_resultData.DetailData = "MG_FLV_0123";
@@ -744,7 +744,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(loX_ex);
                 o_resultData.Result = DtResultType.Error;
-                o_resultData.ErrorType = DtResultErrorType.ErrorMessageDialog;
+                o_resultData.ErrorType = DtResultErrorType.Error;
                 var returnCode = string.Format(System.Threading.Thread.CurrentThread.CurrentCulture, "{0:D3}", loX_ex._ReturnCode);
                 o_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(loX_ex, "MG_FLV_0123", CDtBrowserErrorCodeManager.Instance.GetProperty(returnCode, (int)DtFileCheckErrorType.FileIsRead));
                 o_resultData.DetailData = "MG_FLV_0123";
@@ -762,7 +762,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(loX_ex);
                 o_resultData.Result = DtResultType.Error;
-                o_resultData.ErrorType = DtResultErrorType.ErrorNoDialog;
+                o_resultData.ErrorType = DtResultErrorType.Error;
                 o_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(loX_ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("121", (int)DtFileCheckErrorType.FolderPathIsMissing));
                 o_resultData.DetailData = "MG_FLV_0019";
             }
@@ -919,7 +919,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             if (i_logicViewModel == null)
             {
                 loO_resultData.Result = DtResultType.Error;
-                loO_resultData.ErrorType = DtResultErrorType.ErrorNoDialog;
+                loO_resultData.ErrorType = DtResultErrorType.Error;
                 loO_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("051", (int)DtFileCheckErrorType.FileIsNotFound));
                 loO_resultData.DetailData = "MG_FLV_0019";
                 return loO_resultData;
@@ -971,7 +971,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(loX_ex);
                 loO_resultData.Result = DtResultType.Error;
-                loO_resultData.ErrorType = DtResultErrorType.ErrorNoDialog;
+                loO_resultData.ErrorType = DtResultErrorType.Error;
                 loO_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(loX_ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("061", (int)DtFileCheckErrorType.FileIsNotFound));
                 loO_resultData.DetailData = "MG_FLV_0019";
                 return loO_resultData;
@@ -989,7 +989,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
             var errorinfo = new CDtMessageInformation
             {
-                MessageType = DtResultErrorType.ErrorMessageDialog,
+                MessageType = DtResultErrorType.Error,
                 MessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_NTF_0010", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode)),
                 MessageTrigger = DtMessageTrigger.None,
             };
@@ -1073,7 +1073,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(loX_ex);
                 loO_resultData.Result = DtResultType.Error;
-                loO_resultData.ErrorType = DtResultErrorType.ErrorMessageDialog;
+                loO_resultData.ErrorType = DtResultErrorType.Error;
                 var returnCode = string.Format(System.Threading.Thread.CurrentThread.CurrentCulture, "{0:D3}", loX_ex._ReturnCode);
                 loO_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(loX_ex, "MG_FLV_0123", CDtBrowserErrorCodeManager.Instance.GetProperty(returnCode, (int)DtFileCheckErrorType.FolderPathIsMissing));
                 loO_resultData.DetailData = "MG_FLV_0123";
@@ -1085,7 +1085,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(loX_ex);
                 loO_resultData.Result = DtResultType.Error;
-                loO_resultData.ErrorType = DtResultErrorType.ErrorMessageDialog;
+                loO_resultData.ErrorType = DtResultErrorType.Error;
                 var returnCode = string.Format(System.Threading.Thread.CurrentThread.CurrentCulture, "{0:D3}", loX_ex._ReturnCode);
                 loO_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(loX_ex, "MG_FLV_0123", CDtBrowserErrorCodeManager.Instance.GetProperty(returnCode, (int)DtFileCheckErrorType.FolderPathIsMissing));
                 loO_resultData.DetailData = "MG_FLV_0123";
@@ -1104,7 +1104,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 CDtDefines.Logger.LogErrorException(loX_ex);
 
                 loO_resultData.Result = DtResultType.Error;
-                loO_resultData.ErrorType = DtResultErrorType.ErrorNoDialog;
+                loO_resultData.ErrorType = DtResultErrorType.Error;
                 loO_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(loX_ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("081", (int)DtFileCheckErrorType.FileIsNotFound));
                 loO_resultData.DetailData = "MG_FLV_0019";
                 // ファイヤイテムがListにないので、強調表示させる
@@ -1696,7 +1696,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(loX_ex);
                 o_resultData.Result = DtResultType.Error;
-                o_resultData.ErrorType = DtResultErrorType.ErrorMessageDialog;
+                o_resultData.ErrorType = DtResultErrorType.Error;
                 var returnCode = string.Format(System.Threading.Thread.CurrentThread.CurrentCulture, "{0:D3}", loX_ex._ReturnCode);
                 o_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(loX_ex, "MG_FLV_0123", CDtBrowserErrorCodeManager.Instance.GetProperty(returnCode, (int)DtFileCheckErrorType.FileIsRead));
                 o_resultData.DetailData = "MG_FLV_0123";
@@ -1707,7 +1707,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(loX_ex);
                 o_resultData.Result = DtResultType.Error;
-                o_resultData.ErrorType = DtResultErrorType.ErrorMessageDialog;
+                o_resultData.ErrorType = DtResultErrorType.Error;
                 var returnCode = string.Format(System.Threading.Thread.CurrentThread.CurrentCulture, "{0:D3}", loX_ex._ReturnCode);
                 o_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(loX_ex, "MG_FLV_0123", CDtBrowserErrorCodeManager.Instance.GetProperty(returnCode, (int)DtFileCheckErrorType.FileIsRead));
                 o_resultData.DetailData = "MG_FLV_0123";
@@ -1731,7 +1731,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(loX_ex);
                 o_resultData.Result = DtResultType.Error;
-                o_resultData.ErrorType = DtResultErrorType.ErrorMessageDialog;
+                o_resultData.ErrorType = DtResultErrorType.Error;
                 o_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(loX_ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("071", (int)DtFileCheckErrorType.FolderPathIsMissing));
                 o_resultData.DetailData = "MG_FLV_0019";
             }
@@ -1826,7 +1826,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             if (i_logicViewModel == null)
             {
                 loO_resultData.Result = DtResultType.Error;
-                loO_resultData.ErrorType = DtResultErrorType.ErrorNoDialog;
+                loO_resultData.ErrorType = DtResultErrorType.Error;
                 loO_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("001"));
                 loO_resultData.DetailData = "MG_FLV_0019";
                 return loO_resultData;

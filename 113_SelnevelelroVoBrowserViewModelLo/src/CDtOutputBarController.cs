@@ -120,7 +120,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                 // Is Preview mode?
                 bool isPreviewMode = (null == m_logicVM || null == m_logicVM.Agent.Browser ||
-                    DtBrowserType.Viewer != m_logicVM.Agent.Browser.Type);
+                    DtBrowserType.MainBrowser != m_logicVM.Agent.Browser.Type);
 
                 // The plug-ins, the menu manager and the power event subscription are set up only
                 // on the first call. Later calls, such as the forced reread in
@@ -1292,7 +1292,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 {
                     // NotExecuted covers both no icon created and an icon with no outside-program
                     // data.
-                    result.Result = DtResultType.NotExecuted;
+                    result.Result = DtResultType.None;
                     result.ErrorMessageData = null;
                 }
             }
@@ -1376,7 +1376,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     }
                     else
                     {
-                        result.Result = DtResultType.NotExecuted;
+                        result.Result = DtResultType.None;
                         result.ErrorMessageData = null;
                     }
                 }
@@ -1477,7 +1477,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 }
                 else
                 {
-                    result.Result = DtResultType.NotExecuted;
+                    result.Result = DtResultType.None;
                     result.ErrorMessageData = null;
                 }
             }
@@ -2033,7 +2033,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         {
             // Only a Viewer browser restricts these commands by the selected navigation node.
             // Every other case is allowed.
-            if (i_parameter.BrowserType.Equals(DtBrowserType.Viewer))
+            if (i_parameter.BrowserType.Equals(DtBrowserType.MainBrowser))
             {
                 if ((DtCommandId.Print == i_parameter.Id) ||
                     (DtCommandId.MarkedAsPrinted == i_parameter.Id) ||

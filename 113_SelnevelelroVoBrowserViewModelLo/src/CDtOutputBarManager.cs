@@ -929,7 +929,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // The error 004 thrown above is also caught here. In a folder browser, or for any
                 // exception without an error code, it is replaced by error 005 with the same
                 // message; otherwise the original exception propagates.
-                if (String.IsNullOrEmpty(ex.ErrorCode) || m_controller.OwnerViewModel.Type == DtBrowserType.Folder)
+                if (String.IsNullOrEmpty(ex.ErrorCode) || m_controller.OwnerViewModel.Type == DtBrowserType.MainBrowser)
                 {
                     string errorCode = CDtOutputBarException.GetErrorCode("005");
                     throw new CDtOutputBarException(CDtOutputBarException.GetErrorMessage("MG_OTB_0157", errorCode), errorCode);

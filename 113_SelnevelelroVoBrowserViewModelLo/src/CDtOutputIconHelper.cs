@@ -286,14 +286,14 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 // A separate search-result agent is preferred; the view model related to the main
                 // browser is used only when no such agent exists.
-                CDtUIAgent uiAgent = m_logicVM.GetTargetAgent(DtBrowserType.SearchResult);
+                CDtUIAgent uiAgent = m_logicVM.GetTargetAgent(DtBrowserType.Search);
                 if (uiAgent != null)
                 {
                     result = uiAgent.Browser.Status.FileListData.ParentNode;
                 }
                 else
                 {
-                    IDtBrowserViewModel serchResultBrowserVM = m_logicVM.Agent.Browser.GetRelatedViewModel(DtBrowserType.SearchResult);
+                    IDtBrowserViewModel serchResultBrowserVM = m_logicVM.Agent.Browser.GetRelatedViewModel(DtBrowserType.Search);
                     if (serchResultBrowserVM != null)
                     {
                         result = serchResultBrowserVM.Status.FileListData.ParentNode;
@@ -366,7 +366,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             }
 
             // Fatal is returned for a null or empty selection and when no tree node is found.
-            return new CDtResultData(DtResultType.Fatal);
+            return new CDtResultData(DtResultType.Error);
         }
 
         /// <summary>
@@ -404,7 +404,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     nameof(CDtOutputIconHelper) + "." + CIwLogger.GetMethodName("RunGetSelectedItemWorkerSyncForAutoExecution"));
             }
 
-            return new CDtResultData(DtResultType.Fatal);
+            return new CDtResultData(DtResultType.Error);
         }
 
         /// <summary>
@@ -439,7 +439,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 }
             }
 
-            return new CDtResultData(DtResultType.Fatal);
+            return new CDtResultData(DtResultType.Error);
         }
 
         /// <summary>
@@ -555,7 +555,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         {
             // Both fields keep the values of the last completed run until the next one completes.
             m_filePathsGetResult = e.Result as CDtResultData;
-            if (m_filePathsGetResult.Result == DtResultType.Successful)
+            if (m_filePathsGetResult.Result == DtResultType.Success)
             {
                 // The path list is set only on success; any other result clears it to null.
                 m_selectedFilePathList = m_filePathsGetResult.DetailData as IList<string>;
@@ -802,7 +802,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 // On success the detail data is returned as a dictionary; any other detail type
                 // gives null.
-                if (result.Result == DtResultType.Successful)
+                if (result.Result == DtResultType.Success)
                 {
                     return result.DetailData as IDictionary<string, string>;
                 }
@@ -948,11 +948,11 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
             var ipcResultData = editorProcessManager.OpenEditor(startupInformation, saveFilePath);
             // Successful gives true and Fatal throws; every other result type gives false.
-            if (ipcResultData.Result == DtResultType.Successful)
+            if (ipcResultData.Result == DtResultType.Success)
             {
                 e.Result = true;
             }
-            else if (ipcResultData.Result == DtResultType.Fatal)
+            else if (ipcResultData.Result == DtResultType.Error)
             {
                 // The IPC error details are logged before being turned into an output-bar
                 // exception.
@@ -1050,7 +1050,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // main browser.
                 if (i_targetItems.Count > 0 && i_targetItems[0].IsSearchResult)
                 {
-                    parentNode = m_logicVM.Agent.Browser.GetRelatedViewModel(DtBrowserType.SearchResult).Status.FileListData.ParentNode;
+                    parentNode = m_logicVM.Agent.Browser.GetRelatedViewModel(DtBrowserType.Search).Status.FileListData.ParentNode;
                     dragSourceType = DtDragSourceType.SearchResult;
                 }
                 else

@@ -309,31 +309,31 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                resultData.Result = DtResultType.Failed;
-                resultData.ErrorType = DtResultErrorType.Localized;
+                resultData.Result = DtResultType.Failure;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0093", CDtBrowserErrorCodeManager.Instance.GetProperty("001"));
             }
             catch (IOException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                resultData.Result = DtResultType.Failed;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0045", CDtBrowserErrorCodeManager.Instance.GetProperty("011"));
             }
             catch (CDtInvalidItemNameException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                resultData.Result = DtResultType.Failed;
-                resultData.ErrorType = DtResultErrorType.CheckMessage;
+                resultData.Result = DtResultType.Failure;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = ex.DisplayMessageData;
             }
             catch (CDtTextMaxLengthOverException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                resultData.Result = DtResultType.Failed;
-                resultData.ErrorType = DtResultErrorType.CheckMessage;
+                resultData.Result = DtResultType.Failure;
+                resultData.ErrorType = DtResultErrorType.Error;
                 CDtMessageData messageData;
 
                 if (ex.VersionCommentMaxLength > 0)
@@ -352,37 +352,37 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                resultData.Result = DtResultType.Failed;
-                resultData.ErrorType = DtResultErrorType.CheckMessage;
+                resultData.Result = DtResultType.Failure;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0046", ex.AddressMaxLength, CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
             }
             catch (UnauthorizedAccessException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                resultData.Result = DtResultType.Failed;
-                resultData.ErrorType = DtResultErrorType.Localized;
+                resultData.Result = DtResultType.Failure;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0010", CDtBrowserErrorCodeManager.Instance.GetProperty("021"));
             }
             catch (CDtDBLockedException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                resultData.Result = DtResultType.Failed;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0185", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
             }
             catch (CDtDirectoryTooDeepException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                resultData.Result = DtResultType.Failed;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0221", ex.MaxDepth, CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
             }
             catch (CIwException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                resultData.Result = DtResultType.Failed;
+                resultData.Result = DtResultType.Failure;
 
                 CDtMessageDataCommon.SetScenarioCommonErrorMessage(ex, resultData, m_cabinet);
             }
@@ -409,7 +409,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                resultData.Result = DtResultType.Failed;
+                resultData.Result = DtResultType.Failure;
 
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("031"));
             }
@@ -417,7 +417,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                resultData.Result = DtResultType.Failed;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("041"));
             }
             finally
@@ -454,14 +454,14 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // already set.
                 if (m_isStop)
                 {
-                    io_resultData.Result = DtResultType.Failed;
+                    io_resultData.Result = DtResultType.Failure;
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("051"));
                     return;
                 }
 
                 // 指定したファイルの名前が"Trash"の場合、エラー終了するメソッドをコール
                 CDtResultData resultData = CDtBrowserCheckUtility.CheckItemNameEqualsTrush(i_sourceFilePath);
-                if (DtResultType.Failed.Equals(resultData.Result))
+                if (DtResultType.Failure.Equals(resultData.Result))
                 {
                     io_resultData.SetResultData(resultData);
                     return;
@@ -472,7 +472,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     = CDtBrowserCheckUtility.CheckItemNameEqualsSeitonFaxConfigFile(
                           i_sourceFilePath
                         , DtItemType.FILE);
-                if (DtResultType.Failed.Equals(resultData.Result))
+                if (DtResultType.Failure.Equals(resultData.Result))
                 {
                     io_resultData.SetResultData(resultData);
                     return;
@@ -632,8 +632,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                                 // 拡張子が同じでない場合はエラー終了
                                 if (!destItem.FileType.Equals(checkLengthItem.FileType))
                                 {
-                                    io_resultData.Result = DtResultType.Failed;
-                                    io_resultData.ErrorType = DtResultErrorType.CheckMessage;
+                                    io_resultData.Result = DtResultType.Failure;
+                                    io_resultData.ErrorType = DtResultErrorType.Error;
                                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(dupEx, "MG_FLV_0051", checkLengthItem.FileLeafName, CDtBrowserErrorCodeManager.Instance.GetProperty("061"));
                                     return;
                                 }
@@ -731,16 +731,16 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                io_resultData.Result = DtResultType.Failed;
-                io_resultData.ErrorType = DtResultErrorType.CheckMessage;
+                io_resultData.Result = DtResultType.Failure;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = ex.DisplayMessageData;
             }
             catch (CDtTextMaxLengthOverException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                io_resultData.Result = DtResultType.Failed;
-                io_resultData.ErrorType = DtResultErrorType.CheckMessage;
+                io_resultData.Result = DtResultType.Failure;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 CDtMessageData messageData;
 
                 if (ex.VersionCommentMaxLength > 0)
@@ -759,22 +759,22 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                io_resultData.Result = DtResultType.Failed;
-                io_resultData.ErrorType = DtResultErrorType.CheckMessage;
+                io_resultData.Result = DtResultType.Failure;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0046", ex.AddressMaxLength, CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
             }
             catch (CDtAccessDeniedException accessException)
             {
                 CDtDefines.Logger.LogErrorException(accessException);
 
-                io_resultData.Result = DtResultType.Failed;
+                io_resultData.Result = DtResultType.Failure;
 
                 // A locked item gets its own message id, chosen by cabinet type. Other access
                 // denials use MG_FLV_0019. Exceptions not caught in this method go on to
                 // importFile's handlers.
                 if (accessException is CDtItemLockedException)
                 {
-                    io_resultData.ErrorType = DtResultErrorType.CheckMessage;
+                    io_resultData.ErrorType = DtResultErrorType.Error;
                     io_resultData.ErrorMessageData = 
                         CDtMessageDataCommon.CreateBrowserMessageData(
                               accessException
@@ -791,16 +791,16 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                io_resultData.Result = DtResultType.Failed;
-                io_resultData.ErrorType = DtResultErrorType.CheckMessage;
+                io_resultData.Result = DtResultType.Failure;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0111", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
             }
             catch (CDtDiskFullException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                io_resultData.Result = DtResultType.Failed;
-                io_resultData.ErrorType = DtResultErrorType.CheckMessage;
+                io_resultData.Result = DtResultType.Failure;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0166", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
             }
             finally
@@ -845,8 +845,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                     if (item.IsMyCheckoutFile == false)
                     {
-                        io_resultData.Result = DtResultType.Failed;
-                        io_resultData.ErrorType = DtResultErrorType.CheckMessage;
+                        io_resultData.Result = DtResultType.Failure;
+                        io_resultData.ErrorType = DtResultErrorType.Error;
                         io_resultData.ErrorMessageData
                             = CDtMessageDataCommon.CreateBrowserMessageData(
                                   ex, "MG_FLV_0018", item.FileLeafName, CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
@@ -856,8 +856,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 {
                     CDtDefines.Logger.LogErrorException(ex);
 
-                    io_resultData.Result = DtResultType.Failed;
-                    io_resultData.ErrorType = DtResultErrorType.CheckMessage;
+                    io_resultData.Result = DtResultType.Failure;
+                    io_resultData.ErrorType = DtResultErrorType.Error;
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtCabinetHelper.GetMessageId_MG_FLV_0099_OR_MG_THR_0004(m_cabinet), CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                 }
             }
@@ -911,8 +911,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 {
                     CDtDefines.Logger.LogErrorException(accessException);
 
-                    io_resultData.Result = DtResultType.Failed;
-                    io_resultData.ErrorType = DtResultErrorType.CheckMessage;
+                    io_resultData.Result = DtResultType.Failure;
+                    io_resultData.ErrorType = DtResultErrorType.Error;
                     io_resultData.ErrorMessageData
                         = CDtMessageDataCommon.CreateBrowserMessageData(
                               accessException, 
@@ -924,7 +924,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 {
                     CDtDefines.Logger.LogErrorException(ex);
 
-                    io_resultData.Result = DtResultType.Failed;
+                    io_resultData.Result = DtResultType.Failure;
                     io_resultData.ErrorMessageData
                         = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0042", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                 }

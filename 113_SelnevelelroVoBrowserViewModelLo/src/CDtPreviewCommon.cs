@@ -64,12 +64,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             DtPreviewWindow previewWindow = DtPreviewWindow.Preview1st;
             // An IE browser maps to the second preview window and a Net browser to the first. Any
             // other type becomes Unknown, and the download-command cancel below then does nothing.
-            if (DtBrowserType.IE.Equals(i_agent.Browser.Type) == true)
+            if (DtBrowserType.Search.Equals(i_agent.Browser.Type) == true)
             {
                 // IEブラウザ
                 previewWindow = DtPreviewWindow.Preview2nd;
             }
-            else if (DtBrowserType.Net.Equals(i_agent.Browser.Type) == false)
+            else if (DtBrowserType.MainBrowser.Equals(i_agent.Browser.Type) == false)
             {
                 previewWindow = DtPreviewWindow.Unknown;
             }
@@ -271,7 +271,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             }
 
             // Netブラウザ以外は処理をしない
-            if (DtBrowserType.Net.Equals(i_logicViewModel.Agent.Browser.Type) == false)
+            if (DtBrowserType.MainBrowser.Equals(i_logicViewModel.Agent.Browser.Type) == false)
             {
                 return;
             }             

@@ -185,7 +185,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             // ResultData belongs to the shared monitor data and is also the return value, so it is
             // reset before each start. Otherwise a result left from an earlier run would leak
             // through.
-            m_processMonitorData.ResultData.Result = DtResultType.OK;
+            m_processMonitorData.ResultData.Result = DtResultType.Success;
 
             try
             {
@@ -210,8 +210,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // 自動チェックイン登録不可
                 if ( this.m_executable == DtCanStartType.MultiNG )
                 {
-                    m_processMonitorData.ResultData.Result = DtResultType.NG;
-                    m_processMonitorData.ResultData.ErrorType = DtResultErrorType.Other;
+                    m_processMonitorData.ResultData.Result = DtResultType.Failure;
+                    m_processMonitorData.ResultData.ErrorType = DtResultErrorType.Error;
                     var errorCode = "001";
                     m_processMonitorData.ResultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( null, "MG_FLV_0050", CDtBrowserErrorCodeManager.Instance.GetProperty( errorCode ) );
                     m_processMonitorData.ResultData.DetailData = new CDtOutputBarException( string.Empty, CDtBrowserModuleIDManager.Instance.GetProperty( CIwLogger.GetMethodName() ), CDtBrowserErrorCodeManager.Instance.GetPropertyNumber( errorCode ) );
@@ -231,7 +231,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 else if ( this.m_executable == DtCanStartType.XmlNG )
                 {
                     //未対応アプリケーション
-                    m_processMonitorData.ResultData.Result = DtResultType.NG;
+                    m_processMonitorData.ResultData.Result = DtResultType.Failure;
                     var errorCode = "011";
                     m_processMonitorData.ResultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( null, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty( errorCode ) );
 
@@ -271,7 +271,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     {
                         var officeAppProcessResult = this.startOfficeApplicationClosedMonitor( appType );
 
-                        if ( officeAppProcessResult.Result.Equals( DtResultType.OK ) )
+                        if ( officeAppProcessResult.Result.Equals( DtResultType.Success ) )
                         {
                             if ( m_processMonitorData.RootNode != null && m_processMonitorData.RootNode.ProcessMonitorList != null )
                             {
@@ -283,7 +283,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         {
                             canClosedMonitor = false;
                         }
-                        else if ( officeAppProcessResult.Result.Equals( DtResultType.NG ) )
+                        else if ( officeAppProcessResult.Result.Equals( DtResultType.Failure ) )
                         {
                             m_processMonitorData.ResultData.Result = officeAppProcessResult.Result;
                             m_processMonitorData.ResultData.ErrorMessageData = officeAppProcessResult.ErrorMessageData;
@@ -367,8 +367,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             // was created, for example when the document goes to an instance that
                             // is already running. With no process to watch, auto check-in cannot
                             // be armed, so this is reported as an error.
-                            m_processMonitorData.ResultData.Result = DtResultType.NG;
-                            m_processMonitorData.ResultData.ErrorType = DtResultErrorType.Other;
+                            m_processMonitorData.ResultData.Result = DtResultType.Failure;
+                            m_processMonitorData.ResultData.ErrorType = DtResultErrorType.Error;
                             m_processMonitorData.ResultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( null, "MG_FLV_0078", CDtBrowserErrorCodeManager.Instance.GetProperty( "021" ) );
                             return m_processMonitorData.ResultData;
                         }
@@ -410,7 +410,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         {
             // The result starts as NG, so every early return below reports failure without setting
             // it again.
-            CDtResultData result = new CDtResultData( DtResultType.NG );
+            CDtResultData result = new CDtResultData( DtResultType.Failure );
             var beginnersManualStartupFilePath = CDtBrowserApplicationPathManager.LocalUserNeutralAppDataPath + CDtBrowserDataFileConstants.COMPLETE_OPEN_BEGINNERS_MANUAL_INI_FILE_PATH;
             var fullPath = string.Empty;
             var resultMessage = string.Empty;
@@ -429,7 +429,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 {
                     // OK is returned even though nothing is opened, so the caller does not treat a
                     // repeat start as a failure.
-                    result.Result = DtResultType.OK;
+                    result.Result = DtResultType.Success;
 
                     return result;
                 }
@@ -499,7 +499,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 
                 resultMessage = "Complete request open beginners manual.";
 
-                result.Result = DtResultType.OK;
+                result.Result = DtResultType.Success;
 
                 return result;
             }
@@ -546,13 +546,13 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     {
                         // A failure to write the marker turns the result into NG, even when the
                         // guide was already requested.
-                        result.Result = DtResultType.NG;
+                        result.Result = DtResultType.Failure;
                         CDtDefines.Logger.LogErrorException( ex );
                     }
                 }
 
                 //アノテーションエディタ起動で、失敗した場合のみ
-                if ( DtResultType.NG.Equals( result.Result ) )
+                if ( DtResultType.Failure.Equals( result.Result ) )
                 {
                     CDtDefines.Logger.LogComment( CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "StartMonitorForSampleLibrary Failure:fullPath={0}"
                                                                             , fullPath
@@ -767,13 +767,13 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // cases.
                 var editorResultData = m_logicViewModel.EditorProcessManager.OpenEditor( startupInformation, editorFilePath );
 
-                if ( DtResultType.NG.Equals( editorResultData.Result ) )
+                if ( DtResultType.Failure.Equals( editorResultData.Result ) )
                 {
                     m_processMonitorData.ResultData.Result = editorResultData.Result;
                     m_processMonitorData.ResultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( editorResultData.InnerException, editorResultData.ErrorMessageID, editorResultData.ErrorCode );
                     m_processMonitorData.ResultData.ErrorType = editorResultData.ErrorType;
                 }
-                else if ( DtResultType.OK.Equals( editorResultData.Result ) && CDtUserSettings.SystemSettingXmlDocument.IsAutoCheckIn && this.m_logicViewModel != null )
+                else if ( DtResultType.Success.Equals( editorResultData.Result ) && CDtUserSettings.SystemSettingXmlDocument.IsAutoCheckIn && this.m_logicViewModel != null )
                 {
                     if ( m_logicViewModel.NoAutoCheckInPdfList == null )
                     {
@@ -823,7 +823,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 CDtOfficeApplicationClosedMonitor.OfficeApplicationClosedMonitor( this.m_processMonitorData.FilePath, i_type,
                                                                                   this.closedEventMethod );
 
-                result.Result = DtResultType.OK;
+                result.Result = DtResultType.Success;
             }
             catch ( CDtArgumentException ex )
             {
@@ -836,8 +836,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             catch ( CDtFileNotFoundException ex )
             {
                 CDtDefines.Logger.LogErrorException( ex );
-                result.Result = DtResultType.NG;
-                result.ErrorType = DtResultErrorType.Other;
+                result.Result = DtResultType.Failure;
+                result.ErrorType = DtResultErrorType.Error;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( ex, "MG_FLV_0170", CDtBrowserErrorCodeManager.Instance.GetProperty( "081" ) );
             }
             catch ( CDtStartupException ex )
@@ -851,15 +851,15 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             catch ( CDtAlreadyOpenException ex )
             {
                 CDtDefines.Logger.LogErrorException( ex );
-                result.Result = DtResultType.NG;
-                result.ErrorType = DtResultErrorType.Other;
+                result.Result = DtResultType.Failure;
+                result.ErrorType = DtResultErrorType.Error;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( ex, "MG_FLV_0171", CDtBrowserErrorCodeManager.Instance.GetProperty( "101" ) );
             }
             catch ( CDtReadOnlyException ex )
             {
                 CDtDefines.Logger.LogErrorException( ex );
-                result.Result = DtResultType.NG;
-                result.ErrorType = DtResultErrorType.Other;
+                result.Result = DtResultType.Failure;
+                result.ErrorType = DtResultErrorType.Error;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( ex, "MG_FLV_0172", CDtBrowserErrorCodeManager.Instance.GetProperty( "111" ) );
             }
             catch ( CDtOpenException ex )
@@ -1027,7 +1027,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             CDtCabinet cabinet = CDtCabinetGetListCommon.GetCabinetData(fileBind.CabinetId, fileBind.Location, m_logicViewModel, r);
                             // A failed or cancelled lookup returns without touching ResultData, so
                             // no error message is shown afterwards.
-                            if (r.Result == DtResultType.Cancel || r.Result == DtResultType.NG)
+                            if (r.Result == DtResultType.Cancel || r.Result == DtResultType.Failure)
                             {
                                 return;
                             }
@@ -1037,8 +1037,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             }
                             else
                             {
-                                m_processMonitorData.ResultData.Result = DtResultType.NG;
-                                m_processMonitorData.ResultData.ErrorType = DtResultErrorType.NotFound;
+                                m_processMonitorData.ResultData.Result = DtResultType.Failure;
+                                m_processMonitorData.ResultData.ErrorType = DtResultErrorType.Error;
                                 if (i_processExited)
                                 {
                                     m_processMonitorData.ResultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0188", CDtBrowserErrorCodeManager.Instance.GetProperty("211"));
@@ -1066,7 +1066,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                         // ルートノードとキャビネットツリーのチェック
                         if ( m_processMonitorData.ResultData.Result.Equals( DtResultType.Cancel ) ||
-                            m_processMonitorData.ResultData.Result.Equals( DtResultType.NG ) )
+                            m_processMonitorData.ResultData.Result.Equals( DtResultType.Failure ) )
                         {
                             return;
                         }
@@ -1112,14 +1112,14 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     catch ( CIwException ex )
                     {
                         CDtDefines.Logger.LogErrorException( ex );
-                        m_processMonitorData.ResultData.Result = DtResultType.NG;
+                        m_processMonitorData.ResultData.Result = DtResultType.Failure;
                         CDtMessageDataCommon.SetScenarioCommonErrorMessage( ex, m_processMonitorData.ResultData, m_processMonitorData.Cabinet );
                     }
                     catch ( Exception ex )
                     {
                         CDtDefines.Logger.LogErrorException( ex );
                         m_processMonitorData.ResultData.ErrorMessageData = createMessage( ex, true );
-                        m_processMonitorData.ResultData.Result = DtResultType.NG;
+                        m_processMonitorData.ResultData.Result = DtResultType.Failure;
                     }
                     #endregion
                 }
@@ -1135,13 +1135,13 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             catch ( IOException ex )
             {
                 CDtDefines.Logger.LogErrorException( ex );
-                m_processMonitorData.ResultData.Result = DtResultType.NG;
+                m_processMonitorData.ResultData.Result = DtResultType.Failure;
                 m_processMonitorData.ResultData.ErrorMessageData = createMessage( ex, i_processExited );
             }
             catch ( Exception ex )
             {
                 CDtDefines.Logger.LogErrorException( ex );
-                m_processMonitorData.ResultData.Result = DtResultType.NG;
+                m_processMonitorData.ResultData.Result = DtResultType.Failure;
                 m_processMonitorData.ResultData.ErrorMessageData = createMessage( ex, i_processExited );
             }
             finally
@@ -1180,8 +1180,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     }
                     else
                     {
-                        m_processMonitorData.ResultData.Result = DtResultType.NG;
-                        m_processMonitorData.ResultData.ErrorType = DtResultErrorType.Other;
+                        m_processMonitorData.ResultData.Result = DtResultType.Failure;
+                        m_processMonitorData.ResultData.ErrorType = DtResultErrorType.Error;
 
                         if (i_processExited)
                         {
@@ -1298,18 +1298,18 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             catch ( CIwException ex )
             {
                 CDtDefines.Logger.LogErrorException( ex );
-                m_processMonitorData.ResultData.Result = DtResultType.NG;
+                m_processMonitorData.ResultData.Result = DtResultType.Failure;
                 CDtMessageDataCommon.SetScenarioCommonErrorMessage( ex, m_processMonitorData.ResultData, m_processMonitorData.Cabinet );
             }
             catch ( Exception ex )
             {
                 CDtDefines.Logger.LogErrorException( ex );
                 m_processMonitorData.ResultData.ErrorMessageData = createMessage( ex, true );
-                m_processMonitorData.ResultData.Result = DtResultType.NG;
+                m_processMonitorData.ResultData.Result = DtResultType.Failure;
             }
 
             // A failed or cancelled action stops before the list refresh.
-            if ( m_processMonitorData.ResultData.Result.Equals( DtResultType.NG ) ||
+            if ( m_processMonitorData.ResultData.Result.Equals( DtResultType.Failure ) ||
                 m_processMonitorData.ResultData.Result.Equals( DtResultType.Cancel ) )
             {
                 return;
@@ -1332,14 +1332,14 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             catch ( CIwException ex )
             {
                 CDtDefines.Logger.LogErrorException( ex );
-                m_processMonitorData.ResultData.Result = DtResultType.NG;
+                m_processMonitorData.ResultData.Result = DtResultType.Failure;
                 CDtMessageDataCommon.SetScenarioCommonErrorMessage( ex, m_processMonitorData.ResultData, m_processMonitorData.Cabinet );
             }
             catch ( Exception ex )
             {
                 CDtDefines.Logger.LogErrorException( ex );
                 m_processMonitorData.ResultData.ErrorMessageData = createMessage( ex, true );
-                m_processMonitorData.ResultData.Result = DtResultType.NG;
+                m_processMonitorData.ResultData.Result = DtResultType.Failure;
             }
 
             // If the refetch failed, the cache stays as it was, but the file list view is still
@@ -1401,7 +1401,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
             // Only NG is shown to the user. Cancel stays silent. The message box is raised on the
             // dispatcher thread.
-            if ( m_processMonitorData.ResultData.Result.Equals( DtResultType.NG ) )
+            if ( m_processMonitorData.ResultData.Result.Equals( DtResultType.Failure ) )
             {
                 showResultData(m_processMonitorData.ResultData);
             }
@@ -1500,7 +1500,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     var connect = rootNode.Connect( owner,m_logicViewModel );
 
                     // 失敗
-                    if ( !DtResultType.OK.Equals( connect.Result ) )
+                    if ( !DtResultType.Success.Equals( connect.Result ) )
                     {
                         resultData.Result = connect.Result;
                         resultData.ErrorMessageData = connect.ErrorMessageData;

@@ -144,7 +144,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 				}
 				// Under NoChangeCancel, the old value is rendered back by its runtime type. A null
 				// oldValue gives a null type and falls through to the generic conversion.
-				if (DtResultType.NoChangeCancel.Equals(cDtResultData.Result))
+				if (DtResultType.Cancel.Equals(cDtResultData.Result))
 				{
 					if (flag)
 					{
@@ -259,7 +259,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 					CDtPropertyCommandUtility.EditCancel(i_propertyId, i_resetItemPropertyAction);
 					return false;
 				}
-				if (DtResultType.NoChangeCancel.Equals(cDtResultData.Result))
+				if (DtResultType.Cancel.Equals(cDtResultData.Result))
 				{
 					text = (CDtBrowserConvertUtility.ConvertPropertyValueToObject(i_propertyId, typeof(string), oldValue) as string);
 					i_updateItemPropertyAction(i_propertyId, text);
@@ -305,7 +305,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 					CDtPropertyCommandUtility.EditCancel(i_propertyId, i_resetItemPropertyAction);
 					return false;
 				}
-				if (DtResultType.NoChangeCancel.Equals(cDtResultData.Result))
+				if (DtResultType.Cancel.Equals(cDtResultData.Result))
 				{
 					DateTime? dateTime = (DateTime?)CDtBrowserConvertUtility.ConvertPropertyValueToObject(i_propertyId, typeof(DateTime), oldValue);
 					i_updateItemPropertyAction(i_propertyId, dateTime);
@@ -360,7 +360,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 		[CLSCompliant(false)]
 		public static CDtResultData PropertyCheck(object i_value, object i_oldValue, CDtItemProperty i_itemProperty, IDtPropertyDataCheckerInterface i_propertyDataChecker, Window i_ownerWindow, bool i_isCancelSameValue, CDtPropertyPaneData io_propertyPaneData)
 		{
-			CDtResultData cDtResultData = new CDtResultData(DtResultType.OK);
+			CDtResultData cDtResultData = new CDtResultData(DtResultType.Success);
 			if (i_propertyDataChecker != null && io_propertyPaneData != null)
 			{
 				bool isShownMessageWithCheck = io_propertyPaneData.IsShownMessageWithCheck;

@@ -138,7 +138,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // every call through CheckProperty ends here as Canceled.
                 if (i_itemProperty == null || i_restrictData == null)
                 {
-                    resultData.Result = DtResultType.Canceled;
+                    resultData.Result = DtResultType.Cancel;
                     return resultData;
                 }
 
@@ -148,7 +148,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 if (DoRequiredPropertyEmptyCheck 
                     && i_itemProperty.IsRequired && (i_value == null))
                 {
-                    resultData.Result = DtResultType.Canceled;
+                    resultData.Result = DtResultType.Cancel;
                     return resultData;
                 }
 
@@ -166,7 +166,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     if (i_isCancelSameValue && !CDtPropertyCheckUtility.CheckStringUpdated(valueStr, oldValueStr))
                     {
                         // 変更なしの場合はキャンセルとする
-                        resultData.Result = DtResultType.Canceled;
+                        resultData.Result = DtResultType.Cancel;
                         return resultData;
                     }
 
@@ -179,7 +179,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             CDtDefines.Logger.LogError("The input value cannot contain 〇.");
 
                             resultData.Result = DtResultType.Error;
-                            resultData.ErrorType = DtResultErrorType.Caption;
+                            resultData.ErrorType = DtResultErrorType.Error;
                             resultData.ErrorMessageData =
                                 CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0113",
                                     CDtBrowserErrorCodeManager.Instance.GetProperty("001"));
@@ -190,7 +190,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     if (DoRequiredPropertyEmptyCheck 
                         && i_itemProperty.IsRequired && string.IsNullOrEmpty(valueStr))
                     {
-                        resultData.Result = DtResultType.Canceled;
+                        resultData.Result = DtResultType.Cancel;
                         return resultData;
                     }
 
@@ -238,7 +238,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                                 if (i_isCancelSameValue && !CDtPropertyCheckUtility.CheckInt32PropertyUpdated(value, oldValue))
                                 {
                                     // 変更なしの場合はキャンセルとする
-                                    resultData.Result = DtResultType.Canceled;
+                                    resultData.Result = DtResultType.Cancel;
                                     return resultData;
                                 }
                                 resultProperty = i_itemProperty.CloneExceptValue();
@@ -251,7 +251,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                                 if (i_isCancelSameValue && !CDtPropertyCheckUtility.CheckDecimalPropertyUpdated(value, oldValue))
                                 {
                                     // 変更なしの場合はキャンセルとする
-                                    resultData.Result = DtResultType.Canceled;
+                                    resultData.Result = DtResultType.Cancel;
                                     return resultData;
                                 }
                                 resultProperty = i_itemProperty.CloneExceptValue();
@@ -264,7 +264,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                                 if (i_isCancelSameValue && !CDtPropertyCheckUtility.CheckDoubleUpdated(value, oldValue))
                                 {
                                     // 変更なしの場合はキャンセルとする
-                                    resultData.Result = DtResultType.Canceled;
+                                    resultData.Result = DtResultType.Cancel;
                                     return resultData;
                                 }
                                 resultProperty = i_itemProperty.CloneExceptValue();
@@ -298,7 +298,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         if (hasOverflow)
                         {
                             resultData.Result = DtResultType.Error;
-                            resultData.ErrorType = DtResultErrorType.Caption;
+                            resultData.ErrorType = DtResultErrorType.Error;
                             resultData.ErrorMessageData =
                                 CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_SEA_0006",
                                     CDtBrowserErrorCodeManager.Instance.GetProperty("011"));
@@ -311,7 +311,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             && i_itemProperty.IsRequired)
                         {
                             // 必須系は何もせず終了
-                            resultData.Result = DtResultType.Canceled;
+                            resultData.Result = DtResultType.Cancel;
                             return resultData;
                         }
 
@@ -320,7 +320,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         if (i_isCancelSameValue && i_oldValue == null)
                         {
                             // 変更なしの場合はキャンセルとする
-                            resultData.Result = DtResultType.Canceled;
+                            resultData.Result = DtResultType.Cancel;
                             return resultData;
                         }
 
@@ -371,7 +371,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     if (i_isCancelSameValue && !CDtPropertyCheckUtility.CheckDateTimeUpdated(resultProperty.Value, i_oldValue, resultProperty.DateOnly))
                     {
                         // 変更なしの場合はキャンセルとする
-                        resultData.Result = DtResultType.Canceled;
+                        resultData.Result = DtResultType.Cancel;
                         return resultData;
                     }
                     propertys.Add(resultProperty);
@@ -419,7 +419,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                                     if (maxdigits != 0 || Math.Abs(value) >= 1)
                                     {
                                         resultData.Result = DtResultType.Error;
-                                        resultData.ErrorType = DtResultErrorType.Caption;
+                                        resultData.ErrorType = DtResultErrorType.Error;
                                         resultData.ErrorMessageData =
                                             CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0236", maxdigits, i_itemProperty.DecimalCount,
                                                     CDtBrowserErrorCodeManager.Instance.GetProperty("041"));
@@ -430,7 +430,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                                 if (dec.ToString(System.Globalization.CultureInfo.InvariantCulture).TrimEnd(zero).Length > i_itemProperty.DecimalCount + 2)
                                 {
                                     resultData.Result = DtResultType.Error;
-                                    resultData.ErrorType = DtResultErrorType.Caption;
+                                    resultData.ErrorType = DtResultErrorType.Error;
                                     resultData.ErrorMessageData =
                                         CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0236", maxdigits, i_itemProperty.DecimalCount,
                                                 CDtBrowserErrorCodeManager.Instance.GetProperty("051"));
@@ -483,7 +483,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             if (hasOverflow)
                             {
                                 resultData.Result = DtResultType.Error;
-                                resultData.ErrorType = DtResultErrorType.Caption;
+                                resultData.ErrorType = DtResultErrorType.Error;
                                 resultData.ErrorMessageData =
                                     CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_SEA_0006",
                                             CDtBrowserErrorCodeManager.Instance.GetProperty("061"));
@@ -496,7 +496,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                                 && i_itemProperty.IsRequired)
                             {
                                 // 必須系は何もせず終了
-                                resultData.Result = DtResultType.Canceled;
+                                resultData.Result = DtResultType.Cancel;
                                 return resultData;
                             }
 
@@ -512,7 +512,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         if (i_isCancelSameValue && !CDtPropertyCheckUtility.CheckStringUpdated(extensionProperty.Value, i_oldValue))
                         {
                             // 変更なしの場合はキャンセルとする
-                            resultData.Result = DtResultType.Canceled;
+                            resultData.Result = DtResultType.Cancel;
                             return resultData;
                         }
                         propertys.Add(resultProperty);
@@ -524,7 +524,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         if (i_isCancelSameValue && !CDtPropertyCheckUtility.CheckStringUpdated(valueStr, oldValueStr))
                         {
                             // 変更なしの場合はキャンセルとする
-                            resultData.Result = DtResultType.Canceled;
+                            resultData.Result = DtResultType.Cancel;
                             return resultData;
                         }
 
@@ -537,7 +537,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                                 CDtDefines.Logger.LogError("The input value cannot contain 〇.");
 
                                 resultData.Result = DtResultType.Error;
-                                resultData.ErrorType = DtResultErrorType.Caption;
+                                resultData.ErrorType = DtResultErrorType.Error;
                                 resultData.ErrorMessageData =
                                     CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0113",
                                         CDtBrowserErrorCodeManager.Instance.GetProperty("031"));
@@ -549,7 +549,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             && i_itemProperty.IsRequired && string.IsNullOrEmpty(valueStr))
                         {
                             // 必須系は何もせず終了
-                            resultData.Result = DtResultType.Canceled;
+                            resultData.Result = DtResultType.Cancel;
                             return resultData;
                         }
 
@@ -586,7 +586,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // Exceptions of any type not listed in these catch blocks propagate to the caller.
                 CDtDefines.Logger.LogErrorException(ex);
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.Caption;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = ex.DisplayMessageData;
             }
             catch (CDtTextMaxLengthOverException ex)
@@ -595,7 +595,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // after the null check at the top of the try.
                 CDtDefines.Logger.LogErrorException(ex);
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.Caption;
+                resultData.ErrorType = DtResultErrorType.Error;
                 // タイトルの場合
                 if ("Selnevel.elroVo.Title".Equals(i_itemProperty.Item, System.StringComparison.OrdinalIgnoreCase))
                 {
@@ -615,7 +615,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.Caption;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData =
                     CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0046", ex.AddressMaxLength,
                         CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
@@ -624,7 +624,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.Caption;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData =
                     CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0062",
                         CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
@@ -633,7 +633,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.Caption;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData =
                     CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0063",
                         ex.MinNumberStr, ex.MaxNumberStr, CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
@@ -642,7 +642,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.Caption;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData =
                     CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0236",
                         ex.Int32Count.ToString(System.Threading.Thread.CurrentThread.CurrentCulture),
@@ -654,7 +654,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.Caption;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData =
                     CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0064",
                         ex.MinDateTime.ToString(System.Threading.Thread.CurrentThread.CurrentCulture),
@@ -665,14 +665,14 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.Caption;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = ex.DisplayMessageData;
             }
             catch (CDtInvalidExtendPropertyException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.Caption;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = ex.DisplayMessageData;
             }
             return resultData;
@@ -734,14 +734,14 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             // 空文字の場合、処理を中断する。
             if (string.IsNullOrEmpty(io_newName))
             {
-                resultData.Result = DtResultType.Canceled;
+                resultData.Result = DtResultType.Cancel;
                 return resultData;
             }
 
             // 「変更なし」の場合、処理を中断する。
             if (CDtBrowserConvertUtility.EqualsTrimmedString(io_newName, i_oldName))
             {
-                resultData.Result = DtResultType.Canceled;
+                resultData.Result = DtResultType.Cancel;
                 return resultData;
             }
 
@@ -765,7 +765,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             if (CDtBrowserCheckUtility.ContainsInvalidFileNameChar(io_newName))
             {
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.Caption;
+                resultData.ErrorType = DtResultErrorType.Error;
                 // The message lists the forbidden characters joined with spaces, with display code
                 // 502.
                 string invalidChars = CDtBrowserCheckUtility.JoinInvalidFileNameCharsWithWhiteSpace();
@@ -778,7 +778,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             // 名前部分が空文字の場合、変更なしとして返却
             if (string.IsNullOrEmpty(System.IO.Path.GetFileNameWithoutExtension(io_newName)))
             {
-                resultData.Result = DtResultType.Canceled;
+                resultData.Result = DtResultType.Cancel;
                 return resultData;
             }
 
@@ -868,14 +868,14 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.Caption;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = ex.DisplayMessageData;
             }
             catch (CDtTextMaxLengthOverException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.Caption;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData =
                     CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0049", ex.FolderNameMaxLength,
                         ex.FileNameMaxLength, CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
@@ -884,7 +884,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.Caption;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData =
                     CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0062",
                         CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
@@ -906,7 +906,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             if (i_itemProperty.ExtensionInfo == null)
             {
                 // Every failure in this method is reported as Canceled, never as Error.
-                resultData.Result = DtResultType.Canceled;
+                resultData.Result = DtResultType.Cancel;
                 return resultData;
             }
 
@@ -914,12 +914,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             if (string.IsNullOrEmpty(i_itemProperty.ExtensionInfo.DisplayName) || i_itemProperty.ExtensionInfo.DefaultValue == null)
             {
                 // DefaultValue is only tested for null, so an empty default value passes as Ok.
-                resultData.Result = DtResultType.Canceled;
+                resultData.Result = DtResultType.Cancel;
                 return resultData;
             }
 
             // 正常
-            resultData.Result = DtResultType.Ok;
+            resultData.Result = DtResultType.Success;
             return resultData;
         }
 
@@ -1041,7 +1041,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
             // The result is always an error with code 081, whatever the bounds turned out to be.
             io_resultData.Result = DtResultType.Error;
-            io_resultData.ErrorType = DtResultErrorType.Caption;
+            io_resultData.ErrorType = DtResultErrorType.Error;
             io_resultData.ErrorMessageData =
                 CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0063",
                     minValue, maxValue,

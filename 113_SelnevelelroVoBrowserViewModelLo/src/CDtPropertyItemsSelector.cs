@@ -311,8 +311,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         CDtPropertyPaneData propertyPaneData = null;
                         // Only these two category search item types produce data. Any other type
                         // leaves propertyPaneData null, and the pane is cleared below.
-                        if (orchesCategorySearchItem.ViewItemInfoType == DtViewItemInfoType.SearchCategoryItem
-                            || orchesCategorySearchItem.ViewItemInfoType == DtViewItemInfoType.PublishedSearchCategoryItem)
+                        if (orchesCategorySearchItem.ViewItemInfoType == DtViewItemInfoType.CategoryLocalSearchItem
+                            || orchesCategorySearchItem.ViewItemInfoType == DtViewItemInfoType.CategoryGlobalSearchItem)
                         {
                             propertyPaneData = CategorySearchItemPropertyItemsManager.CreatePropertyPaneData(null, refNode);
                         }

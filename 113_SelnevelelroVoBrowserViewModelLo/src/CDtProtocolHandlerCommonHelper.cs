@@ -898,7 +898,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     result = CDtLockFileCommon.CheckLockFile(i_cabinet, directPath);
 
                     // ロック中の場合は例外を発生させる（発生しない場合は何もしない）
-                    if (DtResultType.error.Equals(result.Result))
+                    if (DtResultType.Error.Equals(result.Result))
                     {
                         // ファイルロック中
                         throw new CDtPdfLockedException(null, null, null, 0, result);

@@ -398,7 +398,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // Only a LockedFile result throws, and it carries the check result. Any other
                 // result type lets the operation go on.
                 result = CDtLockFileCommon.CheckLockFile(i_cabinet, DirectReference, true);
-                if (DtResultType.LockedFile.Equals(result.Result))
+                if (DtResultType.Failure.Equals(result.Result))
                 {
                     throw new CDtPdfLockedException(null, null, null, 0, result);
                 }

@@ -31,7 +31,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
             // Only the navigation browser runs the location check command; any other browser type
             // is reported as not proper.
-            if (DtBrowserType.Navigation.Equals(i_logicViewModel.Agent.Browser.Type))
+            if (DtBrowserType.MainBrowser.Equals(i_logicViewModel.Agent.Browser.Type))
             {
                 Boolean result = false;
 
@@ -77,7 +77,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             }
 
             // Browsers other than navigation are never blocked here.
-            if (DtBrowserType.Navigation.Equals(i_logicViewModel.Agent.Browser.Type))
+            if (DtBrowserType.MainBrowser.Equals(i_logicViewModel.Agent.Browser.Type))
             {
                 if (i_logicViewModel.Agent.Browser.Status.IsEditProperty)
                 {
@@ -222,7 +222,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             // set.
             if (i_searchAgent != null)
             {
-                if (DtBrowserType.SearchDetail.Equals(i_searchAgent.Browser.Type))
+                if (DtBrowserType.Search.Equals(i_searchAgent.Browser.Type))
                 {
                     // 条件が上限まで埋まっていてエラー条件がある場合
                     if (resultValue != 0 && i_searchAgent.Browser.Status.SearchViewModel.SearchPropertyViewModels.Count == CDtDetailSearchConstants.MAX_PROPERTY_NUM)
@@ -361,12 +361,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             }
 
             // Browsers other than navigation are never blocked here.
-            if (DtBrowserType.Navigation.Equals(i_logicViewModel.Agent.Browser.Type))
+            if (DtBrowserType.MainBrowser.Equals(i_logicViewModel.Agent.Browser.Type))
             {
                 Window owner = null;
                 // Messages go to the detail-search window when it is open, else to the browser
                 // window.
-                CDtUIAgent agent = i_logicViewModel.GetTargetAgent(DtBrowserType.SearchDetail);
+                CDtUIAgent agent = i_logicViewModel.GetTargetAgent(DtBrowserType.Search);
                 if (agent != null)
                 {
                     owner = agent.OwnerWindow;
@@ -445,7 +445,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 // Returns true, after a message on the browser window, only while the
                 // detail-search window is editing a memo. True means the caller must not go on.
-                CDtUIAgent agent = i_logicViewModel.GetTargetAgent(DtBrowserType.SearchDetail);
+                CDtUIAgent agent = i_logicViewModel.GetTargetAgent(DtBrowserType.Search);
                 if (agent != null && agent.Browser.Status.IsEditMemo)
                 {
                     CDtMessageData messageData = CDtBrowserMessageBoxHelper.GetMessageData(

@@ -350,7 +350,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 
                 /// Corresponded in the case of a file which wasn't open and searched by 
                 /// the detail manner.
-                if (i_logicViewModel.GetTargetAgent(DtBrowserType.Detail) != null &&
+                if (i_logicViewModel.GetTargetAgent(DtBrowserType.Search) != null &&
                     i_condition != null && i_condition.DetailSearchValid)
                 {
                     bool hasMemoIsChanged = false;

@@ -397,11 +397,11 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 if (this.IsFilter)
                 {
-                    return DtViewItemInfoType.DtFilterCondition;
+                    return DtViewItemInfoType.FilterCondition;
                 }
                 else
                 {
-                    return DtViewItemInfoType.DtFilterGroup;
+                    return DtViewItemInfoType.FilterGroup;
                 }
             }
         }

@@ -507,7 +507,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             }
             finally
             {
-                CDtDefines.Logger.LogFunctionEnd(GetType().Name + "." + CIwLogger.GetMethodName("ConnectedLibraryASync"), "ConnectResult={0}", ConnectResult == null ? DtResultType.Unspecified : ConnectResult.Result);
+                CDtDefines.Logger.LogFunctionEnd(GetType().Name + "." + CIwLogger.GetMethodName("ConnectedLibraryASync"), "ConnectResult={0}", ConnectResult == null ? DtResultType.None : ConnectResult.Result);
             }
         }
 

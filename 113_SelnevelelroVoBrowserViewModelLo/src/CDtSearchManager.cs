@@ -224,7 +224,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         {
             // Starts as ParameterInvalid so that a null agent or null condition returns it and the
             // end log records it.
-            DtResultType returnValue = DtResultType.ParameterInvalid;
+            DtResultType returnValue = DtResultType.Failure;
 
             try
             {
@@ -272,7 +272,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         }
                         else
                         {
-                            returnValue = DtResultType.ParameterInvalid;
+                            returnValue = DtResultType.Failure;
                         }
                     }
                     else
@@ -358,7 +358,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 }
 
                 // ブラウザ本体の場合のみ
-                if (!DtBrowserType.Browser.Equals(i_logicViewModel.Agent.Browser.Type))
+                if (!DtBrowserType.MainBrowser.Equals(i_logicViewModel.Agent.Browser.Type))
                 {
                     // Other window types return here, so m_isSearching and IsPushSearchCommand are
                     // left unchanged.

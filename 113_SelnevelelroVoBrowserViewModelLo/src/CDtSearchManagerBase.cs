@@ -121,7 +121,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 }
 
                 //ブラウザ本体の場合のみ
-                if (i_logicViewModel.Agent != null && i_logicViewModel.Agent.Browser.Type == DtBrowserType.Browser)
+                if (i_logicViewModel.Agent != null && i_logicViewModel.Agent.Browser.Type == DtBrowserType.MainBrowser)
                 {
                     //検索ドックUIエージェント
                     CDtUIAgent agent = CDtSearchManagerCommon.GetUIAgent(i_logicViewModel, SearchProcessType);

@@ -30,7 +30,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         {
             if (i_searchAgent != null)
             {
-                if (DtBrowserType.SearchManager.Equals(i_searchAgent.Browser.Type))
+                if (DtBrowserType.Search.Equals(i_searchAgent.Browser.Type))
                 {
                     return i_searchAgent.Browser.Status.FileListData.ParentNode;
                 }
@@ -48,7 +48,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 // Only a search manager agent holds an executed place. Any other agent is ignored,
                 // and the getter returns null for it.
-                if (DtBrowserType.SearchManager.Equals(i_searchAgent.Browser.Type))
+                if (DtBrowserType.Search.Equals(i_searchAgent.Browser.Type))
                 {
                     // 未検索の場合に対して、検索場所となるツリー情報が未設定の場合は
                     // カラムを初期化して、列ヘッダ側に他の階層用のカラム情報から表示されないように制御します
@@ -99,11 +99,11 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                 // Only an EachLibrary browser reacts. Calls from any other browser type do
                 // nothing.
-                if (i_logicViewModel.Agent.Browser.Type.Equals(DtBrowserType.EachLibrary))
+                if (i_logicViewModel.Agent.Browser.Type.Equals(DtBrowserType.MainBrowser))
                 {
                     if (i_searchManagerTypes.HasFlag(DtSearchManagerTypes.SearchManager))
                     {
-                        CDtUIAgent searchWindowAgent = i_logicViewModel.GetTargetAgent(DtBrowserType.SearchManager);
+                        CDtUIAgent searchWindowAgent = i_logicViewModel.GetTargetAgent(DtBrowserType.Search);
                         if (searchWindowAgent != null)
                         {
                             CDtTreeItemViewModel executedSearchPlaceTreeItem = GetExecutedSearchPlaceTreeItem(searchWindowAgent);
@@ -155,7 +155,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 #pragma warning restore 0618
                 }
 
-                if (i_logicViewModel.Agent.Browser.Type.Equals(DtBrowserType.EachLibrary))
+                if (i_logicViewModel.Agent.Browser.Type.Equals(DtBrowserType.MainBrowser))
                 {
                     string presentLocation = string.Empty;
 
@@ -175,11 +175,11 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     {
                         /* 基本的にUIスレッドからの処理呼出なのでInvokeは使用せずに直接処理を実行する */
                         SetSearchCurrentLocation(
-                            i_logicViewModel.GetTargetAgent(DtBrowserType.EachLibrary),
+                            i_logicViewModel.GetTargetAgent(DtBrowserType.MainBrowser),
                             presentLocation,
                             true,
                             false,
-                            DtBrowserType.EachLibrary);
+                            DtBrowserType.MainBrowser);
 
                         // 画面ツールバーの検索窓項目を更新する。
                         CDtLogicViewModel.BrowserListener.UpdateSearchLocation(i_logicViewModel, presentLocation);
@@ -188,7 +188,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     // 検索専用画面の場合
                     if (i_searchManagerTypes.HasFlag(DtSearchManagerTypes.SearchManager))
                     {
-                        CDtUIAgent searchWindowAgent = i_logicViewModel.GetTargetAgent(DtBrowserType.SearchManager);
+                        CDtUIAgent searchWindowAgent = i_logicViewModel.GetTargetAgent(DtBrowserType.Search);
                         // A search window that has not rendered its content is skipped entirely.
                         if (searchWindowAgent != null && searchWindowAgent.Browser.Status.SearchViewModel.IsContentRendered)
                         {
@@ -198,7 +198,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             int selectedLocationIndex = searchWindowAgent.Browser.Status.SearchViewModel.SearchLocationIndex;
 
                             /* 基本的にUIスレッドからの処理呼出なのでInvokeは使用せずに直接処理を実行する */
-                            SetSearchCurrentLocation(searchWindowAgent, presentLocation, true, false, DtBrowserType.SearchManager);
+                            SetSearchCurrentLocation(searchWindowAgent, presentLocation, true, false, DtBrowserType.Search);
 
                             if(DtSearchLocationType.Nowhere.Equals(searchWindowAgent.Browser.Status.SearchViewModel.SearchLocationType))
                             {
@@ -237,7 +237,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 }
 
                 // 検索窓の場合
-                CDtUIAgent browserAgent = i_logicViewModel.GetTargetAgent(DtBrowserType.EachLibrary);
+                CDtUIAgent browserAgent = i_logicViewModel.GetTargetAgent(DtBrowserType.MainBrowser);
                 if (browserAgent != null)
                 {
                     // 画面系の設定
@@ -248,7 +248,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     CDtLogicViewModel.BrowserListener.UpdateSearchLocation(i_logicViewModel, string.Empty);
 
                     // 検索専用画面の場合
-                    CDtUIAgent searchWindowAgent = i_logicViewModel.GetTargetAgent(DtBrowserType.SearchManager);
+                    CDtUIAgent searchWindowAgent = i_logicViewModel.GetTargetAgent(DtBrowserType.Search);
                     // The search window is also cleared, but only after its content has been
                     // rendered.
                     if (searchWindowAgent != null && searchWindowAgent.Browser.Status.SearchViewModel.IsContentRendered)
@@ -312,7 +312,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         if (CDtSearchLocation.GetCanAttributeSearch(i_cabinet) == false)
                         {
                             // ブラウザ
-                            CDtUIAgent browserAgent = i_logicViewModel.GetTargetAgent(DtBrowserType.EachLibrary);
+                            CDtUIAgent browserAgent = i_logicViewModel.GetTargetAgent(DtBrowserType.MainBrowser);
                             if (browserAgent != null)
                             {
                                 // Controls are updated only for a connected cabinet that cannot
@@ -324,7 +324,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                                     CDtSearchLocation.GetCanDataBaseSearch(i_cabinet), 
                                     CDtSearchLocation.GetCanCategorySearch(i_cabinet));
                                 
-                                CDtUIAgent searchWindowAgent = i_logicViewModel.GetTargetAgent(DtBrowserType.SearchManager);
+                                CDtUIAgent searchWindowAgent = i_logicViewModel.GetTargetAgent(DtBrowserType.Search);
                                 if (searchWindowAgent != null && searchWindowAgent.Browser.Status.SearchViewModel.IsContentRendered)
                                 {
                                     // 現在地が未設定の場合は制御しない
@@ -425,7 +425,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 return;
             }
 
-            CDtUIAgent agent = i_logicViewModel.GetTargetAgent(DtBrowserType.SearchManager);
+            CDtUIAgent agent = i_logicViewModel.GetTargetAgent(DtBrowserType.Search);
             if (agent == null)
             {
                 return;
@@ -529,13 +529,13 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 }
 
                 DtBrowserType type = i_logicViewModel.Agent.Browser.Type;
-                if (type.Equals(DtBrowserType.EachLibrary))
+                if (type.Equals(DtBrowserType.MainBrowser))
                 {
                     // On success, the stored search location is checked as well. A place that
                     // fails the check turns the result into Cancel.
                     ret = connectedLibrary(i_logicViewModel, i_address, i_library, i_isDiffUseDB);
 
-                    if (DtResultType.Successful.Equals(ret))
+                    if (DtResultType.Success.Equals(ret))
                     {
                         // 検索する位置が正しいかを確認する。
                         if (!CDtSearchCheck.IsProperSearchConditionLocation(
@@ -549,7 +549,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         }
                         else
                         {
-                            ret = DtResultType.Successful;
+                            ret = DtResultType.Success;
                         }
                     }
                 }
@@ -594,13 +594,13 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 }
 
                 DtBrowserType type = i_logicViewModel.Agent.Browser.Type;
-                if (type.Equals(DtBrowserType.EachLibrary))
+                if (type.Equals(DtBrowserType.MainBrowser))
                 {
                     // The flag is raised before any checks and is not reset on the Cancel or
                     // failure paths below.
                     CDtLogicViewModel.Listener.IsSearchCondition = true;
 
-                    CDtUIAgent uiAgent = i_logicViewModel.GetTargetAgent(DtBrowserType.SearchManager);
+                    CDtUIAgent uiAgent = i_logicViewModel.GetTargetAgent(DtBrowserType.Search);
                     // Messages belong to the search window when it is open, and to the browser
                     // window otherwise.
                     Window ownerWindow = uiAgent != null ? uiAgent.OwnerWindow : i_logicViewModel.Agent.OwnerWindow;
@@ -651,7 +651,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     CDtTreeItemViewModel treeViewItem = CDtLogicViewModel.Listener.SearchLocation.LibraryTreeViewItem;
                     CDtCabinet cabinet = CDtLogicViewModel.Listener.SearchLocation.Cabinet;
 
-                    if (DtResultType.Successful.Equals(ret))
+                    if (DtResultType.Success.Equals(ret))
                     {
                         // 検索条件情報のライブラリをバインダと一致させる。
                         if (!searchCondition.Root.Equals(rootAddress, StringComparison.OrdinalIgnoreCase))
@@ -886,7 +886,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     // No property matched the prefix, so the whole original text, prefix and colon
                     // included, becomes the quick-search word.
                     condition = CreateSearchCondition(i_logicViewModel, true, i_easySearchText);
-                    io_resultData.Result = DtResultType.Successful;
+                    io_resultData.Result = DtResultType.Success;
                     return condition;
                 }
 
@@ -899,7 +899,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 if (string.IsNullOrEmpty(easySearchText))
                 {
                     // 続いて簡易検索を実行できるように、OK処理を可能とする。
-                    io_resultData.Result = DtResultType.Successful;
+                    io_resultData.Result = DtResultType.Success;
                 }
                 else
                 {
@@ -907,7 +907,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     if (!string.IsNullOrEmpty(easySearchText))
                     {
                         // 続いて簡易検索を実行できるように、OK処理を可能とする。
-                        io_resultData.Result = DtResultType.Successful;
+                        io_resultData.Result = DtResultType.Success;
                     }
                     else
                     {
@@ -931,7 +931,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 {
                     // 条件をクリアしておく。
                     condition = CreateSearchCondition(i_logicViewModel, true, i_easySearchText);
-                    io_resultData.Result = DtResultType.Successful;
+                    io_resultData.Result = DtResultType.Success;
 
                     return condition;
                 }
@@ -979,7 +979,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 // ここが基本となる処理。適当なプロパティがない場合は、デフォルト値設定とする。
                 condition = CreateSearchCondition(i_logicViewModel, true, i_easySearchText);
-                io_resultData.Result = DtResultType.Successful;
+                io_resultData.Result = DtResultType.Success;
             }
 
             return condition;
@@ -1170,7 +1170,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 else if (DtSearchManagerTypes.SearchManager.Equals(i_searchProcessType))
                 {
                     // This is null when no search window is open.
-                    agent = i_logicViewModel.GetTargetAgent(DtBrowserType.SearchManager);
+                    agent = i_logicViewModel.GetTargetAgent(DtBrowserType.Search);
                 }
             }
 
@@ -1205,7 +1205,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
             // [BTS-014]ルート接続、切替が必要であれば変更するが、検索場所の変更はまだしない。
             ret = CDtLogicViewModel.Listener.SearchLocation.ConnectedLibrary(i_logicViewModel, i_address, i_library, i_isDiffUseDB);
-            if (DtResultType.Successful.Equals(ret))
+            if (DtResultType.Success.Equals(ret))
             {
                 // [BTS-014]元々、バインダ検索窓が選択されていたが、
                 // 接続したことにより、現在の状態がバインダ検索窓ではなくなった場合、
@@ -1225,7 +1225,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             CDtSearchManagerCommon.UpdateSearchLocation(i_logicViewModel, DtSearchManagerTypes.BrowserSearchManager);
 
                             //検索専用は、検索場所を表示させない為、項目を上書きしておく
-                            CDtUIAgent searchWindowAgent = i_logicViewModel.GetTargetAgent(DtBrowserType.SearchManager);
+                            CDtUIAgent searchWindowAgent = i_logicViewModel.GetTargetAgent(DtBrowserType.Search);
                             if (searchWindowAgent != null)
                             {
                                 // The search window is overwritten with the browser's location
@@ -1234,7 +1234,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                                 if (!DtSearchLocationType.Nowhere.Equals(searchWindowAgent.Browser.Status.SearchViewModel.SearchLocationType))
                                 {
                                     string presentLocation = i_logicViewModel.Agent.Browser.Status.SearchViewModel.GetLocation();
-                                    CDtSearchManagerCommon.SetSearchCurrentLocation(searchWindowAgent, presentLocation, true, false, DtBrowserType.SearchManager);
+                                    CDtSearchManagerCommon.SetSearchCurrentLocation(searchWindowAgent, presentLocation, true, false, DtBrowserType.Search);
                                 }
                             }
                         }

@@ -112,7 +112,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // Only agents of type Browser keep search history. Other agents return without
                 // change.
                 if (i_searchAgent == null
-                    || !DtBrowserType.Browser.Equals(i_searchAgent.Browser.Type))
+                    || !DtBrowserType.MainBrowser.Equals(i_searchAgent.Browser.Type))
                 {
                     return;
                 }
@@ -172,7 +172,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // a detail search is recorded here only when executed by property.
                 if (i_searchAgent != null)
                 {
-                    if (DtBrowserType.Browser.Equals(i_searchAgent.Browser.Type))
+                    if (DtBrowserType.MainBrowser.Equals(i_searchAgent.Browser.Type))
                     {
                         if (i_searchCond.EasySearchValid)
                         {
@@ -425,7 +425,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         i_logicViewModel, "i_logicViewModel");
                 }
 
-                CDtUIAgent targetAgent = i_logicViewModel.GetTargetAgent(DtBrowserType.Browser);
+                CDtUIAgent targetAgent = i_logicViewModel.GetTargetAgent(DtBrowserType.MainBrowser);
                 if (targetAgent == null)
                 {
                     // ログ出力しない
@@ -804,7 +804,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     // && binds tighter than ||, so this reads as (Browser and content rendered) or
                     // Explorer. An Explorer agent is updated whether or not IsContentRendered is
                     // set.
-                    if (i_browserType == DtBrowserType.Browser && i_agent.Browser.Status.SearchViewModel.IsContentRendered || i_browserType == DtBrowserType.Explorer)
+                    if (i_browserType == DtBrowserType.MainBrowser && i_agent.Browser.Status.SearchViewModel.IsContentRendered || i_browserType == DtBrowserType.Search)
                     {
                         if (string.IsNullOrEmpty(i_location))
                         {
@@ -949,7 +949,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             // apply only to Browser agents. i_agent must be non-null, and the callers check this
             // before calling.
             i_agent.SearchHelper.SetProperties(m_properties);
-            if (DtBrowserType.Browser.Equals(i_agent.Browser.Type))
+            if (DtBrowserType.MainBrowser.Equals(i_agent.Browser.Type))
             {
                 i_agent.Browser.Status.SearchViewModel.IsHasMemoSearchLocal = i_isHasMemoSearchLocal;
                 UpdateHistoryBySelectProperty(i_agent, i_cabinetAddress);

@@ -111,7 +111,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 CDtResultData rData = (worker as IDtSynchronizableBusinessWorker).RunWorkerSync(parameters) as CDtResultData;
                 // Any result other than OK, including NG, leaves returnData null, which makes
                 // setBitmap clear all three sizes.
-                if (rData.Result.Equals(DtResultType.NG))
+                if (rData.Result.Equals(DtResultType.Failure))
                 {
                     CDtDefines.Logger.LogError("GetThumbnail Error");
                     CDtDefines.Logger.LogComment(
@@ -119,7 +119,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         "File Name = {0}",
                         new object[] { i_item.ViewItemInfo.FileLeafName });
                 }
-                else if (rData.Result.Equals(DtResultType.OK))
+                else if (rData.Result.Equals(DtResultType.Success))
                 {
                     // Because of "as", a DetailData that is not a List<object> also gives null.
                     returnData = rData.DetailData as List<object>;

@@ -266,7 +266,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 					{
                         // 接続失敗のメッセージを表示してFalseを返す
                         result.Result = DtResultType.Error;
-                        result.ErrorType = DtResultErrorType.DialogDisplay;
+                        result.ErrorType = DtResultErrorType.Error;
                         result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
 							null, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("211"));
                         return result;
@@ -304,7 +304,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 							}
 
                             result.Result = DtResultType.Error;
-                            result.ErrorType = DtResultErrorType.DialogDisplay;
+                            result.ErrorType = DtResultErrorType.Error;
                             result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
 									null, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("231"));
                             return result;
@@ -323,7 +323,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 {
                     // プラグインが読み込めなかった
                     result.Result = DtResultType.Error;
-                    result.ErrorType = DtResultErrorType.DialogDisplay;
+                    result.ErrorType = DtResultErrorType.Error;
                     result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                                                         pluginNotFoundException, "MG_FLV_0163", CDtBrowserErrorCodeManager.Instance.GetProperty(pluginNotFoundException._ReturnCode));
                     return result;
@@ -406,7 +406,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 }
 
                 result.Result = DtResultType.Error;
-                result.ErrorType = DtResultErrorType.DialogDisplay;
+                result.ErrorType = DtResultErrorType.Error;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                                             null, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("251"));
                 return result;
@@ -438,7 +438,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         }
 
                         result.Result = DtResultType.Error;
-                        result.ErrorType = DtResultErrorType.DialogDisplay;
+                        result.ErrorType = DtResultErrorType.Error;
                         result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                                                     null, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("241"));
                     }

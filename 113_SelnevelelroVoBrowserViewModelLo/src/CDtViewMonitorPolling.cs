@@ -219,7 +219,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 {
                     // A system error stops polling: the completed handler does not set the handle
                     // again, so the loop stays in WaitOne until ReStart.
-                    if (DtResultType.SysError.Equals(updateResult.Result))
+                    if (DtResultType.Error.Equals(updateResult.Result))
                     {
                         m_isErrorStop = true;
                         return;

@@ -140,7 +140,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         public static Common.CDtResultData CreateWorkingFolderErrorFile(CDtWorkingFolderErrorData workingFolderErrorData, string i_errorFilePath)
         {
             Common.CDtResultData resultData = new Common.CDtResultData();
-            resultData.Result = Common.DtResultType.OK;
+            resultData.Result = Common.DtResultType.Success;
 
             try
             {
@@ -159,8 +159,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             catch (IOException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = Common.DtResultType.NG;
-                resultData.ErrorType = Common.DtResultErrorType.WokingFolderCommonError;
+                resultData.Result = Common.DtResultType.Failure;
+                resultData.ErrorType = Common.DtResultErrorType.Error;
 
                 int exCode = Marshal.GetHRForException(ex);
                 // The low 16 bits of an HRESULT hold the Win32 error code. A disk-full IOException
@@ -179,16 +179,16 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             catch (OutOfMemoryException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = Common.DtResultType.NG;
-                resultData.ErrorType = Common.DtResultErrorType.WokingFolderCommonError;
+                resultData.Result = Common.DtResultType.Failure;
+                resultData.ErrorType = Common.DtResultErrorType.Error;
                 resultData.ErrorMessageData = Common.CDtBrowserMessageBoxHelper.GetMessageData(
                     "MG_BSR_0006", Common.CDtBrowserErrorCodeManager.Instance.GetProperty("021"));
             }
             catch (Exception ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = Common.DtResultType.NG;
-                resultData.ErrorType = Common.DtResultErrorType.WokingFolderCommonError;
+                resultData.Result = Common.DtResultType.Failure;
+                resultData.ErrorType = Common.DtResultErrorType.Error;
                 resultData.ErrorMessageData = Common.CDtBrowserMessageBoxHelper.GetMessageData(
                     "MG_BRW_0001", Common.CDtBrowserErrorCodeManager.Instance.GetProperty("031"));
             }
@@ -208,7 +208,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         public static Common.CDtResultData SendWorkingFolderErrorFileToUniFlowHF(string i_errorFilePath)
         {
             Common.CDtResultData resultData = new Common.CDtResultData();
-            resultData.Result = Common.DtResultType.OK;
+            resultData.Result = Common.DtResultType.Success;
 
             try
             {
@@ -229,8 +229,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             catch (PathTooLongException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = Common.DtResultType.NG;
-                resultData.ErrorType = Common.DtResultErrorType.SystemSettingPortError;
+                resultData.Result = Common.DtResultType.Failure;
+                resultData.ErrorType = Common.DtResultErrorType.Error;
                 resultData.ErrorMessageData = Common.CDtBrowserMessageBoxHelper.GetMessageData(
                     "MG_MDS_0005", Path.GetFileName(i_errorFilePath), Common.CDtWorkingFolderConstants.GetWorkingFolderPath(), Common.CDtBrowserErrorCodeManager.Instance.GetProperty("091"));
             }
@@ -257,7 +257,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         public static Common.CDtResultData MoveWorkingFolderJobs(string i_errorFilesFolderPath, string i_metaDataPath, string i_contentsPath, string i_contentsRelativePath)
         {
             Common.CDtResultData resultData = new Common.CDtResultData();
-            resultData.Result = Common.DtResultType.OK;
+            resultData.Result = Common.DtResultType.Success;
 
             try
             {
@@ -285,7 +285,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     resultData = moveFile(i_contentsPath, errorFilesFolderPathTemp);
                     // If the content move fails, the metadata file is not moved. The finally block
                     // still logs the function end.
-                    if (Common.DtResultType.NG.Equals(resultData.Result))
+                    if (Common.DtResultType.Failure.Equals(resultData.Result))
                     {
                         return resultData;
                     }
@@ -318,8 +318,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             catch (PathTooLongException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = Common.DtResultType.NG;
-                resultData.ErrorType = Common.DtResultErrorType.SystemSettingPortError;
+                resultData.Result = Common.DtResultType.Failure;
+                resultData.ErrorType = Common.DtResultErrorType.Error;
                 resultData.ErrorMessageData = Common.CDtBrowserMessageBoxHelper.GetMessageData(
                     "MG_MDS_0005", Path.GetFileName(i_contentsRelativePath), Common.CDtWorkingFolderConstants.GetWorkingFolderPath(), Common.CDtBrowserErrorCodeManager.Instance.GetProperty("071"));
             }
@@ -327,7 +327,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 // Failures other than a path that is too long set NG without ErrorType or message
                 // data.
-                resultData.Result = Common.DtResultType.NG;
+                resultData.Result = Common.DtResultType.Failure;
                 CDtDefines.Logger.LogErrorException(ex);
             }
             finally
@@ -537,7 +537,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         private static Common.CDtResultData moveFile(string i_filePath, string i_errorFilesFolderPath)
         {
             Common.CDtResultData resultData = new Common.CDtResultData();
-            resultData.Result = Common.DtResultType.OK;
+            resultData.Result = Common.DtResultType.Success;
             // Only PathTooLongException becomes a result here. Any other exception reaches the
             // caller, where MoveWorkingFolderJobs' general catch marks the result NG.
             try
@@ -578,8 +578,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             catch (PathTooLongException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = Common.DtResultType.NG;
-                resultData.ErrorType = Common.DtResultErrorType.SystemSettingPortError;
+                resultData.Result = Common.DtResultType.Failure;
+                resultData.ErrorType = Common.DtResultErrorType.Error;
                 resultData.ErrorMessageData = Common.CDtBrowserMessageBoxHelper.GetMessageData(
                     "MG_MDS_0005", Path.GetFileName(i_filePath), Common.CDtWorkingFolderConstants.GetWorkingFolderPath(), Common.CDtBrowserErrorCodeManager.Instance.GetProperty("081"));
             }

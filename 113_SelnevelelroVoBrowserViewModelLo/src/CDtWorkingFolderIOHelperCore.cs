@@ -1560,7 +1560,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 checkLockFileResult = CDtLockFileCommon.CheckLockFile(null, i_sourceItemPath);
 
-                if (DtResultType.PDFDisLocking.Equals(checkLockFileResult.Result))
+                if (DtResultType.Failure.Equals(checkLockFileResult.Result))
                 {
                     throw new CDtPdfLockedException(null, null, null, 0, checkLockFileResult);
                 }

@@ -152,7 +152,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
                             CDtDefines.Logger.LogError("The input value cannot contain 〇.");
                             retValue = new CDtResultData();
                             retValue.Result = DtResultType.Error;
-                            retValue.ErrorType = DtResultErrorType.ValueCheckError;
+                            retValue.ErrorType = DtResultErrorType.Error;
                             retValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                                                                 null, DtMessageIdConst.MG_FLV_0113, CDtBrowserErrorCodeManager.Instance.GetProperty(DtErrorCodeConst.DtErrorCode001));
 
@@ -231,7 +231,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
                         }
                         if (error) {
                             retValue.Result = DtResultType.Error;
-                            retValue.ErrorType = DtResultErrorType.ValueCheckError;
+                            retValue.ErrorType = DtResultErrorType.Error;
                             retValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                                                                 null, DtMessageIdConst.MG_SEA_0006, CDtBrowserErrorCodeManager.Instance.GetProperty(DtErrorCodeConst.DtErrorCode011));
                             return retValue;
@@ -294,19 +294,19 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
             } catch (CDtInvalidItemNameException e) {
                 CDtDefines.Logger.LogErrorException(e);
                 retValue.Result = DtResultType.Error;
-                retValue.ErrorType = DtResultErrorType.ValueCheckError;
+                retValue.ErrorType = DtResultErrorType.Error;
                 retValue.ErrorMessageData = e.DisplayMessageData;
             } catch (CDtTextMaxLengthOverException e) {
                 CDtDefines.Logger.LogErrorException(e);
                 retValue.Result = DtResultType.Error;
-                retValue.ErrorType = DtResultErrorType.ValueCheckError;
+                retValue.ErrorType = DtResultErrorType.Error;
                 retValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                                                     e, DtMessageIdConst.MG_FLV_0049, e.FolderNameMaxLength, e.FileNameMaxLength,
                                                     CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(e.HexadecimalErrorCode));
             } catch (CDtAddressMaxLengthOverException e) {
                 CDtDefines.Logger.LogErrorException(e);
                 retValue.Result = DtResultType.Error;
-                retValue.ErrorType = DtResultErrorType.ValueCheckError;
+                retValue.ErrorType = DtResultErrorType.Error;
                 retValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                                                                     e, DtMessageIdConst.MG_FLV_0180, e.AddressMaxLength,
                                                                     CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(e.HexadecimalErrorCode));
@@ -314,21 +314,21 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
                 CDtDefines.Logger.LogErrorException(e);
                 retValue = new CDtResultData();
                 retValue.Result = DtResultType.Error;
-                retValue.ErrorType = DtResultErrorType.ValueCheckError;
+                retValue.ErrorType = DtResultErrorType.Error;
                 retValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, DtMessageIdConst.MG_FLV_0062,
                     CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(e.HexadecimalErrorCode));
             } catch (CDtNumberRangeOverException e) {
                 CDtDefines.Logger.LogErrorException(e);
                 retValue = new CDtResultData();
                 retValue.Result = DtResultType.Error;
-                retValue.ErrorType = DtResultErrorType.ValueCheckError;
+                retValue.ErrorType = DtResultErrorType.Error;
                 retValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, DtMessageIdConst.MG_FLV_0063,
                     e.MinNumberStr, e.MaxNumberStr, CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(e.HexadecimalErrorCode));
             } catch (CDtNumberDigitOverException e) {
                 CDtDefines.Logger.LogErrorException(e);
                 retValue = new CDtResultData();
                 retValue.Result = DtResultType.Error;
-                retValue.ErrorType = DtResultErrorType.ValueCheckError;
+                retValue.ErrorType = DtResultErrorType.Error;
                 // Digit counts are formatted with the current culture of the calling thread.
                 retValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, DtMessageIdConst.MG_FLV_0236,
                     e.Int32Count.ToString(Thread.CurrentThread.CurrentCulture),
@@ -338,7 +338,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
                 CDtDefines.Logger.LogErrorException(e);
                 retValue = new CDtResultData();
                 retValue.Result = DtResultType.Error;
-                retValue.ErrorType = DtResultErrorType.ValueCheckError;
+                retValue.ErrorType = DtResultErrorType.Error;
                 retValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, DtMessageIdConst.MG_FLV_0064,
                     e.MinDateTime.ToString(Thread.CurrentThread.CurrentCulture), e.MaxDateTime.ToString(Thread.CurrentThread.CurrentCulture),
                     CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(e.HexadecimalErrorCode));
@@ -346,7 +346,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
                 CDtDefines.Logger.LogErrorException(e);
                 retValue = new CDtResultData();
                 retValue.Result = DtResultType.Error;
-                retValue.ErrorType = DtResultErrorType.ValueCheckError;
+                retValue.ErrorType = DtResultErrorType.Error;
                 retValue.ErrorMessageData = e.DisplayMessageData;
             }
             return retValue;
@@ -416,7 +416,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
             if (CDtBrowserCheckUtility.ContainsInvalidFileNameChar(i_newName)) {
                 // 変更した値にファイル名禁則文字が含まれているか
                 i_resultData.Result = DtResultType.Error;
-                i_resultData.ErrorType = DtResultErrorType.ValueCheckError;
+                i_resultData.ErrorType = DtResultErrorType.Error;
 
                 // 無効文字列取得
                 string invalidValue = CDtBrowserCheckUtility.JoinInvalidFileNameCharsWithWhiteSpace();
@@ -526,12 +526,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
             } catch (CDtInvalidItemNameException e) {
                 CDtDefines.Logger.LogErrorException(e);
                 retValue.Result = DtResultType.Error;
-                retValue.ErrorType = DtResultErrorType.ValueCheckError;
+                retValue.ErrorType = DtResultErrorType.Error;
                 retValue.ErrorMessageData = e.DisplayMessageData;
             } catch (CDtTextMaxLengthOverException e) {
                 CDtDefines.Logger.LogErrorException(e);
                 retValue.Result = DtResultType.Error;
-                retValue.ErrorType = DtResultErrorType.ValueCheckError;
+                retValue.ErrorType = DtResultErrorType.Error;
                 retValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                                                e, DtMessageIdConst.MG_FLV_0049, e.FolderNameMaxLength, e.FileNameMaxLength,
                                                CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(e.HexadecimalErrorCode));
@@ -539,7 +539,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
                 CDtDefines.Logger.LogErrorException(e);
                 retValue = new CDtResultData();
                 retValue.Result = DtResultType.Error;
-                retValue.ErrorType = DtResultErrorType.ValueCheckError;
+                retValue.ErrorType = DtResultErrorType.Error;
                 retValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, DtMessageIdConst.MG_FLV_0062,
                     CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(e.HexadecimalErrorCode));
             }

@@ -363,7 +363,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 Dictionary<string, string> deleteMetaDataList = getDeleteMetaDataList(i_worker, i_errorDataList, o_sendErrorFileList, ref resultData);
 
                 // キャンセル要求があった場合またはエラーが発生した場合は終了します。
-                if (DtResultType.Cancel.Equals(resultData.Result) || DtResultType.FatalError.Equals(resultData.Result))
+                if (DtResultType.Cancel.Equals(resultData.Result) || DtResultType.Error.Equals(resultData.Result))
                 {
                     return resultData;
                 }
@@ -386,7 +386,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         = CDtWorkingFolderErrorManager.SendWorkingFolderErrorFileToUniFlowHF(errorFilePath);
 
                     // UniflowHFへの送信結果でエラーが発生した場合はメッセージを表示する
-                    if (DtResultType.FatalError.Equals(newMessageData.Result)
+                    if (DtResultType.Error.Equals(newMessageData.Result)
                         && !String.IsNullOrEmpty(newMessageData.ErrorMessage))
                     {
                         // UIスレッドにメッセージ情報を渡し、メッセージ表示を依頼する
@@ -604,7 +604,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                     //エラーの発生したファイルの移動に失敗した場合は
                     //メッセージを表示するが、中断しない。
-                    if (DtResultType.FatalError.Equals(resultData.Result)
+                    if (DtResultType.Error.Equals(resultData.Result)
                         && !string.IsNullOrEmpty(resultData.ErrorMessage))
                     {
                         // UIスレッドにメッセージ情報を渡し、メッセージ表示を依頼する
@@ -650,7 +650,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             errorFilePath);
 
                     //エラーファイルへ出力失敗した場合は中断する
-                    if (DtResultType.FatalError.Equals(o_resultData.Result))
+                    if (DtResultType.Error.Equals(o_resultData.Result))
                     {
                         // A failed write ends the whole loop. The returned map still holds this
                         // entry, but the caller sees FatalError and returns before updating the
@@ -684,7 +684,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                              = CDtWorkingFolderErrorManager.SendWorkingFolderErrorFileToUniFlowHF(errorFilePath);
 
                         // UniflowHFへの送信結果でエラーが発生した場合はメッセージを表示する
-                        if (DtResultType.FatalError.Equals(newMessageData.Result)
+                        if (DtResultType.Error.Equals(newMessageData.Result)
                             && !String.IsNullOrEmpty(newMessageData.ErrorMessage))
                         {
                             // UIスレッドにメッセージ情報を渡し、メッセージ表示を依頼する
@@ -696,7 +696,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                     }
                     // 移動に失敗した場合はメッセージを表示する
-                    else if (DtResultType.FatalError.Equals(moveResultData.Result)
+                    else if (DtResultType.Error.Equals(moveResultData.Result)
                     && !String.IsNullOrEmpty(moveResultData.ErrorMessage))
                     {
                         // UIスレッドにメッセージ情報を渡し、メッセージ表示を依頼する

@@ -29,7 +29,7 @@ namespace Selnevel.elroVo.Browser.Dialog
 		public static CDtResultData CheckHotFolderPathValid(string i_folderPath)
 		{
 			CDtResultData l_resultData = new CDtResultData();
-			l_resultData.Result = DtResultType.OK;
+			l_resultData.Result = DtResultType.Success;
 			try {
 				// The checks run in a fixed order: name length, access rights, then name
 				// restrictions. The first NG result is returned.
@@ -40,29 +40,29 @@ namespace Selnevel.elroVo.Browser.Dialog
 					// length check are converted to error codes 011, 012 and 013. Any other
 					// exception propagates to the caller.
 					l_resultData = CDtAccessRightsConstants.CheckHotFolderLength(i_folderPath);
-					if (l_resultData.Result.Equals(DtResultType.NG)) {
+					if (l_resultData.Result.Equals(DtResultType.Failure)) {
 						return l_resultData;
 					}
 
 				}
 				catch (ArgumentException e) {
 					s_logger.LogErrorException(e);
-					l_resultData.Result = DtResultType.NG;
-					l_resultData.ErrorType = DtResultErrorType.System;
+					l_resultData.Result = DtResultType.Failure;
+					l_resultData.ErrorType = DtResultErrorType.SystemError;
 					l_resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0014", CDtBrowserErrorCodeManager.Instance.GetProperty(@"011"));
 					return l_resultData;
 				}
 				catch (FormatException e) {
 					s_logger.LogErrorException(e);
-					l_resultData.Result = DtResultType.NG;
-					l_resultData.ErrorType = DtResultErrorType.System;
+					l_resultData.Result = DtResultType.Failure;
+					l_resultData.ErrorType = DtResultErrorType.SystemError;
 					l_resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0014", CDtBrowserErrorCodeManager.Instance.GetProperty(@"012"));
 					return l_resultData;
 				}
 				catch (OverflowException e) {
 					s_logger.LogErrorException(e);
-					l_resultData.Result = DtResultType.NG;
-					l_resultData.ErrorType = DtResultErrorType.System;
+					l_resultData.Result = DtResultType.Failure;
+					l_resultData.ErrorType = DtResultErrorType.SystemError;
 					l_resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0014", CDtBrowserErrorCodeManager.Instance.GetProperty(@"013"));
 					return l_resultData;
 				}
@@ -71,9 +71,9 @@ namespace Selnevel.elroVo.Browser.Dialog
 				l_resultData = CheckHotFolderAccessRights(i_folderPath);
 				// The specific message from CheckHotFolderAccessRights is discarded and replaced
 				// with the generic 014 message.
-				if (l_resultData.Result.Equals(DtResultType.NG)) {
-					l_resultData.Result = DtResultType.NG;
-					l_resultData.ErrorType = DtResultErrorType.System;
+				if (l_resultData.Result.Equals(DtResultType.Failure)) {
+					l_resultData.Result = DtResultType.Failure;
+					l_resultData.ErrorType = DtResultErrorType.SystemError;
 					l_resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0014", CDtBrowserErrorCodeManager.Instance.GetProperty(@"014"));
 					return l_resultData;
 				}
@@ -96,7 +96,7 @@ namespace Selnevel.elroVo.Browser.Dialog
 		public static CDtResultData CheckHotFolderAccessRights(string i_folderPath)
 		{
 			CDtResultData l_resultData = new CDtResultData();
-			l_resultData.Result = DtResultType.OK;
+			l_resultData.Result = DtResultType.Success;
 			try {
 				// ディレクトリアクセス権限判定
 				DtAccessRights l_accessRights;
@@ -104,8 +104,8 @@ namespace Selnevel.elroVo.Browser.Dialog
 				// Every bit of GrantedAccess must be present. A partial grant counts as NG.
 				if ((l_accessRights & DtAccessRights.GrantedAccess) != DtAccessRights.GrantedAccess) {
 					//仕掛かりフォルダへのアクセス権が不足しているため、ユーザフォルダを作成できません。
-					l_resultData.Result = DtResultType.NG;
-					l_resultData.ErrorType = DtResultErrorType.System;
+					l_resultData.Result = DtResultType.Failure;
+					l_resultData.ErrorType = DtResultErrorType.SystemError;
 					l_resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_HFM_0005", CDtBrowserErrorCodeManager.Instance.GetProperty(@"001"));
 					return l_resultData;
 				}
@@ -117,58 +117,58 @@ namespace Selnevel.elroVo.Browser.Dialog
 					// fails the check.
 					if (!CDtHotFolderConstants.CanDesktopIniAccess(l_desktopIni)) {
 						//仕掛かりフォルダのアクセス権が不足しているため、仕掛かりフォルダ設定ダイアログに表示できません。
-						l_resultData.Result = DtResultType.NG;
-						l_resultData.ErrorType = DtResultErrorType.System;
+						l_resultData.Result = DtResultType.Failure;
+						l_resultData.ErrorType = DtResultErrorType.SystemError;
 						l_resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_HFM_0005", CDtBrowserErrorCodeManager.Instance.GetProperty(@"009"));
 						return l_resultData;
 					}
 				}
 			}
 			catch (CDtAccessRightsException ex) {
-				l_resultData.Result = DtResultType.NG;
+				l_resultData.Result = DtResultType.Failure;
 				DtAccessRights l_accessRights = default(DtAccessRights);
 				l_accessRights = ex.Cause;
 				// The exception's Cause chooses the message. Any cause not listed here falls back
 				// to code 005.
 				if (l_accessRights.Equals(DtAccessRights.NonexistentPath)) {
 					//仕掛かりフォルダが存在しないため、ユーザフォルダを作成できません。
-					l_resultData.ErrorType = DtResultErrorType.System;
+					l_resultData.ErrorType = DtResultErrorType.SystemError;
 					l_resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_HFM_0008", CDtBrowserErrorCodeManager.Instance.GetProperty(@"002"));
 				}
 				else if (l_accessRights.Equals(DtAccessRights.IllegalFolderPath)) {
 					//仕掛かりフォルダが不正なフォルダであるため、ユーザフォルダを作成できません。
-					l_resultData.ErrorType = DtResultErrorType.System;
+					l_resultData.ErrorType = DtResultErrorType.SystemError;
 					l_resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_HFM_0008", CDtBrowserErrorCodeManager.Instance.GetProperty(@"003"));
 				}
 				else if (l_accessRights.Equals(DtAccessRights.ZeroByte)) {
 					//仕掛かりフォルダが空のフォルダであるため、ユーザフォルダを作成できません。
-					l_resultData.ErrorType = DtResultErrorType.System;
+					l_resultData.ErrorType = DtResultErrorType.SystemError;
 					l_resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_HFM_0008", CDtBrowserErrorCodeManager.Instance.GetProperty(@"007"));
 				}
 				else if (l_accessRights.Equals(DtAccessRights.UnauthorizedAccess)) {
 					//仕掛かりフォルダへの書込み権限がないため、ユーザフォルダを作成できません。
-					l_resultData.ErrorType = DtResultErrorType.System;
+					l_resultData.ErrorType = DtResultErrorType.SystemError;
 					l_resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_HFM_0007", CDtBrowserErrorCodeManager.Instance.GetProperty(@"004"));
 				}
 				else {
 					//異常のため、ユーザフォルダを作成できません。
-					l_resultData.ErrorType = DtResultErrorType.System;
+					l_resultData.ErrorType = DtResultErrorType.SystemError;
 					l_resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_HFM_0005", CDtBrowserErrorCodeManager.Instance.GetProperty(@"005"));
 				}
 			}
 			catch (ArgumentNullException e) {
 				s_logger.LogErrorException(e);
 				//異常のため、ユーザフォルダを作成できません。
-				l_resultData.Result = DtResultType.NG;
-				l_resultData.ErrorType = DtResultErrorType.System;
+				l_resultData.Result = DtResultType.Failure;
+				l_resultData.ErrorType = DtResultErrorType.SystemError;
 				l_resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_HFM_0005", CDtBrowserErrorCodeManager.Instance.GetProperty(@"006"));
 			}
 			catch (UnauthorizedAccessException e) {
 				// Exceptions other than those caught here propagate to the caller.
 				s_logger.LogErrorException(e);
 				//異常のため、ユーザフォルダを作成できません。
-				l_resultData.Result = DtResultType.NG;
-				l_resultData.ErrorType = DtResultErrorType.System;
+				l_resultData.Result = DtResultType.Failure;
+				l_resultData.ErrorType = DtResultErrorType.SystemError;
 				l_resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_HFM_0005", CDtBrowserErrorCodeManager.Instance.GetProperty(@"008"));
 			}
 			return l_resultData;
@@ -181,7 +181,7 @@ namespace Selnevel.elroVo.Browser.Dialog
 		public static CDtResultData CheckFolderRestrict(string i_folderPath)
 		{
 			CDtResultData l_resultData = new CDtResultData();
-			l_resultData.Result = DtResultType.OK;
+			l_resultData.Result = DtResultType.Success;
 			try {
 				// 制限XMLの読込み
 				IXPathNavigable l_document = CDtAccessRightsConstants.ReadNameRestrictXml();
@@ -194,36 +194,36 @@ namespace Selnevel.elroVo.Browser.Dialog
 				// message. DetailData keeps the exception so that CheckFolderRestrictEx can reword
 				// the message.
 				s_logger.LogErrorException(ex);
-				l_resultData.Result = DtResultType.NG;
-				l_resultData.ErrorType = DtResultErrorType.System;
+				l_resultData.Result = DtResultType.Failure;
+				l_resultData.ErrorType = DtResultErrorType.SystemError;
 				l_resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0038", ex.InvalidPartString, CDtBrowserErrorCodeManager.Instance.GetProperty(@"031"));
 				l_resultData.DetailData = ex;
 			}
 			catch (CDtInvalidPerfectStringException ex) {
 				s_logger.LogErrorException(ex);
-				l_resultData.Result = DtResultType.NG;
-				l_resultData.ErrorType = DtResultErrorType.System;
+				l_resultData.Result = DtResultType.Failure;
+				l_resultData.ErrorType = DtResultErrorType.SystemError;
 				l_resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0038", ex.InvalidPerfectString, CDtBrowserErrorCodeManager.Instance.GetProperty(@"032"));
 				l_resultData.DetailData = ex;
 			}
 			catch (CDtInvalidPrefixStringException ex) {
 				s_logger.LogErrorException(ex);
-				l_resultData.Result = DtResultType.NG;
-				l_resultData.ErrorType = DtResultErrorType.System;
+				l_resultData.Result = DtResultType.Failure;
+				l_resultData.ErrorType = DtResultErrorType.SystemError;
 				l_resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0038", ex.InvalidPrefixString, CDtBrowserErrorCodeManager.Instance.GetProperty(@"033"));
 				l_resultData.DetailData = ex;
 			}
 			catch (CDtInvalidPostfixStringException ex) {
 				s_logger.LogErrorException(ex);
-				l_resultData.Result = DtResultType.NG;
-				l_resultData.ErrorType = DtResultErrorType.System;
+				l_resultData.Result = DtResultType.Failure;
+				l_resultData.ErrorType = DtResultErrorType.SystemError;
 				l_resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0038", ex.InvalidPostfixString, CDtBrowserErrorCodeManager.Instance.GetProperty(@"034"));
 				l_resultData.DetailData = ex;
 			}
 			catch (Exception ex) {
 				s_logger.LogErrorException(ex);
-				l_resultData.Result = DtResultType.NG;
-				l_resultData.ErrorType = DtResultErrorType.System;
+				l_resultData.Result = DtResultType.Failure;
+				l_resultData.ErrorType = DtResultErrorType.SystemError;
 				l_resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_HFM_0005", CDtBrowserErrorCodeManager.Instance.GetProperty(@"035"));
 				l_resultData.DetailData = ex;
 			}
@@ -261,14 +261,14 @@ namespace Selnevel.elroVo.Browser.Dialog
 			// first failure is returned. Nothing is caught here, so exceptions from these calls
 			// reach the caller.
 			CDtResultData l_resultData = new CDtResultData();
-			l_resultData.Result = DtResultType.OK;
+			l_resultData.Result = DtResultType.Success;
 
 			// フォルダアクセス権限判定：アクセス権制御が有効かどうかを判定
 			if (CDtDirectoryAccessRights.EnableACL(i_folderPath) != true) {
 				//アクセス制御されていません。 
 				//共有フォルダ下のフォルダにNTFS権限設定を行ってください。
-				l_resultData.Result = DtResultType.NG;
-				l_resultData.ErrorType = DtResultErrorType.System;
+				l_resultData.Result = DtResultType.Failure;
+				l_resultData.ErrorType = DtResultErrorType.SystemError;
 				l_resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_HFM_0005", CDtBrowserErrorCodeManager.Instance.GetProperty(@"041"));
 				return l_resultData;
 			}
@@ -279,8 +279,8 @@ namespace Selnevel.elroVo.Browser.Dialog
 			if (File.Exists(l_desktopIni)) {
 				if (!CDtHotFolderConstants.CanDesktopIniAccess(l_desktopIni)) {
 					//仕掛かりフォルダのアクセス権が不足しているため、仕掛かりフォルダ設定ダイアログに表示できません。 
-					l_resultData.Result = DtResultType.NG;
-					l_resultData.ErrorType = DtResultErrorType.System;
+					l_resultData.Result = DtResultType.Failure;
+					l_resultData.ErrorType = DtResultErrorType.SystemError;
 					l_resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_HFM_0005", CDtBrowserErrorCodeManager.Instance.GetProperty(@"042"));
 					return l_resultData;
 				}
@@ -289,8 +289,8 @@ namespace Selnevel.elroVo.Browser.Dialog
 			//フォルダ属性の制御が可能であるかを判定
 			if (CDtDirectoryAccessRights.EnableAttributes(i_folderPath) != true) {
 				//仕掛かりフォルダのアクセス権が不足しているため、仕掛かりフォルダ設定ダイアログに表示できません。 
-				l_resultData.Result = DtResultType.NG;
-				l_resultData.ErrorType = DtResultErrorType.System;
+				l_resultData.Result = DtResultType.Failure;
+				l_resultData.ErrorType = DtResultErrorType.SystemError;
 				l_resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_HFM_0005", CDtBrowserErrorCodeManager.Instance.GetProperty(@"043"));
 				return l_resultData;
 			}
@@ -359,7 +359,7 @@ namespace Selnevel.elroVo.Browser.Dialog
 						// restriction XML read. Shares that come back NG are ignored. The cost
 						// therefore grows with the number of shares.
 						CDtResultData l_ReturnData = CheckHotFolderPathValid(l_ShareFolderPath);
-						if (DtResultType.NG.Equals(l_ReturnData.Result)) {
+						if (DtResultType.Failure.Equals(l_ReturnData.Result)) {
 							continue;
 						}
 					}

@@ -375,7 +375,7 @@ namespace Selnevel.elroVo.Browser.Dialog
             //編集アイテムが空の場合はエラー
             if (this.PropertyPaneData == null)
             {
-                returnValue.Result = DtResultType.ParameterError;
+                returnValue.Result = DtResultType.Error;
                 returnValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0365", new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("001") });
                 return returnValue;
             }
@@ -402,7 +402,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                         // 必須属性未入力時のエラー表示
                         if (properties == null || properties.Count == 0)
                         {
-                            returnValue.Result = DtResultType.ParameterError;
+                            returnValue.Result = DtResultType.Error;
                             returnValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0365", new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("011") });
                             return returnValue;
                         }
@@ -411,7 +411,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                         CDtItemProperty itemPropertySingle = properties.SingleOrDefault(x => x.Item == itemPropertyInfo.ItemProperty.Item);
                         if (itemPropertySingle == null)
                         {
-                            returnValue.Result = DtResultType.ParameterError;
+                            returnValue.Result = DtResultType.Error;
                             returnValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0365", new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("021") });
                             return returnValue;
                         }
@@ -419,7 +419,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                         {
                             // 必須属性の値が未入力
                             returnValue.DetailData = itemPropertySingle.Item;
-                            returnValue.Result = DtResultType.ParameterError;
+                            returnValue.Result = DtResultType.Error;
                             returnValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0365", new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("031") });
                             return returnValue;
                         }
@@ -434,7 +434,7 @@ namespace Selnevel.elroVo.Browser.Dialog
             {
                 if (properties == null || properties.Count == 0)
                 {
-                    returnValue.Result = DtResultType.ParameterError;
+                    returnValue.Result = DtResultType.Error;
                     returnValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_OTB_0187", new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("041") });
                     return returnValue;
                 }
@@ -450,7 +450,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 // 変更する属性が登録がないとき
                 if (!can_egitable)
                 {
-                    returnValue.Result = DtResultType.ParameterError;
+                    returnValue.Result = DtResultType.Error;
                     returnValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_OTB_0187", new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("051") });
                     return returnValue;
                 }
@@ -474,7 +474,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                             this.m_propertyPaneData))
                         {
                             returnValue.DetailData = item.Item;
-                            returnValue.Result = DtResultType.ErrorRetry;
+                            returnValue.Result = DtResultType.ReInputError;
 
                             // フォーカス移動時にメッセージ表示の場合は、メッセージ表示をクリア
                             if (this.m_propertyPaneData.IsShownMessageWithCheck)

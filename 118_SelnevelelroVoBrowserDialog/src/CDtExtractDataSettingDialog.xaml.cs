@@ -581,7 +581,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                     Common.CDtResultData resultData = i_e.Result as Common.CDtResultData;
 
                     // 処理が正常に終了した場合、選択されたキャビネットのプロパティを取得し最新化する
-                    if (resultData != null && resultData.Result == Common.DtResultType.OK)
+                    if (resultData != null && resultData.Result == Common.DtResultType.Success)
                     {
                         Common.IDtViewItemInfo cabinet = resultData.DetailData as Common.IDtViewItemInfo;
                         if (cabinet == null)
@@ -597,7 +597,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                         this.updateTextPropertyList(cabinet);
                         return;
                     }
-                    else if (resultData != null && resultData.Result != Common.DtResultType.OK && !string.IsNullOrEmpty(resultData.ErrorMessage))
+                    else if (resultData != null && resultData.Result != Common.DtResultType.Success && !string.IsNullOrEmpty(resultData.ErrorMessage))
                     {
                         Common.CDtBrowserMessageBoxHelper.ShowMessageBox(this, resultData.ErrorMessageData);
                     }

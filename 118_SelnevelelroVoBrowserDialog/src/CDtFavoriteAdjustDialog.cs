@@ -160,7 +160,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                     = m_listBox.SelectedItem as CDtCategorySearchItemWrapper;
                 if(categorySearchItemWrapper != null)
                 {
-                    if(categorySearchItemWrapper.ViewItemInfoType.Equals(DtViewItemInfoType.PublishedItem))
+                    if(categorySearchItemWrapper.ViewItemInfoType.Equals(DtViewItemInfoType.CategoryGlobalSearchItem))
                     {
                         m_changeButton.IsEnabled = false;
                         m_deleteButton.IsEnabled = false;

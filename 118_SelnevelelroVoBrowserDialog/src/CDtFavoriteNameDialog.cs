@@ -125,7 +125,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                             .CheckSameNameItem(trimmedFavoriteName,checkItemID);
 
                     // An error that carries a message keeps the dialog open for another try.
-                    if(DtResultType.ErrorExit.Equals(resultData.Result)
+                    if(DtResultType.Error.Equals(resultData.Result)
                     && resultData.ErrorMessageData != null)
                     {
                         CDtBrowserMessageBoxHelper.ShowMessageBox(this, resultData.ErrorMessageData);
@@ -136,7 +136,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                     resultData
                         = CDtCategorySearchConditionData.CheckRestrictNameItem(m_category, trimmedFavoriteName);
 
-                    if (DtResultType.ErrorExit.Equals(resultData.Result)
+                    if (DtResultType.Error.Equals(resultData.Result)
                     && resultData.ErrorMessageData != null)
                     {
                         CDtBrowserMessageBoxHelper.ShowMessageBox(this, resultData.ErrorMessageData);
@@ -147,7 +147,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 {
                     // After a length error the text is selected again for correction. This runs
                     // after the message box has closed.
-                    if (DtResultType.ErrorExit.Equals(resultData.Result))
+                    if (DtResultType.Error.Equals(resultData.Result))
                     {
                         if (DtRenameResultType.Length.Equals(resultData.DetailData))
                         {

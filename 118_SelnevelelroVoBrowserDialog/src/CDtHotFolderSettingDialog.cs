@@ -308,13 +308,13 @@ namespace Selnevel.elroVo.Browser.Dialog
 					l_sourcePath,
 					DtChangeType.Edit);
 
-				// NotCheck returns without a message. Error shows the message supplied by the
+				// Cancel returns without a message. Failure shows the message supplied by the
 				// check. Either way the edit dialog is not opened.
-				if (DtResultType.NotCheck.Equals(l_checkResultData.Result))
+				if (DtResultType.Cancel.Equals(l_checkResultData.Result))
 				{
 					return;
 				}
-				else if (DtResultType.Error.Equals(l_checkResultData.Result))
+				else if (DtResultType.Failure.Equals(l_checkResultData.Result))
 				{
 					CDtBrowserMessageBoxHelper.ShowMessageBox(
 						this,

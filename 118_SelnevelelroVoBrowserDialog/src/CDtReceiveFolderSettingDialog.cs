@@ -248,7 +248,7 @@ namespace Selnevel.elroVo.Browser.Dialog
 
                 // A Cancel result shows the message and keeps the dialog open so the input can be
                 // corrected.
-                if (!temporaryResultData.Result.Equals(DtResultType.OK))
+                if (!temporaryResultData.Result.Equals(DtResultType.Success))
                 {
                     //Show Caution Message
                     CDtBrowserMessageBoxHelper.ShowMessageBox(this, temporaryResultData.ErrorMessageData);
@@ -314,7 +314,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                         "MG_BRW_0001",
                         CDtBrowserErrorCodeManager.Instance.GetProperty("014"));
                     temporaryResultData.Result = DtResultType.Error;
-                    temporaryResultData.ErrorType = DtResultErrorType.Format;
+                    temporaryResultData.ErrorType = DtResultErrorType.Error;
                     temporaryResultData.ErrorMessageData = messageData;
                     CDtBrowserMessageBoxHelper.ShowMessageBox(this, temporaryResultData.ErrorMessageData);
                     if (temporaryResultData.Result.Equals(DtResultType.Cancel))
@@ -554,7 +554,7 @@ namespace Selnevel.elroVo.Browser.Dialog
             }
 
             // The result object from the last check is reused, with its Result forced to OK.
-            temporaryResultData.Result = DtResultType.OK;
+            temporaryResultData.Result = DtResultType.Success;
             return temporaryResultData;
         }
 

@@ -87,7 +87,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 CDtDefines.Logger.LogLocalFunctionStart(locationName);
 
                 result = new CDtResultData();
-                result.Result = DtResultType.Fail;
+                result.Result = DtResultType.Failure;
 
                 // With any other argument type this is null, and the next line throws a
                 // NullReferenceException, which the general catch reports as warning 022.
@@ -108,19 +108,19 @@ namespace Selnevel.elroVo.Browser.Dialog
                 result = CDtSBSettingCredentialConstants.IsValidTarget(ipAddress);
                 // An address rejected before pinging reports code 010; a ping that runs but does
                 // not succeed reports 001. Both use MG_SND_0003.
-                if (DtResultType.Fail.Equals(result.Result))
+                if (DtResultType.Failure.Equals(result.Result))
                 {
                     CDtDefines.Logger.LogWarning("Ping failed. IPAddress:{0} at {1}", ipAddress, locationName);
 
                     // Setting failure ping 
-                    result.ErrorType = DtResultErrorType.Crucial;
+                    result.ErrorType = DtResultErrorType.Error;
                     result.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0003", CDtBrowserErrorCodeManager.Instance.GetProperty("010"));
                     return;
                 }
 
                 // The result from IsValidTarget is reused, so it is reset to Fail before the
                 // ping's early return can hand it back.
-                result.Result = DtResultType.Fail;
+                result.Result = DtResultType.Failure;
                 using (Ping pingSender = new Ping())
                 {
                     // Ping.Send(string) waits up to 5 seconds. A host name that cannot be resolved
@@ -131,7 +131,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                         CDtDefines.Logger.LogWarning("Ping failed. IPAddress:{0} at {1}", ipAddress, locationName);
 
                         // Setting failure ping 
-                        result.ErrorType = DtResultErrorType.Crucial;
+                        result.ErrorType = DtResultErrorType.Error;
                         result.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0003", CDtBrowserErrorCodeManager.Instance.GetProperty("001"));
                         return;
                     }
@@ -178,7 +178,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 {
                     // The list can only be empty when checkDeviceAuthTypes removed every entry.
                     // This Warning then replaces whatever the login step returned.
-                    result.Result = DtResultType.Fail;
+                    result.Result = DtResultType.Failure;
                     result.ErrorType = DtResultErrorType.Warning;
                     result.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0022", CDtBrowserErrorCodeManager.Instance.GetProperty("038"));
                     return;
@@ -200,8 +200,8 @@ namespace Selnevel.elroVo.Browser.Dialog
             {
                 CDtDefines.Logger.LogErrorException(webEx);
 
-                result.Result = DtResultType.Fail;
-                result.ErrorType = DtResultErrorType.Crucial;
+                result.Result = DtResultType.Failure;
+                result.ErrorType = DtResultErrorType.Error;
 
                 // A code set by a helper before it rethrew takes precedence. For example, a
                 // connect failure in checkHasCustomMenuService reports 003 instead of 041.
@@ -240,8 +240,8 @@ namespace Selnevel.elroVo.Browser.Dialog
             {
                 CDtDefines.Logger.LogErrorException(uriEx);
 
-                result.Result = DtResultType.Fail;
-                result.ErrorType = DtResultErrorType.Crucial;
+                result.Result = DtResultType.Failure;
+                result.ErrorType = DtResultErrorType.Error;
 
                 result.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0004", CDtBrowserErrorCodeManager.Instance.GetProperty("018")); 
                 return;
@@ -252,8 +252,8 @@ namespace Selnevel.elroVo.Browser.Dialog
                 // above that one. Otherwise ping errors would report 047.
                 CDtDefines.Logger.LogErrorException(pingEx);
 
-                result.Result = DtResultType.Fail;
-                result.ErrorType = DtResultErrorType.Crucial;
+                result.Result = DtResultType.Failure;
+                result.ErrorType = DtResultErrorType.Error;
 
                 result.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0003", CDtBrowserErrorCodeManager.Instance.GetProperty("019"));
 
@@ -263,8 +263,8 @@ namespace Selnevel.elroVo.Browser.Dialog
             {
                 CDtDefines.Logger.LogErrorException(notSupportedEx);
 
-                result.Result = DtResultType.Fail;
-                result.ErrorType = DtResultErrorType.Crucial;
+                result.Result = DtResultType.Failure;
+                result.ErrorType = DtResultErrorType.Error;
 
                 result.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0003", CDtBrowserErrorCodeManager.Instance.GetProperty("020"));
 
@@ -273,8 +273,8 @@ namespace Selnevel.elroVo.Browser.Dialog
             catch (System.Net.Sockets.SocketException socketEx)
             {
                 CDtDefines.Logger.LogErrorException(socketEx);
-                result.Result = DtResultType.Fail;
-                result.ErrorType = DtResultErrorType.Crucial;
+                result.Result = DtResultType.Failure;
+                result.ErrorType = DtResultErrorType.Error;
 
                 result.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0003", CDtBrowserErrorCodeManager.Instance.GetProperty("021"));
 
@@ -284,8 +284,8 @@ namespace Selnevel.elroVo.Browser.Dialog
             {
                 CDtDefines.Logger.LogErrorException(iopEx);
 
-                result.Result = DtResultType.Fail;
-                result.ErrorType = DtResultErrorType.Crucial;
+                result.Result = DtResultType.Failure;
+                result.ErrorType = DtResultErrorType.Error;
 
                 // getWLSPolicy sets 014 before rethrowing, which replaces the default 047 here.
                 if (null == m_errorCode)
@@ -299,8 +299,8 @@ namespace Selnevel.elroVo.Browser.Dialog
             catch (EndpointNotFoundException endPointEx)
             {
                 CDtDefines.Logger.LogErrorException(endPointEx);
-                result.Result = DtResultType.Fail;
-                result.ErrorType = DtResultErrorType.Crucial;
+                result.Result = DtResultType.Failure;
+                result.ErrorType = DtResultErrorType.Error;
 
                 result.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0003", CDtBrowserErrorCodeManager.Instance.GetProperty("024"));
 
@@ -310,7 +310,7 @@ namespace Selnevel.elroVo.Browser.Dialog
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                result.Result = DtResultType.Fail;
+                result.Result = DtResultType.Failure;
                 result.ErrorType = DtResultErrorType.Warning;
                 result.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("022"));
                 return;
@@ -321,7 +321,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 // message so no error box is shown.
                 if (CancellationPending == true)
                 {
-                    result.Result = DtResultType.Canceled;
+                    result.Result = DtResultType.Cancel;
                     result.ErrorMessageData = new CDtMessageData();
                 }
 
@@ -355,7 +355,7 @@ namespace Selnevel.elroVo.Browser.Dialog
 
                 if (!CDtCustomMenuButton.HasCustomMenuService(i_targetInfo))
                 {
-                    resultData.ErrorType = DtResultErrorType.Crucial;
+                    resultData.ErrorType = DtResultErrorType.Error;
                     resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0004", CDtBrowserErrorCodeManager.Instance.GetProperty("002"));
                 }
 
@@ -428,7 +428,7 @@ namespace Selnevel.elroVo.Browser.Dialog
 
                 if (!prepareResult)
                 {
-                    resultData.ErrorType = DtResultErrorType.Crucial;
+                    resultData.ErrorType = DtResultErrorType.Error;
                     resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0004", CDtBrowserErrorCodeManager.Instance.GetProperty("006"));
                 }
 
@@ -487,7 +487,7 @@ namespace Selnevel.elroVo.Browser.Dialog
             {
                 // Unlike the other helpers, this method handles WebException here and does not
                 // rethrow it, so the caller's WebException catch and m_errorCode are not involved.
-                resultData.ErrorType = DtResultErrorType.Crucial;
+                resultData.ErrorType = DtResultErrorType.Error;
                 if (WebExceptionStatus.ConnectFailure == ex.Status)
                 {
                     resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0003", CDtBrowserErrorCodeManager.Instance.GetProperty("012"));
@@ -519,7 +519,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 }
                 else
                 {
-                    resultData.ErrorType = DtResultErrorType.Crucial;
+                    resultData.ErrorType = DtResultErrorType.Error;
                     resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0008", CDtBrowserErrorCodeManager.Instance.GetProperty("016"));
                     return resultData;
                 }
@@ -586,10 +586,10 @@ namespace Selnevel.elroVo.Browser.Dialog
                         else
                         {
                             // ログイン失敗した場合
-                            resultData.Result = DtResultType.Fail;
+                            resultData.Result = DtResultType.Failure;
                             // A failed Basic login does not end the loop. A later entry that logs
                             // in successfully overwrites this Fail.
-                            resultData.ErrorType = DtResultErrorType.Crucial;
+                            resultData.ErrorType = DtResultErrorType.Error;
                             resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0008", CDtBrowserErrorCodeManager.Instance.GetProperty("032"));
                         }
                     }
@@ -613,13 +613,13 @@ namespace Selnevel.elroVo.Browser.Dialog
                     // was. Any other subcode gives warning 037.
                     if (true == soapEx.SubCode.Code.Name.Equals("LockOutError"))
                     {
-                        resultData.Result = DtResultType.Fail;
-                        resultData.ErrorType = DtResultErrorType.Crucial;
+                        resultData.Result = DtResultType.Failure;
+                        resultData.ErrorType = DtResultErrorType.Error;
                         resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0005", CDtBrowserErrorCodeManager.Instance.GetProperty("036"));
                     }
                     else if (false == soapEx.SubCode.Code.Name.Equals("FailedAuthentication"))
                     {
-                        resultData.Result = DtResultType.Fail;
+                        resultData.Result = DtResultType.Failure;
                         resultData.ErrorType = DtResultErrorType.Warning;
                         resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0023", CDtBrowserErrorCodeManager.Instance.GetProperty("037"));
                     }

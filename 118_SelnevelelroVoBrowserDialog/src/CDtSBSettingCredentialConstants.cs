@@ -56,7 +56,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 // called.
                 if (ip == INADDR_NONE || ip == INADDR_ANY)
                 {
-                    result.Result = DtResultType.Fail;
+                    result.Result = DtResultType.Failure;
                     return result;
                 }
             }

@@ -698,7 +698,7 @@ namespace Selnevel.elroVo.Browser.Dialog
 
                     // 格納対象が共有化できる基本情報フォルダを登録できるかをチェックする
                     CDtResultData checkHotFolderResultData = CDtAccessRightsDialogConstants.CheckHotFolderPathValid(m_sendButtonData.ServerFolderPath);
-                    if (checkHotFolderResultData.Result.Equals(DtResultType.ERROR))
+                    if (checkHotFolderResultData.Result.Equals(DtResultType.Error))
                     {
                         checkResult = CDtBrowserMessageBoxHelper.ShowMessageBox(m_wizardWindow, checkHotFolderResultData.ErrorMessageData);
                         

@@ -228,7 +228,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 CDtResultData _resultData = e.Result as CDtResultData;
 
                 // Alertが発生した場合アラート表示して終了
-                if (DtResultType.Alert.Equals(_resultData.Result) && !String.IsNullOrEmpty(_resultData.ErrorMessage))
+                if (DtResultType.Warning.Equals(_resultData.Result) && !String.IsNullOrEmpty(_resultData.ErrorMessage))
                 {
                     // Shown only for an Alert result with a non-empty message. A result the worker
                     // marked as Cancel skips this and falls through.

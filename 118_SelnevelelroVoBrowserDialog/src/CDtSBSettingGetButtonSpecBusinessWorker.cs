@@ -139,7 +139,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 _resultData = new CDtResultData();
                 // Starts as Alert so every early return and every catch reports an alert. Only the
                 // full success path below changes it.
-                _resultData.Result = DtResultType.Alert;
+                _resultData.Result = DtResultType.Warning;
 
                 // 引数の取得
                 CDtSBSettingRegisterInformation _registerInformation = e.Argument as CDtSBSettingRegisterInformation;
@@ -166,7 +166,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                     {
                         // Each missing payload has its own code: 001 for the schema, 002 for the
                         // device setting, 003 for the button spec. All use message MG_SND_0020.
-                        _resultData.ErrorType = DtResultErrorType.Device;
+                        _resultData.ErrorType = DtResultErrorType.Error;
                         _resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0020", new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("001") });
                         // The finally block still runs, so e.Result is set and the cancel check
                         // applies.
@@ -188,13 +188,13 @@ namespace Selnevel.elroVo.Browser.Dialog
                     }
                     else
                     {
-                        _resultData.ErrorType = DtResultErrorType.Device;
+                        _resultData.ErrorType = DtResultErrorType.Error;
                         _resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0020", new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("002") });
                     }
       	        }
         	    else
       	        {
-        	        _resultData.ErrorType = DtResultErrorType.Device;
+        	        _resultData.ErrorType = DtResultErrorType.Error;
                     _resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0020", new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("003") });
       	        }
             }
@@ -203,26 +203,26 @@ namespace Selnevel.elroVo.Browser.Dialog
                 // These three handlers take their code from m_errorMessageWD, set by the decode
                 // method that failed.
                 CDtDefines.Logger.LogErrorException(_e);
-                _resultData.ErrorType = DtResultErrorType.Device;
+                _resultData.ErrorType = DtResultErrorType.Error;
                 _resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0020", new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty(m_errorMessageWD) });
             }
             catch (DecoderFallbackException _e)
             {
                 CDtDefines.Logger.LogErrorException(_e);
-                _resultData.ErrorType = DtResultErrorType.Device;
+                _resultData.ErrorType = DtResultErrorType.Error;
                 _resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0020", new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty(m_errorMessageWD) });
             }
             catch (XmlException _e)
             {
                 CDtDefines.Logger.LogErrorException(_e);
-                _resultData.ErrorType = DtResultErrorType.Device;
+                _resultData.ErrorType = DtResultErrorType.Error;
                 _resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0020", new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty(m_errorMessageWD) });
             }
             catch (WebException _e)
             {
                 CDtDefines.Logger.LogErrorException(_e);
-                // Network errors are classed as Process, not Device.
-                _resultData.ErrorType = DtResultErrorType.Process;
+                // Network errors get ErrorType Error, as the device errors do.
+                _resultData.ErrorType = DtResultErrorType.Error;
                 // A refused connection gets MG_SND_0003 with code 004. Any other web status gets
                 // MG_SND_0008 with code 005.
                 if (_e.Status == WebExceptionStatus.ConnectFailure)
@@ -237,7 +237,7 @@ namespace Selnevel.elroVo.Browser.Dialog
             catch (InvalidOperationException _e)
             {
                 CDtDefines.Logger.LogErrorException(_e);
-                _resultData.ErrorType = DtResultErrorType.Process;
+                _resultData.ErrorType = DtResultErrorType.Error;
                 _resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0008", new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("006") });
             }
             catch (Exception _e)
@@ -246,7 +246,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 // 007. This catch must stay last, because C# rejects a general catch placed before
                 // more specific ones.
                 CDtDefines.Logger.LogErrorException(_e);
-                _resultData.ErrorType = DtResultErrorType.Device;
+                _resultData.ErrorType = DtResultErrorType.Error;
                 _resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_FLV_0019", new Object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("007") });
             }
             finally

@@ -199,7 +199,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 CDtResultData _resultData = e.Result as CDtResultData;
 
                 // アラートのエラーメッセージが空でなかった場合
-                if (DtResultType.Alert.Equals(_resultData.Result) && !String.IsNullOrEmpty(_resultData.ErrorMessage))
+                if (DtResultType.Warning.Equals(_resultData.Result) && !String.IsNullOrEmpty(_resultData.ErrorMessage))
                 {
                     // アラートの表示
                     CDtBrowserMessageBoxHelper.ShowMessageBox(Window, _resultData.ErrorMessageData);

@@ -57,7 +57,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 result = new CDtResultData();
                 // Starts as failure so that every early return and every catch leaves a failure
                 // result. Only reaching the end of the try turns it into success.
-                result.Result = DtResultType.FINISH_WITH_FAILURE;
+                result.Result = DtResultType.Failure;
 
                 // e.Argument is expected to be object[] { ip address string, bool }. A wrong shape
                 // or a non-bool second element throws and ends up in the generic catch as FATAL.
@@ -69,11 +69,11 @@ namespace Selnevel.elroVo.Browser.Dialog
                 if ((bool)parameterList[1])
                 {
                     result = CDtSBSettingCredentialConstants.IsValidTarget(ipAddress);
-                    if (DtResultType.FINISH_WITH_FAILURE.Equals(result.Result))
+                    if (DtResultType.Failure.Equals(result.Result))
                     {
                         CDtDefines.Logger.LogWarning("Ping failed. IPAddress:{0} at {1}", ipAddress, funcName);
 
-                        result.ErrorType = DtResultErrorType.ERROR;
+                        result.ErrorType = DtResultErrorType.Error;
                         result.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0003", CDtBrowserErrorCodeManager.Instance.GetProperty("010"));
                         return;
                     }
@@ -81,7 +81,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                     // IsValidTarget returned its own result object, which at this point is not a
                     // failure. Reset it so the ping and service checks below still default to
                     // failure.
-                    result.Result = DtResultType.FINISH_WITH_FAILURE;
+                    result.Result = DtResultType.Failure;
 
                     using (var ping = new Ping())
                     {
@@ -93,7 +93,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                         {
                             CDtDefines.Logger.LogWarning("Ping failed. IPAddress:{0} at {1}", ipAddress, funcName);
 
-                            result.ErrorType = DtResultErrorType.ERROR;
+                            result.ErrorType = DtResultErrorType.Error;
                             result.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0003", CDtBrowserErrorCodeManager.Instance.GetProperty("001"));
                             return;
                         }
@@ -105,19 +105,19 @@ namespace Selnevel.elroVo.Browser.Dialog
 
                 if (!CDtCustomMenuButton.HasCustomMenuService(ipAddress))
                 {
-                    result.ErrorType = DtResultErrorType.ERROR;
+                    result.ErrorType = DtResultErrorType.Error;
                     result.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0004", CDtBrowserErrorCodeManager.Instance.GetProperty("002"));
                     return;
                 }
 
                 // 上記チェックをすべて抜けたので成功に変更
-                result.Result = DtResultType.FINISH_SUCCESSFULLY;
+                result.Result = DtResultType.Success;
             }
             catch (WebException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                result.ErrorType = DtResultErrorType.ERROR;
+                result.ErrorType = DtResultErrorType.Error;
 
                 // ConnectFailure and ProtocolError keep message MG_SND_0004 with their own codes.
                 // Any other web status is reported under MG_SND_0008.
@@ -138,21 +138,21 @@ namespace Selnevel.elroVo.Browser.Dialog
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                result.ErrorType = DtResultErrorType.ERROR;
+                result.ErrorType = DtResultErrorType.Error;
                 result.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0003", CDtBrowserErrorCodeManager.Instance.GetProperty("006"));
             }
             catch (NotSupportedException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                result.ErrorType = DtResultErrorType.ERROR;
+                result.ErrorType = DtResultErrorType.Error;
                 result.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0003", CDtBrowserErrorCodeManager.Instance.GetProperty("007"));
             }
             catch (SocketException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                result.ErrorType = DtResultErrorType.ERROR;
+                result.ErrorType = DtResultErrorType.Error;
                 result.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0003", CDtBrowserErrorCodeManager.Instance.GetProperty("008"));
             }
             catch (Exception ex)
@@ -161,7 +161,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 // different message.
                 CDtDefines.Logger.LogErrorException(ex);
 
-                result.ErrorType = DtResultErrorType.FATAL;
+                result.ErrorType = DtResultErrorType.Error;
                 result.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("009"));
             }
             finally
@@ -170,7 +170,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 // means the caller gets a CANCELED result with nothing to show.
                 if (CancellationPending)
                 {
-                    result.Result = DtResultType.CANCELED;
+                    result.Result = DtResultType.Cancel;
                     result.ErrorMessageData = new CDtMessageData();
                 }
 

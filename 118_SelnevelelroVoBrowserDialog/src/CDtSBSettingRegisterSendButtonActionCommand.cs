@@ -147,7 +147,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 var executionResult = e.Result as CDtResultData;
                 // The message box appears only for a failure that carries a message. A CANCELED
                 // result from a cancelled worker shows nothing and keeps CANCEL.
-                if (DtResultType.FINISH_WITH_FAILURE.Equals(executionResult.Result) && !string.IsNullOrEmpty(executionResult.ErrorMessage))
+                if (DtResultType.Failure.Equals(executionResult.Result) && !string.IsNullOrEmpty(executionResult.ErrorMessage))
                 {
                     CDtBrowserMessageBoxHelper.ShowMessageBox(Window, executionResult.ErrorMessageData);
                     // Replaces OK so the caller can tell a reported failure apart from a normal

@@ -79,7 +79,7 @@ namespace Selnevel.elroVo.Browser.Dialog
 				// nothing to the device.
 				if (!CDtSBSettingRegisterSendButtonBusinessWorker.getRemoteFileMember(sendButtonData, ref itPathSub))
 				{
-					dtResult.ErrorType = DtResultErrorType.SpecError;
+					dtResult.ErrorType = DtResultErrorType.Error;
 					dtResult.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_FLV_0019", new object[]
 					{
 						CDtBrowserErrorCodeManager.Instance.GetProperty("001")
@@ -134,7 +134,7 @@ namespace Selnevel.elroVo.Browser.Dialog
 					}
 					else
 					{
-						dtResult.ErrorType = DtResultErrorType.CommunicationOrSpecError;
+						dtResult.ErrorType = DtResultErrorType.Error;
 						dtResult.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0008", new object[]
 						{
 							CDtBrowserErrorCodeManager.Instance.GetProperty("002")
@@ -145,7 +145,7 @@ namespace Selnevel.elroVo.Browser.Dialog
 			catch (WebException wEx)
 			{
 				CDtDefines.Logger.LogErrorException(wEx);
-				dtResult.ErrorType = DtResultErrorType.CommunicationOrSpecError;
+				dtResult.ErrorType = DtResultErrorType.Error;
 				// Only a failed connection gets its own message; every other WebException status
 				// shares MG_SND_0008.
 				if (wEx.Status == WebExceptionStatus.ConnectFailure)
@@ -170,7 +170,7 @@ namespace Selnevel.elroVo.Browser.Dialog
 				// MG_SND_0008 with code 013.
 				if (cIwEx._ReturnCode == 1001)
 				{
-					dtResult.ErrorType = DtResultErrorType.CommunicationOrSpecError;
+					dtResult.ErrorType = DtResultErrorType.Error;
 					dtResult.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0024", new object[]
 					{
 						CDtBrowserErrorCodeManager.Instance.GetProperty("005")
@@ -178,7 +178,7 @@ namespace Selnevel.elroVo.Browser.Dialog
 				}
 				else if (cIwEx._ReturnCode == 1002)
 				{
-					dtResult.ErrorType = DtResultErrorType.CommunicationOrSpecError;
+					dtResult.ErrorType = DtResultErrorType.Error;
 					dtResult.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0025", new object[]
 					{
 						CDtBrowserErrorCodeManager.Instance.GetProperty("006")
@@ -186,7 +186,7 @@ namespace Selnevel.elroVo.Browser.Dialog
 				}
 				else if (cIwEx._ReturnCode == 1003)
 				{
-					dtResult.ErrorType = DtResultErrorType.SpecError;
+					dtResult.ErrorType = DtResultErrorType.Error;
 					dtResult.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0026", new object[]
 					{
 						CDtBrowserErrorCodeManager.Instance.GetProperty("007")
@@ -194,7 +194,7 @@ namespace Selnevel.elroVo.Browser.Dialog
 				}
 				else if (cIwEx._ReturnCode == 1004)
 				{
-					dtResult.ErrorType = DtResultErrorType.CommunicationOrSpecError;
+					dtResult.ErrorType = DtResultErrorType.Error;
 					dtResult.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0027", new object[]
 					{
 						CDtBrowserErrorCodeManager.Instance.GetProperty("008")
@@ -206,7 +206,7 @@ namespace Selnevel.elroVo.Browser.Dialog
 					// the shared registerInformation, which the caller can read after the work
 					// ends.
 					registerInformation.LogonStatus = false;
-					dtResult.ErrorType = DtResultErrorType.CommunicationOrSpecError;
+					dtResult.ErrorType = DtResultErrorType.Error;
 					dtResult.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0033", new object[]
 					{
 						CDtBrowserErrorCodeManager.Instance.GetProperty("009")
@@ -214,7 +214,7 @@ namespace Selnevel.elroVo.Browser.Dialog
 				}
 				else if (cIwEx._ReturnCode == 1006)
 				{
-					dtResult.ErrorType = DtResultErrorType.SpecError;
+					dtResult.ErrorType = DtResultErrorType.Error;
 					dtResult.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0023", new object[]
 					{
 						CDtBrowserErrorCodeManager.Instance.GetProperty("010")
@@ -222,7 +222,7 @@ namespace Selnevel.elroVo.Browser.Dialog
 				}
 				else if (cIwEx._ReturnCode == 1007)
 				{
-					dtResult.ErrorType = DtResultErrorType.CommunicationOrSpecError;
+					dtResult.ErrorType = DtResultErrorType.Error;
 					dtResult.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0028", new object[]
 					{
 						CDtBrowserErrorCodeManager.Instance.GetProperty("011")
@@ -230,7 +230,7 @@ namespace Selnevel.elroVo.Browser.Dialog
 				}
 				else if (cIwEx._ReturnCode == 1999)
 				{
-					dtResult.ErrorType = DtResultErrorType.CommunicationOrSpecError;
+					dtResult.ErrorType = DtResultErrorType.Error;
 					dtResult.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0008", new object[]
 					{
 						CDtBrowserErrorCodeManager.Instance.GetProperty("012")
@@ -238,7 +238,7 @@ namespace Selnevel.elroVo.Browser.Dialog
 				}
 				else
 				{
-					dtResult.ErrorType = DtResultErrorType.CommunicationOrSpecError;
+					dtResult.ErrorType = DtResultErrorType.Error;
 					dtResult.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0008", new object[]
 					{
 						CDtBrowserErrorCodeManager.Instance.GetProperty("013")
@@ -250,7 +250,7 @@ namespace Selnevel.elroVo.Browser.Dialog
 				// XmlTextWriter throws InvalidOperationException for an out-of-order write, such
 				// as an attribute after text, so such errors end up here with code 014.
 				CDtDefines.Logger.LogErrorException(intExcept);
-				dtResult.ErrorType = DtResultErrorType.CommunicationOrSpecError;
+				dtResult.ErrorType = DtResultErrorType.Error;
 				dtResult.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0008", new object[]
 				{
 					CDtBrowserErrorCodeManager.Instance.GetProperty("014")
@@ -262,7 +262,7 @@ namespace Selnevel.elroVo.Browser.Dialog
 				if (soapEx.SubCode.Code.Name.Equals("InvalidContext"))
 				{
 					registerInformation.LogonStatus = false;
-					dtResult.ErrorType = DtResultErrorType.CommunicationOrSpecError;
+					dtResult.ErrorType = DtResultErrorType.Error;
 					dtResult.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0033", new object[]
 					{
 						CDtBrowserErrorCodeManager.Instance.GetProperty("016")
@@ -270,7 +270,7 @@ namespace Selnevel.elroVo.Browser.Dialog
 				}
 				else
 				{
-					dtResult.ErrorType = DtResultErrorType.SpecError;
+					dtResult.ErrorType = DtResultErrorType.Error;
 					dtResult.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_FLV_0019", new object[]
 					{
 						CDtBrowserErrorCodeManager.Instance.GetProperty("017")
@@ -282,7 +282,7 @@ namespace Selnevel.elroVo.Browser.Dialog
 				CDtDefines.Logger.LogErrorException(exc);
 				// Anything not caught above ends here as a spec error with code 015. That includes
 				// a setting index outside its table.
-				dtResult.ErrorType = DtResultErrorType.SpecError;
+				dtResult.ErrorType = DtResultErrorType.Error;
 				dtResult.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_FLV_0019", new object[]
 				{
 					CDtBrowserErrorCodeManager.Instance.GetProperty("015")

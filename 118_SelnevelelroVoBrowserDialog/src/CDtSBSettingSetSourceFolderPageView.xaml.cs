@@ -475,7 +475,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                     }
 
                     CDtResultData result = CDtAccessRightsDialogConstants.CheckHotFolderPathValid(dialogInfo.SelectedFolder);
-                    if (DtResultType.ShowHotFolderError.Equals(result.Result))
+                    if (DtResultType.Failure.Equals(result.Result))
                     {
                         CDtBrowserMessageBoxHelper.ShowMessageBox(
                             window,
@@ -594,7 +594,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                             (NETRESOURCE)Marshal.PtrToStructure((IntPtr)((long)buf + i * Marshal.SizeOf(typeof(NETRESOURCE))), typeof(NETRESOURCE));
 
                         CDtResultData result = CDtAccessRightsDialogConstants.CheckHotFolderPathValid(res.remoteName);
-                        if (DtResultType.ShowHotFolderError.Equals(result.Result)
+                        if (DtResultType.Failure.Equals(result.Result)
                             || (res.remoteName.Substring(res.remoteName.Length - 1, 1) == "$"))
                         {
                             continue;
@@ -827,7 +827,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                         }
 
                         CDtResultData result = CDtAccessRightsDialogConstants.CheckHotFolderPathValid(res.remoteName);
-                        if (DtResultType.ShowHotFolderError.Equals(result.Result))
+                        if (DtResultType.Failure.Equals(result.Result))
                         {
                             // A share that fails the hot-folder check is left out of the list. The
                             // error is shown only when it is the share the user just created;

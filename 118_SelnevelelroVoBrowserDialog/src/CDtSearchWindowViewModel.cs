@@ -727,7 +727,7 @@ namespace Selnevel.elroVo.Browser.Dialog {
             OldWindowState = WindowXmlDocument.WindowState;
 
             // 統括Viewからステータス情報を取得します
-            CDtCommonStatusViewModel orgView = GetRelatedViewModel(DtBrowserType.Main).Status;
+            CDtCommonStatusViewModel orgView = GetRelatedViewModel(DtBrowserType.MainBrowser).Status;
             // 簡単検索条件情報を作成
             LogicViewModel.Agent.SearchHelper.UpdateSearchCondition();
             // 検索プロパティのプロパティーコンボボックス更新
@@ -1117,7 +1117,7 @@ namespace Selnevel.elroVo.Browser.Dialog {
             }
             // The condition list is disabled when the main window's navigation list is empty. That
             // is the same list the list button binds to.
-            if (GetRelatedViewModel(DtBrowserType.Main).Status.NavigationListItems.Count == 0) {
+            if (GetRelatedViewModel(DtBrowserType.MainBrowser).Status.NavigationListItems.Count == 0) {
                 return false;
             }
 

@@ -285,7 +285,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 resultData = this.checkSourceFolder(this.HFPathSetSend.HFSourcePath);
                 // Only OK goes on. checkSourceFolder has already shown its own messages, or left
                 // them to CanChangeHotFolderIcon.
-                if (!DtResultType.OK.Equals(resultData.Result))
+                if (!DtResultType.Success.Equals(resultData.Result))
                 {
                     return;
                 }
@@ -339,7 +339,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 
                 // ホットフォルダの退避(可能であるなら)
                 resultData = CDtHotFolderConstants.PresetHotFolder(this.HFPathSetSend.HFSourcePath, this.m_beforePathSet.HFSourcePath, DtHotFolderType.Send);
-                if (DtResultType.OK.Equals(resultData.Result))
+                if (DtResultType.Success.Equals(resultData.Result))
                 {
                     if (DtChangeType.New.Equals(this.m_changeType))
                     {
@@ -544,7 +544,7 @@ namespace Selnevel.elroVo.Browser.Dialog
         private static CDtResultData checkHotFolderAccessRights(string sourcePath)
         {
             CDtResultData resultData = new CDtResultData();
-            resultData.Result = DtResultType.OK;
+            resultData.Result = DtResultType.Success;
             try
             {
                 resultData = CDtAccessRightsConstants.CheckHotFolderLength(sourcePath);
@@ -557,21 +557,21 @@ namespace Selnevel.elroVo.Browser.Dialog
             {
                 CDtDefines.Logger.LogErrorException(exp);
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.HotFolderSettingFileNameLengthOver;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_HFM_0005", CDtBrowserErrorCodeManager.Instance.GetProperty("021"));
             }
             catch (FormatException exp)
             {
                 CDtDefines.Logger.LogErrorException(exp);
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.HotFolderSettingFileNameLengthOver;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_HFM_0005", CDtBrowserErrorCodeManager.Instance.GetProperty("022"));
             }
             catch (OverflowException exp)
             {
                 CDtDefines.Logger.LogErrorException(exp);
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.HotFolderSettingFileNameLengthOver;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_HFM_0005", CDtBrowserErrorCodeManager.Instance.GetProperty("023"));
             }
 

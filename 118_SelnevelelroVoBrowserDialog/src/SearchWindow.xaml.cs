@@ -89,7 +89,7 @@ namespace Selnevel.elroVo.Browser.Dialog
 
         public DtBrowserType Type
         {
-            get { return DtBrowserType.SearchWindow; }
+            get { return DtBrowserType.Search; }
         }
         #endregion
 

@@ -166,7 +166,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                     CDtBrowserMessageBoxHelper.ShowMessageBox(this, resultData.ErrorMessageData);
                     #endregion [資産名入力ダイアログの出力処理実行結果がキャンセル]
                 }
-                else if (resultData.Result.Equals(DtResultType.Ok))
+                else if (resultData.Result.Equals(DtResultType.Success))
                 {
                     #region [資産名入力ダイアログの出力処理実行結果がOK]
                     // 入力チェック処理に成功

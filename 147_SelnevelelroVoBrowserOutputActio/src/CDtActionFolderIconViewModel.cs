@@ -282,7 +282,7 @@ namespace Selnevel.elroVo.Browser.Output.ActionFolder
                     IDtViewItemInfo localTargetDiretoryItem = null;
                     if (i_targetItems[0].IsSearchResult)
                     {
-                        localTargetDiretoryItem = m_logicVM.Agent.Browser.GetRelatedViewModel(DtBrowserType.SearchResult).Status.FileListData.ParentNode.LogicalRootNode.ViewItem;
+                        localTargetDiretoryItem = m_logicVM.Agent.Browser.GetRelatedViewModel(DtBrowserType.Search).Status.FileListData.ParentNode.LogicalRootNode.ViewItem;
                     }
                     else
                     {

@@ -493,7 +493,7 @@ namespace Selnevel.elroVo.Browser.Output.ActionFolder
         {
             // Canceled stays when the list is null or the icon is not an action folder. Success
             // only means the comparison ran.
-            CDtResultData result = new CDtResultData(DtResultType.Canceled);
+            CDtResultData result = new CDtResultData(DtResultType.Cancel);
 
             if (i_outerIconDataList == null)
             {
@@ -519,7 +519,7 @@ namespace Selnevel.elroVo.Browser.Output.ActionFolder
         [CLSCompliant(false)]
         public CDtResultData CheckCompeting(CDtOuterOutputIconData i_outerIconData, IList<CDtOuterOutputIconData> i_outerIconDataList)
         {
-            CDtResultData result = new CDtResultData(DtResultType.Canceled);
+            CDtResultData result = new CDtResultData(DtResultType.Cancel);
 
             if (i_outerIconDataList == null)
             {
@@ -545,7 +545,7 @@ namespace Selnevel.elroVo.Browser.Output.ActionFolder
         [CLSCompliant(false)]
         public CDtResultData PreExecute(CDtOuterOutputIconData i_outerIconData, IList<CDtOuterOutputIconData> i_outerIconDataList, CDtOuterFileData i_outerFileData)
         {
-            CDtResultData result = new CDtResultData(DtResultType.Canceled);
+            CDtResultData result = new CDtResultData(DtResultType.Cancel);
 
             // The Canceled set just above is replaced by CheckCompeting's result. The outcome is
             // then overridden by the branches below.
@@ -556,7 +556,7 @@ namespace Selnevel.elroVo.Browser.Output.ActionFolder
             // ran.
             if (outerIconData == null)
             {
-                result.Result = DtResultType.Canceled;
+                result.Result = DtResultType.Cancel;
                 return result;
             }
 
@@ -570,7 +570,7 @@ namespace Selnevel.elroVo.Browser.Output.ActionFolder
                 // 配備フォルダを選ばなかったらキャンセル
                 if (selectedActionType.Equals(DtActionType.None))
                 {
-                    result.Result = DtResultType.Failed;
+                    result.Result = DtResultType.Failure;
                 }
                 else
                 {
@@ -585,9 +585,9 @@ namespace Selnevel.elroVo.Browser.Output.ActionFolder
             }
 
 
-            if (result.Result.Equals(DtResultType.Ignored))
+            if (result.Result.Equals(DtResultType.Failure))
             {
-                result.Result = DtResultType.Canceled;
+                result.Result = DtResultType.Cancel;
             }
 
             return result;
@@ -602,7 +602,7 @@ namespace Selnevel.elroVo.Browser.Output.ActionFolder
         [CLSCompliant(false)]
         public CDtResultData Execute(CDtOuterOutputIconData i_outerIconData, IList<object> i_runWorkerArgumentCollection)
         {
-            CDtResultData result = new CDtResultData(DtResultType.Canceled);
+            CDtResultData result = new CDtResultData(DtResultType.Cancel);
 
             try
             {
@@ -629,7 +629,7 @@ namespace Selnevel.elroVo.Browser.Output.ActionFolder
                 else
                 {
                     CDtDefines.Logger.LogError("worker is Null");
-                    result.Result = DtResultType.Canceled;
+                    result.Result = DtResultType.Cancel;
                 }
 
                 return result;

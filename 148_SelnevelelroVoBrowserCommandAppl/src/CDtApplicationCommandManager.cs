@@ -644,7 +644,7 @@ namespace Selnevel.elroVo.Browser.Command.Application
                     resultData.DetailData = true;
                     new CDtLauncherSettingHandlerWrapper().GetAutoLaunch( resultData );
                     // A failed read is only logged; whatever DetailData holds is still used.
-                    if ( DtResultType.DtNormalEnd != resultData.Result )
+                    if ( DtResultType.Success != resultData.Result )
                     {
                         CDtDefines.Logger.LogWarning( 
                             "Failed to GetAutoLaunch. ErrorMessage:{0} at {1}", 
@@ -673,7 +673,7 @@ namespace Selnevel.elroVo.Browser.Command.Application
                             // 常駐(通常起動)設定を保存
                             autoLaunch = true;
                             CDtResultData result = CDtLauncherSettingHandlerWrapper.SetAutoLaunch( autoLaunch );
-                            if ( DtResultType.DtNormalEnd != result.Result )
+                            if ( DtResultType.Success != result.Result )
                             {
                                 CDtDefines.Logger.LogWarning(
                                 "Failed to SetAutoLaunch. ErrorMessage:{0} at {1}",
@@ -896,7 +896,7 @@ namespace Selnevel.elroVo.Browser.Command.Application
                         DtApplicationStatus.ClosingForProcessShutdown;
 
                     // MainWindow
-                    if ( DtBrowserType.ForMainWindow.Equals( LogicViewModel.Agent.Browser.Type ) )
+                    if ( DtBrowserType.MainBrowser.Equals( LogicViewModel.Agent.Browser.Type ) )
                     {
                         // mainWindowClosing runs before DisposeResource stops the document
                         // monitor. mainWindowClosed runs last, after the output bar's resident
@@ -955,7 +955,7 @@ namespace Selnevel.elroVo.Browser.Command.Application
                     }
 
                     // MainWindow
-                    if ( DtBrowserType.ForMainWindow.Equals( LogicViewModel.Agent.Browser.Type ) )
+                    if ( DtBrowserType.MainBrowser.Equals( LogicViewModel.Agent.Browser.Type ) )
                     {
                         mainWindowClosed();
                     }
@@ -1052,7 +1052,7 @@ namespace Selnevel.elroVo.Browser.Command.Application
         private void mainWindowClosing()
         {
             // メインウィンドウ表示中のみ
-            if( DtBrowserType.ForMainWindow.Equals(LogicViewModel.Agent.Browser.Type ) )
+            if( DtBrowserType.MainBrowser.Equals(LogicViewModel.Agent.Browser.Type ) )
             {
                 // Runs only for shutdown types outside the three Exit* values, the same three that
                 // skip the auto-launch query.
@@ -1073,7 +1073,7 @@ namespace Selnevel.elroVo.Browser.Command.Application
         private void mainWindowClosed()
         {
             // メインウィンドウ表示中のみ
-            if ( DtBrowserType.ForMainWindow.Equals( LogicViewModel.Agent.Browser.Type ) )
+            if ( DtBrowserType.MainBrowser.Equals( LogicViewModel.Agent.Browser.Type ) )
             {
                 // 外部連携ファイル格納フォルダ残存ファイル削除
                 if ( !LogicViewModel.Agent.MainBrowserController.IsSavedFileAtExternalClosing )
@@ -1137,7 +1137,7 @@ namespace Selnevel.elroVo.Browser.Command.Application
                 CDtDefines.Logger.LogLocalFunctionStart( GetType().Name + "." + 
                     CIwLogger.GetMethodName( "saveMainWindowViewModel" ), null );
 
-                if ( DtBrowserType.ForMainWindow.Equals( LogicViewModel.Agent.Browser.Type ) &&
+                if ( DtBrowserType.MainBrowser.Equals( LogicViewModel.Agent.Browser.Type ) &&
                      !LogicViewModel.Agent.MainBrowserController.IsSavedFileAtExternalClosing )
                 {
                     string path = CDtBrowserApplicationPathManager.LocalUserNeutralAppDataPath + 
@@ -1573,7 +1573,7 @@ namespace Selnevel.elroVo.Browser.Command.Application
             // shortcutPath[0] is read without a count check above and in the action below.
             bool canAutoCheckinCommand = false;
             //【自動チェックインコマンド】
-            if( DtBrowserType.ForMainWindow.Equals( 
+            if( DtBrowserType.MainBrowser.Equals( 
                 LogicViewModel.Agent.Browser.Type) &&
                 CDtUserSettings.SystemSettingXmlDocument.IsAutoCheckIn )
             {
@@ -2414,7 +2414,7 @@ namespace Selnevel.elroVo.Browser.Command.Application
                                     CDtCommandParameter<object[]> commandParam = 
                                         new CDtCommandParameter<object[]>(
                                         DtCommandId.FileListAutoUpdateStartUp,
-                                        DtBrowserType.ForMainWindow,
+                                        DtBrowserType.MainBrowser,
                                         false,
                                         args );
 
@@ -2680,7 +2680,7 @@ namespace Selnevel.elroVo.Browser.Command.Application
                     CDtCommandParameter<CDtPreviewEditArgs> param =
                         new CDtCommandParameter<CDtPreviewEditArgs>(
                         DtCommandId.PreviewEdit, 
-                        DtBrowserType.ForMainWindow, 
+                        DtBrowserType.MainBrowser, 
                         false,
                         previewEditArgs );
                     if ( null != dtViewItem )

@@ -338,36 +338,36 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				// Each handled exception maps to CountOver, the value the expand steps check in
 				// order to stop. Only the out-of-memory and web handlers leave the result to their
 				// helper.
-				m_resultData.Result = DtResultType.CountOver;
-				m_resultData.ErrorType = DtResultErrorType.Normal;
+				m_resultData.Result = DtResultType.Error;
+				m_resultData.ErrorType = DtResultErrorType.Error;
 				m_resultData.ErrorMessageData = invalidItemNameException.DisplayMessageData;
 			}
 			catch (CDtItemNotFoundException itemNotFoundException)
 			{
 				CDtDefines.Logger.LogErrorException(itemNotFoundException);
 
-				m_resultData.Result = DtResultType.CountOver;
+				m_resultData.Result = DtResultType.Error;
 				m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(itemNotFoundException, CDtCabinetHelper.GetMessageId_MG_ADR_0001_OR_MG_ADR_0007_OR_MG_THR_0003(NavigationTreeItem, itemNotFoundException), CDtBrowserErrorCodeManager.Instance.GetProperty(itemNotFoundException._ReturnCode));
 			}
 			catch (CDtUnauthorizedAccessException unauthorizedAccessException)
 			{
 				CDtDefines.Logger.LogErrorException(unauthorizedAccessException);
 
-				m_resultData.Result = DtResultType.CountOver;
+				m_resultData.Result = DtResultType.Error;
 				m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(unauthorizedAccessException, CDtCabinetHelper.GetMessageId_MG_ADR_0001_OR_MG_ADR_0007_OR_MG_THR_0003(NavigationTreeItem, unauthorizedAccessException), CDtBrowserErrorCodeManager.Instance.GetProperty(unauthorizedAccessException._ReturnCode));
 			}
 			catch (CDtCredentialException credentialException)
 			{
 				CDtDefines.Logger.LogErrorException(credentialException);
 
-				m_resultData.Result = DtResultType.CountOver;
+				m_resultData.Result = DtResultType.Error;
 				m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(credentialException, CDtCabinetHelper.GetMessageId_MG_ADR_0001_OR_MG_ADR_0007_OR_MG_THR_0003(NavigationTreeItem, credentialException), CDtBrowserErrorCodeManager.Instance.GetProperty(credentialException._ReturnCode));
 			}
 			catch (CDtFolderNameIdeographicSpaceException folderNameIdeographicSpaceException)
 			{
 				CDtDefines.Logger.LogErrorException(folderNameIdeographicSpaceException);
 
-				m_resultData.Result = DtResultType.CountOver;
+				m_resultData.Result = DtResultType.Error;
 				// The space-only name and I/O errors use fixed message IDs and codes. The recycle
 				// bin errors take their code from the exception.
 				m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(folderNameIdeographicSpaceException, "MG_FLV_0041", CDtBrowserErrorCodeManager.Instance.GetProperty("211"));
@@ -376,28 +376,28 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			{
 				CDtDefines.Logger.LogErrorException(recycleMaxCountOverException);
 
-				m_resultData.Result = DtResultType.CountOver;
+				m_resultData.Result = DtResultType.Error;
 				m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(recycleMaxCountOverException, "MG_FLV_0351", CDtBrowserErrorCodeManager.Instance.GetProperty(recycleMaxCountOverException._ReturnCode));
 			}
 			catch (CDtRecycleDiskFullException recycleDiskFullException)
 			{
 				CDtDefines.Logger.LogErrorException(recycleDiskFullException);
 
-				m_resultData.Result = DtResultType.CountOver;
+				m_resultData.Result = DtResultType.Error;
 				m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(recycleDiskFullException, "MG_FLV_0352", CDtBrowserErrorCodeManager.Instance.GetProperty(recycleDiskFullException._ReturnCode));
 			}
 			catch (CIwException iwException)
 			{
 				CDtDefines.Logger.LogErrorException(iwException);
 
-				m_resultData.Result = DtResultType.CountOver;
+				m_resultData.Result = DtResultType.Error;
 				CDtMessageDataCommon.SetScenarioCommonErrorMessage(iwException, m_resultData, this.NavigationTreeItem.ViewItem);
 			}
 			catch (IOException ioException)
 			{
 				CDtDefines.Logger.LogErrorException(ioException);
 
-				m_resultData.Result = DtResultType.CountOver;
+				m_resultData.Result = DtResultType.Error;
 				m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ioException, "MG_FLV_0045", CDtBrowserErrorCodeManager.Instance.GetProperty("141"));
 			}
 			catch (OutOfMemoryException outOfMemoryException)
@@ -416,7 +416,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			{
 				CDtDefines.Logger.LogErrorException(exception);
 
-				m_resultData.Result = DtResultType.CountOver;
+				m_resultData.Result = DtResultType.Error;
 				m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exception, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("041"));
 			}
 			finally
@@ -503,7 +503,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				CDtCabinetCommandUtility.CheckFolderExist(LogicViewModel.Agent.Browser.Type, m_rootItemInfo, targetAddress, null, checkResult);
 				if (DtResultType.Success.Equals(checkResult.Result) == false)
 				{
-					m_resultData.Result = DtResultType.IOError;
+					m_resultData.Result = DtResultType.Failure;
 					return;
 				}
 			}
@@ -516,7 +516,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			getItemList();
 
 			// 右に情報表示する時エラー発生時（ファイル一覧のエラー・容量など）は終了
-			if (DtResultType.CountOver.Equals(this.m_resultData.Result))
+			if (DtResultType.Error.Equals(this.m_resultData.Result))
 			{
 				// CountOver from getItemList (a list error, the tier limit or a missing node) ends
 				// here, before thumbnails and properties are touched.
@@ -567,7 +567,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				// 見つからなかったらエラー
 				if (!flag)
 				{
-					m_resultData.Result = DtResultType.CountOver;
+					m_resultData.Result = DtResultType.Error;
 					m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, CDtCabinetHelper.GetMessageId_MG_ADR_0001_OR_MG_ADR_0007_OR_MG_THR_0003(Cabinet, null), CDtBrowserErrorCodeManager.Instance.GetProperty("071"));
 					return;
 				}
@@ -641,7 +641,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			getItemList();
 
 			// 右に情報表示する時エラー発生時（ファイル一覧のエラー・容量など）は終了
-			if (DtResultType.CountOver.Equals(this.m_resultData.Result))
+			if (DtResultType.Error.Equals(this.m_resultData.Result))
 			{
 				return;
 			}
@@ -737,7 +737,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 							// and the unchanged path. From the main browser, the exception goes on
 							// to the handlers in addressExpand.
 							CDtDefines.Logger.LogErrorException(ex);
-							m_resultData.Result = DtResultType.IOError;
+							m_resultData.Result = DtResultType.Failure;
 							return folderPath;
 						}
 
@@ -852,7 +852,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			{
 				if (DtCommandId.LibraryAddressGet.Equals(this.CommandParameter.Id))
 				{
-					if (DtBrowserType.Main.Equals(this.CommandParameter.BrowserType))
+					if (DtBrowserType.MainBrowser.Equals(this.CommandParameter.BrowserType))
 					{
 						if (CDtCommonDataUtility.HasQueryParameterDocumentID(i_targetAddress))
 						{
@@ -886,8 +886,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 					//階層の末端がパス移動すると問題が発生
 
 					//エラー扱い
-					m_resultData.Result = DtResultType.CountOver;
-					m_resultData.ErrorType = DtResultErrorType.Normal;
+					m_resultData.Result = DtResultType.Error;
+					m_resultData.ErrorType = DtResultErrorType.Error;
 					m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0107", NavigationTreeItem.MaxTierCount, CDtBrowserErrorCodeManager.Instance.GetProperty("051"));
 				}
 				// ライブラリ、もしくはライブラリ配下のファイルリストアイテム一覧
@@ -917,7 +917,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			else if (CDtBrowserUtility.ContainsOutOfMemoryMessage(this.m_resultData.ErrorMessageData) == false)
 			{
 				// エラーの場合メッセージを表示
-				this.m_resultData.Result = DtResultType.CountOver;
+				this.m_resultData.Result = DtResultType.Error;
 				// A missing node is reported as an error unless an out-of-memory message is
 				// already present, which is then kept.
 				string messageId = CDtCabinetHelper.GetMessageId_MG_ADR_0001_OR_MG_ADR_0007_OR_MG_THR_0003(Cabinet, null);
@@ -990,7 +990,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				// SendWorkingFolderErrorFiles above replaced m_resultData with a new object, so
 				// everything written afterwards, and the result the worker hands back, is that
 				// object. CountOver or IOError from it ends the step before any file list update.
-				if (DtResultType.CountOver.Equals(m_resultData.Result) || DtResultType.IOError.Equals(m_resultData.Result))
+				if (DtResultType.Error.Equals(m_resultData.Result) || DtResultType.Failure.Equals(m_resultData.Result))
 				{
 					return;
 				}
@@ -1053,7 +1053,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 					//見つからなかったらエラー
 					if (!flag)
 					{
-						m_resultData.Result = DtResultType.CountOver;
+						m_resultData.Result = DtResultType.Error;
 						m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null,
 							CDtCabinetHelper.GetMessageId_MG_ADR_0001_OR_MG_ADR_0007_OR_MG_THR_0003(NavigationTreeItem, null),
 							CDtBrowserErrorCodeManager.Instance.GetProperty("081"));
@@ -1073,32 +1073,32 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
 				// Every working folder failure uses the working folder error type, with a code per
 				// exception from "091" to "131".
-				m_resultData.Result = DtResultType.CountOver;
-				m_resultData.ErrorType = DtResultErrorType.WorkingFolderError;
+				m_resultData.Result = DtResultType.Error;
+				m_resultData.ErrorType = DtResultErrorType.Error;
 				m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(argEx, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("091"));
 			}
 			catch (UnauthorizedAccessException uaEx)
 			{
 				CDtDefines.Logger.LogErrorException(uaEx);
 
-				m_resultData.Result = DtResultType.CountOver;
-				m_resultData.ErrorType = DtResultErrorType.WorkingFolderError;
+				m_resultData.Result = DtResultType.Error;
+				m_resultData.ErrorType = DtResultErrorType.Error;
 				m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(uaEx, "MG_FLV_0010", CDtBrowserErrorCodeManager.Instance.GetProperty("101"));
 			}
 			catch (DirectoryNotFoundException dnfEx)
 			{
 				CDtDefines.Logger.LogErrorException(dnfEx);
 
-				m_resultData.Result = DtResultType.CountOver;
-				m_resultData.ErrorType = DtResultErrorType.WorkingFolderError;
+				m_resultData.Result = DtResultType.Error;
+				m_resultData.ErrorType = DtResultErrorType.Error;
 				m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(dnfEx, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("111"));
 			}
 			catch (IOException ioEx)
 			{
 				CDtDefines.Logger.LogErrorException(ioEx);
 
-				m_resultData.Result = DtResultType.CountOver;
-				m_resultData.ErrorType = DtResultErrorType.WorkingFolderError;
+				m_resultData.Result = DtResultType.Error;
+				m_resultData.ErrorType = DtResultErrorType.Error;
 				m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ioEx, "MG_FLV_0045", CDtBrowserErrorCodeManager.Instance.GetProperty("121"));
 			}
 			catch (OutOfMemoryException oomEx)
@@ -1117,8 +1117,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			{
 				CDtDefines.Logger.LogErrorException(ex);
 
-				m_resultData.Result = DtResultType.CountOver;
-				m_resultData.ErrorType = DtResultErrorType.WorkingFolderError;
+				m_resultData.Result = DtResultType.Error;
+				m_resultData.ErrorType = DtResultErrorType.Error;
 				m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("131"));
 			}
 		}
@@ -1317,7 +1317,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			CDtRecycleBin cdtRecycleBin = i_treeItem.ViewItem as CDtRecycleBin;
 			CDtCheckoutFolder cdtCheckoutFolder = i_treeItem.ViewItem as CDtCheckoutFolder;
 			CDtWorkingFolder cdtWorkingFolder = i_treeItem.ViewItem as CDtWorkingFolder;
-			bool isCategorySearch = DtBrowserType.CategorySearch.Equals(CDtCabinetGetListCommon.GetAgentFromCommandParm(LogicViewModel, CommandParameter).Browser.Type);
+			bool isCategorySearch = DtBrowserType.Search.Equals(CDtCabinetGetListCommon.GetAgentFromCommandParm(LogicViewModel, CommandParameter).Browser.Type);
 
 			// ナビゲーション展開から呼ばれた場合
 			if (this.CommandParameter != null)
@@ -1400,32 +1400,32 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
 				// Fax library failures reuse the working folder error type, with a code per
 				// exception from "161" to "201".
-				this.m_resultData.Result = DtResultType.CountOver;
-				this.m_resultData.ErrorType = DtResultErrorType.WorkingFolderError;
+				this.m_resultData.Result = DtResultType.Error;
+				this.m_resultData.ErrorType = DtResultErrorType.Error;
 				this.m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(argEx, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("161"));
 			}
 			catch (UnauthorizedAccessException uaEx)
 			{
 				CDtDefines.Logger.LogErrorException(uaEx);
 
-				this.m_resultData.Result = DtResultType.CountOver;
-				this.m_resultData.ErrorType = DtResultErrorType.WorkingFolderError;
+				this.m_resultData.Result = DtResultType.Error;
+				this.m_resultData.ErrorType = DtResultErrorType.Error;
 				this.m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(uaEx, "MG_FLV_0010", CDtBrowserErrorCodeManager.Instance.GetProperty("171"));
 			}
 			catch (DirectoryNotFoundException dnfEx)
 			{
 				CDtDefines.Logger.LogErrorException(dnfEx);
 
-				this.m_resultData.Result = DtResultType.CountOver;
-				this.m_resultData.ErrorType = DtResultErrorType.WorkingFolderError;
+				this.m_resultData.Result = DtResultType.Error;
+				this.m_resultData.ErrorType = DtResultErrorType.Error;
 				this.m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(dnfEx, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("181"));
 			}
 			catch (IOException ioEx)
 			{
 				CDtDefines.Logger.LogErrorException(ioEx);
 
-				this.m_resultData.Result = DtResultType.CountOver;
-				this.m_resultData.ErrorType = DtResultErrorType.WorkingFolderError;
+				this.m_resultData.Result = DtResultType.Error;
+				this.m_resultData.ErrorType = DtResultErrorType.Error;
 				this.m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ioEx, "MG_FLV_0045", CDtBrowserErrorCodeManager.Instance.GetProperty("191"));
 			}
 			catch (OutOfMemoryException oomEx)
@@ -1444,8 +1444,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			{
 				CDtDefines.Logger.LogErrorException(ex);
 
-				this.m_resultData.Result = DtResultType.CountOver;
-				this.m_resultData.ErrorType = DtResultErrorType.WorkingFolderError;
+				this.m_resultData.Result = DtResultType.Error;
+				this.m_resultData.ErrorType = DtResultErrorType.Error;
 				this.m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("201"));
 			}
 		}
@@ -1482,7 +1482,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			string searchLocation = null;
 			if (searchItem == null)
 			{
-				m_resultData.Result = DtResultType.CountOver;
+				m_resultData.Result = DtResultType.Error;
 				m_resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_FLV_0045", CDtBrowserErrorCodeManager.Instance.GetProperty("151"));
 				
 				return;
@@ -1507,7 +1507,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				CDtSearchGetItemListCommon.GetSearchItemList(LogicViewModel, Cabinet, SelectedNavigationTreeItem, this, ThumbnailsRequest, m_resultData, searchLocation, true);
 
 				// Resultが失敗の場合はエラーファイルだけ表示
-				if (DtResultType.CountOver.Equals(m_resultData.Result))
+				if (DtResultType.Error.Equals(m_resultData.Result))
 				{
 					return;
 				}
@@ -1573,7 +1573,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				CDtGetItemListCommon.GetItemList(LogicViewModel, cabinetItem, SelectedNavigationTreeItem, this, ThumbnailsRequest, m_resultData, searchLocation, true);
 
 				// Resultが失敗の場合はエラーファイルだけ表示
-				if (DtResultType.CountOver.Equals(m_resultData.Result))
+				if (DtResultType.Error.Equals(m_resultData.Result))
 				{
 					return;
 				}
@@ -1739,7 +1739,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				{
 					// Only a main-browser re-fetch of a category with at least one cached document
 					// yields a list. It is a copy, so later changes to the cache do not alter it.
-					if (DtBrowserType.Main.Equals(this.CommandParameter.BrowserType)
+					if (DtBrowserType.MainBrowser.Equals(this.CommandParameter.BrowserType)
 						&& this.NavigationTreeItem != null 
 						&& this.NavigationTreeItem.ViewItem is CDtCategory
 						&& this.NavigationTreeItem.CacheItems.FileInfos.Count > 0)

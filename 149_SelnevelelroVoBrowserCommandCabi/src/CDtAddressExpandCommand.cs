@@ -342,7 +342,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             }
 
             // ブラウザの場合
-            if (DtBrowserType.Browser.Equals(this.LogicViewModel.Agent.Browser.Type)
+            if (DtBrowserType.MainBrowser.Equals(this.LogicViewModel.Agent.Browser.Type)
                 && i_treeItem.IsSelected
                 && (rootItem != null && i_treeItem.ViewItem.EqualsLocation(rootItem.Address, StringComparison.OrdinalIgnoreCase)))
             {
@@ -379,7 +379,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
             if (treeItem.IsSelected)
             {
-                if (DtBrowserType.Browser.Equals(this.LogicViewModel.Agent.Browser.Type))
+                if (DtBrowserType.MainBrowser.Equals(this.LogicViewModel.Agent.Browser.Type))
                 {
                     setUserName(treeItem);
                 }
@@ -562,7 +562,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             // This applies only while a search window agent exists and this agent is the main
             // browser. Otherwise neither the selection nor the focus changes.
             if ( LogicViewModel.GetTargetAgent(DtBrowserType.Search) == null
-                || !(DtBrowserType.Browser.Equals(this.LogicViewModel.Agent.Browser.Type)))
+                || !(DtBrowserType.MainBrowser.Equals(this.LogicViewModel.Agent.Browser.Type)))
             {
                 return;
             }
@@ -929,7 +929,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     if (treeItem.Equals(m_selectedNavigationTreeItem))
                     {
                         // サムネイル作成要求
-                        if (DtBrowserType.Browser.Equals(LogicViewModel.Agent.Browser.Type))
+                        if (DtBrowserType.MainBrowser.Equals(LogicViewModel.Agent.Browser.Type))
                         {
                             if (fileItemWRapper != null)
                             {
@@ -976,7 +976,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 this.LogicViewModel.CabinetPlugInDataManager.PropertyItemsSelector.SetPropertyPaneItemsControl();
 
                 // ビューモニタはブラウザのみ設定する
-                if (DtBrowserType.Browser.Equals(LogicViewModel.Agent.Browser.Type) && treeItem != null)
+                if (DtBrowserType.MainBrowser.Equals(LogicViewModel.Agent.Browser.Type) && treeItem != null)
                 {
                     IDtMonitorTargetViewItem viewItem = treeItem.ViewItem as IDtMonitorTargetViewItem;
                     if (viewItem != null && viewItem.IsEnabledMonitoringFolder)
@@ -1038,7 +1038,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         searchItemWrapper.ChildGroupCount = treeItem.ChildNodes.Count;
                     }
 
-                    if (DtBrowserType.Browser.Equals(this.LogicViewModel.Agent.Browser.Type))
+                    if (DtBrowserType.MainBrowser.Equals(this.LogicViewModel.Agent.Browser.Type))
                     {
                         updateAllGroups(treeItem);
                     }
@@ -1070,7 +1070,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             // main browser.
             CDtUIAgent searchAgent = this.LogicViewModel.GetTargetAgent(DtBrowserType.Search);
             if (searchAgent == null
-                || !(DtBrowserType.Browser.Equals(this.LogicViewModel.Agent.Browser.Type)))
+                || !(DtBrowserType.MainBrowser.Equals(this.LogicViewModel.Agent.Browser.Type)))
             {
                 // 検索窓表示がなければ何もしません
                 return;
@@ -1166,7 +1166,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     if (treeItem.Equals(m_selectedNavigationTreeItem))
                     {
                         // サムネイル作成要求
-                        if (DtBrowserType.Browser.Equals(LogicViewModel.Agent.Browser.Type))
+                        if (DtBrowserType.MainBrowser.Equals(LogicViewModel.Agent.Browser.Type))
                         {
                             if (fileItemWRapper != null)
                             {
@@ -1205,7 +1205,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 this.LogicViewModel.CabinetPlugInDataManager.PropertyItemsSelector.SetPropertyPaneItemsControl();
 
                 // ビューモニタはブラウザのみ設定する
-                if (DtBrowserType.Browser.Equals(LogicViewModel.Agent.Browser.Type) && treeItem != null)
+                if (DtBrowserType.MainBrowser.Equals(LogicViewModel.Agent.Browser.Type) && treeItem != null)
                 {
                     IDtMonitorTargetViewItem viewItem = treeItem.ViewItem as IDtMonitorTargetViewItem;
                     if (viewItem != null && viewItem.IsEnabledMonitoringFolder)

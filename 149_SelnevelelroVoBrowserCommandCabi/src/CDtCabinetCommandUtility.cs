@@ -90,7 +90,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     DtPreviewWindow previewWindowType = i_logicViewModel.Agent.PreviewHelper.StatusManager.GetRePreviewWindowType(i_libraryPath);
                     if (DtPreviewWindow.SearchResultListView.Equals(previewWindowType))
                     {
-                        CDtUIAgent agent = i_logicViewModel.GetTargetAgent(DtBrowserType.SearchResultsWindow);
+                        CDtUIAgent agent = i_logicViewModel.GetTargetAgent(DtBrowserType.Search);
                         // The preview is redone only when exactly one item is selected in the
                         // search results window and that window exists.
                         if ((null != agent) && (1 == agent.Browser.Status.SelectedFileListItems.Count))
@@ -375,11 +375,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             }
             else if (DtPreviewWindow.SearchResultListView.Equals(i_previewWindow))
             {
-                if (DtBrowserType.SearchResultsWindow.Equals(io_commandParameter.BrowserType))
+                if (DtBrowserType.Search.Equals(io_commandParameter.BrowserType))
                 {
                     return;
                 }
-                io_commandParameter.BrowserType = DtBrowserType.SearchResultsWindow;
+                io_commandParameter.BrowserType = DtBrowserType.Search;
             }
         }
 
@@ -838,7 +838,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // normal first, and then focus is checked again. The restore stays in effect
                     // even if a later check refuses the operation.
                     if (DtBrowserType.MainBrowser.Equals(i_logicViewModel.Agent.Browser.Type) &&
-                        i_logicViewModel.Agents.ContainsKey(DtBrowserType.SearchResultsWindow))
+                        i_logicViewModel.Agents.ContainsKey(DtBrowserType.Search))
                     {
                         if (DtApplicationStatus.SearchResultVisible.Equals(i_logicViewModel.Agent.Browser.ApplicationStatus))
                         {
@@ -1133,9 +1133,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         i_logicViewModel.Agent.Browser.NotifyUpdate("SelectedFileListItems"); // 再更新
                         // The search results window is refreshed only when the operation started
                         // there, and only if that window is currently open.
-                        if (DtBrowserType.SearchResultsWindow.Equals(i_sourceBrowserType))
+                        if (DtBrowserType.Search.Equals(i_sourceBrowserType))
                         {
-                            CDtUIAgent agent = i_logicViewModel.GetTargetAgent(DtBrowserType.SearchResultsWindow);
+                            CDtUIAgent agent = i_logicViewModel.GetTargetAgent(DtBrowserType.Search);
                             if (null != agent)
                             {
                                 agent.Browser.NotifyUpdate("SelectedFileListItems"); // 再更新
@@ -1230,9 +1230,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             // so the old location is not revisited.
                             updateFolderIsMonitoring(i_logicViewModel, i_newPath, i_cabinetPath, i_browserType);
                             i_logicViewModel.Agent.Browser.NotifyUpdate("SelectedFileListItems"); // 再更新
-                            if (DtBrowserType.SearchResultsWindow.Equals(i_browserType))
+                            if (DtBrowserType.Search.Equals(i_browserType))
                             {
-                                CDtUIAgent agent = i_logicViewModel.GetTargetAgent(DtBrowserType.SearchResultsWindow);
+                                CDtUIAgent agent = i_logicViewModel.GetTargetAgent(DtBrowserType.Search);
                                 if (null != agent)
                                 {
                                     agent.Browser.NotifyUpdate("SelectedFileListItems"); // 再更新
@@ -1269,9 +1269,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             // updateFolderIsAutoExecution always does.
                             updateFolderIsAutoExecution(i_logicViewModel, i_newPath, i_cabinetPath, i_browserType);
                             i_logicViewModel.Agent.Browser.NotifyUpdate("SelectedFileListItems"); // 再更新
-                            if (DtBrowserType.SearchResultsWindow.Equals(i_browserType))
+                            if (DtBrowserType.Search.Equals(i_browserType))
                             {
-                                CDtUIAgent agent = i_logicViewModel.GetTargetAgent(DtBrowserType.SearchResultsWindow);
+                                CDtUIAgent agent = i_logicViewModel.GetTargetAgent(DtBrowserType.Search);
                                 if (null != agent)
                                 {
                                     agent.Browser.NotifyUpdate("SelectedFileListItems"); // 再更新
@@ -1677,7 +1677,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (!DtItemType.FileItem.Equals(itemForValidate.FileType))
                 {
                     io_resultData.Result = DtResultType.Failure;
-                    io_resultData.ErrorType = DtResultErrorType.Validate;
+                    io_resultData.ErrorType = DtResultErrorType.Error;
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null,
                         "MG_FLV_0051",
                         itemForValidate.FileLeafName, CDtBrowserErrorCodeManager.Instance.GetProperty("021"));
@@ -2218,9 +2218,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             if (result)
             {
                 i_logicViewModel.Agent.Browser.NotifyUpdate("SelectedFileListItems"); // 再更新
-                if (DtBrowserType.SearchResultsWindow.Equals(i_sourceBrowserType))
+                if (DtBrowserType.Search.Equals(i_sourceBrowserType))
                 {
-                    CDtUIAgent agent = i_logicViewModel.GetTargetAgent(DtBrowserType.SearchResultsWindow);
+                    CDtUIAgent agent = i_logicViewModel.GetTargetAgent(DtBrowserType.Search);
                     if (null != agent)
                     {
                         agent.Browser.NotifyUpdate("SelectedFileListItems"); // 再更新
@@ -2497,9 +2497,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // The search results list holds its own folder wrappers, so they are updated
                     // separately. Monitor type, auto-execution type and suspended state are all
                     // read back from the managers.
-                    if (DtBrowserType.SearchResultsWindow.Equals(i_browserType))
+                    if (DtBrowserType.Search.Equals(i_browserType))
                     {
-                        CDtUIAgent agent = i_logicViewModel.GetTargetAgent(DtBrowserType.SearchResultsWindow);
+                        CDtUIAgent agent = i_logicViewModel.GetTargetAgent(DtBrowserType.Search);
                         if ((null != agent) && (null != agent.Browser.Status.FileListItems))
                         {
                             foreach (IDtViewItemInfo fileListItem in agent.Browser.Status.FileListItems)
@@ -2587,9 +2587,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         }
                     }
 
-                    if (DtBrowserType.SearchResultsWindow.Equals(i_browserType))
+                    if (DtBrowserType.Search.Equals(i_browserType))
                     {
-                        CDtUIAgent agent = i_logicViewModel.GetTargetAgent(DtBrowserType.SearchResultsWindow);
+                        CDtUIAgent agent = i_logicViewModel.GetTargetAgent(DtBrowserType.Search);
                         if ((null != agent) && (null != agent.Browser.Status.FileListItems))
                         {
                             foreach (IDtViewItemInfo fileListItem in agent.Browser.Status.FileListItems)

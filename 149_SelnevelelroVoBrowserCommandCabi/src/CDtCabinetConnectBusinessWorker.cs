@@ -80,7 +80,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         this.LogicViewModel.Agent.Invoke(action);
                         // Only the main browser type notifies the new-document monitor; other
                         // browser types skip it.
-                        if (DtBrowserType.Browser.Equals(this.LogicViewModel.Agent.Browser.Type))
+                        if (DtBrowserType.MainBrowser.Equals(this.LogicViewModel.Agent.Browser.Type))
                         {
                             var updateDocumentMonitorDelegate = LogicViewModel.Agent.MainBrowserController.UpdateDocumentMonitorWindowDelegate;
                             if (updateDocumentMonitorDelegate != null)

@@ -111,7 +111,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     return;
                 }
                 // Reached only when the result is neither Cancel nor Failure.
-                if (DtBrowserType.Browser.Equals(this.LogicViewModel.Agent.Browser.Type))
+                if (DtBrowserType.MainBrowser.Equals(this.LogicViewModel.Agent.Browser.Type))
                 {
                     IDtRootItemInfo rootInfo = this.NavigationTreeItem.ViewItem as IDtRootItemInfo;
                     if ((rootInfo != null) && (rootInfo.CabinetUniqueData != null))

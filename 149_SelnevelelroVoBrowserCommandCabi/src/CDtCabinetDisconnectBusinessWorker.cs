@@ -77,7 +77,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     this.LogicViewModel.Agent.Invoke(action);
                     // Only the main browser type tells the new-document monitor that this location
                     // is disabled.
-                    if (DtBrowserType.Browser.Equals(this.LogicViewModel.Agent.Browser.Type))
+                    if (DtBrowserType.MainBrowser.Equals(this.LogicViewModel.Agent.Browser.Type))
                     {
                         var updateDocumentMonitorDelegate = LogicViewModel.Agent.MainBrowserController.UpdateDocumentMonitorWindowDelegate;
                         if (updateDocumentMonitorDelegate != null)

@@ -111,7 +111,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             // Reset together with the file items, so no column layout from this cabinet stays on
             // the empty list.
             this.LogicViewModel.Agent.Browser.Status.FileListData.ColumnConfig = null;
-            if (DtBrowserType.Browser.Equals(this.LogicViewModel.Agent.Browser.Type) == true)
+            if (DtBrowserType.MainBrowser.Equals(this.LogicViewModel.Agent.Browser.Type) == true)
             {
                 //キャビネットに接続していないので、ブランク文字を代入する
                 this.LogicViewModel.Agent.Browser.Status.UserName = string.Empty;

@@ -176,7 +176,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 }
 
                 // A search result browser may not exist, in which case no search is cancelled.
-                CDtUIAgent searchAgent = this.LogicViewModel.GetTargetAgent(DtBrowserType.SearchResultBrowser);
+                CDtUIAgent searchAgent = this.LogicViewModel.GetTargetAgent(DtBrowserType.Search);
 
                 if (searchAgent != null)
                 {

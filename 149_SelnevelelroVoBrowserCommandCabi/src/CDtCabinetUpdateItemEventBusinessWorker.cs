@@ -896,14 +896,14 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 resultData.Result = DtResultType.Cancel;
-                resultData.ErrorType = DtResultErrorType.DisplayMessage;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = ex.DisplayMessageData;
             }
             catch (CDtDMSNotFoundException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 resultData.Result = DtResultType.Cancel;
-                resultData.ErrorType = DtResultErrorType.DisplayMessage;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     ex, "MG_ADR_0004", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
             }
@@ -1168,7 +1168,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 CDtResultData resultData = businessWorker.RunWorkerSync(args) as CDtResultData;
 
-                if (resultData.Result == DtResultType.Fail)
+                if (resultData.Result == DtResultType.Failure)
                 {
                     CDtDefines.Logger.LogError("UpdateItemList Error");
                     CDtDefines.Logger.LogComment(DtLogLevel.Information, "Address = {0}", this.m_directoryItemViewModel.ViewItem.Address);

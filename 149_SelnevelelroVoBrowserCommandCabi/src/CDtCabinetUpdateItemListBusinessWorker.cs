@@ -58,7 +58,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 		{
 			// The command id and Browser window type identify this worker to the command parameter
 			// consumers.
-			this.CommandParameter = new CDtCommandParameter(DtCommandId.CabinetUpdateItemList, DtBrowserType.Browser, false);
+			this.CommandParameter = new CDtCommandParameter(DtCommandId.CabinetUpdateItemList, DtBrowserType.MainBrowser, false);
 		    // Asynchronous runs go through the DoWork handler. RunWorkerSync calls UpdateItemList
 		    // directly.
 		    this.DoWork += this.DoUpdateItemListWorkEventHandler;
@@ -135,7 +135,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 result = this.getItemList(directoryItemViewModel);
                 // Error and NotExist from the fetch are returned unchanged, without comparing
                 // lists.
-                if (DtResultType.Error.Equals(result.Result) || DtResultType.NotExist.Equals(result.Result))
+                if (DtResultType.Error.Equals(result.Result) || DtResultType.FileNotFound.Equals(result.Result))
                 {
                     return result;
                 }
@@ -213,7 +213,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			{
 				CDtDefines.Logger.LogErrorException(e);
                 result.Result = DtResultType.Error;
-				result.ErrorType = DtResultErrorType.CastFailure;
+				result.ErrorType = DtResultErrorType.Error;
 			}
             catch (OutOfMemoryException e)
             {
@@ -224,7 +224,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(e);
                 result.Result = DtResultType.Error;
-                result.ErrorType = DtResultErrorType.MG_FLV_0010;
+                result.ErrorType = DtResultErrorType.Error;
                 result.ErrorMessageData = e.DisplayMessageData;
             }
             catch (CDtDMSNotFoundException e)
@@ -233,7 +233,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // handle ones raised later in this method.
                 CDtDefines.Logger.LogErrorException(e);
                 result.Result = DtResultType.Error;
-                result.ErrorType = DtResultErrorType.MG_FLV_0010;
+                result.ErrorType = DtResultErrorType.Error;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, messageBoxId: "MG_ADR_0004", args: CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
             }
             catch (CDtUnauthorizedAccessException e)
@@ -342,7 +342,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				// NotExist makes UpdateItemList return quietly without building a change set.
 				if (this.LogicViewModel == null)
 				{
-					resultData.Result = DtResultType.NotExist;
+					resultData.Result = DtResultType.FileNotFound;
 					return resultData;
 				}
 
@@ -350,7 +350,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				// キャビネットが無い場合処理なし
 				if (cabinet == null)
 				{
-					resultData.Result = DtResultType.NotExist;
+					resultData.Result = DtResultType.FileNotFound;
 					return resultData;
 				}
 
@@ -374,7 +374,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
 				if (this.RootNode == null)
 				{
-					resultData.Result = DtResultType.NotExist;
+					resultData.Result = DtResultType.FileNotFound;
 				    return resultData;
                 }
 
@@ -518,7 +518,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         private void pushParentFolder(CDtTreeItemViewModel i_treeItemViewModel)
         {
             // No parent move is queued while a Browser-type window is editing in preview.
-            if (this.LogicViewModel.Agent.Browser.Type == DtBrowserType.Browser && this.LogicViewModel.Agent.Browser.Status.IsEditPreview)
+            if (this.LogicViewModel.Agent.Browser.Type == DtBrowserType.MainBrowser && this.LogicViewModel.Agent.Browser.Status.IsEditPreview)
             {
                 return;
             }
@@ -824,7 +824,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             }
                             else if (DtItemType.SearchShortcut.Equals(item.FileType))
                             {
-                                viewSearchShortcutItemWrapper = CDtCabinetUtility.CreateCategorySearchItemWrapper(cabinet, cabinet.Address, i_data.ThumbnailsRequest, cabinet.LogOnUserName, DtViewItemInfoType.FavoriteCategorySearchItemWrapper, item as CDtCategorySearchItem);
+                                viewSearchShortcutItemWrapper = CDtCabinetUtility.CreateCategorySearchItemWrapper(cabinet, cabinet.Address, i_data.ThumbnailsRequest, cabinet.LogOnUserName, DtViewItemInfoType.CategoryGlobalSearchItem, item as CDtCategorySearchItem);
                             }
 
                             // A fetched item is used only when its parent path is the selected
@@ -1078,7 +1078,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                                             if (previewFileItemWrapper != null)
                                             {
-                                                if (DtBrowserType.Browser.Equals(this.LogicViewModel.Agent.Browser.Type))
+                                                if (DtBrowserType.MainBrowser.Equals(this.LogicViewModel.Agent.Browser.Type))
                                                 {
                                                     IDtViewItemInfo previewItem = this.LogicViewModel.Agent.PreviewHelper.GetPreviewItem(DtPreviewWindow.FrontPreviewWindow);
 
@@ -1131,7 +1131,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                         }
 
                                         CDtUIAgent targetAgent = null;
-                                        if (DtBrowserType.Browser.Equals(this.LogicViewModel.Agent.Browser.Type))
+                                        if (DtBrowserType.MainBrowser.Equals(this.LogicViewModel.Agent.Browser.Type))
                                         {
                                             targetAgent = this.LogicViewModel.GetTargetAgent(DtBrowserType.NewDocumentArrival);
                                         }
@@ -1229,7 +1229,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 // i_isFirst true lets a missing root produce a user message.
                 var resultData = moveParent(i_data.SelectedDirectoryItem, true);
-                if (DtResultType.NotExist.Equals(resultData.Result))
+                if (DtResultType.FileNotFound.Equals(resultData.Result))
                 {
                     ShowMessageBoxDelegate showMessageBox = CDtBrowserMessageBoxHelper.ShowMessageBox;
                     // The message box is queued with BeginInvoke on the owner window, so this
@@ -1314,7 +1314,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     this.clearFileListViewAndDisconnect(i_directoryItemViewModel);
                     if (i_isFirst)
                     {
-                        result.Result = DtResultType.NotExist;
+                        result.Result = DtResultType.FileNotFound;
                         result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, CDtCabinetHelper.GetMessageId_MG_ADR_0003_OR_MG_ADR_0008(i_directoryItemViewModel), new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("011") });
                     }
                     else
@@ -1338,7 +1338,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 this.clearFileListViewAndDisconnect(i_directoryItemViewModel);
                 if (isRootNode)
                 {
-                    result.Result = DtResultType.NotExist;
+                    result.Result = DtResultType.FileNotFound;
                     result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, CDtCabinetHelper.GetMessageId_MG_ADR_0003_OR_MG_ADR_0008(i_directoryItemViewModel), new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("021") });
                 }
                 else
@@ -1357,7 +1357,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 this.clearFileListViewAndDisconnect(i_directoryItemViewModel);
                 if (isRootNode)
                 {
-                    result.Result = DtResultType.NotExist;
+                    result.Result = DtResultType.FileNotFound;
                     result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, CDtCabinetHelper.GetMessageId_MG_ADR_0003_OR_MG_ADR_0008(i_directoryItemViewModel), new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("031") });
                 }
                 else
@@ -1481,7 +1481,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (!checkOut)
                 {
 
-                    if (DtBrowserType.Browser.Equals(i_logicViewModel.Agent.Browser.Type))
+                    if (DtBrowserType.MainBrowser.Equals(i_logicViewModel.Agent.Browser.Type))
                     {
                         var isCancel = false;
                         var action = new Action(() =>
@@ -1688,7 +1688,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             var type = targetItem.ViewItemInfoType;
             // The root folder lists folders and search shortcuts, then fetches each cached file
             // again.
-            if (type.Equals(DtViewItemInfoType.RootFolder))
+            if (type.Equals(DtViewItemInfoType.Category))
             {
                 // ルートフォルダとサーチショートカットの取得処理
 
@@ -1703,7 +1703,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     {
                         var getItem = browStatus.Item;
                         type = browStatus.ViewItemInfoType;
-                        if (type.Equals(DtViewItemInfoType.FavoriteCategorySearchItemWrapper))
+                        if (type.Equals(DtViewItemInfoType.CategoryGlobalSearchItem))
                         {
                             try
                             {
@@ -1757,7 +1757,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     }
                 }
             }
-            else if (type.Equals(DtViewItemInfoType.CategorySearchItemWrapper) || type.Equals(DtViewItemInfoType.FavoriteCategorySearchItemWrapper) || type.Equals(DtViewItemInfoType.AllCategorySearchItemWrapper))
+            else if (type.Equals(DtViewItemInfoType.CategoryNewSearchItem) || type.Equals(DtViewItemInfoType.CategoryGlobalSearchItem) || type.Equals(DtViewItemInfoType.CategoryLocalSearchItem))
             {
                 var folderItemWrapper = i_directoryItemViewModel.ViewItem as CDtCategorySearchItemWrapper;
                 if (folderItemWrapper.DialogViewModel != null)
@@ -1774,7 +1774,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 CDtCategorySearchCondition condition = null;
                 type = folderItemWrapper.ViewItemInfoType;
-                if (type.Equals(DtViewItemInfoType.CategorySearchItemWrapper))
+                if (type.Equals(DtViewItemInfoType.CategoryNewSearchItem))
                 {
                     // A plain search without a dialog has no condition, so no search is run.
                     if (folderItemWrapper.DialogViewModel == null)
@@ -1790,7 +1790,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     var searchItem = folderItemWrapper.Item;
                     type = i_directoryItemViewModel.ViewItem.ViewItemInfoType;
-                    if (type.Equals(DtViewItemInfoType.FavoriteCategorySearchItemWrapper))
+                    if (type.Equals(DtViewItemInfoType.CategoryGlobalSearchItem))
                     {
                         searchItem = category.GetCategorySearchItem(searchItem);
                     }

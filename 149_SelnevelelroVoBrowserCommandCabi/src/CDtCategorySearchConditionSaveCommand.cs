@@ -153,7 +153,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // 検索条件アイテムのアイテム情報を作成
                 // Create item info for search condition items.
                 CDtCategorySearchItemWrapper categorySearchItemWrapper = CDtCabinetUtility.CreateCategorySearchItemWrapper(selectedCategory,
-                    selectedCategory.Address, this.ThumbnailsRequest, selectedCategory.LogOnUserName, DtViewItemInfoType.CategorySearchItem, studySearchItem);
+                    selectedCategory.Address, this.ThumbnailsRequest, selectedCategory.LogOnUserName, DtViewItemInfoType.CategoryLocalSearchItem, studySearchItem);
 
                 categorySearchItemWrapper.UpdateData(categorySearchItemWrapper);
 

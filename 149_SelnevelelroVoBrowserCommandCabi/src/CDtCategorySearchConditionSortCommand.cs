@@ -172,7 +172,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // conditions in store order, then the directory entry. SingleOrDefault throws if
                 // the cache holds more than one entry of either type, and it adds null if there is
                 // none.
-                categoryItems.Add(selectedFolderNavigationItem.CacheItems.SubFolderInfos.SingleOrDefault(x => x.ViewItemInfoType == DtViewItemInfoType.RecentlyUsedCategorySearchItem));
+                categoryItems.Add(selectedFolderNavigationItem.CacheItems.SubFolderInfos.SingleOrDefault(x => x.ViewItemInfoType == DtViewItemInfoType.CategoryNewSearchItem));
 
                 try
                 {
@@ -197,7 +197,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     CDtCategorySearchItemWrapper oldItem = subFolderFileInfoItem as CDtCategorySearchItemWrapper;
                     if (oldItem != null)
                     {
-                        if (oldItem.ViewItemInfoType.Equals(DtViewItemInfoType.CategorySearchItem))
+                        if (oldItem.ViewItemInfoType.Equals(DtViewItemInfoType.CategoryLocalSearchItem))
                         {
                             // SingleOrDefault throws if more than one new entry matches the old
                             // one.
@@ -276,7 +276,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     foreach (CDtTreeItemViewModel item in folderType.ChildNodes)
                     {
                         // The recently used entry always counts as still present.
-                        if (this.m_oldSelectItem.ViewItemInfoType.Equals(DtViewItemInfoType.RecentlyUsedCategorySearchItem))
+                        if (this.m_oldSelectItem.ViewItemInfoType.Equals(DtViewItemInfoType.CategoryNewSearchItem))
                         {
                             isExsist = true;
                             break;
@@ -369,7 +369,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             CDtCategorySearchConditionRenameCommand.FollowMonitorTargetLocation(this.LogicViewModel, fullLocation, itemId, this.Cabinet.Address, this.LogicViewModel.Agent.Browser.Type);
 
                             // If the item is displayed, clear caches to update next.
-                            CDtTreeItemViewModel treeItem = this.NavigationTreeItem.RootNode.Search(itemId, DtViewItemInfoType.CategorySearchItem);
+                            CDtTreeItemViewModel treeItem = this.NavigationTreeItem.RootNode.Search(itemId, DtViewItemInfoType.CategoryLocalSearchItem);
                             if (treeItem != null)
                             {
                                 treeItem.ClearCacheAndFileList();

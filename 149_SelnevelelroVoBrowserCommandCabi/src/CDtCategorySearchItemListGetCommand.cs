@@ -169,7 +169,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // Failure is returned before the second cancel check, so a failed search is not
                 // reported as canceled. The completion handler then closes the dialog without
                 // saving the condition.
-                if (DtResultType.Failed.Equals(l_result.Result))
+                if (DtResultType.Failure.Equals(l_result.Result))
                 {
                     return l_result;
                 }
@@ -309,18 +309,18 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     // A canceled search only clears the executing flag and leaves the window open,
                     // so the same conditions can be run again.
-                    if (DtResultType.Canceled.Equals(l_resultData.Result))
+                    if (DtResultType.Cancel.Equals(l_resultData.Result))
                     {
                         // 検索条件を引き継ぎ可能とする
                         l_categoryWrapper.DialogViewModel.IsSearchExecuting = false;
                         return;
                     }
 
-                    if (DtResultType.Normal.Equals(l_resultData.Result))
+                    if (DtResultType.Success.Equals(l_resultData.Result))
                     {
                         // The last condition is saved only for a normal result shown in the
                         // category search result browser.
-                        if (DtBrowserType.CategorySearchResultList.Equals(this.LogicViewModel.Agent.Browser.Type))
+                        if (DtBrowserType.Search.Equals(this.LogicViewModel.Agent.Browser.Type))
                         {
                             // 最後の検索条件を記録する。
                             // 検索結果取得時に遅延して保存する。

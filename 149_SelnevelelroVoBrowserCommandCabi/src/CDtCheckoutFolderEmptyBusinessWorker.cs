@@ -253,8 +253,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 resultData.Result = DtResultType.Error;
-                // Continuation is set only for DMS-not-found, item-locked and local IO failures.
-                resultData.ErrorType = DtResultErrorType.Continuation;
+                // ErrorType Error is set only for DMS-not-found, item-locked and local IO failures.
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0040"
                                 , CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
             }
@@ -277,7 +277,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.Continuation;
+                resultData.ErrorType = DtResultErrorType.Error;
                 // This branch uses the fixed code "021" rather than the exception's return code.
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_COF_0001"
                                 , CDtBrowserErrorCodeManager.Instance.GetProperty("021"));
@@ -289,7 +289,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.Continuation;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_COF_0001"
                                 , CDtBrowserErrorCodeManager.Instance.GetProperty("001"));
             }

@@ -93,7 +93,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 					this.LogicViewModel.ActionCommandInvoker.PushActionCommand(cfflgCommand);
 
 					// DetailSearch bond folder file will be displayed.
-					CDtUIAgent dsAgent = this.LogicViewModel.GetTargetAgent(DtBrowserType.DetailSearch);
+					CDtUIAgent dsAgent = this.LogicViewModel.GetTargetAgent(DtBrowserType.Search);
 					Boolean isDetailSearchVisible = false;
 					if (dsAgent != null &&
 						dsAgent.Browser.WindowState != System.Windows.WindowState.Minimized)

@@ -130,8 +130,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     CDtDefines.Logger.LogComment("It failed in the acquisition of CDtCabinet. {0} at {1}", path, MethodInfo.GetCurrentMethod().DeclaringType.Name + "." + MethodInfo.GetCurrentMethod().Name);
 
-                    this.m_resultData.Result = DtResultType.FatalError;
-                    this.m_resultData.ErrorType = DtResultErrorType.BrowserError;
+                    this.m_resultData.Result = DtResultType.Error;
+                    this.m_resultData.ErrorType = DtResultErrorType.Error;
                     this.m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("042"));
 
                     return;
@@ -140,7 +140,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 string executableFileType = string.Empty;
 
                 // ブラウザのタイプによって存在確認の対象が異なる
-                if (DtBrowserType.FileBrowserDialog.Equals(this.LogicViewModel.Agent.Browser.Type))
+                if (DtBrowserType.CommonDialogOpen.Equals(this.LogicViewModel.Agent.Browser.Type))
                 {
                     // The check utilities write into m_resultData themselves, so the outcome is
                     // read from there and not from a return value.
@@ -172,7 +172,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtMessageData messageData = CDtMessageDataCommon.CreateBrowserMessageData(
                                                     maxLengthException, "MG_FLV_0046", maxLengthException.AddressMaxLength, sendType);
 
-                this.m_resultData.Result = DtResultType.FatalError;
+                this.m_resultData.Result = DtResultType.Error;
                 this.m_resultData.ErrorType = DtResultErrorType.ApplicationError;
                 this.m_resultData.ErrorMessageData = messageData;
             }
@@ -205,7 +205,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     messageData = CDtMessageDataCommon.CreateBrowserMessageData(invalidNameException, invalidNameException.MessageId, invalidNameException.InvalidString, sendType);
                 }
 
-                this.m_resultData.Result = DtResultType.FatalError;
+                this.m_resultData.Result = DtResultType.Error;
                 this.m_resultData.ErrorType = DtResultErrorType.ApplicationError;
                 this.m_resultData.ErrorMessageData = messageData;
             }
@@ -218,7 +218,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtMessageData messageData = CDtMessageDataCommon.CreateBrowserMessageData(
                                                     lengthOverException, "MG_FLV_0049", lengthOverException.FolderNameMaxLength, lengthOverException.FileNameMaxLength, sendType);
 
-                this.m_resultData.Result = DtResultType.FatalError;
+                this.m_resultData.Result = DtResultType.Error;
                 this.m_resultData.ErrorType = DtResultErrorType.ApplicationError;
                 this.m_resultData.ErrorMessageData = messageData;
             }
@@ -226,7 +226,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(cabinetException);
 
-                this.m_resultData.Result = DtResultType.FatalError;
+                this.m_resultData.Result = DtResultType.Error;
 
                 // シナリオ共通のエラーメッセージ設定処理を行う
                 CDtMessageDataCommon.SetScenarioCommonErrorMessage(cabinetException, this.m_resultData, this.Cabinet);

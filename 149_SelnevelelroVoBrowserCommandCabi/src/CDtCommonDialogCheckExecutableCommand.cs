@@ -159,7 +159,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 string fileName = null;
 
-                if (DtBrowserType.FileBrowserDialog.Equals(i_logicViewModel.Agent.Browser.Type))
+                if (DtBrowserType.CommonDialogOpen.Equals(i_logicViewModel.Agent.Browser.Type))
                 {
                     // ファイルブラウザダイアログの場合のみファイル名を取得
                     fileName = commandParameter.Args.FileName;

@@ -236,12 +236,12 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // 登録対象範囲ブラウザの場合
                     actionCommand = new CDtCommonDialogDBScopeSetCommand(this.LogicViewModel, i_commandParameter, this.LogicViewModel.Agent.Browser.Status.SelectedNavigationNode);
                 }
-                else if (DtBrowserType.FileBrowserDialog.Equals(this.LogicViewModel.Agent.Browser.Type) || CDtBrowserCheckUtility.IsFolderBrowserDialog(this.LogicViewModel.Agent.Browser.Type))
+                else if (DtBrowserType.CommonDialogOpen.Equals(this.LogicViewModel.Agent.Browser.Type) || CDtBrowserCheckUtility.IsFolderBrowserDialog(this.LogicViewModel.Agent.Browser.Type))
                 {
                     // ファイルブラウザダイアログ、フォルダブラウザの場合
                     actionCommand = new CDtCommonDialogCheckExecutableCommand(this.LogicViewModel, i_commandParameter, this.LogicViewModel.Agent.Browser.Status.SelectedNavigationNode);
                 }
-                else if (DtBrowserType.SaveAsFileBrowserDialog.Equals(this.LogicViewModel.Agent.Browser.Type))
+                else if (DtBrowserType.CommonDialogSave.Equals(this.LogicViewModel.Agent.Browser.Type))
                 {
                     // 名前を付けて保存ダイアログの場合
                     actionCommand = new CDtSaveAsFilePathCreateCommand(this.LogicViewModel, i_commandParameter, this.LogicViewModel.Agent.Browser.Status.SelectedNavigationNode);

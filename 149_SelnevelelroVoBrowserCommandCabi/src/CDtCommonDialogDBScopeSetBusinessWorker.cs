@@ -97,11 +97,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet {
                 }
             }
             catch (CDtItemNotFoundException exception) {
-                // Not-found and unauthorized errors get DoNotUpdate and their own message codes.
+                // Not-found and unauthorized errors get ErrorType Error and their own message codes.
                 // The first matching catch wins, so these stay above the general catches.
                 CDtDefines.Logger.LogErrorException(exception);
                 result.Result = DtResultType.Error;
-                result.ErrorType = DtResultErrorType.DoNotUpdate;
+                result.ErrorType = DtResultErrorType.Error;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     exception, "MG_FLV_0309",
                     new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("071") }
@@ -110,7 +110,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet {
             catch (CDtUnauthorizedAccessException exception) {
                 CDtDefines.Logger.LogErrorException(exception);
                 result.Result = DtResultType.Error;
-                result.ErrorType = DtResultErrorType.DoNotUpdate;
+                result.ErrorType = DtResultErrorType.Error;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     exception, "MG_FLV_0010",
                     new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("081") }

@@ -305,7 +305,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtResultData commonResult = CDtCabinetUtility.ConnectRootItemInfoForCommonDialogBW(i_dispatcher, OwnerWindowInfo, ioRootItemInfo);
 
-                if (!DtResultType.Succeeded.Equals(commonResult.Result))
+                if (!DtResultType.Success.Equals(commonResult.Result))
                 {
                     resultData.ConvertResultData(commonResult);
                     resultData.Result = DtImportResultType.Error;
@@ -329,7 +329,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogComment((uint)CDtBrowserTraceComponentCodeConstant.Common, "It failed in the acquisition of CDtCabinet. {0} at {1}", i_selectedPath, GetType().Name + "." + CIwLogger.GetMethodName("connectRootNode"));
 
                 resultData.Result = DtImportResultType.Error;
-                resultData.ErrorType = DtResultErrorType.Normal;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("071"));
             }
             else if (Cabinet.CanUpload == false)
@@ -368,7 +368,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(e);
 
                 result.Result = DtImportResultType.Error;
-                result.ErrorType = DtResultErrorType.Normal;
+                result.ErrorType = DtResultErrorType.Error;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, "MG_FLV_0093", CDtBrowserErrorCodeManager.Instance.GetProperty("041"));
             }
             catch (IOException ioex)
@@ -383,7 +383,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(invaliExceptoion);
 
                 result.Result = DtImportResultType.Error;
-                result.ErrorType = DtResultErrorType.Critical;
+                result.ErrorType = DtResultErrorType.Error;
                 result.ErrorMessageData = invaliExceptoion.DisplayMessageData;
             }
             catch (CDtTextMaxLengthOverException versionCommentMaxLengthOverException)
@@ -391,7 +391,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(versionCommentMaxLengthOverException);
 
                 result.Result = DtImportResultType.Error;
-                result.ErrorType = DtResultErrorType.Critical;
+                result.ErrorType = DtResultErrorType.Error;
                 CDtMessageData messageData;
                 // A positive VersionCommentMaxLength means the version comment limit was exceeded.
                 // Otherwise the folder or file name length limit was, and that message shows both
@@ -416,7 +416,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(addressMaxLengthOverException);
 
                 result.Result = DtImportResultType.Error;
-                result.ErrorType = DtResultErrorType.Critical;
+                result.ErrorType = DtResultErrorType.Error;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(addressMaxLengthOverException, "MG_FLV_0046",
                                                 addressMaxLengthOverException.AddressMaxLength, CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(addressMaxLengthOverException.HexadecimalErrorCode));
             }
@@ -425,7 +425,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(unauthorizedException);
 
                 result.Result = DtImportResultType.Error;
-                result.ErrorType = DtResultErrorType.Normal;
+                result.ErrorType = DtResultErrorType.Error;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(unauthorizedException, "MG_FLV_0010", CDtBrowserErrorCodeManager.Instance.GetProperty("002"));
             }
             catch (CDtDBLockedException dblockedException)
@@ -629,7 +629,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                 if (!getDestItem.FileType.Equals(sourceItem.FileType))
                                 {
                                     l_resultData.Result = DtImportResultType.WarningOrError;
-                                    l_resultData.ErrorType = DtResultErrorType.Critical;
+                                    l_resultData.ErrorType = DtResultErrorType.Error;
                                     l_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, "MG_FLV_0051",
                                                         getDestItem.FileLeafName,
                                                         CDtBrowserErrorCodeManager.Instance.GetProperty("021"));
@@ -714,7 +714,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(invaliExceptoion);
 
                 l_resultData.Result = DtImportResultType.Error;
-                l_resultData.ErrorType = DtResultErrorType.Critical;
+                l_resultData.ErrorType = DtResultErrorType.Error;
                 l_resultData.ErrorMessageData = invaliExceptoion.DisplayMessageData;
             }
             catch (CDtTextMaxLengthOverException versionCommentMaxLengthOverException)
@@ -722,7 +722,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(versionCommentMaxLengthOverException);
 
                 l_resultData.Result = DtImportResultType.Error;
-                l_resultData.ErrorType = DtResultErrorType.Critical;
+                l_resultData.ErrorType = DtResultErrorType.Error;
                 CDtMessageData messageData;
                 if (versionCommentMaxLengthOverException.VersionCommentMaxLength > 0)
                 {
@@ -744,7 +744,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(addressMaxLengthOverException);
 
                 l_resultData.Result = DtImportResultType.Error;
-                l_resultData.ErrorType = DtResultErrorType.Critical;
+                l_resultData.ErrorType = DtResultErrorType.Error;
                 l_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(addressMaxLengthOverException, "MG_FLV_0046",
                                                 addressMaxLengthOverException.AddressMaxLength, CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(addressMaxLengthOverException.HexadecimalErrorCode));
             }
@@ -753,11 +753,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(accessDeniedException);
 
                 l_resultData.Result = DtImportResultType.Error;
-                // A locked item gets a Critical error type and a cabinet-specific message id.
+                // A locked item gets ErrorType Error and a cabinet-specific message id.
                 // Other access denials keep the default error type.
                 if (accessDeniedException is CDtItemLockedException)
                 {
-                    l_resultData.ErrorType = DtResultErrorType.Critical;
+                    l_resultData.ErrorType = DtResultErrorType.Error;
                     l_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(accessDeniedException, CDtCabinetHelper.GetMessageId_MG_FLV_0099_OR_MG_THR_0004(Cabinet),
                             CDtBrowserErrorCodeManager.Instance.GetProperty(accessDeniedException._ReturnCode));
                 }
@@ -771,7 +771,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(argumentException);
 
                 l_resultData.Result = DtImportResultType.Error;
-                l_resultData.ErrorType = DtResultErrorType.Critical;
+                l_resultData.ErrorType = DtResultErrorType.Error;
                 l_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(argumentException,
                     "MG_FLV_0111", CDtBrowserErrorCodeManager.Instance.GetProperty(argumentException._ReturnCode));
             }
@@ -780,7 +780,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(dtDiskFullException);
 
                 l_resultData.Result = DtImportResultType.Error;
-                l_resultData.ErrorType = DtResultErrorType.Critical;
+                l_resultData.ErrorType = DtResultErrorType.Error;
                 l_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(dtDiskFullException,
                     "MG_FLV_0166", CDtBrowserErrorCodeManager.Instance.GetProperty(dtDiskFullException._ReturnCode));
             }
@@ -816,7 +816,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     if (!item.IsMyCheckoutFile)
                     {
                         io_resultData.Result = DtImportResultType.Error;
-                        io_resultData.ErrorType = DtResultErrorType.Critical;
+                        io_resultData.ErrorType = DtResultErrorType.Error;
                         io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, "MG_FLV_0018",
                                             item.FileLeafName,
                                             CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
@@ -827,7 +827,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     CDtDefines.Logger.LogErrorException(edException);
 
                     io_resultData.Result = DtImportResultType.Error;
-                    io_resultData.ErrorType = DtResultErrorType.Critical;
+                    io_resultData.ErrorType = DtResultErrorType.Error;
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(edException, CDtCabinetHelper.GetMessageId_MG_FLV_0099_OR_MG_THR_0004(Cabinet),
                                         CDtBrowserErrorCodeManager.Instance.GetProperty(edException._ReturnCode));
                 }
@@ -876,7 +876,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // A property error is reported as WarningOrError. The other check-in failures
                     // are reported as Error.
                     io_resultData.Result = DtImportResultType.WarningOrError;
-                    io_resultData.ErrorType = DtResultErrorType.Critical;
+                    io_resultData.ErrorType = DtResultErrorType.Error;
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, "MG_FLV_0012",
                                         CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
 
@@ -887,7 +887,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     CDtDefines.Logger.LogErrorException(e);
 
                     io_resultData.Result = DtImportResultType.Error;
-                    io_resultData.ErrorType = DtResultErrorType.Critical;
+                    io_resultData.ErrorType = DtResultErrorType.Error;
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, "MG_FLV_0018",
                                         System.IO.Path.GetFileName(i_copyItemDataFilePath),
                                         CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));

@@ -749,7 +749,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 finalizeProcessResultData.Result = DtResultType.Error;
 
                 finalizeProcessResultData.ErrorType =
-                    DtResultErrorType.SCENARIO_ERROR;
+                    DtResultErrorType.Error;
 
                 finalizeProcessResultData.ErrorMessageData =
                     CDtMessageDataCommon.CreateBrowserMessageData(

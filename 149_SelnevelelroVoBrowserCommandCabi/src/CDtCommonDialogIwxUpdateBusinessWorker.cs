@@ -105,7 +105,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				if (string.IsNullOrEmpty(saveFilePath))
 				{
 					Browser.CDtDefines.Logger.LogComment(Common.ELogCategory.LOG_CATEGORY_TRACE, "Iwx do not update because {0} : at {1}", "SaveFilePath is null or empty", MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
-					resultData.Result = DtResultType.Nothing;
+					resultData.Result = DtResultType.None;
 					return;
 				}
 
@@ -178,7 +178,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			if (null == libraryData)
 			{
 				Browser.CDtDefines.Logger.LogComment(Common.ELogCategory.LOG_CATEGORY_TRACE, "Iwx do not update because {0} : {1} at {2}", "Library is not found", i_saveFilePath, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
-				i_resultData.Result = DtResultType.Nothing;
+				i_resultData.Result = DtResultType.None;
 				return;
 			}
 
@@ -189,7 +189,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			if (CDtAutoCheckInUtility.ExistFileItemBind(i_saveFilePath))
 			{
 				Browser.CDtDefines.Logger.LogComment(Common.ELogCategory.LOG_CATEGORY_TRACE, "Iwx do not update because {0} : {1} at {2}", "File exists in the CheckoutFolder", i_saveFilePath, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
-				i_resultData.Result = DtResultType.Nothing;
+				i_resultData.Result = DtResultType.None;
 				return;
 			}
 
@@ -198,7 +198,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			{
 				// Cabinet is also null here whenever slot 2 held anything but a CDtCabinet.
 				Browser.CDtDefines.Logger.LogComment(Common.ELogCategory.LOG_CATEGORY_TRACE, "Iwx do not update because {0} : {1} at {2}", "Root Element is Site", i_saveFilePath, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
-				i_resultData.Result = DtResultType.Nothing;
+				i_resultData.Result = DtResultType.None;
 				return;
 			}
 
@@ -208,7 +208,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				// Connects through the dialog's Dispatcher. On failure its result fields are
 				// copied, so the connection error becomes this job's outcome.
 				CDtResultData connectionResult = CDtCabinetUtility.ConnectRootItemInfoForCommonDialogBW(i_dispatcher, OwnerWindowInfo, this.Cabinet);
-				if (!DtResultType.OK.Equals(connectionResult.Result))
+				if (!DtResultType.Success.Equals(connectionResult.Result))
 				{
 					i_resultData.Result = connectionResult.Result;
 					i_resultData.ErrorMessageData = connectionResult.ErrorMessageData;
@@ -230,7 +230,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			else
 			{
 				Browser.CDtDefines.Logger.LogComment(Common.ELogCategory.LOG_CATEGORY_TRACE, "Iwx do not update because {0} : {1} at {2}", "Library Capability is not Target", i_saveFilePath, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
-				i_resultData.Result = DtResultType.Nothing;
+				i_resultData.Result = DtResultType.None;
 				return;
 			}
 		}
@@ -252,7 +252,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				if (!CDtBrowserCheckUtility.IsIwc(i_metaDataFilePath))
 				{
 					Browser.CDtDefines.Logger.LogComment(Common.ELogCategory.LOG_CATEGORY_TRACE, "Iwc do not update because {0} : {1} at {2}", "File extension is not iwc", i_metaDataFilePath, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
-					i_resultData.Result = DtResultType.Nothing;
+					i_resultData.Result = DtResultType.None;
 					return;
 				}
 
@@ -302,7 +302,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 					// Reached only when neither property was built and a page count was given. If
 					// just one of them was found, the update still goes ahead with that one.
 					Browser.CDtDefines.Logger.LogComment(Common.ELogCategory.LOG_CATEGORY_TRACE, "Iwc do not update because hasAnnotation:{0} totalPages:{1} : {2} at {3}", "HasAnnotation property does not exist in MetaData.", i_metaDataFilePath, i_totalPageNum, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
-					i_resultData.Result = DtResultType.Nothing;
+					i_resultData.Result = DtResultType.None;
 					return;
 				}
 
@@ -322,7 +322,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // its caller.
                 Browser.CDtDefines.Logger.LogErrorException(ex);
 				i_resultData.Result = DtResultType.Error;
-				i_resultData.ErrorType = DtResultErrorType.OtherError;
+				i_resultData.ErrorType = DtResultErrorType.Error;
 				i_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_KTD_0007", CDtBrowserErrorCodeManager.Instance.GetProperty("002"));
 			}
 			finally

@@ -129,7 +129,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
 				//ルートノード接続
 				outputResultData = this.connectRootNode(this.RootNode, itemList[0].ViewItem.Address, this.LogicViewModel.Agent.OwnerWindow.Dispatcher);
-				if (!DtResultType.OK.Equals(outputResultData.Result))
+				if (!DtResultType.Success.Equals(outputResultData.Result))
 				{
 					return;
 				}
@@ -206,7 +206,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			if (!((IDtRootItemConnectInfo)io_rootItemInfo).IsConnected)
 			{
 				var connectionResult = CDtCabinetUtility.ConnectRootItemInfoForCommonDialogBW(i_dispatcher, this.OwnerWindowInfo, io_rootItemInfo);
-				if (!DtResultType.OK.Equals(connectionResult.Result))
+				if (!DtResultType.Success.Equals(connectionResult.Result))
 				{
 					result.Result = connectionResult.Result;
 					result.ErrorMessageData = connectionResult.ErrorMessageData;
@@ -231,7 +231,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			{
 				Browser.CDtDefines.Logger.LogComment(ELogCategory.LOG_CATEGORY_TRACE, "It failed in the acquisition of CDtCabinet. {0} at {1}", i_selectedPath, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
 				result.Result = DtResultType.Error;
-				result.ErrorType = DtResultErrorType.Other;
+				result.ErrorType = DtResultErrorType.Error;
 				result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("021"));
 				return result;
 			}
@@ -242,7 +242,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			{
 				Browser.CDtDefines.Logger.LogComment(ELogCategory.LOG_CATEGORY_TRACE, "This cabinet has not upload capabirity. {0}", MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
 				result.Result = DtResultType.Error;
-				result.ErrorType = DtResultErrorType.Other;
+				result.ErrorType = DtResultErrorType.Error;
 				result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0273", CDtBrowserErrorCodeManager.Instance.GetProperty("031"));
 			}
 			return result;

@@ -208,7 +208,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			CDtFolderBrowserDialog folderBrowserDialog = null;
 			try
 			{
-				folderBrowserDialog = new CDtFolderBrowserDialog(DtBrowserType.DBManagerCrawlScopeSetting);
+				folderBrowserDialog = new CDtFolderBrowserDialog(DtBrowserType.FolderBrowserDBManagerCrawlScopeSetDialog);
 			}
 			catch (CDtCommonDialogInitializeFailedException exception)
 			{
@@ -526,7 +526,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			}
 
 			//サーバブラウザ
-			if (DtBrowserType.Desktop.Equals(i_logicViewModel.Agent.Browser.Type))
+			if (DtBrowserType.MainBrowser.Equals(i_logicViewModel.Agent.Browser.Type))
 			{
 				// In the Desktop browser, answering Yes queues a new crawl scope command for this
 				// cabinet. The command is pushed to the invoker, not executed inline.
@@ -546,7 +546,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			}
 
 			//クローリングスコープ設定画面以外
-			if (!DtBrowserType.DBManagerCrawlScopeSetting.Equals(i_logicViewModel.Agent.Browser.Type))
+			if (!DtBrowserType.FolderBrowserDBManagerCrawlScopeSetDialog.Equals(i_logicViewModel.Agent.Browser.Type))
 			{
 				// 設定ダイアログは表示せず、知らせるだけ
 				CDtBrowserMessageBoxHelper.ShowMessageBox(i_logicViewModel.Agent.OwnerWindow, currentMessageData);
@@ -592,7 +592,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				bool overDbSize = CDtDBAccessHelper.IsMaxDbSizeOver(i_cabinet);
 
 				//サーバブラウザ
-				if (DtBrowserType.Desktop.Equals(i_logicViewModel.Agent.Browser.Type))
+				if (DtBrowserType.MainBrowser.Equals(i_logicViewModel.Agent.Browser.Type))
 				{
 					// The combined case must be tested first, or a single-condition message would
 					// hide the other condition.
@@ -623,7 +623,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 					}
 				}
 				//クローリングスコープ設定画面以外
-				else if (!DtBrowserType.DBManagerCrawlScopeSetting.Equals(i_logicViewModel.Agent.Browser.Type))
+				else if (!DtBrowserType.FolderBrowserDBManagerCrawlScopeSetDialog.Equals(i_logicViewModel.Agent.Browser.Type))
 				{
 					// Outside the Desktop browser, each message also carries an error code from
 					// CDtBrowserErrorCodeManager. The Desktop messages have none.

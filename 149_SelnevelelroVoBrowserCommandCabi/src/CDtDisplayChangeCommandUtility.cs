@@ -1083,12 +1083,12 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         {
                             // A Canceled or Failed result returns before the user name block
                             // below, so the name shown in the status stays unchanged.
-                            if (DtResultType.Canceled.Equals(resultData.Result))
+                            if (DtResultType.Cancel.Equals(resultData.Result))
                             {
                                 updateByCanceledInListGet(navigationDirectoryItem, s_logicViewModel);
                                 return;
                             }
-                            else if (DtResultType.Failed.Equals(resultData.Result))
+                            else if (DtResultType.Failure.Equals(resultData.Result))
                             {
                                 updateByFailedInListGet(navigationDirectoryItem, resultData, s_logicViewModel);
                                 return;
@@ -1184,7 +1184,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             string logOnUserName = string.Empty;
             // A pending cancellation yields a user name only if the worker actually reported
             // Canceled. Otherwise the name is cleared to empty by the handler.
-            if (DtResultType.Canceled.Equals(i_resultData.Result) && null != i_navigationDirectoryItem)
+            if (DtResultType.Cancel.Equals(i_resultData.Result) && null != i_navigationDirectoryItem)
             {
                 CDtSite site = i_navigationDirectoryItem.RootNode.ViewItem as CDtSite;
                 if (null != site && site.IsConnected)
@@ -1242,7 +1242,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 catch (elroVo.DMS.Exception.CDtLibraryNotFoundException e)
                 {
                     CDtDefines.Logger.LogErrorException(e);
-                    resultData.Result = DtResultType.Failed;
+                    resultData.Result = DtResultType.Failure;
                     // A return code of 0 is reported with a fixed error code, while any other code
                     // is passed through as it is.
                     if (e._ReturnCode.Equals(0))
@@ -1260,7 +1260,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 catch (elroVo.DMS.Exception.CDtLibraryResolveTimeoutException e)
                 {
                     CDtDefines.Logger.LogErrorException(e);
-                    resultData.Result = DtResultType.Failed;
+                    resultData.Result = DtResultType.Failure;
                     resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_ADR_0006", CDtBrowserErrorCodeManager.Instance.GetProperty("101"));
 
                     CDtLogicViewModelUtility.FailureCaseAddressBarHistoryItem(i_logicViewModel);
@@ -1269,7 +1269,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 catch (iW.Common.Exception.CIwException e)
                 {
                     CDtDefines.Logger.LogErrorException(e);
-                    resultData.Result = DtResultType.Failed;
+                    resultData.Result = DtResultType.Failure;
                     resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("111"));
 
                     CDtLogicViewModelUtility.FailureCaseAddressBarHistoryItem(i_logicViewModel);
@@ -1278,7 +1278,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 if (null == selectedItem)
                 {
-                    resultData.Result = DtResultType.Failed;
+                    resultData.Result = DtResultType.Failure;
                     resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_ADR_0005", CDtBrowserErrorCodeManager.Instance.GetProperty("121"));
 
                     CDtLogicViewModelUtility.FailureCaseAddressBarHistoryItem(i_logicViewModel);
@@ -1293,7 +1293,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // while CheckCommonDialogLoadedEvent reports true.
                 if (null != resultData)
                 {
-                    if (DtResultType.Failed.Equals(resultData.Result))
+                    if (DtResultType.Failure.Equals(resultData.Result))
                     {
                         if (!CDtCabinetCommandUtility.CheckCommonDialogLoadedEvent(i_logicViewModel))
                         {
@@ -1349,7 +1349,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         catch (elroVo.DMS.Exception.CDtLibraryNotFoundException e)
                         {
                             CDtDefines.Logger.LogErrorException(e);
-                            resultData.Result = DtResultType.Failed;
+                            resultData.Result = DtResultType.Failure;
                             if (e._ReturnCode.Equals(0))
                             {
                                 setErrorMessageData(i_logicViewModel, resultData, "MG_ADR_0005", "131");
@@ -1444,7 +1444,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 if (null != resultData)
                 {
-                    if (DtResultType.Failed.Equals(resultData.Result))
+                    if (DtResultType.Failure.Equals(resultData.Result))
                     {
                         if (!CDtCabinetCommandUtility.CheckCommonDialogLoadedEvent(i_logicViewModel))
                         {
@@ -1457,7 +1457,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
         private static void setErrorMessageData(CDtLogicViewModel i_logicViewModel, CDtResultData resultData, string i_messageId, string i_errorCode)
         {
-            resultData.Result = DtResultType.Failed;
+            resultData.Result = DtResultType.Failure;
             resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, i_messageId, CDtBrowserErrorCodeManager.Instance.GetProperty(i_errorCode));
             // Both overloads record the failure in the address bar history and clear
             // IsAddressUpdate, so the caller only has to return.
@@ -1467,7 +1467,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
         private static void setErrorMessageData(CDtLogicViewModel i_logicViewModel, CDtResultData resultData, string i_messageId, int i_errorCode)
         {
-            resultData.Result = DtResultType.Failed;
+            resultData.Result = DtResultType.Failure;
             resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, i_messageId, CDtBrowserErrorCodeManager.Instance.GetProperty(i_errorCode));
             CDtLogicViewModelUtility.FailureCaseAddressBarHistoryItem(i_logicViewModel);
             i_logicViewModel.LogicStatus.IsAddressUpdate = null;

@@ -342,7 +342,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         CDtLogicViewModelUtility.UnselectAllFileList(this.LogicViewModel.Agent.Browser);
                         this.LogicViewModel.Agent.FileListHelper.ScrollToHome();
                     }
-                    if (DtBrowserType.Explorer.Equals(this.LogicViewModel.Agent.Browser.Type))
+                    if (DtBrowserType.Search.Equals(this.LogicViewModel.Agent.Browser.Type))
                     {
                         // Only the Explorer browser type refreshes hot folders after an address
                         // change.
@@ -554,7 +554,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     CDtLogicViewModelUtility.UnselectAllFileList(this.LogicViewModel.Agent.Browser);
                     this.LogicViewModel.Agent.FileListHelper.ScrollToHome();
                 }
-                if (DtBrowserType.Explorer.Equals(this.LogicViewModel.Agent.Browser.Type))
+                if (DtBrowserType.Search.Equals(this.LogicViewModel.Agent.Browser.Type))
                 {
                     this.LogicViewModel.HotFolderController.UpdateHotFolder();
                 }
@@ -1427,7 +1427,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                 // A null lookup result is treated like a failed lookup: the error
                                 // is recorded, the history item is marked failed, and the finally
                                 // block shows the message.
-                                f_resultData.Result = DtResultType.SystemError;
+                                f_resultData.Result = DtResultType.Error;
                                 f_resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData(
                                     "MG_ADR_0005", CDtBrowserErrorCodeManager.Instance.GetProperty("051"));
 
@@ -1439,7 +1439,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         {
                             CDtDefines.Logger.LogErrorException(e);
 
-                            f_resultData.Result = DtResultType.SystemError;
+                            f_resultData.Result = DtResultType.Error;
 
                             if (e._ReturnCode.Equals(CIwExceptionCode.LIBRARY_PATH_INVALID))
                             {
@@ -1459,7 +1459,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         {
                             CDtDefines.Logger.LogErrorException(te);
 
-                            f_resultData.Result = DtResultType.SystemError;
+                            f_resultData.Result = DtResultType.Error;
 
                             f_resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData(
                                 "MG_ADR_0006", CDtBrowserErrorCodeManager.Instance.GetProperty("071"));
@@ -1471,7 +1471,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         {
                             CDtDefines.Logger.LogErrorException(e);
 
-                            f_resultData.Result = DtResultType.SystemError;
+                            f_resultData.Result = DtResultType.Error;
                             f_resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData(
                                 "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("081"));
 
@@ -1510,7 +1510,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // Every failure path only records the error and returns, so this is the one place
                 // its message is shown. It is not shown when CheckCommonDialogLoadedEvent returns
                 // true.
-                if (f_resultData != null && DtResultType.SystemError.Equals(f_resultData.Result))
+                if (f_resultData != null && DtResultType.Error.Equals(f_resultData.Result))
                 {
                     if(!CDtCabinetCommandUtility.CheckCommonDialogLoadedEvent(i_logicViewModel) )
                     {

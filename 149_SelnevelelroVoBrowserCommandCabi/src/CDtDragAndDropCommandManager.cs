@@ -221,7 +221,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 bool isPasteOrder = false;
                 CDtUIAgent uiAgent = CDtCabinetGetListCommon.GetAgentFromCommandParm(this.LogicViewModel, i_commandParameter);
                 // A sub-browser drag is refused while the main browser is editing a memo.
-                if (DtBrowserType.SubBrowser.Equals(uiAgent.Browser.Type)
+                if (DtBrowserType.Search.Equals(uiAgent.Browser.Type)
                         && this.LogicViewModel.Agent.Browser.Status.IsEditMemo)
                 {
                     isPasteOrder = true;
@@ -585,7 +585,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             try
             {
                 // 外部システムへドラッグ時に、情報を埋め込む
-                if (DtBrowserType.SubBrowser.Equals(i_commandParameter.BrowserType))
+                if (DtBrowserType.Search.Equals(i_commandParameter.BrowserType))
                 {
                     // The cast succeeds because executeItemDragStartCommand builds i_copyItemDatas
                     // as a List. Any other IList implementation would arrive here as null.
@@ -656,7 +656,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             // items. The SubBrowser calls use the overload with an extra true argument.
             if (i_effect == DragDropEffects.None)
             {
-                if (DtBrowserType.SubBrowser.Equals(i_commandParameter.BrowserType))
+                if (DtBrowserType.Search.Equals(i_commandParameter.BrowserType))
                 {
                     dragData = CDtBrowserUtility.CreateDataObject(DragDropEffects.None, null, logicalMachineAddress, cabinetName, cabinetPlugin, null, true, i_isTherefore);
                 }
@@ -667,7 +667,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             }
             else
             {
-                if (DtBrowserType.SubBrowser.Equals(i_commandParameter.BrowserType))
+                if (DtBrowserType.Search.Equals(i_commandParameter.BrowserType))
                 {
                     dragData = CDtBrowserUtility.CreateDataObject(i_effect, i_copyItemDatas, logicalMachineAddress, cabinetName, cabinetPlugin, null, true, i_isTherefore);
                 }

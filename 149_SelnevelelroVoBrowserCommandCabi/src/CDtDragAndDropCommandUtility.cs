@@ -1719,7 +1719,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         CDtResultData result = CDtMonitorTargetUpdate.SetEmphasisFiles(selectedTreeItem, changeFiles, false, agent, i_isFileOpen);
                         if (result != null)
                         {
-                            if (!DtResultType.OK.Equals(result.Result))
+                            if (!DtResultType.Success.Equals(result.Result))
                             {
                                 if (result.ErrorMessageData != null)
                                 {

@@ -45,7 +45,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 		{
 			// Starts as a failure so that an argument of the wrong shape or count ends as a
 			// failure without any dialog being shown.
-			CDtResultData worker_result_data = new CDtResultData(DtResultType.ResultTypeFailure);
+			CDtResultData worker_result_data = new CDtResultData(DtResultType.Failure);
 
 			try
 			{
@@ -83,7 +83,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			catch (Exception ex)
 			{
 				CDtDefines.Logger.LogErrorException(ex);
-				worker_result_data.Result = DtResultType.ResultTypeFailure;
+				worker_result_data.Result = DtResultType.Failure;
 				worker_result_data.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019", new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("001") });
 			}
 			finally
@@ -122,12 +122,12 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				CDtExtractDataSettingDialog dialog = CDtDialogHelper.CreateDialogBaseInstance(typeof(CDtExtractDataSettingDialog), dialog_data) as CDtExtractDataSettingDialog;
 				dialog.ShowDialog();
 
-				CDtResultData result_data = new CDtResultData(DtResultType.ResultTypeFailure);
+				CDtResultData result_data = new CDtResultData(DtResultType.Failure);
 				// Only an explicit true counts as success. Both false and null are reported as a
 				// cancel.
 				if (dialog.DialogResult != null && dialog.DialogResult == true)
 				{
-					result_data.Result = DtResultType.ResultTypeSuccess;
+					result_data.Result = DtResultType.Success;
 					CDtExtractSettingsData extract_settings_data = new CDtExtractSettingsData(dialog.SelectedRootPath,
 																								dialog.SelectedCabinetPath,
 																								dialog.SelectedCabinet.DisplayFileLeafName,
@@ -148,7 +148,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				}
 				else
 				{
-					result_data.Result = DtResultType.ResultTypeCancel;
+					result_data.Result = DtResultType.Cancel;
 					return result_data;
 				}
 			}
@@ -266,7 +266,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				// A null cabinet with a success result means nothing matched. That case is not
 				// treated as an error.
 				CDtCabinet found_cabinet = searchDefaultCabinet(setup_worker, dialog, ref worker_result_data);
-				if (worker_result_data.Result != DtResultType.ResultTypeSuccess)
+				if (worker_result_data.Result != DtResultType.Success)
 				{
 					return;
 				}
@@ -284,20 +284,20 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 					else
 					{
 						//それ以外であれば見つかった状態で返却
-						worker_result_data.Result = DtResultType.ResultTypeSuccess;
+						worker_result_data.Result = DtResultType.Success;
 						worker_result_data.DetailData = found_cabinet;
 					}
 				}
 				else
 				{
-					worker_result_data.Result = DtResultType.ResultTypeSuccess;
+					worker_result_data.Result = DtResultType.Success;
 				}
 
 				// Checked after the connect step, so a cancel requested during the connect
 				// overrides its result.
 				if (setup_worker != null && setup_worker.CancellationPending)
 				{
-					worker_result_data.Result = DtResultType.ResultTypeCancel;
+					worker_result_data.Result = DtResultType.Cancel;
 					return;
 				}
 			}
@@ -329,7 +329,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				// is touched.
 				if (i_worker != null && i_worker.CancellationPending)
 				{
-					o_result.Result = DtResultType.ResultTypeCancel;
+					o_result.Result = DtResultType.Cancel;
 					return null;
 				}
 
@@ -346,7 +346,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 					{
 						//未接続である場合は接続処理を行う（パスワードなどのハンドリングはこの処理の延長上で処理
 						o_result = root.Connect(new CDtBrowserDialogOwnerWindowInfo(i_dialog), LogicViewModel);
-						if (o_result.Result != DtResultType.ResultTypeSuccess)
+						if (o_result.Result != DtResultType.Success)
 						{
 							return null;
 						}
@@ -371,7 +371,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 					//キャビネットのみ抽出リストに表示されているはずなので、自分自身であれば返却し、OKにして返却する
 					if (find_cabinet != null && find_cabinet.EqualsLocation(i_dialog.SelectedCabinetPath, StringComparison.OrdinalIgnoreCase))
 					{
-						o_result.Result = DtResultType.ResultTypeSuccess;
+						o_result.Result = DtResultType.Success;
 						return find_cabinet;
 					}
 				}
@@ -384,7 +384,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			{
 				if (i_worker != null && i_worker.CancellationPending)
 				{
-					o_result.Result = DtResultType.ResultTypeCancel;
+					o_result.Result = DtResultType.Cancel;
 					return null;
 				}
 
@@ -396,7 +396,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 					//キャビネットのみ抽出リストに表示されているはずなので、自分自身であれば返却し、OKにして返却する
 					if (find_cabinet != null && find_cabinet.EqualsLocation(i_dialog.SelectedCabinetPath, StringComparison.OrdinalIgnoreCase))
 					{
-						o_result.Result = DtResultType.ResultTypeSuccess;
+						o_result.Result = DtResultType.Success;
 						return find_cabinet;
 					}
 
@@ -411,7 +411,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 						{
 							//未接続である場合は接続処理を行う（パスワードなどのハンドリングはこの処理の延長上で処理
 							o_result = root.Connect(new CDtBrowserDialogOwnerWindowInfo(i_dialog), LogicViewModel);
-							if (o_result.Result != DtResultType.ResultTypeSuccess)
+							if (o_result.Result != DtResultType.Success)
 							{
 								return null;
 							}
@@ -433,7 +433,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			}
 
 			//何も見つからなければ成功とする
-			o_result.Result = DtResultType.ResultTypeSuccess;
+			o_result.Result = DtResultType.Success;
 			return null;
 
 		}

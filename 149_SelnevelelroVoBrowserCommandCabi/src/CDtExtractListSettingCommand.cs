@@ -119,7 +119,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				// may add later.
 				if( ! dialogResult.Equals( CommonData.DtBrowserDialogResult.CancelBtn))
 				{
-					result.Result = CommonData.DtResultType.OK;
+					result.Result = CommonData.DtResultType.Success;
 				}
 				return result;
 			}
@@ -569,7 +569,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				// the completion handler shows the generic "006" message.
 				if( addResult)
 				{
-					result.Result = CommonData.DtResultType.OK;
+					result.Result = CommonData.DtResultType.Success;
 					// ButtonType情報とExtractData情報を返却情報として返す
 					result.DetailData = new object[] { extractData, buttonType };
 				}
@@ -621,7 +621,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 							return;
 						}
 					}
-					else if( result.Result == CommonData.DtResultType.OK)
+					else if( result.Result == CommonData.DtResultType.Success)
 					{
 						// 抽出リストが更新されたので、選択中抽出リスト情報を再解釈して、
 						// 抽出条件にマッチするかどうか判断し、再選択する。
@@ -635,7 +635,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 						// 左の抽出リストから該当箇所を選択状態にし、
 						// 右の設定を反映させる
 						object[] targetData = result.DetailData as object[];
-						if( result.Result == CommonData.DtResultType.OK
+						if( result.Result == CommonData.DtResultType.Success
 							&& targetData != null
 							&& targetData.Length == 2
 							&& targetData[0] is CommonData.CDtExtractSettingDisplayData

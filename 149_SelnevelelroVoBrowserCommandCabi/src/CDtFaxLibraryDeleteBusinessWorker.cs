@@ -97,7 +97,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             CDtResultData resultValue = new CDtResultData();
             // The default is Failed, so a missing cabinet or missing library data reports Failed.
             // Only Cancel skips the cleanup below, so that cleanup still runs in these cases.
-            resultValue.Result = DtResultType.Failed;
+            resultValue.Result = DtResultType.Failure;
 
             CDtCabinet faxCabinet = null;
 
@@ -114,7 +114,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                    if (manager.RemoveLibrary(this.OwnerWindowInfo.OwnerWindow, faxCabinet.LibraryData))
                    {
                         // 処理成功
-                        resultValue.Result = DtResultType.Succeeded;
+                        resultValue.Result = DtResultType.Success;
                     }
                    else
                    {
@@ -128,7 +128,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(e);
                 // An exception also leaves Failed, so the cleanup still runs after the error is
                 // logged.
-                resultValue.Result = DtResultType.Failed;
+                resultValue.Result = DtResultType.Failure;
             }
 
             // キャンセル以外の場合に、ライブラリに対する処理を行う

@@ -135,7 +135,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     // With no selectable filters the add stops here with code 001. The dialog is
                     // not shown and nothing is saved.
-                    resultData.Result = DtResultType.Failed;
+                    resultData.Result = DtResultType.Failure;
                     resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("001"));
                     return;
                 }
@@ -147,7 +147,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // This is reached when the list already holds MAX_FILTER_COUNT (30) or more.
                     // With 29 filters the add goes ahead and makes 30; with 30 it stops here with
                     // code 031. A null list skips this check.
-                    resultData.Result = DtResultType.Failed;
+                    resultData.Result = DtResultType.Failure;
                     resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_FHL_0013", CDtBrowserErrorCodeManager.Instance.GetProperty("031"));
                     return;
                 }
@@ -159,7 +159,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 base.LogicViewModel.Agent.Invoke(addFilterMethod, resultData);
 
                 // 追加成功の場合はファイルに保存。
-                if (DtResultType.Succeeded.Equals(resultData.Result))
+                if (DtResultType.Success.Equals(resultData.Result))
                 {
                     // Only Succeeded saves the settings file. Cancel and Failed leave the file as
                     // it was.
@@ -168,7 +168,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             }
             catch (Exception ex)
             {
-                resultData.Result = DtResultType.Failed;
+                resultData.Result = DtResultType.Failure;
                 // Each failure point uses its own error code (001, 031, 011 here, and 021 in
                 // addFilter), so the code shown tells which step failed.
                 resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("011"));
@@ -207,7 +207,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 CDtResultData result = e.Result as CDtResultData;
                 // 処理結果が失敗の場合
-                if (DtResultType.Failed.Equals(result.Result))
+                if (DtResultType.Failure.Equals(result.Result))
                 {
                     // Failed shows the stored message and stops. Cancel matches neither branch, so
                     // nothing happens for it.
@@ -216,7 +216,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 }
 
                 // 処理結果が成功だった場合
-                if (DtResultType.Succeeded.Equals(result.Result))
+                if (DtResultType.Success.Equals(result.Result))
                 {
                     // The new filter node is attached under whatever node is selected when the
                     // work completes. That node's view item is passed to CreateInstance as a
@@ -278,7 +278,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (dialog.ShowDialog() == DtBrowserDialogResult.OK)
                 {
                     // 作成成功
-                    io_resultData.Result = DtResultType.Succeeded;
+                    io_resultData.Result = DtResultType.Success;
 
                     // The new filter is kept in a field because the completed handler builds the
                     // tree node from it.
@@ -296,7 +296,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             catch (Exception e)
             {
                 // An exception from the dialog or from the list update gives Failed with code 021.
-                io_resultData.Result = DtResultType.Failed;
+                io_resultData.Result = DtResultType.Failure;
                 io_resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("021"));
                 CDtDefines.Logger.LogErrorException(e);
             }

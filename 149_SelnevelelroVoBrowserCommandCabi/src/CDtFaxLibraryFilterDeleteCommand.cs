@@ -127,7 +127,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 deleteFilter(resultData);
 
                 // 削除成功の場合はファイルに保存。
-                if (DtResultType.Succeeded.Equals(m_resultData.Result))
+                if (DtResultType.Success.Equals(m_resultData.Result))
                 {
                     // The settings file is saved only after RemoveAt has run, which is the only
                     // place Succeeded is set.
@@ -137,7 +137,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             }
             catch (Exception ex)
             {
-                resultData.Result = DtResultType.Failed;
+                resultData.Result = DtResultType.Failure;
                 // An unexpected exception gives code 001. The checks in deleteFilter use 002 to
                 // 004, so the code shows which step stopped the delete.
                 resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("001"));
@@ -176,7 +176,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 CDtResultData result = e.Result as CDtResultData;
                 // 処理結果が失敗の場合
-                if (DtResultType.Failed.Equals(result.Result))
+                if (DtResultType.Failure.Equals(result.Result))
                 {
                     // Failed shows the stored message and returns before any tree change.
                     CDtBrowserMessageBoxHelper.ShowMessageBox(base.OwnerWindowInfo.OwnerWindow, result.ErrorMessageData);
@@ -184,7 +184,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 }
 
                 // 削除が成功した場合
-                if (DtResultType.Succeeded.Equals(m_resultData.Result))
+                if (DtResultType.Success.Equals(m_resultData.Result))
                 {
 
                     // ツリー更新後、その一つ上のノードでリスト表示の更新を行います。
@@ -222,7 +222,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             // The selected node is not a filter, so the delete fails with code 002.
             if (wrapper == null)
             {
-                io_resultData.Result = DtResultType.Failed;
+                io_resultData.Result = DtResultType.Failure;
                 io_resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("002"));
                 return;
             }
@@ -231,7 +231,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             if (!wrapper.FilterData.IsEditable)
             {
                 // Filters that are not editable cannot be deleted; this gives code 003.
-                io_resultData.Result = DtResultType.Failed;
+                io_resultData.Result = DtResultType.Failure;
                 io_resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("003"));
                 return;
             }
@@ -247,7 +247,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 // No entry in the list matches the selected filter, so nothing is removed and the
                 // result is code 004.
-                io_resultData.Result = DtResultType.Failed;
+                io_resultData.Result = DtResultType.Failure;
                 io_resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("004"));
                 return;
             }
@@ -255,7 +255,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             // フィルター削除
             m_allFilters.RemoveAt(currentIndex);
             // Succeeded is set only after the entry has actually been removed.
-            m_resultData.Result = DtResultType.Succeeded;
+            m_resultData.Result = DtResultType.Success;
         }
 
         /// <summary>

@@ -166,7 +166,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 // Only an OK from the dialog saves and reloads. Cancel leaves Result as Cancel, so
                 // the completed handler neither shows a message nor updates the tree.
-                if (DtResultType.Ok.Equals(resultData.Result))
+                if (DtResultType.Success.Equals(resultData.Result))
                 {
                     // The settings file is saved before the item list is reloaded. If the reload
                     // throws, the catch reports error 002, but the edited filter is already on
@@ -230,7 +230,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     return;
                 }
 
-                if (DtResultType.Ok.Equals(resultData.Result))
+                if (DtResultType.Success.Equals(resultData.Result))
                 {
                     var currentItem = this.NavigationTreeItem.ViewItem as CDtSearchItemWrapper;
                     // m_editFilter is set only on the OK path of editFilter, and that is the only
@@ -254,7 +254,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
 
                 CDtDefines.Logger.LogLocalFunctionEnd(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name,
-                     "Result={0}", (resultData != null) ? resultData.Result : DtResultType.Unprocessed);
+                     "Result={0}", (resultData != null) ? resultData.Result : DtResultType.None);
             }
         }
         /// <summary>
@@ -286,7 +286,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // OK button is pressed
                 if(editDialog.ShowDialog() == DtBrowserDialogResult.Ok)
                 {
-                    io_resultData.Result = DtResultType.Ok;
+                    io_resultData.Result = DtResultType.Success;
                     m_editFilter = editDialog.EditItem;
                     // The edited filter replaces the old one at the same position, so the order of
                     // m_allFilters is unchanged. The index is into m_allFilters, not into

@@ -224,7 +224,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // The command shows Failed results as message boxes. Codes 021 and 031 tell an
                     // XML load error from a duplicated library. Other exceptions are not caught
                     // here.
-                    result.Result = DtResultType.Failed;
+                    result.Result = DtResultType.Failure;
                     result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                         ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("021") );
                 }
@@ -232,7 +232,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     CDtDefines.Logger.LogErrorException(ex);
 
-                    result.Result = DtResultType.Failed;
+                    result.Result = DtResultType.Failure;
                     result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                         ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("031") );
                 }

@@ -141,7 +141,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         CDtBrowserMessageBoxHelper.ShowMessageBox(OwnerWindowInfo.OwnerWindow, result.ErrorMessageData);
                     }
                 }
-                else if (DtResultType.Failed.Equals(result.Result))
+                else if (DtResultType.Failure.Equals(result.Result))
                 {
                     // エラー表示
                     CDtBrowserMessageBoxHelper.ShowMessageBox(OwnerWindowInfo.OwnerWindow, result.ErrorMessageData);

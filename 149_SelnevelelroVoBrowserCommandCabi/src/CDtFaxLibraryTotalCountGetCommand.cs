@@ -148,7 +148,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     {
                         // Anything other than exactly one CDtSearchItem, including null, is a
                         // failure with error code 001.
-                        result.Result = DtResultType.Failed;
+                        result.Result = DtResultType.Failure;
                         result.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData(
                             "MG_FLV_0019",
                             CDtBrowserErrorCodeManager.Instance.GetProperty("001"));
@@ -174,14 +174,14 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                result.Result = DtResultType.Failed;
+                result.Result = DtResultType.Failure;
                 CDtMessageDataCommon.SetScenarioCommonErrorMessage(ex, result, Cabinet);
             }
             catch (Exception ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                result.Result = DtResultType.Failed;
+                result.Result = DtResultType.Failure;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     ex, "MG_FLV_0019",
                     CDtBrowserErrorCodeManager.Instance.GetProperty("011"));
@@ -216,7 +216,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtResultData result = e.Result as CDtResultData;
 
                 // エラーの場合
-                if (DtResultType.Failed.Equals(result.Result))
+                if (DtResultType.Failure.Equals(result.Result))
                 {
                     // Failed shows its error. A cancelled or otherwise unsuccessful result shows
                     // nothing, and only Success goes on to the count message.

@@ -578,7 +578,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(except);
                 resultData.Result = DtResultType.Failure;
-                resultData.ErrorType = DtResultErrorType.Common;
+                resultData.ErrorType = DtResultErrorType.Error;
             }
             catch (System.OutOfMemoryException except)
             {
@@ -590,14 +590,14 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(except);
                 resultData.Result = DtResultType.Failure;
-                resultData.ErrorType = DtResultErrorType.CommonWithErrorMessageData;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = except.DisplayMessageData;
             }
             catch (CDtDMSNotFoundException except)
             {
                 CDtDefines.Logger.LogErrorException(except);
                 resultData.Result = DtResultType.Failure;
-                resultData.ErrorType = DtResultErrorType.CommonWithErrorMessageData;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(except,
                     "MG_ADR_0004", CDtBrowserErrorCodeManager.Instance.GetProperty(except._ReturnCode));
             }
@@ -717,7 +717,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     {
                         // Item-level changes are applied only while the watched node is a filter.
                         // The filtered lists, not the raw ones, drive the file list.
-                        if (this.DirectoryItemViewModel.ViewItem.ViewItemInfoType == DtViewItemInfoType.FilterItem)
+                        if (this.DirectoryItemViewModel.ViewItem.ViewItemInfoType == DtViewItemInfoType.FilterCondition)
                         {
                             IList<CDtItem> changedList = e.FilteredChangedItems;
                             IList<CDtItem> createdList = e.FilteredCreatedItems;

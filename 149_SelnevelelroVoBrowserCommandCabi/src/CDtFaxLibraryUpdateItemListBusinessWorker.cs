@@ -94,7 +94,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				object[] args = i_argument as object[];
 				if (args == null)
 				{
-					resultData.Result = DtResultType.Failed;
+					resultData.Result = DtResultType.Failure;
 					CDtDefines.Logger.LogError("UpdateItemList args == null");
 					return resultData;
 				}
@@ -103,7 +103,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				viewModel = args[0] as CDtTreeItemViewModel;
 				if (viewModel == null)
 				{
-					resultData.Result = DtResultType.Failed;
+					resultData.Result = DtResultType.Failure;
 					CDtDefines.Logger.LogError("UpdateItemList args == null");
 					return resultData;
 				}
@@ -116,7 +116,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 					// no message for it.
 					if (!cabinet.IsConnected)
 					{
-						resultData.Result = DtResultType.Failed;
+						resultData.Result = DtResultType.Failure;
 						CDtDefines.Logger.LogComment(15u, "IsConnected:{0}", cabinet.IsConnected);
 						return resultData;
 					}
@@ -127,14 +127,14 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			catch (CDtDMSException de)
 			{
 				CDtDefines.Logger.LogErrorException(de);
-				resultData.Result = DtResultType.Failed;
-				resultData.ErrorType = DtResultErrorType.Message;
+				resultData.Result = DtResultType.Failure;
+				resultData.ErrorType = DtResultErrorType.Warning;
 				resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(de, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("001"));
 			}
 			catch (Exception e)
 			{
 				CDtDefines.Logger.LogErrorException(e);
-				resultData.Result = DtResultType.Failed;
+				resultData.Result = DtResultType.Failure;
 				resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("011"));
 			}
 			return resultData;

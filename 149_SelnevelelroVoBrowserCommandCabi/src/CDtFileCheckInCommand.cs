@@ -197,7 +197,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 CDtResultData result = e.Result as CDtResultData;
 
-                if (DtResultType.HasError == result.Result)
+                if (DtResultType.Error == result.Result)
                 {
                     if (m_isExistCheckoutFolder)
                     {
@@ -212,7 +212,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // Only a cancel caused by the cancel button stops here. Any other cancelled result
                 // falls through and still refreshes the caches, the property pane and the command
                 // states.
-                if (DtResultType.Canceled == result.Result
+                if (DtResultType.Cancel == result.Result
                     && result.DetailData != null
                     && result.DetailData.Equals(DtCancelingFactor.CancelButton))
                 {
@@ -442,22 +442,22 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             catch (CDtInvalidItemNameException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                retData.Result = DtResultType.HasError;
-                retData.ErrorType = DtResultErrorType.NotContinued;
+                retData.Result = DtResultType.Error;
+                retData.ErrorType = DtResultErrorType.Error;
                 retData.ErrorMessageData = ex.DisplayMessageData;
             }
             catch (CDtInvalidVersionCommentException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                retData.Result = DtResultType.HasError;
-                retData.ErrorType = DtResultErrorType.NotContinued;
+                retData.Result = DtResultType.Error;
+                retData.ErrorType = DtResultErrorType.Error;
                 retData.ErrorMessageData = ex.DisplayMessageData;
             }
             catch (CDtTextMaxLengthOverException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                retData.Result = DtResultType.HasError;
-                retData.ErrorType = DtResultErrorType.NotContinued;
+                retData.Result = DtResultType.Error;
+                retData.ErrorType = DtResultErrorType.Error;
                 CDtMessageData err = null;
                 // A positive VersionCommentMaxLength means the comment was too long. Otherwise the
                 // message reports the folder and file name limits instead.
@@ -484,8 +484,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             catch (CDtAddressMaxLengthOverException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                retData.Result = DtResultType.HasError;
-                retData.ErrorType = DtResultErrorType.NotContinued;
+                retData.Result = DtResultType.Error;
+                retData.ErrorType = DtResultErrorType.Error;
                 retData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     ex,
                     "MG_FLV_0046",
@@ -531,8 +531,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         // error code 101, and nothing is uploaded.
                         if (!type.Equals(DtItemType.File))
                         {
-                            result.Result = DtResultType.HasError;
-                            result.ErrorType = DtResultErrorType.NotContinued;
+                            result.Result = DtResultType.Error;
+                            result.ErrorType = DtResultErrorType.Error;
                             result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                                                         null,
                                                         "MG_FLV_0051",
@@ -549,8 +549,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             checkoutFileItem);
                         // A cancelled or failed pre-upload stops here, before the bind is read and
                         // the auto check-in upload runs.
-                        if (DtResultType.Canceled.Equals(result.Result)
-                            || DtResultType.HasError.Equals(result.Result))
+                        if (DtResultType.Cancel.Equals(result.Result)
+                            || DtResultType.Error.Equals(result.Result))
                         {
                             return result;
                         }
@@ -582,8 +582,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                   resourceNotFound,
                                   LogicViewModel,
                                   OwnerWindowInfo);
-                            if (DtResultType.Canceled.Equals(result.Result)
-                                 || DtResultType.HasError.Equals(result.Result))
+                            if (DtResultType.Cancel.Equals(result.Result)
+                                 || DtResultType.Error.Equals(result.Result))
                             {
                                 return result;
                             }
@@ -611,7 +611,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                   LogicViewModel);
                             // Outside Library only an error ends here. A cancelled result carries
                             // on to the checkout and the management file update.
-                            if (DtResultType.HasError.Equals(result.Result))
+                            if (DtResultType.Error.Equals(result.Result))
                             {
                                 return result;
                             }
@@ -638,8 +638,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     catch (CDtItemLockedException ex)
                     {
                         CDtDefines.Logger.LogErrorException(ex);
-                        result.Result = DtResultType.HasError;
-                        result.ErrorType = DtResultErrorType.NotContinued;
+                        result.Result = DtResultType.Error;
+                        result.ErrorType = DtResultErrorType.Error;
                         // エラーの内容をより詳しくメッセージで表示する
                         result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                             ex,
@@ -650,8 +650,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     catch (CDtDBLockedException ex)
                     {
                         CDtDefines.Logger.LogErrorException(ex);
-                        result.Result = DtResultType.HasError;
-                        result.ErrorType = DtResultErrorType.Retryable;
+                        result.Result = DtResultType.Error;
+                        result.ErrorType = DtResultErrorType.Retry;
                         // エラーの内容をより詳しくメッセージで表示する
                         result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                             ex,
@@ -696,8 +696,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // it is just logged, and a fresh result is returned.
                 if (null != i_ckeckoutfolder)
                 {
-                    result.Result = DtResultType.HasError;
-                    result.ErrorType = DtResultErrorType.NotContinued;
+                    result.Result = DtResultType.Error;
+                    result.ErrorType = DtResultErrorType.Error;
                     result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                         ex,
                         "MG_COF_0001",

@@ -39,7 +39,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         /// <summary>
         /// 業務処理の結果
         /// </summary>
-        private DtResultType m_result = DtResultType.Unknown;
+        private DtResultType m_result = DtResultType.None;
 
         /// <summary>
         /// プレビューキャンセルフラグ
@@ -519,7 +519,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 result = GetRootNode();
                 // Nothing proceeds unless GetRootNode reports Normal, so an unresolved cabinet
                 // stops before any check-in/out call.
-                if (DtResultType.Normal.Equals(result.Result))
+                if (DtResultType.Success.Equals(result.Result))
                 {
                     // Upload takes its own path. Every other process type, including check-out
                     // cancel, first updates the check-out folder file and runs ExecuteCheckInOut
@@ -533,7 +533,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         // チェックアウトフォルダファイルを更新する
                         result = ExecuteCheckoutFolder();
 
-                        if (DtResultType.Normal.Equals(result.Result))
+                        if (DtResultType.Success.Equals(result.Result))
                         {
                             // チェックイン/チェックアウトを行う
                             result = ExecuteCheckInOut();
@@ -559,7 +559,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 result.Result = DtResultType.Error;
                 result.DetailData = exDBLocked;
-                result.ErrorType = DtResultErrorType.InformationMessageError;
+                result.ErrorType = DtResultErrorType.Error;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     exDBLocked,
                     "MG_FLV_0185",
@@ -571,7 +571,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 result.Result = DtResultType.Error;
                 result.DetailData = unCheckedOutException;
-                result.ErrorType = DtResultErrorType.InformationMessageError;
+                result.ErrorType = DtResultErrorType.Error;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     unCheckedOutException,
                     "MG_THR_0005",
@@ -583,7 +583,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 result.Result = DtResultType.Error;
                 result.DetailData = operationTimeoutException;
-                result.ErrorType = DtResultErrorType.InformationMessageError;
+                result.ErrorType = DtResultErrorType.Error;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     operationTimeoutException,
                     "MG_THR_0006",
@@ -682,7 +682,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             // is reported as an error, so the check-in/out steps never run without
                             // a Cabinet.
                             result.Result = DtResultType.Error;
-                            result.ErrorType = DtResultErrorType.InformationMessageError;
+                            result.ErrorType = DtResultErrorType.Error;
                             result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                                 null,
                                 "MG_FLV_0188",

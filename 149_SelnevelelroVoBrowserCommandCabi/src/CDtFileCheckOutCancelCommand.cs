@@ -219,7 +219,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // reported as the command's error. The cache is cleared here only when the
                     // removal succeeded.
                     if ((null != fileItemWrapper)
-                        && DtResultType.Normal.Equals(result.Result))
+                        && DtResultType.Success.Equals(result.Result))
                     {
                         // For PDF and IWB files whose binding was removed, the cached copy is
                         // removed outright, and isPreview skips the staleness check below.

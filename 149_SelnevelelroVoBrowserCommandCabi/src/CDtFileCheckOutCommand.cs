@@ -76,8 +76,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			catch (CDtItemLockedException ex)
 			{							
 				CDtDefines.Logger.LogErrorException(ex);
-				cDtResultData.Result = DtResultType.Exit;
-				cDtResultData.ErrorType = DtResultErrorType.BusinessError;
+				cDtResultData.Result = DtResultType.Error;
+				cDtResultData.ErrorType = DtResultErrorType.Error;
 				cDtResultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtCabinetHelper.GetMessageId_MG_FLV_0099_OR_MG_THR_0004(base.Cabinet), new object[]
 				{
 					CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode)

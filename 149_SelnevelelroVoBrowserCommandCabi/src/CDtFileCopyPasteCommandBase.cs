@@ -468,7 +468,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // Connects.
                 var result = RootNode.Connect(OwnerWindowInfo, LogicViewModel);
 
-                if (DtResultType.SUCCEEDED != result.Result)
+                if (DtResultType.Success != result.Result)
                 {
                     resultData.Result = result.Result;
                     resultData.ErrorMessageData = result.ErrorMessageData;
@@ -513,7 +513,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
             CDtResultData cdtResultData = CheckCapability();
 
-            if (DtResultType.SUCCEEDED != cdtResultData.Result)
+            if (DtResultType.Success != cdtResultData.Result)
             {
                 resultData.SetResultData(cdtResultData);
             }
@@ -550,13 +550,13 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         /// </summary>
         protected virtual CDtResultData CheckCapability()
         {
-            var resultData = new CDtResultData(DtResultType.SUCCEEDED);
+            var resultData = new CDtResultData(DtResultType.Success);
             if (Cabinet != null &&
                 !Cabinet.CanUpload)
             {
                 // case: Cabinet don't have upload capability.
-                resultData.Result = DtResultType.FAILED;
-                resultData.ErrorType = DtResultErrorType.NOT_SUPPORTED;
+                resultData.Result = DtResultType.Failure;
+                resultData.ErrorType = DtResultErrorType.Error;
                 string errorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("081");
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0273", errorCode);
             }
@@ -647,7 +647,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 resultData = ConnectRootNode();
 
                 // Checks connecting to a root node.
-                if (DtResultType.SUCCEEDED != resultData.Result)
+                if (DtResultType.Success != resultData.Result)
                 {
                     // Checks drag drop effect.
                     if (m_clipboardData != null)
@@ -673,11 +673,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 resultData = CheckMultipleFileFolders();
 
                 // Performs paste main process.
-                if (DtResultType.SUCCEEDED.Equals(resultData.Result))
+                if (DtResultType.Success.Equals(resultData.Result))
                 {
                     resultData = PasteMain();
                 }
-                else if (DtResultType.FAILED.Equals(resultData.Result))
+                else if (DtResultType.Failure.Equals(resultData.Result))
                 {
                     // Returns with no process.
                     return;
@@ -687,7 +687,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // agent. Only the first returned message is carried over.
                 if (!m_isRename && LogicViewModel != null)
                 {
-                    if (DtBrowserType.BROWSER.Equals(LogicViewModel.Agent.Browser.Type))
+                    if (DtBrowserType.MainBrowser.Equals(LogicViewModel.Agent.Browser.Type))
                     {
                         CDtResultData monitorTargetResultData = CDtMonitorTargetUpdate.UpdateAndClearEmphasisState(LogicViewModel, NavigationTreeItem, PasteCopiedItemList);
                         if (monitorTargetResultData != null &&
@@ -712,8 +712,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(exc);
 
-                resultData.Result = DtResultType.FAILED;
-                resultData.ErrorType = DtResultErrorType.INVALID;
+                resultData.Result = DtResultType.Failure;
+                resultData.ErrorType = DtResultErrorType.Error;
                 // The numeric return code is padded to at least three digits to form the lookup
                 // key: 7 becomes "007", 1234 stays "1234".
                 string errorCode = string.Format(Thread.CurrentThread.CurrentCulture, "{0:D3}", exc._ReturnCode);
@@ -723,14 +723,14 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(exc);
 
-                resultData.Result = DtResultType.FAILED;
+                resultData.Result = DtResultType.Failure;
                 string errorCode = string.Format(Thread.CurrentThread.CurrentCulture, "{0:D3}", exc._ReturnCode);
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exc, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty(errorCode));
             }
             catch (CIwException exc)
             {
                 CDtDefines.Logger.LogErrorException(exc);
-                resultData.Result = DtResultType.FAILED;
+                resultData.Result = DtResultType.Failure;
                 CDtMessageDataCommon.SetScenarioCommonErrorMessage(exc, resultData, Cabinet);
             }
             catch (WebException exc)
@@ -747,7 +747,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             catch (Exception exc)
             {
                 CDtDefines.Logger.LogErrorException(exc);
-                resultData.Result = DtResultType.FAILED;
+                resultData.Result = DtResultType.Failure;
                 string errorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("001");
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exc, "MG_FLV_0019", errorCode);
             }
@@ -775,7 +775,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // completed handler shows no error box for CANCELED.
                 if (Worker.CancellationPending)
                 {
-                    resultData.Result = DtResultType.CANCELED;
+                    resultData.Result = DtResultType.Cancel;
                 }
 
                 // Rename restarts property acquisition, even when the rename failed.
@@ -839,12 +839,12 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtCabinetActionCommandUtility.ShowMessageInformationData(ownerWindow, resultData);
 
                 // An error box appears for FAILED, and for SUCCEEDED whose error type is anything
-                // but NOT_ERROR or OVER_MAXVALUE. CANCELED shows none.
-                if (DtResultType.FAILED.Equals(resultData.Result))
+                // but None or OVER_MAXVALUE. CANCELED shows none.
+                if (DtResultType.Failure.Equals(resultData.Result))
                 {
                     CDtBrowserMessageBoxHelper.ShowMessageBox(ownerWindow, resultData.ErrorMessageData);
                 }
-                else if (DtResultType.SUCCEEDED.Equals(resultData.Result) && resultData.ErrorType != DtResultErrorType.NOT_ERROR && resultData.ErrorType != DtResultErrorType.OVER_MAXVALUE)
+                else if (DtResultType.Success.Equals(resultData.Result) && resultData.ErrorType != DtResultErrorType.None && resultData.ErrorType != DtResultErrorType.OVER_MAXVALUE)
                 {
                     CDtBrowserMessageBoxHelper.ShowMessageBox(ownerWindow, resultData.ErrorMessageData);
                 }
@@ -870,11 +870,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // copy asks the user first and a move follows without asking. Rename uses the copy
                 // dialog, so it also asks. The browser type is CABINET for an inner copy and NONE
                 // otherwise.
-                if (DtResultType.SUCCEEDED.Equals(resultData.Result) &&
+                if (DtResultType.Success.Equals(resultData.Result) &&
                     FollowFolderDataList != null &&
                     0 < FollowFolderDataList.Count)
                 {
-                    DtBrowserType followBrowserType = DtBrowserType.NONE;
+                    DtBrowserType followBrowserType = DtBrowserType.None;
 
                     if (DtDragSourceType.INNER_COPY.Equals(m_clipboardData.DragSourceType))
                     {
@@ -948,7 +948,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             // Cancellation is checked once per item, before any work. Because the
                             // return passes through the finally below, the item not yet started is
                             // still recorded as CANCEL in the export list.
-                            resultData.Result = DtResultType.CANCELED;
+                            resultData.Result = DtResultType.Cancel;
                             return resultData;
                         }
 
@@ -961,7 +961,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             // Checks the file name.
                             if (CDtIwePdfManager.CheckFileNameWithoutExtension(copyItemData.FilePath, checkFileNameExtension, checkFileNameWithoutExtension))
                             {
-                                resultData.Result = DtResultType.FAILED;
+                                resultData.Result = DtResultType.Failure;
                                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0274", CDtBrowserErrorCodeManager.Instance.GetProperty("071"));
                                 return resultData;
                             }
@@ -1016,15 +1016,15 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                         {
                                             if (!string.IsNullOrEmpty(clipboardFileItem.CheckoutUser) && !clipboardFileItem.IsMyCheckoutFile)
                                             {
-                                                resultData.Result = DtResultType.FAILED;
-                                                resultData.ErrorType = DtResultErrorType.INVALID;
+                                                resultData.Result = DtResultType.Failure;
+                                                resultData.ErrorType = DtResultErrorType.Error;
                                                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0018", Cabinet.GetDisplayItemName(clipboardFileItem.Location), CDtBrowserErrorCodeManager.Instance.GetProperty("161"));
                                                 test = DtResultLoopType.BREAK;
                                             }
                                             else if (CDtAutoCheckInUtility.IsExistCheckoutFolder(clipboardFileItem.Location))
                                             {
-                                                resultData.Result = DtResultType.FAILED;
-                                                resultData.ErrorType = DtResultErrorType.INVALID;
+                                                resultData.Result = DtResultType.Failure;
+                                                resultData.ErrorType = DtResultErrorType.Error;
                                                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0339", CDtBrowserErrorCodeManager.Instance.GetProperty("171"));
                                                 test = DtResultLoopType.BREAK;
                                             }
@@ -1034,8 +1034,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                     {
                                         if (clipboardFileItem != null && clipboardFileItem.IsMyCheckoutFile)
                                         {
-                                            resultData.Result = DtResultType.FAILED;
-                                            resultData.ErrorType = DtResultErrorType.INVALID;
+                                            resultData.Result = DtResultType.Failure;
+                                            resultData.ErrorType = DtResultErrorType.Error;
                                             resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0206", CDtBrowserErrorCodeManager.Instance.GetProperty("151"));
                                             test = DtResultLoopType.BREAK;
                                         }
@@ -1068,47 +1068,47 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     {
                         CDtDefines.Logger.LogErrorException(exc);
 
-                        resultData.Result = DtResultType.FAILED;
-                        resultData.ErrorType = DtResultErrorType.NOT_SUPPORTED;
+                        resultData.Result = DtResultType.Failure;
+                        resultData.ErrorType = DtResultErrorType.Error;
                         resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exc, "MG_FLV_0093", CDtBrowserErrorCodeManager.Instance.GetProperty("041"));
                     }
                     catch (IOException exc)
                     {
                         CDtDefines.Logger.LogErrorException(exc);
 
-                        resultData.Result = DtResultType.FAILED;
+                        resultData.Result = DtResultType.Failure;
                         resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exc, "MG_FLV_0045", CDtBrowserErrorCodeManager.Instance.GetProperty("021"));
                     }
                     catch (CDtInvalidItemNameException exc)
                     {
                         CDtDefines.Logger.LogErrorException(exc);
 
-                        resultData.Result = DtResultType.FAILED;
-                        resultData.ErrorType = DtResultErrorType.INVALID;
+                        resultData.Result = DtResultType.Failure;
+                        resultData.ErrorType = DtResultErrorType.Error;
                         resultData.ErrorMessageData = exc.DisplayMessageData;
                     }
                     catch (CDtInvalidTitleException exc)
                     {
                         CDtDefines.Logger.LogErrorException(exc);
 
-                        resultData.Result = DtResultType.FAILED;
-                        resultData.ErrorType = DtResultErrorType.INVALID;
+                        resultData.Result = DtResultType.Failure;
+                        resultData.ErrorType = DtResultErrorType.Error;
                         resultData.ErrorMessageData = exc.DisplayMessageData;
                     }
                     catch (CDtInvalidVersionCommentException exc)
                     {
                         CDtDefines.Logger.LogErrorException(exc);
 
-                        resultData.Result = DtResultType.FAILED;
-                        resultData.ErrorType = DtResultErrorType.INVALID;
+                        resultData.Result = DtResultType.Failure;
+                        resultData.ErrorType = DtResultErrorType.Error;
                         resultData.ErrorMessageData = exc.DisplayMessageData;
                     }
                     catch (CDtTextMaxLengthOverException exc)
                     {
                         CDtDefines.Logger.LogErrorException(exc);
 
-                        resultData.Result = DtResultType.FAILED;
-                        resultData.ErrorType = DtResultErrorType.INVALID;
+                        resultData.Result = DtResultType.Failure;
+                        resultData.ErrorType = DtResultErrorType.Error;
                         CDtMessageData message;
                         if (exc.VersionCommentMaxLength > 0)
                         {
@@ -1124,71 +1124,71 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     {
                         CDtDefines.Logger.LogErrorException(exc);
 
-                        resultData.Result = DtResultType.FAILED;
-                        resultData.ErrorType = DtResultErrorType.INVALID;
+                        resultData.Result = DtResultType.Failure;
+                        resultData.ErrorType = DtResultErrorType.Error;
                         resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exc, "MG_FLV_0046", exc.AddressMaxLength, CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(exc.HexadecimalErrorCode));
                     }
                     catch (UnauthorizedAccessException exc)
                     {
                         CDtDefines.Logger.LogErrorException(exc);
 
-                        resultData.Result = DtResultType.FAILED;
-                        resultData.ErrorType = DtResultErrorType.NOT_SUPPORTED;
+                        resultData.Result = DtResultType.Failure;
+                        resultData.ErrorType = DtResultErrorType.Error;
                         resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exc, "MG_FLV_0010", CDtBrowserErrorCodeManager.Instance.GetProperty("002"));
                     }
                     catch (CDtInvalidExtendPropertyException exc)
                     {
                         CDtDefines.Logger.LogErrorException(exc);
 
-                        resultData.Result = DtResultType.FAILED;
-                        resultData.ErrorType = DtResultErrorType.INVALID;
+                        resultData.Result = DtResultType.Failure;
+                        resultData.ErrorType = DtResultErrorType.Error;
                         resultData.ErrorMessageData = exc.DisplayMessageData;
                     }
                     catch (CDtTextRangeOverException exc)
                     {
                         CDtDefines.Logger.LogErrorException(exc);
 
-                        resultData.Result = DtResultType.FAILED;
-                        resultData.ErrorType = DtResultErrorType.INVALID;
+                        resultData.Result = DtResultType.Failure;
+                        resultData.ErrorType = DtResultErrorType.Error;
                         resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exc, "MG_FLV_0252", CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(exc.HexadecimalErrorCode));
                     }
                     catch (CDtNumberRangeOverException exc)
                     {
                         CDtDefines.Logger.LogErrorException(exc);
 
-                        resultData.Result = DtResultType.FAILED;
-                        resultData.ErrorType = DtResultErrorType.INVALID;
+                        resultData.Result = DtResultType.Failure;
+                        resultData.ErrorType = DtResultErrorType.Error;
                         resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exc, "MG_FLV_0252", CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(exc.HexadecimalErrorCode));
                     }
                     catch (CDtNumberDigitOverException exc)
                     {
                         CDtDefines.Logger.LogErrorException(exc);
 
-                        resultData.Result = DtResultType.FAILED;
-                        resultData.ErrorType = DtResultErrorType.INVALID;
+                        resultData.Result = DtResultType.Failure;
+                        resultData.ErrorType = DtResultErrorType.Error;
                         resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exc, "MG_FLV_0252", CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(exc.HexadecimalErrorCode));
                     }
                     catch (CDtDateTimeRangeOverException exc)
                     {
                         CDtDefines.Logger.LogErrorException(exc);
 
-                        resultData.Result = DtResultType.FAILED;
-                        resultData.ErrorType = DtResultErrorType.INVALID;
+                        resultData.Result = DtResultType.Failure;
+                        resultData.ErrorType = DtResultErrorType.Error;
                         resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exc, "MG_FLV_0252", CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(exc.HexadecimalErrorCode));
                     }
                     catch (CDtDBLockedException exc)
                     {
                         CDtDefines.Logger.LogErrorException(exc);
 
-                        resultData.Result = DtResultType.FAILED;
+                        resultData.Result = DtResultType.Failure;
                         resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exc, "MG_FLV_0185", CDtBrowserErrorCodeManager.Instance.GetProperty(exc._ReturnCode));
                     }
                     catch (CDtMonitorXmlLoadException exc)
                     {
                         CDtDefines.Logger.LogErrorException(exc);
 
-                        resultData.Result = DtResultType.FAILED;
-                        resultData.ErrorType = DtResultErrorType.INVALID;
+                        resultData.Result = DtResultType.Failure;
+                        resultData.ErrorType = DtResultErrorType.Error;
                         string errorCode = string.Format(Thread.CurrentThread.CurrentCulture, "{0:D3}", exc._ReturnCode);
                         resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exc, "MG_NTF_0010", CDtBrowserErrorCodeManager.Instance.GetProperty(errorCode));
                     }
@@ -1196,7 +1196,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     {
                         CDtDefines.Logger.LogErrorException(exc);
 
-                        resultData.Result = DtResultType.FAILED;
+                        resultData.Result = DtResultType.Failure;
                         string errorCode = string.Format(Thread.CurrentThread.CurrentCulture, "{0:D3}", exc._ReturnCode);
                         resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exc, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty(errorCode));
                     }
@@ -1204,7 +1204,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     {
                         CDtDefines.Logger.LogErrorException(exc);
 
-                        resultData.Result = DtResultType.FAILED;
+                        resultData.Result = DtResultType.Failure;
                         resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exc, "MG_FLV_0221", exc.MaxDepth, CDtBrowserErrorCodeManager.Instance.GetProperty(exc._ReturnCode));
                     }
                     catch (CDtPdfLockedException exc)
@@ -1217,7 +1217,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     {
                         CDtDefines.Logger.LogErrorException(exc);
 
-                        resultData.Result = DtResultType.FAILED;
+                        resultData.Result = DtResultType.Failure;
 
                         // Only Scan imports turn a missing item into the dedicated NOT_SUPPORTED
                         // message. Every other CIwException goes through the common scenario
@@ -1226,7 +1226,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             exc is CDtItemNotFoundException)
                         {
                             string errorCode = CDtBrowserErrorCodeManager.GetProperty(exc._ReturnCode, 1);
-                            resultData.ErrorType = DtResultErrorType.NOT_SUPPORTED;
+                            resultData.ErrorType = DtResultErrorType.Error;
                             resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exc, "MG_IMP_0006", errorCode);
                         }
                         else
@@ -1238,7 +1238,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     {
                         CDtDefines.Logger.LogErrorException(exc);
 
-                        CDtExceptionUtility.SetErrorMessageCaseWebExcetion(exc, resultData, (int)DtResultType.FAILED);
+                        CDtExceptionUtility.SetErrorMessageCaseWebExcetion(exc, resultData, (int)DtResultType.Failure);
                     }
                     catch (OutOfMemoryException exc)
                     {
@@ -1249,7 +1249,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     catch (ArgumentException exc)
                     {
                         CDtDefines.Logger.LogErrorException(exc);
-                        resultData.Result = DtResultType.FAILED;
+                        resultData.Result = DtResultType.Failure;
                         string errorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("031");
                         resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exc, "MG_FLV_0019", errorCode);
                     }
@@ -1257,7 +1257,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     {
                         CDtDefines.Logger.LogErrorException(exc);
 
-                        resultData.Result = DtResultType.FAILED;
+                        resultData.Result = DtResultType.Failure;
                         string errorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("011");
                         resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exc, "MG_FLV_0019", errorCode);
                     }
@@ -1278,7 +1278,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                 CDtExportFileData exportFileData = m_editorBatesNumberExportFileDataList.SingleOrDefault( x => x.FilePath.Equals( copyItemData.FilePath, StringComparison.OrdinalIgnoreCase));
                                 if ( exportFileData != null )
                                 {
-                                    if ( resultData.Result.Equals( DtResultType.SUCCEEDED))
+                                    if ( resultData.Result.Equals( DtResultType.Success))
                                     {
                                         exportFileData.Result = DtExportFileResult.EXECUTABLE_COMPLETE;
                                         if ( m_importType == DtImportType.NotOverwriteBrowserLib )
@@ -1290,11 +1290,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                             }
                                         }
                                     }
-                                    else if ( resultData.Result.Equals( DtResultType.CANCELED))
+                                    else if ( resultData.Result.Equals( DtResultType.Cancel))
                                     {
                                         exportFileData.Result = DtExportFileResult.CANCEL;
                                     }
-                                    else if ( resultData.Result.Equals( DtResultType.FAILED ))
+                                    else if ( resultData.Result.Equals( DtResultType.Failure ))
                                     {
                                         exportFileData.Result = DtExportFileResult.UN_CONTINUE_ERROR;
 
@@ -1349,7 +1349,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(exc);
 
-                resultData.Result = DtResultType.FAILED;
+                resultData.Result = DtResultType.Failure;
                 string errorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("051");
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exc, "MG_FLV_0019", errorCode);
             }
@@ -1852,7 +1852,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         protected CDtResultData UpdateRenameViewItemInfoList(CDtItem i_sourceItem, CDtItem i_destItem)
         {
             // success or failedのみ返す。
-            CDtResultData resultData = new CDtResultData(DtResultType.FAILED);
+            CDtResultData resultData = new CDtResultData(DtResultType.Failure);
 
             try
             {
@@ -1915,7 +1915,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         m_pasteCopiedItemList.Add(destItem);
                     }
 
-                    resultData.Result = DtResultType.SUCCEEDED;
+                    resultData.Result = DtResultType.Success;
                 }
             }
             finally
@@ -1930,7 +1930,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         protected CDtResultData UpdateCheckoutViewItemInfoList(CDtItem i_sourceItem, CDtItem i_destItem)
         {
             // success or failedのみ返す。
-            CDtResultData resultData = new CDtResultData(DtResultType.FAILED);
+            CDtResultData resultData = new CDtResultData(DtResultType.Failure);
             CDtItem oldItem = null;
 
             try
@@ -1982,7 +1982,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             }
                         }
 
-                        resultData.Result = DtResultType.SUCCEEDED;
+                        resultData.Result = DtResultType.Success;
                     }
                 }
             }
@@ -2430,14 +2430,14 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         /// </summary>
         protected CDtResultData showUserInputFileNameDialog(string i_baseFileName)
         {
-            CDtResultData resultData = new CDtResultData(DtResultType.CANCELED);
+            CDtResultData resultData = new CDtResultData(DtResultType.Cancel);
             showInputFileNameDialogDelegate showInputFileNameDialogDelegate = new showInputFileNameDialogDelegate(showInputFileNameDialog);
             object dialogResult = LogicViewModel.Agent.Invoke(showInputFileNameDialogDelegate, new object[] { i_baseFileName }) as object;
 
             if (DtBrowserDialogResult.OK.Equals(dialogResult))
             {
                 // 戻り値判定
-                resultData.Result = DtResultType.SUCCEEDED;
+                resultData.Result = DtResultType.Success;
             }
 
             return resultData;
@@ -2464,7 +2464,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     {
                         // ユーザーファイル名入力ダイアログ表示
                         CDtResultData userInputFileNameResult = showUserInputFileNameDialog(i_baseFileName);
-                        if (!DtResultType.SUCCEEDED.Equals(userInputFileNameResult.Result))
+                        if (!DtResultType.Success.Equals(userInputFileNameResult.Result))
                         {
                             return null;
                         }

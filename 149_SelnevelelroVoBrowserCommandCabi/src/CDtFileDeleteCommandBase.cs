@@ -182,7 +182,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         }
 
         var result = e.Result as CDtResultData;
-        if (DtResultType.ResultError.Equals(result.Result))
+        if (DtResultType.Error.Equals(result.Result))
         {
           // The progress dialog is closed before the error message box is shown over the owner
           // window.
@@ -277,7 +277,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
       catch (Exception ex)
       {
         CDtDefines.Logger.LogErrorException(ex);
-        result.Result = DtResultType.ResultError;
+        result.Result = DtResultType.Error;
         result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019", new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("001") });
       }
       finally
@@ -286,7 +286,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         // canceled even if DeleteItems failed.
         if (this.Worker.CancellationPending)
         {
-          result.Result = DtResultType.ResultCanceled;
+          result.Result = DtResultType.Cancel;
         }
 
         e.Result = result;

@@ -133,7 +133,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
                 result.Result = DtResultType.Error;
                 // Only the not-found case sets the error type to System.
-                result.ErrorType = DtResultErrorType.System;
+                result.ErrorType = DtResultErrorType.SystemError;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0040", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
             }
             catch (CDtItemNotFoundException ex)

@@ -52,7 +52,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet {
             catch (CDtUnauthorizedAccessException exception) {
                 CDtDefines.Logger.LogErrorException(exception);
 
-                resultData.Result = DtResultType.RESULT_TYPE_FAIL;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     exception,
                     CDtCabinetHelper.GetMessageId_MG_FLV_0183_OR_MG_THR_0001(Cabinet),
@@ -63,7 +63,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet {
             catch (CDtCredentialException exception) {
                 CDtDefines.Logger.LogErrorException(exception);
 
-                resultData.Result = DtResultType.RESULT_TYPE_FAIL;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     exception,
                     MESSAGE.MG_FLV_0010,
@@ -74,7 +74,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet {
             catch (CDtAccessDeniedException exception) {
                 CDtDefines.Logger.LogErrorException(exception);
 
-                resultData.Result = DtResultType.RESULT_TYPE_FAIL;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     exception,
                     MESSAGE.MG_FLV_0019,
@@ -85,7 +85,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet {
             catch (CDtDMSArgumentException exception) {
                 CDtDefines.Logger.LogErrorException(exception);
 
-                resultData.Result = DtResultType.RESULT_TYPE_FAIL;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     exception,
                     MESSAGE.MG_FLV_0019,
@@ -96,10 +96,10 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet {
             catch (CDtDMSNotFoundException exception) {
                 CDtDefines.Logger.LogErrorException(exception);
 
-                resultData.Result = DtResultType.RESULT_TYPE_FAIL;
+                resultData.Result = DtResultType.Failure;
                 // Only this failure also sets ErrorType to GET_ITEM_LIST_ERROR. The other handlers
                 // set only Result and the message.
-                resultData.ErrorType = DtResultErrorType.GET_ITEM_LIST_ERROR;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     exception,
                     MESSAGE.MG_FLV_0040,
@@ -110,7 +110,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet {
             catch (CDtItemNotFoundException exception) {
                 CDtDefines.Logger.LogErrorException(exception);
 
-                resultData.Result = DtResultType.RESULT_TYPE_FAIL;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     exception,
                     CDtCabinetHelper.GetMessageId_MG_FLV_0041_OR_MG_THR_0003(Cabinet),
@@ -121,7 +121,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet {
             catch (CDtRecycleXmlLoadException exception) {
                 CDtDefines.Logger.LogErrorException(exception);
 
-                resultData.Result = DtResultType.RESULT_TYPE_FAIL;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     exception,
                     MESSAGE.MG_FLV_0350,
@@ -132,7 +132,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet {
             catch (CDtRecycleMaxCountOverException exception) {
                 CDtDefines.Logger.LogErrorException(exception);
 
-                resultData.Result = DtResultType.RESULT_TYPE_FAIL;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     exception,
                     MESSAGE.MG_FLV_0351,
@@ -143,7 +143,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet {
             catch (CDtRecycleDiskFullException exception) {
                 CDtDefines.Logger.LogErrorException(exception);
 
-                resultData.Result = DtResultType.RESULT_TYPE_FAIL;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     exception,
                     MESSAGE.MG_FLV_0352,
@@ -154,7 +154,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet {
             catch (IOException exception) {
                 CDtDefines.Logger.LogErrorException(exception);
 
-                resultData.Result = DtResultType.RESULT_TYPE_FAIL;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     exception,
                     MESSAGE.MG_FLV_0045,
@@ -165,7 +165,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet {
             catch (CDtResourceThresholdException exception) {
                 CDtDefines.Logger.LogErrorException(exception);
 
-                resultData.Result = DtResultType.RESULT_TYPE_FAIL;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     exception,
                     MESSAGE.MG_FLV_0230,
@@ -176,7 +176,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet {
             catch (CDtDMSException exception) {
                 CDtDefines.Logger.LogErrorException(exception);
 
-                resultData.Result = DtResultType.RESULT_TYPE_FAIL;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     exception,
                     MESSAGE.MG_FLV_0019,
@@ -185,7 +185,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet {
             catch (CIwException exception) {
                 CDtDefines.Logger.LogErrorException(exception);
 
-                resultData.Result = DtResultType.RESULT_TYPE_FAIL;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     exception,
                     MESSAGE.MG_FLV_0019,
@@ -202,7 +202,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet {
             catch (Exception exception) {
                 CDtDefines.Logger.LogErrorException(exception);
 
-                resultData.Result = DtResultType.RESULT_TYPE_FAIL;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     exception,
                     MESSAGE.MG_FLV_0019,
@@ -265,7 +265,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet {
 
                 CDtResultData resultData = e.Result as CDtResultData;
                 // On failure the message is shown and the listing refresh is skipped.
-                if (DtResultType.RESULT_TYPE_FAIL.Equals(resultData.Result)) {
+                if (DtResultType.Failure.Equals(resultData.Result)) {
                     CDtBrowserMessageBoxHelper.ShowMessageBox(OwnerWindowInfo.OwnerWindow, resultData.ErrorMessageData);
                     return;
                 }

@@ -812,7 +812,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(cloudStorageNotFoundException);
 
                 io_resultData.Result = DtResultType.Error;
-                io_resultData.ErrorType = DtResultErrorType.AccessExternalStorageError;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     cloudStorageNotFoundException,
                     "MG_FLV_0040",
@@ -871,7 +871,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(exception);
 
                 io_resultData.Result = DtResultType.Error;
-                io_resultData.ErrorType = DtResultErrorType.AccessExternalStorageError;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     exception,
                     CDtCabinetHelper.GetMessageId_MG_FLV_0099_OR_MG_THR_0004(i_rootItemInfo),
@@ -893,7 +893,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(operationDeniedException);
                 io_resultData.Result = DtResultType.Error;
-                io_resultData.ErrorType = DtResultErrorType.AccessExternalStorageError;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     operationDeniedException,
                     "MG_FLV_0254",

@@ -110,7 +110,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 #region エラーチェック
                 if (rootNode == null)
                 {
-                    resultData.Result = DtResultType.ErrorDialogMessage;
+                    resultData.Result = DtResultType.Error;
                     resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0188", new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("061") });
                     return;
                 }
@@ -140,8 +140,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // as the same "051" message.
                     CDtDefines.Logger.LogComment(15, "It failed in the acquisition of CDtCabinet. {0} at {1}", selectedPathArray[0], "CDtFileDownloadBusinessWorker." + CIwLogger.GetMethodName());
 
-                    resultData.Result = DtResultType.ErrorDialogMessage;
-                    resultData.ErrorType = DtResultErrorType.Normal;
+                    resultData.Result = DtResultType.Error;
+                    resultData.ErrorType = DtResultErrorType.Error;
                     resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0019", new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("051") });
                     return;
                 }
@@ -196,52 +196,52 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // IOException one. Keep the more specific catches above broader ones, with
                 // Exception last.
                 CDtDefines.Logger.LogErrorException(exp);
-                resultData.Result = DtResultType.ErrorDialogMessage;
-                resultData.ErrorType = DtResultErrorType.Normal;
+                resultData.Result = DtResultType.Error;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exp, "MG_FLV_0093", new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("002") });
             }
             catch (IOException exp)
             {
                 CDtDefines.Logger.LogErrorException(exp);
-                resultData.Result = DtResultType.ErrorDialogMessage;
-                resultData.ErrorType = DtResultErrorType.Normal;
+                resultData.Result = DtResultType.Error;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exp, "MG_FLV_0099", new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("001") });
             }
             catch (UnauthorizedAccessException exp)
             {
                 CDtDefines.Logger.LogErrorException(exp);
-                resultData.Result = DtResultType.ErrorDialogMessage;
-                resultData.ErrorType = DtResultErrorType.Normal;
+                resultData.Result = DtResultType.Error;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exp, "MG_FLV_0010", new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("003") });
             }
             catch (CDtAccessDeniedException exp)
             {
                 CDtDefines.Logger.LogErrorException(exp);
-                resultData.Result = DtResultType.ErrorDialogMessage;
+                resultData.Result = DtResultType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exp, "MG_FLV_0019", new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty(exp._ReturnCode) });
             }
             catch (CDtDMSArgumentException exp)
             {
                 CDtDefines.Logger.LogErrorException(exp);
-                resultData.Result = DtResultType.ErrorDialogMessage;
+                resultData.Result = DtResultType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exp, "MG_FLV_0019", new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty(exp._ReturnCode) });
             }
             catch (CDtAddressMaxLengthOverException exp)
             {
                 CDtDefines.Logger.LogErrorException(exp);
-                resultData.Result = DtResultType.ErrorDialogMessage;
+                resultData.Result = DtResultType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exp, "MG_FLV_0093", new object[] { CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(exp.HexadecimalErrorCode) });
             }
             catch (CDtDBLockedException exp)
             {
                 CDtDefines.Logger.LogErrorException(exp);
-                resultData.Result = DtResultType.ErrorDialogMessage;
+                resultData.Result = DtResultType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exp, "MG_FLV_0185", new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty(exp._ReturnCode) });
             }
             catch (CIwException exp)
             {
                 CDtDefines.Logger.LogErrorException(exp);
-                resultData.Result = DtResultType.ErrorDialogMessage;
+                resultData.Result = DtResultType.Error;
                 //ドキュメントが削除されている場合はエラーメッセージを上書きする
                 CDtMessageDataCommon.SetScenarioCommonErrorMessage(exp, resultData, Cabinet);
             }
@@ -254,7 +254,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             catch (Exception exp)
             {
                 CDtDefines.Logger.LogErrorException(exp);
-                resultData.Result = DtResultType.ErrorDialogMessage;
+                resultData.Result = DtResultType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exp, "MG_FLV_0019", new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("011") });
             }
             finally
@@ -310,8 +310,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     CDtDefines.Logger.LogErrorException(exp);
                     // This error stops the whole selection. Files already added to the collection
                     // are not published.
-                    i_resultData.Result = DtResultType.ErrorDialogMessage;
-                    i_resultData.ErrorType = DtResultErrorType.CanNotDownload;
+                    i_resultData.Result = DtResultType.Error;
+                    i_resultData.ErrorType = DtResultErrorType.Error;
                     i_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exp, "MG_FLV_0020", new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty(exp._ReturnCode) });
                     return false;
                 }
@@ -323,7 +323,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // A missing path aborts the remaining files with the "021" message.
                 if (downloadResult.FilePath == null)
                 {
-                    i_resultData.Result = DtResultType.ErrorDialogMessage;
+                    i_resultData.Result = DtResultType.Error;
                     i_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0019", new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("021") });
                     return false;
                 }
@@ -444,7 +444,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     else
                     {
                         //検索結果にないファイルが文書である場合
-                        i_resultData.Result = DtResultType.ErrorDialogMessage;
+                        i_resultData.Result = DtResultType.Error;
                         i_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0019", new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("031") });
                         return false;
                     }

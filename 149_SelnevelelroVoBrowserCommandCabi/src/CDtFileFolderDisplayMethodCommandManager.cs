@@ -299,7 +299,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             // Without a focused navigation item, fax nodes follow the same search-item rule and
             // working-folder trees always pass. A disconnected cabinet root is the only other
             // refusal.
-            if( rootItem.ViewItem.ViewItemInfoType == DtViewItemInfoType.FaxRoot ||
+            if( rootItem.ViewItem.ViewItemInfoType == DtViewItemInfoType.FaxLibrary ||
                 rootItem.ViewItem.ViewItemInfoType == DtViewItemInfoType.FaxDept ||
                 rootItem.ViewItem.ViewItemInfoType == DtViewItemInfoType.FaxInReception)
             {

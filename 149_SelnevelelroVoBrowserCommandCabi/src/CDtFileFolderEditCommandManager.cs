@@ -175,7 +175,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
             // This runs before the pane checks, so a search browser with no focused file items is
             // rejected whichever pane has focus.
-            if (DtBrowserType.SearchBrowser.Equals(browserAgent.Browser.Type) && focusedFileItems == null)
+            if (DtBrowserType.Search.Equals(browserAgent.Browser.Type) && focusedFileItems == null)
             {
                 // 検索ブラウザ時、キャビネット検索対象フォルダ上でのアクションはフォルダ色の変更を許可しない
                 return false;
@@ -273,7 +273,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 // Menu is the default; only the search-browser branch switches it to Button.
                 var runFrom = DtActionCommandRunFromType.Menu;
-                if (DtBrowserType.SearchBrowser.Equals(agent.Browser.Type))
+                if (DtBrowserType.Search.Equals(agent.Browser.Type))
                 {
                     // ファイルリスト上で現在選択しているファイル一覧を取得
                     var focusedFileItems = CDtCabinetGetListCommon.GetFileListFocusedItems(agent);

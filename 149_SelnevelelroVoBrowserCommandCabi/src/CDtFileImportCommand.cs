@@ -508,7 +508,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex1);
                 resultData.Result = DtResultType.Failure;
-                resultData.ErrorType = DtResultErrorType.Message;
+                resultData.ErrorType = DtResultErrorType.Warning;
                 // {0:D3} zero-pads an integral code to at least three digits: 7 becomes "007", and
                 // 1234 stays "1234".
                 string errorCode = string.Format(Thread.CurrentThread.CurrentCulture, "{0:D3}", ex1._ReturnCode);
@@ -525,7 +525,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex3);
                 resultData.Result = DtResultType.Failure;
-                resultData.ErrorType = DtResultErrorType.MessageBoxOut;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex3, "MG_FLV_0185", CDtBrowserErrorCodeManager.Instance.GetProperty(ex3._ReturnCode));
             }
             catch (System.Net.WebException ex4)
@@ -549,7 +549,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     const string messageId = "MG_IMP_0006";
                     string errorCode = CDtBrowserErrorCodeManager.GetProperty(ex6._ReturnCode, 2);
-                    resultData.ErrorType = DtResultErrorType.MessageBoxOut;
+                    resultData.ErrorType = DtResultErrorType.Error;
                     resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex6, messageId, new object[] { errorCode });
                 }
                 else
@@ -570,7 +570,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // up, because the returned object holds (or is) this same resultData instance.
                 if (this.Worker.CancellationPending)
                 {
-                    resultData.Result = DtResultType.UserCancel;
+                    resultData.Result = DtResultType.Cancel;
                 }
 
                 CDtDefines.Logger.LogLocalFunctionEnd(this.GetType().Name + "." + CIwLogger.GetMethodName("RunWorkerSync"), "Result = {0}", resultData.Result);
@@ -621,7 +621,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 }
 
                 // UserCancel is returned as-is, with no error message attached.
-                if (DtResultType.Success.Equals(resultData.Result) || DtResultType.UserCancel.Equals(resultData.Result))
+                if (DtResultType.Success.Equals(resultData.Result) || DtResultType.Cancel.Equals(resultData.Result))
                 {
                     return resultData;
                 }
@@ -630,7 +630,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // cabinet is found for the path.
                 CDtDefines.Logger.LogComment(15u, "It failed in the acquisition of CDtCabinet. {0} at {1}", cabinetPath, this.GetType().Name + "." + CIwLogger.GetMethodName("ConnectRootNode"));
                 resultData.Result = DtResultType.Failure;
-                resultData.ErrorType = DtResultErrorType.MessageBoxOut;
+                resultData.ErrorType = DtResultErrorType.Error;
                 string errorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("071");
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0019", errorCode);
                 return resultData;
@@ -655,7 +655,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     if (!this.Cabinet.CanUpload)
                     {
                         resultData.Result = DtResultType.Failure;
-                        resultData.ErrorType = DtResultErrorType.MessageBoxOut;
+                        resultData.ErrorType = DtResultErrorType.Error;
                         string errorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("081");
                         resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0273", errorCode);
                         return resultData;
@@ -684,7 +684,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     if (!this.Cabinet.CanUpload)
                     {
                         resultData.Result = DtResultType.Failure;
-                        resultData.ErrorType = DtResultErrorType.MessageBoxOut;
+                        resultData.ErrorType = DtResultErrorType.Error;
                         string errorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("131");
                         resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0273", errorCode);
                         return resultData;
@@ -732,7 +732,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     if (this.m_sourceFullPath == null)
                     {
                         resultData.Result = DtResultType.Failure;
-                        resultData.ErrorType = DtResultErrorType.MessageBoxOut;
+                        resultData.ErrorType = DtResultErrorType.Error;
                         string errorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("061");
                         resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0019", errorCode);
                         return resultData;
@@ -769,7 +769,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     else
                     {
                         resultData.Result = DtResultType.Failure;
-                        resultData.ErrorType = DtResultErrorType.MessageBoxOut;
+                        resultData.ErrorType = DtResultErrorType.Error;
                         string errorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("041");
                         resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0041", errorCode);
                         return resultData;
@@ -886,9 +886,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 if (!result.Equals(DtResultLoopType.SuccessContinue))
                 {
-                    if (DtResultType.NotExecuted.Equals(io_resultData.Result) || DtResultType.Success.Equals(io_resultData.Result))
+                    if (DtResultType.None.Equals(io_resultData.Result) || DtResultType.Success.Equals(io_resultData.Result))
                     {
-                        io_resultData.Result = DtResultType.UserCancel;
+                        io_resultData.Result = DtResultType.Cancel;
                     }
                 }
             }
@@ -1258,7 +1258,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex1);
                 io_resultData.Result = DtResultType.Failure;
-                io_resultData.ErrorType = DtResultErrorType.Message;
+                io_resultData.ErrorType = DtResultErrorType.Warning;
                 io_resultData.ErrorMessageData = ex1.DisplayMessageData;
                 return DtResultLoopType.BreakLoop;
             }
@@ -1266,7 +1266,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex2);
                 io_resultData.Result = DtResultType.Failure;
-                io_resultData.ErrorType = DtResultErrorType.Message;
+                io_resultData.ErrorType = DtResultErrorType.Warning;
                 io_resultData.ErrorMessageData = ex2.DisplayMessageData;
                 return DtResultLoopType.BreakLoop;
             }
@@ -1274,7 +1274,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex3);
                 io_resultData.Result = DtResultType.Failure;
-                io_resultData.ErrorType = DtResultErrorType.Message;
+                io_resultData.ErrorType = DtResultErrorType.Warning;
                 CDtMessageData messageData;
 
                 // A positive VersionCommentMaxLength selects the version-comment message.
@@ -1297,7 +1297,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex4);
                 io_resultData.Result = DtResultType.Failure;
-                io_resultData.ErrorType = DtResultErrorType.Message;
+                io_resultData.ErrorType = DtResultErrorType.Warning;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex4, "MG_FLV_0046", ex4.AddressMaxLength, CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex4.HexadecimalErrorCode));
                 return DtResultLoopType.BreakLoop;
             }
@@ -1310,7 +1310,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // Other access-denied cases keep the error type already set.
                 if (ex5 is CDtItemLockedException)
                 {
-                    io_resultData.ErrorType = DtResultErrorType.Message;
+                    io_resultData.ErrorType = DtResultErrorType.Warning;
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex5, CDtCabinetHelper.GetMessageId_MG_FLV_0099_OR_MG_THR_0004(this.Cabinet), CDtBrowserErrorCodeManager.Instance.GetProperty(ex5._ReturnCode));
                 }
                 else
@@ -1324,7 +1324,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex6);
                 io_resultData.Result = DtResultType.Failure;
-                io_resultData.ErrorType = DtResultErrorType.Message;
+                io_resultData.ErrorType = DtResultErrorType.Warning;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex6, "MG_FLV_0111", CDtBrowserErrorCodeManager.Instance.GetProperty(ex6._ReturnCode));
                 return DtResultLoopType.BreakLoop;
             }
@@ -1332,7 +1332,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex7);
                 io_resultData.Result = DtResultType.Failure;
-                io_resultData.ErrorType = DtResultErrorType.Message;
+                io_resultData.ErrorType = DtResultErrorType.Warning;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex7, "MG_FLV_0166", CDtBrowserErrorCodeManager.Instance.GetProperty(ex7._ReturnCode));
                 return DtResultLoopType.BreakLoop;
             }
@@ -1622,7 +1622,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             if (!string.IsNullOrEmpty(destFileItem.CheckoutUser) && !destFileItem.IsMyCheckoutFile)
                             {
                                 io_resultData.Result = DtResultType.Failure;
-                                io_resultData.ErrorType = DtResultErrorType.Message;
+                                io_resultData.ErrorType = DtResultErrorType.Warning;
                                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0018", this.Cabinet.GetDisplayItemName(destFileItem.Location), CDtBrowserErrorCodeManager.Instance.GetProperty("091"));
                                 return DtResultLoopType.BreakLoop;
                             }
@@ -1664,7 +1664,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (importedItem == null)
                 {
                     // An external application ended importing.
-                    io_resultData.Result = DtResultType.UserCancel;
+                    io_resultData.Result = DtResultType.Cancel;
                     return DtResultLoopType.BreakLoop;
                 }
 
@@ -1812,7 +1812,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 // The destination is checked out by another user, so it cannot be overwritten.
                 io_resultData.Result = DtResultType.Failure;
-                io_resultData.ErrorType = DtResultErrorType.Message;
+                io_resultData.ErrorType = DtResultErrorType.Warning;
                 string errorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("031");
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0018", destinationItem.FileLeafName, errorCode);
                 return DtResultLoopType.BreakLoop;
@@ -1848,7 +1848,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     if (DtResultLoopType.BreakLoop.Equals(isAno))
                     {
-                        io_resultData.Result = DtResultType.UserCancel;
+                        io_resultData.Result = DtResultType.Cancel;
                     }
 
                     return isAno;
@@ -2146,7 +2146,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // created without checking.
                     if (this.Worker.CancellationPending)
                     {
-                        io_resultData.Result = DtResultType.UserCancel;
+                        io_resultData.Result = DtResultType.Cancel;
                         return DtResultLoopType.BreakLoop;
                     }
 
@@ -2164,7 +2164,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     {
                         if (DtResultLoopType.BreakLoop.Equals(displayOverwriteConformDialogResult))
                         {
-                            io_resultData.Result = DtResultType.UserCancel;
+                            io_resultData.Result = DtResultType.Cancel;
                         }
 
                         return displayOverwriteConformDialogResult;

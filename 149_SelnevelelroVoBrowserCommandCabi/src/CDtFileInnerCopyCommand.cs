@@ -698,7 +698,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (!this.Cabinet.CanInnerCopy)
                 {
                     result.Result = DtResultType.Failure;
-                    result.ErrorType = DtResultErrorType.InformationMessage;
+                    result.ErrorType = DtResultErrorType.Information;
                     string errorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("103");
                     result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0276", errorCode);
                 }
@@ -918,7 +918,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // 不正なアイテム名
                 CDtDefines.Logger.LogErrorException(ine);
                 io_resultData.Result = DtResultType.Failure;
-                io_resultData.ErrorType = DtResultErrorType.ModalMessage;  // ユーザレベルのエラー
+                io_resultData.ErrorType = DtResultErrorType.Error;  // ユーザレベルのエラー
                 io_resultData.ErrorMessageData = ine.DisplayMessageData;
                 return DtResultLoopType.Break;
             }
@@ -927,7 +927,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // アドレスの最大長超過
                 CDtDefines.Logger.LogErrorException(amle);
                 io_resultData.Result = DtResultType.Failure;
-                io_resultData.ErrorType = DtResultErrorType.ModalMessage;  // ユーザレベルのエラー
+                io_resultData.ErrorType = DtResultErrorType.Error;  // ユーザレベルのエラー
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(amle, "MG_FLV_0046", amle.AddressMaxLength, CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(amle.HexadecimalErrorCode));
                 return DtResultLoopType.Break;
             }
@@ -935,7 +935,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(tmle);
                 io_resultData.Result = DtResultType.Failure;
-                io_resultData.ErrorType = DtResultErrorType.ModalMessage;  // ユーザレベルのエラー
+                io_resultData.ErrorType = DtResultErrorType.Error;  // ユーザレベルのエラー
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(tmle, "MG_FLV_0049", tmle.FolderNameMaxLength, tmle.FileNameMaxLength, CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(tmle.HexadecimalErrorCode));
                 return DtResultLoopType.Break;
             }
@@ -1159,7 +1159,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // 不正なアイテム名
                 CDtDefines.Logger.LogErrorException(ine);
                 io_resultData.Result = DtResultType.Failure;
-                io_resultData.ErrorType = DtResultErrorType.ModalMessage;  // ユーザレベルのエラー
+                io_resultData.ErrorType = DtResultErrorType.Error;  // ユーザレベルのエラー
                 io_resultData.ErrorMessageData = ine.DisplayMessageData;
                 return DtResultLoopType.Break;
             }
@@ -1168,7 +1168,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // アドレスの最大長超過
                 CDtDefines.Logger.LogErrorException(amle);
                 io_resultData.Result = DtResultType.Failure;
-                io_resultData.ErrorType = DtResultErrorType.ModalMessage;  // ユーザレベルのエラー
+                io_resultData.ErrorType = DtResultErrorType.Error;  // ユーザレベルのエラー
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(amle, "MG_FLV_0046", amle.AddressMaxLength, CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(amle.HexadecimalErrorCode));
                 return DtResultLoopType.Break;
             }
@@ -1176,7 +1176,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(tmle);
                 io_resultData.Result = DtResultType.Failure;
-                io_resultData.ErrorType = DtResultErrorType.ModalMessage;  // ユーザレベルのエラー
+                io_resultData.ErrorType = DtResultErrorType.Error;  // ユーザレベルのエラー
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(tmle, "MG_FLV_0049", tmle.FolderNameMaxLength, tmle.FileNameMaxLength, CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(tmle.HexadecimalErrorCode));
                 return DtResultLoopType.Break;
             }

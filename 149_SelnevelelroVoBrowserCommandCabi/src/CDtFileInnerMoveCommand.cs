@@ -263,7 +263,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     resultData = CDtCabinetCommandUtility.CheckFilePathEndsWithSeparator(
                         this.NavigationTreeItem.ViewItem);
-                    if (!DtResultType.Complete.Equals(resultData.Result))
+                    if (!DtResultType.Success.Equals(resultData.Result))
                     {
                         return resultData;
                     }
@@ -273,7 +273,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (clipboardDataItems != null)
                 {
                     resultData = CDtCabinetCommandUtility.CheckSelectedItemEndsWithSeparator(clipboardDataItems);
-                    if (!DtResultType.Complete.Equals(resultData.Result))
+                    if (!DtResultType.Success.Equals(resultData.Result))
                     {
                         // ファイル・フォルダにhasSeparatorがある場合処理終了
                         return resultData;
@@ -459,7 +459,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                     // Source rows are removed and monitor paths recorded only when the view update
                     // finished Complete. A failed update leaves the source lists as they were.
-                    if (DtResultType.Complete.Equals(io_resultData.Result))
+                    if (DtResultType.Success.Equals(io_resultData.Result))
                     {
                         // データ削除
                         this.RemoveMoveItemSourceViewItemInfoList(
@@ -538,7 +538,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                     // The source folder is removed from its views only after the destination
                     // update finished Complete.
-                    if (DtResultType.Complete.Equals(io_resultData.Result))
+                    if (DtResultType.Success.Equals(io_resultData.Result))
                     {
                         // データ削除
                         this.RemoveMoveItemSourceViewItemInfoList(
@@ -646,14 +646,14 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         protected override CDtResultData CheckCapability()
         {
             // 戻り値初期化
-            var resultData = new CDtResultData(DtResultType.Complete);
+            var resultData = new CDtResultData(DtResultType.Success);
 
             // A null Cabinet passes this check. Only a cabinet that reports CanInnerMove as false
             // stops the move with the "011" error code under message MG_FLV_0275.
             if (this.Cabinet != null && !this.Cabinet.CanInnerMove)
             {
                 resultData.Result = DtResultType.Failure;
-                resultData.ErrorType = DtResultErrorType.DialogError;
+                resultData.ErrorType = DtResultErrorType.Error;
                 string errorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("011");
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     null, "MG_FLV_0275", errorCode);

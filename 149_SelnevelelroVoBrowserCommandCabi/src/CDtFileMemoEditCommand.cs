@@ -149,15 +149,15 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 // DMSヘッダの検索結果データにエラーをセットし、処理を中断する
                 CDtDefines.Logger.LogErrorException(dmsArgu);
-                ResultData.Result = DtResultType.ERROR;
+                ResultData.Result = DtResultType.Error;
                 ResultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(dmsArgu, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty(dmsArgu._ReturnCode));
             }
             catch (CDtDMSNotFoundException cabNotFound)
             {
                 // ステータスバーにエラーメッセージを表示し、処理を修了する
                 CDtDefines.Logger.LogErrorException(cabNotFound);
-                ResultData.Result = DtResultType.ERROR;
-                ResultData.ErrorType = DtResultErrorType.NOT_FOUND_FOLDER;
+                ResultData.Result = DtResultType.Error;
+                ResultData.ErrorType = DtResultErrorType.Error;
                 ResultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(cabNotFound, "MG_FLV_0040", CDtBrowserErrorCodeManager.Instance.GetProperty(cabNotFound._ReturnCode));
             }
             catch (CDtItemNotFoundException itnError)
@@ -165,7 +165,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // エラーは発生するが、処理は続行する
                 CDtDefines.Logger.LogErrorException(itnError);
      
-                ResultData.Result = DtResultType.ERROR;
+                ResultData.Result = DtResultType.Error;
 
                 ResultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(itnError, CDtCabinetHelper.GetMessageId_MG_FLV_0041_OR_MG_THR_0003(this.Cabinet), CDtBrowserErrorCodeManager.Instance.GetProperty(itnError._ReturnCode));
             }
@@ -174,27 +174,27 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // エラーは発生するが、処理は続行する
                 CDtDefines.Logger.LogErrorException(unauthError);
      
-                ResultData.Result = DtResultType.ERROR;
+                ResultData.Result = DtResultType.Error;
 
                 ResultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(unauthError, CDtCabinetHelper.GetMessageId_MG_FLV_0183_OR_MG_THR_0001(this.Cabinet), CDtBrowserErrorCodeManager.Instance.GetProperty(unauthError._ReturnCode));
             }
             catch (CDtDBLockedException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                ResultData.Result = DtResultType.ERROR;
-                ResultData.ErrorType = DtResultErrorType.DB_LOCKED;
+                ResultData.Result = DtResultType.Error;
+                ResultData.ErrorType = DtResultErrorType.Error;
                 ResultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0185", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
             }
             catch(CDtResourceThresholdException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                ResultData.Result = DtResultType.ERROR;
+                ResultData.Result = DtResultType.Error;
                 ResultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0230", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
             }
             catch (CDtDMSException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                ResultData.Result = DtResultType.ERROR;
+                ResultData.Result = DtResultType.Error;
                 ResultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
             }
             catch (WebException webEx)
@@ -206,7 +206,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             catch (Exception ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                ResultData.Result = DtResultType.ERROR;
+                ResultData.Result = DtResultType.Error;
                 // Any exception not caught above is reported with message MG_FLV_0019 and error
                 // code "011".
                 ResultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("011"));
@@ -248,7 +248,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 // Both branches show a message box whenever ErrorMessage is non-empty, so a
                 // non-error result carrying a message is also shown.
-                if (DtResultType.ERROR.Equals(result.Result))
+                if (DtResultType.Error.Equals(result.Result))
                 {
                     if (!string.IsNullOrEmpty(result.ErrorMessage))
                     {
@@ -313,7 +313,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             // Only the BROWSER type detaches here. Removing a newly created delegate works because
             // delegate equality compares target and method. Clearing UpdateMemoDelegate stops the
             // file list from calling back into this command after the dialog closes.
-            if (DtBrowserType.BROWSER.Equals(this.LogicViewModel.Agent.Browser.Type)) // Browserは、常駐しているので、イベントと参照を削除する。
+            if (DtBrowserType.MainBrowser.Equals(this.LogicViewModel.Agent.Browser.Type)) // Browserは、常駐しているので、イベントと参照を削除する。
             {
                 var memoDialog = this.ExecuteAgent.GetMemoDialog() as CDtMemoDialog;
                 if (memoDialog != null)

@@ -160,7 +160,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtUIAgent uiAgent = CDtCabinetGetListCommon.GetAgentFromCommandParm(this.LogicViewModel, i_commandParameter);
                 // Only XCABINET re-evaluates emphasis here, and SetEmphasis is called only when
                 // the computed flag differs from the current one.
-                if (DtBrowserType.XCABINET.Equals(uiAgent.Browser.Type))
+                if (DtBrowserType.Search.Equals(uiAgent.Browser.Type))
                 {
                     if (i_parentNavigationTreeItem != null && i_parentNavigationTreeItem.RootNode != null && i_parentNavigationTreeItem.RootNode.ViewItem != null)
                     {
@@ -202,7 +202,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         {
                             bool isUpdate = false;
                             CDtResultData resultDataBind = memoDialog.PropertyDataChecker.CheckProperty(memoText, string.Empty, memoItemBind, base.OwnerWindowInfo.OwnerWindow, this.m_targetItemWrapper, ref isUpdate);
-                            DtResultType compareResult = DtResultType.ERROR; 
+                            DtResultType compareResult = DtResultType.Error; 
                             if (compareResult.Equals(resultDataBind.Result))
                             {
                                 // Setting NONE makes DoMemoUpdateWorkEventHandler return at once
@@ -274,7 +274,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         // TargetViewItemInfo null, so the worker does nothing.
                         if(((CDtMessageBoxResultData)ExecuteAgent.Invoke(DispatcherPriority.Normal, method, base.OwnerWindowInfo.OwnerWindow, CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0259"))).MessageResult.Equals(DtMessageResult.No))
                         {
-                            this.ResultData.Result = DtResultType.CANCEL;
+                            this.ResultData.Result = DtResultType.Cancel;
                             this.m_isNecessaryToBeClosed = false;
                             return;
                         }
@@ -361,7 +361,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // CompUpdate checks in only after MainUpdate succeeded. Any non-SUCCESS result
                 // stops the chain.
                 resultData = this.FileCheckOut();
-                if (!DtResultType.SUCCESS.Equals(resultData.Result))
+                if (!DtResultType.Success.Equals(resultData.Result))
                 {
                     return;
                 }
@@ -369,7 +369,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 this.CreateItemPropertyList();
 
                 resultData = this.MainUpdate();
-                if (!DtResultType.SUCCESS.Equals(resultData.Result))
+                if (!DtResultType.Success.Equals(resultData.Result))
                 {
                     return;
                 }
@@ -380,44 +380,44 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                resultData.Result = DtResultType.ERROR;
+                resultData.Result = DtResultType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
             }
             catch (CDtDMSNotFoundException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                resultData.Result = DtResultType.ERROR;
-                resultData.ErrorType = DtResultErrorType.CHECKOUTFILEDELETE;
+                resultData.Result = DtResultType.Error;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0040", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
             }
             catch (CDtItemNotFoundException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                resultData.Result = DtResultType.ERROR;
+                resultData.Result = DtResultType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtCabinetHelper.GetMessageId_MG_FLV_0041_OR_MG_THR_0003(this.Cabinet), CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
             }
             catch (CDtUnauthorizedAccessException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                resultData.Result = DtResultType.ERROR;
+                resultData.Result = DtResultType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtCabinetHelper.GetMessageId_MG_FLV_0183_OR_MG_THR_0001(this.Cabinet), CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
             }
             catch (CDtDBLockedException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                resultData.Result = DtResultType.ERROR;
-                resultData.ErrorType = DtResultErrorType.DBLOCK;
+                resultData.Result = DtResultType.Error;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0185", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
             }
             catch (CDtResourceThresholdException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                resultData.Result = DtResultType.ERROR;
+                resultData.Result = DtResultType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0230", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
             }
             catch (CDtDMSException ex)
@@ -439,7 +439,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     messageId = "MG_FLV_0019";
                 }
 
-                resultData.Result = DtResultType.ERROR;
+                resultData.Result = DtResultType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, messageId, CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
             }
             catch (WebException ex)
@@ -451,7 +451,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                resultData.Result = DtResultType.ERROR;
+                resultData.Result = DtResultType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("001"));
             }
             finally
@@ -617,7 +617,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     if (!peekFileItem.IsCheckout.Equals(this.m_targetItemWrapper.FileItem.IsCheckout))
                     {
                         this.m_isUpdateFileItemStatus = false;
-                        this.ResultData.Result = DtResultType.ERROR;
+                        this.ResultData.Result = DtResultType.Error;
                         this.ResultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0248", CDtBrowserErrorCodeManager.Instance.GetProperty("021"));
                         this.restoreMemoProperty();
                         return this.ResultData;
@@ -633,7 +633,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // Checkout happens only on cabinets with check-in management; elsewhere the
                     // properties are saved directly.
                     this.ResultData = this.checkout();
-                    if (!DtResultType.SUCCESS.Equals(this.ResultData.Result))
+                    if (!DtResultType.Success.Equals(this.ResultData.Result))
                     {
                         return this.ResultData;
                     }
@@ -659,11 +659,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                 // Declining the overwrite ends with ERROR. A checkout made by this
                                 // command is undone, and only the first message of a failed undo
                                 // is passed on.
-                                this.ResultData.Result = DtResultType.ERROR;
+                                this.ResultData.Result = DtResultType.Error;
                                 if (this.Cabinet.CheckinManagement)
                                 {
                                     CDtResultData resultData = this.undoCheckOut();
-                                    if (!DtResultType.SUCCESS.Equals(resultData.Result))
+                                    if (!DtResultType.Success.Equals(resultData.Result))
                                     {
                                         if (resultData.MessageInformationList != null && resultData.MessageInformationList.Count > 0)
                                         {
@@ -741,7 +741,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 // Properties are written with the cabinet's default check-in comment.
                 this.ResultData = this.UpdateItemProperties(this.Properties, this.m_targetItemWrapper.FileItem, true, this.Cabinet.DefaultCheckinComment);
-                if (!DtResultType.SUCCESS.Equals(this.ResultData.Result))
+                if (!DtResultType.Success.Equals(this.ResultData.Result))
                 {
                     return this.ResultData;
                 }
@@ -749,8 +749,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // cabinet versions up on property changes.
                 if (!this.m_isCheckout && this.Cabinet.CheckinManagement && this.Cabinet.VersionUpWithPropertyChanged)
                 {
-                    this.CheckOut(this.m_targetItemWrapper, this.ResultData, DtBrowserType.XCABINET.Equals(this.ExecuteAgent.Browser.Type));
-                    if (!DtResultType.SUCCESS.Equals(this.ResultData.Result))
+                    this.CheckOut(this.m_targetItemWrapper, this.ResultData, DtBrowserType.Search.Equals(this.ExecuteAgent.Browser.Type));
+                    if (!DtResultType.Success.Equals(this.ResultData.Result))
                     {
                         return this.ResultData;
                     }
@@ -796,7 +796,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (this.Cabinet.CheckinManagement)
                 {
                     this.ResultData = this.checkIn();
-                    if (!DtResultType.SUCCESS.Equals(this.ResultData.Result))
+                    if (!DtResultType.Success.Equals(this.ResultData.Result))
                     {
                         return this.ResultData;
                     }
@@ -839,9 +839,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 // Each catch reports its error only when the worker has not already failed, so the
                 // first error is kept.
-                if (!DtResultType.ERROR.Equals(i_resultData.Result))
+                if (!DtResultType.Error.Equals(i_resultData.Result))
                 {
-                    result.Result = DtResultType.ERROR;
+                    result.Result = DtResultType.Error;
                     result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                 }
             }
@@ -849,10 +849,10 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                if (!DtResultType.ERROR.Equals(i_resultData.Result))
+                if (!DtResultType.Error.Equals(i_resultData.Result))
                 {
-                    result.Result = DtResultType.ERROR;
-                    result.ErrorType = DtResultErrorType.CHECKOUTFILEDELETE;
+                    result.Result = DtResultType.Error;
+                    result.ErrorType = DtResultErrorType.Error;
                     result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0040", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                 }
             }
@@ -860,9 +860,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                if (!DtResultType.ERROR.Equals(i_resultData.Result))
+                if (!DtResultType.Error.Equals(i_resultData.Result))
                 {
-                    result.Result = DtResultType.ERROR;
+                    result.Result = DtResultType.Error;
                     result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtCabinetHelper.GetMessageId_MG_FLV_0041_OR_MG_THR_0003(this.Cabinet), CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                 }
             }
@@ -870,9 +870,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                if (!DtResultType.ERROR.Equals(i_resultData.Result))
+                if (!DtResultType.Error.Equals(i_resultData.Result))
                 {
-                    result.Result = DtResultType.ERROR;
+                    result.Result = DtResultType.Error;
                     result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtCabinetHelper.GetMessageId_MG_FLV_0183_OR_MG_THR_0001(this.Cabinet), CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                 }
             }
@@ -880,10 +880,10 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                if (!DtResultType.ERROR.Equals(i_resultData.Result))
+                if (!DtResultType.Error.Equals(i_resultData.Result))
                 {
-                    result.Result = DtResultType.ERROR;
-                    result.ErrorType = DtResultErrorType.DBLOCK;
+                    result.Result = DtResultType.Error;
+                    result.ErrorType = DtResultErrorType.Error;
                     result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0185", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                 }
             }
@@ -891,9 +891,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                if (!DtResultType.ERROR.Equals(i_resultData.Result))
+                if (!DtResultType.Error.Equals(i_resultData.Result))
                 {
-                    result.Result = DtResultType.ERROR;
+                    result.Result = DtResultType.Error;
                     result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0230", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                 }
             }
@@ -901,7 +901,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                if (!DtResultType.ERROR.Equals(i_resultData.Result))
+                if (!DtResultType.Error.Equals(i_resultData.Result))
                 {
                     string messageId = string.Empty;
                     // Checkin comment input is unavailable.
@@ -915,7 +915,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         messageId = "MG_FLV_0019";
                     }
 
-                    result.Result = DtResultType.ERROR;
+                    result.Result = DtResultType.Error;
                     result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, messageId, CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                 }
             }
@@ -923,7 +923,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                if (!DtResultType.ERROR.Equals(i_resultData.Result))
+                if (!DtResultType.Error.Equals(i_resultData.Result))
                 {
                     CDtExceptionUtility.SetErrorMessageCaseWebExcetion(ex, result);
                 }
@@ -932,9 +932,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                if (!DtResultType.ERROR.Equals(i_resultData.Result))
+                if (!DtResultType.Error.Equals(i_resultData.Result))
                 {
-                    result.Result = DtResultType.ERROR;
+                    result.Result = DtResultType.Error;
                     result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("011"));
                 }
             }
@@ -954,7 +954,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // After the reload, progress 100 asks for the list refresh in
                     // WorkerProgressChangedEventHandler. ReportProgress throws unless the worker
                     // has WorkerReportsProgress set.
-                    this.m_targetItemWrapper = base.UpdateFileItemStatus(this.m_targetItemWrapper, this.ResultData, DtBrowserType.XCABINET.Equals(ExecuteAgent.Browser.Type));
+                    this.m_targetItemWrapper = base.UpdateFileItemStatus(this.m_targetItemWrapper, this.ResultData, DtBrowserType.Search.Equals(ExecuteAgent.Browser.Type));
                     ((BackgroundWorker)this.Worker).ReportProgress(100);
                 }
             }
@@ -976,8 +976,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // only on success. That flag alone decides whether undoCheckOut and checkIn act.
                 if (string.IsNullOrEmpty(this.m_targetItemWrapper.FileItem.CheckoutUser))
                 {
-                    this.CheckOut(this.m_targetItemWrapper, this.ResultData, DtBrowserType.XCABINET.Equals(this.ExecuteAgent.Browser.Type));
-                    if (DtResultType.SUCCESS.Equals(this.ResultData.Result))
+                    this.CheckOut(this.m_targetItemWrapper, this.ResultData, DtBrowserType.Search.Equals(this.ExecuteAgent.Browser.Type));
+                    if (DtResultType.Success.Equals(this.ResultData.Result))
                     {
                         this.m_isCheckout = true;
                     }
@@ -987,9 +987,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // A file checked out by someone else gives an error with CANCEL detail. A file
                     // already checked out by the current user goes on without a new checkout, and
                     // m_isCheckout stays false.
-                    this.ResultData.Result = DtResultType.ERROR;
-                    this.ResultData.ErrorType = DtResultErrorType.CHECKOUTFILEDELETE;
-                    this.ResultData.DetailData = DtResultType.CANCEL;
+                    this.ResultData.Result = DtResultType.Error;
+                    this.ResultData.ErrorType = DtResultErrorType.Error;
+                    this.ResultData.DetailData = DtResultType.Cancel;
                     this.ResultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0018", this.Cabinet.GetDisplayItemName(this.m_targetItemWrapper.Location), CDtBrowserErrorCodeManager.Instance.GetProperty("031"));
                 }
                 return this.ResultData;
@@ -1013,8 +1013,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // auto-check-in bind.
                 if (this.m_isCheckout)
                 {
-                    this.m_targetItemWrapper = this.UndoCheckOut(this.m_targetItemWrapper, this.ResultData, DtBrowserType.XCABINET.Equals(this.ExecuteAgent.Browser.Type));
-                    if (!DtResultType.SUCCESS.Equals(this.ResultData.Result))
+                    this.m_targetItemWrapper = this.UndoCheckOut(this.m_targetItemWrapper, this.ResultData, DtBrowserType.Search.Equals(this.ExecuteAgent.Browser.Type));
+                    if (!DtResultType.Success.Equals(this.ResultData.Result))
                     {
                         return this.ResultData;
                     }
@@ -1083,14 +1083,14 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // With VersionUpWithPropertyChanged, no check-in is made here and the wrapper
                     // is only reloaded.
                     CDtDefines.Logger.LogComment(15u, "File CheckIn Skip:{0} at {1}", this.m_targetItemWrapper.Address, this.GetType().Name + "." + CIwLogger.GetMethodName("checkIn"));
-                    this.UpdateFileItemStatus(this.m_targetItemWrapper, this.ResultData, DtBrowserType.XCABINET.Equals(this.ExecuteAgent.Browser.Type));
+                    this.UpdateFileItemStatus(this.m_targetItemWrapper, this.ResultData, DtBrowserType.Search.Equals(this.ExecuteAgent.Browser.Type));
                 }
                 else
                 {
                     // Get the comments.
                     string defaultComment = this.Cabinet.DefaultCheckinComment;
-                    this.CheckInFile(this.m_targetItemWrapper, defaultComment, DtBrowserType.XCABINET.Equals(this.ExecuteAgent.Browser.Type), this.ResultData);
-                    if (this.ResultData.Result != DtResultType.SUCCESS)
+                    this.CheckInFile(this.m_targetItemWrapper, defaultComment, DtBrowserType.Search.Equals(this.ExecuteAgent.Browser.Type), this.ResultData);
+                    if (this.ResultData.Result != DtResultType.Success)
                     {
                         return this.ResultData;
                     }

@@ -23,7 +23,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         /// </summary>
         private CDtResultData checkSpace(IList<CDtCopyItemData> i_tempOuterPasteItems)
         {
-            CDtResultData retValue = new CDtResultData(DtResultType.UnKnownError);
+            CDtResultData retValue = new CDtResultData(DtResultType.Error);
             try
             {
                 CDtDefines.Logger.LogLocalFunctionStart(
@@ -36,7 +36,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     && NavigationTreeItem.ViewItem != null && NavigationTreeItem.ViewItem.Address != null)
                 {
                     retValue = CDtCabinetCommandUtility.CheckFilePathEndsWithSeparator(NavigationTreeItem.ViewItem);
-                    if (!DtResultType.NoProblem.Equals(retValue.Result))
+                    if (!DtResultType.Success.Equals(retValue.Result))
                     {
                         return retValue;
                     }
@@ -45,7 +45,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (i_tempOuterPasteItems != null)
                 {
                     retValue = CDtCabinetCommandUtility.CheckSelectedItemEndsWithSeparator(i_tempOuterPasteItems);
-                    if (!DtResultType.NoProblem.Equals(retValue.Result))
+                    if (!DtResultType.Success.Equals(retValue.Result))
                     {
                         return retValue;
                     }
@@ -53,7 +53,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 // Needed when both checks are skipped, that is with no destination address and a
                 // null item list. retValue would otherwise still hold UnKnownError.
-                retValue.Result = DtResultType.NoProblem;
+                retValue.Result = DtResultType.Success;
             }
             finally
             {
@@ -196,7 +196,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                 // 移動元ファイルを削除します。
                                 CDtFileItem sourceFileItem = CDtCommonDataUtility.CreateFileItem(i_copyItemData.FilePath);
                                 io_resultData.SetResultData(deleteItem(sourceFileItem, false));
-                                if (!DtResultType.NoProblem.Equals(io_resultData.Result))
+                                if (!DtResultType.Success.Equals(io_resultData.Result))
                                 {
                                     // A failed source delete stops the loop. The cache, the view
                                     // lists and the monitor path list are then left untouched for
@@ -335,7 +335,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                         // フォルダ貼り付け処理
                         io_resultData.SetResultData(PasteFileFolder(destCopyItemDataCollection, i_hierarchical + 1, io_isFolderOverwriteConfirm));
-                        if (!DtResultType.NoProblem.Equals(io_resultData.Result))
+                        if (!DtResultType.Success.Equals(io_resultData.Result))
                         {
                             retValue = DtResultLoopType.Break;
                             return retValue;
@@ -367,7 +367,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                 {
                                     CDtFolderItem sourceFolderItem = CDtCommonDataUtility.CreateFolderItem(i_copyItemData.FilePath);
                                     CDtResultData sourceFolderDeleteResultData = deleteItem(sourceFolderItem);
-                                    if (DtResultType.NoProblem.Equals(sourceFolderDeleteResultData.Result))
+                                    if (DtResultType.Success.Equals(sourceFolderDeleteResultData.Result))
                                     {
                                         // フォルダ削除成功したの場合、移動元フォルダアイテムを削除します。
                                         CDtTreeItemViewModel tempRootDirectoryItem = SearchRootDirectoryItem(ClipboardData.RootNodePath);
@@ -601,7 +601,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtResultData connectResultData = i_rootItemInfo.Connect(OwnerWindowInfo, LogicViewModel);
                 // 接続失敗の場合
-                if(!DtResultType.NoProblem.Equals(connectResultData.Result))
+                if(!DtResultType.Success.Equals(connectResultData.Result))
                 {
                     // The failure details are copied into a fresh result rather than returning
                     // connectResultData itself.

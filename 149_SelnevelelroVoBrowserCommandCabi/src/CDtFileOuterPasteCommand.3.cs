@@ -140,11 +140,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     CDtDefines.Logger.LogErrorException(accessDeniedException);
                     io_resultData.Result = DtResultType.Warning;
-                    // A locked item is marked Fatal. Any other access denial is only a Warning,
+                    // A locked item is marked Error. Any other access denial is only a Warning,
                     // with ErrorType left unchanged. Both return Continue.
                     if (accessDeniedException is CDtItemLockedException)
                     {
-                        io_resultData.ErrorType = DtResultErrorType.Fatal;
+                        io_resultData.ErrorType = DtResultErrorType.Error;
                         io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(accessDeniedException, CDtCabinetHelper.GetMessageId_MG_FLV_0099_OR_MG_THR_0004(base.Cabinet), CDtBrowserErrorCodeManager.Instance.GetProperty(accessDeniedException._ReturnCode));
                         return DtResultLoopType.Continue;
                     }
@@ -158,7 +158,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     CDtDefines.Logger.LogErrorException(aex);
                     io_resultData.Result = DtResultType.Warning;
-                    io_resultData.ErrorType = DtResultErrorType.Fatal;
+                    io_resultData.ErrorType = DtResultErrorType.Error;
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(aex, "MG_FLV_0055", CDtBrowserErrorCodeManager.Instance.GetProperty(aex._ReturnCode));
                     return DtResultLoopType.Continue;
                 }
@@ -195,7 +195,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     CDtDefines.Logger.LogErrorException(dtex);
                     io_resultData.Result = DtResultType.Warning;
-                    io_resultData.ErrorType = DtResultErrorType.Fatal;
+                    io_resultData.ErrorType = DtResultErrorType.Error;
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(dtex, "MG_FLV_0166", CDtBrowserErrorCodeManager.Instance.GetProperty(dtex._ReturnCode));
                     return DtResultLoopType.Continue;
                 }
@@ -330,7 +330,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (!fileItem.IsMyCheckoutFile)
                 {
                     resultData.Result = DtResultType.Warning;
-                    resultData.ErrorType = DtResultErrorType.Fatal;
+                    resultData.ErrorType = DtResultErrorType.Error;
                     resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                             dex,
                             "MG_FLV_0018",
@@ -342,7 +342,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(iex);
                 resultData.Result = DtResultType.Warning;
-                resultData.ErrorType = DtResultErrorType.Fatal;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(iex, CDtCabinetHelper.GetMessageId_MG_FLV_0099_OR_MG_THR_0004(base.Cabinet), CDtBrowserErrorCodeManager.Instance.GetProperty(iex._ReturnCode));
             }
             return resultData;
@@ -371,7 +371,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (!fileItem.IsMyCheckoutFile)
                 {
                     resultData.Result = DtResultType.Warning;
-                    resultData.ErrorType = DtResultErrorType.Fatal;
+                    resultData.ErrorType = DtResultErrorType.Error;
                     resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(dex, "MG_FLV_0020",
                           CDtBrowserErrorCodeManager.Instance.GetProperty(dex._ReturnCode));
                 }
@@ -380,7 +380,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(iex);
                 resultData.Result = DtResultType.Warning;
-                resultData.ErrorType = DtResultErrorType.Fatal;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(iex, CDtCabinetHelper.GetMessageId_MG_FLV_0099_OR_MG_THR_0004(m_pasteSourceCabinet), CDtBrowserErrorCodeManager.Instance.GetProperty(iex._ReturnCode));
             }
             return resultData;
@@ -431,7 +431,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (DtImportType.SaveFileDialog.Equals(this.ImportType))
                 {
                     io_resultData.Result = DtResultType.Warning;
-                    io_resultData.ErrorType = DtResultErrorType.Fatal;
+                    io_resultData.ErrorType = DtResultErrorType.Error;
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(pex, "MG_FLV_0012", CDtBrowserErrorCodeManager.Instance.GetProperty(pex._ReturnCode));
                     return DtResultLoopType.Continue;
                 }
@@ -458,7 +458,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(cex);
                 io_resultData.Result = DtResultType.Warning;
-                io_resultData.ErrorType = DtResultErrorType.Fatal;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(cex,
                     "MG_FLV_0018", Path.GetFileName(i_copyItemDataFilePath),
                     CDtBrowserErrorCodeManager.Instance.GetProperty(cex._ReturnCode));

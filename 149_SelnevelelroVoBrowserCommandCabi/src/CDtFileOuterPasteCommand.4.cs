@@ -195,7 +195,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (!canMove)
                 {
                     checkResult.Result = DtResultType.Error;
-                    checkResult.ErrorType = DtResultErrorType.Alarm;
+                    checkResult.ErrorType = DtResultErrorType.Warning;
                     checkResult.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                         null,
                         "MG_FLV_0150",
@@ -226,7 +226,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 checkResult.Result = DtResultType.Error;
-                checkResult.ErrorType = DtResultErrorType.Alarm;
+                checkResult.ErrorType = DtResultErrorType.Warning;
                 checkResult.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     ex,
                     "MG_FLV_0051",
@@ -257,14 +257,14 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 checkResult.Result = DtResultType.Error;
-                checkResult.ErrorType = DtResultErrorType.Alarm;
+                checkResult.ErrorType = DtResultErrorType.Warning;
                 checkResult.ErrorMessageData = ex.DisplayMessageData;
             }
             catch (CDtAddressMaxLengthOverException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 checkResult.Result = DtResultType.Error;
-                checkResult.ErrorType = DtResultErrorType.Alarm;
+                checkResult.ErrorType = DtResultErrorType.Warning;
                 checkResult.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     ex,
                     "MG_FLV_0046",
@@ -275,7 +275,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 checkResult.Result = DtResultType.Error;
-                checkResult.ErrorType = DtResultErrorType.Alarm;
+                checkResult.ErrorType = DtResultErrorType.Warning;
                 checkResult.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     ex,
                     "MG_FLV_0049",
@@ -440,7 +440,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			{
 				CDtDefines.Logger.LogErrorException(e);
 				checkResult.Result = DtResultType.Error;
-				checkResult.ErrorType = DtResultErrorType.Alarm;
+				checkResult.ErrorType = DtResultErrorType.Warning;
 				checkResult.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
 					e,
 					"MG_FLV_0155",

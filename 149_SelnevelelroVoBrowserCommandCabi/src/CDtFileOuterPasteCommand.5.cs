@@ -67,7 +67,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 result.Result = DtResultType.Failure;
                 // ErrorType is set to Side only for not-found, locked, operation-denied and
                 // resource-threshold failures; the other catches leave it as constructed.
-                result.ErrorType = DtResultErrorType.Side;
+                result.ErrorType = DtResultErrorType.Error;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0040", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
             }
             catch (CDtItemNotFoundException ex)
@@ -98,7 +98,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 result.Result = DtResultType.Failure;
-                result.ErrorType = DtResultErrorType.Side;
+                result.ErrorType = DtResultErrorType.Error;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtCabinetHelper.GetMessageId_MG_FLV_0099_OR_MG_THR_0004(m_pasteSourceCabinet), CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
             }
             catch (CDtAccessDeniedException ex)
@@ -111,14 +111,14 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 result.Result = DtResultType.Failure;
-                result.ErrorType = DtResultErrorType.Side;
+                result.ErrorType = DtResultErrorType.Error;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0254", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
             }
             catch( CDtResourceThresholdException ex )
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 result.Result = DtResultType.Failure;
-                result.ErrorType = DtResultErrorType.Side;
+                result.ErrorType = DtResultErrorType.Error;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0230", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
             }
             catch (CDtDiskFullException ex)
@@ -321,7 +321,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 // Only credential failures become a message here, and the exception is not logged.
                 result.Result = DtResultType.Failure;
-                result.ErrorType = DtResultErrorType.Side;
+                result.ErrorType = DtResultErrorType.Error;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0258", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
             }
             finally

@@ -271,7 +271,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // repository error. Other exceptions propagate, and the finally block still logs
                 // the exit.
                 io_resultData.Result = DtResultType.Error;
-                io_resultData.ErrorType = DtResultErrorType.OuterRepository;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     exception,
                     "MG_FLV_0258",
@@ -347,7 +347,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // 認証情報取得に失敗した場合
                 result = DtResultLoopType.BreakLoop;
                 io_resultData.Result = DtResultType.Error;
-                io_resultData.ErrorType = DtResultErrorType.OuterRepository;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     exception,
                     "MG_FLV_0258",
@@ -452,7 +452,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // 認証情報取得に失敗した場合
                 result = DtResultLoopType.BreakLoop;
                 io_resultData.Result = DtResultType.Error;
-                io_resultData.ErrorType = DtResultErrorType.OuterRepository;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     exception,
                     "MG_FLV_0258",

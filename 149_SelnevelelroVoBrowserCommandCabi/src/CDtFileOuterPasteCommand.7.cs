@@ -70,20 +70,20 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // error.
                     if (i_destItem == null)
                     {
-                        io_resultData.Result = DtResultType.CancelMessage;
+                        io_resultData.Result = DtResultType.Cancel;
                         return DtResultLoopType.Break;
                     }
 
                     //入力文字チェック
                     var checkResult = CDtBrowserCheckUtility.CheckItemNameEqualsTrush(Path.GetFileName(i_destItem.Location));
-                    if (DtResultType.ErrorMessage.Equals(checkResult.Result))
+                    if (DtResultType.Error.Equals(checkResult.Result))
                     {
                         io_resultData.SetResultData(checkResult);
                         return DtResultLoopType.Break;
                     }
                     //センドとFax送信定義ファイルは操作を禁止
                     var checkEquals = CDtBrowserCheckUtility.CheckItemNameEqualsSeitonFaxConfigFile(i_destItem.Location, i_destItem.FileType);
-                    if (DtResultType.ErrorMessage.Equals(checkEquals.Result))
+                    if (DtResultType.Error.Equals(checkEquals.Result))
                     {
                         io_resultData.SetResultData(checkEquals);
                         return DtResultLoopType.Break;
@@ -92,7 +92,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 //アイテムにロックを設定
                 io_resultData.SetResultData(lockItem(ref i_lockManager, i_copyItemData, pasteFileItem, i_destItem, ref io_checkoutFlg));
-                if (!DtResultType.Normal.Equals(io_resultData.Result))
+                if (!DtResultType.Success.Equals(io_resultData.Result))
                 {
                     return DtResultLoopType.Break;
                 }
@@ -129,7 +129,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         CDtDefines.Logger.LogErrorException(instancErrord);
                         // Missing rights on the source cache are reported as an error for this
                         // file and stop the loop.
-                        io_resultData.Result = DtResultType.ErrorMessage;
+                        io_resultData.Result = DtResultType.Error;
                         io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(instancErrord, CDtCabinetHelper.GetMessageId_MG_FLV_0183_OR_MG_THR_0001(m_pasteSourceCabinet), CDtBrowserErrorCodeManager.Instance.GetProperty(instancErrord._ReturnCode));
                         return DtResultLoopType.Break;
                     }
@@ -146,7 +146,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     var result = CDtIwePdfManager.Instance.Convert(cacheFileName);
                     // A failed or cancelled conversion stops the loop with the converter's own
                     // result.
-                    if (DtResultType.ErrorMessage.Equals(result.Result) || DtResultType.CancelMessage.Equals(result.Result))
+                    if (DtResultType.Error.Equals(result.Result) || DtResultType.Cancel.Equals(result.Result))
                     {
                         io_resultData.SetResultData(result);
                         return DtResultLoopType.Break;
@@ -192,7 +192,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     //貼り付け時に修正したメタ情報リストを作成
                     CDtResultData resultData = CDtCabinetCommandUtility.CreateItemPropertyList(this.Cabinet, m_editPropertyList);
-                    if (resultData.Result != DtResultType.Normal)
+                    if (resultData.Result != DtResultType.Success)
                     {
                         io_resultData.SetResultData(resultData);
                         return DtResultLoopType.Break;
@@ -223,7 +223,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         CDtResultData resultData = UpdateViewItemInfoList(i_destItem, this.ThumbnailsRequest, i_copyItemData);
                         // Applies the view update result only when nothing has failed yet, so an
                         // earlier error message is not overwritten.
-                        if (DtResultType.Normal.Equals(io_resultData.Result))
+                        if (DtResultType.Success.Equals(io_resultData.Result))
                         {
                             io_resultData.SetResultData(resultData);
                         }
@@ -273,20 +273,20 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     if (i_destItem == null)
                     {
-                        io_resultData.Result = DtResultType.CancelMessage;
+                        io_resultData.Result = DtResultType.Cancel;
                         return DtResultLoopType.Break;
                     }
 
                     //入力文字チェック
                     var checkResult = CDtBrowserCheckUtility.CheckItemNameEqualsTrush(Path.GetFileName(i_destItem.Location));
-                    if (DtResultType.ErrorMessage.Equals(checkResult.Result))
+                    if (DtResultType.Error.Equals(checkResult.Result))
                     {
                         io_resultData.SetResultData(checkResult);
                         return DtResultLoopType.Break;
                     }
                     //センドとFax送信定義ファイルは操作を禁止
                     var checkEquals = CDtBrowserCheckUtility.CheckItemNameEqualsSeitonFaxConfigFile(i_destItem.Location, i_destItem.FileType);
-                    if (DtResultType.ErrorMessage.Equals(checkEquals.Result))
+                    if (DtResultType.Error.Equals(checkEquals.Result))
                     {
                         io_resultData.SetResultData(checkEquals);
                         return DtResultLoopType.Break;
@@ -296,8 +296,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 //同名チェック
                 if (i_copyItemData.FilePath.Equals(i_destItem.Location))
                 {
-                    io_resultData.Result = DtResultType.ErrorMessage;
-                    io_resultData.ErrorType = DtResultErrorType.Inform;
+                    io_resultData.Result = DtResultType.Error;
+                    io_resultData.ErrorType = DtResultErrorType.Information;
                     var errCode = CDtBrowserErrorCodeManager.Instance.GetProperty("061");
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0383", errCode);
                     return DtResultLoopType.Break;
@@ -326,7 +326,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                 }
                             }
                             io_resultData.SetResultData(DoCheckOutSource(pasteSourceFileItem));
-                            if (!DtResultType.Normal.Equals(io_resultData.Result))
+                            if (!DtResultType.Success.Equals(io_resultData.Result))
                             {
                                 return DtResultLoopType.Break;
                             }
@@ -371,7 +371,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             //上書きの場合
                             CDtResultData resultData = UpdateRenameOverrideViewItemInfoList(i_destItem, this.ThumbnailsRequest, i_copyItemData);
                             io_resultData.SetResultData(resultData);
-                            if (DtResultType.Normal.Equals(io_resultData.Result))
+                            if (DtResultType.Success.Equals(io_resultData.Result))
                             {
                                 //上書きされたファイルのキャッシュを削除
                                 CDtFileItem resultFileItem = CDtCommonDataUtility.CreateFileItem(i_copyItemData.FilePath);
@@ -389,7 +389,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             //上書きでない場合
                             CDtResultData detail = UpdateRenameViewItemInfoList(pasteFileItem, i_destItem);
                             io_resultData.SetResultData(detail);
-                            if (DtResultType.Normal.Equals(io_resultData.Result))
+                            if (DtResultType.Success.Equals(io_resultData.Result))
                             {
                                 // Both the new and the old path are recorded so that both entries
                                 // can be refreshed.
@@ -478,7 +478,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // result data unchanged.
                     if (DtResultLoopType.Break.Equals(commandResultType))
                     {
-                        io_resultData.Result = DtResultType.CancelMessage;
+                        io_resultData.Result = DtResultType.Cancel;
                     }
                     return commandResultType;
                 }

@@ -51,7 +51,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (!DtResultLoopType.ItemLoopNext.Equals((object)resultLoopType))
                 {
                     if (DtResultLoopType.ListLoopBreak.Equals((object)resultLoopType))
-                        io_resultData.Result = DtResultType.NotCommand;
+                        io_resultData.Result = DtResultType.Cancel;
                     return resultLoopType;
                 }
             }
@@ -108,7 +108,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             io_resultData.Result = DtResultType.Error;
                             if (ex is CDtItemLockedException)
                             {
-                                io_resultData.ErrorType = DtResultErrorType.SystemException;
+                                io_resultData.ErrorType = DtResultErrorType.SystemError;
                                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData((Exception)ex, CDtCabinetHelper.GetMessageId_MG_FLV_0099_OR_MG_THR_0004((IDtViewItemInfo)this.Cabinet), new object[1]
                                 {
                                     (object) CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode)
@@ -125,7 +125,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         {
                             CDtDefines.Logger.LogErrorException((Exception)ex);
                             io_resultData.Result = DtResultType.Error;
-                            io_resultData.ErrorType = DtResultErrorType.SystemException;
+                            io_resultData.ErrorType = DtResultErrorType.SystemError;
                             io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData((Exception)ex, "MG_FLV_0055", new object[1]
                             {
                                 (object) CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode)
@@ -136,7 +136,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         {
                             CDtDefines.Logger.LogErrorException((Exception)ex);
                             io_resultData.Result = DtResultType.Error;
-                            io_resultData.ErrorType = DtResultErrorType.SystemException;
+                            io_resultData.ErrorType = DtResultErrorType.SystemError;
                             io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData((Exception)ex, "MG_FLV_0166", new object[1]
                             {
                                 (object) CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode)
@@ -162,7 +162,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (this.Cabinet.CheckinManagement)
                 {
                     io_resultData.SetResultData(this.DoCheckOut(io_destItem));
-                    if (!DtResultType.Completed.Equals((object)io_resultData.Result))
+                    if (!DtResultType.Success.Equals((object)io_resultData.Result))
                         return DtResultLoopType.ListLoopBreak;
                 }
                 try
@@ -178,7 +178,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     io_resultData.Result = DtResultType.Error;
                     if (ex is CDtItemLockedException)
                     {
-                        io_resultData.ErrorType = DtResultErrorType.SystemException;
+                        io_resultData.ErrorType = DtResultErrorType.SystemError;
                         io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData((Exception)ex, CDtCabinetHelper.GetMessageId_MG_FLV_0099_OR_MG_THR_0004((IDtViewItemInfo)this.Cabinet), new object[1]
                         {
                             (object) CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode)
@@ -195,7 +195,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     CDtDefines.Logger.LogErrorException((Exception)ex);
                     io_resultData.Result = DtResultType.Error;
-                    io_resultData.ErrorType = DtResultErrorType.SystemException;
+                    io_resultData.ErrorType = DtResultErrorType.SystemError;
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData((Exception)ex, "MG_FLV_0166", new object[1]
                     {
                         (object) CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode)
@@ -251,7 +251,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // not have been checked out by the user before, and the checkout must have
                     // completed. unLockItem therefore never undoes a checkout that existed
                     // earlier.
-                    if (!isMyCheckoutFile && DtResultType.Completed.Equals((object)cdtResultData.Result))
+                    if (!isMyCheckoutFile && DtResultType.Success.Equals((object)cdtResultData.Result))
                         io_checkoutFlg = true;
                 }
             }
@@ -378,7 +378,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         }
                     }
                     element.Result = DtResultType.Error;
-                    element.ErrorType = DtResultErrorType.SystemException;
+                    element.ErrorType = DtResultErrorType.SystemError;
                     if (cdtMessageData != null)
                         element.ErrorMessageData = cdtMessageData;
                     else
@@ -392,7 +392,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 else
                 {
                     element.Result = DtResultType.Error;
-                    element.ErrorType = DtResultErrorType.SystemException;
+                    element.ErrorType = DtResultErrorType.SystemError;
                     element.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData((Exception)ex, "MG_FLV_0099", new object[1]
                     {
                         (object) CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode)
@@ -442,7 +442,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     if (!DtResultLoopType.ItemLoopNext.Equals((object)resultLoopType))
                     {
                         if (DtResultLoopType.ListLoopBreak.Equals((object)resultLoopType))
-                            io_resultData.Result = DtResultType.NotCommand;
+                            io_resultData.Result = DtResultType.Cancel;
                         return resultLoopType;
                     }
                     // With the rename choice checked, a numbered folder is created. Without it,
@@ -508,7 +508,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     if (i_hierarchical == 0)
                     {
                         CDtResultData viewItemInfoList = this.UpdateViewItemInfoList(this.GetDestItem(i_copyItemData.FilePath, i_hierarchical, DtItemType.Folder), this.ThumbnailsRequest, i_copyItemData);
-                        if (DtResultType.Completed.Equals((object)io_resultData.Result))
+                        if (DtResultType.Success.Equals((object)io_resultData.Result))
                             io_resultData.SetResultData(viewItemInfoList);
                     }
                 }

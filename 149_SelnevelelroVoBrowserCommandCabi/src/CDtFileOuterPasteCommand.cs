@@ -399,7 +399,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				// through it.
 				ret = this.ConnectCabinet(pasteSourceRootItemInfo);
 
-				if (!ret.Result.Equals(DtResultType.OK))
+				if (!ret.Result.Equals(DtResultType.Success))
 				{
 					return ret;
 				}
@@ -414,8 +414,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
 					String errorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("051");
 
-					ret.Result = DtResultType.CANCEL;
-					ret.ErrorType = DtResultErrorType.CONNECTION_ERROR;
+					ret.Result = DtResultType.Cancel;
+					ret.ErrorType = DtResultErrorType.Error;
 					ret.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0019", errorCode);
 					return ret;
 				}
@@ -424,7 +424,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				// resolved.
 				ret = this.ConnectCabinet(this.RootNode);
 
-				if (!ret.Result.Equals(DtResultType.OK))
+				if (!ret.Result.Equals(DtResultType.Success))
 				{
 					return ret;
 				}
@@ -437,8 +437,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 					{
 						String errorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("141");
 
-						ret.Result = DtResultType.CANCEL;
-						ret.ErrorType = DtResultErrorType.CONNECTION_ERROR;
+						ret.Result = DtResultType.Cancel;
+						ret.ErrorType = DtResultErrorType.Error;
 						ret.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_ADR_0005", errorCode);
 
 						return ret;
@@ -448,8 +448,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				// リネーム禁止プロパティ対応
 				if(this.Cabinet != null && (!this.Cabinet.CanEditNameProperty && this.IsRename))
 				{
-					ret.Result = DtResultType.CANCEL;
-					ret.ErrorType = DtResultErrorType.DISP;
+					ret.Result = DtResultType.Cancel;
+					ret.ErrorType = DtResultErrorType.Error;
 					String errorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("101");
 
 					ret.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0382", errorCode);
@@ -459,8 +459,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				// アップロードできないキャビネットの場合はなにもできなくする
 				if (this.Cabinet != null && (!this.Cabinet.CanUpload))
 				{
-					ret.Result = DtResultType.CANCEL;
-					ret.ErrorType = DtResultErrorType.DISP;
+					ret.Result = DtResultType.Cancel;
+					ret.ErrorType = DtResultErrorType.Error;
 					String errorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("081");
 
 					ret.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0273", errorCode);
@@ -472,8 +472,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				{
 					if (DragDropEffects.Move.Equals(this.ClipboardData.ClipboardMode))
 					{
-						ret.Result = DtResultType.CANCEL;
-						ret.ErrorType = DtResultErrorType.DISP;
+						ret.Result = DtResultType.Cancel;
+						ret.ErrorType = DtResultErrorType.Error;
 						String errorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("091");
 
 						ret.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0275", errorCode);
@@ -530,7 +530,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 		private CDtResultData canRename()
 		{
 			// The result starts as CANCEL, so an exception before the end is logged as CANCEL.
-			var ret = new CDtResultData(DtResultType.CANCEL);
+			var ret = new CDtResultData(DtResultType.Cancel);
 
 			try
 			{
@@ -541,7 +541,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // Space is checked on the clipboard list before it is merged.
                 ret = checkSpace(clipedItems);
 
-				if (!ret.Result.Equals(DtResultType.OK))
+				if (!ret.Result.Equals(DtResultType.Success))
 				{
 					return ret;
 				}
@@ -554,7 +554,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 					this.IsFilePlural = true;
 				}
 
-				ret.Result = DtResultType.OK;
+				ret.Result = DtResultType.Success;
 			}
 			finally
 			{
@@ -570,7 +570,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 		/// <returns></returns>
 		private CDtResultData canMoveCopy()
 		{
-			var ret = new CDtResultData(DtResultType.CANCEL);
+			var ret = new CDtResultData(DtResultType.Cancel);
 
 			try
 			{
@@ -587,7 +587,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
 					// Only CANCEL stops here; any other result from the extension check lets the
 					// paste continue.
-					if (DtResultType.CANCEL.Equals(ret.Result))
+					if (DtResultType.Cancel.Equals(ret.Result))
 					{
 						return ret;
 					}
@@ -648,7 +648,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                                 if (!DtBrowserDialogResult.YES.Equals(retResult))
                                 {
-                                    ret.Result = DtResultType.OTHERS;
+                                    ret.Result = DtResultType.None;
                                     return ret;
                                 }
                             }
@@ -709,7 +709,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
     
                             if (!DtBrowserDialogResult.YES.Equals(retResult))
                             {
-                                ret.Result = DtResultType.OTHERS;
+                                ret.Result = DtResultType.None;
                                 return ret;
                             }
                         }
@@ -722,7 +722,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				// the unmerged clipboard list.
 				ret = this.checkSpace(clipedItems);
 
-				if (!ret.Result.Equals(DtResultType.OK))
+				if (!ret.Result.Equals(DtResultType.Success))
 				{
 					return ret;
 				}
@@ -734,7 +734,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 					// A Move paste must also pass the remove check on the merged items; CANCEL or
 					// OTHERS stops it.
 					ret = this.canRemove(this.m_outerPasteItems);
-					if (DtResultType.CANCEL.Equals(ret.Result) || DtResultType.OTHERS.Equals(ret.Result))
+					if (DtResultType.Cancel.Equals(ret.Result) || DtResultType.None.Equals(ret.Result))
 					{
 						return ret;
 					}
@@ -760,7 +760,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 							catch (CDtUnauthorizedAccessException exception)
 							{
 								CDtDefines.Logger.LogErrorException(exception);
-								ret.Result = DtResultType.CANCEL;
+								ret.Result = DtResultType.Cancel;
 								ret.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exception,
 									CDtCabinetHelper.GetMessageId_MG_FLV_0183_OR_MG_THR_0001(this.m_pasteSourceCabinet),
 									CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode));
@@ -777,7 +777,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                     // Only CANCEL from the outer-move check stops the paste; OTHERS continues.
                     ret = this.canOuterMove(this.m_outerPasteItems, dummy);
-					if (DtResultType.CANCEL.Equals(ret.Result))
+					if (DtResultType.Cancel.Equals(ret.Result))
 					{
 						return ret;
 					}
@@ -802,7 +802,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 					// than CANCEL.
 					if (this.Worker.CancellationPending)
 					{
-						ret.Result = DtResultType.OTHERS;
+						ret.Result = DtResultType.None;
 						return ret;
 					}
 
@@ -838,7 +838,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				}
 
 				// Reached only when every earlier step has passed.
-				ret.Result = DtResultType.OK;
+				ret.Result = DtResultType.Success;
 			}
 			finally
 			{

@@ -92,7 +92,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 var tmp_viewItemInfo = i_result[1] as IDtViewItemInfo;
 
                 // 処理判定チェック
-                if (DtResultType.Failed.Equals(resultData.Result))
+                if (DtResultType.Failure.Equals(resultData.Result))
                 {
                     // 失敗の場合
                     // エラーメッセージ表示
@@ -122,7 +122,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     // 成功の場合
                     // プレビューダウンロード処理
-                    if (DtResultType.Succeeded.Equals(resultData.Result))
+                    if (DtResultType.Success.Equals(resultData.Result))
                     {
                         // The preview is downloaded only on Succeeded, not on other non-Failed
                         // results such as Stop.
@@ -275,7 +275,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // ファイルの場合は、名前チェック
                 ResultData = EditedNameCheck(DtItemType.File, extensionNameProperty);
                 // Any non-Succeeded result stops here before the old location is recorded.
-                if (!DtResultType.Succeeded.Equals(ResultData.Result))
+                if (!DtResultType.Success.Equals(ResultData.Result))
                 {
                     // 名前が重複している場合
                     if (ResultData.DetailData.Equals(DtRenameResultType.ConflictingName))
@@ -283,7 +283,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         //  Undo Checkout
                         this.checkOutCancel();
                         //  続く、update checkinを起動させないように。
-                        ResultData.Result = DtResultType.Failed;
+                        ResultData.Result = DtResultType.Failure;
                         ResultData.DetailData = DtRenameResultType.ConflictingName;
                     }
 
@@ -349,7 +349,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 // ファイル名変更
                 ResultData = UpdateItemProperties(Properties, this.m_fileItemWrapper.FileItem);
-                if (DtResultType.Succeeded.Equals(ResultData.Result)==false)
+                if (DtResultType.Success.Equals(ResultData.Result)==false)
                 {
                     // ファイル名変更失敗
                     // 特定のエラーの場合、CheckOutしてから再度変更する
@@ -359,7 +359,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         // The last argument tells CheckOut whether the command came from the
                         // search browser.
                         CDtFileItemWrapper checkedOutItem = CheckOut(this.m_fileItemWrapper, checkOutResultData, this.CommandParameter.BrowserType.Equals(DtBrowserType.Search));
-                        if (DtResultType.Succeeded.Equals(checkOutResultData.Result))
+                        if (DtResultType.Success.Equals(checkOutResultData.Result))
                         {
                             ResultData = UpdateItemProperties(Properties, checkedOutItem.FileItem);
                         }
@@ -409,7 +409,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // the run as Stop, so the later steps see it is not Succeeded.
                     if (dialogResult.Equals(checkInCommentDialogResult[0]))
                     {
-                        ResultData.Result = DtResultType.Stop;
+                        ResultData.Result = DtResultType.Abort;
                         ResultData.DetailData = DtRenameResultType.ConflictingName;
                     }
                 }
@@ -536,7 +536,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
                 // Each of these errors is reported as Failed with ConflictingName, which
                 // FileRenameComplete treats as final and not as a retry.
-                ResultData.Result = DtResultType.Failed;
+                ResultData.Result = DtResultType.Failure;
                 ResultData.DetailData = DtRenameResultType.ConflictingName;
                 ResultData.ErrorType = DtResultErrorType.Error;
                 ResultData.ErrorMessageData = ex.DisplayMessageData;
@@ -545,7 +545,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             catch (CDtTextMaxLengthOverException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                ResultData.Result = DtResultType.Failed;
+                ResultData.Result = DtResultType.Failure;
                 ResultData.DetailData = DtRenameResultType.ConflictingName;
                 ResultData.ErrorType = DtResultErrorType.Error;
                 ResultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0049", ex.FolderNameMaxLength, ex.FileNameMaxLength, CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
@@ -554,7 +554,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             catch (CDtAddressMaxLengthOverException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                ResultData.Result = DtResultType.Failed;
+                ResultData.Result = DtResultType.Failure;
                 ResultData.DetailData = DtRenameResultType.ConflictingName;
                 ResultData.ErrorType = DtResultErrorType.Error;
                 ResultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0046", ex.AddressMaxLength, CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));

@@ -98,7 +98,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 }
 
                 var result = e.Result as CDtResultData;
-                if (result.Result.Equals(DtResultType.ERROR))
+                if (result.Result.Equals(DtResultType.Error))
                 {
                     CDtBrowserMessageBoxHelper.ShowMessageBox(this.m_versionListDialog, result.ErrorMessageData);
                     return;
@@ -107,7 +107,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // UNDO means the user backed out. The list is reloaded only if CompUpdate ran and
                 // fetched versions; a cancel during checkout leaves m_historyInfoList null and the
                 // dialog unchanged.
-                if (result.Result.Equals(DtResultType.UNDO))
+                if (result.Result.Equals(DtResultType.Cancel))
                 {
                     if (this.m_historyInfoList != null)
                     {
@@ -163,13 +163,13 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     {
                         if (!CDtCabinetUtility.ShowCabinetFileCheckOutConfirmMessageFromBackground(this.ExecuteAgent).Equals(DtBrowserDialogResult.Yes))
                         {
-                            result.Result = DtResultType.UNDO;
+                            result.Result = DtResultType.Cancel;
                             return result;
                         }
                     }
 
-                    this.m_fileItemWrapper = CheckOut(this.m_fileItemWrapper, result, DtBrowserType.SUB.Equals(this.CommandParameter.BrowserType));
-                    if (result.Result.Equals(DtResultType.ERROR))
+                    this.m_fileItemWrapper = CheckOut(this.m_fileItemWrapper, result, DtBrowserType.Search.Equals(this.CommandParameter.BrowserType));
+                    if (result.Result.Equals(DtResultType.Error))
                     {
                         return result;
                     }
@@ -212,7 +212,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // cabinets check in here.
                 if (this.Cabinet.IsThereforeLibrary)
                 {
-                    this.m_fileItemWrapper = UpdateFileItemStatus(this.m_fileItemWrapper, result, DtBrowserType.SUB.Equals(this.CommandParameter.BrowserType));
+                    this.m_fileItemWrapper = UpdateFileItemStatus(this.m_fileItemWrapper, result, DtBrowserType.Search.Equals(this.CommandParameter.BrowserType));
                 }
                 else
                 {
@@ -265,57 +265,57 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 // Only this branch and the CDtDMSNotFoundException branch set ErrorType; the
                 // others keep its default.
-                result.Result = DtResultType.ERROR;
-                result.ErrorType = DtResultErrorType.MESSAGEBOX;
+                result.Result = DtResultType.Error;
+                result.ErrorType = DtResultErrorType.Error;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, messageId, this.Cabinet.GetDisplayItemName(this.m_fileItemWrapper.Location), CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
             }
             catch (CDtDMSArgumentException e)
             {
                 CDtDefines.Logger.LogErrorException(e);
-                result.Result = DtResultType.ERROR;
+                result.Result = DtResultType.Error;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, DtBrowserMessageIdConstant.MG_FLV_0044, CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
             }
             catch (CDtDMSNotFoundException e)
             {
                 CDtDefines.Logger.LogErrorException(e);
-                result.Result = DtResultType.ERROR;
-                result.ErrorType = DtResultErrorType.MESSAGEBOX;
+                result.Result = DtResultType.Error;
+                result.ErrorType = DtResultErrorType.Error;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, DtBrowserMessageIdConstant.MG_FLV_0040, CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
             }
             catch (CDtItemNotFoundException e)
             {
                 CDtDefines.Logger.LogErrorException(e);
-                result.Result = DtResultType.ERROR;
+                result.Result = DtResultType.Error;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, this.Cabinet.GetMessageId_MG_FLV_0041_OR_MG_THR_0003(), CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
             }
             catch (CDtUnauthorizedAccessException e)
             {
                 CDtDefines.Logger.LogErrorException(e);
-                result.Result = DtResultType.ERROR;
+                result.Result = DtResultType.Error;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, this.Cabinet.GetMessageId_MG_FLV_0183_OR_MG_THR_0001(), CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
             }
             catch (CDtCredentialException e)
             {
                 CDtDefines.Logger.LogErrorException(e);
-                result.Result = DtResultType.ERROR;
+                result.Result = DtResultType.Error;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, DtBrowserMessageIdConstant.MG_FLV_0010, CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
             }
             catch (CDtResourceThresholdException e)
             {
                 CDtDefines.Logger.LogErrorException(e);
-                result.Result = DtResultType.ERROR;
+                result.Result = DtResultType.Error;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, DtBrowserMessageIdConstant.MG_FLV_0230, CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
             }
             catch (CDtUnCheckedOutException e)
             {
                 CDtDefines.Logger.LogErrorException(e);
-                result.Result = DtResultType.ERROR;
+                result.Result = DtResultType.Error;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, DtBrowserMessageIdConstant.MG_THR_0005, CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
             }
             catch (CDtOperationTimeoutException e)
             {
                 CDtDefines.Logger.LogErrorException(e);
-                result.Result = DtResultType.ERROR;
+                result.Result = DtResultType.Error;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, DtBrowserMessageIdConstant.MG_THR_0006, CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
             }
             catch (CDtDMSException e)
@@ -332,7 +332,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     message = DtBrowserMessageIdConstant.MG_FLV_0019;
                 }
-                result.Result = DtResultType.ERROR;
+                result.Result = DtResultType.Error;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, message, CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
             }
             catch (System.Net.WebException e)
@@ -343,7 +343,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             catch (Exception e)
             {
                 CDtDefines.Logger.LogErrorException(e);
-                result.Result = DtResultType.ERROR;
+                result.Result = DtResultType.Error;
                 // System.Exception carries no _ReturnCode, so a fixed error code is used.
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, DtBrowserMessageIdConstant.MG_FLV_0019, CDtBrowserErrorCodeManager.Instance.GetProperty("092"));
             }
@@ -352,9 +352,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // A checkout is rolled back only if this command made it, and only on ERROR. The
                 // UNDO returned after a cancelled comment dialog is not ERROR, so the checkout
                 // already undone there is not undone twice.
-                if (i_isCheckOutMyself && result.Result == DtResultType.ERROR)
+                if (i_isCheckOutMyself && result.Result == DtResultType.Error)
                 {
-                    this.m_fileItemWrapper = UndoCheckOut(this.m_fileItemWrapper, result, DtBrowserType.SUB.Equals(this.CommandParameter.BrowserType));
+                    this.m_fileItemWrapper = UndoCheckOut(this.m_fileItemWrapper, result, DtBrowserType.Search.Equals(this.CommandParameter.BrowserType));
                 }
             }
 
@@ -363,7 +363,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
         private CDtResultData restoreVersionCategory(CDtFileItem i_fileItem, Boolean i_isCheckOutMyself)
         {
-            var result = new CDtResultData(DtResultType.ERROR);
+            var result = new CDtResultData(DtResultType.Error);
             var checkInComment = String.Empty;
 
             if (this.Cabinet.CanShowCheckinCommentDialog)
@@ -385,7 +385,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // from UndoCheckOut keeps the current wrapper.
                     if (i_isCheckOutMyself)
                     {
-                        var undoResult = UndoCheckOut(this.m_fileItemWrapper, result, DtBrowserType.SUB.Equals(this.CommandParameter.BrowserType));
+                        var undoResult = UndoCheckOut(this.m_fileItemWrapper, result, DtBrowserType.Search.Equals(this.CommandParameter.BrowserType));
                         if (undoResult != null)
                         {
                             this.m_fileItemWrapper = undoResult;
@@ -393,13 +393,13 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     }
                     // UNDO rather than ERROR, so the finally block in restoreVersion does not undo
                     // the checkout again.
-                    result.Result = DtResultType.UNDO;
+                    result.Result = DtResultType.Cancel;
                     return result;
                 }
             }
 
             (this.Cabinet as CDtCategory).RestoreVersion(i_fileItem, this.m_historyInfo.Version, checkInComment);
-            result.Result = DtResultType.DONE;
+            result.Result = DtResultType.Success;
 
             return result;
         }
@@ -421,7 +421,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // Only a checkout made by this command is undone.
                     if (i_isCheckOutMyself)
                     {
-                        this.m_fileItemWrapper = UndoCheckOut(this.m_fileItemWrapper, io_resultData, DtBrowserType.SUB.Equals(this.CommandParameter.BrowserType));
+                        this.m_fileItemWrapper = UndoCheckOut(this.m_fileItemWrapper, io_resultData, DtBrowserType.Search.Equals(this.CommandParameter.BrowserType));
                     }
 
                     return;
@@ -452,7 +452,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         comment = result[1] as String;
                     }
 
-                    var resultFileItemWrapper = CheckInFile(this.m_fileItemWrapper, comment, DtBrowserType.SUB.Equals(this.CommandParameter.BrowserType), io_resultData);
+                    var resultFileItemWrapper = CheckInFile(this.m_fileItemWrapper, comment, DtBrowserType.Search.Equals(this.CommandParameter.BrowserType), io_resultData);
                     // A null wrapper leaves the current one in place.
                     if (resultFileItemWrapper != null)
                     {
@@ -466,7 +466,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // happens and this command's own checkout is rolled back.
                     if (i_isCheckOutMyself)
                     {
-                        var undoFileItemWrapper = UndoCheckOut(this.m_fileItemWrapper, io_resultData, DtBrowserType.SUB.Equals(this.CommandParameter.BrowserType));
+                        var undoFileItemWrapper = UndoCheckOut(this.m_fileItemWrapper, io_resultData, DtBrowserType.Search.Equals(this.CommandParameter.BrowserType));
                         if (undoFileItemWrapper != null)
                         {
                             this.m_fileItemWrapper = undoFileItemWrapper;
@@ -503,40 +503,40 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 catch (CDtUnauthorizedAccessException e)
                 {
                     CDtDefines.Logger.LogErrorException(e);
-                    io_resultData.Result = DtResultType.ERROR;
+                    io_resultData.Result = DtResultType.Error;
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, this.Cabinet.GetMessageId_MG_FLV_0183_OR_MG_THR_0001(), CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
                 }
                 catch (CDtCredentialException e)
                 {
                     CDtDefines.Logger.LogErrorException(e);
-                    io_resultData.Result = DtResultType.ERROR;
+                    io_resultData.Result = DtResultType.Error;
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, DtBrowserMessageIdConstant.MG_FLV_0010, CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
                 }
                 catch (CDtItemNotFoundException e)
                 {
                     CDtDefines.Logger.LogErrorException(e);
-                    io_resultData.Result = DtResultType.ERROR;
+                    io_resultData.Result = DtResultType.Error;
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, this.Cabinet.GetMessageId_MG_FLV_0041_OR_MG_THR_0003(), CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
                 }
                 catch (CDtDMSNotFoundException e)
                 {
                     CDtDefines.Logger.LogErrorException(e);
-                    io_resultData.Result = DtResultType.ERROR;
-                    io_resultData.ErrorType = DtResultErrorType.MESSAGEBOX;
+                    io_resultData.Result = DtResultType.Error;
+                    io_resultData.ErrorType = DtResultErrorType.Error;
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, DtBrowserMessageIdConstant.MG_FLV_0040, CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
                 }
                 catch (CDtResourceThresholdException e)
                 {
                     CDtDefines.Logger.LogErrorException(e);
-                    io_resultData.Result = DtResultType.ERROR;
-                    io_resultData.ErrorType = DtResultErrorType.MESSAGEBOX;
+                    io_resultData.Result = DtResultType.Error;
+                    io_resultData.ErrorType = DtResultErrorType.Error;
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, DtBrowserMessageIdConstant.MG_FLV_0230, CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
                 }
                 catch (CDtOperationTimeoutException e)
                 {
                     CDtDefines.Logger.LogErrorException(e);
-                    io_resultData.Result = DtResultType.ERROR;
-                    io_resultData.ErrorType = DtResultErrorType.MESSAGEBOX;
+                    io_resultData.Result = DtResultType.Error;
+                    io_resultData.ErrorType = DtResultErrorType.Error;
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, DtBrowserMessageIdConstant.MG_THR_0006, CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
                 }
                 catch (CDtDMSException e)
@@ -551,7 +551,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     {
                         message = DtBrowserMessageIdConstant.MG_FLV_0019;
                     }
-                    io_resultData.Result = DtResultType.ERROR;
+                    io_resultData.Result = DtResultType.Error;
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, message, CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
                 }
                 catch (System.Net.WebException e)
@@ -562,7 +562,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 catch (Exception e)
                 {
                     CDtDefines.Logger.LogErrorException(e);
-                    io_resultData.Result = DtResultType.ERROR;
+                    io_resultData.Result = DtResultType.Error;
                     // System.Exception carries no _ReturnCode; this fixed code differs from the
                     // one used when the restore itself fails.
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, DtBrowserMessageIdConstant.MG_FLV_0019, CDtBrowserErrorCodeManager.Instance.GetProperty("093"));
@@ -587,7 +587,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // A reload that returns no versions is reported as an error.
                 if (this.m_historyInfoList == null || this.m_historyInfoList.Count == 0)
                 {
-                    io_resultData.Result = DtResultType.ERROR;
+                    io_resultData.Result = DtResultType.Error;
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, DtBrowserMessageIdConstant.MG_FLV_0019, CDtBrowserErrorCodeManager.Instance.GetProperty("001"));
                 }
             }
@@ -613,12 +613,12 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         {
             // The main browser is used unless the command came from the sub browser.
             var browserType = DtPreviewWindow.MainBrowserWindow;
-            var flag = DtBrowserType.SUB.Equals(this.CommandParameter.BrowserType);
+            var flag = DtBrowserType.Search.Equals(this.CommandParameter.BrowserType);
 
             CDtUIAgent preViewAgent = null;
             if (flag)
             {
-                preViewAgent = this.LogicViewModel.GetTargetAgent(DtBrowserType.SUB);
+                preViewAgent = this.LogicViewModel.GetTargetAgent(DtBrowserType.Search);
                 browserType = DtPreviewWindow.SubBrowserWindow;
             }
             else

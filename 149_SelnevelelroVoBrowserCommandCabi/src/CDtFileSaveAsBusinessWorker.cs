@@ -137,7 +137,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (!selectedRootItem.IsConnected)
                 {
                     CDtResultData connectResult = CDtCabinetUtility.ConnectRootItemInfoForCommonDialogBW(dispatcher, this.OwnerWindowInfo, selectedRootItem);
-                    if (!DtResultType.Normal.Equals(connectResult.Result))
+                    if (!DtResultType.Success.Equals(connectResult.Result))
                     {
                         // The connection result is copied field by field.
                         resultData.Result = connectResult.Result;
@@ -156,7 +156,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     CDtDefines.Logger.LogComment((uint)LoggingLevel.Debug, "It failed in the acquisition of CDtCabinet. {0} at {1}", selectedFilePath, this.GetType().Name + "." + CIwLogger.GetMethodName("doFileSaveAsBusinessWorker"));
                     resultData.Result = DtResultType.Error;
-                    resultData.ErrorType = DtResultErrorType.System;
+                    resultData.ErrorType = DtResultErrorType.SystemError;
                     resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, CDtFileSortDialogResources.MG_FLV_0019.ID, CDtBrowserErrorCodeManager.Instance.GetProperty("031"));
                     return;
                 }
@@ -216,7 +216,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     hasAnnotation, totalPageNum, catetoryUploadPropertyList, dispatcher, resultData);
 
                 // 処理結果がエラーなら終了
-                if (!DtResultType.Normal.Equals(resultData.Result))
+                if (!DtResultType.Success.Equals(resultData.Result))
                 {
                     // upload never sets Normal itself; it writes only failures or Cancel. Success
                     // here therefore means resultData still holds the result it was created with.
@@ -280,35 +280,35 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.Logic;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtFileSortDialogResources.MG_FLV_0046.ID, ex.AddressMaxLength, CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
             }
             catch (CDtInvalidItemNameException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.Logic;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = ex.DisplayMessageData;
             }
             catch (CDtTextMaxLengthOverException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.Logic;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtFileSortDialogResources.MG_FLV_0049.ID, ex.FolderNameMaxLength, ex.FileNameMaxLength, CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
             }
             catch (CDtInvalidTitleException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.Logic;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = ex.DisplayMessageData;
             }
             catch (CDtDBLockedException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.System;
+                resultData.ErrorType = DtResultErrorType.SystemError;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtFileSortDialogResources.MG_FLV_0185.ID, CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
             }
             catch (CDtPdfLockedException ex)
@@ -484,7 +484,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             catch (CDtDMSArgumentException ex)
                             {
                                 o_resultData.Result = DtResultType.Error;
-                                o_resultData.ErrorType = DtResultErrorType.Logic;
+                                o_resultData.ErrorType = DtResultErrorType.Error;
                                 o_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtFileSortDialogResources.MG_FLV_0020.ID, CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                                 throw new CDtCabinetBusinessWorkerException();
                             }
@@ -492,7 +492,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             {
                                 CDtDefines.Logger.LogErrorException(ex);
                                 o_resultData.Result = DtResultType.Error;
-                                o_resultData.ErrorType = DtResultErrorType.Logic;
+                                o_resultData.ErrorType = DtResultErrorType.Error;
                                 o_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtCabinetHelper.GetMessageId_MG_FLV_0099_OR_MG_THR_0004(this.Cabinet), CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                                 throw new CDtCabinetBusinessWorkerException();
                             }
@@ -514,7 +514,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // ErrorType as it was.
                     if (ex is CDtItemLockedException)
                     {
-                        o_resultData.ErrorType = DtResultErrorType.Logic;
+                        o_resultData.ErrorType = DtResultErrorType.Error;
                         o_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtCabinetHelper.GetMessageId_MG_FLV_0099_OR_MG_THR_0004(this.Cabinet), CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
 
                     }
@@ -553,7 +553,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         catch (CDtDMSArgumentException ex)
                         {
                             o_resultData.Result = DtResultType.Error;
-                            o_resultData.ErrorType = DtResultErrorType.Logic;
+                            o_resultData.ErrorType = DtResultErrorType.Error;
                             o_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtFileSortDialogResources.MG_FLV_0020.ID, CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                             throw new CDtCabinetBusinessWorkerException();
                         }
@@ -561,7 +561,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         {
                             CDtDefines.Logger.LogErrorException(ex);
                             o_resultData.Result = DtResultType.Error;
-                            o_resultData.ErrorType = DtResultErrorType.Logic;
+                            o_resultData.ErrorType = DtResultErrorType.Error;
                             o_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtCabinetHelper.GetMessageId_MG_FLV_0099_OR_MG_THR_0004(this.Cabinet), CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                             throw new CDtCabinetBusinessWorkerException();
                         }
@@ -580,7 +580,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (!existingItem.FileType.Equals(directoryAndFile.FileType))
                 {
                     o_resultData.Result = DtResultType.Error;
-                    o_resultData.ErrorType = DtResultErrorType.Logic;
+                    o_resultData.ErrorType = DtResultErrorType.Error;
                     o_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(duplicatedException, "MG_FLV_0051", existingItem.FileLeafName, CDtBrowserErrorCodeManager.Instance.GetProperty("021"));
                     // This returns instead of throwing; the caller finds Error in o_resultData.
                     return;
@@ -603,7 +603,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             if (!getFileItem(directoryAndFile).IsMyCheckoutFile)
                             {
                                 o_resultData.Result = DtResultType.Error;
-                                o_resultData.ErrorType = DtResultErrorType.Logic;
+                                o_resultData.ErrorType = DtResultErrorType.Error;
                                 o_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtFileSortDialogResources.MG_FLV_0020.ID, CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                                 throw new CDtCabinetBusinessWorkerException();
                             }
@@ -612,7 +612,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         {
                             CDtDefines.Logger.LogErrorException(ex);
                             o_resultData.Result = DtResultType.Error;
-                            o_resultData.ErrorType = DtResultErrorType.Logic;
+                            o_resultData.ErrorType = DtResultErrorType.Error;
                             o_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtCabinetHelper.GetMessageId_MG_FLV_0099_OR_MG_THR_0004(this.Cabinet), CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                             throw new CDtCabinetBusinessWorkerException();
                         }
@@ -639,7 +639,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     o_resultData.Result = DtResultType.Error;
                     if (ex is CDtItemLockedException)
                     {
-                        o_resultData.ErrorType = DtResultErrorType.Logic;
+                        o_resultData.ErrorType = DtResultErrorType.Error;
                         o_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtCabinetHelper.GetMessageId_MG_FLV_0099_OR_MG_THR_0004(this.Cabinet), CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                     }
                     else
@@ -656,7 +656,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // disk-full handling.
                     CDtDefines.Logger.LogErrorException(ex);
                     o_resultData.Result = DtResultType.Error;
-                    o_resultData.ErrorType = DtResultErrorType.Logic;
+                    o_resultData.ErrorType = DtResultErrorType.Error;
                     o_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0166", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                     throw new CDtCabinetBusinessWorkerException();
                 }
@@ -666,7 +666,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // This covers disk full from the first upload or from the import.
                 CDtDefines.Logger.LogErrorException(ex);
                 o_resultData.Result = DtResultType.Error;
-                o_resultData.ErrorType = DtResultErrorType.Logic;
+                o_resultData.ErrorType = DtResultErrorType.Error;
                 o_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0166", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                 throw new CDtCabinetBusinessWorkerException();
             }

@@ -293,21 +293,21 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ce);
                 result.Result = DtResultType.Error;
-                result.ErrorType = DtResultErrorType.WithIdenticalMessage;
+                result.ErrorType = DtResultErrorType.Error;
                 result.ErrorMessageData = ce.DisplayMessageData;
             }
             catch (CDtInvalidVersionCommentException ce)
             {
                 CDtDefines.Logger.LogErrorException(ce);
                 result.Result = DtResultType.Error;
-                result.ErrorType = DtResultErrorType.WithIdenticalMessage;
+                result.ErrorType = DtResultErrorType.Error;
                 result.ErrorMessageData = ce.DisplayMessageData;
             }
             catch (CDtTextMaxLengthOverException ce)
             {
                 CDtDefines.Logger.LogErrorException(ce);
                 result.Result = DtResultType.Error;
-                result.ErrorType = DtResultErrorType.WithIdenticalMessage;
+                result.ErrorType = DtResultErrorType.Error;
 
                 elroVo.Library.UI.CDtMessageData messageData;
                 // A positive comment limit means the version comment was too long. Zero or less
@@ -326,7 +326,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ce);
                 result.Result = DtResultType.Error;
-                result.ErrorType = DtResultErrorType.WithIdenticalMessage;
+                result.ErrorType = DtResultErrorType.Error;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ce, "MG_FLV_0046", ce.AddressMaxLength, CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ce.HexadecimalErrorCode));
             }
             finally
@@ -458,7 +458,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     {
                         CDtDefines.Logger.LogErrorException(le);
                         result.Result = DtResultType.Error;
-                        result.ErrorType = DtResultErrorType.WithIdenticalMessage;
+                        result.ErrorType = DtResultErrorType.Error;
                         // The message ID depends on the cabinet.
                         result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(le, CDtCabinetHelper.GetMessageId_MG_FLV_0099_OR_MG_THR_0004((IDtViewItemInfo)this.Cabinet), CDtBrowserErrorCodeManager.Instance.GetProperty(le._ReturnCode));
                         return result;
@@ -497,7 +497,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                  if (i_ckeckoutfolder != null)
                  {
                     result.Result = DtResultType.Error;
-                    result.ErrorType = DtResultErrorType.WithIdenticalMessage;
+                    result.ErrorType = DtResultErrorType.Error;
                     result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ce, "MG_COF_0001", CDtBrowserErrorCodeManager.Instance.GetProperty("111"));
                  }                
             }

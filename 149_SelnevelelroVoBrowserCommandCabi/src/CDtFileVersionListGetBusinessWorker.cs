@@ -109,7 +109,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                      // Only this branch sets ErrorType. The other branches keep its default.
                      CDtDefines.Logger.LogErrorException(de);
                      result.Result = DtResultType.Error;
-                     result.ErrorType = DtResultErrorType.WithIdenticalMessage;
+                     result.ErrorType = DtResultErrorType.Error;
                      result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(de, "MG_FLV_0040", CDtBrowserErrorCodeManager.Instance.GetProperty(de._ReturnCode));
                      return;
                 }

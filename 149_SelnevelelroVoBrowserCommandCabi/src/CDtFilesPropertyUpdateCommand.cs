@@ -142,7 +142,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     m_editType = (DtPropertyEditType)argument[6];
                     if ((bool)argument[7])
                     {
-                        base.CommandParameter.BrowserType = DtBrowserType.DataList;
+                        base.CommandParameter.BrowserType = DtBrowserType.Search;
                     }
                     base.ThumbnailsRequest = CDtCabinetActionCommandUtility.GetThumbnailRequest(this.ExecuteAgent.Browser.Status.FileListData.DisplayFileListType);
                     // The dialog is created last because its dialog data reads OwnerWindowInfo and
@@ -313,7 +313,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 resultData = CDtCabinetCommandUtility.CreateItemPropertyList(i_cabinet, i_presetProperties);
 
-                if (!resultData.Result.Equals(DtResultType.Ok))
+                if (!resultData.Result.Equals(DtResultType.Success))
                 {
                     return resultData;
                 }
@@ -325,7 +325,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (i_propertyEditType == DtPropertyEditType.InputDialogAndUpdate)
                 {
                     resultData = inputProperty(i_cabinet, resultList, i_ownerWindowInfo);
-                    if (!resultData.Result.Equals(DtResultType.Ok))
+                    if (!resultData.Result.Equals(DtResultType.Success))
                     {
                         return resultData;
                     }
@@ -333,7 +333,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     resultList = resultData.DetailData as IList<CDtItemProperty>;
                 }
 
-                resultData.Result = DtResultType.Ok;
+                resultData.Result = DtResultType.Success;
                 resultData.DetailData = resultList;
 
                 return resultData;
@@ -378,7 +378,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 // A non-Ok result goes to the completed handler through e.Result, and the base
                 // update is skipped, so nothing is checked out.
-                if (!DtResultType.Ok.Equals(resultData.Result))
+                if (!DtResultType.Success.Equals(resultData.Result))
                 {
                     if (e != null)
                     {
@@ -494,7 +494,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 // Only Ok restarts a cancelled preview and, in output-bar mode, refreshes the
                 // property pane.
-                if (DtResultType.Ok.Equals(resultData.Result))
+                if (DtResultType.Success.Equals(resultData.Result))
                 {
                     this.PreviewDownload();
                     if (m_isOutputBarUsed)
@@ -547,7 +547,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // checked out stay checked out.
                     if (this.Worker.CancellationPending)
                     {
-                        this.ResultData.Result = DtResultType.Stop;
+                        this.ResultData.Result = DtResultType.Abort;
                         return this.ResultData;
                     }                    
                     // The modification time as the browser last saw it, read before check-out so
@@ -559,7 +559,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         // 対象ファイルのチェックアウトを実行する
                         this.ResultData = checkout(checkoutFileItemWrapper);
                         // 正常以外の場合
-                        if (!DtResultType.Ok.Equals(this.ResultData.Result))
+                        if (!DtResultType.Success.Equals(this.ResultData.Result))
                         {
                             // 終了
                             return this.ResultData;
@@ -594,7 +594,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                 if (this.Cabinet.CheckinManagement)
                                 {
                                     CDtResultData exResultData = undoCheckOut();
-                                    if (DtResultType.Ok.Equals(exResultData.Result))
+                                    if (DtResultType.Success.Equals(exResultData.Result))
                                     {
                                         // ok
                                     }
@@ -695,7 +695,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // new properties.
                     if (this.Worker.CancellationPending)
                     {
-                        this.ResultData.Result = DtResultType.Stop;
+                        this.ResultData.Result = DtResultType.Abort;
                         return this.ResultData;
                     }
 
@@ -736,7 +736,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                 // suppresses the dialog for the remaining files.
                                 if (checkinReturnlist[0].Equals(DtBrowserDialogResult.Cancel))
                                 {
-                                    this.ResultData.Result = DtResultType.Stop;
+                                    this.ResultData.Result = DtResultType.Abort;
                                     return this.ResultData;
                                 }
                                 else if (checkinReturnlist[0].Equals(DtBrowserDialogResult.DoAll))
@@ -783,7 +783,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         }
 
                         // チェックアウトされていない場合は、再度チェックアウトしてファイル情報を取得
-                        if (!DtResultType.Ok.Equals(this.ResultData.Result))
+                        if (!DtResultType.Success.Equals(this.ResultData.Result))
                         {
                             // MG_FLV_0248 is the only failure that is retried: the file is checked
                             // out again and updated once more. Any other failure, or a failed
@@ -795,14 +795,14 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                 CDtFileItemWrapper checkout = CheckOut(
                                                                     updateFileItemWrapper,
                                                                     resultData,
-                                                                    this.CommandParameter.BrowserType.Equals(DtBrowserType.DataList));
-                                if (DtResultType.Ok.Equals(resultData.Result))
+                                                                    this.CommandParameter.BrowserType.Equals(DtBrowserType.Search));
+                                if (DtResultType.Success.Equals(resultData.Result))
                                 {
                                     // Recorded so that CompUpdate checks this file in.
                                     m_checkoutFileList.Add(checkout);
                                     this.ResultData = UpdateItemProperties(this.Properties, checkout.FileItem);
 
-                                    if (!DtResultType.Ok.Equals(this.ResultData.Result))
+                                    if (!DtResultType.Success.Equals(this.ResultData.Result))
                                     {
                                         return this.ResultData;
                                     }
@@ -837,8 +837,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             if (!already)
                             {
                                 // チェックアウト処理
-                                CheckOut(updateFileItemWrapper, this.ResultData, this.ExecuteAgent.Browser.Type.Equals(DtBrowserType.DataList));
-                                if (!DtResultType.Ok.Equals(this.ResultData.Result))
+                                CheckOut(updateFileItemWrapper, this.ResultData, this.ExecuteAgent.Browser.Type.Equals(DtBrowserType.Search));
+                                if (!DtResultType.Success.Equals(this.ResultData.Result))
                                 {
                                     return this.ResultData;
                                 }
@@ -850,7 +850,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         if (!m_isRename)
                         {
                             // ファイル情報を最新化
-                            updateFileItemWrapper = UpdateFileItemStatus(updateFileItemWrapper, this.ResultData, this.CommandParameter.BrowserType.Equals(DtBrowserType.DataList));
+                            updateFileItemWrapper = UpdateFileItemStatus(updateFileItemWrapper, this.ResultData, this.CommandParameter.BrowserType.Equals(DtBrowserType.Search));
                         }
 
                     }
@@ -889,7 +889,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     this.ResultData = checkInFiles();
                     // A failed check-in ends here, before the status refresh and before 100 is
                     // reported.
-                    if (!DtResultType.Ok.Equals(this.ResultData.Result))
+                    if (!DtResultType.Success.Equals(this.ResultData.Result))
                     {
                         // 終了
                         return this.ResultData;
@@ -902,7 +902,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // ファイルの更新
                     CDtFileItemWrapper updateFileItemWrapper = m_itemInfoList[index] as CDtFileItemWrapper;
                     // Every item is refreshed after check-in so the list shows the final state.
-                    updateFileItemWrapper = UpdateFileItemStatus(updateFileItemWrapper, this.ResultData, this.CommandParameter.BrowserType.Equals(DtBrowserType.DataList));
+                    updateFileItemWrapper = UpdateFileItemStatus(updateFileItemWrapper, this.ResultData, this.CommandParameter.BrowserType.Equals(DtBrowserType.Search));
 
                     // 抽出情報がファイルだったら
                     if (updateFileItemWrapper.FileType == DtItemType.File)
@@ -913,7 +913,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 // DataList works on its own wrappers, so matching items in the main browser are
                 // refreshed too.
-                if (this.CommandParameter.BrowserType == DtBrowserType.DataList)
+                if (this.CommandParameter.BrowserType == DtBrowserType.Search)
                 {
                     // dataListの場合は、mainBrowserのfileItemを更新する
                     this.updateFileItemStatusOnMainWindow();
@@ -995,7 +995,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             // is checked out.
                             if (dialogResult.Equals(DtBrowserDialogResult.No))
                             {
-                                this.ResultData.Result = DtResultType.Stop;
+                                this.ResultData.Result = DtResultType.Abort;
                                 this.ResultData.DetailData = DtRenameResultType.Failed;
                                 return this.ResultData;
                             }
@@ -1003,10 +1003,10 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     }
 
                     // チェックアウト処理
-                    checkout = CheckOut(i_fileItemWrapper, this.ResultData, this.CommandParameter.BrowserType.Equals(DtBrowserType.DataList));
+                    checkout = CheckOut(i_fileItemWrapper, this.ResultData, this.CommandParameter.BrowserType.Equals(DtBrowserType.Search));
                     // Only successful check-outs are recorded, so undo and check-in work on files
                     // this command checked out.
-                    if (DtResultType.Ok.Equals(this.ResultData.Result))
+                    if (DtResultType.Success.Equals(this.ResultData.Result))
                     {
                         m_checkoutFileList.Add(checkout);
                     }
@@ -1020,7 +1020,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         // A file checked out by another user fails with MG_FLV_0018.
                         this.ResultData.Result = DtResultType.Cancel;
                         this.ResultData.ErrorType = DtResultErrorType.Error;
-                        this.ResultData.DetailData = DtResultType.Stop;
+                        this.ResultData.DetailData = DtResultType.Abort;
                         this.ResultData.ErrorMessageData =
                             CDtMessageDataCommon.CreateBrowserMessageData(null,
                                                                             "MG_FLV_0018",
@@ -1052,7 +1052,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     // A null list means the check-out loop never started, so there is nothing to
                     // undo.
-                    ResultData.Result = DtResultType.Ok;
+                    ResultData.Result = DtResultType.Success;
                     return ResultData;
                 }
 
@@ -1066,9 +1066,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     if (item != null)
                     {
                         // アンドゥチェックアウト
-                        item = UndoCheckOut(item, ResultData, this.CommandParameter.BrowserType.Equals(DtBrowserType.DataList));
+                        item = UndoCheckOut(item, ResultData, this.CommandParameter.BrowserType.Equals(DtBrowserType.Search));
                         // エラーだったら
-                        if (!DtResultType.Ok.Equals(ResultData.Result))
+                        if (!DtResultType.Success.Equals(ResultData.Result))
                         {
                             return ResultData;
                         }
@@ -1176,7 +1176,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     {
                         // The status is refreshed first, and the refreshed wrapper is the one
                         // checked in.
-                        CDtFileItemWrapper checkInItem = UpdateFileItemStatus(itemcheckOut, this.ResultData, this.CommandParameter.BrowserType.Equals(DtBrowserType.DataList));
+                        CDtFileItemWrapper checkInItem = UpdateFileItemStatus(itemcheckOut, this.ResultData, this.CommandParameter.BrowserType.Equals(DtBrowserType.Search));
 
                         //ファイル操作確認ダイアログ
                         if (isCheckInTargetAll.Equals(false))
@@ -1199,7 +1199,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                 if(isCheckInTargetAll || DtBrowserDialogResult.Yes.Equals(result))
                                 {
                                     this.ResultData = checkIn(checkInItem, i_isFilesFlag);
-                                    if (this.ResultData.Result == DtResultType.Ok)
+                                    if (this.ResultData.Result == DtResultType.Success)
                                     {
                                         continue;
                                     }
@@ -1213,7 +1213,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                     // Cancel ends the loop with Stop and leaves the remaining
                                     // files checked out. The auto-check-in updates below still
                                     // run.
-                                    this.ResultData.Result = DtResultType.Stop;
+                                    this.ResultData.Result = DtResultType.Abort;
                                     break;
                                 }
                                 else
@@ -1236,7 +1236,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                 isCheckInTargetAll = true;
                                 this.ResultData = checkIn(checkInItem, i_isFilesFlag);
 
-                                if (this.ResultData.Result == DtResultType.Ok)
+                                if (this.ResultData.Result == DtResultType.Success)
                                 {
                                     continue;
                                 }
@@ -1250,7 +1250,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         {
                             this.ResultData = checkIn(checkInItem, i_isFilesFlag);
 
-                            if (this.ResultData.Result != DtResultType.Ok)
+                            if (this.ResultData.Result != DtResultType.Success)
                             {
                                 return this.ResultData;
                             }
@@ -1295,7 +1295,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         // チェックイン
                         CDtDefines.Logger.LogComment(15u, "File CheckIn Skip:{0} at {1}", i_fileItemWrapper.Address, this.GetType().Name + "." + CIwLogger.GetMethodName("checkIn"));
 
-                        this.UpdateFileItemStatus(i_fileItemWrapper, this.ResultData, this.ExecuteAgent.Browser.Type.Equals(DtBrowserType.DataList));
+                        this.UpdateFileItemStatus(i_fileItemWrapper, this.ResultData, this.ExecuteAgent.Browser.Type.Equals(DtBrowserType.Search));
                                   
                     }
                     else
@@ -1313,7 +1313,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             }
                         }
 
-                        this.CheckInFile(i_fileItemWrapper, checkInConmment, this.CommandParameter.BrowserType.Equals(DtBrowserType.DataList), this.ResultData);
+                        this.CheckInFile(i_fileItemWrapper, checkInConmment, this.CommandParameter.BrowserType.Equals(DtBrowserType.Search), this.ResultData);
                     }
                 }
                 else
@@ -1357,7 +1357,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             m_checkInComment = returnValue[1] as string;
                         }
                         // チェックイン
-                        this.CheckInFile(i_fileItemWrapper, m_checkInComment, this.CommandParameter.BrowserType.Equals(DtBrowserType.DataList), this.ResultData);
+                        this.CheckInFile(i_fileItemWrapper, m_checkInComment, this.CommandParameter.BrowserType.Equals(DtBrowserType.Search), this.ResultData);
                         
                         //チェックイン完了後にダイアログをコメント入力可に設定した場合は入力したコメントの保持は行わない
                         if (m_isCheckInComentAll.Equals(false) && !this.Cabinet.CanShowCheckinCommentDialog)
@@ -1545,7 +1545,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 else if (result == DtBrowserDialogResult.Cancel)
                 {
                     // Cancel yields Stop with no error message.
-                    resActions.Result = DtResultType.Stop;
+                    resActions.Result = DtResultType.Abort;
                     return resActions;
                 }
             }
@@ -1559,7 +1559,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                                 CDtOutputBarException.GetErrorCode("014"));
                 return resActions;
             }
-            resActions.Result = DtResultType.Ok;
+            resActions.Result = DtResultType.Success;
             resActions.DetailData = inputProperties;
             return resActions;
         }
@@ -1570,7 +1570,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             // Applies only in output-bar mode for a Therefore DataList.
             if (m_isOutputBarUsed && this.Cabinet.IsThereforeLibrary)
             {
-                if (this.CommandParameter.BrowserType.Equals(DtBrowserType.DataList))
+                if (this.CommandParameter.BrowserType.Equals(DtBrowserType.Search))
                 {
                     IList<IDtViewItemInfo> cloneItemInfoList = new List<IDtViewItemInfo>();
                     foreach (CDtFileItemWrapper targetItem in m_itemInfoList)

@@ -131,7 +131,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         // Created as NORMAL before any check, so the early returns below (unsupported library,
         // running task, cancelled dialog, declined add) end as NORMAL with no error message data.
         this.m_resultData = new CDtResultData();
-        this.m_resultData.Result = DtResultType.NORMAL;
+        this.m_resultData.Result = DtResultType.Success;
         try
         {
           #region
@@ -250,8 +250,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         var messageCode = "MG_NTF_0002";
         // ExpectedError separates the target limit from the general failure below, which leaves
         // ErrorType unset.
-        this.m_resultData.Result = DtResultType.ERROR;
-        this.m_resultData.ErrorType = DtResultErrorType.ExpectedError;
+        this.m_resultData.Result = DtResultType.Error;
+        this.m_resultData.ErrorType = DtResultErrorType.Error;
         this.m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, messageCode, CDtBrowserErrorCodeManager.Instance.GetProperty("011"));
         e.Result = this.m_resultData;
         return;
@@ -260,7 +260,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
       {
         CDtDefines.Logger.LogErrorException(ex);
 
-        this.m_resultData.Result = DtResultType.ERROR;
+        this.m_resultData.Result = DtResultType.Error;
         this.m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019"/*処理中に例外が発生。{0}*/, CDtBrowserErrorCodeManager.Instance.GetProperty("021"));
       }
       finally
@@ -353,7 +353,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
       {
         CDtDefines.Logger.LogErrorException(ex);
 
-        this.m_resultData.Result = DtResultType.ERROR;
+        this.m_resultData.Result = DtResultType.Error;
         this.m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019"/*処理中に例外が発生。{0}*/, CDtBrowserErrorCodeManager.Instance.GetProperty("031"));
       }
       finally

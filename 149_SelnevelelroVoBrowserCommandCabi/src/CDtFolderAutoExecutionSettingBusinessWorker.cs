@@ -142,7 +142,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogFunctionStart(LOG_CLASS_NAME + "." + CIwLogger.GetMethodName(), "Argument1 = {0}", "i_targetList");
 
                 // The result stays Stopping unless the dialog returns something other than Cancel.
-                resultInfo.Result = DtResultType.Stopping;
+                resultInfo.Result = DtResultType.Cancel;
 
                 // Passed as the dialog's creation arguments. Because they are given by position,
                 // the order of entries matters. The lambda reads RemainTargetCount on each call,

@@ -117,7 +117,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                     // The navigation tree is refreshed on the UI thread unless the browser is a
                     // search result with a non-null tree item that has no children.
-                    if (!ExecuteAgent.Browser.Type.Equals(DtBrowserType.SearchResult) ||
+                    if (!ExecuteAgent.Browser.Type.Equals(DtBrowserType.Search) ||
                         (this.NavigationTreeItem == null) || this.NavigationTreeItem.HasItems)
                     {
                         ExecuteAgent.Invoke(this.UpdateNaviObservableCollection, NavigationTreeItem);
@@ -188,7 +188,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     CDtDefines.Logger.LogErrorException(ex);
                     resultData.Result = DtResultType.Error;
                     resultData.DetailData = DtColorResultType.Error;
-                    resultData.ErrorType = DtResultErrorType.LocalOnly;
+                    resultData.ErrorType = DtResultErrorType.Error;
                     resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0040", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                     return;
                 }
@@ -238,7 +238,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     CDtDefines.Logger.LogErrorException(ex);
                     resultData.Result = DtResultType.Error;
                     resultData.DetailData = DtColorResultType.Error;
-                    resultData.ErrorType = DtResultErrorType.LocalOnly;
+                    resultData.ErrorType = DtResultErrorType.Error;
                     resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0254", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                     return;
                 }
@@ -279,7 +279,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     CDtDefines.Logger.LogErrorException(ex);
                     resultData.Result = DtResultType.Error;
-                    resultData.ErrorType = DtResultErrorType.LocalOnly;
+                    resultData.ErrorType = DtResultErrorType.Error;
                     resultData.ErrorMessageData = ex.DisplayMessageData;
                     return;
                 }
@@ -288,7 +288,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                     CDtDefines.Logger.LogErrorException(ex);
                     resultData.Result = DtResultType.Error;
-                    resultData.ErrorType = DtResultErrorType.LocalOnly;
+                    resultData.ErrorType = DtResultErrorType.Error;
                     resultData.ErrorMessageData = ex.DisplayMessageData;
                     return;
                 }
@@ -384,7 +384,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
                 result.Result = DtResultType.Error;
                 result.DetailData = DtColorResultType.Error;
-                result.ErrorType = DtResultErrorType.LocalOnly;
+                result.ErrorType = DtResultErrorType.Error;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0040", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
             }
             catch (CDtItemNotFoundException ex)

@@ -639,7 +639,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 // A canceled run returns without a message and leaves the file list as it was; a
                 // failure shows the error and clears the list.
-                if (DtResultType.Canceled.Equals(resultData.Result))
+                if (DtResultType.Cancel.Equals(resultData.Result))
                 {
                     return;
                 }

@@ -169,7 +169,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet {
                 CDtDefines.Logger.LogErrorException(ex);
                 // Only exceptions reach here. A failed result set by the executor itself is
                 // returned unchanged.
-                m_resultData.Result = DtResultType.Failed;
+                m_resultData.Result = DtResultType.Failure;
                 m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("001"));
             }
             finally {

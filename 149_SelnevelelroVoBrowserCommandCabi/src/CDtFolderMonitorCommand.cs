@@ -121,7 +121,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet {
                 CDtResultData localResultData = e.Result as CDtResultData;
                 // A failure shows the error message. On success, focus moves to the file list only
                 // when nothing in navigation is focused and at least one file is selected.
-                if (DtResultType.Failed.Equals(localResultData.Result)) {
+                if (DtResultType.Failure.Equals(localResultData.Result)) {
                     //メッセージを表示する処理
                     CDtBrowserMessageBoxHelper.ShowMessageBox(OwnerWindowInfo.OwnerWindow, localResultData.ErrorMessageData);
                 } else {

@@ -620,7 +620,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(monitorXmlLoadException);
                 resultData.Result = DtResultType.Failure;
-                resultData.ErrorType = DtResultErrorType.Alert;
+                resultData.ErrorType = DtResultErrorType.Warning;
                 // The return code is formatted to three digits to form the error key, for example
                 // 7 gives "007".
                 string errorCode = string.Format(Thread.CurrentThread.CurrentCulture, "{0:D3}", monitorXmlLoadException._ReturnCode);
@@ -635,7 +635,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // CabinetFolderRenameComplete into the retry path and makes the completed handler
                 // refresh the property table.
                 resultData.DetailData = DtRenameResultType.Renamed;
-                resultData.ErrorType = DtResultErrorType.Alert;
+                resultData.ErrorType = DtResultErrorType.Warning;
                 resultData.ErrorMessageData = itemNameException.DisplayMessageData;
             }
             catch (CDtTextMaxLengthOverException ex)
@@ -643,7 +643,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // String size over exception.
                 CDtDefines.Logger.LogErrorException(ex);
                 resultData.Result = DtResultType.Failure;
-                resultData.ErrorType = DtResultErrorType.Alert;
+                resultData.ErrorType = DtResultErrorType.Warning;
                 resultData.ErrorMessageData =
                     CDtMessageDataCommon.CreateBrowserMessageData(
                         ex, "MG_FLV_0049",
@@ -656,7 +656,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // Address size over exception.
                 CDtDefines.Logger.LogErrorException(addressMaxLengthOverException);
                 resultData.Result = DtResultType.Failure;
-                resultData.ErrorType = DtResultErrorType.Alert;
+                resultData.ErrorType = DtResultErrorType.Warning;
                 resultData.ErrorMessageData =
                     CDtMessageDataCommon.CreateBrowserMessageData(
                         addressMaxLengthOverException, "MG_FLV_0046",

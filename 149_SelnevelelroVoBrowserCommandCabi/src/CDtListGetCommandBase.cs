@@ -140,7 +140,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             //ListGet中断要求によってキャンセルされたかどうかを確認する
             if (this.IsActionCommandCanceled)
             {
-                if (!data.Result.Equals(DtResultType.Canceled))
+                if (!data.Result.Equals(DtResultType.Cancel))
                 {
                     // This copy is needed because SetCommandCanceledResultData overwrites
                     // data.Result before the log line runs.
@@ -280,7 +280,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // Each step returns early on a result other than Succeed. The finally block still
                 // applies any pending cancellation and publishes the result.
                 resultData = this.ConnectedLibrary();
-                if (!resultData.Result.Equals(DtResultType.Succeed))
+                if (!resultData.Result.Equals(DtResultType.Success))
                 {
                     return;
                 }
@@ -288,7 +288,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 #region [ConnectLibrary対応] DMS呼出上限値超過対策
 
                 resultData = this.GetItemList();
-                if (!resultData.Result.Equals(DtResultType.Succeed))
+                if (!resultData.Result.Equals(DtResultType.Success))
                 {
                     return;
                 }
@@ -413,7 +413,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 //ゴミ箱の取得中、キャンセルした。取得している情報が途中である場合がるので、この場合は表示しない。
                 #region 最初の取得結果と、現在の表示カテゴリの間違え
-                if (DtResultType.Canceled.Equals(i_ResultType))
+                if (DtResultType.Cancel.Equals(i_ResultType))
                 {
                     // Either cast may be null. A fax cabinet or a search wrapper counts as the fax
                     // side, and everything else counts as the normal side. The side must match

@@ -119,14 +119,14 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 m_resultData.Result = DtResultType.Warning;
-                m_resultData.ErrorType = DtResultErrorType.ErrorMessage;
+                m_resultData.ErrorType = DtResultErrorType.Error;
                 m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0049", ex.FolderNameMaxLength, ex.FileNameMaxLength, CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
             }
             catch (CDtAddressMaxLengthOverException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 m_resultData.Result = DtResultType.Warning;
-                m_resultData.ErrorType = DtResultErrorType.ErrorMessage;
+                m_resultData.ErrorType = DtResultErrorType.Error;
                 m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0046", ex.AddressMaxLength, CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
             }
             catch (CDtArgumentException ex)
@@ -139,7 +139,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 m_resultData.Result = DtResultType.Warning;
-                m_resultData.ErrorType = DtResultErrorType.ErrorMessage;
+                m_resultData.ErrorType = DtResultErrorType.Error;
                 m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0040", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
             }
             catch (CDtItemNotFoundException ex)
@@ -277,7 +277,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 m_resultData.Result = DtResultType.Warning;
-                m_resultData.ErrorType = DtResultErrorType.ErrorMessage;
+                m_resultData.ErrorType = DtResultErrorType.Error;
                 // The return code is padded to three digits to form the error-code key. For
                 // example, 7 becomes "007".
                 string messageId = string.Format(Thread.CurrentThread.CurrentCulture, "{0:D3}", ex._ReturnCode);

@@ -148,7 +148,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         // On failure the error box is shown and the method returns, so neither the rename nor the
         // overflow message runs. The information message above is shown for every result, failed
         // or not.
-        if (DtResultType.Faild.Equals(resultData.Result))
+        if (DtResultType.Failure.Equals(resultData.Result))
         {
           // CMN-FLV-0050
           // エラーメッセージ出力

@@ -273,9 +273,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
             // メッセージボックスを出したいときは，アクションコマンド使わずにダイレクトに．
             // !!! ここの処理は，template 確認済み !!!
-            if (DtViewItemInfoType.CategorySearch.Equals(_currentAccessibleFromOutsideNavigationCategorySearchItem.ViewItemInfoType) || !_rootCategory.HasValidOperations)
+            if (DtViewItemInfoType.CategoryGlobalSearchItem.Equals(_currentAccessibleFromOutsideNavigationCategorySearchItem.ViewItemInfoType) || !_rootCategory.HasValidOperations)
             {
-                // Queued path, taken for CategorySearch items or roots without valid operations.
+                // Queued path, taken for CategoryGlobalSearchItem items or roots without valid operations.
                 // The result is whatever PushActionCommand reports.
                 isExecutable = LogicViewModel.ActionCommandInvoker.PushActionCommand(actionCommand);
             }

@@ -466,7 +466,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // Cancellation is checked only between steps, before Upload and before copyMove.
                 if (CancellationPending)
                 {
-                    ResultData.Result = DtResultType.Canceled;
+                    ResultData.Result = DtResultType.Cancel;
                     ResultData.ErrorMessageData = null;
                     return ResultData;
                 }
@@ -483,7 +483,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     if (CancellationPending)
                     {
-                        ResultData.Result = DtResultType.Canceled;
+                        ResultData.Result = DtResultType.Cancel;
                         ResultData.ErrorMessageData = null;
                         return ResultData;
                     }
@@ -492,7 +492,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                     // Only Error and Canceled stop here; any other result still lets the
                     // checkout-folder copy be deleted.
-                    if (DtResultType.Error.Equals(ResultData.Result) || DtResultType.Canceled.Equals(ResultData.Result))
+                    if (DtResultType.Error.Equals(ResultData.Result) || DtResultType.Cancel.Equals(ResultData.Result))
                     {
                         return ResultData;
                     }
@@ -521,7 +521,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // above CIwException, ArgumentException and Exception.
                 CDtDefines.Logger.LogErrorException(ex);
                 ResultData.Result = DtResultType.Error;
-                ResultData.ErrorType = DtResultErrorType.System;
+                ResultData.ErrorType = DtResultErrorType.SystemError;
                 ResultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0093", CDtBrowserErrorCodeManager.Instance.GetProperty("041"));
             }
             catch (IOException ex)
@@ -534,28 +534,28 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 ResultData.Result = DtResultType.Error;
-                ResultData.ErrorType = DtResultErrorType.User;
+                ResultData.ErrorType = DtResultErrorType.Error;
                 ResultData.ErrorMessageData = ex.DisplayMessageData;
             }
             catch (CDtInvalidTitleException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 ResultData.Result = DtResultType.Error;
-                ResultData.ErrorType = DtResultErrorType.User;
+                ResultData.ErrorType = DtResultErrorType.Error;
                 ResultData.ErrorMessageData = ex.DisplayMessageData;
             }
             catch (CDtInvalidVersionCommentException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 ResultData.Result = DtResultType.Error;
-                ResultData.ErrorType = DtResultErrorType.User;
+                ResultData.ErrorType = DtResultErrorType.Error;
                 ResultData.ErrorMessageData = ex.DisplayMessageData;
             }
             catch (CDtTextMaxLengthOverException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 ResultData.Result = DtResultType.Error;
-                ResultData.ErrorType = DtResultErrorType.User;
+                ResultData.ErrorType = DtResultErrorType.Error;
                 CDtMessageData newCheckOutMsgData;
                 // A positive VersionCommentMaxLength selects the message carrying that limit;
                 // otherwise the message gets the folder and file name limits.
@@ -573,49 +573,49 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 ResultData.Result = DtResultType.Error;
-                ResultData.ErrorType = DtResultErrorType.User;
+                ResultData.ErrorType = DtResultErrorType.Error;
                 ResultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0046", ex.AddressMaxLength, CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
             }
             catch (UnauthorizedAccessException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 ResultData.Result = DtResultType.Error;
-                ResultData.ErrorType = DtResultErrorType.System;
+                ResultData.ErrorType = DtResultErrorType.SystemError;
                 ResultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0010", CDtBrowserErrorCodeManager.Instance.GetProperty("101"));
             }
             catch (CDtInvalidExtendPropertyException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 ResultData.Result = DtResultType.Error;
-                ResultData.ErrorType = DtResultErrorType.User;
+                ResultData.ErrorType = DtResultErrorType.Error;
                 ResultData.ErrorMessageData = ex.DisplayMessageData;
             }
             catch (CDtTextRangeOverException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 ResultData.Result = DtResultType.Error;
-                ResultData.ErrorType = DtResultErrorType.User;
+                ResultData.ErrorType = DtResultErrorType.Error;
                 ResultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0252", CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
             }
             catch (CDtNumberRangeOverException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 ResultData.Result = DtResultType.Error;
-                ResultData.ErrorType = DtResultErrorType.User;
+                ResultData.ErrorType = DtResultErrorType.Error;
                 ResultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0252", CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
             }
             catch (CDtNumberDigitOverException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 ResultData.Result = DtResultType.Error;
-                ResultData.ErrorType = DtResultErrorType.User;
+                ResultData.ErrorType = DtResultErrorType.Error;
                 ResultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0252", CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
             }
             catch (CDtDateTimeRangeOverException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 ResultData.Result = DtResultType.Error;
-                ResultData.ErrorType = DtResultErrorType.User;
+                ResultData.ErrorType = DtResultErrorType.Error;
                 ResultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0252", CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
             }
             catch (CDtDBLockedException ex)
@@ -775,7 +775,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     CDtDefines.Logger.LogComment(15u, "It failed in the acquisition of CDtCabinet. {0} at {1}", SourceRootLocation, GetType().Name + "." + CIwLogger.GetMethodName(MethodBase.GetCurrentMethod().Name));
                     validationResultData.Result = DtResultType.Error;
-                    validationResultData.ErrorType = DtResultErrorType.System;
+                    validationResultData.ErrorType = DtResultErrorType.SystemError;
                     validationResultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("121"));
                     return validationResultData;
                 }
@@ -805,7 +805,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             if (Cabinet != null && !Cabinet.CanUpload)
             {
                 capabilityCheckData.Result = DtResultType.Error;
-                capabilityCheckData.ErrorType = DtResultErrorType.System;
+                capabilityCheckData.ErrorType = DtResultErrorType.SystemError;
                 string cabinetName = CDtBrowserErrorCodeManager.Instance.GetProperty("081");
                 capabilityCheckData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0273", cabinetName);
             }
@@ -813,7 +813,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             if (SourceCabinet != null && !SourceCabinet.CanMoveDelete && DtActionType.Move.Equals(ActionType))
             {
                 capabilityCheckData.Result = DtResultType.Error;
-                capabilityCheckData.ErrorType = DtResultErrorType.User;
+                capabilityCheckData.ErrorType = DtResultErrorType.Error;
 
                 // {0}キャビネット
                 string cabinteName = CDtBrowserErrorCodeManager.Instance.GetProperty("091");
@@ -862,7 +862,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     sourceItem = uploadCabinet.GetItem(null, null, sourceItem) as CDtFileItem;
                     ResultData = CDtAutoCheckInDMS.PreUploadFromCheckoutFolder(OwnerWindowInfo, LogicViewModel, uploadCabinet, sourceItem);
-                    if (DtResultType.Canceled.Equals(ResultData.Result) || DtResultType.Error.Equals(ResultData.Result))
+                    if (DtResultType.Cancel.Equals(ResultData.Result) || DtResultType.Error.Equals(ResultData.Result))
                     {
                         return isCheckoutFileUploadComplete;
                     }
@@ -987,7 +987,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 if (destItem == null)
                 {
-                    ResultData.Result = DtResultType.Canceled;
+                    ResultData.Result = DtResultType.Cancel;
                     return;
                 }
 
@@ -1014,7 +1014,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 //ドロップ先に同じファイルが発生します。
 
                 ResultData.Result = DtResultType.Error;
-                ResultData.ErrorType = DtResultErrorType.User;
+                ResultData.ErrorType = DtResultErrorType.Error;
                 string srcFolderName = CDtBrowserErrorCodeManager.Instance.GetProperty("051");
                 ResultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0383", srcFolderName);
                 return;
@@ -1077,7 +1077,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 DtResultLoopType result = this.fileOverwriteConfirm(i_sourceItem, io_destItem, true, false, Cabinet);
                 if (!result.Equals(DtResultLoopType.Success))
                 {
-                    ResultData.Result = DtResultType.Canceled;
+                    ResultData.Result = DtResultType.Cancel;
                     return;
                 }
 
@@ -1143,7 +1143,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 if (!result.Equals(DtResultLoopType.Success))
                 {
-                    ResultData.Result = DtResultType.Canceled;
+                    ResultData.Result = DtResultType.Cancel;
                     return;
                 }
 
@@ -1254,7 +1254,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // Ignore, from the Cancel button, returns and leaves the result unchanged.
                     if (result.Equals(DtResultLoopType.Continue))
                     {
-                        ResultData.Result = DtResultType.Canceled;
+                        ResultData.Result = DtResultType.Cancel;
                     }
                     return;
                 }
@@ -1318,7 +1318,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     CDtItem destItem = getDestItem(SourceFileAddress, 0, DtItemType.File);
                     if (destItem == null)
                     {
-                        ResultData.Result = DtResultType.Canceled;
+                        ResultData.Result = DtResultType.Cancel;
                         return;
                     }
 
@@ -1483,7 +1483,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtItem destItem = getDestItem(SourceFileAddress, 0, DtItemType.File, m_outerFileType != DtOuterFileType.Attachment);
                 if (destItem == null)
                 {
-                    ResultData.Result = DtResultType.Canceled;
+                    ResultData.Result = DtResultType.Cancel;
                     return;
                 }
 
@@ -1492,7 +1492,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     if (destItem == null)
                     {
-                        ResultData.Result = DtResultType.Canceled;
+                        ResultData.Result = DtResultType.Cancel;
                         return;
                     }
 
@@ -1570,7 +1570,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // user message.
                 if (ex is CDtItemLockedException)
                 {
-                    io_resultData.ErrorType = DtResultErrorType.User;
+                    io_resultData.ErrorType = DtResultErrorType.Error;
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtCabinetHelper.GetMessageId_MG_FLV_0099_OR_MG_THR_0004(Cabinet), CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                 }
                 else
@@ -1586,7 +1586,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 io_resultData.Result = DtResultType.Error;
-                io_resultData.ErrorType = DtResultErrorType.User;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0055", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                 return DtResultLoopType.Continue;
             }
@@ -1624,7 +1624,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 CDtDefines.Logger.LogErrorException(ex);
                 io_resultData.Result = DtResultType.Error;
-                io_resultData.ErrorType = DtResultErrorType.User;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0166", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                 return DtResultLoopType.Continue;
             }
@@ -2111,7 +2111,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         {
             // The result is Canceled unless the dialog returns OK. The dialog runs synchronously
             // on the UI thread through Agent.Invoke while the worker waits.
-            CDtResultData response = new CDtResultData(DtResultType.Canceled);
+            CDtResultData response = new CDtResultData(DtResultType.Cancel);
             showInputFileNameDialogDelegate showUserInputFileNameDialog = new showInputFileNameDialogDelegate(showInputFileNameDialog);
             object result = LogicViewModel.Agent.Invoke(showUserInputFileNameDialog, i_baseFileName);
             if (DtBrowserDialogResult.OK.Equals(result))
@@ -2155,7 +2155,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 result = this.fileOverwriteConfirm(sourceItem, io_destItem, true, i_isFolderOverwriteConfirm, SourceCabinet);
                 if (!result.Equals(DtResultLoopType.Success))
                 {
-                    io_resultData.Result = DtResultType.Canceled;
+                    io_resultData.Result = DtResultType.Cancel;
                     return result;
                 }
 
@@ -2233,7 +2233,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // 属性値取得
                     resultData = PrepareCopyExtensionProperties();
 
-                    if (resultData.Result == DtResultType.Canceled)
+                    if (resultData.Result == DtResultType.Cancel)
                     {
                         ReleaseDocumentModel();
                     }
@@ -2244,7 +2244,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     if (DtActionType.Move.Equals(ActionType))
                     {
                         resultData = canRemove();
-                        if (DtResultType.Error.Equals(resultData.Result) || DtResultType.Canceled.Equals(resultData.Result))
+                        if (DtResultType.Error.Equals(resultData.Result) || DtResultType.Cancel.Equals(resultData.Result))
                         {
                             return resultData;
                         }
@@ -2315,7 +2315,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.User;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0155", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
             }
             catch (CDtNotVisibleItemFoundException ex)
@@ -2336,7 +2336,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     }
                     else
                     {
-                        resultData.Result = DtResultType.Canceled;
+                        resultData.Result = DtResultType.Cancel;
                     }
                 }
                 else
@@ -2383,7 +2383,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     if (i_destItem == null)
                     {
-                        io_resultData.Result = DtResultType.Canceled;
+                        io_resultData.Result = DtResultType.Cancel;
                         return DtResultLoopType.Continue;
                     }
 
@@ -2435,7 +2435,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (CDtBrowserCheckUtility.IsIwe(downLoadFileFullPath))
                 {
                     CDtResultData tmpResultData = CDtIwePdfManager.Instance.Convert(downLoadFileFullPath);
-                    if (DtResultType.Error.Equals(tmpResultData.Result) || DtResultType.Canceled.Equals(tmpResultData.Result))
+                    if (DtResultType.Error.Equals(tmpResultData.Result) || DtResultType.Cancel.Equals(tmpResultData.Result))
                     {
                         io_resultData.SetResultData(tmpResultData);
                         return DtResultLoopType.Continue;
@@ -2523,7 +2523,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 io_resultData.Result = DtResultType.Error;
                 if (ex is CDtItemLockedException)
                 {
-                    io_resultData.ErrorType = DtResultErrorType.User;
+                    io_resultData.ErrorType = DtResultErrorType.Error;
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtCabinetHelper.GetMessageId_MG_FLV_0099_OR_MG_THR_0004(Cabinet), CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                 }
                 else
@@ -2538,7 +2538,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
 
                 io_resultData.Result = DtResultType.Error;
-                io_resultData.ErrorType = DtResultErrorType.User;
+                io_resultData.ErrorType = DtResultErrorType.Error;
 
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0055", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
 
@@ -2569,7 +2569,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 io_resultData.Result = DtResultType.Error;
-                io_resultData.ErrorType = DtResultErrorType.User;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0166", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                 return DtResultLoopType.Continue;
             }
@@ -2649,7 +2649,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 DtResultLoopType result = this.fileOverwriteConfirm(i_sourceItem, io_destItem, true, i_folderOverwriteConfirmDialogYesFlag, SourceCabinet, convertFileInfo);
                 if (!result.Equals(DtResultLoopType.Success))
                 {
-                    io_resultData.Result = DtResultType.Canceled;
+                    io_resultData.Result = DtResultType.Cancel;
                     return result;
                 }
             }
@@ -2732,7 +2732,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             io_resultData.Result = DtResultType.Error;
                             if (ex is CDtItemLockedException)
                             {
-                                io_resultData.ErrorType = DtResultErrorType.User;
+                                io_resultData.ErrorType = DtResultErrorType.Error;
                                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtCabinetHelper.GetMessageId_MG_FLV_0099_OR_MG_THR_0004(Cabinet), CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                             }
                             else
@@ -2747,7 +2747,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             CDtDefines.Logger.LogErrorException(ex);
 
                             io_resultData.Result = DtResultType.Error;
-                            io_resultData.ErrorType = DtResultErrorType.User;
+                            io_resultData.ErrorType = DtResultErrorType.Error;
                             io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0055", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
 
                             return DtResultLoopType.Continue;
@@ -2757,7 +2757,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             //// 暗号化ライブラリの処理の直後に、メッセージを行うと、不正なオーバーレイウインドウ表示になるので、メッセージ表示は行わない。
                             CDtDefines.Logger.LogErrorException(ex);
                             io_resultData.Result = DtResultType.Error;
-                            io_resultData.ErrorType = DtResultErrorType.User;
+                            io_resultData.ErrorType = DtResultErrorType.Error;
                             io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0166", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
 
                             return DtResultLoopType.Continue;
@@ -2801,7 +2801,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     io_resultData.Result = DtResultType.Error;
                     if (ex is CDtItemLockedException)
                     {
-                        io_resultData.ErrorType = DtResultErrorType.User;
+                        io_resultData.ErrorType = DtResultErrorType.Error;
                         io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtCabinetHelper.GetMessageId_MG_FLV_0099_OR_MG_THR_0004(Cabinet), CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                     }
                     else
@@ -2816,7 +2816,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     //// 暗号化ライブラリの処理の直後に、メッセージを行うと、不正なオーバーレイウインドウ表示になるので、メッセージ表示は行わない。
                     CDtDefines.Logger.LogErrorException(ex);
                     io_resultData.Result = DtResultType.Error;
-                    io_resultData.ErrorType = DtResultErrorType.User;
+                    io_resultData.ErrorType = DtResultErrorType.Error;
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0166", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
 
                     return DtResultLoopType.Continue;
@@ -2878,7 +2878,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 result = this.fileOverwriteConfirm(sourceItem, io_destItem, true, i_isFolderOverwriteConfirm, SourceCabinet);
                 if (!result.Equals(DtResultLoopType.Success))
                 {
-                    io_resultData.Result = DtResultType.Canceled;
+                    io_resultData.Result = DtResultType.Cancel;
                     return result;
                 }
 
@@ -2923,7 +2923,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     if (destItem == null)
                     {
-                        io_resultData.Result = DtResultType.Canceled;
+                        io_resultData.Result = DtResultType.Cancel;
                         return DtResultLoopType.Continue;
                     }
 
@@ -2958,7 +2958,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // A credential error becomes a User error and Continue.
                 result = DtResultLoopType.Continue;
                 io_resultData.Result = DtResultType.Error;
-                io_resultData.ErrorType = DtResultErrorType.User;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0258", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
             }
             finally
@@ -2991,7 +2991,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (!destFileInfo.IsMyCheckoutFile)
                 {
                     returnValue.Result = DtResultType.Error;
-                    returnValue.ErrorType = DtResultErrorType.User;
+                    returnValue.ErrorType = DtResultErrorType.Error;
                     returnValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0018", destFileInfo.FileLeafName, CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                 }
             }
@@ -2999,7 +2999,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 returnValue.Result = DtResultType.Error;
-                returnValue.ErrorType = DtResultErrorType.User;
+                returnValue.ErrorType = DtResultErrorType.Error;
                 returnValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtCabinetHelper.GetMessageId_MG_FLV_0099_OR_MG_THR_0004(Cabinet), CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
             }
 
@@ -3028,7 +3028,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (!targetItem.IsMyCheckoutFile)
                 {
                     returnValue.Result = DtResultType.Error;
-                    returnValue.ErrorType = DtResultErrorType.User;
+                    returnValue.ErrorType = DtResultErrorType.Error;
                     returnValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0020", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                 }
             }
@@ -3041,7 +3041,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // 157
                 CDtDefines.Logger.LogErrorException(ex);
                 returnValue.Result = DtResultType.Error;
-                returnValue.ErrorType = DtResultErrorType.User;
+                returnValue.ErrorType = DtResultErrorType.Error;
                 returnValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtCabinetHelper.GetMessageId_MG_FLV_0099_OR_MG_THR_0004(SourceCabinet), CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
             }
 
@@ -3144,7 +3144,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // Reached after the retries. MG_FLV_0249 gets the holder's user and machine
                     // names, which stay empty when none could be read.
                     resultData.Result = DtResultType.Error;
-                    resultData.ErrorType = DtResultErrorType.User;
+                    resultData.ErrorType = DtResultErrorType.Error;
 
                     if (message != null)
                     {
@@ -3159,7 +3159,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     //i_lockManagerがNULLのため、許可してはいけない
                     resultData.Result = DtResultType.Error;
-                    resultData.ErrorType = DtResultErrorType.User;
+                    resultData.ErrorType = DtResultErrorType.Error;
                     resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(lockedException, "MG_FLV_0099", CDtBrowserErrorCodeManager.Instance.GetProperty(lockedException._ReturnCode));
                 }
 

@@ -275,7 +275,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 // This exception already carries its message data, so it is reused and not logged.
                 ResultData.Result = DtResultType.Failure;
-                ResultData.ErrorType = DtResultErrorType.Other;
+                ResultData.ErrorType = DtResultErrorType.Error;
                 ResultData.ErrorMessageData = ex.ErrorMessageData;
             }
             catch (CIwException ex)
@@ -364,7 +364,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                                      "It failed in the acquisition of CDtCabinet. {0} at {1}",
                                                      SourceRootLocation, this.GetType().Name + "." + CIwLogger.GetMethodName("ConnectRootNode"));
                         resultBase.Result = DtResultType.Failure;
-                        resultBase.ErrorType = DtResultErrorType.KnownError;
+                        resultBase.ErrorType = DtResultErrorType.Error;
                         resultBase.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                             null, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.
                                                                  GetProperty("121"));
@@ -403,7 +403,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     || (m_editPropertyIconData.PresetProperties.Count == 0 && m_editPropertyIconData.EditType == DtPropertyEditType.Add))
                 {
                     ResultData.Result = DtResultType.Failure;
-                    ResultData.ErrorType = DtResultErrorType.Other;
+                    ResultData.ErrorType = DtResultErrorType.Error;
                     ResultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData
                         (null, "MG_OTB_0187", CDtBrowserErrorCodeManager.Instance.GetProperty(
                                                               "051"));

@@ -259,7 +259,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             //ストレージキャビネットノードに接続する。
             CDtResultData result = this.ConnectCabinet(RootNode);
             // A failed connection is returned unchanged.
-            if (!DtResultType.OK.Equals(result.Result))
+            if (!DtResultType.Success.Equals(result.Result))
             {
                 //結果が成功ではない場合は処理を終了する。
                 return result;
@@ -276,8 +276,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (null == Cabinet)
                 {
                     // The connect result was OK at this point and is overwritten with NG.
-                    result.Result = DtResultType.NG;
-                    result.ErrorType = DtResultErrorType.Product;
+                    result.Result = DtResultType.Failure;
+                    result.ErrorType = DtResultErrorType.Error;
                     result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_ADR_0005", CDtBrowserErrorCodeManager.Instance.GetProperty("141"));
                     return result;
                 }
@@ -298,7 +298,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             }
 
             //ハンドルの初期化
-            CDtResultData result = new CDtResultData(DtResultType.NG);
+            CDtResultData result = new CDtResultData(DtResultType.Failure);
 
             // An already connected root is not reconnected, and the NG start value becomes OK.
             // Otherwise the result of Connect is returned as it is.
@@ -309,7 +309,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             }
             else
             {
-                result.Result = DtResultType.OK;
+                result.Result = DtResultType.Success;
             }
             return result;
         }
@@ -320,7 +320,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         protected virtual CDtResultData CheckCapability()
         {
             // The base allows every command.
-            return new CDtResultData(DtResultType.OK);
+            return new CDtResultData(DtResultType.Success);
         }
 
         /// <summary>
@@ -400,7 +400,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 m_resultData = CDtAutoCheckInDMS.PreUploadFromCheckoutFolder(OwnerWindowInfo, LogicViewModel, Cabinet, destFileItem);
                 // Only CANCEL or NG from the automatic check-in stops here. Any other result, OK
                 // included, continues to the regular upload below.
-                if (DtResultType.CANCEL.Equals(m_resultData.Result) || DtResultType.NG.Equals(m_resultData.Result))
+                if (DtResultType.Cancel.Equals(m_resultData.Result) || DtResultType.Failure.Equals(m_resultData.Result))
                 {
                     return result;
                 }
@@ -414,7 +414,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             //ファイルに対応したDtFileItemBindオブジェクトを取得する
             DtFileItemBind fileItemBind = CDtAutoCheckInUtility.FindFileItemBind(this.SourceFileAddress);
             //以下の場合、正常終了フラグと処理に成功したアイテムを個数を保持
-            m_resultData = new CDtResultData(DtResultType.NG);
+            m_resultData = new CDtResultData(DtResultType.Failure);
             // m_resultData has just been reset to NG, which discards the pre-upload result, so
             // every path below sets it again. Library cabinets go through a category importer, and
             // a null return from its Upload is recorded as CANCEL, not as an error.
@@ -425,12 +425,12 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 if (null != categoryImporter.Upload(DtCategoryImporterMode.Default, fileItemBind.Path, destFileItem, i_uploadProperties, true, null))
                 {
-                    m_resultData.Result = DtResultType.OK;
+                    m_resultData.Result = DtResultType.Success;
                     result = true;
                 }
                 else
                 {
-                    m_resultData.Result = DtResultType.CANCEL;
+                    m_resultData.Result = DtResultType.Cancel;
                 }
             }
             else
@@ -439,7 +439,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 Cabinet.Upload(fileItemBind.Path, destFileItem, true, false, i_uploadProperties, true, null); ;
                 // No return value is checked here. The upload counts as OK unless Cabinet.Upload
                 // throws, and this method does not catch that.
-                m_resultData.Result = DtResultType.OK;
+                m_resultData.Result = DtResultType.Success;
 
                 // チェックイン管理を行うか否か
                 if (Cabinet.CheckinManagement)
@@ -489,7 +489,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     if (DtResultLoopType.BREAK == resultloopType)
                     {
                         //キャンセルされた場合
-                        io_resultData.Result = DtResultType.CANCEL;
+                        io_resultData.Result = DtResultType.Cancel;
                     }
                     return resultloopType;
                 }
@@ -533,8 +533,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(exception);
 
                 // Createモードで失敗
-                io_resultData.Result = DtResultType.NG;
-                io_resultData.ErrorType = DtResultErrorType.Core;
+                io_resultData.Result = DtResultType.Failure;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exception, "MG_FLV_0018",
                             System.IO.Path.GetFileName(i_copyItemDataFilePath),
                             CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode)
@@ -546,7 +546,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(exception);
                 //ファイルの拡張プロパティの追加に失敗した場合に返却されるエラー詳細を表示
-                io_resultData.Result = DtResultType.NG;
+                io_resultData.Result = DtResultType.Failure;
                 // Unlike the access-denied case, ErrorType keeps its previous value here.
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     exception, "MG_FLV_0042", CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode));
@@ -675,7 +675,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         protected static CDtResultData DeleteCheckoutFolderItem(IDtViewItemInfo i_targetItemInfo)
         {
             // A null item gives NG without touching the check-out folder.
-            CDtResultData resultData = new CDtResultData(DtResultType.NG);
+            CDtResultData resultData = new CDtResultData(DtResultType.Failure);
             //アイテムがNULLであるかどうかをチェックする
             if (null == i_targetItemInfo)
             {
@@ -760,8 +760,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             }
             catch (CDtCredentialException exception)
             {
-                resultData.Result = DtResultType.NG;
-                resultData.ErrorType = DtResultErrorType.Core;
+                resultData.Result = DtResultType.Failure;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exception, "MG_FLV_0258",
                                                           CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode)
                                                           );
@@ -877,7 +877,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (!DtBrowserDialogResult.YES.Equals(result))
                 {
                     // メッセージでいいえが押下された場合、処理を中断
-                    resultData.Result = DtResultType.CANCEL;
+                    resultData.Result = DtResultType.Cancel;
                     return resultData;
                 }
             }
@@ -951,7 +951,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     if (!DtBrowserDialogResult.YES.Equals(result))
                     {
                         // メッセージでいいえが押下された場合、処理を中断
-                        resultData.Result = DtResultType.CANCEL;
+                        resultData.Result = DtResultType.Cancel;
                         return resultData;
                     }
                 }
@@ -982,7 +982,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     //ファイルの移動可否を判定する
                     if (null != fileItem && false == m_sourceCabinet.CanRemove(fileItem, true, true))
                     {
-                        retValue.Result = DtResultType.NG;
+                        retValue.Result = DtResultType.Failure;
                         retValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                             null, "MG_FLV_0010", CDtBrowserErrorCodeManager.Instance.GetProperty("171"));
                     }
@@ -991,22 +991,22 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             catch (System.IO.IOException exception)
             {
                 CDtDefines.Logger.LogErrorException(exception);
-                retValue.Result = DtResultType.NG;
+                retValue.Result = DtResultType.Failure;
                 retValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     exception, "MG_FLV_0045", CDtBrowserErrorCodeManager.Instance.GetProperty("181"));
             }
             catch (CDtAccessDeniedException exception)
             {
                 CDtDefines.Logger.LogErrorException(exception);
-                retValue.Result = DtResultType.NG;
+                retValue.Result = DtResultType.Failure;
                 retValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     exception, "MG_FLV_0010", CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode));
             }
             catch (CDtPathTooLongException exception)
             {
                 CDtDefines.Logger.LogErrorException(exception);
-                retValue.Result = DtResultType.NG;
-                retValue.ErrorType = DtResultErrorType.Core;
+                retValue.Result = DtResultType.Failure;
+                retValue.ErrorType = DtResultErrorType.Error;
                 retValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     exception, "MG_FLV_0155", CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode));
             }
@@ -1029,18 +1029,18 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // CONTINUE. Any other answer cancels.
                     if (showMessageResult.MessageResult.Equals(DtMessageResult.Yes))
                     {
-                        retValue.Result = DtResultType.OK;
+                        retValue.Result = DtResultType.Success;
                     }
                     else
                     {
-                        retValue.Result = DtResultType.CANCEL;
+                        retValue.Result = DtResultType.Cancel;
                     }
                 }
                 else
                 {
                     // Without direct reference a hidden item is NG, and no ErrorType is set.
                     String messageId = "MG_FLV_0019";
-                    retValue.Result = DtResultType.NG;
+                    retValue.Result = DtResultType.Failure;
                     retValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exception, messageId,
                         CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode));
                 }
@@ -1095,25 +1095,25 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // below.
                 if (!copyable)
                 {
-                    resultData.Result = DtResultType.NG;
-                    resultData.ErrorType = DtResultErrorType.Core;
+                    resultData.Result = DtResultType.Failure;
+                    resultData.ErrorType = DtResultErrorType.Error;
                     resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0150", CDtBrowserErrorCodeManager.Instance.GetProperty("131"));
                 }
             }
             catch (CDtItemMaxCountOverException exception)
             {
                 CDtDefines.Logger.LogErrorException(exception);
-                resultData.Result = DtResultType.NG;
-                resultData.ErrorType = DtResultErrorType.Product;
+                resultData.Result = DtResultType.Failure;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exception, "MG_FLV_0223",
                     CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode));
             }
             catch (CDtUnauthorizedAccessException exception)
             {
                 CDtDefines.Logger.LogErrorException(exception);
-                resultData.Result = DtResultType.NG;
+                resultData.Result = DtResultType.Failure;
 
-                resultData.ErrorType = DtResultErrorType.Product;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exception,
                     CDtCabinetHelper.GetMessageId_MG_FLV_0183_OR_MG_THR_0001(Cabinet),
                     CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode));
@@ -1121,8 +1121,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             catch (CDtDuplicatedException exception)
             {
                 CDtDefines.Logger.LogErrorException(exception);
-                resultData.Result = DtResultType.NG;
-                resultData.ErrorType = DtResultErrorType.Core;
+                resultData.Result = DtResultType.Failure;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exception, "MG_FLV_0051",
                                                                             itemFileName,
                                                                             CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode));
@@ -1130,8 +1130,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             catch (CDtItemNotFoundException exception)
             {
                 CDtDefines.Logger.LogErrorException(exception);
-                resultData.Result = DtResultType.NG;
-                resultData.ErrorType = DtResultErrorType.Product;
+                resultData.Result = DtResultType.Failure;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exception,
                     CDtCabinetHelper.GetMessageId_MG_FLV_0041_OR_MG_THR_0003(Cabinet),
                     CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode));
@@ -1139,38 +1139,38 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             catch (CDtDirectoryTooDeepException exception)
             {
                 CDtDefines.Logger.LogErrorException(exception);
-                resultData.Result = DtResultType.NG;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     exception, "MG_FLV_0221", exception.MaxDepth, CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode));
             }
             catch (CDtInvalidItemNameException exception)
             {
                 CDtDefines.Logger.LogErrorException(exception);
-                resultData.Result = DtResultType.NG;
-                resultData.ErrorType = DtResultErrorType.Core;
+                resultData.Result = DtResultType.Failure;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = exception.DisplayMessageData;
             }
             catch (CDtAddressMaxLengthOverException exception)
             {
                 CDtDefines.Logger.LogErrorException(exception);
-                resultData.Result = DtResultType.NG;
-                resultData.ErrorType = DtResultErrorType.Core;
+                resultData.Result = DtResultType.Failure;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exception, "MG_FLV_0046",
                     exception.AddressMaxLength, CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(exception.HexadecimalErrorCode));
             }
             catch (CDtTextMaxLengthOverException exception)
             {
                 CDtDefines.Logger.LogErrorException(exception);
-                resultData.Result = DtResultType.NG;
-                resultData.ErrorType = DtResultErrorType.Core;
+                resultData.Result = DtResultType.Failure;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exception, "MG_FLV_0049",
                     exception.FolderNameMaxLength, exception.FileNameMaxLength, CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(exception.HexadecimalErrorCode));
             }
             catch (CDtDBLockedException exception)
             {
                 CDtDefines.Logger.LogErrorException(exception);
-                resultData.Result = DtResultType.NG;
-                resultData.ErrorType = DtResultErrorType.Product;
+                resultData.Result = DtResultType.Failure;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exception, "MG_FLV_0185",
                     CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode));
             }
@@ -1179,8 +1179,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // This handler comes after the specific ones, so it only receives CIwException
                 // types that none of them matched.
                 CDtDefines.Logger.LogErrorException(exception);
-                resultData.Result = DtResultType.NG;
-                resultData.ErrorType = DtResultErrorType.Product;
+                resultData.Result = DtResultType.Failure;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exception, "MG_FLV_0019",
                     CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode));
             }
@@ -1235,15 +1235,15 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 catch (CDtDMSNotFoundException exception)
                 {
                     CDtDefines.Logger.LogErrorException(exception);
-                    resultData.Result = DtResultType.NG;
-                    resultData.ErrorType = DtResultErrorType.Core;
+                    resultData.Result = DtResultType.Failure;
+                    resultData.ErrorType = DtResultErrorType.Error;
                     resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exception, "MG_FLV_0040",
                         CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode));
                 }
                 catch (CDtItemNotFoundException exception)
                 {
                     CDtDefines.Logger.LogErrorException(exception);
-                    resultData.Result = DtResultType.NG;
+                    resultData.Result = DtResultType.Failure;
                     resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exception,
                         CDtCabinetHelper.GetMessageId_MG_FLV_0041_OR_MG_THR_0003(SourceCabinet),
                         CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode));
@@ -1251,28 +1251,28 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 catch (CDtItemMaxCountOverException exception)
                 {
                     CDtDefines.Logger.LogErrorException(exception);
-                    resultData.Result = DtResultType.NG;
+                    resultData.Result = DtResultType.Failure;
                     resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exception, "MG_FLV_0222",
                                                                                  CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode));
                 }
                 catch (CDtUnauthorizedAccessException exception)
                 {
                     CDtDefines.Logger.LogErrorException(exception);
-                    resultData.Result = DtResultType.NG;
+                    resultData.Result = DtResultType.Failure;
                     resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exception, "MG_FLV_0133", CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode));
                 }
                 catch (CDtRemoveUnauthorizedException exception)
                 {
                     CDtDefines.Logger.LogErrorException(exception);
-                    resultData.Result = DtResultType.NG;
+                    resultData.Result = DtResultType.Failure;
                     resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exception, "MG_FLV_0010",
                                                                                  CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode));
                 }
                 catch (CDtItemLockedException exception)
                 {
                     CDtDefines.Logger.LogErrorException(exception);
-                    resultData.Result = DtResultType.NG;
-                    resultData.ErrorType = DtResultErrorType.Core;
+                    resultData.Result = DtResultType.Failure;
+                    resultData.ErrorType = DtResultErrorType.Error;
                     resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exception,
                                                                                  CDtCabinetHelper.GetMessageId_MG_FLV_0099_OR_MG_THR_0004(SourceCabinet),
                                                                                  CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode));
@@ -1280,42 +1280,42 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 catch (CDtAccessDeniedException exception)
                 {
                     CDtDefines.Logger.LogErrorException(exception);//エラー例外をキャッチ
-                    resultData.Result = DtResultType.NG;
+                    resultData.Result = DtResultType.Failure;
                     resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                         exception, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode));
                 }
                 catch (CDtOperationDeniedException exception)
                 {
                     CDtDefines.Logger.LogErrorException(exception);
-                    resultData.Result = DtResultType.NG;
-                    resultData.ErrorType = DtResultErrorType.Core;
+                    resultData.Result = DtResultType.Failure;
+                    resultData.ErrorType = DtResultErrorType.Error;
                     resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exception, "MG_FLV_0254", CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode));
                 }
                 catch (CDtResourceThresholdException exception)
                 {
                     CDtDefines.Logger.LogErrorException(exception);
-                    resultData.Result = DtResultType.NG;
-                    resultData.ErrorType = DtResultErrorType.Core;
+                    resultData.Result = DtResultType.Failure;
+                    resultData.ErrorType = DtResultErrorType.Error;
                     resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exception, "MG_FLV_0230", CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode));
                 }
                 catch (CDtDiskFullException exception)
                 {
                     CDtDefines.Logger.LogErrorException(exception);
-                    resultData.Result = DtResultType.NG;
+                    resultData.Result = DtResultType.Failure;
                     resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exception, "MG_FLV_0166",
                                                                                  CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode));
                 }
                 catch (CDtOperationTimeoutException exception)
                 {
                     CDtDefines.Logger.LogErrorException(exception);
-                    resultData.Result = DtResultType.NG;
+                    resultData.Result = DtResultType.Failure;
                     resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exception, "MG_THR_0006", CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode));
                 }
                 catch (CDtDMSException exception)
                 {
                     // Takes the DMS exceptions not matched by the specific handlers above.
                     CDtDefines.Logger.LogErrorException(exception);
-                    resultData.Result = DtResultType.NG;
+                    resultData.Result = DtResultType.Failure;
                     resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exception, "MG_FLV_0132",
                                                                                  CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode));
                 }
@@ -1324,7 +1324,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // The system UnauthorizedAccessException gets the same message as a denied
                     // removal.
                     CDtDefines.Logger.LogErrorException(exception);
-                    resultData.Result = DtResultType.NG;
+                    resultData.Result = DtResultType.Failure;
                     resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exception, "MG_FLV_0010",
                         CDtBrowserErrorCodeManager.Instance.GetProperty("191"));
                 }

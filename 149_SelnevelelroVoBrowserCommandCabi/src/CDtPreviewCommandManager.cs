@@ -561,7 +561,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         if (ret != null)
                         {
                             //エラーならメッセージ表示
-                            if (!DtResultType.Successful.Equals(ret.Result))
+                            if (!DtResultType.Success.Equals(ret.Result))
                             {
                                 if (ret.ErrorMessageData != null)
                                 {
@@ -619,7 +619,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // This stays Wait when PlugInManager is null. No worker is then created,
                     // result stays false, and the items message is shown below instead of a
                     // thumbnail.
-                    DtResultType asyncRunResult = DtResultType.Wait;
+                    DtResultType asyncRunResult = DtResultType.None;
                     if (this.LogicViewModel.PlugInManager != null)
                     {
                         // A new worker is created for every request and replaces the field. The
@@ -638,13 +638,13 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         // object array. Its CommandParameter is set first so the completion
                         // handler can compare the selection.
                         this.m_getThumbnailWorker.RunWorkerAsync(new Object[] { cmdParam.TargetItems[0], agent.Browser.Status.FileListData.ParentNode });
-                        asyncRunResult = DtResultType.Successful;
+                        asyncRunResult = DtResultType.Success;
                         result = true;
                     }
 
                     // A worker started while the preview is being cancelled is cancelled again at
                     // once.
-                    if (!DtResultType.Successful.Equals(asyncRunResult) ||
+                    if (!DtResultType.Success.Equals(asyncRunResult) ||
                         agent.Browser.Status.PreviewItem.IsCanceling)//キャンセル処理中の場合
                     {
                         if (this.m_getThumbnailWorker != null)
@@ -710,7 +710,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // called with null when the selection matches.
                     if (resultData != null)
                     {
-                        if (DtResultType.Successful.Equals(resultData.Result) &&
+                        if (DtResultType.Success.Equals(resultData.Result) &&
                             resultData.DetailData != null)
                         {
                             imageFile = resultData.DetailData as ImageSource;
@@ -827,7 +827,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 model.IsEnabledStandardViewWidth = i_args.IsEnabledStandardViewWidth;
 
                 object[] parameters = new object[] { model };
-                DtBrowserType browserType = DtBrowserType.Undefined;
+                DtBrowserType browserType = DtBrowserType.None;
 
                 //プレビューウィンドウの種別により処理を分岐する
                 switch (i_args.WindowKind)
@@ -991,7 +991,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         private bool updatePreviewStatus(CDtPreviewArgs i_args)
         {
             bool result = false;
-            DtBrowserType browserType = DtBrowserType.Undefined;
+            DtBrowserType browserType = DtBrowserType.None;
 
             //プレビューウィンドウの種別により処理を分岐する
             switch (i_args.WindowKind)

@@ -159,7 +159,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 ipcResult.GetResultData(resultData);
                 // The result stays Normal even when a message is shown here, so
                 // CompletedEventHandler shows no second message box.
-                if (resultData.Result == DtResultType.Normal)
+                if (resultData.Result == DtResultType.Success)
                 {
                     // Ipcにてエラーの場合に通知されるメッセージを作成する。
                     // Save時に競合しValidate実行エラーで中断時のキャビネット検索結果の再取得が実施できない為、
@@ -203,7 +203,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // CDtResultData.
                 CDtDefines.Logger.LogErrorException(exception);
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.ProtocolHandler;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exception, "MG_PRV_0009", new object[]{
                     CDtBrowserErrorCodeManager.Instance.GetProperty("011")});
             }

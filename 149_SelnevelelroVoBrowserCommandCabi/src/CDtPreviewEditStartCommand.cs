@@ -156,7 +156,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			{
 				CDtDefines.Logger.LogErrorException(e);
 				resultData.Result = DtResultType.Failure;
-				resultData.ErrorType = DtResultErrorType.SimpleErrorDisplay;
+				resultData.ErrorType = DtResultErrorType.Error;
 				resultData.ErrorMessageData = e.DisplayMessageData;
 			}
 			catch (CDtItemNotFoundException e)
@@ -193,14 +193,14 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				// chosen.
 				CDtDefines.Logger.LogErrorException(e);
 				resultData.Result = DtResultType.Failure;
-				resultData.ErrorType = DtResultErrorType.DetailErrorDisplay;
+				resultData.ErrorType = DtResultErrorType.Error;
 				resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, "MG_FLV_0093", CDtBrowserErrorCodeManager.Instance.GetProperty("001"));
 			}
 			catch (FileNotFoundException e)
 			{
 				CDtDefines.Logger.LogErrorException(e);
 				resultData.Result = DtResultType.Failure;
-				resultData.ErrorType = DtResultErrorType.DetailErrorDisplay;
+				resultData.ErrorType = DtResultErrorType.Error;
 				resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
 					e,
 					CDtCabinetHelper.GetMessageId_MG_ADR_0001_OR_MG_ADR_0007_OR_MG_THR_0003(this.Cabinet, e),
@@ -210,21 +210,21 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			{
 				CDtDefines.Logger.LogErrorException(e);
 				resultData.Result = DtResultType.Failure;
-				resultData.ErrorType = DtResultErrorType.DetailErrorDisplay;
+				resultData.ErrorType = DtResultErrorType.Error;
 				resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, "MG_FLV_0099", CDtBrowserErrorCodeManager.Instance.GetProperty("021"));
 			}
 			catch (UnauthorizedAccessException e)
 			{
 				CDtDefines.Logger.LogErrorException(e);
 				resultData.Result = DtResultType.Failure;
-				resultData.ErrorType = DtResultErrorType.DetailErrorDisplay;
+				resultData.ErrorType = DtResultErrorType.Error;
 				resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, "MG_FLV_0010", CDtBrowserErrorCodeManager.Instance.GetProperty("031"));
 			}
 			catch (CDtAccessDeniedException e)
 			{
 				CDtDefines.Logger.LogErrorException(e);
 				resultData.Result = DtResultType.Failure;
-				resultData.ErrorType = DtResultErrorType.DetailErrorDisplay;
+				resultData.ErrorType = DtResultErrorType.Error;
 				resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
 					e,
 					"MG_PRV_0009",
@@ -234,21 +234,21 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			{
 				CDtDefines.Logger.LogErrorException(e);
 				resultData.Result = DtResultType.Failure;
-				resultData.ErrorType = DtResultErrorType.SimpleErrorDisplay;
+				resultData.ErrorType = DtResultErrorType.Error;
 				resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, "MG_FLV_0020", CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
 			}
 			catch (CDtAddressMaxLengthOverException e)
 			{
 				CDtDefines.Logger.LogErrorException(e);
 				resultData.Result = DtResultType.Failure;
-				resultData.ErrorType = DtResultErrorType.DetailErrorDisplay;
+				resultData.ErrorType = DtResultErrorType.Error;
 				resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, "MG_FLV_0093", CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(e.HexadecimalErrorCode));
 			}
 			catch (CDtDBLockedException e)
 			{
 				CDtDefines.Logger.LogErrorException(e);
 				resultData.Result = DtResultType.Failure;
-				resultData.ErrorType = DtResultErrorType.DetailErrorDisplay;
+				resultData.ErrorType = DtResultErrorType.Error;
 				resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, "MG_FLV_0185", CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
 			}
 			catch (CIwException e)
@@ -269,7 +269,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			{
 				CDtDefines.Logger.LogErrorException(e);
 				resultData.Result = DtResultType.Failure;
-				resultData.ErrorType = DtResultErrorType.DetailErrorDisplay;
+				resultData.ErrorType = DtResultErrorType.Error;
 				resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, "MG_PRV_0009", CDtBrowserErrorCodeManager.Instance.GetProperty("041"));
 			}
 			finally
@@ -369,7 +369,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 								if ((null != metaItem) && !cacheData.EqualModifiedAndSize(metaItem))
 								{
 									resultData.Result = DtResultType.Failure;
-									resultData.ErrorType = DtResultErrorType.SimpleErrorDisplay;
+									resultData.ErrorType = DtResultErrorType.Error;
 									resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData(
 										"MG_FLV_0248",
 										CDtBrowserErrorCodeManager.Instance.GetProperty("101"));
@@ -418,7 +418,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			}
 
 			resultData.Result = DtResultType.Failure;
-			resultData.ErrorType = DtResultErrorType.DetailErrorDisplay;
+			resultData.ErrorType = DtResultErrorType.Error;
 			resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
 				null,
 				"MG_PRV_0009",
@@ -461,7 +461,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 					{
 						CDtDefines.Logger.LogError("resultDownload.FilePath is not Found");
 						io_resultData.Result = DtResultType.Failure;
-						io_resultData.ErrorType = DtResultErrorType.DetailErrorDisplay;
+						io_resultData.ErrorType = DtResultErrorType.Error;
 						io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
 							null,
 							"MG_FLV_0041",
@@ -507,7 +507,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 					{
 						CDtDefines.Logger.LogError("resultDownLoad.FilePath is Empty");
 						io_resultData.Result = DtResultType.Failure;
-						io_resultData.ErrorType = DtResultErrorType.DetailErrorDisplay;
+						io_resultData.ErrorType = DtResultErrorType.Error;
 						io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
 							null,
 							"MG_FLV_0019",
@@ -687,7 +687,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			{
 				CDtDefines.Logger.LogErrorException(e);
 				o_resultData.Result = DtResultType.Failure;
-				o_resultData.ErrorType = DtResultErrorType.DetailErrorDisplay;
+				o_resultData.ErrorType = DtResultErrorType.Error;
 				o_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
 					e,
 					CDtCabinetHelper.GetMessageId_MG_FLV_0041_OR_MG_THR_0003(this.Cabinet),

@@ -61,7 +61,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			catch (Exception exception)
 			{
 				CDtDefines.Logger.LogErrorException(exception);
-				resultData.Result = DtResultType.Failed;
+				resultData.Result = DtResultType.Failure;
 			}
 			finally
 			{

@@ -215,7 +215,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
             if (LogicViewModel != null)
             {
-                CDtUIAgent subAgent = LogicViewModel.GetTargetAgent(DtBrowserType.SearchPane);
+                CDtUIAgent subAgent = LogicViewModel.GetTargetAgent(DtBrowserType.Search);
                 if (subAgent != null && subAgent.Browser.Status.IsEditMemo)
                 {
                     return false;
@@ -770,7 +770,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 messageResult = CDtBrowserMessageBoxHelper.ShowMessageBox(LogicViewModel.Agent.OwnerWindow, cdResultData.ErrorMessageData);
             }
-            else if (DtResultType.SpecificError.Equals(cdResultData.Result))
+            else if (DtResultType.Error.Equals(cdResultData.Result))
             {
                 // A SpecificError rolls the name back to its previous value before showing the
                 // error, so the pane never keeps a rejected name.
@@ -982,7 +982,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     if (LogicViewModel.Agent.Browser.Status.PropertyPaneData.HasUpdated())
                     {
                         CDtResultData resultData = updateProperties(i_commandParameter);
-                        if (DtResultType.SpecificError.Equals(resultData.Result))
+                        if (DtResultType.Error.Equals(resultData.Result))
                         {
                             result = false;
                             return result;
@@ -1104,7 +1104,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 }
                 else
                 {
-                    resultData.Result = DtResultType.SpecificError;
+                    resultData.Result = DtResultType.Error;
                     return resultData;
                 }
                 return filesPropertyUpdateCommand.ResultData;
@@ -1289,7 +1289,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // From the search pane, the search window state is checked and the command runs as
                 // SyncCaller. From the main browser, the memo dialog does not open during a
                 // property edit or while the search window has a memo open.
-                if (DtBrowserType.SearchPane.Equals(targetAgent.Browser.Type))
+                if (DtBrowserType.Search.Equals(targetAgent.Browser.Type))
                 {
                     // Is searching? → Can't open memo dialog.
                     if (!CDtSearchCheck.CheckSearchWindowOperation(LogicViewModel, true, CDtLogicViewModel.Listener.GetIsSearching(LogicViewModel)))
@@ -1367,10 +1367,10 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             CDtUIAgent targetAgent = CDtCabinetGetListCommon.GetAgentFromCommandParm(LogicViewModel, i_commandParameter);
 
             // The main browser may not save a memo while the search pane has its own memo open.
-            if (targetAgent.Browser.Type != DtBrowserType.SearchPane)
+            if (targetAgent.Browser.Type != DtBrowserType.Search)
             {
                 // Check whether subAgent(SearchPane) is editing Memo or not
-                CDtUIAgent subAgent = LogicViewModel.GetTargetAgent(DtBrowserType.SearchPane);
+                CDtUIAgent subAgent = LogicViewModel.GetTargetAgent(DtBrowserType.Search);
                 if (subAgent != null && subAgent.Browser.Status.IsEditMemo)
                 {
                     return false;
@@ -1525,7 +1525,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                         // Saves from the search pane run as SyncCaller, matching how the memo edit
                         // command is started there.
-                        if (DtBrowserType.SearchPane.Equals(targetAgent.Browser.Type))
+                        if (DtBrowserType.Search.Equals(targetAgent.Browser.Type))
                         {
                             memoUpdateCommand.ActionCommandRunFrom = DtActionCommandRunFromType.SyncCaller;
                         }

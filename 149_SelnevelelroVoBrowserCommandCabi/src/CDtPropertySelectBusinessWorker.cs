@@ -81,18 +81,18 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 					}
 					else
 					{
-						result.Result = DtResultType.InnerError;
+						result.Result = DtResultType.Error;
 					}
 				}
 				else
 				{
-					result.Result = DtResultType.InnerError;
+					result.Result = DtResultType.Error;
 				}
 			}
 			catch (Exception exception)
 			{
 				CDtDefines.Logger.LogErrorException(exception);
-				result.Result = DtResultType.InnerError;
+				result.Result = DtResultType.Error;
 				result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exception, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("001"));
 			}
 			finally
@@ -142,7 +142,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				// A null or false DialogResult, such as closing the window, counts as Canceled.
 				if (dialog.DialogResult.HasValue && dialog.DialogResult.Value)
 				{
-					result.Result = DtResultType.ExecutedSucceeded;
+					result.Result = DtResultType.Success;
 
 					// OK without a selected property still succeeds, but DetailData is left unset.
 					if (dialog.IsPropertySelected)
@@ -158,7 +158,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				}
 				else
 				{
-					result.Result = DtResultType.Canceled;
+					result.Result = DtResultType.Cancel;
 				}
 
 				return result;
@@ -225,7 +225,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				CDtCabinet cabinet = searchDefaultCabinet(worker, dialog, ref result);
 
 				//結果が正常終了以外の場合は処理完了
-				if (result.Result != DtResultType.ExecutedSucceeded)
+				if (result.Result != DtResultType.Success)
 				{
 					return;
 				}
@@ -241,21 +241,21 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 					}
 					else
 					{
-						result.Result = DtResultType.ExecutedSucceeded;
+						result.Result = DtResultType.Success;
 						result.DetailData = cabinet;
 					}
 				}
 				else
 				{
 					// Finding no cabinet still counts as success, with DetailData left null.
-					result.Result = DtResultType.ExecutedSucceeded;
+					result.Result = DtResultType.Success;
 				}
 
 				// This is checked last, so a cancel requested during Connect turns even a
 				// successful connect into Canceled.
 				if (worker != null && worker.CancellationPending)
 				{
-					result.Result = DtResultType.Canceled;
+					result.Result = DtResultType.Cancel;
 				}
 			}
 			finally
@@ -286,7 +286,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				// ユーザーによるキャンセルを反映
 				if (i_worker != null && i_worker.CancellationPending)
 				{
-					o_result.Result = DtResultType.Canceled;
+					o_result.Result = DtResultType.Cancel;
 					return null;
 				}
 
@@ -305,7 +305,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 						o_result = root.Connect(new CDtBrowserDialogOwnerWindowInfo(i_dialog), this.LogicViewModel);
 
 						// 接続に失敗した場合は検索処理を中断して終了する
-						if (o_result.Result != DtResultType.ExecutedSucceeded)
+						if (o_result.Result != DtResultType.Success)
 						{
 							return null;
 						}
@@ -332,7 +332,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 						if (tagetRoot.EqualsLocation(i_dialog.SelectedCabinetPath, StringComparison.OrdinalIgnoreCase))
 						{
 							// ファイルと一致するアイテムが見つかった場合
-							o_result.Result = DtResultType.ExecutedSucceeded;
+							o_result.Result = DtResultType.Success;
 							return tagetRoot;
 						}
 					}
@@ -348,7 +348,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				// ユーザーによるキャンセルを反映
 				if (i_worker != null && i_worker.CancellationPending)
 				{
-					o_result.Result = DtResultType.Canceled;
+					o_result.Result = DtResultType.Cancel;
 					return null;
 				}
 
@@ -360,7 +360,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 					{
 						if (tagetRoot.EqualsLocation(i_dialog.SelectedCabinetPath, StringComparison.OrdinalIgnoreCase))
 						{
-							o_result.Result = DtResultType.ExecutedSucceeded;
+							o_result.Result = DtResultType.Success;
 							return tagetRoot;
 						}
 					}
@@ -376,7 +376,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 						o_result = root.Connect(new CDtBrowserDialogOwnerWindowInfo(i_dialog), this.LogicViewModel);
 
 						// 接続に失敗した場合は検索処理を中断して終了する
-						if (o_result.Result != DtResultType.ExecutedSucceeded)
+						if (o_result.Result != DtResultType.Success)
 						{
 							return null;
 						}
@@ -395,7 +395,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			}
 
 			// Nothing found is reported as success with a null cabinet.
-			o_result.Result = DtResultType.ExecutedSucceeded;
+			o_result.Result = DtResultType.Success;
 			return null;
 		}
 

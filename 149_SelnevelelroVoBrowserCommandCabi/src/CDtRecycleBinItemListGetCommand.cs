@@ -130,7 +130,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtResultData resultData = e.Result as CDtResultData;
                 // A canceled run leaves the file list and the bin flag as they were. Only the
                 // search pane update in finally still runs.
-                if (resultData.Result.Equals(DtResultType.Canceled))
+                if (resultData.Result.Equals(DtResultType.Cancel))
                 {
                     // 取消しは失敗の方法でない。何もしない
                     return;
@@ -237,7 +237,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(exception);
                 resultData.Result = DtResultType.Failure;
                 // This branch alone also sets ErrorType to NotExists.
-                resultData.ErrorType = DtResultErrorType.NotExists;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exception, CDtMessageId.MG_FLV_0040,
                     CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode));
             }

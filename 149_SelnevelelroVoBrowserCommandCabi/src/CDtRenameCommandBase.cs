@@ -393,7 +393,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         this.m_resultData = this.CheckIn();
         // CheckIn stops only on Faild, unlike the other steps, which stop on anything other than
         // Success. Any other CheckIn result carries on to UpdateItem.
-        if (DtResultType.Faild.Equals(this.m_resultData.Result))
+        if (DtResultType.Failure.Equals(this.m_resultData.Result))
         {
           return;
         }
@@ -427,7 +427,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
         // Any other exception marks the result Faild, with message MG_FLV_0019 and error code
         // "001".
-        this.m_resultData.Result = DtResultType.Faild;
+        this.m_resultData.Result = DtResultType.Failure;
 
         string errorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("001");
 
@@ -511,7 +511,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         // A cancelled edit returns Canceled before any name validation or user prompt.
         if (this.m_isCancel)
         {
-          result.Result = DtResultType.Faild;
+          result.Result = DtResultType.Failure;
           result.DetailData = DtRenameResultType.Canceled;
 
           return result;
@@ -526,7 +526,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         {
           CDtResultData nameEqualTrashResult = CDtBrowserCheckUtility.CheckItemNameEqualsTrush(editedName.Trim());
 
-          if (DtResultType.Faild.Equals(nameEqualTrashResult.Result))
+          if (DtResultType.Failure.Equals(nameEqualTrashResult.Result))
           {
             result = nameEqualTrashResult;
             result.DetailData = DtRenameResultType.Faild;
@@ -535,7 +535,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
           //バグ修正 #765  Start
           CDtResultData editResult = CDtBrowserCheckUtility.CheckItemNameEqualsSeitonFaxConfigFile(editedName.Trim(), i_itemType);
-          if (DtResultType.Faild.Equals(editResult.Result))
+          if (DtResultType.Failure.Equals(editResult.Result))
           {
             result = editResult;
             result.DetailData = DtRenameResultType.Faild;
@@ -553,13 +553,13 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         // Canceled sets no ErrorMessageData, so the rename stops without an error box.
         if (messageNameCheckResult.Equals(DtRenameResultType.Canceled))
         {
-          result.Result = DtResultType.Faild;
+          result.Result = DtResultType.Failure;
           result.DetailData = messageNameCheckResult;
         }
         else if (messageNameCheckResult.Equals(DtRenameResultType.Faild))
         {
           // 使用できない文字エラー
-          result.Result = DtResultType.Faild;
+          result.Result = DtResultType.Failure;
           result.DetailData = messageNameCheckResult;
 
           result.ErrorType = DtResultErrorType.Error;
@@ -577,7 +577,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
           // 拡張子が編集不可の場合
           if (!i_extension.IsSystemEditable)
           {
-            result.Result = DtResultType.Faild;
+            result.Result = DtResultType.Failure;
             result.DetailData = DtRenameResultType.Faild;
 
             string errorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("021");
@@ -606,7 +606,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
               // Cancel aborts as Faild with no error message. Any other answer keeps OnlyExtension
               // and sets IsExtensionChanged.
-              result.Result = DtResultType.Faild;
+              result.Result = DtResultType.Failure;
               result.DetailData = DtRenameResultType.Faild;
             }
             else

@@ -289,7 +289,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (selectedItem is CDtCategorySearchItemWrapper)
                 {
                     //When those are in search result.
-                     if(DtViewItemInfoType.CategorySearchResultFolder.Equals(selectedItem.ViewItemInfoType))
+                     if(DtViewItemInfoType.CategorySearchFolder.Equals(selectedItem.ViewItemInfoType))
                      {
                          //When the category-search-condition and the caretory search result have been selected, transfer is possibility on only cabinet-pane.
                          if (!DtBrowserType.Cabinet.Equals(LogicViewModel.Agent.Browser.Type))
@@ -451,8 +451,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             {
                                 CDtResultData resultData = new CDtResultData();
 
-                                resultData.Result = DtResultType.Fail;
-                                resultData.ErrorType = DtResultErrorType.Rework;
+                                resultData.Result = DtResultType.Failure;
+                                resultData.ErrorType = DtResultErrorType.Error;
                                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_SEA_0017", folderItemWrapper.FileLeafName, CDtBrowserErrorCodeManager.Instance.GetProperty("002"));
 
                                 CDtBrowserMessageBoxHelper.ShowMessageBox(agent.OwnerWindow, resultData.ErrorMessageData);
@@ -554,8 +554,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                 else if (!fileItemWrapper.FileItem.IsMyCheckoutFile)
                                 {
                                     CDtResultData resultData = new CDtResultData();
-                                    resultData.Result = DtResultType.Fail;
-                                    resultData.ErrorType = DtResultErrorType.Rework;
+                                    resultData.Result = DtResultType.Failure;
+                                    resultData.ErrorType = DtResultErrorType.Error;
 
                                     resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0018", fileItemWrapper.FileLeafName, CDtBrowserErrorCodeManager.Instance.GetProperty("001"));
                                     CDtBrowserMessageBoxHelper.ShowMessageBox(agent.OwnerWindow, resultData.ErrorMessageData);

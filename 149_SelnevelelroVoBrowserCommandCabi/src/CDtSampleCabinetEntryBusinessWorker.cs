@@ -68,7 +68,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 					// is refreshed only after it succeeds.
 					CreateSampleLibraryDelegate act = new CreateSampleLibraryDelegate(createSampleLibrary);
 					result = this.LogicViewModel.Agent.Invoke(act, new object[] { }) as CDtResultData;
-					if (result.Result.Equals(DtResultType.ExecutedSucceeded))
+					if (result.Result.Equals(DtResultType.Success))
 					{
 						CDtCabinetUpdateCommon.SetNavigationPaneItem(this.LogicViewModel, this.NavigationPanePlugInPointManager, new List<CDtLibraryData>());
 					}
@@ -79,7 +79,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				e.Result = result;
 
 				// 実行結果が正常終了の場合、監視を開始する
-				if (DtResultType.ExecutedSucceeded.Equals(result.Result))
+				if (DtResultType.Success.Equals(result.Result))
 				{
 					// Monitoring starts in finally, after e.Result is set, and only on success, so
 					// a failed creation does not start it.
@@ -114,45 +114,45 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				catch (DMS.Exception.CDtXmlLoadException loadException)
 				{
 					CDtDefines.Logger.LogErrorException(loadException);
-					result.Result = DtResultType.InnerError;
+					result.Result = DtResultType.Error;
 					result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(loadException, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("001"));
 				}
 				catch (DMS.Exception.CDtLibraryDuplicatedException duplicatedException)
 				{
 					CDtDefines.Logger.LogErrorException(duplicatedException);
-					result.Result = DtResultType.InnerError;
+					result.Result = DtResultType.Error;
 					result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(duplicatedException, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("011"));
 
 				}
 				catch (DMS.Exception.CDtPlugInLoadException pluginloadException)
 				{
 					CDtDefines.Logger.LogErrorException(pluginloadException);
-					result.Result = DtResultType.InnerError;
+					result.Result = DtResultType.Error;
 					result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(pluginloadException, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("021"));
 				}
 				catch (DMS.Exception.CDtPlugInNotFoundException pluginnotfoundException)
 				{
 					CDtDefines.Logger.LogErrorException(pluginnotfoundException);
-					result.Result = DtResultType.InnerError;
+					result.Result = DtResultType.Error;
 					result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(pluginnotfoundException, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("031"));
 				}
 				catch (DMS.Exception.CDtPasswordDBException passwordException)
 				{
 					CDtDefines.Logger.LogErrorException(passwordException);
-					result.Result = DtResultType.InnerError;
+					result.Result = DtResultType.Error;
 					result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(passwordException, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("041"));
 
 				}
 				catch (DMS.Exception.CDtLibraryCountOverException countException)
 				{
 					CDtDefines.Logger.LogErrorException(countException);
-					result.Result = DtResultType.InnerError;
+					result.Result = DtResultType.Error;
 					result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(countException, "MG_FLV_0129", CDtBrowserErrorCodeManager.Instance.GetProperty("051"));
 				}
 				catch (Exception exception)
 				{
 					CDtDefines.Logger.LogErrorException(exception);
-					result.Result = DtResultType.InnerError;
+					result.Result = DtResultType.Error;
 					result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exception, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("061"));
 
 				}

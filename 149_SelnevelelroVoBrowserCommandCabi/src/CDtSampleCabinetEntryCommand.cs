@@ -82,9 +82,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
 				// Canceled shows nothing. Only InnerError shows a message box, and other results
 				// pass silently.
-				if (!DtResultType.Canceled.Equals(result.Result))
+				if (!DtResultType.Cancel.Equals(result.Result))
 				{
-					if (DtResultType.InnerError.Equals(result.Result))
+					if (DtResultType.Error.Equals(result.Result))
 					{
 						CDtBrowserMessageBoxHelper.ShowMessageBox(this.OwnerWindowInfo.OwnerWindow, result.ErrorMessageData);
 					}

@@ -182,7 +182,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 						"MG_FLV_0019",
 						errorCode);
 					m_resultData.Result = DtResultType.Failure;
-					m_resultData.ErrorType = DtResultErrorType.UnexpectedError;
+					m_resultData.ErrorType = DtResultErrorType.Error;
 					m_resultData.ErrorMessageData = errMessageData;
 					return;
 				}
@@ -203,7 +203,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 						"MG_FLV_0273",
 						errorCode);
 					m_resultData.Result = DtResultType.Failure;
-					m_resultData.ErrorType = DtResultErrorType.UnexpectedError;
+					m_resultData.ErrorType = DtResultErrorType.Error;
 					m_resultData.ErrorMessageData = errMessageData;
 					return;
 				}
@@ -278,7 +278,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 								"12",
 								"031");
 							m_resultData.Result = DtResultType.Failure;
-							m_resultData.ErrorType = DtResultErrorType.WarningImportantError;
+							m_resultData.ErrorType = DtResultErrorType.Warning;
 							m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
 								null,
 								"MG_KTD_0008",
@@ -299,7 +299,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 								System.IO.Path.GetFileName(selectedPath),
 								browserErrorcode1);
 							m_resultData.Result = DtResultType.Failure;
-							m_resultData.ErrorType = DtResultErrorType.WarningImportantError;
+							m_resultData.ErrorType = DtResultErrorType.Warning;
 							m_resultData.ErrorMessageData = cabinetMessageData;
 
 							return;
@@ -396,7 +396,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 					errorCode);
 
 				m_resultData.Result = DtResultType.Failure;
-				m_resultData.ErrorType = DtResultErrorType.WarningImportantError;
+				m_resultData.ErrorType = DtResultErrorType.Warning;
 				m_resultData.ErrorMessageData = errMessageData;
 			}
 			catch (CDtInvalidItemNameException ex)
@@ -428,7 +428,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				}
 
 				m_resultData.Result = DtResultType.Failure;
-				m_resultData.ErrorType = DtResultErrorType.WarningImportantError;
+				m_resultData.ErrorType = DtResultErrorType.Warning;
 				m_resultData.ErrorMessageData = errMessageData;
 			}
 			catch (CDtTextMaxLengthOverException ex)
@@ -446,14 +446,14 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 					errorCode);
 
 				m_resultData.Result = DtResultType.Failure;
-				m_resultData.ErrorType = DtResultErrorType.WarningImportantError;
+				m_resultData.ErrorType = DtResultErrorType.Warning;
 				m_resultData.ErrorMessageData = errMessageData;
 			}
 			catch (PathTooLongException ex)
 			{
 				CDtDefines.Logger.LogErrorException(ex);
 				m_resultData.Result = DtResultType.Failure;
-				m_resultData.ErrorType = DtResultErrorType.UnexpectedError;
+				m_resultData.ErrorType = DtResultErrorType.Error;
 				m_resultData.ErrorMessageData =
 					CDtMessageDataCommon.CreateBrowserMessageData(
 							ex,
@@ -630,7 +630,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 						else
 						{
 							m_resultData.Result = DtResultType.Failure;
-							m_resultData.ErrorType = DtResultErrorType.WarningImportantError;
+							m_resultData.ErrorType = DtResultErrorType.Warning;
 							m_resultData.ErrorMessageData =
 								CDtMessageDataCommon.CreateBrowserMessageData(
 									null,
@@ -650,7 +650,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 					else
 					{
 						m_resultData.Result = DtResultType.Failure;
-						m_resultData.ErrorType = DtResultErrorType.WarningImportantError;
+						m_resultData.ErrorType = DtResultErrorType.Warning;
 						m_resultData.ErrorMessageData =
 							CDtMessageDataCommon.CreateBrowserMessageData(
 								null,
@@ -713,7 +713,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 					"MG_FLV_0010",
 					errorCode);
 				m_resultData.Result = DtResultType.Failure;
-				m_resultData.ErrorType = DtResultErrorType.UnexpectedError;
+				m_resultData.ErrorType = DtResultErrorType.Error;
 				m_resultData.ErrorMessageData = errMessageData;
 				throw new CDtCabinetBusinessWorkerException();
 			}
@@ -760,7 +760,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 								errorCode);
 
 						m_resultData.Result = DtResultType.Failure;
-						m_resultData.ErrorType = DtResultErrorType.WarningImportantError;
+						m_resultData.ErrorType = DtResultErrorType.Warning;
 						m_resultData.ErrorMessageData = messageData;
 						throw new CDtCabinetBusinessWorkerException();
 					}

@@ -92,14 +92,14 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // message box is raised over a window that is going away.
                     if( this.LogicViewModel.ActionCommandInvoker.IsWindowClosing )
                     {
-                        resultData.Result = DtResultType.Fatal;
+                        resultData.Result = DtResultType.Error;
                     }
                     // Normal results show nothing. Fatal results are not shown either, which
                     // covers the window-closing case. Any other result shows its error message to
                     // the user.
-                    if( !DtResultType.Normal.Equals( resultData.Result ) )
+                    if( !DtResultType.Success.Equals( resultData.Result ) )
                     {
-                        if( !DtResultType.Fatal.Equals( resultData.Result ) )
+                        if( !DtResultType.Error.Equals( resultData.Result ) )
                         {
                             CDtBrowserMessageBoxHelper.ShowMessageBox( this.OwnerWindowInfo.OwnerWindow, resultData.ErrorMessageData );
                         }

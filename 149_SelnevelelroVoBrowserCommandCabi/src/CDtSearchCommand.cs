@@ -108,7 +108,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 this.m_canIndexSearchEasyMode = i_canIndexSearchEasyMode;
 
-                CDtUIAgent targetAgent = this.LogicViewModel.GetTargetAgent(DtBrowserType.CabinetFileListView);
+                CDtUIAgent targetAgent = this.LogicViewModel.GetTargetAgent(DtBrowserType.Search);
                 if (null != targetAgent)
                 {
                     // SetSearchLocationData
@@ -227,7 +227,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 ReadOnlyCollection<string> itFilterExtensions = null;
 
-                CDtUIAgent targetAgent = this.LogicViewModel.GetTargetAgent(DtBrowserType.CabinetFileListView);
+                CDtUIAgent targetAgent = this.LogicViewModel.GetTargetAgent(DtBrowserType.Search);
                 if (targetAgent != null && targetAgent.Browser.FilterList != null)
                 {
                     // Built on every report so that the current filter list of the browser is
@@ -316,7 +316,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     return;
                 }
 
-                CDtUIAgent targetAgent = this.LogicViewModel.GetTargetAgent(DtBrowserType.CabinetFileListView);
+                CDtUIAgent targetAgent = this.LogicViewModel.GetTargetAgent(DtBrowserType.Search);
 
                 //// If you pressed the Cancel button during a search
                 //// When it was confirmed that "File list clear?" in the confirmation screen is pressed "Yes"
@@ -469,7 +469,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 // Records which context menu folders are collapsed for this cabinet before
                 // searching starts.
-                CDtUIAgent targetAgent = this.LogicViewModel.GetTargetAgent(DtBrowserType.CabinetFileListView);
+                CDtUIAgent targetAgent = this.LogicViewModel.GetTargetAgent(DtBrowserType.Search);
                 // CHK_002 move-S
                 CDtCabinetCommandUtility.SetContextMenuCollapseList(m_condition.Cabinet as CDtCabinet, targetAgent);
                 // CHK_002 move-E
@@ -585,7 +585,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     }
                     // Any result other than Completed stops paging. The items gathered so far
                     // remain in the list.
-                    if (DtResultType.Completed.Equals(resultData.Result) == false)
+                    if (DtResultType.Success.Equals(resultData.Result) == false)
                     {
                         return resultData;
                     }
@@ -598,7 +598,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     if ((searchCompleted == true && maxCount < m_searchResultViewItemInfoList.SubFolderFileInfosCount) ||
                         (searchCompleted == false && maxCount <= m_searchResultViewItemInfoList.SubFolderFileInfosCount))
                     {
-                        DtBrowserType browserType = DtBrowserType.NoWindow;
+                        DtBrowserType browserType = DtBrowserType.None;
                         if (m_searchResultViewItemInfoList != null)
                         {
                             browserType = m_searchResultViewItemInfoList.BrowserType;
@@ -645,7 +645,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.WarningError;
+                resultData.ErrorType = DtResultErrorType.Warning;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     ex,
                     CDtCabinetHelper.GetMessageId_MG_FLV_0183_OR_MG_THR_0001(this.Cabinet),
@@ -655,7 +655,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.WarningError;
+                resultData.ErrorType = DtResultErrorType.Warning;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     ex,
                     "MG_SEA_0024",
@@ -665,7 +665,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.LibraryConnection;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     ex,
                     "MG_OTB_0094",
@@ -676,7 +676,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
 
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.LibraryConnection;
+                resultData.ErrorType = DtResultErrorType.Error;
 
                 // ErrorCode Convert
                 string errorCode = string.Format(CultureInfo.CurrentCulture, "{0:D3}", ex._ReturnCode);
@@ -699,7 +699,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.LibraryConnection;
+                resultData.ErrorType = DtResultErrorType.Error;
 
                 // Therefore libraries get a message without keyword limits. Others show the
                 // maximum keyword count and length.
@@ -724,7 +724,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.WarningError;
+                resultData.ErrorType = DtResultErrorType.Warning;
                 // The cabinet hit limit is passed as the message argument.
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     ex,
@@ -736,7 +736,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.WarningError;
+                resultData.ErrorType = DtResultErrorType.Warning;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     ex,
                     "MG_THR_0006",
@@ -805,14 +805,14 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 // Only a completed expansion replaces the selected tree item and records it as the
                 // executed search place.
-                if (DtResultType.Completed.Equals(resultData.Result))
+                if (DtResultType.Success.Equals(resultData.Result))
                 {
                     m_selectedTreeItem = result[2] as CDtTreeItemViewModel;
 
                     //// Record the search code
                     if (null != m_selectedTreeItem)
                     {
-                        CDtSearchManagerCommon.SetExecutedSearchPlaceTreeItem(this.LogicViewModel.GetTargetAgent(DtBrowserType.CabinetFileListView), m_selectedTreeItem);
+                        CDtSearchManagerCommon.SetExecutedSearchPlaceTreeItem(this.LogicViewModel.GetTargetAgent(DtBrowserType.Search), m_selectedTreeItem);
                     }
                 }
             }
@@ -827,7 +827,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         {
             CDtResultData resultData = new CDtResultData();
             // Without a file list agent nothing is added and the default result data is returned.
-            if (this.LogicViewModel.GetTargetAgent(DtBrowserType.CabinetFileListView) == null)
+            if (this.LogicViewModel.GetTargetAgent(DtBrowserType.Search) == null)
             {
                 return resultData;
             }

@@ -613,7 +613,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         {
             bool result = false;
 
-            CDtResultData res = new CDtResultData(DtResultType.Failed);
+            CDtResultData res = new CDtResultData(DtResultType.Failure);
             try
             {
                 CDtDefines.Logger.LogLocalFunctionStart(
@@ -623,7 +623,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // Runs only when the owning agent is the main browser. From any other agent type
                 // it returns false without setting the guard.
                 if (i_commandParameter == null ||
-                    !DtBrowserType.Browser.Equals(LogicViewModel.Agent.Browser.Type))
+                    !DtBrowserType.MainBrowser.Equals(LogicViewModel.Agent.Browser.Type))
                 {
                     return result;
                 }
@@ -722,7 +722,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     result = agent.Browser.Show();
 
                     // Bug 83994 Start 5th same state message , show message after open window.
-                    if (res.Result == DtResultType.Failed)
+                    if (res.Result == DtResultType.Failure)
                     {
                         // Shown after the window is up so the message box has the search window as
                         // its owner.
@@ -749,7 +749,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     LogicViewModel.LogicStatus.SearchWindow = searchWindow;
                     searchWindow.Show();
                     // Bug 83994 Start 5th same state message , show message after open window.
-                    if (res.Result == DtResultType.Failed)
+                    if (res.Result == DtResultType.Failure)
                     {
                         CDtBrowserMessageBoxHelper.ShowMessageBox(searchWindow,res.ErrorMessageData);
                     }
@@ -1004,7 +1004,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // When the connection fails, the location is dropped. The message appears only
                     // when there is no current root address or the entry's root differs from it,
                     // compared ignoring case. A failure on the current root stays silent.
-                    if (DtResultType.Failed.Equals(contentIsDifferent))
+                    if (DtResultType.Failure.Equals(contentIsDifferent))
                     {
                         location = string.Empty;
                         string rootAddress = ((CDtSearchManagerBase)CDtLogicViewModel.Listener).SearchLocation.RootAddress;
@@ -1486,7 +1486,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
             // A missing Args is rejected only for the main browser. Other browser types pass with
             // null Args.
-            if (DtBrowserType.Browser.Equals(i_commandParameter.BrowserType) && i_commandParameter.Args == null)
+            if (DtBrowserType.MainBrowser.Equals(i_commandParameter.BrowserType) && i_commandParameter.Args == null)
             {
                 return false;
             }
@@ -1533,7 +1533,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // 300330 End
 
                     CDtSearchConditionData condition = i_commandParameter.Args;
-                    DtResultType locationUsage = DtResultType.Failed;
+                    DtResultType locationUsage = DtResultType.Failure;
                     bool invalidExcuteCondition = false; // Bug83240
 
                     // The location check and window update run inside this try so that a
@@ -1606,7 +1606,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             cancelAdvanceSearch(condition);
 
                         }
-                        else if (DtResultType.Failed.Equals(locationUsage) ||
+                        else if (DtResultType.Failure.Equals(locationUsage) ||
                                  DtResultType.Error.Equals(locationUsage))
                         {
                             // Bug 83240 Start
@@ -1614,7 +1614,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             // Failed removes the condition from both the agent and the shared
                             // container. Error keeps the stored condition and only resets the
                             // pane.
-                            if (DtResultType.Failed.Equals(locationUsage))
+                            if (DtResultType.Failure.Equals(locationUsage))
                             {
                                 LogicViewModel.Agent.SearchHelper.RemoveSearchCondition(condition);
                                 CDtSearchHelper.SearchContainer.DeleteSearchCondition(condition);
@@ -1641,7 +1641,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                         // Bug 83240 Start
                         result = executeSearchCondition(targetAgent, condition, location, locationType, isExecute,
-                                                        invalidExcuteCondition, DtResultType.Failed.Equals(locationUsage));
+                                                        invalidExcuteCondition, DtResultType.Failure.Equals(locationUsage));
                         // Bug 83240 End
 
                     }
@@ -1837,7 +1837,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         i_searchAgent.Browser.Status.SearchViewModel.ExecuteType = DtSearchExecuteType.ConditionSearch;
                     }
 
-                    if (DtResultType.Failed.Equals(res))
+                    if (DtResultType.Failure.Equals(res))
                     {
                         LogicViewModel.Agent.SearchHelper.RemoveSearchCondition(i_condition);
                         CDtSearchHelper.SearchContainer.DeleteSearchCondition(i_condition);

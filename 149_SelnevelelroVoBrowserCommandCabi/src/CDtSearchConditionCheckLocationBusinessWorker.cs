@@ -175,7 +175,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			{
 				CDtDefines.Logger.LogErrorException(e);
 				m_resultData.Result = DtResultType.Error;
-				m_resultData.ErrorType = DtResultErrorType.Other;
+				m_resultData.ErrorType = DtResultErrorType.Error;
 				m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, "MG_ADR_0004", CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
 			}
 			catch (CDtDMSArgumentException e)
@@ -233,7 +233,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				// A cancellation requested at any point overrides both success and error.
 				if (base.CancellationPending)
 				{
-					m_resultData.Result = DtResultType.Canceled;
+					m_resultData.Result = DtResultType.Cancel;
 				}
 				CDtDefines.Logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "Result = {0}", m_resultData.Result);
 			}

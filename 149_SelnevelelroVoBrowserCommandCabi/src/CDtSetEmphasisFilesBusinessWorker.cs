@@ -124,7 +124,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // Only exceptions reach this point; a non-success result from SetEmphasisFiles has
                 // already been returned as it is.
                 m_resultData.Result = DtResultType.Failure;
-                m_resultData.ErrorType = DtResultErrorType.System;
+                m_resultData.ErrorType = DtResultErrorType.SystemError;
                 m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exception, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("011", 1));
             }
             finally

@@ -116,7 +116,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtResultData result = e.Result as CDtResultData;
 
                 // 結果判定
-                if (DtResultType.ERROR.Equals(result.Result))
+                if (DtResultType.Error.Equals(result.Result))
                 {
                     // エラーメッセージ表示
                     CDtBrowserMessageBoxHelper.ShowMessageBox(OwnerWindowInfo.OwnerWindow, result.ErrorMessageData);

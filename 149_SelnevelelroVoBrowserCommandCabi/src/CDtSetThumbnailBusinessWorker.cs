@@ -47,7 +47,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 var argument = i_argument as object[];
                 if (argument == null)
                 {
-                    resultData.Result = DtResultType.SystemError;
+                    resultData.Result = DtResultType.Error;
                     return resultData;
                 }
                 var logicViewModel = argument[0] as CDtLogicViewModel;
@@ -83,7 +83,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // the logic view model nor the tree item.
                 if ((logicViewModel == null) || (selectedFileListViewItem == null) || (selectedTreeItem == null))
                 {
-                    resultData.Result = DtResultType.SystemError;
+                    resultData.Result = DtResultType.Error;
                     return resultData;
                 }
 
@@ -92,7 +92,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 var cabinet = selectedTreeItem.LogicalRootNode.ViewItem as CDtCabinet;
                 if (cabinet == null)
                 {
-                    resultData.Result = DtResultType.SystemError;
+                    resultData.Result = DtResultType.Error;
                     return resultData;
                 }
                 CDtTreeItemViewModel rootNode = selectedTreeItem.RootNode;
@@ -101,7 +101,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 RootNode = rootNode.ViewItem as IDtRootItemInfo;
                 if (RootNode == null)
                 {
-                    resultData.Result = DtResultType.SystemError;
+                    resultData.Result = DtResultType.Error;
                     return resultData;
                 }
                 // With no capability, or ThumbnailManagement lacking the Allow bits, the result is
@@ -168,7 +168,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             catch (InvalidCastException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.SystemError;
+                resultData.Result = DtResultType.Error;
                 resultData.ErrorType = DtResultErrorType.ApplicationError;
             }
             catch (OutOfMemoryException ex)
@@ -179,8 +179,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             catch (CDtInvalidItemNameException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.SystemError;
-                resultData.ErrorType = DtResultErrorType.InvalidItemName;
+                resultData.Result = DtResultType.Error;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = ex.DisplayMessageData;
             }
             catch (CDtDMSNotFoundException ex)
@@ -188,14 +188,14 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // A missing DMS item is reported with the InvalidItemName error type and message
                 // MG_ADR_0004.
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.SystemError;
-                resultData.ErrorType = DtResultErrorType.InvalidItemName;
+                resultData.Result = DtResultType.Error;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_ADR_0004", new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode) });
             }
             catch (CDtUnauthorizedAccessException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.SystemError;
+                resultData.Result = DtResultType.Error;
                 // The message id is chosen from the selected tree item and the exception by the
                 // helper. Credential, item-not-found and license failures below use the same rule.
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtCabinetHelper.GetMessageId_MG_ADR_0001_OR_MG_ADR_0007_OR_MG_THR_0003(selectedTreeItem, ex), new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode) });
@@ -203,38 +203,38 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             catch (CDtCredentialException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.SystemError;
+                resultData.Result = DtResultType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtCabinetHelper.GetMessageId_MG_ADR_0001_OR_MG_ADR_0007_OR_MG_THR_0003(selectedTreeItem, ex), new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode) });
             }
             catch (CDtItemNotFoundException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.SystemError;
+                resultData.Result = DtResultType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtCabinetHelper.GetMessageId_MG_ADR_0001_OR_MG_ADR_0007_OR_MG_THR_0003(selectedTreeItem, ex), new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode) });
             }
             catch (CDtArgumentException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.SystemError;
+                resultData.Result = DtResultType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019", new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode) });
             }
             catch (CDtInvalidLicenseException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.SystemError;
+                resultData.Result = DtResultType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtCabinetHelper.GetMessageId_MG_ADR_0001_OR_MG_ADR_0007_OR_MG_THR_0003(selectedTreeItem, ex), new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode) });
             }
             catch (CDtResourceThresholdException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 // set error message
-                resultData.Result = DtResultType.SystemError;
+                resultData.Result = DtResultType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0230", new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode) });
             }
             catch (Exception ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.SystemError;
+                resultData.Result = DtResultType.Error;
                 // Unexpected exceptions carry no return code, so the fixed code "001" is looked up
                 // instead.
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019", new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("001") });

@@ -58,7 +58,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 if (null == arguments)
                 {
-                    result.Result = DtResultType.ERROR;
+                    result.Result = DtResultType.Error;
                     return result;
                 }
 
@@ -74,7 +74,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // fileListType is a value type, so it is not part of the null check.
                 if (null == logicViewModel || null == workingFolderItem || null == navigationItem)
                 {
-                    result.Result = DtResultType.ERROR;
+                    result.Result = DtResultType.Error;
                     return result;
                 }
 
@@ -137,7 +137,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // Specific exceptions must stay above the final catch of Exception, or they would
                 // never be reached.
                 CDtDefines.Logger.LogErrorException(e);
-                result.Result = DtResultType.ERROR;
+                result.Result = DtResultType.Error;
                 result.ErrorType = DtResultErrorType.SystemError;
             }
             catch (OutOfMemoryException e)
@@ -149,22 +149,22 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             catch (CDtInvalidItemNameException e)
             {
                 CDtDefines.Logger.LogErrorException(e);
-                result.Result = DtResultType.ERROR;
-                result.ErrorType = DtResultErrorType.DISPLAY_ERROR;
+                result.Result = DtResultType.Error;
+                result.ErrorType = DtResultErrorType.Error;
                 result.ErrorMessageData = e.DisplayMessageData;
             }
             catch (CDtDMSNotFoundException e)
             {
                 CDtDefines.Logger.LogErrorException(e);
-                result.Result = DtResultType.ERROR;
-                result.ErrorType = DtResultErrorType.DISPLAY_ERROR;
+                result.Result = DtResultType.Error;
+                result.ErrorType = DtResultErrorType.Error;
                 // A missing DMS item uses a fixed message id and is marked as a DISPLAY_ERROR.
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, "MG_ADR_0004", CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
             }
             catch (CDtUnauthorizedAccessException e)
             {
                 CDtDefines.Logger.LogErrorException(e);
-                result.Result = DtResultType.ERROR;
+                result.Result = DtResultType.Error;
                 // The message id depends on both navigationItem and the exception, so
                 // navigationItem may be null here.
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
@@ -174,7 +174,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             catch (CDtCredentialException e)
             {
                 CDtDefines.Logger.LogErrorException(e);
-                result.Result = DtResultType.ERROR;
+                result.Result = DtResultType.Error;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     e, CDtCabinetHelper.GetMessageId_MG_ADR_0001_OR_MG_ADR_0007_OR_MG_THR_0003(navigationItem, e),
                     CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
@@ -182,7 +182,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             catch (CDtItemNotFoundException e)
             {
                 CDtDefines.Logger.LogErrorException(e);
-                result.Result = DtResultType.ERROR;
+                result.Result = DtResultType.Error;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     e, CDtCabinetHelper.GetMessageId_MG_ADR_0001_OR_MG_ADR_0007_OR_MG_THR_0003(navigationItem, e),
                     CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
@@ -190,14 +190,14 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             catch (CDtArgumentException e)
             {
                 CDtDefines.Logger.LogErrorException(e);
-                result.Result = DtResultType.ERROR;
+                result.Result = DtResultType.Error;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     e, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
             }
             catch (CDtInvalidLicenseException e)
             {
                 CDtDefines.Logger.LogErrorException(e);
-                result.Result = DtResultType.ERROR;
+                result.Result = DtResultType.Error;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     e, CDtCabinetHelper.GetMessageId_MG_ADR_0001_OR_MG_ADR_0007_OR_MG_THR_0003(navigationItem, e),
                     CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
@@ -207,7 +207,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // A general exception carries no _ReturnCode, so the fixed error code "001" is
                 // used.
                 CDtDefines.Logger.LogErrorException(e);
-                result.Result = DtResultType.ERROR;
+                result.Result = DtResultType.Error;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     e, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("001"));
             }

@@ -230,7 +230,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // browser type is fixed to MAIN, whereas the sample and shortcut registrations use
                 // the current browser type.
                 CDtTreeItemViewModel targetTreeItemModel = new CDtTreeItemViewModel(
-                    null, targetItemInfo, false, CDtProtocolHandlerHelper.MethodGetItemListTotalMaxCount, DtBrowserType.MAIN);
+                    null, targetItemInfo, false, CDtProtocolHandlerHelper.MethodGetItemListTotalMaxCount, DtBrowserType.MainBrowser);
 
                 CDtCabinetManagementCommand command = new CDtCabinetManagementCommand(
                     LogicViewModel, i_commandParameter, targetTreeItemModel);
@@ -397,7 +397,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                     result = this.LogicViewModel.ActionCommandInvoker.PushActionCommand(command);
                 }
-                else if (DtBrowserType.MAIN.Equals(this.LogicViewModel.Agent.Browser.Type))
+                else if (DtBrowserType.MainBrowser.Equals(this.LogicViewModel.Agent.Browser.Type))
                 {
                     string errorCodeText = CDtBrowserErrorCodeManager.Instance.GetProperty("071");
 

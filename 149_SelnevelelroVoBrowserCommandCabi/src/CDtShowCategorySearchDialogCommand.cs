@@ -169,7 +169,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
 				CDtCategorySearchItem newGlobalSearchItem = null;
 				// カテゴリ検索の場合
-				if (categorySearchItemWrapper.ViewItemInfoType.Equals(DtViewItemInfoType.CategorySearch))
+				if (categorySearchItemWrapper.ViewItemInfoType.Equals(DtViewItemInfoType.CategoryGlobalSearchItem))
 				{
 					// 検索条件情報を取得する
 					newGlobalSearchItem = category.GetCategorySearchItem(categorySearchItemWrapper.Item);

@@ -169,7 +169,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                     // On failure, result, message, error type and detail are all copied so the
                     // caller sees the connection error unchanged.
-                    if (!DtResultType.Succeeded.Equals(connectionResult.Result))
+                    if (!DtResultType.Success.Equals(connectionResult.Result))
                     {
                         resultData.Result = connectionResult.Result;
                         resultData.ErrorMessageData = connectionResult.ErrorMessageData;
@@ -224,7 +224,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 // Only SystemError stops here; other non-success results still go on to update the
                 // view.
-                if (DtResultType.SystemError.Equals(resultData.Result))
+                if (DtResultType.Error.Equals(resultData.Result))
                 {
                     return resultData;
                 }

@@ -96,7 +96,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // enabled in the settings, and only for the main browser window.
                 if ((fileExtensionVisibility || isEventMonitor) && !CDtUserSettings.SystemSettingXmlDocument.IsPollingMonitor && !CDtUserSettings.SystemSettingXmlDocument.IsEventMonitor)
                 {
-                    if (DtBrowserType.Browser.Equals(this.LogicViewModel.Agent.Browser.Type))
+                    if (DtBrowserType.MainBrowser.Equals(this.LogicViewModel.Agent.Browser.Type))
                     {
                         this.LogicViewModel.ViewMonitorManager.ViewMonitorAcquireManager.ClearQueue();
                     }
@@ -104,7 +104,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 if (!fileExtensionVisibility && CDtUserSettings.SystemSettingXmlDocument.IsPollingMonitor)
                 {
-                    if (DtBrowserType.Browser.Equals(this.LogicViewModel.Agent.Browser.Type))
+                    if (DtBrowserType.MainBrowser.Equals(this.LogicViewModel.Agent.Browser.Type))
                     {
                         this.LogicViewModel.ViewMonitorManager.ViewMonitorPolling.ReStart();
                     }
@@ -114,7 +114,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // UpdateEventMonitor below has already switched monitoring.
                 if (isEventMonitor != CDtUserSettings.SystemSettingXmlDocument.IsEventMonitor)
                 {
-                    if (DtBrowserType.Browser.Equals(this.LogicViewModel.Agent.Browser.Type))
+                    if (DtBrowserType.MainBrowser.Equals(this.LogicViewModel.Agent.Browser.Type))
                     {
                         var worker = this.LogicViewModel.Agent.MainBrowserController.UpdateDocumentMonitorEventDelegate;
                         if (worker != null)
@@ -328,7 +328,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(exception);
                 resultData.Result = DtResultType.Failure;
-                resultData.ErrorType = DtResultErrorType.System;
+                resultData.ErrorType = DtResultErrorType.SystemError;
             }
             catch (Exception exception)
             {

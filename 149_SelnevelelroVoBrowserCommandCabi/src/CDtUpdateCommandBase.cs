@@ -188,7 +188,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // Processing stops after check-out either when it did not succeed or when IsUpdate
                 // is false. In both cases the check-out result becomes e.Result. The property list
                 // is built only after a successful check-out.
-                if (DtResultType.SUCCESS.Equals(resultData.Result) == false || this.m_isUpdate == false)
+                if (DtResultType.Success.Equals(resultData.Result) == false || this.m_isUpdate == false)
                 {
                     return;
                 }
@@ -197,7 +197,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // Properties from the item's checked-out state. The default does nothing.
                 this.CreateItemPropertyList();
                 resultData = this.MainUpdate();
-                if (DtResultType.SUCCESS.Equals(resultData.Result) == false)
+                if (DtResultType.Success.Equals(resultData.Result) == false)
                 {
                     return;
                 }
@@ -211,7 +211,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             catch (CDtDMSArgumentException ex) // 入力値不正(引数不正などクライアント起因) ※品位モニタリング対応
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.NG;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
             }
 
@@ -219,8 +219,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             catch (CDtDMSNotFoundException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.NG;
-                resultData.ErrorType = DtResultErrorType.SYSTEM;
+                resultData.Result = DtResultType.Failure;
+                resultData.ErrorType = DtResultErrorType.SystemError;
                 resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0040", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
             }
 
@@ -228,7 +228,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             catch (CDtItemNotFoundException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.NG;
+                resultData.Result = DtResultType.Failure;
                 // The message ID depends on the cabinet, so the same exception can produce either
                 // of two messages.
                 resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, ViewModel.Logic.CDtCabinetHelper.GetMessageId_MG_FLV_0041_OR_MG_THR_0003(this.Cabinet), CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
@@ -238,7 +238,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             catch (CDtUnauthorizedAccessException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.NG;
+                resultData.Result = DtResultType.Failure;
                 // The message ID depends on the cabinet, as for the missing-item case above.
                 resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, ViewModel.Logic.CDtCabinetHelper.GetMessageId_MG_FLV_0183_OR_MG_THR_0001(this.Cabinet), CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
             }
@@ -247,9 +247,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             catch (CDtDBLockedException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.NG;
-                // A locked database is typed LOCAL, unlike the other DMS errors handled here.
-                resultData.ErrorType = DtResultErrorType.LOCAL;
+                resultData.Result = DtResultType.Failure;
+                // A locked database is typed Error, unlike the other DMS errors handled here.
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0185", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
             }
 
@@ -257,7 +257,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             catch (CDtResourceThresholdException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.NG;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0230", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
             }
 
@@ -277,7 +277,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     errorId = "MG_FLV_0019";
                 }
 
-                resultData.Result = DtResultType.NG;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, errorId, CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
             }
 
@@ -292,7 +292,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             catch (Exception ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.NG;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("001"));
             }
             finally
@@ -416,11 +416,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 catch (CDtDMSPropertyException ex)
                 {
                     CDtDefines.Logger.LogErrorException(ex);
-                    io_resultData.Result = DtResultType.NG;
+                    io_resultData.Result = DtResultType.Failure;
                     // DetailData FAILED is set on most check-in failures. The inner length and
                     // address handlers leave DetailData unset.
                     io_resultData.DetailData = ViewModel.Logic.DtRenameResultType.FAILED;
-                    io_resultData.ErrorType = DtResultErrorType.SYSTEM;
+                    io_resultData.ErrorType = DtResultErrorType.SystemError;
                     io_resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0012", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                 }
 
@@ -428,9 +428,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 catch (CDtAccessDeniedException ex)
                 {
                     CDtDefines.Logger.LogErrorException(ex);
-                    io_resultData.Result = DtResultType.NG;
+                    io_resultData.Result = DtResultType.Failure;
                     io_resultData.DetailData = ViewModel.Logic.DtRenameResultType.FAILED;
-                    io_resultData.ErrorType = DtResultErrorType.SYSTEM;
+                    io_resultData.ErrorType = DtResultErrorType.SystemError;
                     io_resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0018", this.Cabinet.GetDisplayItemName(i_fileItemWrapper.Location), CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                 }
 
@@ -438,7 +438,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 catch (CDtDMSArgumentException ex)
                 {
                     CDtDefines.Logger.LogErrorException(ex);
-                    io_resultData.Result = DtResultType.NG;
+                    io_resultData.Result = DtResultType.Failure;
                     io_resultData.DetailData = ViewModel.Logic.DtRenameResultType.FAILED;
                     io_resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0042", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                 }
@@ -447,7 +447,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 catch (CDtItemNotFoundException ex)
                 {
                     CDtDefines.Logger.LogErrorException(ex);
-                    io_resultData.Result = DtResultType.NG;
+                    io_resultData.Result = DtResultType.Failure;
                     io_resultData.DetailData = ViewModel.Logic.DtRenameResultType.FAILED;
                     io_resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, ViewModel.Logic.CDtCabinetHelper.GetMessageId_MG_FLV_0041_OR_MG_THR_0003(this.Cabinet), CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                 }
@@ -456,9 +456,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 catch (CDtDMSNotFoundException ex)
                 {
                     CDtDefines.Logger.LogErrorException(ex);
-                    io_resultData.Result = DtResultType.NG;
+                    io_resultData.Result = DtResultType.Failure;
                     io_resultData.DetailData = ViewModel.Logic.DtRenameResultType.FAILED;
-                    io_resultData.ErrorType = DtResultErrorType.SYSTEM;
+                    io_resultData.ErrorType = DtResultErrorType.SystemError;
                     io_resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0040", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                 }
 
@@ -466,7 +466,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 catch (CDtUnauthorizedAccessException ex)
                 {
                     CDtDefines.Logger.LogErrorException(ex);
-                    io_resultData.Result = DtResultType.NG;
+                    io_resultData.Result = DtResultType.Failure;
                     io_resultData.DetailData = ViewModel.Logic.DtRenameResultType.FAILED;
                     io_resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, ViewModel.Logic.CDtCabinetHelper.GetMessageId_MG_FLV_0183_OR_MG_THR_0001(this.Cabinet), CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                 }
@@ -475,7 +475,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 catch (CDtCredentialException ex)
                 {
                     CDtDefines.Logger.LogErrorException(ex);
-                    io_resultData.Result = DtResultType.NG;
+                    io_resultData.Result = DtResultType.Failure;
                     io_resultData.DetailData = ViewModel.Logic.DtRenameResultType.FAILED;
                     io_resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0010", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                 }
@@ -484,8 +484,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 catch (CDtTextMaxLengthOverException ex)
                 {
                     CDtDefines.Logger.LogErrorException(ex);
-                    io_resultData.Result = DtResultType.NG;
-                    io_resultData.ErrorType = DtResultErrorType.SYSTEM;
+                    io_resultData.Result = DtResultType.Failure;
+                    io_resultData.ErrorType = DtResultErrorType.SystemError;
                     CDtMessageData messageData;
                     // A positive VersionCommentMaxLength means the check-in comment was too long.
                     // Zero or less means a folder or file name length was exceeded, and both name
@@ -507,8 +507,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 catch (CDtAddressMaxLengthOverException ex)
                 {
                     CDtDefines.Logger.LogErrorException(ex);
-                    io_resultData.Result = DtResultType.NG;
-                    io_resultData.ErrorType = DtResultErrorType.SYSTEM;
+                    io_resultData.Result = DtResultType.Failure;
+                    io_resultData.ErrorType = DtResultErrorType.SystemError;
                     io_resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0046", ex.AddressMaxLength, CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
                 }
 
@@ -516,7 +516,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 catch (CDtDBLockedException ex)
                 {
                     CDtDefines.Logger.LogErrorException(ex);
-                    io_resultData.Result = DtResultType.NG;
+                    io_resultData.Result = DtResultType.Failure;
                     io_resultData.DetailData = ViewModel.Logic.DtRenameResultType.FAILED;
                     io_resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0185", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
 
@@ -526,7 +526,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 catch (CDtUnCheckedOutException ex)
                 {
                     CDtDefines.Logger.LogErrorException(ex);
-                    io_resultData.Result = DtResultType.NG;
+                    io_resultData.Result = DtResultType.Failure;
                     io_resultData.DetailData = ViewModel.Logic.DtRenameResultType.FAILED;
                     io_resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_THR_0005", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                 }
@@ -535,7 +535,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 catch (CDtOperationTimeoutException ex)
                 {
                     CDtDefines.Logger.LogErrorException(ex);
-                    io_resultData.Result = DtResultType.NG;
+                    io_resultData.Result = DtResultType.Failure;
                     io_resultData.DetailData = ViewModel.Logic.DtRenameResultType.FAILED;
                     io_resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_THR_0006", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                 }
@@ -554,7 +554,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         errorId = "MG_FLV_0019";
                     }
 
-                    io_resultData.Result = DtResultType.NG;
+                    io_resultData.Result = DtResultType.Failure;
                     io_resultData.DetailData = ViewModel.Logic.DtRenameResultType.FAILED;
                     io_resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, errorId, CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                 }
@@ -571,9 +571,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             catch (CDtInvalidItemNameException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                io_resultData.Result = DtResultType.NG;
+                io_resultData.Result = DtResultType.Failure;
                 io_resultData.DetailData = ViewModel.Logic.DtRenameResultType.FAILED;
-                io_resultData.ErrorType = DtResultErrorType.SYSTEM;
+                io_resultData.ErrorType = DtResultErrorType.SystemError;
                 io_resultData.ErrorMessageData = ex.DisplayMessageData;
                 return null;
             }
@@ -582,9 +582,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             catch (CDtInvalidVersionCommentException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                io_resultData.Result = DtResultType.NG;
+                io_resultData.Result = DtResultType.Failure;
                 io_resultData.DetailData = ViewModel.Logic.DtRenameResultType.FAILED;
-                io_resultData.ErrorType = DtResultErrorType.SYSTEM;
+                io_resultData.ErrorType = DtResultErrorType.SystemError;
                 io_resultData.ErrorMessageData = ex.DisplayMessageData;
                 return null;
             }
@@ -593,9 +593,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             catch (CDtInvalidTitleException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                io_resultData.Result = DtResultType.NG;
+                io_resultData.Result = DtResultType.Failure;
                 io_resultData.DetailData = ViewModel.Logic.DtRenameResultType.FAILED;
-                io_resultData.ErrorType = DtResultErrorType.SYSTEM;
+                io_resultData.ErrorType = DtResultErrorType.SystemError;
                 io_resultData.ErrorMessageData = ex.DisplayMessageData;
                 return null;
             }
@@ -604,9 +604,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             catch (CDtInvalidExtendPropertyException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                io_resultData.Result = DtResultType.NG;
+                io_resultData.Result = DtResultType.Failure;
                 io_resultData.DetailData = ViewModel.Logic.DtRenameResultType.FAILED;
-                io_resultData.ErrorType = DtResultErrorType.SYSTEM;
+                io_resultData.ErrorType = DtResultErrorType.SystemError;
                 io_resultData.ErrorMessageData = ex.DisplayMessageData;
                 return null;
             }
@@ -615,9 +615,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             catch (CDtTextMaxLengthOverException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                io_resultData.Result = DtResultType.NG;
+                io_resultData.Result = DtResultType.Failure;
                 io_resultData.DetailData = ViewModel.Logic.DtRenameResultType.FAILED;
-                io_resultData.ErrorType = DtResultErrorType.SYSTEM;
+                io_resultData.ErrorType = DtResultErrorType.SystemError;
                 CDtMessageData messageData;
                 // The same rule as in the inner handler applies. This copy catches the exception
                 // when it is thrown outside the check-in call itself, and it also marks the result
@@ -640,9 +640,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             catch (CDtAddressMaxLengthOverException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                io_resultData.Result = DtResultType.NG;
+                io_resultData.Result = DtResultType.Failure;
                 io_resultData.DetailData = ViewModel.Logic.DtRenameResultType.FAILED;
-                io_resultData.ErrorType = DtResultErrorType.SYSTEM;
+                io_resultData.ErrorType = DtResultErrorType.SystemError;
                 io_resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0046", ex.AddressMaxLength, CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
                 return null;
             }
@@ -659,7 +659,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             catch (CDtResourceThresholdException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                io_resultData.Result = DtResultType.NG;
+                io_resultData.Result = DtResultType.Failure;
                 io_resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0230", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                 return null;
             }
@@ -668,7 +668,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             catch (Exception ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                io_resultData.Result = DtResultType.NG;
+                io_resultData.Result = DtResultType.Failure;
                 io_resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("011"));
                 return null;
             }
@@ -828,83 +828,83 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 catch (CDtInvalidItemNameException ex)
                 {
                     CDtDefines.Logger.LogErrorException(ex);
-                    io_resultData.Result = DtResultType.NG;
-                    io_resultData.ErrorType = DtResultErrorType.SYSTEM;
+                    io_resultData.Result = DtResultType.Failure;
+                    io_resultData.ErrorType = DtResultErrorType.SystemError;
                     io_resultData.ErrorMessageData = ex.DisplayMessageData;
                 }
                 catch (CDtAddressMaxLengthOverException ex)
                 {
                     CDtDefines.Logger.LogErrorException(ex);
-                    io_resultData.Result = DtResultType.NG;
-                    io_resultData.ErrorType = DtResultErrorType.SYSTEM;
+                    io_resultData.Result = DtResultType.Failure;
+                    io_resultData.ErrorType = DtResultErrorType.SystemError;
                     io_resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0046", ex.AddressMaxLength, CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
                 }
                 catch (CDtTextMaxLengthOverException ex)
                 {
                     CDtDefines.Logger.LogErrorException(ex);
-                    io_resultData.Result = DtResultType.NG;
-                    io_resultData.ErrorType = DtResultErrorType.SYSTEM;
+                    io_resultData.Result = DtResultType.Failure;
+                    io_resultData.ErrorType = DtResultErrorType.SystemError;
                     // フォルダ名・ファイル名最大長オーバー
                     io_resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0049", ex.FolderNameMaxLength, ex.FileNameMaxLength, CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
                 }
                 catch (CDtItemLockedException ex)
                 {
                     CDtDefines.Logger.LogErrorException(ex);
-                    io_resultData.Result = DtResultType.NG;
-                    io_resultData.ErrorType = DtResultErrorType.SYSTEM;
+                    io_resultData.Result = DtResultType.Failure;
+                    io_resultData.ErrorType = DtResultErrorType.SystemError;
                     io_resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, ViewModel.Logic.CDtCabinetHelper.GetMessageId_MG_FLV_0099_OR_MG_THR_0004(this.Cabinet), CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                 }
                 catch (CDtAccessDeniedException ex)
                 {
                     CDtDefines.Logger.LogErrorException(ex);
-                    io_resultData.Result = DtResultType.NG;
-                    io_resultData.ErrorType = DtResultErrorType.SYSTEM;
+                    io_resultData.Result = DtResultType.Failure;
+                    io_resultData.ErrorType = DtResultErrorType.SystemError;
                     io_resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0018", this.Cabinet.GetDisplayItemName(i_fileItemWrapper.Location), CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                 }
                 catch (CDtDMSArgumentException ex)
                 {
                     CDtDefines.Logger.LogErrorException(ex);
-                    io_resultData.Result = DtResultType.NG;
-                    io_resultData.ErrorType = DtResultErrorType.SYSTEM;
+                    io_resultData.Result = DtResultType.Failure;
+                    io_resultData.ErrorType = DtResultErrorType.SystemError;
                     io_resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0020", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                 }
                 catch (CDtUnauthorizedAccessException ex)
                 {
                     CDtDefines.Logger.LogErrorException(ex);
-                    io_resultData.Result = DtResultType.NG;
+                    io_resultData.Result = DtResultType.Failure;
                     io_resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, ViewModel.Logic.CDtCabinetHelper.GetMessageId_MG_FLV_0183_OR_MG_THR_0001(this.Cabinet), CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                 }
                 catch (CDtCredentialException ex)
                 {
                     CDtDefines.Logger.LogErrorException(ex);
-                    io_resultData.Result = DtResultType.NG;
+                    io_resultData.Result = DtResultType.Failure;
                     io_resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0010", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                 }
                 catch (CDtItemNotFoundException ex)
                 {
                     CDtDefines.Logger.LogErrorException(ex);
-                    io_resultData.Result = DtResultType.NG;
+                    io_resultData.Result = DtResultType.Failure;
                     io_resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, ViewModel.Logic.CDtCabinetHelper.GetMessageId_MG_FLV_0041_OR_MG_THR_0003(this.Cabinet), CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                 }
                 catch (CDtDMSNotFoundException ex)
                 {
                     CDtDefines.Logger.LogErrorException(ex);
-                    io_resultData.Result = DtResultType.NG;
-                    io_resultData.ErrorType = DtResultErrorType.SYSTEM;
+                    io_resultData.Result = DtResultType.Failure;
+                    io_resultData.ErrorType = DtResultErrorType.SystemError;
                     io_resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0040", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                 }
                 catch (CDtDBLockedException ex)
                 {
                     CDtDefines.Logger.LogErrorException(ex);
-                    io_resultData.Result = DtResultType.NG;
-                    io_resultData.ErrorType = DtResultErrorType.LOCAL;
+                    io_resultData.Result = DtResultType.Failure;
+                    io_resultData.ErrorType = DtResultErrorType.Error;
                     io_resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0185", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                 }
                 catch (CDtResourceThresholdException ex)
                 {
                     CDtDefines.Logger.LogErrorException(ex);
-                    io_resultData.Result = DtResultType.NG;
-                    io_resultData.ErrorType = DtResultErrorType.SYSTEM;
+                    io_resultData.Result = DtResultType.Failure;
+                    io_resultData.ErrorType = DtResultErrorType.SystemError;
                     io_resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0230", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                 }
                 catch (CDtDMSException ex)
@@ -920,7 +920,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         errorId = "MG_FLV_0019";
                     }
 
-                    io_resultData.Result = DtResultType.NG;
+                    io_resultData.Result = DtResultType.Failure;
                     io_resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, errorId, CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                 }
                 catch (WebException ex)
@@ -931,7 +931,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 catch (Exception ex)
                 {
                     CDtDefines.Logger.LogErrorException(ex);
-                    io_resultData.Result = DtResultType.NG;
+                    io_resultData.Result = DtResultType.Failure;
                     io_resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("021"));
                 }
                 return result;
@@ -995,11 +995,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                resultData.Result = DtResultType.NG;
+                resultData.Result = DtResultType.Failure;
                 // RETRY is set only for name, text length, address length and duplicate errors. An
                 // invalid title is marked FAILED, and the other errors leave DetailData unset.
                 resultData.DetailData = ViewModel.Logic.DtRenameResultType.RETRY;
-                resultData.ErrorType = DtResultErrorType.SYSTEM;
+                resultData.ErrorType = DtResultErrorType.SystemError;
                 resultData.ErrorMessageData = ex.DisplayMessageData;
             }
             //タイトル不正
@@ -1007,9 +1007,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                resultData.Result = DtResultType.NG;
+                resultData.Result = DtResultType.Failure;
                 resultData.DetailData = ViewModel.Logic.DtRenameResultType.FAILED;
-                resultData.ErrorType = DtResultErrorType.SYSTEM;
+                resultData.ErrorType = DtResultErrorType.SystemError;
                 resultData.ErrorMessageData = ex.DisplayMessageData;
             }
             //文字列長が大きい
@@ -1017,9 +1017,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                resultData.Result = DtResultType.NG;
+                resultData.Result = DtResultType.Failure;
                 resultData.DetailData = ViewModel.Logic.DtRenameResultType.RETRY;
-                resultData.ErrorType = DtResultErrorType.SYSTEM;
+                resultData.ErrorType = DtResultErrorType.SystemError;
                 // フォルダ名・ファイル名最大長オーバー
                 resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0049", ex.FolderNameMaxLength, ex.FileNameMaxLength, CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
             }
@@ -1028,9 +1028,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                resultData.Result = DtResultType.NG;
+                resultData.Result = DtResultType.Failure;
                 resultData.DetailData = ViewModel.Logic.DtRenameResultType.RETRY;
-                resultData.ErrorType = DtResultErrorType.SYSTEM;
+                resultData.ErrorType = DtResultErrorType.SystemError;
                 resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0046", ex.AddressMaxLength, CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
             }
             //同期が取れていない
@@ -1038,8 +1038,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                resultData.Result = DtResultType.NG;
-                resultData.ErrorType = DtResultErrorType.SYSTEM;
+                resultData.Result = DtResultType.Failure;
+                resultData.ErrorType = DtResultErrorType.SystemError;
                 resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0073", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
             }
             // 数値テキスト長異常
@@ -1047,8 +1047,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                resultData.Result = DtResultType.NG;
-                resultData.ErrorType = DtResultErrorType.SYSTEM;
+                resultData.Result = DtResultType.Failure;
+                resultData.ErrorType = DtResultErrorType.SystemError;
                 resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0062", CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
             }
             // 数値範囲異常
@@ -1056,8 +1056,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                resultData.Result = DtResultType.NG;
-                resultData.ErrorType = DtResultErrorType.SYSTEM;
+                resultData.Result = DtResultType.Failure;
+                resultData.ErrorType = DtResultErrorType.SystemError;
                 resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0063", ex.MinNumberStr, ex.MaxNumberStr, CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
             }
             // 数値小数点以下桁数異常
@@ -1065,8 +1065,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                resultData.Result = DtResultType.NG;
-                resultData.ErrorType = DtResultErrorType.SYSTEM;
+                resultData.Result = DtResultType.Failure;
+                resultData.ErrorType = DtResultErrorType.SystemError;
                 // The digit counts are formatted with the current thread's culture, so the message
                 // follows the user's number format.
                 resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0236", ex.Int32Count.ToString(System.Threading.Thread.CurrentThread.CurrentCulture), ex.DecimalCount.ToString(System.Threading.Thread.CurrentThread.CurrentCulture), CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
@@ -1077,8 +1077,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                resultData.Result = DtResultType.NG;
-                resultData.ErrorType = DtResultErrorType.SYSTEM;
+                resultData.Result = DtResultType.Failure;
+                resultData.ErrorType = DtResultErrorType.SystemError;
                 // The date limits are formatted in the current thread's culture.
                 resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0064", ex.MinDateTime.ToString(System.Threading.Thread.CurrentThread.CurrentCulture), ex.MaxDateTime.ToString(System.Threading.Thread.CurrentThread.CurrentCulture), CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
             }
@@ -1086,8 +1086,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             catch (CDtInvalidExtendPropertyException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.NG;
-                resultData.ErrorType = DtResultErrorType.SYSTEM;
+                resultData.Result = DtResultType.Failure;
+                resultData.ErrorType = DtResultErrorType.SystemError;
                 resultData.ErrorMessageData = ex.DisplayMessageData;
             }
             // 重複エラー
@@ -1095,9 +1095,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                resultData.Result = DtResultType.NG;
+                resultData.Result = DtResultType.Failure;
                 resultData.DetailData = ViewModel.Logic.DtRenameResultType.RETRY;
-                resultData.ErrorType = DtResultErrorType.SYSTEM;
+                resultData.ErrorType = DtResultErrorType.SystemError;
                 resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0005", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
             }
             //ロックされていて操作出来ない
@@ -1105,8 +1105,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                resultData.Result = DtResultType.NG;
-                resultData.ErrorType = DtResultErrorType.SYSTEM;
+                resultData.Result = DtResultType.Failure;
+                resultData.ErrorType = DtResultErrorType.SystemError;
                 resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, ViewModel.Logic.CDtCabinetHelper.GetMessageId_MG_FLV_0099_OR_MG_THR_0004(this.Cabinet), CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
 
             }
@@ -1115,8 +1115,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                resultData.Result = DtResultType.NG;
-                resultData.ErrorType = DtResultErrorType.SYSTEM;
+                resultData.Result = DtResultType.Failure;
+                resultData.ErrorType = DtResultErrorType.SystemError;
                 resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0018", this.Cabinet.GetDisplayItemName(i_item.Location), CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
 
             }
@@ -1125,7 +1125,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                resultData.Result = DtResultType.NG;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
 
             }
@@ -1134,8 +1134,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                resultData.Result = DtResultType.NG;
-                resultData.ErrorType = DtResultErrorType.SYSTEM;
+                resultData.Result = DtResultType.Failure;
+                resultData.ErrorType = DtResultErrorType.SystemError;
                 resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0040", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
 
             }
@@ -1144,7 +1144,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                resultData.Result = DtResultType.NG;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, ViewModel.Logic.CDtCabinetHelper.GetMessageId_MG_FLV_0041_OR_MG_THR_0003(this.Cabinet), CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
 
             }
@@ -1153,7 +1153,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                resultData.Result = DtResultType.NG;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0223", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
 
             }
@@ -1162,7 +1162,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                resultData.Result = DtResultType.NG;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, ViewModel.Logic.CDtCabinetHelper.GetMessageId_MG_FLV_0183_OR_MG_THR_0001(this.Cabinet), CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
 
             }
@@ -1170,21 +1170,21 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             catch(CDtCredentialException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.NG;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0010", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
             }
             //実行不可
             catch (CDtOperationDeniedException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.NG;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0254", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
             }
             //ファイル使用中による失敗
             catch(CDtDBLockedException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.NG;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0185", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
             }
             //リソース不足
@@ -1192,7 +1192,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                resultData.Result = DtResultType.NG;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0230", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
 
             }
@@ -1209,7 +1209,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             catch(CDtDiskFullException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.NG;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0166", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
 
             }
@@ -1217,21 +1217,21 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             catch (CDtOperationTimeoutException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.NG;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_THR_0006", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
             }
             // 未チェックアウトエラー
             catch (CDtUnCheckedOutException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.NG;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_THR_0005", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
             }
             // 正規表現不一致エラー
             catch (CDtRegexMismatchException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.NG;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_THR_0009", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
             }
 
@@ -1258,7 +1258,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     resultErrorId = "MG_FLV_0019";
                 }
 
-                resultData.Result = DtResultType.NG;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, resultErrorId, CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
 
             }
@@ -1266,7 +1266,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             catch(IOException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.NG;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0045", CDtBrowserErrorCodeManager.Instance.GetProperty("031"));
             }
             //Web系エラー
@@ -1283,7 +1283,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             catch (Exception ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.NG;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("041"));
             }
             finally
@@ -1319,9 +1319,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                resultData.Result = DtResultType.NG;
+                resultData.Result = DtResultType.Failure;
                 resultData.DetailData = ViewModel.Logic.DtRenameResultType.RETRY;
-                resultData.ErrorType = DtResultErrorType.SYSTEM;
+                resultData.ErrorType = DtResultErrorType.SystemError;
                 // フォルダ名・ファイル名最大長オーバー
                 resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0049", ex.FolderNameMaxLength, ex.FileNameMaxLength, CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
             }
@@ -1330,9 +1330,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                resultData.Result = DtResultType.NG;
+                resultData.Result = DtResultType.Failure;
                 resultData.DetailData = ViewModel.Logic.DtRenameResultType.RETRY;
-                resultData.ErrorType = DtResultErrorType.SYSTEM;
+                resultData.ErrorType = DtResultErrorType.SystemError;
                 // Working-folder address overflow uses a different message from the server-side
                 // one, because the limit applies to a local path.
                 resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0180", ex.AddressMaxLength, CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
@@ -1342,8 +1342,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                resultData.Result = DtResultType.NG;
-                resultData.ErrorType = DtResultErrorType.SYSTEM;
+                resultData.Result = DtResultType.Failure;
+                resultData.ErrorType = DtResultErrorType.SystemError;
                 resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0062", CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
             }
             // 数値範囲異常
@@ -1351,8 +1351,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                resultData.Result = DtResultType.NG;
-                resultData.ErrorType = DtResultErrorType.SYSTEM;
+                resultData.Result = DtResultType.Failure;
+                resultData.ErrorType = DtResultErrorType.SystemError;
                 resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0063", ex.MinNumberStr, ex.MaxNumberStr, CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
             }
             // 数値小数点以下桁数異常
@@ -1360,8 +1360,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                resultData.Result = DtResultType.NG;
-                resultData.ErrorType = DtResultErrorType.SYSTEM;
+                resultData.Result = DtResultType.Failure;
+                resultData.ErrorType = DtResultErrorType.SystemError;
                 resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0236", ex.Int32Count.ToString(System.Threading.Thread.CurrentThread.CurrentCulture), ex.DecimalCount.ToString(System.Threading.Thread.CurrentThread.CurrentCulture), CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
 
             }
@@ -1370,8 +1370,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                resultData.Result = DtResultType.NG;
-                resultData.ErrorType = DtResultErrorType.SYSTEM;
+                resultData.Result = DtResultType.Failure;
+                resultData.ErrorType = DtResultErrorType.SystemError;
                 resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0064", ex.MinDateTime.ToString(System.Threading.Thread.CurrentThread.CurrentCulture), ex.MaxDateTime.ToString(System.Threading.Thread.CurrentThread.CurrentCulture), CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
             }
 
@@ -1379,8 +1379,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             catch (CDtInvalidExtendPropertyException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.NG;
-                resultData.ErrorType = DtResultErrorType.SYSTEM;
+                resultData.Result = DtResultType.Failure;
+                resultData.ErrorType = DtResultErrorType.SystemError;
                 resultData.ErrorMessageData = ex.DisplayMessageData;
             }
 
@@ -1389,8 +1389,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                resultData.Result = DtResultType.NG;
-                resultData.ErrorType = DtResultErrorType.SYSTEM;
+                resultData.Result = DtResultType.Failure;
+                resultData.ErrorType = DtResultErrorType.SystemError;
                 resultData.ErrorMessageData = ex.DisplayMessageData;
             }
 
@@ -1399,9 +1399,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                resultData.Result = DtResultType.NG;
+                resultData.Result = DtResultType.Failure;
                 resultData.DetailData = ViewModel.Logic.DtRenameResultType.RETRY;
-                resultData.ErrorType = DtResultErrorType.SYSTEM;
+                resultData.ErrorType = DtResultErrorType.SystemError;
                 resultData.ErrorMessageData = ex.DisplayMessageData;
             }
             //既に他処理でPDFロック処理が行われているエラー系
@@ -1421,10 +1421,10 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // This also catches ArgumentNullException and ArgumentOutOfRangeException, because
                 // both derive from ArgumentException.
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.NG;
+                resultData.Result = DtResultType.Failure;
                 // Working-folder failures from argument, access, missing path and I/O errors are
-                // typed LOCAL. Server-style validation errors stay SYSTEM.
-                resultData.ErrorType = DtResultErrorType.LOCAL;
+                // typed Error. Server-style validation errors stay SystemError.
+                resultData.ErrorType = DtResultErrorType.Error;
                 // Each handler in this method passes its own code string to GetProperty, so the
                 // resulting message shows which handler ran.
                 resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("051"));
@@ -1435,8 +1435,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             catch (UnauthorizedAccessException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.NG;
-                resultData.ErrorType = DtResultErrorType.LOCAL;
+                resultData.Result = DtResultType.Failure;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0010", CDtBrowserErrorCodeManager.Instance.GetProperty("061"));
             }
 
@@ -1446,40 +1446,40 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // The missing-directory and missing-file handlers must stay above the IOException
                 // handler, because both exception types derive from IOException.
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.NG;
-                resultData.ErrorType = DtResultErrorType.LOCAL;
+                resultData.Result = DtResultType.Failure;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0041", CDtBrowserErrorCodeManager.Instance.GetProperty("071"));
             }
             //ファイルがみつからないエラー
             catch (FileNotFoundException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.NG;
-                resultData.ErrorType = DtResultErrorType.LOCAL;
+                resultData.Result = DtResultType.Failure;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0041", CDtBrowserErrorCodeManager.Instance.GetProperty("081"));
             }
             //入出力系の例外エラー
             catch (IOException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.NG;
-                resultData.ErrorType = DtResultErrorType.LOCAL;
+                resultData.Result = DtResultType.Failure;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0045", CDtBrowserErrorCodeManager.Instance.GetProperty("091"));
             }
             //作業フォルダ上のアイテムがロック
             catch (CDtWorkingFolderItemLockedException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.NG;
-                resultData.ErrorType = DtResultErrorType.SYSTEM;
+                resultData.Result = DtResultType.Failure;
+                resultData.ErrorType = DtResultErrorType.SystemError;
                 resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0099", CDtBrowserErrorCodeManager.Instance.GetProperty("101"));
             }
             //ローカル上で重複しているエラー
             catch (CDtWorkingFolderItemDuplicatedException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.NG;
-                resultData.ErrorType = DtResultErrorType.SYSTEM;
+                resultData.Result = DtResultType.Failure;
+                resultData.ErrorType = DtResultErrorType.SystemError;
                 resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0005", CDtBrowserErrorCodeManager.Instance.GetProperty("111"));
             }
 
@@ -1487,8 +1487,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             catch (CDtMetaDataSyntaxErrorException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.NG;
-                resultData.ErrorType = DtResultErrorType.LOCAL;
+                resultData.Result = DtResultType.Failure;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("121"));
             }
 
@@ -1496,8 +1496,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             catch (CDtMetaDataSchemaValidationException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.NG;
-                resultData.ErrorType = DtResultErrorType.LOCAL;
+                resultData.Result = DtResultType.Failure;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("131"));
             }
             //Web系エラー
@@ -1511,7 +1511,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             catch (Exception ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.NG;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("141"));
             }
             finally
@@ -1559,7 +1559,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             else
             {
                 //検索結果ペインのパスコレクションを検索するために、改めてブラウザのチェックアウト処理後パスで、検索結果ペインのパスコレクションを作成する
-                if (this.LogicViewModel.GetTargetAgent(DtBrowserType.SEARCHRESULT) != null)
+                if (this.LogicViewModel.GetTargetAgent(DtBrowserType.Search) != null)
                 {
                     // The selected node comes from the main agent's browser, not from
                     // ExecuteAgent.
@@ -1635,7 +1635,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 return;
             }
 
-            ViewModel.Common.CDtUIAgent targetAgent = i_logicViewModel.GetTargetAgent(DtBrowserType.SEARCHRESULT);
+            ViewModel.Common.CDtUIAgent targetAgent = i_logicViewModel.GetTargetAgent(DtBrowserType.Search);
             Collection<IDtViewItemInfo> searchResultPaneList = null;
             if (targetAgent != null)
             {

@@ -126,7 +126,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
 				m_resultData.Result = DtResultType.Error;
 				m_resultData.DetailData = DtRenameResultType.TextMaxLengthOver;
-				m_resultData.ErrorType = DtResultErrorType.ContinueBrowser;
+				m_resultData.ErrorType = DtResultErrorType.Error;
 				m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtConstantsCommon.MG_FLV_0094, ex.VersionCommentMaxLength,
 					CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
 			}
@@ -136,7 +136,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				CDtDefines.Logger.LogErrorException(ex);
 
 				m_resultData.Result = DtResultType.Error;
-				m_resultData.ErrorType = DtResultErrorType.ContinueBrowser;
+				m_resultData.ErrorType = DtResultErrorType.Error;
 				m_resultData.ErrorMessageData = ex.DisplayMessageData;
 			}
 			catch (CDtPdfLockedException ex)
@@ -153,7 +153,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				CDtDefines.Logger.LogErrorException(ex);
 
 				m_resultData.Result = DtResultType.Error;
-				m_resultData.ErrorType = DtResultErrorType.FinishBrowser;
+				m_resultData.ErrorType = DtResultErrorType.Error;
 				m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtConstantsCommon.MG_FLV_0019,
 					CDtBrowserErrorCodeManager.Instance.GetProperty("001"));
 			}
@@ -163,7 +163,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				CDtDefines.Logger.LogErrorException(ex);
 
 				m_resultData.Result = DtResultType.Error;
-				m_resultData.ErrorType = DtResultErrorType.FinishBrowser;
+				m_resultData.ErrorType = DtResultErrorType.Error;
 				m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtConstantsCommon.MG_FLV_0010,
 					CDtBrowserErrorCodeManager.Instance.GetProperty("002"));
 			}
@@ -173,7 +173,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				CDtDefines.Logger.LogErrorException(ex);
 
 				m_resultData.Result = DtResultType.Error;
-				m_resultData.ErrorType = DtResultErrorType.FinishBrowser;
+				m_resultData.ErrorType = DtResultErrorType.Error;
 				m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtConstantsCommon.MG_FLV_0041,
 					CDtBrowserErrorCodeManager.Instance.GetProperty("003"));
 			}
@@ -183,7 +183,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				CDtDefines.Logger.LogErrorException(ex);
 
 				m_resultData.Result = DtResultType.Error;
-				m_resultData.ErrorType = DtResultErrorType.FinishBrowser;
+				m_resultData.ErrorType = DtResultErrorType.Error;
 				m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtConstantsCommon.MG_FLV_0041,
 					CDtBrowserErrorCodeManager.Instance.GetProperty("004"));
 			}
@@ -195,7 +195,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				// Only other IOExceptions arrive here. FileNotFoundException and
 				// DirectoryNotFoundException derive from IOException and are caught above.
 				m_resultData.Result = DtResultType.Error;
-				m_resultData.ErrorType = DtResultErrorType.FinishBrowser;
+				m_resultData.ErrorType = DtResultErrorType.Error;
 				m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtConstantsCommon.MG_FLV_0045,
 					CDtBrowserErrorCodeManager.Instance.GetProperty("005"));
 			}
@@ -205,7 +205,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				CDtDefines.Logger.LogErrorException(ex);
 
 				m_resultData.Result = DtResultType.Error;
-				m_resultData.ErrorType = DtResultErrorType.ContinueBrowser;
+				m_resultData.ErrorType = DtResultErrorType.Error;
 				m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtConstantsCommon.MG_FLV_0099,
 					CDtBrowserErrorCodeManager.Instance.GetProperty("011"));
 			}
@@ -215,7 +215,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				CDtDefines.Logger.LogErrorException(ex);
 
 				m_resultData.Result = DtResultType.Error;
-				m_resultData.ErrorType = DtResultErrorType.ContinueBrowser;
+				m_resultData.ErrorType = DtResultErrorType.Error;
 				m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtConstantsCommon.MG_FLV_0005,
 					CDtBrowserErrorCodeManager.Instance.GetProperty("012"));
 			}
@@ -225,7 +225,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				CDtDefines.Logger.LogErrorException(ex);
 
 				m_resultData.Result = DtResultType.Error;
-				m_resultData.ErrorType = DtResultErrorType.FinishBrowser;
+				m_resultData.ErrorType = DtResultErrorType.Error;
 				m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtConstantsCommon.MG_FLV_0019,
 															CDtBrowserErrorCodeManager.Instance.GetProperty("021"));
 			}
@@ -235,7 +235,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				CDtDefines.Logger.LogErrorException(ex);
 
 				m_resultData.Result = DtResultType.Error;
-				m_resultData.ErrorType = DtResultErrorType.FinishBrowser;
+				m_resultData.ErrorType = DtResultErrorType.Error;
 				m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtConstantsCommon.MG_FLV_0019,
 															CDtBrowserErrorCodeManager.Instance.GetProperty("022"));
 			}
@@ -245,7 +245,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				CDtDefines.Logger.LogErrorException(ex);
 
 				m_resultData.Result = DtResultType.Error;
-				m_resultData.ErrorType = DtResultErrorType.FinishBrowser;
+				m_resultData.ErrorType = DtResultErrorType.Error;
 				m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtConstantsCommon.MG_FLV_0019,
 					CDtBrowserErrorCodeManager.Instance.GetProperty("999"));
 			}

@@ -264,7 +264,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 result.Result = DtResultType.Failure;
-                result.ErrorType = DtResultErrorType.Path;
+                result.ErrorType = DtResultErrorType.Error;
                 string errorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("101");
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019", errorCode);
                 result.DetailData = errorCode;
@@ -276,7 +276,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 result.Result = DtResultType.Failure;
-                result.ErrorType = DtResultErrorType.Path;
+                result.ErrorType = DtResultErrorType.Error;
                 string errorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("102");
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0010", errorCode);
                 result.DetailData = errorCode;
@@ -288,7 +288,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 result.Result = DtResultType.Failure;
-                result.ErrorType = DtResultErrorType.Path;
+                result.ErrorType = DtResultErrorType.Error;
                 string errorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("103");
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0041", errorCode);
                 result.DetailData = errorCode;
@@ -300,7 +300,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 result.Result = DtResultType.Failure;
-                result.ErrorType = DtResultErrorType.Path;
+                result.ErrorType = DtResultErrorType.Error;
                 string errorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("104");
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0041", errorCode);
                 result.DetailData = errorCode;
@@ -315,7 +315,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // handlers could never run and the compiler rejects that order.
                 CDtDefines.Logger.LogErrorException(ex);
                 result.Result = DtResultType.Failure;
-                result.ErrorType = DtResultErrorType.Path;
+                result.ErrorType = DtResultErrorType.Error;
                 string errorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("105");
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0045", errorCode);
                 result.DetailData = errorCode;
@@ -336,7 +336,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 result.Result = DtResultType.Failure;
-                result.ErrorType = DtResultErrorType.IsFileOpen;
+                result.ErrorType = DtResultErrorType.Error;
                 string errorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("106");
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0099", errorCode);
                 result.DetailData = errorCode;

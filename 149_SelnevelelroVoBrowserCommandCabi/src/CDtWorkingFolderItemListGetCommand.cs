@@ -302,21 +302,21 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 result.Result = DtResultType.Failure;
-                result.ErrorType = DtResultErrorType.Path;
+                result.ErrorType = DtResultErrorType.Error;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("101"));
             }
             catch (UnauthorizedAccessException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 result.Result = DtResultType.Failure;
-                result.ErrorType = DtResultErrorType.Path;
+                result.ErrorType = DtResultErrorType.Error;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0010", CDtBrowserErrorCodeManager.Instance.GetProperty("102"));
             }
             catch (DirectoryNotFoundException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 result.Result = DtResultType.Failure;
-                result.ErrorType = DtResultErrorType.Path;
+                result.ErrorType = DtResultErrorType.Error;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("103"));
             }
             catch (IOException ex)
@@ -325,7 +325,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // must stay below DirectoryNotFoundException, which derives from IOException.
                 CDtDefines.Logger.LogErrorException(ex);
                 result.Result = DtResultType.Failure;
-                result.ErrorType = DtResultErrorType.Path;
+                result.ErrorType = DtResultErrorType.Error;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0045", CDtBrowserErrorCodeManager.Instance.GetProperty("104"));
             }
             finally

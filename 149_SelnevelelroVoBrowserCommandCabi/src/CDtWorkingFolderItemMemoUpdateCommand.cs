@@ -137,7 +137,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         // Only an explicit No cancels. Any other answer goes on to delete.
                         if (DtMessageResult.No.Equals(msgResult.MessageResult))
                         {
-                            this.ResultData.Result = DtResultType.Canceled;
+                            this.ResultData.Result = DtResultType.Cancel;
                             IsNecessaryToBeClosed = false;
                             return;
                         }
@@ -296,7 +296,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 io_resultData.Result = DtResultType.Error;
-                io_resultData.ErrorType = DtResultErrorType.BrowserError;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("101"));
                 return null;
             }
@@ -304,7 +304,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 io_resultData.Result = DtResultType.Error;
-                io_resultData.ErrorType = DtResultErrorType.BrowserError;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0010", CDtBrowserErrorCodeManager.Instance.GetProperty("102"));
                 return null;
             }
@@ -312,7 +312,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 io_resultData.Result = DtResultType.Error;
-                io_resultData.ErrorType = DtResultErrorType.BrowserError;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0041", CDtBrowserErrorCodeManager.Instance.GetProperty("103"));
                 return null;
             }
@@ -320,7 +320,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 io_resultData.Result = DtResultType.Error;
-                io_resultData.ErrorType = DtResultErrorType.BrowserError;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0041", CDtBrowserErrorCodeManager.Instance.GetProperty("104"));
                 return null;
             }
@@ -328,7 +328,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 io_resultData.Result = DtResultType.Error;
-                io_resultData.ErrorType = DtResultErrorType.BrowserError;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0045", CDtBrowserErrorCodeManager.Instance.GetProperty("105"));
                 return null;
             }
@@ -336,7 +336,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 io_resultData.Result = DtResultType.Error;
-                io_resultData.ErrorType = DtResultErrorType.BrowserError;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("111"));
                 return null;
             }
@@ -344,7 +344,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 io_resultData.Result = DtResultType.Error;
-                io_resultData.ErrorType = DtResultErrorType.BrowserError;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("112"));
                 return null;
             }

@@ -161,7 +161,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     if (!Cabinet.CanUpload)
                     {
                         resultData.Result = DtResultType.Error;
-                        resultData.ErrorType = DtResultErrorType.Operation;
+                        resultData.ErrorType = DtResultErrorType.Error;
                         string errorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("071");
                         resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0273", errorCode);
                         return resultData;
@@ -377,7 +377,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (DragDropEffects.Move == ClipboardData.ClipboardMode && !this.canRemove())
                 {
                     resultData.Result = DtResultType.Error;
-                    resultData.ErrorType = DtResultErrorType.Library;
+                    resultData.ErrorType = DtResultErrorType.Error;
 
                     string errorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("001");
                     resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0041", errorCode);
@@ -469,7 +469,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
 
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.Library;
+                resultData.ErrorType = DtResultErrorType.Error;
 
                 string errorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("041");
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0093", errorCode);
@@ -487,7 +487,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
 
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.Operation;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = ex.DisplayMessageData;
             }
             catch (CDtInvalidTitleException ex)
@@ -495,7 +495,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
 
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.Operation;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = ex.DisplayMessageData;
             }
             catch (CDtInvalidVersionCommentException ex)
@@ -503,7 +503,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
 
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.Operation;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = ex.DisplayMessageData;
             }
             catch (CDtTextMaxLengthOverException ex)
@@ -511,7 +511,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
 
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.Operation;
+                resultData.ErrorType = DtResultErrorType.Error;
                 // A positive VersionCommentMaxLength means the version comment overflowed.
                 // Otherwise the folder or file name limits are reported.
                 if (0 < ex.VersionCommentMaxLength)
@@ -533,7 +533,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
 
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.Operation;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                                         ex, "MG_FLV_0046",
                                         ex.AddressMaxLength, CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
@@ -543,7 +543,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
 
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.Library;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0010", CDtBrowserErrorCodeManager.Instance.GetProperty("002"));
             }
             catch (CDtInvalidExtendPropertyException ex)
@@ -551,7 +551,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
 
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.Operation;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = ex.DisplayMessageData;
             }
             catch (CDtTextRangeOverException ex)
@@ -559,7 +559,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
 
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.Operation;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0252", CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
             }
             catch (CDtNumberRangeOverException ex)
@@ -567,7 +567,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
 
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.Operation;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0252", CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
             }
             catch (CDtNumberDigitOverException ex)
@@ -575,7 +575,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
 
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.Operation;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0252", CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
             }
             catch (CDtDateTimeRangeOverException ex)
@@ -583,7 +583,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
 
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.Operation;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0252", CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
             }
             catch (CDtDBLockedException ex)
@@ -693,7 +693,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
 
                 io_resultData.Result = DtResultType.Error;
-                io_resultData.ErrorType = DtResultErrorType.Library;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("101"));
             }
             catch (UnauthorizedAccessException ex)
@@ -701,7 +701,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
 
                 io_resultData.Result = DtResultType.Error;
-                io_resultData.ErrorType = DtResultErrorType.Library;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0010", CDtBrowserErrorCodeManager.Instance.GetProperty("102"));
             }
             catch (DirectoryNotFoundException ex)
@@ -709,7 +709,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
 
                 io_resultData.Result = DtResultType.Error;
-                io_resultData.ErrorType = DtResultErrorType.Library;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0041", CDtBrowserErrorCodeManager.Instance.GetProperty("103"));
             }
             catch (FileNotFoundException ex)
@@ -717,7 +717,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
 
                 io_resultData.Result = DtResultType.Error;
-                io_resultData.ErrorType = DtResultErrorType.Library;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0041", CDtBrowserErrorCodeManager.Instance.GetProperty("104"));
             }
             catch (IOException ex)
@@ -725,7 +725,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
 
                 io_resultData.Result = DtResultType.Error;
-                io_resultData.ErrorType = DtResultErrorType.Library;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0045", CDtBrowserErrorCodeManager.Instance.GetProperty("105"));
             }
             catch (CDtMetaDataSyntaxErrorException ex)
@@ -733,7 +733,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
 
                 io_resultData.Result = DtResultType.Error;
-                io_resultData.ErrorType = DtResultErrorType.Library;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("106"));
             }
             catch (CDtMetaDataSchemaValidationException ex)
@@ -741,7 +741,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
 
                 io_resultData.Result = DtResultType.Error;
-                io_resultData.ErrorType = DtResultErrorType.Library;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("107"));
             }
 
@@ -1253,7 +1253,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (targetName.Equals(sameName))
                 {
                     io_resultData.Result = DtResultType.Error;
-                    io_resultData.ErrorType = DtResultErrorType.Operation;
+                    io_resultData.ErrorType = DtResultErrorType.Error;
 
                     string errorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("151");
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0383", errorCode);
@@ -1321,7 +1321,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
 
                 io_resultData.Result = DtResultType.Error;
-                io_resultData.ErrorType = DtResultErrorType.Operation;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                                         ex, "MG_FLV_0049",
                                         ex.FolderNameMaxLength, ex.FileNameMaxLength, CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
@@ -1332,7 +1332,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
 
                 io_resultData.Result = DtResultType.Error;
-                io_resultData.ErrorType = DtResultErrorType.Operation;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 // Here an address overflow is reported as MG_FLV_0180, while PasteMain reports the
                 // same exception as MG_FLV_0046.
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
@@ -1346,7 +1346,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
 
                 io_resultData.Result = DtResultType.Error;
-                io_resultData.ErrorType = DtResultErrorType.Operation;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                                         ex, "MG_FLV_0062",
                                         CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
@@ -1357,7 +1357,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
 
                 io_resultData.Result = DtResultType.Error;
-                io_resultData.ErrorType = DtResultErrorType.Operation;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = ex.DisplayMessageData;
 
                 return DtResultLoopType.Break;
@@ -1378,7 +1378,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
 
                 io_resultData.Result = DtResultType.Error;
-                io_resultData.ErrorType = DtResultErrorType.Library;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("051"));
                 return DtResultLoopType.Break;
             }
@@ -1387,7 +1387,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
 
                 io_resultData.Result = DtResultType.Error;
-                io_resultData.ErrorType = DtResultErrorType.Library;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0010", CDtBrowserErrorCodeManager.Instance.GetProperty("061"));
                 return DtResultLoopType.Break;
             }
@@ -1396,7 +1396,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
 
                 io_resultData.Result = DtResultType.Error;
-                io_resultData.ErrorType = DtResultErrorType.Library;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0041", CDtBrowserErrorCodeManager.Instance.GetProperty("071"));
                 return DtResultLoopType.Break;
             }
@@ -1405,7 +1405,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
 
                 io_resultData.Result = DtResultType.Error;
-                io_resultData.ErrorType = DtResultErrorType.Library;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0041", CDtBrowserErrorCodeManager.Instance.GetProperty("081"));
                 return DtResultLoopType.Break;
             }
@@ -1414,7 +1414,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
 
                 io_resultData.Result = DtResultType.Error;
-                io_resultData.ErrorType = DtResultErrorType.Library;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0045", CDtBrowserErrorCodeManager.Instance.GetProperty("091"));
                 return DtResultLoopType.Break;
             }
@@ -1423,7 +1423,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
 
                 io_resultData.Result = DtResultType.Error;
-                io_resultData.ErrorType = DtResultErrorType.Operation;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0099", CDtBrowserErrorCodeManager.Instance.GetProperty("101"));
                 return DtResultLoopType.Break;
             }
@@ -1432,7 +1432,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
 
                 io_resultData.Result = DtResultType.Error;
-                io_resultData.ErrorType = DtResultErrorType.Operation;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0005", CDtBrowserErrorCodeManager.Instance.GetProperty("111"));
                 return DtResultLoopType.Break;
             }
@@ -1441,7 +1441,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
 
                 io_resultData.Result = DtResultType.Error;
-                io_resultData.ErrorType = DtResultErrorType.Library;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("121"));
                 return DtResultLoopType.Break;
             }
@@ -1450,7 +1450,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
 
                 io_resultData.Result = DtResultType.Error;
-                io_resultData.ErrorType = DtResultErrorType.Library;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("131"));
                 return DtResultLoopType.Break;
             }
@@ -1558,7 +1558,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
 
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.Library;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("201"));
                 return resultData;
             }
@@ -1567,7 +1567,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
 
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.Library;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0010", CDtBrowserErrorCodeManager.Instance.GetProperty("202"));
                 return resultData;
             }
@@ -1576,7 +1576,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
 
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.Library;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0041", CDtBrowserErrorCodeManager.Instance.GetProperty("203"));
                 return resultData;
             }
@@ -1585,7 +1585,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
 
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.Library;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0041", CDtBrowserErrorCodeManager.Instance.GetProperty("204"));
                 return resultData;
             }
@@ -1594,7 +1594,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
 
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.Library;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0045", CDtBrowserErrorCodeManager.Instance.GetProperty("205"));
                 return resultData;
             }
@@ -1603,7 +1603,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
 
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.Library;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("211"));
                 return resultData;
             }
@@ -1612,7 +1612,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
 
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.Library;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("212"));
                 return resultData;
             }
@@ -1636,7 +1636,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
 
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.Library;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("111"));
             }
             catch (UnauthorizedAccessException ex)
@@ -1644,7 +1644,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
 
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.Library;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0010", CDtBrowserErrorCodeManager.Instance.GetProperty("112"));
             }
             catch (DirectoryNotFoundException ex)
@@ -1652,7 +1652,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
 
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.Library;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0041", CDtBrowserErrorCodeManager.Instance.GetProperty("113"));
             }
             catch (FileNotFoundException ex)
@@ -1660,7 +1660,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
 
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.Library;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0041", CDtBrowserErrorCodeManager.Instance.GetProperty("114"));
             }
             catch (IOException ex)
@@ -1668,7 +1668,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
 
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.Library;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0045", CDtBrowserErrorCodeManager.Instance.GetProperty("115"));
             }
             catch (CDtPdfLockedException ex)
@@ -1686,7 +1686,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
 
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.Operation;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0099", CDtBrowserErrorCodeManager.Instance.GetProperty("116"));
             }
 

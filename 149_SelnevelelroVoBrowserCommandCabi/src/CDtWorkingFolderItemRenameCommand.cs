@@ -297,7 +297,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // code, not rethrown. Other exception types propagate.
                 CDtDefines.Logger.LogErrorException(exception);
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.Local;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exception, "MG_FLV_0019",
                     CDtBrowserErrorCodeManager.Instance.GetProperty("201"));
                 return resultData;
@@ -306,7 +306,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(exception);
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.Local;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exception, "MG_FLV_0010",
                     CDtBrowserErrorCodeManager.Instance.GetProperty("202"));
                 return resultData;
@@ -317,7 +317,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // both catches must stay above the IOException catch.
                 CDtDefines.Logger.LogErrorException(exception);
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.Local;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exception, "MG_FLV_0041",
                     CDtBrowserErrorCodeManager.Instance.GetProperty("203"));
                 return resultData;
@@ -326,7 +326,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(exception);
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.Local;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exception, "MG_FLV_0041",
                     CDtBrowserErrorCodeManager.Instance.GetProperty("204"));
                 return resultData;
@@ -335,7 +335,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(exception);
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.Local;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exception, "MG_FLV_0045",
                     CDtBrowserErrorCodeManager.Instance.GetProperty("205"));
                 return resultData;
@@ -344,7 +344,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(exception);
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.Local;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exception, "MG_FLV_0019",
                     CDtBrowserErrorCodeManager.Instance.GetProperty("211"));
                 return resultData;
@@ -353,7 +353,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(exception);
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.Local;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exception, "MG_FLV_0019",
                     CDtBrowserErrorCodeManager.Instance.GetProperty("212"));
                 return resultData;

@@ -211,7 +211,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // types propagate.
                 CDtDefines.Logger.LogErrorException(exception);
                 io_resultData.Result = DtResultType.Error;
-                io_resultData.ErrorType = DtResultErrorType.Local;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exception, "MG_FLV_0019",
                     CDtBrowserErrorCodeManager.Instance.GetProperty("101"));
                 return null;
@@ -220,7 +220,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(exception);
                 io_resultData.Result = DtResultType.Error;
-                io_resultData.ErrorType = DtResultErrorType.Local;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exception, "MG_FLV_0010",
                     CDtBrowserErrorCodeManager.Instance.GetProperty("102"));
                 return null;
@@ -229,7 +229,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(exception);
                 io_resultData.Result = DtResultType.Error;
-                io_resultData.ErrorType = DtResultErrorType.Local;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exception, "MG_FLV_0041",
                     CDtBrowserErrorCodeManager.Instance.GetProperty("103"));
                 return null;
@@ -238,7 +238,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(exception);
                 io_resultData.Result = DtResultType.Error;
-                io_resultData.ErrorType = DtResultErrorType.Local;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exception, "MG_FLV_0041",
                     CDtBrowserErrorCodeManager.Instance.GetProperty("104"));
                 return null;
@@ -249,7 +249,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // DirectoryNotFoundException and FileNotFoundException subclasses.
                 CDtDefines.Logger.LogErrorException(exception);
                 io_resultData.Result = DtResultType.Error;
-                io_resultData.ErrorType = DtResultErrorType.Local;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exception, "MG_FLV_0045",
                     CDtBrowserErrorCodeManager.Instance.GetProperty("105"));
                 return null;
@@ -258,7 +258,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(exception);
                 io_resultData.Result = DtResultType.Error;
-                io_resultData.ErrorType = DtResultErrorType.Local;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exception, "MG_FLV_0019",
                     CDtBrowserErrorCodeManager.Instance.GetProperty("111"));
                 return null;
@@ -267,7 +267,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(exception);
                 io_resultData.Result = DtResultType.Error;
-                io_resultData.ErrorType = DtResultErrorType.Local;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exception, "MG_FLV_0019",
                     CDtBrowserErrorCodeManager.Instance.GetProperty("112"));
                 return null;

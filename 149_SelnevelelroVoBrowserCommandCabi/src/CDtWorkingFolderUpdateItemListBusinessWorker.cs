@@ -48,7 +48,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             // Uses the node selected when this runs, not the one the request was queued for, and
             // does nothing unless it is a working folder.
             CDtTreeItemViewModel browserTreeViewActive = this.LogicViewModel.Agent.Browser.Status.SelectedNavigationNode;
-            if (browserTreeViewActive == null || browserTreeViewActive.ViewItem.ViewItemInfoType != DtViewItemInfoType.WorkingFoler)
+            if (browserTreeViewActive == null || browserTreeViewActive.ViewItem.ViewItemInfoType != DtViewItemInfoType.WorkingFolder)
             {
                 CDtDefines.Logger.LogWarning("NoUpdate treeItemViewModel is not WorkingFolder");
                 return;
@@ -198,7 +198,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 Object[] UpdateItemListParams = i_argument as Object[];
                 if (UpdateItemListParams == null)
                 {
-                    returnResult.Result = DtResultType.Fail;
+                    returnResult.Result = DtResultType.Failure;
                     return returnResult;
                 }
                 this.LogicViewModel       = UpdateItemListParams[0] as CDtLogicViewModel;
@@ -206,7 +206,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 if (this.LogicViewModel == null)
                 {
-                    returnResult.Result = DtResultType.Fail;
+                    returnResult.Result = DtResultType.Failure;
                     return returnResult;
                 }
 
@@ -226,7 +226,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     returnResult = getItemList();
                 }
 
-                if (DtResultType.Fail.Equals(returnResult.Result))
+                if (DtResultType.Failure.Equals(returnResult.Result))
                 {
                     return returnResult;
                 }
@@ -269,8 +269,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // Also reached from the typed foreach in getUpdateAddItemList. Only the Generic
                 // error type is set, with no message.
                 CDtDefines.Logger.LogErrorException(ex);
-                returnResult.Result = DtResultType.Fail;
-                returnResult.ErrorType = DtResultErrorType.Generic;
+                returnResult.Result = DtResultType.Failure;
+                returnResult.ErrorType = DtResultErrorType.Error;
             }
             catch (OutOfMemoryException ex)
             {
@@ -282,59 +282,59 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             catch (CDtInvalidItemNameException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                returnResult.Result = DtResultType.Fail;
-                // Only this handler and the not-found handler below mark the error as Controlled;
-                // the other handlers keep the default ErrorType.
-                returnResult.ErrorType        = DtResultErrorType.Controlled;
+                returnResult.Result = DtResultType.Failure;
+                // This handler and the not-found handler below set ErrorType Error with the
+                // exception's own message.
+                returnResult.ErrorType        = DtResultErrorType.Error;
                 returnResult.ErrorMessageData = ex.DisplayMessageData;
             }
             catch (CDtDMSNotFoundException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                returnResult.Result            = DtResultType.Fail;
-                returnResult.ErrorType         = DtResultErrorType.Controlled;
+                returnResult.Result            = DtResultType.Failure;
+                returnResult.ErrorType         = DtResultErrorType.Error;
                 returnResult.ErrorMessageData  = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_ADR_0004", new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode) });
             }
             catch (CDtUnauthorizedAccessException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                returnResult.Result = DtResultType.Fail;
+                returnResult.Result = DtResultType.Failure;
                 returnResult.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtCabinetHelper.GetMessageId_MG_ADR_0001_OR_MG_ADR_0007_OR_MG_THR_0003(treeViewActive, ex), new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode) });
             }
             catch (CDtCredentialException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                returnResult.Result = DtResultType.Fail;
+                returnResult.Result = DtResultType.Failure;
                 returnResult.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtCabinetHelper.GetMessageId_MG_ADR_0001_OR_MG_ADR_0007_OR_MG_THR_0003(treeViewActive, ex), new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode) });
             }
             catch (CDtItemNotFoundException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                returnResult.Result = DtResultType.Fail;
+                returnResult.Result = DtResultType.Failure;
                 returnResult.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtCabinetHelper.GetMessageId_MG_ADR_0001_OR_MG_ADR_0007_OR_MG_THR_0003(treeViewActive, ex), new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode) });
             }
             catch (CDtArgumentException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                returnResult.Result = DtResultType.Fail;
+                returnResult.Result = DtResultType.Failure;
                 returnResult.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019", new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode) });
             }
             catch (CDtInvalidLicenseException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                returnResult.Result = DtResultType.Fail;
+                returnResult.Result = DtResultType.Failure;
                 returnResult.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtCabinetHelper.GetMessageId_MG_ADR_0001_OR_MG_ADR_0007_OR_MG_THR_0003(treeViewActive, ex), new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode) });
             }
             catch (CDtResourceThresholdException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                returnResult.Result = DtResultType.Fail;
+                returnResult.Result = DtResultType.Failure;
                 returnResult.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0230", new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode) });
             }
             catch (Exception ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                returnResult.Result = DtResultType.Fail;
+                returnResult.Result = DtResultType.Failure;
                 // Uses the fixed code "001" because a general exception carries no return code.
                 returnResult.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( ex, "MG_FLV_0019", new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("001") });
             }
@@ -402,7 +402,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 // When the node is not a working folder an empty dictionary is returned, so
                 // nothing is queued.
-                if (i_treeItemViewModel == null || i_treeItemViewModel.ViewItem.ViewItemInfoType != DtViewItemInfoType.WorkingFoler)
+                if (i_treeItemViewModel == null || i_treeItemViewModel.ViewItem.ViewItemInfoType != DtViewItemInfoType.WorkingFolder)
                 {
                     CDtDefines.Logger.LogWarning("NoUpdate i_treeItemViewModel is not WorkingFolder");
                     return workingFolderItemList;
@@ -511,7 +511,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogLocalFunctionStart("CDtWorkingFolderUpdateItemListBusinessWorker." + CIwLogger.GetMethodName());
 
-                if (i_treeItemViewModel == null || i_treeItemViewModel.ViewItem.ViewItemInfoType != DtViewItemInfoType.WorkingFoler)
+                if (i_treeItemViewModel == null || i_treeItemViewModel.ViewItem.ViewItemInfoType != DtViewItemInfoType.WorkingFolder)
                 {
                     CDtDefines.Logger.LogWarning("NoUpdate i_treeItemViewModel is not WorkingFolder");
                     return resultItemList;

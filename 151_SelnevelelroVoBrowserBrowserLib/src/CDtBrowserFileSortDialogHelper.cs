@@ -1339,7 +1339,7 @@ namespace Selnevel.elroVo.Browser.BrowserLib
             });
             // Only Failure and NotExists are treated as errors. Any other result returns the
             // cabinet, which may itself be null.
-            if (resultData.Result == DtResultType.Failure || resultData.Result == DtResultType.NotExists)
+            if (resultData.Result == DtResultType.Failure || resultData.Result == DtResultType.FileNotFound)
             {
                 return null;
             }

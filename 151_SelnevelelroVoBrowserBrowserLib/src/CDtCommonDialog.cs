@@ -402,7 +402,7 @@ namespace Selnevel.elroVo.Browser.BrowserLib
             get
             {
                 //SettingDialog以外はnullとする。
-                if (this.BrowserType == DtBrowserType.DBManagerCrawlScopeSettingDialog)
+                if (this.BrowserType == DtBrowserType.FolderBrowserDBManagerCrawlScopeSetDialog)
                 {
                     CDtFolderBrowserDialogViewModel viewModel = this.DataContext as CDtFolderBrowserDialogViewModel;
                     if (viewModel != null)
@@ -416,7 +416,7 @@ namespace Selnevel.elroVo.Browser.BrowserLib
             set
             {
                 //SettingDialog以外は格納しない。
-                if (this.BrowserType == DtBrowserType.DBManagerCrawlScopeSettingDialog)
+                if (this.BrowserType == DtBrowserType.FolderBrowserDBManagerCrawlScopeSetDialog)
                 {
                     CDtFolderBrowserDialogViewModel viewModel = this.DataContext as CDtFolderBrowserDialogViewModel;
                     if (viewModel != null)
@@ -507,7 +507,7 @@ namespace Selnevel.elroVo.Browser.BrowserLib
             {
                 // This always reports GetFolderDialog, whatever type was passed to the
                 // constructor. BrowserType reports that constructor argument.
-                return DtBrowserType.GetFolderDialog;
+                return DtBrowserType.FolderBrowserDialog;
             }
         }
 
@@ -540,7 +540,7 @@ namespace Selnevel.elroVo.Browser.BrowserLib
         /// 
         /// 
         public CDtFolderBrowserDialog()
-            : this(DtBrowserType.GetFolderDialog, string.Empty)
+            : this(DtBrowserType.FolderBrowserDialog, string.Empty)
         {
         }
 
@@ -564,7 +564,7 @@ namespace Selnevel.elroVo.Browser.BrowserLib
         /// 
         /// ブラウザダイアログキャプション
         public CDtFolderBrowserDialog(string i_catpion)
-            : this(DtBrowserType.GetFolderDialog, i_catpion)
+            : this(DtBrowserType.FolderBrowserDialog, i_catpion)
         {
         }
 
@@ -572,7 +572,7 @@ namespace Selnevel.elroVo.Browser.BrowserLib
         /// ブラウザタイプ
         /// 
         /// 
-        private DtBrowserType m_browserType = DtBrowserType.GetFolderDialog;
+        private DtBrowserType m_browserType = DtBrowserType.FolderBrowserDialog;
         /// 
         /// コンストラクタ
         /// <例外>
@@ -665,7 +665,7 @@ namespace Selnevel.elroVo.Browser.BrowserLib
 
                 
                 //ブラウザタイプが除外フォルダー登録ダイアログの処理
-                if (DtBrowserType.DBManagerCrawlScopeSettingDialog.Equals(i_browserType))
+                if (DtBrowserType.FolderBrowserDBManagerCrawlScopeSetDialog.Equals(i_browserType))
                 {
                     //除外対象フォルダー登録用の情報を初期化
                     initializeDBManagerCrawlScopeSetDialogInfo();
@@ -697,7 +697,7 @@ namespace Selnevel.elroVo.Browser.BrowserLib
         /// 選択されたルートディレクトリのパス
        
         public CDtFolderBrowserDialog(Window i_owner, string i_selectedPlugInName, string i_selectedPath, string i_selectedRootDirectoryPath)
-            : this(DtBrowserType.GetFolderDialog)
+            : this(DtBrowserType.FolderBrowserDialog)
         {
             // The chained constructor has already run in full, so a failure there never reaches
             // this catch. Inside this body, an initialize-failed exception passes through
@@ -1049,7 +1049,7 @@ namespace Selnevel.elroVo.Browser.BrowserLib
                 this.m_selectedViewItemInfo = null;
 
                 //除外対象フォルダ内容設定ダイアログ、フォルダを選択しにて、新規フォルダのボタンを非表示にして、Ctrl+Shift+Nショートカットキーを無効にする
-                if (DtBrowserType.DBManagerCrawlScopeSettingDialog.Equals(this.BrowserType) || DtBrowserType.GetCrawlScopeFolderDialog.Equals(this.BrowserType))
+                if (DtBrowserType.FolderBrowserDBManagerCrawlScopeSetDialog.Equals(this.BrowserType) || DtBrowserType.GetCrawlScopeFolderDialog.Equals(this.BrowserType))
                 {
                     //新規フォルダボタン非表示
                     this.m_newFolderCreateButton.Visibility = Visibility.Collapsed;

@@ -27,7 +27,7 @@ namespace Selnevel.elroVo.Browser.BrowserLib
         /// Default only; the constructor always overwrites it with the type passed in, and Type
         /// returns this field.
         /// </summary>
-        private DtBrowserType m_type = DtBrowserType.FolderBrowser;
+        private DtBrowserType m_type = DtBrowserType.FolderBrowserDialog;
 
         private CDtNavigationViewModel m_navigationViewModel = null;
         private CDtFileListViewModel m_fileListViewModel = null;
@@ -243,10 +243,10 @@ namespace Selnevel.elroVo.Browser.BrowserLib
             // localized folder instead.
             string commandBindingListXmlFilePath = CDtBrowserDataFileConstants.NEUTRAL_XML_DATA_FOLDER_PATH + "CommandBindingList.xml";
 
-            this.CommandBindings.AddRange(CDtUIViewModelUtility.GetCommandBindings(commandBindingListXmlFilePath, this, DtBrowserType.FolderBrowser));
+            this.CommandBindings.AddRange(CDtUIViewModelUtility.GetCommandBindings(commandBindingListXmlFilePath, this, DtBrowserType.FolderBrowserDialog));
 
             // InputBindingの追加
-            var commad_inputBindings = CDtUIViewModelUtility.GetInputBindings(CDtBrowserDataFileConstants.LOCALIZE_XML_DATA_FOLDER_PATH + "InputBindingList.xml", this.OwnerWindow, DtBrowserType.FolderBrowser);
+            var commad_inputBindings = CDtUIViewModelUtility.GetInputBindings(CDtBrowserDataFileConstants.LOCALIZE_XML_DATA_FOLDER_PATH + "InputBindingList.xml", this.OwnerWindow, DtBrowserType.FolderBrowserDialog);
 
             // For this type every loaded key binding is dropped and only Space remains. It is
             // bound to the same command as the navigation menu's open item.
@@ -530,7 +530,7 @@ namespace Selnevel.elroVo.Browser.BrowserLib
                 CDtDefines.Logger.LogLocalFunctionStart(this.GetType().Name + "." + CIwLogger.GetMethodName(), "Argument1 = {0}", i_resultData);
                 CDtResultData resultData = i_resultData;
                 // Any result other than OK leaves the dialog open, so the user can choose again.
-                if (DtResultType.OK.Equals(resultData.Result))
+                if (DtResultType.Success.Equals(resultData.Result))
                 {
                     // ウィンドウ表示終了のリクエストを行う
                     this.RequestClosingCommand.Execute(DtBrowserDialogResult.OK);

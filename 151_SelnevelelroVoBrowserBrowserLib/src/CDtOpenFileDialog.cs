@@ -31,14 +31,14 @@ namespace Selnevel.elroVo.Browser.BrowserLib
             get
             {
                 // Fixed to OpenFile, matching the type passed to the base constructor.
-                return DtBrowserType.OpenFile;
+                return DtBrowserType.CommonDialogOpen;
             }
         }
 
         /// <summary>
         /// 【プロパティ】[ファイル参照ダイアログ]ユーザーが複数のファイルを選択できるかどうかを示す 値を取得または設定します
         /// 【備考】
-        /// DtBrowserType.OpenFileは、trueで複数選択 / falseで複数不可。
+        /// DtBrowserType.CommonDialogOpenは、trueで複数選択 / falseで複数不可。
         /// DtBrowserType.FileBrowserAndloadFlavorList/PDFView/ImportPdf/SetAppPath/ManagementRank/ImportImageFile は、trueで複数選択 / false複数不可。
         /// DtBrowserType.ExportPdfは、falseで常に複数不可。
         /// </summary>
@@ -191,7 +191,7 @@ namespace Selnevel.elroVo.Browser.BrowserLib
         /// </summary>
         /// <param name="i_caption">このダイアログ ボックスのキャプション</param>
         public CDtOpenFileDialog(string i_caption)
-            : base(i_caption, DtBrowserType.OpenFile)
+            : base(i_caption, DtBrowserType.CommonDialogOpen)
         {
             try
             {

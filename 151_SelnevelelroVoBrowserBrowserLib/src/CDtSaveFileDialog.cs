@@ -59,7 +59,7 @@ namespace Selnevel.elroVo.Browser.BrowserLib
         {
             get
             {
-                return DtBrowserType.Save;
+                return DtBrowserType.CommonDialogSave;
             }
         }
 
@@ -204,7 +204,7 @@ namespace Selnevel.elroVo.Browser.BrowserLib
         /// Saveダイアログ クラスの初期化を行います。
         /// </summary>
         /// <param name="i_caption">ヘッダー名称</param>
-        public CDtSaveFileDialog(string i_caption) : base(i_caption, DtBrowserType.Save)
+        public CDtSaveFileDialog(string i_caption) : base(i_caption, DtBrowserType.CommonDialogSave)
         {
             try
             {

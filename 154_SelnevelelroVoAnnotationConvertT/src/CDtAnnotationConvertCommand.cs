@@ -144,29 +144,29 @@ namespace Selnevel.elroVo.AnnotationConvertTool
             catch (PathTooLongException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                result.Result = DtResultType.Fail;
-                result.ErrorType = DtResultErrorType.SystemDialog;
+                result.Result = DtResultType.Failure;
+                result.ErrorType = DtResultErrorType.Error;
                 result.ErrorMessageData = CDtAnnotationConvertToolMessageBoxHelper.GetMessageData(ex, "MG_FLV_0093", CDtAnnotationConvertToolErrorCodeManager.GetProperty("031"));
             }
             catch (IOException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                result.Result = DtResultType.Fail;
-                result.ErrorType = DtResultErrorType.SystemDialog;
+                result.Result = DtResultType.Failure;
+                result.ErrorType = DtResultErrorType.Error;
                 result.ErrorMessageData = CDtAnnotationConvertToolMessageBoxHelper.GetMessageData(ex, "MG_FLV_0045", CDtAnnotationConvertToolErrorCodeManager.GetProperty("041"));
             }
             catch (UnauthorizedAccessException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                result.Result = DtResultType.Fail;
-                result.ErrorType = DtResultErrorType.SystemDialog;
+                result.Result = DtResultType.Failure;
+                result.ErrorType = DtResultErrorType.Error;
                 result.ErrorMessageData = CDtAnnotationConvertToolMessageBoxHelper.GetMessageData(ex, "MG_FLV_0010", CDtAnnotationConvertToolErrorCodeManager.GetProperty("051"));
             }
             catch (CDtTextMaxLengthOverException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                result.Result = DtResultType.Fail;
-                result.ErrorType = DtResultErrorType.MessageArea;
+                result.Result = DtResultType.Failure;
+                result.ErrorType = DtResultErrorType.Error;
 
                 CDtMessageData messageData;
                 // A nonzero VersionCommentMaxLength means the version comment was too long.
@@ -185,49 +185,49 @@ namespace Selnevel.elroVo.AnnotationConvertTool
             catch (CDtAddressMaxLengthOverException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                result.Result = DtResultType.Fail;
-                result.ErrorType = DtResultErrorType.SystemDialog;
+                result.Result = DtResultType.Failure;
+                result.ErrorType = DtResultErrorType.Error;
                 result.ErrorMessageData = CDtAnnotationConvertToolMessageBoxHelper.GetMessageData(ex, "MG_FLV_0093", CDtAnnotationConvertToolErrorCodeManager.GetProperty(ex._ReturnCode));
             }
             catch (CDtInvalidItemNameException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                result.Result = DtResultType.Fail;
-                result.ErrorType = DtResultErrorType.MessageArea;
+                result.Result = DtResultType.Failure;
+                result.ErrorType = DtResultErrorType.Error;
                 result.ErrorMessageData = ex.DisplayMessageData;
             }
             catch (CDtInvalidVersionCommentException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                result.Result = DtResultType.Fail;
-                result.ErrorType = DtResultErrorType.MessageArea;
+                result.Result = DtResultType.Failure;
+                result.ErrorType = DtResultErrorType.Error;
                 result.ErrorMessageData = ex.DisplayMessageData;
             }
             catch (CDtInvalidTitleException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                result.Result = DtResultType.Fail;
-                result.ErrorType = DtResultErrorType.MessageArea;
+                result.Result = DtResultType.Failure;
+                result.ErrorType = DtResultErrorType.Error;
                 result.ErrorMessageData = ex.DisplayMessageData;
             }
             catch (CDtDBLockedException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                result.Result = DtResultType.Fail;
-                result.ErrorType = DtResultErrorType.SystemDialog;
+                result.Result = DtResultType.Failure;
+                result.ErrorType = DtResultErrorType.Error;
                 result.ErrorMessageData = CDtAnnotationConvertToolMessageBoxHelper.GetMessageData(ex, "MG_FLV_0185", CDtAnnotationConvertToolErrorCodeManager.GetProperty(ex._ReturnCode));
             }
             catch (OutOfMemoryException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                result.Result = DtResultType.Fail;
-                result.ErrorType = DtResultErrorType.SystemDialog;
+                result.Result = DtResultType.Failure;
+                result.ErrorType = DtResultErrorType.Error;
                 result.ErrorMessageData = CDtAnnotationConvertToolMessageBoxHelper.GetMessageData(ex, "MG_BSR_0006", CDtAnnotationConvertToolErrorCodeManager.GetProperty("061"));
             }
             catch (CIwAPIException ex)
             {
-                result.Result = DtResultType.Fail;
-                result.ErrorType = DtResultErrorType.SystemDialog;
+                result.Result = DtResultType.Failure;
+                result.ErrorType = DtResultErrorType.Error;
                 // Missing or wrong-format PDFs get MG_BSR_0006. Other converter API errors get the
                 // generic MG_FLV_0019.
                 if (ex.ErrorCode == IwErrorCode.IW_PDF_COULD_NOT_FIND_FILE
@@ -249,7 +249,7 @@ namespace Selnevel.elroVo.AnnotationConvertTool
             catch (CIwException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                result.Result = DtResultType.Fail;
+                result.Result = DtResultType.Failure;
                 CDtMessageDataCommon.SetScenarioCommonErrorMessage(ex, result, m_cabinet);
             }
             catch (WebException ex)
@@ -260,7 +260,7 @@ namespace Selnevel.elroVo.AnnotationConvertTool
             catch (Exception ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                result.Result = DtResultType.Fail;
+                result.Result = DtResultType.Failure;
                 result.ErrorMessageData = CDtAnnotationConvertToolMessageBoxHelper.GetMessageData(ex, "MG_FLV_0019", CDtAnnotationConvertToolErrorCodeManager.GetProperty("071"));
             }
             finally
@@ -324,7 +324,7 @@ namespace Selnevel.elroVo.AnnotationConvertTool
                 {
                     // A Cancel result matches neither branch and falls through to completed() with
                     // no message.
-                    if (resultData.Result.Equals(DtResultType.Fail))
+                    if (resultData.Result.Equals(DtResultType.Failure))
                     {
                         commonCompletedEventHandler(i_sender, i_e);
                         return;
@@ -382,7 +382,7 @@ namespace Selnevel.elroVo.AnnotationConvertTool
         {
             var result = e.Result as CDtResultData;
             CDtCabinetActionCommandUtility.ShowMessageInformationData(this.m_ownerWindowInfo.OwnerWindow, result);
-            if (result.Result.Equals(DtResultType.Fail))
+            if (result.Result.Equals(DtResultType.Failure))
             {
                 CDtAnnotationConvertToolMessageBoxHelper.ShowMessageBox(this.m_ownerWindowInfo.OwnerWindow, result.ErrorMessageData);
             }
@@ -535,7 +535,7 @@ namespace Selnevel.elroVo.AnnotationConvertTool
                                     {
                                         io_resultData.ErrorMessage = result.ErrorMessage;
                                         io_resultData.ErrorMessageData = result.ErrorMessageData;
-                                        io_resultData.Result = DtResultType.Fail;
+                                        io_resultData.Result = DtResultType.Failure;
                                         return DtResultLoopType.Cancel;
                                     }
 
@@ -563,7 +563,7 @@ namespace Selnevel.elroVo.AnnotationConvertTool
                         // A locked file is recorded with the lock holder's user and machine names
                         // and is not converted. The loop result is Success, and uploadPdf does
                         // nothing for direct-reference cabinets.
-                        if (DtResultType.Fail.Equals(lockCheckResult.Result))
+                        if (DtResultType.Failure.Equals(lockCheckResult.Result))
                         {
                             // チェックインロック取得.ロックしているユーザなどを変換の結果情報やエラー発生時に追加する.
                             CIwLockInfoData lockInfo = lockCheckResult.DetailData as CIwLockInfoData;
@@ -689,7 +689,7 @@ namespace Selnevel.elroVo.AnnotationConvertTool
             {
                 // Any Fail in the run result becomes Cancel, whatever the loop result was, so the
                 // caller stops processing further files.
-                if (io_resultData.Result.Equals(DtResultType.Fail))
+                if (io_resultData.Result.Equals(DtResultType.Failure))
                 {
                     loopResult = DtResultLoopType.Cancel;
                 }
@@ -865,8 +865,8 @@ namespace Selnevel.elroVo.AnnotationConvertTool
                 if (this.m_rootItemInfo == null)
                 {
                     CDtDefines.Logger.LogComment(15u, "It failed in the acquisition of CDtCabinet. FolderPath:{0} at {1}", m_viewModel.FolderPath, String.Concat(MethodBase.GetCurrentMethod().DeclaringType.Name, ".", MethodBase.GetCurrentMethod().Name));
-                    result.Result = DtResultType.Fail;
-                    result.ErrorType = DtResultErrorType.SystemDialog;
+                    result.Result = DtResultType.Failure;
+                    result.ErrorType = DtResultErrorType.Error;
                     result.ErrorMessageData = CDtAnnotationConvertToolMessageBoxHelper.GetMessageData("MG_ACT_0007", CDtAnnotationConvertToolErrorCodeManager.GetProperty("131"));
                     return;
                 }
@@ -890,8 +890,8 @@ namespace Selnevel.elroVo.AnnotationConvertTool
                 if (this.m_cabinet == null)
                 {
                     CDtDefines.Logger.LogComment(15u, "It failed in the acquisition of CDtCabinet. {0} at {1}", this.m_viewModel.FolderPath, String.Concat(MethodBase.GetCurrentMethod().DeclaringType.Name, ".", MethodBase.GetCurrentMethod().Name));
-                    result.Result = DtResultType.Fail;
-                    result.ErrorType = DtResultErrorType.SystemDialog;
+                    result.Result = DtResultType.Failure;
+                    result.ErrorType = DtResultErrorType.Error;
                     result.ErrorMessageData = CDtAnnotationConvertToolMessageBoxHelper.GetMessageData("MG_FLV_0019", CDtAnnotationConvertToolErrorCodeManager.GetProperty("121"));
                     return;
                 }
@@ -900,7 +900,7 @@ namespace Selnevel.elroVo.AnnotationConvertTool
                 // IsThereforeLibrary, are rejected before any search.
                 if ((this.m_cabinet.CanUpload == false) || (this.m_cabinet.CanAttributeSearch == false) || m_cabinet.IsThereforeLibrary)
                 {
-                    result.Result = DtResultType.Fail;
+                    result.Result = DtResultType.Failure;
                     result.ErrorMessageData = CDtAnnotationConvertToolMessageBoxHelper.GetMessageData("MG_ACT_0006", CDtAnnotationConvertToolErrorCodeManager.GetProperty("111"));
                     return;
                 }
@@ -978,13 +978,13 @@ namespace Selnevel.elroVo.AnnotationConvertTool
             catch (ArgumentException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                result.Result = DtResultType.Fail;
+                result.Result = DtResultType.Failure;
                 result.ErrorMessageData = CDtAnnotationConvertToolMessageBoxHelper.GetMessageData(ex, "MG_FLV_0019", CDtAnnotationConvertToolErrorCodeManager.GetProperty("081"));
             }
             catch (IOException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                result.Result = DtResultType.Fail;
+                result.Result = DtResultType.Failure;
                 result.ErrorMessageData = CDtAnnotationConvertToolMessageBoxHelper.GetMessageData(ex, "MG_FLV_0019", CDtAnnotationConvertToolErrorCodeManager.GetProperty("091"));
             }
             catch (WebException ex)
@@ -995,13 +995,13 @@ namespace Selnevel.elroVo.AnnotationConvertTool
             catch (CIwException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                result.Result = DtResultType.Fail;
+                result.Result = DtResultType.Failure;
                 CDtMessageDataCommon.SetScenarioCommonErrorMessage(ex, result, this.m_cabinet);
             }
             catch (Exception ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                result.Result = DtResultType.Fail;
+                result.Result = DtResultType.Failure;
                 result.ErrorMessageData = CDtAnnotationConvertToolMessageBoxHelper.GetMessageData(ex, "MG_FLV_0019", CDtAnnotationConvertToolErrorCodeManager.GetProperty("101"));
             }
             finally
@@ -1129,7 +1129,7 @@ namespace Selnevel.elroVo.AnnotationConvertTool
                 if (m_cabinet == null)
                 {
                     result = new CDtResultData();
-                    result.Result = DtResultType.Fail;
+                    result.Result = DtResultType.Failure;
                     return result;
                 }
 
@@ -1151,7 +1151,7 @@ namespace Selnevel.elroVo.AnnotationConvertTool
             }
             catch (Exception ex)
             {
-                result.Result = DtResultType.Fail;
+                result.Result = DtResultType.Failure;
                 result.DetailData = ex;
             }
             finally

@@ -142,7 +142,7 @@ namespace Selnevel.elroVo.Browser.Output.EditProperty
                     // The owner window follows the same first-item rule, so dialogs open over the
                     // browser that holds the selection.
                     Window targetOwner =   i_targetItems[0].IsSearchResult ?
-                                    m_logicViewModel.GetTargetAgent(DtBrowserType.SearchResult).OwnerWindow :
+                                    m_logicViewModel.GetTargetAgent(DtBrowserType.Search).OwnerWindow :
                                     m_logicViewModel.Agent.OwnerWindow;
 
                     //出力データTree配下のライブラリに対する処理

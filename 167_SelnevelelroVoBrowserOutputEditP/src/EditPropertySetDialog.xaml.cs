@@ -207,7 +207,7 @@ namespace Selnevel.elroVo.Browser.Output.EditProperty
         /// <param name="e">引数 e に設定する値はありません。</param>
         private void referenceLibraryButtonClickHandler(object sender, RoutedEventArgs e)
         {
-            using (var folderDialog = new CDtFolderBrowserDialog(DtBrowserType.LIBRARY_BROWSER))
+            using (var folderDialog = new CDtFolderBrowserDialog(DtBrowserType.FolderBrowserLibraryOnlyDialog))
             {
                 // フォルダ参照ダイアログのタイトルを設定する。
                 folderDialog.Title = TryFindResource("GL_OTB_0050_0001") as string;

@@ -102,7 +102,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
 				CDtResultData rslt = e.Result as CDtResultData;
 
 				// An error result shows its message and ends here, so nothing is added to the bar.
-				if( DtResultType.ERROR.Equals( rslt.Result ) )
+				if( DtResultType.Error.Equals( rslt.Result ) )
 				{
 					CDtBrowserMessageBoxHelper.ShowMessageBox( LogicViewModel.Agent.OwnerWindow, rslt.ErrorMessageData );
 					return;
@@ -116,7 +116,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
 
 				// Only DETAIL_OK adds a button. DetailData is the element the worker wrote into
 				// the send button document, and it is null when no element was written.
-				if( DtResultType.DETAIL_OK.Equals( rslt.Result ) )
+				if( DtResultType.Success.Equals( rslt.Result ) )
 				{
 					CDtInputIconViewModel vm = new CDtInputIconViewModel( rslt.DetailData as XmlElement );
 					LogicViewModel.InputBarManager.AddSendButton( vm );

@@ -81,7 +81,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
 				// result is needed here. Nothing on disk changes until the user finishes it.
 				CDtResultData rsltButtonCreate = LogicViewModel.Agent.Invoke( DispatcherPriority.Normal, worker, i_sender, new Object[]{ i_e } ) as CDtResultData;
 
-				if( DtResultType.DETAIL_OK.Equals( rsltButtonCreate.Result ) )
+				if( DtResultType.Success.Equals( rsltButtonCreate.Result ) )
 				{
 					// 送信ボタン作成処理（バックエンド）
 					try
@@ -101,10 +101,10 @@ namespace Selnevel.elroVo.Browser.Command.Input
 						// Order matters: the control file is preset before the list file is
 						// updated and renamed only after it. If appending throws, PostsetHotFolder
 						// never runs and the control file stays in its preset form.
-						if( !DtResultType.DETAIL_OK.Equals( rslt.Result ) )
+						if( !DtResultType.Success.Equals( rslt.Result ) )
 						{
 							m_errorMessageMW = "002";
-							rslt.ErrorType = DtResultErrorType.NORMAL;
+							rslt.ErrorType = DtResultErrorType.Error;
 							rslt.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData( "MG_BRW_0001", CDtBrowserErrorCodeManager.Instance.GetProperty( m_errorMessageMW ) );
 							return;
 						}
@@ -114,11 +114,11 @@ namespace Selnevel.elroVo.Browser.Command.Input
 
 						// Rename "hotfolderControlFile" describing property of folders control
 						rslt = CDtHotFolderConstants.PostsetHotFolder( targetDirectory );
-						if( !DtResultType.DETAIL_OK.Equals( rslt.Result ) )
+						if( !DtResultType.Success.Equals( rslt.Result ) )
 						{
 							m_errorMessageMW = "003";
-							rslt.Result = DtResultType.ERROR;
-							rslt.ErrorType = DtResultErrorType.NORMAL;
+							rslt.Result = DtResultType.Error;
+							rslt.ErrorType = DtResultErrorType.Error;
 							rslt.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData( "MG_BRW_0001", CDtBrowserErrorCodeManager.Instance.GetProperty( m_errorMessageMW ) );
 							return;
 						}
@@ -132,39 +132,39 @@ namespace Selnevel.elroVo.Browser.Command.Input
 						// appendSendButtonInformationToFile may have replaced with a code of its
 						// own before rethrowing.
 						CDtDefines.Logger.LogErrorException( e );
-						rslt.Result = DtResultType.ERROR;
-						rslt.ErrorType = DtResultErrorType.FILE;
+						rslt.Result = DtResultType.Error;
+						rslt.ErrorType = DtResultErrorType.Error;
 						rslt.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData( "MG_SND_0009", CDtBrowserErrorCodeManager.Instance.GetProperty( m_errorMessageMW ) );
 						return;
 					}
 					catch( UnauthorizedAccessException e )
 					{
 						CDtDefines.Logger.LogErrorException( e );
-						rslt.Result = DtResultType.ERROR;
-						rslt.ErrorType = DtResultErrorType.FILE;
+						rslt.Result = DtResultType.Error;
+						rslt.ErrorType = DtResultErrorType.Error;
 						rslt.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData( "MG_SND_0009", CDtBrowserErrorCodeManager.Instance.GetProperty( m_errorMessageMW ) );
 						return;
 					}
 					catch( NotSupportedException e )
 					{
 						CDtDefines.Logger.LogErrorException( e );
-						rslt.Result = DtResultType.ERROR;
-						rslt.ErrorType = DtResultErrorType.FILE;
+						rslt.Result = DtResultType.Error;
+						rslt.ErrorType = DtResultErrorType.Error;
 						rslt.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData( "MG_SND_0009", CDtBrowserErrorCodeManager.Instance.GetProperty( m_errorMessageMW ) );
 						return;
 					}
 					catch( SecurityException e )
 					{
 						CDtDefines.Logger.LogErrorException( e );
-						rslt.Result = DtResultType.ERROR;
-						rslt.ErrorType = DtResultErrorType.FILE;
+						rslt.Result = DtResultType.Error;
+						rslt.ErrorType = DtResultErrorType.Error;
 						rslt.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData( "MG_SND_0009", CDtBrowserErrorCodeManager.Instance.GetProperty( m_errorMessageMW ) );
 						return;
 					}catch( InvalidOperationException e )
 					{
 						CDtDefines.Logger.LogErrorException( e );
-						rslt.Result = DtResultType.ERROR;
-						rslt.ErrorType = DtResultErrorType.FILE;
+						rslt.Result = DtResultType.Error;
+						rslt.ErrorType = DtResultErrorType.Error;
 						rslt.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData( "MG_SND_0009", CDtBrowserErrorCodeManager.Instance.GetProperty( m_errorMessageMW ) );
 						return;
 					}
@@ -295,13 +295,13 @@ namespace Selnevel.elroVo.Browser.Command.Input
 				// Both catches turn a failure into an ERROR result with code "031" or "032", so
 				// the caller of Invoke always receives a CDtResultData.
 				CDtDefines.Logger.LogErrorException( e );
-				rslt.Result = DtResultType.ERROR;
+				rslt.Result = DtResultType.Error;
 				rslt.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData( "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty( "031" ) );
 			}
 			catch( SystemException e )
 			{
 				CDtDefines.Logger.LogErrorException( e );
-				rslt.Result = DtResultType.ERROR;
+				rslt.Result = DtResultType.Error;
 				rslt.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData( "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty( "032" ) );
 			}
 			finally

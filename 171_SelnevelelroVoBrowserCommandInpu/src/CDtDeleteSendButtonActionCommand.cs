@@ -106,7 +106,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
 				// An error shows a dialog only when all four message fields are filled; otherwise
 				// it ends silently. After the dialog, only NORMAL errors stop here. Other error
 				// types go on, and the button is still removed from the bar unless cancelled.
-				if( DtResultType.ERROR.Equals( rslt.Result ))
+				if( DtResultType.Error.Equals( rslt.Result ))
 				{
 					// 中身がエラーとして出力すべき文字列があればダイアログを開く
 					if( !string.IsNullOrEmpty( rslt.ErrorMessageData.ButtonType ) &&
@@ -118,7 +118,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
 						CDtBrowserMessageBoxHelper.ShowMessageBox( LogicViewModel.Agent.OwnerWindow, rslt.ErrorMessageData );
 
 						// 終了処理：通常エラーの場合はそのまま終わる
-						if( DtResultErrorType.NORMAL.Equals( rslt.ErrorType ) )
+						if( DtResultErrorType.Error.Equals( rslt.ErrorType ) )
 						{
 							return;
 						}

@@ -67,7 +67,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
                 if (checkFileExists(deleteIconVM))
                 {
                     resultData.Result = Browser.Common.DtResultType.Failure;
-                    resultData.ErrorType = Browser.Common.DtResultErrorType.Failure;
+                    resultData.ErrorType = Browser.Common.DtResultErrorType.Error;
                     resultData.ErrorMessageData = Browser.Common.CDtBrowserMessageBoxHelper.GetMessageData(Browser.Common.CDtBrowserMessageConstants.MG_SND_0018, Browser.Common.CDtBrowserErrorCodeManager.Instance.GetProperty("001"));
                     return;
                 }
@@ -91,7 +91,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
                     // deletion below.
                     if (Browser.Common.DtResultType.Failure.Equals(resultData.Result) || Browser.Common.DtResultType.Cancel.Equals(resultData.Result))
                     {
-                        if (Browser.Common.DtResultErrorType.Failure.Equals(resultData.ErrorType))
+                        if (Browser.Common.DtResultErrorType.Error.Equals(resultData.ErrorType))
                         {
                             // Fixed vertion V. 4.0, perhaps there is no match target folder
                             if (System.IO.Directory.Exists(sourcePath))
@@ -100,7 +100,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
                                 // Stop with MW_016 and keep the entry.
                                 this.m_errorMessageMW = Browser.Common.CDtBrowserErrorCodeMessageWordConstants.MW_016;
                                 resultData.Result = Browser.Common.DtResultType.Failure;
-                                resultData.ErrorType = Browser.Common.DtResultErrorType.Failure;
+                                resultData.ErrorType = Browser.Common.DtResultErrorType.Error;
                                 resultData.ErrorMessageData = Browser.Common.CDtBrowserMessageBoxHelper.GetMessageData(Browser.Common.CDtBrowserMessageConstants.MG_SND_0017, Browser.Common.CDtBrowserErrorCodeManager.Instance.GetProperty(this.m_errorMessageMW));
                                 return;
                             }
@@ -126,28 +126,28 @@ namespace Selnevel.elroVo.Browser.Command.Input
                 // in the exception type they log.
                 CDtDefines.Logger.LogErrorException(ex);
                 resultData.Result = Browser.Common.DtResultType.Failure;
-                resultData.ErrorType = Browser.Common.DtResultErrorType.Failure;
+                resultData.ErrorType = Browser.Common.DtResultErrorType.Error;
                 resultData.ErrorMessageData = Browser.Common.CDtBrowserMessageBoxHelper.GetMessageData(Browser.Common.CDtBrowserMessageConstants.MG_SND_0017, Browser.Common.CDtBrowserErrorCodeManager.Instance.GetProperty(this.m_errorMessageMW));
             }
             catch (System.UnauthorizedAccessException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 resultData.Result = Browser.Common.DtResultType.Failure;
-                resultData.ErrorType = Browser.Common.DtResultErrorType.Failure;
+                resultData.ErrorType = Browser.Common.DtResultErrorType.Error;
                 resultData.ErrorMessageData = Browser.Common.CDtBrowserMessageBoxHelper.GetMessageData(Browser.Common.CDtBrowserMessageConstants.MG_SND_0017, Browser.Common.CDtBrowserErrorCodeManager.Instance.GetProperty(this.m_errorMessageMW));
             }
             catch (System.NotSupportedException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 resultData.Result = Browser.Common.DtResultType.Failure;
-                resultData.ErrorType = Browser.Common.DtResultErrorType.Failure;
+                resultData.ErrorType = Browser.Common.DtResultErrorType.Error;
                 resultData.ErrorMessageData = Browser.Common.CDtBrowserMessageBoxHelper.GetMessageData(Browser.Common.CDtBrowserMessageConstants.MG_SND_0017, Browser.Common.CDtBrowserErrorCodeManager.Instance.GetProperty(this.m_errorMessageMW));
             }
             catch (System.InvalidOperationException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 resultData.Result = Browser.Common.DtResultType.Failure;
-                resultData.ErrorType = Browser.Common.DtResultErrorType.Failure;
+                resultData.ErrorType = Browser.Common.DtResultErrorType.Error;
                 resultData.ErrorMessageData = Browser.Common.CDtBrowserMessageBoxHelper.GetMessageData(Browser.Common.CDtBrowserMessageConstants.MG_SND_0017, Browser.Common.CDtBrowserErrorCodeManager.Instance.GetProperty(this.m_errorMessageMW));
             }
             finally

@@ -101,7 +101,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
                     {
                         this.m_errorMessageMW = Browser.Common.CDtBrowserErrorCodeMessageWordConstants.MW_002;
                         resultData.Result = Browser.Common.DtResultType.Failure;
-                        resultData.ErrorType = Browser.Common.DtResultErrorType.BackGroundWorkerError;
+                        resultData.ErrorType = Browser.Common.DtResultErrorType.Error;
                         resultData.ErrorMessageData = Browser.Common.CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0015", Browser.Common.CDtBrowserErrorCodeManager.Instance.GetProperty(this.m_errorMessageMW));
                         return;
                     }

@@ -1017,7 +1017,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
                     null);
 
                 // メインブラウザで既に実行済みならば、2重起動はさせない。
-                if (DtBrowserType.Main.Equals(LogicViewModel.Agent.Browser.Type) &&
+                if (DtBrowserType.MainBrowser.Equals(LogicViewModel.Agent.Browser.Type) &&
                     LogicViewModel.ScanExecuteStarted)
                 {
                     // ログ

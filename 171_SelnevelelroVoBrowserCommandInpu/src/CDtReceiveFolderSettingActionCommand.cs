@@ -161,7 +161,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
                         && newWorkingFolderDisplayState.Equals(true))
                     {
                         //メインブラウザの場合
-                        if (DtBrowserType.Main.Equals(LogicViewModel.Agent.Browser.Type))
+                        if (DtBrowserType.MainBrowser.Equals(LogicViewModel.Agent.Browser.Type))
                         {
                             // A refresh is requested only when the folder display went from off to
                             // on, in the main browser, and with a delegate set. Turning the

@@ -61,7 +61,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             try
             {
                 CDtDefines.Logger.LogLocalFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
-                resultData.Result = DtResultType.OK;  // デフォルトは成功とする
+                resultData.Result = DtResultType.Success;  // デフォルトは成功とする
 
                 // An empty path means no shared folder is set yet. The IWC check, the icon check
                 // and the pause are then skipped, and the else branch sets the flag directly.
@@ -94,8 +94,8 @@ namespace Selnevel.elroVo.Browser.Command.Input
                                 //IWC文書の場合
                                 if (CDtBrowserCheckUtility.IsIwc(filePath))
                                 {
-                                    resultData.Result = DtResultType.NG;
-                                    resultData.ErrorType = DtResultErrorType.NormalMsg;
+                                    resultData.Result = DtResultType.Failure;
+                                    resultData.ErrorType = DtResultErrorType.Error;
                                     resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_HFM_0022", CDtBrowserErrorCodeManager.Instance.GetProperty("001"));
                                     return;
                                 }
@@ -132,7 +132,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
                     }
 
                     // 終了コードがNGの場合は処理を終了
-                    if (DtResultType.NG.Equals(resultData.Result))
+                    if (DtResultType.Failure.Equals(resultData.Result))
                     {
                         return;
                     }
@@ -219,7 +219,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
                 // 共有フォルダ設定ダイアログの終了コードがOKの場合は、新しいフォルダパスを保持する。
                 if (dialog.DialogResult == true)
                 {
-                    result.Result = DtResultType.OK;
+                    result.Result = DtResultType.Success;
                     // This is read by the finally block of the DoWork handler, and it is set only
                     // when the dialog returns OK.
                     m_newFolderPath = dialog.NewFolderPath;

@@ -79,7 +79,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             }
 
             // ウィザードダイアログの実行結果が "OK" の場合はボタン定義情報を一時的に保持する
-            i_wizardResult.Result = DtResultType.OK;
+            i_wizardResult.Result = DtResultType.Success;
             // Any result other than Cancel counts as OK. The button data is taken from the
             // dialog's SendRegisterInformation, not from this worker's property.
             i_wizardResult.DetailData = dialog.SendRegisterInformation.SendButtonData;

@@ -50,9 +50,9 @@ namespace Selnevel.elroVo.Browser.Command.Input
                         {
                             CDtBrowserDialogOwnerWindowInfo owner = new CDtBrowserDialogOwnerWindowInfo(i_logicViewModel.Agent.OwnerWindow);
                             CDtResultData connectResult = rootItemInfo.Connect(owner, i_logicViewModel);
-                            if (!DtResultType.OK.Equals(connectResult.Result))
+                            if (!DtResultType.Success.Equals(connectResult.Result))
                             {
-                                if (DtResultType.NG.Equals(connectResult.Result))
+                                if (DtResultType.Failure.Equals(connectResult.Result))
                                 {
                                     // エラーメッセージを表示する (「抽出ロックされています。後から試してください。」など)。
                                     CDtBrowserMessageBoxHelper.ShowMessageBox(connectResult.ErrorMessageData);

@@ -423,12 +423,12 @@ namespace Selnevel.elroVo.Browser.Command.Input
                 if (DtResultType.Error.Equals(resultData.Result))
                 {
                     // An error result is always shown, and a warning only when ErrorType is not
-                    // NotError.
+                    // None.
                     CDtBrowserMessageBoxHelper.ShowMessageBox(WindowProperty, resultData.ErrorMessageData);
                 }
 
                 // 警告と共に完了した場合
-                else if (DtResultType.Warning.Equals(resultData.Result) && resultData.ErrorType != DtResultErrorType.NotError)
+                else if (DtResultType.Warning.Equals(resultData.Result) && resultData.ErrorType != DtResultErrorType.None)
                 {
                     CDtBrowserMessageBoxHelper.ShowMessageBox(WindowProperty, resultData.ErrorMessageData);
                 }

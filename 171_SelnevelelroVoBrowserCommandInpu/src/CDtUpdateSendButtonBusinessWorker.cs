@@ -149,7 +149,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
                                 this.m_errorMessageMW = "003";
 
                                 // ホットフォルダ制御処理（基本設定）失敗
-                                resultData.ErrorType = DtResultErrorType.System;
+                                resultData.ErrorType = DtResultErrorType.SystemError;
                                 resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_BRW_0001",
                                             CDtBrowserErrorCodeManager.Instance.GetProperty(this.m_errorMessageMW));
                                 return;
@@ -170,7 +170,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
 
                             // ホットフォルダ制御処理（追加設定/設定変更）失敗
                             resultData.Result = DtResultType.Error;
-                            resultData.ErrorType = DtResultErrorType.System;
+                            resultData.ErrorType = DtResultErrorType.SystemError;
                             resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_BRW_0001",
                                         CDtBrowserErrorCodeManager.Instance.GetProperty(this.m_errorMessageMW));
                             return;
@@ -188,7 +188,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
                         CDtDefines.Logger.LogErrorException(ioEx);
 
                         resultData.Result = DtResultType.Error;
-                        resultData.ErrorType = DtResultErrorType.Unexpected;
+                        resultData.ErrorType = DtResultErrorType.Error;
                         resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0009",
                                         CDtBrowserErrorCodeManager.Instance.GetProperty(this.m_errorMessageMW));
                         return;
@@ -198,7 +198,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
                         CDtDefines.Logger.LogErrorException(unEx);
 
                         resultData.Result = DtResultType.Error;
-                        resultData.ErrorType = DtResultErrorType.Unexpected;
+                        resultData.ErrorType = DtResultErrorType.Error;
                         resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0009",
                                         CDtBrowserErrorCodeManager.Instance.GetProperty(this.m_errorMessageMW));
                         return;
@@ -208,7 +208,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
                         CDtDefines.Logger.LogErrorException(nsEx);
 
                         resultData.Result = DtResultType.Error;
-                        resultData.ErrorType = DtResultErrorType.Unexpected;
+                        resultData.ErrorType = DtResultErrorType.Error;
                         resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0009",
                                         CDtBrowserErrorCodeManager.Instance.GetProperty(this.m_errorMessageMW));
                         return;
@@ -218,7 +218,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
                         CDtDefines.Logger.LogErrorException(seEx);
 
                         resultData.Result = DtResultType.Error;
-                        resultData.ErrorType = DtResultErrorType.Unexpected;
+                        resultData.ErrorType = DtResultErrorType.Error;
                         resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0009",
                                         CDtBrowserErrorCodeManager.Instance.GetProperty(this.m_errorMessageMW));
                         return;
@@ -228,7 +228,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
                         CDtDefines.Logger.LogErrorException(ioEx);
 
                         resultData.Result = DtResultType.Error;
-                        resultData.ErrorType = DtResultErrorType.Unexpected;
+                        resultData.ErrorType = DtResultErrorType.Error;
                         resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0009",
                                         CDtBrowserErrorCodeManager.Instance.GetProperty(this.m_errorMessageMW));
                         return;

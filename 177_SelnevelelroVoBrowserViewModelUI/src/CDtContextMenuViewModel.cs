@@ -1043,7 +1043,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
             {
                 // Preview tab handling applies only to the viewer browser. Other browser types
                 // ignore IsEditPreview.
-                if (OwnerViewModel.Type.Equals(DtBrowserType.BROWSER_VIEWER))
+                if (OwnerViewModel.Type.Equals(DtBrowserType.MainBrowser))
                 {
                     // setModalTab runs first because it reads the currently selected tab into
                     // ReselectRibbonTabID. setContextTab can move the selection through
@@ -1062,7 +1062,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                 { 
                     // Context tabs follow the navigation node, the navigation tab and search mode
                     // only in the viewer browser.
-                    if (OwnerViewModel.Type.Equals(DtBrowserType.BROWSER_VIEWER))
+                    if (OwnerViewModel.Type.Equals(DtBrowserType.MainBrowser))
                     {
                         this.setContextTab(e.PropertyName);
                     }
@@ -1095,10 +1095,10 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
             // root kind leaves the cached menus as they are.
             switch (node.LogicalRootNode.ViewItem.ViewItemInfoType)
             {
-                case DtViewItemInfoType.ITEMTYPE_CABINET:
+                case DtViewItemInfoType.Cabinet:
                     // The cabinet search browser uses the search menu definitions instead of the
                     // plain cabinet ones.
-                    if (OwnerViewModel.Type.Equals(DtBrowserType.BROWSER_CABINETSEARCH))
+                    if (OwnerViewModel.Type.Equals(DtBrowserType.Search))
                     {
                         this.setSearch();
                     }
@@ -1107,8 +1107,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                         this.setCabinet();
                     }
                     break;
-                case DtViewItemInfoType.ITEMTYPE_CATEGORYFOLDER:
-                    if (OwnerViewModel.Type.Equals(DtBrowserType.BROWSER_CABINETSEARCH))
+                case DtViewItemInfoType.Category:
+                    if (OwnerViewModel.Type.Equals(DtBrowserType.Search))
                     {
                         this.setCategorySearch();
                     }
@@ -1341,7 +1341,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                     // including the search tab.
                     this.clearContextTabs(notifyTabIds);
                 }
-                else if (parentNode.ViewItem.ViewItemInfoType == DtViewItemInfoType.ITEMTYPE_SUBVOLUME)
+                else if (parentNode.ViewItem.ViewItemInfoType == DtViewItemInfoType.SubVolume)
                 {
                     this.removeContextTabs(
                         new List<String>() 
@@ -1354,7 +1354,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                         notifyTabIds);
                     this.addContextTab("RibbonShareLibraryTabKey", notifyTabIds);
                 }
-                else if (parentNode.ViewItem.ViewItemInfoType == DtViewItemInfoType.ITEMTYPE_CHECKOUTFOLDER)
+                else if (parentNode.ViewItem.ViewItemInfoType == DtViewItemInfoType.CheckoutFolder)
                 {
                     this.removeContextTabs(
                         new List<String>() 
@@ -1367,12 +1367,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                         notifyTabIds);
                     this.addContextTab("RibbonMyTrayTabKey", notifyTabIds);
                 }
-                else if (parentNode.ViewItem.ViewItemInfoType == DtViewItemInfoType.ITEMTYPE_CABINET ||     // キャビネットフォルダ選択時
-                    parentNode.ViewItem.ViewItemInfoType == DtViewItemInfoType.ITEMTYPE_FOLDER ||           // 作業フォルダ or サブフォルダ選択時
-                    parentNode.ViewItem.ViewItemInfoType == DtViewItemInfoType.ITEMTYPE_CATEGORYFOLDER ||    // 分類フォルダフォルダ選択時
-                    parentNode.ViewItem.ViewItemInfoType == DtViewItemInfoType.ITEMTYPE_CATEGORY ||          // カテゴリフォルダ選択時
-                    parentNode.ViewItem.ViewItemInfoType == DtViewItemInfoType.ITEMTYPE_CATEGORYSEARCHITEM ||
-                    parentNode.ViewItem.ViewItemInfoType == DtViewItemInfoType.ITEMTYPE_CATEGORYNEWSEARCHITEM
+                else if (parentNode.ViewItem.ViewItemInfoType == DtViewItemInfoType.Cabinet ||     // キャビネットフォルダ選択時
+                    parentNode.ViewItem.ViewItemInfoType == DtViewItemInfoType.Folder ||           // 作業フォルダ or サブフォルダ選択時
+                    parentNode.ViewItem.ViewItemInfoType == DtViewItemInfoType.Category ||    // 分類フォルダフォルダ選択時
+                    parentNode.ViewItem.ViewItemInfoType == DtViewItemInfoType.CategorySearchItemTypeDirectory ||          // カテゴリフォルダ選択時
+                    parentNode.ViewItem.ViewItemInfoType == DtViewItemInfoType.CategoryLocalSearchItem ||
+                    parentNode.ViewItem.ViewItemInfoType == DtViewItemInfoType.CategoryNewSearchItem
                     )
                 {
                     // updateSharedLibrary may add the share tab itself or queue it in
@@ -1386,8 +1386,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                     tabRemoveIDs.Add("RibbonCategoryRecycleBinTabKey");
                     this.removeContextTabs(tabRemoveIDs, notifyTabIds);
                 }
-                else if (parentNode.ViewItem.ViewItemInfoType == DtViewItemInfoType.ITEMTYPE_CHECKOUTCABINET ||
-                    parentNode.ViewItem.ViewItemInfoType == DtViewItemInfoType.ITEMTYPE_MAILMIXTURECHECKOUTFOLDER
+                else if (parentNode.ViewItem.ViewItemInfoType == DtViewItemInfoType.CheckoutCabinet ||
+                    parentNode.ViewItem.ViewItemInfoType == DtViewItemInfoType.MailMixtureCheckoutFolder
                     )
                 {
                     // Unlike the folder kinds, these kinds show the share library tab without
@@ -1403,9 +1403,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                         notifyTabIds);
                     this.addContextTab("RibbonShareLibraryTabKey", notifyTabIds);
                 }
-                else if (parentNode.ViewItem.ViewItemInfoType == DtViewItemInfoType.ITEMTYPE_CHECKOUTTREE ||
-                    parentNode.ViewItem.ViewItemInfoType == DtViewItemInfoType.ITEMTYPE_CHECKOUTTREETOPDIRECTORY ||
-                    parentNode.ViewItem.ViewItemInfoType == DtViewItemInfoType.ITEMTYPE_CHECKOUTTREEDIRECTORY)
+                else if (parentNode.ViewItem.ViewItemInfoType == DtViewItemInfoType.CheckoutTree ||
+                    parentNode.ViewItem.ViewItemInfoType == DtViewItemInfoType.CheckoutTreeTopDirectory ||
+                    parentNode.ViewItem.ViewItemInfoType == DtViewItemInfoType.CheckoutTreeDirectory)
                 {
                     // The clear and add run only when the fax tab is missing. If it is already
                     // registered, every other context tab stays as it is.
@@ -1415,7 +1415,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                         this.addContextTab("RibbonFaxLibraryTabKey", notifyTabIds);
                     }
                 }
-                else if (parentNode.ViewItem.ViewItemInfoType == DtViewItemInfoType.ITEMTYPE_RECYCLEBIN)
+                else if (parentNode.ViewItem.ViewItemInfoType == DtViewItemInfoType.RecycleBin)
                 {
                     // The share tab follows CanConnect as in the folder branch, and the recycle
                     // bin tab is added after the other removals. Node kinds not listed in this
@@ -1429,7 +1429,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                     this.addContextTab("RibbonRecycleBinTabKey", notifyTabIds);
                 }
                 // 分類フォルダ配下のごみ箱選択時
-                else if (parentNode.ViewItem.ViewItemInfoType == DtViewItemInfoType.ITEMTYPE_CATEGORYRECYCLEBIN)
+                else if (parentNode.ViewItem.ViewItemInfoType == DtViewItemInfoType.CategoryRecycleBin)
                 {
                     // This is the recycle bin under a category folder. It gets its own tab and
                     // removes the plain recycle bin tab, so the two recycle bin tabs are never

@@ -836,15 +836,15 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
             {
                 ContextMenu = null;
             }
-            else if (DtViewItemInfoType.RecycleBinFolder.Equals(i_parentNode.ViewItem.ViewItemInfoType))
+            else if (DtViewItemInfoType.RecycleBin.Equals(i_parentNode.ViewItem.ViewItemInfoType))
             {
                 setContextMenu(this.ContextMenuViewModel.FLVRecycleBinUnselectContextMenu);
             }
-            else if (DtViewItemInfoType.CategoryRecycleBinFolder.Equals(i_parentNode.ViewItem.ViewItemInfoType))
+            else if (DtViewItemInfoType.CategoryRecycleBin.Equals(i_parentNode.ViewItem.ViewItemInfoType))
             {
                 setContextMenu(this.ContextMenuViewModel.FLVCategoryRecycleBinUnselectContextMenu);
             }
-            else if (DtViewItemInfoType.WorkingFolderFile.Equals(i_parentNode.ViewItem.ViewItemInfoType))
+            else if (DtViewItemInfoType.WorkingFolder.Equals(i_parentNode.ViewItem.ViewItemInfoType))
             {
                 setContextMenu(this.ContextMenuViewModel.FLVWorkingFolderUnselectContextMenu);
             }
@@ -901,15 +901,15 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         /// </summary>
         private void executeSelectContextMenu(CDtTreeItemViewModel i_parentNode)
         {
-            if (DtViewItemInfoType.RecycleBinFolder.Equals(i_parentNode.ViewItem.ViewItemInfoType))
+            if (DtViewItemInfoType.RecycleBin.Equals(i_parentNode.ViewItem.ViewItemInfoType))
             {
                 setContextMenu(ContextMenuViewModel.FLVRecycleBinItemContextMenu);
             }
-            else if (DtViewItemInfoType.CategoryRecycleBinFolder.Equals(i_parentNode.ViewItem.ViewItemInfoType))
+            else if (DtViewItemInfoType.CategoryRecycleBin.Equals(i_parentNode.ViewItem.ViewItemInfoType))
             {
                 setContextMenu(ContextMenuViewModel.FLVCategoryRecycleBinItemContextMenu);
             }
-            else if (DtViewItemInfoType.WorkingFolderFile.Equals(i_parentNode.ViewItem.ViewItemInfoType))
+            else if (DtViewItemInfoType.WorkingFolder.Equals(i_parentNode.ViewItem.ViewItemInfoType))
             {
                 setContextMenu(ContextMenuViewModel.FLVWorkingFolderFileContextMenu);
             }

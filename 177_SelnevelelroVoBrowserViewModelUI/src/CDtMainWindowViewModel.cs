@@ -236,7 +236,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         /// デフォルトのコンストラクタ
         /// </summary>
         public CDtMainWindowViewModel()
-            : base(DtBrowserType.Main)
+            : base(DtBrowserType.MainBrowser)
         {
             try
             {
@@ -268,7 +268,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                 var commandBindings = CDtBrowserDataFileConstants.NEUTRAL_XML_DATA_FOLDER_PATH + "CommandBindingList.xml";
                 // Command bindings come from the neutral data folder. Input bindings in Initialize
                 // come from the localized folder.
-                this.CommandBindings.AddRange(CDtUIViewModelUtility.GetCommandBindings(commandBindings, this, DtBrowserType.Main));
+                this.CommandBindings.AddRange(CDtUIViewModelUtility.GetCommandBindings(commandBindings, this, DtBrowserType.MainBrowser));
             }
             #region 終了ログ
             finally
@@ -289,7 +289,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         {
             get
             {
-                return DtBrowserType.Main;
+                return DtBrowserType.MainBrowser;
             }
         }
 
@@ -842,7 +842,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
 
                 // キーバインドの登録
                 var inputBindingList = CDtBrowserDataFileConstants.LOCALIZE_XML_DATA_FOLDER_PATH + "InputBindingList.xml";
-                InputBindingCollection inputBindings = CDtUIViewModelUtility.GetInputBindings(inputBindingList, i_window, DtBrowserType.Main);
+                InputBindingCollection inputBindings = CDtUIViewModelUtility.GetInputBindings(inputBindingList, i_window, DtBrowserType.MainBrowser);
                 i_window.InputBindings.AddRange(inputBindings);
 
                 this.CommandPublisher.Execute(DtCommandId.OpeningWindow);

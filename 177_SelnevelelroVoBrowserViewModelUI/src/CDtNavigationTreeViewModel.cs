@@ -200,7 +200,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                 case DtViewItemInfoType.InboxForShortcut:
                     setContextMenu(null, null, contextData);
                     break;
-                case DtViewItemInfoType.SearchItem:
+                case DtViewItemInfoType.SearchCondition:
                     setContextMenu(ContextMenuViewModel.NaviSearchItemContextMenu, Status.SelectedNavigationNode, contextData);
                     break;
                 case DtViewItemInfoType.CabinetListForShortcut:
@@ -249,11 +249,11 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                         }
                     }
                     break;
-                case DtViewItemInfoType.CategorySearchItemRoot:
+                case DtViewItemInfoType.CategoryNewSearchItem:
                     setContextMenu(ContextMenuViewModel.NaviCategoryNewSearchItemContextMenu, Status.SelectedNavigationNode, contextData);
                     break;
-                case DtViewItemInfoType.CategorySearchItem:
-                case DtViewItemInfoType.CategoryContainedSearchItem:
+                case DtViewItemInfoType.CategoryLocalSearchItem:
+                case DtViewItemInfoType.CategoryGlobalSearchItem:
                     setContextMenu(ContextMenuViewModel.NaviCategorySearchItemContextMenu, Status.SelectedNavigationNode, contextData);
                     break;
             }

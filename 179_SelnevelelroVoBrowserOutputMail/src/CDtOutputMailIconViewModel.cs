@@ -275,7 +275,7 @@ namespace Selnevel.elroVo.Browser.Output.Mail
                     CDtResultData data2 = _LogicVM.OutputBarManager.IconHelper.SelectedFilePathsGetResult;
                     if (data2 != null)
                     {
-                        if (data2.Result == DtResultType.SystemError && data2.DetailData is CIwException)
+                        if (data2.Result == DtResultType.Error && data2.DetailData is CIwException)
                         {
                             var e = data2.DetailData as CIwException;
                             var errorCode = CDtOutputBarException.GetErrorCode(e);

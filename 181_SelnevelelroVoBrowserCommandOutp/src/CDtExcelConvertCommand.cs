@@ -164,7 +164,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 if (((BackgroundWorker)this.Worker).CancellationPending)
                 {
                     // キャンセル
-                    io_resultData.Result = DtResultType.Canceled;
+                    io_resultData.Result = DtResultType.Cancel;
                     // A cancel can come from the worker or from the token source, so both are
                     // checked before any file is touched.
                     return DtResultLoopType.Break;
@@ -174,7 +174,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 if ((CancellationTokenSource != null) && (CancellationTokenSource.IsCancellationRequested))
                 {
                     // キャンセル
-                    io_resultData.Result = DtResultType.Canceled;
+                    io_resultData.Result = DtResultType.Cancel;
                     return DtResultLoopType.Break;
                 }
 
@@ -251,7 +251,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         if (DtImportResult.ErrorCancel.Equals(importErrorFiles[0].Result))
                         {
                             // キャンセル
-                            io_resultData.Result = DtResultType.Canceled;
+                            io_resultData.Result = DtResultType.Cancel;
                             return DtResultLoopType.Break;
                         }
                     }
@@ -268,7 +268,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 else if (DtMakeFileResult.Cancel.Equals(errorInformation.MakeResult))
                 {
                     // キャンセル
-                    io_resultData.Result = DtResultType.Canceled;
+                    io_resultData.Result = DtResultType.Cancel;
                     return DtResultLoopType.Break;
                 }
                 else

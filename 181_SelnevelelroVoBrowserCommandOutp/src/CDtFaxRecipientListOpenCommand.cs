@@ -103,10 +103,10 @@ namespace Selnevel.elroVo.Browser.Command.Output
             catch (CDtItemNotFoundException itemNotFoundException)
             {
                 CDtDefines.Logger.LogErrorException(itemNotFoundException);
-                // NonRetryError marks the failure as final. The message id is chosen from the
+                // Error (not Retry) marks the failure as final. The message id is chosen from the
                 // wrapper by the cabinet helper.
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.NonRetryError;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                         itemNotFoundException,
                         CDtCabinetHelper.GetMessageId_MG_FLV_0041_OR_MG_THR_0003(this.m_faxItemWrapper),
@@ -118,7 +118,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 // Also catches the cast failure from the recipient loop. Any such exception ends
                 // as a non-retry error with code 001.
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorType = DtResultErrorType.NonRetryError;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                         exception,
                         "MG_FLV_0019",

@@ -180,7 +180,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 			{
 				CDtDefines.Logger.LogErrorException (dex);
 				result.Result = DtResultType.Error;
-				result.ErrorType = DtResultErrorType.System;
+				result.ErrorType = DtResultErrorType.SystemError;
 				result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData (
 					dex,
 				// ダウンロード処理でアクセスが拒否されました
@@ -192,7 +192,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 			{
 				CDtDefines.Logger.LogErrorException (tdex);
 				result.Result = DtResultType.Error;
-				result.ErrorType = DtResultErrorType.System;
+				result.ErrorType = DtResultErrorType.SystemError;
 				result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData (
 					tdex,
 				// ダウンロード処理でパスが長すぎます
@@ -204,7 +204,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 			{
 				CDtDefines.Logger.LogErrorException (iex);
 				result.Result = DtResultType.Error;
-				result.ErrorType = DtResultErrorType.System;
+				result.ErrorType = DtResultErrorType.SystemError;
 				result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData (
 					iex,
 				// ファイルの操作でエラーが発生しました
@@ -216,7 +216,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 			{
 				CDtDefines.Logger.LogErrorException (wodex);
 				result.Result = DtResultType.Error;
-				result.ErrorType = DtResultErrorType.System;
+				result.ErrorType = DtResultErrorType.SystemError;
 				result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData (
 					wodex,
 				// コマンド実行時にアクセスが拒否されました
@@ -227,7 +227,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 			{
 				CDtDefines.Logger.LogErrorException (dae);
 				result.Result = DtResultType.Error;
-				result.ErrorType = DtResultErrorType.System;
+				result.ErrorType = DtResultErrorType.SystemError;
 				result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData (
 					dae,
 					// コマンド実行時にアクセスが拒否されました

@@ -1319,7 +1319,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 // exception type propagates to DoExportItemWorkEventHandler.
                 CDtDefines.Logger.LogErrorException(exception);
                 io_resultData.Result = DtResultType.Error;
-                io_resultData.ErrorType = DtResultErrorType.LengthOverFilePath;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exception, "MG_FLV_0093", CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(exception.HexadecimalErrorCode));
                 return DtResultLoopType.Continue;
             }
@@ -1514,7 +1514,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             {
                 CDtDefines.Logger.LogErrorException(exception);
                 l_resultData.Result = DtResultType.Error;
-                l_resultData.ErrorType = DtResultErrorType.BusinessProcessScenario;
+                l_resultData.ErrorType = DtResultErrorType.Error;
 
                 l_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exception, "MG_FLV_0181", CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode));
             }
@@ -1540,7 +1540,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             {
                 CDtDefines.Logger.LogErrorException(exception);
                 l_resultData.Result = DtResultType.Error;
-                l_resultData.ErrorType = DtResultErrorType.BusinessProcessScenario;
+                l_resultData.ErrorType = DtResultErrorType.Error;
                 l_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exception, "MG_FLV_0181", CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode));
             }
             catch (CDtAccessDeniedException exception)
@@ -1553,7 +1553,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             {
                 CDtDefines.Logger.LogErrorException(exception);
                 l_resultData.Result = DtResultType.Error;
-                l_resultData.ErrorType = DtResultErrorType.BusinessProcessScenario;
+                l_resultData.ErrorType = DtResultErrorType.Error;
                 l_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exception, "MG_FLV_0254", CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode));
             }
             catch (CDtResourceThresholdException exception)
@@ -1659,7 +1659,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 {
                     CDtDefines.Logger.LogErrorException(exception);
                     io_resultData.Result = DtResultType.Error;
-                    io_resultData.ErrorType = DtResultErrorType.LengthOverFilePath;
+                    io_resultData.ErrorType = DtResultErrorType.Error;
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exception, "MG_FLV_0093", CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(exception.HexadecimalErrorCode));
                 }
                 catch (CIwException exception)

@@ -163,10 +163,10 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 // appears after the progress dialog is gone.
                 closeCopyDialog();
 
-                // Result is expected to be a CDtResultData. Only DtResultType.ERROR shows a
+                // Result is expected to be a CDtResultData. Only DtResultType.Error shows a
                 // message, and every other result finishes silently.
                 CDtResultData resultData = e.Result as CDtResultData;
-                if (DtResultType.ERROR.Equals(resultData.Result))
+                if (DtResultType.Error.Equals(resultData.Result))
                 {
                     CDtBrowserMessageBoxHelper.ShowMessageBox(OwnerWindowInfo.OwnerWindow, resultData.ErrorMessageData);
                 }

@@ -178,8 +178,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         // cabinet-specific message, and the open stops before any check or preview
                         // step.
                         CDtDefines.Logger.LogErrorException(itemNotFoundException);
-                        resultData.Result = DtResultType.Failed;
-                        resultData.ErrorType = DtResultErrorType.BrowserSystemError;
+                        resultData.Result = DtResultType.Failure;
+                        resultData.ErrorType = DtResultErrorType.SystemError;
                         resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(itemNotFoundException, CDtCabinetHelper.GetMessageId_MG_FLV_0041_OR_MG_THR_0003(this.Cabinet), CDtBrowserErrorCodeManager.Instance.GetProperty(itemNotFoundException._ReturnCode));
                         return resultData;
                     }
@@ -206,7 +206,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 resultData = CheckFileOpen(this.ViewItemInfo.FileLeafName);
 
                 // PDFプレビューを中止
-                if (DtResultType.OK.Equals(resultData.Result))
+                if (DtResultType.Success.Equals(resultData.Result))
                 {
                     resultData = CancelPreview();
                 }
@@ -286,7 +286,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 // checkOut may replace FileItem with a refreshed copy, and it sets CheckOutMode,
                 // which FileOpen hands to the process monitor.
                 returnData = this.checkOut(this.m_fileItemWrapper.GetEmphasis(), io_resultData);
-                if (!DtResultType.OK.Equals(io_resultData.Result))
+                if (!DtResultType.Success.Equals(io_resultData.Result))
                 {
                     return returnData;
                 }
@@ -295,7 +295,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 // tested first, so the next check only catches an empty string.
                 if (returnData.FilePath == null)
                 {
-                    io_resultData.Result = DtResultType.Failed;
+                    io_resultData.Result = DtResultType.Failure;
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("101"));
                     return returnData;
                 }
@@ -304,8 +304,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 if (string.IsNullOrEmpty(returnData.FilePath))
                 {
                     CDtDefines.Logger.LogError("resultDownLoad.FilePath is Empty");
-                    io_resultData.Result = DtResultType.Failed;
-                    io_resultData.ErrorType = DtResultErrorType.BrowserSystemError;
+                    io_resultData.Result = DtResultType.Failure;
+                    io_resultData.ErrorType = DtResultErrorType.SystemError;
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("002"));
                     return returnData;
                 }
@@ -330,7 +330,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             CDtResultData resultData = this.ExecuteEditor(processMonitorData, i_downloadReturnType, this.FileItemLocation, true, this.processExitedHandler);
 
             //物理Docの編集ドキュメント以外編集しないようにする
-            if (DtResultType.OK.Equals(resultData.Result))
+            if (DtResultType.Success.Equals(resultData.Result))
             {
                 //編集した値が反映されているようにするためイベント内で行う
                 this.autoSetUnEmphasisFile(this.Cabinet.Address, this.m_fileItemWrapper);
@@ -418,7 +418,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             if (this.RootNode != null && !this.RootNode.IsConnected)
             {
                 CDtResultData connectResultData = this.RootNode.Connect(this.OwnerWindowInfo, this.LogicViewModel);
-                if (!DtResultType.OK.Equals(connectResultData.Result))
+                if (!DtResultType.Success.Equals(connectResultData.Result))
                 {
                     resultData = connectResultData;
                     return resultData;
@@ -444,8 +444,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 // そうでない場合は再スロー
                 if (this.Cabinet != null && !this.Cabinet.CanUpload && CDtBrowserCheckUtility.IsIwr(FileItemLocation))
                 {
-                    resultData.Result = DtResultType.Failed;
-                    resultData.ErrorType = DtResultErrorType.BrowserUserError;
+                    resultData.Result = DtResultType.Failure;
+                    resultData.ErrorType = DtResultErrorType.Error;
                     resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(argumentException, "MG_FLV_0332", CDtBrowserErrorCodeManager.Instance.GetProperty("121"));
                     return resultData;
                 }
@@ -462,7 +462,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 resultData = CheckFileOpen(this.FileItemLocation);
                 // Only Failed stops here. Any other result continues to the cabinet and open-type
                 // setup.
-                if (DtResultType.Failed.Equals(resultData.Result))
+                if (DtResultType.Failure.Equals(resultData.Result))
                 {
                     return resultData;
                 }
@@ -472,7 +472,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 if (this.Cabinet == null)
                 {
                     resultData = this.SetCabinetData(this.RootNode.Address, FileItemLocation);
-                    if (!DtResultType.OK.Equals(resultData.Result))
+                    if (!DtResultType.Success.Equals(resultData.Result))
                     {
                         return resultData;
                     }
@@ -500,14 +500,14 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 // A shortcut navigates to its target and returns Cancel, so the shortcut file
                 // itself is never opened.
                 resultData = this.shortCutAddressExpand(tmpContainer);
-                if (!DtResultType.OK.Equals(resultData.Result))
+                if (!DtResultType.Success.Equals(resultData.Result))
                 {
                     return resultData;
                 }
 
                 // PDFプレビューを中止
                 resultData = CancelPreview();
-                if (!DtResultType.OK.Equals(resultData.Result))
+                if (!DtResultType.Success.Equals(resultData.Result))
                 {
                     return resultData;
                 }
@@ -559,8 +559,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 CDtDefines.Logger.LogErrorException(e);
                 // The failure goes into the caller's result object, and the caller returns before
                 // checking out.
-                o_resultData.Result = DtResultType.Failed;
-                o_resultData.ErrorType = DtResultErrorType.BrowserSystemError;
+                o_resultData.Result = DtResultType.Failure;
+                o_resultData.ErrorType = DtResultErrorType.SystemError;
                 o_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, CDtCabinetHelper.GetMessageId_MG_FLV_0041_OR_MG_THR_0003(this.Cabinet), CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
                 isOk = false;
             }
@@ -768,8 +768,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
             catch (CDtUnauthorizedAccessException unauthorizedAccessException)
             {
                 CDtDefines.Logger.LogErrorException(unauthorizedAccessException);
-                io_resultData.Result = DtResultType.Failed;
-                io_resultData.ErrorType = DtResultErrorType.BrowserSystemError;
+                io_resultData.Result = DtResultType.Failure;
+                io_resultData.ErrorType = DtResultErrorType.SystemError;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(unauthorizedAccessException, CDtCabinetHelper.GetMessageId_MG_FLV_0183_OR_MG_THR_0001(this.Cabinet), CDtBrowserErrorCodeManager.Instance.GetProperty(unauthorizedAccessException._ReturnCode));
                 return returnData;
             }
@@ -875,7 +875,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             CDtResultData setEmphasisResult = CDtMonitorTargetUpdate.SetEmphasisFiles(selectedFileList, false, this.ExecuteAgent);
             if (setEmphasisResult != null)
             {
-                if (!DtResultType.OK.Equals(setEmphasisResult.Result))
+                if (!DtResultType.Success.Equals(setEmphasisResult.Result))
                 {
                     // Only an error that carries a message is shown, and it stops this method. An
                     // error without a message falls through to the DetailData check.

@@ -304,7 +304,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                   resultData = PrepareFileOpen();
                   // The first item that does not end Normal stops the loop, so later items in the
                   // list are not opened.
-                  if ( !DtResultType.Normal.Equals(resultData.Result) )
+                  if ( !DtResultType.Success.Equals(resultData.Result) )
                   {
                      return;
                   }
@@ -314,12 +314,12 @@ namespace Selnevel.elroVo.Browser.Command.Output
                   // return value, so Result is checked again after it.
                   downloadReturnType = GetDownloadReturnType( resultData );
 
-                  if ( !DtResultType.Normal.Equals(resultData.Result) )
+                  if ( !DtResultType.Success.Equals(resultData.Result) )
                   {
                      return;
                   }
                   resultData = FileOpen( downloadReturnType );
-                  if ( !DtResultType.Normal.Equals(resultData.Result) )
+                  if ( !DtResultType.Success.Equals(resultData.Result) )
                   {
                      return;
                   }
@@ -339,7 +339,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                // ファイル項目出力（クイックアクセスタブ用）はこのルートを通る
                // ファイルオープン前準備
                resultData = PrepareFileOpen();
-               if ( !DtResultType.Normal.Equals(resultData.Result) )
+               if ( !DtResultType.Success.Equals(resultData.Result) )
                {
                   return;
                }
@@ -348,12 +348,12 @@ namespace Selnevel.elroVo.Browser.Command.Output
                var downloadReturnType = new DtDownloadData();
                downloadReturnType = GetDownloadReturnType( resultData );
 
-               if ( !DtResultType.Normal.Equals(resultData.Result) )
+               if ( !DtResultType.Success.Equals(resultData.Result) )
                {
                   return;
                }
                resultData = FileOpen( downloadReturnType );
-               if ( !DtResultType.Normal.Equals(resultData.Result) )
+               if ( !DtResultType.Success.Equals(resultData.Result) )
                {
                   return;
                }
@@ -369,14 +369,14 @@ namespace Selnevel.elroVo.Browser.Command.Output
          catch ( CDtInvalidItemNameException ex )
          {
             CDtDefines.Logger.LogErrorException( ex );
-            resultData.Result = DtResultType.Abnormal;
-            resultData.ErrorType = DtResultErrorType.MessageForUser;
+            resultData.Result = DtResultType.Failure;
+            resultData.ErrorType = DtResultErrorType.Error;
             resultData.ErrorMessageData = ex.DisplayMessageData;
          }
          catch ( CDtItemNotFoundException ex )
          {
             CDtDefines.Logger.LogErrorException( ex );
-            resultData.Result = DtResultType.Abnormal;
+            resultData.Result = DtResultType.Failure;
             resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( ex, CDtCabinetHelper.GetMessageId_MG_ADR_0001_OR_MG_ADR_0007_OR_MG_THR_0003( Cabinet, ex ), CDtBrowserErrorCodeManager.Instance.GetProperty( ex._ReturnCode ) );
             // キャビネットリストからのファイルアクセスエラー            
          }
@@ -384,76 +384,76 @@ namespace Selnevel.elroVo.Browser.Command.Output
          {
             CDtDefines.Logger.LogErrorException( ex );
 
-            resultData.Result = DtResultType.Abnormal;
+            resultData.Result = DtResultType.Failure;
             resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( ex, CDtCabinetHelper.GetMessageId_MG_ADR_0001_OR_MG_ADR_0007_OR_MG_THR_0003( Cabinet, ex ), CDtBrowserErrorCodeManager.Instance.GetProperty( ex._ReturnCode ) );
             // アクセス不可です。
          }
          catch ( CDtCredentialException ex )
          {
             CDtDefines.Logger.LogErrorException( ex );
-            resultData.Result = DtResultType.Abnormal;
+            resultData.Result = DtResultType.Failure;
             resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( ex, CDtCabinetHelper.GetMessageId_MG_ADR_0001_OR_MG_ADR_0007_OR_MG_THR_0003( Cabinet, ex ), CDtBrowserErrorCodeManager.Instance.GetProperty( ex._ReturnCode ) );
          }
          catch ( PathTooLongException ex )
          {
             CDtDefines.Logger.LogErrorException( ex );
-            resultData.Result = DtResultType.Abnormal;
-            resultData.ErrorType = DtResultErrorType.BrowserMessage;
+            resultData.Result = DtResultType.Failure;
+            resultData.ErrorType = DtResultErrorType.Error;
             resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( ex, CDtBrowserMessageId.MG_FLV_0093, CDtBrowserErrorCodeManager.Instance.GetProperty( "005" ) );
          }
          catch ( FileNotFoundException ex )
          {
             CDtDefines.Logger.LogErrorException( ex );
-            resultData.Result = DtResultType.Abnormal;
-            resultData.ErrorType = DtResultErrorType.BrowserMessage;
+            resultData.Result = DtResultType.Failure;
+            resultData.ErrorType = DtResultErrorType.Error;
             resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( ex, CDtCabinetHelper.GetMessageId_MG_ADR_0001_OR_MG_ADR_0007_OR_MG_THR_0003( Cabinet, ex ), CDtBrowserErrorCodeManager.Instance.GetProperty( "006" ) );
          }
          catch ( IOException ex )
          {
             CDtDefines.Logger.LogErrorException( ex );
-            resultData.Result = DtResultType.Abnormal;
-            resultData.ErrorType = DtResultErrorType.BrowserMessage;
+            resultData.Result = DtResultType.Failure;
+            resultData.ErrorType = DtResultErrorType.Error;
             resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( ex, CDtBrowserMessageId.MG_FLV_0099, CDtBrowserErrorCodeManager.Instance.GetProperty( "003" ) );
          }
          catch ( UnauthorizedAccessException ex )
          {
             CDtDefines.Logger.LogErrorException( ex );
-            resultData.Result = DtResultType.Abnormal;
-            resultData.ErrorType = DtResultErrorType.BrowserMessage;
+            resultData.Result = DtResultType.Failure;
+            resultData.ErrorType = DtResultErrorType.Error;
             resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( ex, CDtBrowserMessageId.MG_FLV_0010, CDtBrowserErrorCodeManager.Instance.GetProperty( "004" ) );
          }
          catch ( CDtAccessDeniedException ex )
          {
             CDtDefines.Logger.LogErrorException( ex );
-            resultData.Result = DtResultType.Abnormal;
-            resultData.ErrorType = DtResultErrorType.BrowserMessage;
+            resultData.Result = DtResultType.Failure;
+            resultData.ErrorType = DtResultErrorType.Error;
             resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( ex, CDtBrowserMessageId.MG_FLV_0019, CDtBrowserErrorCodeManager.Instance.GetProperty( ex._ReturnCode ) );
          }
          catch ( CDtDMSArgumentException ex )
          {
             CDtDefines.Logger.LogErrorException( ex );
-            resultData.Result = DtResultType.Abnormal;
-            resultData.ErrorType = DtResultErrorType.MessageForUser;
+            resultData.Result = DtResultType.Failure;
+            resultData.ErrorType = DtResultErrorType.Error;
             resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( ex, CDtBrowserMessageId.MG_FLV_0020, CDtBrowserErrorCodeManager.Instance.GetProperty( ex._ReturnCode ) );
          }
          catch ( CDtAddressMaxLengthOverException ex )
          {
             CDtDefines.Logger.LogErrorException( ex );
-            resultData.Result = DtResultType.Abnormal;
-            resultData.ErrorType = DtResultErrorType.BrowserMessage;
+            resultData.Result = DtResultType.Failure;
+            resultData.ErrorType = DtResultErrorType.Error;
             resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( ex, CDtBrowserMessageId.MG_FLV_0093, CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty( ex.HexadecimalErrorCode ) );
          }
          catch ( CDtDBLockedException ex )
          {
             CDtDefines.Logger.LogErrorException( ex );
-            resultData.Result = DtResultType.Abnormal;
-            resultData.ErrorType = DtResultErrorType.BrowserMessage;
+            resultData.Result = DtResultType.Failure;
+            resultData.ErrorType = DtResultErrorType.Error;
             resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( ex, CDtBrowserMessageId.MG_FLV_0185, CDtBrowserErrorCodeManager.Instance.GetProperty( ex._ReturnCode ) );
          }
          catch ( CIwException ex )
          {
             CDtDefines.Logger.LogErrorException( ex );
-            resultData.Result = DtResultType.Abnormal;
+            resultData.Result = DtResultType.Failure;
             CDtMessageDataCommon.SetScenarioCommonErrorMessage( ex, resultData, Cabinet );
          }
          catch ( WebException ex )
@@ -465,8 +465,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
          catch ( Exception ex )
          {
             CDtDefines.Logger.LogErrorException( ex );
-            resultData.Result = DtResultType.Abnormal;
-            resultData.ErrorType = DtResultErrorType.BrowserMessage;
+            resultData.Result = DtResultType.Failure;
+            resultData.ErrorType = DtResultErrorType.Error;
             resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( ex, CDtBrowserMessageId.MG_FLV_0019, CDtBrowserErrorCodeManager.Instance.GetProperty( "001" ) );
          }
          finally
@@ -511,7 +511,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             }
 
             var resultData = e.Result as CDtResultData;
-            if ( DtResultType.Abnormal.Equals(resultData.Result) )
+            if ( DtResultType.Failure.Equals(resultData.Result) )
             {
                // IsAddressUpdate is a nullable flag. Setting it back to null means the
                // address-failure handling below happens only once per address update.
@@ -523,7 +523,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                   if ( !CDtBrowserUtility.ContainsOutOfMemoryMessage( resultData.ErrorMessageData ) )
                   {
                      resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( null, CDtCabinetHelper.GetMessageId_MG_ADR_0003_OR_MG_ADR_0008( Cabinet ), CDtBrowserErrorCodeManager.Instance.GetProperty( "141" ) );
-                     resultData.ErrorType = DtResultErrorType.BrowserMessage;
+                     resultData.ErrorType = DtResultErrorType.Error;
                   }
                   CDtBrowserMessageBoxHelper.ShowMessageBox( ExecuteAgent.OwnerWindow, resultData.ErrorMessageData );
 
@@ -587,9 +587,9 @@ namespace Selnevel.elroVo.Browser.Command.Output
          var resultData = new CDtResultData();
 
          // A Zentral command whose agent or window is already gone has no preview to stop.
-         if ( DtBrowserType.Zentral.Equals(CommandParameter.BrowserType))
+         if ( DtBrowserType.Search.Equals(CommandParameter.BrowserType))
          {
-            var browserAgent = LogicViewModel.GetTargetAgent( DtBrowserType.Zentral );
+            var browserAgent = LogicViewModel.GetTargetAgent( DtBrowserType.Search );
             if ( browserAgent == null || browserAgent.OwnerWindow == null )
             {
                // 該当ウインドウなしの場合はプレビューの中止は実行しない。
@@ -752,26 +752,26 @@ namespace Selnevel.elroVo.Browser.Command.Output
          }
          catch ( CDtArgumentException ex )
          {
-            resultData.Result = DtResultType.Abnormal;
-            resultData.ErrorType = DtResultErrorType.BrowserMessage;
+            resultData.Result = DtResultType.Failure;
+            resultData.ErrorType = DtResultErrorType.Error;
             resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( ex, CDtBrowserMessageId.MG_FLV_0019, CDtBrowserErrorCodeManager.Instance.GetProperty( "201" ) );
          }
          catch ( CDtDMSNotFoundException ex )
          {
-            resultData.Result = DtResultType.Abnormal;
-            resultData.ErrorType = DtResultErrorType.BrowserMessage;
+            resultData.Result = DtResultType.Failure;
+            resultData.ErrorType = DtResultErrorType.Error;
             resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( ex, CDtBrowserMessageId.MG_FLV_0040, CDtBrowserErrorCodeManager.Instance.GetProperty( "211" ) );
          }
          catch ( CDtItemNotFoundException ex )
          {
-            resultData.Result = DtResultType.Abnormal;
-            resultData.ErrorType = DtResultErrorType.BrowserMessage;
+            resultData.Result = DtResultType.Failure;
+            resultData.ErrorType = DtResultErrorType.Error;
             resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( ex, CDtCabinetHelper.GetMessageId_MG_FLV_0041_OR_MG_THR_0003( ViewItemInfo ), CDtBrowserErrorCodeManager.Instance.GetProperty( "221" ) );
          }
          catch ( CDtUnauthorizedAccessException ex )
          {
-            resultData.Result = DtResultType.Abnormal;
-            resultData.ErrorType = DtResultErrorType.BrowserMessage;
+            resultData.Result = DtResultType.Failure;
+            resultData.ErrorType = DtResultErrorType.Error;
             resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( ex, CDtCabinetHelper.GetMessageId_MG_FLV_0183_OR_MG_THR_0001( Cabinet ), CDtBrowserErrorCodeManager.Instance.GetProperty( "231" ) );
          }
          catch ( WebException ex )
@@ -783,8 +783,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
          {
             // This handler follows the more specific DMS handlers above, so it catches only the
             // DMS exceptions they do not match, with code "241".
-            resultData.Result = DtResultType.Abnormal;
-            resultData.ErrorType = DtResultErrorType.BrowserMessage;
+            resultData.Result = DtResultType.Failure;
+            resultData.ErrorType = DtResultErrorType.Error;
             resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( ex, CDtBrowserMessageId.MG_FLV_0019, CDtBrowserErrorCodeManager.Instance.GetProperty( "241" ) );
          }
          return resultData;
@@ -847,7 +847,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
          var cabinet = CDtCabinetGetListCommon.GetCabinetData( i_rootPath, i_fileItemLocation, LogicViewModel, cabinetResultData );
 
          // 取得失敗の場合、終了。
-         if ( cabinetResultData.Result == DtResultType.Cancel || cabinetResultData.Result == DtResultType.Abnormal )
+         if ( cabinetResultData.Result == DtResultType.Cancel || cabinetResultData.Result == DtResultType.Failure )
          {
             resultData.SetResultData( cabinetResultData );
             return resultData;
@@ -874,14 +874,14 @@ namespace Selnevel.elroVo.Browser.Command.Output
          //IWEファイル、IWRファイルはスキップして起動しない。
          if ( CDtBrowserCheckUtility.IsIwe( i_checkFile ) )
          {
-            resultData.Result = DtResultType.Abnormal;
-            resultData.ErrorType = DtResultErrorType.BrowserMessage;
+            resultData.Result = DtResultType.Failure;
+            resultData.ErrorType = DtResultErrorType.Error;
             resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( null, CDtBrowserMessageId.MG_FLV_0271, CDtBrowserErrorCodeManager.Instance.GetProperty( "011" ) ); ;
          }
          else if ( CDtBrowserCheckUtility.IsIwr( i_checkFile ) )
          {
-            resultData.Result = DtResultType.Abnormal;
-            resultData.ErrorType = DtResultErrorType.MessageForUser;
+            resultData.Result = DtResultType.Failure;
+            resultData.ErrorType = DtResultErrorType.Error;
             resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( null, CDtBrowserMessageId.MG_FLV_0332, CDtBrowserErrorCodeManager.Instance.GetProperty( "251" ) );
          }
 
@@ -917,8 +917,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
             // A missing editor executable is reported with code "012" and no process is started.
             if ( !File.Exists(appPath) )
             {
-               resultData.Result = DtResultType.Abnormal;
-               resultData.ErrorType = DtResultErrorType.BrowserMessage;
+               resultData.Result = DtResultType.Failure;
+               resultData.ErrorType = DtResultErrorType.Error;
                resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( null, CDtBrowserMessageId.MG_OTB_0068, CDtBrowserErrorCodeManager.Instance.GetProperty( "012" ) );
                return resultData;
             }
@@ -951,7 +951,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
             if ( !string.IsNullOrEmpty( i_applicationName ) && m_annotationEditorOpenable && ExecuteAgent.Browser != null )
             {
-               if ( DtBrowserType.Zentral.Equals(ExecuteAgent.Browser.Type))
+               if ( DtBrowserType.Search.Equals(ExecuteAgent.Browser.Type))
                {
                   var searchWord = CDtLogicViewModel.Listener.EasySearchKeyword;
                   if ( !string.IsNullOrEmpty( searchWord ) )
@@ -1016,8 +1016,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
             }
             else
             {
-               resultData.Result = DtResultType.Abnormal;
-               resultData.ErrorType = DtResultErrorType.BrowserMessage;
+               resultData.Result = DtResultType.Failure;
+               resultData.ErrorType = DtResultErrorType.Error;
                resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( ex, CDtBrowserMessageId.MG_FLV_0320, CDtBrowserErrorCodeManager.Instance.GetProperty( "013" ) );
             }
          }

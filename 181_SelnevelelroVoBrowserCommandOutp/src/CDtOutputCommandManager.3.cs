@@ -47,7 +47,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 // A search-result browser must pass the search-window operation check, and its
                 // opens are marked SwitchWindow. Other browsers are blocked only while a
                 // search-window memo is being edited.
-                if (DtBrowserType.SearchResult.Equals(ownerAgent.Browser.Type))
+                if (DtBrowserType.Search.Equals(ownerAgent.Browser.Type))
                 {
                     if (!CDtSearchCheck.CheckSearchWindowOperation(
                             this.LogicViewModel, 
@@ -266,7 +266,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                             // came from the search-result browser. Otherwise it is taken from the
                             // selected navigation node's root. If neither is available, it stays
                             // null.
-                            if (ownerAgent != null && DtBrowserType.SearchResult.Equals(i_commandParameter.BrowserType)
+                            if (ownerAgent != null && DtBrowserType.Search.Equals(i_commandParameter.BrowserType)
                                 && target != null)
                             {
                                 selectedTreeAddress = target.RootNode.ViewItem.Address;
@@ -378,7 +378,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 DtActionCommandRunFromType actionCommandRunFrom = DtActionCommandRunFromType.Normal;
 
                 CDtUIAgent ownerAgent = CDtCabinetGetListCommon.GetAgentFromCommandParm(this.LogicViewModel, i_commandParameter);
-                if (DtBrowserType.SearchResult.Equals(ownerAgent.Browser.Type))
+                if (DtBrowserType.Search.Equals(ownerAgent.Browser.Type))
                 {
                     actionCommandRunFrom = DtActionCommandRunFromType.SwitchWindow;
                 }
@@ -527,7 +527,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 DtActionCommandRunFromType actionCommandRunFrom = DtActionCommandRunFromType.Normal;
 
                 CDtUIAgent ownerAgent = CDtCabinetGetListCommon.GetAgentFromCommandParm(this.LogicViewModel, i_commandParameter);
-                if (DtBrowserType.SearchResult.Equals(ownerAgent.Browser.Type))
+                if (DtBrowserType.Search.Equals(ownerAgent.Browser.Type))
                 {
                     actionCommandRunFrom = DtActionCommandRunFromType.SwitchWindow;
                 }

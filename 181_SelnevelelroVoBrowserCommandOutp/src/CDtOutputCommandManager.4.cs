@@ -59,7 +59,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     // folder and checkout folder commands never receive it.
                     DtActionCommandRunFromType runFrom = DtActionCommandRunFromType.FileListView;
                     CDtUIAgent agent = CDtCabinetGetListCommon.GetAgentFromCommandParm(this.LogicViewModel, i_commandParameter);
-                    if (DtBrowserType.WORKING_FOLDER_SEARCH_RESULT.Equals(agent.Browser.Type))
+                    if (DtBrowserType.Search.Equals(agent.Browser.Type))
                     {
                         runFrom = DtActionCommandRunFromType.SearchResultView;
                     }
@@ -202,7 +202,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             IList selectedItems = null;
 
             CDtUIAgent agent = CDtCabinetGetListCommon.GetAgentFromCommandParm(this.LogicViewModel, i_commandParameter);
-            if (DtBrowserType.WORKING_FOLDER_SEARCH_RESULT.Equals(agent.Browser.Type))
+            if (DtBrowserType.Search.Equals(agent.Browser.Type))
             {
                 selectedItems = CDtCabinetGetListCommon.GetFileListFocusedItems(agent);
                 if (selectedItems == null || selectedItems.Count < 1)
@@ -353,7 +353,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     DtActionCommandRunFromType runFrom = DtActionCommandRunFromType.FileListView;
                     CDtUIAgent agent = CDtCabinetGetListCommon.GetAgentFromCommandParm(this.LogicViewModel, i_commandParameter);
                     itemInfos = CDtCabinetGetListCommon.GetFileListFocusedItems(agent);
-                    if (DtBrowserType.WORKING_FOLDER_SEARCH_RESULT.Equals(agent.Browser.Type))
+                    if (DtBrowserType.Search.Equals(agent.Browser.Type))
                     {
                         // For a search-result browser, the empty-selection fallback below is never
                         // reached, because the method returns here first.

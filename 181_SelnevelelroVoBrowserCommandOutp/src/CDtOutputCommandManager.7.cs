@@ -658,7 +658,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 				// result that carries error message data.
 				if (null != result)
 				{
-					if (!DtResultType.Succeed.Equals(result.Result) &&
+					if (!DtResultType.Success.Equals(result.Result) &&
 						null != result.ErrorMessageData)
 					{
 						var showMessageBox = new ShowMessageBoxDelegate(CDtBrowserMessageBoxHelper.ShowMessageBox);

@@ -186,14 +186,14 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         {
                             // A cancel during the run overrides whatever result getFilePaths
                             // produced.
-                            resultData.Result = DtResultType.Canceled;
+                            resultData.Result = DtResultType.Cancel;
                             return;
                         }
                     }
                 }
                 else
                 {
-                    resultData.Result = DtResultType.Exception;
+                    resultData.Result = DtResultType.Error;
                 }
             }
             catch (System.Net.WebException webEx)
@@ -206,7 +206,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             catch (Exception ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.Exception;
+                resultData.Result = DtResultType.Error;
                 resultData.DetailData = ex;
                 resultData.ErrorMessageData =
                     CDtMessageDataCommon.CreateBrowserMessageData(
@@ -337,14 +337,14 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 {
                     // A first argument that is neither a cabinet nor a working folder is reported
                     // as an exception.
-                    resultData.Result = DtResultType.Exception;
+                    resultData.Result = DtResultType.Error;
                 }  
             }
             catch (System.IO.PathTooLongException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.Exception;
-                resultData.ErrorType = DtResultErrorType.Common;
+                resultData.Result = DtResultType.Error;
+                resultData.ErrorType = DtResultErrorType.Error;
                 string errorCode = "103";
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     ex,
@@ -355,8 +355,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
             catch (System.IO.IOException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.Exception;
-                resultData.ErrorType = DtResultErrorType.Common;
+                resultData.Result = DtResultType.Error;
+                resultData.ErrorType = DtResultErrorType.Error;
                 string errorCode = "111";
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     ex,
@@ -367,8 +367,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
             catch (System.UnauthorizedAccessException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.Exception;
-                resultData.ErrorType = DtResultErrorType.Common;
+                resultData.Result = DtResultType.Error;
+                resultData.ErrorType = DtResultErrorType.Error;
                 string errorCode = "102";
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     ex,
@@ -379,8 +379,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
             catch (System.OutOfMemoryException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.Exception;
-                resultData.ErrorType = DtResultErrorType.OutOfMemory;
+                resultData.Result = DtResultType.Error;
+                resultData.ErrorType = DtResultErrorType.Error;
                 string errorCode = "021";
                 // Obtained only TIFF(start)
                 if (m_tiffCreationSettings != null )
@@ -404,7 +404,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             catch (CIwException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.Exception;
+                resultData.Result = DtResultType.Error;
 
                 CDtMessageDataCommon.SetScenarioCommonErrorMessage(ex, resultData, i_args[0] as IDtViewItemInfo);
                 resultData.DetailData = ex;
@@ -442,7 +442,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 // check cancel
                 if (Worker.CancellationPending)
                 {
-                    resultData.Result = DtResultType.Canceled;
+                    resultData.Result = DtResultType.Cancel;
                     // Local cabinets return the paths gathered before the cancel. The share
                     // cabinet and working folder variants return none.
                     resultData.DetailData = filePaths;
@@ -470,7 +470,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         filePath = exportPdfPage(item.Location, filePath, resultData);
                         // exportPdfPage writes its outcome into resultData, so its failure is seen
                         // here rather than in its return value.
-                        if (resultData.Result == DtResultType.Exception)
+                        if (resultData.Result == DtResultType.Error)
                         {
                             return resultData;
                         }
@@ -529,7 +529,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             // canceled and every path is discarded.
             if (showConvertErrorDialog())
             {
-                resultData.Result = DtResultType.Canceled;
+                resultData.Result = DtResultType.Cancel;
                 filePaths.Clear();
             }
 
@@ -560,7 +560,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 // check cancel
                 if (Worker.CancellationPending)
                 {
-                    resultData.Result = DtResultType.Canceled;
+                    resultData.Result = DtResultType.Cancel;
                     return resultData;
                 }
 
@@ -591,7 +591,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         // Share cabinet items are addressed by IdLocation, local items by
                         // Location, and working folder items by Address.
                         filePath = exportPdfPage(fileItemWrapper.IdLocation, filePath, resultData);
-                        if (resultData.Result == DtResultType.Exception)
+                        if (resultData.Result == DtResultType.Error)
                         {
                             return resultData;
                         }
@@ -628,7 +628,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
             if (showConvertErrorDialog())
             {
-                resultData.Result = DtResultType.Canceled;
+                resultData.Result = DtResultType.Cancel;
                 filePaths.Clear();
             }
 
@@ -656,7 +656,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 // check cancel
                 if (Worker.CancellationPending)
                 {
-                    resultData.Result = DtResultType.Canceled;
+                    resultData.Result = DtResultType.Cancel;
                     return resultData;
                 }
 
@@ -669,7 +669,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     if (m_isPage)
                     {
                         filePath = exportPdfPage(workingFolderItem.Address, filePath, resultData);
-                        if (resultData.Result == DtResultType.Exception)
+                        if (resultData.Result == DtResultType.Error)
                         {
                             return resultData;
                         }
@@ -706,7 +706,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
             if (showConvertErrorDialog())
             {
-                resultData.Result = DtResultType.Canceled;
+                resultData.Result = DtResultType.Cancel;
                 filePaths.Clear();
             }
 
@@ -796,14 +796,14 @@ namespace Selnevel.elroVo.Browser.Command.Output
             // check cancel
             if (Worker.CancellationPending)
             {
-                resultData.Result = DtResultType.Canceled;
+                resultData.Result = DtResultType.Cancel;
                 return resultData;
             }
             // The dialog's cancel button cancels this token, and the worker has its own cancel
             // flag. Checking both stops conversion whichever one was set.
             if (null != CancellationTokenSource && CancellationTokenSource.IsCancellationRequested)
             {
-                resultData.Result = DtResultType.Canceled;
+                resultData.Result = DtResultType.Cancel;
                 return resultData;
             }
             
@@ -811,8 +811,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
             string pdfFilePath = CDtConvertPdfManager.Instance.GetConvertFilePath(i_filePath, i_viewItemInfo);
             if (string.IsNullOrEmpty(pdfFilePath))
             {
-                resultData.Result = DtResultType.Exception;
-                resultData.ErrorType = DtResultErrorType.Common;
+                resultData.Result = DtResultType.Error;
+                resultData.ErrorType = DtResultErrorType.Error;
 
                 string errorCode = "121";
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
@@ -858,8 +858,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         ex.Message, ex._ReturnCode);
 					//Obtained Error Output.log when Throw Exception(end)
 
-					resultData.Result = DtResultType.Exception;
-					resultData.ErrorType = DtResultErrorType.Common;
+					resultData.Result = DtResultType.Error;
+					resultData.ErrorType = DtResultErrorType.Error;
 
 					string errorCode = "031";
 					resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
@@ -1149,7 +1149,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 {
                     CDtDefines.Logger.LogErrorException(ex);
                     // A failed check returns Exception, which stops the caller's loop.
-                    result.Result = DtResultType.Exception;
+                    result.Result = DtResultType.Error;
                 }
                 finally
                 {
@@ -1223,7 +1223,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     return divideData.DivideFilePath;
                 }
             }
-            else if (io_resultData.Result == DtResultType.Exception)
+            else if (io_resultData.Result == DtResultType.Error)
             {
                 if (ipcResultData.InnerException is System.Net.WebException)
                 {

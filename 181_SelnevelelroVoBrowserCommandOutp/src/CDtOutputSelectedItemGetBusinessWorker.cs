@@ -81,7 +81,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 }
                 else
                 {
-                    resultData.Result = DtResultType.NoOperation;
+                    resultData.Result = DtResultType.None;
                 }
             }
             catch (System.Net.WebException ex)
@@ -93,7 +93,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                resultData.Result = DtResultType.NoOperation;
+                resultData.Result = DtResultType.None;
 
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("001"));
             }
@@ -172,8 +172,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                resultData.Result = DtResultType.NoOperation;
-                resultData.ErrorType = DtResultErrorType.LocalAccessDenied;
+                resultData.Result = DtResultType.None;
+                resultData.ErrorType = DtResultErrorType.Error;
                 string lowerData = "002";
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0010", CDtBrowserErrorCodeManager.Instance.GetProperty(lowerData));
 
@@ -185,7 +185,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                resultData.Result = DtResultType.NoOperation;
+                resultData.Result = DtResultType.None;
 
                 CDtMessageDataCommon.SetScenarioCommonErrorMessage(ex, resultData, args[0] as IDtViewItemInfo);
 
@@ -200,7 +200,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                resultData.Result = DtResultType.NoOperation;
+                resultData.Result = DtResultType.None;
                 resultData.DetailData = ex;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("011"));
             }

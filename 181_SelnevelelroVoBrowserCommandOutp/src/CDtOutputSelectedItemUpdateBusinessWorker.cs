@@ -85,7 +85,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 // A non-array argument is reported as NoOperation.
                 if (args == null)
                 {
-                    resultData.Result = DtResultType.NoOperation;
+                    resultData.Result = DtResultType.None;
 
                     return resultData;
                 }
@@ -115,8 +115,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                resultData.Result = DtResultType.NoOperation;
-                resultData.ErrorType = DtResultErrorType.LocalAccessDenied;
+                resultData.Result = DtResultType.None;
+                resultData.ErrorType = DtResultErrorType.Error;
                 string lowerData = "002";
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0010", CDtBrowserErrorCodeManager.Instance.GetProperty(lowerData));
 
@@ -126,7 +126,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                resultData.Result = DtResultType.NoOperation;
+                resultData.Result = DtResultType.None;
 
                 // The tree item may still be null here if the error came before it was read.
                 IDtViewItemInfo viewItem = null;
@@ -148,7 +148,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                resultData.Result = DtResultType.NoOperation;
+                resultData.Result = DtResultType.None;
                 resultData.DetailData = ex;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("011"));
             }

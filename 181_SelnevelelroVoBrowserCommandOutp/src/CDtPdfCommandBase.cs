@@ -652,7 +652,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 if (result == DtResultLoopType.FirstDt)
                 {
                     CDtResultData delResultData = this.DeleteFile();
-                    if (delResultData.Result == DtResultType.ScenarioFailed)
+                    if (delResultData.Result == DtResultType.Failure)
                     {
                         resultData = delResultData;
                     }
@@ -665,8 +665,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
             catch (PathTooLongException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.ScenarioFailed;
-                resultData.ErrorType = DtResultErrorType.CommonError;
+                resultData.Result = DtResultType.Failure;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData =
                 CDtMessageDataCommon.CreateBrowserMessageData(
                     ex,
@@ -676,8 +676,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
             catch (IOException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.ScenarioFailed;
-                resultData.ErrorType = DtResultErrorType.CommonError;
+                resultData.Result = DtResultType.Failure;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData =
                 CDtMessageDataCommon.CreateBrowserMessageData(
                     ex,
@@ -687,8 +687,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
             catch (UnauthorizedAccessException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.ScenarioFailed;
-                resultData.ErrorType = DtResultErrorType.CommonError;
+                resultData.Result = DtResultType.Failure;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData =
                 CDtMessageDataCommon.CreateBrowserMessageData(
                     ex,
@@ -698,8 +698,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
             catch (CDtTextMaxLengthOverException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.ScenarioFailed;
-                resultData.ErrorType = DtResultErrorType.ValidationError;
+                resultData.Result = DtResultType.Failure;
+                resultData.ErrorType = DtResultErrorType.Error;
                 CDtMessageData msgData;
                 if (ex.VersionCommentMaxLength > 0)
                 {
@@ -724,8 +724,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
             catch (CDtAddressMaxLengthOverException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.ScenarioFailed;
-                resultData.ErrorType = DtResultErrorType.CommonError;
+                resultData.Result = DtResultType.Failure;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData =
                 CDtMessageDataCommon.CreateBrowserMessageData(
                     ex,
@@ -735,29 +735,29 @@ namespace Selnevel.elroVo.Browser.Command.Output
             catch (CDtInvalidItemNameException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.ScenarioFailed;
-                resultData.ErrorType = DtResultErrorType.ValidationError;
+                resultData.Result = DtResultType.Failure;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = ex.DisplayMessageData;
             }
             catch (CDtInvalidVersionCommentException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.ScenarioFailed;
-                resultData.ErrorType = DtResultErrorType.ValidationError;
+                resultData.Result = DtResultType.Failure;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = ex.DisplayMessageData;
             }
             catch (CDtInvalidTitleException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.ScenarioFailed;
-                resultData.ErrorType = DtResultErrorType.ValidationError;
+                resultData.Result = DtResultType.Failure;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = ex.DisplayMessageData;
             }
             catch (CDtDBLockedException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.ScenarioFailed;
-                resultData.ErrorType = DtResultErrorType.CommonError;
+                resultData.Result = DtResultType.Failure;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData =
                 CDtMessageDataCommon.CreateBrowserMessageData(
                     ex,
@@ -767,8 +767,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
             catch (OutOfMemoryException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.ScenarioFailed;
-                resultData.ErrorType = DtResultErrorType.CommonError;
+                resultData.Result = DtResultType.Failure;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData =
                 CDtMessageDataCommon.CreateBrowserMessageData(
                     ex,
@@ -778,8 +778,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
             //CPDFLAPIの例外
             catch (CIwAPIException ex)
             {
-                resultData.Result = DtResultType.ScenarioFailed;
-                resultData.ErrorType = DtResultErrorType.CommonError;
+                resultData.Result = DtResultType.Failure;
+                resultData.ErrorType = DtResultErrorType.Error;
 
                 // CPDFL memory errors are wrapped as the inner exception. They are reported with
                 // the same message as OutOfMemoryException, using the inner return code instead of
@@ -813,7 +813,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             catch (CIwException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.ScenarioFailed;
+                resultData.Result = DtResultType.Failure;
                 CDtMessageDataCommon.SetScenarioCommonErrorMessage(ex, resultData, this.Cabinet);
             }
             //URLやパスが間違っていた場合 UNCにアクセスできない場合に発生する
@@ -825,7 +825,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             catch (Exception ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                resultData.Result = DtResultType.ScenarioFailed;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorMessageData =
                 CDtMessageDataCommon.CreateBrowserMessageData(
                     ex,
@@ -932,7 +932,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 {
                     this.SelectFileListViewPaneItems(resultData);
                 }
-                else if (DtResultType.ScenarioFailed.Equals(resultData.Result))
+                else if (DtResultType.Failure.Equals(resultData.Result))
                 {
                     CDtBrowserMessageBoxHelper.ShowMessageBox(this.OwnerWindowInfo.OwnerWindow, resultData.ErrorMessageData);
                 }
@@ -1005,7 +1005,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                resultData.Result = DtResultType.ScenarioFailed;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_PRV_0001", CDtBrowserErrorCodeManager.Instance.GetProperty("101"));
             }
             finally
@@ -1038,7 +1038,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
                 // After a failed edit, the error is shown and preview editing opens again on the
                 // first target.
-                if (DtResultType.ScenarioFailed.Equals(resultData.Result))
+                if (DtResultType.Failure.Equals(resultData.Result))
                 {
                     //エラーメッセージボックスを表示
                     CDtBrowserMessageBoxHelper.ShowMessageBox(this.OwnerWindowInfo.OwnerWindow, resultData.ErrorMessageData);
@@ -1313,7 +1313,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     // added. Because the result is ScenarioFailed, the finally block returns
                     // Continue.
                     loopType = DtResultLoopType.Continue;
-                    io_resultData.Result = DtResultType.ScenarioFailed;
+                    io_resultData.Result = DtResultType.Failure;
                 }
 
                 isAdded = true;
@@ -1336,8 +1336,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
             catch (PathTooLongException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                io_resultData.Result = DtResultType.ScenarioFailed;
-                io_resultData.ErrorType = DtResultErrorType.CommonError;
+                io_resultData.Result = DtResultType.Failure;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData =
                     CDtMessageDataCommon.CreateBrowserMessageData(
                         ex,
@@ -1347,7 +1347,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             catch (IOException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                io_resultData.Result = DtResultType.ScenarioFailed;
+                io_resultData.Result = DtResultType.Failure;
                 io_resultData.ErrorMessageData =
                     CDtMessageDataCommon.CreateBrowserMessageData(
                         ex,
@@ -1357,7 +1357,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             catch (CDtItemMaxCountOverException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                io_resultData.Result = DtResultType.ScenarioFailed;
+                io_resultData.Result = DtResultType.Failure;
                 io_resultData.ErrorMessageData =
                     CDtMessageDataCommon.CreateBrowserMessageData(
                         ex,
@@ -1367,8 +1367,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
             catch (CDtTextRangeOverException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                io_resultData.Result = DtResultType.ScenarioFailed;
-                io_resultData.ErrorType = DtResultErrorType.ValidationError;
+                io_resultData.Result = DtResultType.Failure;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData =
                     CDtMessageDataCommon.CreateBrowserMessageData(
                         ex,
@@ -1378,8 +1378,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
             catch (CDtNumberRangeOverException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                io_resultData.Result = DtResultType.ScenarioFailed;
-                io_resultData.ErrorType = DtResultErrorType.ValidationError;
+                io_resultData.Result = DtResultType.Failure;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData =
                     CDtMessageDataCommon.CreateBrowserMessageData(
                         ex,
@@ -1389,8 +1389,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
             catch (CDtNumberDigitOverException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                io_resultData.Result = DtResultType.ScenarioFailed;
-                io_resultData.ErrorType = DtResultErrorType.ValidationError;
+                io_resultData.Result = DtResultType.Failure;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData =
                     CDtMessageDataCommon.CreateBrowserMessageData(
                         ex,
@@ -1400,8 +1400,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
             catch (CDtDateTimeRangeOverException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                io_resultData.Result = DtResultType.ScenarioFailed;
-                io_resultData.ErrorType = DtResultErrorType.ValidationError;
+                io_resultData.Result = DtResultType.Failure;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData =
                     CDtMessageDataCommon.CreateBrowserMessageData(
                         ex,
@@ -1411,7 +1411,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             catch (CDtUnauthorizedAccessException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                io_resultData.Result = DtResultType.ScenarioFailed;
+                io_resultData.Result = DtResultType.Failure;
                 io_resultData.ErrorMessageData =
                     CDtMessageDataCommon.CreateBrowserMessageData(
                         ex,
@@ -1421,7 +1421,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             catch (CDtCredentialException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                io_resultData.Result = DtResultType.ScenarioFailed;
+                io_resultData.Result = DtResultType.Failure;
                 io_resultData.ErrorMessageData =
                     CDtMessageDataCommon.CreateBrowserMessageData(
                         ex,
@@ -1431,8 +1431,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
             catch (CDtDMSNotFoundException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                io_resultData.Result = DtResultType.ScenarioFailed;
-                io_resultData.ErrorType = DtResultErrorType.ValidationError;
+                io_resultData.Result = DtResultType.Failure;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData =
                     CDtMessageDataCommon.CreateBrowserMessageData(
                         ex,
@@ -1442,7 +1442,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             catch (CDtItemNotFoundException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                io_resultData.Result = DtResultType.ScenarioFailed;
+                io_resultData.Result = DtResultType.Failure;
                 io_resultData.ErrorMessageData =
                     CDtMessageDataCommon.CreateBrowserMessageData(
                         ex,
@@ -1452,10 +1452,10 @@ namespace Selnevel.elroVo.Browser.Command.Output
             catch (CDtAccessDeniedException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                io_resultData.Result = DtResultType.ScenarioFailed;
+                io_resultData.Result = DtResultType.Failure;
                 if (ex is CDtItemLockedException)
                 {
-                    io_resultData.ErrorType = DtResultErrorType.ValidationError;
+                    io_resultData.ErrorType = DtResultErrorType.Error;
                     io_resultData.ErrorMessageData =
                         CDtMessageDataCommon.CreateBrowserMessageData(
                             ex,
@@ -1474,7 +1474,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             catch (CDtDiskFullException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                io_resultData.Result = DtResultType.ScenarioFailed;
+                io_resultData.Result = DtResultType.Failure;
                 io_resultData.ErrorMessageData =
                     CDtMessageDataCommon.CreateBrowserMessageData(
                         ex,
@@ -1484,8 +1484,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
             catch (CDtDBLockedException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                io_resultData.Result = DtResultType.ScenarioFailed;
-                io_resultData.ErrorType = DtResultErrorType.CommonError;
+                io_resultData.Result = DtResultType.Failure;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData =
                     CDtMessageDataCommon.CreateBrowserMessageData(
                         ex,
@@ -1495,8 +1495,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
             catch (CDtNotSupportedItemException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                io_resultData.Result = DtResultType.ScenarioFailed;
-                io_resultData.ErrorType = DtResultErrorType.ValidationError;
+                io_resultData.Result = DtResultType.Failure;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData =
                     CDtMessageDataCommon.CreateBrowserMessageData(
                         ex,
@@ -1506,8 +1506,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
             catch (CDtNotSupportedLocationException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                io_resultData.Result = DtResultType.ScenarioFailed;
-                io_resultData.ErrorType = DtResultErrorType.ValidationError;
+                io_resultData.Result = DtResultType.Failure;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData =
                     CDtMessageDataCommon.CreateBrowserMessageData(
                         ex,
@@ -1517,8 +1517,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
             catch (CDtResourceThresholdException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                io_resultData.Result = DtResultType.ScenarioFailed;
-                io_resultData.ErrorType = DtResultErrorType.ValidationError;
+                io_resultData.Result = DtResultType.Failure;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData =
                     CDtMessageDataCommon.CreateBrowserMessageData(
                         ex,
@@ -1528,7 +1528,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             catch (CDtDMSException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                io_resultData.Result = DtResultType.ScenarioFailed;
+                io_resultData.Result = DtResultType.Failure;
                 CDtMessageDataCommon.SetScenarioCommonErrorMessage(ex, io_resultData, i_cabinet);
             }
             finally
@@ -1536,7 +1536,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 // A failure set anywhere above, including inside CheckInConfirm, overrides the
                 // loop type with Continue. The caller then stops instead of retrying or moving to
                 // the next file.
-                if (DtResultType.ScenarioFailed.Equals(io_resultData.Result))
+                if (DtResultType.Failure.Equals(io_resultData.Result))
                 {
                     // リトライしないで抜ける
                     loopType = DtResultLoopType.Continue;
@@ -1715,7 +1715,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 CDtMessageInformation messageInformation = new CDtMessageInformation();
-                messageInformation.MessageType = DtResultErrorType.ValidationError;
+                messageInformation.MessageType = DtResultErrorType.Error;
                 messageInformation.MessageData =
                     CDtMessageDataCommon.CreateBrowserMessageData(
                         ex,
@@ -1728,7 +1728,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             if (isMonitoringTarget && this.LogicViewModel != null)
             {
                 // Emphasis state is updated only in the main browser window.
-                if (DtBrowserType.Main.Equals(this.LogicViewModel.Agent.Browser.Type))
+                if (DtBrowserType.MainBrowser.Equals(this.LogicViewModel.Agent.Browser.Type))
                 {
                     doUpdateEmphasisState = true;
                 }
@@ -2229,15 +2229,15 @@ namespace Selnevel.elroVo.Browser.Command.Output
             {
                 CDtDefines.Logger.LogErrorException(exp);
 
-                io_resultData.Result = DtResultType.ScenarioFailed;
+                io_resultData.Result = DtResultType.Failure;
                 io_resultData.ErrorMessageData =
                     CDtMessageDataCommon.CreateBrowserMessageData(exp, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty(exp._ReturnCode));
             }
             catch (CDtAccessDeniedException exp)
             {
                 CDtDefines.Logger.LogErrorException(exp);
-                io_resultData.Result = DtResultType.ScenarioFailed;
-                io_resultData.ErrorType = DtResultErrorType.ValidationError;
+                io_resultData.Result = DtResultType.Failure;
+                io_resultData.ErrorType = DtResultErrorType.Error;
 
                 io_resultData.ErrorMessageData =
                     CDtMessageDataCommon.CreateBrowserMessageData(
@@ -2249,7 +2249,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             catch (CDtDMSArgumentException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                io_resultData.Result = DtResultType.ScenarioFailed;
+                io_resultData.Result = DtResultType.Failure;
                 io_resultData.ErrorMessageData =
                     CDtMessageDataCommon.CreateBrowserMessageData(
                         ex,
@@ -2573,8 +2573,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         }
 
                         // 予約可能ロック
-                        result.Result = DtResultType.ScenarioFailed;
-                        result.ErrorType = DtResultErrorType.ValidationError;
+                        result.Result = DtResultType.Failure;
+                        result.ErrorType = DtResultErrorType.Error;
 
                         if (lockMoveMessageData != null)
                         {
@@ -2594,8 +2594,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     else
                     {
                         // 単独で開かれている場合
-                        result.Result = DtResultType.ScenarioFailed;
-                        result.ErrorType = DtResultErrorType.ValidationError;
+                        result.Result = DtResultType.Failure;
+                        result.ErrorType = DtResultErrorType.Error;
                         result.ErrorMessageData =
                             CDtMessageDataCommon.CreateBrowserMessageData(
                                 ex,
@@ -2606,8 +2606,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 else
                 {
                     // 単独で開かれている場合
-                    result.Result = DtResultType.ScenarioFailed;
-                    result.ErrorType = DtResultErrorType.ValidationError;
+                    result.Result = DtResultType.Failure;
+                    result.ErrorType = DtResultErrorType.Error;
                     result.ErrorMessageData =
                         CDtMessageDataCommon.CreateBrowserMessageData(
                             ex,
@@ -2625,8 +2625,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
             catch (Exception ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                result.Result = DtResultType.ScenarioFailed;
-                result.ErrorType = DtResultErrorType.CommonError;
+                result.Result = DtResultType.Failure;
+                result.ErrorType = DtResultErrorType.Error;
                 result.ErrorMessageData =
                     CDtMessageDataCommon.CreateBrowserMessageData(
                         ex,
@@ -2776,8 +2776,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 {
                     CDtDefines.Logger.LogErrorException(ex);
 
-                    io_resultData.Result = DtResultType.ScenarioFailed;
-                    io_resultData.ErrorType = DtResultErrorType.CommonError;
+                    io_resultData.Result = DtResultType.Failure;
+                    io_resultData.ErrorType = DtResultErrorType.Error;
                     io_resultData.ErrorMessageData =
                     CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0121", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                 }
@@ -2798,8 +2798,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 {
                     CDtDefines.Logger.LogErrorException(ex);
 
-                    io_resultData.Result = DtResultType.ScenarioFailed;
-                    io_resultData.ErrorType = DtResultErrorType.CommonError;
+                    io_resultData.Result = DtResultType.Failure;
+                    io_resultData.ErrorType = DtResultErrorType.Error;
                     io_resultData.ErrorMessageData =
                     CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0121", CDtBrowserErrorCodeManager.Instance.GetProperty("061"));
                 }
@@ -2889,7 +2889,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             // previous value.
             if (string.IsNullOrEmpty(tempFolderPath))
             {
-                resultData.Result = DtResultType.ScenarioFailed;
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("091"));
                 return resultData;
             }

@@ -302,7 +302,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                             if (!item.FileItem.IsMyCheckoutFile)
                             {
                                 io_resultData.Result = DtResultType.Error;
-                                io_resultData.ErrorType = DtResultErrorType.ErrorCheckouted;
+                                io_resultData.ErrorType = DtResultErrorType.Error;
                                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null,
                                                                                                                "MG_FLV_0206",
                                                                                                                new object[]
@@ -791,7 +791,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 CDtDefines.Logger.LogErrorException(exp);
 
                 io_resultData.Result = DtResultType.Error;
-                io_resultData.ErrorType = DtResultErrorType.Other;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exp, CDtCabinetHelper.GetMessageId_MG_FLV_0183_OR_MG_THR_0001(i_fileItemWrapper),
                                                                                                new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty(exp._ReturnCode) });
             }
@@ -809,7 +809,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             CDtCabinet cabinet = null;
             // The result is null when the search pane has no search location or its logical root
             // is not a cabinet.
-            CDtTreeItemViewModel searchLocation = GetSearchLocation(this.LogicViewModel.GetTargetAgent(DtBrowserType.SearchResultPane));
+            CDtTreeItemViewModel searchLocation = GetSearchLocation(this.LogicViewModel.GetTargetAgent(DtBrowserType.Search));
             if (null != searchLocation)
             {
                 cabinet = searchLocation.LogicalRootNode.ViewItem as CDtCabinet;

@@ -222,7 +222,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 CDtDefines.Logger.LogErrorException(ex);
 
                 io_resultData.Result = DtResultType.Failure;
-                io_resultData.ErrorType = DtResultErrorType.Throw;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 // The code shown comes from the API exception's own return code, not from a fixed
                 // code.
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0195", new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode) });
@@ -233,7 +233,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 CDtDefines.Logger.LogErrorException(ex);
 
                 io_resultData.Result = DtResultType.Failure;
-                io_resultData.ErrorType = DtResultErrorType.Throw;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0093", new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("031") });
             }
             catch (UnauthorizedAccessException ex)
@@ -241,7 +241,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 CDtDefines.Logger.LogErrorException(ex);
 
                 io_resultData.Result = DtResultType.Failure;
-                io_resultData.ErrorType = DtResultErrorType.Throw;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0010", new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("041") });
             }catch (System.Net.WebException exception)
             {
@@ -254,7 +254,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 CDtDefines.Logger.LogErrorException(ex);
 
                 io_resultData.Result = DtResultType.Failure;
-                io_resultData.ErrorType = DtResultErrorType.Throw;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0195", new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("001") });
             }
             finally

@@ -207,7 +207,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 CDtDefines.Logger.LogErrorException(ex);
 
                 io_resultData.Result = DtResultType.Failure;
-                io_resultData.ErrorType = DtResultErrorType.Throw;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0093", new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("031") });
             }
             catch (Exception ex)
@@ -215,7 +215,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 CDtDefines.Logger.LogErrorException(ex);
 
                 io_resultData.Result = DtResultType.Failure;
-                io_resultData.ErrorType = DtResultErrorType.Throw;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0244", new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("001") });
             }
             finally
@@ -268,7 +268,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             if (null == this.TargetViewItemInfoList || this.TargetViewItemInfoList.Count < 1)
             {
                 editResultData.Result = DtResultType.Failure;
-                editResultData.ErrorType = DtResultErrorType.Throw;
+                editResultData.ErrorType = DtResultErrorType.Error;
                 editResultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_PRV_0001", new object[]
                 {
                     CDtBrowserErrorCodeManager.Instance.GetProperty("041")
@@ -300,7 +300,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 // used, and ErrorType keeps the value GetResultData gave it.
                 if (string.IsNullOrEmpty(ipcResultData.ErrorMessageID))
                 {
-                    editResultData.ErrorType = DtResultErrorType.Throw;
+                    editResultData.ErrorType = DtResultErrorType.Error;
                     editResultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ipcResultData.InnerException, "MG_PRV_0001", new object[]
                     {
                         CDtBrowserErrorCodeManager.Instance.GetProperty("051")

@@ -245,8 +245,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
                             // not treated as a difference.
                             if ((remoteData != null) && (cashedData.EqualModifiedAndSize(remoteData) == false))
                             {
-                                resultData.Result = DtResultType.CANCEL;
-                                resultData.ErrorType = DtResultErrorType.EXCLAMATION;
+                                resultData.Result = DtResultType.Cancel;
+                                resultData.ErrorType = DtResultErrorType.Warning;
                                 resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData(
                                     "MG_FLV_0248", new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("051") });
 
@@ -283,7 +283,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     // The source is locked before any checkout or temporary folder work. If the
                     // lock fails, the method returns before IsOwnLockItem is set.
                     resultData = this.Lock(SourceFileWrapper.LocalLocation);
-                    if (DtResultType.SUCCESSFUL.Equals(resultData.Result) == false)
+                    if (DtResultType.Success.Equals(resultData.Result) == false)
                     {
                         return resultData;
                     }
@@ -298,8 +298,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         // 他ユーザでチェックアウトされているかをチェック
                         if (!string.IsNullOrEmpty(SourceFileWrapper.FileItem.CheckoutUser) && !SourceFileWrapper.FileItem.IsMyCheckoutFile && IsCheckoutError)
                         {
-                            resultData.Result = DtResultType.CANCEL;
-                            resultData.ErrorType = DtResultErrorType.EXCLAMATION;
+                            resultData.Result = DtResultType.Cancel;
+                            resultData.ErrorType = DtResultErrorType.Warning;
                             resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0206", new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("021") });
                             return resultData;
                         }
@@ -316,19 +316,19 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         // m_checkOutflg is set only when this command made the checkout. This way
                         // only a checkout taken here is cancelled later, and not one the user
                         // already held.
-                        if (resultData.Result == DtResultType.SUCCESSFUL)
+                        if (resultData.Result == DtResultType.Success)
                         {
                             m_checkOutflg = true;
                         }
-                        else if (resultData.Result == DtResultType.CANCEL)
+                        else if (resultData.Result == DtResultType.Cancel)
                         {
                             if (SourceFileWrapper.FileItem.IsMyCheckoutFile)
                             {
-                                resultData.Result = DtResultType.SUCCESSFUL;
+                                resultData.Result = DtResultType.Success;
                             }
                             else if (this.ReservedFileType == DtReservedType.RESERVED)
                             {
-                                resultData.Result = DtResultType.SUCCESSFUL;
+                                resultData.Result = DtResultType.Success;
                             }
                         }
                     }
@@ -380,7 +380,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     CDtIpcResultData proceccResult = this.LogicViewModel.EditorProcessManager.DividePdfPage(sourceName, sourceFile, CacheFolderPath);
                     proceccResult.GetResultData(io_resultData);
 
-                    if (io_resultData.Result == DtResultType.SUCCESSFUL)
+                    if (io_resultData.Result == DtResultType.Success)
                     {
                         this.PdfEditingInfo = proceccResult.DetailData as CDtPdfEditingInfomation;
 
@@ -397,7 +397,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         this.TargetFilePathList.Add(this.PdfEditingInfo.AfterDivideFilePath);
                         this.TargetFileTotalPageList.Add(lastPageTotalNum);
                     }
-                    else if (io_resultData.Result == DtResultType.CANCEL)
+                    else if (io_resultData.Result == DtResultType.Cancel)
                     {
                         // A WebException from the editor process is rethrown so that the
                         // WebException handler below builds the message. Other errors build it
@@ -417,22 +417,22 @@ namespace Selnevel.elroVo.Browser.Command.Output
             catch (CIwAPIException exception)
             {
                 CDtDefines.Logger.LogErrorException(exception);
-                io_resultData.Result = DtResultType.CANCEL;
-                io_resultData.ErrorType = DtResultErrorType.ERROR;
+                io_resultData.Result = DtResultType.Cancel;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exception, "MG_FLV_0121", new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode) });
             }
             catch (PathTooLongException exception)
             {
                 CDtDefines.Logger.LogErrorException(exception);
-                io_resultData.Result = DtResultType.CANCEL;
-                io_resultData.ErrorType = DtResultErrorType.ERROR;
+                io_resultData.Result = DtResultType.Cancel;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exception, "MG_FLV_0093", new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("031") });
             }
             catch (UnauthorizedAccessException exception)
             {
                 CDtDefines.Logger.LogErrorException(exception);
-                io_resultData.Result = DtResultType.CANCEL;
-                io_resultData.ErrorType = DtResultErrorType.ERROR;
+                io_resultData.Result = DtResultType.Cancel;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exception, "MG_FLV_0010", new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("041") });
             }
             catch (WebException exception)
@@ -442,8 +442,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
             catch (Exception exception)
             {
                 CDtDefines.Logger.LogErrorException(exception);
-                io_resultData.Result = DtResultType.CANCEL;
-                io_resultData.ErrorType = DtResultErrorType.ERROR;
+                io_resultData.Result = DtResultType.Cancel;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     exception, "MG_FLV_0121", new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("001") });
             }
@@ -451,7 +451,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             {
                 // Any result other than SUCCESSFUL, including one set by a catch block, gives
                 // CONTINUE. It also undoes a checkout that this command made.
-                if (DtResultType.SUCCESSFUL.Equals(io_resultData.Result) == false)
+                if (DtResultType.Success.Equals(io_resultData.Result) == false)
                 {
                     resultValue = DtResultLoopType.CONTINUE;
                     //分割ファイルをチェックアウトキャンセル
@@ -461,7 +461,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         // cancel the same checkout again. A failed cancel is only logged and does
                         // not change io_resultData.
                         CDtResultData cancelResult = this.DoCheckoutCancel();
-                        if (DtResultType.CANCEL.Equals(cancelResult.Result))
+                        if (DtResultType.Cancel.Equals(cancelResult.Result))
                         {
                             CDtDefines.Logger.LogError("FileCheckOutCancel Error");
                         }
@@ -541,7 +541,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         if (m_checkOutflg)
                         {
                             CDtResultData cancelResult = this.DoCheckoutCancel();
-                            if (DtResultType.CANCEL.Equals(cancelResult.Result))
+                            if (DtResultType.Cancel.Equals(cancelResult.Result))
                             {
                                 CDtDefines.Logger.LogError("FileCheckOutCancel Error");
                             }
@@ -566,11 +566,11 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 {
                     io_resultData.SetResultData(this.DoCheckoutCancel());
 
-                    if (DtResultType.CANCEL.Equals(io_resultData.Result))
+                    if (DtResultType.Cancel.Equals(io_resultData.Result))
                     {
                         return DtResultLoopType.CONTINUE;
                     }
-                    else if (DtResultType.FAILED.Equals(io_resultData.Result))
+                    else if (DtResultType.Failure.Equals(io_resultData.Result))
                     {
                         return DtResultLoopType.BREAK;
                     }
@@ -598,7 +598,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 {
                     i_resultData = CDtBrowserUtility.ValidateArgument(i_resultData, "i_resultData");
                 }
-                if (i_resultData.Result == DtResultType.SUCCESSFUL)
+                if (i_resultData.Result == DtResultType.Success)
                 {
 
                     // The new files are selected only on success. If nothing ends up focused in

@@ -171,7 +171,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 CDtDefines.Logger.LogErrorException(exp);
 
                 io_resultData.Result = DtResultType.Error;
-                io_resultData.ErrorType = DtResultErrorType.AddressMaxLength;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exp, "MG_FLV_0093", new[] { CDtBrowserErrorCodeManager.Instance.GetProperty(exp.HexadecimalErrorCode) });
                 result = DtResultLoopType.Break;
             }
@@ -217,7 +217,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 if (null == overwriteConfirmDialogResult || overwriteConfirmDialogResult.Count == 0)
                 {
                     CDtDefines.Logger.LogError("OverwriteConfirmDialogDelegate returns illegal parameter.");
-                    io_resultData.Result = DtResultType.Canceled;
+                    io_resultData.Result = DtResultType.Cancel;
                     return DtResultLoopType.Break;
                 }
 
@@ -235,7 +235,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 }
                 else
                 {
-                    io_resultData.Result = DtResultType.Canceled;
+                    io_resultData.Result = DtResultType.Cancel;
                     return DtResultLoopType.Break;
                 }
             }
@@ -350,7 +350,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 // Only the desktop browser asks the editor for a page file. For any other type
                 // io_resultData is left as it came in, and the finally block decides by its
                 // Result.
-                if (DtBrowserType.Desktop.Equals(this.LogicViewModel.Agent.Browser.Type))
+                if (DtBrowserType.MainBrowser.Equals(this.LogicViewModel.Agent.Browser.Type))
                 {    // Desktop
                     CDtIpcResultData ipcResult = this.LogicViewModel.EditorProcessManager.ExportPdfPage(address, fileCache, this.CacheFolderPath);
                     ipcResult.GetResultData(io_resultData);
@@ -406,7 +406,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 CDtDefines.Logger.LogErrorException(exp);
 
                 io_resultData.Result = DtResultType.Error;
-                io_resultData.ErrorType = DtResultErrorType.AddressMaxLength;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exp, "MG_FLV_0093", new[] { CDtBrowserErrorCodeManager.Instance.GetProperty("001") });
             }
             catch (UnauthorizedAccessException exp)
@@ -414,7 +414,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 CDtDefines.Logger.LogErrorException(exp);
 
                 io_resultData.Result = DtResultType.Error;
-                io_resultData.ErrorType = DtResultErrorType.AddressMaxLength;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exp, "MG_FLV_0010", new[] { CDtBrowserErrorCodeManager.Instance.GetProperty("011") });
             }
             catch (WebException exp)
@@ -427,7 +427,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 CDtDefines.Logger.LogErrorException(exp);
 
                 io_resultData.Result = DtResultType.Error;
-                io_resultData.ErrorType = DtResultErrorType.AddressMaxLength;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exp, "MG_PRV_0002", new[] { CDtBrowserErrorCodeManager.Instance.GetProperty("021") });
             }
             finally
@@ -489,7 +489,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             finally
             {
                 // io_resultData may be null here, and then Nothing is logged.
-                CDtDefines.Logger.LogLocalFunctionEnd(this.GetType().Name + "." + CIwLogger.GetMethodName("UploadPdf"), "Result = {0}", io_resultData != null ? io_resultData.Result : DtResultType.Nothing);
+                CDtDefines.Logger.LogLocalFunctionEnd(this.GetType().Name + "." + CIwLogger.GetMethodName("UploadPdf"), "Result = {0}", io_resultData != null ? io_resultData.Result : DtResultType.None);
             }
 
             return result;

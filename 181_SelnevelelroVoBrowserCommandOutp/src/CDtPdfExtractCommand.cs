@@ -299,7 +299,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
                 // Extraction runs only in the Folder browser. Otherwise io_resultData is left as
                 // it is and no entries are added to the lists.
-                if (DtBrowserType.Folder.Equals(LogicViewModel.Agent.Browser.Type))
+                if (DtBrowserType.MainBrowser.Equals(LogicViewModel.Agent.Browser.Type))
                 {
                     CDtIpcResultData ipcResult = LogicViewModel.EditorProcessManager.ExtractPdfPage(orgPath, cacheFilePath, CacheFolderPath);
 
@@ -337,7 +337,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         this.TargetFileForceList.Add(true);
                         this.TargetFileTotalPageList.Add(this.PdfEditingInfo.SourceTotalPage - this.PdfEditingInfo.EditingPage);
                     }
-                    else if (io_resultData.Result == DtResultType.InnerError)
+                    else if (io_resultData.Result == DtResultType.Error)
                     {
                         // A WebException is rethrown so the WebException catch below builds its
                         // message. Other inner errors are converted here.
@@ -356,8 +356,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
             catch (CIwAPIException lcIwApiException)
             {
                 CDtDefines.Logger.LogErrorException(lcIwApiException);
-                io_resultData.Result = DtResultType.InnerError;
-                io_resultData.ErrorType = DtResultErrorType.NetConnection;
+                io_resultData.Result = DtResultType.Error;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     lcIwApiException,
                     "MG_FLV_0193",
@@ -366,8 +366,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
             catch (PathTooLongException lcPathTooLongException)
             {
                 CDtDefines.Logger.LogErrorException(lcPathTooLongException);
-                io_resultData.Result = DtResultType.InnerError;
-                io_resultData.ErrorType = DtResultErrorType.NetConnection;
+                io_resultData.Result = DtResultType.Error;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     lcPathTooLongException,
                     "MG_FLV_0093",
@@ -376,8 +376,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
             catch (UnauthorizedAccessException lcUnauthorizedAccessException)
             {
                 CDtDefines.Logger.LogErrorException(lcUnauthorizedAccessException);
-                io_resultData.Result = DtResultType.InnerError;
-                io_resultData.ErrorType = DtResultErrorType.NetConnection;
+                io_resultData.Result = DtResultType.Error;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     lcUnauthorizedAccessException,
                     "MG_FLV_0010",
@@ -390,8 +390,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
             catch (Exception lcException)
             {
                 CDtDefines.Logger.LogErrorException(lcException);
-                io_resultData.Result = DtResultType.InnerError;
-                io_resultData.ErrorType = DtResultErrorType.NetConnection;
+                io_resultData.Result = DtResultType.Error;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     lcException,
                     "MG_FLV_0193",
@@ -409,7 +409,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     {
                         // 適切な位置に移動処理
                         CDtResultData checkOutCancelResult = this.DoCheckoutCancel();
-                        if (DtResultType.InnerError.Equals(checkOutCancelResult.Result))
+                        if (DtResultType.Error.Equals(checkOutCancelResult.Result))
                         {
                             io_resultData.SetResultData(checkOutCancelResult);
                         }
@@ -449,7 +449,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             {
                 /* プレビューの状態を更新する */
                 DtPreviewItemStatus previewStatus = 0;
-                var folderType = DtBrowserType.Folder;
+                var folderType = DtBrowserType.MainBrowser;
                 if (folderType.Equals(LogicViewModel.Agent.Browser.Type))
                 {
                     // Outside the Folder browser, previewStatus stays 0, so no preview update is
@@ -771,8 +771,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         if (!cacheData.EqualModifiedAndSize(item as CDtFileItem))
                         {
                             io_resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_FLV_0266", CDtBrowserErrorCodeManager.Instance.GetProperty("021"));
-                            io_resultData.ErrorType = DtResultErrorType.Other;
-                            io_resultData.Result = DtResultType.InnerError;
+                            io_resultData.ErrorType = DtResultErrorType.Error;
+                            io_resultData.Result = DtResultType.Error;
                             // This flag makes CompletedEventHandler refresh the list and preview
                             // even though the result is an error.
                             this.m_isrePreview = true;
@@ -871,10 +871,10 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     if (cabinet != null && !cabinet.CanUpload)
                     {
                         // 書類管理中のため、ファイルのアップロードは行えません。
-                        io_resultData.Result = DtResultType.InnerError;
+                        io_resultData.Result = DtResultType.Error;
                         string outMessageID = CDtBrowserErrorCodeManager.Instance.GetProperty("051");
                         io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0273", outMessageID);
-                        io_resultData.ErrorType = DtResultErrorType.NetConnection;
+                        io_resultData.ErrorType = DtResultErrorType.Error;
                         return DtResultLoopType.BREAK;
                     }
 
@@ -919,7 +919,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                             else if (fileIte != null && !this.Cabinet.CheckinManagement && !this.Cabinet.FileDirectReference && !this.m_preExtractDateTime.Equals(fileIte.Modified))
                             {
                                  // 編集元のキャッシュの期限切れ
-                                io_resultData.Result = DtResultType.InnerError;
+                                io_resultData.Result = DtResultType.Error;
                                 resultLoopType = DtResultLoopType.BREAK;
                             }
                         }
@@ -941,10 +941,10 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         // A failure on the overwrite entry gets a dedicated message unless
                         // UseUploadOriginalError is true. Failures on the extracted-page entry
                         // keep their own message.
-                        if (DtResultType.InnerError.Equals(io_resultData.Result) && !this.UseUploadOriginalError && this.m_targetFileForceList[index])
+                        if (DtResultType.Error.Equals(io_resultData.Result) && !this.UseUploadOriginalError && this.m_targetFileForceList[index])
                         {
-                            io_resultData.Result = DtResultType.InnerError;
-                            io_resultData.ErrorType = DtResultErrorType.NetConnection;
+                            io_resultData.Result = DtResultType.Error;
+                            io_resultData.ErrorType = DtResultErrorType.Error;
                             io_resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData(
                                 "MG_FLV_0205",
                                 CDtBrowserErrorCodeManager.Instance.GetProperty("011"));
@@ -956,7 +956,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         {
                             // 適切な位置に移動処理
                             CDtResultData checkOutCancelResult = this.DoCheckoutCancel();
-                            if (DtResultType.InnerError.Equals(checkOutCancelResult.Result))
+                            if (DtResultType.Error.Equals(checkOutCancelResult.Result))
                             {
                                 io_resultData.SetResultData(checkOutCancelResult);
                             }
@@ -1033,7 +1033,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
                 // After an error, the refresh is skipped unless Upload found a stale cache and
                 // asked for a re-preview.
-                if (DtResultType.InnerError.Equals(resultData.Result))
+                if (DtResultType.Error.Equals(resultData.Result))
                 {
                     CDtBrowserMessageBoxHelper.ShowMessageBox(this.OwnerWindowInfo.OwnerWindow, resultData.ErrorMessageData);
 

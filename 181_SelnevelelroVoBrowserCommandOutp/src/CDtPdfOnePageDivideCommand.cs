@@ -370,7 +370,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     CDtDefines.Logger.LogErrorException(ex);
 
                     io_resultData.Result = DtResultType.Failure;
-                    io_resultData.ErrorType = DtResultErrorType.WarningOnly;
+                    io_resultData.ErrorType = DtResultErrorType.Warning;
                     io_resultData.ErrorMessageData = ex.DisplayMessageData;
                 }
                 catch (CDtDBLockedException ex)
@@ -378,7 +378,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     CDtDefines.Logger.LogErrorException(ex);
 
                     io_resultData.Result = DtResultType.Failure;
-                    io_resultData.ErrorType = DtResultErrorType.Other;
+                    io_resultData.ErrorType = DtResultErrorType.Error;
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0185",
                                                                                                    CDtBrowserErrorCodeManager.
                                                                                                        Instance.
@@ -390,7 +390,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     CDtDefines.Logger.LogErrorException(ex);
 
                     io_resultData.Result = DtResultType.Failure;
-                    io_resultData.ErrorType = DtResultErrorType.WarningOnly;
+                    io_resultData.ErrorType = DtResultErrorType.Warning;
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0226",
                                                                                                    CDtBrowserErrorCodeManager.
                                                                                                        Instance.
@@ -401,7 +401,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 {
                     CDtDefines.Logger.LogErrorException(ex);
                     io_resultData.Result = DtResultType.Failure;
-                    io_resultData.ErrorType = DtResultErrorType.WarningOnly;
+                    io_resultData.ErrorType = DtResultErrorType.Warning;
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0227",
                                                                                                    CDtBrowserErrorCodeManager.
                                                                                                        Instance.
@@ -413,7 +413,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     CDtDefines.Logger.LogErrorException(ex);
 
                     io_resultData.Result = DtResultType.Failure;
-                    io_resultData.ErrorType = DtResultErrorType.WarningOnly;
+                    io_resultData.ErrorType = DtResultErrorType.Warning;
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0230",
                                                                                                    CDtBrowserErrorCodeManager.
                                                                                                        Instance.
@@ -427,7 +427,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     CDtDefines.Logger.LogErrorException(ex);
 
                     io_resultData.Result = DtResultType.Failure;
-                    io_resultData.ErrorType = DtResultErrorType.Other;
+                    io_resultData.ErrorType = DtResultErrorType.Error;
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0093",
                                                                                                   CDtBrowserErrorCodeManager.Instance.GetProperty("111"));
                 }
@@ -436,7 +436,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     CDtDefines.Logger.LogErrorException(ex);
 
                     io_resultData.Result = DtResultType.Failure;
-                    io_resultData.ErrorType = DtResultErrorType.Other;
+                    io_resultData.ErrorType = DtResultErrorType.Error;
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0045",
                                                                                                    CDtBrowserErrorCodeManager.Instance.GetProperty("121"));
                 }
@@ -462,7 +462,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     CDtDefines.Logger.LogErrorException(ex);
 
                     io_resultData.Result = DtResultType.Failure;
-                    io_resultData.ErrorType = DtResultErrorType.WarningOnly;
+                    io_resultData.ErrorType = DtResultErrorType.Warning;
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0040",
                                                                                                   CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode)); 
                 }
@@ -471,7 +471,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     CDtDefines.Logger.LogErrorException(ex);
 
                     io_resultData.Result = DtResultType.Failure;
-                    io_resultData.ErrorType = DtResultErrorType.WarningOnly;
+                    io_resultData.ErrorType = DtResultErrorType.Warning;
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0252",
                                                                                                   CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
                 }
@@ -480,7 +480,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     CDtDefines.Logger.LogErrorException(ex);
 
                     io_resultData.Result = DtResultType.Failure;
-                    io_resultData.ErrorType = DtResultErrorType.WarningOnly;
+                    io_resultData.ErrorType = DtResultErrorType.Warning;
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0252",
                                                                                                   CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
                 }
@@ -489,7 +489,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     CDtDefines.Logger.LogErrorException(ex);
 
                     io_resultData.Result = DtResultType.Failure;
-                    io_resultData.ErrorType = DtResultErrorType.WarningOnly;
+                    io_resultData.ErrorType = DtResultErrorType.Warning;
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0252",
                                                                                                   CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
                 }
@@ -498,7 +498,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     CDtDefines.Logger.LogErrorException(ex);
 
                     io_resultData.Result = DtResultType.Failure;
-                    io_resultData.ErrorType = DtResultErrorType.WarningOnly;
+                    io_resultData.ErrorType = DtResultErrorType.Warning;
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0252",
                                                                                                   CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
                 }
@@ -507,7 +507,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     CDtDefines.Logger.LogErrorException(ex);
 
                     io_resultData.Result = DtResultType.Failure;
-                    io_resultData.ErrorType = DtResultErrorType.Other;
+                    io_resultData.ErrorType = DtResultErrorType.Error;
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0010",
                                                                                                    CDtBrowserErrorCodeManager.Instance.GetProperty("131"));
                 }
@@ -516,7 +516,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     CDtDefines.Logger.LogErrorException(ex);
 
                     io_resultData.Result = DtResultType.Failure;
-                    io_resultData.ErrorType = DtResultErrorType.WarningOnly;
+                    io_resultData.ErrorType = DtResultErrorType.Warning;
 
                     CDtMessageData data = null;
                     // A positive VersionCommentMaxLength selects the version-comment message.
@@ -541,7 +541,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     CDtDefines.Logger.LogErrorException(ex);
 
                     io_resultData.Result = DtResultType.Failure;
-                    io_resultData.ErrorType = DtResultErrorType.Other;
+                    io_resultData.ErrorType = DtResultErrorType.Error;
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0093",
                                                                                                   CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
                 }
@@ -550,7 +550,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     CDtDefines.Logger.LogErrorException(ex);
 
                     io_resultData.Result = DtResultType.Failure;
-                    io_resultData.ErrorType = DtResultErrorType.WarningOnly;
+                    io_resultData.ErrorType = DtResultErrorType.Warning;
                     io_resultData.ErrorMessageData = ex.DisplayMessageData;
                 }
                 catch (CIwException ex)
@@ -571,7 +571,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 finally
                 {
                     // Whatever path led here, a recorded Failure makes the method return Break. A
-                    // WarningOnly error type still carries Result Failure, so it breaks too.
+                    // Warning error type still carries Result Failure, so it breaks too.
                     if (DtResultType.Failure.Equals(io_resultData.Result))
                     {
                         result = DtResultLoopType.Break;
@@ -783,7 +783,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
                     // The message includes the leaf name of the item being checked in.
                     io_resultData.Result = DtResultType.Failure;
-                    io_resultData.ErrorType = DtResultErrorType.WarningOnly;
+                    io_resultData.ErrorType = DtResultErrorType.Warning;
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0018",
                                                                                                    i_fileItem.FileLeafName,
                                                                                                   CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
@@ -1253,7 +1253,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 CDtDefines.Logger.LogErrorException(ex);
 
                 io_resultData.Result = DtResultType.Failure;
-                io_resultData.ErrorType = DtResultErrorType.Other;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0207",
                                                                                                CDtBrowserErrorCodeManager.
@@ -1265,7 +1265,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 CDtDefines.Logger.LogErrorException(ex);
 
                 io_resultData.Result = DtResultType.Failure;
-                io_resultData.ErrorType = DtResultErrorType.Other;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 //N0146:暗号化されたPDFを取り込もうとした場合
                 var innerException = ex.InnerException as Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException;
                 // A CIwAPIException from the Common namespace whose error code is
@@ -1290,7 +1290,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 CDtDefines.Logger.LogErrorException(ex);
 
                 io_resultData.Result = DtResultType.Failure;
-                io_resultData.ErrorType = DtResultErrorType.Other;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0093",
                                                                                               CDtBrowserErrorCodeManager.Instance.GetProperty("041"));
             }
@@ -1299,7 +1299,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 CDtDefines.Logger.LogErrorException(ex);
 
                 io_resultData.Result = DtResultType.Failure;
-                io_resultData.ErrorType = DtResultErrorType.Other;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0121",
                                                                                               CDtBrowserErrorCodeManager.Instance.GetProperty("011"));
             }
@@ -1752,7 +1752,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 CDtDefines.Logger.LogErrorException(ex);
 
                 result.Result = DtResultType.Failure;
-                result.ErrorType = DtResultErrorType.Other;
+                result.ErrorType = DtResultErrorType.Error;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0093",
                                                                                    CDtBrowserErrorCodeManager.Instance.GetProperty("051"));
             }
@@ -1761,7 +1761,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 CDtDefines.Logger.LogErrorException(ex);
 
                 result.Result = DtResultType.Failure;
-                result.ErrorType = DtResultErrorType.Other;
+                result.ErrorType = DtResultErrorType.Error;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0045",
                                                                                    CDtBrowserErrorCodeManager.Instance.GetProperty("061"));
             }
@@ -1770,7 +1770,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 CDtDefines.Logger.LogErrorException(ex);
 
                 result.Result = DtResultType.Failure;
-                result.ErrorType = DtResultErrorType.Other;
+                result.ErrorType = DtResultErrorType.Error;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0010",
                                                                                    CDtBrowserErrorCodeManager.Instance.GetProperty("071"));
             }            
@@ -1779,7 +1779,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 CDtDefines.Logger.LogErrorException(ex);
 
                 result.Result = DtResultType.Failure;
-                result.ErrorType = DtResultErrorType.WarningOnly;
+                result.ErrorType = DtResultErrorType.Warning;
 
                 CDtMessageData data = null;
                 if (ex.VersionCommentMaxLength > 0)
@@ -1801,7 +1801,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 CDtDefines.Logger.LogErrorException(ex);
 
                 result.Result = DtResultType.Failure;
-                result.ErrorType = DtResultErrorType.Other;
+                result.ErrorType = DtResultErrorType.Error;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0093",
                                                                                    CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
             }
@@ -1809,21 +1809,21 @@ namespace Selnevel.elroVo.Browser.Command.Output
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 result.Result = DtResultType.Failure;
-                result.ErrorType = DtResultErrorType.WarningOnly;
+                result.ErrorType = DtResultErrorType.Warning;
                 result.ErrorMessageData = ex.DisplayMessageData;
             }
             catch (CDtInvalidVersionCommentException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 result.Result = DtResultType.Failure;
-                result.ErrorType = DtResultErrorType.WarningOnly;
+                result.ErrorType = DtResultErrorType.Warning;
                 result.ErrorMessageData = ex.DisplayMessageData;
             }
             catch (CDtInvalidTitleException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 result.Result = DtResultType.Failure;
-                result.ErrorType = DtResultErrorType.WarningOnly;
+                result.ErrorType = DtResultErrorType.Warning;
                 result.ErrorMessageData = ex.DisplayMessageData;
             }
             catch (CDtDBLockedException ex)
@@ -1831,7 +1831,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 CDtDefines.Logger.LogErrorException(ex);
 
                 result.Result = DtResultType.Failure;
-                result.ErrorType = DtResultErrorType.Other;
+                result.ErrorType = DtResultErrorType.Error;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0185",
                                                                                         CDtBrowserErrorCodeManager.
                                                                                         Instance.
@@ -1903,7 +1903,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     (!(m_sourceDocumentModelWrapper.OpenState.AuthorityState.HasFlag(DtAuthorityState.PrintPermitted))))
                 {
                     io_resultData.Result = DtResultType.Failure;
-                    io_resultData.ErrorType = DtResultErrorType.WarningOnly;
+                    io_resultData.ErrorType = DtResultErrorType.Warning;
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0368",
                                                                                   CDtBrowserErrorCodeManager.Instance.GetProperty("141"));
                     return DtResultLoopType.Break;
@@ -1933,7 +1933,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     // Only a count of exactly one page is rejected here. A count of 0 passes this
                     // check and leads to a page loop that queues nothing.
                     io_resultData.Result = DtResultType.Failure;
-                    io_resultData.ErrorType = DtResultErrorType.Other;
+                    io_resultData.ErrorType = DtResultErrorType.Error;
                     //N0688:すでに1ページしかないアイテムをページ毎に分割しようとした場合。
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0197",
                                                                                      CDtBrowserErrorCodeManager.Instance.GetProperty("031"));
@@ -1946,7 +1946,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 CDtDefines.Logger.LogErrorException(ex);
 
                 io_resultData.Result = DtResultType.Failure;
-                io_resultData.ErrorType = DtResultErrorType.Other;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0207",
                                                                                                CDtBrowserErrorCodeManager.
                                                                                                    Instance.
@@ -1957,7 +1957,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 CDtDefines.Logger.LogErrorException(ex);
 
                 io_resultData.Result = DtResultType.Failure;
-                io_resultData.ErrorType = DtResultErrorType.Other;
+                io_resultData.ErrorType = DtResultErrorType.Error;
 
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0207",
                                                                                                CDtBrowserErrorCodeManager.
@@ -1969,7 +1969,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 CDtDefines.Logger.LogErrorException(ex);
 
                 io_resultData.Result = DtResultType.Failure;
-                io_resultData.ErrorType = DtResultErrorType.Other;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 //N0146:暗号化されたPDFを取り込もうとした場合
                 var innerException = ex.InnerException as Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException;
                 if ((innerException != null) && (IwErrorCode.SecurityFailedByModification.Equals(innerException.ErrorCode)))
@@ -1990,7 +1990,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 CDtDefines.Logger.LogErrorException(ex);
 
                 io_resultData.Result = DtResultType.Failure;
-                io_resultData.ErrorType = DtResultErrorType.Other;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0093",
                                                                                               CDtBrowserErrorCodeManager.Instance.GetProperty("081"));
             }
@@ -1999,7 +1999,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 CDtDefines.Logger.LogErrorException(ex);
 
                 io_resultData.Result = DtResultType.Failure;
-                io_resultData.ErrorType = DtResultErrorType.Other;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0121",
                                                                                               CDtBrowserErrorCodeManager.Instance.GetProperty("091"));
                 // The result is filled in before rethrowing, and the finally block still releases

@@ -257,7 +257,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             {
                 CDtDefines.Logger.LogErrorException(exception);
                 io_resultData.Result = DtResultType.Failure;
-                io_resultData.ErrorType = DtResultErrorType.MessageAndOperationCancel;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     exception,
                     "MG_FLV_0207",
@@ -267,7 +267,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             {
                 CDtDefines.Logger.LogErrorException(exception);
                 io_resultData.Result = DtResultType.Failure;
-                io_resultData.ErrorType = DtResultErrorType.MessageAndOperationCancel;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     exception,
                     "MG_FLV_0207",
@@ -277,7 +277,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             {
                 CDtDefines.Logger.LogErrorException(exception);
                 io_resultData.Result = DtResultType.Failure;
-                io_resultData.ErrorType = DtResultErrorType.MessageAndOperationCancel;
+                io_resultData.ErrorType = DtResultErrorType.Error;
 
                 // Only an inner PasswordLockError gets the password message MG_FLV_0207. Other API
                 // errors get MG_FLV_0287.
@@ -311,7 +311,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             {
                 CDtDefines.Logger.LogErrorException(exception);
                 io_resultData.Result = DtResultType.Failure;
-                io_resultData.ErrorType = DtResultErrorType.MessageAndOperationCancel;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     exception,
                     "MG_FLV_0093",
@@ -321,7 +321,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             {
                 CDtDefines.Logger.LogErrorException(exception);
                 io_resultData.Result = DtResultType.Failure;
-                io_resultData.ErrorType = DtResultErrorType.MessageAndOperationCancel;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     exception,
                     "MG_FLV_0010",
@@ -331,7 +331,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             {
                 CDtDefines.Logger.LogErrorException(exception);
                 io_resultData.Result = DtResultType.Failure;
-                io_resultData.ErrorType = DtResultErrorType.MessageAndOperationCancel;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     exception,
                     "MG_FLV_0287",
@@ -362,7 +362,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     {
                         CDtDefines.Logger.LogErrorException(exception);
                         io_resultData.Result = DtResultType.Failure;
-                        io_resultData.ErrorType = DtResultErrorType.MessageAndOperationCancel;
+                        io_resultData.ErrorType = DtResultErrorType.Error;
                         io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                             exception,
                             "MG_FLV_0287",
@@ -383,7 +383,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     {
                         CDtDefines.Logger.LogErrorException(exception);
                         io_resultData.Result = DtResultType.Failure;
-                        io_resultData.ErrorType = DtResultErrorType.MessageAndOperationCancel;
+                        io_resultData.ErrorType = DtResultErrorType.Error;
                         io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                             exception,
                             "MG_FLV_0287",
@@ -472,7 +472,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             // shown here instead.
             if (this.checkTotalPage(result).Equals(DtResultLoopType.Break))
             {
-                result.Result = DtResultType.NotProcessed;
+                result.Result = DtResultType.None;
                 LogicViewModel.Agent.Invoke(
                     DispatcherPriority.Normal,
                     new ShowMessageBoxDelegate(CDtBrowserMessageBoxHelper.ShowMessageBox),
@@ -582,7 +582,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             {
                 CDtDefines.Logger.LogErrorException(exception);
                 resultData.Result = DtResultType.Failure;
-                resultData.ErrorType = DtResultErrorType.MessageAndOperationCancel;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     exception,
                     "MG_FLV_0093",
@@ -592,7 +592,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             {
                 CDtDefines.Logger.LogErrorException(exception);
                 resultData.Result = DtResultType.Failure;
-                resultData.ErrorType = DtResultErrorType.MessageAndOperationCancel;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                    exception,
                    "MG_FLV_0045",
@@ -602,7 +602,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             {
                 CDtDefines.Logger.LogErrorException(exception);
                 resultData.Result = DtResultType.Failure;
-                resultData.ErrorType = DtResultErrorType.MessageAndOperationCancel;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     exception,
                     "MG_FLV_0010",
@@ -612,7 +612,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             {
                 CDtDefines.Logger.LogErrorException(exception);
                 resultData.Result = DtResultType.Failure;
-                resultData.ErrorType = DtResultErrorType.Message;
+                resultData.ErrorType = DtResultErrorType.Warning;
 
                 CDtMessageData messageData;
                 // A positive VersionCommentMaxLength picks the version comment message. Otherwise
@@ -641,7 +641,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             {
                 CDtDefines.Logger.LogErrorException(exception);
                 resultData.Result = DtResultType.Failure;
-                resultData.ErrorType = DtResultErrorType.MessageAndOperationCancel;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     exception,
                     "MG_FLV_0093",
@@ -651,28 +651,28 @@ namespace Selnevel.elroVo.Browser.Command.Output
             {
                 CDtDefines.Logger.LogErrorException(exception);
                 resultData.Result = DtResultType.Failure;
-                resultData.ErrorType = DtResultErrorType.Message;
+                resultData.ErrorType = DtResultErrorType.Warning;
                 resultData.ErrorMessageData = exception.DisplayMessageData;
             }
             catch (CDtInvalidVersionCommentException exception)
             {
                 CDtDefines.Logger.LogErrorException(exception);
                 resultData.Result = DtResultType.Failure;
-                resultData.ErrorType = DtResultErrorType.Message;
+                resultData.ErrorType = DtResultErrorType.Warning;
                 resultData.ErrorMessageData = exception.DisplayMessageData;
             }
             catch (CDtInvalidTitleException exception)
             {
                 CDtDefines.Logger.LogErrorException(exception);
                 resultData.Result = DtResultType.Failure;
-                resultData.ErrorType = DtResultErrorType.Message;
+                resultData.ErrorType = DtResultErrorType.Warning;
                 resultData.ErrorMessageData = exception.DisplayMessageData;
             }
             catch (CDtDBLockedException exception)
             {
                 CDtDefines.Logger.LogErrorException(exception);
                 resultData.Result = DtResultType.Failure;
-                resultData.ErrorType = DtResultErrorType.MessageAndOperationCancel;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     exception,
                     "MG_FLV_0185",
@@ -682,7 +682,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             {
                 CDtDefines.Logger.LogErrorException(exception);
                 resultData.Result = DtResultType.Failure;
-                resultData.ErrorType = DtResultErrorType.MessageAndOperationCancel;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     exception,
                     "MG_BSR_0006",
@@ -691,7 +691,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             catch (Selnevel.iW.Wrapper.CPDFL.ThreadManaged.CIwAPIException exception)
             {
                 resultData.Result = DtResultType.Failure;
-                resultData.ErrorType = DtResultErrorType.MessageAndOperationCancel;
+                resultData.ErrorType = DtResultErrorType.Error;
                 Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException iwAPIEx = exception.InnerException as Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException;
                 if (iwAPIEx != null)
                 {
@@ -796,7 +796,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                             io_resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData(
                                    "MG_FLV_0266",
                                    CDtBrowserErrorCodeManager.Instance.GetProperty("091"));
-                            io_resultData.ErrorType = DtResultErrorType.Message;
+                            io_resultData.ErrorType = DtResultErrorType.Warning;
                             io_resultData.Result = DtResultType.Failure;
                             return DtResultLoopType.Break;
                         }
@@ -1047,7 +1047,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 CDtCabinetActionCommandUtility.ShowMessageInformationData(OwnerWindowInfo.OwnerWindow, resultData);
                 // NotProcessed skips the failure box and the overflow message, but the panes are
                 // still refreshed.
-                if (DtResultType.NotProcessed.Equals(resultData.Result))
+                if (DtResultType.None.Equals(resultData.Result))
                 {
                     SelectFileListViewPaneItems(resultData);
                     return;
@@ -1126,7 +1126,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             {
                 CDtDefines.Logger.LogErrorException(exception);
                 io_resultData.Result = DtResultType.Failure;
-                io_resultData.ErrorType = DtResultErrorType.MessageAndOperationCancel;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     exception,
                     CDtCabinetHelper.GetMessageId_MG_FLV_0183_OR_MG_THR_0001(i_viewItemInfo),
@@ -1145,7 +1145,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 this.SourceDocumentModelWrapper.OpenState.AuthorityState.HasFlag(DtAuthorityState.PdfDocumentStateOn) == false)
             {
                 io_resultData.Result = DtResultType.Failure;
-                io_resultData.ErrorType = DtResultErrorType.Message;
+                io_resultData.ErrorType = DtResultErrorType.Warning;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     null,
                     "MG_FLV_0368",
@@ -1171,7 +1171,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             if (isSigned)
             {
                 io_resultData.Result = DtResultType.Failure;
-                io_resultData.ErrorType = DtResultErrorType.MessageAndOperationCancel;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                    null,
                    "MG_PRV_0008",
@@ -1190,7 +1190,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     var userResult = this.RequestShowMessage(messageData);
                     if (DtMessageResult.No.Equals(userResult.MessageResult))
                     {
-                        io_resultData.Result = DtResultType.NotProcessed;
+                        io_resultData.Result = DtResultType.None;
                         return DtResultLoopType.Break;
                     }
                 }
@@ -1205,7 +1205,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 var userResult = this.RequestShowMessage(messageData);
                 if (DtMessageResult.No.Equals(userResult.MessageResult))
                 {
-                    io_resultData.Result = DtResultType.NotProcessed;
+                    io_resultData.Result = DtResultType.None;
                     return DtResultLoopType.Break;
                 }
                 CDtDefines.Logger.LogComment(LOG_CATEGORY, "IDtDesktopDocumentModelWrapper:RemovePDFAInfo {0}", method);
@@ -1325,7 +1325,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             if (this.TargetTotalPage == 1)
             {
                 io_resultData.Result = DtResultType.Failure;
-                io_resultData.ErrorType = DtResultErrorType.MessageAndOperationCancel;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     null, "MG_FLV_0197", CDtBrowserErrorCodeManager.Instance.GetProperty("051"));
                 return DtResultLoopType.Break;
@@ -1422,7 +1422,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         }
 
                         io_resultData.Result = DtResultType.Failure;
-                        io_resultData.ErrorType = DtResultErrorType.Message;
+                        io_resultData.ErrorType = DtResultErrorType.Warning;
 
                         if (messageData != null)
                         {
@@ -1444,7 +1444,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 // Reached for every lock type other than LockFile, and whenever lockManager
                 // is still null.
                 io_resultData.Result = DtResultType.Failure;
-                io_resultData.ErrorType = DtResultErrorType.Message;
+                io_resultData.ErrorType = DtResultErrorType.Warning;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     exception,
                     "MG_FLV_0099",
@@ -1460,7 +1460,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             {
                 CDtDefines.Logger.LogErrorException(exception);
                 io_resultData.Result = DtResultType.Failure;
-                io_resultData.ErrorType = DtResultErrorType.MessageAndOperationCancel;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     exception,
                     CDtCabinetHelper.GetMessageId_MG_FLV_0183_OR_MG_THR_0001(i_fileItemWrapper),
@@ -1469,7 +1469,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             catch (Exception exception)
             {
                 io_resultData.Result = DtResultType.Failure;
-                io_resultData.ErrorType = DtResultErrorType.MessageAndOperationCancel;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     exception,
                     "MG_FLV_0019",

@@ -182,7 +182,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 CDtDefines.Logger.LogErrorException(ex);
 
                 io_resultData.Result = DtResultType.Failure;
-                io_resultData.ErrorType = DtResultErrorType.ErrorMessage;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0207", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
             }
             catch (CDtWrongPasswordException ex)
@@ -190,7 +190,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 CDtDefines.Logger.LogErrorException(ex);
 
                 io_resultData.Result = DtResultType.Failure;
-                io_resultData.ErrorType = DtResultErrorType.ErrorMessage;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0207", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
             }
             catch (Selnevel.iW.Wrapper.CPDFL.ThreadManaged.CIwAPIException ex)
@@ -198,7 +198,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 CDtDefines.Logger.LogErrorException(ex);
 
                 io_resultData.Result = DtResultType.Failure;
-                io_resultData.ErrorType = DtResultErrorType.ErrorMessage;
+                io_resultData.ErrorType = DtResultErrorType.Error;
 
                 // Only an inner error of the Common wrapper type with UnsupportedPdf gets the same
                 // message as the password errors, using the inner return code. Every other API
@@ -225,7 +225,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 CDtDefines.Logger.LogErrorException(ex);
 
                 io_resultData.Result = DtResultType.Failure;
-                io_resultData.ErrorType = DtResultErrorType.ErrorMessage;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0093", CDtBrowserErrorCodeManager.Instance.GetProperty("001"));
             }
             catch (UnauthorizedAccessException ex)
@@ -233,7 +233,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 CDtDefines.Logger.LogErrorException(ex);
 
                 io_resultData.Result = DtResultType.Failure;
-                io_resultData.ErrorType = DtResultErrorType.ErrorMessage;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0010", CDtBrowserErrorCodeManager.Instance.GetProperty("061"));
             }
             catch (Exception ex)
@@ -241,7 +241,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 CDtDefines.Logger.LogErrorException(ex);
 
                 io_resultData.Result = DtResultType.Failure;
-                io_resultData.ErrorType = DtResultErrorType.ErrorMessage;
+                io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_PRV_0013", CDtBrowserErrorCodeManager.Instance.GetProperty("011"));
             }
             finally
@@ -273,7 +273,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     {
                         CDtDefines.Logger.LogErrorException(ex);
                         io_resultData.Result = DtResultType.Failure;
-                        io_resultData.ErrorType = DtResultErrorType.ErrorMessage;
+                        io_resultData.ErrorType = DtResultErrorType.Error;
                         io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_PRV_0013", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                     }
                 }
@@ -293,7 +293,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     {
                         CDtDefines.Logger.LogErrorException(ex);
                         io_resultData.Result = DtResultType.Failure;
-                        io_resultData.ErrorType = DtResultErrorType.ErrorMessage;
+                        io_resultData.ErrorType = DtResultErrorType.Error;
                         io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_PRV_0013", CDtBrowserErrorCodeManager.Instance.GetProperty("021"));
                     }
                 }

@@ -530,7 +530,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 else
                 {
                     // 中止（通常ありえない）
-                    io_resultData.Result = DtResultType.Skip;
+                    io_resultData.Result = DtResultType.Abort;
                     return DtResultLoopType.Break;
                 }
             }

@@ -138,7 +138,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             // ViewItemInfo is left unchanged.
             if (!CDtBrowserCheckUtility.IsIwc(FileItemLocation))
             {
-                resultData.Result = DtResultType.Unsupported;
+                resultData.Result = DtResultType.NonSupport;
                 return resultData;
             }
 
@@ -152,7 +152,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
             resultData = CheckFileOpen(ViewItemInfo.FileLeafName);
             // Address expansion starts only when opening is Allowed.
-            if (DtResultType.Allowed.Equals(resultData.Result))
+            if (DtResultType.Success.Equals(resultData.Result))
             {
                 StartAddressExpand();
             }
@@ -180,7 +180,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 // empty DtDownloadData whose IsExist stays false.
                 if (!DtBrowserType.Working.Equals(LogicViewModel.Agent.Browser.Type))
                 {
-                    io_resultData.Result = DtResultType.Unsupported;
+                    io_resultData.Result = DtResultType.NonSupport;
                     return downloadReturnType;
                 }
                 //ワーキングフォルダ内のファイルパスとアイテム情報取得
@@ -198,8 +198,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 if (!File.Exists(downloadReturnType.FilePath))
                 {
                     CDtDefines.Logger.LogError("resultDownload.FilePath is not Found");
-                    io_resultData.Result = DtResultType.InternalError;  //SystemError
-                    io_resultData.ErrorType = DtResultErrorType.NoInterimMessage;
+                    io_resultData.Result = DtResultType.Error;  //SystemError
+                    io_resultData.ErrorType = DtResultErrorType.Error;
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0041", CDtBrowserErrorCodeManager.Instance.GetProperty("101"));
                     return downloadReturnType;
                 }

@@ -235,7 +235,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                                 {
 
                                     io_resultData.Result = DtResultType.TargetItemAlreadyExists;
-                                    io_resultData.ErrorType = DtResultErrorType.WorkingFolder;
+                                    io_resultData.ErrorType = DtResultErrorType.Error;
                                     io_resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_FLV_0205", CDtBrowserErrorCodeManager.Instance.GetProperty("111"));
                                 }
                             }

@@ -603,7 +603,7 @@ namespace Selnevel.elroVo.Browser.Output.Printer
                         }
                     }
                     else if (null != m_logicVM.OutputBarManager.IconHelper.SelectedFilePathsGetResult
-                        && m_logicVM.OutputBarManager.IconHelper.SelectedFilePathsGetResult.Result == DtResultType.Failed)
+                        && m_logicVM.OutputBarManager.IconHelper.SelectedFilePathsGetResult.Result == DtResultType.Failure)
                     {
                         throwFileGetFailedException(m_logicVM.OutputBarManager.IconHelper.SelectedFilePathsGetResult);
                     }
@@ -685,7 +685,7 @@ namespace Selnevel.elroVo.Browser.Output.Printer
             IList<CDtItem> items = null;
             IList<IDtViewItemInfo> targetItems = null;
             CDtResultData resultData = m_logicVM.OutputBarManager.IconHelper.RunGetSelectedItemWorkerSync(i_printItems);
-            if (null != resultData && resultData.Result == DtResultType.Successful)
+            if (null != resultData && resultData.Result == DtResultType.Success)
             {
                 var items1 = resultData.DetailData as object[];
                 if (null != items1)
@@ -1046,7 +1046,7 @@ namespace Selnevel.elroVo.Browser.Output.Printer
                 // thrown above. Because this is in finally, it replaces any exception from the try
                 // block.
                 if (null != m_logicVM.OutputBarManager.IconHelper.SelectedFilePathsGetResult &&
-                    m_logicVM.OutputBarManager.IconHelper.SelectedFilePathsGetResult.Result == DtResultType.Failed)
+                    m_logicVM.OutputBarManager.IconHelper.SelectedFilePathsGetResult.Result == DtResultType.Failure)
                 {
                     throwFileGetFailedException(m_logicVM.OutputBarManager.IconHelper.SelectedFilePathsGetResult);
                 }

@@ -207,7 +207,7 @@ namespace Selnevel.elroVo.Browser.View
             // Only View and Arrange bind the button to the list view's MemoButtonCommand, through
             // the nearest CDtCommonListView ancestor. Every other browser type gets the read-only
             // style and no command.
-            if (DtBrowserType.View == i_browswerType || DtBrowserType.Arrange == i_browswerType)
+            if (DtBrowserType.MainBrowser == i_browswerType || DtBrowserType.Arrange == i_browswerType)
             {
                 //Button type is normal
                 if (i_element != null)

@@ -67,7 +67,7 @@ namespace Selnevel.elroVo.Browser.View
             CDtDefines.Logger.LogFunctionStart(this.GetType().Name + "." + CIwLogger.GetMethodName("GetPreviewData"));
 
             CDtResultData resultData = new CDtResultData();
-            resultData.Result = DtResultType.Exception;
+            resultData.Result = DtResultType.Error;
 
             try
             {
@@ -189,13 +189,13 @@ namespace Selnevel.elroVo.Browser.View
                 if (previewData == null || IntPtr.Zero == previewData.PageViewerWindowHandle)
                 {
                     CDtDefines.Logger.LogError("PreviewWindowHandle is IntPtr.Zero. at {0}", this.GetType().Name + "." + CIwLogger.GetMethodName("getPreviewDataCore"));
-                    resultData.Result = DtResultType.Exception;
+                    resultData.Result = DtResultType.Error;
                     return resultData;
                 }
                 if (IntPtr.Zero == previewData.ThumbnailViewerWindowHandle)
                 {
                     CDtDefines.Logger.LogError("ThumbnailViewerWindowHandle is IntPtr.Zero. at {0}", this.GetType().Name + "." + CIwLogger.GetMethodName("getPreviewDataCore"));
-                    resultData.Result = DtResultType.Exception;
+                    resultData.Result = DtResultType.Error;
                     return resultData;
                 }
 
@@ -291,7 +291,7 @@ namespace Selnevel.elroVo.Browser.View
                 CDtDefines.Logger.LogErrorException(e);
                 // Exceptions are not rethrown. They become an Exception result, which the finally
                 // block below handles.
-                resultData.Result = DtResultType.Exception;
+                resultData.Result = DtResultType.Error;
                 return resultData;
             }
             finally
@@ -300,7 +300,7 @@ namespace Selnevel.elroVo.Browser.View
                 // preview information and release the host. Success, including the rewritten "in
                 // use" and "same file" cases, keeps the current state.
                 if (DtResultType.Cancel.Equals(resultData.Result)
-                    || DtResultType.Exception.Equals(resultData.Result))
+                    || DtResultType.Error.Equals(resultData.Result))
                 {
                     m_previewPane.PreviewCommon.InitializeEditorPreviewInformation();
 

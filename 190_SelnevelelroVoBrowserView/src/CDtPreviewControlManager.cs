@@ -229,18 +229,18 @@ namespace Selnevel.elroVo.Browser.View
                     // This replaces the result with a bare NO_DATA that has no error message. The
                     // branch below then takes the loading/thumbnail path when the item exists,
                     // rather than the error path.
-                    if (DtResultType.NO_DATA.Equals(resultData.Result))
+                    if (DtResultType.None.Equals(resultData.Result))
                     {
                         // Show no image.
                         resultData = new CDtResultData()
                         {
-                            Result = DtResultType.NO_DATA
+                            Result = DtResultType.None
                         };
                     }
                 }
                 // Result types other than these two leave the display as it is.
-                if (DtResultType.NO_DATA.Equals(resultData.Result) ||
-                    DtResultType.DISPLAY_MESSAGE.Equals(resultData.Result))
+                if (DtResultType.None.Equals(resultData.Result) ||
+                    DtResultType.Information.Equals(resultData.Result))
                 {
                     m_previewPane.PreviewCommon.InitializePluginInformation();
 
@@ -251,7 +251,7 @@ namespace Selnevel.elroVo.Browser.View
                             // Initialization process
                             m_previewPane.PreviewCommon.InitializeDisplayHandler();
                             // For normal 
-                            if (DtResultType.NO_DATA.Equals(resultData.Result) &&
+                            if (DtResultType.None.Equals(resultData.Result) &&
                                string.IsNullOrEmpty(resultData.ErrorMessage) &&
                                m_previewPane.PreviewInfo.Exists)
                             {
@@ -262,7 +262,7 @@ namespace Selnevel.elroVo.Browser.View
                             }
 
                             // In case of error 
-                            if (DtResultType.NO_DATA.Equals(resultData.Result) &&
+                            if (DtResultType.None.Equals(resultData.Result) &&
                                !string.IsNullOrEmpty(resultData.ErrorMessage))
                             {
                                 // Error processing
@@ -271,7 +271,7 @@ namespace Selnevel.elroVo.Browser.View
                             }
 
                             // In case there is no preview 
-                            if (DtResultType.DISPLAY_MESSAGE.Equals(resultData.Result))
+                            if (DtResultType.Information.Equals(resultData.Result))
                             {
                                 m_previewPane.PreviewDisplayMessageCommon.SelectMessageDisplayHandler();
                                 return;
@@ -760,7 +760,7 @@ namespace Selnevel.elroVo.Browser.View
         {
             CDtResultData resultData = new CDtResultData()
             {
-                Result = DtResultType.NO_DATA
+                Result = DtResultType.None
             };
 
             // PageNumList must hold at least one entry here. ShowPreview copies it from the
@@ -812,7 +812,7 @@ namespace Selnevel.elroVo.Browser.View
                 // NO_DATA and the system setting allows preview handlers. Otherwise the result
                 // stays a bare NO_DATA, which doAfterPrevew treats as the thumbnail path when the
                 // item exists and no error message is set.
-                if (DtResultType.NO_DATA.Equals(resultData.Result))
+                if (DtResultType.None.Equals(resultData.Result))
                 {
                     m_previewPane.PreviewCommon.InitializePluginInformation();
                     // Office before trying to preview and checking of preview advancement
@@ -826,7 +826,7 @@ namespace Selnevel.elroVo.Browser.View
                     {
                         resultData = new CDtResultData()
                         {
-                            Result = DtResultType.NO_DATA
+                            Result = DtResultType.None
                         };
                     }
                 }
@@ -846,8 +846,8 @@ namespace Selnevel.elroVo.Browser.View
             // handling here. NO_DATA with an empty error message, an existing item and no grouping
             // view is the normal case: it shows loading and then requests a thumbnail. A grouping
             // view with no error ends on the disable message.
-            if (DtResultType.NO_DATA.Equals(i_resultData.Result)
-                || DtResultType.DISPLAY_MESSAGE.Equals(i_resultData.Result))
+            if (DtResultType.None.Equals(i_resultData.Result)
+                || DtResultType.Information.Equals(i_resultData.Result))
             {
                 // Display preview results
                 m_previewPane.PreviewCommon.InitializePluginInformation();
@@ -860,7 +860,7 @@ namespace Selnevel.elroVo.Browser.View
                         m_previewPane.PreviewCommon.InitializeDisplayHandler();
 
                         // If you succeeded in acquiring the preview, render it normally 
-                        if (DtResultType.NO_DATA.Equals(i_resultData.Result) &&
+                        if (DtResultType.None.Equals(i_resultData.Result) &&
                            String.IsNullOrEmpty(i_resultData.ErrorMessage) &&
                            m_previewPane.PreviewInfo.Exists &&
                            !m_previewPane.ControlData.IsGroupingView)
@@ -878,7 +878,7 @@ namespace Selnevel.elroVo.Browser.View
                         m_previewPane.PreviewInfo.RootItem = null;
 
                         // In case of error, render error message
-                        if (DtResultType.NO_DATA.Equals(i_resultData.Result) &&
+                        if (DtResultType.None.Equals(i_resultData.Result) &&
                            !String.IsNullOrEmpty(i_resultData.ErrorMessage))
                         {
                             // Error process
@@ -887,7 +887,7 @@ namespace Selnevel.elroVo.Browser.View
                         }
 
                         // #392 Preview is not executed for the same file
-                        if (DtResultType.DISPLAY_MESSAGE.Equals(i_resultData.Result) &&
+                        if (DtResultType.Information.Equals(i_resultData.Result) &&
                             m_previewPane.ControlData.IsSameFile)
                         {
                             // If no preview target is the same display the same file message
@@ -896,7 +896,7 @@ namespace Selnevel.elroVo.Browser.View
                         }
 
                         // If there is no preview, just write a rendering.
-                        if (DtResultType.DISPLAY_MESSAGE.Equals(i_resultData.Result))
+                        if (DtResultType.Information.Equals(i_resultData.Result))
                         {
                             m_previewPane.PreviewDisplayMessageCommon.SelectMessageDisplayHandler();
                             return;

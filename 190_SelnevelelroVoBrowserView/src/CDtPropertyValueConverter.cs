@@ -79,15 +79,15 @@ namespace Selnevel.elroVo.Browser.View
 				typeof(DtViewItemInfoType).Equals(itemPropertyInfo.ItemProperty.Format))
 			{
 				DtViewItemInfoType viewType = (DtViewItemInfoType)itemPropertyInfo.ItemProperty.Value;
-				if (DtViewItemInfoType.NORMAL.Equals(viewType))
+				if (DtViewItemInfoType.Views.Equals(viewType))
 				{
 					return CDtBrowserLocalizeData.Instance.GetProperty("GL_PTY_0001_0085");
 				}
-				else if (DtViewItemInfoType.ISSUE.Equals(viewType))
+				else if (DtViewItemInfoType.ViewsFiles.Equals(viewType))
 				{
 					return CDtBrowserLocalizeData.Instance.GetProperty("GL_PTY_0001_0086");
 				}
-				// View types other than NORMAL and ISSUE show blank.
+				// View types other than Views and ViewsFiles show blank.
 				return string.Empty;
 			}
 

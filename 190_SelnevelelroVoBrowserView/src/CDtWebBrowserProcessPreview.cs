@@ -57,7 +57,7 @@ namespace Selnevel.elroVo.Browser.View
         {
             CDtDefines.Logger.LogFunctionStart($"{GetType().Name}.{CIwLogger.GetMethodName(nameof(GetPreviewData))}");
             CDtResultData resultData = new CDtResultData();
-            resultData.Result = DtResultType.RESULT_FAIL;
+            resultData.Result = DtResultType.Failure;
 
             // 関連付けられた実行ファイルの確認
             IntPtr hInstance = NativeMethods.FindExecutable(m_previewPane.PreviewInfo.FilePath, null, new System.Text.StringBuilder(255));
@@ -69,7 +69,7 @@ namespace Selnevel.elroVo.Browser.View
                 // Shown synchronously at Render priority, so the message is up before the result
                 // is returned.
                 m_previewPane.ControlData.Window.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Render, disableMessageDisplayHandler);
-                resultData.Result = DtResultType.DISABLE_TARGET_FILE;
+                resultData.Result = DtResultType.Information;
                 return resultData;
             }
 
@@ -111,7 +111,7 @@ namespace Selnevel.elroVo.Browser.View
                 // Checked before any process work starts.
                 if (m_previewPane.PreviewInfo.IsCanceling)
                 {
-                    resultData = new CDtResultData(DtResultType.RESULT_CANCEL);
+                    resultData = new CDtResultData(DtResultType.Cancel);
                     return resultData;
                 }
 
@@ -133,7 +133,7 @@ namespace Selnevel.elroVo.Browser.View
         private CDtResultData getPreviewDataCore()
         {
             CDtResultData resultData = new CDtResultData();
-            resultData.Result = DtResultType.RESULT_OK;
+            resultData.Result = DtResultType.Success;
             try
             {
                 CDtDefines.Logger.LogLocalFunctionStart($"{GetType().Name}.{CIwLogger.GetMethodName(nameof(getPreviewDataCore))}");
@@ -145,7 +145,7 @@ namespace Selnevel.elroVo.Browser.View
                 if (previewData == null || IntPtr.Zero == previewData.WebBrowserWindowHandle)
                 {
                     CDtDefines.Logger.LogError("PreviewWindowHandle is IntPtr.Zero. at {0}", $"{GetType().Name}.{CIwLogger.GetMethodName(nameof(getPreviewDataCore))}");
-                    resultData.Result = DtResultType.RESULT_FAIL;
+                    resultData.Result = DtResultType.Failure;
                     return resultData;
                 }
 
@@ -159,7 +159,7 @@ namespace Selnevel.elroVo.Browser.View
                 {
                     //  プレビュー表示をキャンセル
                     m_previewPane.ControlData.WebBrowserPreviewManager.CancelPreview(m_previewPane.WindowKind);
-                    resultData.Result = DtResultType.RESULT_CANCEL;
+                    resultData.Result = DtResultType.Cancel;
                     return resultData;
                 }
 
@@ -181,7 +181,7 @@ namespace Selnevel.elroVo.Browser.View
                 {
                     //  プレビュー表示をキャンセル
                     m_previewPane.ControlData.WebBrowserPreviewManager.CancelPreview(m_previewPane.WindowKind);
-                    resultData.Result = DtResultType.RESULT_CANCEL;
+                    resultData.Result = DtResultType.Cancel;
                     return resultData;
                 }
 
@@ -190,14 +190,14 @@ namespace Selnevel.elroVo.Browser.View
             catch (Exception exception)
             {
                 CDtDefines.Logger.LogErrorException(exception);
-                resultData.Result = DtResultType.RESULT_FAIL;
+                resultData.Result = DtResultType.Failure;
                 return resultData;
             }
             finally
             {
                 // Also reached after an exception, which sets RESULT_FAIL. Cancels turned into OK
                 // by the display handler were already released there.
-                if( DtResultType.RESULT_CANCEL.Equals(resultData.Result) || DtResultType.RESULT_FAIL.Equals(resultData.Result) ) 
+                if( DtResultType.Cancel.Equals(resultData.Result) || DtResultType.Failure.Equals(resultData.Result) ) 
                 {
                     m_previewPane.ControlData.Window.Dispatcher.Invoke(() =>
                     {
@@ -249,26 +249,26 @@ namespace Selnevel.elroVo.Browser.View
             // EDITOR_RUNNING and ALREADY_SAME_FILE_PRINT cancels release the host, show their
             // message and report OK, so the caller skips its own release. Other cancels stay
             // RESULT_CANCEL, and failures pass through.
-            if (i_ipcResult.Result.Equals(DtResultType.RESULT_OK))
+            if (i_ipcResult.Result.Equals(DtResultType.Success))
             {
                 // プレビュー表示
                 m_previewPane.WebBrowserPreviewHost.Preview(m_previewPane.WebBrowserPreviewHostBorder, i_previewData);
                 m_previewPane.m_loading.Visibility = System.Windows.Visibility.Hidden;
             }
-            else if (i_ipcResult.Result.Equals(DtResultType.RESULT_CANCEL))
+            else if (i_ipcResult.Result.Equals(DtResultType.Cancel))
             {
                 // キャンセルの場合
                 if (i_ipcResult.DisplayMessageType.Equals(DtDisplayMessageType.EditorRunning))
                 {
                     m_previewPane.WebBrowserPreviewHost.ReleasePreview(m_previewPane.WebBrowserPreviewHostBorder);
                     m_previewPane.PreviewDisplayMessageCommon.EditorRunningMessageDisplayHandler();
-                    io_resultData.Result = DtResultType.RESULT_OK;
+                    io_resultData.Result = DtResultType.Success;
                 }
                 else if (i_ipcResult.DisplayMessageType.Equals(DtDisplayMessageType.ALREADY_SAME_FILE_PRINT))
                 {
                     m_previewPane.WebBrowserPreviewHost.ReleasePreview(m_previewPane.WebBrowserPreviewHostBorder);
                     m_previewPane.PreviewDisplayMessageCommon.SameFileMessageDisplayHandler();
-                    io_resultData.Result = DtResultType.RESULT_OK;
+                    io_resultData.Result = DtResultType.Success;
                 }
             }
 

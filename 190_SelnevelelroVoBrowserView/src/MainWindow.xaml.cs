@@ -180,7 +180,7 @@ namespace Selnevel.elroVo.Browser.View
         {
             get
             {
-                return DtBrowserType.View;
+                return DtBrowserType.MainBrowser;
             }
         }
 

@@ -358,7 +358,7 @@ namespace Selnevel.elroVo.Browser.View
 		private DtResultType PreviewFileOnThread()
 		{
 			// Stays FAILED when no path was queued.
-			DtResultType result = DtResultType.FAILED;
+			DtResultType result = DtResultType.Failure;
 
 			// 登録解除とSetWindow、SetRect、DoPreview、QueryFocus、TranslateAccelerator
 			// 処理が混在しないように同期
@@ -399,7 +399,7 @@ namespace Selnevel.elroVo.Browser.View
 						if( !this.isPreviewHandlerUsedForMsgPreview( filePath ) )
 						{
 							CDtDefines.Logger.LogComment( 15u, "Default mail client isn't MS Outlook, and Extension is MSG : {0} ", filePath );
-							result = DtResultType.CANT_OPEN;
+							result = DtResultType.Error;
 							return result;
 						}
 
@@ -461,7 +461,7 @@ namespace Selnevel.elroVo.Browser.View
 				catch( System.Exception error )
 				{
 					CDtDefines.Logger.LogComment( 15u, "PreviewFileOnThread Failed : {0}", error.ToString() );
-					result = DtResultType.CANT_OPEN;
+					result = DtResultType.Error;
 				}
 				finally
 				{

@@ -33,7 +33,7 @@ namespace Selnevel.elroVo.Browser.View
 		public CDtResultData GetPreviewData()
 		{
 			CDtResultData resultInfo = new CDtResultData();
-			resultInfo.Result = DtResultType.NoneImageFile;
+			resultInfo.Result = DtResultType.None;
 			try
 			{
 				CDtDefines.Logger.LogFunctionStart(GetType().Name + "." + CIwLogger.GetMethodName("GetPreviewData"));
@@ -86,7 +86,7 @@ namespace Selnevel.elroVo.Browser.View
 		/// <returns>プレビュー結果情報</returns>
 		private DtResultType webBrowserPreview()
 		{
-			DtResultType resultInfo = DtResultType.NoneImageFile;
+			DtResultType resultInfo = DtResultType.None;
 
 			try
 			{

@@ -772,7 +772,7 @@ namespace Selnevel.elroVo.Browser.Output.Fax
                         // browser's current address.
                         if (i_allFaxItemInfoList[0].IsSearchResult)
                         {
-                            selectAddress = this.m_logicVM.Agent.Browser.GetRelatedViewModel(DtBrowserType.HistoryList).Status.FileListData.ParentNode.ViewItem.Address;
+                            selectAddress = this.m_logicVM.Agent.Browser.GetRelatedViewModel(DtBrowserType.Search).Status.FileListData.ParentNode.ViewItem.Address;
                         }
                         else if(!CDtOutputBarCheckCommon.IsFaxItemList(i_allFaxItemInfoList))
                         {

@@ -551,7 +551,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Dialog
               // エラーメッセージを出す
               CDtMessageBox.ShowMessageBox(resultData);
             }
-            else if (resultData.Result == DtResultType.Succeeded || resultData.Result == DtResultType.Failed)
+            else if (resultData.Result == DtResultType.Success || resultData.Result == DtResultType.Failure)
             {
               // 成功On
               var filePathList = resultData.DetailData as IList<string>;
@@ -560,7 +560,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Dialog
                 bool isDownloaded = false;
                 // Only a successful export marks the files as downloaded, and that flag decides
                 // whether a refused file's copy is deleted.
-                if (resultData.Result == DtResultType.Succeeded)
+                if (resultData.Result == DtResultType.Success)
                 {
                   isDownloaded = true;
                 }

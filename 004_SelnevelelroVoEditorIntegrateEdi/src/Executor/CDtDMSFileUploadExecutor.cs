@@ -288,7 +288,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
                 // With no library file data, saveResult stays Successful. Nothing is sent and the
                 // method returns true.
                 var libraryFileData = saveArgs.DMSAccessData?.DMSFileData?.LibraryFileData;
-                CDtResultData saveResult = new CDtResultData(DtResultType.Successful);
+                CDtResultData saveResult = new CDtResultData(DtResultType.Success);
 
                 if (libraryFileData != null)
                 {
@@ -297,7 +297,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
                 }
                 // The message box is shown through the saving dialog's dispatcher, so it runs on
                 // that window's thread.
-                if (saveResult.Result == DtResultType.Unsuccessful)
+                if (saveResult.Result == DtResultType.Failure)
                 {
                     CDtDefines.Logger.LogError("Failed cabinetManager.RunSave");
                     //エラーの場合は、メッセージ出力

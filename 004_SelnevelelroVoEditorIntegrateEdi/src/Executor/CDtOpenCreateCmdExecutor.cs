@@ -244,7 +244,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
                         CDtDownloadResult downloadResult = CDtDMSFileDownloader.Download(ownerWindow, downloadData);
 
                         // If download finished or download is not necessary
-                        if (downloadResult.ResultData.Result == DtResultType.Finish || downloadResult.ResultData.Result == DtResultType.NotNecessary)
+                        if (downloadResult.ResultData.Result == DtResultType.Success || downloadResult.ResultData.Result == DtResultType.None)
                         {
                             // When no download is needed, DownloadFilePath is still the path to
                             // open. Any result other than Finish, NotNecessary or Error, such as a

@@ -449,7 +449,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
                 {
                     switch (result.Result)
                     {
-                        case DtResultType.OK:
+                        case DtResultType.Success:
                             // 保存
                             bool saveFlag = false;
                             // When FixEditing already saved, no second save is made; otherwise a
@@ -480,7 +480,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
                                 outerOutputIconExecuteCore(result, outerFileData, buttonData);
                             }
                             break;
-                        case DtResultType.NG:
+                        case DtResultType.Failure:
                             CDtMessageBox.ShowMessageBox(result);
                             break;
                     }
@@ -622,7 +622,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
                         if (outerFileData.OuterFileType == DtOuterFileType.DirectReference)
                         {
                             //直接参照でOuterOutputの後続処理が中止された場合
-                            if (nextStepResult == DtResultType.NG || nextStepResult == DtResultType.Cancel)
+                            if (nextStepResult == DtResultType.Failure || nextStepResult == DtResultType.Cancel)
                             {
                                 //新規作成フラグを解除する
                                 m_editorParameter.CommonStatusViewModel.DocumentViewModel.ResetCreateDocumentStatus(false);

@@ -196,7 +196,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
                 if (CDtOuterOutputIconManager.IsExistsUserData())
                 {
                     CDtResultData resultData = this.getIconList();
-                    if (resultData != null && resultData.Result == DtResultType.Normal)
+                    if (resultData != null && resultData.Result == DtResultType.Success)
                     {
                         // as yields null when DetailData is not an IList of icon data, and the
                         // caller treats that like a failed load.
@@ -293,7 +293,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
             // メッセージ等の引数として使用
             CDtOuterOutputIconData newButtonData = null;
             // This stays NormalStop in the log when AddIcon returns null.
-            DtResultType resultCode = DtResultType.NormalStop;
+            DtResultType resultCode = DtResultType.None;
 
             try
             {
@@ -311,7 +311,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
 
                     // Only Error shows a message. Every other non-Normal result, and a null
                     // result, returns null silently.
-                    if (resultCode == DtResultType.Normal)
+                    if (resultCode == DtResultType.Success)
                     {
                         newButtonData = resultData.DetailData as CDtOuterOutputIconData;
                     }
@@ -367,7 +367,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
         {
             // メッセージ等の引数として使用
             CDtOuterOutputIconData newButtonData = null;
-            DtResultType resultCode = DtResultType.NormalStop;
+            DtResultType resultCode = DtResultType.None;
 
             try
             {
@@ -385,7 +385,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
                 {
                     resultCode = (DtResultType)resultData.Result;
 
-                    if (resultCode == DtResultType.Normal)
+                    if (resultCode == DtResultType.Success)
                     {
                         newButtonData = resultData.DetailData as CDtOuterOutputIconData;
                     }
@@ -419,7 +419,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
         {
             // メッセージ等の引数として使用
             CDtOuterOutputIconData newButtonData = null;
-            DtResultType resultCode = DtResultType.NormalStop;
+            DtResultType resultCode = DtResultType.None;
 
             try
             {
@@ -437,7 +437,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
                 {
                     resultCode = (DtResultType)resultData.Result;
 
-                    if (resultCode == DtResultType.Normal)
+                    if (resultCode == DtResultType.Success)
                     {
                         newButtonData = resultData.DetailData as CDtOuterOutputIconData;
                     }
@@ -471,7 +471,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
         {
             // メッセージ等の引数として使用
             bool isRemoveSuccess = false;
-            DtResultType resultCode = DtResultType.NormalStop;
+            DtResultType resultCode = DtResultType.None;
 
             try
             {
@@ -489,7 +489,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
                 {
                     resultCode = (DtResultType)resultData.Result;
 
-                    if (resultCode == DtResultType.Normal)
+                    if (resultCode == DtResultType.Success)
                     {
                         isRemoveSuccess = true;
                     }
@@ -530,7 +530,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
                                                 Func<Window> getOwnerWindow)
         {
             
-            DtResultType resultCode = DtResultType.NormalStop;
+            DtResultType resultCode = DtResultType.None;
 
             try
             {
@@ -575,7 +575,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
                                           Func<Window> getOwnerWindow)
         {
             // The result is only logged; callers get no result from this method.
-            DtResultType result = DtResultType.NormalStop;
+            DtResultType result = DtResultType.None;
             try
             {
                 // ログ出力 ------------------
@@ -604,7 +604,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
         /// <param name="getOwnerWindow">オーナーウィンドウの取得関数への参照</param>
         private static DtResultType postExecute(CDtResultData executeResultData, Func<Window> getOwnerWindow)
         {
-            DtResultType resultCode = DtResultType.NormalStop;
+            DtResultType resultCode = DtResultType.None;
 
             if (executeResultData != null)
             {

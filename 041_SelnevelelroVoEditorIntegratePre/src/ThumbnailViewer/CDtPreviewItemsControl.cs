@@ -1394,7 +1394,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview.ThumbnailViewer
 					return null;
 				}
 
-				if (this.m_outerDropResult != null && this.m_outerDropResult.Result == DtResultType.DtR_OK)
+				if (this.m_outerDropResult != null && this.m_outerDropResult.Result == DtResultType.Success)
 				{
 					if (File.Exists(this.m_exportTempFilePath) == false)
 					{
@@ -1769,7 +1769,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview.ThumbnailViewer
 									// export runs. m_outerDropResult stays null, so the deferred
 									// file list stays empty and the target receives no file.
 									CDtIpcResultData result = CDtBrowserProcessManager.CheckCacheDateTime(showPreviewData.LibraryFilePath);
-									if (result.Result == DtResultType.DtR_NG)
+									if (result.Result == DtResultType.Failure)
 									{
 										// 動作中のプリンタから操作してPDF出力指定を行った場合でキャッシュ時間でエラーの場合
 										const string MG_FLV_0248 = "MG_FLV_0248";
@@ -1799,7 +1799,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview.ThumbnailViewer
 												this.m_exportTempFolderPath,
 												fileName);
 
-										if (this.m_outerDropResult.Result == DtResultType.DtR_OK)
+										if (this.m_outerDropResult.Result == DtResultType.Success)
 										{
 											if (useExportDataObjectEx)
 											{
@@ -1833,7 +1833,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview.ThumbnailViewer
 												CDtBrowserMessageBoxHelper.ShowMessageBox(exportDialogBase, messageData);
 											}
 										}
-										else if (this.m_outerDropResult.Result == DtResultType.DtR_NG)
+										else if (this.m_outerDropResult.Result == DtResultType.Failure)
 										{
 											// An NG result shows MG_PRV_0002 with code property
 											// "011", unless the result supplies its own message ID

@@ -1510,7 +1510,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview.ThumbnailViewer
             {
                 // Exceptions are not rethrown. Callers must check the Result of the returned data.
                 CDtDefines.Logger.LogErrorException(e);
-                result.Result = DtResultType.Fault;
+                result.Result = DtResultType.Failure;
                 result.InnerException = e;
             }
             finally

@@ -365,11 +365,11 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Internal
                 switch (i_type)
                 {
                     //情報
-                    case DtResultErrorType.Info:
+                    case DtResultErrorType.Information:
                         imageName = "Information";
                         break;
                     //警告
-                    case DtResultErrorType.Message:
+                    case DtResultErrorType.Warning:
                         imageName = "Warning";
                         break;
                     // エラー
@@ -459,10 +459,10 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Internal
                 case DtResultErrorType.Error:
                     imageName = "Error";
                     break;
-                case DtResultErrorType.Info:
+                case DtResultErrorType.Information:
                     imageName = "Information";
                     break;
-                case DtResultErrorType.Message:
+                case DtResultErrorType.Warning:
                     imageName = "Warning";
                     break;
             }

@@ -137,7 +137,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic.AutoExecutionTask {
                 CDtResultData result = new CDtResultData();
                 object[] args = e.Argument as object[];
                 if (args == null || args.Length < 3) {
-                    result.Result = DtResultType.SysError;
+                    result.Result = DtResultType.Error;
                     e.Result = result;
                 }
                 CDtTreeItemViewModel updateTreeItem = args[0] as CDtTreeItemViewModel;

@@ -176,7 +176,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic.AutoExecutionTask
                         }
 
                         // The else branch covers both a null result and a non-Normal result.
-                        if ((resultData != null) && (resultData.Result == DtResultType.Normal))
+                        if ((resultData != null) && (resultData.Result == DtResultType.Success))
                         {
                             object[] resultArray = resultData.DetailData as object[];
 
@@ -575,7 +575,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic.AutoExecutionTask
                 CDtDefines.Logger.LogLocalFunctionEnd(this.LOG_CLASS_NAME + "." + CIwLogger.GetMethodName("runGetSelectedItemWorkerSyncForAutoExecution"));
             }
 
-            return new CDtResultData(DtResultType.UnknownError);
+            return new CDtResultData(DtResultType.Error);
         }
     }
 }

@@ -145,7 +145,7 @@ namespace Selnevel.elroVo.Writer.Import.InternalClasses
 
                 switch (i_type)
                 {
-                    case DtResultErrorType.Infomation:
+                    case DtResultErrorType.Information:
                         imageName = "Information";
                         break;
                     case DtResultErrorType.Warning:

@@ -338,7 +338,7 @@ namespace Acme.elroVo.Browser.Command.Output
                     return;
                 }
                 resultData.Result = DtResultType.Failure;
-                resultData.ErrorType = DtResultErrorType.Browser;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.DetailData = i_ex;
                 return;
             }
@@ -346,7 +346,7 @@ namespace Acme.elroVo.Browser.Command.Output
             {
                 CDtDefines.Logger.LogErrorException(i_ex);
                 resultData.Result = DtResultType.Failure;
-                resultData.ErrorType = DtResultErrorType.Browser;
+                resultData.ErrorType = DtResultErrorType.Error;
                 string number = "003";
                 resultData.ErrorMessageData =
                     CDtMessageDataCommon.CreateBrowserMessageData(
@@ -360,7 +360,7 @@ namespace Acme.elroVo.Browser.Command.Output
             {
                 CDtDefines.Logger.LogErrorException(i_ex);
                 resultData.Result = DtResultType.Failure;
-                resultData.ErrorType = DtResultErrorType.Browser;
+                resultData.ErrorType = DtResultErrorType.Error;
                 string number = "011";
                 resultData.ErrorMessageData =
                     CDtMessageDataCommon.CreateBrowserMessageData(
@@ -374,7 +374,7 @@ namespace Acme.elroVo.Browser.Command.Output
             {
                 CDtDefines.Logger.LogErrorException(i_ex);
                 resultData.Result = DtResultType.Failure;
-                resultData.ErrorType = DtResultErrorType.Browser;
+                resultData.ErrorType = DtResultErrorType.Error;
                 string number = "001";
                 resultData.ErrorMessageData =
                     CDtMessageDataCommon.CreateBrowserMessageData(
@@ -388,7 +388,7 @@ namespace Acme.elroVo.Browser.Command.Output
             {
                 CDtDefines.Logger.LogErrorException(i_ex);
                 resultData.Result = DtResultType.Failure;
-                resultData.ErrorType = DtResultErrorType.Browser;
+                resultData.ErrorType = DtResultErrorType.Error;
                 string number = "002";
                 resultData.ErrorMessageData =
                     CDtMessageDataCommon.CreateBrowserMessageData(
@@ -402,7 +402,7 @@ namespace Acme.elroVo.Browser.Command.Output
             {
                 CDtDefines.Logger.LogErrorException(i_ex);
                 resultData.Result = DtResultType.Failure;
-                resultData.ErrorType = DtResultErrorType.Browser;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData =
                     CDtMessageDataCommon.CreateBrowserMessageData(
                         i_ex,
@@ -428,7 +428,7 @@ namespace Acme.elroVo.Browser.Command.Output
             {
                 CDtDefines.Logger.LogErrorException(i_ex);
                 resultData.Result = DtResultType.Failure;
-                resultData.ErrorType = DtResultErrorType.Browser;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                         i_ex
                         , "MG_FLV_0093"
@@ -440,7 +440,7 @@ namespace Acme.elroVo.Browser.Command.Output
             {
                 CDtDefines.Logger.LogErrorException(i_ex);
                 resultData.Result = DtResultType.Failure;
-                resultData.ErrorType = DtResultErrorType.Browser;
+                resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData =
                     CDtMessageDataCommon.CreateBrowserMessageData(
                         i_ex, "MG_FLV_0185", CDtBrowserErrorCodeManager.Instance.GetProperty(i_ex._ReturnCode));
@@ -487,7 +487,7 @@ namespace Acme.elroVo.Browser.Command.Output
             // The preview download is pushed again only in the standard browser with a cabinet
             // context, and only when the preview was cancelled temporarily. The cabinet must also
             // be either not direct-reference or one that accepts location sharing.
-            if (DtBrowserType.Standard.Equals(LogicViewModel.Agent.Browser.Type) &&
+            if (DtBrowserType.MainBrowser.Equals(LogicViewModel.Agent.Browser.Type) &&
                 this.Cabinet != null)
             {
                 if (this.Cabinet.FileDirectReference == false || this.Cabinet.AcceptLocationSharing == true)
@@ -585,7 +585,7 @@ namespace Acme.elroVo.Browser.Command.Output
             // standard browser's agent rather than the search window's.
             if (m_isSearchWindow == true)
             {
-                agent = LogicViewModel.GetTargetAgent(DtBrowserType.Standard);
+                agent = LogicViewModel.GetTargetAgent(DtBrowserType.MainBrowser);
             }
 
             // The thumbnail size follows the file list view mode. Every other mode requests no
