@@ -32,16 +32,6 @@ namespace Selnevel.elroVo.CommonUI.FaxSendDialog
         private const string DEVMODE_FILE_EXTENSION = ".dvm";
 
         /// <summary>
-        /// DEVMODEのdmSizeの位置(dmDeviceName 32文字 + dmSpecVersion + dmDriverVersion)
-        /// </summary>
-        private const int DEVMODE_OFFSET_SIZE = 68;
-
-        /// <summary>
-        /// DEVMODEのdmDriverExtraの位置
-        /// </summary>
-        private const int DEVMODE_OFFSET_DRIVER_EXTRA = 70;
-
-        /// <summary>
         /// FAXジョブ情報で有効にするメンバ。DT_FAXJOBINFOのメンバ順のビット
         /// (transMode 0x01, coverPageMode 0x02, broadcastSpec 0x04, totalAddress 0x08, prefixNumber 0x10, lineSecection 0x20)のうち、
         /// 設定するカバーページ、宛先数、プレフィクス番号、回線。
@@ -440,7 +430,8 @@ namespace Selnevel.elroVo.CommonUI.FaxSendDialog
                 }
                 else
                 {
-                    devModeSize = Marshal.ReadInt16(this.DevMode, DEVMODE_OFFSET_SIZE) + Marshal.ReadInt16(this.DevMode, DEVMODE_OFFSET_DRIVER_EXTRA);
+                    Selnevel.elroVo.Browser.Common.DT_DEVMODE devMode = (Selnevel.elroVo.Browser.Common.DT_DEVMODE)Marshal.PtrToStructure(this.DevMode, typeof(Selnevel.elroVo.Browser.Common.DT_DEVMODE));
+                    devModeSize = devMode.DmSize + devMode.DmDriverExtra;
                 }
 
                 byte[] devModeData = new byte[devModeSize];
