@@ -27,7 +27,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
         private IList<IDtViewItemInfo> m_targetItems;
 
         /// <summary>対象ブラウザタイプ</summary>
-        private DtBrowserType m_browserType = DtBrowserType.Large;
+        private DtBrowserType m_browserType = DtBrowserType.MainBrowser;
 
         /// <summary>コマンドIDが指定したブラウザによって引き起こされたかどうか</summary>
         /// <remarks>CDtBrowserPaneCommand.ExecuteFocusActivationを実行なら、falseで取得有り</remarks>

@@ -24,7 +24,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
         private string m_currentAddress;
         private ObservableCollection<string> m_addressInputHistories;
         private ObservableCollection<CDtAddressHistoryViewModel> m_addressHistories;
-        private DtBrowserType m_browserType = DtBrowserType.AdvanceManual;
+        private DtBrowserType m_browserType = DtBrowserType.MainBrowser;
         private ObservableCollection<CDtNavigationData> m_navigationTabs;
         private CDtNavigationData m_selectedNavigationTab;
         private CDtNavigationData m_beforeSelectedNavigationTab;
@@ -302,8 +302,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
                 m_selectedNavigationTab = value;
 
                 // ノードを移動したときに履歴の先頭のファイルが移動したら履歴が消えないような処理
-                if (DtBrowserType.AdvanceManual.Equals(m_browserType) || DtBrowserType.JobManagement.Equals(m_browserType)
-                    || DtBrowserType.Files.Equals(m_browserType) || DtBrowserType.Fax.Equals(m_browserType)
+                if (DtBrowserType.MainBrowser.Equals(m_browserType) || DtBrowserType.JobManagement.Equals(m_browserType)
+                    || DtBrowserType.FolderBrowserFileSelect.Equals(m_browserType) || DtBrowserType.FaxLibraryBrowser.Equals(m_browserType)
                     || DtBrowserType.Help.Equals(m_browserType))
                 {
                     this.FileListData.ParentNode = this.SelectedNavigationNode;
@@ -399,8 +399,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
                 }
 
                 // ノードを移動したときに履歴の先頭のファイルが移動したら履歴が消えないような処理
-                if (DtBrowserType.AdvanceManual.Equals(m_browserType) || DtBrowserType.JobManagement.Equals(m_browserType)
-                    || DtBrowserType.Files.Equals(m_browserType) || DtBrowserType.Fax.Equals(m_browserType)
+                if (DtBrowserType.MainBrowser.Equals(m_browserType) || DtBrowserType.JobManagement.Equals(m_browserType)
+                    || DtBrowserType.FolderBrowserFileSelect.Equals(m_browserType) || DtBrowserType.FaxLibraryBrowser.Equals(m_browserType)
                     || DtBrowserType.Help.Equals(m_browserType))
                 {
                     this.FileListData.ParentNode = value;
@@ -644,8 +644,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
                     m_fileListItems = new ObservableCollection<IDtViewItemInfo>();
                 }
 
-                if (DtBrowserType.AdvanceManual.Equals(m_browserType) || DtBrowserType.JobManagement.Equals(m_browserType)
-                    || DtBrowserType.Files.Equals(m_browserType) || DtBrowserType.Fax.Equals(m_browserType))
+                if (DtBrowserType.MainBrowser.Equals(m_browserType) || DtBrowserType.JobManagement.Equals(m_browserType)
+                    || DtBrowserType.FolderBrowserFileSelect.Equals(m_browserType) || DtBrowserType.FaxLibraryBrowser.Equals(m_browserType))
                 {
                     // ファイルノードを閉じたときの一瞬以外は、this.SelectedNavigationNode == null にはならないため、
                     // 実質、return this.SelectedNavigationNode.FileListItems; と等価になる

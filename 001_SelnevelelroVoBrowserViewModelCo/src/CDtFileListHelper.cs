@@ -449,12 +449,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
         private static void updateItemInfo(CDtViewItemInfoList i_viewItemInfoList, IDtViewItemInfo i_insertItem, CDtResultData io_resultData)
         {
             // Only files and folders are updated; other item types are left as they are.
-            if (i_insertItem.ViewItemType.Equals(DtFileType.FILED))
+            if (i_insertItem.ViewItemType.Equals(DtFileType.File))
             {
                 i_viewItemInfoList.UpdateFileInfo(i_insertItem, io_resultData);
                 return;
             }
-            else if (i_insertItem.ViewItemType.Equals(DtFileType.FOLDER))
+            else if (i_insertItem.ViewItemType.Equals(DtFileType.Folder))
             {
                 i_viewItemInfoList.UpdateSubFolderInfo(i_insertItem, io_resultData);
                 return;

@@ -612,11 +612,11 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
                         try
                         {
                             // The same user file supplies both sizes: Large for the icon and
-                            // Normal for the tooltip.
+                            // Medium for the tooltip.
                             CachedImageSource = CDtOutputBarCommon.CreateBitmapImage(
                                     BaseIconInfo.UserImagePath , DtIconSize.Large
                             );
-                            ToolTipImageSource = CDtOutputBarCommon.CreateBitmapImage(BaseIconInfo.UserImagePath, DtIconSize.Normal);                     
+                            ToolTipImageSource = CDtOutputBarCommon.CreateBitmapImage(BaseIconInfo.UserImagePath, DtIconSize.Medium);                     
 
                             return CachedImageSource;
                         }

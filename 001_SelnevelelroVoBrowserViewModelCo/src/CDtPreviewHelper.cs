@@ -38,8 +38,8 @@ public class CDtPreviewHelper : IDisposable
     {
         m_browserViewModel = i_browserViewModel;
         m_statusManager = CDtPreviewStatusManager.Instance;
-        // The window kind is fixed here from the view model's Type. A type other than Operation or
-        // Print gives None.
+        // The window kind is fixed here from the view model's Type. A type other than MainBrowser or
+        // Search gives None.
         m_windowKind = getPreviewWindowType(i_browserViewModel);
         // The preview delay is taken once from the user settings when the helper is built. A later
         // change to the setting does not reach this instance.
@@ -374,28 +374,28 @@ public class CDtPreviewHelper : IDisposable
         }
 
         // Compare other preview item
-        IDtViewItemInfo itemInfo = this.GetPreviewItem(DtPreviewWindow.Operation, false);
+        IDtViewItemInfo itemInfo = this.GetPreviewItem(DtPreviewWindow.MainWindow, false);
         // The two statuses are crossed. otherStatus is the operation window's selected item as
         // recorded for the print window, and printStatus is the print window's item as recorded
         // for the operation window. Both are read before any cancel below changes them.
-        DtPreviewItemStatus otherStatus = m_statusManager.GetPreviewItemStatus(itemInfo, DtPreviewWindow.Print);
+        DtPreviewItemStatus otherStatus = m_statusManager.GetPreviewItemStatus(itemInfo, DtPreviewWindow.SearchWindow);
 
-        IDtViewItemInfo printItemInfo = this.GetPreviewItem(DtPreviewWindow.Print, false);
-        DtPreviewItemStatus printStatus = m_statusManager.GetPreviewItemStatus(printItemInfo, DtPreviewWindow.Operation);
+        IDtViewItemInfo printItemInfo = this.GetPreviewItem(DtPreviewWindow.SearchWindow, false);
+        DtPreviewItemStatus printStatus = m_statusManager.GetPreviewItemStatus(printItemInfo, DtPreviewWindow.MainWindow);
 
-        // The operation window is also cancelled for a Print request when the print item is
-        // Disable in the other window. The print block below mirrors this.
-        if (i_previewWindow.Equals(DtPreviewWindow.Operation) || i_previewWindow.Equals(DtPreviewWindow.Both)
-            || (i_previewWindow.Equals(DtPreviewWindow.Print) && printStatus.Equals(DtPreviewItemStatus.Disable)))
+        // The main window is also cancelled for a search-window request when its item is
+        // Disable in the other window. The search-window block below mirrors this.
+        if (i_previewWindow.Equals(DtPreviewWindow.MainWindow) || i_previewWindow.Equals(DtPreviewWindow.Both)
+            || (i_previewWindow.Equals(DtPreviewWindow.SearchWindow) && printStatus.Equals(DtPreviewItemStatus.Disable)))
         {
             IDtBrowserViewModel otherVm = null;
-            if (m_browserViewModel.Type == DtBrowserType.Operation)
+            if (m_browserViewModel.Type == DtBrowserType.MainBrowser)
             {
                 otherVm = m_browserViewModel;
             }
             else
             {
-                otherVm = m_browserViewModel.GetRelatedViewModel(DtBrowserType.Operation);
+                otherVm = m_browserViewModel.GetRelatedViewModel(DtBrowserType.MainBrowser);
             }
 
             if (otherVm != null)
@@ -413,18 +413,18 @@ public class CDtPreviewHelper : IDisposable
         }
 
         // Compare Print
-        if (i_previewWindow.Equals(DtPreviewWindow.Print) || i_previewWindow.Equals(DtPreviewWindow.Both)
-            || (i_previewWindow.Equals(DtPreviewWindow.Operation) && otherStatus.Equals(DtPreviewItemStatus.Disable)))
+        if (i_previewWindow.Equals(DtPreviewWindow.SearchWindow) || i_previewWindow.Equals(DtPreviewWindow.Both)
+            || (i_previewWindow.Equals(DtPreviewWindow.MainWindow) && otherStatus.Equals(DtPreviewItemStatus.Disable)))
         {
             IDtBrowserViewModel otherVm = null;
-            if (m_browserViewModel.Type == DtBrowserType.Print)
+            if (m_browserViewModel.Type == DtBrowserType.Search)
             {
                 otherVm = m_browserViewModel;
             }
             else
             {
                 otherVm =
-                    m_browserViewModel.GetRelatedViewModel(DtBrowserType.Print);
+                    m_browserViewModel.GetRelatedViewModel(DtBrowserType.Search);
             }
 
             if (otherVm != null)
@@ -521,33 +521,33 @@ public class CDtPreviewHelper : IDisposable
         }
 
         // Own and related windows are waited on in a fixed order: own window first, then the
-        // other. A browser type other than Operation or Print waits for nothing.
-        if (m_browserViewModel.Type == DtBrowserType.Operation)
+        // other. A browser type other than MainBrowser or Search waits for nothing.
+        if (m_browserViewModel.Type == DtBrowserType.MainBrowser)
         {
-            if (i_previewWindow == DtPreviewWindow.Operation || i_previewWindow == DtPreviewWindow.Both)
+            if (i_previewWindow == DtPreviewWindow.MainWindow || i_previewWindow == DtPreviewWindow.Both)
             {
                 waitCancelCore(m_browserViewModel);
             }
 
-            if (i_previewWindow == DtPreviewWindow.Print || i_previewWindow == DtPreviewWindow.Both)
+            if (i_previewWindow == DtPreviewWindow.SearchWindow || i_previewWindow == DtPreviewWindow.Both)
             {
-                IDtBrowserViewModel otherBrowserVm = m_browserViewModel.GetRelatedViewModel(DtBrowserType.Print);
+                IDtBrowserViewModel otherBrowserVm = m_browserViewModel.GetRelatedViewModel(DtBrowserType.Search);
                 if (otherBrowserVm != null)
                 {
                     waitCancelCore(otherBrowserVm);
                 }
             }
         }
-        else if (m_browserViewModel.Type == DtBrowserType.Print)
+        else if (m_browserViewModel.Type == DtBrowserType.Search)
         {
-            if (i_previewWindow == DtPreviewWindow.Print || i_previewWindow == DtPreviewWindow.Both)
+            if (i_previewWindow == DtPreviewWindow.SearchWindow || i_previewWindow == DtPreviewWindow.Both)
             {
                 waitCancelCore(m_browserViewModel);
             }
 
-            if (i_previewWindow == DtPreviewWindow.Operation || i_previewWindow == DtPreviewWindow.Both)
+            if (i_previewWindow == DtPreviewWindow.MainWindow || i_previewWindow == DtPreviewWindow.Both)
             {
-                IDtBrowserViewModel otherBrowserVm = m_browserViewModel.GetRelatedViewModel(DtBrowserType.Operation);
+                IDtBrowserViewModel otherBrowserVm = m_browserViewModel.GetRelatedViewModel(DtBrowserType.MainBrowser);
                 if (otherBrowserVm != null)
                 {
                     waitCancelCore(otherBrowserVm);
@@ -607,8 +607,8 @@ public class CDtPreviewHelper : IDisposable
         if (i_isExecute)
         {
             // Get the preview status of the own window.
-            DtPreviewItemStatus status = m_statusManager.GetPreviewItemStatus(i_viewItemInfo, DtPreviewWindow.Operation);
-            DtPreviewItemStatus graphItemStatus = m_statusManager.GetPreviewItemStatus(i_viewItemInfo, DtPreviewWindow.Print);
+            DtPreviewItemStatus status = m_statusManager.GetPreviewItemStatus(i_viewItemInfo, DtPreviewWindow.MainWindow);
+            DtPreviewItemStatus graphItemStatus = m_statusManager.GetPreviewItemStatus(i_viewItemInfo, DtPreviewWindow.SearchWindow);
 
             // Display the preview to the own window only.
             if (status.Equals(DtPreviewItemStatus.WithdrawalOfPreview))
@@ -616,12 +616,12 @@ public class CDtPreviewHelper : IDisposable
                 // status is "Preview is withdrawn"
                 CDtPreviewArgs previewArgs = new CDtPreviewArgs(DtPreviewRequest.SetPdfCommand, m_windowKind, i_isExecute);
                 m_browserViewModel.Status.PreviewItem.Request(previewArgs);
-                return DtPreviewWindow.Operation;
+                return DtPreviewWindow.MainWindow;
             }
 
             if (graphItemStatus.Equals(DtPreviewItemStatus.WithdrawalOfPreview))
             {
-                IDtBrowserViewModel graphBrowserVm = m_browserViewModel.GetRelatedViewModel(DtBrowserType.Print);
+                IDtBrowserViewModel graphBrowserVm = m_browserViewModel.GetRelatedViewModel(DtBrowserType.Search);
                 if (graphBrowserVm != null)
                 {
                     // status is "Preview is withdrawn"
@@ -636,13 +636,13 @@ public class CDtPreviewHelper : IDisposable
             CDtPreviewArgs previewArgs = new CDtPreviewArgs(DtPreviewRequest.SetPdfCommand, m_windowKind, i_isExecute);
             m_browserViewModel.Status.PreviewItem.Request(previewArgs);
 
-            IDtBrowserViewModel otherBrowserVm = m_browserViewModel.GetRelatedViewModel(DtBrowserType.Print);
+            IDtBrowserViewModel otherBrowserVm = m_browserViewModel.GetRelatedViewModel(DtBrowserType.Search);
             if (otherBrowserVm != null)
             {
                 otherBrowserVm.Status.PreviewItem.Request(previewArgs);
             }
 
-            return DtPreviewWindow.Operation;
+            return DtPreviewWindow.MainWindow;
         }
 
         return DtPreviewWindow.None;
@@ -752,9 +752,9 @@ public class CDtPreviewHelper : IDisposable
         }
 
         // Compare other preview item
-        if (m_browserViewModel.Type == DtBrowserType.Operation)
+        if (m_browserViewModel.Type == DtBrowserType.MainBrowser)
         {
-            if (i_previewWindow == DtPreviewWindow.Operation || i_previewWindow == DtPreviewWindow.Both)
+            if (i_previewWindow == DtPreviewWindow.MainWindow || i_previewWindow == DtPreviewWindow.Both)
             {
                 if (equalsPreviewItem(m_browserViewModel, i_viewItemInfo))
                 {
@@ -762,9 +762,9 @@ public class CDtPreviewHelper : IDisposable
                 }
             }
 
-            if (i_previewWindow == DtPreviewWindow.Print || i_previewWindow == DtPreviewWindow.Both)
+            if (i_previewWindow == DtPreviewWindow.SearchWindow || i_previewWindow == DtPreviewWindow.Both)
             {
-                IDtBrowserViewModel otherVm = m_browserViewModel.GetRelatedViewModel(DtBrowserType.Print);
+                IDtBrowserViewModel otherVm = m_browserViewModel.GetRelatedViewModel(DtBrowserType.Search);
 
                 if (otherVm != null && equalsPreviewItem(otherVm, i_viewItemInfo))
                 {
@@ -774,9 +774,9 @@ public class CDtPreviewHelper : IDisposable
         }
 
         // Compare Print
-        else if (m_browserViewModel.Type == DtBrowserType.Print)
+        else if (m_browserViewModel.Type == DtBrowserType.Search)
         {
-            if (i_previewWindow == DtPreviewWindow.Print || i_previewWindow == DtPreviewWindow.Both)
+            if (i_previewWindow == DtPreviewWindow.SearchWindow || i_previewWindow == DtPreviewWindow.Both)
             {
                 if (equalsPreviewItem(m_browserViewModel, i_viewItemInfo))
                 {
@@ -784,9 +784,9 @@ public class CDtPreviewHelper : IDisposable
                 }
             }
 
-            if (i_previewWindow == DtPreviewWindow.Operation || i_previewWindow == DtPreviewWindow.Both)
+            if (i_previewWindow == DtPreviewWindow.MainWindow || i_previewWindow == DtPreviewWindow.Both)
             {
-                IDtBrowserViewModel otherVm = m_browserViewModel.GetRelatedViewModel(DtBrowserType.Operation);
+                IDtBrowserViewModel otherVm = m_browserViewModel.GetRelatedViewModel(DtBrowserType.MainBrowser);
                 if (otherVm != null && equalsPreviewItem(otherVm, i_viewItemInfo))
                 {
                     return true;
@@ -842,26 +842,26 @@ public class CDtPreviewHelper : IDisposable
         }
 
         IDtBrowserViewModel target = null;
-        if (m_browserViewModel.Type == DtBrowserType.Operation)
+        if (m_browserViewModel.Type == DtBrowserType.MainBrowser)
         {
-            if (i_previewWindow == DtPreviewWindow.Operation)
+            if (i_previewWindow == DtPreviewWindow.MainWindow)
             {
                 target = m_browserViewModel;
             }
-            else if (i_previewWindow == DtPreviewWindow.Print)
+            else if (i_previewWindow == DtPreviewWindow.SearchWindow)
             {
-                target = m_browserViewModel.GetRelatedViewModel(DtBrowserType.Print);
+                target = m_browserViewModel.GetRelatedViewModel(DtBrowserType.Search);
             }
         }
-        else if (m_browserViewModel.Type == DtBrowserType.Print)
+        else if (m_browserViewModel.Type == DtBrowserType.Search)
         {
-            if (i_previewWindow == DtPreviewWindow.Print)
+            if (i_previewWindow == DtPreviewWindow.SearchWindow)
             {
                 target = m_browserViewModel;
             }
-            else if (i_previewWindow == DtPreviewWindow.Operation)
+            else if (i_previewWindow == DtPreviewWindow.MainWindow)
             {
-                target = m_browserViewModel.GetRelatedViewModel(DtBrowserType.Operation);
+                target = m_browserViewModel.GetRelatedViewModel(DtBrowserType.MainBrowser);
             }
         }
 
@@ -900,34 +900,34 @@ public class CDtPreviewHelper : IDisposable
             return DtPreviewWindow.None;
         }
 
-        if (m_browserViewModel.Type == DtBrowserType.Operation)
+        if (m_browserViewModel.Type == DtBrowserType.MainBrowser)
         {
             // Check own.
             if (equalsPreviewItem(m_browserViewModel, i_address))
             {
-                return DtPreviewWindow.Operation;
+                return DtPreviewWindow.MainWindow;
             }
 
             // Check other.
-            IDtBrowserViewModel otherVm = m_browserViewModel.GetRelatedViewModel(DtBrowserType.Print);
+            IDtBrowserViewModel otherVm = m_browserViewModel.GetRelatedViewModel(DtBrowserType.Search);
             if (otherVm != null && equalsPreviewItem(otherVm, i_address))
             {
-                return DtPreviewWindow.Print;
+                return DtPreviewWindow.SearchWindow;
             }
         }
-        else if (m_browserViewModel.Type == DtBrowserType.Print)
+        else if (m_browserViewModel.Type == DtBrowserType.Search)
         {
             // Check own.
             if (equalsPreviewItem(m_browserViewModel, i_address))
             {
-                return DtPreviewWindow.Print;
+                return DtPreviewWindow.SearchWindow;
             }
 
             // Check other.
-            IDtBrowserViewModel otherVm = m_browserViewModel.GetRelatedViewModel(DtBrowserType.Operation);
+            IDtBrowserViewModel otherVm = m_browserViewModel.GetRelatedViewModel(DtBrowserType.MainBrowser);
             if (otherVm != null && equalsPreviewItem(otherVm, i_address))
             {
-                return DtPreviewWindow.Operation;
+                return DtPreviewWindow.MainWindow;
             }
         }
 
@@ -944,34 +944,34 @@ public class CDtPreviewHelper : IDisposable
             return DtPreviewWindow.None;
         }
 
-        if (m_browserViewModel.Type == DtBrowserType.Operation)
+        if (m_browserViewModel.Type == DtBrowserType.MainBrowser)
         {
             // Check own.
             if (equalsPreviewItem(m_browserViewModel, i_viewItemInfo))
             {
-                return DtPreviewWindow.Operation;
+                return DtPreviewWindow.MainWindow;
             }
 
             // Check other.
-            IDtBrowserViewModel otherVm = m_browserViewModel.GetRelatedViewModel(DtBrowserType.Print);
+            IDtBrowserViewModel otherVm = m_browserViewModel.GetRelatedViewModel(DtBrowserType.Search);
             if (otherVm != null && equalsPreviewItem(otherVm, i_viewItemInfo))
             {
-                return DtPreviewWindow.Print;
+                return DtPreviewWindow.SearchWindow;
             }
         }
-        else if (m_browserViewModel.Type == DtBrowserType.Print)
+        else if (m_browserViewModel.Type == DtBrowserType.Search)
         {
             // Check own.
             if (equalsPreviewItem(m_browserViewModel, i_viewItemInfo))
             {
-                return DtPreviewWindow.Print;
+                return DtPreviewWindow.SearchWindow;
             }
 
             // Check other.
-            IDtBrowserViewModel otherVm = m_browserViewModel.GetRelatedViewModel(DtBrowserType.Operation);
+            IDtBrowserViewModel otherVm = m_browserViewModel.GetRelatedViewModel(DtBrowserType.MainBrowser);
             if (otherVm != null && equalsPreviewItem(otherVm, i_viewItemInfo))
             {
-                return DtPreviewWindow.Operation;
+                return DtPreviewWindow.MainWindow;
             }
         }
 
@@ -985,15 +985,15 @@ public class CDtPreviewHelper : IDisposable
     {
         DtPreviewWindow pw = DtPreviewWindow.None;
 
-        // A browser type other than Operation or Print maps to None, which the public methods
+        // A browser type other than MainBrowser or Search maps to None, which the public methods
         // treat as "no window".
-        if (i_target.Type == DtBrowserType.Operation)
+        if (i_target.Type == DtBrowserType.MainBrowser)
         {
-            pw = DtPreviewWindow.Operation;
+            pw = DtPreviewWindow.MainWindow;
         }
-        else if (i_target.Type == DtBrowserType.Print)
+        else if (i_target.Type == DtBrowserType.Search)
         {
-            pw = DtPreviewWindow.Print;
+            pw = DtPreviewWindow.SearchWindow;
         }
 
         return pw;

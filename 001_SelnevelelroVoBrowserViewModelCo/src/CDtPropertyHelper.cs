@@ -99,7 +99,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
                     // Search WindowにMessageを送信して、Plugin item側のPropertyPaneDataに値をセットする。
                     if (m_browserViewModel.Type == DtBrowserType.MainBrowser)
                     {
-                        CDtPropertyArgs l_propArgs = new CDtPropertyArgs(DtPropertyRequestType.PROPERTY_UPDATE);
+                        CDtPropertyArgs l_propArgs = new CDtPropertyArgs(DtPropertyRequestType.UpdateControlValueRequest);
                         l_propArgs.PropertyId = l_item.Item;
                         l_propArgs.Value = i_value;
 

@@ -617,7 +617,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
                             // is 0.
                             if (viewModel.SearchPropertyViewModels[i].SelectedItemPropertyIndex == 0)
                             {
-                                if ((i_conditionData.ValueType[i] == DtSearchValueType.DateTime) &&
+                                if ((i_conditionData.ValueType[i] == DtSearchValueType.DatetimeType) &&
                                     (false == CDtBrowserCheckUtility.CanEditDateTimeStr(i_conditionData.SearchValue[i])))
                                 {
                                     // 本来はここには来ないが加えたエラー処理

@@ -80,9 +80,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
         /// </summary>
         public CDtSearchHistoryProperty()
         {
-            // Defaults are the ItemProperty type, empty strings and an empty value list, so no
+            // Defaults are the NoneType type, empty strings and an empty value list, so no
             // member is null.
-            m_searchValueType = DtSearchValueType.ItemProperty;
+            m_searchValueType = DtSearchValueType.NoneType;
             m_displayName = string.Empty;
             m_propertyID = string.Empty;
 

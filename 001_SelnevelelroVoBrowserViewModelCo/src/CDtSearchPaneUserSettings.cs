@@ -139,7 +139,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
 
                 if (-1 != deleteIndex)
                 {
-                    if (DtBrowserType.FromHere.Equals(i_browserViewModel.Type))
+                    if (DtBrowserType.Search.Equals(i_browserViewModel.Type))
                     {
                         // The index comes from the saved list and is reused for the search
                         // container. Both lists are changed only when they hold the same address
@@ -198,9 +198,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
                         l_cabinets.Add(l_rootNode.ViewItem.Address);
                     }
 
-                    // History is written only through the FromHere browser. Without one, the
+                    // History is written only through the Search browser. Without one, the
                     // collected list is discarded.
-                    IDtBrowserViewModel l_browserViewModel = i_mainAgent.Browser.GetBrowserViewModel(DtBrowserType.FromHere);
+                    IDtBrowserViewModel l_browserViewModel = i_mainAgent.Browser.GetBrowserViewModel(DtBrowserType.Search);
                     if (null != l_browserViewModel)
                     {
                         l_browserViewModel.Status.SearchViewModel.HistoryViewModel.WriteHistoryFile(l_cabinets);

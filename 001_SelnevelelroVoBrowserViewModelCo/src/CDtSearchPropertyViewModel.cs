@@ -159,10 +159,10 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
         {
             get
             {
-                // Returns NONE until a property that has a format is selected.
+                // Returns NoneType until a property that has a format is selected.
                 if (this.SelectedItemProperty == null || this.SelectedItemProperty.Format == null)
                 {
-                    return DtSearchValueType.NONE;
+                    return DtSearchValueType.NoneType;
                 }
                 else
                 {
@@ -484,9 +484,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
             // プロパティが選択されていない場合は含む演算子を追加する
             if (string.IsNullOrEmpty(SelectedItemProperty.Item))
             {
-                // Only a property with an empty Item gets CONTAINS, appended after the operators
+                // Only a property with an empty Item gets Contains, appended after the operators
                 // for its format.
-                l_operators.Add(new DT_VALUE_TYPE_OPERATOR_BIND(DtSearchValueType.TEXT, DtSearchOperator.CONTAINS, CDtDetailSearchConstants.CONTAINS_OPERATOR_TEXT));
+                l_operators.Add(new DT_VALUE_TYPE_OPERATOR_BIND(DtSearchValueType.StringType, DtSearchOperator.Contains, CDtDetailSearchConstants.CONTAINS_OPERATOR_TEXT));
             }
 
             foreach (DT_VALUE_TYPE_OPERATOR_BIND l_operator in l_operators)
@@ -510,9 +510,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
                         break;
                     }
                 }
-                // After one use, the reserved operator falls back to CONTAINS, so later property
-                // changes prefer CONTAINS whenever it is offered.
-                this.ReservedOperator = DtSearchOperator.CONTAINS;
+                // After one use, the reserved operator falls back to Contains, so later property
+                // changes prefer Contains whenever it is offered.
+                this.ReservedOperator = DtSearchOperator.Contains;
 
                 // Otherwise the first operator is selected. If the list is empty, SelectedOperator
                 // keeps its old value.
@@ -656,26 +656,26 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
             if (!string.IsNullOrEmpty(l_color))
             {
                 // The reserved value must exactly match, case-sensitively, one of the eight icon
-                // names. Anything else, or no value, falls back to Memo01.
-                if (l_color == DtMemoIconType.Memo01.ToString()
-                    || l_color == DtMemoIconType.Memo02.ToString()
-                    || l_color == DtMemoIconType.Memo03.ToString()
-                    || l_color == DtMemoIconType.Memo04.ToString()
-                    || l_color == DtMemoIconType.Memo05.ToString()
-                    || l_color == DtMemoIconType.Memo06.ToString()
-                    || l_color == DtMemoIconType.Memo07.ToString()
-                    || l_color == DtMemoIconType.Memo08.ToString())
+                // names. Anything else, or no value, falls back to Gray.
+                if (l_color == DtMemoIconType.Gray.ToString()
+                    || l_color == DtMemoIconType.Orange.ToString()
+                    || l_color == DtMemoIconType.Blue.ToString()
+                    || l_color == DtMemoIconType.Red.ToString()
+                    || l_color == DtMemoIconType.Yellow.ToString()
+                    || l_color == DtMemoIconType.Green.ToString()
+                    || l_color == DtMemoIconType.Cyan.ToString()
+                    || l_color == DtMemoIconType.Magenta.ToString())
                 {
                     this.SearchValue = this.ReservedValue as string;
                 }
                 else
                 {
-                    this.SearchValue = DtMemoIconType.Memo01.ToString();
+                    this.SearchValue = DtMemoIconType.Gray.ToString();
                 }
             }
             else
             {
-                this.SearchValue = DtMemoIconType.Memo01.ToString();
+                this.SearchValue = DtMemoIconType.Gray.ToString();
             }
         }
 

@@ -711,7 +711,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
 
             if (IsEasyMode)
             {
-                condition = new CDtSearchConditionData(id);
+                condition = new CDtSearchConditionData(id, null);
                 condition.EasySearchValid = true;
                 condition.EasySearchWordList = this.EasySearchWord;
                 condition.DetailSearchValid = false;
@@ -768,50 +768,50 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
                         if (DtSearchValueBoxType.MemoIcon.Equals(SearchPropertyViewModels[index].SearchValueBoxType))
                         {//Memo icon symbol
                             // The memo value is expected to be a ComboBoxItem, and its Name picks
-                            // the color. An unknown name or a non-ComboBoxItem value gives GRAY.
+                            // the color. An unknown name or a non-ComboBoxItem value gives Gray.
                             ComboBoxItem iconItem = SearchPropertyViewModels[index].SearchValue as ComboBoxItem;
                             if (null != iconItem)
                             {
                                 if ("m_grayColorButton".Equals(iconItem.Name))
                                 {
-                                    valueList.Add(DtMemoIconType.GRAY.ToString());
+                                    valueList.Add(DtMemoIconType.Gray.ToString());
                                 }
                                 else if ("m_orangeColorButton".Equals(iconItem.Name))
                                 {
-                                    valueList.Add(DtMemoIconType.ORANGE.ToString());
+                                    valueList.Add(DtMemoIconType.Orange.ToString());
                                 }
                                 else if ("m_blueColorButton".Equals(iconItem.Name))
                                 {
-                                    valueList.Add(DtMemoIconType.BLUE.ToString());
+                                    valueList.Add(DtMemoIconType.Blue.ToString());
                                 }
                                 else if ("m_redColorButton".Equals(iconItem.Name))
                                 {
-                                    valueList.Add(DtMemoIconType.RED.ToString());
+                                    valueList.Add(DtMemoIconType.Red.ToString());
                                 }
                                 else if ("m_yellowColorButton".Equals(iconItem.Name))
                                 {
-                                    valueList.Add(DtMemoIconType.YELLOW.ToString());
+                                    valueList.Add(DtMemoIconType.Yellow.ToString());
                                 }
                                 else if ("m_greenColorButton".Equals(iconItem.Name))
                                 {
-                                    valueList.Add(DtMemoIconType.GREEN.ToString());
+                                    valueList.Add(DtMemoIconType.Green.ToString());
                                 }
                                 else if ("m_cyanColorButton".Equals(iconItem.Name))
                                 {
-                                    valueList.Add(DtMemoIconType.CYAN.ToString());
+                                    valueList.Add(DtMemoIconType.Cyan.ToString());
                                 }
                                 else if ("m_magentaColorButton".Equals(iconItem.Name))
                                 {
-                                    valueList.Add(DtMemoIconType.MAGENTA.ToString());
+                                    valueList.Add(DtMemoIconType.Magenta.ToString());
                                 }
                                 else
                                 {
-                                    valueList.Add(DtMemoIconType.GRAY.ToString());
+                                    valueList.Add(DtMemoIconType.Gray.ToString());
                                 }
                             }
                             else
                             {
-                                valueList.Add(DtMemoIconType.GRAY.ToString());
+                                valueList.Add(DtMemoIconType.Gray.ToString());
                             }
                         }
                         else if (DtSearchValueBoxType.NoInputValueBox.Equals(SearchPropertyViewModels[index].SearchValueBoxType))
@@ -915,7 +915,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
                 // of -1 means no value is selected.
                 viewModel.SelectedItemPropertyIndex = 0;
                 viewModel.SelectedOperatorIndex = 0;
-                viewModel.ReservedOperator = DtSearchOperator.Contain;
+                viewModel.ReservedOperator = DtSearchOperator.Contains;
                 viewModel.ReservedValue = null;
                 viewModel.SearchValue = null;
                 viewModel.SelectedSearchValueIndex = -1;

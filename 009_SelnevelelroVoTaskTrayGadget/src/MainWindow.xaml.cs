@@ -1669,7 +1669,7 @@ namespace Selnevel.elroVo.TaskTray.Gadget
                         index++;
                         if (!string.IsNullOrEmpty(item.Value))
                         {
-                            if ((DtItemType)item.Tag == DtItemType.File
+                            if ((DtItemType)item.Tag == DtItemType.FILE
                                 && index == files.Count)
                             {
                                 return true;

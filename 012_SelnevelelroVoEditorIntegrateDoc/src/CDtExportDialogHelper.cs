@@ -92,7 +92,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
                     dlg.AddDetailSettingsDataList(item);
                 }
 
-                if (dlg.ShowBrowserDialog(io_dialogData.OwnerWindow) == DtBrowserDialogResult.Ok)
+                if (dlg.ShowBrowserDialog(io_dialogData.OwnerWindow) == DtBrowserDialogResult.OK)
                 {
                     // PDFA対応
                     if (showExportPdfAMessage(io_dialogData.OwnerWindow, dlg.DetailSettingsData as CDtPdfSettingsData, io_dialogData.ExportOption))

@@ -18,7 +18,15 @@ namespace Selnevel.elroVo.TaskTray.NewDocumentArrival.MonitorTargetManager
 		/// <summary> カテゴリ別グローバル検索条件監視</summary>
 		CategoryGlobalSearchCondition = 5,
 		/// <summary> カテゴリ別ローカル検索条件監視</summary>
-		CategoryLocalSearchCondition = 6
+		CategoryLocalSearchCondition = 6,
+		/// <summary> Sprocket 監視 (CDtFolderMonitorExecutor の種別変換)</summary>
+		Sprocket = 7,
+		/// <summary> Scas 監視 (CDtFolderMonitorExecutor の種別変換)</summary>
+		Scas = 8,
+		/// <summary> 削除のみ監視する検索条件 (DocumentMonitorMain がファイルキャッシュのクリアを依頼)</summary>
+		DeleteonlyMonitorTarget = 9,
+		/// <summary> 製本FAX監視の検索条件 (DocumentMonitorMain がファイルキャッシュのクリアを依頼)</summary>
+		SeitonFaxMonitorTarget = 10
 	}
 
 	/// <summary>
@@ -59,6 +67,12 @@ namespace Selnevel.elroVo.TaskTray.NewDocumentArrival.MonitorTargetManager
 		/// <summary>生成先フォルダパスエラー</summary>
 		CreatePathError = 6,
 		/// <summary>変更先フォルダパスエラー</summary>
-		ChangedPathError = 7
+		ChangedPathError = 7,
+		/// <summary>変更先の設定ファイルが製本FAX設定ファイルとして読めない</summary>
+		InValidSeitonFremat = 8,
+		/// <summary>変更先の設定ファイルの生成先パスが監視フォルダと一致しない</summary>
+		MonitorFolderPathDoNotMatch = 9,
+		/// <summary>ユーザーが変更先への切り替えをキャンセルした</summary>
+		UserCansel = 10
 	}
 }

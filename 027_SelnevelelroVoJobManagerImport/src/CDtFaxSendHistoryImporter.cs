@@ -511,7 +511,7 @@ namespace Selnevel.elroVo.JobManager.Import
                                         // comment.
                                         if (cDtCabinetCapability.CheckinManagement)
                                         {
-                                            dIP_default.CheckIn(cDtItem, DtVersionType.Minor, string.Empty);
+                                            dIP_default.CheckIn(cDtItem, DtVersionType.MINOR_UP, string.Empty);
                                         }
 
                                         CDtHistoryEventArgs args = new CDtHistoryEventArgs(DtHistoryEventType.Upload, dIP_default.CabinetPath, cDtItem);

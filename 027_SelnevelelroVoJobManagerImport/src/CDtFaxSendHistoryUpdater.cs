@@ -254,7 +254,7 @@ namespace Selnevel.elroVo.JobManager.Import
                         // usable. For example, with 3 numbers and no stored status list, the
                         // result is [Success, Success, Success]. A stored list is returned as
                         // stored.
-                        statusList = getPropertyList<long>(statusList, numberList.Count, propResult, "Selnevel.elroVo.FaxStatusList", true, (long)DtFaxStatus.Success);
+                        statusList = getPropertyList<long>(statusList, numberList.Count, propResult, "Selnevel.elroVo.FaxStatusList", true, (long)DtFaxStatus.OK);
                         endTimeList = getPropertyList<DateTime?>(endTimeList, numberList.Count, propResult, "Selnevel.elroVo.FaxCommEndTimeList", true, null);
                         pagesList = getPropertyList<long>(pagesList, numberList.Count, propResult, "Selnevel.elroVo.FaxCompletedPagesList", true, 0);
                         statusDetailList = getPropertyList<string>(statusDetailList, numberList.Count, propResult, "Selnevel.elroVo.FaxStatusDetailList", true, string.Empty);
@@ -318,7 +318,7 @@ namespace Selnevel.elroVo.JobManager.Import
                             }
 
                             // Scans forward for the number equal to DialData. A match whose status
-                            // is neither Unknown nor Success is left as is, and the scan moves on
+                            // is neither Unknown nor OK is left as is, and the scan moves on
                             // to a later entry with the same number.
                             for (; index < numberList.Count; index++)
                             {
@@ -327,7 +327,7 @@ namespace Selnevel.elroVo.JobManager.Import
                                 // [Dial]
                                 if (commInfo.DialData.Equals(numberList[index], StringComparison.OrdinalIgnoreCase))
                                 {
-                                    if (statusList[index] == (long)DtFaxStatus.Unknown || statusList[index] == (long)DtFaxStatus.Success)
+                                    if (statusList[index] == (long)DtFaxStatus.Unknown || statusList[index] == (long)DtFaxStatus.OK)
                                     {
                                         // FJH(送信完了時刻) <- CommInfo(StartTime + Time)
                                         if (commInfo.CommTime != null)
@@ -587,7 +587,7 @@ namespace Selnevel.elroVo.JobManager.Import
         }
 
         /// <summary>
-        /// Undefined is treated as Success. Any comm state not listed maps to Unknown.
+        /// Undefined is treated as OK. Any comm state not listed maps to Unknown.
         /// </summary>
         private static DtFaxStatus convertFaxStatus(DtFaxCommState i_commState)
         {
@@ -597,22 +597,22 @@ namespace Selnevel.elroVo.JobManager.Import
             {
                 case DtFaxCommState.Undefined:
                 case DtFaxCommState.Success:
-                    status = DtFaxStatus.Success;
+                    status = DtFaxStatus.OK;
                     break;
                 case DtFaxCommState.ReSend:
-                    status = DtFaxStatus.Sending;
+                    status = DtFaxStatus.Processing;
                     break;
                 case DtFaxCommState.Queueing:
                     status = DtFaxStatus.Waiting;
                     break;
                 case DtFaxCommState.Failure:
-                    status = DtFaxStatus.Failure;
+                    status = DtFaxStatus.NG;
                     break;
                 case DtFaxCommState.Notification:
                     status = DtFaxStatus.Notifying;
                     break;
                 case DtFaxCommState.Aborted:
-                    status = DtFaxStatus.Aborted;
+                    status = DtFaxStatus.Cancel;
                     break;
             }
 

@@ -51,9 +51,9 @@ namespace Selnevel.elroVo.DMS.SMB
 			// Anything other than BASIC, including a missing attribute, makes the property an
 			// extension property.
 			if ("BASIC".Equals(xmlNavigater.GetAttribute(AttributeNameElrovoImplType, xmlNavigater.NamespaceURI), StringComparison.OrdinalIgnoreCase)) {
-				property.ItemProprtyTypeELROVO = DtItemProprtyType.Basic;
+				property.ItemProprtyTypeELROVO = DtItemProprtyType.BASIC_ITEM_PROPERTY;
 			} else {
-				property.ItemProprtyTypeELROVO = DtItemProprtyType.Extension;
+				property.ItemProprtyTypeELROVO = DtItemProprtyType.EXTENSION_ITEM_PROPERTY;
 			}
 			property.IsUserEditable			= TRUE.Equals(xmlNavigater.GetAttribute(AttributeNameUserEditable, xmlNavigater.NamespaceURI),		StringComparison.OrdinalIgnoreCase);
 			property.IsSystemEditable		= TRUE.Equals(xmlNavigater.GetAttribute(AttributeNameSystemEditable, xmlNavigater.NamespaceURI),	StringComparison.OrdinalIgnoreCase);

@@ -80,6 +80,46 @@ namespace Selnevel.elroVo.Common.Utility
 			}
 			return documentType;
 		}
+
+		/// <summary>
+		/// 拡張子に関連付けられたストアアプリ版Officeの印刷コマンドを返します。
+		/// </summary>
+		/// <remarks>
+		/// The command is the printto verb the app registers under its ProgID, the shell's own form:
+		/// "%1" is the file and "%2" the printer. They become {0} and {1}, which callers fill with
+		/// quoted values. Any other store app, no store app, or no printto verb gives an empty Executor.
+		/// </remarks>
+		/// <param name="i_extension">拡張子(".docx"など)</param>
+		/// <returns>印刷情報</returns>
+		public static CDtStoreOfficePrintParam GetOfficeAppPrintableCommand(string i_extension)
+		{
+			CDtStoreOfficePrintParam printParam = new CDtStoreOfficePrintParam();
+			if (GetDocumentType(i_extension) == DtStoreAppDocumentType.UnKnown)
+			{
+				return printParam;
+			}
+
+			string command;
+			using (RegistryKey printTo = Registry.ClassesRoot.OpenSubKey(getStoreAppProgId(i_extension) + @"\shell\printto\command"))
+			{
+				command = (printTo != null) ? printTo.GetValue(null) as string : null;
+			}
+			if (string.IsNullOrEmpty(command))
+			{
+				return printParam;
+			}
+
+			// The executable is the first token, quoted when its path holds spaces.
+			command = command.Trim();
+			int end = command.StartsWith("\"", StringComparison.Ordinal) ? command.IndexOf('"', 1) + 1 : command.IndexOf(' ');
+			if (end <= 0)
+			{
+				end = command.Length;
+			}
+			printParam.Executor = command.Substring(0, end).Trim('"');
+			printParam.Arguments = command.Substring(end).Trim().Replace("\"%1\"", "{0}").Replace("\"%2\"", "{1}").Replace("%1", "{0}").Replace("%2", "{1}");
+			return printParam;
+		}
 		#endregion
 
 		#region private メソッド

@@ -1,7 +1,5 @@
 using System;
 using System.Reflection;
-using Selnevel.Linux.Core.Exception;
-using Selnevel.Linux.Core.Library;
 using Selnevel.elroVo.CPCA.Common;
 
 namespace Selnevel.elroVo.JobManager.Trace {

@@ -29,7 +29,7 @@ namespace Selnevel.elroVo.JobManager.Trace
             {
                 CDtTracerConstants.Logger.LogLocalFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "i_printerName=[{0}]", i_printerName);
                 Boolean isError = false;
-                PRINTER_INFO_2 stPrinterInfo = getPrinterInfo2(i_printerName, ref isError);
+                Selnevel.elroVo.Browser.Common.DT_PRINTER_INFO_2 stPrinterInfo = getPrinterInfo2(i_printerName, ref isError);
                 if (!isError)
                 {
                     // Bit 0x10 is PRINTER_ATTRIBUTE_NETWORK in the Win32 spooler API; other bits
@@ -75,11 +75,11 @@ namespace Selnevel.elroVo.JobManager.Trace
         /// default-initialized structure. It never resets i_isError to false, so the caller must
         /// pass it in as false.
         /// </summary>
-        private static PRINTER_INFO_2 getPrinterInfo2(System.String i_printerName, ref Boolean i_isError)
+        private static Selnevel.elroVo.Browser.Common.DT_PRINTER_INFO_2 getPrinterInfo2(System.String i_printerName, ref Boolean i_isError)
         {
             IntPtr hPrinter = IntPtr.Zero;
             IntPtr ptrStructure = IntPtr.Zero;
-            PRINTER_INFO_2 stPrinterInfo = new PRINTER_INFO_2();
+            Selnevel.elroVo.Browser.Common.DT_PRINTER_INFO_2 stPrinterInfo = new Selnevel.elroVo.Browser.Common.DT_PRINTER_INFO_2();
 
             try
             {
@@ -120,7 +120,7 @@ namespace Selnevel.elroVo.JobManager.Trace
                 }
 
                 // This read must happen before the finally block frees ptrStructure.
-                stPrinterInfo = (PRINTER_INFO_2)Marshal.PtrToStructure(ptrStructure, typeof(PRINTER_INFO_2));
+                stPrinterInfo = (Selnevel.elroVo.Browser.Common.DT_PRINTER_INFO_2)Marshal.PtrToStructure(ptrStructure, typeof(Selnevel.elroVo.Browser.Common.DT_PRINTER_INFO_2));
 
                 return stPrinterInfo;
             }
@@ -150,7 +150,7 @@ namespace Selnevel.elroVo.JobManager.Trace
         /// Builds a log line from every field. The result starts from null, so an exception in the
         /// first Format returns null, and one in the second returns only the first half.
         /// </summary>
-        private static string toString(PRINTER_INFO_2 i_printerInfo)
+        private static string toString(Selnevel.elroVo.Browser.Common.DT_PRINTER_INFO_2 i_printerInfo)
         {
             string result = null;
             try
@@ -160,9 +160,9 @@ namespace Selnevel.elroVo.JobManager.Trace
                     i_printerInfo.pDriverName, i_printerInfo.pComment, i_printerInfo.pLocation, i_printerInfo.pDevMode.ToString(), 
                     i_printerInfo.pSepFile, i_printerInfo.pPrintProcessor);
                 result += String.Format(CultureInfo.InvariantCulture, " pDatatype=[{0}], pParameters=[{1}], pSecurityDescriptor=[{2}], attributes=[{3}], Priority=[{4}], DefaultPriority=[{5}], StartTime=[{6}], UntilTime=[{7}], Status=[{8}], cJobs=[{9}], AveragePPM=[{10}]",
-                    i_printerInfo.pDatatype, i_printerInfo.pParameters, i_printerInfo.pSecurityDescriptor.ToString(), i_printerInfo.attributes.ToString(CultureInfo.InvariantCulture), i_printerInfo.Priority.ToString(CultureInfo.InvariantCulture),
-                    i_printerInfo.DefaultPriority.ToString(CultureInfo.InvariantCulture), i_printerInfo.StartTime.ToString(CultureInfo.InvariantCulture), i_printerInfo.UntilTime.ToString(CultureInfo.InvariantCulture), i_printerInfo.Status.ToString(CultureInfo.InvariantCulture),
-                    i_printerInfo.cJobs.ToString(CultureInfo.InvariantCulture), i_printerInfo.AveragePPM.ToString(CultureInfo.InvariantCulture));
+                    i_printerInfo.pDatatype, i_printerInfo.pParameters, i_printerInfo.pSecurityDescriptor.ToString(), i_printerInfo.attributes.ToString(CultureInfo.InvariantCulture), i_printerInfo.priority.ToString(CultureInfo.InvariantCulture),
+                    i_printerInfo.defaultPriority.ToString(CultureInfo.InvariantCulture), i_printerInfo.startTime.ToString(CultureInfo.InvariantCulture), i_printerInfo.untilTime.ToString(CultureInfo.InvariantCulture), i_printerInfo.status.ToString(CultureInfo.InvariantCulture),
+                    i_printerInfo.cJobs.ToString(CultureInfo.InvariantCulture), i_printerInfo.averagePPM.ToString(CultureInfo.InvariantCulture));
             }
             catch (Exception exception)
             {
@@ -471,7 +471,7 @@ namespace Selnevel.elroVo.JobManager.Trace
 
         /// <summary>
         /// Compares two dial strings for the given number type. If either is null or empty the
-        /// result is false. Pager and any other type compare the whole strings ignoring case. Fax
+        /// result is false. URI and any other type compare the whole strings ignoring case. NUMBER
         /// compares them only after removing every character not in validChars.
         /// </summary>
         [CLSCompliant(false)]
@@ -484,14 +484,14 @@ namespace Selnevel.elroVo.JobManager.Trace
             {
                 if (!string.IsNullOrEmpty(i_dialData1) && !string.IsNullOrEmpty(i_dialData2))
                 {
-                    if (i_numberType == DtFaxNumberType.Pager)
+                    if (i_numberType == DtFaxNumberType.URI)
                     {
                         if (i_dialData1.Equals(i_dialData2, StringComparison.OrdinalIgnoreCase))
                         {
                             result = true;
                         }
                     }
-                    else if (i_numberType == DtFaxNumberType.Fax)
+                    else if (i_numberType == DtFaxNumberType.NUMBER)
                     {
                         dialDataTrimed1 = trimInvalidChar(i_dialData1);
                         dialDataTrimed2 = trimInvalidChar(i_dialData2);
@@ -523,7 +523,7 @@ namespace Selnevel.elroVo.JobManager.Trace
             }
             finally
             {
-                // Logs on every return. The trimmed values stay null unless the Fax branch ran.
+                // Logs on every return. The trimmed values stay null unless the NUMBER branch ran.
                 CDtTracerConstants.Logger.LogComment(
                     2,
                     "Compare DialData : i_dialData1=[{0}], i_dialData2=[{1}], i_numberType=[{2}], trimmedDialData1=[{3}], trimmedDialData2=[{4}], result=[{5}]",

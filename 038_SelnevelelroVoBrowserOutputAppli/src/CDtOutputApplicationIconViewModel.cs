@@ -82,7 +82,7 @@ namespace Selnevel.elroVo.Browser.Output.Application
                     try
                     {
                         this.CachedImageSource = (ImageSource)CDtOutputBarCommon.CreateBitmapImage(
-                            this.IconInfo.UserImagePath, DtIconSize.Normal);
+                            this.IconInfo.UserImagePath, DtIconSize.Medium);
                         this.ToolTipImageSource = (ImageSource)CDtOutputBarCommon.CreateBitmapImage(
                             this.IconInfo.UserImagePath, DtIconSize.Large);
                         return this.CachedImageSource;

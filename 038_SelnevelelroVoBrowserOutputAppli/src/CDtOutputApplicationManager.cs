@@ -39,7 +39,7 @@ namespace Selnevel.elroVo.Browser.Output.Application
 
         /// <summary>
         /// Builds a new icon for an executable. The display name is the file name without
-        /// extension, cut to ApplicationNameMaxLength; with a limit of 8, "Calculator.exe" gives
+        /// extension, cut to MaxIconDisplayLength; with a limit of 8, "Calculator.exe" gives
         /// "Calculat". A null path keeps the empty ApplicationPath and whatever name the basic XML
         /// set.
         /// </summary>
@@ -57,7 +57,7 @@ namespace Selnevel.elroVo.Browser.Output.Application
                 {
                     string t_name = Path.GetFileNameWithoutExtension(i_exeFilePath);
                     int t_maxLength
-                        = CDtOutputBarData.GetInstance().GetNumericData(DtOutputBarNumericData.ApplicationNameMaxLength);
+                        = CDtOutputBarData.GetInstance().GetNumericData(DtOutputBarNumericData.MaxIconDisplayLength);
                     if (t_name.Length > t_maxLength)
                     {
                         t_iconInfo.DisplayName = t_name.Substring(0, t_maxLength);

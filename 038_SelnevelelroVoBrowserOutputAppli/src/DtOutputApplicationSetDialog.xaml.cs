@@ -102,10 +102,10 @@ namespace Selnevel.elroVo.Browser.Output.Application
             CDtOutputBarData barData = CDtOutputBarData.GetInstance();
             // ツールバー名称の最大文字数を採取
             this.m_maxDisplayLength =
-                barData.GetNumericData(DtOutputBarNumericData.OutputBarNameLength);
+                barData.GetNumericData(DtOutputBarNumericData.MaxIconDisplayLength);
             // ファイルパスの最大文字数を採取
             this.m_maxImageFilePathLength =
-                barData.GetNumericData(DtOutputBarNumericData.ImageFilePathLength);
+                barData.GetNumericData(DtOutputBarNumericData.MaxIconImagePathLength);
 
             // ローカライズからダイアログ用メッセージを取り出す
             CDtOutputBarLocalizeData dt = CDtOutputBarLocalizeData.GetInstance();

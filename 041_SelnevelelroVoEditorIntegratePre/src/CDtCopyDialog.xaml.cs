@@ -226,7 +226,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
                         // CancelAsync only raises a request that the worker must poll. It throws
                         // if WorkerSupportsCancellation is false.
                         this.m_worker.CancelAsync();
-                        this.Result = DtBrowserDialogResult.CANCEL;
+                        this.Result = DtBrowserDialogResult.Cancel;
                         this.m_cancelButton.IsEnabled = false;
 
                         // Cancel can throw, for example if the source was disposed or a registered
@@ -256,7 +256,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
         private void cancelButtonClickEventHandler(object sender, RoutedEventArgs e)
         {
             // This only records the result. It neither closes the dialog nor stops the worker.
-            this.Result = DtBrowserDialogResult.CANCEL;
+            this.Result = DtBrowserDialogResult.Cancel;
         }
         #endregion
     }

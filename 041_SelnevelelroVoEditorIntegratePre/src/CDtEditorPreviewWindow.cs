@@ -654,7 +654,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
               && PreviewData.SelectedPages.Count > 0 && PreviewData.SelectedPages[0] > 0)
           {
             // ブラウザ外づつみ用放り込みファイルリストにプレビューしているライブラリファイルパスを設定する
-            CDtCopyItemData item = new CDtCopyItemData(PreviewData.LibraryFilePath, DtFileType.PDF);
+            CDtCopyItemData item = new CDtCopyItemData(PreviewData.LibraryFilePath, DtFileType.File);
             IList<CDtCopyItemData> fileList = new Collection<CDtCopyItemData>();
             fileList.Add(item);
 

@@ -1958,7 +1958,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess {
 				// 引数情報が取得できた場合
 				if (app != null && i_StartupInformation != null) {
 					s_logger.LogComment((uint)CIwLogger.LogLevel.Debug, "openEditor=" + i_StartupInformation.CommandType);
-					CDtIpcResultData openResult = app.EditorManager.OpenEditor(i_StartupInformation, i_StartupInformation.OpenFilePath, DtPreviewWindow.UNKNOWN_WINDOW, aquiredLicenseForLaunchEditor);
+					CDtIpcResultData openResult = app.EditorManager.OpenEditor(i_StartupInformation, i_StartupInformation.OpenFilePath, DtPreviewWindow.None, aquiredLicenseForLaunchEditor);
 					if (openResult != null) {
 						// A message appears only for ERROR with a non-empty message ID.
 						if (openResult.Result == DtResultType.Error && openResult.ErrorMessageID != null && !openResult.ErrorMessageID.Equals("")) {

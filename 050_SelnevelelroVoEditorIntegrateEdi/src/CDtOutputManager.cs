@@ -328,7 +328,8 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess
 		private static DtEditorProcessExitCode convertOutputResultToExitCode( DtCommandLineOutputResult outputResult )
 		{
 			var exitcode = DtEditorProcessExitCode.UiiError;
-			s_outputResultToExitCodeTable.TryGetValue( outputResult, out exitcode );
+			if ( !s_outputResultToExitCodeTable.TryGetValue( outputResult, out exitcode ) )
+				exitcode = DtEditorProcessExitCode.UiiError;
 			return exitcode;
 		}
 

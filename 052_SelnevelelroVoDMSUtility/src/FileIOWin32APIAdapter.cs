@@ -6,7 +6,8 @@ using System.Runtime.InteropServices;
 namespace Selnevel.elroVo.DMS.Utility
 {
     /// <summary>
-    /// Win32 file functions and structures that the file system information classes use, and the
+    /// Win32 file functions and structures that the file system information classes and the browser's
+    /// working folder reader (CDtWorkingFolderIOHelperCore) use, and the
     /// conversion of a Win32 error code to the matching .NET exception.
     /// </summary>
     internal static class FileIOWin32APIAdapter
@@ -18,9 +19,16 @@ namespace Selnevel.elroVo.DMS.Utility
         internal static readonly IntPtr INVALID_HANDLE_VALUE = new IntPtr(-1);
 
         /// <summary>
+        /// Attribute bit of a directory in WIN32_FIND_DATA.dwFileAttributes.
+        /// </summary>
+        internal const int FILE_ATTRIBUTE_DIRECTORY = 0x10;
+
+        /// <summary>
         /// Win32 error codes.
         /// </summary>
-        private const int ERROR_FILE_NOT_FOUND = 2;
+        internal const int ERROR_SUCCESS = 0;
+        internal const int ERROR_FILE_NOT_FOUND = 2;
+        internal const int ERROR_NO_MORE_FILES = 18;
         private const int ERROR_PATH_NOT_FOUND = 3;
         private const int ERROR_ACCESS_DENIED = 5;
         private const int ERROR_INVALID_DRIVE = 15;
@@ -105,6 +113,10 @@ namespace Selnevel.elroVo.DMS.Utility
         {
             [DllImport("kernel32.dll", CharSet = CharSet.Unicode, SetLastError = true, BestFitMapping = false)]
             internal static extern IntPtr FindFirstFile(string lpFileName, [In, Out] WIN32_FIND_DATA lpFindFileData);
+
+            [DllImport("kernel32.dll", CharSet = CharSet.Unicode, SetLastError = true, BestFitMapping = false)]
+            [return: MarshalAs(UnmanagedType.Bool)]
+            internal static extern bool FindNextFile(IntPtr hFindFile, [In, Out] WIN32_FIND_DATA lpFindFileData);
 
             [DllImport("kernel32.dll", SetLastError = true)]
             [return: MarshalAs(UnmanagedType.Bool)]

@@ -318,7 +318,7 @@ namespace Selnevel.elroVo.Browser.Output.UniFlowFolder
                 CachedImageSource
                     = CDtOutputBarCommon.CreateBitmapImage(CDtBrowserDataFileConstants.IMAGE_DATA_FOLDER_PATH + IconInfo.DefaultImageFile);
                 ToolTipImageSource
-                    = CDtOutputBarCommon.CreateBitmapImage(CDtBrowserDataFileConstants.IMAGE_DATA_FOLDER_PATH + IconInfo.DefaultToolTipImageFile, DtIconSize.Middle);
+                    = CDtOutputBarCommon.CreateBitmapImage(CDtBrowserDataFileConstants.IMAGE_DATA_FOLDER_PATH + IconInfo.DefaultToolTipImageFile, DtIconSize.Medium);
 
                 IconInfo.IsDefaultImage = true;
                 return CachedImageSource;

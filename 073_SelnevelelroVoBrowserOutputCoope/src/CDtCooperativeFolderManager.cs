@@ -84,11 +84,11 @@ namespace Selnevel.elroVo.Browser.Output.CooperativeFolder
                 // A null path skips every check and leaves FolderPath empty.
                 if (i_folderPath != null)
                 {
-                    // The display name is the last path segment, cut to CustomFolderMaxNameSize
+                    // The display name is the last path segment, cut to MaxIconDisplayLength
                     // characters. With a limit of 10, "Quarterly Reports" becomes "Quarterly ". A
                     // path ending in a separator gives an empty name.
                     string folderInfo = Path.GetFileName(i_folderPath);
-                    int folderNameLenght = CDtOutputBarData.GetInstance().GetNumericData(DtOutputBarNumericData.CustomFolderMaxNameSize);
+                    int folderNameLenght = CDtOutputBarData.GetInstance().GetNumericData(DtOutputBarNumericData.MaxIconDisplayLength);
                     if (folderInfo.Length > folderNameLenght)
                     {
                         cooperativeFolderIconInfo.DisplayName = folderInfo.Substring(0, folderNameLenght);

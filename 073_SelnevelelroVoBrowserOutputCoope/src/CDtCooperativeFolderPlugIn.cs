@@ -164,7 +164,7 @@ namespace Selnevel.elroVo.Browser.Output.CooperativeFolder
 			else if (i_commandId == DtCommandId.COOPERATIVE_FOLDER_ADD_PLURAL)
 			{
 				// アイコン最大数を超えている場合はエラーを返します。
-				if (m_logicVM.OutputBarManager.Controller.GetIconCount() >= CDtOutputBarData.GetInstance().GetNumericData(DtOutputBarNumericData.MAX_ICON_NUMBER))
+				if (m_logicVM.OutputBarManager.Controller.GetIconCount() >= CDtOutputBarData.GetInstance().GetNumericData(DtOutputBarNumericData.MaxIconCount))
 				{
 					// The limit is checked before the dialog opens, so a full bar raises
 					// MG_OTB_0002 without showing it. The dialog checks again against the number

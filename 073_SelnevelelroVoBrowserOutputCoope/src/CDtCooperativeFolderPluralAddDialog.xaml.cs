@@ -261,7 +261,7 @@ namespace Selnevel.elroVo.Browser.Output.CooperativeFolder
 				// getAddFolderPathList has just rebuilt the list. For example, with a limit of 20,
 				// IconCount 17 and 4 rows ticked, 4 > 3, so the message is shown and the dialog
 				// stays open with its ticks kept.
-				if (m_addFolderPathList.Count > (outputBarData.GetNumericData(DtOutputBarNumericData.MAX_ICON_NUMBER) - IconCount))
+				if (m_addFolderPathList.Count > (outputBarData.GetNumericData(DtOutputBarNumericData.MaxIconCount) - IconCount))
 				{
 					string errorCode = CDtOutputBarException.GetErrorCode("001");
 					CDtMessageData messageData = CDtOutputBarException.GetErrorMessage("MG_OTB_0107", errorCode);

@@ -48,10 +48,10 @@ namespace Selnevel.elroVo.Browser.Output.CooperativeFolder
             CDtOutputBarData barData = CDtOutputBarData.GetInstance();
 
             // Get the maximum display length in the Output Bar from the data.
-            m_maxDisplayLength = barData.GetNumericData(DtOutputBarNumericData.OutputBarMaxLength);
+            m_maxDisplayLength = barData.GetNumericData(DtOutputBarNumericData.MaxIconDisplayLength);
 
             // Get the maximum image file path length in the Output Bar from the data.
-            m_maxImageFilePathLength = barData.GetNumericData(DtOutputBarNumericData.OutputBarMaxImagePathLength);
+            m_maxImageFilePathLength = barData.GetNumericData(DtOutputBarNumericData.MaxIconImagePathLength);
 
             // Get the object for reading the OutputBar's localized data.
             CDtOutputBarLocalizeData localizeData = CDtOutputBarLocalizeData.GetInstance();

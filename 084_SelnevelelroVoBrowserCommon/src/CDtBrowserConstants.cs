@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 
 namespace Selnevel.elroVo.Browser.Common
 {
@@ -411,4 +412,28 @@ namespace Selnevel.elroVo.Browser.Common
     }
     #endregion
 
+    /// <summary>
+    /// String constants the browser joins into names, paths and log texts.
+    /// </summary>
+    public static class CDtBrowserConstants
+    {
+        #region public
+
+        /// <summary>
+        /// Empty string (a cleared path or name).
+        /// </summary>
+        public const string EMPTY_STRING = "";
+
+        /// <summary>
+        /// Period, between a class and a method name and before a file extension.
+        /// </summary>
+        public const string STRING_PERIOD = ".";
+
+        /// <summary>
+        /// Folder separator of the running system, between a folder path and a file name.
+        /// </summary>
+        public static readonly string SEPARATOR = Path.DirectorySeparatorChar.ToString();
+
+        #endregion
+    }
 }

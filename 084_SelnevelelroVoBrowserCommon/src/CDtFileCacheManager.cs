@@ -17,7 +17,6 @@ using System.Xml.XPath;
 
 using Selnevel.iW.Common.Library.IO;
 using Selnevel.iW.Common.Library.Log;
-using Selnevel.elroVo.Common.SettingImportExportLIb.ModuleSections;
 
 
 namespace Selnevel.elroVo.Browser.Common

@@ -24,7 +24,7 @@ namespace Selnevel.elroVo.Browser.Common
         /// <summary>
         /// 編集タイミング
         /// </summary>
-        private DtPropertyEditType m_editType = DtPropertyEditType.Immediate;
+        private DtPropertyEditType m_editType = DtPropertyEditType.NotInputDialogAndUpdate;
 
         /// <summary>
         /// プロパティ項目リスト

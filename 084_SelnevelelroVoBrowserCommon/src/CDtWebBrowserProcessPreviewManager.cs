@@ -9,12 +9,10 @@ using System.Windows.Input;
 
 using Microsoft.Win32;
 
-using Selnevel.elroVo.Common.Control.DmsBasisCommon;
 using Selnevel.iW.Common.Exception;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.iW.Common.Library.Terminal;
 using Selnevel.elroVo.Common.Utility;
-using Selnevel.elroVo.Common.Utility.Finalizer;
 
 namespace Selnevel.elroVo.Browser.Common
 {
@@ -413,7 +411,7 @@ namespace Selnevel.elroVo.Browser.Common
                 {
                     // Windows are hidden before the remote call, so they do not stay visible if
                     // that call fails.
-                    CDtBrowserUtility.MoveWindow(previewData.WebBrowserWindowHandle, 0, 0, 0, false);
+                    CDtBrowserUtility.MoveWindow(previewData.WebBrowserWindowHandle, IntPtr.Zero, 0, 0, false);
                 }
 
                 // ウィンドウサイズ変更イベントを終了.

@@ -26,6 +26,12 @@ namespace Selnevel.elroVo.Browser.Common
 		/// <summary>エラーファイル格納フォルダ名</summary>
 		public const string ERROR_FILES_FOLDER_NAME = "ErrorFiles";
 
+		/// <summary>作業フォルダ項目の投入日時(CDtWorkingFolderItem.Imported)のアイテムプロパティID</summary>
+		public const string ITEM_PROPERTY_IMPORTED = "Selnevel.elroVo.Imported";
+
+		/// <summary>作業フォルダ項目の投入方法(CDtWorkingFolderItem.TransferType)のアイテムプロパティID</summary>
+		public const string ITEM_PROPERTY_TRANSFERTYPE = "Selnevel.elroVo.TransferType";
+
 		/// <summary>ローカルアプリケーションデータのユーザーエラーファイル格納フォルダのパス（末尾に区切り文字あり）</summary>
 		public static readonly string LOCAL_USER_ERRORFILES_FOLDER_PATH = CIwAppEnvironment.GetAppDataRootPath(AppDataType.Local)
 																			+ Path.DirectorySeparatorChar

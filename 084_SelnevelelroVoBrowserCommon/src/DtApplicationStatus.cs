@@ -1,7 +1,7 @@
 namespace Selnevel.elroVo.Browser.Common
 {
     /// <summary>
-    /// アプリケーション (ブラウザ画面) の表示状態 (<see cref="CDtBrowserUtility.ReloadDebugLogIniFile"/>)。
+    /// アプリケーション (ブラウザ画面) の表示状態と終了状態 (<see cref="CDtBrowserUtility.ReloadDebugLogIniFile"/>)。
     /// </summary>
     public enum DtApplicationStatus
     {
@@ -19,5 +19,20 @@ namespace Selnevel.elroVo.Browser.Common
         /// 表示
         /// </summary>
         Visible,
+
+        /// <summary>
+        /// 終了処理中
+        /// </summary>
+        Closing,
+
+        /// <summary>
+        /// 終了処理中 (プロセスのシャットダウンによる終了)
+        /// </summary>
+        ClosingForProcessShutdown,
+
+        /// <summary>
+        /// 終了済み
+        /// </summary>
+        Closed,
     }
 }

@@ -96,13 +96,13 @@ namespace Selnevel.elroVo.Browser.Common
         CommonDialogSave,
 
         /// <summary>
-        /// 操作用ブラウザ (<see cref="DtPreviewWindow.Operation"/> のプレビューを持つ)
+        /// ジョブ管理ブラウザ (ファイル一覧がナビゲーションの選択ノードに従う)
         /// </summary>
-        Operation,
+        JobManagement,
 
         /// <summary>
-        /// 印刷用ブラウザ (<see cref="DtPreviewWindow.Print"/> のプレビューを持つ)
+        /// ヘルプブラウザ (ファイル一覧がナビゲーションの選択ノードに従う)
         /// </summary>
-        Print,
+        Help,
     }
 }

@@ -14,5 +14,10 @@ namespace Selnevel.elroVo.Browser.Common
         /// 検索ウィンドウ
         /// </summary>
         SearchWindow,
+
+        /// <summary>
+        /// ブラウザ (メインウィンドウのファイル一覧)
+        /// </summary>
+        Browser,
     }
 }

@@ -14,5 +14,10 @@ namespace Selnevel.elroVo.Browser.Common
         /// 元の文書のファイル名
         /// </summary>
         DtExportOriginalDocument,
+
+        /// <summary>
+        /// ファイル名を選択しない (出力先のパスのまま、従来通りの処理。設定値ではなく、エクスポート処理の中でだけ使う)
+        /// </summary>
+        IsCopyOriginal,
     }
 }

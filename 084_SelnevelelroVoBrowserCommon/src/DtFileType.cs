@@ -14,5 +14,45 @@ namespace Selnevel.elroVo.Browser.Common
         /// ファイル
         /// </summary>
         File,
+
+        /// <summary>
+        /// フォルダ
+        /// </summary>
+        Folder,
+
+        /// <summary>
+        /// ライブラリ (キャビネット、サイトなどのルートアイテム)
+        /// </summary>
+        Library,
+
+        /// <summary>
+        /// フォルダグループ
+        /// </summary>
+        FolderGroup,
+
+        /// <summary>
+        /// カテゴリ
+        /// </summary>
+        Category,
+
+        /// <summary>
+        /// ごみ箱
+        /// </summary>
+        Recyclebin,
+
+        /// <summary>
+        /// ごみ箱のアイテム
+        /// </summary>
+        RecycleBinItem,
+
+        /// <summary>
+        /// FAX アイテム
+        /// </summary>
+        Fax,
+
+        /// <summary>
+        /// 作業フォルダのアイテム (文書とメタデータの入れ物)
+        /// </summary>
+        Container,
     }
 }

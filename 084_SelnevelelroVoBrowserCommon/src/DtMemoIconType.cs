@@ -54,5 +54,10 @@ namespace Selnevel.elroVo.Browser.Common
         /// 付箋なし
         /// </summary>
         None,
+
+        /// <summary>
+        /// 付箋あり、色未確定 (未確定アイコン)
+        /// </summary>
+        NoColor,
     }
 }

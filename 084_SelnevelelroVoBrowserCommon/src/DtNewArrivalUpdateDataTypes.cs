@@ -8,7 +8,7 @@ namespace Selnevel.elroVo.Browser.Common
         /// <summary>None</summary>
         None = 0,
 
-        /// <summary>Add</summary>
+        /// <summary>文書の追加</summary>
         Add,
 
         /// <summary>ADD_CHILD_DOCUMENT</summary>
@@ -31,9 +31,6 @@ namespace Selnevel.elroVo.Browser.Common
 
         /// <summary>AddAutoExecution</summary>
         AddAutoExecution,
-
-        /// <summary>Added</summary>
-        Added,
 
         /// <summary>AddFile</summary>
         AddFile,
@@ -206,9 +203,6 @@ namespace Selnevel.elroVo.Browser.Common
         /// <summary>CheckWithMonitoringPauseAndDisablePorting</summary>
         CheckWithMonitoringPauseAndDisablePorting,
 
-        /// <summary>ChgMeta</summary>
-        ChgMeta,
-
         /// <summary>ClearCollection</summary>
         ClearCollection,
 
@@ -224,20 +218,8 @@ namespace Selnevel.elroVo.Browser.Common
         /// <summary>COUNT_UP_PAGE</summary>
         COUNT_UP_PAGE,
 
-        /// <summary>Create</summary>
-        Create,
-
-        /// <summary>Created</summary>
-        Created,
-
         /// <summary>Current</summary>
         Current,
-
-        /// <summary>Del</summary>
-        Del,
-
-        /// <summary>Delete</summary>
-        Delete,
 
         /// <summary>DELETE_ALL</summary>
         DELETE_ALL,
@@ -245,7 +227,7 @@ namespace Selnevel.elroVo.Browser.Common
         /// <summary>DeleteComment</summary>
         DeleteComment,
 
-        /// <summary>Deleted</summary>
+        /// <summary>文書の削除</summary>
         Deleted,
 
         /// <summary>DeletedExisting</summary>
@@ -346,9 +328,6 @@ namespace Selnevel.elroVo.Browser.Common
 
         /// <summary>LOG_IN_SUCCESS</summary>
         LOG_IN_SUCCESS,
-
-        /// <summary>Modified</summary>
-        Modified,
 
         /// <summary>MonitorFolderFileAddition</summary>
         MonitorFolderFileAddition,
@@ -467,9 +446,6 @@ namespace Selnevel.elroVo.Browser.Common
         /// <summary>Rename</summary>
         Rename,
 
-        /// <summary>Renamed</summary>
-        Renamed,
-
         /// <summary>RenameData</summary>
         RenameData,
 
@@ -478,9 +454,6 @@ namespace Selnevel.elroVo.Browser.Common
 
         /// <summary>RenameFilePath</summary>
         RenameFilePath,
-
-        /// <summary>RenameMeta</summary>
-        RenameMeta,
 
         /// <summary>SaveSettingFile</summary>
         SaveSettingFile,
@@ -533,9 +506,6 @@ namespace Selnevel.elroVo.Browser.Common
         /// <summary>UnsetS2fFolderMonitoring</summary>
         UnsetS2fFolderMonitoring,
 
-        /// <summary>Update</summary>
-        Update,
-
         /// <summary>UpdateAll</summary>
         UpdateAll,
 
@@ -545,13 +515,13 @@ namespace Selnevel.elroVo.Browser.Common
         /// <summary>UpdateComment</summary>
         UpdateComment,
 
-        /// <summary>Updated</summary>
+        /// <summary>文書の更新</summary>
         Updated,
 
         /// <summary>UPDATED_FILE_PROPERTY</summary>
         UPDATED_FILE_PROPERTY,
 
-        /// <summary>UpdateDocumentName</summary>
+        /// <summary>文書名の変更</summary>
         UpdateDocumentName,
 
         /// <summary>UpdateFile</summary>

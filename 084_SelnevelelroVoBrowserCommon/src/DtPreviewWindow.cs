@@ -22,13 +22,5 @@ namespace Selnevel.elroVo.Browser.Common
         /// メインウィンドウと検索ウィンドウの両方
         /// </summary>
         Both,
-        /// <summary>
-        /// 操作用ブラウザのプレビュー
-        /// </summary>
-        Operation,
-        /// <summary>
-        /// 印刷用ブラウザのプレビュー
-        /// </summary>
-        Print,
     }
 }

@@ -88,17 +88,37 @@ namespace Selnevel.elroVo.Browser.Common
         /// <summary>
         /// 検索結果のアイテムか否か
         /// </summary>
-        bool IsSearchResult { get; }
+        bool IsSearchResult { get; set; }
 
         /// <summary>
         /// 子アイテムの数
         /// </summary>
-        int ItemCount { get; }
+        int ItemCount { get; set; }
 
         /// <summary>
         /// 展開アイコンの表示が子アイテムに依存するか否か
         /// </summary>
         bool IsVisibleExpandIconDependentItem { get; }
+
+        /// <summary>
+        /// 拡張プロパティの取得が完了しているか否か
+        /// </summary>
+        bool IsExtensionPropertyCompletedAcquisition { get; set; }
+
+        /// <summary>
+        /// 監視フォルダとして有効か否か
+        /// </summary>
+        bool IsEnabledMonitoringFolder { get; }
+
+        /// <summary>
+        /// 未読状態のアイコン画像
+        /// </summary>
+        System.Windows.Media.ImageSource UnreadStatusImageSource { get; }
+
+        /// <summary>
+        /// 自動実行の状態
+        /// </summary>
+        DtAutoExecutionItemStatus AutoExecutionStatus { get; }
 
         /// <summary>
         /// 同じアイテムか否か

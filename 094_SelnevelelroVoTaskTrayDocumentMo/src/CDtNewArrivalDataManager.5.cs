@@ -601,11 +601,11 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                 switch (updateQueueData.DataType)
                 {
                     case DtNewArrivalUpdateDataTypes.Add:
-                    case DtNewArrivalUpdateDataTypes.ChgMeta:
-                    case DtNewArrivalUpdateDataTypes.Del:
+                    case DtNewArrivalUpdateDataTypes.Updated:
+                    case DtNewArrivalUpdateDataTypes.Deleted:
                         result = updateWindowItemsForMonitoringFolder(updateQueueData);
                         break;
-                    case DtNewArrivalUpdateDataTypes.RenameMeta:
+                    case DtNewArrivalUpdateDataTypes.UpdateDocumentName:
                         result = renameWindowItemForMonitoringFolder(updateQueueData);
                         break;
                     case DtNewArrivalUpdateDataTypes.ReadAll:
@@ -626,11 +626,11 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                 switch (updateQueueData.DataType)
                 {
                     case DtNewArrivalUpdateDataTypes.Add:
-                    case DtNewArrivalUpdateDataTypes.ChgMeta:
-                    case DtNewArrivalUpdateDataTypes.Del:
+                    case DtNewArrivalUpdateDataTypes.Updated:
+                    case DtNewArrivalUpdateDataTypes.Deleted:
                         result = updateWindowItemsForWorkingFolder(updateQueueData);
                         break;
-                    case DtNewArrivalUpdateDataTypes.RenameMeta:
+                    case DtNewArrivalUpdateDataTypes.UpdateDocumentName:
                         result = renameWindowItemForWorkingFolder(updateQueueData);
                         break;
                     default:

@@ -150,7 +150,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                                     // Now neither added or updated,
                                     //   processing to be advanced to the next in the case of the other
                                     // (If you are updated file renamed and rename back on the same day, for example)
-                                    if ( i_updateQueueData.DataType != DtNewArrivalUpdateDataTypes.Added &&
+                                    if ( i_updateQueueData.DataType != DtNewArrivalUpdateDataTypes.Add &&
                                         i_updateQueueData.DataType != DtNewArrivalUpdateDataTypes.Updated )
                                     {
                                         continue;

@@ -275,9 +275,9 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                     ArrayList dataQueue = new ArrayList(this.m_dataQueue);
                     switch (i_queueData.DataType)
                     {
-                        case DtNewArrivalUpdateDataTypes.Modified:
+                        case DtNewArrivalUpdateDataTypes.Updated:
                         case DtNewArrivalUpdateDataTypes.Deleted:
-                        case DtNewArrivalUpdateDataTypes.Renamed:
+                        case DtNewArrivalUpdateDataTypes.UpdateDocumentName:
                         case DtNewArrivalUpdateDataTypes.UpdateNotificationIcon:
                         case DtNewArrivalUpdateDataTypes.FileOperationLockTimeout:
                         case DtNewArrivalUpdateDataTypes.All_Mark_Read:

@@ -23,8 +23,9 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor {
 		/// 接続済みプロトコルハンドラを取得して、文書情報を取得し、サムネールを抽出する
 		/// </summary>
 		/// <param name="i_data"></param>
+		/// <param name="i_logicViewModel">使わない(タスクトレイにはロジックビューモデルがない)</param>
 		/// <returns></returns>
-		private static BitmapSource GetBitmap(CDtNewArrivalDocumentData i_data) {
+		private static BitmapSource GetBitmap(CDtNewArrivalDocumentData i_data, CDtLogicViewModel i_logicViewModel) {
 			// Called by s_thumbAquire for items queued from the ThumbnailImageSource getter. Most
 			// failure paths return the failure image instead of null, so the item does not stay on
 			// the placeholder.

@@ -1133,7 +1133,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                         }
                     }
 
-                    CDtNewArrivalUpdateQueueData newArrivalUpdateData = new CDtNewArrivalUpdateQueueData(DtNewArrivalUpdateDataTypes.Delete, filePathList);
+                    CDtNewArrivalUpdateQueueData newArrivalUpdateData = new CDtNewArrivalUpdateQueueData(DtNewArrivalUpdateDataTypes.Deleted, filePathList);
                     CDtNewArrivalDataManager.Instance.Enqueue(newArrivalUpdateData);
                 }
             }
@@ -1181,7 +1181,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                   }
                 }
 
-                CDtNewArrivalUpdateQueueData newArrivalUpdateData = new CDtNewArrivalUpdateQueueData(DtNewArrivalUpdateDataTypes.Delete, filePathList);
+                CDtNewArrivalUpdateQueueData newArrivalUpdateData = new CDtNewArrivalUpdateQueueData(DtNewArrivalUpdateDataTypes.Deleted, filePathList);
                 CDtNewArrivalDataManager.Instance.Enqueue(newArrivalUpdateData);
 
               }

@@ -753,19 +753,19 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                 // File or Directory create
                 case WatcherChangeTypes.Created:
                     {
-                        costomData = new CDtNewArrivalUpdateQueueData(DtNewArrivalUpdateDataTypes.Create, tmpPathList);
+                        costomData = new CDtNewArrivalUpdateQueueData(DtNewArrivalUpdateDataTypes.Add, tmpPathList);
                         break;
                     }
                 // File or Directory update
                 case WatcherChangeTypes.Changed:
                     {
-                        costomData = new CDtNewArrivalUpdateQueueData(DtNewArrivalUpdateDataTypes.Update, tmpPathList);
+                        costomData = new CDtNewArrivalUpdateQueueData(DtNewArrivalUpdateDataTypes.Updated, tmpPathList);
                         break;
                     }
                 // File or Directory delete
                 case WatcherChangeTypes.Deleted:
                     {
-                        costomData = new CDtNewArrivalUpdateQueueData(DtNewArrivalUpdateDataTypes.Delete, tmpPathList);
+                        costomData = new CDtNewArrivalUpdateQueueData(DtNewArrivalUpdateDataTypes.Deleted, tmpPathList);
                         break;
                     }
                 // File or Directory rename

@@ -42,7 +42,7 @@ namespace Selnevel.elroVo.Browser.WebBrowserPreview
         /// <returns>作成したウィンドウの指標</returns>
         public static DtPreviewWindow GetPreviewWindowType()
         {
-            DtPreviewWindow previewWindow = DtPreviewWindow.ERROR;
+            DtPreviewWindow previewWindow = DtPreviewWindow.None;
 
             try
             {
@@ -50,7 +50,7 @@ namespace Selnevel.elroVo.Browser.WebBrowserPreview
 
                 // The calling thread decides the result. The browser dispatcher thread gives MAIN
                 // and the search dispatcher thread gives SEARCH. A dispatcher that is still null
-                // never matches, and any other thread yields ERROR.
+                // never matches, and any other thread yields None.
                 if (Thread.CurrentThread.Equals(CDtWebBrowserPreviewMain.DispatcherForBrowser?.Thread))
                 {
                     previewWindow = DtPreviewWindow.MainWindow;

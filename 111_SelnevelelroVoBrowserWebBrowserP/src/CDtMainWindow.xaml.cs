@@ -65,7 +65,7 @@ namespace Selnevel.elroVo.Browser.WebBrowserPreview
         /// <returns>作成したウィンドウの指標</returns>
         private static DtPreviewWindow GetPreviewWindowType()
         {
-            DtPreviewWindow previewWindow = DtPreviewWindow.ERROR;
+            DtPreviewWindow previewWindow = DtPreviewWindow.None;
 
             try
             {

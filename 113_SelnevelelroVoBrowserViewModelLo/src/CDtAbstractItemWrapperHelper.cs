@@ -46,19 +46,19 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
     internal static DtThumbnailSize getThumbnailSize(CDtThumbnailsRequest i_thumbnailsRequest)
     {
-      // Only L alone gives EXTRA_LARGE and only M alone gives LARGE. Null, none or several flags
-      // give MIDDLE.
+      // Only L alone gives the large size and only M alone the medium one. Null, none or several flags
+      // give the small size.
       if (i_thumbnailsRequest != null && i_thumbnailsRequest.Thumbnails_L
           && !i_thumbnailsRequest.Thumbnails_M && !i_thumbnailsRequest.Thumbnails_S)
       {
-        return DtThumbnailSize.EXTRA_LARGE;
+        return DtThumbnailSize.LARGE_THUMBNAIL_SIZE;
       }
       if (i_thumbnailsRequest != null && !i_thumbnailsRequest.Thumbnails_L
           && i_thumbnailsRequest.Thumbnails_M && !i_thumbnailsRequest.Thumbnails_S)
       {
-        return DtThumbnailSize.LARGE;
+        return DtThumbnailSize.MEDIUM_THUMBNAIL_SIZE;
       }
-      return DtThumbnailSize.MIDDLE;
+      return DtThumbnailSize.SMALL_THUMBNAIL_SIZE;
     }
 
     /// <summary>
@@ -77,13 +77,13 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
       Func<string, Action, ImageSource> filePathIconsAction = null;
       Func<string, Action, ImageSource> fileTypeIconsAction = null;
 
-      // MIDDLE and any other size use the small icon getters.
-      if (i_thumbnailSize == DtThumbnailSize.EXTRA_LARGE)
+      // The small and any other size use the small icon getters.
+      if (i_thumbnailSize == DtThumbnailSize.LARGE_THUMBNAIL_SIZE)
       {
         filePathIconsAction = CDtIconManager.Instance.GetExtraLargeIconFromFilePath;
         fileTypeIconsAction = CDtIconManager.Instance.GetExtraLargeIconFromFileType;
       }
-      else if (i_thumbnailSize == DtThumbnailSize.LARGE)
+      else if (i_thumbnailSize == DtThumbnailSize.MEDIUM_THUMBNAIL_SIZE)
       {
         filePathIconsAction = CDtIconManager.Instance.GetLargeIconFromFilePath;
         fileTypeIconsAction = CDtIconManager.Instance.GetLargeIconFromFileType;

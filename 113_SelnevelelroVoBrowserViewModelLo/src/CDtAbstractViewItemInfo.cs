@@ -67,7 +67,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         /// <value>The type of the view item.</value>
         public virtual DtFileType ViewItemType
         {
-            get { return DtFileType.Unknown; }
+            get { return DtFileType.None; }
         }
 
         /// <summary>

@@ -1007,11 +1007,11 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     m_logicViewModel.Agent.Browser.Cursor = mouseCursor;
                     if (EditorProcessManager != null)
                     {
-                        EditorProcessManager.SetMouseCursor(mouseCursor, DtPreviewWindow.ELROVO);
+                        EditorProcessManager.SetMouseCursor(mouseCursor, DtPreviewWindow.MainWindow);
                     }
                     if (CDtWebBrowserProcessPreviewManager.IsInstance)
                     {
-                        CDtWebBrowserProcessPreviewManager.Instance.SetMouseCursor(mouseCursor, DtPreviewWindow.ELROVO);
+                        CDtWebBrowserProcessPreviewManager.Instance.SetMouseCursor(mouseCursor, DtPreviewWindow.MainWindow);
                     }
                 }
             }

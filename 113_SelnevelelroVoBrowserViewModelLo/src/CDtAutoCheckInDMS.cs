@@ -7,7 +7,6 @@ using System.Reflection;
 using Selnevel.iW.Common.Exception;
 using Selnevel.iW.Common.Library.Log;
 
-using Selnevel.elroVo.APM.ACP4F;
 
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.ViewModel.Common;
@@ -18,7 +17,6 @@ using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.DMS.Exception;
 using Selnevel.elroVo.DMS;
-using Selnevel.elroVo.DMS.IIDMS.Plugin.SMB;
 using Selnevel.elroVo.Library.UI;
 
 namespace Selnevel.elroVo.Browser.ViewModel.Logic
@@ -140,8 +138,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         if (i_isEdit)
                         {
                             CDtMessageData messageData
-                                = CDtMessageDataCommon.CreateBrowserMessageData(exception: null,
-                                                                                messageId: CDtMessageIDBrowser.MG_FLV_0018,
+                                = CDtMessageDataCommon.CreateBrowserMessageData(i_exception: null,
+                                                                                i_key: CDtMessageId.MG_FLV_0018,
                                                                                 args: new object[]
                                                                                 {
                                     i_cabinet.GetDisplayItemName(i_fileItem.Location),
@@ -162,8 +160,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             // must test Result before acting on DetailData.
                             result.DetailData = DtCheckoutMode.READ_ONLY;
                             CDtMessageData messageData
-                                = CDtMessageDataCommon.CreateBrowserMessageData(exception: null,
-                                                                                messageId: CDtMessageIDBrowser.MG_FLV_0016,
+                                = CDtMessageDataCommon.CreateBrowserMessageData(i_exception: null,
+                                                                                i_key: CDtMessageId.MG_FLV_0016,
                                                                                 args: new object[] { });
                             CDtMessageBoxResultData resultData = i_agent.Invoke(new ShowMessageBoxOwnerWindowInfoDelegate(CDtBrowserMessageBoxHelper.ShowMessageBox), new object[] { i_ownerWindowInfo, messageData })
                                                                  as CDtMessageBoxResultData;
@@ -219,8 +217,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     {
                         CDtDefines.Logger.LogErrorException(exception);
                         CDtMessageData messageData
-                            = CDtMessageDataCommon.CreateBrowserMessageData(exception: null,
-                                                                            messageId: CDtMessageIDBrowser.MG_FLV_0018,
+                            = CDtMessageDataCommon.CreateBrowserMessageData(i_exception: null,
+                                                                            i_key: CDtMessageId.MG_FLV_0018,
                                                                             args: new object[]
                                                                             {
                                                                      i_cabinet.GetDisplayItemName(i_fileItem.Location),
@@ -235,8 +233,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         CDtDefines.Logger.LogErrorException(exception);
                         result.DetailData = DtCheckoutMode.READ_ONLY;
                         CDtMessageData messageData
-                            = CDtMessageDataCommon.CreateBrowserMessageData(exception: null,
-                                                                            messageId: CDtMessageIDBrowser.MG_FLV_0016,
+                            = CDtMessageDataCommon.CreateBrowserMessageData(i_exception: null,
+                                                                            i_key: CDtMessageId.MG_FLV_0016,
                                                                             args: new object[] { });
                         CDtMessageBoxResultData resultData
                             = i_agent.Invoke(new ShowMessageBoxOwnerWindowInfoDelegate(CDtBrowserMessageBoxHelper.ShowMessageBox), new object[] { i_ownerWindowInfo, messageData })
@@ -265,8 +263,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         CDtDefines.Logger.LogErrorException(exception);
                         CDtMessageData messageData
                             = CDtMessageDataCommon.CreateBrowserMessageData(
-                                                                       exception: null,
-                                                                       messageId: CDtCabinetHelper.GetMessageId_MG_FLV_0183_OR_MG_THR_0001(i_cabinet),
+                                                                       i_exception: null,
+                                                                       i_key: CDtCabinetHelper.GetMessageId_MG_FLV_0183_OR_MG_THR_0001(i_cabinet),
                                                                        args: new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode) });
                         i_agent.Invoke(new ShowMessageBoxOwnerWindowInfoDelegate(CDtBrowserMessageBoxHelper.ShowMessageBox), new object[] { i_ownerWindowInfo, messageData });
                         result.Result = DtResultType.Failure;
@@ -278,7 +276,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         result.DetailData = DtCheckoutMode.READ_ONLY_AUTH;
                         //読み取り専用で開くかを確認する
                         CDtMessageData
-                                        messageData = CDtMessageDataCommon.CreateBrowserMessageData(null, CDtMessageIDBrowser.MG_FLV_0015, new object[0]);
+                                        messageData = CDtMessageDataCommon.CreateBrowserMessageData(null, CDtMessageId.MG_FLV_0015, new object[0]);
                         CDtMessageBoxResultData resultData = i_agent.Invoke(new ShowMessageBoxOwnerWindowInfoDelegate(CDtBrowserMessageBoxHelper.ShowMessageBox), new object[] { i_ownerWindowInfo, messageData }) as CDtMessageBoxResultData;
                         if (null == resultData || resultData.MessageResult.Equals(DtMessageResult.No))
                         {
@@ -300,8 +298,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         CDtDefines.Logger.LogErrorException(exception);
                         CDtMessageData messageData
                             = CDtMessageDataCommon.CreateBrowserMessageData(
-                                                                       exception: null,
-                                                                       messageId: CDtMessageIDBrowser.MG_FLV_0183,
+                                                                       i_exception: null,
+                                                                       i_key: CDtMessageId.MG_FLV_0183,
                                                                        args: new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode) });
                         i_agent.Invoke(new ShowMessageBoxOwnerWindowInfoDelegate(CDtBrowserMessageBoxHelper.ShowMessageBox), new object[] { i_ownerWindowInfo, messageData });
                         result.Result = DtResultType.Failure;
@@ -313,7 +311,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         result.DetailData = DtCheckoutMode.READ_ONLY_AUTH;
                         //読み取り専用で開くかを確認する
                         CDtMessageData
-                            messageData = CDtMessageDataCommon.CreateBrowserMessageData(null, CDtMessageIDBrowser.MG_FLV_0015,
+                            messageData = CDtMessageDataCommon.CreateBrowserMessageData(null, CDtMessageId.MG_FLV_0015,
                                                         new object[0]);
                         CDtMessageBoxResultData resultData
                             = i_agent.Invoke(new ShowMessageBoxOwnerWindowInfoDelegate(CDtBrowserMessageBoxHelper.ShowMessageBox), new object[] { i_ownerWindowInfo, messageData })
@@ -408,7 +406,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // ドキュメントのダウンロード
                 // ドキュメントの履歴はしない
                 // 排他フォルダで上書きしても良いので強制上書き
-                outputPath = i_cabinet.SetFileFromCache(fileItem, outputPath, true, DtExportFileNameType.Or);
+                outputPath = i_cabinet.SetFileFromCache(fileItem, outputPath, true, DtExportFileNameType.DtExportOriginalDocument);
 
                 // outputPath now holds the path returned by SetFileFromCache, which can differ
                 // from the requested one. Read-only modes stop here without adding an entry to the
@@ -625,8 +623,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             // NOTE この上書き確認は最新バージョンであることを確認するものではない
                             var result
                                 = CDtMessageDataCommon.CreateBrowserMessageData(
-                                                            exception: null,
-                                                            messageId: i_isEdit ? CDtMessageIDBrowser.MG_PRV_0012 : CDtMessageIDBrowser.MG_FLV_0095,
+                                                            i_exception: null,
+                                                            i_key: i_isEdit ? CDtMessageId.MG_PRV_0012 : CDtMessageId.MG_FLV_0095,
                                                             args: new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("051") });
                             // The server copy changed after the local copy was recorded, so the
                             // user is asked whether to replace it. i_isEdit only selects the PRV
@@ -636,8 +634,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             {
                                 var overWriteData
                                    = CDtMessageDataCommon.CreateBrowserMessageData(
-                                                               exception: null,
-                                                               messageId: i_isEdit ? CDtMessageIDBrowser.MG_PRV_0011 : CDtMessageIDBrowser.MG_FLV_0118,
+                                                               i_exception: null,
+                                                               i_key: i_isEdit ? CDtMessageId.MG_PRV_0011 : CDtMessageId.MG_FLV_0118,
                                                                args: new object[] { });
                                 i_uiAgent.Invoke(new ShowMessageBoxOwnerWindowInfoDelegate(CDtBrowserMessageBoxHelper.ShowMessageBox), new object[] { i_ownerWindowInfo, overWriteData });
                                 downloadData.FilePath = outputPath;
@@ -656,8 +654,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             // OpenOfficeBrowserにはこの処理が無かった為、以下のメッセージだけにします。
                             var overWriteData
                                 = CDtMessageDataCommon.CreateBrowserMessageData(
-                                                            exception: null,
-                                                            messageId: i_isEdit ? CDtMessageIDBrowser.MG_PRV_0011 : CDtMessageIDBrowser.MG_FLV_0118,
+                                                            i_exception: null,
+                                                            i_key: i_isEdit ? CDtMessageId.MG_PRV_0011 : CDtMessageId.MG_FLV_0118,
                                                             args: new object[] { });
                             // The timestamps match, so the local copy is reused as is after
                             // telling the user. IsExist stays true.
@@ -723,7 +721,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         existItem.UpdateExtendProperties(i_fileItem);
                         // The bound view is notified only after the extended properties have been
                         // replaced.
-                        existItem.NotifyPropertyChanged();
+                        existItem.NotifyPropertyChanged(string.Empty);
                         break;
                     }
                 }
@@ -770,8 +768,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     // サーバの最新ファイルを取得する
                     CDtMessageData messageData
                         = CDtMessageDataCommon.CreateBrowserMessageData(
-                                                    exception: null,
-                                                    messageId: CDtMessageIDBrowser.MG_FLV_0096,
+                                                    i_exception: null,
+                                                    i_key: CDtMessageId.MG_FLV_0096,
                                                     args: new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("061") });
                     CDtMessageBoxResultData resultData
                         = i_logicViewModel.Agent.Invoke(new ShowMessageBoxOwnerWindowInfoDelegate(CDtBrowserMessageBoxHelper.ShowMessageBox), new object[] { i_ownerWindowInfo, messageData })
@@ -805,7 +803,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     if (string.IsNullOrEmpty(i_fileItem.CheckoutUser))
                     {
                         //nullや空文字のときは読み取り専用か
-                        CDtMessageData messageData = CDtMessageDataCommon.CreateBrowserMessageData(null, CDtMessageIDBrowser.MG_COF_0003, new object[] { });
+                        CDtMessageData messageData = CDtMessageDataCommon.CreateBrowserMessageData(null, CDtMessageId.MG_COF_0003, new object[] { });
                         CDtMessageBoxResultData resultData
                             = i_logicViewModel.Agent.Invoke(new ShowMessageBoxOwnerWindowInfoDelegate(CDtBrowserMessageBoxHelper.ShowMessageBox), new object[] { i_ownerWindowInfo, messageData })
                               as CDtMessageBoxResultData;
@@ -832,8 +830,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                                 returnValue.ErrorType = DtResultErrorType.Error;
                                 returnValue.ErrorMessageData
                                     = CDtMessageDataCommon.CreateBrowserMessageData(
-                                                           exception: exception,
-                                                           messageId:  CDtCabinetHelper.GetMessageId_MG_FLV_0099_OR_MG_THR_0004(i_cabinet),
+                                                           i_exception: exception,
+                                                           i_key:  CDtCabinetHelper.GetMessageId_MG_FLV_0099_OR_MG_THR_0004(i_cabinet),
                                                            args: new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("151") });
                                 return returnValue;
                             }
@@ -844,8 +842,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                                 returnValue.ErrorType = DtResultErrorType.Error;
                                 returnValue.ErrorMessageData
                                     = CDtMessageDataCommon.CreateBrowserMessageData(
-                                                           exception: exception,
-                                                           messageId: CDtMessageIDBrowser.MG_FLV_0185,
+                                                           i_exception: exception,
+                                                           i_key: CDtMessageId.MG_FLV_0185,
                                                            args: new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode) });
                                 return returnValue;
                             }
@@ -1006,8 +1004,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 //ファイルの取り出しに失敗しました。
                 returnValue.ErrorMessageData
                     = CDtMessageDataCommon.CreateBrowserMessageData(
-                                                   exception: exception,
-                                                   messageId: CDtMessageIDBrowser.MG_FLV_0045,
+                                                   i_exception: exception,
+                                                   i_key: CDtMessageId.MG_FLV_0045,
                                                    args: new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("111") });
             }
             catch (CDtAccessDeniedException exception)
@@ -1023,16 +1021,16 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     returnValue.ErrorType = DtResultErrorType.Error;
                     returnValue.ErrorMessageData
                         = CDtMessageDataCommon.CreateBrowserMessageData(
-                                                       exception: exception,
-                                                       messageId: CDtMessageIDBrowser.MG_FLV_0232,
+                                                       i_exception: exception,
+                                                       i_key: CDtMessageId.MG_FLV_0232,
                                                        args: new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode) });
                 }
                 else
                 {
                     returnValue.ErrorMessageData
                         = CDtMessageDataCommon.CreateBrowserMessageData(
-                                                       exception: exception,
-                                                       messageId: CDtMessageIDBrowser.MG_FLV_0019,
+                                                       i_exception: exception,
+                                                       i_key: CDtMessageId.MG_FLV_0019,
                                                        args: new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode) });
                 }
             }
@@ -1043,8 +1041,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 returnValue.Result = DtResultType.Error;
                 returnValue.ErrorMessageData
                     = CDtMessageDataCommon.CreateBrowserMessageData(
-                                                   exception: exception,
-                                                   messageId: CDtMessageIDBrowser.MG_FLV_0019,
+                                                   i_exception: exception,
+                                                   i_key: CDtMessageId.MG_FLV_0019,
                                                    args: new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode) });
             }
             catch (CDtDiskFullException exception)
@@ -1055,8 +1053,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 returnValue.ErrorType = DtResultErrorType.Error;
                 returnValue.ErrorMessageData
                     = CDtMessageDataCommon.CreateBrowserMessageData(
-                                                   exception: exception,
-                                                   messageId: CDtMessageIDBrowser.MG_FLV_0166,
+                                                   i_exception: exception,
+                                                   i_key: CDtMessageId.MG_FLV_0166,
                                                    args: new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode) });
             }
             catch (CDtDBLockedException exception)
@@ -1066,8 +1064,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 returnValue.Result = DtResultType.Error;
                 returnValue.ErrorMessageData
                     = CDtMessageDataCommon.CreateBrowserMessageData(
-                                                   exception: exception,
-                                                   messageId: CDtMessageIDBrowser.MG_FLV_0185,
+                                                   i_exception: exception,
+                                                   i_key: CDtMessageId.MG_FLV_0185,
                                                    args: new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode) });
             }
             catch (CDtFileConflictException exception)
@@ -1094,8 +1092,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 returnValue.ErrorType = DtResultErrorType.Error;
                 returnValue.ErrorMessageData
                     = CDtMessageDataCommon.CreateBrowserMessageData(
-                                                   exception: exception,
-                                                   messageId: CDtMessageIDBrowser.MG_COF_0009,
+                                                   i_exception: exception,
+                                                   i_key: CDtMessageId.MG_COF_0009,
                                                    args: new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode) });
             }
             catch (CIwException ex)
@@ -1170,7 +1168,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 CDtDefines.Logger.LogFunctionStart(MethodInfo.GetCurrentMethod().DeclaringType.Name + "." + MethodInfo.GetCurrentMethod().Name,
                                                    "File={0}", i_fileItem != null ? i_fileItem.Location : string.Empty);
                 // Check-in always creates a major version.
-                i_cabinet.CheckIn(i_fileItem, DtVersionType.Major, i_checkinComment);
+                i_cabinet.CheckIn(i_fileItem, DtVersionType.MAJOR_UP, i_checkinComment);
             }
             catch (CDtDMSPropertyException exception)
             {
@@ -1180,8 +1178,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 returnValue.ErrorType = DtResultErrorType.Error;
                 returnValue.ErrorMessageData
                         = CDtMessageDataCommon.CreateBrowserMessageData(
-                                                   exception: exception,
-                                                   messageId: CDtMessageIDBrowser.MG_FLV_0012,
+                                                   i_exception: exception,
+                                                   i_key: CDtMessageId.MG_FLV_0012,
                                                    args: new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode) });
             }
             catch (CDtAccessDeniedException exception)
@@ -1191,8 +1189,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 returnValue.Result = DtResultType.Error;
                 returnValue.ErrorType = DtResultErrorType.Error;
                 returnValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
-                                                   exception: exception,
-                                                   messageId: CDtMessageIDBrowser.MG_FLV_0018,
+                                                   i_exception: exception,
+                                                   i_key: CDtMessageId.MG_FLV_0018,
                                                    args: new object[] { i_cabinet.GetDisplayItemName(i_fileItem.Location), CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode) });
             }
             catch (CDtDMSArgumentException exception)
@@ -1201,8 +1199,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                 returnValue.Result = DtResultType.Error;
                 returnValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
-                                                   exception: exception,
-                                                   messageId: CDtMessageIDBrowser.MG_FLV_0042,
+                                                   i_exception: exception,
+                                                   i_key: CDtMessageId.MG_FLV_0042,
                                                    args: new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode) });
             }
             catch (CDtInvalidItemNameException exception)
@@ -1224,15 +1222,15 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 if (exception.VersionCommentMaxLength > 0)
                 {
                     returnValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
-                                                   exception: exception,
-                                                   messageId: CDtMessageIDBrowser.MG_FLV_0094,
+                                                   i_exception: exception,
+                                                   i_key: CDtMessageId.MG_FLV_0094,
                                                    args: new object[] { exception.VersionCommentMaxLength, CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(exception.HexadecimalErrorCode) });
                 }
                 else
                 {
                     returnValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
-                                                   exception: exception,
-                                                   messageId: CDtMessageIDBrowser.MG_FLV_0049,
+                                                   i_exception: exception,
+                                                   i_key: CDtMessageId.MG_FLV_0049,
                                                    args: new object[] { exception.FolderNameMaxLength, exception.FileNameMaxLength, CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(exception.HexadecimalErrorCode) });
                 }
             }
@@ -1243,8 +1241,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 returnValue.Result = DtResultType.Error;
                 returnValue.ErrorType = DtResultErrorType.Error;
                 returnValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
-                                                   exception: exception,
-                                                   messageId: CDtMessageIDBrowser.MG_FLV_0046,
+                                                   i_exception: exception,
+                                                   i_key: CDtMessageId.MG_FLV_0046,
                                                    args: new object[] { exception.AddressMaxLength, CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(exception.HexadecimalErrorCode) });
             }
             catch (CDtDBLockedException exception)
@@ -1254,8 +1252,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 returnValue.Result = DtResultType.Error;
                 returnValue.ErrorMessageData
                     = CDtMessageDataCommon.CreateBrowserMessageData(
-                                                   exception: exception,
-                                                   messageId: CDtMessageIDBrowser.MG_FLV_0185,
+                                                   i_exception: exception,
+                                                   i_key: CDtMessageId.MG_FLV_0185,
                                                    args: new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode) });
             }
             catch (CDtResourceThresholdException exception)
@@ -1265,8 +1263,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 returnValue.Result = DtResultType.Error;
                 returnValue.ErrorMessageData
                     = CDtMessageDataCommon.CreateBrowserMessageData(
-                                                   exception: exception,
-                                                   messageId: CDtMessageIDBrowser.MG_FLV_0230,
+                                                   i_exception: exception,
+                                                   i_key: CDtMessageId.MG_FLV_0230,
                                                    args: new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode) });
             }
             catch (CDtDMSException exception)
@@ -1276,8 +1274,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 returnValue.Result = DtResultType.Error;
                 returnValue.ErrorMessageData
                     = CDtMessageDataCommon.CreateBrowserMessageData(
-                                                   exception: exception,
-                                                   messageId: CDtMessageIDBrowser.MG_FLV_0019,
+                                                   i_exception: exception,
+                                                   i_key: CDtMessageId.MG_FLV_0019,
                                                    args: new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode) });
             }
             catch (CDtInvalidVersionCommentException exception)
@@ -1300,8 +1298,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 returnValue.Result = DtResultType.Error;
                 returnValue.ErrorMessageData
                     = CDtMessageDataCommon.CreateBrowserMessageData(
-                                                   exception: exception,
-                                                   messageId: CDtMessageIDBrowser.MG_FLV_0019,
+                                                   i_exception: exception,
+                                                   i_key: CDtMessageId.MG_FLV_0019,
                                                    args: new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode) });
             }
             finally
@@ -1370,8 +1368,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 returnValue.Result = DtResultType.Error;
                 returnValue.ErrorMessageData
                     = CDtMessageDataCommon.CreateBrowserMessageData(
-                                                   exception: exception,
-                                                   messageId: CDtMessageIDBrowser.MG_FLV_0043,
+                                                   i_exception: exception,
+                                                   i_key: CDtMessageId.MG_FLV_0043,
                                                    args: new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode) });
             }
             catch (CDtAccessDeniedException exception)
@@ -1382,8 +1380,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 returnValue.ErrorType = DtResultErrorType.Error;
                 returnValue.ErrorMessageData
                     = CDtMessageDataCommon.CreateBrowserMessageData(
-                                                   exception: exception,
-                                                   messageId: CDtMessageIDBrowser.MG_FLV_0018,
+                                                   i_exception: exception,
+                                                   i_key: CDtMessageId.MG_FLV_0018,
                                                    args: new object[] { i_cabinet.GetDisplayItemName(i_fileItem.Location), CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode) });
             }
             catch (CDtUnauthorizedAccessException exception)
@@ -1393,8 +1391,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 returnValue.Result = DtResultType.Error;
                 returnValue.ErrorMessageData
                     = CDtMessageDataCommon.CreateBrowserMessageData(
-                                                   exception: exception,
-                                                   messageId: CDtCabinetHelper.GetMessageId_MG_FLV_0183_OR_MG_THR_0001(i_cabinet),
+                                                   i_exception: exception,
+                                                   i_key: CDtCabinetHelper.GetMessageId_MG_FLV_0183_OR_MG_THR_0001(i_cabinet),
                                                    args: new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode) });
             }
             catch (CDtCredentialException exception)
@@ -1405,8 +1403,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 returnValue.Result = DtResultType.Error;
                 returnValue.ErrorMessageData
                     = CDtMessageDataCommon.CreateBrowserMessageData(
-                                                   exception: exception,
-                                                   messageId: CDtMessageIDBrowser.MG_FLV_0010,
+                                                   i_exception: exception,
+                                                   i_key: CDtMessageId.MG_FLV_0010,
                                                    args: new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode) });
             }
             catch (CDtDMSNotFoundException exception)
@@ -1417,8 +1415,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 returnValue.ErrorType = DtResultErrorType.Error;
                 returnValue.ErrorMessageData
                     = CDtMessageDataCommon.CreateBrowserMessageData(
-                                                   exception: exception,
-                                                   messageId: CDtMessageIDBrowser.MG_FLV_0040,
+                                                   i_exception: exception,
+                                                   i_key: CDtMessageId.MG_FLV_0040,
                                                    args: new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode) });
             }
             catch (CDtItemNotFoundException exception)
@@ -1438,8 +1436,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 returnValue.ErrorType = DtResultErrorType.Error;
                 returnValue.ErrorMessageData
                     = CDtMessageDataCommon.CreateBrowserMessageData(
-                                                   exception: exception,
-                                                   messageId: CDtMessageIDBrowser.MG_FLV_0011,
+                                                   i_exception: exception,
+                                                   i_key: CDtMessageId.MG_FLV_0011,
                                                    args: new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode) });
             }
             catch (CDtInvalidLicenseException exception)
@@ -1449,8 +1447,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 returnValue.Result = DtResultType.Error;
                 returnValue.ErrorMessageData
                     = CDtMessageDataCommon.CreateBrowserMessageData(
-                                                   exception: exception,
-                                                   messageId: CDtMessageIDBrowser.MG_FLV_0010,
+                                                   i_exception: exception,
+                                                   i_key: CDtMessageId.MG_FLV_0010,
                                                    args: new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode) });
             }
             catch (CDtInvalidItemNameException exception)
@@ -1469,8 +1467,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 returnValue.Result = DtResultType.Error;
                 returnValue.ErrorType = DtResultErrorType.Error;
                 returnValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
-                                                   exception: exception,
-                                                   messageId: CDtMessageIDBrowser.MG_FLV_0049,
+                                                   i_exception: exception,
+                                                   i_key: CDtMessageId.MG_FLV_0049,
                                                    args: new object[] { exception.FolderNameMaxLength, exception.FileNameMaxLength, CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(exception.HexadecimalErrorCode) });
             }
             catch (CDtAddressMaxLengthOverException exception)
@@ -1480,8 +1478,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 returnValue.Result = DtResultType.Error;
                 returnValue.ErrorType = DtResultErrorType.Error;
                 returnValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
-                                                   exception: exception,
-                                                   messageId: CDtMessageIDBrowser.MG_FLV_0046,
+                                                   i_exception: exception,
+                                                   i_key: CDtMessageId.MG_FLV_0046,
                                                    args: new object[] { exception.AddressMaxLength, CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(exception.HexadecimalErrorCode) });
             }
             //現行仕様通り、ユーザへの例外処理は不要
@@ -1498,8 +1496,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 returnValue.Result = DtResultType.Error;
                 returnValue.ErrorMessageData
                     = CDtMessageDataCommon.CreateBrowserMessageData(
-                                                   exception: exception,
-                                                   messageId: CDtMessageIDBrowser.MG_FLV_0230,
+                                                   i_exception: exception,
+                                                   i_key: CDtMessageId.MG_FLV_0230,
                                                    args: new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode) });
             }
             catch (CIwException exception)
@@ -1509,8 +1507,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 returnValue.Result = DtResultType.Error;
                 returnValue.ErrorMessageData
                     = CDtMessageDataCommon.CreateBrowserMessageData(
-                                                   exception: exception,
-                                                   messageId: CDtMessageIDBrowser.MG_FLV_0019,
+                                                   i_exception: exception,
+                                                   i_key: CDtMessageId.MG_FLV_0019,
                                                    args: new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode) });
             }
             finally
@@ -1534,7 +1532,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
             // The whole management file is read on every call. An empty list returns the default
             // bind.
-            List<DtFileItemBind> fileBindList = CDtAutoCheckInUtility.ReadCheckoutMgnFile();
+            IList<DtFileItemBind> fileBindList = CDtAutoCheckInUtility.ReadCheckoutMgnFile();
             foreach (DtFileItemBind item in fileBindList)
             {
                 string checkItemLocation = i_fileItem.Location;

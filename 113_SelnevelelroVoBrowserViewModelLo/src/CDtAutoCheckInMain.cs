@@ -554,7 +554,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                                     // Anything but Ok returns Cancel. The check-in and the removal
                                     // of the checkout entry are skipped, and the uploaded content
                                     // remains on the server.
-                                    if (!dialogResult.Equals(DtBrowserDialogResult.Ok))
+                                    if (!dialogResult.Equals(DtBrowserDialogResult.OK))
                                     {
                                         resultData.Result = DtResultType.Cancel;
                                         return resultData;
@@ -588,7 +588,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     {
                         // The preview is restored before the copy dialog closes, on every exit
                         // from the try, including early returns and exceptions.
-                        if (DtPreviewWindow.MainPanel.Equals(sourcePreviewWindow) || DtPreviewWindow.SubPanel.Equals(sourcePreviewWindow))
+                        if (DtPreviewWindow.MainWindow.Equals(sourcePreviewWindow) || DtPreviewWindow.SearchWindow.Equals(sourcePreviewWindow))
                         {
                             requestPreview(i_logicViewModel, sourcePreviewWindow);
                         }
@@ -736,14 +736,14 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     }
                     finally
                     {
-                        if (DtPreviewWindow.MainPanel.Equals(sourcePreviewWindow) || DtPreviewWindow.SubPanel.Equals(sourcePreviewWindow))
+                        if (DtPreviewWindow.MainWindow.Equals(sourcePreviewWindow) || DtPreviewWindow.SearchWindow.Equals(sourcePreviewWindow))
                         {
                             requestPreview(i_logicViewModel, sourcePreviewWindow);
                         }
                         i_logicViewModel.Agent.Invoke(i_logicViewModel.CloseCopyDialogHandleDelegate, copyDialog);
                     }
                 }
-                else if (i_result == DtBrowserDialogResult.AutoCheckInDialogCancelCheckOut)
+                else if (i_result == DtBrowserDialogResult.CancelCheckOut)
                 {
                     // Cancel checkout shows no copy dialog.
                     try
@@ -800,7 +800,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     }
                     finally
                     {
-                        if (DtPreviewWindow.MainPanel.Equals(sourcePreviewWindow) || DtPreviewWindow.SubPanel.Equals(sourcePreviewWindow))
+                        if (DtPreviewWindow.MainWindow.Equals(sourcePreviewWindow) || DtPreviewWindow.SearchWindow.Equals(sourcePreviewWindow))
                         {
                             requestPreview(i_logicViewModel, sourcePreviewWindow);
                         }
@@ -902,7 +902,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             return resultData;
                         }
 
-                        CDtItem targetItem = CDtCommonDataUtility.CreateItem(io_fileItem.Location, DtItemType.FileItem);
+                        CDtItem targetItem = CDtCommonDataUtility.CreateItem(io_fileItem.Location, DtItemType.FILE);
 
                         DtFileItemBind fileItemBind = CDtAutoCheckInUtility.FindFileItemBind(io_fileItem.Location);
                         //CheckinMgnのデータとサーバーの最終更新日時が同じの場合のみ最終更新日時を設定するので
@@ -966,7 +966,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         {
                             if (io_fileItem != null)
                             {
-                                var targetItem = CDtCommonDataUtility.CreateItem(io_fileItem.Location, DtItemType.FileItem);
+                                var targetItem = CDtCommonDataUtility.CreateItem(io_fileItem.Location, DtItemType.FILE);
                                 resultData = CDtAutoCheckInDMS.AutoCheckInUpload(i_cabinet, i_filePath, ref targetItem, i_isNewItem, i_logicViewModel);
                             }
                         }
@@ -1106,7 +1106,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 {
                     if (i_isForceCheckOutCancel && iTransferType.Equals(DtAutoCheckInDialogType.CheckInUndoCheckOut))
                     {
-                        dialogResult = DtBrowserDialogResult.AutoCheckInDialogCancelCheckOut;
+                        dialogResult = DtBrowserDialogResult.CancelCheckOut;
                     }
                     else
                     {
@@ -1116,7 +1116,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                 // Only these five results lead anywhere. Cancel maps to Cancel, and any other
                 // result returns the fresh result.
-                if (dialogResult.Equals(DtBrowserDialogResult.AutoCheckInDialogCheckIn) || dialogResult.Equals(DtBrowserDialogResult.AutoCheckInDialogUnlockCheckin) || dialogResult.Equals(DtBrowserDialogResult.AutoCheckInDialogCancelCheckOut)
+                if (dialogResult.Equals(DtBrowserDialogResult.AutoCheckInDialogCheckIn) || dialogResult.Equals(DtBrowserDialogResult.AutoCheckInDialogUnlockCheckin) || dialogResult.Equals(DtBrowserDialogResult.CancelCheckOut)
                     || dialogResult.Equals(DtBrowserDialogResult.AutoCheckInDialogCheckInAndUnCheckOut) || dialogResult.Equals(DtBrowserDialogResult.AutoCheckInDialogUnCheckOut))
                 {
                     // A cabinet not resolved by the caller is fetched now. Without a view model
@@ -1175,7 +1175,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                             // An item that exists but is not a file ends with MG_FLV_0051, naming
                             // its display name.
-                            if (!item.FileType.Equals(DtItemType.FileItem))
+                            if (!item.FileType.Equals(DtItemType.FILE))
                             {
                                 resultData.Result = DtResultType.Error;
                                 resultData.ErrorType = DtResultErrorType.Error;
@@ -1203,7 +1203,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         return resultData;
                     }
 
-                    if (dialogResult.Equals(DtBrowserDialogResult.AutoCheckInDialogCheckIn) || dialogResult.Equals(DtBrowserDialogResult.AutoCheckInDialogUnlockCheckin) || dialogResult.Equals(DtBrowserDialogResult.AutoCheckInDialogCancelCheckOut))
+                    if (dialogResult.Equals(DtBrowserDialogResult.AutoCheckInDialogCheckIn) || dialogResult.Equals(DtBrowserDialogResult.AutoCheckInDialogUnlockCheckin) || dialogResult.Equals(DtBrowserDialogResult.CancelCheckOut))
                     {
                         CDtItem newFileItem = null;
                         resultData = AutoCheckinAction(i_ownerWindowInfo, i_rootNode, i_cabinet, i_itemBind.Path, fileItem, isNewItem,

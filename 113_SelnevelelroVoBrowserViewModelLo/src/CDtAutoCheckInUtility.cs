@@ -243,7 +243,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     return true;
                 }
 
-                CDtDefines.Logger.LogComment(LogComponentKind.Normal, "OpenFile={0} OpenApp={1}", i_fullPath, apptInfo.FullName);
+                CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "OpenFile={0} OpenApp={1}", i_fullPath, apptInfo.FullName);
 
                 // Check whether the OfficeVersion is2003或MS2003
                 string regPath = string.Empty;
@@ -378,7 +378,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             if (!fileItemBind.NetworkDirectEdit)
             {
                 CDtDefines.Logger.LogComment(
-                    LogComponentKind.ImportantLevel,
+                    CIwLogger.LogLevel.LEVEL_CAUTION,
                     "CheckTime:File={0} ServerTime={1} ModifiedTime={2} at {3}",
                     i_fileItem.Location,
                     fileItemBind.ServerTime.ToString(),
@@ -388,7 +388,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             else
             {
                 CDtDefines.Logger.LogComment(
-                    LogComponentKind.ImportantLevel,
+                    CIwLogger.LogLevel.LEVEL_CAUTION,
                     "CheckTime:File={0} ServerTime={1} LastModifiedTime={2} at {3}",
                     i_fileItem.Location,
                     fileItemBind.ServerTime.ToString(),
@@ -612,7 +612,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                                 info = new FileInfo(i_deleteFilePath);
                                 info.Attributes = FileAttributes.Normal;
                                 CDtDefines.Logger.LogWarning("Attributes:{0} at {1}", deleteFileAttr, typeof(CDtAutoCheckInUtility).Name + "." + CIwLogger.GetMethodName());
-                                CDtDefines.Logger.LogComment(LogComponentKind.Normal, "DeleteFile:{0}", i_deleteFilePath);
+                                CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "DeleteFile:{0}", i_deleteFilePath);
                             }
                         }
                         catch (IOException exp)
@@ -651,7 +651,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             // Delete
                             try
                             {
-                                CDtDefines.Logger.LogComment(LogComponentKind.Normal, "DeleteFile:{0} at {1}", i_deleteFilePath, typeof(CDtAutoCheckInUtility).Name + "." + CIwLogger.GetMethodName());
+                                CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "DeleteFile:{0} at {1}", i_deleteFilePath, typeof(CDtAutoCheckInUtility).Name + "." + CIwLogger.GetMethodName());
                                 File.Delete(i_deleteFilePath);
                                 CDtDefines.Logger.LogCommand(
                                     false,
@@ -684,7 +684,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             // which ends in the error below.
                             if (Directory.GetFiles(parentDirPath.FullName).Length == 0)
                             {
-                                CDtDefines.Logger.LogComment(LogComponentKind.Normal, "DeleteDirectory:{0} at {1}", parentDirPath.FullName, typeof(CDtAutoCheckInUtility).Name + "." + CIwLogger.GetMethodName());
+                                CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "DeleteDirectory:{0} at {1}", parentDirPath.FullName, typeof(CDtAutoCheckInUtility).Name + "." + CIwLogger.GetMethodName());
                                 parentDirPath.Delete();
                                 CDtDefines.Logger.LogCommand(
                                     false,
@@ -1098,7 +1098,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // Check whether the input is a valid file path
                 if (!Path.IsPathRooted(i_path))
                 {
-                    CDtDefines.Logger.LogComment(LogComponentKind.Normal, "Path.IsPathRooted is false: {0}", i_path);
+                    CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "Path.IsPathRooted is false: {0}", i_path);
                     // Null also ends here, as Path.IsPathRooted returns false for null. A rooted
                     // path without a drive, such as "\data\x.docx", passes and is resolved against
                     // the current drive.
@@ -1291,7 +1291,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                                     // The read-only flag is cleared first, because FileInfo.Delete
                                     // fails on a read-only file.
                                     fileInfo.Attributes = FileAttributes.Normal;
-                                    CDtDefines.Logger.LogComment(LogComponentKind.Normal, "DeleteFile:{0} at {1}", fileInfo.FullName, typeof(CDtAutoCheckInUtility).Name + "." + CIwLogger.GetMethodName());
+                                    CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "DeleteFile:{0} at {1}", fileInfo.FullName, typeof(CDtAutoCheckInUtility).Name + "." + CIwLogger.GetMethodName());
                                     fileInfo.Delete();
                                     CDtDefines.Logger.LogCommand(
                                         false,
@@ -1341,7 +1341,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         {
                             try
                             {
-                                CDtDefines.Logger.LogComment(LogComponentKind.Normal, "DeleteDirectory:{0} at {1}", deleteDirInfo.FullName, typeof(CDtAutoCheckInUtility).Name + "." + CIwLogger.GetMethodName());
+                                CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "DeleteDirectory:{0} at {1}", deleteDirInfo.FullName, typeof(CDtAutoCheckInUtility).Name + "." + CIwLogger.GetMethodName());
                                 // This is a non-recursive delete. An UnauthorizedAccessException
                                 // here is not caught locally; it ends the whole sweep in the outer
                                 // handler.
@@ -1678,7 +1678,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     else
                     {
                         CDtDefines.Logger.LogComment(
-                            LogComponentKind.Normal,
+                            CIwLogger.LogLevel.LOG_LEVEL_MESSAGE,
                             "CheckoutItemStatus is not Updated. i_treeItemViewModel:{0} updateItemWrapper:{1} at {2}",
                             i_treeItemViewModel.ViewItem != null ? i_treeItemViewModel.ViewItem.Address : "null",
                             viewFileItem.Address,

@@ -1680,7 +1680,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
 				if (this.CheckinCommentManagement.Equals(DtCheckinCommentType.Mondatory)
 				|| this.CheckinCommentManagement.Equals(DtCheckinCommentType.Optional)
-				|| this.CheckinCommentManagement.Equals(DtCheckinCommentType.Default))
+				|| this.CheckinCommentManagement.Equals(DtCheckinCommentType.DefaultInput))
 				{
 					// The system setting file is reloaded on every read, so a changed setting
 					// takes effect without reconnecting.
@@ -1983,9 +1983,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 				// properties. Other cabinets show the visible basic properties of their item.
 				if (m_libraryData != null)
 				{
-					var fileLeafNameProperty = new CDtItemProperty("FileLeafName", typeof(string), FileLeafName, null, null, true, true, DtItemProprtyType.None, false, false, false);
-					var addressProperty = new CDtItemProperty("Address", typeof(string), Address, null, null, false, true, DtItemProprtyType.None, false, false, false);
-					var typeNameProperty = new CDtItemProperty("TypeName", typeof(string), TypeName, null, null, false, true, DtItemProprtyType.None, false, false, false);
+					var fileLeafNameProperty = new CDtItemProperty("FileLeafName", typeof(string), FileLeafName, null, null, true, true, DtItemProprtyType.BASIC_ITEM_PROPERTY, false, false, false);
+					var addressProperty = new CDtItemProperty("Address", typeof(string), Address, null, null, false, true, DtItemProprtyType.BASIC_ITEM_PROPERTY, false, false, false);
+					var typeNameProperty = new CDtItemProperty("TypeName", typeof(string), TypeName, null, null, false, true, DtItemProprtyType.BASIC_ITEM_PROPERTY, false, false, false);
 					m_propertiesDataDictionary[fileLeafNameProperty.Item] = fileLeafNameProperty;
 					m_propertiesDataDictionary[addressProperty.Item] = addressProperty;
 					m_propertiesDataDictionary[typeNameProperty.Item] = typeNameProperty;

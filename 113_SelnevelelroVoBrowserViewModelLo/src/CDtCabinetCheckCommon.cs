@@ -742,7 +742,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
       }
 
       // ドキュメント更新履歴管理が使用不可の場合
-      if (DtHistoryManagementType.NoUse.Equals(i_cabinet.HistoryManagement)) {
+      if (DtHistoryManagementType.NONE.Equals(i_cabinet.HistoryManagement)) {
         return false;
       }
 
@@ -857,7 +857,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
       //-----------------------
       // チェックアウトして開く
       //-----------------------
-      if (DtSharedDocumentMode.CheckOut == i_shared) {
+      if (DtSharedDocumentMode.ToCheckOut == i_shared) {
         if (!canCheckOut(fileItem, cabinet)) {
           return false;
         }
@@ -866,7 +866,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
       //---------------------
       // チェックインして閉じる
       //---------------------
-      else if (DtSharedDocumentMode.CheckIn == i_shared) {
+      else if (DtSharedDocumentMode.ToCheckIn == i_shared) {
         if (!canCheckIn(fileItem, cabinet, checkoutFolder, item, registeredListItem, i_logicViewModel)) {
           return false;
         }
@@ -884,7 +884,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
       //----------------
       // バージョン一覧
       //----------------
-      else if (DtSharedDocumentMode.VersionList == i_shared) {
+      else if (DtSharedDocumentMode.ShowVersionList == i_shared) {
         if (!canVersionList(cabinet)) {
           return false;
         }

@@ -45,7 +45,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             }
 
             string folderPath = CDtCabinetFileCacheUtility.GetFolderPath(i_fileItemWrapper);
-            var folderFileCacheFolder = CDtFileCacheManager.GetFileCacheFolder(folderPath);
+            var folderFileCacheFolder = CDtFileCacheManager.GetFileCacheFolder(folderPath, true);
             if (folderFileCacheFolder == null)
             {
                 return null;
@@ -71,7 +71,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 CDtDefines.Logger.LogLocalFunctionStart("CDtCabinetFileCacheManager." + CIwLogger.GetMethodName(), "File={0}", i_fileItemWrapper != null ? i_fileItemWrapper.Address : string.Empty);
 
                 string folderPath = CDtCabinetFileCacheUtility.GetFolderPath(i_fileItemWrapper);
-                var folderFileCacheFolder = CDtFileCacheManager.GetFileCacheFolder(folderPath);
+                var folderFileCacheFolder = CDtFileCacheManager.GetFileCacheFolder(folderPath, true);
 
                 mutex.InitializeMutex(i_fileItemWrapper.Address);
                 mutex.WaitOne();
@@ -88,7 +88,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             try
                             {
                                 CDtDefines.Logger.LogComment(
-                                    LogData.CONSIDERATION,
+                                    CIwLogger.LogLevel.LEVEL_CAUTION,
                                     "UseCache:{0} lastWriteTime={1} at {2}",
                                     caChefile.FullName,
                                     caChefile.LastWriteTime.ToString(),
@@ -340,7 +340,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 {
                     if (i_cabinet.IsThereforeLibrary)
                     {
-                        DirectoryInfo destParentDirectory = CDtFileCacheManager.GetFileCacheFolder(CDtCategoryFileCacheUtility.GetFolderPath(i_cabinet, i_fileItemWrapper));
+                        DirectoryInfo destParentDirectory = CDtFileCacheManager.GetFileCacheFolder(CDtCategoryFileCacheUtility.GetFolderPath(i_cabinet, i_fileItemWrapper), true);
 
                         string fileLeafName = CDtCabinetPropertyCommon.CreateSummaryFileLeafName(i_cabinet, i_fileItemWrapper);
                         filePath = CDtFileCacheManager.ConvertToDragDropPath(destParentDirectory.FullName, fileLeafName, false, false);
@@ -349,7 +349,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     {
                         filePath =
                             CDtFileCacheManager.ConvertToDragDropPath(
-                                CDtFileCacheManager.GetFileCacheFolder(CDtCabinetFileCacheUtility.GetFolderPath(i_fileItemWrapper)).FullName,
+                                CDtFileCacheManager.GetFileCacheFolder(CDtCabinetFileCacheUtility.GetFolderPath(i_fileItemWrapper), true).FullName,
                                 i_fileItemWrapper.FileLeafName,
                                 false,
                                 false);
@@ -382,7 +382,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     {
                         // フォルダキャッシュ取得
                         folderPath = CDtFileCacheManager.ConvertToDragDropPath(
-                            CDtFileCacheManager.GetFileCacheFolder(CDtCabinetFileCacheUtility.GetParentFolderPath(parentFolder)).FullName,
+                            CDtFileCacheManager.GetFileCacheFolder(CDtCabinetFileCacheUtility.GetParentFolderPath(parentFolder), true).FullName,
                             parentFolder.FileLeafName,
                             false,
                             true);
@@ -581,7 +581,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 }
 
                 string folderPath = CDtCabinetFileCacheUtility.GetFolderPath(i_uploadFileItem);
-                DirectoryInfo destParentDirectory = CDtFileCacheManager.GetFileCacheFolder(folderPath);
+                DirectoryInfo destParentDirectory = CDtFileCacheManager.GetFileCacheFolder(folderPath, true);
 
                 // When the cache folder does not exist, neither the file nor the management XML is
                 // written.
@@ -740,7 +740,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 }
 
                 string folderPath = CDtCabinetFileCacheUtility.GetFolderPath(i_uploadFileItem);
-                DirectoryInfo destParentDirectory = CDtFileCacheManager.GetFileCacheFolder(folderPath);
+                DirectoryInfo destParentDirectory = CDtFileCacheManager.GetFileCacheFolder(folderPath, true);
 
                 // Downloads a fresh copy into the cache folder and records i_dateTime, not the
                 // item's own LastModified, as the cached timestamp.
@@ -880,7 +880,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             try
                             {
                                 CDtDefines.Logger.LogComment(
-                                    LogData.CONSIDERATION,
+                                    CIwLogger.LogLevel.LEVEL_CAUTION,
                                     "UseCache:{0} lastWriteTime={1} at {2}",
                                     caChefile.FullName,
                                     caChefile.LastWriteTime.ToString(),
@@ -957,7 +957,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         }
 
                         string path = CDtFileCacheManager.ConvertToDragDropPath(
-                            CDtFileCacheManager.GetFileCacheFolder(filePath).FullName,
+                            CDtFileCacheManager.GetFileCacheFolder(filePath, true).FullName,
                             fileItem.FileLeafName,
                             false,
                             false);
@@ -990,7 +990,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         {
                             DirectoryInfo parentDirectory;
 
-                            parentDirectory = CDtFileCacheManager.GetFileCacheFolder(CDtCabinetFileCacheUtility.GetParentFolderPath(folderItem));
+                            parentDirectory = CDtFileCacheManager.GetFileCacheFolder(CDtCabinetFileCacheUtility.GetParentFolderPath(folderItem), true);
 
                             o_pathList.Add(CDtFileCacheManager.ConvertToDragDropPath(
                                 parentDirectory.FullName,
@@ -1061,7 +1061,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             }
             try
             {
-                DirectoryInfo parentDirectory = CDtFileCacheManager.GetFileCacheFolder(Path.GetDirectoryName(i_filePath));
+                DirectoryInfo parentDirectory = CDtFileCacheManager.GetFileCacheFolder(Path.GetDirectoryName(i_filePath), true);
                 o_pathList.Add(CDtFileCacheManager.ConvertToDragDropPath(parentDirectory.FullName, i_fileLeafName, false, false));
             }
             catch (ArgumentException exception)
@@ -1106,7 +1106,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 folderName = CDtBrowserPathUtility.GetFolderName(i_cabinet.Address, "/");
             }
 
-            DirectoryInfo parentDirectory = CDtFileCacheManager.GetFileCacheFolder(parentPath);
+            DirectoryInfo parentDirectory = CDtFileCacheManager.GetFileCacheFolder(parentPath, true);
             if (parentDirectory == null)
             {
                 return string.Empty;
@@ -1146,7 +1146,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             }
 
             string folderPath = CDtFileCacheManager.ConvertToDragDropPath(
-                CDtFileCacheManager.GetFileCacheFolder(parentPath).FullName,
+                CDtFileCacheManager.GetFileCacheFolder(parentPath, true).FullName,
                 folderName,
                 true,
                 true);
@@ -1160,7 +1160,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 if (directoryInfo.Exists)
                 {
                     CDtDefines.Logger.LogComment(
-                        LogData.CONSIDERATION,
+                        CIwLogger.LogLevel.LEVEL_CAUTION,
                         "DeleteDirectory:{0} at {1}",
                         directoryInfo.FullName,
                         "CDtCabinetFileCacheManager." + CIwLogger.GetMethodName());
@@ -1172,7 +1172,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 CDtBrowserCheckUtility.CheckItemName(folderPath);
 
                 CDtDefines.Logger.LogComment(
-                    LogData.CONSIDERATION,
+                    CIwLogger.LogLevel.LEVEL_CAUTION,
                     "CreateDirectory:{0} at {1}",
                     directoryInfo.FullName,
                     "CDtCabinetFileCacheManager." + CIwLogger.GetMethodName());
@@ -1209,7 +1209,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             if (!Directory.Exists(i_destDirName))
             {
                 CDtDefines.Logger.LogComment(
-                    LogData.CONSIDERATION,
+                    CIwLogger.LogLevel.LEVEL_CAUTION,
                     "CreateDirectory:{0} at {1}",
                     i_destDirName,
                     "CDtCabinetFileCacheManager." + CIwLogger.GetMethodName());
@@ -1413,7 +1413,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             if (!Directory.Exists(parentFolderPath))
             {
                 CDtDefines.Logger.LogComment(
-                    LogData.CONSIDERATION,
+                    CIwLogger.LogLevel.LEVEL_CAUTION,
                     "CreateDirectory:{0} at {1}",
                     parentFolderPath,
                     "CDtCabinetFileCacheManager." + CIwLogger.GetMethodName());
@@ -1519,7 +1519,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 if (File.Exists(fullName))
                 {
                     CDtDefines.Logger.LogComment(
-                        LogData.CONSIDERATION,
+                        CIwLogger.LogLevel.LEVEL_CAUTION,
                         "DeleteFile:{0} at {1}",
                         fullName,
                         "CDtCabinetFileCacheManager." + CIwLogger.GetMethodName());

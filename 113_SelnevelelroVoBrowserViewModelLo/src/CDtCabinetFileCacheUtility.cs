@@ -471,7 +471,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
           // パンくずList取得用require
           IList<CDtItem> useRequireFolderList = new Collection<CDtItem>();
           IList<CDtItem> fileFolderList = i_cabinet.GetItemList(
-            topFolder, i_extensionProperties, null, getCount, out setReturnNestingId, out useRequireFolderList);
+            topFolder, i_extensionProperties, null, getCount, ref setReturnNestingId, ref useRequireFolderList);
           // A null page adds nothing.
           if (fileFolderList != null)
           {

@@ -114,7 +114,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // The tree node counts as focused only when the tree-view tab is shown and the
                 // navigation pane is active.
                 if (i_agent.Browser.Status.SelectedNavigationTab != null &&
-                    DtNavigationType.TreeView.Equals(i_agent.Browser.Status.SelectedNavigationTab.NavigationType) &&
+                    DtNavigationType.Tree.Equals(i_agent.Browser.Status.SelectedNavigationTab.NavigationType) &&
                     DtPaneType.Navigation.Equals(i_agent.Browser.Status.CurrentPane))
                 {
                     result = i_agent.Browser.Status.SelectedNavigationNode;
@@ -359,7 +359,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     // The root address itself is looked up. A cabinet is returned directly, while
                     // a desktop site is wrapped and then searched segment by segment below it.
                     CDtItem item = unconfirmedRootInfo.GetItem(null, null, resultItem);
-                    if (DtItemType.FileCabinet.Equals(item.FileType))
+                    if (DtItemType.LIBRARY.Equals(item.FileType))
                     {
                         return CDtCabinet.CreateInstance(
                             item as CDtLibraryItem,
@@ -368,7 +368,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             null,
                             unconfirmedRootInfo.Address);
                     }
-                    else if (DtItemType.DesktopSite.Equals(item.FileType))
+                    else if (DtItemType.SITE.Equals(item.FileType))
                     {
                         CDtSite siteRootInfo = CDtSite.CreateInstance(
                            item as CDtSiteItem,
@@ -432,7 +432,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     // a desktop site recurses one segment deeper, and any other item type gives
                     // null.
                     CDtItem item = i_site.GetItem(null, null, resultItem);
-                    if (DtItemType.FileCabinet.Equals(item.FileType))
+                    if (DtItemType.LIBRARY.Equals(item.FileType))
                     {
                         // The cabinet is built with the site's RootNodePath as its root, not with
                         // nextRoot.
@@ -443,7 +443,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             null,
                             i_site.RootNodePath);
                     }
-                    else if (DtItemType.DesktopSite.Equals(item.FileType))
+                    else if (DtItemType.SITE.Equals(item.FileType))
                     {
                         // nextRoot grows by one segment on each call. Once it is no longer shorter
                         // than the search address, the length check above stops the recursion with
@@ -673,8 +673,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     if (viewItem.EqualsLocation(sourceItem.Location, StringComparison.OrdinalIgnoreCase))
                     {
                         // FileList上のアイテムと、転送中ファイルの種別が一致する場合
-                        if ((viewItem.ViewItemType.Equals(DtFileType.Document) &&
-                             sourceItem.FileType.Equals(DtItemType.Document)) ||
+                        if ((viewItem.ViewItemType.Equals(DtFileType.File) &&
+                             sourceItem.FileType.Equals(DtItemType.FILE)) ||
                              (viewItem.ViewItemType.Equals(DtFileType.Folder) &&
                                 sourceItem.FileType.Equals(DtItemType.FOLDER)))
                         {

@@ -342,15 +342,15 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             //id格納
                             CDtItemProperty property = i_cabinet.BasicProperties[propertyIndex];
                             // A column is kept only if its property is both visible and owned by
-                            // ITEMINFO or ITEM. When the ID matches but either test fails, the
+                            // FILE or FOLDER. When the ID matches but either test fails, the
                             // loop breaks with isAddToUndefined still true, so the column is
                             // removed exactly as if no property had matched.
                             if (property.Item.Equals(column.ID, StringComparison.OrdinalIgnoreCase))
                             {
                                 if (property.IsVisible)
                                 {
-                                    if (((property.Owner & PropertyOwner.ITEMINFO) == PropertyOwner.ITEMINFO)
-                                        || ((property.Owner & PropertyOwner.ITEM) == PropertyOwner.ITEM)
+                                    if (((property.Owner & DtPropertyOwner.FILE) == DtPropertyOwner.FILE)
+                                        || ((property.Owner & DtPropertyOwner.FOLDER) == DtPropertyOwner.FOLDER)
                                         )
                                     {
                                         column.Header = " " + property.DisplayName;  // 表示名は見映え上スペースを足す
@@ -405,8 +405,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                                 // long as the ownership test passes.
                                 if (property.IsVisible || property.Item.Equals("Selnevel.elroVo.HasMemo", StringComparison.OrdinalIgnoreCase))
                                 {
-                                    if (((property.Owner & PropertyOwner.ITEMINFO) == PropertyOwner.ITEMINFO)
-                                        || ((property.Owner & PropertyOwner.ITEM) == PropertyOwner.ITEM)
+                                    if (((property.Owner & DtPropertyOwner.FILE) == DtPropertyOwner.FILE)
+                                        || ((property.Owner & DtPropertyOwner.FOLDER) == DtPropertyOwner.FOLDER)
                                         )
                                     {
                                         column.Header = " " + property.DisplayName;  // 表示名は見映え上スペースを足す
@@ -480,12 +480,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
 
                     // IsCheckout is inserted at the front as a 50-wide icon column bound to
-                    // CheckOutIconSource. It is added whenever the property is owned by ITEMINFO
-                    // or ITEM, even if the property is not visible.
+                    // CheckOutIconSource. It is added whenever the property is owned by FILE
+                    // or FOLDER, even if the property is not visible.
                     if (property.Item.Equals("Selnevel.elroVo.IsCheckout", StringComparison.OrdinalIgnoreCase))
                     {
-                        if (((property.Owner & PropertyOwner.ITEMINFO) == PropertyOwner.ITEMINFO)
-                            || ((property.Owner & PropertyOwner.ITEM) == PropertyOwner.ITEM)
+                        if (((property.Owner & DtPropertyOwner.FILE) == DtPropertyOwner.FILE)
+                            || ((property.Owner & DtPropertyOwner.FOLDER) == DtPropertyOwner.FOLDER)
                             )
                         {
 
@@ -507,8 +507,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     // text column bound into PropertiesDataDictionary.
                     if (property.IsVisible)
                     {
-                        if (((property.Owner & PropertyOwner.ITEMINFO) == PropertyOwner.ITEMINFO)
-                            || ((property.Owner & PropertyOwner.ITEM) == PropertyOwner.ITEM)
+                        if (((property.Owner & DtPropertyOwner.FILE) == DtPropertyOwner.FILE)
+                            || ((property.Owner & DtPropertyOwner.FOLDER) == DtPropertyOwner.FOLDER)
                             )
                         {
                             CDtColumnInfo column = new CDtColumnInfo();
@@ -548,13 +548,13 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     }
 
                     // HasMemo and HasAnnotation become 50-wide icon columns. They are added
-                    // regardless of IsVisible, provided they are owned by ITEMINFO or ITEM.
+                    // regardless of IsVisible, provided they are owned by FILE or FOLDER.
                     if (property.Item.Equals("Selnevel.elroVo.HasMemo", StringComparison.OrdinalIgnoreCase)
                         || property.Item.Equals("Selnevel.elroVo.HasAnnotation", StringComparison.OrdinalIgnoreCase)
                         )
                     {
-                        if (((property.Owner & PropertyOwner.ITEMINFO) == PropertyOwner.ITEMINFO)
-                            || ((property.Owner & PropertyOwner.ITEM) == PropertyOwner.ITEM)
+                        if (((property.Owner & DtPropertyOwner.FILE) == DtPropertyOwner.FILE)
+                            || ((property.Owner & DtPropertyOwner.FOLDER) == DtPropertyOwner.FOLDER)
                             )
                         {
                             CDtColumnInfo column = new CDtColumnInfo();
@@ -612,8 +612,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                     if (property.IsVisible)
                     {
-                        if (((property.Owner & PropertyOwner.ITEMINFO) == PropertyOwner.ITEMINFO)
-                            || ((property.Owner & PropertyOwner.ITEM) == PropertyOwner.ITEM)
+                        if (((property.Owner & DtPropertyOwner.FILE) == DtPropertyOwner.FILE)
+                            || ((property.Owner & DtPropertyOwner.FOLDER) == DtPropertyOwner.FOLDER)
                             )
                         {
                             CDtColumnInfo column = new CDtColumnInfo();
@@ -2064,9 +2064,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                                 }
                                 if (property.IsVisible)
                                 {
-                                    // Only ITEMINFO ownership counts here, unlike the
-                                    // ITEMINFO-or-ITEM test used in changeColumnFromDefinition.
-                                    if ((property.Owner & PropertyOwner.ITEMINFO) == PropertyOwner.ITEMINFO)
+                                    // Only FILE ownership counts here, unlike the
+                                    // FILE-or-FOLDER test used in changeColumnFromDefinition.
+                                    if ((property.Owner & DtPropertyOwner.FILE) == DtPropertyOwner.FILE)
                                     {
                                         bool isVisible = true;
                                         // TotalPages always passes false as the last argument of

@@ -4,7 +4,6 @@ using Selnevel.iW.Common.Exception;
 using Selnevel.iW.Common.Library.Data;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.ViewModel.Common;
-using Selnevel.elroVo.Browser.ViewModel.ViewItems;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.DMS.Exception;
@@ -64,11 +63,11 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 s_tempDefaultCabinetCapability.ItemListMaxCount = CDtProtocolHandlerHelper.MethodGetItemListMaxCount;     // アイテムリストの一覧に表示出来る最大数
                 s_tempDefaultCabinetCapability.ViewLogOnUserName = false;        // ログオンユーザ名の表示可否
                 s_tempDefaultCabinetCapability.CanAttributeSearch = false;       // 属性検索可否
-                s_tempDefaultCabinetCapability.UploadDownloadCapability = DtUploadDownloadCapability.FileProtocol;      // アップロードダウンロード方式区分
+                s_tempDefaultCabinetCapability.UploadDownloadCapability = DtUploadDownloadCapability.Upload | DtUploadDownloadCapability.Download;      // アップロードダウンロード方式区分
                 s_tempDefaultCabinetCapability.CanCreateFolder = true;           //子カテゴリの作成可否
-                s_tempDefaultCabinetCapability.CopyMoveCapability = DtCopyMoveCapability.All;     // コピー/移動の可否
-                s_tempDefaultCabinetCapability.DeleteCapability = DtDeleteCapability.CabinetOnly;       // 削除の可否
-                s_tempDefaultCabinetCapability.CheckinCommentManagement = DtCheckinCommentType.Disable; // チェックインコメント管理区分
+                s_tempDefaultCabinetCapability.CopyMoveCapability = DtCopyMoveCapability.InnerCopy | DtCopyMoveCapability.InnerMove;     // コピー/移動の可否
+                s_tempDefaultCabinetCapability.DeleteCapability = DtDeleteCapability.NormalDelete;       // 削除の可否
+                s_tempDefaultCabinetCapability.CheckinCommentManagement = DtCheckinCommentType.Disabled; // チェックインコメント管理区分
                 s_tempDefaultCabinetCapability.VersionUpWithPropertyChanged = false;     // 属性変更時バージョンアップ区分
             }
 
@@ -405,7 +404,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 //無効なライセンス
 
-                if (DtInvalidLicenseErrorType.Standalone.Equals(invalideLicenseEx.ErrorType))
+                if (DtInvalidLicenseErrorType.UnavailableCAL.Equals(invalideLicenseEx.ErrorType))
                 {
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                         i_cIwEx, "MG_FLV_0057",
@@ -419,30 +418,30 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         invalideLicenseEx.DMSProductVersion, invalideLicenseEx.DMSLanguage, invalideLicenseEx.DMSComment,
                         CDtBrowserErrorCodeManager.Instance.GetProperty(invalideLicenseEx._ReturnCode));
                 }
-                else if (DtInvalidLicenseErrorType.NotApplicable.Equals(invalideLicenseEx.ErrorType))
+                else if (DtInvalidLicenseErrorType.UnknownVersion.Equals(invalideLicenseEx.ErrorType))
                 {
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                         i_cIwEx, "MG_FLV_0059",
                         invalideLicenseEx.DMSProductVersion, invalideLicenseEx.DMSLanguage, invalideLicenseEx.DMSComment,
                         CDtBrowserErrorCodeManager.Instance.GetProperty(invalideLicenseEx._ReturnCode));
                 }
-                else if (DtInvalidLicenseErrorType.NoLicense.Equals(invalideLicenseEx.ErrorType))
+                else if (DtInvalidLicenseErrorType.NotInstall.Equals(invalideLicenseEx.ErrorType))
                 {
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                         i_cIwEx, "MG_FLV_0061",
                         invalideLicenseEx.DMSProductVersion, invalideLicenseEx.DMSLanguage, invalideLicenseEx.DMSComment,
                         CDtBrowserErrorCodeManager.Instance.GetProperty(invalideLicenseEx._ReturnCode));
                 }
-                else if (DtInvalidLicenseErrorType.OtherError.Equals(invalideLicenseEx.ErrorType))
+                else if (DtInvalidLicenseErrorType.None.Equals(invalideLicenseEx.ErrorType))
                 {
-                    // OtherError shares message MG_FLV_0057 with Standalone. Only the error code
+                    // None shares message MG_FLV_0057 with UnavailableCAL. Only the error code
                     // looked up from the exception's _ReturnCode can differ.
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                         i_cIwEx, "MG_FLV_0057",
                         invalideLicenseEx.DMSProductVersion, invalideLicenseEx.DMSLanguage, invalideLicenseEx.DMSComment,
                         CDtBrowserErrorCodeManager.Instance.GetProperty(invalideLicenseEx._ReturnCode));
                 }
-                else if (DtInvalidLicenseErrorType.NotEffective.Equals(invalideLicenseEx.ErrorType))
+                else if (DtInvalidLicenseErrorType.InvalidLicenseAtDMS.Equals(invalideLicenseEx.ErrorType))
                 {
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                         i_cIwEx, "MG_FLV_0060",
@@ -603,7 +602,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             // A new instance is created on each call, so a caller may change it without affecting
             // any other search condition.
             return new CDtItemProperty("Selnevel.elroVo.FileInLineText", typeof(string), null, null, null, false, true,
-                DtItemProprtyType.Normal, true, false, false);
+                DtItemProprtyType.BASIC_ITEM_PROPERTY, true, false, false);
         }
 
         /// <summary>

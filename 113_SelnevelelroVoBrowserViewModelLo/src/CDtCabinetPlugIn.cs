@@ -337,7 +337,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 					// entry with the same root path (case-insensitive) then takes the converted
 					// item, so later lookups and Shutdown see it.
 					CDtUnconfirmedRootItemInfo unconfirmedRoot = rootItem as CDtUnconfirmedRootItemInfo;
-					if (DtItemType.SiteRoot.Equals(argument.ItemType))
+					if (DtItemType.SITE.Equals(argument.ItemType))
 					{
 						CDtSite siteRoot = null;
 						if (unconfirmedRoot != null)
@@ -354,7 +354,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 						treeItemViewModel.LogicalRootNode = null;
 						treeItemViewModel.NotifyPropertyChanged("ViewItem");
 					}
-					else if (DtItemType.CabinetRoot.Equals(argument.ItemType))
+					else if (DtItemType.LIBRARY.Equals(argument.ItemType))
 					{
 						CDtCabinet cabinetRoot = null;
 						if (unconfirmedRoot != null)

@@ -124,7 +124,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
                 if(isFirstItem) {
                     CDtResultData result = createPropertyPaneDataFirstitem(@selectedItem, rootFolder, m_propertySetCheckList,
                         propertyPaneData, isDisableAnnotation);
-                    if(result.@Result.Equals(DtResultType.@Fail)) {
+                    if(result.@Result.Equals(DtResultType.@Failure)) {
                         return result.@DetailData as CDtPropertyPaneData;
                     }
                     else {
@@ -145,7 +145,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
 
                     if(itemType.@Equals(DtDisplayItemType.@File)) {
                         CDtResultData result = @composePropertyPaneDataItem(fileItemWrapper, rootFolder, propertyPaneData, isDisableAnnotation);
-                        if(result.@Result.Equals(DtResultType.@Fail)) {
+                        if(result.@Result.Equals(DtResultType.@Failure)) {
                             return result.@DetailData as CDtPropertyPaneData;
                         }
                         else {
@@ -159,7 +159,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
                     }
                     else if(itemType.@Equals(DtDisplayItemType.@FOLDER)) {
                         CDtResultData result = @composePropertyPaneDataItem(folderItemWrapper, rootFolder, propertyPaneData);
-                        if(result.@Result.Equals(DtResultType.@Fail)) {
+                        if(result.@Result.Equals(DtResultType.@Failure)) {
                             return result.@DetailData as CDtPropertyPaneData;
                         }
                         else {
@@ -175,7 +175,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
                         }
 
                         CDtResultData result = @composePropertyPaneDataItem(cabinet, propertyPaneData, m_propertySetCheckList);
-                        if(result.@Result.Equals(DtResultType.@Fail)) {
+                        if(result.@Result.Equals(DtResultType.@Failure)) {
                             return result.@DetailData as CDtPropertyPaneData;
                         }
                         else {
@@ -191,7 +191,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
                         }
 
                         CDtResultData result = @composePropertyPaneDataItem(site, propertyPaneData, m_propertySetCheckList);
-                        if(result.@Result.Equals(DtResultType.@Fail)) {
+                        if(result.@Result.Equals(DtResultType.@Failure)) {
                             return result.@DetailData as CDtPropertyPaneData;
                         }
                         else {
@@ -225,7 +225,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
 
             if(fileItemWrapper != null) {
                 if(i_rootFolder == null) {
-                    result.@Result = DtResultType.@Fail;
+                    result.@Result = DtResultType.@Failure;
                     result.@DetailData = new CDtPropertyPaneData();
                     return result;
                 }
@@ -237,7 +237,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
             }
             else if(folderItemWrapper != null) {
                 if(i_rootFolder == null) {
-                    result.@Result = DtResultType.@Fail;
+                    result.@Result = DtResultType.@Failure;
                     result.@DetailData = new CDtPropertyPaneData();
                     return result;
                 }
@@ -257,12 +257,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
                 propertyPaneData.@ItemType = DtDisplayItemType.@Site;
             }
             else {
-                result.@Result = DtResultType.@Fail;
+                result.@Result = DtResultType.@Failure;
                 result.@DetailData = new CDtPropertyPaneData();
                 return result;
             }
 
-            result.@Result = DtResultType.@Normal;
+            result.@Result = DtResultType.@Success;
             result.@DetailData = propertyPaneData;
             return result;
         }
@@ -280,7 +280,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
             CDtPropertyPaneData propertyPaneData = i_propertyPaneData;
 
             if(i_rootFolder == null) {
-                result.@Result = DtResultType.@Fail;
+                result.@Result = DtResultType.@Failure;
                 result.@DetailData = new CDtPropertyPaneData();
                 return result;
             }
@@ -405,7 +405,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
                         // visible extension property outside it aborts the merge with an empty
                         // pane.
                         if(!propertyPaneData.@PropertyItemList.Contains(item)) {
-                            result.@Result = DtResultType.@Fail;
+                            result.@Result = DtResultType.@Failure;
                             result.@DetailData = new CDtPropertyPaneData();
                             return result;
                         }
@@ -428,7 +428,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
                 }
             }
 
-            result.@Result = DtResultType.@Normal;
+            result.@Result = DtResultType.@Success;
             result.@DetailData = propertyPaneData;
             return result;
         }
@@ -443,7 +443,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
             CDtPropertyPaneData propertyPaneData = i_propertyPaneData;
 
             if(i_rootFolder == null) {
-                result.@Result = DtResultType.@Fail;
+                result.@Result = DtResultType.@Failure;
                 result.@DetailData = new CDtPropertyPaneData();
                 return result;
             }
@@ -481,7 +481,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
             foreach(CDtItemProperty extendProperty in i_folderItemWrapper.@ExtendProperties) {
                 if(extendProperty.@IsVisible) {
                     if(!propertyPaneData.@PropertyItemList.Contains(extendProperty.@Item)) {
-                        result.@Result = DtResultType.@Fail;
+                        result.@Result = DtResultType.@Failure;
                         result.@DetailData = new CDtPropertyPaneData();
                         return result;
                     }
@@ -501,7 +501,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
                 }
             }
 
-            result.@Result = DtResultType.@Normal;
+            result.@Result = DtResultType.@Success;
             result.@DetailData = propertyPaneData;
             return result;
         }
@@ -518,7 +518,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
 
             foreach(CDtItemProperty basicProperty in i_cabinet.@LibraryItem.@BasicProperties) {
                 if(!m_propertySetCheckList.Contains(basicProperty.@Item)) {
-                    result.@Result = DtResultType.@Fail;
+                    result.@Result = DtResultType.@Failure;
                     result.@DetailData = new CDtPropertyPaneData();
                     return result;
                 }
@@ -527,7 +527,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
                 // compared.
                 if(basicProperty.@IsVisible) {
                     if(!propertyPaneData.@PropertyItemList.Contains(basicProperty.@Item)) {
-                        result.@Result = DtResultType.@Fail;
+                        result.@Result = DtResultType.@Failure;
                         result.@DetailData = new CDtPropertyPaneData();
                         return result;
                     }
@@ -539,7 +539,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
                 }
             }
 
-            result.@Result = DtResultType.@Normal;
+            result.@Result = DtResultType.@Success;
             result.@DetailData = propertyPaneData;
             return result;
         }
@@ -554,14 +554,14 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
 
             foreach(CDtItemProperty basicProperty in i_site.@SiteItem.@BasicProperties) {
                 if(!m_propertySetCheckList.Contains(basicProperty.@Item)) {
-                    result.@Result = DtResultType.@Fail;
+                    result.@Result = DtResultType.@Failure;
                     result.@DetailData = new CDtPropertyPaneData();
                     return result;
                 }
 
                 if(basicProperty.@IsVisible) {
                     if(!propertyPaneData.@PropertyItemList.Contains(basicProperty.@Item)) {
-                        result.@Result = DtResultType.@Fail;
+                        result.@Result = DtResultType.@Failure;
                         result.@DetailData = new CDtPropertyPaneData();
                         return result;
                     }
@@ -573,7 +573,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
                 }
             }
 
-            result.@Result = DtResultType.@Normal;
+            result.@Result = DtResultType.@Success;
             result.@DetailData = propertyPaneData;
             return result;
         }
@@ -686,7 +686,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
                         if(!string.IsNullOrEmpty(bindingPath)) {
                             try {
                                 bindingByLibrary = CDtAssemblyHelper.@GetProperty(typeof(CDtFileItemWrapper).Assembly.@FullName,
-                                    typeof(CDtFileItemWrapper).@FullName, bindingPath, i_target: fileItemWrapper);
+                                    typeof(CDtFileItemWrapper).@FullName, bindingPath, i_targetInstance: fileItemWrapper);
 
                                 // A file with no extension is stored as an empty string rather
                                 // than null. The merge then still compares it against later files,
@@ -707,7 +707,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
                         propertyPaneData.@AddPropertyItemData(new CDtItemProperty(basicProperty.@Item, basicProperty.@Format,
                             bindingByLibrary,
                             basicProperty.@CanonicalName, basicProperty.@DisplayName, basicProperty.@IsRequired, basicProperty.@IsVisible,
-                            DtItemProprtyType.@DeclaredItem, false, basicProperty.@IsUserEditable, basicProperty.@IsSystemEditable),
+                            DtItemProprtyType.@BASIC_ITEM_PROPERTY, false, basicProperty.@IsUserEditable, basicProperty.@IsSystemEditable),
                             DtDisplayItemType.@File, isBasicPropertyCompletedAcquisition);
 
                         propertyPaneData.@UpdateItemPropertySubParameter(basicProperty.@Item, basicProperty.@ChoiceItems, basicProperty.@DateOnly,
@@ -724,7 +724,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
                         CDtItemProperty tempExtensionBasicProperty = new CDtItemProperty("Selnevel.elroVo.Extension", basicProperty.@Format,
                             fileItemWrapper.@Extension, "Selnevel.elroVo.Extension",
                             CDtBrowserLocalizeData.Instance.GetProperty("GL_PTY_0001_0052", System.Array.Empty<object>()),
-                            basicProperty.@IsRequired, basicProperty.@IsVisible, DtItemProprtyType.@DeclaredItem, false, basicProperty.@IsUserEditable,
+                            basicProperty.@IsRequired, basicProperty.@IsVisible, DtItemProprtyType.@BASIC_ITEM_PROPERTY, false, basicProperty.@IsUserEditable,
                             basicProperty.@IsSystemEditable);
 
                         propertyPaneData.@AddPropertyItemData(tempExtensionBasicProperty, DtDisplayItemType.@File,
@@ -822,7 +822,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
                         if(!string.IsNullOrEmpty(bindingPath)) {
                             try {
                                 bindingByLibrary = CDtAssemblyHelper.@GetProperty(typeof(CDtFolderItemWrapper).Assembly.@FullName,
-                                    typeof(CDtFolderItemWrapper).@FullName, bindingPath, i_target: folderItemWrapper);
+                                    typeof(CDtFolderItemWrapper).@FullName, bindingPath, i_targetInstance: folderItemWrapper);
                             }
                             catch {
                                 bindingByLibrary = null;
@@ -832,7 +832,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
                         propertyPaneData.@AddPropertyItemData(new CDtItemProperty(basicProperty.@Item, basicProperty.@Format,
                             bindingByLibrary,
                             basicProperty.@CanonicalName, basicProperty.@DisplayName, basicProperty.@IsRequired, basicProperty.@IsVisible,
-                            DtItemProprtyType.@DeclaredItem, false, basicProperty.@IsUserEditable, basicProperty.@IsSystemEditable),
+                            DtItemProprtyType.@BASIC_ITEM_PROPERTY, false, basicProperty.@IsUserEditable, basicProperty.@IsSystemEditable),
                             DtDisplayItemType.@FOLDER, isBasicPropertyCompletedAcquisition);
 
                         propertyPaneData.@UpdateItemPropertySubParameter(basicProperty.@Item, basicProperty.@ChoiceItems, basicProperty.@DateOnly,
@@ -928,12 +928,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
                         visibilityPropertyId, itemValue,
                         propertyPaneDisplayData.@PropertyDetailParameterDictionary[visibilityPropertyId].@IsRequired,
                         propertyPaneDisplayData.@PropertyDetailParameterDictionary[visibilityPropertyId].@IsVisible,
-                        DtItemProprtyType.@DeclaredItem, false, propertyPaneDisplayData.@PropertyDetailParameterDictionary[visibilityPropertyId].@IsUserEditable,
+                        DtItemProprtyType.@BASIC_ITEM_PROPERTY, false, propertyPaneDisplayData.@PropertyDetailParameterDictionary[visibilityPropertyId].@IsUserEditable,
                         propertyPaneDisplayData.@PropertyDetailParameterDictionary[visibilityPropertyId].@IsSystemEditable), DtDisplayItemType.@Cabinet);
 
                     // Configured cabinet entries get fixed sub-parameters: no choices, no text
                     // limit, Folder as owner and zero limits.
-                    propertyPaneData.@UpdateItemPropertySubParameter(visibilityPropertyId, null, false, DtTextType.@NoLimit,
+                    propertyPaneData.@UpdateItemPropertySubParameter(visibilityPropertyId, null, false, DtTextType.@None,
                         DtPropertyOwner.@FOLDER, 0, null, null, 0, false, null);
                 }
 
@@ -1015,10 +1015,10 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
                         visibilityPropertyId, itemValue,
                         propertyPaneDisplayData.@PropertyDetailParameterDictionary[visibilityPropertyId].@IsRequired,
                         propertyPaneDisplayData.@PropertyDetailParameterDictionary[visibilityPropertyId].@IsVisible,
-                        DtItemProprtyType.@DeclaredItem, false, propertyPaneDisplayData.@PropertyDetailParameterDictionary[visibilityPropertyId].@IsUserEditable,
+                        DtItemProprtyType.@BASIC_ITEM_PROPERTY, false, propertyPaneDisplayData.@PropertyDetailParameterDictionary[visibilityPropertyId].@IsUserEditable,
                         propertyPaneDisplayData.@PropertyDetailParameterDictionary[visibilityPropertyId].@IsSystemEditable), DtDisplayItemType.@Cabinet);
 
-                    propertyPaneData.@UpdateItemPropertySubParameter(visibilityPropertyId, null, false, DtTextType.@NoLimit,
+                    propertyPaneData.@UpdateItemPropertySubParameter(visibilityPropertyId, null, false, DtTextType.@None,
                         DtPropertyOwner.@FOLDER, 0, null, null, 0, false, null);
                 }
 

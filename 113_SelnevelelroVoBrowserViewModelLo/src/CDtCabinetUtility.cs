@@ -43,7 +43,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         {
             if (i_agent == null)
             {
-                i_agent = CDtBrowserUtility.ValidateArgument(i_agent, "i_agent");
+                i_agent = CDtBrowserUtility.ValidateArgument<CDtUIAgent>(i_agent, "i_agent");
             }
 
             CDtDragDropManager.GetInstance().CancelDragDrop();
@@ -61,7 +61,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         {
             if (i_agent == null)
             {
-                i_agent = CDtBrowserUtility.ValidateArgument(i_agent, "i_agent");
+                i_agent = CDtBrowserUtility.ValidateArgument<CDtUIAgent>(i_agent, "i_agent");
             }
 
             CDtDragDropManager.GetInstance().CancelDragDrop();
@@ -72,7 +72,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         }
 
         /// <summary>
-        /// The left button gives CheckOutExecution, the right gives CheckOutCancel, and any other
+        /// The left button gives Yes, the right gives No, and any other
         /// result gives None. The check box is only honoured together with the left button. Keep
         /// this in step with the window-info overload below.
         /// </summary>
@@ -83,9 +83,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
             DtBrowserDialogResult dialogResult = DtBrowserDialogResult.None;
 
-            if (result.MessageResult.Equals(DtMessageResult.Left))
+            if (result.MessageResult.Equals(DtMessageResult.Custom1))
             {
-                dialogResult = DtBrowserDialogResult.CheckOutExecution;
+                dialogResult = DtBrowserDialogResult.Yes;
 
                 if (result.CheckBoxResult)
                 {
@@ -100,9 +100,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     }
                 }
             }
-            else if (result.MessageResult.Equals(DtMessageResult.Right))
+            else if (result.MessageResult.Equals(DtMessageResult.Custom2))
             {
-                dialogResult = DtBrowserDialogResult.CheckOutCancel;
+                dialogResult = DtBrowserDialogResult.No;
             }
 
             return dialogResult;
@@ -115,9 +115,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
             DtBrowserDialogResult dialogResult = DtBrowserDialogResult.None;
 
-            if (result.MessageResult.Equals(DtMessageResult.Left))
+            if (result.MessageResult.Equals(DtMessageResult.Custom1))
             {
-                dialogResult = DtBrowserDialogResult.CheckOutExecution;
+                dialogResult = DtBrowserDialogResult.Yes;
 
                 if (result.CheckBoxResult)
                 {
@@ -131,9 +131,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     }
                 }
             }
-            else if (result.MessageResult.Equals(DtMessageResult.Right))
+            else if (result.MessageResult.Equals(DtMessageResult.Custom2))
             {
-                dialogResult = DtBrowserDialogResult.CheckOutCancel;
+                dialogResult = DtBrowserDialogResult.No;
             }
 
             return dialogResult;
@@ -197,12 +197,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 CDtDefines.Logger.LogFunctionStart("CDtCabinetUtility." + CIwLogger.GetMethodName(methodName));
                 if (i_dispatcher == null)
                 {
-                    i_dispatcher = CDtBrowserUtility.ValidateArgument(i_dispatcher, "i_dispatcher");
+                    i_dispatcher = CDtBrowserUtility.ValidateArgument<Dispatcher>(i_dispatcher, "i_dispatcher");
                 }
 
                 if (i_rootItemInfo == null)
                 {
-                    i_rootItemInfo = CDtBrowserUtility.ValidateArgument(i_rootItemInfo, "i_rootItemInfo");
+                    i_rootItemInfo = CDtBrowserUtility.ValidateArgument<IDtRootItemInfo>(i_rootItemInfo, "i_rootItemInfo");
                 }
 
                 CDtResultData result = null;
@@ -307,7 +307,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         {
             if (io_resultData == null)
             {
-                io_resultData = CDtBrowserUtility.ValidateArgument(io_resultData, "io_resultData");
+                io_resultData = CDtBrowserUtility.ValidateArgument<CDtResultData>(io_resultData, "io_resultData");
             }
 
             // Same as passing code number 0, which gives the suffix "011".
@@ -318,7 +318,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         {
             if (io_resultData == null)
             {
-                io_resultData = CDtBrowserUtility.ValidateArgument(io_resultData, "io_resultData");
+                io_resultData = CDtBrowserUtility.ValidateArgument<CDtResultData>(io_resultData, "io_resultData");
             }
 
             // The suffix is built by string concatenation, not arithmetic. For example, 0 gives
@@ -350,9 +350,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             iscanUpdateOperation = CDtCabinetCheckCommon.CanUpdateOperation(i_logicViewModel);
             while (iscanUpdateOperation == false)
             {
-                // Only the item browser can leave the wait early. Other browser types keep polling
+                // Only the main browser can leave the wait early. Other browser types keep polling
                 // until updates are allowed.
-                if (DtBrowserType.ItemBrowser.Equals(i_logicViewModel.Agent.Browser.Type))
+                if (DtBrowserType.MainBrowser.Equals(i_logicViewModel.Agent.Browser.Type))
                 {
                     // In the case of the newest file, refreshing rivalry control is done in another Thread.
                     bool isCancel = false;
@@ -490,7 +490,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
         /// <summary>
         /// Builds a new list and leaves the cabinet's own list untouched. A property is kept unless
-        /// its text type is Pdf or it is the annotation or total-pages item.
+        /// its text type is Annotation or it is the annotation or total-pages item.
         /// </summary>
         private static IList<CDtItemProperty> getExcludePdfProperties(CDtCabinet i_cabinet)
         {
@@ -498,7 +498,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
             foreach (var property in i_cabinet.ExtensionProperties)
             {
-                if (!DtTextType.Pdf.Equals(property.TextType)
+                if (!DtTextType.Annotation.Equals(property.TextType)
                  && !"Selnevel.elroVo.HasAnnotation".Equals(property.Item)
                  && !"Selnevel.elroVo.TotalPages".Equals(property.Item))
                 {
@@ -517,7 +517,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         {
             if (i_logicViewModel == null)
             {
-                i_logicViewModel = CDtBrowserUtility.ValidateArgument(i_logicViewModel, "i_logicViewModel");
+                i_logicViewModel = CDtBrowserUtility.ValidateArgument<CDtLogicViewModel>(i_logicViewModel, "i_logicViewModel");
             }
             if (i_navigationPaneTreeViewItem != null)
             {
@@ -570,7 +570,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         {
             if (i_logicViewModel == null)
             {
-                i_logicViewModel = CDtBrowserUtility.ValidateArgument(i_logicViewModel, "i_logicViewModel");
+                i_logicViewModel = CDtBrowserUtility.ValidateArgument<CDtLogicViewModel>(i_logicViewModel, "i_logicViewModel");
             }
 
             if (i_selectFileListViewPaneItems != null && i_selectFileListViewPaneItems.Count > 0)

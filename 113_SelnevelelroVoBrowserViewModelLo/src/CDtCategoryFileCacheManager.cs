@@ -158,7 +158,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // In this mode only the target's folder is kept and the cache file's name is used.
                 // For example, target "C:\tmp\x.pdf" with cache file "abc.pdf" gives
                 // "C:\tmp\abc.pdf".
-                if (i_exportFileNameType == DtExportFileNameType.Kanji)
+                if (i_exportFileNameType == DtExportFileNameType.DtExportOriginalDocument)
                 {
                     // ディレクトリパスを取得する。
                     string directoryPath = System.IO.Path.GetDirectoryName(i_targetFilePath);

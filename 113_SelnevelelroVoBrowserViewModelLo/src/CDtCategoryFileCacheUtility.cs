@@ -325,7 +325,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             DtExportFileNameType exportFileNameType = CDtUserSettings.SystemSettingXmlDocument.ThereforeExportFileNameType;
 
             // 呼び出し元から要求されているか、通常のエクスポートファイル名設定になっているなら。
-            if (i_useSummary || exportFileNameType == DtExportFileNameType.Japanese)
+            if (i_useSummary || exportFileNameType == DtExportFileNameType.DtExportExportSummary)
             {
                 //
                 // サマリ付きを使用する場合

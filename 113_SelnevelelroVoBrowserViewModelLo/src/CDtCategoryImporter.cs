@@ -7,7 +7,6 @@ using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.Browser.ViewModel;
 using System.Runtime.ExceptionServices;
 using System.Security;
-using Selnevel.elroVo.Common.Utility.LogUtility;
 
 namespace Selnevel.elroVo.Browser.ViewModel.Logic
 {
@@ -244,21 +243,20 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
             // リードみ在り注釈情報の取得、情報の整理を実施する
             CDtProtocolHandlerCommonHelper.AnnotationExtract(this.Category, sourceLocation, ref propertyList, ref i_extractAnnotation, i_annotationText);
-            // Properties are routed into the destination by type. Types other than
-            // ExtensionProperty and Property are dropped, and so is any property whose target
-            // collection is null.
+            // Properties are routed into the destination by type. A property whose target
+            // collection is null is dropped.
             if (propertyList != null && propertyList.Count > 0)
             {
                 foreach (CDtItemProperty itemProperty in propertyList)
                 {
-                    if (itemProperty.ItemProprtyTypeELROVO.Equals(DtItemProprtyType.ExtensionProperty))
+                    if (itemProperty.ItemProprtyTypeELROVO.Equals(DtItemProprtyType.EXTENSION_ITEM_PROPERTY))
                     {
                         if (i_destFileItem.ExtendProperties != null)
                         {
                             i_destFileItem.ExtendProperties.Add(itemProperty);
                         }
                     }
-                    else if (itemProperty.ItemProprtyTypeELROVO.Equals(DtItemProprtyType.Property))
+                    else if (itemProperty.ItemProprtyTypeELROVO.Equals(DtItemProprtyType.BASIC_ITEM_PROPERTY))
                     {
                         if (i_destFileItem.BasicProperties != null)
                         {
@@ -500,9 +498,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                         return null;
                     }
-                    else if (resultList[0].Equals(DtBrowserDialogResult.OK) || resultList[0].Equals(DtBrowserDialogResult.Reflect))
+                    else if (resultList[0].Equals(DtBrowserDialogResult.OK) || resultList[0].Equals(DtBrowserDialogResult.AllApply))
                     {
-                        // OK or Reflect marks the comment as answered, so the check-in dialog is
+                        // OK or AllApply marks the comment as answered, so the check-in dialog is
                         // not shown again on this instance and the same comment is reused. Any
                         // other result keeps the previous comment.
                         this.IsSelectedAllYesFileCommentDialog = true;
@@ -510,11 +508,11 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     }
                 }
 
-                // The default applies only when the category manages comments as SameMany and the
+                // The default applies only when the category manages comments as DefaultInput and the
                 // comment is empty. This includes a null comment returned by the dialog.
                 if (string.IsNullOrEmpty(this.CheckInComment))
                 {
-                    if (this.Category.CheckinCommentManagement.Equals(DtCheckinCommentType.SameMany))
+                    if (this.Category.CheckinCommentManagement.Equals(DtCheckinCommentType.DefaultInput))
                     {
                         this.CheckInComment = this.Category.DefaultCheckinComment;
                     }
@@ -583,7 +581,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         }
 
                         //必須項目が入力値が無い場合はダイアログを再表示させる
-                        if (!itemProperty.Value.HasItemPropertyValue())
+                        if (!CDtCopyMoveCheckCommon.HasItemPropertyValue(itemProperty.Value))
                         {
                             return true;
                         }
@@ -643,7 +641,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             }
 
             // In other modes the category must allow the dialog, and it keeps appearing until
-            // answered with OK or Reflect.
+            // answered with OK or AllApply.
             if (this.Category.CanShowCheckinCommentDialog)
             {
                 if (!this.IsSelectedAllYesFileCommentDialog)

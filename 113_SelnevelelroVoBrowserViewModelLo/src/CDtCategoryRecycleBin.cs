@@ -2,7 +2,6 @@ using System;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.ViewModel;
-using Selnevel.elroVo.Common.Utility.LogUtility;
 
 namespace Selnevel.elroVo.Browser.ViewModel.Logic
 {
@@ -32,7 +31,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 // Constant for every category bin. ViewItemInfoType below gives the
                 // category-specific CategoryRecycleBin for detail information.
-                return DtFileType.RecycleBinData;
+                return DtFileType.Recyclebin;
             }
         }
 

@@ -4,7 +4,6 @@ using System.Security;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.ViewModel;
-using Selnevel.elroVo.Common.Utility.LogUtility;
 
 namespace Selnevel.elroVo.Browser.ViewModel.Logic
 {

@@ -522,7 +522,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             CDtBrowserErrorCodeManager.Instance.GetProperty(
                                 "072"));
                         io_resultData.AddMessageInformationList("MG_FLV_0380",
-                            DtResultErrorType.Error, messageData);
+                            DtResultErrorType.Error, messageData, DtMessageTrigger.None);
                     }
 
                     return listRet;

@@ -3,7 +3,6 @@ using System.Text;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.ViewModel;
-using Selnevel.elroVo.Common.Utility.LogUtility;
 
 namespace Selnevel.elroVo.Browser.ViewModel.Logic
 {

@@ -334,10 +334,10 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             get
             {
                 bool retValue = false;
-                // InvalidMonitorTarget still counts as monitored, so it gets the monitoring icon
-                // and is reported as a monitor setting folder.
-                if (this.m_monitorTargetType.Equals(DtMonitorTargetType.MonitorTarget) ||
-                    this.m_monitorTargetType.Equals(DtMonitorTargetType.InvalidMonitorTarget))
+                // Both category search condition kinds count as monitored, so they get the monitoring
+                // icon and are reported as a monitor setting folder.
+                if (this.m_monitorTargetType.Equals(DtMonitorTargetType.CategoryGlobalSearchCondition) ||
+                    this.m_monitorTargetType.Equals(DtMonitorTargetType.CategoryLocalSearchCondition))
                 {
                     retValue = true;
                 }

@@ -293,13 +293,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // first match returns true.
                 if (i_dropTargetViewItemInfo.EqualsLocation(copyItemData.FilePath, StringComparison.OrdinalIgnoreCase)) {
                     // パスが同じ場合には、ファイルタイプも同じかをチェック
-                    if (copyItemData.FileType.Equals(DtFileType.NormalCabinet) ||
-                        copyItemData.FileType.Equals(DtFileType.NormalFolder) ||
-                        copyItemData.FileType.Equals(DtFileType.StampCabinet) ||
-                        copyItemData.FileType.Equals(DtFileType.StampFolder) ||
-                        copyItemData.FileType.Equals(DtFileType.ExtendCabinet) ||
-                        copyItemData.FileType.Equals(DtFileType.ExtendFolder) ||
-                        copyItemData.FileType.Equals(DtFileType.VirtualFolder)) {
+                    if (copyItemData.FileType.Equals(DtFileType.Library) ||
+                        copyItemData.FileType.Equals(DtFileType.Folder)) {
 
                         //パスが同じで、かつドロップ対象のタイプがフォルダかキャビネットならdrag item同様と判定する
                         if (copyItemData.FileType.Equals(i_dropTargetViewItemInfo.ViewItemType)) {
@@ -369,11 +364,11 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             // format and text type are tested first, so reordering changes results. Pairs that
             // reach no branch report no loss. Examples are Int32 into Int32, or DateTime into a
             // DateTime destination that is not date-only.
-            if (typeof(string).Equals(destFormat) && DtTextType.SingleText.Equals(destTextType)) {
-                if (typeof(string).Equals(sourceFormat) && DtTextType.SingleText.Equals(sourceTextType)) {
+            if (typeof(string).Equals(destFormat) && DtTextType.String.Equals(destTextType)) {
+                if (typeof(string).Equals(sourceFormat) && DtTextType.String.Equals(sourceTextType)) {
                     isValueLoss = isSingleTextValueLoss(i_sourceItemProperty, i_sourceRestrictData, i_destItemProperty, i_destRestrictData);
                 }
-                else if (typeof(string).Equals(sourceFormat) && DtTextType.NoteText.Equals(sourceTextType)) {
+                else if (typeof(string).Equals(sourceFormat) && DtTextType.Note.Equals(sourceTextType)) {
                     // Note text into single text is always flagged, whatever the lengths.
                     isValueLoss = true;
                 }
@@ -387,7 +382,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 isValueLoss = isDateTimeValueLoss(i_sourceItemProperty, sourceFormat, sourceTextType, sourceDateOnly);
             }
             else if (CDtBrowserCheckUtility.IsChoiceProperty(i_destItemProperty)) {
-                if (typeof(string).Equals(sourceFormat) && DtTextType.NoteText.Equals(sourceTextType)) {
+                if (typeof(string).Equals(sourceFormat) && DtTextType.Note.Equals(sourceTextType)) {
                     isValueLoss = true;
                 }
                 //選択肢Id情報になるため参照先により値欠損が異なる、よって値の欠損判定はここで行わず刈り戻し時にチェックを行う
@@ -428,8 +423,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 //小数属性は整数部と小数部に値が存在するのでチェックは行わないで値欠損とする
                 isValueLoss = true;
             }
-            else if (typeof(string).Equals(destFormat) && DtTextType.NoteText.Equals(destTextType)) {
-                if (typeof(string).Equals(sourceFormat) && DtTextType.SingleText.Equals(sourceTextType)) {
+            else if (typeof(string).Equals(destFormat) && DtTextType.Note.Equals(destTextType)) {
+                if (typeof(string).Equals(sourceFormat) && DtTextType.String.Equals(sourceTextType)) {
                     int sourceMaxLength = CDtPropertyValueConverter.GetSingleTextMaxLength(i_sourceItemProperty, i_sourceRestrictData);
                     int destMaxLength = CDtPropertyValueConverter.GetNoteTextMaxLength(i_destItemProperty, i_destRestrictData);
                     // Only a strictly greater source limit is a loss, and equal limits pass. A
@@ -438,7 +433,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     if (sourceMaxLength > destMaxLength) {
                         isValueLoss = true;
                     }
-                } else if (typeof(string).Equals(sourceFormat) && DtTextType.NoteText.Equals(sourceTextType)) {
+                } else if (typeof(string).Equals(sourceFormat) && DtTextType.Note.Equals(sourceTextType)) {
                     int sourceMaxLength = CDtPropertyValueConverter.GetNoteTextMaxLength(i_sourceItemProperty, i_sourceRestrictData);
                     int destMaxLength = CDtPropertyValueConverter.GetNoteTextMaxLength(i_destItemProperty, i_destRestrictData);
                     if (sourceMaxLength > destMaxLength) {
@@ -507,11 +502,11 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             if (typeof(DateTime).Equals(i_sourceFormat) && !i_sourceDateOnly) {
                 isValueLoss = true;
             }
-            else if (typeof(string).Equals(i_sourceFormat) && DtTextType.SingleText.Equals(i_sourceTextType)) {
+            else if (typeof(string).Equals(i_sourceFormat) && DtTextType.String.Equals(i_sourceTextType)) {
                 // ・シ書誌を日付型にはできない　(→値欠損として呼び出し側へ返す)
                 isValueLoss = true;
             }
-            else if (typeof(string).Equals(i_sourceFormat) && DtTextType.NoteText.Equals(i_sourceTextType)) {
+            else if (typeof(string).Equals(i_sourceFormat) && DtTextType.Note.Equals(i_sourceTextType)) {
                 isValueLoss = true;
             }
             else if (CDtBrowserCheckUtility.IsChoiceProperty(i_sourceItemProperty)) {
@@ -527,9 +522,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             // A null value on either side gives false.
             if (typeof(CDtItemExtensionProperty).Equals(i_sourceFormat) && typeof(CDtItemExtensionProperty).Equals(i_destFormat)) {
                 //source区別
-                if (i_sourceExtensionProperty != null && DtExtensionPropertyType.Decimal.Equals(i_sourceExtensionProperty.PropertyType)) {
+                if (i_sourceExtensionProperty != null && DtExtensionPropertyType.CCabDecimal.Equals(i_sourceExtensionProperty.PropertyType)) {
                     //dest区別
-                    if (i_destExtensionProperty != null && DtExtensionPropertyType.Decimal.Equals(i_destExtensionProperty.PropertyType)) {
+                    if (i_destExtensionProperty != null && DtExtensionPropertyType.CCabDecimal.Equals(i_destExtensionProperty.PropertyType)) {
                         return true;
                     }
                 }
@@ -541,9 +536,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         {
             if (typeof(CDtItemExtensionProperty).Equals(i_sourceFormat) && typeof(CDtItemExtensionProperty).Equals(i_destFormat)) {
                 //source区別
-                if (i_sourceExtensionProperty != null && DtExtensionPropertyType.Choice.Equals(i_sourceExtensionProperty.PropertyType)) {
+                if (i_sourceExtensionProperty != null && DtExtensionPropertyType.CCabChoice.Equals(i_sourceExtensionProperty.PropertyType)) {
                     //dest区別
-                    if (i_destExtensionProperty != null && DtExtensionPropertyType.Choice.Equals(i_destExtensionProperty.PropertyType)) {
+                    if (i_destExtensionProperty != null && DtExtensionPropertyType.CCabChoice.Equals(i_destExtensionProperty.PropertyType)) {
                         return true;
                     }
                 }
@@ -556,9 +551,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             if (typeof(string).Equals(i_sourceFormat) && typeof(CDtItemExtensionProperty).Equals(i_destFormat)) {
                 // Only a single-text string source qualifies; a note-text source returns false
                 // here.
-                if (DtTextType.SingleText.Equals(i_sourceItemProperty.TextType)) {
+                if (DtTextType.String.Equals(i_sourceItemProperty.TextType)) {
                     //dest区別
-                    if (i_destExtensionProperty != null && DtExtensionPropertyType.Choice.Equals(i_destExtensionProperty.PropertyType)) {
+                    if (i_destExtensionProperty != null && DtExtensionPropertyType.CCabChoice.Equals(i_destExtensionProperty.PropertyType)) {
                         return true;
                     }
                 }
@@ -571,9 +566,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             if (typeof(CDtItemExtensionProperty).Equals(i_sourceFormat)) {
                 if (typeof(string).Equals(i_destFormat)) {
                     //source区分的書誌独自選択肢データであることを確認
-                    if (i_sourceExtensionProperty != null && DtExtensionPropertyType.Choice.Equals(i_sourceExtensionProperty.PropertyType)) {
+                    if (i_sourceExtensionProperty != null && DtExtensionPropertyType.CCabChoice.Equals(i_sourceExtensionProperty.PropertyType)) {
                         //変換先が単一テキストなら
-                        if (DtTextType.SingleText.Equals(i_destItemProperty.TextType)) {
+                        if (DtTextType.String.Equals(i_destItemProperty.TextType)) {
                             return true;
                         }
                     }

@@ -520,7 +520,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             clonedItem.Value =
                                 new CDtItemExtensionProperty(
                                 typeof(string),
-                                DtExtensionPropertyType.Decimal,
+                                DtExtensionPropertyType.CCabDecimal,
                                 string.Empty);
                         }
                     }
@@ -923,11 +923,11 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         if (destExtensionProperty != null)
                         {
                             DtExtensionPropertyType propertyType = destExtensionProperty.PropertyType;
-                            if (DtExtensionPropertyType.Decimal.Equals(propertyType))
+                            if (DtExtensionPropertyType.CCabDecimal.Equals(propertyType))
                             {
                                 value = CDtPropertyValueConverter.ConvertToExtensionDecimal(i_sourceItemProperty, i_destItemProperty);
                             }
-                            else if (DtExtensionPropertyType.Choice.Equals(propertyType))
+                            else if (DtExtensionPropertyType.CCabChoice.Equals(propertyType))
                             {
                                 value = CDtPropertyValueConverter.ConvertToExtensionChoice(i_sourceItemProperty, i_destItemProperty, i_isExtensionPropertyCopyType, i_destCabinetRestrictData);
                             }
@@ -958,10 +958,10 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         else
                         {
                             // Without a destination extension value, the fallback is string text
-                            // typed as Text.
+                            // typed as a choice (text) value.
                             value = new CDtItemExtensionProperty(
                                 typeof(string),
-                                DtExtensionPropertyType.Text,
+                                DtExtensionPropertyType.CCabChoice,
                                 string.Empty);
                         }
                     }
@@ -1045,11 +1045,11 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 if (destExtensionProperty != null)
                 {
                     DtExtensionPropertyType propertyType = destExtensionProperty.PropertyType;
-                    if (DtExtensionPropertyType.Decimal.Equals(propertyType))
+                    if (DtExtensionPropertyType.CCabDecimal.Equals(propertyType))
                     {
                         value = CDtPropertyValueConverter.ConvertToExtensionDecimal(i_sourceItemProperty, i_destItemProperty);
                     }
-                    else if (DtExtensionPropertyType.Choice.Equals(propertyType))
+                    else if (DtExtensionPropertyType.CCabChoice.Equals(propertyType))
                     {
                         value = CDtPropertyValueConverter.ConvertToExtensionChoice(i_sourceItemProperty, i_destItemProperty, i_isExtensionPropertyCopyType, i_destCabinetRestrictData);
                     }

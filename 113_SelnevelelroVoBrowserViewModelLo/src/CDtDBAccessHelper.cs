@@ -8,14 +8,12 @@ using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.Common.SystemSettings;
 using Selnevel.elroVo.Configuration.SystemSettingsCommon;
 using Selnevel.elroVo.DMS.Utility;
-using Selnevel.elroVo.DMS.ConnectionManager;
 using Selnevel.elroVo.DMS.DBManager.Utility;
 using System.IO;
 using Selnevel.elroVo.DMS.DBManager.Utility.Ipc;
 using Selnevel.elroVo.DMS.DBManager.DAO.SMB.ProtocolHandler;
 using Selnevel.elroVo.DocumentModel.Common.Thumbnail;
 using System.Collections.Specialized;
-using Selnevel.elroVo.DMS.TypeDef.Property;
 using Selnevel.elroVo.Browser.ViewModel.Common;
 
 namespace Selnevel.elroVo.Browser.ViewModel.Logic
@@ -449,7 +447,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     //IPC通信失敗
                     string logStr = new StringBuilder(i_remotingException.GetType().FullName).Append(":").Append(i_remotingException.Message).Append(":").Append(i_remotingException.StackTrace).ToString();
                     // The entry is logged at Comment level in the form "type:message:stack".
-                    CDtDefines.Logger.LogComment((uint)LogLevel.Comment, "CDtExtendedInfoIpcGetter.SetDocument() : {0}", logStr);
+                    CDtDefines.Logger.LogComment((uint)CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "CDtExtendedInfoIpcGetter.SetDocument() : {0}", logStr);
                 }
             }
         }

@@ -277,7 +277,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     // cannot stop the check result from being applied.
                     try
                     {
-                        CDtDefines.Logger.LogComment( DtLogId.Comment, "propertyCheck ID:{0}, Format:{1}, oldValue:{2}, textBox.Text:{3}, Result={4} at {5}",
+                        CDtDefines.Logger.LogComment( CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "propertyCheck ID:{0}, Format:{1}, oldValue:{2}, textBox.Text:{3}, Result={4} at {5}",
                                                                         propertyId,
                                                                         ( extractProperty != null && extractProperty.Format != null ) ? extractProperty.Format.ToString( ) : string.Empty,
                                                                         ( extractProperty.Value != null ) ? extractProperty.Value.ToString( ) : "null",
@@ -349,7 +349,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 {
                     // The file-name property is excluded in this search only; the
                     // DisableAnnotationProperties search below has no such exclusion.
-                    if( DtTextType.SingleText.Equals( property.TextType ) && property.IsVisible && property.IsUserEditable
+                    if( DtTextType.String.Equals( property.TextType ) && property.IsVisible && property.IsUserEditable
                         && !property.Item.Equals( "Selnevel.elroVo.FileLeafName" ) )
                     {
                         targetProperty = property.CloneExceptValue( );
@@ -365,7 +365,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 {
                     if( property != null && property.Item.Equals( i_propertyItem ) && typeof( string ).Equals( property.Format ) )
                     {
-                        if( DtTextType.SingleText.Equals( property.TextType ) && property.IsVisible && property.IsUserEditable )
+                        if( DtTextType.String.Equals( property.TextType ) && property.IsVisible && property.IsUserEditable )
                         {
                             targetProperty = property.CloneExceptValue( );
                             break;
@@ -398,7 +398,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // regular expression throws ArgumentException, which no method here catches.
                 Regex regex = new Regex( extractData.RegexPattern, RegexOptions.Singleline );
 
-                CDtDefines.Logger.LogComment( DtLogId.Comment,"Extract Match Data: RegexPattern=[{0}]", extractData.RegexPattern );
+                CDtDefines.Logger.LogComment( CIwLogger.LogLevel.LOG_LEVEL_MESSAGE,"Extract Match Data: RegexPattern=[{0}]", extractData.RegexPattern );
 
                 foreach( string singlelineAnnotation in i_annotationTextList )
                 {
@@ -423,7 +423,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                                 // The joined pair is added without ToHalfWidthNormalize.
                                 updateData.PropertyList.Add( highSurrogate + m.Value );
                                 highSurrogate = string.Empty;
-                                CDtDefines.Logger.LogComment( DtLogId.Comment, "Extract Match Data: singlelineAnnotation=[{0}] match.Value=[{1}] matchValue=[{2}] ", singlelineAnnotation, m.Value, highSurrogate + m.Value);
+                                CDtDefines.Logger.LogComment( CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "Extract Match Data: singlelineAnnotation=[{0}] match.Value=[{1}] matchValue=[{2}] ", singlelineAnnotation, m.Value, highSurrogate + m.Value);
                             }
                         }
                         else
@@ -432,7 +432,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             // which ends the whole extraction.
                             if( !string.IsNullOrEmpty( highSurrogate )  )
                             {
-                                CDtDefines.Logger.LogComment( DtLogId.Comment, "Extract Match Data: singlelineAnnotation=[{0}] match.Value=[{1}] highSurrogate=[{2}] ", singlelineAnnotation, m.Value, highSurrogate );
+                                CDtDefines.Logger.LogComment( CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "Extract Match Data: singlelineAnnotation=[{0}] match.Value=[{1}] highSurrogate=[{2}] ", singlelineAnnotation, m.Value, highSurrogate );
                                 throw new ArgumentException( "highSurrogate is illegal." );
 
                             }
@@ -440,7 +440,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             string matchValue = CIwString.ToHalfWidthNormalize( m.Value );
 
                             updateData.PropertyList.Add( matchValue );
-                            CDtDefines.Logger.LogComment( DtLogId.Comment, "Extract Match Data: singlelineAnnotation=[{0}] match.Value=[{1}] matchValue=[{2}] ", singlelineAnnotation, m.Value, matchValue );
+                            CDtDefines.Logger.LogComment( CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "Extract Match Data: singlelineAnnotation=[{0}] match.Value=[{1}] matchValue=[{2}] ", singlelineAnnotation, m.Value, matchValue );
                         }
                     }
                 }

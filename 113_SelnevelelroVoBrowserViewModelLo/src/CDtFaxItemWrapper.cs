@@ -1386,19 +1386,19 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         private static string ConvertPaperSize(DtPaperSize i_paperSize)
         {
             string convPaperSize = string.Empty;
-            // Each label comes from a localized resource. A5 and Folio_S share one label, and a
+            // Each label comes from a localized resource. A5 and Folio share one label, and a
             // size not listed gives an empty string.
             if (i_paperSize.Equals(DtPaperSize.A4))
             {
                 // A4
                 convPaperSize = CDtBrowserLocalizeData.Instance.GetProperty("GL_PTY_0001_0069");
             }
-            else if (i_paperSize.Equals(DtPaperSize.A5) || i_paperSize.Equals(DtPaperSize.Folio_S))
+            else if (i_paperSize.Equals(DtPaperSize.A5) || i_paperSize.Equals(DtPaperSize.Folio))
             {
                 // A5
                 convPaperSize = CDtBrowserLocalizeData.Instance.GetProperty("GL_PTY_0001_0070");
             }
-            else if (i_paperSize.Equals(DtPaperSize.A5_W))
+            else if (i_paperSize.Equals(DtPaperSize.A5Rotated))
             {
                 // A5-W
                 convPaperSize = CDtBrowserLocalizeData.Instance.GetProperty("GL_PTY_0001_0071");
@@ -1408,7 +1408,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // Letter
                 convPaperSize = CDtBrowserLocalizeData.Instance.GetProperty("GL_PTY_0001_0072");
             }
-            else if (i_paperSize.Equals(DtPaperSize.Letter_R))
+            else if (i_paperSize.Equals(DtPaperSize.LetterRotated))
             {
                 // Letter-R
                 convPaperSize = CDtBrowserLocalizeData.Instance.GetProperty("GL_PTY_0001_0073");
@@ -1418,7 +1418,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // Executive
                 convPaperSize = CDtBrowserLocalizeData.Instance.GetProperty("GL_PTY_0001_0074");
             }
-            else if (i_paperSize.Equals(DtPaperSize.Statement_S))
+            else if (i_paperSize.Equals(DtPaperSize.Statement))
             {
                 // Statement-S
                 convPaperSize = CDtBrowserLocalizeData.Instance.GetProperty("GL_PTY_0001_0075");
@@ -1428,12 +1428,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // Legal
                 convPaperSize = CDtBrowserLocalizeData.Instance.GetProperty("GL_PTY_0001_0076");
             }
-            else if (i_paperSize.Equals(DtPaperSize.B5_J))
+            else if (i_paperSize.Equals(DtPaperSize.B5))
             {
                 // B5(JIS)
                 convPaperSize = CDtBrowserLocalizeData.Instance.GetProperty("GL_PTY_0001_0078");
             }
-            else if (i_paperSize.Equals(DtPaperSize.Other))
+            else if (i_paperSize.Equals(DtPaperSize.None))
             {
                 // OTHER
                 convPaperSize = CDtBrowserLocalizeData.Instance.GetProperty("GL_PTY_0001_0079");
@@ -1451,19 +1451,19 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             string convProtocol = string.Empty;
 
             // A protocol not listed gives an empty DisplayProtocol.
-            if (i_protocol.Equals(DtFaxProtocol.G3))
+            if (i_protocol.Equals(DtFaxProtocol.G3_G4))
             {
                 //GROUP3
                 convProtocol = CDtBrowserLocalizeData.Instance.GetProperty("GL_PTY_0001_0064");
             }
 
-            else if (i_protocol.Equals(DtFaxProtocol.G4))
+            else if (i_protocol.Equals(DtFaxProtocol.G3_G4))
             {
                 //GROUP4
                 convProtocol = CDtBrowserLocalizeData.Instance.GetProperty("GL_PTY_0001_0065");
             }
 
-            else if (i_protocol.Equals(DtFaxProtocol.IP_FAX))
+            else if (i_protocol.Equals(DtFaxProtocol.IPFAX_INTRANET))
             {
                 //IP-FAX
                 convProtocol = CDtBrowserLocalizeData.Instance.GetProperty("GL_PTY_0001_0066");
@@ -1494,35 +1494,35 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             string convStatus = string.Empty;
 
             // A status not listed gives an empty string, so DisplayStatus can be empty.
-            if (i_status.Equals(DtFaxStatus.PEND))
+            if (i_status.Equals(DtFaxStatus.Waiting))
             {
                 //待機
                 convStatus = CDtBrowserLocalizeData.Instance.GetProperty("GL_PTY_0001_0057");
             }
 
-            else if (i_status.Equals(DtFaxStatus.ACTV))
+            else if (i_status.Equals(DtFaxStatus.Processing))
             {
                 //実行中
                 convStatus = CDtBrowserLocalizeData.Instance.GetProperty("GL_PTY_0001_0058");
             }
-            else if (i_status.Equals(DtFaxStatus.SUCC))
+            else if (i_status.Equals(DtFaxStatus.OK))
             {
                 //送信成功
                 convStatus = CDtBrowserLocalizeData.Instance.GetProperty("GL_PTY_0001_0059");
             }
 
-            else if (i_status.Equals(DtFaxStatus.FAIL))
+            else if (i_status.Equals(DtFaxStatus.NG))
             {
                 //送信失敗
                 convStatus = CDtBrowserLocalizeData.Instance.GetProperty("GL_PTY_0001_0060");
             }
 
-            else if (i_status.Equals(DtFaxStatus.CANC))
+            else if (i_status.Equals(DtFaxStatus.Cancel))
             {
                 //キャンセル
                 convStatus = CDtBrowserLocalizeData.Instance.GetProperty("GL_PTY_0001_0061");
             }
-            else if (i_status.Equals(DtFaxStatus.ERR))
+            else if (i_status.Equals(DtFaxStatus.NG))
             {
                 //エラー
                 convStatus = CDtBrowserLocalizeData.Instance.GetProperty("GL_PTY_0001_0087");

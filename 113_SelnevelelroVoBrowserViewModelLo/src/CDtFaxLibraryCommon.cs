@@ -75,9 +75,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                 try
                 {
-                    CDtDefines.Logger.LogComment( DtLogId.Comment, "certFilePath = [{0}]", certFilePath );
-                    CDtDefines.Logger.LogComment( DtLogId.Comment, "applicationName = [{0}]", applicationName );
-                    CDtDefines.Logger.LogComment( DtLogId.Comment, "certExePath = [{0}]", certExePath );
+                    CDtDefines.Logger.LogComment( CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "certFilePath = [{0}]", certFilePath );
+                    CDtDefines.Logger.LogComment( CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "applicationName = [{0}]", applicationName );
+                    CDtDefines.Logger.LogComment( CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "certExePath = [{0}]", certExePath );
 
                     // ファックスライブラリのライセンス取得
                     result = faxLibActivation( tryActivate( certFilePath, applicationName ),
@@ -189,7 +189,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             }
             finally
             {
-                CDtDefines.Logger.LogComment( DtLogId.Comment, "licenseType = [{0}]", licenseType );
+                CDtDefines.Logger.LogComment( CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "licenseType = [{0}]", licenseType );
                 CDtDefines.Logger.LogFunctionEnd( nameof( CDtFaxLibraryCommon ) + "." + CIwLogger.GetMethodName( ), null );
             }
         }
@@ -386,8 +386,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                 string applicationName = "FaxLibrary";
 
-                CDtDefines.Logger.LogComment( DtLogId.Comment, "certFilePath = [{0}]", certFilePath );
-                CDtDefines.Logger.LogComment( DtLogId.Comment, "applicationName = [{0}]", applicationName );
+                CDtDefines.Logger.LogComment( CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "certFilePath = [{0}]", certFilePath );
+                CDtDefines.Logger.LogComment( CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "applicationName = [{0}]", applicationName );
 
                 // ファックスライブラリのライセンス判定
                 uint licenseType = tryActivate( certFilePath, applicationName );

@@ -62,6 +62,14 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             m_logicViewModel = i_logicViewModel;
         }
 
+        /// <summary>
+        /// ロジックビューモデルを持たない画面(タスクトレイ)用。設定はアプリケーションのDispatcherで行う。
+        /// </summary>
+        internal CDtFileItemAcquire(AcquireAction a, SetterAction s, CancelAction c)
+            : this(a, s, c, null)
+        {
+        }
+
         [STAThread]
         private void WorkerThreadProc(object parameter)
         {
@@ -133,7 +141,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         }
                         // BeginInvoke does not wait, so the worker moves on while the setter runs
                         // on the UI thread.
-                        iLogicViewModel.Agent.BeginInvoke(new CallbackDelegate(delegate()
+                        CallbackDelegate callback = new CallbackDelegate(delegate()
                         {
                             ResponseData<T, TResult> tmp = null;
                             lock (this)
@@ -147,7 +155,15 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             {
                                 m_setter(tmp.Item, tmp.Result);
                             }
-                        }));
+                        });
+                        if (iLogicViewModel != null)
+                        {
+                            iLogicViewModel.Agent.BeginInvoke(callback);
+                        }
+                        else
+                        {
+                            System.Windows.Application.Current.Dispatcher.BeginInvoke(callback);
+                        }
                     }
                 }
             }

@@ -847,7 +847,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                 var thumbnailSize = CDtAbstractItemWrapperHelper.getThumbnailSize(ThumbnailsRequest);
 
-                if (thumbnailSize == DtThumbnailSize.Pixels256)
+                if (thumbnailSize == DtThumbnailSize.LARGE_THUMBNAIL_SIZE)
                 {
                     return CDtAbstractItemWrapperHelper.getThumbnailImageSource(
                         thumbnailSize, this.LocalLocation, argumentFileLeafName, "ico_folder_shortcut.png",
@@ -873,7 +873,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 if (this.m_largeThumbnailImageSource != null)
                 {
                     var fileName = this.getImageSourceArgumentFileLeafName();
-                    result = CDtAbstractItemWrapperHelper.getImageSource(DtThumbnailSize.Pixels256, LocalLocation, fileName, "LargeThumbnailIconImageSource", this.onNotifyPropertyChanged);
+                    result = CDtAbstractItemWrapperHelper.getImageSource(DtThumbnailSize.LARGE_THUMBNAIL_SIZE, LocalLocation, fileName, "LargeThumbnailIconImageSource", this.onNotifyPropertyChanged);
                 }
                 return result;
             }
@@ -894,7 +894,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 if (this.m_middleThumbnailImageSource != null)
                 {
                     var fileName = this.getImageSourceArgumentFileLeafName();
-                    result = CDtAbstractItemWrapperHelper.getImageSource(DtThumbnailSize.Pixels96, LocalLocation, fileName, "MiddleThumbnailIconImageSource", this.onNotifyPropertyChanged);
+                    result = CDtAbstractItemWrapperHelper.getImageSource(DtThumbnailSize.MEDIUM_THUMBNAIL_SIZE, LocalLocation, fileName, "MiddleThumbnailIconImageSource", this.onNotifyPropertyChanged);
                 }
                 return result;
             }
@@ -913,7 +913,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 if (this.m_smallThumbnailImageSource != null)
                 {
                     var fileName = this.getImageSourceArgumentFileLeafName();
-                    result = CDtAbstractItemWrapperHelper.getImageSource(DtThumbnailSize.Pixels48, LocalLocation, fileName, "SmallThumbnailIconImageSource", this.onNotifyPropertyChanged);
+                    result = CDtAbstractItemWrapperHelper.getImageSource(DtThumbnailSize.SMALL_THUMBNAIL_SIZE, LocalLocation, fileName, "SmallThumbnailIconImageSource", this.onNotifyPropertyChanged);
                 }
                 return result;
             }
@@ -931,7 +931,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 const string argumentPropertyName = "LargeThumbnailImageSource";
                 string argumentFileLeafName = this.getImageSourceArgumentFileLeafName();
 
-                return CDtAbstractItemWrapperHelper.getThumbnailImageSource(DtThumbnailSize.Pixels256,
+                return CDtAbstractItemWrapperHelper.getThumbnailImageSource(DtThumbnailSize.LARGE_THUMBNAIL_SIZE,
                     LocalLocation, argumentFileLeafName, "ico_folder_shortcut_xl.png",
                     m_largeThumbnailImageSource, argumentPropertyName, onNotifyPropertyChanged);
             }
@@ -955,7 +955,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 const string argumentPropertyName = "MiddleThumbnailImageSource";
                 string argumentFileLeafName = this.getImageSourceArgumentFileLeafName();
 
-                return CDtAbstractItemWrapperHelper.getThumbnailImageSource(DtThumbnailSize.Pixels96,
+                return CDtAbstractItemWrapperHelper.getThumbnailImageSource(DtThumbnailSize.MEDIUM_THUMBNAIL_SIZE,
                     LocalLocation, argumentFileLeafName, "ico_folder_shortcut_l.png",
                     m_middleThumbnailImageSource, argumentPropertyName, onNotifyPropertyChanged);
             }
@@ -979,7 +979,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 const string argumentPropertyName = "SmallThumbnailImageSource";
                 string argumentFileLeafName = this.getImageSourceArgumentFileLeafName();
 
-                return CDtAbstractItemWrapperHelper.getThumbnailImageSource(DtThumbnailSize.Pixels48,
+                return CDtAbstractItemWrapperHelper.getThumbnailImageSource(DtThumbnailSize.SMALL_THUMBNAIL_SIZE,
                     LocalLocation, argumentFileLeafName, "ico_folder_shortcut_m.png",
                     m_smallThumbnailImageSource, argumentPropertyName, onNotifyPropertyChanged);
             }
@@ -1095,7 +1095,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     // Acquire icons using MemoType, referred from MemoIconColor
                     if (this.MemoIconType.Equals(DtMemoIconType.None))
                     {
-                        this.MemoIconType = DtMemoIconType.Icon0;
+                        this.MemoIconType = DtMemoIconType.NoColor;
                     }
 
                     try
@@ -1171,10 +1171,10 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         {
                             if (item.Item == CDtBrowserStaticData.ExtendPropertyName_MemoColor)
                             {
-                                // Icon9 is kept only in the field and the stored color is left as
+                                // Unknown is kept only in the field and the stored color is left as
                                 // it is. The next getter call re-reads MemoColor whenever that
                                 // property exists, so the field is replaced from the stored color.
-                                if (DtMemoIconType.Icon9.Equals(value))
+                                if (DtMemoIconType.Unknown.Equals(value))
                                 {
                                     break;
                                 }
@@ -1809,7 +1809,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 {
                     // The summary is read only after acquisition is marked complete; before that
                     // it is empty.
-                    object result = CDtCommonDataUtility.GetBasicPropertyValue(Item, CDtProtocolHandlerHelper.BasicPropertyName_Summary);
+                    object result = CDtCommonDataUtility.GetBasicPropertyValue(Item, CDtItemBasicDefine.ITEM_PROPERTY_SUMMARY);
                     if (result != null)
                     {
                         return result.ToString();
@@ -1826,7 +1826,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         {
             get
             {
-                object result = CDtCommonDataUtility.GetBasicPropertyValue(Item, CDtProtocolHandlerHelper.BasicPropertyName_CheckoutDateTime);
+                object result = CDtCommonDataUtility.GetBasicPropertyValue(Item, CDtItemBasicDefine.ITEM_PROPERTY_CHECKOUTDATETIME);
                 if (result != null)
                 {
                     // A stored value that is not a DateTime makes this cast throw.
@@ -2013,7 +2013,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 {
                     foreach (var item in this.FileItem.ExtendProperties)
                     {
-                        if (item.Item == CDtBrowserStaticData.ExtendPropertyName_HasMemo)
+                        if (item.Item == CDtSearchUtility.EXTENSION_ITEM_PROPERTY_HASMEMO)
                         {
                             // A null HasMemo value counts as no memo.
                             if (item.Value == null)

@@ -711,7 +711,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                                 {
                                     // A removed folder is shown with no auto execution and as
                                     // suspended.
-                                    targetItem.AutoExecutionType = DtAutoExecutionType.Nothing;
+                                    targetItem.AutoExecutionType = DtAutoExecutionType.None;
                                     targetItem.IsSuspended = true;
 
                                     // キャッシュのFileListView更新用のクローンにもセットする
@@ -764,7 +764,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             // Example: Print gives Folder, ConvertPdf gives Folder, Nothing or any other value
             // gives None.
             DtViewItemInfoType retType = DtViewItemInfoType.None;
-            if (i_type.Equals(DtAutoExecutionType.Nothing))
+            if (i_type.Equals(DtAutoExecutionType.None))
             {
                     retType = DtViewItemInfoType.None;
             }

@@ -455,7 +455,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
         */
         public override ImageSource SeitonMonitoringIconImageSource {
             get {
-                // Seiton roots get null here because SeitonMonitorSettingFolder is not a
+                // Seiton roots get null here because SeitonFax is not a
                 // sub-folder type.
                 if (IsSeitonSubFolder) {
                     try {
@@ -800,16 +800,16 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
         public override Boolean IsMonitorSettingFolder {
             get {
                 Boolean isMonitorSettingFolder = false;
-                // The four type predicates map as follows. MonitoringMonitorSettingFolder is a
-                // setting folder and a monitoring folder. SeitonMonitorSettingFolder is a setting
+                // The four type predicates map as follows. Normal is a
+                // setting folder and a monitoring folder. SeitonFax is a setting
                 // folder and a Seiton root, but not a monitoring folder.
-                // SeitonContainMonitoringFolder is a monitoring folder and a Seiton sub-folder.
-                // SeitonContainMonitoringMonitorSettingFolder is a setting folder, a monitoring
-                // folder and a Seiton sub-folder. Any other type, NotMonitorTarget included, makes
+                // SeitonFaxSubFolder is a monitoring folder and a Seiton sub-folder.
+                // SeitonFaxWithoutFolderRule is a setting folder, a monitoring
+                // folder and a Seiton sub-folder. Any other type, None included, makes
                 // all four false.
-                if (((this.m_monitorTargetType.Equals( MonitorTargetManager.DtMonitorTargetType.MonitoringMonitorSettingFolder ) ||
-                                 this.m_monitorTargetType.Equals( MonitorTargetManager.DtMonitorTargetType.SeitonMonitorSettingFolder ) ||
-                                 this.m_monitorTargetType.Equals( MonitorTargetManager.DtMonitorTargetType.SeitonContainMonitoringMonitorSettingFolder )))) {
+                if (((this.m_monitorTargetType.Equals( MonitorTargetManager.DtMonitorTargetType.Normal ) ||
+                                 this.m_monitorTargetType.Equals( MonitorTargetManager.DtMonitorTargetType.SeitonFax ) ||
+                                 this.m_monitorTargetType.Equals( MonitorTargetManager.DtMonitorTargetType.SeitonFaxWithoutFolderRule )))) {
                     isMonitorSettingFolder = true;
                 }
                 return isMonitorSettingFolder;
@@ -833,10 +833,10 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
             get {
                 Boolean isMonitoringFolder = false;
                 // This differs from IsMonitorSettingFolder only by using
-                // SeitonContainMonitoringFolder in place of SeitonMonitorSettingFolder.
-                if (((this.m_monitorTargetType.Equals( MonitorTargetManager.DtMonitorTargetType.MonitoringMonitorSettingFolder ) ||
-                                 this.m_monitorTargetType.Equals( MonitorTargetManager.DtMonitorTargetType.SeitonContainMonitoringFolder ) ||
-                                 this.m_monitorTargetType.Equals( MonitorTargetManager.DtMonitorTargetType.SeitonContainMonitoringMonitorSettingFolder )))) {
+                // SeitonFaxSubFolder in place of SeitonFax.
+                if (((this.m_monitorTargetType.Equals( MonitorTargetManager.DtMonitorTargetType.Normal ) ||
+                                 this.m_monitorTargetType.Equals( MonitorTargetManager.DtMonitorTargetType.SeitonFaxSubFolder ) ||
+                                 this.m_monitorTargetType.Equals( MonitorTargetManager.DtMonitorTargetType.SeitonFaxWithoutFolderRule )))) {
                     isMonitoringFolder = true;
                 }
                 return isMonitoringFolder;
@@ -881,7 +881,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
                 Boolean isSeitonFolder = false;
                 // When this is true, IsMonitorSettingFolder is also true and IsMonitoringFolder is
                 // false.
-                if (this.m_monitorTargetType.Equals( MonitorTargetManager.DtMonitorTargetType.SeitonMonitorSettingFolder )) {
+                if (this.m_monitorTargetType.Equals( MonitorTargetManager.DtMonitorTargetType.SeitonFax )) {
                     isSeitonFolder = true;
                 }
                 return isSeitonFolder;
@@ -904,8 +904,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
         public Boolean IsSeitonSubFolder {
             get {
                 Boolean isSeitonSubFolder = false;
-                if (((this.m_monitorTargetType.Equals( MonitorTargetManager.DtMonitorTargetType.SeitonContainMonitoringFolder ) ||
-                    this.m_monitorTargetType.Equals( MonitorTargetManager.DtMonitorTargetType.SeitonContainMonitoringMonitorSettingFolder )))) {
+                if (((this.m_monitorTargetType.Equals( MonitorTargetManager.DtMonitorTargetType.SeitonFaxSubFolder ) ||
+                    this.m_monitorTargetType.Equals( MonitorTargetManager.DtMonitorTargetType.SeitonFaxWithoutFolderRule )))) {
                     isSeitonSubFolder = true;
                 }
                 return isSeitonSubFolder;
@@ -1183,9 +1183,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
             get {
                 Boolean isAutoExecutionFolderFolder = false;
                 if (((this.m_autoExecutionTargetType.Equals(
-                                                   AutoExecutionTargetManager.DtAutoExecutionType.AutoExecutionFolder ) ||
+                                                   AutoExecutionTargetManager.DtAutoExecutionType.Print ) ||
                                  this.m_autoExecutionTargetType.Equals(
-                                                   AutoExecutionTargetManager.DtAutoExecutionType.SubFolderInAutoExecutionFolder )) )) {
+                                                   AutoExecutionTargetManager.DtAutoExecutionType.ConvertPdf )) )) {
                     isAutoExecutionFolderFolder = true;
                 }
                 return isAutoExecutionFolderFolder;
@@ -1254,9 +1254,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
             // This constructor sets no cabinet. CanHotFolderSend is therefore false, and
             // FolderColor always reads the extended property.
             m_item = i_folderItem;
-            // setMonitoringFolderStatus only writes when the value differs. If NotMonitorTarget is
+            // setMonitoringFolderStatus only writes when the value differs. If None is
             // the enum's default, the field already holds it and no notifications are raised.
-            setMonitoringFolderStatus(DtMonitorTargetType.NotMonitorTarget);
+            setMonitoringFolderStatus(DtMonitorTargetType.None);
             ThumbnailsRequest = i_thumbnailsRequest;
         }
 
@@ -1281,7 +1281,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
                 i_folderItem = CDtCommonDataUtility.CreateFolderItem("");
             }
             m_item = i_folderItem;
-            setMonitoringFolderStatus(DtMonitorTargetType.NotMonitorTarget);
+            setMonitoringFolderStatus(DtMonitorTargetType.None);
             ThumbnailsRequest = i_thumbnailsRequest;
             // With a cabinet, FolderColorManagement decides whether the colour is read, and
             // CanUpload decides CanHotFolderSend.
@@ -1333,7 +1333,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
                 createFolderItem = i_folderItem;
             }
             m_item = createFolderItem;
-            setMonitoringFolderStatus(DtMonitorTargetType.NotMonitorTarget);
+            setMonitoringFolderStatus(DtMonitorTargetType.None);
             ThumbnailsRequest = i_thumbnailsRequest;
             m_cabinet = i_cabinet;
         }

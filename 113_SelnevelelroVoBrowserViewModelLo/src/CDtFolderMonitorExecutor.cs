@@ -229,7 +229,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 viewItemType = DtViewItemInfoType.Folder;
             }
-            else if (i_type.Equals(DtMonitorTargetType.Folder))
+            else if (i_type.Equals(DtMonitorTargetType.Normal))
             {
                 viewItemType = DtViewItemInfoType.CategoryTargetFile;
             }
@@ -245,11 +245,11 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 viewItemType = DtViewItemInfoType.CategoryTargetFile;
             }
-            else if (i_type.Equals(DtMonitorTargetType.ManualConditionSettingCategorySearch))
+            else if (i_type.Equals(DtMonitorTargetType.CategoryGlobalSearchCondition))
             {
                 viewItemType = DtViewItemInfoType.CategoryGlobalSearchItem;
             }
-            else if (i_type.Equals(DtMonitorTargetType.FullTextCategorySearch))
+            else if (i_type.Equals(DtMonitorTargetType.CategoryLocalSearchCondition))
             {
                 viewItemType = DtViewItemInfoType.CategoryLocalSearchItem;
             }
@@ -277,13 +277,17 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 dialogDataType = DtMonitorTargetDialogDataType.None;
             }
-            else if (i_type.Equals(DtMonitorTargetType.Folder))
+            else if (i_type.Equals(DtMonitorTargetType.Normal))
             {
-                dialogDataType = DtMonitorTargetDialogDataType.Folder;
+                dialogDataType = DtMonitorTargetDialogDataType.Normal;
             }
             else if (i_type.Equals(DtMonitorTargetType.SeitonFax))
             {
                 dialogDataType = DtMonitorTargetDialogDataType.SeitonFax;
+            }
+            else if (i_type.Equals(DtMonitorTargetType.SeitonFaxWithoutFolderRule))
+            {
+                dialogDataType = DtMonitorTargetDialogDataType.SeitonFaxWithoutFolderRule;
             }
             else if (i_type.Equals(DtMonitorTargetType.Sprocket))
             {
@@ -293,13 +297,13 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 dialogDataType = DtMonitorTargetDialogDataType.Scas;
             }
-            else if (i_type.Equals(DtMonitorTargetType.ManualConditionSettingCategorySearch))
+            else if (i_type.Equals(DtMonitorTargetType.CategoryGlobalSearchCondition))
             {
-                dialogDataType = DtMonitorTargetDialogDataType.ManualConditionSettingCategorySearch;
+                dialogDataType = DtMonitorTargetDialogDataType.CategoryGlobalSearchCondition;
             }
-            else if (i_type.Equals(DtMonitorTargetType.FullTextCategorySearch))
+            else if (i_type.Equals(DtMonitorTargetType.CategoryLocalSearchCondition))
             {
-                dialogDataType = DtMonitorTargetDialogDataType.FullTextCategorySearch;
+                dialogDataType = DtMonitorTargetDialogDataType.CategoryLocalSearchCondition;
             }
             else
             {
@@ -323,13 +327,17 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 monitorTargetType = DtMonitorTargetType.None;
             }
-            else if (i_type.Equals(DtMonitorTargetDialogDataType.Folder))
+            else if (i_type.Equals(DtMonitorTargetDialogDataType.Normal))
             {
-                monitorTargetType = DtMonitorTargetType.Folder;
+                monitorTargetType = DtMonitorTargetType.Normal;
             }
             else if (i_type.Equals(DtMonitorTargetDialogDataType.SeitonFax))
             {
                 monitorTargetType = DtMonitorTargetType.SeitonFax;
+            }
+            else if (i_type.Equals(DtMonitorTargetDialogDataType.SeitonFaxWithoutFolderRule))
+            {
+                monitorTargetType = DtMonitorTargetType.SeitonFaxWithoutFolderRule;
             }
             else if (i_type.Equals(DtMonitorTargetDialogDataType.Sprocket))
             {
@@ -339,13 +347,13 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 monitorTargetType = DtMonitorTargetType.Scas;
             }
-            else if (i_type.Equals(DtMonitorTargetDialogDataType.ManualConditionSettingCategorySearch))
+            else if (i_type.Equals(DtMonitorTargetDialogDataType.CategoryGlobalSearchCondition))
             {
-                monitorTargetType = DtMonitorTargetType.ManualConditionSettingCategorySearch;
+                monitorTargetType = DtMonitorTargetType.CategoryGlobalSearchCondition;
             }
-            else if (i_type.Equals(DtMonitorTargetDialogDataType.FullTextCategorySearch))
+            else if (i_type.Equals(DtMonitorTargetDialogDataType.CategoryLocalSearchCondition))
             {
-                monitorTargetType = DtMonitorTargetType.FullTextCategorySearch;
+                monitorTargetType = DtMonitorTargetType.CategoryLocalSearchCondition;
             }
             else
             {
@@ -388,7 +396,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // ファイラーキャビネットモニタ設定対象種別毎の処理
                 string messageID = "MG_NTF_0002";
 
-                if (!maxExceptione.ErrorType.Equals(DtMonitorTargetType.Folder))
+                if (!maxExceptione.ErrorType.Equals(DtMonitorTargetType.Normal))
                 {
                     // フォルダー以外のタイプだった時のメッセージIDを返す
                     messageID = "MG_NTF_0015";
@@ -496,11 +504,11 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     DtMonitorTargetType newMonitorTargetType = DtMonitorTargetType.None;
                     if (categorySearchItemType.Equals(DtViewItemInfoType.CategoryGlobalSearchItem))
                     {
-                        newMonitorTargetType = DtMonitorTargetType.ManualConditionSettingCategorySearch;
+                        newMonitorTargetType = DtMonitorTargetType.CategoryGlobalSearchCondition;
                     }
                     else if (categorySearchItemType.Equals(DtViewItemInfoType.CategoryLocalSearchItem))
                     {
-                        newMonitorTargetType = DtMonitorTargetType.FullTextCategorySearch;
+                        newMonitorTargetType = DtMonitorTargetType.CategoryLocalSearchCondition;
                     }
                     else
                     {
@@ -519,7 +527,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     return returnResultData;
                 }
 
-                CDtMonitorTarget monitorTarget = new CDtMonitorTarget(this.ArgumentAddLibraryRootPath, this.AddTargetItem.MonitorTargetLocation, DtMonitorTargetType.Folder);
+                CDtMonitorTarget monitorTarget = new CDtMonitorTarget(this.ArgumentAddLibraryRootPath, this.AddTargetItem.MonitorTargetLocation, DtMonitorTargetType.Normal);
 
                 // 聖王FAX設定ファイル？
                 CDtSeitonConfigData seitonConfigData = CheckSeitonFaxConfigFile(cabinetProtocolHandler, cabinetCapability, this.AddTargetItem.MonitorTargetLocation);
@@ -695,7 +703,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 CDtUpdateTargetData firstResultData = this.FolderMonitorResultList[0];
                 if (firstResultData != null)
                 {
-                    if (firstResultData.UpdateTargetStatus.Equals(DtUpdateTargetStatus.Swap))
+                    if (firstResultData.UpdateTargetStatus.Equals(DtUpdateTargetStatus.Change))
                     {
                         CDtMonitorTarget swapTarget = CDtMoniTargetHandlerManager.Instance.GetMonitorTarget(firstResultData.CabinetPath, firstResultData.FolderPath);
                         int swapIndex = CDtMoniTargetHandlerManager.Instance.TargetList.GetIndex(swapTarget);
@@ -727,7 +735,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // 上限超過ダイアログ用エラー
                 string messageID = "MG_NTF_0002";
 
-                if (!maxException.ErrorType.Equals(DtMonitorTargetType.Folder))
+                if (!maxException.ErrorType.Equals(DtMonitorTargetType.Normal))
                 {
                     // フォルダー以外のタイプだった時のメッセージIDを返す
                     messageID = "MG_NTF_0015";
@@ -919,7 +927,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 }
 
                 // キャビネット機能にファイルのアップロードとダウンロードができるかチェック
-                if ((i_cabinetCapability.UploadDownloadCapability & CapabilityUploadDownload.FileUploadDownloadCapable) != CapabilityUploadDownload.FileUploadDownloadCapable)
+                if ((i_cabinetCapability.UploadDownloadCapability & (DtUploadDownloadCapability.Upload | DtUploadDownloadCapability.Download)) != (DtUploadDownloadCapability.Upload | DtUploadDownloadCapability.Download))
                 {
                     // キャビネット機能にファイルのアップロードとダウンロードができなかった場合。
                     resultData.Result = DtResultType.Failure;
@@ -1423,7 +1431,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                                     {
                                         treeItem.MonitorTargetType = updateTargetData.MonitorTargetType;
                                     }
-                                    else if (updateTargetData.UpdateTargetStatus.Equals(DtUpdateTargetStatus.Swap))
+                                    else if (updateTargetData.UpdateTargetStatus.Equals(DtUpdateTargetStatus.Change))
                                     {
                                         treeItem.MonitorTargetType = updateTargetData.MonitorTargetType;
                                     }
@@ -1478,7 +1486,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                                             monitorTargetViewItem.MonitorTargetType = updateTargetData.MonitorTargetType;
                                             break;
                                         }
-                                        else if (updateTargetData.UpdateTargetStatus.Equals(DtUpdateTargetStatus.Swap))
+                                        else if (updateTargetData.UpdateTargetStatus.Equals(DtUpdateTargetStatus.Change))
                                         {
                                             monitorTargetViewItem.MonitorTargetType = updateTargetData.MonitorTargetType;
                                             break;
@@ -1537,7 +1545,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                                 // ドキュメントモニター情報に追加（フラグON）
                                 monitorTargetUpdateDelegate.DynamicInvoke(true, updateTargetData.FolderPath, updateTargetData.CabinetPath);
                             }
-                            else if (updateTargetData.UpdateTargetStatus.Equals(DtUpdateTargetStatus.Swap))
+                            else if (updateTargetData.UpdateTargetStatus.Equals(DtUpdateTargetStatus.Change))
                             {
                                 // OldデータがあったらドキュメントモニターOFFで設定しなおし
                                 // ドキュメントモニター情報に追加（フラグON）
@@ -1571,7 +1579,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                                 // 検索フォルダがAddされたら、「モニタ対象に加える」
                                 documentMonitorWindowDelegate.DynamicInvoke(updateTargetData.FolderPath, false, DtNewArrivalUpdateDataTypes.FileMonitorTargetAdd);
                             }
-                            else if (updateTargetData.UpdateTargetStatus.Equals(DtUpdateTargetStatus.Swap))
+                            else if (updateTargetData.UpdateTargetStatus.Equals(DtUpdateTargetStatus.Change))
                             {
                                 // 検索フォルダがSwapされたら、「モニタリング対象から削除される」ので本来ならこんな簡単な処理ではない
                                 documentMonitorWindowDelegate.DynamicInvoke(updateTargetData.FolderPath, false, DtNewArrivalUpdateDataTypes.FileMonitorTargetResetExtern);

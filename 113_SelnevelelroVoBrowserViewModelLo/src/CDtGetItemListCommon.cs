@@ -681,7 +681,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
 				var siteAndLibraryItemCollection = new Collection<IDtViewItemInfo>();
 				var browserType = i_logicViewModel.Agent.Browser.Type;
-				var item = CDtCommonDataUtility.CreateItem(i_location, DtItemType.Site);
+				var item = CDtCommonDataUtility.CreateItem(i_location, DtItemType.SITE);
 
 				// Site listing asks for the whole limit in one call, so the page size equals the
 				// total.

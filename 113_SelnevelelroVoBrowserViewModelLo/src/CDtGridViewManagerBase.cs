@@ -27,7 +27,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         /// <summary>
         /// ソートキー
         /// </summary>
-        internal string m_sortKey = CDtFileConstants.ITEM_PROPERTY_LEAF_NAME;
+        internal string m_sortKey = CDtItemBasicDefine.ITEM_PROPERTY_FILELEAFNAME;
 
         /// <summary>
         /// 既定の列情報格納XMLファイル名
@@ -112,7 +112,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 return m_sortKey;
             }
 
-            return CDtFileConstants.ITEM_PROPERTY_LEAF_NAME;
+            return CDtItemBasicDefine.ITEM_PROPERTY_FILELEAFNAME;
         }
 
         /// <summary>
@@ -216,10 +216,10 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         protected virtual void createDefaultColumnFormat(IXPathNavigable i_defaultColumnFileRootNode, CDtLogicViewModel i_logicViewModel)
         {
             // defalut.xml(iW user.xml)を列情報で初期化
-            m_defaultColumnConfigFormat = this.createDefaultColumnFormat(i_defaultColumnFileRootNode, i_logicViewModel, CDtFileConstants.ITEM_PROPERTY_LEAF_NAME);
+            m_defaultColumnConfigFormat = this.createDefaultColumnFormat(i_defaultColumnFileRootNode, i_logicViewModel, CDtItemBasicDefine.ITEM_PROPERTY_FILELEAFNAME);
 
             //ソートキー
-            m_sortKey = CDtFileConstants.ITEM_PROPERTY_LEAF_NAME;
+            m_sortKey = CDtItemBasicDefine.ITEM_PROPERTY_FILELEAFNAME;
         }
 
         /// <summary>
@@ -676,12 +676,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             }
 
             // Default
-            if (CDtEnumConstants.DTCOLUMNSTYLE_DEFAULT.ToString().Equals(i_controlType, StringComparison.OrdinalIgnoreCase))
+            if (DtColumnStyle.Icon.ToString().Equals(i_controlType, StringComparison.OrdinalIgnoreCase))
             {
-                io_columnInfo.ColumnType = CDtEnumConstants.DTCOLUMNSTYLE_DEFAULT;
+                io_columnInfo.ColumnType = DtColumnStyle.Icon;
             }
             // File
-            else if (CDtEnumConstants.DTCOLUMNSTYLE_DOCUMENT.ToString().Equals(i_controlType, StringComparison.OrdinalIgnoreCase))
+            else if (DtColumnStyle.IconAndEditBox.ToString().Equals(i_controlType, StringComparison.OrdinalIgnoreCase))
             {
                 // Every call in this class passes false for i_isCabinet, so IsMonitor is never set
                 // from this class's own calls.
@@ -690,19 +690,19 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     io_columnInfo.IsMonitor = true;
                 }
 
-                io_columnInfo.ColumnType = CDtEnumConstants.DTCOLUMNSTYLE_DOCUMENT;
+                io_columnInfo.ColumnType = DtColumnStyle.IconAndEditBox;
             }
             // File Format
-            else if (CDtEnumConstants.DTCOLUMNSTYLE_ICONTEXT.ToString().Equals(i_controlType, StringComparison.OrdinalIgnoreCase))
+            else if (DtColumnStyle.IconAndText.ToString().Equals(i_controlType, StringComparison.OrdinalIgnoreCase))
             {
-                if (io_columnInfo.ID.Equals(CDtFaxItemPropertyConstants.ITEM_PROPERTY_FAX_STATUS))
+                if (io_columnInfo.ID.Equals(CDtItemBasicDefine.FAX_PROPERTY_STATUS))
                 {
                     if (i_isCabinet)
                     {
                         io_columnInfo.IsMonitor = true;
                     }
                 }
-                else if (io_columnInfo.ID.Equals(CDtFileConstants.ITEM_PROPERTY_LEAF_NAME))
+                else if (io_columnInfo.ID.Equals(CDtItemBasicDefine.ITEM_PROPERTY_FILELEAFNAME))
                 {
                     if (i_isCabinet)
                     {
@@ -710,7 +710,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     }
                 }
 
-                io_columnInfo.ColumnType = CDtEnumConstants.DTCOLUMNSTYLE_ICONTEXT;
+                io_columnInfo.ColumnType = DtColumnStyle.IconAndText;
             }
             // Normal
             else
@@ -730,7 +730,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     io_columnInfo.TextAlignment = TextAlignment.Left;
                 }
 
-                io_columnInfo.ColumnType = CDtEnumConstants.DTCOLUMNSTYLE_NORMAL;
+                io_columnInfo.ColumnType = DtColumnStyle.TextStyle;
             }
         }
 
@@ -748,20 +748,20 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             // Only Default-style columns get a header icon. The ids are compared case-sensitively
             // here, unlike in getColumnDataType. An id that is not listed leaves HeaderIconName
             // unchanged.
-            if (CDtEnumConstants.DTCOLUMNSTYLE_DEFAULT.Equals(io_columnInfo.ColumnType)
+            if (DtColumnStyle.Icon.Equals(io_columnInfo.ColumnType)
                 && (!String.IsNullOrEmpty(io_columnInfo.ID)))
             {
-                if (CDtFileConstants.ITEM_PROPERTY_IS_CHECKOUT.Equals(io_columnInfo.ID))
+                if (CDtItemBasicDefine.ITEM_PROPERTY_ISCHECKOUT.Equals(io_columnInfo.ID))
                 {
                     io_columnInfo.HeaderIconName = "ico_column_checkout.png";
                     return;
                 }
-                else if (CDtFileInterworkPropertyConstants.ITEM_PROPERTY_HAS_MEMO.Equals(io_columnInfo.ID))
+                else if (DMS.CDtItemDefine.EXTENSION_ITEM_PROPERTY_HASMEMO.Equals(io_columnInfo.ID))
                 {
                     io_columnInfo.HeaderIconName = "ico_column_memo.png";
                     return;
                 }
-                else if (CDtFileInterworkPropertyConstants.ITEM_PROPERTY_HAS_ANNOTATION.Equals(io_columnInfo.ID))
+                else if (DMS.CDtItemDefine.EXTENSION_ITEM_PROPERTY_HASANNOTATION.Equals(io_columnInfo.ID))
                 {
                     io_columnInfo.HeaderIconName = "ico_column_annotation.png";
                     return;
@@ -1041,31 +1041,31 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             DtColumnDataType dataType = default(DtColumnDataType);
             // Ids are compared ignoring case. Any id not listed in the branches below is treated
             // as Text.
-            if (i_propertyID.Equals(CDtFileConstants.ITEM_PROPERTY_CREATED, StringComparison.OrdinalIgnoreCase)
-                || i_propertyID.Equals(CDtFileConstants.ITEM_PROPERTY_MODIFIED, StringComparison.OrdinalIgnoreCase)
+            if (i_propertyID.Equals(CDtItemBasicDefine.ITEM_PROPERTY_CREATED, StringComparison.OrdinalIgnoreCase)
+                || i_propertyID.Equals(CDtItemBasicDefine.ITEM_PROPERTY_MODIFIED, StringComparison.OrdinalIgnoreCase)
                 || i_propertyID.Equals(CDtWorkingFolderConstants.ITEM_PROPERTY_IMPORTED, StringComparison.OrdinalIgnoreCase)
-                || i_propertyID.Equals(CDtFaxItemPropertyConstants.ITEM_PROPERTY_FAX_SEND_TIME, StringComparison.OrdinalIgnoreCase)
-                || i_propertyID.Equals(CDtFaxItemPropertyConstants.ITEM_PROPERTY_FAX_COMPLETION_TIME, StringComparison.OrdinalIgnoreCase))
+                || i_propertyID.Equals(CDtItemBasicDefine.FAX_PROPERTY_SENDTIME, StringComparison.OrdinalIgnoreCase)
+                || i_propertyID.Equals(CDtItemBasicDefine.FAX_PROPERTY_COMPLETIONTIME, StringComparison.OrdinalIgnoreCase))
             {
-                dataType = CDtEnumConstants.DTCOLUMNDATATYPE_DATE;
+                dataType = DtColumnDataType.COLUMN_DATA_TYPE_DATETIME;
             }
-            else if (i_propertyID.Equals(CDtFileConstants.ITEM_PROPERTY_IS_CHECKOUT, StringComparison.OrdinalIgnoreCase)
-                || i_propertyID.Equals(CDtFileInterworkPropertyConstants.ITEM_PROPERTY_HAS_ANNOTATION, StringComparison.OrdinalIgnoreCase)
-                || i_propertyID.Equals(CDtFileInterworkPropertyConstants.ITEM_PROPERTY_HAS_MEMO, StringComparison.OrdinalIgnoreCase)
+            else if (i_propertyID.Equals(CDtItemBasicDefine.ITEM_PROPERTY_ISCHECKOUT, StringComparison.OrdinalIgnoreCase)
+                || i_propertyID.Equals(DMS.CDtItemDefine.EXTENSION_ITEM_PROPERTY_HASANNOTATION, StringComparison.OrdinalIgnoreCase)
+                || i_propertyID.Equals(DMS.CDtItemDefine.EXTENSION_ITEM_PROPERTY_HASMEMO, StringComparison.OrdinalIgnoreCase)
                 || i_propertyID.Equals("Selnevel.elroVo.UnreadStatus", StringComparison.OrdinalIgnoreCase)
-                || i_propertyID.Equals(CDtFileInterworkPropertyConstants.ITEM_PROPERTY_AUTO_EXECUTION_STATUS, StringComparison.OrdinalIgnoreCase)
+                || i_propertyID.Equals(CDtBrowserUtility.AUTO_EXECUTION_STATUS_PROPERTY_NAME, StringComparison.OrdinalIgnoreCase)
                 || i_propertyID.Equals(CDtCategoryConstants.ITEM_PROPERTY_CATEGORY_DOCUMENT_ICON, StringComparison.OrdinalIgnoreCase))
             {
-                dataType = CDtEnumConstants.DTCOLUMNDATATYPE_ICON;
+                dataType = DtColumnDataType.COLUMN_DATA_TYPE_IMAGE;
             }
-            else if (i_propertyID.Equals(CDtFileConstants.ITEM_PROPERTY_FILE_SIZE, StringComparison.OrdinalIgnoreCase)
-                || i_propertyID.Equals(CDtFileConstants.ITEM_PROPERTY_TOTAL_PAGES, StringComparison.OrdinalIgnoreCase))
+            else if (i_propertyID.Equals(CDtItemBasicDefine.ITEM_PROPERTY_FILESIZE, StringComparison.OrdinalIgnoreCase)
+                || i_propertyID.Equals(DMS.CDtItemDefine.EXTENSION_ITEM_PROPERTY_TOTALPAGES, StringComparison.OrdinalIgnoreCase))
             {
-                dataType = CDtEnumConstants.DTCOLUMNDATATYPE_FLOAT;
+                dataType = DtColumnDataType.COLUMN_DATA_TYPE_NUMERIC;
             }
             else
             {
-                dataType = CDtEnumConstants.DTCOLUMNDATATYPE_TEXT;
+                dataType = DtColumnDataType.COLUMN_DATA_TYPE_STRING;
             }
 
             return dataType;
@@ -1079,29 +1079,29 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         protected virtual string getColumnName(string i_id)
         {
             string columnName = string.Empty;
-            if (CDtFileConstants.ITEM_PROPERTY_LEAF_NAME.Equals(i_id, StringComparison.Ordinal))
+            if (CDtItemBasicDefine.ITEM_PROPERTY_FILELEAFNAME.Equals(i_id, StringComparison.Ordinal))
             {
                 // Every listed header gets a leading space. Ids not listed return an empty string,
                 // which callers treat as "no header".
                 columnName = " " + CDtBrowserLocalizeData.Instance.GetProperty("GL_PTY_0001_0004");//ファイル名
             }
-            else if (CDtFileConstants.ITEM_PROPERTY_FILE_EXTENSION.Equals(i_id, StringComparison.Ordinal))
+            else if (CDtItemBasicDefine.ITEM_PROPERTY_FILEEXTENSION.Equals(i_id, StringComparison.Ordinal))
             {
                 columnName = " " + CDtBrowserLocalizeData.Instance.GetProperty("GL_PTY_0001_0006");//拡張子
             }
-            else if (CDtFileConstants.ITEM_PROPERTY_CREATED.Equals(i_id, StringComparison.Ordinal))
+            else if (CDtItemBasicDefine.ITEM_PROPERTY_CREATED.Equals(i_id, StringComparison.Ordinal))
             {
                 columnName = " " + CDtBrowserLocalizeData.Instance.GetProperty("GL_PTY_0001_0044");//作成日時
             }
-            else if (CDtFileConstants.ITEM_PROPERTY_MODIFIED.Equals(i_id, StringComparison.Ordinal))
+            else if (CDtItemBasicDefine.ITEM_PROPERTY_MODIFIED.Equals(i_id, StringComparison.Ordinal))
             {
                 columnName = " " + CDtBrowserLocalizeData.Instance.GetProperty("GL_PTY_0001_0010");//更新日時
             }
-            else if (CDtFileConstants.ITEM_PROPERTY_FILE_SIZE.Equals(i_id, StringComparison.Ordinal))
+            else if (CDtItemBasicDefine.ITEM_PROPERTY_FILESIZE.Equals(i_id, StringComparison.Ordinal))
             {
                 columnName = " " + CDtBrowserLocalizeData.Instance.GetProperty("GL_PTY_0001_0012");//サイズ
             }
-            else if (CDtFileConstants.ITEM_PROPERTY_LOCATION.Equals(i_id, StringComparison.Ordinal))
+            else if (CDtItemBasicDefine.ITEM_PROPERTY_LOCATION.Equals(i_id, StringComparison.Ordinal))
             {
                 columnName = " " + CDtBrowserLocalizeData.Instance.GetProperty("GL_PTY_0001_0028");//保存先
             }
@@ -1117,11 +1117,11 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 columnName = " " + CDtBrowserLocalizeData.Instance.GetProperty("GL_PTY_0001_0052");//拡張
             }
-            else if (CDtFileInterworkPropertyConstants.ITEM_PROPERTY_HAS_MEMO.Equals(i_id, StringComparison.Ordinal))
+            else if (DMS.CDtItemDefine.EXTENSION_ITEM_PROPERTY_HASMEMO.Equals(i_id, StringComparison.Ordinal))
             {
                 columnName = " " + CDtBrowserLocalizeData.Instance.GetProperty("GL_PTY_0001_0055");//メモ
             }
-            else if (CDtFileConstants.ITEM_PROPERTY_TOTAL_PAGES.Equals(i_id, StringComparison.Ordinal))
+            else if (DMS.CDtItemDefine.EXTENSION_ITEM_PROPERTY_TOTALPAGES.Equals(i_id, StringComparison.Ordinal))
             {
                 columnName = " " + CDtBrowserLocalizeData.Instance.GetProperty("GL_PTY_0001_0056");//ページ数
             }

@@ -123,7 +123,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 IList<string> filePathList = new List<string>();
                 // The separator is appended before the prefix test so that a sibling folder whose
                 // name merely starts with the temporary folder's name is not matched.
-                string fileTempPath = s_tempFolderPath.ConcatSeparator(Path.DirectorySeparatorChar.ToString(CultureInfo.InvariantCulture));
+                string fileTempPath = CDtBrowserPathUtility.ConcatSeparator(s_tempFolderPath, Path.DirectorySeparatorChar.ToString(CultureInfo.InvariantCulture));
 
                 foreach (string filePath in i_filePathList)
                 {
@@ -197,7 +197,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 CDtDefines.Logger.LogLocalFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, null);
 
                 // The converter takes a list of inputs; here it always holds this single file.
-                string[] filePaths = new[] { i_iweFilePath.GetLocalUriString() };
+                string[] filePaths = new[] { CDtBrowserPathUtility.GetLocalUriString(i_iweFilePath) };
                 // The PDF keeps the source base name, e.g. "plan.iwe" becomes "plan.pdf".
                 string pdfFileName = Path.GetFileNameWithoutExtension(i_iweFilePath) + ".pdf";
                 EventHandler<CDtTimeoutEventArgs> timeOutFunc = new EventHandler<CDtTimeoutEventArgs>(this.makePdfTimeOutHandler);
@@ -242,7 +242,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         {
                             // Only the first error entry is inspected, which matches the single
                             // input passed above.
-                            if (pdfResult.ErrorInputFiles[0].Result.Equals(DtImportResult.CanceledTimeOut))
+                            if (pdfResult.ErrorInputFiles[0].Result.Equals(DtImportResult.FailOperationTimeout))
                             {
                                 // Timeout
                                 resultData.Result = DtResultType.Warning;

@@ -1022,15 +1022,15 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 {
                     CDtItemExtensionProperty itemExtensionPropertyX = CDtListItemComparerCore.GetExtensionItemExtensionProperty(propertyX);
                     CDtItemExtensionProperty itemExtensionPropertyY = CDtListItemComparerCore.GetExtensionItemExtensionProperty(propertyY);
-                    // CabDecimal is chosen when either side reports it, so a pair where only one
+                    // CCabDecimal is chosen when either side reports it, so a pair where only one
                     // side has the property is still compared numerically.
-                    if ((itemExtensionPropertyX != null && itemExtensionPropertyX.PropertyType.Equals(DtExtensionPropertyType.CabDecimal))
-                        || (itemExtensionPropertyY != null && itemExtensionPropertyY.PropertyType.Equals(DtExtensionPropertyType.CabDecimal)))
+                    if ((itemExtensionPropertyX != null && itemExtensionPropertyX.PropertyType.Equals(DtExtensionPropertyType.CCabDecimal))
+                        || (itemExtensionPropertyY != null && itemExtensionPropertyY.PropertyType.Equals(DtExtensionPropertyType.CCabDecimal)))
                     {
                         result = cCabDecimalCompare(itemExtensionPropertyX, itemExtensionPropertyY);
                     }
-                    else if ((itemExtensionPropertyX != null && itemExtensionPropertyX.PropertyType.Equals(DtExtensionPropertyType.CabString))
-                        || (itemExtensionPropertyY != null && itemExtensionPropertyY.PropertyType.Equals(DtExtensionPropertyType.CabString)))
+                    else if ((itemExtensionPropertyX != null && itemExtensionPropertyX.PropertyType.Equals(DtExtensionPropertyType.CCabChoice))
+                        || (itemExtensionPropertyY != null && itemExtensionPropertyY.PropertyType.Equals(DtExtensionPropertyType.CCabChoice)))
                     {
                         string valueX = string.Empty;
                         string valueY = string.Empty;

@@ -171,14 +171,14 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             }
                             catch (CIwItemNotFoundException)
                             {
-                                CDtDefines.Logger.LogComment(LogLevel.ERROR, "CIwItemNotFoundException at {0}", "CDtLockFileCommon." + CIwLogger.GetMethodName("CheckLockFile"));
+                                CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "CIwItemNotFoundException at {0}", "CDtLockFileCommon." + CIwLogger.GetMethodName("CheckLockFile"));
                                 // Returns before Result is set to FAIL, so the caller gets the
                                 // result exactly as it was constructed.
                                 return function_result;
                             }
                             catch (UnauthorizedAccessException)
                             {
-                                CDtDefines.Logger.LogComment(LogLevel.ERROR, "UnauthorizedAccessException at {0}", "CDtLockFileCommon." + CIwLogger.GetMethodName("CheckLockFile"));
+                                CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "UnauthorizedAccessException at {0}", "CDtLockFileCommon." + CIwLogger.GetMethodName("CheckLockFile"));
                                 // Rethrown from inside a catch clause, so the
                                 // UnauthorizedAccessException handler further down does not see
                                 // it. It leaves CheckLockFile after the finally block has logged
@@ -189,7 +189,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             {
                                 // ロック解除ファイルが生成されてファイルが未作成の可能性
                                 Thread.Sleep(100);
-                                CDtDefines.Logger.LogComment(LogLevel.ERROR, "Exception at {0}", "CDtLockFileCommon." + CIwLogger.GetMethodName("CheckLockFile"));
+                                CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "Exception at {0}", "CDtLockFileCommon." + CIwLogger.GetMethodName("CheckLockFile"));
                             }
                         }
 
@@ -203,7 +203,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         }
                         else
                         {
-                            function_result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtMessageDataKeys.MG_FLV_0249,
+                            function_result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtMessageId.MG_FLV_0249,
                                             userName, CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode), machineName);
                         }
                     }
@@ -212,7 +212,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         // エラー設定
                         function_result.Result = DtResultType.Failure;
                         function_result.ErrorType = DtResultErrorType.Error;
-                        function_result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtMessageDataKeys.MG_FLV_0099,
+                        function_result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtMessageId.MG_FLV_0099,
                                             CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                     }
                 }
@@ -221,7 +221,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     // エラー設定
                     function_result.Result = DtResultType.Failure;
                     function_result.ErrorType = DtResultErrorType.Error;
-                    function_result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtMessageDataKeys.MG_FLV_0099,
+                    function_result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtMessageId.MG_FLV_0099,
                                         CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                 }
             }
@@ -241,7 +241,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 function_result.Result = DtResultType.Failure;
                 function_result.ErrorType = DtResultErrorType.Error;
                 // Any other exception becomes Error, using error code property "081".
-                function_result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtMessageDataKeys.MG_FLV_0019,
+                function_result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtMessageId.MG_FLV_0019,
                         CDtBrowserErrorCodeManager.Instance.GetProperty("081"));
             }
             finally
@@ -314,11 +314,11 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             if (((string.Equals(CDtCommonFunctions.FILESYSTEM_NAME_FAT32, dataFileSysName.FileSystemName, StringComparison.OrdinalIgnoreCase)))
                               && (CDtCommonFunctions.IsAboxItemMaxCountOver(dir)))
                             {
-                                CDtDefines.Logger.LogComment(LogLevel.ERROR, "A-Box Library + Folder has 1000 Items. Move without creating lock file.");
+                                CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "A-Box Library + Folder has 1000 Items. Move without creating lock file.");
                             }
                             else
                             {
-                                CDtDefines.Logger.LogComment(LogLevel.ERROR, "ReadOnly Folder. Move without creating lock file.");
+                                CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "ReadOnly Folder. Move without creating lock file.");
                             }
 
                             // Disposing affects the caller's manager object. Setting the parameter

@@ -18,6 +18,21 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
     internal static class CDtDefines
     {
+        /// <summary>Stack frame index for CDtBrowserErrorCodeManager: the caller's caller.</summary>
+        public const int CALLER_INDEX_TWO = 2;
+
+        /// <summary>Stack frame index for CDtBrowserErrorCodeManager: one frame further up.</summary>
+        public const int CALLER_INDEX_THREE = 3;
+
+        /// <summary>Worker process bit: the process runs on the SQL (DB) cabinet screen.</summary>
+        public const DtWorkerProcessType SQL_SCREEN = (DtWorkerProcessType)0x01000000;
+
+        /// <summary>Worker process bit: the process runs on the MD screen.</summary>
+        public const DtWorkerProcessType MD_SCREEN = (DtWorkerProcessType)0x02000000;
+
+        /// <summary>Worker process bit: the process runs on the SMB (shared folder) cabinet screen.</summary>
+        public const DtWorkerProcessType SMB_SCREEN = (DtWorkerProcessType)0x04000000;
+
         private static CIwLogger s_logger = null;
 
         /// <summary>

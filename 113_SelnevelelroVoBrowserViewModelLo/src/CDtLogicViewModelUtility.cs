@@ -502,7 +502,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             }
 
             //Logical tree
-            if (DtNavigationType.TreeView.Equals(i_logicViewModel.Agent.Browser.Status.SelectedNavigationTab.NavigationType))
+            if (DtNavigationType.Tree.Equals(i_logicViewModel.Agent.Browser.Status.SelectedNavigationTab.NavigationType))
             {
                 //Item Type specified by Execute.
                 Nullable<bool> checkResult = null;

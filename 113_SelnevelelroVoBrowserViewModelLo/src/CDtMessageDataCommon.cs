@@ -118,15 +118,15 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // libraries. A cabinet that is not a fax library keeps the original id.
                 if ((wkTargetFaxItemWrapper != null) || (wkTargetSearchItemWrapper != null) || ((wkTargetCabinet != null) && (wkTargetCabinet.IsFaxLibrary)))
                 {
-                    if (i_messageId.Equals(CDtMessageId.Id_MG_FLV_0108))
+                    if (i_messageId.Equals(CDtMessageId.MG_FLV_0108))
                     {
                         // ID:FHL メッセージID再取得 MG_FLV_0108 → MG_FHL_0027
-                        wkCommonScenarioId = CDtMessageId.Id_MG_FHL_0027;
+                        wkCommonScenarioId = CDtMessageId.MG_FHL_0027;
                     }
-                    else if (i_messageId.Equals(CDtMessageId.Id_MG_FLV_0115))
+                    else if (i_messageId.Equals(CDtMessageId.MG_FLV_0115))
                     {
                         // ID:FHL メッセージID再取得 MG_FLV_0115 → MG_FHL_0029
-                        wkCommonScenarioId = CDtMessageId.Id_MG_FHL_0029;
+                        wkCommonScenarioId = CDtMessageId.MG_FHL_0029;
                     }
                 }
             }
@@ -177,7 +177,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             // Default - UnexpectedError
             if (string.IsNullOrEmpty(o_resultData.ErrorMessage))
             {
-                string messageId = CDtMessageId.Id_MG_FLV_0019;
+                string messageId = CDtMessageId.MG_FLV_0019;
                 string errorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("011", CDtDefines.CALLER_INDEX_TWO);
 
                 // Validate CDtResultData.
@@ -218,7 +218,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // UnauthorizedException
                 if (i_exception is UnauthorizedAccessException)
                 {
-                    messageId = CDtMessageId.Id_MG_FLV_0010;
+                    messageId = CDtMessageId.MG_FLV_0010;
                     errorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("031", i_callerIndex);
                     o_resultData.ErrorType = DtResultErrorType.Warning;
                 }
@@ -227,7 +227,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // is only a default for an empty id.
                 if (string.IsNullOrEmpty(messageId))
                 {
-                    messageId = CDtMessageId.Id_MG_FLV_0019;
+                    messageId = CDtMessageId.MG_FLV_0019;
                     errorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("021", i_callerIndex);
 
                     o_resultData.ErrorType = DtResultErrorType.Warning;
@@ -270,14 +270,14 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // Sql
                 if (CDtDefines.SQL_SCREEN == (i_workerProcess & CDtDefines.SQL_SCREEN))
                 {
-                    messageId = CDtMessageId.Id_MG_FLV_0042;
+                    messageId = CDtMessageId.MG_FLV_0042;
                     errorCode = CDtBrowserErrorCodeManager.GetProperty(i_exception._ReturnCode, i_callerIndex);
                     o_resultData.ErrorType = DtResultErrorType.Warning;
                 }
                 // MD
                 else if (CDtDefines.MD_SCREEN == (i_workerProcess & CDtDefines.MD_SCREEN))
                 {
-                    messageId = CDtMessageId.Id_MG_FLV_0020;
+                    messageId = CDtMessageId.MG_FLV_0020;
                     errorCode = CDtBrowserErrorCodeManager.GetProperty(i_exception._ReturnCode, i_callerIndex);
                     o_resultData.ErrorType = DtResultErrorType.Error;
                 }
@@ -285,7 +285,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 else if (CDtDefines.SMB_SCREEN == (i_workerProcess & CDtDefines.SMB_SCREEN))
                 {
                     //<revision> V4.2.0.0 CID:#023-03
-                    messageId = CDtMessageId.Id_MG_FLV_0043;
+                    messageId = CDtMessageId.MG_FLV_0043;
                     errorCode = CDtBrowserErrorCodeManager.GetProperty(i_exception._ReturnCode, i_callerIndex);
                     o_resultData.ErrorType = DtResultErrorType.Warning;
                 }
@@ -310,7 +310,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             // or access-denied cases whose conditions were not met.
             if (string.IsNullOrEmpty(messageId))
             {
-                messageId = CDtMessageId.Id_MG_FLV_0019;
+                messageId = CDtMessageId.MG_FLV_0019;
                 errorCode = CDtBrowserErrorCodeManager.GetProperty(i_exception._ReturnCode, i_callerIndex);
 
                 o_resultData.ErrorType = DtResultErrorType.Warning;
@@ -340,14 +340,14 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             // CDtCredentialException
             else if (i_exception is CDtCredentialException)
             {
-                o_messageId = CDtMessageId.Id_MG_FLV_0010;
+                o_messageId = CDtMessageId.MG_FLV_0010;
                 o_errorCode = CDtBrowserErrorCodeManager.GetProperty(i_exception._ReturnCode, i_callerIndex);
                 o_resultData.ErrorType = DtResultErrorType.Warning;
             }
             // CDtInvalidOperationException
             else if (i_exception is CDtInvalidOperationException)
             {
-                o_messageId = CDtMessageId.Id_MG_FLV_0011;
+                o_messageId = CDtMessageId.MG_FLV_0011;
                 o_errorCode = CDtBrowserErrorCodeManager.GetProperty(i_exception._ReturnCode, i_callerIndex);
                 o_resultData.ErrorType = DtResultErrorType.Error;
             }
@@ -357,14 +357,14 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // Sql
                 if (CDtDefines.SQL_SCREEN == (i_workerProcess & CDtDefines.SQL_SCREEN))
                 {
-                    o_messageId = CDtMessageId.Id_MG_FLV_0042;
+                    o_messageId = CDtMessageId.MG_FLV_0042;
                     o_errorCode = CDtBrowserErrorCodeManager.GetProperty(i_exception._ReturnCode, i_callerIndex);
                     o_resultData.ErrorType = DtResultErrorType.Warning;
                 }
                 // MD
                 else if (CDtDefines.MD_SCREEN == (i_workerProcess & CDtDefines.MD_SCREEN))
                 {
-                    o_messageId = CDtMessageId.Id_MG_FLV_0020;
+                    o_messageId = CDtMessageId.MG_FLV_0020;
                     o_errorCode = CDtBrowserErrorCodeManager.GetProperty(i_exception._ReturnCode, i_callerIndex);
                     o_resultData.ErrorType = DtResultErrorType.Error;
                 }
@@ -372,7 +372,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 else if (CDtDefines.SMB_SCREEN == (i_workerProcess & CDtDefines.SMB_SCREEN))
                 {
                     //<revision> V4.2.0.0 CID:#023-03
-                    o_messageId = CDtMessageId.Id_MG_FLV_0043;
+                    o_messageId = CDtMessageId.MG_FLV_0043;
                     o_errorCode = CDtBrowserErrorCodeManager.GetProperty(i_exception._ReturnCode, i_callerIndex);
                     o_resultData.ErrorType = DtResultErrorType.Warning;
                 }
@@ -380,7 +380,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             // CDtDMSNotFoundException
             else if (i_exception is CDtDMSNotFoundException)
             {
-                o_messageId = CDtMessageId.Id_MG_FLV_0040;
+                o_messageId = CDtMessageId.MG_FLV_0040;
                 o_errorCode = CDtBrowserErrorCodeManager.GetProperty(i_exception._ReturnCode, i_callerIndex);
                 o_resultData.ErrorType = DtResultErrorType.Error;
             }
@@ -395,34 +395,34 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             // CDtDMSPropertyException
             else if (i_exception is CDtDMSPropertyException)
             {
-                o_messageId = CDtMessageId.Id_MG_FLV_0012;
+                o_messageId = CDtMessageId.MG_FLV_0012;
                 o_errorCode = CDtBrowserErrorCodeManager.GetProperty(i_exception._ReturnCode, i_callerIndex);
                 o_resultData.ErrorType = DtResultErrorType.Error;
             }
             // CDtDataModifiedException
             else if (i_exception is CDtDataModifiedException)
             {
-                o_messageId = CDtMessageId.Id_MG_FLV_0065;
+                o_messageId = CDtMessageId.MG_FLV_0065;
                 o_errorCode = CDtBrowserErrorCodeManager.GetProperty(i_exception._ReturnCode, i_callerIndex);
                 o_resultData.ErrorType = DtResultErrorType.Error;
             }
             // CDtDMSRequestEntityTooLargeException
             else if (i_exception is CDtDMSRequestEntityTooLargeException)
             {
-                o_messageId = CDtMessageId.Id_MG_FLV_0091;
+                o_messageId = CDtMessageId.MG_FLV_0091;
                 o_errorCode = CDtBrowserErrorCodeManager.GetProperty(i_exception._ReturnCode, i_callerIndex);
                 o_resultData.ErrorType = DtResultErrorType.Warning;
             }
             // CDtItemMaxCountOverException
             else if (i_exception is CDtItemMaxCountOverException)
             {
-                o_messageId = CDtMessageId.Id_MG_FLV_0223;
+                o_messageId = CDtMessageId.MG_FLV_0223;
                 o_errorCode = CDtBrowserErrorCodeManager.GetProperty(i_exception._ReturnCode, i_callerIndex);
                 o_resultData.ErrorType = DtResultErrorType.Warning;
             }
             else if (i_exception is CDtResourceThresholdException)
             {
-                o_messageId = CDtMessageId.Id_MG_FLV_0230;
+                o_messageId = CDtMessageId.MG_FLV_0230;
                 o_errorCode = CDtBrowserErrorCodeManager.GetProperty(i_exception._ReturnCode, i_callerIndex);
                 o_resultData.ErrorType = DtResultErrorType.Error;
             }
@@ -432,11 +432,11 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // error and 0019 otherwise.
                 if (CDtExceptionUtility.IsNotCheckoutError(i_exception))
                 {
-                    o_messageId = CDtMessageId.Id_MG_FLV_0248;
+                    o_messageId = CDtMessageId.MG_FLV_0248;
                 }
                 else
                 {
-                    o_messageId = CDtMessageId.Id_MG_FLV_0019;
+                    o_messageId = CDtMessageId.MG_FLV_0019;
                 }
                 
                 o_errorCode = CDtBrowserErrorCodeManager.GetProperty(i_exception._ReturnCode, i_callerIndex);
@@ -467,7 +467,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 {
                     if (args != null && args.Length == 1)
                     {
-                        o_messageId = CDtMessageId.Id_MG_FLV_0018;
+                        o_messageId = CDtMessageId.MG_FLV_0018;
                         o_errorCode = CDtBrowserErrorCodeManager.GetProperty(i_exception._ReturnCode, i_callerIndex);
                         o_resultData.ErrorType = DtResultErrorType.Error;
                         o_resultData.ErrorMessageData = CreateBrowserMessageData(i_exception, o_messageId, args[0], o_errorCode);
@@ -481,7 +481,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 {
                     if (args != null && args.Length == 1)
                     {
-                        o_messageId = CDtMessageId.Id_MG_FLV_0018;
+                        o_messageId = CDtMessageId.MG_FLV_0018;
                         o_errorCode = CDtBrowserErrorCodeManager.GetProperty(i_exception._ReturnCode, i_callerIndex);
                         o_resultData.ErrorType = DtResultErrorType.Error;
                         o_resultData.ErrorMessageData = CreateBrowserMessageData(i_exception, o_messageId, args[0], o_errorCode);
@@ -490,7 +490,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             }
             else if (i_exception is CDtOperationDeniedException)
             {
-                o_messageId = CDtMessageId.Id_MG_FLV_0254;
+                o_messageId = CDtMessageId.MG_FLV_0254;
                 o_errorCode = CDtBrowserErrorCodeManager.GetProperty(i_exception._ReturnCode, i_callerIndex);
                 o_resultData.ErrorType = DtResultErrorType.Error;
             }
@@ -629,7 +629,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
             foreach (KeyValuePair<string, CDtResultData> wkListItem in i_tempResultDataList)
             {
-                if (CDtMessageId.Id_MG_FLV_0134.Equals(wkListItem.Key, StringComparison.OrdinalIgnoreCase))
+                if (CDtMessageId.MG_FLV_0134.Equals(wkListItem.Key, StringComparison.OrdinalIgnoreCase))
                 {
                     if (DtResultType.Warning.Equals(wkListItem.Value.Result) && !string.IsNullOrEmpty(wkListItem.Value.ErrorMessage))
                     {
@@ -638,7 +638,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             // An entry counts only when its key and the text of its DetailData
                             // both name the same id, compared ignoring case. Its Result must also
                             // be Warning, its ErrorMessage non-empty and its ErrorType Error.
-                            if (CDtMessageId.Id_MG_FLV_0134.Equals(wkListItem.Value.DetailData.ToString(), StringComparison.OrdinalIgnoreCase))
+                            if (CDtMessageId.MG_FLV_0134.Equals(wkListItem.Value.DetailData.ToString(), StringComparison.OrdinalIgnoreCase))
                             {
                                 i_isExceededLocationLengthItemMessage = true;
                                 i_exceededLocationLengthItemResultData = wkListItem.Value;
@@ -647,7 +647,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     }
                 }
 
-                if (CDtMessageId.Id_MG_FLV_0019.Equals(wkListItem.Key, StringComparison.OrdinalIgnoreCase))
+                if (CDtMessageId.MG_FLV_0019.Equals(wkListItem.Key, StringComparison.OrdinalIgnoreCase))
                 {
                     if (DtResultType.Warning.Equals(wkListItem.Value.Result) && !string.IsNullOrEmpty(wkListItem.Value.ErrorMessage))
                     {
@@ -655,7 +655,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         {
                             // The 0019 and 0123 entries share the one emphasis slot, so if both
                             // qualify, whichever the dictionary enumerates last is the one shown.
-                            if (CDtMessageId.Id_MG_FLV_0019.Equals(wkListItem.Value.DetailData.ToString(), StringComparison.OrdinalIgnoreCase))
+                            if (CDtMessageId.MG_FLV_0019.Equals(wkListItem.Value.DetailData.ToString(), StringComparison.OrdinalIgnoreCase))
                             {
                                 i_isEmphasisMessage = true;
                                 i_emphasisResultData = wkListItem.Value;
@@ -664,13 +664,13 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     }
                 }
 
-                if (CDtMessageId.Id_MG_FLV_0123.Equals(wkListItem.Key, StringComparison.OrdinalIgnoreCase))
+                if (CDtMessageId.MG_FLV_0123.Equals(wkListItem.Key, StringComparison.OrdinalIgnoreCase))
                 {
                     if (DtResultType.Warning.Equals(wkListItem.Value.Result) && !string.IsNullOrEmpty(wkListItem.Value.ErrorMessage))
                     {
                         if (DtResultErrorType.Error.Equals(wkListItem.Value.ErrorType))
                         {
-                            if (CDtMessageId.Id_MG_FLV_0123.Equals(wkListItem.Value.DetailData.ToString(), StringComparison.OrdinalIgnoreCase))
+                            if (CDtMessageId.MG_FLV_0123.Equals(wkListItem.Value.DetailData.ToString(), StringComparison.OrdinalIgnoreCase))
                             {
                                 i_isEmphasisMessage = true;
                                 i_emphasisResultData = wkListItem.Value;
@@ -721,7 +721,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                 if (cDtIndexFieldLengthOverException != null)
                 {
-                    messageId = CDtMessageId.Id_MG_FLV_0386;
+                    messageId = CDtMessageId.MG_FLV_0386;
                     errorCode = CDtBrowserErrorCodeManager.GetProperty(i_exception._ReturnCode, CALLER_INDEX_TWO);
                     o_resultData.Result = DtResultType.Error;
                     o_resultData.ErrorType = DtResultErrorType.Error;
@@ -745,7 +745,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // CDtItemMaxCountOverException
                 if (i_exception is CDtItemMaxCountOverException)
                 {
-                    messageId = CDtMessageId.Id_MG_FLV_0223;
+                    messageId = CDtMessageId.MG_FLV_0223;
                     errorCode = CDtBrowserErrorCodeManager.GetProperty(i_exception._ReturnCode, CALLER_INDEX_TWO);
                     o_resultData.ErrorType = DtResultErrorType.Warning;
                     o_resultData.ErrorMessageData = CreateBrowserMessageData(i_exception, messageId, errorCode);
@@ -765,7 +765,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // CDtCredentialException
                 if (i_exception is CDtCredentialException)
                 {
-                    messageId = CDtMessageId.Id_MG_FLV_0010;
+                    messageId = CDtMessageId.MG_FLV_0010;
                     errorCode = CDtBrowserErrorCodeManager.GetProperty(i_exception._ReturnCode, CALLER_INDEX_TWO);
                     o_resultData.ErrorType = DtResultErrorType.Warning;
                     o_resultData.ErrorMessageData = CreateBrowserMessageData(i_exception, messageId, errorCode);
@@ -775,7 +775,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // CDtDMSNotFoundException
                 if (i_exception is CDtDMSNotFoundException)
                 {
-                    messageId = CDtMessageId.Id_MG_FLV_0040;
+                    messageId = CDtMessageId.MG_FLV_0040;
                     errorCode = CDtBrowserErrorCodeManager.GetProperty(i_exception._ReturnCode, CALLER_INDEX_TWO);
                     o_resultData.ErrorType = DtResultErrorType.Error;
                     o_resultData.ErrorMessageData = CreateBrowserMessageData(i_exception, messageId, errorCode);
@@ -795,7 +795,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // CDtDMSPropertyException
                 if (i_exception is CDtDMSPropertyException)
                 {
-                    messageId = CDtMessageId.Id_MG_FLV_0012;
+                    messageId = CDtMessageId.MG_FLV_0012;
                     errorCode = CDtBrowserErrorCodeManager.GetProperty(i_exception._ReturnCode, CALLER_INDEX_TWO);
                     o_resultData.ErrorType = DtResultErrorType.Error;
                     o_resultData.ErrorMessageData = CreateBrowserMessageData(i_exception, messageId, errorCode);
@@ -805,7 +805,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // CDtDataModifiedException
                 if (i_exception is CDtDataModifiedException)
                 {
-                    messageId = CDtMessageId.Id_MG_FLV_0065;
+                    messageId = CDtMessageId.MG_FLV_0065;
                     errorCode = CDtBrowserErrorCodeManager.GetProperty(i_exception._ReturnCode, CALLER_INDEX_TWO);
                     o_resultData.ErrorType = DtResultErrorType.Error;
                     o_resultData.ErrorMessageData = CreateBrowserMessageData(i_exception, messageId, errorCode);
@@ -815,7 +815,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // CDtDMSRequestEntityTooLargeException
                 if (i_exception is CDtDMSRequestEntityTooLargeException)
                 {
-                    messageId = CDtMessageId.Id_MG_FLV_0091;
+                    messageId = CDtMessageId.MG_FLV_0091;
                     errorCode = CDtBrowserErrorCodeManager.GetProperty(i_exception._ReturnCode, CALLER_INDEX_TWO);
                     o_resultData.ErrorType = DtResultErrorType.Warning;
                     o_resultData.ErrorMessageData = CreateBrowserMessageData(i_exception, messageId, errorCode);
@@ -838,7 +838,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // CDtNotSupportedItemException
                 if (i_exception is CDtNotSupportedItemException)
                 {
-                    messageId = CDtMessageId.Id_MG_FLV_0226;
+                    messageId = CDtMessageId.MG_FLV_0226;
                     errorCode = CDtBrowserErrorCodeManager.GetProperty(i_exception._ReturnCode, CALLER_INDEX_TWO);
                     o_resultData.ErrorType = DtResultErrorType.Error;
                     o_resultData.ErrorMessageData = CreateBrowserMessageData(i_exception, messageId, errorCode);
@@ -848,7 +848,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // CDtNotSupportedLocationException
                 if (i_exception is CDtNotSupportedLocationException)
                 {
-                    messageId = CDtMessageId.Id_MG_FLV_0227;
+                    messageId = CDtMessageId.MG_FLV_0227;
                     errorCode = CDtBrowserErrorCodeManager.GetProperty(i_exception._ReturnCode, CALLER_INDEX_TWO);
                     o_resultData.ErrorType = DtResultErrorType.Error;
                     o_resultData.ErrorMessageData = CreateBrowserMessageData(i_exception, messageId, errorCode);
@@ -859,7 +859,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 //ID: FT 27Awf対応
                 if (i_exception is CDtResourceThresholdException)
                 {
-                    messageId = CDtMessageId.Id_MG_FLV_0230;
+                    messageId = CDtMessageId.MG_FLV_0230;
                     errorCode = CDtBrowserErrorCodeManager.GetProperty(i_exception._ReturnCode, CALLER_INDEX_TWO);
                     o_resultData.ErrorType = DtResultErrorType.Error;
                     o_resultData.ErrorMessageData = CreateBrowserMessageData(i_exception, messageId, errorCode);
@@ -869,7 +869,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // CDtOperationDeniedException
                 if (i_exception is CDtOperationDeniedException)
                 {
-                    messageId = CDtMessageId.Id_MG_FLV_0254;
+                    messageId = CDtMessageId.MG_FLV_0254;
                     errorCode = CDtBrowserErrorCodeManager.GetProperty(i_exception._ReturnCode, CALLER_INDEX_TWO);
                     o_resultData.ErrorType = DtResultErrorType.Error;
                     o_resultData.ErrorMessageData = CreateBrowserMessageData(i_exception, messageId, errorCode);
@@ -879,7 +879,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // <revision> V4.1.0.0 CID:#005-23 変更：DiskFullException
                 if (i_exception is CDtDiskFullException)
                 {
-                    messageId = CDtMessageId.Id_MG_FLV_0166;
+                    messageId = CDtMessageId.MG_FLV_0166;
                     errorCode = CDtBrowserErrorCodeManager.GetProperty(i_exception._ReturnCode, CALLER_INDEX_TWO);
                     o_resultData.ErrorType = DtResultErrorType.Error;
                     o_resultData.ErrorMessageData = CreateBrowserMessageData(i_exception, messageId, errorCode);
@@ -889,7 +889,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 //<revision> V4.1.0.0 CID:#005-23 追加：LocalItemNotFoundException
                 if (i_exception is CDtLocalItemNotFoundException)
                 {
-                    messageId = CDtMessageId.Id_MG_THR_0002;
+                    messageId = CDtMessageId.MG_THR_0002;
                     errorCode = CDtBrowserErrorCodeManager.GetProperty(i_exception._ReturnCode, CALLER_INDEX_TWO);
                     o_resultData.ErrorType = DtResultErrorType.Error;
                     o_resultData.ErrorMessageData = CreateBrowserMessageData(i_exception, messageId, errorCode);
@@ -899,7 +899,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 //<revision> V4.1.0.0 CID:#005-23 追加：UnCheckedOutException
                 if (i_exception is CDtUnCheckedOutException)
                 {
-                    messageId = CDtMessageId.Id_MG_THR_0005;
+                    messageId = CDtMessageId.MG_THR_0005;
                     errorCode = CDtBrowserErrorCodeManager.GetProperty(i_exception._ReturnCode, CALLER_INDEX_TWO);
                     o_resultData.ErrorType = DtResultErrorType.Error;
                     o_resultData.ErrorMessageData = CreateBrowserMessageData(i_exception, messageId, errorCode);
@@ -909,7 +909,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 //<revision> V4.1.0.0 CID:#005-23 追加：OperationTimeoutException
                 if (i_exception is CDtOperationTimeoutException)
                 {
-                    messageId = CDtMessageId.Id_MG_THR_0006;
+                    messageId = CDtMessageId.MG_THR_0006;
                     errorCode = CDtBrowserErrorCodeManager.GetProperty(i_exception._ReturnCode, CALLER_INDEX_TWO);
                     o_resultData.ErrorType = DtResultErrorType.Error;
                     o_resultData.ErrorMessageData = CreateBrowserMessageData(i_exception, messageId, errorCode);
@@ -919,7 +919,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 //<revision> V4.1.0.0 CID:#005-23 追加：IndexNotFoundException
                 if (i_exception is CDtIndexNotFoundException)
                 {
-                    messageId = CDtMessageId.Id_MG_THR_0007;
+                    messageId = CDtMessageId.MG_THR_0007;
                     errorCode = CDtBrowserErrorCodeManager.GetProperty(i_exception._ReturnCode, CALLER_INDEX_TWO);
                     o_resultData.ErrorType = DtResultErrorType.Error;
                     o_resultData.ErrorMessageData = CreateBrowserMessageData(i_exception, messageId, errorCode);
@@ -929,7 +929,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 //<revision> V4.1.0.0 CID:#005-23 追加：RegexMismatchException
                 if (i_exception is CDtRegexMismatchException)
                 {
-                    messageId = CDtMessageId.Id_MG_THR_0009;
+                    messageId = CDtMessageId.MG_THR_0009;
                     errorCode = CDtBrowserErrorCodeManager.GetProperty(i_exception._ReturnCode, CALLER_INDEX_TWO);
                     o_resultData.ErrorType = DtResultErrorType.Error;
                     o_resultData.ErrorMessageData = CreateBrowserMessageData(i_exception, messageId, errorCode);
@@ -939,7 +939,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 //<revision> V4.1.0.0 CID:#005-23 追加：LoadSearchCondtionException
                 if (i_exception is CDtLoadSearchCondtionException)
                 {
-                    messageId = CDtMessageId.Id_MG_THR_0010;
+                    messageId = CDtMessageId.MG_THR_0010;
                     errorCode = CDtBrowserErrorCodeManager.GetProperty(i_exception._ReturnCode, CALLER_INDEX_TWO);
                     o_resultData.ErrorType = DtResultErrorType.Error;
                     o_resultData.ErrorMessageData = CreateBrowserMessageData(i_exception, messageId, errorCode);
@@ -950,7 +950,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 if (i_exception is CDtDuplicatedConnectionException)
                 {
                     // 番号割り振り T_BUGFIX ⇒ THR、MG_FLV_0038 ⇒ MG_THR_0007
-                    messageId = CDtMessageId.Id_MG_THR_0007;
+                    messageId = CDtMessageId.MG_THR_0007;
                     errorCode = CDtBrowserErrorCodeManager.GetProperty(i_exception._ReturnCode, CALLER_INDEX_TWO);
 
                     // 「3. Error」に変更
@@ -973,7 +973,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 }
 
                 // else
-                messageId = CDtMessageId.Id_MG_FLV_0019;
+                messageId = CDtMessageId.MG_FLV_0019;
                 errorCode = CDtBrowserErrorCodeManager.GetProperty(i_exception._ReturnCode, CALLER_INDEX_TWO);
                 o_resultData.ErrorType = DtResultErrorType.Warning;
                 o_resultData.ErrorMessageData = CreateBrowserMessageData(i_exception, messageId, errorCode);
@@ -985,7 +985,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         {
             // The error code comes from the instance lookup by integer, not from the exception's
             // return code. The message box is modal to i_owner.
-            CDtMessageData msgData = CreateBrowserMessageData(i_ex, CDtMessageId.Id_MG_FLV_0012, CDtBrowserErrorCodeManager.Instance.GetProperty(i_errorCord));
+            CDtMessageData msgData = CreateBrowserMessageData(i_ex, CDtMessageId.MG_FLV_0012, CDtBrowserErrorCodeManager.Instance.GetProperty(i_errorCord));
             // メッセージボックスを表示
             CDtBrowserMessageBoxHelper.ShowMessageBox(i_owner, msgData);
         }

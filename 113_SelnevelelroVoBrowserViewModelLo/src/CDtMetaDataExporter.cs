@@ -353,7 +353,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         {
                             // 値なし
                         }
-                        else if (DtExtensionPropertyType.Decimal.Equals(extensionProperty.PropertyType))
+                        else if (DtExtensionPropertyType.CCabDecimal.Equals(extensionProperty.PropertyType))
                         {
                             string decimalValue = extensionProperty.Value as string;
 
@@ -369,7 +369,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                                 propertyvalueNode.InnerText = value.ToString(CultureInfo.CurrentCulture);
                             }
                         }
-                        else if (DtExtensionPropertyType.Select.Equals(extensionProperty.PropertyType))
+                        else if (DtExtensionPropertyType.CCabChoice.Equals(extensionProperty.PropertyType))
                         {
                             propertyvalueNode.InnerText = extensionProperty.Value != null ? extensionProperty.Value.ToString() : null;
                         }
@@ -431,7 +431,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         bool multiple = false;
                         // Both multi-line text types set Multiple to "true"; every other text type
                         // gives "false".
-                        if (property.TextType.Equals(DtTextType.MultiLine) || property.TextType.Equals(DtTextType.MultiLineForAnnotation))
+                        if (property.TextType.Equals(DtTextType.Note) || property.TextType.Equals(DtTextType.Annotation))
                         {
                             multiple = true;
                         }
@@ -450,13 +450,13 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                         if (extensionProperty != null)
                         {
-                            if (DtExtensionPropertyType.Decimal.Equals(extensionProperty.PropertyType))
+                            if (DtExtensionPropertyType.CCabDecimal.Equals(extensionProperty.PropertyType))
                             {
                                 // Decimal extension values are typed as double, matching how their
                                 // value was written above.
                                 propertyTypeNode.InnerText = typeof(double).ToString();
                             }
-                            else if (DtExtensionPropertyType.Select.Equals(extensionProperty.PropertyType))
+                            else if (DtExtensionPropertyType.CCabChoice.Equals(extensionProperty.PropertyType))
                             {
                                 propertyTypeNode.InnerText = typeof(string).ToString();
 

@@ -5,12 +5,9 @@ using System.Linq;
 using System.Threading;
 using Selnevel.iW.Common.Exception;
 using Selnevel.iW.Common.Library.Log;
-using Selnevel.iW.Common.Threading;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.ViewModel.Common;
 using Selnevel.elroVo.Common.Data;
-using Selnevel.elroVo.JobManager.Trace.IndividualTrace;
-using Selnevel.elroVo.JobManager.Trace.Results;
 using Selnevel.elroVo.DMS.Utility;
 using Selnevel.elroVo.Library.UI;
 using Selnevel.elroVo.TaskTray.NewDocumentArrival.MonitorFilesManager;
@@ -1412,10 +1409,10 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 Delegate loO_updateDocumentMonitorWindowDelegate = i_logicViewModel.Agent.MainBrowserController.UpdateDocumentMonitorWindowDelegate;
                 if (loO_updateDocumentMonitorWindowDelegate != null)
                 {
-                    // Only Created and Updated map to auto-execution notices, as AutoExecuteNew
+                    // Only Add and Updated map to auto-execution notices, as AutoExecuteNew
                     // and AutoExecuteUpdate. Any other type, such as Deleted, sends nothing for
                     // the auto-execution list even when it is non-empty.
-                    if (i_updateDataType.Equals(DtNewArrivalUpdateDataTypes.Created))
+                    if (i_updateDataType.Equals(DtNewArrivalUpdateDataTypes.Add))
                     {
                         i_logicViewModel.Agent.BeginInvoke(loO_updateDocumentMonitorWindowDelegate, new object[] { autoFileList, false, DtNewArrivalUpdateDataTypes.AutoExecuteNew });
                     }

@@ -130,7 +130,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     CDtOutputBarData outputBarData = CDtOutputBarData.GetInstance();
                     // m_maxIconCount stays 0 until this runs, so every add path reports the limit
                     // before the first call.
-                    m_maxIconCount = outputBarData.GetNumericData(DtOutputBarNumericData.MaxIcon);
+                    m_maxIconCount = outputBarData.GetNumericData(DtOutputBarNumericData.MaxIconCount);
 
                     m_commandTable = m_manager.InitializePlugIns(m_logicVM, isPreviewMode) as
                         IDictionary<string, IList<DtCommandId>>;
@@ -554,7 +554,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 try
                 {
                     // Work icons skip the changed-xml check and the competing-icon check.
-                    if (!CDtOutputBarCheckCommon.IsWorkIcon(Convert.ToInt32(i_iconVM.Id)))
+                    if (!CDtOutputBarCheckCommon.IsWorkIcon(i_iconVM.Id))
                     {
                         // Apply the external xml when xml has changed.
                         if (reloadOutputBarItemCaseChanged())
@@ -662,7 +662,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     bool isIconReloaded = false;
 
                     // Check after a new external xml is being loaded.
-                    if (!CDtOutputBarCheckCommon.IsWorkIcon(Convert.ToInt32(icon.Id)))
+                    if (!CDtOutputBarCheckCommon.IsWorkIcon(icon.Id))
                     {
                         // The changed-xml check runs at most once per call. After the first reload
                         // every later icon is looked up again without another check.
@@ -690,7 +690,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         icon.BaseIconInfo,
                         clonedIconInfo,
                         i_commandId,
-                        out isIconReloaded);
+                        ref isIconReloaded);
 
                     // The edited clone replaces the shown info only when the manager reports both
                     // success and a reload of that icon.
@@ -778,7 +778,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     // and the competing check.
                     if (!i_isForce)
                     {
-                        CDtMessageResultData resultData =
+                        CDtMessageBoxResultData resultData =
                             CDtBrowserMessageBoxHelper.ShowMessageBox(this.OwnerWindow,
                             CDtBrowserMessageBoxHelper.GetMessageData("MG_OTB_0065"));
 
@@ -1072,7 +1072,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             // At preview mode, non drag icon can not be execute.
             if (true == m_logicVM.Agent.Browser.Status.IsEditPreview)
             {
-                if (DoDragDrop.NonDrag == i_parameter.Args.PageDropEffects)
+                if (DragDropEffects.None == i_parameter.Args.PageDropEffects)
                 {
                     // This icon can only be dragged.
                     CDtBrowserMessageBoxHelper.ShowMessageBox(OwnerWindow,
@@ -1430,7 +1430,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
             try
             {
-                CDtMessageResultData resultData =
+                CDtMessageBoxResultData resultData =
                     CDtBrowserMessageBoxHelper.ShowMessageBox(this.OwnerWindow,
                     CDtBrowserMessageBoxHelper.GetMessageData("MG_OTB_0065"));
 

@@ -12,7 +12,7 @@ using Selnevel.iW.Common.Library.IO;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.Browser.ViewModel.Common;
 using Selnevel.elroVo.Browser.Common;
-using Selnevel.elroVo.CommonUI.Controls.Ribbon.Dialog;
+using Selnevel.elroVo.CommonUI.Controls.Ribbon;
 
 namespace Selnevel.elroVo.Browser.ViewModel.Logic
 {
@@ -1044,7 +1044,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         // is not caught per file and surfaces as CDtBrowserXmlLoadException.
                         setBasicXmlList(initialXml.DocumentElement);
 
-                        string[] iniFileNames = CDtOutputBarData.GetInstance().GetStringsData(DtOutputBarStringsData.InitializeBasicSettingFile);
+                        string[] iniFileNames = CDtOutputBarData.GetInstance().GetStringsData(DtOutputBarStringsData.OutputBarIconExtendXmls);
                         if (iniFileNames != null)
                         {
                             foreach (string fileName in iniFileNames)
@@ -1192,10 +1192,10 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 m_outputBarUserListXml.AppendChild(addListNavi);
 
-                // Extra default entries come from the files named by UserSettingFileForUser. A
+                // Extra default entries come from the files named by DefaultOutputBarExtendXmls. A
                 // file that fails to load, or whose root is not a non-empty OutputButtons element,
                 // is skipped.
-                string[] iniFiles = CDtOutputBarData.GetInstance().GetStringsData(DtOutputBarStringsData.UserSettingFileForUser);
+                string[] iniFiles = CDtOutputBarData.GetInstance().GetStringsData(DtOutputBarStringsData.DefaultOutputBarExtendXmls);
                 if (iniFiles != null)
                 {
                     foreach (string fName in iniFiles)

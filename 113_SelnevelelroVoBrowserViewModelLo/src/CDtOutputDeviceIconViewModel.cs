@@ -532,7 +532,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         m_deviceStatusEvent = new EventHandler<CDtDeviceStatusEventArgs>(deviceStatusChangedHandler);
 
         // 出力デバイスステータス状態監視間隔時間を取得
-        double monitorInterval = Convert.ToDouble(CDtOutputBarData.GetInstance().GetNumericData(DtOutputBarNumericData.DeviceInterval), System.Threading.Thread.CurrentThread.CurrentCulture);
+        double monitorInterval = Convert.ToDouble(CDtOutputBarData.GetInstance().GetNumericData(DtOutputBarNumericData.DeviceMonitorTime), System.Threading.Thread.CurrentThread.CurrentCulture);
 
         // 出力デバイスステータス状態監視停止用タイマの生成
         m_timer = new DispatcherTimer();

@@ -13,6 +13,7 @@ using Selnevel.elroVo.JobManager.Trace;
 
 namespace Selnevel.elroVo.Browser.ViewModel.Logic
 {
+    using NativeMethods = Selnevel.elroVo.JobManager.Trace.NativeMethods;
     /// <summary>
     /// 出力装置管理クラス
     /// </summary>
@@ -210,8 +211,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 CDtDefines.Logger.LogFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name
                                     , "Target={0}", i_deviceName);
                 // Reads only the cached table and never calls the communication thread. An unknown
-                // name, an entry whose Info is null, or any model other than DESKTOPDEVICE and
-                // LPRDEVICE gives false. A null name throws from ContainsKey.
+                // name, an entry whose Info is null, or any model other than DesktopDevice and
+                // StandardMIBDevice gives false. A null name throws from ContainsKey.
                 lock (m_printerDataTableLockObject)
                 {
                     if (m_printerDataTable.ContainsKey(i_deviceName))
@@ -219,8 +220,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         CDtPrinterData printerData = m_printerDataTable[i_deviceName];
                         if (printerData.Info != null)
                         {
-                            if ((printerData.Info.DeviceModel == DtDeviceModel.DESKTOPDEVICE)
-                                || (printerData.Info.DeviceModel == DtDeviceModel.LPRDEVICE))
+                            if ((printerData.Info.DeviceModel == DtDeviceModel.DesktopDevice)
+                                || (printerData.Info.DeviceModel == DtDeviceModel.StandardMIBDevice))
                             {
                                 isBinaryDevice = true;
                                 return isBinaryDevice;
@@ -861,7 +862,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 StringBuilder boutputCommunity = new StringBuilder(256);
                 StringBuilder boutputIfIndex = new StringBuilder(256);
 
-                bool isSuccess = PrinterNativeMethods.DtTU_GetPrinterInfo(o_printerInfo.PrinterName, mode,
+                bool isSuccess = NativeMethods.DtTU_GetPrinterInfo(o_printerInfo.PrinterName, mode,
                     boutputIp, boutputItemName, boutputCompleteFlg, boutputCommunity, boutputIfIndex);
                 CDtDefines.Logger.LogComment(15u, "PrinterNativeMethods:DtTU_GetPrinterInfo DTSU_MODE={0}, isSuccess={1} at {2}", i_mode, isSuccess, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
                 if (isSuccess == true)
@@ -876,18 +877,18 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     {
                         o_printerInfo.IpAddress = boutputIp.ToString();
                         // Exact, case-sensitive matches. Any other name from a successful call
-                        // becomes OTHERDEVICE, which IsTargetDevice rejects.
+                        // becomes OtherDevice, which IsTargetDevice rejects.
                         if (boutputItemName.ToString() == "DeskTopDevice")
                         {
-                            o_printerInfo.DeviceModel = DtDeviceModel.DESKTOPDEVICE;
+                            o_printerInfo.DeviceModel = DtDeviceModel.DesktopDevice;
                         }
                         else if (boutputItemName.ToString() == "LPR Printer(StandardMIB)")
                         {
-                            o_printerInfo.DeviceModel = DtDeviceModel.LPRDEVICE;
+                            o_printerInfo.DeviceModel = DtDeviceModel.StandardMIBDevice;
                         }
                         else 
                         {
-                            o_printerInfo.DeviceModel = DtDeviceModel.OTHERDEVICE;
+                            o_printerInfo.DeviceModel = DtDeviceModel.OtherDevice;
                         }
 
                         // An empty flag leaves CompleteMode unchanged, and "12" gives 12. A
@@ -906,10 +907,10 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 }
                 else
                 {
-                    // A failed call resets every field. INVALIDDEVICE keeps a failure distinct
+                    // A failed call resets every field. None keeps a failure distinct
                     // from an unrecognised model.
                     o_printerInfo.IpAddress = string.Empty;
-                    o_printerInfo.DeviceModel = DtDeviceModel.INVALIDDEVICE;
+                    o_printerInfo.DeviceModel = DtDeviceModel.None;
                     o_printerInfo.CompleteMode = 0;
                     o_printerInfo.CommunityName = string.Empty;
                     o_printerInfo.DeviceIndex = 0;

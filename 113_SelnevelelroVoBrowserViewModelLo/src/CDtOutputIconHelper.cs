@@ -1051,7 +1051,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 if (i_targetItems.Count > 0 && i_targetItems[0].IsSearchResult)
                 {
                     parentNode = m_logicVM.Agent.Browser.GetRelatedViewModel(DtBrowserType.Search).Status.FileListData.ParentNode;
-                    dragSourceType = DtDragSourceType.SearchResult;
+                    dragSourceType = DtDragSourceType.SearchWindow;
                 }
                 else
                 {

@@ -886,7 +886,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 try
                 {
                     // 取込むデータはメジャーにする旨引き渡す
-                    m_cabinet.CheckIn(i_destItem, DtVersionType.Major, string.Empty);
+                    m_cabinet.CheckIn(i_destItem, DtVersionType.MAJOR_UP, string.Empty);
                 }
                 catch (CDtDMSPropertyException dmsPropertyException)
                 {

@@ -61,17 +61,17 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             }
 
             // プレビューウィンドウ種別を取得する
-            DtPreviewWindow previewWindow = DtPreviewWindow.Preview1st;
+            DtPreviewWindow previewWindow = DtPreviewWindow.MainWindow;
             // An IE browser maps to the second preview window and a Net browser to the first. Any
-            // other type becomes Unknown, and the download-command cancel below then does nothing.
+            // other type becomes None, and the download-command cancel below then does nothing.
             if (DtBrowserType.Search.Equals(i_agent.Browser.Type) == true)
             {
                 // IEブラウザ
-                previewWindow = DtPreviewWindow.Preview2nd;
+                previewWindow = DtPreviewWindow.SearchWindow;
             }
             else if (DtBrowserType.MainBrowser.Equals(i_agent.Browser.Type) == false)
             {
-                previewWindow = DtPreviewWindow.Unknown;
+                previewWindow = DtPreviewWindow.None;
             }
 
             // プレビューダウンロードファイルコマンドのキャンセル処理
@@ -146,7 +146,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             DtPreviewWindow previewWindow = i_agent.PreviewHelper.GetPreviewWindowType(i_address);
 
             // プレビューウィンドウ種別が不明以外の場合
-            if (previewWindow != DtPreviewWindow.Unknown)
+            if (previewWindow != DtPreviewWindow.None)
             {
                 // プレビューダウンロードファイルコマンドのキャンセル処理
                 cancelPreviewDownloadFileCommand(i_logicViewModel, previewWindow);
@@ -216,7 +216,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             DtPreviewWindow previewWindow = i_agent.PreviewHelper.GetPreviewWindowType(i_viewitemInfo);
 
             // プレビューウィンドウ種別が不明以外場合
-            if (previewWindow != DtPreviewWindow.Unknown)
+            if (previewWindow != DtPreviewWindow.None)
             {
                 // プレビューダウンロードファイルコマンドのキャンセル処理
                 cancelPreviewDownloadFileCommand(i_logicViewModel, previewWindow);
@@ -277,7 +277,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             }             
 
             // プレビューウィンドウ種別が1st/2nd共通場合
-            if (DtPreviewWindow.None.Equals(i_previewWindow) == true)
+            if (DtPreviewWindow.Both.Equals(i_previewWindow) == true)
             {
                 foreach (var command in i_logicViewModel.PreviewDownloadFileCommands.Values)
                 {
@@ -288,7 +288,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     }
                 }
             }
-            else if (DtPreviewWindow.Preview1st.Equals(i_previewWindow) == true || DtPreviewWindow.Preview2nd.Equals(i_previewWindow) == true)
+            else if (DtPreviewWindow.MainWindow.Equals(i_previewWindow) == true || DtPreviewWindow.SearchWindow.Equals(i_previewWindow) == true)
             {
                 // A window with no registered command is skipped rather than throwing on the
                 // indexer.

@@ -246,7 +246,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                     return m_processMonitorData.ResultData;
                 }
-                else if ( this.m_executable == DtCanStartType.OK || this.m_executable == DtCanStartType.MonitorNG || this.m_executable == DtCanStartType.ApplicationNG )
+                else if ( this.m_executable == DtCanStartType.MonitorOK || this.m_executable == DtCanStartType.MonitorNG || this.m_executable == DtCanStartType.ApplicationNG )
                 {
                     var canClosedMonitor = false;
 
@@ -461,7 +461,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 }
 
                 CDtCabinet cabinet = viewModel.LogicalRootNode.ViewItem as CDtCabinet;
-                CDtItem fileItem = CDtCommonDataUtility.CreateItem( fullPath, DtItemType.File_Start );
+                CDtItem fileItem = CDtCommonDataUtility.CreateItem( fullPath, DtItemType.FILE );
 
                 if ( cabinet == null )
                 {
@@ -666,7 +666,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     if ( m_processMonitorData.Cabinet.CabinetCapability != null )
                     {
                         // An uneditable cabinet forces read-only, whatever the checkout mode.
-                        if ( m_processMonitorData.Cabinet.CabinetCapability.EditCapability.Equals( DtEditCapability.Uneditable ) )
+                        if ( m_processMonitorData.Cabinet.CabinetCapability.EditCapability.Equals( DtEditCapability.Readonly ) )
                         {
                             readOnly = true;
                         }
@@ -1169,7 +1169,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // An item that exists but is not a file counts as missing. Direct edit uploads the
                 // file as an existing item (isNewItem false). Other modes report NG with the
                 // item's display name.
-                if ( item.FileType != DtItemType.File_Start )
+                if ( item.FileType != DtItemType.FILE )
                 {
                     if ( m_processMonitorData.CheckoutMode.Equals( DtCheckoutMode.NETWORK_DIRECTEDIT ) )
                     {

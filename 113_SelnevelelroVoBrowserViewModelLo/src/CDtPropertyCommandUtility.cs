@@ -49,12 +49,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 			string text = obj as string;
 			// This branch covers values typed as text: strings without choices, numbers, and
 			// extension properties of the value type.
-			if ((typeof(string).Equals(itemProperty.Format) && (itemProperty.ChoiceItems == null || itemProperty.ChoiceItems.Count == 0)) || typeof(double).Equals(itemProperty.Format) || typeof(int).Equals(itemProperty.Format) || typeof(decimal).Equals(itemProperty.Format) || (typeof(CDtItemExtensionProperty).Equals(itemProperty.Format) && itemProperty.Value is CDtItemExtensionProperty && (itemProperty.Value as CDtItemExtensionProperty).PropertyType == DtExtensionPropertyType.PropertyTypeValue))
+			if ((typeof(string).Equals(itemProperty.Format) && (itemProperty.ChoiceItems == null || itemProperty.ChoiceItems.Count == 0)) || typeof(double).Equals(itemProperty.Format) || typeof(int).Equals(itemProperty.Format) || typeof(decimal).Equals(itemProperty.Format) || (typeof(CDtItemExtensionProperty).Equals(itemProperty.Format) && itemProperty.Value is CDtItemExtensionProperty && (itemProperty.Value as CDtItemExtensionProperty).PropertyType == DtExtensionPropertyType.CCabDecimal))
 			{
 				string text2 = "";
 				bool flag = false;
 				// This handles a rename of the file leaf name.
-				if ("Selnevel.elroVo.FileLeafName".Equals(itemProperty.Item) && DtItemProprtyType.TestResult.Equals(itemProperty.ItemProprtyTypeELROVO))
+				if ("Selnevel.elroVo.FileLeafName".Equals(itemProperty.Item) && DtItemProprtyType.BASIC_ITEM_PROPERTY.Equals(itemProperty.ItemProprtyTypeELROVO))
 				{
 					IList<IDtViewItemInfo> propertyDisplayViewItemInfoList = io_propertyPaneData.PropertyDisplayViewItemInfoList;
 					// oldValue is dereferenced here and must not be null. Renaming a single file
@@ -218,12 +218,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 				if (itemProperty.Format.Equals(typeof(CDtItemExtensionProperty)))
 				{
 					CDtItemExtensionProperty cDtItemExtensionProperty = itemProperty.Value as CDtItemExtensionProperty;
-					if (cDtItemExtensionProperty != null && cDtItemExtensionProperty.PropertyType == DtExtensionPropertyType.PropertyTypeValue)
+					if (cDtItemExtensionProperty != null && cDtItemExtensionProperty.PropertyType == DtExtensionPropertyType.CCabDecimal)
 					{
 						text = (CDtBrowserConvertUtility.ConvertPropertyValueToObject(i_propertyId, typeof(CDtItemExtensionProperty), text) as string);
 						i_updateItemPropertyAction(i_propertyId, text);
 					}
-					else if (cDtItemExtensionProperty != null && cDtItemExtensionProperty.PropertyType == DtExtensionPropertyType.ConditionTypesValue)
+					else if (cDtItemExtensionProperty != null && cDtItemExtensionProperty.PropertyType == DtExtensionPropertyType.CCabChoice)
 					{
 						text = (CDtBrowserConvertUtility.ConvertPropertyValueToObject(i_propertyId, typeof(CDtItemExtensionProperty), text) as string);
 						i_updateItemPropertyAction(i_propertyId, text);
@@ -234,7 +234,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 				i_updateItemPropertyAction(i_propertyId, text);
 				return true;
 			}
-			else if (itemProperty.Format.Equals(typeof(string)) && itemProperty.ChoiceItems != null && itemProperty.ChoiceItems.Count > 0 || (typeof(CDtItemExtensionProperty).Equals(itemProperty.Format) && itemProperty.Value is CDtItemExtensionProperty && (itemProperty.Value as CDtItemExtensionProperty).PropertyType == DtExtensionPropertyType.ConditionTypesValue))
+			else if (itemProperty.Format.Equals(typeof(string)) && itemProperty.ChoiceItems != null && itemProperty.ChoiceItems.Count > 0 || (typeof(CDtItemExtensionProperty).Equals(itemProperty.Format) && itemProperty.Value is CDtItemExtensionProperty && (itemProperty.Value as CDtItemExtensionProperty).PropertyType == DtExtensionPropertyType.CCabChoice))
 			{
 				cDtResultData = CDtPropertyCommandUtility.PropertyCheck(text, oldValue, itemProperty, i_propertyDataChecker, i_ownerWindow, i_isCancelSameValue, io_propertyPaneData);
 				try

@@ -8,6 +8,12 @@ using System.Windows;
 
 namespace Selnevel.elroVo.Browser.ViewModel.Logic
 {
+    using CDtTextMaxLengthOverException = Selnevel.elroVo.Browser.Common.CDtTextMaxLengthOverException;
+    using CDtAddressMaxLengthOverException = Selnevel.elroVo.Browser.Common.CDtAddressMaxLengthOverException;
+    using CDtTextRangeOverException = Selnevel.elroVo.Browser.Common.CDtTextRangeOverException;
+    using CDtNumberRangeOverException = Selnevel.elroVo.Browser.Common.CDtNumberRangeOverException;
+    using CDtNumberDigitOverException = Selnevel.elroVo.Browser.Common.CDtNumberDigitOverException;
+    using CDtDateTimeRangeOverException = Selnevel.elroVo.Browser.Common.CDtDateTimeRangeOverException;
     /// <summary>
     /// プロパティチェックを行うクラスです。
     /// </summary>
@@ -101,7 +107,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         {
             // The restriction data is not used here, so this also works on a checker built with
             // the parameterless constructor.
-            return this.namePropertyCheck(i_value, i_oldValue, i_firstSelectedViewItemInfo);
+            return namePropertyCheck(i_value, i_oldValue, i_firstSelectedViewItemInfo);
         }
         #endregion
 
@@ -383,7 +389,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     // resultProperty.Value then refers to that same object. If it is null or of
                     // another PropertyType, nothing is added to propertys.
                     CDtItemExtensionProperty extensionProperty = i_itemProperty.Value as CDtItemExtensionProperty;
-                    if (extensionProperty != null && extensionProperty.PropertyType.Equals(DtExtensionPropertyType.Number))
+                    if (extensionProperty != null && extensionProperty.PropertyType.Equals(DtExtensionPropertyType.CCabDecimal))
                     {
                         string valueStr = i_value.ToString();
                         if (!string.IsNullOrEmpty(valueStr))
@@ -517,7 +523,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         }
                         propertys.Add(resultProperty);
                     }
-                    else if (extensionProperty != null && extensionProperty.PropertyType.Equals(DtExtensionPropertyType.TextType))
+                    else if (extensionProperty != null && extensionProperty.PropertyType.Equals(DtExtensionPropertyType.CCabChoice))
                     {
                         string valueStr = CDtBrowserConvertUtility.ParseToString(i_value);
                         string oldValueStr = CDtBrowserConvertUtility.ParseToString(i_oldValue);

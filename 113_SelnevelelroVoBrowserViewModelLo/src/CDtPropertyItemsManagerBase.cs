@@ -202,13 +202,13 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             /* 表示ラベル */                 glossaryText,
                             /* 必須フラグ */                 m_propertyPaneDisplayData.PropertyDetailParameterDictionary[langId].IsRequired,
                             /* 表示フラグ */                 m_propertyPaneDisplayData.PropertyDetailParameterDictionary[langId].IsVisible,
-                            /* プロパティタイプ */           DtItemProprtyType.EXPLORER_NORMAL,
+                            /* プロパティタイプ */           DtItemProprtyType.BASIC_ITEM_PROPERTY,
                             /* 複数行入力 */                 false,
                             /* ユーザ編集可能フラグ */       m_propertyPaneDisplayData.PropertyDetailParameterDictionary[langId].IsUserEditable,
                             /* システム編集可能フラグ */     m_propertyPaneDisplayData.PropertyDetailParameterDictionary[langId].IsSystemEditable),
                             tmpItemType);
                         propertyPaneData.UpdateItemPropertySubParameter(langId, /* テキスト候補 */ null,
-                            /* テキスト候補にセットされた値のみ入力可 */ flag, /* テキストのタイプ */ DtTextType.SINGLELINE, /* プロパティの所有者 */ DtPropertyOwner.OWNER_SERVER, /* 文字最大長 */ 0, /* プロパティ変更時のハンドラメソッド */ null, /* プロパティ変更時のハンドラメソッドの引数 */ null, /* プロパティの優先順 */ 0, /* 承認用の属性かどうか */ false, /* 承認者情報 */ null);
+                            /* テキスト候補にセットされた値のみ入力可 */ flag, /* テキストのタイプ */ DtTextType.String, /* プロパティの所有者 */ DtPropertyOwner.FILE | DtPropertyOwner.FOLDER, /* 文字最大長 */ 0, /* プロパティ変更時のハンドラメソッド */ null, /* プロパティ変更時のハンドラメソッドの引数 */ null, /* プロパティの優先順 */ 0, /* 承認用の属性かどうか */ false, /* 承認者情報 */ null);
 
                         // This records what the first item produced, and later items are validated
                         // against this list.
@@ -567,13 +567,13 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     /* 表示ラベル */                 glossaryText,
                     /* 必須フラグ */                 m_propertyPaneDisplayData.PropertyDetailParameterDictionary[langId].IsRequired,
                     /* 表示フラグ */                 m_propertyPaneDisplayData.PropertyDetailParameterDictionary[langId].IsVisible,
-                    /* プロパティタイプ */           DtItemProprtyType.EXPLORER_NORMAL,
+                    /* プロパティタイプ */           DtItemProprtyType.BASIC_ITEM_PROPERTY,
                     /* 複数行入力 */                 false,
                     /* ユーザ編集可能フラグ */       m_propertyPaneDisplayData.PropertyDetailParameterDictionary[langId].IsUserEditable,
                     /* システム編集可能フラグ */     m_propertyPaneDisplayData.PropertyDetailParameterDictionary[langId].IsSystemEditable),
                     tmpItemType);
                 propertyPaneData.UpdateItemPropertySubParameter(langId, /* テキスト候補 */ null,
-                    /* テキスト候補にセットされた値のみ入力可 */ false, /* テキストのタイプ */ DtTextType.SINGLELINE, /* プロパティの所有者 */ DtPropertyOwner.OWNER_SERVER, /* 文字最大長 */ 0, /* プロパティ変更時のハンドラメソッド */ null, /* プロパティ変更時のハンドラメソッドの引数 */ null, /* プロパティの優先順 */ 0, /* 承認用の属性かどうか */ false, /* 承認者情報 */ null);
+                    /* テキスト候補にセットされた値のみ入力可 */ false, /* テキストのタイプ */ DtTextType.String, /* プロパティの所有者 */ DtPropertyOwner.FILE | DtPropertyOwner.FOLDER, /* 文字最大長 */ 0, /* プロパティ変更時のハンドラメソッド */ null, /* プロパティ変更時のハンドラメソッドの引数 */ null, /* プロパティの優先順 */ 0, /* 承認用の属性かどうか */ false, /* 承認者情報 */ null);
 
                 additionalItemList.Add(langId);
             }

@@ -1077,11 +1077,11 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             return;
                         }
 
-                        // DtPreviewError means no preview window for this item, and the action
+                        // None means no preview window for this item, and the action
                         // ends.
                         DtPreviewWindow previewWindowType = i_logicViewModel.Agent.PreviewHelper.GetPreviewWindowType(i_targetItem);
 
-                        if (previewWindowType == DtPreviewWindow.DtPreviewError)
+                        if (previewWindowType == DtPreviewWindow.None)
                         {
                             return;
                         }
@@ -1097,7 +1097,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         // cancellations.
                         previewWindowType = i_logicViewModel.Agent.PreviewHelper.GetPreviewWindowType(i_targetItem);
 
-                        if (previewWindowType == DtPreviewWindow.DtPreviewError)
+                        if (previewWindowType == DtPreviewWindow.None)
                         {
                             return;
                         }

@@ -122,7 +122,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         // Extensions stay visible unless the setting reads false. If reading the
                         // setting throws, the full name is shown.
                         bool isExtension = true;
-                        CDtUserSettings.SystemConfigurationXmlDocument.GetValue("isExtension", out isExtension);
+                        CDtUserSettings.SystemConfigurationXmlDocument.GetValue("isExtension", ref isExtension);
                         if (!isExtension)
                         {
                             // Only the last extension is removed: "report.v2.pdf" becomes

@@ -158,16 +158,16 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             // 検索種別・値共にnullでないことかつ、要素数が一致しているかチェック。
             else if (i_condition.ValueType != null && i_condition.SearchValue != null && i_condition.ValueType.Count == i_condition.SearchValue.Count)
             {
-                // One usable row is enough. BOOLEAN and TEXTMEMO rows always count, ENUM needs a
+                // One usable row is enough. BooleanType and NoteType rows always count, ChoiceType needs a
                 // non-empty string, and other types need IsNotEmptyValue. Empty or mismatched
                 // lists leave the result false.
                 for (int i = 0; i < i_condition.ValueType.Count; i++)
                 {
-                    if (DtSearchValueType.BOOLEAN.Equals(i_condition.ValueType[i]))
+                    if (DtSearchValueType.BooleanType.Equals(i_condition.ValueType[i]))
                     {
                         result = true;
                     }
-                    else if (DtSearchValueType.ENUM.Equals(i_condition.ValueType[i]))
+                    else if (DtSearchValueType.ChoiceType.Equals(i_condition.ValueType[i]))
                     {
                         // ツリー定義の値は空でない場合
                         if (!String.IsNullOrEmpty(i_condition.SearchValue[i]))
@@ -175,7 +175,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             result = true;
                         }
                     }
-                    else if (DtSearchValueType.TEXTMEMO.Equals(i_condition.ValueType[i]))
+                    else if (DtSearchValueType.NoteType.Equals(i_condition.ValueType[i]))
                     {
                         // メモ条件は常にtrueにする
                         result = true;
@@ -521,12 +521,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             DtSearchValueType valueType = i_condition.ValueType[i_valueIndex];
 
             // Only number, decimal and date types are checked; other types never report an error.
-            if (!DtSearchValueType.DATETIME_CD.Equals(valueType)
-                && !DtSearchValueType.NUMNERIC.Equals(valueType)
-                && !DtSearchValueType.DATETIME_MD.Equals(valueType)
-                && !DtSearchValueType.DECIMAL.Equals(valueType)
-                && !DtSearchValueType.DATETIME_FD.Equals(valueType)
-                && !DtSearchValueType.DATETIME_RD.Equals(valueType))
+            if (!DtSearchValueType.DatetimeType.Equals(valueType)
+                && !DtSearchValueType.NumberType.Equals(valueType)
+                && !DtSearchValueType.DatetimeType.Equals(valueType)
+                && !DtSearchValueType.DoubleType.Equals(valueType)
+                && !DtSearchValueType.DatetimeType.Equals(valueType)
+                && !DtSearchValueType.DatetimeType.Equals(valueType))
             {
                 return result;
             }
@@ -537,8 +537,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 return 0;
             }
-            if (DtSearchValueType.NUMNERIC.Equals(valueType)
-                || DtSearchValueType.DECIMAL.Equals(valueType))
+            if (DtSearchValueType.NumberType.Equals(valueType)
+                || DtSearchValueType.DoubleType.Equals(valueType))
             {
                 result = (UInt32)1;
                 // Number and decimal values report bit 0 when conversion gives an empty string.
@@ -549,10 +549,10 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 return 0;
             }
 
-            // DATETIME_MD gets no invalid-word check and returns 0.
-            if (!DtSearchValueType.DATETIME_CD.Equals(valueType)
-                && !DtSearchValueType.DATETIME_RD.Equals(valueType)
-                && !DtSearchValueType.DATETIME_FD.Equals(valueType))
+            // Only date values go on to the invalid-word check.
+            if (!DtSearchValueType.DatetimeType.Equals(valueType)
+                && !DtSearchValueType.DatetimeType.Equals(valueType)
+                && !DtSearchValueType.DatetimeType.Equals(valueType))
             {
                 return result;
             }

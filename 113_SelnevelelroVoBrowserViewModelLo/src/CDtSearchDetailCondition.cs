@@ -142,10 +142,10 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             value = new DateTime(
                                 9999, 12, 31, 23, 59, 59, DateTimeKind.Utc);
                             searchCondition.Add(propertyList[i], value,
-                                DtSearchOperator.LessThanOrEquals);
+                                DtSearchOperator.LessThanOrEqual);
                         }
                     }
-                    else if (DtSearchOperator.LessThanOrEquals.Equals(
+                    else if (DtSearchOperator.LessThanOrEqual.Equals(
                         operatorList[i]))
                     {
                         // Rewritten as "less than" the next day so the whole selected day is
@@ -163,7 +163,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             DateTime value = new DateTime(
                                 9999, 12, 31, 23, 59, 59, DateTimeKind.Utc);
                             searchCondition.Add(propertyList[i], value,
-                                DtSearchOperator.LessThanOrEquals);
+                                DtSearchOperator.LessThanOrEqual);
                         }
                     }
                     else

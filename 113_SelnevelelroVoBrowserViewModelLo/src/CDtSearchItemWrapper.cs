@@ -823,7 +823,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             // Any filter type other than the four named ones, unknown ones included, takes the
             // date path. Each date condition overwrites this operator, so with several of them the
             // last one's operator applies, and only to the first send-time bound.
-            DtSearchOperator setDateOperator = DtSearchOperator.Equal;
+            DtSearchOperator setDateOperator = DtSearchOperator.Equals;
 
             // Only the first condition adds keys to condiPropertyList, because every branch adds
             // to it only while it is empty. Every condition still adds its keys to
@@ -831,7 +831,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             // groupPropertyList holds status then day, and the Today time bound is still added.
             foreach (CDtFaxLibraryFilterCondition filterCondition in filterdata.FilterConditionCollection)
             {
-                if (DtFaxFilterType.SenderName.Equals(filterCondition.FaxFilterType))
+                if (DtFaxFilterType.RecipientName.Equals(filterCondition.FaxFilterType))
                 {
                     CDtItemProperty senderAlldelProperty = i_propertyDefinition.GetBasicItemProperty("Selnevel.elroVo.FaxRecipientName").CloneExceptValue();
                     if (condiPropertyList.Count == 0)
@@ -843,7 +843,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     continue;
                 }
 
-                if (DtFaxFilterType.SenderNumber.Equals(filterCondition.FaxFilterType))
+                if (DtFaxFilterType.RecipientNumber.Equals(filterCondition.FaxFilterType))
                 {
                     CDtItemProperty senderNumberPropertyProperty = i_propertyDefinition.GetBasicItemProperty("Selnevel.elroVo.FaxRecipientNumber").CloneExceptValue();
                     if (condiPropertyList.Count == 0)
@@ -855,7 +855,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     continue;
                 }
 
-                if (DtFaxFilterType.Status.Equals(filterCondition.FaxFilterType))
+                if (DtFaxFilterType.SendStatus.Equals(filterCondition.FaxFilterType))
                 {
                     CDtItemProperty statusProperty = i_propertyDefinition.GetBasicItemProperty("Selnevel.elroVo.FaxStatus").CloneExceptValue();
                     if (condiPropertyList.Count == 0)
@@ -867,7 +867,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     continue;
                 }
 
-                if (DtFaxFilterType.User.Equals(filterCondition.FaxFilterType))
+                if (DtFaxFilterType.SendUser.Equals(filterCondition.FaxFilterType))
                 {
                     CDtItemProperty userNameProperty = i_propertyDefinition.GetBasicItemProperty("Selnevel.elroVo.FaxUserName").CloneExceptValue();
                     if (condiPropertyList.Count == 0)
@@ -917,9 +917,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 {
                     // The first bound uses setDateOperator. Each later bound is joined through
                     // Condition.And and compared with LessThan. Worked: with set time T, Today
-                    // gives [T] with RangeInclusiveOfMin, Yesterday gives [T − 1 day] with
-                    // RangeInclusiveOfMin, and LastWeek gives [T, T − 7 days], where T is added
-                    // with Equal and T − 7 days with LessThan.
+                    // gives [T] with GreaterThanOrEqual, Yesterday gives [T − 1 day] with
+                    // GreaterThanOrEqual, and LastWeek gives [T, T − 7 days], where T is added
+                    // with Equals and T − 7 days with LessThan.
                     if (i == 0)
                     {
                         // 一番最初に追加する場合は先頭に持ってくる
@@ -980,10 +980,10 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 foreach (CDtFaxLibraryFilterCondition filterCondition in FilterData.FilterConditionCollection)
                 {
-                    if (!DtFaxFilterType.Today.Equals(filterCondition.FaxFilterType) &&
-                    !DtFaxFilterType.Yesterday.Equals(filterCondition.FaxFilterType) &&
-                    !DtFaxFilterType.LastWeek.Equals(filterCondition.FaxFilterType) &&
-                    !DtFaxFilterType.Last30Day.Equals(filterCondition.FaxFilterType))
+                    if (!DtFaxFilterType.SendTimeToday.Equals(filterCondition.FaxFilterType) &&
+                    !DtFaxFilterType.SendTimeYesterday.Equals(filterCondition.FaxFilterType) &&
+                    !DtFaxFilterType.SendTime1Week.Equals(filterCondition.FaxFilterType) &&
+                    !DtFaxFilterType.SendTime1Month.Equals(filterCondition.FaxFilterType))
                     {
                         // 日付の比較以外は関係ない
                         continue;
@@ -1059,9 +1059,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             ref IList<CDtItemProperty> io_groupPropertyList,
             ref IList<CDtItemProperty> io_sendTimePropertyList)
         {
-            // Equal is returned for SpecificMonth, SpecificDay, LastWeek, Last30Day and any other
+            // Equals is returned for SpecificMonth, SpecificDay, LastWeek, Last30Day and any other
             // type that reaches here. Only Today and Yesterday change it.
-            DtSearchOperator dateOperator = DtSearchOperator.Equal;
+            DtSearchOperator dateOperator = DtSearchOperator.Equals;
             // The three clones are made on every call, and the same instance can sit in both the
             // condition list and the group list.
             CDtItemProperty yearProperty = i_propertyDefinition.GetExtensionItemProperty("Selnevel.elroVo.FaxSendYear").CloneExceptValue();
@@ -1070,7 +1070,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
             // Keys go into the condition list only when this is the first condition. The order
             // month then year makes month the first group-by key, and that key sorts descending.
-            if (DtFaxFilterType.SpecificMonth.Equals(i_filterCondition.FaxFilterType))
+            if (DtFaxFilterType.SendYearMonth.Equals(i_filterCondition.FaxFilterType))
             {
                 // 月ごとに送信された文書を抽出
                 if (io_condiPropertyList.Count == 0)
@@ -1081,7 +1081,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                 io_groupPropertyList.Add(monthProperty);
             }
-            else if (DtFaxFilterType.SpecificDay.Equals(i_filterCondition.FaxFilterType))
+            else if (DtFaxFilterType.SendYearMonthDay.Equals(i_filterCondition.FaxFilterType))
             {
                 // 特定日が送信された文書を抽出
                 if (io_condiPropertyList.Count == 0)
@@ -1109,7 +1109,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // Every type except Yesterday adds the set time itself as a bound, and Yesterday
                 // adds only its shifted value. The results are Today [T], Yesterday [T − 1 day],
                 // LastWeek [T, T − 7 days] and Last30Day [T, T − 1 month].
-                if (!DtFaxFilterType.Yesterday.Equals(i_filterCondition.FaxFilterType))
+                if (!DtFaxFilterType.SendTimeYesterday.Equals(i_filterCondition.FaxFilterType))
                 {
                     // 条件を設定した日時が条件値
                     CDtItemProperty sendTimePropertyProperty = sendTimeProperty.CloneExceptValue();
@@ -1117,12 +1117,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     io_sendTimePropertyList.Add(sendTimePropertyProperty);
                 }
 
-                if (DtFaxFilterType.Today.Equals(i_filterCondition.FaxFilterType))
+                if (DtFaxFilterType.SendTimeToday.Equals(i_filterCondition.FaxFilterType))
                 {
                     // 今日の場合は範囲取得をする
-                    dateOperator = DtSearchOperator.RangeInclusiveOfMin;
+                    dateOperator = DtSearchOperator.GreaterThanOrEqual;
                 }
-                else if (DtFaxFilterType.Yesterday.Equals(i_filterCondition.FaxFilterType))
+                else if (DtFaxFilterType.SendTimeYesterday.Equals(i_filterCondition.FaxFilterType))
                 {
                     // 「昨日送信された文書」
                     CDtItemProperty sendTimePropertyProperty = sendTimeProperty.CloneExceptValue();
@@ -1130,17 +1130,17 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     // ToUniversalTime keeps the value, and AddDays keeps the time of day.
                     sendTimePropertyProperty.Value = i_searchItemWrapper.DateOfSetCondition.AddDays(-1).ToUniversalTime();
                     // 範囲取得をする
-                    dateOperator = DtSearchOperator.RangeInclusiveOfMin;
+                    dateOperator = DtSearchOperator.GreaterThanOrEqual;
                     io_sendTimePropertyList.Add(sendTimePropertyProperty);
                 }
-                else if (DtFaxFilterType.LastWeek.Equals(i_filterCondition.FaxFilterType))
+                else if (DtFaxFilterType.SendTime1Week.Equals(i_filterCondition.FaxFilterType))
                 {
                     // 「先週送信された文書」
                     CDtItemProperty sendTimePropertyProperty = sendTimeProperty.CloneExceptValue();
                     sendTimePropertyProperty.Value = i_searchItemWrapper.DateOfSetCondition.AddDays(-7).ToUniversalTime();
                     io_sendTimePropertyList.Add(sendTimePropertyProperty);
                 }
-                else if (DtFaxFilterType.Last30Day.Equals(i_filterCondition.FaxFilterType))
+                else if (DtFaxFilterType.SendTime1Month.Equals(i_filterCondition.FaxFilterType))
                 {
                     // 「ここ30日間に送信された文書」
                     CDtItemProperty sendTimePropertyProperty = sendTimeProperty.CloneExceptValue();
@@ -1166,13 +1166,13 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         {
             // The direction is ascending unless the key is year, month or day, matched
             // case-insensitively. Date keys go descending so the newest period comes first.
-            DtSortDirection direction = DtSortDirection.Asend;
+            DtSortDirection direction = DtSortDirection.ASC;
             string canonicalName = i_property.CanonicalName;
             if (canonicalName.Equals("Selnevel.elroVo.FaxSendYear", StringComparison.OrdinalIgnoreCase) ||
                 canonicalName.Equals("Selnevel.elroVo.FaxSendMonth", StringComparison.OrdinalIgnoreCase) ||
                 canonicalName.Equals("Selnevel.elroVo.FaxSendDay", StringComparison.OrdinalIgnoreCase))
             {
-                direction = DtSortDirection.Dsend;
+                direction = DtSortDirection.DESC;
             }
 
             return direction;

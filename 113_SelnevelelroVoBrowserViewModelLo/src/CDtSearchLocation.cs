@@ -254,7 +254,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 if (Cabinet != null
                     && Cabinet.LibraryData != null
                     && CDtCommonFunctions.IsSMBLibrary(Cabinet.LibraryData.ProtoclolHandlerAssemblyFile)
-                    && Cabinet.LibraryData.LibraryMode != DtLibraryMode.Database)
+                    && Cabinet.LibraryData.LibraryMode != (int)DtLibraryMode.UsedDB)
                 {
                     result = true;
                 }
@@ -696,10 +696,10 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         if (item.IsSearchable)
                         {
                             //属性項目
-                            if ((DtItemPropertyOwner.CreatorProperty & item.Owner) == DtItemPropertyOwner.CreatorProperty ||
-                                (DtItemPropertyOwner.CommonProperty & item.Owner) == DtItemPropertyOwner.CommonProperty)
+                            if ((DtPropertyOwner.FILE & item.Owner) == DtPropertyOwner.FILE ||
+                                (DtPropertyOwner.FOLDER & item.Owner) == DtPropertyOwner.FOLDER)
                             {
-                                // Owner is a flag set, so an item marked creator or common
+                                // Owner is a flag set, so an item owned by files or folders
                                 // alongside other owners still qualifies.
                                 properties.Add(item);
                             }
@@ -715,8 +715,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         if (item.IsSearchable)
                         {
                             //属性項目
-                            if ((DtItemPropertyOwner.CreatorProperty & item.Owner) == DtItemPropertyOwner.CreatorProperty ||
-                                (DtItemPropertyOwner.CommonProperty & item.Owner) == DtItemPropertyOwner.CommonProperty)
+                            if ((DtPropertyOwner.FILE & item.Owner) == DtPropertyOwner.FILE ||
+                                (DtPropertyOwner.FOLDER & item.Owner) == DtPropertyOwner.FOLDER)
                             {
                                 // Annotation properties pass the same filters plus
                                 // canSearchProperty, which can drop the annotation item in easy
@@ -788,7 +788,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             if (i_cabinet == null || i_cabinet.LibraryData == null) return result;
 
             if (CDtCommonFunctions.IsSMBLibrary(i_cabinet.LibraryData.ProtoclolHandlerAssemblyFile) &&
-                    i_cabinet.LibraryData.LibraryMode == DtLibraryMode.Database)
+                    i_cabinet.LibraryData.LibraryMode == (int)DtLibraryMode.UsedDB)
             {
                 result = true;
             }

@@ -684,9 +684,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                                 // OKを押して、検索場所を設定する。
                                 if (DtMessageResult.OK.Equals(result.MessageResult))
                                 {
-                                    // Pressing OK returns TabInfoNotFound, so the caller can go on
+                                    // Pressing OK returns Continue (tab info not found), so the caller can go on
                                     // to set a search place. Any other button returns Cancel.
-                                    ret = DtResultType.TabInfoNotFound;
+                                    ret = DtResultType.Continue;
                                 }
                                 else
                                 {
@@ -727,7 +727,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                                     // OKを押して、検索場所を設定する。
                                     if (DtMessageResult.OK.Equals(result.MessageResult))
                                     {
-                                        ret = DtResultType.TabInfoNotFound;
+                                        ret = DtResultType.Continue;
                                     }
                                     else
                                     {
@@ -965,14 +965,14 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 {
                     condition.SearchProperty[i] = 0;
                     // Rows 1 and later point to the first item property with an empty value,
-                    // Contain and Text. This list cannot be empty here, because a match was found
+                    // Contains and StringType. This list cannot be empty here, because a match was found
                     // in it above.
                     condition.SearchItemName[i] = i_logicViewModel.Agent.Browser.Status.SearchViewModel.ItemProperties[0].Item;
                     condition.SearchPropertyName[i] = i_logicViewModel.Agent.Browser.Status.SearchViewModel.ItemProperties[0].DisplayName;
                     condition.SearchItemProperty[i] = i_logicViewModel.Agent.Browser.Status.SearchViewModel.ItemProperties[0];
                     condition.SearchValue[i] = string.Empty;
-                    condition.SearchOperator[i] = DtSearchOperator.Contain;
-                    condition.ValueType[i] = DtSearchValueType.Text;
+                    condition.SearchOperator[i] = DtSearchOperator.Contains;
+                    condition.ValueType[i] = DtSearchValueType.StringType;
                 }
             }
             else
@@ -1288,9 +1288,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         // differently named property with the same key is not picked.
                         if (p.DisplayName.Equals(property) && p.Item.Equals("Selnevel.elroVo.FileLeafName"))
                         {
-                            // The property is accepted when its Document bit is set, or when every
-                            // bit of Both is set.
-                            if ((p.Owner & DtOwnerType.Document) == DtOwnerType.Document || (p.Owner & DtOwnerType.Both) == DtOwnerType.Both)
+                            // The property is accepted when its FILE bit is set, or when every
+                            // bit of FILE | FOLDER is set.
+                            if ((p.Owner & DtPropertyOwner.FILE) == DtPropertyOwner.FILE || (p.Owner & (DtPropertyOwner.FILE | DtPropertyOwner.FOLDER)) == (DtPropertyOwner.FILE | DtPropertyOwner.FOLDER))
                             {
                                 line = p;
                                 break;

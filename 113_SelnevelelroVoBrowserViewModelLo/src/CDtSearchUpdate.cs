@@ -245,7 +245,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             // Only non-Normal strings, doubles and longs are written to the
                             // detailed history. Normal text properties are never recorded here,
                             // whatever their value.
-                            if ((i_searchCond.SearchItemProperty[i].Format.Equals(typeof(string)) && i_searchCond.SearchItemProperty[i].TextType != DtTextType.Normal)
+                            if ((i_searchCond.SearchItemProperty[i].Format.Equals(typeof(string)) && i_searchCond.SearchItemProperty[i].TextType != DtTextType.Text)
                                 || i_searchCond.SearchItemProperty[i].Format.Equals(typeof(double)) || i_searchCond.SearchItemProperty[i].Format.Equals(typeof(long)))
                             {
                                 // 検索値確認

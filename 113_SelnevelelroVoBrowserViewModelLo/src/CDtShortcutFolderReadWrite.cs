@@ -81,7 +81,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             // unreadable file gives [""].
             if (string.IsNullOrEmpty(pathDescription))
             {
-                retList.Add(CDtBrowserConst.EMPTY_STRING);
+                retList.Add(CDtBrowserConstants.EMPTY_STRING);
             }
             else
             {
@@ -179,7 +179,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                 // エラーメッセージの表示
                 CDtBrowserMessageBoxHelper.ShowMessageBox(this.m_logicViewModel.Agent.OwnerWindow, CDtBrowserMessageBoxHelper.GetMessageData("MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty(CDtBrowserErrorCode.Code011)));
-                this.TempShortcutFullPath = CDtBrowserConst.EMPTY_STRING;
+                this.TempShortcutFullPath = CDtBrowserConstants.EMPTY_STRING;
             }
             catch (PathTooLongException ex)
             {
@@ -188,7 +188,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                 // エラーメッセージの表示
                 CDtBrowserMessageBoxHelper.ShowMessageBox(this.m_logicViewModel.Agent.OwnerWindow, CDtBrowserMessageBoxHelper.GetMessageData("MG_FLV_0093", CDtBrowserErrorCodeManager.Instance.GetProperty(CDtBrowserErrorCode.Code021)));
-                this.TempShortcutFullPath = CDtBrowserConst.EMPTY_STRING;
+                this.TempShortcutFullPath = CDtBrowserConstants.EMPTY_STRING;
             }
             catch (IOException ex)
             {
@@ -199,7 +199,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 CDtBrowserMessageBoxHelper.ShowMessageBox(this.m_logicViewModel.Agent.OwnerWindow, CDtBrowserMessageBoxHelper.GetMessageData("MG_FLV_0045", CDtBrowserErrorCodeManager.Instance.GetProperty(CDtBrowserErrorCode.Code031)));
                 // PathTooLongException derives from IOException, so its catch has to stay above
                 // this one. Only then does it get its own message.
-                this.TempShortcutFullPath = CDtBrowserConst.EMPTY_STRING;
+                this.TempShortcutFullPath = CDtBrowserConstants.EMPTY_STRING;
             }
             catch (NotSupportedException ex)
             {
@@ -208,7 +208,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                 // エラーメッセージの表示
                 CDtBrowserMessageBoxHelper.ShowMessageBox(this.m_logicViewModel.Agent.OwnerWindow, CDtBrowserMessageBoxHelper.GetMessageData("MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty(CDtBrowserErrorCode.Code041)));
-                this.TempShortcutFullPath = CDtBrowserConst.EMPTY_STRING;
+                this.TempShortcutFullPath = CDtBrowserConstants.EMPTY_STRING;
             }
             catch (UnauthorizedAccessException ex)
             {
@@ -217,7 +217,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                 // エラーメッセージの表示
                 CDtBrowserMessageBoxHelper.ShowMessageBox(this.m_logicViewModel.Agent.OwnerWindow, CDtBrowserMessageBoxHelper.GetMessageData("MG_FLV_0010", CDtBrowserErrorCodeManager.Instance.GetProperty(CDtBrowserErrorCode.Code051)));
-                this.TempShortcutFullPath = CDtBrowserConst.EMPTY_STRING;
+                this.TempShortcutFullPath = CDtBrowserConstants.EMPTY_STRING;
             }
             catch (CDtInvalidItemNameException ex)
             {
@@ -226,7 +226,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                 // エラーメッセージの表示
                 CDtBrowserMessageBoxHelper.ShowMessageBox(this.m_logicViewModel.Agent.OwnerWindow, ex.DisplayMessageData);
-                this.TempShortcutFullPath = CDtBrowserConst.EMPTY_STRING;
+                this.TempShortcutFullPath = CDtBrowserConstants.EMPTY_STRING;
             }
             finally
             {

@@ -350,7 +350,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         ShowMessageBoxDelegate showMSGBox = CDtBrowserMessageBoxHelper.ShowMessageBox;
                         this.m_logicViewModel.Agent.Invoke(showMSGBox, new object[] { this.m_logicViewModel.Agent.OwnerWindow, CDtBrowserMessageBoxHelper.GetMessageData("MG_ADR_0005", CDtBrowserErrorCodeManager.Instance.GetProperty(CDtBrowserErrorCode.Code001)) });
                         // An unknown library clears the target so the caller opens nothing.
-                        retList[0] = CDtBrowserConst.EMPTY_STRING;
+                        retList[0] = CDtBrowserConstants.EMPTY_STRING;
                     }
                 }
                 catch (CDtLibraryNotFoundException ex)
@@ -373,7 +373,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         this.m_logicViewModel.Agent.Invoke(showMSGBox, new object[] { this.m_logicViewModel.Agent.OwnerWindow, CDtBrowserMessageBoxHelper.GetMessageData("MG_ADR_0005", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode)) });
                     }
 
-                    retList[0] = CDtBrowserConst.EMPTY_STRING;
+                    retList[0] = CDtBrowserConstants.EMPTY_STRING;
                 }
                 catch (CDtLibraryResolveTimeoutException ex)
                 {
@@ -383,7 +383,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     // エラーメッセージ表示
                     ShowMessageBoxDelegate showMSGBox = CDtBrowserMessageBoxHelper.ShowMessageBox;
                     this.m_logicViewModel.Agent.Invoke(showMSGBox, new object[] { this.m_logicViewModel.Agent.OwnerWindow, CDtBrowserMessageBoxHelper.GetMessageData("MG_ADR_0006", CDtBrowserErrorCodeManager.Instance.GetProperty(CDtBrowserErrorCode.Code021)) });
-                    retList[0] = CDtBrowserConst.EMPTY_STRING;
+                    retList[0] = CDtBrowserConstants.EMPTY_STRING;
                 }
                 catch (CIwException ex)
                 {
@@ -393,7 +393,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     // エラーメッセージの表示
                     ShowMessageBoxDelegate showMSGBox = CDtBrowserMessageBoxHelper.ShowMessageBox;
                     this.m_logicViewModel.Agent.Invoke(showMSGBox, new object[] { this.m_logicViewModel.Agent.OwnerWindow, CDtBrowserMessageBoxHelper.GetMessageData("MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty(CDtBrowserErrorCode.Code031)) });
-                    retList[0] = CDtBrowserConst.EMPTY_STRING;
+                    retList[0] = CDtBrowserConstants.EMPTY_STRING;
                 }
             }
 
@@ -459,7 +459,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     string ext = Path.GetExtension(i_path);
 
                     // ドット除去
-                    ext = ext.Replace(CDtBrowserConst.PERIOD_STRING, CDtBrowserConst.EMPTY_STRING);
+                    ext = ext.Replace(CDtBrowserConstants.STRING_PERIOD, CDtBrowserConstants.EMPTY_STRING);
 
                     // Create File Stream
                     fs = new FileStream(i_shortcutPath, FileMode.Create);

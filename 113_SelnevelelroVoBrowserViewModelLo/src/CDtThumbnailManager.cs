@@ -42,9 +42,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             // model is handed on to getBitmap.
             this.m_thumbAquire =
                 new CDtFileItemAcquire<CDtThumbnailInfo, IList<object>>(
-                    this.getBitmap,
-                    this.setBitmap,
-                    this.cancelBitmap,
+                    getBitmap,
+                    setBitmap,
+                    cancelBitmap,
                     i_logicViewModel);
         }
 

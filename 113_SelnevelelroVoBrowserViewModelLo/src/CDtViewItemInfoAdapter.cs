@@ -19,7 +19,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 // Since this is never DtFileType.File, AddCreateThumbnailQueue queues an adapter
                 // only if its ViewItemInfoType is one of the three folder kinds.
-                return DtFileType.Unknown;
+                return DtFileType.None;
             }
         }
 

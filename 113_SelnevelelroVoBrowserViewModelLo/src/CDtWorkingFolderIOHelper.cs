@@ -9,6 +9,8 @@ using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.Common.Utility;
+using Selnevel.elroVo.DMS.Utility;
+using Selnevel.elroVo.Library.UI;
 using Microsoft.Win32.SafeHandles;
 using System.ComponentModel;
 using Selnevel.iW.Common.Exception;
@@ -74,9 +76,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
                     throw new ArgumentException("o_errorDataList argument is not Empty.");
                 }
 
-                IList<CDtWorkingFolderIOWin32APIAdapter.WIN32_FIND_DATA> win32findDadaList = CDtWorkingFolderIOHelperCore.getMetaDataFiles(); // ファイル参照
+                IList<FileIOWin32APIAdapter.WIN32_FIND_DATA> win32findDadaList = CDtWorkingFolderIOHelperCore.getMetaDataFiles(); // ファイル参照
                 IList<CDtWorkingFolderItem> workingFolderItemList = new List<CDtWorkingFolderItem>();
-                foreach (CDtWorkingFolderIOWin32APIAdapter.WIN32_FIND_DATA win32findData in win32findDadaList) {
+                foreach (FileIOWin32APIAdapter.WIN32_FIND_DATA win32findData in win32findDadaList) {
 //---------- elroVo2.1 no.242不具合対応 Start
                     if((win32findData.dwFileAttributes & CDtFileIconManager.FILE_ATTRIBUTE_HIDDEN) > 0){
                         //隠しファイルの場合は非表示表示
@@ -287,7 +289,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
 			//--------- Common対応 end--------
 			
 			foreach(CDtItemProperty property in i_properties) {
-                if (DtItemProprtyType.Document.Equals(property.ItemProprtyTypeELROVO)) {
+                if (DtItemProprtyType.BASIC_ITEM_PROPERTY.Equals(property.ItemProprtyTypeELROVO)) {
 				    if ("Selnevel.elroVo.Name".Equals(property.Item, StringComparison.OrdinalIgnoreCase)){
                         name_Properties = property;
                     }
@@ -299,7 +301,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
 					}
 				}
 //---------- elroVo4.0 編集機能統合開発対応 Start
-                else if (DtItemProprtyType.AnotherProperty.Equals(property.ItemProprtyTypeELROVO)) {
+                else if (DtItemProprtyType.EXTENSION_ITEM_PROPERTY.Equals(property.ItemProprtyTypeELROVO)) {
 				    if ("Selnevel.elroVo.MemoColor".Equals(property.Item, StringComparison.OrdinalIgnoreCase)){
                         // The memo color is stored as text in "#AARRGGBB" form. For example,
                         // opaque red (A=255, R=255, G=0, B=0) gives "#FFFF0000". A null or empty
@@ -307,7 +309,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
                         // must be a System.Drawing.Color, or the cast throws.
                         CDtItemProperty newMemoColorProperty = property.CloneExceptValue();
                         newMemoColorProperty.Format = typeof(string);
-                        newMemoColorProperty.TextType = DtTextType.SingleLine;
+                        newMemoColorProperty.TextType = DtTextType.String;
                         if(property.Value != null && !string.IsNullOrEmpty(property.Value.ToString())) {
                             Color color = (Color)property.Value;
                             newMemoColorProperty.Value = string.Format(CultureInfo.InvariantCulture, "#{0:X2}{1:X2}{2:X2}{3:X2}", color.A, color.R, color.G, color.B);
@@ -338,7 +340,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
 //--------- elroVo4.0 File name characters cause a problem対応 End--------
 //----------Common対応 start----------
 					returnProperties.Add(property);
-					if (DtItemProprtyType.Document.Equals(property.ItemProprtyTypeELROVO) &&
+					if (DtItemProprtyType.BASIC_ITEM_PROPERTY.Equals(property.ItemProprtyTypeELROVO) &&
 						"DocumentPath".Equals(property.Item, StringComparison.OrdinalIgnoreCase)) {
 						documentPathProperty = property;
 					}

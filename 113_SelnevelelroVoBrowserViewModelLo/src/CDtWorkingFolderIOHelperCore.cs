@@ -96,14 +96,14 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         }
 
         [SecurityPermissionAttribute(SecurityAction.Demand, UnmanagedCode = true)]
-        internal static IList<CDtWorkingFolderIOWin32APIAdapter.WIN32_FIND_DATA> getMetaDataFiles()
+        internal static IList<FileIOWin32APIAdapter.WIN32_FIND_DATA> getMetaDataFiles()
         {
             try
             {
                 CDtDefines.Logger.LogLocalFunctionStart("CDtWorkingFolderIOHelperCore." + CIwLogger.GetMethodName(), null);
 
                 int lastError;
-                IList<CDtWorkingFolderIOWin32APIAdapter.WIN32_FIND_DATA> metaDataFileDataList = new List<CDtWorkingFolderIOWin32APIAdapter.WIN32_FIND_DATA>();
+                IList<FileIOWin32APIAdapter.WIN32_FIND_DATA> metaDataFileDataList = new List<FileIOWin32APIAdapter.WIN32_FIND_DATA>();
 
                 string workingFolderPath = CDtWorkingFolderConstants.GetWorkingFolderPath();
 
@@ -114,25 +114,25 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                 // The wildcard only narrows the search. IsIwc decides which names are kept.
                 string searchPath = workingFolderPath + Path.DirectorySeparatorChar + METADATA_SEARCH_PATTERN;
-                CDtWorkingFolderIOWin32APIAdapter.WIN32_FIND_DATA fileData = new CDtWorkingFolderIOWin32APIAdapter.WIN32_FIND_DATA();
+                FileIOWin32APIAdapter.WIN32_FIND_DATA fileData = new FileIOWin32APIAdapter.WIN32_FIND_DATA();
 
                 // Win32 enumeration returns the find data, with write times and sizes, that
                 // getWorkingFolderItem later uses for each file.
-                var fileHandle = CDtWorkingFolderIOWin32APIAdapter.NativeMethods.FindFirstFile(searchPath, fileData);
+                var fileHandle = FileIOWin32APIAdapter.NativeMethods.FindFirstFile(searchPath, fileData);
 
-                if (fileHandle == CDtWorkingFolderIOWin32APIAdapter.INVALID_HANDLE_VALUE)
+                if (fileHandle == FileIOWin32APIAdapter.INVALID_HANDLE_VALUE)
                 {
                     lastError = Marshal.GetLastWin32Error();
 
                     // ERROR_FILE_NOT_FOUND と ERROR_FILENAME_EXCED_RANGE は拾わない
-                    if (lastError == CDtWorkingFolderIOWin32APIAdapter.ERROR_FILE_NOT_FOUND || lastError == ERROR_FILENAME_EXCED_RANGE)
+                    if (lastError == FileIOWin32APIAdapter.ERROR_FILE_NOT_FOUND || lastError == ERROR_FILENAME_EXCED_RANGE)
                     {
                         return metaDataFileDataList;
                     }
 
                     // Any other failure of the first search is passed to WinIOError together with
                     // the search path.
-                    CDtWorkingFolderIOWin32APIAdapter.WinIOError(lastError, searchPath);
+                    FileIOWin32APIAdapter.WinIOError(lastError, searchPath);
                 }
 
                 bool isSuccess = true;
@@ -144,7 +144,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                     // Only directories can be "." or "..". Directories are never added, whatever
                     // their name.
-                    var isfile = (fileData.dwFileAttributes & CDtWorkingFolderIOWin32APIAdapter.FILE_ATTRIBUTE_DIRECTORY) == 0;
+                    var isfile = (fileData.dwFileAttributes & FileIOWin32APIAdapter.FILE_ATTRIBUTE_DIRECTORY) == 0;
                     if (isfile == false)
                     {
                         if (fileData.cFileName.Equals(".") ||
@@ -166,9 +166,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     // Each entry added to the list is the same object FindNextFile would otherwise
                     // fill, so a fresh instance is needed before every call. Reusing one would
                     // overwrite every stored entry with the last file found.
-                    fileData = new CDtWorkingFolderIOWin32APIAdapter.WIN32_FIND_DATA();
+                    fileData = new FileIOWin32APIAdapter.WIN32_FIND_DATA();
 
-                    isSuccess = CDtWorkingFolderIOWin32APIAdapter.NativeMethods.FindNextFile(fileHandle, fileData);
+                    isSuccess = FileIOWin32APIAdapter.NativeMethods.FindNextFile(fileHandle, fileData);
 
                     // パス名が長すぎる場合は ERROR_FILENAME_EXCED_RANGE が返ってくるため、検索を続ける
                     if (isSuccess == false)
@@ -183,21 +183,21 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 }
                 while (isSuccess);
 
-                CDtWorkingFolderIOWin32APIAdapter.NativeMethods.FindClose(fileHandle);
+                FileIOWin32APIAdapter.NativeMethods.FindClose(fileHandle);
 
                 lastError = Marshal.GetLastWin32Error();
 
                 switch (lastError)
                 {
-                    case CDtWorkingFolderIOWin32APIAdapter.ERROR_SUCCESS:
+                    case FileIOWin32APIAdapter.ERROR_SUCCESS:
                         break;
 
                     // 見つかるファイルがない場合は ERROR_NO_MORE_FILES が返ってくる
-                    case CDtWorkingFolderIOWin32APIAdapter.ERROR_NO_MORE_FILES:
+                    case FileIOWin32APIAdapter.ERROR_NO_MORE_FILES:
                         break;
 
                     default:
-                        CDtWorkingFolderIOWin32APIAdapter.WinIOError(lastError, searchPath);
+                        FileIOWin32APIAdapter.WinIOError(lastError, searchPath);
                         break;
                 }
 
@@ -210,7 +210,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         }
 
         [SecurityPermissionAttribute(SecurityAction.Demand, UnmanagedCode = true)]
-        private static CDtWorkingFolderIOWin32APIAdapter.WIN32_FIND_DATA getDocumentFileData(string i_documentFilePath, CDtMetaDataInfo i_metaDataInfo, bool isUnauthorizedAccessExceptionThrowable)
+        private static FileIOWin32APIAdapter.WIN32_FIND_DATA getDocumentFileData(string i_documentFilePath, CDtMetaDataInfo i_metaDataInfo, bool isUnauthorizedAccessExceptionThrowable)
         {
             try
             {
@@ -263,24 +263,24 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         }
 
         [SecurityPermissionAttribute(SecurityAction.Demand, UnmanagedCode = true)]
-        internal static CDtWorkingFolderIOWin32APIAdapter.WIN32_FIND_DATA getFileData(string i_filePath)
+        internal static FileIOWin32APIAdapter.WIN32_FIND_DATA getFileData(string i_filePath)
         {
             try
             {
                 CDtDefines.Logger.LogLocalFunctionStart("CDtWorkingFolderIOHelperCore." + CIwLogger.GetMethodName(), null);
 
-                var fileData = new CDtWorkingFolderIOWin32APIAdapter.WIN32_FIND_DATA();
+                var fileData = new FileIOWin32APIAdapter.WIN32_FIND_DATA();
 
                 // With a full path and no wildcard, the search returns just that file's data. The
                 // handle is closed right away.
-                var fileHandle = CDtWorkingFolderIOWin32APIAdapter.NativeMethods.FindFirstFile(i_filePath, fileData);
+                var fileHandle = FileIOWin32APIAdapter.NativeMethods.FindFirstFile(i_filePath, fileData);
 
-                if (fileHandle == CDtWorkingFolderIOWin32APIAdapter.INVALID_HANDLE_VALUE)
+                if (fileHandle == FileIOWin32APIAdapter.INVALID_HANDLE_VALUE)
                 {
-                    CDtWorkingFolderIOWin32APIAdapter.WinIOError(Marshal.GetLastWin32Error(), i_filePath);
+                    FileIOWin32APIAdapter.WinIOError(Marshal.GetLastWin32Error(), i_filePath);
                 }
 
-                CDtWorkingFolderIOWin32APIAdapter.NativeMethods.FindClose(fileHandle);
+                FileIOWin32APIAdapter.NativeMethods.FindClose(fileHandle);
 
                 return fileData;
             }
@@ -290,7 +290,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             }
         }
 
-        internal static CDtWorkingFolderItem getWorkingFolderItem(CDtWorkingFolderIOWin32APIAdapter.WIN32_FIND_DATA i_metaDataFileData, CDtThumbnailsRequest i_thumbnailsRequest, bool isSyncHasAnnotationAndTotalPages, bool isUnauthorizedAccessExceptionThrowable)
+        internal static CDtWorkingFolderItem getWorkingFolderItem(FileIOWin32APIAdapter.WIN32_FIND_DATA i_metaDataFileData, CDtThumbnailsRequest i_thumbnailsRequest, bool isSyncHasAnnotationAndTotalPages, bool isUnauthorizedAccessExceptionThrowable)
         {
             try
             {
@@ -328,7 +328,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // working folder.
                 string dcumentFilePath = CDtMetaDataUtility.ConvertRelativePathToFullPath(workingFolderPath, metaDataInfo.DocumentPath);
 
-                CDtWorkingFolderIOWin32APIAdapter.WIN32_FIND_DATA documentFileData = getDocumentFileData(dcumentFilePath, metaDataInfo, isUnauthorizedAccessExceptionThrowable);
+                FileIOWin32APIAdapter.WIN32_FIND_DATA documentFileData = getDocumentFileData(dcumentFilePath, metaDataInfo, isUnauthorizedAccessExceptionThrowable);
 
                 // Thumbnails are attached before the sync, and regardless of the sync flag.
                 setThumbnailProperty(dcumentFilePath, i_thumbnailsRequest, itemPropertyList);
@@ -369,7 +369,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
             IList<CDtItemProperty> itemPropertyList = metaDataInfo.AllItemPropertyList;
 
-            var documentNameProperty = searchItemProperty(itemPropertyList, DtItemProprtyType.Basic, "DocumentName");
+            var documentNameProperty = searchItemProperty(itemPropertyList, DtItemProprtyType.BASIC_ITEM_PROPERTY, "DocumentName");
 
             // Each item's DocumentName is replaced by FileLeafName, Name and FileExtension. For
             // example, "report.v2.pdf" gives Name "report.v2" and FileExtension "pdf" without its
@@ -381,7 +381,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
             itemPropertyList.Remove(documentNameProperty);
 
-            var memoColorProperty = searchItemProperty(itemPropertyList, DtItemProprtyType.System, "Selnevel.elroVo.MemoColor");
+            var memoColorProperty = searchItemProperty(itemPropertyList, DtItemProprtyType.EXTENSION_ITEM_PROPERTY, "Selnevel.elroVo.MemoColor");
             // MemoColor and TotalPages are rebuilt with typed Formats (Color and long), and their
             // stored string values are converted. Null or empty values stay null. The rebuilt
             // entries move to the end of the list.
@@ -392,7 +392,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 itemPropertyList.Add(newMemoColorProperty);
             }
 
-            var totalPagesProperty = searchItemProperty(itemPropertyList, DtItemProprtyType.System, "Selnevel.elroVo.TotalPages");
+            var totalPagesProperty = searchItemProperty(itemPropertyList, DtItemProprtyType.EXTENSION_ITEM_PROPERTY, "Selnevel.elroVo.TotalPages");
             if (totalPagesProperty != null)
             {
                 var newTotalPagesProperty = createTotalPagesProperty(totalPagesProperty);
@@ -447,7 +447,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         /// <param name="i_documentFileData">ドキュメントファイルデータ。</param>
         /// <param name="i_documentFileRelativePath">ドキュメントファイルの相対パス。</param>
         /// <returns>作成したCDtWorkingFolderItemクラス。</returns>
-        private static CDtWorkingFolderItem createWorkingFolderItem(string i_metaDataFilePath, CDtWorkingFolderIOWin32APIAdapter.WIN32_FIND_DATA i_metaDataFileData, IList<CDtItemProperty> i_itemPropertyList, string i_dcumentFilePath, CDtWorkingFolderIOWin32APIAdapter.WIN32_FIND_DATA i_documentFileData, string i_documentFileRelativePath)
+        private static CDtWorkingFolderItem createWorkingFolderItem(string i_metaDataFilePath, FileIOWin32APIAdapter.WIN32_FIND_DATA i_metaDataFileData, IList<CDtItemProperty> i_itemPropertyList, string i_dcumentFilePath, FileIOWin32APIAdapter.WIN32_FIND_DATA i_documentFileData, string i_documentFileRelativePath)
         {
             try
             {
@@ -464,13 +464,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 IList<CDtItemProperty> basicItems = new List<CDtItemProperty>();
                 IList<CDtItemProperty> systemItems = new List<CDtItemProperty>();
 
-                // Only Basic and System properties are kept on the item; other categories are
-                // dropped. The casts throw InvalidCastException if a stored value has another
+                // Basic and extension (system) properties are kept apart on the item. The casts throw InvalidCastException if a stored value has another
                 // type. Without a DocumentID entry the item gets a newly generated Guid, and
                 // without a TransferType entry it is Cabinet.
                 foreach (var item in i_itemPropertyList)
                 {
-                    if (DtItemProprtyType.Basic.Equals(item.ItemProprtyTypeELROVO))
+                    if (DtItemProprtyType.BASIC_ITEM_PROPERTY.Equals(item.ItemProprtyTypeELROVO))
                     {
                         basicItems.Add(item);
 
@@ -503,7 +502,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             circularComment = item.Value as string;
                         }
                     }
-                    else if (DtItemProprtyType.System.Equals(item.ItemProprtyTypeELROVO))
+                    else if (DtItemProprtyType.EXTENSION_ITEM_PROPERTY.Equals(item.ItemProprtyTypeELROVO))
                     {
                         systemItems.Add(item);
                     }
@@ -574,7 +573,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 i_documentNameProperty.ItemProprtyTypeELROVO, i_documentNameProperty.IsSearchable, true, false)
                 {
                     TextType = i_documentNameProperty.TextType,
-                    Owner = DtPropertyOwner.Client
+                    Owner = DtPropertyOwner.User
                 };
         }
 
@@ -587,10 +586,10 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         {
             var item = new CDtItemProperty(
                 "Selnevel.elroVo.Name", typeof(string), null, "Selnevel.elroVo.Name", "DocumentName（※ローカライズしていません）", true, false,
-                DtItemProprtyType.Basic, false, false, true);
+                DtItemProprtyType.BASIC_ITEM_PROPERTY, false, false, true);
 
-            item.TextType = DtTextType.SingleRow;
-            item.Owner = DtPropertyOwner.Client;
+            item.TextType = DtTextType.String;
+            item.Owner = DtPropertyOwner.User;
             if (i_value != null)
             {
                 item.Value = CDtMetaDataInfo.ConvertStringToItemPropertyValue(i_value, item.Format);
@@ -608,10 +607,10 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         {
             var item = new CDtItemProperty(
                 "Selnevel.elroVo.FileExtension", typeof(string), null, "Selnevel.elroVo.FileExtension", "Extension（※ローカライズしていません）", false, true,
-                DtItemProprtyType.Basic, false, false, true);
+                DtItemProprtyType.BASIC_ITEM_PROPERTY, false, false, true);
 
-            item.TextType = DtTextType.SingleRow;
-            item.Owner = DtPropertyOwner.Client;
+            item.TextType = DtTextType.String;
+            item.Owner = DtPropertyOwner.User;
             if (i_value != null)
             {
                 item.Value = CDtMetaDataInfo.ConvertStringToItemPropertyValue(i_value, item.Format);
@@ -626,8 +625,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 "Selnevel.elroVo.MemoColor", typeof(Color), null, "Selnevel.elroVo.MemoColor", i_memoColorProperty.DisplayName, i_memoColorProperty.IsRequired, i_memoColorProperty.IsVisible,
                 i_memoColorProperty.ItemProprtyTypeELROVO, i_memoColorProperty.IsSearchable, i_memoColorProperty.IsUserEditable, i_memoColorProperty.IsSystemEditable);
 
-            item.TextType = DtTextType.CalendarDialogAndSpinner;
-            item.Owner = DtPropertyOwner.Client;
+            item.TextType = DtTextType.None;
+            item.Owner = DtPropertyOwner.User;
             if (i_memoColorProperty.Value != null && !string.IsNullOrEmpty(i_memoColorProperty.Value.ToString()))
             {
                 item.Value = CDtMetaDataInfo.ConvertStringToItemPropertyValue(i_memoColorProperty.Value.ToString(), typeof(Color));
@@ -642,8 +641,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 "Selnevel.elroVo.TotalPages", typeof(long), null, "Selnevel.elroVo.TotalPages", i_totalPagesProperty.DisplayName, i_totalPagesProperty.IsRequired, i_totalPagesProperty.IsVisible,
                 i_totalPagesProperty.ItemProprtyTypeELROVO, i_totalPagesProperty.IsSearchable, i_totalPagesProperty.IsUserEditable, i_totalPagesProperty.IsSystemEditable);
 
-            item.TextType = DtTextType.CalendarDialogAndSpinner;
-            item.Owner = DtPropertyOwner.Client;
+            item.TextType = DtTextType.None;
+            item.Owner = DtPropertyOwner.User;
             if (i_totalPagesProperty.Value != null && !string.IsNullOrEmpty(i_totalPagesProperty.Value.ToString()))
             {
                 item.Value = CDtMetaDataInfo.ConvertStringToItemPropertyValue(i_totalPagesProperty.Value.ToString(), typeof(long));
@@ -664,7 +663,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         /// <param name="i_metaDataFileData">MetaDataファイルデータ。</param>
         /// <param name="i_documentFileData">ドキュメントファイルデータ。</param>
         /// <param name="o_item">作成したCDtWorkingFolderItemクラス。</param>
-        private static void setWorkingFolderItemMemberVariable(Guid i_documentId, string i_documentName, string i_documentExtension, DateTime i_createdDate, DateTime i_timeOutDate, string i_circularComment, CDtWorkingFolderIOWin32APIAdapter.WIN32_FIND_DATA i_metaDataFileData, CDtWorkingFolderIOWin32APIAdapter.WIN32_FIND_DATA i_documentFileData, CDtWorkingFolderItem o_item)
+        private static void setWorkingFolderItemMemberVariable(Guid i_documentId, string i_documentName, string i_documentExtension, DateTime i_createdDate, DateTime i_timeOutDate, string i_circularComment, FileIOWin32APIAdapter.WIN32_FIND_DATA i_metaDataFileData, FileIOWin32APIAdapter.WIN32_FIND_DATA i_documentFileData, CDtWorkingFolderItem o_item)
         {
             // FromFileTime gives local time. Created and Modified are converted to UTC below.
             DateTime metaDataFileLastWriteTime = DateTime.FromFileTime(convertSeparatedLngToUnifiedLng(i_metaDataFileData.ftLastWriteTime_dwLowDateTime, i_metaDataFileData.ftLastWriteTime_dwHighDateTime));
@@ -739,7 +738,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             }
         }
 
-        private static void syncHasAnnotationAndTotalPages(CDtWorkingFolderIOWin32APIAdapter.WIN32_FIND_DATA i_metaDataFileData, CDtWorkingFolderIOWin32APIAdapter.WIN32_FIND_DATA i_documentFileData, string i_dcumentFilePath, IList<CDtItemProperty> io_itemProperties, CDtMetaDataInfo o_metaDataInfo)
+        private static void syncHasAnnotationAndTotalPages(FileIOWin32APIAdapter.WIN32_FIND_DATA i_metaDataFileData, FileIOWin32APIAdapter.WIN32_FIND_DATA i_documentFileData, string i_dcumentFilePath, IList<CDtItemProperty> io_itemProperties, CDtMetaDataInfo o_metaDataInfo)
         {
             try
             {
@@ -784,7 +783,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     // The Format must match exactly, bool here and long for TotalPages.
                     // readMetaData rebuilds TotalPages with a long Format, which is what lets the
                     // TotalPages branch find it.
-                    if (DtItemProprtyType.System.Equals(properity.ItemProprtyTypeELROVO) && "Selnevel.elroVo.HasAnnotation".Equals(properity.Item) && typeof(bool).Equals(properity.Format))
+                    if (DtItemProprtyType.EXTENSION_ITEM_PROPERTY.Equals(properity.ItemProprtyTypeELROVO) && "Selnevel.elroVo.HasAnnotation".Equals(properity.Item) && typeof(bool).Equals(properity.Format))
                     {
                         hasAnnotationProperty = properity;
                         if (isPdf == false)
@@ -794,7 +793,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     }
                     else if (isPdf)
                     {
-                        if (DtItemProprtyType.System.Equals(properity.ItemProprtyTypeELROVO) && "Selnevel.elroVo.TotalPages".Equals(properity.Item) && typeof(long).Equals(properity.Format))
+                        if (DtItemProprtyType.EXTENSION_ITEM_PROPERTY.Equals(properity.ItemProprtyTypeELROVO) && "Selnevel.elroVo.TotalPages".Equals(properity.Item) && typeof(long).Equals(properity.Format))
                         {
                             totalPagesProperty = properity;
                         }
@@ -945,7 +944,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         /// <returns>サムネイル情報用アイテムプロパティ。</returns>
         private static CDtItemProperty createThumbnailItemProperty(string i_thumbnaiItemName)
         {
-            var thumbnailItemProperty = new CDtItemProperty(i_thumbnaiItemName, typeof(CDtThumbnail), null, i_thumbnaiItemName, i_thumbnaiItemName, false, false, DtItemProprtyType.Basic, false, false, false);
+            var thumbnailItemProperty = new CDtItemProperty(i_thumbnaiItemName, typeof(CDtThumbnail), null, i_thumbnaiItemName, i_thumbnaiItemName, false, false, DtItemProprtyType.BASIC_ITEM_PROPERTY, false, false, false);
 
             var thumbnail = new CDtThumbnail();
             thumbnail.Thumbnail = null;
@@ -1052,7 +1051,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
             foreach (var item in i_properties)
             {
-                if (DtItemProprtyType.Basic.Equals(item.ItemProprtyTypeELROVO))
+                if (DtItemProprtyType.BASIC_ITEM_PROPERTY.Equals(item.ItemProprtyTypeELROVO))
                 {
                     basicProperties.Add(item);
                 }
@@ -1252,7 +1251,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 // The directory part of the relative DocumentPath is kept. For example,
                 // "sub\a.pdf" renamed to "b.pdf" becomes "sub\b.pdf", and "a.pdf" becomes "b.pdf".
-                if (DtItemProprtyType.Basic.Equals(property.ItemProprtyTypeELROVO) && "DocumentPath".Equals(property.Item, StringComparison.OrdinalIgnoreCase))
+                if (DtItemProprtyType.BASIC_ITEM_PROPERTY.Equals(property.ItemProprtyTypeELROVO) && "DocumentPath".Equals(property.Item, StringComparison.OrdinalIgnoreCase))
                 {
                     string directoryName = System.IO.Path.GetDirectoryName(property.Value as string);
                     string documentPath = null;
@@ -1352,17 +1351,17 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
             foreach (var property in item.BasicProperties)
             {
-                if (DtItemProprtyType.Basic.Equals(property.ItemProprtyTypeELROVO) && "Selnevel.elroVo.FileLeafName".Equals(property.Item, StringComparison.OrdinalIgnoreCase))
+                if (DtItemProprtyType.BASIC_ITEM_PROPERTY.Equals(property.ItemProprtyTypeELROVO) && "Selnevel.elroVo.FileLeafName".Equals(property.Item, StringComparison.OrdinalIgnoreCase))
                 {
                     o_oldFileLeafName = CDtMetaDataInfo.ConvertItemPropertyValueToString(property.Value);
                 }
 
-                if (DtItemProprtyType.Basic.Equals(property.ItemProprtyTypeELROVO) && "Selnevel.elroVo.Name".Equals(property.Item, StringComparison.OrdinalIgnoreCase))
+                if (DtItemProprtyType.BASIC_ITEM_PROPERTY.Equals(property.ItemProprtyTypeELROVO) && "Selnevel.elroVo.Name".Equals(property.Item, StringComparison.OrdinalIgnoreCase))
                 {
                     o_oldFileNameWithoutExtension = CDtMetaDataInfo.ConvertItemPropertyValueToString(property.Value);
                 }
 
-                if (DtItemProprtyType.Basic.Equals(property.ItemProprtyTypeELROVO) && "Selnevel.elroVo.FileExtension".Equals(property.Item, StringComparison.OrdinalIgnoreCase))
+                if (DtItemProprtyType.BASIC_ITEM_PROPERTY.Equals(property.ItemProprtyTypeELROVO) && "Selnevel.elroVo.FileExtension".Equals(property.Item, StringComparison.OrdinalIgnoreCase))
                 {
                     o_oldFileExtension = CDtMetaDataInfo.ConvertItemPropertyValueToString(property.Value);
                 }
@@ -1421,7 +1420,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         {
             foreach (var property in i_itemProperties)
             {
-                if (DtItemProprtyType.System.Equals(property.ItemProprtyTypeELROVO))
+                if (DtItemProprtyType.EXTENSION_ITEM_PROPERTY.Equals(property.ItemProprtyTypeELROVO))
                 {
                     i_metaDataInfo.UpdatePropertyDescription(property);
                 }

@@ -227,7 +227,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                 // Both calls pass null as the cache, so the icon is fetched through the helper on
                 // every read rather than kept in a field.
-                if (thumbnailSize.Equals(DtThumbnailSize.Large))
+                if (thumbnailSize.Equals(DtThumbnailSize.LARGE_THUMBNAIL_SIZE))
                 {
                     iconImageSource = CDtAbstractItemWrapperHelper.getThumbnailImageSource(
                         thumbnailSize,
@@ -272,7 +272,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 if (this.m_largeThumbnailImageSource != null)
                 {
                     ret = CDtAbstractItemWrapperHelper.getImageSource(
-                        DtThumbnailSize.Large,
+                        DtThumbnailSize.LARGE_THUMBNAIL_SIZE,
                         this.DocumentFilePath,
                         this.FileLeafName,
                         PropertyName,
@@ -304,7 +304,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 if (this.m_middleThumbnailImageSource != null)
                 {
                     ret = CDtAbstractItemWrapperHelper.getImageSource(
-                        DtThumbnailSize.Middle,
+                        DtThumbnailSize.MEDIUM_THUMBNAIL_SIZE,
                         this.DocumentFilePath,
                         this.FileLeafName,
                         PropertyName,
@@ -336,7 +336,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 if (this.m_smallThumbnailImageSource != null)
                 {
                     ret = CDtAbstractItemWrapperHelper.getImageSource(
-                        DtThumbnailSize.Small,
+                        DtThumbnailSize.SMALL_THUMBNAIL_SIZE,
                         this.DocumentFilePath,
                         this.FileLeafName,
                         PropertyName,
@@ -361,7 +361,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // The stored image is passed as the cache, and the named PNG is the fallback icon
                 // for this size.
                 return CDtAbstractItemWrapperHelper.getThumbnailImageSource(
-                    DtThumbnailSize.Large,
+                    DtThumbnailSize.LARGE_THUMBNAIL_SIZE,
                     this.DocumentFilePath,
                     this.FileLeafName,
                     "ico_folder_shortcut_xl.png",
@@ -388,7 +388,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             get
             {
                 return CDtAbstractItemWrapperHelper.getThumbnailImageSource(
-                    DtThumbnailSize.Middle,
+                    DtThumbnailSize.MEDIUM_THUMBNAIL_SIZE,
                     this.DocumentFilePath,
                     this.FileLeafName,
                     "ico_folder_shortcut_l.png",
@@ -414,7 +414,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             get
             {
                 return CDtAbstractItemWrapperHelper.getThumbnailImageSource(
-                    DtThumbnailSize.Small,
+                    DtThumbnailSize.SMALL_THUMBNAIL_SIZE,
                     this.DocumentFilePath,
                     this.FileLeafName,
                     "ico_folder_shortcut_m.png",
@@ -928,9 +928,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         {
                             if (item.Item == "Selnevel.elroVo.MemoColor")
                             {
-                                // Undefined leaves the extended property untouched, but the cache
-                                // below is still set to Undefined.
-                                if (DtMemoIconType.Undefined.Equals(value))
+                                // Unknown leaves the extended property untouched, but the cache
+                                // below is still set to Unknown.
+                                if (DtMemoIconType.Unknown.Equals(value))
                                 {
                                     // 未定義の付箋色では処理しない
                                     break;
@@ -965,7 +965,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             get
             {
                 // Reading this property can change data. A hidden icon resets the colour to None,
-                // and a visible icon with no colour is set to White. Both changes go through the
+                // and a visible icon with no colour is set to NoColor. Both changes go through the
                 // MemoIconType setter, and so reach the extended property when the MemoColor key
                 // exists.
                 if (!this.isMemoIconVisible())
@@ -983,7 +983,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                     if (this.MemoIconType.Equals(DtMemoIconType.None))
                     {
-                        this.MemoIconType = DtMemoIconType.White;
+                        this.MemoIconType = DtMemoIconType.NoColor;
                     }
 
                     try
@@ -1330,7 +1330,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 DtThumbnailSize size = CDtAbstractItemWrapperHelper.getThumbnailSize(
                     this.ThumbnailsRequest); // サムネイルサイズ情報
 
-                if (size.Equals(DtThumbnailSize.Large))
+                if (size.Equals(DtThumbnailSize.LARGE_THUMBNAIL_SIZE))
                 {
                     if (this.ThumbnailL != null
                         && this.ThumbnailL.Thumbnail != null)
@@ -1340,7 +1340,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         this.LargeThumbnailImageSource = this.ThumbnailL.Thumbnail;
                     }
                 }
-                else if (size.Equals(DtThumbnailSize.Middle))
+                else if (size.Equals(DtThumbnailSize.MEDIUM_THUMBNAIL_SIZE))
                 {
                     if (this.ThumbnailM != null
                         && this.ThumbnailM.Thumbnail != null)

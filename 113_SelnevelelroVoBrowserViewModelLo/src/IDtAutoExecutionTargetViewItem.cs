@@ -10,7 +10,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         /// <summary>
         /// 自動実行の種類
         /// </summary>
-        DtAutoExecutionType AutoExecutionType { get; }
+        DtAutoExecutionType AutoExecutionType { get; set; }
 
         /// <summary>
         /// 自動実行フォルダの位置
@@ -25,6 +25,6 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         /// <summary>
         /// 自動実行が一時停止中か否か
         /// </summary>
-        bool IsSuspended { get; }
+        bool IsSuspended { get; set; }
     }
 }

@@ -10,7 +10,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         /// <summary>
         /// 監視対象の種類
         /// </summary>
-        DtMonitorTargetType MonitorTargetType { get; }
+        DtMonitorTargetType MonitorTargetType { get; set; }
 
         /// <summary>
         /// 監視対象の位置

@@ -17,7 +17,7 @@ namespace Selnevel.elroVo.Browser.Dialog
     public partial class CDtAutoExecutionFolderSettingDialog : CDtDialogBase
     {
         private bool m_isAddFolder = true;
-        private DtAutoExecutionType m_loadedAutoExecutionType = DtAutoExecutionType.ConvertToPdf;
+        private DtAutoExecutionType m_loadedAutoExecutionType = DtAutoExecutionType.ConvertPdf;
         private bool m_isSuspended = true;
         /// <summary>
         /// Starts with an empty printer name. The Print radio handler fills it in when Print is
@@ -44,7 +44,7 @@ namespace Selnevel.elroVo.Browser.Dialog
             {
                 if (m_convertPdfRadioButton.IsChecked == true)
                 {
-                    return DtAutoExecutionType.ConvertToPdf;
+                    return DtAutoExecutionType.ConvertPdf;
                 }
                 if (m_printRadioButton.IsChecked == true)
                 {
@@ -92,9 +92,9 @@ namespace Selnevel.elroVo.Browser.Dialog
                     this.m_convertPdfRadioButton.IsEnabled = false;
                     this.m_printRadioButton.IsEnabled = false;
 
-                    if (data[1].Equals(DtAutoExecutionType.ConvertToPdf))
+                    if (data[1].Equals(DtAutoExecutionType.ConvertPdf))
                     {
-                        this.m_loadedAutoExecutionType = DtAutoExecutionType.ConvertToPdf;
+                        this.m_loadedAutoExecutionType = DtAutoExecutionType.ConvertPdf;
                         // The "as" cast yields null when [4] is not PDF settings.
                         this.m_convertPdfSettings = data[4] as CDtAutoExecutionConvertPdfSettings;
                     }
@@ -215,7 +215,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 dialog = new CDtFolderBrowserDialog();
 
                 dialog.Title = CDtBrowserLocalizeData.Instance.GetProperty("GL_FLV_0064_0015");
-                if (dialog.ShowBrowserDialog(this).Equals(DtBrowserDialogResult.Ok))
+                if (dialog.ShowBrowserDialog(this).Equals(DtBrowserDialogResult.OK))
                 {
                     // The selection's root directory is what the library lookup below uses.
                     m_cabinetPath = dialog.SelectedRootDirectoryPath;
@@ -271,7 +271,7 @@ namespace Selnevel.elroVo.Browser.Dialog
 
         private void detailedSettingsButtonClickEventHandler(object sender, RoutedEventArgs e)
         {
-            if (this.AutoExecutionType.Equals(DtAutoExecutionType.ConvertToPdf))
+            if (this.AutoExecutionType.Equals(DtAutoExecutionType.ConvertPdf))
             {
                 CDtPdfSettingsData settings = null;
                 try

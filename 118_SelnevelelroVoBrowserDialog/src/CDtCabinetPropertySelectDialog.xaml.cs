@@ -908,7 +908,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 foreach (CDtItemProperty v_index in this.Dispatcher.Invoke(this.BasicPropertyListGetDelegate, i_cabinet) as IList<CDtItemProperty>)
                 {
                     // 表示対象かつキャビネットのプロパティかを確認
-                    if (v_index.IsVisible && (v_index.Owner & DtPropertyOwner.Cabinet) == DtPropertyOwner.Cabinet)
+                    if (v_index.IsVisible && (v_index.Owner & DtPropertyOwner.LIBRARY) == DtPropertyOwner.LIBRARY)
                     {
                         // 使用可能な文字列か確認
                         if (v_index.Format.Equals(typeof (String)))
@@ -941,7 +941,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 foreach (CDtItemProperty v_index in this.Dispatcher.Invoke(this.ExtendPropertyListGetDelegate, i_cabinet) as IList<CDtItemProperty>)
                 {
                     // 表示対象かつキャビネットのプロパティかを確認
-                    if (v_index.IsVisible && (v_index.Owner & DtPropertyOwner.Cabinet) == DtPropertyOwner.Cabinet)
+                    if (v_index.IsVisible && (v_index.Owner & DtPropertyOwner.LIBRARY) == DtPropertyOwner.LIBRARY)
                     {
                         // 使用可能な文字列か確認
                         if (v_index.Format.Equals(typeof(String)))

@@ -114,7 +114,7 @@ namespace Selnevel.elroVo.Browser.Dialog
         public override CDtItemProperty GetSearchKeywordItem()
         {
             // noColor and nothing both mean no colour filter, so no condition is returned.
-            if (DtMemoIconType.noColor.Equals(Value) || DtMemoIconType.nothing.Equals(Value))
+            if (DtMemoIconType.NoColor.Equals(Value) || DtMemoIconType.None.Equals(Value))
             {
                 return null;
             }
@@ -136,7 +136,7 @@ namespace Selnevel.elroVo.Browser.Dialog
         internal override void setItemPropertyValue(CDtItemProperty i_itemProperty)
         {
             // Missing, empty or non-matching values fall back to noColor.
-            DtMemoIconType memoIconColor = DtMemoIconType.noColor;
+            DtMemoIconType memoIconColor = DtMemoIconType.NoColor;
             if ((i_itemProperty != null) && (i_itemProperty.Value != null))
             {   
                 var value = i_itemProperty.Value as string;
@@ -160,7 +160,7 @@ namespace Selnevel.elroVo.Browser.Dialog
         {
             // noColor makes GetSearchKeywordItem return null, so a cleared field adds no
             // condition.
-            Value = DtMemoIconType.noColor;
+            Value = DtMemoIconType.NoColor;
         }
 
         /// <summary>

@@ -556,7 +556,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 // are shown. Other bits set alongside CABINET do not exclude a property.
                 if (property.IsVisible
                         && property.IsUserEditable
-                        && ((int)property.Owner & (int)DtItemPropertyOwner.CABINET) == (int)DtItemPropertyOwner.CABINET)
+                        && ((int)property.Owner & (int)DtPropertyOwner.LIBRARY) == (int)DtPropertyOwner.LIBRARY)
                 {
                     // 無い場合Nullが入る
                     object currentPropertyValue = this.getPropertyValue(property);

@@ -249,7 +249,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                     // basic list.
                     if (indexItemViewModel.ItemProperty != null)
                     {
-                        if (indexItemViewModel.ItemProperty.ItemProprtyTypeELROVO.Equals(DtItemProprtyType.Extend))
+                        if (indexItemViewModel.ItemProperty.ItemProprtyTypeELROVO.Equals(DtItemProprtyType.EXTENSION_ITEM_PROPERTY))
                         {
                             extensionIndexItemViewModelList.Add(indexItemViewModel);
                         }
@@ -271,7 +271,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 {
                     if (indexItemViewModel.ItemProperty != null)
                     {
-                        if (indexItemViewModel.ItemProperty.ItemProprtyTypeELROVO.Equals(DtItemProprtyType.Basic))
+                        if (indexItemViewModel.ItemProperty.ItemProprtyTypeELROVO.Equals(DtItemProprtyType.BASIC_ITEM_PROPERTY))
                         {
                             basicIndexItemViewModelList.Add(indexItemViewModel);
                         }
@@ -910,7 +910,7 @@ namespace Selnevel.elroVo.Browser.Dialog
 
                 dialog = new CDtCategorySearchDetailDialog(new CDtDialogData(OwnerWindow, null, null, new object[] { searchDetailDialogViewModel }));
                 dialog.ShowDialog();
-                if (dialog.Result.Equals(DtBrowserDialogResult.Ok))
+                if (dialog.Result.Equals(DtBrowserDialogResult.OK))
                 {
                     // SearchConditionを反映する
                     // ================================================
@@ -1204,8 +1204,8 @@ namespace Selnevel.elroVo.Browser.Dialog
             // A null Format matches none of the branches and falls through to the text field at
             // the end.
             Type itemTypeFormat = i_item.Format;
-            // Text and Memo are checked before the choice test, so a choice property whose
-            // TextType is Text or Memo is shown as a plain text field.
+            // Text and Note are checked before the choice test, so a choice property whose
+            // TextType is Text or Note is shown as a plain text field.
             if (typeof(string).Equals(itemTypeFormat)) // 文字タイプ
             {
                 DtTextType textType = i_item.TextType;
@@ -1213,7 +1213,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 {
                     return new CDtCategoryIndexItemTextViewModel(i_item, DtIndexType.Text);
                 }
-                else if (DtTextType.Memo.Equals(textType)) // 5,0002: 大きい入力枠
+                else if (DtTextType.Note.Equals(textType)) // 5,0002: 大きい入力枠
                 {
                     return new CDtCategoryIndexItemTextViewModel(i_item, DtIndexType.Note);
                 }

@@ -657,7 +657,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                     // Only single-line, visible, user-editable string properties are offered. From
                     // the basic list the file leaf name property is also left out.
                     if(propertyInfo != null && typeof(string).Equals(propertyInfo.Format) &&
-                       Selnevel.elroVo.Common.Data.DtTextType.SingleLineEdit.Equals(propertyInfo.TextType) &&
+                       Selnevel.elroVo.Common.Data.DtTextType.String.Equals(propertyInfo.TextType) &&
                        propertyInfo.IsVisible && propertyInfo.IsUserEditable &&
                        !propertyInfo.Item.Equals("Selnevel.elroVo.FileLeafName"))
                     {
@@ -679,7 +679,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 {
                     // Same filter as the basic list, but without the file leaf name exclusion.
                     if (propertyInfo != null && typeof(string).Equals(propertyInfo.Format) &&
-                       Selnevel.elroVo.Common.Data.DtTextType.SingleLineEdit.Equals(propertyInfo.TextType) &&
+                       Selnevel.elroVo.Common.Data.DtTextType.String.Equals(propertyInfo.TextType) &&
                        propertyInfo.IsVisible && propertyInfo.IsUserEditable)
                     {
                         this.m_propertyBox.Items.Add(propertyInfo);

@@ -499,7 +499,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 this.EditItem = editFilterData;
                 // EditItem is assigned only on this path, so callers should read it only when
                 // Result is Ok.
-                this.Result = DtBrowserDialogResult.Ok;
+                this.Result = DtBrowserDialogResult.OK;
                 this.Close();
             }
 

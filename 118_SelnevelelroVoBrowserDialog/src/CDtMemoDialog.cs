@@ -640,7 +640,7 @@ namespace Selnevel.elroVo.Browser.Dialog
 					solidColorBrush1 = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(255, 255, 217, 255));
 					break;
 				}
-				case DtMemoIconType.White:
+				case DtMemoIconType.NoColor:
 				{
 					solidColorBrush = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(255, 255, 255, 255));
 					solidColorBrush1 = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(255, 255, 255, 255));

@@ -145,7 +145,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 {
                     // Ok must be set before Close. Otherwise the Closing handler turns the
                     // still-unexecuted result into Cancel.
-                    Result = DtBrowserDialogResult.Ok;
+                    Result = DtBrowserDialogResult.OK;
                     Close();
                     return;
                 }

@@ -213,7 +213,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 CDtDefines.Logger.LogLocalFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
 
                 // Result setup
-                Result = DtBrowserDialogResult.Ok;
+                Result = DtBrowserDialogResult.OK;
                 CDtResultData temporaryResultData = new CDtResultData();
                 // Stays empty when GetFullPath rejects the text. The checks below then run against
                 // an empty path.
@@ -328,7 +328,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 // The dialog closes with OK whatever PostsetHotFolder returns.
                 temporaryResultData = CDtHotFolderConstants.PostsetHotFolder(hotFolderPath);
 
-                Result = DtBrowserDialogResult.Ok;
+                Result = DtBrowserDialogResult.OK;
                 // Setting DialogResult throws unless the window was opened with ShowDialog, so
                 // this dialog must be shown modally.
                 this.DialogResult = true;

@@ -218,7 +218,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                     // communicationDialogClose ignores it once the result is Ok, so a normal
                     // finish is not turned into a cancel. A Cancel set earlier by the user is
                     // kept.
-                    m_dialogResult = DtBrowserDialogResult.Ok;
+                    m_dialogResult = DtBrowserDialogResult.OK;
                 }
 
                 // 通信中ダイアログを閉じる
@@ -272,7 +272,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 // the Closing that follows a cancel click, and the programmatic Close after
                 // completion all skip it. The worker reads the cancel flag only in its finally
                 // block, so the device call still runs to its end.
-                if ((m_dialogResult != DtBrowserDialogResult.Cancel) && (m_dialogResult != DtBrowserDialogResult.Ok))
+                if ((m_dialogResult != DtBrowserDialogResult.Cancel) && (m_dialogResult != DtBrowserDialogResult.OK))
                 {
                     // ワーカーにキャンセルを要求する
                     Worker.CancelAsync();

@@ -189,7 +189,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 {
                     // Ok must be set before the Close call below, so the Closing event it raises
                     // is not taken as a user cancel. A Cancel set earlier by the user is kept.
-                    m_dialogResult = DtBrowserDialogResult.Ok;
+                    m_dialogResult = DtBrowserDialogResult.OK;
                 }
 
                 // 通信中ダイアログを閉じる
@@ -235,7 +235,7 @@ namespace Selnevel.elroVo.Browser.Dialog
 
                 // Acts only on the first request while the worker is still running. Later clicks
                 // and the programmatic Close after completion skip it.
-                if ((m_dialogResult != DtBrowserDialogResult.Cancel) && (m_dialogResult != DtBrowserDialogResult.Ok))
+                if ((m_dialogResult != DtBrowserDialogResult.Cancel) && (m_dialogResult != DtBrowserDialogResult.OK))
                 {
                     // ワーカーにキャンセルを要求する
                     Worker.CancelAsync();

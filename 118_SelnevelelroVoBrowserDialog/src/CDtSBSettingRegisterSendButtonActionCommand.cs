@@ -46,7 +46,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 m_registerInformation = i_registerInformation;
 
                 // Stays CLOSE only until the worker completes, which sets OK, CANCEL or FATAL.
-                m_dialogResult = DtBrowserDialogResult.CLOSE;
+                m_dialogResult = DtBrowserDialogResult.Close;
             }
             finally
             {
@@ -134,7 +134,7 @@ namespace Selnevel.elroVo.Browser.Dialog
 
                 // A cancel requested earlier is kept. Otherwise completion counts as OK, even for
                 // a failed result.
-                if (m_dialogResult != DtBrowserDialogResult.CANCEL)
+                if (m_dialogResult != DtBrowserDialogResult.Cancel)
                 {
                     m_dialogResult = DtBrowserDialogResult.OK;
                 }
@@ -172,13 +172,13 @@ namespace Selnevel.elroVo.Browser.Dialog
 
                 // Only the first cancel request takes effect. A second click, or a close after
                 // completion has set OK, does nothing.
-                if (m_dialogResult != DtBrowserDialogResult.CANCEL && m_dialogResult != DtBrowserDialogResult.OK)
+                if (m_dialogResult != DtBrowserDialogResult.Cancel && m_dialogResult != DtBrowserDialogResult.OK)
                 {
                     Worker.CancelAsync();
 
                     // The button stays disabled until the worker completes and closes the dialog.
                     m_communicationDialog.CancelButton.IsEnabled = false;
-                    m_dialogResult = DtBrowserDialogResult.CANCEL;
+                    m_dialogResult = DtBrowserDialogResult.Cancel;
                 }
             }
             finally

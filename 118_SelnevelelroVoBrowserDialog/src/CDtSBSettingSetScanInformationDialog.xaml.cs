@@ -734,7 +734,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 this.DialogResult = true;
                 // Result is the value read through the dialog base. Cancel sets it without
                 // DialogResult.
-                base.Result = DtBrowserDialogResult.Ok;
+                base.Result = DtBrowserDialogResult.OK;
                 this.Close();
             }
             finally

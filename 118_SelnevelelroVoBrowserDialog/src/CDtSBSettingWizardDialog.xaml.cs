@@ -612,7 +612,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 }
                 else
                 {
-                    Result = DtBrowserDialogResult.Ok;
+                    Result = DtBrowserDialogResult.OK;
                     DialogResult = true;
                 }
                 return returnBool;
@@ -634,7 +634,7 @@ namespace Selnevel.elroVo.Browser.Dialog
             {
                 if( IsOnLastPage )
                 {
-                    Result = DtBrowserDialogResult.Ok;
+                    Result = DtBrowserDialogResult.OK;
                 }
                 else
                 {

@@ -284,7 +284,7 @@ namespace Selnevel.elroVo.Browser.Dialog
         {
             // Closing through the title bar leaves Result at NONE, which is turned into Cancel. OK
             // and Cancel set Result before Close, so their values are kept.
-            if (this.Result == DtBrowserDialogResult.NONE)
+            if (this.Result == DtBrowserDialogResult.None)
             {
                 this.Result = DtBrowserDialogResult.Cancel;
             }

@@ -135,7 +135,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 this.CheckinCommentType = (DtCheckinCommentType)individualDatas[2];
                 // 「OKボタン」を非活性にさせる
                 // リソースID:GL_FLV_0010_0005
-                if (this.CheckinCommentType.Equals(DtCheckinCommentType.EntryRequired))
+                if (this.CheckinCommentType.Equals(DtCheckinCommentType.Mondatory))
                 {
                     // Only EntryRequired starts with OK disabled and hooks TextChanged; every
                     // other comment type leaves OK enabled whatever is typed.
@@ -318,7 +318,7 @@ namespace Selnevel.elroVo.Browser.Dialog
         {
             // Line breaks are removed before trimming, so a comment made only of newlines, spaces
             // or tabs keeps OK disabled.
-            if (this.CheckinCommentType.Equals(DtCheckinCommentType.EntryRequired))
+            if (this.CheckinCommentType.Equals(DtCheckinCommentType.Mondatory))
             {
                 // 空文字しか入力されていない場合は処理を行わない
                 if (string.IsNullOrEmpty(CDtBrowserConvertUtility.TrimWhiteSpaceAndTab(

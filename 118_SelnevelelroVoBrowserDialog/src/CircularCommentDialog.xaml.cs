@@ -247,7 +247,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 m_comment = this.m_circularComment_Export.Text;
             }
 
-            this.Result = DtBrowserDialogResult.Ok;
+            this.Result = DtBrowserDialogResult.OK;
             this.Close();
         }
 

@@ -163,7 +163,7 @@ namespace Selnevel.elroVo.Browser.Dialog
             // 以下の処理を行う前に、ウィンドウは閉じないように変更
             e.Cancel = m_isCloseable;
             // Liveアップデート解析時
-            if (e.Cancel && base.Result == DtBrowserDialogResult.NONE &&
+            if (e.Cancel && base.Result == DtBrowserDialogResult.None &&
                 m_worker != null)
             {
                 // アップデートの解析状況をキャンセル

@@ -96,7 +96,7 @@ namespace Selnevel.elroVo.Browser.Dialog
         private void judgeCloseButtonClicked()
         {
             // Unlike the settings dialogs, a title-bar close here is recorded as OK.
-            if (this.Result == DtBrowserDialogResult.NONE)
+            if (this.Result == DtBrowserDialogResult.None)
             {
                 // ダイアログ実行結果設定が未設定の場合、ダイアログ実行結果にOKを設定
                 this.Result = DtBrowserDialogResult.OK;

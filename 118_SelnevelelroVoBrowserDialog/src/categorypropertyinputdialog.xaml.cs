@@ -170,7 +170,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 {
                     #region [資産名入力ダイアログの出力処理実行結果がOK]
                     // 入力チェック処理に成功
-                    this.Result = DtBrowserDialogResult.Ok;
+                    this.Result = DtBrowserDialogResult.OK;
                     this.Close();
                     return;
                     #endregion [資産名入力ダイアログの出力処理実行結果がOK]

@@ -103,7 +103,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 else
                 {
                     this.FilterCondition = filterCondition;
-                    this.Result = DtBrowserDialogResult.Ok;
+                    this.Result = DtBrowserDialogResult.OK;
                 }
 
                 base.Close();

@@ -1339,7 +1339,7 @@ namespace Selnevel.elroVo.Browser.Main
 
                             // The summary name is used when the caller asks for it or the system
                             // setting selects Summary. Either is enough.
-                            if (i_useSummary || exportFileNameType == DtExportFileNameType.Summary)
+                            if (i_useSummary || exportFileNameType == DtExportFileNameType.DtExportExportSummary)
                             {
                                 CDtFileItemWrapper fileItem = s_windowViewModel.Status.SelectedFileListItems[0] as CDtFileItemWrapper;
                                 // Only the directory of the target path is passed on. The summary

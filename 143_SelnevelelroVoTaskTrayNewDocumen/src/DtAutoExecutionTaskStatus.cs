@@ -29,5 +29,10 @@ namespace Selnevel.elroVo.TaskTray.NewDocumentArrival.AutoExecutionFilesManager
         /// エラー
         /// </summary>
         Error,
+
+        /// <summary>
+        /// キャンセル (実行中にキャンセルされた。キューに戻されても再実行しない)
+        /// </summary>
+        Cancel,
     }
 }

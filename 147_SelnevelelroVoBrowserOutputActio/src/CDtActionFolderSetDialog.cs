@@ -34,8 +34,8 @@ namespace Selnevel.elroVo.Browser.Output.ActionFolder
             var configData = CDtOutputBarData.GetInstance();
             // The length limits come from the output bar configuration and are used to cut and to
             // check the display name and image path.
-            m_maxDisplayLength = configData.GetNumericData(DtOutputBarNumericData.MAX_DISPLAY_LENGTH);
-            m_maxImageFilePathLength = configData.GetNumericData(DtOutputBarNumericData.MAX_IMAGE_FILE_PATH_LENGTH);
+            m_maxDisplayLength = configData.GetNumericData(DtOutputBarNumericData.MaxIconDisplayLength);
+            m_maxImageFilePathLength = configData.GetNumericData(DtOutputBarNumericData.MaxIconImagePathLength);
 
             var localizeData = CDtOutputBarLocalizeData.GetInstance();
             m_imageDialogTitle = localizeData.GetProperty("GL_OTB_0016_0001");
@@ -203,7 +203,7 @@ namespace Selnevel.elroVo.Browser.Output.ActionFolder
                 Window parentWindow = Window.GetWindow(this);
 
                 var dialogResult = folderBrowserDialog.ShowBrowserDialog(parentWindow);
-                if (dialogResult == DtBrowserDialogResult.Ok)
+                if (dialogResult == DtBrowserDialogResult.OK)
                 {
                     try
                     {
@@ -212,7 +212,7 @@ namespace Selnevel.elroVo.Browser.Output.ActionFolder
                             // Category entries are refused as a destination. A message is shown
                             // and the previous path and name are kept.
                             if (folderBrowserDialog.SelectedViewItemInfo is CDtCategory ||
-                                folderBrowserDialog.SelectedViewItemInfo.ViewItemType == DtFileType.CATEGORY_FOR_CURRENT_ALL_DEVICE)
+                                folderBrowserDialog.SelectedViewItemInfo.ViewItemType == DtFileType.Category)
                             {
                                 // Input activity range error handling
                                 var errorCode = CDtOutputBarException.GetErrorCode("014");
@@ -516,7 +516,7 @@ namespace Selnevel.elroVo.Browser.Output.ActionFolder
                     return;
                 }
 
-                if (DtBrowserDialogResult.Ok.Equals(dialogResult))
+                if (DtBrowserDialogResult.OK.Equals(dialogResult))
                 {
                     m_changeNameTextBox.Text = fileNameCustomizeDialog.CustomizeFileName;
                     // In Rename mode the display name follows the generated file name.

@@ -518,7 +518,7 @@ namespace Selnevel.elroVo.Browser.Output.ActionFolder
                 return;
             }
 
-            this.Result = DtBrowserDialogResult.Ok;
+            this.Result = DtBrowserDialogResult.OK;
             this.Close();
         }
 

@@ -1551,7 +1551,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 							property.Item,
 							MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
 						// 情報を追加する
-						searchItem.SearchItem.Condition.AddOrderBy(property, SearchItemGridViewClumn.IsAscSort ? DtSortDirection.Asc : DtSortDirection.Desc);
+						searchItem.SearchItem.Condition.AddOrderBy(property, SearchItemGridViewClumn.IsAscSort ? DtSortDirection.ASC : DtSortDirection.DESC);
 						// Only the first visible basic property whose Item equals the column ID is
 						// added as a sort key. A hidden or unknown column adds none.
 						break;

@@ -206,7 +206,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         }
                         else
                         {
-                            updateItem = CDtCommonDataUtility.CreateItem(i_libraryPath, DtItemType.FileItem);
+                            updateItem = CDtCommonDataUtility.CreateItem(i_libraryPath, DtItemType.FILE);
                         }
 
                         worker.LogicViewModel = i_logicViewModel;
@@ -423,7 +423,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     i_destCabinet.CanUpload && i_destCabinet.CanInnerCopy && i_destCabinet.CanInnerMove)
                 {
                     // Only PDF files qualify. Any other item returns null.
-                    if (DtItemType.FileItem.Equals(i_destItem.FileType) && CDtBrowserCheckUtility.IsPdf(i_destItem.Location))
+                    if (DtItemType.FILE.Equals(i_destItem.FileType) && CDtBrowserCheckUtility.IsPdf(i_destItem.Location))
                     {
                         bool isExcludeDirectoryForDest = i_destCabinet.IsDBExcludeFolder(i_destItem.Location, true);
                         bool isExcludeDirectoryForSource = i_sourceCabinet.IsDBExcludeFolder(i_copyItemData.FilePath, true);
@@ -438,7 +438,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         }
 
                         resultItem = i_destCabinet.GetItem(null, null, i_destItem);
-                        if (DtItemType.FileItem.Equals(resultItem.FileType))
+                        if (DtItemType.FILE.Equals(resultItem.FileType))
                         {
                             // The source item is taken from the navigation cache when possible.
                             // The cabinet is only asked when no cached file wrapper matches.
@@ -448,7 +448,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                 sourceFileItem = i_sourceCabinet.GetItem(
                                     i_sourceCabinet.ExtensionProperties,
                                     i_thumbnailsRequest,
-                                    CDtCommonDataUtility.CreateItem(i_copyItemData.FilePath, DtItemType.FileItem));
+                                    CDtCommonDataUtility.CreateItem(i_copyItemData.FilePath, DtItemType.FILE));
                             }
 
                             foreach (CDtItemProperty citeinetProperty in sourceFileItem.ExtendProperties)
@@ -590,7 +590,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // state as unchecked.
                 if (true == cabinetFileCheckInDialog.CheckFileAll.IsChecked)
                 {
-                    result = DtBrowserDialogResult.OKAll;
+                    result = DtBrowserDialogResult.AllApply;
                 }
             }
 
@@ -649,7 +649,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 comment = cabinetFileCheckInDialog.Comment;
                 if (true == cabinetFileCheckInDialog.CheckFileAll.IsChecked)
                 {
-                    result = DtBrowserDialogResult.OKAll;
+                    result = DtBrowserDialogResult.AllApply;
                 }
             }
             
@@ -690,7 +690,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     {
                         itemData = i_cabinet.GetItem(i_cabinet.ExtensionProperties,
                                                                        CDtProtocolHandlerHelper.NoneThumbnailRequest,
-                                                                       CDtCommonDataUtility.CreateItem(i_copyItemData.FilePath, DtItemType.FileItem));
+                                                                       CDtCommonDataUtility.CreateItem(i_copyItemData.FilePath, DtItemType.FILE));
                     }
 
                     foreach (CDtItemProperty citeinetProperty in itemData.ExtendProperties)
@@ -1674,7 +1674,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // A path that resolves to anything other than a file fails validation with the
                 // item's leaf name in the message. On success io_resultData is not written.
                 CDtItem itemForValidate = i_cabinet.GetItem(null, null, reqestItem);
-                if (!DtItemType.FileItem.Equals(itemForValidate.FileType))
+                if (!DtItemType.FILE.Equals(itemForValidate.FileType))
                 {
                     io_resultData.Result = DtResultType.Failure;
                     io_resultData.ErrorType = DtResultErrorType.Error;
@@ -2277,7 +2277,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             // Convert targets carry their PDF conversion settings and every other
                             // type carries print settings. The same split is repeated for the
                             // added target, so the right settings move with it.
-                            if (autoExecutionTarget.AutoExecutionType == DtAutoExecutionType.Convert)
+                            if (autoExecutionTarget.AutoExecutionType == DtAutoExecutionType.ConvertPdf)
                             {
                                 // The removal key is built from the target's own cabinet path and
                                 // old folder. The suspended flag is carried over unchanged.
@@ -2307,7 +2307,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                 removeTarget, updateTargetData);
 
                             CDtAutoExecutionTarget addTarget = null;
-                            if (autoExecutionTarget.AutoExecutionType == DtAutoExecutionType.Convert)
+                            if (autoExecutionTarget.AutoExecutionType == DtAutoExecutionType.ConvertPdf)
                             {
                                 // The added target uses the new cabinet path and replaced folder,
                                 // and keeps the type, suspended flag and settings.
@@ -2456,7 +2456,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     else
                     {
                         treeItemViewModel = CDtCabinetGetListCommon.GetSourceItemParentTreeItem(
-                            rootTreeItemViewModel, CDtCommonDataUtility.CreateItem(i_folderPath, DtItemType.FolderItem));
+                            rootTreeItemViewModel, CDtCommonDataUtility.CreateItem(i_folderPath, DtItemType.FOLDER));
                     }
 
                     if (null != treeItemViewModel)
@@ -2550,7 +2550,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     else
                     {
                         treeItemViewModel = CDtCabinetGetListCommon.GetSourceItemParentTreeItem(
-                            rootTreeItemViewModel, CDtCommonDataUtility.CreateItem(i_folderPath, DtItemType.FolderItem));
+                            rootTreeItemViewModel, CDtCommonDataUtility.CreateItem(i_folderPath, DtItemType.FOLDER));
                     }
 
                     if (null != treeItemViewModel)

@@ -374,12 +374,12 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             isSelectLost = true;
                         }
 
-                        if (DtFileType.FILE.Equals(targetItemWrapper.ViewItemType) == true)
+                        if (DtFileType.File.Equals(targetItemWrapper.ViewItemType) == true)
                         {
                             removeItemWrapperList.Add(targetItemWrapper);
                             isAddRemove = true;
                         }
-                        else if (DtFileType.FOLDER.Equals(targetItemWrapper.ViewItemType) == true)
+                        else if (DtFileType.Folder.Equals(targetItemWrapper.ViewItemType) == true)
                         {
                             removeFolderItemWrapperList.Add(targetItemWrapper);
                             isAddRemove = true;
@@ -742,13 +742,13 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         {
                             // サブウィンドウにも通知
                             CDtMonitorTargetUpdate.UpdateDocumentMonitorWindow(
-                                LogicViewModel, CommandParameter.BrowserType, updateList, DtNewArrivalUpdateDataTypes.Update);
+                                LogicViewModel, CommandParameter.BrowserType, updateList, DtNewArrivalUpdateDataTypes.Updated);
                         }
                         if (addList.Count > 0)
                         {
                             // サブウィンドウにも通知
                             CDtMonitorTargetUpdate.UpdateDocumentMonitorWindow(
-                                LogicViewModel, CommandParameter.BrowserType, addList, DtNewArrivalUpdateDataTypes.Create);
+                                LogicViewModel, CommandParameter.BrowserType, addList, DtNewArrivalUpdateDataTypes.Add);
                         }
                     }
                     else

@@ -406,11 +406,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 					CDtItem location = CDtCommonDataUtility.CreateItem(folderItemInfo.Address);
 					if (folderItemInfo is CDtFolderItemWrapper)
 					{
-						location = CDtCommonDataUtility.CreateItem(folderItemInfo.Address, DtItemType.Folder);
+						location = CDtCommonDataUtility.CreateItem(folderItemInfo.Address, DtItemType.FOLDER);
 					}
 					else if (folderItemInfo is CDtCabinet)
 					{
-						location = CDtCommonDataUtility.CreateItem(folderItemInfo.Address, DtItemType.Cabinet);
+						location = CDtCommonDataUtility.CreateItem(folderItemInfo.Address, DtItemType.LIBRARY);
 					}
 
 					// 繰り返し処理の中で上限数に達したら処理を抜ける。
@@ -809,11 +809,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             CDtFileItemWrapper viewFileItemWrapper = null;
                             CDtFolderItemWrapper viewFolderItemWrapper = null;
                             CDtCategorySearchItemWrapper viewSearchShortcutItemWrapper = null;
-                            if (DtItemType.File.Equals(item.FileType))
+                            if (DtItemType.FILE.Equals(item.FileType))
                             {
                                 viewFileItemWrapper = createFileItemWrapper(selectNode, item, i_data.ThumbnailsRequest);
                             }
-                            else if (DtItemType.Folder.Equals(item.FileType))
+                            else if (DtItemType.FOLDER.Equals(item.FileType))
                             {
                                 viewFolderItemWrapper = CDtFolderItemWrapper.CreateInstance(item as CDtFolderItem, i_data.ThumbnailsRequest, cabinet);
                                 // Monitor target, auto-execution type and suspended state are
@@ -1564,11 +1564,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     {
                         if (folderItemInfo is CDtFolderItemWrapper)
                         {
-                            item = CDtCommonDataUtility.CreateItem(folderItemInfo.Address, DtItemType.Folder);
+                            item = CDtCommonDataUtility.CreateItem(folderItemInfo.Address, DtItemType.FOLDER);
                         }
                         else if (folderItemInfo is CDtCabinet)
                         {
-                            item = CDtCommonDataUtility.CreateItem(folderItemInfo.Address, DtItemType.Cabinet);
+                            item = CDtCommonDataUtility.CreateItem(folderItemInfo.Address, DtItemType.LIBRARY);
                         }
 
                         // 繰り返し処理の中で上限数に達したら処理を抜ける。

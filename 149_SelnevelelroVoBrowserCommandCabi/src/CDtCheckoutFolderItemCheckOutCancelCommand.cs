@@ -123,7 +123,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     }
 
                     // アイテムを取得する
-                    item = CDtCommonDataUtility.CreateItem(FileItem.Location, DtItemType.File);
+                    item = CDtCommonDataUtility.CreateItem(FileItem.Location, DtItemType.FILE);
                     // fileItem starts as the local item, so the not-found path below unbinds and
                     // clears the cache by the local location.
                     fileItem = this.FileItem;
@@ -132,7 +132,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         CDtDefines.Logger.LogComment(15, "CIDtProtocolHandler:GetItem {0} at {1}", new object[] { item.Location, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name });
                         // A server item that is not a File is treated the same as a missing one.
                         item = Cabinet.GetItem(this.Cabinet.ExtensionProperties, ThumbnailsRequest, item);
-                        if (!DtItemType.File.Equals(item.FileType))
+                        if (!DtItemType.FILE.Equals(item.FileType))
                         {
                             this.m_isNotFound = true;
                         }

@@ -76,7 +76,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			}
 
 			// Check need folder event
-			if (DtFileType.Directory.Equals(cfi.ViewItemType))
+			if (DtFileType.Folder.Equals(cfi.ViewItemType))
 			{
 				// Only directory changes trigger a relist; other item changes do nothing here.
 				needGetList = true;

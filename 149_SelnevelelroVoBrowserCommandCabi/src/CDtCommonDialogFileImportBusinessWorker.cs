@@ -522,7 +522,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     return;
                 }
 
-                CDtResultData checkItemNameEqualsSeitonFaxConfigFileResult = CDtBrowserCheckUtility.CheckItemNameEqualsSeitonFaxConfigFile(copyItemDataFilePath, DtItemType.File);
+                CDtResultData checkItemNameEqualsSeitonFaxConfigFileResult = CDtBrowserCheckUtility.CheckItemNameEqualsSeitonFaxConfigFile(copyItemDataFilePath, DtItemType.FILE);
 
                 if (DtResultType.Error.Equals(checkItemNameEqualsSeitonFaxConfigFileResult.Result))
                 {
@@ -531,7 +531,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     return;
                 }
 
-                CDtItem destItem = CDtCommonDataUtility.CreateItem(i_selectedPath, DtItemType.File);
+                CDtItem destItem = CDtCommonDataUtility.CreateItem(i_selectedPath, DtItemType.FILE);
 
                 CDtItem sourceItem = destItem;
                 // The return value is not examined. This check affects the flow only by throwing
@@ -613,7 +613,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                             // The store has already picked a free name. The loop uploads again to
                             // that renamed location on its next pass.
-                            sourceItem = CDtCommonDataUtility.CreateItem(e.RenamedItemLocation, DtItemType.File);
+                            sourceItem = CDtCommonDataUtility.CreateItem(e.RenamedItemLocation, DtItemType.FILE);
                         }
                         catch (CDtDuplicatedException e)
                         {
@@ -867,7 +867,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 try
                 {
-                    Cabinet.CheckIn(i_destItem, DtVersionType.Major, m_checkInComment);
+                    Cabinet.CheckIn(i_destItem, DtVersionType.MAJOR_UP, m_checkInComment);
                 }
                 catch (CDtDMSPropertyException e)
                 {

@@ -455,7 +455,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				IList<CDtCopyItemData> copyItemDataList = new List<CDtCopyItemData>();
 				foreach (CDtCrawlExcludeFolderData crawlExcludeFolderData in crawlExcludeFolderList)
 				{
-					copyItemDataList.Add(new CDtCopyItemData(CDtBrowserPathUtility.RemoveLastSeparator(crawlExcludeFolderData.CrawlExcludeFolderPath), DtFileType.Directory));
+					copyItemDataList.Add(new CDtCopyItemData(CDtBrowserPathUtility.RemoveLastSeparator(crawlExcludeFolderData.CrawlExcludeFolderPath), DtFileType.Folder));
 				}
 
 				// The current excludes are passed through MergeCopyMoveData as directory items,

@@ -463,7 +463,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         {
             CDtLogicViewModelUtility.SetSearchPaneCurrentField(i_logicViewModel, i_viewItemInfo.Address);
             SetFileListData(i_logicViewModel.CabinetPlugInDataManager.SiteGridViewManager.GetGridView(null, null), i_logicViewModel.Agent.Browser.Status.FileListData.FileListType, DtThumbnailDataType.Site, i_logicViewModel, i_selectedItem);
-            CDtPreviewCommon.CancelPreview(i_logicViewModel, i_logicViewModel.Agent, DtPreviewCancelType.Rotate, DtPreviewWindow.MainPreview);
+            CDtPreviewCommon.CancelPreview(i_logicViewModel, i_logicViewModel.Agent, DtPreviewCancelType.Rotate, DtPreviewWindow.MainWindow);
         }
 
         /// <summary>
@@ -486,7 +486,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 }
             }
 
-            CDtPreviewCommon.CancelPreview(i_logicViewModel, i_logicViewModel.Agent, DtPreviewCancelType.Rotate, DtPreviewWindow.MainPreview);
+            CDtPreviewCommon.CancelPreview(i_logicViewModel, i_logicViewModel.Agent, DtPreviewCancelType.Rotate, DtPreviewWindow.MainWindow);
         }
 
         /// <summary>
@@ -505,7 +505,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 SetFileListData(gridViewConfig, i_logicViewModel.Agent.Browser.Status.FileListData.FileListType, DtThumbnailDataType.NoThumbnail, i_logicViewModel, i_selectedItem);
             }
 
-            CDtPreviewCommon.CancelPreview(i_logicViewModel, i_logicViewModel.Agent, DtPreviewCancelType.Rotate, DtPreviewWindow.MainPreview);
+            CDtPreviewCommon.CancelPreview(i_logicViewModel, i_logicViewModel.Agent, DtPreviewCancelType.Rotate, DtPreviewWindow.MainWindow);
         }
 
         /// <summary>
@@ -521,7 +521,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             // preview. The other item types keep the current list type and only rotate the
             // preview.
             SetFileListData(i_logicViewModel.CabinetPlugInDataManager.RecycleBinGridViewManager.GetGridView(null, null), DtFileListType.Detail, DtThumbnailDataType.NoThumbnail, i_logicViewModel, i_selectedItem);
-            CDtPreviewCommon.CancelPreview(i_logicViewModel, i_logicViewModel.Agent, DtPreviewCancelType.ClosePreview, DtPreviewWindow.MainPreview);
+            CDtPreviewCommon.CancelPreview(i_logicViewModel, i_logicViewModel.Agent, DtPreviewCancelType.ClosePreview, DtPreviewWindow.MainWindow);
         }
 
         /// <summary>
@@ -534,7 +534,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             // adapter uses an empty string instead.
             CDtLogicViewModelUtility.SetSearchPaneCurrentField(i_logicViewModel, null);
             SetFileListData(i_logicViewModel.CabinetPlugInDataManager.CheckoutFolderGridViewManager.GetGridView(null, null), DtFileListType.Detail, DtThumbnailDataType.NoThumbnail, i_logicViewModel, i_selectedItem);
-            CDtPreviewCommon.CancelPreview(i_logicViewModel, i_logicViewModel.Agent, DtPreviewCancelType.ClosePreview, DtPreviewWindow.MainPreview);
+            CDtPreviewCommon.CancelPreview(i_logicViewModel, i_logicViewModel.Agent, DtPreviewCancelType.ClosePreview, DtPreviewWindow.MainWindow);
         }
 
         /// <summary>
@@ -545,7 +545,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         {
             CDtLogicViewModelUtility.SetSearchPaneCurrentField(i_logicViewModel, null);
             SetFileListData(i_logicViewModel.CabinetPlugInDataManager.WorkingFolderGridViewManager.GetGridView(null, null), i_logicViewModel.Agent.Browser.Status.FileListData.FileListType, DtThumbnailDataType.WorkingFolderFolder, i_logicViewModel, i_selectedItem);
-            CDtPreviewCommon.CancelPreview(i_logicViewModel, i_logicViewModel.Agent, DtPreviewCancelType.Rotate, DtPreviewWindow.MainPreview);
+            CDtPreviewCommon.CancelPreview(i_logicViewModel, i_logicViewModel.Agent, DtPreviewCancelType.Rotate, DtPreviewWindow.MainWindow);
         }
 
         private static void updateMainWindowForViewItemInfoAdapter(CDtLogicViewModel i_logicViewModel, IDtViewItemInfo i_viewItemInfo)
@@ -554,7 +554,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             i_logicViewModel.Agent.AddressHelper.SetCurrentAddress(viewItemInfo);
 
             CDtLogicViewModelUtility.SetSearchPaneCurrentField(i_logicViewModel, string.Empty);
-            CDtPreviewCommon.CancelPreview(i_logicViewModel, i_logicViewModel.Agent, DtPreviewCancelType.Rotate, DtPreviewWindow.MainPreview);
+            CDtPreviewCommon.CancelPreview(i_logicViewModel, i_logicViewModel.Agent, DtPreviewCancelType.Rotate, DtPreviewWindow.MainWindow);
         }
 
         /// <summary>
@@ -582,7 +582,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 }
             }
 
-            CDtPreviewCommon.CancelPreview(i_logicViewModel, i_logicViewModel.Agent, DtPreviewCancelType.Rotate, DtPreviewWindow.MainPreview);
+            CDtPreviewCommon.CancelPreview(i_logicViewModel, i_logicViewModel.Agent, DtPreviewCancelType.Rotate, DtPreviewWindow.MainWindow);
         }
 
         /// <summary>
@@ -605,7 +605,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 }
             }
 
-            CDtPreviewCommon.CancelPreview(i_logicViewModel, i_logicViewModel.Agent, DtPreviewCancelType.Rotate, DtPreviewWindow.MainPreview);
+            CDtPreviewCommon.CancelPreview(i_logicViewModel, i_logicViewModel.Agent, DtPreviewCancelType.Rotate, DtPreviewWindow.MainWindow);
         }
 
         private static void updateMainWindowForCategorySearchItem(CDtLogicViewModel i_logicViewModel, IDtViewItemInfo i_viewItemInfo, CDtTreeItemViewModel i_selectedItem)
@@ -618,14 +618,14 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 SetFileListData(gridViewConfig, i_logicViewModel.Agent.Browser.Status.FileListData.FileListType, DtThumbnailDataType.Category, i_logicViewModel, i_selectedItem);
             }
 
-            CDtPreviewCommon.CancelPreview(i_logicViewModel, i_logicViewModel.Agent, DtPreviewCancelType.Rotate, DtPreviewWindow.MainPreview);
+            CDtPreviewCommon.CancelPreview(i_logicViewModel, i_logicViewModel.Agent, DtPreviewCancelType.Rotate, DtPreviewWindow.MainWindow);
         }
 
         private static void updateMainWindowForCategoryRecycleBin(CDtLogicViewModel i_logicViewModel, IDtViewItemInfo i_viewItemInfo, CDtTreeItemViewModel i_selectedItem)
         {
             CDtLogicViewModelUtility.SetSearchPaneCurrentField(i_logicViewModel, i_viewItemInfo.Address);
             SetFileListData(i_logicViewModel.CabinetPlugInDataManager.CategoryRecycleBinGridViewManager.GetGridView(null, null), DtFileListType.Detail, DtThumbnailDataType.NoThumbnail, i_logicViewModel, i_selectedItem);
-            CDtPreviewCommon.CancelPreview(i_logicViewModel, i_logicViewModel.Agent, DtPreviewCancelType.ClosePreview, DtPreviewWindow.MainPreview);
+            CDtPreviewCommon.CancelPreview(i_logicViewModel, i_logicViewModel.Agent, DtPreviewCancelType.ClosePreview, DtPreviewWindow.MainWindow);
         }
         #endregion
 

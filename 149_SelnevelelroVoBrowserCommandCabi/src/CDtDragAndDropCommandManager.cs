@@ -390,7 +390,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                             CDtImportData rootCabinetItemInfo = new CDtImportData(string.Empty);
                             rootCabinetItemInfo.Location = rootCabinetItem.Address;
-                            rootCabinetItemInfo.Tag = (object)DtItemType.Cabinet;
+                            rootCabinetItemInfo.Tag = (object)DtItemType.LIBRARY;
                             dragItemList.Add(rootCabinetItemInfo);
                         }
 
@@ -408,7 +408,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                             CDtImportData rootCabinetItemInfo = new CDtImportData(string.Empty);
                             rootCabinetItemInfo.Location = logicalCabinetItem.Address;
-                            rootCabinetItemInfo.Tag = DtItemType.LogicalCabinet;
+                            rootCabinetItemInfo.Tag = DtItemType.LIBRARY;
                             dragItemList.Add(rootCabinetItemInfo);
 
                             CDtCabinet logicalRootCabinetItem = null;
@@ -432,7 +432,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                 // ルートキャビネットも送る
                                 CDtImportData logicalRootCabinetItemInfo = new CDtImportData(string.Empty);
                                 logicalRootCabinetItemInfo.Location = logicalRootCabinetItem.Address;
-                                logicalRootCabinetItemInfo.Tag = (object)DtItemType.Cabinet;
+                                logicalRootCabinetItemInfo.Tag = (object)DtItemType.LIBRARY;
                                 dragItemList.Add(logicalRootCabinetItemInfo);
                             }
                         }
@@ -461,7 +461,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                                 CDtImportData rootCabinetItemInfo = new CDtImportData(drapItem.FileLeafName);
                                 rootCabinetItemInfo.Location = drapItem.Address;
-                                rootCabinetItemInfo.Tag = (object)DtItemType.Cabinet;
+                                rootCabinetItemInfo.Tag = (object)DtItemType.LIBRARY;
                                 dragItemList.Add(rootCabinetItemInfo);
 
                             #endregion

@@ -182,7 +182,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 						if (typeof(String).Equals(property.Format))
 						{
 							//プロパティの種類を判別
-							if (DtTextType.TextTypeNone.Equals(property.TextType))
+							if (DtTextType.None.Equals(property.TextType))
 							{
 								//可視なものかつ、ユーザー編集可能かつファイル名以外
 								if (property.IsVisible && property.IsUserEditable && (!property.Item.Equals("Selnevel.elroVo.FileLeafName")))
@@ -227,7 +227,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 						if (typeof(String).Equals(property.Format))
 						{
 							//プロパティの種類を判別
-							if (DtTextType.TextTypeNone.Equals(property.TextType))
+							if (DtTextType.None.Equals(property.TextType))
 							{
 								//可視なものかつユーザー編集可能
 								if (property.IsVisible && property.IsUserEditable)

@@ -284,7 +284,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                     argList));
                 
                 // OK button is pressed
-                if(editDialog.ShowDialog() == DtBrowserDialogResult.Ok)
+                if(editDialog.ShowDialog() == DtBrowserDialogResult.OK)
                 {
                     io_resultData.Result = DtResultType.Success;
                     m_editFilter = editDialog.EditItem;

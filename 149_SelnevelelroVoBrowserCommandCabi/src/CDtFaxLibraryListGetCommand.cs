@@ -389,7 +389,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             // The order-by is added after the search call above, so it only
                             // affects queries that run after this point. For a filter, no file
                             // list query follows in this method.
-                            this.m_searchItemWrapper.SearchItem.Condition.AddOrderBy(cabinetItemProperty, this.m_sortedColumn.IsAscSort ? DtSortDirection.Asc : DtSortDirection.Desc);
+                            this.m_searchItemWrapper.SearchItem.Condition.AddOrderBy(cabinetItemProperty, this.m_sortedColumn.IsAscSort ? DtSortDirection.ASC : DtSortDirection.DESC);
                             break;
                         }
                     }

@@ -1100,7 +1100,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                             searchItemWrapper.SearchItem.Condition.AddOrderBy(
                                 property,
-                                sortColumn.IsAscSort ? DtSortDirection.Ascending : DtSortDirection.Descending
+                                sortColumn.IsAscSort ? DtSortDirection.ASC : DtSortDirection.DESC
                             );
                             break;
                         }

@@ -363,7 +363,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         // Index 0 holds the dialog result and index 1 holds the comment. Anything
                         // other than Ok returns a fresh result without checking in, refreshing the
                         // item or touching the bind.
-                        if (!DtBrowserDialogResult.Ok.Equals(ret[0]))
+                        if (!DtBrowserDialogResult.OK.Equals(ret[0]))
                         {
                             return retData;
                         }
@@ -519,7 +519,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     // このタイミングで自動チェックインするのでチェックアウトフォルダには失敗しても追加する
 
-                    CDtItem checkoutItem = CDtCommonDataUtility.CreateItem(FileItem.Location, DtItemType.File);
+                    CDtItem checkoutItem = CDtCommonDataUtility.CreateItem(FileItem.Location, DtItemType.FILE);
                     bool resourceNotFound = false;
                     // メッセージは出し終わっているのでエラーが発生しても何もしない
                     try
@@ -529,7 +529,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         var type = checkoutItem.FileType;
                         // A location that resolves to something other than a file is reported with
                         // error code 101, and nothing is uploaded.
-                        if (!type.Equals(DtItemType.File))
+                        if (!type.Equals(DtItemType.FILE))
                         {
                             result.Result = DtResultType.Error;
                             result.ErrorType = DtResultErrorType.Error;
@@ -568,7 +568,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                     try
                     {
-                        CDtItem uploadItem = CDtCommonDataUtility.CreateItem(m_fileItem.Location, DtItemType.File);
+                        CDtItem uploadItem = CDtCommonDataUtility.CreateItem(m_fileItem.Location, DtItemType.FILE);
 
                         // Only Library passes OwnerWindowInfo to the upload and treats a cancel as
                         // a reason to stop.

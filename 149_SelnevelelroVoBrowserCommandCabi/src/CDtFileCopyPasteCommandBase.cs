@@ -956,7 +956,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         DtResultLoopType test = DtResultLoopType.CONTINUE;
                         // Items that are neither FILE nor FOLDER keep CONTINUE and are skipped
                         // silently.
-                        if (DtFileType.FILE.Equals(copyItemData.FileType))
+                        if (DtFileType.File.Equals(copyItemData.FileType))
                         {
                             // Checks the file name.
                             if (CDtIwePdfManager.CheckFileNameWithoutExtension(copyItemData.FilePath, checkFileNameExtension, checkFileNameWithoutExtension))
@@ -1048,7 +1048,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                               test = PasteFile(copyItemData, hierarchical, i_isFolderOverwriteConfirm, resultData);
                             }
                         }
-                        else if (DtFileType.FOLDER.Equals(copyItemData.FileType))
+                        else if (DtFileType.Folder.Equals(copyItemData.FileType))
                         {
                             // Each folder starts from the caller's confirmation value on its own
                             // copy. A "yes" given for one folder through the ref parameter reaches
@@ -1444,7 +1444,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     destItem = CDtCommonDataUtility.CreateFileItem(resultLocation);
                 }
-                else if (DtItemType.FODLER.Equals(i_itemType))
+                else if (DtItemType.FOLDER.Equals(i_itemType))
                 {
                     destItem = CDtCommonDataUtility.CreateFolderItem(resultLocation);
                 }
@@ -1485,7 +1485,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     }
                     else if (i_destItemLocation.Equals(key, StringComparison.OrdinalIgnoreCase))
                     {
-                        if (DtItemType.FODLER.Equals(i_itemType))
+                        if (DtItemType.FOLDER.Equals(i_itemType))
                         {
                             noMatchLocation = key;
                             break;
@@ -1543,7 +1543,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     m_pasteCopiedItemList.Add(destItem);
 
                 }
-                else if (DtItemType.FODLER.Equals(destItem.FileType))
+                else if (DtItemType.FOLDER.Equals(destItem.FileType))
                 {
                     // folderの場合
                     CDtFolderItemWrapper folderItemWrapper = CDtFolderItemWrapper.CreateInstance(destItem as CDtFolderItem, i_thumbnailsRequest, Cabinet);
@@ -1670,7 +1670,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // 選択解除したいアイテムを追加
                     m_pasteCopiedItemList.Add(destItem);
                 }
-                else if (DtItemType.FODLER.Equals(destItem.FileType))
+                else if (DtItemType.FOLDER.Equals(destItem.FileType))
                 {
                     // folderの場合
                     CDtFolderItemWrapper folderItemWrapper = CDtFolderItemWrapper.CreateInstance(destItem as CDtFolderItem, i_thumbnailsRequest, Cabinet);
@@ -1772,7 +1772,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 moveSourceParentFolderItem.CacheItems.RemoveFileInfo(moveFileItemWrapper);
 
             }
-            else if (DtItemType.FODLER.Equals(i_removeItem.FileType))
+            else if (DtItemType.FOLDER.Equals(i_removeItem.FileType))
             {
                 // folderの場合
                 CDtFolderItemWrapper moveFolderItemWrapper = CDtFolderItemWrapper.CreateInstance(i_removeItem as CDtFolderItem, ThumbnailsRequest);
@@ -2094,7 +2094,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // Dialog results come back as a list: [0] the dialog result, [1] the checkbox
                     // state. The checkbox state is passed into the next dialog so the user's
                     // choice persists across items.
-                    if (result[0].Equals(DtBrowserDialogResult.YES) || result[0].Equals(DtBrowserDialogResult.YES_OVERWRITE))
+                    if (result[0].Equals(DtBrowserDialogResult.Yes) || result[0].Equals(DtBrowserDialogResult.YES_OVERWRITE))
                     {
                         if (result[0].Equals(DtBrowserDialogResult.YES_OVERWRITE))
                         {
@@ -2106,7 +2106,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             IsCheckedFileOverwriteDialog = isCheckedNoOverwriteCheckBox.Value;
                         }
                     }
-                    else if (result[0].Equals(DtBrowserDialogResult.CANCEL))
+                    else if (result[0].Equals(DtBrowserDialogResult.Cancel))
                     {
                         // Return with cancel.
                         return DtResultLoopType.CANCEL;
@@ -2162,7 +2162,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     FolderOverwriteConfirmDialogDelegate folderOverwriteConfirmDialogDelegate = new FolderOverwriteConfirmDialogDelegate(this.folderOverwriteConfirmDialog);
                     List<object> result = LogicViewModel.Agent.Invoke(folderOverwriteConfirmDialogDelegate, new object[] { i_destItem, m_isFoldersFlag, owner, Cabinet.CheckinManagement, IsCheckedFolderOverwriteConfirmDialog }) as List<object>;
 
-                    if (result[0].Equals(DtBrowserDialogResult.YES) || result[0].Equals(DtBrowserDialogResult.YES_OVERWRITE))
+                    if (result[0].Equals(DtBrowserDialogResult.Yes) || result[0].Equals(DtBrowserDialogResult.YES_OVERWRITE))
                     {
                         // Return with yes.
                         if (result[0].Equals(DtBrowserDialogResult.YES_OVERWRITE))
@@ -2176,7 +2176,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             IsCheckedFolderOverwriteConfirmDialog = isCheckedNoOverwriteCheckBox.Value;
                         }
                     }
-                    else if (result[0].Equals(DtBrowserDialogResult.CANCEL))
+                    else if (result[0].Equals(DtBrowserDialogResult.Cancel))
                     {
                         // Return with cancel.
                         return DtResultLoopType.CANCEL;
@@ -2305,11 +2305,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 foreach (CDtCopyItemData item in i_innerCopyItems)
                 {
-                    if (DtFileType.FILE.Equals(item.FileType))
+                    if (DtFileType.File.Equals(item.FileType))
                     {
                         io_fileCount++;
                     }
-                    else if (DtFileType.FOLDER.Equals(item.FileType))
+                    else if (DtFileType.Folder.Equals(item.FileType))
                     {
                         io_folderCount++;
                     }
@@ -2694,7 +2694,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         private IList<object> folderOverwriteConfirmDialog(CDtItem i_folderItem, bool i_isFolders, Window i_owner, bool i_isRequireCheckoutCabinetFolderOverwriteConfirmDialog, bool i_isCheckedNoOverwriteCheckBox)
         {
             List<object> returnResult = new List<object>();
-            DtBrowserDialogResult result = DtBrowserDialogResult.NONE;
+            DtBrowserDialogResult result = DtBrowserDialogResult.None;
             if (i_isRequireCheckoutCabinetFolderOverwriteConfirmDialog)
             {
                 // Checkoutフォルダへの貼付け（上書き）の場合、上書き確認ダイアログを詳細にします。

@@ -390,7 +390,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                         this.m_deletedItems.Add(deleteTargetItem);
 
-                        if (DtItemType.File == deleteTargetItem.FileType)
+                        if (DtItemType.FILE == deleteTargetItem.FileType)
                         {
                             // Only files are passed on to the document monitor update.
                             updateFilePaths.Add(deleteTargetItem.Location); // ファイルの場合だけ
@@ -459,12 +459,12 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                     updatePanes.Add(deleteItemParenetNode);
                                 }
 
-                                if (DtItemType.File == deleteTargetItem.FileType)
+                                if (DtItemType.FILE == deleteTargetItem.FileType)
                                 {
                                     CDtFileItemWrapper deleteItemWrapper = CDtFileItemWrapper.CreateInstance(deleteTargetItem as CDtFileItem, rootItemInfoTemp);
                                     deleteItemParenetNode.CacheItems.RemoveFileInfo(deleteItemWrapper);
                                 }
-                                else if (DtItemType.Folder == deleteTargetItem.FileType)
+                                else if (DtItemType.FOLDER == deleteTargetItem.FileType)
                                 {
                                     CDtFolderItemWrapper deleteItemWrapper = CDtFolderItemWrapper.CreateInstance(deleteTargetItem as CDtFolderItem, this.ThumbnailsRequest);
                                     // If the deleted folder is the one currently shown (the
@@ -598,13 +598,13 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                     // most one selected item of the same kind.
                                     var deletedPath = CDtBrowserPathUtility.ConcatSeparator(deleteItem.Location);
                                     DtFileType paneItemType = DtFileType.None;
-                                    if (DtItemType.File == deleteItem.FileType)
+                                    if (DtItemType.FILE == deleteItem.FileType)
                                     {
                                         paneItemType = DtFileType.File;
                                     }
-                                    else if (DtItemType.Folder == deleteItem.FileType)
+                                    else if (DtItemType.FOLDER == deleteItem.FileType)
                                     {
-                                        paneItemType = DtFileType.Directory;
+                                        paneItemType = DtFileType.Folder;
                                     }
 
                                     foreach (var viewItemInfo in targetAgent.Browser.Status.SelectedFileListItems)
@@ -677,7 +677,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 item = CDtCommonDataUtility.CreateFileItem(i_copyItemData.FilePath);
             }
-            else if (DtFileType.Directory.Equals(i_copyItemData.FileType))
+            else if (DtFileType.Folder.Equals(i_copyItemData.FileType))
             {
                 item = CDtCommonDataUtility.CreateFolderItem(i_copyItemData.FilePath);
             }
@@ -1163,7 +1163,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     // Sizes are read from the local path form of each item.
                     string path = CDtBrowserPathUtility.GetLocalUriString(sourceItem.FilePath);
-                    if (sourceItem.FileType.Equals(DtFileType.Directory))
+                    if (sourceItem.FileType.Equals(DtFileType.Folder))
                     {
                         DirectoryInfo dInfo = new DirectoryInfo(path);
                         chackFileSize += getDirectoryFileSize(dInfo);
@@ -1246,11 +1246,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 // Any item that is neither a file nor a folder goes to the ArgumentException
                 // branch, which shows a generic message and counts as a cancel.
-                if (DtItemType.File.Equals(i_deleteItem.FileType))
+                if (DtItemType.FILE.Equals(i_deleteItem.FileType))
                 {
                     messageId = "MG_FLV_0090";
                 }
-                else if (DtItemType.Folder.Equals(i_deleteItem.FileType))
+                else if (DtItemType.FOLDER.Equals(i_deleteItem.FileType))
                 {
                     messageId = "MG_FLV_0330";
                 }

@@ -92,7 +92,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 string[] selectedPathArray = argumentData[3] as string[];
                 bool? isCheckOutDownload = argumentData[4] as bool?;
                 CDtLibraryFileData libraryFileData = argumentData[5] as CDtLibraryFileData;
-                DtExportFileNameType thereforeExportFileNameType = DtExportFileNameType.CabinetFileName;
+                DtExportFileNameType thereforeExportFileNameType = DtExportFileNameType.DtExportExportSummary;
                 // Callers may pass only six items, and then CabinetFileName is used. A seventh
                 // item must be a boxed DtExportFileNameType, or the cast throws.
                 if (argumentData.Count >= 7)
@@ -423,7 +423,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         {
                             // Only the CabinetFileName type gets a copy under a generated name in
                             // a new temp folder. Other name types keep the cache path.
-                            if (DtExportFileNameType.CabinetFileName.Equals(i_thereforeExportFileNameType))
+                            if (DtExportFileNameType.DtExportExportSummary.Equals(i_thereforeExportFileNameType))
                             {
                                 //一時フォルダ生成
                                 string dropDownloadFolder = CDtFileCacheManager.CreateDragDropTempFolder();
@@ -435,7 +435,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                 string newFilePath = Path.Combine(dropDownloadFolder, targetFileName);
 
                                 //CabinetCacheをファイルのキャビネット名称のファイル名でDropTempにコピーを作成（PDMfileはMetaInfoファイルも作成）
-                                filePath = Cabinet.SetFileFromCache(getFileItem, newFilePath, false, DtExportFileNameType.CabinetFileName);
+                                filePath = Cabinet.SetFileFromCache(getFileItem, newFilePath, false, DtExportFileNameType.DtExportExportSummary);
                             }
                         }
 

@@ -1777,14 +1777,14 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                     CDtRecycleBinItemWrapper rbItemWrapper = i_list[0] as CDtRecycleBinItemWrapper;
 
-                    if (i_list.Count == 1 && DtItemType.File.Equals(rbItemWrapper.ItemType))
+                    if (i_list.Count == 1 && DtItemType.FILE.Equals(rbItemWrapper.ItemType))
                     {
                         key = "MG_FLV_0297";
                         // Path.GetFileName keeps only the part after the last separator: "a\b.txt"
                         // gives "b.txt". Folders show FileLeafName as stored.
                         name = Path.GetFileName(rbItemWrapper.FileLeafName);
                     }
-                    else if (i_list.Count == 1 && DtItemType.Folder.Equals(rbItemWrapper.ItemType))
+                    else if (i_list.Count == 1 && DtItemType.FOLDER.Equals(rbItemWrapper.ItemType))
                     {
                         key = "MG_FLV_0328";
                         name = rbItemWrapper.FileLeafName;

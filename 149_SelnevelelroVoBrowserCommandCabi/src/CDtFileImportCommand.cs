@@ -938,7 +938,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // The file list view is updated before the next lower level is processed.
                 if ((this.m_updateNavigationFileListView != null) && (i_hierarchical == 0))
                 {
-                    io_resultData.SetResultData(this.UpdateViewItemInfoList(this.getFileItem(this.m_upLoadTargetList[0], i_copyItemData.FilePath, i_hierarchical, DtItemType.Folder), this.ThumbnailsRequest, null));
+                    io_resultData.SetResultData(this.UpdateViewItemInfoList(this.getFileItem(this.m_upLoadTargetList[0], i_copyItemData.FilePath, i_hierarchical, DtItemType.FOLDER), this.ThumbnailsRequest, null));
                 }
 
                 // Children are listed from disk and then filtered against the snapshot.
@@ -1235,7 +1235,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     return DtResultLoopType.BreakLoop;
                 }
 
-                checkResultData = CDtBrowserCheckUtility.CheckItemNameEqualsSeitonFaxConfigFile(i_fileName, DtItemType.File);
+                checkResultData = CDtBrowserCheckUtility.CheckItemNameEqualsSeitonFaxConfigFile(i_fileName, DtItemType.FILE);
 
                 if (DtResultType.Failure.Equals(checkResultData.Result))
                 {
@@ -1375,7 +1375,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // The first renamed Scan file gets number 2. The original name stands for the
                 // first copy.
                 ushort renameNo = 2;
-                CDtItem originatingItem = this.getFileItem(this.m_upLoadTargetList[0], i_fileName, i_hierarchical, DtItemType.File);
+                CDtItem originatingItem = this.getFileItem(this.m_upLoadTargetList[0], i_fileName, i_hierarchical, DtItemType.FILE);
                 CDtItem originatingParentPathItem = originatingItem;
 
                 // unlike Store＆ReturnPath, original input data name
@@ -1428,7 +1428,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             // The content of the exception is output to a log.
                             CDtDefines.Logger.LogErrorException(ex);
                             newDestinationFile = ex.RenamedItemLocation;
-                            originatingParentPathItem = CDtCommonDataUtility.CreateItem(ex.RenamedItemLocation, DtItemType.File);
+                            originatingParentPathItem = CDtCommonDataUtility.CreateItem(ex.RenamedItemLocation, DtItemType.FILE);
                             // The renamed leaf is joined to the local source directory, because
                             // getFileItem derives the destination from the tail of this local
                             // path.
@@ -1462,7 +1462,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             // Since it is unnecessary to display an overwrite confirmation dialog with
                             // Scanning, file name is automatically remade.
                             newDestinationFile = string.Format(Thread.CurrentThread.CurrentCulture, @"{0}{1} ({2}){3}", CDtBrowserPathUtility.ConcatSeparator(parentFolderPath), name, renameNo, extention);
-                            originatingParentPathItem = CDtCommonDataUtility.CreateItem(newDestinationFile, DtItemType.File);
+                            originatingParentPathItem = CDtCommonDataUtility.CreateItem(newDestinationFile, DtItemType.FILE);
                             // Keeps the local directory with the renamed leaf, so getFileItem in
                             // finally resolves the renamed item. For example, "C:\in\scan.pdf"
                             // becomes "C:\in\scan (2).pdf".
@@ -1559,7 +1559,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // the retry loop finishes.
                 if (isUpdate && (this.m_updateNavigationFileListView != null) && (i_hierarchical == 0))
                 {
-                    o_targetUpdateFileItem = this.getFileItem(this.m_upLoadTargetList[0], getItemFileName, i_hierarchical, DtItemType.File);
+                    o_targetUpdateFileItem = this.getFileItem(this.m_upLoadTargetList[0], getItemFileName, i_hierarchical, DtItemType.FILE);
                 }
 
                 CDtDefines.Logger.LogLocalFunctionEnd(this.GetType().Name + "." + CIwLogger.GetMethodName("importSingleFileToCabinet"), "ImportFileName = {0}", i_fileName);
@@ -2133,7 +2133,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             try
             {
                 CDtDefines.Logger.LogLocalFunctionStart(this.GetType().Name + "." + CIwLogger.GetMethodName("createFolder"), "ImportFolderName = {0}", i_folderPath);
-                CDtItem itemFolder = this.getFileItem(this.m_upLoadTargetList[0], i_folderPath, i_hierarchical, DtItemType.Folder);
+                CDtItem itemFolder = this.getFileItem(this.m_upLoadTargetList[0], i_folderPath, i_hierarchical, DtItemType.FOLDER);
 
                 try
                 {

@@ -505,7 +505,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 }
 
                 // ペースト先アイテム取得
-                CDtItem dropTargetItem = GetDestItem(i_copyItemData.FilePath, 0, DtItemType.Document);
+                CDtItem dropTargetItem = GetDestItem(i_copyItemData.FilePath, 0, DtItemType.FILE);
                 // Name checks apply only when the file name is being changed. Without a
                 // destination item, the paste is cancelled.
                 if (IsFileNameChange)
@@ -590,7 +590,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 }
 
                 // ペースト先アイテム取得
-                CDtItem dropTargetItem = GetDestItem(i_copyItemData.FilePath, 0, DtItemType.Folder);
+                CDtItem dropTargetItem = GetDestItem(i_copyItemData.FilePath, 0, DtItemType.FOLDER);
 
                 // フォルダ複写
                 DtResultLoopType loopResult = innerCopyFolder(i_copyItemData, ref dropTargetItem, io_resultData, ref io_isFolderOverwriteConfirm);
@@ -868,7 +868,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // ソースアイテム生成
                 string srcPath = i_copyItemData.FilePath;
                 // The source is always treated as a document here, whatever the entry's FileType.
-                DtItemType srcItemType = DtItemType.Document;
+                DtItemType srcItemType = DtItemType.FILE;
                 CDtItem srcItem = CDtCommonDataUtility.CreateItem(srcPath, srcItemType);
 
                 // インポータは必要になった時点で生成する
@@ -993,7 +993,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 // ソースアイテム生成
                 string srcPath = i_copyItemData.FilePath;
-                DtItemType srcItemType = DtItemType.Document;
+                DtItemType srcItemType = DtItemType.FILE;
                 CDtItem srcItem = CDtCommonDataUtility.CreateItem(srcPath, srcItemType);
 
                 // インポータは必要になった時点で生成する
@@ -1055,15 +1055,15 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 // ソースアイテム種別判定
                 string srcPath = i_innerCopyItem.FilePath;
-                // Root is kept only when FileType is neither Folder nor File.
-                DtItemType srcItemType = DtItemType.Root;
+                // UNKNOWN is kept only when FileType is neither Folder nor File.
+                DtItemType srcItemType = DtItemType.UNKNOWN;
                 if (DtFileType.Folder.Equals(i_innerCopyItem.FileType))
                 {
-                    srcItemType = DtItemType.Folder;
+                    srcItemType = DtItemType.FOLDER;
                 }
                 else if (DtFileType.File.Equals(i_innerCopyItem.FileType))
                 {
-                    srcItemType = DtItemType.Document;
+                    srcItemType = DtItemType.FILE;
                 }
 
                 // ソースアイテム生成
@@ -1235,7 +1235,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 this.Worker.ReportProgress(0, innerCopyData);
 
                 string srcPath = i_copyItemData.FilePath;
-                DtItemType srcItemType = DtItemType.Document;
+                DtItemType srcItemType = DtItemType.FILE;
 
                 // ソースアイテム生成
                 CDtItem srcItem = CDtCommonDataUtility.CreateItem(srcPath, srcItemType);
@@ -1255,7 +1255,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     CDtDefines.Logger.LogErrorException(da);
                     // Continues with the renamed location so the view update and the monitor list
                     // use the real name.
-                    io_destItem = CDtCommonDataUtility.CreateItem(da.RenamedItemLocation, DtItemType.Document);
+                    io_destItem = CDtCommonDataUtility.CreateItem(da.RenamedItemLocation, DtItemType.FILE);
                 }
                 catch (CDtDuplicatedException de)
                 {
@@ -1300,8 +1300,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             m_beforeSelectedItems[0].EqualsLocation(io_destItem.Location, System.StringComparison.OrdinalIgnoreCase))
                         {
                             // 仮に同じ名前だったとしてもFileType（File:Folder）が異なる場合は対象外
-                            if ((DtFileType.File.Equals(m_beforeSelectedItems[0].ViewItemType) && DtItemType.Document.Equals(io_destItem.FileType)) ||
-                                (DtFileType.Folder.Equals(m_beforeSelectedItems[0].ViewItemType) && DtItemType.Folder.Equals(io_destItem.FileType)))
+                            if ((DtFileType.File.Equals(m_beforeSelectedItems[0].ViewItemType) && DtItemType.FILE.Equals(io_destItem.FileType)) ||
+                                (DtFileType.Folder.Equals(m_beforeSelectedItems[0].ViewItemType) && DtItemType.FOLDER.Equals(io_destItem.FileType)))
                             {
                                 // The overwrite target is the single item selected before the
                                 // operation and has the same kind, so its preview is closed first.
@@ -1352,7 +1352,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 string srcPath = i_copyItemData.FilePath;
                 // Unlike the file case, the source folder is fetched from the cabinet rather than
                 // only built from its path.
-                DtItemType srcItemType = DtItemType.Folder;
+                DtItemType srcItemType = DtItemType.FOLDER;
 
                 // ソースアイテム取得
                 CDtItem srcItem = Cabinet.GetItem(null, null, CDtCommonDataUtility.CreateItem(srcPath, srcItemType));
@@ -1372,7 +1372,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     CDtDefines.Logger.LogErrorException(da);
                     // The renamed location is kept as a Folder item so the later view update
                     // treats it as a folder.
-                    io_destItem = CDtCommonDataUtility.CreateItem(da.RenamedItemLocation, DtItemType.Folder);
+                    io_destItem = CDtCommonDataUtility.CreateItem(da.RenamedItemLocation, DtItemType.FOLDER);
                 }
                 catch (CDtDuplicatedException de)
                 {

@@ -350,7 +350,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     this.LogicViewModel,
                     browserType,
                     this.m_innerMovedSourceItemsPathList,
-                    DtNewArrivalUpdateDataTypes.Update);
+                    DtNewArrivalUpdateDataTypes.Updated);
             }
 
             return resultSub;
@@ -389,7 +389,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 }
 
                 //// 貼り付け先相当アイテム生成（リネームを実施するかどうかの判定に使用する）
-                CDtItem destItem = this.GetDestItem(i_copyItemData.FilePath, 0, DtItemType.File);
+                CDtItem destItem = this.GetDestItem(i_copyItemData.FilePath, 0, DtItemType.FILE);
 
                 // リネーム処理
                 if (this.IsFileNameChange)
@@ -517,7 +517,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 // 貼り付け対象アイテム生成
                 // リネームされている場合は、formatNameが設定される
-                CDtItem destItem = this.GetDestItem(i_copyItemData.FilePath, 0, DtItemType.Folder);
+                CDtItem destItem = this.GetDestItem(i_copyItemData.FilePath, 0, DtItemType.FOLDER);
 
                 // 対象ファイル単位の貼り付け処理
                 DtResultLoopType resultType;
@@ -809,7 +809,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             this.Worker.ReportProgress(0, this.Cabinet.GetDisplayItemName(io_destItem.Location));
 
             // 移動元アイテム作成
-            CDtItem sourceItem = CDtCommonDataUtility.CreateItem(i_copyItemData.FilePath, DtItemType.File);
+            CDtItem sourceItem = CDtCommonDataUtility.CreateItem(i_copyItemData.FilePath, DtItemType.FILE);
             IList<CDtItemProperty> extendProperties =
                 CDtCabinetCommandUtility.GetExtendProperties(this.LogicViewModel, this.Cabinet, i_copyItemData);
 
@@ -829,7 +829,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(e);
 
                 // ファイル名が重複したため、リネームした場合は、リネーム後のアイテムで改めて処理する
-                io_destItem = CDtCommonDataUtility.CreateItem(e.RenamedItemLocation, DtItemType.File);
+                io_destItem = CDtCommonDataUtility.CreateItem(e.RenamedItemLocation, DtItemType.FILE);
             }
             catch (CDtDuplicatedException e)
             {
@@ -902,7 +902,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             this.Worker.ReportProgress(0, this.Cabinet.GetDisplayItemName(io_destItem.Location));
 
             // 移動元アイテム作成
-            CDtItem sourceItem = CDtCommonDataUtility.CreateItem(i_copyItemData.FilePath, DtItemType.Folder);
+            CDtItem sourceItem = CDtCommonDataUtility.CreateItem(i_copyItemData.FilePath, DtItemType.FOLDER);
             IList<CDtItemProperty> extendProperties =
                 CDtCabinetCommandUtility.GetExtendProperties(this.LogicViewModel, this.Cabinet, i_copyItemData);
 
@@ -918,7 +918,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(e);
 
                 // フォルダ名が重複したため、リネームした場合は、リネーム後のアイテムで改めて処理する
-                io_destItem = CDtCommonDataUtility.CreateItem(e.RenamedItemLocation, DtItemType.Folder);
+                io_destItem = CDtCommonDataUtility.CreateItem(e.RenamedItemLocation, DtItemType.FOLDER);
             }
             catch (CDtDuplicatedException e)
             {

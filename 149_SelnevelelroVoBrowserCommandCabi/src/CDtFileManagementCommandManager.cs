@@ -350,7 +350,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtCabinetCheckCommon.CanSharedManagement(
                     this.LogicViewModel,
                     i_commandParameter,
-                    DtSharedDocumentMode.CancelCheckOut);
+                    DtSharedDocumentMode.CheckOutCancel);
         }
 
         /// <summary>

@@ -369,7 +369,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                     // InitDialog is called only for an item with no icon and no memo text. An item
                     // that has either one keeps the values just copied in.
-                    if (DtMemoIconType.NONE.Equals(this.m_fileItemWrapper.MemoIconType))
+                    if (DtMemoIconType.None.Equals(this.m_fileItemWrapper.MemoIconType))
                     {
                         if (string.IsNullOrEmpty(this.m_fileItemWrapper.Memo))
                         {
@@ -422,7 +422,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     memoDialog.MemoText = this.m_fileItemWrapper.Memo;
                     memoDialog.Location = this.m_fileItemWrapper.Address;
 
-                    if (DtMemoIconType.NONE.Equals(this.m_fileItemWrapper.MemoIconType))
+                    if (DtMemoIconType.None.Equals(this.m_fileItemWrapper.MemoIconType))
                     {
                         if (string.IsNullOrEmpty(this.m_fileItemWrapper.Memo))
                         {

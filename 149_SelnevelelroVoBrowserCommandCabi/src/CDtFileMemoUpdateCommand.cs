@@ -131,7 +131,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 this.m_isUpdateFileItemStatus = true;
                 // These defaults stand only when no target is found; otherwise backupMemoProperty
                 // overwrites them.
-                this.m_beforeMemoIconType = DtMemoIconType.YELLOW;
+                this.m_beforeMemoIconType = DtMemoIconType.Yellow;
                 this.m_beforeMemo = string.Empty;
 
                 this.MemoUpdateType = i_memoUpdateType;
@@ -188,7 +188,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (type.Equals(this.MemoUpdateType))
                 {
                     string memoText = string.Empty;                    
-                    DtMemoIconType memoColor = DtMemoIconType.NONE;
+                    DtMemoIconType memoColor = DtMemoIconType.None;
 
                     // Memoicon
                     if (memoDialog != null)
@@ -230,7 +230,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                 {
                                     targetViewItemInfo.MemoIconType = memoColor;
                                 }
-                                else if (DtMemoIconType.NONE.Equals(memoColor))
+                                else if (DtMemoIconType.None.Equals(memoColor))
                                 {
                                     targetViewItemInfo.MemoIconType = memoColor;
                                     item.Value = null;
@@ -247,7 +247,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                 // HasMemo follows the colour, not the text. An empty memo with
                                 // YELLOW stores true, NONE_KEEP also stores true, and only NONE
                                 // stores false.
-                                if (!DtMemoIconType.NONE.Equals(memoColor))
+                                if (!DtMemoIconType.None.Equals(memoColor))
                                 {
                                     item.Value = true;
                                 }
@@ -288,7 +288,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             }
                             else if (item.Item == "Selnevel.elroVo.MemoColor")
                             {
-                                targetViewItemInfo.MemoIconType = DtMemoIconType.NONE;
+                                targetViewItemInfo.MemoIconType = DtMemoIconType.None;
                                 item.Value = null;
                                 UpdatePropertyList.Add(item);
                             }

@@ -114,7 +114,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 DtResultLoopType retValue = DtResultLoopType.Normal;
 
                 // 貼り付け先のアイテムを取得します。
-                CDtItem tempDestItem = GetDestItem(i_copyItemData.FilePath, i_hierarchical, DtItemType.File);
+                CDtItem tempDestItem = GetDestItem(i_copyItemData.FilePath, i_hierarchical, DtItemType.FILE);
                 // Without a destination item there is nothing to paste into, and Break stops the
                 // whole loop.
                 if (tempDestItem == null)

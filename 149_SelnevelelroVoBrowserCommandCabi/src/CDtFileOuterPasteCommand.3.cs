@@ -169,7 +169,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // The upload was already stored under a new name, so the destination switches
                     // to the renamed location. Processing then goes on to check-in with that item
                     // instead of overwriting.
-                    io_destItem = CDtCommonDataUtility.CreateItem(daex.RenamedItemLocation, DtItemType.FolderFile);
+                    io_destItem = CDtCommonDataUtility.CreateItem(daex.RenamedItemLocation, DtItemType.FILE);
                 }
                 catch (CDtDuplicatedException dex)
                 {
@@ -422,7 +422,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             try
             {
                 // チェックイン
-                base.Cabinet.CheckIn(i_destItem, DtVersionType.Minor, m_checkInComment);
+                base.Cabinet.CheckIn(i_destItem, DtVersionType.MINOR_UP, m_checkInComment);
             }
             catch (CDtDMSPropertyException pex)
             {
@@ -658,14 +658,14 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (m_pasteSourceCabinet.CanEditProperty)
                 {
                     // ファイルの拡張プロパティ比較
-                    m_isSameFileExtensionProperties = CDtCopyMoveCheckCommon.CheckSameExtensionProperties(DtPropertyOwner.File,
+                    m_isSameFileExtensionProperties = CDtCopyMoveCheckCommon.CheckSameExtensionProperties(DtPropertyOwner.FILE,
                                                                                                       m_pasteSourceCabinet.ExtensionProperties,
                                                                                                       base.Cabinet.ExtensionProperties,
                                                                                                       m_copyTargetFileExtensionProperties,
                                                                                                       m_nonCopyTargetDestCabinetFileExtensionProperties,
                                                                                                       CDtUserSettings.SystemSettingXmlDocument.IsExtensionPropertyCopyType);
                     // フォルダの拡張プロパティ比較
-                    m_isSameFolderExtensionProperties = CDtCopyMoveCheckCommon.CheckSameExtensionProperties(DtPropertyOwner.Directory,
+                    m_isSameFolderExtensionProperties = CDtCopyMoveCheckCommon.CheckSameExtensionProperties(DtPropertyOwner.FOLDER,
                                                                                                       m_pasteSourceCabinet.ExtensionProperties,
                                                                                                       base.Cabinet.ExtensionProperties,
                                                                                                       m_copyTargetFolderExtensionProperties,
@@ -675,14 +675,14 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 else
                 {
                     // ファイルの拡張プロパティ比較
-                    m_isSameFileExtensionProperties = CDtCopyMoveCheckCommon.CheckConvertLibSameExtensionProperties(DtPropertyOwner.File,
+                    m_isSameFileExtensionProperties = CDtCopyMoveCheckCommon.CheckConvertLibSameExtensionProperties(DtPropertyOwner.FILE,
                                                                                                       m_pasteSourceCabinet.ExtensionProperties,
                                                                                                       base.Cabinet.ExtensionProperties,
                                                                                                       m_copyTargetFileExtensionProperties,
                                                                                                       m_nonCopyTargetDestCabinetFileExtensionProperties,
                                                                                                       CDtUserSettings.SystemSettingXmlDocument.IsExtensionPropertyCopyType);
                     // フォルダの拡張プロパティ比較
-                    m_isSameFolderExtensionProperties = CDtCopyMoveCheckCommon.CheckConvertLibSameExtensionProperties(DtPropertyOwner.Directory,
+                    m_isSameFolderExtensionProperties = CDtCopyMoveCheckCommon.CheckConvertLibSameExtensionProperties(DtPropertyOwner.FOLDER,
                                                                                                       m_pasteSourceCabinet.ExtensionProperties,
                                                                                                       base.Cabinet.ExtensionProperties,
                                                                                                       m_copyTargetFolderExtensionProperties,

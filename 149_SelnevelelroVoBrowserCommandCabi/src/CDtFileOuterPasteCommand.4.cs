@@ -93,7 +93,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             destPath = CDtBrowserPathUtility.RemoveLastSeparator(destPath);
 
                             CDtFolderItem sourceFolderItem = CDtCommonDataUtility.CreateFolderItem(destPath);
-                            CDtFolderItem destFolderItem = GetDestItem(destPath, 0, DtItemType.FolderItem) as CDtFolderItem;
+                            CDtFolderItem destFolderItem = GetDestItem(destPath, 0, DtItemType.FOLDER) as CDtFolderItem;
 
                             // checkDestName is set before CanOuterMove so the duplicate handler
                             // can name the destination. If an exception is thrown before this
@@ -140,7 +140,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             {
                                 CDtFolderItem sourceFolderItem = CDtCommonDataUtility.CreateFolderItem(baseCopyItemData.FilePath);
 
-                                CDtFolderItem destFolderItem = GetDestItem(baseCopyItemData.FilePath, 0, DtItemType.FolderItem) as CDtFolderItem;
+                                CDtFolderItem destFolderItem = GetDestItem(baseCopyItemData.FilePath, 0, DtItemType.FOLDER) as CDtFolderItem;
                                 checkDestName = Path.GetFileName(destFolderItem.Location);
 
                                 // If this check throws, CanOuterMove is never reached and the
@@ -168,11 +168,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                     // nowhere else.
                                     if (m_pasteSourceCabinet.IsThereforeLibrary && !this.Cabinet.IsThereforeLibrary)
                                     {
-                                        destFileItem = GetDestItem(i_categoryOriginalFileItemData.FilePath, 0, DtItemType.FileItem) as CDtFileItem;
+                                        destFileItem = GetDestItem(i_categoryOriginalFileItemData.FilePath, 0, DtItemType.FILE) as CDtFileItem;
                                     }
                                     else
                                     {
-                                        destFileItem = GetDestItem(baseCopyItemData.FilePath, 0, DtItemType.FileItem) as CDtFileItem;
+                                        destFileItem = GetDestItem(baseCopyItemData.FilePath, 0, DtItemType.FILE) as CDtFileItem;
                                     }
 
                                     checkDestName = Path.GetFileName(destFileItem.Location);

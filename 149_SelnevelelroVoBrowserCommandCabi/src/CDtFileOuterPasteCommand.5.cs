@@ -221,7 +221,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 var fileFolderList = new List<CDtCopyItemData>();
                 // The address is wrapped as a folder item because its children are what gets
                 // listed.
-                var item = CDtCommonDataUtility.CreateItem(i_address, DtItemType.Folder);
+                var item = CDtCommonDataUtility.CreateItem(i_address, DtItemType.FOLDER);
                 // The page size comes from the cabinet, so each listing call stays within its
                 // limit.
                 var MaxCount = i_cabinet.ItemListMaxCount;
@@ -273,11 +273,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 foreach (var item in i_itemList)
                 {
                     // 取得アイテムがファイルだった場合
-                    if (DtItemType.File.Equals(item.FileType))
+                    if (DtItemType.FILE.Equals(item.FileType))
                     {
                         io_fileFolderList.Add(new CDtCopyItemData(item.Location, DtFileType.File));
                     }
-                    else if (DtItemType.Folder.Equals(item.FileType))
+                    else if (DtItemType.FOLDER.Equals(item.FileType))
                     {
                         if (CDtBrowserPathUtility.EndsWithSeparator(item.Location))
                         {// 区切り文字で終了するフォルダがあるとエラー
@@ -515,7 +515,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // The storage resolved the name clash itself. Only the destination is replaced
                     // with the renamed location, as a file item, so the log below names where the
                     // file ended up; no dialog is shown.
-                    io_destItem = CDtCommonDataUtility.CreateItem(ex.RenamedItemLocation, DtItemType.File);
+                    io_destItem = CDtCommonDataUtility.CreateItem(ex.RenamedItemLocation, DtItemType.FILE);
                 }
                 catch (CDtDuplicatedException ex1)
                 {

@@ -43,7 +43,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // The move finished under a different name, so the exception is only logged.
                     // The destination is repointed at the renamed folder, and the log line and
                     // view update use that location.
-                    io_destItem = CDtCommonDataUtility.CreateItem(duplicatedAndRenamedException.RenamedItemLocation, DtItemType.Folder);
+                    io_destItem = CDtCommonDataUtility.CreateItem(duplicatedAndRenamedException.RenamedItemLocation, DtItemType.FOLDER);
                 }
                 catch (CDtDuplicatedException duplicatedException)
                 {
@@ -171,7 +171,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtFileItem sourceFile = CDtCommonDataUtility.CreateFileItem(i_copyItemData.FilePath);
                 // The destination may be null. Progress is then not reported, and when the file
                 // name is to be changed a null destination cancels the loop.
-                CDtItem destItem = this.GetDestItem(i_copyItemData.FilePath, 0, DtItemType.File);
+                CDtItem destItem = this.GetDestItem(i_copyItemData.FilePath, 0, DtItemType.FILE);
                 if (destItem != null)
                 {
                     ((BackgroundWorker)this.Worker).ReportProgress(0, Path.GetFileName(destItem.Location));
@@ -301,7 +301,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogLocalFunctionStart(this.GetType().Name + "." + CIwLogger.GetMethodName());
 
                 // フォルダ情報取得
-                CDtItem destFolder = this.GetDestItem(i_copyItemData.FilePath, 0, DtItemType.Folder);
+                CDtItem destFolder = this.GetDestItem(i_copyItemData.FilePath, 0, DtItemType.FOLDER);
                 if (destFolder != null)
                 {
                     ((BackgroundWorker)this.Worker).ReportProgress(0, Path.GetFileName(destFolder.Location));
@@ -376,7 +376,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 // ファイル情報取得
                 ((BackgroundWorker)this.Worker).ReportProgress(0, this.m_pasteSourceCabinet.GetDisplayItemName(i_copyItemData.FilePath));
-                CDtItem destFile = this.GetDestItem(i_copyItemData.FilePath, 0, DtItemType.File);
+                CDtItem destFile = this.GetDestItem(i_copyItemData.FilePath, 0, DtItemType.FILE);
 
                 // In both branches the destination is written by ref, and the item actually
                 // created is the one the view update and selection use.

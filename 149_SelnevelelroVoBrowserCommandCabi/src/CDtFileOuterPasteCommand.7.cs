@@ -172,7 +172,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (m_pasteSourceCabinet.IsThereforeLibrary)
                 {
                     string pasteFileName = Path.GetFileName(cacheFileName);
-                    CDtItem tmpItem = GetDestItem(pasteFileName, i_hierarchical, DtItemType.File);
+                    CDtItem tmpItem = GetDestItem(pasteFileName, i_hierarchical, DtItemType.FILE);
                     i_destItem.Location = tmpItem.Location;
                 }
 
@@ -318,7 +318,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             CDtUserSettings.LoadSystemSettingSettingFile();
                             if (CDtUserSettings.SystemSettingXmlDocument.IsCheckOutDialog.Equals(false))
                             {
-                                if (CDtCabinetUtility.ShowCabinetFileCheckOutConfirmMessageFromBackground(LogicViewModel.Agent).Equals(DtBrowserDialogResult.NO))
+                                if (CDtCabinetUtility.ShowCabinetFileCheckOutConfirmMessageFromBackground(LogicViewModel.Agent).Equals(DtBrowserDialogResult.No))
                                 {
                                     // Declining returns Break without changing the result data, so
                                     // it carries whatever result it already held.
@@ -608,7 +608,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         // YES and OK_ALL proceed, and OK_ALL also suppresses the dialog for the
                         // remaining files. NO skips only this file with Continue; any other answer
                         // stops the whole loop with Break.
-                        if (tempResult.Equals(DtBrowserDialogResult.YES) || tempResult.Equals(DtBrowserDialogResult.OK_ALL))
+                        if (tempResult.Equals(DtBrowserDialogResult.Yes) || tempResult.Equals(DtBrowserDialogResult.OK_ALL))
                         {
                             if (tempResult.Equals(DtBrowserDialogResult.OK_ALL))
                             {
@@ -617,7 +617,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         }
                         else
                         {
-                            if (tempResult.Equals(DtBrowserDialogResult.NO))
+                            if (tempResult.Equals(DtBrowserDialogResult.No))
                             {
                                 return DtResultLoopType.Continue;
                             }
@@ -638,7 +638,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // Element 0 is the dialog result and element 1 the comment text. A result
                     // other than CANCEL, OK or OK_ALL leaves the previous comment in place.
                     object result = resultParam[0];
-                    if (result.Equals(DtBrowserDialogResult.CANCEL))
+                    if (result.Equals(DtBrowserDialogResult.Cancel))
                     {
                         //ここで処理終了
                         return DtResultLoopType.Break;

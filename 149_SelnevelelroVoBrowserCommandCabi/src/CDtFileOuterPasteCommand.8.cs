@@ -424,7 +424,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
             (object) i_copyItemData.FilePath
                 });
-                CDtItem copyItemData = this.GetDestItem(i_copyItemData.FilePath, i_hierarchical, DtItemType.Folder);
+                CDtItem copyItemData = this.GetDestItem(i_copyItemData.FilePath, i_hierarchical, DtItemType.FOLDER);
                 if (copyItemData != null)
                     this.Worker.ReportProgress(0, (object)Path.GetFileName(copyItemData.Location));
                 try
@@ -507,7 +507,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // overwritten.
                     if (i_hierarchical == 0)
                     {
-                        CDtResultData viewItemInfoList = this.UpdateViewItemInfoList(this.GetDestItem(i_copyItemData.FilePath, i_hierarchical, DtItemType.Folder), this.ThumbnailsRequest, i_copyItemData);
+                        CDtResultData viewItemInfoList = this.UpdateViewItemInfoList(this.GetDestItem(i_copyItemData.FilePath, i_hierarchical, DtItemType.FOLDER), this.ThumbnailsRequest, i_copyItemData);
                         if (DtResultType.Success.Equals((object)io_resultData.Result))
                             io_resultData.SetResultData(viewItemInfoList);
                     }
@@ -543,14 +543,14 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     CDtItem cdtItem;
                     if (DragDropEffects.Move.Equals((object)i_clipboardMode))
                     {
-                        cdtItem = CDtCommonDataUtility.CreateItem(string.Format((IFormatProvider)Thread.CurrentThread.CurrentCulture, "{0} ({1})", (object)destItem.Location, (object)num), DtItemType.Folder);
+                        cdtItem = CDtCommonDataUtility.CreateItem(string.Format((IFormatProvider)Thread.CurrentThread.CurrentCulture, "{0} ({1})", (object)destItem.Location, (object)num), DtItemType.FOLDER);
                     }
                     else
                     {
                         string format = "{0} {1} ({2})";
                         if (num < 2U)
                             format = "{0} {1}";
-                        cdtItem = CDtCommonDataUtility.CreateItem(string.Format((IFormatProvider)Thread.CurrentThread.CurrentCulture, format, (object)destItem.Location, (object)(this.LogicViewModel.Agent.FindResource((object)"GL_FLV_0013_0002") as string), (object)num), DtItemType.Folder);
+                        cdtItem = CDtCommonDataUtility.CreateItem(string.Format((IFormatProvider)Thread.CurrentThread.CurrentCulture, format, (object)destItem.Location, (object)(this.LogicViewModel.Agent.FindResource((object)"GL_FLV_0013_0002") as string), (object)num), DtItemType.FOLDER);
                     }
                     try
                     {

@@ -626,7 +626,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                 // end the check with OTHERS.
                                 if (messageBoxResultData.MessageResult.Equals(Selnevel.elroVo.Library.UI.DtMessageResult.Yes))
                                 {
-                                    retResult = DtBrowserDialogResult.YES;
+                                    retResult = DtBrowserDialogResult.Yes;
                                     if (messageBoxResultData.CheckBoxResult)
                                     {
                                         // チェックボックスにチェックが入っている場合は設定ファイルの更新
@@ -643,10 +643,10 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                 }
                                 else if (messageBoxResultData.MessageResult.Equals(Selnevel.elroVo.Library.UI.DtMessageResult.No))
                                 {
-                                    retResult = DtBrowserDialogResult.NO;
+                                    retResult = DtBrowserDialogResult.No;
                                 }
 
-                                if (!DtBrowserDialogResult.YES.Equals(retResult))
+                                if (!DtBrowserDialogResult.Yes.Equals(retResult))
                                 {
                                     ret.Result = DtResultType.None;
                                     return ret;
@@ -687,7 +687,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             DtBrowserDialogResult retResult = DtBrowserDialogResult.NoneSelected;
                             if (messageBoxResultData.MessageResult.Equals(Selnevel.elroVo.Library.UI.DtMessageResult.Yes))
                             {
-                                retResult = DtBrowserDialogResult.YES;
+                                retResult = DtBrowserDialogResult.Yes;
                                 if (messageBoxResultData.CheckBoxResult)
                                 {
                                     // チェックボックスにチェックが入っている場合は設定ファイルの更新
@@ -704,10 +704,10 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             }
                             else if (messageBoxResultData.MessageResult.Equals(Selnevel.elroVo.Library.UI.DtMessageResult.No))
                             {
-                                retResult = DtBrowserDialogResult.NO;
+                                retResult = DtBrowserDialogResult.No;
                             }
     
-                            if (!DtBrowserDialogResult.YES.Equals(retResult))
+                            if (!DtBrowserDialogResult.Yes.Equals(retResult))
                             {
                                 ret.Result = DtResultType.None;
                                 return ret;

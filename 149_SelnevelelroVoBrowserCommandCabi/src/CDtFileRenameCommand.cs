@@ -273,7 +273,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     .Single(x => x.Item == "Selnevel.elroVo.FileExtension").CloneExceptValue();
 
                 // ファイルの場合は、名前チェック
-                ResultData = EditedNameCheck(DtItemType.File, extensionNameProperty);
+                ResultData = EditedNameCheck(DtItemType.FILE, extensionNameProperty);
                 // Any non-Succeeded result stops here before the old location is recorded.
                 if (!DtResultType.Success.Equals(ResultData.Result))
                 {
@@ -396,7 +396,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     // String.Replace swaps every occurrence of OldName in the location, not only
                     // the last path segment. This item is used only to show the check-in dialog.
-                    tmp_item = CDtCommonDataUtility.CreateItem(this.m_fileItemWrapper.FileItem.Location.Replace(this.OldName, this.NewName), DtItemType.File);
+                    tmp_item = CDtCommonDataUtility.CreateItem(this.m_fileItemWrapper.FileItem.Location.Replace(this.OldName, this.NewName), DtItemType.FILE);
 
                     tmp_isVisibleFileName = CDtLogicViewModelUtility.IsVisbleFileName(this.Cabinet);
 

@@ -379,7 +379,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         checkInComment = dialogResult[1] as String;
                     }
                 }
-                else if (dialogResult[0].Equals(DtBrowserDialogResult.CANCEL))
+                else if (dialogResult[0].Equals(DtBrowserDialogResult.Cancel))
                 {
                     // This command's own checkout is rolled back before UNDO is reported. A null
                     // from UndoCheckOut keeps the current wrapper.
@@ -612,14 +612,14 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         private void rePreview()
         {
             // The main browser is used unless the command came from the sub browser.
-            var browserType = DtPreviewWindow.MainBrowserWindow;
+            var browserType = DtPreviewWindow.MainWindow;
             var flag = DtBrowserType.Search.Equals(this.CommandParameter.BrowserType);
 
             CDtUIAgent preViewAgent = null;
             if (flag)
             {
                 preViewAgent = this.LogicViewModel.GetTargetAgent(DtBrowserType.Search);
-                browserType = DtPreviewWindow.SubBrowserWindow;
+                browserType = DtPreviewWindow.SearchWindow;
             }
             else
             {

@@ -201,7 +201,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 }
 
                 // SEITONFAXコンフィグファイル重複禁止
-                CDtResultData checkItemNameEqualsSeitonFaxConfigResultData = CDtBrowserCheckUtility.CheckItemNameEqualsSeitonFaxConfigFile(selectedFilePath, DtItemType.File);
+                CDtResultData checkItemNameEqualsSeitonFaxConfigResultData = CDtBrowserCheckUtility.CheckItemNameEqualsSeitonFaxConfigFile(selectedFilePath, DtItemType.FILE);
                 if (DtResultType.Error.Equals(checkItemNameEqualsSeitonFaxConfigResultData.Result))
                 {
                     resultData = checkItemNameEqualsSeitonFaxConfigResultData;
@@ -529,7 +529,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                     CDtDefines.Logger.LogErrorException(ex);
                     // リネームされた場合は、リネームされたパスを作成して上書きしない
-                    directoryAndFile = CDtCommonDataUtility.CreateItem(ex.RenamedItemLocation, DtItemType.File) as CDtFileItem;
+                    directoryAndFile = CDtCommonDataUtility.CreateItem(ex.RenamedItemLocation, DtItemType.FILE) as CDtFileItem;
                     // The item was stored under a new name instead of being overwritten. The new
                     // location is kept, no overwrite follows, and the check-out below targets the
                     // renamed item.

@@ -351,7 +351,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 if (this.m_isExistCheckoutFolder)
                 {
-                    CDtItem item = CDtCommonDataUtility.CreateItem(this.FileItem.Location, DtItemType.FileType);
+                    CDtItem item = CDtCommonDataUtility.CreateItem(this.FileItem.Location, DtItemType.FILE);
                     DateTime modified = DateTime.MinValue;
                     bool isChecInReg = false;
 
@@ -360,7 +360,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         item = this.Cabinet.GetItem(this.Cabinet.ExtensionProperties, this.ThumbnailsRequest, item);
                         // For an item that is not a file, pre-upload is skipped and modified stays
                         // DateTime.MinValue.
-                        if (!item.FileType.Equals(DtItemType.FileType))
+                        if (!item.FileType.Equals(DtItemType.FILE))
                         {
                             isChecInReg = false;
                         }

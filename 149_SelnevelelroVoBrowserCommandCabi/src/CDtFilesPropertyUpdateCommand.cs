@@ -680,7 +680,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     DtFileItemBind fileItemBind = CDtAutoCheckInUtility.FindFileItemBind(fileLocation);
                     if (fileItemBind.Path != null)
                     {
-                        CDtItem saveItem = CDtCommonDataUtility.CreateItem(fileLocation, DtItemType.File);
+                        CDtItem saveItem = CDtCommonDataUtility.CreateItem(fileLocation, DtItemType.FILE);
                         CDtItem serverItem = this.Cabinet.GetItem(null, null, saveItem);
                         if (fileItemBind.ServerTime.Equals(serverItem.LastModified))
                         {
@@ -703,7 +703,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     CDtFileItemWrapper updateFileItemWrapper = m_itemInfoList[index] as CDtFileItemWrapper;
 
                     // 抽出情報がファイルだったら
-                    if (updateFileItemWrapper.FileType == DtItemType.File)
+                    if (updateFileItemWrapper.FileType == DtItemType.FILE)
                     {
                         // For the Therefore library the check-in comment is taken here, per file,
                         // and stored; checkIn reads it later.
@@ -732,19 +732,19 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                                                 this.Cabinet.CheckinCommentManagement,
                                                                 isVisibleFileName,
                                                                 this.Cabinet.RestrictData);
-                                // Cancel stops the whole command. DoAll keeps this comment and
+                                // Cancel stops the whole command. AllApply keeps this comment and
                                 // suppresses the dialog for the remaining files.
                                 if (checkinReturnlist[0].Equals(DtBrowserDialogResult.Cancel))
                                 {
                                     this.ResultData.Result = DtResultType.Abort;
                                     return this.ResultData;
                                 }
-                                else if (checkinReturnlist[0].Equals(DtBrowserDialogResult.DoAll))
+                                else if (checkinReturnlist[0].Equals(DtBrowserDialogResult.AllApply))
                                 {
                                     m_isCheckInComentAll = true;
                                     m_checkInComment = checkinReturnlist[1] as string;
                                 }
-                                else if (checkinReturnlist[0].Equals(DtBrowserDialogResult.Ok))
+                                else if (checkinReturnlist[0].Equals(DtBrowserDialogResult.OK))
                                 {
                                     m_checkInComment = checkinReturnlist[1] as string;
                                 }
@@ -905,7 +905,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     updateFileItemWrapper = UpdateFileItemStatus(updateFileItemWrapper, this.ResultData, this.CommandParameter.BrowserType.Equals(DtBrowserType.Search));
 
                     // 抽出情報がファイルだったら
-                    if (updateFileItemWrapper.FileType == DtItemType.File)
+                    if (updateFileItemWrapper.FileType == DtItemType.FILE)
                     {
                         CDtDefines.Logger.LogComment(15u, "FilesPropertyUpdate:{0} at {1}", updateFileItemWrapper.Address, this.GetType().Name + "." + CIwLogger.GetMethodName("CompUpdate"));
                     }
@@ -1339,17 +1339,17 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     CDtUserSettings.LoadSystemSettingSettingFile();
                     // The file is checked in when "all" was chosen with no dialog shown, when the
                     // dialog is not allowed, when history management is invalid, or on Ok or
-                    // DoAll. Cancel or any other answer leaves the file checked out and the result
+                    // AllApply. Cancel or any other answer leaves the file checked out and the result
                     // unchanged.
                     if ((m_isCheckInComentAll && returnValue == null) ||
                         (this.Cabinet.CanShowCheckinCommentDialog == false ||
                         this.Cabinet.HistoryManagement.Equals(DtHistoryManagementType.Invalid) ||
-                        returnValue[0].Equals(DtBrowserDialogResult.Ok) ||
-                        returnValue[0].Equals(DtBrowserDialogResult.DoAll)))
+                        returnValue[0].Equals(DtBrowserDialogResult.OK) ||
+                        returnValue[0].Equals(DtBrowserDialogResult.AllApply)))
                     {
                         if (returnValue != null)
                         {
-                            if (returnValue[0].Equals(DtBrowserDialogResult.DoAll))
+                            if (returnValue[0].Equals(DtBrowserDialogResult.AllApply))
                             {
                                 m_isCheckInComentAll = true;
                             }
@@ -1533,7 +1533,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 // Ok without a view model, or any answer other than Ok or Cancel, still yields Ok
                 // with null DetailData.
-                if (result == DtBrowserDialogResult.Ok)
+                if (result == DtBrowserDialogResult.OK)
                 {
                     // ダイアログに入力された内容で更新
                     CDtCategoryPropertyInputDialogViewModel dialog = resultList[1] as CDtCategoryPropertyInputDialogViewModel;

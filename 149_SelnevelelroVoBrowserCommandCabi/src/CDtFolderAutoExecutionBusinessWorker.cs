@@ -384,7 +384,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         this.LogicViewModel,
         this.AutoExecutionTargetViewItem.AutoExecutionType.Equals(DtAutoExecutionType.ConvertPdf)
          ? (object)CDtAutoExecutionFolderManager.Instance.GetConvertPdfSettings(this.AutoExecutionTargetViewItem.AutoExecutionFolderLocation)
-         : this.AutoExecutionTargetViewItem.AutoExecutionType.Equals(DtAutoExecutionType.PaperPrint)
+         : this.AutoExecutionTargetViewItem.AutoExecutionType.Equals(DtAutoExecutionType.Print)
             ? (object)CDtAutoExecutionFolderManager.Instance.GetPrintSettings(this.AutoExecutionTargetViewItem.AutoExecutionFolderLocation)
             : null
       });
@@ -399,7 +399,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         settingResult.IsSuspended = dialog.IsSuspended;
         settingResult.AutoExecutionType = dialog.AutoExecutionType;
         // Only the settings for the chosen type are copied; the other stays null.
-        if (settingResult.AutoExecutionType.Equals(DtAutoExecutionType.PaperPrint))
+        if (settingResult.AutoExecutionType.Equals(DtAutoExecutionType.Print))
         {
           settingResult.PrintSettings = dialog.PrintSettings;
         }

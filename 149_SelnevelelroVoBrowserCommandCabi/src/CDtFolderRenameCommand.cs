@@ -103,7 +103,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (DtResultType.Failure.Equals(resultData.Result))
                 {
                     // Retry rename. Duplicate rename or Only illegal characters
-                    if (DtRenameResultType.Renamed.Equals(resultData.DetailData))
+                    if (DtRenameResultType.Retry.Equals(resultData.DetailData))
                     {
                         // Error dialog display
                         if (!string.IsNullOrEmpty(resultData.ErrorMessage))
@@ -363,7 +363,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (DtResultType.Failure.Equals(result.Result))
                 {
                     // Only illegal characters or duplicate rename
-                    if (DtRenameResultType.Renamed.Equals(result.DetailData))
+                    if (DtRenameResultType.Retry.Equals(result.DetailData))
                     {
                         // Update property Table display
                         this.LogicViewModel.CabinetPlugInDataManager.PropertyItemsSelector.SetPropertyPaneItemsControl();
@@ -395,7 +395,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtItemProperty folderNameItemProperty = new CDtItemProperty();
                 // The result is returned whether or not the check succeeded. The caller reads its
                 // Result.
-                this.ResultData = this.EditedNameCheck(DtItemType.Folder, folderNameItemProperty);
+                this.ResultData = this.EditedNameCheck(DtItemType.FOLDER, folderNameItemProperty);
                 if (!DtResultType.Success.Equals(this.ResultData.Result))
                 {
                     return this.ResultData;
@@ -634,7 +634,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // Only this handler sets DetailData to Renamed. That value sends
                 // CabinetFolderRenameComplete into the retry path and makes the completed handler
                 // refresh the property table.
-                resultData.DetailData = DtRenameResultType.Renamed;
+                resultData.DetailData = DtRenameResultType.Retry;
                 resultData.ErrorType = DtResultErrorType.Warning;
                 resultData.ErrorMessageData = itemNameException.DisplayMessageData;
             }

@@ -970,7 +970,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             string destFullPath = CDtBrowserPathUtility.ConcatSeparator(IconSettingLibraryData.ConvertedPath) + sourceItem.FileLeafName;
 
             //デスティネーションアイテムの作成
-            CDtItem destItem = getDestItem(destFullPath, 0, DtItemType.File);
+            CDtItem destItem = getDestItem(destFullPath, 0, DtItemType.FILE);
 
             // destItem can be null only when IsNameChange is set and no name was produced, which
             // the check below turns into Canceled.
@@ -1060,7 +1060,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 // The cabinet already stored the item under another name, and that location is
                 // used from here on.
-                io_destItem = CDtCommonDataUtility.CreateItem(duplicatedAndRenamedException.RenamedItemLocation, DtItemType.File);
+                io_destItem = CDtCommonDataUtility.CreateItem(duplicatedAndRenamedException.RenamedItemLocation, DtItemType.FILE);
             }
             catch (CDtDuplicatedException ex)
             {
@@ -1117,7 +1117,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(duplicatedAndRenamedException);
 
-                io_destItem = CDtCommonDataUtility.CreateItem(duplicatedAndRenamedException.RenamedItemLocation, DtItemType.File);
+                io_destItem = CDtCommonDataUtility.CreateItem(duplicatedAndRenamedException.RenamedItemLocation, DtItemType.FILE);
             }
             catch (CDtDuplicatedException ex)
             {
@@ -1315,7 +1315,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (DtResultType.Success.Equals(ResultData.Result))
                 {
                     //デスティネーションアイテムの作成
-                    CDtItem destItem = getDestItem(SourceFileAddress, 0, DtItemType.File);
+                    CDtItem destItem = getDestItem(SourceFileAddress, 0, DtItemType.FILE);
                     if (destItem == null)
                     {
                         ResultData.Result = DtResultType.Cancel;
@@ -1480,7 +1480,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 // For attachments the document model is not released here; a Move still releases
                 // it before deleting the source.
-                CDtItem destItem = getDestItem(SourceFileAddress, 0, DtItemType.File, m_outerFileType != DtOuterFileType.Attachment);
+                CDtItem destItem = getDestItem(SourceFileAddress, 0, DtItemType.FILE, m_outerFileType != DtOuterFileType.Attachment);
                 if (destItem == null)
                 {
                     ResultData.Result = DtResultType.Cancel;
@@ -1594,7 +1594,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                io_destItem = CDtCommonDataUtility.CreateItem(ex.RenamedItemLocation, DtItemType.File);
+                io_destItem = CDtCommonDataUtility.CreateItem(ex.RenamedItemLocation, DtItemType.FILE);
             }
             catch (CDtDuplicatedException ex)
             {
@@ -2548,7 +2548,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                io_destItem = CDtCommonDataUtility.CreateItem(ex.RenamedItemLocation, DtItemType.File);
+                io_destItem = CDtCommonDataUtility.CreateItem(ex.RenamedItemLocation, DtItemType.FILE);
             }
             catch (CDtDuplicatedException ex)
             {
@@ -2914,7 +2914,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogLocalFunctionStart(GetType().Name + "." + CIwLogger.GetMethodName(MethodBase.GetCurrentMethod().Name));
 
                 //デスティネーションアイテムの作成
-                CDtItem destItem = getDestItem(SourceFileAddress, 0, DtItemType.File);
+                CDtItem destItem = getDestItem(SourceFileAddress, 0, DtItemType.FILE);
 
                 // ファイル名の変更を行なう場合、拡張子を持たない項目の判定を行わないと、
                 // コーナー変換時にフォルダ名が拡張子のないファイルとして変換されてしまうため、
@@ -3413,7 +3413,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         protected override CDtItem GetDestItem()
         {
             // This always releases the document model.
-            return getDestItem(SourceFileAddress, 0, DtItemType.File);
+            return getDestItem(SourceFileAddress, 0, DtItemType.FILE);
         }
 
         /// <summary>
@@ -3467,7 +3467,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     if (i == (fileNameArr.Length - 1) && m_actionFolderIconData.IsNameChange)
                     {
                         // Only the last segment of a file is renamed; folders keep their names.
-                        if (DtItemType.File.Equals(i_itemType))
+                        if (DtItemType.FILE.Equals(i_itemType))
                         {
                             string customizedFileName = getCustomizeFileName(i_fileName);
                             if (string.IsNullOrEmpty(customizedFileName))
@@ -3501,11 +3501,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 string destFullPath = destFolderPath + fixedFileName;
 
                 // Any item type other than File or Folder yields null.
-                if (DtItemType.File.Equals(i_itemType))
+                if (DtItemType.FILE.Equals(i_itemType))
                 {
                     destItem = CDtCommonDataUtility.CreateFileItem(destFullPath);
                 }
-                else if (DtItemType.Folder.Equals(i_itemType))
+                else if (DtItemType.FOLDER.Equals(i_itemType))
                 {
                     destItem = CDtCommonDataUtility.CreateFolderItem(destFullPath);
                 }

@@ -400,7 +400,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 //入力定義されていない場合は処理を実行しない
                 if (m_editPropertyIconData.PresetProperties == null
-                    || (m_editPropertyIconData.PresetProperties.Count == 0 && m_editPropertyIconData.EditType == DtPropertyEditType.Add))
+                    || (m_editPropertyIconData.PresetProperties.Count == 0 && m_editPropertyIconData.EditType == DtPropertyEditType.NotInputDialogAndUpdate))
                 {
                     ResultData.Result = DtResultType.Failure;
                     ResultData.ErrorType = DtResultErrorType.Error;
@@ -532,7 +532,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 //直リン元としてimport
                 string reflinkPath = ((CDtAbstractRootItemInfo)SourceCabinet).GetDirectReferencePath(importItem);
                 // The input dialog is shown only for the Overwrite edit type.
-                bool isShowInputDialog = m_editPropertyIconData.EditType == DtPropertyEditType.Overwrite ? true : false;
+                bool isShowInputDialog = m_editPropertyIconData.EditType == DtPropertyEditType.InputDialogAndUpdate ? true : false;
                 // This uses the same condition as getUpdateFileItemProperties, so the copy flag
                 // matches the property list that was built.
                 bool isExtensionPropertyCopy = IsSameFileExtensionProperties || CDtUserSettings.SystemSettingXmlDocument.IsExtensionPropertyCopyType;
@@ -591,7 +591,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (DtResultType.Success.Equals(ResultData.Result))
                 {
                     //コマンド対象アイテムの取込
-                    bool isShowInputDialog = m_editPropertyIconData.EditType == DtPropertyEditType.Overwrite ? true : false;
+                    bool isShowInputDialog = m_editPropertyIconData.EditType == DtPropertyEditType.InputDialogAndUpdate ? true : false;
                     bool isExtensionPropertyCopy = IsSameFileExtensionProperties || CDtUserSettings.SystemSettingXmlDocument.IsExtensionPropertyCopyType;
     
                     // Unlike the reflink path, this passes the source item's own location as the

@@ -500,7 +500,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
 
                 // チェックイン
-                i_cabinet.CheckIn(i_destItem, DtVersionType.MajorVersion, m_checkInComment);
+                i_cabinet.CheckIn(i_destItem, DtVersionType.MAJOR_UP, m_checkInComment);
 
                 // 処理成功した場合はループ正常終了(0)
                 return DtResultLoopType.CONTINUE;
@@ -600,10 +600,10 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         CheckInConfirmDialogDelegate checkInConfirmDelegate = new CheckInConfirmDialogDelegate(CDtCabinetCommandUtility.CheckInConfirmDialog);
                         // Reached only while IsCheckInDialog is false.
                         object result = LogicViewModel.Agent.Invoke(checkInConfirmDelegate, new object[] { i_fileItem, false, OwnerWindow, false });
-                        if (DtBrowserDialogResult.YES.Equals(result) || DtBrowserDialogResult.YESTOALL.Equals(result))
+                        if (DtBrowserDialogResult.Yes.Equals(result) || DtBrowserDialogResult.YesToAll.Equals(result))
                         {
                             //「はい」「常に「はい」する」が押された時のみ
-                            if (DtBrowserDialogResult.YESTOALL.Equals(result))
+                            if (DtBrowserDialogResult.YesToAll.Equals(result))
                             {
                                 //「常に「はい」する」
                                 m_checkInDialogAllYesFlag = true;
@@ -638,11 +638,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     List<object> result = LogicViewModel.Agent.Invoke(method, new object[] { i_fileItem, false, OwnerWindow, Cabinet.CheckinCommentManagement, fileNameVisbility, Cabinet.RestrictData }) as List<object>;
 
                     // キャンセルの場合、return
-                    if (DtBrowserDialogResult.CANCEL.Equals(result[0]))
+                    if (DtBrowserDialogResult.Cancel.Equals(result[0]))
                     {
                         return DtResultLoopType.BREAK;
                     }
-                    else if (DtBrowserDialogResult.YESTOALL.Equals(result[0]))
+                    else if (DtBrowserDialogResult.YesToAll.Equals(result[0]))
                     {
                         // Yes-to-all keeps this comment for every later file and suppresses the
                         // comment dialog from then on.
@@ -790,12 +790,12 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (m_sourceCabinet.CanEditProperty)
                 {
                     // コピー元キャビネット/コピー/移動先キャビネットのファイル拡張プロパティを比較
-                    IsSameFileExtensionProperties = CDtCopyMoveCheckCommon.CheckSameExtensionProperties(DtPropertyOwner.File, m_sourceCabinet.ExtensionProperties, Cabinet.ExtensionProperties, m_copyTargetFileExtensionProperties, m_nonCopyTargetDestCabinetFileExtensionProperties, CDtUserSettings.SystemSettingXmlDocument.IsExtensionPropertyCopyType);
+                    IsSameFileExtensionProperties = CDtCopyMoveCheckCommon.CheckSameExtensionProperties(DtPropertyOwner.FILE, m_sourceCabinet.ExtensionProperties, Cabinet.ExtensionProperties, m_copyTargetFileExtensionProperties, m_nonCopyTargetDestCabinetFileExtensionProperties, CDtUserSettings.SystemSettingXmlDocument.IsExtensionPropertyCopyType);
                 }
                 else
                 {
                     // 変換Libraryでキャビネット設定画面より変換Libraryの拡張プロパティを含んだファイル拡張プロパティを取得
-                    IsSameFileExtensionProperties = CDtCopyMoveCheckCommon.CheckConvertLibSameExtensionProperties(DtPropertyOwner.File, m_sourceCabinet.ExtensionProperties, Cabinet.ExtensionProperties, m_copyTargetFileExtensionProperties, m_nonCopyTargetDestCabinetFileExtensionProperties, CDtUserSettings.SystemSettingXmlDocument.IsExtensionPropertyCopyType);
+                    IsSameFileExtensionProperties = CDtCopyMoveCheckCommon.CheckConvertLibSameExtensionProperties(DtPropertyOwner.FILE, m_sourceCabinet.ExtensionProperties, Cabinet.ExtensionProperties, m_copyTargetFileExtensionProperties, m_nonCopyTargetDestCabinetFileExtensionProperties, CDtUserSettings.SystemSettingXmlDocument.IsExtensionPropertyCopyType);
                 }
                 // The answer is also kept in IsSameFileExtensionProperties.
                 return IsSameFileExtensionProperties;
@@ -848,7 +848,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (showMessageResult.MessageResult.Equals(DtMessageResult.CONTINUE))
                 {
                     // はい
-                    result = DtBrowserDialogResult.YES;
+                    result = DtBrowserDialogResult.Yes;
                     // Ticking the checkbox sets IsPropertyClearMessage. That also turns off the
                     // copy-mode warning further down, not just this message.
                     if (showMessageResult.CheckBoxResult == true)
@@ -874,7 +874,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     result = DtBrowserDialogResult.No;
                 }
 
-                if (!DtBrowserDialogResult.YES.Equals(result))
+                if (!DtBrowserDialogResult.Yes.Equals(result))
                 {
                     // メッセージでいいえが押下された場合、処理を中断
                     resultData.Result = DtResultType.Cancel;
@@ -926,7 +926,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     if (showMessageResult.MessageResult.Equals(DtMessageResult.CONTINUE))
                     {
                         // はい
-                        result = DtBrowserDialogResult.YES;
+                        result = DtBrowserDialogResult.Yes;
                         if (showMessageResult.CheckBoxResult == true)
                         {
                             // 「このメッセージを表示しない」がチェックされた場合、設定を保存する
@@ -948,7 +948,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         result = DtBrowserDialogResult.No;
                     }
 
-                    if (!DtBrowserDialogResult.YES.Equals(result))
+                    if (!DtBrowserDialogResult.Yes.Equals(result))
                     {
                         // メッセージでいいえが押下された場合、処理を中断
                         resultData.Result = DtResultType.Cancel;

@@ -688,7 +688,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             if (itemDisplayName.Equals(itemProperty.Item))
             {
                 // Checking Selnevel.elroVo.FileLeafName (原稿ファイル)
-                if (DtItemProprtyType.ElrovoConvertWord.Equals(itemProperty.ItemProprtyTypeELROVO))
+                if (DtItemProprtyType.BASIC_ITEM_PROPERTY.Equals(itemProperty.ItemProprtyTypeELROVO))
                 {
                     //fix DS000424162.131209a start
                     bool isShowWarnExtension = true;
@@ -1124,7 +1124,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             // or a folder the name is sent as typed.
             if (i_fileListViewSelectedItems != null &&
                 i_fileListViewSelectedItems.Count == 1 &&
-                i_fileListViewSelectedItems[0].ViewItemType == DtFileType.Document)
+                i_fileListViewSelectedItems[0].ViewItemType == DtFileType.File)
             {
                 foreach (CDtItemProperty item in io_updateItemList)
                 {
@@ -1213,7 +1213,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
             if (i_commandParameter.TargetItems == null ||
                 i_commandParameter.TargetItems.Count != 1 ||
-                !DtFileType.Document.Equals(i_commandParameter.TargetItems[0].ViewItemType))
+                !DtFileType.File.Equals(i_commandParameter.TargetItems[0].ViewItemType))
             {
                 return false;
             }

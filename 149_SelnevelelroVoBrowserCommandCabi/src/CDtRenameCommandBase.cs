@@ -668,7 +668,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         }
 
         // 編集後が拡張子のみのときエラー
-        if (!i_itemType.Equals(DtItemType.Folder))
+        if (!i_itemType.Equals(DtItemType.FOLDER))
         {
           // For non-folders, a name that is only an extension, such as ".txt", has an empty base
           // name and is Canceled.

@@ -595,7 +595,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				CDtItem beforeData = Cabinet.GetItem(null, null, CDtCommonDataUtility.CreateItem(i_selectedPath));
 
 				// 上書きされるアイテムはファイルか？
-				if (DtItemType.File.Equals(beforeData.FileType))
+				if (DtItemType.FILE.Equals(beforeData.FileType))
 				{
 					// This runs on the worker thread, so the box is raised through Agent.Invoke.
 					// Any answer other than Yes counts as refusal.
@@ -794,7 +794,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                     string continueKey = null;
                     IList<CDtItem> itemManagements = new Collection<CDtItem>();
-                    foreach (var fileManagement in Cabinet.GetItemList(CDtCommonDataUtility.CreateItem(itemPath, DtItemType.Folder), Cabinet.ExtensionProperties, null, Cabinet.ItemListMaxCount, ref continueKey, ref itemManagements))
+                    foreach (var fileManagement in Cabinet.GetItemList(CDtCommonDataUtility.CreateItem(itemPath, DtItemType.FOLDER), Cabinet.ExtensionProperties, null, Cabinet.ItemListMaxCount, ref continueKey, ref itemManagements))
                     {
                         // An exact name match is the overwrite case, handled later, so it is
                         // skipped. Example: saving "report.docx" next to "report.pdf" returns
@@ -805,7 +805,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         }
 
                         // Folders are ignored. Only files count as a same-name conflict.
-                        if (!fileManagement.FileType.Equals(DtItemType.Folder))
+                        if (!fileManagement.FileType.Equals(DtItemType.FOLDER))
                         {
                             if (Path.GetFileNameWithoutExtension(fileManagement.FileLeafName).Equals(selectFileName, StringComparison.OrdinalIgnoreCase))
                             {

@@ -264,7 +264,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 					int pageNumber = 1;
 					// リモートコールの例外回避のため、サムネイルを取得しない条件で配下一覧取得を行う
 					CDtItem location
-						= CDtCommonDataUtility.CreateItem(SearchConditionLocation, DtItemType.Cabinet);
+						= CDtCommonDataUtility.CreateItem(SearchConditionLocation, DtItemType.LIBRARY);
 
 					IList<CDtItem> childItemList = new Collection<CDtItem>();
 					RootNode.GetItemList(
@@ -278,12 +278,12 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				}
 				else
 				{
-					DtItemType itemType = DtItemType.Category;
+					DtItemType itemType = DtItemType.CATEGORYSEARCH;
 
 					// Locationとキャビネットのロケーションが等しい場合、Itemの種類をキャビネットにする。
 					if (SearchConditionLocation.Equals(SearchConditionCabinetAddress))
 					{
-						itemType = DtItemType.Cabinet;
+						itemType = DtItemType.LIBRARY;
 					}
 					CDtItem location
 						= CDtCommonDataUtility.CreateItem(SearchConditionLocation, itemType);

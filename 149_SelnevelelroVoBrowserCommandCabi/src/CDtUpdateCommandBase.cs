@@ -41,7 +41,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         // プロパティ設定値格納先
         private IList<CDtItemProperty> m_properties = new List<CDtItemProperty>();
         // チェックアウト時のバージョン種別
-        private DMS.DtVersionType m_versionType =DMS.DtVersionType.FIXED;
+        private DMS.DtVersionType m_versionType =DMS.DtVersionType.OVERWRITE;
         #endregion
 
         #region プロパティ
@@ -96,7 +96,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         /// </summary>
         protected DMS.DtVersionType VersionType
         {
-            // Read by CheckInFile. It defaults to FIXED when no subclass sets it.
+            // Read by CheckInFile. It defaults to OVERWRITE when no subclass sets it.
             get { return m_versionType; }
             set { m_versionType = value; }
         }
@@ -408,7 +408,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // チェックイン処理
                 try
                 {
-                    // The version type comes from VersionType, which defaults to FIXED unless a
+                    // The version type comes from VersionType, which defaults to OVERWRITE unless a
                     // subclass changes it before check-in.
                     this.Cabinet.CheckIn(i_fileItemWrapper.FileItem, this.VersionType, i_checkInComment);
                 }

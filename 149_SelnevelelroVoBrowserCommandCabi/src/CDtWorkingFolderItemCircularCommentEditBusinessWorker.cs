@@ -70,7 +70,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				// writes.
 				object o = LogicViewModel.Agent.Invoke(d);
 
-				if (DtBrowserDialogResult.Ok.Equals(o))
+				if (DtBrowserDialogResult.OK.Equals(o))
 				{
 					Dictionary<string, string> oldFileLeafNames = new Dictionary<string, string>();
 
@@ -284,7 +284,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			// 編集ダイアログ表示
 			DtBrowserDialogResult result = dialog.ShowDialog();
 
-			if (DtBrowserDialogResult.Ok.Equals(result))
+			if (DtBrowserDialogResult.OK.Equals(result))
 			{
 				// Only set on Ok. The write loop also runs only on Ok, so an unconfirmed comment
 				// is never applied.

@@ -208,7 +208,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogLocalFunctionStart(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name);
 
                 // フォルダの場合はここで抜ける
-                if (this.m_targetWorkingFolderItem.FileType != DtItemType.File)
+                if (this.m_targetWorkingFolderItem.FileType != DtItemType.FILE)
                 {
                     return this.ResultData;
                 }
@@ -241,7 +241,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogLocalFunctionStart(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name);
 
-                if (this.m_targetWorkingFolderItem.FileType == DtItemType.File)
+                if (this.m_targetWorkingFolderItem.FileType == DtItemType.FILE)
                 {
                     // Logged only for files, matching MainUpdate, which writes properties only for
                     // files.

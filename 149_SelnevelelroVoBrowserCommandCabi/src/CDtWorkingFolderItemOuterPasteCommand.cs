@@ -313,7 +313,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     }
                     else if (resultMessageData.MessageResult.Equals(DtMessageResult.Cancel))
                     {
-                        result = DtBrowserDialogResult.CANCEL;
+                        result = DtBrowserDialogResult.Cancel;
                     }
 
                     // Any answer other than OK cancels the whole paste, including a result that
@@ -363,7 +363,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     }
                     else if (resultMessageData.MessageResult.Equals(DtMessageResult.Cancel))
                     {
-                        result = DtBrowserDialogResult.CANCEL;
+                        result = DtBrowserDialogResult.Cancel;
                     }
 
                     if (!DtBrowserDialogResult.OK.Equals(result))
@@ -966,10 +966,10 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             Type sourceFormat = i_sourceCabinetItemProperty.Format;
             bool sourceDateOnly = i_sourceCabinetItemProperty.DateOnly;
 
-            DtTextType sourceTextType = DtTextType.NONE;
+            DtTextType sourceTextType = DtTextType.None;
 
             // Text type is only compared for string properties. For any other format both sides
-            // stay NONE, and the format itself decides the match.
+            // stay None, and the format itself decides the match.
             if (typeof(string).Equals(sourceFormat))
             {
                 if (DtTextType.FIXED_LENGTH_TRUNCATABLE.Equals(i_sourceCabinetItemProperty.TextType))
@@ -979,8 +979,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 else
                 {
                     // Every string text type other than FIXED_LENGTH_TRUNCATABLE is treated as
-                    // SINGLE_LINE on both sides. Those types therefore match one another.
-                    sourceTextType = DtTextType.SINGLE_LINE;
+                    // String on both sides. Those types therefore match one another.
+                    sourceTextType = DtTextType.String;
                 }
             }
 
@@ -990,7 +990,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 Type destFormat = destItemProperty.Format;
                 bool destDateOnly = destItemProperty.DateOnly;
 
-                DtTextType destTextType = DtTextType.NONE;
+                DtTextType destTextType = DtTextType.None;
 
                 if (typeof(string).Equals(destFormat))
                 {
@@ -1007,7 +1007,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     }
                     else
                     {
-                        destTextType = DtTextType.SINGLE_LINE;
+                        destTextType = DtTextType.String;
                     }
                 }
 

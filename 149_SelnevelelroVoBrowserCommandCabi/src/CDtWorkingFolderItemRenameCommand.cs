@@ -76,7 +76,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 }
                 // Single throws unless the item has exactly one FileExtension property.
                 CDtItemProperty fileExtensionProperty = m_workingFolderItem.BasicProperties.Single(x => x.Item == "Selnevel.elroVo.FileExtension");
-                ResultData = EditedNameCheck(DtItemType.File, fileExtensionProperty);
+                ResultData = EditedNameCheck(DtItemType.FILE, fileExtensionProperty);
 
                 // Any non-success result stops the rename here, and ResultData is returned as
                 // EditedNameCheck set it.

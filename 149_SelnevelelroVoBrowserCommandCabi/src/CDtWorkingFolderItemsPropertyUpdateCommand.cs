@@ -70,7 +70,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     string workingFolderItemPath = item.MetaDataFilePath;
                     string targetSourceFileName = item.FileLeafName;
 
-                    if (item.FileType == DtItemType.File)
+                    if (item.FileType == DtItemType.FILE)
                     {
                         // The first failing item ends the loop, and items already processed keep
                         // their update.
@@ -170,7 +170,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // Only file items are logged, and progress is set to 100 even when there are none.
                 foreach (CDtWorkingFolderItem item in ItemInfoList)
                 {
-                    if (item.FileType == DtItemType.File)
+                    if (item.FileType == DtItemType.FILE)
                     {
                 CDtDefines.Logger.LogComment(15, "WorkingFolderItemsPropertyUpdate:{0} at {1}", item.FileLeafName, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
             }

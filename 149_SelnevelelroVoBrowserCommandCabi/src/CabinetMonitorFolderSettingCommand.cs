@@ -357,11 +357,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				}
 
 				// The result list is still walked when the result is Error. Entries that are both
-				// not Miss and of the periodic-operation type are skipped. Every other entry is
+				// not Failed and of the periodic-operation type are skipped. Every other entry is
 				// offered to the dialog.
 				foreach(CDtUpdateTargetData updateTargetData in m_folderMonitorExecutor.FolderMonitorResultList)
 				{
-					if(!DtUpdateTargetStatus.Miss.Equals(updateTargetData.UpdateTargetStatus) &&
+					if(!DtUpdateTargetStatus.Failed.Equals(updateTargetData.UpdateTargetStatus) &&
 						DtMonitorTargetType.PeriodOperationFolder.Equals(updateTargetData.MonitorTargetType))
 					{
 						continue;

@@ -50,6 +50,11 @@ namespace Selnevel.elroVo.Common.Data
         /// 入力不可
         /// </summary>
         Disabled,
+
+        /// <summary>
+        /// 既定のコメントを入力 (未入力ならライブラリの既定コメント)
+        /// </summary>
+        DefaultInput,
     }
 
     /// <summary>
@@ -201,7 +206,17 @@ namespace Selnevel.elroVo.Common.Data
         /// <summary>
         /// IPFAXプロトコル（VoIP）
         /// </summary>
-        IPFAX_VOIP = 4
+        IPFAX_VOIP = 4,
+
+        /// <summary>
+        /// サブアドレス
+        /// </summary>
+        SUB = 5,
+
+        /// <summary>
+        /// CIFS (フォルダ送信)
+        /// </summary>
+        CIFS = 6
     }
 
     /// <summary>
@@ -253,7 +268,12 @@ namespace Selnevel.elroVo.Common.Data
         /// <summary>
         /// プレビュー完了
         /// </summary>
-        PreviewComplete = 130
+        PreviewComplete = 130,
+
+        /// <summary>
+        /// 待機
+        /// </summary>
+        Waiting = 140
     }
 
     /// <summary>
@@ -494,7 +514,32 @@ namespace Selnevel.elroVo.Common.Data
         /// <summary>
         /// 混在
         /// </summary>
-        Mixture = 99
+        Mixture = 99,
+
+        /// <summary>
+        /// ステートメント (Windows の用紙番号)
+        /// </summary>
+        Statement = 6,
+
+        /// <summary>
+        /// エグゼクティブ (Windows の用紙番号)
+        /// </summary>
+        Executive = 7,
+
+        /// <summary>
+        /// フォリオ (Windows の用紙番号)
+        /// </summary>
+        Folio = 14,
+
+        /// <summary>
+        /// レター横 (Windows の用紙番号)
+        /// </summary>
+        LetterRotated = 75,
+
+        /// <summary>
+        /// A5横 (Windows の用紙番号)
+        /// </summary>
+        A5Rotated = 78
 
     }
 

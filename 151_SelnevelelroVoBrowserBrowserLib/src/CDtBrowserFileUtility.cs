@@ -82,7 +82,7 @@ namespace Selnevel.elroVo.Browser.BrowserLib
                 args.Add(getSelectedPaths(io_browserFileData));                   // 選択中アイテムパス。
                 args.Add(true);                                    // ModelessDialogモードFlag。
                 args.Add(io_browserFileData);						// importDialogによるライブラリファイルデータ
-                args.Add(DtExportFileNameType.Add);					// ファイル名の種類
+                args.Add(DtExportFileNameType.DtExportExportSummary);					// ファイル名の種類
 
                 CDtDefines.Logger.LogComment(15, "GetDownloadBackgroundWorker:io_browserFileData={0}", io_browserFileData.ToString());
                 IDtBrowserBackgroundWorker businessWorker = getBackgroundWorker(DtBusinessWorkerType.ExportFile);
@@ -130,7 +130,7 @@ namespace Selnevel.elroVo.Browser.BrowserLib
         /// <returns>エクスポートファイルバックグランド処理</returns>
         public static BackgroundWorker GetExportBackgroundWorker(Window i_owner, CDtLibraryFileData i_browserFileData)
         {
-            return GetExportBackgroundWorker(i_owner, i_browserFileData, DtExportFileNameType.Add);
+            return GetExportBackgroundWorker(i_owner, i_browserFileData, DtExportFileNameType.DtExportExportSummary);
         }
 
         /// <summary>

@@ -642,7 +642,7 @@ namespace Selnevel.elroVo.AnnotationConvertTool
                         // The upload was stored under a different name, so check-in continues
                         // against the renamed item.
                         CDtDefines.Logger.LogErrorException(saveAsEx);
-                        item = new CDtItem(saveAsEx.RenamedItemLocation, DtItemType.File);
+                        item = new CDtItem(saveAsEx.RenamedItemLocation, DtItemType.FILE);
                     }
 
                     // When checkout is not mandatory, the uploaded item is re-read. Check-in is
@@ -769,7 +769,7 @@ namespace Selnevel.elroVo.AnnotationConvertTool
                 {
                     // No comment is asked for when the cabinet keeps no history. resultList[0]
                     // holds the dialog result and resultList[1] the comment text.
-                    if (!i_cabinet.HistoryManagement.Equals(DtHistoryManagementType.HistoryNoManagement))
+                    if (!i_cabinet.HistoryManagement.Equals(DtHistoryManagementType.NONE))
                     {
                         if (CDtUserSettings.SystemSettingXmlDocument.IsCheckInCommentDialog.Equals(false))
                         {
@@ -800,7 +800,7 @@ namespace Selnevel.elroVo.AnnotationConvertTool
             {
                 // Every converted file is checked in as a major version. Exceptions from CheckIn
                 // reach uploadPdf, which records them against the file.
-                i_cabinet.CheckIn(i_fileItem, DtVersionType.MajorVersionUp, m_checkInComment);
+                i_cabinet.CheckIn(i_fileItem, DtVersionType.MAJOR_UP, m_checkInComment);
                 loopResult = DtResultLoopType.Success;
             }
             finally
@@ -917,7 +917,7 @@ namespace Selnevel.elroVo.AnnotationConvertTool
                 for (int i = 0; i < this.m_searchValues.Count; i++)
                 {
                     properties.Add(extensionPropety);
-                    operators.Add(DtSearchOperator.EqualCondition);
+                    operators.Add(DtSearchOperator.Equals);
                 }
 
                 // default(DateTime), that is DateTime.MinValue, is passed as the update date.

@@ -177,12 +177,12 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonProcessor
 					{
 						// Same flow as the dialog-based RunExportSync, except the worker is told
 						// to name exported files by their original file name.
-						worker = CDtBrowserFileUtility.GetExportBackgroundWorker(i_owner, libraryFileData, DtExportFileNameType.OriginalFileName);
+						worker = CDtBrowserFileUtility.GetExportBackgroundWorker(i_owner, libraryFileData, DtExportFileNameType.DtExportOriginalDocument);
 					}));
 				}
 				else
 				{
-					worker = CDtBrowserFileUtility.GetExportBackgroundWorker(i_owner, libraryFileData, DtExportFileNameType.OriginalFileName);
+					worker = CDtBrowserFileUtility.GetExportBackgroundWorker(i_owner, libraryFileData, DtExportFileNameType.DtExportOriginalDocument);
 				}
 				showResult = runWorkerSync(worker);
 				return showResult;

@@ -252,7 +252,7 @@ namespace Selnevel.elroVo.TaskTray.NewDocumentArrival.AutoExecutionTargetManager
         /// </summary>
         /// <param name="i_cabinetPath">フォルダが存在するキャビネットパス</param>
         /// <param name="i_folderPath">フォルダパス</param>
-        /// <returns>自動実行設定に登録されていない場合は、DtAutoExecutionType.Undefined。</returns>
+        /// <returns>自動実行設定に登録されていない場合は、DtAutoExecutionType.None。</returns>
         public DtAutoExecutionType GetAutoExecutionType(string i_cabinetPath, string i_folderPath)
         {
             return this.AutoExecutionFolderHandler.GetAutoExecutionType(i_cabinetPath, i_folderPath);

@@ -62,7 +62,7 @@ namespace Selnevel.elroVo.Browser.Output.EditProperty
                     // whenever Value is non-null.
                     if (item.Value != null)
                     {
-                        if (typeof(string).Equals(item.Format) && DtTextType.SingleLine.Equals(item.TextType))
+                        if (typeof(string).Equals(item.Format) && DtTextType.String.Equals(item.TextType))
                         {
                             if (!Dialog.CDtCategoryPropertyInputDialogViewModel.HasItemPropertyValue(item))
                             {

@@ -287,18 +287,18 @@ namespace Selnevel.elroVo.Browser.Output.EditProperty
                 bool choice = getBooleanAttribute(i_propertyNode, OUTPUT_XMLATTR_PROPERTY_TYPE_CHOICE);
 
                 // Multiple takes priority: if both Multiple and Choice are true, the text type
-                // becomes MultipleLine.
+                // becomes Note.
                 if (multiple)
                 {
-                    property.TextType = DtTextType.MultipleLine;
+                    property.TextType = DtTextType.Note;
                 }
                 else if (choice)
                 {
-                    property.TextType = DtTextType.Choice;
+                    property.TextType = DtTextType.List;
                 }
                 else
                 {
-                    property.TextType = DtTextType.SingleLine;
+                    property.TextType = DtTextType.String;
                 }
             }
 
@@ -459,10 +459,10 @@ namespace Selnevel.elroVo.Browser.Output.EditProperty
             {
                 // TextType holds a single value, so at most one of Multiple and Choice is written
                 // as True. Both attributes are always written for strings.
-                bool isMultiple = i_property.TextType.Equals(DtTextType.MultipleLine);
+                bool isMultiple = i_property.TextType.Equals(DtTextType.Note);
                 o_typeElement.SetAttribute(OUTPUT_XMLATTR_PROPERTY_TYPE_MULTIPLE, isMultiple.ToString(CultureInfo.InvariantCulture));
 
-                bool isChoice = i_property.TextType.Equals(DtTextType.Choice);
+                bool isChoice = i_property.TextType.Equals(DtTextType.List);
                 o_typeElement.SetAttribute(OUTPUT_XMLATTR_PROPERTY_TYPE_CHOICE, isChoice.ToString(CultureInfo.InvariantCulture));
             }
             else if (i_property.Format == typeof(DateTime))

@@ -98,9 +98,9 @@ namespace Selnevel.elroVo.Browser.Output.EditProperty
             // The limits are read once here and used by every length check and by the display name
             // truncation.
             m_maxDisplayLength = outputBarData.GetNumericData(
-                DtOutputBarNumericData.MAX_DISPLAY_NAME_LENGTH);
+                DtOutputBarNumericData.MaxIconDisplayLength);
             m_maxImageFilePathLength = outputBarData.GetNumericData(
-                DtOutputBarNumericData.MAX_IMAGE_FILE_PATH_LENGTH);
+                DtOutputBarNumericData.MaxIconImagePathLength);
 
             // ローカライズテーブルから画像ダイアログのタイトルと拡張子のリストを取得する
             CDtOutputBarLocalizeData localizeData = CDtOutputBarLocalizeData.GetInstance();
@@ -751,9 +751,9 @@ namespace Selnevel.elroVo.Browser.Output.EditProperty
 
                 // 編集タイプを比較しラジオボタンを選択状態にする
                 m_immediateRadioButton.IsChecked =
-                    (m_iconInfo.EditType == DtPropertyEditType.NO_INPUT);
+                    (m_iconInfo.EditType == DtPropertyEditType.NotInputDialogAndUpdate);
                 m_inputRadioButton.IsChecked =
-                    (m_iconInfo.EditType == DtPropertyEditType.INPUT);
+                    (m_iconInfo.EditType == DtPropertyEditType.InputDialogAndUpdate);
 
                 // ショートカットキー
                 if (m_iconInfo.ShortcutKey != null)
@@ -846,11 +846,11 @@ namespace Selnevel.elroVo.Browser.Output.EditProperty
                 // 編集タイプ
                 if (m_immediateRadioButton.IsChecked.Value)
                 {
-                    m_iconInfo.EditType = DtPropertyEditType.NO_INPUT;
+                    m_iconInfo.EditType = DtPropertyEditType.NotInputDialogAndUpdate;
                 }
                 else if (m_inputRadioButton.IsChecked.Value)
                 {
-                    m_iconInfo.EditType = DtPropertyEditType.INPUT;
+                    m_iconInfo.EditType = DtPropertyEditType.InputDialogAndUpdate;
                 }
 
                 // ショートカットキー

@@ -137,7 +137,7 @@ namespace Selnevel.elroVo.TaskTray.NewDocumentArrival.MonitorFilesManager
             DirectoryInfo directory = new DirectoryInfo(TEMP_FILE_LIST_DIRECTORYPATH);
             if (!directory.Exists)
             {
-                m_logger.LogComment((uint)CDtTrayApp.LogID.COM_INF, "Directory is not found. create new directory({0})", TEMP_FILE_LIST_DIRECTORYPATH);
+                m_logger.LogComment((uint)CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "Directory is not found. create new directory({0})", TEMP_FILE_LIST_DIRECTORYPATH);
                 directory.Create();
             }
 

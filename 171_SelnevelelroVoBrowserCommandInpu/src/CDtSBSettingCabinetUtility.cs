@@ -90,13 +90,13 @@ namespace Selnevel.elroVo.Browser.Command.Input
                                 else
                                 {
                                     // アイテム取得
-                                    CDtItem item = CDtCommonDataUtility.CreateItem(i_folderPath, DtItemType.Cabinet);
+                                    CDtItem item = CDtCommonDataUtility.CreateItem(i_folderPath, DtItemType.LIBRARY);
                                     CDtItem folderItem = cabinet.GetItem(null, null, item);
                                     if (folderItem != null)
                                     {
                                         // Only cabinet or folder items qualify, so a path to a
                                         // file or an unknown item stays NotFound.
-                                        if (folderItem.FileType.Equals(DtItemType.Cabinet) || folderItem.FileType.Equals(DtItemType.Folder))
+                                        if (folderItem.FileType.Equals(DtItemType.LIBRARY) || folderItem.FileType.Equals(DtItemType.FOLDER))
                                         {
                                             result = DtSBSettingResult.OK;
                                         }

@@ -1064,7 +1064,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                 {
                     folderCountValue++;
                 }
-                else if (DtFileType.RecycleBinFile.Equals(itemInfo.ViewItemType))
+                else if (DtFileType.RecycleBinItem.Equals(itemInfo.ViewItemType))
                 {
                     recycleBinFileCountValue++;
                 }

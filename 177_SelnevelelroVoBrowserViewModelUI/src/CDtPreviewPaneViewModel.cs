@@ -237,7 +237,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI {
                     // files with the whole collection.
                     Collection<IDtViewItemInfo> collection = this.Status.SelectedFileListItems;
                     ////1ファイルのみ選択でフォルダの場合
-                    if (((1 == collection.Count)) && (DtFileType.FileFolder == collection[0].ViewItemType)) {
+                    if (((1 == collection.Count)) && (DtFileType.Folder == collection[0].ViewItemType)) {
                         this.OwnerViewModel.CommandPublisher.Execute(DtCommandId.CmdPreviewPaneReadFolder, collection);
                     } else {
                         this.OwnerViewModel.CommandPublisher.Execute(DtCommandId.CmdPreviewPaneReadFile, collection);

@@ -293,7 +293,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI {
         /// <param name="i_status">ステータス</param>
         /// --------------------------------------------------------------------
         internal static void UpdateData(CDtCommonStatusViewModel i_status) {
-            CDtPropertyArgs request = new CDtPropertyArgs(DtPropertyRequestType.TransitData);
+            CDtPropertyArgs request = new CDtPropertyArgs(DtPropertyRequestType.UpdateEditValueRequest);
             // A null or empty EditId falls back to the file leaf name property and is written
             // back, so later reads of EditId see the fallback too.
             if (string.IsNullOrEmpty(i_status.PropertyPaneData.EditId)) {
@@ -302,7 +302,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI {
 
             request.PropertyId = i_status.PropertyPaneData.EditId;
             request.PropertyPaneData = i_status.PropertyPaneData;
-            // Sent through the default messenger as a TransitData request carrying the whole pane
+            // Sent through the default messenger as an UpdateEditValueRequest carrying the whole pane
             // data.
             CDtMessenger.Default.Send(request);
         }

@@ -217,7 +217,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
             }
 
             DtSearchValueType valueType = i_propertyVM.ValueType;
-            if (DtSearchValueType.Number.Equals(valueType) ||
+            if (DtSearchValueType.NumberType.Equals(valueType) ||
                 DtSearchValueType.DateNumber.Equals(valueType))
             {
                 // The error flag is set first and cleared only when conversion gives a non-empty
@@ -231,7 +231,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                     errorValue = CDtBrowserConstManager.UI_SEARCH_ERRORVALUE_NONE;
                 }
             }
-            else if (DtSearchValueType.String.Equals(valueType) ||
+            else if (DtSearchValueType.StringType.Equals(valueType) ||
                 DtSearchValueType.DateTimeString.Equals(valueType) ||
                 DtSearchValueType.DateString.Equals(valueType))
             {

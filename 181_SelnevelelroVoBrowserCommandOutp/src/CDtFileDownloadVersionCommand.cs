@@ -127,7 +127,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 					// leaves destPath as the bare folder.
 					var thereforeExportFileNameType = CDtUserSettings.SystemSettingXmlDocument.ThereforeExportFileNameType;
 
-					if (thereforeExportFileNameType == DtExportFileNameType.Property)
+					if (thereforeExportFileNameType == DtExportFileNameType.DtExportExportSummary)
 					{
 						sourceFileName = CDtCabinetPropertyCommon.CreateSummaryFileLeafName (Cabinet, m_fileItemWrapper, DestPath);
 						destPath = Path.Combine (DestPath, sourceFileName);
@@ -314,7 +314,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
 				// In Multiple mode i_destFilePath is still the target folder, so the downloaded
 				// file's own name is appended. In Property mode it is already a full file path.
-				if (exportFileNameType == DtExportFileNameType.Multiple && Directory.Exists (i_destFilePath))
+				if (exportFileNameType == DtExportFileNameType.DtExportOriginalDocument && Directory.Exists (i_destFilePath))
 				{
 					newDestFullPath = Path.Combine (i_destFilePath, Path.GetFileName (m_thereforeDownloadedInfo.DownloadFilePath));
 				}

@@ -941,7 +941,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         foreach (CDtItem l_childItem in l_childItemList)
                         {
                             DtFileType l_childFileType = DtFileType.Folder;
-                            if (l_childItem.FileType.Equals(DtItemType.File))
+                            if (l_childItem.FileType.Equals(DtItemType.FILE))
                             {
                                 l_childFileType = DtFileType.File;
                             }
@@ -967,7 +967,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             try
             {
                 CDtDefines.Logger.LogLocalFunctionStart(GetType().Name + "." + CIwLogger.GetMethodName("getItemList"));
-                CDtItem l_item = CDtCommonDataUtility.CreateItem(i_urlString, DtItemType.Folder);
+                CDtItem l_item = CDtCommonDataUtility.CreateItem(i_urlString, DtItemType.FOLDER);
                 var l_itemListMaxCount = Cabinet.ItemListMaxCount;
                 string l_lastItemName = null;
                 IList<CDtItem> l_itemList = new List<CDtItem>();
@@ -1030,14 +1030,14 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     // summary name is placed in the same directory as the original target.
                     if(CDtCommonDataUtility.HasQueryParameterDocumentID(l_destPath))
                     {
-                        if(l_exportFileNameType == DtExportFileNameType.IsSummaryTherefore)
+                        if(l_exportFileNameType == DtExportFileNameType.DtExportExportSummary)
                         {
                             // 参照解決型で抽出オプションが「文書名称を受取」の場合、サマリー情報のファイル名の選択ルールに従ってサマリー情報を生成し、ファイル名を置換えた結果を出力先フォルダに保存します
                             string l_summaryFileLeafName = CDtCabinetPropertyCommon.CreateSummaryFileLeafName(Cabinet, CDtFileItemWrapper.CreateInstance(i_sourceItem, Cabinet), DestPath);
                             l_destPath = Path.Combine(Path.GetDirectoryName(i_destPath), l_summaryFileLeafName);
                         }
                     }
-                    else if(l_exportFileNameType == DtExportFileNameType.IsRFileName)
+                    else if(l_exportFileNameType == DtExportFileNameType.DtExportOriginalDocument)
                     {
                         // Ｒファイル名の場合、ファイル名選択なし(従来通りの処理)とします。
                         l_exportFileNameType = DtExportFileNameType.IsCopyOriginal;
@@ -1166,7 +1166,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                                 if (Cabinet.IsThereforeLibrary)
                                 {
                                     // Export : 分割文書以外は、出力先にも.iweファイルが保存される
-                                    if (l_exportFileNameType == DtExportFileNameType.IsRFileName)
+                                    if (l_exportFileNameType == DtExportFileNameType.DtExportOriginalDocument)
                                     {
                                         string l_path = Path.GetDirectoryName(l_destPath);
                                         string l_fileName = Path.GetFileName(l_convertedFilePath);

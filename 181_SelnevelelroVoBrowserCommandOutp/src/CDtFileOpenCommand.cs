@@ -142,7 +142,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             // example, Emphasis becomes EmphasisReadOnly, and Edit or Default becomes ReadOnly.
             if (this.Cabinet != null && this.Cabinet.CabinetCapability != null)
             {
-                if (this.Cabinet.CabinetCapability.EditCapability.Equals(DtEditCapability.ReadOnly))
+                if (this.Cabinet.CabinetCapability.EditCapability.Equals(DtEditCapability.Readonly))
                 {
                     if (DtFileOpenType.Emphasis.Equals(this.FileOpenType))
                     {
@@ -456,7 +456,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
             // A non-file address is expanded in the browser and Cancel is returned, so no download
             // or editor start follows.
-            if (DtItemType.FileItem.Equals(item.FileType))
+            if (DtItemType.FILE.Equals(item.FileType))
             {
                 // ファイルオープン
                 resultData = CheckFileOpen(this.FileItemLocation);

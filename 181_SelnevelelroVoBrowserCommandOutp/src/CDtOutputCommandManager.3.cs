@@ -345,8 +345,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
         /// <returns>true:Possible/false:Not Possible</returns>
         private bool canExecuteFileOpenReadOnlyCommand(CDtCommandParameter i_commandParameter)
         {
-            // Read-only opening is allowed under the Depend shared-document mode.
-            DtSharedDocumentMode flag = DtSharedDocumentMode.Depend;
+            // Read-only opening is checked under the ReadOnly shared-document mode.
+            DtSharedDocumentMode flag = DtSharedDocumentMode.ReadOnly;
             return CDtCabinetCheckCommon.CanSharedManagement(this.LogicViewModel, i_commandParameter, flag);
         }
 

@@ -164,7 +164,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 {
                     var errorDialog = new CDtCopyErrorDialog(i_copyDialog, i_resultErrorList, i_logicViewModel); // View消失後のErrorDialog表示失敗を防止するため、ここでnew
                     errorDialog.ShowDialog();
-                    return (errorDialog.DialogResult == true) ? DtBrowserDialogResult.OK : DtBrowserDialogResult.CANCEL;
+                    return (errorDialog.DialogResult == true) ? DtBrowserDialogResult.OK : DtBrowserDialogResult.Cancel;
                 };
 
                 // ダイアログ表示処理をエージェント経由で実行します
@@ -204,7 +204,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 {
                     var errorDialog = new CDtCopyErrorDialog(i_copyDialog, i_resultErrorList, i_logicViewModel, i_errorType); // View消失後のErrorDialog表示失敗を防止するため、ここでnew
                     errorDialog.ShowDialog();
-                    return (errorDialog.DialogResult == true) ? DtBrowserDialogResult.OK : DtBrowserDialogResult.CANCEL;
+                    return (errorDialog.DialogResult == true) ? DtBrowserDialogResult.OK : DtBrowserDialogResult.Cancel;
                 };
 
                 // ダイアログ表示処理をエージェント経由で実行します

@@ -573,7 +573,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     if (i_cabinet.IsThereforeLibrary)
                     {
                         DtExportFileNameType fileNameType = CDtUserSettings.SystemSettingXmlDocument.ThereforeExportFileNameType;
-                        if (fileNameType == DtExportFileNameType.Summary)
+                        if (fileNameType == DtExportFileNameType.DtExportExportSummary)
                         {
                             // In Summary naming mode the cached file is written again into a new
                             // temp folder under a name built from the cabinet summary, so the

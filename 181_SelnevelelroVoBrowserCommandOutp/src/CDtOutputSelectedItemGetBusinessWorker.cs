@@ -333,7 +333,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
         /// <remarks>キャビネットから配下のすべてのアイテムを取得する。</remarks>
         private static IList<CDtItem> getItemList(string urlString, CDtCabinet cabinet)
         {
-            CDtItem item = CDtCommonDataUtility.CreateItem(urlString, DtItemType.Folder);
+            CDtItem item = CDtCommonDataUtility.CreateItem(urlString, DtItemType.FOLDER);
             int maxCount = cabinet.ItemListMaxCount;
             string continueId = null;
             IList<CDtItem> itemList = new List<CDtItem>();

@@ -2207,7 +2207,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             try
             {
                 // チェックインを行う
-                i_cabinet.CheckIn(i_fileItem, DtVersionType.MinorUp, this.m_checkInComment);
+                i_cabinet.CheckIn(i_fileItem, DtVersionType.MINOR_UP, this.m_checkInComment);
                 loopType = DtResultLoopType.FirstDt;
             }
             catch (CDtDMSPropertyException exp)

@@ -908,7 +908,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         // property. If the property sets differ, the result stays empty.
                         sameItemList = new Dictionary<CDtItemProperty, CDtItemProperty>();
                         List<CDtItemProperty> notSameKeyPropertyOfDestination = new List<CDtItemProperty>();
-                        isSameExtensionProperties = CDtCopyMoveCheckCommon.CheckSameExtensionProperties(DtPropertyOwner.Cabinet,
+                        isSameExtensionProperties = CDtCopyMoveCheckCommon.CheckSameExtensionProperties(DtPropertyOwner.LIBRARY,
                                                                                                         sourceItemProperty,
                                                                                                         base.Cabinet.ExtensionProperties,
                                                                                                         sameItemList,

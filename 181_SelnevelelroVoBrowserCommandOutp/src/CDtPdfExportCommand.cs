@@ -464,7 +464,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 {
                     DtExportFileNameType validationPolicy = CDtUserSettings.SystemSettingXmlDocument.ThereforeExportFileNameType;
                     var fileItemWrapper = i_viewItemInfo as CDtFileItemWrapper;
-                    if (validationPolicy == DtExportFileNameType.SummaryStringFileName && fileItemWrapper != null)
+                    if (validationPolicy == DtExportFileNameType.DtExportExportSummary && fileItemWrapper != null)
                     {
                         // Create localized summary staraction.
                         string summaryLeafName = CDtCabinetPropertyCommon.CreateSummaryFileLeafName(this.Cabinet, fileItemWrapper, this.m_destPath);

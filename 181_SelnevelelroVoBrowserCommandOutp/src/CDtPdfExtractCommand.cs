@@ -577,7 +577,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 Dictionary<CDtItemProperty, CDtItemProperty> matchedExtensionPropertyDictionary = new Dictionary<CDtItemProperty, CDtItemProperty>();
                 IList<CDtItemProperty> mismatchedExtensionPropertyList = new List<CDtItemProperty>();
                 bool isPartMatch = CDtCopyMoveCheckCommon.CheckSameExtensionProperties(
-                    DtPropertyOwner.DocumentsExtension,
+                    DtPropertyOwner.FILE,
                     matchpropertyList,
                     i_cabinet.ExtensionProperties,
                     matchedExtensionPropertyDictionary,
@@ -607,10 +607,10 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         = (CDtMessageBoxResultData)LogicViewModel.Agent.Invoke(messageDelegate, this.ProgressDialog, messageData);
 
                     // 結果反映(mainthread)
-                    DtBrowserDialogResult browserDialogResult = DtBrowserDialogResult.NONE;
+                    DtBrowserDialogResult browserDialogResult = DtBrowserDialogResult.None;
                     if (messageResult.MessageResult == DtMessageResult.Yes)
                     {
-                        browserDialogResult = DtBrowserDialogResult.YES;
+                        browserDialogResult = DtBrowserDialogResult.Yes;
 
                         // チェックボックスにチェックが入っている場合は、設定ファイルに保存する
                         if (messageResult.CheckBoxResult)
@@ -627,11 +627,11 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     }
                     else if (messageResult.MessageResult == DtMessageResult.No)
                     {
-                        browserDialogResult = DtBrowserDialogResult.NO;
+                        browserDialogResult = DtBrowserDialogResult.No;
                     }
 
                     // Any answer other than YES, including closing the box, is treated as cancel.
-                    if (!DtBrowserDialogResult.YES.Equals(browserDialogResult))
+                    if (!DtBrowserDialogResult.Yes.Equals(browserDialogResult))
                     {
                         // キャンセル
                         io_resultData.Result = DtResultType.Cancel;
@@ -677,10 +677,10 @@ namespace Selnevel.elroVo.Browser.Command.Output
                             = (CDtMessageBoxResultData)LogicViewModel.Agent.Invoke(messageDelegate, this.ProgressDialog, messageData);
 
                         // 結果反映(mainthread)
-                        DtBrowserDialogResult browserDialogResult = DtBrowserDialogResult.NONE;
+                        DtBrowserDialogResult browserDialogResult = DtBrowserDialogResult.None;
                         if (messageResult.MessageResult == DtMessageResult.Yes)
                         {
-                            browserDialogResult = DtBrowserDialogResult.YES;
+                            browserDialogResult = DtBrowserDialogResult.Yes;
 
                             // チェックボックスにチェックが入っている場合は、設定ファイルに保存する
                             if (messageResult.CheckBoxResult)
@@ -697,10 +697,10 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         }
                         else if (messageResult.MessageResult == DtMessageResult.No)
                         {
-                            browserDialogResult = DtBrowserDialogResult.NO;
+                            browserDialogResult = DtBrowserDialogResult.No;
                         }
 
-                        if (!DtBrowserDialogResult.YES.Equals(browserDialogResult))
+                        if (!DtBrowserDialogResult.Yes.Equals(browserDialogResult))
                         {
                             // キャンセル
                             io_resultData.Result = DtResultType.Cancel;

@@ -656,7 +656,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         CDtItemProperty itemProtS = new CDtItemProperty();
                         itemProtS.CanonicalName = "CWSThumbnail_S";
                         itemProtS.Item = "Selnevel.elroVo.ThumbnailS";
-                        itemProtS.ItemProprtyTypeELROVO = DtItemProprtyType.None;
+                        itemProtS.ItemProprtyTypeELROVO = DtItemProprtyType.BASIC_ITEM_PROPERTY;
                         itemProtS.Value = thumbnailSmall;
                         itemProtS.IsUserEditable = true;
                         itemProtS.IsSystemEditable = true;
@@ -668,7 +668,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         CDtItemProperty itemProtM = new CDtItemProperty();
                         itemProtM.CanonicalName = "CWSThumbnail_M";
                         itemProtM.Item = "Selnevel.elroVo.ThumbnailM";
-                        itemProtM.ItemProprtyTypeELROVO = DtItemProprtyType.None;
+                        itemProtM.ItemProprtyTypeELROVO = DtItemProprtyType.BASIC_ITEM_PROPERTY;
                         itemProtM.Value = thumbnailMedium;
                         itemProtM.IsUserEditable = true;
                         itemProtM.IsSystemEditable = true;
@@ -683,7 +683,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                             CDtItemProperty itemProtL = new CDtItemProperty();
                             itemProtL.CanonicalName = "CWSThumbnail_L";
                             itemProtL.Item = "Selnevel.elroVo.ThumbnailL";
-                            itemProtL.ItemProprtyTypeELROVO = DtItemProprtyType.None;
+                            itemProtL.ItemProprtyTypeELROVO = DtItemProprtyType.BASIC_ITEM_PROPERTY;
                             itemProtL.Value = thumbnailLarge;
                             itemProtL.IsUserEditable = true;
                             itemProtL.IsSystemEditable = true;
@@ -741,7 +741,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
                         if (uploadItem != null && uploadItem.IsMyCheckoutFile)
                         {
-                            i_cabinet.CheckIn(uploadItem, DtVersionType.Major, string.Empty);
+                            i_cabinet.CheckIn(uploadItem, DtVersionType.MAJOR_UP, string.Empty);
                         }
                     }
                     else
@@ -2048,7 +2048,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
         private void cancelPreview(IDtViewItemInfo i_viewItemInfo)
         {
             // A null item cancels nothing.
-            DtPreviewWindow targetWindow = DtPreviewWindow.Unknown;
+            DtPreviewWindow targetWindow = DtPreviewWindow.None;
             if (i_viewItemInfo != null)
             {
                 targetWindow = LogicViewModel.Agent.PreviewHelper.GetPreviewWindowType(i_viewItemInfo);

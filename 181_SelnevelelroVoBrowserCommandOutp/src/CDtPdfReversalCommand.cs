@@ -944,7 +944,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                             CDtItemProperty cabinet_ThumbnailS = new CDtItemProperty(); // 所有者プロパティサムネイル(S)
                             cabinet_ThumbnailS.CanonicalName = "CWSThumbnail_S";
                             cabinet_ThumbnailS.Item = "Selnevel.elroVo.ThumbnailS";
-                            cabinet_ThumbnailS.ItemProprtyTypeELROVO = DtItemProprtyType.String;
+                            cabinet_ThumbnailS.ItemProprtyTypeELROVO = DtItemProprtyType.BASIC_ITEM_PROPERTY;
                             cabinet_ThumbnailS.Value = thumbnailS;
                             cabinet_ThumbnailS.IsUserEditable = true;
                             cabinet_ThumbnailS.IsSystemEditable = true;
@@ -955,7 +955,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                             CDtItemProperty cabinet_ThumbnailM = new CDtItemProperty(); // 所有者プロパティサムネイル(M)
                             cabinet_ThumbnailM.CanonicalName = "CWSThumbnail_M";
                             cabinet_ThumbnailM.Item = "Selnevel.elroVo.ThumbnailM";
-                            cabinet_ThumbnailM.ItemProprtyTypeELROVO = DtItemProprtyType.String;
+                            cabinet_ThumbnailM.ItemProprtyTypeELROVO = DtItemProprtyType.BASIC_ITEM_PROPERTY;
                             cabinet_ThumbnailM.Value = thumbnailM;
                             cabinet_ThumbnailM.IsUserEditable = true;
                             cabinet_ThumbnailM.IsSystemEditable = true;
@@ -968,7 +968,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                                 CDtItemProperty cabinet_ThumbnailL = new CDtItemProperty(); // 所有者プロパティサムネイル(L)
                                 cabinet_ThumbnailL.CanonicalName = "CWSThumbnail_L";
                                 cabinet_ThumbnailL.Item = "Selnevel.elroVo.ThumbnailL";
-                                cabinet_ThumbnailL.ItemProprtyTypeELROVO = DtItemProprtyType.String;
+                                cabinet_ThumbnailL.ItemProprtyTypeELROVO = DtItemProprtyType.BASIC_ITEM_PROPERTY;
                                 cabinet_ThumbnailL.Value = thumbnailL;
                                 cabinet_ThumbnailL.IsUserEditable = true;
                                 cabinet_ThumbnailL.IsSystemEditable = true;

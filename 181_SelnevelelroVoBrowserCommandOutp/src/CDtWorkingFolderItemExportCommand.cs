@@ -275,7 +275,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 // deleted before the stop.
                 if (this.m_removeItemPathList.Count > 0)
                 {
-                    CDtMonitorTargetUpdate.UpdateMonitorWindowForWorkingFolder(base.LogicViewModel, this.m_removeItemPathList, DtNewArrivalUpdateDataTypes.Delete);
+                    CDtMonitorTargetUpdate.UpdateMonitorWindowForWorkingFolder(base.LogicViewModel, this.m_removeItemPathList, DtNewArrivalUpdateDataTypes.Deleted);
                 }
                 CDtDefines.Logger.LogLocalFunctionEnd(
                     System.Reflection.MethodInfo.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodInfo.GetCurrentMethod().Name,

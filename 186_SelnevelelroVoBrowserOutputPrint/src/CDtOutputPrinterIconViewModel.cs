@@ -561,7 +561,7 @@ namespace Selnevel.elroVo.Browser.Output.Printer
                             // The setting is in seconds and the worker takes milliseconds, so 30
                             // becomes 30000. The checked context makes an overflowing product
                             // throw OverflowException instead of wrapping to a negative interval.
-                            m_applicationPrintWorker.OutputMessageInterval = checked((CDtOutputBarData.GetInstance().GetNumericData(DtOutputBarNumericData.ProgressNotificationInterval)) * 1000);
+                            m_applicationPrintWorker.OutputMessageInterval = checked((CDtOutputBarData.GetInstance().GetNumericData(DtOutputBarNumericData.PrintMessageInterval)) * 1000);
                             m_applicationPrintWorker.SetReplyNumberData(replyNumberData);
                             m_applicationPrintWorker.RunWorkerAsync(parameters);
 

@@ -440,9 +440,9 @@ namespace Selnevel.elroVo.Browser.Output.Printer
                 {
                     iconInfo.DisplayName = i_printerName;
                     CDtOutputBarData dtData = CDtOutputBarData.GetInstance();
-                    int maxPrinterNameLength = dtData.GetNumericData(DtOutputBarNumericData.MaxPrtNameWidth);
+                    int maxPrinterNameLength = dtData.GetNumericData(DtOutputBarNumericData.MaxIconDisplayLength);
 
-                    // The display name is cut to MaxPrtNameWidth characters, and the full name
+                    // The display name is cut to MaxIconDisplayLength characters, and the full name
                     // stays in PrinterName. Example: with a limit of 20, a 25-character name shows
                     // its first 20.
                     if (i_printerName.Length > maxPrinterNameLength)
@@ -642,7 +642,7 @@ namespace Selnevel.elroVo.Browser.Output.Printer
                 if (IsDefaultXmlElement(element))
                 {
                     IList<string> printerNames = GetCCDPrinterNames();
-                    int maxTaskBarIcons = CDtOutputBarData.GetInstance().GetNumericData(DtOutputBarNumericData.MaxTaskBarIcons);
+                    int maxTaskBarIcons = CDtOutputBarData.GetInstance().GetNumericData(DtOutputBarNumericData.MaxIconCount);
                     // When enumeration fails or finds no printer, nothing is written and null is
                     // returned.
                     if ((null != printerNames) && (0 != printerNames.Count))

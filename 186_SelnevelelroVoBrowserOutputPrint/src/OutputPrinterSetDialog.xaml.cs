@@ -81,9 +81,9 @@ namespace Selnevel.elroVo.Browser.Output.Printer
             // Both limits are read once here; the later length checks compare against these
             // values.
             this.m_maxDisplayLength =
-                barData.GetNumericData(DtOutputBarNumericData.PRINTER_DISPLAY_MAX_LENGTH);
+                barData.GetNumericData(DtOutputBarNumericData.MaxIconDisplayLength);
             this.m_maxImageFilePathLength =
-                barData.GetNumericData(DtOutputBarNumericData.IMAGE_FILE_PATH_MAX_LENGTH);
+                barData.GetNumericData(DtOutputBarNumericData.MaxIconImagePathLength);
 
             var localizeData = CDtOutputBarLocalizeData.GetInstance();
             this.m_imageDialogTitle = localizeData.GetProperty("GL_OTB_0016_0001");

@@ -753,7 +753,7 @@ namespace Selnevel.elroVo.Browser.View
             if (item != null)
             {
                 // Directories get the whole name selected.
-                if (DtFileType.Directory.Equals(item.ViewItemType))
+                if (DtFileType.Folder.Equals(item.ViewItemType))
                 {
                     this.TextBox.SelectAll();
                 }
@@ -787,7 +787,7 @@ namespace Selnevel.elroVo.Browser.View
 
                 // This is a separate if, not part of the chain above. It runs after the file
                 // checks, and for a DriveIce item it replaces any selection they made.
-                if (DtFileType.VirtualDirectory.Equals(item.ViewItemType))
+                if (DtFileType.Folder.Equals(item.ViewItemType))
                 {
                     this.TextBox.SelectAll();
                 }

@@ -78,17 +78,17 @@ namespace Selnevel.elroVo.Browser.View
 			}
 			else if (itemProperty.Format.Equals(typeof(CDtItemExtensionProperty)))
 			{
-				// Only THUMBNAIL and COMMENT extension properties produce text. Any other type, or
+				// Only CCabDecimal and CCabChoice extension properties produce text. Any other type, or
 				// a Value that is not a CDtItemExtensionProperty, shows blank.
 				CDtItemExtensionProperty extensionProperty = itemProperty.Value as CDtItemExtensionProperty;
 				if (extensionProperty != null)
 				{
 					// サムネイル拡張プロパティの文字列変換
-					if (extensionProperty.PropertyType == DtExtensionPropertyType.THUMBNAIL)
+					if (extensionProperty.PropertyType == DtExtensionPropertyType.CCabDecimal)
 					{
 						return CDtBrowserConvertUtility.ParseToCurrentCulture(extensionProperty.Value as String);
 					}
-					else if (extensionProperty.PropertyType == DtExtensionPropertyType.COMMENT)
+					else if (extensionProperty.PropertyType == DtExtensionPropertyType.CCabChoice)
 					{
 						return System.Convert.ToString(extensionProperty.Value, System.Threading.Thread.CurrentThread.CurrentCulture);
 					}

@@ -28,15 +28,15 @@ namespace Selnevel.elroVo.Browser.View
             try
             {
                 // set the ColorButton components
-                this.m_grayColorImage.Source = CDtIconManager.Instance.GetMemoIcon(DtMemoIconType.GrayColor);
-                this.m_orangeColorImage.Source = CDtIconManager.Instance.GetMemoIcon(DtMemoIconType.OrangeColor);
-                this.m_blueColorImage.Source = CDtIconManager.Instance.GetMemoIcon(DtMemoIconType.BlueColor);
-                this.m_redColorImage.Source = CDtIconManager.Instance.GetMemoIcon(DtMemoIconType.RedColor);
-                this.m_yellowColorImage.Source = CDtIconManager.Instance.GetMemoIcon(DtMemoIconType.YellowColor);
-                this.m_greenColorImage.Source = CDtIconManager.Instance.GetMemoIcon(DtMemoIconType.GreenColor);
-                this.m_cyanColorImage.Source = CDtIconManager.Instance.GetMemoIcon(DtMemoIconType.CyanColor);
-                this.m_magentaColorImage.Source = CDtIconManager.Instance.GetMemoIcon(DtMemoIconType.MagentaColor);
-                this.m_unknownColorImage.Source = CDtIconManager.Instance.GetMemoIcon(DtMemoIconType.UnknownColor);
+                this.m_grayColorImage.Source = CDtIconManager.Instance.GetMemoIcon(DtMemoIconType.Gray);
+                this.m_orangeColorImage.Source = CDtIconManager.Instance.GetMemoIcon(DtMemoIconType.Orange);
+                this.m_blueColorImage.Source = CDtIconManager.Instance.GetMemoIcon(DtMemoIconType.Blue);
+                this.m_redColorImage.Source = CDtIconManager.Instance.GetMemoIcon(DtMemoIconType.Red);
+                this.m_yellowColorImage.Source = CDtIconManager.Instance.GetMemoIcon(DtMemoIconType.Yellow);
+                this.m_greenColorImage.Source = CDtIconManager.Instance.GetMemoIcon(DtMemoIconType.Green);
+                this.m_cyanColorImage.Source = CDtIconManager.Instance.GetMemoIcon(DtMemoIconType.Cyan);
+                this.m_magentaColorImage.Source = CDtIconManager.Instance.GetMemoIcon(DtMemoIconType.Magenta);
+                this.m_unknownColorImage.Source = CDtIconManager.Instance.GetMemoIcon(DtMemoIconType.Unknown);
                 this.m_undeterminedColorImage.Source = CDtIconManager.Instance.GetMemoIcon(DtMemoIconType.NoColor);
             }
             catch (System.UnauthorizedAccessException)
@@ -74,31 +74,31 @@ namespace Selnevel.elroVo.Browser.View
                 // These indexes must follow the order of the ComboBoxItem elements in the XAML. 0
                 // to 7 are the eight selectable colors, 8 is UnknownColor and 9 is the
                 // undetermined item.
-                case DtMemoIconType.GrayColor:
+                case DtMemoIconType.Gray:
                     this.SelectedIndex = 0;
                     break;
-                case DtMemoIconType.OrangeColor:
+                case DtMemoIconType.Orange:
                     this.SelectedIndex = 1;
                     break;
-                case DtMemoIconType.BlueColor:
+                case DtMemoIconType.Blue:
                     this.SelectedIndex = 2;
                     break;
-                case DtMemoIconType.RedColor:
+                case DtMemoIconType.Red:
                     this.SelectedIndex = 3;
                     break;
-                case DtMemoIconType.YellowColor:
+                case DtMemoIconType.Yellow:
                     this.SelectedIndex = 4;
                     break;
-                case DtMemoIconType.GreenColor:
+                case DtMemoIconType.Green:
                     this.SelectedIndex = 5;
                     break;
-                case DtMemoIconType.CyanColor:
+                case DtMemoIconType.Cyan:
                     this.SelectedIndex = 6;
                     break;
-                case DtMemoIconType.MagentaColor:
+                case DtMemoIconType.Magenta:
                     this.SelectedIndex = 7;
                     break;
-                case DtMemoIconType.UnknownColor:
+                case DtMemoIconType.Unknown:
                     this.SelectedIndex = 8;
                     break;
                 // NoColor and any value not listed above select index 9.
@@ -141,7 +141,7 @@ namespace Selnevel.elroVo.Browser.View
             // The field must be set before changeMemoColor, or updateSelectedItem would select the
             // previous color again. Items 8 and 9 have no Selected handler, so choosing them never
             // changes MemoIconColor or raises the event.
-            m_memoIconColor = DtMemoIconType.GrayColor;
+            m_memoIconColor = DtMemoIconType.Gray;
 
             // change memo color
             changeMemoColor(sender);
@@ -154,7 +154,7 @@ namespace Selnevel.elroVo.Browser.View
         /// <param name="e"></param>
         private void orangeColorSelectedEventHandler(object sender, System.Windows.RoutedEventArgs e)
         {
-            m_memoIconColor = DtMemoIconType.OrangeColor;
+            m_memoIconColor = DtMemoIconType.Orange;
 
             // change memo color
             changeMemoColor(sender);
@@ -167,7 +167,7 @@ namespace Selnevel.elroVo.Browser.View
         /// <param name="e"></param>
         private void blueColorSelectedEventHandler(object sender, System.Windows.RoutedEventArgs e)
         {
-            m_memoIconColor = DtMemoIconType.BlueColor;
+            m_memoIconColor = DtMemoIconType.Blue;
 
             // change memo color
             changeMemoColor(sender);
@@ -180,7 +180,7 @@ namespace Selnevel.elroVo.Browser.View
         /// <param name="e"></param>
         private void redColorSelectedEventHandler(object sender, System.Windows.RoutedEventArgs e)
         {
-            m_memoIconColor = DtMemoIconType.RedColor;
+            m_memoIconColor = DtMemoIconType.Red;
 
             // change memo color
             changeMemoColor(sender);
@@ -193,7 +193,7 @@ namespace Selnevel.elroVo.Browser.View
         /// <param name="e"></param>
         private void yellowColorSelectedEventHandler(object sender, System.Windows.RoutedEventArgs e)
         {
-            m_memoIconColor = DtMemoIconType.YellowColor;
+            m_memoIconColor = DtMemoIconType.Yellow;
 
             // change memo color
             changeMemoColor(sender);
@@ -206,7 +206,7 @@ namespace Selnevel.elroVo.Browser.View
         /// <param name="e"></param>
         private void greenColorSelectedEventHandler(object sender, System.Windows.RoutedEventArgs e)
         {
-            m_memoIconColor = DtMemoIconType.GreenColor;
+            m_memoIconColor = DtMemoIconType.Green;
 
             // change memo color
             changeMemoColor(sender);
@@ -219,7 +219,7 @@ namespace Selnevel.elroVo.Browser.View
         /// <param name="e"></param>
         private void cyanColorSelectedEventHandler(object sender, System.Windows.RoutedEventArgs e)
         {
-            m_memoIconColor = DtMemoIconType.CyanColor;
+            m_memoIconColor = DtMemoIconType.Cyan;
 
             // change memo color
             changeMemoColor(sender);
@@ -232,7 +232,7 @@ namespace Selnevel.elroVo.Browser.View
         /// <param name="e"></param>
         private void magentaColorSelectedEventHandler(object sender, System.Windows.RoutedEventArgs e)
         {
-            m_memoIconColor = DtMemoIconType.MagentaColor;
+            m_memoIconColor = DtMemoIconType.Magenta;
 
             // change memo color
             changeMemoColor(sender);

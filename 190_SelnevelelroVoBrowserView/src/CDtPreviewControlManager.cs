@@ -76,7 +76,7 @@ namespace Selnevel.elroVo.Browser.View
             {
                 // "undefined" is set as an argument
                 // For switching between BOX and Web pane
-                if (m_previewPane.WindowKind == DtPreviewWindow.BrowserPreviewPane)
+                if (m_previewPane.WindowKind == DtPreviewWindow.MainWindow)
                 {
                     // No request is pending, for example after switching between panes, so the
                     // last saved zoom for this pane kind replaces the arguments. A pane of any
@@ -85,7 +85,7 @@ namespace Selnevel.elroVo.Browser.View
                     i_args.ZoomType = (DtZoomSettingType)CDtUserSettings.PreviewPaneXmlDocument.PreviewPaneZoomType;
                     i_args.Zoom = CDtUserSettings.PreviewPaneXmlDocument.PreviewPaneZoom;
                 }
-                else if (m_previewPane.WindowKind == DtPreviewWindow.SearchPreviewPane)
+                else if (m_previewPane.WindowKind == DtPreviewWindow.SearchWindow)
                 {
                     i_args.ZoomType = (DtZoomSettingType)CDtUserSettings.PreviewPaneXmlDocument.SearchPreviewPaneZoomType;
                     i_args.Zoom = CDtUserSettings.PreviewPaneXmlDocument.SearchPreviewPaneZoom;
@@ -107,12 +107,12 @@ namespace Selnevel.elroVo.Browser.View
                 }
 
                 // (These are the preparations to refresh the window.) Save Zoom setting
-                if (m_previewPane.WindowKind == DtPreviewWindow.BrowserPreviewPane)
+                if (m_previewPane.WindowKind == DtPreviewWindow.MainWindow)
                 {
                     CDtUserSettings.PreviewPaneXmlDocument.PreviewPaneZoomType = (int)i_args.ZoomType;
                     CDtUserSettings.PreviewPaneXmlDocument.PreviewPaneZoom = i_args.Zoom;
                 }
-                else if (m_previewPane.WindowKind == DtPreviewWindow.SearchPreviewPane)
+                else if (m_previewPane.WindowKind == DtPreviewWindow.SearchWindow)
                 {
                     CDtUserSettings.PreviewPaneXmlDocument.SearchPreviewPaneZoomType = (int)i_args.ZoomType;
                     CDtUserSettings.PreviewPaneXmlDocument.SearchPreviewPaneZoom = i_args.Zoom;
@@ -132,11 +132,11 @@ namespace Selnevel.elroVo.Browser.View
                         // state is set before the data fetch starts. Grab mode comes from the
                         // saved setting of this pane kind, while the bitmap scaling mode uses the
                         // browser pane setting for both kinds.
-                        if (m_previewPane.WindowKind == DtPreviewWindow.BrowserPreviewPane)
+                        if (m_previewPane.WindowKind == DtPreviewWindow.MainWindow)
                         {
                             m_previewPane.ToolBar.GrabModeButton.IsChecked = CDtUserSettings.PreviewPaneXmlDocument.PreviewPaneIsGrabMode;
                         }
-                        else if (m_previewPane.WindowKind == DtPreviewWindow.SearchPreviewPane)
+                        else if (m_previewPane.WindowKind == DtPreviewWindow.SearchWindow)
                         {
                             m_previewPane.ToolBar.GrabModeButton.IsChecked = CDtUserSettings.PreviewPaneXmlDocument.SearchPreviewPaneIsGrabMode;
                         }
@@ -183,12 +183,12 @@ namespace Selnevel.elroVo.Browser.View
                 m_previewPane.ControlData.RequestZoomType = (DtZoomSettingType)i_args.ZoomType;
                 m_previewPane.ControlData.RequestZoom = i_args.Zoom;
                 // #5128 Retain zoom settings
-                if (m_previewPane.WindowKind == DtPreviewWindow.BrowserPreviewPane)
+                if (m_previewPane.WindowKind == DtPreviewWindow.MainWindow)
                 {
                     CDtUserSettings.PreviewPaneXmlDocument.PreviewPaneZoomType = (int)i_args.ZoomType;
                     CDtUserSettings.PreviewPaneXmlDocument.PreviewPaneZoom = i_args.Zoom;
                 }
-                else if (m_previewPane.WindowKind == DtPreviewWindow.SearchPreviewPane)
+                else if (m_previewPane.WindowKind == DtPreviewWindow.SearchWindow)
                 {
                     CDtUserSettings.PreviewPaneXmlDocument.SearchPreviewPaneZoomType = (int)i_args.ZoomType;
                     CDtUserSettings.PreviewPaneXmlDocument.SearchPreviewPaneZoom = i_args.Zoom;

@@ -229,7 +229,7 @@ namespace Selnevel.elroVo.Browser.View
 						{
 							CDtUserSettings.PreviewPaneXmlDocument.PreviewSettingData = i_previewSettingData;
 						}
-						else if (this.m_previewPane.WindowKind == DtPreviewWindow.SearchPreview)
+						else if (this.m_previewPane.WindowKind == DtPreviewWindow.SearchWindow)
 						{
 							CDtUserSettings.PreviewPaneXmlDocument.SearchPreviewSettingData = i_previewSettingData;
 						}

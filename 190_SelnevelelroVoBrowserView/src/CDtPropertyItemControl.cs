@@ -336,7 +336,7 @@ namespace Selnevel.elroVo.Browser.View
                 // テキストボックス
                 TextBox textBox = getTemplateTextBox(i_baseControl, false, i_valueBindPath);
                 // Only string properties marked multi-line get the fixed three-line box.
-                if (i_itemProperty.Format.Equals(typeof(string)) && i_itemProperty.TextType == DtTextType.Multiple)
+                if (i_itemProperty.Format.Equals(typeof(string)) && i_itemProperty.TextType == DtTextType.Note)
                 {
                     textBox.AcceptsReturn = true;
                     textBox.MaxLines = 3;
@@ -395,7 +395,7 @@ namespace Selnevel.elroVo.Browser.View
                     TextBox textBox = getTemplateTextBox(i_baseControl, true, null);
                     textBox.Text = strText;
                     textBox.ToolTip = createToolTip(strText);
-                    if (i_itemProperty.TextType == DtTextType.Multiple)
+                    if (i_itemProperty.TextType == DtTextType.Note)
                     {
                         textBox.AcceptsReturn = true;
                         textBox.MaxLines = 3;
@@ -522,10 +522,10 @@ namespace Selnevel.elroVo.Browser.View
             }
             else if (i_itemProperty.Format.Equals(typeof(CDtItemExtensionProperty)))
             {
-                // Only Text and Choice extension properties get a control. A null value or any
+                // Only numeric and choice extension properties get a control. A null value or any
                 // other type creates no control and seeds no key.
                 CDtItemExtensionProperty extProperty = i_itemProperty.Value as CDtItemExtensionProperty;
-                if (extProperty != null && extProperty.PropertyType == DtExtensionPropertyType.Text)
+                if (extProperty != null && extProperty.PropertyType == DtExtensionPropertyType.CCabDecimal)
                 {
                     TextBox textBox = getTemplateTextBox(i_baseControl, true, null);
                     if (extProperty.Value != null)
@@ -539,7 +539,7 @@ namespace Selnevel.elroVo.Browser.View
                     }
                     i_propertyPaneData.ItemPropertyEditValueDictionary[i_itemProperty.Item] = textBox.Text;
                 }
-                else if (extProperty != null && extProperty.PropertyType == DtExtensionPropertyType.Choice)
+                else if (extProperty != null && extProperty.PropertyType == DtExtensionPropertyType.CCabChoice)
                 {
                     // 選択リストを持つ場合はコントロールを変える
                     ComboBox comboBox = getTemplateComboBox(i_baseControl, i_itemProperty);

@@ -50,12 +50,12 @@ namespace Selnevel.elroVo.Browser.View
                 return string.Empty;
             }
 
-            // Checks run in order and the first match wins. A pending value of a BrowserOriginal
+            // Checks run in order and the first match wins. A pending value of an extension
             // property or of the summary item shows the in-acquisition text before any
             // type-specific formatting.
             if (!itemPropertyInfo.IsCompletedAcquisition)
             {
-                if (DtItemProprtyType.BrowserOriginal.Equals(itemPropertyInfo.ItemProperty.ItemProprtyTypeELROVO))
+                if (DtItemProprtyType.EXTENSION_ITEM_PROPERTY.Equals(itemPropertyInfo.ItemProperty.ItemProprtyTypeELROVO))
                 {
                     // In the acquisition.
                     return CDtBrowserLocalizeData.Instance.GetProperty("GL_PTY_0001_0043");
@@ -197,14 +197,15 @@ namespace Selnevel.elroVo.Browser.View
             }
             else if (itemPropertyInfo.ItemProperty.Format.Equals(typeof(CDtItemExtensionProperty)))
             {
-                // Only text and numeric extension properties produce text. Text goes through
-                // culture conversion; numbers use the current culture.
+                // Only numeric and choice extension properties produce text. The numeric value
+                // (stored with invariant separators) goes through culture conversion; the choice
+                // text is converted as it is.
                 CDtItemExtensionProperty expandProperty = itemPropertyInfo.ItemProperty.Value as CDtItemExtensionProperty;
-                if (expandProperty != null && expandProperty.PropertyType == DtExtensionPropertyType.TextString)
+                if (expandProperty != null && expandProperty.PropertyType == DtExtensionPropertyType.CCabDecimal)
                 {
                     return CDtBrowserConvertUtility.ParseToCurrentCulture(expandProperty.Value as string);
                 }
-                else if (expandProperty != null && expandProperty.PropertyType == DtExtensionPropertyType.Numeric)
+                else if (expandProperty != null && expandProperty.PropertyType == DtExtensionPropertyType.CCabChoice)
                 {
                     return System.Convert.ToString(expandProperty.Value, Thread.CurrentThread.CurrentCulture);
                 }

@@ -51,11 +51,11 @@ namespace Selnevel.elroVo.Browser.View
             }
 
             // Keep these branches in step with CDtPropertyItemToolTipTextConverter. A pending
-            // BrowserOriginal or summary value shows the tooltip, matching the in-acquisition text
+            // extension property or summary value shows the tooltip, matching the in-acquisition text
             // there.
             if (!itemPropertyInfo.IsCompletedAcquisition)
             {
-                if (DtItemProprtyType.BrowserOriginal.Equals(itemPropertyInfo.ItemProperty.ItemProprtyTypeELROVO))
+                if (DtItemProprtyType.EXTENSION_ITEM_PROPERTY.Equals(itemPropertyInfo.ItemProperty.ItemProprtyTypeELROVO))
                 {
                     // In the acquisition.
                     return Visibility.Visible;
@@ -189,13 +189,13 @@ namespace Selnevel.elroVo.Browser.View
                 CDtItemExtensionProperty expandProperty = itemPropertyInfo.ItemProperty.Value as CDtItemExtensionProperty;
                 if (expandProperty != null)
                 {
-                    // Both text and numeric extension properties show only when their value is a
+                    // Both numeric and choice extension properties show only when their value is a
                     // non-empty string.
-                    if (expandProperty.PropertyType == DtExtensionPropertyType.TextString && !string.IsNullOrEmpty(expandProperty.Value as string))
+                    if (expandProperty.PropertyType == DtExtensionPropertyType.CCabDecimal && !string.IsNullOrEmpty(expandProperty.Value as string))
                     {
                         return Visibility.Visible;
                     }
-                    else if (expandProperty.PropertyType == DtExtensionPropertyType.Numeric && !string.IsNullOrEmpty(expandProperty.Value as string))
+                    else if (expandProperty.PropertyType == DtExtensionPropertyType.CCabChoice && !string.IsNullOrEmpty(expandProperty.Value as string))
                     {
                         return Visibility.Visible;
                     }

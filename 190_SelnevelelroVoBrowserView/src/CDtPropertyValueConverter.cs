@@ -53,7 +53,7 @@ namespace Selnevel.elroVo.Browser.View
 			if (!itemPropertyInfo.IsCompletedAcquisition)
 			{
 				// 外部プロパティの場合だけ処理を行う
-				if (DtItemProprtyType.TYPE_EXTERNAL_PROPERTY.Equals(itemPropertyInfo.ItemProperty.ItemProprtyTypeELROVO))
+				if (DtItemProprtyType.EXTENSION_ITEM_PROPERTY.Equals(itemPropertyInfo.ItemProperty.ItemProprtyTypeELROVO))
 				{
 					if (typeof(bool).Equals(itemPropertyInfo.ItemProperty.Format))
 					{
@@ -179,7 +179,7 @@ namespace Selnevel.elroVo.Browser.View
 					if (extensionProperty != null)
 					{
 						// サムネイル拡張プロパティの文字列変換
-						if (extensionProperty.PropertyType == DtExtensionPropertyType.THUMBNAIL)
+						if (extensionProperty.PropertyType == DtExtensionPropertyType.CCabDecimal)
 						{
 							String thumbnailString = extensionProperty.Value as String;
 							// An empty thumbnail string falls through to blank.
@@ -189,7 +189,7 @@ namespace Selnevel.elroVo.Browser.View
 							}
 						}
 						//摘要拡張プロパティの文字列変換
-						else if (extensionProperty.PropertyType == DtExtensionPropertyType.COMMENT)
+						else if (extensionProperty.PropertyType == DtExtensionPropertyType.CCabChoice)
 						{
 							// The comment value is returned as it is, without culture conversion.
 							return extensionProperty.Value;

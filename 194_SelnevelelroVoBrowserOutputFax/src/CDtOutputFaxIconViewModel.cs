@@ -527,7 +527,7 @@ namespace Selnevel.elroVo.Browser.Output.Fax
                             // so 30 becomes 30000. checked makes an oversize value throw
                             // OverflowException instead of wrapping, and that exception is not
                             // among those caught below.
-                            this.m_applicationFaxWorker.OutputMessageInterval = checked(CDtOutputBarData.GetInstance().GetNumericData(DtOutputBarNumericData.PrintingWaitMessageTimeout) * 1000);
+                            this.m_applicationFaxWorker.OutputMessageInterval = checked(CDtOutputBarData.GetInstance().GetNumericData(DtOutputBarNumericData.FaxMessageInterval) * 1000);
                             this.m_applicationFaxWorker.SetReplyNumberData(replyNumberData);
                             this.m_applicationFaxWorker.RunWorkerAsync(enqArgs);
 

@@ -424,7 +424,7 @@ namespace Selnevel.elroVo.Browser.Output.Fax
                     // Names are cut to the configured length in UTF-16 characters. For example,
                     // with a length of 10, "Office Fax Printer" is shown as "Office Fax". FaxName
                     // always keeps the full name.
-                    int displayNameLength = outputBarData.GetNumericData(DtOutputBarNumericData.NameLength);
+                    int displayNameLength = outputBarData.GetNumericData(DtOutputBarNumericData.MaxIconDisplayLength);
 
                     //設定値が制限文字数より長かったら短くしておく。
                     //Outputにfaxプリンタ名を反映させる

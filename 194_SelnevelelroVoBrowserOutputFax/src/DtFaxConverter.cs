@@ -390,7 +390,7 @@ namespace Selnevel.elroVo.Browser.Output.Fax
 
 		/// <summary>
 		/// This returns the first entry in the printer's PaperSizes whose Kind matches;
-		/// NotSpecified11x17 matches Standard11x17. A size outside this list, or one the printer
+		/// S11X17 matches Standard11x17. A size outside this list, or one the printer
 		/// does not report, throws 996 with MG_FHL_0040.
 		/// </summary>
 		private static PaperSize getPaperSize(PrinterSettings i_settings, DtPaperSize i_paperSize)
@@ -407,7 +407,7 @@ namespace Selnevel.elroVo.Browser.Output.Fax
 						|| (paperSize.Kind == PaperKind.Ledger && i_paperSize == DtPaperSize.Ledger)
 						|| (paperSize.Kind == PaperKind.Legal && i_paperSize == DtPaperSize.Legal)
 						|| (paperSize.Kind == PaperKind.Letter && i_paperSize == DtPaperSize.Letter)
-						|| (paperSize.Kind == PaperKind.Standard11x17 && i_paperSize == DtPaperSize.NotSpecified11x17)
+						|| (paperSize.Kind == PaperKind.Standard11x17 && i_paperSize == DtPaperSize.S11X17)
 						|| (paperSize.Kind == PaperKind.Tabloid && i_paperSize == DtPaperSize.Tabloid)
 				))
 				{

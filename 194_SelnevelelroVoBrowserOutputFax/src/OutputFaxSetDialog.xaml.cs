@@ -80,11 +80,11 @@ namespace Selnevel.elroVo.Browser.Output.Fax
              
                 // 最大表示名の文字列長を取得する
                 m_maxDisplayLength = 
-                    dtOutputBardata.GetNumericData(DtOutputBarNumericData.PRINTER_DIALOG_MAX_DISPLAY_LENGTH);
+                    dtOutputBardata.GetNumericData(DtOutputBarNumericData.MaxIconDisplayLength);
 
                 // イメージファイルパスの最大文字列長を取得する
                 m_maxImageFilePathLength = 
-                    dtOutputBardata.GetNumericData(DtOutputBarNumericData.OUTPUT_FAX_STORE_IMAGE_FILEPATH_MAX_LENGTH);
+                    dtOutputBardata.GetNumericData(DtOutputBarNumericData.MaxIconImagePathLength);
 
 
                 // 参照ダイアログの情報を取得する

@@ -1,5 +1,5 @@
 // Stand-in for Excel's primary interop assembly (Microsoft.Office.Interop.Excel): the parts of its object model
-// that the core calls (125 CDtPrintManagerExcel), written from those calls only. The core starts Excel with
+// that the core calls (125 CDtPrintManagerExcel, 156 CDtExcelApplicationMonitor), written from those calls only. The core starts Excel with
 // "new Application()": Excel is not installed here, so that fails as COM does for a class that no program
 // registered. The rest are interfaces: a running Excel is the only thing that implements them. Excel's optional
 // arguments are passed as objects; those the core only fills with Missing are named by their position.
@@ -42,7 +42,20 @@ namespace Microsoft.Office.Interop.Excel
         {
             // No instance exists (see the constructor), so there is no program to end.
         }
+
+        /// <summary>Raised when a workbook is about to close; setting Cancel keeps it open.</summary>
+        public event AppEvents_WorkbookBeforeCloseEventHandler WorkbookBeforeClose
+        {
+            // No instance exists (see the constructor), so no handler is ever added and nothing raises it.
+            add { }
+            remove { }
+        }
     }
+
+    /// <summary>
+    /// Handler of the program's WorkbookBeforeClose event.
+    /// </summary>
+    public delegate void AppEvents_WorkbookBeforeCloseEventHandler(Workbook Wb, ref bool Cancel);
 
     /// <summary>
     /// The workbooks open in the program.
@@ -68,6 +81,9 @@ namespace Microsoft.Office.Interop.Excel
 
         /// <summary>Whether it has no unsaved changes.</summary>
         bool Saved { get; set; }
+
+        /// <summary>The path and name of its file.</summary>
+        string FullName { get; }
     }
 
     /// <summary>

@@ -1,5 +1,5 @@
 // Stand-in for Word's primary interop assembly (Microsoft.Office.Interop.Word): the parts of its object model
-// that the core calls (125 CDtPrintManagerWord; 156's own _Application names Documents), written from those
+// that the core calls (125 CDtPrintManagerWord; 156's own _Application names Documents; 156 CDtWordApplicationMonitor), written from those
 // calls only. They are interfaces: a running Word is the only thing that implements them. Where Word is not
 // installed, the core's start of it fails before any of them is reached. Word's optional arguments are passed
 // by reference as objects; those the core only fills with Missing are named by their position.
@@ -25,7 +25,15 @@ namespace Microsoft.Office.Interop.Word
 
         /// <summary>Ends the program; SaveChanges false saves nothing.</summary>
         void Quit(ref object SaveChanges, ref object OriginalFormat, ref object RouteDocument);
+
+        /// <summary>Raised when a document is about to close; setting Cancel keeps it open.</summary>
+        event ApplicationEvents4_DocumentBeforeCloseEventHandler DocumentBeforeClose;
     }
+
+    /// <summary>
+    /// Handler of the program's DocumentBeforeClose event.
+    /// </summary>
+    public delegate void ApplicationEvents4_DocumentBeforeCloseEventHandler(Document Doc, ref bool Cancel);
 
     /// <summary>
     /// The documents open in the program.
@@ -49,6 +57,9 @@ namespace Microsoft.Office.Interop.Word
     {
         /// <summary>The window that shows it.</summary>
         Window ActiveWindow { get; }
+
+        /// <summary>The path and name of its file.</summary>
+        string FullName { get; }
 
         /// <summary>Whether it has no unsaved changes.</summary>
         bool Saved { get; set; }

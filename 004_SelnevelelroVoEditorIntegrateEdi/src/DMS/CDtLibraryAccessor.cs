@@ -108,7 +108,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.DMS
                 owner.Dispatcher.Invoke(new System.Windows.Forms.MethodInvoker(() =>
                 {
                     // ファイルダイアログから、選択されたファイルのフルパスを取得する。
-                    if (saveCabinetFileDialog.ShowBrowserDialog(owner) == DtBrowserDialogResult.Ok)
+                    if (saveCabinetFileDialog.ShowBrowserDialog(owner) == DtBrowserDialogResult.OK)
                     {
                         saveFilePath = saveCabinetFileDialog.SaveFilePath;
                         libraryFileData = saveCabinetFileDialog.GetFileData();

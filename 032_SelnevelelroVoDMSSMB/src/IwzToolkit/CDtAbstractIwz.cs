@@ -454,7 +454,7 @@ namespace Selnevel.elroVo.DMS.SMB.IwzToolkit
 			itempropertyElement.SetAttribute(AttributeNameIsVisible, i_property.IsVisible.ToString());
 			itempropertyElement.SetAttribute(AttributeNameSearchable, i_property.IsSearchable.ToString());
 			// Every type other than Basic is stored as "Extension".
-			if (i_property.ItemProprtyTypeELROVO == DtItemProprtyType.Basic) {
+			if (i_property.ItemProprtyTypeELROVO == DtItemProprtyType.BASIC_ITEM_PROPERTY) {
 				itempropertyElement.SetAttribute(AttributeNameElrovoImplType, "Basic");
 			}else{
 				itempropertyElement.SetAttribute(AttributeNameElrovoImplType, "Extension");
@@ -502,7 +502,7 @@ namespace Selnevel.elroVo.DMS.SMB.IwzToolkit
 			//Ver0.0.0.22では10MB以上の文字列は登録できないため、10Mに拡張し10MB以上の文字列が入ることが在り得ることの対応
 			if ("System.String".Equals(returnProperty.Format.FullName)) {
 				returnProperty.MaxLength = MAX_STRING_LENGTH;
-				returnProperty.TextType = DtTextType.LargeText;
+				returnProperty.TextType = DtTextType.Note;
 			}
 			
 			//値が格納されているか確認

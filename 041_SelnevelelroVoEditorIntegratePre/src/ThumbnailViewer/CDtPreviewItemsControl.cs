@@ -1223,7 +1223,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview.ThumbnailViewer
 								// cleared.
 								if (this.EditorPreviewManager.IsEditMode == false)
 								{
-									CDtCopyItemData copyItemData = new CDtCopyItemData(info.LibraryFilePath, DtFileType.DtF_FILETYPE_NONE);
+									CDtCopyItemData copyItemData = new CDtCopyItemData(info.LibraryFilePath, DtFileType.None);
 									IList<CDtCopyItemData> itemDataList = new Collection<CDtCopyItemData>();
 									itemDataList.Add(copyItemData);
 
@@ -1236,7 +1236,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview.ThumbnailViewer
 										, null
 										, null
 										, info.SelectedPages
-										, DtDragSourceType.DtDragSourceTypeBrowser
+										, DtDragSourceType.Browser
 										, useExportDataObjectEx);
 
 									// Copy is always offered. Move is added only when the document
@@ -1902,7 +1902,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview.ThumbnailViewer
 				if (list.Contains("BrowserDataFormat"))
 				{
 					CDtClipboardData data = e.Data.GetData("BrowserDataFormat") as CDtClipboardData;
-					if (data != null && data.DragSourceType.Equals(DtDragSourceType.DtDragSourceTypeBrowser))
+					if (data != null && data.DragSourceType.Equals(DtDragSourceType.Browser))
 					{
 						Point targetPoint = e.GetPosition(m_previewItemsControlPanel);
 						CDtDropTargetData targetData = this.createDropTargetData(targetPoint);
@@ -2087,7 +2087,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview.ThumbnailViewer
 						{
 							bool isSet = false;
 							CDtClipboardData data = i_dragEventArgs.Data.GetData("BrowserDataFormat") as CDtClipboardData;
-							if (data != null && data.DragSourceType.Equals(DtDragSourceType.DtDragSourceTypeBrowser))
+							if (data != null && data.DragSourceType.Equals(DtDragSourceType.Browser))
 							{
 								// Drags from this same source are always shown as Move.
 								i_dragEventArgs.Effects = DragDropEffects.Move;

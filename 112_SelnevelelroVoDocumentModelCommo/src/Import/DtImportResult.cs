@@ -160,5 +160,53 @@ namespace Selnevel.elroVo.DocumentModel.Common.Import
 
         /// <summary>文書ファイルのオブジェクト数が多すぎる</summary>
         FailureObjectNumberTooLarge,
+
+        /// <summary>書き込みエラー (CDtIwePdfManager)</summary>
+        WriteError,
+
+        /// <summary>取得失敗 (CDtIwePdfManager)</summary>
+        AcquisitionFailed,
+
+        /// <summary>NRS サーバーとの接続切断 (自動実行 PDF 変換)</summary>
+        HttpToNrsServerDisconnected,
+
+        /// <summary>NRS アカウントの購読権限エラー</summary>
+        HttpToNrsToAccountSubscriptionPermissionFailed,
+
+        /// <summary>NRS へのファイルアップロード失敗</summary>
+        HttpToNrsFileUploadFailed,
+
+        /// <summary>NRS へのジョブチケット送信失敗</summary>
+        HttpToNrsSendJobTicketFailed,
+
+        /// <summary>NRS サーバーでのユーザーキャンセル</summary>
+        HttpToNrsServerUserCancel,
+
+        /// <summary>NRS 内部エラー</summary>
+        HttpToNrsInternalError,
+
+        /// <summary>S3 への接続失敗</summary>
+        HttpToS3ConnectionFailed,
+
+        /// <summary>S3 へのファイル転送失敗</summary>
+        HttpToS3FileTransferFailed,
+
+        /// <summary>IWSS 接続エラー</summary>
+        IWSSConnectError,
+
+        /// <summary>未サポートのファイル</summary>
+        NotSupportFileError,
+
+        /// <summary>SMB ジョブチケット作成エラー</summary>
+        SMBCreateJobTicktError,
+
+        /// <summary>SMB 取り込みエラー</summary>
+        SMBImpoetError,
+
+        /// <summary>IWSS ジョブ要求数の上限エラー</summary>
+        IWSSSendJobRequestMaxError,
+
+        /// <summary>不明なエラー</summary>
+        EnumUnKnoWN,
     }
 }

@@ -133,7 +133,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic.AutoExecutionTask
                 // FinishEventHandle; returning without it would leave waiters blocked.
                 if (!IsExecutionTarget(this.Cabinet, this.Location, this.m_targetItem.FileLeafName))
                 {
-                    this.completedAutoExecution(new CDtExecutionResultData(DtAutoExecutionTaskStatus.Invalid));
+                    this.completedAutoExecution(new CDtExecutionResultData(DtAutoExecutionTaskStatus.NotTarget));
                     return;
                 }
 
@@ -210,9 +210,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic.AutoExecutionTask
             {
                 CDtDefines.Logger.LogLocalFunctionStart(string.Format("{0}.{1}", this.LOG_CLASS_NAME, CIwLogger.GetMethodName()), "Argument1 = {0} : Argument2 = {1}", i_status, i_errorMessage);
 
-                // Only the terminal statuses Error and Success carry a result with time, message
+                // Only the terminal statuses Error and Completed carry a result with time, message
                 // and saved path; every other status sends null.
-                CDtAutoExecutionResult result = (DtAutoExecutionTaskStatus.Error.Equals(i_status) || DtAutoExecutionTaskStatus.Success.Equals(i_status)) ? new CDtAutoExecutionResult() : null;
+                CDtAutoExecutionResult result = (DtAutoExecutionTaskStatus.Error.Equals(i_status) || DtAutoExecutionTaskStatus.Completed.Equals(i_status)) ? new CDtAutoExecutionResult() : null;
                 if (result != null)
                 {
                     result.ExecutionTime = DateTime.Now;
@@ -279,10 +279,11 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic.AutoExecutionTask
             returnSettings = this.m_convertPdfSettings.IsTextRecognize ? new CDtMakePdfSettings(outputFile, new string[] { inputFile }, timeoutDelegate, progressChangedDelegate, this.m_cancellationToken.Token) : new CDtMakePdfSettings(outputFile, new string[] { inputFile }, timeoutDelegate, m_cancellationToken.Token);
             if (this.m_convertPdfSettings.IsConvertImagePdf)
             {
-                // An Ignore resolution falls back to Document before conversion to double. OCR
-                // languages are passed only when recognition is on and the language is not None;
-                // otherwise null. Descreening is always on.
-                returnSettings.ImagePdfCreationSettings = new CDtImagePdfCreationSettings(this.m_convertPdfSettings.ImageColorMode, Convert.ToDouble(DtTiffDpiSettingType.Ignore.Equals(this.m_convertPdfSettings.ImageResolution) ? DtTiffDpiSettingType.Document : this.m_convertPdfSettings.ImageResolution, CultureInfo.InvariantCulture), isDescreen: true, (this.m_convertPdfSettings.IsTextRecognize && !DtOCRLanguage.None.Equals(this.m_convertPdfSettings.OCRLanguage)) ? new System.Collections.Generic.List<DtOCRLanguage> { this.m_convertPdfSettings.OCRLanguage } : null, this.m_convertPdfSettings.IsOrientationCorrection, this.m_convertPdfSettings.IsSkewCorrection);
+                // An unset (None) resolution falls back to 200 dpi, as the PDF settings do, before
+                // conversion to double. OCR languages are passed only when recognition is on and the
+                // language is not None;
+                // otherwise null. Annotations are always drawn.
+                returnSettings.ImagePdfCreationSettings = new CDtImagePdfCreationSettings(this.m_convertPdfSettings.ImageColorMode, Convert.ToDouble(DtTiffDpiSettingType.None.Equals(this.m_convertPdfSettings.ImageResolution) ? DtTiffDpiSettingType.Dpi200 : this.m_convertPdfSettings.ImageResolution, CultureInfo.InvariantCulture), true, (this.m_convertPdfSettings.IsTextRecognize && !DtOCRLanguage.None.Equals(this.m_convertPdfSettings.OCRLanguage)) ? new System.Collections.Generic.List<DtOCRLanguage> { this.m_convertPdfSettings.OCRLanguage } : null, this.m_convertPdfSettings.IsOrientationCorrection, this.m_convertPdfSettings.IsSkewCorrection);
             }
             // Must be created before the switch and assignments below, which write into it.
             returnSettings.PdfCreationSettings = new CDtPdfCreationSettings();
@@ -440,7 +441,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic.AutoExecutionTask
                 switch (result.MakeResult)
                 {
                     case DtMakeFileResult.Success:
-                        status = DtAutoExecutionTaskStatus.Success;
+                        status = DtAutoExecutionTaskStatus.Completed;
                         break;
                     case DtMakeFileResult.Cancel:
                         status = DtAutoExecutionTaskStatus.Cancel;

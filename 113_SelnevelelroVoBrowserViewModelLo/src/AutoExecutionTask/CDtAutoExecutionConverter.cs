@@ -31,10 +31,10 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic.AutoExecutionTask
             DtAutoExecutionItemStatus result = DtAutoExecutionItemStatus.FileNotExecuted;
             switch (taskStatus)
             {
-                case DtAutoExecutionTaskStatus.Waiting:
+                case DtAutoExecutionTaskStatus.NotExecuted:
                     result = DtAutoExecutionItemStatus.Waiting;
                     break;
-                case DtAutoExecutionTaskStatus.Processing:
+                case DtAutoExecutionTaskStatus.Executing:
                     result = DtAutoExecutionItemStatus.Processing;
                     break;
                 case DtAutoExecutionTaskStatus.Error:
@@ -43,7 +43,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic.AutoExecutionTask
                 case DtAutoExecutionTaskStatus.Completed:
                     result = DtAutoExecutionItemStatus.FileCompleted;
                     break;
-                case DtAutoExecutionTaskStatus.None:
+                case DtAutoExecutionTaskStatus.NotTarget:
                 default:
                     result = DtAutoExecutionItemStatus.FileNotExecuted;
                     break;

@@ -140,9 +140,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic.AutoExecutionTask
                     return;
                 }
 
-                // The file is marked Execute before the items are gathered. Every later exit goes
+                // The file is marked Executing before the items are gathered. Every later exit goes
                 // through autoExecutionPrintFinished, which overwrites this status.
-                CDtAutoExecutionFilesManager.Instance.SetFileExecutionStatus(this.Location, this.m_targetItem.Location, DtAutoExecutionTaskStatus.Execute);
+                CDtAutoExecutionFilesManager.Instance.SetFileExecutionStatus(this.Location, this.m_targetItem.Location, DtAutoExecutionTaskStatus.Executing);
 
                 // 印刷対象のファイル情報を取得する
                 string orgFolderPath = string.Empty;
@@ -157,10 +157,10 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic.AutoExecutionTask
                     // ツリーアイテムの取得を行う
                     CDtTreeItemViewModel rootTreeItem = CDtCabinetGetListCommon.GetRootFolderTreeItem(this.m_targetItem.Address, this.m_logicViewModel, true);
 
-                    using (CDtAutoExecutionNavigationHelper helper = new CDtAutoExecutionNavigationHelper(this.m_logicViewModel))
+                    using (CDtAutoExecutionNavigationHelper navigationHelper = new CDtAutoExecutionNavigationHelper(this.m_logicViewModel))
                     {
                         // 印刷対象ツリーアイテムの選択処理を行う
-                        CDtTreeItemViewModel selectedTreeItem = helper.UpdateAndSearchTreeItem(rootTreeItem, this.Location);
+                        CDtTreeItemViewModel selectedTreeItem = navigationHelper.UpdateAndSearchTreeItem(rootTreeItem, this.Location);
 
                         CDtResultData resultData = null;
 
@@ -248,7 +248,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic.AutoExecutionTask
             // The status is recorded here without waiting for the editor.
             // autoExecutionPrintFinished may later record a final status with the same timeout
             // message.
-            this.setTaskStatus(DtAutoExecutionTaskStatus.ExecuteErrorFromELROVO, CDtBrowserLocalizeData.Instance.GetProperty("GL_FLV_0012_2106"));
+            this.setTaskStatus(DtAutoExecutionTaskStatus.Error, CDtBrowserLocalizeData.Instance.GetProperty("GL_FLV_0012_2106"));
         }
 
         /// <summary>処理終了まで待機を行う</summary>
@@ -380,7 +380,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic.AutoExecutionTask
             }
 
             CDtStartupInformation startupInfo = new CDtStartupInformation();
-            startupInfo.LaunchType = DtLaunchType.Temporary;
+            startupInfo.LaunchType = DtLaunchType.Output;
             startupInfo.CommandType = DtCommandType.Print;
             startupInfo.OriginalCommandType = DtCommandType.Print;
 
@@ -408,7 +408,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic.AutoExecutionTask
             startupInfo.SilentPrintCancelEventName = this.m_cancelEventName;
 
             // Editorに印刷処理を実行依頼
-            CDtResultData resultData = this.m_logicViewModel.EditorProcessManager.IpcOutput(startupInfo, true);
+            CDtIpcResultData resultData = this.m_logicViewModel.EditorProcessManager.IpcOutput(startupInfo, true);
             // DetailData must be a boxed DtEditorProcessExitCode. A null result or any other type
             // becomes NoneResult.
             return (resultData?.DetailData as DtEditorProcessExitCode?) ?? DtEditorProcessExitCode.NoneResult;
@@ -422,7 +422,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic.AutoExecutionTask
             {
                 CDtDefines.Logger.LogLocalFunctionStart(this.LOG_CLASS_NAME + "." + CIwLogger.GetMethodName("autoExecutionPrintFinished"), "Argument1 = {0}", i_exitCode);
 
-                DtAutoExecutionTaskStatus taskStatus = DtAutoExecutionTaskStatus.Execute;
+                DtAutoExecutionTaskStatus taskStatus = DtAutoExecutionTaskStatus.Executing;
                 string errorMessage = null;
 
                 if (DtEditorProcessExitCode.SuccessAndCancel.Equals(i_exitCode))
@@ -433,12 +433,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic.AutoExecutionTask
                 else if (DtEditorProcessExitCode.Success.Equals(i_exitCode))
                 {
                     // 正常に処理が完了した場合
-                    taskStatus = DtAutoExecutionTaskStatus.Normaled;
+                    taskStatus = DtAutoExecutionTaskStatus.Completed;
                 }
                 else
                 {
                     // 異常終了した場合
-                    taskStatus = DtAutoExecutionTaskStatus.ExecuteErrorFromELROVO;
+                    taskStatus = DtAutoExecutionTaskStatus.Error;
 
                     errorMessage = CDtAutoExecutionConverter.ConvertPrintExitCodeToErrorCodeString(i_exitCode);
 
@@ -486,10 +486,10 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic.AutoExecutionTask
                 CDtAutoExecutionResult setValue = null;
 
                 // ステータスが失敗（その他）または完了の場合、結果に設定する
-                if ((DtAutoExecutionTaskStatus.ExecuteErrorFromELROVO.Equals(i_status)) || (DtAutoExecutionTaskStatus.Normaled.Equals(i_status)))
+                if ((DtAutoExecutionTaskStatus.Error.Equals(i_status)) || (DtAutoExecutionTaskStatus.Completed.Equals(i_status)))
                 {
-                    // A result record is built only for ExecuteErrorFromELROVO and Normaled. Cancel
-                    // and Execute pass a null result.
+                    // A result record is built only for Error and Completed. Cancel
+                    // and Executing pass a null result.
                     setValue = new CDtAutoExecutionResult();
                     setValue.ExecutionTime = DateTime.Now;
                     setValue.Detail = i_errorMessage;

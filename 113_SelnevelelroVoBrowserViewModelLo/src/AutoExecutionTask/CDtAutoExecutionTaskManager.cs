@@ -348,7 +348,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic.AutoExecutionTask
                     }
                 }
 
-                if (i_args.TaskType == DtAutoExecutionType.ConvertToPdf)
+                if (i_args.TaskType == DtAutoExecutionType.ConvertPdf)
                 {
                     task = new CDtAutoExecutionConvertPdfTask(item, cabinet, i_args.ConvertPdfSettings);
                 }

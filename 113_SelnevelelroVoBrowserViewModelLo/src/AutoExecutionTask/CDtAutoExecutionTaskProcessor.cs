@@ -247,7 +247,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic.AutoExecutionTask
                     {
                         // Dequeue can yield null when another processor took the task first, and
                         // the loop then just waits again. Tasks whose file is gone or no longer in
-                        // WATCH status are dropped unrun.
+                        // NotExecuted status are dropped unrun.
                         m_currentTask = m_taskQueue.Dequeue();
 
                         // 取得できたタスクが自動実行対象外の場合は破棄する。
@@ -348,7 +348,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic.AutoExecutionTask
             var folderPath = m_currentTask.AutoExecutionFolderLocation;
             var fileName = m_currentTask.FileName;
 
-            // The file name match is case-insensitive. Only a file still listed with WATCH status
+            // The file name match is case-insensitive. Only a file still listed with NotExecuted status
             // is executed.
             var autoExecuteFolderItem = CDtAutoExecutionFilesManager.Instance.GetAllFiles(folderPath).FirstOrDefault(a => a.FileName.Equals(fileName, StringComparison.OrdinalIgnoreCase));
             if (autoExecuteFolderItem == null)
@@ -356,7 +356,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic.AutoExecutionTask
                 return false;
             }
 
-            return autoExecuteFolderItem.AutoExecutionTaskStatus == DtAutoExecutionTaskStatus.WATCH;
+            return autoExecuteFolderItem.AutoExecutionTaskStatus == DtAutoExecutionTaskStatus.NotExecuted;
         }
 
         /// <summary>

@@ -6,6 +6,8 @@ using Selnevel.elroVo.Common.Utility;
 
 namespace Selnevel.elroVo.Browser.ViewModel.Logic.AutoExecutionTask
 {
+    using CDtTextMaxLengthOverException = Selnevel.elroVo.Browser.Common.CDtTextMaxLengthOverException;
+    using CDtAddressMaxLengthOverException = Selnevel.elroVo.Browser.Common.CDtAddressMaxLengthOverException;
     /// <summary>
     /// 自動実行処理ユーティリティ
     /// </summary>

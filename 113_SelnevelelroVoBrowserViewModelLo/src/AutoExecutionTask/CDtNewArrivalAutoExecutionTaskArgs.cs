@@ -40,7 +40,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic.AutoExecutionTask
             // The constructor chosen fixes TaskType, and the settings for the other type stay
             // null. A null literal for the settings argument matches both overloads and does not
             // compile without a cast.
-            TaskType = DtAutoExecutionType.ConvertToPdf;
+            TaskType = DtAutoExecutionType.ConvertPdf;
             TargetItem = i_convertToPdfTargetItem;
             ConvertPdfSettings = i_convertPdfSettings;
         }

@@ -80,7 +80,7 @@ namespace Selnevel.elroVo.DMS.SMB
                     CDtItemProperty property = i_requestingProperties[i];
                     // Only extension properties are copied here; basic properties are filled
                     // separately.
-                    if (property.ItemProprtyTypeELROVO == DtItemProprtyType.EXTENSION_PROPERTY)
+                    if (property.ItemProprtyTypeELROVO == DtItemProprtyType.EXTENSION_ITEM_PROPERTY)
                     {
                         // Cloned without its value, so the requested property is not changed and
                         // each item gets its own copy.
@@ -270,7 +270,7 @@ namespace Selnevel.elroVo.DMS.SMB
             SetBasicData(basicList, i_itemPropertyDefinition, "Selnevel.elroVo.FileExtension", (Type)null);
             SetBasicData(basicList, i_itemPropertyDefinition, "Selnevel.elroVo.EncodedAbsLocation", typeof(string));
             SetBasicData(basicList, i_itemPropertyDefinition, "Selnevel.elroVo.Location", (object)CDtCommonFunctions.ReplaceSlashFromEn(CDtCommonItemOperation.PathFullNameToLocation(GetValue("Selnevel.elroVo.EncodedAbsLocation").ToString())));
-            newFolder.FileType = DtItemType.DIRECTORY;
+            newFolder.FileType = DtItemType.FOLDER;
             SetBasicData(basicList, i_itemPropertyDefinition, "Selnevel.elroVo.Created");
             SetBasicData(basicList, i_itemPropertyDefinition, "Selnevel.elroVo.Modified");
             // No FileSize entry is set for folders; the id follows the same location-hash rule as

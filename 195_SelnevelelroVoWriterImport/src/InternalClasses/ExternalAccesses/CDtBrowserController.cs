@@ -170,7 +170,7 @@ namespace Selnevel.elroVo.Writer.Import.InternalClasses.ExternalAccesses
 
                     // OKが選択されたか判定する
                     var runResult = false;
-                    if (dialogResultType == DtBrowserDialogResult.Ok)
+                    if (dialogResultType == DtBrowserDialogResult.OK)
                     {
                         // The helper reads the file data from the dialog before returning, so
                         // disposing the dialog at the end of the using block comes after that
