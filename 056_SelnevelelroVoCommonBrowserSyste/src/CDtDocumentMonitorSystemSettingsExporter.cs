@@ -19,7 +19,7 @@ namespace Selnevel.elroVo.Common.BrowserSystemSettingsPlugin
         /// <returns>CDtResultData</returns>
         internal static CDtResultData Export(string i_workFolderPath)
         {
-            // Starts as InternalError so every early return reports failure. The helpers fill in
+            // Starts as Failure so every early return reports failure. The helpers fill in
             // error details through the ref parameter.
             CDtResultData result = new CDtResultData(DtResultType.Failure);
 

@@ -20,7 +20,7 @@ namespace Selnevel.elroVo.Common.BrowserSystemSettingsPlugin
         /// <returns>CDtResultData</returns>
         public CDtResultData Import(string i_workFolderPath)
         {
-            // Starts as InternalError so each failed step reports failure unless the step sets its
+            // Starts as Failure so each failed step reports failure unless the step sets its
             // own error data. The steps must run in this order because the source node and target
             // document are kept in fields that updateTargetXml reads.
             CDtResultData result = new CDtResultData(DtResultType.Failure);
