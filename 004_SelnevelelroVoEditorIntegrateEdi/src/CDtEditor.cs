@@ -10,7 +10,6 @@ using System.Windows.Threading;
 
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Common;
-using Selnevel.elroVo.Common.PaperUtility.PaperSizeTable;
 using Selnevel.elroVo.Common.SystemSettings;
 using Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.Common;
 using Selnevel.elroVo.CommonUI.Controls;

@@ -1458,7 +1458,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
         {
             // Validation works by setting the range on the facade, so a valid range is also
             // applied. Exceptions other than the two range exceptions propagate to the dialog.
-            DtCheckOutputRangeResult result = DtCheckOutputRangeResult.OK;
+            DtCheckOutputRangeResult result = DtCheckOutputRangeResult.Valid;
             try
             {
                 CDtDefines.Logger.LogLocalFunctionStart(LOG_CLASS_NAME + ".checkOutputRangeHandler", "Argument1 = {0}", i_range);
@@ -1473,18 +1473,18 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
                 // 章を指定した場合、章が一枚もない時
                 if (piException.IsEmptyChapter)
                 {
-                    result = DtCheckOutputRangeResult.NONEChapterError;
+                    result = DtCheckOutputRangeResult.EmptyChapter;
                 }
                 else
                 {
-                    result = DtCheckOutputRangeResult.OutOfRange;
+                    result = DtCheckOutputRangeResult.InvalidRange;
                 }
             }
             catch (CDtPrintRangeCharacterException piException)
             {
                 CDtDefines.Logger.LogErrorException(piException);
 
-                result = DtCheckOutputRangeResult.NONNumeric;
+                result = DtCheckOutputRangeResult.InvalidCharacter;
             }
             finally
             {

@@ -9,8 +9,6 @@ using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.DocumentModel.Common;
 using Selnevel.elroVo.DocumentModel.Common.Exceptions;
-using Selnevel.elroVo.DocumentModel.Common.FormsModel;
-using Selnevel.elroVo.DocumentModel.Common.Forward;
 using Selnevel.elroVo.DocumentModel.Common.Tasks;
 using Selnevel.elroVo.DocumentModel.DesktopDocumentModel;
 

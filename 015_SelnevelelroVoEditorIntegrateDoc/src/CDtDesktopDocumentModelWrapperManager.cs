@@ -917,6 +917,16 @@ CDtDesktopDocumentModelWrapper i_wrapper, DtDocumentUsageMode i_documentUsageMod
         /// <summary>
         /// エディターモード
         /// </summary>
-        Editor
+        Editor,
+
+        /// <summary>
+        /// 分割・抽出などのファイル操作用
+        /// </summary>
+        Separate,
+
+        /// <summary>
+        /// サムネイル作成用
+        /// </summary>
+        Thumbnail
     }
 }

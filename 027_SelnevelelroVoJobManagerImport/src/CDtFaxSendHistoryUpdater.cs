@@ -587,7 +587,7 @@ namespace Selnevel.elroVo.JobManager.Import
         }
 
         /// <summary>
-        /// Undefined is treated as OK. Any comm state not listed maps to Unknown.
+        /// None (no state reported) is treated as OK. Any comm state not listed maps to Unknown.
         /// </summary>
         private static DtFaxStatus convertFaxStatus(DtFaxCommState i_commState)
         {
@@ -595,23 +595,23 @@ namespace Selnevel.elroVo.JobManager.Import
 
             switch (i_commState)
             {
-                case DtFaxCommState.Undefined:
-                case DtFaxCommState.Success:
+                case DtFaxCommState.None:
+                case DtFaxCommState.NormalEnd:
                     status = DtFaxStatus.OK;
                     break;
-                case DtFaxCommState.ReSend:
+                case DtFaxCommState.Executing:
                     status = DtFaxStatus.Processing;
                     break;
-                case DtFaxCommState.Queueing:
+                case DtFaxCommState.Wait:
                     status = DtFaxStatus.Waiting;
                     break;
-                case DtFaxCommState.Failure:
+                case DtFaxCommState.ErrorEnd:
                     status = DtFaxStatus.NG;
                     break;
                 case DtFaxCommState.Notification:
                     status = DtFaxStatus.Notifying;
                     break;
-                case DtFaxCommState.Aborted:
+                case DtFaxCommState.CancelEnd:
                     status = DtFaxStatus.Cancel;
                     break;
             }

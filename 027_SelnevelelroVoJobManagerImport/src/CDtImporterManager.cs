@@ -933,7 +933,7 @@ namespace Selnevel.elroVo.JobManager.Import
                             // Only jobs that have ended are queued for the server update. For
                             // example, an event with three jobs, one COMPLETED, one ABORTED and
                             // one in any other state, adds two entries.
-                            if (job.JobState == DtJobState.COMPLETED ||
+                            if (job.JobState == DtJobState.Completed ||
                                 job.JobState == DtJobState.ABORTED ||
                                 job.JobState == DtJobState.INTERRUPTED)
                             {

@@ -40,7 +40,7 @@ namespace Selnevel.elroVo.JobManager.Trace
                 {
                     var listObjects2 = new CpcaListObjects2()
                     {
-                        ClassId = (ushort)CpcaID.ClassId.CPCA_Log
+                        ClassId = (ushort)CpcaID.ClassId.LOG
                     };
                     var notSupport = false;
                     var listObjects2Response = operationWrap(i_ipAddress, listObjects2, ref notSupport) as CpcaListObjects2;
@@ -52,7 +52,7 @@ namespace Selnevel.elroVo.JobManager.Trace
 
                     var objHandle = listObjects2Response.ToObjectHandleList();
                     var get2Log = new CpcaGet2();
-                    get2Log.AddAttributeId((ushort)CpcaID.AttributeId.CPCA_LOGTYPE);
+                    get2Log.AddAttributeId((ushort)CpcaAtt11502_LogType.ID);
                     // All log object handles go into one Get2, so every log type comes back in a
                     // single response.
                     foreach (CpcaID.ObjectHandle item in objHandle)
@@ -75,11 +75,11 @@ namespace Selnevel.elroVo.JobManager.Trace
                     foreach (CpcaID.ObjectHandle obj in objHandle)
                     {
                         if (get2LogResponseDictionary != null && get2LogResponseDictionary.ContainsKey((uint)obj)
-                            && ((CpcaAtt11502_LogType)get2LogResponseDictionary[(uint)obj][(ushort)CpcaID.AttributeId.CPCA_LOGTYPE]).Value
+                            && ((CpcaAtt11502_LogType)get2LogResponseDictionary[(uint)obj][(ushort)CpcaAtt11502_LogType.ID]).Value
                             == (byte)CpcaID.UnsignedByteVal.CPCA_LOG_LOB_ACQUIRE_RECORDS)
                         {
                             var get2Log1 = new CpcaGet2();
-                            get2Log1.AddAttributeId((ushort)CpcaID.AttributeId.CPCA_LOG_RECORD_FIELD_SUPPORTED_BY_ACQUIRE_RECORDS);
+                            get2Log1.AddAttributeId((ushort)CpcaAtt11517_LogRecordFieldSupportedByAcquireRecords2.ID);
                             get2Log1.AddObjectHandle((uint)obj);
                             notSupport = false;
                             var get2Log1Response = operationWrap(i_ipAddress, get2Log1, ref notSupport) as CpcaGet2;
@@ -90,7 +90,7 @@ namespace Selnevel.elroVo.JobManager.Trace
                             }
 
                             var get2Log1ResponseDictionary = get2Log1Response.ToDictionary(CpcaIdTypeMap.AttributeMap);
-                            var cpcaAtt11517Data = get2Log1ResponseDictionary[(uint)obj][(ushort)CpcaID.AttributeId.CPCA_LOG_RECORD_FIELD_SUPPORTED_BY_ACQUIRE_RECORDS]
+                            var cpcaAtt11517Data = get2Log1ResponseDictionary[(uint)obj][(ushort)CpcaAtt11517_LogRecordFieldSupportedByAcquireRecords2.ID]
                                 as CpcaAtt11517_LogRecordFieldSupportedByAcquireRecords2;
                             for (int cnt = 0; cnt < cpcaAtt11517Data.Count; cnt++)
                             {
@@ -180,7 +180,7 @@ namespace Selnevel.elroVo.JobManager.Trace
 
                 if (response != null)
                 {
-                    if ((ushort)CpcaID.StatusCode.CPCA_STATUS_OK == response.StatusCode)
+                    if ((ushort)CpcaID.StatusCode.OK == response.StatusCode)
                     {
                         CDtTracerConstants.Logger.LogComment(2, "operationWrap[{0}] success.", i_operation.OperationId);
                     }
@@ -233,11 +233,11 @@ namespace Selnevel.elroVo.JobManager.Trace
         {
             switch (i_code)
             {
-                case CpcaID.StatusCode.CPCA_STATUS_ATTRIBUTE_NOT_AVAILABLE:
+                case CpcaID.StatusCode.UNAVAILABLE_ATTRIBUTE:
                     return true;
-                case CpcaID.StatusCode.CPCA_STATUS_ATTRIBUTE_NOT_SUPPORTED:
+                case CpcaID.StatusCode.UNKNOWN_ATTRIBUTE:
                     return true;
-                case CpcaID.StatusCode.CPCA_STATUS_OBJECT_NOT_FOUND:
+                case CpcaID.StatusCode.UNKNOWN_OBJECT:
                     return true;
                 default:
                     break;
@@ -265,7 +265,7 @@ namespace Selnevel.elroVo.JobManager.Trace
                 if (i_unicode)
                 {
                     // BitConverter writes the option value in host byte order.
-                    get2.OptionalType = CpcaID.OptionalParameterType.CPCA_OPTIONAL_PARAMETER_UNICODE;
+                    get2.OptionalType = CpcaID.OptionalParameterType.CODE_SET;
                     get2.OptionalParameter = BitConverter.GetBytes((ushort)CpcaID.OptionalParameters.CPCA_USE_UNICODE);
                 }
 
@@ -276,8 +276,8 @@ namespace Selnevel.elroVo.JobManager.Trace
                 CpcaAttribute rtn = null;
                 if (get2Response != null)
                 {
-                    if (((ushort)CpcaID.StatusCode.CPCA_STATUS_OK == get2Response.StatusCode)
-                        || (i_allowImperfect && ((ushort)CpcaID.StatusCode.CPCA_STATUS_CAPABILITIES_MISMTACH == get2Response.StatusCode)))
+                    if (((ushort)CpcaID.StatusCode.OK == get2Response.StatusCode)
+                        || (i_allowImperfect && ((ushort)CpcaID.StatusCode.OK_IMPERFECT == get2Response.StatusCode)))
                     {
                         var get2ResponseList = get2Response.ToDictionary(CpcaIdTypeMap.AttributeMap);
                         if (get2ResponseList != null && get2ResponseList.ContainsKey(i_objHandle)
@@ -345,7 +345,7 @@ namespace Selnevel.elroVo.JobManager.Trace
                 var get2 = new CpcaGet2();
                 if (i_unicode)
                 {
-                    get2.OptionalType = CpcaID.OptionalParameterType.CPCA_OPTIONAL_PARAMETER_UNICODE;
+                    get2.OptionalType = CpcaID.OptionalParameterType.CODE_SET;
                     get2.OptionalParameter = BitConverter.GetBytes((ushort)CpcaID.OptionalParameters.CPCA_USE_UNICODE);
                 }
 
@@ -358,8 +358,8 @@ namespace Selnevel.elroVo.JobManager.Trace
                 var get2Response = (CpcaGet2)get2.GetUdpResponse(CpcaIdTypeMap.OperationMap, i_ipAddress);
                 if (get2Response != null)
                 {
-                    if (((ushort)CpcaID.StatusCode.CPCA_STATUS_OK == get2Response.StatusCode)
-                        || (i_allowImperfect && ((ushort)CpcaID.StatusCode.CPCA_STATUS_CAPABILITIES_MISMTACH == get2Response.StatusCode)))
+                    if (((ushort)CpcaID.StatusCode.OK == get2Response.StatusCode)
+                        || (i_allowImperfect && ((ushort)CpcaID.StatusCode.OK_IMPERFECT == get2Response.StatusCode)))
                     {
                         var get2ResponseList = get2Response.ToDictionary(CpcaIdTypeMap.AttributeMap);
                         if (get2ResponseList != null && get2ResponseList.ContainsKey(i_objHandle))
@@ -427,7 +427,7 @@ namespace Selnevel.elroVo.JobManager.Trace
                 var get2 = new CpcaGet2();
                 if (i_unicode)
                 {
-                    get2.OptionalType = CpcaID.OptionalParameterType.CPCA_OPTIONAL_PARAMETER_UNICODE;
+                    get2.OptionalType = CpcaID.OptionalParameterType.CODE_SET;
                     get2.OptionalParameter = BitConverter.GetBytes((ushort)CpcaID.OptionalParameters.CPCA_USE_UNICODE);
                 }
 
@@ -465,8 +465,8 @@ namespace Selnevel.elroVo.JobManager.Trace
 
                 if (get2Response != null)
                 {
-                    if (((ushort)CpcaID.StatusCode.CPCA_STATUS_OK == get2Response.StatusCode)
-                        || (i_allowImperfect && ((ushort)CpcaID.StatusCode.CPCA_STATUS_CAPABILITIES_MISMTACH == get2Response.StatusCode)))
+                    if (((ushort)CpcaID.StatusCode.OK == get2Response.StatusCode)
+                        || (i_allowImperfect && ((ushort)CpcaID.StatusCode.OK_IMPERFECT == get2Response.StatusCode)))
                     {
                         rtn = new Dictionary<uint, IDictionary<ushort, CpcaAttribute>>();
                         IDictionary<ushort, CpcaAttribute> get2ResponseListByHandle = null;
@@ -521,7 +521,7 @@ namespace Selnevel.elroVo.JobManager.Trace
                             i_isContinue.ToString(), i_ipAddress != null ? i_ipAddress.ToString() : "null");
 
                 var CpcaGetListElement = new CpcaGetListElement();
-                CpcaGetListElement.AttributeId = (ushort)CpcaID.AttributeId.CPCA_SUPERVISOR_ATTRIBUTES_SUPPORTED;
+                CpcaGetListElement.AttributeId = (ushort)CpcaAtt01003_SupervisorAttributesSupported.ID;
                 CpcaGetListElement.AttributeMap = CpcaIdTypeMap.AttributeMap;
                 // Same object handle that GetOptionParameterSupportList reads from.
                 CpcaGetListElement.ObjectHandle = 0x0065;
@@ -531,17 +531,17 @@ namespace Selnevel.elroVo.JobManager.Trace
                     // The first request starts at continuation ID 0 in start-continue mode; later
                     // requests use the ID the device returned.
                     CpcaGetListElement.ContinuationId = 0x0000;
-                    CpcaGetListElement.ContinuationMode = (byte)CpcaID.UnsignedByteVal.CPCA_LIST_ELEMENT_CONTINUITY_MODE_START_CONTINUE_LIST;
+                    CpcaGetListElement.ContinuationMode = (byte)CpcaID.ContinuationMode.FIRST;
                 }
                 else
                 {
                     CpcaGetListElement.ContinuationId = i_prevGetListElement.ContinuationId;
-                    CpcaGetListElement.ContinuationMode = (byte)CpcaID.UnsignedByteVal.CPCA_LIST_ELEMENT_CONTINUITY_MODE_NEXT_LIST_NO_STATE;
+                    CpcaGetListElement.ContinuationMode = (byte)CpcaID.ContinuationMode.NEXT;
                 }
 
                 var response = (CpcaGetListElement as CpcaPacket).GetUdpResponse(CpcaIdTypeMap.OperationMap, i_ipAddress);
-                if ((response.StatusCode == (byte)CpcaID.StatusCode.CPCA_STATUS_OK)
-                    || (response.StatusCode == (byte)CpcaID.StatusCode.CPCA_STATUS_CONTINUE_LIST))
+                if ((response.StatusCode == (byte)CpcaID.StatusCode.OK)
+                    || (response.StatusCode == (byte)CpcaID.StatusCode.OK_WITH_CONTINUE))
                 {
                     var cpcaGetListElementResponse = response as CpcaGetListElement;
                     if (cpcaGetListElementResponse != null)
@@ -564,7 +564,7 @@ namespace Selnevel.elroVo.JobManager.Trace
 
                     // More pages remain: recurse with this response so its ContinuationId is
                     // carried forward. Recursion depth grows by one per page.
-                    if ((response.StatusCode == (byte)CpcaID.StatusCode.CPCA_STATUS_CONTINUE_LIST))
+                    if ((response.StatusCode == (byte)CpcaID.StatusCode.OK_WITH_CONTINUE))
                     {
                         rtrn = IsSupportAttribute(i_attributeID, cpcaGetListElementResponse, true, i_ipAddress);
                     }
@@ -606,7 +606,7 @@ namespace Selnevel.elroVo.JobManager.Trace
                 CDtTracerConstants.Logger.LogFunctionStart(MethodInfo.GetCurrentMethod().DeclaringType.Name + "." + MethodInfo.GetCurrentMethod().Name,
                             "i_ipAddress=[{0}]", i_ipAddress != null ? i_ipAddress.ToString() : "null");
 
-                var cpcaAtt01097 = OperationGet2(0x0065, (ushort)CpcaID.AttributeId.CPCA_OPTION_PARAMETER_SUPPORTED, false, i_ipAddress, false) as CpcaAtt01097_OptionParameterSupported;
+                var cpcaAtt01097 = OperationGet2(0x0065, (ushort)CpcaAtt01097_OptionParameterSupported.ID, false, i_ipAddress, false) as CpcaAtt01097_OptionParameterSupported;
                 if (cpcaAtt01097 != null)
                 {
                     var list = cpcaAtt01097.Data as CpcaValiableLengthList;
@@ -649,9 +649,9 @@ namespace Selnevel.elroVo.JobManager.Trace
 
                 var cpcaReserve = new CpcaReserve()
                 {
-                    Service = (ushort)CpcaID.OperationId.CPCA_RESERVE,
+                    Service = (ushort)CpcaReserve.ID,
                     ObjectHandle = 0x07DC,
-                    EndPointFamily = AddressFamily.InterNetwork == i_ipAddress.AddressFamily ? (ushort)CpcaID.EndPointFamily.CPCA_ENDPOINT_AF_INET : (ushort)CpcaID.EndPointFamily.CPCA_ENDPOINT_AF_INET6,
+                    EndPointFamily = AddressFamily.InterNetwork == i_ipAddress.AddressFamily ? (ushort)CpcaID.EndpointFamily.UDPIP : (ushort)CpcaID.EndpointFamily.UDP_IPV6,
                 };
 
                 var cpcaReserveResponse = (cpcaReserve as CpcaPacket).GetUdpResponse(CpcaIdTypeMap.OperationMap, i_udpClient) as CpcaReserve;
@@ -661,7 +661,7 @@ namespace Selnevel.elroVo.JobManager.Trace
                     cpcaReserveResponse = reserveService(i_udpClient, i_ipAddress);
                 }
 
-                if ((ushort)CpcaID.StatusCode.CPCA_STATUS_OK != cpcaReserveResponse.StatusCode)
+                if ((ushort)CpcaID.StatusCode.OK != cpcaReserveResponse.StatusCode)
                 {
                     var str0 = string.Format(CultureInfo.InvariantCulture,
                         "Failed to Reserve operation. StatusCode=[{0}]", cpcaReserveResponse.StatusCode.ToString(CultureInfo.InvariantCulture));
@@ -687,7 +687,7 @@ namespace Selnevel.elroVo.JobManager.Trace
             {
                 Service = (ushort)CpcaID.OperationId.CPCA_RESERVE_SERVICE,
                 ObjectHandle = 0x07DC,
-                EndPointFamily = AddressFamily.InterNetwork == i_ipAddress.AddressFamily ? (ushort)CpcaID.EndPointFamily.CPCA_ENDPOINT_AF_INET : (ushort)CpcaID.EndPointFamily.CPCA_ENDPOINT_AF_INET6,
+                EndPointFamily = AddressFamily.InterNetwork == i_ipAddress.AddressFamily ? (ushort)CpcaID.EndpointFamily.UDPIP : (ushort)CpcaID.EndpointFamily.UDP_IPV6,
             };
 
             return (cpcaReserve as CpcaPacket).GetUdpResponse(CpcaIdTypeMap.OperationMap, i_udpClient) as CpcaReserve;
@@ -713,7 +713,7 @@ namespace Selnevel.elroVo.JobManager.Trace
                     };
 
                     var response = (unreserve as CpcaPacket).GetUdpResponse(CpcaIdTypeMap.OperationMap, udpClient) as CpcaUnreserve;
-                    if ((ushort)CpcaID.StatusCode.CPCA_STATUS_OK != response.StatusCode)
+                    if ((ushort)CpcaID.StatusCode.OK != response.StatusCode)
                     {
                         CDtTracerConstants.Logger.LogError("get2Response.StatusCode=[{0}]", reserveResponse.StatusCode.ToString(CultureInfo.InvariantCulture));
                     }

@@ -10,7 +10,6 @@ namespace Selnevel.elroVo.JobManager.Trace
     using Selnevel.elroVo.CPCA.Common;
     using Selnevel.elroVo.CPCA.Common.Attribute;
     using Selnevel.elroVo.CPCA.Common.Packet;
-    using Selnevel.elroVo.CPCA.JobManager;
     using Selnevel.elroVo.Common.Data;
     using System.Net.Sockets;
 

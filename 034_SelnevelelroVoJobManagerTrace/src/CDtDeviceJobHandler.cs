@@ -9,7 +9,6 @@ namespace Selnevel.elroVo.JobManager.Trace
     using Selnevel.elroVo.CPCA.Common;
     using Selnevel.elroVo.CPCA.Common.Attribute;
     using Selnevel.elroVo.CPCA.Common.Packet;
-    using Selnevel.elroVo.CPCA.JobManager;
     using Selnevel.elroVo.Common.Data;
     using System.Reflection;
     using System.Text;
@@ -207,12 +206,12 @@ namespace Selnevel.elroVo.JobManager.Trace
             // else is set. The same byte is read as both mode bits and flag bits. Later checks
             // override earlier ones, so the priority is Fax, then Form, then Store, then Print.
             // For example, Print, Store and FaxReceived all set gives Fax.
-            if ((int)Selnevel.elroVo.CPCA.Common.CpcaID.JobExecutionMode.Print == ((int)mode & (int)Selnevel.elroVo.CPCA.Common.CpcaID.JobExecutionMode.Print))
+            if ((int)Selnevel.elroVo.CPCA.Common.CpcaID.JobExecutionMode.NONE == ((int)mode & (int)Selnevel.elroVo.CPCA.Common.CpcaID.JobExecutionMode.NONE))
             {
                 stExMode = DtExecutionMode.Print;
 
-                if ((int)Selnevel.elroVo.CPCA.Common.CpcaID.JobExecutionMode.Store == ((int)mode & (int)Selnevel.elroVo.CPCA.Common.CpcaID.JobExecutionMode.Store) ||
-                    (int)Selnevel.elroVo.CPCA.Common.CpcaID.JobExecutionMode.Store2 == ((int)mode & (int)Selnevel.elroVo.CPCA.Common.CpcaID.JobExecutionMode.Store2))
+                if ((int)Selnevel.elroVo.CPCA.Common.CpcaID.JobExecutionMode.WITH_JOB_STORE == ((int)mode & (int)Selnevel.elroVo.CPCA.Common.CpcaID.JobExecutionMode.WITH_JOB_STORE) ||
+                    (int)Selnevel.elroVo.CPCA.Common.CpcaID.JobExecutionMode.JOB_STORE == ((int)mode & (int)Selnevel.elroVo.CPCA.Common.CpcaID.JobExecutionMode.JOB_STORE))
                 {
                     stExMode = DtExecutionMode.Store;
                 }

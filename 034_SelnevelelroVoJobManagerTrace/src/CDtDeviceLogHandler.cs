@@ -8,7 +8,6 @@ using System.Reflection;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.CPCA.Common;
 using Selnevel.elroVo.CPCA.Common.Attribute;
-using Selnevel.elroVo.CPCA.Common.CpcaID;
 using Selnevel.elroVo.CPCA.Common.Packet;
 
 namespace Selnevel.elroVo.JobManager.Trace
@@ -351,7 +350,7 @@ namespace Selnevel.elroVo.JobManager.Trace
                 // status code in the message.
                 CpcaListObjects2 listLogObject = (CpcaListObjects2)new CpcaListObjects2()
                 {
-                    ClassId = (ushort)ClassId40.LOG
+                    ClassId = (ushort)CpcaID.ClassId.LOG
                 }.GetUdpResponse(CpcaIdTypeMap.OperationMap, i_ipAddress);
                 string errMessage = string.Format(CultureInfo.InvariantCulture, "ListObject2(ClassId.LOG). StatusCode=[{0}]", listLogObject.StatusCode.ToString(CultureInfo.InvariantCulture));
                 CDtTracerConstants.Logger.LogComment(2u, errMessage);
@@ -362,8 +361,8 @@ namespace Selnevel.elroVo.JobManager.Trace
                 }
 
                 IList<ushort> alAttributeIdsLogInfo = new List<ushort>();
-                alAttributeIdsLogInfo.Add((ushort)AttributeId40.LogType);
-                alAttributeIdsLogInfo.Add((ushort)AttributeId40.LogDestinationList);
+                alAttributeIdsLogInfo.Add((ushort)CpcaAtt11502_LogType.ID);
+                alAttributeIdsLogInfo.Add((ushort)CpcaAtt11508_LogDeliveryObjectList.ID);
 
                 // LogType is assumed present for every handle; the dictionary indexer throws if
                 // the device left it out.
@@ -373,16 +372,16 @@ namespace Selnevel.elroVo.JobManager.Trace
                     foreach (uint objLogHandle in dic.Keys)
                     {
                         IDictionary<ushort, CpcaAttribute> dicCpcaAttribute = dic[objLogHandle];
-                        LogType logType = (LogType)((CpcaAtt11502_LogType)dicCpcaAttribute[(ushort)AttributeId40.LogType]).Value;
-                        CpcaAtt11508_LogDeliveryObjectList logDestination = (dicCpcaAttribute.ContainsKey((ushort)AttributeId40.LogDestinationList))
-                            ? (CpcaAtt11508_LogDeliveryObjectList)dicCpcaAttribute[(ushort)AttributeId40.LogDestinationList]
+                        CpcaID.LogType logType = (CpcaID.LogType)((CpcaAtt11502_LogType)dicCpcaAttribute[(ushort)CpcaAtt11502_LogType.ID]).Value;
+                        CpcaAtt11508_LogDeliveryObjectList logDestination = (dicCpcaAttribute.ContainsKey((ushort)CpcaAtt11508_LogDeliveryObjectList.ID))
+                            ? (CpcaAtt11508_LogDeliveryObjectList)dicCpcaAttribute[(ushort)CpcaAtt11508_LogDeliveryObjectList.ID]
                             : null;
 
                         CDtTracerConstants.Logger.LogComment(2u, "logtype=[{0}]", logType.ToString());
 
                         if (typeof(T) == typeof(CDtFaxLog))
                         {
-                            if (logType != LogType.Fax)
+                            if (logType != CpcaID.LogType.FAX_REPORT)
                             {
                                 continue;
                             }
@@ -407,7 +406,7 @@ namespace Selnevel.elroVo.JobManager.Trace
 
                         // StatusCode:12 に備え、ログ取得以外のプロパティと同時にはGETしない(使うとしたらPrintLog用。)
                         IList<ushort> alAttributeIdsRecordInfo = new List<ushort>();
-                        alAttributeIdsRecordInfo.Add((ushort)AttributeId40.LogRecordWritePointer);
+                        alAttributeIdsRecordInfo.Add((ushort)CpcaAtt11512_LogRecordWritePointer.ID);
                         alAttributeIdsRecordInfo.Add((ushort)AttributeId40.LogRecordDataLength);
                         alAttributeIdsRecordInfo.Add((ushort)AttributeId40.LogRecordItemCount);
 
@@ -418,7 +417,7 @@ namespace Selnevel.elroVo.JobManager.Trace
                         {
                             // Add throws if the device already returned any of these IDs in the
                             // first query.
-                            dicCpcaAttribute.Add((ushort)AttributeId40.LogRecordWritePointer, dicRecordInfo[(ushort)AttributeId40.LogRecordWritePointer]);
+                            dicCpcaAttribute.Add((ushort)CpcaAtt11512_LogRecordWritePointer.ID, dicRecordInfo[(ushort)CpcaAtt11512_LogRecordWritePointer.ID]);
                             dicCpcaAttribute.Add((ushort)AttributeId40.LogRecordDataLength, dicRecordInfo[(ushort)AttributeId40.LogRecordDataLength]);
                             dicCpcaAttribute.Add((ushort)AttributeId40.LogRecordItemCount, dicRecordInfo[(ushort)AttributeId40.LogRecordItemCount]);
                             dictionaryForLogResource.Add(objLogHandle, dicCpcaAttribute);
@@ -455,7 +454,7 @@ namespace Selnevel.elroVo.JobManager.Trace
                 }
 
                 // Asks the device for the current WritePointer of the held log object.
-                CpcaAtt11512_LogRecordWritePointer writePointer = (CpcaAtt11512_LogRecordWritePointer)CDtCpcaUtility.OperationGet2((uint)m_LogReasource.LogHandle, (ushort)AttributeId40.LogRecordWritePointer, false, m_ipAddress, false);
+                CpcaAtt11512_LogRecordWritePointer writePointer = (CpcaAtt11512_LogRecordWritePointer)CDtCpcaUtility.OperationGet2((uint)m_LogReasource.LogHandle, (ushort)CpcaAtt11512_LogRecordWritePointer.ID, false, m_ipAddress, false);
                 if (writePointer == null)
                 {
                     throw new InvalidOperationException("Failed to get WritePointer.");

@@ -279,7 +279,7 @@ namespace Selnevel.elroVo.JobManager.Trace
 
                 // Address Family
                 CpcaID.EndpointFamily endPointFamily = endPoint.AddressFamily == AddressFamily.InterNetwork
-                                                       ? CpcaID.EndpointFamily.FAMILY_INET : CpcaID.EndpointFamily.FAMILY_INET6;
+                                                       ? CpcaID.EndpointFamily.UDPIP : CpcaID.EndpointFamily.UDP_IPV6;
 
                 CpcaStructNotificationProfile notificationProfile = null;
                 CpcaAtt00002_NotificationProfile notificationProfileAtt = null;
@@ -362,7 +362,7 @@ namespace Selnevel.elroVo.JobManager.Trace
                 setListResponseElement = ( CpcaSetListElement )setListElement.GetUdpResponse( CpcaIdTypeMap.OperationMap, udpClient );
 
                 int statusCode           = 1; // The setup release failed.
-                if ( CpcaID.Result.RESULT_SUCCESS == setListResponseElement.StatusCode )
+                if ( (ushort)CpcaID.StatusCode.OK == setListResponseElement.StatusCode )
                 {
                     statusCode = 0; // success
                 }

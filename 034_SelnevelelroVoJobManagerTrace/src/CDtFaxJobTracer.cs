@@ -318,7 +318,7 @@ namespace Selnevel.elroVo.JobManager.Trace
                             }
 
                             // Set execution mode.
-                            if (deviceJob.ExecutionMode != DtJobExecutionMode.None)
+                            if (deviceJob.ExecutionMode != DtExecutionMode.None)
                             {
                                 trackingJob.ExecutionMode = deviceJob.ExecutionMode;
                             }

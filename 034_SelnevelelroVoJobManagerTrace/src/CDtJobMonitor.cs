@@ -6,7 +6,6 @@ using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Threading;
-using Selnevel.CPCA.Common.Trace;
 using Selnevel.elroVo.Common.Data;
 
 namespace Selnevel.elroVo.JobManager.Trace {
@@ -998,7 +997,7 @@ namespace Selnevel.elroVo.JobManager.Trace {
                                 // PPAStore mode from the notification always wins.
                                 printJobInfo.JobIDNumberOnClient = i_job.JobIDNumberOnClient;
                             }
-                            if ((printJobInfo.ExecutionMode == DtExecutionMode.Unknown) && (i_job.ExecutionMode != DtExecutionMode.Unknown)) {
+                            if ((printJobInfo.ExecutionMode == DtExecutionMode.None) && (i_job.ExecutionMode != DtExecutionMode.None)) {
                                 printJobInfo.ExecutionMode = i_job.ExecutionMode;
                             }
                             // IFC取得の情報より採取での情報が信用できる場合は上書きする。

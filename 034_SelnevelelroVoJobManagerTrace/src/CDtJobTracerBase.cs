@@ -1,7 +1,6 @@
 namespace Selnevel.elroVo.JobManager.Trace
 {
     using Selnevel.elroVo.Common.Data;
-    using Selnevel.elroVo.Job;
     using System;
     using System.Collections.Generic;
     using System.Globalization;
@@ -14,7 +13,7 @@ namespace Selnevel.elroVo.JobManager.Trace
     /// <summary>
     /// プリンターの印刷ジョブの状態の変化を通知する機能を提供します。
     /// </summary>
-    public partial class CDtJobTracerBase : IDisposable
+    public abstract partial class CDtJobTracerBase : IDisposable
     {
         /// <summary>
         /// ジョブの状態の変化をチェックするワーカースレッド。
@@ -476,6 +475,25 @@ namespace Selnevel.elroVo.JobManager.Trace
         /// <remarks>Machine，Spooler，Driverから取得した情報をまとめた一覧</remarks>
         protected virtual void LogCommentTrackingJobInfo() { }
 
+        /// <summary>Verify log support of the device.</summary>
+        /// <returns>Support = true, NotSupport = false, null when it could not be determined.</returns>
+        protected abstract bool? VerifyLogSupport();
+
+        /// <summary>Trace the tracked jobs in the spooler.</summary>
+        /// <param name="i_trackingJobList">[in] Job list for tracking.</param>
+        protected abstract void TraceSpoolerJob(IList<CDtJobInfoBase> i_trackingJobList);
+
+        /// <summary>Trace the tracked jobs on the device.</summary>
+        /// <param name="i_trackingJobList">Job list for tracking.</param>
+        /// <param name="i_isJobFull">Job full flag. (True:Full)</param>
+        /// <param name="i_compactDeviceIncludeNames">List of device names that can be used for compact printing function</param>
+        /// <returns>Current job list is filled correctly.</returns>
+        protected abstract bool TraceDeviceJob(IList<CDtJobInfoBase> i_trackingJobList, ref bool i_isJobFull, IList<string> i_compactDeviceIncludeNames);
+
+        /// <summary>Trace the tracked jobs in the device log.</summary>
+        /// <param name="i_trackingJobList">Job list for tracking.</param>
+        protected abstract void TraceDeviceLog(IList<CDtJobInfoBase> i_trackingJobList);
+
         #endregion
 
         #region common JobTracking Methods
@@ -727,7 +745,7 @@ namespace Selnevel.elroVo.JobManager.Trace
                 {
                     target.JobHandle = i_jobInfo.JobHandle;
                 }
-                if (target.ExecutionMode == DtExecutionMode.Unset && i_jobInfo.ExecutionMode != DtExecutionMode.Unset)
+                if (target.ExecutionMode == DtExecutionMode.None && i_jobInfo.ExecutionMode != DtExecutionMode.None)
                 {
                     target.ExecutionMode = i_jobInfo.ExecutionMode;
                 }
@@ -736,7 +754,7 @@ namespace Selnevel.elroVo.JobManager.Trace
                 {
                     target.ExecutionMode = i_jobInfo.ExecutionMode;
                 }
-                if (i_jobInfo.JobState != DtJobState.Unset && i_jobInfo.JobState != DtJobState.UnSubmitted)
+                if (i_jobInfo.JobState != DtJobState.None && i_jobInfo.JobState != DtJobState.UnSubmitted)
                 {
                     target.JobState = i_jobInfo.JobState;
                 }

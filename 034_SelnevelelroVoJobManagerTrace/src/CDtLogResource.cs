@@ -7,8 +7,8 @@ namespace Selnevel.elroVo.JobManager.Trace
     using System.Globalization;
     using Selnevel.elroVo.CPCA.Common;
     using Selnevel.elroVo.CPCA.Common.Attribute;
-    using Selnevel.elroVo.CPCA.Common.Event;
     using Selnevel.elroVo.CPCA.Common.Packet;
+    using CpcaStructRecord = Selnevel.elroVo.CPCA.Common.CpcaStructRecord;
 
     /// <summary>
     /// Log resource
@@ -220,14 +220,14 @@ namespace Selnevel.elroVo.JobManager.Trace
                 IDictionary<ushort, Selnevel.elroVo.CPCA.Common.Attribute.CpcaAttribute> attrsDict = i_dicts[logHandle];
                 // Each attribute is read by index and cast directly. A missing key or an attribute
                 // of the wrong type throws and stops construction.
-                Selnevel.elroVo.CPCA.Common.CpcaAtt11502_LogType logType = (Selnevel.elroVo.CPCA.Common.CpcaAtt11502_LogType)attrsDict[CpcaID.AttributeLogType];
-                Selnevel.elroVo.CPCA.Common.CpcaAtt11508_LogDeliveryObjectList logDeliveryObject = (Selnevel.elroVo.CPCA.Common.CpcaAtt11508_LogDeliveryObjectList)attrsDict[CpcaID.AttributeLogDeliverObjectList];
-                Selnevel.elroVo.CPCA.Common.CpcaAtt11510_LogRecordMaxNumber logRecordMaxNumber = (Selnevel.elroVo.CPCA.Common.CpcaAtt11510_LogRecordMaxNumber)attrsDict[CpcaID.AttributeLogRecordMaxNumber];
-                Selnevel.elroVo.CPCA.Common.CpcaAtt11512_LogRecordWritePointer writePointer = (Selnevel.elroVo.CPCA.Common.CpcaAtt11512_LogRecordWritePointer)attrsDict[CpcaID.AttributeLogRecordWritePointer];
+                Selnevel.elroVo.CPCA.Common.CpcaAtt11502_LogType logType = (Selnevel.elroVo.CPCA.Common.CpcaAtt11502_LogType)attrsDict[CpcaAtt11502_LogType.ID];
+                Selnevel.elroVo.CPCA.Common.CpcaAtt11508_LogDeliveryObjectList logDeliveryObject = (Selnevel.elroVo.CPCA.Common.CpcaAtt11508_LogDeliveryObjectList)attrsDict[CpcaAtt11508_LogDeliveryObjectList.ID];
+                Selnevel.elroVo.CPCA.Common.CpcaAtt11510_LogRecordMaxNumber logRecordMaxNumber = (Selnevel.elroVo.CPCA.Common.CpcaAtt11510_LogRecordMaxNumber)attrsDict[CpcaAtt11510_LogRecordMaxNumber.ID];
+                Selnevel.elroVo.CPCA.Common.CpcaAtt11512_LogRecordWritePointer writePointer = (Selnevel.elroVo.CPCA.Common.CpcaAtt11512_LogRecordWritePointer)attrsDict[CpcaAtt11512_LogRecordWritePointer.ID];
 
                 //supported fields
                 Selnevel.elroVo.CPCA.Common.CpcaAtt11517_LogRecordFieldSupportedByAcquireRecords2 supportedFields = 
-                    (Selnevel.elroVo.CPCA.Common.CpcaAtt11517_LogRecordFieldSupportedByAcquireRecords2)attrsDict[CpcaID.AttributeLogRecordFieldSupportedByAR2];
+                    (Selnevel.elroVo.CPCA.Common.CpcaAtt11517_LogRecordFieldSupportedByAcquireRecords2)attrsDict[CpcaAtt11517_LogRecordFieldSupportedByAcquireRecords2.ID];
                 // This starts as null. Each supported field is appended in bracket format and is
                 // used only for the trace line.
                 string supportedFieldsLog = null;
@@ -342,7 +342,7 @@ namespace Selnevel.elroVo.JobManager.Trace
             try
             {
                 //convert to attribute dictionary
-                attrsDict = i_record.ToDictionary(CpcaIdTypeMap.AttributeMap);
+                attrsDict = i_record.ToDictionary(CpcaIdTypeMap.AttributeMap, null);
             }
             catch(InvalidDataException e)
             {

@@ -12,12 +12,10 @@ namespace Selnevel.elroVo.JobManager.Trace
 
     using Selnevel.elroVo.CPCA.Common;
     using Selnevel.elroVo.CPCA.Common.Attribute;
-    using Selnevel.elroVo.CPCA.Common.Event;
     using Selnevel.elroVo.CPCA.Common.Packet;
     
     using Selnevel.elroVo.CPCA.Common.EventListener;
 
-    using Selnevel.elroVo.CPCA.Common.Constants;
 
     /// <summary>
     /// Notify-listener
@@ -185,11 +183,11 @@ namespace Selnevel.elroVo.JobManager.Trace
                        "EventType=[{0}]", eType.Name);
                 }
 
-                 if (CpcaID.EventReportJobStateChanged3 == eid)
+                 if (CpcaEvent00154_ReportJobStateChanged3.ID == eid)
                 {
                     this.notifyJobStatusChanged(eid, dictionary);
                 }
-                 else if (CpcaID.EventReportFaxResult == eid)
+                 else if (CpcaEvent00054_ReportFaxResult.ID == eid)
                 {
                     this.notifyFaxResult(eid, dictionary);
                 }
@@ -247,19 +245,19 @@ namespace Selnevel.elroVo.JobManager.Trace
 
                         if (extendedAttributes != null && extendedAttributes.Count > 0)
                         {
-                            if (extendedAttributes.ContainsKey(CpcaID.AttributeJobIDNumberOnClient))
+                            if (extendedAttributes.ContainsKey(CpcaAtt00197_JobIdNumberOnClient.ID))
                             {
-                                CpcaAtt00197_JobIdNumberOnClient idNumberOnClient = (CpcaAtt00197_JobIdNumberOnClient)extendedAttributes[CpcaID.AttributeJobIDNumberOnClient];
+                                CpcaAtt00197_JobIdNumberOnClient idNumberOnClient = (CpcaAtt00197_JobIdNumberOnClient)extendedAttributes[CpcaAtt00197_JobIdNumberOnClient.ID];
                                 if (idNumberOnClient != null && idNumberOnClient.Value != 0)
                                 {
                                     jobInfo.JobIDNumberOnClient = idNumberOnClient.Value;
                                 }
                             }
 
-                            if (extendedAttributes.ContainsKey(CpcaID.AttributeJobStartExecutionMode))
+                            if (extendedAttributes.ContainsKey(CpcaAtt00240_JobStartExecutionMode.ID))
                             {
                                 CpcaAtt00240_JobStartExecutionMode attExecutionMode =
-                                  (CpcaAtt00240_JobStartExecutionMode)extendedAttributes[CpcaID.AttributeJobStartExecutionMode];
+                                  (CpcaAtt00240_JobStartExecutionMode)extendedAttributes[CpcaAtt00240_JobStartExecutionMode.ID];
 
                                 if (attExecutionMode != null && attExecutionMode.Value != 0)
                                 {

@@ -6,14 +6,8 @@ namespace Selnevel.elroVo.JobManager.Trace
 
     using Selnevel.elroVo.CPCA.Common;
     using Selnevel.elroVo.CPCA.Common.Attribute;
-    using Selnevel.elroVo.CPCA.Common.Exception;
-    using Selnevel.elroVo.CPCA.Common.Reason;
-    using Selnevel.elroVo.CPCA.Common.Link;
-    using Selnevel.elroVo.CPCA.Common.Client;
-    using Selnevel.elroVo.CPCA.Common.Operation;
     using Selnevel.elroVo.CPCA.Common.Packet;
 
-    using Selnevel.elroVo.CPCA.Common.Constants;
 
     /// <summary>
     /// パラメーター

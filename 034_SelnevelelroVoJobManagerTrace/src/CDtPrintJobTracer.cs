@@ -337,7 +337,7 @@ namespace Selnevel.elroVo.JobManager.Trace
                             }
                             // A tracking job set to PPAStore keeps that mode. Otherwise any known
                             // device mode replaces the tracked one.
-                            if (deviceActiveJob.ExecutionMode != DtExecutionMode.Unknown && trackingJob.ExecutionMode != DtExecutionMode.PPAStore)
+                            if (deviceActiveJob.ExecutionMode != DtExecutionMode.None && trackingJob.ExecutionMode != DtExecutionMode.PPAStore)
                             {
                                 trackingJob.ExecutionMode = deviceActiveJob.ExecutionMode;
                             }
@@ -431,7 +431,7 @@ namespace Selnevel.elroVo.JobManager.Trace
                 // but DtJob state of some model has not be reflected in OM information yet.
                 // Therefore, in this case, since DtJob information on MFP is needed to be confirmed,
                 // DtJob state becomes Printing tentatively.
-                if (targetJob.JobState == DtJobState.Completed || targetJob.JobState == DtJobState.Printing)
+                if (targetJob.JobState == DtJobState.Completed || targetJob.JobState == DtJobState.Executing)
                 {
                     isHasTargetJob = true;
                     break;
@@ -501,7 +501,7 @@ namespace Selnevel.elroVo.JobManager.Trace
                 if (trackingJob.JobState == DtJobState.Completed ||
                     // Since it's sometimes impossible to detect [Completed], detect JOB state at Printing, and try to overwrite by Logs.
                     // No problemes confirmed for the moment.
-                    trackingJob.JobState == DtJobState.Printing)
+                    trackingJob.JobState == DtJobState.Executing)
                 {
 
                     // Get from the new JOB to the old.

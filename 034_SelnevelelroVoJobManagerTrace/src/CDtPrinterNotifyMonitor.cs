@@ -1,4 +1,3 @@
-using Selnevel.elroVo.JobManager.Common;
 using System;
 using System.Collections.Generic;
 using System.Globalization;

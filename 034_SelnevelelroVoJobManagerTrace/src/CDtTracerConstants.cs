@@ -15,6 +15,18 @@ namespace Selnevel.elroVo.JobManager.Trace
         private static CIwLogger s_logger = CIwLogManager.GetLogger("JMT");
 
         #endregion
+        #region constant - public
+        /// <summary>
+        /// Trace level of the detailed job comments (the level other calls pass as 2u).
+        /// </summary>
+        public const uint DEBUG_LEVEL_2 = 2u;
+
+        /// <summary>
+        /// One item of a logged list in brackets, e.g. "[5]".
+        /// </summary>
+        public const string BRACKET_FORMAT = "[{0}]";
+
+        #endregion
         #region method - public
         public static CIwLogger Logger
         {

@@ -147,12 +147,12 @@ namespace Selnevel.elroVo.CPCA.Common
             {
                 // The direction picks the layout; both layouts store the handle as an unsigned
                 // long.
-                return (Direction.TX == TxRx) ? ((CpcaAbsStructListTxData)Data).ObjectHandle
+                return (Direction.REQUEST == TxRx) ? ((CpcaAbsStructListTxData)Data).ObjectHandle
                                               : ((CpcaListRxData)Data).ObjectHandle;
             }
             set
             {
-                if (Direction.TX == TxRx)
+                if (Direction.REQUEST == TxRx)
                 {
                     ((CpcaAbsStructListTxData)Data).ObjectHandle   = value;
                 }
@@ -170,12 +170,12 @@ namespace Selnevel.elroVo.CPCA.Common
         {
             get
             {
-                return (Direction.TX == TxRx) ? ((CpcaAbsStructListTxData)Data).AttributeId
+                return (Direction.REQUEST == TxRx) ? ((CpcaAbsStructListTxData)Data).AttributeId
                                               : ((CpcaListRxData)Data).AttributeId;
             }
             set
             {
-                if (Direction.TX == TxRx)
+                if (Direction.REQUEST == TxRx)
                 {
                     ((CpcaAbsStructListTxData)Data).AttributeId   = value;
                 }
@@ -196,7 +196,7 @@ namespace Selnevel.elroVo.CPCA.Common
             {
                 // Attribute exists only in replies. Its type is chosen while decoding, from the
                 // map and the decoded AttributeId.
-                if (Direction.RX != TxRx)
+                if (Direction.RESPONSE != TxRx)
                 {
                     throw new InvalidOperationException();
                 }
@@ -204,7 +204,7 @@ namespace Selnevel.elroVo.CPCA.Common
             }
             set
             {
-                if (Direction.RX != TxRx)
+                if (Direction.RESPONSE != TxRx)
                 {
                     throw new InvalidOperationException();
                 }
@@ -232,7 +232,7 @@ namespace Selnevel.elroVo.CPCA.Common
                 // copies it into each reply before decoding. That copy casts the reply to
                 // CpcaAbsOpList.
                 m_attributeMap = value;
-                if (Direction.RX == TxRx)
+                if (Direction.RESPONSE == TxRx)
                 {
                     ((CpcaListRxData)Data).AttributeMap = value;
                 }
@@ -638,12 +638,12 @@ namespace Selnevel.elroVo.CPCA.Common
             {
                 // The direction picks the layout; a TX packet reads its request field, an RX
                 // packet the reply field.
-                return (Direction.TX == TxRx) ? ((CpcaAbsStructContinuableTxData)Data).ContinuationId
+                return (Direction.REQUEST == TxRx) ? ((CpcaAbsStructContinuableTxData)Data).ContinuationId
                                               : ((CpcaAbsStructContinuableRxData)Data).ContinuationId;
             }
             set
             {
-                if (Direction.TX == TxRx)
+                if (Direction.REQUEST == TxRx)
                 {
                     ((CpcaAbsStructContinuableTxData)Data).ContinuationId = value;
                 }
@@ -662,12 +662,12 @@ namespace Selnevel.elroVo.CPCA.Common
         {
             get
             {
-                return (Direction.TX == TxRx) ? ((CpcaAbsStructContinuableTxData)Data).StartIndex
+                return (Direction.REQUEST == TxRx) ? ((CpcaAbsStructContinuableTxData)Data).StartIndex
                                               : ((CpcaAbsStructContinuableRxData)Data).StartIndex;
             }
             set
             {
-                if (Direction.TX == TxRx)
+                if (Direction.REQUEST == TxRx)
                 {
                     ((CpcaAbsStructContinuableTxData)Data).StartIndex = value;
                 }
@@ -688,7 +688,7 @@ namespace Selnevel.elroVo.CPCA.Common
             get
             {
                 // SeparationSize and ContinuationMode exist only in request layouts.
-                if (Direction.TX != TxRx)
+                if (Direction.REQUEST != TxRx)
                 {
                     throw new InvalidOperationException();
                 }
@@ -697,7 +697,7 @@ namespace Selnevel.elroVo.CPCA.Common
             }
             set
             {
-                if (Direction.TX != TxRx)
+                if (Direction.REQUEST != TxRx)
                 {
                     throw new InvalidOperationException();
                 }
@@ -715,7 +715,7 @@ namespace Selnevel.elroVo.CPCA.Common
         {
             get
             {
-                if (Direction.TX != TxRx)
+                if (Direction.REQUEST != TxRx)
                 {
                     throw new InvalidOperationException();
                 }
@@ -724,7 +724,7 @@ namespace Selnevel.elroVo.CPCA.Common
             }
             set
             {
-                if (Direction.TX != TxRx)
+                if (Direction.REQUEST != TxRx)
                 {
                     throw new InvalidOperationException();
                 }
@@ -744,7 +744,7 @@ namespace Selnevel.elroVo.CPCA.Common
             get
             {
                 // ListChanged and TotalCount exist only in reply layouts.
-                if (Direction.RX != TxRx)
+                if (Direction.RESPONSE != TxRx)
                 {
                     throw new InvalidOperationException();
                 }
@@ -753,7 +753,7 @@ namespace Selnevel.elroVo.CPCA.Common
             }
             set
             {
-                if (Direction.RX != TxRx)
+                if (Direction.RESPONSE != TxRx)
                 {
                     throw new InvalidOperationException();
                 }
@@ -771,7 +771,7 @@ namespace Selnevel.elroVo.CPCA.Common
         {
             get
             {
-                if (Direction.RX != TxRx)
+                if (Direction.RESPONSE != TxRx)
                 {
                     throw new InvalidOperationException();
                 }
@@ -780,7 +780,7 @@ namespace Selnevel.elroVo.CPCA.Common
             }
             set
             {
-                if (Direction.RX != TxRx)
+                if (Direction.RESPONSE != TxRx)
                 {
                     throw new InvalidOperationException();
                 }

@@ -43,7 +43,7 @@ namespace Selnevel.elroVo.CPCA.Common
         /// </summary>
         public void AddFieldId(ushort i_fieldId)
         {
-            if (Direction.LIKE_TX != this.TxRx)
+            if (Direction.REQUEST != this.TxRx)
             {
                 throw new InvalidOperationException();
             }
@@ -58,7 +58,7 @@ namespace Selnevel.elroVo.CPCA.Common
         /// </summary>
         public CpcaStructRecord GetRecord(int i_index)
         {
-            if (Direction.LIKE_RX != TxRx)
+            if (Direction.RESPONSE != TxRx)
             {
                 throw new InvalidOperationException();
             }
@@ -69,7 +69,7 @@ namespace Selnevel.elroVo.CPCA.Common
             int i_recordIndex,
             int i_fieldIndex)
         {
-            if (Direction.LIKE_RX != TxRx)
+            if (Direction.RESPONSE != TxRx)
             {
                 throw new InvalidOperationException();
             }
@@ -85,7 +85,7 @@ namespace Selnevel.elroVo.CPCA.Common
             IDictionary<ushort, Type> i_map,
             IDictionary<uint, IDictionary<ushort, Attribute.CpcaAttribute>> i_dictionary)
         {
-            if (Direction.LIKE_RX != TxRx)
+            if (Direction.RESPONSE != TxRx)
             {
                 throw new InvalidOperationException();
             }
@@ -108,7 +108,7 @@ namespace Selnevel.elroVo.CPCA.Common
         {
             get
             {
-                if (Direction.LIKE_TX != this.TxRx)
+                if (Direction.REQUEST != this.TxRx)
                 {
                     throw new InvalidOperationException();
                 }
@@ -116,7 +116,7 @@ namespace Selnevel.elroVo.CPCA.Common
             }
             set
             {
-                if (Direction.LIKE_TX != this.TxRx)
+                if (Direction.REQUEST != this.TxRx)
                 {
                     throw new InvalidOperationException();
                 }
@@ -128,7 +128,7 @@ namespace Selnevel.elroVo.CPCA.Common
         {
             get
             {
-                if (Direction.LIKE_TX != this.TxRx)
+                if (Direction.REQUEST != this.TxRx)
                 {
                     throw new InvalidOperationException();
                 }
@@ -136,7 +136,7 @@ namespace Selnevel.elroVo.CPCA.Common
             }
             set
             {
-                if (Direction.LIKE_TX != this.TxRx)
+                if (Direction.REQUEST != this.TxRx)
                 {
                     throw new InvalidOperationException();
                 }
@@ -148,7 +148,7 @@ namespace Selnevel.elroVo.CPCA.Common
         {
             get
             {
-                if (Direction.LIKE_TX != this.TxRx)
+                if (Direction.REQUEST != this.TxRx)
                 {
                     throw new InvalidOperationException();
                 }
@@ -156,7 +156,7 @@ namespace Selnevel.elroVo.CPCA.Common
             }
             set
             {
-                if (Direction.LIKE_TX != this.TxRx)
+                if (Direction.REQUEST != this.TxRx)
                 {
                     throw new InvalidOperationException();
                 }
@@ -168,7 +168,7 @@ namespace Selnevel.elroVo.CPCA.Common
         {
             get
             {
-                if (Direction.LIKE_TX != this.TxRx)
+                if (Direction.REQUEST != this.TxRx)
                 {
                     throw new InvalidOperationException();
                 }
@@ -176,7 +176,7 @@ namespace Selnevel.elroVo.CPCA.Common
             }
             set
             {
-                if (Direction.LIKE_TX != this.TxRx)
+                if (Direction.REQUEST != this.TxRx)
                 {
                     throw new InvalidOperationException();
                 }
@@ -188,7 +188,7 @@ namespace Selnevel.elroVo.CPCA.Common
         {
             get
             {
-                if (Direction.LIKE_TX != this.TxRx)
+                if (Direction.REQUEST != this.TxRx)
                 {
                     throw new InvalidOperationException();
                 }
@@ -196,7 +196,7 @@ namespace Selnevel.elroVo.CPCA.Common
             }
             set
             {
-                if (Direction.LIKE_TX != this.TxRx)
+                if (Direction.REQUEST != this.TxRx)
                 {
                     throw new InvalidOperationException();
                 }
@@ -211,7 +211,7 @@ namespace Selnevel.elroVo.CPCA.Common
         {
             get
             {
-                if (Direction.LIKE_RX != TxRx)
+                if (Direction.RESPONSE != TxRx)
                 {
                     throw new InvalidOperationException();
                 }
@@ -226,7 +226,7 @@ namespace Selnevel.elroVo.CPCA.Common
         protected override void SetPacketMode()
         {
             CpcaObject data;
-            if (Direction.LIKE_TX != this.TxRx)
+            if (Direction.REQUEST != this.TxRx)
             {
                 data = new CpcaStructGet2RxData();
             }

@@ -29,7 +29,7 @@ namespace Selnevel.elroVo.CPCA.Common
             get
             {
                 // TX only. On an RX packet Data is CpcaListRxData, which has no option fields.
-                if (Direction.TX != TxRx)
+                if (Direction.REQUEST != TxRx)
                 {
                     throw new InvalidOperationException();
                 }
@@ -38,7 +38,7 @@ namespace Selnevel.elroVo.CPCA.Common
             }
             set
             {
-                if (Direction.TX != TxRx)
+                if (Direction.REQUEST != TxRx)
                 {
                     throw new InvalidOperationException();
                 }
@@ -57,7 +57,7 @@ namespace Selnevel.elroVo.CPCA.Common
         {
             get
             {
-                if (Direction.TX != TxRx)
+                if (Direction.REQUEST != TxRx)
                 {
                     throw new InvalidOperationException();
                 }
@@ -66,7 +66,7 @@ namespace Selnevel.elroVo.CPCA.Common
             }
             set
             {
-                if (Direction.TX != TxRx)
+                if (Direction.REQUEST != TxRx)
                 {
                     throw new InvalidOperationException();
                 }
@@ -82,14 +82,14 @@ namespace Selnevel.elroVo.CPCA.Common
         protected override void SetPacketMode()
         {
             // Only RX gets the reply layout; every other direction gets the request layout.
-            Data = Direction.RX == TxRx ? new CpcaListRxData() as CpcaObject
+            Data = Direction.RESPONSE == TxRx ? new CpcaListRxData() as CpcaObject
                                         : new CpcaGetListElementTxData() as CpcaObject;
 
             // The reply decoder needs the attribute map to pick the type of the Attributes field.
             // The AttributeMap setter forwards the map only when the packet is already RX, so it
             // is also copied here. Either order of setting map and direction then leaves the map
             // in the RX data.
-            if (Direction.TX != TxRx)
+            if (Direction.REQUEST != TxRx)
             {
                 ((CpcaListRxData)Data).AttributeMap = AttributeMap;
             }

@@ -82,7 +82,7 @@ namespace Selnevel.elroVo.CPCA.Common
         /// </summary>
         public List<UInt32> ToObjectHandleList(List<UInt32> listObjectHandle)
         {
-            if (Direction.RX != TxRx)
+            if (Direction.RESPONSE != TxRx)
             {
                 throw new InvalidOperationException();
             }
@@ -99,7 +99,7 @@ namespace Selnevel.elroVo.CPCA.Common
         protected override void SetPacketMode()
         {
             CpcaObject data;
-            if (Direction.RX != TxRx)
+            if (Direction.RESPONSE != TxRx)
             {
                 data = new CpcaListObjects2TxData();
             }
@@ -136,7 +136,7 @@ namespace Selnevel.elroVo.CPCA.Common
             // to send back for the next part.
             get
             {
-                if (Direction.TX == TxRx)
+                if (Direction.REQUEST == TxRx)
                 {
                     return ((CpcaListObjects2TxData)Data).ContinuationID;
                 }
@@ -147,7 +147,7 @@ namespace Selnevel.elroVo.CPCA.Common
             }
             set
             {
-                if (Direction.TX == TxRx)
+                if (Direction.REQUEST == TxRx)
                 {
                     ((CpcaListObjects2TxData)Data).ContinuationID = value;
                 }
@@ -161,7 +161,7 @@ namespace Selnevel.elroVo.CPCA.Common
         {
             get
             {
-                if (Direction.TX == TxRx)
+                if (Direction.REQUEST == TxRx)
                 {
                     return ((CpcaListObjects2TxData)Data).ClassId;
                 }
@@ -172,7 +172,7 @@ namespace Selnevel.elroVo.CPCA.Common
             }
             set
             {
-                if (Direction.TX == TxRx)
+                if (Direction.REQUEST == TxRx)
                 {
                     ((CpcaListObjects2TxData)Data).ClassId = value;
                 }
@@ -186,7 +186,7 @@ namespace Selnevel.elroVo.CPCA.Common
         {
             get
             {
-                if (Direction.TX == TxRx)
+                if (Direction.REQUEST == TxRx)
                 {
                     return ((CpcaListObjects2TxData)Data).StateFilter;
                 }
@@ -197,7 +197,7 @@ namespace Selnevel.elroVo.CPCA.Common
             }
             set
             {
-                if (Direction.TX == TxRx)
+                if (Direction.REQUEST == TxRx)
                 {
                     ((CpcaListObjects2TxData)Data).StateFilter = value;
                 }
@@ -211,7 +211,7 @@ namespace Selnevel.elroVo.CPCA.Common
         {
             get
             {
-                if (Direction.TX == TxRx)
+                if (Direction.REQUEST == TxRx)
                 {
                     return ((CpcaListObjects2TxData)Data).HandleFilter;
                 }
@@ -222,7 +222,7 @@ namespace Selnevel.elroVo.CPCA.Common
             }
             set
             {
-                if (Direction.TX == TxRx)
+                if (Direction.REQUEST == TxRx)
                 {
                     ((CpcaListObjects2TxData)Data).HandleFilter = value;
                 }
@@ -241,7 +241,7 @@ namespace Selnevel.elroVo.CPCA.Common
             // the same holds for the other request fields below.
             get
             {
-                if (Direction.TX == TxRx)
+                if (Direction.REQUEST == TxRx)
                 {
                     return ((CpcaListObjects2TxData)Data).SeparationSize;
                 }
@@ -252,7 +252,7 @@ namespace Selnevel.elroVo.CPCA.Common
             }
             set
             {
-                if (Direction.TX == TxRx)
+                if (Direction.REQUEST == TxRx)
                 {
                     ((CpcaListObjects2TxData)Data).SeparationSize = value;
                 }
@@ -269,7 +269,7 @@ namespace Selnevel.elroVo.CPCA.Common
         {
             get
             {
-                if (Direction.TX == TxRx)
+                if (Direction.REQUEST == TxRx)
                 {
                     return ((CpcaListObjects2TxData)Data).ContinuationMode;
                 }
@@ -280,7 +280,7 @@ namespace Selnevel.elroVo.CPCA.Common
             }
             set
             {
-                if (Direction.TX == TxRx)
+                if (Direction.REQUEST == TxRx)
                 {
                     ((CpcaListObjects2TxData)Data).ContinuationMode = value;
                 }
@@ -297,7 +297,7 @@ namespace Selnevel.elroVo.CPCA.Common
         {
             get
             {
-                if (Direction.TX == TxRx)
+                if (Direction.REQUEST == TxRx)
                 {
                     return ((CpcaListObjects2TxData)Data).Password;
                 }
@@ -308,7 +308,7 @@ namespace Selnevel.elroVo.CPCA.Common
             }
             set
             {
-                if (Direction.TX == TxRx)
+                if (Direction.REQUEST == TxRx)
                 {
                     ((CpcaListObjects2TxData)Data).Password = value;
                 }
@@ -322,7 +322,7 @@ namespace Selnevel.elroVo.CPCA.Common
         {
             get
             {
-                if (Direction.TX == TxRx)
+                if (Direction.REQUEST == TxRx)
                 {
                     return ((CpcaListObjects2TxData)Data).StartIndex;
                 }
@@ -333,7 +333,7 @@ namespace Selnevel.elroVo.CPCA.Common
             }
             set
             {
-                if (Direction.TX == TxRx)
+                if (Direction.REQUEST == TxRx)
                 {
                     ((CpcaListObjects2TxData)Data).StartIndex = value;
                 }
@@ -352,7 +352,7 @@ namespace Selnevel.elroVo.CPCA.Common
             // InvalidOperationException.
             get
             {
-                if (Direction.TX == TxRx)
+                if (Direction.REQUEST == TxRx)
                 {
                     throw new InvalidOperationException();
                 }
@@ -366,7 +366,7 @@ namespace Selnevel.elroVo.CPCA.Common
         {
             get
             {
-                if (Direction.TX == TxRx)
+                if (Direction.REQUEST == TxRx)
                 {
                     throw new InvalidOperationException();
                 }
@@ -380,7 +380,7 @@ namespace Selnevel.elroVo.CPCA.Common
         {
             get
             {
-                if (Direction.TX == TxRx)
+                if (Direction.REQUEST == TxRx)
                 {
                     throw new InvalidOperationException();
                 }
@@ -394,7 +394,7 @@ namespace Selnevel.elroVo.CPCA.Common
         {
             get
             {
-                if (Direction.TX == TxRx)
+                if (Direction.REQUEST == TxRx)
                 {
                     throw new InvalidOperationException();
                 }
@@ -411,7 +411,7 @@ namespace Selnevel.elroVo.CPCA.Common
         {
             get
             {
-                if (Direction.TX == TxRx)
+                if (Direction.REQUEST == TxRx)
                 {
                     throw new InvalidOperationException();
                 }

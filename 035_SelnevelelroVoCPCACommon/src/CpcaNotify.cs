@@ -32,7 +32,7 @@ namespace Selnevel.elroVo.CPCA.Common
             // this m_data instance.
             this.OperationId = ID;
             this.FlagRequestReply = true;
-            this.TxRx = Direction.RX;
+            this.TxRx = Direction.RESPONSE;
             this.Data = this.m_data;
         }
 

@@ -26,7 +26,7 @@ namespace Selnevel.elroVo.CPCA.Common
         protected override void SetPacketMode()
         {
             CpcaObject data;
-            if (Direction.RX != TxRx)
+            if (Direction.RESPONSE != TxRx)
             {
                 data = new CpcaReserveTxData();
             }
@@ -40,7 +40,7 @@ namespace Selnevel.elroVo.CPCA.Common
         {
             get
             {
-                if (Direction.TX == TxRx)
+                if (Direction.REQUEST == TxRx)
                 {
                     return ((CpcaReserveTxData)Data).Service;
                 }
@@ -51,7 +51,7 @@ namespace Selnevel.elroVo.CPCA.Common
             }
             set
             {
-                if (Direction.TX == TxRx)
+                if (Direction.REQUEST == TxRx)
                 {
                     ((CpcaReserveTxData)Data).Service = value;
                 }
@@ -68,7 +68,7 @@ namespace Selnevel.elroVo.CPCA.Common
         {
             get
             {
-                if (Direction.TX == TxRx)
+                if (Direction.REQUEST == TxRx)
                 {
                     return ((CpcaReserveTxData)Data).ObjectHandle;
                 }
@@ -79,7 +79,7 @@ namespace Selnevel.elroVo.CPCA.Common
             }
             set
             {
-                if (Direction.TX == TxRx)
+                if (Direction.REQUEST == TxRx)
                 {
                     ((CpcaReserveTxData)Data).ObjectHandle = value;
                 }
@@ -93,7 +93,7 @@ namespace Selnevel.elroVo.CPCA.Common
         {
             get
             {
-                if (Direction.TX == TxRx)
+                if (Direction.REQUEST == TxRx)
                 {
                     return ((CpcaReserveTxData)Data).EndPointFamily;
                 }
@@ -104,7 +104,7 @@ namespace Selnevel.elroVo.CPCA.Common
             }
             set
             {
-                if (Direction.TX == TxRx)
+                if (Direction.REQUEST == TxRx)
                 {
                     ((CpcaReserveTxData)Data).EndPointFamily = value;
                 }
@@ -122,7 +122,7 @@ namespace Selnevel.elroVo.CPCA.Common
         {
             get
             {
-                if (Direction.RX != TxRx)
+                if (Direction.RESPONSE != TxRx)
                 {
                     throw new InvalidOperationException();
                 }
@@ -130,7 +130,7 @@ namespace Selnevel.elroVo.CPCA.Common
             }
             set
             {
-                if (Direction.RX != TxRx)
+                if (Direction.RESPONSE != TxRx)
                 {
                     throw new InvalidOperationException();
                 }

@@ -37,7 +37,7 @@ namespace Selnevel.elroVo.CPCA.Common
             {
                 // Every accessor picks the Rx or Tx structure by TxRx. Data must be the type
                 // created for the current direction, or the cast throws InvalidCastException.
-                if (Direction.RX == this.TxRx)
+                if (Direction.RESPONSE == this.TxRx)
                 {
                     return ((CpcaSetListElementRxData)this.Data).ObjectHandle;
                 }
@@ -50,7 +50,7 @@ namespace Selnevel.elroVo.CPCA.Common
             {
                 // ObjectHandle and AttributeId exist in both the request and the response layout,
                 // so they work in either direction.
-                if (Direction.RX == this.TxRx)
+                if (Direction.RESPONSE == this.TxRx)
                 {
                     ((CpcaSetListElementRxData)this.Data).ObjectHandle = value;                    
                 }
@@ -68,7 +68,7 @@ namespace Selnevel.elroVo.CPCA.Common
         {
             get 
             {
-                if (Direction.RX == this.TxRx)
+                if (Direction.RESPONSE == this.TxRx)
                 {
                     return ((CpcaSetListElementRxData)this.Data).AttributeId;
                 }
@@ -79,7 +79,7 @@ namespace Selnevel.elroVo.CPCA.Common
             }
             set
             {
-                if (Direction.RX == this.TxRx)
+                if (Direction.RESPONSE == this.TxRx)
                 {
                     ((CpcaSetListElementRxData)this.Data).AttributeId = value;
                 }
@@ -100,7 +100,7 @@ namespace Selnevel.elroVo.CPCA.Common
                 // This is a request-only field, so in RX mode the setter throws
                 // InvalidOperationException. There is no getter; read the encoded bytes through
                 // AttributeData instead.
-                if (Direction.RX == this.TxRx)
+                if (Direction.RESPONSE == this.TxRx)
                 {
                     throw new InvalidOperationException();
                 }
@@ -115,7 +115,7 @@ namespace Selnevel.elroVo.CPCA.Common
         {
             get
             {
-                if (Direction.RX == this.TxRx)
+                if (Direction.RESPONSE == this.TxRx)
                 {
                     throw new InvalidOperationException();
                 }
@@ -133,7 +133,7 @@ namespace Selnevel.elroVo.CPCA.Common
                 // HandlingMode, OptionalParameterType and OptionalParameter exist only in the
                 // request layout, so both their accessors throw InvalidOperationException in RX
                 // mode.
-                if (Direction.RX == this.TxRx)
+                if (Direction.RESPONSE == this.TxRx)
                 {
                     throw new InvalidOperationException();
                 }
@@ -141,7 +141,7 @@ namespace Selnevel.elroVo.CPCA.Common
             }
             set
             {
-                if (Direction.RX == this.TxRx)
+                if (Direction.RESPONSE == this.TxRx)
                 {
                     throw new InvalidOperationException();
                 }
@@ -156,7 +156,7 @@ namespace Selnevel.elroVo.CPCA.Common
         {
             get
             {
-                if (Direction.RX == this.TxRx)
+                if (Direction.RESPONSE == this.TxRx)
                 {
                     throw new InvalidOperationException();
                 }
@@ -164,7 +164,7 @@ namespace Selnevel.elroVo.CPCA.Common
             }
             set
             {
-                if (Direction.RX == this.TxRx)
+                if (Direction.RESPONSE == this.TxRx)
                 {
                     throw new InvalidOperationException();
                 }
@@ -179,7 +179,7 @@ namespace Selnevel.elroVo.CPCA.Common
         {
             get
             {
-                if (Direction.RX == this.TxRx)
+                if (Direction.RESPONSE == this.TxRx)
                 {
                     throw new InvalidOperationException();
                 }
@@ -187,7 +187,7 @@ namespace Selnevel.elroVo.CPCA.Common
             }
             set
             {
-                if (Direction.RX == this.TxRx)
+                if (Direction.RESPONSE == this.TxRx)
                 {
                     throw new InvalidOperationException();
                 }
@@ -204,7 +204,7 @@ namespace Selnevel.elroVo.CPCA.Common
             {
                 // Index is the reverse case: it exists only in the response layout and throws
                 // InvalidOperationException unless TxRx is RX.
-                if (Direction.RX != this.TxRx)
+                if (Direction.RESPONSE != this.TxRx)
                 {
                     throw new InvalidOperationException();
                 }
@@ -212,7 +212,7 @@ namespace Selnevel.elroVo.CPCA.Common
             }
             set
             {
-                if (Direction.RX != this.TxRx)
+                if (Direction.RESPONSE != this.TxRx)
                 {
                     throw new InvalidOperationException();
                 }
@@ -228,7 +228,7 @@ namespace Selnevel.elroVo.CPCA.Common
             CpcaObject data;
             // Each call installs a new, empty structure, so any values held by the previous Data
             // are dropped.
-            if (Direction.RX == this.TxRx)
+            if (Direction.RESPONSE == this.TxRx)
             {
                 data = new CpcaSetListElementRxData();
             }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Selnevel.elroVo.CPCA.Common.Utility;
 using Selnevel.elroVo.CPCA.Common.Attribute;
 using Selnevel.elroVo.CPCA.Common.Data;
 

@@ -31,6 +31,11 @@ namespace Selnevel.elroVo.CPCA.Common
         /// <summary>
         /// An Fcode character string. 
         /// </summary>
+        public String DialData {
+            get { return ((CpcaString8)this[CpcaStructNormalDialData.DIAL_DATA]).Value; }
+            set { ((CpcaString8)this[CpcaStructNormalDialData.DIAL_DATA]).Value = value; }
+        }
+
         public String Fcode {
             get { return ((CpcaFixedLengthString)this[CpcaStructNormalDialData.FCODE]).Value; }
             set { ((CpcaFixedLengthString)this[CpcaStructNormalDialData.FCODE]).Value = value; }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Text;
 
 using Selnevel.elroVo.CPCA.Common.Data;
 
@@ -98,6 +99,62 @@ namespace Selnevel.elroVo.CPCA.Common
         public UInt16 Code
         {
             get { return ((CpcaUnsignedShort) this[CODE]).Value;  }
+            set { ((CpcaUnsignedShort) this[CODE]).Value = value; }
+        }
+
+        /// <summary>
+        /// Character string.
+        /// </summary>
+        public String Text
+        {
+            get { return stringData.Value; }
+            set { stringData.Value = value; }
+        }
+
+        /// <summary>
+        /// Character encoding of the string's bytes.
+        /// </summary>
+        public Encoding Encoder
+        {
+            get { return stringData.Encoder; }
+            set { stringData.Encoder = value; }
+        }
+
+        private CpcaStringBase stringData
+        {
+            get { return (CpcaStringBase)this[STRING]; }
+        }
+
+        /// <summary>
+        /// Runs once Code is decoded, before the string: sets the encoding the string's bytes are
+        /// read in. Code is the character set number (3 and 17 ASCII, 106 UTF-8, 1013 and 1015
+        /// UTF-16 most significant byte first, 1014 UTF-16 least significant byte first); any
+        /// other number leaves the encoding as it was set.
+        /// </summary>
+        private static void codeSetDecodeHandler(CpcaObject i_object, string i_name)
+        {
+            CpcaStructStringCodeSet theObject = (CpcaStructStringCodeSet)i_object;
+            if (CODE != i_name)
+            {
+                return;
+            }
+            switch (theObject.Code)
+            {
+                case 3:
+                case 17:
+                    theObject.Encoder = Encoding.ASCII;
+                    break;
+                case 106:
+                    theObject.Encoder = Encoding.UTF8;
+                    break;
+                case 1013:
+                case 1015:
+                    theObject.Encoder = Encoding.BigEndianUnicode;
+                    break;
+                case 1014:
+                    theObject.Encoder = Encoding.Unicode;
+                    break;
+            }
         }
 
 

@@ -4,8 +4,6 @@ using System.Windows.Controls;
 using System.ComponentModel;
 
 using Selnevel.iW.Common.Library.Log;
-using Clo.iW.Wrapper.CPDFL.Common;
-using Clo.iW.Wrapper.CPDFL.ThreadManaged;
 using System.Threading;
 using System.Runtime.CompilerServices;
 
@@ -219,7 +217,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
                 // Cancelling happens only once. Result becomes CANCEL and the button is disabled,
                 // so further close attempts do nothing. A click on the cancel button sets CANCEL
                 // first, so this block is skipped afterwards.
-                if (this.Result == DtBrowserDialogResult.UNKNOWN)
+                if (this.Result == DtBrowserDialogResult.None)
                 {
                     if ((this.m_worker != null) && (this.m_cancelButton.IsEnabled == true))
                     {

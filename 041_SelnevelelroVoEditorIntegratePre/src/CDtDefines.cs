@@ -5,8 +5,6 @@ using System.Windows;
 using System.Windows.Media.Animation;
 using System.Xml.Serialization;
 
-using Clo.iW.Wrapper.CPDFL.Common;
-using Clo.iW.Wrapper.CPDFL.ThreadManaged;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.CommonUI.Controls;
 using Selnevel.elroVo.Browser.Common;

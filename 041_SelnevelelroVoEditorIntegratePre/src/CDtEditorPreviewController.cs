@@ -1161,7 +1161,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 
 					// The wrapper is released from preview use before the data that refers to it
 					// is cleared.
-					this.ModelWrapperManager.Delete(this.m_previewWindow.PreviewData.Wrapper, DtDocumentUsageMode.PreviewRunning);
+					this.ModelWrapperManager.Delete(this.m_previewWindow.PreviewData.Wrapper, DtDocumentUsageMode.Preview);
 
 					// After this, PreviewData is null, and other code reads that as "nothing to
 					// preview".
@@ -1243,7 +1243,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 							if (!documentFilePath.Equals(previewData.Wrapper.DocumentFilePath, StringComparison.OrdinalIgnoreCase))
 							{
 								// 別文書に変わったらCheckInされている文書をCheckOutする。
-								this.ModelWrapperManager.Delete(previewData.Wrapper, DtDocumentUsageMode.PreviewRunning);
+								this.ModelWrapperManager.Delete(previewData.Wrapper, DtDocumentUsageMode.Preview);
 							}
 						}
 
@@ -1270,7 +1270,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 								previewData != null)
 							{
 								//checkoutされている場合は編集不可のメッセージを、チェックアウトできない場合はチェックアウトできないエラーメッセージを表示する。
-								if (previewData.Wrapper != null && DtDocumentUsageMode.EditorRunning.Equals(previewData.Wrapper.DocumentUsageMode))
+								if (previewData.Wrapper != null && DtDocumentUsageMode.Editor.Equals(previewData.Wrapper.DocumentUsageMode))
 								{
 									CDtDefines.Logger.LogComment(CDtLogLevel.For_Debug, "DocumentUsageMode is EditorRunning. at {0}", GetType().Name + "." + CIwLogger.GetMethodName());
 
@@ -1377,9 +1377,9 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 					return resultData;
 				}
 
-				if (!DtDocumentUsageMode.PreviewRunning.Equals(wrapper.DocumentUsageMode))
+				if (!DtDocumentUsageMode.Preview.Equals(wrapper.DocumentUsageMode))
 				{
-					if (DtDocumentUsageMode.EditorRunning.Equals(wrapper.DocumentUsageMode))
+					if (DtDocumentUsageMode.Editor.Equals(wrapper.DocumentUsageMode))
 					{
 						resultData.Result = DtResultType.Cancel;
 						resultData.DisplayMessageType = DtDisplayMessageType.EditorRunning;
@@ -1457,7 +1457,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 							{
 								stickyNotePageImageData = this.ModelWrapperManager.GetPreviewPageImage(
 									wrapper,
-									DtDocumentUsageMode.PreviewRunning,
+									DtDocumentUsageMode.Preview,
 									i_pageNum,
 									zoom);
 
@@ -1481,7 +1481,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 							//プレビュー用に画像を取得する。
 							bitmapSource = this.ModelWrapperManager.GetPageImage(
 								wrapper,
-								DtDocumentUsageMode.PreviewRunning,
+								DtDocumentUsageMode.Preview,
 								i_pageNum,
 								zoom,
 								ref imageWarning,
@@ -1743,7 +1743,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 		{
 			switch (e.Status)
 			{
-				case DtStickyNoteImageChangeStatus.Created: // 生成
+				case DtStickyNoteImageChangeStatus.UpdatePage: // 生成
 					var currentIndex = this.CurrentPage - 1;
 					// The current page is left out because it is already drawn in full. The filter
 					// runs later, when the queued action enumerates it.
@@ -1758,7 +1758,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 
 					break;
 
-				case DtStickyNoteImageChangeStatus.Completed: // 完了
+				case DtStickyNoteImageChangeStatus.CompleteAll: // 完了
 					CDtDefines.Logger.LogComment(CDtLogLevel.Inside, "付箋イメージ作成完了");
 					break;
 
@@ -2079,7 +2079,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 				CDtShowPreviewData previewData = this.m_previewWindow.PreviewData;
 				// Thumbnail view is offered only for PDF. Page rotation is allowed only outside
 				// edit mode, in the right pane, and when the document can be uploaded.
-				if (i_wrapper.DocumentType == DtDocumentType.PDF)
+				if (i_wrapper.DocumentType == DtDocumentType.Pdf)
 				{
 					this.m_previewWindow.m_controlToolBar.ThumbnailViewChangeButton.IsEnabled = true;
 					if (this.m_previewWindow.EditorPreviewManager.IsEditMode)
@@ -2087,7 +2087,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 						this.m_previewWindow.m_controlToolBar.RotateLeftPageButton.IsEnabled = false;
 						this.m_previewWindow.m_controlToolBar.RotateRightPageButton.IsEnabled = false;
 					}
-					else if (DtPreviewWindow.RightPane.Equals(i_wrapper.PreviewWindowType) && (previewData?.CanUpload ?? false))
+					else if (DtPreviewWindow.MainWindow.Equals(i_wrapper.PreviewWindowType) && (previewData?.CanUpload ?? false))
 					{
 						this.m_previewWindow.m_controlToolBar.RotateLeftPageButton.IsEnabled = true;
 						this.m_previewWindow.m_controlToolBar.RotateRightPageButton.IsEnabled = true;
@@ -2308,7 +2308,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 				}
 
 				//表示対象外ならスキップ
-				if (!DtPreviewViewerType.PageViewer.Equals(previewData.PreviewViewerType))
+				if (!DtPreviewViewerType.PagePreview.Equals(previewData.PreviewViewerType))
 				{
 					return;
 				}

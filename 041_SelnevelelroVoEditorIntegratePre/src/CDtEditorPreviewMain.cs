@@ -3,8 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Interop;
 using System.Windows.Threading;
 
-using Clo.iW.Wrapper.CPDFL.Common;
-using Clo.iW.Wrapper.CPDFL.ThreadManaged;
 
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.iW.Common.Library.Exception;

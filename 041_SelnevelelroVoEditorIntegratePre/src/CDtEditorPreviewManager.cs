@@ -13,16 +13,16 @@ using System.Windows.Threading;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.View;
-using Selnevel.elroVo.CommonUI.Helper;
 using Selnevel.elroVo.DocumentModel.Common;
 using Selnevel.elroVo.DocumentModel.DesktopDocumentModel;
-using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Interface.Document;
 using Selnevel.elroVo.Editor.Integrate.DocumentModel;
 using Selnevel.elroVo.Editor.Integrate.Preview.ThumbnailViewer;
 using Selnevel.elroVo.Library.UI;
 
 namespace Selnevel.elroVo.Editor.Integrate.Preview
 {
+    using CDtMainWindow = Selnevel.elroVo.Editor.Integrate.Preview.ThumbnailViewer.CDtMainWindow;
+    using DtImageCreateState = Selnevel.elroVo.Editor.Binder.Editor.DtImageCreateState;
     /// <summary>
     /// プレビューエディタの動作を管理するクラスです。
     /// </summary>
@@ -659,7 +659,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
                 }
 
                 // 使用状態をプレビュー中、又はプレビュー＆編集中にする
-                if (DtDocumentUsageMode.UnUse.Equals(wrapper.DocumentUsageMode))
+                if (DtDocumentUsageMode.None.Equals(wrapper.DocumentUsageMode))
                 {
                     // Usage-mode rules: an unused document becomes Preview. A document already in
                     // Preview is previewed again only from the same preview window type and
@@ -727,13 +727,13 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
                 // The previous cache is kept so the finally block can restore it when this preview
                 // does not succeed.
                 previousShowPreviewData = this.PreviewDataCache;
-                var previousShowPreviewDataViewerType = previousShowPreviewData != null ? previousShowPreviewData.PreviewViewerType : DtPreviewViewerType.None;
+                var previousShowPreviewDataViewerType = previousShowPreviewData != null ? previousShowPreviewData.PreviewViewerType : DtPreviewViewerType.Unknown;
 
                 this.PreviewDataCache = tempShowPreviewData;
                 // When the other viewer type was shown before, the switch goes through
                 // ChangePreviewViewer, which reads the cache just installed. Rotation is reset to
                 // 0 and the viewer does not take focus.
-                if (previousShowPreviewDataViewerType != DtPreviewViewerType.None && previousShowPreviewDataViewerType != tempShowPreviewData.PreviewViewerType)
+                if (previousShowPreviewDataViewerType != DtPreviewViewerType.Unknown && previousShowPreviewDataViewerType != tempShowPreviewData.PreviewViewerType)
                 {
                     this.ChangePreviewViewer(tempShowPreviewData.PreviewViewerType, i_selectPages, 0, false);
                 }
@@ -2363,7 +2363,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
                                 // Rotation page indexes are 0-based, unlike the 1-based selections
                                 // used by delete and move.
                                 CDtPreviewItemData previewItemData = i_previewData.PreviewInfoList[pageIndex];
-                                if (DtRotateAngle.Left_90 == i_angle || DtRotateAngle.Right_90 == i_angle)
+                                if (DtRotateAngle.Rotate90 == i_angle || DtRotateAngle.Rotate270 == i_angle)
                                 {
                                     // A quarter turn swaps width and height of the image, of its
                                     // frameless original size, of the first selectable page and of
@@ -2394,23 +2394,23 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
                                     this.ThumbnailViewer.SizeList[pageIndex] = new Size(this.ThumbnailViewer.SizeList[pageIndex].Height, this.ThumbnailViewer.SizeList[pageIndex].Width);
                                 }
 
-                                // Left_90 adds 90 and Left_180 adds 180. Right_90 adds 270, which
+                                // Rotate90 adds 90 and Rotate180 adds 180. Rotate270 adds 270, which
                                 // equals -90 modulo 360.
-                                if (DtRotateAngle.Left_90 == i_angle)
+                                if (DtRotateAngle.Rotate90 == i_angle)
                                 {
                                     previewItemData.Angle += 90;
                                 }
-                                else if (DtRotateAngle.Left_180 == i_angle)
+                                else if (DtRotateAngle.Rotate180 == i_angle)
                                 {
                                     previewItemData.Angle += 180;
                                 }
-                                else if (DtRotateAngle.Right_90 == i_angle)
+                                else if (DtRotateAngle.Rotate270 == i_angle)
                                 {
                                     previewItemData.Angle += 270;
                                 }
 
                                 // This keeps the angle within 0 to 359. Example: an item at 270
-                                // rotated Right_90 reaches 540 and is stored as 180.
+                                // rotated Rotate270 reaches 540 and is stored as 180.
                                 previewItemData.Angle = previewItemData.Angle % 360;
 
                                 // Only items whose image was never created, or failed to create,
@@ -2903,20 +2903,20 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             try
             {
                 // Undo applies the opposite rotation. A quarter turn goes back to the other side,
-                // and Left_180 maps to itself because two half turns restore the page. An
+                // and Rotate180 maps to itself because two half turns restore the page. An
                 // unrecognised angle maps to None, which leaves every angle as it was.
                 DtRotateAngle oppositeAngle = DtRotateAngle.None;
 
                 switch (i_angle)
                 {
-                    case DtRotateAngle.Left_90:
-                        oppositeAngle = DtRotateAngle.Right_90;
+                    case DtRotateAngle.Rotate90:
+                        oppositeAngle = DtRotateAngle.Rotate270;
                         break;
-                    case DtRotateAngle.Left_180:
-                        oppositeAngle = DtRotateAngle.Left_180;
+                    case DtRotateAngle.Rotate180:
+                        oppositeAngle = DtRotateAngle.Rotate180;
                         break;
-                    case DtRotateAngle.Right_90:
-                        oppositeAngle = DtRotateAngle.Left_90;
+                    case DtRotateAngle.Rotate270:
+                        oppositeAngle = DtRotateAngle.Rotate90;
                         break;
                     default:
                         oppositeAngle = DtRotateAngle.None;

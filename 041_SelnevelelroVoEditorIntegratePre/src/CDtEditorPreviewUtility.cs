@@ -17,6 +17,7 @@ using Selnevel.elroVo.Editor.Integrate.Preview.ThumbnailViewer;
 
 namespace Selnevel.elroVo.Editor.Integrate.Preview
 {
+    using DtZoomMode = Selnevel.elroVo.Common.EditorSystemSettingsPlugin.BinderSystemSettings.Common.DtZoomMode;
   /// <summary>
   /// ユーティリティクラスです。
   /// </summary>
@@ -363,17 +364,17 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
     /// <returns>プレビュー画面の種類</returns>
     public static DtPreviewWindow GetPreviewWindowType()
     {
-      DtPreviewWindow previewWindow = DtPreviewWindow.Other;
+      DtPreviewWindow previewWindow = DtPreviewWindow.None;
       try
       {
         CDtDefines.Logger.LogFunctionStart(
           "CDtEditorPreviewUtility." + CIwLogger.GetMethodName(MethodBase.GetCurrentMethod().Name));
         // The window type is found by comparing the calling thread with each preview's dispatcher
-        // thread. A preview without a dispatcher never matches because its thread is null. Browser
-        // is checked first, and any other thread gives Other.
+        // thread. A preview without a dispatcher never matches because its thread is null. MainWindow
+        // is checked first, and any other thread gives None.
         if (Thread.CurrentThread.Equals(CDtEditorPreviewMain.DispatcherForBrowserWindowPreview?.Thread))
         {
-          previewWindow = DtPreviewWindow.Browser;
+          previewWindow = DtPreviewWindow.MainWindow;
         }
         else if (Thread.CurrentThread.Equals(CDtEditorPreviewMain.DispatcherForSearchWindowPreview?.Thread))
         {

@@ -649,7 +649,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
           // ドラッグ開始時のエフェクトを取得
           if (EditorPreviewManager.IsEditMode == false && PreviewData != null
               && PreviewData.Wrapper != null
-              && PreviewData.Wrapper.DocumentType == DtDocumentType.PDF
+              && PreviewData.Wrapper.DocumentType == DtDocumentType.Pdf
               && PreviewData.SelectedPages != null
               && PreviewData.SelectedPages.Count > 0 && PreviewData.SelectedPages[0] > 0)
           {
@@ -693,7 +693,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 
             // Open権限情報で権限がない情報の場合は、D&Dをキャンセルする
             if (PreviewData.Wrapper.OpenState != null &&
-              !PreviewData.Wrapper.OpenState.AuthorityState.HasFlag(DtAuthorityState.Open))
+              !PreviewData.Wrapper.OpenState.AuthorityState.HasFlag(DtAuthorityState.View))
             {
               effect = DragDropEffects.None;
             }
@@ -1175,7 +1175,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 
         // Grabモードを解除したときに、一時的に、Grabボタンが、表示モードメニューのアイテムに移る為、フォーカスを動かす（見た目NG対策）
         // Grab以外でも表示モードメニューにフォーカスが行くので、条件としている
-        if (PreviewData.PreviewPaneZoomType == DtPreviewPaneZoomType.DoubleFacingPage)
+        if ((DtZoomSettingType)PreviewData.PreviewPaneZoomType == DtZoomSettingType.StandardViewFacingDisplay)
         {
           m_controlToolBar.GrabModeButton.Focus();
         }
@@ -1420,7 +1420,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
       {
         // Switches with an empty page list and the current rotation passed as an int.
         EditorPreviewManager.ChangePreviewViewer(
-          DtPreviewViewerType.ThumbnailViewer,
+          DtPreviewViewerType.ThumbnailPreview,
           new List<int>(),
           (int)PreviewData.RotateAngleType);
       }
@@ -1907,7 +1907,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
     {
       if (PreviewWindowType.Equals(DtPreviewWindow.SearchWindow) == true ||
           (PreviewData != null && PreviewData.Wrapper != null &&
-          PreviewData.Wrapper.DocumentType != DtDocumentType.PDF))
+          PreviewData.Wrapper.DocumentType != DtDocumentType.Pdf))
       {
         CDtDefines.Logger.LogComment(1,
           "SearchWindow Or Not PDF at {0}"
@@ -2376,7 +2376,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
     {
       // canPdfPagesRotateLeft,canPdfPagesRotate180,canPdfPagesRotateRight共通用メソッド
       // PDFの場合のみ
-      if (this.PreviewData?.Wrapper?.DocumentType == DtDocumentType.PDF)
+      if (this.PreviewData?.Wrapper?.DocumentType == DtDocumentType.Pdf)
       {
         // 編集画面の場合は、常に無効
         if (EditorPreviewManager.IsEditMode)
@@ -2387,7 +2387,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
           m_controlToolBar.RotateRightPageButton.IsEnabled = false;
         }
         // ブラウザのプレビューでアップロード可能な場合は有効
-        else if (this.PreviewData != null && DtPreviewWindow.BrowserWindow.Equals(this.PreviewData.PreviewWindowType) == true && this.PreviewData.CanUpload == true)
+        else if (this.PreviewData != null && DtPreviewWindow.MainWindow.Equals(this.PreviewData.PreviewWindowType) == true && this.PreviewData.CanUpload == true)
         {
           m_controlToolBar.RotateLeftPageButton.IsEnabled = true;
           m_controlToolBar.RotateRightPageButton.IsEnabled = true;

@@ -9,6 +9,7 @@ using Selnevel.elroVo.CommonUI.MVVMToolKit;
 
 namespace Selnevel.elroVo.Editor.Integrate.Preview
 {
+    using Image = System.Windows.Controls.Image;
     /// <summary>
     /// 移動アニメーションのUserControl
     /// </summary>

@@ -111,11 +111,11 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
                     }
 
                     // A null OpenState lets the document through. Otherwise its authority state
-                    // must include InputPassword, or the operation is refused as an Error
+                    // must include Edit, or the operation is refused as an Error
                     // rather than a Retry.
                     if (wrapper.OpenState != null)
                     {
-                        if (!wrapper.OpenState.AuthorityState.HasFlag(DtAuthorityState.InputPassword))
+                        if (!wrapper.OpenState.AuthorityState.HasFlag(DtAuthorityState.Edit))
                         {
                             resultData.Result = DtResultType.Failure;
                             resultData.ErrorType = DtResultErrorType.Error;
@@ -173,7 +173,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 
                     CDtDefines.Logger.LogComment(15U, "DocumentModel:Save {0} at {1}", dividedFilePath1, _methodName);
 
-                    wrapper.SaveAs(wrapper.SaveFilePath, DtSaveMode.Copy);
+                    wrapper.SaveAs(wrapper.SaveFilePath, DtSaveMode.Normal);
 
                     editingInformation.DivideFilePath = dividedFilePath1;
                 }
@@ -253,7 +253,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 
                     CDtDefines.Logger.LogComment(15U, "DocumentModel:Save {0} at {1}", dividedFilePath2, _methodName);
 
-                    wrapper.SaveAs(wrapper.SaveFilePath, DtSaveMode.Copy);
+                    wrapper.SaveAs(wrapper.SaveFilePath, DtSaveMode.Normal);
 
                     editingInformation.AfterDivideFilePath = dividedFilePath2;
                 }
@@ -343,7 +343,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 
                 if (getPageInfomationWrapper.OpenState != null)
                 {
-                    if (!getPageInfomationWrapper.OpenState.AuthorityState.HasFlag(DtAuthorityState.InputPassword))
+                    if (!getPageInfomationWrapper.OpenState.AuthorityState.HasFlag(DtAuthorityState.Edit))
                     {
                         resultData.Result = DtResultType.Failure;
                         resultData.ErrorType = DtResultErrorType.Error;
@@ -415,7 +415,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 
                 CDtDefines.Logger.LogComment(15U, "DocumentModel:Save {0} at {1}", i_cacheFilePath, _methodName);
 
-                getPageInfomationWrapper.SaveAs(getPageInfomationWrapper.SaveFilePath, DtSaveMode.Copy);
+                getPageInfomationWrapper.SaveAs(getPageInfomationWrapper.SaveFilePath, DtSaveMode.Normal);
 
                 // The display list is 1-based. The first target page is shown next, clamped to the
                 // new last page: extracting pages 9 and 10 of 10 leaves 8 pages, so 9 becomes 8.
@@ -517,7 +517,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 
                 if (copyWrapper.OpenState != null)
                 {
-                    if (!copyWrapper.OpenState.AuthorityState.HasFlag(DtAuthorityState.InputPassword))
+                    if (!copyWrapper.OpenState.AuthorityState.HasFlag(DtAuthorityState.Edit))
                     {
                         resultData.Result = DtResultType.Failure;
                         resultData.ErrorType = DtResultErrorType.Error;
@@ -628,7 +628,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 
                     // getWrapper switched the wrapper to Separate; it goes back to View on every
                     // path where it was obtained.
-                    copyWrapper.DocumentUsageMode = DtDocumentUsageMode.View;
+                    copyWrapper.DocumentUsageMode = DtDocumentUsageMode.Preview;
                 }
             }
 
@@ -681,7 +681,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 
                     if (deleteWrapper.OpenState != null)
                     {
-                        if (!deleteWrapper.OpenState.AuthorityState.HasFlag(DtAuthorityState.InputPassword))
+                        if (!deleteWrapper.OpenState.AuthorityState.HasFlag(DtAuthorityState.Edit))
                         {
                             resultData.Result = DtResultType.Failure;
                             resultData.ErrorType = DtResultErrorType.Error;
@@ -835,7 +835,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 
             CDtIpcResultData resultData = new CDtIpcResultData();
 
-            // getWrapper returns null when the file was not open in View mode.
+            // getWrapper returns null when the file was not open in Preview mode.
             if (i_wrapper == null)
             {
                 resultData.Result = DtResultType.Failure;
@@ -848,7 +848,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 
             if (i_wrapper.OpenState != null)
             {
-                if (!i_wrapper.OpenState.AuthorityState.HasFlag(DtAuthorityState.InputPassword))
+                if (!i_wrapper.OpenState.AuthorityState.HasFlag(DtAuthorityState.Edit))
                 {
                     resultData.Result = DtResultType.Failure;
                     resultData.ErrorType = DtResultErrorType.Error;
@@ -918,7 +918,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             CDtDefines.Logger.LogComment(15U, "DocumentModel:Save {0} at {1}", i_cacheFilePath, i_classMethodName);
 
             // Unlike the edit-mode path, this one saves straight away.
-            i_wrapper.SaveAs(i_wrapper.SaveFilePath, DtSaveMode.Copy);
+            i_wrapper.SaveAs(i_wrapper.SaveFilePath, DtSaveMode.Normal);
 
             editingInformation.SetDisplayPageList(new List<int> { i_targetPages[0] });
 
@@ -984,7 +984,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 
                 if (rotateWrapper.OpenState != null)
                 {
-                    if (!rotateWrapper.OpenState.AuthorityState.HasFlag(DtAuthorityState.InputPassword))
+                    if (!rotateWrapper.OpenState.AuthorityState.HasFlag(DtAuthorityState.Edit))
                     {
                         resultData.Result = DtResultType.Failure;
                         resultData.ErrorType = DtResultErrorType.Error;
@@ -1297,7 +1297,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 
                 if (exportWrapper.OpenState != null)
                 {
-                    if (!exportWrapper.OpenState.AuthorityState.HasFlag(DtAuthorityState.InputPassword))
+                    if (!exportWrapper.OpenState.AuthorityState.HasFlag(DtAuthorityState.Edit))
                     {
                         resultData.Result = DtResultType.Failure;
                         resultData.ErrorType = DtResultErrorType.Error;
@@ -1413,7 +1413,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
                         }
                     }
 
-                    exportWrapper.DocumentUsageMode = DtDocumentUsageMode.View;
+                    exportWrapper.DocumentUsageMode = DtDocumentUsageMode.Preview;
                 }
             }
 
@@ -1621,13 +1621,13 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
                 // when the preview browser is showing, then a new wrapper in None mode on the
                 // first direct reference path.
                 CDtDesktopDocumentModelWrapper wrapper = mainWindow?.ShowPreviewData?.Wrapper;
-                if (wrapper == null && m_editorPreviewManager.PreviewDataCache?.PreviewViewerType == DtPreviewViewerType.PreviewBrowser)
+                if (wrapper == null && m_editorPreviewManager.PreviewDataCache?.PreviewViewerType == DtPreviewViewerType.PagePreview)
                 {
                     wrapper = m_editorPreviewManager.PreviewDataCache?.Wrapper;
                 }
                 if (wrapper == null)
                 {
-                    wrapper = m_editorPreviewManager.ModelWrapperManager.GetWrapper(i_editPreviewInformation.LibraryFileData?.DirectReferencePaths[0], null, i_editPreviewInformation.LibraryFileData?.Locations[0], 0, DtDocumentUsageMode.None, DtPreviewWindow.ThumbnailViewer, isCancel: false);
+                    wrapper = m_editorPreviewManager.ModelWrapperManager.GetWrapper(i_editPreviewInformation.LibraryFileData?.DirectReferencePaths[0], null, i_editPreviewInformation.LibraryFileData?.Locations[0], 0, DtDocumentUsageMode.None, DtPreviewWindow.ThumbnailViewer, i_isCreate: false);
 
                     if (wrapper == null)
                     {
@@ -1643,7 +1643,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
                 // isOpen is passed to the lock. It is true when the wrapper is already in Edit
                 // mode, false for a re-preview, and otherwise whether the wrapper is open.
                 bool isOpen = false;
-                if (DtDocumentUsageMode.Edit == wrapper.DocumentUsageMode)
+                if (DtDocumentUsageMode.PreviewEdit == wrapper.DocumentUsageMode)
                 {
                     isOpen = true;
                 }
@@ -1663,7 +1663,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 
                 // Checked after the lock is taken; the Negative result makes the finally release
                 // that lock again.
-                if (wrapper.DocumentUsageMode == DtDocumentUsageMode.Edit)
+                if (wrapper.DocumentUsageMode == DtDocumentUsageMode.PreviewEdit)
                 {
                     resultData.Result = DtResultType.Failure;
                     resultData.ErrorType = DtResultErrorType.Retry;
@@ -1675,8 +1675,8 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 
                 // The selected pages are read on this thread; the viewer switch then runs
                 // synchronously on the browser window's dispatcher.
-                if (m_editorPreviewManager.PreviewDataCache.PreviewViewerType == DtPreviewViewerType.PreviewBrowser ||
-                    mainWindow.ShowPreviewData == null || mainWindow.ShowPreviewData.RotateAngleType != DtPreviewRotateAngle.R0)
+                if (m_editorPreviewManager.PreviewDataCache.PreviewViewerType == DtPreviewViewerType.PagePreview ||
+                    mainWindow.ShowPreviewData == null || mainWindow.ShowPreviewData.RotateAngleType != DtRotateAngleType.Rotate0)
                 {
                     IList<int> pages = m_editorPreviewManager.PreviewDataCache.SelectedPages;
 
@@ -1684,7 +1684,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
                     CDtEditorPreviewMain.DispatcherForBrowserWindowPreview?.Invoke(new Action(() =>
                     {
                         CDtDefines.Logger.LogComment(15U, "ChangePreviewViewer {0}", classMethodName);
-                        m_editorPreviewManager.ChangePreviewViewer(DtPreviewViewerType.EditPreviewBrowser, pages, 0);
+                        m_editorPreviewManager.ChangePreviewViewer(DtPreviewViewerType.PagePreview, pages, 0);
                     }));
                 }
 
@@ -1709,7 +1709,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 
                 if (mainWindow.ShowPreviewData.Wrapper.OpenState != null)
                 {
-                    if (!mainWindow.ShowPreviewData.Wrapper.OpenState.AuthorityState.HasFlag(DtAuthorityState.InputPassword))
+                    if (!mainWindow.ShowPreviewData.Wrapper.OpenState.AuthorityState.HasFlag(DtAuthorityState.Edit))
                     {
                         resultData.Result = DtResultType.Failure;
                         resultData.ErrorType = DtResultErrorType.Error;
@@ -2114,11 +2114,11 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             {
                 if ((!string.IsNullOrEmpty(i_wrapper.SaveFilePath) && i_wrapper.DocumentFilePath != i_wrapper.SaveFilePath))
                 {
-                    i_wrapper.SaveAs(i_wrapper.SaveFilePath, DtSaveMode.Copy);
+                    i_wrapper.SaveAs(i_wrapper.SaveFilePath, DtSaveMode.Normal);
                 }
                 else
                 {
-                    i_wrapper.Save(DtSaveMode.Copy);
+                    i_wrapper.Save(DtSaveMode.Normal);
                 }
             }
             catch (Selnevel.elroVo.DocumentModel.Common.Exceptions.CDtLackDiskCapacityException diskEx)
@@ -2231,7 +2231,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 
         /// <summary>
         /// Gets a wrapper for an operation on the cached file and switches it to Separate mode. It
-        /// is returned only if it was open in View mode before; otherwise the result is null.
+        /// is returned only if it was open in Preview mode before; otherwise the result is null.
         /// Callers that rewrite the cache file pass i_isCancel true: on the thumbnail viewer the
         /// current preview is cancelled and an Unable message is shown.
         /// </summary>
@@ -2247,7 +2247,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             DtDocumentUsageMode currentDocumentUsageMode = wrapper.DocumentUsageMode;
             wrapper.DocumentUsageMode = DtDocumentUsageMode.Separate;
 
-            if (DtDocumentUsageMode.View.Equals(currentDocumentUsageMode) && wrapper.IsOpen)
+            if (DtDocumentUsageMode.Preview.Equals(currentDocumentUsageMode) && wrapper.IsOpen)
             {
                 if (i_isCancel && DtPreviewWindow.ThumbnailViewer.Equals(i_previewWindow))
                 {
@@ -2548,7 +2548,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
                 double horizontalOffcet = previewData.PageHorizontalOffset;
                 Size windowSize = previewData.PreviewPaneSize;
                 CDtPreviewSettingData previewSettingData = previewData.PreviewSettingData;
-                previewSettingData.PreviewViewerType = DtPreviewViewerType.EditPreviewBrowser;
+                previewSettingData.PreviewViewerType = DtPreviewViewerType.PagePreview;
                 bool canUpload = previewData.CanUpload;
                 // All values are read on this thread before the Invoke; the lambda then runs
                 // synchronously on the browser window's dispatcher.

@@ -230,7 +230,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 
         /// <summary>
         /// Only PDF documents use the stored viewer type; any other loaded document always reports
-        /// BorderLess. With no Wrapper the stored value is returned as is.
+        /// PagePreview. With no Wrapper the stored value is returned as is.
         /// </summary>
         public DtPreviewViewerType PreviewViewerType
         {
@@ -238,12 +238,12 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             {
                 if (Wrapper != null)
                 {
-                    if (Wrapper.DocumentType == DtDocumentType.PDFDocument)
+                    if (Wrapper.DocumentType == DtDocumentType.Pdf)
                     {
                         return PreviewSettingData.PreviewViewerType;
                     }
 
-                    return DtPreviewViewerType.BorderLess;
+                    return DtPreviewViewerType.PagePreview;
                 }
 
                 return PreviewSettingData.PreviewViewerType;
@@ -254,7 +254,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
                 {
                     // Ignored unless a PDF document is loaded, so with no Wrapper the stored type
                     // cannot be changed through this setter.
-                    if (Wrapper != null && Wrapper.DocumentType == DtDocumentType.PDFDocument)
+                    if (Wrapper != null && Wrapper.DocumentType == DtDocumentType.Pdf)
                     {
                         this.PreviewSettingData.PreviewViewerType = value;
                         CDtBrowserProcessManager.UpdateProperty(this.PreviewSettingData,

@@ -2,6 +2,7 @@ using System.Windows;
 using System.Collections.Generic;
 using Selnevel.elroVo.Editor.Integrate.Preview.ThumbnailViewer;
 using Selnevel.elroVo.DocumentModel.Common;
+using Selnevel.elroVo.DocumentModel.DesktopDocumentModel;
 
 namespace Selnevel.elroVo.Editor.Integrate.Preview
 {

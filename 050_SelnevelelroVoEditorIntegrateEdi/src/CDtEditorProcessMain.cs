@@ -42,6 +42,7 @@ using Selnevel.elroVo.Editor.Integrate.Editor.Common.RecentlyOpenedFile.Internal
 using Selnevel.elroVo.Editor.Integrate.EditorProcess.TaskTray;
 using Selnevel.elroVo.Editor.Integrate.Preview;
 using Selnevel.elroVo.Editor.Integrate.Preview.ThumbnailViewer;
+using Selnevel.elroVo.Browser.WebBrowserPreview;
 using Selnevel.elroVo.Library.UI;
 using Selnevel.elroVo.TaskTray.Utility;
 using Microsoft.Win32;
@@ -903,14 +904,14 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess {
 		internal static void StartBrowserWindowPreviewDispatcher(CDtDesktopDocumentModelWrapperManager i_modelWrapperManager) {
 			try {
 				s_logger.LogFunctionStart("CDtEditorProcessMain." + CIwLogger.GetMethodName("StartBrowserWindowPreviewDispatcher"));
-				// Close is terminal. Once endBrowserWindowPreview has run, the browser preview
+				// Finished is terminal. Once endBrowserWindowPreview has run, the browser preview
 				// thread is never started again.
-				if (s_browserPreviewThreadStatus == DtPreviewThreadStatus.Close) {
+				if (s_browserPreviewThreadStatus == DtPreviewThreadStatus.Finished) {
 					return;
 				}
 
 				Thread dispatcherForBrowserWindowPreview = new Thread(new ThreadStart(delegate {
-					if (s_browserPreviewThreadStatus == DtPreviewThreadStatus.Close) {
+					if (s_browserPreviewThreadStatus == DtPreviewThreadStatus.Finished) {
 						return;
 					}
 
@@ -929,10 +930,10 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess {
 				dispatcherForBrowserWindowPreview.Start();
 
 				// Spins until the new thread publishes its dispatcher. It gives up if the status
-				// turns Close in the meantime, which also covers the thread returning early at its
-				// own Close check.
+				// turns Finished in the meantime, which also covers the thread returning early at its
+				// own Finished check.
 				while (CDtEditorPreviewMain.DispatcherForBrowserWindowPreview == null) {
-					if (s_browserPreviewThreadStatus == DtPreviewThreadStatus.Close) {
+					if (s_browserPreviewThreadStatus == DtPreviewThreadStatus.Finished) {
 						return;
 					}
 				}
@@ -943,21 +944,21 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess {
 				// ShutdownStartedイベントハンドラを登録
 				CDtEditorPreviewMain.DispatcherForBrowserWindowPreview.ShutdownStarted += browserWindowPreviewShutdownStartedEventHandler;
 
-				if (s_browserPreviewThreadStatus == DtPreviewThreadStatus.Close) {
+				if (s_browserPreviewThreadStatus == DtPreviewThreadStatus.Finished) {
 					return;
 				}
 
 				// Invoke runs synchronously, so the preview manager is built on the preview thread
-				// and its UI objects belong to that dispatcher. Status becomes Show only after
+				// and its UI objects belong to that dispatcher. Status becomes Initialized only after
 				// construction succeeds.
 				CDtEditorPreviewMain.DispatcherForBrowserWindowPreview?.Invoke(delegate {
-					if (s_browserPreviewThreadStatus == DtPreviewThreadStatus.Close) {
+					if (s_browserPreviewThreadStatus == DtPreviewThreadStatus.Finished) {
 						return;
 					}
 
 					if (Current is CDtEditorProcessMain) {
 						((CDtEditorProcessMain)Current).m_editorPreviewManagerData.EditorPreviewManager = new CDtEditorPreviewManager(i_modelWrapperManager);
-						s_browserPreviewThreadStatus = DtPreviewThreadStatus.Show;
+						s_browserPreviewThreadStatus = DtPreviewThreadStatus.Initialized;
 					}
 				});
 			} catch (Exception ex) {
@@ -1020,9 +1021,9 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess {
 				s_logger.LogErrorException(ex);
 			} finally {
 				// Runs even when the dispatcher was already null or the shutdown threw. The slot
-				// is cleared and the status is forced to Close on every path.
+				// is cleared and the status is forced to Finished on every path.
 				CDtEditorPreviewMain.DispatcherForBrowserWindowPreview = null;
-				s_browserPreviewThreadStatus = DtPreviewThreadStatus.Close;
+				s_browserPreviewThreadStatus = DtPreviewThreadStatus.Finished;
 
 				s_logger.LogLocalFunctionEnd("CDtEditorProcessMain." + CIwLogger.GetMethodName("endBrowserWindowPreview"));
 			}
@@ -1036,12 +1037,12 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess {
 			try {
 				s_logger.LogFunctionStart("CDtEditorProcessMain." + CIwLogger.GetMethodName("StartSearchWindowPreviewDispatcher"));
 
-				if (s_searchPreviewThreadStatus == DtPreviewThreadStatus.Close) {
+				if (s_searchPreviewThreadStatus == DtPreviewThreadStatus.Finished) {
 					return;
 				}
 
 				Thread dispatcherForSearchWindowPreview = new Thread(new ThreadStart(delegate {
-					if (s_searchPreviewThreadStatus == DtPreviewThreadStatus.Close) {
+					if (s_searchPreviewThreadStatus == DtPreviewThreadStatus.Finished) {
 						return;
 					}
 
@@ -1058,7 +1059,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess {
 				dispatcherForSearchWindowPreview.Start();
 
 				while (CDtEditorPreviewMain.DispatcherForSearchWindowPreview == null) {
-					if (s_searchPreviewThreadStatus == DtPreviewThreadStatus.Close) {
+					if (s_searchPreviewThreadStatus == DtPreviewThreadStatus.Finished) {
 						return;
 					}
 				}
@@ -1069,18 +1070,18 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess {
 				// ShutdownStartedイベントハンドラを登録
 				CDtEditorPreviewMain.DispatcherForSearchWindowPreview.ShutdownStarted += searchWindowPreviewShutdownStartedEventHandler;
 
-				if (s_searchPreviewThreadStatus == DtPreviewThreadStatus.Close) {
+				if (s_searchPreviewThreadStatus == DtPreviewThreadStatus.Finished) {
 					return;
 				}
 
 				CDtEditorPreviewMain.DispatcherForSearchWindowPreview?.Invoke(delegate {
-					if (s_searchPreviewThreadStatus == DtPreviewThreadStatus.Close) {
+					if (s_searchPreviewThreadStatus == DtPreviewThreadStatus.Finished) {
 						return;
 					}
 
 					if (Current is CDtEditorProcessMain) {
 						((CDtEditorProcessMain)Current).m_editorPreviewManagerData.EditorPreviewManagerForSearch = new CDtEditorPreviewManager(i_modelWrapperManager);
-						s_searchPreviewThreadStatus = DtPreviewThreadStatus.Show;
+						s_searchPreviewThreadStatus = DtPreviewThreadStatus.Initialized;
 					}
 				});
 			} catch (Exception ex) {
@@ -1142,7 +1143,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess {
 				s_logger.LogErrorException(ex);
 			} finally {
 				CDtEditorPreviewMain.DispatcherForSearchWindowPreview = null;
-				s_searchPreviewThreadStatus = DtPreviewThreadStatus.Close;
+				s_searchPreviewThreadStatus = DtPreviewThreadStatus.Finished;
 
 				s_logger.LogLocalFunctionEnd("CDtEditorProcessMain." + CIwLogger.GetMethodName("endSearchWindowPreview"));
 			}

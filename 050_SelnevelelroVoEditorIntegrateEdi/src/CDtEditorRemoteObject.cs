@@ -1133,7 +1133,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess
         /// <param name="i_pageIndexes">Pages index.</param>
         /// <param name="i_angle">Rotate angle.</param>
         /// <returns>Result</returns>
-        public CDtIpcResultData RotatePdfPage(IList<int> i_pageIndexes, Selnevel.elroVo.DocumentModel.Common.DtRotateAngle i_angle)
+        public CDtIpcResultData RotatePdfPage(IList<int> i_pageIndexes, Selnevel.elroVo.DocumentModel.DesktopDocumentModel.DtRotateAngle i_angle)
         {
             CDtIpcResultData result = null;
 

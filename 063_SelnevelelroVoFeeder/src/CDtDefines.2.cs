@@ -1,11 +1,7 @@
-using Selnevel.elroVo.Common.Information;
 using Selnevel.iW.Common.Library;
 using Selnevel.iW.Common.Library.Log;
-using Selnevel.iW.Common.Library.Type;
 using Selnevel.elroVo.Common.Configuration;
 using Selnevel.elroVo.Library.UI;
-using Selnevel.iW.Common.Library.Framework.Log;
-using Selnevel.iW.Common.Library.Message;
 using System.Windows;
 using Microsoft.Win32;
 using System.ServiceModel.Syndication;

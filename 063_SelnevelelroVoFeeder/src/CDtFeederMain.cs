@@ -652,7 +652,7 @@ namespace Selnevel.elroVo.Feeder
 
             try
             {
-                ErrorWindow.SetErrorMode(ErrorWindow.ErrorModes.SaveDump);
+                ErrorWindow.SetErrorMode(ErrorWindow.ErrorModes.SEM_NOGPFAULTERRORBOX);
                 // The minidump is written first so the report can name its path. The log is
                 // flushed at once because the process may be killed below, and a kill skips the
                 // finally in Main.

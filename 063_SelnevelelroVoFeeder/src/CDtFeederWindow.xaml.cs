@@ -8,15 +8,8 @@ using Microsoft.Win32;
 
 using Selnevel.iW.Common.Library;
 using Selnevel.iW.Common.Library.Log;
-using Selnevel.iW.Common.Library.Type;
-using Selnevel.iW.Common.Library.Error;
-using Selnevel.iW.Common.Library.Util;
-using Selnevel.iW.Common.Library.Message;
-using Selnevel.iW.Common.Library.Framework;
-using Selnevel.iW.Common.Library.Framework.Log;
 
 using Selnevel.elroVo.Library.UI;
-using Selnevel.elroVo.Library.UI.Framework;
 using Selnevel.elroVo.Common.Configuration;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.View;

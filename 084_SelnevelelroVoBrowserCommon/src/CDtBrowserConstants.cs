@@ -434,6 +434,31 @@ namespace Selnevel.elroVo.Browser.Common
         /// </summary>
         public static readonly string SEPARATOR = Path.DirectorySeparatorChar.ToString();
 
+        /// <summary>
+        /// Half-width space, between the words of a search text.
+        /// </summary>
+        public const char ASCII_SPACE = ' ';
+
+        /// <summary>
+        /// Full-width space, between the words of a search text.
+        /// </summary>
+        public const char ZENKAKU_SPACE = '\u3000';
+
+        /// <summary>
+        /// Half-width colon, between a property name and its value in a search text.
+        /// </summary>
+        public const string ASCII_SPLIT_COLON = ":";
+
+        /// <summary>
+        /// Full-width colon, between a property name and its value in a search text.
+        /// </summary>
+        public const string ZENKAKU_SPLIT_COLON = "\uFF1A";
+
+        /// <summary>
+        /// Index of the first element.
+        /// </summary>
+        public const int FIRST_INDEX = 0;
+
         #endregion
     }
 }

@@ -80,6 +80,83 @@ namespace Selnevel.elroVo.Browser.Common
             return remoteName.ToString();
         }
 
+        /// <summary>
+        /// マウスカーソルの下にあるウィンドウのルートウィンドウが、指定したプロセスのものかを判定する。
+        /// </summary>
+        /// <param name="i_processName">プロセス名(拡張子なし)</param>
+        /// <returns>指定したプロセスのウィンドウの上にある場合true</returns>
+        public static bool ExistsProcessAtCursor(string i_processName)
+        {
+            IntPtr window = getWindowAtCursor();
+            if (window == IntPtr.Zero)
+            {
+                return false;
+            }
+
+            // 他プロセスのウィンドウに子として埋め込まれたウィンドウは、親側のプロセスとみなす
+            IntPtr rootWindow = NativeMethods.GetAncestor(window, NativeMethods.GA_ROOT);
+            return isProcessWindow(rootWindow != IntPtr.Zero ? rootWindow : window, i_processName);
+        }
+
+        /// <summary>
+        /// マウスカーソルの直下のウィンドウが、指定したプロセスのものかを判定する。
+        /// </summary>
+        /// <param name="i_processName">プロセス名(拡張子なし)</param>
+        /// <returns>指定したプロセスのウィンドウの上にある場合true</returns>
+        public static bool ExistsProcessWindowAtCursor(string i_processName)
+        {
+            return isProcessWindow(getWindowAtCursor(), i_processName);
+        }
+
+        /// <summary>
+        /// マウスカーソルの下にあるウィンドウを取得する。
+        /// </summary>
+        /// <returns>ウィンドウハンドル。取得できない場合はIntPtr.Zero</returns>
+        private static IntPtr getWindowAtCursor()
+        {
+            NativeMethods.POINT point;
+            if (!NativeMethods.GetCursorPos(out point))
+            {
+                return IntPtr.Zero;
+            }
+
+            return NativeMethods.WindowFromPoint(point);
+        }
+
+        /// <summary>
+        /// ウィンドウが指定したプロセスのものかを判定する。
+        /// </summary>
+        /// <param name="i_window">ウィンドウハンドル</param>
+        /// <param name="i_processName">プロセス名(拡張子なし)</param>
+        /// <returns>指定したプロセスのものならtrue</returns>
+        private static bool isProcessWindow(IntPtr i_window, string i_processName)
+        {
+            if (i_window == IntPtr.Zero || string.IsNullOrEmpty(i_processName))
+            {
+                return false;
+            }
+
+            uint processId;
+            NativeMethods.GetWindowThreadProcessId(i_window, out processId);
+            if (processId == 0)
+            {
+                return false;
+            }
+
+            try
+            {
+                using (System.Diagnostics.Process process = System.Diagnostics.Process.GetProcessById((int)processId))
+                {
+                    return string.Equals(process.ProcessName, i_processName, StringComparison.OrdinalIgnoreCase);
+                }
+            }
+            catch (ArgumentException)
+            {
+                // プロセスが既に終了している
+                return false;
+            }
+        }
+
         #endregion
     }
 }

@@ -19,5 +19,15 @@ namespace Selnevel.elroVo.Browser.Common
         /// ブラウザ (メインウィンドウのファイル一覧)
         /// </summary>
         Browser,
+
+        /// <summary>
+        /// プレビュー (プレビュー編集ウィンドウ)
+        /// </summary>
+        Preview,
+
+        /// <summary>
+        /// ログ
+        /// </summary>
+        Log,
     }
 }

@@ -54,5 +54,25 @@ namespace Selnevel.elroVo.Browser.Common
         /// 作業フォルダのアイテム (文書とメタデータの入れ物)
         /// </summary>
         Container,
+
+        /// <summary>
+        /// ファイルのショートカット
+        /// </summary>
+        ShortcutFile,
+
+        /// <summary>
+        /// フォルダのショートカット
+        /// </summary>
+        ShortcutFolder,
+
+        /// <summary>
+        /// チェックアウトフォルダ
+        /// </summary>
+        CheckoutFolder,
+
+        /// <summary>
+        /// 抽出結果のファイル
+        /// </summary>
+        ExtractionFileItem,
     }
 }

@@ -22,5 +22,15 @@ namespace Selnevel.elroVo.Browser.Common
         /// メインウィンドウと検索ウィンドウの両方
         /// </summary>
         Both,
+
+        /// <summary>
+        /// エディタプロセスのサムネイルビューア
+        /// </summary>
+        ThumbnailViewer,
+
+        /// <summary>
+        /// プレビュー編集のウィンドウ
+        /// </summary>
+        EditPreview,
     }
 }

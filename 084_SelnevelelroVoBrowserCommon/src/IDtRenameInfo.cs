@@ -23,6 +23,6 @@ namespace Selnevel.elroVo.Browser.Common
         /// <summary>
         /// 編集前の名前
         /// </summary>
-        string OldName { get; }
+        string OldName { get; set; }
     }
 }

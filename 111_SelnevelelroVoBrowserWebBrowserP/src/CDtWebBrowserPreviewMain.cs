@@ -188,7 +188,7 @@ namespace Selnevel.elroVo.Browser.WebBrowserPreview
                 RenderingManager.DtRenderMode renderMode = RenderingManager.RenderSetting();
 
                 // ソフトウェアレンダリングなら
-                if (RenderingManager.DtRenderMode.Software.Equals(renderMode))
+                if (RenderingManager.DtRenderMode.SoftwareOnly.Equals(renderMode))
                 {
                     // Set before Run so the choice applies to every window of the process.
                     RenderOptions.ProcessRenderMode = RenderMode.SoftwareOnly;
@@ -404,7 +404,7 @@ namespace Selnevel.elroVo.Browser.WebBrowserPreview
                         // シャットダウンできる状態ならループを抜ける
                         if (CanShutdownWebBrowserPreview(true))
                         {
-                            CDtDefines.Logger.LogComment(LogPriority.MID, "BrowserProcess is not Running.");
+                            CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "BrowserProcess is not Running.");
                             // ブラウザプレビュー終了処理
                             webBrowserPreviewMain.ShutdownProcess(false);
                             break;
@@ -452,7 +452,7 @@ namespace Selnevel.elroVo.Browser.WebBrowserPreview
                 // this itself. An unknown culture name throws here, and the exception goes to the
                 // caller.
                 Thread.CurrentThread.CurrentUICulture = new CultureInfo(cultureName);
-                CDtDefines.Logger.LogComment(LogPriority.MID, "Culture = {0}", cultureName);
+                CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "Culture = {0}", cultureName);
             }
             finally
             {
@@ -656,7 +656,7 @@ namespace Selnevel.elroVo.Browser.WebBrowserPreview
                 if (DispatcherForBrowser == null)
                 {
                     // ディスパッチャが無い場合は、影響が小さ過ぎるので、一番弱いエラー扱いでも問題がないはず
-                    CDtDefines.Logger.LogComment(LogPriority.MID, "CDtWebBrowserPreviewMain.DispatcherForBrowser is null. at {0}",
+                    CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "CDtWebBrowserPreviewMain.DispatcherForBrowser is null. at {0}",
                         typeof(CDtWebBrowserPreviewMain).Name + "." + CIwLogger.GetMethodName());
                     // ディスパッチャが無い場合は、しゃーない
                     return;
@@ -820,7 +820,7 @@ namespace Selnevel.elroVo.Browser.WebBrowserPreview
                 if (DispatcherForSearch == null)
                 {
                     // ディスパッチャが無い場合は、影響が小さ過ぎるので、一番弱いエラー扱いでも問題がないはず
-                    CDtDefines.Logger.LogComment(LogPriority.MID, "CDtWebBrowserPreviewMain.DispatcherForSearch is null. at {0}",
+                    CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "CDtWebBrowserPreviewMain.DispatcherForSearch is null. at {0}",
                         typeof(CDtWebBrowserPreviewMain).Name + "." + CIwLogger.GetMethodName());
                     // ディスパッチャが無い場合は、しゃーない
                     return;
@@ -1005,7 +1005,7 @@ namespace Selnevel.elroVo.Browser.WebBrowserPreview
                 if (s_isOutputError == true)
                 {
                     // エラーモードセット
-                    ErrorWindow.SetErrorMode(ErrorWindow.ErrorModes.SingleMode);
+                    ErrorWindow.SetErrorMode(ErrorWindow.ErrorModes.SEM_NOGPFAULTERRORBOX);
 
                     // プロセスダンプ取得
                     string dumpPath = MiniDump.Write();
@@ -1058,7 +1058,7 @@ namespace Selnevel.elroVo.Browser.WebBrowserPreview
                 if (s_isOutputError == true)
                 {
                     // エラーモードセット
-                    ErrorWindow.SetErrorMode(ErrorWindow.ErrorModes.SingleMode);
+                    ErrorWindow.SetErrorMode(ErrorWindow.ErrorModes.SEM_NOGPFAULTERRORBOX);
 
                     // プロセスダンプ取得
                     string dumpPath = MiniDump.Write();
@@ -1104,7 +1104,7 @@ namespace Selnevel.elroVo.Browser.WebBrowserPreview
                 if (s_isOutputError == true)
                 {
                     // エラーモードセット
-                    ErrorWindow.SetErrorMode(ErrorWindow.ErrorModes.SingleMode);
+                    ErrorWindow.SetErrorMode(ErrorWindow.ErrorModes.SEM_NOGPFAULTERRORBOX);
 
                     // プロセスダンプ取得
                     string dumpPath = MiniDump.Write("elroVo.WebBrowserPreview.BrowserWindowPreview");
@@ -1159,7 +1159,7 @@ namespace Selnevel.elroVo.Browser.WebBrowserPreview
                 if (s_isOutputError == true)
                 {
                     // エラーモードセット
-                    ErrorWindow.SetErrorMode(ErrorWindow.ErrorModes.SingleMode);
+                    ErrorWindow.SetErrorMode(ErrorWindow.ErrorModes.SEM_NOGPFAULTERRORBOX);
 
                     // プロセスダンプ取得
                     string dumpPath = MiniDump.Write("elroVo.WebBrowserPreview.SearchWindowPreview");

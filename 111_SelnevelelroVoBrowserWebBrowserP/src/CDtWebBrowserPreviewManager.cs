@@ -343,7 +343,7 @@ namespace Selnevel.elroVo.Browser.WebBrowserPreview
 
                 var showPreviewWindow = CDtDefines.GetPreviewWindowType();
 
-                if (DtPreviewWindow.Popup.Equals(showPreviewWindow))
+                if (DtPreviewWindow.MainWindow.Equals(showPreviewWindow))
                 {
 
                     // ポップアップ時にのみオーナーウィンドウを設定

@@ -125,7 +125,7 @@ namespace Selnevel.elroVo.Browser.WebBrowserPreview
 					@"Argument1 = {0}", i_previewWindow);
 				// Each view's dispatcher is started lazily, at most once; any other view value
 				// returns false.
-				if (i_previewWindow == DtPreviewWindow.BrowserView) 
+				if (i_previewWindow == DtPreviewWindow.MainWindow) 
 				{
 					if (CDtWebBrowserPreviewMain.DispatcherForBrowser == null) 
 					{
@@ -135,7 +135,7 @@ namespace Selnevel.elroVo.Browser.WebBrowserPreview
 					// dispatcher.
 					result = CDtWebBrowserPreviewMain.DispatcherForBrowser != null;
 				}
-				else if (i_previewWindow == DtPreviewWindow.SearchelementView)
+				else if (i_previewWindow == DtPreviewWindow.SearchWindow)
 				{
 					if (CDtWebBrowserPreviewMain.DispatcherForSearch == null) 
 					{
@@ -168,7 +168,7 @@ namespace Selnevel.elroVo.Browser.WebBrowserPreview
 				CDtDefines.Logger.LogFunctionStart(
 					this.GetType().Name + "." + CIwLogger.GetMethodName(),
 					@"Argument1 = {0} : Argument2 = {1}", i_wndHandle, i_previewWindow);
-				if (i_previewWindow == DtPreviewWindow.BrowserView) 
+				if (i_previewWindow == DtPreviewWindow.MainWindow) 
 				{
 					// Invoke blocks until the window is created on the preview thread that will
 					// own it. If that view's dispatcher has not been started, the call is skipped
@@ -182,7 +182,7 @@ namespace Selnevel.elroVo.Browser.WebBrowserPreview
 							CreateWindow(i_wndHandle).ToInt64();
 					}), DispatcherPriority.Background);
 				}
-				else if (i_previewWindow == DtPreviewWindow.SearchelementView)
+				else if (i_previewWindow == DtPreviewWindow.SearchWindow)
 				{
 					CDtWebBrowserPreviewMain.DispatcherForSearch?.Invoke(
 						new Action(() =>
@@ -217,7 +217,7 @@ namespace Selnevel.elroVo.Browser.WebBrowserPreview
 				CDtDefines.Logger.LogFunctionStart(
 					this.GetType().Name + "." + CIwLogger.GetMethodName(),
 					@"Argument1 = {0} : Argument2 = {1}", i_wndHandle, i_previewWindow);
-				if (i_previewWindow == DtPreviewWindow.BrowserView) 
+				if (i_previewWindow == DtPreviewWindow.MainWindow) 
 				{
 					CDtWebBrowserPreviewMain.DispatcherForBrowser?.Invoke(
 						new Action(() =>
@@ -226,7 +226,7 @@ namespace Selnevel.elroVo.Browser.WebBrowserPreview
 							SetPreviewWindowParent(i_wndHandle).ToInt64();
 					}), DispatcherPriority.Background);
 				}
-				else if (i_previewWindow == DtPreviewWindow.SearchelementView)
+				else if (i_previewWindow == DtPreviewWindow.SearchWindow)
 				{
 					CDtWebBrowserPreviewMain.DispatcherForSearch?.Invoke(
 						new Action(() =>
@@ -265,7 +265,7 @@ namespace Selnevel.elroVo.Browser.WebBrowserPreview
 				CDtDefines.Logger.LogFunctionStart(
 					this.GetType().Name + "." + CIwLogger.GetMethodName(),
 					@"Argument1 = {0} : Argument2 = {1} : Argument3 = {2}", i_filePath, i_windowSize, i_previewWindow);
-				if (i_previewWindow == DtPreviewWindow.BrowserView) 
+				if (i_previewWindow == DtPreviewWindow.MainWindow) 
 				{
 					// Clear any earlier cancel on the calling thread before queueing, so a stale
 					// cancel does not stop this new preview.
@@ -290,7 +290,7 @@ namespace Selnevel.elroVo.Browser.WebBrowserPreview
 						}
 					}), DispatcherPriority.Background);
 				}
-				else if (i_previewWindow == DtPreviewWindow.SearchelementView)
+				else if (i_previewWindow == DtPreviewWindow.SearchWindow)
 				{
 					WebBrowserPreviewMain.PreviewManagerForSearch.PreviewCancelRequest = false;
 					CDtWebBrowserPreviewMain.DispatcherForSearch?.Invoke(
@@ -334,11 +334,11 @@ namespace Selnevel.elroVo.Browser.WebBrowserPreview
 					@"Argument1 = {0}", i_previewWindow);
 				// プレビュー対象のManager取得
 				CDtWebBrowserPreviewManager webBrowserPreviewManager = null;
-				if (i_previewWindow == DtPreviewWindow.BrowserView)
+				if (i_previewWindow == DtPreviewWindow.MainWindow)
 				{
 					webBrowserPreviewManager = WebBrowserPreviewMain.PreviewManagerForBrowser;
 				}
-				else if (i_previewWindow == DtPreviewWindow.SearchelementView)
+				else if (i_previewWindow == DtPreviewWindow.SearchWindow)
 				{
 					webBrowserPreviewManager = WebBrowserPreviewMain.PreviewManagerForSearch;
 				}
@@ -358,7 +358,7 @@ namespace Selnevel.elroVo.Browser.WebBrowserPreview
 				// ShowPreview実行中確認
 				if (m_showPreviewInvokeExecuting)
 				{
-					if (i_previewWindow == DtPreviewWindow.BrowserView)
+					if (i_previewWindow == DtPreviewWindow.MainWindow)
 					{
 						CDtWebBrowserPreviewMain.DispatcherForBrowser?.Invoke(
 							new Action(() =>
@@ -366,7 +366,7 @@ namespace Selnevel.elroVo.Browser.WebBrowserPreview
 							ipcResultData = webBrowserPreviewManager.CancelEventHandler();
 						}), DispatcherPriority.Normal);
 					}
-					else if (i_previewWindow == DtPreviewWindow.SearchelementView)
+					else if (i_previewWindow == DtPreviewWindow.SearchWindow)
 					{
 						CDtWebBrowserPreviewMain.DispatcherForSearch?.Invoke(
 							new Action(() =>
@@ -377,14 +377,14 @@ namespace Selnevel.elroVo.Browser.WebBrowserPreview
 				}
 				else
 				{
-					if (i_previewWindow == DtPreviewWindow.BrowserView)
+					if (i_previewWindow == DtPreviewWindow.MainWindow)
 					{
 						ipcResultData = CDtBrowserUtility.
 							ExecuteFunctionOfPossibleDeadlock<CDtIpcResultData>(
 							CDtWebBrowserPreviewMain.DispatcherForBrowser,
 							webBrowserPreviewManager.CancelEventHandler);
 					}
-					else if (i_previewWindow == DtPreviewWindow.SearchelementView)
+					else if (i_previewWindow == DtPreviewWindow.SearchWindow)
 					{
 						ipcResultData = CDtBrowserUtility.
 							ExecuteFunctionOfPossibleDeadlock<CDtIpcResultData>(
@@ -417,7 +417,7 @@ namespace Selnevel.elroVo.Browser.WebBrowserPreview
 				CDtDefines.Logger.LogFunctionStart(
 					this.GetType().Name + "." + CIwLogger.GetMethodName(),
 					@"Argument1 = {0} : Argument2 = {1}", i_focusNavigationDirection, i_previewWindow);
-				if (i_previewWindow == DtPreviewWindow.BrowserView) 
+				if (i_previewWindow == DtPreviewWindow.MainWindow) 
 				{
 					// Input priority lets the focus move run ahead of preview work queued at
 					// Background.
@@ -427,7 +427,7 @@ namespace Selnevel.elroVo.Browser.WebBrowserPreview
 							WebBrowserPreviewMain.PreviewManagerForBrowser.SetTabOrder(i_focusNavigationDirection);
 					}), DispatcherPriority.Input);
 				}
-				else if (i_previewWindow == DtPreviewWindow.SearchelementView)
+				else if (i_previewWindow == DtPreviewWindow.SearchWindow)
 				{
 					CDtWebBrowserPreviewMain.DispatcherForSearch?.BeginInvoke(new Action(() =>
 					{
@@ -471,7 +471,7 @@ namespace Selnevel.elroVo.Browser.WebBrowserPreview
 					settingCursor = Cursors.AppStarting;
 				}
 			}
-			if (i_previewWindow == DtPreviewWindow.BrowserView) 
+			if (i_previewWindow == DtPreviewWindow.MainWindow) 
 			{
 				CDtWebBrowserPreviewMain.DispatcherForBrowser?.BeginInvoke(new Action(() =>
 				{
@@ -479,7 +479,7 @@ namespace Selnevel.elroVo.Browser.WebBrowserPreview
 						WebBrowserPreviewMain.PreviewManagerForBrowser.SetMouseCursor(settingCursor);
 				}), DispatcherPriority.Normal);
 			}
-			else if (i_previewWindow == DtPreviewWindow.SearchelementView)
+			else if (i_previewWindow == DtPreviewWindow.SearchWindow)
 			{
 				CDtWebBrowserPreviewMain.DispatcherForSearch?.BeginInvoke(new Action(() =>
 				{

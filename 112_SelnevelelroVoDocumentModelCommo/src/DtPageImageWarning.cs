@@ -13,5 +13,7 @@ namespace Selnevel.elroVo.DocumentModel.Common
 
         /// <summary>PDFのページ画像が正常に取得できなかった</summary>
         Crash = 1,
+        /// <summary>メモリ不足でページ画像の取得を中止した</summary>
+        NotSufficientMemoryStop = 2,
     }
 }

@@ -1164,13 +1164,13 @@ namespace Selnevel.elroVo.Browser.BrowserLib
                 if ( CurrentOutputRangeMode != DtOutputRangeMode.DtAll ) {
                     if ( CheckExportRangeHandler != null ) {
                         var checkResult = CheckExportRangeHandler( new CDtOutputRange( CurrentOutputRangeMode, ExportRange ) );
-                        if ( checkResult != DtCheckOutputRangeResult.NoError ) {
+                        if ( checkResult != DtCheckOutputRangeResult.Valid ) {
                             string code = "";
                             switch ( CurrentOutputRangeMode ) {
                             // Page mode is the only mode that tells an out-of-range page apart
                             // from other errors; Section and Sheet each map to one message.
                             case DtOutputRangeMode.DtIndex:
-                                if ( checkResult == DtCheckOutputRangeResult.OverRange ) {
+                                if ( checkResult == DtCheckOutputRangeResult.InvalidRange ) {
                                     code = "MG_KTD_0013";
                                 } else {
                                     code = "MG_KTD_0012";

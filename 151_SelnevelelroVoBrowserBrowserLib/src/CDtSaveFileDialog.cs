@@ -277,9 +277,9 @@ namespace Selnevel.elroVo.Browser.BrowserLib
             {
                 CDtDefines.Logger.LogFunctionStart(GetType().Name + "." + CIwLogger.GetMethodName(".ctor"));
 
-                // The result starts as Save, so the closed handler captures the dialog values
+                // The result starts as OK, so the closed handler captures the dialog values
                 // unless the result changes before closing.
-                BrowserDialogResult = DtBrowserDialogResult.Save;
+                BrowserDialogResult = DtBrowserDialogResult.OK;
 
                 this.m_ownerWindowInfo.OwnerWindow = i_owner;
                 this.m_selectedPlugInName = i_selectedPlugInName ;
@@ -649,7 +649,7 @@ namespace Selnevel.elroVo.Browser.BrowserLib
                 CDtDefines.Logger.LogLocalFunctionStart(GetType().Name + "." + CIwLogger.GetMethodName("FileDialogClosedEventHandler"));
 
                 // Save実行時のみ
-                if (BrowserDialogResult == DtBrowserDialogResult.Save)
+                if (BrowserDialogResult == DtBrowserDialogResult.OK)
                 {
                     // Each getter pulls the view model's current value into its backing field, so
                     // later reads still return it when no view model is present.

@@ -17,7 +17,6 @@ using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.CommonUI.MVVMToolKit;
 using Selnevel.elroVo.CommonUI.Controls.Common;
 using Selnevel.elroVo.CommonUI.SettingDialog;
-using Selnevel.elroVo.DMS.ConnectionManager;
 using Selnevel.elroVo.DocumentModel.Common;
 using Selnevel.elroVo.DocumentModel.Common.OutputSettings;
 

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 using System.Reflection;
+using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 using Selnevel.iW.Common.Library.Lock;
 using Selnevel.iW.Common.Library.Log;
 using CIwLockInfoData = Selnevel.iW.Common.Library.Lock.CIwLockInfoData;

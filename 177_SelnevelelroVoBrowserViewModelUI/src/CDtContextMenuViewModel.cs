@@ -7,7 +7,6 @@ using System.Linq;
 using System.Xml.XPath;
 
 //ERROR HANDLER
-using Selnevel.iW.Library;
 using Selnevel.elroVo.Library.UI;
 
 //UI
@@ -18,15 +17,8 @@ using System.Windows.Controls.Ribbon;
 using Selnevel.elroVo.CommonUI.MVVMToolKit;                  //viewmodel
 
 using Selnevel.elroVo.CommonUI.Controls.Ribbon;              //ribbon
-using Selnevel.elroVo.CommonUI.Controls.StatusBar;           //statusbar
-using Selnevel.elroVo.CommonUI.Controls.SplitContainer;      //splitcontainer
-using Selnevel.elroVo.CommonUI.Controls.TitleBar;            //titlebar
-using Selnevel.elroVo.CommonUI.Controls.ListView;            //listview
-using Selnevel.elroVo.CommonUI.Controls.TreeView;            //treeview
-using Selnevel.elroVo.CommonUI.Controls.Dialogs;				//Dialogs
 
 /*Others*/
-using Selnevel.elroVo.Browser.ViewModel.UI.Util;
 using Selnevel.elroVo.Browser.ViewModel.Common;             //Browser - TreeItem
 
 using Selnevel.elroVo.Browser.Common;                        //Browser - Common
@@ -1216,7 +1208,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
             IList<String> notifyTabIds = new Collection<String>();
 
             // ウィンドウを表示する　
-            if (owner.WindowVisibility == DtWindowVisibility.VISIBILITY_VISIBLE)
+            if (owner.WindowVisibility == System.Windows.Visibility.Visible)
             {                
                 // 以前登録されていたタブで、現在タブがないものをリストアする
                 foreach (String id in m_hiddenWindowContextTabIds)

@@ -189,7 +189,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
             bool returnValue = false;
 
             char[] splitChars = new char[]
-                { CDtBrowserConstant.ASCII_SPACE, CDtBrowserConstant.ZENKAKU_SPACE };
+                { CDtBrowserConstants.ASCII_SPACE, CDtBrowserConstants.ZENKAKU_SPACE };
 
             string searchWord = string.Empty;
             // This uses the same placeholder test as easySearchExecute. A placeholder shown in
@@ -449,14 +449,14 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
             string tmpSearchPropertyName = string.Empty;
 
             // :で区切られたか
-            string[] tmpStrArray = tmpEasySearchWord.Split(new string[] { CDtBrowserConstant.ASCII_SPLIT_COLON, CDtBrowserConstant.ZENKAKU_SPLIT_COLON }, StringSplitOptions.None);
+            string[] tmpStrArray = tmpEasySearchWord.Split(new string[] { CDtBrowserConstants.ASCII_SPLIT_COLON, CDtBrowserConstants.ZENKAKU_SPLIT_COLON }, StringSplitOptions.None);
 
             // The text is split on ASCII and full-width colons, and only the text before the first
             // colon is the property name. "Name:a:b" gives "Name", while ":abc" gives an empty
             // name and stays in easy mode.
             if (tmpStrArray.Length > 1)
             {
-                tmpSearchPropertyName = tmpStrArray[CDtBrowserConstant.FIRST_INDEX];
+                tmpSearchPropertyName = tmpStrArray[CDtBrowserConstants.FIRST_INDEX];
             }
 
             // 検索ワードに":"がある場合

@@ -9,21 +9,13 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Controls;
 using System.Linq;
 
-using elroVo.FileSystem.Service;
 using Selnevel.elroVo.Browser.Common;
-using Selnevel.elroVo.Browser.Service;
-using Selnevel.elroVo.Browser.Service.Common;
-using Selnevel.elroVo.Browser.ViewModel.UI.Modal;
-using Selnevel.elroVo.Browser.ViewModel.UI.NavigationPane;
 using Selnevel.elroVo.Browser.ViewModel.Common;
 
-using Selnevel.elroVo.CommonUI.Library.Logger;
 using Selnevel.elroVo.CommonUI.MVVMToolKit;
 using Selnevel.elroVo.CommonUI.MVVMToolKit.Command;
-using elroVo.Library.Common;
 using System.Collections.Generic;
 using elroVoCommon = Selnevel.elroVo.Browser.Common;
-using elroVoCommonLibrary = Selnevel.elroVo.CommonUI.Library.Logger;
 
 namespace Selnevel.elroVo.Browser.ViewModel.UI
 {
@@ -364,7 +356,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
             IList<IDtViewItemInfo> list = new ObservableCollection<IDtViewItemInfo>((param as IList).Cast<IDtViewItemInfo>());
 
             //プレビューエリアが非表示ならスキップ
-            if (OwnerViewModel.PreviewPaneVisibility == DtPaneVisibility.Visible)
+            if (OwnerViewModel.PreviewPaneVisibility == Visibility.Visible)
             {
                 //ファイル１つ選択
                 if (list.Count == 1 && (list[0]).ViewItemType == DtFileType.File)
@@ -793,7 +785,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
 
             // Column menus are decided before the selection is looked at, so what is selected has
             // no effect there.
-            if (DtMouseOverItemType.Column.Equals(mouseOverType))
+            if (DtMouseOverItemType.GridViewColumnHeader.Equals(mouseOverType))
             {
                 setColumnContextMenu();
                 return;
@@ -1699,7 +1691,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         /// Only the first element of param decides the branch, but the whole param is still
         /// forwarded to OpenLocalFile. In FileList and Modal browsers, a fax item opens the fax
         /// details dialog (sent without param) and anything else goes to OpenLocalFile. In
-        /// LargeCapacityUpload and ScanToNetwork browsers, KeyDown acts only while IsFocusedMirror
+        /// LargeCapacityUpload and ScanToNetwork browsers, Enter acts only while IsFocusedMirror
         /// is set, and Mouse always acts. With trigger None, those two browser types do nothing.
         /// </summary>
         private void executeItem(object param, DtOpenTriggerType i_openTriggerType)
@@ -1732,7 +1724,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                      || this.OwnerViewModel.Type.Equals(DtBrowserType.ScanToNetwork))
             {
                 //キーボードのケース
-                if (i_openTriggerType == DtOpenTriggerType.KeyDown)
+                if (i_openTriggerType == DtOpenTriggerType.Enter)
                 {
                     if (IsFocusedMirror)
                     {
@@ -1940,12 +1932,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         {
             // The KeyDown trigger means that in upload browsers the item opens only while
             // IsFocusedMirror is set.
-            this.executeItem(param, DtOpenTriggerType.KeyDown);
+            this.executeItem(param, DtOpenTriggerType.Enter);
         }
 
         private bool canExecuteEnterKeyDown(object param)
         {
-            return this.canExecuteItem(param, DtOpenTriggerType.KeyDown);
+            return this.canExecuteItem(param, DtOpenTriggerType.Enter);
         }
 
         private ICommand m_openReadonlyCommand = null;

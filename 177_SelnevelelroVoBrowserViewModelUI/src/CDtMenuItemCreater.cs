@@ -403,7 +403,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                 binding.Source = i_browserViewModel.Status.FileListData;
                 binding.NotifyOnSourceUpdated = true;
                 binding.Mode = BindingMode.OneWay;
-                binding.Converter = new CDtNullableBooleanConverter();
+                binding.Converter = new Selnevel.elroVo.Editor.Binder.Editor.Converter.CDtNullableBooleanConverter();
                 io_menuItem.SetBinding(MenuItem.IsCheckedProperty, binding);
                 io_menuItem.Command = i_browserViewModel.FileListViewModel.SortAscendCommand;
                 return;
@@ -418,7 +418,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                 binding.Source = i_browserViewModel.Status.FileListData;
                 binding.NotifyOnSourceUpdated = true;
                 binding.Mode = BindingMode.OneWay;
-                binding.Converter = new CDtBooleanNegationConverter();
+                binding.Converter = new Selnevel.elroVo.Editor.Annotation.Editor.Common.Converter.CDtBooleanNegativeConverter();
                 io_menuItem.SetBinding(MenuItem.IsCheckedProperty, binding);
                 io_menuItem.Command = i_browserViewModel.FileListViewModel.SortDescendCommand;
                 return;

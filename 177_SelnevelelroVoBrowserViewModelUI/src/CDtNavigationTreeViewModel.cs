@@ -168,9 +168,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                 return;
             }
 
-            // A right-click on empty space (Other) shows the unselect menu only on the Favorite
+            // A right-click on empty space (None) shows the unselect menu only on the Favorite
             // tab of a WithMyShortcut browser. In every other case the menu is cleared.
-            if (DtMouseOverItemType.Other.Equals(contextData.MouseOverType))
+            if (DtMouseOverItemType.None.Equals(contextData.MouseOverType))
             {
                 if (DtBrowserType.WithMyShortcut.Equals(OwnerViewModel.Type))
                 {
@@ -186,7 +186,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
 
             // The menu follows the selected node, not the node under the mouse. ViewItem is used
             // without a null check, so a node must be selected whenever MouseOverType is not
-            // Other.
+            // None.
             IDtViewItemInfo viewItem = Status.SelectedNavigationNode.ViewItem;
             // connectInfo is used only for Cabinet and Category. If the item does not implement
             // IDtRootItemConnectInfo, no menu is set and the previous ContextMenu stays.

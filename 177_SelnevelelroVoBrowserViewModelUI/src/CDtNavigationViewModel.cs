@@ -8,7 +8,6 @@ using System.Windows;
 using System.Windows.Input;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.iW.Common.Library.Log;
-using Selnevel.iW.Resource;
 using Selnevel.elroVo.Browser.ViewModel.Common;
 using Selnevel.iW.Common.Library.Exception;
 using Selnevel.elroVo.CommonUI.MVVMToolKit.Command;

@@ -600,7 +600,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
       // time.
       binding.Source = i_dependencyObject;
       binding.Path = new PropertyPath("DataContext.IsVisible");
-      binding.Converter = new CDtBooleanToVisibilityConverter();
+      binding.Converter = new System.Windows.Controls.BooleanToVisibilityConverter();
       binding.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
       // With TwoWay, setting Visibility directly on the element also pushes a value back through
       // the converter into IsVisible.

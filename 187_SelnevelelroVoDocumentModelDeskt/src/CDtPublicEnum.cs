@@ -121,6 +121,11 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel
         /// 新規文書
         /// </summary>
         NewDocument = 4,
+
+        /// <summary>
+        /// TIFF文書
+        /// </summary>
+        Tif = 5,
     }
 
     /// <summary>

@@ -13,5 +13,8 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel
 
         /// <summary>270度</summary>
         Rotate270,
+
+        /// <summary>回転なし</summary>
+        None,
     }
 }

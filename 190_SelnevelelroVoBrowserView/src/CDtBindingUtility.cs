@@ -149,7 +149,7 @@ namespace Selnevel.elroVo.Browser.View
 
                     // The last ']' stays in the suffix, so "P[x[1]]" becomes "P[x^[1^]]".
                     res = i_bindingPath.Substring(0, startOfTargetNamePath) + targetNamePath + i_bindingPath.Substring(endOfTargetNamePath);
-                    CDtDefines.Logger.LogComment((uint)ENUM_ELROVO_BROWSER_DEBUG_LEVEL.DEBUG_LEVEL_15, "BindingPath has escaped:{0} -> {1} at {2}",
+                    CDtDefines.Logger.LogComment((uint)Selnevel.elroVo.Common.UtilityInfo.LogLevel.COMMENT_15, "BindingPath has escaped:{0} -> {1} at {2}",
                                                   i_bindingPath, res, "CDtBindingUtility." + Selnevel.iW.Common.Library.Log.CIwLogger.GetMethodName());
                 }
                 catch (ArgumentException e)

@@ -6,8 +6,6 @@ namespace Selnevel.elroVo.Browser.View
 	using System.Windows.Input;
 	using System.Windows.Interop;
 	using System.Windows.Threading;
-	using Selnevel.iW.Common.Env;
-	using Selnevel.iW.Common.Library.Win32;
 	using Selnevel.elroVo.Browser.Common;
 	using Selnevel.elroVo.CommonUI.Controls;
 

@@ -38,7 +38,7 @@ namespace Selnevel.elroVo.Browser.View
 			}
 
 			// キーボードのContextMenu命令
-			if (contextData.TriggerType == DtContextTriggerType.KEY)
+			if (contextData.TriggerType == DtContextTriggerType.Key)
 			{
 				// For a keyboard trigger the placement mode is switched and a null target is
 				// returned.

@@ -4,7 +4,6 @@ using System.Threading;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.Library.UI;
-using Microsoft.Windows.Controls.Primitives;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;

@@ -423,7 +423,7 @@ namespace Selnevel.elroVo.Browser.View {
                 bool isDisplay = true;
                 try
                 {
-                    CDtUserSettings.SystemConfigurationXmlDocument.GetValue<string, bool>("isExtension", out isDisplay);             
+                    CDtUserSettings.SystemConfigurationXmlDocument.GetValue<string, bool>("isExtension", ref isDisplay);             
                 }
                 catch (CDtSystemConfigurationException exception)
                 {

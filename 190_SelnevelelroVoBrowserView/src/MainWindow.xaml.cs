@@ -697,7 +697,7 @@ namespace Selnevel.elroVo.Browser.View
                 if (Cursors.AppStarting.Equals(this.Cursor))
                 {
                     // set cancel
-                    CDtDefines.Logger.LogComment((uint)ENUM_ELROVO_BROWSER_DEBUG_LEVEL.DEBUG_LEVEL_15,
+                    CDtDefines.Logger.LogComment((uint)Selnevel.elroVo.Common.UtilityInfo.LogLevel.COMMENT_15,
                         "Drag Canceled at {0}", this.GetType().Name + "." + Selnevel.iW.Common.Library.Log.CIwLogger.GetMethodName("mainWindowPreviewQueryContinueDragEventHandler"));
                     e.Action = DragAction.Cancel;
                     e.Handled = true;

@@ -32,7 +32,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor
         Vertical
     }
 
-    internal enum DtDirection
+    public enum DtDirection
     {
         None,
         Left,

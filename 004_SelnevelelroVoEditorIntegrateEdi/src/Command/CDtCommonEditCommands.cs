@@ -11,6 +11,7 @@ using Selnevel.elroVo.Editor.Integrate.Editor.Common;
 using Selnevel.elroVo.Editor.Integrate.Editor.Exceptions;
 using Selnevel.elroVo.Editor.Integrate.Editor.ViewModel;
 using Microsoft.Win32;
+using Selnevel.elroVo.DocumentModel.DesktopDocumentModel;
 
 namespace Selnevel.elroVo.Editor.Integrate.Editor.Command
 {

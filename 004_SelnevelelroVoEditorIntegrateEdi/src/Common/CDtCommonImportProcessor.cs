@@ -20,7 +20,6 @@ using Selnevel.elroVo.Editor.Integrate.CommonProcessor;
 using Selnevel.elroVo.Editor.Integrate.CommonUI.Dialog;
 using Selnevel.elroVo.Editor.Integrate.DocumentImport;
 using Selnevel.elroVo.Editor.Integrate.Editor.Configuration;
-using Selnevel.elroVo.Editor.Integrate.Editor.Dialogs;
 using Selnevel.elroVo.Common.EditorSystemSettingsPlugin.Common;
 using Size = System.Drawing.Size;
 

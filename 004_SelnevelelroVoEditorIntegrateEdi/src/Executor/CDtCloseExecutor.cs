@@ -20,7 +20,6 @@
     using Selnevel.elroVo.Browser.Common;
     using Selnevel.elroVo.Editor.Integrate.Editor.DMS;
     using Selnevel.elroVo.Editor.Integrate.CommonProcessor;
-    using Selnevel.elroVo.Editor.Integrate.Common.Enum;
 
     namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
     {

@@ -6,27 +6,16 @@ using System.Collections.Generic;
 using System.Windows.Input;
 using System.Reflection;
 using Selnevel.elroVo.Editor.Integrate.Common;
-using Selnevel.elroVo.Common.DocumentModel.Model.DesktopDocumentModel.DocumentModel;
-using Selnevel.elroVo.Common.FileAccessManager;
 using System.Windows;
 using System.Collections.ObjectModel;
 using Selnevel.elroVo.Common.Data; 
 using Selnevel.elroVo.Editor.Integrate.Editor.Plugin;
-using Selnevel.elroVo.Common.MultiProcessInfo;
 using Selnevel.elroVo.Browser.Common;
-using Selnevel.elroVo.Browser.Common.CommonFrameWork;
-using Selnevel.elroVo.CommonUI.Resource.Controlls.ProgressBar;
-using Selnevel.elroVo.Common.DocumentModel.Model.PDFModel.PDFDocumentModel;
-using Selnevel.elroVo.Editor.Integrate.Common.CommonWebUI;
-using Selnevel.elroVo.CommonUI.Resource.Controlls.FileSortDialog;
-using Selnevel.elroVo.Common.SystemSettingsPlugin;
 
 using Selnevel.elroVo.Editor.Integrate.Editor.Common;
 using Selnevel.elroVo.Editor.Integrate.Editor.ViewModel;
 using Selnevel.elroVo.Common.Utility;
 using Selnevel.elroVo.CommonUI.MVVMToolKit.Behavior;
-using Selnevel.elroVo.Common.Extension;
-using Selnevel.elroVo.Editor.Integrate.CommonUI.Common;
 
 namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
 {

@@ -13,7 +13,6 @@ using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.DocumentModel.Common.OutputSettings;
 using Selnevel.elroVo.DocumentModel.DesktopDocumentModel;
 using Selnevel.elroVo.Editor.Integrate.Common;
-using Selnevel.elroVo.Editor.Integrate.Common.UI;
 using Selnevel.elroVo.Editor.Integrate.CommonProcessor;
 using Selnevel.elroVo.Editor.Integrate.CommonUI;
 using Selnevel.elroVo.Editor.Integrate.CommonUI.Dialog;

@@ -8,6 +8,7 @@ using Selnevel.elroVo.CommonUI.MVVMToolKit;
 
 namespace Selnevel.elroVo.Editor.Integrate.Editor.View
 {
+    using Image = System.Windows.Controls.Image;
     /// <summary>
     /// Holds the controls of the manuscript work pane view.
     /// </summary>

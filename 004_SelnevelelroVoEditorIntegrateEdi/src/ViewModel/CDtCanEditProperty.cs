@@ -3,8 +3,6 @@ using System.Collections.Specialized;
 using System.ComponentModel;
 using Selnevel.elroVo.CommonUI.MVVMToolKit;
 using System.Windows.Input;
-using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.DesktopEditingModel;
-using Selnevel.elroVo.Common.Log;
 using System.Reflection;
 using Selnevel.elroVo.DocumentModel.DesktopDocumentModel;
 

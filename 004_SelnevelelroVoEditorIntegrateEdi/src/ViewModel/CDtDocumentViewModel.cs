@@ -6,17 +6,13 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Threading;
 using Selnevel.elroVo.CommonUI.MVVMToolKit.Command;
-using Selnevel.elroVo.Common.Exception;
-using Selnevel.elroVo.Common.Library;
 using Selnevel.elroVo.DocumentModel.Common;
 using Selnevel.elroVo.DocumentModel.Common.Tasks;
 using Selnevel.elroVo.Editor.Integrate.Common;
-using Selnevel.elroVo.Editor.Integrate.Common.Utility;
 using Selnevel.elroVo.Editor.Integrate.CommonProcessor;
 using Selnevel.elroVo.Editor.Integrate.CommonUI;
 using Selnevel.elroVo.Editor.Integrate.Editor.Common;
 using Selnevel.elroVo.Editor.Integrate.Editor.Executor;
-using Selnevel.elroVo.Editor.Integrate.Editor.Model.PrinterSetup;
 
 namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
 {

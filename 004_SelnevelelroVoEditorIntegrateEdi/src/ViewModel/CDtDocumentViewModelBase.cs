@@ -5,7 +5,6 @@ using Selnevel.iW.Common.Exception;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.CommonUI.MVVMToolKit.Command;
-using Selnevel.elroVo.CommonUI.MVVMToolKit.Visual;
 using Selnevel.elroVo.Editor.Integrate.Common;
 using Selnevel.elroVo.Editor.Integrate.CommonProcessor;
 using Selnevel.elroVo.Editor.Integrate.Editor.Common;

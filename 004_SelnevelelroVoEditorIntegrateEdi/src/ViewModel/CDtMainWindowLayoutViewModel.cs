@@ -5,7 +5,6 @@ using System.Windows.Input;
 
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.CommonUI.Controls;
-using Selnevel.elroVo.CommonUI.Controls.DragDropIcon;
 using Selnevel.elroVo.CommonUI.MVVMToolKit;
 using Selnevel.elroVo.Editor.Integrate.Editor.Common;
 using Selnevel.elroVo.Editor.Integrate.Editor.Configuration;

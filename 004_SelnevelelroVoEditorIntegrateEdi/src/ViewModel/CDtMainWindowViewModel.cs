@@ -12,7 +12,6 @@ using Selnevel.elroVo.Editor.Integrate.Editor.Configuration;
 using Selnevel.elroVo.Editor.Integrate.Editor.Executor;
 using Selnevel.elroVo.Editor.Integrate.Editor.Plugin;
 using Selnevel.elroVo.Editor.Integrate.Editor.View;
-using Selnevel.elroVo.Editor.Integrate.Editor.View.UserControls;
 using System.Reflection;
 using System.Windows.Input;
 using System.Windows.Threading;

@@ -10,18 +10,12 @@ using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Common.SystemSettings;
 using Selnevel.elroVo.DocumentModel.Common;
 using Selnevel.elroVo.DocumentModel.Common.Exceptions;
-using Selnevel.elroVo.DocumentModel.Common.Log;
-using Selnevel.elroVo.DocumentModel.Common.PrintSettings;
 using Selnevel.elroVo.DocumentModel.Common.Tasks;
 using Selnevel.elroVo.DocumentModel.DesktopDocumentModel;
 using Selnevel.elroVo.Editor.Integrate.Common;
 using Selnevel.elroVo.Editor.Integrate.Editor.Common;
 using Selnevel.elroVo.Editor.Integrate.Editor.Exceptions;
 using Selnevel.elroVo.Editor.Integrate.Editor.View;
-using Selnevel.elroVo.Editor.Integrate.Editor.V095;
-using Selnevel.elroVo.Editor.Integrate.Editor.V095.Common;
-using Selnevel.elroVo.Editor.Integrate.Library;
-using Selnevel.elroVo.Editor.Integrate.Common.V095;
 using Selnevel.elroVo.Editor.Integrate.DocumentOutput;
 using Selnevel.elroVo.Library.UI;
 

@@ -22,7 +22,6 @@ using Selnevel.elroVo.Editor.Integrate.Editor.Plugin;
 using Selnevel.elroVo.Editor.Integrate.Editor.Resources;
 using Selnevel.elroVo.Editor.Integrate.Editor.ThreadControl;
 using Selnevel.elroVo.Editor.Integrate.Editor.View;
-using Selnevel.elroVo.Libraries.UI.MWindow;
 
 namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
 {

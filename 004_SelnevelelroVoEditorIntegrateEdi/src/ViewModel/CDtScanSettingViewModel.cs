@@ -202,7 +202,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel {
 				// get image setting
 				ImageOrder = setting.ImageOrder;
 				// Only Rotate maps to true; any other stored value shows as unchecked. On save the
-				// reverse mapping writes Normal for false, so other stored values are not kept.
+				// reverse mapping writes NoRotate for false, so other stored values are not kept.
 				ImageRotate = ( setting.ImageRotate == DtScanImageRotate.Rotate ) ? true : false;
 			}
 			finally {
@@ -266,7 +266,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel {
 				Configuration.CDtScanSettingConfigurator setting = new Configuration.CDtScanSettingConfigurator();
 				setting.TwainDriverName = SelectedScannerName;
 				setting.ImageOrder = ImageOrder;
-				setting.ImageRotate = ImageRotate ? DtScanImageRotate.Rotate : DtScanImageRotate.Normal;
+				setting.ImageRotate = ImageRotate ? DtScanImageRotate.Rotate : DtScanImageRotate.NoRotate;
 				setting.SaveSetting();
 				AllowClose = true;
 			}

@@ -9,7 +9,6 @@ using Selnevel.elroVo.CommonUI.MVVMToolKit;
 using Selnevel.elroVo.Editor.Integrate.Common;
 using Selnevel.elroVo.Editor.Integrate.Editor.Common;
 using Selnevel.elroVo.Editor.Integrate.Editor.Plugin;
-using Selnevel.elroVo.Editor.Integrate.Editor.Setting;
 
 namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
 {

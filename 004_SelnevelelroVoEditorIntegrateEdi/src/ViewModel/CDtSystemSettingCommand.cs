@@ -11,7 +11,6 @@ using Selnevel.elroVo.Editor.Integrate.Common;
 using Selnevel.elroVo.Editor.Integrate.Editor.Common;
 using Selnevel.elroVo.Editor.Integrate.Editor.Configuration;
 using Selnevel.elroVo.Editor.Integrate.Editor.Plugin;
-using Selnevel.elroVo.Editor.Integrate.CommonUI.GlobalStatus;
 using Selnevel.elroVo.Editor.Integrate.Editor.Resources;
 using Selnevel.elroVo.CommonUI.Style;
 

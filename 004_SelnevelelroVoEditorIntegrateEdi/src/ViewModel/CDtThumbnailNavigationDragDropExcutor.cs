@@ -1,5 +1,4 @@
 using Selnevel.elroVo.CommonUI.MVVMToolKit.Behavior;
-using Microsoft.Expression.Interactivity.Layout;
 using Selnevel.elroVo.Editor.Integrate.Editor.Common;
 using System;
 using System.Reflection;

@@ -10,14 +10,11 @@ using Selnevel.elroVo.DocumentModel.ImageModel;
 using Selnevel.elroVo.DocumentModel.PDFModel;
 using Selnevel.elroVo.Editor.Integrate.Editor.Command;
 using Selnevel.elroVo.Editor.Integrate.Editor.Common;
-using Selnevel.elroVo.Editor.Integrate.Editor.DocumentImport;
 using Selnevel.elroVo.Editor.Integrate.Editor.Exceptions;
-using Selnevel.elroVo.Editor.Integrate.Editor.Imposition;
 using Selnevel.elroVo.Editor.Integrate.Editor.View;
 using Microsoft.Win32;
 using System;
 using Selnevel.elroVo.CommonUI.PdfSettingDialog;
-using Selnevel.elroVo.Editor.Integrate.Editor.Annotation;
 using Selnevel.elroVo.Common.PaperUtility;
 using Selnevel.elroVo.CommonUI.Controls;
 using Selnevel.elroVo.CommonUI.MVVMToolKit;
@@ -26,7 +23,6 @@ using Selnevel.elroVo.CommonUI.SettingDialog;
 using Selnevel.elroVo.Editor.Integrate.CommonUI;
 using Selnevel.elroVo.DocumentModel.DesktopDocumentModel;
 using Selnevel.elroVo.Editor.Integrate.Common;
-using Selnevel.elroVo.Editor.Integrate.DocumentOutput.Command;
 using Selnevel.elroVo.Library.UI;
 
 #endregion using

@@ -10,7 +10,6 @@ using System.Reflection;
 
 using Selnevel.elroVo.Editor.Integrate.Common;
 using Selnevel.elroVo.Editor.Integrate.Editor.Common;
-using Selnevel.elroVo.Editor.Integrate.Editor.ControlPanel;
 using Selnevel.elroVo.Editor.Integrate.Editor.Dialog;
 
 #endregion

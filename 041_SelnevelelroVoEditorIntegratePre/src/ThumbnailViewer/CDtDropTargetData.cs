@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Windows;
 
 namespace Selnevel.elroVo.Editor.Integrate.Preview.ThumbnailViewer {
+    using DtDirection = Selnevel.elroVo.Editor.Binder.Editor.DtDirection;
     /// <summary>
     /// Describes where dragged pages would be inserted: target page, side, before/after, and the
     /// marker rectangle.

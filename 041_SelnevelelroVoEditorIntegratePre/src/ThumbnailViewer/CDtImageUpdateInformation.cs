@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 
 namespace Selnevel.elroVo.Editor.Integrate.Preview.ThumbnailViewer {
+    using DtImageUpdateEffect = Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandler.DtImageUpdateEffect;
     /// <summary>Image update information management class</summary>
     public class CDtImageUpdateInformation {
         #region Property

@@ -8,6 +8,7 @@ using Selnevel.iW.Common.Library.Log;
 
 namespace Selnevel.elroVo.Editor.Integrate.Preview.ThumbnailViewer
 {
+    using DtImageCreateState = Selnevel.elroVo.Editor.Binder.Editor.DtImageCreateState;
   /// <summary>
   /// プレビュー情報のキャッシュクラス
   /// </summary>

@@ -512,11 +512,11 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview.ThumbnailViewer
                     {
                       if (showPreviewData.IsSupportablePageSize(pageIndex - 1))
                       {
-                        DtPageImageWarning pageImageWarning = DtPageImageWarning.Success;
+                        DtPageImageWarning pageImageWarning = DtPageImageWarning.None;
                         eventArgs.Image = m_modelWrapperManager.GetPageImage(showPreviewData.Wrapper, DtDocumentUsageMode.Preview,
                           pageIndex, zoomSliderData.Zoom,
                           ref pageImageWarning, showPreviewData.PreviewCancelRequest);
-                        if (pageImageWarning == DtPageImageWarning.MemoryWarning && showPreviewData.Wrapper.IsFirstImageWarning(pageImageWarning))
+                        if (pageImageWarning == DtPageImageWarning.NotSufficientMemoryStop && showPreviewData.Wrapper.IsFirstImageWarning(pageImageWarning))
                         {
                           CDtBrowserProcessManager.ShowMessageBox(showPreviewData.LibraryFilePath,
                             showPreviewData.PreviewWindowType, "MG_FLV_0319");

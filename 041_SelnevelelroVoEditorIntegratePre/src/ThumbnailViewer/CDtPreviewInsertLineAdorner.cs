@@ -8,6 +8,7 @@ using System.Windows;
 
 namespace Selnevel.elroVo.Editor.Integrate.Preview.ThumbnailViewer
 {
+    using DtDirection = Selnevel.elroVo.Editor.Binder.Editor.DtDirection;
     /// <summary>
     /// 挿入マークを表示するアドーナ
     /// </summary>

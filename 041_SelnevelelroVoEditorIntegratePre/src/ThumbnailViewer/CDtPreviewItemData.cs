@@ -2,6 +2,7 @@ using System.Windows;
 using System.Windows.Media;
 namespace Selnevel.elroVo.Editor.Integrate.Preview.ThumbnailViewer
 {
+    using DtImageCreateState = Selnevel.elroVo.Editor.Binder.Editor.DtImageCreateState;
     /// <summary>
     /// Bindable data for one thumbnail. Each setter raises PropertyChanged only when the new value
     /// differs, passing the matching PROPERTY_NAME_ constant. Those strings must stay equal to the

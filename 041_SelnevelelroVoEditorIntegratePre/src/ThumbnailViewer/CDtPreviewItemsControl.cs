@@ -21,6 +21,8 @@ using Selnevel.elroVo.Library.UI;
 
 namespace Selnevel.elroVo.Editor.Integrate.Preview.ThumbnailViewer
 {
+    using DtDirection = Selnevel.elroVo.Editor.Binder.Editor.DtDirection;
+    using DtZoomMode = Selnevel.elroVo.Common.EditorSystemSettingsPlugin.BinderSystemSettings.Common.DtZoomMode;
 	/// <summary>
 	/// プレビュー表示部分を処理する、ItemsControlの派生クラス
 	/// </summary>
@@ -1190,7 +1192,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview.ThumbnailViewer
 				else if (this.m_isMouseLeftButtonDownOnPreviewPage == true)
 				{
 					CDtMainWindow window = CDtEditorPreviewManager.GetThumbnailViewer();
-					if (window != null && window.PreviewWindowType.Equals(DtPreviewWindow.DtP_PW_SEARCH_PREVIEW) == true)
+					if (window != null && window.PreviewWindowType.Equals(DtPreviewWindow.SearchWindow) == true)
 					{
 						//Dragは何もしない
 						CDtDefines.Logger.LogComment(1, "PreviewWindowType is SearchWindow at {0}", this.GetType().Name + "." + Selnevel.iW.Common.Library.Log.CIwLogger.GetMethodName("OnMouseMove"));
@@ -1255,7 +1257,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview.ThumbnailViewer
 									CDtDesktopDocumentModelAdapter wrapper = info.Wrapper as CDtDesktopDocumentModelAdapter;
 									if (info.Wrapper != null 
 										&& wrapper.OpenState != null 
-										&& wrapper.OpenState.AuthorityState.HasFlag(elroVo.DocumentModel.DesktopDocumentModel.DtAuthorityState.Viewable) == false)
+										&& wrapper.OpenState.AuthorityState.HasFlag(elroVo.DocumentModel.DesktopDocumentModel.DtAuthorityState.View) == false)
 									{
 										allowedEffects = DragDropEffects.None;
 									}
@@ -1487,7 +1489,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview.ThumbnailViewer
 
 				CDtMainWindow window = CDtEditorPreviewManager.GetThumbnailViewer();
 
-				if (window != null && window.PreviewWindowType.Equals(DtPreviewWindow.DtP_PW_SEARCH_PREVIEW) == true)
+				if (window != null && window.PreviewWindowType.Equals(DtPreviewWindow.SearchWindow) == true)
 				{
 					//右クリックはしない
 					isContextMenuShow = false;

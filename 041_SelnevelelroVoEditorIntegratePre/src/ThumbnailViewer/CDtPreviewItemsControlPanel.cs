@@ -7,10 +7,10 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media;
-using Selnevel.elroVo.Editor.Integrate.Common.ControlUtilities;
 
 namespace Selnevel.elroVo.Editor.Integrate.Preview.ThumbnailViewer
 {
+    using DtZoomMode = Selnevel.elroVo.Common.EditorSystemSettingsPlugin.BinderSystemSettings.Common.DtZoomMode;
     /// <summary>
     /// CDtPreviewItemsControlPanelクラス
     /// </summary>

@@ -5,11 +5,10 @@ using System.Windows.Controls;
 using System.Globalization;
 using Selnevel.iW.Common.Exception;
 using Selnevel.iW.Common.Library.Log;
-using Selnevel.elroVo.Editor.Integrate.Editor.Forms;
-using Selnevel.elroVo.Editor.Integrate.Common.Imagig;
 
 namespace Selnevel.elroVo.Editor.Integrate.Preview.ThumbnailViewer
 {
+    using DtImageCreateState = Selnevel.elroVo.Editor.Binder.Editor.DtImageCreateState;
     /// <summary>
     /// CDtLayoutedPage XAML相互作用ロジック
     /// </summary>

@@ -9,6 +9,7 @@ using System.Windows.Input;
 
 namespace Selnevel.elroVo.Editor.Integrate.Preview.ThumbnailViewer
 {
+    using DtZoomMode = Selnevel.elroVo.Common.EditorSystemSettingsPlugin.BinderSystemSettings.Common.DtZoomMode;
     /// <summary>CDtMainWindow CommandHandler</summary>
     public class CDtViewCommandHandler
     {

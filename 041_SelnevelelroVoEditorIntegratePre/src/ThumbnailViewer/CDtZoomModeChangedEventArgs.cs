@@ -6,6 +6,7 @@ using System;
 
 namespace Selnevel.elroVo.Editor.Integrate.Preview.ThumbnailViewer
 {
+    using DtZoomMode = Selnevel.elroVo.Common.EditorSystemSettingsPlugin.BinderSystemSettings.Common.DtZoomMode;
     /// <summary>Arguments for ZoomModeChangedEvent</summary>
     public class CDtZoomModeChangedEventArgs : EventArgs
     {

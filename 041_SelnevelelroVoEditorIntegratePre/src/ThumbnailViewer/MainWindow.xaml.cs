@@ -26,6 +26,7 @@ using Selnevel.elroVo.Editor.Integrate.Editor;
 
 namespace Selnevel.elroVo.Editor.Integrate.Preview.ThumbnailViewer
 {
+    using DtZoomMode = Selnevel.elroVo.Common.EditorSystemSettingsPlugin.BinderSystemSettings.Common.DtZoomMode;
     /// <summary>
     /// Thumbnail閲覧Window
     /// </summary>
@@ -785,7 +786,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview.ThumbnailViewer
             else
             {
                 // PageViewに切り替える
-                this.EditorPreviewManager.ChangePreviewViewer(DtPreviewViewerType.PageView, new List<int>() { 1 }, (int)this.ShowPreviewData.RotateAngleType);
+                this.EditorPreviewManager.ChangePreviewViewer(DtPreviewViewerType.PagePreview, new List<int>() { 1 }, (int)this.ShowPreviewData.RotateAngleType);
             }
         }
 
@@ -872,7 +873,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview.ThumbnailViewer
                     // page, a thumbnail-view window, and upload permission.
                     // UpdateIsEnabledRotatePageButton applies the same rule, so the two must be
                     // changed together.
-                    if (this.PreviewData.SelectedItems.Count > 0 && DtPreviewWindow.ThumbnailView.Equals(previewData.PreviewWindowType) && previewData.CanUpload)
+                    if (this.PreviewData.SelectedItems.Count > 0 && DtPreviewWindow.ThumbnailViewer.Equals(previewData.PreviewWindowType) && previewData.CanUpload)
                     {
                         // プレビュー編集権限が有れば有効
                         this.m_controlToolBar.RotateLeftPageButton.IsEnabled = true;
@@ -1843,7 +1844,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview.ThumbnailViewer
                 CDtShowPreviewData previewData = this.EditorPreviewManager.PreviewDataCache;
                 // This is the same rule as in UpdateSelectedItemsCollection, except that a missing
                 // cache disables the buttons instead of failing.
-                if (this.PreviewData.SelectedItems.Count > 0 && null != previewData && DtPreviewWindow.ThumbnailView.Equals(previewData.PreviewWindowType) && previewData.CanUpload)
+                if (this.PreviewData.SelectedItems.Count > 0 && null != previewData && DtPreviewWindow.ThumbnailViewer.Equals(previewData.PreviewWindowType) && previewData.CanUpload)
                 {
                     // プレビュー編集権限が有れば有効
                     this.m_controlToolBar.RotateLeftPageButton.IsEnabled = true;

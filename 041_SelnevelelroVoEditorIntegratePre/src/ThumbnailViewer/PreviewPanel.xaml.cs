@@ -17,6 +17,9 @@ using System.Globalization;
 
 namespace Selnevel.elroVo.Editor.Integrate.Preview.ThumbnailViewer
 {
+    using DtImageUpdateEffect = Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandler.DtImageUpdateEffect;
+    using DtImageCreateState = Selnevel.elroVo.Editor.Binder.Editor.DtImageCreateState;
+    using DtZoomMode = Selnevel.elroVo.Common.EditorSystemSettingsPlugin.BinderSystemSettings.Common.DtZoomMode;
     /// <summary>
     /// プレビュー画面のレイアウトプレビュー用クラスです。
     /// </summary>
@@ -2832,11 +2835,11 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview.ThumbnailViewer
                             {
                                 if (Keyboard.IsKeyDown(Key.LeftShift) || Keyboard.IsKeyDown(Key.RightShift))
                                 {
-                                    CDtBrowserProcessManager.SetTabOrder(FocusNavigationDirection.Previous, DtPreviewWindow.Preview);
+                                    CDtBrowserProcessManager.SetTabOrder(FocusNavigationDirection.Previous, DtPreviewWindow.MainWindow);
                                 }
                                 else
                                 {
-                                    CDtBrowserProcessManager.SetTabOrder(FocusNavigationDirection.Next, DtPreviewWindow.Preview);
+                                    CDtBrowserProcessManager.SetTabOrder(FocusNavigationDirection.Next, DtPreviewWindow.MainWindow);
                                 }
                             }
                         }
@@ -3495,11 +3498,11 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview.ThumbnailViewer
                         return;
                     }
 
-                    // The 1-based ImageNo is passed as the page number to the high-quality viewer.
+                    // The 1-based ImageNo is passed as the page number to the page viewer.
                     int displayPageNo = win.PreviewData.SelectedItems[0].ImageNo;
 
                     m_editorPreviewManager.ChangePreviewViewer(
-                        DtPreviewViewerType.HighQualityPreview,
+                        DtPreviewViewerType.PagePreview,
                         new List<int> { displayPageNo },
                         (Int32)win.ShowPreviewData.RotateAngleType
                     );

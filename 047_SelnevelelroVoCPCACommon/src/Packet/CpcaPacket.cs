@@ -56,7 +56,7 @@ namespace Selnevel.elroVo.CPCA.Common.Packet
         private CpcaObject m_data   = null;
 
         //direction
-        private Direction m_mode = Direction.REQUEST;
+        private Direction m_mode = Direction.RESPONSE;
         protected abstract void SetPacketMode();
         #endregion
 
@@ -68,8 +68,8 @@ namespace Selnevel.elroVo.CPCA.Common.Packet
         #endregion
 
         /// <summary>
-        /// m_mode already starts as REQUEST, so this assignment changes nothing and SetPacketMode
-        /// does not run here.
+        /// m_mode starts as RESPONSE, so this assignment switches to REQUEST and runs SetPacketMode:
+        /// each packet starts with its request data.
         /// </summary>
         protected CpcaPacket()
         {
@@ -552,7 +552,7 @@ namespace Selnevel.elroVo.CPCA.Common.Packet
                     {
                         bool notFound = true;
 
-                        foreach (var protocol in response[i].UnsignedShortSupportList.Value)
+                        foreach (BTO.CpcaStructUnsignedShortSupport protocol in response[i].UnsignedShortSupportList.Value)
                         {
                             if (101 == protocol.Id)
                             {

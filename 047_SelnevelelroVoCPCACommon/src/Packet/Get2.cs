@@ -36,13 +36,13 @@ namespace Selnevel.elroVo.CPCA.Common.Packet
 			( (CpcaGet2TxData)this.Data ).AttributeList.Add( new CpcaUnsignedShort( i_attributeId ) );
 		}
 
-		public CpcaStructRecord GetObjectAttribute( Int32 i_index )
+		public Common.CpcaStructRecord GetObjectAttribute( Int32 i_index )
 		{
 			if ( Direction.RESPONSE != this.TxRx ) {
 				throw new InvalidOperationException();
 			}
 
-			return (CpcaStructRecord)( (CpcaStructGet2RxData)this.Data ).ObjectAttributeList[i_index];
+			return (Common.CpcaStructRecord)( (CpcaStructGet2RxData)this.Data ).ObjectAttributeList[i_index];
 		}
 
 		public CpcaAttributeInformation GetAttributeInformation( Int32 i_objectIndex, Int32 i_attributeIndex )

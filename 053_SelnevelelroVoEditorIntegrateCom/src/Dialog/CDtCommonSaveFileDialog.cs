@@ -764,9 +764,9 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Dialog
                 this.ExportRange = this._rangetextBox.Text;
                 return;
             }
-            else if (result == DtCheckOutputRangeResult.HasNoItem)
+            else if (result == DtCheckOutputRangeResult.EmptyChapter)
             {
-                // HasNoItem overrides the mode-specific message with a shared one; any other
+                // EmptyChapter overrides the mode-specific message with a shared one; any other
                 // invalid result keeps the mode's message.
                 messageId = "MG_ITE_0194"; 
             }

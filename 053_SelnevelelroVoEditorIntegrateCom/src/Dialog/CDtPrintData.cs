@@ -6,6 +6,7 @@ using System.Text;
 
 namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Dialog
 {
+    using CDtItemControlData = Selnevel.elroVo.Editor.Integrate.Preview.ThumbnailViewer.CDtItemControlData;
     /// <summary>
     /// 印刷のデータクラス
     /// </summary>

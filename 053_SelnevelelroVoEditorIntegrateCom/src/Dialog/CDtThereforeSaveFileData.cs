@@ -731,16 +731,16 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Dialog
                         // The range is validated only when the mode is not ALL and a handler has
                         // been supplied; otherwise it is accepted as is.
                         DtCheckOutputRangeResult checkResult = this.CheckExportRangeHandler(new CDtOutputRange(_currentOutputRangeMode, _exportRange));
-                        if (checkResult != DtCheckOutputRangeResult.NONE)
+                        if (checkResult != DtCheckOutputRangeResult.Valid)
                         {
                             string message = string.Empty;
                             CDtDefines.DtErrorCode errorType = CDtDefines.DtErrorCode.ExportPdfError;
                             switch (_currentOutputRangeMode)
                             {
                                 case DtOutputRangeMode.DtIndex:
-                                    // A PAGE result of PAGE_DATAMIN has its own message; every
+                                    // A PAGE result of EmptyChapter has its own message; every
                                     // other failing PAGE result shares one.
-                                    message = (checkResult == DtCheckOutputRangeResult.PAGE_DATAMIN) ? "MG_ITE_0194" : "MG_ITE_0192";
+                                    message = (checkResult == DtCheckOutputRangeResult.EmptyChapter) ? "MG_ITE_0194" : "MG_ITE_0192";
                                     errorType = CDtDefines.DtErrorCode.ExportPdfError;
                                     break;
                                 case DtOutputRangeMode.DtSearch:

@@ -24,6 +24,7 @@ using Selnevel.elroVo.Editor.Integrate.CommonUI.Dialog.SectionManagementPassword
 
 namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Dialog
 {
+    using DtVariablePrintRecordSelected = Selnevel.elroVo.Binder.Common.DtVariablePrintRecordSelected;
     /// <summary>
     /// Print Dialog UI class.
     /// </summary>
@@ -108,7 +109,7 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Dialog
         private CDtSectionManagementPasswordDialog m_sectionManagementPasswordDlg;
 
         /// <summary> Callback of check print range handler </summary>
-        private CheckPrintRangeHandler m_checkoutputRangeHandler;
+        private CheckExportRangeHandler m_checkoutputRangeHandler;
 
         /// <summary>
         /// Gets the print settings as a print setting class.
@@ -175,7 +176,7 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Dialog
         /// <param name="i_desktopDocumentModel">Cabinet document model</param>
         /// <param name="i_variablePrint">Display flag of the variable print record</param>
         /// <param name="i_checkoutputRangeHandler">Callback of check print range handler</param>
-        public CDtPrintDialog(CDtDesktopDocumentModel i_desktopDocumentModel, bool i_variablePrint, CheckPrintRangeHandler i_checkoutputRangeHandler)
+        public CDtPrintDialog(CDtDesktopDocumentModel i_desktopDocumentModel, bool i_variablePrint, CheckExportRangeHandler i_checkoutputRangeHandler)
         {
             try
             {
@@ -294,7 +295,7 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Dialog
                     else
                     {
                         // No child dialog is open. The flag is kept so that, if the OK handler is
-                        // still running, an ONLY_CONFIRM result is treated as a failure and the
+                        // still running, a ConfirmID result is treated as a failure and the
                         // password dialog is not opened.
                         m_isAutoVerifyAccountDetectDeviceChange = true;
                         Close();
@@ -466,12 +467,12 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Dialog
                                 // Check section management
                                 CDtConfirmDepartmentIDInfo confirmDepartmentIDInfo = isConfirmDepartmentIDandPIN();
 
-                                if (confirmDepartmentIDInfo.ConfirmType != CDtConfirmDepartmentIDInfo.DtResultType.NOT_CONFIRM)
+                                if (confirmDepartmentIDInfo.ConfirmType != CDtConfirmDepartmentIDInfo.DtResultType.NotConfirm)
                                 {
                                     // An automatic close caused by a device change has already
-                                    // been requested. So an ONLY_CONFIRM result stops here instead
+                                    // been requested. So a ConfirmID result stops here instead
                                     // of opening the password dialog.
-                                    if (confirmDepartmentIDInfo.ConfirmType == CDtConfirmDepartmentIDInfo.DtResultType.ONLY_CONFIRM && m_isAutoVerifyAccountDetectDeviceChange)
+                                    if (confirmDepartmentIDInfo.ConfirmType == CDtConfirmDepartmentIDInfo.DtResultType.ConfirmID && m_isAutoVerifyAccountDetectDeviceChange)
                                     {
                                         isInputPasswordFailure = true;
                                     }
@@ -496,11 +497,11 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Dialog
                                 {
                                     // Checks the changes of the DEVMODE.
                                     DtChangeDevModeStatus changeRequired = isChangeDevModeNecessary();
-                                    if (changeRequired != DtChangeDevModeStatus.NO_AFFECTED)
+                                    if (changeRequired != DtChangeDevModeStatus.NotNecessary)
                                     {
                                         // Flag check
                                         bool bDoChange = true;
-                                        if (changeRequired == DtChangeDevModeStatus.NEED_CONFIRM)
+                                        if (changeRequired == DtChangeDevModeStatus.Necessary)
                                         {
                                             // Because a condition of print is changed.Does there change it? 
                                             DtMessageResult result = CDtCommonMessageBox.ShowMessageBox(this, "MG_ITE_0060", CDtCommonMessageBox.FormatWarningCode("ICU", Convert.ToInt32(CDtDefines.DtErrorCode.DevmodeChangeWarning, CultureInfo.InvariantCulture)));
@@ -1199,13 +1200,13 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Dialog
                     // The codes are 88 for out of range, 89 for an invalid value, and 88 with
                     // message MG_ITE_0195 for a value that does not exist. Any other result
                     // passes.
-                    case DtCheckOutputRangeResult.OUT_OF_RANGE: // * out of range 
+                    case DtCheckOutputRangeResult.InvalidRange: // * out of range 
                         errorID = 88;
                         break;
-                    case DtCheckOutputRangeResult.INVALID_VALUE: // * invalid value
+                    case DtCheckOutputRangeResult.InvalidCharacter: // * invalid value
                         errorID = 89;
                         break;
-                    case DtCheckOutputRangeResult.NOT_EXIST_VALUE: // * not exist value
+                    case DtCheckOutputRangeResult.EmptyChapter: // * not exist value
                         msgID = "MG_ITE_0195";
                         errorID = 88;
                         break;
@@ -1462,7 +1463,7 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Dialog
         /// <returns>check result</returns>
         private DtChangeDevModeStatus isChangeDevModeNecessary()
         {
-            DtChangeDevModeStatus changeDevModeStatus = DtChangeDevModeStatus.NO_AFFECTED;
+            DtChangeDevModeStatus changeDevModeStatus = DtChangeDevModeStatus.NotNecessary;
             try
             {
                 CDtDefines.Logger.LogLocalFunctionStart("CDtPrintDialog.isChangeDevModeNecessary");

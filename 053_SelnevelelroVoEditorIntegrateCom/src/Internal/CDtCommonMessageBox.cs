@@ -27,7 +27,7 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Internal
         /// <summary>
         /// 共通のタイトル
         /// </summary>
-        private static string s_Caption = Application.Current.TryFindResource(Editor.Integrate.Common.CDtCommonDefines.EditorNameGlossaryID) as string;
+        private static string s_Caption = Application.Current.TryFindResource(Selnevel.elroVo.Editor.Integrate.Common.CDtCommonDefines.EditorNameGlossaryID) as string;
 
         #endregion
 
@@ -389,7 +389,7 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Internal
                 //メッセージを設定。
                 messageData.Message = i_message;
                 //タイトルを設定。
-                messageData.Caption = Application.Current.FindResource(Editor.Integrate.Common.CDtCommonDefines.EditorNameGlossaryID) as string;
+                messageData.Caption = Application.Current.FindResource(Selnevel.elroVo.Editor.Integrate.Common.CDtCommonDefines.EditorNameGlossaryID) as string;
                 //ボタンの種類 "OK"を設定
                 messageData.ButtonType = "OK";
                 //表示するアイコン 種類に合ったアイコンを設定

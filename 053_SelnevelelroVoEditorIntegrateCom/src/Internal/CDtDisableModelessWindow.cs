@@ -17,11 +17,11 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Internal
         /// <summary>
         /// モードレスウィンドウのリスト
         /// </summary>
-        private IList<nint> m_modelessWindowList;
+        private IList<IntPtr> m_modelessWindowList;
         /// <summary>
         /// モードレスオーナーウィンドウのHandle
         /// </summary>
-        private nint m_ownerWindowHandle = IntPtr.Zero;
+        private IntPtr m_ownerWindowHandle = IntPtr.Zero;
 
         /// <summary>
         /// コンストラクタ(モーダルウインドウのオーナー)
@@ -43,7 +43,7 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Internal
         /// コンストラクタ(モードレスウィンドウのオーナー)
         /// </summary>
         /// <param name="owner">モードレスオーナーウィンドウのHandle</param>
-        internal CDtDisableModelessWindow(nint owner)
+        internal CDtDisableModelessWindow(IntPtr owner)
         {
             //=============================================
             // ローカル変数初期化
@@ -133,11 +133,11 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Internal
         /// 自身のモードレスウィンドウのHandleリストを取得する
         /// </summary>
         /// <returns>モードレスウィンドウのHandleリスト</returns>
-        private IList<nint> getModelessWindowList()
+        private IList<IntPtr> getModelessWindowList()
         {
             // With no owner window and a zero handle this stays null, and then nothing is disabled
             // now or enabled on Dispose.
-            IList<nint> result = null;
+            IList<IntPtr> result = null;
             // モーダルウィンドウが対象
             if (m_ownerWindow != null)
             {

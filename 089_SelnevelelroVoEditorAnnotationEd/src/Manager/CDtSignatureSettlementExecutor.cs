@@ -471,7 +471,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                 // ユーザー操作によるキャンセル有無
                 bool hasUserCancel = false;
 
-                // 保存に失敗したファイルがあるか(DtSaveFileResult.Adversion)
+                // 保存に失敗したファイルがあるか(DtSaveFileResult.Failure)
                 bool hasSaveFailure = false;
 
                 // 印鑑に対する処理判断
@@ -520,7 +520,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                         // The save result is a flag set. Cancel and Adversion are tested
                         // independently, so both can be true.
                         hasUserCancel = saveResult.HasFlag(DtSaveFileResult.Cancel);
-                        hasSaveFailure = saveResult.HasFlag(DtSaveFileResult.Adversion);
+                        hasSaveFailure = saveResult.HasFlag(DtSaveFileResult.Failure);
                     }
                 }
                 // 印鑑が追加されていない、かつ仮配置が存在する。

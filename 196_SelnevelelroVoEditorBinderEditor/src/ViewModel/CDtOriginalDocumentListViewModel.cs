@@ -85,7 +85,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
             {
                 if (this._requestDataInitializationCommand == null)
                 {
-                    this._requestDataInitializationCommand = new CDtIntegrateRelayCommand(this.requestDataInitializationCommandExecute, Async: false);
+                    this._requestDataInitializationCommand = new CDtIntegrateRelayCommand(this.requestDataInitializationCommandExecute, i_isLogCommand: false);
                 }
                 return this._requestDataInitializationCommand;
             }
@@ -115,7 +115,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
         public ICommand SelectingCommand {
             get {
                 if (this._selectingCommand == null) {
-                    this._selectingCommand = new CDtIntegrateRelayCommand(this.selectingCommandExecute, this.selectingCommandCanExecute, this.BinderStatusViewModel.CommonStatusViewModel, Async: false);
+                    this._selectingCommand = new CDtIntegrateRelayCommand(this.selectingCommandExecute, this.selectingCommandCanExecute, this.BinderStatusViewModel.CommonStatusViewModel, i_isLogCommand: false);
                 }
                 return this._selectingCommand;
             }
@@ -190,7 +190,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
         public ICommand SelectDocumentAllCommand {
             get {
                 if (this._selectDocumentAllCommand == null) {
-                    this._selectDocumentAllCommand = new CDtIntegrateRelayCommand(this.selectDocumentAllCommandExecute, Async: false);
+                    this._selectDocumentAllCommand = new CDtIntegrateRelayCommand(this.selectDocumentAllCommandExecute, i_isLogCommand: false);
                 }
                 return this._selectDocumentAllCommand;
             }
@@ -217,7 +217,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
         }
         public ICommand DragOverCommand
         {
-            get { return this.m_dragOverCommand ?? (this.m_dragOverCommand = new CDtIntegrateRelayCommand((parameter) => { this.dragOverCommandExecute(parameter); }, Async: false)); }
+            get { return this.m_dragOverCommand ?? (this.m_dragOverCommand = new CDtIntegrateRelayCommand((parameter) => { this.dragOverCommandExecute(parameter); }, i_isLogCommand: false)); }
         }
         public ICommand DropCommand
         {

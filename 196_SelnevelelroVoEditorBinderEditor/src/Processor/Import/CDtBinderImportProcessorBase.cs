@@ -1716,7 +1716,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor.Import
 						// When the list cannot be built, a null-parameter result is reported as an
 						// unsupported file and every other result as an internal error. Either way
 						// it balances its BeginFile with an EndFile.
-						if (creatingListResult != DtGetImportFileListFromLocationPathResult.SUCCESS)
+						if (creatingListResult != DtGetImportFileListFromLocationPathResult.Success)
 						{
 							if (creatingListResult == DtGetImportFileListFromLocationPathResult.ERROR_NULL_PARAMETER)
 							{
