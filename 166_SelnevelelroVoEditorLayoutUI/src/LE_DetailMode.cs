@@ -555,19 +555,19 @@ namespace Selnevel.elroVo.Editor.Layout.UI
 			try
 			{
 				// command entry
-				EditorParameter.CommonStatusViewModel.SetCommand(DtCommandList.CommandEntry_PreviewMouseLeftButtonDown, DetailWorkPaneViewModel.PreviewMouseLeftButtonDownCommand);
-				EditorParameter.CommonStatusViewModel.SetCommand(DtCommandList.CommandEntry_PreviewMouseLeftButtonUp, DetailWorkPaneViewModel.PreviewMouseLeftButtonUpCommand);
-				EditorParameter.CommonStatusViewModel.SetCommand(DtCommandList.CommandEntry_PreviewMouseMove, DetailWorkPaneViewModel.PreviewMouseMoveCommand);
-				EditorParameter.CommonStatusViewModel.SetCommand(DtCommandList.CommandEntry_PreviewMouseRightButtonUp, DetailWorkPaneViewModel.PreviewMouseRightButtonUpCommand);
-				EditorParameter.CommonStatusViewModel.SetCommand(DtCommandList.CommandEntry_PreviewKeyDown, DetailWorkPaneViewModel.PreviewKeyDownCommand);
-				EditorParameter.CommonStatusViewModel.SetCommand(DtCommandList.CommandEntry_Delete, DetailStatusViewModel.DeleteObjectsCommand);
-				EditorParameter.CommonStatusViewModel.SetCommand(DtCommandList.CommandEntry_Copy, DetailStatusViewModel.CopyObjectsCommand);
-				EditorParameter.CommonStatusViewModel.SetCommand(DtCommandList.CommandEntry_Cut, DetailStatusViewModel.CutObjectsCommand);
-				EditorParameter.CommonStatusViewModel.SetCommand(DtCommandList.CommandEntry_ContextMenuOpening, DetailWorkPaneViewModel.ContextMenuOpeningCommand);
-				EditorParameter.CommonStatusViewModel.SetCommand(DtCommandList.CommandEntry_PreviewKeyUp, DetailWorkPaneViewModel.PreviewKeyUpCommand);
-				EditorParameter.CommonStatusViewModel.SetCommand(DtCommandList.CommandEntry_MouseLeave, DetailWorkPaneViewModel.MouseLeaveCommand);
-				EditorParameter.CommonStatusViewModel.SetCommand(DtCommandList.CommandEntry_MouseEnter, DetailWorkPaneViewModel.MouseEnterCommand);
-				EditorParameter.CommonStatusViewModel.SetCommand(DtCommandList.CommandEntry_SelectAll, DetailStatusViewModel.SelectAllObjectsCommand);
+				EditorParameter.CommonStatusViewModel.SetCommand(DtCommandList.PreviewMouseLeftButtonDown, DetailWorkPaneViewModel.PreviewMouseLeftButtonDownCommand);
+				EditorParameter.CommonStatusViewModel.SetCommand(DtCommandList.PreviewMouseLeftButtonUp, DetailWorkPaneViewModel.PreviewMouseLeftButtonUpCommand);
+				EditorParameter.CommonStatusViewModel.SetCommand(DtCommandList.PreviewMouseMove, DetailWorkPaneViewModel.PreviewMouseMoveCommand);
+				EditorParameter.CommonStatusViewModel.SetCommand(DtCommandList.PreviewMouseRightButtonUp, DetailWorkPaneViewModel.PreviewMouseRightButtonUpCommand);
+				EditorParameter.CommonStatusViewModel.SetCommand(DtCommandList.PreviewKeyDown, DetailWorkPaneViewModel.PreviewKeyDownCommand);
+				EditorParameter.CommonStatusViewModel.SetCommand(DtCommandList.Delete, DetailStatusViewModel.DeleteObjectsCommand);
+				EditorParameter.CommonStatusViewModel.SetCommand(DtCommandList.Copy, DetailStatusViewModel.CopyObjectsCommand);
+				EditorParameter.CommonStatusViewModel.SetCommand(DtCommandList.Cut, DetailStatusViewModel.CutObjectsCommand);
+				EditorParameter.CommonStatusViewModel.SetCommand(DtCommandList.ContextMenuOpening, DetailWorkPaneViewModel.ContextMenuOpeningCommand);
+				EditorParameter.CommonStatusViewModel.SetCommand(DtCommandList.PreviewKeyUp, DetailWorkPaneViewModel.PreviewKeyUpCommand);
+				EditorParameter.CommonStatusViewModel.SetCommand(DtCommandList.MouseLeave, DetailWorkPaneViewModel.MouseLeaveCommand);
+				EditorParameter.CommonStatusViewModel.SetCommand(DtCommandList.MouseEnter, DetailWorkPaneViewModel.MouseEnterCommand);
+				EditorParameter.CommonStatusViewModel.SetCommand(DtCommandList.SelectAll, DetailStatusViewModel.SelectAllObjectsCommand);
 			}
 			catch (LE_Exception ex)
 			{

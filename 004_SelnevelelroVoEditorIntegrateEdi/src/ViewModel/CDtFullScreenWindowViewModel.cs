@@ -91,11 +91,11 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
             m_CommandCollection = m_commonStatusViewModel.InternalProperty.CommandBindingsList.CommandCollection;
             m_commonStatusViewModel.ManuscriptWorkPaneViewModel.SetFrameworkCommand();
             m_commonStatusViewModel.SetCommand(DtCommandList.PreviewMouseWheelCommand, PreviewMouseWheelCommand);
-            m_commonStatusViewModel.SetCommand(DtCommandList.PreviewKeyDownCommand, PreviewKeyDownCommand);
-            m_commonStatusViewModel.SetCommand(DtCommandList.ContextMenuOpeningCommand, ContextMenuOpeningCommand);
+            m_commonStatusViewModel.SetCommand(DtCommandList.PreviewKeyDown, PreviewKeyDownCommand);
+            m_commonStatusViewModel.SetCommand(DtCommandList.ContextMenuOpening, ContextMenuOpeningCommand);
             // A left click advances exactly like the Next command, so from the end text it also
             // closes the window.
-            m_commonStatusViewModel.SetCommand(DtCommandList.PreviewMouseLeftButtonUpCommand, NextCommand);
+            m_commonStatusViewModel.SetCommand(DtCommandList.PreviewMouseLeftButtonUp, NextCommand);
             m_commonStatusViewModel.SetCommand(DtCommandList.MouseMoveCommand, MouseMoveCommand);
             // The page image is cleared while the view switches to presentation settings.
             m_commonStatusViewModel.ManuscriptWorkPaneViewModel.ImageController.ClearImage();

@@ -314,7 +314,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
             {
                 if (_cutCommand == null)
                 {
-                    _cutCommand = AnnotationStatusViewModel.RoutedCommandManager.GetRoutedCommand(Integrate.Editor.ViewModel.DtCommandList.CutCommand);
+                    _cutCommand = AnnotationStatusViewModel.RoutedCommandManager.GetRoutedCommand(Integrate.Editor.ViewModel.DtCommandList.Cut);
                 }
                 return _cutCommand;
             }
@@ -329,7 +329,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
             {
                 if (_copyCommand == null)
                 {
-                    _copyCommand = AnnotationStatusViewModel.RoutedCommandManager.GetRoutedCommand(Integrate.Editor.ViewModel.DtCommandList.CopyCommand);
+                    _copyCommand = AnnotationStatusViewModel.RoutedCommandManager.GetRoutedCommand(Integrate.Editor.ViewModel.DtCommandList.Copy);
                 }
                 return _copyCommand;
             }
@@ -344,7 +344,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
             {
                 if (_selectAllCommand == null)
                 {
-                    _selectAllCommand = AnnotationStatusViewModel.RoutedCommandManager.GetRoutedCommand(Integrate.Editor.ViewModel.DtCommandList.SelectAllCommand);
+                    _selectAllCommand = AnnotationStatusViewModel.RoutedCommandManager.GetRoutedCommand(Integrate.Editor.ViewModel.DtCommandList.SelectAll);
                 }
                 return _selectAllCommand;
             }
@@ -359,7 +359,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
             {
                 if (_rotatePageCommand == null)
                 {
-                    _rotatePageCommand = AnnotationStatusViewModel.RoutedCommandManager.GetRoutedCommand(Integrate.Editor.ViewModel.DtCommandList.RotatePageCommand);
+                    _rotatePageCommand = AnnotationStatusViewModel.RoutedCommandManager.GetRoutedCommand(Integrate.Editor.ViewModel.DtCommandList.RotatePage);
                 }
                 return _rotatePageCommand;
             }
