@@ -69,6 +69,7 @@ namespace Selnevel.iW.Common.Library.Data
 
         private static String s_localMyDocumentsPath = null;
         private static CIwProductInfo s_productInfo = null;
+        private static readonly object s_productInfoLock = new object();
 
         private static string[] arraySupportedPluginVersion = null;
         private static String s_commonAppDataPluginPath = null;
@@ -1240,6 +1241,9 @@ namespace Selnevel.iW.Common.Library.Data
                 logger.LogFunctionStart("CIwAppEnvironment." + logMethod, null, null);
             }
 
+            // Filled under a lock: another thread must not see the info before its versions are read.
+            lock (s_productInfoLock)
+            {
             if (s_productInfo == null)
             {
                 // The info is read once and then served from the cache for the rest of the
@@ -1298,6 +1302,7 @@ namespace Selnevel.iW.Common.Library.Data
                     s_productInfo.SelectedLanguageString = null;
                     s_productInfo.SelectedLanguageId = null;
                 }
+            }
             }
 
             if (isLogStart)
