@@ -3,6 +3,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media;
+using Selnevel.elroVo.CommonUI.Controls;
 
 namespace Selnevel.elroVo.Browser.View
 {
@@ -49,7 +50,7 @@ namespace Selnevel.elroVo.Browser.View
         /// <returns>element of type T, or null</returns>
         public static T FindVisualChildEx<T>(this DependencyObject i_element) where T : DependencyObject
         {
-            return findVisualChild<T>(i_element, null);
+            return CDtCommonUIControlsUtility.FindDependencyObjectFromChild<T>(i_element, null);
         }
 
         /// <summary>
@@ -59,7 +60,7 @@ namespace Selnevel.elroVo.Browser.View
         /// <returns>text box, or null</returns>
         public static TextBox FindTextBox(DependencyObject i_control)
         {
-            return findVisualChild<TextBox>(i_control, null);
+            return CDtCommonUIControlsUtility.FindDependencyObjectFromChild<TextBox>(i_control, null);
         }
 
         /// <summary>
@@ -70,7 +71,7 @@ namespace Selnevel.elroVo.Browser.View
         /// <returns>text box, or null</returns>
         public static TextBox FindTextBox(DependencyObject i_control, string i_name)
         {
-            return findVisualChild<TextBox>(i_control, i_name);
+            return CDtCommonUIControlsUtility.FindDependencyObjectFromChild<TextBox>(i_control, i_name);
         }
 
         /// <summary>
@@ -81,7 +82,7 @@ namespace Selnevel.elroVo.Browser.View
         /// <returns>scroll bar, or null</returns>
         public static ScrollBar GetScrollBar(DependencyObject i_control, string i_name)
         {
-            return findVisualChild<ScrollBar>(i_control, i_name);
+            return CDtCommonUIControlsUtility.FindDependencyObjectFromChild<ScrollBar>(i_control, i_name);
         }
 
         /// <summary>
@@ -176,33 +177,6 @@ namespace Selnevel.elroVo.Browser.View
         #endregion 公開メソッド
 
         #region 非公開メソッド
-        /// <summary>
-        /// Depth-first search of the descendants for an element of type T (and name, when given).
-        /// </summary>
-        private static T findVisualChild<T>(DependencyObject i_parent, string i_name) where T : DependencyObject
-        {
-            if (!(i_parent is Visual || i_parent is System.Windows.Media.Media3D.Visual3D))
-            {
-                return null;
-            }
-            int count = VisualTreeHelper.GetChildrenCount(i_parent);
-            for (int i = 0; i < count; i++)
-            {
-                DependencyObject child = VisualTreeHelper.GetChild(i_parent, i);
-                T found = child as T;
-                if (found != null && (i_name == null || (child is FrameworkElement && ((FrameworkElement)child).Name == i_name)))
-                {
-                    return found;
-                }
-                found = findVisualChild<T>(child, i_name);
-                if (found != null)
-                {
-                    return found;
-                }
-            }
-            return null;
-        }
-
         /// <summary>
         /// Hit-tests the point and returns the hit visual or its nearest ancestor of type T.
         /// </summary>
