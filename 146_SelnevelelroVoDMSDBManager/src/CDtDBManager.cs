@@ -510,7 +510,7 @@ namespace Selnevel.elroVo.DMS.DBManager
         /// Mainスレッド
         /// </summary>
         [STAThread]
-        private static void Main(string[] args)
+        public static void Main(string[] args)
         {
             // Mutex名
             string name = Selnevel.iW.Common.Library.Terminal.CDtTerminalManager.CreateTerminalExclusiveName(
