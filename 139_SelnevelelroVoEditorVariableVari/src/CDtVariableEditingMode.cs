@@ -997,7 +997,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor
                     .Select(rd => rd.Source).ToList();
 
 
-                Uri dictionaryUri = new Uri("/elroVo.Editor.Variable.VariableEditor;component/Resources/VE_Dictionary.xaml",
+                Uri dictionaryUri = new Uri("/elroVo;component/139_selnevelelrovoeditorvariablevari/src/resources/ve_dictionary.xaml",
                                             UriKind.Relative
                                            );
 
