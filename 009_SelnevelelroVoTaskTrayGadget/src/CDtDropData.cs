@@ -8,9 +8,7 @@ using System.Windows.Threading;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.TaskTray.Utility;
 using System.Windows.Interop;
-using Selnevel.iW.Common.Library.Conversion;
 using System.Printing;
-using Selnevel.iW.Common.Library.File;
 using Selnevel.iW.Wrapper.FAXSDK.Managed;
 
 #endregion

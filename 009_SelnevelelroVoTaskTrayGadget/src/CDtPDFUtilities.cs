@@ -328,7 +328,7 @@ namespace Selnevel.elroVo.TaskTray.Gadget
                         {
                             PdfCreationSettings = creationSettigns,
                             ImagePdfCreationSettings = imagePdfCreationSettings,
-                            AnnotaionAuthorName = CDtAnnotationSystemSettingsManager.GetAnnotationAuthorName(DtAnnotationSettingsLoadMode.CachedDataOnly),
+                            AnnotaionAuthorName = CDtAnnotationSystemSettingsManager.GetAnnotationAuthorName(DtAnnotationSettingsLoadMode.Gadget),
                             ReduceLargePaperSize = reduceLargePaperSize
                         });
                     }
@@ -347,7 +347,7 @@ namespace Selnevel.elroVo.TaskTray.Gadget
                         {
                             PdfCreationSettings = creationSettigns,
                             ImagePdfCreationSettings = imagePdfCreationSettings,
-                            AnnotaionAuthorName = CDtAnnotationSystemSettingsManager.GetAnnotationAuthorName(DtAnnotationSettingsLoadMode.CachedDataOnly),
+                            AnnotaionAuthorName = CDtAnnotationSystemSettingsManager.GetAnnotationAuthorName(DtAnnotationSettingsLoadMode.Gadget),
                             ReduceLargePaperSize = reduceLargePaperSize
                         });
                     }
@@ -366,7 +366,7 @@ namespace Selnevel.elroVo.TaskTray.Gadget
                     {
                         PdfCreationSettings = null,
                         ImagePdfCreationSettings = null,
-                        AnnotaionAuthorName = CDtAnnotationSystemSettingsManager.GetAnnotationAuthorName(DtAnnotationSettingsLoadMode.CachedDataOnly),
+                        AnnotaionAuthorName = CDtAnnotationSystemSettingsManager.GetAnnotationAuthorName(DtAnnotationSettingsLoadMode.Gadget),
                         ReduceLargePaperSize = reduceLargePaperSize
                     });
                 }

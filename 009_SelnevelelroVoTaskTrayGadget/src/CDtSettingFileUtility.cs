@@ -677,7 +677,7 @@ namespace Selnevel.elroVo.TaskTray.Gadget
             
             if (toBeAdd)
             {
-                s_logger.LogComment(SeverityLevel.Warn, "add=[{0}] as {1}", i_gadget, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
+                s_logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "add=[{0}] as {1}", i_gadget, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
                 i_gadgetList.Add(i_gadget);
             }
             s_logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
@@ -1634,14 +1634,14 @@ namespace Selnevel.elroVo.TaskTray.Gadget
                             // works the same way.
                             if (!bool.TryParse(nodeCanUse.Value, out newCanUse))
                             {
-                                s_logger.LogComment(SeverityLevel.Warn, "parse failed. nodeCanUse.");
+                                s_logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "parse failed. nodeCanUse.");
                             }
                         }
                         if (nodeInUse != null)
                         {
                             if (!bool.TryParse(nodeInUse.Value, out newInUse))
                             {
-                                s_logger.LogComment(SeverityLevel.Warn, "parse failed. nodeInUse.");
+                                s_logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "parse failed. nodeInUse.");
                             }
                         }
 
@@ -1980,7 +1980,7 @@ namespace Selnevel.elroVo.TaskTray.Gadget
         /// <returns>The xml node of <see cref="CDtPDFSetting"/> list.</returns>
         static XmlNode createNodePDFSetting(XmlDocument i_xmlDoc, CDtPDFSetting i_pdfSetting)
         {
-            s_logger.LogComment(SeverityLevel.Warn, "i_pdfSetting=[{0}]", (i_pdfSetting != null ? i_pdfSetting.ToString() : "null"));
+            s_logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "i_pdfSetting=[{0}]", (i_pdfSetting != null ? i_pdfSetting.ToString() : "null"));
             XmlNode nodeItem = i_xmlDoc.CreateNode(XmlNodeType.Element, NODE_PDF_SETTING, null);
 
             // loadPDFSettings matches items by property name, so the order written here carries no

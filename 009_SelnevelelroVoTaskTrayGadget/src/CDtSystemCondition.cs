@@ -1,5 +1,4 @@
 using Selnevel.iW.Common.Library.Log;
-using Selnevel.elroVo.TaskTray.Gadget.Properties;
 using System.ComponentModel;
 
 namespace Selnevel.elroVo.TaskTray.Gadget

@@ -252,7 +252,7 @@ namespace Selnevel.elroVo.TaskTray.Gadget
         /// <summary>
         /// The previous device status of MainWindow.
         /// </summary>
-        private DtDeviceStatus m_deviceStatus = DtDeviceStatus.CDT_TRIPMSG_NORESPONSE;
+        private DtDeviceStatus m_deviceStatus = DtDeviceStatus.NotMonitor;
 
         /// <summary>
         /// The current converting document type.
@@ -3072,24 +3072,24 @@ namespace Selnevel.elroVo.TaskTray.Gadget
 
                         // The job-time device status is shown only for the printer this gadget
                         // currently targets. Both the status already shown and the incoming one
-                        // must be outside COMERR, NORESPONSE and IDLE, so a job report never
+                        // must be outside Impossible (no communication), NotMonitor (no response) and None (idle), so a job report never
                         // covers an offline or idle indication.
                         if (!string.IsNullOrEmpty(PrinterName) && PrinterName.Equals(i_printerName, StringComparison.OrdinalIgnoreCase)
-                            && m_deviceStatus != DtDeviceStatus.CDT_TRIPMSG_COMERR
-                            && m_deviceStatus != DtDeviceStatus.CDT_TRIPMSG_NORESPONSE
-                            && m_deviceStatus != DtDeviceStatus.CDT_TRIPMSG_IDLE
-                            && i_deviceStatus != DtDeviceStatus.CDT_TRIPMSG_COMERR
-                            && i_deviceStatus != DtDeviceStatus.CDT_TRIPMSG_NORESPONSE
-                            && i_deviceStatus != DtDeviceStatus.CDT_TRIPMSG_IDLE)
+                            && m_deviceStatus != DtDeviceStatus.Impossible
+                            && m_deviceStatus != DtDeviceStatus.NotMonitor
+                            && m_deviceStatus != DtDeviceStatus.None
+                            && i_deviceStatus != DtDeviceStatus.Impossible
+                            && i_deviceStatus != DtDeviceStatus.NotMonitor
+                            && i_deviceStatus != DtDeviceStatus.None)
                         {
                             showDeviceStatus(i_deviceStatus);
                         }
                     }
                     else
                     {
-                        // When a print job ends (None), the executing status returns to IDLE so
+                        // When a print job ends (None), the executing status returns to None (idle) so
                         // the aggregation in ShowJobStatus stops counting it.
-                        printer.DeviceStatusOnExecuting = DtDeviceStatus.CDT_TRIPMSG_IDLE;
+                        printer.DeviceStatusOnExecuting = DtDeviceStatus.None;
                     }
                 }
 
@@ -3108,10 +3108,10 @@ namespace Selnevel.elroVo.TaskTray.Gadget
         {
             s_logger.LogFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
 
-            // deviceStatus starts at IDLE and is combined only from printers. Fax entries add job
+            // deviceStatus starts at None (idle) and is combined only from printers. Fax entries add job
             // state but no device state. Received faxes play no part here.
             DtJobState jobState = DtJobState.None;
-            DtDeviceStatus deviceStatus = DtDeviceStatus.CDT_TRIPMSG_IDLE;
+            DtDeviceStatus deviceStatus = DtDeviceStatus.None;
             DtJobState printStatus = DtJobState.None;
             DtJobState faxStatus = DtJobState.None;
 
@@ -3146,23 +3146,23 @@ namespace Selnevel.elroVo.TaskTray.Gadget
                     }
                 }
 
-                // Priority is STOP_LOCK, then TRANSFER, then TRANSFER_END, taken across print and
-                // fax. For example, print TRANSFER_END with fax TRANSFER gives TRANSFER. A
+                // Priority is Pause (stop lock), then Executing (transferring), then Completed (transferred), taken across print and
+                // fax. For example, print Completed with fax Executing gives Executing. A
                 // non-None state outside these three leaves jobState at None, so the display shows
                 // Empty.
                 if (printStatus != DtJobState.None || faxStatus != DtJobState.None)
                 {
-                    if (printStatus == DtJobState.JOB_STATE_STOP_LOCK || faxStatus == DtJobState.JOB_STATE_STOP_LOCK)
+                    if (printStatus == DtJobState.Pause || faxStatus == DtJobState.Pause)
                     {
-                        jobState = DtJobState.JOB_STATE_STOP_LOCK;
+                        jobState = DtJobState.Pause;
                     }
-                    else if (printStatus == DtJobState.JOB_STATE_TRANSFER || faxStatus == DtJobState.JOB_STATE_TRANSFER)
+                    else if (printStatus == DtJobState.Executing || faxStatus == DtJobState.Executing)
                     {
-                        jobState = DtJobState.JOB_STATE_TRANSFER;
+                        jobState = DtJobState.Executing;
                     }
-                    else if (printStatus == DtJobState.JOB_STATE_TRANSFER_END || faxStatus == DtJobState.JOB_STATE_TRANSFER_END)
+                    else if (printStatus == DtJobState.Completed || faxStatus == DtJobState.Completed)
                     {
-                        jobState = DtJobState.JOB_STATE_TRANSFER_END;
+                        jobState = DtJobState.Completed;
                     }
                 }
 
@@ -3192,25 +3192,25 @@ namespace Selnevel.elroVo.TaskTray.Gadget
                 return;
             }
 
-            if (i_deviceStatus == DtDeviceStatus.CDT_TRIPMSG_ERROR)
+            if (i_deviceStatus == DtDeviceStatus.Error)
             {
                 m_mainWindow.ShowJobStatus(JobStatusType.DeviceErrorOccurred);
                 return;
             }
 
-            if (i_jobStatus == DtJobState.JOB_STATE_STOP_LOCK)
+            if (i_jobStatus == DtJobState.Pause)
             {
                 m_mainWindow.ShowJobStatus(JobStatusType.StopLock);
                 return;
             }
 
-            if (i_jobStatus == DtJobState.JOB_STATE_TRANSFER)
+            if (i_jobStatus == DtJobState.Executing)
             {
                 m_mainWindow.ShowJobStatus(JobStatusType.Transferring);
                 return;
             }
 
-            if (i_jobStatus == DtJobState.JOB_STATE_TRANSFER_END)
+            if (i_jobStatus == DtJobState.Completed)
             {
                 m_mainWindow.ShowJobStatus(JobStatusType.Transferred);
                 return;
@@ -3243,13 +3243,13 @@ namespace Selnevel.elroVo.TaskTray.Gadget
 
             if (m_mainWindow != null)
             {
-                // With the exclude flag on, Succeeded and Warning results produce no popup. Other
+                // With the exclude flag on, normal and transfer-end results produce no popup. Other
                 // results still do. Job types other than Print and Fax skip both the monitor check
                 // and this filter.
                 if ((i_jobInfo.JobType == DtJobType.Print && m_excludeNormalCompletionPrint)
                     || (i_jobInfo.JobType == DtJobType.Fax && this.m_excludeNormalCompletionFaxSend))
                 {
-                    if (i_jobInfo.JobCompleteState != DtJobCompleteState.Succeeded && i_jobInfo.JobCompleteState != DtJobCompleteState.Warning)
+                    if (i_jobInfo.JobCompleteState != DtJobCompleteState.NormalEnd && i_jobInfo.JobCompleteState != DtJobCompleteState.TransferEnd)
                     {
                         m_mainWindow.DisplayJobCompletedNotification(i_jobInfo);
                     }
@@ -3333,12 +3333,12 @@ namespace Selnevel.elroVo.TaskTray.Gadget
 
             if (this.m_isDisplayDeviceStatus)
             {
-                // NORESPONSE is both the start value and the value left after
-                // stopDeviceStatusMonitor. Only from that state is INITIALIZING shown while the
+                // NotMonitor (no response) is both the start value and the value left after
+                // stopDeviceStatusMonitor. Only from that state is GettingStatus shown while the
                 // monitor comes up.
-                if (m_deviceStatus == DtDeviceStatus.CDT_TRIPMSG_NORESPONSE)
+                if (m_deviceStatus == DtDeviceStatus.NotMonitor)
                 {
-                    showDeviceStatus(DtDeviceStatus.CDT_TRIPMSG_INITIALIZING);
+                    showDeviceStatus(DtDeviceStatus.GettingStatus);
                 }
 
                 if (!string.IsNullOrEmpty(this.PrinterName))
@@ -3361,13 +3361,13 @@ namespace Selnevel.elroVo.TaskTray.Gadget
                     {
                         s_logger.LogErrorException(ex);
                         stopDeviceStatusMonitor(true);
-                        showDeviceStatus(DtDeviceStatus.CDT_TRIPMSG_COMERR);
+                        showDeviceStatus(DtDeviceStatus.Impossible);
                     }
                 }
                 else
                 {
                     stopDeviceStatusMonitor(true);
-                    showDeviceStatus(DtDeviceStatus.CDT_TRIPMSG_COMERR);
+                    showDeviceStatus(DtDeviceStatus.Impossible);
                 }
 
                 if (this.m_deviceStatustimer == null)
@@ -3684,9 +3684,9 @@ namespace Selnevel.elroVo.TaskTray.Gadget
                 m_deviceStatusMonitor = null;
             }
 
-            // Stopping always resets the display to NORESPONSE, and the watchdog timer is stopped
+            // Stopping always resets the display to NotMonitor (no response), and the watchdog timer is stopped
             // as well.
-            showDeviceStatus(DtDeviceStatus.CDT_TRIPMSG_NORESPONSE);
+            showDeviceStatus(DtDeviceStatus.NotMonitor);
 
             if (m_deviceStatustimer != null)
             {
@@ -3709,9 +3709,9 @@ namespace Selnevel.elroVo.TaskTray.Gadget
         {
             s_logger.LogFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
 
-            // This must run while m_mainWindow is still set. showDeviceStatus records NORESPONSE
+            // This must run while m_mainWindow is still set. showDeviceStatus records NotMonitor
             // in m_deviceStatus only when a window exists, and that value is what lets the next
-            // MonitorDeviceStatus show INITIALIZING.
+            // MonitorDeviceStatus show GettingStatus.
             stopDeviceStatusMonitor(true);
             m_mainWindow = null;
 

@@ -20,7 +20,6 @@ using Selnevel.elroVo.CommonUI.FileSortDialog;
 using Selnevel.elroVo.DocumentModel.Common.Exceptions;
 using Selnevel.elroVo.DocumentModel.Common.Import;
 using Selnevel.elroVo.DocumentModel.Common.OutputSettings;
-using Selnevel.elroVo.DocumentModel.Desktop;
 using Selnevel.elroVo.Library.PrintTemplateSelectDialog;
 using Selnevel.elroVo.Library.UI;
 using Selnevel.elroVo.License.LicenseManager;
@@ -328,8 +327,8 @@ namespace Selnevel.elroVo.TaskTray.Gadget
         private void windowLoadedEventHandler(object sender, RoutedEventArgs e)
         {
             s_logger.LogLocalFunctionStart(MethodInfo.GetCurrentMethod().DeclaringType.Name + "." + MethodInfo.GetCurrentMethod().Name);
-            this.gridDeviceStatusIcon.Status = DtDeviceStatus.Ready;
-            this.gridDeviceStatusIcon.ToolTip = getStatusName(DtDeviceStatus.Ready);
+            this.gridDeviceStatusIcon.Status = DtDeviceStatus.Printable;
+            this.gridDeviceStatusIcon.ToolTip = getStatusName(DtDeviceStatus.Printable);
             this.m_gadgetObj.IsDisplay = true;
             s_logger.LogFunctionEnd(MethodInfo.GetCurrentMethod().DeclaringType.Name + "." + MethodInfo.GetCurrentMethod().Name);
         }
@@ -705,12 +704,12 @@ namespace Selnevel.elroVo.TaskTray.Gadget
                         || i_dropData.Output == OutputType.PDF
                         || i_dropData.Output == OutputType.PDFEx)
                     {
-                        string appName = App.Current.FindResource("GL_GDT_GADGET_APPNAME") as string;
+                        string appName = Application.Current.FindResource("GL_GDT_GADGET_APPNAME") as string;
                         CDtLicenseManager licenseManager = null;
                         try
                         {
                             licenseManager = new CDtLicenseManager(appName, CDtLicenseSuffixMutex.GADGET);
-                            DtLicenseArgument argument = DtLicenseArgument.EDIT | DtLicenseArgument.EXTERNAL;
+                            DtLicenseArgument argument = DtLicenseArgument.LICENSEFUNC_IVL_ISVALIDLICENSE | DtLicenseArgument.LICENSEFUNC_HIDE_MESSAGEBOX;
                             CDtLicenseInfomation licenseOut = licenseManager.IsValidLicense(argument);
                             s_logger.LogComment(
                                 2u,
@@ -751,7 +750,7 @@ namespace Selnevel.elroVo.TaskTray.Gadget
                             i_dropData.IsValidLicense = isValidLicense;
                             if (licenseManager != null)
                             {
-                                licenseManager.Release(DtLicenseArgument.IGNORE | DtLicenseArgument.INTERNAL);
+                                licenseManager.Release(DtLicenseArgument.LICENSEFUNC_R_NONE | DtLicenseArgument.LICENSEFUNC_RM_NONE);
                                 licenseManager = null;
                             }
                         }
@@ -1163,12 +1162,8 @@ namespace Selnevel.elroVo.TaskTray.Gadget
                     message = (string)Application.Current.FindResource("GL_GDT_0002_0001");
                     break;
 
-                case DtDeviceStatus.Warming:
+                case DtDeviceStatus.GettingStatus:
                     message = (string)Application.Current.FindResource("GL_GDT_0002_0002");
-                    break;
-
-                case DtDeviceStatus.Busy:
-                    message = (string)Application.Current.FindResource("GL_GDT_0002_0003");
                     break;
 
                 case DtDeviceStatus.Warning:
@@ -1179,13 +1174,9 @@ namespace Selnevel.elroVo.TaskTray.Gadget
                     message = (string)Application.Current.FindResource("GL_GDT_0002_0005");
                     break;
 
-                // Ready shows no tooltip text, and unlisted states do the same.
-                case DtDeviceStatus.Ready:
+                // Printable (ready) shows no tooltip text, and unlisted states do the same.
+                case DtDeviceStatus.Printable:
                     message = string.Empty;
-                    break;
-                    
-                case DtDeviceStatus.Standby:
-                    message = (string)Application.Current.FindResource("GL_GDT_0002_0006");
                     break;
 
                 default:
@@ -1423,7 +1414,7 @@ namespace Selnevel.elroVo.TaskTray.Gadget
                         i_dropData.DragDropArgs.Effects = DragDropEffects.Copy;
 
                         IDtDataImportHelper importHelper = CDtDataImportHelperCreator.Instance.Create();
-                        importHelper.Caption = App.Current.FindResource("GL_GDT_GADGET_APPNAME") as string;
+                        importHelper.Caption = Application.Current.FindResource("GL_GDT_GADGET_APPNAME") as string;
                         bool isNeedSort = importHelper.DataObjectAnalysis(data, this);
                         i_dropData.IsNeedSort = isNeedSort;
                         i_dropData.ImportHelper = importHelper;
@@ -1578,7 +1569,7 @@ namespace Selnevel.elroVo.TaskTray.Gadget
                             // Any other DialogResult leaves SortResult null and IsContinue true;
                             // executeOutputSort then reports the drop as unreadable and clears it.
                             if (sortResult.DialogResult == DtSortDialogResult.OK
-                                || sortResult.DialogResult == DtSortDialogResult.NoDialog)
+                                || sortResult.DialogResult == DtSortDialogResult.NotShow)
                             {
                                 i_dragdropData.SortResult = sortResult;
                             }
@@ -3048,10 +3039,10 @@ namespace Selnevel.elroVo.TaskTray.Gadget
                 result = false;
                 while (!result)
                 {
-                    CDtInputPasswordDialog passwordWindow = null;
+                    CDtOutputPasswordDialog passwordWindow = null;
                     try
                     {
-                        passwordWindow = new CDtInputPasswordDialog(false);
+                        passwordWindow = new CDtOutputPasswordDialog(false);
                         passwordWindow.Owner = this;
                         passwordWindow.WindowStartupLocation = WindowStartupLocation.CenterOwner;
                         CDtSystemCondition.Instance.IsUIEnabled = false;
@@ -3298,9 +3289,9 @@ namespace Selnevel.elroVo.TaskTray.Gadget
                 {
                     // First pass: any result other than the three page-limit kinds is a real
                     // error, which the caller handles through handlePDFError.
-                    if (file.Result != DtImportResult.PreviewPageOutOfRange
-                        && file.Result != DtImportResult.PdfOverSPdfLimitPageSize
-                        && file.Result != DtImportResult.PdfPageCountLimit)
+                    if (file.Result != DtImportResult.SPdfInvalidPageNumber
+                        && file.Result != DtImportResult.SPdfLimitPageSizeError
+                        && file.Result != DtImportResult.OverFullPage)
                     {
                         result = true;
                         return result;
@@ -3315,21 +3306,21 @@ namespace Selnevel.elroVo.TaskTray.Gadget
                 // single MG_GDT_0033 message.
                 foreach (CDtImportFile file in i_errorList)
                 {
-                    //// PreviewPageOutOfRange
-                    if (file.Result == DtImportResult.PreviewPageOutOfRange
+                    //// SPdfInvalidPageNumber (preview page out of range)
+                    if (file.Result == DtImportResult.SPdfInvalidPageNumber
                         && !promptPageRangeError)
                     {
                         Utilities.ShowMessageBox(this, "MG_GDT_0031", null);
                         promptPageRangeError = true;
                     }
-                    else if (file.Result == DtImportResult.PdfOverSPdfLimitPageSize
+                    else if (file.Result == DtImportResult.SPdfLimitPageSizeError
                         && !promptPdfLimitPageSize)
                     {
                         Utilities.ShowMessageBox(
                             this, "MG_GDT_0032", new[] { "GDT30502" });
                         promptPdfLimitPageSize = true;
                     }
-                    else if (file.Result == DtImportResult.PdfPageCountLimit
+                    else if (file.Result == DtImportResult.OverFullPage
                         && !promptPdfMaxPageCount)
                     {
                         Utilities.ShowMessageBox(
@@ -3383,9 +3374,9 @@ namespace Selnevel.elroVo.TaskTray.Gadget
 
                     // detect first warning
                     if (firstWarningFileIndex < 0
-                        && errorFile.Result != DtImportResult.PreviewPageOutOfRange
-                        && errorFile.Result != DtImportResult.PdfOverSPdfLimitPageSize
-                        && errorFile.Result != DtImportResult.PdfPageCountLimit)
+                        && errorFile.Result != DtImportResult.SPdfInvalidPageNumber
+                        && errorFile.Result != DtImportResult.SPdfLimitPageSizeError
+                        && errorFile.Result != DtImportResult.OverFullPage)
                     {
                         firstWarningFileIndex = i;
                     }
@@ -3399,54 +3390,54 @@ namespace Selnevel.elroVo.TaskTray.Gadget
 
                 DtImportResult firstResult = i_errorList[firstWarningFileIndex].Result;
                 s_logger.LogComment(65535u, "i_errorList[{0}].Result=[{1}]", firstWarningFileIndex.ToString(CultureInfo.InvariantCulture), firstResult.ToString());
-                if (firstResult == DtImportResult.NotMetPreCondition)
+                if (firstResult == DtImportResult.ArgumentError)
                 {
                     Utilities.ShowMessageBox(this, "MG_GDT_0011", new[] { "GDT30504" });
                 }
-                else if (firstResult == DtImportResult.FailedDuringCreationOfSavedDoc)
+                else if (firstResult == DtImportResult.WriteError)
                 {
                     Utilities.ShowMessageBox(this, "MG_GDT_0011", new[] { "GDT30505" });
                 }
-                else if (firstResult == DtImportResult.FailedUnlockFile)
+                else if (firstResult == DtImportResult.ExistSoftLockFile)
                 {
                     Utilities.ShowMessageBox(this, "MG_GDT_0009", new[] { "GDT30506" });
                     // Lock failures return false, which drops the rest of the conversion queue.
                     result = false;
                 }
-                else if (firstResult == DtImportResult.FailedRemoveLock)
+                else if (firstResult == DtImportResult.FailureAlreadyOpenedDocFile)
                 {
                     Utilities.ShowMessageBox(this, "MG_GDT_0010", new[] { "GDT30507" });
                     result = false;
                 }
-                else if (firstResult == DtImportResult.PasswordFileAccessFailed)
+                else if (firstResult == DtImportResult.ERROR_OPENED_BYPASSWARDORDERPINTING)
                 {
                     Utilities.ShowMessageBox(this, "MG_GDT_0012", new[] { "GDT30508" });
                 }
-                else if (firstResult == DtImportResult.NotForConversion)
+                else if (firstResult == DtImportResult.NotSupportFileError)
                 {
                     Utilities.ShowMessageBox(this, "MG_GDT_0008", new[] { "GDT30509" });
                 }
-                else if (firstResult == DtImportResult.NoApplicationName)
+                else if (firstResult == DtImportResult.FailureToGetApplicationExPath)
                 {
                     Utilities.ShowMessageBox(this, "MG_GDT_0008", new[] { "GDT30511" });
                 }
-                else if (firstResult == DtImportResult.CreationError)
+                else if (firstResult == DtImportResult.ConvertFileError)
                 {
                     Utilities.ShowMessageBox(this, "MG_GDT_0008", new[] { "GDT30512" });
                 }
-                else if (firstResult == DtImportResult.FailedPdfSecurityProcess)
+                else if (firstResult == DtImportResult.WarningUnSupportSecurityPdf)
                 {
                     Utilities.ShowMessageBox(this, "MG_GDT_0051", new[] { "GDT30513" });
                 }
-                else if (firstResult == DtImportResult.IllegalField)
+                else if (firstResult == DtImportResult.ERROR_INVALID_FORMAT)
                 {
                     Utilities.ShowMessageBox(this, "MG_GDT_0008", new[] { "GDT30514" });
                 }
-                else if (firstResult == DtImportResult.FailedImageProcess)
+                else if (firstResult == DtImportResult.FailIwedImageConvert)
                 {
                     Utilities.ShowMessageBox(this, "MG_GDT_0008", new[] { "GDT30515" });
                 }
-                else if (firstResult == DtImportResult.ResultPathTooLong)
+                else if (firstResult == DtImportResult.FailurePathTooLong)
                 {
                     Utilities.ShowMessageBox(this, "MG_GDT_0052", new[] { "GDT30517" });
                 }
@@ -3470,30 +3461,25 @@ namespace Selnevel.elroVo.TaskTray.Gadget
                 s_logger.LogLocalFunctionStart(MethodInfo.GetCurrentMethod().DeclaringType.Name + "." + MethodInfo.GetCurrentMethod().Name);
                 if (i_jobInfo != null)
                 {
-                    if (i_jobInfo.JobCompleteState == DtJobCompleteState.Cancel)
+                    if (i_jobInfo.JobCompleteState == DtJobCompleteState.CancelEnd)
                     {
                         string message = (string)Application.Current.FindResource("GL_GDT_0004_0004");
                         this.notifyJob(message, i_jobInfo);
                     }
-                    else if (i_jobInfo.JobCompleteState == DtJobCompleteState.Deleted)
-                    {
-                        string message = (string)Application.Current.FindResource("GL_GDT_0004_0005");
-                        this.notifyJob(message, i_jobInfo);
-                    }
-                    else if (i_jobInfo.JobCompleteState == DtJobCompleteState.Error)
+                    else if (i_jobInfo.JobCompleteState == DtJobCompleteState.ErrorEnd)
                     {
                         string message = (string)Application.Current.FindResource("GL_GDT_0004_0003");
                         this.notifyJob(message, i_jobInfo);
                     }
-                    else if (i_jobInfo.JobCompleteState == DtJobCompleteState.Forced)
+                    else if (i_jobInfo.JobCompleteState == DtJobCompleteState.Unkown)
                     {
                         string message = (string)Application.Current.FindResource("GL_GDT_0004_0001");
                         this.notifyJob(message, i_jobInfo);
                     }
-                    else if (i_jobInfo.JobCompleteState == DtJobCompleteState.OK
-                             || i_jobInfo.JobCompleteState == DtJobCompleteState.OKWithError)
+                    else if (i_jobInfo.JobCompleteState == DtJobCompleteState.NormalEnd
+                             || i_jobInfo.JobCompleteState == DtJobCompleteState.TransferEnd)
                     {
-                        // OKWithError gets the same message as OK.
+                        // A transfer end gets the same message as a normal end.
                         string message = (string)Application.Current.FindResource("GL_GDT_0004_0002");
                         this.notifyJob(message, i_jobInfo);
                     }
@@ -3520,30 +3506,25 @@ namespace Selnevel.elroVo.TaskTray.Gadget
                         return;
                     }
 
-                    if (i_jobInfo.JobCompleteState == DtJobCompleteState.Cancel)
+                    if (i_jobInfo.JobCompleteState == DtJobCompleteState.CancelEnd)
                     {
                         string message = (string)Application.Current.FindResource("GL_GDT_0004_0019");
                         this.notifyJob(message, i_jobInfo);
                     }
-                    else if (i_jobInfo.JobCompleteState == DtJobCompleteState.Deleted)
-                    {
-                        string message = (string)Application.Current.FindResource("GL_GDT_0004_0020");
-                        this.notifyJob(message, i_jobInfo);
-                    }
-                    else if (i_jobInfo.JobCompleteState == DtJobCompleteState.Error)
+                    else if (i_jobInfo.JobCompleteState == DtJobCompleteState.ErrorEnd)
                     {
                         string message = (string)Application.Current.FindResource("GL_GDT_0004_0018");
                         this.notifyJob(message, i_jobInfo);
                     }
-                    else if (i_jobInfo.JobCompleteState == DtJobCompleteState.Forced)
+                    else if (i_jobInfo.JobCompleteState == DtJobCompleteState.Unkown)
                     {
                         string message = (string)Application.Current.FindResource("GL_GDT_0004_0016");
                         this.notifyJob(message, i_jobInfo);
                     }
                     
-                    // OK and OKWithError both count as sent.
-                    if (i_jobInfo.JobCompleteState == DtJobCompleteState.OK
-                        || i_jobInfo.JobCompleteState == DtJobCompleteState.OKWithError)
+                    // A normal end and a transfer end both count as sent.
+                    if (i_jobInfo.JobCompleteState == DtJobCompleteState.NormalEnd
+                        || i_jobInfo.JobCompleteState == DtJobCompleteState.TransferEnd)
                     {
                         string message = (string)Application.Current.FindResource("GL_GDT_0004_0017");
                         this.notifyJob(message, i_jobInfo);
@@ -3742,7 +3723,7 @@ namespace Selnevel.elroVo.TaskTray.Gadget
                     {
                         this.stackPanelNotification.Children.Add(this.m_notificationControlIntro);
                     }
-                    m_notificationControlIntro.Show(App.Current.FindResource("GL_GDT_0025_0001") as string, null, App.Current.FindResource("GL_GDT_0025_0002") as string, false, null);
+                    m_notificationControlIntro.Show(Application.Current.FindResource("GL_GDT_0025_0001") as string, null, Application.Current.FindResource("GL_GDT_0025_0002") as string, false, null);
                 }
                 finally
                 {

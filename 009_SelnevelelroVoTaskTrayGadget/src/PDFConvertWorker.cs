@@ -3,16 +3,11 @@ using System.ComponentModel;
 using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
-using Selnevel.iW.Common.Library.Conversion;
-using Selnevel.iW.Common.Library.File;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.iW.Wrapper.FAXSDK.Managed;
-using Selnevel.iW.Common.Library.Utility;
 using System.Windows.Interop;
 using Selnevel.iW.Wrapper.CCDSDK.Managed;
 
-using CAP_COLORMODE = Selnevel.iW.Wrapper.CCDSDK.Managed.CAP_COLORMODE;
-using IMAGEFORMAT = Selnevel.iW.Wrapper.CCDSDK.Managed.IMAGEFORMAT;
 
 namespace Selnevel.elroVo.TaskTray.Gadget
 {

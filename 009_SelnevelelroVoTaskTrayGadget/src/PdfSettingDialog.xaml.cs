@@ -745,7 +745,7 @@ namespace Selnevel.elroVo.TaskTray.Gadget
                     // confirmation is cancelled.
                     while (!result)
                     {
-                        CDtInputPasswordDialog dialog = new CDtInputPasswordDialog(true);
+                        CDtOutputPasswordDialog dialog = new CDtOutputPasswordDialog(true);
                         dialog.Owner = this;
                         dialog.WindowStartupLocation = WindowStartupLocation.CenterOwner;
                         dialog.ShowDialog();

@@ -181,12 +181,12 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
 					throw new ArgumentNullException("i_printOption");
 				}
 
-				CDtPrintingDialog.DtDisplayMode displayMode = CDtPrintingDialog.DtDisplayMode.PrintMode;
+				CDtPrintingDialog.DtDisplayMode displayMode = CDtPrintingDialog.DtDisplayMode.Outputting;
 				switch ( i_startupInformation.CommandType )
 				{
-					case DtCommandType.NormalPrint:
-					case DtCommandType.SilentPrint:
-						displayMode = CDtPrintingDialog.DtDisplayMode.PrintMode;
+					case DtCommandType.Print:
+					case DtCommandType.PrintTo:
+						displayMode = CDtPrintingDialog.DtDisplayMode.Outputting;
 						m_isFaxDevice = false;
 						if( !string.IsNullOrEmpty(i_startupInformation.PrintTemplateName) )
 						{
@@ -195,17 +195,17 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
 							throw new ArgumentException("Open印刷時にテンプレートの指定はできません.");
 						}
 						break;
-					case DtCommandType.NormalFaxDevmode:
-						displayMode = CDtPrintingDialog.DtDisplayMode.FaxMode;
+					case DtCommandType.ImportAndFax:
+						displayMode = CDtPrintingDialog.DtDisplayMode.Outputting;
 						m_isFaxDevice = true;
 						break;
-					case DtCommandType.NormalFax:
-						displayMode = CDtPrintingDialog.DtDisplayMode.FaxMode;
+					case DtCommandType.ImportAndPrint:
+						displayMode = CDtPrintingDialog.DtDisplayMode.Outputting;
 						m_isFaxDevice = false;
 						if ( i_startupInformation.IsSilentPrint )
 						{
-							// Only NormalFax with IsSilentPrint sets m_isSilentPrintMode. For
-							// SilentPrint the dialog takes the silent path via IsSilentPrint, but
+							// Only ImportAndPrint with IsSilentPrint sets m_isSilentPrintMode. For
+							// PrintTo the dialog takes the silent path via IsSilentPrint, but
 							// confirmContinueOutput, checkContinueEventHandler and
 							// checkVariablePrintAndConfirmContinue see silent mode as off.
 							m_isSilentPrintMode = true;
@@ -360,7 +360,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
 				{
 					// The devmode path stored by outputFaxWithDevmodeFile is handed back for the
 					// fax send settings.
-					case DtOutputSettingType.FaxSendSetting:
+					case DtOutputSettingType.ShowPrintSettingForCommandLine:
 						io_outputSettingEventArgs.DevmodeFilePath = m_devmodeFilePath;
 						result = true;
 						break;
@@ -392,7 +392,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
 					case DtOutputSettingType.BookletEditorToScreen:
 						result = true;
 						break;
-					case DtOutputSettingType.FaxTransmissionInformationError:
+					case DtOutputSettingType.Confirm:
 						{
 							// Continue without asking when the dialog is not required; otherwise
 							// only when the dialog returns true. The job name from the dialog is
@@ -450,8 +450,8 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
 			try
 			{
 				CDtDefines.Logger.LogLocalFunctionStart(LOG_CLASS_NAME + ".isShowCancelMessage", "Argument1 = {0}", i_result);
-				// Only Return_Cancel and Success show the cancel message.
-				if (i_result == DtOutputResultCode.Return_Cancel ||
+				// Only Cancel and Success show the cancel message.
+				if (i_result == DtOutputResultCode.Cancel ||
 					i_result == DtOutputResultCode.Success)
 				{
 					result = true;
@@ -479,7 +479,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
 				// is not called.
 				if ( m_isSilentPrintMode )
 				{
-					if (io_outputEventArgs.Result == DtOutputResultCode.Return_Cancel ||
+					if (io_outputEventArgs.Result == DtOutputResultCode.Cancel ||
 						io_outputEventArgs.Result == DtOutputResultCode.AddFromDtdFileOutOfRange ||
 						io_outputEventArgs.Result == DtOutputResultCode.UpdateTemplateNumberOutOfRange ||
 						io_outputEventArgs.Result == DtOutputResultCode.PrintProcessFrequencyError)
@@ -541,12 +541,12 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
 				//印刷実行コマンドによって印刷処理を分ける
 				switch (args.StartupInformation.CommandType)
 				{
-					case DtCommandType.NormalPrint:
-					case DtCommandType.SilentPrint:
+					case DtCommandType.Print:
+					case DtCommandType.PrintTo:
 						args.PrintProcessCode = commandLinePrint(args.StartupInformation, args.PrintOption);
 						break;
-					case DtCommandType.NormalFaxDevmode:
-					case DtCommandType.NormalFax:
+					case DtCommandType.ImportAndFax:
+					case DtCommandType.ImportAndPrint:
 						args.PrintProcessCode = commandLineImportAndOutput(args.StartupInformation, args.ImportProcessor, args.PrintOption);
 						break;
 				}
@@ -740,9 +740,9 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
 
 				//未印刷確認フラグを見て「インポートしたIWB(インポート対象IWBが1つなら)の可変初期値を印刷しますか?」を実行する	
 				i_importProcessor.Initialize(m_desktopDocumentModel, GetPrintingDialogInstance());
-				// The variable-value check and the template conflict run only for NormalFax.
-				// NormalFaxDevmode skips both.
-				if (i_startupInformation.CommandType == DtCommandType.NormalFax)
+				// The variable-value check and the template conflict run only for ImportAndPrint.
+				// ImportAndFax skips both.
+				if (i_startupInformation.CommandType == DtCommandType.ImportAndPrint)
 				{
 					if (!checkVariablePrintAndConfirmContinue(i_importProcessor, i_startupInformation.IsSilentPrint))
 					{
@@ -778,7 +778,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
 					m_isFaxDevice = DocumentOutputFacade.IsFax();
 
 
-					if (i_startupInformation.CommandType == DtCommandType.NormalFax)
+					if (i_startupInformation.CommandType == DtCommandType.ImportAndPrint)
 					{
 						result = outputConflict(i_startupInformation.PrintTemplateName, i_startupInformation.IsSilentPrint);
 					}
@@ -826,9 +826,9 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
 				//印刷になったばあいのみ続行
 				if (result == DtPrintProcessCode.None || result == DtPrintProcessCode.Success)
 				{
-					// NormalFax prints or faxes with the dialog depending on the device.
-					// NormalFaxDevmode always faxes from the devmode file.
-					if (i_startupInformation.CommandType == DtCommandType.NormalFax)
+					// ImportAndPrint prints or faxes with the dialog depending on the device.
+					// ImportAndFax always faxes from the devmode file.
+					if (i_startupInformation.CommandType == DtCommandType.ImportAndPrint)
 					{
 						if (m_isFaxDevice == false)
 						{
@@ -1022,7 +1022,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
 				
 				var initializePrintResult = DocumentOutputFacade.InitializePrint(i_resetLayout, false, true);
 								
-				if (initializePrintResult.Result != DtOutputInitializeResult.Initialized)
+				if (initializePrintResult.Result != DtOutputInitializeResult.Success)
 				{
 					// A failed initialization is raised as IDO/15. The worker's CIwException catch
 					// turns any code other than 38 into PrintProcessError.
@@ -1037,15 +1037,15 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
 				int resolution = i_printOption.GetImageResolution(DocumentOutputFacade);
 				// Convert.ToInt16 throws OverflowException for copies outside -32768..32767. The
 				// worker turns that into PrintProcessError.
-				CDtPrintProcessInfo printInfo = new CDtPrintProcessInfo(range: new CDtOutputRange(DtOutputRangeMode.DtAll),
-					copies: Convert.ToInt16(i_copies),
-					isOutputAnnotation: i_printOption.IsOutputAnnotation,
-					isPrintOutsidePageAnnotation: i_printOption.IsPrintOutsidePageAnnotation,
-					imageResolution: resolution,
-					cancelEventName: "IDOPrintDocumentCancelEvent" + DocumentOutputFacade.ModelId,
-					outputSettingCheck: DtOutputSettingCheckType.AllOutput,
-					outputSettingEvent: outputSettingEventHandler,
-					checkEvent: checkContinueEventHandler);
+				CDtPrintProcessInfo printInfo = new CDtPrintProcessInfo(new CDtOutputRange(DtOutputRangeMode.DtAll),
+					Convert.ToInt16(i_copies),
+					i_printOption.IsOutputAnnotation,
+					i_printOption.IsPrintOutsidePageAnnotation,
+					resolution,
+					"IDOPrintDocumentCancelEvent" + DocumentOutputFacade.ModelId,
+					DtOutputSettingCheckType.CommandLine,
+					outputSettingEventHandler,
+					checkContinueEventHandler);
 
 				// m_isPrinting is true only around Print, so a cancel from the UI thread reaches
 				// the output only during this call.
@@ -1053,7 +1053,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
 		
 				if(IsVisiblePrintingDialog())
 				{
-					ChangePrintingDialogMode(CDtPrintingDialog.DtDisplayMode.Configurating, m_isFaxDevice);
+					ChangePrintingDialogMode(CDtPrintingDialog.DtDisplayMode.Outputting, m_isFaxDevice);
 				}
 
 				
@@ -1076,7 +1076,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
 							case DtOutputResultCode.Success:
 								result = DtPrintProcessCode.Success;
 								break;
-							case DtOutputResultCode.Return_Cancel:
+							case DtOutputResultCode.Cancel:
 								result = DtPrintProcessCode.Cancel;
 								break;
 							case DtOutputResultCode.PdfIndexFileNotFound:
@@ -1102,9 +1102,9 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
 			finally
 			{
 				// The fax send dialog is shut down with the error flag unless Print returned
-				// Success or Return_Cancel. This includes when no result was obtained.
+				// Success or Cancel. This includes when no result was obtained.
 				if (m_outputResult != null &&
-					(m_outputResult.Result == DtOutputResultCode.Success || m_outputResult.Result == DtOutputResultCode.Return_Cancel))
+					(m_outputResult.Result == DtOutputResultCode.Success || m_outputResult.Result == DtOutputResultCode.Cancel))
 				{
 					//正常終了時でも通信エラーが発生する場合もあるので設定する
 					shutDownFaxSendSetDialog(false);

@@ -395,7 +395,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
                 if (null != m_mainWindow) {
                     this.m_cancelDialog.Owner = m_mainWindow;
                 }
-                this.m_cancelDialog.ChangeMode(Integrate.CommonUI.Dialog.CDtPrintingDialog.DtDisplayMode.OnlyCancel, i_isFaxDevice);
+                this.m_cancelDialog.ChangeMode(Integrate.CommonUI.Dialog.CDtPrintingDialog.DtDisplayMode.Outputting, i_isFaxDevice);
                 // ShowDialog blocks here until closeCancelDialog closes the dialog.
                 this.m_cancelDialog.ShowDialog();
             }
@@ -492,7 +492,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
                     if (null != m_mainWindow) {
                         this.m_cancelDialog.Owner = m_mainWindow;
                     }
-                    this.m_cancelDialog.ChangeMode(Integrate.CommonUI.Dialog.CDtPrintingDialog.DtDisplayMode.OnlyCancelForSilentPrint, false);//ファックス排出は印刷処理開始時に中止
+                    this.m_cancelDialog.ChangeMode(Integrate.CommonUI.Dialog.CDtPrintingDialog.DtDisplayMode.Outputting, false);//ファックス排出は印刷処理開始時に中止
                     this.m_cancelDialog.ShowDialog();
                 }
                 // RQ0481 575>>
@@ -518,7 +518,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
                     // Acts only when the worker failed and the facade reported FailOutOfMemory.
                     // The worker result is reset to None and the failure is raised as
                     // OutOfMemoryException.
-                    if (null != i_outputResult && i_outputResult.Result == DtOutputResultCode.FailOutOfMemory) {
+                    if (null != i_outputResult && i_outputResult.Result == DtOutputResultCode.OutOfMemory) {
                         i_outputArgs.Result = CDtDocumentOutputProcessor.DtBackgroundWorkerResult.None;
                         throw new OutOfMemoryException("CDtDocumentOutputProcessor.checkOutOfMemory");
                     }

@@ -111,14 +111,14 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
                     // path uses.
                     if (tiffSetting != null)
                     {
-                        tiffData = CDtPdfSettingXmlUtility.ConvertToPdfSettingsData(tiffSetting.DocumentElement, DtTiffSettingType.Standard);
+                        tiffData = CDtPdfSettingXmlUtility.ConvertToPdfSettingsData(tiffSetting.DocumentElement, DtTiffSettingType.TiffConvert);
                     }
                 }
                 catch (CDtPdfSettingException ex)
                 {
                     CDtDefines.Logger.LogErrorException(ex);
                     // 取得できなかった場合も規約サイズがデフォルトで降りてくる為、採用する
-                    tiffData = CDtPdfSettingXmlUtility.ConvertToPdfSettingsData(null, DtTiffSettingType.Standard);
+                    tiffData = CDtPdfSettingXmlUtility.ConvertToPdfSettingsData(null, DtTiffSettingType.TiffConvert);
                 }
                 finally
                 {
@@ -207,7 +207,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
 
                         // Only the first TIFF entry is written. When the conversion reports false,
                         // the file on disk is left untouched.
-                        if (CDtPdfSettingXmlUtility.ConvertToXmlElement(i_saveSetting.First(data => data.GetType().Equals(typeof(CDtTiffSettingsData))), DtTiffSettingType.Standard, ref element))
+                        if (CDtPdfSettingXmlUtility.ConvertToXmlElement(i_saveSetting.First(data => data.GetType().Equals(typeof(CDtTiffSettingsData))), DtTiffSettingType.TiffConvert, ref element))
                         {
                             // 保存
                             m_dataAssistant.Save(DtExportImageType.Tiff);

@@ -419,7 +419,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
 		{
 			// Called directly, not through the dispatcher, so this method must run on the dialog's
 			// UI thread.
-			this.m_printingDialog.ChangeMode(CDtPrintingDialog.DtDisplayMode.CreatingPrintData, false);
+			this.m_printingDialog.ChangeMode(CDtPrintingDialog.DtDisplayMode.Outputting, false);
 			// The event is opened by name and is manual-reset, so any process that opens the same
 			// name and sets it ends this dialog. Once set, it stays signalled, so every later
 			// WaitOne on it returns at once.

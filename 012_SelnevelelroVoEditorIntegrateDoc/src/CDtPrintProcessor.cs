@@ -20,6 +20,8 @@ using Selnevel.iW.Common.Exception;
 
 namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
 {
+    using CDtItemControlData = Selnevel.elroVo.Editor.Integrate.Preview.ThumbnailViewer.CDtItemControlData;
+
     /// <summary>
     /// 印刷を行うクラスです。
     /// </summary>
@@ -276,7 +278,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
                         case DtOutputSettingType.ManuscriptPageOutOfPrintableArea:
                             result = checkContinueManuscriptPageOutOfPrintableAreaWarning();
                             break;
-                        case DtOutputSettingType.HeaderFooterOutOfPrintableArea:
+                        case DtOutputSettingType.OutOfAreaHeaderFooter:
                             CDtOutOfAreaHeaderFooterInfo outOfAreaHeaderFooterInfo = io_outputSettingEventArgs.OutOfAreaHeaderFooterInfo;
                             if (outOfAreaHeaderFooterInfo == null)
                             {
@@ -299,7 +301,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
                         case DtOutputSettingType.InsertChapterDividerMaxCountOver:
                             result = checkContinueInsertedPageMaxCountOverWarning(io_outputSettingEventArgs.SettableMaximumValue);
                             break;
-                        case DtOutputSettingType.SetJobName:
+                        case DtOutputSettingType.Confirm:
                             // setJobName also writes JobName into the event data, whether or not
                             // the output continues.
                             result = setJobName(ref io_outputSettingEventArgs);
@@ -379,7 +381,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
                 // result.
                 if (messageResult == DtMessageResult.OK)
                 {
-                    io_outputEventArgs.Result = DtOutputResultCode.OK;
+                    io_outputEventArgs.Result = DtOutputResultCode.Success;
                 }
             }
             finally
@@ -912,7 +914,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
                 // The progress dialog is created before the worker starts, so printWorkerCompleted
                 // finds an instance to show its messages on and to close.
                 CreatePrintingDialog(m_mainWindow);
-                ChangePrintingDialogMode(CDtPrintingDialog.DtDisplayMode.Progressive, m_isFaxDevice);
+                ChangePrintingDialogMode(CDtPrintingDialog.DtDisplayMode.Outputting, m_isFaxDevice);
 
                 backgroundWorker.RunWorkerAsync(outputArgs);
 
@@ -1000,7 +1002,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
                                                                                 outputArgs.PrintOption.IsPrintOutsidePageAnnotation,
                                                                                 imageResolution,
                                                                                 "IDOPrintDocumentCancelEvent" + DocumentOutputFacade.ModelId,
-                                                                                DtOutputSettingCheckType.All,
+                                                                                DtOutputSettingCheckType.Output,
                                                                                 outputSettingEventHandler,
                                                                                 checkContinueEventHandler,
                                                                                 outputArgs.VariableRecordIndexList,
@@ -1013,7 +1015,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
                 m_outputResult = DocumentOutputFacade.Print(printProcessInfo);
                 m_isPrinting = false;
 
-                if (m_outputResult.Result == DtOutputResultCode.OK)
+                if (m_outputResult.Result == DtOutputResultCode.Success)
                 {
                     outputArgs.Result = CDtDocumentOutputProcessor.DtBackgroundWorkerResult.Success;
                 }
@@ -1112,7 +1114,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
                     // A timeout counts as success for the fax send dialog. It is shut with false
                     // only for OK or ProcessIsTimedOut, and with true for every other code or when
                     // no result exists.
-                    if (m_outputResult.Result == DtOutputResultCode.OK ||
+                    if (m_outputResult.Result == DtOutputResultCode.Success ||
                         m_outputResult.Result == DtOutputResultCode.ProcessIsTimedOut)
                     {
                         shutDownFaxSendSetDialog(false);
@@ -1226,12 +1228,12 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
                                                                                                     false);
                 switch (initializeResult.Result)
                 {
-                    case DtOutputInitializeResult.NormalPrint:
-                        dtPrintMode = DtPrintMode.NormalPrint;
-                        break;
-
-                    case DtOutputInitializeResult.VariablePrint:
-                        dtPrintMode = DtPrintMode.VariablePrint;
+                    // The model returns Success for both modes; a variable print comes back with
+                    // the path of its variable database.
+                    case DtOutputInitializeResult.Success:
+                        dtPrintMode = string.IsNullOrEmpty(initializeResult.VariableDBFilePath)
+                            ? DtPrintMode.NormalPrint
+                            : DtPrintMode.VariablePrint;
                         break;
 
                     // For each variable-data problem the user chooses: Button1 prints normally and

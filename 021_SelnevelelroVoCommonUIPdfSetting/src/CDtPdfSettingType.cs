@@ -95,7 +95,9 @@ namespace Selnevel.elroVo.CommonUI.PdfSettingDialog {
 		None,				// None
 		TiffConvert,				// TIFF convert settings
 		ImagedPdf,					// Imaged PDF settings
-		MaskImagedPdf				// Mask Imaged PDF settings
+		MaskImagedPdf,				// Mask Imaged PDF settings
+		Simple,						// PDF settings with the simple item set (export)
+		Detailed					// PDF settings with the detailed item set
 	}
 
 	/// <summary>

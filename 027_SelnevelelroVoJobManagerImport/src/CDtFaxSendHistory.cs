@@ -10,7 +10,7 @@ namespace Selnevel.elroVo.JobManager.Import
     /// <summary>
     ///  FAXSendHistoryValueTableクラス
     /// </summary>
-    internal class CDtFaxSendHistory
+    internal partial class CDtFaxSendHistory
     {
         #region === メンバー ===
         private string m_baseDirectoryPath;

@@ -931,11 +931,11 @@ namespace Selnevel.elroVo.JobManager.Import
                         foreach (CDtFaxSendJobInfo job in e.Jobs)
                         {
                             // Only jobs that have ended are queued for the server update. For
-                            // example, an event with three jobs, one COMPLETED, one ABORTED and
+                            // example, an event with three jobs, one Completed, one Error and
                             // one in any other state, adds two entries.
                             if (job.JobState == DtJobState.Completed ||
-                                job.JobState == DtJobState.ABORTED ||
-                                job.JobState == DtJobState.INTERRUPTED)
+                                job.JobState == DtJobState.Error ||
+                                job.JobState == DtJobState.Canceled)
                             {
                                 updateJobs.Add(job);
                             }

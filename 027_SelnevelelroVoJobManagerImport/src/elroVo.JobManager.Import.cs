@@ -143,7 +143,7 @@ namespace Selnevel.elroVo.JobManager.Import
         SECURITY = 0x8,
     }
 
-    internal static class NativeMethods
+    internal static partial class NativeMethods
     {
         /// <summary>
         /// The result is the Win32 error code itself, with 0 meaning success. A handle returned in

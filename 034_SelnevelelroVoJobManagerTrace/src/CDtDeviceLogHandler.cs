@@ -388,7 +388,7 @@ namespace Selnevel.elroVo.JobManager.Trace
                         }
                         else if (typeof(T) == typeof(CDtPrintLog))
                         {
-                            if (logType != LogType.Job)
+                            if (logType != CpcaID.LogType.Job)
                             {
                                 continue;
                             }

@@ -135,6 +135,9 @@ namespace Selnevel.elroVo.JobManager.Trace
         Executing = 10, /// Execution in progress
         Pause,          /// Stoping
         Completed = 20, /// Completion
+        Error,          /// Ended with an error
+        Canceled,       /// Ended by cancellation
+        PreservationError, /// Ended with an error while the job was being stored
         Unknown = 30,   /// Cannot be decided by Tracker
         NoResult = 40,  /// Cannot be checked because module was used asynchronously
     }
@@ -152,5 +155,6 @@ namespace Selnevel.elroVo.JobManager.Trace
         Wait,        /// Waiting for sending
         Executing,   /// Executing
         NoResult,    /// Cannot be checked because module was used asynchronously
+        Notification, /// Notifying the result
     }
 }

@@ -204,7 +204,14 @@ namespace Selnevel.elroVo.CPCA.Common
             WITH_DELETE = 0x02,
             WITH_GUARANTEE = 0x08,
             WITH_FOLDER_STORE = 0x10,
-            WITHOUT_AUTO_STORE = 0x20
+            WITHOUT_AUTO_STORE = 0x20,
+            /// <summary>
+            /// The job trace reads these two flags from the job's start execution mode. The device's
+            /// own bits are not in this source; no device is here, so they take the free high bits
+            /// (0x01 and 0x04 are mode bits read from the same byte).
+            /// </summary>
+            FormInspection = 0x40,
+            FaxReceived = 0x80
         }
 
         [Flags]
@@ -288,7 +295,12 @@ namespace Selnevel.elroVo.CPCA.Common
             COUNTER = 0x09,
             OTHER = 0x02,
             SEND = 0x0b,
-            DEVICE_CONDITION = 0x0c
+            DEVICE_CONDITION = 0x0c,
+            /// <summary>
+            /// The job log that the print job trace reads. The device's own value is not in this
+            /// source; no device is here, so it takes the next free value.
+            /// </summary>
+            Job = 0x0d
         }
 
         /// <summary>
@@ -425,6 +437,12 @@ namespace Selnevel.elroVo.CPCA.Common
             UNAVAILABLE_ACCOUNTING_JOB_EXECUTION = 35,
             OVERFLOW_UNLIMITED_INSTANCE = 36,
             OVERFLOW_RETRY_ENABLED = 37,
+            /// <summary>
+            /// The reserve operation's answer when the service is already reserved (the job trace
+            /// then reserves it again through OperationId.CPCA_RESERVE_SERVICE). The device's own
+            /// value is not in this source; no device is here, so it takes the next free value.
+            /// </summary>
+            CPCA_STATUS_ALREADY_RESERVED = 38,
 
             /// <summary>
             /// These take the last 16 values of the ushort range, 0xFFF0 to 0xFFFF.
@@ -445,6 +463,45 @@ namespace Selnevel.elroVo.CPCA.Common
             UNKNOWN_ERROR13 = 65533,
             UNKNOWN_ERROR14 = 65534,
             UNKNOWN_ERROR15 = 65535
+        }
+
+        /// <summary>
+        /// Byte values of attributes that the job trace compares. The device's own values are not in
+        /// this source; no device is here, so each only differs from the values it is compared with
+        /// (the log type attribute's LogType values).
+        /// </summary>
+        public enum UnsignedByteVal : byte
+        {
+            CPCA_LOG_LOB_ACQUIRE_RECORDS = 0x0e
+        }
+
+        /// <summary>
+        /// Unsigned short values of attributes that the job trace compares (an entry of the log
+        /// record fields supported by AcquireRecords2). The device's own value is not in this
+        /// source; no device is here.
+        /// </summary>
+        public enum UnsignedShortVal : ushort
+        {
+            CPCA_LOG_RECORD_FIELD_JOB_TICKET_PROPERTY_CHANGED_EVENT_RECORDED = 0x0001
+        }
+
+        /// <summary>
+        /// Values of the optional parameter (OptionalParameterType.CODE_SET asks for Unicode
+        /// strings). The device's own value is not in this source; no device is here.
+        /// </summary>
+        public enum OptionalParameters : ushort
+        {
+            CPCA_USE_UNICODE = 0x0001
+        }
+
+        /// <summary>
+        /// Operation ids given as a reserve request's service (the first reserve asks for the
+        /// reserve operation itself, CpcaReserve.ID). The device's own value is not in this source;
+        /// no device is here, so it differs from every operation id in CpcaIdTypeMap.
+        /// </summary>
+        public enum OperationId : ushort
+        {
+            CPCA_RESERVE_SERVICE = 3
         }
 
         /// <summary>

@@ -1933,7 +1933,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
                     bool isContainAnnotation = wrapper.ContainsAnnotation;
                     using (CDtCabinetDialogUtility _cabinetDialogUtility = new CDtCabinetDialogUtility())
                     {
-                        CDtResultData saveResultData = _cabinetDialogUtility.RunSaveSync(mainWindow, m_editorPreviewManager.EditPreviewInfomation.LibraryFileData, annotationList: annotationList, isContainAnnotation: isContainAnnotation, pageCount: totalPageCount, createData: createData);
+                        CDtResultData saveResultData = _cabinetDialogUtility.RunSaveSync(mainWindow, m_editorPreviewManager.EditPreviewInfomation.LibraryFileData, annotationList, isContainAnnotation, totalPageCount, createData);
                         if (saveResultData.Result == DtResultType.Failure)
                         {
                             showMessageBox(mainWindow, saveResultData.ErrorMessageData);
@@ -2343,14 +2343,14 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 
         /// <summary>
         /// Starts lock control on the first direct reference path. Returns true while lock control
-        /// stays active, FileLocked and LockedByOtherUser included. For every other result it ends
+        /// stays active, Success and LockUnavailable included. For every other result it ends
         /// lock control, fills io_resultData and returns false. The manager is created once and
         /// kept until fileUnlock or Dispose.
         /// </summary>
         private bool fileLock(CDtLibraryFileData i_fileData, Window i_ownerWindow, ref CDtIpcResultData io_resultData, bool isOpen)
         {
             bool isCancel = true;
-            DtFileLockResult lockResult = DtFileLockResult.ObjectNotInitialized;
+            DtFileLockResult lockResult = DtFileLockResult.ErrorGeneral;
 			string _methodName = this.GetType().Name + "." + CIwLogger.GetMethodName();
             
 			try
@@ -2373,12 +2373,12 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 
 				switch (lockResult)
 				{
-					case DtFileLockResult.FileLocked:
-					case DtFileLockResult.LockedByOtherUser:
+					case DtFileLockResult.Success:
+					case DtFileLockResult.LockUnavailable:
 						// 戻り値をtrueとし、共通の表示に任せる
 						break;
 
-					case DtFileLockResult.LockedByOther:
+					case DtFileLockResult.ErrorItemLocked:
 						isLockCancel = true;
 						io_resultData.ErrorMessageID = "MG_PRV_0005";
 						io_resultData.ErrorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("161");

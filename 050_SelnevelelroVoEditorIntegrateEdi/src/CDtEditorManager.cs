@@ -409,7 +409,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess
                         wrapper = getModelWrapperForOpenEditor(startupInformation, i_saveFilePath, i_previewWindow);
 
                         // 起動要求回数取得
-                        if (wrapper.DocumentUsageMode.Equals(DtDocumentUsageMode.Annotation))
+                        if (wrapper.DocumentUsageMode.Equals(DtDocumentUsageMode.Editor))
                         {
                             CDtIpcResultData activateResultData = tryActivateEditor(wrapper);
 
@@ -437,7 +437,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess
                             {
                                 beforeWrapper = wrapper;
                                 wrapper = getModelWrapperForOpenEditor(startupInformation, i_saveFilePath, i_previewWindow);
-                                wrapper.DocumentUsageMode = DtDocumentUsageMode.ViewOnly;
+                                wrapper.DocumentUsageMode = DtDocumentUsageMode.Preview;
                             }
                             else
                             {
@@ -451,11 +451,11 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess
                         // dispatcher thread.
                         Application.Current.Dispatcher.Invoke(() =>
                         {
-                            wrapper = new CDtDesktopDocumentModelWrapper(DtPreviewWindow.Browser);
+                            wrapper = new CDtDesktopDocumentModelWrapper(DtPreviewWindow.MainWindow);
                         }
                         );
 
-                        wrapper.DocumentUsageMode = DtDocumentUsageMode.Annotation;
+                        wrapper.DocumentUsageMode = DtDocumentUsageMode.Editor;
                     }
                     # endregion
 
@@ -473,7 +473,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess
                     #endregion
 
                     # region エディタの起動
-                    wrapper.DocumentUsageMode = DtDocumentUsageMode.Annotation;
+                    wrapper.DocumentUsageMode = DtDocumentUsageMode.Editor;
                     editorWrapper = new CDtEditorWrapper();
                     //イレース（起動時）を呼ぶため、wrapperをセットした後に読んで下さい。
                     startupInformation.ShowSplash = getShowSplash(aquiredLicenseForLaunchEditor);
@@ -494,7 +494,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess
 
                     # region プレビュー画面 終了処理
 
-                    if (DtDocumentUsageMode.ViewOnly.Equals(___DocumentUsageMode))
+                    if (DtDocumentUsageMode.Preview.Equals(___DocumentUsageMode))
                     {
                         // プレビュー画面を終了(非同期で行う)
                         cancelPreview(beforeWrapper, startupInformation, ___PreviewWindowType);
@@ -598,7 +598,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess
                 i_saveFilePath,
                 libraryFilePath,
                 t4DocumentID,
-                DtDocumentUsageMode.Annotation,
+                DtDocumentUsageMode.Editor,
                 i_previewWindow);
         }
 
@@ -637,7 +637,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess
                 Logger.LogPerformance("PreviewCancel START");
                 // The cancel runs on the dispatcher of the preview window that started the launch.
                 // When that dispatcher is null, the cancel is skipped.
-                if (i_beforePreviewWindow == DtPreviewWindow.Browser)
+                if (i_beforePreviewWindow == DtPreviewWindow.MainWindow)
                 {
                     if (System.Threading.Thread.CurrentThread.Equals(CDtEditorProcessMain.DispatcherForBrowserWindowPreview))
                     {
@@ -697,11 +697,11 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess
         private static void setPageIndex(ref CDtStartupInformation startupInformation, DtDocumentUsageMode documentUsageMode)
         {
             // 開こうとしているファイルがプレビュー画面情報をもっている場合
-            if (DtDocumentUsageMode.ViewOnly.Equals(documentUsageMode))
+            if (DtDocumentUsageMode.Preview.Equals(documentUsageMode))
             {
                 if (EditorPreviewManager.PreviewDataCache != null)
                 {
-                    if (EditorPreviewManager.PreviewDataCache.PreviewViewerType == DtPreviewViewerType.Page ||
+                    if (EditorPreviewManager.PreviewDataCache.PreviewViewerType == DtPreviewViewerType.PagePreview ||
                         EditorPreviewManager.PreviewDataCache.PreviewViewerType == DtPreviewViewerType.StepEditingPage)
                     {
                         if (EditorPreviewManager.PreviewDataCache.SelectedPages != null &&
@@ -842,7 +842,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess
                     // The save path is read before the model is deleted from the manager, because
                     // the checked-out copy is removed by that path afterwards.
                     string saveFilePath = editorWrapper.DocumentModelWrapper.SaveFilePath;
-                    ModelWrapperManager?.Delete(editorWrapper.DocumentModelWrapper, DtDocumentUsageMode.Annotation);
+                    ModelWrapperManager?.Delete(editorWrapper.DocumentModelWrapper, DtDocumentUsageMode.Editor);
 
                     if (libraryFileData != null && libraryFileData.Locations.Count > 0)
                     {
@@ -1257,7 +1257,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess
                     i_libraryFilePath,
                     i_documentFilePath);
 
-                returnBool = ModelWrapperManager.CheckSameLibraryFilePath(i_documentFilePath, i_libraryFilePath, DtDocumentUsageMode.Annotation);
+                returnBool = ModelWrapperManager.CheckSameLibraryFilePath(i_documentFilePath, i_libraryFilePath, DtDocumentUsageMode.Editor);
             }
             finally
             {
@@ -1563,7 +1563,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess
         private void requestCreateWindow(Window window, CDtStartupInformation startupInfomation, string saveFilePath)
         {
             // 起動処理を行う。
-            CDtIpcResultData resultData = OpenEditor(startupInfomation, saveFilePath, DtPreviewWindow.Browser);
+            CDtIpcResultData resultData = OpenEditor(startupInfomation, saveFilePath, DtPreviewWindow.MainWindow);
             if (resultData.Result == DtResultType.Failure)
             {
                 CDtCommonMessageBox.ShowMessageBox(

@@ -46,6 +46,7 @@ using Selnevel.elroVo.Browser.WebBrowserPreview;
 using Selnevel.elroVo.Library.UI;
 using Selnevel.elroVo.TaskTray.Utility;
 using Microsoft.Win32;
+using DtErrorCode = Selnevel.elroVo.Editor.Integrate.Editor.DtErrorCode;
 
 namespace Selnevel.elroVo.Editor.Integrate.EditorProcess {
 	/// <summary>
@@ -215,7 +216,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess {
 		/// </summary>
 		/// <param name="args">コマンドライン引数</param>
 		[STAThread]
-		private static void Main(string[] args) {
+		public static void Main(string[] args) {
 			CDtEditorProcessMain editorProcessMain = null;
 
 			try {
@@ -1338,10 +1339,10 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess {
 							//編集プレビュー中の場合は編集中止(デバイスなし)
 							CDtEditorPreviewMain.DispatcherForBrowserWindowPreview?.Invoke(new Action(() => {
 								if (editorProcessMain.EditorPreviewManager?.TempThumbnailViewer?.PreviewData?.IsEditPreview == true) {
-									editorProcessMain.EditorPreviewManager.Edit(DtPreviewEditType.NoPrinter);
+									editorProcessMain.EditorPreviewManager.Edit(DtPreviewEditType.NoPrinter, false);
 								}
 
-								editorProcessMain.EditorPreviewManager?.TempPageViewer?.CancelPreview();
+								editorProcessMain.EditorPreviewManager?.TempPageViewer?.CancelPreview(true);
 								editorProcessMain.EditorPreviewManager?.TempThumbnailViewer?.CancelPreview();
 							}));
 						}

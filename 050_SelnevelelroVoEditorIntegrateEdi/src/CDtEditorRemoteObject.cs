@@ -178,7 +178,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess
                     "Argument1 = {0}",
                     i_previewWindow);
 
-                if (i_previewWindow == DtPreviewWindow.BrowserWindow)
+                if (i_previewWindow == DtPreviewWindow.MainWindow)
                 {
                     // The dispatcher is started only when none exists, so repeated calls keep the
                     // running one. The result tells whether a dispatcher exists after the attempt,
@@ -232,7 +232,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess
                     i_wndHandle,
                     i_previewWindow);
 
-                if (i_previewWindow == DtPreviewWindow.BrowserWindow)
+                if (i_previewWindow == DtPreviewWindow.MainWindow)
                 {
                     // Remoting calls arrive on remoting threads, while the preview windows belong
                     // to the preview dispatcher thread, so the work is marshalled there. Invoke
@@ -289,7 +289,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess
                     i_wndHandle,
                     i_previewWindow);
 
-                if (i_previewWindow == DtPreviewWindow.BrowserWindow)
+                if (i_previewWindow == DtPreviewWindow.MainWindow)
                 {
                     // The same blocking pattern is used here; 0 comes back when no dispatcher ran
                     // the delegate.
@@ -342,7 +342,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess
                     i_wndHandle,
                     i_previewWindow);
 
-                if (i_previewWindow == DtPreviewWindow.BrowserWindow)
+                if (i_previewWindow == DtPreviewWindow.MainWindow)
                 {
                     // The same blocking pattern is used here; 0 comes back when no dispatcher ran
                     // the delegate.
@@ -394,7 +394,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess
                     i_wndHandle,
                     i_previewWindow);
 
-                if (i_previewWindow == DtPreviewWindow.BrowserWindow)
+                if (i_previewWindow == DtPreviewWindow.MainWindow)
                 {
                     // The same blocking pattern is used here; 0 comes back when no dispatcher ran
                     // the delegate.
@@ -474,7 +474,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess
                     i_canUpload,
                     i_previewWindow);
 
-                if (i_previewWindow == DtPreviewWindow.BrowserWindow)
+                if (i_previewWindow == DtPreviewWindow.MainWindow)
                 {
                     // The flag is lowered on the remoting thread before the work is queued.
                     // Otherwise a cancel left over from an earlier preview would make the next
@@ -576,7 +576,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess
                     i_previewWindow);
 
                 CDtEditorPreviewManager EditorPreviewManager = null;
-                if (i_previewWindow == DtPreviewWindow.BrowserWindow)
+                if (i_previewWindow == DtPreviewWindow.MainWindow)
                 {
                     EditorPreviewManager = EditorProcessMain.EditorPreviewManager;
                 }
@@ -612,7 +612,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess
                 // so a show running in either window counts here.
                 if (this.m_showPreviewInvokeExecuting)
                 {
-                    if (i_previewWindow == DtPreviewWindow.BrowserWindow)
+                    if (i_previewWindow == DtPreviewWindow.MainWindow)
                     {
                         // Invoke blocks this remoting call until the cancel handler has run on the
                         // preview thread. Normal priority puts the handler ahead of Background
@@ -636,7 +636,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess
                 }
                 else
                 {
-                    if (i_previewWindow == DtPreviewWindow.BrowserWindow)
+                    if (i_previewWindow == DtPreviewWindow.MainWindow)
                     {
                         ipcResultData = CDtBrowserUtility.ExecuteFunctionOfPossibleDeadlock(
                                     CDtEditorProcessMain.DispatcherForBrowserWindowPreview,
@@ -690,7 +690,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess
                     i_isFocus,
                     i_previewWindow);
 
-                if (i_previewWindow == DtPreviewWindow.BrowserWindow)
+                if (i_previewWindow == DtPreviewWindow.MainWindow)
                 {
                     // The viewer change is queued at Normal priority, and this call returns
                     // without waiting for it to run.
@@ -742,7 +742,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess
                     i_focusNavigationDirection,
                     i_previewWindow);
 
-                if (i_previewWindow == DtPreviewWindow.BrowserWindow)
+                if (i_previewWindow == DtPreviewWindow.MainWindow)
                 {
                     // Input priority runs the tab move alongside keyboard input, ahead of Normal
                     // and Background work. The call returns without waiting for it.
@@ -834,7 +834,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess
                 }
             }
 
-            if (i_previewWindow == DtPreviewWindow.BrowserWindow)
+            if (i_previewWindow == DtPreviewWindow.MainWindow)
             {
                 CDtEditorProcessMain.DispatcherForBrowserWindowPreview?.BeginInvoke(
                     new Action(delegate
@@ -882,7 +882,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess
                     i_browserDialogResult,
                     i_previewWindow);
 
-                if (i_previewWindow == DtPreviewWindow.BrowserWindow)
+                if (i_previewWindow == DtPreviewWindow.MainWindow)
                 {
                     // Send is the highest dispatcher priority, so the zoom result is applied
                     // before anything else queued on that thread.
@@ -930,7 +930,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess
                     i_previewWindow);
 
                 CDtEditorPreviewManager EditorPreviewManager = null;
-                if (i_previewWindow == DtPreviewWindow.BrowserWindow)
+                if (i_previewWindow == DtPreviewWindow.MainWindow)
                 {
                     EditorPreviewManager = EditorProcessMain.EditorPreviewManager;
                 }
@@ -1329,7 +1329,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess
                     i_startupInformation,
                     i_saveFilePath);
 
-                DtPreviewWindow previewWindow = DtPreviewWindow.BrowserWindow;
+                DtPreviewWindow previewWindow = DtPreviewWindow.MainWindow;
                 // The owning preview window is looked up on the application dispatcher first,
                 // because it decides which dispatcher runs OpenEditor below. It stays
                 // BrowserWindow when OpenFilePath is null or empty, when no wrapper is returned,
@@ -1348,7 +1348,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess
                                 // These values feed only the wrapper lookup; docuemntId stays 0
                                 // when OpenFilePath is empty, and the lookup is then skipped.
                                 docuemntId = CDtDMSFileData.GetT4DocumentID(i_startupInformation.DMSFileData);
-                                CDtDesktopDocumentModelWrapper wrapper = EditorProcessMain.ModelWrapperManager.GetWrapper(i_startupInformation.OpenFilePath, i_saveFilePath, libraryFilePath, docuemntId, DtDocumentUsageMode.Edit, DtPreviewWindow.BrowserWindow, false);
+                                CDtDesktopDocumentModelWrapper wrapper = EditorProcessMain.ModelWrapperManager.GetWrapper(i_startupInformation.OpenFilePath, i_saveFilePath, libraryFilePath, docuemntId, DtDocumentUsageMode.PreviewEdit, DtPreviewWindow.MainWindow, false);
                                 if (wrapper != null)
                                 {
                                     // The wrapper records which preview window owns the document,
@@ -1365,7 +1365,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess
                         }
                     }));
 
-                if (previewWindow == DtPreviewWindow.BrowserWindow)
+                if (previewWindow == DtPreviewWindow.MainWindow)
                 {
                     if (CDtEditorProcessMain.DispatcherForBrowserWindowPreview != null)
                     {

@@ -15,6 +15,7 @@ using System.Windows;
 using System.Threading;
 using System.Windows.Threading;
 using System.Drawing;
+using DtErrorCode = Selnevel.elroVo.Editor.Integrate.Editor.DtErrorCode;
 
 namespace Selnevel.elroVo.Editor.Integrate.EditorProcess
 {

@@ -5,6 +5,7 @@ using System.Windows.Interop;
 using System.Runtime.InteropServices;
 using Microsoft.Win32;
 using Selnevel.elroVo.Editor.Integrate.Editor.View;
+using NativeMethods = Selnevel.elroVo.Browser.Common.NativeMethods;
 
 namespace Selnevel.elroVo.Editor.Integrate.EditorProcess
 {

@@ -11,6 +11,7 @@ using System.Windows.Input;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.CommonUI.MVVMToolKit;
+using Selnevel.elroVo.CommonUI.MVVMToolKit.Behavior;
 using Selnevel.elroVo.CommonUI.MVVMToolKit.Command;
 using Selnevel.elroVo.Library.UI;
 
@@ -524,8 +525,9 @@ namespace Selnevel.elroVo.Feeder
                     + CIwLogger.GetMethodName(MethodBase.GetCurrentMethod().Name), null);
 
                 // Only the Closing event's CancelEventArgs is handled; any other parameter saves
-                // nothing.
-                var cancelArg = param as CancelEventArgs;
+                // nothing. The window's trigger action hands it on inside CDtTriggerActionCommandArgs.
+                var commandArgs = param as CDtTriggerActionCommandArgs;
+                var cancelArg = (commandArgs != null ? commandArgs.EventArgs : param) as CancelEventArgs;
 
                 if (cancelArg == null)
                 {
@@ -665,7 +667,8 @@ namespace Selnevel.elroVo.Feeder
             // Nothing is read from the event args. The notifications make bindings re-read the
             // height, the description height and DescriptionMaxHeight, which is derived from
             // m_windowHeight.
-            if (!(param is SizeChangedEventArgs))
+            var commandArgs = param as CDtTriggerActionCommandArgs;
+            if (!((commandArgs != null ? commandArgs.EventArgs : param) is SizeChangedEventArgs))
             {
                 return;
             }
@@ -1271,7 +1274,7 @@ namespace Selnevel.elroVo.Feeder
         private bool confirmWindowLocation()
         {
             // True only when some screen's working area contains the saved top vertically and the
-            // test point derived from the saved left horizontally. With no screens, the caller
+            // saved window's horizontal centre. With no screens, the caller
             // falls back to the default placement.
             bool confirmResult = false;
             double windowTop = WindowXmlDocument.WindowTop;
@@ -1293,7 +1296,8 @@ namespace Selnevel.elroVo.Feeder
             {
                 Rectangle workingArea = screen.WorkingArea;
                 bool IsWindowHeightArea = workingArea.Top <= windowTop && workingArea.Bottom >= windowTop;
-                bool IsWindowWidthArea = workingArea.Left <= windowLeft + windowLeft / 2 && workingArea.Right >= windowLeft + windowLeft / 2;
+                double windowCenter = windowLeft + WindowXmlDocument.WindowWidth / 2;
+                bool IsWindowWidthArea = workingArea.Left <= windowCenter && workingArea.Right >= windowCenter;
 
                 if (IsWindowHeightArea && IsWindowWidthArea)
                 {

@@ -24,6 +24,7 @@ using Selnevel.iW.Common.Library.Rendering;
 using Selnevel.elroVo.Library.UI;
 using Selnevel.elroVo.TaskTray.Gadget;
 using Selnevel.elroVo.TaskTray.Utility;
+using CDtTaskTrayUtility = Selnevel.elroVo.TaskTray.DocumentMonitor.CDtTaskTrayUtility;
 
 namespace Selnevel.elroVo.TaskTray.PrinterMonitor
 {
@@ -151,7 +152,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
             // the message box fails.
             try
             {
-                ErrorWindow.SetErrorMode(ErrorWindow.ErrorModes.FailCriticalErrors);
+                ErrorWindow.SetErrorMode(ErrorWindow.ErrorModes.SEM_FAILCRITICALERRORS);
                 // The dump is written first, so it exists even when ExceptionObject is not an
                 // Exception.
                 string dumpFilePath = MiniDump.Write();
@@ -200,9 +201,9 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
 
                 // レンダリングモードが"自動"の場合 (それ以外はレジストリの値を有効にしてデフォルトを使用)
                 RenderingManager.DtRenderMode renderMode = RenderingManager.RenderSetting();
-                // Only the Auto setting forces software rendering. Any other mode leaves the
+                // Only the SoftwareOnly setting forces software rendering. Any other mode leaves the
                 // process default.
-                if (RenderingManager.DtRenderMode.Auto.Equals(renderMode))
+                if (RenderingManager.DtRenderMode.SoftwareOnly.Equals(renderMode))
                 {
                     RenderOptions.ProcessRenderMode = System.Windows.Interop.RenderMode.SoftwareOnly;
                 }
@@ -274,7 +275,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
                         // may exist even though the check failed.
                         if (null != s_licenseManager)
                         {
-                            s_licenseManager.Release(DtLicenseArgument.NonRegisterApp);
+                            s_licenseManager.Release(DtLicenseArgument.LICENSEFUNC_R_NONE);
                             s_licenseManager = null;
                         }
                         if (null != remoteObjectMgr)
@@ -334,7 +335,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
                 s_logger.LogErrorException(ex);
                 if (null != s_licenseManager)
                 {
-                    s_licenseManager.Release(DtLicenseArgument.NonRegisterApp);
+                    s_licenseManager.Release(DtLicenseArgument.LICENSEFUNC_R_NONE);
                     s_licenseManager = null;
                 }
                 if (null != s_mutex) s_mutex.Close();
@@ -483,8 +484,8 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
                 s_licenseManager = new CDtLicenseManager(appName, CDtLicenseSuffixMutex.PRINTERMONITOR );
 
                 // ライセンスチェック
-                DtLicenseArgument licenseArg = DtLicenseArgument.NonRegisterAppToUseLicense
-                                               | DtLicenseArgument.NotCompleteAppToUseLicenese;
+                DtLicenseArgument licenseArg = DtLicenseArgument.LICENSEFUNC_IVL_ISVALIDLICENSE
+                                               | DtLicenseArgument.LICENSEFUNC_IVL_TRYACTIVATION;
                 // The two flags are combined into one request.
                 CDtLicenseInfomation licenseInfo =s_licenseManager.IsValidLicense(licenseArg);
                 s_logger.LogComment(2u, "IsValidLicense at [{0}]. licenseArgment=[{1}]"
@@ -910,7 +911,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
                 s_logger.LogCommand("PrinterMonitor_Application_End(ApplicationExit)");
                 if (null != s_licenseManager)
                 {
-                    s_licenseManager.Release(DtLicenseArgument.NonRegisterApp);
+                    s_licenseManager.Release(DtLicenseArgument.LICENSEFUNC_R_NONE);
                     s_licenseManager = null;
                 }
                 if (null != s_mutex)

@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using System.Reflection;
 
 using Selnevel.iW.Common.Library.Log;
+using CDtTaskTrayUtility = Selnevel.elroVo.TaskTray.DocumentMonitor.CDtTaskTrayUtility;
 
 namespace Selnevel.elroVo.TaskTray.PrinterMonitor
 {

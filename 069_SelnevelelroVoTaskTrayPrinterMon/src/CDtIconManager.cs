@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Windows.Threading;
 
 using Selnevel.iW.Common.Library.Log;
+using CDtTaskTrayUtility = Selnevel.elroVo.TaskTray.DocumentMonitor.CDtTaskTrayUtility;
 
 namespace Selnevel.elroVo.TaskTray.PrinterMonitor
 {

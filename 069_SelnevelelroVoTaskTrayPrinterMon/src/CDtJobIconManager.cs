@@ -132,11 +132,11 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
                     {
                         switch (i_jobStatus)
                         {
-                            case DtJobState.MasterError:
+                            case DtJobState.Pause:
                                 m_jobCompletionIcon.IconDoubleClickEvent -= completionIconDoubleClickEventHandler;
                                 m_jobStatusIcon.DisplayStopLockMode();
                                 break;
-                            case DtJobState.Send:
+                            case DtJobState.Executing:
                                 // This clears items copied from the completion icon and anything
                                 // else in the tray menu, so nothing stays on offer while a job is
                                 // in progress.
@@ -147,7 +147,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
                                 m_jobCompletionIcon.IconDoubleClickEvent -= completionIconDoubleClickEventHandler;
                                 m_jobStatusIcon.DisplayTransfferingMode();
                                 break;
-                            case DtJobState.Processing:
+                            case DtJobState.Completed:
                                 if (m_jobStatusIcon.ContextMenu.MenuItems.Count > 0)
                                 {
                                     m_jobStatusIcon.RemoveAllFromContextMenu();
@@ -284,9 +284,9 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
 
             s_logger.LogFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
 
-            // Abort and Cancel always overwrite the completion icon, even a success already shown.
-            if (i_jobInfo.JobCompleteState == DtJobCompleteState.Abort ||
-                i_jobInfo.JobCompleteState == DtJobCompleteState.Cancel)
+            // An error or cancel end always overwrites the completion icon, even a success already shown.
+            if (i_jobInfo.JobCompleteState == DtJobCompleteState.ErrorEnd ||
+                i_jobInfo.JobCompleteState == DtJobCompleteState.CancelEnd)
             {
                 // キャンセルまたはアボートの場合は
                 // プリントアイコンとエラーステータス表示
@@ -301,10 +301,8 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
                 
                 m_jobCompletionIcon.DisplayErrorUnkownMode();
             }
-            else if (i_jobInfo.JobCompleteState == DtJobCompleteState.Delete ||
-                     i_jobInfo.JobCompleteState == DtJobCompleteState.Reserve ||
-                     i_jobInfo.JobCompleteState == DtJobCompleteState.Completed ||
-                     i_jobInfo.JobCompleteState == DtJobCompleteState.Stop)
+            else if (i_jobInfo.JobCompleteState == DtJobCompleteState.NormalEnd ||
+                     i_jobInfo.JobCompleteState == DtJobCompleteState.TransferEnd)
             {
                 // 上記以外の完了イベントは、正常完了とみなす。
                 // すで完了しているイベントがある場合は書き換えない

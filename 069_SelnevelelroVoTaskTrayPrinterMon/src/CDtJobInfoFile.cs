@@ -268,7 +268,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
 
                     foreach (CDtJobInfoBase jobInfo in i_jobInfoList)
                     {
-                        CDtMonitorConstants.Logger.LogComment(LogLevel.INFO_DETAIL, "{0}::: ::: jobInfo=[{1}]", methodName, jobInfo.ToFullString());
+                        CDtMonitorConstants.Logger.LogComment(Selnevel.iW.Common.Library.Log.CIwLogger.LogLevel.Low, "{0}::: ::: jobInfo=[{1}]", methodName, jobInfo.ToFullString());
 
                         // --ジョブ情報リストノード配下--
                         // 印刷ジョブ情報ノード作成
@@ -360,7 +360,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
                         jobInfoNode.AppendChild(transferCompleteNode);
 
                         // --送信ジョブ情報--
-                        if (jobInfo.JobType == DtJobType.JOBTYPE_SEND_FAX)
+                        if (jobInfo.JobType == DtJobType.Fax)
                         {
                             // A job marked JOBTYPE_SEND_FAX that is not a CDtFaxSendJobInfo is
                             // saved without any FaxCommStateList element.
@@ -376,7 +376,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
                                 {
                                     foreach (CDtFaxCommInfo commInfo in faxSendJobInfo.FaxCommStateList)
                                     {
-                                        CDtMonitorConstants.Logger.LogComment(LogLevel.INFO_DETAIL, "commInfo=[{0}]", commInfo.ToString());
+                                        CDtMonitorConstants.Logger.LogComment(Selnevel.iW.Common.Library.Log.CIwLogger.LogLevel.Low, "commInfo=[{0}]", commInfo.ToString());
 
                                         // --通信状態情報--
                                         XmlNode commInfoNode = xmlJobInfoDoc.CreateNode(XmlNodeType.Element, NODE_COMM_INFO, null);
@@ -512,11 +512,11 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
                     {
                         switch (jobType)
                         {
-                            case DtJobType.JOBTYPE_PRINT_JOB:
+                            case DtJobType.Print:
                                 IO_jobInfo = new CDtPrintJobInfo();
                                 break;
 
-                            case DtJobType.JOBTYPE_SEND_FAX:
+                            case DtJobType.Fax:
                                 IO_jobInfo = new CDtFaxSendJobInfo();
                                 break;
 
@@ -702,7 +702,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
                     // Fax-only fields are checked for every child as well as the common fields
                     // above. fsInfo is never null here, because a JOBTYPE_SEND_FAX value always
                     // builds a CDtFaxSendJobInfo in the switch.
-                    if (jobType == DtJobType.JOBTYPE_SEND_FAX)
+                    if (jobType == DtJobType.Fax)
                     {
                         CDtFaxSendJobInfo fsInfo = IO_jobInfo as CDtFaxSendJobInfo;
 

@@ -310,21 +310,21 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                     }
 
                     //monitorList(printer)
-                    checkMonitorSetupInfo(DtMonitorType.TracePrint, ref m_monitorPrintList, ref i_isChanged);
+                    checkMonitorSetupInfo(DtMonitorType.Print, ref m_monitorPrintList, ref i_isChanged);
 
                     if (isShuttingDown(logMethodName)) {
                         return;
                     }
 
                     //monitorList(fax send)
-                    checkMonitorSetupInfo(DtMonitorType.TraceFaxSend, ref m_monitorFaxSendList, ref i_isChanged);
+                    checkMonitorSetupInfo(DtMonitorType.FaxSend, ref m_monitorFaxSendList, ref i_isChanged);
 
                     if (isShuttingDown(logMethodName)) {
                         return;
                     }
 
                     //monitorList(fax recieve)
-                    checkMonitorSetupInfo(DtMonitorType.TraceFaxRecieve, ref m_monitorFaxRecieveList, ref i_isChanged);
+                    checkMonitorSetupInfo(DtMonitorType.FaxRecieve, ref m_monitorFaxRecieveList, ref i_isChanged);
 
                     // Even when no IP or port has changed, a rebuild is done if any gadget lists a
                     // printer that is missing from the monitor lists.
@@ -387,7 +387,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                 Dispatcher.Run();
             }
             catch (ThreadAbortException) {
-                CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.C_COMMENT_LEVEL1, "Job Manager thread abort.");
+                CDtMonitorConstants.Logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "Job Manager thread abort.");
             }
             catch (Exception ex) {
                 CDtMonitorConstants.Logger.LogErrorException(ex);
@@ -466,14 +466,14 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
             // ユーザーにより、プリンタの設定を追加している場合に、
             // 追加したプリンタが監視対象のプリンタかどうかを判定により
             // 監視対象のプリンタであった場合に AddPrinter に登録しています。
-            addList = buildMonitorDictionally(i_printer, ref m_monitorPrintList, DtMonitorType.TracePrint);
+            addList = buildMonitorDictionally(i_printer, ref m_monitorPrintList, DtMonitorType.Print);
             if (addList.Count > 0) {
                 foreach (string printerName in addList) {
                     addPrinters.Add(printerName);
                 }
             }
 
-            addList = buildMonitorDictionally(i_fax_s, ref m_monitorFaxSendList, DtMonitorType.TraceFaxSend);
+            addList = buildMonitorDictionally(i_fax_s, ref m_monitorFaxSendList, DtMonitorType.FaxSend);
             if (addList.Count > 0) {
                 foreach (string printerName in addList) {
                     addPrinters.Add(printerName);
@@ -483,7 +483,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
             // ファクス受信監視対象のプリンタは、
             // PrinterNotifyMonitorへの追加は行いますが、
             // addPrintersに対しては記録しません。
-            addList = buildMonitorDictionally(i_fax_r, ref m_monitorFaxRecieveList, DtMonitorType.TraceFaxRecieve);
+            addList = buildMonitorDictionally(i_fax_r, ref m_monitorFaxRecieveList, DtMonitorType.FaxRecieve);
 
             CDtMonitorConstants.Logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
 
@@ -571,7 +571,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
         private void buildMonitorDictionally_change(ref Dictionary<string, IList<CDtPrinterInfo>> i_monitorList, DtMonitorType i_monitorType) {
             if (i_monitorList != null && i_monitorList.Count > 0) {
                 foreach (string ip in i_monitorList.Keys) {
-                    if (i_monitorType == DtMonitorType.TracePrint || i_monitorType == DtMonitorType.TraceFaxSend) {
+                    if (i_monitorType == DtMonitorType.Print || i_monitorType == DtMonitorType.FaxSend) {
                         List<CDtPrinterInfo> printerList = i_monitorList[ip] as List<CDtPrinterInfo>;
                         if (printerList != null && printerList.Count > 0) {
                             foreach (CDtPrinterInfo printerInfo in printerList) {
@@ -601,7 +601,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                                 notifyMon.RemovePrinter(printerInfo.PrinterName);
 
                                 //3.del notify menber
-                                if (i_monitorType == DtMonitorType.TracePrint)
+                                if (i_monitorType == DtMonitorType.Print)
                                     printerInfo.DeviceStatusEvent -= new EventHandler<CDtDeviceStatusEventArgs>(printerDeviceStatusEventHandler);
 
                                 //4.del Job cache of printerInfo
@@ -639,7 +639,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                                 CDtPrinterInfo printerInfo = printerList4Ip.Find(printer => printer.PrinterName.Equals(deletePrinter, StringComparison.OrdinalIgnoreCase));
 
                                 if (printerInfo != null) {
-                                    if (i_monitorType == DtMonitorType.TracePrint || i_monitorType == DtMonitorType.TraceFaxSend) {
+                                    if (i_monitorType == DtMonitorType.Print || i_monitorType == DtMonitorType.FaxSend) {
                                         //1.change state
                                         if (JobStateChangedEvent != null) {
                                             Action jobStateChangeNotifyAction = new Action(
@@ -663,14 +663,14 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                                         notifyMon.RemovePrinter(printerInfo.PrinterName);
                                     }
 
-                                    CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.C_COMMENT_LEVEL2, "remove printerInfo=[{0}] at {1}",
+                                    CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.DEBUG_LEVEL_2, "remove printerInfo=[{0}] at {1}",
                                         printerInfo.ToString(), MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
 
                                     //3.del from MonitorList
                                     printerList4Ip.Remove(printerInfo);
 
                                     //4.del notify menber
-                                    if (i_monitorType == DtMonitorType.TracePrint)
+                                    if (i_monitorType == DtMonitorType.Print)
                                         printerInfo.DeviceStatusEvent -= new EventHandler<CDtDeviceStatusEventArgs>(printerDeviceStatusEventHandler);
 
                                     //5.del Job cache of printerInfo
@@ -711,7 +711,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                 printerInfo.PrinterName = i_printer;
 
                 // Set Event
-                if (i_monitorType == DtMonitorType.TracePrint)
+                if (i_monitorType == DtMonitorType.Print)
                     printerInfo.DeviceStatusEvent += new EventHandler<CDtDeviceStatusEventArgs>(printerDeviceStatusEventHandler);
 
                 string ipAddress = null;
@@ -721,8 +721,8 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                 Int32 snmpDeviceIndex = 0;
 
                 // Get Print Information
-                bool success = CDtTracerUtility.GetPrinterInfo(CDtTracerConstants.C_LEVEL_1, printerInfo.PrinterName, out ipAddress, out remotePort,
-                                                            out isNotifyTransfered ,out snmpCommunityName, out snmpDeviceIndex);
+                bool success = CDtTracerUtility.GetPrinterInfo(CDtMonitorConstants.PRINTER_INFO_MODE, printerInfo.PrinterName, ref ipAddress, ref remotePort,
+                                                            ref isNotifyTransfered ,ref snmpCommunityName, ref snmpDeviceIndex);
                 // Shutdown may have begun during the printer query, so the method stops before
                 // touching the monitor list.
                 if (isShuttingDown(logMethodName)) {
@@ -732,19 +732,20 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                 if (success && !String.IsNullOrEmpty(ipAddress)) {
                     #region deviceModel可変処理
 
-                    // The model comes from the remote port. LOCAL_PORT gives MFP, NET_WORK_PORT
-                    // gives Laser, and anything else stays NotSupport and is not monitored. Fax
-                    // receive additionally requires MFP.
-                    DtDeviceModel model = DtDeviceModel.NotSupport;
-                    if (remotePort == CDtTracerConstants.LOCAL_PORT) model = DtDeviceModel.MFP;
-                    else if (remotePort == CDtTracerConstants.NET_WORK_PORT) model = DtDeviceModel.Laser;
+                    // The model comes from the device model name. The desktop device name gives
+                    // DesktopDevice, the StandardMIB name gives StandardMIBDevice, and anything else
+                    // stays OtherDevice and is not monitored. Fax receive additionally requires
+                    // DesktopDevice.
+                    DtDeviceModel model = DtDeviceModel.OtherDevice;
+                    if (remotePort == CDtMonitorConstants.DEVICE_MODEL_DESKTOP) model = DtDeviceModel.DesktopDevice;
+                    else if (remotePort == CDtMonitorConstants.DEVICE_MODEL_STANDARD_MIB) model = DtDeviceModel.StandardMIBDevice;
 
                     // FaxRecieveモニタのプリンタの場合には、新方式のプリンタのみが、監視対象となります。
-                    if (i_monitorType == DtMonitorType.TraceFaxRecieve && model != DtDeviceModel.MFP) return added;
+                    if (i_monitorType == DtMonitorType.FaxRecieve && model != DtDeviceModel.DesktopDevice) return added;
 
                     #endregion deviceModel可変処理
 
-                    if (model == DtDeviceModel.NotSupport) return added;
+                    if (model == DtDeviceModel.OtherDevice) return added;
 
                     printerInfo.IPAddress = ipAddress;
 
@@ -780,7 +781,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                         i_monitorList[ipAddress].Add(printerInfo);
                     }
 
-                    CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.C_COMMENT_LEVEL2, "set printerInfo=[{0}] at {1}",
+                    CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.DEBUG_LEVEL_2, "set printerInfo=[{0}] at {1}",
                         printerInfo.ToString(), MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
 
                     added = true;
@@ -823,7 +824,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                             // Removing a freshly created delegate works because delegates compare
                             // equal by target and method.
                             jobMonitor.PrintJobStatusEvent -= new EventHandler<CDtJobStatusEventArgs>(printJobStatusEventHandler);
-                            jobMonitor.RemoveMonitor(DtMonitorType.TracePrint);
+                            jobMonitor.RemoveMonitor(DtMonitorType.Print);
                         }
                     }
 
@@ -831,14 +832,14 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                         if (jobMonitor.OnMonitorFaxSend) {
                             jobMonitor.FaxSendJobStatusEvent -= new EventHandler<CDtJobStatusEventArgs>(faxSendJobStatusEventHandler);
                             jobMonitor.TraceErrorNotificationEvent -= new EventHandler<EventArgs>(traceErrorNotificationEventHandler);
-                            jobMonitor.RemoveMonitor(DtMonitorType.TraceFaxSend);
+                            jobMonitor.RemoveMonitor(DtMonitorType.FaxSend);
                         }
                     }
 
                     if (!m_monitorFaxRecieveList.ContainsKey(ip)) {
                         if (jobMonitor.OnMonitorFaxRecieve) {
                             jobMonitor.FaxRecieveEvent -= new EventHandler<CDtFaxResultEventArgs>(faxRecieveEventHandler);
-                            jobMonitor.RemoveMonitor(DtMonitorType.TraceFaxRecieve);
+                            jobMonitor.RemoveMonitor(DtMonitorType.FaxRecieve);
                         }
                     }
 
@@ -875,7 +876,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                         int traceJobPeriod = CDtMonitorToolSettingHandler.Instance.Setting.TraceJobPeriod;
                         CDtJobMonitor jobMonitor = new CDtJobMonitor(ip, m_machineName, m_userName, traceJobPeriod);
                         jobMonitor.PrintJobStatusEvent += new EventHandler<CDtJobStatusEventArgs>(printJobStatusEventHandler);
-                        jobMonitor.SetMonitor(DtMonitorType.TracePrint);
+                        jobMonitor.SetMonitor(DtMonitorType.Print);
                         m_jobMonitorList.Add(ip, jobMonitor);
                     }
                     // m_jobMonitorList has key
@@ -883,7 +884,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                         CDtJobMonitor jobMonitor = m_jobMonitorList[ip];
                         if (!jobMonitor.OnMonitorPrint) {
                             jobMonitor.PrintJobStatusEvent += new EventHandler<CDtJobStatusEventArgs>(printJobStatusEventHandler);
-                            jobMonitor.SetMonitor(DtMonitorType.TracePrint);
+                            jobMonitor.SetMonitor(DtMonitorType.Print);
                         }
                     }
                 }
@@ -904,7 +905,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
 
                         jobMonitor.TraceErrorNotificationEvent += new EventHandler<EventArgs>(traceErrorNotificationEventHandler);
 
-                        jobMonitor.SetMonitor(DtMonitorType.TraceFaxSend);
+                        jobMonitor.SetMonitor(DtMonitorType.FaxSend);
                         m_jobMonitorList.Add(ip, jobMonitor);
                     }
                     else {
@@ -918,7 +919,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                             //TCPポート番号が特定できない等のエラーの場合はトレースが全くできない状態として唯一SNMPエラーメッセージがUI側に渡される
                             jobMonitor.TraceErrorNotificationEvent += new EventHandler<EventArgs>(traceErrorNotificationEventHandler);
 
-                            jobMonitor.SetMonitor(DtMonitorType.TraceFaxSend);
+                            jobMonitor.SetMonitor(DtMonitorType.FaxSend);
                         }
                     }
                 }
@@ -930,14 +931,14 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                         int traceJobPeriod = CDtMonitorToolSettingHandler.Instance.Setting.TraceJobPeriod;
                         CDtJobMonitor jobMonitor = new CDtJobMonitor(ip, m_machineName, m_userName, traceJobPeriod);
                         jobMonitor.FaxRecieveEvent += new EventHandler<CDtFaxResultEventArgs>(faxRecieveEventHandler);
-                        jobMonitor.SetMonitor(DtMonitorType.TraceFaxRecieve);
+                        jobMonitor.SetMonitor(DtMonitorType.FaxRecieve);
                         m_jobMonitorList.Add(ip, jobMonitor);
                     }
                     else {
                         CDtJobMonitor jobMonitor = m_jobMonitorList[ip];
                         if (!jobMonitor.OnMonitorFaxRecieve) {
                             jobMonitor.FaxRecieveEvent += new EventHandler<CDtFaxResultEventArgs>(faxRecieveEventHandler);
-                            jobMonitor.SetMonitor(DtMonitorType.TraceFaxRecieve);
+                            jobMonitor.SetMonitor(DtMonitorType.FaxRecieve);
                         }
                     }
                 }
@@ -1003,7 +1004,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
 
         private void readJobInfoFile_addJob(IList<CDtJobInfoBase> jobList) {
             foreach (CDtJobInfoBase jobInfo in jobList) {
-                // For MFP entries the job also goes to that IP's job monitor so tracing resumes.
+                // For DesktopDevice entries the job also goes to that IP's job monitor so tracing resumes.
                 // For other models the job is kept only in the printer's list.
                 if (jobInfo.JobType == DtJobType.Print) {
                     if (m_monitorPrintList != null && m_monitorPrintList.Count > 0) {
@@ -1013,7 +1014,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                             if (printerList != null && printerList.Count > 0) {
                                 foreach (CDtPrinterInfo printerInfo in printerList) {
                                     if (jobInfo.PrinterName.Equals(printerInfo.PrinterName, StringComparison.OrdinalIgnoreCase)) {
-                                        if (printerInfo.DeviceModel == DtDeviceModel.MFP) {
+                                        if (printerInfo.DeviceModel == DtDeviceModel.DesktopDevice) {
                                             //JobMonitorListへの登録
                                             if (m_jobMonitorList.ContainsKey(ip)) {
                                                 CDtJobMonitor jobMonitor = m_jobMonitorList[ip];
@@ -1038,7 +1039,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                                     if (jobInfo.PrinterName.Equals(printerInfo.PrinterName, StringComparison.OrdinalIgnoreCase)) {
                                         CDtFaxSendJobInfo faxJobInfo = jobInfo as CDtFaxSendJobInfo;
 
-                                        if (printerInfo.DeviceModel == DtDeviceModel.MFP) {
+                                        if (printerInfo.DeviceModel == DtDeviceModel.DesktopDevice) {
                                             //JobMonitorListへの登録
                                             if (m_jobMonitorList.ContainsKey(ip)) {
                                                 CDtJobMonitor jobMonitor = m_jobMonitorList[ip];
@@ -1096,13 +1097,13 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                             foreach (CDtJobInfoBase job in printer.JobList) {
                                 // add JobInfoFile List
                                 if (job.JobType == DtJobType.Fax) {
-                                    if (job.JobState != DtJobState.Unknown && job.JobState != DtJobState.Waiting) {
+                                    if (job.JobState != DtJobState.Unknown && job.JobState != DtJobState.UnSubmitted) {
                                         CDtFaxSendJobInfo faxJobInfo = job as CDtFaxSendJobInfo;
                                         i_jobList.Add(faxJobInfo);
                                     }
                                 }
                                 else {
-                                    if (job.JobState != DtJobState.Unknown && job.JobState != DtJobState.Waiting) {
+                                    if (job.JobState != DtJobState.Unknown && job.JobState != DtJobState.UnSubmitted) {
                                         i_jobList.Add(job);
                                     }
                                 }
@@ -1123,13 +1124,13 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                             foreach (CDtJobInfoBase job in printer.JobList) {
                                 // add JobInfoFile List
                                 if (job.JobType == DtJobType.Fax) {
-                                    if (job.JobState != DtJobState.Unknown && job.JobState != DtJobState.Waiting) {
+                                    if (job.JobState != DtJobState.Unknown && job.JobState != DtJobState.UnSubmitted) {
                                         CDtFaxSendJobInfo faxJobInfo = job as CDtFaxSendJobInfo;
                                         i_jobList.Add(faxJobInfo);
                                     }
                                 }
                                 else {
-                                    if (job.JobState != DtJobState.Unknown && job.JobState != DtJobState.Waiting) {
+                                    if (job.JobState != DtJobState.Unknown && job.JobState != DtJobState.UnSubmitted) {
                                         i_jobList.Add(job);
                                     }
                                 }
@@ -1437,13 +1438,13 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
 
             CDtMonitorConstants.Logger.LogLocalFunctionStart(logMethodName, "i_printer=[{0}], i_printerType=[{1}]", i_printerName, i_printerType.ToString());
 
-            // A fax driver is tried for both send and receive. Receive is only accepted for MFP
+            // A fax driver is tried for both send and receive. Receive is only accepted for DesktopDevice
             // devices, which setMonitorInfo enforces.
             if (i_printerType == DriverType.Printer) {
-                setMonitorInfoIfTarget(i_printerName, DtMonitorType.TracePrint, ref m_monitorPrintList, ref i_addPrinters, ref i_isChanged);
+                setMonitorInfoIfTarget(i_printerName, DtMonitorType.Print, ref m_monitorPrintList, ref i_addPrinters, ref i_isChanged);
             } else if (i_printerType == DriverType.Fax) {
-                setMonitorInfoIfTarget(i_printerName, DtMonitorType.TraceFaxSend, ref m_monitorFaxSendList, ref i_addPrinters, ref i_isChanged);
-                setMonitorInfoIfTarget(i_printerName, DtMonitorType.TraceFaxRecieve, ref m_monitorFaxRecieveList, ref i_addPrinters, ref i_isChanged);
+                setMonitorInfoIfTarget(i_printerName, DtMonitorType.FaxSend, ref m_monitorFaxSendList, ref i_addPrinters, ref i_isChanged);
+                setMonitorInfoIfTarget(i_printerName, DtMonitorType.FaxRecieve, ref m_monitorFaxRecieveList, ref i_addPrinters, ref i_isChanged);
             } else {
                 // Sent monitor is not target.
             }
@@ -1495,7 +1496,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                             Action jobStateChangeNotifyAction = new Action(
                                 () => {
                                     CDtJobStatusEventArgs args = new CDtJobStatusEventArgs();
-                                    args.EventType = DtMonitorType.TracePrint;
+                                    args.EventType = DtMonitorType.Print;
 
                                     JobStateChangedEvent(printerInfo, args);
                                 }
@@ -1517,10 +1518,10 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                         if (m_jobMonitorList != null && m_jobMonitorList.Count > 0) {
                             // The printer's jobs are dropped from the job monitor found under its
                             // stored IPAddress.
-                            if (m_jobMonitorList.ContainsKey(printerInfo.IPAddress)) m_jobMonitorList[printerInfo.IPAddress].RemoveJob(printerInfo.PrinterName, DtMonitorType.TracePrint);
+                            if (m_jobMonitorList.ContainsKey(printerInfo.IPAddress)) m_jobMonitorList[printerInfo.IPAddress].RemoveJob(printerInfo.PrinterName, DtMonitorType.Print);
                         }
 
-                        CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.C_COMMENT_LEVEL2, "remove printerInfo=[{0}] at {1}",
+                        CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.DEBUG_LEVEL_2, "remove printerInfo=[{0}] at {1}",
                                                             printerInfo.ToString(), MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
 
                         //4.de printer list
@@ -1563,7 +1564,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                             Action jobStateChangeNotifyAction = new Action(
                                 () => {
                                     CDtJobStatusEventArgs args = new CDtJobStatusEventArgs();
-                                    args.EventType = DtMonitorType.TraceFaxSend;
+                                    args.EventType = DtMonitorType.FaxSend;
 
                                     JobStateChangedEvent(printerInfo, args);
                                 }
@@ -1581,10 +1582,10 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
 
                         //3.ジョブモニタからジョブの削除
                         if (m_jobMonitorList != null && m_jobMonitorList.Count > 0) {
-                            if (m_jobMonitorList.ContainsKey(printerInfo.IPAddress)) m_jobMonitorList[printerInfo.IPAddress].RemoveJob(printerInfo.PrinterName, DtMonitorType.TraceFaxSend);
+                            if (m_jobMonitorList.ContainsKey(printerInfo.IPAddress)) m_jobMonitorList[printerInfo.IPAddress].RemoveJob(printerInfo.PrinterName, DtMonitorType.FaxSend);
                         }
 
-                        CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.C_COMMENT_LEVEL2, "remove printerInfo=[{0}] at {1}",
+                        CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.DEBUG_LEVEL_2, "remove printerInfo=[{0}] at {1}",
                                                             printerInfo.ToString(), MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
 
                         //4.de printer list
@@ -1618,7 +1619,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                     if (printerInfo != null) {
                         i_isChanged = true;
 
-                        CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.C_COMMENT_LEVEL2, "remove printerInfo=[{0}] at {1}",
+                        CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.DEBUG_LEVEL_2, "remove printerInfo=[{0}] at {1}",
                                                             printerInfo.ToString(), MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
 
                         //1.de printer list
@@ -1649,11 +1650,11 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                 CDtMonitorConstants.Logger.LogLocalFunctionStart(logMethodName, "i_printer=[{0}], i_printerType=[{1}]", i_printerName, i_printerType.ToString());
 
                 if (i_printerType == DriverType.Printer) {
-                    updateMonitorInfo(i_printerName, DtMonitorType.TracePrint, ref m_monitorPrintList, ref i_addPrinters, ref i_isChanged);
+                    updateMonitorInfo(i_printerName, DtMonitorType.Print, ref m_monitorPrintList, ref i_addPrinters, ref i_isChanged);
                 }
                 else if (i_printerType == DriverType.Fax) {
-                    updateMonitorInfo(i_printerName, DtMonitorType.TraceFaxSend, ref m_monitorFaxSendList, ref i_addPrinters, ref i_isChanged);
-                    updateMonitorInfo(i_printerName, DtMonitorType.TraceFaxRecieve, ref m_monitorFaxRecieveList, ref i_addPrinters, ref i_isChanged);
+                    updateMonitorInfo(i_printerName, DtMonitorType.FaxSend, ref m_monitorFaxSendList, ref i_addPrinters, ref i_isChanged);
+                    updateMonitorInfo(i_printerName, DtMonitorType.FaxRecieve, ref m_monitorFaxRecieveList, ref i_addPrinters, ref i_isChanged);
                 } else {
                     // 上記以外はトレースの対象ではありません
                 }
@@ -1692,8 +1693,8 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                         // A reset of a fax receive entry goes through handlePrinterDeleted_fax.
                         // That removes the name from both the fax send list and the fax receive
                         // list.
-                        if (i_monitorType == DtMonitorType.TracePrint) driverType = DriverType.Printer;
-                        else if (i_monitorType == DtMonitorType.TraceFaxSend || i_monitorType == DtMonitorType.TraceFaxRecieve) driverType = DriverType.Fax;
+                        if (i_monitorType == DtMonitorType.Print) driverType = DriverType.Printer;
+                        else if (i_monitorType == DtMonitorType.FaxSend || i_monitorType == DtMonitorType.FaxRecieve) driverType = DriverType.Fax;
 
                         handlePrinterDeleted(printerName, driverType, ref i_isChanged);
                     }
@@ -1717,7 +1718,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
 
                     int snmpDeviceIndex = 0;
 
-                    bool success = CDtTracerUtility.GetPrinterInfo(CDtTracerConstants.C_LEVEL_1, printerInfo.PrinterName, out currentIpAddress, out currentRemotePort, out currentIsNotifyTransfered, out snmpCommunityName, out snmpDeviceIndex);
+                    bool success = CDtTracerUtility.GetPrinterInfo(CDtMonitorConstants.PRINTER_INFO_MODE, printerInfo.PrinterName, ref currentIpAddress, ref currentRemotePort, ref currentIsNotifyTransfered, ref snmpCommunityName, ref snmpDeviceIndex);
                     
                     if (isShuttingDown(i_logMethodName)) {
                         return;
@@ -1741,9 +1742,9 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                         isReset = true;
                     }
                     else {
-                        DtDeviceModel currentDeviceModel = DtDeviceModel.NotSupport;
-                        if (currentRemotePort == CDtTracerConstants.LOCAL_PORT) currentDeviceModel = DtDeviceModel.MFP;
-                        else if (currentRemotePort == CDtTracerConstants.NET_WORK_PORT) currentDeviceModel = DtDeviceModel.Laser;
+                        DtDeviceModel currentDeviceModel = DtDeviceModel.OtherDevice;
+                        if (currentRemotePort == CDtMonitorConstants.DEVICE_MODEL_DESKTOP) currentDeviceModel = DtDeviceModel.DesktopDevice;
+                        else if (currentRemotePort == CDtMonitorConstants.DEVICE_MODEL_STANDARD_MIB) currentDeviceModel = DtDeviceModel.StandardMIBDevice;
 
                         if (currentDeviceModel != printerInfo.DeviceModel) {
                             isReset = true;
@@ -1751,7 +1752,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                     }
 
                     //notify transfered
-                    if (i_monitorType == DtMonitorType.TraceFaxSend || i_monitorType == DtMonitorType.TracePrint) {
+                    if (i_monitorType == DtMonitorType.FaxSend || i_monitorType == DtMonitorType.Print) {
                         // This uses the same inversion as setMonitorInfo, where 0 means true. If
                         // the result differs from the stored flag, the printer is reset.
                         bool currentIsNotifyTransfered1 = currentIsNotifyTransfered == 0 ? true : false;
@@ -1765,7 +1766,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                     // UpdateMonitorSetupInfo then re-adds them with fresh data if a gadget still
                     // lists them.
                     if (isReset) {
-                        CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.C_COMMENT_LEVEL2, "Reset Printer: printerInfo=[{0}]",
+                        CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.DEBUG_LEVEL_2, "Reset Printer: printerInfo=[{0}]",
                             printerInfo.ToString());
                         i_resetPrinters.Add(printerInfo.PrinterName);
                     }
@@ -1806,9 +1807,9 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
             foreach (var gadget in m_gadgetManager.GadgetList) {
                 if (gadget.PrinterList.Count > 0) {
                     if (gadget.PrinterList.Any(x => x.PrinterName.Equals(i_printerName, StringComparison.OrdinalIgnoreCase))) {
-                        if ((i_monitorType == DtMonitorType.TracePrint && gadget.IsMonitorPrint)
-                            || (i_monitorType == DtMonitorType.TraceFaxSend && gadget.IsMonitorFaxSend)
-                            || (i_monitorType == DtMonitorType.TraceFaxRecieve && gadget.IsMonitorFaxRecieve)) {
+                        if ((i_monitorType == DtMonitorType.Print && gadget.IsMonitorPrint)
+                            || (i_monitorType == DtMonitorType.FaxSend && gadget.IsMonitorFaxSend)
+                            || (i_monitorType == DtMonitorType.FaxRecieve && gadget.IsMonitorFaxRecieve)) {
                             //ここから下を見て、どの監視対象かを確認して、『監視対象Gadget数量がなし』から
                             //『監視対象Gadget数量があり』に変更されたかを判定する
                             CDtPrinterInfo printerInfo = null;
@@ -1830,7 +1831,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                                     i_isChanged = true;
                                     // Fax receive entries are not passed on for registration with
                                     // the notify monitor.
-                                    if (i_monitorType == DtMonitorType.TracePrint || i_monitorType == DtMonitorType.TraceFaxSend)
+                                    if (i_monitorType == DtMonitorType.Print || i_monitorType == DtMonitorType.FaxSend)
                                         i_addPrinters.Add(i_printerName);
                                 }
                             }
@@ -1876,7 +1877,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                             // An entry with no stored port name is never treated as changed.
                             if (!string.IsNullOrEmpty(printerInfo.PortName)) {
                                 if (!printerInfo.PortName.Equals(newPortName, StringComparison.OrdinalIgnoreCase)) {
-                                    if (i_monitorType == DtMonitorType.TracePrint || i_monitorType == DtMonitorType.TraceFaxSend) {
+                                    if (i_monitorType == DtMonitorType.Print || i_monitorType == DtMonitorType.FaxSend) {
                                         //1.change state
                                         if (JobStateChangedEvent != null) {
                                             Action jobStateChangeNotifyAction = new Action(
@@ -1900,12 +1901,12 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                                         notifyMon.RemovePrinter(printerInfo.PrinterName);
 
                                         //3.UI Holder状態の変更
-                                        if (i_monitorType == DtMonitorType.TracePrint)
+                                        if (i_monitorType == DtMonitorType.Print)
                                             printerInfo.DeviceStatusEvent -= new EventHandler<CDtDeviceStatusEventArgs>(printerDeviceStatusEventHandler);
                                     }
 
                                     //4.printer list 内のデータを削除
-                                    CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.C_COMMENT_LEVEL2, "remove printerInfo=[{0}] at {1}",
+                                    CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.DEBUG_LEVEL_2, "remove printerInfo=[{0}] at {1}",
                                                                         printerInfo.ToString(), MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
 
                                     printerInfo4IpList.Remove(printerInfo);
@@ -1983,8 +1984,8 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
 
             // The same spooler notice is checked against both the print list and the fax send
             // list. A queue that appears in both gets one job entry in each.
-            handlePrinterNotifyJob(printerName, jobNotifyData, DtMonitorType.TracePrint);
-            handlePrinterNotifyJob(printerName, jobNotifyData, DtMonitorType.TraceFaxSend);
+            handlePrinterNotifyJob(printerName, jobNotifyData, DtMonitorType.Print);
+            handlePrinterNotifyJob(printerName, jobNotifyData, DtMonitorType.FaxSend);
 
             CDtMonitorConstants.Logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
         }
@@ -1996,9 +1997,9 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
             CDtMonitorConstants.Logger.LogLocalFunctionStart(logMethodName);
 
             Dictionary<string, IList<CDtPrinterInfo>> monitorList = null;
-            if (i_monitorType == DtMonitorType.TracePrint)
+            if (i_monitorType == DtMonitorType.Print)
                 monitorList = m_monitorPrintList;
-            else if (i_monitorType == DtMonitorType.TraceFaxSend)
+            else if (i_monitorType == DtMonitorType.FaxSend)
                 monitorList = m_monitorFaxSendList;
             else
                 return;
@@ -2013,9 +2014,9 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                                 #region オブジェクトの生成
 
                                 CDtJobInfoBase jobInfo = null;
-                                if (i_monitorType == DtMonitorType.TracePrint) {
+                                if (i_monitorType == DtMonitorType.Print) {
                                     jobInfo = new CDtPrintJobInfo();
-                                } else if (i_monitorType == DtMonitorType.TraceFaxSend) {
+                                } else if (i_monitorType == DtMonitorType.FaxSend) {
                                     jobInfo = new CDtFaxSendJobInfo();
                                 }
 
@@ -2032,7 +2033,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                                 jobInfo.JobOwner = i_notifyData.pUserName;
                                 jobInfo.JobSubmittedTime = CDtPrinterNotifyMonitor.ToDateTime(i_notifyData.Submitted);
 
-                                CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.C_COMMENT_LEVEL2, "{0}::: ::: jobInfo=[{1}]", logMethodName, jobInfo.ToFullString());
+                                CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.DEBUG_LEVEL_2, "{0}::: ::: jobInfo=[{1}]", logMethodName, jobInfo.ToFullString());
 
                                 // 新方式のプリンタの場合には、MachineName,PrintClientの値は、
                                 // Win7にてサーバー名が取得できないため、クライアントホスト名として、
@@ -2074,7 +2075,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
             // A job that has already been notified is ignored, so repeated spooler notices for it
             // never re-add it.
             if (i_printer.IsNotifiedJob(i_jobInfo)) {
-                CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.C_COMMENT_LEVEL2, "Already Notified. i_jobInfo=[{0}]", i_jobInfo);
+                CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.DEBUG_LEVEL_2, "Already Notified. i_jobInfo=[{0}]", i_jobInfo);
             }
             else {
                 // IsNotifyTransfered is set when the raw value read in setMonitorInfo is 0. Such
@@ -2091,15 +2092,15 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
 
                     //転送完了フラグ
                     if (i_jobInfo.TransferComplete) {
-                        i_jobInfo.JobState = DtJobState.Complete;
-                        i_jobInfo.JobCompleteState = DtJobCompleteState.Printed;
+                        i_jobInfo.JobState = DtJobState.Completed;
+                        i_jobInfo.JobCompleteState = DtJobCompleteState.TransferEnd;
                         i_jobInfo.JobCompleteTime = DateTime.Now;
-                        CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.C_COMMENT_LEVEL2, "{0}::: setTransferComplete ::: jobInfo=[{1}]",
+                        CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.DEBUG_LEVEL_2, "{0}::: setTransferComplete ::: jobInfo=[{1}]",
                                                      logMethodName, i_jobInfo.ToFullString());
                     }
                     else {
                         // ジョブが完了する可能性があるため、ジョブモニタへ登録
-                        i_jobInfo.JobState = DtJobState.WaitingForCompletionState_10;
+                        i_jobInfo.JobState = DtJobState.Executing;
                     }
 
                     i_printer.AddJob(i_jobInfo);
@@ -2128,7 +2129,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                 else {
                     // Any other status keeps the job pending and unsent in both the printer list
                     // and the job monitor.
-                    i_jobInfo.JobState = DtJobState.Waiting;
+                    i_jobInfo.JobState = DtJobState.UnSubmitted;
                     i_jobInfo.IsSent = false;
                     i_printer.AddJob(i_jobInfo);
 
@@ -2152,14 +2153,14 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                 if (!string.IsNullOrEmpty(hostName)) {
                     if (!m_clientHostNames.Contains(hostName)) {
                         m_clientHostNames.Add(hostName);
-                        CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.C_COMMENT_LEVEL2, "setHostNameAndAddress hostName=[{0}]", hostName);
+                        CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.DEBUG_LEVEL_2, "setHostNameAndAddress hostName=[{0}]", hostName);
                     }
 
                     foreach (IPAddress ipAddress in Dns.GetHostAddresses(hostName)) {
                         if (!IPAddress.IsLoopback(ipAddress)) {
                             if (!m_clientAddresses.Contains(ipAddress.ToString())) {
                                 m_clientAddresses.Add(ipAddress.ToString());
-                                CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.C_COMMENT_LEVEL2, "setHostNameAndAddress ipAddress=[{0}]", ipAddress.ToString());
+                                CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.DEBUG_LEVEL_2, "setHostNameAndAddress ipAddress=[{0}]", ipAddress.ToString());
                             }
                         }
                     }
@@ -2215,7 +2216,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                     }
             }
             finally {
-                CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.C_COMMENT_LEVEL2, "isCurrentMachine({0})=[{1}]", i_serverName, result.ToString());
+                CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.DEBUG_LEVEL_2, "isCurrentMachine({0})=[{1}]", i_serverName, result.ToString());
             }
 
             return result;
@@ -2240,10 +2241,10 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                             // Imported jobs always start as unsent and Waiting, whatever state
                             // they arrived with.
                             jobInfo.IsSent = false;
-                            jobInfo.JobState = DtJobState.Waiting;
+                            jobInfo.JobState = DtJobState.UnSubmitted;
                             bool isFind = false;
 
-                            CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.C_COMMENT_LEVEL2, "{0}::: ::: jobInfo=[{1}]", logMethodName, jobInfo.ToFullString());
+                            CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.DEBUG_LEVEL_2, "{0}::: ::: jobInfo=[{1}]", logMethodName, jobInfo.ToFullString());
 
                             foreach (string ip in monitorList.Keys) {
                                 IList<CDtPrinterInfo> printerList = monitorList[ip];
@@ -2254,7 +2255,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                                             isFind = true;
 
                                             if (printerInfo.IsNotifiedJob(jobInfo)) {
-                                                CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.C_COMMENT_LEVEL2, "Already Notified.", jobInfo);
+                                                CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.DEBUG_LEVEL_2, "Already Notified.", jobInfo);
                                                 break;
                                             }
 
@@ -2357,15 +2358,15 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
 
                         if (job.JobType == DtJobType.Fax) {
                             CDtFaxSendJobInfo faxJob = job as CDtFaxSendJobInfo;
-                            CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.C_COMMENT_LEVEL2, "{0}::: faxJob ::: jobInfo=[{1}]",
+                            CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.DEBUG_LEVEL_2, "{0}::: faxJob ::: jobInfo=[{1}]",
                                                 logMethodName, faxJob.ToFullString());
 
                             if (faxJob.FaxCommStateList != null && faxJob.FaxCommStateList.Count > 0) {
                                 foreach (CDtFaxCommInfo commInfo in faxJob.FaxCommStateList)
-                                    CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.C_COMMENT_LEVEL2, "commInfo=[{0}]", commInfo);
+                                    CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.DEBUG_LEVEL_2, "commInfo=[{0}]", commInfo);
                             }
                             else
-                                CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.C_COMMENT_LEVEL2, "FaxCommStateList is null.");
+                                CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.DEBUG_LEVEL_2, "FaxCommStateList is null.");
 
                             // This is not only logging. Held faxes that already have communication
                             // records are removed from the job monitor, and notifyComplete_faxHeld
@@ -2375,7 +2376,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                             }
                         }
                         else {
-                            CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.C_COMMENT_LEVEL2, "{0}::: ::: jobInfo=[{1}]",
+                            CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.DEBUG_LEVEL_2, "{0}::: ::: jobInfo=[{1}]",
                                                 logMethodName, job.ToFullString());
                         }
                     }
@@ -2413,20 +2414,20 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                     // Jobs in unsupported execution modes are dropped first. They are marked as
                     // notified so they are not added again, and they are never reported as
                     // complete.
-                    List<CDtJobInfoBase> clrJobs = printer.JobList.FindAll(job => job.ExecutionMode == DtExecutionMode.BOX || job.ExecutionMode == DtExecutionMode.Form || job.ExecutionMode == DtExecutionMode.PersonalProofAcquisitionStorePrint);
+                    List<CDtJobInfoBase> clrJobs = printer.JobList.FindAll(job => job.ExecutionMode == DtExecutionMode.Store || job.ExecutionMode == DtExecutionMode.Form || job.ExecutionMode == DtExecutionMode.PPAStore);
                     if (clrJobs != null && clrJobs.Count > 0) {
                         foreach (CDtJobInfoBase job in clrJobs) {
-                            CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.C_COMMENT_LEVEL2, "{0}::: Not Supported (BOX or Form or PPAStore) Job ::: jobInfo=[{1}]",
+                            CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.DEBUG_LEVEL_2, "{0}::: Not Supported (BOX or Form or PPAStore) Job ::: jobInfo=[{1}]",
                                                     i_logMethodName, job.ToFullString());
                             printer.AddNotifiedJob(job);
                             printer.RemoveJob(job);
                         }
                     }
 
-                    // A job counts as complete when its state is Complete, Printing with IsSent,
-                    // or NoIPPJobState.
+                    // A job counts as complete when its state is Completed, Unknown with IsSent,
+                    // or NoResult.
                     List<CDtJobInfoBase> completeJobs = printer.JobList.FindAll(
-                            job => job.JobState == DtJobState.Complete || (job.JobState == DtJobState.Printing && job.IsSent) || job.JobState == DtJobState.NoIPPJobState);
+                            job => job.JobState == DtJobState.Completed || (job.JobState == DtJobState.Unknown && job.IsSent) || job.JobState == DtJobState.NoResult);
                     // 完了ジョブ、または、アプリケーションの再起動により
                     // 印刷中に通知された情報を登録したものの、トレースに登場しなかったジョブとして存在するジョブ
                     if (completeJobs != null && completeJobs.Count > 0) {
@@ -2435,7 +2436,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                             Action notifyJobCompleteAction = new Action(
                                 () => {
                                     CDtJobStatusEventArgs args = new CDtJobStatusEventArgs();
-                                    args.EventType = DtMonitorType.TracePrint;
+                                    args.EventType = DtMonitorType.Print;
                                     // The handler receives a copy of the completed list rather
                                     // than the list itself.
                                     args.SetJobs(new List<CDtJobInfoBase>(completeJobs));
@@ -2453,12 +2454,12 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                         }
                     }
 
-                    // Jobs that are Printing and not sent are discarded without any notification.
+                    // Jobs that are Unknown and not sent are discarded without any notification.
                     // Those with IsSent were already handled by the completion step above.
-                    List<CDtJobInfoBase> deleteJobs = printer.JobList.FindAll(job => job.JobState == DtJobState.Printing && !job.IsSent);
+                    List<CDtJobInfoBase> deleteJobs = printer.JobList.FindAll(job => job.JobState == DtJobState.Unknown && !job.IsSent);
                     if (deleteJobs != null && deleteJobs.Count > 0) {
                         foreach (CDtJobInfoBase job in deleteJobs) {
-                            CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.C_COMMENT_LEVEL2, "{0}::: Dispose Job ::: jobInfo=[{1}]",
+                            CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.DEBUG_LEVEL_2, "{0}::: Dispose Job ::: jobInfo=[{1}]",
                                                     i_logMethodName, job.ToFullString());
                             printer.AddNotifiedJob(job);
                             printer.RemoveJob(job);
@@ -2475,7 +2476,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
 
                 foreach (CDtPrinterInfo printer in printerList) {
                     List<CDtJobInfoBase> completeJobs = printer.JobList.FindAll(
-                            job => job.JobState == DtJobState.Complete || (job.JobState == DtJobState.Printing && job.IsSent) || job.JobState == DtJobState.NoIPPJobState);
+                            job => job.JobState == DtJobState.Completed || (job.JobState == DtJobState.Unknown && job.IsSent) || job.JobState == DtJobState.NoResult);
                     // プリンタドライバからの送信指示後にバインドタスクがWindowsプリントスプーラへ
                     // 転送を行い完了したものの、ネットワーク環境にて送信不可な状態にて
                     // Fax送信トレースに登場しないジョブとして存在する場合には、
@@ -2489,7 +2490,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                             Action notifyJobCompleteAction = new Action(
                                 () => {
                                     CDtJobStatusEventArgs args = new CDtJobStatusEventArgs();
-                                    args.EventType = DtMonitorType.TraceFaxSend;
+                                    args.EventType = DtMonitorType.FaxSend;
                                     args.SetJobs(new List<CDtJobInfoBase>(completeJobs));
 
                                     JobCompletedEvent(printer, args);
@@ -2508,12 +2509,12 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                     // Bach送信、Direct送信のどちらも送信前にIPPJobStateのDestinationまでは到達しなくては
                     // ならないので、「印刷中」かつ「IsSent:false」の場合には、無い状態になった（あり得ない場合も含む）ので
                     // 破棄します。
-                    // (DtJobState.Printingは「PSStartJobのハンドルを取得している」状態です。
-                    // 「送信在する」状態ではないので注意して下さい）
-                    List<CDtJobInfoBase> deleteJobs = printer.JobList.FindAll(job => job.JobState == DtJobState.Printing && !job.IsSent);
+                    // (DtJobState.Unknown is what the trace sets when the job never appeared in it;
+                    // it does not mean the job was sent.)
+                    List<CDtJobInfoBase> deleteJobs = printer.JobList.FindAll(job => job.JobState == DtJobState.Unknown && !job.IsSent);
                     if (deleteJobs != null && deleteJobs.Count > 0) {
                         foreach (CDtJobInfoBase job in deleteJobs) {
-                            CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.C_COMMENT_LEVEL2, "{0}::: Dispose Job ::: jobInfo=[{1}]",
+                            CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.DEBUG_LEVEL_2, "{0}::: Dispose Job ::: jobInfo=[{1}]",
                                                     i_logMethodName, job.ToFullString());
                             printer.AddNotifiedJob(job);
                             printer.RemoveJob(job);
@@ -2537,8 +2538,8 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                 foreach (CDtFaxSendJobInfo job in isHeldJobs) {
                     // 通信済みかどうか
                     if (job.FaxCommStateList != null && job.FaxCommStateList.Count > 0) {
-                        job.JobState = DtJobState.Complete;
-                        job.JobCompleteState = DtJobCompleteState.OutputCorrect;
+                        job.JobState = DtJobState.Completed;
+                        job.JobCompleteState = DtJobCompleteState.NormalEnd;
                         job.JobCompleteTime = DateTime.Now;
                         heldCompleteJobs.Add(job);
                     }
@@ -2551,7 +2552,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                     Action notifyJobCompleteAction = new Action(
                         () => {
                             CDtJobStatusEventArgs args = new CDtJobStatusEventArgs();
-                            args.EventType = DtMonitorType.TraceFaxSend;
+                            args.EventType = DtMonitorType.FaxSend;
                             args.SetJobs(new List<CDtJobInfoBase>(heldCompleteJobs));
 
                             JobCompletedEvent(i_printer, args);
@@ -2562,7 +2563,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                 }
 
                 foreach (CDtJobInfoBase job in heldCompleteJobs) {
-                    CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.C_COMMENT_LEVEL2, "{0}::: Held Job ::: jobInfo=[{1}]",
+                    CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.DEBUG_LEVEL_2, "{0}::: Held Job ::: jobInfo=[{1}]",
                                             i_logMethodName, job.ToFullString());
                     i_printer.AddNotifiedJob(job);
                     i_printer.RemoveJob(job);
@@ -2582,7 +2583,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                             Action notifyJobStateAction = new Action(
                                 () => {
                                     CDtJobStatusEventArgs args = new CDtJobStatusEventArgs();
-                                    args.EventType = DtMonitorType.TracePrint;
+                                    args.EventType = DtMonitorType.Print;
                                     // The handler receives a snapshot copy of the job list. Fax
                                     // receive printers are not reported here.
                                     args.SetJobs(new List<CDtJobInfoBase>((new List<CDtJobInfoBase>(printer.JobList))));
@@ -2608,7 +2609,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                             Action notifyJobStateAction = new Action(
                                 () => {
                                     CDtJobStatusEventArgs args = new CDtJobStatusEventArgs();
-                                    args.EventType = DtMonitorType.TraceFaxSend;
+                                    args.EventType = DtMonitorType.FaxSend;
                                     args.SetJobs(new List<CDtJobInfoBase>((new List<CDtJobInfoBase>(printer.JobList))));
 
                                     JobStateChangedEvent(printer, args);
@@ -2639,12 +2640,12 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                 return;
             }
 
-            CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.C_COMMENT_LEVEL2, "e=[{0}]", e);
-            foreach (CDtFaxCommInfo commInfo in e.CommInfoList) CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.C_COMMENT_LEVEL2, "commInfo=[{0}]", commInfo);
+            CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.DEBUG_LEVEL_2, "e=[{0}]", e);
+            foreach (CDtFaxCommInfo commInfo in e.CommInfoList) CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.DEBUG_LEVEL_2, "commInfo=[{0}]", commInfo);
 
             CDtJobMonitor jobMonitor = (sender as CDtJobMonitor);
             string ipAddress = jobMonitor.IpAddress;
-            CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.C_COMMENT_LEVEL2, "jobMonitor.IpAddress=[{0}]", ipAddress);
+            CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.DEBUG_LEVEL_2, "jobMonitor.IpAddress=[{0}]", ipAddress);
 
             if (m_monitorFaxRecieveList != null && m_monitorFaxRecieveList.Count > 0) {
                 if (m_monitorFaxRecieveList.ContainsKey(ipAddress)) {
@@ -2709,7 +2710,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
 
                         if (printer != null) {
                             CDtJobStatusEventArgs args = new CDtJobStatusEventArgs();
-                            args.EventType = DtMonitorType.TracePrint;
+                            args.EventType = DtMonitorType.Print;
                             args.SetJobs(new List<CDtJobInfoBase>((new List<CDtJobInfoBase>(printer.JobList))));
 
                             JobStateChangedEvent(printer, args);
@@ -2764,7 +2765,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
         private bool isShuttingDown(string i_method) {
             // Checked at each step so queued or running work stops early once Shutdown has begun.
             if (m_isShuttingDown) {
-                CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.C_COMMENT_LEVEL2, "Now is shutting down... at{0}", i_method); 
+                CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.DEBUG_LEVEL_2, "Now is shutting down... at{0}", i_method); 
             }
             return m_isShuttingDown;
         }
@@ -2774,7 +2775,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                 CDtMonitorConstants.Logger.LogFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
 
                 m_isShuttingDown = true;
-                CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.C_COMMENT_LEVEL2, "m_isShuttingDown=[{0}].", m_isShuttingDown.ToString());
+                CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.DEBUG_LEVEL_2, "m_isShuttingDown=[{0}].", m_isShuttingDown.ToString());
 
                 int count = 0;
                 // There is no timeout here. The loop waits as long as configuration work keeps
@@ -2784,7 +2785,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                     Thread.Sleep(100); // 0.1 seconds wait
 
                     if (count > 600) {
-                        CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.C_COMMENT_LEVEL2, "Waiting...");
+                        CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.DEBUG_LEVEL_2, "Waiting...");
                         count = 0;
                     }
                     count++;
@@ -2816,11 +2817,11 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
 
                 // save job information file
                 saveJobInfoFile();
-                CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.C_COMMENT_LEVEL2, "Saved JobInfo.");
+                CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.DEBUG_LEVEL_2, "Saved JobInfo.");
 
                 // Stop PrinterNotifyMonitor
                 CDtPrinterNotifyMonitor.GetInstance().Dispose();
-                CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.C_COMMENT_LEVEL2, "CDtPrinterNotifyMonitor Disposed.");
+                CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.DEBUG_LEVEL_2, "CDtPrinterNotifyMonitor Disposed.");
 
                 if (m_faxHistoryImportEventHandler != null) {
                     CDtImporterManager.Instance.ImportJobEvent -= m_faxHistoryImportEventHandler;
@@ -2837,18 +2838,18 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                     }
                     m_jobMonitorList.Clear();
                 }
-                CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.C_COMMENT_LEVEL2, "CDtJobMonitor list Disposed.");
+                CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.DEBUG_LEVEL_2, "CDtJobMonitor list Disposed.");
 
                 // stop EventMonitor
                 CDtEventMonitor.GetInstance().Dispose();
-                CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.C_COMMENT_LEVEL2, "CDtEventMonitor Disposed.");
+                CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.DEBUG_LEVEL_2, "CDtEventMonitor Disposed.");
 
                 // Printer entries are disposed last. The job file was written from their job lists
                 // earlier in this action, so saving has to stay ahead of this.
                 clearPrinterList(m_monitorPrintList);
                 clearPrinterList(m_monitorFaxSendList);
                 clearPrinterList(m_monitorFaxRecieveList);
-                CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.C_COMMENT_LEVEL2, "Printer list Cleared.");
+                CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.DEBUG_LEVEL_2, "Printer list Cleared.");
                 CDtMonitorConstants.Logger.LogFunctionEnd(logMethodName);
             };
 

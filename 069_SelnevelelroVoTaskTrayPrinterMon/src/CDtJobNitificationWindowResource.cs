@@ -2,6 +2,7 @@ using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.TaskTray.Gadget;
 using System.Reflection;
 using Selnevel.elroVo.TaskTray.Utility;
+using CDtTaskTrayUtility = Selnevel.elroVo.TaskTray.DocumentMonitor.CDtTaskTrayUtility;
 
 namespace Selnevel.elroVo.TaskTray.PrinterMonitor
 {

@@ -9,6 +9,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
     using Selnevel.iW.Common.Library.Log;
     using Selnevel.elroVo.TaskTray.Gadget;
     using Selnevel.elroVo.TaskTray.Utility;
+    using LogStatusType = Selnevel.elroVo.TaskTray.DocumentMonitor.LogStatusType;
 
     /// <summary>
     /// ログファイルの読み込みおよび更新を行います。

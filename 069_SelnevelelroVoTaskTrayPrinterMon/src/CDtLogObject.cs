@@ -3,6 +3,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
     using System;
     using System.ComponentModel;
     using Selnevel.elroVo.TaskTray.Gadget;
+    using LogStatusType = Selnevel.elroVo.TaskTray.DocumentMonitor.LogStatusType;
 
     /// <summary>
     /// 印刷ログを表すクラスで INotifyPropertyChanged を実装します。

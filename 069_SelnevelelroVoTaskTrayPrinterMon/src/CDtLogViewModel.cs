@@ -41,15 +41,15 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
                 OnPropertyChanged("SelectedLogType");
                 //モニタタブが遷移した時、各タブの状態を更新するために、View上のListBoxをリフレッシュさせる
                 //これ自体にロジック的な意味はない
-                if (m_selected == DtMonitorLogType.PrintLog)
+                if (m_selected == DtMonitorLogType.Print)
                 {
                     OnPropertyChanged("PrintLogs"); 
                 }
-                else if (m_selected == DtMonitorLogType.FaxSendLog)
+                else if (m_selected == DtMonitorLogType.FaxSend)
                 {
                     OnPropertyChanged("FaxSendLogs");
                 }
-                else if (m_selected == DtMonitorLogType.FaxReceiveLog)
+                else if (m_selected == DtMonitorLogType.FaxReceive)
                 {
                     OnPropertyChanged("FaxReceiveLogs");
                 }
@@ -194,7 +194,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
             get
             {
 				// プリントログが選択されていたら、プロパティ的な謎の処理をして、内部変数を初期化する
-                if (m_selected == DtMonitorLogType.PrintLog)
+                if (m_selected == DtMonitorLogType.Print)
                 {
                     // On any other tab this returns the field as it is: null if never read, or the
                     // list an Add already loaded.
@@ -310,7 +310,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
                 // history.
                 if (m_messageFailedReadDelegate != null)
                 {
-                    m_messageFailedReadDelegate(DtMonitorLogType.PrintLog);
+                    m_messageFailedReadDelegate(DtMonitorLogType.Print);
                 }
                 // The list is still null here, so ClearPrintLog takes its first branch: no
                 // confirmation, and an empty list is saved.
@@ -365,7 +365,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
                         String printerName = m_selectedPrintTarget.TargetName;
                         // The delegate is called without a null check, so SetMessageDelegate must
                         // have run before a loaded list can be cleared.
-                        bool isDelete = m_massgeDelegateClearLog(DtMonitorLogType.PrintLog, printerName, m_selectedPrintTarget.DisplayType);
+                        bool isDelete = m_massgeDelegateClearLog(DtMonitorLogType.Print, printerName, m_selectedPrintTarget.DisplayType);
                         if (isDelete == false)
                         {
                             // Declining returns before SaveLogs, so neither the list nor the file
@@ -379,7 +379,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
                         // No selection, or any type other than Printer, clears every entry. The
                         // confirmation gets a null name, and All when nothing is selected.
                         DisplayTargetType displayType = (m_selectedPrintTarget != null) ? m_selectedPrintTarget.DisplayType : DisplayTargetType.All;
-                        bool isDelete = m_massgeDelegateClearLog(DtMonitorLogType.PrintLog, null, displayType);
+                        bool isDelete = m_massgeDelegateClearLog(DtMonitorLogType.Print, null, displayType);
                         if (isDelete == false)
                         {
                             return;
@@ -416,7 +416,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
         {
             get
             {
-                if (m_selected == DtMonitorLogType.FaxSendLog)
+                if (m_selected == DtMonitorLogType.FaxSend)
                 {
                     if (m_faxSendLogs == null)
                     {
@@ -518,7 +518,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
             {
                 if (m_messageFailedReadDelegate != null)
                 {
-                    m_messageFailedReadDelegate(DtMonitorLogType.FaxSendLog);
+                    m_messageFailedReadDelegate(DtMonitorLogType.FaxSend);
                 }
                 ClearFaxSendLog(null);
             }
@@ -561,7 +561,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
                     if (m_selectedFaxSendTarget != null && m_selectedFaxSendTarget.DisplayType == DisplayTargetType.Printer)
                     {
                         String printerName = m_selectedFaxSendTarget.TargetName;
-                        bool isDelete = m_massgeDelegateClearLog(DtMonitorLogType.FaxSendLog, printerName, m_selectedFaxSendTarget.DisplayType);
+                        bool isDelete = m_massgeDelegateClearLog(DtMonitorLogType.FaxSend, printerName, m_selectedFaxSendTarget.DisplayType);
                         if (isDelete == false)
                         {
                             return;
@@ -571,7 +571,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
                     else
                     {
                         DisplayTargetType displayType = (m_selectedFaxSendTarget != null) ? m_selectedFaxSendTarget.DisplayType : DisplayTargetType.All;
-                        bool isDelete = m_massgeDelegateClearLog(DtMonitorLogType.FaxSendLog, null, displayType);
+                        bool isDelete = m_massgeDelegateClearLog(DtMonitorLogType.FaxSend, null, displayType);
                         if (isDelete == false)
                         {
                             return;
@@ -605,7 +605,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
         {
             get
             {
-                if (m_selected == DtMonitorLogType.FaxReceiveLog)
+                if (m_selected == DtMonitorLogType.FaxReceive)
                 {
                     if (m_faxReceiveLogs == null)
                     {
@@ -669,7 +669,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
             {
                 if (m_messageFailedReadDelegate != null)
                 {
-                    m_messageFailedReadDelegate(DtMonitorLogType.FaxReceiveLog);
+                    m_messageFailedReadDelegate(DtMonitorLogType.FaxReceive);
                 }
                 ClearFaxReceiveLog(null);
             }
@@ -711,7 +711,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
                     if (m_selectedFaxRecieveTarget != null && m_selectedFaxRecieveTarget.DisplayType == DisplayTargetType.Printer)
                     {
                         String printerName = m_selectedFaxRecieveTarget.TargetName;
-                        bool isDelete = m_massgeDelegateClearLog(DtMonitorLogType.FaxReceiveLog, printerName, m_selectedFaxRecieveTarget.DisplayType);
+                        bool isDelete = m_massgeDelegateClearLog(DtMonitorLogType.FaxReceive, printerName, m_selectedFaxRecieveTarget.DisplayType);
                         if (isDelete == false)
                         {
                             return;
@@ -721,7 +721,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
                     else
                     {
                         DisplayTargetType displayType = (m_selectedFaxRecieveTarget != null) ? m_selectedFaxRecieveTarget.DisplayType : DisplayTargetType.All;
-                        bool isDelete = m_massgeDelegateClearLog(DtMonitorLogType.FaxReceiveLog, null, displayType);
+                        bool isDelete = m_massgeDelegateClearLog(DtMonitorLogType.FaxReceive, null, displayType);
                         if (isDelete == false)
                         {
                             return;
@@ -845,9 +845,9 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
             }
             CDtDisplayTarget newTarget = new CDtDisplayTarget();
             newTarget.DisplayType = DisplayTargetType.All;
-            // FindResource throws when the key is missing, and App.Current must exist, so this
+            // FindResource throws when the key is missing, and Application.Current must exist, so this
             // runs only inside the running WPF application.
-            newTarget.DisplayName = (string)App.Current.FindResource("GL_TPM_0005_0008"); //All Printers ※多言語対応するだけの文字列
+            newTarget.DisplayName = (string)Application.Current.FindResource("GL_TPM_0005_0008"); //All Printers ※多言語対応するだけの文字列
             m_displayPrinters.Add(newTarget);
         }
 
@@ -914,7 +914,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
             CDtDisplayTarget newTarget = new CDtDisplayTarget();
             newTarget.DisplayType = DisplayTargetType.All;
             // Same resource key as the printer list, so both lists start with the same label.
-            newTarget.DisplayName = (string)App.Current.FindResource("GL_TPM_0005_0008"); //All Printers ※多言語対応するだけの文字列
+            newTarget.DisplayName = (string)Application.Current.FindResource("GL_TPM_0005_0008"); //All Printers ※多言語対応するだけの文字列
             m_displayFaxs.Add(newTarget);
         }
         #endregion //DisplayName Part

@@ -1,5 +1,4 @@
 using Selnevel.iW.Common.Library.Log;
-using Selnevel.elroVo.License.Client;
 using Selnevel.elroVo.TaskTray.Gadget;
 using Selnevel.elroVo.TaskTray.Utility;
 using System;
@@ -9,6 +8,7 @@ using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
+using CDtTaskTrayUtility = Selnevel.elroVo.TaskTray.DocumentMonitor.CDtTaskTrayUtility;
 
 namespace Selnevel.elroVo.TaskTray.PrinterMonitor
 {

@@ -16,6 +16,8 @@ using Selnevel.elroVo.TaskTray.Gadget;
 using Selnevel.elroVo.TaskTray.Utility;
 using Selnevel.elroVo.CommonUI.FaxSendDialog;
 using Application = System.Windows.Application;
+using CDtTaskTrayUtility = Selnevel.elroVo.TaskTray.DocumentMonitor.CDtTaskTrayUtility;
+using CDtVersionInformationDialog = Selnevel.elroVo.TaskTray.DocumentMonitor.CDtVersionInformationDialog;
 
 namespace Selnevel.elroVo.TaskTray.PrinterMonitor
 {
@@ -100,12 +102,12 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
         /// </summary>
         private CDtDeviceMonitor m_deviceStatusMonitor = null;                      // プリンター監視クラス
         /// <summary>
-        /// The starting value is Unmonitor. monitorDeviceStatus checks for this value to decide
+        /// The starting value is NotMonitor. monitorDeviceStatus checks for this value to decide
         /// whether to show the getting-status icon first.
         /// </summary>
-        private DtDeviceStatus m_currentStatus = DtDeviceStatus.Unmonitor;          // プリンター状態
+        private DtDeviceStatus m_currentStatus = DtDeviceStatus.NotMonitor;          // プリンター状態
         /// <summary>
-        /// Only Active, Warning and Processing keep monitoring running past the timer window; every
+        /// Only Executing, Pause and Completed keep monitoring running past the timer window; every
         /// other state lets it pause.
         /// </summary>
         private DtJobState m_currentJobStatus = DtJobState.None;                    // ジョブ状態
@@ -306,7 +308,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
                 }
 
                 // アイコン情報更新
-                displayDeviceStatus(this.m_printerName, DtDeviceStatus.Unmonitor);
+                displayDeviceStatus(this.m_printerName, DtDeviceStatus.NotMonitor);
 
                 // プリンター監視開始
                 monitorDeviceStatus(true);
@@ -442,7 +444,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
         /// <param name="i_jobState">ジョブ状態</param>
         public void SetJobStatus(DtJobState i_jobState)
         {
-            // Active, Warning and Processing resume status monitoring without restarting the
+            // Executing, Pause and Completed resume status monitoring without restarting the
             // timer. The tick leaves monitoring running for as long as the job stays in one of
             // these states, so a busy job keeps status live past the timer window.
             s_logger.LogFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name,
@@ -451,7 +453,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
             this.m_currentJobStatus = i_jobState;
 
             // ジョブ状態がアクティブ状態の場合
-            if (m_currentJobStatus == DtJobState.Active || m_currentJobStatus == DtJobState.Warning || m_currentJobStatus == DtJobState.Processing)
+            if (m_currentJobStatus == DtJobState.Executing || m_currentJobStatus == DtJobState.Pause || m_currentJobStatus == DtJobState.Completed)
             {
                 // プリンター状態更新
                 monitorDeviceStatus(false);
@@ -643,7 +645,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
                 // プリンター状態からアイコン情報生成
                 switch (i_deviceStatus)
                 {
-                    case DtDeviceStatus.Unmonitor:  // ステータス取得しない場合           	
+                    case DtDeviceStatus.NotMonitor:  // ステータス取得しない場合           	
                         // The icons are null only before setIconImage has run or after
                         // DisposeImpl. In either case a status update leaves the icon, the text,
                         // m_currentStatus and the icon table untouched. The finally block still
@@ -655,7 +657,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
                         this.m_notifyIcon.Text = this.m_iconResource.StatusNameUnmonitor;
                         break;
 
-                    case DtDeviceStatus.GettingStatu:  //　ステータス取得中
+                    case DtDeviceStatus.GettingStatus:  //　ステータス取得中
                         if (m_iconImageGettingStatus == null) return;
                         this.m_notifyIcon.Icon = this.m_iconImageGettingStatus;
                         // NotifyIcon.Text rejects strings of 64 characters or more, so
@@ -690,7 +692,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
                         this.m_notifyIcon.Text = createToolTipText(i_printerName, this.m_iconResource.StatusNameOffline);
                         break;
 
-                    case DtDeviceStatus.StatusImpossibility:    //　ステータス取得不可状態 
+                    case DtDeviceStatus.Impossible:    //　ステータス取得不可状態 
                         if (m_iconImageImpossible == null) return;
                         this.m_notifyIcon.Icon = this.m_iconImageImpossible;
                         // プリンター名称が未取得の場合はステータスのみ表示
@@ -745,7 +747,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
             if (m_isMonitorDeviceStatus)
             {
                 // プリンターステータス通知
-                if (m_currentStatus == DtDeviceStatus.Unmonitor)  displayDeviceStatus(m_printerName, DtDeviceStatus.GettingStatu);
+                if (m_currentStatus == DtDeviceStatus.NotMonitor)  displayDeviceStatus(m_printerName, DtDeviceStatus.GettingStatus);
 
                 // プリンター名称が存在する時は監視を行う
                 if (!string.IsNullOrEmpty(m_printerName))
@@ -756,7 +758,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
                         // プリンター監視停止処理
                         this.stopDeviceStatusMonitor(true);
                         // プリンターステータス通知
-                        this.displayDeviceStatus(m_printerName, DtDeviceStatus.StatusImpossibility);
+                        this.displayDeviceStatus(m_printerName, DtDeviceStatus.Impossible);
                     }
                     else
                     {
@@ -794,7 +796,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
                             this.stopDeviceStatusMonitor(true);
                             
                             // ステータス不可ステータス通知
-                            this.displayDeviceStatus(m_printerName, DtDeviceStatus.StatusImpossibility);
+                            this.displayDeviceStatus(m_printerName, DtDeviceStatus.Impossible);
                         }
                     }
                 }
@@ -806,7 +808,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
                     this.stopDeviceStatusMonitor(true);
 
                     // ステータス不可ステータス通知
-                    this.displayDeviceStatus(m_printerName, DtDeviceStatus.StatusImpossibility);
+                    this.displayDeviceStatus(m_printerName, DtDeviceStatus.Impossible);
                 }
 
                 // タイマー起動する場合
@@ -865,8 +867,8 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
         private void deviceStatusMonitorTimerTickEventHandler(object _sender, EventArgs _e)
         {
            // ジョブ状態でプリンター監視停止を判定
-           if (this.m_currentJobStatus != DtJobState.Active && 
-               this.m_currentJobStatus != DtJobState.Warning && this.m_currentJobStatus != DtJobState.Processing)
+           if (this.m_currentJobStatus != DtJobState.Executing && 
+               this.m_currentJobStatus != DtJobState.Pause && this.m_currentJobStatus != DtJobState.Completed)
             {
                 // プリンター監視停止
                 this.stopDeviceStatusMonitor(false);
@@ -896,7 +898,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
             if (i_dispose) this.m_deviceStatusMonitor = null;
 
             // プリンター状態更新
-            displayDeviceStatus(this.m_printerName, DtDeviceStatus.Unmonitor);		
+            displayDeviceStatus(this.m_printerName, DtDeviceStatus.NotMonitor);		
         }
 
         /// <summary>

@@ -7,6 +7,7 @@ using System.IO;
 using Selnevel.iW.Common.Library.Log;
 
 using Selnevel.elroVo.TaskTray.Utility;  // CDtTaskTrayUtility
+using CDtTaskTrayUtility = Selnevel.elroVo.TaskTray.DocumentMonitor.CDtTaskTrayUtility;
 
 namespace Selnevel.elroVo.TaskTray.PrinterMonitor
 {

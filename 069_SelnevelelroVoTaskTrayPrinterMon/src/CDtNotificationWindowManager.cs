@@ -13,9 +13,9 @@ using System.Windows.Automation;
 using System.Windows.Automation.Peers;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.JobManager.Trace;
-using Selnevel.elroVo.TaskTray.PrinterMonitor.Properties;
 using Selnevel.elroVo.TaskTray.Gadget;
 using Selnevel.elroVo.TaskTray.Utility;
+using CDtTaskTrayUtility = Selnevel.elroVo.TaskTray.DocumentMonitor.CDtTaskTrayUtility;
 
 namespace Selnevel.elroVo.TaskTray.PrinterMonitor
 {
@@ -79,11 +79,11 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
                 // A null job, or a job type other than print and fax send, produces no window.
                 if(i_jobInfo != null)
                 {
-                    if (i_jobInfo.JobType == DtJobType.PrintJob)
+                    if (i_jobInfo.JobType == DtJobType.Print)
                     {
                         notifyPrintCompletion(i_jobInfo);
                     }
-                    else if (i_jobInfo.JobType == DtJobType.SentFaxJob)
+                    else if (i_jobInfo.JobType == DtJobType.Fax)
                     {
                         notifyFaxSendCompletion(i_jobInfo);
                     }
@@ -133,24 +133,24 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
                 {
 
                     // Complete states not listed below produce no window.
-                    if (i_jobInfo.JobCompleteState == DtJobCompleteState.ERROR)
+                    if (i_jobInfo.JobCompleteState == DtJobCompleteState.ErrorEnd)
                     {
                         notifyJob(m_jobNotifyWindowResource.PrintJobFailedImage, m_jobNotifyWindowResource.PrintJobFailedMassage, i_jobInfo);
                     }
-                    else if (i_jobInfo.JobCompleteState == DtJobCompleteState.UNKNOWN)
+                    else if (i_jobInfo.JobCompleteState == DtJobCompleteState.Unkown)
                     {
                         notifyJob(m_jobNotifyWindowResource.PrintJobUnknownImage, m_jobNotifyWindowResource.PrintJobUnknownMassage, i_jobInfo);
                     }
-                    else if (i_jobInfo.JobCompleteState == DtJobCompleteState.CANCELED)
+                    else if (i_jobInfo.JobCompleteState == DtJobCompleteState.CancelEnd)
                     {
 
                         notifyJob(m_jobNotifyWindowResource.PrintJobCanceledImage, m_jobNotifyWindowResource.PrintJobCanceledMassage, i_jobInfo);
                     }
-                    else if (i_jobInfo.JobCompleteState == DtJobCompleteState.COMPLETED)
+                    else if (i_jobInfo.JobCompleteState == DtJobCompleteState.NormalEnd)
                     {
                         notifyJob(m_jobNotifyWindowResource.PrintJobCompletionImage, m_jobNotifyWindowResource.PrintJobCompletionMassage, i_jobInfo);
                     }
-                    else if ((i_jobInfo.JobCompleteState == DtJobCompleteState.TRANSFERED) || (i_jobInfo.JobCompleteState == DtJobCompleteState.TRANSFERED_COMPLETE))
+                    else if (i_jobInfo.JobCompleteState == DtJobCompleteState.TransferEnd)
                     {
                         notifyJob(m_jobNotifyWindowResource.PrintJobTransfferedImage, m_jobNotifyWindowResource.PrintJobTransfferedMassage, i_jobInfo);
                     }
@@ -179,24 +179,24 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
                     {
                         notifyJob(m_jobNotifyWindowResource.FaxTimerJobCompletionImage, m_jobNotifyWindowResource.FaxTimerJobCompletionMassage, i_jobInfo);
                     }
-                    else if (i_jobInfo.JobCompleteState == DtJobCompleteState.ERROR)
+                    else if (i_jobInfo.JobCompleteState == DtJobCompleteState.ErrorEnd)
                     {
                         notifyJob(m_jobNotifyWindowResource.FaxJobFailedImage, m_jobNotifyWindowResource.FaxJobFailedMassage, i_jobInfo);
                     }
-                    else if (i_jobInfo.JobCompleteState == DtJobCompleteState.UNKNOWN)
+                    else if (i_jobInfo.JobCompleteState == DtJobCompleteState.Unkown)
                     {
                         notifyJob(m_jobNotifyWindowResource.FaxJobUnknownImage, m_jobNotifyWindowResource.FaxJobUnknownMassage, i_jobInfo);
                     }
-                    else if (i_jobInfo.JobCompleteState == DtJobCompleteState.CANCELED)
+                    else if (i_jobInfo.JobCompleteState == DtJobCompleteState.CancelEnd)
                     {
 
                         notifyJob(m_jobNotifyWindowResource.FaxJobCanceledImage, m_jobNotifyWindowResource.FaxJobCanceledMassage, i_jobInfo);
                     }
-                    else if (i_jobInfo.JobCompleteState == DtJobCompleteState.COMPLETED)
+                    else if (i_jobInfo.JobCompleteState == DtJobCompleteState.NormalEnd)
                     {
                         notifyJob(m_jobNotifyWindowResource.FaxJobCompletionImage, m_jobNotifyWindowResource.FaxJobCompletionMassage, i_jobInfo);
                     }
-                    else if ((i_jobInfo.JobCompleteState == DtJobCompleteState.TRANSFERED) || (i_jobInfo.JobCompleteState == DtJobCompleteState.TRANSFERED_COMPLETE))
+                    else if (i_jobInfo.JobCompleteState == DtJobCompleteState.TransferEnd)
                     {
                         notifyJob(m_jobNotifyWindowResource.FaxJobTransfferedImage, m_jobNotifyWindowResource.FaxJobTransfferedMassage, i_jobInfo);
                     }

@@ -1,6 +1,7 @@
 using System;
 using System.Windows;
 using Selnevel.elroVo.TaskTray.Utility;
+using CDtTaskTrayUtility = Selnevel.elroVo.TaskTray.DocumentMonitor.CDtTaskTrayUtility;
 
 namespace Selnevel.elroVo.TaskTray.PrinterMonitor
 {

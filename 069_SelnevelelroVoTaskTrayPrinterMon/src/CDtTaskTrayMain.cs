@@ -20,6 +20,8 @@ using Selnevel.elroVo.Library.UI;
 using Selnevel.elroVo.TaskTray.Gadget;
 using Selnevel.elroVo.TaskTray.Utility;
 using Point = System.Drawing.Point;
+using CDtTaskTrayUtility = Selnevel.elroVo.TaskTray.DocumentMonitor.CDtTaskTrayUtility;
+using LogStatusType = Selnevel.elroVo.TaskTray.DocumentMonitor.LogStatusType;
 
 namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
     /// <summary>
@@ -95,7 +97,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
         private Dictionary<string, DtDeviceStatus> m_currentdeviceStatusList = null;
 
         /// <summary>State of a current job status.</summary>
-        private DtJobState m_jobStatus = DtJobState.Completed;
+        private DtJobState m_jobStatus = DtJobState.None;
 
         /// <summary>State of a current device status.</summary>
         private DtDeviceStatus m_deviceStatus = DtDeviceStatus.Offline;
@@ -119,8 +121,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                 checkNumberOfPrinter();
 
                 // Initialize event handler.
-                m_exitHandler = CDtProcessExitEventHandler.GetInstance();
-                m_exitHandler.TerminateRequested += processExitRecieveEventHandler;
+                m_exitHandler = new CDtProcessExitEventHandler(CDtMonitorConstants.EXIT_EVENT_NAME, processExitRecieveEventHandler);
 
                 // add eventhander
                 SystemEvents.SessionEnding += sessionEndingEventHandler;
@@ -137,7 +138,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                 m_logViewModel = new CDtLogViewModel();
 
                 // check lite edition. 2017.09.25 Lite Edition injury modify start.
-                if (CIwAppEnvironment.GetEdition() == IwProductEdition.TaskMonitorLite)
+                if (CIwAppEnvironment.GetEdition() == EditionType.Lite)
                 {
                     // The print-only flag is set before the main icon, gadgets and job manager are
                     // created, so all of them start in lite mode.
@@ -737,12 +738,12 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
         {
             string currentMethodName = MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name;
 
-            // Builds one state per printer from all its jobs, by priority Simulate, then
-            // Processing, then Suspend, then Completed. Any other job state leaves the result as
-            // it is. For example, jobs in the order Suspend, Processing, Suspend give Processing,
-            // and Processing, Simulate give Simulate. If no job matches any of the three, the
-            // result is Completed.
-            DtJobState jobState = DtJobState.Completed;
+            // Builds one state per printer from all its jobs, by priority Executing, then
+            // Completed, then Pause, then None. Any other job state leaves the result as
+            // it is. For example, jobs in the order Pause, Completed, Pause give Completed,
+            // and Completed, Executing give Executing. If no job matches any of the three, the
+            // result is None.
+            DtJobState jobState = DtJobState.None;
             if (i_jobList != null && i_jobList.Count > 0)
             {
                 foreach (CDtJobInfoBase info in i_jobList)
@@ -752,22 +753,22 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                         currentMethodName,
                         info.ToFullString());
 
-                    if (info.JobState == DtJobState.Simulate)
+                    if (info.JobState == DtJobState.Executing)
                     {
-                        jobState = DtJobState.Simulate;
+                        jobState = DtJobState.Executing;
                     }
-                    else if (info.JobState == DtJobState.Processing)
+                    else if (info.JobState == DtJobState.Completed)
                     {
-                        if (jobState != DtJobState.Simulate)
+                        if (jobState != DtJobState.Executing)
                         {
-                            jobState = DtJobState.Processing;
+                            jobState = DtJobState.Completed;
                         }
                     }
-                    else if (info.JobState == DtJobState.Suspend)
+                    else if (info.JobState == DtJobState.Pause)
                     {
-                        if (jobState != DtJobState.Simulate && jobState != DtJobState.Processing)
+                        if (jobState != DtJobState.Executing && jobState != DtJobState.Completed)
                         {
-                            jobState = DtJobState.Suspend;
+                            jobState = DtJobState.Pause;
                         }
                     }
                 }
@@ -787,7 +788,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
             else
             {
                 // An empty or missing job list removes the printer's entry, so it no longer counts
-                // toward the merged tray state. The Completed value returned here is still passed
+                // toward the merged tray state. The None value returned here is still passed
                 // on to the main icon and the gadgets.
                 if (m_currentJobStateList.ContainsKey(i_printerInfo.PrinterName))
                 {
@@ -843,7 +844,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
             // Only a Fax monitor type selects the fax gadgets; every other type selects print
             // gadgets. The last argument to SetJobStatus is the inverse of the same flag.
             bool isMonitorFax = false;
-            if (i_type == DtMonitorType.Fax)
+            if (i_type == DtMonitorType.FaxSend)
             {
                 isMonitorFax = true;
             }
@@ -880,9 +881,9 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
         /// </summary>
         private void mergeJobAndDeviceState()
         {
-            // The merge starts from Completed and Offline. If no printer qualifies, the status
+            // The merge starts from None and Offline. If no printer qualifies, the status
             // icon gets these two values.
-            DtJobState mergedJobState = DtJobState.Completed;
+            DtJobState mergedJobState = DtJobState.None;
             DtDeviceStatus mergedDevicState = DtDeviceStatus.Offline;
 
             if (m_currentJobStateList != null && m_currentJobStateList.Count > 0)
@@ -895,7 +896,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                     bool isNotifyTrayIcon = false;
 
                     DtJobState jobState = 
-                        m_currentJobStateList.ContainsKey(key) ? m_currentJobStateList[key] : DtJobState.Completed;
+                        m_currentJobStateList.ContainsKey(key) ? m_currentJobStateList[key] : DtJobState.None;
 
                     DtDeviceStatus deviceStatus = 
                         m_currentdeviceStatusList.ContainsKey(key) 
@@ -967,13 +968,13 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                 bool isNotifyTrayIcon = false;
                 bool isNotifyTrayMessage = false;
 
-                // Success, Confirmed and Deleted_JobTicket count as normal completion. A gadget
+                // NormalEnd, TransferEnd and NoResult count as normal completion. A gadget
                 // whose ExcludeNormalCompletion option is set for that job type gets no tray icon
-                // or pop-up for these outcomes; Error, Deleted and Unknown still reach it.
+                // or pop-up for these outcomes; ErrorEnd, CancelEnd and Unkown still reach it.
                 bool isNormalCompletion = false;
-                if (i_jobInfo.JobCompleteState == DtJobCompleteState.Success
-                    || i_jobInfo.JobCompleteState == DtJobCompleteState.Confirmed
-                    || i_jobInfo.JobCompleteState == DtJobCompleteState.Deleted_JobTicket)
+                if (i_jobInfo.JobCompleteState == DtJobCompleteState.NormalEnd
+                    || i_jobInfo.JobCompleteState == DtJobCompleteState.TransferEnd
+                    || i_jobInfo.JobCompleteState == DtJobCompleteState.NoResult)
                 {
                     // Normal completion
                     isNormalCompletion = true;
@@ -1006,7 +1007,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                     }
                 }
                 // Be informed of the send facsimile complete.
-                else if (i_jobInfo.JobType == DtJobType.FaxSend)
+                else if (i_jobInfo.JobType == DtJobType.Fax)
                 {
                     gadgetList = m_gadgetManager.GetGadget(i_jobInfo.PrinterName, true, false);
                     if (gadgetList.Count > 0)
@@ -1092,7 +1093,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                 addPrintLog(i_jobInfo);
             }
             // Add a send facsimile log.
-            else if (i_jobInfo.JobType == DtJobType.FaxSend)
+            else if (i_jobInfo.JobType == DtJobType.Fax)
             {
                 CDtFaxSendJobInfo fankSendJobInfo = i_jobInfo as CDtFaxSendJobInfo;
                 addFaxSendLog(fankSendJobInfo);
@@ -1303,25 +1304,25 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                     CDtLogObjectPrint log = new CDtLogObjectPrint();
                     
                     // This mapping repeats getLogType(DtJobCompleteState) and has to be kept the
-                    // same as it. Confirmed and Deleted_JobTicket both log as NoResult.
-                    if (i_jobInfo.JobCompleteState == DtJobCompleteState.Error)
+                    // same as it. TransferEnd and NoResult both log as NoResult.
+                    if (i_jobInfo.JobCompleteState == DtJobCompleteState.ErrorEnd)
                     {
                         log.Status = LogStatusType.NG;
                     }
-                    else if (i_jobInfo.JobCompleteState == DtJobCompleteState.Unknown)
+                    else if (i_jobInfo.JobCompleteState == DtJobCompleteState.Unkown)
                     {
                         log.Status = LogStatusType.Unknown;
                     }
-                    else if (i_jobInfo.JobCompleteState == DtJobCompleteState.Deleted)
+                    else if (i_jobInfo.JobCompleteState == DtJobCompleteState.CancelEnd)
                     {
                         log.Status = LogStatusType.Cancel;
                     }
-                    else if (i_jobInfo.JobCompleteState == DtJobCompleteState.Success)
+                    else if (i_jobInfo.JobCompleteState == DtJobCompleteState.NormalEnd)
                     {
                         log.Status = LogStatusType.OK;
                     }
-                    else if (i_jobInfo.JobCompleteState == DtJobCompleteState.Confirmed
-                     || i_jobInfo.JobCompleteState == DtJobCompleteState.Deleted_JobTicket)
+                    else if (i_jobInfo.JobCompleteState == DtJobCompleteState.TransferEnd
+                     || i_jobInfo.JobCompleteState == DtJobCompleteState.NoResult)
                     {
                         log.Status = LogStatusType.NoResult;
                     }
@@ -1492,24 +1493,24 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
         /// <returns>A value representing the type of log.</returns>
         private static LogStatusType getLogType(DtFaxCommState i_commState)
         {
-            // Interrupt maps to NoResult, and any value not listed here maps to Unknown.
-            if (i_commState == DtFaxCommState.Error)
+            // NoResult maps to NoResult, and any value not listed here maps to Unknown.
+            if (i_commState == DtFaxCommState.ErrorEnd)
             {
                 return LogStatusType.NG;
             }
-            else if (i_commState == DtFaxCommState.Unknown)
+            else if (i_commState == DtFaxCommState.Unkown)
             {
                 return LogStatusType.Unknown;
             }
-            else if (i_commState == DtFaxCommState.Deleted)
+            else if (i_commState == DtFaxCommState.CancelEnd)
             {
                 return LogStatusType.Cancel;
             }
-            else if (i_commState == DtFaxCommState.Success)
+            else if (i_commState == DtFaxCommState.NormalEnd)
             {
                 return LogStatusType.OK;
             }
-            else if (i_commState == DtFaxCommState.Interrupt)
+            else if (i_commState == DtFaxCommState.NoResult)
             {
                 return LogStatusType.NoResult;
             }
@@ -1526,24 +1527,24 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
         /// <returns>A value representing the type of log.</returns>
         private static LogStatusType getLogType(DtJobCompleteState i_jobCompleteState)
         {
-            if (i_jobCompleteState == DtJobCompleteState.Error)
+            if (i_jobCompleteState == DtJobCompleteState.ErrorEnd)
             {
                 return LogStatusType.NG;
             }
-            else if (i_jobCompleteState == DtJobCompleteState.Unknown)
+            else if (i_jobCompleteState == DtJobCompleteState.Unkown)
             {
                 return LogStatusType.Unknown;
             }
-            else if (i_jobCompleteState == DtJobCompleteState.Deleted)
+            else if (i_jobCompleteState == DtJobCompleteState.CancelEnd)
             {
                 return LogStatusType.Cancel;
             }
-            else if (i_jobCompleteState == DtJobCompleteState.Success)
+            else if (i_jobCompleteState == DtJobCompleteState.NormalEnd)
             {
                 return LogStatusType.OK;
             }
-            else if (i_jobCompleteState == DtJobCompleteState.Confirmed
-                     || i_jobCompleteState == DtJobCompleteState.Deleted_JobTicket)
+            else if (i_jobCompleteState == DtJobCompleteState.TransferEnd
+                     || i_jobCompleteState == DtJobCompleteState.NoResult)
             {
                 return LogStatusType.NoResult;
             }
@@ -1689,8 +1690,8 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                         // The cursor position is passed through CDtScreen.ConvertFromDevice before
                         // the gadgets use it. Failures are logged so the exception does not leave
                         // the hook handler.
-                        Point point = CDtScreen.ConvertFromDevice(System.Windows.Forms.Cursor.Position);
-                        m_gadgetManager.ShowGadgetsTopMost(e.PushedKey, point.X, point.Y);
+                        System.Windows.Point point = CDtScreen.ConvertFromDevice(System.Windows.Forms.Cursor.Position);
+                        m_gadgetManager.ShowGadgetsTopMost(e.PushedKey, (int)point.X, (int)point.Y);
                     }
                     catch ( Exception exp )
                     {

@@ -380,7 +380,7 @@ namespace Selnevel.elroVo.Binder.PrinterProperty
                             }
                         }
 
-                        if ((m_dialogManager != null) && !m_dialogManager.IsSkippedDispose)
+                        if ((m_dialogManager == null) || !m_dialogManager.IsSkippedDispose)
                         {
                             if (m_link != null)
                             {
@@ -762,11 +762,11 @@ namespace Selnevel.elroVo.Binder.PrinterProperty
                 Process processThis = Process.GetCurrentProcess();
                 Type type = typeof(CDtPrinterPropertyDialog);
                 io_args.StartInfo = new ProcessStartInfo();
-                // The helper is this same assembly file. For client process 4120 the arguments
+                // The helper is its own exe beside this assembly. For client process 4120 the arguments
                 // start with /client:"4120" followed by a space, then /link: with the quoted link
                 // ID and a trailing space. The client ID lets the helper close itself when this
                 // process exits.
-                io_args.StartInfo.FileName = type.Assembly.Location;
+                io_args.StartInfo.FileName = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(type.Assembly.Location), "elroVo.Binder.PrinterProperty.exe");
                 StringBuilder arguments = new StringBuilder();
                 arguments.AppendFormat(CultureInfo.InvariantCulture, "{0}\"{1}\" ", "/client:", processThis.Id);
                 arguments.AppendFormat(CultureInfo.InvariantCulture, "{0}\"{1}\" ", "/link:", m_link.LinkID);

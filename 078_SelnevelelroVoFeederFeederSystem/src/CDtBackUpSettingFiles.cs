@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using Selnevel.iW.Common.Library.IO;
 using Selnevel.iW.Common.Library.Log;
-using Selnevel.elroVo.Feeder.FeederSystemSettingsPlugin.Resource;
 
 namespace Selnevel.elroVo.Feeder.FeederSystemSettingsPlugin
 {
@@ -83,7 +82,7 @@ namespace Selnevel.elroVo.Feeder.FeederSystemSettingsPlugin
                 else
                 {
                     //Backupファイルがない場合はそのまま終了する
-                    CDtDefines.Logger.LogComment(MessageType.DETAIL, "Backed up files did not exist. : {0}", launchSettingFilePath);
+                    CDtDefines.Logger.LogComment(CIwLogger.LogLevel.Low, "Backed up files did not exist. : {0}", launchSettingFilePath);
                 }
             }
             catch (System.UnauthorizedAccessException e)
@@ -141,7 +140,7 @@ namespace Selnevel.elroVo.Feeder.FeederSystemSettingsPlugin
                 else
                 {
                     //Backupファイルがない場合はそのまま終了する
-                    CDtDefines.Logger.LogComment(MessageType.DETAIL, "Backed up files did not exist. : {0}", systemSettingFilePath);
+                    CDtDefines.Logger.LogComment(CIwLogger.LogLevel.Low, "Backed up files did not exist. : {0}", systemSettingFilePath);
                 }
             }
             catch (System.UnauthorizedAccessException e)

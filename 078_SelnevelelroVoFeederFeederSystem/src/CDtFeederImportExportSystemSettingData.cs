@@ -6,7 +6,6 @@ namespace Selnevel.elroVo.Feeder.FeederSystemSettingsPlugin
     using System.Threading;
     using System.Xml;
     using System.Xml.XPath;
-    using Resource;
     using Selnevel.iW.Common.Library.Log;
 
     /// <summary>
@@ -68,6 +67,27 @@ namespace Selnevel.elroVo.Feeder.FeederSystemSettingsPlugin
         #endregion
 
         #region IDtFeederSystemSettingDataメンバー
+
+        /// <summary>
+        /// <para>ユーザーのSystemSetting.xml（未作成ならDefaultSystemSetting.xml）から値を取得します。</para>
+        /// </summary>
+        /// <param name="i_tagInquiry">格納されているファイルを指定するためのキー</param>
+        /// <param name="i_fileName">オリジナルデータのファイル名</param>
+        /// <returns>取得した値。読めない場合はnull</returns>
+        public string Read(DtFeederSettingData i_tagInquiry, string i_fileName)
+        {
+            string ret = null;
+            // Same file and loader as SetNode, so a value set through SetNode is read back here.
+            if ("SystemSetting.xml".Equals(i_fileName))
+            {
+                bool isLoad = (null != this.m_systemSettingDataFile) || this.getFeederSettingData();
+                if (isLoad && null != this.m_systemSettingDataFile.DocumentElement)
+                {
+                    ret = this.getSystemSettingFileElementValue(i_tagInquiry, DtOverWriteFileType.DefaultSettingFileType);
+                }
+            }
+            return ret;
+        }
 
         /// <summary>
         /// <para>引数で指定された動作に応じて、格納されているファイル情報を取得します。</para>
@@ -266,7 +286,8 @@ namespace Selnevel.elroVo.Feeder.FeederSystemSettingsPlugin
 
                 // callType is true only for files outside the common data path, as decided by
                 // IsCommonDataPath.
-                if (!systemSettingXmlFile.LoadXmlFileWithoutMessageShowing(ref this.m_systemSettingDataFile, filePath, callType))
+                // The loader returns true when loading failed.
+                if (systemSettingXmlFile.LoadXmlFileWithoutMessageShowing(ref this.m_systemSettingDataFile, filePath, callType))
                 {
                     return false;
                 }
@@ -510,7 +531,7 @@ namespace Selnevel.elroVo.Feeder.FeederSystemSettingsPlugin
                 // WaitOne throws AbandonedMutexException when the previous owner ended without
                 // releasing. The calling thread still owns the mutex afterwards, so logging and
                 // carrying on is enough.
-                CDtDefines.Logger.LogComment(MessageType.NORMAL, "AbandonedMutexException:{0}", ex.Message);
+                CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "AbandonedMutexException:{0}", ex.Message);
                 ////    Ignore
             }
         }

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Windows;
 using System.Windows.Media;
-using Selnevel.elroVo.Feeder.FeederSystemSettingsPlugin.Resource;
-using Selnevel.iW.Common.Library.Launcher;
 using Selnevel.iW.Common.Library.Log;
 
 namespace Selnevel.elroVo.Feeder.FeederSystemSettingsPlugin

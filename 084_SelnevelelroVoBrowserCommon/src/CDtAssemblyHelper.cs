@@ -55,6 +55,15 @@ namespace Selnevel.elroVo.Browser.Common
 		}
 		
 		/// <summary>
+		/// インスタンス生成(Type版、引数なし)
+		/// </summary>
+		/// <param name="i_type">Type</param>
+		/// <returns>生成されたインスタンス</returns>
+		public static object CreateInstance(Type i_type)
+		{
+			return CreateInstance(i_type, null);
+		}
+		/// <summary>
 		/// インスタンス生成(Type版)
 		/// </summary>
 		/// <param name="i_type">Type</param>
@@ -94,7 +103,7 @@ namespace Selnevel.elroVo.Browser.Common
 		/// <returns>プロパティのインスタンス</returns>
 		public static object GetProperty(string i_value, string i_className, string i_propertyName, object i_targetInstance)
 		{
-			// This looks only in the install folder. A lookup failure surfaces as
+			// This looks in the loaded assemblies, then in the install folder. A lookup failure surfaces as
 			// CDtAssemblyNotFoundException, while invocation errors propagate unwrapped and
 			// unlogged.
 			return InvokeMethod(FindAssembly(i_value, i_className).GetType(i_className), i_propertyName, i_targetInstance, BindingFlags.GetProperty, null);
@@ -125,7 +134,18 @@ namespace Selnevel.elroVo.Browser.Common
                 // アセンブリのパス
                 if (i_value != null)
                 {
-                    l_path += i_value.Substring(0, i_value.IndexOf(",", StringComparison.OrdinalIgnoreCase)) + ASSEMBLY_EXTENSION;
+                    string l_assemblyName = i_value.Substring(0, i_value.IndexOf(",", StringComparison.OrdinalIgnoreCase));
+                    // 同じ名前のアセンブリが既に読み込まれていて、クラスを持っていればそれを使う
+                    // (コアアセンブリに含まれるプラグインは、プラグインフォルダに DLL を持たない)
+                    foreach (Assembly l_loadedAssembly in AppDomain.CurrentDomain.GetAssemblies())
+                    {
+                        if (string.Equals(l_loadedAssembly.GetName().Name, l_assemblyName, StringComparison.OrdinalIgnoreCase)
+                            && (null != l_loadedAssembly.GetType(i_className)))
+                        {
+                            return l_loadedAssembly;
+                        }
+                    }
+                    l_path += l_assemblyName + ASSEMBLY_EXTENSION;
                 }
 
 				// アセンブリのフルパス

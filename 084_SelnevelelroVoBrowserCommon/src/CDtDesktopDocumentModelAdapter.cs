@@ -165,12 +165,12 @@ namespace Selnevel.elroVo.Browser.Common
         /// <param name="o_imageWarning">取得した画像が警告対象だったかどうかを保持した列挙型</param>
         /// <exception cref="PDFAccessWrapper.PDFExceptionWrapper">バッファからのPDFページ画像ファイル出力に失敗した場合発生します</exception>
         /// <returns>ページ画像(BitmapSource)</returns>
-        public virtual BitmapSource GetPageImage(int i_pageNumber, int i_zoomValue, out DtPageImageWarning o_imageWarning)
+        public virtual BitmapSource GetPageImage(int i_pageNumber, int i_zoomValue, ref DtPageImageWarning o_imageWarning)
         {
             // Page images and sticky-note data take a page number, while annotation, thumbnail,
             // signature and page-edit calls take a page index. The adapter converts neither, so
             // callers must pass the convention each method names.
-            return m_wrapper.GetPageImage(i_pageNumber, i_zoomValue, out o_imageWarning);
+            return m_wrapper.GetPageImage(i_pageNumber, i_zoomValue, ref o_imageWarning);
         }
 
         /// <summary>

@@ -143,6 +143,11 @@ namespace Selnevel.elroVo.Browser.Common
         private const string XML_NODE_REMOTE_UI_HEADER = "RemoteUIHeader";
 
         /// <summary>
+        /// OutputBar.xmlのiwbファイルの出力プロセスのパス（インストールフォルダからの相対パス）の要素名。
+        /// </summary>
+        private const string XML_NODE_IWB_EDITOR_OUTPUT_PROCESS_PATH = "IWBEditorOutputProcessPath";
+
+        /// <summary>
         /// OutputBar.xmlのDesktopWriterのドライバ名（プリンタ名）の要素名。
         /// </summary>
         private const string XML_NODE_DESKTOP_WRITER_DRIVER = "Driver";
@@ -221,6 +226,11 @@ namespace Selnevel.elroVo.Browser.Common
         /// OutputBar.xmlのRemoteUIのURLのヘッダ部分のデフォルト値。
         /// </summary>
         private const string DEFAULT_REMOTE_UI_HEADER = "http://";
+
+        /// <summary>
+        /// OutputBar.xmlのiwbファイルの出力プロセスのパスのデフォルト値。
+        /// </summary>
+        private const string DEFAULT_IWB_EDITOR_OUTPUT_PROCESS_PATH = "iWBEditorOutputProcess.exe";
 
         /// <summary>
         /// OutputBar.xmlの改製編集起動時のオプション（/pt）のデフォルト値。
@@ -437,6 +447,15 @@ namespace Selnevel.elroVo.Browser.Common
                     if (result == null)
                     {
                         result = DEFAULT_REMOTE_UI_HEADER;
+                    }
+                }
+                else if (dataType == DtOutputBarStringData.IWBEditorOutputProcessPath)
+                {
+                    result = getTargetNodeValue(XML_NODE_IWB_EDITOR_OUTPUT_PROCESS_PATH);
+
+                    if (result == null)
+                    {
+                        result = DEFAULT_IWB_EDITOR_OUTPUT_PROCESS_PATH;
                     }
                 }
 

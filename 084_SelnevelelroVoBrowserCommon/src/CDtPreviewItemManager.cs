@@ -87,23 +87,34 @@ namespace Selnevel.elroVo.Browser.Common
         /// <returns>拡張子に対応するプレビュープラグインが読み込まれている場合は true</returns>
         public bool CheckPreivewPlugin(string i_filePath, CDtPlugInManager i_plugInManager)
         {
+            return GetPreviewPlugIn(i_filePath, i_plugInManager) != null;
+        }
+
+        /// <summary>
+        /// ファイルをプレビューするプレビュープラグインを取得します。
+        /// 拡張子に対応するプレビュー項目のプラグイン名で、プレビュープラグイン周知ポイントから取得します。
+        /// </summary>
+        /// <param name="i_filePath">ファイルパス</param>
+        /// <param name="i_plugInManager">プラグインマネージャ</param>
+        /// <returns>プレビュープラグイン。拡張子に対応するプレビュー項目がない、またはプラグインが読み込まれていない場合は null</returns>
+        public IDtPreviewPlugIn GetPreviewPlugIn(string i_filePath, CDtPlugInManager i_plugInManager)
+        {
             if (string.IsNullOrEmpty(i_filePath) || i_plugInManager == null)
             {
-                return false;
+                return null;
             }
 
             string extension = Path.GetExtension(i_filePath);
-            CDtPreviewPlugInPointManager previewPlugInPointManager = i_plugInManager.GetPreviewPlugInPointManager();
             foreach (CDtPreviewItem item in m_previewItemList)
             {
                 if (string.Equals(item.ItemExtension, extension, StringComparison.OrdinalIgnoreCase))
                 {
-                    return previewPlugInPointManager != null
-                        && previewPlugInPointManager.GetTargetPlugIn(item.ItemPluginName) != null;
+                    CDtPreviewPlugInPointManager previewPlugInPointManager = i_plugInManager.GetPreviewPlugInPointManager();
+                    return (previewPlugInPointManager == null) ? null : previewPlugInPointManager.GetTargetPlugIn(item.ItemPluginName);
                 }
             }
 
-            return false;
+            return null;
         }
 
         /// <summary>

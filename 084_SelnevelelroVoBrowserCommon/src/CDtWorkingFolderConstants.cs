@@ -89,6 +89,16 @@ namespace Selnevel.elroVo.Browser.Common
 			return false;
 		}
 
+		/// <summary>指定されたフォルダが旧バージョンの作業フォルダ（ローカルアプリケーションデータ内）のパスと等しいかどうかを判定する</summary>
+		/// <param name="i_folderPath">フォルダパス</param>
+		/// <returns>true：旧バージョンの作業フォルダと等しい、false：旧バージョンの作業フォルダではない</returns>
+		public static bool IsLegacyWorkingFolderPath(string i_folderPath) {
+			if(!string.IsNullOrEmpty(i_folderPath)) {
+				return CDtBrowserPathUtility.ConcatSeparator(i_folderPath).Equals(CDtBrowserApplicationPathManager.LocalUserNeutralAppDataPath + WORKING_FOLDERNAME + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase);
+			}
+			return false;
+		}
+
 		/// <summary>作業フォルダが存在するかどうかを確認する
 		///		(作業フォルダパスがnullだった場合falseを返す)</summary>
 		/// <returns>true:作業フォルダが存在する、false:存在しない（作業フォルダパス取得不可も含む）</returns>

@@ -6,7 +6,7 @@ namespace Selnevel.elroVo.Browser.Common
     public enum DtApplicationStatus
     {
         /// <summary>
-        /// 最小化
+        /// 起動済みでメインウィンドウを一度も表示していない (常駐起動)
         /// </summary>
         Collapsed,
 
@@ -34,5 +34,10 @@ namespace Selnevel.elroVo.Browser.Common
         /// 終了済み
         /// </summary>
         Closed,
+
+        /// <summary>
+        /// 不明 (ブラウザ画面の ViewModel が無い)
+        /// </summary>
+        Unknown,
     }
 }

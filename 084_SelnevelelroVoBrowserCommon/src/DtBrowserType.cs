@@ -104,5 +104,10 @@ namespace Selnevel.elroVo.Browser.Common
         /// ヘルプブラウザ (ファイル一覧がナビゲーションの選択ノードに従う)
         /// </summary>
         Help,
+
+        /// <summary>
+        /// プレビューウィンドウ (選択中の文書をプレビューペインとは別のウィンドウで表示・編集する)
+        /// </summary>
+        PreviewWindow,
     }
 }

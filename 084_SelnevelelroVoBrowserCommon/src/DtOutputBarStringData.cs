@@ -29,5 +29,9 @@ namespace Selnevel.elroVo.Browser.Common
         /// RemoteUI の URL のヘッダ部分
         /// </summary>
         RemoteUIHeader,
+        /// <summary>
+        /// iwbファイルの出力プロセスのパス (インストールフォルダからの相対パス)
+        /// </summary>
+        IWBEditorOutputProcessPath,
     }
 }

@@ -121,6 +121,11 @@ namespace Selnevel.elroVo.Browser.Common
         DtAutoExecutionItemStatus AutoExecutionStatus { get; }
 
         /// <summary>
+        /// 自動実行フォルダか否か
+        /// </summary>
+        bool IsAutoExecutionFolder { get; }
+
+        /// <summary>
         /// 同じアイテムか否か
         /// </summary>
         /// <param name="i_data">比較するアイテム</param>

@@ -146,8 +146,9 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                                 switch (data.DataType)
                                 {
                                     // ﾛｸﾞｲﾝ成功時にフォルダ配下のデータを取得し、リスト反映する
-                                    case DtNewArrivalUpdateDataTypes.LOG_IN_SUCCESS:
-                                    case DtNewArrivalUpdateDataTypes.COUNT_UP_PAGE:
+                                    case DtNewArrivalUpdateDataTypes.InitializeTaskTray:
+                                    case DtNewArrivalUpdateDataTypes.MonitoringFolder:
+                                    case DtNewArrivalUpdateDataTypes.MyworkingFolder:
                                         // 配下要素の変更状態を初期化
                                         m_isNewArrivalChanged = false;
 
@@ -282,11 +283,11 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                                             // チェックが必要
                                             if (!m_disposing)
                                             {
-                                                // COUNT_UP_PAGE reaches this point too but only
+                                                // MonitoringFolder reaches this point too but only
                                                 // refreshes the data. The window is updated only for
-                                                // LOG_IN_SUCCESS, both in this branch and in the one
+                                                // InitializeTaskTray, both in this branch and in the one
                                                 // below.
-                                                if (DtNewArrivalUpdateDataTypes.LOG_IN_SUCCESS.Equals(data.DataType))
+                                                if (DtNewArrivalUpdateDataTypes.InitializeTaskTray.Equals(data.DataType))
                                                 {
                                                     // ※NotificationWindowが未だに初期状態だった場合に更新される
                                                     //   第一引数はUIスレッド上で作られたオブジェクトの必要があるのでm_newArrivalCollectionを渡す
@@ -310,7 +311,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                                             // folders are always displayed and the collection is
                                             // empty. It sends no sound data and no new-failure
                                             // flag.
-                                            if (DtNewArrivalUpdateDataTypes.LOG_IN_SUCCESS.Equals(data.DataType))
+                                            if (DtNewArrivalUpdateDataTypes.InitializeTaskTray.Equals(data.DataType))
                                             {
                                                 // ※NotificationWindowが未だに初期状態だった場合に更新される
                                                 //   第一引数はUIスレッド上で作られたオブジェクトの必要があるのでm_newArrivalCollectionを渡す
@@ -339,6 +340,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                                     case DtNewArrivalUpdateDataTypes.CHANGE_MONITORING_FOLDER:
                                     case DtNewArrivalUpdateDataTypes.ADD_MONITORING_FOLDER:
                                     case DtNewArrivalUpdateDataTypes.ADD_MY_TRAY_FOLDER:
+                                    case DtNewArrivalUpdateDataTypes.Check:
                                         {
                                             // On reload the children of every monitoring folder
                                             // are emptied on the UI thread before updateForFolder
@@ -560,20 +562,25 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                                     case DtNewArrivalUpdateDataTypes.CHANGE_ADD_CHANGE_CHILD_DOCUMENT_FOR_MY_TRAY:
                                     case DtNewArrivalUpdateDataTypes.CHANGE_PIN_LIST:
                                     case DtNewArrivalUpdateDataTypes.CHANGE_MY_PAGE:
+                                    case DtNewArrivalUpdateDataTypes.ClearCollection:
+                                    case DtNewArrivalUpdateDataTypes.CheckAccessAutoExecutionFolder:
+                                    case DtNewArrivalUpdateDataTypes.AddFileToAutoExecutionFolder:
+                                    case DtNewArrivalUpdateDataTypes.DeleteFileFromAutoExecutionFolder:
+                                    case DtNewArrivalUpdateDataTypes.RenameFileInAutoExecutionFolder:
                                         // These events refresh folder data only. The result is
                                         // ignored and the notification window is not updated.
                                         updateForFolder(data);
                                         break;
 
                                     // 配下ドキュメント更新
-                                    case DtNewArrivalUpdateDataTypes.REMOVE_CHILD_DOCUMENT:
-                                    case DtNewArrivalUpdateDataTypes.ADD_CHILD_DOCUMENT:
+                                    case DtNewArrivalUpdateDataTypes.Deleted:
+                                    case DtNewArrivalUpdateDataTypes.Add:
                                     case DtNewArrivalUpdateDataTypes.ADD_CHILD_FOLDER_DOCUMENT:
                                     case DtNewArrivalUpdateDataTypes.REMOVE_DOCUMENT_MY_TRAY:
                                     case DtNewArrivalUpdateDataTypes.ADD_DOCUMENT_MY_TRAY:
-                                    case DtNewArrivalUpdateDataTypes.OTHER_DOCUMENT_INFO:
+                                    case DtNewArrivalUpdateDataTypes.UpdateDocumentName:
                                     case DtNewArrivalUpdateDataTypes.CONFIRM_INCOMING_DOCUMENT:
-                                    case DtNewArrivalUpdateDataTypes.CHANGE_DOCUMENT_INFO:
+                                    case DtNewArrivalUpdateDataTypes.Updated:
                                     case DtNewArrivalUpdateDataTypes.CHANGE_DOCUMENT_MY_TRAY:
                                         // Main icon notify mode is always off for document events.
                                         m_isMainIconNotifyMode = false;
@@ -606,9 +613,9 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                                                     // The sound rules for documents are as follows.
                                                     // ADD_DOCUMENT_MY_TRAY gets no sound. Other tray
                                                     // events get the import sound, except
-                                                    // REMOVE_CHILD_DOCUMENT. Every other folder type
+                                                    // Deleted. Every other folder type
                                                     // gets the new-arrival sound, removals included.
-                                                    if (!data.DataType.Equals(DtNewArrivalUpdateDataTypes.REMOVE_CHILD_DOCUMENT))
+                                                    if (!data.DataType.Equals(DtNewArrivalUpdateDataTypes.Deleted))
                                                     {
                                                         soundData = s_notificationWindowManager.PrepareSoundDataImport();
                                                     }
@@ -698,7 +705,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                             finally
                             {
                                 // 自動実行処理を開始
-                                if (data.DataType == DtNewArrivalUpdateDataTypes.LOG_IN_SUCCESS ||
+                                if (data.DataType == DtNewArrivalUpdateDataTypes.InitializeTaskTray ||
                                     data.DataType == DtNewArrivalUpdateDataTypes.CHANGE_MY_TRAY_FOLDER ||
                                     data.DataType == DtNewArrivalUpdateDataTypes.CHANGE_RESOURCEID ||
                                     data.DataType == DtNewArrivalUpdateDataTypes.CHANGE_CHILD_DOCUMENT_FOR_MY_TRAY)

@@ -91,6 +91,8 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                     case DtNewArrivalUpdateDataTypes.CheckWithDisablePorting:
                     case DtNewArrivalUpdateDataTypes.CheckWithMonitoringPause:
                     case DtNewArrivalUpdateDataTypes.CheckWithMonitoringPauseAndDisablePorting:
+                    case DtNewArrivalUpdateDataTypes.InitializeTaskTray:
+                    case DtNewArrivalUpdateDataTypes.MonitoringFolder:
                         if (CDtSettigInfoHandler.TaskTraySetting.IsMonitorNewArrival == false)
                         {
                             return bRet;

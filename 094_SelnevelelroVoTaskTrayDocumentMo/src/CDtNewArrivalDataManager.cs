@@ -275,6 +275,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                     ArrayList dataQueue = new ArrayList(this.m_dataQueue);
                     switch (i_queueData.DataType)
                     {
+                        case DtNewArrivalUpdateDataTypes.Add:
                         case DtNewArrivalUpdateDataTypes.Updated:
                         case DtNewArrivalUpdateDataTypes.Deleted:
                         case DtNewArrivalUpdateDataTypes.UpdateDocumentName:

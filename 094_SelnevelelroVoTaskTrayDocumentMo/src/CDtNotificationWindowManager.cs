@@ -523,7 +523,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                 {
                     // Clearing everything is requested through the data manager queue. This method
                     // does not remove those entries from the collection itself.
-                    CDtNewArrivalUpdateQueueData newArrivalDeleteData = new CDtNewArrivalUpdateQueueData(DtNewArrivalUpdateDataTypes.DELETE_ALL, string.Empty);
+                    CDtNewArrivalUpdateQueueData newArrivalDeleteData = new CDtNewArrivalUpdateQueueData(DtNewArrivalUpdateDataTypes.ClearCollection, string.Empty);
                     CDtNewArrivalDataManager.Instance.Enqueue(newArrivalDeleteData);
                 }
 

@@ -548,6 +548,67 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
         }
 
         /// <summary>
+        /// メッセージを表示する（所有者なし）
+        /// </summary>
+        /// <param name="i_messageId">メッセージID</param>
+        /// <param name="i_args">メッセージに埋め込む値（エラーコードなど）</param>
+        /// <returns>「はい」または「OK」で閉じられた場合 true</returns>
+        public static bool ShowMessageBox(string i_messageId, params object[] i_args)
+        {
+            return isAccepted(CDtMessageBoxHelper.ShowMessageBox(false, i_messageId, i_args));
+        }
+
+        /// <summary>
+        /// メッセージを表示する
+        /// </summary>
+        /// <param name="i_owner">所有者ウィンドウ</param>
+        /// <param name="i_messageId">メッセージID</param>
+        /// <param name="i_args">メッセージに埋め込む値（エラーコードなど）</param>
+        /// <returns>「はい」または「OK」で閉じられた場合 true</returns>
+        public static bool ShowMessageBox(Window i_owner, string i_messageId, params object[] i_args)
+        {
+            return isAccepted(CDtMessageBoxHelper.ShowMessageBox(i_owner, false, i_messageId, i_args));
+        }
+
+        /// <summary>
+        /// 用意されたメッセージを表示する
+        /// </summary>
+        /// <param name="i_messageData">メッセージ</param>
+        /// <returns>「はい」または「OK」で閉じられた場合 true</returns>
+        public static bool ShowMessageBox(CDtMessageData i_messageData)
+        {
+            return isAccepted(CDtMessageBoxHelper.ShowMessageBox(i_messageData));
+        }
+
+        /// <summary>
+        /// 表示結果が肯定か
+        /// </summary>
+        private static bool isAccepted(CDtMessageBoxResultData i_result)
+        {
+            return i_result != null
+                && (i_result.MessageResult == DtMessageResult.Yes || i_result.MessageResult == DtMessageResult.OK);
+        }
+
+        /// <summary>
+        /// インストールされているプリンタの数を取得する
+        /// </summary>
+        /// <returns>プリンタの数</returns>
+        public static int GetNumberOfInstalledPrinters()
+        {
+            return System.Drawing.Printing.PrinterSettings.InstalledPrinters.Count;
+        }
+
+        /// <summary>
+        /// 末尾の空白を取り除く（null はそのまま）
+        /// </summary>
+        /// <param name="i_value">文字列</param>
+        /// <returns>末尾の空白を取り除いた文字列</returns>
+        public static string TrimEndSpace(string i_value)
+        {
+            return (i_value == null) ? null : i_value.TrimEnd();
+        }
+
+        /// <summary>
         /// ターゲット定義に関する警告メッセージを一度だけ表示する
         /// </summary>
         internal static void ShowRetrieveTargetDifinitionMessage()

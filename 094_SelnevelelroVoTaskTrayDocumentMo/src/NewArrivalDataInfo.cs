@@ -213,7 +213,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
     }
 
     /// <summary>
-    /// Log status type
+    /// Log status type (the document monitor's New/Update/Import and the printer monitor's job results)
     /// </summary>
     public enum LogStatusType
     {
@@ -221,6 +221,36 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
         /// Other status
         /// </summary>
         None,
+
+        /// <summary>
+        /// Job ended normally (printer monitor)
+        /// </summary>
+        OK = 1,
+
+        /// <summary>
+        /// Job ended with an error (printer monitor)
+        /// </summary>
+        NG = 2,
+
+        /// <summary>
+        /// Job was cancelled (printer monitor)
+        /// </summary>
+        Cancel = 3,
+
+        /// <summary>
+        /// Job result unknown (printer monitor)
+        /// </summary>
+        Unknown = 4,
+
+        /// <summary>
+        /// Job result could not be checked (printer monitor)
+        /// </summary>
+        NoResult = 5,
+
+        /// <summary>
+        /// Fax held for timer sending (printer monitor)
+        /// </summary>
+        Timer = 6,
 
         /// <summary>
         /// New

@@ -63,6 +63,17 @@ namespace Selnevel.iW.Common.Exception
             _returnCode = i_returnCode;
         }
 
+        /// <summary>
+        /// Restores an exception written by GetObjectData (the variable DB helper sends its exceptions over a pipe this
+        /// way): the standard exception fields, the module ID and the return code, under the keys GetObjectData uses.
+        /// </summary>
+        protected CIwException(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
+            m_moduleId = info.GetString("Module ID");
+            _returnCode = info.GetInt32("Retuen Code");
+        }
+
       
 
 

@@ -26,6 +26,14 @@ namespace Selnevel.elroVo.Browser.Upgrade
 
 		#endregion
 
+		#region public constants
+		/// <summary>Version 3.0, compared with the result of CheckPreviousVersion.</summary>
+		public const double V300_VERION = 3.0;
+
+		/// <summary>Version 4.4.0 (the working folder left the local application data), compared with the result of CheckPreviousVersion.</summary>
+		public const double V440_VERION = 4.4;
+		#endregion
+
 		#region public methods
 		/// <summary>
 		/// Load XmlDocument XML Object

@@ -382,7 +382,7 @@ namespace Selnevel.elroVo.Browser.Upgrade
                 XmlDocument upgradeData = new XmlDocument();
                 String upgradeFile = CDtBrowserDataFileConstants.NEUTRAL_XML_DATA_FOLDER_PATH + "BrowserUserDataUpgradeList.xml";
                 CDtXmlFileAccess cXmlFileAccess = new CDtXmlFileAccess();
-                if (cXmlFileAccess.LoadXmlFile(ref upgradeData, upgradeFile) != true)
+                if (cXmlFileAccess.LoadXmlFile(ref upgradeData, upgradeFile))
                 {
                     return false;
                 }

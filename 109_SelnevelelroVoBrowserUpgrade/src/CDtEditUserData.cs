@@ -809,7 +809,7 @@ namespace Selnevel.elroVo.Browser.Upgrade
                                 if (data == 6)
                                 {
                                     // valueTypeの変換
-                                    node.SetAttribute("m_valueType_" + num, Convert.ToInt32(DtSearchValueType.Persons, Thread.CurrentThread.CurrentCulture).ToString(CultureInfo.InvariantCulture));
+                                    node.SetAttribute("m_valueType_" + num, Convert.ToInt32(DtSearchValueType.StringType, Thread.CurrentThread.CurrentCulture).ToString(CultureInfo.InvariantCulture));
                                 }
                                 else if (data == 4)
                                 {
@@ -824,7 +824,7 @@ namespace Selnevel.elroVo.Browser.Upgrade
                                 data = int.Parse(tmpData, CultureInfo.InvariantCulture);
 
                                 // 定義済みの演算子の範囲内であれば値を1下げる
-                                if ((data >= (Convert.ToInt32(DtSearchOperator.Undefined, CultureInfo.InvariantCulture) + 1)) && (data <= (Convert.ToInt32(DtSearchOperator.BetweenNotIn, CultureInfo.InvariantCulture) + 1)))
+                                if ((data >= (Convert.ToInt32(DtSearchOperator.Contains, CultureInfo.InvariantCulture) + 1)) && (data <= (Convert.ToInt32(DtSearchOperator.LessThan, CultureInfo.InvariantCulture) + 1)))
                                 {
                                     data -= 1;
                                     node.SetAttribute("m_operator_" + num, data.ToString(CultureInfo.InvariantCulture));

@@ -22,5 +22,20 @@ namespace Selnevel.elroVo.DocumentModel.Common
 
         /// <summary>Access データベース エンジンが見つからない</summary>
         AccessDBEngineNotFound,
+
+        /// <summary>バリアブル印刷用のデータベースではない</summary>
+        NonVPDatabase,
+
+        /// <summary>バリアブル番号が一致しない</summary>
+        NonSameVariableNumber,
+
+        /// <summary>バリアブルとバリアブルでないものが混在する</summary>
+        VariableAndNoVariableMixture,
+
+        /// <summary>大文字と小文字が異なる</summary>
+        UpperAndLowerCharacterDifferences,
+
+        /// <summary>レコード数を取得できない</summary>
+        RecordNumberCannotBeRetrieved,
     }
 }

@@ -58,5 +58,38 @@ namespace Selnevel.elroVo.DocumentModel.Common
 
         /// <summary>バリアブル画像の出力に失敗したが継続する</summary>
         OutputVariableImageContinue = 17,
+
+        /// <summary>マルチシート分離の出力に失敗した</summary>
+        FailMultiSheetDetachment = 18,
+
+        /// <summary>継続できるエラー</summary>
+        CanContinue = 19,
+
+        /// <summary>処理がタイムアウトした</summary>
+        ProcessIsTimedOut = 20,
+
+        /// <summary>マルチビューの出力に失敗した</summary>
+        FailMultiView = 21,
+
+        /// <summary>マルチパラレルビューの出力に失敗した</summary>
+        FailMultiParallelView = 22,
+
+        /// <summary>マルチオーバーレイビューの出力に失敗した</summary>
+        FailMultiOverlayView = 23,
+
+        /// <summary>DTDファイルからの追加が範囲外</summary>
+        AddFromDtdFileOutOfRange = 24,
+
+        /// <summary>更新するテンプレート番号が範囲外</summary>
+        UpdateTemplateNumberOutOfRange = 25,
+
+        /// <summary>印刷処理の回数エラー</summary>
+        PrintProcessFrequencyError = 26,
+
+        /// <summary>PDFインデックスファイルが見つからない</summary>
+        PdfIndexFileNotFound = 27,
+
+        /// <summary>PieceInfoの追加</summary>
+        AddPieceInfo = 28,
     }
 }

@@ -46,5 +46,56 @@ namespace Selnevel.elroVo.DocumentModel.Common
 
         /// <summary>文書単位ステープルでの出力確認</summary>
         OutPutConfirmWithDocStaple,
+
+        /// <summary>原稿ページが出力範囲外にある場合の継続確認</summary>
+        ManuscriptPageOutOfRange,
+
+        /// <summary>出力用紙サイズが範囲外</summary>
+        OutputPaperSizeOutOfRange,
+
+        /// <summary>原稿ページが印刷可能領域外</summary>
+        ManuscriptPageOutOfPrintableArea,
+
+        /// <summary>マルチバインダーの最大数を超えた</summary>
+        MultiBinderMaxCountOver,
+
+        /// <summary>中綴じ製本の最大枚数を超えた</summary>
+        BookletFoldingMaxCountOver,
+
+        /// <summary>挿入ページの最大数を超えた</summary>
+        InsertMaxCountOver,
+
+        /// <summary>章区切りの挿入ページの最大数を超えた</summary>
+        InsertChapterDividerMaxCountOver,
+
+        /// <summary>エコステープルの最大枚数を超えた (片面)</summary>
+        EcoStapleMaxCountOverSide,
+
+        /// <summary>エコステープルの最大枚数を超えた</summary>
+        EcoStapleMaxCountOver,
+
+        /// <summary>ステープルが要求されない印刷</summary>
+        StaplerUnrequestedPrinting,
+
+        /// <summary>出力詳細情報</summary>
+        OutputDetailInformation,
+
+        /// <summary>用紙枚数の不足</summary>
+        OllinInsufficient,
+
+        /// <summary>製本印刷の出力警告</summary>
+        BookPrintOutputWarning,
+
+        /// <summary>製本印刷の出力確認</summary>
+        BookPrintOutputConfirm,
+
+        /// <summary>製本エディタから印刷ラベルへ</summary>
+        BookletEditorToPrintLabel,
+
+        /// <summary>製本エディタから画面へ</summary>
+        BookletEditorToScreen,
+
+        /// <summary>サブセットフィニッシングの警告</summary>
+        SubsetFinishingWarning,
     }
 }

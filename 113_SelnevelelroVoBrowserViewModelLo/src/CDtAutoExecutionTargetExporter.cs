@@ -14,6 +14,7 @@ using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.CommonUI.SettingImportExport;
 using Selnevel.elroVo.Common.SettingImportExportLib.Common;
 using Selnevel.elroVo.TaskTray.NewDocumentArrival.AutoExecutionTargetManager;
+using Selnevel.elroVo.Library.UI;
 
 using Forms = System.Windows.Forms;
 using CIwLogger = Selnevel.iW.Common.Library.Log.CIwLogger;

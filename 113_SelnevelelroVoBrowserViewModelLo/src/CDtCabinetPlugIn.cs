@@ -17,8 +17,6 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 	using Selnevel.elroVo.Library.UI;
 
 	using elroVo.DMS.Utility;
-	using Selnevel.elroVo.Browser.Common.SearchSupport;
-	using Selnevel.elroVo.Browser.ViewModel.Common.SearchSupport;
 
 	/// <summary>
 	/// Class to manager the Cabinet function.
@@ -212,7 +210,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 								if (cabinet == null ||
 									!(cabinet.LibraryData != null &&
 									CDtCommonFunctions.IsSMBLibrary(cabinet.LibraryData.ProtoclolHandlerAssemblyFile) &&
-									cabinet.LibraryData.LibraryMode == DtCabinetMode.Normal))
+									cabinet.LibraryData.LibraryMode == (int)DtLibraryMode.Default))
 								{
 									deletedRootItems.Add(navPanRootItem);
 								}
@@ -567,7 +565,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 						try
 						{
 							CDtDefines.Logger.LogComment(15u, "IDtConnectionManager:Disconnect at {0}", GetType().Name + "." + CIwLogger.GetMethodName("Shutdown"));
-							rootElement.ConnectionManager.Disconnect(DtDisconnectReason.Application);
+							rootElement.ConnectionManager.Disconnect(DtDisconnectReason.BrowserShutdown);
 						}
 						catch (System.Exception exp)
 						{
@@ -846,14 +844,14 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
 			if (!isExist)
 			{
-				// PortalSite becomes a site and Cabinet becomes a cabinet. Any other library type
+				// A SITE library becomes a site and a LIBRARY one a cabinet. Any other library type
 				// is kept as an unconfirmed root, which the custom argument path in
 				// canGetInitialData can later turn into a site or cabinet.
-				if (i_libraryData.LibraryType == DtLibraryType.PortalSite)
+				if (i_libraryData.LibraryType == (int)DtItemType.SITE)
 				{
 					rootItem = CDtSite.CreateInstance(i_libraryData);
 				}
-				else if (i_libraryData.LibraryType == DtLibraryType.Cabinet)
+				else if (i_libraryData.LibraryType == (int)DtItemType.LIBRARY)
 				{
 					rootItem = CDtCabinet.CreateInstance(i_libraryData);
 				}
@@ -971,7 +969,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 					CDtUserSettings.SystemConfigurationXmlDocument.Refresh(false);
 					// isExtension starts as true and stays true if the configuration cannot be
 					// read.
-					CDtUserSettings.SystemConfigurationXmlDocument.GetValue<string, bool>(CDtSystemConfigurationConstants.KEY_EXTENSION, ref isExtension);
+					CDtUserSettings.SystemConfigurationXmlDocument.GetValue<string, bool>("isExtension", ref isExtension);
 				}
 				catch(Configuration.SystemSettingsCommon.CDtSystemConfigurationException exp)
 				{
@@ -982,7 +980,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 				System.Windows.Media.BitmapScalingMode imageScalingMode = CDtBrowserUtility.GetPreviewImageScalingMode();
 				DtThemeColor browserWindowColor = CDtBasicSystemSettingManager.GetBrowserWindowColor;
 				string replyNumber = CDtUserSettings.SystemSettingXmlDocument.ReplyNumberLibrary;
-				string watcherName = CDtDefines.PlugInCabinetLogic;
+				string watcherName = CDtCabinetPlugInConstants.PLUG_IN_NAME;
 				// Converting the enum yields its underlying value; the culture does not affect it.
 				int index = Convert.ToInt32(DtBusinessWorkerType.Cabinet_Watcher, System.Threading.Thread.CurrentThread.CurrentCulture);
 				BackgroundWorker watcherWorker = this.m_logicViewModel.PlugInManager.GetNavigationPanePlugInPointManager().GetBusinessWorker(watcherName, index);

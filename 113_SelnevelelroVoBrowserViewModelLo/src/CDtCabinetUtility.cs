@@ -364,7 +364,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             isCancel = true;
                         }
                         else if ((DtApplicationStatus.Closed.Equals(i_logicViewModel.Agent.Browser.ApplicationStatus) ||
-                                   DtApplicationStatus.Closing.Equals(i_logicViewModel.Agent.Browser.ApplicationStatus)))
+                                   DtApplicationStatus.ClosingForProcessShutdown.Equals(i_logicViewModel.Agent.Browser.ApplicationStatus)))
                         {
                             isCancel = true;
                         }

@@ -2,7 +2,6 @@ using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Common.EditorSystemSettingsPlugin.AnnotationSystemSettings.Common;
 using Selnevel.elroVo.CommonUI.PdfSettingDialog;
-using Selnevel.elroVo.DocumentModel.Common.Export;
 using Selnevel.elroVo.DocumentModel.Common.Import;
 using Selnevel.elroVo.DocumentModel.Common.OutputSettings;
 using Selnevel.elroVo.DocumentModel.DesktopDocumentModel;
@@ -230,9 +229,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogFunctionStart("CDtConvertPdfManager." + CIwLogger.GetMethodName("showPdfAConvertMessage"));
 
-                // Default is what every early exit below returns, whether an argument is null or
+                // OK is what every early exit below returns, whether an argument is null or
                 // the dialog is skipped.
-                DtBrowserDialogResult returnValue = DtBrowserDialogResult.Default;
+                DtBrowserDialogResult returnValue = DtBrowserDialogResult.OK;
 
                 if (null == i_pdfSettingsData)
                 {
@@ -260,7 +259,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                 // The confirmation is shown only for a specific PDF/A version. None
                 // skips it, as does a cleared IsPDFAConvertMessage setting, and in those cases
-                // Default is returned.
+                // OK is returned.
                 if (!pdfCreationSettings.PdfAVersion.Equals(DtPdfAVersion.None))
                 {
                     // PDF/Aが非表示にチェックが入っている場合ダイアログは表示しない
@@ -268,7 +267,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     {
                         // The dialog runs through the agent, and the user's choice reaches this
                         // method only through the captured returnValue. A result other than Ok or
-                        // Cancel leaves it at Default.
+                        // Cancel leaves it at OK.
                         i_logicViewModel.Agent.Invoke(new Action(() =>
                         {
                             // 確認ダイアログ表示

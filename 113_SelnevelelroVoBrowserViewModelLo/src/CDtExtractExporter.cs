@@ -371,7 +371,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             // and the caller reports error code 001.
             if (!File.Exists(CDtExtractManager.FILE_PATH_EXTRACTSETTINGS))
             {
-                CDtDefines.Logger.LogComment((uint)LogLevel.Debug, CDtExtractManager.FILE_NAME_EXTRACTSETTINGS + " not exists.");
+                CDtDefines.Logger.LogComment(CIwLogger.LogLevel.Debug, CDtExtractManager.FILE_NAME_EXTRACTSETTINGS + " not exists.");
                 return null;
             }
 

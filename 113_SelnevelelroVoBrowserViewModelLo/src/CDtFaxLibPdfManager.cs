@@ -201,7 +201,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             // Only the first failed input is inspected. Lack of disk space turns
                             // the failure into a cancel with no error message, so it is not
                             // reported like a conversion error.
-                            if (DtImportResult.ErrorDiskSpaceNotEnough.Equals(result.ErrorInputFiles[0].Result))
+                            if (DtImportResult.InsufficientDiskCapacity.Equals(result.ErrorInputFiles[0].Result))
                             {
                                 //ディスク空き容量不足エラー
                                 returnValue.Result = DtResultType.Cancel;

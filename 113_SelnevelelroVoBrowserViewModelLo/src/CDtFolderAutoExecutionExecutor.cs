@@ -635,18 +635,19 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     {
                         switch (item.UpdateTargetStatus)
                         {
-                            case DtUpdateAutoExecutionTargetStatus.AddTarget:
+                            case DtUpdateAutoExecutionTargetStatus.Add:
                                 // The three arguments are checked against the delegate's signature
                                 // only when it is invoked; a wrong count or type throws here.
                                 updateDocumentMonitorDelegate.DynamicInvoke(item.FolderPath, false, DtNewArrivalUpdateDataTypes.ViewAutoExecutionFolder);
                                 break;
-                            case DtUpdateAutoExecutionTargetStatus.EditTarget:
+                            case DtUpdateAutoExecutionTargetStatus.Edit:
                                 updateDocumentMonitorDelegate.DynamicInvoke(item.FolderPath, false, DtNewArrivalUpdateDataTypes.SetViewFolderIcon);
                                 break;
-                            case DtUpdateAutoExecutionTargetStatus.SuspendTarget:
+                            case DtUpdateAutoExecutionTargetStatus.Suspend:
+                            case DtUpdateAutoExecutionTargetStatus.Start:
                                 updateDocumentMonitorDelegate.DynamicInvoke(item.FolderPath, false, DtNewArrivalUpdateDataTypes.SetViewAutoExecutionStatus);
                                 break;
-                            case DtUpdateAutoExecutionTargetStatus.RemoveTarget:
+                            case DtUpdateAutoExecutionTargetStatus.Remove:
                                 List<string> updateFolders = new List<string>()
                                 {
                                     item.CabinetPath,
@@ -701,13 +702,13 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             if (targetItem != null)
                             {
                                 // 追加
-                                if (item.UpdateTargetStatus.Equals(DtUpdateAutoExecutionTargetStatus.AddTarget))
+                                if (item.UpdateTargetStatus.Equals(DtUpdateAutoExecutionTargetStatus.Add))
                                 {
                                     targetItem.AutoExecutionType = item.AutoExecutionType;
                                     targetItem.IsSuspended = item.IsSuspended;
                                 }
                                 // 削除
-                                else if (item.UpdateTargetStatus.Equals(DtUpdateAutoExecutionTargetStatus.RemoveTarget))
+                                else if (item.UpdateTargetStatus.Equals(DtUpdateAutoExecutionTargetStatus.Remove))
                                 {
                                     // A removed folder is shown with no auto execution and as
                                     // suspended.
@@ -727,10 +728,11 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                                     }
                                 }
                                 // 編集、一時停止、再開
-                                else if (item.UpdateTargetStatus.Equals(DtUpdateAutoExecutionTargetStatus.EditTarget) ||
-                                         item.UpdateTargetStatus.Equals(DtUpdateAutoExecutionTargetStatus.SuspendTarget))
+                                else if (item.UpdateTargetStatus.Equals(DtUpdateAutoExecutionTargetStatus.Edit) ||
+                                         item.UpdateTargetStatus.Equals(DtUpdateAutoExecutionTargetStatus.Suspend) ||
+                                         item.UpdateTargetStatus.Equals(DtUpdateAutoExecutionTargetStatus.Start))
                                 {
-                                    // Edit and suspend copy only IsSuspended; the item's
+                                    // Edit, suspend and resume copy only IsSuspended; the item's
                                     // AutoExecutionType is left as it is.
                                     targetItem.IsSuspended = item.IsSuspended;
                                 }

@@ -33,6 +33,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         /// <summary>Worker process bit: the process runs on the SMB (shared folder) cabinet screen.</summary>
         public const DtWorkerProcessType SMB_SCREEN = (DtWorkerProcessType)0x04000000;
 
+        /// <summary>XML declaration: version.</summary>
+        public const string XML_DECLARATION_VER = "1.0";
+
+        /// <summary>XML declaration: encoding.</summary>
+        public const string XML_DECLARATION_ENCODING_UTF8 = "utf-8";
+
         private static CIwLogger s_logger = null;
 
         /// <summary>

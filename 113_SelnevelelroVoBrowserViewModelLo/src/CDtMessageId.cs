@@ -15,6 +15,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         public const string MG_FHL_0027 = "MG_FHL_0027";
         /// <summary>MG_FHL_0029</summary>
         public const string MG_FHL_0029 = "MG_FHL_0029";
+        /// <summary>MG_FLV_0004</summary>
+        public const string MG_FLV_0004 = "MG_FLV_0004";
         /// <summary>MG_FLV_0010</summary>
         public const string MG_FLV_0010 = "MG_FLV_0010";
         /// <summary>MG_FLV_0011</summary>
@@ -43,8 +45,18 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         public const string MG_FLV_0045 = "MG_FLV_0045";
         /// <summary>MG_FLV_0046</summary>
         public const string MG_FLV_0046 = "MG_FLV_0046";
+        /// <summary>MG_FLV_0047</summary>
+        public const string MG_FLV_0047 = "MG_FLV_0047";
+        /// <summary>MG_FLV_0048</summary>
+        public const string MG_FLV_0048 = "MG_FLV_0048";
         /// <summary>MG_FLV_0049</summary>
         public const string MG_FLV_0049 = "MG_FLV_0049";
+        /// <summary>MG_FLV_0062</summary>
+        public const string MG_FLV_0062 = "MG_FLV_0062";
+        /// <summary>MG_FLV_0063</summary>
+        public const string MG_FLV_0063 = "MG_FLV_0063";
+        /// <summary>MG_FLV_0064</summary>
+        public const string MG_FLV_0064 = "MG_FLV_0064";
         /// <summary>MG_FLV_0065</summary>
         public const string MG_FLV_0065 = "MG_FLV_0065";
         /// <summary>MG_FLV_0091</summary>
@@ -59,6 +71,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         public const string MG_FLV_0099 = "MG_FLV_0099";
         /// <summary>MG_FLV_0108</summary>
         public const string MG_FLV_0108 = "MG_FLV_0108";
+        /// <summary>MG_FLV_0113</summary>
+        public const string MG_FLV_0113 = "MG_FLV_0113";
         /// <summary>MG_FLV_0115</summary>
         public const string MG_FLV_0115 = "MG_FLV_0115";
         /// <summary>MG_FLV_0118</summary>
@@ -69,6 +83,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         public const string MG_FLV_0134 = "MG_FLV_0134";
         /// <summary>MG_FLV_0166</summary>
         public const string MG_FLV_0166 = "MG_FLV_0166";
+        /// <summary>MG_FLV_0180</summary>
+        public const string MG_FLV_0180 = "MG_FLV_0180";
         /// <summary>MG_FLV_0183</summary>
         public const string MG_FLV_0183 = "MG_FLV_0183";
         /// <summary>MG_FLV_0185</summary>
@@ -83,6 +99,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         public const string MG_FLV_0230 = "MG_FLV_0230";
         /// <summary>MG_FLV_0232</summary>
         public const string MG_FLV_0232 = "MG_FLV_0232";
+        /// <summary>MG_FLV_0236</summary>
+        public const string MG_FLV_0236 = "MG_FLV_0236";
         /// <summary>MG_FLV_0248</summary>
         public const string MG_FLV_0248 = "MG_FLV_0248";
         /// <summary>MG_FLV_0249</summary>
@@ -99,6 +117,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         public const string MG_PRV_0011 = "MG_PRV_0011";
         /// <summary>MG_PRV_0012</summary>
         public const string MG_PRV_0012 = "MG_PRV_0012";
+        /// <summary>MG_SEA_0006</summary>
+        public const string MG_SEA_0006 = "MG_SEA_0006";
         /// <summary>MG_THR_0002</summary>
         public const string MG_THR_0002 = "MG_THR_0002";
         /// <summary>MG_THR_0005</summary>

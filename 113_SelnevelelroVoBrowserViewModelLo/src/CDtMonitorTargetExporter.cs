@@ -9,7 +9,6 @@ using System.Windows;
 using System.Xml;
 
 using Selnevel.elroVo.Browser.Common;
-using Selnevel.elroVo.Browser.ViewModel.Logic.Common;
 using Selnevel.elroVo.Common.SettingImportExportLib;
 using Selnevel.elroVo.Common.SettingImportExportLib.Common;
 using Selnevel.elroVo.CommonUI.SettingImportExport;

@@ -134,7 +134,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
       : base(i_iconInfo)
     {
       // Read once per icon; CanShowRemoteUI treats an address equal to this value as not set.
-      m_remoteUIDefault = CDtOutputBarData.GetInstance().GetStringData(DtOutputBarStringData.RemoteUiUrlDefault);
+      m_remoteUIDefault = CDtOutputBarData.GetInstance().GetStringData(DtOutputBarStringData.RemoteUIHeader);
     }
 
     #endregion
@@ -617,7 +617,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
     /// </summary>
     private void updateDisableDeviceStatus()
     {
-      this.IconInfo.DeviceStatus = DtDeviceStatus.Disable;
+      this.IconInfo.DeviceStatus = DtDeviceStatus.Impossible;
 
       updateDeviceStatus();
     }
@@ -637,7 +637,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
     /// </summary>
     private void updateProcessDeviceStatus()
     {
-      this.IconInfo.DeviceStatus = DtDeviceStatus.Process;
+      this.IconInfo.DeviceStatus = DtDeviceStatus.GettingStatus;
 
       updateDeviceStatus();
     }
@@ -656,11 +656,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
           switch (this.IconInfo.DeviceStatus)
           {
             case DtDeviceStatus.None:
+            case DtDeviceStatus.NotMonitor:
               //状態監視なし
               m_selectedImage = m_noMonitorImage;
               m_deviceTipText = m_noMonitorText;
               break;
-            case DtDeviceStatus.Normal:
+            case DtDeviceStatus.Printable:
               //正常
               m_selectedImage = m_normalImage;
               m_deviceTipText = m_normalText;
@@ -680,12 +681,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
               m_selectedImage = m_offlineImage;
               m_deviceTipText = m_offlineText;
               break;
-            case DtDeviceStatus.Disable:
+            case DtDeviceStatus.Impossible:
               //使用不可
               m_selectedImage = m_disableImage;
               m_deviceTipText = m_disableText;
               break;
-            case DtDeviceStatus.Process:
+            case DtDeviceStatus.GettingStatus:
               //処理中
               m_selectedImage = m_processImage;
               m_deviceTipText = m_processText;

@@ -13,6 +13,7 @@ using Selnevel.elroVo.Common.Utility;
 using Selnevel.elroVo.Library.UI;
 using Selnevel.iW.Common.Library.Operation;
 using Selnevel.iW.Common.Exception;
+using NativeMethods = Selnevel.elroVo.Browser.Common.NativeMethods;
 namespace Selnevel.elroVo.Browser.ViewModel.Logic
 {
 	/// <summary>
@@ -399,7 +400,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 				catch ( FormatException fe )
 				{
 					CDtDefines.Logger.LogErrorException( fe );
-					openPdfType = DtOpenPdfType.None;
+					openPdfType = DtOpenPdfType.DtOpenPdfApplication;
 				}
 
 				// 出力アプリケーションに関係なく出力プロセスをstartする
@@ -452,7 +453,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 						CDtDefines.Logger.LogComment( 15, "{0} {1} at {2}", startInfo.FileName, startInfo.Arguments, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name );
 					}
 					else if ( CDtBrowserCheckUtility.IsPdf( filePath ) == true
-						&& openPdfType.Equals( DtOpenPdfType.Iwde ) == true )
+						&& openPdfType.Equals( DtOpenPdfType.DtOpenPdfAnnotation ) == true )
 					{
 						// elroVoEditor.exeを指定
 						startInfo.FileName = CDtBrowserApplicationPathManager.InstallPath + "elroVo.Editor.Integrate.EditorProcess.exe";

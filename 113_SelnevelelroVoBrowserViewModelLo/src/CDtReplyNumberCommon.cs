@@ -35,7 +35,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             //引数チェック
             if (i_logicViewModel == null)
             {
-                i_logicViewModel = CDtBrowserUtility.ValidateArgument(i_logicViewModel, "i_logicViewModel");
+                i_logicViewModel = CDtBrowserUtility.ValidateArgument<CDtLogicViewModel>(i_logicViewModel, "i_logicViewModel");
             }
 
             // The cabinet overload is used here, so the cabinet location is compared with the
@@ -185,7 +185,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             //引数チェック
             if (i_targetItemInfoList == null)
             {
-                i_targetItemInfoList = CDtBrowserUtility.ValidateArgument(i_targetItemInfoList, "i_targetItemInfoList");
+                i_targetItemInfoList = CDtBrowserUtility.ValidateArgument<IList<IDtViewItemInfo>>(i_targetItemInfoList, "i_targetItemInfoList");
             }
 
             IDictionary<string, string> replyNumberPropertyTable = new Dictionary<string, string>();
@@ -238,7 +238,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             //引数チェック
             if (i_targetItemInfoList == null)
             {
-                i_targetItemInfoList = CDtBrowserUtility.ValidateArgument(i_targetItemInfoList, "i_targetItemInfoList");
+                i_targetItemInfoList = CDtBrowserUtility.ValidateArgument<IList<IDtViewItemInfo>>(i_targetItemInfoList, "i_targetItemInfoList");
             }
 
             if (i_cabinet == null)
@@ -285,7 +285,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     else if ((typeof(CDtFolderItemWrapper).Equals(item.GetType()) ||
                               typeof(CDtCabinet).Equals(item.GetType())))
                     {
-                        // Only visible, string, header-type properties equal to the reply-number
+                        // Only visible, string, text-type properties equal to the reply-number
                         // ID are passed on, the same filter getReplyNumberProperty applies, so the
                         // files are listed with just that property.
                         IList<CDtItemProperty> extendProperties = new List<CDtItemProperty>();
@@ -294,7 +294,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         {
                             foreach (CDtItemProperty itemProperty in i_cabinet.ExtensionProperties)
                             {
-                                if (itemProperty.IsVisible && itemProperty.Format.Equals(typeof(string)) && itemProperty.TextType.Equals(DtTextType.Header) && itemProperty.Item.Equals(fileproperty))
+                                if (itemProperty.IsVisible && itemProperty.Format.Equals(typeof(string)) && itemProperty.TextType.Equals(DtTextType.Text) && itemProperty.Item.Equals(fileproperty))
                                 {
                                     extendProperties.Add(itemProperty);
                                 }
@@ -387,7 +387,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 {
                     if (property.IsVisible && property.Format.Equals(typeof(string)))
                     {
-                        if (property.TextType.Equals(DtTextType.Header) && property.Item.Equals(i_propertyId))
+                        if (property.TextType.Equals(DtTextType.Text) && property.Item.Equals(i_propertyId))
                         {
                             // The binding path is looked up under Category for a Therefore library
                             // and under Library otherwise.
@@ -451,7 +451,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 {
                     if (property.IsVisible && property.Format.Equals(typeof(string)))
                     {
-                        if (property.TextType.Equals(DtTextType.Header) && property.Item.Equals(i_propertyId))
+                        if (property.TextType.Equals(DtTextType.Text) && property.Item.Equals(i_propertyId))
                         {
                             isDone = true;
                             string path = i_cabinet.GetFilePath(i_cabinet, i_parentItemInfo, i_fileItemWrapper, i_isIncludeIweAtDrag);
@@ -583,7 +583,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             {
                                 if (property.IsVisible && property.Format.Equals(typeof(string)))
                                 {
-                                    if (property.TextType.Equals(DtTextType.Header) && property.Item.Equals(fileproperty))
+                                    if (property.TextType.Equals(DtTextType.Text) && property.Item.Equals(fileproperty))
                                     {
                                         DtPropertyReferenceType type = DtPropertyReferenceType.Library;
                                         if (i_cabinet.IsThereforeLibrary)
@@ -637,7 +637,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             {
                                 if (property.IsVisible && property.Format.Equals(typeof(string)))
                                 {
-                                    if (property.TextType.Equals(DtTextType.Header) && property.Item.Equals(fileproperty))
+                                    if (property.TextType.Equals(DtTextType.Text) && property.Item.Equals(fileproperty))
                                     {
                                         isDone = true;
                                         o_resultTable.Add(fileitem.Address, property.Value as string);

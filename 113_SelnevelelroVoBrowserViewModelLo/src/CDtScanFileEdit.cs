@@ -1,6 +1,7 @@
 using Selnevel.iW.Common.Library.Data;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Browser.Common;
+using Selnevel.elroVo.Common.Scan.Twain;
 using Selnevel.elroVo.CommonUI.PdfSettingDialog;
 using Selnevel.elroVo.CommonUI.SettingDialog;
 using System;
@@ -197,7 +198,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                 // 高度設定。XMLファイルからの取得に失敗した場合、デフォルトが返却される。
                 scanParameters.SPdfSettingData =
-                    CDtSPdfSettingXmlUtility.ConvertToSPdfSettingsData(DtSPdfConvertType.SearchablePdf, xePdfSetting);
+                    CDtSPdfSettingXmlUtility.ConvertToSPdfSettingsData(DtSPdfConvertType.Scan, xePdfSetting);
                 scanParameters.WordSettingsData =
                     CDtOOXmlSettingXmlUtility.ConvertToOOXmlSettingsData(DtOOXmlConvertType.Word, xeWordSetting);
                 scanParameters.ExcelSettingsData =
@@ -781,7 +782,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 xeScanDetailSetting.AppendChild(xeExcelSetting);
 
                 // デフォルト値を取得して書き戻す
-                CDtSPdfSettingsData pdfSettings = CDtSPdfSettingXmlUtility.ConvertToSPdfSettingsData(DtSPdfConvertType.SearchablePdf, null);
+                CDtSPdfSettingsData pdfSettings = CDtSPdfSettingXmlUtility.ConvertToSPdfSettingsData(DtSPdfConvertType.Scan, null);
                 CDtOOXmlSettingsData wordSettings = CDtOOXmlSettingXmlUtility.ConvertToOOXmlSettingsData(DtOOXmlConvertType.Word, null);
                 CDtOOXmlSettingsData excelSettings = CDtOOXmlSettingXmlUtility.ConvertToOOXmlSettingsData(DtOOXmlConvertType.Excel, null);
                 CDtSPdfSettingXmlUtility.ConvertToXmlElement(pdfSettings, xePdfSetting);

@@ -3,6 +3,7 @@ using System;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.CommonUI.PdfSettingDialog;
 using Selnevel.elroVo.CommonUI.SettingDialog;
+using Selnevel.elroVo.Common.Scan.Twain;
 
 namespace Selnevel.elroVo.Browser.ViewModel.Logic
 {

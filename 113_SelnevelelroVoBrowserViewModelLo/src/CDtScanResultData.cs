@@ -1,4 +1,5 @@
 using Selnevel.elroVo.Browser.Common;
+using Selnevel.elroVo.Editor.Integrate.Editor.Executor;
 
 namespace Selnevel.elroVo.Browser.ViewModel.Logic
 {

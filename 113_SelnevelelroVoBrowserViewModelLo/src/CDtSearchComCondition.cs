@@ -31,7 +31,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         {
             if (i_itemProperty == null)
             {
-                i_itemProperty = CDtBrowserUtility.ValidateArgument(i_itemProperty, "i_itemProperty");
+                i_itemProperty = CDtBrowserUtility.ValidateArgument<CDtItemProperty>(i_itemProperty, "i_itemProperty");
             }
 
             // Null or empty input gives null for every format, as does any format not handled
@@ -74,41 +74,41 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     else if (i_itemProperty.Format.Equals(typeof(Color)))
                     {
                         //メモアイコン
-                        if (i_value.Equals(DtMemoIconType.Eraser.ToString()))
+                        if (i_value.Equals(DtMemoIconType.Gray.ToString()))
                         {
                             return CDtBrowserConvertUtility.MEMO_COLOR_GRAY;
                         }
-                        else if (i_value.Equals(DtMemoIconType.PenOrg.ToString()))
+                        else if (i_value.Equals(DtMemoIconType.Orange.ToString()))
                         {
                             return CDtBrowserConvertUtility.MEMO_COLOR_ORANGE;
                         }
-                        else if (i_value.Equals(DtMemoIconType.PenBlu.ToString()))
+                        else if (i_value.Equals(DtMemoIconType.Blue.ToString()))
                         {
                             return CDtBrowserConvertUtility.MEMO_COLOR_BLUE;
                         }
-                        else if (i_value.Equals(DtMemoIconType.PenRed.ToString()))
+                        else if (i_value.Equals(DtMemoIconType.Red.ToString()))
                         {
                             return CDtBrowserConvertUtility.MEMO_COLOR_RED;
                         }
-                        else if (i_value.Equals(DtMemoIconType.PenYel.ToString()))
+                        else if (i_value.Equals(DtMemoIconType.Yellow.ToString()))
                         {
                             return CDtBrowserConvertUtility.MEMO_COLOR_YELLOW;
                         }
-                        else if (i_value.Equals(DtMemoIconType.PenGrn.ToString()))
+                        else if (i_value.Equals(DtMemoIconType.Green.ToString()))
                         {
                             return CDtBrowserConvertUtility.MEMO_COLOR_GREEN;
                         }
-                        else if (i_value.Equals(DtMemoIconType.PenCyn.ToString()))
+                        else if (i_value.Equals(DtMemoIconType.Cyan.ToString()))
                         {
                             return CDtBrowserConvertUtility.MEMO_COLOR_CYAN;
                         }
-                        else if (i_value.Equals(DtMemoIconType.PenMgn.ToString()))
+                        else if (i_value.Equals(DtMemoIconType.Magenta.ToString()))
                         {
                             return CDtBrowserConvertUtility.MEMO_COLOR_MAGENTA;
                         }
 
                         // An icon name matching none of the pen types, compared case-sensitively,
-                        // falls back to gray, the same as Eraser.
+                        // falls back to gray, the same as Gray.
                         return CDtBrowserConvertUtility.MEMO_COLOR_GRAY;
                     }
                 }

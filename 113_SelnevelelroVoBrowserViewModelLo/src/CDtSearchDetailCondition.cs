@@ -108,14 +108,14 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     }
                 }
 
-                // Date criteria are widened to whole days. Matches on midnight of day D becomes
+                // Date criteria are widened to whole days. Equals on midnight of day D becomes
                 // "greater than D" And "less than D+1"; LessThanOrEquals D becomes "less than
                 // D+1".
                 if (propertyList[i].Format.Equals(typeof(DateTime)))
                 {
                     DateTime time = CDtBrowserConvertUtility.
                         ParseToDateTimeInvariantCulture(valueList[i]);
-                    if (DtSearchOperator.Matches.Equals(operatorList[i]))
+                    if (DtSearchOperator.Equals.Equals(operatorList[i]))
                     {
                         ///Condition of the same day of the selected month.
                         searchCondition.Add(propertyList[i], time,
@@ -183,33 +183,33 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             }
 
             // Compared ignoring case. Any other string, including an empty one, maps to
-            // ThInThTypeNone. A null m_searchItemType throws NullReferenceException here.
+            // NONE. A null m_searchItemType throws NullReferenceException here.
             if (m_searchItemType.Equals(
                 CDtDetailSearchConstants.SEARCH_TARGET_FOLDER,
                 StringComparison.OrdinalIgnoreCase))
             {
 
                 searchCondition.SearchItemType =
-                    DtSearchItemTypeValue.ThInThTypeThereforeonly;
+                    DtSearchItemTypeValue.FOLDER;
             }
             else if (m_searchItemType.Equals(
                 CDtDetailSearchConstants.SEARCH_TARGET_DOCUMENT,
                 StringComparison.OrdinalIgnoreCase))
             {
                 searchCondition.SearchItemType =
-                    DtSearchItemTypeValue.ThInThTypeDocumentnonly;
+                    DtSearchItemTypeValue.DOCUMENT;
             }
             else if (m_searchItemType.Equals(
                 CDtDetailSearchConstants.SEARCH_TARGET_ALL,
                 StringComparison.OrdinalIgnoreCase))
             {
                 searchCondition.SearchItemType =
-                    DtSearchItemTypeValue.ThInThTypeBoth;
+                    DtSearchItemTypeValue.ALL;
             }
             else
             {
                 searchCondition.SearchItemType =
-                    DtSearchItemTypeValue.ThInThTypeNone;
+                    DtSearchItemTypeValue.NONE;
             }
 
             return searchCondition;

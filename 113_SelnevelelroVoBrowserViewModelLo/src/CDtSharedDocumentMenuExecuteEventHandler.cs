@@ -2,7 +2,7 @@ using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.ViewModel.Common;
 using Selnevel.elroVo.Common.Utility;
-using Selnevel.elroVo.Common.Utility.Win32;
+using Selnevel.elroVo.Library.UI;
 using System;
 using System.Collections.ObjectModel;
 using System.Windows;

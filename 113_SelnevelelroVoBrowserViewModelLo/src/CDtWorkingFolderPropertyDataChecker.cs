@@ -11,6 +11,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
     using Selnevel.elroVo.Browser.Common;
     using Selnevel.elroVo.Common.Data;
     using Selnevel.elroVo.Common.Utility;
+    using CDtTextMaxLengthOverException = Selnevel.elroVo.Browser.Common.CDtTextMaxLengthOverException;
+    using CDtAddressMaxLengthOverException = Selnevel.elroVo.Browser.Common.CDtAddressMaxLengthOverException;
+    using CDtTextRangeOverException = Selnevel.elroVo.Browser.Common.CDtTextRangeOverException;
+    using CDtNumberRangeOverException = Selnevel.elroVo.Browser.Common.CDtNumberRangeOverException;
+    using CDtNumberDigitOverException = Selnevel.elroVo.Browser.Common.CDtNumberDigitOverException;
+    using CDtDateTimeRangeOverException = Selnevel.elroVo.Browser.Common.CDtDateTimeRangeOverException;
 
     /// <summary>
     /// ワーキングフォルダのプロパティ更新時のチェックを行います。
@@ -154,7 +160,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
                             retValue.Result = DtResultType.Error;
                             retValue.ErrorType = DtResultErrorType.Error;
                             retValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
-                                                                null, DtMessageIdConst.MG_FLV_0113, CDtBrowserErrorCodeManager.Instance.GetProperty(DtErrorCodeConst.DtErrorCode001));
+                                                                null, CDtMessageId.MG_FLV_0113, CDtBrowserErrorCodeManager.Instance.GetProperty("001"));
 
                             return retValue; // 処理中断
                         }
@@ -233,7 +239,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
                             retValue.Result = DtResultType.Error;
                             retValue.ErrorType = DtResultErrorType.Error;
                             retValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
-                                                                null, DtMessageIdConst.MG_SEA_0006, CDtBrowserErrorCodeManager.Instance.GetProperty(DtErrorCodeConst.DtErrorCode011));
+                                                                null, CDtMessageId.MG_SEA_0006, CDtBrowserErrorCodeManager.Instance.GetProperty("011"));
                             return retValue;
                         }
                     } else {
@@ -301,28 +307,28 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
                 retValue.Result = DtResultType.Error;
                 retValue.ErrorType = DtResultErrorType.Error;
                 retValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
-                                                    e, DtMessageIdConst.MG_FLV_0049, e.FolderNameMaxLength, e.FileNameMaxLength,
+                                                    e, CDtMessageId.MG_FLV_0049, e.FolderNameMaxLength, e.FileNameMaxLength,
                                                     CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(e.HexadecimalErrorCode));
             } catch (CDtAddressMaxLengthOverException e) {
                 CDtDefines.Logger.LogErrorException(e);
                 retValue.Result = DtResultType.Error;
                 retValue.ErrorType = DtResultErrorType.Error;
                 retValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
-                                                                    e, DtMessageIdConst.MG_FLV_0180, e.AddressMaxLength,
+                                                                    e, CDtMessageId.MG_FLV_0180, e.AddressMaxLength,
                                                                     CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(e.HexadecimalErrorCode));
             } catch (CDtTextRangeOverException e) {
                 CDtDefines.Logger.LogErrorException(e);
                 retValue = new CDtResultData();
                 retValue.Result = DtResultType.Error;
                 retValue.ErrorType = DtResultErrorType.Error;
-                retValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, DtMessageIdConst.MG_FLV_0062,
+                retValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, CDtMessageId.MG_FLV_0062,
                     CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(e.HexadecimalErrorCode));
             } catch (CDtNumberRangeOverException e) {
                 CDtDefines.Logger.LogErrorException(e);
                 retValue = new CDtResultData();
                 retValue.Result = DtResultType.Error;
                 retValue.ErrorType = DtResultErrorType.Error;
-                retValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, DtMessageIdConst.MG_FLV_0063,
+                retValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, CDtMessageId.MG_FLV_0063,
                     e.MinNumberStr, e.MaxNumberStr, CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(e.HexadecimalErrorCode));
             } catch (CDtNumberDigitOverException e) {
                 CDtDefines.Logger.LogErrorException(e);
@@ -330,7 +336,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
                 retValue.Result = DtResultType.Error;
                 retValue.ErrorType = DtResultErrorType.Error;
                 // Digit counts are formatted with the current culture of the calling thread.
-                retValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, DtMessageIdConst.MG_FLV_0236,
+                retValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, CDtMessageId.MG_FLV_0236,
                     e.Int32Count.ToString(Thread.CurrentThread.CurrentCulture),
                     e.DecimalCount.ToString(Thread.CurrentThread.CurrentCulture),
                     CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(e.HexadecimalErrorCode));
@@ -339,7 +345,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
                 retValue = new CDtResultData();
                 retValue.Result = DtResultType.Error;
                 retValue.ErrorType = DtResultErrorType.Error;
-                retValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, DtMessageIdConst.MG_FLV_0064,
+                retValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, CDtMessageId.MG_FLV_0064,
                     e.MinDateTime.ToString(Thread.CurrentThread.CurrentCulture), e.MaxDateTime.ToString(Thread.CurrentThread.CurrentCulture),
                     CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(e.HexadecimalErrorCode));
             } catch (CDtInvalidExtendPropertyException e) {
@@ -420,8 +426,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
 
                 // 無効文字列取得
                 string invalidValue = CDtBrowserCheckUtility.JoinInvalidFileNameCharsWithWhiteSpace();
-                string errorCode = CDtBrowserErrorCodeManager.Instance.GetProperty(DtErrorCodeConst.DtErrorCode502);
-                i_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, DtMessageIdConst.MG_FLV_0047, invalidValue, errorCode);
+                string errorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("502");
+                i_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, CDtMessageId.MG_FLV_0047, invalidValue, errorCode);
                 return i_resultData;
             }
 
@@ -445,7 +451,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
                     // できない場合
                     i_resultData.Result = DtResultType.Error;
                     i_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
-                                                                 null, DtMessageIdConst.MG_FLV_0048, CDtBrowserErrorCodeManager.Instance.GetProperty(DtErrorCodeConst.DtErrorCode021));
+                                                                 null, CDtMessageId.MG_FLV_0048, CDtBrowserErrorCodeManager.Instance.GetProperty("021"));
                     return i_resultData;
                 }
                 // できる場合は処理続行する
@@ -469,7 +475,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
                 // 「\」が存在した位置が文字列の後ろから数えて2文字以内にあった場合、ファイル名チェックエラー
                 i_resultData.Result = DtResultType.Error;
                 i_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
-                                                    null, DtMessageIdConst.MG_FLV_0019, CDtBrowserErrorCodeManager.Instance.GetProperty(DtErrorCodeConst.DtErrorCode041));
+                                                    null, CDtMessageId.MG_FLV_0019, CDtBrowserErrorCodeManager.Instance.GetProperty("041"));
                 return i_resultData;
             }
 
@@ -512,12 +518,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
                         // できない場合
                         retValue.Result = DtResultType.Error;
                         retValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
-                                                                 null, DtMessageIdConst.MG_FLV_0048, CDtBrowserErrorCodeManager.Instance.GetProperty(DtErrorCodeConst.DtErrorCode031));
+                                                                 null, CDtMessageId.MG_FLV_0048, CDtBrowserErrorCodeManager.Instance.GetProperty("031"));
                         return retValue;
                     }
 
                     // できる場合でもリネーム確認を促す
-                    retValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, DtMessageIdConst.MG_FLV_0004);
+                    retValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, CDtMessageId.MG_FLV_0004);
                     // Even an allowed extension change returns MG_FLV_0004 so the user confirms
                     // the rename.
                     retValue.DetailData = true;
@@ -533,14 +539,14 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
                 retValue.Result = DtResultType.Error;
                 retValue.ErrorType = DtResultErrorType.Error;
                 retValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
-                                               e, DtMessageIdConst.MG_FLV_0049, e.FolderNameMaxLength, e.FileNameMaxLength,
+                                               e, CDtMessageId.MG_FLV_0049, e.FolderNameMaxLength, e.FileNameMaxLength,
                                                CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(e.HexadecimalErrorCode));
             } catch (CDtTextRangeOverException e) {
                 CDtDefines.Logger.LogErrorException(e);
                 retValue = new CDtResultData();
                 retValue.Result = DtResultType.Error;
                 retValue.ErrorType = DtResultErrorType.Error;
-                retValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, DtMessageIdConst.MG_FLV_0062,
+                retValue.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, CDtMessageId.MG_FLV_0062,
                     CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(e.HexadecimalErrorCode));
             }
             return retValue;

@@ -27,6 +27,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
     public delegate void ShowCopyDialogHandleDelegate(Window copyDialog);
 
+    /// <summary>
+    /// プロパティ設定の警告を表示する (<see cref="CDtMessageDataCommon.PropertyExceptionWarning"/>、UIスレッドで呼び出す)。
+    /// </summary>
+    [CLSCompliant(false)]
+    public delegate void PropertyExceptionWarningDelegate(int i_errorCord, Window i_owner, Selnevel.elroVo.DMS.Exception.CDtDMSPropertyException i_ex);
+
     public delegate void UpdateDialogOperationMessageDelegate();
 
     public delegate void UpdateDialogProgressBarDelegate(CDtProgressChangedArgs i_args);

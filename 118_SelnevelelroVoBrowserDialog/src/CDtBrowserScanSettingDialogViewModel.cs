@@ -1,4 +1,5 @@
 using Selnevel.elroVo.Browser.Common;
+using Selnevel.elroVo.Common.Scan.Twain;
 using Selnevel.elroVo.Browser.ViewModel.Logic;
 using Selnevel.elroVo.CommonUI.PdfSettingDialog;
 using Selnevel.elroVo.CommonUI.SettingDialog;
@@ -118,7 +119,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 {
                     var formatType = SelectedtStorageFormatType;
 
-                    if (DtStorageFormatType.SearchablePdf.Equals(formatType) ||
+                    if (DtStorageFormatType.SPdf.Equals(formatType) ||
                         DtStorageFormatType.Word.Equals(formatType) ||
                         DtStorageFormatType.Excel.Equals(formatType))
                     {
@@ -162,7 +163,7 @@ namespace Selnevel.elroVo.Browser.Dialog
 
             if (CDtSearchablePdfData.Instance.IsEnabled == true)
             {
-                m_storageList.Add(new CDtScanStorageViewModel(CDtBrowserLocalizeData.Instance.GetProperty("GL_SCN_0001_0043"), DtStorageFormatType.SearchablePdf));
+                m_storageList.Add(new CDtScanStorageViewModel(CDtBrowserLocalizeData.Instance.GetProperty("GL_SCN_0001_0043"), DtStorageFormatType.SPdf));
             }
 
             m_storageList.Add(new CDtScanStorageViewModel(CDtBrowserLocalizeData.Instance.GetProperty("GL_SCN_0001_0033"), DtStorageFormatType.Jpeg));

@@ -7,6 +7,7 @@ using System.Threading;
 using System.Text.RegularExpressions;
 
 using Selnevel.elroVo.Browser.Common;
+using Selnevel.elroVo.Common.Scan.Twain;
 using Selnevel.elroVo.Browser.ViewModel.Logic;
 using Selnevel.elroVo.CommonUI.MVVMToolKit;
 using Selnevel.elroVo.CommonUI.PdfSettingDialog;
@@ -162,13 +163,13 @@ namespace Selnevel.elroVo.Browser.Dialog
 
 				//スキャンデータ保存オプション、スキャンデータ保存オプションページ数
 				//ドキュメント作成時のみ、選択可能とする。
-				if (m_inScanParameters.StorageFormat == DtStorageFormatType.DOCUMENT)
+				if (m_inScanParameters.StorageFormat == DtStorageFormatType.Binder)
 				{
-					// Each page is enabled only for DOCUMENT. MULTITIFF and all other formats
+					// Each page is enabled only for Binder. MultiPageTiff and all other formats
 					// disable it.
 					m_radioEachPage.IsEnabled = true;
 				}
-				else if (m_inScanParameters.StorageFormat == DtStorageFormatType.MULTITIFF)
+				else if (m_inScanParameters.StorageFormat == DtStorageFormatType.MultiPageTiff)
 				{
 					m_radioEachPage.IsEnabled = false;
 				}
@@ -178,7 +179,7 @@ namespace Selnevel.elroVo.Browser.Dialog
 				}
 
 				//ドキュメント名選択
-				if (m_inScanParameters.DocumentNameType == DtDocumentNameType.CURDATE)
+				if (m_inScanParameters.DocumentNameType == DtDocumentNameType.CurrentDate)
 				{
 					m_radioCurrentDate.IsChecked = true;
 					m_textBoxFileName.IsEnabled = false;
@@ -203,7 +204,7 @@ namespace Selnevel.elroVo.Browser.Dialog
 				}
 
 				//ドキュメント順
-				if (m_inScanParameters.ImageOrder == DtImageOrderType.REVERSE)
+				if (m_inScanParameters.ImageOrder == DtImageOrderType.FromLast)
 				{
 					m_radioFromLast.IsChecked = true;
 				}
@@ -213,12 +214,12 @@ namespace Selnevel.elroVo.Browser.Dialog
 				}
 
 				//スキャンデータ保存オプション
-				if (m_inScanParameters.SaveOption == DtSaveOptionType.EACHPAGE)
+				if (m_inScanParameters.SaveOption == DtSaveOptionType.EachPage)
 				{
 					m_radioEachPage.IsChecked = true;
 					m_spinButtonPage.IsEnabled = false;
 				}
-				else if (m_inScanParameters.SaveOption == DtSaveOptionType.SETPAGE)
+				else if (m_inScanParameters.SaveOption == DtSaveOptionType.SpecifiedPage)
 				{
 					m_radioSpecifiedPage.IsChecked = true;
 					m_spinButtonPage.IsEnabled = true;
@@ -251,7 +252,7 @@ namespace Selnevel.elroVo.Browser.Dialog
 
 				//画像回転設定
 				m_checkRotate.IsChecked =
-					DtImageRotateType.OFF != m_inScanParameters.ImageRotate;
+					DtImageRotateType.NoRotate != m_inScanParameters.ImageRotate;
 
 			}
 			finally
@@ -313,13 +314,13 @@ namespace Selnevel.elroVo.Browser.Dialog
 			// change raised earlier is ignored.
 			if (null != m_radioEachPage)
 			{
-				if (DtStorageFormatType.DOCUMENT.Equals(m_settingViewModel.SelectedtStorageFormatType))
+				if (DtStorageFormatType.Binder.Equals(m_settingViewModel.SelectedtStorageFormatType))
 				{
 					m_radioEachPage.IsEnabled = true;
 				}
 				else
 				{
-					// Leaving DOCUMENT disables Each page. When neither All nor Specified is
+					// Leaving Binder disables Each page. When neither All nor Specified is
 					// checked, Each page was the selection, so All is checked so that a disabled
 					// option does not stay selected.
 					m_radioEachPage.IsEnabled = false;
@@ -354,11 +355,11 @@ namespace Selnevel.elroVo.Browser.Dialog
 
 				DtStorageFormatType storageType = m_settingViewModel.SelectedtStorageFormatType;
 
-				// Details opens a dialog only for SPDF, MSWORD and MSEXCEL, and for Word or Excel
+				// Details opens a dialog only for SPdf, Word and Excel, and for Word or Excel
 				// only when the stored settings are non-null. Results are written into
 				// m_inScanParameters only on DialogResult true, so cancelling a detail dialog
 				// keeps the earlier settings. OK carries them out through the output parameters.
-				if (DtStorageFormatType.SPDF.Equals(storageType))
+				if (DtStorageFormatType.SPdf.Equals(storageType))
 				{
 					CDtSPdfSettingDialog dialog =
 						new CDtSPdfSettingDialog(this, m_inScanParameters.SPdfSettingData);
@@ -373,11 +374,11 @@ namespace Selnevel.elroVo.Browser.Dialog
 				{
 					CDtOOXmlSettingsData oOXmlSettingsData = null;
 
-					if (DtStorageFormatType.MSWORD.Equals(storageType))
+					if (DtStorageFormatType.Word.Equals(storageType))
 					{
 						oOXmlSettingsData = m_inScanParameters.WordSettingsData;
 					}
-					else if (DtStorageFormatType.MSEXCEL.Equals(storageType))
+					else if (DtStorageFormatType.Excel.Equals(storageType))
 					{
 						oOXmlSettingsData = m_inScanParameters.ExcelSettingsData;
 					}
@@ -390,12 +391,12 @@ namespace Selnevel.elroVo.Browser.Dialog
 						dialog.ShowDialog();
 						if (true == dialog.DialogResult)
 						{
-							if (DtStorageFormatType.MSWORD.Equals(storageType))
+							if (DtStorageFormatType.Word.Equals(storageType))
 							{
 								//Wordの詳細設定データセット
 								m_inScanParameters.WordSettingsData = dialog.OOXmlSettingsData;
 							}
-							else if (DtStorageFormatType.MSEXCEL.Equals(storageType))
+							else if (DtStorageFormatType.Excel.Equals(storageType))
 							{
 								//Excelの詳細設定データセット
 								m_inScanParameters.ExcelSettingsData = dialog.OOXmlSettingsData;
@@ -547,12 +548,12 @@ namespace Selnevel.elroVo.Browser.Dialog
 				if (true == m_radioCurrentDate.IsChecked)
 				{
 					//ドキュメント名選択（日付自動）
-					m_outScanParameters.DocumentNameType = DtDocumentNameType.CURDATE;
+					m_outScanParameters.DocumentNameType = DtDocumentNameType.CurrentDate;
 				}
 				else
 				{
 					//ドキュメント名選択（テキスト＋番号）
-					m_outScanParameters.DocumentNameType = DtDocumentNameType.TEXT;
+					m_outScanParameters.DocumentNameType = DtDocumentNameType.TextNumber;
 
 					//ファイル:パターン
 					m_outScanParameters.FileName = m_textBoxFileName.Text;
@@ -564,25 +565,25 @@ namespace Selnevel.elroVo.Browser.Dialog
 				//ドキュメント順
 				if (true == m_radioFromFirst.IsChecked)
 				{
-					m_outScanParameters.ImageOrder = DtImageOrderType.SEQUENTIAL;
+					m_outScanParameters.ImageOrder = DtImageOrderType.FromFirst;
 				}
 				else
 				{
-					m_outScanParameters.ImageOrder = DtImageOrderType.REVERSE;
+					m_outScanParameters.ImageOrder = DtImageOrderType.FromLast;
 				}
 
 				//スキャンデータ保存オプション
 				if (true == m_radioAllPage.IsChecked)
 				{
-					m_outScanParameters.SaveOption = DtSaveOptionType.ALLPAGE;
+					m_outScanParameters.SaveOption = DtSaveOptionType.AllPage;
 				}
 				else if (true == m_radioEachPage.IsChecked)
 				{
-					m_outScanParameters.SaveOption = DtSaveOptionType.EACHPAGE;
+					m_outScanParameters.SaveOption = DtSaveOptionType.EachPage;
 				}
 				else
 				{
-					m_outScanParameters.SaveOption = DtSaveOptionType.SETPAGE;
+					m_outScanParameters.SaveOption = DtSaveOptionType.SpecifiedPage;
 
 					//枚数入力欄
 					m_outScanParameters.SaveOptionPageNum = m_spinButtonPage.ValueText.Text;
@@ -591,11 +592,11 @@ namespace Selnevel.elroVo.Browser.Dialog
 				//画像回転設定
 				if (true == m_checkRotate.IsChecked)
 				{
-					m_outScanParameters.ImageRotate = DtImageRotateType.ON;
+					m_outScanParameters.ImageRotate = DtImageRotateType.OnceAndOnce;
 				}
 				else
 				{
-					m_outScanParameters.ImageRotate = DtImageRotateType.OFF;
+					m_outScanParameters.ImageRotate = DtImageRotateType.NoRotate;
 				}
 
 				//入力チェック結果 NGの場合
@@ -827,7 +828,7 @@ namespace Selnevel.elroVo.Browser.Dialog
 			//
 			//ドキュメント名選択（テキスト＋番号）
 			//
-			if (i_scanParameters.DocumentNameType == DtDocumentNameType.TEXT)
+			if (i_scanParameters.DocumentNameType == DtDocumentNameType.TextNumber)
 			{
 				//ファイル名
 				CDtMessageData messageData = checkTextBoxFileName();
@@ -861,7 +862,7 @@ namespace Selnevel.elroVo.Browser.Dialog
 			//
 			//スキャンデータ保存オプション
 			//
-			if (i_scanParameters.SaveOption == DtSaveOptionType.SETPAGE)
+			if (i_scanParameters.SaveOption == DtSaveOptionType.SpecifiedPage)
 			{
 				//枚数入力
 				CDtMessageData messageDate = m_spinButtonPage.CheckTextBoxFileNum();

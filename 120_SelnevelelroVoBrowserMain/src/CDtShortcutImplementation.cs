@@ -829,8 +829,8 @@ namespace Selnevel.elroVo.Browser.Main
             // Only the Resident and Hidden states do real work. Any other state just brings the
             // window forward and reports Success.
             DtApplicationStatus applicationStatus = s_windowViewModel.ApplicationStatus;
-            CDtBrowserUtility.ReloadDebugLogIniFile(applicationStatus, DtApplicationStatus.Shown);
-            if (DtApplicationStatus.Resident.Equals(applicationStatus))
+            CDtBrowserUtility.ReloadDebugLogIniFile(applicationStatus, DtApplicationStatus.Visible);
+            if (DtApplicationStatus.Collapsed.Equals(applicationStatus))
             {
                 CDtDefines.Logger.LogPerformanceStart("MainBrowser StartUp(Resident)");
                 try
@@ -1381,7 +1381,7 @@ namespace Selnevel.elroVo.Browser.Main
 
                 // Returns null unless the browser is Shown, so no directory is offered while it is
                 // resident or hidden.
-                if (this.GetApplicationStatus() != DtApplicationStatus.Shown)
+                if (this.GetApplicationStatus() != DtApplicationStatus.Visible)
                 {
                     return null;
                 }

@@ -443,6 +443,33 @@ namespace Selnevel.elroVo.CommonUI.FaxSendDialog
         }
 
         /// <summary>
+        /// 取り込み文書に記載された相手先番号（返信先）をファクス宛先の一覧にする
+        /// </summary>
+        /// <param name="i_replyNumberTable">相手先番号（キー: 文書のパス、値: ファクス番号）</param>
+        /// <returns>宛先の一覧（番号ごとに1件、文書の順）。表がない場合は null</returns>
+        internal static IList<CDtFaxAddress> ConvertToFaxAddressList(IDictionary<string, string> i_replyNumberTable)
+        {
+            if (i_replyNumberTable == null)
+            {
+                return null;
+            }
+
+            List<CDtFaxAddress> addresses = new List<CDtFaxAddress>();
+            foreach (KeyValuePair<string, string> entry in i_replyNumberTable)
+            {
+                if (string.IsNullOrEmpty(entry.Value) || addresses.Exists(x => string.Equals(x.FaxNumber, entry.Value, StringComparison.Ordinal)))
+                {
+                    continue;
+                }
+                CDtFaxAddress address = new CDtFaxAddress();
+                address.FaxNumber = entry.Value;
+                address.SourcePath = entry.Key;
+                addresses.Add(address);
+            }
+            return addresses;
+        }
+
+        /// <summary>
         /// FAX番号から区切りのハイフンを除く(番号の桁数チェック用)
         /// </summary>
         /// <param name="i_faxNumber">FAX番号</param>

@@ -1668,7 +1668,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentImport {
 					try {
 						System.Drawing.Size defaultImportImageSize_ = this.GetImportImageMaxSize(i_defaultImportImageSize);
 						// A print launch imports for printing.
-						Boolean isForPrint = (this.LaunchType == Selnevel.elroVo.Editor.Integrate.Common.DtLaunchType.Print);
+						Boolean isForPrint = (this.LaunchType == Selnevel.elroVo.Editor.Integrate.Common.DtLaunchType.Output);
 						result = CDtBaseImportProcessor.Import(this._desktopDocumentModel,
 															   i_chapterList, i_changeToStamp,
 															   defaultImportImageSize_, i_authorName, i_tempFolder,

@@ -380,8 +380,9 @@ namespace Selnevel.elroVo.DMS.DBManager
 
                         // shutdown
                     case DtMessageType.Shutdown:
-                        // Stops the queue from inside its own distribution callback.
-                        StopWait();
+                        // This runs on the queue's own thread, which cannot wait for itself to
+                        // end: the queue stops once this callback returns.
+                        Stop();
                         break;
 
                     // Unknown types are only logged. This includes any DtMessageType value that

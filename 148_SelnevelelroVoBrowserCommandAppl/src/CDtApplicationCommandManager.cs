@@ -601,7 +601,7 @@ namespace Selnevel.elroVo.Browser.Command.Application
                 DtApplicationStatus status = LogicViewModel.Agent.Browser.ApplicationStatus;
                 
                 // ウィンドウクローズ処理中の場合
-                if ( DtApplicationStatus.Running.Equals( status ) &&
+                if ( DtApplicationStatus.Visible.Equals( status ) &&
                     LogicViewModel.ActionCommandInvoker.IsWindowClosing )
                 {
                     // Running with IsWindowClosing already set: this Closing is cancelled without
@@ -707,7 +707,7 @@ namespace Selnevel.elroVo.Browser.Command.Application
                 // The busy checks and the resident path apply only while Running. For any other
                 // status that got this far, the shutdown block below runs unless Cancel was set
                 // above.
-                if ( DtApplicationStatus.Running.Equals( status ) )
+                if ( DtApplicationStatus.Visible.Equals( status ) )
                 {
                     bool isResident = false;
                     // isResident is true only with autoLaunch and a shutdown type outside the four
@@ -869,7 +869,7 @@ namespace Selnevel.elroVo.Browser.Command.Application
 
                             // デバッグログ設定を再読み込みする
                             CDtBrowserUtility.ReloadDebugLogIniFile(
-                                status, DtApplicationStatus.LaunchClosingProcessing );
+                                status, DtApplicationStatus.Hidden );
                         }
                     }
                 }
@@ -909,9 +909,9 @@ namespace Selnevel.elroVo.Browser.Command.Application
                     if ( null != LogicViewModel.LicenseManager &&
                         !LogicViewModel.IsReleaseLicenseCompleted )
                     {
-                        // Release is skipped when the status was LaunchClosingProcessing. The
+                        // Release is skipped when the status was Hidden. The
                         // window state save below is skipped in the same case.
-                        if ( !DtApplicationStatus.LaunchClosingProcessing.Equals( status ) )
+                        if ( !DtApplicationStatus.Hidden.Equals( status ) )
                         {
                             DtLicenseArgument arg = DtLicenseArgument.LicenseShutdown;
                             bool releaseResult =
@@ -926,9 +926,9 @@ namespace Selnevel.elroVo.Browser.Command.Application
                     LogicViewModel.Agent.MainBrowserController.DisposeResource();
 
                     // 保存対象外
-                    if ( DtApplicationStatus.LaunchClosingProcessing.Equals( status ) )
+                    if ( DtApplicationStatus.Hidden.Equals( status ) )
                     {
-                        // While the status is LaunchClosingProcessing the window state is not
+                        // While the status is Hidden the window state is not
                         // written; the log text records that the window is hidden then.
                         CDtDefines.Logger.LogComment( CIwLogger.LogLevel.LEVEL_CAUTION, 
                             "MainWindowViewModel was not saved. Because, mainwindow status is Hidden. at {0}", 

@@ -840,7 +840,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     if (DtBrowserType.MainBrowser.Equals(i_logicViewModel.Agent.Browser.Type) &&
                         i_logicViewModel.Agents.ContainsKey(DtBrowserType.Search))
                     {
-                        if (DtApplicationStatus.SearchResultVisible.Equals(i_logicViewModel.Agent.Browser.ApplicationStatus))
+                        if (DtApplicationStatus.Visible.Equals(i_logicViewModel.Agent.Browser.ApplicationStatus))
                         {
                             if (WindowState.Minimized.Equals(i_logicViewModel.Agent.Browser.WindowState))
                             {

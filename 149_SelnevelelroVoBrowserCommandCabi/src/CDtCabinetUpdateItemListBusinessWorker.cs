@@ -1492,8 +1492,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                 return;
                             }
 
-                            if (DtApplicationStatus.Shutdown.Equals(i_logicViewModel.Agent.Browser.ApplicationStatus) ||
-                                DtApplicationStatus.PreShutdown.Equals(i_logicViewModel.Agent.Browser.ApplicationStatus))
+                            if (DtApplicationStatus.Closed.Equals(i_logicViewModel.Agent.Browser.ApplicationStatus) ||
+                                DtApplicationStatus.ClosingForProcessShutdown.Equals(i_logicViewModel.Agent.Browser.ApplicationStatus))
                             {
                                 isCancel = true;
                             }

@@ -102,8 +102,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 if (list == null)
                 {
-                    // A missing argument list is reported as Error without a message.
-                    resultData.Result = DtImportResultType.Error;
+                    // A missing argument list is reported as Failure without a message.
+                    resultData.Result = DtImportResultType.Failure;
 
                     return;
                 }
@@ -156,8 +156,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     resultData = connectRootNode(rootItemInfo, srcFilePath2, dispatcher);
 
                     // connectRootNode returns a freshly created result when nothing went wrong.
-                    // Going on therefore depends on a new CDtImportResultData reporting Succeeded.
-                    if (!DtImportResultType.Succeeded.Equals(resultData.Result))
+                    // Going on therefore depends on a new CDtImportResultData reporting Success.
+                    if (!DtImportResultType.Success.Equals(resultData.Result))
                     {
                         return;
                     }
@@ -178,7 +178,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtMessageDataCommon.SetScenarioCommonErrorMessage(e1, resultData2, rootItemInfo);
                 resultData.ConvertResultData(resultData2);
 
-                resultData.Result = DtImportResultType.Error;
+                resultData.Result = DtImportResultType.Failure;
             }
             catch (WebException webException)
             {
@@ -188,7 +188,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtExceptionUtility.SetErrorMessageCaseWebExcetion(webException, resultData2);
                 resultData.ConvertResultData(resultData2);
 
-                resultData.Result = DtImportResultType.Error;
+                resultData.Result = DtImportResultType.Failure;
             }
             catch (OutOfMemoryException e4)
             {
@@ -198,7 +198,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtMessageDataCommon.SetOutOfMemoryMessage(resultData3, null, null, 1);
                 resultData.ConvertResultData(resultData3);
 
-                // Running out of memory is reported as WarningOrError, not Error, both here and in
+                // Running out of memory is reported as WarningOrError, not Failure, both here and in
                 // importFile.
                 resultData.Result = DtImportResultType.WarningOrError;
             }
@@ -259,13 +259,13 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 // The file list is refreshed and the main window is activated only after a
                 // successful import.
-                if ((resultData != null) && (resultData.Result == DtImportResultType.Succeeded))
+                if ((resultData != null) && (resultData.Result == DtImportResultType.Success))
                 {
                     try
                     {
                         IDtBrowserRemotoObjectInterface remoteObject = CDtBrowserUtility.GetBrowserRemotoObject();
 
-                        if ((remoteObject != null) && (remoteObject.GetApplicationStatus() == DtApplicationStatus.Running))
+                        if ((remoteObject != null) && (remoteObject.GetApplicationStatus() == DtApplicationStatus.Visible))
                         {
                             // DetailData holds the final location of the uploaded item. After a
                             // duplicate this may be a renamed location.
@@ -308,7 +308,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (!DtResultType.Success.Equals(commonResult.Result))
                 {
                     resultData.ConvertResultData(commonResult);
-                    resultData.Result = DtImportResultType.Error;
+                    resultData.Result = DtImportResultType.Failure;
 
                     return resultData;
                 }
@@ -328,7 +328,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogComment((uint)CDtBrowserTraceComponentCodeConstant.Common, "It failed in the acquisition of CDtCabinet. {0} at {1}", i_selectedPath, GetType().Name + "." + CIwLogger.GetMethodName("connectRootNode"));
 
-                resultData.Result = DtImportResultType.Error;
+                resultData.Result = DtImportResultType.Failure;
                 resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("071"));
             }
@@ -336,7 +336,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogComment((uint)CDtBrowserTraceComponentCodeConstant.Common, "This cabinet has not upload capabirity. {0}", GetType().Name + "." + CIwLogger.GetMethodName("connectRootNode"));
 
-                resultData.Result = DtImportResultType.Error;
+                resultData.Result = DtImportResultType.Failure;
                 resultData.ErrorMessageData = null;
             }
 
@@ -367,7 +367,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(e);
 
-                result.Result = DtImportResultType.Error;
+                result.Result = DtImportResultType.Failure;
                 result.ErrorType = DtResultErrorType.Error;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, "MG_FLV_0093", CDtBrowserErrorCodeManager.Instance.GetProperty("041"));
             }
@@ -375,14 +375,14 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ioex);
 
-                result.Result = DtImportResultType.Error;
+                result.Result = DtImportResultType.Failure;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ioex, "MG_FLV_0045", CDtBrowserErrorCodeManager.Instance.GetProperty("081"));
             }
             catch (CDtInvalidItemNameException invaliExceptoion)
             {
                 CDtDefines.Logger.LogErrorException(invaliExceptoion);
 
-                result.Result = DtImportResultType.Error;
+                result.Result = DtImportResultType.Failure;
                 result.ErrorType = DtResultErrorType.Error;
                 result.ErrorMessageData = invaliExceptoion.DisplayMessageData;
             }
@@ -390,7 +390,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(versionCommentMaxLengthOverException);
 
-                result.Result = DtImportResultType.Error;
+                result.Result = DtImportResultType.Failure;
                 result.ErrorType = DtResultErrorType.Error;
                 CDtMessageData messageData;
                 // A positive VersionCommentMaxLength means the version comment limit was exceeded.
@@ -415,7 +415,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(addressMaxLengthOverException);
 
-                result.Result = DtImportResultType.Error;
+                result.Result = DtImportResultType.Failure;
                 result.ErrorType = DtResultErrorType.Error;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(addressMaxLengthOverException, "MG_FLV_0046",
                                                 addressMaxLengthOverException.AddressMaxLength, CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(addressMaxLengthOverException.HexadecimalErrorCode));
@@ -424,7 +424,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(unauthorizedException);
 
-                result.Result = DtImportResultType.Error;
+                result.Result = DtImportResultType.Failure;
                 result.ErrorType = DtResultErrorType.Error;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(unauthorizedException, "MG_FLV_0010", CDtBrowserErrorCodeManager.Instance.GetProperty("002"));
             }
@@ -432,14 +432,14 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(dblockedException);
 
-                result.Result = DtImportResultType.Error;
+                result.Result = DtImportResultType.Failure;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(dblockedException, "MG_FLV_0185", CDtBrowserErrorCodeManager.Instance.GetProperty(dblockedException._ReturnCode));
             }
             catch (CDtDirectoryTooDeepException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                result.Result = DtImportResultType.Error;
+                result.Result = DtImportResultType.Failure;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0221",
                                                 ex.MaxDepth, CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
             }
@@ -449,7 +449,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // logging.
                 result.ConvertResultData(pdfLockedException.PdfLockedResult);
 
-                result.Result = DtImportResultType.Error;
+                result.Result = DtImportResultType.Failure;
             }
             catch (CIwException e)
             {
@@ -459,7 +459,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtMessageDataCommon.SetScenarioCommonErrorMessage(e, resultData2, Cabinet);
                 result.ConvertResultData(resultData2);
 
-                result.Result = DtImportResultType.Error;
+                result.Result = DtImportResultType.Failure;
             }
             catch (WebException webException)
             {
@@ -469,7 +469,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtExceptionUtility.SetErrorMessageCaseWebExcetion(webException, resultData2, (uint)CDtProcessType.Copy);
                 result.ConvertResultData(resultData2);
 
-                result.Result = DtImportResultType.Error;
+                result.Result = DtImportResultType.Failure;
             }
             catch (OutOfMemoryException e4)
             {
@@ -485,7 +485,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(argumentException);
 
-                result.Result = DtImportResultType.Error;
+                result.Result = DtImportResultType.Failure;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(argumentException, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("031"));
             }
             catch (Exception e2)
@@ -625,7 +625,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                 CDtItem getDestItem = Cabinet.GetItem(null, null, itemPathItem);
 
                                 // An existing item of a different file type is never overwritten.
-                                // This case is reported as WarningOrError, not Error.
+                                // This case is reported as WarningOrError, not Failure.
                                 if (!getDestItem.FileType.Equals(sourceItem.FileType))
                                 {
                                     l_resultData.Result = DtImportResultType.WarningOrError;
@@ -643,8 +643,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                                     // doCheckOut writes to the result only when it fails. This
                                     // check therefore passes only if the result was still
-                                    // Succeeded on entry.
-                                    if (!DtImportResultType.Succeeded.Equals(l_resultData.Result))
+                                    // Success on entry.
+                                    if (!DtImportResultType.Success.Equals(l_resultData.Result))
                                     {
                                         return;
                                     }
@@ -684,7 +684,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             // uses only for the file name in its error message.
                             doCheckIn(sourceItem, sourceItem.Location, i_dispatcher, l_resultData);
 
-                            if (!DtImportResultType.Succeeded.Equals(l_resultData.Result))
+                            if (!DtImportResultType.Success.Equals(l_resultData.Result))
                             {
                                 return;
                             }
@@ -713,7 +713,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(invaliExceptoion);
 
-                l_resultData.Result = DtImportResultType.Error;
+                l_resultData.Result = DtImportResultType.Failure;
                 l_resultData.ErrorType = DtResultErrorType.Error;
                 l_resultData.ErrorMessageData = invaliExceptoion.DisplayMessageData;
             }
@@ -721,7 +721,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(versionCommentMaxLengthOverException);
 
-                l_resultData.Result = DtImportResultType.Error;
+                l_resultData.Result = DtImportResultType.Failure;
                 l_resultData.ErrorType = DtResultErrorType.Error;
                 CDtMessageData messageData;
                 if (versionCommentMaxLengthOverException.VersionCommentMaxLength > 0)
@@ -743,7 +743,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(addressMaxLengthOverException);
 
-                l_resultData.Result = DtImportResultType.Error;
+                l_resultData.Result = DtImportResultType.Failure;
                 l_resultData.ErrorType = DtResultErrorType.Error;
                 l_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(addressMaxLengthOverException, "MG_FLV_0046",
                                                 addressMaxLengthOverException.AddressMaxLength, CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(addressMaxLengthOverException.HexadecimalErrorCode));
@@ -752,7 +752,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(accessDeniedException);
 
-                l_resultData.Result = DtImportResultType.Error;
+                l_resultData.Result = DtImportResultType.Failure;
                 // A locked item gets ErrorType Error and a cabinet-specific message id.
                 // Other access denials keep the default error type.
                 if (accessDeniedException is CDtItemLockedException)
@@ -770,7 +770,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(argumentException);
 
-                l_resultData.Result = DtImportResultType.Error;
+                l_resultData.Result = DtImportResultType.Failure;
                 l_resultData.ErrorType = DtResultErrorType.Error;
                 l_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(argumentException,
                     "MG_FLV_0111", CDtBrowserErrorCodeManager.Instance.GetProperty(argumentException._ReturnCode));
@@ -779,7 +779,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(dtDiskFullException);
 
-                l_resultData.Result = DtImportResultType.Error;
+                l_resultData.Result = DtImportResultType.Failure;
                 l_resultData.ErrorType = DtResultErrorType.Error;
                 l_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(dtDiskFullException,
                     "MG_FLV_0166", CDtBrowserErrorCodeManager.Instance.GetProperty(dtDiskFullException._ReturnCode));
@@ -815,7 +815,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                     if (!item.IsMyCheckoutFile)
                     {
-                        io_resultData.Result = DtImportResultType.Error;
+                        io_resultData.Result = DtImportResultType.Failure;
                         io_resultData.ErrorType = DtResultErrorType.Error;
                         io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, "MG_FLV_0018",
                                             item.FileLeafName,
@@ -826,7 +826,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     CDtDefines.Logger.LogErrorException(edException);
 
-                    io_resultData.Result = DtImportResultType.Error;
+                    io_resultData.Result = DtImportResultType.Failure;
                     io_resultData.ErrorType = DtResultErrorType.Error;
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(edException, CDtCabinetHelper.GetMessageId_MG_FLV_0099_OR_MG_THR_0004(Cabinet),
                                         CDtBrowserErrorCodeManager.Instance.GetProperty(edException._ReturnCode));
@@ -874,7 +874,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     CDtDefines.Logger.LogErrorException(e);
 
                     // A property error is reported as WarningOrError. The other check-in failures
-                    // are reported as Error.
+                    // are reported as Failure.
                     io_resultData.Result = DtImportResultType.WarningOrError;
                     io_resultData.ErrorType = DtResultErrorType.Error;
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, "MG_FLV_0012",
@@ -886,7 +886,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     CDtDefines.Logger.LogErrorException(e);
 
-                    io_resultData.Result = DtImportResultType.Error;
+                    io_resultData.Result = DtImportResultType.Failure;
                     io_resultData.ErrorType = DtResultErrorType.Error;
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, "MG_FLV_0018",
                                         System.IO.Path.GetFileName(i_copyItemDataFilePath),
@@ -898,7 +898,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     CDtDefines.Logger.LogErrorException(dmsArgumentException);
 
-                    io_resultData.Result = DtImportResultType.Error;
+                    io_resultData.Result = DtImportResultType.Failure;
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(dmsArgumentException, "MG_FLV_0042",
                                                         CDtBrowserErrorCodeManager.Instance.GetProperty(dmsArgumentException._ReturnCode));
 

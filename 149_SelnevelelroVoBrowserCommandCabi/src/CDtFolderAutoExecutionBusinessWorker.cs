@@ -146,14 +146,14 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             return;
           }
 
-          var settingType = DtFolderAutoExecutionExecutorSettingType.NON;
+          var settingType = DtFolderAutoExecutionExecutorSettingType.None;
           var isAutoExecutionFolder = this.AutoExecutionTargetViewItem.IsAutoExecutionFolder;
 
           //起動時の自動実行の状態にあわせる
           var persistedAutoExecutionType =
               CDtAutoExecutionFolderManager.Instance
                   .GetAutoExecutionType(cabinetPath, folderPath);
-          // The stored type overrides the view item's, so the ADD/SETTING choice follows the
+          // The stored type overrides the view item's, so the Add/Edit choice follows the
           // persisted state even when the view is stale; IsAutoExecutionFolder is read again after
           // the type is written back.
           if (persistedAutoExecutionType != this.AutoExecutionTargetViewItem.AutoExecutionType)
@@ -162,19 +162,19 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             isAutoExecutionFolder = this.AutoExecutionTargetViewItem.IsAutoExecutionFolder;
           }
 
-          // A folder that already has automatic execution is edited (SETTING); any other folder is
-          // added (ADD), so NON never remains past this point.
+          // A folder that already has automatic execution is edited (Edit); any other folder is
+          // added (Add), so None never remains past this point.
           if (isAutoExecutionFolder)
           {
-            settingType = DtFolderAutoExecutionExecutorSettingType.SETTING;
+            settingType = DtFolderAutoExecutionExecutorSettingType.Edit;
           }
           else
           {
-            settingType = DtFolderAutoExecutionExecutorSettingType.ADD;
+            settingType = DtFolderAutoExecutionExecutorSettingType.Add;
           }
           var isSuspended = true;
 
-          if (settingType == DtFolderAutoExecutionExecutorSettingType.ADD)
+          if (settingType == DtFolderAutoExecutionExecutorSettingType.Add)
           {
             // Only adding uses up a target slot; with none left, the exception is caught below as
             // an expected error and reported with MG_NTF_0002.
@@ -186,7 +186,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
           // Editing is refused while a task for this folder is running; the message is shown
           // inside the check.
-          if (settingType == DtFolderAutoExecutionExecutorSettingType.SETTING && CheckExecutingTaskThenMessage(folderPath))
+          if (settingType == DtFolderAutoExecutionExecutorSettingType.Edit && CheckExecutingTaskThenMessage(folderPath))
           {
             return;
           }
@@ -203,11 +203,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
           {
             return;
           }
-          // For SETTING the dialog decides suspension; for ADD this value is overwritten below by
+          // For Edit the dialog decides suspension; for Add this value is overwritten below by
           // the start confirmation.
           isSuspended = settingResult.IsSuspended;
 
-          if (settingType == DtFolderAutoExecutionExecutorSettingType.ADD)
+          if (settingType == DtFolderAutoExecutionExecutorSettingType.Add)
           {
             var routineResult = this.RoutineBeforeAdd(cabinetPath, folderPath);
             // IsAdd is false when the owner prompt was declined or locking failed; in both cases
@@ -286,7 +286,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         {
           var cabinetPath = ((CDtAbstractRootItemInfo)this.Cabinet).Address;
           var folderPath = this.AutoExecutionTargetViewItem.AutoExecutionFolderLocation;
-          var settingType = DtFolderAutoExecutionExecutorSettingType.NON;
+          var settingType = DtFolderAutoExecutionExecutorSettingType.None;
           // The stored status decides the direction: a suspended folder is started, a running one
           // is suspended.
           var isSuspended = CDtAutoExecutionFolderManager.Instance.GetIsSuspendedStatus(cabinetPath, folderPath);
@@ -300,14 +300,14 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
           if (isSuspended)
           {
-            settingType = DtFolderAutoExecutionExecutorSettingType.START;
+            settingType = DtFolderAutoExecutionExecutorSettingType.Start;
           }
           else
           {
-            settingType = DtFolderAutoExecutionExecutorSettingType.SUSPEND;
+            settingType = DtFolderAutoExecutionExecutorSettingType.Suspend;
           }
 
-          if (settingType == DtFolderAutoExecutionExecutorSettingType.START)
+          if (settingType == DtFolderAutoExecutionExecutorSettingType.Start)
           {
             // False when a task is running, the owner prompt is declined or locking fails; the
             // status is then left untouched.
@@ -316,7 +316,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
               return;
             }
           }
-          else if (settingType == DtFolderAutoExecutionExecutorSettingType.SUSPEND)
+          else if (settingType == DtFolderAutoExecutionExecutorSettingType.Suspend)
           {
             // False means the user abandoned the stop; the routine has already reset the pause
             // flag.
@@ -338,7 +338,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
           // The pause flag from RoutineBeforeStop and the lock taken when starting are released
           // only after the executor has run.
-          if (settingType == DtFolderAutoExecutionExecutorSettingType.SUSPEND)
+          if (settingType == DtFolderAutoExecutionExecutorSettingType.Suspend)
           {
             this.RoutineAfterStop(folderPath);
           }

@@ -60,7 +60,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
       // IsAdd and IsStart both start false.
       var result = new CDtRoutineBeforeAddResult();
 
-      var settingType = DtFolderAutoExecutionExecutorSettingType.ADD;
+      var settingType = DtFolderAutoExecutionExecutorSettingType.Add;
 
       // Ownership is checked before locking, so a folder held by another machine and user is
       // locked only after the user agrees to take it over.
@@ -130,7 +130,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         return false;
       }
 
-      var settingType = DtFolderAutoExecutionExecutorSettingType.START;
+      var settingType = DtFolderAutoExecutionExecutorSettingType.Start;
 
       // フォルダオーナー情報のチェック
       var result = this.checkFolderOwner(settingType, i_folderPath);
@@ -288,12 +288,12 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
       try
       {
         var ownerInfo = CDtAutoExecutionFolderManager.Instance.GetOwnerInfo(i_folderPath);
-        // ADD uses different message codes from every other setting type; only Yes allows the
+        // Add uses different message codes from every other setting type; only Yes allows the
         // takeover.
         if (ownerInfo.Owner.Equals(DtAutoExecutionFolderOwner.Other))
         {
           string messageCode;
-          if (i_settingType == DtFolderAutoExecutionExecutorSettingType.ADD)
+          if (i_settingType == DtFolderAutoExecutionExecutorSettingType.Add)
           {
             messageCode = "MG_AEF_0002";
           }
@@ -312,7 +312,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
       catch (CDtAutoExecutionFolderAccessException)
       {
         string messageCode;
-        if (i_settingType == DtFolderAutoExecutionExecutorSettingType.ADD)
+        if (i_settingType == DtFolderAutoExecutionExecutorSettingType.Add)
         {
           messageCode = "MG_AEF_0001";
         }
@@ -329,7 +329,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
       catch (DirectoryNotFoundException)
       {
         string messageCode;
-        if (i_settingType == DtFolderAutoExecutionExecutorSettingType.ADD)
+        if (i_settingType == DtFolderAutoExecutionExecutorSettingType.Add)
         {
           messageCode = "MG_AEF_0016";
         }
@@ -372,7 +372,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
       catch (CDtAutoExecutionFolderAlreadyLockedException)
       {
         string messageCode;
-        if (i_settingType == DtFolderAutoExecutionExecutorSettingType.ADD)
+        if (i_settingType == DtFolderAutoExecutionExecutorSettingType.Add)
         {
           messageCode = "MG_AEF_0001";
         }
@@ -389,7 +389,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
       catch (CDtAutoExecutionFolderAccessException)
       {
         string messageCode;
-        if (i_settingType == DtFolderAutoExecutionExecutorSettingType.ADD)
+        if (i_settingType == DtFolderAutoExecutionExecutorSettingType.Add)
         {
           messageCode = "MG_AEF_0016";
         }

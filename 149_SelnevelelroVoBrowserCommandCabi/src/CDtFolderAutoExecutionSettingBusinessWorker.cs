@@ -218,19 +218,19 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 }
                 else if (i_buttonType == CDtAutoExecutionFolderListDialog.DtAutoExecutionFolderListButtonType.Setting)
                 {
-                    settingType = DtFolderAutoExecutionExecutorSettingType.Setting;
+                    settingType = DtFolderAutoExecutionExecutorSettingType.Edit;
                 }
                 else if (i_buttonType == CDtAutoExecutionFolderListDialog.DtAutoExecutionFolderListButtonType.Stop)
                 {
-                    settingType = DtFolderAutoExecutionExecutorSettingType.Stop;
+                    settingType = DtFolderAutoExecutionExecutorSettingType.Suspend;
                 }
                 else if (i_buttonType == CDtAutoExecutionFolderListDialog.DtAutoExecutionFolderListButtonType.Resume)
                 {
-                    settingType = DtFolderAutoExecutionExecutorSettingType.Resume;
+                    settingType = DtFolderAutoExecutionExecutorSettingType.Start;
                 }
                 else if (i_buttonType == CDtAutoExecutionFolderListDialog.DtAutoExecutionFolderListButtonType.Delete)
                 {
-                    settingType = DtFolderAutoExecutionExecutorSettingType.Delete;
+                    settingType = DtFolderAutoExecutionExecutorSettingType.Remove;
                 }
 
                 // ビジネスロジック前処理
@@ -250,10 +250,10 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             isStart = !result.IsStart;
                         }
                         break;
-                    case DtFolderAutoExecutionExecutorSettingType.Resume:
+                    case DtFolderAutoExecutionExecutorSettingType.Start:
                         isExecute = RoutineBeforeStart(i_folderPath);
                         break;
-                    case DtFolderAutoExecutionExecutorSettingType.Stop:
+                    case DtFolderAutoExecutionExecutorSettingType.Suspend:
                         isExecute = RoutineBeforeStop(i_folderPath);
                         break;
                     default:
@@ -317,10 +317,10 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // thread, after Execute has returned.
                 switch (m_folderAutoExecutionSetting.SettingType)
                 {
-                    case DtFolderAutoExecutionExecutorSettingType.Delete:
+                    case DtFolderAutoExecutionExecutorSettingType.Remove:
                         RoutineAfterDelete(m_folderAutoExecutionSetting.TargetItem.AutoExecutionFolderLocation);
                         break;
-                    case DtFolderAutoExecutionExecutorSettingType.Stop:
+                    case DtFolderAutoExecutionExecutorSettingType.Suspend:
                         RoutineAfterStop(m_folderAutoExecutionSetting.TargetItem.AutoExecutionFolderLocation);
                         break;
                     default:

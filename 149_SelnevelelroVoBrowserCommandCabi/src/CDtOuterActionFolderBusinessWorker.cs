@@ -250,7 +250,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                 // is logged and swallowed, so the dialog still closes and
                                 // IsCompleted is still set.
                                 if (browserRemotoObject != null &&
-                                    browserRemotoObject.GetApplicationStatus() == DtApplicationStatus.Idle)
+                                    browserRemotoObject.GetApplicationStatus() == DtApplicationStatus.Visible)
                                 {
                                     string copyFilePath = resultData.DetailData as string;
                                     if (!string.IsNullOrEmpty(copyFilePath))

@@ -273,7 +273,12 @@ namespace Selnevel.elroVo.Common.Data
         /// <summary>
         /// 待機
         /// </summary>
-        Waiting = 140
+        Waiting = 140,
+
+        /// <summary>
+        /// 結果通知中
+        /// </summary>
+        Notifying = 150
     }
 
     /// <summary>

@@ -13,7 +13,7 @@ using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.View;
 using Selnevel.elroVo.Browser.ViewModel.Common;
 using Selnevel.elroVo.Browser.ViewModel.Logic;
-using Selnevel.elroVo.Browser.ViewModelUI;
+using Selnevel.elroVo.Browser.ViewModel.UI;
 using Selnevel.elroVo.CommonUI.FileSortDialog;
 using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.DMS.Exception;
@@ -22,7 +22,7 @@ using Selnevel.iW.Common.Exception;
 using Selnevel.iW.Common.Library.IO;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Library.UI;
-using FolderBrowserDialog = Selnevel.elroVo.Library.UI.CDtFolderBrowserDialog;
+using FolderBrowserDialog = Selnevel.elroVo.Browser.BrowserLib.CDtFolderBrowserDialog;
 using Selnevel.elroVo.Common.Data;
 
 namespace Selnevel.elroVo.Browser.BrowserLib
@@ -477,10 +477,10 @@ namespace Selnevel.elroVo.Browser.BrowserLib
                             }
                             else
                             {
-                                // Files are marked Complete in their check result so
+                                // Files are marked Importable in their check result so
                                 // getDownloadSet does not treat them as chapters. Folders carry
-                                // only a name.
-                                CDtImportData data = new CDtImportData(item.FileLeafName, DtImportCheckResult.Complete);
+                                // only a name (None, a chapter).
+                                CDtImportData data = new CDtImportData(item.FileLeafName, DtImportCheckResult.Importable);
                                 data.Location = item.Location;
                                 data.LibraryPath = rootLocation;
                                 data.Tag = item;
@@ -603,7 +603,7 @@ namespace Selnevel.elroVo.Browser.BrowserLib
                 retValue.PrepareResult = DtDataPrepareResult.None;
             }
 
-            CDtDefines.Logger.LogComment(CDtTraceType.ProcessFlow, "{0}: i_location = {1} : PrepareResult = {2}", GetType().Name + "." + CIwLogger.GetMethodName(), i_location, retValue.PrepareResult);
+            CDtDefines.Logger.LogComment(CDtLogLevel.TRACE, "{0}: i_location = {1} : PrepareResult = {2}", GetType().Name + "." + CIwLogger.GetMethodName(), i_location, retValue.PrepareResult);
 
             return retValue;
         }
@@ -966,10 +966,10 @@ namespace Selnevel.elroVo.Browser.BrowserLib
         }
 
         /// <summary>
-        /// Record rules: an unknown address gets a new entry, Complete on success and Error on
-        /// failure. A known entry is only ever upgraded to Complete. A failure never overwrites it,
-        /// and a Complete entry keeps its first path. So a reserved entry whose download fails
-        /// stays at None rather than Error.
+        /// Record rules: an unknown address gets a new entry, Ready on success and DownloadFailed on
+        /// failure. A known entry is only ever upgraded to Ready. A failure never overwrites it,
+        /// and a Ready entry keeps its first path. So a reserved entry whose download fails
+        /// stays at None rather than DownloadFailed.
         /// </summary>
         private void downloadCompleted(bool i_result, string i_location, string i_tempPath)
         {
@@ -981,12 +981,12 @@ namespace Selnevel.elroVo.Browser.BrowserLib
                 {
                     if (i_result)
                     {
-                        CDtReservedDownloadItem successReservedDownloadItem = new CDtReservedDownloadItem(i_tempPath, DtDataPrepareResult.Complete);
+                        CDtReservedDownloadItem successReservedDownloadItem = new CDtReservedDownloadItem(i_tempPath, DtDataPrepareResult.Ready);
                         m_downloadItemList.Add(keyValue, successReservedDownloadItem);
                     }
                     else
                     {
-                        CDtReservedDownloadItem errorReservedDownloadItem = new CDtReservedDownloadItem(i_tempPath, DtDataPrepareResult.Error);
+                        CDtReservedDownloadItem errorReservedDownloadItem = new CDtReservedDownloadItem(i_tempPath, DtDataPrepareResult.DownloadFailed);
                         m_downloadItemList.Add(keyValue, errorReservedDownloadItem);
                     }
                 }
@@ -995,10 +995,10 @@ namespace Selnevel.elroVo.Browser.BrowserLib
                     CDtReservedDownloadItem targetReservedDownloadItem = null;
                     if (m_downloadItemList.TryGetValue(keyValue, out targetReservedDownloadItem))
                     {
-                        if ((i_result == true) && (targetReservedDownloadItem.Result != DtDataPrepareResult.Complete))
+                        if ((i_result == true) && (targetReservedDownloadItem.Result != DtDataPrepareResult.Ready))
                         {
                             targetReservedDownloadItem.TempFilePath = i_tempPath;
-                            targetReservedDownloadItem.Result = DtDataPrepareResult.Complete;
+                            targetReservedDownloadItem.Result = DtDataPrepareResult.Ready;
                             m_downloadItemList[keyValue] = targetReservedDownloadItem;
                         }
                     }
@@ -1067,7 +1067,7 @@ namespace Selnevel.elroVo.Browser.BrowserLib
         /// <summary>
         /// A return of false means skip this item and record nothing (chapters, local files,
         /// finished files). A return of true means the caller must record an outcome. Null outputs
-        /// are recorded as an Error. Caught exceptions also return true with whatever outputs were
+        /// are recorded as DownloadFailed. Caught exceptions also return true with whatever outputs were
         /// set, so they end up as failures.
         /// </summary>
         private bool getDownloadSet(Window i_window, CDtImportData i_importData, ref CDtFileItemWrapper o_fileItem, ref IDtRootItemInfo o_rootItem, ref bool o_isSite)
@@ -1076,34 +1076,34 @@ namespace Selnevel.elroVo.Browser.BrowserLib
             {
                 CDtDefines.Logger.LogLocalFunctionStart(GetType().Name + "." + CIwLogger.GetMethodName(), "Value = {0}, Location = {1}", i_importData.Value, i_importData.Location);
 
-                if (i_importData.CheckResult == DtImportCheckResult.Chapter)
+                if (i_importData.CheckResult == DtImportCheckResult.None)
                 {
-                    CDtDefines.Logger.LogComment(CDtTraceType.ProcessFlow, "{0} : This item is Chapter. Not download.", GetType().Name + "." + CIwLogger.GetMethodName());
+                    CDtDefines.Logger.LogComment(CDtLogLevel.TRACE, "{0} : This item is Chapter. Not download.", GetType().Name + "." + CIwLogger.GetMethodName());
                     return false;
                 }
 
                 if (string.IsNullOrEmpty(i_importData.Location))
                 {
-                    CDtDefines.Logger.LogComment(CDtTraceType.ProcessFlow, "{0} : This item is Local file. Not download.", GetType().Name + "." + CIwLogger.GetMethodName());
+                    CDtDefines.Logger.LogComment(CDtLogLevel.TRACE, "{0} : This item is Local file. Not download.", GetType().Name + "." + CIwLogger.GetMethodName());
                     return false;
                 }
 
-                // Already Complete means skip with nothing recorded. A reserved entry reuses the
+                // Already Ready means skip with nothing recorded. A reserved entry reuses the
                 // root and file captured at selection time. An entry with no RootItem falls
                 // through and is resolved again below, so an earlier failure gets retried.
                 CDtReservedDownloadItem targetFile = null;
                 if (m_downloadItemList.TryGetValue(i_importData.Location.ToUpper(CultureInfo.CurrentCulture), out targetFile))
                 {
-                    if (targetFile.Result == DtDataPrepareResult.Complete)
+                    if (targetFile.Result == DtDataPrepareResult.Ready)
                     {
-                        CDtDefines.Logger.LogComment(CDtTraceType.ProcessFlow, "{0} : This item is Already Download Compleate.", GetType().Name + "." + CIwLogger.GetMethodName());
+                        CDtDefines.Logger.LogComment(CDtLogLevel.TRACE, "{0} : This item is Already Download Compleate.", GetType().Name + "." + CIwLogger.GetMethodName());
                         return false;
                     }
                     else if (targetFile.RootItem != null)
                     {
-                        CDtDefines.Logger.LogComment(CDtTraceType.ProcessFlow, "{0} : This item is Reserved Download. download now.", GetType().Name + "." + CIwLogger.GetMethodName());
+                        CDtDefines.Logger.LogComment(CDtLogLevel.TRACE, "{0} : This item is Reserved Download. download now.", GetType().Name + "." + CIwLogger.GetMethodName());
                         // If the connect fails, the outputs stay null but true is still returned,
-                        // so the caller records an Error for this location.
+                        // so the caller records DownloadFailed for this location.
                         if (libraryConnect(i_window, targetFile.RootItem))
                         {
                             o_fileItem = targetFile.FileItem;
@@ -1119,7 +1119,7 @@ namespace Selnevel.elroVo.Browser.BrowserLib
                     }
                 }
 
-                CDtDefines.Logger.LogComment(CDtTraceType.ProcessFlow, "{0} : This item is not Reserved Download. download now.", GetType().Name + "." + CIwLogger.GetMethodName());
+                CDtDefines.Logger.LogComment(CDtLogLevel.TRACE, "{0} : This item is not Reserved Download. download now.", GetType().Name + "." + CIwLogger.GetMethodName());
                 IDtBrowserViewModel browserVM = null;
                 Application.Current.Dispatcher.Invoke(() =>
                 {
@@ -1233,7 +1233,7 @@ namespace Selnevel.elroVo.Browser.BrowserLib
                 {
                     if (cabinet.IsConnected == true)
                     {
-                        CDtDefines.Logger.LogComment(CDtTraceType.ProcessFlow, "Library[{0}] is already connect.", cabinet.Address);
+                        CDtDefines.Logger.LogComment(CDtLogLevel.TRACE, "Library[{0}] is already connect.", cabinet.Address);
                         return cabinet;
                     }
                 }
@@ -1246,7 +1246,7 @@ namespace Selnevel.elroVo.Browser.BrowserLib
                         return null;
                     }
 
-                    CDtDefines.Logger.LogComment(CDtTraceType.ProcessFlow, "CDtLibraryManager:GetLibrary at {0}", GetType().Name + "." + CIwLogger.GetMethodName());
+                    CDtDefines.Logger.LogComment(CDtLogLevel.TRACE, "CDtLibraryManager:GetLibrary at {0}", GetType().Name + "." + CIwLogger.GetMethodName());
                     CDtLibraryData data = null;
                     try
                     {
@@ -1293,7 +1293,7 @@ namespace Selnevel.elroVo.Browser.BrowserLib
 
                     if (cabinet == null)
                     {
-                        CDtDefines.Logger.LogComment(CDtTraceType.ProcessFlow, "Library.CreateInstance() failed [{0}]", i_library);
+                        CDtDefines.Logger.LogComment(CDtLogLevel.TRACE, "Library.CreateInstance() failed [{0}]", i_library);
                         CDtDefines.Logger.LogWarning("Get IDtRootItemInfo is failed : Library.CreateInstance()");
                         return null;
                     }
@@ -1301,7 +1301,7 @@ namespace Selnevel.elroVo.Browser.BrowserLib
 
                 // A root is cached only after a successful connect. A failed connect returns null
                 // and leaves any older cache entry as it was.
-                if (false == this.libraryConnect(i_window, cabinet))
+                if (false == libraryConnect(i_window, cabinet))
                 {
                     CDtDefines.Logger.LogWarning("Get IDtRootItemInfo is failed : Library.Connect()");
                     return null;
@@ -1348,7 +1348,7 @@ namespace Selnevel.elroVo.Browser.BrowserLib
             // one is returned without being stored.
             if (cabinet != null && cabinet.IsConnected == false)
             {
-                if (false == this.libraryConnect(i_window, cabinet))
+                if (false == libraryConnect(i_window, cabinet))
                 {
                     CDtDefines.Logger.LogWarning("Get CDtCabinet is failed : Library.Connect()");
                     return null;
@@ -1383,7 +1383,7 @@ namespace Selnevel.elroVo.Browser.BrowserLib
                     return true;
                 }
 
-                CDtDefines.Logger.LogComment(CDtTraceType.ProcessFlow, "Cabinet Connect Start [{0}]", rootItem.Address);
+                CDtDefines.Logger.LogComment(CDtLogLevel.TRACE, "Cabinet Connect Start [{0}]", rootItem.Address);
 
                 CDtResultData result = null;
                 // With a window, the connection is made with that window as owner for any prompts.
@@ -1408,7 +1408,7 @@ namespace Selnevel.elroVo.Browser.BrowserLib
                 }
                 else
                 {
-                    CDtDefines.Logger.LogComment(CDtTraceType.ProcessFlow, "Cabinet connect End.[Success]");
+                    CDtDefines.Logger.LogComment(CDtLogLevel.TRACE, "Cabinet connect End.[Success]");
                 }
 
                 return true;

@@ -382,7 +382,7 @@ namespace Selnevel.elroVo.Browser.BrowserLib
         {
             // Always marks the file as a library file and bypasses the wrapper overload.
             // executeLibraryFile does its own null check and clears m_rootItemInfo itself.
-            return this.executeLibraryFile(i_libraryFileData, DtOuterFileType.LibraryFile, i_actionType, i_outerIconData, i_releaseDelegate);
+            return this.executeLibraryFile(i_libraryFileData, DtOuterFileType.Library, i_actionType, i_outerIconData, i_releaseDelegate);
         }
 
         /// <summary>外部統合資料の実行を行います。</summary>
@@ -423,7 +423,7 @@ namespace Selnevel.elroVo.Browser.BrowserLib
                 }
 
                 //  ファイルの種類によって、実行を変更する
-                if (DtOuterFileType.LibraryFile.Equals(i_outerFileData.OuterFileType) == true)
+                if (DtOuterFileType.Library.Equals(i_outerFileData.OuterFileType) == true)
                 {
                     resultData = this.executeLibraryFile(i_outerFileData.LibraryFileData,
                         i_outerFileData.OuterFileType,
@@ -796,7 +796,7 @@ namespace Selnevel.elroVo.Browser.BrowserLib
 
                 // Returns 0 when the user definition file is absent. Any failure while reading
                 // either XML file also yields 0 through the catch.
-                string userOutputBarXmlPath = CDtOutputBarCommon.GetUserOutputBarDataFolderPath() + CDtCommonData.OUTPUTBAR.OUTPUTBAR_XMLFILENAME_USERLIST;
+                string userOutputBarXmlPath = CDtOutputBarCommon.GetUserOutputBarDataFolderPath() + CDtBrowserDataFileConstants.OUTPUT_BAR_USER_LIST_XML_FILE_NAME;
 
                 if (File.Exists(userOutputBarXmlPath) == true)
                 {

@@ -1,4 +1,5 @@
 using Selnevel.elroVo.DMS.DBManager.Utility;
+using Selnevel.elroVo.DMS.Utility;
 using Selnevel.elroVo.DMS.Utility.DBManager;
 using System;
 using System.Collections.Generic;
@@ -51,10 +52,10 @@ namespace Selnevel.elroVo.DMS.DBManager
                     break;
             }
 
-            // The plug-in assembly is loaded with Assembly.LoadFrom. The factory is then built
-            // through the class's public parameterless constructor.
-            Assembly assm = Assembly.LoadFrom(asmName);
-            CDtLibraryTypeFactory t = (CDtLibraryTypeFactory)Activator.CreateInstance(assm.GetType(clsName));
+            // The factory class is looked up in the core library first and in the plug-in assembly
+            // file only when the core has no such class. It is built through the class's public
+            // parameterless constructor.
+            CDtLibraryTypeFactory t = (CDtLibraryTypeFactory)CDtCommonFunctions.LoadPluginObject(asmName, clsName);
 
             // ライブラリ種別を登録
             s_libType.Add(type, t);

@@ -245,7 +245,7 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonProcessor
         /// T4インデックス情報ダイアログや、T4チェックインコメントダイアログのオーナー
         private System.Windows.Window m_Owner;
         /// T4のカテゴリアクセス提供クラスのインスタンス
-        private CDtT4CategoryFacade m_Category;
+        private CDtCategory m_Category;
         /// T4インデックス情報
         private object m_IndexObject;
         /// チェックインコメント
@@ -513,7 +513,7 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonProcessor
                     // Requires file data, which only the constructor that takes CDtT4FileData
                     // supplies. Without it the null access is caught and shown as a download
                     // error.
-                    m_Category = CDtT4CategoryFacade.CreateInstance(this.m_T4FileData.CategoryID);
+                    m_Category = CDtCategory.CreateInstance(this.m_T4FileData.CategoryID);
                 }
                 // Each call downloads into a newly created work directory.
                 string downloadFolder = CDtThereforeUtility.CreateThereforeDirectory();
@@ -577,14 +577,14 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonProcessor
                     if (m_T4FileData != null)
                     {
                         //検索・選択でオリジナルバージョンによるチェックイン
-                        m_Category = CDtT4CategoryFacade.CreateInstance(this.m_T4FileData.CategoryID);
+                        m_Category = CDtCategory.CreateInstance(this.m_T4FileData.CategoryID);
                         //チェックイン時コメント
                         m_CheckInComment = m_Category.ShowCheckinCommentDialog();
                     }
                     else
                     {
                         //カテゴリを選択して、Thereforeに初回登録
-                        m_Category = CDtT4CategoryFacade.CreateInstance();
+                        m_Category = CDtCategory.CreateInstance();
                         try
                         {
                             // IsMultiDoc must already be set when this runs for the dialog to see
@@ -856,7 +856,7 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonProcessor
                         {
                             if (this.m_Category == null)
                             {
-                                m_Category = CDtT4CategoryFacade.CreateInstance(this.T4FileData.CategoryID);
+                                m_Category = CDtCategory.CreateInstance(this.T4FileData.CategoryID);
                             }
                             m_Category.UndoCheckOut(this.m_T4FileData.DocumentID);
                         }

@@ -33,6 +33,21 @@ namespace Selnevel.elroVo.Editor.Integrate.Common
 		ImportAndPrint,
 
 		/// <summary>インポート情報ファイルをインポートしてFAX送信</summary>
-		ImportAndFax
+		ImportAndFax,
+
+		/// <summary>なし (the jump list clears the command before it looks the key up)</summary>
+		None,
+
+		/// <summary>プレビューからの起動 (the first start of a preview is redirected to the beginners' manual)</summary>
+		Preview,
+
+		/// <summary>注釈モードで開く (the beginners' manual opened from a preview start)</summary>
+		Annotation,
+
+		/// <summary>かんたん設定からの起動 (the editor configures itself automatically)</summary>
+		EasySetup,
+
+		/// <summary>印刷時のジョブ操作指示で編集起動に切り替えた起動</summary>
+		STARTUP_OPEN_PRINT_EUT
 	}
 }

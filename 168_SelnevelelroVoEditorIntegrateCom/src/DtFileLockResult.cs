@@ -34,5 +34,23 @@ namespace Selnevel.elroVo.Editor.Integrate.Common
 
         /// <summary>その他のエラー</summary>
         ErrorGeneral,
+
+        /// <summary>再読み込みが必要 (他でロックの状態が変わった)</summary>
+        ReloadRequired,
+
+        /// <summary>既に読み取り専用で開かれている</summary>
+        AlreadyOpenReadOnly,
+
+        /// <summary>他のユーザーによって既に読み取り専用で開かれている</summary>
+        AlreadyOpenReadOnlyByOtherUser,
+
+        /// <summary>ファイルIDを作成できない</summary>
+        CanNotCreateFileID,
+
+        /// <summary>ファイルIDの元情報を作成できない</summary>
+        CanNotCreateFileIDSource,
+
+        /// <summary>ロック情報の概要を取得できない</summary>
+        CanNotGetLockSummary,
     }
 }

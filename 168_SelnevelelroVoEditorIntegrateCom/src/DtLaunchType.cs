@@ -15,6 +15,12 @@ namespace Selnevel.elroVo.Editor.Integrate.Common
 		EditorLaunch,
 
 		/// <summary>出力 (印刷/FAX) 起動</summary>
-		Output
+		Output,
+
+		/// <summary>起動中のエディタから別ウィンドウで開く</summary>
+		EachWindow,
+
+		/// <summary>プレビューからの起動をローカルのファイル(初心者向けマニュアル)で開き直す</summary>
+		LocalByLocalRefresh
 	}
 }

@@ -9,6 +9,7 @@ using System.Windows;
 using System.Linq;
 using System.Windows.Interop;
 using Selnevel.elroVo.Browser.Common;
+using Selnevel.elroVo.Common.Scan.Twain;
 using Selnevel.elroVo.Browser.Dialog;
 using Selnevel.elroVo.Browser.ViewModel.Common;
 using Selnevel.elroVo.Browser.ViewModel.Logic;
@@ -16,6 +17,7 @@ using Selnevel.elroVo.DocumentModel.Common.OutputSettings;
 using Selnevel.elroVo.Library.UI;
 using System.IO;
 using Win32 = Microsoft.Win32;
+using DtScanResultType = Selnevel.elroVo.Editor.Integrate.Editor.Executor.DtScanResultType;
 
 
 namespace Selnevel.elroVo.Browser.Command.Input
@@ -218,7 +220,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             }
             catch (CDtScanException ex)
             {
-                m_scanResultData.Result = DtScanResultType.Error;
+                m_scanResultData.Result = DtScanResultType.Failure;
                 m_scanResultData.ErrorMessageData = ex.MessageData;
             }
             finally
@@ -317,7 +319,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
                 // For a non-normal result the message is cut to the text after its last ';'. For
                 // example, "E-12;Paper jam" becomes "Paper jam". Without a ';', LastIndexOf gives
                 // -1, so Remove(0, 0) leaves it unchanged.
-                if (resultData != null && resultData.Result != DtScanResultType.Normal)
+                if (resultData != null && resultData.Result != DtScanResultType.Success)
                 {                    
                     //先頭の文字を取得
                     string message = resultData.ErrorMessageData.Message.Remove(0, resultData.ErrorMessageData.Message.LastIndexOf(";", StringComparison.OrdinalIgnoreCase) + 1);
@@ -686,7 +688,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
                 else
                 {
                     // 異常終了時の情報を格納
-                    m_scanResultData.Result = DtScanResultType.Error;
+                    m_scanResultData.Result = DtScanResultType.Failure;
                     m_scanResultData.ErrorMessageData = m_currentThreadException.MessageData;
                       
                     // 実行失敗通知
@@ -695,7 +697,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             }
             catch (CDtScanException ex)
             {
-                m_scanResultData.Result = DtScanResultType.Error;
+                m_scanResultData.Result = DtScanResultType.Failure;
                 m_scanResultData.ErrorMessageData = ex.MessageData;
             }
             finally
@@ -889,7 +891,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
                         {
                             // Setting m_currentThreadException here makes scanExecuteRun finalize
                             // the communicator with false.
-                            m_scanResultData.Result = DtScanResultType.Error;
+                            m_scanResultData.Result = DtScanResultType.Failure;
                             m_scanResultData.ErrorMessageData = ex.MessageData;
                             m_currentThreadException = ex;
                             break;
@@ -914,7 +916,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
                         // This sets the error result but leaves m_currentThreadException null, so
                         // scanExecuteRun still finalizes with true. The completion handler then
                         // shows the message built from the EXCEPTION lines.
-                        m_scanResultData.Result = DtScanResultType.Error;
+                        m_scanResultData.Result = DtScanResultType.Failure;
                         break;
                     }
 
@@ -1054,7 +1056,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
                     return;
                 }
 
-                if (m_fileOpeResultData.Result == DtScanResultType.Error)
+                if (m_fileOpeResultData.Result == DtScanResultType.Failure)
                 {
                     throw new CDtScanException(m_fileOpeResultData.ErrorMessageData);
                 }
@@ -1120,7 +1122,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             }
             catch (CDtScanException ex)
             {
-                m_fileOpeResultData.Result = DtScanResultType.Error;
+                m_fileOpeResultData.Result = DtScanResultType.Failure;
                 m_fileOpeResultData.ErrorMessageData = ex.MessageData;
             }
             finally
@@ -1245,16 +1247,16 @@ namespace Selnevel.elroVo.Browser.Command.Input
                 ArrayList bitmapFileList = i_scanArray;
                 if (bitmapFileList != null)
                 {
-                    if (DtSaveOptionType.OneFile.Equals(this.ScanParameters.SaveOption))
+                    if (DtSaveOptionType.EachPage.Equals(this.ScanParameters.SaveOption))
                     {
                         m_totalImportFileNum = bitmapFileList.Count;
                     }
-                    else if (DtSaveOptionType.PagingFile.Equals(this.ScanParameters.SaveOption))
+                    else if (DtSaveOptionType.SpecifiedPage.Equals(this.ScanParameters.SaveOption))
                     {
                         // CS0029 警告の対応を行った
                         try
                         {
-                            // PagingFile splits the pages into files of SaveOptionPageNum pages,
+                            // SpecifiedPage splits the pages into files of SaveOptionPageNum pages,
                             // rounding up. For example, 7 pages at 3 per file gives 7 / 3 = 2
                             // remainder 1, so 3 files. A value that does not parse, or zero, lands
                             // in the catch, and the total stays 1.

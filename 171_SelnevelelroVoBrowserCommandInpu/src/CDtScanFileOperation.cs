@@ -1,4 +1,5 @@
 using Selnevel.elroVo.Browser.Common;
+using Selnevel.elroVo.Common.Scan.Twain;
 using Selnevel.elroVo.Browser.ViewModel.Logic;
 using Selnevel.elroVo.Common.EditorSystemSettingsPlugin.AnnotationSystemSettings.Common;
 
@@ -91,7 +92,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
                 }
                 // convertPdf tests SPdfSettingData itself and falls back to a plain PDF when it is
                 // missing. This check refuses the request instead.
-                if (DtStorageFormatType.DtStorageFormatType_SPdf.Equals(i_scanParameters.StorageFormat)
+                if (DtStorageFormatType.SPdf.Equals(i_scanParameters.StorageFormat)
 					&& (i_scanParameters.SPdfSettingData == null))
 				{
 					CDtDefines.Logger.LogError("i_scanParameters.SPdfSettingData = {0}", i_scanParameters.SPdfSettingData);
@@ -101,7 +102,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
 				}
                 // convertWord reads WordSettingsData without a null test, so this check is its
                 // only guard.
-                if (DtStorageFormatType.DtStorageFormatType_Word.Equals(i_scanParameters.StorageFormat)
+                if (DtStorageFormatType.Word.Equals(i_scanParameters.StorageFormat)
                     && (i_scanParameters.WordSettingsData == null))
                 {
                     CDtDefines.Logger.LogError("i_scanParameters.WordSettingsData = {0}", i_scanParameters.WordSettingsData);
@@ -111,7 +112,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
                 }
                 // convertExcel reads ExcelSettingsData without a null test, so this check is its
                 // only guard.
-                if (DtStorageFormatType.DtStorageFormatType_Excel.Equals(i_scanParameters.StorageFormat)
+                if (DtStorageFormatType.Excel.Equals(i_scanParameters.StorageFormat)
                     && (i_scanParameters.ExcelSettingsData == null))
                 {
                     CDtDefines.Logger.LogError("i_scanParameters.ExcelSettingsData = {0}", i_scanParameters.ExcelSettingsData);
@@ -222,13 +223,13 @@ namespace Selnevel.elroVo.Browser.Command.Input
 
 				// The reverse comes before renaming, so the page numbers in the temp names follow
 				// the new order.
-				if (m_scanParameters.ImageOrder == DtImageOrderType.DtImageOrderType_Reverse)
+				if (m_scanParameters.ImageOrder == DtImageOrderType.FromLast)
 				{
 					imageOrderReverse(i_scannedFiles);
 				}
 
 				l_orderFiles = new ArrayList();
-                if (m_scanParameters.DocumentNameType == DtDocumentNameType.DtDocumentNameType_TextNumber)
+                if (m_scanParameters.DocumentNameType == DtDocumentNameType.TextNumber)
                 {
                     l_orderFiles = changeTempNameTextNumber(i_scannedFiles);
                 }
@@ -342,11 +343,11 @@ namespace Selnevel.elroVo.Browser.Command.Input
 		{
 			ArrayList l_saveFiles = new ArrayList();
 
-			if (m_scanParameters.StorageFormat == DtStorageFormatType.DtStorageFormatType_Binder
-				|| m_scanParameters.StorageFormat == DtStorageFormatType.DtStorageFormatType_PDF
-                || m_scanParameters.StorageFormat == DtStorageFormatType.DtStorageFormatType_SPdf
-                || m_scanParameters.StorageFormat == DtStorageFormatType.DtStorageFormatType_Word
-                || m_scanParameters.StorageFormat == DtStorageFormatType.DtStorageFormatType_Excel)
+			if (m_scanParameters.StorageFormat == DtStorageFormatType.Binder
+				|| m_scanParameters.StorageFormat == DtStorageFormatType.PDF
+                || m_scanParameters.StorageFormat == DtStorageFormatType.SPdf
+                || m_scanParameters.StorageFormat == DtStorageFormatType.Word
+                || m_scanParameters.StorageFormat == DtStorageFormatType.Excel)
 			{
 				l_saveFiles = this.scanSaveImageBinder(i_scannedFiles);
 			}
@@ -366,11 +367,11 @@ namespace Selnevel.elroVo.Browser.Command.Input
 		{
 			ArrayList l_saveFiles = null;
 
-			if (m_scanParameters.SaveOption == DtSaveOptionType.DtSaveOptionType_AllPage)
+			if (m_scanParameters.SaveOption == DtSaveOptionType.AllPage)
 			{
 				l_saveFiles = this.scanSaveImageMultiTiffAllPage(i_scannedFiles);
 			}
-			else if (m_scanParameters.SaveOption == DtSaveOptionType.DtSaveOptionType_SpecifiedPage)
+			else if (m_scanParameters.SaveOption == DtSaveOptionType.SpecifiedPage)
 			{
 				l_saveFiles = this.scanSaveImageMultiTiffSpecifiedPage(i_scannedFiles);
 			}
@@ -575,7 +576,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
 							// Even-numbered pages are turned 180 degrees, and the first page never
 							// is. The count restarts with every call: for 6 pages in groups of 3,
 							// pages 2 and 5 are turned, not pages 2, 4 and 6.
-							if (m_scanParameters.ImageRotate == DtImageRotateType.DtImageRotateType_OnceAndOnce
+							if (m_scanParameters.ImageRotate == DtImageRotateType.OnceAndOnce
 								&& (l_scannedImageCount % 2) == 0)
 							{
 								l_saveImage.RotateFlip(RotateFlipType.Rotate180FlipNone);
@@ -688,7 +689,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
 
 					using (Bitmap l_scannedImage = new Bitmap(l_scannedImageFile))
 					{
-						if (m_scanParameters.ImageRotate == DtImageRotateType.DtImageRotateType_OnceAndOnce
+						if (m_scanParameters.ImageRotate == DtImageRotateType.OnceAndOnce
 							&& (l_scannedImageCount % 2) == 0)
 						{
 							l_scannedImage.RotateFlip(RotateFlipType.Rotate180FlipNone);
@@ -764,7 +765,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
 		{
 			ArrayList l_saveFiles = null;
 
-			if (m_scanParameters.SaveOption == DtSaveOptionType.DtSaveOptionType_AllPage)
+			if (m_scanParameters.SaveOption == DtSaveOptionType.AllPage)
 			{
 				// convert Binder File(Document Model Call); 
 				l_saveFiles = this.scanSaveImageBinderAllPage(i_scannedFiles);
@@ -807,15 +808,15 @@ namespace Selnevel.elroVo.Browser.Command.Input
 			{
 				CDtDefines.Logger.LogLocalFunctionStart(System.Reflection.MethodInfo.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodInfo.GetCurrentMethod().Name);
 
-				if (m_scanParameters.StorageFormat == DtStorageFormatType.DtStorageFormatType_Binder)
+				if (m_scanParameters.StorageFormat == DtStorageFormatType.Binder)
 				{
 					l_binder = this.convertBinder(i_imageFileNameList);
 				}
-                else if (m_scanParameters.StorageFormat == DtStorageFormatType.DtStorageFormatType_Word)
+                else if (m_scanParameters.StorageFormat == DtStorageFormatType.Word)
                 {
                     l_binder = this.convertWord(i_imageFileNameList);
                 }
-                else if (m_scanParameters.StorageFormat == DtStorageFormatType.DtStorageFormatType_Excel)
+                else if (m_scanParameters.StorageFormat == DtStorageFormatType.Excel)
                 {
                     l_binder = this.convertExcel(i_imageFileNameList);
                 }
@@ -967,7 +968,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
                 // Only searchable PDF gets OCR settings and the progress handler. Plain PDF is
                 // built with PdfCreationSettings left null, and its progress is sent by
                 // progressChanged instead.
-                if (DtStorageFormatType.DtStorageFormatType_SPdf.Equals(m_scanParameters.StorageFormat)
+                if (DtStorageFormatType.SPdf.Equals(m_scanParameters.StorageFormat)
                     && (m_scanParameters.SPdfSettingData != null)){
                     
                      List<DtOCRLanguage> l_selectedOcrLanguageList = new List<DtOCRLanguage>() { m_scanParameters.SPdfSettingData.SelectedOCRLanguage };
@@ -1372,7 +1373,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
 
 					using (Bitmap l_scannedImage = new Bitmap(l_scannedImageFile))
 					{
-						if (m_scanParameters.ImageRotate == DtImageRotateType.DtImageRotateType_OnceAndOnce
+						if (m_scanParameters.ImageRotate == DtImageRotateType.OnceAndOnce
 							&& (l_scannedImageCount % 2) == 0)
 						{
 							l_scannedImage.RotateFlip(RotateFlipType.Rotate180FlipNone);
@@ -1514,7 +1515,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             {
                 return new ArrayList();
             }
-            if (m_scanParameters.DocumentNameType == DtDocumentNameType.DtDocumentNameType_TextNumber)
+            if (m_scanParameters.DocumentNameType == DtDocumentNameType.TextNumber)
             {
                 l_documentFileList = this.scanDocumentNameTextNumber(i_scanImageFiles);
             }
@@ -1932,7 +1933,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
 				{
 					String l_extensionName = System.IO.Path.GetExtension(l_scannedImage);
 
-					if (m_scanParameters.SaveOption == DtSaveOptionType.DtSaveOptionType_AllPage)
+					if (m_scanParameters.SaveOption == DtSaveOptionType.AllPage)
 					{
 						if (l_AllPage >= l_big.ToString(Thread.CurrentThread.CurrentCulture).Length)
 						{
@@ -1947,7 +1948,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
 
 						l_big = l_big + 1;
 					}
-					else if (m_scanParameters.SaveOption == DtSaveOptionType.DtSaveOptionType_SpecifiedPage)
+					else if (m_scanParameters.SaveOption == DtSaveOptionType.SpecifiedPage)
 					{
 						// When the page counter passes the group size, a new group starts: the
 						// group number goes up and the page counter returns to 1.
@@ -2099,7 +2100,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
 					String l_extensionName = System.IO.Path.GetExtension(l_scannedImage);
 
 					//Time name setting/saving
-					if (m_scanParameters.SaveOption == DtSaveOptionType.DtSaveOptionType_AllPage)
+					if (m_scanParameters.SaveOption == DtSaveOptionType.AllPage)
 					{
 						if (l_fileNumLen >= l_next.ToString(Thread.CurrentThread.CurrentCulture).Length)
 						{
@@ -2126,7 +2127,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
 
 						l_count = l_count + 1;
 					}
-					else if (m_scanParameters.SaveOption == DtSaveOptionType.DtSaveOptionType_SpecifiedPage)
+					else if (m_scanParameters.SaveOption == DtSaveOptionType.SpecifiedPage)
 					{
 						if (l_count > Int32.Parse(m_scanParameters.SaveOptionPageNum, CultureInfo.CurrentCulture))
 						{
@@ -2349,9 +2350,9 @@ namespace Selnevel.elroVo.Browser.Command.Input
 		/// </summary>
 		private void progressChanged()
 		{
-			if (m_scanParameters.StorageFormat == DtStorageFormatType.DtStorageFormatType_Binder ||
-				m_scanParameters.StorageFormat == DtStorageFormatType.DtStorageFormatType_PDF ||
-				m_scanParameters.StorageFormat == DtStorageFormatType.DtStorageFormatType_Tiff)
+			if (m_scanParameters.StorageFormat == DtStorageFormatType.Binder ||
+				m_scanParameters.StorageFormat == DtStorageFormatType.PDF ||
+				m_scanParameters.StorageFormat == DtStorageFormatType.Tiff)
 			{
 				CDtProgressChangedArgs l_args = new CDtProgressChangedArgs();
 				l_args.Progress = 0;

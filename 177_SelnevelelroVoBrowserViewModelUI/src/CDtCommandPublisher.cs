@@ -79,7 +79,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                 CDtUIAgent agent = m_logicViewModel.GetTargetAgent(m_browserType);
                 // A busy application blocks the probe. executeCore checks only for a missing or
                 // disposed agent.
-                if (agent == null || agent.Browser.ApplicationStatus == DtApplicationStatus.Busy || agent.Browser.Disposed)
+                if (agent == null || agent.Browser.ApplicationStatus == DtApplicationStatus.ClosingForProcessShutdown || agent.Browser.Disposed)
                 {
                     return false;
                 }
@@ -576,7 +576,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         private CDtCommandParameter createMainCommandParameter(DtCommandId i_commandId, bool i_isSync, params object[] i_args)
         {
             CDtCommandParameter parameter = null;
-            if (i_commandId == DtCommandId.Close)
+            if (i_commandId == DtCommandId.MainClosing)
             {
                 // Passing the CancelEventArgs lets the logic layer cancel the close.
                 if (i_args.Length == 1 && i_args[0] is System.ComponentModel.CancelEventArgs)
@@ -1079,8 +1079,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         private CDtCommandParameter createItemDragCommandParameter(DtCommandId i_commandId, bool i_isSync, params object[] i_args)
         {
             CDtCommandParameter parameter = null;
-            if (i_commandId == DtCommandId.DragMove || i_commandId == DtCommandId.DragCopy ||
-                i_commandId == DtCommandId.DragHardLink || i_commandId == DtCommandId.DragShortcut)
+            if (i_commandId == DtCommandId.ItemDragStart || i_commandId == DtCommandId.ItemDragEnd ||
+                i_commandId == DtCommandId.ItemDragFeedBack || i_commandId == DtCommandId.ItemDragContinue)
             {
                 if (i_args.Length == 1 && i_args[0] is CDtDragDropArgs)
                 {
@@ -1126,7 +1126,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         private CDtCommandParameter createItemDropCommandParameter(DtCommandId i_commandId, bool i_isSync, params object[] i_args)
         {
             CDtCommandParameter parameter = null;
-            if (i_commandId == DtCommandId.DragOver)
+            if (i_commandId == DtCommandId.ItemDrop)
             {
                 if (i_args.Length == 1 && i_args[0] is CDtDragDropArgs)
                 {
@@ -1163,8 +1163,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                     }
                 }
             }
-            else if (i_commandId == DtCommandId.SearchConditionImport || i_commandId == DtCommandId.SearchConditionExport ||
-                i_commandId == DtCommandId.SearchConditionIOOpen
+            else if (i_commandId == DtCommandId.ItemDropMove || i_commandId == DtCommandId.ItemDropCopy ||
+                i_commandId == DtCommandId.ItemDropCancel
                 )
             {
                 if (i_args.Length == 1 && i_args[0] is CDtDragDropArgs)
@@ -1608,9 +1608,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         /// <param name="io_parameter">[in,out]コマンドパラメータ</param>
         private void setCurrentTargetItemsEx(CDtCommandParameter io_parameter)
         {
-            // The SelectPosition and Results panes take their targets from the file list
+            // The Property and Preview panes take their targets from the file list
             // selection.
-            if (m_status.CurrentPane == DtPaneType.SelectPosition || m_status.CurrentPane == DtPaneType.Results)
+            if (m_status.CurrentPane == DtPaneType.Property || m_status.CurrentPane == DtPaneType.Preview)
             {
                 setFileListTargetItems(io_parameter);
             }
@@ -1683,9 +1683,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         /// <param name="i_isCanExecute">[in]CanExecuteか</param>
         private void setActiveTargetItems(CDtCommandParameter<CDtOutputIconViewModel> io_parameter, bool i_isCanExecute)
         {
-            // An active PreviewEdit browser supplies the targets from its own selection, whether
+            // An active PreviewWindow browser supplies the targets from its own selection, whether
             // the call is a probe or an execution.
-            CDtUIAgent previewEditAgent = m_logicViewModel.GetTargetAgent(DtBrowserType.PreviewEdit);
+            CDtUIAgent previewEditAgent = m_logicViewModel.GetTargetAgent(DtBrowserType.PreviewWindow);
             if (previewEditAgent != null && ((IDtBrowserInnerViewModel)previewEditAgent.Browser).IsActive)
             {
                 foreach (IDtViewItemInfo itemInfo in previewEditAgent.Browser.Status.SelectedFileListItems)
@@ -1729,12 +1729,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                 return false;
             }
             IList<string> filePaths = new Collection<string>(clpData.GetFilePaths());
-            // Preview drags take the PreviewEdit browser's selection, filtered to the dragged
+            // Preview drags take the PreviewWindow browser's selection, filtered to the dragged
             // paths. Location matching ignores case. The result is true even when nothing matched,
             // and false when there is no PreviewEdit agent.
             if (clpData.DragSourceType == DtDragSourceType.Preview)
             {
-                CDtUIAgent previewEditAgent = m_logicViewModel.GetTargetAgent(DtBrowserType.PreviewEdit);
+                CDtUIAgent previewEditAgent = m_logicViewModel.GetTargetAgent(DtBrowserType.PreviewWindow);
                 if (previewEditAgent != null)
                 {
                     foreach (IDtViewItemInfo selectItem in previewEditAgent.Browser.Status.SelectedFileListItems)

@@ -1925,11 +1925,11 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         private static IList<DtCommandId> createInvalidCommandIds(DtBrowserType i_browserType)
         {
             // The result is null, meaning no command is disabled, for every browser type except
-            // BROWSER_CATEGORY.
+            // FolderBrowserDialog.
             IList<DtCommandId> invalidIDs = null;
 
             // 分類フォルダブラウザの場合
-            if (DtBrowserType.BROWSER_CATEGORY.Equals(i_browserType))
+            if (DtBrowserType.FolderBrowserDialog.Equals(i_browserType))
             {
                 // A new collection is made on each call, so menus never share the same list
                 // instance.

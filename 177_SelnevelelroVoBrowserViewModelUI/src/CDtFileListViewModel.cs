@@ -96,13 +96,13 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         /// </summary>
         public IDtDragSource DragSource
         {
-            // A new drag source is created on every read. Only FileList and Modal browsers can
-            // drag items. DropTarget accepts drops only in FileList, so a Modal browser is a drag
+            // A new drag source is created on every read. Only MainBrowser and Search browsers can
+            // drag items. DropTarget accepts drops only in MainBrowser, so a Search browser is a drag
             // source but not a drop target.
             get 
             {
-                if (this.OwnerViewModel.Type.Equals(DtBrowserType.FileList)
-                    || this.OwnerViewModel.Type.Equals(DtBrowserType.Modal))
+                if (this.OwnerViewModel.Type.Equals(DtBrowserType.MainBrowser)
+                    || this.OwnerViewModel.Type.Equals(DtBrowserType.Search))
                 {
                     return new CDtItemDragSource(this.OwnerViewModel); 
                 }
@@ -122,7 +122,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
             // null.
             get
             {
-                if (this.OwnerViewModel.Type.Equals(DtBrowserType.FileList))
+                if (this.OwnerViewModel.Type.Equals(DtBrowserType.MainBrowser))
                 {
                     return new CDtItemDropTarget(this.OwnerViewModel);
                 }
@@ -403,14 +403,14 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         }
 
         /// <summary>
-        /// Checks run in order. A non-Modal browser needs a selected navigation tab. On the
+        /// Checks run in order. A non-Search browser needs a selected navigation tab. On the
         /// AttachmentManagement tab the navigation tree pane is excluded. Otherwise only the left
         /// file list or the navigation tree pane may be current. The list must not be empty. Memo
         /// and preview editing must both be off.
         /// </summary>
         private bool canExecuteSelectAll(object param)
         {
-            if (this.OwnerViewModel.Type != DtBrowserType.Modal && Status.SelectedNavigationTab == null)
+            if (this.OwnerViewModel.Type != DtBrowserType.Search && Status.SelectedNavigationTab == null)
             {
                 return false;
             }
@@ -992,17 +992,17 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         }
 
         /// <summary>
-        /// Modal browsers always get the column menu. FileList browsers get it only when the parent
+        /// Search browsers always get the column menu. MainBrowser browsers get it only when the parent
         /// folder is one of the listed types. Every other browser type, and a FileList without a
         /// parent node, get none.
         /// </summary>
         private void setColumnContextMenu()
         {
-            if (this.OwnerViewModel.Type.Equals(DtBrowserType.Modal))
+            if (this.OwnerViewModel.Type.Equals(DtBrowserType.Search))
             {
                 setContextMenu(ContextMenuViewModel.FLVColumnContextMenu);
             }
-            else if (this.OwnerViewModel.Type.Equals(DtBrowserType.FileList))
+            else if (this.OwnerViewModel.Type.Equals(DtBrowserType.MainBrowser))
             {
                 if (Status.FileListData.ParentNode == null)
                 {
@@ -1682,17 +1682,17 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
 
         private void executeItem(object param)
         {
-            // The bound ExecuteItemCommand uses trigger None. Double click and Enter call the
+            // The bound ExecuteItemCommand uses trigger Menu. Double click and Enter call the
             // two-argument overload with their own triggers.
-            this.executeItem(param, DtOpenTriggerType.None);
+            this.executeItem(param, DtOpenTriggerType.Menu);
         }
 
         /// <summary>
         /// Only the first element of param decides the branch, but the whole param is still
-        /// forwarded to OpenLocalFile. In FileList and Modal browsers, a fax item opens the fax
+        /// forwarded to OpenLocalFile. In MainBrowser and Search browsers, a fax item opens the fax
         /// details dialog (sent without param) and anything else goes to OpenLocalFile. In
-        /// LargeCapacityUpload and ScanToNetwork browsers, Enter acts only while IsFocusedMirror
-        /// is set, and Mouse always acts. With trigger None, those two browser types do nothing.
+        /// CommonDialogOpen and CommonDialogSave browsers, Enter acts only while IsFocusedMirror
+        /// is set, and DoubleClick always acts. With trigger Menu, those two browser types do nothing.
         /// </summary>
         private void executeItem(object param, DtOpenTriggerType i_openTriggerType)
         {
@@ -1704,8 +1704,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                 viewItemInfo = items[0] as IDtViewItemInfo;
             }
 
-            if (this.OwnerViewModel.Type.Equals(DtBrowserType.FileList)
-                || this.OwnerViewModel.Type.Equals(DtBrowserType.Modal))
+            if (this.OwnerViewModel.Type.Equals(DtBrowserType.MainBrowser)
+                || this.OwnerViewModel.Type.Equals(DtBrowserType.Search))
             {
                 if (CDtUIViewModelUtility.CheckFaxItem(viewItemInfo))
                 {
@@ -1720,8 +1720,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                         DtCommandId.OpenLocalFile, param, i_openTriggerType);
                 }
             }
-            else if (this.OwnerViewModel.Type.Equals(DtBrowserType.LargeCapacityUpload)
-                     || this.OwnerViewModel.Type.Equals(DtBrowserType.ScanToNetwork))
+            else if (this.OwnerViewModel.Type.Equals(DtBrowserType.CommonDialogOpen)
+                     || this.OwnerViewModel.Type.Equals(DtBrowserType.CommonDialogSave))
             {
                 //キーボードのケース
                 if (i_openTriggerType == DtOpenTriggerType.Enter)
@@ -1743,7 +1743,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                     }
                 }
                 //マウスのケース
-                else if (i_openTriggerType == DtOpenTriggerType.Mouse)
+                else if (i_openTriggerType == DtOpenTriggerType.DoubleClick)
                 {
                     if (viewItemInfo.ViewItemType.Equals(DtFileType.File))
                     {
@@ -1762,11 +1762,11 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
 
         private bool canExecuteItem(object param)
         {
-            return this.canExecuteItem(param, DtOpenTriggerType.None);
+            return this.canExecuteItem(param, DtOpenTriggerType.Menu);
         }
 
         /// <summary>
-        /// With trigger None, FileList and Modal browsers ask the publisher about the same command
+        /// With trigger Menu, MainBrowser and Search browsers ask the publisher about the same command
         /// executeItem would run. With Mouse or KeyDown they only need a first element that is an
         /// IDtViewItemInfo. Upload browser types defer to the owner's ExecuteItemCommand.CanExecute
         /// with the full param, whatever the trigger. Any other browser type returns false.
@@ -1781,10 +1781,10 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                 viewItemInfo = items[0] as IDtViewItemInfo;
             }
 
-            if (this.OwnerViewModel.Type.Equals(DtBrowserType.FileList)
-                || this.OwnerViewModel.Type.Equals(DtBrowserType.Modal))
+            if (this.OwnerViewModel.Type.Equals(DtBrowserType.MainBrowser)
+                || this.OwnerViewModel.Type.Equals(DtBrowserType.Search))
             {
-                if (i_openTriggerType == DtOpenTriggerType.None)
+                if (i_openTriggerType == DtOpenTriggerType.Menu)
                 {
                     if (CDtUIViewModelUtility.CheckFaxItem(viewItemInfo))
                     {
@@ -1807,8 +1807,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                     }
                 }
             }
-            else if (this.OwnerViewModel.Type.Equals(DtBrowserType.LargeCapacityUpload)
-                     || this.OwnerViewModel.Type.Equals(DtBrowserType.ScanToNetwork))
+            else if (this.OwnerViewModel.Type.Equals(DtBrowserType.CommonDialogOpen)
+                     || this.OwnerViewModel.Type.Equals(DtBrowserType.CommonDialogSave))
             {
                 //ダブルクリックのケース
                 return this.OwnerViewModel.ExecuteItemCommand.CanExecute(param);
@@ -1861,12 +1861,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                 }
             }
 
-            this.executeItem(items, DtOpenTriggerType.Mouse);
+            this.executeItem(items, DtOpenTriggerType.DoubleClick);
         }
 
         /// <summary>
         /// A missing or empty item list disables the command before the browser type is examined.
-        /// FileList and Modal browsers need only a first IDtViewItemInfo. Upload browser types ask
+        /// MainBrowser and Search browsers need only a first IDtViewItemInfo. Upload browser types ask
         /// whichever command executeItem would call for that item's type, with trigger Mouse.
         /// </summary>
         private bool canExecuteDoubleClickCommand(object param)
@@ -1884,16 +1884,16 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                 return false;
             }
 
-            if (this.OwnerViewModel.Type.Equals(DtBrowserType.FileList)
-                || this.OwnerViewModel.Type.Equals(DtBrowserType.Modal))
+            if (this.OwnerViewModel.Type.Equals(DtBrowserType.MainBrowser)
+                || this.OwnerViewModel.Type.Equals(DtBrowserType.Search))
             {
                 if (viewItemInfo != null)
                 {
                     return true;
                 }
             }
-            else if (this.OwnerViewModel.Type.Equals(DtBrowserType.LargeCapacityUpload)
-                     || this.OwnerViewModel.Type.Equals(DtBrowserType.ScanToNetwork))
+            else if (this.OwnerViewModel.Type.Equals(DtBrowserType.CommonDialogOpen)
+                     || this.OwnerViewModel.Type.Equals(DtBrowserType.CommonDialogSave))
             {
                 if (viewItemInfo.ViewItemType.Equals(DtFileType.File))
                 {
@@ -1903,7 +1903,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                 else
                 {
                     //ローカルファイルを開くコマンド
-                    return this.OwnerViewModel.CommandPublisher.CanExecute(DtCommandId.OpenLocalFile, items, DtOpenTriggerType.Mouse);
+                    return this.OwnerViewModel.CommandPublisher.CanExecute(DtCommandId.OpenLocalFile, items, DtOpenTriggerType.DoubleClick);
                 }
             }
 

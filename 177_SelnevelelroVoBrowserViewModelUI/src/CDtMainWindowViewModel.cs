@@ -300,32 +300,32 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         {
             get
             {
-                // Closing and AllClosed are sticky: once either is stored, reads return it
+                // ClosingForProcessShutdown and Closed are sticky: once either is stored, reads return it
                 // unchanged. Any other stored value is recomputed and overwritten on every read,
                 // so a setter value other than those two does not survive the next get.
-                if (DtApplicationStatus.Closing.Equals(this.m_applicationStatus)
-                    || DtApplicationStatus.AllClosed.Equals(this.m_applicationStatus))
+                if (DtApplicationStatus.ClosingForProcessShutdown.Equals(this.m_applicationStatus)
+                    || DtApplicationStatus.Closed.Equals(this.m_applicationStatus))
                 {
                     return this.m_applicationStatus;
                 }
 
                 // Reading this before OwnerWindow is assigned throws, unless the status is already
-                // Closing or AllClosed. Until IsMainWindowFirstShown is set, the status stays
-                // Running_NotShow even after the window has loaded.
+                // ClosingForProcessShutdown or Closed. Until IsMainWindowFirstShown is set, the status stays
+                // Collapsed even after the window has loaded.
                 if (this.OwnerWindow.IsLoaded && this.IsMainWindowFirstShown)
                 {
                     if (Visibility.Hidden.Equals(this.OwnerWindow.Visibility))
                     {
-                        this.m_applicationStatus = DtApplicationStatus.Running_Hide;
+                        this.m_applicationStatus = DtApplicationStatus.Hidden;
                     }
                     else
                     {
-                        this.m_applicationStatus = DtApplicationStatus.Running_Show;
+                        this.m_applicationStatus = DtApplicationStatus.Visible;
                     }
                 }
                 else
                 {
-                    this.m_applicationStatus = DtApplicationStatus.Running_NotShow;
+                    this.m_applicationStatus = DtApplicationStatus.Collapsed;
                 }
 
                 return this.m_applicationStatus;
@@ -835,17 +835,19 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
 
                 CDtUIAgent agent = this.getAgentInstance(i_window);
 
-                // LogicViewModel must be assigned before its Agent is set. OpeningWindow is
+                // LogicViewModel must be assigned before its Agent is set. MainInitialized is
                 // published last, after the agent and the key bindings are in place.
                 this.LogicViewModel = i_logicViewModel;
                 this.LogicViewModel.Agent = agent;
+                // ドキュメントモニタの開始・停止をメインブラウザのコントローラーに登録する
+                this.m_documentMonitorEventHandler.Initialize(this.LogicViewModel);
 
                 // キーバインドの登録
                 var inputBindingList = CDtBrowserDataFileConstants.LOCALIZE_XML_DATA_FOLDER_PATH + "InputBindingList.xml";
                 InputBindingCollection inputBindings = CDtUIViewModelUtility.GetInputBindings(inputBindingList, i_window, DtBrowserType.MainBrowser);
                 i_window.InputBindings.AddRange(inputBindings);
 
-                this.CommandPublisher.Execute(DtCommandId.OpeningWindow);
+                this.CommandPublisher.Execute(DtCommandId.MainInitialized);
             }
             #region 終了ログ
             finally
@@ -1057,7 +1059,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
             this.OldWindowState = this.WindowXmlDocument.WindowState;
 
             // The ApplicationStatus read recomputes the status from the window at this moment.
-            if (DtApplicationStatus.Running_NotShow.Equals(ApplicationStatus))
+            if (DtApplicationStatus.Collapsed.Equals(ApplicationStatus))
             {
                 // 起動状態が「メインウィンドウ表示しない」場合は表示処理を行わない
                 //（表示したタイミングでアプリ起動フラグ＝表示へ更新される）
@@ -1079,7 +1081,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                 this.RibbonViewModel.QuickAccessToolBarManager.SetChevronToolTip();
 
                 // メインを表示後の共通処理
-                CommandPublisher.Execute(DtCommandId.Displayed);
+                CommandPublisher.Execute(DtCommandId.MainLoaded);
             }
         }
         #endregion LoadedCommand
@@ -1107,12 +1109,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         /// <param name="param">コマンドパラメータ</param>
         private void contentRenderedExecute(object param)
         {
-            if (DtApplicationStatus.Running_Show.Equals(ApplicationStatus)
-                || DtApplicationStatus.Running_Hide.Equals(ApplicationStatus))
+            if (DtApplicationStatus.Visible.Equals(ApplicationStatus)
+                || DtApplicationStatus.Hidden.Equals(ApplicationStatus))
             {
                 // ウィンドウの初期化処理が終了していることを示す
                 this.m_actualWindowWidth = WindowWidth;
-                CommandPublisher.Execute(DtCommandId.InitialDesignProcess);
+                CommandPublisher.Execute(DtCommandId.MainContentRendered);
             }
             else
             {
@@ -1154,7 +1156,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
             }
             // The layout is saved only when the window is shown. The save happens before any later
             // step can cancel the close, so a cancelled close still has its layout saved.
-            if (DtApplicationStatus.Running_Show.Equals(ApplicationStatus))
+            if (DtApplicationStatus.Visible.Equals(ApplicationStatus))
             {
                 // メインウィンドウを表示状態で閉じた場合はユーザが設定を保存して終了したと判断してメインウィンドウの状態を保存する。
                 this.SaveWindowSettingFile();
@@ -1181,7 +1183,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
             }
 
             // Exit runs last. A false result keeps the window open.
-            if (!this.CommandPublisher.Execute(DtCommandId.Exit, param))
+            if (!this.CommandPublisher.Execute(DtCommandId.MainClosing, param))
             {
                 e.Cancel = true;
                 return;
@@ -1312,7 +1314,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
             try
             {
                 // サーチビューにアクセスするため、プロセス終了より前にクローズ処理を実施
-                CommandPublisher.Execute(DtCommandId.Closed);
+                CommandPublisher.Execute(DtCommandId.MainClosed);
 
                 #region 開始ログ
 
@@ -1344,9 +1346,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
             #region 終了ログ
             finally
             {
-                // This is set in finally, so the sticky AllClosed status holds even if closing a
+                // This is set in finally, so the sticky Closed status holds even if closing a
                 // window throws something other than InvalidOperationException.
-                ApplicationStatus = DtApplicationStatus.AllClosed;
+                ApplicationStatus = DtApplicationStatus.Closed;
                 CDtDefines.Logger.LogLocalFunctionEnd(
                     GetType().Name + @"." + CIwLogger.GetMethodName());
             }

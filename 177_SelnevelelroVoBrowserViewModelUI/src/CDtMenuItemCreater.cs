@@ -579,7 +579,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
             {
                 io_menuItem.Command = i_browserViewModel.FileListViewModel.FolderSuspendAutoExecutionCommand;
                 // This entry has two multi-bindings: one decides IsEnabled from pane, selection
-                // and the auto-execution flag, and the second decides the header.
+                // and the auto-execution flag, and the second decides IsChecked.
                 MultiBinding enabledMultiBinding = new MultiBinding();
                 enabledMultiBinding.Converter = new CDtItemToAutoExecutionFolderIsCheckedConverter();
                 enabledMultiBinding.Mode = BindingMode.OneWay;
@@ -610,9 +610,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                 checkedMultiBinding.Bindings.Add(bindingSelectedFileListItems);
                 checkedMultiBinding.Bindings.Add(bindingIsAutoExecutionFolder);
                 checkedMultiBinding.Bindings.Add(bindingIsSuspended);
-                // This binding replaces the glossary caption set earlier from the resources, so
-                // the converter alone decides the header text of this entry.
-                io_menuItem.SetBinding(MenuItem.HeaderProperty, checkedMultiBinding);
+                // The item is checked while the auto-execution folder is suspended.
+                io_menuItem.SetBinding(MenuItem.IsCheckedProperty, checkedMultiBinding);
                 return;
             }
 

@@ -73,9 +73,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         {
             get
             {
-                // Dragging is allowed only in WithMyShortcut browsers, and each read returns a new
+                // Dragging is allowed only in MainBrowser browsers, and each read returns a new
                 // source. Null switches dragging off for every other browser type.
-                if (DtBrowserType.WithMyShortcut.Equals(OwnerViewModel.Type))
+                if (DtBrowserType.MainBrowser.Equals(OwnerViewModel.Type))
                 {
                     return new CDtItemDragSource(OwnerViewModel);
                 }
@@ -87,9 +87,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         {
             get
             {
-                // Like DragSource, dropping is allowed only in WithMyShortcut browsers, with a new
+                // Like DragSource, dropping is allowed only in MainBrowser browsers, with a new
                 // target on each read.
-                if (DtBrowserType.WithMyShortcut.Equals(OwnerViewModel.Type))
+                if (DtBrowserType.MainBrowser.Equals(OwnerViewModel.Type))
                 {
                     return new CDtItemDropTarget(OwnerViewModel);
                 }

@@ -81,9 +81,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         {
             get
             {
-                // Dragging is allowed only in WithMyShortcut browsers, and each read returns a new
+                // Dragging is allowed only in MainBrowser browsers, and each read returns a new
                 // source.
-                if (DtBrowserType.WithMyShortcut.Equals(OwnerViewModel.Type))
+                if (DtBrowserType.MainBrowser.Equals(OwnerViewModel.Type))
                 {
                     return new CDtItemDragSource(OwnerViewModel);
                 }
@@ -97,9 +97,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         {
             get
             {
-                // Dropping is allowed only in WithMyShortcut browsers, and each read returns a new
+                // Dropping is allowed only in MainBrowser browsers, and each read returns a new
                 // target.
-                if (DtBrowserType.WithMyShortcut.Equals(OwnerViewModel.Type))
+                if (DtBrowserType.MainBrowser.Equals(OwnerViewModel.Type))
                 {
                     return new CDtItemDropTarget(OwnerViewModel);
                 }
@@ -154,8 +154,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         /// <param name="param">コンテキストデータ</param>
         private void executeContextMenu(object param)
         {
-            // SearchOnly browsers never show a tree context menu.
-            if (DtBrowserType.SearchOnly.Equals(OwnerViewModel.Type))
+            // SourceListDialog browsers never show a tree context menu.
+            if (DtBrowserType.SourceListDialog.Equals(OwnerViewModel.Type))
             {
                 ContextMenu = null;
                 return;
@@ -169,10 +169,10 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
             }
 
             // A right-click on empty space (None) shows the unselect menu only on the Favorite
-            // tab of a WithMyShortcut browser. In every other case the menu is cleared.
+            // tab of a MainBrowser browser. In every other case the menu is cleared.
             if (DtMouseOverItemType.None.Equals(contextData.MouseOverType))
             {
-                if (DtBrowserType.WithMyShortcut.Equals(OwnerViewModel.Type))
+                if (DtBrowserType.MainBrowser.Equals(OwnerViewModel.Type))
                 {
                     if (DtTabId.Favorite.Equals(Status.SelectedNavigationTab.Id))
                     {
@@ -657,9 +657,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
             }
 
             // Only the two shortcut browser types run the item command. Others, such as
-            // SearchOnly, ignore it.
-            if (DtBrowserType.WithMyShortcut.Equals(OwnerViewModel.Type) ||
-                DtBrowserType.WithoutMyShortcut.Equals(OwnerViewModel.Type))
+            // SourceListDialog, ignore it.
+            if (DtBrowserType.MainBrowser.Equals(OwnerViewModel.Type) ||
+                DtBrowserType.FaxLibraryBrowser.Equals(OwnerViewModel.Type))
             {
                 if (viewItem != null)
                 {
@@ -688,8 +688,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                 return false;
             }
 
-            if (DtBrowserType.WithMyShortcut.Equals(OwnerViewModel.Type) ||
-                DtBrowserType.WithoutMyShortcut.Equals(OwnerViewModel.Type))
+            if (DtBrowserType.MainBrowser.Equals(OwnerViewModel.Type) ||
+                DtBrowserType.FaxLibraryBrowser.Equals(OwnerViewModel.Type))
             {
                 if (viewItem != null)
                 {

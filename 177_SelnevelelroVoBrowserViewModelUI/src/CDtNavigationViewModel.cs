@@ -313,14 +313,14 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         }
 
         /// <summary>
-        /// In the FolderDesignate and FolderMultiDesignate browser types, the caller's param is
+        /// In the FolderBrowserDialog and FolderBrowserDBManagerCrawlScopeSetDialog browser types, the caller's param is
         /// always replaced by the selected navigation node, which may be null. In every other type
         /// param is returned as is.
         /// </summary>
         private object getFolderBrowserDialogSelectedNode(object param)
         {
-            if (OwnerViewModel.Type == DtBrowserType.FolderDesignate
-                || OwnerViewModel.Type == DtBrowserType.FolderMultiDesignate)
+            if (OwnerViewModel.Type == DtBrowserType.FolderBrowserDialog
+                || OwnerViewModel.Type == DtBrowserType.FolderBrowserDBManagerCrawlScopeSetDialog)
             {
                 param = Status.SelectedNavigationNode;
             }

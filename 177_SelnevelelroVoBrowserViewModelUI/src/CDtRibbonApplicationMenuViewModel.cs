@@ -5,7 +5,6 @@ using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.ViewModel.Logic;
 using Selnevel.elroVo.Browser.ViewModel.UI;
-using Selnevel.elroVo.Browser.ViewModel.UI.Properties;
 using Selnevel.elroVo.CommonUI.MVVMToolKit.Command;
 using Selnevel.elroVo.TaskTray.NewDocumentArrival.MonitorTargetManager;
 using Selnevel.elroVo.Browser.ViewModel.Common;

@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Controls.Ribbon;
 
-using Selnevel.elroVo.Browser.ViewModel.UI.Properties;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Browser.ViewModel.Common;

@@ -1,7 +1,6 @@
 using System.Collections.ObjectModel;
 using System.Windows.Controls.Ribbon;
 
-using Selnevel.elroVo.Browser.ViewModel.UI.Properties;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Browser.ViewModel.Common;

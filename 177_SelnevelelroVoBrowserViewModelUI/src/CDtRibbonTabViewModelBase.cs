@@ -6,21 +6,12 @@ using System.Windows.Controls.Ribbon;
 using System.Windows.Input;
 using System.Drawing;
 using System.Windows;
-using Selnevel.iW.Common.Library.Collections;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.CommonUI.ToolBarDialog;
 using Selnevel.elroVo.Library.UI;
-using Selnevel.elroVo.Library.UI.Control;
-using Selnevel.elroVo.Library.UI.Control.Navigation;
-using Selnevel.elroVo.CommonUI.ToolBarDialog.Command;
-using Selnevel.elroVo.CommonUI.ToolBarDialog.Events;
 using Selnevel.elroVo.CommonUI.Controls.Ribbon;
-using Category_Struct;
 using Selnevel.elroVo.CommonUI.MVVMToolKit.Command;
-using Selnevel.elroVo.Library.UI.Control.Ribbon;
-using Selnevel.elroVo.Library.UI.View;
-using Common_Util.Common_Class;
 
 namespace Selnevel.elroVo.Browser.ViewModel.UI
 {
@@ -143,97 +134,97 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         private static List<CDtRibbonControlData> s_ribbonControlDataList = null;
         /// <summary>
         /// Home tab entries. Each holds a control id, a label resource key, a pack URI for its
-        /// small icon, the control type and the customize type. Buttons here use NotCustomize and
-        /// groups use NoGroupSetting. Some EDIT_ ids sit in this list as well.
+        /// small icon, the control type and the customize type. Buttons here use CustomizeAndQAT and
+        /// groups use Customize. Some EDIT_ ids sit in this list as well.
         /// </summary>
         private static readonly List<CDtRibbonControlData> s_ribbonHomeTabControlDataList = new List<CDtRibbonControlData>()
         {
-            new CDtRibbonControlData("HOME_RIBBONTAB_PASTE_BUTTON", "GL_RIB_2000_1001", "pack://application:,,,/elroVo.CommonUI.Style;component/Image/paste-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("HOME_RIBBONTAB_COPY_BUTTON", "GL_RIB_2000_1002", "pack://application:,,,/elroVo.CommonUI.Style;component/Image/copy-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("HOME_RIBBONTAB_CUT_BUTTON", "GL_RIB_2000_1003", "pack://application:,,,/elroVo.CommonUI.Style;component/Image/cut-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("HOME_RIBBONTAB_DUPLICATE_BUTTON", "GL_RIB_2000_1004", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/duplicate-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("HOME_RIBBONTAB_CLIPBOARD_GROUP", "GL_RIB_2000_1000", "pack://application:,,,/elroVo.CommonUI.Style;component/Image/paste-s.png", DtControlType.Group, DtCustomizeType.NoGroupSetting),
-            new CDtRibbonControlData("HOME_RIBBONTAB_DELETE_BUTTON", "GL_RIB_2000_1006", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/organize_delete-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("HOME_RIBBONTAB_RENAME_BUTTON", "GL_RIB_2000_1007", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/organize_rename-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("HOME_RIBBONTAB_ORGANIZE_GROUP", "GL_RIB_2000_1005", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/organize-s.png", DtControlType.Group, DtCustomizeType.NoGroupSetting),
-            new CDtRibbonControlData("HOME_RIBBONTAB_OPEN_PRINT_PREVIEW_BUTTON", "GL_RIB_2000_1019", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/open_print_preview-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("HOME_RIBBONTAB_OPEN_ANNOTATION_BUTTON", "GL_RIB_2000_1020", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/open_annotation-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("HOME_RIBBONTAB_OPEN_GROUP", "GL_RIB_2000_1017", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/open_open-s.png", DtControlType.Group, DtCustomizeType.NoGroupSetting),
-            new CDtRibbonControlData("EDIT_RIBBONTAB_PDF_SPLIT_BUTTON", "GL_RIB_2000_1033", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/convert_pdf-s.png",DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("EDIT_RIBBONTAB_PDF_SPLIT_BUTTON_MENUITEM", "GL_RIB_2000_1034", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/convert_pdf-s.png",DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("EDIT_RIBBONTAB_SINGLE_SPLIT_BUTTON_MENUITEM", "GL_RIB_2000_1035", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/convert_single_pdf-s.png",DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("EDIT_RIBBONTAB_SET_DETAILS_SPLIT_BUTTON_MENUITEM", "GL_RIB_2000_1036", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/convert_set_details_pdf-s.png",DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("EDIT_RIBBONTAB_TIFF_BUTTON", "GL_RIB_2000_1037", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/convert_tiff-s.png",DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("HOME_RIBBONTAB_CONVERT_GROUP", "GL_RIB_2000_1032", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/convert_pdf-s.png", DtControlType.Group, DtCustomizeType.NoGroupSetting),
-            new CDtRibbonControlData("EDIT_RIBBONTAB_JPEG_BUTTON", "GL_RIB_2000_1119", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/convert_jpeg-s.png",DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("EDIT_RIBBONTAB_WORD_BUTTON", "GL_RIB_2000_1122", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/convert_word-s.png",DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("EDIT_RIBBONTAB_EXCEL_BUTTON", "GL_RIB_2000_1123", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/convert_excel-s.png",DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("HOME_RIBBONTAB_PURPOSE_GROUP", "GL_RIB_2000_1130", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/convert_purpose_pdf-s.png", DtControlType.Group, DtCustomizeType.NoGroupSetting),
-            new CDtRibbonControlData("HOME_RIBBONTAB_CONVERT_HIGH_COMPRESSION_PDF_BUTTON", "GL_RIB_2000_1129", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/convert_high_compression_pdf-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("HOME_RIBBONTAB_CONVERT_SPDF_BUTTON", "GL_RIB_2000_1127", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/convert_spdf-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("HOME_RIBBONTAB_CONVERT_PASSWORD_PDF_BUTTON", "GL_RIB_2000_1128", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/convert_password_pdf-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("EDIT_RIBBONTAB_SEPARATE_SINGLE_PAGE_MENUITEM", "GL_RIB_2000_1027",  "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/pdf_separate_single_page-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("EDIT_RIBBONTAB_SEPARATE_SELECTED_PAGE_MENUITEM", "GL_RIB_2000_1026", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/pdf_separate_selected_page-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("EDIT_RIBBONTAB_REVERSE_PAGE_ORDER_BUTTON", "GL_RIB_2000_1028", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/pdf_reverse_page_order-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("EDIT_RIBBONTAB_PAGE_EXTRACT_BUTTON", "GL_RIB_2000_1029", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/pdf_page_extract-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("EDIT_RIBBONTAB_PAGE_DUPLICATE_BUTTON", "GL_RIB_2000_1030", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/pdf_page_duplicate-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("EDIT_RIBBONTAB_PAGE_DELETE_BUTTON", "GL_RIB_2000_1031", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/pdf_page_delete-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("EDIT_RIBBONTAB_PAGE_ROTATE_BUTTON", "GL_RIB_2000_1102", "pack://application:,,,/elroVo.CommonUI.Style;component/Image/page_rotate_left-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("EDIT_RIBBONTAB_PAGE_ROTATE_LEFT_BUTTON", "GL_RIB_2000_1103", "pack://application:,,,/elroVo.CommonUI.Style;component/Image/page_rotate_left-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("EDIT_RIBBONTAB_PAGE_ROTATE_180_BUTTON", "GL_RIB_2000_1104", "pack://application:,,,/elroVo.CommonUI.Style;component/Image/page_rotate_180-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("EDIT_RIBBONTAB_PAGE_ROTATE_RIGHT_BUTTON", "GL_RIB_2000_1105", "pack://application:,,,/elroVo.CommonUI.Style;component/Image/page_rotate_right-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("EDIT_RIBBONTAB_ALLPAGE_ROTATE_BUTTON", "GL_RIB_2000_1110", "pack://application:,,,/elroVo.CommonUI.Style;component/Image/page_rotate_left_all-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("EDIT_RIBBONTAB_ALLPAGE_ROTATE_LEFT_BUTTON", "GL_RIB_2000_1111", "pack://application:,,,/elroVo.CommonUI.Style;component/Image/page_rotate_left_all-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("EDIT_RIBBONTAB_ALLPAGE_ROTATE_180_BUTTON", "GL_RIB_2000_1112", "pack://application:,,,/elroVo.CommonUI.Style;component/Image/page_rotate_180_all-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("EDIT_RIBBONTAB_ALLPAGE_ROTATE_RIGHT_BUTTON", "GL_RIB_2000_1113", "pack://application:,,,/elroVo.CommonUI.Style;component/Image/page_rotate_right_all-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("PREVIEW_PAGES_EXPORT_BUTTON", "GL_RIB_2000_1108", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/export_page-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("PREVIEW_EDIT_START_BUTTON", "GL_RIB_2000_1106", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/preview_edit_start-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("HOME_RIBBONTAB_EDIT_GROUP", "GL_RIB_2000_1024", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/pdf-s.png", DtControlType.Group, DtCustomizeType.NoGroupSetting)
+            new CDtRibbonControlData("HOME_RIBBONTAB_PASTE_BUTTON", "GL_RIB_2000_1001", "pack://application:,,,/elroVo.CommonUI.Style;component/Image/paste-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("HOME_RIBBONTAB_COPY_BUTTON", "GL_RIB_2000_1002", "pack://application:,,,/elroVo.CommonUI.Style;component/Image/copy-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("HOME_RIBBONTAB_CUT_BUTTON", "GL_RIB_2000_1003", "pack://application:,,,/elroVo.CommonUI.Style;component/Image/cut-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("HOME_RIBBONTAB_DUPLICATE_BUTTON", "GL_RIB_2000_1004", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/duplicate-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("HOME_RIBBONTAB_CLIPBOARD_GROUP", "GL_RIB_2000_1000", "pack://application:,,,/elroVo.CommonUI.Style;component/Image/paste-s.png", DtControlType.Group, DtCustomizeType.Customize),
+            new CDtRibbonControlData("HOME_RIBBONTAB_DELETE_BUTTON", "GL_RIB_2000_1006", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/organize_delete-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("HOME_RIBBONTAB_RENAME_BUTTON", "GL_RIB_2000_1007", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/organize_rename-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("HOME_RIBBONTAB_ORGANIZE_GROUP", "GL_RIB_2000_1005", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/organize-s.png", DtControlType.Group, DtCustomizeType.Customize),
+            new CDtRibbonControlData("HOME_RIBBONTAB_OPEN_PRINT_PREVIEW_BUTTON", "GL_RIB_2000_1019", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/open_print_preview-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("HOME_RIBBONTAB_OPEN_ANNOTATION_BUTTON", "GL_RIB_2000_1020", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/open_annotation-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("HOME_RIBBONTAB_OPEN_GROUP", "GL_RIB_2000_1017", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/open_open-s.png", DtControlType.Group, DtCustomizeType.Customize),
+            new CDtRibbonControlData("EDIT_RIBBONTAB_PDF_SPLIT_BUTTON", "GL_RIB_2000_1033", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/convert_pdf-s.png",DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("EDIT_RIBBONTAB_PDF_SPLIT_BUTTON_MENUITEM", "GL_RIB_2000_1034", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/convert_pdf-s.png",DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("EDIT_RIBBONTAB_SINGLE_SPLIT_BUTTON_MENUITEM", "GL_RIB_2000_1035", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/convert_single_pdf-s.png",DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("EDIT_RIBBONTAB_SET_DETAILS_SPLIT_BUTTON_MENUITEM", "GL_RIB_2000_1036", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/convert_set_details_pdf-s.png",DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("EDIT_RIBBONTAB_TIFF_BUTTON", "GL_RIB_2000_1037", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/convert_tiff-s.png",DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("HOME_RIBBONTAB_CONVERT_GROUP", "GL_RIB_2000_1032", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/convert_pdf-s.png", DtControlType.Group, DtCustomizeType.Customize),
+            new CDtRibbonControlData("EDIT_RIBBONTAB_JPEG_BUTTON", "GL_RIB_2000_1119", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/convert_jpeg-s.png",DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("EDIT_RIBBONTAB_WORD_BUTTON", "GL_RIB_2000_1122", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/convert_word-s.png",DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("EDIT_RIBBONTAB_EXCEL_BUTTON", "GL_RIB_2000_1123", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/convert_excel-s.png",DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("HOME_RIBBONTAB_PURPOSE_GROUP", "GL_RIB_2000_1130", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/convert_purpose_pdf-s.png", DtControlType.Group, DtCustomizeType.Customize),
+            new CDtRibbonControlData("HOME_RIBBONTAB_CONVERT_HIGH_COMPRESSION_PDF_BUTTON", "GL_RIB_2000_1129", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/convert_high_compression_pdf-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("HOME_RIBBONTAB_CONVERT_SPDF_BUTTON", "GL_RIB_2000_1127", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/convert_spdf-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("HOME_RIBBONTAB_CONVERT_PASSWORD_PDF_BUTTON", "GL_RIB_2000_1128", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/convert_password_pdf-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("EDIT_RIBBONTAB_SEPARATE_SINGLE_PAGE_MENUITEM", "GL_RIB_2000_1027",  "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/pdf_separate_single_page-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("EDIT_RIBBONTAB_SEPARATE_SELECTED_PAGE_MENUITEM", "GL_RIB_2000_1026", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/pdf_separate_selected_page-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("EDIT_RIBBONTAB_REVERSE_PAGE_ORDER_BUTTON", "GL_RIB_2000_1028", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/pdf_reverse_page_order-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("EDIT_RIBBONTAB_PAGE_EXTRACT_BUTTON", "GL_RIB_2000_1029", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/pdf_page_extract-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("EDIT_RIBBONTAB_PAGE_DUPLICATE_BUTTON", "GL_RIB_2000_1030", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/pdf_page_duplicate-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("EDIT_RIBBONTAB_PAGE_DELETE_BUTTON", "GL_RIB_2000_1031", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/pdf_page_delete-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("EDIT_RIBBONTAB_PAGE_ROTATE_BUTTON", "GL_RIB_2000_1102", "pack://application:,,,/elroVo.CommonUI.Style;component/Image/page_rotate_left-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("EDIT_RIBBONTAB_PAGE_ROTATE_LEFT_BUTTON", "GL_RIB_2000_1103", "pack://application:,,,/elroVo.CommonUI.Style;component/Image/page_rotate_left-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("EDIT_RIBBONTAB_PAGE_ROTATE_180_BUTTON", "GL_RIB_2000_1104", "pack://application:,,,/elroVo.CommonUI.Style;component/Image/page_rotate_180-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("EDIT_RIBBONTAB_PAGE_ROTATE_RIGHT_BUTTON", "GL_RIB_2000_1105", "pack://application:,,,/elroVo.CommonUI.Style;component/Image/page_rotate_right-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("EDIT_RIBBONTAB_ALLPAGE_ROTATE_BUTTON", "GL_RIB_2000_1110", "pack://application:,,,/elroVo.CommonUI.Style;component/Image/page_rotate_left_all-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("EDIT_RIBBONTAB_ALLPAGE_ROTATE_LEFT_BUTTON", "GL_RIB_2000_1111", "pack://application:,,,/elroVo.CommonUI.Style;component/Image/page_rotate_left_all-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("EDIT_RIBBONTAB_ALLPAGE_ROTATE_180_BUTTON", "GL_RIB_2000_1112", "pack://application:,,,/elroVo.CommonUI.Style;component/Image/page_rotate_180_all-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("EDIT_RIBBONTAB_ALLPAGE_ROTATE_RIGHT_BUTTON", "GL_RIB_2000_1113", "pack://application:,,,/elroVo.CommonUI.Style;component/Image/page_rotate_right_all-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("PREVIEW_PAGES_EXPORT_BUTTON", "GL_RIB_2000_1108", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/export_page-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("PREVIEW_EDIT_START_BUTTON", "GL_RIB_2000_1106", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/preview_edit_start-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("HOME_RIBBONTAB_EDIT_GROUP", "GL_RIB_2000_1024", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/pdf-s.png", DtControlType.Group, DtCustomizeType.Customize)
          };
         /// <summary>
-        /// Fax tab entries. These groups use NoCustomize rather than NoGroupSetting. The folder
+        /// Fax tab entries. These groups use None rather than Customize. The folder
         /// monitoring button keeps a HOME_ id although it belongs to this list.
         /// </summary>
         private static readonly List<CDtRibbonControlData> s_ribbonFaxTabControlDataList = new List<CDtRibbonControlData>()
         {
-            new CDtRibbonControlData("HOME_RIBBONTAB_SELECT_FOLDER_MONITORING_BUTTON", "GL_RIB_2000_1306", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/monitor_select_folder-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("FAX_RIBBONTAB_RECEIVE_GROUP", "GL_RIB_2000_1325", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/fax_receive-s.png", DtControlType.Group, DtCustomizeType.NoCustomize),
-            new CDtRibbonControlData("FAX_RIBBONTAB_EDIT_GROUP", "GL_RIB_2000_1326", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/fax_edit-s.png", DtControlType.Group, DtCustomizeType.NoCustomize),
-            new CDtRibbonControlData("FAX_RIBBONTAB_TRANSMIT_GROUP", "GL_RIB_2000_1327", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/fax_send-s.png", DtControlType.Group, DtCustomizeType.NoCustomize)
+            new CDtRibbonControlData("HOME_RIBBONTAB_SELECT_FOLDER_MONITORING_BUTTON", "GL_RIB_2000_1306", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/monitor_select_folder-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("FAX_RIBBONTAB_RECEIVE_GROUP", "GL_RIB_2000_1325", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/fax_receive-s.png", DtControlType.Group, DtCustomizeType.None),
+            new CDtRibbonControlData("FAX_RIBBONTAB_EDIT_GROUP", "GL_RIB_2000_1326", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/fax_edit-s.png", DtControlType.Group, DtCustomizeType.None),
+            new CDtRibbonControlData("FAX_RIBBONTAB_TRANSMIT_GROUP", "GL_RIB_2000_1327", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/fax_send-s.png", DtControlType.Group, DtCustomizeType.None)
 
         };
         /// <summary>
         /// Print document tab entries. The new folder button keeps a HOME_ id, and both groups use
-        /// NoCustomize.
+        /// None.
         /// </summary>
         private static readonly List<CDtRibbonControlData> s_ribbonPrintDocumentTabControlDataList = new List<CDtRibbonControlData>()
         {
-            new CDtRibbonControlData("HOME_RIBBONTAB_NEW_FOLDER_BUTTON", "GL_RIB_2000_1008", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/organize_new_folder-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("PRINT_DOCUMENT_RIBBONTAB_CREATE_DOCUMENT_GROUP", "GL_RIB_2000_1328", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/transactions_edit-s.png", DtControlType.Group, DtCustomizeType.NoCustomize),
-            new CDtRibbonControlData("PRINT_DOCUMENT_RIBBONTAB_PRINT_GROUP", "GL_RIB_2000_1329", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/transactions_print-s.png", DtControlType.Group, DtCustomizeType.NoCustomize)
+            new CDtRibbonControlData("HOME_RIBBONTAB_NEW_FOLDER_BUTTON", "GL_RIB_2000_1008", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/organize_new_folder-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("PRINT_DOCUMENT_RIBBONTAB_CREATE_DOCUMENT_GROUP", "GL_RIB_2000_1328", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/transactions_edit-s.png", DtControlType.Group, DtCustomizeType.None),
+            new CDtRibbonControlData("PRINT_DOCUMENT_RIBBONTAB_PRINT_GROUP", "GL_RIB_2000_1329", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/transactions_print-s.png", DtControlType.Group, DtCustomizeType.None)
 
         };
         /// <summary>
         /// Share library tab entries: connection, category search, checkout, manage and folder
-        /// groups with their buttons. Only the category search group uses NoCustomize.
+        /// groups with their buttons. Only the category search group uses None.
         /// </summary>
         private static readonly List<CDtRibbonControlData> s_ribbonShareLibraryTabControlDataList = new List<CDtRibbonControlData>()
         {
-            new CDtRibbonControlData("SHARELIBRARY_RIBBONTAB_LIBRARY_CONNECT_BUTTON", "GL_RIB_2000_1061", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/connection_library_connect-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("SHARELIBRARY_RIBBONTAB_LIBRARY_DISCONNECT_BUTTON", "GL_RIB_2000_1062", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/connection_library_disconnect-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("SHARELIBRARY_RIBBONTAB_CONNECTION_GROUP", "GL_RIB_2000_1060", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/connection_library_connect-s.png", DtControlType.Group, DtCustomizeType.NoGroupSetting),
-            new CDtRibbonControlData("SHARELIBRARY_RIBBONTAB_SHOW_CATEGORY_SEARCH_DIALOG_BUTTON", "GL_RIB_2000_1125", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/show_category_search_dialog-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("SHARELIBRARY_RIBBONTAB_SHOW_CATEGORY_SEARCH_DIALOG_GROUP", "GL_RIB_2000_1126", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/show_category_search_dialog-s.png", DtControlType.Group, DtCustomizeType.NoCustomize),
-            new CDtRibbonControlData("SHARELIBRARY_RIBBONTAB_CHECKOUT_SPLIT_BUTTON", "GL_RIB_2000_1064", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/checkout_checkout-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("SHARELIBRARY_RIBBONTAB_DOCUMENT_CHECKOUT_MENUITEM", "GL_RIB_2000_1065", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/checkout_document_checkout-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("SHARELIBRARY_RIBBONTAB_DOCUMENT_CHECKOUT_CANCEL_MENUITEM", "GL_RIB_2000_1066", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/checkout_document_checkout_cancel-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("SHARELIBRARY_RIBBONTAB_CHECKIN_BUTTON", "GL_RIB_2000_1067", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/checkout_checkin-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("SHARELIBRARY_RIBBONTAB_DOCUMENT_UPLOAD_BUTTON", "GL_RIB_2000_1068", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/checkout_document_upload-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("SHARELIBRARY_RIBBONTAB_CHECKOUT_GROUP", "GL_RIB_2000_1063", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/checkout_checkout-s.png", DtControlType.Group, DtCustomizeType.NoGroupSetting),
-            new CDtRibbonControlData("SHARELIBRARY_RIBBONTAB_VERSION_LIST_BUTTON", "GL_RIB_2000_1070", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/manage_version_list-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("SHARELIBRARY_RIBBONTAB_MANAGE_GROUP", "GL_RIB_2000_1069", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/manage_version_list-s.png", DtControlType.Group, DtCustomizeType.NoGroupSetting),
-            new CDtRibbonControlData("SHARELIBRARY_RIBBONTAB_CHECKOUT_FOLDER_EMPTY_BUTTON", "GL_RIB_2000_1073", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/folder_checkout_folder_empty-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("SHARELIBRARY_RIBBONTAB_FOLDER_GROUP", "GL_RIB_2000_1071", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/folder_checkout_folder_empty-s.png", DtControlType.Group, DtCustomizeType.NoGroupSetting)
+            new CDtRibbonControlData("SHARELIBRARY_RIBBONTAB_LIBRARY_CONNECT_BUTTON", "GL_RIB_2000_1061", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/connection_library_connect-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("SHARELIBRARY_RIBBONTAB_LIBRARY_DISCONNECT_BUTTON", "GL_RIB_2000_1062", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/connection_library_disconnect-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("SHARELIBRARY_RIBBONTAB_CONNECTION_GROUP", "GL_RIB_2000_1060", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/connection_library_connect-s.png", DtControlType.Group, DtCustomizeType.Customize),
+            new CDtRibbonControlData("SHARELIBRARY_RIBBONTAB_SHOW_CATEGORY_SEARCH_DIALOG_BUTTON", "GL_RIB_2000_1125", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/show_category_search_dialog-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("SHARELIBRARY_RIBBONTAB_SHOW_CATEGORY_SEARCH_DIALOG_GROUP", "GL_RIB_2000_1126", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/show_category_search_dialog-s.png", DtControlType.Group, DtCustomizeType.None),
+            new CDtRibbonControlData("SHARELIBRARY_RIBBONTAB_CHECKOUT_SPLIT_BUTTON", "GL_RIB_2000_1064", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/checkout_checkout-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("SHARELIBRARY_RIBBONTAB_DOCUMENT_CHECKOUT_MENUITEM", "GL_RIB_2000_1065", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/checkout_document_checkout-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("SHARELIBRARY_RIBBONTAB_DOCUMENT_CHECKOUT_CANCEL_MENUITEM", "GL_RIB_2000_1066", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/checkout_document_checkout_cancel-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("SHARELIBRARY_RIBBONTAB_CHECKIN_BUTTON", "GL_RIB_2000_1067", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/checkout_checkin-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("SHARELIBRARY_RIBBONTAB_DOCUMENT_UPLOAD_BUTTON", "GL_RIB_2000_1068", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/checkout_document_upload-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("SHARELIBRARY_RIBBONTAB_CHECKOUT_GROUP", "GL_RIB_2000_1063", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/checkout_checkout-s.png", DtControlType.Group, DtCustomizeType.Customize),
+            new CDtRibbonControlData("SHARELIBRARY_RIBBONTAB_VERSION_LIST_BUTTON", "GL_RIB_2000_1070", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/manage_version_list-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("SHARELIBRARY_RIBBONTAB_MANAGE_GROUP", "GL_RIB_2000_1069", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/manage_version_list-s.png", DtControlType.Group, DtCustomizeType.Customize),
+            new CDtRibbonControlData("SHARELIBRARY_RIBBONTAB_CHECKOUT_FOLDER_EMPTY_BUTTON", "GL_RIB_2000_1073", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/folder_checkout_folder_empty-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("SHARELIBRARY_RIBBONTAB_FOLDER_GROUP", "GL_RIB_2000_1071", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/folder_checkout_folder_empty-s.png", DtControlType.Group, DtCustomizeType.Customize)
 
         };
         /// <summary>
@@ -241,19 +232,19 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         /// </summary>
         private static readonly List<CDtRibbonControlData> s_ribbonRecycleBinTabControlDataList = new List<CDtRibbonControlData>()
         {
-            new CDtRibbonControlData("RECYCLEBIN_RIBBONTAB_EMPTY_BUTTON", "GL_RIB_2000_1058", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/recyclebin_empty-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("RECYCLEBIN_RIBBONTAB_RESTORE_BUTTON", "GL_RIB_2000_1059", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/recyclebin_restore-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("RECYCLEBIN_RIBBONTAB_RECYCLEBIN_GROUP", "GL_RIB_2000_1057", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/recyclebin_empty-s.png", DtControlType.Group, DtCustomizeType.NoGroupSetting)
+            new CDtRibbonControlData("RECYCLEBIN_RIBBONTAB_EMPTY_BUTTON", "GL_RIB_2000_1058", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/recyclebin_empty-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("RECYCLEBIN_RIBBONTAB_RESTORE_BUTTON", "GL_RIB_2000_1059", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/recyclebin_restore-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("RECYCLEBIN_RIBBONTAB_RECYCLEBIN_GROUP", "GL_RIB_2000_1057", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/recyclebin_empty-s.png", DtControlType.Group, DtCustomizeType.Customize)
 
         };
         /// <summary>
-        /// Category recycle bin tab entries. Both groups use NoCustomize.
+        /// Category recycle bin tab entries. Both groups use None.
         /// </summary>
         private static readonly List<CDtRibbonControlData> s_ribbonCategoryRecycleBinTabControlDataList = new List<CDtRibbonControlData>()
         {
-            new CDtRibbonControlData("CATEGORY_RECYCLEBIN_RIBBONTAB_RECYCLEBIN_GROUP", "GL_RIB_2000_1124", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/category_recyclebin-s.png", DtControlType.Group, DtCustomizeType.NoCustomize),
-            new CDtRibbonControlData("CATEGORY_RECYCLEBIN_RIBBONTAB_FILTER_BUTTON", "GL_RIB_2000_1120", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/recyclebin_filter-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("CATEGORY_RECYCLEBIN_RIBBONTAB_FILTER_GROUP", "GL_RIB_2000_1121", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/recyclebin_filter-s.png", DtControlType.Group, DtCustomizeType.NoCustomize)
+            new CDtRibbonControlData("CATEGORY_RECYCLEBIN_RIBBONTAB_RECYCLEBIN_GROUP", "GL_RIB_2000_1124", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/category_recyclebin-s.png", DtControlType.Group, DtCustomizeType.None),
+            new CDtRibbonControlData("CATEGORY_RECYCLEBIN_RIBBONTAB_FILTER_BUTTON", "GL_RIB_2000_1120", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/recyclebin_filter-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("CATEGORY_RECYCLEBIN_RIBBONTAB_FILTER_GROUP", "GL_RIB_2000_1121", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/recyclebin_filter-s.png", DtControlType.Group, DtCustomizeType.None)
         };
         /// <summary>
         /// Fax library tab entries. They join the combined list only when the specification check
@@ -261,17 +252,17 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         /// </summary>
         private static readonly List<CDtRibbonControlData> s_ribbonFaxLibraryTabControlDataList = new List<CDtRibbonControlData>()
         {
-            new CDtRibbonControlData("FAXLIBRARY_RIBBONTAB_RESEND_FAX_BUTTON", "GL_RIB_2000_1075", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/resend_fax-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("FAXLIBRARY_RIBBONTAB_RESEND_GROUP", "GL_RIB_2000_1074", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/resend_fax-s.png", DtControlType.Group, DtCustomizeType.NoGroupSetting),
-            new CDtRibbonControlData("FAXLIBRARY_RIBBONTAB_HISTORY_DESTINATIONLIST_BUTTON", "GL_RIB_2000_1077", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/history_destinationlist-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("FAXLIBRARY_RIBBONTAB_HISTORY_TOTAL_BUTTON", "GL_RIB_2000_1078", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/history_total-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("FAXLIBRARY_RIBBONTAB_HISTORY_GROUP", "GL_RIB_2000_1076", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/history-s.png", DtControlType.Group, DtCustomizeType.NoGroupSetting),
-            new CDtRibbonControlData("FAXLIBRARY_RIBBONTAB_FILTER_ADD_BUTTON", "GL_RIB_2000_1080", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/filter_add-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("FAXLIBRARY_RIBBONTAB_FILTER_EDIT_BUTTON", "GL_RIB_2000_1081", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/filter_edit-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("FAXLIBRARY_RIBBONTAB_FILTER_DELETE_BUTTON", "GL_RIB_2000_1082", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/filter_delete-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("FAXLIBRARY_RIBBONTAB_FILTER_GROUP", "GL_RIB_2000_1079", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/filter-s.png", DtControlType.Group, DtCustomizeType.NoGroupSetting),
-            new CDtRibbonControlData("FAXLIBRARY_RIBBONTAB_REPAIR_BUTTON", "GL_RIB_2000_1089", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/database_crawl-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("FAXLIBRARY_RIBBONTAB_REPAIR_GROUP", "GL_RIB_2000_1088", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/database_crawl-s.png", DtControlType.Group, DtCustomizeType.NoGroupSetting)
+            new CDtRibbonControlData("FAXLIBRARY_RIBBONTAB_RESEND_FAX_BUTTON", "GL_RIB_2000_1075", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/resend_fax-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("FAXLIBRARY_RIBBONTAB_RESEND_GROUP", "GL_RIB_2000_1074", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/resend_fax-s.png", DtControlType.Group, DtCustomizeType.Customize),
+            new CDtRibbonControlData("FAXLIBRARY_RIBBONTAB_HISTORY_DESTINATIONLIST_BUTTON", "GL_RIB_2000_1077", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/history_destinationlist-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("FAXLIBRARY_RIBBONTAB_HISTORY_TOTAL_BUTTON", "GL_RIB_2000_1078", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/history_total-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("FAXLIBRARY_RIBBONTAB_HISTORY_GROUP", "GL_RIB_2000_1076", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/history-s.png", DtControlType.Group, DtCustomizeType.Customize),
+            new CDtRibbonControlData("FAXLIBRARY_RIBBONTAB_FILTER_ADD_BUTTON", "GL_RIB_2000_1080", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/filter_add-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("FAXLIBRARY_RIBBONTAB_FILTER_EDIT_BUTTON", "GL_RIB_2000_1081", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/filter_edit-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("FAXLIBRARY_RIBBONTAB_FILTER_DELETE_BUTTON", "GL_RIB_2000_1082", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/filter_delete-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("FAXLIBRARY_RIBBONTAB_FILTER_GROUP", "GL_RIB_2000_1079", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/filter-s.png", DtControlType.Group, DtCustomizeType.Customize),
+            new CDtRibbonControlData("FAXLIBRARY_RIBBONTAB_REPAIR_BUTTON", "GL_RIB_2000_1089", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/database_crawl-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("FAXLIBRARY_RIBBONTAB_REPAIR_GROUP", "GL_RIB_2000_1088", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/database_crawl-s.png", DtControlType.Group, DtCustomizeType.Customize)
 
         };
         /// <summary>
@@ -279,7 +270,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         /// </summary>
         private static readonly List<CDtRibbonControlData> s_ribbonMyTrayTabControlDataList = new List<CDtRibbonControlData>()
         {
-            new CDtRibbonControlData("MYTRAY_RIBBONTAB_EDIT_COMMENT_BUTTON", "GL_RIB_2000_1084", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/mytray_edit-s.png", DtControlType.Control, DtCustomizeType.NotCustomize)
+            new CDtRibbonControlData("MYTRAY_RIBBONTAB_EDIT_COMMENT_BUTTON", "GL_RIB_2000_1084", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/mytray_edit-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT)
 
         };
         /// <summary>
@@ -287,65 +278,65 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         /// </summary>
         private static readonly List<CDtRibbonControlData> s_ribbonSearchTabControlDataList = new List<CDtRibbonControlData>()
         {
-            new CDtRibbonControlData("SEARCH_RIBBONTAB_PROPERTY_MENUBUTTON", "GL_RIB_2000_1118", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/search_property-s.png", DtControlType.Control, DtCustomizeType.NotCustomize)
+            new CDtRibbonControlData("SEARCH_RIBBONTAB_PROPERTY_MENUBUTTON", "GL_RIB_2000_1118", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/search_property-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT)
         };
         /// <summary>
         /// Controls kept in no single tab list. PREVIEW_EDIT_BUTTON is the only button in any list
-        /// that uses NoCustomize.
+        /// that uses None.
         /// </summary>
         private static readonly List<CDtRibbonControlData> s_ribbonOtherControlDataList = new List<CDtRibbonControlData>()
         {
-            new CDtRibbonControlData("HOME_RIBBONTAB_FOLDER_COLOR_CHANGE_BUTTON", "GL_RIB_2000_1009", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/organize_folder_color_change-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("HOME_RIBBONTAB_SHORTCUT_BUTTON", "GL_RIB_2000_1010", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/organize_shortcut-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("HOME_RIBBONTAB_PROPERTY_BUTTON", "GL_RIB_2000_1012", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/property_property-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("HOME_RIBBONTAB_PROPERTY_UNDO_BUTTON", "GL_RIB_2000_1013", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/property_undo-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("HOME_RIBBONTAB_MEMO_SPLIT_BUTTON", "GL_RIB_2000_1014", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/property_memo-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("HOME_RIBBONTAB_MEMO_EDIT_MENUITEM", "GL_RIB_2000_1015", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/property_memo_edit-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("HOME_RIBBONTAB_MEMO_DELETE_MENUITEM", "GL_RIB_2000_1016", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/property_memo_delete-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("HOME_RIBBONTAB_OPEN_SPLIT_BUTTON", "GL_RIB_2000_1018", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/open_open-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("HOME_RIBBONTAB_OPEN_MENUITEM", "GL_RIB_2000_1500", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/open_open-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("HOME_RIBBONTAB_READ_ONLY_MENUITEM", "GL_RIB_2000_1501", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/open_read_only-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("HOME_RIBBONTAB_ACROBAT_READER_MENUITEM", string.Empty, "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/open_default_application-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("HOME_RIBBONTAB_SEARCH_BUTTON", "GL_RIB_2000_1022", "pack://application:,,,/elroVo.CommonUI.Style;component/Image/text_do_search-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("HOME_RIBBONTAB_SELECT_ALL_BUTTON", "GL_RIB_2000_1023", "pack://application:,,,/elroVo.CommonUI.Style;component/Image/select_all-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("HOME_RIBBONTAB_SHORTCUT_ATTACH_BUTTON", "GL_RIB_2000_1303", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/export_shortcut_attach-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("HOME_RIBBONTAB_DOCUMENT_PREVIOUS_BUTTON", "GL_RIB_2000_1304", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/select_document_previous-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("HOME_RIBBONTAB_DOCUMENT_NEXT_BUTTON", "GL_RIB_2000_1305", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/select_document_next-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("DISPLAY_RIBBONTAB_NAVIGATION_BUTTON", "GL_RIB_2000_1039", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/layout_navigation-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("DISPLAY_RIBBONTAB_PREVIEW_BUTTON", "GL_RIB_2000_1040", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/layout_preview-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("DISPLAY_RIBBONTAB_PROPERTY_BUTTON", "GL_RIB_2000_1041", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/layout_property-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("DISPLAY_RIBBONTAB_OUTPUT_SPLIT_BUTTON", "GL_RIB_2000_1042", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/layout_output-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("DISPLAY_RIBBONTAB_OUTPUT_LARGE_MENUITEM", "GL_RIB_2000_1085", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/layout_output_large-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("DISPLAY_RIBBONTAB_OUTPUT_SMALL_MENUITEM", "GL_RIB_2000_1086", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/layout_output_small-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("DISPLAY_RIBBONTAB_LAYOUT_GROUP", "GL_RIB_2000_1038", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/layout-s.png", DtControlType.Group, DtCustomizeType.NoGroupSetting),
-            new CDtRibbonControlData("FILELISTTYPE_SPLIT_BUTTON","GL_RIB_2000_1043","pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/view_list-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("DISPLAY_RIBBONTAB_THUMBNAIL_LARGE_BUTTON", "GL_RIB_2000_1044", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/view_thumbnail_large-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("DISPLAY_RIBBONTAB_THUMBNAIL_MEDIUM_BUTTON", "GL_RIB_2000_1045", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/view_thumbnail_medium-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("DISPLAY_RIBBONTAB_THUMBNAIL_SMALL_BUTTON", "GL_RIB_2000_1046", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/view_thumbnail_small-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("DISPLAY_RIBBONTAB_LIST_BUTTON", "GL_RIB_2000_1047", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/view_list-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("DISPLAY_RIBBONTAB_SORT_MENU_BUTTON", "GL_RIB_2000_1049", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/order_sort-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("DISPLAY_RIBBONTAB_CHOOSE_DETAILS_MENUITEM", "GL_RIB_2000_1056", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/order_choose_details-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("OTHERS_RIBBONTAB_READ_BUTTON", "GL_RIB_2000_1320", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/highlight_on-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("OTHERS_RIBBONTAB_UNREAD_BUTTON", "GL_RIB_2000_1321", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/highlight_off-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("OTHERS_RIBBONTAB_CONVERT_ANNOTATIONS_TO_NEW_VERSION_BUTTON", "GL_RIB_2000_1322", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/annotation_renew-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("PREVIEW_EDIT_BUTTON", "GL_RIB_2000_1114", "pack://application:,,,/elroVo.CommonUI.Style;component/Image/modal_close-s.png", DtControlType.Control, DtCustomizeType.NoCustomize),
-            new CDtRibbonControlData("HOME_RIBBONTAB_SETTING_FOLDER_AUTOEXECUTION_BUTTON", "GL_RIB_2000_1307", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/autorun_s.png", DtControlType.Control, DtCustomizeType.NotCustomize)
+            new CDtRibbonControlData("HOME_RIBBONTAB_FOLDER_COLOR_CHANGE_BUTTON", "GL_RIB_2000_1009", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/organize_folder_color_change-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("HOME_RIBBONTAB_SHORTCUT_BUTTON", "GL_RIB_2000_1010", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/organize_shortcut-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("HOME_RIBBONTAB_PROPERTY_BUTTON", "GL_RIB_2000_1012", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/property_property-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("HOME_RIBBONTAB_PROPERTY_UNDO_BUTTON", "GL_RIB_2000_1013", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/property_undo-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("HOME_RIBBONTAB_MEMO_SPLIT_BUTTON", "GL_RIB_2000_1014", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/property_memo-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("HOME_RIBBONTAB_MEMO_EDIT_MENUITEM", "GL_RIB_2000_1015", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/property_memo_edit-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("HOME_RIBBONTAB_MEMO_DELETE_MENUITEM", "GL_RIB_2000_1016", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/property_memo_delete-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("HOME_RIBBONTAB_OPEN_SPLIT_BUTTON", "GL_RIB_2000_1018", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/open_open-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("HOME_RIBBONTAB_OPEN_MENUITEM", "GL_RIB_2000_1500", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/open_open-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("HOME_RIBBONTAB_READ_ONLY_MENUITEM", "GL_RIB_2000_1501", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/open_read_only-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("HOME_RIBBONTAB_ACROBAT_READER_MENUITEM", string.Empty, "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/open_default_application-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("HOME_RIBBONTAB_SEARCH_BUTTON", "GL_RIB_2000_1022", "pack://application:,,,/elroVo.CommonUI.Style;component/Image/text_do_search-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("HOME_RIBBONTAB_SELECT_ALL_BUTTON", "GL_RIB_2000_1023", "pack://application:,,,/elroVo.CommonUI.Style;component/Image/select_all-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("HOME_RIBBONTAB_SHORTCUT_ATTACH_BUTTON", "GL_RIB_2000_1303", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/export_shortcut_attach-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("HOME_RIBBONTAB_DOCUMENT_PREVIOUS_BUTTON", "GL_RIB_2000_1304", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/select_document_previous-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("HOME_RIBBONTAB_DOCUMENT_NEXT_BUTTON", "GL_RIB_2000_1305", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/select_document_next-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("DISPLAY_RIBBONTAB_NAVIGATION_BUTTON", "GL_RIB_2000_1039", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/layout_navigation-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("DISPLAY_RIBBONTAB_PREVIEW_BUTTON", "GL_RIB_2000_1040", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/layout_preview-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("DISPLAY_RIBBONTAB_PROPERTY_BUTTON", "GL_RIB_2000_1041", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/layout_property-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("DISPLAY_RIBBONTAB_OUTPUT_SPLIT_BUTTON", "GL_RIB_2000_1042", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/layout_output-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("DISPLAY_RIBBONTAB_OUTPUT_LARGE_MENUITEM", "GL_RIB_2000_1085", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/layout_output_large-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("DISPLAY_RIBBONTAB_OUTPUT_SMALL_MENUITEM", "GL_RIB_2000_1086", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/layout_output_small-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("DISPLAY_RIBBONTAB_LAYOUT_GROUP", "GL_RIB_2000_1038", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/layout-s.png", DtControlType.Group, DtCustomizeType.Customize),
+            new CDtRibbonControlData("FILELISTTYPE_SPLIT_BUTTON","GL_RIB_2000_1043","pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/view_list-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("DISPLAY_RIBBONTAB_THUMBNAIL_LARGE_BUTTON", "GL_RIB_2000_1044", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/view_thumbnail_large-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("DISPLAY_RIBBONTAB_THUMBNAIL_MEDIUM_BUTTON", "GL_RIB_2000_1045", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/view_thumbnail_medium-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("DISPLAY_RIBBONTAB_THUMBNAIL_SMALL_BUTTON", "GL_RIB_2000_1046", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/view_thumbnail_small-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("DISPLAY_RIBBONTAB_LIST_BUTTON", "GL_RIB_2000_1047", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/view_list-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("DISPLAY_RIBBONTAB_SORT_MENU_BUTTON", "GL_RIB_2000_1049", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/order_sort-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("DISPLAY_RIBBONTAB_CHOOSE_DETAILS_MENUITEM", "GL_RIB_2000_1056", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/order_choose_details-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("OTHERS_RIBBONTAB_READ_BUTTON", "GL_RIB_2000_1320", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/highlight_on-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("OTHERS_RIBBONTAB_UNREAD_BUTTON", "GL_RIB_2000_1321", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/highlight_off-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("OTHERS_RIBBONTAB_CONVERT_ANNOTATIONS_TO_NEW_VERSION_BUTTON", "GL_RIB_2000_1322", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/annotation_renew-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("PREVIEW_EDIT_BUTTON", "GL_RIB_2000_1114", "pack://application:,,,/elroVo.CommonUI.Style;component/Image/modal_close-s.png", DtControlType.Control, DtCustomizeType.None),
+            new CDtRibbonControlData("HOME_RIBBONTAB_SETTING_FOLDER_AUTOEXECUTION_BUTTON", "GL_RIB_2000_1307", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/autorun_s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT)
         };
         /// <summary>
         /// Application menu entries. Their label keys use the GL_RAM prefix rather than GL_RIB.
         /// </summary>
         private static readonly List<CDtRibbonControlData> s_ribbonApplicationMenuControlDataList = new List<CDtRibbonControlData>()
         {
-            new CDtRibbonControlData("APPLICATION_MENU_IMPORT_BUTTON", "GL_RAM_0000_1101", "pack://application:,,,/elroVo.CommonUI.Style;component/Image/import-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("APPLICATION_MENU_EXPORT_BUTTON", "GL_RAM_0000_1102", "pack://application:,,,/elroVo.CommonUI.Style;component/Image/export-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("APPLICATION_MENU_SCAN_SPRIT_BUTTON", "GL_RAM_0000_1103", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/scan-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("APPLICATION_MENU_SCAN_SCAN_MENUITEM", "GL_RAM_0000_1104", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/scan-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("APPLICATION_MENU_SETTING_SCAN_MENUITEM", "GL_RAM_0000_1105", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/scan_setting_scan-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("APPLICATION_MENU_PRINT_BUTTON", "GL_RAM_0000_1106", "pack://application:,,,/elroVo.CommonUI.Style;component/Image/print-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("APPLICATION_MENU_MANAGE_LIBRARY_BUTTON", "GL_RAM_0000_1107", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/manage_library-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("APPLICATION_MENU_HOT_FOLDER_LIST_BUTTON", "GL_RAM_0000_1134", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/tool_hot_folder_list-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("APPLICATION_MENU_MANUAL_BUTTON", "GL_RAM_0000_1142", "pack://application:,,,/elroVo.CommonUI.Style;component/Image/manual-s.png", DtControlType.Control, DtCustomizeType.NotCustomize),
-            new CDtRibbonControlData("APPLICATION_MENU_ONLINE_MANUAL_BUTTON", "GL_RAM_0000_1143", "pack://application:,,,/elroVo.CommonUI.Style;component/Image/online_manual-s.png", DtControlType.Control, DtCustomizeType.NotCustomize)
+            new CDtRibbonControlData("APPLICATION_MENU_IMPORT_BUTTON", "GL_RAM_0000_1101", "pack://application:,,,/elroVo.CommonUI.Style;component/Image/import-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("APPLICATION_MENU_EXPORT_BUTTON", "GL_RAM_0000_1102", "pack://application:,,,/elroVo.CommonUI.Style;component/Image/export-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("APPLICATION_MENU_SCAN_SPRIT_BUTTON", "GL_RAM_0000_1103", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/scan-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("APPLICATION_MENU_SCAN_SCAN_MENUITEM", "GL_RAM_0000_1104", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/scan-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("APPLICATION_MENU_SETTING_SCAN_MENUITEM", "GL_RAM_0000_1105", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/scan_setting_scan-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("APPLICATION_MENU_PRINT_BUTTON", "GL_RAM_0000_1106", "pack://application:,,,/elroVo.CommonUI.Style;component/Image/print-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("APPLICATION_MENU_MANAGE_LIBRARY_BUTTON", "GL_RAM_0000_1107", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/manage_library-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("APPLICATION_MENU_HOT_FOLDER_LIST_BUTTON", "GL_RAM_0000_1134", "pack://application:,,,/elroVo.Browser.Resource;component/Image/Ribbon/tool_hot_folder_list-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("APPLICATION_MENU_MANUAL_BUTTON", "GL_RAM_0000_1142", "pack://application:,,,/elroVo.CommonUI.Style;component/Image/manual-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT),
+            new CDtRibbonControlData("APPLICATION_MENU_ONLINE_MANUAL_BUTTON", "GL_RAM_0000_1143", "pack://application:,,,/elroVo.CommonUI.Style;component/Image/online_manual-s.png", DtControlType.Control, DtCustomizeType.CustomizeAndQAT)
         };
 
         #endregion

@@ -5,6 +5,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
     using Selnevel.elroVo.Browser.ViewModel.Common;
     using Selnevel.elroVo.CommonUI.Controls.Ribbon;
     using Selnevel.elroVo.CommonUI.Controls.Ribbon.Dialog;
+    using Selnevel.elroVo.CommonUI.ToolBarDialog;
     using Selnevel.elroVo.CommonUI.MVVMToolKit.Command;
     using System;
     using System.Collections.Generic;
@@ -537,7 +538,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
             {
                 CDtDefines.Logger.LogFunctionStart(GetType().Name + "." + CIwLogger.GetMethodName(MethodBase.GetCurrentMethod().Name)); //// INotSupportNLSError
 
-                UpdateRibbonTabs(UserTabCustomizeRibbonInfo, CDtRibbonViewModelBaseCore.DtUpdateRibbonTabTarget.Load);
+                UpdateRibbonTabs(UserTabCustomizeRibbonInfo, CDtRibbonViewModelBaseCore.DtUpdateRibbonTabTarget.AllRibbonTab);
             }
             catch (Exception errExc)
             {
@@ -692,7 +693,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                     ChangeRibbonTabVisibility(ribbonTab, string.Empty);
                 }
 
-                UpdateRibbonTabs(UserTabCustomizeRibbonInfo, CDtRibbonViewModelBaseCore.DtUpdateRibbonTabTarget.Normal);
+                UpdateRibbonTabs(UserTabCustomizeRibbonInfo, CDtRibbonViewModelBaseCore.DtUpdateRibbonTabTarget.DisplayRibbonTab);
             }
             catch (Exception errExc)
             {
@@ -999,7 +1000,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                     }
 
                     icon.Command = m_ownerViewModel.OutputBarViewModel.OutputIconExecuteCommand;
-                    CDtRibbonControlData controlData = new CDtRibbonControlData(icon, DtControlType.Unknown, DtCustomizeType.DynamicOutputFunc);
+                    CDtRibbonControlData controlData = new CDtRibbonControlData(icon, DtControlType.Unknown, DtCustomizeType.CustomizeAndQAT);
 
                     if (CDtRibbonTabViewModelBase.RibbonControlDataList.SingleOrDefault(x => x.ID.Equals(icon.Id)) == null)
                     {
@@ -1023,7 +1024,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                     }
 
                     icon.Command = m_ownerViewModel.OutputBarViewModel.OutputIconExecuteCommand;
-                    CDtRibbonControlData controlData = new CDtRibbonControlData(icon, DtControlType.Unknown, DtCustomizeType.DynamicFunc);
+                    CDtRibbonControlData controlData = new CDtRibbonControlData(icon, DtControlType.Unknown, DtCustomizeType.CustomizeAndQAT);
 
                     AvailableRibbonControlDataDictionary.Add(controlData.ID, controlData);
                 }
@@ -1085,7 +1086,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                             // The customize type follows which collection raised the event: the
                             // output list gives DynamicOutputFunc, the work list gives
                             // DynamicFunc.
-                            DtCustomizeType customizeType = i_isOutput ? DtCustomizeType.DynamicOutputFunc : DtCustomizeType.DynamicFunc;
+                            DtCustomizeType customizeType = i_isOutput ? DtCustomizeType.CustomizeAndQAT : DtCustomizeType.CustomizeAndQAT;
 
                             icon.Command = m_ownerViewModel.OutputBarViewModel.OutputIconExecuteCommand;
                             CDtRibbonControlData controlData = new CDtRibbonControlData(icon, DtControlType.Unknown, customizeType);

@@ -218,7 +218,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
 
             DtSearchValueType valueType = i_propertyVM.ValueType;
             if (DtSearchValueType.NumberType.Equals(valueType) ||
-                DtSearchValueType.DateNumber.Equals(valueType))
+                DtSearchValueType.DoubleType.Equals(valueType))
             {
                 // The error flag is set first and cleared only when conversion gives a non-empty
                 // result. An unconvertible number therefore reports EMPTY_OR_NEGATIVE.
@@ -232,8 +232,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                 }
             }
             else if (DtSearchValueType.StringType.Equals(valueType) ||
-                DtSearchValueType.DateTimeString.Equals(valueType) ||
-                DtSearchValueType.DateString.Equals(valueType))
+                DtSearchValueType.NoteType.Equals(valueType) ||
+                DtSearchValueType.Annotation.Equals(valueType))
             {
                 if (CDtBrowserCheckUtility.ContainsBrowserInvalidWords(i_propertyVM.SearchValue as string))
                 {
@@ -475,7 +475,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                 if (Status.SearchViewModel.SearchItemType == DtSearchItemType.Text)
                 {
                     if (searchPropertyVM.SelectedItemProperty == null ||
-                        (searchPropertyVM.SelectedItemProperty.Owner & DtItemOwner.TextAttribute) != DtItemOwner.TextAttribute)
+                        (searchPropertyVM.SelectedItemProperty.Owner & (DtPropertyOwner.FILE | DtPropertyOwner.FOLDER)) != (DtPropertyOwner.FILE | DtPropertyOwner.FOLDER))
                     {
                         if (Status.SearchViewModel.ItemProperties.Count > 0)
                         {
@@ -488,7 +488,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                     // In file mode, the two localized display names are also reset, even when they
                     // carry the index attribute flag.
                     if (searchPropertyVM.SelectedItemProperty == null ||
-                        (searchPropertyVM.SelectedItemProperty.Owner & DtItemOwner.FileIndexAttribute) != DtItemOwner.FileIndexAttribute ||
+                        (searchPropertyVM.SelectedItemProperty.Owner & DtPropertyOwner.FILE) != DtPropertyOwner.FILE ||
                         searchPropertyVM.SelectedItemProperty.DisplayName.Equals(CDtBrowserLocalizeData.Instance.GetProperty("GL_PTY_0001_0006")) ||
                         searchPropertyVM.SelectedItemProperty.DisplayName.Equals(CDtBrowserLocalizeData.Instance.GetProperty("GL_PTY_0001_0052")))
                     {
@@ -701,7 +701,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
             {
                 CDtSearchPropertyViewModel targetVM = sender as CDtSearchPropertyViewModel;
                 if (targetVM != null &&
-                    targetVM.SearchValueBoxType == DtSearchValueBoxType.Normal)
+                    targetVM.SearchValueBoxType == DtSearchValueBoxType.TextBox)
                 {
                     OwnerViewModel.CommandPublisher.Execute(DtCommandId.SelectPropertyChange, targetVM.Index);
                 }

@@ -280,7 +280,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
             // zoom and the standard-view zoom. A given parameter is forwarded unchanged.
             if (param == null)
             {
-                param = new CDtPreviewArgs(DtPreviewRequest.PreviewSetting, DtPreviewWindow.NonStandard)
+                param = new CDtPreviewArgs(DtPreviewRequest.PreviewSetting, DtPreviewWindow.None)
                                               {
                                                   Zoom = Status.PreviewItem.ThumbnailZoom,
                                                   ZoomType = DtZoomSettingType.Thumbnail,
@@ -321,7 +321,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
             // than ZoomIn zooms out.
             var type = (DtZoomInOutType)param;
 
-            var newPreviewArgs = new CDtPreviewArgs(DtPreviewRequest.PreviewSetting, DtPreviewWindow.NonStandard);
+            var newPreviewArgs = new CDtPreviewArgs(DtPreviewRequest.PreviewSetting, DtPreviewWindow.None);
             int zoomValue = Status.PreviewItem.ThumbnailZoom;
             // Steps of 10, clamped to 5..200. For example, 195 in gives 200, 12 out gives 5, and
             // 200 in stays 200.
@@ -452,7 +452,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                             }
 
                             var args = new CDtPreviewArgs(DtPreviewRequest.PreviewSetting,
-                                                          DtPreviewWindow.NonStandard)
+                                                          DtPreviewWindow.None)
                                            {
                                                Zoom = i_zoomValue,
                                                ZoomType = Status.PreviewItem.ZoomType,
@@ -593,7 +593,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
             else if (e.PropertyName == "FileListItems")
             {
                 // File search always shows the count, even without a parent node.
-                if (OwnerViewModel.Type == DtBrowserType.ApplicationFileSearch)
+                if (OwnerViewModel.Type == DtBrowserType.Search)
                 {
                     ItemsNumVisibility = Visibility.Visible;
                     NotifyPropertyChanged("ItemsCount");
@@ -632,7 +632,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
             //　アイテム数表示  
             else if (e.PropertyName == "IsSearching")
             {
-                if (OwnerViewModel.Type == DtBrowserType.ApplicationFileSearch)
+                if (OwnerViewModel.Type == DtBrowserType.Search)
                 {
                     ItemsNumVisibility = Visibility.Visible;
                     NotifyPropertyChanged("ItemsCount");

@@ -354,18 +354,18 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
       }
       else if (DtXmlConfigurationFileWindowType.Agent.ToString().Equals(i_windowType))
       {
-        if (DtBrowserType.ComboNormal.Equals(i_browserType) ||
-            DtBrowserType.ComboDocOnlyExplorer.Equals(i_browserType))
+        if (DtBrowserType.MainBrowser.Equals(i_browserType) ||
+            DtBrowserType.Search.Equals(i_browserType))
         {
           returnBoolean = true;
         }
       }
       else if (DtXmlConfigurationFileWindowType.AgentAndPublic.ToString().Equals(i_windowType))
       {
-        // AgentAndPublic is the Agent set plus iWareFaxPU.
-        if (DtBrowserType.ComboNormal.Equals(i_browserType) ||
-            DtBrowserType.ComboDocOnlyExplorer.Equals(i_browserType) ||
-            DtBrowserType.iWareFaxPU.Equals(i_browserType))
+        // AgentAndPublic is the Agent set plus FaxLibraryBrowser.
+        if (DtBrowserType.MainBrowser.Equals(i_browserType) ||
+            DtBrowserType.Search.Equals(i_browserType) ||
+            DtBrowserType.FaxLibraryBrowser.Equals(i_browserType))
         {
           returnBoolean = true;
         }

@@ -329,6 +329,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                     // Disposed in Dispose. The field keeps the disposed instance, so this getter
                     // returns it afterwards.
                     m_delayManager = new CDtDelayManager(this);
+                    m_delayManager.DelayTimerElapsed += this.delayTimerElapsed;
                 }
                 return m_delayManager;
             }
@@ -965,9 +966,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                 }
             }
             // #B8971対応
-            else if (Status.CurrentPane == DtPaneType.Error)
+            else if (Status.CurrentPane == DtPaneType.Unknown)
             {
-                // For the Error pane, focus is cleared on the file list and navigation models, but
+                // For the Unknown pane, focus is cleared on the file list and navigation models, but
                 // only where the mirror flag is true. A model with IsFocused true and the mirror
                 // flag false keeps IsFocused.
                 if (FileListViewModel != null)
@@ -1307,6 +1308,65 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                 // WindowState is read again after publishing, so a state changed by a StateChanged
                 // handler is recorded as the old state without a notice of its own.
                 m_oldWindowState = this.WindowState;
+            }
+        }
+
+        /// <summary>遅延タイマーの待ち時間が過ぎた時、その種類の処理を実行する</summary>
+        /// <param name="i_delayType">遅延の種類</param>
+        private void delayTimerElapsed(DtDelayType i_delayType)
+        {
+            if (m_disposed || LogicViewModel == null)
+            {
+                return;
+            }
+            switch (i_delayType)
+            {
+                case DtDelayType.NavigateTo:
+                    // 選択が落ち着いたナビゲーションノードへ移動する
+                    if (Status.SelectedNavigationNode != null)
+                    {
+                        CommandPublisher.Execute(DtCommandId.SelectNavigationItem, Status.SelectedNavigationNode);
+                    }
+                    break;
+                case DtDelayType.PreviewPane:
+                    // 選択が落ち着いたファイルをプレビューする (プレビューペイン表示中のみ)
+                    if (Visibility.Visible.Equals(this.PreviewPaneVisibility))
+                    {
+                        if (Status.SelectedFileListItems.Count == 1 && Status.SelectedFileListItems[0].ViewItemType == DtFileType.ExtractionFileItem)
+                        {
+                            CommandPublisher.Execute(DtCommandId.InputPreview, Status.SelectedFileListItems);
+                        }
+                        else
+                        {
+                            CommandPublisher.Execute(DtCommandId.IndexPreview, Status.SelectedFileListItems);
+                        }
+                    }
+                    break;
+                case DtDelayType.Property:
+                    // 現在の対象アイテムのプロパティを表示する
+                    CommandPublisher.Execute(DtCommandId.ItemPropertyDisplay);
+                    break;
+                case DtDelayType.Thumbnail:
+                    // 表示範囲のアイテムのサムネイル取得を依頼する
+                    if (LogicViewModel.Agents != null && LogicViewModel.Agents.ContainsKey(Type))
+                    {
+                        LogicViewModel.Agents[Type].FileListHelper.PushContainerForItems();
+                    }
+                    break;
+                case DtDelayType.FileListFileInformationViewUpdateTimer:
+                    // ファイルリストの選択アイテムの情報表示を更新する
+                    CommandPublisher.Execute(DtCommandId.ItemRefresh);
+                    break;
+                case DtDelayType.AutoCheckIn:
+                    // 外部連携ファイルのチェックアウト判定（自動チェックイン）を実行する
+                    IDtActionCommandInvokable autoCheckInCommand = LogicViewModel.GetActionCommand(
+                        DTActionCommandType.AutoCheckInCommand,
+                        new object[] { new CDtCommandParameter(DtCommandId.AutoCheckInTimerPostStart, Type, false) });
+                    if (autoCheckInCommand != null)
+                    {
+                        LogicViewModel.ActionCommandInvoker.PushActionCommand(autoCheckInCommand);
+                    }
+                    break;
             }
         }
 

@@ -4,13 +4,19 @@
  * Only the entry points the code calls, written from the callers in
  * 189_SelneveliWCommonLibrary (Control/NativeMethods.cs, NativeMethods.cs, Language/CIwLanguage.cs).
  *
- * Everything lives under the user's home, in ~/.cniwlib2:
+ * The install folder is the folder this library was loaded from: like cniwlib2.dll beside the programs on Windows,
+ * the .so sits beside the program that calls it (Mono loads it from the calling assembly's folder), so that folder
+ * holds the programs and their locale folders (en-US/gl_elrovo_*.xaml, ms_elrovo_*.xml).
+ * Everything else lives under the user's home, in ~/.cniwlib2:
  *   Log/cniwlib2.log       log lines, one per call:  time <TAB> pid <TAB> module <TAB> kind <TAB> file(line) <TAB> text
- *   Install, Temp, CommonTemp, LocalAppData, CommonAppData, CommonAppData/Plugin   the folders the path calls return
+ *   Temp, CommonTemp, LocalAppData, CommonAppData, CommonAppData/Plugin   the folders the path calls return
  *   SelectedLanguage, TempSelectedLanguage   the selected language (code, id, install path; one per line)
  * Strings cross the boundary as UTF-16 (CharSet.Unicode); buffer sizes are in bytes unless noted.
  */
+#define _GNU_SOURCE
+#include <dlfcn.h>
 #include <errno.h>
+#include <limits.h>
 #include <pthread.h>
 #include <stdint.h>
 #include <stdio.h>
@@ -322,7 +328,20 @@ uint32_t IwLib_GetCodecExtentions(wchar16 *buffer, uint32_t *size)
 
 /* ---------------------------------------------------------------- folders */
 
-uint32_t IwLib_GetInstallPath(wchar16 *buffer, uint32_t *size) { return return_folder("Install", buffer, size); }
+/* The folder holding this library, found from the address of one of its own functions. */
+uint32_t IwLib_GetInstallPath(wchar16 *buffer, uint32_t *size)
+{
+    Dl_info info;
+    char path[PATH_MAX], *slash;
+    if (dladdr((void *)&IwLib_GetInstallPath, &info) == 0 || info.dli_fname == NULL) return ERROR_FILE_NOT_FOUND;
+    if (info.dli_fname[0] == '/') snprintf(path, sizeof path, "%s", info.dli_fname);
+    else if (realpath(info.dli_fname, path) == NULL) return ERROR_FILE_NOT_FOUND;
+    slash = strrchr(path, '/');
+    if (slash == NULL) return ERROR_FILE_NOT_FOUND;
+    if (slash == path) slash[1] = 0; else *slash = 0;
+    return return_string(path, buffer, size);
+}
+
 uint32_t IwLib_GetLocalAppDataPath(wchar16 *buffer, uint32_t *size) { return return_folder("LocalAppData", buffer, size); }
 uint32_t IwLib_GetCommonAppDataPath(wchar16 *buffer, uint32_t *size) { return return_folder("CommonAppData", buffer, size); }
 uint32_t IwLib_GetCommonAppDataPluginPath(wchar16 *buffer, uint32_t *size) { return return_folder("CommonAppData/Plugin", buffer, size); }

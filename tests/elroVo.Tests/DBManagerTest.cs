@@ -1,18 +1,27 @@
 using System;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Globalization;
 using System.IO;
+using System.IO.Pipes;
+using System.Runtime.Serialization.Formatters.Binary;
+using System.Threading;
+using Selnevel.elroVo.Common.Data;
+using Selnevel.elroVo.DMS.DBManager;
 using Selnevel.elroVo.DMS.DBManager.DAO;
 using Selnevel.elroVo.DMS.DBManager.DAO.DMConvert;
 using Selnevel.elroVo.DMS.DBManager.DAO.DMConvert.ProtocolHandler;
 using Selnevel.elroVo.DMS.DBManager.DMConvert;
 using Selnevel.elroVo.DMS.DBManager.Utility;
 using Selnevel.elroVo.DMS.Utility.DBManager;
+using Selnevel.elroVo.DMS.Utility.DBManager.ProcessHelper;
 using Xunit;
 
 namespace elroVo.Tests
 {
     /// <summary>
     /// The DB manager's per-library SQLite database (103 DAO, 049 DM-Convert commands) over the
-    /// System.Data.SQLite stand-in.
+    /// System.Data.SQLite stand-in, and the DB manager (146) taking the browser's messages from its pipe.
     /// </summary>
     public class DBManagerTest
     {
@@ -84,6 +93,67 @@ namespace elroVo.Tests
             {
                 ctl.DeleteDb();
             }
+        }
+
+        [Fact]
+        public void LibraryCreatedThroughTheDBManagersMessagesGetsItsDatabaseAndShutdownEndsTheManager()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "s1test_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            // The messages the browser's CDtDBManagerUtility sends for a converted-file library.
+            CDtMessage<CDtItem> create = CDtDBManagerUtility.CreateDBManagerMessage(dir, "CONVERT", 1, DtMessageType.CreateLibrary);
+            string key = create.LibraryKey;
+            string dbPath = Path.Combine(CDtDbmProperties.APP_DATA_PATH_LOCAL, key + ".db");
+            var formatter = new BinaryFormatter();
+            // The manager sets its process to the priority of its settings (idle by default).
+            ProcessPriorityClass priority = Process.GetCurrentProcess().PriorityClass;
+            try
+            {
+                using (var pipe = new AnonymousPipeServerStream(PipeDirection.Out, HandleInheritability.None))
+                {
+                    string[] args = { Process.GetCurrentProcess().Id.ToString(CultureInfo.CurrentCulture), pipe.GetClientHandleAsString() };
+                    using (var manager = new CDtDBManager(args))
+                    {
+                        var run = new Thread(manager.StartAndJoin) { IsBackground = true };
+                        run.Start();
+                        formatter.Serialize(pipe, new CDtStart());
+                        formatter.Serialize(pipe, create);
+
+                        // The library type factory comes from the core: the index database gets its tables and the
+                        // libraries file its entry.
+                        Assert.True(SpinWait.SpinUntil(() => File.Exists(dbPath) && libraries().Contains(key), 30000));
+                        var ctl = new CDtDaoController(key, new CDtDaoCommandCreaterConvert(), "DMConvert");
+                        Assert.False(ctl.IsCreatedNewDB);
+                        Assert.True(ctl.Execute(new CDtValidateSelect()) >= 0);
+                        ctl.Dispose();
+
+                        formatter.Serialize(pipe, CDtDBManagerUtility.CreateDBManagerMessage(dir, string.Empty, 0, DtMessageType.DeleteLibrary));
+                        formatter.Serialize(pipe, CDtDBManagerUtility.CreateDBManagerMessage(string.Empty, string.Empty, 0, DtMessageType.Shutdown));
+
+                        // Shutdown ends the message queue, so the manager's main loop returns.
+                        Assert.True(run.Join(30000));
+                    }
+                }
+                Assert.False(File.Exists(dbPath));
+                Assert.DoesNotContain(key, libraries());
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+                try
+                {
+                    Process.GetCurrentProcess().PriorityClass = priority;
+                }
+                catch (Win32Exception)
+                {
+                    // Raising the priority again needs the right to do so.
+                }
+            }
+        }
+
+        private static string libraries()
+        {
+            return File.Exists(CDtDbmProperties.LIBRARIES_SETTINGS_FILE_PATH) ? File.ReadAllText(CDtDbmProperties.LIBRARIES_SETTINGS_FILE_PATH) : string.Empty;
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Selnevel.elroVo.DocumentModel.DesktopDocumentModel;
 using Selnevel.elroVo.DocumentModel.Common;
 using Selnevel.elroVo.DocumentModel.Common.Tasks;
 using Selnevel.elroVo.Editor.Integrate.Editor.ViewModel;

@@ -7,7 +7,7 @@ using Selnevel.elroVo.DocumentModel.Common;
 using Selnevel.elroVo.DocumentModel.Common.Tasks;
 using System.Linq;
 using System.Threading.Tasks;
-using elroVo.BrowserLib.Common;
+using Selnevel.elroVo.DocumentModel.DesktopDocumentModel;
 using System.Threading;
 
 namespace Selnevel.elroVo.Editor.Integrate.Editor.Common

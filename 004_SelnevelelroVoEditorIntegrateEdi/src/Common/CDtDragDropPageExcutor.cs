@@ -7,7 +7,7 @@ using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Threading;
 
-using DtDocEditable = Selnevel.elroVo.DocumentModel.Common.DtPagePossibleEdit;
+using DtDocEditable = Selnevel.elroVo.DocumentModel.DesktopDocumentModel.DtPagePossibleEdit;
 
 namespace Selnevel.elroVo.Editor.Integrate.Editor.Common
 {

@@ -1,3 +1,4 @@
+using Selnevel.elroVo.DocumentModel.PDFModel;
 using System;
 using System.Threading.Tasks;
 

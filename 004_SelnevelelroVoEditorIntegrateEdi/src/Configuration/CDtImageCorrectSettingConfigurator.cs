@@ -40,7 +40,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Configuration
         /// <summary>
         /// ImageCompressionFormat設定のデフォルト値をTIFFに指定する
         /// </summary>
-        private const DtImageCompressionFormat DEFAULT_IMAGE_COMPRESSION_FORMAT = DtImageCompressionFormat.Tiff;
+        private const DtImageCompressionFormat DEFAULT_IMAGE_COMPRESSION_FORMAT = DtImageCompressionFormat.Lossless;
 
         /// <summary>画像補正設定の保存先を表します。</summary>
         private static readonly string IMAGE_CORRECT_SETTING_PATH = Path.Combine(CIwAppEnvironment.GetLocalAppDataPath("IntegrateEditor", LocaleType.Current), "ImageCorrectSetting.xml");

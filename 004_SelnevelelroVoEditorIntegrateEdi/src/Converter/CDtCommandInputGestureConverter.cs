@@ -1,5 +1,4 @@
 using System;
-using Selnevel.elroVo.Editor.Integrate.Editor.Commands;
 using System.Windows.Data;
 using System.Windows.Input;
 

@@ -1,8 +1,6 @@
 using System.Windows;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Common;
-using Microsoft.CSharp.RuntimeBinder;
-using Binder = Microsoft.CSharp.RuntimeBinder.Binder;
 
 namespace Selnevel.elroVo.Editor.Integrate.Editor.Dialog
 {

@@ -181,7 +181,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Dialog
         /// <summary>
         /// 番号の形式．
         /// </summary>
-        public DocumentModel.Common.BatesNumber.DtBatesNumberHeaderFooterNumberFormat Format { get; set; }
+        public Selnevel.elroVo.DocumentModel.Common.DtBatesNumberHeaderFooterNumberFormat Format { get; set; }
 
         /// <summary>
         /// trueのときstartPageの値を使って指定した開始番号からページ番号を表示する．
@@ -211,7 +211,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Dialog
         /// </summary>
         public CDtBatesNumberPageNumberData()
         {
-            this.Format = DocumentModel.Common.BatesNumber.DtBatesNumberHeaderFooterNumberFormat.Arabic_Number;
+            this.Format = Selnevel.elroVo.DocumentModel.Common.DtBatesNumberHeaderFooterNumberFormat.None;
             this.IsUseStartPage = false;
             this.StartPage = 1;
             this.IsUseStarPageNumber = false;

@@ -1,3 +1,4 @@
+using Selnevel.iW.Common.Library.Log;
 using System;
 using System.Linq;
 using System.Windows;

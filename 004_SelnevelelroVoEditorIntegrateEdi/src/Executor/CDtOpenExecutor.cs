@@ -1,7 +1,6 @@
 using Selnevel.iW.Common.Exception;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Common;
-using Selnevel.elroVo.Common.Exceptions;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.Editor.Integrate.Common;
 using Selnevel.elroVo.Editor.Integrate.CommonProcessor;
@@ -10,10 +9,7 @@ using Selnevel.elroVo.Editor.Integrate.Editor;
 using Selnevel.elroVo.Editor.Integrate.Editor.Common;
 using Selnevel.elroVo.Editor.Integrate.Editor.Configuration;
 using Selnevel.elroVo.Editor.Integrate.Editor.ViewModel;
-using Selnevel.elroVo.Editor.Integrate.Library;
-using Selnevel.elroVo.Editor.Interface;
 using Selnevel.elroVo.DocumentModel;
-using Selnevel.elroVo.DocumentModel.Backup;
 using Selnevel.elroVo.DocumentModel.Common.Exceptions;
 using Selnevel.elroVo.DocumentModel.Common.Tasks;
 using Selnevel.elroVo.DocumentModel.DesktopDocumentModel;
@@ -393,7 +389,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
         private DtReaderExtensionHandleResult ReaderExtensionHandleEventHandler(Window owner, DtDocumentType documentType)
         {
             // Error remains the result for any document type the switch does not list.
-            var returnValue = DtReaderExtensionHandleResult.Error;
+            var returnValue = DtReaderExtensionHandleResult.None;
             Cursor previousCursor = null;
             try
             {
@@ -417,7 +413,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
                         {
                             // With the setting on, no question is asked and the extension is
                             // removed as if the user chose Yes.
-                            returnValue = DtReaderExtensionHandleResult.RemovedExtension;
+                            returnValue = DtReaderExtensionHandleResult.RemoveReaderExtension;
                         }
                         else
                         {
@@ -430,10 +426,10 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
                             switch (msgResult)
                             {
                                 case DtMessageResult.Yes:
-                                    returnValue = DtReaderExtensionHandleResult.RemovedExtension;
+                                    returnValue = DtReaderExtensionHandleResult.RemoveReaderExtension;
                                     break;
                                 case DtMessageResult.No:
-                                    returnValue = DtReaderExtensionHandleResult.Open;
+                                    returnValue = DtReaderExtensionHandleResult.Ignore;
                                     // No opens the document view-only; ViewMode true also makes
                                     // IsConvertVersionEventHandler return false.
                                     m_CommonStatusViewModel.DocumentViewModel.ViewMode = true;
@@ -450,12 +446,12 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
 
                     // iWBファイルのコラボドキュメントを開く場合、
                     case DtDocumentType.iWB:
-                        returnValue = DtReaderExtensionHandleResult.RemovedExtension;
+                        returnValue = DtReaderExtensionHandleResult.RemoveReaderExtension;
                         break;
                     // iWBファイルのオリジナルドキュメントを開く場合、
                     // 初版版数無し（以前の拡張機能の設定が無い）iWBファイル
                     case DtDocumentType.iWBOrig:
-                        returnValue = DtReaderExtensionHandleResult.RemovedExtension;
+                        returnValue = DtReaderExtensionHandleResult.RemoveReaderExtension;
                         break;
                 }
 
@@ -482,7 +478,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
         /// <returns>PDF/Aの処理結果</returns>
         private DtPDFAHandleResult PDFAHandleEventHandler(Window owner)
         {
-            var returnValue = DtPDFAHandleResult.Error;
+            var returnValue = DtPDFAHandleResult.None;
             Cursor previousCursor = null;
             try
             {
@@ -498,10 +494,10 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
                 switch (msgResult)
                 {
                     case DtMessageResult.Yes:
-                        returnValue = DtPDFAHandleResult.VersionConverted;
+                        returnValue = DtPDFAHandleResult.RemovePDFAInfo;
                         break;
                     case DtMessageResult.No:
-                        returnValue = DtPDFAHandleResult.Open;
+                        returnValue = DtPDFAHandleResult.Ignore;
                         // No opens view-only, as in the reader extension handler, which also
                         // blocks version conversion.
                         m_CommonStatusViewModel.DocumentViewModel.ViewMode = true;

@@ -1,3 +1,4 @@
+using Selnevel.elroVo.CommonUI.ToolBarDialog;
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;

@@ -1,3 +1,4 @@
+using Selnevel.elroVo.DocumentModel.PDFModel;
 using System;
 using System.Collections.ObjectModel;
 using System.IO;
@@ -13,7 +14,6 @@ using Selnevel.elroVo.CommonUI.SettingDialog;
 using Selnevel.elroVo.CommonUI.Style;
 using Selnevel.elroVo.DocumentModel.Common;
 using Selnevel.elroVo.DocumentModel.Common.Exceptions;
-using Selnevel.elroVo.DocumentModel.Common.Model;
 using Selnevel.elroVo.DocumentModel.Common.Tasks;
 using Selnevel.elroVo.DocumentModel.DesktopDocumentModel;
 using Selnevel.elroVo.Editor.Integrate.Common;
@@ -25,7 +25,6 @@ using Selnevel.elroVo.Editor.Integrate.Editor.Common;
 using Selnevel.elroVo.Editor.Integrate.Editor.Configuration;
 using Selnevel.elroVo.Editor.Integrate.Editor.DMS;
 using Selnevel.elroVo.Editor.Integrate.Editor.Exceptions;
-using Selnevel.elroVo.Editor.Integrate.Editor.Executor.Strategy;
 using Selnevel.elroVo.Editor.Integrate.Editor.ViewModel;
 using Selnevel.elroVo.Library.UI;
 

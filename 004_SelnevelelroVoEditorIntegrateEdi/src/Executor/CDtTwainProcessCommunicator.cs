@@ -4,7 +4,6 @@ using System.IO;
 using System.IO.Pipes;
 using System.Diagnostics;
 using System.Security.Permissions;
-using Selnevel.iW.Common.Library.Trace;
 using Selnevel.iW.Common.Library.Data;
 using Selnevel.iW.Common.Library.Terminal;
 

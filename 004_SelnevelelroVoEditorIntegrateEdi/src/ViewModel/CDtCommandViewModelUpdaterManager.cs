@@ -5,7 +5,6 @@ using System.Linq;
 using Selnevel.elroVo.DocumentModel.Common;
 using Selnevel.elroVo.Editor.Integrate.Editor.Command;
 using System.Collections;
-using Selnevel.elroVo.DocumentModel.Common.Enum;
 using Selnevel.elroVo.Editor.Integrate.Editor.Common;
 
 namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel

@@ -16,6 +16,7 @@ using Selnevel.elroVo.Editor.Integrate.Editor.View;
 
 namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
 {
+    using Image = System.Windows.Controls.Image;
     /// <summary>
     /// CDtFullScreenWindowクラスのViewModelクラスです。
     /// </summary>

@@ -9,7 +9,6 @@ using Selnevel.elroVo.DocumentModel.Common;
 using Selnevel.elroVo.DocumentModel.Common.Tasks;
 using Selnevel.elroVo.DocumentModel.ImageModel;
 using Selnevel.elroVo.Editor.Integrate.Editor.Configuration;
-using Selnevel.elroVo.Editor.Integrate.CommonUI.GlobalStatus;
 
 namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
 {

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Input;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Editor.Integrate.Editor.Configuration;
-using Selnevel.elroVo.Editor.Integrate.CommonUI.GlobalStatus;
 
 namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
 {

@@ -7,7 +7,6 @@ using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.CommonUI.MVVMToolKit;
 using Selnevel.elroVo.DocumentModel.ImageModel;
 using Selnevel.elroVo.Editor.Integrate.Editor.Common;
-using Selnevel.elroVo.Editor.Integrate.CommonUI.GlobalStatus;
 
 namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
 {

@@ -2,27 +2,9 @@ using System.Globalization;
 using Selnevel.elroVo.Common.Utility;
 using Selnevel.elroVo.DocumentModel.Common;
 using Selnevel.elroVo.DocumentModel.DesktopDocumentModel;
-using Selnevel.elroVo.DocumentModel.PDFModelCommon.PDFModelHelper;
-using Selnevel.elroVo.DocumentModel.PDFModelHelper;
 using Selnevel.elroVo.Editor.Integrate.Common;
-using Selnevel.elroVo.Editor.Integrate.CommonProcessor.Controller;
-using Selnevel.elroVo.Editor.Integrate.CommonProcessor.DataModel;
-using Selnevel.elroVo.Editor.Integrate.CommonProcessor.HotFolderController;
-using Selnevel.elroVo.Editor.Integrate.CommonProcessor.HotFolderController.HotFolderActionResult;
-using Selnevel.elroVo.Editor.Integrate.CommonProcessor.UndoRedo;
-using Selnevel.elroVo.Editor.Integrate.Document.DocumentImport;
-using Selnevel.elroVo.Editor.Integrate.Document.DocumentImport.ImportInformation;
-using Selnevel.elroVo.Editor.Integrate.Document.DocumentImport.ImportMethodFacade;
-using Selnevel.elroVo.Editor.Integrate.Document.DocumentImport.ImportMode;
-using Selnevel.elroVo.Editor.Integrate.DocumentOutput.DocumentOutput;
-using Selnevel.elroVo.Editor.Integrate.DocumentOutput.DocumentOutput.DocumentOutputSetting;
-using Selnevel.elroVo.Editor.Integrate.DocumentOutput.DocumentOutput.DocumentOutputSetting.DocumentOutputSettingFileProcessor;
 using Selnevel.elroVo.Library.UI;
 using Selnevel.elroVo.DocumentModel.Common.Tasks;
-using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Common;
-using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.DocumentResetProcess;
-using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Page;
-using Selnevel.elroVo.DocumentModel.ImageModel.ImageAttribute;
 using Selnevel.elroVo.DocumentModel.PDFModel;
 #region System Library
 using System;
@@ -39,18 +21,8 @@ using System.Windows.Interop;
 using Selnevel.elroVo.Common.Utility;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.DocumentModel.Common;
-using Selnevel.elroVo.DocumentModel.Common.Optimize;
-using Selnevel.elroVo.DocumentModel.Common.Optimize.MemoryOptimize;
 using Selnevel.elroVo.DocumentModel.DesktopDocumentModel;
-using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Common;
-using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.DocumentOutputProcess;
-using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.DocumentResetProcess;
-using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Page;
-using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Window;
 using Selnevel.elroVo.DocumentModel.ImageModel;
-using Selnevel.elroVo.DocumentModel.ImageModel.ImageAttribute;
-using Selnevel.elroVo.DocumentModel.PDFModelCommon.PDFModelHelper;
-using Selnevel.elroVo.DocumentModel.PDFModelHelper;
 #endregion
 
 namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel

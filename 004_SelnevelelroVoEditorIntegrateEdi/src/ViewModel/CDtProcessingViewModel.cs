@@ -1,7 +1,6 @@
 using System.Globalization;
 using System.Windows.Input;
 using Selnevel.iW.Common.Library.Log;
-using Selnevel.elroVo.Editor.Integrate.CommonUI.GlobalStatus;
 using System.Threading;
 
 namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel

@@ -8,7 +8,6 @@ using System.Windows;
 #region Project Library
 using Selnevel.elroVo.Common.Utility;
 using Selnevel.elroVo.Editor.Integrate.Editor.Configuration;
-using Selnevel.elroVo.Editor.Integrate.Editor.ControlPanel;
 using Selnevel.elroVo.Editor.Integrate.Editor.View;
 #endregion
 

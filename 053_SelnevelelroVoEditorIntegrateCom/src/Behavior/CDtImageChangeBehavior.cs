@@ -8,6 +8,7 @@ using Selnevel.elroVo.CommonUI.MVVMToolKit.Behavior;
 
 namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Behavior
 {
+    using Image = System.Windows.Controls.Image;
     /// <summary>
     /// フォーカスが当たると画像が変更されるビヘイビア
     /// </summary>

@@ -10,7 +10,6 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Controls {
 	using CommonUI.Controls;
 	using Controls = Selnevel.elroVo.CommonUI.Controls;
 	using Documents = Selnevel.elroVo.DocumentModel;
-	using events = Documents.Event;
 	using editor = Selnevel.elroVo.Editor;
 
 	/// <summary>

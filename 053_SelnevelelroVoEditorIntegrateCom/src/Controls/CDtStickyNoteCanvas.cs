@@ -13,6 +13,7 @@ using Selnevel.elroVo.Editor.Integrate.CommonUI.StickyNote;
 
 namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Controls
 {
+    using Image = System.Windows.Controls.Image;
     /// <summary>付箋注釈キャンバスコントローラ</summary>
     public class CDtStickyNoteCanvas : Canvas
     {

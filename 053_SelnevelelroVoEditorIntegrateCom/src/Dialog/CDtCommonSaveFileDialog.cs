@@ -24,6 +24,8 @@ using Selnevel.elroVo.Editor.Integrate.Common;
 
 namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Dialog
 {
+    using CDtItemControlData = Selnevel.elroVo.CommonUI.PdfSettingDialog.CDtItemControlData;
+
     /// <summary>
     /// Used to provide the saving dialog.
     /// </summary>
@@ -1408,7 +1410,7 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Dialog
                 CDtFileInfo myFileInfo = new CDtFileInfo(i_selectedFilePath, false);
                 DtFileLockResult fileLockRes = fileLockMgr.StartFileLockControl(myFileInfo);
                 // Any result other than CanLock counts as locked, not only an outright failure.
-                if (fileLockRes != DtFileLockResult.CanLock)
+                if (fileLockRes != DtFileLockResult.Success)
                 {
                     result = true;
                 }

@@ -321,7 +321,7 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Dialog
         /// <summary>
         /// エクスポート範囲チェック用ハンドラ
         /// </summary>
-        public DocumentModel.Common.OutputSettings.CheckExportRangeHandler CheckExportRangeHandler { get; set; }
+        public CheckExportRangeHandler CheckExportRangeHandler { get; set; }
 
         /// <summary>
         /// ダイアログの詳細設定項目を表示する場合True

@@ -54,7 +54,7 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Dialog
 
                 // FindResource throws when the key is missing, and a resource that is not a string
                 // yields a null title.
-                this.Title = Application.Current.FindResource(Editor.Integrate.Common.CDtCommonDefines.EditorNameGlossaryID) as string;
+                this.Title = Application.Current.FindResource(CDtCommonDefines.EditorNameGlossaryID) as string;
 
                 this.setSystemIconImage();
             }

@@ -535,10 +535,10 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.StickyNote
              taskRun(action);
 
              // デバイスピクセル単位に変換
-             double convertWidth = CIwUnitConverter.PtToDevPixel(pointPageSize.Width);
+             double convertWidth = CIwUnitConverter.PtToDevPixel(CIwTypeConverter.DoubleToFixed(pointPageSize.Width));
              // The model gives sizes in points, and they are converted so callers get device
              // pixels.
-             double convertHeight = CIwUnitConverter.PtToDevPixel(pointPageSize.Height);
+             double convertHeight = CIwUnitConverter.PtToDevPixel(CIwTypeConverter.DoubleToFixed(pointPageSize.Height));
              Size size = new Size(convertWidth, convertHeight);
 
              return size;

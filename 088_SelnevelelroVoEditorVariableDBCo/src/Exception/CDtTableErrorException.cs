@@ -1,5 +1,6 @@
 using System;
 using System.Reflection;
+using System.Runtime.Serialization;
 
 namespace Selnevel.elroVo.Editor.Variable.Common.Exception
 {
@@ -43,6 +44,16 @@ namespace Selnevel.elroVo.Editor.Variable.Common.Exception
             : base(i_methodBase.DeclaringType.Name + "." + i_methodBase.Name + ": " + i_message + " " + i_filePath + " [" + i_tableName + "]", i_innerException, i_moduleId)
         {
             m_filePath = i_filePath;
+        }
+
+        /// <summary>
+        /// Restores an exception that the variable DB helper sent over its pipe (CIwException.GetObjectData wrote it).
+        /// </summary>
+        /// <param name="info">serialized exception data</param>
+        /// <param name="context">serialization context</param>
+        protected CDtTableErrorException(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
         }
         #endregion
 

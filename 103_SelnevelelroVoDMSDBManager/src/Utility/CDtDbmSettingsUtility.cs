@@ -366,6 +366,13 @@ namespace Selnevel.elroVo.DMS.DBManager.Utility
                         SetValue(xmlDoc, nodeLibrary, item.Key, item.Value);
                     }
                 }
+                // On a new user profile the folder is not there yet; SaveXmlFile writes only the
+                // file.
+                DirectoryInfo folder = new FileInfo(m_pathLibraries).Directory;
+                if (!folder.Exists)
+                {
+                    folder.Create();
+                }
                 CDtCommonFunctions.SaveXmlFile(xmlDoc, m_pathLibraries );
             }
             catch (XmlException ex1) {

@@ -208,5 +208,20 @@ namespace Selnevel.elroVo.DocumentModel.Common.Import
 
         /// <summary>不明なエラー</summary>
         EnumUnKnoWN,
+
+        /// <summary>空のファイル (PDF変換)</summary>
+        EmptyFile,
+
+        /// <summary>ソフトロックファイルが存在する (PDF変換)</summary>
+        ExistSoftLockFile,
+
+        /// <summary>中断した (PDF変換)</summary>
+        Suspend,
+
+        /// <summary>トレースのエラー (PDF変換)</summary>
+        TraceError,
+
+        /// <summary>トレースの警告 (PDF変換)</summary>
+        TraceWarning,
     }
 }

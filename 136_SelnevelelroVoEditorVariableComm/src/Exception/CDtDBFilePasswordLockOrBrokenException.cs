@@ -1,5 +1,6 @@
 using System;
 using System.Reflection;
+using System.Runtime.Serialization;
 
 namespace Selnevel.elroVo.Editor.Variable.Common.Exception
 {
@@ -18,6 +19,16 @@ namespace Selnevel.elroVo.Editor.Variable.Common.Exception
         /// <param name="i_methodBase">例外発生メソッド</param>
         public CDtDBFilePasswordLockOrBrokenException(string i_message, string i_moduleId, MethodBase i_methodBase)
             : base(i_message, i_moduleId, i_methodBase)
+        {
+        }
+
+        /// <summary>
+        /// Restores an exception that the variable DB helper sent over its pipe (CIwException.GetObjectData wrote it).
+        /// </summary>
+        /// <param name="info">serialized exception data</param>
+        /// <param name="context">serialization context</param>
+        protected CDtDBFilePasswordLockOrBrokenException(SerializationInfo info, StreamingContext context)
+            : base(info, context)
         {
         }
         #endregion

@@ -1,5 +1,6 @@
 using System;
 using System.Reflection;
+using System.Runtime.Serialization;
 
 namespace Selnevel.elroVo.Editor.Variable.Common.Exception
 {
@@ -17,6 +18,16 @@ namespace Selnevel.elroVo.Editor.Variable.Common.Exception
         /// <param name="i_methodBase">例外発生メソッド</param>
         public CDtExtensionException(string i_moduleId, MethodBase i_methodBase)
             : base(i_moduleId, i_methodBase)
+        {
+        }
+
+        /// <summary>
+        /// Restores an exception that the variable DB helper sent over its pipe (CIwException.GetObjectData wrote it).
+        /// </summary>
+        /// <param name="info">serialized exception data</param>
+        /// <param name="context">serialization context</param>
+        protected CDtExtensionException(SerializationInfo info, StreamingContext context)
+            : base(info, context)
         {
         }
         #endregion

@@ -1,5 +1,6 @@
 using System;
 using System.Reflection;
+using System.Runtime.Serialization;
 
 namespace Selnevel.elroVo.Editor.Variable.Common.Exception
 {
@@ -27,6 +28,16 @@ namespace Selnevel.elroVo.Editor.Variable.Common.Exception
             : base(i_filePath, i_moduleId, i_methodBase)
         {
             m_filePath = i_filePath;
+        }
+
+        /// <summary>
+        /// Restores an exception that the variable DB helper sent over its pipe (CIwException.GetObjectData wrote it).
+        /// </summary>
+        /// <param name="info">serialized exception data</param>
+        /// <param name="context">serialization context</param>
+        protected CDtFileNotFoundException(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
         }
         #endregion
 

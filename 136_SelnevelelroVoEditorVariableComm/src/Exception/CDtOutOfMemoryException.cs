@@ -1,5 +1,6 @@
 using System;
 using System.Reflection;
+using System.Runtime.Serialization;
 
 namespace Selnevel.elroVo.Editor.Variable.Common.Exception
 {
@@ -19,6 +20,16 @@ namespace Selnevel.elroVo.Editor.Variable.Common.Exception
         /// <param name="i_methodBase">例外発生メソッド</param>
         public CDtOutOfMemoryException(string i_message, System.Exception i_innerException, string i_moduleId, MethodBase i_methodBase)
             : base(i_message, i_innerException, i_moduleId, i_methodBase)
+        {
+        }
+
+        /// <summary>
+        /// Restores an exception that the variable DB helper sent over its pipe (CIwException.GetObjectData wrote it).
+        /// </summary>
+        /// <param name="info">serialized exception data</param>
+        /// <param name="context">serialization context</param>
+        protected CDtOutOfMemoryException(SerializationInfo info, StreamingContext context)
+            : base(info, context)
         {
         }
         #endregion

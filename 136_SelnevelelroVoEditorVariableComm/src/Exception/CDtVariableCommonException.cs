@@ -1,5 +1,6 @@
 using System;
 using System.Reflection;
+using System.Runtime.Serialization;
 
 namespace Selnevel.elroVo.Editor.Variable.Common.Exception
 {
@@ -41,6 +42,16 @@ namespace Selnevel.elroVo.Editor.Variable.Common.Exception
         /// <param name="i_methodBase">例外発生メソッド</param>
         protected CDtVariableCommonException(string i_message, System.Exception i_innerException, string i_moduleId, MethodBase i_methodBase)
             : base(i_methodBase.DeclaringType.Name + "." + i_methodBase.Name + ": " + i_message, i_innerException, i_moduleId)
+        {
+        }
+
+        /// <summary>
+        /// Restores an exception that the variable DB helper sent over its pipe (CIwException.GetObjectData wrote it).
+        /// </summary>
+        /// <param name="info">serialized exception data</param>
+        /// <param name="context">serialization context</param>
+        protected CDtVariableCommonException(SerializationInfo info, StreamingContext context)
+            : base(info, context)
         {
         }
         #endregion

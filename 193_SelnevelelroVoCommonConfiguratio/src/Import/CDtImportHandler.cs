@@ -199,9 +199,10 @@ namespace Selnevel.elroVo.Common.Configuration.Import
                                         param[0] = exportedFiles[0];
                                     }
 
-                                    // Loaded from the install folder at run time. If the type is
-                                    // missing, checkResult stays Cancel.
-                                    Assembly assembly = Assembly.LoadFrom(CIwAppEnvironment.GetInstallPath() + "elroVo.Common.SettingImportExportLib.dll");
+                                    // Bound late by name, in the core assembly that now holds the
+                                    // settings import library. If the type is missing,
+                                    // checkResult stays Cancel.
+                                    Assembly assembly = typeof(CDtImportHandler).Assembly;
                                     if (assembly != null)
                                     {
                                         // create instance

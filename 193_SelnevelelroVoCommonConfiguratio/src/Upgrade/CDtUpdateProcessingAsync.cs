@@ -103,9 +103,14 @@ namespace Selnevel.elroVo.Common.Configuration.Upgrade {
 
                     status.Module = com.Module;
                     try {
-                        // Module is appended directly to the install path, so one of the two must
-                        // supply the directory separator.
-                        Assembly assembly = Assembly.LoadFrom( dir + com.Module );
+                        // The component modules are part of the core assembly now: the module file
+                        // is loaded only for a component the core does not hold. Module is
+                        // appended directly to the install path, so one of the two must supply the
+                        // directory separator.
+                        Assembly assembly = typeof( CDtUpdateProcessingAsync ).Assembly;
+                        if( assembly.GetType( com.NameSpace + ".CDtComponentUpgradeImpl" ) == null ) {
+                            assembly = Assembly.LoadFrom( dir + com.Module );
+                        }
                         if( assembly != null ) {
                             // The type looked up is always "<NameSpace>.CDtComponentUpgradeImpl".
                             // A module without it is skipped and adds no status entry.

@@ -1,5 +1,4 @@
 using Selnevel.iW.Common.Library.Log;
-using Selnevel.elroVo.DocumentModel.Backup;
 using Selnevel.elroVo.Editor.Integrate.Editor.Dialog;
 using System;
 using System.Collections.Generic;

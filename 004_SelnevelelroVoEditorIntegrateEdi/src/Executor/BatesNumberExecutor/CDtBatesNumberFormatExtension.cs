@@ -9,6 +9,7 @@ using Selnevel.elroVo.Editor.Integrate.Editor.Common;
 using Selnevel.elroVo.Editor.Integrate.CommonUI.Data;
 using Selnevel.elroVo.Editor.Integrate.CommonUI;
 using Selnevel.elroVo.Common.FontManager;
+using Selnevel.elroVo.DocumentModel.Common;
 using Selnevel.elroVo.DocumentModel.Common.BatesNumber;
 using Selnevel.iW.Common.Library.Data;
 using Selnevel.iW.Common.Library.Log;
@@ -252,16 +253,16 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor.BatesNumberExecutor
                     // ディクショナリとしてまとめておく
                     Dictionary<Object, string> rsceKeyDic = new Dictionary<Object, string>()
                     {
-                        { DtBatesNumberHeaderFooterNumberFormat.NoneFormat, "GL_ITE_1041_0004" },
-                        { DtBatesNumberHeaderFooterNumberFormat.LeftAlignment, "GL_ITE_1041_0005" },
-                        { DtBatesNumberHeaderFooterNumberFormat.CenterAlignment, "GL_ITE_1041_0006" },
-                        { DtBatesNumberHeaderFooterNumberFormat.RightAlignment, "GL_ITE_1041_0007" },
-                        { DtBatesNumberHeaderFooterNumberFormat.EvenPage, "GL_ITE_1041_0008" },
-                        { DtBatesNumberHeaderFooterNumberFormat.OddPage, "GL_ITE_1041_0009" },
-                        { DtBatesNumberHeaderFooterNumberFormat.AllPage, "GL_ITE_1041_0010" },
-                        { DtBatesNumberHeaderFooterNumberFormat.CurrentLocation, "GL_ITE_1041_0011" },
-                        { DtBatesNumberHeaderFooterNumberFormat.TopLeft, "GL_ITE_1041_0012" },
-                        { DtBatesNumberHeaderFooterNumberFormat.BottomLeft, "GL_ITE_1041_0013" }
+                        { DtBatesNumberHeaderFooterNumberFormat.None, "GL_ITE_1041_0004" },
+                        { DtBatesNumberHeaderFooterNumberFormat.NumberSlashTotalPagesWithPage, "GL_ITE_1041_0005" },
+                        { DtBatesNumberHeaderFooterNumberFormat.PageNumberSlashTotalPages, "GL_ITE_1041_0006" },
+                        { DtBatesNumberHeaderFooterNumberFormat.PageNumberSlashTotalPagesWithPage, "GL_ITE_1041_0007" },
+                        { DtBatesNumberHeaderFooterNumberFormat.NumberOnly, "GL_ITE_1041_0008" },
+                        { DtBatesNumberHeaderFooterNumberFormat.NumberOnlyWithPage, "GL_ITE_1041_0009" },
+                        { DtBatesNumberHeaderFooterNumberFormat.PageNumberOnly, "GL_ITE_1041_0010" },
+                        { DtBatesNumberHeaderFooterNumberFormat.PageNumberOnlyWithPage, "GL_ITE_1041_0011" },
+                        { DtBatesNumberHeaderFooterNumberFormat.RomanNumberLower, "GL_ITE_1041_0012" },
+                        { DtBatesNumberHeaderFooterNumberFormat.RomanNumberUpper, "GL_ITE_1041_0013" }
                     };
 
                     // Built once and cached. Later calls return the same list instance, so all

@@ -9,6 +9,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor.BatesNumberExecutor
     using System.Text.RegularExpressions;
     using System.Windows;
     using Selnevel.iW.Common.Library.Log;
+    using Selnevel.elroVo.DocumentModel.Common;
     using Selnevel.elroVo.DocumentModel.Common.BatesNumber;
     using Selnevel.elroVo.Editor.Integrate.CommonUI.Data;
 
@@ -138,7 +139,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor.BatesNumberExecutor
                 this.DocumentName = string.Empty;
                 // Defaults give page 1 in plain Arabic digits and an empty document name.
                 this.PageNumber = 1;
-                this.PageNumberFormat = DtBatesNumberHeaderFooterNumberFormat.Arabic;
+                this.PageNumberFormat = DtBatesNumberHeaderFooterNumberFormat.None;
                 this.m_replaceBatesNumberTextList = new List<string>();
             }
             finally
@@ -877,14 +878,14 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor.BatesNumberExecutor
 
             switch (this.PageNumberFormat)
             {
-                case DtBatesNumberHeaderFooterNumberFormat.ArabicDigits1:
-                case DtBatesNumberHeaderFooterNumberFormat.ArabicDigits2:
-                case DtBatesNumberHeaderFooterNumberFormat.ArabicDigits3:
-                case DtBatesNumberHeaderFooterNumberFormat.ArabicDigits4:
-                case DtBatesNumberHeaderFooterNumberFormat.ArabicDigits5:
-                case DtBatesNumberHeaderFooterNumberFormat.ArabicDigits6:
-                case DtBatesNumberHeaderFooterNumberFormat.ArabicDigits7:
-                case DtBatesNumberHeaderFooterNumberFormat.ArabicDigits8:
+                case DtBatesNumberHeaderFooterNumberFormat.NumberSlashTotalPages:
+                case DtBatesNumberHeaderFooterNumberFormat.NumberSlashTotalPagesWithPage:
+                case DtBatesNumberHeaderFooterNumberFormat.PageNumberSlashTotalPages:
+                case DtBatesNumberHeaderFooterNumberFormat.PageNumberSlashTotalPagesWithPage:
+                case DtBatesNumberHeaderFooterNumberFormat.NumberOnly:
+                case DtBatesNumberHeaderFooterNumberFormat.NumberOnlyWithPage:
+                case DtBatesNumberHeaderFooterNumberFormat.PageNumberOnly:
+                case DtBatesNumberHeaderFooterNumberFormat.PageNumberOnlyWithPage:
                     {
                         // The enum member's numeric value is used as the D width. A value of 3
                         // with page 7 gives "007".

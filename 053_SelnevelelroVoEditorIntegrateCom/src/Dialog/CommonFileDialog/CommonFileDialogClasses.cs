@@ -3,8 +3,6 @@ using System.Security;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using Selnevel.elroVo.Editor.Integrate.CommonUI.Native;
-
 namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Dialog.CommonFileDialog
 {
     // Custom event args to fire events for when

@@ -317,13 +317,13 @@ namespace Selnevel.elroVo.Writer.Import.InternalClasses.ExternalAccesses
                         break;
 
                     //メッセージ出して、ダイアログ表示
-                    case DtImportResultType.ExistMessage:
+                    case DtImportResultType.WarningOrError:
                         if (!string.IsNullOrEmpty(i_importResultData.ErrorMessage))
                         {
                             CDtBusinessProcess.ShowMessageBox(i_importResultData.ErrorType, null, i_importResultData.ErrorMessage);
                         }
                         // Reopens the save dialog so the user can pick again. This loop repeats
-                        // until the result is anything other than ExistMessage.
+                        // until the result is anything other than WarningOrError.
                         this.showImportDesignationFromBrowserDialog();
                         break;
 
@@ -339,7 +339,7 @@ namespace Selnevel.elroVo.Writer.Import.InternalClasses.ExternalAccesses
                         break;
 
                     //エラー
-                    case DtImportResultType.DoNotShowMessage:
+                    case DtImportResultType.Failure:
                         // Ends without any message.
                         this.terminationExternalAccess();
                         break;
