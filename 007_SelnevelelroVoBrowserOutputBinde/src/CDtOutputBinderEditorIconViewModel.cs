@@ -112,7 +112,7 @@ namespace Selnevel.elroVo.Browser.Output.BinderEditor {
 
 						CDtOutputBarData t_data = CDtOutputBarData.GetInstance();
 						// Install path plus the relative editor path from the output-bar settings.
-						String t_binderEditorPath = CDtBrowserApplicationPathManager.InstallPath + t_data.GetStringData( DtOutputBarStringData.DtOutputBarApplicationRelativePathBinderEditor );
+						String t_binderEditorPath = CDtBrowserApplicationPathManager.InstallPath + t_data.GetStringData( DtOutputBarStringData.BinderEditor );
 
 						// Checked before the worker starts so that a missing executable gives
 						// error 002 rather than a worker failure.
@@ -236,7 +236,7 @@ namespace Selnevel.elroVo.Browser.Output.BinderEditor {
 				// 要素が一つだけの場合かつ、ソートダイアログを出さない指定の場合
 				bool t_isSortEnabled = (t_selectedFileItems.Count == 1 && t_selectedFileItems[0].ViewItemType == DtFileType.File);
 
-				t_helper.Caption = Application.Current.TryFindResource( "GL_ELROVO_BROWSER_APPNAME" ) as String;
+				t_helper.Caption = System.Windows.Application.Current.TryFindResource( "GL_ELROVO_BROWSER_APPNAME" ) as String;
 
 				if (!t_isSortEnabled || i_isForceSort) {
 					try {
@@ -461,11 +461,11 @@ namespace Selnevel.elroVo.Browser.Output.BinderEditor {
 		/// </summary>
 		public override object ToolTipContents {
 			get {
-				return this.CreateToolTipContents(
+				return this.CreateToolTipContents( new object[] {
 					this.IconInfo.DisplayName,								// 機能の表示名
 					new LineBreak(),										// 改行
 					this.m_funcDescription   // 機能の説明
-				);
+				} );
 			}
 		}
 

@@ -83,7 +83,7 @@ namespace Selnevel.elroVo.Browser.Output.BinderEditor {
 				CDtOutputBarData t_data = CDtOutputBarData.GetInstance();
 				// FileInfoあり
 				if (!string.IsNullOrEmpty( i_fileInfoXmlPath )) {
-					t_args.Add( t_data.GetStringData( DtOutputBarStringData.DtOutputBarBinderEditorOptionFileInfo ) );
+					t_args.Add( t_data.GetStringData( DtOutputBarStringData.BinderEditorBinderOption ) );
 					t_args.Add( i_fileInfoXmlPath );
 					// FaxAddressがあれば付加 「faxaddress」は字句が固定されているので保持。
 					if (!string.IsNullOrEmpty( i_faxAddressXmlPath )) {

@@ -42,7 +42,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
             {
                 CDtDefines.Logger.LogFunctionStart(CDtExportDialogHelper.LOG_CLASS_NAME + "ShowExportDestinationDialog");
 
-                if (result == DtSaveDestination.Undefined)
+                if (result == DtSaveDestination.None)
                 {
                     result = CDtSelectSaveDestinationManager.GetSaveDestination(i_ownerWindow, Application.Current.TryFindResource("GL_ITE_1006_0009").ToString());
                 }
@@ -324,22 +324,22 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
         /// <returns>共通保存ダイアログ用のエクスポートファイルタイプ</returns>
         private static DtDialogType convertExportFileTypeToDialogType(DtExportFileType i_exportFileType)
         {
-            // None, PDF and any unknown type all map to Iwx.
-            DtDialogType result = DtDialogType.Iwx;
+            // None, PDF and any unknown type all map to Export.
+            DtDialogType result = DtDialogType.Export;
             switch (i_exportFileType)
             {
                 case DtExportFileType.WORD:
-                    result = DtDialogType.Word;
+                    result = DtDialogType.WORDExport;
                     break;
                 case DtExportFileType.EXCEL:
-                    result = DtDialogType.Excel;
+                    result = DtDialogType.EXCELExport;
                     break;
                 case DtExportFileType.IMAGE:
-                    result = DtDialogType.Jpeg;
+                    result = DtDialogType.ImageExport;
                     break;
                 case DtExportFileType.PDF:
                 default: // デフォルトでは、PDFを出す
-                    result = DtDialogType.Iwx;
+                    result = DtDialogType.Export;
                     break;
             }
 

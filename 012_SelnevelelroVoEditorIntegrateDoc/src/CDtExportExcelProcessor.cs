@@ -96,7 +96,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
         protected override DtOOXmlConvertType ConvertType
         {
             // This selects the Excel variant of the output settings screen.
-            get { return DtOOXmlConvertType.EXCEL; }
+            get { return DtOOXmlConvertType.Excel; }
         }
 
         /// <summary>

@@ -465,15 +465,15 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
                 //Result of interruption
                 if (m_outputResult == null)
                 {
-                    // A cancel before any export returned leaves no result, so an Interruption
+                    // A cancel before any export returned leaves no result, so a Cancel
                     // result is created under MODULE_ID.
-                    m_outputResult = new CDtOutputResult(CDtDefines.MODULE_ID, DtOutputResultCode.Interruption);
+                    m_outputResult = new CDtOutputResult(CDtDefines.MODULE_ID, DtOutputResultCode.Cancel);
                 }
                 else
                 {
                     // Otherwise the existing result object is kept, and only its code becomes
-                    // Interruption.
-                    m_outputResult.Result = DtOutputResultCode.Interruption;
+                    // Cancel.
+                    m_outputResult.Result = DtOutputResultCode.Cancel;
                 }
 
                 if (exportArgs != null)

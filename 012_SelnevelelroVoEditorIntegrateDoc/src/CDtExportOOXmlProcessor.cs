@@ -280,13 +280,13 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
 
             switch (ConvertType)
             {
-                case DtOOXmlConvertType.WORD:
+                case DtOOXmlConvertType.Word:
                     filterString += "|*.docx";
                     io_dialogData.ExportFileType = DtExportFileType.WORD;
                     io_dialogData.DefaultFileName = DocumentOutputFacade.GetExportFileName(".docx"); 
                     io_dialogData.DefaultExt = ".docx";
                     break;
-                case DtOOXmlConvertType.EXCEL:
+                case DtOOXmlConvertType.Excel:
                     filterString += "|*.xlsx";
                     io_dialogData.ExportFileType = DtExportFileType.EXCEL;
                     io_dialogData.DefaultFileName = DocumentOutputFacade.GetExportFileName(".xlsx");
@@ -417,14 +417,14 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
                 }
                 switch (ConvertType)
                 {
-                    case DtOOXmlConvertType.WORD:
+                    case DtOOXmlConvertType.Word:
                         // 変換処理
                         if (exportArgs.ExportSettings is CDtExportWordSettings exportWordSettings)
                         {
                             m_outputResult = DocumentOutputFacade.ExportWord(exportWordSettings);
                         }
                         break;
-                    case DtOOXmlConvertType.EXCEL:
+                    case DtOOXmlConvertType.Excel:
                         // 変換処理
                         if (exportArgs.ExportSettings is CDtExportExcelSettings exportExcelSettings)
                         {
@@ -436,9 +436,9 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
                         break;
                 }
 
-                // Upload and cabinet update run only for a Complete result. Every other code ends
+                // Upload and cabinet update run only for a Success result. Every other code ends
                 // with Fail so that the dialog can close.
-                if (m_outputResult.Result == DtOutputResultCode.Complete)
+                if (m_outputResult.Result == DtOutputResultCode.Success)
                 {
                     // Thereforeアップロード処理
                     CDtExportPostprocessingHelper.UploadTherefore(exportArgs.ThereforeProcessor, exportArgs.Dialog.Dispatcher, exportArgs.ExportSettings, m_outputResult);
@@ -447,7 +447,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
 
                     exportArgs.Result = CDtDocumentOutputProcessor.DtBackgroundWorkerResult.Success;
                 }
-                else if (m_outputResult.Result == DtOutputResultCode.OutputCanceled)
+                else if (m_outputResult.Result == DtOutputResultCode.Cancel)
                 {
                     // 出力中止
                     exportArgs.Result = CDtDocumentOutputProcessor.DtBackgroundWorkerResult.Fail;
@@ -464,11 +464,11 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
                 // Otherwise the existing result is marked as canceled.
                 if (m_outputResult == null)
                 {
-                    m_outputResult = new CDtOutputResult("IDO", DtOutputResultCode.OutputCanceled);
+                    m_outputResult = new CDtOutputResult("IDO", DtOutputResultCode.Cancel);
                 }
                 else if (m_outputResult != null)
                 {
-                    m_outputResult.Result = DtOutputResultCode.OutputCanceled;
+                    m_outputResult.Result = DtOutputResultCode.Cancel;
                 }
                 // exportArgs is null only if the failure happened before it was read from the
                 // event arguments.
@@ -502,7 +502,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
             CDtExportOfficeFileSettings exportSettings;
 
             // Any type other than WORD produces Excel settings.
-            if (ConvertType == DtOOXmlConvertType.WORD)
+            if (ConvertType == DtOOXmlConvertType.Word)
             {
                 exportSettings = new CDtExportWordSettings();
             }
@@ -557,7 +557,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
                 CDtDefines.Logger.LogLocalFunctionStart(strMethodName);
 
                 // Only a No answer cancels. Any other result lets the output continue.
-                if (Editor.Integrate.CommonUI.Internal.CDtCommonMessageBox.ShowMessageBox(m_pdfExportingDialog, "MG_ITE_0199") == DtMessageResult.No)
+                if (Selnevel.elroVo.Editor.Integrate.CommonUI.Internal.CDtCommonMessageBox.ShowMessageBox(m_pdfExportingDialog, "MG_ITE_0199") == DtMessageResult.No)
                 {
                     isCancel = true;
                 }

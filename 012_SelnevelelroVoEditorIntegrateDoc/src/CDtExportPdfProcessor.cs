@@ -417,7 +417,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
                         exportPdfArgs.Result = CDtDocumentOutputProcessor.DtBackgroundWorkerResult.Success;
                     }
                     //条件(outputResult.Result == DtOutputResultCode.Success)以外
-                    else if (m_outputResult.Result == DtOutputResultCode.Aborted)
+                    else if (m_outputResult.Result == DtOutputResultCode.Cancel)
                     {
                         exportPdfArgs.Result = CDtDocumentOutputProcessor.DtBackgroundWorkerResult.Fail;
                     }
@@ -437,15 +437,15 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
             catch (TaskCanceledException)
             {
                 // Cancellation can arrive before any result exists (the check above) or after
-                // ExportPdf has produced one, so either create an Aborted result or mark the
-                // existing one Aborted.
+                // ExportPdf has produced one, so either create a Cancel result or mark the
+                // existing one Cancel.
                 if (m_outputResult == null)
                 {
-                    m_outputResult = new CDtOutputResult("IDO", DtOutputResultCode.Aborted);
+                    m_outputResult = new CDtOutputResult("IDO", DtOutputResultCode.Cancel);
                 }
                 else if (m_outputResult != null)
                 {
-                    m_outputResult.Result = DtOutputResultCode.Aborted;
+                    m_outputResult.Result = DtOutputResultCode.Cancel;
                 }
 
                 // exportPdfArgs is still null if the argument was not a CDtExportPdfArgs, so there

@@ -277,7 +277,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
                                 break;
 
                             // Pdf/A-1b書き出しエラー
-                            case DtOutputResultCode.FailedCreatingPdfA:
+                            case DtOutputResultCode.ErrorOfPdfA:
                                 message = "MG_ITE_0179";
                                 CDtExportPdfResult exportPdfResult = m_outputResult as CDtExportPdfResult;
                                 // PDF/Aエラー情報をエラーログに出力
@@ -443,7 +443,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
                         exportSettings = CDtExportDialogHelper.ShowCabinetSaveFileDialog(dialogData);
                         break;
 
-                    case DtSaveDestination.Local:
+                    case DtSaveDestination.FileSystem:
                         exportSettings = CDtExportDialogHelper.ShowCommonSaveFileDialog(dialogData);
                         break;
 

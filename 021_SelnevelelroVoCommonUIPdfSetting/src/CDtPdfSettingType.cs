@@ -97,7 +97,17 @@ namespace Selnevel.elroVo.CommonUI.PdfSettingDialog {
 		ImagedPdf,					// Imaged PDF settings
 		MaskImagedPdf,				// Mask Imaged PDF settings
 		Simple,						// PDF settings with the simple item set (export)
-		Detailed					// PDF settings with the detailed item set
+		Detailed,					// PDF settings with the detailed item set
+
+		/// <summary>
+		/// PDF settings with part of the items (auto-execution folder)
+		/// </summary>
+		PartialData,
+
+		/// <summary>
+		/// PDF settings with the required items only (fallback defaults)
+		/// </summary>
+		RequiredItem,
 	}
 
 	/// <summary>

@@ -48,6 +48,33 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI
 
             /// <summary>プリンタのプロパティダイアログの表示に失敗した場合</summary>
             ShowPrinterPropertyDialogError,
+
+            /// <summary>入力文字列が最大長を超えた場合</summary>
+            TextMaxLengthOver,
+
+            /// <summary>禁則文字が含まれている場合</summary>
+            InvalidPartString,
+
+            /// <summary>禁則文字が部分文字列の先頭にある場合</summary>
+            InvalidPrefixString,
+
+            /// <summary>禁則文字が部分文字列の末尾にある場合</summary>
+            InvalidPostfixString,
+
+            /// <summary>禁則文字が連続している場合</summary>
+            InvalidContinuedString,
+
+            /// <summary>禁則文字が部分文字列として含まれている場合</summary>
+            invalidPerfectString,
+
+            /// <summary>PDFのエクスポートに失敗した場合</summary>
+            ExportPdfError,
+
+            /// <summary>Officeファイルのエクスポートに失敗した場合</summary>
+            ExportOfficeError,
+
+            /// <summary>画像のエクスポートに失敗した場合</summary>
+            ExportImageError,
         }
     }
 }

@@ -8,8 +8,6 @@ using System.Windows.Media;
 using System.ComponentModel;
 
 using Selnevel.elroVo.Browser.Common;
-using Selnevel.elroVo.ViewModel.Common;
-using Selnevel.elroVo.Browser.ViewModel.ConstData;
 using Selnevel.elroVo.Browser.ViewModel.Common;
 using Selnevel.elroVo.Browser.ViewModel.Logic;
 using Selnevel.elroVo.Browser.Dialog;
@@ -17,10 +15,8 @@ using Selnevel.elroVo.CommonUI.Controls;
 using Selnevel.elroVo.Library.UI;
 using Selnevel.iW.Common.Library.Log;
 using System.Collections.Generic;
-using Microsoft.Practices.Prism.Commands;
 using Selnevel.iW.Common.Exception;
 using System.Reflection;
-using Selnevel.iW.Common.Library.Utilities;
 
 namespace Selnevel.elroVo.Browser.Output.UniFlowFolder
 {
@@ -203,7 +199,7 @@ namespace Selnevel.elroVo.Browser.Output.UniFlowFolder
 
                     bool isDuplicated = true;
                     bool isFinal = true;
-                    CDtWorkingFolderItem fileItemChild = m_logicVM.Agent.Browser.Status.FileListData.ParentNode;
+                    CDtTreeItemViewModel fileItemChild = m_logicVM.Agent.Browser.Status.FileListData.ParentNode;
                     bool i_isHotFolderArea = false;
 
                     CDtUniFlowFolderIconInfo iconInfo = this.IconInfo;

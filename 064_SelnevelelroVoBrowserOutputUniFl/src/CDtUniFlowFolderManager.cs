@@ -8,7 +8,6 @@ using System.Threading;
 using System.Windows;
 
 using Selnevel.elroVo.Browser.Common;
-using Selnevel.elroVo.Browser.ViewModel.ConstData;
 using Selnevel.elroVo.Browser.ViewModel.Logic;
 using Selnevel.elroVo.Library.UI;
 using Selnevel.iW.Common.Library.Log;
@@ -138,7 +137,7 @@ namespace Selnevel.elroVo.Browser.Output.UniFlowFolder
                 }
 
                 //append workingfolder to hotfolder list
-                string desktopHFPath = CDtWorkingFolderConstants.GetDesktopHFPath();
+                string desktopHFPath = CDtWorkingFolderConstants.GetUniFlowFolder();
                 // An empty desktop hot folder path skips hot folder setup, and the button is still
                 // returned.
                 if (!string.IsNullOrEmpty(desktopHFPath))
@@ -151,13 +150,13 @@ namespace Selnevel.elroVo.Browser.Output.UniFlowFolder
                                 + "." + MethodInfo.GetCurrentMethod().Name);
                             Directory.CreateDirectory(desktopHFPath);
                         }
-                        CDtResultData changeHotFolderResult = CDtHotFolderConstants.CanChangeHotFolderIcon(i_ownerWindow, desktopHFPath, DtChangeType.ApplyCanCancel);
+                        CDtResultData changeHotFolderResult = CDtHotFolderConstants.CanChangeHotFolderIcon(i_ownerWindow, desktopHFPath, DtChangeType.Create);
                         // Only an Ok result leads to the preset. A Cancel from either step shows
                         // its message, but the button is still returned.
                         if (DtResultType.Success.Equals(changeHotFolderResult.Result))
                         {
                             string UniFlowPath = CDtHotFolderConstants.GetWorkingFolderHF(CDtHotFolderConstants.ELEMENT_UNIFLOW_HF);
-                            changeHotFolderResult = CDtHotFolderConstants.PresetHotFolder(desktopHFPath, UniFlowPath, DtHotFolderType.Desktop);
+                            changeHotFolderResult = CDtHotFolderConstants.PresetHotFolder(desktopHFPath, UniFlowPath, DtHotFolderType.WorkingFolder);
                             if (DtResultType.Cancel.Equals(changeHotFolderResult.Result))
                             {// The same show as hotfolder
                                 showMessageBox(i_ownerWindow, changeHotFolderResult.ErrorMessageData);

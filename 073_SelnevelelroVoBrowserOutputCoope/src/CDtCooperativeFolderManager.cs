@@ -10,6 +10,7 @@ using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.Dialog;
 using Selnevel.elroVo.Browser.Resource;
 using Selnevel.elroVo.Browser.ViewModel.Logic;
+using Selnevel.elroVo.Library.UI;
 
 //==============================================================================
 // # FILE OVERVIEW

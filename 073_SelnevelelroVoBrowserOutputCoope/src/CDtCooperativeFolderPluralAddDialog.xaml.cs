@@ -10,6 +10,7 @@ using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.Resource;
 using Selnevel.elroVo.Common.Utility;
+using Selnevel.elroVo.Library.UI;
 
 namespace Selnevel.elroVo.Browser.Output.CooperativeFolder
 {

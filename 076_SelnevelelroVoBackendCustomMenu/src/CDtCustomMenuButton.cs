@@ -368,7 +368,7 @@ namespace Selnevel.elroVo.Backend.CustomMenu
             // unlisted type.
             AuthenticationType wlsAuthType = AuthenticationType.SDL;
             // DeptID, SDL and SDL2 send an empty domain; Basic, Basic2 and NTLM pass the caller's
-            // domain through. SDL2 is sent as AuthenticationType.SSL.
+            // domain through.
             if (authType == AuthTypes.DeptID)
             {
                 wlsAuthType = AuthenticationType.DeptID;
@@ -381,7 +381,7 @@ namespace Selnevel.elroVo.Backend.CustomMenu
             }
             else if (authType == AuthTypes.SDL2)
             {
-                wlsAuthType = AuthenticationType.SSL;
+                wlsAuthType = AuthenticationType.SDL2;
                 domain = String.Empty;
             }
             else if (authType == AuthTypes.BASIC2)

@@ -99,7 +99,24 @@ namespace Selnevel.elroVo.Browser.Common
         /// <returns>プレビュープラグイン。拡張子に対応するプレビュー項目がない、またはプラグインが読み込まれていない場合は null</returns>
         public IDtPreviewPlugIn GetPreviewPlugIn(string i_filePath, CDtPlugInManager i_plugInManager)
         {
-            if (string.IsNullOrEmpty(i_filePath) || i_plugInManager == null)
+            CDtPreviewItem item = GetPreviewItem(i_filePath);
+            if (item == null || i_plugInManager == null)
+            {
+                return null;
+            }
+
+            CDtPreviewPlugInPointManager previewPlugInPointManager = i_plugInManager.GetPreviewPlugInPointManager();
+            return (previewPlugInPointManager == null) ? null : previewPlugInPointManager.GetTargetPlugIn(item.ItemPluginName);
+        }
+
+        /// <summary>
+        /// ファイルの拡張子に対応するプレビュー項目を取得します。
+        /// </summary>
+        /// <param name="i_filePath">ファイルパス</param>
+        /// <returns>プレビュー項目。拡張子に対応するプレビュー項目がない場合は null</returns>
+        public CDtPreviewItem GetPreviewItem(string i_filePath)
+        {
+            if (string.IsNullOrEmpty(i_filePath))
             {
                 return null;
             }
@@ -109,8 +126,7 @@ namespace Selnevel.elroVo.Browser.Common
             {
                 if (string.Equals(item.ItemExtension, extension, StringComparison.OrdinalIgnoreCase))
                 {
-                    CDtPreviewPlugInPointManager previewPlugInPointManager = i_plugInManager.GetPreviewPlugInPointManager();
-                    return (previewPlugInPointManager == null) ? null : previewPlugInPointManager.GetTargetPlugIn(item.ItemPluginName);
+                    return item;
                 }
             }
 

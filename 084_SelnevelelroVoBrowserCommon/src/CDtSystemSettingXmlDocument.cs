@@ -931,6 +931,26 @@ namespace Selnevel.elroVo.Browser.Common
             }
         }
 
+        //	プロパティbool：
+        //		ユーザーの SystemSetting.xml が、この設定を読み込んだ (または保存した) 後に書き換えられたかを示すプロパティです。
+        /// <summary>
+        /// Gets whether SystemSetting.xml of the user has been written since this document read or saved it,
+        /// so the values held here are older than the file and have to be read again.
+        /// </summary>
+        public bool IsEnableWatching
+        {
+            get
+            {
+                string l_path = SystemSettingXmlPath;
+                return System.IO.File.Exists(l_path)
+                    && System.IO.File.GetLastWriteTimeUtc(l_path) != this.m_settingFileWriteTimeUtc;
+            }
+        }
+
+        //(属性) DateTime:
+        //  この設定が読み込んだ、または保存した時点の SystemSetting.xml の更新日時 (UTC)
+        private DateTime m_settingFileWriteTimeUtc;
+
 
         #endregion
 
@@ -1037,6 +1057,8 @@ namespace Selnevel.elroVo.Browser.Common
                     }
                 }
 
+                recordSettingFileWriteTime(i_path);
+
                 //ディクショナリに値がセットされていない場合SystemSettingXmlにノードを作成する
                 if (l_sytemSettingDictionary.Count > 0)
                 {
@@ -1139,6 +1161,7 @@ namespace Selnevel.elroVo.Browser.Common
 
                 }
                 l_xmlFileAccess.SaveXmlFile(l_xmlDocument, i_xmlFilePath, i_isShowMessage);
+                recordSettingFileWriteTime(i_xmlFilePath);
             }
             finally
             {
@@ -1468,6 +1491,22 @@ namespace Selnevel.elroVo.Browser.Common
             else if (i_nodeName.Equals(SYSTEM_SETTING_PROPERTY_IS_SHOW_INDEXDIALOG_COPYMOVE))
             {
                 this.IsShowIndexDialogMoveCopy = bool.Parse(i_value);
+            }
+        }
+
+        /// <summary>
+        /// [メソッド概要]
+        ///     読み込んだ、または保存したファイルがユーザーの SystemSetting.xml なら、その更新日時を覚える
+        /// </summary>
+        /// <param name="i_path">読み込んだ、または保存したファイルのパス</param>
+        private void recordSettingFileWriteTime(string i_path)
+        {
+            string l_settingPath = SystemSettingXmlPath;
+            if (!string.IsNullOrEmpty(i_path)
+                && string.Equals(System.IO.Path.GetFullPath(i_path), System.IO.Path.GetFullPath(l_settingPath), StringComparison.OrdinalIgnoreCase)
+                && System.IO.File.Exists(l_settingPath))
+            {
+                this.m_settingFileWriteTimeUtc = System.IO.File.GetLastWriteTimeUtc(l_settingPath);
             }
         }
 

@@ -39,5 +39,30 @@ namespace Selnevel.elroVo.Browser.Common
         /// 不明 (ブラウザ画面の ViewModel が無い)
         /// </summary>
         Unknown,
+
+        /// <summary>
+        /// 無効 (共通ダイアログを静的に起動するためのダミーウィンドウ。ブラウザとして動作しない)
+        /// </summary>
+        Invalid,
+
+        /// <summary>
+        /// 処理中 (ファイルを開く・保存するダイアログを表示して操作を受けている)
+        /// </summary>
+        Processing,
+
+        /// <summary>
+        /// モーダルダイアログ (フォルダ参照ダイアログを表示している)
+        /// </summary>
+        ModalDialog,
+
+        /// <summary>
+        /// データ取り出し (外部出力アイコンの処理のためのウィンドウ)
+        /// </summary>
+        DataExtraction,
+
+        /// <summary>
+        /// 検索条件確認 (検索ウィンドウ)
+        /// </summary>
+        SearchConditionConfirm,
     }
 }

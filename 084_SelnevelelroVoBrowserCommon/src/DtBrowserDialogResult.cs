@@ -74,5 +74,60 @@ namespace Selnevel.elroVo.Browser.Common
         /// 自動チェックアウト: サービス中でダイアログを出さない
         /// </summary>
         AutoCheckoutInService_NoDialog,
+
+        /// <summary>
+        /// すべてはい (同じ確認をこれ以降の対象に行わない)
+        /// </summary>
+        AllYes,
+
+        /// <summary>
+        /// 実行する (チェックアウトが必要なフォルダの上書き確認ダイアログ)
+        /// </summary>
+        Do,
+
+        /// <summary>
+        /// すべて実行する (チェックアウトが必要なフォルダの上書き確認ダイアログ)
+        /// </summary>
+        DoForAll,
+
+        /// <summary>
+        /// 実行しない (チェックアウトが必要なフォルダの上書き確認ダイアログ)
+        /// </summary>
+        Dont,
+
+        /// <summary>
+        /// 保存して変更履歴を残す (編集中ファイル自動チェックイン確認ダイアログ)
+        /// </summary>
+        SaveAndAddComment,
+
+        /// <summary>
+        /// 保存する (編集中ファイル自動チェックイン確認ダイアログでは変更履歴を残さない)
+        /// </summary>
+        Save,
+
+        /// <summary>
+        /// 保存してアップロード確認先へ転送する (編集中ファイル自動チェックイン確認ダイアログ)
+        /// </summary>
+        SaveAndScan,
+
+        /// <summary>
+        /// 最新版を転送しない (編集中ファイル自動チェックイン確認ダイアログ)
+        /// </summary>
+        UntransferLatestVersion,
+
+        /// <summary>
+        /// 閉じる (送信ボタン登録ウィザードを閉じた)
+        /// </summary>
+        Close,
+
+        /// <summary>
+        /// エラーで閉じた
+        /// </summary>
+        Error,
+
+        /// <summary>
+        /// 警告メッセージを表示した
+        /// </summary>
+        Alert,
     }
 }

@@ -109,5 +109,70 @@ namespace Selnevel.elroVo.Browser.Common
         /// プレビューウィンドウ (選択中の文書をプレビューペインとは別のウィンドウで表示・編集する)
         /// </summary>
         PreviewWindow,
+
+        /// <summary>
+        /// 整理 (メインブラウザと同じくメモを編集できるブラウザ)
+        /// </summary>
+        Arrange,
+
+        /// <summary>
+        /// ファイルダイアログのウィンドウ (FileDialog)
+        /// </summary>
+        File,
+
+        /// <summary>
+        /// 共通ダイアログ (ファイルダイアログの ViewModel の既定の種類)
+        /// </summary>
+        CommonDialog,
+
+        /// <summary>
+        /// エクスポート (ファイル取り出しのために一時的に作るツリーアイテム)
+        /// </summary>
+        Export,
+
+        /// <summary>
+        /// 外部出力アイコン (エディタの外部出力アイコンを実行するためのウィンドウ)
+        /// </summary>
+        OuterOutputIcon,
+
+        /// <summary>
+        /// フォルダ参照ダイアログ (フォルダを選択する操作とファイル表示の操作を Space キー 1 つにまとめる)
+        /// </summary>
+        FolderBrowserAndFlavorFileCheck,
+
+        /// <summary>
+        /// クロール範囲のフォルダを取得するフォルダ参照ダイアログ (新しいフォルダを作れない)
+        /// </summary>
+        GetCrawlScopeFolderDialog,
+
+        /// <summary>
+        /// DBマネージャのデータベース接続の管理から開くファイルダイアログ
+        /// </summary>
+        DataBaseConnectionManager,
+
+        /// <summary>
+        /// DBマネージャのクロール範囲の設定から開くファイルダイアログ
+        /// </summary>
+        CrawlScopeSetting,
+
+        /// <summary>
+        /// キャビネット (キャビネットの表示設定・宛先一覧・フォルダ参照ダイアログ)
+        /// </summary>
+        Cabinet,
+
+        /// <summary>
+        /// 新着文書 (監視フォルダの一覧)
+        /// </summary>
+        NewDocumentArrival,
+
+        /// <summary>
+        /// 抽出設定の保存先を選ぶフォルダ参照ダイアログ
+        /// </summary>
+        Extraction,
+
+        /// <summary>
+        /// デザインサーバ環境のブラウザ
+        /// </summary>
+        DesignServer,
     }
 }

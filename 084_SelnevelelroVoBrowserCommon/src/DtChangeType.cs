@@ -14,5 +14,10 @@ namespace Selnevel.elroVo.Browser.Common
         /// 編集
         /// </summary>
         Edit,
+
+        /// <summary>
+        /// 変更種別なし (他の利用者のフォルダでも確認しない)
+        /// </summary>
+        None,
     }
 }

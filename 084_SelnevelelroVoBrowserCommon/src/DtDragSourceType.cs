@@ -29,5 +29,10 @@ namespace Selnevel.elroVo.Browser.Common
         /// ログ
         /// </summary>
         Log,
+
+        /// <summary>
+        /// ごみ箱
+        /// </summary>
+        RecycleBin,
     }
 }

@@ -59,5 +59,35 @@ namespace Selnevel.elroVo.Browser.Common
         /// 送信日時 (1か月以内)
         /// </summary>
         SendTime1Month,
+
+        /// <summary>
+        /// 準備中
+        /// </summary>
+        Prepare,
+
+        /// <summary>
+        /// 配信中
+        /// </summary>
+        Delivery,
+
+        /// <summary>
+        /// 未印刷の経過時間
+        /// </summary>
+        ElapsedTimeNotPrinted,
+
+        /// <summary>
+        /// 未送信の経過時間
+        /// </summary>
+        ElapsedTimeNotTransmitted,
+
+        /// <summary>
+        /// 投入開始からの経過時間
+        /// </summary>
+        ElapsedTimeSubmissionStarted,
+
+        /// <summary>
+        /// 予約開始からの経過時間
+        /// </summary>
+        ElapsedTimeReservationStarted,
     }
 }

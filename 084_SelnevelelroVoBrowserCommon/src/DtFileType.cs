@@ -74,5 +74,15 @@ namespace Selnevel.elroVo.Browser.Common
         /// 抽出結果のファイル
         /// </summary>
         ExtractionFileItem,
+
+        /// <summary>
+        /// 文書モデル (更新日時とサイズを表示しない)
+        /// </summary>
+        DocumentModel,
+
+        /// <summary>
+        /// イメージフォルダ (更新日時とサイズを表示しない)
+        /// </summary>
+        ImageFolder,
     }
 }

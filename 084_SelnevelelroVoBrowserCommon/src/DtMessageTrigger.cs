@@ -28,5 +28,10 @@ namespace Selnevel.elroVo.Browser.Common
         /// キャンセル時
         /// </summary>
         Cancel = 4,
+
+        /// <summary>
+        /// すべての処理結果
+        /// </summary>
+        All = Success | Failure | Cancel,
     }
 }

@@ -69,5 +69,10 @@ namespace Selnevel.elroVo.Browser.Common
         /// 再入力エラー (入力をやり直させる)
         /// </summary>
         ReInputError,
+
+        /// <summary>
+        /// プレビューを表示した (プレビュー完了を通知する)
+        /// </summary>
+        DisplayThumbnail,
     }
 }

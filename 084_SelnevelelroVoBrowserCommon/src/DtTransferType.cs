@@ -54,5 +54,20 @@ namespace Selnevel.elroVo.Browser.Common
         /// 帳票作成 (uniFLOW のエラー通知とタイムアウトを行わない)
         /// </summary>
         prinregt,
+
+        /// <summary>
+        /// スキャン (スキャンで取り込んだ文書)
+        /// </summary>
+        SCAN,
+
+        /// <summary>
+        /// 貼り付け (作業フォルダに貼り付けた文書)
+        /// </summary>
+        PASTE,
+
+        /// <summary>
+        /// ファイルシステムへの転送 (エラーファイルを出力しない)
+        /// </summary>
+        TransferToFileSystem,
     }
 }

@@ -12,6 +12,46 @@ namespace Selnevel.elroVo.Browser.Common
         bool PingBrowserProcess();
 
         /// <summary>
+        /// 起動状態を取得する (二つ目のブラウザの起動が、引数の渡し方を決める)
+        /// </summary>
+        /// <returns>起動状態</returns>
+        DtApplicationStatus GetApplicationStatus();
+
+        /// <summary>
+        /// メインウィンドウを前面に表示する
+        /// </summary>
+        /// <returns>表示できた場合は Success</returns>
+        DtResultType MainWindowActivate();
+
+        /// <summary>
+        /// 一度も表示していないメインウィンドウを表示する。起動引数は表示後の遅延起動処理が読む
+        /// </summary>
+        /// <param name="i_commandLineArgs">起動引数 (先頭はプログラムのパス)</param>
+        /// <returns>表示できた場合は Success</returns>
+        DtResultType MainWindowActivateForCollapsed(string[] i_commandLineArgs);
+
+        /// <summary>
+        /// 場所 (先頭が場所、2 番目がルートノード) を開く
+        /// </summary>
+        /// <param name="input">場所</param>
+        /// <returns>開いた場合は "True"</returns>
+        string LocationAddress(System.Collections.Generic.IList<string> input);
+
+        /// <summary>
+        /// ショートカットファイルの場所を開く
+        /// </summary>
+        /// <param name="input">ショートカットファイルのパス</param>
+        /// <returns>開いた場合は "True"</returns>
+        string ShortcutAddress(string input);
+
+        /// <summary>
+        /// .iwr ファイルのキャビネットを開く
+        /// </summary>
+        /// <param name="i_iwrFilePath">.iwr ファイルのパス</param>
+        /// <returns>開いた場合は "True"</returns>
+        string ShortcutCabinetEntry(string i_iwrFilePath);
+
+        /// <summary>
         /// 表示用のエラーメッセージを通知します。
         /// </summary>
         /// <param name="i_libraryPath">ライブラリのパス</param>
@@ -112,5 +152,11 @@ namespace Selnevel.elroVo.Browser.Common
 
         /// <summary>ショートカットのキーチップを閉じます。</summary>
         void CloseShortcutKeyTip();
+
+        /// <summary>
+        /// ファイルビューで開いているフォルダの属性を取得する
+        /// </summary>
+        /// <returns>string配列{lib種別(固定文字列), lib, ルートフォルダーのアドレス}、開いていない場合は null</returns>
+        string[] GetSelectedDirectoryInfo();
     }
 }

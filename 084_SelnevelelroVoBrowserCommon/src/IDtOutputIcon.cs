@@ -12,5 +12,10 @@ namespace Selnevel.elroVo.Browser.Common
         /// コンテキストメニュー項目の一覧
         /// </summary>
         IList<CDtIconContextInfo> IconContextList { get; }
+
+        /// <summary>
+        /// アイコン情報
+        /// </summary>
+        CDtOutputIconInfo BaseIconInfo { get; }
     }
 }

@@ -6,6 +6,11 @@ namespace Selnevel.elroVo.Browser.Common
     public interface IDtSynchronizableBusinessWorker
     {
         /// <summary>
+        /// 実行引数を取得または設定します。
+        /// </summary>
+        object Parameter { get; set; }
+
+        /// <summary>
         /// 同期して実行します。
         /// </summary>
         /// <param name="i_argument">実行引数</param>

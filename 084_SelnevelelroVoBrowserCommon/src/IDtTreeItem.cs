@@ -10,5 +10,10 @@ namespace Selnevel.elroVo.Browser.Common
         /// 親アイテム (ルートのときは null)
         /// </summary>
         IDtTreeItem Parent { get; }
+
+        /// <summary>
+        /// 子アイテムの一覧
+        /// </summary>
+        System.Collections.Generic.IList<IDtTreeItem> Children { get; }
     }
 }

@@ -6,8 +6,15 @@ namespace Selnevel.elroVo.Browser.Common
     /// ドキュメント一覧を更新するビジネスワーカー (一覧取得、イベント監視) のインターフェース。
     /// ビュー監視管理 (CDtViewMonitorManager) が同期実行、監視の解除、ナビゲーションペインの更新に使います。
     /// </summary>
-    public interface IDtUpdateItemBusinessWorker : IDtSynchronizableBusinessWorker
+    public interface IDtUpdateItemBusinessWorker
     {
+        /// <summary>
+        /// 同期して実行します。
+        /// </summary>
+        /// <param name="i_argument">実行引数</param>
+        /// <returns>実行結果</returns>
+        object RunWorkerSync(object i_argument);
+
         /// <summary>
         /// 対象のドキュメント一覧ビューモデルに対する監視を解除します。
         /// </summary>

@@ -26,6 +26,11 @@ namespace Selnevel.elroVo.Browser.Common
         bool CanMultiOutput { get; }
 
         /// <summary>
+        /// ショートカットを作成できるか否か
+        /// </summary>
+        bool CanShortcut { get; }
+
+        /// <summary>
         /// アイテムの実データ (FAX アイテムなど)
         /// </summary>
         object ItemInfo { get; }
@@ -44,6 +49,16 @@ namespace Selnevel.elroVo.Browser.Common
         /// 位置情報 (URI)
         /// </summary>
         string Location { get; }
+
+        /// <summary>
+        /// ID によるロケーション (ライブラリがアイテムを ID で識別する場合のロケーション)
+        /// </summary>
+        string IdLocation { get; }
+
+        /// <summary>
+        /// ホットフォルダ送信先にできるか
+        /// </summary>
+        bool CanHotFolderSend { get; }
 
         /// <summary>
         /// アイコン画像
@@ -109,6 +124,11 @@ namespace Selnevel.elroVo.Browser.Common
         /// 監視フォルダとして有効か否か
         /// </summary>
         bool IsEnabledMonitoringFolder { get; }
+
+        /// <summary>
+        /// 監視フォルダ (巡回中) か否か
+        /// </summary>
+        bool IsMonitoringFolder { get; }
 
         /// <summary>
         /// 未読状態のアイコン画像

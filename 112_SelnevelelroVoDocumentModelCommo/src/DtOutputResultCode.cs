@@ -91,5 +91,23 @@ namespace Selnevel.elroVo.DocumentModel.Common
 
         /// <summary>PieceInfoの追加</summary>
         AddPieceInfo = 28,
+
+        /// <summary>重ね合わせファイルのパスが不正</summary>
+        InvalidSuperimposeFilePath = 29,
+
+        /// <summary>上書きに失敗した</summary>
+        OverwriteFilePathFailed = 30,
+
+        /// <summary>対象の拡張データを削除する権限がない</summary>
+        FileNoAuthorityDeleteExtensionData = 31,
+
+        /// <summary>ライセンス拡張データを編集する権限がない</summary>
+        FileNoAuthorityEditLicenceExtension = 32,
+
+        /// <summary>重ね合わせファイルと合成したPDFはPDF/A-1bで出力できない</summary>
+        CanNotExportPdfWithSuperimposeFileWhenPdfA1b = 33,
+
+        /// <summary>一時ファイルの作成に失敗した</summary>
+        CreateTempFileFailed = 34,
     }
 }

@@ -632,8 +632,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 				{
 					// Only the two library types tested here are disconnected. Other types are
 					// left connected.
-					if (rootElement.LibraryData.LibraryType.Equals(DtLibraryType.SmartBox) ||
-							rootElement.LibraryData.LibraryType.Equals(DtLibraryType.DocuWorksCabinet))
+					if (rootElement.LibraryData.LibraryType.Equals(DtCabinetType.SmartBox) ||
+							rootElement.LibraryData.LibraryType.Equals(DtCabinetType.DocuWorksCabinet))
 					{
 						if (rootElement.ConnectionManager != null)
 						{

@@ -496,6 +496,97 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             }
         }
 
+        #region SetOutOfMemoryMessage
+
+        /// <summary>
+        /// The processing type used when the caller gives none: the lower part "001" of the error code.
+        /// </summary>
+        private const int OUT_OF_MEMORY_DEFAULT_PROCESSING_TYPE = 1;
+
+        /// <summary>
+        /// Stack frame of the caller seen from CDtBrowserErrorCodeManager.GetProperty(string, int): the
+        /// manager (0), setOutOfMemoryMessage (1), the public overload (2), the caller (3).
+        /// </summary>
+        private const int OUT_OF_MEMORY_CALLER_INDEX = 3;
+
+        /// <summary>
+        /// Sets the out-of-memory failure (MG_BSR_0006) on the result, with the error code of the calling
+        /// class and processing type 1, and gives memory back.
+        /// </summary>
+        /// <param name="io_resultData">The result to set.</param>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static void SetOutOfMemoryMessage(CDtResultData io_resultData)
+        {
+            setOutOfMemoryMessage(io_resultData, null, null, OUT_OF_MEMORY_DEFAULT_PROCESSING_TYPE);
+        }
+
+        /// <summary>
+        /// Sets the out-of-memory failure (MG_BSR_0006) on the result, with the error code of the calling
+        /// class and processing type 1, and gives memory back: the cached lists of the browser's other
+        /// navigation items are dropped (the given item keeps its own).
+        /// </summary>
+        /// <param name="io_resultData">The result to set.</param>
+        /// <param name="i_navigationTreeItem">The navigation item being processed, or null.</param>
+        /// <param name="i_logicViewModel">The logic view model of the browser, or null (memory is only collected).</param>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static void SetOutOfMemoryMessage(CDtResultData io_resultData, elroVo.Browser.ViewModel.Common.CDtTreeItemViewModel i_navigationTreeItem, CDtLogicViewModel i_logicViewModel)
+        {
+            setOutOfMemoryMessage(io_resultData, i_navigationTreeItem, i_logicViewModel, OUT_OF_MEMORY_DEFAULT_PROCESSING_TYPE);
+        }
+
+        /// <summary>
+        /// Sets the out-of-memory failure (MG_BSR_0006) on the result and gives memory back: the cached
+        /// lists of the browser's other navigation items are dropped (the given item keeps its own).
+        /// The error code names the calling class, with the processing type as its lower part
+        /// (1 gives "001").
+        /// </summary>
+        /// <param name="io_resultData">The result to set.</param>
+        /// <param name="i_navigationTreeItem">The navigation item being processed, or null.</param>
+        /// <param name="i_logicViewModel">The logic view model of the browser, or null (memory is only collected).</param>
+        /// <param name="i_processingType">The step of the caller that ran out of memory.</param>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static void SetOutOfMemoryMessage(CDtResultData io_resultData, elroVo.Browser.ViewModel.Common.CDtTreeItemViewModel i_navigationTreeItem, CDtLogicViewModel i_logicViewModel, int i_processingType)
+        {
+            setOutOfMemoryMessage(io_resultData, i_navigationTreeItem, i_logicViewModel, i_processingType);
+        }
+
+        /// <summary>
+        /// Common part of SetOutOfMemoryMessage().
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static void setOutOfMemoryMessage(CDtResultData io_resultData, elroVo.Browser.ViewModel.Common.CDtTreeItemViewModel i_navigationTreeItem, CDtLogicViewModel i_logicViewModel, int i_processingType)
+        {
+            if (io_resultData == null)
+            {
+                io_resultData = CDtBrowserUtility.ValidateArgument<CDtResultData>(io_resultData, "io_resultData");
+            }
+
+            string lowerCode = i_processingType.ToString("D3", System.Globalization.CultureInfo.InvariantCulture);
+            io_resultData.Result = DtResultType.Failure;
+            io_resultData.ErrorType = DtResultErrorType.Error;
+            io_resultData.ErrorMessageData = CreateBrowserMessageData(null, "MG_BSR_0006",
+                CDtBrowserErrorCodeManager.Instance.GetProperty(lowerCode, OUT_OF_MEMORY_CALLER_INDEX));
+
+            // The message is set first, so a failure while giving memory back only leaves a log line.
+            try
+            {
+                if (i_logicViewModel != null && i_logicViewModel.Agent != null)
+                {
+                    CDtLogicViewModelUtility.Execute(i_logicViewModel, i_navigationTreeItem);
+                }
+                else
+                {
+                    CDtLogicViewModelUtility.CollectGarbageCollection();
+                }
+            }
+            catch (Exception ex)
+            {
+                CDtDefines.Logger.LogErrorException(ex);
+            }
+        }
+
+        #endregion
+
         /// <summary>
         /// IDtTreeItemViewModel.ShowFileListViewOverflowMessage for Detail Data
         /// </summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Selnevel.iW.Common.Exception;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.ViewModel.Common;
@@ -139,6 +140,106 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             }
 
             return true;
+        }
+
+        /// <summary>
+        /// 強調表示の判定 (<see cref="IsEmphasisFile(string, string, string, bool)"/>) に渡すファイルの場所を取得する。
+        /// 文書モニターは監視フォルダ (検索条件) の下のファイルをその場所で記録するので、ファイルのアドレスを返す
+        /// (予備情報ソースのファイルは検索条件の ID を含むアドレス)。
+        /// </summary>
+        /// <param name="i_fileItem">判定するファイル</param>
+        /// <param name="i_logicViewModel">ファイルを表示しているブラウザの CDtLogicViewModel (アドレスはブラウザによらない)</param>
+        /// <returns>ファイルの場所</returns>
+        public static string GetFileAddressForIsEmphasisFile(CDtFileItemWrapper i_fileItem, CDtLogicViewModel i_logicViewModel)
+        {
+            if (i_fileItem == null)
+            {
+                i_fileItem = CDtBrowserUtility.ValidateArgument<CDtFileItemWrapper>(i_fileItem, "i_fileItem");
+            }
+
+            return i_fileItem.Address;
+        }
+
+        /// <summary>
+        /// 一覧の場所によらずに (検索結果などで)、ファイルが強調表示 (新着) の対象か判定する。
+        /// ファイルを格納するフォルダ (予備情報ソースでは検索条件) がキャビネットの監視が有効な場所でなければ false。
+        /// 監視が有効な場所なら、その場所の強調表示しないファイルのリストにファイル名がなければ true
+        /// (予備情報ソースのファイルは、さらに監視ファイルの記録にあるものだけ true)。
+        /// 監視ファイルの記録がない、または読めない場所のファイルは、一覧を取得したときと同じく強調表示する。
+        /// </summary>
+        /// <param name="i_cabinetPath">キャビネットのアドレス</param>
+        /// <param name="i_fileAddress">ファイルの場所 (<see cref="GetFileAddressForIsEmphasisFile"/>)</param>
+        /// <param name="i_fileName">ファイル名</param>
+        /// <param name="i_isThereforeItem">予備情報ソースのファイルなら true</param>
+        /// <returns>強調表示の対象なら true</returns>
+        public static bool IsEmphasisFile(string i_cabinetPath, string i_fileAddress, string i_fileName, bool i_isThereforeItem)
+        {
+            string monitorTargetLocation;
+            DtMonitorTargetType monitorTargetType;
+            try
+            {
+                monitorTargetLocation = CDtCommonDataUtility.ConvertFileLocationToFolderLocation(i_fileAddress);
+                CDtDefines.Logger.LogComment(15, "CDtMonitorTargetHandler:GetMonitorTargetType {0} at {1}", monitorTargetLocation, "CDtMonitorTargetCommon." + CIwLogger.GetMethodName("IsEmphasisFile"));
+                monitorTargetType = CDtMoniTargetHandlerManager.Instance.GetMonitorTargetType(i_cabinetPath, monitorTargetLocation);
+            }
+            catch (ArgumentException ex)
+            {
+                // フォルダを持たない場所
+                CDtDefines.Logger.LogErrorException(ex);
+                return false;
+            }
+            catch (CDtMonitorTargetSettingException ex)
+            {
+                // 監視対象でないものとして扱う
+                CDtDefines.Logger.LogErrorException(ex);
+                return false;
+            }
+
+            // 監視が有効な場所か (フォルダは CDtFolderItemWrapper、検索条件は CDtCategorySearchItemWrapper の判定と同じ種別)
+            bool isMonitoring;
+            if (i_isThereforeItem)
+            {
+                isMonitoring = DtMonitorTargetType.CategoryGlobalSearchCondition.Equals(monitorTargetType)
+                    || DtMonitorTargetType.CategoryLocalSearchCondition.Equals(monitorTargetType);
+            }
+            else
+            {
+                isMonitoring = DtMonitorTargetType.Normal.Equals(monitorTargetType)
+                    || DtMonitorTargetType.SeitonFaxSubFolder.Equals(monitorTargetType)
+                    || DtMonitorTargetType.SeitonFaxWithoutFolderRule.Equals(monitorTargetType);
+            }
+
+            if (!isMonitoring)
+            {
+                return false;
+            }
+
+            bool isEmphasis = true;
+            try
+            {
+                isEmphasis = IsEmphasisFile(monitorTargetLocation, i_fileName);
+                if (isEmphasis && i_isThereforeItem)
+                {
+                    // 予備情報ソースのファイルは監視ファイルの記録にあるものだけを新着とする
+                    isEmphasis = false;
+                    foreach (CDtMonitorFileItem monitorFileItem in CDtMoniFilesManager.Instance.GetAllFiles(monitorTargetLocation))
+                    {
+                        if (string.IsNullOrEmpty(monitorFileItem.FileName) == false && monitorFileItem.FileName.Equals(i_fileName))
+                        {
+                            isEmphasis = true;
+                            break;
+                        }
+                    }
+                }
+            }
+            catch (CIwException ex)
+            {
+                // 監視ファイルの記録がない、または読めない場所: 強調表示のままにする
+                CDtDefines.Logger.LogErrorException(ex);
+                isEmphasis = true;
+            }
+
+            return isEmphasis;
         }
         #endregion
 

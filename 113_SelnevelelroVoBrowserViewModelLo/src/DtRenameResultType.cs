@@ -24,5 +24,15 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         /// 名前の長さが制限を超えた
         /// </summary>
         Length,
+
+        /// <summary>
+        /// 名前を変更できる (入力の確認を通った)
+        /// </summary>
+        Success,
+
+        /// <summary>
+        /// 拡張子だけが変更された
+        /// </summary>
+        OnlyExtension,
     }
 }

@@ -13,12 +13,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         /// <summary>
         /// ウィンドウが閉じられたか
         /// </summary>
-        bool IsWindowClose { get; }
+        bool IsWindowClose { get; set; }
 
         /// <summary>
         /// 検索を実行中か
         /// </summary>
-        bool IsSearchExecuting { get; }
+        bool IsSearchExecuting { get; set; }
 
         /// <summary>
         /// 実行中の検索を取り消すためのトークン元
@@ -34,5 +34,10 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         /// 検索条件がリセット時の条件と同じか
         /// </summary>
         bool IsSameResetSearchCondition { get; }
+
+        /// <summary>
+        /// ダイアログのタイトル (検索条件の名前)
+        /// </summary>
+        string DialogTitle { get; set; }
     }
 }

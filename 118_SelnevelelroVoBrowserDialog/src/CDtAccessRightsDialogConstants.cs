@@ -99,10 +99,10 @@ namespace Selnevel.elroVo.Browser.Dialog
 			l_resultData.Result = DtResultType.Success;
 			try {
 				// ディレクトリアクセス権限判定
-				DtAccessRights l_accessRights;
+				FlagsAttributes l_accessRights;
 				l_accessRights = CDtDirectoryAccessRights.GetDirectoryAccessRights(i_folderPath);
-				// Every bit of GrantedAccess must be present. A partial grant counts as NG.
-				if ((l_accessRights & DtAccessRights.GrantedAccess) != DtAccessRights.GrantedAccess) {
+				// Every bit of EnableHotFolder must be present. A partial grant counts as NG.
+				if ((l_accessRights & FlagsAttributes.EnableHotFolder) != FlagsAttributes.EnableHotFolder) {
 					//仕掛かりフォルダへのアクセス権が不足しているため、ユーザフォルダを作成できません。
 					l_resultData.Result = DtResultType.Failure;
 					l_resultData.ErrorType = DtResultErrorType.SystemError;

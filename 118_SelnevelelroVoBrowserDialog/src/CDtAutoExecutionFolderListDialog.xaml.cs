@@ -6,7 +6,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Selnevel.iW.Common.Library.Log;
-using Selnevel.elroVo.Backend.CustomMenuButton;
+using Selnevel.elroVo.Backend.CustomMenu;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.ViewModel.Logic;
 using Selnevel.elroVo.CommonUI.PdfSettingDialog;
@@ -879,7 +879,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                             autoExecutionFolder.Location);
 
                         // Folder is being used by BI in network
-                        if (ownerInfo.Owner.Equals(DtAutoExecutionFolderOwner.BI))
+                        if (ownerInfo.Owner.Equals(DtAutoExecutionFolderOwner.Others))
                         {
                             // For a BI owner, the tooltip names the owning machine and user.
                             autoExecutionFolder.SetToolTipStartErrorDetail(

@@ -915,7 +915,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                         {
                             // Only single-line text properties are offered. Other text types and
                             // non-string formats are skipped.
-                            if (v_index.TextType.Equals(DtTextType.One))
+                            if (v_index.TextType.Equals(DtTextType.Text))
                             {
                                 this.m_propertyBox.Items.Add(v_index);
 
@@ -946,7 +946,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                         // 使用可能な文字列か確認
                         if (v_index.Format.Equals(typeof(String)))
                         {
-                            if (v_index.TextType.Equals(DtTextType.One))
+                            if (v_index.TextType.Equals(DtTextType.Text))
                             {
                                 this.m_propertyBox.Items.Add(v_index);
 

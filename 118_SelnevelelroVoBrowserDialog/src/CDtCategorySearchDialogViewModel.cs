@@ -996,9 +996,9 @@ namespace Selnevel.elroVo.Browser.Dialog
         private bool canExecuteSearchConditionSave(object i_param)
         {
             // ゴミ箱編は処理を行わない
-            if (!DtBrowserType.General.Equals(LogicViewModel.Agent.Browser.Type))
+            if (!DtBrowserType.MainBrowser.Equals(LogicViewModel.Agent.Browser.Type))
             {
-                // Any browser type other than General is refused.
+                // Any browser type other than MainBrowser is refused.
                 return false;
             }
 

@@ -279,7 +279,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 {
                     arugemntName = "i_menuToolBarItemManager";
                 }
-                CDtDefines.Logger.LogComment(CDtDefines.LogFileLevel.Warning, "{0} is null at {1}.", arugemntName, "CDtMenuItemCreater." + CIwLogger.GetMethodName("setSplitButtonMenuItemChildren"));
+                CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LEVEL_CAUTION, "{0} is null at {1}.", arugemntName, "CDtMenuItemCreater." + CIwLogger.GetMethodName("setSplitButtonMenuItemChildren"));
                 return;
             }
             // Only child elements named Item become menu items, in template order.

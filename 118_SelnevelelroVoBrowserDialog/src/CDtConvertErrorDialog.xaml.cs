@@ -534,7 +534,7 @@ namespace Selnevel.elroVo.Browser.Dialog {
                 case DtImportResult.FileTypeLimitOver:
                     resultMessage = CDtBrowserLocalizeData.Instance.GetProperty( "GL_FLV_0028_0011", errorCode );
                     break;
-                case DtImportResult.InsufficientDiskSpace:
+                case DtImportResult.InsufficientDiskCapacity:
                     resultMessage = CDtBrowserLocalizeData.Instance.GetProperty( "GL_FLV_0028_0012", errorCode );
                     break;
                 case DtImportResult.ModuleMissing:

@@ -36,17 +36,18 @@ namespace Selnevel.elroVo.Browser.Dialog
             CDtZoomSettingDialog dialogWindow = win as CDtZoomSettingDialog;
             if (dialogWindow != null)
             {
-                // For the zoom dialog, true maps to Close and false maps to Canceled. An OK with
-                // no change therefore reports the same result as Cancel.
+                // For the zoom dialog, true maps to OK and false maps to Cancel. An OK with no
+                // change therefore reports the same result as Cancel. The preview applies the
+                // zoom only for OK.
                 if (win.DialogResult == true)
                 {
-                    //変更が有る場合は"キー操作による閉じる"
-                    dialogWindow.Result = DtBrowserDialogResult.Close;
+                    //変更が有る場合はOK
+                    dialogWindow.Result = DtBrowserDialogResult.OK;
                 }
                 else
                 {
                     //変更が無い場合はキャンセルにする
-                    dialogWindow.Result = DtBrowserDialogResult.Canceled;
+                    dialogWindow.Result = DtBrowserDialogResult.Cancel;
                 }
             }
         }

@@ -2,6 +2,7 @@ using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.View;
 using Selnevel.elroVo.Browser.ViewModel.Common;
+using Selnevel.elroVo.Browser.ViewModel.Logic;
 using Selnevel.elroVo.Browser.ViewModel.UI;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.Library.UI;
@@ -323,7 +324,7 @@ namespace Selnevel.elroVo.Browser.Dialog
 					if (this.MemoItemProperty != null && this.PropertyDataChecker != null && !this.m_isCanceled)
 					{
 						bool flag1 = false;
-						CDtResultData cDtResultDatum = this.PropertyDataChecker.CheckProperty(this.MemoText, string.Empty, this.MemoItemProperty, base.Owner, this.DataContext as IDtViewItemInfo, out flag1);
+						CDtResultData cDtResultDatum = this.PropertyDataChecker.CheckProperty(this.MemoText, string.Empty, this.MemoItemProperty, base.Owner, this.DataContext as IDtViewItemInfo, ref flag1);
 						if (DtResultType.Error.Equals(cDtResultDatum.Result))
 						{
 							base.IsEnabled = true;
@@ -331,7 +332,7 @@ namespace Selnevel.elroVo.Browser.Dialog
 							// method returns. This window and the error data become the arguments
 							// of showMessageBox.
 							base.Dispatcher.BeginInvoke(new ShowMessageBoxDelegate(this.showMessageBox), System.Windows.Threading.DispatcherPriority.ApplicationIdle, this, cDtResultDatum.ErrorMessageData);
-							cDtResultDatum = this.PropertyDataChecker.CheckProperty(this.MemoItemProperty.Value as string, string.Empty, this.MemoItemProperty, base.Owner, this.DataContext as IDtViewItemInfo, out flag1);
+							cDtResultDatum = this.PropertyDataChecker.CheckProperty(this.MemoItemProperty.Value as string, string.Empty, this.MemoItemProperty, base.Owner, this.DataContext as IDtViewItemInfo, ref flag1);
 							if (DtResultType.Error.Equals(cDtResultDatum.Result))
 							{
 								flag = false;
@@ -604,7 +605,7 @@ namespace Selnevel.elroVo.Browser.Dialog
 					solidColorBrush1 = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(255, 255, 230, 217));
 					break;
 				}
-				case DtMemoIconType.Violet:
+				case DtMemoIconType.Blue:
 				{
 					solidColorBrush = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(255, 208, 208, 255));
 					solidColorBrush1 = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(255, 217, 217, 255));
@@ -628,13 +629,13 @@ namespace Selnevel.elroVo.Browser.Dialog
 					solidColorBrush1 = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(255, 204, 235, 218));
 					break;
 				}
-				case DtMemoIconType.Blue:
+				case DtMemoIconType.Cyan:
 				{
 					solidColorBrush = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(255, 184, 236, 255));
 					solidColorBrush1 = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(255, 191, 246, 255));
 					break;
 				}
-				case DtMemoIconType.Purple:
+				case DtMemoIconType.Magenta:
 				{
 					solidColorBrush = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(255, 255, 208, 255));
 					solidColorBrush1 = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(255, 255, 217, 255));

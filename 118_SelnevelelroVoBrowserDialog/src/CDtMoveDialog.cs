@@ -180,10 +180,10 @@ namespace Selnevel.elroVo.Browser.Dialog
             // through this class's Close.
             e.Cancel = m_isCloseable;
 
-            // Only the first refused request, with Result still NotSet, asks the worker to stop
+            // Only the first refused request, with Result still None, asks the worker to stop
             // and disables Cancel. Later requests are just refused. If Cancel was clicked first,
             // Result is already Cancel, so nothing runs here.
-            if (e.Cancel && Result == DtBrowserDialogResult.NotSet && m_worker != null)
+            if (e.Cancel && Result == DtBrowserDialogResult.None && m_worker != null)
             {
                 m_worker.CancelAsync();
                 Result = DtBrowserDialogResult.Cancel;

@@ -141,7 +141,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                                                                            ChangePermissionsPasswordBox.Password,
                                                                            this);
                 // チェックが完了したら閉じる
-                if (DtPdfPasswordCheckResult.Successed.Equals(pdfPasswordCheckResult))
+                if (DtPdfPasswordCheckResult.Success.Equals(pdfPasswordCheckResult))
                 {
                     // Ok must be set before Close. Otherwise the Closing handler turns the
                     // still-unexecuted result into Cancel.
@@ -152,7 +152,7 @@ namespace Selnevel.elroVo.Browser.Dialog
 
 
                 // ドキュメントオープンパスワードの確認
-                if (DtPdfPasswordCheckResult.InconsistentOpenPassword.Equals(pdfPasswordCheckResult))
+                if (DtPdfPasswordCheckResult.ErrorSetEitherPassword.Equals(pdfPasswordCheckResult))
                 {
                     // An open-password mismatch sends focus to the checkbox, not the password box,
                     // and the dialog stays open.
@@ -162,7 +162,7 @@ namespace Selnevel.elroVo.Browser.Dialog
 
 
                 // ドキュメントオープンパスワードを求められたとき
-                if (DtPdfPasswordCheckResult.InvalidOpenPasswordContinue.Equals(pdfPasswordCheckResult))
+                if (DtPdfPasswordCheckResult.ErrorOpenPassword.Equals(pdfPasswordCheckResult))
                 {
                     // The open password is required, so focus moves to its box.
                     Keyboard.Focus(DocumentOpenPasswordBox);
@@ -171,7 +171,7 @@ namespace Selnevel.elroVo.Browser.Dialog
 
 
                 // パーミッションパスワードを求められたとき
-                if (DtPdfPasswordCheckResult.InputConfirmPassword.Equals(pdfPasswordCheckResult))
+                if (DtPdfPasswordCheckResult.ErrorOwnerPassword.Equals(pdfPasswordCheckResult))
                 {
                     // A permissions password must be entered. Any result not handled here leaves
                     // the dialog open with focus unchanged.
@@ -198,7 +198,7 @@ namespace Selnevel.elroVo.Browser.Dialog
         {
             // Closing fires for both buttons and for the window's own close. Only an untouched
             // result becomes Cancel, so Ok and Cancel set by the buttons are kept.
-            if (Result == DtBrowserDialogResult.Unexecuted)
+            if (Result == DtBrowserDialogResult.None)
             {
                 Result = DtBrowserDialogResult.Cancel;
             }

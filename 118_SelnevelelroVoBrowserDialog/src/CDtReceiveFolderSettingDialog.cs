@@ -288,7 +288,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 }
 
                 //Set Tray Receive icon.
-                temporaryResultData = CDtHotFolderConstants.PresetHotFolder(hotFolderPath, m_oldFolderPath, DtHotFolderType.HOTFOLDERTYPE_TRAY_RECV);
+                temporaryResultData = CDtHotFolderConstants.PresetHotFolder(hotFolderPath, m_oldFolderPath, DtHotFolderType.WorkingFolder);
                 // A failed preset closes the dialog with an Error result.
                 if (temporaryResultData.Result.Equals(DtResultType.Error))
                 {

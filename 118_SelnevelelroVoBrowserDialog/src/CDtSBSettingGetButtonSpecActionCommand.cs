@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Windows;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Browser.Common;
-using Selnevel.elroVo.Browser.TaskCommonLib;
 using Selnevel.elroVo.Common.Data;
 
 namespace Selnevel.elroVo.Browser.Dialog

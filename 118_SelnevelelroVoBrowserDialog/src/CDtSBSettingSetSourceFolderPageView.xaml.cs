@@ -11,7 +11,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Xml;
 using Selnevel.elroVo.Browser.Common;
-using Utility = Selnevel.elroVo.Common.Utility;
+using CommonUtility = Selnevel.elroVo.Common.Utility;
 
 namespace Selnevel.elroVo.Browser.Dialog
 {
@@ -19,7 +19,7 @@ namespace Selnevel.elroVo.Browser.Dialog
     /// This attribute skips the runtime's security stack walk on each call into these functions.
     /// </summary>
     [System.Security.SuppressUnmanagedCodeSecurity]
-    static class NativeMethods
+    static partial class NativeMethods
     {
         /// <summary>
         /// The Unicode binding means length counts characters, and the StringBuilder capacity must
@@ -460,10 +460,10 @@ namespace Selnevel.elroVo.Browser.Dialog
                 CDtDefines.Logger.LogLocalFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name
                     + "." + MethodBase.GetCurrentMethod().Name);
                 Window window = Window.GetWindow(this);
-                Utility.CDtFormsFolderBrowserDialogHelper dialog = Utility.CDtFormsFolderBrowserDialogHelper.GetInstance();
-                Utility.CDtFormsFolderBrowserDialogInfo dialogInfo =
-                    new Utility.CDtFormsFolderBrowserDialogInfo(m_serverText.Text);
-                dialogInfo.RootFolder = Utility.DtCsIdl.CSIDL_NETWORK;
+                CommonUtility.CDtFormsFolderBrowserDialogHelper dialog = CommonUtility.CDtFormsFolderBrowserDialogHelper.GetInstance();
+                CommonUtility.CDtFormsFolderBrowserDialogInfo dialogInfo =
+                    new CommonUtility.CDtFormsFolderBrowserDialogInfo(m_serverText.Text);
+                dialogInfo.RootFolder = CommonUtility.DtCsIdl.CSIDL_NETWORK;
                 // The folder browser reopens at the rejected folder until the user picks a valid
                 // share or cancels. Cancel leaves the text and the stored path unchanged.
                 while (true)

@@ -5,7 +5,6 @@ using System.Reflection;
 using System.Windows.Controls;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.Resource;
-using Common = Selnevel.elroVo.Browser.Resource.CDtResourceIdCommon;
 
 #endregion
 

@@ -13,7 +13,6 @@ using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.ViewModel.Logic;
 using Selnevel.elroVo.Browser.Resource;
 using Selnevel.elroVo.Library.UI;
-using Common = Selnevel.elroVo.Browser.Resource.CDtResourceIdCommon;
 
 #endregion
 

@@ -374,7 +374,7 @@ namespace Selnevel.elroVo.Browser.Dialog {
                 // in X and top in Y.
                 Point position = CDtUIViewModelUtility.GetWindowViewPoint(
                     WindowXmlDocument.WindowWidth, WindowXmlDocument.WindowHeight,
-                    WindowXmlDocument.WindowTop, WindowXmlDocument.WindowLeft);
+                    WindowXmlDocument.WindowTop, WindowXmlDocument.WindowLeft, false);
 
                 // ウィンドウの Left 位置を設定
                 WindowLeft = position.X;

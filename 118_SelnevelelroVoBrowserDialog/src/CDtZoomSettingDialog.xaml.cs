@@ -199,8 +199,8 @@ namespace Selnevel.elroVo.Browser.Dialog
             if (this.Result == DtBrowserDialogResult.None)
             {
                 // A Result already set by the dialog result helper is kept. Only a close without
-                // OK or Cancel, such as the title bar close button, falls through to Canceled.
-                this.Result = DtBrowserDialogResult.Canceled;
+                // OK or Cancel, such as the title bar close button, falls through to Cancel.
+                this.Result = DtBrowserDialogResult.Cancel;
             }
         }
 

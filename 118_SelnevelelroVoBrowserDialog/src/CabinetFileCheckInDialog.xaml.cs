@@ -185,7 +185,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                     CDtRestrictDataHelper.DocumentVersionCommentCheck(this.RestrictData, comment);
                 }
             }
-            catch (CDtTextMaxLengthOverException exc)
+            catch (Selnevel.elroVo.Browser.Common.CDtTextMaxLengthOverException exc)
             {
                 CDtDefines.Logger.LogErrorException(exc); // ログtraceexp
 

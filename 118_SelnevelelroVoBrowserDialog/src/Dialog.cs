@@ -7,7 +7,7 @@ using Selnevel.elroVo.TaskTray.NewDocumentArrival.AutoExecutionTargetManager;
 namespace Selnevel.elroVo.Browser.Dialog
 {
     /// <summary>ネイティブ API の定義</summary>
-    internal static class NativeMethods
+    internal static partial class NativeMethods
     {
         /// <summary>指定したモジュールファイルをロードして、指定したプロセスのアドレス空間にマップします。関連付けられたモジュールでプロセスによって現在使用されるメモリと等しいかそれ以上の値を、呼び出し側プロセスの最小ワーキングセットから引いた値が、64KB を超える場合、アドレス空間にマップされるのではなく、ロードされます。</summary>
         /// <param name="lpFileName">モジュールファイルの名前。</param>

@@ -113,7 +113,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                     if (string.IsNullOrEmpty(this.m_beforePathSet.HFSourcePath) &&
                         string.IsNullOrEmpty(this.m_beforePathSet.HFDestPath))
                     {
-                        this.m_changeType = DtChangeType.New;
+                        this.m_changeType = DtChangeType.Create;
                     }
                     else
                     {
@@ -295,7 +295,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 {
                     // 送信先設定チェック  
                     DtSBSettingResult settingResult = (DtSBSettingResult)this.Dispatcher.Invoke(this.FolderCheckDelegate as Delegate, this.HFPathSetSend.HFDestPath, m_logicViewModel);
-                    if (DtSBSettingResult.OK == settingResult)
+                    if (DtSBSettingResult.Success == settingResult)
                     {
                         // 正常の場合は何もしない
                     }
@@ -341,7 +341,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 resultData = CDtHotFolderConstants.PresetHotFolder(this.HFPathSetSend.HFSourcePath, this.m_beforePathSet.HFSourcePath, DtHotFolderType.Send);
                 if (DtResultType.Success.Equals(resultData.Result))
                 {
-                    if (DtChangeType.New.Equals(this.m_changeType))
+                    if (DtChangeType.Create.Equals(this.m_changeType))
                     {
                         // ホットフォルダリスト情報追加
                         this.m_hfList.Add(this.HFPathSetSend);
@@ -365,11 +365,11 @@ namespace Selnevel.elroVo.Browser.Dialog
                     {
                         // ホットフォルダリスト情報更新
                         DtHotFolderXmlResult hotFolderXmlResult = CDtHotFolderConstants.EditHotFolderFromXml(this.m_beforePathSet, this.HFPathSetSend);
-                        // Results other than OK and FileError show no message but still stop the
+                        // Results other than OK and LoadNG show no message but still stop the
                         // save.
                         if (hotFolderXmlResult != DtHotFolderXmlResult.OK)
                         {
-                            if (hotFolderXmlResult == DtHotFolderXmlResult.FileError)
+                            if (hotFolderXmlResult == DtHotFolderXmlResult.LoadNG)
                             {
                                 // XMLファイル書き込みエラー
                                 CDtBrowserMessageBoxHelper.ShowMessageBox(this, CDtBrowserMessageBoxHelper.GetMessageData("MG_BRW_0001", CDtBrowserErrorCodeManager.Instance.GetProperty("005")));
@@ -643,7 +643,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                         }
                     }
                     //新規作成可能であるか
-                    retResult = CDtHotFolderConstants.CanChangeHotFolderIcon(this, i_sourceFolder, DtChangeType.New);
+                    retResult = CDtHotFolderConstants.CanChangeHotFolderIcon(this, i_sourceFolder, DtChangeType.Create);
                     // ReInputError is returned as is, without a message here.
                     if (DtResultType.ReInputError.Equals(retResult.Result))
                     {

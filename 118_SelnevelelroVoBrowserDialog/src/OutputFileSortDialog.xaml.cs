@@ -59,23 +59,23 @@ namespace Selnevel.elroVo.Browser.Dialog
         /// </summary>
         private DtReservedType ReservedFileType
         {
-            // Only the closing log reads this. Reserve unchecked gives NOT_RESERVED. Reserve
-            // checked plus an allowed, checked top-item box gives NOT_RESERVED_RESERVED_TOP.
-            // Anything else gives RESERVED.
+            // Only the closing log reads this. Reserve unchecked gives OverWrite. Reserve
+            // checked plus an allowed, checked top-item box gives OverWriteOriginalFile.
+            // Anything else gives Reserve.
             get
             {
-                DtReservedType reserveType = DtReservedType.RESERVED;
+                DtReservedType reserveType = DtReservedType.Reserve;
 
                 if (m_reservedItem.IsChecked == true)
                 {
                     if (m_canOverwrite && m_notReservedTopItem.IsChecked == true)
                     {
-                        reserveType = DtReservedType.NOT_RESERVED_RESERVED_TOP;
+                        reserveType = DtReservedType.OverWriteOriginalFile;
                     }
                 }
                 else
                 {
-                    reserveType = DtReservedType.NOT_RESERVED;
+                    reserveType = DtReservedType.OverWrite;
                 }
                 
                 return reserveType;
@@ -125,10 +125,10 @@ namespace Selnevel.elroVo.Browser.Dialog
                             m_notReservedTopItem.IsEnabled = false;
                         }
 
-                        // A stored NOT_RESERVED selects the do-not-reserve button. Any other
+                        // A stored OverWrite selects the do-not-reserve button. Any other
                         // stored value selects reserve, and the top-item box is checked only for
-                        // NOT_RESERVED_RESERVED_TOP when overwrite is allowed.
-                        if (DtReservedType.NOT_RESERVED.Equals(CDtUserSettings.SystemSettingXmlDocument.IsReservedConvertFile))
+                        // OverWriteOriginalFile when overwrite is allowed.
+                        if (DtReservedType.OverWrite.Equals(CDtUserSettings.SystemSettingXmlDocument.IsReservedConvertFile))
                         {
                             m_notReservedItem.IsChecked = true;
                         }
@@ -138,7 +138,7 @@ namespace Selnevel.elroVo.Browser.Dialog
 
                             if (m_canOverwrite == true)
                             {
-                                if (DtReservedType.NOT_RESERVED_RESERVED_TOP.Equals(CDtUserSettings.SystemSettingXmlDocument.IsReservedConvertFile))
+                                if (DtReservedType.OverWriteOriginalFile.Equals(CDtUserSettings.SystemSettingXmlDocument.IsReservedConvertFile))
                                 {
                                     m_notReservedTopItem.IsChecked = true;
                                 }
@@ -459,16 +459,16 @@ namespace Selnevel.elroVo.Browser.Dialog
                 // ドキュメント確認ダイアログ再表示しないチェック有り時は、システム設定ファイルにタグを設定し、保存します
                 bool isSet = false;
                 // 予約種類取得
-                DtReservedType reservedType = DtReservedType.RESERVED;
+                DtReservedType reservedType = DtReservedType.Reserve;
                 if (m_notReservedItem.IsChecked == true)
                 {
-                    reservedType = DtReservedType.NOT_RESERVED;
+                    reservedType = DtReservedType.OverWrite;
                 }
                 else  if (m_canOverwrite == true && m_notReservedTopItem.IsEnabled)
                 {
                     if (m_notReservedTopItem.IsChecked == true)
                     {
-                        reservedType = DtReservedType.NOT_RESERVED_RESERVED_TOP;
+                        reservedType = DtReservedType.OverWriteOriginalFile;
                     }
                 }
 

@@ -14,13 +14,13 @@ namespace Selnevel.elroVo.Browser.Dialog
     public sealed partial class CDtPdfDivideDialog : CDtDialogBase
     {
         /// <summary>
-        /// Only an explicit false gives NotReserved. A null IsChecked counts as Reserved.
+        /// Only an explicit false gives NotReserved. A null IsChecked counts as Reserve.
         /// </summary>
         private DtReservedType ReservedFileType
         {
             get 
             {
-                DtReservedType type = DtReservedType.Reserved;
+                DtReservedType type = DtReservedType.Reserve;
                 if( false == this.m_reservedItem.IsChecked )
                 {
                     type = DtReservedType.NotReserved; 

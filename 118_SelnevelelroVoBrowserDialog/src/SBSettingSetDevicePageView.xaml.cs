@@ -14,7 +14,6 @@ using System.Net.Sockets;
 
 using System.Xml;
 
-using Selnevel.elroVo.Browser.View.Resource;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.ViewModel.Logic;
 using Selnevel.elroVo.Browser.Resource;
@@ -386,7 +385,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 l_data.IsConfirmed = true;
 
                 // device list display.
-                if( DtResultType.DeviceReady.Equals( l_resultData.Result ) )
+                if( DtResultType.Success.Equals( l_resultData.Result ) )
                 {
                     // Only devices that report ready become visible; m_allDeviceList keeps every
                     // candidate, whether it is checked yet or not.
@@ -491,10 +490,10 @@ namespace Selnevel.elroVo.Browser.Dialog
                 CDtSBSettingCustomMenuButton l_customMenuButton =
                     new CDtSBSettingCustomMenuButton(l_deviceIpAddress, l_window);
 
-                CDtBrowserResult l_resultData = l_customMenuButton.ConnectTestOperate();
+                MessageBoxResult l_resultData = l_customMenuButton.ConnectTestOperate();
 
-                // A success message is shown only when the device reports ready.
-                if (CDtBrowserResult.DEVICE_READY == l_resultData)
+                // A success message is shown only when the device reports ready (None).
+                if (MessageBoxResult.None == l_resultData)
                 {
                     CDtBrowserMessageBoxHelper.ShowMessageBox(l_ownerWindow,
                     CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0011"));

@@ -4,13 +4,11 @@ using System.Windows.Input;
 using System.Windows.Controls;
 using System.Collections.Generic;
 using Selnevel.elroVo.Browser.Common;
-using Selnevel.elroVo.Browser.Common.SearchArea;
 using Selnevel.elroVo.Browser.Dialog;
 using Selnevel.elroVo.Browser.View;
 using Selnevel.elroVo.Browser.ViewModel;
 using Selnevel.elroVo.Browser.ViewModel.Logic;
 using Selnevel.iW.Common.Library.Log;
-using Selnevel.iW.Common.Library.Resource;
 using Selnevel.elroVo.Browser.ViewModel.UI;
 using Selnevel.elroVo.Common.Utility;
 

@@ -8,7 +8,6 @@ using Selnevel.elroVo.Browser.ViewModel;
 using Selnevel.elroVo.Browser.Resource;
 using Selnevel.elroVo.Library.UI;
 using System.Windows.Data;
-using Selnevel.elroVo.Browser.ViewModel.Cabinet;
 
 namespace Selnevel.elroVo.Browser.Dialog
 {

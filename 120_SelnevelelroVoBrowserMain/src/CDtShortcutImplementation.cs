@@ -853,7 +853,7 @@ namespace Selnevel.elroVo.Browser.Main
                         }
                         // Settings are reloaded before the window is shown, so it opens with
                         // current annotation settings.
-                        CDtAnnotationSystemSettingsManager.ReloadSettings(DtAnnotationSettingsLoadMode.Reload);
+                        CDtAnnotationSystemSettingsManager.ReloadSettings(DtAnnotationSettingsLoadMode.Browser);
                         s_windowViewModel.MainBrowserController.ShowMainWindowDelegate();
                     }
                 }
@@ -870,7 +870,7 @@ namespace Selnevel.elroVo.Browser.Main
                 CDtDefines.Logger.LogPerformanceStart("MainBrowser StartUp(Show)");
                 if (s_logicViewModel.LicenseManager != null)
                 {
-                    DtLicenseArgument licenseArgument = DtLicenseArgument.MainBrowser;
+                    DtLicenseArgument licenseArgument = DtLicenseArgument.LICENSEFUNC_IVL_ISVALIDLICENSE | DtLicenseArgument.LICENSEFUNC_IVL_TRYACTIVATION;
                     // The license is checked before anything becomes visible. An invalid license
                     // returns Error with the window still hidden.
                     CDtLicenseInfomation licenseInfo = s_logicViewModel.LicenseManager.IsValidLicense(licenseArgument);
@@ -898,7 +898,7 @@ namespace Selnevel.elroVo.Browser.Main
                     {
                         s_windowViewModel.MainBrowserController.UpdateBrowserSystemSettingDelegate();
                     }
-                    CDtAnnotationSystemSettingsManager.ReloadSettings(DtAnnotationSettingsLoadMode.Reload);
+                    CDtAnnotationSystemSettingsManager.ReloadSettings(DtAnnotationSettingsLoadMode.Browser);
                     s_window.Show();
                     CDtDefines.Logger.LogComment(
                         15u,
@@ -915,7 +915,7 @@ namespace Selnevel.elroVo.Browser.Main
                 CDtDefines.Logger.LogPerformanceEnd("MainBrowser StartUp(Show)");
             }
             // Reached by every path that returns Success, including states with no branch above.
-            CDtCommonUIControlsUtility.SetForegroundEx(window);
+            CDtCommonUIControlsUtility.SetForeground(window);
             return DtResultType.Success;
         }
 

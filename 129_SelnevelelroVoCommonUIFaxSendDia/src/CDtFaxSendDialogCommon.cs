@@ -406,6 +406,15 @@ namespace Selnevel.elroVo.CommonUI.FaxSendDialog
         }
 
         /// <summary>
+        /// FAX名読み(宛先名のよみ)が有効か。日本仕様(FAXライブラリのライセンスモジュールがある)の場合に有効。
+        /// </summary>
+        /// <returns>有効な場合はtrue</returns>
+        internal static bool IsValidFaxNameRead()
+        {
+            return Selnevel.elroVo.Browser.Common.CDtBrowserCheckUtility.IsJapanSpecification();
+        }
+
+        /// <summary>
         /// 文字列のバイト数(UTF-16)が規定値を超えるか
         /// </summary>
         /// <param name="i_value">チェックする文字列</param>

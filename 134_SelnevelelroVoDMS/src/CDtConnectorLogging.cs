@@ -61,6 +61,12 @@ namespace Selnevel.elroVo.DMS
 		/// When the connection could not be opened and what was opened of it is closed again.
 		/// </summary>
 		CanNotConnect = 8,
+
+		/// <summary>
+		/// When the browser connected a library that a working window of the editor process also holds:
+		/// the editor process closes its own connection to that library.
+		/// </summary>
+		SetupDialog = 9,
 	};
 
 	/// <summary>

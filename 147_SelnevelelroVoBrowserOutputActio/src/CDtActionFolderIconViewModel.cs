@@ -301,7 +301,7 @@ namespace Selnevel.elroVo.Browser.Output.ActionFolder
                         targetDirectoryItem = getTargetDirectoryItemViewModel(i_libraryData.ConvertedPath, i_libraryData.LibraryRootPath);
                     }
                     // 実行する處理のタイプ
-                    DtActionType actionType = DtActionType.Unknown;
+                    DtActionType actionType = DtActionType.None;
                     if (base.IconInfo.ActionType.Equals(DtActionType.Move))
                     {
                         actionType = DtActionType.Move;
@@ -318,7 +318,7 @@ namespace Selnevel.elroVo.Browser.Output.ActionFolder
                     {
                         // Move/Copy時、選択メッセージを表示させる
                         actionType = CDtOutputBarCommon.ShowActionTypeSelectMessageBox(m_logicVM.Agent.OwnerWindow, i_folderPath);
-                        if (actionType.Equals(DtActionType.Unknown))
+                        if (actionType.Equals(DtActionType.None))
                         {
                             return;
                         }
@@ -443,7 +443,7 @@ namespace Selnevel.elroVo.Browser.Output.ActionFolder
             // 注意：NavigationNodeを変更するとイベントが発行される仕様のため、各クラスでイベントを補足して処理する。
 
             CDtViewItemInfoAdapter adapter = CDtViewItemInfoAdapter.CreateInstance(i_folderPath);
-            CDtTreeItemViewModel targetDirectoryItem = new CDtTreeItemViewModel(null, adapter, false, 5000, DtBrowserType.Shared);
+            CDtTreeItemViewModel targetDirectoryItem = new CDtTreeItemViewModel(null, adapter, false, 5000, DtBrowserType.MainBrowser);
             CDtNavigationObservableCollection Navicollection = m_logicVM.Agent.NavigationHelper.GetNavigationNodes(DtTabId.Shared);
 
             if (Navicollection == null)

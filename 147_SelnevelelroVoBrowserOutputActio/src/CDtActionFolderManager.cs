@@ -196,7 +196,7 @@ namespace Selnevel.elroVo.Browser.Output.ActionFolder
                             {
                                 // Enum.Parse ignores case but throws on text that names no
                                 // DtActionType. Child order matters here: a later ActionType node
-                                // replaces an ACTION_SETTING_SHOW set by an earlier ActionSetting
+                                // replaces a Setting set by an earlier ActionSetting
                                 // node.
                                 iconInfo.ActionType = (DtActionType)Enum.Parse(typeof(DtActionType), text.Data, true);
                             }
@@ -211,7 +211,7 @@ namespace Selnevel.elroVo.Browser.Output.ActionFolder
                                 {
                                     if(true == isSetting)
                                     {
-                                        iconInfo.ActionType = DtActionType.ACTION_SETTING_SHOW;
+                                        iconInfo.ActionType = DtActionType.Setting;
                                     }
                                 }
                             }
@@ -430,18 +430,18 @@ namespace Selnevel.elroVo.Browser.Output.ActionFolder
                 // back regardless of case.
                 string strSetting = false.ToString();
                 // 設定付き表示は表示の扱い
-                if(actionFolderIcon.ActionType.Equals(DtActionType.ACTION_SETTING_SHOW))
+                if(actionFolderIcon.ActionType.Equals(DtActionType.Setting))
                 {
-                    // ACTION_SETTING_SHOW is never written as such. It is stored as
-                    // ActionType=ACTION_SHOW plus ActionSetting=True, and CreateIcon turns that
-                    // pair back into ACTION_SETTING_SHOW, so the two sides must change together.
-                    strAction = DtActionType.ACTION_SHOW.ToString();
+                    // Setting is never written as such. It is stored as
+                    // ActionType=Designation plus ActionSetting=True, and CreateIcon turns that
+                    // pair back into Setting, so the two sides must change together.
+                    strAction = DtActionType.Designation.ToString();
                     strSetting = true.ToString();
                 }
                 // アクション種別
                 CDtOutputBaseManager.SetNode(OUTPUT_XMLNODE_ACTION, strAction, userNavi);
                 // ActionSetting is always written, even as False. Without that, a stale True left
-                // in the XML would turn a plain action into ACTION_SETTING_SHOW on the next load.
+                // in the XML would turn a plain action into Setting on the next load.
                 CDtOutputBaseManager.SetNode(OUTPUT_XMLNODE_ACTION_SETTING, strSetting, userNavi);
 
                 // 名前の表示
@@ -493,11 +493,11 @@ namespace Selnevel.elroVo.Browser.Output.ActionFolder
                 string strAction = actionFolderIcon.ActionType.ToString();
                 string strSetting = false.ToString();
                 // 設定付き表示は表示の扱い
-                if (actionFolderIcon.ActionType.Equals(DtActionType.ACTION_SETTING_SHOW))
+                if (actionFolderIcon.ActionType.Equals(DtActionType.Setting))
                 {
-                    // Same split as in AddIcon: ACTION_SETTING_SHOW is stored as ACTION_SHOW with
+                    // Same split as in AddIcon: Setting is stored as Designation with
                     // ActionSetting=True so that CreateIcon can rebuild it.
-                    strAction = DtActionType.ACTION_SHOW.ToString();
+                    strAction = DtActionType.Designation.ToString();
                     strSetting = true.ToString();
                 }
                 // アクション種別

@@ -563,7 +563,7 @@ namespace Selnevel.elroVo.Browser.Output.ActionFolder
             // アクションフォルダ？
             DtActionType selectedActionType = DtActionType.None;
             // ユーザ設定選択ラウンチャーならメッセージボックスを表示する
-            if (outerIconData.ActionType.Equals(DtActionType.SelectedLauncher))
+            if (outerIconData.ActionType.Equals(DtActionType.Designation))
             {
                 selectedActionType = CDtOutputBarCommon.ShowActionTypeSelectMessageBox(m_logicVM.Agent.OwnerWindow, outerIconData.FolderPath);
 

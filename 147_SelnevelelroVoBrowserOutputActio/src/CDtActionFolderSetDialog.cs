@@ -489,7 +489,7 @@ namespace Selnevel.elroVo.Browser.Output.ActionFolder
             {
                 CDtDefines.Logger.LogLocalFunctionStart(this.GetType().Name + "." + CIwLogger.GetMethodName("editFileNameButtonClickHandler"));
                 var dialogResult = DtBrowserDialogResult.Cancel;
-                fileNameCustomizeDialog = new CDtFileNameCustomizeDialog(new CDtDialogData(this));
+                fileNameCustomizeDialog = new CDtFileNameCustomizeDialog(new CDtDialogData(this, null, null));
 
                 fileNameCustomizeDialog.SetAvaliableItemList(this.m_iconInfo.GetAvailableItemList());
                 fileNameCustomizeDialog.SetConnectValueList(this.m_iconInfo.GetConnectValueList());
@@ -717,7 +717,7 @@ namespace Selnevel.elroVo.Browser.Output.ActionFolder
                 this.m_currentItemList = this.m_iconInfo.GetCurrentItemList();
                 this.m_presetValue = this.m_iconInfo.PresetValue;
 
-                if (this.m_iconInfo.ActionType.Equals(DtActionType.COPY))
+                if (this.m_iconInfo.ActionType.Equals(DtActionType.Copy))
                 {
                     // Checking an action radio button here fires
                     // actionTypeChangeButtonCheckedHandler. That handler overwrites
@@ -727,12 +727,12 @@ namespace Selnevel.elroVo.Browser.Output.ActionFolder
                     m_moveCopyButton.IsChecked = true;
                     m_copyButton.IsChecked = true;
                 }
-                else if (this.m_iconInfo.ActionType.Equals(DtActionType.MOVE))
+                else if (this.m_iconInfo.ActionType.Equals(DtActionType.Move))
                 {
                     m_moveCopyButton.IsChecked = true;
                     m_moveButton.IsChecked = true;
                 }
-                else if (this.m_iconInfo.ActionType.Equals(DtActionType.RENAME))
+                else if (this.m_iconInfo.ActionType.Equals(DtActionType.Rename))
                 {
                     m_renameButton.IsChecked = true;
                     // Rename still checks Move, so a sub-option is already selected if the user
@@ -808,20 +808,20 @@ namespace Selnevel.elroVo.Browser.Output.ActionFolder
                 {
                     if (m_copyButton.IsChecked.Value)
                     {
-                        this.m_iconInfo.ActionType = DtActionType.COPY;
+                        this.m_iconInfo.ActionType = DtActionType.Copy;
                     }
                     else if (m_moveButton.IsChecked.Value)
                     {
-                        this.m_iconInfo.ActionType = DtActionType.MOVE;
+                        this.m_iconInfo.ActionType = DtActionType.Move;
                     }
                     else
                     {
-                        this.m_iconInfo.ActionType = DtActionType.DESIGNATION;
+                        this.m_iconInfo.ActionType = DtActionType.Designation;
                     }
                 }
                 else if (m_renameButton.IsChecked.Value)
                 {
-                    this.m_iconInfo.ActionType = DtActionType.RENAME;
+                    this.m_iconInfo.ActionType = DtActionType.Rename;
                     // Rename needs no destination, so the folder path is not stored for it.
                     this.m_iconInfo.FolderPath = null;
                 }

@@ -21,6 +21,7 @@ using Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.Common;
 using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.Library.UI;
 using Selnevel.elroVo.License.LicenseManager;
+using CDtLauncherSettingHandlerWrapper = Selnevel.elroVo.Browser.ViewModel.Logic.CDtLauncherSettingHandlerWrapper;
 
 namespace Selnevel.elroVo.Browser.Command.Application 
 {
@@ -813,7 +814,7 @@ namespace Selnevel.elroVo.Browser.Command.Application
                             // 単票ビューの閉じ処理
                             CDtUIAgent viewAgent = 
                                 LogicViewModel.GetTargetAgent( 
-                                    DtBrowserType.PropertyPreview );
+                                    DtBrowserType.PreviewWindow );
                             if ( null != viewAgent )
                             {
                                 viewAgent.Browser.RequestClosingCommand.Execute( null );
@@ -830,7 +831,7 @@ namespace Selnevel.elroVo.Browser.Command.Application
                             {
                                 // IsReleaseLicenseCompleted set here makes a later full exit skip
                                 // the Release in the shutdown block while it stays true.
-                                DtLicenseArgument arg = DtLicenseArgument.LicenseShutdown;                                   
+                                DtLicenseArgument arg = DtLicenseArgument.LICENSEFUNC_R_NONE;                                   
                                 bool releaseResult = 
                                     LogicViewModel.LicenseManager.Release( arg );
                                 LogicViewModel.IsReleaseLicenseCompleted = true;
@@ -881,7 +882,7 @@ namespace Selnevel.elroVo.Browser.Command.Application
                     // ロック解除
                     CDtUIAgent viewAgent =
                         LogicViewModel.GetTargetAgent(
-                        DtBrowserType.PropertyPreview );
+                        DtBrowserType.PreviewWindow );
                     if ( null != viewAgent )
                     {
                         // The status set right after this block is ClosingForProcessShutdown, and
@@ -913,7 +914,7 @@ namespace Selnevel.elroVo.Browser.Command.Application
                         // window state save below is skipped in the same case.
                         if ( !DtApplicationStatus.Hidden.Equals( status ) )
                         {
-                            DtLicenseArgument arg = DtLicenseArgument.LicenseShutdown;
+                            DtLicenseArgument arg = DtLicenseArgument.LICENSEFUNC_R_NONE;
                             bool releaseResult =
                                 LogicViewModel.LicenseManager.Release( arg );
                             LogicViewModel.IsReleaseLicenseCompleted = true;
@@ -1699,7 +1700,7 @@ namespace Selnevel.elroVo.Browser.Command.Application
         /// </summary>
         private void mainWindowContentRendered()
         {
-            // Queues AutoCheckInTimerPostStart through a Delay action command instead of running
+            // Queues AutoCheckInTimerPostStart through the auto check-in action command instead of running
             // it now. Nothing happens when LogicViewModel is null or no command comes back.
             if ( null != LogicViewModel )
             {
@@ -1708,7 +1709,7 @@ namespace Selnevel.elroVo.Browser.Command.Application
 
                 //遅延呼び出し用アクションコマンド
                 IDtActionCommandInvokable command = LogicViewModel.GetActionCommand(
-                    DTActionCommandType.Delay, args );
+                    DTActionCommandType.AutoCheckInCommand, args );
 
                 if ( null != command )
                 {
@@ -2429,7 +2430,7 @@ namespace Selnevel.elroVo.Browser.Command.Application
                 // メモ用PropertyPreviewWindowのPreview判定
                 IDtBrowserViewModel propertyPreview =
                     LogicViewModel.Agent.Browser.GetRelatedViewModel(
-                    DtBrowserType.PropertyPreview );
+                    DtBrowserType.PreviewWindow );
                 if ( null != propertyPreview &&
                      1 == propertyPreview.Status.SelectedFileListItems.Count )
                 {
@@ -2449,7 +2450,7 @@ namespace Selnevel.elroVo.Browser.Command.Application
                                     LogicViewModel,
                                     this.LogicViewModel.Agent,
                                     DtPreviewCancelType.ClearOnly,
-                                    DtPreviewWindow.PropertyPreview );
+                                    DtPreviewWindow.EditPreview );
                             }
                         }
                     }
@@ -2464,7 +2465,7 @@ namespace Selnevel.elroVo.Browser.Command.Application
                     ( null != propertyPreview && propertyPreview.IsActive ) )
                 {
                     // The flag ends up naming the cancelled windows that are not active. Both
-                    // cancelled with the main browser active gives PropertyPreview. Only the main
+                    // cancelled with the main browser active gives EditPreview. Only the main
                     // preview cancelled with the main browser active gives None. Both cancelled
                     // and neither window active gives Both. When both windows report active, the
                     // main browser test wins.
@@ -2475,7 +2476,7 @@ namespace Selnevel.elroVo.Browser.Command.Application
                         {
                             LogicViewModel.EditorProcessManager.
                                 IsDisplaySettingsChangedIsFirstExecution =
-                                DtPreviewWindow.PropertyPreview;
+                                DtPreviewWindow.EditPreview;
                         }
                         else if ( null != propertyPreview &&
                           propertyPreview.IsActive )
@@ -2506,7 +2507,7 @@ namespace Selnevel.elroVo.Browser.Command.Application
                         {
                             LogicViewModel.EditorProcessManager.
                                 IsDisplaySettingsChangedIsFirstExecution =
-                                DtPreviewWindow.PropertyPreview;
+                                DtPreviewWindow.EditPreview;
                         }
                         else if ( null != propertyPreview &&
                           propertyPreview.IsActive )
@@ -2535,7 +2536,7 @@ namespace Selnevel.elroVo.Browser.Command.Application
                 else if ( doCancelSecondPreview )
                 {
                     LogicViewModel.EditorProcessManager.
-                        IsDisplaySettingsChangedIsFirstExecution = DtPreviewWindow.PropertyPreview;
+                        IsDisplaySettingsChangedIsFirstExecution = DtPreviewWindow.EditPreview;
                 }
                 else
                 {
@@ -2544,10 +2545,10 @@ namespace Selnevel.elroVo.Browser.Command.Application
                 }
 
                 // The active window's download is queued first. Both cancelled with
-                // PropertyPreview active gives the flag Main, so PropertyPreview is inserted at
-                // index 0: [PropertyPreview, Main]. With the main browser active the flag is
-                // PropertyPreview: [Main, PropertyPreview]. With neither active the flag is Both:
-                // [Main, PropertyPreview].
+                // PropertyPreview active gives the flag Main, so EditPreview is inserted at
+                // index 0: [EditPreview, Main]. With the main browser active the flag is
+                // EditPreview: [Main, EditPreview]. With neither active the flag is Both:
+                // [Main, EditPreview].
                 List<DtPreviewWindow> winList =
                     new List<DtPreviewWindow>();
                 if ( doCancelFirstPreview )
@@ -2560,11 +2561,11 @@ namespace Selnevel.elroVo.Browser.Command.Application
                         LogicViewModel.EditorProcessManager.
                         IsDisplaySettingsChangedIsFirstExecution ) )
                     {
-                        winList.Insert( 0, DtPreviewWindow.PropertyPreview );
+                        winList.Insert( 0, DtPreviewWindow.EditPreview );
                     }
                     else
                     {
-                        winList.Add( DtPreviewWindow.PropertyPreview );
+                        winList.Add( DtPreviewWindow.EditPreview );
                     }
                 }
 

@@ -15,6 +15,7 @@ using Selnevel.elroVo.Browser.ViewModel.Common;
 using Selnevel.elroVo.Browser.ViewModel.Logic;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.DMS.Exception;
+using Selnevel.iW.Common.Library.Log;
 
 namespace Selnevel.elroVo.Browser.Command.Cabinet
 {
@@ -580,7 +581,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				this.NavigationTreeItem.ParentNode.IsExpanded = true;
 			}
 
-			CDtDefines.Logger.LogComment(LogLevelId.Local, "AddressExpand:{0} at {1}", AddressPath, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
+			CDtDefines.Logger.LogComment(CDtLogLevel.Inside, "AddressExpand:{0} at {1}", AddressPath, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
 		}
 
 		/// <summary>
@@ -686,7 +687,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				this.NavigationTreeItem.ParentNode.IsExpanded = true;
 			}
 
-			CDtDefines.Logger.LogComment(LogLevelId.Local, "AddressExpand:{0} at {1}", AddressPath, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
+			CDtDefines.Logger.LogComment(CDtLogLevel.Inside, "AddressExpand:{0} at {1}", AddressPath, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
 		}
 
 		/// <summary>
@@ -898,7 +899,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 					IList<IDtViewItemInfo> targetList = this.getUpdateCategoryItem();
 
 					CDtCabinet cabinet = this.NavigationTreeItem.LogicalRootNode.ViewItem as CDtCabinet;
-					CDtGetItemListCommon.GetItemList(LogicViewModel, cabinet, NavigationTreeItem, this, ThumbnailsRequest, m_resultData, NavigationTreeItem.ViewItem.Address, this.HasGotAllProperties);
+					CDtGetItemListCommon.GetItemList(LogicViewModel, cabinet, NavigationTreeItem, this, ThumbnailsRequest, m_resultData, NavigationTreeItem.ViewItem.Address, this.HasGotAllProperties, null);
 
 					// カテゴリーにライブラリ設定が存在する場合
 					if (DtResultType.Success.Equals(m_resultData.Result) && targetList != null)
@@ -1065,7 +1066,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				// 汎用モニターターゲット作成、更新
 				CDtMonitorTargetUpdate.UpdateMonitorWindowForWorkingFolder(LogicViewModel, null, Selnevel.elroVo.Browser.Common.DtNewArrivalUpdateDataTypes.UpdateTargetTree);
 
-				CDtDefines.Logger.LogComment(LogLevelId.Local, "AddressExpand:{0} at {1}", AddressPath, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
+				CDtDefines.Logger.LogComment(CDtLogLevel.Inside, "AddressExpand:{0} at {1}", AddressPath, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
 			}
 			catch (ArgumentException argEx)
 			{
@@ -1533,7 +1534,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			{
 				// CabinetのBasicPropertiesに含まれ、かつVisibleのプロパティのみ取得する
 				IList<CDtItemProperty> BasicProperties = Cabinet.BasicProperties;
-				CDtDefines.Logger.LogComment(LogLevelId.LocalDebug, 
+				CDtDefines.Logger.LogComment(CDtLogLevel.For_Debug, 
 					"[View or SortKey Access]SortKeyCheck, target={0}, SortKey={1}, at {2}", 
 					searchItem.Address, 
 					SearchItemGridViewClumn.ID, 
@@ -1545,7 +1546,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 					// 且つソートキーの表示状態が表示状態の場合
 					if (property.Item.Equals(SearchItemGridViewClumn.ID, StringComparison.OrdinalIgnoreCase) && property.IsVisible)
 					{
-						CDtDefines.Logger.LogComment(LogLevelId.LocalDebug, 
+						CDtDefines.Logger.LogComment(CDtLogLevel.For_Debug, 
 							"[View or SortKey Access]Call CDtSearchCondition.AddOrderBy, target={0}, SortKey={1}, at {2}", 
 							searchItem.Address,
 							property.Item,
@@ -1570,7 +1571,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				}
 
 				// 選択したドキュメント取得用の情報を取得 or ソート条件によりドキュメントがサーバーに取りに行かないので、画面のソートを行う
-				CDtGetItemListCommon.GetItemList(LogicViewModel, cabinetItem, SelectedNavigationTreeItem, this, ThumbnailsRequest, m_resultData, searchLocation, true);
+				CDtGetItemListCommon.GetItemList(LogicViewModel, cabinetItem, SelectedNavigationTreeItem, this, ThumbnailsRequest, m_resultData, searchLocation, true, null);
 
 				// Resultが失敗の場合はエラーファイルだけ表示
 				if (DtResultType.Error.Equals(m_resultData.Result))
@@ -1591,7 +1592,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
 			// The view item chosen above is the selected search item wrapper, so the caller
 			// receives the previously selected navigation item as the third element.
-			CDtDefines.Logger.LogComment(LogLevelId.Local, "AddressExpand:{0} at {1}", AddressPath, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
+			CDtDefines.Logger.LogComment(CDtLogLevel.Inside, "AddressExpand:{0} at {1}", AddressPath, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
 		}
 
 		/// <summary>

@@ -228,7 +228,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // The worker properties above, including the sorted grid column, are all taken on
                 // the calling thread before the worker starts. The expanding mode is switched on
                 // here and switched off in the completion handler's finally.
-                LogicViewModel.SetAddressExpandingMode(true, true);
+                CDtLogicViewModelUtility.SetAddressExpandingMode(LogicViewModel, true, true);
 
                 // 外部操作結果表示画面が最小化されているならば元のサイズに戻す
                 if (DtBrowserType.Search.Equals(CDtCabinetGetListCommon.GetAgentFromCommandParm(this.LogicViewModel, this.CommandParameter).Browser.Type))
@@ -653,14 +653,14 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         /// --------------------------------------------------------------------------------------------------------------------
         private void settingViewMonitor(CDtTreeItemViewModel i_treeItem)
         {
-            DtFolderType folderType = DtFolderType.UnDefined;
+            DtFolderType folderType = DtFolderType.Empty;
             // A null node leaves the view monitor and its polling flags untouched.
             if (i_treeItem != null)
             {
                 // サイト
                 if (typeof(CDtSite).Equals(i_treeItem.ViewItem.GetType()))
                 {
-                    folderType = DtFolderType.Site;
+                    folderType = DtFolderType.Empty;
                 }
                 // WorkingFolder
                 else if (typeof(CDtWorkingFolder).Equals(i_treeItem.ViewItem.GetType()))
@@ -672,30 +672,30 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // 検索ビュー
                 else if (typeof(CDtSearchItemWrapper).Equals(i_treeItem.ViewItem.GetType()))
                 {
-                    folderType = DtFolderType.Search;
+                    folderType = DtFolderType.Empty;
                 }
                 // フォルダ
                 else if (typeof(CDtFolderItemWrapper).Equals(i_treeItem.ViewItem.GetType()))
                 {
-                    folderType = DtFolderType.Folder;
+                    folderType = DtFolderType.Empty;
                 }
                 // 倉庫。カテゴリのルートノードにカビネットが来るのは通常。
                 else if (typeof(CDtCabinet).Equals(i_treeItem.ViewItem.GetType()) || typeof(CDtCategory).Equals(i_treeItem.ViewItem.GetType()))
                 {
                     if ((i_treeItem.ViewItem as CDtCabinet).IsFaxLibrary)
                     {
-                        folderType = DtFolderType.FaxLibrary;
+                        folderType = DtFolderType.FaxLibraryRootFolder;
                     }
                     else
                     {
-                        folderType = DtFolderType.Cabinet;
+                        folderType = DtFolderType.Empty;
                     }
                 }
                 // カテゴリ配下の検索ビュー
                 else if (typeof(CDtCategorySearchItemWrapper).Equals(i_treeItem.ViewItem.GetType()))
                 {
                     // A category search item is monitored as a plain folder.
-                    folderType = DtFolderType.Folder;
+                    folderType = DtFolderType.Empty;
                 }
 
                 // ポーリング、ファイルシステムWatcherのポーリングは、倉庫単位で有効
@@ -798,7 +798,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (DtResultType.Failure.Equals(resultData.Result))
                 {
                     //アドレス履歴未登録のため、削除
-                    LogicViewModel.FailureCaseAddressBarHistoryItem();
+                    CDtLogicViewModelUtility.FailureCaseAddressBarHistoryItem(LogicViewModel);
                     return;
                 }
 
@@ -826,7 +826,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     }
 
                     //アドレス履歴未登録のため、削除
-                    LogicViewModel.FailureCaseAddressBarHistoryItem();
+                    CDtLogicViewModelUtility.FailureCaseAddressBarHistoryItem(LogicViewModel);
                     return;
                 }
 
@@ -1050,7 +1050,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // goes back to null, the expanding mode switched on in Execute is switched off,
                 // and the reset event is signalled.
                 this.LogicViewModel.LogicStatus.IsAddressUpdate = null;
-                LogicViewModel.SetAddressExpandingMode(false, true);
+                CDtLogicViewModelUtility.SetAddressExpandingMode(LogicViewModel, false, true);
                 m_resetEvent.Set();
 
                 CDtDefines.Logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
@@ -1095,7 +1095,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (DtResultType.Failure.Equals(resultData.Result))
                 {
                     //アドレス履歴未登録のため、削除
-                    LogicViewModel.FailureCaseAddressBarHistoryItem();
+                    CDtLogicViewModelUtility.FailureCaseAddressBarHistoryItem(LogicViewModel);
                     return;
                 }
 
@@ -1121,7 +1121,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     }
 
                     //アドレス履歴未登録のため、削除
-                    LogicViewModel.FailureCaseAddressBarHistoryItem();
+                    CDtLogicViewModelUtility.FailureCaseAddressBarHistoryItem(LogicViewModel);
                     return;
                 }
 
@@ -1258,7 +1258,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             finally
             {
                 this.LogicViewModel.LogicStatus.IsAddressUpdate = null;
-                LogicViewModel.SetAddressExpandingMode(false, true);
+                CDtLogicViewModelUtility.SetAddressExpandingMode(LogicViewModel, false, true);
                 m_resetEvent.Set();
 
                 CDtDefines.Logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);

@@ -83,8 +83,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         public CDtAutoCheckInCommand(
             CDtLogicViewModel i_logicViewModel,
             CDtCommandParameter i_commandParameter)
-            : base(CDtBrowserUtility.ValidateArgument(i_logicViewModel, "i_logicViewModel"),
-                   CDtBrowserUtility.ValidateArgument(i_commandParameter, "i_commandParameter"))
+            : base(CDtBrowserUtility.ValidateArgument<CDtLogicViewModel>(i_logicViewModel, "i_logicViewModel"),
+                   CDtBrowserUtility.ValidateArgument<CDtCommandParameter>(i_commandParameter, "i_commandParameter"))
         {
             try
             {
@@ -93,7 +93,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // i_logicViewModel の Null は無くなったため、必要性なし。
                 if (i_logicViewModel == null)
                 {
-                    i_logicViewModel = CDtBrowserUtility.ValidateArgument(i_logicViewModel, "i_logicViewModel");
+                    i_logicViewModel = CDtBrowserUtility.ValidateArgument<CDtLogicViewModel>(i_logicViewModel, "i_logicViewModel");
                 }
 
                 // AutoCheckInWorkerを生成
@@ -107,7 +107,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // Only the Recent tab's nodes are scanned. The navigation helper is cast to
                     // CDtNavigationPaneViewModel, so any other helper type throws
                     // InvalidCastException here.
-                    CDtNavigationObservableCollection<CDtTreeItemViewModel> navigationNodes = ((CDtNavigationPaneViewModel)i_logicViewModel.Agent.NavigationHelper).GetNavigationNodes(DtTabId.Recent);
+                    CDtNavigationObservableCollection navigationNodes = i_logicViewModel.Agent.NavigationHelper.GetNavigationNodes(DtTabId.Recent);
 
                     if (navigationNodes == null)
                     {

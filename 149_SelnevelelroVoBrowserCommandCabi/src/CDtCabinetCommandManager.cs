@@ -380,7 +380,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         i_args[2] as CDtClipboardData,
                         (bool)i_args[3]);
                 }
-                else if (DTActionCommandType.PreviewDownloadCommand.Equals(i_actionCommandType) &&
+                else if (DTActionCommandType.PreviewDownloadFileCommand.Equals(i_actionCommandType) &&
                          i_args.Length == 6)
                 {
                     // Optional values that are missing or of the wrong type fall back to defaults
@@ -402,7 +402,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             ? (i_args[5] as DtPreviewItemStatus?).Value
                             : default(DtPreviewItemStatus));
                 }
-                else if (DTActionCommandType.CheckLocationCommand.Equals(i_actionCommandType) &&
+                else if (DTActionCommandType.SearchConditionCheckLocationCommand.Equals(i_actionCommandType) &&
                          i_args.Length == 4)
                 {
                     // A non-string address or location arrives here as null, not as an exception.

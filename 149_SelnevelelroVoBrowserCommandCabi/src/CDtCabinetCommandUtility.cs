@@ -15,17 +15,14 @@ using System.Windows.Threading;
 using Selnevel.elroVo.CommonUI.MVVMToolKit;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.Common.Utility;
-using Selnevel.elroVo.Config.SystemSettingsCommon;
 
 using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.DMS.Exception;
-using Selnevel.elroVo.DMS.ProtocolHandler.IIDMS;
 
 using Selnevel.elroVo.Library.UI;
 
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.Dialog;
-using Selnevel.elroVo.Browser.Dialog.CategoryPropertyInputDialog;
 using Selnevel.elroVo.Browser.Resource;
 using Selnevel.elroVo.Browser.ViewModel.Common;
 using Selnevel.elroVo.Browser.ViewModel.Logic;
@@ -75,7 +72,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 if (null == i_logicViewModel)
                 {
-                    i_logicViewModel = CDtBrowserUtility.ValidateArgument(
+                    i_logicViewModel = CDtBrowserUtility.ValidateArgument<CDtLogicViewModel>(
                         i_logicViewModel,"i_logicViewModel");
                 }
 
@@ -88,7 +85,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (DtBrowserType.MainBrowser.Equals(i_logicViewModel.Agent.Browser.Type))
                 {
                     DtPreviewWindow previewWindowType = i_logicViewModel.Agent.PreviewHelper.StatusManager.GetRePreviewWindowType(i_libraryPath);
-                    if (DtPreviewWindow.SearchResultListView.Equals(previewWindowType))
+                    if (DtPreviewWindow.SearchWindow.Equals(previewWindowType))
                     {
                         CDtUIAgent agent = i_logicViewModel.GetTargetAgent(DtBrowserType.Search);
                         // The preview is redone only when exactly one item is selected in the
@@ -131,7 +128,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                     new UpdateViewDelegate(worker.UpdateBrowserWindow),
                                     fileItem,
                                     thumbnailRequest,
-                                    DtUpdateType.UpdateItem);
+                                    DtUpdateType.Change);
                                 // Both force flags make the monitor refresh the item and its
                                 // preview even when it looks unchanged.
                                 updateData.ForcePreview = true; //プレビュー強制更新
@@ -180,7 +177,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                 new UpdateViewDelegate(worker.UpdateCheckOutFolder),
                                 updateFileItem,
                                 thumbnailRequest,
-                                DtUpdateType.UpdateItem);
+                                DtUpdateType.Change);
                             updateData.ForcePreview = true; //プレビュー強制更新
                             updateData.ForceUpdate = true; //アイテム強制更新
                             viewMonitorAcquire.PushRequestQueue(updateData);
@@ -213,13 +210,13 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         worker.DirectoryItemViewModel = i_logicViewModel.Agent.Browser.Status.SelectedNavigationNode;
                         worker.CabinetPlugInDataManager = i_logicViewModel.CabinetPlugInDataManager;
                         worker.CommandParameter = i_commandParameter;
-                        DtUpdateType updateType = DtUpdateType.UpdateItem;
+                        DtUpdateType updateType = DtUpdateType.Change;
                         string updatePath = i_libraryPath;
                         // With an old path the request becomes a rename keyed on that old path.
                         // ForceRename is then set below so the rename is applied.
                         if (!string.IsNullOrEmpty(i_oldFilePath))
                         {
-                            updateType = DtUpdateType.RenameItem;
+                            updateType = DtUpdateType.Renamed;
                             updatePath = i_oldFilePath;
                         }
 
@@ -233,7 +230,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                 updatePath);
                         updateData.ForcePreview = true; //プレビュー強制更新
                         updateData.ForceUpdate = true; //アイテム強制更新
-                        if (DtUpdateType.RenameItem.Equals(updateType))
+                        if (DtUpdateType.Renamed.Equals(updateType))
                         {
                             updateData.ForceRename = true; //リネーム強制更新
                         }
@@ -260,7 +257,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         {
             if (null == i_logicViewModel)
             {
-                i_logicViewModel = CDtBrowserUtility.ValidateArgument(
+                i_logicViewModel = CDtBrowserUtility.ValidateArgument<CDtLogicViewModel>(
                     i_logicViewModel, "i_logicViewModel");
             }
 
@@ -298,7 +295,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         {
             if (null == i_logicViewModel)
             {
-                i_logicViewModel = CDtBrowserUtility.ValidateArgument(
+                i_logicViewModel = CDtBrowserUtility.ValidateArgument<CDtLogicViewModel>(
                     i_logicViewModel, "i_logicViewModel");
             }
 
@@ -364,7 +361,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         {
             // A main window pane forces the main browser type, and a search results pane forces
             // the search results type. Any other pane leaves the parameter unchanged.
-            if (DtPreviewWindow.MainWindowListView.Equals(i_previewWindow))
+            if (DtPreviewWindow.MainWindow.Equals(i_previewWindow))
             {
                 if (DtBrowserType.MainBrowser.Equals(io_commandParameter.BrowserType))
                 {
@@ -373,7 +370,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 io_commandParameter.BrowserType = DtBrowserType.MainBrowser;
 
             }
-            else if (DtPreviewWindow.SearchResultListView.Equals(i_previewWindow))
+            else if (DtPreviewWindow.SearchWindow.Equals(i_previewWindow))
             {
                 if (DtBrowserType.Search.Equals(io_commandParameter.BrowserType))
                 {
@@ -506,7 +503,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if ((!string.IsNullOrEmpty(i_FilePath)) && (null != i_logicViewModel) && (null != i_cabinet))
                 {
 
-                    string folderPath = CDtBrowserPathUtility.GetFolderPath(i_FilePath);
+                    string folderPath = CDtBrowserPathUtility.GetFolderPath(i_FilePath, false);
                     CDtTreeItemViewModel nodeItem = i_logicViewModel.Agent.NavigationHelper.GetCache(folderPath, i_cabinet);
                     if (null != nodeItem)
                     {
@@ -542,6 +539,43 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         #region 共通部品パラメーターセット
 
         /// <summary>
+        /// 共通部品のチェックイン確認ダイアログを呼び出す (UIスレッドで呼び出す)
+        /// </summary>
+        /// <param name="i_fileItem">選択アイテム情報</param>
+        /// <param name="i_isFiles">ファイル数(true:複数,false:単数)。複数のときだけ「すべてはい」を押せる</param>
+        /// <param name="i_owner">オーナービュー</param>
+        /// <param name="i_isPropertyUpdate">プロパティ更新のチェックインなら true (メッセージが変わる)</param>
+        /// <returns>ダイアログ表示結果 (Yes / AllYes / No / Cancel)</returns>
+        [CLSCompliant(false)]
+        public static DtBrowserDialogResult CheckInConfirmDialog(CDtItem i_fileItem, bool i_isFiles, Window i_owner, bool i_isPropertyUpdate)
+        {
+            if (null == i_fileItem)
+            {
+                i_fileItem = CDtBrowserUtility.ValidateArgument<CDtItem>(
+                    i_fileItem, "i_fileItem");
+            }
+
+            Object[] uiLoadParameter = new object[]
+            {
+                i_isPropertyUpdate,
+                Path.GetFileName(i_fileItem.Location),
+                i_isFiles,
+                true
+            };
+
+            var dialogData = new CDtDialogData(
+                i_owner,
+                null,
+                null,
+                uiLoadParameter);
+
+            CDtCabinetFileCheckInConfirmDialog checkInConfirmDialog
+                = CDtDialogHelper.CreateDialogBaseInstance(typeof(CDtCabinetFileCheckInConfirmDialog), dialogData) as CDtCabinetFileCheckInConfirmDialog;
+
+            return checkInConfirmDialog.ShowDialog();
+        }
+
+        /// <summary>
         /// 共通部品のCheckInDialogを呼び出す
         /// </summary>
         /// <param name="i_fileItem">選択アイテム情報</param>
@@ -558,7 +592,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         {
             if (null == i_fileItem)
             {
-                i_fileItem = CDtBrowserUtility.ValidateArgument(
+                i_fileItem = CDtBrowserUtility.ValidateArgument<CDtItem>(
                     i_fileItem, "i_fileItem");
             }
 
@@ -619,7 +653,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         {
             if (null == i_fileItem)
             {
-                i_fileItem = CDtBrowserUtility.ValidateArgument(
+                i_fileItem = CDtBrowserUtility.ValidateArgument<CDtItem>(
                     i_fileItem, "i_fileItem");
             }
 
@@ -767,7 +801,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         {
             if (null == i_logicViewModel)
             {
-                i_logicViewModel = CDtBrowserUtility.ValidateArgument(
+                i_logicViewModel = CDtBrowserUtility.ValidateArgument<CDtLogicViewModel>(
                     i_logicViewModel, "i_logicViewModel");
             }
 
@@ -790,7 +824,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         {
             if (null == i_logicViewModel)
             {
-                i_logicViewModel = CDtBrowserUtility.ValidateArgument(
+                i_logicViewModel = CDtBrowserUtility.ValidateArgument<CDtLogicViewModel>(
                     i_logicViewModel, "i_logicViewModel");
             }
 
@@ -879,7 +913,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         {
             if (null == i_logicViewModel)
             {
-                i_logicViewModel = CDtBrowserUtility.ValidateArgument(
+                i_logicViewModel = CDtBrowserUtility.ValidateArgument<CDtLogicViewModel>(
                     i_logicViewModel,"i_logicViewModel");
             }
 
@@ -908,7 +942,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         {
             if (null == i_logicViewModel)
             {
-                i_logicViewModel = CDtBrowserUtility.ValidateArgument(
+                i_logicViewModel = CDtBrowserUtility.ValidateArgument<CDtLogicViewModel>(
                     i_logicViewModel,"i_logicViewModel");
             }
 
@@ -1527,7 +1561,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         {
             if (null == i_selectItems)
             {
-                i_selectItems = CDtBrowserUtility.ValidateArgument(
+                i_selectItems = CDtBrowserUtility.ValidateArgument<IList<CDtExtractSettingDisplayData>>(
                     i_selectItems, "i_selectItems");
             }
 
@@ -1559,19 +1593,19 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // io_resultData is checked first, because every handler below writes into it.
                 if (null == io_resultData)
                 {
-                    io_resultData = CDtBrowserUtility.ValidateArgument(
+                    io_resultData = CDtBrowserUtility.ValidateArgument<CDtResultData>(
                         io_resultData, "io_resultData");
                 }
 
                 if (null == i_root)
                 {
-                    i_root = CDtBrowserUtility.ValidateArgument(
+                    i_root = CDtBrowserUtility.ValidateArgument<IDtRootItemInfo>(
                         i_root, "i_root");
                 }
 
                 if (null == i_fullPath)
                 {
-                    i_fullPath = CDtBrowserUtility.ValidateArgument(
+                    i_fullPath = CDtBrowserUtility.ValidateArgument<string>(
                         i_fullPath, "i_fullPath");
                 }
 
@@ -1659,13 +1693,13 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 if (null == io_resultData)
                 {
-                    io_resultData = CDtBrowserUtility.ValidateArgument(
+                    io_resultData = CDtBrowserUtility.ValidateArgument<CDtResultData>(
                         io_resultData, "io_resultData");
                 }
 
                 if (null == i_cabinet)
                 {
-                    i_cabinet = CDtBrowserUtility.ValidateArgument(
+                    i_cabinet = CDtBrowserUtility.ValidateArgument<IDtRootItemInfo>(
                         i_cabinet, "i_cabinet");
                 }
 
@@ -1924,7 +1958,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                 // When clearing the emphasis failed inside the manager, it is
                                 // retried here. Only a successful retry notifies the monitor event
                                 // and the monitor window.
-                                if (DtUpdateTargetStatus.ClearEmphasisFailed.Equals(data.UpdateTargetStatus))
+                                if (DtUpdateTargetStatus.Failed.Equals(data.UpdateTargetStatus))
                                 {
                                     CDtResultData resultData = 
                                         CDtMonitorTargetUpdate.ClearEmphasisState(
@@ -1963,7 +1997,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                         return false;
                                     }
                                 }
-                                else if (DtUpdateTargetStatus.ItemNotFound.Equals(data.UpdateTargetStatus))
+                                else if (DtUpdateTargetStatus.Remove.Equals(data.UpdateTargetStatus))
                                 {
                                     // A target the manager could not find is reported to the
                                     // monitor window as deleted. It is not treated as an error.
@@ -1996,7 +2030,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                 // This mirrors the removal handling. An emphasis update that
                                 // failed inside the manager is retried, and only success notifies
                                 // the event and window delegates.
-                                if (DtUpdateTargetStatus.EmphasisUpdateFailed.Equals(data.UpdateTargetStatus))
+                                if (DtUpdateTargetStatus.Failed.Equals(data.UpdateTargetStatus))
                                 {
                                     CDtResultData resultData = 
                                         CDtMonitorTargetUpdate.UpdateEmphasisState(i_logicViewModel, data.FolderPath);
@@ -2029,7 +2063,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                         return false;
                                     }
                                 }
-                                else if(DtUpdateTargetStatus.ItemNotFound.Equals(data.UpdateTargetStatus))
+                                else if(DtUpdateTargetStatus.Remove.Equals(data.UpdateTargetStatus))
                                 {
                                     Delegate updateDocumentMonitorWindowDelegate = i_logicViewModel.Agent.MainBrowserController.UpdateDocumentMonitorWindowDelegate;
                                     if (null != updateDocumentMonitorWindowDelegate)
@@ -2398,7 +2432,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         object[] changeParam =
                             new object[]
                             {
-                                CDtBrowserPathUtility.GetFolderPath(executingfile.Location),
+                                CDtBrowserPathUtility.GetFolderPath(executingfile.Location, false),
                                 executingfile.Location,
                                 DtAutoExecutionTaskStatus.Error,
                                 new CDtAutoExecutionResult()
@@ -2443,7 +2477,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             // A null folder or cabinet path skips the whole update.
             if ((null != i_folderPath) && (null != i_cabinetPath))
             {
-                CDtTreeItemViewModel rootTreeItemViewModel = CDtCabinetGetListCommon.GetRootFolderTreeItem(i_folderPath, i_logicViewModel);
+                CDtTreeItemViewModel rootTreeItemViewModel = CDtCabinetGetListCommon.GetRootFolderTreeItem(i_folderPath, i_logicViewModel, false);
                 if ((null != rootTreeItemViewModel) && (null != rootTreeItemViewModel.ViewItem))
                 {
                     CDtTreeItemViewModel treeItemViewModel = null;
@@ -2539,7 +2573,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             // A null folder or cabinet path skips the update.
             if ((null != i_folderPath) && (null != i_cabinetPath))
             {
-                CDtTreeItemViewModel rootTreeItemViewModel = CDtCabinetGetListCommon.GetRootFolderTreeItem(i_folderPath, i_logicViewModel);
+                CDtTreeItemViewModel rootTreeItemViewModel = CDtCabinetGetListCommon.GetRootFolderTreeItem(i_folderPath, i_logicViewModel, false);
                 if ((null != rootTreeItemViewModel) && (null != rootTreeItemViewModel.ViewItem))
                 {
                     CDtTreeItemViewModel treeItemViewModel = null;
@@ -2821,7 +2855,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 }
 
                 // When history is managed on the server, the detail view is hidden.
-                if (DtHistoryManagementType.Server.Equals(cabinet.HistoryManagement))
+                if (DtHistoryManagementType.OTHER.Equals(cabinet.HistoryManagement))
                 {
                     // ファイルリスト表示エリアコンテキストメニュー：詳細
                     commandIDs.Add(DtCommandId.DetailInfoCommandId);

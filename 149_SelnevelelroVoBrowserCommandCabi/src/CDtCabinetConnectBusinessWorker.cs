@@ -53,7 +53,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // Read before connecting: the grid adjust and monitor update below run only
                     // when the node was already connected before this call.
                     bool isConnected = this.RootNode.IsConnected;
-                    CDtResultData connectResult = this.RootNode.ConnectWithOtherUser(this.OwnerWindowInfo, this.LogicViewModel);
+                    CDtResultData connectResult = ((CDtAbstractRootItemInfo)this.RootNode).ConnectWithOtherUser(this.OwnerWindowInfo, this.LogicViewModel);
                     if ((DtResultType.Success.Equals(connectResult.Result) == false))
                     {
                         // Any failure other than CDtThereforeReconnectionException stops here with
@@ -89,7 +89,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             }
                         }
                     }
-                    CDtDefines.Logger.LogComment(DtLogLevel.Information, "CabinetConnect:{0} at {1}", new object[] { this.RootNode.Address, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name });
+                    CDtDefines.Logger.LogComment(CDtLogLevel.Inside, "CabinetConnect:{0} at {1}", new object[] { this.RootNode.Address, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name });
                 }
             }
             finally

@@ -6,7 +6,6 @@ using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.ViewModel.Common;
 using Selnevel.elroVo.Browser.ViewModel.Logic;
-using Selnevel.elroVo.CommonUI.Converters;
 using Selnevel.elroVo.DMS.Utility;
 
 namespace Selnevel.elroVo.Browser.Command.Cabinet
@@ -68,7 +67,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // The return of Disconnect is not read, so res keeps its initial values
                     // whatever happens here.
                     this.RootNode.Disconnect();
-                    CDtDefines.Logger.LogComment(DtLogLevel.Information, "CabinetDisconnect:{0} at {1}", new object[] { this.RootNode.Address, this.GetType().Name + "." + CIwLogger.GetMethodName("doCabinetDisconnectWorkEventHandler") });
+                    CDtDefines.Logger.LogComment(CDtLogLevel.Inside, "CabinetDisconnect:{0} at {1}", new object[] { this.RootNode.Address, this.GetType().Name + "." + CIwLogger.GetMethodName("doCabinetDisconnectWorkEventHandler") });
                     Action action = delegate()
                     {
                         this.LogicViewModel.CabinetPlugInDataManager.CabinetGridViewManager.SetAdjust(this.LogicViewModel.Agent.Browser.Status.SelectedNavigationNode, false);

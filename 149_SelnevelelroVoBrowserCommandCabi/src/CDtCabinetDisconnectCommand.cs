@@ -122,7 +122,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 }
             }
             this.LogicViewModel.CabinetPlugInDataManager.PropertyItemsSelector.SetPropertyPaneItemsControl();
-            CDtSearchManagerCommon.UpdateSearchWindowCabinetDisconnect(this.LogicViewModel, true, DtSearchManagerTypes.Cabinet);
+            CDtSearchManagerCommon.UpdateSearchWindowCabinetDisconnect(this.LogicViewModel, true, DtSearchManagerTypes.BrowserSearchManager);
             // Raised last, after every state change above, so command availability is checked
             // against the disconnected state.
             CDtUIAgent.ChangeCanExecute();//状態が変わったのでCommadCanExecuteChanged呼ぶ

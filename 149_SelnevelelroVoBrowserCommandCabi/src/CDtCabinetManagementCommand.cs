@@ -291,7 +291,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 // Only a BaseCommunities update drops the column and category search settings. Any
                 // other update type keeps them and only resets caches and the connection.
-                if (i_libraryUpdateType.Equals(DtLibraryUpdateType.BaseCommunities))
+                if (i_libraryUpdateType.Equals(DtLibraryUpdateType.LibraryChanged))
                 {
                     // [ライブラリ更新タイプ：BaseCommunities]
                     changeLibrary(i_tabItem, i_libraryData, false, true);
@@ -395,7 +395,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             }
 
                             // BrowserTypeが格納庫の場合のみ処理を行う。
-                            if (DtBrowserType.Cabinet.Equals(LogicViewModel.Agent.Browser.Type))
+                            if (DtBrowserType.MainBrowser.Equals(LogicViewModel.Agent.Browser.Type))
                             {
                                 // The monitor window delegate may be null when no monitor window
                                 // is set up. In that case neither the window refresh nor the
@@ -578,7 +578,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // Only commands of type IDtSearchActionCommand are cancelled. Other running
                 // commands continue.
                 base.LogicViewModel.ActionCommandInvoker.CancelExecutingActionCommand
-                    (typeList, null, DtActionCommandRunFromType.Self);
+                    (typeList, null, DtActionCommandRunFromType.FromMainWindow);
             }
         }
         #endregion

@@ -195,7 +195,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             searchTypesCol.Add(typeof(IDtSearchActionCommand));
                             // The cancel is issued before the disconnect is pushed, so a running
                             // search is stopped before the cabinet goes away.
-                            this.LogicViewModel.ActionCommandInvoker.CancelExecutingActionCommand(searchTypesCol, null, DtActionCommandRunFromType.FileList);
+                            this.LogicViewModel.ActionCommandInvoker.CancelExecutingActionCommand(searchTypesCol, null, DtActionCommandRunFromType.FromMainWindow);
                         }
                     }
                 }

@@ -68,7 +68,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // Only a duplicate-name result ends here. Edit mode stays on and the property
                     // pane is not refreshed, so the user can type another name. Returning false
                     // also skips the preview download.
-                    if (DtRenameResultType.CabinetDuplicatedAdmitRetry.Equals(result.DetailData))
+                    if (DtRenameResultType.Retry.Equals(result.DetailData))
                     {
                         // 重複書棚名承認
                         RenameArgs.Retry();

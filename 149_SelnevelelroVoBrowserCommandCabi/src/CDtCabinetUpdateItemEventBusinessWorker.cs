@@ -2,7 +2,6 @@ using Selnevel.iW.Common.Exception;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.ViewModel.Common;
-using Selnevel.elroVo.Browser.ViewModel.DataBinding.Common;
 using Selnevel.elroVo.Browser.ViewModel.Logic;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.DMS;
@@ -72,8 +71,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         {
             base.CommandParameter = new CDtCommandParameter(
                 DtCommandId.None
-                , DtBrowserType.Service
-                , macroState: false);
+                , DtBrowserType.MainBrowser
+                , false);
             // Background runs go through SetEvent, the same path as RunWorkerSync.
             this.DoWork += new DoWorkEventHandler(DoUpdateItemListWorkEventHandler);
         }
@@ -194,7 +193,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // untouched.
                 if (item == null)
                 {
-                    CDtDefines.Logger.LogComment(DtLogLevel.Information
+                    CDtDefines.Logger.LogComment(CDtLogLevel.Inside
                         , "NoUpdate item == null");
                     return;
                 }
@@ -254,7 +253,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // here, and nothing is dispatched to the UI.
                     if (!isCurrentItem(item, directoryItemViewModel.ViewItem.Address) == true)
                     {
-                        CDtDefines.Logger.LogComment(DtLogLevel.Information
+                        CDtDefines.Logger.LogComment(CDtLogLevel.Inside
                             , "NoUpdate !isCurrentItem");
                         return;
                     }
@@ -292,7 +291,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         }
                     }
 
-                    CDtDefines.Logger.LogComment(DtLogLevel.Information
+                    CDtDefines.Logger.LogComment(CDtLogLevel.Inside
                         , "find:{0} IsGotItem:{1}", find, i_data.IsGotItem);
 
                     // The four branches cover every pair of "found in the list by exact path" and
@@ -307,7 +306,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             // dispatch.
                             if (targetItemWrapper is CDtFileItemWrapper targetFileItemWrapper == false)
                             {
-                                CDtDefines.Logger.LogComment(DtLogLevel.Information
+                                CDtDefines.Logger.LogComment(CDtLogLevel.Inside
                                     , "NoUpdate targetFileItemWrapper is Null");
                                 return;
                             }
@@ -323,7 +322,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                  && targetFileItemWrapper.FileItem.Modified.Equals(fileItemWrapperCab.FileItem.Modified)
                                  && targetFileItemWrapper.FileItem.IsCheckout.Equals(fileItemWrapperCab.FileItem.IsCheckout))
                                 {
-                                    CDtDefines.Logger.LogComment(DtLogLevel.Information
+                                    CDtDefines.Logger.LogComment(CDtLogLevel.Inside
                                        , "NoUpdate targetFileItemWrapper same Modified: {0}", fileItemWrapperCab.FileItem.FileLeafName);
                                     isSameModified = true;
                                 }
@@ -348,7 +347,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                              && targetFolderItemWrapper.FolderItem.LastModified.Equals(folderItemWrapperCab.FolderItem.LastModified)
                              && targetFolderItemWrapper.FolderItem.Modified.Equals(folderItemWrapperCab.FolderItem.Modified))
                             {
-                                CDtDefines.Logger.LogComment(DtLogLevel.Information
+                                CDtDefines.Logger.LogComment(CDtLogLevel.Inside
                                    , "NoUpdate targetFileItemWrapper same Modified: {0}", folderItemWrapperCab.FolderItem.FileLeafName);
                             }
                             else
@@ -423,7 +422,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                     // the value out.
                                     foreach (var extednsionPropertie in targetOldFileItemWrapper.ExtendProperties)
                                     {
-                                        if (DtTextType.READ_ONLY.Equals(extednsionPropertie.TextType))
+                                        if (DtTextType.Annotation.Equals(extednsionPropertie.TextType))
                                         {
                                             CDtItemProperty renameExtensions = extednsionPropertie.CloneExceptValue();
                                             renameExtensions.Value = extednsionPropertie.Value;
@@ -584,10 +583,10 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                 // Only a Service browser redoes the preview, and only when the
                                 // file is what the top preview window shows: the preview is
                                 // cancelled first, then downloaded again.
-                                if (DtBrowserType.Service.Equals(LogicViewModel.Agent.Browser.Type))
+                                if (DtBrowserType.MainBrowser.Equals(LogicViewModel.Agent.Browser.Type))
                                 {
                                     // 自動プレビュー
-                                    IDtViewItemInfo previewItem = LogicViewModel.Agent.PreviewHelper.GetPreviewItem(DtPreviewWindow.Top, false);
+                                    IDtViewItemInfo previewItem = LogicViewModel.Agent.PreviewHelper.GetPreviewItem(DtPreviewWindow.MainWindow, false);
                                     if (previewFileItemWrapper.EqualsItem(previewItem))
                                     {
                                         // プレビューをキャンセルして再ダウンロード
@@ -595,11 +594,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                             LogicViewModel
                                             , LogicViewModel.Agent
                                             , DtPreviewCancelType.PREVIEW_CANCEL_PROPERTY
-                                            , DtPreviewWindow.Top);
+                                            , DtPreviewWindow.MainWindow);
                                         CDtCabinetCommandUtility.PushPreviewDownloadCommand(
                                             LogicViewModel
                                             , CommandParameter
-                                            , DtPreviewWindow.Top);
+                                            , DtPreviewWindow.MainWindow);
                                     }
                                 }
                             }
@@ -669,10 +668,10 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         CDtUIAgent targetAgentType = null;
                         // A Service browser checks the ExpandPlayer browser. While that window is
                         // not minimized, focus is not moved back to the file list.
-                        if (DtBrowserType.Service.Equals(LogicViewModel.Agent.Browser.Type))
+                        if (DtBrowserType.MainBrowser.Equals(LogicViewModel.Agent.Browser.Type))
                         {
                             // ServiceAgent
-                            targetAgentType = LogicViewModel.GetTargetAgent(DtBrowserType.ExpandPlayer);
+                            targetAgentType = LogicViewModel.GetTargetAgent(DtBrowserType.Search);
                         }
 
                         bool isOtherBrowserWindow = false;
@@ -1171,12 +1170,12 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (resultData.Result == DtResultType.Failure)
                 {
                     CDtDefines.Logger.LogError("UpdateItemList Error");
-                    CDtDefines.Logger.LogComment(DtLogLevel.Information, "Address = {0}", this.m_directoryItemViewModel.ViewItem.Address);
+                    CDtDefines.Logger.LogComment(CDtLogLevel.Inside, "Address = {0}", this.m_directoryItemViewModel.ViewItem.Address);
                 }
                 else if (resultData.Result == DtResultType.Cancel)
                 {
                     CDtDefines.Logger.LogError("UpdateItemList Cancel");
-                    CDtDefines.Logger.LogComment(DtLogLevel.Information, "Address = {0}", this.m_directoryItemViewModel.ViewItem.Address);
+                    CDtDefines.Logger.LogComment(CDtLogLevel.Inside, "Address = {0}", this.m_directoryItemViewModel.ViewItem.Address);
                 }
             }
             finally
@@ -1238,7 +1237,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 WatcherChangeTypes wct = e.ChangeType;
                 CDtDefines.Logger.LogComment(
-                    DtLogLevel.Information,
+                    CDtLogLevel.Inside,
                     "Browser OnChanged "
                     + "[WatcherChangeTypes:{0}] "
                     + "[Name:{1}] [OldName:{2}]",

@@ -17,7 +17,6 @@ using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.DMS.Exception;
 using Selnevel.elroVo.TaskTray.NewDocumentArrival.AutoExecutionTargetManager;
-using Selnevel.elroVo.TaskTray.NewDocumentArrival.AutoExecutionTargetManager.View;
 using Selnevel.elroVo.TaskTray.NewDocumentArrival.MonitorFilesManager;
 using Selnevel.elroVo.TaskTray.NewDocumentArrival.MonitorTargetManager;
 
@@ -172,7 +171,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         // filled it.
                         var monitorAcquireData =
                                 new CDtViewMonitorAcquireData(directoryItemViewModel,
-                                                              this.getViewMonitorItemListData,
+                                                              getViewMonitorItemListData,
                                                               this.updateBrowserWindow,
                                                               item,
                                                               ThumbnailsRequest,
@@ -193,11 +192,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // entry. An empty change set pushes nothing.
                     var monitorAcquireData =
                         new CDtViewMonitorAcquireData(directoryItemViewModel,
-                                                      this.getViewMonitorItemListData,
+                                                      getViewMonitorItemListData,
                                                       this.updateBrowserWindow,
                                                       dataList[0].Item,
                                                       ThumbnailsRequest,
-                                                      DtUpdateType.Update);
+                                                      DtUpdateType.Change);
                     foreach (var dat in dataList)
                     {
                         monitorAcquireData.DataList.Add(dat);
@@ -234,31 +233,31 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(e);
                 result.Result = DtResultType.Error;
                 result.ErrorType = DtResultErrorType.Error;
-                result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, messageBoxId: "MG_ADR_0004", args: CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
+                result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, "MG_ADR_0004", CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
             }
             catch (CDtUnauthorizedAccessException e)
             {
                 CDtDefines.Logger.LogErrorException(e);
                 result.Result = DtResultType.Error;
-                result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, messageBoxId: CDtCabinetHelper.GetMessageId_MG_ADR_0001_OR_MG_ADR_0007_OR_MG_THR_0003(directoryItemViewModel, e), args: CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
+                result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, CDtCabinetHelper.GetMessageId_MG_ADR_0001_OR_MG_ADR_0007_OR_MG_THR_0003(directoryItemViewModel, e), CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
             }
             catch (CDtCredentialException e)
             {
                 CDtDefines.Logger.LogErrorException(e);
                 result.Result = DtResultType.Error;
-                result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, messageBoxId: CDtCabinetHelper.GetMessageId_MG_ADR_0001_OR_MG_ADR_0007_OR_MG_THR_0003(directoryItemViewModel, e), args: CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
+                result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, CDtCabinetHelper.GetMessageId_MG_ADR_0001_OR_MG_ADR_0007_OR_MG_THR_0003(directoryItemViewModel, e), CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
             }
             catch (CDtItemNotFoundException e)
             {
                 CDtDefines.Logger.LogErrorException(e);
                 result.Result = DtResultType.Error;
-                result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, messageBoxId: CDtCabinetHelper.GetMessageId_MG_ADR_0001_OR_MG_ADR_0007_OR_MG_THR_0003(directoryItemViewModel, e), args: CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
+                result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, CDtCabinetHelper.GetMessageId_MG_ADR_0001_OR_MG_ADR_0007_OR_MG_THR_0003(directoryItemViewModel, e), CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
             }
             catch (CDtArgumentException e)
             {
                 CDtDefines.Logger.LogErrorException(e);
                 result.Result = DtResultType.Error;
-                result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, messageBoxId: "MG_FLV_0019", args: CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
+                result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
             }
             catch (CDtInvalidLicenseException e)
             {
@@ -270,7 +269,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(e);
                 result.Result = DtResultType.Error;
-                result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, messageBoxId: "MG_FLV_0230", args: CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
+                result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, "MG_FLV_0230", CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
             }
             catch (Exception ex)
             {
@@ -278,7 +277,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // error message.
                 CDtDefines.Logger.LogErrorException(ex);
                 result.Result = DtResultType.Error;
-                result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, messageBoxId: "MG_FLV_0019", args: CDtBrowserErrorCodeManager.Instance.GetProperty("001"));
+                result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("001"));
             }
 
             return result;
@@ -423,7 +422,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 						{
 							foreach (var property in cabinet.ExtensionProperties)
 							{
-								if (!DtTextType.NotData.Equals(property.TextType))
+								if (!DtTextType.None.Equals(property.TextType))
 								{
 									propaties.Add(property);
 								}
@@ -437,8 +436,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 						                                       propaties,
 						                                       CDtProtocolHandlerHelper.NoneThumbnailRequest,
 						                                       cabinet.ItemListMaxCount,
-						                                       out page,
-						                                       out allList);
+						                                       ref page,
+						                                       ref allList);
 
 						if (result != null)
 						{
@@ -537,7 +536,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                  this.moveParentFolder,
                  item,
                  ThumbnailsRequest,
-                 DtUpdateType.MoveParentItem);
+                 DtUpdateType.GetItemList);
             monitor.PushRequestQueue(monitorAcquireData);
         }
 
@@ -613,7 +612,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     {
                         // Dictionary.Add throws on a repeated key. Such an exception reaches the
                         // general handler in UpdateItemList and becomes an error result.
-                        updateItemList.Add(viewItem, DtUpdateType.Remove);
+                        updateItemList.Add(viewItem, DtUpdateType.Delete);
                     }
                     // 現在表示しているアイテムにファイル情報があったとき
                     else
@@ -627,18 +626,18 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         // thumbnails, summary and leaf name, and then by the cache check.
                         if (cabinet.IsThereforeLibrary)
                         {
-                            if (viewItem.FileType.Equals(DtItemType.SearchShortcut))
+                            if (viewItem.FileType.Equals(DtItemType.CATEGORYSEARCH))
                             {
                                 if (!viewItem.Name.Equals(actualItem.Name, StringComparison.OrdinalIgnoreCase))
                                 {
-                                    updateItemList.Add(actualItem, DtUpdateType.Update);
+                                    updateItemList.Add(actualItem, DtUpdateType.Change);
                                 }
                             }
                             else
                             {
                                 if (!checkAllPropertyValue(viewItem, actualItem))
                                 {
-                                    updateItemList.Add(actualItem, DtUpdateType.Update);
+                                    updateItemList.Add(actualItem, DtUpdateType.Change);
                                 }
                                 else
                                 {
@@ -647,7 +646,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                         var filecache = CDtFileCacheManager.GetFileCacheData(viewItem.Location, cabinet.IsThereforeLibrary, cabinet.Address);
                                         if (filecache.IsFileCached && !filecache.EqualModifiedAndSize(viewFileItem))
                                         {
-                                            updateItemList.Add(actualItem, DtUpdateType.Update);
+                                            updateItemList.Add(actualItem, DtUpdateType.Change);
                                         }
                                     }
                                 }
@@ -660,7 +659,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         // update before anything else is checked.
                         if (!viewItem.Modified.Equals(actualItem.Modified) || !viewItem.LastModified.Equals(actualItem.LastModified))
                         {
-                            updateItemList.Add(actualItem, DtUpdateType.Update);
+                            updateItemList.Add(actualItem, DtUpdateType.Change);
                             continue;
                         }
 
@@ -670,7 +669,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             // キャビネットの場合はチェックアウト状態もチェックする
                             if (!viewFileItem.IsCheckout.Equals(actualFileItem.IsCheckout))
                             {
-                                updateItemList.Add(actualItem, DtUpdateType.Update);
+                                updateItemList.Add(actualItem, DtUpdateType.Change);
                                 continue;
                             }
                         }
@@ -685,7 +684,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                 var filecache = CDtFileCacheManager.GetFileCacheData(viewItem.Location, cabinet.IsThereforeLibrary, cabinet.Address);
                                 if (filecache.IsFileCached && !filecache.EqualModifiedAndSize(viewFileItem))
                                 {
-                                    updateItemList.Add(actualItem, DtUpdateType.Update);
+                                    updateItemList.Add(actualItem, DtUpdateType.Change);
                                 }
                             }
                         }
@@ -701,7 +700,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // 現在表示しているアイテムリストにアイテムがなかったとき
                     if (index < 0)
                     {
-                        updateItemList.Add(actualItem, DtUpdateType.Add);
+                        updateItemList.Add(actualItem, DtUpdateType.Create);
                     }
                 }
             }
@@ -732,7 +731,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             var addressExpandCommand = this.getAddressExpandCommand(i_directoryItemViewModel);
             // Running list-fetch commands are cancelled first, so an older listing cannot
             // overwrite the expand.
-            this.LogicViewModel.ActionCommandInvoker.CancelExecutingActionCommand(CDtActionCommandInvokerUtility.ListGetActionCommandTypes);
+            this.LogicViewModel.ActionCommandInvoker.CancelExecutingActionCommand(CDtActionCommandInvokerUtility.ListGetActionCommandTypes, null);
             this.LogicViewModel.ActionCommandInvoker.PushActionCommand(addressExpandCommand);
         }
 
@@ -822,7 +821,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                 viewFolderItemWrapper.AutoExecutionType = CDtAutoExecutionFolderManager.Instance.GetAutoExecutionType(cabinet.Address, viewFolderItemWrapper.MonitorTargetLocation);
                                 viewFolderItemWrapper.IsSuspended = CDtAutoExecutionFolderManager.Instance.GetIsSuspendedStatus(cabinet.Address, viewFolderItemWrapper.MonitorTargetLocation);
                             }
-                            else if (DtItemType.SearchShortcut.Equals(item.FileType))
+                            else if (DtItemType.CATEGORYSEARCH.Equals(item.FileType))
                             {
                                 viewSearchShortcutItemWrapper = CDtCabinetUtility.CreateCategorySearchItemWrapper(cabinet, cabinet.Address, i_data.ThumbnailsRequest, cabinet.LogOnUserName, DtViewItemInfoType.CategoryGlobalSearchItem, item as CDtCategorySearchItem);
                             }
@@ -1012,7 +1011,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                     removeFolderItemWrapperList.Add(findItemWrapper);
                                     isAddRemove = true;
                                 }
-                                else if (DtFileType.SearchShortcut.Equals(findItemWrapper.ViewItemType))
+                                else if (DtFileType.Category.Equals(findItemWrapper.ViewItemType))
                                 {
                                     removeFolderItemWrapperList.Add(findItemWrapper);
                                     isAddRemove = true;
@@ -1080,15 +1079,15 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                             {
                                                 if (DtBrowserType.MainBrowser.Equals(this.LogicViewModel.Agent.Browser.Type))
                                                 {
-                                                    IDtViewItemInfo previewItem = this.LogicViewModel.Agent.PreviewHelper.GetPreviewItem(DtPreviewWindow.FrontPreviewWindow);
+                                                    IDtViewItemInfo previewItem = this.LogicViewModel.Agent.PreviewHelper.GetPreviewItem(DtPreviewWindow.MainWindow, false);
 
                                                     // The preview is cancelled and downloaded again only
                                                     // when the front preview window shows this same
                                                     // item.
                                                     if (previewFileItemWrapper.EqualsItem(previewItem))
                                                     {
-                                                        CDtPreviewCommon.CancelPreview(this.LogicViewModel, this.LogicViewModel.Agent, DtPreviewCancelType.NoOperation, DtPreviewWindow.FrontPreviewWindow);
-                                                        CDtCabinetCommandUtility.PushPreviewDownloadCommand(this.LogicViewModel, this.CommandParameter, DtPreviewWindow.FrontPreviewWindow);
+                                                        CDtPreviewCommon.CancelPreview(this.LogicViewModel, this.LogicViewModel.Agent, DtPreviewCancelType.NoOperation, DtPreviewWindow.MainWindow);
+                                                        CDtCabinetCommandUtility.PushPreviewDownloadCommand(this.LogicViewModel, this.CommandParameter, DtPreviewWindow.MainWindow);
                                                     }
                                                 }
                                             }
@@ -1133,7 +1132,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                         CDtUIAgent targetAgent = null;
                                         if (DtBrowserType.MainBrowser.Equals(this.LogicViewModel.Agent.Browser.Type))
                                         {
-                                            targetAgent = this.LogicViewModel.GetTargetAgent(DtBrowserType.NewDocumentArrival);
+                                            targetAgent = this.LogicViewModel.GetTargetAgent(DtBrowserType.Search);
                                         }
 
                                         bool IsNewDocuemntArrivalMinimized = false;
@@ -1290,7 +1289,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     {
                         string page =null;
                         IList<CDtItem> allItemList = new Collection<CDtItem>();
-                        this.RootNode.GetItemList(parentItem, null, null, 1, out page, out allItemList);
+                        this.RootNode.GetItemList(parentItem, null, null, 1, ref page, ref allItemList);
                     }
 
                     // Reaching here means GetItem found the node on the server, so this node is
@@ -1391,8 +1390,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             var cabinet = i_directoryItemViewModel.RootNode.ViewItem as IDtRootItemInfo;
             if (cabinet != null)
             {
-                cabinet.Disconnect(DtDisconnectReason.ServiceTemporarilyUnavailable);
-                CDtSearchManagerCommon.UpdateSearchWindowCabinetDisconnect(this.LogicViewModel, true, DtSearchManagerTypes.Execute);
+                cabinet.Disconnect(DtDisconnectReason.CanNotConnect);
+                CDtSearchManagerCommon.UpdateSearchWindowCabinetDisconnect(this.LogicViewModel, true, DtSearchManagerTypes.SearchManager);
             }
             
             // Tree, property pane and view monitor are reset together on the UI thread.
@@ -1579,7 +1578,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             {
                                 foreach (var property in cabinet.ExtensionProperties)
                                 {
-                                    if (!DtTextType.NotData.Equals(property.TextType))
+                                    if (!DtTextType.None.Equals(property.TextType))
                                     {
                                         propaties.Add(property);
                                     }
@@ -1591,8 +1590,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                                                    propaties,
                                                                    CDtProtocolHandlerHelper.NoneThumbnailRequest,
                                                                    cabinet.ItemListMaxCount,
-                                                                   out page,
-                                                                   out allList);
+                                                                   ref page,
+                                                                   ref allList);
 
                             if (result != null)
                             {

@@ -288,7 +288,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (DtResultType.Success.Equals(resultData.Result))
                 {
                     #region ナビゲーションツリー及びファイル一覧の更新
-                    this.UpdateNavigationFileListView(this.NavigationTreeItem);
+                    this.UpdateNavigationFileListView(this.NavigationTreeItem, null);
                     #endregion
 
                     #region アクティブペインをファイル一覧ペインにする

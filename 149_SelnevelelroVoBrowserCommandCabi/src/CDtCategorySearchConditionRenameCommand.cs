@@ -7,7 +7,6 @@ using Selnevel.iW.Common.Library.Log;
 using Selnevel.iW.Common.Exception;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.Browser.Common;
-using Selnevel.elroVo.Browser.ExecuteAgent;
 using Selnevel.elroVo.Browser.ViewModel.Common;
 using Selnevel.elroVo.Browser.ViewModel.Logic;
 using Selnevel.elroVo.TaskTray.NewDocumentArrival.Common;
@@ -121,7 +120,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // the caller keeps the lock. Any other cancel leaves edit mode and returns true.
                 if (DtResultType.Cancel.Equals(resultData.Result))
                 {
-                    if (DtRenameResultType.InvalidName.Equals(resultData.DetailData))
+                    if (DtRenameResultType.Retry.Equals(resultData.DetailData))
                     {
                         if (!string.IsNullOrEmpty(resultData.ErrorMessage))
                         {
@@ -181,7 +180,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             LogicViewModel.ViewMonitorManager.CanFileSystemWatcher  = Cabinet.CabinetCapability.CanFileSystemWatcher;
                         }
 
-                        LogicViewModel.ViewMonitorManager.Initialize(treeItemViewModel, DtFolderType.Normal); 
+                        LogicViewModel.ViewMonitorManager.Initialize(treeItemViewModel, DtFolderType.Empty); 
                     }
                 }
 
@@ -348,7 +347,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // 名前が不正で再入力となる時はプロパティペインを更新する
                 if (DtResultType.Cancel.Equals(resultData.Result))
                 {
-                    if (DtRenameResultType.InvalidName.Equals(resultData.DetailData))
+                    if (DtRenameResultType.Retry.Equals(resultData.DetailData))
                     {
                         // After an invalid name the property pane is refreshed again, because the
                         // completion returned early before its own refresh.
@@ -379,7 +378,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (IsCancel)
                 {
                     ResultData.Result       = DtResultType.Cancel;
-                    ResultData.DetailData   = DtRenameResultType.TypeChange;
+                    ResultData.DetailData   = DtRenameResultType.Cancel;
 
                     return ResultData;
                 }
@@ -387,7 +386,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (string.IsNullOrEmpty(NewName))
                 {
                     ResultData.Result = DtResultType.Cancel;
-                    ResultData.DetailData = DtRenameResultType.TypeChange;
+                    ResultData.DetailData = DtRenameResultType.Cancel;
 
                     return ResultData;
                 }
@@ -395,7 +394,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (string.IsNullOrEmpty(NewName) || NewName.Equals(OldName))
                 {
                     ResultData.Result = DtResultType.Cancel;
-                    ResultData.DetailData = DtRenameResultType.TypeChange;
+                    ResultData.DetailData = DtRenameResultType.Cancel;
 
                     return ResultData;
                 }
@@ -409,7 +408,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (string.IsNullOrEmpty(NewName) || string.IsNullOrEmpty(trimmedOldName) || NewName.Equals(trimmedOldName))
                 {
                     ResultData.Result = DtResultType.Cancel;
-                    ResultData.DetailData = DtRenameResultType.TypeChange;
+                    ResultData.DetailData = DtRenameResultType.Cancel;
 
                     return ResultData;
                 }
@@ -641,7 +640,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 resultData.Result           = DtResultType.Cancel;
                 // This is the only path that sets InvalidName. The completion method treats that
                 // value as "keep editing and retry" rather than ending the rename.
-                resultData.DetailData       = DtRenameResultType.InvalidName;
+                resultData.DetailData       = DtRenameResultType.Retry;
                 resultData.ErrorType        = DtResultErrorType.Warning;
                 resultData.ErrorMessageData = exception.DisplayMessageData;
 

@@ -337,7 +337,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     string itemId = this.m_renamedDictionary[fullLocation];
 
                     // Checks to follow targeted item's display path.
-                    if (CDtMoniTargetHandlerManager.Instance.GetMonitorTargetType(this.Cabinet.Address, fullLocation).Equals(DtMonitorTargetType.CabinetCategorySearchItem))
+                    if (CDtMoniTargetHandlerManager.Instance.GetMonitorTargetType(this.Cabinet.Address, fullLocation).Equals(DtMonitorTargetType.CategoryLocalSearchCondition))
                     {
                         // Gets Renaming target item ID.
                         string oldId = CDtCommonDataUtility.GetCategorySearchItemID(itemId);

@@ -45,7 +45,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			{
 				CDtDefines.Logger.LogFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
 				this.m_folderItemWrapper = i_folderItemWrapper;
-				this.WorkerProcessType = DtWorkerProcessType.ListGetCheckoutFolderFileList;
+				this.WorkerProcessType = DtWorkerProcessType.ListGet;
 			}
 			finally
 			{
@@ -148,7 +148,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			try
 			{
 				CDtDefines.Logger.LogLocalFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
-				this.UpdateNaviFileListObservableCollection(this.NavigationTreeItem, isProgress:true);
+				this.UpdateNaviFileListObservableCollection(this.NavigationTreeItem, true);
 			}
 			finally
 			{
@@ -173,7 +173,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				//---------------------------
 				if (e == null)
 				{
-					e = CDtBrowserUtility.ValidateArgument(e, "e");
+					e = CDtBrowserUtility.ValidateArgument<RunWorkerCompletedEventArgs>(e, "e");
 				}
 
 				//---------------------------
@@ -254,7 +254,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 							CDtFileItem fi = CDtCommonDataUtility.CreateFileItem(fib.Path);
 							String fileName = Path.GetFileName(fib.Path);
 							fi.FileLeafName = fileName;
-							fi.BasicProperties.Add(new CDtItemProperty("Selnevel.elroVo.FileLeafName",typeof(String),fileName));
+							fi.BasicProperties.Add(new CDtItemProperty("Selnevel.elroVo.FileLeafName", typeof(String), fileName, "FileLeafName"));
 							CDtCheckoutFolderItem ci = CDtCheckoutFolderItem.CreateInstance(fi, fib.Path);
 							// Modified time and size come from the file on disk at list time, not
 							// from the management record.
@@ -275,7 +275,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 							// from the local path.
 							String fileName = Path.GetFileName(fib.Path);
 							fi.FileLeafName = fileName;
-							fi.BasicProperties.Add(new CDtItemProperty("Selnevel.elroVo.FileLeafName", typeof(String), fileName));
+							fi.BasicProperties.Add(new CDtItemProperty("Selnevel.elroVo.FileLeafName", typeof(String), fileName, "FileLeafName"));
 							CDtCheckoutFolderItem ci = CDtCheckoutFolderItem.CreateInstance(fi, fib.Path);
 							ci.FSModified = File.GetLastWriteTime(fib.Path);
 							ci.FSFileSize = new FileInfo(fib.Path).Length;
@@ -293,7 +293,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 						CDtFileItem fi = CDtCommonDataUtility.CreateFileItem(fib.Path);
 						String fileName = Path.GetFileName(fib.Path);
 						fi.FileLeafName = fileName;
-						fi.BasicProperties.Add(new CDtItemProperty("Selnevel.elroVo.FileLeafName", typeof(String), fileName));
+						fi.BasicProperties.Add(new CDtItemProperty("Selnevel.elroVo.FileLeafName", typeof(String), fileName, "FileLeafName"));
 						CDtCheckoutFolderItem ci = CDtCheckoutFolderItem.CreateInstance(fi, fib.Path);
 						ci.FSModified = File.GetLastWriteTime(fib.Path);
 						ci.FSFileSize = new FileInfo(fib.Path).Length;

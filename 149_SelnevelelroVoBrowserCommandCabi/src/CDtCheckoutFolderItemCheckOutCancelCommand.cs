@@ -154,7 +154,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     {
                         // The cache entry is removed only when unbinding succeeded and the file is
                         // PDF or IWB. The unbind result is returned either way.
-                        result = CDtAutoCheckInUtility.RemoveFileItemBind(fileItem.Location);
+                        result = CDtAutoCheckInUtility.RemoveFileItemBind(fileItem.Location, null, DtProcessType.Cancel);
 
                         //キャッシュ情報から削除する
                         if (result.Result == DtResultType.Success)
@@ -185,7 +185,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             // ExecuteCheckInOut skips the server call.
                             if (string.IsNullOrEmpty(fileItem.CheckoutUser))
                             {
-                                result = CDtAutoCheckInUtility.RemoveFileItemBind(fileItem.Location);
+                                result = CDtAutoCheckInUtility.RemoveFileItemBind(fileItem.Location, null, DtProcessType.Cancel);
 
                                 //キャッシュ情報から削除する
                                 if (result.Result == DtResultType.Success)

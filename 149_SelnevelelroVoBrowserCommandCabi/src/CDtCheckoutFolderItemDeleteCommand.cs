@@ -152,7 +152,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             return result;
                         }
                         // ファイルが紐づくタスクがあるかチェックし、あったら削除する
-                        result = CDtAutoCheckInUtility.RemoveFileItemBind(deleteFileItem.Location);
+                        result = CDtAutoCheckInUtility.RemoveFileItemBind(deleteFileItem.Location, null, DtProcessType.Manual);
 
                         if (result.Result == DtResultType.Error)
                         {

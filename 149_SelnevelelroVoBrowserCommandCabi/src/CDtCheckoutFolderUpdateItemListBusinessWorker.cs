@@ -30,7 +30,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			// Validate Argument
 			if (i_data == null)
 			{
-				i_data = CDtBrowserUtility.ValidateArgument(i_data, "i_data");
+				i_data = CDtBrowserUtility.ValidateArgument<CDtViewMonitorAcquireData>(i_data, "i_data");
 			}
 
 			if (this.LogicViewModel == null)

@@ -10,6 +10,8 @@ using Selnevel.elroVo.Browser.ViewModel.Common;
 using Selnevel.elroVo.Browser.ViewModel.Logic;
 using Selnevel.elroVo.Common.Utility;
 using Selnevel.elroVo.Library.UI;
+using CDtAddressMaxLengthOverException = Selnevel.elroVo.Browser.Common.CDtAddressMaxLengthOverException;
+using CDtTextMaxLengthOverException = Selnevel.elroVo.Browser.Common.CDtTextMaxLengthOverException;
 
 namespace Selnevel.elroVo.Browser.Command.Cabinet
 {
@@ -128,7 +130,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // without an exception.
                 if (this.Cabinet == null)
                 {
-                    CDtDefines.Logger.LogComment("It failed in the acquisition of CDtCabinet. {0} at {1}", path, MethodInfo.GetCurrentMethod().DeclaringType.Name + "." + MethodInfo.GetCurrentMethod().Name);
+                    CDtDefines.Logger.LogComment(15u, "It failed in the acquisition of CDtCabinet. {0} at {1}", path, MethodInfo.GetCurrentMethod().DeclaringType.Name + "." + MethodInfo.GetCurrentMethod().Name);
 
                     this.m_resultData.Result = DtResultType.Error;
                     this.m_resultData.ErrorType = DtResultErrorType.Error;
@@ -159,7 +161,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     throw new NotSupportedException(this.LogicViewModel.Agent.Browser.Type.ToString() + " is not supported");
                 }
 
-                CDtDefines.Logger.LogComment("CommonDialogCheckExecutable:{0} at {1}", executableFileType, MethodInfo.GetCurrentMethod().DeclaringType.Name + "." + MethodInfo.GetCurrentMethod().Name);
+                CDtDefines.Logger.LogComment(15u, "CommonDialogCheckExecutable:{0} at {1}", executableFileType, MethodInfo.GetCurrentMethod().DeclaringType.Name + "." + MethodInfo.GetCurrentMethod().Name);
             }
             catch (CDtAddressMaxLengthOverException maxLengthException)
             {

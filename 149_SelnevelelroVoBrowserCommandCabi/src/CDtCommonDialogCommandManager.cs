@@ -183,7 +183,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             // types.
             bool result = false;
 
-            if (DtBrowserType.DataBaseScope.Equals(this.LogicViewModel.Agent.Browser.Type))
+            if (DtBrowserType.FolderBrowserDBManagerCrawlScopeSetDialog.Equals(this.LogicViewModel.Agent.Browser.Type))
             {
                 result = true;
             }
@@ -226,12 +226,12 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtCabinetActionCommandBase actionCommand = null;
 
                 // 実行中のActionCommandをキャンセルします
-                this.LogicViewModel.ActionCommandInvoker.CancelExecutingActionCommand(CDtActionCommandInvokerUtility.ListGetActionCommandTypes);
+                this.LogicViewModel.ActionCommandInvoker.CancelExecutingActionCommand(CDtActionCommandInvokerUtility.ListGetActionCommandTypes, null);
 
                 // The browser type chooses the action: scope setting for the registration-scope
                 // browser, an existence check for file and folder dialogs, or path creation for
                 // save-as.
-                if (DtBrowserType.DataBaseScope.Equals(this.LogicViewModel.Agent.Browser.Type))
+                if (DtBrowserType.FolderBrowserDBManagerCrawlScopeSetDialog.Equals(this.LogicViewModel.Agent.Browser.Type))
                 {
                     // 登録対象範囲ブラウザの場合
                     actionCommand = new CDtCommonDialogDBScopeSetCommand(this.LogicViewModel, i_commandParameter, this.LogicViewModel.Agent.Browser.Status.SelectedNavigationNode);

@@ -126,7 +126,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet {
             catch (Exception exception) {
                 CDtDefines.Logger.LogErrorException(exception);
                 result.Result = DtResultType.Error;
-                CDtMessageDataCommon.SetErrorMessage(exception, DtWorkerProcessType.Unknown, ref result, Cabinet);
+                CDtMessageDataCommon.SetErrorMessage(exception, DtWorkerProcessType.None, ref result, Cabinet);
             }
             finally {
                 // Set in finally, and the last catch takes any Exception, so the completed handler

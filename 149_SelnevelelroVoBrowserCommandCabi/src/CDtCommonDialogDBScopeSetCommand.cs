@@ -134,7 +134,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet {
                 string fileName = null;
                 // The file name is passed only for the common-dialog browser; other browser types
                 // get null.
-                if (DtBrowserType.CommonDialog.Equals(i_logicViewModel.Agent.Browser.Type)) {
+                if (DtBrowserType.CommonDialogOpen.Equals(i_logicViewModel.Agent.Browser.Type)) {
                     fileName = args.Args.FileName;
                 }
 

@@ -15,7 +15,6 @@ using Selnevel.elroVo.Browser.ViewModel.Common;
 using Selnevel.elroVo.Browser.ViewModel.Logic;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.DMS;
-using Selnevel.elroVo.DMS.ConnectionManager;
 using Selnevel.elroVo.DMS.Exception;
 using Selnevel.elroVo.Library.UI;
 namespace Selnevel.elroVo.Browser.Command.Cabinet
@@ -273,12 +272,12 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                             if (!String.IsNullOrEmpty(detailDataToString))
                             {
-                                CDtDefines.Logger.LogComment((uint)CDtBrowserTraceComponentCodeConstant.Common, "AutoUpdateFileListView:[{0}]", detailDataToString);
+                                CDtDefines.Logger.LogComment(CDtLogLevel.Inside, "AutoUpdateFileListView:[{0}]", detailDataToString);
 
                                 remoteObject.AutoUpdateFileListView(detailDataToString, DtAutoUpdateType.Async);
                             }
 
-                            CDtDefines.Logger.LogComment((uint)CDtBrowserTraceComponentCodeConstant.Common, "MainWindowActivate");
+                            CDtDefines.Logger.LogComment(CDtLogLevel.Inside, "MainWindowActivate");
 
                             remoteObject.MainWindowActivate();
                         }
@@ -326,7 +325,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
             if (Cabinet == null)
             {
-                CDtDefines.Logger.LogComment((uint)CDtBrowserTraceComponentCodeConstant.Common, "It failed in the acquisition of CDtCabinet. {0} at {1}", i_selectedPath, GetType().Name + "." + CIwLogger.GetMethodName("connectRootNode"));
+                CDtDefines.Logger.LogComment(CDtLogLevel.Inside, "It failed in the acquisition of CDtCabinet. {0} at {1}", i_selectedPath, GetType().Name + "." + CIwLogger.GetMethodName("connectRootNode"));
 
                 resultData.Result = DtImportResultType.Failure;
                 resultData.ErrorType = DtResultErrorType.Error;
@@ -334,7 +333,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             }
             else if (Cabinet.CanUpload == false)
             {
-                CDtDefines.Logger.LogComment((uint)CDtBrowserTraceComponentCodeConstant.Common, "This cabinet has not upload capabirity. {0}", GetType().Name + "." + CIwLogger.GetMethodName("connectRootNode"));
+                CDtDefines.Logger.LogComment(CDtLogLevel.Inside, "This cabinet has not upload capabirity. {0}", GetType().Name + "." + CIwLogger.GetMethodName("connectRootNode"));
 
                 resultData.Result = DtImportResultType.Failure;
                 resultData.ErrorMessageData = null;
@@ -466,7 +465,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(webException);
 
                 CDtResultData resultData2 = new CDtResultData();
-                CDtExceptionUtility.SetErrorMessageCaseWebExcetion(webException, resultData2, (uint)CDtProcessType.Copy);
+                CDtExceptionUtility.SetErrorMessageCaseWebExcetion(webException, resultData2, (int)DtActionType.Copy);
                 result.ConvertResultData(resultData2);
 
                 result.Result = DtImportResultType.Failure;
@@ -553,16 +552,16 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                     CDtCategoryImporter importer = CDtCabinetCommandUtility.CreateCategoryImporter(Cabinet as CDtCategory, i_dispatcher, OwnerWindowInfo);
 
-                    DtCategoryImporterMode importMode = DtCategoryImporterMode.All;
+                    DtCategoryImporterMode importMode = DtCategoryImporterMode.None;
                     // The initial All mode is always replaced. With no property list the manifest
                     // data is used, otherwise the selected property values are used.
                     if (i_catetoryUploadPropertyList == null)
                     {
-                        importMode = DtCategoryImporterMode.ManifestData;
+                        importMode = DtCategoryImporterMode.Import;
                     }
                     else
                     {
-                        importMode = DtCategoryImporterMode.SelectedPropertyValue;
+                        importMode = DtCategoryImporterMode.UploadHiddenDialog;
                     }
 
                     string localPath = CDtBrowserPathUtility.GetFolderPath(i_selectedPath, false);
@@ -602,7 +601,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                         try
                         {
-                            Cabinet.Upload(copyItemDataFilePath, sourceItem, false, false);
+                            Cabinet.Upload(copyItemDataFilePath, sourceItem, false, false, null, true, false);
 
                             isUploadSuccess = true;
                         }
@@ -654,7 +653,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                 // another duplicate error, that exception is not caught by the
                                 // sibling catches of this try. It goes to the handlers of
                                 // importSingleFile or importFile.
-                                Cabinet.Upload(copyItemDataFilePath, sourceItem, true, false);
+                                Cabinet.Upload(copyItemDataFilePath, sourceItem, true, false, null, true, false);
 
                                 isUploadSuccess = true;
                             }
@@ -700,7 +699,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     Cabinet.CopyUpdateCacheMngFile(copyItemDataFilePath, getDestItem);
                 }
 
-                CDtDefines.Logger.LogComment((uint)CDtBrowserTraceComponentCodeConstant.Common, "FileImport:{0} -> {1} at {2}",
+                CDtDefines.Logger.LogComment(CDtLogLevel.Inside, "FileImport:{0} -> {1} at {2}",
                                             copyItemDataFilePath,
                                             sourceItem.Location,
                                             GetType().Name + "." + CIwLogger.GetMethodName("importSingleFile"));
@@ -855,9 +854,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     DtResultLoopType confirmFileChecIninResultLoopType = confirmFileCheckIn(i_destItem, i_dispatcher);
 
-                    // Every answer other than Pass, including declining the check-in, reports the
+                    // Every answer other than Proceed, including declining the check-in, reports the
                     // import as Cancel. The uploaded file is left as it is and stays checked out.
-                    if (DtResultLoopType.Pass.Equals(confirmFileChecIninResultLoopType) == false)
+                    if (DtResultLoopType.Proceed.Equals(confirmFileChecIninResultLoopType) == false)
                     {
                         io_resultData.Result = DtImportResultType.Cancel;
 
@@ -880,7 +879,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, "MG_FLV_0012",
                                         CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
 
-                    return DtResultLoopType.ContinueOfInnerDialog;
+                    return DtResultLoopType.Skip;
                 }
                 catch (CDtAccessDeniedException e)
                 {
@@ -892,7 +891,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                         System.IO.Path.GetFileName(i_copyItemDataFilePath),
                                         CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
 
-                    return DtResultLoopType.ContinueOfInnerDialog;
+                    return DtResultLoopType.Skip;
                 }
                 catch (CDtDMSArgumentException dmsArgumentException)
                 {
@@ -902,7 +901,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(dmsArgumentException, "MG_FLV_0042",
                                                         CDtBrowserErrorCodeManager.Instance.GetProperty(dmsArgumentException._ReturnCode));
 
-                    return DtResultLoopType.ContinueOfInnerDialog;
+                    return DtResultLoopType.Skip;
                 }
                 finally
                 {
@@ -921,7 +920,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogLocalFunctionEnd(GetType().Name + "." + CIwLogger.GetMethodName("doCheckIn"));
             }
 
-            return DtResultLoopType.Pass;
+            return DtResultLoopType.Proceed;
         }
 
         private DtResultLoopType confirmFileCheckIn(CDtItem i_fileItem, Dispatcher i_dispatcher)
@@ -946,14 +945,14 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                         false});
 
                     // OperationCancel stops the check-in. Any answer other than Yes or
-                    // InputSaveCommentAndYes skips it as ContinueOfInnerDialog.
-                    if (dialogResult.Equals(DtBrowserDialogResult.OperationCancel))
+                    // InputSaveCommentAndYes skips it as Skip.
+                    if (dialogResult.Equals(DtBrowserDialogResult.Cancel))
                     {
-                        return DtResultLoopType.Cancel;
+                        return DtResultLoopType.Break;
                     }
-                    else if ((!dialogResult.Equals(DtBrowserDialogResult.Yes)) && (!dialogResult.Equals(DtBrowserDialogResult.InputSaveCommentAndYes)))
+                    else if ((!dialogResult.Equals(DtBrowserDialogResult.Yes)) && (!dialogResult.Equals(DtBrowserDialogResult.AllYes)))
                     {
-                        return DtResultLoopType.ContinueOfInnerDialog;
+                        return DtResultLoopType.Skip;
                     }
                 }
 
@@ -974,23 +973,23 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         Cabinet.RestrictData }) as List<object>;
 
                     // result[0] is the dialog result and result[1] is the comment. Cancel here
-                    // still stores the comment and falls through to Pass, so the check-in goes
+                    // still stores the comment and falls through to Proceed, so the check-in goes
                     // ahead.
-                    if (result[0].Equals(DtBrowserDialogResult.NoButton))
+                    if (result[0].Equals(DtBrowserDialogResult.Cancel))
                     {
-                        return DtResultLoopType.ContinueOfInnerDialog;
+                        return DtResultLoopType.Skip;
                     }
-                    else if (result[0].Equals(DtBrowserDialogResult.InputSaveCommentAndYes))
+                    else if (result[0].Equals(DtBrowserDialogResult.AllApply))
                     {
                         m_checkInComment = result[1] as string;
                     }
-                    else if (result[0].Equals(DtBrowserDialogResult.Cancel))
+                    else if (result[0].Equals(DtBrowserDialogResult.OK))
                     {
                         m_checkInComment = result[1] as string;
                     }
                 }
 
-                return DtResultLoopType.Pass;
+                return DtResultLoopType.Proceed;
             }
             finally
             {

@@ -12,6 +12,7 @@ using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.DocumentModel.Common.Thumbnail;
 using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.DMS.Exception;
+using Selnevel.iW.Common.Library.Log;
 
 namespace Selnevel.elroVo.Browser.Command.Cabinet
 {
@@ -60,13 +61,13 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 		{
 			try
 			{
-				Browser.CDtDefines.Logger.LogFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
+				CDtDefines.Logger.LogFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
 
 				this.DoWork += this.doIwxUpdateBusinessWorker;
 			}
 			finally
 			{
-				Browser.CDtDefines.Logger.LogFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
+				CDtDefines.Logger.LogFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
 			}
 		}
 
@@ -83,7 +84,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
 			try
 			{
-				Browser.CDtDefines.Logger.LogLocalFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
+				CDtDefines.Logger.LogLocalFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
 
 				// RunWorkerArgument must be a Collection<Object> laid out as in the property
 				// remarks. Any other type leaves paramList null, and the indexing then throws into
@@ -104,7 +105,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				// Iwcファイル処理
 				if (string.IsNullOrEmpty(saveFilePath))
 				{
-					Browser.CDtDefines.Logger.LogComment(Common.ELogCategory.LOG_CATEGORY_TRACE, "Iwx do not update because {0} : at {1}", "SaveFilePath is null or empty", MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
+					CDtDefines.Logger.LogComment(CDtLogLevel.TRACE, "Iwx do not update because {0} : at {1}", "SaveFilePath is null or empty", MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
 					resultData.Result = DtResultType.None;
 					return;
 				}
@@ -123,7 +124,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			}
 			catch (Exception ex)
 			{
-				Browser.CDtDefines.Logger.LogErrorException(ex);
+				CDtDefines.Logger.LogErrorException(ex);
 				resultData.Result = DtResultType.Error;
 
 				resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("001"));
@@ -137,7 +138,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 					resultData.Result = DtResultType.Cancel;
 				}
 				e.Result = resultData;
-				Browser.CDtDefines.Logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name,
+				CDtDefines.Logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name,
 					"Result = {0}", resultData.Result);
 			}
 		}
@@ -165,19 +166,19 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			}
 			catch (CDtLibraryNotFoundException ex)
 			{
-				Browser.CDtDefines.Logger.LogErrorException(ex);
+				CDtDefines.Logger.LogErrorException(ex);
 				libraryData = null;
 			}
 			catch (CDtLibraryResolveTimeoutException ex)
 			{
-				Browser.CDtDefines.Logger.LogErrorException(ex);
+				CDtDefines.Logger.LogErrorException(ex);
 				libraryData = null;
 			}
 			// Past this check the DB cache is written before the checkout, cabinet and capability
 			// checks, so the Nothing results below still leave the cache updated.
 			if (null == libraryData)
 			{
-				Browser.CDtDefines.Logger.LogComment(Common.ELogCategory.LOG_CATEGORY_TRACE, "Iwx do not update because {0} : {1} at {2}", "Library is not found", i_saveFilePath, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
+				CDtDefines.Logger.LogComment(CDtLogLevel.TRACE, "Iwx do not update because {0} : {1} at {2}", "Library is not found", i_saveFilePath, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
 				i_resultData.Result = DtResultType.None;
 				return;
 			}
@@ -188,7 +189,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			// 自動チェックインのチェックアウトフォルダに存在するファイルは対象外
 			if (CDtAutoCheckInUtility.ExistFileItemBind(i_saveFilePath))
 			{
-				Browser.CDtDefines.Logger.LogComment(Common.ELogCategory.LOG_CATEGORY_TRACE, "Iwx do not update because {0} : {1} at {2}", "File exists in the CheckoutFolder", i_saveFilePath, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
+				CDtDefines.Logger.LogComment(CDtLogLevel.TRACE, "Iwx do not update because {0} : {1} at {2}", "File exists in the CheckoutFolder", i_saveFilePath, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
 				i_resultData.Result = DtResultType.None;
 				return;
 			}
@@ -197,7 +198,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			if (this.Cabinet == null)
 			{
 				// Cabinet is also null here whenever slot 2 held anything but a CDtCabinet.
-				Browser.CDtDefines.Logger.LogComment(Common.ELogCategory.LOG_CATEGORY_TRACE, "Iwx do not update because {0} : {1} at {2}", "Root Element is Site", i_saveFilePath, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
+				CDtDefines.Logger.LogComment(CDtLogLevel.TRACE, "Iwx do not update because {0} : {1} at {2}", "Root Element is Site", i_saveFilePath, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
 				i_resultData.Result = DtResultType.None;
 				return;
 			}
@@ -229,7 +230,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			}
 			else
 			{
-				Browser.CDtDefines.Logger.LogComment(Common.ELogCategory.LOG_CATEGORY_TRACE, "Iwx do not update because {0} : {1} at {2}", "Library Capability is not Target", i_saveFilePath, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
+				CDtDefines.Logger.LogComment(CDtLogLevel.TRACE, "Iwx do not update because {0} : {1} at {2}", "Library Capability is not Target", i_saveFilePath, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
 				i_resultData.Result = DtResultType.None;
 				return;
 			}
@@ -246,12 +247,12 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 		{
 			try
 			{
-				Browser.CDtDefines.Logger.LogLocalFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
+				CDtDefines.Logger.LogLocalFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
 
 				// 拡張子がiwcでなければ処理終了
 				if (!CDtBrowserCheckUtility.IsIwc(i_metaDataFilePath))
 				{
-					Browser.CDtDefines.Logger.LogComment(Common.ELogCategory.LOG_CATEGORY_TRACE, "Iwc do not update because {0} : {1} at {2}", "File extension is not iwc", i_metaDataFilePath, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
+					CDtDefines.Logger.LogComment(CDtLogLevel.TRACE, "Iwc do not update because {0} : {1} at {2}", "File extension is not iwc", i_metaDataFilePath, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
 					i_resultData.Result = DtResultType.None;
 					return;
 				}
@@ -262,11 +263,12 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 						null,
 						null,
 						null,
-						DtTransferType.Invalid,
+						DtTransferType.None,
 						"CabinetPlugIn",
 						null
 					),
-					null);
+					null,
+					false);
 
 				// AnnotationプロパティとTotalPageプロパティを取得
 				CDtItemProperty hasAnnotationProperty = null;
@@ -301,7 +303,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				{
 					// Reached only when neither property was built and a page count was given. If
 					// just one of them was found, the update still goes ahead with that one.
-					Browser.CDtDefines.Logger.LogComment(Common.ELogCategory.LOG_CATEGORY_TRACE, "Iwc do not update because hasAnnotation:{0} totalPages:{1} : {2} at {3}", "HasAnnotation property does not exist in MetaData.", i_metaDataFilePath, i_totalPageNum, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
+					CDtDefines.Logger.LogComment(CDtLogLevel.TRACE, "Iwc do not update because hasAnnotation:{0} totalPages:{1} : {2} at {3}", "HasAnnotation property does not exist in MetaData.", i_metaDataFilePath, i_totalPageNum, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
 					i_resultData.Result = DtResultType.None;
 					return;
 				}
@@ -313,21 +315,21 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
 				// バックグラウンドワーカーで実施しているためロジックビューモデルはnullを渡す
 				CDtWorkingFolderIOHelper.WorkingFolderUpdateItemProperties(item, propertiesList, null);
-				Browser.CDtDefines.Logger.LogComment(Common.ELogCategory.LOG_CATEGORY_COMPLETE, "Iwc updated:{0} at {1}", i_metaDataFilePath, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
+				CDtDefines.Logger.LogComment(CDtLogLevel.Inside, "Iwc updated:{0} at {1}", i_metaDataFilePath, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
 				return;
 			}
 			catch (Exception ex)
 			{
                 // Errors become an Error result with OtherError here, so updateIwc never throws to
                 // its caller.
-                Browser.CDtDefines.Logger.LogErrorException(ex);
+                CDtDefines.Logger.LogErrorException(ex);
 				i_resultData.Result = DtResultType.Error;
 				i_resultData.ErrorType = DtResultErrorType.Error;
 				i_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_KTD_0007", CDtBrowserErrorCodeManager.Instance.GetProperty("002"));
 			}
 			finally
 			{
-				Browser.CDtDefines.Logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
+				CDtDefines.Logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
 			}
 		}
 		#endregion // BackgroundWorker

@@ -7,7 +7,6 @@ using System.Reflection;
 using System.Windows.Threading;
 
 using Selnevel.iW.Common.Exception;
-using Selnevel.iW.Common.Library.IPC.Protocol;
 using Selnevel.iW.Common.Library.Log;
 
 using Selnevel.elroVo.Browser.Common;
@@ -60,13 +59,13 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 		{
 			try
 			{
-				Browser.CDtDefines.Logger.LogFunctionStart(GetType().Name + "." + CIwLogger.GetMethodName(".ctor"));
+				CDtDefines.Logger.LogFunctionStart(GetType().Name + "." + CIwLogger.GetMethodName(".ctor"));
 
 				this.DoWork += this.doFileImportBusinessWorker;
 			}
 			finally
 			{
-				Browser.CDtDefines.Logger.LogFunctionEnd(GetType().Name + "." + CIwLogger.GetMethodName(".ctor"));
+				CDtDefines.Logger.LogFunctionEnd(GetType().Name + "." + CIwLogger.GetMethodName(".ctor"));
 			}
 		}
 
@@ -79,13 +78,13 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 		/// <exception cref="ArgumentNullException">eの値がnullです</exception>
 		private void doFileImportBusinessWorker(object sender, DoWorkEventArgs e)
 		{
-			Browser.CDtDefines.Logger.LogPerformanceStart(@"Parallel Import File");
+			CDtDefines.Logger.LogPerformanceStart(@"Parallel Import File");
 
 			var outputResultData = new CDtResultData();
 
 			try
 			{
-				Browser.CDtDefines.Logger.LogLocalFunctionStart(GetType().Name + "." + CIwLogger.GetMethodName("doFileImportBusinessWorker"));
+				CDtDefines.Logger.LogLocalFunctionStart(GetType().Name + "." + CIwLogger.GetMethodName("doFileImportBusinessWorker"));
 				if (e == null)
 				{
 					e = CDtBrowserUtility.ValidateArgument<DoWorkEventArgs>(e, "e");
@@ -158,24 +157,24 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			{
 				// These specific catches must stay ahead of catch(Exception), which would
 				// otherwise take them.
-				Browser.CDtDefines.Logger.LogErrorException(ex);
+				CDtDefines.Logger.LogErrorException(ex);
 				outputResultData.Result = DtResultType.Error;
 
 				CDtMessageDataCommon.SetScenarioCommonErrorMessage(ex, outputResultData, this.Cabinet);
 			}
 			catch (WebException wex)
 			{
-				Browser.CDtDefines.Logger.LogErrorException(wex);
+				CDtDefines.Logger.LogErrorException(wex);
 				CDtExceptionUtility.SetErrorMessageCaseWebExcetion(wex, outputResultData);
 			}
 			catch (OutOfMemoryException ex)
 			{
-				Browser.CDtDefines.Logger.LogErrorException(ex);
+				CDtDefines.Logger.LogErrorException(ex);
 				CDtMessageDataCommon.SetOutOfMemoryMessage(outputResultData, null, null);
 			}
 			catch(Exception ex)
 			{
-				Browser.CDtDefines.Logger.LogErrorException(ex);
+				CDtDefines.Logger.LogErrorException(ex);
 				outputResultData.Result = DtResultType.Error;
 				outputResultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("011"));
 			}
@@ -190,8 +189,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 // 結果をイベントに置く
 				e.Result = outputResultData;
-                Browser.CDtDefines.Logger.LogLocalFunctionEnd(GetType().Name + "." + CIwLogger.GetMethodName("doFileImportBusinessWorker"),"Result = {0}",outputResultData.Result);
-				Browser.CDtDefines.Logger.LogPerformanceEnd(@"Parallel Import File");
+                CDtDefines.Logger.LogLocalFunctionEnd(GetType().Name + "." + CIwLogger.GetMethodName("doFileImportBusinessWorker"),"Result = {0}",outputResultData.Result);
+				CDtDefines.Logger.LogPerformanceEnd(@"Parallel Import File");
 			}
 		}
 
@@ -229,7 +228,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			this.Cabinet = CDtCabinetGetListCommon.GetCabinetFromPath(i_selectedPath, io_rootItemInfo, this.OwnerWindowInfo, this.LogicViewModel, new CDtResultData());
 			if (this.Cabinet == null)
 			{
-				Browser.CDtDefines.Logger.LogComment(ELogCategory.LOG_CATEGORY_TRACE, "It failed in the acquisition of CDtCabinet. {0} at {1}", i_selectedPath, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
+				CDtDefines.Logger.LogComment(CDtLogLevel.TRACE, "It failed in the acquisition of CDtCabinet. {0} at {1}", i_selectedPath, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
 				result.Result = DtResultType.Error;
 				result.ErrorType = DtResultErrorType.Error;
 				result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("021"));
@@ -240,7 +239,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			// import starts.
 			if (!this.Cabinet.CanUpload)
 			{
-				Browser.CDtDefines.Logger.LogComment(ELogCategory.LOG_CATEGORY_TRACE, "This cabinet has not upload capabirity. {0}", MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
+				CDtDefines.Logger.LogComment(CDtLogLevel.TRACE, "This cabinet has not upload capabirity. {0}", MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
 				result.Result = DtResultType.Error;
 				result.ErrorType = DtResultErrorType.Error;
 				result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0273", CDtBrowserErrorCodeManager.Instance.GetProperty("031"));

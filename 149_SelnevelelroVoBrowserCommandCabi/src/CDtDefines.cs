@@ -11,11 +11,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         #region Definition
 
         /// <summary>
-        /// The file filter suffix for all files, built from the wildcard and dot constants.
+        /// The file filter suffix for all files, built from the wildcard and the period constant.
         /// </summary>
-        internal const string ALL_FILE_FILTER_FOOTER = CDtBrowserDefinition.STRING_WILDCARD  // *.*
-                                                       + CDtBrowserDefinition.STRING_DOT
-                                                       + CDtBrowserDefinition.STRING_WILDCARD;
+        internal const string ALL_FILE_FILTER_FOOTER = "*"  // *.*
+                                                       + CDtBrowserConstants.STRING_PERIOD
+                                                       + "*";
 
         #endregion Definition
 

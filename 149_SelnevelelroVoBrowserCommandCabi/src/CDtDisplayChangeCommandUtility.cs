@@ -98,7 +98,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 // Only the continuing-mode folder browser tracks which root is "selected within"
                 // and keeps its crawl-exclusion list.
-                if (DtBrowserType.FolderBrowserContinuingMode.Equals(i_logicViewModel.Agent.Browser.Type))
+                if (DtBrowserType.FolderBrowserDBManagerCrawlScopeSetDialog.Equals(i_logicViewModel.Agent.Browser.Type))
                 {
                     if (selectedItem.RootNode != null)
                     {
@@ -732,7 +732,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 && null != i_logicViewModel.Agent.Browser.Status.BeforeSelectedNavigationNode
                 && null != i_logicViewModel.Agent.Browser.Status.BeforeSelectedNavigationNode.RootNode)
             {
-                if (!DtBrowserType.WindowsMSO.Equals(i_logicViewModel.Agent.Browser.Type))
+                if (!DtBrowserType.Search.Equals(i_logicViewModel.Agent.Browser.Type))
                 {
                     CDtTreeItemViewModel beforeCabinet = i_logicViewModel.Agent.Browser.Status.BeforeSelectedNavigationNode.LogicalRootNode;
                     CDtTreeItemViewModel newCabinet = i_selectedItem.LogicalRootNode;
@@ -1019,7 +1019,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogLocalFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + CIwLogger.GetMethodName(), string.Empty);
 
-                List<IDtListGetActionCommand> executedList = i_logicViewModel.ActionCommandInvoker.GetExecutingListGetActionCommand();
+                IList<IDtListGetActionCommand> executedList = i_logicViewModel.ActionCommandInvoker.GetExecutingListGetActionCommand();
                 foreach (IDtListGetActionCommand actionCommand in executedList)
                 {
                     CDtFaxLibraryListGetCommand faxLibCmd = actionCommand as CDtFaxLibraryListGetCommand;
@@ -1388,10 +1388,10 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     return;
                 }
 
-                DtActionCommandRunFromType runFrom = DtActionCommandRunFromType.Browser;
-                if (DtBrowserType.WindowsMSO.Equals(uiAgent.Browser.Type))
+                DtActionCommandRunFromType runFrom = DtActionCommandRunFromType.FromMainWindow;
+                if (DtBrowserType.Search.Equals(uiAgent.Browser.Type))
                 {
-                    runFrom = DtActionCommandRunFromType.MicrosoftOffice;
+                    runFrom = DtActionCommandRunFromType.FromSearchWindow;
                 }
 
                 if (i_isOpenSearchResult)
@@ -1540,11 +1540,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             if (i_selectedItem.ViewItem is IDtRootItemInfo)
             {
                 object[] parm = { CDtLogicViewModelUtility.CreateItemOpenParameter(i_commandParameter, i_moveAddress), i_selectedItem, i_moveAddress };
-                IDtActionCommandInvokable cmd = i_logicViewModel.GetActionCommand(DTActionCommandType.FileOpenSite, parm);
+                IDtActionCommandInvokable cmd = i_logicViewModel.GetActionCommand(DTActionCommandType.FileOpenCommand, parm);
                 // The run source is set only when a command was returned.
                 if (null != cmd)
                 {
-                    cmd.ActionCommandRunFrom = i_runFrom;
+                    ((CDtActionCommandBase)cmd).ActionCommandRunFrom = i_runFrom;
                 }
 
                 CDtFileItem fileItem = CDtCommonDataUtility.CreateFileItem(i_moveAddress);
@@ -1561,7 +1561,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 object[] parm = { CDtLogicViewModelUtility.CreateItemOpenParameter(i_commandParameter, i_moveAddress), i_selectedItem, i_moveAddress };
                 // Unlike the root-item branch, the run source is not set on this command.
-                IDtActionCommandInvokable cmdBase = i_logicViewModel.GetActionCommand(DTActionCommandType.FileOpenWorkingFolder, parm);
+                IDtActionCommandInvokable cmdBase = i_logicViewModel.GetActionCommand(DTActionCommandType.WorkingFolderItemOpenCommand, parm);
 
                 CDtFileItem fileItem = CDtCommonDataUtility.CreateFileItem(i_moveAddress);
                 if (!i_logicViewModel.ActionCommandInvoker.ContainsFileOpenActionCommand(CDtFileItemWrapper.CreateInstance(fileItem)))
@@ -1619,7 +1619,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     }
                 }
 
-                CDtLogicViewModelUtility.SetCurrentPane(i_logicViewModel.Agent, DtPaneType.CheckOut);
+                CDtLogicViewModelUtility.SetCurrentPane(i_logicViewModel.Agent, DtPaneType.FileList);
 
                 i_logicViewModel.LogicStatus.IsAddressUpdate = null;
                 return;

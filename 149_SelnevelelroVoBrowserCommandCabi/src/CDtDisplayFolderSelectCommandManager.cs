@@ -1,12 +1,9 @@
 using System;
 using System.ComponentModel;
 using Selnevel.iW.Common.Exception;
-using Selnevel.iW.Common.Library.Thread;
 using Selnevel.elroVo.Browser.Common;
-using Selnevel.elroVo.Browser.Dialog.Common;
 using Selnevel.elroVo.Browser.Resource;
 using Selnevel.elroVo.Browser.ViewModel.Common;
-using Selnevel.elroVo.Browser.ViewModel.Common.SearchDialog;
 using Selnevel.elroVo.Browser.ViewModel.Logic;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.Common.SystemSettings;
@@ -457,7 +454,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                     // An invalid library path shows a fixed error text; other library errors show
                     // the text for their own return code.
-                    if (e._ReturnCode.Equals(CIwExceptionCode.LIBRARY_PATH_INVALID))
+                    if (e._ReturnCode.Equals(0))
                     {
                         CDtBrowserMessageBoxHelper.ShowMessageBox(
                             this.LogicViewModel.Agent.OwnerWindow,
@@ -1441,7 +1438,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                             f_resultData.Result = DtResultType.Error;
 
-                            if (e._ReturnCode.Equals(CIwExceptionCode.LIBRARY_PATH_INVALID))
+                            if (e._ReturnCode.Equals(0))
                             {
                                 f_resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData(
                                     "MG_ADR_0005", CDtBrowserErrorCodeManager.Instance.GetProperty("061"));

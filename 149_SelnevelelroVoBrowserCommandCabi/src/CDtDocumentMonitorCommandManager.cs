@@ -211,7 +211,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
 				IDtMonitorTargetViewItem monitorTargetItem = null;
 				CDtTreeItemViewModel parentNavigationPaneTreeItem = null;
-				DtActionCommandRunFromType runFrom = DtActionCommandRunFromType.NavigationPaneMenu;
+				DtActionCommandRunFromType runFrom = DtActionCommandRunFromType.FromMainWindow;
 
 				var agent = CDtCabinetGetListCommon.GetAgentFromCommandParm(LogicViewModel, i_commandParameter);
 
@@ -225,7 +225,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 					{
 						return executeResult;
 					}
-					runFrom = DtActionCommandRunFromType.FileListContextMenu;
+					runFrom = DtActionCommandRunFromType.FromMainWindow;
 				}
 				// ファイルリスト選択時
 				if (null != fileListItems && 1 == fileListItems.Count)
@@ -348,7 +348,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
 				CDtTreeItemViewModel parentNavigationPaneTreeItem = null;
 				IDtAutoExecutionTargetViewItem autoExecutionTargetItem = null;
-				DtActionCommandRunFromType runFrom = DtActionCommandRunFromType.NavigationPaneMenu;
+				DtActionCommandRunFromType runFrom = DtActionCommandRunFromType.FromMainWindow;
 				// False means run. The suspend variant passes true through the same constructor.
 				bool suspend = false;
 
@@ -421,7 +421,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
 				CDtTreeItemViewModel parentNavigationPaneTreeItem = null;
 				IDtAutoExecutionTargetViewItem autoExecutionTargetItem = null;
-				DtActionCommandRunFromType runFrom = DtActionCommandRunFromType.NavigationPaneMenu;
+				DtActionCommandRunFromType runFrom = DtActionCommandRunFromType.FromMainWindow;
 				// Target resolution is the same as in executeFolderAutoExecutionCommand; only
 				// suspend differs, set to true here.
 				bool suspend = true;
@@ -493,7 +493,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				// them assigned. On a false result they keep these defaults.
 				o_parentNavigationPaneTreeItem = null;
 				o_autoExecutionTargetItem = null;
-				o_runFrom = DtActionCommandRunFromType.NavigationPaneMenu;
+				o_runFrom = DtActionCommandRunFromType.FromMainWindow;
 
 				if (null == i_commandParameter)
 				{
@@ -509,7 +509,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 					{
 						return executeResult;
 					}
-					o_runFrom = DtActionCommandRunFromType.FileListContextMenu;
+					o_runFrom = DtActionCommandRunFromType.FromMainWindow;
 				}
 				// ファイルリスト選択時
 				if (null != fileListItems && 1 == fileListItems.Count)

@@ -299,7 +299,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                     // プロジェクトフォルダの場合
                                     CDtWorkingFolderItem workingFolderItem = drapItem as CDtWorkingFolderItem;
                                     // コピーを可とする
-                                    if (workingFolderItem.TransferType.Equals(DtTransferType.Yes))
+                                    if (workingFolderItem.TransferType.Equals(DtTransferType.Add))
                                     {
                                         dragEffects = DragDropEffects.Copy;
                                     }
@@ -1969,7 +1969,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 try
                 {
                     // The prepared path is passed in, and the returned path replaces it.
-                    this.LogicViewModel.LogicStatus.ReplyNumberXmlPath = CDtReplyNumberCommon.CreateReplyNumberXml(logicalCabinet, this.LogicViewModel.CabinetPlugInDataManager, targetItems, this.LogicViewModel, this.LogicViewModel.LogicStatus.ReplyNumberXmlPath, true, this.LogicViewModel.LogicStatus.IsIncludeIweAtDrag);
+                    this.LogicViewModel.LogicStatus.ReplyNumberXmlPath = CDtReplyNumberCommon.CreateReplyNumberXml(logicalCabinet, this.LogicViewModel.CabinetPlugInDataManager, targetItems, this.LogicViewModel, this.LogicViewModel.LogicStatus.ReplyNumberXmlPath, true, this.LogicViewModel.LogicStatus.IsIncludeIweAtDrag, null);
                 }
                 catch (CIwException exception)
                 {

@@ -3,16 +3,12 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
-using Selnevel.elroVo.Browser.Application.UI;
-using Selnevel.elroVo.Browser.Command.Excel;
-using Selnevel.elroVo.Browser.CommandCommon;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.ViewModel.Common;
 using Selnevel.elroVo.Browser.ViewModel.Logic;
 using Selnevel.elroVo.CommonUI.FileSortDialog;
 using Selnevel.elroVo.CommonUI.MVVMToolKit;
 using Selnevel.elroVo.Library.UI;
-using elroVo.Browser.CommonFunctions;
 
 namespace Selnevel.elroVo.Browser.Command.Cabinet
 {
@@ -112,15 +108,15 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         {
             if (i_logicViewModel == null)
             {
-                i_logicViewModel = CDtBrowserUtility.ValidateArgument(i_logicViewModel, "i_logicViewModel");
+                i_logicViewModel = CDtBrowserUtility.ValidateArgument<CDtLogicViewModel>(i_logicViewModel, "i_logicViewModel");
             }
             if (i_commandParameter == null)
             {
-                i_commandParameter = CDtBrowserUtility.ValidateArgument(i_commandParameter, "i_commandParameter");
+                i_commandParameter = CDtBrowserUtility.ValidateArgument<CDtCommandParameter<CDtDragDropArgs>>(i_commandParameter, "i_commandParameter");
             }
             if (i_targetViewItemInfo == null)
             {
-                i_targetViewItemInfo = CDtBrowserUtility.ValidateArgument(i_targetViewItemInfo, "i_targetViewItemInfo");
+                i_targetViewItemInfo = CDtBrowserUtility.ValidateArgument<IDtViewItemInfo>(i_targetViewItemInfo, "i_targetViewItemInfo");
             }
             var effects = DragDropEffects.None;
             // When i_isImportFolderShortcut is set, the data-format file-item rules decide instead
@@ -160,7 +156,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 }
 
                 // Data from outside goes only to the PDF delegates; no copy or move is run for it.
-                if (clipBoardData != null && clipBoardData.DragSourceType.Equals(DtDragSourceType.Outside))
+                if (clipBoardData != null && clipBoardData.DragSourceType.Equals(DtDragSourceType.Browser))
                 {
                     // Move is tested before Copy, so a combined Copy|Move effect runs the PDF
                     // extract, not the PDF copy.
@@ -222,15 +218,15 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         {
             if (i_logicViewModel == null)
             {
-                i_logicViewModel = CDtBrowserUtility.ValidateArgument(i_logicViewModel, "i_logicViewModel");
+                i_logicViewModel = CDtBrowserUtility.ValidateArgument<CDtLogicViewModel>(i_logicViewModel, "i_logicViewModel");
             }
             if (i_commandParameter == null)
             {
-                i_commandParameter = CDtBrowserUtility.ValidateArgument(i_commandParameter, "i_commandParameter");
+                i_commandParameter = CDtBrowserUtility.ValidateArgument<CDtCommandParameter<CDtDragDropArgs>>(i_commandParameter, "i_commandParameter");
             }
             if (i_targetViewItemInfo == null)
             {
-                i_targetViewItemInfo = CDtBrowserUtility.ValidateArgument(i_targetViewItemInfo, "i_targetViewItemInfo");
+                i_targetViewItemInfo = CDtBrowserUtility.ValidateArgument<IDtViewItemInfo>(i_targetViewItemInfo, "i_targetViewItemInfo");
             }
             // A recycle bin only ever yields Move or None.
             var effects = updateRecycleBinEffects(i_logicViewModel, i_commandParameter, i_targetViewItemInfo);
@@ -268,15 +264,15 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         {
             if (i_logicViewModel == null)
             {
-                i_logicViewModel = CDtBrowserUtility.ValidateArgument(i_logicViewModel, "i_logicViewModel");
+                i_logicViewModel = CDtBrowserUtility.ValidateArgument<CDtLogicViewModel>(i_logicViewModel, "i_logicViewModel");
             }
             if (i_commandParameter == null)
             {
-                i_commandParameter = CDtBrowserUtility.ValidateArgument(i_commandParameter, "i_commandParameter");
+                i_commandParameter = CDtBrowserUtility.ValidateArgument<CDtCommandParameter<CDtDragDropArgs>>(i_commandParameter, "i_commandParameter");
             }
             if (i_targetViewItemInfo == null)
             {
-                i_targetViewItemInfo = CDtBrowserUtility.ValidateArgument(i_targetViewItemInfo, "i_targetViewItemInfo");
+                i_targetViewItemInfo = CDtBrowserUtility.ValidateArgument<IDtViewItemInfo>(i_targetViewItemInfo, "i_targetViewItemInfo");
             }
             // With this argument order the overload with the browser-data, shortcut and PDF-cursor
             // rules is called. It is not the data-format check that UpdateEffects and
@@ -312,7 +308,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 if (clipboardData != null)
                 {
-                    if (clipboardData.DragSourceType.Equals(DtDragSourceType.Outside))
+                    if (clipboardData.DragSourceType.Equals(DtDragSourceType.Browser))
                     {
                         if (effects != DragDropEffects.None)
                         {
@@ -389,15 +385,15 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         {
             if (i_logicViewModel == null)
             {
-                i_logicViewModel = CDtBrowserUtility.ValidateArgument(i_logicViewModel, "i_logicViewModel");
+                i_logicViewModel = CDtBrowserUtility.ValidateArgument<CDtLogicViewModel>(i_logicViewModel, "i_logicViewModel");
             }
             if (i_commandParameter == null)
             {
-                i_commandParameter = CDtBrowserUtility.ValidateArgument(i_commandParameter, "i_commandParameter");
+                i_commandParameter = CDtBrowserUtility.ValidateArgument<CDtCommandParameter<CDtDragDropArgs>>(i_commandParameter, "i_commandParameter");
             }
             if (i_targetViewItemInfo == null)
             {
-                i_targetViewItemInfo = CDtBrowserUtility.ValidateArgument(i_targetViewItemInfo, "i_targetViewItemInfo");
+                i_targetViewItemInfo = CDtBrowserUtility.ValidateArgument<IDtViewItemInfo>(i_targetViewItemInfo, "i_targetViewItemInfo");
             }
             var effects = updateSearchConditionDataEffects(i_commandParameter, i_targetViewItemInfo);
             if (effects != DragDropEffects.None)
@@ -478,17 +474,17 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         {
             if (i_logicViewModel == null)
             {
-                i_logicViewModel = CDtBrowserUtility.ValidateArgument(i_logicViewModel, "i_logicViewModel");
+                i_logicViewModel = CDtBrowserUtility.ValidateArgument<CDtLogicViewModel>(i_logicViewModel, "i_logicViewModel");
             }
             if (i_commandParameter == null)
             {
-                i_commandParameter = CDtBrowserUtility.ValidateArgument(i_commandParameter, "i_commandParameter");
+                i_commandParameter = CDtBrowserUtility.ValidateArgument<CDtCommandParameter<CDtDragDropArgs>>(i_commandParameter, "i_commandParameter");
             }
             // The feedback effect is reset before anything else.
             i_logicViewModel.LogicStatus.FeedBackEffects = DragDropEffects.None;
             // After a server-side PDF conversion, the reply XML file is deleted only when the drop
             // ended with None.
-            if (((int)(i_logicViewModel.LogicStatus.MouseCursorProcessType) & (int)MouseCursorProcessType.ExecServerConvertPdf) == (int)MouseCursorProcessType.ExecServerConvertPdf)
+            if (((int)(i_logicViewModel.LogicStatus.MouseCursorProcessType) & (int)DtMouseCursorProcessTypes.SummaryTarget) == (int)DtMouseCursorProcessTypes.SummaryTarget)
             {
                 if (!string.IsNullOrEmpty(i_logicViewModel.LogicStatus.ReplyNumberXmlPath))
                 {
@@ -659,7 +655,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
             // For sources from outside, a search-result target or a listed folder without upload
             // rights refuses the drop.
-            if (i_clipboardData.DragSourceType.Equals(DtDragSourceType.Outside))
+            if (i_clipboardData.DragSourceType.Equals(DtDragSourceType.Browser))
             {
                 if (i_targetViewItemInfo.IsSearchResult)
                 {
@@ -687,7 +683,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     }
                 }
 
-                if (!i_clipboardData.DragSourceType.Equals(DtDragSourceType.Outside))
+                if (!i_clipboardData.DragSourceType.Equals(DtDragSourceType.Browser))
                 {
                     if (CDtCopyMoveCheckCommon.EqualCabinetId(i_dropTargetTreeItemViewModel, i_clipboardData))
                     {
@@ -789,7 +785,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                     return effects;
                                 }
 
-                                if (clipboardData.DragSourceType.Equals(DtDragSourceType.Outside))
+                                if (clipboardData.DragSourceType.Equals(DtDragSourceType.Browser))
                                 {
                                     ////キャビネット本体へのアップロード
                                     effects = updateCabinetPreviewPaneEffects(i_logicViewModel, i_commandParameter, effects);
@@ -990,7 +986,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 // From outside: Shift with Move allowed gives Move. Otherwise Copy whenever the
                 // source allows Copy, whether or not Ctrl is held.
-                if (i_clipboardData.DragSourceType.Equals(DtDragSourceType.Outside))
+                if (i_clipboardData.DragSourceType.Equals(DtDragSourceType.Browser))
                 {
                     ////作業フォルダ上でのアップロード
                     if ((i_commandParameter.Args.KeyStates & DragDropKeyStates.ShiftKey) == DragDropKeyStates.ShiftKey &&
@@ -1131,7 +1127,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // held, gives Copy. Ctrl is tested before Shift, so Ctrl+Shift also gives Copy.
                 // Shift alone gives Move and anything else gives None. The upload check can still
                 // force None. This branch returns without the category and same-item checks below.
-                if (i_clipboardData.DragSourceType.Equals(DtDragSourceType.Outside))
+                if (i_clipboardData.DragSourceType.Equals(DtDragSourceType.Browser))
                 {
                     ////外部からのアップロード
                     if (i_commandParameter.Args.KeyStates == DragDropKeyStates.LeftMouseButton ||
@@ -1236,7 +1232,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // other browser is accepted.
                     if (DtPaneType.Navigation.Equals(i_logicViewModel.Agent.Browser.Status.CurrentPane))
                     {
-                        if (!i_clipboardData.DragSourceType.Equals(DtDragSourceType.OtherBrowser))
+                        if (!i_clipboardData.DragSourceType.Equals(DtDragSourceType.SearchWindow))
                         {
                             effects = DragDropEffects.None;
                             return effects;
@@ -1305,7 +1301,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     if (clipboardData != null && clipboardData.CopyItemDataList.Count > 0)
                     {
                         ////既存のファイルへのドロップエフェクト判定
-                        if (clipboardData.DragSourceType.Equals(DtDragSourceType.Outside))
+                        if (clipboardData.DragSourceType.Equals(DtDragSourceType.Browser))
                         {
                             ////複合ビュー内でアップロードできるのはキャビネットフォルダ上、作業フォルダ上、リストビュー上のみ
                             if (i_logicViewModel.Agent.Browser.Status.FileListData != null && i_logicViewModel.Agent.Browser.Status.FileListData.ParentNode != null)
@@ -1431,7 +1427,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             {
                                 // Browser-internal sources dropped on an Iwlf target become Move.
                                 // Sources from outside keep Copy so the cursor does not change.
-                                if (!clipBoardData.DragSourceType.Equals(DtDragSourceType.Outside))
+                                if (!clipBoardData.DragSourceType.Equals(DtDragSourceType.Browser))
                                 {
                                     //// 外部ドラッグからのドロップの場合は、ドロップした時のCursor変更をさせない。
                                     effects = DragDropEffects.Move;
@@ -1595,17 +1591,17 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     if (i_logicViewModel != null)
                     {
-                        if (DtBrowserType.DocumentBrowser.Equals(i_browserType))
+                        if (DtBrowserType.MainBrowser.Equals(i_browserType))
                         {
                             var iconInfo = i_logicViewModel.OutputBarManager.ExecutingIconInfo;
                             // An Office local conversion with the executing icon still open counts
                             // as a file open.
-                            if (iconInfo != null && iconInfo.IsOpen && ((int)(i_logicViewModel.LogicStatus.MouseCursorProcessType) & (int)MouseCursorProcessType.ExecOfficeLocalConvert) == (int)MouseCursorProcessType.ExecOfficeLocalConvert)
+                            if (iconInfo != null && iconInfo.IsOpen && ((int)(i_logicViewModel.LogicStatus.MouseCursorProcessType) & (int)DtMouseCursorProcessTypes.OfficeLocalConvert) == (int)DtMouseCursorProcessTypes.OfficeLocalConvert)
                             {
                                 //// エクセル起動によるソフト解除
                                 autoSetUnEmphasisFiles(i_logicViewModel, i_browserType, true);
                             }
-                            else if (((int)(i_logicViewModel.LogicStatus.MouseCursorProcessType) & (int)MouseCursorProcessType.ExecFileOpen) == (int)MouseCursorProcessType.ExecFileOpen)
+                            else if (((int)(i_logicViewModel.LogicStatus.MouseCursorProcessType) & (int)DtMouseCursorProcessTypes.Federal) == (int)DtMouseCursorProcessTypes.Federal)
                             {
                                 ////文書ブラウザからのドラッグ&ドロップは実行によるソフト解除
                                 autoSetUnEmphasisFiles(i_logicViewModel, i_browserType, true);
@@ -1619,29 +1615,29 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         else
                         {
                             // The fax path runs only when a fax agent exists.
-                            CDtUIAgent agent = i_logicViewModel.GetTargetAgent(DtBrowserType.FaxBrowser);
+                            CDtUIAgent agent = i_logicViewModel.GetTargetAgent(DtBrowserType.FaxLibraryBrowser);
                             if ((i_droppedEffect & DragDropEffects.Copy) == DragDropEffects.Copy && agent != null)
                             {
                                 CDtOutputIconInfo iconInfo = null;
                                 // iconInfo is read only when this view model's own agent is the
                                 // document browser. Otherwise it stays null and the conversion
                                 // branch is skipped.
-                                if (DtBrowserType.DocumentBrowser.Equals(i_logicViewModel.Agent.Browser.Type))
+                                if (DtBrowserType.MainBrowser.Equals(i_logicViewModel.Agent.Browser.Type))
                                 {
                                     ////ExecutingIconInfo,LastExecutedIconInfoはOCXのIconInfoだけがセットされる。
                                     iconInfo = i_logicViewModel.OutputBarManager.ExecutingIconInfo;
                                 }
                                 // The fax path has no plain-drop branch, so without the open or
                                 // conversion flags nothing is cleared.
-                                if (iconInfo != null && iconInfo.IsOpen && ((int)(i_logicViewModel.LogicStatus.MouseCursorProcessType) & (int)MouseCursorProcessType.ExecOfficeLocalConvert) == (int)MouseCursorProcessType.ExecOfficeLocalConvert)
+                                if (iconInfo != null && iconInfo.IsOpen && ((int)(i_logicViewModel.LogicStatus.MouseCursorProcessType) & (int)DtMouseCursorProcessTypes.OfficeLocalConvert) == (int)DtMouseCursorProcessTypes.OfficeLocalConvert)
                                 {
                                     //// エクセル起動によるソフト解除
-                                    autoSetUnEmphasisFiles(i_logicViewModel, DtBrowserType.FaxBrowser, true);
+                                    autoSetUnEmphasisFiles(i_logicViewModel, DtBrowserType.FaxLibraryBrowser, true);
                                 }
-                                else if (((int)(i_logicViewModel.LogicStatus.MouseCursorProcessType) & (int)MouseCursorProcessType.ExecFileOpen) == (int)MouseCursorProcessType.ExecFileOpen)
+                                else if (((int)(i_logicViewModel.LogicStatus.MouseCursorProcessType) & (int)DtMouseCursorProcessTypes.Federal) == (int)DtMouseCursorProcessTypes.Federal)
                                 {
                                     ////ファクスブラウザからのドラッグ&ドロップはOCXを開くによるソフト解除
-                                    autoSetUnEmphasisFiles(i_logicViewModel, DtBrowserType.FaxBrowser, true);
+                                    autoSetUnEmphasisFiles(i_logicViewModel, DtBrowserType.FaxLibraryBrowser, true);
                                 }
                             }
                         }
@@ -1680,9 +1676,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
             // The fax agent is used only when it is registered. Otherwise the current agent is
             // used even if the fax browser was requested.
-            if (DtBrowserType.FaxBrowser.Equals(i_browserType) && i_logicViewModel.Agents.ContainsKey(i_browserType))
+            if (DtBrowserType.FaxLibraryBrowser.Equals(i_browserType) && i_logicViewModel.Agents.ContainsKey(i_browserType))
             {
-                agent = i_logicViewModel.GetTargetAgent(DtBrowserType.FaxBrowser);
+                agent = i_logicViewModel.GetTargetAgent(DtBrowserType.FaxLibraryBrowser);
                 isBrowser = true;
             }
             else
@@ -1858,7 +1854,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 if (i_dataObject == null)
                 {
-                    i_dataObject = CDtBrowserUtility.ValidateArgument(i_dataObject, "i_dataObject");
+                    i_dataObject = CDtBrowserUtility.ValidateArgument<IDataObject>(i_dataObject, "i_dataObject");
                 }
 
                 if (new ReadOnlyCollection<string>(i_dataObject.GetFormats()).Contains("BrowserDataFormat"))
@@ -1867,9 +1863,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     CDtUIAgent agent = null;
                     // The document browser receiving data from the other browser reads the fax
                     // agent's selection.
-                    if (DtBrowserType.DocumentBrowser.Equals(i_logicViewModel.Agent.Browser.Type) && clipData.DragSourceType == DtDragSourceType.OtherBrowser)
+                    if (DtBrowserType.MainBrowser.Equals(i_logicViewModel.Agent.Browser.Type) && clipData.DragSourceType == DtDragSourceType.SearchWindow)
                     {
-                        agent = i_logicViewModel.GetTargetAgent(DtBrowserType.FaxBrowser);
+                        agent = i_logicViewModel.GetTargetAgent(DtBrowserType.FaxLibraryBrowser);
                     }
                     else
                     {
@@ -1930,17 +1926,17 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogFunctionStart(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name);
                 if (i_dataObject == null)
                 {
-                    i_dataObject = CDtBrowserUtility.ValidateArgument(i_dataObject, "i_dataObject");
+                    i_dataObject = CDtBrowserUtility.ValidateArgument<IDataObject>(i_dataObject, "i_dataObject");
                 }
 
                 if (i_dropTargetDirectoryItem == null)
                 {
-                    i_dropTargetDirectoryItem = CDtBrowserUtility.ValidateArgument(i_dropTargetDirectoryItem, "i_dropTargetDirectoryItem");
+                    i_dropTargetDirectoryItem = CDtBrowserUtility.ValidateArgument<CDtTreeItemViewModel>(i_dropTargetDirectoryItem, "i_dropTargetDirectoryItem");
                 }
 
                 if (i_logicViewModel == null)
                 {
-                    i_logicViewModel = CDtBrowserUtility.ValidateArgument(i_logicViewModel, "i_logicViewModel");
+                    i_logicViewModel = CDtBrowserUtility.ValidateArgument<CDtLogicViewModel>(i_logicViewModel, "i_logicViewModel");
                 }
 
                 // Without browser-format data no target check is made and the copy or move runs

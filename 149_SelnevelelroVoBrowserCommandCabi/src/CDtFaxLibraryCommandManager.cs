@@ -9,7 +9,6 @@ using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.ViewModel.Common;
 using Selnevel.elroVo.Browser.ViewModel.Logic;
 using Selnevel.elroVo.Browser.ViewModel.UI;
-using Selnevel.elroVo.Browser.ViewModel.UI.Command;
 using Selnevel.elroVo.DocumentModel.Common;
 using Selnevel.elroVo.Library.UI;
 
@@ -821,7 +820,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         // becomes true only once StartCrawl returns without throwing. Only
                         // CDtDMSException is caught here. Any other exception passes out through
                         // the finally block, which logs result=false.
-                        CDtFaxLibraryManager.GetFaxInstance().StartCrawl(targetCabinet.Address,DtFaxCrawlType.Crawl);
+                        CDtFaxLibraryManager.GetFaxInstance().StartCrawl(targetCabinet.Address,DtFaxCrawlType.New);
                         returnValue = true;
 
                     }

@@ -161,7 +161,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     }
 
                     // キャビネットツリーの削除
-                    CDtNavigationObservableCollection treeCollection = base.LogicViewModel.Agent.NavigationHelper.GetNavigationData(DtTabId.FaxLibrary);
+                    CDtNavigationData treeCollection = base.LogicViewModel.Agent.NavigationHelper.GetNavigationData(DtTabId.FaxLibrary);
                     base.LogicViewModel.Agent.NavigationHelper.RemoveNavigationData(treeCollection);
                 }
             }

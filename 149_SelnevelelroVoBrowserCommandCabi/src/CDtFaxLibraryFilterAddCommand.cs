@@ -234,7 +234,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         selectedTreeItem.CacheItems.AddSubFolderInfos(viewItemInfos, true, result);
 
                         // ファイルリスト表示を更新する
-                        base.UpdateNavigationFileListView(selectedTreeItem);
+                        base.UpdateNavigationFileListView(selectedTreeItem, null);
                     }
                 }
                 return;

@@ -198,7 +198,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         selectedTreeItem.CacheItems.RemoveSubFolderInfo(base.NavigationTreeItem.ViewItem);
 
                         // ファイルリスト表示を更新する
-                        base.UpdateNavigationFileListView(base.NavigationTreeItem.RootNode);
+                        base.UpdateNavigationFileListView(base.NavigationTreeItem.RootNode, null);
                     }
                 }
             }

@@ -246,7 +246,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     currentItem.IsExecuteGetListOnExpand = true;
 
                     // Set the current pane.
-                    CDtLogicViewModelUtility.SetCurrentPane(LogicViewModel.Agent, DtPaneType.TreeList);
+                    CDtLogicViewModelUtility.SetCurrentPane(LogicViewModel.Agent, DtPaneType.Navigation);
                 }
 
             }

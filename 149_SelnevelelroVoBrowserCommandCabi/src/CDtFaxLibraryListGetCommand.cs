@@ -287,7 +287,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     CDtUserSettings.SystemSettingXmlDocument.DiskFreeSpaceThreshold))
             {
                 // Show the message on the UI thread
-                LogicViewModel.Agent.Invoke(() =>
+                LogicViewModel.Agent.Invoke(new Action(() =>
                 {
                     // Display dialog
                     CDtMessageData errorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FHL_0042", CDtBrowserErrorCodeManager.Instance.GetProperty("011"));
@@ -295,7 +295,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // reference. The warning is shown when the check returns true for the
                     // configured threshold.
                     CDtBrowserMessageBoxHelper.ShowMessageBox(this.OwnerWindowInfo.OwnerWindow, errorMessageData);
-                });
+                }));
             }
 
             // Error image Check
@@ -305,12 +305,12 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             if (!string.IsNullOrEmpty(resultMessage))
             {
                 // Show the message on the UI thread
-                LogicViewModel.Agent.Invoke(() =>
+                LogicViewModel.Agent.Invoke(new Action(() =>
                 {
                     // Display dialog
                     CDtMessageData errorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FHL_0051", resultMessage, CDtBrowserErrorCodeManager.Instance.GetProperty("012"));
                     CDtBrowserMessageBoxHelper.ShowMessageBox(this.OwnerWindowInfo.OwnerWindow, errorMessageData);
-                });
+                }));
             }
         }
         #endregion
@@ -419,12 +419,12 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     if (!string.IsNullOrEmpty(resultMessage))
                     {
                         // Show the message on the UI thread
-                        LogicViewModel.Agent.Invoke(() =>
+                        LogicViewModel.Agent.Invoke(new Action(() =>
                         {
                             // Display dialog
                             CDtMessageData errorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FHL_0052", CDtBrowserErrorCodeManager.Instance.GetProperty("013"));
                             CDtBrowserMessageBoxHelper.ShowMessageBox(this.OwnerWindowInfo.OwnerWindow, errorMessageData);
-                        });
+                        }));
                     }
                 }
 
@@ -560,7 +560,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // You want to process cache update later
                     this.LogicViewModel.Agent.NavigationHelper.DoUpdateCache = false;
 
-                    base.UpdateNavigationFileListView(this.NavigationTreeItem);
+                    base.UpdateNavigationFileListView(this.NavigationTreeItem, null);
 
                     // FileListView pane update again here.
                     this.LogicViewModel.Agent.NavigationHelper.DoUpdateCache = doUpdateCache;
@@ -625,21 +625,21 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     }
 
                     // Only when necessary update emerges in the Browser Type of normal mode
-                    if (DtBrowserType.Normal.Equals(LogicViewModel.Agent.Browser.Type) &&
+                    if (DtBrowserType.MainBrowser.Equals(LogicViewModel.Agent.Browser.Type) &&
                     this.IsAddressUpdate)
                     {
                         // Generate the folder type
-                        DtFolderType folderType = DtFolderType.FileList;
+                        DtFolderType folderType = DtFolderType.Empty;
 
                         // If it is a category of the cabinet root
                         if (typeof(CDtCabinet).Equals(this.NavigationTreeItem.ViewItem.GetType()) ||
                             typeof(CDtCategory).Equals(this.NavigationTreeItem.ViewItem.GetType()))
                         {
-                            folderType = DtFolderType.CabinetFolders;
+                            folderType = DtFolderType.FaxLibraryRootFolder;
                         }
                         else
                         {
-                            folderType = DtFolderType.CabinetFilesFolders;
+                            folderType = DtFolderType.FaxLibraryFolder;
                         }
 
                         // In case of not being set to prevent the use of plural Cabinet to disperse property to Cabinet

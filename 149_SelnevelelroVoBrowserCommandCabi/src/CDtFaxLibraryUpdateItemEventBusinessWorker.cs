@@ -6,7 +6,6 @@ using System.IO;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.ViewModel.Common;
 using Selnevel.elroVo.Browser.ViewModel.Logic;
-using Selnevel.iW.Common.Library.Log.Template;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.DMS.Exception;
@@ -242,7 +241,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     #endregion
 
                     #region Update
-                    if (i_data.UpdateType == DtUpdateType.Add)
+                    if (i_data.UpdateType == DtUpdateType.Create)
                     {
                         #region Add
                         if (canAddTotal > 0)
@@ -274,7 +273,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         }
                         #endregion
                     }
-                    else if (i_data.UpdateType == DtUpdateType.Update)
+                    else if (i_data.UpdateType == DtUpdateType.Change)
                     {
                         #region Update
                         foreach (CDtFaxItem faxItem in faxItemArray)
@@ -345,7 +344,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         }
                         #endregion
                     }
-                    else if (i_data.UpdateType == DtUpdateType.Remove)
+                    else if (i_data.UpdateType == DtUpdateType.Delete)
                     {
                         #region Remove
                         foreach (CDtFaxItem faxItem in faxItemArray)
@@ -397,11 +396,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                     this.LogicViewModel,
                                     this.LogicViewModel.Agent,
                                     DtPreviewCancelType.CancelWithoutCancelEvent,
-                                    DtPreviewWindow.TargetAgentBrowser);
+                                    DtPreviewWindow.MainWindow);
                             CDtCabinetCommandUtility.PushPreviewDownloadCommand(
                                     this.LogicViewModel,
                                     CommandParameter,
-                                    DtPreviewWindow.TargetAgentBrowser);
+                                    DtPreviewWindow.MainWindow);
                         }
                     }
                     if (addItemWrapperList.Count > 0)
@@ -449,7 +448,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         recipientListDialog.UpdateRecipientList(recipientFaxItemWrapperList);
                     }
 
-                    CDtUIAgent tain = this.LogicViewModel.GetTargetAgent(DtBrowserType.TargetAgentBrowser);
+                    CDtUIAgent tain = this.LogicViewModel.GetTargetAgent(DtBrowserType.Search);
                     bool isTargetAgentVisible = false;
                     // The target agent counts as visible unless there is none or its window is
                     // minimized.
@@ -501,7 +500,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             new UpdateViewDelegate(this.updateFilters),
                             searchItemWrapper.Item,
                             CDtProtocolHandlerHelper.NoneThumbnailRequest,
-                            DtUpdateType.UpdateFilter
+                            DtUpdateType.GetItemList
                         );
                     acquireManager.PushRequestQueue(viewMonitorAcquireData);
                 }
@@ -705,7 +704,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             new UpdateViewDelegate(this.updateGetItemList),
                             itemList,
                             this.ThumbnailsRequest,
-                            DtUpdateType.UpdateFilter
+                            DtUpdateType.GetItemList
                      );
 
                     acquireManager.PushRequestQueue(viewMonitorAcquireData);
@@ -750,7 +749,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                             new UpdateViewDelegate(this.UpdateBrowserWindow),
                                             changedList,
                                             this.ThumbnailsRequest,
-                                            DtUpdateType.Update,
+                                            DtUpdateType.Change,
                                             string.Empty
                                      );
                                     acquireManager.PushRequestQueue(viewMonitorAcquireData);
@@ -764,7 +763,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                             new UpdateViewDelegate(this.UpdateBrowserWindow),
                                             createdList,
                                             this.ThumbnailsRequest,
-                                            DtUpdateType.Add,
+                                            DtUpdateType.Create,
                                             string.Empty
                                      );
                                     acquireManager.PushRequestQueue(viewMonitorAcquireData);
@@ -778,7 +777,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                             new UpdateViewDelegate(this.UpdateBrowserWindow),
                                             deletedList,
                                             this.ThumbnailsRequest,
-                                            DtUpdateType.Remove,
+                                            DtUpdateType.Delete,
                                             string.Empty
                                      );
                                     acquireManager.PushRequestQueue(viewMonitorAcquireData);
@@ -973,7 +972,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         new UpdateViewDelegate(this.updateFilters),
                         searchItemWrapper.Item,
                         this.ThumbnailsRequest,
-                        DtUpdateType.UpdateFilter
+                        DtUpdateType.GetItemList
                     );
                 acquireManager.PushRequestQueue(viewMonitorAcquireData);
                 #endregion
@@ -1124,7 +1123,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         resultData,
                         location,
                         true
-                    );
+                    , null);
 
                     if (DtResultType.Cancel.Equals(resultData.Result))
                     {

@@ -78,7 +78,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogFunctionStart(GetType().Name + "." + iW.Common.Library.Log.CIwLogger.GetMethodName());
 
                 // The check-in runs on the worker selected by this process type.
-                WorkerProcessType = DtWorkerProcessType.MultipleThread;
+                WorkerProcessType = DtWorkerProcessType.FileCheckIn;
                 IsPreviewCancel = i_isPreviewCancel;
 
                 // Without a wrapper, FileItem stays unset until it is assigned through the
@@ -250,7 +250,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 }
 
                 //安全のためにキャビネットまたはライブラリ以外では実施しない
-                if (Equals(DtBrowserType.Dtree, ExecuteAgent.Browser.Type))
+                if (Equals(DtBrowserType.MainBrowser, ExecuteAgent.Browser.Type))
                 {
                     //ブラウザ表示(一覧)を取得し処理する
                     CDtTreeItemViewModel item = LogicViewModel.Agent.Browser.Status.SelectedNavigationNode;
@@ -371,7 +371,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         comment = ret[1] as string;
                     }
 
-                    Cabinet.CheckIn(FileItem, DtVersionType.Version, comment);
+                    Cabinet.CheckIn(FileItem, DtVersionType.MAJOR_UP, comment);
                 }
 
                 // チェックインしたアイテムオブジェクトを2度取得するのはサーバーへのアクセスが多くなってしまうので、
@@ -395,7 +395,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             viewWrapper.GetEmphasis());
 
                     //ブラウザの種類により特殊な更新を行う必要がある場合は、基本の更新を行わない
-                    if (Equals(DtBrowserType.Library, ExecuteAgent.Browser.Type))
+                    if (Equals(DtBrowserType.MainBrowser, ExecuteAgent.Browser.Type))
                     {
                         CDtTreeItemViewModel parent = ExecuteAgent.Browser.Status.FileListData.ParentNode;
                         if (parent != null)
@@ -686,7 +686,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             CDtResultData result = new CDtResultData();
             try
             {
-                result = CDtAutoCheckInUtility.RemoveFileItemBind(i_checkinfileItem.Location);
+                result = CDtAutoCheckInUtility.RemoveFileItemBind(i_checkinfileItem.Location, null, DtProcessType.CheckIn);
             }
             catch (System.IO.IOException ex)
             {

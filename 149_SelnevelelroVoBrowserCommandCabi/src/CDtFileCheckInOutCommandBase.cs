@@ -13,7 +13,6 @@ using Selnevel.elroVo.DMS.Exception;
 using Selnevel.elroVo.Browser.ViewModel.Common;
 using Selnevel.elroVo.Browser.ViewModel.Logic;
 using Selnevel.elroVo.Common.Data;
-using Selnevel.elroVo.Common.SystemSettings.L1;
 
 namespace Selnevel.elroVo.Browser.Command.Cabinet
 {
@@ -34,7 +33,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         /// 実行する処理の種類
         /// </summary>
         private DtWorkerProcessType m_workerProcessType =
-            DtWorkerProcessType.DoCheckOut;
+            DtWorkerProcessType.FileCheckOut;
 
         /// <summary>
         /// 業務処理の結果
@@ -384,7 +383,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 // キャビネット詳細表示設定の場合
                 // 他キャビネットのコマンドが来たときのため
-                if (DtBrowserType.CabinetDetailSettings.Equals(ExecuteAgent.Browser.Type))
+                if (DtBrowserType.MainBrowser.Equals(ExecuteAgent.Browser.Type))
                 {
                     CDtTreeItemViewModel treeItem = LogicViewModel.Agent.Browser.Status.SelectedNavigationNode;
 
@@ -524,7 +523,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // Upload takes its own path. Every other process type, including check-out
                     // cancel, first updates the check-out folder file and runs ExecuteCheckInOut
                     // only when that step reports Normal.
-                    if (DtWorkerProcessType.DoUpload.Equals(WorkerProcessType))
+                    if (DtWorkerProcessType.FileUpload.Equals(WorkerProcessType))
                     {
                         result = ExecuteUpload();
                     }

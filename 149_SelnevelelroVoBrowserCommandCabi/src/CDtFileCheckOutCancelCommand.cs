@@ -77,7 +77,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 // Selects the non-upload path in executeMain and is passed to the error message
                 // helper.
-                WorkerProcessType = DtWorkerProcessType.DoCheckOutCancel;
+                WorkerProcessType = DtWorkerProcessType.FileCheckOutCancel;
             }
             finally
             {

@@ -576,12 +576,12 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
         protected virtual DtResultLoopType PasteFile(CDtCopyItemData i_copyItemData, int i_hierarchical, bool i_isFolderOverwriteConfirm, CDtResultData io_resultData)
         {
-            return DtResultLoopType.CONTINUE;
+            return DtResultLoopType.Proceed;
         }
 
         protected virtual DtResultLoopType PasteFolder(CDtCopyItemData i_copyItemData, int i_hierarchical, CDtResultData io_resultData, ref bool io_isFolderOverwriteConfirm)
         {
-            return DtResultLoopType.CONTINUE;
+            return DtResultLoopType.Proceed;
         }
 
         /// <summary>
@@ -611,7 +611,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
         protected virtual void SelectFileListViewPaneItems()
         {
-            Collection<IDtViewItemInfo> selectFileListViewPaneItems = CDtCabinetActionCommandUtility.GetSelectFileListViewPaneItems(m_pasteCopiedItemList, LogicViewModel);
+            IList<IDtViewItemInfo> selectFileListViewPaneItems = CDtCabinetActionCommandUtility.GetSelectFileListViewPaneItems(m_pasteCopiedItemList, LogicViewModel);
             CDtCabinetActionCommandUtility.SelectFileListViewPaneItems(selectFileListViewPaneItems, LogicViewModel.Agent);
         }
 
@@ -654,9 +654,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     {
                         // After a failed connection during an inner copy, the cabinet browser's
                         // cut item collection is cleared before returning.
-                        if (DtDragSourceType.INNER_COPY.Equals(m_clipboardData.DragSourceType))
+                        if (DtDragSourceType.Browser.Equals(m_clipboardData.DragSourceType))
                         {
-                            CDtUIAgent agent = LogicViewModel.GetTargetAgent(DtBrowserType.CABINET);
+                            CDtUIAgent agent = LogicViewModel.GetTargetAgent(DtBrowserType.MainBrowser);
                             if (agent != null
                                 && agent.Browser.CutItemManager != null)
                             {
@@ -844,7 +844,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     CDtBrowserMessageBoxHelper.ShowMessageBox(ownerWindow, resultData.ErrorMessageData);
                 }
-                else if (DtResultType.Success.Equals(resultData.Result) && resultData.ErrorType != DtResultErrorType.None && resultData.ErrorType != DtResultErrorType.OVER_MAXVALUE)
+                else if (DtResultType.Success.Equals(resultData.Result) && resultData.ErrorType != DtResultErrorType.None && resultData.ErrorType != DtResultErrorType.Limitation)
                 {
                     CDtBrowserMessageBoxHelper.ShowMessageBox(ownerWindow, resultData.ErrorMessageData);
                 }
@@ -876,9 +876,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     DtBrowserType followBrowserType = DtBrowserType.None;
 
-                    if (DtDragSourceType.INNER_COPY.Equals(m_clipboardData.DragSourceType))
+                    if (DtDragSourceType.Browser.Equals(m_clipboardData.DragSourceType))
                     {
-                        followBrowserType = DtBrowserType.CABINET;
+                        followBrowserType = DtBrowserType.MainBrowser;
                     }
 
                     if (copyDialog != null)
@@ -917,7 +917,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
         /// <summary>
         /// Pastes the items of one hierarchy level in sorted order, and every item shares one
-        /// result object. The loop stops at the first item that returns BREAK, throws, or meets a
+        /// result object. The loop stops at the first item that returns Break, throws, or meets a
         /// pending cancellation, and later items are never attempted. i_isFolderOverwriteConfirm is
         /// true when an enclosing folder's overwrite was already confirmed; FileOverwriteConfirm
         /// then shows no file dialog.
@@ -953,8 +953,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         }
 
                         // Process depending on item type.
-                        DtResultLoopType test = DtResultLoopType.CONTINUE;
-                        // Items that are neither FILE nor FOLDER keep CONTINUE and are skipped
+                        DtResultLoopType test = DtResultLoopType.Proceed;
+                        // Items that are neither FILE nor FOLDER keep Proceed and are skipped
                         // silently.
                         if (DtFileType.File.Equals(copyItemData.FileType))
                         {
@@ -990,7 +990,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                     // The cache is consulted only for sources outside an inner
                                     // copy. An inner copy, or a cache miss, reads the item from
                                     // the source cabinet.
-                                    if (!DtDragSourceType.INNER_COPY.Equals(m_clipboardData.DragSourceType))
+                                    if (!DtDragSourceType.Browser.Equals(m_clipboardData.DragSourceType))
                                     {
                                         clipboardItem = CDtCabinetCommandUtility.GetCacheFileItem(copyItemData.FilePath, clipboardCabinet, LogicViewModel);
                                     }
@@ -1006,7 +1006,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                     // On rename in a cabinet with check-in management, a file
                                     // checked out by another user fails. Failing that, an existing
                                     // checkout folder fails. On a plain move, the user's own
-                                    // checked-out file cannot be moved. Each failure sets BREAK,
+                                    // checked-out file cannot be moved. Each failure sets Break,
                                     // so PasteFile is skipped and the loop ends.
                                     if (m_isRename)
                                     {
@@ -1019,14 +1019,14 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                                 resultData.Result = DtResultType.Failure;
                                                 resultData.ErrorType = DtResultErrorType.Error;
                                                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0018", Cabinet.GetDisplayItemName(clipboardFileItem.Location), CDtBrowserErrorCodeManager.Instance.GetProperty("161"));
-                                                test = DtResultLoopType.BREAK;
+                                                test = DtResultLoopType.Break;
                                             }
                                             else if (CDtAutoCheckInUtility.IsExistCheckoutFolder(clipboardFileItem.Location))
                                             {
                                                 resultData.Result = DtResultType.Failure;
                                                 resultData.ErrorType = DtResultErrorType.Error;
                                                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0339", CDtBrowserErrorCodeManager.Instance.GetProperty("171"));
-                                                test = DtResultLoopType.BREAK;
+                                                test = DtResultLoopType.Break;
                                             }
                                         }
                                     }
@@ -1037,13 +1037,13 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                             resultData.Result = DtResultType.Failure;
                                             resultData.ErrorType = DtResultErrorType.Error;
                                             resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0206", CDtBrowserErrorCodeManager.Instance.GetProperty("151"));
-                                            test = DtResultLoopType.BREAK;
+                                            test = DtResultLoopType.Break;
                                         }
                                     }
                                 }
                             }
 
-                            if (test == DtResultLoopType.CONTINUE)
+                            if (test == DtResultLoopType.Proceed)
                             {
                               test = PasteFile(copyItemData, hierarchical, i_isFolderOverwriteConfirm, resultData);
                             }
@@ -1057,7 +1057,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             bool isFolderOverwriteConfirm = i_isFolderOverwriteConfirm;
                             test = PasteFolder(copyItemData, hierarchical, resultData, ref isFolderOverwriteConfirm);
                         }
-                        if (DtResultLoopType.BREAK.Equals(test))
+                        if (DtResultLoopType.Break.Equals(test))
                         {
                             return resultData;
                         }
@@ -1280,23 +1280,23 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                 {
                                     if ( resultData.Result.Equals( DtResultType.Success))
                                     {
-                                        exportFileData.Result = DtExportFileResult.EXECUTABLE_COMPLETE;
+                                        exportFileData.Result = DtExportFileResult.Success;
                                         if ( m_importType == DtImportType.NotOverwriteBrowserLib )
                                         {
                                             // エラーフォルダ設定されているファイルかどうか
                                             if ( !string.IsNullOrEmpty( m_notOverwriteImportTypeUpladSkipPathList.SingleOrDefault( x => x.Equals( copyItemData.FilePath, StringComparison.OrdinalIgnoreCase))))
                                             {
-                                                exportFileData.Result = DtExportFileResult.SKIP;
+                                                exportFileData.Result = DtExportFileResult.SuccessNotOverwrite;
                                             }
                                         }
                                     }
                                     else if ( resultData.Result.Equals( DtResultType.Cancel))
                                     {
-                                        exportFileData.Result = DtExportFileResult.CANCEL;
+                                        exportFileData.Result = DtExportFileResult.Cancel;
                                     }
                                     else if ( resultData.Result.Equals( DtResultType.Failure ))
                                     {
-                                        exportFileData.Result = DtExportFileResult.UN_CONTINUE_ERROR;
+                                        exportFileData.Result = DtExportFileResult.Failure;
 
                                         // Only a non-empty message id refines FAILED. A missing id
                                         // keeps UN_CONTINUE_ERROR. The ids compared here are set
@@ -1311,28 +1311,28 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                             // アップロード先で同名の文献が存在する場合
                                             if (messageId.Equals("MG_FLV_0049"))
                                             {
-                                                exportFileData.Result = DtExportFileResult.DUPLICATION;
+                                                exportFileData.Result = DtExportFileResult.FailureTextMaxLengthOver;
                                             }
                                             // 作業先フォルダのパスが最大長を超える場合
                                             else if (messageId.Equals("MG_FLV_0046"))
                                             {
-                                                exportFileData.Result = DtExportFileResult.PATH_LENGTH_OVER;
+                                                exportFileData.Result = DtExportFileResult.FailureAddressMaxLengthOver;
                                             }
                                             // 作業先のディスク容量が不足する場合
                                             else if (messageId.Equals("MG_FLV_0093"))
                                             {
-                                                exportFileData.Result = DtExportFileResult.DISK_CAPACITY_LACK;
+                                                exportFileData.Result = DtExportFileResult.FailurePathTooLong;
                                             }
                                             else
                                             {
-                                                exportFileData.Result = DtExportFileResult.UN_CONTINUE_ERROR;
+                                                exportFileData.Result = DtExportFileResult.Failure;
                                             }
                                         }
                                     }
                                     else
                                     {
                                         // エラー
-                                        exportFileData.Result = DtExportFileResult.UN_CONTINUE_ERROR;
+                                        exportFileData.Result = DtExportFileResult.Failure;
                                     }
                                 }
                             }
@@ -1859,10 +1859,10 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (i_sourceItem != null && i_destItem != null)
                 {
                     // 内部参照の場合
-                    if (DtDragSourceType.INNER_COPY.Equals(ClipboardData.DragSourceType))
+                    if (DtDragSourceType.Browser.Equals(ClipboardData.DragSourceType))
                     {
                         // Copyしたファイルをviewの情報にも反映させます。
-                        foreach (IDtViewItemInfo fileItem in LogicViewModel.Agents[DtBrowserType.CABINET].Browser.Status.FileListItems)
+                        foreach (IDtViewItemInfo fileItem in LogicViewModel.Agents[DtBrowserType.MainBrowser].Browser.Status.FileListItems)
                         {
                             if (fileItem.Location.Equals(i_sourceItem.Location))
                             {
@@ -1945,10 +1945,10 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         var agent = LogicViewModel.Agent;
 
                         // 内部参照の場合
-                        if (DtDragSourceType.INNER_COPY.Equals(ClipboardData.DragSourceType))
+                        if (DtDragSourceType.Browser.Equals(ClipboardData.DragSourceType))
                         {
                             // Copyしたファイルをviewの情報にも反映させます。
-                            foreach (IDtViewItemInfo fileItem in LogicViewModel.Agents[DtBrowserType.CABINET].Browser.Status.FileListItems)
+                            foreach (IDtViewItemInfo fileItem in LogicViewModel.Agents[DtBrowserType.MainBrowser].Browser.Status.FileListItems)
                             {
                                 if (fileItem.Location.Equals(i_sourceItem.Location))
                                 {
@@ -2022,8 +2022,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         }
 
         /// <summary>
-        /// Decides whether an existing destination file may be overwritten. CONTINUE means
-        /// overwrite. BREAK means the user said No or cancellation is pending. CANCEL means the
+        /// Decides whether an existing destination file may be overwritten. Proceed means
+        /// overwrite. Break means the user said No or cancellation is pending. Skip means the
         /// dialog was cancelled. No dialog appears once "all yes" was chosen or the enclosing
         /// folder was confirmed.
         /// </summary>
@@ -2041,7 +2041,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // Interrupt process.
                 if (Worker.CancellationPending)
                 {
-                    return DtResultLoopType.BREAK;
+                    return DtResultLoopType.Break;
                 }
 
                 // アプリ再起動等で初回フォルダを選択した初回貼り付け時に上書き設定ダイアログの上書き保存設定をメモリにセットする
@@ -2094,9 +2094,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // Dialog results come back as a list: [0] the dialog result, [1] the checkbox
                     // state. The checkbox state is passed into the next dialog so the user's
                     // choice persists across items.
-                    if (result[0].Equals(DtBrowserDialogResult.Yes) || result[0].Equals(DtBrowserDialogResult.YES_OVERWRITE))
+                    if (result[0].Equals(DtBrowserDialogResult.Yes) || result[0].Equals(DtBrowserDialogResult.AllYes))
                     {
-                        if (result[0].Equals(DtBrowserDialogResult.YES_OVERWRITE))
+                        if (result[0].Equals(DtBrowserDialogResult.AllYes))
                         {
                             m_fileOverwriteDialogAllYesFlag = true;
                         }
@@ -2109,16 +2109,16 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     else if (result[0].Equals(DtBrowserDialogResult.Cancel))
                     {
                         // Return with cancel.
-                        return DtResultLoopType.CANCEL;
+                        return DtResultLoopType.Skip;
                     }
                     else
                     {
                         // Return with no.
-                        return DtResultLoopType.BREAK;
+                        return DtResultLoopType.Break;
                     }
                 }
 
-                return DtResultLoopType.CONTINUE;
+                return DtResultLoopType.Proceed;
             }
             finally
             {
@@ -2141,7 +2141,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // Interrupt process.
                 if (Worker.CancellationPending)
                 {
-                    return DtResultLoopType.BREAK;
+                    return DtResultLoopType.Break;
                 }
 
                 // アプリ再起動等で初回フォルダを選択した初回貼り付け時に上書き設定ダイアログの上書き保存設定をメモリにセットする
@@ -2162,10 +2162,10 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     FolderOverwriteConfirmDialogDelegate folderOverwriteConfirmDialogDelegate = new FolderOverwriteConfirmDialogDelegate(this.folderOverwriteConfirmDialog);
                     List<object> result = LogicViewModel.Agent.Invoke(folderOverwriteConfirmDialogDelegate, new object[] { i_destItem, m_isFoldersFlag, owner, Cabinet.CheckinManagement, IsCheckedFolderOverwriteConfirmDialog }) as List<object>;
 
-                    if (result[0].Equals(DtBrowserDialogResult.Yes) || result[0].Equals(DtBrowserDialogResult.YES_OVERWRITE))
+                    if (result[0].Equals(DtBrowserDialogResult.Yes) || result[0].Equals(DtBrowserDialogResult.AllYes))
                     {
                         // Return with yes.
-                        if (result[0].Equals(DtBrowserDialogResult.YES_OVERWRITE))
+                        if (result[0].Equals(DtBrowserDialogResult.AllYes))
                         {
                             m_folderOverwriteConfirmDialogAllYesFlag = true;
                         }
@@ -2179,12 +2179,12 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     else if (result[0].Equals(DtBrowserDialogResult.Cancel))
                     {
                         // Return with cancel.
-                        return DtResultLoopType.CANCEL;
+                        return DtResultLoopType.Skip;
                     }
                     else
                     {
                         // Return with no.
-                        return DtResultLoopType.BREAK;
+                        return DtResultLoopType.Break;
                     }
                 }
                 else
@@ -2195,7 +2195,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     }
                 }
 
-                return DtResultLoopType.CONTINUE;
+                return DtResultLoopType.Proceed;
             }
             finally
             {
@@ -2221,7 +2221,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         {
             if (m_pasteFolderItem != null && i_clipboardData != null)
             {
-                if (DtDragSourceType.INNER_COPY.Equals(i_clipboardData.DragSourceType))
+                if (DtDragSourceType.Browser.Equals(i_clipboardData.DragSourceType))
                 {
                     if (LogicViewModel.Agent.Browser.Status.SelectedNavigationNode != null
                         && m_pasteFolderItem.EqualsLocation(LogicViewModel.Agent.Browser.Status.SelectedNavigationNode.ViewItem.Address, StringComparison.OrdinalIgnoreCase) && !m_isRename)

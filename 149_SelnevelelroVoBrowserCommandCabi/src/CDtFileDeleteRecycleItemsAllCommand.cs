@@ -66,7 +66,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet {
                 resultData.Result = DtResultType.Failure;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     exception,
-                    MESSAGE.MG_FLV_0010,
+                    CDtMessageId.MG_FLV_0010,
                     CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode));
 
                 return;
@@ -77,7 +77,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet {
                 resultData.Result = DtResultType.Failure;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     exception,
-                    MESSAGE.MG_FLV_0019,
+                    CDtMessageId.MG_FLV_0019,
                     CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode));
 
                 return;
@@ -88,7 +88,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet {
                 resultData.Result = DtResultType.Failure;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     exception,
-                    MESSAGE.MG_FLV_0019,
+                    CDtMessageId.MG_FLV_0019,
                     CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode));
 
                 return;
@@ -102,7 +102,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet {
                 resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     exception,
-                    MESSAGE.MG_FLV_0040,
+                    CDtMessageId.MG_FLV_0040,
                     CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode));
 
                 return;
@@ -124,7 +124,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet {
                 resultData.Result = DtResultType.Failure;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     exception,
-                    MESSAGE.MG_FLV_0350,
+                    "MG_FLV_0350",
                     CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode));
 
                 return;
@@ -135,7 +135,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet {
                 resultData.Result = DtResultType.Failure;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     exception,
-                    MESSAGE.MG_FLV_0351,
+                    CDtMessageId.MG_FLV_0351,
                     CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode));
 
                 return;
@@ -146,7 +146,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet {
                 resultData.Result = DtResultType.Failure;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     exception,
-                    MESSAGE.MG_FLV_0352,
+                    CDtMessageId.MG_FLV_0352,
                     CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode));
 
                 return;
@@ -157,7 +157,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet {
                 resultData.Result = DtResultType.Failure;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     exception,
-                    MESSAGE.MG_FLV_0045,
+                    CDtMessageId.MG_FLV_0045,
                     CDtBrowserErrorCodeManager.Instance.GetProperty("001"));
 
                 return;
@@ -168,7 +168,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet {
                 resultData.Result = DtResultType.Failure;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     exception,
-                    MESSAGE.MG_FLV_0230,
+                    CDtMessageId.MG_FLV_0230,
                     CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode));
 
                 return;
@@ -179,7 +179,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet {
                 resultData.Result = DtResultType.Failure;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     exception,
-                    MESSAGE.MG_FLV_0019,
+                    CDtMessageId.MG_FLV_0019,
                     CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode));
             }
             catch (CIwException exception) {
@@ -188,7 +188,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet {
                 resultData.Result = DtResultType.Failure;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     exception,
-                    MESSAGE.MG_FLV_0019,
+                    CDtMessageId.MG_FLV_0019,
                     CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode));
 
                 return;
@@ -205,7 +205,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet {
                 resultData.Result = DtResultType.Failure;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     exception,
-                    MESSAGE.MG_FLV_0019,
+                    CDtMessageId.MG_FLV_0019,
                     CDtBrowserErrorCodeManager.Instance.GetProperty("011"));
 
                 return;

@@ -246,14 +246,14 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             List<string> updateFilePaths = new List<string>();
             // 削除成功アイテムのリスト
             this.m_deletedItems = new List<CDtItem>();
-            DtRecycleCancelResult wasCanceled = DtRecycleCancelResult.CompleteDeletion; // 処理中止ダイアログのRadioButton = 完全削除のIndex"0"を設定
+            DtRecycleCancelResult wasCanceled = DtRecycleCancelResult.None; // 処理中止ダイアログのRadioButton = 完全削除のIndex"0"を設定
             IDtRootItemInfo parentRootItemInfo = null;
             // Becomes true after the first processed item, or on a CabinetDeletion cancel. While
             // it is false, the recycle-bin reload, next-item selection and pane refresh are all
             // skipped.
             bool wasNotAnyProcessingYet = false;
 
-            // DtRecycleCancelResult.CompleteDeletion:完全削除 DtRecycleCancelResult.Canceled:中止 DtRecycleCancelResult.CabinetDeletion:キャビネット削除
+            // DtRecycleCancelResult.None:完全削除 DtRecycleCancelResult.Cancel:中止 DtRecycleCancelResult.Suspend:キャビネット削除
             List<CDtCopyItemData> sourceItems = null;
             try
             {
@@ -280,7 +280,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         }
                         // wasCanceled starts as CompleteDeletion and only the cancel handler below
                         // changes it, so CompleteDeletion here means keep going.
-                        if (wasCanceled != DtRecycleCancelResult.CompleteDeletion)
+                        if (wasCanceled != DtRecycleCancelResult.None)
                         {
                             // 削除中断
                             result.Result = DtResultType.Cancel;
@@ -373,12 +373,12 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             // CompleteDeletion, the check at the top of the loop stops at the next
                             // item.
                             wasCanceled = (DtRecycleCancelResult)cException.Status;
-                            if (wasCanceled == DtRecycleCancelResult.Canceled)
+                            if (wasCanceled == DtRecycleCancelResult.Cancel)
                             {
                                 result.Result = DtResultType.Cancel;
                                 break;
                             }
-                            else if (wasCanceled == DtRecycleCancelResult.CabinetDeletion)
+                            else if (wasCanceled == DtRecycleCancelResult.Suspend)
                             {
                                 // Setting this flag on a CabinetDeletion cancel lets the refresh
                                 // steps after the loop run even when no item finished.
@@ -514,7 +514,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             finally
             {
                 // #1223「ごみ箱からの完全削除中にごみ箱表示に戻った場合に進捗ダイアログの走行が止まらない」。キャンセルを明示的に記述。
-                if (wasCanceled == DtRecycleCancelResult.Canceled)
+                if (wasCanceled == DtRecycleCancelResult.Cancel)
                 {
                     // A Canceled status always ends as Cancel, even if a handler set Error in
                     // between.
@@ -571,10 +571,10 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             // A delete from the workspace browser, or a drag from the workspace,
                             // selects the next item in the workspace agent when one exists.
                             // Otherwise the executing agent is used.
-                            if (DtBrowserType.Workspace.Equals(this.ExecuteAgent.Browser.Type) ||
-                                (null != this.m_clipboardData && DtDragSourceType.Workspace.Equals(this.m_clipboardData.DragSourceType)))
+                            if (DtBrowserType.Search.Equals(this.ExecuteAgent.Browser.Type) ||
+                                (null != this.m_clipboardData && DtDragSourceType.SearchWindow.Equals(this.m_clipboardData.DragSourceType)))
                             {
-                                CDtUIAgent changedAgent = this.LogicViewModel.GetTargetAgent(DtBrowserType.Workspace);
+                                CDtUIAgent changedAgent = this.LogicViewModel.GetTargetAgent(DtBrowserType.Search);
 
                                 if (null != changedAgent)
                                 {
@@ -635,8 +635,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 // Only workspace deletes update the search-result views and count as
                 // thumbnail-info deletes for the pane refresh check.
-                if (DtBrowserType.Workspace.Equals(this.ExecuteAgent.Browser.Type) ||
-                    (null != this.m_clipboardData && DtDragSourceType.Workspace.Equals(this.m_clipboardData.DragSourceType)))
+                if (DtBrowserType.Search.Equals(this.ExecuteAgent.Browser.Type) ||
+                    (null != this.m_clipboardData && DtDragSourceType.SearchWindow.Equals(this.m_clipboardData.DragSourceType)))
                 {
                     isDeleteThumbnailInfo = true;
                     // 検索結果のビューアイテムリストを変更する。
@@ -738,12 +738,12 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             // cancellation token, so it cannot be cancelled through
                             // RecycleCancellationTokenSource. Moving to the recycle bin supports
                             // both.
-                            i_rootItemInfo.Delete(deleteItem, isForce, DtRecycleBinOperation.Clear, LogicViewModel, !IsIgnoreLockFile, null, default(CancellationToken));
+                            i_rootItemInfo.Delete(deleteItem, isForce, DtRecycleBinOperation.None, LogicViewModel, !IsIgnoreLockFile, null, default(CancellationToken));
                         }
                         else
                         {
                             // ごみ箱に移動操作を行う。
-                            i_rootItemInfo.Delete(deleteItem, isForce, DtRecycleBinOperation.MoveFile, LogicViewModel, !IsIgnoreLockFile, RecycleProgress, RecycleCancellationTokenSource.Token);
+                            i_rootItemInfo.Delete(deleteItem, isForce, DtRecycleBinOperation.User, LogicViewModel, !IsIgnoreLockFile, RecycleProgress, RecycleCancellationTokenSource.Token);
                         }
 
                         CDtDefines.Logger.LogCommand(
@@ -773,7 +773,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             // From here on m_isCompleteDelete stays true for the rest of this
                             // command, so later items are cleared outright instead of moved, with
                             // no further prompt. The retry passes useTrush false, so it skips the
-                            // CanRemoveItem precheck and uses DtRecycleBinOperation.Delete rather
+                            // CanRemoveItem precheck and uses DtRecycleBinOperation.None rather
                             // than Clear.
                             this.m_isCompleteDelete = true;
                             return this.deleteItem(i_rootItemInfo, deleteItem, isForce, false, io_resultData);
@@ -789,7 +789,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     /////////////////////////////////////////////////////////////////
                     ///DMSの削除処理を実行する。
                     /////////////////////////////////////////////////////////////////
-                    i_rootItemInfo.Delete(deleteItem, isForce, DtRecycleBinOperation.Delete, LogicViewModel, true, null, default(CancellationToken));
+                    i_rootItemInfo.Delete(deleteItem, isForce, DtRecycleBinOperation.None, LogicViewModel, true, null, default(CancellationToken));
 
                     CDtDefines.Logger.LogCommand(
                         false,

@@ -288,7 +288,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtFileItem fileItem = CDtCommonDataUtility.CreateFileItem(i_selectedPaths[i]);
                 CDtFileItem targetFileItem = Cabinet.GetItem(Cabinet.ExtensionProperties, null, fileItem) as CDtFileItem;
 
-                DtCheckoutMode checkOutMode = DtCheckoutMode.Concurrent;
+                DtCheckoutMode checkOutMode = DtCheckoutMode.INIT;
                 try
                 {
                     checkOutResult = CDtAutoCheckInDMS.CheckOutCommon(i_ownerWindowInfo, cabinetLogic.Agent, Cabinet, targetFileItem, true, false, true);

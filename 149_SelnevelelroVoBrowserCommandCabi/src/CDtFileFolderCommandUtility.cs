@@ -104,7 +104,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtFolderItemWrapper folder
                     = CDtFolderItemWrapper.CreateInstance(CDtCommonDataUtility.CreateFolderItem(linkContentsAndCabinetId[0]));
                 CDtTreeItemViewModel viewModel
-                    = new CDtTreeItemViewModel(null, folder, false, 5000, DtBrowserType.Catalog);
+                    = new CDtTreeItemViewModel(null, folder, false, 5000, DtBrowserType.MainBrowser);
 
                 CDtNavigationObservableCollection rootFolders
                     = i_logicViewModel.Agent.NavigationHelper.GetNavigationNodes(DtTabId.Catalog);
@@ -632,11 +632,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
             // The run-from source defaults to StatusBar and becomes Menu only for the Document
             // browser.
-            DtActionCommandRunFromType runFromType = DtActionCommandRunFromType.StatusBar;
+            DtActionCommandRunFromType runFromType = DtActionCommandRunFromType.FromMainWindow;
             CDtUIAgent agent = CDtCabinetGetListCommon.GetAgentFromCommandParm(i_logicViewModel, i_commandParameter);
-            if (agent.Browser.Type.Equals(DtBrowserType.Document))
+            if (agent.Browser.Type.Equals(DtBrowserType.Search))
             {
-                runFromType = DtActionCommandRunFromType.Menu;
+                runFromType = DtActionCommandRunFromType.FromSearchWindow;
             }
 
             // Without the paste flag, the user is asked to confirm first. isCancel holds true when
@@ -1289,7 +1289,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 // サブプレビューファイルパス取得
                 previewFilePath = string.Empty;
-                IDtViewItemInfo subPreviewItem = i_logicViewModel.Agent.PreviewHelper.GetPreviewItem(DtPreviewWindow.Sub, true);
+                IDtViewItemInfo subPreviewItem = i_logicViewModel.Agent.PreviewHelper.GetPreviewItem(DtPreviewWindow.SearchWindow, true);
                 if (subPreviewItem != null)
                 {
                     previewFilePath = subPreviewItem.Address;
@@ -1301,7 +1301,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
 
                     bPreviewCancel = true;
-                    cancelTarget = DtPreviewWindow.Sub;
+                    cancelTarget = DtPreviewWindow.SearchWindow;
                     break;
                 }
             }

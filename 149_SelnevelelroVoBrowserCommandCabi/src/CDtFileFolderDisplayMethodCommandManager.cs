@@ -1259,13 +1259,13 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                                                                                 null, 
                                                                                                 i_agent.Browser.Status.CurrentAddress );
                     // The run-from type matches the one passed to the cancel call below.
-                    addressExpandCommand.ActionCommandRunFrom = DtActionCommandRunFromType.Abnormal;
+                    addressExpandCommand.ActionCommandRunFrom = DtActionCommandRunFromType.FromMainWindow;
                     addressExpandCommand.IsSortActionFaxLibrary = true;
                     // 登録済みの同一アドレス表示コマンドのキャンセルを行う
                     this.LogicViewModel.ActionCommandInvoker.CancelExecutingActionCommand( 
                                                                             CDtActionCommandInvokerUtility.ListGetActionCommandTypes, 
                                                                             null, 
-                                                                            DtActionCommandRunFromType.Abnormal );
+                                                                            DtActionCommandRunFromType.FromMainWindow );
                     // Pending list-display commands are cancelled before this push, so the new
                     // command is not among those cancelled.
                     this.LogicViewModel.ActionCommandInvoker.PushActionCommand( addressExpandCommand );

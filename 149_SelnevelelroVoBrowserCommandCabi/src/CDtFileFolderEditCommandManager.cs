@@ -272,7 +272,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 var agent = CDtCabinetGetListCommon.GetAgentFromCommandParm(LogicViewModel, i_commandParameter);
 
                 // Menu is the default; only the search-browser branch switches it to Button.
-                var runFrom = DtActionCommandRunFromType.Menu;
+                var runFrom = DtActionCommandRunFromType.FromMainWindow;
                 if (DtBrowserType.Search.Equals(agent.Browser.Type))
                 {
                     // ファイルリスト上で現在選択しているファイル一覧を取得
@@ -285,7 +285,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     }
 
                     // キャビネット検索対象フォルダ上からのフォルダ色の変更はボタンのみ可
-                    runFrom = DtActionCommandRunFromType.Button;
+                    runFrom = DtActionCommandRunFromType.FromSearchWindow;
                 }
 
                 CDtFolderItemWrapper realTimeCabinetFolder = null;
@@ -403,7 +403,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             try
             {
                 // キャビネット（ブラウザのタイプ確認）
-                if (!DtBrowserType.Cabinet.Equals(i_logicViewModel.Agent.Browser.Type))
+                if (!DtBrowserType.MainBrowser.Equals(i_logicViewModel.Agent.Browser.Type))
                 {
                     // Only a cabinet browser qualifies, so a search browser is rejected here.
                     return false;

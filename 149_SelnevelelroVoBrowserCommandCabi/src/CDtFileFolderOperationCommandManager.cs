@@ -1585,7 +1585,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     {
                         if (DtViewItemInfoType.SearchResult.Equals(viewItem.ViewItemInfoType))
                         {
-                            if (DtBrowserType.File.Equals(this.LogicViewModel.Agent.Browser.Type))
+                            if (DtBrowserType.MainBrowser.Equals(this.LogicViewModel.Agent.Browser.Type))
                             {
                                 return true;
                             }
@@ -1764,7 +1764,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                     CDtMessageBoxResultData msgBoxResultData = CDtBrowserMessageBoxHelper.ShowMessageBox(i_logicViewModel.Agent.OwnerWindow, msgData);
                     DtMessageResult result = msgBoxResultData.MessageResult;
-                    if (DtMessageResult.Discard.Equals(result))
+                    if (DtMessageResult.Yes.Equals(result))
                     {
                         CDtFileDeleteFromRecycleCommand cdtFileDeleteFromRecycleCommand = new CDtFileDeleteFromRecycleCommand(i_logicViewModel, i_commandParameter, i_navigationpaneDirectoryItem, i_list, msgBoxResultData.CheckBoxResult);
                         return i_logicViewModel.ActionCommandInvoker.PushActionCommand(cdtFileDeleteFromRecycleCommand);
@@ -1866,7 +1866,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // The file list preview is cancelled and waited on before the delete command
                     // is queued. The same order is kept for checkout folders and category search
                     // conditions.
-                    CDtFileFolderCommandUtility.WaitForCancelPreview(i_logicViewModel, DtPreviewCancelType.FileListCancelPreviewForOperation, DtPreviewWindow.Child);
+                    CDtFileFolderCommandUtility.WaitForCancelPreview(i_logicViewModel, DtPreviewCancelType.FileListCancelPreviewForOperation, DtPreviewWindow.MainWindow);
                     CDtWorkingFolderItemDeleteCommand cdtWorkingFolderItemDeleteCommand = CDtFileFolderOperationCommandManager.getWorkingFolderItemDeleteCommand(i_logicViewModel, i_commandParameter, i_navigationPaneDirectoryItem, i_list);
                     return i_logicViewModel.ActionCommandInvoker.PushActionCommand(cdtWorkingFolderItemDeleteCommand);
                 }
@@ -1937,7 +1937,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 if (DtMessageResult.Yes.Equals(result))
                 {
-                    CDtFileFolderCommandUtility.WaitForCancelPreview(i_logicViewModel, DtPreviewCancelType.FileListCancelPreviewForOperation, DtPreviewWindow.Child);
+                    CDtFileFolderCommandUtility.WaitForCancelPreview(i_logicViewModel, DtPreviewCancelType.FileListCancelPreviewForOperation, DtPreviewWindow.MainWindow);
                     CDtCheckoutFolderItemDeleteCommand cdtCheckoutFolderItemDeleteCommand = CDtFileFolderOperationCommandManager.getCheckoutFolderItemDeleteCommand(i_logicViewModel, i_commandParameter, i_navigationPaneDirectoryItem, i_list);
                     return i_logicViewModel.ActionCommandInvoker.PushActionCommand(cdtCheckoutFolderItemDeleteCommand);
                 }
@@ -1991,7 +1991,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     throw new ArgumentException("i_list is not category search condition.");
                 }
 
-                CDtFileFolderCommandUtility.WaitForCancelPreview(i_logicViewModel, DtPreviewCancelType.FileListCancelPreviewForOperation, DtPreviewWindow.Child);
+                CDtFileFolderCommandUtility.WaitForCancelPreview(i_logicViewModel, DtPreviewCancelType.FileListCancelPreviewForOperation, DtPreviewWindow.MainWindow);
                 CDtCategorySearchConditionDeleteCommand cdtCategorySearchConditionDeleteCommand = CDtFileFolderOperationCommandManager.getCategorySearchConditionDeleteCommand(i_logicViewModel, i_commandParameter, i_navigationPaneDirectoryItem, i_list);
                 return i_logicViewModel.ActionCommandInvoker.PushActionCommand(cdtCategorySearchConditionDeleteCommand);
             }
@@ -2202,7 +2202,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // only in the browser that last wrote the clipboard.
                     fromAgent.Browser.CutItemManager.SetCutItemCollection(cutViewItems);
 
-                    if (DtBrowserType.File.Equals(fromAgent.Browser.Type))
+                    if (DtBrowserType.MainBrowser.Equals(fromAgent.Browser.Type))
                     {
                         CDtUIAgent toAgent = i_logicViewModel.GetTargetAgent(DtBrowserType.Search);
                         if (toAgent != null &&

@@ -224,7 +224,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         // another type throws on this unboxing.
                         DtExportBackgroundWorkerMode mode = (DtExportBackgroundWorkerMode)arguments[7];
 
-                        if (mode.Equals(DtExportBackgroundWorkerMode.BrowserLibEditorBatesNumberExportOverwriteOriginalFile))
+                        if (mode.Equals(DtExportBackgroundWorkerMode.OverwriteOriginalFile))
                         {
                             this.ImportType = DtImportType.OverwriteOriginalFileBrowserLib;
                             this.IsSelectedAllYesFileOverwriteDialog = true;
@@ -235,7 +235,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                 throw new ArgumentException("ArgumentException : sourcePathList is null or MultiFiles.");
                             }
 
-                            CDtExportFileData editorBatesNumberExportFileData = new CDtExportFileData(sourceFullPath[0], DtExportFileResult.BrowserLib);
+                            CDtExportFileData editorBatesNumberExportFileData = new CDtExportFileData(sourceFullPath[0], DtExportFileResult.None);
                             this.EditorBatesNumberExportFileDataList.Add(editorBatesNumberExportFileData);
                             // arguments[6] must be a CDtLibraryFileData. Its TempData is what
                             // canOverwriteOriginalFileBrowserLib later resolves to the library
@@ -243,15 +243,15 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             CDtLibraryFileData libraryFileData = arguments[6] as CDtLibraryFileData;
                             editorBatesNumberExportFileData.TempData = libraryFileData.TempData;
                         }
-                        else if (mode.Equals(DtExportBackgroundWorkerMode.BrowserLibSelect_To_Save_This_File) ||
-                            mode.Equals(DtExportBackgroundWorkerMode.BrowserLibSelect_Not_To_Overwrite_Same_Name_Client_File))
+                        else if (mode.Equals(DtExportBackgroundWorkerMode.OverwriteSameFileName) ||
+                            mode.Equals(DtExportBackgroundWorkerMode.NotOverwrite))
                         {
-                            if (mode.Equals(DtExportBackgroundWorkerMode.BrowserLibSelect_To_Save_This_File))
+                            if (mode.Equals(DtExportBackgroundWorkerMode.OverwriteSameFileName))
                             {
                                 this.ImportType = DtImportType.OverwriteSameFileNameBrowserLib;
                                 this.IsSelectedAllYesFileOverwriteDialog = true;
                             }
-                            else if (mode.Equals(DtExportBackgroundWorkerMode.BrowserLibSelect_Not_To_Overwrite_Same_Name_Client_File))
+                            else if (mode.Equals(DtExportBackgroundWorkerMode.NotOverwrite))
                             {
                                 this.ImportType = DtImportType.NotOverwriteBrowserLib;
                             }
@@ -261,7 +261,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             {
                                 foreach (string path in sourceFullPath)
                                 {
-                                    this.EditorBatesNumberExportFileDataList.Add(new CDtExportFileData(path, DtExportFileResult.BrowserLib));
+                                    this.EditorBatesNumberExportFileDataList.Add(new CDtExportFileData(path, DtExportFileResult.None));
                                 }
                             }
                         }
@@ -493,7 +493,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     // Only the Box browser type updates the emphasis state, and only the first
                     // returned message is kept.
-                    if (DtBrowserType.Box.Equals(this.LogicViewModel.Agent.Browser.Type))
+                    if (DtBrowserType.MainBrowser.Equals(this.LogicViewModel.Agent.Browser.Type))
                     {
                         CDtResultData result = CDtMonitorTargetUpdate.UpdateAndClearEmphasisState(this.LogicViewModel, this.NavigationTreeItem, this.PasteCopiedItemList);
 
@@ -872,19 +872,19 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 io_resultData = CDtBrowserUtility.ValidateArgument<CDtResultData>(io_resultData, "io_resultData");
             }
 
-            // Skipped files return Continue without being uploaded or recorded.
+            // Skipped files return Skip without being uploaded or recorded.
             if (this.isImportSkipFile(i_copyItemData.FilePath))
             {
-                return DtResultLoopType.Continue;
+                return DtResultLoopType.Skip;
             }
 
             DtResultLoopType result = this.importSingleFile(i_copyItemData.FilePath, i_hierarchical, i_isFolderOverwriteConfirm, io_resultData);
 
-            // For SaveFileDialog, any outcome other than SuccessContinue turns a not-executed or
+            // For SaveFileDialog, any outcome other than Proceed turns a not-executed or
             // successful result into UserCancel. A failure result is kept.
             if (DtImportType.SaveFileDialog.Equals(this.ImportType))
             {
-                if (!result.Equals(DtResultLoopType.SuccessContinue))
+                if (!result.Equals(DtResultLoopType.Proceed))
                 {
                     if (DtResultType.None.Equals(io_resultData.Result) || DtResultType.Success.Equals(io_resultData.Result))
                     {
@@ -918,7 +918,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
             if (this.isImportSkipFolder(i_copyItemData.FilePath))
             {
-                return DtResultLoopType.Continue;
+                return DtResultLoopType.Skip;
             }
 
             // The folder name is checked before anything is created, and a rejected name stops the
@@ -928,12 +928,12 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             if (DtResultType.Failure.Equals(checkResultData.Result))
             {
                 io_resultData.SetResultData(checkResultData);
-                return DtResultLoopType.BreakLoop;
+                return DtResultLoopType.Break;
             }
 
             DtResultLoopType result = this.createFolder(i_copyItemData.FilePath, i_hierarchical, io_resultData, ref io_isFolderOverwriteConfirm);
 
-            if (DtResultLoopType.SuccessContinue.Equals(result))
+            if (DtResultLoopType.Proceed.Equals(result))
             {
                 // The file list view is updated before the next lower level is processed.
                 if ((this.m_updateNavigationFileListView != null) && (i_hierarchical == 0))
@@ -953,7 +953,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (!DtResultType.Success.Equals(pasteFileFolderResultData.Result))
                 {
                     io_resultData.SetResultData(pasteFileFolderResultData);
-                    result = DtResultLoopType.BreakLoop;
+                    result = DtResultLoopType.Break;
                 }
             }
 
@@ -1232,7 +1232,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (DtResultType.Failure.Equals(checkResultData.Result))
                 {
                     io_resultData.SetResultData(checkResultData);
-                    return DtResultLoopType.BreakLoop;
+                    return DtResultLoopType.Break;
                 }
 
                 checkResultData = CDtBrowserCheckUtility.CheckItemNameEqualsSeitonFaxConfigFile(i_fileName, DtItemType.FILE);
@@ -1240,7 +1240,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (DtResultType.Failure.Equals(checkResultData.Result))
                 {
                     io_resultData.SetResultData(checkResultData);
-                    return DtResultLoopType.BreakLoop;
+                    return DtResultLoopType.Break;
                 }
 
                 // Library cabinets import through the category importer. All other cabinets use a
@@ -1260,7 +1260,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 io_resultData.Result = DtResultType.Failure;
                 io_resultData.ErrorType = DtResultErrorType.Warning;
                 io_resultData.ErrorMessageData = ex1.DisplayMessageData;
-                return DtResultLoopType.BreakLoop;
+                return DtResultLoopType.Break;
             }
             catch (CDtInvalidVersionCommentException ex2)
             {
@@ -1268,7 +1268,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 io_resultData.Result = DtResultType.Failure;
                 io_resultData.ErrorType = DtResultErrorType.Warning;
                 io_resultData.ErrorMessageData = ex2.DisplayMessageData;
-                return DtResultLoopType.BreakLoop;
+                return DtResultLoopType.Break;
             }
             catch (CDtTextMaxLengthOverException ex3)
             {
@@ -1291,7 +1291,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 }
 
                 io_resultData.ErrorMessageData = messageData;
-                return DtResultLoopType.BreakLoop;
+                return DtResultLoopType.Break;
             }
             catch (CDtAddressMaxLengthOverException ex4)
             {
@@ -1299,7 +1299,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 io_resultData.Result = DtResultType.Failure;
                 io_resultData.ErrorType = DtResultErrorType.Warning;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex4, "MG_FLV_0046", ex4.AddressMaxLength, CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex4.HexadecimalErrorCode));
-                return DtResultLoopType.BreakLoop;
+                return DtResultLoopType.Break;
             }
             catch (CDtAccessDeniedException ex5)
             {
@@ -1318,7 +1318,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex5, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty(ex5._ReturnCode));
                 }
 
-                return DtResultLoopType.BreakLoop;
+                return DtResultLoopType.Break;
             }
             catch (CDtArgumentException ex6)
             {
@@ -1326,7 +1326,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 io_resultData.Result = DtResultType.Failure;
                 io_resultData.ErrorType = DtResultErrorType.Warning;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex6, "MG_FLV_0111", CDtBrowserErrorCodeManager.Instance.GetProperty(ex6._ReturnCode));
-                return DtResultLoopType.BreakLoop;
+                return DtResultLoopType.Break;
             }
             catch (CDtDiskFullException ex7)
             {
@@ -1334,7 +1334,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 io_resultData.Result = DtResultType.Failure;
                 io_resultData.ErrorType = DtResultErrorType.Warning;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex7, "MG_FLV_0166", CDtBrowserErrorCodeManager.Instance.GetProperty(ex7._ReturnCode));
-                return DtResultLoopType.BreakLoop;
+                return DtResultLoopType.Break;
             }
             finally
             {
@@ -1475,7 +1475,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             // For NotOverwriteBrowserLib, the file is recorded as skipped and the
                             // loop moves to the next item without asking.
                             this.NotOverwriteImportTypeUpladSkipPathList.Add(i_fileName);
-                            return DtResultLoopType.Continue;
+                            return DtResultLoopType.Skip;
                         }
                         else
                         {
@@ -1499,14 +1499,14 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                                 DtResultLoopType displayOverwriteConformResult = this.uploadDuplicated(originatingItem, i_fileName, i_folderOverwriteConfirmDialogYesFlag, io_resultData, ref isDuplicatedCheck, ref newDestinationFile, ref originatingParentPathItem, ref getItemFileName);
 
-                                if (!DtResultLoopType.SuccessContinue.Equals(displayOverwriteConformResult))
+                                if (!DtResultLoopType.Proceed.Equals(displayOverwriteConformResult))
                                 {
                                     return displayOverwriteConformResult;
                                 }
                             }
                             else
                             {
-                                return DtResultLoopType.Continue;
+                                return DtResultLoopType.Skip;
                             }
 
                             // Leaves the retry loop once uploadDuplicated has overwritten or
@@ -1517,7 +1517,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 }
 
                 isUpdate = true;
-                DtResultLoopType result = DtResultLoopType.SuccessContinue;
+                DtResultLoopType result = DtResultLoopType.Proceed;
 
                 // Check-in runs only on check-in managed cabinets, and only when neither the
                 // upload nor uploadDuplicated has already made it unnecessary.
@@ -1597,7 +1597,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         // The calling command decides whether a Convert import adds to the
                         // category or imports with conversion.
                         DtCategoryImporterMode imporerterMode = DtCommandId.ImportCommandAddedToCategory.Equals(commandId) ?
-                            DtCategoryImporterMode.Add_To_Category : DtCategoryImporterMode.Import_To_Category_Convert;
+                            DtCategoryImporterMode.ConvertMultipleDocuments : DtCategoryImporterMode.ConvertDocument;
                         importedItem = this.importCategory(imporerterMode, i_fileName, categoryImportItem, this.m_convertItemProperties, true, null);
                         isImportedByConvert = true;
                     }
@@ -1624,7 +1624,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                 io_resultData.Result = DtResultType.Failure;
                                 io_resultData.ErrorType = DtResultErrorType.Warning;
                                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0018", this.Cabinet.GetDisplayItemName(destFileItem.Location), CDtBrowserErrorCodeManager.Instance.GetProperty("091"));
-                                return DtResultLoopType.BreakLoop;
+                                return DtResultLoopType.Break;
                             }
 
                             isCreateDestItem = false;
@@ -1636,12 +1636,12 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // not write this file.
                     if (this.Worker.CancellationPending)
                     {
-                        return DtResultLoopType.BreakLoop;
+                        return DtResultLoopType.Break;
                     }
 
                     if (isCreateDestItem)
                     {
-                        importedItem = this.importCategory(DtCategoryImporterMode.Overwrite_With_Confirmation_Version_Control, i_fileName, categoryImportItem, null, true, null);
+                        importedItem = this.importCategory(DtCategoryImporterMode.Import, i_fileName, categoryImportItem, null, true, null);
                     }
                     else
                     {
@@ -1653,11 +1653,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                             if (!DtResultType.Success.Equals(io_resultData.Result))
                             {
-                                return DtResultLoopType.BreakLoop;
+                                return DtResultLoopType.Break;
                             }
                         }
 
-                        importedItem = this.importCategory(DtCategoryImporterMode.Overwrite, i_fileName, categoryImportItem, null, true, null);
+                        importedItem = this.importCategory(DtCategoryImporterMode.Upload, i_fileName, categoryImportItem, null, true, null);
                     }
                 }
 
@@ -1665,7 +1665,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     // An external application ended importing.
                     io_resultData.Result = DtResultType.Cancel;
-                    return DtResultLoopType.BreakLoop;
+                    return DtResultLoopType.Break;
                 }
 
                 // The imported item replaces the planned one, so the log, the monitor list and the
@@ -1691,7 +1691,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 }
 
                 CDtDefines.Logger.LogComment(15u, "FileImport:{0} {1} -> {2} at {3}", this.ImportType, i_fileName, categoryImportItem.Location, this.GetType().Name + "." + CIwLogger.GetMethodName("importSingleFileToCategory"));
-                return DtResultLoopType.SuccessContinue;
+                return DtResultLoopType.Proceed;
             }
             finally
             {
@@ -1815,12 +1815,12 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 io_resultData.ErrorType = DtResultErrorType.Warning;
                 string errorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("031");
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0018", destinationItem.FileLeafName, errorCode);
-                return DtResultLoopType.BreakLoop;
+                return DtResultLoopType.Break;
             }
 
             if (this.Worker.CancellationPending)
             {
-                return DtResultLoopType.BreakLoop;
+                return DtResultLoopType.Break;
             }
 
             bool isSave;
@@ -1829,7 +1829,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             // Check-in managed cabinets use FileOverwriteConfirm; others use the plain dialog.
             if (!this.IsSelectedAllYesFileOverwriteDialog && !this.IsBothSaveWithoutConfirm)
             {
-                DtResultLoopType isAno = DtResultLoopType.SuccessContinue;
+                DtResultLoopType isAno = DtResultLoopType.Proceed;
 
                 if (this.Cabinet.CheckinManagement)
                 {
@@ -1842,11 +1842,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     isAno = this.displayOverwriteConformDialog(i_fileName, i_fileItem, destinationItem, i_folderOverwriteConfirmDialogYesFlag);
                 }
 
-                // Continue skips just this file. BreakLoop means the user cancelled, and the
+                // Skip skips just this file. Break means the user cancelled, and the
                 // result is marked UserCancel.
-                if (!DtResultLoopType.SuccessContinue.Equals(isAno))
+                if (!DtResultLoopType.Proceed.Equals(isAno))
                 {
-                    if (DtResultLoopType.BreakLoop.Equals(isAno))
+                    if (DtResultLoopType.Break.Equals(isAno))
                     {
                         io_resultData.Result = DtResultType.Cancel;
                     }
@@ -1960,7 +1960,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                     if (!DtResultType.Success.Equals(io_resultData.Result))
                     {
-                        return DtResultLoopType.BreakLoop;
+                        return DtResultLoopType.Break;
                     }
                 }
 
@@ -1981,7 +1981,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 }
             }
 
-            return DtResultLoopType.SuccessContinue;
+            return DtResultLoopType.Proceed;
         }
 
         /// <summary>
@@ -1996,7 +1996,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         {
             if (this.Worker.CancellationPending)
             {
-                return DtResultLoopType.BreakLoop;
+                return DtResultLoopType.Break;
             }
 
             // When overwrite confirmation is turned off, every overwrite confirmation is treated as already answered.
@@ -2018,10 +2018,10 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // result and element 1 is the no-overwrite checkbox state.
                 List<object> returnObject = this.LogicViewModel.Agent.Invoke(overwriteConfirmDialogDelegate, i_fileItem, i_fileName, i_updateSourceItem, uploadSrcFileInfo, this.IsCheckedFileOverwriteDialog) as List<object>;
 
-                if (returnObject[0].Equals(DtBrowserDialogResult.Overwrite) || returnObject[0].Equals(DtBrowserDialogResult.ApplyAll))
+                if (returnObject[0].Equals(DtBrowserDialogResult.Yes) || returnObject[0].Equals(DtBrowserDialogResult.AllYes))
                 {
                     // When Apply all is selected, the overwrite confirmation dialog is skipped hereafter.
-                    if (returnObject[0].Equals(DtBrowserDialogResult.ApplyAll))
+                    if (returnObject[0].Equals(DtBrowserDialogResult.AllYes))
                     {
                         this.IsSelectedAllYesFileOverwriteDialog = true;
                     }
@@ -2036,20 +2036,20 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 }
                 else
                 {
-                    // Cancel skips only this file (Continue). Any other non-overwrite answer ends
+                    // Cancel skips only this file (Skip). Any other non-overwrite answer ends
                     // the loop.
                     if (returnObject[0].Equals(DtBrowserDialogResult.Cancel))
                     {
-                        return DtResultLoopType.Continue;
+                        return DtResultLoopType.Skip;
                     }
                     else
                     {
-                        return DtResultLoopType.BreakLoop;
+                        return DtResultLoopType.Break;
                     }
                 }
             }
 
-            return DtResultLoopType.SuccessContinue;
+            return DtResultLoopType.Proceed;
         }
 
         /// <summary>
@@ -2147,22 +2147,22 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     if (this.Worker.CancellationPending)
                     {
                         io_resultData.Result = DtResultType.Cancel;
-                        return DtResultLoopType.BreakLoop;
+                        return DtResultLoopType.Break;
                     }
 
                     // When an item of another type with the same name exists, the folder is skipped.
                     if (!this.IsSameFileType(itemFolder, this.ProgressDialog))
                     {
-                        return DtResultLoopType.Continue;
+                        return DtResultLoopType.Skip;
                     }
 
                     // Check for overwriting-a-folder-confirmation-processing.
                     DtResultLoopType displayOverwriteConformDialogResult = this.FolderOverwriteConfirm(itemFolder, ref io_folderOverwriteConfirmDialogYesFlag);
 
                     // Is judged as to the result of confirmation processing overall.
-                    if (!DtResultLoopType.SuccessContinue.Equals(displayOverwriteConformDialogResult))
+                    if (!DtResultLoopType.Proceed.Equals(displayOverwriteConformDialogResult))
                     {
-                        if (DtResultLoopType.BreakLoop.Equals(displayOverwriteConformDialogResult))
+                        if (DtResultLoopType.Break.Equals(displayOverwriteConformDialogResult))
                         {
                             io_resultData.Result = DtResultType.Cancel;
                         }
@@ -2178,7 +2178,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 }
 
                 CDtDefines.Logger.LogComment(15u, "FileImport:{0} {1} -> {2} at {3}", this.ImportType, i_folderPath, itemFolder.Location, this.GetType().Name + "." + CIwLogger.GetMethodName("createFolder"));
-                return DtResultLoopType.SuccessContinue;
+                return DtResultLoopType.Proceed;
             }
             finally
             {

@@ -387,14 +387,14 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         protected override CDtResultData PasteMain()
         {
             CDtResultData result = new CDtResultData();
-            DtResultLoopType loopResult = DtResultLoopType.Continue;
+            DtResultLoopType loopResult = DtResultLoopType.Proceed;
 
             bool isOutSideWindowDrag = false;
 
             // クリップドロップ
             if (null != ClipboardData)
             {
-                if (ClipboardData.DragSourceType.Equals(DtDragSourceType.ClipDrop))
+                if (ClipboardData.DragSourceType.Equals(DtDragSourceType.SearchWindow))
                 {
                     isOutSideWindowDrag = true;
                 }
@@ -533,7 +533,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 // The library kind of the cabinet decides which copy path runs. Both paths can
                 // replace dropTargetItem with a renamed location.
-                DtResultLoopType loopResult = DtResultLoopType.Continue;
+                DtResultLoopType loopResult = DtResultLoopType.Proceed;
                 if (this.Cabinet.IsThereforeLibrary)
                 {
                     // Category
@@ -545,11 +545,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     loopResult = innerCopySingleFileToCabinet(i_copyItemData, ref dropTargetItem, i_isFolderOverwriteConfirm, io_resultData);
                 }
 
-                if (DtResultLoopType.Continue.Equals(loopResult))
+                if (DtResultLoopType.Proceed.Equals(loopResult))
                 {
                     // ViewItem情報更新
                     CDtResultData result = this.UpdateViewItemInfoList(dropTargetItem, ThumbnailsRequest, i_copyItemData);
-                    // Only a Continue result records the location for the monitor, so skipped
+                    // Only a Proceed result records the location for the monitor, so skipped
                     // entries are not reported.
                     io_resultData.SetResultData(result);
 
@@ -596,7 +596,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 DtResultLoopType loopResult = innerCopyFolder(i_copyItemData, ref dropTargetItem, io_resultData, ref io_isFolderOverwriteConfirm);
                 // Folder locations are not added to m_innerCopyItemsPathList, so folders pasted to
                 // another folder do not reach the monitor update.
-                if (DtResultLoopType.Continue.Equals(loopResult))
+                if (DtResultLoopType.Proceed.Equals(loopResult))
                 {
                     // ViewItem情報更新
                     io_resultData.SetResultData(this.UpdateViewItemInfoList(dropTargetItem, ThumbnailsRequest, i_copyItemData));
@@ -763,7 +763,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // クリップドロップ
                 if (null != ClipboardData)
                 {
-                    if (ClipboardData.DragSourceType.Equals(DtDragSourceType.ClipDrop))
+                    if (ClipboardData.DragSourceType.Equals(DtDragSourceType.SearchWindow))
                     {
                         isOutSideWindowDrag = true;
                     }
@@ -901,7 +901,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // ペーストしたItemとそのCopyData結び付けディクショナリ生成
                 m_innerCopyItemsCopyDataDictionary[destItem] = i_copyItemData;
 
-                return DtResultLoopType.Continue;
+                return DtResultLoopType.Proceed;
             }
             catch (IOException ie)
             {
@@ -1017,7 +1017,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogComment(15u, "FileInnerCopy:{0} -> {1} at {2}",
                     srcItem.Location, io_destItem.Location, this.GetType().Name + "." + CIwLogger.GetMethodName("innerCopySingleFileToCategory"));
 
-                return DtResultLoopType.Continue;
+                return DtResultLoopType.Proceed;
             }
             finally
             {
@@ -1145,7 +1145,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // ペーストしたItemとそのCopyData結び付けディクショナリ生成
                 m_innerCopyItemsCopyDataDictionary[reproductionDestItem] = i_innerCopyItem;
 
-                return DtResultLoopType.Continue;
+                return DtResultLoopType.Proceed;
             }
             catch (IOException ie)
             {
@@ -1274,7 +1274,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                     // 重複上書き確認メッセージ（確認NOの場合は、残りのファイルのコピーは行わない）
                     DtResultLoopType resultLoopType = FileOverwriteConfirm(srcItem, io_destItem, true, i_folderOverwriteConfirmDialogYesFlag, Cabinet);
-                    if (!DtResultLoopType.Continue.Equals(resultLoopType))
+                    if (!DtResultLoopType.Proceed.Equals(resultLoopType))
                     {
                         // Only Break marks the whole result as cancelled and stops the remaining
                         // files. Skip returns without copying this entry.
@@ -1323,7 +1323,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogComment(15u, "FileInnerCopy:{0} -> {1} at {2}"
                     , srcItem.Location, io_destItem.Location, this.GetType().Name + "." + CIwLogger.GetMethodName("innerCopySingleFileToCabinet"));
 
-                return DtResultLoopType.Continue;
+                return DtResultLoopType.Proceed;
             }
             finally
             {
@@ -1391,7 +1391,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     DtResultLoopType resultLoopType = FolderOverwriteConfirm(io_destItem, ref io_folderOverwriteConfirmDialogYesFlag);
                     // The confirmation flag is passed by reference, so an answer given here
                     // carries over to later folders in the same paste.
-                    if (!DtResultLoopType.Continue.Equals(resultLoopType))
+                    if (!DtResultLoopType.Proceed.Equals(resultLoopType))
                     {
                         if (DtResultLoopType.Break.Equals(resultLoopType))
                         {
@@ -1416,7 +1416,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogComment(15u, "FileInnerCopy:{0} -> {1} at {2}"
                         , srcItem.Location, io_destItem.Location, this.GetType().Name + "." + CIwLogger.GetMethodName("innerCopyFolder"));
 
-                return DtResultLoopType.Continue;
+                return DtResultLoopType.Proceed;
             }
             finally
             {

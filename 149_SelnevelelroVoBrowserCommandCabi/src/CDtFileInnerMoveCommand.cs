@@ -341,9 +341,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // When the drag came from a library button, the source paths are reported with the
                 // LibraryFile browser type instead of the command's own.
                 if ((this.ClipboardData != null)
-                    && (this.ClipboardData.DragSourceType.Equals(DtDragSourceType.LibraryButton)))
+                    && (this.ClipboardData.DragSourceType.Equals(DtDragSourceType.Browser)))
                 {
-                    browserType = DtBrowserType.LibraryFile;
+                    browserType = DtBrowserType.MainBrowser;
                 }
 
                 CDtMonitorTargetUpdate.UpdateDocumentMonitorWindow(
@@ -449,7 +449,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     i_isFolderOverwriteConfirm,
                     io_resultData);
 
-                if (DtResultLoopType.Normal.Equals(resultType))
+                if (DtResultLoopType.Proceed.Equals(resultType))
                 {
                     // 更新処理
                     CDtResultData resultSub = this.UpdateViewItemInfoList(destItem, this.ThumbnailsRequest, i_copyItemData);
@@ -527,7 +527,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     i_copyItemData, ref destItem, io_resultData, ref io_isFolderOverwriteConfirm);
 
                 // 更新処理
-                if (DtResultLoopType.Normal.Equals(resultType))
+                if (DtResultLoopType.Proceed.Equals(resultType))
                 {
                     // 更新処理
                     CDtResultData resultSub = this.UpdateViewItemInfoList(
@@ -586,16 +586,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 this.LogicViewModel.Agent.Invoke(new FileListViewSelectChangeDelegate(
                     this.FileListViewSelectChange), this.ClipboardData);
 
-                // isComplete is true for a drag from the navigation pane. It is also true when the
-                // clipboard carries items by Dtds id and the clipboard root belongs to
-                // DocumentCategory. The same flag decides which source folders are refreshed below
-                // and how the search results are trimmed.
-                bool isComplete = this.ClipboardData.DragSourceType.Equals(DtDragSourceType.NavigationPane);
-                if ((this.ClipboardData.CopyItemDataListByIdDtdsParameters.Count != 0)
-                    && (this.ClipboardData.RootNode.RootData.Category.Equals(DtDmsCategoryType.DocumentCategory)))
-                {
-                    isComplete = true;
-                }
+                // isComplete is true for a drag from the navigation pane. The same flag decides
+                // which source folders are refreshed below and how the search results are trimmed.
+                bool isComplete = this.ClipboardData.DragSourceType.Equals(DtDragSourceType.None);
 
                 // 移動元フォルダ自動更新
                 foreach (CDtTreeItemViewModel item in this.m_moveItemSourceTreeItemCollection)
@@ -749,7 +742,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (this.ClipboardData != null)
                 {
                     // ドラッグ直下のカットアンドペーストであれば、元のバッファに戻す。
-                    if (!(this.ClipboardData.DragSourceType.Equals(DtDragSourceType.LibraryButton))
+                    if (!(this.ClipboardData.DragSourceType.Equals(DtDragSourceType.Browser))
                         && (this.m_beforeSelectedItems != null) && (this.m_beforeSelectedItems.Count > 0)
                         && this.LogicViewModel.Agent.Browser.Status.SelectedFileListItems.Count == 0)
                     {
@@ -825,7 +818,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             catch (CDtDuplicatedAndRenamedException e)
             {
                 // The cabinet renamed the item itself. From here on the renamed location stands in
-                // as the destination, and the move counts as Normal.
+                // as the destination, and the move counts as Proceed.
                 CDtDefines.Logger.LogErrorException(e);
 
                 // ファイル名が重複したため、リネームした場合は、リネーム後のアイテムで改めて処理する
@@ -839,15 +832,15 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // ファイル同士では無い場合は、メッセージを出すとともにコピー・貼り付けに失敗した旨を表示
                 if (!this.IsSameFileType(io_destItem, this.ProgressDialog))
                 {
-                    return DtResultLoopType.Ignore;
+                    return DtResultLoopType.Skip;
                 }
 
                 // 上書き確認ダイアログを表示し、ダイアログの状態によって処理を変更
                 DtResultLoopType resultType = this.FileOverwriteConfirm(sourceItem, io_destItem, true, i_folderOverwriteConfirmDialogYesFlag, this.Cabinet);
 
-                // Only a Break answer marks the whole run as Cancel. Any other non-Normal answer
+                // Only a Break answer marks the whole run as Cancel. Any other non-Proceed answer
                 // is handed back unchanged for the caller's loop to interpret.
-                if (!DtResultLoopType.Normal.Equals(resultType))
+                if (!DtResultLoopType.Proceed.Equals(resultType))
                 {
                     // ユーザの意思は、無処理もしくは管理者チェック失敗のためそのまま戻す
                     if (DtResultLoopType.Break.Equals(resultType))
@@ -880,7 +873,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 "FileInnerMove:{0} -> {1} at {2}",
                 new object[] { sourceItem.Location, io_destItem.Location, this.GetType().Name + "." + CIwLogger.GetMethodName() });
 
-            return DtResultLoopType.Normal;
+            return DtResultLoopType.Proceed;
         }
 
         /// <summary>
@@ -928,12 +921,12 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (!this.IsSameFileType(io_destItem, this.ProgressDialog))
                 {
                     // コピー・貼り付け処理に失敗した旨を表示
-                    return DtResultLoopType.Ignore;
+                    return DtResultLoopType.Skip;
                 }
 
                 // 上書き確認ダイアログを表示し、ダイアログの状態によって処理を変更
                 DtResultLoopType resultType = this.FolderOverwriteConfirm(io_destItem, ref io_folderOverwriteConfirmDialogYesFlag);
-                if (!DtResultLoopType.Normal.Equals(resultType))
+                if (!DtResultLoopType.Proceed.Equals(resultType))
                 {
                     // ユーザの意思は、無処理もしくは管理者チェック失敗のため処理中断
                     if (DtResultLoopType.Break.Equals(resultType))
@@ -967,7 +960,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 "FileInnerMove:{0} -> {1} at {2}",
                 new object[] { sourceItem.Location, io_destItem.Location, this.GetType().Name + "." + CIwLogger.GetMethodName() });
 
-            return DtResultLoopType.Normal;
+            return DtResultLoopType.Proceed;
         }
         #endregion
     }

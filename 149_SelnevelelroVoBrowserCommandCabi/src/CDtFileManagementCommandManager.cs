@@ -247,14 +247,14 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 IList<IDtViewItemInfo> targetItems = i_commandParameter.TargetItems;
                 // UI is the default run source; it changes only when the agent's browser is a
                 // workflow list.
-                DtActionCommandRunFromType runFromType = DtActionCommandRunFromType.UI;
+                DtActionCommandRunFromType runFromType = DtActionCommandRunFromType.FromMainWindow;
 
                 // The agent comes from the command parameter rather than LogicViewModel.Agent. Its
                 // browser type decides the run source, and its file list supplies the parent node.
                 CDtUIAgent agent = CDtCabinetGetListCommon.GetAgentFromCommandParm(this.LogicViewModel, i_commandParameter);
-                if (DtBrowserType.WORKFLOW_LIST.Equals(agent.Browser.Type))
+                if (DtBrowserType.Search.Equals(agent.Browser.Type))
                 {
-                    runFromType = DtActionCommandRunFromType.RCPLus;
+                    runFromType = DtActionCommandRunFromType.FromSearchWindow;
                 }
 
                 // When TargetItems is null, nothing is pushed and false is returned. Only the
@@ -377,12 +377,12 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 }
 
                 IList<IDtViewItemInfo> targetItems = i_commandParameter.TargetItems;
-                DtActionCommandRunFromType runFromType = DtActionCommandRunFromType.UI;
+                DtActionCommandRunFromType runFromType = DtActionCommandRunFromType.FromMainWindow;
 
                 CDtUIAgent agent = CDtCabinetGetListCommon.GetAgentFromCommandParm(this.LogicViewModel, i_commandParameter);
-                if (DtBrowserType.WORKFLOW_LIST.Equals(agent.Browser.Type))
+                if (DtBrowserType.Search.Equals(agent.Browser.Type))
                 {
-                    runFromType = DtActionCommandRunFromType.RCPLus;
+                    runFromType = DtActionCommandRunFromType.FromSearchWindow;
                 }
 
                 if (targetItems != null)
@@ -500,12 +500,12 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 }
 
                 IList<IDtViewItemInfo> targetItems = i_commandParameter.TargetItems;
-                DtActionCommandRunFromType runFromType = DtActionCommandRunFromType.UI;
+                DtActionCommandRunFromType runFromType = DtActionCommandRunFromType.FromMainWindow;
 
                 CDtUIAgent agent = CDtCabinetGetListCommon.GetAgentFromCommandParm(this.LogicViewModel, i_commandParameter);
-                if (DtBrowserType.WORKFLOW_LIST.Equals(agent.Browser.Type))
+                if (DtBrowserType.Search.Equals(agent.Browser.Type))
                 {
-                    runFromType = DtActionCommandRunFromType.RCPLus;
+                    runFromType = DtActionCommandRunFromType.FromSearchWindow;
                 }
 
                 if (targetItems != null)
@@ -621,12 +621,12 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 }
 
                 IList<IDtViewItemInfo> targetItems = i_commandParameter.TargetItems;
-                DtActionCommandRunFromType runFromType = DtActionCommandRunFromType.UI;
+                DtActionCommandRunFromType runFromType = DtActionCommandRunFromType.FromMainWindow;
 
                 CDtUIAgent agent = CDtCabinetGetListCommon.GetAgentFromCommandParm(this.LogicViewModel, i_commandParameter);
-                if (DtBrowserType.WORKFLOW_LIST.Equals(agent.Browser.Type))
+                if (DtBrowserType.Search.Equals(agent.Browser.Type))
                 {
-                    runFromType = DtActionCommandRunFromType.RCPLus;
+                    runFromType = DtActionCommandRunFromType.FromSearchWindow;
                 }
 
                 if (targetItems != null)
@@ -774,10 +774,10 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 }
 
                 // 【ダイアログ】確認ダイアログ
-                BrowserMessageData messageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_COF_0007");
+                CDtMessageData messageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_COF_0007");
                 // Any answer other than YES ends the command without pushing it, so emptying
                 // happens only after an explicit confirmation.
-                BrowserMessageResult messageResult = CDtBrowserMessageBoxHelper.ShowMessageBox(LogicViewModel.Agent.OwnerWindow, messageData);
+                CDtMessageBoxResultData messageResult = CDtBrowserMessageBoxHelper.ShowMessageBox(LogicViewModel.Agent.OwnerWindow, messageData);
                 if (messageResult.MessageResult != DtMessageResult.Yes)
                 {
                     return result;
@@ -843,15 +843,15 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     Collection<IDtViewItemInfo> targetItems = CDtCabinetGetListCommon.GetFileListFocusedItems(LogicViewModel.Agent);
 
                     //選択状態のアイテム種別によって実行rootが変わる
-                    CDtUIAgent agent = LogicViewModel.GetTargetAgent(DtBrowserType.WORKFLOW_LIST);
-                    DtActionCommandRunFromType runFromType = DtActionCommandRunFromType.UI;
+                    CDtUIAgent agent = LogicViewModel.GetTargetAgent(DtBrowserType.Search);
+                    DtActionCommandRunFromType runFromType = DtActionCommandRunFromType.FromMainWindow;
                     // The workflow list agent is used only when one exists and the parameter's
                     // BrowserType is WORKFLOW_LIST. Otherwise the manager's own agent is used and
                     // the run source stays UI.
                     if (agent != null &&
-                        DtBrowserType.WORKFLOW_LIST.Equals(i_commandParameter.BrowserType) == true)
+                        DtBrowserType.Search.Equals(i_commandParameter.BrowserType) == true)
                     {
-                        runFromType = DtActionCommandRunFromType.RCPLus;
+                        runFromType = DtActionCommandRunFromType.FromSearchWindow;
                         //ワークフロー一覧が開いている時には　そのターゲット対象をみる
                     }
                     else

@@ -226,7 +226,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                 // NONE_KEEP changes only the wrapper's icon. The stored colour
                                 // value is left as it was, yet the property is still queued for
                                 // saving.
-                                if (DtMemoIconType.NONE_KEEP.Equals(memoColor))
+                                if (DtMemoIconType.None.Equals(memoColor))
                                 {
                                     targetViewItemInfo.MemoIconType = memoColor;
                                 }
@@ -684,7 +684,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                     this.m_previewWindowType = ExecuteAgent.PreviewHelper.GetPreviewWindowType(this.m_targetItemWrapper);
                                     this.m_isPreviewCancel = CDtPreviewCommon.CancelPreview(this.LogicViewModel, this.ExecuteAgent, DtPreviewCancelType.Checkout, this.m_previewWindowType);
                                 });
-                                if (DtBrowserType.XSHELFBROWSER.Equals(this.ExecuteAgent.Browser.Type))
+                                if (DtBrowserType.MainBrowser.Equals(this.ExecuteAgent.Browser.Type))
                                 {
                                     this.ExecuteAgent.Invoke(method2);
                                 }
@@ -1035,7 +1035,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtMessageInformation messageInfo = new CDtMessageInformation();
                 messageInfo.MessageType = this.ResultData.ErrorType;
                 messageInfo.MessageData = this.ResultData.ErrorMessageData;
-                messageInfo.MessageTrigger = DtMessageTrigger.NONE;
+                messageInfo.MessageTrigger = DtMessageTrigger.None;
                 this.ResultData.AddMessageInformationList(messageInfo);
                 return this.ResultData;
             }
@@ -1049,17 +1049,17 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     {
                         targetName = this.Cabinet.GetDisplayItemName(this.m_targetItemWrapper.Location);
                     }
-                    CDtMessageDataCommon.SetErrorMessage(ex, DtWorkerProcessType.CHECKOUT_CANCEL, ref result, this.Cabinet, targetName);
+                    CDtMessageDataCommon.SetErrorMessage(ex, DtWorkerProcessType.FileCheckOutCancel, ref result, this.Cabinet, targetName);
                 }
                 else
                 {
-                    CDtMessageDataCommon.SetErrorMessage(ex, DtWorkerProcessType.CHECKOUT_CANCEL, ref result, this.Cabinet);
+                    CDtMessageDataCommon.SetErrorMessage(ex, DtWorkerProcessType.FileCheckOutCancel, ref result, this.Cabinet);
                 }
                 this.ResultData = result;
                 CDtMessageInformation messageInfo = new CDtMessageInformation();
                 messageInfo.MessageType = this.ResultData.ErrorType;
                 messageInfo.MessageData = this.ResultData.ErrorMessageData;
-                messageInfo.MessageTrigger = DtMessageTrigger.NONE;
+                messageInfo.MessageTrigger = DtMessageTrigger.None;
                 this.ResultData.AddMessageInformationList(messageInfo);
                 return this.ResultData;
             }
@@ -1117,7 +1117,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             if ((this.Cabinet != null) && (!this.Cabinet.FileDirectReference) && (!this.m_isPreviewCancel))
             {
                 bool peekIsMatch = false;
-                if (DtBrowserType.XSHELFBROWSER.Equals(this.LogicViewModel.Agent.Browser.Type))
+                if (DtBrowserType.MainBrowser.Equals(this.LogicViewModel.Agent.Browser.Type))
                 {
                     IList<IDtViewItemInfo> peekListItem = this.ExecuteAgent.Browser.Status.SelectedFileListItems;
                     if (peekListItem != null && peekListItem.Count == 1)
@@ -1156,7 +1156,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             if (this.m_isNecessaryToBeClosed)
             {
                 // The dialog is disabled only on XSHELFBROWSER and only when it is going to close.
-                if (DtBrowserType.XSHELFBROWSER.Equals(this.LogicViewModel.Agent.Browser.Type))
+                if (DtBrowserType.MainBrowser.Equals(this.LogicViewModel.Agent.Browser.Type))
                 {
                     CDtMemoDialog memoDialog = (this.LogicViewModel.Agent.GetMemoDialog()) as CDtMemoDialog;
                     if (memoDialog != null)

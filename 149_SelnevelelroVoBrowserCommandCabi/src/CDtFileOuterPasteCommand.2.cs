@@ -102,16 +102,16 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // i_copyItemData を検証します。
                 if (i_copyItemData == null)
                 {
-                    i_copyItemData = CDtBrowserUtility.ValidateArgument(i_copyItemData, "i_copyItemData");
+                    i_copyItemData = CDtBrowserUtility.ValidateArgument<CDtCopyItemData>(i_copyItemData, "i_copyItemData");
                 }
 
                 // io_resultData を検証します。
                 if (io_resultData == null)
                 {
-                    io_resultData = CDtBrowserUtility.ValidateArgument(io_resultData, "io_resultData");
+                    io_resultData = CDtBrowserUtility.ValidateArgument<CDtResultData>(io_resultData, "io_resultData");
                 }
 
-                DtResultLoopType retValue = DtResultLoopType.Normal;
+                DtResultLoopType retValue = DtResultLoopType.Proceed;
 
                 // 貼り付け先のアイテムを取得します。
                 CDtItem tempDestItem = GetDestItem(i_copyItemData.FilePath, i_hierarchical, DtItemType.FILE);
@@ -249,13 +249,13 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // i_copyItemData を検証します。
                 if (i_copyItemData == null)
                 {
-                    i_copyItemData = CDtBrowserUtility.ValidateArgument(i_copyItemData, "i_copyItemData");
+                    i_copyItemData = CDtBrowserUtility.ValidateArgument<CDtCopyItemData>(i_copyItemData, "i_copyItemData");
                 }
 
                 // io_resultData を検証します。
                 if (io_resultData == null)
                 {
-                    io_resultData = CDtBrowserUtility.ValidateArgument(io_resultData, "io_resultData");
+                    io_resultData = CDtBrowserUtility.ValidateArgument<CDtResultData>(io_resultData, "io_resultData");
                 }
 
                 // Only logged; the folder is still processed at this depth.
@@ -265,7 +265,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         "i_hierarchical is MaxValue.");
                 }
 
-                DtResultLoopType retValue = DtResultLoopType.Normal;
+                DtResultLoopType retValue = DtResultLoopType.Proceed;
 
                 if (m_canUseExtensionFunction)
                 {
@@ -304,7 +304,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         i_copyItemData, i_hierarchical, io_resultData, ref io_isFolderOverwriteConfirm);
                     // Contents are pasted only when the folder was created normally. Otherwise the
                     // createFolder result is returned as it is.
-                    if (retValue.Equals(DtResultLoopType.Normal))
+                    if (retValue.Equals(DtResultLoopType.Proceed))
                     {
                         // 貼り付け対象ファイル/フォルダ一覧を取得します。
                         List<CDtCopyItemData> destCopyItemDataCollection = null;
@@ -437,7 +437,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 }
 
                 // フリーズしないようにツリービュー画面以外は最後に自動更新設定をONにします。
-                bool isDragSourceTypeFileList = ClipboardData.DragSourceType.Equals(DtDragSourceType.FileList);
+                bool isDragSourceTypeFileList = ClipboardData.DragSourceType.Equals(DtDragSourceType.None);
                 // Only source directories that pass IsUpdateNavigationPaneAndFileListViewPane are
                 // refreshed. Whether the drag came from the file list is part of that test.
                 foreach (CDtTreeItemViewModel moveItemSourceDirectoryItem in m_moveItemSourceDirectoryItemCollection)
@@ -528,7 +528,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         // ファイルリスト以外からの移動で選択状態が失われた場合、
                         // 処理前の選択状態を復元します。
                         if (
-                            !DtDragSourceType.FileList.Equals(ClipboardData.DragSourceType)
+                            !DtDragSourceType.None.Equals(ClipboardData.DragSourceType)
                             &&
                             m_beforeSelectedItems != null
                             &&
@@ -590,7 +590,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             // i_rootItemInfo を検証します。
             if (i_rootItemInfo == null)
             {
-                i_rootItemInfo = CDtBrowserUtility.ValidateArgument(i_rootItemInfo, "i_rootItemInfo");
+                i_rootItemInfo = CDtBrowserUtility.ValidateArgument<IDtRootItemInfo>(i_rootItemInfo, "i_rootItemInfo");
             }
 
             CDtResultData retValue = new CDtResultData();

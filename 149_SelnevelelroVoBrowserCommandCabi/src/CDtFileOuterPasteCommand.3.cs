@@ -14,7 +14,6 @@ using Selnevel.elroVo.CommonUI.FileSortDialog;
 using Selnevel.iW.Common.Exception;
 using Selnevel.iW.Common.Library.Log;
 
-using BrowserResource = Selnevel.elroVo.Browser.Resource.Manager.Resource;
 
 namespace Selnevel.elroVo.Browser.Command.Cabinet
 {
@@ -83,14 +82,14 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // 貼り付け先がライブラリならばインポート
                     if ( base.Cabinet.IsThereforeLibrary )
                     {
-                        CDtItem destItem = this.importCategory(DtCategoryImporterMode.ImportNew, i_downLoadFileFullPath, io_destItem, i_updateFileItemProperties, true, null);
+                        CDtItem destItem = this.importCategory(DtCategoryImporterMode.OuterMoveCopy, i_downLoadFileFullPath, io_destItem, i_updateFileItemProperties, true, null);
                         // チェックアウト(ImportNewでチェックアウトしている場合はtrue)
                         if ( destItem == null )
                         {
                             // A null import result means nothing was stored. The item ends with
-                            // Continue, and o_uploadCompleted and o_sourceItemDeletable stay
+                            // Break, and o_uploadCompleted and o_sourceItemDeletable stay
                             // unset.
-                            return DtResultLoopType.Continue;
+                            return DtResultLoopType.Break;
                         }
                         else
                         {
@@ -111,7 +110,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                     i_updateFileItemProperties,
                                     true,
                                     base.LogicViewModel,
-                                    false);
+                                    false,
+                                    null);
 
                         // チェックアウトしないキャビネットの場合
                         if (!base.Cabinet.RequireCheckout)
@@ -141,17 +141,17 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     CDtDefines.Logger.LogErrorException(accessDeniedException);
                     io_resultData.Result = DtResultType.Warning;
                     // A locked item is marked Error. Any other access denial is only a Warning,
-                    // with ErrorType left unchanged. Both return Continue.
+                    // with ErrorType left unchanged. Both return Break.
                     if (accessDeniedException is CDtItemLockedException)
                     {
                         io_resultData.ErrorType = DtResultErrorType.Error;
                         io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(accessDeniedException, CDtCabinetHelper.GetMessageId_MG_FLV_0099_OR_MG_THR_0004(base.Cabinet), CDtBrowserErrorCodeManager.Instance.GetProperty(accessDeniedException._ReturnCode));
-                        return DtResultLoopType.Continue;
+                        return DtResultLoopType.Break;
                     }
                     else
                     {
                         io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(accessDeniedException, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty(accessDeniedException._ReturnCode));
-                        return DtResultLoopType.Continue;
+                        return DtResultLoopType.Break;
                     }
                 }
                 catch (CDtArgumentException aex)
@@ -160,7 +160,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     io_resultData.Result = DtResultType.Warning;
                     io_resultData.ErrorType = DtResultErrorType.Error;
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(aex, "MG_FLV_0055", CDtBrowserErrorCodeManager.Instance.GetProperty(aex._ReturnCode));
-                    return DtResultLoopType.Continue;
+                    return DtResultLoopType.Break;
                 }
                 catch (CDtDuplicatedAndRenamedException daex)
                 {
@@ -176,17 +176,17 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     CDtDefines.Logger.LogErrorException(dex);
 
                     // A duplicate of a different file type is not resolved. The method returns
-                    // Exit without setting a result or either out flag.
+                    // Skip without setting a result or either out flag.
                     if (!IsSameFileType(io_destItem, ProgressDialog))
                     {
-                        return DtResultLoopType.Exit;
+                        return DtResultLoopType.Skip;
                     }
 
                     // uploadDuplicated gets io_destItem and checkoutCondition by ref and may
-                    // replace both. Any result other than OK ends this item with that result.
+                    // replace both. Any result other than Proceed ends this item with that result.
                     DtResultLoopType uploadDuplicatedLoopType = uploadDuplicated(ref io_destItem, i_updatedSourceItem, i_downLoadFileFullPath, i_updateFileItemProperties,
                                                                                     i_isFolderOverwriteConfirm, io_resultData, ref checkoutCondition);
-                    if (DtResultLoopType.OK != uploadDuplicatedLoopType)
+                    if (DtResultLoopType.Proceed != uploadDuplicatedLoopType)
                     {
                         return uploadDuplicatedLoopType;
                     }
@@ -197,7 +197,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     io_resultData.Result = DtResultType.Warning;
                     io_resultData.ErrorType = DtResultErrorType.Error;
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(dtex, "MG_FLV_0166", CDtBrowserErrorCodeManager.Instance.GetProperty(dtex._ReturnCode));
-                    return DtResultLoopType.Continue;
+                    return DtResultLoopType.Break;
                 }
                 finally
                 {
@@ -207,10 +207,10 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 }
 
                 // This is reached only after the upload or import succeeded, or after a duplicate
-                // was renamed or resolved with OK.
+                // was renamed or resolved with Proceed.
                 o_uploadCompleted = true;
 
-                DtResultLoopType checkInLoopType = DtResultLoopType.OK;
+                DtResultLoopType checkInLoopType = DtResultLoopType.Proceed;
 
                 // チェックイン実行
                 // 既にチェックイン済みもしくは自動変更された場合はチェックインは行わない
@@ -220,7 +220,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                     // チェックイン処理が正常ならチェックアウト状態と認識する
                     // 拡張プロパティエラーが発生する場合とファイルコピーのみで処理終了した場合もチェックアウト状態とする
-                    if (DtResultLoopType.OK.Equals(checkInLoopType))
+                    if (DtResultLoopType.Proceed.Equals(checkInLoopType))
                     {
                         checkoutCondition = true;
                     }
@@ -231,7 +231,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 }
                 // The preview cache is copied only when exactly one file was pasted. This happens
                 // before the check-in result is tested, so it runs even when check-in did not
-                // return OK.
+                // return Proceed.
                 if (m_outerPasteItems != null && m_outerPasteItems.Count == 1 &&
                     DtFileType.File.Equals(m_outerPasteItems[0].FileType) &&
                     base.Cabinet.IsPreviewWithCache(i_downLoadFileFullPath))
@@ -241,7 +241,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 }
                 // Success logging and the move flag depend only on the check-in result. For a
                 // copy, the source is never marked deletable.
-                if (DtResultLoopType.OK.Equals(checkInLoopType))
+                if (DtResultLoopType.Proceed.Equals(checkInLoopType))
                 {
                     string operationName = "Copy";
                     if (DragDropEffects.Move.Equals(ClipboardData.ClipboardMode))
@@ -392,7 +392,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         /// <param name="i_destItem">チェックイン対象アイテム</param>
         /// <param name="i_copyItemDataFilePath">チェックインするファイルのパス(アップロードPath)</param>
         /// <param name="io_resultData">コマンド実行結果</param>
-        /// <returns>LoopType(OK,Exit,Continue)</returns>
+        /// <returns>LoopType(Proceed,Skip,Break)</returns>
         protected DtResultLoopType DoCheckIn(CDtItem i_destItem, string i_copyItemDataFilePath, CDtResultData io_resultData)
         {
             if (io_resultData == null)
@@ -407,11 +407,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     // スキャンではない場合はチェックインを確認する
                     DtResultLoopType confirmResult = confirmFileCheckIn(i_destItem);
-                    // Continue from the confirmation marks the item as cancelled. Exit is passed
+                    // Break from the confirmation marks the item as cancelled. Skip is passed
                     // back with io_resultData unchanged.
-                    if (!DtResultLoopType.OK.Equals(confirmResult))
+                    if (!DtResultLoopType.Proceed.Equals(confirmResult))
                     {
-                        if (DtResultLoopType.Continue.Equals(confirmResult))
+                        if (DtResultLoopType.Break.Equals(confirmResult))
                         {
                             io_resultData.Result = DtResultType.Cancel;
                         }
@@ -433,13 +433,13 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     io_resultData.Result = DtResultType.Warning;
                     io_resultData.ErrorType = DtResultErrorType.Error;
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(pex, "MG_FLV_0012", CDtBrowserErrorCodeManager.Instance.GetProperty(pex._ReturnCode));
-                    return DtResultLoopType.Continue;
+                    return DtResultLoopType.Break;
                 }
                 else
                 {
                     if (!m_displayPropertyException)
                     {
-                        // Only the first property error shows the warning; later ones return Exit
+                        // Only the first property error shows the warning; later ones return Skip
                         // without it. CopyFileToDestCabinet also reads this flag to skip checking
                         // in files still in my checkout.
                         m_displayPropertyException = true;
@@ -450,8 +450,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                                          this.getConfirmOwnerWindow(), 
                                                          pex);
                     }
-                    // Returns Exit rather than Continue, with io_resultData left as it was.
-                    return DtResultLoopType.Exit;
+                    // Returns Skip rather than Break, with io_resultData left as it was.
+                    return DtResultLoopType.Skip;
                 }
             }
             catch (CDtAccessDeniedException cex)
@@ -462,14 +462,14 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(cex,
                     "MG_FLV_0018", Path.GetFileName(i_copyItemDataFilePath),
                     CDtBrowserErrorCodeManager.Instance.GetProperty(cex._ReturnCode));
-                return DtResultLoopType.Continue;
+                return DtResultLoopType.Break;
             }
             catch (CDtDMSArgumentException dex)
             {
                 CDtDefines.Logger.LogErrorException(dex);
                 io_resultData.Result = DtResultType.Warning;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(dex, "MG_FLV_0042", CDtBrowserErrorCodeManager.Instance.GetProperty(dex._ReturnCode));
-                return DtResultLoopType.Continue;
+                return DtResultLoopType.Break;
             }
             finally
             {
@@ -483,7 +483,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     m_checkInComment = string.Empty;
                 }
             }
-            return DtResultLoopType.OK;
+            return DtResultLoopType.Proceed;
         }
 
         /// <summary>
@@ -536,8 +536,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // コピー前に設定したドラッグ移動先のキャビネット設定値
                     isShowInputIndexDialog = m_isShowInpuDialog;
                 }
-                else if ((i_importMode == DtCategoryImporterMode.ImportNew) ||
-                         (i_importMode == DtCategoryImporterMode.Update))
+                else if ((i_importMode == DtCategoryImporterMode.OuterMoveCopy) ||
+                         (i_importMode == DtCategoryImporterMode.ExtensionMoveCopy))
                 {
                     isShowInputIndexDialog = CDtUserSettings.SystemSettingXmlDocument.IsShowIndexDialogMoveCopy;
                 }
@@ -546,7 +546,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 bool isTargetExtensionProperties = (m_isSameFileExtensionProperties || CDtUserSettings.SystemSettingXmlDocument.IsExtensionPropertyCopyType);
                 
                 // Update以外はアップロード
-                if (i_importMode.Equals(DtCategoryImporterMode.Update))
+                if (i_importMode.Equals(DtCategoryImporterMode.ExtensionMoveCopy))
                 {
                     // Update only copies extended properties onto the existing item; every other
                     // mode uploads the file.

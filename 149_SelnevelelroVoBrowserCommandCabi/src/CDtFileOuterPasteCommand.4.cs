@@ -4,7 +4,6 @@ using System.IO;
 using System.Windows;
 using Selnevel.iW.Common.Exception;
 using Selnevel.iW.Common.Library.Log;
-using Selnevel.elroVo.Browser.Command.Common;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.ViewModel.Logic;
 using Selnevel.elroVo.Common.Data;

@@ -1,16 +1,9 @@
 using Selnevel.iW.Common.Exception;
 using Selnevel.iW.Common.Library.Log;
-using Selnevel.elroVo.Browser.Command.Common;
 using Selnevel.elroVo.Browser.Common;
-using Selnevel.elroVo.Browser.Event;
 using Selnevel.elroVo.Browser.ViewModel.Common;
 using Selnevel.elroVo.Browser.ViewModel.Logic;
-using Selnevel.elroVo.Browser.ViewModel.Logic.Cabinet;
-using Selnevel.elroVo.Browser.ViewModel.Logic.Folder;
-using Selnevel.elroVo.Browser.ViewModel.Logic.Importer;
-using Selnevel.elroVo.Browser.ViewModel.Logic.IrisDocument;
 using Selnevel.elroVo.Browser.ViewModel.UI;
-using Selnevel.elroVo.Browser.ViewModel.UI.Cabinet;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.DMS.Exception;
@@ -365,7 +358,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         /// <returns>処理結果</returns>
         private DtResultLoopType extensionCopySingleFileToCabinet(CDtCopyItemData i_copyItemData, bool i_isFolderOverwriteConfirm, ref CDtItem io_destItem, CDtResultData io_resultData)
         {
-            DtResultLoopType retVal = DtResultLoopType.OK;
+            DtResultLoopType retVal = DtResultLoopType.Proceed;
             // The source is always treated as a file here, whatever the cabinet holds at that
             // path.
             CDtFileItem sourceItem = CDtCommonDataUtility.CreateFileItem(i_copyItemData.FilePath);
@@ -382,15 +375,15 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // 上書確認
                 if (!IsSameFileType(io_destItem, ProgressDialog))
                 {
-                    return DtResultLoopType.SkipLoop;
+                    return DtResultLoopType.Skip;
                 }
 
                 DtResultLoopType dupFileCheckResult = FileOverwriteConfirm(sourceItem, io_destItem, true, i_isFolderOverwriteConfirm, m_pasteSourceCabinet);
-                // Cancel marks the whole result Abort; other non-OK answers return without
+                // Break marks the whole result Abort; other non-Proceed answers return without
                 // changing io_resultData.
-                if (!dupFileCheckResult.Equals(DtResultLoopType.OK))
+                if (!dupFileCheckResult.Equals(DtResultLoopType.Proceed))
                 {
-                    if (DtResultLoopType.Cancel.Equals(dupFileCheckResult))
+                    if (DtResultLoopType.Break.Equals(dupFileCheckResult))
                     {
                         io_resultData.Result = DtResultType.Abort;
                     }
@@ -418,7 +411,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
             CDtDefines.Logger.LogComment(15u, "ExtensionCopy:{0} -> {1} at {2}", sourceItem.Location, io_destItem.Location, this.GetType().Name + "." + CIwLogger.GetMethodName());
 
-            // retVal is never changed, so reaching here always returns OK.
+            // retVal is never changed, so reaching here always returns Proceed.
             return retVal;
         }
 
@@ -432,7 +425,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         /// <returns>処理結果</returns>
         private DtResultLoopType extensionCopySingleFolder(CDtCopyItemData i_copyItemData, ref bool io_isFolderOverwriteConfirm, CDtResultData io_resultData, ref CDtItem io_destItem)
         {
-            DtResultLoopType retVal = DtResultLoopType.OK;
+            DtResultLoopType retVal = DtResultLoopType.Proceed;
             // The source is always treated as a folder here; the caller picks this method by the
             // entry's DtFileType.
             CDtFolderItem sourceItem = CDtCommonDataUtility.CreateFolderItem(i_copyItemData.FilePath);
@@ -447,15 +440,15 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // 上書確認
                 if (!IsSameFileType(io_destItem, ProgressDialog))
                 {
-                    return DtResultLoopType.SkipLoop;
+                    return DtResultLoopType.Skip;
                 }
 
                 // フォルダ上書き確認ダイアログ
                 DtResultLoopType result = FolderOverwriteConfirm(io_destItem, ref io_isFolderOverwriteConfirm);
 
-                if (!result.Equals(DtResultLoopType.OK))
+                if (!result.Equals(DtResultLoopType.Proceed))
                 {
-                    if (DtResultLoopType.Cancel.Equals(result))
+                    if (DtResultLoopType.Break.Equals(result))
                     {
                         io_resultData.Result = DtResultType.Abort;
                     }
@@ -492,7 +485,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         /// <returns>処理結果</returns>
         private DtResultLoopType extensionMoveSingleFileToCabinet(CDtCopyItemData i_copyItemData, bool i_isFolderOverwriteConfirm, ref CDtItem io_destItem, bool i_sameReposFlg, CDtResultData io_resultData)
         {
-            DtResultLoopType retVal = DtResultLoopType.OK;
+            DtResultLoopType retVal = DtResultLoopType.Proceed;
 
             // This reports the destination name before any rename below, with percentage 0.
             Worker.ReportProgress(0, Path.GetFileName(io_destItem.Location));
@@ -523,7 +516,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // 上書確認
                     if (!IsSameFileType(io_destItem, ProgressDialog))
                     {
-                        return DtResultLoopType.SkipLoop;
+                        return DtResultLoopType.Skip;
                     }
 
                     DtResultLoopType dupFileCheckResult = FileOverwriteConfirm(sourceItem, io_destItem, true, i_isFolderOverwriteConfirm, m_pasteSourceCabinet);
@@ -535,9 +528,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         this.m_duplicatedDialogSelectedFlg = true;
                     }
 
-                    if (!dupFileCheckResult.Equals(DtResultLoopType.OK))
+                    if (!dupFileCheckResult.Equals(DtResultLoopType.Proceed))
                     {
-                        if (DtResultLoopType.Cancel.Equals(dupFileCheckResult))
+                        if (DtResultLoopType.Break.Equals(dupFileCheckResult))
                         {
                             io_resultData.Result = DtResultType.Abort;
                         }
@@ -572,14 +565,14 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // 上書確認
                     if (!IsSameFileType(io_destItem, ProgressDialog))
                     {
-                        return DtResultLoopType.SkipLoop;
+                        return DtResultLoopType.Skip;
                     }
 
                     DtResultLoopType dupFileCheckResult = FileOverwriteConfirm(sourceItem, io_destItem, true, i_isFolderOverwriteConfirm, m_pasteSourceCabinet);
 
-                    if (!dupFileCheckResult.Equals(DtResultLoopType.OK))
+                    if (!dupFileCheckResult.Equals(DtResultLoopType.Proceed))
                     {
-                        if (DtResultLoopType.Cancel.Equals(dupFileCheckResult))
+                        if (DtResultLoopType.Break.Equals(dupFileCheckResult))
                         {
                             io_resultData.Result = DtResultType.Abort;
                         }

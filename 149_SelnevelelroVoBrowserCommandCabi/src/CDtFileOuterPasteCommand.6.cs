@@ -26,7 +26,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         /// <returns>ループ条件</returns>
         private DtResultLoopType extensionMoveSingleFolder(CDtCopyItemData i_copyItemData, ref bool io_isFolderOverwriteConfirm, CDtResultData io_resultData, ref CDtItem io_destItem, bool i_sameReposFlg)
         {
-            DtResultLoopType result = DtResultLoopType.DoStatements;
+            DtResultLoopType result = DtResultLoopType.Proceed;
             CDtFolderItem sourceFolder = CDtCommonDataUtility.CreateFolderItem(i_copyItemData.FilePath);
             if (i_sameReposFlg)
             {
@@ -52,16 +52,16 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // skipped and the paste loop goes on.
                     if (!this.IsSameFileType(io_destItem, this.ProgressDialog))
                     {
-                        return DtResultLoopType.Continue;
+                        return DtResultLoopType.Skip;
                     }
 
                     // The confirmation may prompt and updates the "apply to all" flag.
-                    // DoStatements means go ahead; BreakLoop also marks the whole result as
+                    // Proceed means go ahead; Break also marks the whole result as
                     // cancelled; any other value is returned unchanged.
                     DtResultLoopType folderOverwriteConfirmResult = this.FolderOverwriteConfirm(io_destItem, ref io_isFolderOverwriteConfirm);
-                    if (!DtResultLoopType.DoStatements.Equals(folderOverwriteConfirmResult))
+                    if (!DtResultLoopType.Proceed.Equals(folderOverwriteConfirmResult))
                     {
-                        if (DtResultLoopType.BreakLoop.Equals(folderOverwriteConfirmResult))
+                        if (DtResultLoopType.Break.Equals(folderOverwriteConfirmResult))
                         {
                             io_resultData.Result = DtResultType.Cancel;
                         }
@@ -104,13 +104,13 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                     if (!this.IsSameFileType(io_destItem, this.ProgressDialog))
                     {
-                        return DtResultLoopType.Continue;
+                        return DtResultLoopType.Skip;
                     }
 
                     DtResultLoopType folderOverwriteConfirmResult = this.FolderOverwriteConfirm(io_destItem, ref io_isFolderOverwriteConfirm);
-                    if (!DtResultLoopType.DoStatements.Equals(folderOverwriteConfirmResult))
+                    if (!DtResultLoopType.Proceed.Equals(folderOverwriteConfirmResult))
                     {
-                        if (DtResultLoopType.BreakLoop.Equals(folderOverwriteConfirmResult))
+                        if (DtResultLoopType.Break.Equals(folderOverwriteConfirmResult))
                         {
                             io_resultData.Result = DtResultType.Cancel;
                         }
@@ -160,11 +160,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         /// <returns>ループ条件</returns>
         private DtResultLoopType extensionPasteFileToCabinet(CDtCopyItemData i_copyItemData, bool i_isFolderOverwriteConfirm, CDtResultData io_resultData, bool i_sameReposFlg)
         {
-            DtResultLoopType result = DtResultLoopType.DoStatements;
+            DtResultLoopType result = DtResultLoopType.Proceed;
             try
             {
                 // Paired with the exit log in finally, which runs on every return path, including
-                // the early BreakLoop returns.
+                // the early Break returns.
                 CDtDefines.Logger.LogLocalFunctionStart(this.GetType().Name + "." + CIwLogger.GetMethodName());
 
                 // ファイル情報取得
@@ -183,7 +183,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     if (destItem == null)
                     {
                         io_resultData.Result = DtResultType.Cancel;
-                        return DtResultLoopType.BreakLoop;
+                        return DtResultLoopType.Break;
                     }
 
                     // Name checks run only when the file name is to be changed. A failing check
@@ -192,14 +192,14 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     if (DtResultType.Error.Equals(checkFileNameResult.Result))
                     {
                         io_resultData.SetResultData(checkFileNameResult);
-                        return DtResultLoopType.BreakLoop;
+                        return DtResultLoopType.Break;
                     }
 
                     CDtResultData checkItemNameResult = CDtBrowserCheckUtility.CheckItemNameEqualsSeitonFaxConfigFile(destItem.Location, destItem.FileType);
                     if (DtResultType.Error.Equals(checkItemNameResult.Result))
                     {
                         io_resultData.SetResultData(checkItemNameResult);
-                        return DtResultLoopType.BreakLoop;
+                        return DtResultLoopType.Break;
                     }
                 }
 
@@ -215,9 +215,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // example with a renamed item.
                     result = this.extensionMoveSingleFileToCabinet(i_copyItemData, i_isFolderOverwriteConfirm, ref destItem, i_sameReposFlg, io_resultData);
 
-                    // Only DoStatements goes on to the view update; Continue and BreakLoop are
+                    // Only Proceed goes on to the view update; Skip and Break are
                     // returned to the caller as they are.
-                    if (DtResultLoopType.DoStatements.Equals(result))
+                    if (DtResultLoopType.Proceed.Equals(result))
                     {
                         // 表示一覧アイテム情報リスト更新
                         CDtResultData checkResultData = this.UpdateViewItemInfoList(destItem, this.ThumbnailsRequest, i_copyItemData);
@@ -250,7 +250,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 else
                 {
                     result = this.extensionCopySingleFileToCabinet(i_copyItemData, i_isFolderOverwriteConfirm, ref destItem, io_resultData);
-                    if (DtResultLoopType.DoStatements.Equals(result))
+                    if (DtResultLoopType.Proceed.Equals(result))
                     {
                         // 表示一覧アイテム情報リスト更新
                         CDtResultData checkResultData = this.UpdateViewItemInfoList(destItem, this.ThumbnailsRequest, i_copyItemData);
@@ -266,7 +266,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             catch (CDtCredentialException exception)
             {
                 // 認証情報取得に失敗した場合
-                result = DtResultLoopType.BreakLoop;
+                result = DtResultLoopType.Break;
                 // A credential failure stops the whole paste and is reported as an outer
                 // repository error. Other exceptions propagate, and the finally block still logs
                 // the exit.
@@ -295,7 +295,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         /// <returns>ループ条件</returns>
         private DtResultLoopType extensionPasteFolder(CDtCopyItemData i_copyItemData, ref bool io_isFolderOverwriteConfirm, CDtResultData io_resultData, bool i_sameReposFlg)
         {
-            DtResultLoopType result = DtResultLoopType.DoStatements;
+            DtResultLoopType result = DtResultLoopType.Proceed;
             try
             {
                 CDtDefines.Logger.LogLocalFunctionStart(this.GetType().Name + "." + CIwLogger.GetMethodName());
@@ -311,7 +311,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     result = this.extensionMoveSingleFolder(i_copyItemData, ref io_isFolderOverwriteConfirm, io_resultData, ref destFolder, i_sameReposFlg);
 
-                    if (DtResultLoopType.DoStatements.Equals(result))
+                    if (DtResultLoopType.Proceed.Equals(result))
                     {
                         // 表示一覧アイテム情報リスト更新
                         CDtResultData checkResultData = this.UpdateViewItemInfoList(destFolder, this.ThumbnailsRequest, i_copyItemData);
@@ -334,7 +334,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // A copy never touches the source, so only the view update follows.
                     result = this.extensionCopySingleFolder(i_copyItemData, ref io_isFolderOverwriteConfirm, io_resultData, ref destFolder);
 
-                    if (DtResultLoopType.DoStatements.Equals(result))
+                    if (DtResultLoopType.Proceed.Equals(result))
                     {
                         // 表示一覧アイテム情報リスト更新
                         CDtResultData checkResultData = this.UpdateViewItemInfoList(destFolder, this.ThumbnailsRequest, i_copyItemData);
@@ -345,7 +345,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             catch (CDtCredentialException exception)
             {
                 // 認証情報取得に失敗した場合
-                result = DtResultLoopType.BreakLoop;
+                result = DtResultLoopType.Break;
                 io_resultData.Result = DtResultType.Error;
                 io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
@@ -369,7 +369,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         /// <returns>ループ条件</returns>
         private DtResultLoopType extensionPasteFileToCategory(CDtCopyItemData i_copyItemData, CDtResultData io_resultData)
         {
-            DtResultLoopType result = DtResultLoopType.DoStatements;
+            DtResultLoopType result = DtResultLoopType.Proceed;
             try
             {
                 CDtDefines.Logger.LogLocalFunctionStart(this.GetType().Name + "." + CIwLogger.GetMethodName());
@@ -392,7 +392,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // down, and only after the view update has succeeded.
                     result = this.extensionCopySingleFileToCategory(i_copyItemData, ref destFile, io_resultData);
 
-                    if (DtResultLoopType.DoStatements.Equals(result))
+                    if (DtResultLoopType.Proceed.Equals(result))
                     {
                         // 表示一覧アイテム情報リスト更新
                         CDtResultData checkResultData = this.UpdateViewItemInfoList(destFile, this.ThumbnailsRequest, i_copyItemData);
@@ -414,7 +414,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             if (!DtResultType.Success.Equals(io_resultData.Result))
                             {
                                 // 削除が成功しない場合
-                                result = DtResultLoopType.BreakLoop;
+                                result = DtResultLoopType.Break;
                                 return result;
                             }
 
@@ -434,7 +434,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 else
                 {
                     result = this.extensionCopySingleFileToCategory(i_copyItemData, ref destFile, io_resultData);
-                    if (DtResultLoopType.DoStatements.Equals(result))
+                    if (DtResultLoopType.Proceed.Equals(result))
                     {
                         // 表示一覧アイテム情報リスト更新
                         CDtResultData checkResultData = this.UpdateViewItemInfoList(destFile, this.ThumbnailsRequest, i_copyItemData);
@@ -450,7 +450,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             catch (CDtCredentialException exception)
             {
                 // 認証情報取得に失敗した場合
-                result = DtResultLoopType.BreakLoop;
+                result = DtResultLoopType.Break;
                 io_resultData.Result = DtResultType.Error;
                 io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
@@ -475,7 +475,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         /// <returns>ループ条件</returns>
         private DtResultLoopType extensionCopySingleFileToCategory(CDtCopyItemData i_copyItemData, ref CDtItem io_destItem, CDtResultData io_resultData)
         {
-            DtResultLoopType result = DtResultLoopType.DoStatements;
+            DtResultLoopType result = DtResultLoopType.Proceed;
 
             // ファイル情報取得
             CDtFileItem sourceFile = CDtCommonDataUtility.CreateFileItem(i_copyItemData.FilePath);
@@ -494,7 +494,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             else
             {
                 // 配下にあるファイルの拡張プロパティが複数個ある時かつ、拡張プロパティコピー設定が「拡張プロパティの値を引き継がない」の場合
-                updateExtensionProperties = CDtCopyMoveCommon.GetUpdateDefaultValueExtensionProperties(this.Cabinet, null);
+                updateExtensionProperties = CDtCopyMoveCommon.GetUpdateDefaultValueExtensionProperties(this.Cabinet, null, null);
             }
 
             // アイテムプロパティが存在したらアイテムプロパティを取得
@@ -506,19 +506,19 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (createItemPropertyListResult.Result != DtResultType.Success)
                 {
                     io_resultData.SetResultData(createItemPropertyListResult);
-                    return DtResultLoopType.BreakLoop;
+                    return DtResultLoopType.Break;
                 }
 
                 updateExtensionProperties = CDtCopyMoveCommon.MergeItemPropertyList(createItemPropertyListResult.DetailData as IList<CDtItemProperty>, updateExtensionProperties);
             }
 
             // コピー先にコピー
-            CDtItem returnDestItem = this.importCategory(DtCategoryImporterMode.Paste, sourceFile.Location, io_destItem, updateExtensionProperties);
+            CDtItem returnDestItem = this.importCategory(DtCategoryImporterMode.ExtensionMoveCopy, sourceFile.Location, io_destItem, updateExtensionProperties, true, null);
             // A null result from the import is treated as a user cancel and stops the loop.
             if (returnDestItem == null)
             {
                 io_resultData.Result = DtResultType.Cancel;
-                return DtResultLoopType.BreakLoop;
+                return DtResultLoopType.Break;
             }
 
             // The caller sees the imported item, whose location may differ from the requested

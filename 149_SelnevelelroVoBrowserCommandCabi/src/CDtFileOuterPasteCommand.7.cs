@@ -186,7 +186,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 }
                 else if (this.Cabinet.IsThereforeLibrary)
                 {
-                    destCabinetItemProperties = CDtCopyMoveCommon.GetUpdateDefaultValueExtensionProperties(this.Cabinet);
+                    destCabinetItemProperties = CDtCopyMoveCommon.GetUpdateDefaultValueExtensionProperties(this.Cabinet, null, null);
                 }
                 if (m_editPropertyList != null)
                 {
@@ -357,7 +357,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 }
                 finally
                 {
-                    if (DtResultLoopType.Normal.Equals(commandResultType))
+                    if (DtResultLoopType.Proceed.Equals(commandResultType))
                     {
                         //リネーム成功している場合は、チェックインを行う
                         if (m_pasteSourceCabinet.CheckinManagement)
@@ -408,7 +408,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                         // A file skipped for a file-type mismatch is still added to the pasted
                         // list.
-                        if (DtResultLoopType.Continue.Equals(commandResultType))
+                        if (DtResultLoopType.Skip.Equals(commandResultType))
                         {
                             this.PasteCopiedItemList.Add(pasteFileItem);
                         }
@@ -465,16 +465,16 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             catch (CDtDuplicatedException)
             {
                 CDtDefines.Logger.LogComment(15,"CDtDuplicatedException at {0}", this.GetType().Name + "." + CIwLogger.GetMethodName());
-                // A same-name item of another file type is skipped with Continue. Overwriting is
+                // A same-name item of another file type is skipped with Skip. Overwriting is
                 // offered only between items of the same type.
                 if (!IsSameFileType(io_destItem, ProgressDialog))
                 {
-                    return DtResultLoopType.Continue;
+                    return DtResultLoopType.Skip;
                 }
                 DtResultLoopType commandResultType = FileOverwriteConfirm(i_updateSourceItem, io_destItem, true, i_folderOverwriteConfirmDialogYesFlag, m_pasteSourceCabinet);
-                if (!commandResultType.Equals(DtResultLoopType.Normal))
+                if (!commandResultType.Equals(DtResultLoopType.Proceed))
                 {
-                    // Only Break is turned into a cancel result. Continue is passed back with the
+                    // Only Break is turned into a cancel result. Skip is passed back with the
                     // result data unchanged.
                     if (DtResultLoopType.Break.Equals(commandResultType))
                     {
@@ -500,7 +500,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 }
             }
             CDtDefines.Logger.LogComment(15,"RenameFile:{0} -> {1} at {2}", i_updateSourceItem.Location, io_destItem.Location, this.GetType().Name + "." + CIwLogger.GetMethodName());
-            return DtResultLoopType.Normal;
+            return DtResultLoopType.Proceed;
         }
 
         /// <summary>
@@ -606,11 +606,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         CheckInConfirmDialogDelegate checkInDelegate = new CheckInConfirmDialogDelegate(CDtCabinetCommandUtility.CheckInConfirmDialog);
                         object tempResult = LogicViewModel.Agent.Invoke(checkInDelegate, i_fileItem, IsFilePlural, getConfirmOwnerWindow(), false);
                         // YES and OK_ALL proceed, and OK_ALL also suppresses the dialog for the
-                        // remaining files. NO skips only this file with Continue; any other answer
+                        // remaining files. NO skips only this file with Skip; any other answer
                         // stops the whole loop with Break.
-                        if (tempResult.Equals(DtBrowserDialogResult.Yes) || tempResult.Equals(DtBrowserDialogResult.OK_ALL))
+                        if (tempResult.Equals(DtBrowserDialogResult.Yes) || tempResult.Equals(DtBrowserDialogResult.AllYes))
                         {
-                            if (tempResult.Equals(DtBrowserDialogResult.OK_ALL))
+                            if (tempResult.Equals(DtBrowserDialogResult.AllYes))
                             {
                                 m_checkInDialogAllYesFlag = true;
                             }
@@ -619,7 +619,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         {
                             if (tempResult.Equals(DtBrowserDialogResult.No))
                             {
-                                return DtResultLoopType.Continue;
+                                return DtResultLoopType.Skip;
                             }
 
                             return DtResultLoopType.Break;
@@ -643,7 +643,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         //ここで処理終了
                         return DtResultLoopType.Break;
                     }
-                    else if (result.Equals(DtBrowserDialogResult.OK_ALL))
+                    else if (result.Equals(DtBrowserDialogResult.AllApply))
                     {
                         m_fileCommentAllFlag = true;
                         m_checkInComment = resultParam[1] as string;
@@ -653,7 +653,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         m_checkInComment = resultParam[1] as string;
                     }
                 }
-                return DtResultLoopType.Normal;
+                return DtResultLoopType.Proceed;
             }
             finally
             {

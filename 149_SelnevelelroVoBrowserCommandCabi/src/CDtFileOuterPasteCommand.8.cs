@@ -17,17 +17,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
     using Selnevel.elroVo.DMS.Exception;
     using Selnevel.elroVo.Library.UI;
     
-    [global::System.CLSCompliant(false)]
-    public class CDtFileOuterPasteCommand : CDtFileCopyPasteCommandBase, IDtBrowserBackgroundWorker
+    public partial class CDtFileOuterPasteCommand : CDtFileCopyPasteCommandBase, IDtBrowserBackgroundWorker
     {
-        private bool m_displayPropertyException;
-        private CDtCabinet m_pasteSourceCabinet;
-        private bool m_isSameFolderExtensionProperties;
-        private bool m_duplicatedDialogSelectedFlg;
-        private bool m_outerPasteAllFileFolderSucceed;
-        private Dictionary<CDtItemProperty, CDtItemProperty> m_copyTargetFolderExtensionProperties;
-        private IList<CDtItemProperty> m_nonCopyTargetDestCabinetFolderExtensionProperties;
-        private CDtListItemData m_copySourceFileFloderItems;
         /// <summary>
         /// The name-probing loop has no upper bound. It ends only when an upload succeeds or an
         /// error returns early. Every other exception leaves the method and the loop.
@@ -48,9 +39,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             if (!this.m_duplicatedDialogSelectedFlg)
             {
                 resultLoopType = this.FileOverwriteConfirm(i_sourceItem, io_destItem, true, i_folderOverwriteConfirmDialogYesFlag, this.m_pasteSourceCabinet, iweConvertFileInfo);
-                if (!DtResultLoopType.ItemLoopNext.Equals((object)resultLoopType))
+                if (!DtResultLoopType.Proceed.Equals((object)resultLoopType))
                 {
-                    if (DtResultLoopType.ListLoopBreak.Equals((object)resultLoopType))
+                    if (DtResultLoopType.Break.Equals((object)resultLoopType))
                         io_resultData.Result = DtResultType.Cancel;
                     return resultLoopType;
                 }
@@ -119,7 +110,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                 {
                                     (object) CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode)
                                 });
-                            return DtResultLoopType.ListLoopBreak;
+                            return DtResultLoopType.Break;
                         }
                         catch (CDtArgumentException ex)
                         {
@@ -130,7 +121,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             {
                                 (object) CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode)
                             });
-                            return DtResultLoopType.ListLoopBreak;
+                            return DtResultLoopType.Break;
                         }
                         catch (DMS.CDtDiskFullException ex)
                         {
@@ -141,7 +132,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             {
                                 (object) CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode)
                             });
-                            return DtResultLoopType.ListLoopBreak;
+                            return DtResultLoopType.Break;
                         }
                         flag = true;
                         // The caller receives the renamed item, so later steps work on the name
@@ -163,7 +154,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     io_resultData.SetResultData(this.DoCheckOut(io_destItem));
                     if (!DtResultType.Success.Equals((object)io_resultData.Result))
-                        return DtResultLoopType.ListLoopBreak;
+                        return DtResultLoopType.Break;
                 }
                 try
                 {
@@ -189,7 +180,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         {
                             (object) CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode)
                         });
-                    return DtResultLoopType.ListLoopBreak;
+                    return DtResultLoopType.Break;
                 }
                 catch (DMS.CDtDiskFullException ex)
                 {
@@ -200,10 +191,10 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     {
                         (object) CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode)
                     });
-                    return DtResultLoopType.ListLoopBreak;
+                    return DtResultLoopType.Break;
                 }
             }
-            return DtResultLoopType.ItemLoopNext;
+            return DtResultLoopType.Proceed;
         }
 
         /// <summary>
@@ -241,7 +232,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     if (i_lockManager != null)
                         this.executeItemLock(ref i_lockManager, this.m_pasteSourceCabinet.GetDirectReferencePath(i_sourceItem), i_destItem);
                 }
-                if (this.m_pasteSourceCabinet != null && !this.m_pasteSourceCabinet.FileDirectReference && this.m_pasteSourceCabinet.CheckinManagement && DtFileType.IweFile.Equals((object)i_copyItemData.FileType))
+                if (this.m_pasteSourceCabinet != null && !this.m_pasteSourceCabinet.FileDirectReference && this.m_pasteSourceCabinet.CheckinManagement && CDtBrowserCheckUtility.IsIwe(i_copyItemData.FilePath))
                 {
                     CDtItem fileItem = CDtCommonDataUtility.CreateFileItem(i_copyItemData.FilePath);
                     CDtFileItem sourceFileItem = this.m_pasteSourceCabinet.GetItem((IList<CDtItemProperty>)null, (CDtThumbnailsRequest)null, fileItem) as CDtFileItem;
@@ -437,11 +428,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // A same-named item of a different type is skipped for this entry. flag stays
                     // false, so the paste counts as not fully successful.
                     if (!this.IsSameFileType(copyItemData, this.ProgressDialog))
-                        return DtResultLoopType.ItemLoopContinue;
+                        return DtResultLoopType.Skip;
                     DtResultLoopType resultLoopType = this.FolderOverwriteConfirm(copyItemData, ref io_folderOverwriteConfirmDialogYesFlag);
-                    if (!DtResultLoopType.ItemLoopNext.Equals((object)resultLoopType))
+                    if (!DtResultLoopType.Proceed.Equals((object)resultLoopType))
                     {
-                        if (DtResultLoopType.ListLoopBreak.Equals((object)resultLoopType))
+                        if (DtResultLoopType.Break.Equals((object)resultLoopType))
                             io_resultData.Result = DtResultType.Cancel;
                         return resultLoopType;
                     }
@@ -472,7 +463,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     {
                         (object) CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode)
                     });
-                    return DtResultLoopType.ListLoopBreak;
+                    return DtResultLoopType.Break;
                 }
                 string empty = string.Empty;
                 string methodName = CIwLogger.GetMethodName("createFolder");
@@ -496,7 +487,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 string str2 = this.GetType().Name + "." + methodName;
                 objArray[index4] = (object)str2;
                 CDtDefines.Logger.LogComment(15U, format, objArray);
-                return DtResultLoopType.ItemLoopNext;
+                return DtResultLoopType.Proceed;
             }
             finally
             {

@@ -621,7 +621,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                 // progress dialog as its owner.
                                 var paramShowMessageBoxDelegate = new ShowMessageBoxDelegate(CDtBrowserMessageBoxHelper.ShowMessageBox);
                                 CDtMessageBoxResultData messageBoxResultData = (CDtMessageBoxResultData)this.LogicViewModel.Agent.Invoke(paramShowMessageBoxDelegate, this.ProgressDialog, paramMessageData);
-                                DtBrowserDialogResult retResult = DtBrowserDialogResult.NoneSelected;
+                                DtBrowserDialogResult retResult = DtBrowserDialogResult.None;
                                 // Only YES continues; NO and a closed dialog (NoneSelected) both
                                 // end the check with OTHERS.
                                 if (messageBoxResultData.MessageResult.Equals(Selnevel.elroVo.Library.UI.DtMessageResult.Yes))
@@ -684,7 +684,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             var paramShowMessageBoxDelegate = new ShowMessageBoxDelegate(CDtBrowserMessageBoxHelper.ShowMessageBox);
                             CDtMessageBoxResultData messageBoxResultData = (CDtMessageBoxResultData)this.LogicViewModel.Agent.Invoke(paramShowMessageBoxDelegate, this.ProgressDialog, paramMessageData);
 
-                            DtBrowserDialogResult retResult = DtBrowserDialogResult.NoneSelected;
+                            DtBrowserDialogResult retResult = DtBrowserDialogResult.None;
                             if (messageBoxResultData.MessageResult.Equals(Selnevel.elroVo.Library.UI.DtMessageResult.Yes))
                             {
                                 retResult = DtBrowserDialogResult.Yes;

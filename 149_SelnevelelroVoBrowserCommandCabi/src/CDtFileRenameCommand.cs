@@ -10,7 +10,6 @@ using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.Resource;
 using Selnevel.elroVo.Browser.ViewModel.Common;
 using Selnevel.elroVo.Browser.ViewModel.Logic;
-using Selnevel.elroVo.Browser.ViewModelLogic.Command;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.DMS.Exception;
 
@@ -104,7 +103,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // Only this detail value returns false and retries with the pre-rename state.
                     // The property pane refresh and the clearing of HasCheckedOutWithRename below
                     // are then skipped.
-                    if (DtRenameResultType.ShowingOriginalItemInTheList.Equals(resultData.DetailData))
+                    if (DtRenameResultType.Retry.Equals(resultData.DetailData))
                     {
                         // 名前が不正 (一覧に、追加、変更しようとした値が既に表示されている場合)
                         // リトライはリネーム処理前の条件で行われる
@@ -278,13 +277,13 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (!DtResultType.Success.Equals(ResultData.Result))
                 {
                     // 名前が重複している場合
-                    if (ResultData.DetailData.Equals(DtRenameResultType.ConflictingName))
+                    if (ResultData.DetailData.Equals(DtRenameResultType.Failed))
                     {
                         //  Undo Checkout
                         this.checkOutCancel();
                         //  続く、update checkinを起動させないように。
                         ResultData.Result = DtResultType.Failure;
-                        ResultData.DetailData = DtRenameResultType.ConflictingName;
+                        ResultData.DetailData = DtRenameResultType.Failed;
                     }
 
                     return ResultData;
@@ -410,7 +409,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     if (dialogResult.Equals(checkInCommentDialogResult[0]))
                     {
                         ResultData.Result = DtResultType.Abort;
-                        ResultData.DetailData = DtRenameResultType.ConflictingName;
+                        ResultData.DetailData = DtRenameResultType.Failed;
                     }
                 }
                 if (checkInCommentDialogResult != null)
@@ -537,7 +536,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // Each of these errors is reported as Failed with ConflictingName, which
                 // FileRenameComplete treats as final and not as a retry.
                 ResultData.Result = DtResultType.Failure;
-                ResultData.DetailData = DtRenameResultType.ConflictingName;
+                ResultData.DetailData = DtRenameResultType.Failed;
                 ResultData.ErrorType = DtResultErrorType.Error;
                 ResultData.ErrorMessageData = ex.DisplayMessageData;
                 return ResultData;
@@ -546,7 +545,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 ResultData.Result = DtResultType.Failure;
-                ResultData.DetailData = DtRenameResultType.ConflictingName;
+                ResultData.DetailData = DtRenameResultType.Failed;
                 ResultData.ErrorType = DtResultErrorType.Error;
                 ResultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0049", ex.FolderNameMaxLength, ex.FileNameMaxLength, CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
                 return ResultData;
@@ -555,7 +554,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 ResultData.Result = DtResultType.Failure;
-                ResultData.DetailData = DtRenameResultType.ConflictingName;
+                ResultData.DetailData = DtRenameResultType.Failed;
                 ResultData.ErrorType = DtResultErrorType.Error;
                 ResultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0046", ex.AddressMaxLength, CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
                 return ResultData;
@@ -629,11 +628,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         extraErrorMessage = this.Cabinet.GetDisplayItemName(this.m_fileItemWrapper.Location);
                     }
 
-                    CDtMessageDataCommon.SetErrorMessage(ex, DtWorkerProcessType.BrowserOpen, ref dtResultData, this.Cabinet, extraErrorMessage);
+                    CDtMessageDataCommon.SetErrorMessage(ex, DtWorkerProcessType.Rename, ref dtResultData, this.Cabinet, extraErrorMessage);
                 }
                 else
                 {
-                    CDtMessageDataCommon.SetErrorMessage(ex, DtWorkerProcessType.BrowserOpen, ref dtResultData, this.Cabinet);
+                    CDtMessageDataCommon.SetErrorMessage(ex, DtWorkerProcessType.Rename, ref dtResultData, this.Cabinet);
                 }
 
                 this.ResultData = dtResultData;

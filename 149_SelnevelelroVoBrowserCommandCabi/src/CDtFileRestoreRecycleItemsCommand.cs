@@ -171,7 +171,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     }
 
                     // The view is refreshed once after all removals rather than once per item.
-                    this.UpdateNavigationFileListView(m_selectedTreeItem);
+                    this.UpdateNavigationFileListView(m_selectedTreeItem, null);
                 }
 
                 // The overflow check runs whatever the outcome, including error runs and runs

@@ -46,7 +46,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // of the selected version.
                 if (i_versionListDialog == null)
                 {
-                    i_versionListDialog = CDtBrowserUtility.ValidateArgument(i_versionListDialog, "i_versionListDialog");
+                    i_versionListDialog = CDtBrowserUtility.ValidateArgument<CDtCabinetFileVersionHistoryDialog>(i_versionListDialog, "i_versionListDialog");
                 }
                 this.m_versionListDialog = i_versionListDialog;
                 this.m_fileItemWrapper = i_fileItemWrapper;
@@ -86,7 +86,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 if (e == null)
                 {
-                    e = CDtBrowserUtility.ValidateArgument(e, "e");
+                    e = CDtBrowserUtility.ValidateArgument<RunWorkerCompletedEventArgs>(e, "e");
                 }
 
                 // This is null when FileCheckOut returned before queuing the progress dialog: no
@@ -254,12 +254,12 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(e);
                 // This is the default message for access denied. Only on a Therefore library does
                 // a locked item get its own message.
-                string messageId = DtBrowserMessageIdConstant.MG_FLV_0018;
+                string messageId = CDtMessageId.MG_FLV_0018;
                 if (this.Cabinet.IsThereforeLibrary)
                 {
                     if (e is CDtItemLockedException)
                     {
-                        messageId = DtBrowserMessageIdConstant.MG_THR_0004;
+                        messageId = "MG_THR_0004";
                     }
                 }
 
@@ -273,50 +273,50 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(e);
                 result.Result = DtResultType.Error;
-                result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, DtBrowserMessageIdConstant.MG_FLV_0044, CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
+                result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, "MG_FLV_0044", CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
             }
             catch (CDtDMSNotFoundException e)
             {
                 CDtDefines.Logger.LogErrorException(e);
                 result.Result = DtResultType.Error;
                 result.ErrorType = DtResultErrorType.Error;
-                result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, DtBrowserMessageIdConstant.MG_FLV_0040, CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
+                result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, CDtMessageId.MG_FLV_0040, CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
             }
             catch (CDtItemNotFoundException e)
             {
                 CDtDefines.Logger.LogErrorException(e);
                 result.Result = DtResultType.Error;
-                result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, this.Cabinet.GetMessageId_MG_FLV_0041_OR_MG_THR_0003(), CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
+                result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, CDtCabinetHelper.GetMessageId_MG_FLV_0041_OR_MG_THR_0003(this.Cabinet), CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
             }
             catch (CDtUnauthorizedAccessException e)
             {
                 CDtDefines.Logger.LogErrorException(e);
                 result.Result = DtResultType.Error;
-                result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, this.Cabinet.GetMessageId_MG_FLV_0183_OR_MG_THR_0001(), CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
+                result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, CDtCabinetHelper.GetMessageId_MG_FLV_0183_OR_MG_THR_0001(this.Cabinet), CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
             }
             catch (CDtCredentialException e)
             {
                 CDtDefines.Logger.LogErrorException(e);
                 result.Result = DtResultType.Error;
-                result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, DtBrowserMessageIdConstant.MG_FLV_0010, CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
+                result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, CDtMessageId.MG_FLV_0010, CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
             }
             catch (CDtResourceThresholdException e)
             {
                 CDtDefines.Logger.LogErrorException(e);
                 result.Result = DtResultType.Error;
-                result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, DtBrowserMessageIdConstant.MG_FLV_0230, CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
+                result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, CDtMessageId.MG_FLV_0230, CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
             }
             catch (CDtUnCheckedOutException e)
             {
                 CDtDefines.Logger.LogErrorException(e);
                 result.Result = DtResultType.Error;
-                result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, DtBrowserMessageIdConstant.MG_THR_0005, CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
+                result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, CDtMessageId.MG_THR_0005, CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
             }
             catch (CDtOperationTimeoutException e)
             {
                 CDtDefines.Logger.LogErrorException(e);
                 result.Result = DtResultType.Error;
-                result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, DtBrowserMessageIdConstant.MG_THR_0006, CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
+                result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, CDtMessageId.MG_THR_0006, CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
             }
             catch (CDtDMSException e)
             {
@@ -326,11 +326,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 var message = String.Empty;
                 if (CDtExceptionUtility.IsNotCheckoutError(e))
                 {
-                    message = DtBrowserMessageIdConstant.MG_FLV_0248;
+                    message = CDtMessageId.MG_FLV_0248;
                 }
                 else
                 {
-                    message = DtBrowserMessageIdConstant.MG_FLV_0019;
+                    message = CDtMessageId.MG_FLV_0019;
                 }
                 result.Result = DtResultType.Error;
                 result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, message, CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
@@ -345,7 +345,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(e);
                 result.Result = DtResultType.Error;
                 // System.Exception carries no _ReturnCode, so a fixed error code is used.
-                result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, DtBrowserMessageIdConstant.MG_FLV_0019, CDtBrowserErrorCodeManager.Instance.GetProperty("092"));
+                result.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, CDtMessageId.MG_FLV_0019, CDtBrowserErrorCodeManager.Instance.GetProperty("092"));
             }
             finally
             {
@@ -442,8 +442,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // adds nothing. With no dialog the list stays empty, short-circuit evaluation
                 // keeps result[0] from being read, and Count is 0, so the comment stays empty.
                 // Under ALWAYS_CREATE a cancelled comment dialog still checks in.
-                if (this.Cabinet.HistoryManagement.Equals(DtHistoryManagementType.ALWAYS_CREATE)
-                    || (!this.Cabinet.HistoryManagement.Equals(DtHistoryManagementType.ALWAYS_CREATE)
+                if (this.Cabinet.HistoryManagement.Equals(DtHistoryManagementType.MAJOR_ONLY)
+                    || (!this.Cabinet.HistoryManagement.Equals(DtHistoryManagementType.MAJOR_ONLY)
                         && (!this.Cabinet.CanShowCheckinCommentDialog
                             || result[0].Equals(DtBrowserDialogResult.OK))))
                 {
@@ -504,40 +504,40 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     CDtDefines.Logger.LogErrorException(e);
                     io_resultData.Result = DtResultType.Error;
-                    io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, this.Cabinet.GetMessageId_MG_FLV_0183_OR_MG_THR_0001(), CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
+                    io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, CDtCabinetHelper.GetMessageId_MG_FLV_0183_OR_MG_THR_0001(this.Cabinet), CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
                 }
                 catch (CDtCredentialException e)
                 {
                     CDtDefines.Logger.LogErrorException(e);
                     io_resultData.Result = DtResultType.Error;
-                    io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, DtBrowserMessageIdConstant.MG_FLV_0010, CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
+                    io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, CDtMessageId.MG_FLV_0010, CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
                 }
                 catch (CDtItemNotFoundException e)
                 {
                     CDtDefines.Logger.LogErrorException(e);
                     io_resultData.Result = DtResultType.Error;
-                    io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, this.Cabinet.GetMessageId_MG_FLV_0041_OR_MG_THR_0003(), CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
+                    io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, CDtCabinetHelper.GetMessageId_MG_FLV_0041_OR_MG_THR_0003(this.Cabinet), CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
                 }
                 catch (CDtDMSNotFoundException e)
                 {
                     CDtDefines.Logger.LogErrorException(e);
                     io_resultData.Result = DtResultType.Error;
                     io_resultData.ErrorType = DtResultErrorType.Error;
-                    io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, DtBrowserMessageIdConstant.MG_FLV_0040, CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
+                    io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, CDtMessageId.MG_FLV_0040, CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
                 }
                 catch (CDtResourceThresholdException e)
                 {
                     CDtDefines.Logger.LogErrorException(e);
                     io_resultData.Result = DtResultType.Error;
                     io_resultData.ErrorType = DtResultErrorType.Error;
-                    io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, DtBrowserMessageIdConstant.MG_FLV_0230, CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
+                    io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, CDtMessageId.MG_FLV_0230, CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
                 }
                 catch (CDtOperationTimeoutException e)
                 {
                     CDtDefines.Logger.LogErrorException(e);
                     io_resultData.Result = DtResultType.Error;
                     io_resultData.ErrorType = DtResultErrorType.Error;
-                    io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, DtBrowserMessageIdConstant.MG_THR_0006, CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
+                    io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, CDtMessageId.MG_THR_0006, CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
                 }
                 catch (CDtDMSException e)
                 {
@@ -545,11 +545,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     var message = String.Empty;
                     if (CDtExceptionUtility.IsNotCheckoutError(e))
                     {
-                        message = DtBrowserMessageIdConstant.MG_FLV_0248;
+                        message = CDtMessageId.MG_FLV_0248;
                     }
                     else
                     {
-                        message = DtBrowserMessageIdConstant.MG_FLV_0019;
+                        message = CDtMessageId.MG_FLV_0019;
                     }
                     io_resultData.Result = DtResultType.Error;
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, message, CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
@@ -565,7 +565,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     io_resultData.Result = DtResultType.Error;
                     // System.Exception carries no _ReturnCode; this fixed code differs from the
                     // one used when the restore itself fails.
-                    io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, DtBrowserMessageIdConstant.MG_FLV_0019, CDtBrowserErrorCodeManager.Instance.GetProperty("093"));
+                    io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, CDtMessageId.MG_FLV_0019, CDtBrowserErrorCodeManager.Instance.GetProperty("093"));
                 }
 
                 // This stays null after any caught error, and m_historyInfoList then keeps its
@@ -588,7 +588,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (this.m_historyInfoList == null || this.m_historyInfoList.Count == 0)
                 {
                     io_resultData.Result = DtResultType.Error;
-                    io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, DtBrowserMessageIdConstant.MG_FLV_0019, CDtBrowserErrorCodeManager.Instance.GetProperty("001"));
+                    io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, CDtMessageId.MG_FLV_0019, CDtBrowserErrorCodeManager.Instance.GetProperty("001"));
                 }
             }
             finally

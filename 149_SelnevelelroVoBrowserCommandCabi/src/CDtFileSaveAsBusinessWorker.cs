@@ -6,7 +6,6 @@ using Selnevel.iW.Common.Exception;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Browser.BrowserLib;
 using Selnevel.elroVo.Browser.Common;
-using Selnevel.elroVo.Browser.Dialog.FileSortDialog;
 using Selnevel.elroVo.Browser.ViewModel.Logic;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.DMS;
@@ -18,7 +17,6 @@ using System.Collections.Generic;
 using System.Windows.Threading;
 using System.IO;
 using Selnevel.elroVo.CommonUI.FileSortDialog;
-using Selnevel.elroVo.DocumentModel.Common.Exception;
 
 namespace Selnevel.elroVo.Browser.Command.Cabinet
 {
@@ -112,7 +110,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (selectedRootItem == null)
                 {
                     resultData.Result = DtResultType.Error;
-                    resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, CDtFileSortDialogResources.MG_FLV_0188.ID, CDtBrowserErrorCodeManager.Instance.GetProperty("041"));
+                    resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0188", CDtBrowserErrorCodeManager.Instance.GetProperty("041"));
 
                     return;
                 }
@@ -154,10 +152,10 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // is the only failure signal read here.
                 if (this.Cabinet == null)
                 {
-                    CDtDefines.Logger.LogComment((uint)LoggingLevel.Debug, "It failed in the acquisition of CDtCabinet. {0} at {1}", selectedFilePath, this.GetType().Name + "." + CIwLogger.GetMethodName("doFileSaveAsBusinessWorker"));
+                    CDtDefines.Logger.LogComment(CDtLogLevel.For_Debug, "It failed in the acquisition of CDtCabinet. {0} at {1}", selectedFilePath, this.GetType().Name + "." + CIwLogger.GetMethodName("doFileSaveAsBusinessWorker"));
                     resultData.Result = DtResultType.Error;
                     resultData.ErrorType = DtResultErrorType.SystemError;
-                    resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, CDtFileSortDialogResources.MG_FLV_0019.ID, CDtBrowserErrorCodeManager.Instance.GetProperty("031"));
+                    resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, CDtMessageId.MG_FLV_0019, CDtBrowserErrorCodeManager.Instance.GetProperty("031"));
                     return;
                 }
                 
@@ -171,12 +169,12 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         && (DtAnnotationUpdateType.Extract == annotationUpdateType))
                     {
                         // オブジェクトファイル（IWX）を更新する
-                        CDtCabinetUpdateCommon.UpdateAnnotation(this.Cabinet, selectedFilePath, annotationTextList, hasAnnotation, totalPageNum, resultData);
+                        CDtCabinetUpdateCommon.UpdateAnnotation(this.Cabinet, selectedFilePath, annotationTextList, hasAnnotation, totalPageNum, resultData, this.LogicViewModel);
                     }
                     else
                     {
                         // オブジェクトファイル（IWX）の更新しない場合は上書き保存を成功扱いにする
-                        CDtDefines.Logger.LogComment((uint)LoggingLevel.Information, "Iwx do not update because {0} : SaveFilePath = [{1}] DtAnnotationUpdateType = [{2}] at {3}"
+                        CDtDefines.Logger.LogComment(CDtLogLevel.Inside, "Iwx do not update because {0} : SaveFilePath = [{1}] DtAnnotationUpdateType = [{2}] at {3}"
                                 , "Library Capability is not Target or DtAnnotationUpdateType is not NotExtract", saveFilePath, annotationUpdateType
                                 , this.GetType().Name + "." + CIwLogger.GetMethodName("doFileSaveAsBusinessWorker"));
                         // None marks the save as finished without an IWX update; it is neither
@@ -247,7 +245,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // a new path is only logged.
                     if (this.Cabinet.IsThereforeLibrary)
                     {
-                        CDtDefines.Logger.LogComment((uint)LoggingLevel.Information, "Therefore Library Uploaded File.: originalSelectedPath = [{0}] -> selectedPath = [{1}] at {2}", originalSelectedPath, selectedFilePath, this.GetType().Name + "." + CIwLogger.GetMethodName("doFileSaveAsBusinessWorker"));
+                        CDtDefines.Logger.LogComment(CDtLogLevel.Inside, "Therefore Library Uploaded File.: originalSelectedPath = [{0}] -> selectedPath = [{1}] at {2}", originalSelectedPath, selectedFilePath, this.GetType().Name + "." + CIwLogger.GetMethodName("doFileSaveAsBusinessWorker"));
                     }
                     else
                     {
@@ -257,11 +255,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         // path.
                         resultData.Result = DtResultType.Error;
                         resultData.ErrorType = DtResultErrorType.Warning;
-                        resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, CDtBrowserLibResources.MG_KTD_0009.ID, dtItem.FileLeafName);
+                        resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_KTD_0009", dtItem.FileLeafName);
                     }
                 }
 
-                CDtDefines.Logger.LogComment((uint)LoggingLevel.Debug, "FileSave:{0} -> {1} at {2}", saveFilePath, selectedFilePath, this.GetType().Name + "." + CIwLogger.GetMethodName("doFileSaveAsBusinessWorker"));
+                CDtDefines.Logger.LogComment(CDtLogLevel.For_Debug, "FileSave:{0} -> {1} at {2}", saveFilePath, selectedFilePath, this.GetType().Name + "." + CIwLogger.GetMethodName("doFileSaveAsBusinessWorker"));
 
             }
             //接続先が無いのでリトライせずにエラー処理を行う
@@ -269,7 +267,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtFileSortDialogResources.MG_FLV_0045.ID, CDtBrowserErrorCodeManager.Instance.GetProperty("001"));
+                resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtMessageId.MG_FLV_0045, CDtBrowserErrorCodeManager.Instance.GetProperty("001"));
             }
             catch (CDtCabinetBusinessWorkerException)
             {
@@ -281,7 +279,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
                 resultData.Result = DtResultType.Error;
                 resultData.ErrorType = DtResultErrorType.Error;
-                resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtFileSortDialogResources.MG_FLV_0046.ID, ex.AddressMaxLength, CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
+                resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtMessageId.MG_FLV_0046, ex.AddressMaxLength, CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
             }
             catch (CDtInvalidItemNameException ex)
             {
@@ -295,7 +293,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
                 resultData.Result = DtResultType.Error;
                 resultData.ErrorType = DtResultErrorType.Error;
-                resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtFileSortDialogResources.MG_FLV_0049.ID, ex.FolderNameMaxLength, ex.FileNameMaxLength, CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
+                resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtMessageId.MG_FLV_0049, ex.FolderNameMaxLength, ex.FileNameMaxLength, CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
             }
             catch (CDtInvalidTitleException ex)
             {
@@ -309,7 +307,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
                 resultData.Result = DtResultType.Error;
                 resultData.ErrorType = DtResultErrorType.SystemError;
-                resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtFileSortDialogResources.MG_FLV_0185.ID, CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
+                resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtMessageId.MG_FLV_0185, CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
             }
             catch (CDtPdfLockedException ex)
             {
@@ -335,7 +333,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 resultData.Result = DtResultType.Error;
-                resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtFileSortDialogResources.MG_FLV_0019.ID, CDtBrowserErrorCodeManager.Instance.GetProperty("011"));
+                resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtMessageId.MG_FLV_0019, CDtBrowserErrorCodeManager.Instance.GetProperty("011"));
             }
             finally
             {
@@ -353,7 +351,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (!isItemExistInCabinet)
                 {
                     // 処理を行う上で存在しないアイテムにアクセスした場合は、詳細コードを設定してキャビネットアクセスに影響を及ぼさないようにする
-                    resultData.DetailData = DtBrowserLibWorkerResultDetail.SucceededAndExecuteCabinetAccessFailure;
+                    resultData.DetailData = DtBrowserLibWorkerResultDetail.SavefileNotExists;
                 }
                 // The caller reads the outcome only from e.Result. Every return and every caught
                 // exception above still passes through here.
@@ -406,7 +404,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             bool forceUploadOnly;
             // ForceNotExtract means upload only, with no properties. Extract builds annotation
             // properties from the cabinet's extension properties. Anything else is a plain upload.
-            if (DtAnnotationUpdateType.ForceNotExtract.Equals(i_annotationUpdateType))
+            if (DtAnnotationUpdateType.NotExtract.Equals(i_annotationUpdateType))
             {
                 uploadProperties = null;
                 forceUploadOnly = true;              
@@ -453,7 +451,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         String importFolderName = CDtBrowserPathUtility.GetFolderPath(io_selectedPath, false);
 
                         CDtFileItem importedFileItem = categoryImporter.Upload(
-                            DtCategoryImporterMode.FileIndiceAssignFolder,
+                            DtCategoryImporterMode.Upload,
                             saveFilePath, CDtCommonDataUtility.CreateCategoryImportFileItem(importFolderName),
                             uploadCategoryColumns, forceUploadOnly, annotationString) as CDtFileItem;
 
@@ -485,7 +483,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             {
                                 o_resultData.Result = DtResultType.Error;
                                 o_resultData.ErrorType = DtResultErrorType.Error;
-                                o_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtFileSortDialogResources.MG_FLV_0020.ID, CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
+                                o_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtMessageId.MG_FLV_0020, CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                                 throw new CDtCabinetBusinessWorkerException();
                             }
                             catch (CDtItemLockedException ex)
@@ -520,7 +518,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     }
                     else
                     {
-                        o_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtFileSortDialogResources.MG_FLV_0019.ID, CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
+                        o_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtMessageId.MG_FLV_0019, CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                     }
                     throw new CDtCabinetBusinessWorkerException();
                 }
@@ -554,7 +552,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         {
                             o_resultData.Result = DtResultType.Error;
                             o_resultData.ErrorType = DtResultErrorType.Error;
-                            o_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtFileSortDialogResources.MG_FLV_0020.ID, CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
+                            o_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtMessageId.MG_FLV_0020, CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                             throw new CDtCabinetBusinessWorkerException();
                         }
                         catch (CDtItemLockedException ex)
@@ -604,7 +602,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             {
                                 o_resultData.Result = DtResultType.Error;
                                 o_resultData.ErrorType = DtResultErrorType.Error;
-                                o_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtFileSortDialogResources.MG_FLV_0020.ID, CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
+                                o_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtMessageId.MG_FLV_0020, CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                                 throw new CDtCabinetBusinessWorkerException();
                             }
                         }
@@ -644,7 +642,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     }
                     else
                     {
-                        o_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtFileSortDialogResources.MG_FLV_0019.ID, CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
+                        o_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtMessageId.MG_FLV_0019, CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                     }
                     throw new CDtCabinetBusinessWorkerException();
                 }

@@ -80,7 +80,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogFunctionStart(this.GetType().Name + "." + CIwLogger.GetMethodName(".ctor"));
 
-                this.WorkerProcessType = DtWorkerProcessType.CabinetFileUpload;
+                this.WorkerProcessType = DtWorkerProcessType.FileUpload;
 
                 if (i_fileItemWrapper != null)
                 {
@@ -261,7 +261,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     var newFileItemWrapper = CDtFileItemWrapper.CreateInstance(newItem, this.ThumbnailsRequest, this.Cabinet, fileItem.GetEmphasis());
                     
-                    if (DtBrowserType.Cabinet.Equals(this.ExecuteAgent.Browser.Type))
+                    if (DtBrowserType.MainBrowser.Equals(this.ExecuteAgent.Browser.Type))
                     {
                         //-- Get checkout folder
                         checkoutFolder = this.ExecuteAgent.Browser.Status.FileListData.ParentNode.ViewItem as CDtCheckoutFolder;                        

@@ -437,7 +437,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 }
                 // 正常終了時
                 if ((e.ProgressPercentage == 100) && 
-                    (this.CommandParameter.BrowserType == DtBrowserType.FileList))
+                    (this.CommandParameter.BrowserType == DtBrowserType.MainBrowser))
                 {
                     // ナビゲーションパネルのファイルリストも更新する
                     this.UpdateNaviFileListObservableCollection(this.NavigationTreeItem, false);
@@ -1115,11 +1115,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     {
                         displayName = Cabinet.GetDisplayItemName(filewrapper.Location);
                     }
-                    CDtMessageDataCommon.SetErrorMessage(ex, DtWorkerProcessType.Backend, ref resultData, Cabinet, displayName);
+                    CDtMessageDataCommon.SetErrorMessage(ex, DtWorkerProcessType.Update, ref resultData, Cabinet, displayName);
                 }
                 else
                 {
-                    CDtMessageDataCommon.SetErrorMessage(ex, DtWorkerProcessType.Backend, ref resultData, Cabinet, null);
+                    CDtMessageDataCommon.SetErrorMessage(ex, DtWorkerProcessType.Update, ref resultData, Cabinet, null);
                 }
                 this.ResultData = resultData;
 
@@ -1191,7 +1191,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                                 // DoAll checks in this file and every later one without asking
                                 // again.
-                                if (DtBrowserDialogResult.DoAll.Equals(result))
+                                if (DtBrowserDialogResult.AllApply.Equals(result))
                                 {
                                     isCheckInTargetAll = true;
                                 }
@@ -1343,7 +1343,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // unchanged.
                     if ((m_isCheckInComentAll && returnValue == null) ||
                         (this.Cabinet.CanShowCheckinCommentDialog == false ||
-                        this.Cabinet.HistoryManagement.Equals(DtHistoryManagementType.Invalid) ||
+                        this.Cabinet.HistoryManagement.Equals(DtHistoryManagementType.NONE) ||
                         returnValue[0].Equals(DtBrowserDialogResult.OK) ||
                         returnValue[0].Equals(DtBrowserDialogResult.AllApply)))
                     {

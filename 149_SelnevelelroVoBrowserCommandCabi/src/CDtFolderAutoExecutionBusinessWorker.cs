@@ -1,19 +1,13 @@
 using System;
 using System.ComponentModel;
 
-using Selnevel.elroVo.Common.Data.Cabinet;
-using Selnevel.elroVo.DMS.IIDMS.Cabinet;
 using Selnevel.iW.Common.Exception;
 using Selnevel.elroVo.Browser.Common;
-using Selnevel.elroVo.Browser.Common.Plugin;
 using Selnevel.elroVo.Browser.Dialog;
 using Selnevel.elroVo.Browser.ViewModel.Common;
 using Selnevel.elroVo.Browser.ViewModel.Logic;
 using Selnevel.elroVo.Browser.ViewModel.Logic.AutoExecutionTask;
-using Selnevel.elroVo.Browser.ViewModel.Logic.BusinessWorker;
-using Selnevel.elroVo.Browser.ViewModel.Logic.BusinessWorker.Cabinet;
 using Selnevel.elroVo.Library.UI;
-using Selnevel.elroVo.DMS.Utility.DMSManager;
 using Selnevel.elroVo.TaskTray.NewDocumentArrival.AutoExecutionFilesManager;
 using Selnevel.elroVo.TaskTray.NewDocumentArrival.AutoExecutionTargetManager;
 using Selnevel.iW.Common.Library.Log;

@@ -2,22 +2,15 @@ using System;
 using System.Windows;
 
 using Selnevel.elroVo.Browser.Common;
-using Selnevel.elroVo.Browser.Common.Plugin;
 using Selnevel.elroVo.Browser.ViewModel.Common;
 using Selnevel.elroVo.Browser.ViewModel.Logic;
-using Selnevel.elroVo.Browser.ViewModel.Logic.BusinessWorker;
-using Selnevel.elroVo.DMS.ConnectionManager;
 using Selnevel.elroVo.TaskTray.NewDocumentArrival.AutoExecutionFilesManager;
 using Selnevel.elroVo.TaskTray.NewDocumentArrival.AutoExecutionTargetManager;
 using Selnevel.elroVo.TaskTray.NewDocumentArrival.MonitorFilesManager;
-using Selnevel.elroVo.Common.Data.Cabinet;
 using Selnevel.elroVo.Common.SystemSettings;
-using Selnevel.elroVo.DMS.IIDMS.Cabinet;
-using Selnevel.elroVo.DMS.IIDMS.Document;
 using Selnevel.elroVo.DMS.LibraryManager;
 using Selnevel.elroVo.Library.UI;
 using System.IO;
-using Selnevel.elroVo.Browser.ViewModel.Logic.BusinessWorker.Cabinet;
 
 namespace Selnevel.elroVo.Browser.Command.Cabinet
 {
@@ -202,7 +195,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
               break;
 
             //Continue
-            case DtMessageResult.Continue:
+            case DtMessageResult.No:
               result = true;
               break;
 
@@ -290,7 +283,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         var ownerInfo = CDtAutoExecutionFolderManager.Instance.GetOwnerInfo(i_folderPath);
         // Add uses different message codes from every other setting type; only Yes allows the
         // takeover.
-        if (ownerInfo.Owner.Equals(DtAutoExecutionFolderOwner.Other))
+        if (ownerInfo.Owner.Equals(DtAutoExecutionFolderOwner.Others))
         {
           string messageCode;
           if (i_settingType == DtFolderAutoExecutionExecutorSettingType.Add)

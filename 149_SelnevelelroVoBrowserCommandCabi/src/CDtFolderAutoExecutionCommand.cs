@@ -165,7 +165,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (CDtCabinetGetListCommon.GetNavigationFocusedItem(ExecuteAgent) == null
                     && ExecuteAgent.Browser.Status.SelectedFileListItems.Count > 0)
                 {
-                    CDtLogicViewModelUtility.SetCurrentPane(ExecuteAgent, DtPaneType.LowerView);
+                    CDtLogicViewModelUtility.SetCurrentPane(ExecuteAgent, DtPaneType.FileList);
                 }
 
                 // Command availability is refreshed after every run that does not end in Error.

@@ -17,6 +17,7 @@ using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.DMS.Exception;
 using Selnevel.elroVo.TaskTray.NewDocumentArrival.AutoExecutionTargetManager;
 using Selnevel.elroVo.TaskTray.NewDocumentArrival.MonitorTargetManager;
+using Selnevel.iW.Common.Library.Log;
 
 namespace Selnevel.elroVo.Browser.Command.Cabinet
 {
@@ -71,7 +72,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         {
             try
             {
-                CDtDefines.Logger.LogFunctionStart();
+                CDtDefines.Logger.LogFunctionStart(GetType().Name + "." + CIwLogger.GetMethodName(".ctor"));
 
                 // The handler is attached once per instance, so each run of this worker performs
                 // one color change.
@@ -79,7 +80,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             }
             finally
             {
-                CDtDefines.Logger.LogFunctionEnd();
+                CDtDefines.Logger.LogFunctionEnd(GetType().Name + "." + CIwLogger.GetMethodName(".ctor"));
             }
         }
 
@@ -99,7 +100,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             CDtResultData resultData = null;
             try
             {
-                CDtDefines.Logger.LogLocalFunctionStart();
+                CDtDefines.Logger.LogLocalFunctionStart(GetType().Name + "." + CIwLogger.GetMethodName());
 
                 resultData = new CDtResultData();
 
@@ -321,7 +322,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     return;
                 }
 
-                CDtDefines.Logger.LogComment(15u, "FolderColor:{0} {1} at {2}", newColor.Name, FolderItemWrapper.FolderItem.Location, CDtLogHelper.MethodName);
+                CDtDefines.Logger.LogComment(15u, "FolderColor:{0} {1} at {2}", newColor.Name, FolderItemWrapper.FolderItem.Location, GetType().Name + "." + CIwLogger.GetMethodName());
                 // Progress 100 is reported only once the save and the reload have both succeeded.
                 this.ReportProgress(100);
             }
@@ -342,7 +343,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // Every path, including the early returns and the cancel paths, hands its result
                 // to the worker here.
                 e.Result = resultData;
-                CDtDefines.Logger.LogLocalFunctionEnd("Result = {0}", resultData.Result);
+                CDtDefines.Logger.LogLocalFunctionEnd(GetType().Name + "." + CIwLogger.GetMethodName(), "Result = {0}", resultData.Result);
             }
         }
 

@@ -4,7 +4,6 @@ using System;
 using System.ComponentModel;
 using System.Windows.Input;
 using System.Reflection;
-using Selnevel.elroVo.Browser.Command.Common;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.ViewModel.Common;
 using Selnevel.elroVo.Browser.ViewModel.Logic;
@@ -159,7 +158,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     CDtTreeItemViewModel targetItem = null;
                     //検索結果一覧タブでフォルダカラー変更したとき、検索結果一覧のリストビューに反映させる
-                    if (DtBrowserType.CabinetResultBrowser.Equals(this.ExecuteAgent.Browser.Type) == true && this.ExecuteAgent.Browser.Status.FileListData.ParentNode != null)
+                    if (DtBrowserType.Search.Equals(this.ExecuteAgent.Browser.Type) == true && this.ExecuteAgent.Browser.Status.FileListData.ParentNode != null)
                     {
                         // The search-result list is searched only in the result browser and only
                         // when the file list has a parent node. Otherwise targetItem stays null
@@ -184,7 +183,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 }
 
                 //検索一覧でナビゲーションにデータがない場合は更新しない。ただし検索一覧の場合はNavigationTreeItemがヌルになる
-                if (!DtBrowserType.CabinetResultBrowser.Equals(this.ExecuteAgent.Browser.Type) || this.NavigationTreeItem == null || this.NavigationTreeItem.HasItems)
+                if (!DtBrowserType.Search.Equals(this.ExecuteAgent.Browser.Type) || this.NavigationTreeItem == null || this.NavigationTreeItem.HasItems)
                 {
                     //カラー変更でフォルダが移動しないとフォーカスが消えないので、ナビゲーションペインのデータを更新して現在読込中のフォーカスをつける
                     base.UpdateNaviObservableCollection(this.NavigationTreeItem, true);
@@ -194,7 +193,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 //新規ナビゲーション用アイテムを更新した後でないとフォーカスが取れないので、ナビゲーション更新の下に書いておく
                 if (CDtCabinetGetListCommon.GetNavigationFocusedItem(this.ExecuteAgent) == null && this.ExecuteAgent.Browser.Status.SelectedFileListItems.Count > 0)
                 {
-                    CDtLogicViewModelUtility.SetCurrentPane(this.ExecuteAgent, DtPaneType.Right);
+                    CDtLogicViewModelUtility.SetCurrentPane(this.ExecuteAgent, DtPaneType.FileList);
                 }
             }
             finally

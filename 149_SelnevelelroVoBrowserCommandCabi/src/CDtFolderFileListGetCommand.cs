@@ -3,33 +3,17 @@ using System.ComponentModel;
 using System.Reflection;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Browser.Common;
-using Selnevel.elroVo.Browser.Command.Common;
-using Selnevel.elroVo.Browser.ListItemOperationDialog.Dialog;
 
 using Selnevel.elroVo.Browser.ViewModel.Common;
 using Selnevel.elroVo.Browser.ViewModel.Logic;
 using Selnevel.elroVo.Browser.ViewModel.UI;
 using Selnevel.elroVo.Common.Data;
 using Drawing = System.Drawing;
-using iWL = Selnevel.iW.Common.Library.CDtMessageFormater07;
 using System.Collections.Generic;
-using Selnevel.elroVo.Browser.Common.FileListColumnInfo;
 using Selnevel.iW.Common.Library;
-using Selnevel.elroVo.Browser.CommonUI.Common;
 using System.Windows.Input;
-using Selnevel.elroVo.Browser.Common.CommonDefinitions;
-using Selnevel.elroVo.Browser.Common.Category;
-using Selnevel.elroVo.Browser.ViewModelUI.BrowserController;
-using Selnevel.elroVo.Common.Data.SystemInfo;
 using System.Windows.Media;
-using Selnevel.elroVo.Browser.Common.Agent;
-using Selnevel.elroVo.Browser.ViewModel.Agent;
-using Selnevel.elroVo.Browser.CommonUI.Control;
-using Selnevel.elroVo.Browser.ViewModelUI.Control;
-using Selnevel.elroVo.Browser.Query;
-using Selnevel.elroVo.Browser.ViewModelCommon.Dialog.FileList;
 using Selnevel.elroVo.Common.SystemSettings;
-using Selnevel.elroVo.Browser.CommonUI.UiCommon;
 using Selnevel.iW.Common.Exception;
 using Selnevel.elroVo.DMS.Utility;
 
@@ -434,7 +418,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         {
             if (io_e == null)
             {
-                io_e = CDtBrowserUtility.ValidateArgument(io_e, "io_e");
+                io_e = CDtBrowserUtility.ValidateArgument<DoWorkEventArgs>(io_e, "io_e");
             }
 
             // Order must match the COMMAND_RESULT_*_INDEX constants read by CorrectToCancelResult
@@ -463,7 +447,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 if (e == null)
                 {
-                    e = CDtBrowserUtility.ValidateArgument(e, "e");
+                    e = CDtBrowserUtility.ValidateArgument<RunWorkerCompletedEventArgs>(e, "e");
                 }
 
                 this.LogicViewModel.ListGettingFileListItemsSelectedEvent -= selectionChangedEventHandler;
@@ -507,12 +491,12 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             // restored to its previous value.
                             Boolean updateCache = this.LogicViewModel.Agent.NavigationHelper.DoUpdateCache;
                             this.LogicViewModel.Agent.NavigationHelper.DoUpdateCache = false;
-                            UpdateNavigationFileListView(NavigationTreeItem);
+                            UpdateNavigationFileListView(NavigationTreeItem, null);
                             this.LogicViewModel.Agent.NavigationHelper.DoUpdateCache = updateCache;
                         }
                         else
                         {
-                            UpdateNavigationFileListView(NavigationTreeItem);
+                            UpdateNavigationFileListView(NavigationTreeItem, null);
 
                             if (LogicViewModel.Agent.Browser.Status.SelectedFileListItems.Count > 0)
                             {
@@ -526,16 +510,16 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         // Monitoring is set up only in the new-arrival monitor window and only for
                         // address updates; sites are watched as Web, everything else as
                         // FolderOrFile.
-                        if (DtBrowserType.NewArrivalMonitorWindow.Equals(LogicViewModel.Agent.Browser.Type) && this.m_isAddressUpdate)
+                        if (DtBrowserType.MainBrowser.Equals(LogicViewModel.Agent.Browser.Type) && this.m_isAddressUpdate)
                         {
-                            DtFolderType folderType = DtFolderType.FolderOrFile;
+                            DtFolderType folderType = DtFolderType.Empty;
                             if (typeof(CDtSite).Equals(this.NavigationTreeItem.ViewItem.GetType()))
                             {
-                                folderType = DtFolderType.Web;
+                                folderType = DtFolderType.Empty;
                             }
                             else
                             {
-                                folderType = DtFolderType.FolderOrFile;
+                                folderType = DtFolderType.Empty;
                             }
 
                             // Capability flags are copied before Initialize so the monitor starts
@@ -586,7 +570,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 if (e == null)
                 {
-                    e = CDtBrowserUtility.ValidateArgument(e, "e");
+                    e = CDtBrowserUtility.ValidateArgument<RunWorkerCompletedEventArgs>(e, "e");
                 }
 
                 CorrectToCancelResult(e);
@@ -616,12 +600,12 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     {
                         Boolean updateCache = this.LogicViewModel.Agent.NavigationHelper.DoUpdateCache;
                         this.LogicViewModel.Agent.NavigationHelper.DoUpdateCache = false;
-                        UpdateNavigationFileListView(NavigationTreeItem);
+                        UpdateNavigationFileListView(NavigationTreeItem, null);
                         this.LogicViewModel.Agent.NavigationHelper.DoUpdateCache = updateCache;
                     }
                     else
                     {
-                        UpdateNavigationFileListView(NavigationTreeItem);
+                        UpdateNavigationFileListView(NavigationTreeItem, null);
 
                         if (LogicViewModel.Agent.Browser.Status.SelectedFileListItems.Count > 0)
                         {
@@ -663,18 +647,18 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     this.LogicViewModel.Agent.Browser.Status.SelectedNavigationNode = this.NavigationTreeItem;
                 }
 
-                if (DtBrowserType.NewArrivalMonitorWindow.Equals(LogicViewModel.Agent.Browser.Type) && this.m_isAddressUpdate)
+                if (DtBrowserType.MainBrowser.Equals(LogicViewModel.Agent.Browser.Type) && this.m_isAddressUpdate)
                 {
-                    DtFolderType folderType = DtFolderType.FolderOrFile;
+                    DtFolderType folderType = DtFolderType.Empty;
                     if (typeof(CDtSite).Equals(this.NavigationTreeItem.ViewItem.GetType()))
                     {
-                        folderType = DtFolderType.Web;
+                        folderType = DtFolderType.Empty;
                     }
                     else
                     {
                         //Under the assumption that whole drive is divided into FolderOrFile,
                         //Set the Drive to FolderOrFile
-                        folderType = DtFolderType.FolderOrFile;
+                        folderType = DtFolderType.Empty;
                     }
 
                     if (this.Cabinet != null && this.Cabinet.CabinetCapability != null)
@@ -690,7 +674,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                     if (monitorTargetItem != null && monitorTargetItem.IsEnabledMonitoringFolder)
                     {
-                        if (DtBrowserType.NewArrivalMonitorWindow.Equals(LogicViewModel.Agent.Browser.Type))
+                        if (DtBrowserType.MainBrowser.Equals(LogicViewModel.Agent.Browser.Type))
                         {
                             Delegate updateDocumentMonitorWindowDelegate = LogicViewModel.Agent.MainBrowserController.UpdateDocumentMonitorWindowDelegate;
                             if (updateDocumentMonitorWindowDelegate != null)
@@ -793,7 +777,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         private static bool hasGotAllProperties(CDtLogicViewModel i_logicViewModel, CDtTreeItemViewModel i_selectedDirectoryItem)
         {
             bool result = true;
-            string sortKey = CDtBrowserDefinitions.BROWSER_KEY_ITEM_LEAF_NAME;
+            string sortKey = CDtItemBasicDefine.ITEM_PROPERTY_FILELEAFNAME;
 
             if (i_logicViewModel != null
                 && i_selectedDirectoryItem != null
@@ -825,7 +809,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             // A sort on the extension column matches the item-extension basic
                             // property.
                             if (key.Item.Equals(sortKey, StringComparison.OrdinalIgnoreCase)
-                                || ((sortKey.Equals(CDtBrowserDefinitions.BROWSER_KEY_EXTENSION, StringComparison.OrdinalIgnoreCase)) && key.Item.Equals(CDtBrowserDefinitions.BROWSER_KEY_ITEM_EXTENSION, StringComparison.OrdinalIgnoreCase)))
+                                || ((sortKey.Equals(CDtBrowserDefinitions.BROWSER_KEY_EXTENSION, StringComparison.OrdinalIgnoreCase)) && key.Item.Equals(CDtItemBasicDefine.ITEM_PROPERTY_FILEEXTENSION, StringComparison.OrdinalIgnoreCase)))
                             {
                                 if (cabinetData.ExtensionProperties != null
                                      && cabinetData.ExtensionProperties.Count > 0)
@@ -858,7 +842,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         // leaf name.
                         if (config != null)
                         {
-                            config.SortKey = CDtBrowserDefinitions.BROWSER_KEY_ITEM_LEAF_NAME;
+                            config.SortKey = CDtItemBasicDefine.ITEM_PROPERTY_FILELEAFNAME;
                         }
                     }
                 }

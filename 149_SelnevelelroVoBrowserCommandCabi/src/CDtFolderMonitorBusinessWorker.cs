@@ -82,28 +82,28 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet {
 
                 try {
                     //実行契機の判断
-                    var executorTriggerType = DtFolderMonitorExecutorTriggerType.Unknown;
+                    var executorTriggerType = DtFolderMonitorExecutorTriggerType.None;
                     // A DataManagementSmallView browser always wins. Otherwise, and also when
                     // there is no agent or browser, the navigation-pane flag chooses between the
                     // two arrival-notification triggers.
                     if (null != ExecuteAgent && null != ExecuteAgent.Browser) {
                         //サマリで実行している場合にはサマリからのステータス設定
-                        if (ExecuteAgent.Browser.Type.Equals(DtBrowserType.DataManagementSmallView)) {
-                            executorTriggerType = DtFolderMonitorExecutorTriggerType.DataManagementSmallView;
+                        if (ExecuteAgent.Browser.Type.Equals(DtBrowserType.Search)) {
+                            executorTriggerType = DtFolderMonitorExecutorTriggerType.SearchWindow;
                         } else {
                             //フォルダ監視設定の画面から実行しているかどうかで判定する
                             if (this.IsMonitorFromNavigationPane) {
-                                executorTriggerType = DtFolderMonitorExecutorTriggerType.MonitorOrganizeFileArriveNotification;
+                                executorTriggerType = DtFolderMonitorExecutorTriggerType.Navigation;
                             } else {
-                                executorTriggerType = DtFolderMonitorExecutorTriggerType.MonitorArriveNotification;
+                                executorTriggerType = DtFolderMonitorExecutorTriggerType.FileList;
                             }
                         }
                     } else {
                         //フォルダ監視設定の画面から実行しているかどうかで判定する
                         if (this.IsMonitorFromNavigationPane) {
-                            executorTriggerType = DtFolderMonitorExecutorTriggerType.MonitorOrganizeFileArriveNotification;
+                            executorTriggerType = DtFolderMonitorExecutorTriggerType.Navigation;
                         } else {
-                            executorTriggerType = DtFolderMonitorExecutorTriggerType.MonitorArriveNotification;
+                            executorTriggerType = DtFolderMonitorExecutorTriggerType.FileList;
                         }
                     }
 
@@ -122,7 +122,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet {
                     //監視設定先の取得
                     var monitorTargetPath = MonitorTargetViewItem.MonitorTargetLocation;
 
-                    DtMonitorTargetType newMonitorTargetType = DtMonitorTargetType.LocalDisk;
+                    DtMonitorTargetType newMonitorTargetType = DtMonitorTargetType.Normal;
 
                     CDtDefines.Logger.LogComment(15u, "CDtMonitorTargetHandler:GetMonitorTargetType {0} at {1}",
                         monitorTargetPath, GetType().Name + "." + CIwLogger.GetMethodName("doCabinetFolderMonitorWorkEventHandler"));

@@ -38,7 +38,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet {
                 CDtDefines.Logger.LogFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
 
                 if (null == i_logicViewModel) {
-                    i_logicViewModel = CDtBrowserUtility.ValidateArgument(i_logicViewModel, "i_logicViewModel");
+                    i_logicViewModel = CDtBrowserUtility.ValidateArgument<CDtLogicViewModel>(i_logicViewModel, "i_logicViewModel");
                 }
 
                 //ツリーの展開情報比較用にエージェントを保持

@@ -183,7 +183,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             this.LogicViewModel.ViewMonitorManager.CanFileSystemWatcher = this.Cabinet.CabinetCapability.CanFileSystemWatcher;
                         }
 
-                        this.LogicViewModel.ViewMonitorManager.Initialize(oldTreeItem, DtFolderType.Old);
+                        this.LogicViewModel.ViewMonitorManager.Initialize(oldTreeItem, DtFolderType.Empty);
                     }
                 }
 
@@ -702,7 +702,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     if (this.m_updateTreeItem != null && this.m_updateTreeItem.FileListItems != null && this.m_updateTreeItem.FileListItems.Count != 0)
                     {
                         // Update file/folder lists
-                        CDtGetItemListCommon.GetItemList(this.LogicViewModel, this.Cabinet, this.m_updateTreeItem, this.Worker, this.ThumbnailsRequest, this.ResultData, this.m_folderItemWrapper.Address, true);
+                        CDtGetItemListCommon.GetItemList(this.LogicViewModel, this.Cabinet, this.m_updateTreeItem, this.Worker, this.ThumbnailsRequest, this.ResultData, this.m_folderItemWrapper.Address, true, null);
                         // In sync mode the handler is attached before the ReportProgress(100)
                         // below, so it receives that report.
                         if (this.IsRunWorkerSync)
@@ -855,7 +855,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // only when the old location is an action folder, a monitor target or an
                 // auto-execution target.
                 if (DtBrowserType.MainBrowser.Equals(this.ExecuteAgent.Browser.Type)
-                    || DtBrowserType.SelectBrancDialog.Equals(this.ExecuteAgent.Browser.Type))
+                    || DtBrowserType.FolderBrowserDialog.Equals(this.ExecuteAgent.Browser.Type))
                 {
                     bool isFollowActionFolder = CDtCabinetCommandUtility.IsCheckFollowActionFolder(this.LogicViewModel, this.m_oldLocation);
                     bool isFollowMonitorTarget = CDtCabinetCommandUtility.IsCheckFollowMonitorTarget(this.m_oldLocation);

@@ -333,6 +333,28 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             return true;
         }
 
+        /// <summary>
+        /// バージョン情報表示コマンドの実行
+        /// </summary>
+        /// <returns></returns>
+        private bool executeVersionInformationShowCommand()
+        {
+            try
+            {
+                CDtDefines.Logger.LogLocalFunctionStart(this.GetType().Name + "." + CIwLogger.GetMethodName("executeVersionInformationShowCommand"));
+
+                // 製品名とバージョンを表示するダイアログをブラウザのウィンドウをオーナーにしてモーダルで表示する
+                var versionInformationDialog = new Selnevel.elroVo.TaskTray.DocumentMonitor.CDtVersionInformationDialog();
+                versionInformationDialog.Owner = this.LogicViewModel.Agent.OwnerWindow;
+                versionInformationDialog.ShowDialog();
+                return true;
+            }
+            finally
+            {
+                CDtDefines.Logger.LogLocalFunctionEnd(this.GetType().Name + "." + CIwLogger.GetMethodName("executeVersionInformationShowCommand"));
+            }
+        }
+
         #endregion // バージョン情報起動メニューの活性判断
 
         #region フィーダー情報起動メニューの活性判断

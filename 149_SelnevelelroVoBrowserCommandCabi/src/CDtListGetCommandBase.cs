@@ -22,6 +22,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         private DtWorkerProcessType m_workerProcessType;
 
         /// <summary>
+        /// メモリ不足のエラーコードの処理番号 (一覧の取得)。
+        /// </summary>
+        private const int PROCESS_ORDER_VALUE_GET_LIBRARY = 1;
+
+        /// <summary>
         /// 実行中のマウスカーソルを取得します。
         /// </summary>
         public override System.Windows.Input.Cursor ExecutingMouseCursor
@@ -147,7 +152,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     DtResultType orgResult = data.Result; //ログ出力用に保存
                     CDtCabinetUtility.SetCommandCanceledResultData(data);
                     // キャンセルメッセージ出力
-                    CDtDefines.Logger.LogComment(LogLevelDetail.LOG_LEVEL_1,
+                    CDtDefines.Logger.LogComment(CDtLogLevel.Error,
                         this.GetType().Name + " execution result is changed from [{0}] to [{1}] by {2}",
                         orgResult, data.Result, GetType().Name + "." + CIwLogger.GetMethodName());
                 }
@@ -248,7 +253,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         {
             if (io_e == null)
             {
-                io_e = CDtBrowserUtility.ValidateArgument(io_e, "io_e");
+                io_e = CDtBrowserUtility.ValidateArgument<DoWorkEventArgs>(io_e, "io_e");
             }
             io_e.Result = i_resultData;
         }
@@ -260,7 +265,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         /// <param name="e">イベント データ</param>
         protected void DoGetItemListWorkEventHandler(object sender, DoWorkEventArgs e)
         {
-            CDtDefines.Logger.LogPerformanceStart(DtCommandConstantsPerformanceName.GetItemList);
+            CDtDefines.Logger.LogPerformanceStart("GetItemList");
 
             // The result object exists before try, so the catch blocks and finally always have an
             // instance to fill, even if ClearQueue throws.
@@ -324,7 +329,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(exception);
                 resultData.Result = DtResultType.Failure;
                 resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exception, CDtMessageId.MG_FLV_0041
-                    , CDtBrowserErrorCodeManager.Instance.GetProperty(CDtBrowserErrorCodeManager.REG_GETLIST_FOLDER_NAME_SPACE));
+                    , CDtBrowserErrorCodeManager.Instance.GetProperty("211"));
 #pragma warning restore 0612
             }
             catch (CIwException exception)
@@ -340,7 +345,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // For a fax list get, SetErrorMessage fills the result by ref and this handler
                 // logs nothing. Every other type is logged and gets the generic list-get failure
                 // message MG_FLV_0019.
-                if (m_workerProcessType == Browser.ViewModel.Logic.DtWorkerProcessType.LibraryFaxListGet)
+                if (m_workerProcessType == Browser.ViewModel.Logic.DtWorkerProcessType.FaxListGet)
                 {
                     CDtMessageDataCommon.SetErrorMessage(exception, this.m_workerProcessType, ref resultData, Cabinet);
                 }
@@ -349,7 +354,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     CDtDefines.Logger.LogErrorException(exception);
                     resultData.Result = DtResultType.Failure;
                     resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exception, CDtMessageId.MG_FLV_0019
-                        , CDtBrowserErrorCodeManager.Instance.GetProperty(CDtBrowserErrorCodeManager.REG_LIST_GET_FAILED));
+                        , CDtBrowserErrorCodeManager.Instance.GetProperty("011"));
                 }
             }
             finally
@@ -367,7 +372,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 CDtDefines.Logger.LogLocalFunctionEnd(GetType().Name + "." + CIwLogger.GetMethodName()
                     , "Result = {0}", resultData.Result);
-                CDtDefines.Logger.LogPerformanceEnd(DtCommandConstantsPerformanceName.GetItemList);
+                CDtDefines.Logger.LogPerformanceEnd("GetItemList");
             }
         } // method
         #endregion
@@ -385,7 +390,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             // is not a CDtCabinet, null is passed on.
             if ((i_treeItem != null)
                 && (i_treeItem.LogicalRootNode != null)
-                && (DtBrowserType.File.Equals(this.LogicViewModel.Agent.Browser.Type)))
+                && (DtBrowserType.MainBrowser.Equals(this.LogicViewModel.Agent.Browser.Type)))
             {
                 CDtCabinet cabinet = i_treeItem.LogicalRootNode.ViewItem as CDtCabinet;
                 CDtSearchManagerCommon.UpdateSearchConditionControlIsEnable(this.LogicViewModel, cabinet);

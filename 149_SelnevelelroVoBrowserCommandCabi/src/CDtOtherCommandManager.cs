@@ -298,6 +298,44 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         }
         #endregion
 
+        #region 詳細検索機能_お気に入りの並び順を保存するとき
+
+        /// <summary>
+        /// お気に入りの並び順の保存
+        /// </summary>
+        /// <param name="i_commandParameter">Args[0]:並べ替えた一覧のバインディング, Args[1]:詳細検索ダイアログのViewModel</param>
+        /// <returns></returns>
+        private bool executeSearchConditionSortCommand(CDtCommandParameter<object[]> i_commandParameter)
+        {
+            bool result = false;
+
+            try
+            {
+                CDtDefines.Logger.LogLocalFunctionStart(this.GetType().Name + "." + CIwLogger.GetMethodName("executeSearchConditionSortCommand"));
+
+                // Without Args there is no order to save.
+                if (i_commandParameter == null
+                    || i_commandParameter.Args == null)
+                {
+                    return result;
+                }
+
+                // 並べ替えた検索条件はナビゲーションで選択している詳細検索ブランチの下にある
+                CDtTreeItemViewModel relatedNavigationTreeItem = LogicViewModel.Agent.Browser.Status.SelectedNavigationNode;
+
+                var actionCommand = new CDtCategorySearchConditionSortCommand(LogicViewModel, i_commandParameter, relatedNavigationTreeItem);
+                result = LogicViewModel.ActionCommandInvoker.PushActionCommand(actionCommand);
+
+                return result;
+            }
+            finally
+            {
+                CDtDefines.Logger.LogLocalFunctionEnd(this.GetType().Name + "." + CIwLogger.GetMethodName("executeSearchConditionSortCommand"), "result={0}", result);
+            }
+        }
+
+        #endregion
+
         #region 10.7._詳細検索機能_お気に入りを保存するとき
 
         /// <summary>
@@ -322,7 +360,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 // The favorite-name dialog is owned by the cabinet agent's window, while the
                 // focused node below comes from LogicViewModel.Agent.
-                CDtUIAgent uiAgent = LogicViewModel.GetTargetAgent(DtBrowserType.Cabinet);
+                CDtUIAgent uiAgent = LogicViewModel.GetTargetAgent(DtBrowserType.MainBrowser);
                 if (uiAgent == null)
                 {
                     return result;

@@ -257,7 +257,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                     {
                                         CDtDefines.Logger.LogComment(15u, "AutoUpdateFileListView:[{0}]", copyFilePath);
 
-                                        browserRemotoObject.AutoUpdateFileListView(SourceFileAddress, copyFilePath, DtAutoUpdateType.BrowserUpdateCancel);
+                                        browserRemotoObject.AutoUpdateFileListView(copyFilePath, DtAutoUpdateType.BrowserUpdateCancel);
                                     }
                                 }
                             }
@@ -1075,7 +1075,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // The target cabinet is passed as paste source here, while the move paths pass
                 // SourceCabinet.
                 DtResultLoopType result = this.fileOverwriteConfirm(i_sourceItem, io_destItem, true, false, Cabinet);
-                if (!result.Equals(DtResultLoopType.Success))
+                if (!result.Equals(DtResultLoopType.Proceed))
                 {
                     ResultData.Result = DtResultType.Cancel;
                     return;
@@ -1141,7 +1141,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     m_duplicatedDialogSelectedFlg = true;
                 }
 
-                if (!result.Equals(DtResultLoopType.Success))
+                if (!result.Equals(DtResultLoopType.Proceed))
                 {
                     ResultData.Result = DtResultType.Cancel;
                     return;
@@ -1248,11 +1248,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 //コピー先フォルダ内にアイテム名と種別の重複を検知しました。
                 DtResultLoopType result = fileOverwriteConfirm(i_sourceItem, io_destItem, true, false, SourceCabinet);
-                if (!result.Equals(DtResultLoopType.Success))
+                if (!result.Equals(DtResultLoopType.Proceed))
                 {
-                    // Only Continue, from a No answer or a pending cancel, marks the run Canceled.
-                    // Ignore, from the Cancel button, returns and leaves the result unchanged.
-                    if (result.Equals(DtResultLoopType.Continue))
+                    // Only Break, from a No answer or a pending cancel, marks the run Canceled.
+                    // Skip, from the Cancel button, returns and leaves the result unchanged.
+                    if (result.Equals(DtResultLoopType.Break))
                     {
                         ResultData.Result = DtResultType.Cancel;
                     }
@@ -1480,7 +1480,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 // For attachments the document model is not released here; a Move still releases
                 // it before deleting the source.
-                CDtItem destItem = getDestItem(SourceFileAddress, 0, DtItemType.FILE, m_outerFileType != DtOuterFileType.Attachment);
+                CDtItem destItem = getDestItem(SourceFileAddress, 0, DtItemType.FILE, m_outerFileType != DtOuterFileType.New);
                 if (destItem == null)
                 {
                     ResultData.Result = DtResultType.Cancel;
@@ -1578,9 +1578,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                 }
 
-                // Error paths return Continue without setting o_sourceItemDeletable, so a Move
+                // Error paths return Break without setting o_sourceItemDeletable, so a Move
                 // does not delete the source after a failed upload.
-                return DtResultLoopType.Continue;
+                return DtResultLoopType.Break;
             }
             catch (CDtArgumentException ex)
             {
@@ -1588,7 +1588,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 io_resultData.Result = DtResultType.Error;
                 io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0055", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
-                return DtResultLoopType.Continue;
+                return DtResultLoopType.Break;
             }
             catch (CDtDuplicatedAndRenamedException ex)
             {
@@ -1602,7 +1602,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 //コピー先フォルダ内にアイテム名と種別の重複を検知しました。
                 if (!isSameFileType(io_destItem, ProgressDialog))
                 {
-                    return DtResultLoopType.Ignore;
+                    return DtResultLoopType.Skip;
                 }
 
                 //暗号化ライブラリの処理後、ソースのファイルパスは使えないので、ここでファイル情報を生成しておく
@@ -1613,7 +1613,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 tmpItem.Modified = fileInfo.LastWriteTime;
 
                 DtResultLoopType result = uploadDuplicated(ref io_destItem, tmpItem, m_sourceFileDirectPath, null, false, io_resultData, ref uploadCompleted);
-                if (!DtResultLoopType.Success.Equals(result))
+                if (!DtResultLoopType.Proceed.Equals(result))
                 {
                     return result;
                 }
@@ -1626,17 +1626,17 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 io_resultData.Result = DtResultType.Error;
                 io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0166", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
-                return DtResultLoopType.Continue;
+                return DtResultLoopType.Break;
             }
 
-            DtResultLoopType retValue = DtResultLoopType.Success;
+            DtResultLoopType retValue = DtResultLoopType.Proceed;
 
             // Check-in runs only on managed cabinets when the upload has not already finished;
             // other cabinets count as finished.
             if (Cabinet.CheckinManagement && !uploadCompleted)
             {
                 retValue = DoCheckIn(io_destItem, m_sourceFileDirectPath, Cabinet, io_resultData, true);
-                if (DtResultLoopType.Success.Equals(retValue))
+                if (DtResultLoopType.Proceed.Equals(retValue))
                 {
                     uploadCompleted = true;
                 }
@@ -1647,7 +1647,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             }
 
 
-            if (DtResultLoopType.Success.Equals(retValue))
+            if (DtResultLoopType.Proceed.Equals(retValue))
             {
                 string actionTypeForLog = "Copy";
                 if (DtActionType.Move.Equals(ActionType))
@@ -1951,7 +1951,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 	        {	        
                 CDtSystemConfiguration currentSettings = new CDtSystemConfiguration();
                 currentSettings.Open(false);
-                currentSettings.GetValue(CDtUserSettings.IS_EXTENSION, out isExtension);
+                currentSettings.GetValue(Selnevel.elroVo.Configuration.SystemSettingsCommon.CDtKeyDefines.KEY_ISEXTENSION, ref isExtension);
 	        }
 	        catch (CDtSystemConfigurationException ex)
 	        {
@@ -2132,7 +2132,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         /// </returns>
         private DtResultLoopType extensionCopySingleFile(bool i_isFolderOverwriteConfirm, ref CDtItem io_destItem, CDtResultData io_resultData)
         {
-            DtResultLoopType result = DtResultLoopType.Success;
+            DtResultLoopType result = DtResultLoopType.Proceed;
 
             CDtFileItem sourceItem = CDtCommonDataUtility.CreateFileItem(SourceFileAddress);
 
@@ -2149,11 +2149,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 if (!isSameFileType(io_destItem, ProgressDialog))
                 {
-                    return DtResultLoopType.Ignore;
+                    return DtResultLoopType.Skip;
                 }
 
                 result = this.fileOverwriteConfirm(sourceItem, io_destItem, true, i_isFolderOverwriteConfirm, SourceCabinet);
-                if (!result.Equals(DtResultLoopType.Success))
+                if (!result.Equals(DtResultLoopType.Proceed))
                 {
                     io_resultData.Result = DtResultType.Cancel;
                     return result;
@@ -2384,7 +2384,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     if (i_destItem == null)
                     {
                         io_resultData.Result = DtResultType.Cancel;
-                        return DtResultLoopType.Continue;
+                        return DtResultLoopType.Break;
                     }
 
                     // 登録禁止特殊文字チェック実行
@@ -2392,7 +2392,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     if (DtResultType.Error.Equals(nameResultData.Result))
                     {
                         io_resultData.SetResultData(nameResultData);
-                        return DtResultLoopType.Continue;
+                        return DtResultLoopType.Break;
                     }
 
                     // セイトン用Faxはファイル名変更不可
@@ -2400,7 +2400,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     if (DtResultType.Error.Equals(seitonFilenameResult.Result))
                     {
                         ResultData.SetResultData(seitonFilenameResult);
-                        return DtResultLoopType.Continue;
+                        return DtResultLoopType.Break;
                     }
                 }
 
@@ -2438,7 +2438,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     if (DtResultType.Error.Equals(tmpResultData.Result) || DtResultType.Cancel.Equals(tmpResultData.Result))
                     {
                         io_resultData.SetResultData(tmpResultData);
-                        return DtResultLoopType.Continue;
+                        return DtResultLoopType.Break;
                     }
 
                     localFileAddress = downLoadFileFullPath;
@@ -2531,7 +2531,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                 }
 
-                return DtResultLoopType.Continue;
+                return DtResultLoopType.Break;
             }
             catch (CDtArgumentException ex)
             {
@@ -2542,7 +2542,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0055", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
 
-                return DtResultLoopType.Continue;
+                return DtResultLoopType.Break;
             }
             catch (CDtDuplicatedAndRenamedException ex)
             {
@@ -2556,11 +2556,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 //コピー先フォルダ内にアイテム名と種別の重複を検知しました。
                 if (!isSameFileType(io_destItem, ProgressDialog))
                 {
-                    return DtResultLoopType.Ignore;
+                    return DtResultLoopType.Skip;
                 }
 
                 DtResultLoopType retValue = uploadDuplicated(ref io_destItem, i_updatedSourceItem, i_downLoadFileFullPath, i_updateFileItemProperties, i_isFolderOverwriteConfirm, io_resultData, ref uploadCompleted);
-                if (!DtResultLoopType.Success.Equals(retValue))
+                if (!DtResultLoopType.Proceed.Equals(retValue))
                 {
                     return retValue;
                 }
@@ -2571,7 +2571,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 io_resultData.Result = DtResultType.Error;
                 io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0166", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
-                return DtResultLoopType.Continue;
+                return DtResultLoopType.Break;
             }
             finally
             {
@@ -2582,14 +2582,14 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             // succeeds. outerPasteSingleFile uses it to delete the temporary PDF.
             o_uploadCompleted = true;
 
-            DtResultLoopType loopType = DtResultLoopType.Success;
+            DtResultLoopType loopType = DtResultLoopType.Proceed;
 
             // The same finishing rule as importFileToDestCabinet applies. The item is checked in
             // only when still needed, and only then may a Move delete its source.
             if (Cabinet.CheckinManagement && !uploadCompleted)
             {
                 loopType = DoCheckIn(io_destItem, i_copyItemDataFilePath, Cabinet, io_resultData, true);
-                if (DtResultLoopType.Success.Equals(loopType))
+                if (DtResultLoopType.Proceed.Equals(loopType))
                 {
                     uploadCompleted = true;
                 }
@@ -2599,7 +2599,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 uploadCompleted = true;
             }
 
-            if (DtResultLoopType.Success.Equals(loopType))
+            if (DtResultLoopType.Proceed.Equals(loopType))
             {
                 string actionTypeForLog = "Copy";
                 if (DtActionType.Move.Equals(ActionType))
@@ -2647,7 +2647,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 //コピー先フォルダ内にアイテム名と種別の重複を検知しました。
                 DtResultLoopType result = this.fileOverwriteConfirm(i_sourceItem, io_destItem, true, i_folderOverwriteConfirmDialogYesFlag, SourceCabinet, convertFileInfo);
-                if (!result.Equals(DtResultLoopType.Success))
+                if (!result.Equals(DtResultLoopType.Proceed))
                 {
                     io_resultData.Result = DtResultType.Cancel;
                     return result;
@@ -2740,7 +2740,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                             }
 
-                            return DtResultLoopType.Continue;
+                            return DtResultLoopType.Break;
                         }
                         catch (CDtArgumentException ex)
                         {
@@ -2750,7 +2750,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             io_resultData.ErrorType = DtResultErrorType.Error;
                             io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0055", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
 
-                            return DtResultLoopType.Continue;
+                            return DtResultLoopType.Break;
                         }
                         catch (CDtDiskFullException ex)
                         {
@@ -2760,7 +2760,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             io_resultData.ErrorType = DtResultErrorType.Error;
                             io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0166", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
 
-                            return DtResultLoopType.Continue;
+                            return DtResultLoopType.Break;
                         }
 
                         uploadCompleted = true;
@@ -2784,7 +2784,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                     if (!DtResultType.Success.Equals(io_resultData.Result))
                     {
-                        return DtResultLoopType.Continue;
+                        return DtResultLoopType.Break;
                     }
                 }
 
@@ -2809,7 +2809,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                     }
 
-                    return DtResultLoopType.Continue;
+                    return DtResultLoopType.Break;
                 }
                 catch (CDtDiskFullException ex)
                 {
@@ -2819,11 +2819,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     io_resultData.ErrorType = DtResultErrorType.Error;
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0166", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
 
-                    return DtResultLoopType.Continue;
+                    return DtResultLoopType.Break;
                 }
             }
 
-            return DtResultLoopType.Success;
+            return DtResultLoopType.Proceed;
         }
 
         /// <summary>
@@ -2854,7 +2854,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         /// <returns>処理結果</returns>
         private DtResultLoopType extensionMoveSingleFile(bool i_isFolderOverwriteConfirm, ref CDtItem io_destItem, CDtResultData io_resultData)
         {
-            DtResultLoopType result = DtResultLoopType.Success;
+            DtResultLoopType result = DtResultLoopType.Proceed;
 
             ReportProgress(0, Path.GetFileName(io_destItem.Location));
 
@@ -2872,11 +2872,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 if (!isSameFileType(io_destItem, OwnerWindow))
                 {
-                    return DtResultLoopType.Ignore;
+                    return DtResultLoopType.Skip;
                 }
 
                 result = this.fileOverwriteConfirm(sourceItem, io_destItem, true, i_isFolderOverwriteConfirm, SourceCabinet);
-                if (!result.Equals(DtResultLoopType.Success))
+                if (!result.Equals(DtResultLoopType.Proceed))
                 {
                     io_resultData.Result = DtResultType.Cancel;
                     return result;
@@ -2907,7 +2907,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         /// <returns>処理結果</returns>
         private DtResultLoopType extensionPasteFile(bool i_isFolderOverwriteConfirm, CDtResultData io_resultData)
         {
-            DtResultLoopType result = DtResultLoopType.Success;
+            DtResultLoopType result = DtResultLoopType.Proceed;
 
             try
             {
@@ -2924,7 +2924,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     if (destItem == null)
                     {
                         io_resultData.Result = DtResultType.Cancel;
-                        return DtResultLoopType.Continue;
+                        return DtResultLoopType.Break;
                     }
 
                     // 登録禁止特殊文字チェック実行
@@ -2932,7 +2932,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     if (DtResultType.Error.Equals(nameResultData.Result))
                     {
                         io_resultData.SetResultData(nameResultData);
-                        return DtResultLoopType.Continue;
+                        return DtResultLoopType.Break;
                     }
 
                     // セイトン用Faxはファイル名変更不可
@@ -2940,7 +2940,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     if (DtResultType.Error.Equals(seitonFilenameResult.Result))
                     {
                         ResultData.SetResultData(seitonFilenameResult);
-                        return DtResultLoopType.Continue;
+                        return DtResultLoopType.Break;
                     }
                 }
 
@@ -2955,8 +2955,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             }
             catch (CDtCredentialException ex)
             {
-                // A credential error becomes a User error and Continue.
-                result = DtResultLoopType.Continue;
+                // A credential error becomes a User error and Break.
+                result = DtResultLoopType.Break;
                 io_resultData.Result = DtResultType.Error;
                 io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0258", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
@@ -3585,11 +3585,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             try
             {
                 CDtDefines.Logger.LogLocalFunctionStart(GetType().Name + "." + CIwLogger.GetMethodName(MethodBase.GetCurrentMethod().Name));
-                // A pending cancel returns Continue, which every caller treats like a declined
+                // A pending cancel returns Break, which every caller treats like a declined
                 // overwrite.
                 if (CancellationPending)
                 {
-                    return DtResultLoopType.Continue;
+                    return DtResultLoopType.Break;
                 }
 
                 // With overwrite-save mode off, all three flags are forced on. No dialog is shown,
@@ -3603,7 +3603,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 }
 
                 // The dialog is skipped once the user has chosen AllYes, and whenever the caller
-                // comes from a folder-level confirmation. Both cases return Success with the
+                // comes from a folder-level confirmation. Both cases return Proceed with the
                 // checkbox state already stored in the fields.
                 if (!(m_fileOverwriteDialogAllYesFlag || i_isFolderOverwriteConfirm))
                 {
@@ -3641,7 +3641,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // The result list is [dialog result, checkbox state]. TargetAllYes applies to
                     // this item only; AllYes is also remembered, so later duplicates in this run
                     // skip the dialog.
-                    if (result[0].Equals(DtBrowserDialogResult.TargetAllYes) || result[0].Equals(DtBrowserDialogResult.AllYes))
+                    if (result[0].Equals(DtBrowserDialogResult.Yes) || result[0].Equals(DtBrowserDialogResult.AllYes))
                     {
                         if (result[0].Equals(DtBrowserDialogResult.AllYes))
                         {
@@ -3656,18 +3656,18 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     }
                     else if (result[0].Equals(DtBrowserDialogResult.Cancel))
                     {
-                        // Cancel maps to Ignore and any other button maps to Continue.
-                        // updateItemProperties marks the run Canceled only for Continue, so the
+                        // Cancel maps to Skip and any other button maps to Break.
+                        // updateItemProperties marks the run Canceled only for Break, so the
                         // two must stay distinct.
-                        return DtResultLoopType.Ignore;
+                        return DtResultLoopType.Skip;
                     }
                     else
                     {
-                        return DtResultLoopType.Continue;
+                        return DtResultLoopType.Break;
                     }
                 }
 
-                return DtResultLoopType.Success;
+                return DtResultLoopType.Proceed;
             }
             finally
             {

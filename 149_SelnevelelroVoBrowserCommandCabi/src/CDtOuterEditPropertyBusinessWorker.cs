@@ -288,12 +288,12 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 // Result and message are left to the utility for web errors.
                 CDtDefines.Logger.LogErrorException(ex);
-                CDtExceptionUtility.SetErrorMessageCaseWebExcetion(ex, ResultData, DtResultErrorMessageType.rmJanuaryBrowserMessage);
+                CDtExceptionUtility.SetErrorMessageCaseWebExcetion(ex, ResultData);
             }
             catch (OutOfMemoryException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                CDtMessageDataCommon.SetOutOfMemoryMessage(ResultData, null, LogicViewModel, DtSetOutOfMemoryMessageProcessingType.rmCopyMoveEditCommandVerifyFreeSpace);
+                CDtMessageDataCommon.SetOutOfMemoryMessage(ResultData, null, LogicViewModel, (int)DtActionType.Copy);
             }
             catch (Exception ex)
             {
@@ -478,7 +478,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             if (DtResultType.Success.Equals(ResultData.Result))
             {
                 //直リンのコピーは必ず許可を行う
-                if (DtActionType.OutMove.Equals(ActionType))
+                if (DtActionType.Move.Equals(ActionType))
                 {
                     // 削除可能性判定を行う
                     ResultData = CanRemove();
@@ -538,11 +538,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 bool isExtensionPropertyCopy = IsSameFileExtensionProperties || CDtUserSettings.SystemSettingXmlDocument.IsExtensionPropertyCopyType;
                 
                 CDtItem createdItem =
-                    importCategory(DtCategoryImporterMode.ImportCategoryCriReflink, reflinkPath, destItem,
+                    importCategory(DtCategoryImporterMode.OuterMoveCopy, reflinkPath, destItem,
                                    updatePropertyItems, true, null, isShowInputDialog, isExtensionPropertyCopy);
 
                 //取込作成に成功後、移動削除動作の場合は生データ(収納庫)側を削除
-                if (createdItem != null && this.ActionType == DtActionType.OutMove)
+                if (createdItem != null && this.ActionType == DtActionType.Move)
                 {
                     //[231068]IIDで登録したドキュメントを移動すると直リ移動になり収納庫.binのデータが壊れる
                     //ItemIDからドキュメントを引くとReleaseができないため リリースを実施するように作業時にメモリでドキュメントが操作されているものはRelease.
@@ -596,7 +596,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
     
                     // Unlike the reflink path, this passes the source item's own location as the
                     // import source.
-                    createdItem = importCategory(DtCategoryImporterMode.ImportCategory, importItem.Location, destItem,
+                    createdItem = importCategory(DtCategoryImporterMode.ExtensionMoveCopy, importItem.Location, destItem,
                                              updatePropertyItems, true, null, isShowInputDialog, isExtensionPropertyCopy);
                 }
             }
@@ -608,7 +608,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // again.
                 if (DtResultType.Success.Equals(ResultData.Result) && createdItem != null)
                 {
-                    if( this.ActionType == DtActionType.OutMove)
+                    if( this.ActionType == DtActionType.Move)
                     {
                         //[231068]IIDで登録したドキュメントを移動すると直リ移動になり収納庫.binのデータが壊れる
                         //ItemIDからドキュメントを引くとReleaseができないため リリースを実施するように作業時にメモリでドキュメントが操作されているものはRelease.
@@ -621,7 +621,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         CDtResultData resulData = DeleteItem(importItem, false);
                         ResultData.SetResultData(resulData);
                     }
-                    else if (this.ActionType == DtActionType.OutCopy)
+                    else if (this.ActionType == DtActionType.Copy)
                     {
                         // A copy leaves the source checked out; it is checked out again if it is
                         // not already.
@@ -711,7 +711,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // ImportCategory mode goes through ExtensionCopy. Every other mode, including
                     // the reflink mode used by copyMoveFromDirectRefarenceLib, goes through
                     // Upload.
-                    if (i_importMode.Equals(DtCategoryImporterMode.ImportCategory))
+                    if (i_importMode.Equals(DtCategoryImporterMode.ExtensionMoveCopy))
                     {
                         resultItem = categoryImporter.ExtensionCopy(i_importMode, i_sourceFilePath, i_destFileItem, i_properties,
                                                                     i_extractAnnotation, i_annotationText, 

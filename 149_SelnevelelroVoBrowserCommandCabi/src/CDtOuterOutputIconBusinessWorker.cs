@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using System.Windows;
 using System.Windows.Threading;
-using Selnevel.elroVo.Browser.Command.History;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.ViewModel.Common;
 using Selnevel.elroVo.Browser.ViewModel.Logic;
@@ -294,7 +293,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         {
             if (null == i_rootItemInfo)
             {
-                i_rootItemInfo = CDtBrowserUtility.ValidateArgument(i_rootItemInfo, "i_rootItemInfo");//内部エラー
+                i_rootItemInfo = CDtBrowserUtility.ValidateArgument<IDtRootItemInfo>(i_rootItemInfo, "i_rootItemInfo");//内部エラー
             }
 
             //ハンドルの初期化
@@ -421,9 +420,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             if (Cabinet.IsThereforeLibrary)
             {
                 // Library上に存在している場合
-                IDtCategoryImporter categoryImporter = CDtCabinetCommandUtility.CreateCategoryImporter(Cabinet as CDtCategory, LogicViewModel.Agent.OwnerWindow.Dispatcher, OwnerWindowInfo);
+                CDtCategoryImporter categoryImporter = CDtCabinetCommandUtility.CreateCategoryImporter(Cabinet as CDtCategory, LogicViewModel.Agent.OwnerWindow.Dispatcher, OwnerWindowInfo);
 
-                if (null != categoryImporter.Upload(DtCategoryImporterMode.Default, fileItemBind.Path, destFileItem, i_uploadProperties, true, null))
+                if (null != categoryImporter.Upload(DtCategoryImporterMode.Upload, fileItemBind.Path, destFileItem, i_uploadProperties, true, null))
                 {
                     m_resultData.Result = DtResultType.Success;
                     result = true;
@@ -436,7 +435,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             else
             {
                 // Library上に存在してない場合
-                Cabinet.Upload(fileItemBind.Path, destFileItem, true, false, i_uploadProperties, true, null); ;
+                Cabinet.Upload(fileItemBind.Path, destFileItem, true, false, i_uploadProperties, true, (CDtLogicViewModel)null, false, null); ;
                 // No return value is checked here. The upload counts as OK unless Cabinet.Upload
                 // throws, and this method does not catch that.
                 m_resultData.Result = DtResultType.Success;
@@ -469,24 +468,24 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         {
             // パラメータの検証
             if (io_resultData == null)
-                io_resultData = CDtBrowserUtility.ValidateArgument(io_resultData, "io_resultData");//内部エラー
-            // A null cabinet ends the loop with BREAK but leaves io_resultData unchanged, so the
+                io_resultData = CDtBrowserUtility.ValidateArgument<CDtResultData>(io_resultData, "io_resultData");//内部エラー
+            // A null cabinet ends the loop with Break but leaves io_resultData unchanged, so the
             // caller keeps whatever result it already held.
             if (i_cabinet == null)
             {
                 CDtDefines.Logger.LogError("i_cabinet is null");
-                return DtResultLoopType.BREAK;
+                return DtResultLoopType.Break;
             }
             else if (i_isShowDialog && i_cabinet.RequireCheckout)
             {
                 //チェックイン確認メッセージ
                 DtResultLoopType resultloopType = this.confirmFileCheckIn(i_destItem);
-                // CONTINUE goes on to the check-in. CONTINUE_FALSE, the answer No, skips this file
-                // without touching io_resultData. Only BREAK is recorded as CANCEL.
-                if (DtResultLoopType.CONTINUE != resultloopType)
+                // Proceed goes on to the check-in. Skip, the answer No, skips this file
+                // without touching io_resultData. Only Break is recorded as CANCEL.
+                if (DtResultLoopType.Proceed != resultloopType)
                 {
                     //チェックイン確認メッセージもしくはコメント登録ダイアログの「はい」以外のボタンが押された時のみ
-                    if (DtResultLoopType.BREAK == resultloopType)
+                    if (DtResultLoopType.Break == resultloopType)
                     {
                         //キャンセルされた場合
                         io_resultData.Result = DtResultType.Cancel;
@@ -503,7 +502,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 i_cabinet.CheckIn(i_destItem, DtVersionType.MAJOR_UP, m_checkInComment);
 
                 // 処理成功した場合はループ正常終了(0)
-                return DtResultLoopType.CONTINUE;
+                return DtResultLoopType.Proceed;
             }
             catch (CDtDMSPropertyException exception)
             {
@@ -520,11 +519,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     PropertyExceptionWarningDelegate method = CDtMessageDataCommon.PropertyExceptionWarning;
                     // The warning is shown once per worker, because the flag is set before it is
                     // shown. Later property errors are only logged. Both paths return
-                    // CONTINUE_FALSE, so the caller moves on to the next file.
+                    // Skip, so the caller moves on to the next file.
                     LogicViewModel.Agent.Invoke(method, new object[] { exception._ReturnCode, OwnerWindow, exception });
                 }
                 //スキップ
-                return DtResultLoopType.CONTINUE_FALSE;
+                return DtResultLoopType.Skip;
             }
             catch (CDtAccessDeniedException exception)
             {
@@ -540,7 +539,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode)
                             );
 
-                return DtResultLoopType.BREAK;
+                return DtResultLoopType.Break;
             }
             catch (CDtDMSArgumentException exception)
             {
@@ -551,7 +550,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                     exception, "MG_FLV_0042", CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode));
 
-                return DtResultLoopType.BREAK;
+                return DtResultLoopType.Break;
             }
             finally
             {
@@ -600,10 +599,10 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         CheckInConfirmDialogDelegate checkInConfirmDelegate = new CheckInConfirmDialogDelegate(CDtCabinetCommandUtility.CheckInConfirmDialog);
                         // Reached only while IsCheckInDialog is false.
                         object result = LogicViewModel.Agent.Invoke(checkInConfirmDelegate, new object[] { i_fileItem, false, OwnerWindow, false });
-                        if (DtBrowserDialogResult.Yes.Equals(result) || DtBrowserDialogResult.YesToAll.Equals(result))
+                        if (DtBrowserDialogResult.Yes.Equals(result) || DtBrowserDialogResult.AllYes.Equals(result))
                         {
                             //「はい」「常に「はい」する」が押された時のみ
-                            if (DtBrowserDialogResult.YesToAll.Equals(result))
+                            if (DtBrowserDialogResult.AllYes.Equals(result))
                             {
                                 //「常に「はい」する」
                                 m_checkInDialogAllYesFlag = true;
@@ -612,13 +611,13 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         else
                         {
                             // No skips just this file. Any other answer, including closing the
-                            // dialog, ends the loop with BREAK.
+                            // dialog, ends the loop with Break.
                             if (DtBrowserDialogResult.No.Equals(result))
                             {
-                                return DtResultLoopType.CONTINUE_FALSE;
+                                return DtResultLoopType.Skip;
                             }
 
-                            return DtResultLoopType.BREAK;
+                            return DtResultLoopType.Break;
                         }
                     }
                 }
@@ -640,9 +639,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // キャンセルの場合、return
                     if (DtBrowserDialogResult.Cancel.Equals(result[0]))
                     {
-                        return DtResultLoopType.BREAK;
+                        return DtResultLoopType.Break;
                     }
-                    else if (DtBrowserDialogResult.YesToAll.Equals(result[0]))
+                    else if (DtBrowserDialogResult.AllApply.Equals(result[0]))
                     {
                         // Yes-to-all keeps this comment for every later file and suppresses the
                         // comment dialog from then on.
@@ -658,7 +657,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     }
                 }
                 //処理成功時
-                return DtResultLoopType.CONTINUE;
+                return DtResultLoopType.Proceed;
             }
             finally
             {
@@ -845,7 +844,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 DtBrowserDialogResult result = DtBrowserDialogResult.None;
                 // Only CONTINUE counts as yes. CANCEL, and any other result left as None, cancels
                 // the command below.
-                if (showMessageResult.MessageResult.Equals(DtMessageResult.CONTINUE))
+                if (showMessageResult.MessageResult.Equals(DtMessageResult.OK))
                 {
                     // はい
                     result = DtBrowserDialogResult.Yes;
@@ -923,7 +922,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     DtBrowserDialogResult result = DtBrowserDialogResult.None;
                     // Same handling as above: only CONTINUE proceeds, and the checkbox suppresses
                     // both warnings.
-                    if (showMessageResult.MessageResult.Equals(DtMessageResult.CONTINUE))
+                    if (showMessageResult.MessageResult.Equals(DtMessageResult.OK))
                     {
                         // はい
                         result = DtBrowserDialogResult.Yes;
@@ -1230,7 +1229,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 try
                 {
                     // アイテムを削除する
-                    SourceCabinet.Delete(i_deleteItem, true, DtRecycleBinOperation.Default, null, i_isLockCheck);
+                    SourceCabinet.Delete(i_deleteItem, true, DtRecycleBinOperation.None, null, i_isLockCheck, null, default(System.Threading.CancellationToken));
                 }
                 catch (CDtDMSNotFoundException exception)
                 {

@@ -342,10 +342,10 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             // The pushed command is kept per browser type so the cancel command
                             // can reach its worker. A null push leaves result false. Browser types
                             // other than these two start nothing.
-                            if (DtBrowserType.ContentsBrowser.Equals(agent.Browser.Type))
+                            if (DtBrowserType.MainBrowser.Equals(agent.Browser.Type))
                             {
                                 //コンテンツブラウザが起動元のプレビューダウンロードコマンドをランSPに追加する
-                                this.m_previewDownloadFileCommand = CDtCabinetCommandUtility.PushPreviewDownloadCommand(this.LogicViewModel, i_commandParameter, DtPreviewWindow.ContentsBrowserPreview);
+                                this.m_previewDownloadFileCommand = CDtCabinetCommandUtility.PushPreviewDownloadCommand(this.LogicViewModel, i_commandParameter, DtPreviewWindow.MainWindow);
 
                                 if (this.m_previewDownloadFileCommand != null)
                                 {
@@ -389,7 +389,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtPreviewDownloadFileCommand cmd = null;
                 // Only the download started from the same browser type is cancelled. Any other
                 // browser type leaves cmd null.
-                if (DtBrowserType.ContentsBrowser.Equals(i_commandParameter.BrowserType))
+                if (DtBrowserType.MainBrowser.Equals(i_commandParameter.BrowserType))
                 {
                     cmd = this.m_previewDownloadFileCommand;
                 }
@@ -834,8 +834,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     // Any other window kind leaves the browser type Undefined, which is passed to
                     // GetTargetAgent as it is.
-                    case DtPreviewWindow.ContentsBrowserPreview:
-                        browserType = DtBrowserType.ContentsBrowser;
+                    case DtPreviewWindow.MainWindow:
+                        browserType = DtBrowserType.MainBrowser;
                         break;
                     case DtPreviewWindow.SearchWindow:
                         browserType = DtBrowserType.Search;
@@ -893,14 +893,14 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 //引数チェック
                 if (commandParameter == null)
                 {
-                    commandParameter = CDtBrowserUtility.ValidateArgument(commandParameter, "commandParameter");
+                    commandParameter = CDtBrowserUtility.ValidateArgument<CDtCommandParameter<CDtPreviewArgs>>(commandParameter, "commandParameter");
                 }
                 //エディタプロセスからのズーム設定ダイアログ処理結果を通知
                 this.LogicViewModel.EditorProcessManager.SetShowZoomSettingDialogResult(
                     commandParameter.Args.Zoom,
                     DtZoomSettingType.HeaderText,
                     DtBrowserDialogResult.OK,
-                    DtPreviewWindow.ContentsBrowserPreview);
+                    DtPreviewWindow.MainWindow);
 
 
                 // The return value is false on every path, including after the zoom was forwarded.
@@ -925,7 +925,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtUIAgent agent = CDtCabinetGetListCommon.GetAgentFromCommandParm(this.LogicViewModel, i_commandParameter);
                 // Property requests are queued only for the contents browser. The selected event
                 // below is raised for every browser type, and the method always returns true.
-                if (DtBrowserType.ContentsBrowser.Equals(agent.Browser.Type))
+                if (DtBrowserType.MainBrowser.Equals(agent.Browser.Type))
                 {
                     CDtTreeItemViewModel parentNode = agent.Browser.Status.SelectedNavigationNode;
                     if (parentNode != null && parentNode.LogicalRootNode != null && parentNode.LogicalRootNode.ViewItem != null)
@@ -996,8 +996,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             //プレビューウィンドウの種別により処理を分岐する
             switch (i_args.WindowKind)
             {
-                case DtPreviewWindow.ContentsBrowserPreview:
-                    browserType = DtBrowserType.ContentsBrowser;
+                case DtPreviewWindow.MainWindow:
+                    browserType = DtBrowserType.MainBrowser;
                     break;
                 case DtPreviewWindow.SearchWindow:
                     browserType = DtBrowserType.Search;
@@ -1108,7 +1108,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             }
 
             //コンテンツブラウザ以外
-            if (!DtBrowserType.ContentsBrowser.Equals(this.LogicViewModel.Agent.Browser.Type))
+            if (!DtBrowserType.MainBrowser.Equals(this.LogicViewModel.Agent.Browser.Type))
             {
                 // Edit mode can start only from the contents browser. The search browser never
                 // qualifies.
@@ -1161,8 +1161,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                 cabinet.CabinetCapability != null)
                             {
                                 //作成者|所属フォルダ
-                                if (!DtEditCapability.Owner.Equals(cabinet.CabinetCapability.EditCapability) &&
-                                    !DtEditCapability.Belonging.Equals(cabinet.CabinetCapability.EditCapability))
+                                if (!DtEditCapability.Normal.Equals(cabinet.CabinetCapability.EditCapability) &&
+                                    !DtEditCapability.EditableButReadonly.Equals(cabinet.CabinetCapability.EditCapability))
                                 {
                                     result = true;
                                 }
@@ -1352,13 +1352,13 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     // The null check on i_logicViewModel is repeated below before the message is
                     // shown.
-                    i_logicViewModel = CDtBrowserUtility.ValidateArgument(i_logicViewModel, "i_logicViewModel");
+                    i_logicViewModel = CDtBrowserUtility.ValidateArgument<CDtLogicViewModel>(i_logicViewModel, "i_logicViewModel");
                 }
 
                 // A not-enough-memory message for one browser's preview closes the other browser's
                 // external preview process. This happens only while that other preview is still in
                 // Preparation.
-                if (DtPreviewWindow.ContentsBrowserPreview.Equals(i_previewWindow))
+                if (DtPreviewWindow.MainWindow.Equals(i_previewWindow))
                 {
                     if (DtDisplayMessageType.ItemsNotEnoughMemory.Equals(i_displayType))
                     {
@@ -1382,17 +1382,17 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     if (DtDisplayMessageType.ItemsNotEnoughMemory.Equals(i_displayType))
                     {
                         //コンテンツブラウザビューモデルを取得
-                        CDtUIAgent contentsViewModel = i_logicViewModel.GetTargetAgent(DtBrowserType.ContentsBrowser);
+                        CDtUIAgent contentsViewModel = i_logicViewModel.GetTargetAgent(DtBrowserType.MainBrowser);
                         if (contentsViewModel != null)
                         {
                             // The contents window's own preview status is read from the contents
                             // agent.
-                            DtPreviewItemStatus contentsStatus = contentsViewModel.PreviewHelper.StatusManager.GetPreviewItemStatus(contentsViewModel, DtPreviewWindow.ContentsBrowserPreview);
+                            DtPreviewItemStatus contentsStatus = contentsViewModel.PreviewHelper.StatusManager.GetPreviewItemStatus(contentsViewModel, DtPreviewWindow.MainWindow);
                             if (DtPreviewItemStatus.Preparation.Equals(contentsStatus))
                             {
                                 //プレビューの終了
                                 //プレビュー外部プロセスの終了
-                                CDtPreviewCommon.CancelPreview(i_logicViewModel, contentsViewModel, DtPreviewCancelType.CloseExternalProcess, DtPreviewWindow.ContentsBrowserPreview);
+                                CDtPreviewCommon.CancelPreview(i_logicViewModel, contentsViewModel, DtPreviewCancelType.CloseExternalProcess, DtPreviewWindow.MainWindow);
                             }
                         }
                     }

@@ -240,13 +240,13 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // type names the other preview window: Browser checks Search, and Search
                     // checks Browser. Any other window type checks None.
                     DtPreviewWindow type = DtPreviewWindow.None;
-                    if (DtPreviewWindow.Browser.Equals(m_previewWindowType))
+                    if (DtPreviewWindow.MainWindow.Equals(m_previewWindowType))
                     {
                         type = DtPreviewWindow.SearchWindow;
                     }
                     else if (DtPreviewWindow.SearchWindow.Equals(m_previewWindowType))
                     {
-                        type = DtPreviewWindow.Browser;
+                        type = DtPreviewWindow.MainWindow;
                     }
                     // Browser or Searchのプレビューが表示されているか確認する
                     bool isShow = ExecuteAgent.PreviewHelper.

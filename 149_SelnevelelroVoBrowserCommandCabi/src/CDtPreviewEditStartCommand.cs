@@ -877,7 +877,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			// チェックアウト取消処理
 			object[] param = { this.CommandParameter, this.NavigationTreeItem, this.m_targetFileItemWrapper };
 			var cabinetPlugInDataManager = this.LogicViewModel.CabinetPlugInDataManager;
-			var action = this.LogicViewModel.GetActionCommand(DTActionCommandType.FileCheckOutCancel, param) as IDtSynchronizableBusinessWorker;
+			var action = this.LogicViewModel.GetActionCommand(DTActionCommandType.FileCheckOutCancelCommand, param) as IDtSynchronizableBusinessWorker;
 			// The cancel runs synchronously on the worker thread, so it finishes before the result
 			// is handed to the completion handler.
 			var resultCheckoutCancel = action.RunWorkerSync(cabinetPlugInDataManager) as object[];

@@ -264,7 +264,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 }
 
                 CDtNavigationData navigationTabData = LogicViewModel.Agent.Browser.Status.SelectedNavigationTab;
-                if (DtNavigationType.SiteTab.Equals(navigationTabData.NavigationType))
+                if (DtNavigationType.List.Equals(navigationTabData.NavigationType))
                 {
                     //fix DS000327244.131226a
                     // if FileList foced
@@ -782,7 +782,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
             // Skip in the warning box rejects the name. With no box shown, messageResult keeps its
             // default and the name is accepted.
-            if (DtMessageResult.Skip.Equals(messageResult.MessageResult))
+            if (DtMessageResult.No.Equals(messageResult.MessageResult))
             {
                 editCancel(itemDisplayName);
                 return false;
@@ -1285,7 +1285,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 CDtUIAgent targetAgent = CDtCabinetGetListCommon.GetAgentFromCommandParm(LogicViewModel, i_commandParameter);
 
-                DtActionCommandRunFromType runFrom = DtActionCommandRunFromType.CommandBuilder;
+                DtActionCommandRunFromType runFrom = DtActionCommandRunFromType.FromMainWindow;
                 // From the search pane, the search window state is checked and the command runs as
                 // SyncCaller. From the main browser, the memo dialog does not open during a
                 // property edit or while the search window has a memo open.
@@ -1296,7 +1296,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     {
                         return result;
                     }
-                    runFrom = DtActionCommandRunFromType.SyncCaller;
+                    runFrom = DtActionCommandRunFromType.FromSearchWindow;
                 }
                 else
                 {
@@ -1413,13 +1413,13 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             CDtFileItemWrapper fileCabinetItem = i_commandParameter.TargetItems[0] as CDtFileItemWrapper;
             // A visible memo icon means the item already has a memo. Working folder files also
             // need their own delete permission.
-            if (fileCabinetItem != null && fileCabinetItem.MemoIconVisibility == DtItemInfoVisibility.Visible)
+            if (fileCabinetItem != null && fileCabinetItem.MemoIconVisibility == System.Windows.Visibility.Visible)
             {
                 return true;
             }
 
             CDtWorkingFolderItem wfCabinetItem = i_commandParameter.TargetItems[0] as CDtWorkingFolderItem;
-            if (wfCabinetItem != null && wfCabinetItem.MemoIconVisibility == DtItemInfoVisibility.Visible && wfCabinetItem.CanDeleteMemoMenu)
+            if (wfCabinetItem != null && wfCabinetItem.MemoIconVisibility == System.Windows.Visibility.Visible && wfCabinetItem.CanDeleteMemoMenu)
             {
                 return true;
             }
@@ -1527,7 +1527,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         // command is started there.
                         if (DtBrowserType.Search.Equals(targetAgent.Browser.Type))
                         {
-                            memoUpdateCommand.ActionCommandRunFrom = DtActionCommandRunFromType.SyncCaller;
+                            memoUpdateCommand.ActionCommandRunFrom = DtActionCommandRunFromType.FromSearchWindow;
                         }
 
                         result = LogicViewModel.ActionCommandInvoker.PushActionCommand(memoUpdateCommand);

@@ -118,7 +118,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // CheckNullArgument
                 if (e == null)
                 {
-                    e = CDtBrowserUtility.ValidateArgument(e, "e");
+                    e = CDtBrowserUtility.ValidateArgument<RunWorkerCompletedEventArgs>(e, "e");
                 }
 
                 // The cancel correction must come before the result is read. A run superseded by a

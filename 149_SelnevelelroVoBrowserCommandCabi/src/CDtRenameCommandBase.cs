@@ -404,7 +404,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         {
           // A failed UpdateItem continues to CompUpdate only when DetailData is Canceled and the
           // item is a file. Any other failure returns with the UpdateItem result.
-          if (!DtRenameResultType.Canceled.Equals(this.m_resultData.DetailData)
+          if (!DtRenameResultType.Cancel.Equals(this.m_resultData.DetailData)
             || !this.m_isFileFlag)
           {
             return;
@@ -512,7 +512,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         if (this.m_isCancel)
         {
           result.Result = DtResultType.Failure;
-          result.DetailData = DtRenameResultType.Canceled;
+          result.DetailData = DtRenameResultType.Cancel;
 
           return result;
         }
@@ -529,7 +529,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
           if (DtResultType.Failure.Equals(nameEqualTrashResult.Result))
           {
             result = nameEqualTrashResult;
-            result.DetailData = DtRenameResultType.Faild;
+            result.DetailData = DtRenameResultType.Failed;
             return result;
           }
 
@@ -538,7 +538,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
           if (DtResultType.Failure.Equals(editResult.Result))
           {
             result = editResult;
-            result.DetailData = DtRenameResultType.Faild;
+            result.DetailData = DtRenameResultType.Failed;
             return result;
           }
           //バグ修正 #765  End
@@ -551,12 +551,12 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         this.m_newName = editedName;
 
         // Canceled sets no ErrorMessageData, so the rename stops without an error box.
-        if (messageNameCheckResult.Equals(DtRenameResultType.Canceled))
+        if (messageNameCheckResult.Equals(DtRenameResultType.Cancel))
         {
           result.Result = DtResultType.Failure;
           result.DetailData = messageNameCheckResult;
         }
-        else if (messageNameCheckResult.Equals(DtRenameResultType.Faild))
+        else if (messageNameCheckResult.Equals(DtRenameResultType.Failed))
         {
           // 使用できない文字エラー
           result.Result = DtResultType.Failure;
@@ -578,7 +578,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
           if (!i_extension.IsSystemEditable)
           {
             result.Result = DtResultType.Failure;
-            result.DetailData = DtRenameResultType.Faild;
+            result.DetailData = DtRenameResultType.Failed;
 
             string errorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("021");
 
@@ -607,7 +607,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
               // Cancel aborts as Faild with no error message. Any other answer keeps OnlyExtension
               // and sets IsExtensionChanged.
               result.Result = DtResultType.Failure;
-              result.DetailData = DtRenameResultType.Faild;
+              result.DetailData = DtRenameResultType.Failed;
             }
             else
             {
@@ -642,12 +642,12 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         // 名称が無記入又は以前の文字列の場合はエラーをリターンする
         if (string.IsNullOrEmpty(io_newName))
         {
-          return DtRenameResultType.Canceled;
+          return DtRenameResultType.Cancel;
         }
 
         if (string.IsNullOrEmpty(io_newName) || io_newName.Equals(i_oldName))
         {
-          return DtRenameResultType.Canceled;
+          return DtRenameResultType.Cancel;
         }
 
         // Names are compared both before and after trimming. For example, "a.txt " against "a.txt"
@@ -658,13 +658,13 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
         if (string.IsNullOrEmpty(io_newName) || string.IsNullOrEmpty(oldName) || io_newName.Equals(oldName))
         {
-          return DtRenameResultType.Canceled;
+          return DtRenameResultType.Cancel;
         }
 
         // 文字列に含まれるアンコモン文字があるかを確認する
         if (CDtBrowserCheckUtility.ContainsInvalidFileNameChar(io_newName))
         {
-          return DtRenameResultType.Faild;
+          return DtRenameResultType.Failed;
         }
 
         // 編集後が拡張子のみのときエラー
@@ -674,7 +674,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
           // name and is Canceled.
           if (string.IsNullOrEmpty(Path.GetFileNameWithoutExtension(io_newName)))
           {
-            return DtRenameResultType.Canceled;
+            return DtRenameResultType.Cancel;
           }
 
           string newExtension = Path.GetExtension(io_newName);

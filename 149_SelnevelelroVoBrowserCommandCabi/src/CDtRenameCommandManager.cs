@@ -10,7 +10,6 @@ using Selnevel.elroVo.Browser.Resource;
 using Selnevel.elroVo.Browser.ViewModel.Common;
 using Selnevel.elroVo.Browser.ViewModel.Logic;
 using Selnevel.elroVo.Browser.ViewModel.UI;
-using Selnevel.elroVo.DMS.Common.Connection;
 using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.DMS.Utility;
 using Selnevel.elroVo.Library.UI;
@@ -386,13 +385,13 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         return false;
                     }
 
-                    DtActionCommandRunFromType actionFrom = DtActionCommandRunFromType.Default;
+                    DtActionCommandRunFromType actionFrom = DtActionCommandRunFromType.FromMainWindow;
 
                     bool isSearch = false;
 
                     if (DtBrowserType.Search.Equals(agent.Browser.Type))
                     {
-                        actionFrom = DtActionCommandRunFromType.Search;
+                        actionFrom = DtActionCommandRunFromType.FromSearchWindow;
                         isSearch = true;
                     }
 
@@ -519,7 +518,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                             else
                                             {
                                                 CDtViewItemInfoAdapter focusedViewItem = CDtViewItemInfoAdapter.CreateInstance(selectedItem.Address);
-                                                rootFolder = new CDtTreeItemViewModel(null, focusedViewItem, false, (UInt32)CDtProtocolHandlerHelper.MethodGetItemListTotalMaxCount,
+                                                rootFolder = new CDtTreeItemViewModel(null, focusedViewItem, false, (int)CDtProtocolHandlerHelper.MethodGetItemListTotalMaxCount,
                                                     LogicViewModel.Agent.Browser.Type);
                                                 rootFolder.RootNode = agent.Browser.Status.FileListData.ParentNode.RootNode;
                                                 rootFolder.LogicalRootNode = agent.Browser.Status.FileListData.ParentNode.LogicalRootNode;
@@ -831,7 +830,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     if (navigationSelectedTreeItem == null)
                     {
                         CDtViewItemInfoAdapter averageCabinetItem = CDtViewItemInfoAdapter.CreateInstance(selectedItem.Address);
-                        navigationSelectedTreeItem = new CDtTreeItemViewModel(null, averageCabinetItem, false, (UInt32)CDtProtocolHandlerHelper.MethodGetItemListTotalMaxCount,
+                        navigationSelectedTreeItem = new CDtTreeItemViewModel(null, averageCabinetItem, false, (int)CDtProtocolHandlerHelper.MethodGetItemListTotalMaxCount,
                             LogicViewModel.Agent.Browser.Type);
                         navigationSelectedTreeItem.RootNode = rootNode;
                         navigationSelectedTreeItem.LogicalRootNode = logicalRootItem;
@@ -849,7 +848,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtFolderRenameCommand renameCommand = CDtCabinetCommandManager.getFolderRenameCommand(LogicViewModel, i_commandParameter, navigationSelectedTreeItem, folderItem, DtPaneType.FileList);
                 if (folderItem.IsSearchResult)
                 {
-                    renameCommand.ActionCommandRunFrom = DtActionCommandRunFromType.Search;
+                    renameCommand.ActionCommandRunFrom = DtActionCommandRunFromType.FromSearchWindow;
                 }
 
                 isSucceeded = LogicViewModel.ActionCommandInvoker.PushActionCommand(renameCommand);
@@ -861,7 +860,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtFileRenameCommand renameCommand = CDtCabinetCommandManager.getFileRenameCommand(LogicViewModel, i_commandParameter, navigationSelectedTreeItem, fileItem);
                 if (fileItem.IsSearchResult)
                 {
-                    renameCommand.ActionCommandRunFrom = DtActionCommandRunFromType.Search;
+                    renameCommand.ActionCommandRunFrom = DtActionCommandRunFromType.FromSearchWindow;
                 }
 
                 isSucceeded = LogicViewModel.ActionCommandInvoker.PushActionCommand(renameCommand);
@@ -1141,7 +1140,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     if (parentNode == null)
                     {
                         CDtViewItemInfoAdapter averageCabinetItem = CDtViewItemInfoAdapter.CreateInstance(selectedItem.Address);
-                        parentNode = new CDtTreeItemViewModel(null, averageCabinetItem, false, (UInt32)CDtProtocolHandlerHelper.MethodGetItemListTotalMaxCount,
+                        parentNode = new CDtTreeItemViewModel(null, averageCabinetItem, false, (int)CDtProtocolHandlerHelper.MethodGetItemListTotalMaxCount,
                             i_logicViewModel.Agent.Browser.Type);
                         parentNode.RootNode = rootNode;
                         parentNode.LogicalRootNode = logicalRootItem;

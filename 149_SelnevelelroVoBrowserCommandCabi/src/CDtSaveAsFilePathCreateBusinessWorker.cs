@@ -14,6 +14,8 @@ using Selnevel.elroVo.DMS.Exception;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.Library.UI;
 using Selnevel.elroVo.Common.Utility;
+using CDtAddressMaxLengthOverException = Selnevel.elroVo.Browser.Common.CDtAddressMaxLengthOverException;
+using CDtTextMaxLengthOverException = Selnevel.elroVo.Browser.Common.CDtTextMaxLengthOverException;
 namespace Selnevel.elroVo.Browser.Command.Cabinet
 {
 #region クラス
@@ -260,7 +262,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 							LogicViewModel.Agent.OwnerWindow.Dispatcher,
 							ownerWindowInfo)
 							.ShowCategoryPropertyInputDialog(
-							DtCategoryImporterMode.SaveAsExecution,
+							DtCategoryImporterMode.Import,
 							null,
 							m_resultData, false, false);
 
@@ -507,11 +509,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 					else if (m_resultData.Result.Equals(DtResultType.Warning))
 					{
 						// Warning is set only when the user declines the overwrite prompt.
-						browserResult = DtSaveAsFilePathCreateResult.ForcedRename;
+						browserResult = DtSaveAsFilePathCreateResult.Cancel;
 					}
 					else if (m_resultData.Result.Equals(DtResultType.Failure))
 					{
-						browserResult = DtSaveAsFilePathCreateResult.Failed;
+						browserResult = DtSaveAsFilePathCreateResult.Failure;
 
 						string messageId = m_resultData?.ErrorMessageData?.MessageId;
 						if (!String.IsNullOrEmpty(messageId))
@@ -521,25 +523,25 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 							// Any other failure maps to Failed.
 							if (messageId.Equals("MG_FLV_0049"))
 							{
-								browserResult = DtSaveAsFilePathCreateResult.TextMaxLengthOverError;
+								browserResult = DtSaveAsFilePathCreateResult.FailureTextMaxLengthOver;
 							}
 							else if (messageId.Equals("MG_FLV_0046"))
 							{
-								browserResult = DtSaveAsFilePathCreateResult.AddressMaxLengthOverError;
+								browserResult = DtSaveAsFilePathCreateResult.FailureAddressMaxLengthOver;
 							}
 							else if (messageId.Equals("MG_FLV_0093"))
 							{
-								browserResult = DtSaveAsFilePathCreateResult.PathTooLongError;
+								browserResult = DtSaveAsFilePathCreateResult.FailurePathTooLong;
 							}
 							else
 							{
-								browserResult = DtSaveAsFilePathCreateResult.Failed;
+								browserResult = DtSaveAsFilePathCreateResult.Failure;
 							}
 						}
 					}
 					else
 					{
-						browserResult = DtSaveAsFilePathCreateResult.Failed;
+						browserResult = DtSaveAsFilePathCreateResult.Failure;
 					}
 					// 処理結果を格納する。
                     (m_resultData.DetailData as Collection<object>).Add(browserResult);

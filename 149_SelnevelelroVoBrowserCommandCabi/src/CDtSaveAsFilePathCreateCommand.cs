@@ -31,7 +31,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             try
             {
                 CDtDefines.Logger.LogFunctionStart( MethodBase.GetCurrentMethod().DeclaringType.Name
-                                                    + CDtBrowserDefinition.STRING_DOT
+                                                    + CDtBrowserConstants.STRING_PERIOD
                                                     + MethodBase.GetCurrentMethod().Name );
                 // The completion handler is attached once, here, so each run started by Execute
                 // reports back through it.
@@ -40,7 +40,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             finally
             {
                 CDtDefines.Logger.LogFunctionEnd( MethodBase.GetCurrentMethod().DeclaringType.Name
-                                                  + CDtBrowserDefinition.STRING_DOT
+                                                  + CDtBrowserConstants.STRING_PERIOD
                                                   + MethodBase.GetCurrentMethod().Name );
             }
         }
@@ -56,7 +56,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             try
             {
                 CDtDefines.Logger.LogFunctionStart( MethodBase.GetCurrentMethod().DeclaringType.Name
-                                                    + CDtBrowserDefinition.STRING_DOT
+                                                    + CDtBrowserConstants.STRING_PERIOD
                                                     + MethodBase.GetCurrentMethod().Name );
 
                 // Starts the plug-in worker with the argument list set up in getBusinessWorker;
@@ -66,7 +66,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             finally
             {
                 CDtDefines.Logger.LogFunctionEnd( MethodBase.GetCurrentMethod().DeclaringType.Name
-                                                  + CDtBrowserDefinition.STRING_DOT
+                                                  + CDtBrowserConstants.STRING_PERIOD
                                                   + MethodBase.GetCurrentMethod().Name );
             }
         }
@@ -81,7 +81,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             try
             {
                 CDtDefines.Logger.LogLocalFunctionStart( MethodBase.GetCurrentMethod().DeclaringType.Name
-                                                         + CDtBrowserDefinition.STRING_DOT
+                                                         + CDtBrowserConstants.STRING_PERIOD
                                                          + MethodBase.GetCurrentMethod().Name );
 
                 // The worker is expected to hand back its outcome as a CDtResultData in e.Result.
@@ -117,7 +117,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             finally
             {
                 CDtDefines.Logger.LogLocalFunctionEnd( MethodBase.GetCurrentMethod().DeclaringType.Name
-                                                       + CDtBrowserDefinition.STRING_DOT
+                                                       + CDtBrowserConstants.STRING_PERIOD
                                                        + MethodBase.GetCurrentMethod().Name );
             }
         }
@@ -139,7 +139,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             try
             {
                 CDtDefines.Logger.LogLocalFunctionStart( MethodBase.GetCurrentMethod().DeclaringType.Name
-                                         + CDtBrowserDefinition.STRING_DOT
+                                         + CDtBrowserConstants.STRING_PERIOD
                                          + MethodBase.GetCurrentMethod().Name );
 
                 // In other cases than the dialog parameter for plugIn, no processing.
@@ -189,7 +189,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             finally
             {
                 CDtDefines.Logger.LogLocalFunctionEnd( MethodBase.GetCurrentMethod().DeclaringType.Name
-                                         + CDtBrowserDefinition.STRING_DOT
+                                         + CDtBrowserConstants.STRING_PERIOD
                                          + MethodBase.GetCurrentMethod().Name );
             }
         }

@@ -15,7 +15,6 @@ using Selnevel.iW.Common.Library;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Browser.ViewModel.UI;
 using Selnevel.elroVo.DocumentModel.Common;
-using Selnevel.elroVo.DocumentModel.Common.Data;
 
 
 
@@ -501,7 +500,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // queued. The list view is set up right after queueing, whether or not the
                     // push succeeded.
                     CDtSearchManagerCommon.ClearFileListView(
-                        searchAgent, i_condition.Cabinet as IDtRootItemInfo);
+                        searchAgent, i_condition.Cabinet as IDtLocationData);
 
                     // Cleared so a detail search does not carry over the keyword list of an
                     // earlier quick search. executeEasySearch sets the list instead.
@@ -513,7 +512,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                                locationDirectoryItem,
                                                searchAgent.Browser.Status.SearchViewModel.CanIndexSearchEasyMode,
                                                i_condition);
-                    cd.ActionCommandRunFrom = DtActionCommandRunFromType.SearchWindow;
+                    cd.ActionCommandRunFrom = DtActionCommandRunFromType.FromSearchWindow;
 
                     // Stored on the shared listener as well as returned.
                     // executeSearchExecuteCommand reads it afterwards to decide whether to keep
@@ -570,7 +569,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (locationDirectoryItem != null)
                 {
                     CDtSearchManagerCommon.ClearFileListView(
-                        searchAgent, i_condition.Cabinet as IDtRootItemInfo);
+                        searchAgent, i_condition.Cabinet as IDtLocationData);
 
                     // Set EasySearch Keyword
                     CDtLogicViewModel.Listener.EasySearchKeyword = i_condition.EasySearchWordList;
@@ -581,7 +580,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                                                searchAgent.Browser.Status.SearchViewModel.
                                                                                        CanIndexSearchEasyMode,
                                                                i_condition);
-                    cd.ActionCommandRunFrom = DtActionCommandRunFromType.SearchWindow;
+                    cd.ActionCommandRunFrom = DtActionCommandRunFromType.FromSearchWindow;
 
                     CDtLogicViewModel.Listener.IsPushSearchCommand = LogicViewModel.ActionCommandInvoker.PushActionCommand(cd);
 
@@ -833,7 +832,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     LogicViewModel.ActionCommandInvoker.CancelExecutingActionCommand(
                                         actionCommandTypeCollection,
                                         null,
-                                        DtActionCommandRunFromType.SearchWindow);
+                                        DtActionCommandRunFromType.FromSearchWindow);
                     result = true;
                 }
 

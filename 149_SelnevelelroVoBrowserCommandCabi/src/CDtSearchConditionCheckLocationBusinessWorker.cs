@@ -131,7 +131,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 					if (m_isSync) // 同期の場合
 					{
 						// 接続待ち
-						if (this.OwnerWindowInfo != null && this.LogicViewModel.GetTargetAgent(DtBrowserType.RootItemConnect) != null) // UIプロセスとSynchronizationContextが生成されている場合
+						if (this.OwnerWindowInfo != null && this.LogicViewModel.GetTargetAgent(DtBrowserType.MainBrowser) != null) // UIプロセスとSynchronizationContextが生成されている場合
 						{
 							result = CDtLogicViewModel.Listener.ConnectedLibraryASync(this.LogicViewModel, this.RootNode, this.OwnerWindowInfo);
 						}

@@ -9,10 +9,8 @@ using Selnevel.elroVo.Browser.ViewModel;
 using Selnevel.elroVo.Browser.ViewModel.Common;
 using Selnevel.elroVo.Browser.ViewModel.Logic;
 using Selnevel.elroVo.Browser.ViewModel.UI;
-using Selnevel.elroVo.Browser.Dialog.DataBinding;
 using Selnevel.elroVo.Browser.Dialog;
 using Selnevel.elroVo.CommonUI.Controls;
-using Selnevel.elroVo.CommonUI.MVVMToolKit.Common;
 
 namespace Selnevel.elroVo.Browser.Command.Cabinet
 {

@@ -108,7 +108,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // returned with DetailData unset.
                 if (cabinet.CabinetCapability != null)
                 {
-                    if ((cabinet.CabinetCapability.ThumbnailManagement & DtAccessibility.Allow).Equals(DtAccessibility.Allow))
+                    if ((cabinet.CabinetCapability.ThumbnailManagement & DtAccessibility.Gettable).Equals(DtAccessibility.Gettable))
                     {
                         CDtThumbnailsRequest thumbnailsRequest = CDtCabinetActionCommandUtility.GetThumbnailRequest(fileListType);
 

@@ -556,7 +556,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogLocalFunctionStart(GetType().Name + "." + CIwLogger.GetMethodName("showSystemDialogDoWorkHandler"));
                 // ドキュメント監視の状態を取得
-				new CDtLauncherSettingHandlerWrapper().GetAutoLaunch(documentMonitorStatusResult);
+				new ViewModel.Logic.CDtLauncherSettingHandlerWrapper().GetAutoLaunch(documentMonitorStatusResult);
             }
             finally
             {
@@ -599,7 +599,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // If the configuration lookup throws CDtSystemConfigurationException, the
                     // catch below falls back to true. Only that exception type is handled here.
                     // Any other exception goes to the outer catch, and the dialog is never shown.
-                    CDtUserSettings.SystemConfigurationXmlDocument.GetValue<string, bool>("isExtension", out tempSettingConfigXmlIsExtension);
+                    CDtUserSettings.SystemConfigurationXmlDocument.GetValue<string, bool>("isExtension", ref tempSettingConfigXmlIsExtension);
                 }
                 catch (CDtSystemConfigurationException sysConfigEx)
                 {
@@ -623,7 +623,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // showSystemDialogDoWorkHandler. The dialog is shown only when that entry exists.
                 if (resultDataList[0] != null)
                 {
-                    string appTitle = Application.Current.TryFindResource("GL_ELROVO_BROWSER_APPNAME") as string;
+                    string appTitle = System.Windows.Application.Current.TryFindResource("GL_ELROVO_BROWSER_APPNAME") as string;
                     
                     dialog = new CDtSystemSettingsDialog(DtApplicationType.Browser, appTitle);
                     dialog.Owner = this.LogicViewModel.Agent.OwnerWindow;
@@ -641,7 +641,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         // even when no browser or cabinet plug-in setting changed.
                         if (appList.Contains(DtApplicationType.Annotation))
                         {
-                            CDtAnnotationSystemSettingsManager.ReloadSettings(DtAnnotationSettingsLoadMode.DB);
+                            CDtAnnotationSystemSettingsManager.ReloadSettings(DtAnnotationSettingsLoadMode.Browser);
                         }
 
                         // 編集プラグイン以外で内容変更されていたら、

@@ -345,12 +345,12 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     {
                         // A cabinet that is already registered counts as success, so the pane is
                         // refreshed and no error is shown.
-                        if (DMS.DtLibraryRegistResultKinds.AlreadyRegisterd.Equals(result.Result))
+                        if (DMS.DtLibraryRegistResultKinds.INFORMATION.Equals(result.Result))
                         {
                             io_resultData.Result = DtResultType.Success;
                             io_resultData.DetailData = result.LibraryPath;
                         }
-                        else if (DMS.DtLibraryRegistResultKinds.StatusDoubt.Equals(result.Result))
+                        else if (DMS.DtLibraryRegistResultKinds.NG.Equals(result.Result))
                         {
                             io_resultData.Result = DtResultType.Success;
                             io_resultData.DetailData = result.LibraryPath;
@@ -380,7 +380,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                 }
                             }
                         }
-                        else if (DMS.DtLibraryRegistResultKinds.RegisterError.Equals(result.Result))
+                        else if (DMS.DtLibraryRegistResultKinds.NG.Equals(result.Result))
                         {
                             io_resultData.Result = DtResultType.Error;
 
@@ -450,7 +450,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                         // Upper and Lower choose different messages. Both pass the
                                         // already registered plug-in, the registering plug-in and
                                         // the including folder as arguments.
-                                        if (DMS.Exception.DtIncludingPosition.Upper.Equals(lie.RegisteringLibraryPosition))
+                                        if (DMS.Exception.DtIncludingPosition.Outside.Equals(lie.RegisteringLibraryPosition))
                                         {
                                             io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                                                 lie,
@@ -461,7 +461,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                                 CDtBrowserErrorCodeManager.Instance.GetProperty(exception._ReturnCode));
                                             return;
                                         }
-                                        else if (DMS.Exception.DtIncludingPosition.Lower.Equals(lie.RegisteringLibraryPosition))
+                                        else if (DMS.Exception.DtIncludingPosition.Inside.Equals(lie.RegisteringLibraryPosition))
                                         {
                                             io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                                                 result.Exception,
@@ -545,7 +545,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                     CDtBrowserErrorCodeManager.Instance.GetProperty("071"));
                             }
                         }
-                        else if (DMS.DtLibraryRegistResultKinds.Ignored.Equals(result.Result))
+                        else if (DMS.DtLibraryRegistResultKinds.CANCELED.Equals(result.Result))
                         {
                             // An ignored registration is treated as a cancel, so the pane is not
                             // refreshed and no message is shown.

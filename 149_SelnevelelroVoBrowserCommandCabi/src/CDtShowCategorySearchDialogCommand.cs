@@ -9,7 +9,6 @@ using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.ViewModel;
 using Selnevel.elroVo.Browser.ViewModel.Common;
 using Selnevel.elroVo.Browser.ViewModel.Logic;
-using Selnevel.elroVo.Browser.ViewModel.UI.Cabinet;
 using Selnevel.elroVo.Library.UI;
 using Selnevel.elroVo.DMS.Exception;
 using Selnevel.elroVo.Common.Utility;

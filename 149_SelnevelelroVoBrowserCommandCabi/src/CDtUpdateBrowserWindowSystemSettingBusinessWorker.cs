@@ -300,14 +300,14 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         {
                             try
                             {
-                                if (isBrowserRePreview && CDtPreviewCommon.CancelPreview(this.LogicViewModel, this.LogicViewModel.Agent, DtPreviewCancelType.Item, DtPreviewWindow.Browser))
+                                if (isBrowserRePreview && CDtPreviewCommon.CancelPreview(this.LogicViewModel, this.LogicViewModel.Agent, DtPreviewCancelType.Item, DtPreviewWindow.MainWindow))
                                 {
-                                    CDtCabinetCommandUtility.PushPreviewDownloadCommand(this.LogicViewModel, this.CommandParameter, DtPreviewWindow.Browser);
+                                    CDtCabinetCommandUtility.PushPreviewDownloadCommand(this.LogicViewModel, this.CommandParameter, DtPreviewWindow.MainWindow);
                                 }
 
-                                if (isSearchWindowRePreview && CDtPreviewCommon.CancelPreview(this.LogicViewModel, this.LogicViewModel.Agent, DtPreviewCancelType.Item, DtPreviewWindow.SearchBrowser))
+                                if (isSearchWindowRePreview && CDtPreviewCommon.CancelPreview(this.LogicViewModel, this.LogicViewModel.Agent, DtPreviewCancelType.Item, DtPreviewWindow.SearchWindow))
                                 {
-                                    CDtCabinetCommandUtility.PushPreviewDownloadCommand(this.LogicViewModel, this.CommandParameter, DtPreviewWindow.SearchBrowser);
+                                    CDtCabinetCommandUtility.PushPreviewDownloadCommand(this.LogicViewModel, this.CommandParameter, DtPreviewWindow.SearchWindow);
                                 }
                             }
                             catch (Exception e)

@@ -21,7 +21,12 @@ using System.IO;
 using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.DMS.Exception;
 using Selnevel.elroVo.Library.UI;
-using Selnevel.elroVo.Browser.Dialog.Cabinet;
+using CDtAddressMaxLengthOverException = Selnevel.elroVo.Browser.Common.CDtAddressMaxLengthOverException;
+using CDtDateTimeRangeOverException = Selnevel.elroVo.Browser.Common.CDtDateTimeRangeOverException;
+using CDtNumberDigitOverException = Selnevel.elroVo.Browser.Common.CDtNumberDigitOverException;
+using CDtNumberRangeOverException = Selnevel.elroVo.Browser.Common.CDtNumberRangeOverException;
+using CDtTextMaxLengthOverException = Selnevel.elroVo.Browser.Common.CDtTextMaxLengthOverException;
+using CDtTextRangeOverException = Selnevel.elroVo.Browser.Common.CDtTextRangeOverException;
 namespace Selnevel.elroVo.Browser.Command.Cabinet
 {
     /// <summary>
@@ -419,7 +424,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     io_resultData.Result = DtResultType.Failure;
                     // DetailData FAILED is set on most check-in failures. The inner length and
                     // address handlers leave DetailData unset.
-                    io_resultData.DetailData = ViewModel.Logic.DtRenameResultType.FAILED;
+                    io_resultData.DetailData = ViewModel.Logic.DtRenameResultType.Failed;
                     io_resultData.ErrorType = DtResultErrorType.SystemError;
                     io_resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0012", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                 }
@@ -429,7 +434,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     CDtDefines.Logger.LogErrorException(ex);
                     io_resultData.Result = DtResultType.Failure;
-                    io_resultData.DetailData = ViewModel.Logic.DtRenameResultType.FAILED;
+                    io_resultData.DetailData = ViewModel.Logic.DtRenameResultType.Failed;
                     io_resultData.ErrorType = DtResultErrorType.SystemError;
                     io_resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0018", this.Cabinet.GetDisplayItemName(i_fileItemWrapper.Location), CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                 }
@@ -439,7 +444,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     CDtDefines.Logger.LogErrorException(ex);
                     io_resultData.Result = DtResultType.Failure;
-                    io_resultData.DetailData = ViewModel.Logic.DtRenameResultType.FAILED;
+                    io_resultData.DetailData = ViewModel.Logic.DtRenameResultType.Failed;
                     io_resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0042", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                 }
 
@@ -448,7 +453,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     CDtDefines.Logger.LogErrorException(ex);
                     io_resultData.Result = DtResultType.Failure;
-                    io_resultData.DetailData = ViewModel.Logic.DtRenameResultType.FAILED;
+                    io_resultData.DetailData = ViewModel.Logic.DtRenameResultType.Failed;
                     io_resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, ViewModel.Logic.CDtCabinetHelper.GetMessageId_MG_FLV_0041_OR_MG_THR_0003(this.Cabinet), CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                 }
 
@@ -457,7 +462,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     CDtDefines.Logger.LogErrorException(ex);
                     io_resultData.Result = DtResultType.Failure;
-                    io_resultData.DetailData = ViewModel.Logic.DtRenameResultType.FAILED;
+                    io_resultData.DetailData = ViewModel.Logic.DtRenameResultType.Failed;
                     io_resultData.ErrorType = DtResultErrorType.SystemError;
                     io_resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0040", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                 }
@@ -467,7 +472,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     CDtDefines.Logger.LogErrorException(ex);
                     io_resultData.Result = DtResultType.Failure;
-                    io_resultData.DetailData = ViewModel.Logic.DtRenameResultType.FAILED;
+                    io_resultData.DetailData = ViewModel.Logic.DtRenameResultType.Failed;
                     io_resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, ViewModel.Logic.CDtCabinetHelper.GetMessageId_MG_FLV_0183_OR_MG_THR_0001(this.Cabinet), CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                 }
 
@@ -476,7 +481,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     CDtDefines.Logger.LogErrorException(ex);
                     io_resultData.Result = DtResultType.Failure;
-                    io_resultData.DetailData = ViewModel.Logic.DtRenameResultType.FAILED;
+                    io_resultData.DetailData = ViewModel.Logic.DtRenameResultType.Failed;
                     io_resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0010", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                 }
 
@@ -517,7 +522,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     CDtDefines.Logger.LogErrorException(ex);
                     io_resultData.Result = DtResultType.Failure;
-                    io_resultData.DetailData = ViewModel.Logic.DtRenameResultType.FAILED;
+                    io_resultData.DetailData = ViewModel.Logic.DtRenameResultType.Failed;
                     io_resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0185", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
 
                 }
@@ -527,7 +532,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     CDtDefines.Logger.LogErrorException(ex);
                     io_resultData.Result = DtResultType.Failure;
-                    io_resultData.DetailData = ViewModel.Logic.DtRenameResultType.FAILED;
+                    io_resultData.DetailData = ViewModel.Logic.DtRenameResultType.Failed;
                     io_resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_THR_0005", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                 }
 
@@ -536,7 +541,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     CDtDefines.Logger.LogErrorException(ex);
                     io_resultData.Result = DtResultType.Failure;
-                    io_resultData.DetailData = ViewModel.Logic.DtRenameResultType.FAILED;
+                    io_resultData.DetailData = ViewModel.Logic.DtRenameResultType.Failed;
                     io_resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_THR_0006", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                 }
 
@@ -555,7 +560,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     }
 
                     io_resultData.Result = DtResultType.Failure;
-                    io_resultData.DetailData = ViewModel.Logic.DtRenameResultType.FAILED;
+                    io_resultData.DetailData = ViewModel.Logic.DtRenameResultType.Failed;
                     io_resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, errorId, CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                 }
 
@@ -572,7 +577,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 io_resultData.Result = DtResultType.Failure;
-                io_resultData.DetailData = ViewModel.Logic.DtRenameResultType.FAILED;
+                io_resultData.DetailData = ViewModel.Logic.DtRenameResultType.Failed;
                 io_resultData.ErrorType = DtResultErrorType.SystemError;
                 io_resultData.ErrorMessageData = ex.DisplayMessageData;
                 return null;
@@ -583,7 +588,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 io_resultData.Result = DtResultType.Failure;
-                io_resultData.DetailData = ViewModel.Logic.DtRenameResultType.FAILED;
+                io_resultData.DetailData = ViewModel.Logic.DtRenameResultType.Failed;
                 io_resultData.ErrorType = DtResultErrorType.SystemError;
                 io_resultData.ErrorMessageData = ex.DisplayMessageData;
                 return null;
@@ -594,7 +599,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 io_resultData.Result = DtResultType.Failure;
-                io_resultData.DetailData = ViewModel.Logic.DtRenameResultType.FAILED;
+                io_resultData.DetailData = ViewModel.Logic.DtRenameResultType.Failed;
                 io_resultData.ErrorType = DtResultErrorType.SystemError;
                 io_resultData.ErrorMessageData = ex.DisplayMessageData;
                 return null;
@@ -605,7 +610,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 io_resultData.Result = DtResultType.Failure;
-                io_resultData.DetailData = ViewModel.Logic.DtRenameResultType.FAILED;
+                io_resultData.DetailData = ViewModel.Logic.DtRenameResultType.Failed;
                 io_resultData.ErrorType = DtResultErrorType.SystemError;
                 io_resultData.ErrorMessageData = ex.DisplayMessageData;
                 return null;
@@ -616,7 +621,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 io_resultData.Result = DtResultType.Failure;
-                io_resultData.DetailData = ViewModel.Logic.DtRenameResultType.FAILED;
+                io_resultData.DetailData = ViewModel.Logic.DtRenameResultType.Failed;
                 io_resultData.ErrorType = DtResultErrorType.SystemError;
                 CDtMessageData messageData;
                 // The same rule as in the inner handler applies. This copy catches the exception
@@ -641,7 +646,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(ex);
                 io_resultData.Result = DtResultType.Failure;
-                io_resultData.DetailData = ViewModel.Logic.DtRenameResultType.FAILED;
+                io_resultData.DetailData = ViewModel.Logic.DtRenameResultType.Failed;
                 io_resultData.ErrorType = DtResultErrorType.SystemError;
                 io_resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0046", ex.AddressMaxLength, CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
                 return null;
@@ -762,7 +767,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     CDtMessageInformation messageInformation = new CDtMessageInformation();
                     messageInformation.MessageType = io_resultData.ErrorType;
                     messageInformation.MessageData = io_resultData.ErrorMessageData;
-                    messageInformation.MessageTrigger = DtMessageTrigger.ALL;
+                    messageInformation.MessageTrigger = DtMessageTrigger.All;
 
                     io_resultData.AddMessageInformationList(messageInformation);
 
@@ -776,11 +781,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         {
                             resource = this.Cabinet.GetDisplayItemName(i_fileItemWrapper.Location);
                         }
-                        ViewModel.Logic.CDtMessageDataCommon.SetErrorMessage(ex, ViewModel.Logic.DtWorkerProcessType.UPDATE, ref io_resultData, this.Cabinet, resource);
+                        ViewModel.Logic.CDtMessageDataCommon.SetErrorMessage(ex, ViewModel.Logic.DtWorkerProcessType.Update, ref io_resultData, this.Cabinet, resource);
                     }
                     else
                     {
-                        ViewModel.Logic.CDtMessageDataCommon.SetErrorMessage(ex, ViewModel.Logic.DtWorkerProcessType.UPDATE, ref io_resultData, this.Cabinet);
+                        ViewModel.Logic.CDtMessageDataCommon.SetErrorMessage(ex, ViewModel.Logic.DtWorkerProcessType.Update, ref io_resultData, this.Cabinet);
                     }
 
                     // The error type and message set just above are copied into a message entry,
@@ -788,7 +793,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     CDtMessageInformation messageInformation = new CDtMessageInformation();
                     messageInformation.MessageType = io_resultData.ErrorType;
                     messageInformation.MessageData = io_resultData.ErrorMessageData;
-                    messageInformation.MessageTrigger = DtMessageTrigger.ALL;
+                    messageInformation.MessageTrigger = DtMessageTrigger.All;
 
                     io_resultData.AddMessageInformationList(messageInformation);
                 }
@@ -998,7 +1003,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 resultData.Result = DtResultType.Failure;
                 // RETRY is set only for name, text length, address length and duplicate errors. An
                 // invalid title is marked FAILED, and the other errors leave DetailData unset.
-                resultData.DetailData = ViewModel.Logic.DtRenameResultType.RETRY;
+                resultData.DetailData = ViewModel.Logic.DtRenameResultType.Retry;
                 resultData.ErrorType = DtResultErrorType.SystemError;
                 resultData.ErrorMessageData = ex.DisplayMessageData;
             }
@@ -1008,7 +1013,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
 
                 resultData.Result = DtResultType.Failure;
-                resultData.DetailData = ViewModel.Logic.DtRenameResultType.FAILED;
+                resultData.DetailData = ViewModel.Logic.DtRenameResultType.Failed;
                 resultData.ErrorType = DtResultErrorType.SystemError;
                 resultData.ErrorMessageData = ex.DisplayMessageData;
             }
@@ -1018,7 +1023,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
 
                 resultData.Result = DtResultType.Failure;
-                resultData.DetailData = ViewModel.Logic.DtRenameResultType.RETRY;
+                resultData.DetailData = ViewModel.Logic.DtRenameResultType.Retry;
                 resultData.ErrorType = DtResultErrorType.SystemError;
                 // フォルダ名・ファイル名最大長オーバー
                 resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0049", ex.FolderNameMaxLength, ex.FileNameMaxLength, CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
@@ -1029,7 +1034,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
 
                 resultData.Result = DtResultType.Failure;
-                resultData.DetailData = ViewModel.Logic.DtRenameResultType.RETRY;
+                resultData.DetailData = ViewModel.Logic.DtRenameResultType.Retry;
                 resultData.ErrorType = DtResultErrorType.SystemError;
                 resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0046", ex.AddressMaxLength, CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
             }
@@ -1096,7 +1101,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
 
                 resultData.Result = DtResultType.Failure;
-                resultData.DetailData = ViewModel.Logic.DtRenameResultType.RETRY;
+                resultData.DetailData = ViewModel.Logic.DtRenameResultType.Retry;
                 resultData.ErrorType = DtResultErrorType.SystemError;
                 resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0005", CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
             }
@@ -1320,7 +1325,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
 
                 resultData.Result = DtResultType.Failure;
-                resultData.DetailData = ViewModel.Logic.DtRenameResultType.RETRY;
+                resultData.DetailData = ViewModel.Logic.DtRenameResultType.Retry;
                 resultData.ErrorType = DtResultErrorType.SystemError;
                 // フォルダ名・ファイル名最大長オーバー
                 resultData.ErrorMessageData = ViewModel.Logic.CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0049", ex.FolderNameMaxLength, ex.FileNameMaxLength, CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
@@ -1331,7 +1336,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
 
                 resultData.Result = DtResultType.Failure;
-                resultData.DetailData = ViewModel.Logic.DtRenameResultType.RETRY;
+                resultData.DetailData = ViewModel.Logic.DtRenameResultType.Retry;
                 resultData.ErrorType = DtResultErrorType.SystemError;
                 // Working-folder address overflow uses a different message from the server-side
                 // one, because the limit applies to a local path.
@@ -1400,7 +1405,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogErrorException(ex);
 
                 resultData.Result = DtResultType.Failure;
-                resultData.DetailData = ViewModel.Logic.DtRenameResultType.RETRY;
+                resultData.DetailData = ViewModel.Logic.DtRenameResultType.Retry;
                 resultData.ErrorType = DtResultErrorType.SystemError;
                 resultData.ErrorMessageData = ex.DisplayMessageData;
             }

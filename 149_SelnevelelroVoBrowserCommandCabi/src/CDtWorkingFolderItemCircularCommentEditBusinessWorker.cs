@@ -8,6 +8,7 @@ using System.Reflection;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.Dialog;
 using Selnevel.elroVo.Browser.ViewModel.Logic;
+using Selnevel.elroVo.Common.Data;
 
 
 namespace Selnevel.elroVo.Browser.Command.Cabinet
@@ -113,7 +114,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
 					// The monitor hears only of items whose stored comment actually changed. If
 					// none changed, it is not called.
-					if (oldFileLeafNames.Count != (int)CDtConstantsCommon.COUNT_ZERO)
+					if (oldFileLeafNames.Count != 0)
 					{
 						CDtMonitorTargetUpdate.UpdateMonitorWindowForWorkingFolder(LogicViewModel, oldFileLeafNames, DtNewArrivalUpdateDataTypes.FileLeafName);
 					}
@@ -125,9 +126,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				CDtDefines.Logger.LogErrorException(ex);
 
 				m_resultData.Result = DtResultType.Error;
-				m_resultData.DetailData = DtRenameResultType.TextMaxLengthOver;
+				m_resultData.DetailData = DtRenameResultType.Length;
 				m_resultData.ErrorType = DtResultErrorType.Error;
-				m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtConstantsCommon.MG_FLV_0094, ex.VersionCommentMaxLength,
+				m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtMessageId.MG_FLV_0094, ex.VersionCommentMaxLength,
 					CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(ex.HexadecimalErrorCode));
 			}
 			catch (CDtInvalidVersionCommentException ex)
@@ -154,7 +155,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
 				m_resultData.Result = DtResultType.Error;
 				m_resultData.ErrorType = DtResultErrorType.Error;
-				m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtConstantsCommon.MG_FLV_0019,
+				m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtMessageId.MG_FLV_0019,
 					CDtBrowserErrorCodeManager.Instance.GetProperty("001"));
 			}
 			catch (UnauthorizedAccessException ex)
@@ -164,7 +165,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
 				m_resultData.Result = DtResultType.Error;
 				m_resultData.ErrorType = DtResultErrorType.Error;
-				m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtConstantsCommon.MG_FLV_0010,
+				m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtMessageId.MG_FLV_0010,
 					CDtBrowserErrorCodeManager.Instance.GetProperty("002"));
 			}
 			catch (DirectoryNotFoundException ex)
@@ -174,7 +175,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
 				m_resultData.Result = DtResultType.Error;
 				m_resultData.ErrorType = DtResultErrorType.Error;
-				m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtConstantsCommon.MG_FLV_0041,
+				m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtMessageId.MG_FLV_0041,
 					CDtBrowserErrorCodeManager.Instance.GetProperty("003"));
 			}
 			catch (FileNotFoundException ex)
@@ -184,7 +185,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
 				m_resultData.Result = DtResultType.Error;
 				m_resultData.ErrorType = DtResultErrorType.Error;
-				m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtConstantsCommon.MG_FLV_0041,
+				m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtMessageId.MG_FLV_0041,
 					CDtBrowserErrorCodeManager.Instance.GetProperty("004"));
 			}
 			catch (IOException ex)
@@ -196,7 +197,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				// DirectoryNotFoundException derive from IOException and are caught above.
 				m_resultData.Result = DtResultType.Error;
 				m_resultData.ErrorType = DtResultErrorType.Error;
-				m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtConstantsCommon.MG_FLV_0045,
+				m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtMessageId.MG_FLV_0045,
 					CDtBrowserErrorCodeManager.Instance.GetProperty("005"));
 			}
 			catch (CDtWorkingFolderItemLockedException ex)
@@ -206,7 +207,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
 				m_resultData.Result = DtResultType.Error;
 				m_resultData.ErrorType = DtResultErrorType.Error;
-				m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtConstantsCommon.MG_FLV_0099,
+				m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtMessageId.MG_FLV_0099,
 					CDtBrowserErrorCodeManager.Instance.GetProperty("011"));
 			}
 			catch (CDtWorkingFolderItemDuplicatedException ex)
@@ -216,7 +217,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
 				m_resultData.Result = DtResultType.Error;
 				m_resultData.ErrorType = DtResultErrorType.Error;
-				m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtConstantsCommon.MG_FLV_0005,
+				m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0005",
 					CDtBrowserErrorCodeManager.Instance.GetProperty("012"));
 			}
 			catch (CDtMetaDataSyntaxErrorException ex)
@@ -226,7 +227,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
 				m_resultData.Result = DtResultType.Error;
 				m_resultData.ErrorType = DtResultErrorType.Error;
-				m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtConstantsCommon.MG_FLV_0019,
+				m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtMessageId.MG_FLV_0019,
 															CDtBrowserErrorCodeManager.Instance.GetProperty("021"));
 			}
 			catch (CDtMetaDataSchemaValidationException ex)
@@ -236,7 +237,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
 				m_resultData.Result = DtResultType.Error;
 				m_resultData.ErrorType = DtResultErrorType.Error;
-				m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtConstantsCommon.MG_FLV_0019,
+				m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtMessageId.MG_FLV_0019,
 															CDtBrowserErrorCodeManager.Instance.GetProperty("022"));
 			}
 			catch (Exception ex)
@@ -246,7 +247,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
 				m_resultData.Result = DtResultType.Error;
 				m_resultData.ErrorType = DtResultErrorType.Error;
-				m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtConstantsCommon.MG_FLV_0019,
+				m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtMessageId.MG_FLV_0019,
 					CDtBrowserErrorCodeManager.Instance.GetProperty("999"));
 			}
 			finally
@@ -265,17 +266,17 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 		/// <returns>編集ダイアログのダイアログリザルト</returns>
 		private DtBrowserDialogResult circularCommentDialog()
 		{
-			object[] items = new object[(int)CDtConstantsCommon.NUMBER_OF_ONE];
+			object[] items = new object[1];
 
 			// 複数選択されている場合、空白を表示
-			if ((int)CDtConstantsCommon.NUMBER_OF_ONE == m_workingFolderItemList.Count)
+			if (1 == m_workingFolderItemList.Count)
 			{
-				items[(int)CDtConstantsCommon.NUMBER_OF_ZERO] =
-					(m_workingFolderItemList[(int)CDtConstantsCommon.NUMBER_OF_ZERO] as CDtWorkingFolderItem).CircularComment;
+				items[0] =
+					(m_workingFolderItemList[0] as CDtWorkingFolderItem).CircularComment;
 			}
 			else
 			{
-				items[(int)CDtConstantsCommon.NUMBER_OF_ZERO] = string.Empty;
+				items[0] = string.Empty;
 			}
 
 			CDtDialogData dialogData = new CDtDialogData(OwnerWindowInfo.OwnerWindow, null, null, items);

@@ -93,7 +93,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                     // MemoIconType is still set to Default and the property is
                                     // still queued for update. None stores null; any other colour
                                     // stores its converted value.
-                                    if (!DtMemoIconType.Default.Equals(memoIconType))
+                                    if (!DtMemoIconType.NoColor.Equals(memoIconType))
                                     {
                                         if (DtMemoIconType.None.Equals(memoIconType))
                                         {

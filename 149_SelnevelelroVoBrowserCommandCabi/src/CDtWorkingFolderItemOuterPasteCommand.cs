@@ -972,9 +972,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             // stay None, and the format itself decides the match.
             if (typeof(string).Equals(sourceFormat))
             {
-                if (DtTextType.FIXED_LENGTH_TRUNCATABLE.Equals(i_sourceCabinetItemProperty.TextType))
+                if (DtTextType.String.Equals(i_sourceCabinetItemProperty.TextType))
                 {
-                    sourceTextType = DtTextType.FIXED_LENGTH_TRUNCATABLE;
+                    sourceTextType = DtTextType.String;
                 }
                 else
                 {
@@ -994,11 +994,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 if (typeof(string).Equals(destFormat))
                 {
-                    if (DtTextType.FIXED_LENGTH_TRUNCATABLE.Equals(destItemProperty.TextType))
+                    if (DtTextType.String.Equals(destItemProperty.TextType))
                     {
-                        destTextType = DtTextType.FIXED_LENGTH_TRUNCATABLE;
+                        destTextType = DtTextType.String;
                     }
-                    else if (DtTextType.COMBINED_KEYWORD_PROPERTY.Equals(destItemProperty.TextType))
+                    else if (DtTextType.TextList.Equals(destItemProperty.TextType))
                     {
                         // A combined-keyword destination takes on the source's text type, so it
                         // matches a single-line source and a fixed-length-truncatable source
@@ -1082,7 +1082,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 //①.貼り付け先パスの生成
                 outerPasteFileName = CDtAbstractItemWrapperHelper.ConvertToLocation(Path.GetDirectoryName(i_item.DocumentFilePath) + Path.DirectorySeparatorChar + i_item.FileLeafName);
-                CDtCabinetFileItem cabinetItemData = CDtCommonDataUtility.CreateFileItem(outerPasteFileName);
+                CDtFileItem cabinetItemData = CDtCommonDataUtility.CreateFileItem(outerPasteFileName);
                 cabinetItemData.FileSize = i_item.FileSize;
                 cabinetItemData.Modified = i_item.Modified;
 
@@ -1153,12 +1153,12 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 #region 3.貼り付け先ディレクトリ上にファイルをコピー処理により貼り付ける
                 ////④.1ファイルをキャビネットにコピー処理
                 //　ファイルサーバーに対象ファイルをコピー
-                DtResultLoopType loopResult = CopyFileToDestCabinet(outerPasteFileName, ref destItem, localFilePath, i_item, updateItemProperties, false, io_resultData, ref isExceptionCatch, ref o_sourceItemDeletable);
+                DtResultLoopType loopResult = CopyFileToDestCabinet(outerPasteFileName, ref destItem, localFilePath, cabinetItemData, updateItemProperties, false, io_resultData, ref isExceptionCatch, ref o_sourceItemDeletable);
                 #endregion
             
                 // destItem is passed by reference and may be replaced by the copy. Only an item
                 // that completed without a loop break is recorded for the monitor update.
-                if (loopResult.Equals(DtResultLoopType.None))
+                if (loopResult.Equals(DtResultLoopType.Proceed))
                 {
                     this.m_outerPasteFilePathList.Add(destItem.Location);
                 }
@@ -1210,7 +1210,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 outerPasteFileName = CDtAbstractItemWrapperHelper.ConvertToLocation(Path.GetDirectoryName(i_item.DocumentFilePath) + Path.DirectorySeparatorChar + i_item.FileLeafName);
                 // Directories are looked up as well as files, so a folder with the same name also
                 // counts as an existing item.
-                destItem = this.GetDestItem(outerPasteFileName, 0, DtItemType.DIRECTORY_AND_FILE);
+                destItem = this.GetDestItem(outerPasteFileName, 0, DtItemType.UNKNOWN);
                 if (null != destItem)
                 {
                     this.Worker.ReportProgress(0, Path.GetFileName(destItem.Location));
@@ -1277,7 +1277,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 // The view is refreshed only after the name property has been written. Its result
                 // then replaces io_resultData, so a refresh error ends up as the item's result.
-                if (loopResult.Equals(DtResultLoopType.None))
+                if (loopResult.Equals(DtResultLoopType.Proceed))
                 {
                     io_resultData.SetResultData(this.updateRenameFileItem(i_item, destItem));
 
@@ -1314,7 +1314,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // file is copied to the cabinet.
                 CDtWorkingFolderIOHelper.WorkingFolderUpdateItemProperties(i_workingFolderItem, i_properties, LogicViewModel);
 
-                return DtResultLoopType.None;
+                return DtResultLoopType.Proceed;
             }
             catch (CDtTextMaxLengthOverException ex)
             {

@@ -83,12 +83,12 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (ResultData.Result.Equals(DtResultType.Success) == false)
                 {
                     //Extension Change Fail
-                    if (ResultData.DetailData.Equals(DtRenameResultType.ExtensionChangeFail) == true)
+                    if (ResultData.DetailData.Equals(DtRenameResultType.Failed) == true)
                     {
                         // An extension change failure is always reported as Error, whatever
                         // non-success result type EditedNameCheck gave.
                         ResultData.Result = DtResultType.Error;
-                        ResultData.DetailData = DtRenameResultType.ExtensionChangeFail;
+                        ResultData.DetailData = DtRenameResultType.Failed;
                     }
 
                     return ResultData;
@@ -200,7 +200,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // An extension change failure does not stop the notification below, and
                     // ResultData still carries the failure. Any other failure returns without
                     // notifying the monitor.
-                    if (DtRenameResultType.ExtensionChangeFail.Equals(ResultData.DetailData) == false)
+                    if (DtRenameResultType.Failed.Equals(ResultData.DetailData) == false)
                     {
                         return ResultData;
                     }
@@ -254,7 +254,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             if (IsPreviewCancel == true)
             {
                 //Preview Download
-                CDtCabinetCommandUtility.PushPreviewDownloadCommand(LogicViewModel, CommandParameter, DtPreviewWindow.PartialDownload);
+                CDtCabinetCommandUtility.PushPreviewDownloadCommand(LogicViewModel, CommandParameter, DtPreviewWindow.MainWindow);
             }
         }
 

@@ -60,7 +60,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             CDtWorkingFolderItem updateWorkingFolderItem = null;
             // Delete requests fall through both branches, so they change the view only when
             // ForcePreview is set.
-            if (DtUpdateType.Add.Equals(i_data.UpdateType))
+            if (DtUpdateType.Create.Equals(i_data.UpdateType))
             {
                 if (movieCache != null)
                 {
@@ -87,7 +87,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     addWorkingFolderItem = targetWorkingFolderItem;
                 }
             }
-            else if (DtUpdateType.Update.Equals(i_data.UpdateType) && movieCache != null)
+            else if (DtUpdateType.Change.Equals(i_data.UpdateType) && movieCache != null)
             {
                 foreach (IDtViewItemInfo fileInfo in movieCache)
                 {
@@ -148,11 +148,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                     // preview is cancelled with its cache kept and a new download
                                     // is queued so it shows current data. ForcePreview reaches
                                     // this even without an update.
-                                    IDtViewItemInfo item = this.LogicViewModel.Agent.PreviewHelper.GetPreviewItem(DtPreviewWindow.IWELLFileDetails, false);
+                                    IDtViewItemInfo item = this.LogicViewModel.Agent.PreviewHelper.GetPreviewItem(DtPreviewWindow.MainWindow, false);
                                     if (targetWorkingFolderItem.EqualsItem(item))
                                     {
-                                        CDtPreviewCommon.CancelPreview(this.LogicViewModel, this.LogicViewModel.Agent, DtPreviewCancelType.MaintainCache, DtPreviewWindow.IWELLFileDetails);
-                                        CDtCabinetCommandUtility.PushPreviewDownloadCommand(this.LogicViewModel, this.CommandParameter, DtPreviewWindow.IWELLFileDetails);
+                                        CDtPreviewCommon.CancelPreview(this.LogicViewModel, this.LogicViewModel.Agent, DtPreviewCancelType.MaintainCache, DtPreviewWindow.MainWindow);
+                                        CDtCabinetCommandUtility.PushPreviewDownloadCommand(this.LogicViewModel, this.CommandParameter, DtPreviewWindow.MainWindow);
                                     }
                                 }
                             }
@@ -444,7 +444,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     if (!isExist)
                     {
                         // 追加
-                        workingFolderItemList.Add(i_actual, DtUpdateType.Add);
+                        workingFolderItemList.Add(i_actual, DtUpdateType.Create);
                         continue;
                     }
                 }
@@ -484,7 +484,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             else
                             {
                                 // 更新の場合
-                                workingFolderItemList.Add(i_actual, DtUpdateType.Update);
+                                workingFolderItemList.Add(i_actual, DtUpdateType.Change);
                                 break;
                             }
                         }
@@ -542,7 +542,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     if (!isExist)
                     {
                         // 追加
-                        resultItemList.Add(i_actual, DtUpdateType.Add);
+                        resultItemList.Add(i_actual, DtUpdateType.Create);
                         continue;
                     }
                 }

@@ -14,7 +14,7 @@ namespace Selnevel.elroVo.Browser.Output.EditProperty
         {
             FunctionName = "EditProperty";
             LibraryPath = string.Empty;
-            EditType = DtPropertyEditType.DrawAndProperty;
+            EditType = DtPropertyEditType.NotInputDialogAndUpdate;
         }
 
         /// <summary>

@@ -223,7 +223,7 @@ namespace Selnevel.elroVo.Browser.Output.EditProperty
                             // keyword, comment and title must keep their slots.
                             CDtTreeItemViewModel libraryVM = m_logicViewModel.Agent.AddressHelper.GetRootNodeFromAddress(base.IconInfo.LibraryPath);
                             //アドレス入力コントロールのフォーカス等の呼び出し元を制御するフラグ
-                            bool isProperties = (base.IconInfo.EditType == DtPropertyEditType.Property) ? true : false;
+                            bool isProperties = (base.IconInfo.EditType == DtPropertyEditType.InputDialogAndUpdate) ? true : false;
 
                             //ファイルの場合のワーカ引数設定
                             fileWorker.RunWorkerArgument = new object[]{

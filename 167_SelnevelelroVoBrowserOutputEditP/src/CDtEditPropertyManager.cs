@@ -129,7 +129,7 @@ namespace Selnevel.elroVo.Browser.Output.EditProperty
                             if (node.FirstChild is XmlText)
                             {
                                 XmlText pdfMetaDataSourceTypeData = node.FirstChild as XmlText;
-                                DtPropertyEditType sourceType = DtPropertyEditType.None;
+                                DtPropertyEditType sourceType = DtPropertyEditType.NotInputDialogAndUpdate;
                                 // Unknown names leave EditType unchanged. Enum.TryParse also
                                 // accepts numeric strings, so "5" parses even if no member has
                                 // that value.

@@ -518,9 +518,9 @@ namespace Selnevel.elroVo.Browser.Output.EditProperty
 
                         if (isFile)
                         {
-                            // Only ShowWarning prompts the user; the chosen action replaces the
+                            // Only Designation prompts the user; the chosen action replaces the
                             // stored one in DetailData for the run that follows.
-                            if (outerEditPropIconData.ActionType.Equals(DtActionType.ShowWarning))
+                            if (outerEditPropIconData.ActionType.Equals(DtActionType.Designation))
                             {
                                 string libraryName = this.m_logicVM.OutputBarManager.IconHelper.GetLibraryName(outerEditPropIconData.LibraryPath);
 
@@ -528,9 +528,9 @@ namespace Selnevel.elroVo.Browser.Output.EditProperty
                                     this.m_logicVM.Agent.OwnerWindow,
                                     libraryName);
 
-                                // DoNotExecute maps to Cancel, not Error, so the caller can tell a
+                                // None maps to Cancel, not Error, so the caller can tell a
                                 // user refusal from a failure.
-                                if (actionType.Equals(DtActionType.DoNotExecute))
+                                if (actionType.Equals(DtActionType.None))
                                 {
                                     result.Result = DtResultType.Cancel;
                                 }
@@ -542,7 +542,7 @@ namespace Selnevel.elroVo.Browser.Output.EditProperty
                             }
                             else
                             {
-                                // Any stored action other than ShowWarning is passed through
+                                // Any stored action other than Designation is passed through
                                 // unchanged without asking.
                                 result.Result = DtResultType.Success;
 

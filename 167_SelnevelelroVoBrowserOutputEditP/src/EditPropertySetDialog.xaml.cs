@@ -785,22 +785,22 @@ namespace Selnevel.elroVo.Browser.Output.EditProperty
                 }
 
                 // 動作タイプを比較してラジオボタンを設定状態にする
-                if (m_iconInfo.ActionType == DtActionType.MOVE)
+                if (m_iconInfo.ActionType == DtActionType.Move)
                 {
                     m_moveButton.IsChecked = true;
                 }
-                else if (m_iconInfo.ActionType == DtActionType.COPY)
+                else if (m_iconInfo.ActionType == DtActionType.Copy)
                 {
                     m_copyButton.IsChecked = true;
                 }
-                else if (m_iconInfo.ActionType == DtActionType.DESIGNATION)
+                else if (m_iconInfo.ActionType == DtActionType.Designation)
                 {
                     m_designationButton.IsChecked = true;
                 }
                 else
                 {
-                    // An unrecognised action type, including Unknown, is shown as designation, so
-                    // saving such an icon stores DESIGNATION.
+                    // An unrecognised action type, including None, is shown as designation, so
+                    // saving such an icon stores Designation.
                     m_designationButton.IsChecked = true;
                 }
             }
@@ -925,20 +925,20 @@ namespace Selnevel.elroVo.Browser.Output.EditProperty
                 }
 
                 // 動作タイプ
-                m_iconInfo.ActionType = DtActionType.Unknown;
-                // Unknown was assigned first so that, with no action button checked, Unknown is
+                m_iconInfo.ActionType = DtActionType.None;
+                // None was assigned first so that, with no action button checked, None is
                 // stored instead of the previous action.
                 if (m_moveButton.IsChecked == true)
                 {
-                    m_iconInfo.ActionType = DtActionType.MOVE;
+                    m_iconInfo.ActionType = DtActionType.Move;
                 }
                 else if (m_copyButton.IsChecked == true)
                 {
-                    m_iconInfo.ActionType = DtActionType.COPY;
+                    m_iconInfo.ActionType = DtActionType.Copy;
                 }
                 else if (m_designationButton.IsChecked == true)
                 {
-                    m_iconInfo.ActionType = DtActionType.DESIGNATION;
+                    m_iconInfo.ActionType = DtActionType.Designation;
                 }
             }
             finally

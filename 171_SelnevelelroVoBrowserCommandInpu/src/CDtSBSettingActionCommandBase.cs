@@ -49,8 +49,8 @@ namespace Selnevel.elroVo.Browser.Command.Input
             CDtCommandParameter i_commandParameter,
             CDtSBSettingBusinessWorkerBase i_worker)
             : base(
-            CDtBrowserUtility.ValidateArgument(i_logicViewModel, "i_logicViewModel"),
-            CDtBrowserUtility.ValidateArgument(i_commandParameter, "i_commandParameter"))
+            CDtBrowserUtility.ValidateArgument<CDtLogicViewModel>(i_logicViewModel, "i_logicViewModel"),
+            CDtBrowserUtility.ValidateArgument<CDtCommandParameter>(i_commandParameter, "i_commandParameter"))
         {
             try
             {

@@ -31,7 +31,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             {
                 // A null view model goes through ValidateArgument, the same check the constructors
                 // apply to their arguments.
-                i_logicViewModel = CDtBrowserUtility.ValidateArgument(i_logicViewModel, "i_logicViewModel");
+                i_logicViewModel = CDtBrowserUtility.ValidateArgument<CDtLogicViewModel>(i_logicViewModel, "i_logicViewModel");
             }
             DtSBSettingResult result = DtSBSettingResult.NotFound;
 

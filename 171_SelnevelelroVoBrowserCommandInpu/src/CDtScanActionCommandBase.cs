@@ -32,8 +32,8 @@ namespace Selnevel.elroVo.Browser.Command.Input
             CDtLogicViewModel i_logicViewModel,
             CDtCommandParameter i_commandParameter)
             : base(
-            CDtBrowserUtility.ValidateArgument(i_logicViewModel, "i_logicViewModel"),
-            CDtBrowserUtility.ValidateArgument(i_commandParameter, "i_commandParameter"))
+            CDtBrowserUtility.ValidateArgument<CDtLogicViewModel>(i_logicViewModel, "i_logicViewModel"),
+            CDtBrowserUtility.ValidateArgument<CDtCommandParameter>(i_commandParameter, "i_commandParameter"))
         {
             // Only the arguments are checked here. WindowProperty and WorkerProperty stay null
             // until a caller assigns them.

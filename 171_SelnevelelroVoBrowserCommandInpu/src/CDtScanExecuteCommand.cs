@@ -361,6 +361,36 @@ namespace Selnevel.elroVo.Browser.Command.Input
         #region ビジネスロジック
 
         /// <summary>
+        /// スキャンファイルを取り込み先フォルダへ格納するバックグラウンドワーカーを取得します。
+        /// キャビネットプラグインの格納処理 (Import) にスキャン取り込みの引数を設定して返します。
+        /// </summary>
+        /// <param name="i_files">取り込むスキャンファイルのパス</param>
+        /// <returns>格納処理のバックグラウンドワーカー</returns>
+        private BackgroundWorker getImportBackgroundWorker(string[] i_files)
+        {
+            int importCommandId = Convert.ToInt32(DtBusinessWorkerType.Import, System.Globalization.CultureInfo.InvariantCulture);
+            IDtBrowserBackgroundWorker importCommand = LogicViewModel.PlugInManager.GetNavigationPanePlugInPointManager().GetCommand("CabinetPlugIn", importCommandId) as IDtBrowserBackgroundWorker;
+
+            // 格納処理はスキャン取り込みの引数 (6個) を位置で読む
+            IDtRootItemInfo rootNode = null;
+            if (null != m_navigationTreeItem.RootNode)
+            {
+                rootNode = m_navigationTreeItem.RootNode.ViewItem as IDtRootItemInfo;
+            }
+
+            Collection<object> arguments = new Collection<object>();
+            arguments.Add(LogicViewModel);                                                      // ロジックビューモデル
+            arguments.Add(rootNode);                                                            // ルートノード
+            arguments.Add(new CDtBrowserDialogOwnerWindowInfo(WindowProperty));                 // 親ウィンドウ情報
+            arguments.Add(new List<CDtTreeItemViewModel>() { m_navigationTreeItem });           // 格納先のツリーアイテム
+            arguments.Add(new List<string>(i_files));                                           // 格納するファイルのパス
+            arguments.Add(m_navigationTreeItem);                                                // 取り込み先ナビゲーションノード
+            importCommand.RunWorkerArgument = arguments;
+
+            return importCommand.BrowserBackgroundWorker;
+        }
+
+        /// <summary>
         /// スキャンファイルコピーメソッド
         /// </summary>
         /// <param name="sender">オブジェクト</param>
@@ -441,7 +471,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
                 // Focus moves to the file pane only when the import left files selected.
                 if (LogicViewModel.Agent.Browser.Status.SelectedFileListItems.Count > 0)
                 {
-                    CDtLogicViewModelUtility.SetCurrentPane(LogicViewModel.Agent, DtPaneType.File);
+                    CDtLogicViewModelUtility.SetCurrentPane(LogicViewModel.Agent, DtPaneType.FileList);
                 }
 
                 // スキャン取り込みフォルダ内ファイルの削除

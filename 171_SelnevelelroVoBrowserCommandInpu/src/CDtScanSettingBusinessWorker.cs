@@ -2,6 +2,7 @@ using System;
 using System.Reflection;
 using System.ComponentModel;
 using System.Windows.Threading;
+using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.Dialog;
 using Selnevel.elroVo.Browser.ViewModel.Logic;
@@ -20,7 +21,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             try
             {
                 CDtDefines.Logger.LogFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name
-                    + CDtBrowserStringConst.PERIOD + MethodBase.GetCurrentMethod().Name);
+                    + CIwLogger.WORD_DOT + MethodBase.GetCurrentMethod().Name);
 
                 // All work runs in this DoWork handler; the dialog part is handed back to the
                 // dispatcher from inside it.
@@ -29,7 +30,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             finally
             {
                 CDtDefines.Logger.LogFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name
-                    + CDtBrowserStringConst.PERIOD + MethodBase.GetCurrentMethod().Name);
+                    + CIwLogger.WORD_DOT + MethodBase.GetCurrentMethod().Name);
             }
         }
 
@@ -43,7 +44,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             try
             {
                 CDtDefines.Logger.LogLocalFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name
-                    + CDtBrowserStringConst.PERIOD + MethodBase.GetCurrentMethod().Name);
+                    + CIwLogger.WORD_DOT + MethodBase.GetCurrentMethod().Name);
 
                 CDtScanParameters oldScanParameters = CDtScanFileEdit.ReadXmlFile();
 
@@ -72,7 +73,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             finally
             {
                 CDtDefines.Logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name
-                    + CDtBrowserStringConst.PERIOD + MethodBase.GetCurrentMethod().Name);
+                    + CIwLogger.WORD_DOT + MethodBase.GetCurrentMethod().Name);
             }
         }
 
@@ -86,7 +87,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             try
             {
                 CDtDefines.Logger.LogLocalFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name
-                    + CDtBrowserStringConst.PERIOD + MethodBase.GetCurrentMethod().Name);
+                    + CIwLogger.WORD_DOT + MethodBase.GetCurrentMethod().Name);
 
                 object[] objects = { i_scanParameters };
                 CDtDialogData dialogData = new CDtDialogData(this.LogicViewModel.Agent.OwnerWindow, null, null, objects);
@@ -120,7 +121,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             finally
             {
                 CDtDefines.Logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name
-                    + CDtBrowserStringConst.PERIOD + MethodBase.GetCurrentMethod().Name);
+                    + CIwLogger.WORD_DOT + MethodBase.GetCurrentMethod().Name);
             }
         }
 

@@ -1,5 +1,6 @@
 using System.Reflection;
 using System.ComponentModel;
+using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.ViewModel.Common;
 using Selnevel.elroVo.Browser.ViewModel.Logic;
@@ -24,7 +25,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
                 // since DoWork reads LogicViewModel.Agent. Handlers run in the order they were
                 // added, so this class's handler runs before the base one.
                 CDtDefines.Logger.LogFunctionStart(
-                    MethodBase.GetCurrentMethod().DeclaringType.Name + CDtBrowserStringConst.PERIOD + MethodBase.GetCurrentMethod().Name);
+                    MethodBase.GetCurrentMethod().DeclaringType.Name + CIwLogger.WORD_DOT + MethodBase.GetCurrentMethod().Name);
 
                 // プロパティの設定
                 this.WorkerProperty = new CDtScanSettingBusinessWorker();
@@ -41,7 +42,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             finally
             {
                 CDtDefines.Logger.LogFunctionEnd(
-                    MethodBase.GetCurrentMethod().DeclaringType.Name + CDtBrowserStringConst.PERIOD + MethodBase.GetCurrentMethod().Name);
+                    MethodBase.GetCurrentMethod().DeclaringType.Name + CIwLogger.WORD_DOT + MethodBase.GetCurrentMethod().Name);
             }
         }
 
@@ -53,7 +54,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             try
             {
                 CDtDefines.Logger.LogFunctionStart(
-                    MethodBase.GetCurrentMethod().DeclaringType.Name + CDtBrowserStringConst.PERIOD + MethodBase.GetCurrentMethod().Name);
+                    MethodBase.GetCurrentMethod().DeclaringType.Name + CIwLogger.WORD_DOT + MethodBase.GetCurrentMethod().Name);
 
                 // No argument is passed, because DoWork reads the current settings from the file
                 // itself. The call returns at once, and completion arrives through the two
@@ -63,7 +64,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             finally
             {
                 CDtDefines.Logger.LogFunctionEnd(
-                    MethodBase.GetCurrentMethod().DeclaringType.Name + CDtBrowserStringConst.PERIOD + MethodBase.GetCurrentMethod().Name);
+                    MethodBase.GetCurrentMethod().DeclaringType.Name + CIwLogger.WORD_DOT + MethodBase.GetCurrentMethod().Name);
             }
         }
 
@@ -79,12 +80,12 @@ namespace Selnevel.elroVo.Browser.Command.Input
                 // This handler only logs. All result handling is left to the base class handler
                 // that runs after it.
                 CDtDefines.Logger.LogLocalFunctionStart(
-                    MethodBase.GetCurrentMethod().DeclaringType.Name + CDtBrowserStringConst.PERIOD + MethodBase.GetCurrentMethod().Name);
+                    MethodBase.GetCurrentMethod().DeclaringType.Name + CIwLogger.WORD_DOT + MethodBase.GetCurrentMethod().Name);
             }
             finally
             {
                 CDtDefines.Logger.LogLocalFunctionEnd(
-                    MethodBase.GetCurrentMethod().DeclaringType.Name + CDtBrowserStringConst.PERIOD + MethodBase.GetCurrentMethod().Name);
+                    MethodBase.GetCurrentMethod().DeclaringType.Name + CIwLogger.WORD_DOT + MethodBase.GetCurrentMethod().Name);
             }
         }
     } // _class CDtScanSettingCommand

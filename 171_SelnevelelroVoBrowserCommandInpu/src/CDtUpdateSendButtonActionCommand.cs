@@ -31,7 +31,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             try
             {
                 // メソッドの開始ログを出力
-                CDtDefines.Logger.LogFunctionStart(GetType().Name + CDtBrowserStringConst.PERIOD
+                CDtDefines.Logger.LogFunctionStart(GetType().Name + CIwLogger.WORD_DOT
                                                     + CIwLogger.GetMethodName(".ctor"));
                 // The icon is kept for two uses: it is the worker's argument in Execute, and the
                 // completion handler edits it. The base handler is added first, so it runs before
@@ -47,7 +47,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             finally
             {
                 // メソッドの終了ログを出力
-                CDtDefines.Logger.LogFunctionEnd(GetType().Name + CDtBrowserStringConst.PERIOD
+                CDtDefines.Logger.LogFunctionEnd(GetType().Name + CIwLogger.WORD_DOT
                                                     + CIwLogger.GetMethodName(".ctor"));
             }
         }
@@ -63,7 +63,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             {
                 //メソッド開始
                 CDtDefines.Logger.LogFunctionStart(base.GetType().Name +
-                    CDtBrowserStringConst.PERIOD + CIwLogger.GetMethodName());
+                    CIwLogger.WORD_DOT + CIwLogger.GetMethodName());
 
                 // ビジネスワーカー実行(引数に対象のアイコンを渡す)
                 Worker.RunWorkerAsync(this.m_iconVM);
@@ -72,7 +72,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             {
                 //メソッド終了
                 CDtDefines.Logger.LogFunctionEnd(base.GetType().Name +
-                    CDtBrowserStringConst.PERIOD + CIwLogger.GetMethodName());
+                    CIwLogger.WORD_DOT + CIwLogger.GetMethodName());
             }
         }
         #endregion
@@ -98,7 +98,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             try
             {
                 // メソッドの開始ログを出力
-                CDtDefines.Logger.LogLocalFunctionStart(GetType().Name + CDtBrowserStringConst.PERIOD
+                CDtDefines.Logger.LogLocalFunctionStart(GetType().Name + CIwLogger.WORD_DOT
                                                         + CIwLogger.GetMethodName());
 
                 // The worker sets Result in a finally block, so a CDtResultData is expected here.
@@ -135,7 +135,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             finally
             {
                 // メソッドの終了ログを出力
-                CDtDefines.Logger.LogLocalFunctionEnd(GetType().Name + CDtBrowserStringConst.PERIOD
+                CDtDefines.Logger.LogLocalFunctionEnd(GetType().Name + CIwLogger.WORD_DOT
                                                         + CIwLogger.GetMethodName());
             }
         }

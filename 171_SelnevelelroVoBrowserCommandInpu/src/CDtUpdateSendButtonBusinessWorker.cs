@@ -7,6 +7,7 @@ using System.ComponentModel;
 using System.Windows.Threading;
 using System.Xml;
 using System.Xml.XPath;
+using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Backend.CustomMenu;
 using Selnevel.elroVo.Browser.Dialog;
@@ -37,7 +38,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             try
             {
                 CDtDefines.Logger.LogFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name
-                    + CDtBrowserStringConst.PERIOD + MethodBase.GetCurrentMethod().Name);
+                    + CIwLogger.WORD_DOT + MethodBase.GetCurrentMethod().Name);
 
                 // SendRegisterInformation starts with empty parts. SendButtonData is filled from
                 // the icon on the dispatcher before the wizard opens.
@@ -68,7 +69,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             finally
             {
                 CDtDefines.Logger.LogFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name
-                    + CDtBrowserStringConst.PERIOD + MethodBase.GetCurrentMethod().Name);
+                    + CIwLogger.WORD_DOT + MethodBase.GetCurrentMethod().Name);
             }
         }
 
@@ -84,7 +85,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             try
             {
                 CDtDefines.Logger.LogLocalFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name
-                    + CDtBrowserStringConst.PERIOD + MethodBase.GetCurrentMethod().Name);
+                    + CIwLogger.WORD_DOT + MethodBase.GetCurrentMethod().Name);
 
                 resultData = new CDtResultData();
 
@@ -249,7 +250,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
 
                 // メソッド終了のログを出力する場合:[Result;resultData.Result]
                 CDtDefines.Logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name
-                    + CDtBrowserStringConst.PERIOD + MethodBase.GetCurrentMethod().Name, "Result = {0}", resultData.Result);
+                    + CIwLogger.WORD_DOT + MethodBase.GetCurrentMethod().Name, "Result = {0}", resultData.Result);
             }
         }
 
@@ -263,7 +264,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             try
             {
                 CDtDefines.Logger.LogLocalFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name
-                    + CDtBrowserStringConst.PERIOD + MethodBase.GetCurrentMethod().Name);
+                    + CIwLogger.WORD_DOT + MethodBase.GetCurrentMethod().Name);
 
                 // Values are read from the icon's own element; the list is only searched for an
                 // input button with the same uuid. The first match is used. With no match the data
@@ -389,7 +390,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             finally
             {
                 CDtDefines.Logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name
-                + CDtBrowserStringConst.PERIOD + MethodBase.GetCurrentMethod().Name);
+                + CIwLogger.WORD_DOT + MethodBase.GetCurrentMethod().Name);
             }
         }
 
@@ -403,7 +404,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             try
             {
                 CDtDefines.Logger.LogLocalFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name
-                    + CDtBrowserStringConst.PERIOD + MethodBase.GetCurrentMethod().Name);
+                    + CIwLogger.WORD_DOT + MethodBase.GetCurrentMethod().Name);
 
                 // The bar list's folder is created first when missing, so the write finds its
                 // folder.
@@ -411,7 +412,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
                 if (!Directory.Exists(inputBarListXmlDir))
                 {
                     CDtDefines.Logger.LogComment(15, "CreateDirectory:{0} at {1}", inputBarListXmlDir,
-                        MethodBase.GetCurrentMethod().DeclaringType.Name + CDtBrowserStringConst.PERIOD + MethodBase.GetCurrentMethod().Name);
+                        MethodBase.GetCurrentMethod().DeclaringType.Name + CIwLogger.WORD_DOT + MethodBase.GetCurrentMethod().Name);
 
                     Directory.CreateDirectory(inputBarListXmlDir);
                 }
@@ -455,7 +456,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             finally
             {
                 CDtDefines.Logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name
-                + CDtBrowserStringConst.PERIOD + MethodBase.GetCurrentMethod().Name);
+                + CIwLogger.WORD_DOT + MethodBase.GetCurrentMethod().Name);
             }
         }
 
@@ -474,7 +475,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             try
             {
                 CDtDefines.Logger.LogLocalFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name
-                    + CDtBrowserStringConst.PERIOD + MethodBase.GetCurrentMethod().Name);
+                    + CIwLogger.WORD_DOT + MethodBase.GetCurrentMethod().Name);
                 //更新対象アイコンを取得する
                 CDtInputIconViewModel iconVM = i_e.Argument as CDtInputIconViewModel;
 
@@ -525,7 +526,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
             finally
             {
                 CDtDefines.Logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name
-                    + CDtBrowserStringConst.PERIOD + MethodBase.GetCurrentMethod().Name);
+                    + CIwLogger.WORD_DOT + MethodBase.GetCurrentMethod().Name);
             }
 
             return resultData;

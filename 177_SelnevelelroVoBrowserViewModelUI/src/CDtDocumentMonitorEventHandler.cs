@@ -152,7 +152,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                     Action create = () => { documentMonitor = new DocumentMonitorMain(); };
                     agent.Invoke(create);
 
-                    Action<object> updateBrowserWindow = this.updateBrowserWindow;
+                    // The hot folder hands the imported documents' paths to the logic, which adds them to the
+                    // monitored working folder.
+                    Action<object> updateBrowserWindow = m_logicViewModel.UpdateBrowserWindowProcess;
                     Delegate updateDocumentMonitorWindow = documentMonitor.Start(this.shutdownBrowser, updateBrowserWindow, dispatcher);
 
                     documentMonitor.SetEventHandler(
@@ -227,19 +229,6 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
             {
                 m_mainWindowViewModel.RequestClosingCommand.Execute(null);
             }
-        }
-
-        /// <summary>
-        /// ホットフォルダから作業フォルダへ取り込んだ後、ブラウザの作業フォルダの一覧を更新する
-        /// </summary>
-        /// <param name="i_addFileItemList">取り込んだ文書の情報ファイルのパス</param>
-        private void updateBrowserWindow(object i_addFileItemList)
-        {
-            if (m_logicViewModel == null || m_mainWindowViewModel == null || m_mainWindowViewModel.Disposed)
-            {
-                return;
-            }
-            m_logicViewModel.Execute(new CDtCommandParameter(DtCommandId.RefreshWorkingFolderItemList, m_mainWindowViewModel.Type, false));
         }
 
         /// <summary>

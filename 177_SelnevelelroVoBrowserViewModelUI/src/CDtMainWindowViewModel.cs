@@ -1148,8 +1148,15 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         /// <param name="param">コマンドパラメータ</param>
         private void closingExecute(object param)
         {
-            // Any parameter other than CancelEventArgs is ignored, and the close goes ahead.
+            // The window's Closing trigger (MVVM toolkit) hands the event's arguments wrapped in
+            // CDtTriggerActionCommandArgs. Any parameter other than CancelEventArgs is ignored, and the
+            // close goes ahead.
             var e = param as CancelEventArgs;
+            if (e == null)
+            {
+                var triggerArgs = param as Selnevel.elroVo.CommonUI.MVVMToolKit.Behavior.CDtTriggerActionCommandArgs;
+                e = (triggerArgs != null) ? triggerArgs.EventArgs as CancelEventArgs : null;
+            }
             if (e == null)
             {
                 return;
@@ -1183,7 +1190,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
             }
 
             // Exit runs last. A false result keeps the window open.
-            if (!this.CommandPublisher.Execute(DtCommandId.MainClosing, param))
+            if (!this.CommandPublisher.Execute(DtCommandId.MainClosing, e))
             {
                 e.Cancel = true;
                 return;

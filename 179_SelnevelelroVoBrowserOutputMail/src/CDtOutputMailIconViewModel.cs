@@ -197,17 +197,17 @@ namespace Selnevel.elroVo.Browser.Output.Mail
 
                     try
                     {
-                        data = CDtPdfSettingXmlUtility.ConvertToPdfSettingsData(settingElement, DtTiffSettingType.Mail) as CDtPdfSettingsData;
+                        data = CDtPdfSettingXmlUtility.ConvertToPdfSettingsData(settingElement, DtTiffSettingType.Detailed) as CDtPdfSettingsData;
                     }
                     catch (CDtPdfSettingException e)
                     {
                         _Logger.LogErrorException(e);
                         // Unreadable stored settings are logged and replaced by the defaults built
                         // from a null element, so the dialog can still open.
-                        data = CDtPdfSettingXmlUtility.ConvertToPdfSettingsData(null, DtTiffSettingType.Mail) as CDtPdfSettingsData;
+                        data = CDtPdfSettingXmlUtility.ConvertToPdfSettingsData(null, DtTiffSettingType.Detailed) as CDtPdfSettingsData;
                     }
 
-                    var dialog = new CDtPdfSettingDialog(_LogicVM.Agent.OwnerWindow, data, DtTiffSettingType.Mail);
+                    var dialog = new CDtPdfSettingDialog(_LogicVM.Agent.OwnerWindow, data, DtTiffSettingType.Detailed);
 
                     dialog.ShowDialog();
                     if (dialog.DialogResult.HasValue && dialog.DialogResult.Value)
@@ -216,15 +216,15 @@ namespace Selnevel.elroVo.Browser.Output.Mail
 
                         // PDF/A-1b警告ポップアップ
                         var dt = CDtConvertPdfManager.ShowPdfAConvertMessage(data, _LogicVM, _LogicVM.Agent.OwnerWindow);
-                        // When the PDF/A check shows an error dialog, only the saving is skipped.
+                        // When the PDF/A check is cancelled, only the saving is skipped.
                         // The chosen settings are still used for the conversion below.
-                        if (dt != DtBrowserDialogResult.ShowErrorDialog)
+                        if (dt != DtBrowserDialogResult.Cancel)
                         {
                             IXPathNavigable settingNavigable = settingElement;
                             // This writes the settings into settingElement, which belongs to
                             // settingManager, so saving that document stores them. Nothing is
                             // saved if it returns false.
-                            if (CDtPdfSettingXmlUtility.ConvertToXmlElement(data, DtTiffSettingType.Mail, ref settingNavigable))
+                            if (CDtPdfSettingXmlUtility.ConvertToXmlElement(data, DtTiffSettingType.Detailed, ref settingNavigable))
                             {
                                 // TIFF変換設定の保存
                                 CDtUserSettings.SaveMailPdfSettingFile(settingManager);

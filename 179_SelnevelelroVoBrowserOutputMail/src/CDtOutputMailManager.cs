@@ -265,9 +265,9 @@ namespace Selnevel.elroVo.Browser.Output.Mail
                         string leafName = viewItemInfo.FileLeafName;
                         string extensionName = null;
 
-                        if (viewItemInfo.ViewItemType == DtFileType.Composite)
+                        if (viewItemInfo.ViewItemType == DtFileType.Container)
                         {
-                            // Composite items get the .iwl extension, and every other item type
+                            // Container items get the .iwl extension, and every other item type
                             // gets .iwlf.
                             extensionName = ".iwl";
                         }

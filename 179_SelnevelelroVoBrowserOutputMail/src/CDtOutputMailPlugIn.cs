@@ -487,7 +487,7 @@ namespace Selnevel.elroVo.Browser.Output.Mail
                 else
                 {
                     string code = CDtOutputBarException.GetErrorCode("011");                      // ショートカットメール出力中に制限数超えエラーのエラーコード
-                    string message = CDtOutputBarException.GetErrorMessage("MG_OTB_0165", code);  // ショートカットメール出力中に制限数超えエラーのメッセージ
+                    CDtMessageData message = CDtOutputBarException.GetErrorMessage("MG_OTB_0165", code);  // ショートカットメール出力中に制限数超えエラーのメッセージ
                     throw new CDtOutputBarException(message, code);
                 }
             }
@@ -501,7 +501,7 @@ namespace Selnevel.elroVo.Browser.Output.Mail
                 else
                 {
                     string code = CDtOutputBarException.GetErrorCode("021");                      // メール出力中に制限超えエラーのエラーコード
-                    string message = CDtOutputBarException.GetErrorMessage("MG_OTB_0164", code);  // メール出力中に制限超えエラーのメッセージ
+                    CDtMessageData message = CDtOutputBarException.GetErrorMessage("MG_OTB_0164", code);  // メール出力中に制限超えエラーのメッセージ
                     throw new CDtOutputBarException(message, code);
                 }
             }

@@ -1,6 +1,7 @@
 namespace Selnevel.elroVo.Browser.Command.Output
 {
     using Selnevel.iW.Common.Library.IO;
+    using Selnevel.iW.Common.Library.Log;
     using Selnevel.elroVo.Browser.Common;
     using Selnevel.elroVo.Browser.Dialog;
     using Selnevel.elroVo.Browser.ViewModel.Common;
@@ -92,8 +93,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
             Collection<DtFileItemBind> updateFileList = CDtAutoCheckInUtility.ReadCheckoutMgnFile();
 
             // コピー元<==>コピー先毎に処理
-            DtResultLoopType resultLoopType = DtResultLoopType.Start;
-            // Only Return stops the export. Continue (No) just skips that file, and resultLoopType
+            DtResultLoopType resultLoopType = DtResultLoopType.Proceed;
+            // Only Break stops the export. Skip (No) just skips that file, and resultLoopType
             // keeps its last value when a target has no match.
             for( int j = 0; j < this.DownLoadTargetList.Count; j++ )
             {
@@ -148,9 +149,9 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 }
 
                 // リターンタイプでループ終了
-                if( DtResultLoopType.Return.Equals( resultLoopType ) )
+                if( DtResultLoopType.Break.Equals( resultLoopType ) )
                 {
-                    // Return comes from cancellation after a copy or from Cancel in the overwrite
+                    // Break comes from cancellation after a copy or from Cancel in the overwrite
                     // dialog.
                     return resultData;
                 }
@@ -189,14 +190,14 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 CIwFile.Copy( i_bindListPath, i_afterExportFilePath, i_isForce );
                 // The log shows the item's LocalLocation as source, while the copy reads
                 // i_bindListPath.
-                CDtDefines.Logger.LogComment( E_LOG_TAG.BROWSER, "FileExport:{0} -> {1} at {2}", i_checkoutFolderItem.LocalLocation, i_afterExportFilePath, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name );
+                CDtDefines.Logger.LogComment( CIwLogLevel.LOG_LEVEL_15, "FileExport:{0} -> {1} at {2}", i_checkoutFolderItem.LocalLocation, i_afterExportFilePath, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name );
                 this.Worker.ReportProgress( 100, fileName );
                 if( this.Worker.CancellationPending )
                 {
                     // The file is already written when cancellation is seen here.
-                    return DtResultLoopType.Return;
+                    return DtResultLoopType.Break;
                 }
-                return DtResultLoopType.Start;
+                return DtResultLoopType.Proceed;
             }
             // This is reached only when the target exists and overwrite is not forced. The
             // duplicate path calls copy again with force set, so the recursion goes at most one
@@ -264,13 +265,13 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 else if( showDialogResult[0].Equals( DtBrowserDialogResult.No ) )
                 {
                     // No skips this file only; the export goes on with the next target.
-                    return DtResultLoopType.Continue;
+                    return DtResultLoopType.Skip;
                 }
                 // 結果がキャンセルの場合
                 else
                 {
                     // Cancel, or any other result, stops the whole export.
-                    return DtResultLoopType.Return;
+                    return DtResultLoopType.Break;
                 }
             }
 
@@ -284,12 +285,12 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
             // 重複ファイルを処理
             DtResultLoopType resulLoopType = this.copy( i_bindListPath, i_afterExportFilePath, true, i_checkoutFolderItem, io_resultData );
-            if( !DtResultLoopType.Start.Equals( resulLoopType ) )
+            if( !DtResultLoopType.Proceed.Equals( resulLoopType ) )
             {
-                // Return passes cancellation on to the target loop.
+                // Break passes cancellation on to the target loop.
                 return resulLoopType;
             }
-            return DtResultLoopType.Start;
+            return DtResultLoopType.Proceed;
         }
 
         /// <summary>

@@ -77,7 +77,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
                 if (i_OOXmlSettingsData == null)
                 {
-                    i_OOXmlSettingsData = CDtBrowserUtility.ValidateArgument(i_OOXmlSettingsData, "i_OOXmlSettingsData");
+                    i_OOXmlSettingsData = CDtBrowserUtility.ValidateArgument<CDtOOXmlSettingsData>(i_OOXmlSettingsData, "i_OOXmlSettingsData");
                 }
 
                 SetTargetViewItemInfoList(i_targetViewItemInfoList);
@@ -152,12 +152,12 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 // Check argument
                 if (i_viewItemInfo == null)
                 {
-                    i_viewItemInfo = CDtBrowserUtility.ValidateArgument(i_viewItemInfo, "i_viewItemInfo");
+                    i_viewItemInfo = CDtBrowserUtility.ValidateArgument<IDtViewItemInfo>(i_viewItemInfo, "i_viewItemInfo");
                 }
 
                 if (io_resultData == null)
                 {
-                    io_resultData = CDtBrowserUtility.ValidateArgument(io_resultData, "io_resultData");
+                    io_resultData = CDtBrowserUtility.ValidateArgument<CDtResultData>(io_resultData, "io_resultData");
                 }
 
                 // Check Cancel Request
@@ -183,7 +183,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
                 // Any outcome other than Success is returned as it is, and the calling loop
                 // decides what happens next.
-                if (!DtResultLoopType.Success.Equals(targetRetult))
+                if (!DtResultLoopType.Proceed.Equals(targetRetult))
                 {
                     return targetRetult;
                 }
@@ -289,7 +289,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     // reported as Success.
                     if (!CheckConvertError(importErrorFiles, showErrorMessageBoxDelegate))
                     {
-                        return DtResultLoopType.Success;
+                        return DtResultLoopType.Proceed;
                     }
 
                     // The per-file errors are shown first. The partly written workbook is deleted
@@ -302,7 +302,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         try
                         {
                             // A failed delete is only logged, so the caller still gets
-                            // ErrorRecover and not an exception.
+                            // Skip and not an exception.
                             File.Delete(this.TargetFilePathList[0]);
                         }
                         catch (IOException exception)
@@ -319,7 +319,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         }
                     }
 
-                    resultLoopAction = DtResultLoopType.ErrorRecover;
+                    resultLoopAction = DtResultLoopType.Skip;
                     return resultLoopAction;
                 }
             }
@@ -341,7 +341,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 CDtDefines.Logger.LogLocalFunctionEnd(this.GetType().Name + "." + CIwLogger.GetMethodName("ControlPdf"), "Result = {0}", io_resultData.Result);
             }
 
-            return DtResultLoopType.Success;
+            return DtResultLoopType.Proceed;
         }
 
         /// <summary> プログレスダイアログのOperationMessageを同期します。 </summary>

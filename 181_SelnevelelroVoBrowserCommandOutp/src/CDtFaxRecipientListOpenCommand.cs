@@ -94,7 +94,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 // Check argument
                 if (e == null)
                 {
-                    e = CDtBrowserUtility.ValidateArgument(e, "e");
+                    e = CDtBrowserUtility.ValidateArgument<DoWorkEventArgs>(e, "e");
                 }
 
                 // Runs on the worker thread and only gathers data. No window is opened here.
@@ -147,7 +147,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 // Check argument
                 if (e == null)
                 {
-                    e = CDtBrowserUtility.ValidateArgument(e, "e");
+                    e = CDtBrowserUtility.ValidateArgument<RunWorkerCompletedEventArgs>(e, "e");
                 }
 
                 // Get result data
@@ -235,7 +235,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
                 if (xmlDocument == null)
                 {
-                    xmlDocument = CDtBrowserUtility.ValidateArgument(xmlDocument, "xmlDocument");
+                    xmlDocument = CDtBrowserUtility.ValidateArgument<CDtRecipientListDialogXmlDocument>(xmlDocument, "xmlDocument");
                 }
             }
             finally

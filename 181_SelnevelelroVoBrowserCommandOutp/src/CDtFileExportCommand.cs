@@ -681,7 +681,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             // level, so the Word/Excel name check only compares names within one directory level.
             List<string> l_wordFileNamesWithoutExtension = new List<string>();
             List<string> l_excelFileNamesWithoutExtension = new List<string>();
-            DtResultLoopType l_downloadResult = DtResultLoopType.Success;
+            DtResultLoopType l_downloadResult = DtResultLoopType.Proceed;
 
             foreach (CDtCopyItemData l_exportItemInfo in l_exportItemsList)
             {
@@ -711,7 +711,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
                         if (!Directory.Exists(DestPath))
                         {
-                            CDtDefines.Logger.LogComment(DtLogLevel.FileProcess,
+                            CDtDefines.Logger.LogComment(CIwLogLevel.LOG_LEVEL_15,
                                                          "CreateDirectory:{0} at {1}",
                                                          DestPath,
                                                          GetType().Name + "." + CIwLogger.GetMethodName("cabinetFileExport"));
@@ -741,10 +741,10 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     l_downloadResult = download(l_sourceItem, destFilePath, l_isForce, l_exportItemInfo, l_resultData);
                 }
 
-                // Continue is the stop signal. download and folderDownload return it after an
+                // Break is the stop signal. download and folderDownload return it after an
                 // error or cancel, with the reason already written into l_resultData, and the loop
-                // ends here. NextLoop and Success fall through to the next item.
-                if (DtResultLoopType.Continue.Equals(l_downloadResult))
+                // ends here. Skip and Proceed fall through to the next item.
+                if (DtResultLoopType.Break.Equals(l_downloadResult))
                 {
                     return l_resultData;
                 }
@@ -1063,7 +1063,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                             io_resultData.Result = DtResultType.Cancel;
                             CDtMessageData l_messageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0099", CDtBrowserErrorCodeManager.Instance.GetProperty("121"));
                             ExecuteAgent.Invoke(new ShowMessageBoxDelegate(CDtBrowserMessageBoxHelper.ShowMessageBox), ProgressDialog, l_messageData);       // 自分以外がチェックアウトしているファイルのため、回覧できませんでした。
-                            return DtResultLoopType.Continue;
+                            return DtResultLoopType.Break;
                         }
                         // テンポラリーファイルだったら
                         else if (i_sourceItem.IsMyCheckoutFile)
@@ -1071,7 +1071,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                             io_resultData.Result = DtResultType.Cancel;
                             CDtMessageData l_messageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0206", CDtBrowserErrorCodeManager.Instance.GetProperty("181"));   // エクスポート対象ファイルがチェックアウト中のため、回覧できませんでした。
                             ExecuteAgent.Invoke(new ShowMessageBoxDelegate(CDtBrowserMessageBoxHelper.ShowMessageBox), ProgressDialog, l_messageData);
-                            return DtResultLoopType.Continue;
+                            return DtResultLoopType.Break;
                         }
 
                     }
@@ -1087,7 +1087,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     {
                         io_resultData.Result = DtResultType.Cancel;
                         ExecuteAgent.Invoke(new ShowMessageBoxDelegate(CDtBrowserMessageBoxHelper.ShowMessageBox), ProgressDialog, io_resultData.ErrorMessageData);
-                        return DtResultLoopType.Continue;
+                        return DtResultLoopType.Break;
                     }
                 }
 
@@ -1125,7 +1125,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                             {
                                 // A successful conversion that yields no path skips this file. No
                                 // error is raised and no metadata is written.
-                                return DtResultLoopType.NextLoop;
+                                return DtResultLoopType.Skip;
                             }
                             l_directReferencePath = l_convertedFilePath;
                         }
@@ -1134,7 +1134,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                             // A failed conversion copies its result into io_resultData and stops
                             // the export.
                             io_resultData.SetResultData(l_result);
-                            return DtResultLoopType.Continue;
+                            return DtResultLoopType.Break;
                         }
                     }
 
@@ -1159,7 +1159,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                                 string l_pdfPath = l_result.DetailData as string;
                                 if (string.IsNullOrEmpty(l_pdfPath))
                                 {
-                                    return DtResultLoopType.NextLoop;
+                                    return DtResultLoopType.Skip;
                                 }
                                 l_retPath = l_pdfPath;
 
@@ -1189,7 +1189,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                             else
                             {
                                 io_resultData.SetResultData(l_result);
-                                return DtResultLoopType.Continue;
+                                return DtResultLoopType.Break;
                             }
                         }
                         else
@@ -1208,7 +1208,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     }
                 }
 
-                CDtDefines.Logger.LogComment(DtLogLevel.FileProcess,
+                CDtDefines.Logger.LogComment(CIwLogLevel.LOG_LEVEL_15,
                                              "FileExport:{0} -> {1} at {2}",
                                              i_sourceItem.Location, l_destPath,
                                              GetType().Name + "." + CIwLogger.GetMethodName("download"));
@@ -1298,7 +1298,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         io_resultData.SetResultData(itemDelete(i_sourceItem, i_copyItemData));
                         if (DtResultType.Error.Equals(io_resultData.Result))
                         {
-                            return DtResultLoopType.Continue;
+                            return DtResultLoopType.Break;
                         }
                     }
                 }
@@ -1308,7 +1308,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 // キャンセルボタンがクリックされている場合処理を抜ける
                 if (Worker.CancellationPending)
                 {
-                    return DtResultLoopType.Continue;
+                    return DtResultLoopType.Break;
                 }
 
             }
@@ -1321,14 +1321,14 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 io_resultData.Result = DtResultType.Error;
                 io_resultData.ErrorType = DtResultErrorType.Error;
                 io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(exception, "MG_FLV_0093", CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty(exception.HexadecimalErrorCode));
-                return DtResultLoopType.Continue;
+                return DtResultLoopType.Break;
             }
             catch (CIwException exception)
             {
                 CDtDefines.Logger.LogErrorException(exception);
                 io_resultData.Result = DtResultType.Error;
                 CDtMessageDataCommon.SetScenarioCommonErrorMessage(exception, io_resultData, Cabinet);
-                return DtResultLoopType.Continue;
+                return DtResultLoopType.Break;
             }
             finally
             {
@@ -1339,7 +1339,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     CDtIwePdfManager.DeleteTempFile(l_convertedFilePath);
                 }
             }
-            return DtResultLoopType.Success;
+            return DtResultLoopType.Proceed;
         }
 
         /// <summary>
@@ -1413,21 +1413,21 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 {
                     if (l_windowResult[0].Equals(DtBrowserDialogResult.No))
                     {
-                        // "No" skips only this item. NextLoop lets the calling loop carry on with
+                        // "No" skips only this item. Skip lets the calling loop carry on with
                         // the next one.
-                        return DtResultLoopType.NextLoop;
+                        return DtResultLoopType.Skip;
                     }
                     else
                     {
                         // Any other answer, such as closing the dialog, cancels the whole export.
-                        // Continue is the value that makes every calling loop return at once.
+                        // Break is the value that makes every calling loop return at once.
                         io_resultData.Result = DtResultType.Cancel;
-                        return DtResultLoopType.Continue;
+                        return DtResultLoopType.Break;
                     }
                 }
             }
 
-            DtResultLoopType l_Result = DtResultLoopType.Success;
+            DtResultLoopType l_Result = DtResultLoopType.Proceed;
             if (IsCheckedFileOverwriteDialog)
             {
                 i_destPath = CDtCopyMoveCommon.GetNoOverwriteDestFilePath(i_destPath);
@@ -1639,7 +1639,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     if (Worker.CancellationPending)
                     {
                         io_resultData.Result = DtResultType.Cancel;
-                        return DtResultLoopType.Continue;
+                        return DtResultLoopType.Break;
                     }
 
                     foreach (CDtItem l_childFile in l_fileList)
@@ -1651,7 +1651,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         {
                             io_resultData.Result = DtResultType.Error;
                             io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0041", CDtBrowserErrorCodeManager.Instance.GetProperty("106"));       // キャビネットでファイル以外はエクスポートできません。
-                            return DtResultLoopType.Continue;
+                            return DtResultLoopType.Break;
                         }
                     }
                 }
@@ -1667,7 +1667,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     CDtDefines.Logger.LogErrorException(exception);
                     io_resultData.Result = DtResultType.Error;
                     CDtMessageDataCommon.SetScenarioCommonErrorMessage(exception, io_resultData, Cabinet);
-                    return DtResultLoopType.Continue;
+                    return DtResultLoopType.Break;
                 }
             }
             else
@@ -1707,7 +1707,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             List<string> l_wordFileNamesWithoutExtension = new List<string>();
             List<string> l_excelFileNamesWithoutExtension = new List<string>();
 
-            DtResultLoopType l_downloadResult = DtResultLoopType.Success;
+            DtResultLoopType l_downloadResult = DtResultLoopType.Proceed;
 
             foreach (CDtItem l_cabinetItem in l_fileList)
             {
@@ -1784,7 +1784,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
                                 l_destFolderPath = l_destFolderWithCount;
 
-                                CDtDefines.Logger.LogComment(DtLogLevel.FileProcess,
+                                CDtDefines.Logger.LogComment(CIwLogLevel.LOG_LEVEL_15,
                                                              "CreateDirectory:{0} at {1}",
                                                              l_destFolderPath,
                                                              GetType().Name + "." + CIwLogger.GetMethodName("folderDownload"));
@@ -1799,7 +1799,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                             }
                             else
                             {
-                                CDtDefines.Logger.LogComment(DtLogLevel.FileProcess,
+                                CDtDefines.Logger.LogComment(CIwLogLevel.LOG_LEVEL_15,
                                                              "CreateDirectory:{0} at {1}",
                                                              l_destFolderPath,
                                                              GetType().Name + "." + CIwLogger.GetMethodName("folderDownload"));
@@ -1818,18 +1818,18 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         {
                             if (l_windowResult.Equals(DtBrowserDialogResult.No))
                             {
-                                return DtResultLoopType.NextLoop;
+                                return DtResultLoopType.Skip;
                             }
                             else
                             {
                                 io_resultData.Result = DtResultType.Cancel;
-                                return DtResultLoopType.Continue;
+                                return DtResultLoopType.Break;
                             }
                         }
                     }
                     else
                     {
-                        CDtDefines.Logger.LogComment(DtLogLevel.FileProcess,
+                        CDtDefines.Logger.LogComment(CIwLogLevel.LOG_LEVEL_15,
                                                      "CreateDirectory:{0} at {1}",
                                                      l_destFolderPath,
                                                      GetType().Name + "." + CIwLogger.GetMethodName("folderDownload"));
@@ -1842,7 +1842,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         Directory.CreateDirectory(l_destFolderPath);
                         i_isForce = true;
                     }
-                    CDtDefines.Logger.LogComment(DtLogLevel.FileProcess,
+                    CDtDefines.Logger.LogComment(CIwLogLevel.LOG_LEVEL_15,
                                                  "FileExport:{0} -> {1} at {2}",
                                                  l_childFolder.Location, l_destFolderPath,
                                                  GetType().Name + "." + CIwLogger.GetMethodName("folderDownload"));
@@ -1856,7 +1856,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     {
                         io_resultData.Result = DtResultType.Error;
                         io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0274", CDtBrowserErrorCodeManager.Instance.GetProperty("161"));
-                        return DtResultLoopType.Continue;
+                        return DtResultLoopType.Break;
                     }
 
                     string l_destFilePath = i_destPath + Path.DirectorySeparatorChar + Path.GetFileName(l_childFile.Location);
@@ -1864,7 +1864,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 }
 
                 // エクスポート結果がfalseの場合は、プロセスを抜ける
-                if (DtResultLoopType.Continue.Equals(l_downloadResult))
+                if (DtResultLoopType.Break.Equals(l_downloadResult))
                 {
                     return l_downloadResult;
                 }
@@ -1872,11 +1872,11 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 // キャンセルボタンがクリックされている場合処理を抜ける
                 if (Worker.CancellationPending)
                 {
-                    return DtResultLoopType.Continue;
+                    return DtResultLoopType.Break;
                 }
 
             }
-            return DtResultLoopType.Success;
+            return DtResultLoopType.Proceed;
         }
         #endregion
 

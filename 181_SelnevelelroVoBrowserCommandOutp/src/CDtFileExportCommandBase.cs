@@ -8,7 +8,6 @@ using System.IO;
 
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.Dialog;
-using Selnevel.elroVo.Browser.Dialog.Common;
 using Selnevel.elroVo.Common.Utility;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.Common.SystemSettings;
@@ -19,10 +18,9 @@ using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.Library.UI;
 using Selnevel.elroVo.Browser.ViewModel.Common;
 using Selnevel.elroVo.Browser.ViewModel.Logic;
-using Selnevel.elroVo.Browser.ViewModel.Data;
 using Selnevel.elroVo.TaskTray.NewDocumentArrival.MonitorTargetManager;
-using Selnevel.elroVo.Document.DesktopDocumentModel;
-using Selnevel.elroVo.Document.Common;
+using Selnevel.elroVo.DocumentModel.DesktopDocumentModel;
+using Selnevel.elroVo.DocumentModel.Common;
 
 namespace Selnevel.elroVo.Browser.Command.Output
 {

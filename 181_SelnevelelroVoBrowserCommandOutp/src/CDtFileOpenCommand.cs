@@ -6,7 +6,6 @@ using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.Common.Utility;
 using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.DMS.Exception;
-using Selnevel.elroVo.Library.UI.Command;
 using Selnevel.elroVo.TaskTray.NewDocumentArrival.MonitorTargetManager;
 using System;
 using System.Collections.Generic;

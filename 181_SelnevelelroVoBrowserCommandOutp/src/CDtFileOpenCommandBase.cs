@@ -8,6 +8,7 @@ using System.Reflection;
 using System.Windows.Input;
 
 using Selnevel.iW.Common.Exception;
+using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.ViewModel.Common;
 using Selnevel.elroVo.Browser.ViewModel.Logic;
@@ -15,7 +16,6 @@ using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.Common.Utility;
 using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.DMS.Exception;
-using Selnevel.elroVo.Library.UI.Windows;
 
 namespace Selnevel.elroVo.Browser.Command.Output
 {
@@ -283,7 +283,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
             if ( e == null )
             {
-               e = CDtBrowserUtility.ValidateArgument( e, "e" );
+               e = CDtBrowserUtility.ValidateArgument<DoWorkEventArgs>(e, "e" );
             }
 
             if ( TargetViewItemInfoList != null )
@@ -328,7 +328,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
                   // Reads m_fileItem.Location, so by this point PrepareFileOpen or FileOpen in the
                   // derived class must have set FileItem.
-                  CDtDefines.Logger.LogComment( CDtLogger.EventId.PERFORMANCE,
+                  CDtDefines.Logger.LogComment( CIwLogLevel.LOG_LEVEL_15,
                                                 "FileOpen:{0} at {1}",
                                                 m_fileItem.Location,
                                                 MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name );
@@ -360,7 +360,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
                CompFileOpen();
 
-               CDtDefines.Logger.LogComment( CDtLogger.EventId.PERFORMANCE,
+               CDtDefines.Logger.LogComment( CIwLogLevel.LOG_LEVEL_15,
                                              "FileOpen:{0} at {1}",
                                              m_fileItem.Location,
                                              MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name );
@@ -399,7 +399,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             CDtDefines.Logger.LogErrorException( ex );
             resultData.Result = DtResultType.Failure;
             resultData.ErrorType = DtResultErrorType.Error;
-            resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( ex, CDtBrowserMessageId.MG_FLV_0093, CDtBrowserErrorCodeManager.Instance.GetProperty( "005" ) );
+            resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( ex, "MG_FLV_0093", CDtBrowserErrorCodeManager.Instance.GetProperty( "005" ) );
          }
          catch ( FileNotFoundException ex )
          {
@@ -413,42 +413,42 @@ namespace Selnevel.elroVo.Browser.Command.Output
             CDtDefines.Logger.LogErrorException( ex );
             resultData.Result = DtResultType.Failure;
             resultData.ErrorType = DtResultErrorType.Error;
-            resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( ex, CDtBrowserMessageId.MG_FLV_0099, CDtBrowserErrorCodeManager.Instance.GetProperty( "003" ) );
+            resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( ex, "MG_FLV_0099", CDtBrowserErrorCodeManager.Instance.GetProperty( "003" ) );
          }
          catch ( UnauthorizedAccessException ex )
          {
             CDtDefines.Logger.LogErrorException( ex );
             resultData.Result = DtResultType.Failure;
             resultData.ErrorType = DtResultErrorType.Error;
-            resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( ex, CDtBrowserMessageId.MG_FLV_0010, CDtBrowserErrorCodeManager.Instance.GetProperty( "004" ) );
+            resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( ex, "MG_FLV_0010", CDtBrowserErrorCodeManager.Instance.GetProperty( "004" ) );
          }
          catch ( CDtAccessDeniedException ex )
          {
             CDtDefines.Logger.LogErrorException( ex );
             resultData.Result = DtResultType.Failure;
             resultData.ErrorType = DtResultErrorType.Error;
-            resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( ex, CDtBrowserMessageId.MG_FLV_0019, CDtBrowserErrorCodeManager.Instance.GetProperty( ex._ReturnCode ) );
+            resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty( ex._ReturnCode ) );
          }
          catch ( CDtDMSArgumentException ex )
          {
             CDtDefines.Logger.LogErrorException( ex );
             resultData.Result = DtResultType.Failure;
             resultData.ErrorType = DtResultErrorType.Error;
-            resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( ex, CDtBrowserMessageId.MG_FLV_0020, CDtBrowserErrorCodeManager.Instance.GetProperty( ex._ReturnCode ) );
+            resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( ex, "MG_FLV_0020", CDtBrowserErrorCodeManager.Instance.GetProperty( ex._ReturnCode ) );
          }
          catch ( CDtAddressMaxLengthOverException ex )
          {
             CDtDefines.Logger.LogErrorException( ex );
             resultData.Result = DtResultType.Failure;
             resultData.ErrorType = DtResultErrorType.Error;
-            resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( ex, CDtBrowserMessageId.MG_FLV_0093, CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty( ex.HexadecimalErrorCode ) );
+            resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( ex, "MG_FLV_0093", CDtBrowserErrorCodeManager.Instance.GetHexadecimalProperty( ex.HexadecimalErrorCode ) );
          }
          catch ( CDtDBLockedException ex )
          {
             CDtDefines.Logger.LogErrorException( ex );
             resultData.Result = DtResultType.Failure;
             resultData.ErrorType = DtResultErrorType.Error;
-            resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( ex, CDtBrowserMessageId.MG_FLV_0185, CDtBrowserErrorCodeManager.Instance.GetProperty( ex._ReturnCode ) );
+            resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( ex, "MG_FLV_0185", CDtBrowserErrorCodeManager.Instance.GetProperty( ex._ReturnCode ) );
          }
          catch ( CIwException ex )
          {
@@ -467,7 +467,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             CDtDefines.Logger.LogErrorException( ex );
             resultData.Result = DtResultType.Failure;
             resultData.ErrorType = DtResultErrorType.Error;
-            resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( ex, CDtBrowserMessageId.MG_FLV_0019, CDtBrowserErrorCodeManager.Instance.GetProperty( "001" ) );
+            resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty( "001" ) );
          }
          finally
          {
@@ -500,7 +500,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
             if ( e == null )
             {
-               e = CDtBrowserUtility.ValidateArgument( e, "e" );
+               e = CDtBrowserUtility.ValidateArgument<RunWorkerCompletedEventArgs>(e, "e" );
             }
 
             // Resumes the preview before the result is examined, so it runs even when the open
@@ -754,13 +754,13 @@ namespace Selnevel.elroVo.Browser.Command.Output
          {
             resultData.Result = DtResultType.Failure;
             resultData.ErrorType = DtResultErrorType.Error;
-            resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( ex, CDtBrowserMessageId.MG_FLV_0019, CDtBrowserErrorCodeManager.Instance.GetProperty( "201" ) );
+            resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty( "201" ) );
          }
          catch ( CDtDMSNotFoundException ex )
          {
             resultData.Result = DtResultType.Failure;
             resultData.ErrorType = DtResultErrorType.Error;
-            resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( ex, CDtBrowserMessageId.MG_FLV_0040, CDtBrowserErrorCodeManager.Instance.GetProperty( "211" ) );
+            resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( ex, "MG_FLV_0040", CDtBrowserErrorCodeManager.Instance.GetProperty( "211" ) );
          }
          catch ( CDtItemNotFoundException ex )
          {
@@ -785,7 +785,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             // DMS exceptions they do not match, with code "241".
             resultData.Result = DtResultType.Failure;
             resultData.ErrorType = DtResultErrorType.Error;
-            resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( ex, CDtBrowserMessageId.MG_FLV_0019, CDtBrowserErrorCodeManager.Instance.GetProperty( "241" ) );
+            resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( ex, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty( "241" ) );
          }
          return resultData;
       }
@@ -876,13 +876,13 @@ namespace Selnevel.elroVo.Browser.Command.Output
          {
             resultData.Result = DtResultType.Failure;
             resultData.ErrorType = DtResultErrorType.Error;
-            resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( null, CDtBrowserMessageId.MG_FLV_0271, CDtBrowserErrorCodeManager.Instance.GetProperty( "011" ) ); ;
+            resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( null, "MG_FLV_0271", CDtBrowserErrorCodeManager.Instance.GetProperty( "011" ) ); ;
          }
          else if ( CDtBrowserCheckUtility.IsIwr( i_checkFile ) )
          {
             resultData.Result = DtResultType.Failure;
             resultData.ErrorType = DtResultErrorType.Error;
-            resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( null, CDtBrowserMessageId.MG_FLV_0332, CDtBrowserErrorCodeManager.Instance.GetProperty( "251" ) );
+            resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( null, "MG_FLV_0332", CDtBrowserErrorCodeManager.Instance.GetProperty( "251" ) );
          }
 
          return resultData;
@@ -908,7 +908,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
             if ( i_processMonitorData == null )
             {
-               i_processMonitorData = CDtBrowserUtility.ValidateArgument( i_processMonitorData, "i_processMonitorData" );
+               i_processMonitorData = CDtBrowserUtility.ValidateArgument<CDtProcessMonitorData>(i_processMonitorData, "i_processMonitorData" );
             }
 
             // Plain concatenation with no separator, so InstallPath must already end with a
@@ -919,7 +919,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             {
                resultData.Result = DtResultType.Failure;
                resultData.ErrorType = DtResultErrorType.Error;
-               resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( null, CDtBrowserMessageId.MG_OTB_0068, CDtBrowserErrorCodeManager.Instance.GetProperty( "012" ) );
+               resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( null, "MG_OTB_0068", CDtBrowserErrorCodeManager.Instance.GetProperty( "012" ) );
                return resultData;
             }
 
@@ -1018,7 +1018,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             {
                resultData.Result = DtResultType.Failure;
                resultData.ErrorType = DtResultErrorType.Error;
-               resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( ex, CDtBrowserMessageId.MG_FLV_0320, CDtBrowserErrorCodeManager.Instance.GetProperty( "013" ) );
+               resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData( ex, "MG_FLV_0320", CDtBrowserErrorCodeManager.Instance.GetProperty( "013" ) );
             }
          }
 

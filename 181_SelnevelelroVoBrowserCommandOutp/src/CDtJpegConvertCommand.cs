@@ -288,7 +288,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 this.m_cacheFolderPathList.Add(this.CacheFolderPath);
 
                 DtResultLoopType returnValue = this.GetTargetFilePath(i_viewItemInfo, io_resultData);
-                if (!DtResultLoopType.Continue.Equals(returnValue))
+                if (!DtResultLoopType.Proceed.Equals(returnValue))
                 {
                     return returnValue;
                 }
@@ -378,11 +378,11 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         }
                     }
 
-                    // When CheckConvertError returns false, the item ends with Continue. No detail
+                    // When CheckConvertError returns false, the item ends with Proceed. No detail
                     // message is shown, and neither list is cleared.
                     if (!this.CheckConvertError(importFileMultiList, showMessageBoxDelegate))
                     {
-                        return DtResultLoopType.Continue;
+                        return DtResultLoopType.Proceed;
                     }
 
                     // The detail code is "2" followed by the import result as two digits. For
@@ -417,7 +417,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     this.TargetFilePathList.Clear();
                     this.m_errorList.Clear();
 
-                    return DtResultLoopType.Error;
+                    return DtResultLoopType.Skip;
                 }
 
                 // A UserState of true makes progressChangedEventHandler switch to the
@@ -469,7 +469,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     }
                 }
 
-                return DtResultLoopType.Continue;
+                return DtResultLoopType.Proceed;
             }
             catch (OutOfMemoryException ex)
             {
@@ -500,7 +500,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
         {
             // The JPEG files are already uploaded in ControlPdf, so the base flow's upload step
             // does nothing here and always continues.
-            return DtResultLoopType.Continue;
+            return DtResultLoopType.Proceed;
         }
         #endregion Uploads
 

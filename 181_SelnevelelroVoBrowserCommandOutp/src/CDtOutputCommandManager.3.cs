@@ -30,7 +30,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 if (i_commandParameter == null)
                 {
 
-                    i_commandParameter = CDtBrowserUtility.ValidateArgument(i_commandParameter, "i_commandParameter");
+                    i_commandParameter = CDtBrowserUtility.ValidateArgument<CDtCommandParameter<CDtOpenArgs>>(i_commandParameter, "i_commandParameter");
                 }
 
                 if (!this.canExecuteItemOpenCommand(i_commandParameter))
@@ -143,7 +143,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         {
                             if (cabinet != null)
                             {
-                                this.autoSetUnEmphasisFiles(this.LogicViewModel, ownerAgent, ownerNode, fileItem);
+                                autoSetUnEmphasisFiles(this.LogicViewModel, ownerAgent, ownerNode, fileItem);
 
                                 // For this shortcut type only a message is shown, but result is
                                 // still set to true below.
@@ -365,7 +365,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 if (i_commandParameter == null)
                 {
 
-                    i_commandParameter = CDtBrowserUtility.ValidateArgument(i_commandParameter, "i_commandParameter");
+                    i_commandParameter = CDtBrowserUtility.ValidateArgument<CDtCommandParameter>(i_commandParameter, "i_commandParameter");
                 }
 
                 if (!this.canExecuteFileOpenReadOnlyCommand(i_commandParameter))
@@ -495,7 +495,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
         {
             // PDF opening shares its availability check with annotation opening and differs only
             // in the mode passed.
-            return this.canPdfAnnotation(this.LogicViewModel, i_commandParameter, DtPdfOpenMode.PdfOpen);
+            return canPdfAnnotation(this.LogicViewModel, i_commandParameter, DtPdfOpenMode.ViewOnlyMode);
         }
 
         /// <summary>
@@ -513,7 +513,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 if (i_commandParameter == null)
                 {
 
-                    i_commandParameter = CDtBrowserUtility.ValidateArgument(i_commandParameter, "i_commandParameter");
+                    i_commandParameter = CDtBrowserUtility.ValidateArgument<CDtCommandParameter>(i_commandParameter, "i_commandParameter");
                 }
 
                 if (!this.canExecutePdfApplicationOpenCommand(i_commandParameter))
@@ -648,7 +648,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
         {
             // Annotation opening uses the same availability check as PDF opening, with the
             // Annotation mode.
-            return this.canPdfAnnotation(this.LogicViewModel, i_commandParameter, DtPdfOpenMode.Annotation);
+            return canPdfAnnotation(this.LogicViewModel, i_commandParameter, DtPdfOpenMode.EditMode);
         }
 
     #endregion

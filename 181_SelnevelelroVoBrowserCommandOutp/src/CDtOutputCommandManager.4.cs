@@ -708,13 +708,13 @@ namespace Selnevel.elroVo.Browser.Command.Output
                             // キャビネット用のコマンド作成
                             if (null != myCabinetFileItem)
                             {
-                                CDtPdfReversalCommand innerCommand = this.getPdfReversalCommand(LogicViewModel, i_commandParameter, parentTreeItem, myCabinetFileItem);
+                                CDtPdfReversalCommand innerCommand = getPdfReversalCommand(LogicViewModel, i_commandParameter, parentTreeItem, myCabinetFileItem);
                                 result = this.LogicViewModel.ActionCommandInvoker.PushActionCommand(innerCommand);
                             }
                             // ワーキングフォルダ用のコマンド作成
                             else if (null != myWorkingFolderFileItem)
                             {
-                                CDtWorkingFolderItemPdfReversalCommnad innerCommand = this.getWorkingFolderItemPdfReversalCommand(LogicViewModel, i_commandParameter, parentTreeItem, myWorkingFolderFileItem);
+                                CDtWorkingFolderItemPdfReversalCommnad innerCommand = getWorkingFolderItemPdfReversalCommand(LogicViewModel, i_commandParameter, parentTreeItem, myWorkingFolderFileItem);
                                 result = this.LogicViewModel.ActionCommandInvoker.PushActionCommand(innerCommand);
                             }
                         }

@@ -179,7 +179,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                                 // fileItem is tried first. A target that is neither a file-list
                                 // file nor a working-folder item still gets the Yes prompt, but
                                 // nothing is recorded and false is returned.
-                                CDtPdfCopyCommand pdfCopyCommand = this.getPdfCopyCommand(
+                                CDtPdfCopyCommand pdfCopyCommand = getPdfCopyCommand(
                                     i_logicViewModel,
                                     i_commandParameter,
                                     parentFolder,
@@ -193,7 +193,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                                 // 作業フォルダアイテムの場合
                             else if (workingFolderItem != null)
                             {
-                                CDtWorkingFolderItemPdfCopyCommand workingFolderItemPdfCopyCommand = this.getWorkingFolderItemPdfCopyCommand(
+                                CDtWorkingFolderItemPdfCopyCommand workingFolderItemPdfCopyCommand = getWorkingFolderItemPdfCopyCommand(
                                     i_logicViewModel,
                                     i_commandParameter,
                                     parentFolder,
@@ -324,7 +324,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         {
                             // fileItem takes precedence. If the target is neither type, nothing is
                             // recorded and false is returned.
-                            CDtPdfDeleteCommand pdfDeleteCommand = this.getPdfDeleteCommand(
+                            CDtPdfDeleteCommand pdfDeleteCommand = getPdfDeleteCommand(
                                 this.LogicViewModel,
                                 i_commandParameter,
                                 parentFolder,
@@ -337,7 +337,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                             // 作業フォルダアイテムの場合
                         else if (workingFolderItem != null)
                         {
-                            CDtWorkingFolderItemPdfDeleteCommand workingFolderItemPdfDeleteCommand = this.getWorkingFolderItemPdfDeleteCommand(
+                            CDtWorkingFolderItemPdfDeleteCommand workingFolderItemPdfDeleteCommand = getWorkingFolderItemPdfDeleteCommand(
                                 this.LogicViewModel,
                                 i_commandParameter,
                                 parentFolder,
@@ -369,7 +369,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
         {
             if (i_commandParameter == null)
             {
-                i_commandParameter = CDtBrowserUtility.ValidateArgument(i_commandParameter, "i_commandParameter");
+                i_commandParameter = CDtBrowserUtility.ValidateArgument<CDtCommandParameter>(i_commandParameter, "i_commandParameter");
             }
 
             // Conversion is never offered in edit mode.
@@ -465,7 +465,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
                 if (i_commandParameter == null)
                 {
-                    i_commandParameter = CDtBrowserUtility.ValidateArgument(i_commandParameter, "i_commandParameter");
+                    i_commandParameter = CDtBrowserUtility.ValidateArgument<CDtCommandParameter>(i_commandParameter, "i_commandParameter");
                 }
 
                 // 直前の条件を再確認し、実行可能であるか確認する
@@ -491,7 +491,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     CDtPreviewCommon.CancelPreview(this.LogicViewModel, this.LogicViewModel.Agent, DtPreviewCancelType.Force, DtPreviewWindow.CurrentWindow);
 
                     // PDF用ファイルに変換のコマンドを生成
-                    CDtPdfConvertCommand command = this.getPdfConvertCommand(
+                    CDtPdfConvertCommand command = getPdfConvertCommand(
                         this.LogicViewModel,
                         i_commandParameter,
                         parent,
@@ -522,7 +522,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
         {
             if (i_commandParameter == null)
             {
-                i_commandParameter = CDtBrowserUtility.ValidateArgument(i_commandParameter, "i_commandParameter");
+                i_commandParameter = CDtBrowserUtility.ValidateArgument<CDtCommandParameter>(i_commandParameter, "i_commandParameter");
             }
 
             if (CDtCabinetCheckCommon.IsEditMode(this.LogicViewModel))
@@ -612,7 +612,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
                 if (i_commandParameter == null)
                 {
-                    i_commandParameter = CDtBrowserUtility.ValidateArgument(i_commandParameter, "i_commandParameter");
+                    i_commandParameter = CDtBrowserUtility.ValidateArgument<CDtCommandParameter>(i_commandParameter, "i_commandParameter");
                 }
 
                 // 直前の条件を再確認し、実行可能であるか確認する
@@ -678,7 +678,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         CDtTreeItemViewModel parent = this.LogicViewModel.Agent.Browser.Status.FileListData.ParentNode;
 
                         // Tiff用ファイルに変換のコマンドを生成
-                        CDtTiffConvertCommand command = this.getTiffConvertCommand(
+                        CDtTiffConvertCommand command = getTiffConvertCommand(
                             this.LogicViewModel,
                             i_commandParameter,
                             parent,
@@ -737,7 +737,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
                 if (i_commandParameter == null)
                 {
-                    i_commandParameter = CDtBrowserUtility.ValidateArgument(i_commandParameter, "i_commandParameter");
+                    i_commandParameter = CDtBrowserUtility.ValidateArgument<CDtCommandParameter>(i_commandParameter, "i_commandParameter");
                 }
 
                 // 直前の条件を再確認し、実行可能であるか確認する
@@ -799,7 +799,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         CDtTreeItemViewModel parent = this.LogicViewModel.Agent.Browser.Status.FileListData.ParentNode;
 
                         // JPEG用ファイルに変換のコマンドを生成
-                        CDtJpegConvertCommand command = this.getJpegConvertCommand(
+                        CDtJpegConvertCommand command = getJpegConvertCommand(
                             this.LogicViewModel,
                             i_commandParameter,
                             parent,
@@ -838,7 +838,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
         {
             // This shares canPdfConvertPlural with the set-details command; only the last argument
             // differs, 1 here and 0 there.
-            return this.canPdfConvertPlural(this.LogicViewModel, i_commandParameter, 1);
+            return canPdfConvertPlural(this.LogicViewModel, i_commandParameter, 1);
         }
 
         /// <summary>
@@ -858,7 +858,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
                 if (i_commandParameter == null)
                 {
-                    i_commandParameter = CDtBrowserUtility.ValidateArgument(i_commandParameter, "i_commandParameter");
+                    i_commandParameter = CDtBrowserUtility.ValidateArgument<CDtCommandParameter>(i_commandParameter, "i_commandParameter");
                 }
 
                 // 直前の条件を再確認し、実行可能であるか確認する
@@ -901,7 +901,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
             if (i_logicViewModel == null)
             {
-                i_logicViewModel = CDtBrowserUtility.ValidateArgument(i_logicViewModel, "i_logicViewModel");
+                i_logicViewModel = CDtBrowserUtility.ValidateArgument<CDtLogicViewModel>(i_logicViewModel, "i_logicViewModel");
             }
 
             // When IsTurnNotSpecifiedDocument is true, the items keep the order they were passed
@@ -923,7 +923,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 CDtPreviewCommon.CancelPreview(i_logicViewModel, i_logicViewModel.Agent, DtPreviewCancelType.Force, DtPreviewWindow.CurrentWindow);
 
                 // PDF用ファイルに変換のコマンドを生成
-                CDtPdfConvertCommand command = this.getPdfConvertCommand(
+                CDtPdfConvertCommand command = getPdfConvertCommand(
                     i_logicViewModel,
                     i_commandParameter,
                     i_parendFolder,
@@ -949,7 +949,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
         /// <returns></returns>
         private bool canExecutePdfConvertSetDetailsCommand(CDtCommandParameter i_commandParameter)
         {
-            return this.canPdfConvertPlural(this.LogicViewModel, i_commandParameter, 0);
+            return canPdfConvertPlural(this.LogicViewModel, i_commandParameter, 0);
         }
         #endregion
     }

@@ -5,23 +5,17 @@ using Selnevel.iW.Common.Exception;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.Dialog;
-using Selnevel.elroVo.Browser.PreviewCommands;
 using Selnevel.elroVo.Browser.ViewModel.Common;
 using Selnevel.elroVo.Browser.ViewModel.Logic;
-using Selnevel.elroVo.Common.SystemSettings.DataCreationProcessing;
-using Selnevel.elroVo.Common.SystemSettings.IPC.Common;
 using Selnevel.elroVo.Common.Utility;
 using Selnevel.elroVo.Library.UI;
 using Selnevel.elroVo.CommonUI.FaxSendDialog;
 using Selnevel.elroVo.CommonUI.PdfSettingDialog;
-using Selnevel.elroVo.CommonUI.SettingDialog.UC.OutputCheckTypeForDataCreation;
 using Selnevel.elroVo.CommonUI.SettingDialog;
 using Selnevel.elroVo.DMS;
-using Selnevel.elroVo.DMS.IIDMS.Output;
 using Selnevel.elroVo.DocumentModel.Common;
 using Selnevel.elroVo.DocumentModel.Common.OutputSettings;
 using Selnevel.elroVo.DocumentModel.DesktopDocumentModel;
-using Selnevel.elroVo.ImageViewer;
 using Selnevel.elroVo.TaskTray.NewDocumentArrival.MonitorTargetManager;
 
 namespace Selnevel.elroVo.Browser.Command.Output
@@ -49,7 +43,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 // replaces the parameter.
                 if (i_commandParameter == null)
                 {
-                    i_commandParameter = CDtBrowserUtility.ValidateArgument(i_commandParameter, "i_commandParameter");
+                    i_commandParameter = CDtBrowserUtility.ValidateArgument<CDtCommandParameter>(i_commandParameter, "i_commandParameter");
                 }
 
                 if (this.canExecutePdfConvertSetDetailsCommand(i_commandParameter) == true)
@@ -105,7 +99,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                             CDtTreeItemViewModel parentItem = this.LogicViewModel.Agent.Browser.Status.FileListData.ParentNode;
 
                             // PDF_DocX 変換クラス生成
-                            CDtPdfConvertSelectedFormCommand cdc = this.getPdfConvertSelectedFormCommand(
+                            CDtPdfConvertSelectedFormCommand cdc = getPdfConvertSelectedFormCommand(
                                                                                 this.LogicViewModel,
                                                                                 i_commandParameter,
                                                                                 parentItem,
@@ -161,7 +155,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             {
                 if (i_commandParameter == null)
                 {
-                    i_commandParameter = CDtBrowserUtility.ValidateArgument(i_commandParameter, "i_commandParameter");
+                    i_commandParameter = CDtBrowserUtility.ValidateArgument<CDtCommandParameter>(i_commandParameter, "i_commandParameter");
                 }
 
                 if (canExecuteHighCompressionPdfConvertCommand(i_commandParameter) == true)
@@ -245,7 +239,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             {
                 if (i_commandParameter == null)
                 {
-                    i_commandParameter = CDtBrowserUtility.ValidateArgument(i_commandParameter, "i_commandParameter");
+                    i_commandParameter = CDtBrowserUtility.ValidateArgument<CDtCommandParameter>(i_commandParameter, "i_commandParameter");
                 }
 
                 if (canExecuteSearchablePdfConvertCommand(i_commandParameter) == true)
@@ -390,7 +384,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             {
                 if (i_commandParameter == null)
                 {
-                    i_commandParameter = CDtBrowserUtility.ValidateArgument(i_commandParameter, "i_commandParameter");
+                    i_commandParameter = CDtBrowserUtility.ValidateArgument<CDtCommandParameter>(i_commandParameter, "i_commandParameter");
                 }
 
                 if (canExecutePasswordPdfConvertCommand(i_commandParameter) == true)
@@ -579,7 +573,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
         /// <returns>処理を行ったか否かを示す値がセットされます。</returns>
         private bool executePdfRotateLeftCommand(CDtCommandParameter i_commandParameter)
         {
-            return this.executePdfRotateCommand(i_commandParameter, DtRotateAngle.Left, false);
+            return this.executePdfRotateCommand(i_commandParameter, DtRotateAngle.Rotate270, false);
         }
 
         /// <summary>
@@ -589,7 +583,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
         /// <returns>処理を行ったか否かを示す値がセットされます。</returns>
         private bool executePdfRotate180Command(CDtCommandParameter i_commandParameter)
         {
-            return this.executePdfRotateCommand(i_commandParameter, DtRotateAngle.Inversion, false);
+            return this.executePdfRotateCommand(i_commandParameter, DtRotateAngle.Rotate180, false);
         }
 
         /// <summary>
@@ -599,7 +593,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
         /// <returns>処理を行ったか否かを示す値がセットされます。</returns>
         private bool executePdfRotateRightCommand(CDtCommandParameter i_commandParameter)
         {
-            return this.executePdfRotateCommand(i_commandParameter, DtRotateAngle.Right, false);
+            return this.executePdfRotateCommand(i_commandParameter, DtRotateAngle.Rotate90, false);
         }
 
         /// <summary>
@@ -609,7 +603,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
         /// <returns>処理を行ったか否かを示す値がセットされます。</returns>
         private bool executePdfAllRotateLeftCommand(CDtCommandParameter i_commandParameter)
         {
-            return this.executePdfRotateCommand(i_commandParameter, DtRotateAngle.Left, true);
+            return this.executePdfRotateCommand(i_commandParameter, DtRotateAngle.Rotate270, true);
         }
 
         /// <summary>
@@ -619,7 +613,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
         /// <returns>処理を行ったか否かを示す値がセットされます。</returns>
         private bool executePdfAllRotate180Command(CDtCommandParameter i_commandParameter)
         {
-            return this.executePdfRotateCommand(i_commandParameter, DtRotateAngle.Inversion, true);
+            return this.executePdfRotateCommand(i_commandParameter, DtRotateAngle.Rotate180, true);
         }
 
         /// <summary>
@@ -629,7 +623,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
         /// <returns>処理を行ったか否かを示す値がセットされます。</returns>
         private bool executePdfAllRotateRightCommand(CDtCommandParameter i_commandParameter)
         {
-            return this.executePdfRotateCommand(i_commandParameter, DtRotateAngle.Right, true);
+            return this.executePdfRotateCommand(i_commandParameter, DtRotateAngle.Rotate90, true);
         }
 
         /// <summary>
@@ -690,7 +684,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         if (null != fileItemWrapper)
                         {
                             // PDFページ回転クラス生成
-                            CDtPdfRotateCommand cdc = this.getPdfRotateCommand(
+                            CDtPdfRotateCommand cdc = getPdfRotateCommand(
                                                                 LogicViewModel,
                                                                 i_commandParameter,
                                                                 parentItem,
@@ -702,7 +696,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         else if (null != workingFolderItem)
                         {
                             // 作業フォルダ内PDFページ回転クラス生成
-                            CDtWorkingFolderItemPdfRotateCommand cdc = this.getWorkingFolderItemPdfRotateCommand(
+                            CDtWorkingFolderItemPdfRotateCommand cdc = getWorkingFolderItemPdfRotateCommand(
                                                                                 LogicViewModel,
                                                                                 i_commandParameter,
                                                                                 parentItem,
@@ -730,7 +724,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
         {
             if (null == i_commandParameter)
             {
-                i_commandParameter = CDtBrowserUtility.ValidateArgument(i_commandParameter, "i_commandParameter");
+                i_commandParameter = CDtBrowserUtility.ValidateArgument<CDtCommandParameter>(i_commandParameter, "i_commandParameter");
             }
             // Only when the general PDF check passes is the page selection examined.
             bool result = canPdfControl(i_commandParameter, false, true);
@@ -766,7 +760,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             {
                 if (null == i_commandParameter)
                 {
-                    i_commandParameter = CDtBrowserUtility.ValidateArgument(i_commandParameter, "i_commandParameter");
+                    i_commandParameter = CDtBrowserUtility.ValidateArgument<CDtCommandParameter>(i_commandParameter, "i_commandParameter");
                 }
 
                 // コマンド実行判定
@@ -808,7 +802,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         {
                             // PDFページ出力クラス生成
                             CDtPdfExportCommand cdc =
-                                this.getPdfExportCommand(LogicViewModel, i_commandParameter, parentItem, fileItemWrapper, dialogInfo.SelectedFolder);
+                                getPdfExportCommand(LogicViewModel, i_commandParameter, parentItem, fileItemWrapper, dialogInfo.SelectedFolder);
                             result = this.LogicViewModel.ActionCommandInvoker.PushActionCommand(cdc);
                         }
                         else if (null != workingFolderItem)

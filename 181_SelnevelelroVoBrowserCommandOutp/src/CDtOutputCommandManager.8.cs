@@ -4,19 +4,13 @@ using System.Collections.ObjectModel;
 using System.Collections;
 using System.Reflection;
 
-using Selnevel.elroVo.Browser.Command.Common;
 using Selnevel.elroVo.Browser.Common;
-using Selnevel.elroVo.Browser.Command.FileFolder.Transmit;
-using Selnevel.elroVo.Browser.Command.Navigation;
 using Selnevel.elroVo.Browser.ViewModel.Common;
 using Selnevel.elroVo.Browser.ViewModel.Logic;
 using Selnevel.elroVo.Browser.Dialog;
-using Selnevel.elroVo.CommonUI.Interface;
-using Selnevel.elroVo.CommonUI.Utility;
 using Selnevel.elroVo.CommonUI.SettingDialog;
 using Selnevel.elroVo.CommonUI.PdfSettingDialog;
 using Selnevel.elroVo.CommonUI.FaxSendDialog;
-using Selnevel.elroVo.CommonUI.FaxMailSendConfirmDialog;
 using Selnevel.elroVo.Library.UI;
 using Selnevel.elroVo.Common.Utility;
 using Selnevel.elroVo.DocumentModel.Common;
@@ -29,7 +23,6 @@ using System.IO;
 using System.Windows.Controls;
 
 using Selnevel.iW.Common.Library.Log;
-using Selnevel.elroVo.Browser.Command.Common.InnerData;
 
 namespace Selnevel.elroVo.Browser.Command.Output
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Windows;
 using System.Windows.Controls;
-using Selnevel.elroVo.Browser.Command.Common;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.Dialog;
 using Selnevel.elroVo.Browser.ViewModel.Common;
@@ -12,13 +11,8 @@ using Selnevel.elroVo.CommonUI.FaxSendDialog;
 using Selnevel.elroVo.CommonUI.PdfSettingDialog;
 using Selnevel.elroVo.CommonUI.SettingDialog;
 using Selnevel.elroVo.DocumentModel.Common;
-using Selnevel.elroVo.DocumentModel.Common.Action;
-using Selnevel.elroVo.DocumentModel.Common.Action.Browser;
-using Selnevel.elroVo.DocumentModel.Common.Export;
 using Selnevel.elroVo.DocumentModel.Common.Import;
-using Selnevel.elroVo.DocumentModel.Desktop;
-using Selnevel.elroVo.N4U.Common.SystemSettings;
-using Selnevel.elroVo.Pdf5A;
+using Selnevel.elroVo.DocumentModel.DesktopDocumentModel;
 using Selnevel.elroVo.TaskTray.NewDocumentArrival.MonitorTargetManager;
 
 namespace Selnevel.elroVo.Browser.Command.Output

@@ -109,7 +109,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             {
                 // These checks take no parameter, so their result depends only on manager or
                 // view-model state and never on which item the command targets.
-                return this.canExecuteOutputIconDropAddCommand();
+                return canExecuteOutputIconDropAddCommand();
             }
             else if (DtCommandId.Id_605202.Equals(i_commandParameter.Id)
                 || DtCommandId.Id_605211.Equals(i_commandParameter.Id))
@@ -120,7 +120,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             }
             else if (DtCommandId.Id_605106.Equals(i_commandParameter.Id))
             {
-                return this.canExecuteOutputIconSortCommand();
+                return canExecuteOutputIconSortCommand();
             }
             else if (DtCommandId.ID_605203.Equals(i_commandParameter.Id))
             {
@@ -248,7 +248,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             }
             else if (DtCommandId.Id_105015.Equals(i_commandParameter.Id))
             {
-                return this.canExecuteAnnotationConvertCommand();
+                return canExecuteAnnotationConvertCommand();
             }
             else if (DtCommandId.Id_101036.Equals(i_commandParameter.Id))
             {

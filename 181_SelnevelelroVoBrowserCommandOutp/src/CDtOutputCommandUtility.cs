@@ -8,12 +8,8 @@ using Selnevel.elroVo.Browser.Dialog;
 using Selnevel.elroVo.Browser.ViewModel.Common;
 using Selnevel.elroVo.Browser.ViewModel.Logic;
 using Selnevel.elroVo.CommonUI.PdfSettingDialog;
-using Selnevel.elroVo.CommonUI.CopyErrorDialog;
 using Selnevel.elroVo.DocumentModel.Common;
-using Selnevel.elroVo.DocumentModel.Common.Action.Browser;
 using Selnevel.elroVo.DocumentModel.Common.Import;
-using Selnevel.elroVo.DocumentModel.Common.N4U;
-using Selnevel.elroVo.Pdf5A;
 
 namespace Selnevel.elroVo.Browser.Command.Output
 {

@@ -494,7 +494,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             IDtViewItemInfo i_viewItemInfo,
             CDtResultData io_resultData)
         {
-            return DtResultLoopType.FirstDt;
+            return DtResultLoopType.Proceed;
         }
 
         /// <summary>
@@ -507,7 +507,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             IDtViewItemInfo i_viewItemInfo,
             CDtResultData io_resultData)
         {
-            return DtResultLoopType.FirstDt;
+            return DtResultLoopType.Proceed;
         }
 
         /// <summary>
@@ -617,22 +617,22 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     return;
                 }
 
-                DtResultLoopType result = DtResultLoopType.FirstDt;
+                DtResultLoopType result = DtResultLoopType.Proceed;
 
                 foreach (IDtViewItemInfo file in this.m_targetViewItemInfoList)
                 {
-                    // Loop results: FirstDt goes on to upload this file, Continue ends the whole
+                    // Loop results: Proceed goes on to upload this file, Break ends the whole
                     // run, and any other value skips the upload and moves to the next file.
                     result = this.ControlPdf(file, resultData);
-                    if (DtResultLoopType.FirstDt.Equals(result))
+                    if (DtResultLoopType.Proceed.Equals(result))
                     {
                         result = this.UploadPdf(file, resultData);
-                        if (DtResultLoopType.Continue.Equals(result))
+                        if (DtResultLoopType.Break.Equals(result))
                         {
                             return;
                         }
                     }
-                    else if (DtResultLoopType.Continue.Equals(result))
+                    else if (DtResultLoopType.Break.Equals(result))
                     {
                         return;
                     }
@@ -645,11 +645,11 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     }
                 }
 
-                // Sources are deleted only when the last file ended with FirstDt. A delete result
+                // Sources are deleted only when the last file ended with Proceed. A delete result
                 // replaces the overall result only when it is ScenarioFailed, so a cancelled or
                 // otherwise unsuccessful delete still leaves the conversion reported as
                 // successful.
-                if (result == DtResultLoopType.FirstDt)
+                if (result == DtResultLoopType.Proceed)
                 {
                     CDtResultData delResultData = this.DeleteFile();
                     if (delResultData.Result == DtResultType.Failure)
@@ -1101,7 +1101,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             CDtResultData io_resultData)
         {
             // ループ制御情報
-            DtResultLoopType result = DtResultLoopType.Continue;
+            DtResultLoopType result = DtResultLoopType.Break;
 
             // Uploads into the folder shown in the navigation pane, without force, as a file that
             // is not the last one, with check-in dialogs allowed.
@@ -1194,15 +1194,15 @@ namespace Selnevel.elroVo.Browser.Command.Output
             bool i_displayCheckInDialog,
             CDtResultData io_resultData)
         {
-            // Returns Continue without setting any result when an argument is null. Callers that
+            // Returns Break without setting any result when an argument is null. Callers that
             // test only the result type therefore see no failure.
             if (i_uploadFileItem == null || io_resultData == null || i_cabinet == null)
             {
-                return DtResultLoopType.Continue;
+                return DtResultLoopType.Break;
             }
 
             bool isAdded = false;
-            DtResultLoopType loopType = DtResultLoopType.FirstDt;
+            DtResultLoopType loopType = DtResultLoopType.Proceed;
             try
             {
                 CDtDefines.Logger.LogLocalFunctionStart(this.GetType().Name + "." + CIwLogger.GetMethodName("UploadItem"));
@@ -1211,7 +1211,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 if (this.Worker.CancellationPending)
                 {
                     io_resultData.Result = DtResultType.Cancel;
-                    return DtResultLoopType.Continue;
+                    return DtResultLoopType.Break;
                 }
 
                 if (this.IsShowCopyDialogBetweenUpload)
@@ -1259,7 +1259,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         if (item == null)
                         {
                             io_resultData.Result = DtResultType.Cancel;
-                            return DtResultLoopType.Continue;
+                            return DtResultLoopType.Break;
                         }
 
                         // From here on, the item the importer returned replaces the requested
@@ -1311,8 +1311,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     CDtDefines.Logger.LogErrorException(ex);
                     // Execution falls through to the steps below, so the item is still recorded as
                     // added. Because the result is ScenarioFailed, the finally block returns
-                    // Continue.
-                    loopType = DtResultLoopType.Continue;
+                    // Break.
+                    loopType = DtResultLoopType.Break;
                     io_resultData.Result = DtResultType.Failure;
                 }
 
@@ -1534,12 +1534,12 @@ namespace Selnevel.elroVo.Browser.Command.Output
             finally
             {
                 // A failure set anywhere above, including inside CheckInConfirm, overrides the
-                // loop type with Continue. The caller then stops instead of retrying or moving to
+                // loop type with Break. The caller then stops instead of retrying or moving to
                 // the next file.
                 if (DtResultType.Failure.Equals(io_resultData.Result))
                 {
                     // リトライしないで抜ける
-                    loopType = DtResultLoopType.Continue;
+                    loopType = DtResultLoopType.Break;
                 }
 
                 if (isAdded)
@@ -2110,7 +2110,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 io_resultData = CDtBrowserUtility.ValidateArgument<CDtResultData>(io_resultData, "io_resultData");
             }
 
-            DtResultLoopType loopType = DtResultLoopType.Continue;
+            DtResultLoopType loopType = DtResultLoopType.Break;
             // Cancellation is not checked for exactly CDtPdfConvertCommand, because the type test
             // does not match subclasses. That command still checks in a file that has already been
             // uploaded.
@@ -2154,10 +2154,10 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         {
                             if (checkInResult.Equals(DtBrowserDialogResult.No))
                             {
-                                // No returns Break and does not touch the result. Any other
+                                // No returns Skip and does not touch the result. Any other
                                 // answer, such as closing the dialog, marks the whole operation as
                                 // cancelled.
-                                return DtResultLoopType.Break;
+                                return DtResultLoopType.Skip;
                             }
 
                             io_resultData.Result = DtResultType.Cancel;
@@ -2208,7 +2208,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             {
                 // チェックインを行う
                 i_cabinet.CheckIn(i_fileItem, DtVersionType.MINOR_UP, this.m_checkInComment);
-                loopType = DtResultLoopType.FirstDt;
+                loopType = DtResultLoopType.Proceed;
             }
             catch (CDtDMSPropertyException exp)
             {
@@ -2223,7 +2223,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     this.m_displayPropertyException = true;
                 }
 
-                loopType = DtResultLoopType.Break;
+                loopType = DtResultLoopType.Skip;
             }
             catch (CDtItemNotFoundException exp)
             {
@@ -2985,7 +2985,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             // with force off, and the check-in dialogs use the default overload, so they are
             // always shown when the cabinet needs check-out. The item is added to the uploaded
             // list only in the finally block, and only after an upload succeeded.
-            DtResultLoopType loopType = DtResultLoopType.FirstDt;
+            DtResultLoopType loopType = DtResultLoopType.Proceed;
 
             // 重複しない名前になるまで連番を付けてアップロードする
             uint copyCount = 2;
@@ -3002,7 +3002,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         !this.GetType().Equals(typeof(CDtPdfConvertCommand)))
                     {
                         io_resultData.Result = DtResultType.Cancel;
-                        loopType = DtResultLoopType.Continue;
+                        loopType = DtResultLoopType.Break;
                         break;
                     }
 

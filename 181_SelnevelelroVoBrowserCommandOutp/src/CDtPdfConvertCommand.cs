@@ -319,7 +319,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 }
 
                 DtResultLoopType resultLoopType = this.GetTargetFilePath(i_viewItemInfo, io_resultData);
-                if (!DtResultLoopType.None.Equals(resultLoopType))
+                if (!DtResultLoopType.Proceed.Equals(resultLoopType))
                 {
                     return resultLoopType;
                 }
@@ -385,8 +385,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         if (!this.CheckConvertError(target, showMessageBox))
                         {
                             // When CheckConvertError returns false, the message below and the
-                            // IsFileDelete result are skipped, and the loop continues with None.
-                            return DtResultLoopType.None;
+                            // Skip result are skipped, and the loop continues with Proceed.
+                            return DtResultLoopType.Proceed;
                         }
                         if (m_errorList[0].Result.Equals(DtImportResult.ErrorUnsupportedXPS) || m_errorList[0].Result.Equals(DtImportResult.ErrorUnsupportedFile))
                         {
@@ -415,7 +415,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     {
                         if (!this.CheckConvertError(m_errorList, showMessageBox))
                         {
-                            return DtResultLoopType.None;
+                            return DtResultLoopType.Proceed;
                         }
                         CDtOutputCommandUtility.ShowConvertErrorDialog(base.LogicViewModel, this.ProgressDialog, m_errorList);
                         // After the errors are shown, the merged output file is deleted. Failures
@@ -442,8 +442,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     }
 
                     // Any conversion error that CheckConvertError lets through ends with
-                    // IsFileDelete, in both modes.
-                    return DtResultLoopType.IsFileDelete;
+                    // Skip, in both modes.
+                    return DtResultLoopType.Skip;
                 }
             }
             catch (System.OutOfMemoryException exception)
@@ -506,7 +506,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 CDtDefines.Logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "Result = {0}", io_resultData.Result);
             }
 
-            return DtResultLoopType.None;
+            return DtResultLoopType.Proceed;
         }
 
         protected string getProgressDialogItemName(IDtViewItemInfo i_viewItemInfo)
@@ -588,7 +588,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 return DtResultLoopType.Break;
             }
 
-            return DtResultLoopType.None;
+            return DtResultLoopType.Proceed;
         }
 
         /// <summary>
@@ -688,7 +688,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 this.TargetFilePathList.Add(targetFilePath);
             }
 
-            return DtResultLoopType.None;
+            return DtResultLoopType.Proceed;
         }
 
         /// <summary>
@@ -1022,7 +1022,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
             object[] data = bussinessworker.RunWorkerSync(i_isOverwrite) as object[];
 
-            DtResultLoopType resultType = DtResultLoopType.None;
+            DtResultLoopType resultType = DtResultLoopType.Proceed;
 
             CDtResultData resultData = null;
             // 取得データのチェック

@@ -1,8 +1,6 @@
 namespace Selnevel.elroVo.Browser.Command.Output
 {
     using Selnevel.elroVo.Browser.Common;
-    using Selnevel.elroVo.Browser.Command.Common;
-    using Selnevel.elroVo.Browser.Common.OperationHistory;
     using Selnevel.elroVo.Browser.Dialog;
     using Selnevel.elroVo.Browser.ViewModel.Common;
     using Selnevel.elroVo.Browser.ViewModel.Logic;

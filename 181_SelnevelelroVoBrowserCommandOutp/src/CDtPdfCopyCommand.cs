@@ -1,7 +1,6 @@
 namespace Selnevel.elroVo.Browser.Command.Output
 {
     using Selnevel.elroVo.Browser.Common;
-    using Selnevel.elroVo.Browser.Command.Common;
     using Selnevel.elroVo.Browser.ViewModel.Common;
     using Selnevel.elroVo.Browser.ViewModel.Logic;
     using Selnevel.elroVo.Browser.Dialog;
@@ -9,22 +8,15 @@ namespace Selnevel.elroVo.Browser.Command.Output
     using Selnevel.elroVo.DMS;
     using System.Windows;
     using System.ComponentModel;
-    using Selnevel.elroVo.Browser.Common.EventResult;
     using System.Windows.Controls;
     using System;
     using System.Reflection;
     using System.IO;
     using Selnevel.iW.Wrapper.CPDFL.ThreadManaged;
-    using Selnevel.elroVo.Common.Exception;
     using System.Net;
     using Selnevel.iW.Common.Library.Log;
     using Selnevel.elroVo.DocumentModel.DesktopDocumentModel;
-    using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.DMSandENS_WSDL;
-    using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.DMSWebEx;
-    using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Exceptions;
-    using Selnevel.elroVo.Library.UI.MessageBox;
     using Selnevel.elroVo.TaskTray.NewDocumentArrival.MonitorTargetManager;
-    using Selnevel.elroVo.Browser.Common.OperationHistory;
     using Selnevel.elroVo.Common.SystemSettings;
     using System.Windows.Threading;
 
@@ -153,12 +145,12 @@ namespace Selnevel.elroVo.Browser.Command.Output
         {
             if (null == io_resultData)
             {
-                io_resultData = CDtBrowserUtility.ValidateArgument(io_resultData, "io_resultData");
+                io_resultData = CDtBrowserUtility.ValidateArgument<CDtResultData>(io_resultData, "io_resultData");
             }
 
             if (null == i_viewItemInfo)
             {
-                i_viewItemInfo = CDtBrowserUtility.ValidateArgument(i_viewItemInfo, "i_viewItemInfo");
+                i_viewItemInfo = CDtBrowserUtility.ValidateArgument<IDtViewItemInfo>(i_viewItemInfo, "i_viewItemInfo");
             }
 
             // ループフラグ

@@ -1,12 +1,9 @@
 namespace Selnevel.elroVo.Browser.Command.Output
 {
     using Selnevel.elroVo.Browser.Common;
-    using Selnevel.elroVo.Browser.Command.Common;
-    using Selnevel.elroVo.Browser.Common.OperationHistory;
     using Selnevel.elroVo.Browser.Dialog;
     using Selnevel.elroVo.Browser.ViewModel.Common;
     using Selnevel.elroVo.Browser.ViewModel.Logic;
-    using Selnevel.elroVo.Common.Exception;
     using Selnevel.elroVo.Common.Utility;
     using Selnevel.elroVo.DMS;
     using Selnevel.elroVo.TaskTray.NewDocumentArrival.MonitorTargetManager;
@@ -152,12 +149,12 @@ namespace Selnevel.elroVo.Browser.Command.Output
         {
             if (null == io_resultData)
             {
-                io_resultData = CDtBrowserUtility.ValidateArgument(io_resultData, "io_resultData");
+                io_resultData = CDtBrowserUtility.ValidateArgument<CDtResultData>(io_resultData, "io_resultData");
             }
 
             if (null == i_viewItemInfo)
             {
-                i_viewItemInfo = CDtBrowserUtility.ValidateArgument(i_viewItemInfo, "i_viewItemInfo");
+                i_viewItemInfo = CDtBrowserUtility.ValidateArgument<IDtViewItemInfo>(i_viewItemInfo, "i_viewItemInfo");
             }
 
             // ループフラグ

@@ -11,7 +11,6 @@ using System.Windows.Media;
 using Selnevel.iW.Common.Exception;
 using Selnevel.iW.Common.Library.IO;
 using Selnevel.iW.Wrapper.CPDFL.ThreadManaged;
-using Selnevel.elroVo.Browser.Command.Output.Common;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.Dialog;
 using Selnevel.elroVo.Browser.ViewModel.Common;
@@ -310,7 +309,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                                         SourceFileWrapper};
 
                         //オートCheckout
-                        resultData = ((this.LogicViewModel.GetActionCommand((DTActionCommandType)(DTActionCommandMain.DTActionCommandAPI | DTActionCommandAction.DTActionCommandCheckin), parameters)
+                        resultData = ((this.LogicViewModel.GetActionCommand(DTActionCommandType.FileCheckOutCommand, parameters)
                                     as IDtSynchronizableBusinessWorker).RunWorkerSync(this.LogicViewModel.CabinetPlugInDataManager) as object[])[0] as CDtResultData;
 
                         // m_checkOutflg is set only when this command made the checkout. This way
@@ -354,15 +353,15 @@ namespace Selnevel.elroVo.Browser.Command.Output
         {
             if (io_resultData == null)
             {
-                io_resultData = CDtBrowserUtility.ValidateArgument(io_resultData, "io_resultData");
+                io_resultData = CDtBrowserUtility.ValidateArgument<CDtResultData>(io_resultData, "io_resultData");
             }
 
             if (i_viewItemInfo == null)
             {
-                i_viewItemInfo = CDtBrowserUtility.ValidateArgument(i_viewItemInfo, "i_viewItemInfo");
+                i_viewItemInfo = CDtBrowserUtility.ValidateArgument<IDtViewItemInfo>(i_viewItemInfo, "i_viewItemInfo");
             }
 
-            DtResultLoopType resultValue = DtResultLoopType.NONE;
+            DtResultLoopType resultValue = DtResultLoopType.Proceed;
 
             try
             {
@@ -450,10 +449,10 @@ namespace Selnevel.elroVo.Browser.Command.Output
             finally
             {
                 // Any result other than SUCCESSFUL, including one set by a catch block, gives
-                // CONTINUE. It also undoes a checkout that this command made.
+                // Break. It also undoes a checkout that this command made.
                 if (DtResultType.Success.Equals(io_resultData.Result) == false)
                 {
-                    resultValue = DtResultLoopType.CONTINUE;
+                    resultValue = DtResultLoopType.Break;
                     //分割ファイルをチェックアウトキャンセル
                     if (m_checkOutflg)
                     {
@@ -480,11 +479,11 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
                 if (i_viewItemInfo == null)
                 {
-                    i_viewItemInfo = CDtBrowserUtility.ValidateArgument(i_viewItemInfo, "i_viewItemInfo");
+                    i_viewItemInfo = CDtBrowserUtility.ValidateArgument<IDtViewItemInfo>(i_viewItemInfo, "i_viewItemInfo");
                 }
                 if (io_resultData == null)
                 {
-                    io_resultData = CDtBrowserUtility.ValidateArgument(io_resultData, "io_resultData");
+                    io_resultData = CDtBrowserUtility.ValidateArgument<CDtResultData>(io_resultData, "io_resultData");
                 }
 
                 IList<CDtItemProperty> uploadFileItemProperties = GetUpdateFileItemProperties(i_viewItemInfo);
@@ -498,7 +497,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     //</CHG>
                 }
 
-                DtResultLoopType convertFileLoop = DtResultLoopType.NONE;
+                DtResultLoopType convertFileLoop = DtResultLoopType.Proceed;
 
 
                 int i = 0;
@@ -532,9 +531,9 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     convertFileLoop = this.UploadItem(targetFilePath, uploadTargetItem, uploadFileItemProperties, io_resultData);
 
                     // If either part fails to upload, the loop stops at once and an own checkout
-                    // is cancelled. CONTINUE is returned even when the cancel fails, which is then
+                    // is cancelled. Break is returned even when the cancel fails, which is then
                     // only logged.
-                    if (DtResultLoopType.CONTINUE.Equals(convertFileLoop))
+                    if (DtResultLoopType.Break.Equals(convertFileLoop))
                     {
                         //第一のファイルがアップロードエラーが発生すると、直接にキャンセル処理を行う。
                         //チェックアウトキャンセルで失敗した場合は、返す値はCONTINUEで管理ファイルに記録してください。
@@ -546,7 +545,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                                 CDtDefines.Logger.LogError("FileCheckOutCancel Error");
                             }
                         }
-                        return DtResultLoopType.CONTINUE;
+                        return DtResultLoopType.Break;
                     }
 
                     if ((this.Cabinet != null) && (this.Cabinet.IsThereforeLibrary) && (this.UploadedItemList != null) && (this.UploadedItemList.Count > 0))
@@ -560,19 +559,19 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 }
 
                 // Runs only after both parts have uploaded. A CANCEL result from the checkout
-                // cancel becomes CONTINUE, a FAILED result becomes BREAK, and any other result
-                // falls through to NONE.
+                // cancel becomes Break, a FAILED result becomes Skip, and any other result
+                // falls through to Proceed.
                 if (m_checkOutflg && IsDoCheckoutCancel)
                 {
                     io_resultData.SetResultData(this.DoCheckoutCancel());
 
                     if (DtResultType.Cancel.Equals(io_resultData.Result))
                     {
-                        return DtResultLoopType.CONTINUE;
+                        return DtResultLoopType.Break;
                     }
                     else if (DtResultType.Failure.Equals(io_resultData.Result))
                     {
-                        return DtResultLoopType.BREAK;
+                        return DtResultLoopType.Skip;
                     }
                 }
 
@@ -584,7 +583,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 CDtDefines.Logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "Result = {0}", io_resultData.Result);
             }
 
-            return DtResultLoopType.NONE;
+            return DtResultLoopType.Proceed;
         }
 
         protected override void SelectFileListViewPaneItems(CDtResultData i_resultData)
@@ -596,7 +595,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 CDtDefines.Logger.LogLocalFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
                 if (i_resultData == null)
                 {
-                    i_resultData = CDtBrowserUtility.ValidateArgument(i_resultData, "i_resultData");
+                    i_resultData = CDtBrowserUtility.ValidateArgument<CDtResultData>(i_resultData, "i_resultData");
                 }
                 if (i_resultData.Result == DtResultType.Success)
                 {
@@ -689,7 +688,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 this.TargetViewItemInfoList[0] as CDtFileItemWrapper 
             };
 
-            CDtResultData resultData = ((this.LogicViewModel.GetActionCommand((DTActionCommandType)(DTActionCommandMain.DTActionCommandAPI | DTActionCommandAction.DTActionCommandCheckinCancel), parameters)
+            CDtResultData resultData = ((this.LogicViewModel.GetActionCommand(DTActionCommandType.FileCheckOutCancelCommand, parameters)
                         as IDtSynchronizableBusinessWorker).RunWorkerSync(this.LogicViewModel.CabinetPlugInDataManager) as object[])[0] as CDtResultData;
 
             // Cleared whatever the cancel returned, so a failed cancel is not retried by this
@@ -777,7 +776,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
         {
             if (i_targetItem == null)
             {
-                i_targetItem = CDtBrowserUtility.ValidateArgument(i_targetItem, "i_targetItem");
+                i_targetItem = CDtBrowserUtility.ValidateArgument<IDtViewItemInfo>(i_targetItem, "i_targetItem");
             }
             ///拡張プロパティの取得済み
             if (i_targetItem.IsExtensionPropertyCompletedAcquisition != true)

@@ -146,7 +146,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         CDtBrowserUtility.RemoveReadonlyAttribute(i_destFullPath);
                     }
 
-                    result = DtResultLoopType.Continue;
+                    result = DtResultLoopType.Proceed;
                 }
             }
             catch (IOException exp)
@@ -240,7 +240,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 }
             }
 
-            DtResultLoopType result = DtResultLoopType.Continue;
+            DtResultLoopType result = DtResultLoopType.Proceed;
 
             // ダイアログの結果に基づいて処理
             if (isChecked)
@@ -341,7 +341,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             }
 
             this.IsFilesFlg = false;
-            DtResultLoopType result = DtResultLoopType.Continue;
+            DtResultLoopType result = DtResultLoopType.Proceed;
             try
             {
                 string address = i_viewItemInfo.IdLocation;

@@ -279,15 +279,15 @@ namespace Selnevel.elroVo.Browser.Command.Output
             // 先頭でNULLチェックを行う。
             if (io_resultData == null)
             {
-                io_resultData = CDtBrowserUtility.ValidateArgument(io_resultData, "io_resultData");
+                io_resultData = CDtBrowserUtility.ValidateArgument<CDtResultData>(io_resultData, "io_resultData");
             }
 
             if (i_viewItemInfo == null)
             {
-                i_viewItemInfo = CDtBrowserUtility.ValidateArgument(i_viewItemInfo, "i_viewItemInfo");
+                i_viewItemInfo = CDtBrowserUtility.ValidateArgument<IDtViewItemInfo>(i_viewItemInfo, "i_viewItemInfo");
             }
 
-            DtResultLoopType result = DtResultLoopType.NONE;
+            DtResultLoopType result = DtResultLoopType.Proceed;
             try
             {
                 string orgPath = i_viewItemInfo.IdLocation;
@@ -399,11 +399,11 @@ namespace Selnevel.elroVo.Browser.Command.Output
             }
             finally
             {
-                // The finally block runs after success too. result becomes BREAK only on failure,
-                // and a success leaves it NONE.
+                // The finally block runs after success too. result becomes Break only on failure,
+                // and a success leaves it Proceed.
                 if (!DtResultType.Success.Equals(io_resultData.Result))
                 {
-                    result = DtResultLoopType.BREAK;
+                    result = DtResultLoopType.Break;
 
                     if (this.CheckOutFlg)
                     {
@@ -440,7 +440,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
         {
             if (i_resultData == null)
             {
-                i_resultData = CDtBrowserUtility.ValidateArgument(i_resultData, "i_resultData");
+                i_resultData = CDtBrowserUtility.ValidateArgument<CDtResultData>(i_resultData, "i_resultData");
             }
 
             // IsUpdatePreview is false in this class, so only an override takes the preview and
@@ -562,12 +562,12 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 // null引数チェック
                 if (i_cabinet == null)
                 {
-                    i_cabinet = CDtBrowserUtility.ValidateArgument(i_cabinet, "i_cabinet");
+                    i_cabinet = CDtBrowserUtility.ValidateArgument<CDtCabinet>(i_cabinet, "i_cabinet");
                 }
 
                 if (io_resultData == null)
                 {
-                    io_resultData = CDtBrowserUtility.ValidateArgument(io_resultData, "io_resultData");
+                    io_resultData = CDtBrowserUtility.ValidateArgument<CDtResultData>(io_resultData, "io_resultData");
                 }
 
                 // 編集元の拡張属性を取得
@@ -748,12 +748,12 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 // 必須引数チェック
                 if (i_viewItemInfo == null)
                 {
-                    i_viewItemInfo = CDtBrowserUtility.ValidateArgument(i_viewItemInfo, "i_viewItemInfo");
+                    i_viewItemInfo = CDtBrowserUtility.ValidateArgument<IDtViewItemInfo>(i_viewItemInfo, "i_viewItemInfo");
                 }
 
                 if (io_resultData == null)
                 {
-                    io_resultData = CDtBrowserUtility.ValidateArgument(io_resultData, "io_resultData");
+                    io_resultData = CDtBrowserUtility.ValidateArgument<CDtResultData>(io_resultData, "io_resultData");
                 }
 
                 if (i_ischeckCacheFileDate)
@@ -776,7 +776,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                             // This flag makes CompletedEventHandler refresh the list and preview
                             // even though the result is an error.
                             this.m_isrePreview = true;
-                            return DtResultLoopType.BREAK;
+                            return DtResultLoopType.Break;
                         }
                     }
                 }
@@ -788,7 +788,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 string targetFileFolder = string.Empty;
 
                 // ループ
-                DtResultLoopType resultLoopType = DtResultLoopType.NONE;
+                DtResultLoopType resultLoopType = DtResultLoopType.Proceed;
                 IList<CDtItemProperty> propertyList = null;
 
                 for (int index = 0; index < this.TargetFilePathList.Count; index++)
@@ -827,7 +827,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                                 io_resultData.ErrorMessageData = lcResultData.ErrorMessageData;
                                 io_resultData.ErrorType = lcResultData.ErrorType;
                                 io_resultData.DetailData = lcResultData.DetailData;
-                                return DtResultLoopType.BREAK;
+                                return DtResultLoopType.Break;
                             }
                         }
 
@@ -848,7 +848,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                             if (DtResultType.Success != io_resultData.Result)
                             {
                                 // 処理中止
-                                return DtResultLoopType.BREAK;
+                                return DtResultLoopType.Break;
                             }
 
                             // 書類管理のキャビネットから書類管理のキャビネットの場合のみファイル(s)アップロードとし、
@@ -875,7 +875,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         string outMessageID = CDtBrowserErrorCodeManager.Instance.GetProperty("051");
                         io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0273", outMessageID);
                         io_resultData.ErrorType = DtResultErrorType.Error;
-                        return DtResultLoopType.BREAK;
+                        return DtResultLoopType.Break;
                     }
 
                     string targetItemLocation = null;
@@ -920,13 +920,13 @@ namespace Selnevel.elroVo.Browser.Command.Output
                             {
                                  // 編集元のキャッシュの期限切れ
                                 io_resultData.Result = DtResultType.Error;
-                                resultLoopType = DtResultLoopType.BREAK;
+                                resultLoopType = DtResultLoopType.Break;
                             }
                         }
                     }
 
                     // アップロード
-                    if (!DtResultLoopType.BREAK.Equals(resultLoopType))
+                    if (!DtResultLoopType.Break.Equals(resultLoopType))
                     {
                         // ページ数を反映した情報にアップデートする
                         UpdateTotalPageProperty(propertyList, TargetFileTotalPageList[index]);
@@ -936,7 +936,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         resultLoopType = this.UploadItem(cabinet, targetFile, upDownFolder, targetItem, propertyList, m_targetFileForceList[index], lastFileFlag, io_resultData);
                     }
 
-                    if (DtResultLoopType.BREAK.Equals(resultLoopType))
+                    if (DtResultLoopType.Break.Equals(resultLoopType))
                     {
                         // A failure on the overwrite entry gets a dedicated message unless
                         // UseUploadOriginalError is true. Failures on the extracted-page entry
@@ -990,7 +990,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 CDtDefines.Logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "Result = {0}", io_resultData.Result);
             }
 
-            return DtResultLoopType.NONE;
+            return DtResultLoopType.Proceed;
         }
         
         /// <summary>
@@ -1006,7 +1006,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
                 if (e == null)
                 {
-                    e = CDtBrowserUtility.ValidateArgument(e, "e");
+                    e = CDtBrowserUtility.ValidateArgument<RunWorkerCompletedEventArgs>(e, "e");
                 }
 
                 // 名前編集を可能な状態に戻す

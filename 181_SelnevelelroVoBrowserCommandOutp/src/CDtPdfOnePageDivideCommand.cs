@@ -227,7 +227,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     // コンテキスト情報からスレッド番号を取得する
                     threadIndex = (int)threadContext;
 
-                    CDtDefines.Logger.LogComment(LogFilterID.Common, "Upload thread {0} started... at {1}", threadIndex, GetType().Name + "." + CIwLogger.GetMethodName("ThreadPoolCallback"));
+                    CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "Upload thread {0} started... at {1}", threadIndex, GetType().Name + "." + CIwLogger.GetMethodName("ThreadPoolCallback"));
 
                     //キャンセルページチェック
 
@@ -238,12 +238,12 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         // block still signals their event.
                         if (m_command.Worker != null && m_command.Worker.CancellationPending)
                         {
-                            CDtDefines.Logger.LogComment(LogFilterID.Common, "Upload thread {0} CancellationPending at {1}", threadIndex, GetType().Name + "." + CIwLogger.GetMethodName("ThreadPoolCallback"));
+                            CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "Upload thread {0} CancellationPending at {1}", threadIndex, GetType().Name + "." + CIwLogger.GetMethodName("ThreadPoolCallback"));
                             return;
                         }
                         else if (DtResultType.Failure.Equals(m_command.UploadResultData.Result))
                         {
-                            CDtDefines.Logger.LogComment(LogFilterID.Common, "Upload thread {0} Canceled Other Failure at {1}", threadIndex, GetType().Name + "." + CIwLogger.GetMethodName("ThreadPoolCallback"));
+                            CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "Upload thread {0} Canceled Other Failure at {1}", threadIndex, GetType().Name + "." + CIwLogger.GetMethodName("ThreadPoolCallback"));
                             return;
                         }
                     }
@@ -264,7 +264,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 }
                 finally
                 {
-                    CDtDefines.Logger.LogComment(LogFilterID.Common, "Upload thread {0} result {1}... at {2}", threadIndex,
+                    CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "Upload thread {0} result {1}... at {2}", threadIndex,
                                                  m_resultData.Result, GetType().Name + "." + CIwLogger.GetMethodName("ThreadPoolCallback"));
                     // This Set must run on every path, including the early returns for
                     // cancellation and for another page's failure. The worker waits on each event
@@ -290,7 +290,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     return DtResultLoopType.Break;
                 }
 
-                DtResultLoopType result = DtResultLoopType.Continue;
+                DtResultLoopType result = DtResultLoopType.Proceed;
 
                 try
                 {
@@ -591,7 +591,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             /// <param name="io_resultData">結果情報。</param>
             protected DtResultLoopType UploadPdf(IDtViewItemInfo i_sourceViewItemInfo,CDtFileItem i_destFileItem,CDtResultData io_resultData)
             {
-                // This always returns Continue. The outcome of the page is read from
+                // This always returns Proceed. The outcome of the page is read from
                 // io_resultData, not from the return value.
                 try
                 {
@@ -599,12 +599,12 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
                     if (i_sourceViewItemInfo == null)
                     {
-                        i_sourceViewItemInfo = CDtBrowserUtility.ValidateArgument(i_sourceViewItemInfo, "i_sourceViewItemInfo");
+                        i_sourceViewItemInfo = CDtBrowserUtility.ValidateArgument<IDtViewItemInfo>(i_sourceViewItemInfo, "i_sourceViewItemInfo");
                     }
 
                     if (io_resultData == null)
                     {
-                        io_resultData = CDtBrowserUtility.ValidateArgument(io_resultData, "io_resultData");
+                        io_resultData = CDtBrowserUtility.ValidateArgument<CDtResultData>(io_resultData, "io_resultData");
                     }
 
                     //プロパティを作成
@@ -709,7 +709,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 {
                     CDtDefines.Logger.LogLocalFunctionEnd(GetType().Name + "." + CIwLogger.GetMethodName("UploadPdf"), "Result = {0}", io_resultData.Result);
                 }
-                return DtResultLoopType.Continue;
+                return DtResultLoopType.Proceed;
             }
             /// <summary>
             /// ディレクトリ(ファイル)をチェックインします。
@@ -722,7 +722,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 // This applies only to cabinets that require checkout. The uploaded item is
                 // fetched again to learn whether it is checked out by the current user. Only then
                 // is it checked in as a major version with an empty comment.
-                DtResultLoopType result = DtResultLoopType.Continue;
+                DtResultLoopType result = DtResultLoopType.Proceed;
 
                 try
                 {
@@ -746,7 +746,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     }
                     else
                     {
-                        result = DtResultLoopType.Continue;
+                        result = DtResultLoopType.Proceed;
                     }
                 }
                 catch (CDtDMSPropertyException ex)
@@ -812,7 +812,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 // Numbered names are tried starting at 2, and the number goes up by one after each
                 // CDtDuplicatedException until an upload is accepted. The loop has no upper bound.
                 // Any other exception leaves the loop and propagates to UploadItem's catch blocks.
-                DtResultLoopType result = DtResultLoopType.Continue;
+                DtResultLoopType result = DtResultLoopType.Proceed;
 
                 // 同名ファイルがあれば2から番号を付けた名前で保存する
                 uint index = 2;
@@ -837,10 +837,10 @@ namespace Selnevel.elroVo.Browser.Command.Output
                             // first, because File.Move throws when the destination exists.
                             if (File.Exists(destFilePath))
                             {
-                                CDtDefines.Logger.LogComment(LogFilterID.Common, "DeleteFile:{0} at {1}", destFilePath, GetType().Name + "." + CIwLogger.GetMethodName("uploadDuplicated"));
+                                CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "DeleteFile:{0} at {1}", destFilePath, GetType().Name + "." + CIwLogger.GetMethodName("uploadDuplicated"));
                                 File.Delete(destFilePath);
                             }
-                            CDtDefines.Logger.LogComment(LogFilterID.Common, "MoveFile:{0} -> {1} at {2}", i_uploadPath, destFilePath, GetType().Name + "." + CIwLogger.GetMethodName("uploadDuplicated"));
+                            CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "MoveFile:{0} -> {1} at {2}", i_uploadPath, destFilePath, GetType().Name + "." + CIwLogger.GetMethodName("uploadDuplicated"));
                             try
                             {
                                 File.Move(i_uploadPath, destFilePath);
@@ -1131,16 +1131,16 @@ namespace Selnevel.elroVo.Browser.Command.Output
         {
             if (io_resultData == null)
             {
-                io_resultData = CDtBrowserUtility.ValidateArgument(io_resultData, "io_resultData");
+                io_resultData = CDtBrowserUtility.ValidateArgument<CDtResultData>(io_resultData, "io_resultData");
             }
 
             if (i_viewItemInfo == null)
             {
-                i_viewItemInfo = CDtBrowserUtility.ValidateArgument(i_viewItemInfo, "i_viewItemInfo");
+                i_viewItemInfo = CDtBrowserUtility.ValidateArgument<IDtViewItemInfo>(i_viewItemInfo, "i_viewItemInfo");
             }
 
             //ループ制御
-            DtResultLoopType loopResult = DtResultLoopType.Continue;
+            DtResultLoopType loopResult = DtResultLoopType.Proceed;
 
             string functionName = GetType().Name + "." + CIwLogger.GetMethodName("ControlPdf");
 
@@ -1161,7 +1161,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 ((BackgroundWorker)Worker).ReportProgress(0, Path.GetFileName(exportFileName));
 
                 //指定ページをファイルに出力する
-                CDtDefines.Logger.LogComment(LogFilterID.Common, "IDtDesktopDocumentModelWrapper:ExportFile {0} at {1}", m_pageCnt, functionName);
+                CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "IDtDesktopDocumentModelWrapper:ExportFile {0} at {1}", m_pageCnt, functionName);
                 // Only page m_pageCnt (zero-based) is exported. This method keeps its own page
                 // counter instead of taking the caller's loop index, so it must be called once per
                 // page, in page order, starting from 0.
@@ -1233,9 +1233,9 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     // After the last page the source document is closed, disposed and set to null.
                     // Dispose and the worker's final documentDispose call then receive null rather
                     // than an object that was already disposed.
-                    CDtDefines.Logger.LogComment(LogFilterID.Common, "IDtDesktopDocumentModelWrapper:Close at {0}", functionName);
+                    CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "IDtDesktopDocumentModelWrapper:Close at {0}", functionName);
                     m_sourceDocumentModelWrapper.Close();
-                    CDtDefines.Logger.LogComment(LogFilterID.Common, "IDtDesktopDocumentModelWrapper:Dispose at {0}", functionName);
+                    CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "IDtDesktopDocumentModelWrapper:Dispose at {0}", functionName);
                     m_sourceDocumentModelWrapper.Dispose();
                     m_sourceDocumentModelWrapper = null;
                     // 当該ファイルを編集アプリで編集中でない場合のみ、キャッシュを削除
@@ -1340,7 +1340,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
         {
             if (io_resultData == null)
             {
-                io_resultData = CDtBrowserUtility.ValidateArgument(io_resultData, "io_resultData");
+                io_resultData = CDtBrowserUtility.ValidateArgument<CDtResultData>(io_resultData, "io_resultData");
             }
 
             if (i_updateItems == null)
@@ -1469,7 +1469,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 bool uploadError = false;
 
                 //ループ制御
-                DtResultLoopType loopResult = DtResultLoopType.Continue;
+                DtResultLoopType loopResult = DtResultLoopType.Proceed;
 
                 //選択中アイテム
                 CDtFileItemWrapper filePropertyObj = TargetViewItemInfoList[0] as CDtFileItemWrapper;
@@ -1504,7 +1504,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 IList<ManualResetEvent> doneEvents = new List<ManualResetEvent>();
 
                 // 各ページ毎にスレッドを起動する
-                CDtDefines.Logger.LogComment(LogFilterID.Common, "launching {0} thread...", m_totalPages);
+                CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "launching {0} thread...", m_totalPages);
                 // When m_totalPages is 0, the body never runs and no thread is queued.
                 for (int pageCount = 0; pageCount < m_totalPages; pageCount++)
                 {
@@ -1650,7 +1650,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     doneEvent.WaitOne();
                 }
 
-                CDtDefines.Logger.LogComment(LogFilterID.Common, "All thread are complete.");
+                CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "All thread are complete.");
 
                 foreach (CDtUploadThread uploadThread in threads)
                 {
@@ -1723,7 +1723,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 }
 
                 //元ファイルを削除する
-                if (DtResultLoopType.Continue.Equals(loopResult))
+                if (DtResultLoopType.Proceed.Equals(loopResult))
                 {
                     // The deletion outcome replaces the result when it did not succeed. It also
                     // replaces the result when the original is not reserved (NotReservation).
@@ -1886,7 +1886,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 CDtDefines.Logger.LogLocalFunctionStart(functionName);
                 if (io_resultData == null)
                 {
-                    io_resultData = CDtBrowserUtility.ValidateArgument(io_resultData, "io_resultData");
+                    io_resultData = CDtBrowserUtility.ValidateArgument<CDtResultData>(io_resultData, "io_resultData");
                 }
 
 
@@ -1894,7 +1894,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 // whole page loop. ControlPdf closes it after the last page.
                 m_sourceDocumentModelWrapper = CDtDesktopDocumentModelWrapperCreator.CreateInstance();
                 m_sourceDocumentModelWrapper.DocumentFilePath = m_cacheFile;
-                CDtDefines.Logger.LogComment(LogFilterID.Common, "IDtDesktopDocumentModelWrapper:Open {0} at {1}", m_cacheFile, functionName);
+                CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "IDtDesktopDocumentModelWrapper:Open {0} at {1}", m_cacheFile, functionName);
                 m_sourceDocumentModelWrapper.Open();
 
                 // A document without print permission is rejected before any page is exported.
@@ -1914,18 +1914,18 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 // exported.
                 if (m_sourceDocumentModelWrapper.HasPdfReaderExtension)
                 {
-                    CDtDefines.Logger.LogComment(LogFilterID.Common, "IDtDesktopDocumentModelWrapper:RemoveReaderExtension {0}", functionName);
+                    CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "IDtDesktopDocumentModelWrapper:RemoveReaderExtension {0}", functionName);
                     m_sourceDocumentModelWrapper.RemoveReaderExtension();
                 }
 
                 if (m_sourceDocumentModelWrapper.IsCompliantWithPdfA)
                 {
-                    CDtDefines.Logger.LogComment(LogFilterID.Common, "IDtDesktopDocumentModelWrapper:RemovePDFAInfo {0}", functionName);
+                    CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "IDtDesktopDocumentModelWrapper:RemovePDFAInfo {0}", functionName);
                     m_sourceDocumentModelWrapper.RemovePDFAInfo();
                 }
                 
                 m_totalPages = m_sourceDocumentModelWrapper.GetTotalPage();
-                CDtDefines.Logger.LogComment(LogFilterID.Common, "IDtDesktopDocumentModelWrapper:GetTotalPage at {0}", m_totalPages, functionName);
+                CDtDefines.Logger.LogComment(CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "IDtDesktopDocumentModelWrapper:GetTotalPage at {0}", m_totalPages, functionName);
 
                 //1ページの場合は実行不可
                 if (m_totalPages == 1)
@@ -2026,7 +2026,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 }
             }
 
-            return DtResultLoopType.Continue;
+            return DtResultLoopType.Proceed;
         }
 
         /// <summary>

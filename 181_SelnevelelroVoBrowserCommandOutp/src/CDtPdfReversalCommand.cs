@@ -240,14 +240,14 @@ namespace Selnevel.elroVo.Browser.Command.Output
         {
             if (io_resultData == null)
             {
-                io_resultData = CDtBrowserUtility.ValidateArgument(io_resultData, "io_resultData");
+                io_resultData = CDtBrowserUtility.ValidateArgument<CDtResultData>(io_resultData, "io_resultData");
             }
             if (i_viewItemInfo == null)
             {
-                i_viewItemInfo = CDtBrowserUtility.ValidateArgument(i_viewItemInfo, "i_viewItemInfo");
+                i_viewItemInfo = CDtBrowserUtility.ValidateArgument<IDtViewItemInfo>(i_viewItemInfo, "i_viewItemInfo");
             }
 
-            DtResultLoopType result = DtResultLoopType.None;
+            DtResultLoopType result = DtResultLoopType.Proceed;
             string method = GetType().Name + "." + CIwLogger.GetMethodName("ControlPdf");
             try
             {
@@ -439,7 +439,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
         {
             if (i_resultData == null)
             {
-                i_resultData = CDtBrowserUtility.ValidateArgument(i_resultData, "i_resultData");
+                i_resultData = CDtBrowserUtility.ValidateArgument<CDtResultData>(i_resultData, "i_resultData");
             }
 
             if (LogicViewModel.PushPreviewDownloadCommandDelegate != null)
@@ -548,13 +548,13 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 }
 
                 DtResultLoopType loopType =
-                          DtResultLoopType.None;
+                          DtResultLoopType.Proceed;
                 foreach (IDtViewItemInfo viewItemInfo in this.TargetViewItemInfoList)
                 {
-                    // None leads to the upload, and Break stops everything. Any other loop type
+                    // Proceed leads to the upload, and Break stops everything. Any other loop type
                     // skips the upload and moves on to the next item.
                     loopType = this.ControlPdf(viewItemInfo, resultData);
-                    if (loopType.Equals(DtResultLoopType.None))
+                    if (loopType.Equals(DtResultLoopType.Proceed))
                     {
                         loopType = this.UploadPdf(viewItemInfo, resultData);
 
@@ -748,7 +748,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 this.MainFinally(resultData);
                 if (e == null)
                 {
-                    e = CDtBrowserUtility.ValidateArgument(e, "e");
+                    e = CDtBrowserUtility.ValidateArgument<DoWorkEventArgs>(e, "e");
                 }
                 e.Result = resultData;
                 CDtDefines.Logger.LogLocalFunctionEnd(GetType().Name + "." + CIwLogger.GetMethodName("DoControlPdfPageWorkEventHandler"), "Result = {0}", resultData.Result);
@@ -764,15 +764,15 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
                 if (i_viewItemInfo == null)
                 {
-                    i_viewItemInfo = CDtBrowserUtility.ValidateArgument(i_viewItemInfo, "i_viewItemInfo");
+                    i_viewItemInfo = CDtBrowserUtility.ValidateArgument<IDtViewItemInfo>(i_viewItemInfo, "i_viewItemInfo");
                 }
                 if (io_resultData == null)
                 {
-                    io_resultData = CDtBrowserUtility.ValidateArgument(io_resultData, "io_resultData");
+                    io_resultData = CDtBrowserUtility.ValidateArgument<CDtResultData>(io_resultData, "io_resultData");
                 }
 
                 string address = string.Empty;
-                DtResultLoopType loopType = DtResultLoopType.None;
+                DtResultLoopType loopType = DtResultLoopType.Proceed;
                 IList<CDtItemProperty> propertyItemList = null;
 
                 // Runs only when direct reference and location sharing are both on. The local
@@ -808,7 +808,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     new ShowBrowserDialogDelegate(this.ShowCopyDialog), System.Windows.Threading.DispatcherPriority.Send);
 
                 address = string.Empty;
-                loopType = DtResultLoopType.None;
+                loopType = DtResultLoopType.Proceed;
                 propertyItemList = null;
 
                 for (int i = 0; i < this.TargetFilePathList.Count; i++)
@@ -1021,7 +1021,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 CDtDefines.Logger.LogLocalFunctionEnd(GetType().Name + "." + CIwLogger.GetMethodName("Upload"), "Result = {0}", io_resultData.Result);
             }
 
-            return DtResultLoopType.None;
+            return DtResultLoopType.Proceed;
         }
 
         protected void CompletedPdfPageEventHandler(object sender, RunWorkerCompletedEventArgs e)
@@ -1032,7 +1032,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
                 if (e == null)
                 {
-                    e = CDtBrowserUtility.ValidateArgument(e, "e");
+                    e = CDtBrowserUtility.ValidateArgument<RunWorkerCompletedEventArgs>(e, "e");
                 }
 
                 if (this.LogicViewModel != null && this.LogicViewModel.LogicStatus != null)
@@ -1086,13 +1086,13 @@ namespace Selnevel.elroVo.Browser.Command.Output
         {
             if (io_resultData == null)
             {
-                io_resultData = CDtBrowserUtility.ValidateArgument(io_resultData, "io_resultData");
+                io_resultData = CDtBrowserUtility.ValidateArgument<CDtResultData>(io_resultData, "io_resultData");
             }
             if (i_viewItemInfo == null)
             {
-                i_viewItemInfo = CDtBrowserUtility.ValidateArgument(i_viewItemInfo, "i_viewItemInfo");
+                i_viewItemInfo = CDtBrowserUtility.ValidateArgument<IDtViewItemInfo>(i_viewItemInfo, "i_viewItemInfo");
             }
-            DtResultLoopType result = DtResultLoopType.None;
+            DtResultLoopType result = DtResultLoopType.Proceed;
             string method = GetType().Name + "." + CIwLogger.GetMethodName("ExecuteControlPdf");
 
             // Cancels the item's preview and keeps the window it was shown in.
@@ -1276,7 +1276,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
         {
             if (io_resultData == null)
             {
-                io_resultData = CDtBrowserUtility.ValidateArgument(io_resultData, "io_resultData");
+                io_resultData = CDtBrowserUtility.ValidateArgument<CDtResultData>(io_resultData, "io_resultData");
             }
 
             // The page count is taken before the reversal. Reversing keeps the count, so this
@@ -1330,7 +1330,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     null, "MG_FLV_0197", CDtBrowserErrorCodeManager.Instance.GetProperty("051"));
                 return DtResultLoopType.Break;
             }
-            return DtResultLoopType.None;
+            return DtResultLoopType.Proceed;
         }
 
         /// <summary>

@@ -16,6 +16,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
     using Selnevel.elroVo.Browser.ViewModel.Logic;
     using Selnevel.elroVo.DocumentModel.Common;
     using Selnevel.elroVo.DocumentModel.Common.Exceptions;
+    using Selnevel.elroVo.DocumentModel.DesktopDocumentModel;
 
     /// <summary>
     /// PDF回転コマンド
@@ -169,7 +170,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 i_viewItemInfo = CDtBrowserUtility.ValidateArgument<IDtViewItemInfo>(i_viewItemInfo, "i_viewItemInfo");
             }
 
-            DtResultLoopType ret = DtResultLoopType.Continue;
+            DtResultLoopType ret = DtResultLoopType.Proceed;
 
             try
             {
@@ -348,7 +349,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             // pages still keeps the selection that was shown.
             this.PdfEditingInfo.SetDisplayPageList(this.m_selectedPageIndexes);
 
-            return DtResultLoopType.Continue;
+            return DtResultLoopType.Proceed;
         }
 
         /// <summary>

@@ -197,9 +197,9 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
                 // PDF出力先ファイル作成
                 DtResultLoopType errorResult = this.GetTargetFilePath(i_viewItemInfo, io_resultData);
-                // Any result other than Continue from building the output path ends this item with
+                // Any result other than Proceed from building the output path ends this item with
                 // that same loop type.
-                if (!DtResultLoopType.Continue.Equals(errorResult))
+                if (!DtResultLoopType.Proceed.Equals(errorResult))
                 {
                     return errorResult;
                 }
@@ -284,7 +284,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     }
                 }
 
-                // Any input error ends this item with Through, whatever the convert type. Only
+                // Any input error ends this item with Skip, whatever the convert type. Only
                 // single-file mode shows a message and clears its state.
                 if (this.m_errorList.Count > 0)
                 {
@@ -310,7 +310,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         {
                             // When CheckConvertError returns false, no message is shown and the
                             // target paths and error list are kept as they are.
-                            return DtResultLoopType.Continue;
+                            return DtResultLoopType.Proceed;
                         }
                         else if (this.m_errorList[0].Result.Equals(DtImportResult.NeedPasswordInput))
                         {   
@@ -364,7 +364,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         this.m_errorList.Clear();
                     }
                     
-                    return DtResultLoopType.Through;
+                    return DtResultLoopType.Skip;
                 }
             }
             catch (OutOfMemoryException outOfMemoryException)
@@ -384,7 +384,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             }
             
             // Reaching this point means the TIFF was made with no input errors.
-            return DtResultLoopType.Continue;
+            return DtResultLoopType.Proceed;
         }
 	}
 }

@@ -190,23 +190,23 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     io_resultData.Result = DtResultType.Cancel;
                     // A worker cancel and a token cancel give the same result: the item is marked
                     // Cancel and the loop stops.
-                    return DtResultLoopType.Return;
+                    return DtResultLoopType.Break;
                 }
 
                 if (this.CancellationTokenSource != null && this.CancellationTokenSource.IsCancellationRequested)
                 {
                     // キャンセルされたので、抜けます。
                     io_resultData.Result = DtResultType.Cancel;
-                    return DtResultLoopType.Return;
+                    return DtResultLoopType.Break;
                 }
 
                 // 出力先のフォルダを取得します。
                 var pathResult = this.GetTargetFilePath(i_viewItemInfo, io_resultData);
 
                 // OKでない場合は処理を進めません。
-                if (!pathResult.Equals(DtResultLoopType.Process))
+                if (!pathResult.Equals(DtResultLoopType.Proceed))
                 {
-                    // Any result other than Process from the path lookup is passed on unchanged.
+                    // Any result other than Proceed from the path lookup is passed on unchanged.
                     // The result data has already been filled in by GetTargetFilePath.
                     return pathResult;
                 }
@@ -273,7 +273,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         {
                             // キャンセルされたので、抜けます。
                             io_resultData.Result = DtResultType.Cancel;
-                            return DtResultLoopType.Return;
+                            return DtResultLoopType.Break;
                         }
                     }
                     else
@@ -286,14 +286,14 @@ namespace Selnevel.elroVo.Browser.Command.Output
                             null,
                             "MG_FLV_0323",
                             CDtBrowserErrorCodeManager.Instance.GetProperty("021"));
-                        return DtResultLoopType.Return;
+                        return DtResultLoopType.Break;
                     }
                 }
                 else if (DtMakeFileResult.Cancel.Equals(makeWordResult.MakeResult))
                 {
                     // キャンセルされたので、抜けます。
                     io_resultData.Result = DtResultType.Cancel;
-                    return DtResultLoopType.Return;
+                    return DtResultLoopType.Break;
                 }
                 else
                 {
@@ -305,7 +305,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         null,
                         "MG_FLV_0019",
                         CDtBrowserErrorCodeManager.Instance.GetProperty("001"));
-                    return DtResultLoopType.Return;
+                    return DtResultLoopType.Break;
                 }
 
                 // Per-file errors end the loop after the error dialog. The partly written output
@@ -319,7 +319,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     if (!CheckConvertError(errorInputFiles, showMessageBox))
                     {
                         // キャンセルされた。
-                        return DtResultLoopType.Process;
+                        return DtResultLoopType.Proceed;
                     }
 
                     // エラーのあった時に処理したページ数が、エラー情報ダイアログで表示される。
@@ -353,7 +353,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     }
 
                     // キャンセルされたので終了します
-                    return DtResultLoopType.Cancel;
+                    return DtResultLoopType.Skip;
                 }
             }
             catch (OutOfMemoryException e)
@@ -368,7 +368,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     e,
                     "MG_FLV_0253",
                     CDtBrowserErrorCodeManager.Instance.GetProperty("011"));
-                return DtResultLoopType.Return;
+                return DtResultLoopType.Break;
             }
             finally
             {
@@ -381,7 +381,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             }
 
             //// 無事に最後まで終了したので、続行してよい。
-            return DtResultLoopType.Process;
+            return DtResultLoopType.Proceed;
         }
 
         /// <summary>

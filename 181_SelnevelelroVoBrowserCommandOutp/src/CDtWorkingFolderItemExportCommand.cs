@@ -176,7 +176,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 {
                     this.IsOverwriteFilePlural = true;
                 }
-                DtResultLoopType continueFlag = DtResultLoopType.None;
+                DtResultLoopType continueFlag = DtResultLoopType.Proceed;
 
                 for (int count = 0; count < this.DownLoadTargetList.Count; count++)
                 {
@@ -326,7 +326,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         // The flat metadata name is checked before the document is copied. A Skip
                         // or Break from the prompt therefore leaves nothing copied for this item.
                         DtResultLoopType tobreak = this.confirmCaseMetaDataDuplicated(i_fileItem.MetaDataFilePath, metaDataExportPath, i_fileItem);
-                        if (!DtResultLoopType.None.Equals(tobreak))
+                        if (!DtResultLoopType.Proceed.Equals(tobreak))
                         {
                             return tobreak;
                         }
@@ -426,7 +426,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             {
                 return DtResultLoopType.Break;
             }
-            return DtResultLoopType.None;
+            return DtResultLoopType.Proceed;
         }
 
         /// <summary>
@@ -475,7 +475,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 }
             }
 
-            return DtResultLoopType.None;
+            return DtResultLoopType.Proceed;
         }
 
         /// <summary>
@@ -547,11 +547,11 @@ namespace Selnevel.elroVo.Browser.Command.Output
             DtResultLoopType tobreak = this.copy(i_bindListPath, i_afterExportFilePath,
                                                 !this.IsCheckedFileOverwriteDialog, i_fileItem,
                                                 io_resultData);
-            if (!DtResultLoopType.None.Equals(tobreak))
+            if (!DtResultLoopType.Proceed.Equals(tobreak))
             {
                 return tobreak;
             }
-            return DtResultLoopType.None;
+            return DtResultLoopType.Proceed;
         }
 
         /// <summary>

@@ -134,7 +134,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 CDtDefines.Logger.LogLocalFunctionStart(this.GetType().Name + "." + CIwLogger.GetMethodName());
                 if (io_resultData == null)
                 {
-                    io_resultData = CDtBrowserUtility.ValidateArgument(io_resultData, "io_resultData");
+                    io_resultData = CDtBrowserUtility.ValidateArgument<CDtResultData>(io_resultData, "io_resultData");
                 }
 
                 // BeginInvoke does not wait, so the loop below may start before the dialog is
@@ -174,8 +174,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 CDtDefines.Logger.LogLocalFunctionEnd(this.GetType().Name + "." + CIwLogger.GetMethodName(), "Result = {0}", io_resultData.Result);
             }
 
-            // Always Through, whatever the loop did.
-            return DtResultLoopType.Through;
+            // Always Proceed, whatever the loop did.
+            return DtResultLoopType.Proceed;
         }
 
         /// <summary>

@@ -4,8 +4,6 @@ using System.ComponentModel;
 using System.IO;
 using System.Reflection;
 using System.Windows;
-using Selnevel.elroVo.Browser.Command.IO;
-using Selnevel.elroVo.Browser.Command.Manager.File;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.Dialog;
 using Selnevel.elroVo.Browser.ViewModel.Common;
@@ -126,14 +124,14 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 // with before anything else runs.
                 if (io_resultData == null)
                 {
-                    io_resultData = CDtBrowserUtility.ValidateArgument(io_resultData, "io_resultData");
+                    io_resultData = CDtBrowserUtility.ValidateArgument<CDtResultData>(io_resultData, "io_resultData");
                 }
                 // oCh[ð\¦
                 LogicViewModel.Agent.BeginInvoke(new ShowBrowserDialogDelegate(ShowCopyDialog));
 
                 string dropFileDirectoryPath = string.Empty;
 
-                DtResultLoopType result = DtResultLoopType.Continue;
+                DtResultLoopType result = DtResultLoopType.Proceed;
                 IList<CDtItemProperty> addingItemList = null;
                 IDtRootItemInfo rootItem = null;
                 CDtCabinet cabinet = null;
@@ -269,7 +267,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 CDtDefines.Logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + 
 				MethodBase.GetCurrentMethod().Name,"Result = {0}", io_resultData.Result);
             }
-            return DtResultLoopType.Continue;
+            return DtResultLoopType.Proceed;
         }
         /// <summary>
         /// rI¦·éüðXV·éNX

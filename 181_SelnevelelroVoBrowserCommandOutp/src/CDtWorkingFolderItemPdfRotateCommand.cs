@@ -6,13 +6,12 @@ using System.Windows;
 using Selnevel.iW.Common.Library.IO;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.iW.Wrapper.CPDFL.ThreadManaged;
-using Selnevel.elroVo.Browser.Command.IO;
-using Selnevel.elroVo.Browser.Command.Manager.Tray;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.Dialog;
 using Selnevel.elroVo.Browser.ViewModel.Common;
 using Selnevel.elroVo.Browser.ViewModel.Logic;
 using Selnevel.elroVo.DocumentModel.Common;
+using Selnevel.elroVo.DocumentModel.DesktopDocumentModel;
 namespace Selnevel.elroVo.Browser.Command.Output
 {
     /// <summary>
@@ -142,7 +141,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 // with before anything else runs.
                 if (io_resultData == null)
                 {
-                    io_resultData = CDtBrowserUtility.ValidateArgument(io_resultData, "io_resultData");
+                    io_resultData = CDtBrowserUtility.ValidateArgument<CDtResultData>(io_resultData, "io_resultData");
                 }
                 // oCh[ð\¦
                 this.LogicViewModel.Agent.BeginInvoke(new ShowBrowserDialogDelegate(this.ShowCopyDialog));
@@ -181,8 +180,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 // scÈú¼OÌ
                 CDtDefines.Logger.LogLocalFunctionEnd(this.GetType().Name + "." + CIwLogger.GetMethodName(), "Result = {0}", io_resultData.Result);
             }
-            // Continue is the only outcome here. A failure surfaces as an exception from the copy.
-            return DtResultLoopType.Continue;
+            // Proceed is the only outcome here. A failure surfaces as an exception from the copy.
+            return DtResultLoopType.Proceed;
         }
         /// <summary>
         /// rI¦·éüðXV·éNX

@@ -726,9 +726,9 @@ namespace Selnevel.elroVo.Browser.Output.Printer
 
             // A single binder-type item skips the sort dialog unless sorting is forced. Every
             // other drop goes through the dialog.
-            bool isSingleDirectory = targetItems.Count == 1 && targetItems[0].ViewItemType == DtFileType.Binder;
+            bool isSingleDirectory = targetItems.Count == 1 && targetItems[0].ViewItemType == DtFileType.Container;
 
-            helper.Caption = Application.Current.TryFindResource("GL_ELROVO_BROWSER_APPNAME") as string;
+            helper.Caption = System.Windows.Application.Current.TryFindResource("GL_ELROVO_BROWSER_APPNAME") as string;
             // ドラッグ時ソートダイアログの出力判定
             if (!isSingleDirectory || i_isForceSort)
             {

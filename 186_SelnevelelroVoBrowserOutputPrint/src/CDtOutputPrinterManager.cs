@@ -257,7 +257,7 @@ namespace Selnevel.elroVo.Browser.Output.Printer
                 CDtOutputBarData dtData = CDtOutputBarData.GetInstance();
 
                 //--起動するアプリの指定
-                process.StartInfo.FileName = CDtBrowserApplicationPathManager.InstallPath + dtData.GetStringData(DtOutputBarStringData.PrtAccessFilePath);
+                process.StartInfo.FileName = CDtBrowserApplicationPathManager.InstallPath + dtData.GetStringData(DtOutputBarStringData.BinderEditor);
 
                 // This check runs before start so a missing program gets its own code instead of a
                 // Win32 start failure.
@@ -279,7 +279,7 @@ namespace Selnevel.elroVo.Browser.Output.Printer
                 }
 
                 //--起動オプションの指定
-                process.StartInfo.Arguments = dtData.GetStringData(DtOutputBarStringData.PrtAccessMode)
+                process.StartInfo.Arguments = dtData.GetStringData(DtOutputBarStringData.BinderEditorPrintOption)
                                                 + " " + quoteArgument(fileInfoXmlPath)
                                                 + " " + quoteArgument(printerName)
                                                 + " /template " + quoteArgument(templateFileName);
@@ -374,7 +374,7 @@ namespace Selnevel.elroVo.Browser.Output.Printer
 
                 IList<string> startupInfoList = new Collection<string>();
 
-                startupInfoList.Add(dtData.GetStringData(DtOutputBarStringData.PrtAccessQMode));
+                startupInfoList.Add(dtData.GetStringData(DtOutputBarStringData.BinderEditorBinderOption));
                 startupInfoList.Add(fileInfoXmlPath);
                 startupInfoList.Add("/printer");
                 startupInfoList.Add(printerName);
@@ -465,7 +465,7 @@ namespace Selnevel.elroVo.Browser.Output.Printer
 
                     iconInfo.IsDisplayStatus = deviceInfoGetter.IsTargetDevice(i_printerName);
                     // RemoteUI is the http prefix followed by the device address.
-                    iconInfo.RemoteUI = dtData.GetStringData(DtOutputBarStringData.http) + deviceInfoGetter.GetTargetDeviceAddress(i_printerName);
+                    iconInfo.RemoteUI = dtData.GetStringData(DtOutputBarStringData.RemoteUIHeader) + deviceInfoGetter.GetTargetDeviceAddress(i_printerName);
                     iconInfo.IsBinderDisplay = false;
                 }
 

@@ -195,7 +195,7 @@ namespace Selnevel.elroVo.Browser.Output.Printer
                 // The dialog gets, by position, the icon info, the printer names and the add-mode
                 // flag. Edit mode passes the same layout with false.
                 args[2] = true;// IsAddMode
-                CDtDialogData dialogData = new CDtDialogData(m_logicVM.Agent.OwnerWindow, data: args);
+                CDtDialogData dialogData = new CDtDialogData(m_logicVM.Agent.OwnerWindow, null, null, args);
                 CDtOutputPrinterSetDialog dialog = CDtDialogHelper.CreateDialogBaseInstance(typeof(CDtOutputPrinterSetDialog), dialogData) as CDtOutputPrinterSetDialog;
                 dialog.ShowDialog();
 
@@ -309,7 +309,7 @@ namespace Selnevel.elroVo.Browser.Output.Printer
                             messageData = CDtOutputBarException.GetErrorMessage("MG_OTB_0012", errorCode);
                         }
                         // プリンター名の設定がされていない場合はエラーダイアログを出し、編集に入らない
-                        throw new CDtOutputBarException(messageData, errorCode, notSetPrinterName: true);
+                        throw new CDtOutputBarException(messageData, errorCode);
                     }
                     catch (Win32Exception e)
                     {
@@ -323,7 +323,7 @@ namespace Selnevel.elroVo.Browser.Output.Printer
                 args[0] = printerIconInfo;
                 args[1] = printerNames;
                 args[2] = false;// IsAddMode
-                CDtDialogData dialogData = new CDtDialogData(m_logicVM.Agent.OwnerWindow, data: args);
+                CDtDialogData dialogData = new CDtDialogData(m_logicVM.Agent.OwnerWindow, null, null, args);
                 CDtOutputPrinterSetDialog dialog = CDtDialogHelper.CreateDialogBaseInstance(typeof(CDtOutputPrinterSetDialog), dialogData) as CDtOutputPrinterSetDialog;
                 dialog.ShowDialog();
 
@@ -428,25 +428,25 @@ namespace Selnevel.elroVo.Browser.Output.Printer
                             // 選択項目に個別pdfがある場合は表示形式によってメッセージを変えるために、どちらか判定する必要があります
                             CDtMessageBoxResultData result = new CDtMessageBoxResultData();
                             bool isSelectedIndividualPdf = false;
-                            DtOpenPdfType openType = DtOpenPdfType.PreferEditor;
+                            DtOpenPdfType openType = DtOpenPdfType.DtOpenPdfAnnotation;
                             try
                             {
-                                // If the setting cannot be parsed, PreferEditor is used, so PDFs
+                                // If the setting cannot be parsed, DtOpenPdfAnnotation is used, so PDFs
                                 // are still detected.
                                 openType = CDtUserSettings.SystemSettingXmlDocument.OpenPdfType;
                             }
                             catch (FormatException)// 取得できない場合
                             {
-                                openType = DtOpenPdfType.PreferEditor;  // 旧バージョンと統一するためPreferEditorで処理
+                                openType = DtOpenPdfType.DtOpenPdfAnnotation;  // 旧バージョンと統一するためDtOpenPdfAnnotationで処理
                             }
 
-                            // The first PDF found, while the open type is PreferEditor, switches
+                            // The first PDF found, while the open type is DtOpenPdfAnnotation, switches
                             // to the individual PDF message. The break makes sure only one prompt
                             // is shown.
                             foreach (var targetItem in i_targetItems)
                             {
                                 var item = targetItem as IDtViewItemInfo;
-                                if (item != null && CDtBrowserCheckUtility.IsPdf(item.FileLeafName) && openType.Equals(DtOpenPdfType.PreferEditor))
+                                if (item != null && CDtBrowserCheckUtility.IsPdf(item.FileLeafName) && openType.Equals(DtOpenPdfType.DtOpenPdfAnnotation))
                                 {
                                     // 個別pdfが選択されているので個別pdfのメッセージを表示
                                     result = CDtBrowserMessageBoxHelper.ShowMessageBox(
@@ -497,9 +497,9 @@ namespace Selnevel.elroVo.Browser.Output.Printer
                                 messageData.CheckBoxDefault = annotationBinderPrintSetting.GetItem("AnnotationBinderPrint", true);
 
                                 var result = CDtBrowserMessageBoxHelper.ShowMessageBox(m_logicVM.Agent.OwnerWindow, messageData);
-                                // Only DtMessageResult.ELSE lets printing continue. Every other
+                                // Only DtMessageResult.OK lets printing continue. Every other
                                 // result, including closing the box, stops here with NG.
-                                if (!result.MessageResult.Equals(DtMessageResult.ELSE))
+                                if (!result.MessageResult.Equals(DtMessageResult.OK))
                                 {
                                     // 「はい以外が返ってきた」場合は、処理を中止する
                                     return returnValue;

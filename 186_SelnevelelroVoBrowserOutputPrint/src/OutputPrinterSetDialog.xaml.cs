@@ -77,7 +77,7 @@ namespace Selnevel.elroVo.Browser.Output.Printer
             this.InitializeComponent();
             this.m_deviceManager = CDtOutputDeviceManager.GetInstance();
             var barData = CDtOutputBarData.GetInstance();
-            this.m_remoteUIHeader = barData.GetStringData(DtOutputBarStringData.REMOTE_UI_HEADER);
+            this.m_remoteUIHeader = barData.GetStringData(DtOutputBarStringData.RemoteUIHeader);
             // Both limits are read once here; the later length checks compare against these
             // values.
             this.m_maxDisplayLength =

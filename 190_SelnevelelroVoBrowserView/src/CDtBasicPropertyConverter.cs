@@ -58,13 +58,13 @@ namespace Selnevel.elroVo.Browser.View
 				DateTime timeData = (DateTime)values[0];
 				DtFileType type = (DtFileType)values[1];
 
-				if (type.Equals(DtFileType.FILE_TYPE_DOCUMENT_MODEL) || type.Equals(DtFileType.FILE_TYPE_IMAGE_FOLDER_MODEL))
+				if (type.Equals(DtFileType.DocumentModel) || type.Equals(DtFileType.ImageFolder))
 				{
 					return string.Empty;
 				}
 
 				// ライブラリ項目
-				if (type.Equals(DtFileType.FILE_TYPE_LIBRARY_MODEL))
+				if (type.Equals(DtFileType.Library))
 				{
 					// 表示形式「短い形式」で表示
 					DateTime time = timeData.ToLocalTime();
@@ -83,7 +83,7 @@ namespace Selnevel.elroVo.Browser.View
 				DtFileType type = (DtFileType)values[1];
 
 				// ドキュメントルート
-				if (type.Equals(DtFileType.FILE_TYPE_UNKNOWN_MODEL) || type.Equals(DtFileType.FILE_TYPE_DOCUMENT_MODEL) || type.Equals(DtFileType.FILE_TYPE_IMAGE_FOLDER_MODEL))
+				if (type.Equals(DtFileType.None) || type.Equals(DtFileType.DocumentModel) || type.Equals(DtFileType.ImageFolder))
 				{
 					return string.Empty;
 				}
@@ -91,7 +91,7 @@ namespace Selnevel.elroVo.Browser.View
 				if (sizeData.Equals(Int64.MinValue))
 				{
 					// フォルダ
-					if (type.Equals(DtFileType.FILE_TYPE_BASIC_LOCAL_FOLDER_MODEL) || type.Equals(DtFileType.FILE_TYPE_LIBRARY_MODEL))
+					if (type.Equals(DtFileType.Folder) || type.Equals(DtFileType.Library))
 					{
 						return string.Empty;
 					}

@@ -48,7 +48,7 @@ namespace Selnevel.elroVo.Browser.View
             /// left of or above the primary monitor stay negative. For example, a low word of
             /// 0xFFF6 gives x = -10.
             /// </summary>
-            static System.Drawing.Point getLocationFromLParam(nint i_lParam)
+            static System.Drawing.Point getLocationFromLParam(IntPtr i_lParam)
             {
                 int x = unchecked((short)((long)(IntPtr)i_lParam & 0xFFFF));
                 int y = unchecked((short)((long)(IntPtr)i_lParam >> 16 & 0xFFFF));
@@ -101,7 +101,8 @@ namespace Selnevel.elroVo.Browser.View
 
         static void onIsEnabledChanged(DependencyObject obj, DependencyPropertyChangedEventArgs e)
         {
-            if (obj is not Selnevel.elroVo.Browser.View.CDtEditorProcessHost host)
+            Selnevel.elroVo.Browser.View.CDtEditorProcessHost host = obj as Selnevel.elroVo.Browser.View.CDtEditorProcessHost;
+            if (host == null)
             {
                 return;
             }

@@ -6,6 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
 using Selnevel.elroVo.Browser.Common;
+using Selnevel.elroVo.Library.UI;
 
 namespace Selnevel.elroVo.Browser.View
 {

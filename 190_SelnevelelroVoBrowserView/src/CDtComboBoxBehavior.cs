@@ -55,7 +55,8 @@ namespace Selnevel.elroVo.Browser.View
         /// </summary>
         private static void onTextChangedCommandPropertyChanged(DependencyObject dep, DependencyPropertyChangedEventArgs e)
         {
-            if (dep is not Control ctrl)
+            Control ctrl = dep as Control;
+            if (ctrl == null)
             {
                 return;
             }
@@ -125,7 +126,8 @@ namespace Selnevel.elroVo.Browser.View
         /// </summary>
         static void onSelectEndPropertyChanged(DependencyObject dpObj, DependencyPropertyChangedEventArgs e)
         {
-            if (dpObj is not UIElement element)
+            UIElement element = dpObj as UIElement;
+            if (element == null)
             {
                 return;
             }

@@ -333,7 +333,7 @@ namespace Selnevel.elroVo.Browser.View
                 if (element.IsFocused ||
                     element.IsKeyboardFocusWithin)
                 {// 通信Logを出力しない場合でも問題ないログとして出力
-                    CDtDefines.Logger.LogComment((uint)DtLOG_CMT.CommentLevel_FOR_DEBUG2DLLog,
+                    CDtDefines.Logger.LogComment((uint)Selnevel.elroVo.Common.UtilityInfo.LogLevel.COMMENT_15,
                         "onIsFocusedPropertyChanged:{0}", element);
                 }
 

@@ -298,7 +298,7 @@ namespace Selnevel.elroVo.Browser.View
                 this.EditorProcessWindowHeigh = i_height;
 
                 // プレビュービューア表示位置に合わせてプレビューウィンドウのサイズ調整
-                if (DtPreviewViewerType.Left_Right.Equals(this.m_editorProcessData.PreviewViewerType))
+                if (DtPreviewViewerType.PagePreview.Equals(this.m_editorProcessData.PreviewViewerType))
                 {
                     // Both windows get the full panel size and the panel handle. Thumbnail goes
                     // first for Left_Right and page first for Up_Down; only the second call passes
@@ -306,7 +306,7 @@ namespace Selnevel.elroVo.Browser.View
                     CDtBrowserUtility.MoveWindow(this.m_editorProcessData.ThumbnailViewerWindowHandle, this.Handle, this.EditorProcessWindowWidth, this.EditorProcessWindowHeigh, false);
                     CDtBrowserUtility.MoveWindow(this.m_editorProcessData.PageViewerWindowHandle, this.Handle, this.EditorProcessWindowWidth, this.EditorProcessWindowHeigh, true);
                 }
-                else if (DtPreviewViewerType.Up_Down.Equals(this.m_editorProcessData.PreviewViewerType))
+                else if (DtPreviewViewerType.ThumbnailPreview.Equals(this.m_editorProcessData.PreviewViewerType))
                 {
                     CDtBrowserUtility.MoveWindow(this.m_editorProcessData.PageViewerWindowHandle, this.Handle, this.EditorProcessWindowWidth, this.EditorProcessWindowHeigh, false);
                     CDtBrowserUtility.MoveWindow(this.m_editorProcessData.ThumbnailViewerWindowHandle, this.Handle, this.EditorProcessWindowWidth, this.EditorProcessWindowHeigh, true);

@@ -7,7 +7,7 @@ using System.Windows.Data;
 using System.Windows.Controls;
 using System.ComponentModel;
 using Selnevel.elroVo.Browser.Common;
-using Selnevel.elroVo.Common.Data.Utility;
+//17a using Selnevel.elroVo.Common.Data.Utility;
 using System.Globalization;
 
 namespace Selnevel.elroVo.Browser.View
@@ -176,7 +176,7 @@ namespace Selnevel.elroVo.Browser.View
                 {
                     // Project browsers show every column. Other browsers hide the two status
                     // columns, and the ID is matched case-insensitively.
-                    if ((DtBrowserType.Project.Equals(i_browserType)) ||
+                    if ((DtBrowserType.MainBrowser.Equals(i_browserType)) ||
                          (!"Selnevel.elroVo.UnreadStatus".Equals(col.ID, StringComparison.OrdinalIgnoreCase)) && !"Selnevel.elroVo.AutoExecutionStatus".Equals(col.ID, StringComparison.OrdinalIgnoreCase))
                     {
                         GridViewColumn gridColumn = null;

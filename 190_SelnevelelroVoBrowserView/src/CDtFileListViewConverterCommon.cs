@@ -24,17 +24,17 @@ namespace Selnevel.elroVo.Browser.View
         {
             if (io_gridViewColumn == null)
             {
-                io_gridViewColumn = io_gridViewColumn.ValidateArgument<GridViewColumn>("io_gridViewColumn");
+                io_gridViewColumn = CDtBrowserUtility.ValidateArgument<GridViewColumn>(io_gridViewColumn, "io_gridViewColumn");
             }
 
             if (io_columnInfo == null)
             {
-                io_columnInfo = io_columnInfo.ValidateArgument<CDtColumnInfo>("io_columnInfo");
+                io_columnInfo = CDtBrowserUtility.ValidateArgument<CDtColumnInfo>(io_columnInfo, "io_columnInfo");
             }
 
             if (i_listView == null)
             {
-                i_listView = i_listView.ValidateArgument<FrameworkElement>("i_listView");
+                i_listView = CDtBrowserUtility.ValidateArgument<FrameworkElement>(i_listView, "i_listView");
             }
 
             io_gridViewColumn.Width = io_columnInfo.Width;
@@ -108,17 +108,17 @@ namespace Selnevel.elroVo.Browser.View
         {
             if (io_gridViewColumn == null)
             {
-                io_gridViewColumn = io_gridViewColumn.ValidateArgument<GridViewColumn>("io_gridViewColumn");
+                io_gridViewColumn = CDtBrowserUtility.ValidateArgument<GridViewColumn>(io_gridViewColumn, "io_gridViewColumn");
             }
 
             if (io_columnInfo == null)
             {
-                io_columnInfo = io_columnInfo.ValidateArgument<CDtColumnInfo>("io_columnInfo");
+                io_columnInfo = CDtBrowserUtility.ValidateArgument<CDtColumnInfo>(io_columnInfo, "io_columnInfo");
             }
 
             if (i_listView == null)
             {
-                i_listView = i_listView.ValidateArgument<FrameworkElement>("i_listView");
+                i_listView = CDtBrowserUtility.ValidateArgument<FrameworkElement>(i_listView, "i_listView");
             }
 
             // Every path below assigns a new template.

@@ -1,8 +1,8 @@
 using System.Windows;
 using Selnevel.elroVo.Browser.Common;
-using Selnevel.elroVo.Browser.Common.Ipc;
-using Selnevel.elroVo.Common.Data.DevelopCondition;
-using Selnevel.elroVo.Common.Data.LayoutGroup;
+//17a using Selnevel.elroVo.Browser.Common.Ipc;
+//17a using Selnevel.elroVo.Common.Data.DevelopCondition;
+//17a using Selnevel.elroVo.Common.Data.LayoutGroup;
 
 namespace Selnevel.elroVo.Browser.View
 {

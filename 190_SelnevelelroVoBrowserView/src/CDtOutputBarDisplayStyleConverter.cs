@@ -55,7 +55,7 @@ namespace Selnevel.elroVo.Browser.View
                 return System.Windows.Data.Binding.DoNothing;
             }
 
-            if (displayType == DtOutputDisplayType.LARGE_BUTTON)
+            if (displayType == DtOutputDisplayType.Large)
 			{
                 if (m_largeStyle == null)
                     m_largeStyle = button.FindResource("ButtonStyle_Outputbar_large") as Style;
@@ -95,7 +95,7 @@ namespace Selnevel.elroVo.Browser.View
 				}
 				button.m_statusImage.Margin = new Thickness(68, 0, 0, 0);
 			}
-			else if (displayType == DtOutputDisplayType.SMALL_BUTTON)
+			else if (displayType == DtOutputDisplayType.Small)
 			{
                 if (m_smallStyle == null)
                     m_smallStyle = button.FindResource("ButtonStyle_Outputbar_small") as Style;

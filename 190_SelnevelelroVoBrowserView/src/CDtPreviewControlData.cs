@@ -11,15 +11,15 @@ using System.Windows.Forms;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Collections.ObjectModel;
-using Selnevel.elroVo.Common.Data.Pages;
+//17a using Selnevel.elroVo.Common.Data.Pages;
 using System.Windows.Interop;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Browser.Common;
-using Selnevel.elroVo.Browser.Common.Handler;
-using Selnevel.elroVo.Browser.Common.Ipc;
-using Selnevel.elroVo.Common.Data.DevelopCondition;
-using Selnevel.elroVo.Common.Data.LayoutGroup;
-using Selnevel.elroVo.Common.Data.RapidEditLayout;
+//17a using Selnevel.elroVo.Browser.Common.Handler;
+//17a using Selnevel.elroVo.Browser.Common.Ipc;
+//17a using Selnevel.elroVo.Common.Data.DevelopCondition;
+//17a using Selnevel.elroVo.Common.Data.LayoutGroup;
+//17a using Selnevel.elroVo.Common.Data.RapidEditLayout;
 using Selnevel.iW.Common.Library.Terminal;
 
 namespace Selnevel.elroVo.Browser.View

@@ -908,7 +908,7 @@ namespace Selnevel.elroVo.Browser.View
             }
 
             // Thumbnail
-            else if (DtResultType.DISPLAY_THUMBNAIL.Equals(i_resultData.Result))
+            else if (DtResultType.DisplayThumbnail.Equals(i_resultData.Result))
             {
                 IDtViewItemInfo orgItemInfo = m_previewPane.PreviewInfo.ItemInfo;
                 if (orgItemInfo != null)

@@ -225,7 +225,7 @@ namespace Selnevel.elroVo.Browser.View
 					{
 						// Each of these two window kinds keeps its own saved settings. Any other
 						// kind only applies them to the pane.
-						if (this.m_previewPane.WindowKind == DtPreviewWindow.PreviewPane)
+						if (this.m_previewPane.WindowKind == DtPreviewWindow.MainWindow)
 						{
 							CDtUserSettings.PreviewPaneXmlDocument.PreviewSettingData = i_previewSettingData;
 						}

@@ -721,12 +721,12 @@ namespace Selnevel.elroVo.Browser.View
                 m_previewGrabModeEventHandler.InitDragStatus();
 
                 // プレビューペインでグラブツールが checkedされた場合
-                if ( DtPreviewWindow.Standard == m_previewPane.WindowKind )
+                if ( DtPreviewWindow.MainWindow == m_previewPane.WindowKind )
                 {
                     CDtUserSettings.PreviewPaneXmlDocument.PreviewPaneIsGrabMode = true;
                 }
                 // 検索結果プレビューペインでグラブツールがcheckedされた場合
-                else if ( DtPreviewWindow.SearchResult == m_previewPane.WindowKind )
+                else if ( DtPreviewWindow.SearchWindow == m_previewPane.WindowKind )
                 {
                     CDtUserSettings.PreviewPaneXmlDocument.SearchPreviewPaneIsGrabMode = true;
                 }
@@ -768,12 +768,12 @@ namespace Selnevel.elroVo.Browser.View
                 m_previewPane.m_previewImage.Cursor = null;
 
                 // プレビューペインでグラブツールが checked を外された場合
-                if ( DtPreviewWindow.Standard == m_previewPane.WindowKind )
+                if ( DtPreviewWindow.MainWindow == m_previewPane.WindowKind )
                 {
                     CDtUserSettings.PreviewPaneXmlDocument.PreviewPaneIsGrabMode = false;
                 }
                 // 検索結果プレビューペインでグラブツールが checked を外された場合
-                else if ( DtPreviewWindow.SearchResult == m_previewPane.WindowKind )
+                else if ( DtPreviewWindow.SearchWindow == m_previewPane.WindowKind )
                 {
                     CDtUserSettings.PreviewPaneXmlDocument.SearchPreviewPaneIsGrabMode = false;
                 }

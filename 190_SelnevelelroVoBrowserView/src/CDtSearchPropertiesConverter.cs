@@ -55,7 +55,7 @@ namespace Selnevel.elroVo.Browser.View
                 {
                     searchProperties.Add(ip);
                 }
-                else if (DtSearchItemType.Folder == searchTarget && (ip.Owner & DtItemProprtyOwner.BrowserCommon) == DtItemProprtyOwner.BrowserCommon)
+                else if (DtSearchItemType.Folder == searchTarget && (ip.Owner & DtPropertyOwner.FOLDER) == DtPropertyOwner.FOLDER)
                 {
                     // Folder searches take BrowserCommon properties but drop the two whose display
                     // name ordinally equals either localized text.
@@ -65,7 +65,7 @@ namespace Selnevel.elroVo.Browser.View
                         searchProperties.Add(ip);
                     }
                 }
-                else if (DtSearchItemType.Document == searchTarget && (ip.Owner & DtItemProprtyOwner.Browser) == DtItemProprtyOwner.Browser)
+                else if (DtSearchItemType.Document == searchTarget && (ip.Owner & DtPropertyOwner.FILE) == DtPropertyOwner.FILE)
                 {
                     // Document searches take only properties that carry the Browser owner flag.
                     // All takes every property unfiltered.

@@ -162,9 +162,55 @@ namespace Selnevel.elroVo.Browser.View
             }
             return getElementAt<ListViewItem>(i_listView, i_e.GetPosition(i_listView)) != null;
         }
+        /// <summary>
+        /// Whether the window's preview mouse events are to be swallowed: while a menu (context
+        /// menu, ribbon menu) is open it holds the mouse capture, and a click outside it only
+        /// closes the menu, without acting on the window below.
+        /// </summary>
+        /// <param name="i_window">window</param>
+        /// <returns>true while a menu is open</returns>
+        public static bool CheckIsHandledPreviewMouseEvent(Window i_window)
+        {
+            return isMenuOpen(i_window);
+        }
+
+        /// <summary>
+        /// Whether the window's preview key events are to be swallowed: while a menu is open the
+        /// keys belong to the menu.
+        /// </summary>
+        /// <param name="i_window">window</param>
+        /// <returns>true while a menu is open</returns>
+        public static bool CheckIsHandledPreviewKeyEvent(Window i_window)
+        {
+            return isMenuOpen(i_window);
+        }
+
+        /// <summary>
+        /// Whether the window refuses drops: nothing is dropped while a menu is open.
+        /// </summary>
+        /// <param name="i_window">window</param>
+        /// <returns>true while a menu is open</returns>
+        public static bool CheckIsHandledPreviewDragEvent(Window i_window)
+        {
+            return isMenuOpen(i_window);
+        }
         #endregion 公開メソッド
 
         #region 非公開メソッド
+        /// <summary>
+        /// Whether a menu holds the mouse capture (an open context menu, menu or ribbon menu
+        /// captures the mouse while it is open).
+        /// </summary>
+        private static bool isMenuOpen(Window i_window)
+        {
+            if (i_window == null)
+            {
+                return false;
+            }
+            IInputElement captured = Mouse.Captured;
+            return (captured is MenuBase) || (captured is MenuItem);
+        }
+
         /// <summary>
         /// Status of the browser view model the window shows.
         /// </summary>

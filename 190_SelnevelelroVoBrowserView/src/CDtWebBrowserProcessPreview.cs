@@ -8,7 +8,7 @@ using WinFormsBrowser = System.Windows.Forms;
 
 using Selnevel.elroVo.Library.UI;
 using Selnevel.elroVo.Browser.Common;
-using Selnevel.elroVo.Browser.Properties;
+//17a using Selnevel.elroVo.Browser.Properties;
 using Selnevel.iW.Common.Library.Log;
 
 

@@ -8,7 +8,7 @@ using System.Threading;
 
 using Selnevel.elroVo.CommonUI.MVVMToolKit.Command;
 using Selnevel.elroVo.Browser.Common;
-using Selnevel.elroVo.Browser.Properties;
+//17a using Selnevel.elroVo.Browser.Properties;
 using Selnevel.iW.Common.Library.Log;
 
 

@@ -24,5 +24,10 @@ namespace Selnevel.elroVo.Browser.View
         /// The button that carries the command and the tool tip.
         /// </summary>
         ButtonBase ToolBarButtonBase { get; }
+
+        /// <summary>
+        /// ボタン名の表示状態
+        /// </summary>
+        System.Windows.Visibility ToolBarTextVisibility { get; set; }
     }
 }

@@ -723,7 +723,7 @@ namespace Selnevel.elroVo.Browser.View
             // and its zoom popup is not open. BeginInvoke defers this until the current mouse
             // input has been processed.
             if (this.IsActive && !this.IsKeyboardFocusWithin && m_previewPane.IsEditorProcessPreviewing && this.m_previewPane.ControlData.EditorProcessManager != null
-                && !this.m_previewPane.ControlData.EditorProcessManager.IsOpenPopupZoomLabel(DtPreviewWindow.eMainWindow))
+                && !this.m_previewPane.ControlData.EditorProcessManager.IsOpenPopupZoomLabel(DtPreviewWindow.MainWindow))
             {
                 Action setWindowFocus = delegate()
                 {

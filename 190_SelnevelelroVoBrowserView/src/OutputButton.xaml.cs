@@ -228,23 +228,23 @@ namespace Selnevel.elroVo.Browser.View
 
             // コンテキストメニューのコマンド名を設定
             string commandName = string.Empty;
-            if (i_contextInfo.CommandId == CDtDefines.COMMAND_ID_OUTPUT_EDIT_BEGIN)
+            if (i_contextInfo.CommandId == DtCommandId.OutputIconEdit)
             {
                 commandName = "OutputIconEditCommand";
             }
-            else if (i_contextInfo.CommandId == CDtDefines.COMMAND_ID_OUTPUT_REMOVE_BEGIN)
+            else if (i_contextInfo.CommandId == DtCommandId.OutputIconRemove)
             {
                 commandName = "OutputIconRemoveCommand";
             }
-            else if (i_contextInfo.CommandId == CDtDefines.COMMAND_ID_OUTPUT_SHOWUI_BEGIN)
+            else if (i_contextInfo.CommandId == DtCommandId.OutputIconShowRemoteUI)
             {
                 commandName = "OutputIconShowRemoteUICommand";
             }
-            else if (i_contextInfo.CommandId == CDtDefines.COMMAND_ID_OUTPUT_OPENFOLDER_BEGIN)
+            else if (i_contextInfo.CommandId == DtCommandId.OutputIconOpenFolder)
             {
                 commandName = "OutputIconOpenFolderCommand";
             }
-            else if (i_contextInfo.CommandId == CDtDefines.COMMAND_ID_OUTPUT_COLORSET_BEGIN)
+            else if (i_contextInfo.CommandId == DtCommandId.OutputIconColorEdit)
             {
                 commandName = "OutputIconColorEditCommand";
             }

@@ -2,14 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using Selnevel.elroVo.Browser.Common;
-using Selnevel.elroVo.Browser.Common.imgPlugin.Plugin.Common;
-using Selnevel.elroVo.Browser.Common.imgPlugin.Plugin.ImageControlContainer;
+//17a using Selnevel.elroVo.Browser.Common.imgPlugin.Plugin.Common;
+//17a using Selnevel.elroVo.Browser.Common.imgPlugin.Plugin.ImageControlContainer;
 using Selnevel.elroVo.Browser.Resource;
 using Selnevel.iW.Common.Library.Log;
 using System.Windows;
-using Selnevel.elroVo.Browser.View.SelectDialog;
+//17a using Selnevel.elroVo.Browser.View.SelectDialog;
 using System.IO;
-using Selnevel.elroVo.Browser.View.PageMove;
+//17a using Selnevel.elroVo.Browser.View.PageMove;
 using Selnevel.elroVo.Library.UI;
 
 namespace Selnevel.elroVo.Browser.View
@@ -675,7 +675,7 @@ namespace Selnevel.elroVo.Browser.View
                         int count = 0;
                         // The saved value is the control's position in GetControl() order. If more
                         // than one control matches, the last match wins.
-                        foreach (var ctrl in this.m_previewPane.ControlData.GetControl())
+                        foreach (System.Windows.Controls.Control ctrl in this.m_previewPane.ControlData.GetControl())
                         {
                             if (ctrl.IsFocused)
                             {

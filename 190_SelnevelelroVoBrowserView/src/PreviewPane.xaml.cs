@@ -15,6 +15,50 @@ namespace Selnevel.elroVo.Browser.View {
     /// </summary>
     /// ----------------------------------------------------------------------
     public sealed partial class CDtPreviewPane : UserControl, IDisposable {
+        #region 列挙
+
+        /// <summary>
+        /// プレビューペインのコントロールの番号 (<see cref="CDtPreviewControlData.GetControl"/> の位置)
+        /// </summary>
+        public enum PreviewControlIndex {
+            /// <summary>倍率ボタン</summary>
+            INDEX_ZOOM_COMBOBOX,
+            /// <summary>拡大ボタン</summary>
+            INDEX_DTV_ZOOM_IN,
+            /// <summary>縮小ボタン</summary>
+            INDEX_DTV_ZOOM_OUT,
+            /// <summary>幅に合わせるボタン</summary>
+            INDEX_VIEW_FIT_WIDTH,
+            /// <summary>ページ全体ボタン</summary>
+            INDEX_VIEW_FIT_BOTH,
+            /// <summary>ツールバーの前ページボタン</summary>
+            INDEX_PREV_PAGE_BUTTON_ON_TOOLBAR,
+            /// <summary>ツールバーの次ページボタン</summary>
+            INDEX_NEXT_PAGE_BUTTON_ON_TOOLBAR,
+            /// <summary>現在ページのテキスト</summary>
+            INDEX_CURRENT_PAGE_TEXT,
+            /// <summary>グラブボタン</summary>
+            INDEX_MOUSE_MODE,
+            /// <summary>ページ表示ボタン</summary>
+            INDEX_PAGE_VIEW_BUTTON,
+            /// <summary>サムネイル表示ボタン</summary>
+            INDEX_THUMBBNAIL_VIEW_BUTTON,
+            /// <summary>グループのコンボボックス</summary>
+            INDEX_GROUPING_COMBOBOX,
+            /// <summary>プレビューの前ページボタン</summary>
+            INDEX_PREVIEW_PREV_PAGE_BUTTON,
+            /// <summary>プレビューの次ページボタン</summary>
+            INDEX_PREVIEW_NEXT_PAGE_BUTTON,
+            /// <summary>左回転ボタン</summary>
+            INDEX_ROTATE_LEFT_BUTTON,
+            /// <summary>右回転ボタン</summary>
+            INDEX_ROTATE_RIGHT_BUTTON,
+            /// <summary>上のどれでもない (フォーカスのあるコントロールなし)</summary>
+            INDEX_OTHER = -1,
+        }
+
+        #endregion 列挙
+
         #region 宣言
 
         /// <summary>
@@ -679,7 +723,7 @@ namespace Selnevel.elroVo.Browser.View {
                 m_ownerWindow = i_ownerWindow;
 
                 // オーナーウィンドウの種類を決定する
-                m_windowKind = m_ownerWindow is CDtMainWindow ? DtPreviewWindow.MainWindow : DtPreviewWindow.PreviewWindow;
+                m_windowKind = m_ownerWindow is CDtMainWindow ? DtPreviewWindow.MainWindow : DtPreviewWindow.SearchWindow;
 
                 // プレビュー情報のインスタンス生成
                 m_controlData = new CDtPreviewControlData(this, m_ownerWindow);

@@ -3,7 +3,7 @@ using System.Windows.Controls.Ribbon;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.Resource;
-using Selnevel.elroVo.Configuration.Common;
+using Selnevel.elroVo.Common.Configuration.Common;
 
 namespace Selnevel.elroVo.Browser.View
 {

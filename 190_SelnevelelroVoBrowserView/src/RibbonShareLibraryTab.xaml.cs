@@ -2,7 +2,7 @@ using Selnevel.iW.Common.Library.Log;
 
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.Resource;
-using Selnevel.elroVo.Configuration.Common;
+using Selnevel.elroVo.Common.Configuration.Common;
 using System.Windows.Controls.Ribbon;
 
 namespace Selnevel.elroVo.Browser.View

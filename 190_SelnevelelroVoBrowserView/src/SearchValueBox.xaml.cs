@@ -101,11 +101,11 @@ namespace Selnevel.elroVo.Browser.View
         {
             get
             {
-                return this.GetValue(SearchValueProperty) as IList<string>;
+                return this.GetValue(SearchValuesProperty) as IList<string>;
             }
             set
             {
-                this.SetValue(SearchValueProperty, value);
+                this.SetValue(SearchValuesProperty, value);
             }
         }
 
@@ -454,46 +454,50 @@ namespace Selnevel.elroVo.Browser.View
 
         /// <summary>
         /// SearchValue is compared with the enum member names. Null or any other string selects
-        /// Default.
+        /// NoColor.
         /// </summary>
         private void memoColorComboBoxLoadedHandler(object sender, RoutedEventArgs e)
         {
             string tmpSearchValue = this.SearchValue as string;
-            DtMemoIconType tmpMemoIconType = DtMemoIconType.Default;
+            DtMemoIconType tmpMemoIconType = DtMemoIconType.NoColor;
             CDtMemoColorComboBox tmpComboBox = sender as CDtMemoColorComboBox;
             if (tmpComboBox != null)
             {
-                if (tmpSearchValue == DtMemoIconType.Default.ToString())
+                if (tmpSearchValue == DtMemoIconType.NoColor.ToString())
                 {
-                    tmpMemoIconType = DtMemoIconType.Default;
+                    tmpMemoIconType = DtMemoIconType.NoColor;
                 }
-                else if (tmpSearchValue == DtMemoIconType.RegionBlue.ToString())
+                else if (tmpSearchValue == DtMemoIconType.Blue.ToString())
                 {
-                    tmpMemoIconType = DtMemoIconType.RegionBlue;
+                    tmpMemoIconType = DtMemoIconType.Blue;
                 }
-                else if (tmpSearchValue == DtMemoIconType.RegionGreen.ToString())
+                else if (tmpSearchValue == DtMemoIconType.Green.ToString())
                 {
-                    tmpMemoIconType = DtMemoIconType.RegionGreen;
+                    tmpMemoIconType = DtMemoIconType.Green;
                 }
-                else if (tmpSearchValue == DtMemoIconType.RegionOran.ToString())
+                else if (tmpSearchValue == DtMemoIconType.Orange.ToString())
                 {
-                    tmpMemoIconType = DtMemoIconType.RegionOran;
+                    tmpMemoIconType = DtMemoIconType.Orange;
                 }
-                else if (tmpSearchValue == DtMemoIconType.RegionPink.ToString())
+                else if (tmpSearchValue == DtMemoIconType.Magenta.ToString())
                 {
-                    tmpMemoIconType = DtMemoIconType.RegionPink;
+                    tmpMemoIconType = DtMemoIconType.Magenta;
                 }
-                else if (tmpSearchValue == DtMemoIconType.RegionSkyblue.ToString())
+                else if (tmpSearchValue == DtMemoIconType.Cyan.ToString())
                 {
-                    tmpMemoIconType = DtMemoIconType.RegionSkyblue;
+                    tmpMemoIconType = DtMemoIconType.Cyan;
                 }
-                else if (tmpSearchValue == DtMemoIconType.RegionYellow.ToString())
+                else if (tmpSearchValue == DtMemoIconType.Yellow.ToString())
                 {
-                    tmpMemoIconType = DtMemoIconType.RegionYellow;
+                    tmpMemoIconType = DtMemoIconType.Yellow;
                 }
-                else if (tmpSearchValue == DtMemoIconType.Clip.ToString())
+                else if (tmpSearchValue == DtMemoIconType.Gray.ToString())
                 {
-                    tmpMemoIconType = DtMemoIconType.Clip;
+                    tmpMemoIconType = DtMemoIconType.Gray;
+                }
+                else if (tmpSearchValue == DtMemoIconType.Red.ToString())
+                {
+                    tmpMemoIconType = DtMemoIconType.Red;
                 }
 
                 this.m_memoColorComboBox = tmpComboBox;

@@ -1567,7 +1567,7 @@ namespace Selnevel.elroVo.Browser.Output.Fax
 
             // After a successful send, the history item is updated with the temporary address book
             // records and the dialog's client job id.
-            CDtFaxAddressBook addressBook = this.m_sendDialog.PresetInfo.GetFaxAddressBook(FaxAddressBookType.Temp);
+            CDtFaxAddressBook addressBook = this.m_sendDialog.PresetInfo.GetFaxAddressBook(FaxAddressBookType.Resend);
             CDtResultData updateResult = this.m_logicVM.OutputBarManager.IconHelper.RunUpdateSelectedItemWorkerSync(parentTreeItemVM, i_faxItemInfoList,
                 new object[] { i_faxItemList, addressBook.GetFaxAddressRecord(), this.m_sendDialog.PresetInfo.ClientJobId });
             if (updateResult != null && updateResult.Result == DtResultType.Failure)

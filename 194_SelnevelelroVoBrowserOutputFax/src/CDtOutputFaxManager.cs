@@ -266,7 +266,7 @@ namespace Selnevel.elroVo.Browser.Output.Fax
 
                 CDtOutputBarData outputBarData = CDtOutputBarData.GetInstance();
 
-                i_process.StartInfo.FileName = CDtBrowserApplicationPathManager.InstallPath + outputBarData.GetStringData(DtOutputBarStringData.FaxExePath);
+                i_process.StartInfo.FileName = CDtBrowserApplicationPathManager.InstallPath + outputBarData.GetStringData(DtOutputBarStringData.BinderEditor);
 
                 // Checked before Start so that a missing tool produces its own message ("003")
                 // instead of reaching the Win32Exception path.
@@ -277,10 +277,10 @@ namespace Selnevel.elroVo.Browser.Output.Fax
                     throw new CDtOutputBarException(CDtOutputBarException.GetErrorMessage("MG_OTB_0068", errorCode), errorCode);
                 }
 
-                // WebOptionHead is inserted without quoting, so it can hold several switches. The
+                // The fax option is inserted without quoting, so it can hold several switches. The
                 // positional values after it keep a fixed order: file info, fax name, devmode
                 // path, then /jobname.
-                i_process.StartInfo.Arguments = outputBarData.GetStringData(DtOutputBarStringData.WebOptionHead) + " " + quoteArgument(i_fileInfoXmlPath) + " " + quoteArgument(i_faxName) + " " + quoteArgument(i_devModePath) + " /jobname " + quoteArgument(i_jobName);
+                i_process.StartInfo.Arguments = outputBarData.GetStringData(DtOutputBarStringData.BinderEditorFaxOption) + " " + quoteArgument(i_fileInfoXmlPath) + " " + quoteArgument(i_faxName) + " " + quoteArgument(i_devModePath) + " /jobname " + quoteArgument(i_jobName);
 
                 // A missing setting counts as true, so the switch is added only when the setting
                 // is explicitly off.
@@ -359,7 +359,7 @@ namespace Selnevel.elroVo.Browser.Output.Fax
                 CDtOutputBarData outputBarData = CDtOutputBarData.GetInstance();
 
                 IList<string> previewParams = new Collection<string>();
-                previewParams.Add(outputBarData.GetStringData(DtOutputBarStringData.FaxPreviewParameter));
+                previewParams.Add(outputBarData.GetStringData(DtOutputBarStringData.BinderEditorBinderOption));
                 previewParams.Add(fileInfoXmlPath);
                 previewParams.Add("/printer");
                 previewParams.Add(faxName);
@@ -446,7 +446,7 @@ namespace Selnevel.elroVo.Browser.Output.Fax
                     faxIconInfo.IsDisplayStatus = deviceMgr.IsTargetDevice(i_printerName);
 
                     // リモートUIの起動文字列を作る
-                    faxIconInfo.RemoteUI = outputBarData.GetStringData(DtOutputBarStringData.RemoteUiRequest) + deviceMgr.GetTargetDeviceAddress(i_printerName);
+                    faxIconInfo.RemoteUI = outputBarData.GetStringData(DtOutputBarStringData.RemoteUIHeader) + deviceMgr.GetTargetDeviceAddress(i_printerName);
                 }
 
                 return faxIconInfo;

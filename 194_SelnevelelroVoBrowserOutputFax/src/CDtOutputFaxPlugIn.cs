@@ -434,7 +434,7 @@ namespace Selnevel.elroVo.Browser.Output.Fax
       try {
         IList<String> allPrinters = CDtPrinterUtility.GetInstalledPrinters();
         IDictionary<String, String> addPrintersDict = CDtOutputBarData.GetInstance().GetTableData(
-            DtOutputBarStringStringTableData.AddPrinters);
+            DtOutputBarStringStringTableData.DriverForFaxLibrary);
 
         printers = CDtPrinterUtility.GetFaxDevices(allPrinters, addPrintersDict);
       } catch (CDtOutputBarException) {
@@ -506,14 +506,14 @@ namespace Selnevel.elroVo.Browser.Output.Fax
       try {
         openPdfType = CDtUserSettings.SystemSettingXmlDocument.OpenPdfType;
       } catch (FormatException) {
-        openPdfType = DtOpenPdfType.External;
+        openPdfType = DtOpenPdfType.DtOpenPdfApplication;
       }
 
       // Only the first PDF item decides the message. The loop stops there, so exactly one message
       // box is shown per send.
       foreach (var item in i_targetItems) {
         if (CDtBrowserCheckUtility.IsPdf(item.FileLeafName) &&
-            openPdfType.Equals(DtOpenPdfType.External)) {
+            openPdfType.Equals(DtOpenPdfType.DtOpenPdfApplication)) {
           result = CDtBrowserMessageBoxHelper.ShowMessageBox(
             m_logicVM.Agent.OwnerWindow,
             CDtBrowserMessageBoxHelper.GetMessageData(

@@ -95,7 +95,7 @@ namespace Selnevel.elroVo.Browser.Output.Fax
 		/// <param name="o_sendInfo">Fax送信指示</param>
 		private static void setAddressBook(CDtFaxItem i_faxItem, CDtFaxSendInfoPreset o_sendInfo)
 		{
-			CDtFaxAddressBook addressBook = new CDtFaxAddressBook(FaxAddressBookType.Preset);
+			CDtFaxAddressBook addressBook = new CDtFaxAddressBook(FaxAddressBookType.Resend);
 			// One address is built per recipient, for indexes 0 to RecipientCount - 1. Every list
 			// property is read at that same index.
 			foreach (int index in Enumerable.Range(0, i_faxItem.RecipientCount))

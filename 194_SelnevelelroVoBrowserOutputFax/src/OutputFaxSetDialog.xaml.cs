@@ -76,7 +76,7 @@ namespace Selnevel.elroVo.Browser.Output.Fax
                 // run, because the selection change those methods raise uses both to fill the
                 // remote UI and display name boxes.
                 m_remoteUIHeader = 
-                    dtOutputBardata.GetStringData(DtOutputBarStringData.REMOTEUI_HTTP_HEADER);
+                    dtOutputBardata.GetStringData(DtOutputBarStringData.RemoteUIHeader);
              
                 // 最大表示名の文字列長を取得する
                 m_maxDisplayLength = 
@@ -821,7 +821,7 @@ namespace Selnevel.elroVo.Browser.Output.Fax
                 var view = m_recipientListView.View as GridView;
                 GridViewColumnHeader header = new GridViewColumnHeader();
                 header.Tag = "DisplayNameRead";
-                header.Content = Application.Current.Resources["GL_OTB_0010_0050"] as string;
+                header.Content = System.Windows.Application.Current.Resources["GL_OTB_0010_0050"] as string;
                 GridViewColumn column = new GridViewColumn();
 
                 // 列幅

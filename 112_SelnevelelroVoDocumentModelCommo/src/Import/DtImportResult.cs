@@ -223,5 +223,65 @@ namespace Selnevel.elroVo.DocumentModel.Common.Import
 
         /// <summary>トレースの警告 (PDF変換)</summary>
         TraceWarning,
+
+        /// <summary>
+        /// スキップした (エラーではない)
+        /// </summary>
+        Skip,
+
+        /// <summary>
+        /// チェックサムエラー (同じファイルがある)
+        /// </summary>
+        CheckSumErrorAlreadyExist,
+
+        /// <summary>
+        /// チェックサムエラー (ファイルが変更されていない)
+        /// </summary>
+        CheckSumErrorFileNoChange,
+
+        /// <summary>
+        /// 文書の保存エラー
+        /// </summary>
+        DocumentModelSaveError,
+
+        /// <summary>
+        /// 暗号化されたPDFは未対応
+        /// </summary>
+        EncryptionPdfNotSupport,
+
+        /// <summary>
+        /// 出力イメージの読み込みエラー
+        /// </summary>
+        ExportImageReadError,
+
+        /// <summary>
+        /// ファイルサイズの上限を超えた
+        /// </summary>
+        FileSizeLimitOver,
+
+        /// <summary>
+        /// ファイル形式の変換エラー
+        /// </summary>
+        FileTypeConvertError,
+
+        /// <summary>
+        /// 対応していないファイル形式
+        /// </summary>
+        FileTypeLimitOver,
+
+        /// <summary>
+        /// モジュールがない
+        /// </summary>
+        ModuleMissing,
+
+        /// <summary>
+        /// 履歴の対象がない
+        /// </summary>
+        NoHistoryTarget,
+
+        /// <summary>
+        /// 保護されたPDFは未対応
+        /// </summary>
+        ProtectionPdfNotSupport,
     }
 }

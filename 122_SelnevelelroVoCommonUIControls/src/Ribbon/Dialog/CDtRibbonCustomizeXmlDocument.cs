@@ -264,6 +264,40 @@ namespace Selnevel.elroVo.CommonUI.Controls.Ribbon.Dialog
         }
         #endregion
 
+        #region アップグレード
+        /// <summary>
+        /// バージョン 4.0 で保存されたユーザー設定ファイルのタブ一覧を、4.0 以降で使えるようになった機能の位置に並べ直させます。
+        /// <para>
+        /// タブ一覧のバージョン（ルートの version 属性）を空にします。リボンは読み込むときにユーザー設定のバージョンが
+        /// デフォルト設定ファイルと違えば、デフォルト設定ファイルの並びでタブ・グループ・コントロールを統合する
+        /// （CDtRibbonViewModelHelper.ExecuteRibbonMerge）ので、次の起動でリリース版の位置に並びます。
+        /// 最小化状態とユーザーが作ったタブはそのまま残ります。ファイルがない場合は何もしません。
+        /// </para>
+        /// </summary>
+        /// <param name="i_userFilePath">ユーザー設定ファイルのパス</param>
+        /// <exception cref="CDtRibbonCustomizeException">ファイルを読み書きできない</exception>
+        public static void ArrangementUserData(string i_userFilePath)
+        {
+            try
+            {
+                CDtDefines.Logger.LogFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "i_userFilePath={0}", i_userFilePath);
+
+                if (string.IsNullOrEmpty(i_userFilePath) || !File.Exists(i_userFilePath))
+                {
+                    return;
+                }
+
+                XmlDocument document = loadDocument(i_userFilePath, USER_SETTING_ERROR);
+                document.DocumentElement.SetAttribute(ATTRIBUTE_VERSION, string.Empty);
+                saveDocument(document, i_userFilePath);
+            }
+            finally
+            {
+                CDtDefines.Logger.LogFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
+            }
+        }
+        #endregion
+
         #region 内部処理
         /// <summary>
         /// ファイルを XML として読み込みます。

@@ -1,4 +1,4 @@
-using Acme.iW.Common.Exception;
+using Selnevel.iW.Common.Exception;
 using System;
 using System.Net;
 using System.Collections;
@@ -14,19 +14,16 @@ using System.Threading;
 using System.Windows.Threading;
 using System.Windows;
 
-using Acme.elroVo.Browser.Command.FileOpen;
-using Acme.elroVo.Browser.Command.General;
-using Acme.elroVo.Browser.Common;
-using Acme.elroVo.Browser.ViewModel.Common;
-using Acme.elroVo.Browser.ViewModel.Logic;
-using Acme.elroVo.Common.Data;
-using Acme.elroVo.DMS;
-using Acme.elroVo.DMS.IIDMS;
-using Acme.elroVo.DMS.Exception;
-using Acme.elroVo.Library.UI;
-using Acme.elroVo.Browser.Dialog;
+using Selnevel.elroVo.Browser.Common;
+using Selnevel.elroVo.Browser.ViewModel.Common;
+using Selnevel.elroVo.Browser.ViewModel.Logic;
+using Selnevel.elroVo.Common.Data;
+using Selnevel.elroVo.DMS;
+using Selnevel.elroVo.DMS.Exception;
+using Selnevel.elroVo.Library.UI;
+using Selnevel.elroVo.Browser.Dialog;
 
-namespace Acme.elroVo.Browser.Command.Output
+namespace Selnevel.elroVo.Browser.Command.Output
 {
     /// <summary>
     /// OutputApplicationのワーカークラスです
