@@ -2,6 +2,7 @@ using System;
 using System.Windows.Input;
 
 using Selnevel.iW.Common.Library.Log;
+using Selnevel.elroVo.Editor.Integrate.CommonUI.Internal;
 
 namespace Selnevel.elroVo.Editor.Integrate.Editor
 {
@@ -61,6 +62,29 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor
         internal static void LogErrorException(Exception i_exception)
         {
             Logger.LogErrorException(i_exception);
+        }
+
+        /// <summary>
+        /// 例外とソースコードエラーコードから画面に表示するエラーコードを作る
+        /// </summary>
+        /// <param name="ex">例外</param>
+        /// <param name="errorCode">ソースコードエラーコード</param>
+        /// <returns>エラーコード</returns>
+        internal static string GetCommonErrorCode(Exception ex, DtErrorCode errorCode)
+        {
+            return CDtErrorAnalysis.GetCommonErrorCode(ex, MODULE_ID, (int)errorCode);
+        }
+
+        /// <summary>
+        /// 例外のない失敗の結果値から画面に表示するエラーコードを作る (結果値を復帰値とする)
+        /// </summary>
+        /// <param name="i_resultCode">失敗した処理の結果値</param>
+        /// <param name="errorCode">ソースコードエラーコード</param>
+        /// <returns>エラーコード</returns>
+        internal static string GetCommonErrorCode(int i_resultCode, DtErrorCode errorCode)
+        {
+            Logger.LogError("ErrorCode = {0} : Result = {1}", errorCode, i_resultCode);
+            return CDtCommonMessageBox.FormatErrorCode(MODULE_ID, i_resultCode);
         }
 
         #endregion

@@ -1240,12 +1240,12 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor
 					switch (result1)
 					{
 						// Read only.
-						case DtFileLockResult.SharingViolation:
+						case DtFileLockResult.AlreadyOpenReadOnly:
 							i_startupInformation.ReadOnly = true;
 							break;
 
 						// File already opened by other PC.
-						case DtFileLockResult.AlreadyUsing:
+						case DtFileLockResult.ErrorItemLocked:
 							// In this switch, true means show a message and stop, not success.
 							result = true;
 							lockInfoData = m_FileLockManager.LockInfoData;
@@ -1262,37 +1262,37 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor
 							break;
 
 						// Unjust accessing to file
-						case DtFileLockResult.UnJustAccess:
-						case DtFileLockResult.NetAccessError:
+						case DtFileLockResult.ErrorArgument:
+						case DtFileLockResult.ErrorPathTooLong:
 							result = true;
 							msg = "MG_ITE_0007";
 							otherInfo = "EITE10010";
 							break;
 
 						// If there is no permission to file folder, know.
-						case DtFileLockResult.NotSufficientAuthority:
+						case DtFileLockResult.ErrorUnauthorizedAccess:
 							result = true;
 							msg = "MG_ITE_0006";
 							otherInfo = "EITE10011";
 							break;
 
 						// File folder no file
-						case DtFileLockResult.FolderNotFound:
+						case DtFileLockResult.ErrorDirectoryNotFound:
 							result = true;
 							msg = "MG_ITE_0006";
 							otherInfo = "EITE10012";
 							break;
 
 						// When error of others
-						case DtFileLockResult.ErrorOther:
+						case DtFileLockResult.ErrorGeneral:
 							result = true;
 							msg = "MG_ITE_0006";
 							otherInfo = "EITE10013";
 							break;
 
 						// No problem
-						case DtFileLockResult.Succeeded:
-						case DtFileLockResult.Busy:
+						case DtFileLockResult.Success:
+						case DtFileLockResult.LockUnavailable:
 							break;
 
 						default:

@@ -68,7 +68,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor
 				// <<<詳細内容
 				// 詳細観点不具合修正 No=共通258(2014年5月9日で認定) <<<
 
-				ErrorWindow.SetErrorMode(ErrorWindow.ErrorModes.OutOfProcessException);
+				ErrorWindow.SetErrorMode(ErrorWindow.ErrorModes.SEM_NOGPFAULTERRORBOX);
 
 				// Only the first call on this thread dumps, shows messages and closes. A nested
 				// call only marks the exception handled at the end.
@@ -236,8 +236,8 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor
 					() =>
 					{
 						CDtMessageBox.ShowMessageBox(
-							messageID: messageId,
-							args: errorCode);
+							messageId,
+							errorCode);
 						return;
 					}
 				)

@@ -145,7 +145,97 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
         /// <summary>
         /// 一般エラー
         /// </summary>
-        GeneralError = 27
+        GeneralError = 27,
+
+        /// <summary>
+        /// パスワードの有効期限切れ
+        /// </summary>
+        NG_INVALID_PASSWORD_EXPIRED = 28,
+
+        /// <summary>
+        /// 取り込み失敗 (メッセージボックスの表示が必要)
+        /// </summary>
+        NG_IMPORT_MESSAGE_BOX = 29,
+
+        /// <summary>
+        /// 取り込み失敗 (本文データなし)
+        /// </summary>
+        NG_IMPORT_DataLost = 30,
+
+        /// <summary>
+        /// 取り込み失敗 (ページ数超過)
+        /// </summary>
+        NG_IMPORT_TOO_MANY_PAGE = 31,
+
+        /// <summary>
+        /// 出力エラー (ページ数超過)
+        /// </summary>
+        NG_OUTPUT_ECOSYSTEM_ErrDoForTooManyPages = 32,
+
+        /// <summary>
+        /// 出力エラー (データエラー)
+        /// </summary>
+        NG_OUTPUT_ECOSYSTEM_ErrDoDataError = 33,
+
+        /// <summary>
+        /// 出力エラー (メモリ不足)
+        /// </summary>
+        NG_OUTPUT_ECOSYSTEM_ErrDoForMemory = 34,
+
+        /// <summary>
+        /// バックグラウンド出力エラー (ページ数超過)
+        /// </summary>
+        NG_OUTPUT_ECOSYSTEM_BackgroundErrDoForTooManyPages = 35,
+
+        /// <summary>
+        /// バックグラウンド出力エラー (データエラー)
+        /// </summary>
+        NG_OUTPUT_ECOSYSTEM_BackgroundErrDoDataError = 36,
+
+        /// <summary>
+        /// バックグラウンド出力エラー (メモリ不足)
+        /// </summary>
+        NG_OUTPUT_ECOSYSTEM_BackgroundErrDoForMemory = 37,
+
+        /// <summary>
+        /// 出力エラー (不明)
+        /// </summary>
+        NG_OUTPUT_ECOSYSTEM_ErrDoErrUnknown = 38,
+
+        /// <summary>
+        /// バックグラウンド出力エラー (不明)
+        /// </summary>
+        NG_OUTPUT_ECOSYSTEM_BackgroundErrDoErrUnknown = 39,
+
+        /// <summary>
+        /// 出力エラー (印刷枚数超過)
+        /// </summary>
+        NG_OUTPUT_ECOSYSTEM_ErrDoForOverPrinting = 40,
+
+        /// <summary>
+        /// 出力エラー (PS エラー)
+        /// </summary>
+        NG_OUTPUT_ECOSYSTEM_ErrDoForPSError = 41,
+
+        /// <summary>
+        /// 出力エラー (PM エラー)
+        /// </summary>
+        NG_OUTPUT_ECOSYSTEM_ErrDoForPMError = 42,
+
+        /// <summary>
+        /// 出力エラー (認証エラー)
+        /// </summary>
+        NG_OUTPUT_ECOSYSTEM_ErrDoForAuthorizationError = 43,
+
+        /// <summary>
+        /// 出力エラー (内部処理エラー)
+        /// </summary>
+        NG_OUTPUT_ECOSYSTEM_ErrDoForInternalProcessError = 44,
+
+        /// <summary>
+        /// 一部のファイルだけ取り込んで完了
+        /// </summary>
+        COMPLETE_PARTIALLY_IMPORT = 45
         #endregion フィールド
     }
 

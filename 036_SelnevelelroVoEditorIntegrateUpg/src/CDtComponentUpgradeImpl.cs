@@ -486,14 +486,14 @@ namespace Selnevel.elroVo.Editor.Integrate.Upgrade
         /// </summary>
         private static void setSaveDestinationForTherefore()
         {
-            // Open must come before Save. The values written are thumbnail writing off, auto
-            // indicating on and API connection on.
+            // Open must come before Save. The values written are the Therefore destination set:
+            // library hidden, Windows folder shown and Therefore shown.
             CDtEditorCommonSystemSettingManager.Open();
 
             var dialogSetting = new Dictionary<DtEditorCommonSystemSettingsKind, bool>();
-            dialogSetting.Add(DtEditorCommonSystemSettingsKind.EnableWriteThumbnail, false);
-            dialogSetting.Add(DtEditorCommonSystemSettingsKind.EnableAutoIndicating, true);
-            dialogSetting.Add(DtEditorCommonSystemSettingsKind.EnableUsingAPIConnection, true);
+            dialogSetting.Add(DtEditorCommonSystemSettingsKind.IsVisibleLibraryDestination, false);
+            dialogSetting.Add(DtEditorCommonSystemSettingsKind.IsVisibleWindowsFolderDestination, true);
+            dialogSetting.Add(DtEditorCommonSystemSettingsKind.IsVisibleThereforeDestination, true);
             CDtEditorCommonSystemSettingManager.Save(dialogSetting);
         }
 

@@ -29,27 +29,27 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess
                 // is not a string.
                 var EditorName = System.Windows.Application.Current.TryFindResource(CDtCommonDefines.EditorNameGlossaryID) as string;
 
-                // The launch license uses the EDITOR mutex suffix and SINGLEAPP, and releases its
-                // mutex with MUTEXAPP and MUTEXONLY.
+                // The launch license uses the EDITOR mutex suffix and the activation UI (which takes
+                // the licensing mutex), and releases that mutex.
                 s_LicenseManagerWrappers.Add(DtEditorProcessLicenseType.LaunchEditor, new CDtLicenseManagerWrapper(
                     EditorName, CDtLicenseSuffixMutex.EDITOR,
                     // ライセンス取得引数
-                    DtLicenseArgument.APP | DtLicenseArgument.PROCESS | DtLicenseArgument.SINGLEAPP,
+                    DtLicenseArgument.LICENSEFUNC_IVL_ISVALIDLICENSE | DtLicenseArgument.LICENSEFUNC_IVL_SHOWACTIVATIONDLG,
                     // ライセンス解放引数
-                    DtLicenseArgument.RELEASEAPP | DtLicenseArgument.FORCE,
+                    DtLicenseArgument.LICENSEFUNC_R_RLEASE,
                     // ライセンス解放引数（ミューテックスの解放）
-                    DtLicenseArgument.MUTEXAPP | DtLicenseArgument.MUTEXONLY));
+                    DtLicenseArgument.LICENSEFUNC_RM_RELEASEMUTEX));
 
                 // The output license uses its own EDITORPRINT suffix and only authenticates. Its
-                // mutex release arguments are NONE.
+                // mutex release argument is LICENSEFUNC_RM_NONE (no mutex to release).
                 s_LicenseManagerWrappers.Add(DtEditorProcessLicenseType.Output, new CDtLicenseManagerWrapper(
                     EditorName, CDtLicenseSuffixMutex.EDITORPRINT,
                     // ライセンス取得引数
-                    DtLicenseArgument.AUTHONLY | DtLicenseArgument.APP,
+                    DtLicenseArgument.LICENSEFUNC_IVL_ISVALIDLICENSE,
                     // ライセンス解放引数
-                    DtLicenseArgument.RELEASEAPP | DtLicenseArgument.FORCE,
+                    DtLicenseArgument.LICENSEFUNC_R_RLEASE,
                     // ライセンス解放引数（ミューテックスの解放）
-                    DtLicenseArgument.NONE));
+                    DtLicenseArgument.LICENSEFUNC_RM_NONE));
             }
         }
 
@@ -244,9 +244,9 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess
             {
                 bool ret = false;
                 this.initialize();
-                // Asks with FLOATINGONLINE only and compares the reported license type. Any other
+                // Asks for the license type only and compares the reported license type. Any other
                 // type gives false.
-                if (m_LicenseManager.IsValidLicense(DtLicenseArgument.FLOATINGONLINE).LicenseType == AppCertConst.APPCERT_LICENSETYPE_FLOATINGONLINE)
+                if (m_LicenseManager.IsValidLicense(DtLicenseArgument.LICENSEFUNC_IVL_GETLICENSETYPE).LicenseType == AppCertConst.APPCERT_LICENSETYPE_FLOATINGONLINE)
                 {
                     ret = true;
                 }
@@ -268,7 +268,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess
                 DtLicenseArgument args = this.m_AcquireLicenseArgument;
                 // The flag is added to a local copy, so the stored acquire arguments stay
                 // unchanged for later calls.
-                if (hideMsgBox) args |= DtLicenseArgument.NOLICENCEMESSAGE;
+                if (hideMsgBox) args |= DtLicenseArgument.LICENSEFUNC_HIDE_MESSAGEBOX;
                 io_licenseInfomation = this.m_LicenseManager.IsValidLicense(args);
                 return io_licenseInfomation.Result;
             }
@@ -287,7 +287,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess
             /// </summary>
             internal void ReleaseMutex()
             {
-                if (!this.m_ReleaseMutexArgument.HasFlag(DtLicenseArgument.NONE))
+                if (!this.m_ReleaseMutexArgument.HasFlag(DtLicenseArgument.LICENSEFUNC_RM_NONE))
                 {
                     this.m_LicenseManager.ReleaseMutex(this.m_ReleaseMutexArgument);
                 }

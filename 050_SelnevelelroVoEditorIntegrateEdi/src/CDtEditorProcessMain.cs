@@ -635,7 +635,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess {
 				if (importStatus.ImportStatus == DtImportStatusKinds.UnDone) {
 					// ユーザ操作でキャンセルの場合は再度インポートが必要
 					result = false;
-				} else if (importStatus.ImportStatus == DtImportStatusKinds.ERROR) {
+				} else if (importStatus.ImportStatus == DtImportStatusKinds.Processing) {
 					// エラーの場合の通知はインポートソース側で実施しているのでここでは終了する。
 					result = false;
 				}
@@ -643,7 +643,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess {
 
 			if (result && !CDtUpgradeHandler.IsUpgradeDone()) {
 				using (CDtUpgradeHandler upgradeHandler = new CDtUpgradeHandler()) {
-					if (upgradeHandler.UpgradeAllUserData().UpgradeStatus == UpdateStatusKinds.ERROR) {
+					if (upgradeHandler.UpgradeAllUserData().UpgradeStatus == UpdateStatusKinds.UnCompleted) {
 						// エラーの場合の通知はアップグレード側で実施しているのでここでは終了する。
 						result = false;
 					}
@@ -659,7 +659,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess {
 				if (importStatus.ImportStatus == DtImportStatusKinds.UnDone) {
 					// ユーザ操作でキャンセルの場合は再度インポートが必要
 					result = false;
-				} else if (importStatus.ImportStatus == DtImportStatusKinds.ERROR) {
+				} else if (importStatus.ImportStatus == DtImportStatusKinds.Processing) {
 					// エラーの場合の通知はインポートソース側で実施しているのでここでは終了する。
 					result = false;
 				}

@@ -179,7 +179,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess
 		/// <param name="licenseValided">ライセンスの有効無効</param>
 		private static DtCommandLineOutputResult output( CDtStartupInformation startupInformation, bool licenseValided )
 		{
-			DtCommandLineOutputResult outputResult = DtCommandLineOutputResult.NG_OTHER;
+			DtCommandLineOutputResult outputResult = DtCommandLineOutputResult.GeneralError;
 			CDtDesktopDocumentModel documentModel = null;
 			CDtDocumentNameCreator documentNameCreator = null;
 
@@ -247,14 +247,14 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess
 					// delete flag is cleared before the Dispose in the finally block, and the
 					// request counter keeps IsOutputProcess true until
 					// ResetCommandLineLaunchRequestCounter runs.
-					if ( outputResult == DtCommandLineOutputResult.COMPLETE_QUEUING_WAIT_LAUNCH )
+					if ( outputResult == DtCommandLineOutputResult.ShowEditorDocumentCreated )
 					{
 						// ファイル削除フラグをfalseに戻す
 						filesHelper.IsDeleteImportFiles = false;
 
 						Interlocked.Increment( ref s_requestNum );
 					}
-					else if ( outputResult == DtCommandLineOutputResult.COMPLETE_NORMAL )
+					else if ( outputResult == DtCommandLineOutputResult.Success )
 					{
 						// import成功のみImportFileHelperをDisposeする
 						filesHelper.DisposeHelper();
@@ -276,9 +276,9 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess
 					CDtMessageBox.ShowMessageBox( "MG_ITE_0018",
 						CDtDefines.GetCommonErrorCode( exception, DtErrorCode.OutputError ) );
 				}
-				// Any exception becomes NG_OutputError, which the table maps to the OutputError
+				// Any exception becomes PrintProcessError, which the table maps to the OutputError
 				// exit code.
-				outputResult = DtCommandLineOutputResult.NG_OutputError;
+				outputResult = DtCommandLineOutputResult.PrintProcessError;
 				return outputResult;
 			}
 			finally
@@ -354,18 +354,18 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess
 		private static Dictionary<DtCommandLineOutputResult, DtEditorProcessExitCode> s_outputResultToExitCodeTable =
 			new Dictionary<DtCommandLineOutputResult, DtEditorProcessExitCode>()
 			{
-				{ DtCommandLineOutputResult.NG_FILE_NOT_EXIST,					    DtEditorProcessExitCode.UnPublishedDocument },
-				{ DtCommandLineOutputResult.COMPLETE_NORMAL,                        DtEditorProcessExitCode.Success },
-				{ DtCommandLineOutputResult.COMPLETE_QUEUING_WAIT_LAUNCH,       	DtEditorProcessExitCode.QueuingLaunch },
-				{ DtCommandLineOutputResult.NG_PROHIBITED,                          DtEditorProcessExitCode.InputProhibited },
+				{ DtCommandLineOutputResult.SilentPrintImportErrorByFileNotFound,					    DtEditorProcessExitCode.UnPublishedDocument },
+				{ DtCommandLineOutputResult.Success,                        DtEditorProcessExitCode.Success },
+				{ DtCommandLineOutputResult.ShowEditorDocumentCreated,       	DtEditorProcessExitCode.QueuingLaunch },
+				{ DtCommandLineOutputResult.SilentPrintImportErrorByUnsupportedSecurityPdf,                          DtEditorProcessExitCode.InputProhibited },
 				{ DtCommandLineOutputResult.NG_INVALID_PASSWORD_EXPIRED,            DtEditorProcessExitCode.InputExpired },
-				{ DtCommandLineOutputResult.NG_INVALID_PASSWORD,                    DtEditorProcessExitCode.PasswordMismatched },
-				{ DtCommandLineOutputResult.NG_IMPORT_ACCESS_DENIED,                DtEditorProcessExitCode.InputFailedForNoPermissionAccess },
+				{ DtCommandLineOutputResult.SilentPrintCancelByPassword,                    DtEditorProcessExitCode.PasswordMismatched },
+				{ DtCommandLineOutputResult.SilentPrintImportErrorByUnautorizedAccess,                DtEditorProcessExitCode.InputFailedForNoPermissionAccess },
 				{ DtCommandLineOutputResult.NG_IMPORT_MESSAGE_BOX,                  DtEditorProcessExitCode.InputFailedForMessageBoxision },
 				{ DtCommandLineOutputResult.NG_IMPORT_DataLost,                     DtEditorProcessExitCode.InputFailedForNoBodyDataIn },
 				{ DtCommandLineOutputResult.NG_IMPORT_TOO_MANY_PAGE,                DtEditorProcessExitCode.InputFailedForTooManyPages },
-				{ DtCommandLineOutputResult.NG_IMPORT_IO_EXCEPTION,                 DtEditorProcessExitCode.InputFailedForHDDError },
-				{ DtCommandLineOutputResult.NG_IMPORT_LACK_OF_MEMORY,               DtEditorProcessExitCode.InputFailedForOutOfMemory },
+				{ DtCommandLineOutputResult.SilentPrintImportErrorByFileAccessFailed,                 DtEditorProcessExitCode.InputFailedForHDDError },
+				{ DtCommandLineOutputResult.OutOfMemoryError,               DtEditorProcessExitCode.InputFailedForOutOfMemory },
 				{ DtCommandLineOutputResult.NG_OUTPUT_ECOSYSTEM_ErrDoForTooManyPages,DtEditorProcessExitCode.NG_OUTPUT_ECOSYSTEM_ErrDoForTooManyPages },
 				{ DtCommandLineOutputResult.NG_OUTPUT_ECOSYSTEM_ErrDoDataError,     DtEditorProcessExitCode.NG_OUTPUT_ECOSYSTEM_ErrDoDataError },
 				{ DtCommandLineOutputResult.NG_OUTPUT_ECOSYSTEM_ErrDoForMemory,     DtEditorProcessExitCode.NG_OUTPUT_ECOSYSTEM_ErrDoForMemory },
@@ -380,7 +380,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess
 				{ DtCommandLineOutputResult.NG_OUTPUT_ECOSYSTEM_ErrDoForAuthorizationError,   DtEditorProcessExitCode.NG_OUTPUT_ECOSYSTEM_ErrDoForAuthorizationError },
 				{ DtCommandLineOutputResult.NG_OUTPUT_ECOSYSTEM_ErrDoForInternalProcessError, DtEditorProcessExitCode.NG_OUTPUT_ECOSYSTEM_ErrDoForInternalProcessError },
 				{ DtCommandLineOutputResult.COMPLETE_PARTIALLY_IMPORT,              DtEditorProcessExitCode.OutputError },
-				{ DtCommandLineOutputResult.NG_OutputError,                         DtEditorProcessExitCode.OutputError },
+				{ DtCommandLineOutputResult.PrintProcessError,                         DtEditorProcessExitCode.OutputError },
 			};
 
 		#endregion

@@ -930,7 +930,11 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
 		FileIDLocked,
 		FileIDReceived,
 		FileIDUnknown,
-		FileIDExpired
+		FileIDExpired,
+		/// <summary>
+		/// The file path is too long for the engine.
+		/// </summary>
+		FilePathTooLong
 	}
 
 	public enum IwFilterType

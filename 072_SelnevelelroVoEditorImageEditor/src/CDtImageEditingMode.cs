@@ -7,6 +7,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.Ribbon;
 using Selnevel.elroVo.Editor.Image.Editor.Configuration;
 using Selnevel.elroVo.Editor.Image.Editor.EditingMode;
+using Selnevel.elroVo.Editor.Integrate.Editor;
 using Selnevel.elroVo.Editor.Integrate.Editor.Resources;
 using Selnevel.elroVo.Editor.Image.Editor.View;
 using Selnevel.elroVo.Editor.Image.Editor.ViewModel;

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Selnevel.elroVo.CommonUI.Controls.Ribbon;
+using Selnevel.elroVo.CommonUI.ToolBarDialog;
 
 namespace Selnevel.elroVo.Editor.Image.Editor
 {

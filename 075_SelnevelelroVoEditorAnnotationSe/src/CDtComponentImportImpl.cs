@@ -112,10 +112,10 @@ namespace Selnevel.elroVo.Editor.Annotation.SettingsImportExport
                 }
 
 
-                // Only VersionNG and SaveError show a message. Success and Nothing stay silent.
+                // Only VersionError and SaveError show a message. Success and NoImportPossibleData stay silent.
                 switch (resultType)
                 {
-                    case DtSettingImportResultType.VersionNG:
+                    case DtSettingImportResultType.VersionError:
 
                         // ソフトウェアバージョン不整合エラー
                         CDtShowMessageBox.ShowMessageBox(i_ownerWindow, "MG_SIE_0014", "EASI20001");
@@ -128,12 +128,12 @@ namespace Selnevel.elroVo.Editor.Annotation.SettingsImportExport
                 }
 
 
-                // Success and Nothing leave importResult as constructed. Any other result marks it
+                // Success and NoImportPossibleData leave importResult as constructed. Any other result marks it
                 // Failure, including one that showed no message above.
                 switch (resultType)
                 {
                     case DtSettingImportResultType.Success:
-                    case DtSettingImportResultType.Nothing:
+                    case DtSettingImportResultType.NoImportPossibleData:
                         // 処理続行
                         break;
                     default:

@@ -54,5 +54,15 @@ namespace Selnevel.elroVo.Browser.Common
         /// ファイルに対して実行する (外部出力アイコンの実行対象)
         /// </summary>
         File,
+
+        /// <summary>
+        /// 印刷する (アクションフォルダ)
+        /// </summary>
+        Print,
+
+        /// <summary>
+        /// ファイルを開いて編集する (アクションフォルダ)
+        /// </summary>
+        Edit,
     }
 }

@@ -129,5 +129,25 @@ namespace Selnevel.elroVo.Browser.Common
         /// 警告メッセージを表示した
         /// </summary>
         Alert,
+
+        /// <summary>
+        /// やり直す (機器ログオンダイアログ: ログオンできなかったので再入力させる)
+        /// </summary>
+        Retry,
+
+        /// <summary>
+        /// 個別の認証が必要 (機器へのログオンを利用者に入力させる)
+        /// </summary>
+        Private,
+
+        /// <summary>
+        /// 致命的なエラーを表示した (送信ボタンを登録できなかった)
+        /// </summary>
+        FATAL,
+
+        /// <summary>
+        /// 中断した (送信ボタン登録ウィザードを完了せずに閉じた)
+        /// </summary>
+        Invalid,
     }
 }

@@ -842,6 +842,8 @@ namespace Selnevel.elroVo.Browser.Common
         ExecuteSmartSortDescending,
         ExeDocumentCommand,
         ExportPropertySettingFiles,
+        FaxLibraryRemove,
+        FaxLibrarySetting,
         FeederInformation,
         FileBrowserOpenCommand,
         FileBrowserSaveCommand,

@@ -19,5 +19,10 @@ namespace Selnevel.elroVo.Browser.Common
         /// サムネイルプレビュー
         /// </summary>
         ThumbnailPreview,
+
+        /// <summary>
+        /// ステップ編集のページ表示
+        /// </summary>
+        StepEditingPage,
     }
 }

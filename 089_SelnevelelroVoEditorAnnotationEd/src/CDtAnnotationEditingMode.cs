@@ -1,4 +1,5 @@
 using Selnevel.elroVo.Editor.Annotation.Editor.Resources;
+using Selnevel.elroVo.Editor.Integrate.Editor;
 using Selnevel.elroVo.Editor.Integrate.Editor.Common;
 using Selnevel.elroVo.Editor.Integrate.Editor.Plugin;
 using System;

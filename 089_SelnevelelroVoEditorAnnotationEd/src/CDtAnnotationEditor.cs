@@ -17,6 +17,7 @@ using Selnevel.elroVo.Editor.Integrate.Editor.Common;
 using Selnevel.elroVo.Editor.Integrate.Editor.Plugin;
 using Selnevel.elroVo.Editor.Integrate.Editor.ViewModel;
 using Selnevel.elroVo.Common.SystemSettings;
+using Selnevel.elroVo.Common.SystemSettings.SystemSettings;
 using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 using Selnevel.elroVo.Editor.Annotation.Editor.Common;
 using Selnevel.elroVo.Editor.Annotation.Editor.Command;
@@ -24,6 +25,7 @@ using Selnevel.elroVo.Editor.Annotation.Editor.View;
 using Selnevel.elroVo.Editor.Annotation.Editor.ViewModel;
 using Selnevel.elroVo.Editor.Annotation.FileControl;
 
+using CDtPropertyPaneViewModel = Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.CDtPropertyPaneViewModel;
 using PdfCommon = Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon.CDtPDFModelCommon;
 
 namespace Selnevel.elroVo.Editor.Annotation.Editor
@@ -1631,13 +1633,13 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
             }
         }
 
-        private void updateSystemSetting(Collection<SystemSettings.DtApplicationType> i_updates)
+        private void updateSystemSetting(Collection<DtApplicationType> i_updates)
         {
             if (i_updates != null)
             {
                 // Settings are reloaded only when Annotation settings changed. A null collection
                 // changes nothing.
-                if (i_updates.Contains(SystemSettings.DtApplicationType.Annotation))
+                if (i_updates.Contains(DtApplicationType.Annotation))
                 {
                     this.AnnotationStatusViewModel.InitializeSystemSettingsManager();
                     this.AnnotationStatusViewModel.InitializeIsSettledSignatureWhenInsert();

@@ -15,6 +15,7 @@ using Selnevel.elroVo.Editor.Integrate.Common;
 using Selnevel.elroVo.Editor.Integrate.Editor;
 using Selnevel.elroVo.Editor.Integrate.Editor.Command;
 using Selnevel.elroVo.Editor.Integrate.Editor.Common;
+using Selnevel.elroVo.Editor.Integrate.Editor.View;
 using Selnevel.elroVo.Editor.Integrate.Editor.ViewModel;
 
 namespace Selnevel.elroVo.Editor.Annotation.Editor

@@ -10,13 +10,13 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
     using Selnevel.elroVo.Browser.Common;
     using Selnevel.elroVo.CommonUI.Controls.Common;
     using Selnevel.elroVo.Common.SystemSettings;
+    using Selnevel.elroVo.Common.SystemSettings.SystemSettings;
     using Selnevel.elroVo.Editor.Annotation.Editor;
     using Selnevel.elroVo.Editor.Annotation.Editor.ViewModel;
     using Selnevel.elroVo.Editor.Integrate.Common;
     using Selnevel.elroVo.Editor.Integrate.Editor;
     using Selnevel.elroVo.Editor.Integrate.Editor.Common;
     using Selnevel.elroVo.Editor.Integrate.Editor.Plugin;
-    using Selnevel.elroVo.Editor.Integrate.View;
     using Selnevel.elroVo.Library.UI;
 
     /// <summary>
@@ -263,7 +263,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
         /// <summary>
         /// システム設定を更新するデリゲート
         /// </summary>
-        internal Action<Collection<SystemSettings.DtApplicationType>> UpdateSystemSettingDelegate
+        internal Action<Collection<DtApplicationType>> UpdateSystemSettingDelegate
         {
             get; set;
         }

@@ -11,7 +11,15 @@ namespace Selnevel.elroVo.CommonUI.FileSortDialog
 		None = 0,
 		Importable,
 		NotSupported,
-		AppNotFound
+		AppNotFound,
+		/// <summary>
+		/// ファイルが存在しない
+		/// </summary>
+		NotExist,
+		/// <summary>
+		/// リンク先ファイルのない項目
+		/// </summary>
+		NoLinkFile
 	}
 	public enum DtDataPrepareResult : int
 	{
@@ -42,6 +50,10 @@ namespace Selnevel.elroVo.CommonUI.FileSortDialog
 		None = 0,
 		OK,
 		Cancel,
-		NotShow
+		NotShow,
+		/// <summary>
+		/// 取り込むファイルが存在しない
+		/// </summary>
+		FileNotExists
 	}
 }

@@ -35,6 +35,10 @@ namespace Selnevel.elroVo.CommonUI.FileSortDialog
 		/// <summary>
 		/// ファイルアクセス失敗
 		/// </summary>
-		FileAccessFailed
+		FileAccessFailed,
+		/// <summary>
+		/// パスワード付きのファイル
+		/// </summary>
+		NeedPasswordFile
 	}
 }

@@ -1,8 +1,6 @@
 using System;
 using System.Globalization;
 using System.Reflection;
-using Selnevel.elroVo.Editor.Annotation.DataConvert.Component;
-using Selnevel.elroVo.Editor.Annotation.DataConvert.Parts.File;
 
 namespace Selnevel.elroVo.Editor.Annotation.FileControl
 {

@@ -1,14 +1,9 @@
 using System;
-using Selnevel.elroVo.Editor.Annotation.DataConvert.Parts.File;
 using System.Globalization;
 using System.Text;
 using System.Reflection;
-using Selnevel.iW.Common.Library.Error;
-using Selnevel.elroVo.Editor.Annotation.DataConvert.Util;
 using System.Linq;
-using System.Windows.Controls;
 using System.Windows;
-using Selnevel.elroVo.Editor.Annotation.DataConvert.Component;
 using Selnevel.elroVo.Editor.Annotation.FileControl;
 
 namespace Selnevel.elroVo.Editor.Annotation.FileControl

@@ -1380,12 +1380,12 @@ namespace Selnevel.elroVo.Editor.Annotation.FileControl
 							// Only image-type children have source files to check. Other types
 							// pass as long as their settings object is present.
 							if (AnnotationTypes.Image != favoriteAnnotationChild.AnnotationSettings.AnnotationType &&
-								AnnotationTypes.DtImageStamp != favoriteAnnotationChild.AnnotationSettings.AnnotationType)
+								AnnotationTypes.ImageStamp != favoriteAnnotationChild.AnnotationSettings.AnnotationType)
 							{
 								continue;
 							}
 
-							// The cast relies on Image and DtImageStamp settings being
+							// The cast relies on Image and ImageStamp settings being
 							// CDtImageAnnotationSettings, as analyzeFavoriteImageAnnotation
 							// creates them.
 							if (File.Exists((favoriteAnnotationChild.AnnotationSettings as CDtImageAnnotationSettings).SourceFile))
@@ -2080,42 +2080,42 @@ namespace Selnevel.elroVo.Editor.Annotation.FileControl
 								// handled below ends in the default branch.
 								if (!Enum.TryParse<AnnotationTypes>(tagValue, out annotationTypes))
 								{
-									annotationTypes = AnnotationTypes.DtUnknown;
+									annotationTypes = AnnotationTypes.Unknown;
 								}
 
 								switch (annotationTypes)
 								{
 									case AnnotationTypes.Text:		// 「テキスト」アノテーション
 									case AnnotationTypes.Highlight:	// 「ハイライト」アノテーション
-									case AnnotationTypes.DtSlip:		// 「付箋」アノテーション
-									case AnnotationTypes.DtBalloon:	// 「吹き出し」アノテーション
+									case AnnotationTypes.StickyNoteL:		// 「付箋」アノテーション
+									case AnnotationTypes.TextBox:	// 「吹き出し」アノテーション
 										analyzeFavoriteTextAnnotation(io_favoriteData, annotationTypes, childNode);
 										break;
-									case AnnotationTypes.DtTextMemo:	// 「テキストメモ」アノテーション
+									case AnnotationTypes.TextMemo:	// 「テキストメモ」アノテーション
 										analyzeFavoriteTextMemoAnnotation(io_favoriteData, annotationTypes, childNode);
 										break;
 									case AnnotationTypes.Line:			// 「直線」アノテーション
-									case AnnotationTypes.DtArrow:		// 「矢印」アノテーション
+									case AnnotationTypes.Arrow:		// 「矢印」アノテーション
 										analyzeFavoriteLineAnnotation(io_favoriteData, annotationTypes, childNode);
 										break;
-									case AnnotationTypes.Rectangle:	// 「四角」アノテーション
+									case AnnotationTypes.RectAngle:	// 「四角」アノテーション
 									case AnnotationTypes.Ellipse:		// 「円」アノテーション
 									case AnnotationTypes.Polygon:		// 「多角形」アノテーション
 									case AnnotationTypes.Polyline:	// 「ポリライン」アノテーション
-									case AnnotationTypes.DtFreehand:	// 「フリーハンド」アノテーション
-									case AnnotationTypes.DtHighlighter:	// 「蛍光ペン」アノテーション
+									case AnnotationTypes.Ink:	// 「フリーハンド」アノテーション
+									case AnnotationTypes.Marker:	// 「蛍光ペン」アノテーション
 									case AnnotationTypes.Squiggly:		// 「波線」アノテーション
 										analyzeFavoriteShapeAnnotation(io_favoriteData, annotationTypes, childNode);
 										break;
 									case AnnotationTypes.Image:		// 「画像」アノテーション
-									case AnnotationTypes.DtImageStamp:	// 「画像スタンプ」アノテーション
+									case AnnotationTypes.ImageStamp:	// 「画像スタンプ」アノテーション
 										analyzeFavoriteImageAnnotation(io_favoriteData, annotationTypes, childNode);
 										break;
-									case AnnotationTypes.DtStamp:		// 「テキストスタンプ」アノテーション
-									case AnnotationTypes.Countable:	// 「カウント」アノテーション
+									case AnnotationTypes.HorizontalTextStampV410:		// 「テキストスタンプ」アノテーション
+									case AnnotationTypes.VerticalTextStampV410:	// 「カウント」アノテーション
 										analyzeFavoriteTextStampAnnotation(io_favoriteData, annotationTypes, childNode);
 										break;
-									case AnnotationTypes.DtDateStamp:	// 「日付スタンプ」アノテーション
+									case AnnotationTypes.DateStamp:	// 「日付スタンプ」アノテーション
 										analyzeFavoriteDateStampAnnotation(io_favoriteData, annotationTypes, childNode);
 										break;
 									default:
@@ -2124,7 +2124,7 @@ namespace Selnevel.elroVo.Editor.Annotation.FileControl
 										var childData = new CDtFavoriteAnnotationChildData();
 										// GetFavoriteAnnotationData looks for this marker child to
 										// reject the whole read with InvalidDataException.
-										childData.AnnotationSettings = new CDtUnknownAnnotationSettings(AnnotationTypes.DtUnknown);
+										childData.AnnotationSettings = new CDtUnknownAnnotationSettings(AnnotationTypes.Unknown);
 										io_favoriteData.FavoriteAnnotationChildList.Add(childData);
 										break;
 								}

@@ -5,11 +5,9 @@ namespace Selnevel.elroVo.Editor.Annotation.FileControl
     using System.Reflection;
     using System.Xml;
 
-    using Selnevel.iW.Convert.DateConv.Consts;
     using Selnevel.elroVo.Editor.Annotation.DataConvert;
     using Selnevel.elroVo.Editor.Annotation.FileControl.Common;
     using Selnevel.iW.Common.Library.IO;
-    using Selnevel.elroVo.DocumentModel.Library;
 
     /// <summary>
     /// CDtHistorySettingData class.

@@ -230,8 +230,8 @@ namespace Selnevel.elroVo.Editor.Annotation.FileControl
 					switch (i_type)
 					{
 						case AnnotationTypes.TextBox:
-						case AnnotationTypes.StandardTextBox:
-						case AnnotationTypes.PreparationInformation: // △準備情報欄はテキストボックスと同じ仕様
+						case AnnotationTypes.StickyNoteM:
+						case AnnotationTypes.StickyNoteL: // △準備情報欄はテキストボックスと同じ仕様
 							writeTextBoxData(element, i_annotationData);
 							break;
 						case AnnotationTypes.Ellipse:
@@ -240,10 +240,10 @@ namespace Selnevel.elroVo.Editor.Annotation.FileControl
 						case AnnotationTypes.MaskEllipse:
 							writeMaskEllipseData(element, i_annotationData);
 							break;
-						case AnnotationTypes.Rectangle:
+						case AnnotationTypes.RectAngle:
 							writeRectangleData(element, i_annotationData);
 							break;
-						case AnnotationTypes.MaskRectangle:
+						case AnnotationTypes.MaskRectAngle:
 							writeMaskRectangleData(element, i_annotationData);
 							break;
 						case AnnotationTypes.Marker:
@@ -264,7 +264,7 @@ namespace Selnevel.elroVo.Editor.Annotation.FileControl
 						case AnnotationTypes.Ink:
 							writeInkData(element, i_annotationData);
 							break;
-						case AnnotationTypes.Stamp:
+						case AnnotationTypes.DateStamp:
 							writeDateStampData(element, i_annotationData);
 							break;
 						case AnnotationTypes.TextMemo:
@@ -408,8 +408,8 @@ namespace Selnevel.elroVo.Editor.Annotation.FileControl
 					switch (i_type)
 					{
 						case AnnotationTypes.TextBox:
-						case AnnotationTypes.StandardTextBox:
-						case AnnotationTypes.PreparationInformation: // △準備情報欄はテキストボックスと同じ仕様
+						case AnnotationTypes.StickyNoteM:
+						case AnnotationTypes.StickyNoteL: // △準備情報欄はテキストボックスと同じ仕様
 							annotationData = readTextBoxData(annotationDataNode, i_baseData);
 							break;
 						case AnnotationTypes.Ellipse:
@@ -418,10 +418,10 @@ namespace Selnevel.elroVo.Editor.Annotation.FileControl
 						case AnnotationTypes.MaskEllipse:
 							annotationData = readMaskEllipseData(annotationDataNode, i_baseData);
 							break;
-						case AnnotationTypes.Rectangle:
+						case AnnotationTypes.RectAngle:
 							annotationData = readRectangleData(annotationDataNode, i_baseData);
 							break;
-						case AnnotationTypes.MaskRectangle:
+						case AnnotationTypes.MaskRectAngle:
 							annotationData = readMaskRectangleData(annotationDataNode, i_baseData);
 							break;
 						case AnnotationTypes.Marker:
@@ -442,7 +442,7 @@ namespace Selnevel.elroVo.Editor.Annotation.FileControl
 						case AnnotationTypes.Ink:
 							annotationData = readInkData(annotationDataNode, i_baseData);
 							break;
-						case AnnotationTypes.Stamp:
+						case AnnotationTypes.DateStamp:
 							annotationData = readDateStampData(annotationDataNode, i_baseData);
 							break;
 						case AnnotationTypes.TextMemo:

@@ -10,9 +10,7 @@ using System.Xml;
 using System.Xml.XPath;
 using Selnevel.iW.Common.Library.Data;
 using Selnevel.iW.Common.Library.IO;
-using Selnevel.iW.Common.Library.Xml;
 using Selnevel.elroVo.Editor.Annotation.DataConvert;
-using Selnevel.elroVo.Editor.Annotation.DataConvert.Canvas2DModel;
 using Selnevel.elroVo.Editor.Annotation.FileControl.Common;
 using Selnevel.elroVo.Editor.Annotation.FileControl.StampXmlExtensions;
 
@@ -2487,7 +2485,7 @@ namespace Selnevel.elroVo.Editor.Annotation.FileControl
                 }
 
                 //スタンプブロック文字列配置の作成
-                if (i_saveBlockData.Align != DtStampAlign.Undefined)
+                if (i_saveBlockData.Align != DtStampAlignType.None)
                 {
                     childNode = i_xmlDocument.CreateNode(XmlNodeType.Element, StampTags.Align.ToString(), null);
                     childNode.InnerText = i_saveBlockData.Align.ToString();
@@ -2500,7 +2498,7 @@ namespace Selnevel.elroVo.Editor.Annotation.FileControl
                 stampBlock.AppendChild(childNode);
 
                 //スタンプブロック種別の作成
-                if (i_saveBlockData.BlockType != DtStampBlockTypes.Undefined)
+                if (i_saveBlockData.BlockType != DtStampBlockType.None)
                 {
                     childNode = i_xmlDocument.CreateNode(XmlNodeType.Element, StampTags.BlockType.ToString(), null);
                     childNode.InnerText = i_saveBlockData.BlockType.ToString();

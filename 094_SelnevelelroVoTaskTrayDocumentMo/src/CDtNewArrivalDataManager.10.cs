@@ -160,7 +160,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
 						{
 							CDtNewArrivalUpdateQueueData data =
 								new CDtNewArrivalUpdateQueueData(
-									DtNewArrivalUpdateDataTypes.SeitonFolderAdd,
+									DtNewArrivalUpdateDataTypes.FolderRemoved,
 									result.FolderPath);
 							// A path that failed to be set up is taken back out of monitoring.
 							this.unsetFolderMonitoring(data);

@@ -147,7 +147,6 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                                 {
                                     // ﾛｸﾞｲﾝ成功時にフォルダ配下のデータを取得し、リスト反映する
                                     case DtNewArrivalUpdateDataTypes.InitializeTaskTray:
-                                    case DtNewArrivalUpdateDataTypes.MonitoringFolder:
                                     case DtNewArrivalUpdateDataTypes.MyworkingFolder:
                                         // 配下要素の変更状態を初期化
                                         m_isNewArrivalChanged = false;
@@ -283,7 +282,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                                             // チェックが必要
                                             if (!m_disposing)
                                             {
-                                                // MonitoringFolder reaches this point too but only
+                                                // MyworkingFolder reaches this point too but only
                                                 // refreshes the data. The window is updated only for
                                                 // InitializeTaskTray, both in this branch and in the one
                                                 // below.
@@ -341,6 +340,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                                     case DtNewArrivalUpdateDataTypes.ADD_MONITORING_FOLDER:
                                     case DtNewArrivalUpdateDataTypes.ADD_MY_TRAY_FOLDER:
                                     case DtNewArrivalUpdateDataTypes.Check:
+                                    case DtNewArrivalUpdateDataTypes.CheckAll:
                                         {
                                             // On reload the children of every monitoring folder
                                             // are emptied on the UI thread before updateForFolder
@@ -567,6 +567,9 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                                     case DtNewArrivalUpdateDataTypes.AddFileToAutoExecutionFolder:
                                     case DtNewArrivalUpdateDataTypes.DeleteFileFromAutoExecutionFolder:
                                     case DtNewArrivalUpdateDataTypes.RenameFileInAutoExecutionFolder:
+                                    case DtNewArrivalUpdateDataTypes.MoveExcludedDocumentAll:
+                                    case DtNewArrivalUpdateDataTypes.UnsetFolderMonitoring:
+                                    case DtNewArrivalUpdateDataTypes.ChangeNewArrivalPosition:
                                         // These events refresh folder data only. The result is
                                         // ignored and the notification window is not updated.
                                         updateForFolder(data);
@@ -582,6 +585,9 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                                     case DtNewArrivalUpdateDataTypes.CONFIRM_INCOMING_DOCUMENT:
                                     case DtNewArrivalUpdateDataTypes.Updated:
                                     case DtNewArrivalUpdateDataTypes.CHANGE_DOCUMENT_MY_TRAY:
+                                    case DtNewArrivalUpdateDataTypes.Read:
+                                    case DtNewArrivalUpdateDataTypes.UnRead:
+                                    case DtNewArrivalUpdateDataTypes.ReadAll:
                                         // Main icon notify mode is always off for document events.
                                         m_isMainIconNotifyMode = false;
 

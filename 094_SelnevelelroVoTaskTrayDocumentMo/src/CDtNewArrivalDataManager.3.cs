@@ -92,7 +92,6 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                     case DtNewArrivalUpdateDataTypes.CheckWithMonitoringPause:
                     case DtNewArrivalUpdateDataTypes.CheckWithMonitoringPauseAndDisablePorting:
                     case DtNewArrivalUpdateDataTypes.InitializeTaskTray:
-                    case DtNewArrivalUpdateDataTypes.MonitoringFolder:
                         if (CDtSettigInfoHandler.TaskTraySetting.IsMonitorNewArrival == false)
                         {
                             return bRet;

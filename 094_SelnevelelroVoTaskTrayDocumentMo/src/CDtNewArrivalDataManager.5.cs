@@ -609,6 +609,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                         result = renameWindowItemForMonitoringFolder(updateQueueData);
                         break;
                     case DtNewArrivalUpdateDataTypes.ReadAll:
+                    case DtNewArrivalUpdateDataTypes.CONFIRM_INCOMING_DOCUMENT:
                     case DtNewArrivalUpdateDataTypes.Read:
                     case DtNewArrivalUpdateDataTypes.UnRead:
                     case DtNewArrivalUpdateDataTypes.AutoExecution:

@@ -539,7 +539,9 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
             bool isEmphasisFile = true;
 
             // RNXV̏ꍇɂ́A͍ϏԂɂȂ悤ɂFalseŌĂяo
-            if (DtNewArrivalUpdateDataTypes.ReadDocument.Equals(updateQueueData.DataType)
+            if (DtNewArrivalUpdateDataTypes.Read.Equals(updateQueueData.DataType)
+                || DtNewArrivalUpdateDataTypes.ReadAll.Equals(updateQueueData.DataType)
+                || DtNewArrivalUpdateDataTypes.CONFIRM_INCOMING_DOCUMENT.Equals(updateQueueData.DataType)
                 || DtNewArrivalUpdateDataTypes.UpdateComment.Equals(updateQueueData.DataType)
                 || DtNewArrivalUpdateDataTypes.DeleteComment.Equals(updateQueueData.DataType))
             {
@@ -853,7 +855,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                                 if (DtNewArrivalDocumentTypes.UnreadUpdateDocument.Equals(newArrivalDocumentData.DocumentType))
                                 {
                                     // t@CI[v^bNɂăLbV̐XVƓɒʗKv̂
-                                    if (DtNewArrivalUpdateDataTypes.ReadDocument.Equals(updateQueueData.DataType))
+                                    if (DtNewArrivalUpdateDataTypes.Read.Equals(updateQueueData.DataType))
                                     {
                                         // ǁ^XVĹAInZA_CXQ
                                         newArrivalDocumentData.DocumentType = DtNewArrivalDocumentTypes.UpdateDocument;

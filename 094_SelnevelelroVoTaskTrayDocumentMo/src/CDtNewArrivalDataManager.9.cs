@@ -112,12 +112,12 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                         item = null;
                     }
                     // The outcome depends on what is on disk and what is listed. Both present:
-                    // refresh, but only for UpdateItem. Listed but unreadable or gone: remove.
-                    // Readable but not listed: add, unless the request is DeleteItem. Neither
+                    // refresh, but only for Updated. Listed but unreadable or gone: remove.
+                    // Readable but not listed: add, unless the request is Deleted. Neither
                     // present: nothing.
                     if (item != null && foundData != null)
                     {
-                        if (i_updateQueueData.DataType.Equals(DtNewArrivalUpdateDataTypes.UpdateItem))
+                        if (i_updateQueueData.DataType.Equals(DtNewArrivalUpdateDataTypes.Updated))
                         {
                             foundData.NumberOfTotalPages = getTotalPages(item);
                             foundData.Summary = getSummary(item);
@@ -139,7 +139,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                     }
                     else if (item != null && foundData == null)
                     {
-                        if (i_updateQueueData.DataType.Equals(DtNewArrivalUpdateDataTypes.DeleteItem))
+                        if (i_updateQueueData.DataType.Equals(DtNewArrivalUpdateDataTypes.Deleted))
                         {
                             //削除対象のため何もしない
                         }

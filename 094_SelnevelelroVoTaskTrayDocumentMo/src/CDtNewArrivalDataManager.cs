@@ -281,7 +281,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                         case DtNewArrivalUpdateDataTypes.UpdateDocumentName:
                         case DtNewArrivalUpdateDataTypes.UpdateNotificationIcon:
                         case DtNewArrivalUpdateDataTypes.FileOperationLockTimeout:
-                        case DtNewArrivalUpdateDataTypes.All_Mark_Read:
+                        case DtNewArrivalUpdateDataTypes.ReadAll:
                         case DtNewArrivalUpdateDataTypes.SortDocuments:
                         case DtNewArrivalUpdateDataTypes.RecoverTaskMenuStates:
                         case DtNewArrivalUpdateDataTypes.ChangeAutoExecutionQueueMenuItemStates:
@@ -296,6 +296,21 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                         case DtNewArrivalUpdateDataTypes.DisableAutoExecutionQueueMenuItemStates:
                         case DtNewArrivalUpdateDataTypes.AutoExecutionQueueClear:
                         case DtNewArrivalUpdateDataTypes.UpdateProcessingStatusDataGrid:
+                        case DtNewArrivalUpdateDataTypes.Read:
+                        case DtNewArrivalUpdateDataTypes.UnRead:
+                        case DtNewArrivalUpdateDataTypes.CONFIRM_INCOMING_DOCUMENT:
+                        case DtNewArrivalUpdateDataTypes.InitializeTaskTray:
+                        case DtNewArrivalUpdateDataTypes.MyworkingFolder:
+                        case DtNewArrivalUpdateDataTypes.Check:
+                        case DtNewArrivalUpdateDataTypes.CheckAll:
+                        case DtNewArrivalUpdateDataTypes.ClearCollection:
+                        case DtNewArrivalUpdateDataTypes.UnsetFolderMonitoring:
+                        case DtNewArrivalUpdateDataTypes.ChangeNewArrivalPosition:
+                        case DtNewArrivalUpdateDataTypes.CheckAccessAutoExecutionFolder:
+                        case DtNewArrivalUpdateDataTypes.MoveExcludedDocumentAll:
+                        case DtNewArrivalUpdateDataTypes.AddFileToAutoExecutionFolder:
+                        case DtNewArrivalUpdateDataTypes.DeleteFileFromAutoExecutionFolder:
+                        case DtNewArrivalUpdateDataTypes.RenameFileInAutoExecutionFolder:
                             // These types are always appended in arrival order. Nothing already
                             // queued is merged or removed for them.
                             break;

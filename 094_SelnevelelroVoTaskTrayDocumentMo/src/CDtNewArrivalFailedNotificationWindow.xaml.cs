@@ -303,7 +303,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor {
                     // Only YES removes the entry. Any other result just restarts the timer.
                     if (DtMessageResult.Yes.Equals(resultData.MessageResult)) {
                         // はいボタンが押下された場合
-                        CDtNewArrivalUpdateQueueData data = new CDtNewArrivalUpdateQueueData(Selnevel.elroVo.Browser.Common.DtNewArrivalUpdateDataTypes.RemoveFromFailed, selectedItem.FolderPath);
+                        CDtNewArrivalUpdateQueueData data = new CDtNewArrivalUpdateQueueData(Selnevel.elroVo.Browser.Common.DtNewArrivalUpdateDataTypes.UnsetFolderMonitoring, selectedItem.FolderPath);
                         // The removal is queued before the local list changes. It is queued
                         // whether or not the entry is still found below. This constructor always
                         // tags the data as MonitoringFolder, whatever the item's FolderType.

@@ -97,7 +97,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
 						CDtNewArrivalDataManager.Instance.Enqueue(initTaskTrayInit);
 
 						// 初期表示で自動実行フォルダの監視を指示する
-						CDtNewArrivalUpdateQueueData autoExecutionJob = new CDtNewArrivalUpdateQueueData(DtNewArrivalFolderTypes.AutoExecutionFolder, DtNewArrivalUpdateDataTypes.MonitoringSubAutoExecutionFolders, string.Empty);
+						CDtNewArrivalUpdateQueueData autoExecutionJob = new CDtNewArrivalUpdateQueueData(DtNewArrivalFolderTypes.AutoExecutionFolder, DtNewArrivalUpdateDataTypes.CheckAccessAutoExecutionFolder, string.Empty);
 						CDtNewArrivalDataManager.Instance.Enqueue(autoExecutionJob);
 						// Cleared only after both jobs are enqueued. If Enqueue throws, the next
 						// pass tries the initial jobs again.
@@ -106,11 +106,11 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
 					else
 					{
 						// フォルダ監視
-						CDtNewArrivalUpdateQueueData job = new CDtNewArrivalUpdateQueueData(DtNewArrivalUpdateDataTypes.MonitoringFolder, string.Empty);
+						CDtNewArrivalUpdateQueueData job = new CDtNewArrivalUpdateQueueData(DtNewArrivalUpdateDataTypes.CheckAll, string.Empty);
 						CDtNewArrivalDataManager.Instance.Enqueue(job);
 
 						// 自動実行フォルダ監視
-						CDtNewArrivalUpdateQueueData autoExecutionJob = new CDtNewArrivalUpdateQueueData(DtNewArrivalFolderTypes.AutoExecutionFolder, DtNewArrivalUpdateDataTypes.MonitoringAutoExecutionFolders, string.Empty);
+						CDtNewArrivalUpdateQueueData autoExecutionJob = new CDtNewArrivalUpdateQueueData(DtNewArrivalFolderTypes.AutoExecutionFolder, DtNewArrivalUpdateDataTypes.MoveExcludedDocumentAll, string.Empty);
 						CDtNewArrivalDataManager.Instance.Enqueue(autoExecutionJob);
 					}
 				}
@@ -127,7 +127,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
 						}
 
 						// 初期表示で自動実行フォルダの監視を指示する
-						CDtNewArrivalUpdateQueueData job = new CDtNewArrivalUpdateQueueData(DtNewArrivalFolderTypes.AutoExecutionFolder, DtNewArrivalUpdateDataTypes.MonitoringSubAutoExecutionFolders, string.Empty);
+						CDtNewArrivalUpdateQueueData job = new CDtNewArrivalUpdateQueueData(DtNewArrivalFolderTypes.AutoExecutionFolder, DtNewArrivalUpdateDataTypes.CheckAccessAutoExecutionFolder, string.Empty);
 						CDtNewArrivalDataManager.Instance.Enqueue(job);
 
 						this.m_isInitializeMonitoring = false;

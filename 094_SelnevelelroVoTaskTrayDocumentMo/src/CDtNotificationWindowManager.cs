@@ -1114,7 +1114,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                 if (e != null && e.DocumentDataList != null)
                 {
                     // Import documents and documents with a null FilePath are left out of the
-                    // delete request. A DELETE request is queued even if the list ends up empty.
+                    // confirm request. The request is queued even if the list ends up empty.
                     List<string> filePathList = new List<string>();
                     //indogCLLのみの項目は無条件で返り値Make False
                     //右クリック2件以上フォルダ展開
@@ -1133,7 +1133,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                         }
                     }
 
-                    CDtNewArrivalUpdateQueueData newArrivalUpdateData = new CDtNewArrivalUpdateQueueData(DtNewArrivalUpdateDataTypes.Deleted, filePathList);
+                    CDtNewArrivalUpdateQueueData newArrivalUpdateData = new CDtNewArrivalUpdateQueueData(DtNewArrivalUpdateDataTypes.CONFIRM_INCOMING_DOCUMENT, filePathList);
                     CDtNewArrivalDataManager.Instance.Enqueue(newArrivalUpdateData);
                 }
             }
@@ -1181,7 +1181,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                   }
                 }
 
-                CDtNewArrivalUpdateQueueData newArrivalUpdateData = new CDtNewArrivalUpdateQueueData(DtNewArrivalUpdateDataTypes.Deleted, filePathList);
+                CDtNewArrivalUpdateQueueData newArrivalUpdateData = new CDtNewArrivalUpdateQueueData(DtNewArrivalUpdateDataTypes.CONFIRM_INCOMING_DOCUMENT, filePathList);
                 CDtNewArrivalDataManager.Instance.Enqueue(newArrivalUpdateData);
 
               }

@@ -697,11 +697,11 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
             {
                 switch (i_updateDataType)
                 {
-                    case DtNewArrivalUpdateDataTypes.ConfirmedFileAddition:
-                    case DtNewArrivalUpdateDataTypes.FailFileOccuredConfirmation:
-                    case DtNewArrivalUpdateDataTypes.FileConfirmationPendingReductionChecked:
+                    case DtNewArrivalUpdateDataTypes.Add:
+                    case DtNewArrivalUpdateDataTypes.Updated:
+                    case DtNewArrivalUpdateDataTypes.Deleted:
                     {
-                        // In the working folder the confirmation types expect a Dictionary<string,
+                        // In the working folder the document types expect a Dictionary<string,
                         // string>.
                         var fileInformationCollection = i_updateFileItemsList as Dictionary<string, string>;
                         if (null != fileInformationCollection)
@@ -714,7 +714,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                         break;
                     }
 
-                    case DtNewArrivalUpdateDataTypes.MonitorFolderFileAddition:
+                    case DtNewArrivalUpdateDataTypes.UpdateDocumentName:
                     {
                         // Exactly three strings are expected; any other count is dropped silently.
                         if (updateDataList != null && 3 == updateDataList.Count)
@@ -729,8 +729,8 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                     
                     case DtNewArrivalUpdateDataTypes.MonitorTargetViewCacheClear:
                     case DtNewArrivalUpdateDataTypes.MonitorTargetFileCacheClear:
-                    case DtNewArrivalUpdateDataTypes.NotificationWindowFolderErrorUpdate:
-                    case DtNewArrivalUpdateDataTypes.NotificationWindowReducedFilesUpdate:
+                    case DtNewArrivalUpdateDataTypes.Check:
+                    case DtNewArrivalUpdateDataTypes.ClearCollection:
                         {
                             newArrivalUpdateQueueData =
                                 new CDtNewArrivalUpdateQueueData(i_updateDataType);
@@ -747,7 +747,8 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                 
                 switch (i_updateDataType)
                 {
-                    case DtNewArrivalUpdateDataTypes.NotificationWindowForegroundWindowUpdate:
+                    case DtNewArrivalUpdateDataTypes.CheckAll:
+                    case DtNewArrivalUpdateDataTypes.ChangeNewArrivalPosition:
                        {
                             // This type needs no payload, and i_updateFileItemsList is ignored.
                             newArrivalUpdateQueueData = new CDtNewArrivalUpdateQueueData(i_updateDataType, string.Empty);
@@ -757,8 +758,8 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
 
                     case DtNewArrivalUpdateDataTypes.MonitorTargetViewCacheClear:
                     case DtNewArrivalUpdateDataTypes.MonitorTargetFileCacheClear:
-                    case DtNewArrivalUpdateDataTypes.MonitorFolderFileDeletion:
-                    case DtNewArrivalUpdateDataTypes.NewArrivalViewCacheReload:
+                    case DtNewArrivalUpdateDataTypes.UnsetFolderMonitoring:
+                    case DtNewArrivalUpdateDataTypes.Check:
                     case DtNewArrivalUpdateDataTypes.AutoExecutionTargetFolderViewCacheReload:
                     case DtNewArrivalUpdateDataTypes.SoundStop:
                     case DtNewArrivalUpdateDataTypes.NotificationWindowFailedFileArrivalUpdate:
@@ -805,9 +806,9 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                             break;
                         }
 
-                    case DtNewArrivalUpdateDataTypes.ConfirmedFileAddition:
-                    case DtNewArrivalUpdateDataTypes.FailFileOccuredConfirmation:
-                    case DtNewArrivalUpdateDataTypes.FileConfirmationPendingReductionChecked:
+                    case DtNewArrivalUpdateDataTypes.Add:
+                    case DtNewArrivalUpdateDataTypes.Updated:
+                    case DtNewArrivalUpdateDataTypes.Deleted:
                         {
                             if (null != updateDataList)
                             {
@@ -818,8 +819,8 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                             break;
                         }
 
-                    case DtNewArrivalUpdateDataTypes.MonitorItemUpdateEventRun:
-                    case DtNewArrivalUpdateDataTypes.MonitorItemUpdateEventRunAndDeleteFile:
+                    case DtNewArrivalUpdateDataTypes.UnRead:
+                    case DtNewArrivalUpdateDataTypes.Read:
                     case DtNewArrivalUpdateDataTypes.ExecuteRefreshTargetNodeUpdate:
                     case DtNewArrivalUpdateDataTypes.MonitorItemDeletion:
                         {
@@ -862,7 +863,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                             break;
                         }
 
-                    case DtNewArrivalUpdateDataTypes.MonitorFolderFileAddition:
+                    case DtNewArrivalUpdateDataTypes.UpdateDocumentName:
                         {
                         // Only null is checked, so the list needs at least two entries or the
                         // indexer throws ArgumentOutOfRangeException. Unlike the working-folder
@@ -2097,7 +2098,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                     // This is queued only when IsFolderAlwaysDisplayed turns on; turning it off
                     // queues nothing.
                     var newArrivalUpdateQueueData = 
-                        new CDtNewArrivalUpdateQueueData(DtNewArrivalUpdateDataTypes.SeitonFaxMonitorFolderUpdate, string.Empty);
+                        new CDtNewArrivalUpdateQueueData(DtNewArrivalUpdateDataTypes.CheckAll, string.Empty);
                     CDtNewArrivalDataManager.Instance.Enqueue(newArrivalUpdateQueueData);
                 }
                 m_isFolderAlwaysDisplayed = CDtSettigInfoHandler.TaskTraySetting.IsFolderAlwaysDisplayed;

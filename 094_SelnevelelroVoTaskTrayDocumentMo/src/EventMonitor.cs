@@ -780,7 +780,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                 case WatcherChangeTypes.All:
                     {
                         // file system table flush, dms connect after folder update
-                        costomData = new CDtNewArrivalUpdateQueueData(DtNewArrivalUpdateDataTypes.All, e.Directory);
+                        costomData = new CDtNewArrivalUpdateQueueData(DtNewArrivalUpdateDataTypes.Check, e.Directory);
                         break;
                     }
                 // Create|Deleteというときに呼ばれた

@@ -4,7 +4,6 @@ using System.Reflection;
 using Selnevel.iW.Common.Exception;
 using System.Globalization;
 
-using Selnevel.iW.Common.Library.File;
 using Selnevel.iW.Common.Library.Log;
 using System.Windows;
 
@@ -12,7 +11,6 @@ using System.Windows;
 using System.Windows.Forms;
 using Selnevel.elroVo.Editor.Integrate.Common;
 using Selnevel.elroVo.Editor.Binder.SettingsImportExport;
-using Selnevel.elroVo.Common.SettingsImportExportLibrary;
 
 namespace Selnevel.elroVo.Editor.Binder.SettingsImportExport
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using System.Windows;
-using Selnevel.iW.Common.Library.File;
 using Selnevel.elroVo.Library.UI;
 
 namespace Selnevel.elroVo.Editor.Binder.SettingsImportExport

@@ -2,7 +2,6 @@ using Selnevel.elroVo.Binder.PrintTemplate;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using Selnevel.iW.Common.Library.File;
 using Selnevel.iW.Common.Library.Log;
 
 namespace Selnevel.elroVo.Editor.Binder.SettingsImportExport

@@ -351,7 +351,7 @@ namespace Selnevel.elroVo.Editor.Annotation.DataConvert
             // Height are negative infinity, so code that tests the size must allow for both.
             // ShapeSettings and TextSettings start null. ZIndex stays -1 until a caller assigns
             // one. The restriction flags start at the enum's zero value.
-            AnnotationType = AnnotationTypes.UNKNOWN;
+            AnnotationType = AnnotationTypes.Unknown;
             ID = 0;
             ZIndex = -1;
             X = 0.0;
@@ -434,7 +434,7 @@ namespace Selnevel.elroVo.Editor.Annotation.DataConvert
         {
             // The capability checks are virtual. CDtESealAnnotationDrawingInfo overrides every one
             // of them to return false whatever the flags hold.
-            if (m_restrict.HasFlag(DtRestrictOperationFlags.MOVING))
+            if (m_restrict.HasFlag(DtRestrictOperationFlags.Move))
             {
                 return false;
             }
@@ -449,7 +449,7 @@ namespace Selnevel.elroVo.Editor.Annotation.DataConvert
         /// <returns> false:You can't resize.</returns>
         public virtual bool IsResizable()
         {
-            if (m_restrict.HasFlag(DtRestrictOperationFlags.RISIZING))
+            if (m_restrict.HasFlag(DtRestrictOperationFlags.Resize))
             {
                 return false;
             }
@@ -464,7 +464,7 @@ namespace Selnevel.elroVo.Editor.Annotation.DataConvert
         /// <returns> false:You can't copy.</returns>
         public virtual bool CanCopy()
         {
-            if (m_restrict.HasFlag(DtRestrictOperationFlags.COPYING))
+            if (m_restrict.HasFlag(DtRestrictOperationFlags.Copy))
             {
                 return false;
             }
@@ -479,7 +479,7 @@ namespace Selnevel.elroVo.Editor.Annotation.DataConvert
         /// <returns> false:You can't remove.</returns>
         public virtual bool CanRemove()
         {
-            if (m_restrict.HasFlag(DtRestrictOperationFlags.REMOVING))
+            if (m_restrict.HasFlag(DtRestrictOperationFlags.Remove))
             {
                 return false;
             }
@@ -494,7 +494,7 @@ namespace Selnevel.elroVo.Editor.Annotation.DataConvert
         /// <returns> false:You can't change zindex.</returns>
         public virtual bool CanChangeZindex()
         {
-            if (m_restrict.HasFlag(DtRestrictOperationFlags.ZINDEXING))
+            if (m_restrict.HasFlag(DtRestrictOperationFlags.ChangeZindex))
             {
                 return false;
             }
@@ -509,14 +509,14 @@ namespace Selnevel.elroVo.Editor.Annotation.DataConvert
         /// <returns> false:You can't group.</returns>
         public virtual bool CanGroup()
         {
-            if (m_restrict.HasFlag(DtRestrictOperationFlags.GROUPING))
+            if (m_restrict.HasFlag(DtRestrictOperationFlags.Group))
             {
                 return false;
             }
 
             // A group whose restrictions were set through CDtGroupInfo.SetRestrictFlag blocks
             // grouping for its members. This holds even when the annotation itself lacks the
-            // GROUPING flag.
+            // Group flag.
             if (this.GroupInfo != null && this.GroupInfo.IsUpdateRestrict)
             {
                 return false;
@@ -530,7 +530,7 @@ namespace Selnevel.elroVo.Editor.Annotation.DataConvert
         /// <returns> false:You can't group cancel.</returns>
         public virtual bool CanGroupCancel()
         {
-            if (m_restrict.HasFlag(DtRestrictOperationFlags.GROUP_CANCEL))
+            if (m_restrict.HasFlag(DtRestrictOperationFlags.GroupCancel))
             {
                 return false;
             }

@@ -61,52 +61,52 @@ namespace Selnevel.elroVo.Editor.Annotation.DataConvert
                 {
                     switch (i_annotationInfo.AnnotationType)
                     {
-                        case AnnotationTypes.Square:
-                        case AnnotationTypes.HighlightSquare:
-                        case AnnotationTypes.MarkSquare:
+                        case AnnotationTypes.RectAngle:
+                        case AnnotationTypes.Marker:
+                        case AnnotationTypes.MaskRectAngle:
                             result = makeSquareAnnotationInfo(i_annotationInfo);
                             break;
-                        case AnnotationTypes.PolygonDrawing:
+                        case AnnotationTypes.Polygon:
                             result = makePolygonAnnotationInfo(i_annotationInfo);
                             break;
                         case AnnotationTypes.Ellipse:
-                        case AnnotationTypes.CloudDrawing:
+                        case AnnotationTypes.MaskEllipse:
                             result = makeCircleAnnotationInfo(i_annotationInfo);
                             break;
                         case AnnotationTypes.Line:
                             result = makeLineAnnotationInfo(i_annotationInfo);
                             break;
-                        case AnnotationTypes.PolylineDrawing:
+                        case AnnotationTypes.Polyline:
                             result = makePolylineAnnotationInfo(i_annotationInfo);
                             break;
-                        case AnnotationTypes.FreeHandDrawing:
+                        case AnnotationTypes.Ink:
                             result = makeInkAnnotationInfo(i_annotationInfo);
                             break;
-                        case AnnotationTypes.FreeText:
-                        case AnnotationTypes.FreeTextMark:
-                        case AnnotationTypes.PlaceText:
-                        case AnnotationTypes.PlaceRepair:
+                        case AnnotationTypes.TextBox:
+                        case AnnotationTypes.Text:
+                        case AnnotationTypes.StickyNoteL:
+                        case AnnotationTypes.StickyNoteM:
                             result = makeFreeTextAnnotationInfo(i_annotationInfo);
                             break;
                         case AnnotationTypes.TextMemo:
                             result = makeCalloutAnnotationInfo(i_annotationInfo);
                             break;
-                        case AnnotationTypes.ImageStampSimple:
-                        case AnnotationTypes.ImageStampDetail:
+                        case AnnotationTypes.ImageStamp:
+                        case AnnotationTypes.Image:
                             result = makeImageStampAnnotationInfo(i_annotationInfo);
                             break;
-                        case AnnotationTypes.TextStampSimple:
-                        case AnnotationTypes.TextStampGeneral:
-                        case AnnotationTypes.VerticalTextStampGeneral:
+                        case AnnotationTypes.DateStamp:
+                        case AnnotationTypes.HorizontalTextStampV410:
+                        case AnnotationTypes.VerticalTextStampV410:
                             result = makeTextStampAnnotationInfo(i_annotationInfo);
                             break;
-                        case AnnotationTypes.TransformESealStamp:
+                        case AnnotationTypes.ESeal:
                             result = makeTemporaryESealAnnotationInfo(i_annotationInfo);
                             break;
-                        case AnnotationTypes.ManuscriptTextRectHighlight:
-                        case AnnotationTypes.ManuscriptTextUnderline:
-                        case AnnotationTypes.ManuscriptTextDeleteline:
-                        case AnnotationTypes.ManuscriptTextJump:
+                        case AnnotationTypes.Highlight:
+                        case AnnotationTypes.Underline:
+                        case AnnotationTypes.Strikethrough:
+                        case AnnotationTypes.TextNote:
                             result = makeManuscriptTextAnnotationInfo(i_annotationInfo);
                             break;
                         case AnnotationTypes.Unknown:
@@ -181,45 +181,45 @@ namespace Selnevel.elroVo.Editor.Annotation.DataConvert
                 {
                     switch (i_annotationInfo.AppAnnotationType)
                     {
-                        case AnnotationTypes.Square:
-                        case AnnotationTypes.HighlightSquare:
-                        case AnnotationTypes.MarkSquare:
+                        case AnnotationTypes.RectAngle:
+                        case AnnotationTypes.Marker:
+                        case AnnotationTypes.MaskRectAngle:
                             result = makeSquareAnnotationDrawingInfo(i_annotationInfo);
                             break;
-                        case AnnotationTypes.PolygonDrawing:
+                        case AnnotationTypes.Polygon:
                             result = makePolygonAnnotationDrawingInfo(i_annotationInfo);
                             break;
                         case AnnotationTypes.Ellipse:
-                        case AnnotationTypes.CloudDrawing:
+                        case AnnotationTypes.MaskEllipse:
                             result = makeCircleAnnotationDrawingInfo(i_annotationInfo);
                             break;
                         case AnnotationTypes.Line:
                             result = makeLineAnnotationDrawingInfo(i_annotationInfo);
                             break;
-                        case AnnotationTypes.PolylineDrawing:
+                        case AnnotationTypes.Polyline:
                             result = makePolylineAnnotationDrawingInfo(i_annotationInfo);
                             break;
-                        case AnnotationTypes.FreeHandDrawing:
+                        case AnnotationTypes.Ink:
                             result = makeInkAnnotationDrawingInfo(i_annotationInfo);
                             break;
-                        case AnnotationTypes.FreeText:
-                        case AnnotationTypes.FreeTextMark:
-                        case AnnotationTypes.PlaceText:
-                        case AnnotationTypes.PlaceRepair:
+                        case AnnotationTypes.TextBox:
+                        case AnnotationTypes.Text:
+                        case AnnotationTypes.StickyNoteL:
+                        case AnnotationTypes.StickyNoteM:
                             result = makeFreeTextAnnotationDrawingInfo(i_annotationInfo);
                             break;
                         case AnnotationTypes.TextMemo:
                             result = makeCalloutAnnotationDrawingInfo(i_annotationInfo);
                             break;
-                        case AnnotationTypes.ImageStampSimple:
-                        case AnnotationTypes.ImageStampDetail:
+                        case AnnotationTypes.ImageStamp:
+                        case AnnotationTypes.Image:
                             result = makeImageAnnotationDrawingInfo(i_annotationInfo);
                             break;
-                        case AnnotationTypes.TextStampSimple:
-                        case AnnotationTypes.TextStampGeneral:
-                        case AnnotationTypes.VerticalTextStampGeneral:
+                        case AnnotationTypes.DateStamp:
+                        case AnnotationTypes.HorizontalTextStampV410:
+                        case AnnotationTypes.VerticalTextStampV410:
                             if (CDtAnnotationCommon.IsVerticalStampEnabled() == false
-                                && i_annotationInfo.AppAnnotationType == AnnotationTypes.VerticalTextStampGeneral)
+                                && i_annotationInfo.AppAnnotationType == AnnotationTypes.VerticalTextStampV410)
                             {
                                 // With vertical stamps turned off, a stored vertical text stamp is
                                 // not dropped. It is rebuilt as an Unknown-type record carrying
@@ -234,22 +234,22 @@ namespace Selnevel.elroVo.Editor.Annotation.DataConvert
                         // Loading reads this type as CDtSignatureAnnotationInfo, while saving the
                         // same type goes through makeTemporaryESealAnnotationInfo as a stamp
                         // record.
-                        case AnnotationTypes.TransformESealStamp:
+                        case AnnotationTypes.ESeal:
                             result = makeSignatureAnnotationDrawingInfo(i_annotationInfo);
                             break;
-                        // A stored TemporaryESealStamp is loaded back as TransformESealStamp with
+                        // A stored TemporaryESeal is loaded back as ESeal with
                         // IsTemporary set. makeTemporaryESealAnnotationInfo does the reverse when
                         // saving, so the pair round-trips.
-                        case AnnotationTypes.TemporaryESealStamp:
+                        case AnnotationTypes.TemporaryESeal:
                             result = makeTemporaryESealAnnotationDrawingInfo(i_annotationInfo);
                             break;
                         case AnnotationTypes.Unknown:
                             result = makeUnknownAnnotationDrawingInfo(i_annotationInfo);
                             break;
-                        case AnnotationTypes.ManuscriptTextRectHighlight:
-                        case AnnotationTypes.ManuscriptTextUnderline:
-                        case AnnotationTypes.ManuscriptTextDeleteline:
-                        case AnnotationTypes.ManuscriptTextJump:
+                        case AnnotationTypes.Highlight:
+                        case AnnotationTypes.Underline:
+                        case AnnotationTypes.Strikethrough:
+                        case AnnotationTypes.TextNote:
                             result = makeManuscriptTextAnnotationDrawingInfo(i_annotationInfo);
                             break;
                         default:
@@ -361,8 +361,8 @@ namespace Selnevel.elroVo.Editor.Annotation.DataConvert
                 AnnotationTypes annotationType = i_drawingInfo.AnnotationType;
                 switch (annotationType)
                 {
-                    case AnnotationTypes.ImageStampSimple:
-                    case AnnotationTypes.ImageStampDetail:
+                    case AnnotationTypes.ImageStamp:
+                    case AnnotationTypes.Image:
 
                         // An image stamp's minimum is 2 on each side, or its current size when
                         // that is smaller. Example: a 1.5 by 10 stamp gives a minimum of 1.5 by 2,
@@ -385,14 +385,14 @@ namespace Selnevel.elroVo.Editor.Annotation.DataConvert
                     // Signatures and seals share a fixed minimum of 16 by 16, independent of line
                     // thickness.
                     case AnnotationTypes.Signature:
-                    case AnnotationTypes.ESealStamp:
-                    case AnnotationTypes.TemporaryESealStamp:
-                    case AnnotationTypes.TransformESealStamp:
+                    case AnnotationTypes.TemporarySignature:
+                    case AnnotationTypes.TemporaryESeal:
+                    case AnnotationTypes.ESeal:
                         result = new Size(s_signatureCriteriaMinimumSize, s_signatureCriteriaMinimumSize);
                         break;
 
                     case AnnotationTypes.Line:
-                    case AnnotationTypes.FreeHandDrawing:
+                    case AnnotationTypes.Ink:
                         result = new Size(s_criteriaMinimumSize, s_criteriaMinimumSize);
                         break;
 
@@ -525,13 +525,13 @@ namespace Selnevel.elroVo.Editor.Annotation.DataConvert
             args.BlockInfoList.Clear();
 
             // There is one block argument per entry of isValid. Invalid blocks are still added,
-            // with an empty text and Start alignment, so block indexes stay aligned.
+            // with an empty text and Left alignment, so block indexes stay aligned.
             Collection<bool> isValid = evaluationIsValid(i_stampAnnotationDrawingInfo);
 
             for (int i = 0; i < isValid.Count; i++)
             {
                 CDtTextStampBlockInfoArgs blockInfoArgs = new CDtTextStampBlockInfoArgs();
-                blockInfoArgs.Alignment = DtTextStampAlignment.Start;
+                blockInfoArgs.Alignment = DtTextStampAlignment.Left;
                 blockInfoArgs.IsValid = isValid[i];
                 blockInfoArgs.Text = string.Empty;
                 if (blockInfoArgs.IsValid)
@@ -576,10 +576,10 @@ namespace Selnevel.elroVo.Editor.Annotation.DataConvert
             if (textStampAnnotationDrawingInfo != null)
             {
                 stampBoxType = textStampAnnotationDrawingInfo.StampBoxType;
-                // An outer size is passed only in the two auto-size modes. Otherwise it stays
+                // An outer size is passed only in the outer-size and fixed-size modes. Otherwise it stays
                 // Size.Empty and the layout is not bound by a box size.
-                if ((textStampAnnotationDrawingInfo.StampSizings == DtTextStampSizings.AutoSize) 
-                   || (textStampAnnotationDrawingInfo.StampSizings == DtTextStampSizings.AutoSizeTxtStamp))
+                if ((textStampAnnotationDrawingInfo.StampSizings == DtTextStampSizings.SpecifiedOuterSize) 
+                   || (textStampAnnotationDrawingInfo.StampSizings == DtTextStampSizings.SpecifiedFixedSize))
                 {
                     // 90度・270度回転の場合は幅と高さを入れ替える
                     if ((textStampAnnotationDrawingInfo.RotateAngle == 90.0) || (textStampAnnotationDrawingInfo.RotateAngle == 270.0))
@@ -958,7 +958,7 @@ namespace Selnevel.elroVo.Editor.Annotation.DataConvert
 
             switch (i_drawingInfo.AnnotationType)
             {
-                case AnnotationTypes.VerticalTextStampGeneral:
+                case AnnotationTypes.VerticalTextStampV410:
                     direction = DtTextStampDirection.Vertical;
                     // Vertical stamps use a font name taken from the application resources with
                     // "@" put in front, which is the Windows naming convention for a font's
@@ -1074,14 +1074,14 @@ namespace Selnevel.elroVo.Editor.Annotation.DataConvert
             bool result = false;
             // Single-block styles (simple and vertical text stamp) always count as used, even with
             // no text and no font.
-            if (i_stampStyle == DtStampStyles.SimpleTextStamp || i_stampStyle == DtStampStyles.VTextStamp)
+            if (i_stampStyle == DtStampStyles.SimpleDate || i_stampStyle == DtStampStyles.Name)
             {
                 // テキストブロック、単体の場合、有効
                 result = true;
             }
-            else if (i_blockInfo.BlockType != DtBlockType.ParamNone)
+            else if (i_blockInfo.BlockType != DtBlockType.None)
             {
-                // For other styles, a block typed ParamNone is never used. Otherwise it is used
+                // For other styles, a block typed None is never used. Otherwise it is used
                 // when it has text, or when its font settings have a non-empty name and a size
                 // above zero.
                 if (!string.IsNullOrEmpty(i_blockInfo.Text))
@@ -1118,7 +1118,7 @@ namespace Selnevel.elroVo.Editor.Annotation.DataConvert
             {
                 // Only a temporary seal changes the stored type. A non-temporary one keeps the
                 // type passed to the constructor.
-                info.AppAnnotationType = AnnotationTypes.TemporaryESealStamp;
+                info.AppAnnotationType = AnnotationTypes.TemporaryESeal;
             }
 
             info.ExternalRect = new Rect(drawingInfo.X, drawingInfo.Y, drawingInfo.Width, drawingInfo.Height);
@@ -1150,18 +1150,18 @@ namespace Selnevel.elroVo.Editor.Annotation.DataConvert
             CDtManuscriptTextAnnotationInfo info = result as CDtManuscriptTextAnnotationInfo;
 
             info.Author = drawingInfo.Author;
-            // Highlight and jump marks store their fill color, while underline and strike-through
+            // Highlight and text note marks store their fill color, while underline and strike-through
             // marks store their line color. Any other type leaves Color and Transparency at their
             // defaults.
             switch (i_drawingInfo.AnnotationType)
             {
-                case AnnotationTypes.ManuscriptTextJump:
-                case AnnotationTypes.ManuscriptTextRectHighlight:
+                case AnnotationTypes.TextNote:
+                case AnnotationTypes.Highlight:
                     info.Color = CDtDataConvertCommon.ConvertToRGBColor(drawingInfo.ShapeSettings.FillColor);
                     info.Transparency = CDtDataConvertCommon.ConvertToTransparency(drawingInfo.Opacity);
                     break;
-                case AnnotationTypes.ManuscriptTextUnderline:
-                case AnnotationTypes.ManuscriptTextDeleteline:
+                case AnnotationTypes.Underline:
+                case AnnotationTypes.Strikethrough:
                     info.Color = CDtDataConvertCommon.ConvertToRGBColor(drawingInfo.ShapeSettings.LineColor);
                     info.Transparency = CDtDataConvertCommon.ConvertToTransparency(drawingInfo.Opacity);
                     break;
@@ -1301,11 +1301,11 @@ namespace Selnevel.elroVo.Editor.Annotation.DataConvert
             for (int index = 0; index < isValid.Count; index++)
             {
                 CDtPDFTextStampBlockInfo stampInfo = new CDtPDFTextStampBlockInfo();
-                stampInfo.BlockType = DtBlockType.ParamNone;
+                stampInfo.BlockType = DtBlockType.None;
                 CDtPDFTextBoxFontSettings confirmFontSetting = null;
 
                 // A valid block whose index has no matching drawing block is still added, but with
-                // BlockType ParamNone and a null font setting.
+                // BlockType None and a null font setting.
                 if (isValid[index] == true)
                 {
                     // フォント情報が渡されているかつ確定情報が存在
@@ -1316,7 +1316,7 @@ namespace Selnevel.elroVo.Editor.Annotation.DataConvert
                         bool isUse = (stampBlockInfo.IsUse == true);
 
                         // 有効化されている場合のみブロック種類を設定
-                        stampInfo.BlockType = isUse == false ? DtBlockType.ParamNone : stampBlockInfo.BlockType;
+                        stampInfo.BlockType = isUse == false ? DtBlockType.None : stampBlockInfo.BlockType;
 
                         // フレーム座標補正用
                         foreach (var textBoxInfo in i_textStampInfo.BlockInfoList[index].TextBoxInfo)
@@ -2098,11 +2098,11 @@ namespace Selnevel.elroVo.Editor.Annotation.DataConvert
         private static CDtAbstractAnnotationDrawingInfo makeTextStampAnnotationDrawingInfo(CDtAbstractAnnotationInfo i_annotationInfo)
         {
             CDtAbstractAnnotationDrawingInfo result = null;
-            // Only the General and vertical General types get the text-stamp subclass. A
-            // TextStampSimple stays a plain stamp drawing info, so the box, padding and size block
+            // Only the horizontal and vertical V410 types get the text-stamp subclass. A
+            // DateStamp stays a plain stamp drawing info, so the box, padding and size block
             // below is skipped for it.
-            if ((i_annotationInfo.AppAnnotationType == AnnotationTypes.TextStampGeneral) ||
-                (i_annotationInfo.AppAnnotationType == AnnotationTypes.VerticalTextStampGeneral))
+            if ((i_annotationInfo.AppAnnotationType == AnnotationTypes.HorizontalTextStampV410) ||
+                (i_annotationInfo.AppAnnotationType == AnnotationTypes.VerticalTextStampV410))
             {
                 result = new CDtTextStampAnnotationDrawingInfo(i_annotationInfo.AppAnnotationType, i_annotationInfo.AnnotationID);
             }
@@ -2218,7 +2218,7 @@ namespace Selnevel.elroVo.Editor.Annotation.DataConvert
             if (isNoneBox)
             {
                 // isNoneBox starts as true and only the text-stamp subclass can clear it. A
-                // TextStampSimple stamp, or one whose box type is None, therefore always gets a
+                // DateStamp stamp, or one whose box type is None, therefore always gets a
                 // transparent outline, whatever stroke color is stored.
                 drawingInfo.ShapeSettings.LineColor = Brushes.Transparent;
             }
@@ -2254,9 +2254,9 @@ namespace Selnevel.elroVo.Editor.Annotation.DataConvert
         /// <returns>注釈描画情報</returns>
         private static CDtAbstractAnnotationDrawingInfo makeTemporaryESealAnnotationDrawingInfo(CDtAbstractAnnotationInfo i_annotationInfo)
         {
-            // The drawing type is fixed to TransformESealStamp, whatever AppAnnotationType the
+            // The drawing type is fixed to ESeal, whatever AppAnnotationType the
             // stored record has.
-            CDtAbstractAnnotationDrawingInfo result = new CDtESealAnnotationDrawingInfo(AnnotationTypes.TransformESealStamp, i_annotationInfo.AnnotationID);
+            CDtAbstractAnnotationDrawingInfo result = new CDtESealAnnotationDrawingInfo(AnnotationTypes.ESeal, i_annotationInfo.AnnotationID);
             result.ShapeSettings = new CDtShapePropertySettings();
             CDtESealAnnotationDrawingInfo drawingInfo = result as CDtESealAnnotationDrawingInfo;
             CDtStampAnnotationInfo info = i_annotationInfo as CDtStampAnnotationInfo;
@@ -2371,9 +2371,9 @@ namespace Selnevel.elroVo.Editor.Annotation.DataConvert
             // of them, depending on the mark type.
             drawingInfo.ShapeSettings.FillColor = CDtDataConvertCommon.ConvertToSolidColorBrush(info.Color, 0.0);
             
-            if (i_annotationInfo.AppAnnotationType == AnnotationTypes.ManuscriptTextJump)
+            if (i_annotationInfo.AppAnnotationType == AnnotationTypes.TextNote)
             {
-                // Only jump marks get an update date. ToString without a format uses the current
+                // Only text note marks get an update date. ToString without a format uses the current
                 // culture, so the text differs between regional settings.
                 drawingInfo.UpdateDate = i_annotationInfo.EditDate.ToString();
             }
@@ -2484,8 +2484,8 @@ namespace Selnevel.elroVo.Editor.Annotation.DataConvert
             {
                 // Both arrow styles use the arrow unit length for the given width at a scale of
                 // 1.0.
-                case LineEndTypes.Arrow:
-                case LineEndTypes.BackOpenArrow:
+                case LineEndTypes.Allow:
+                case LineEndTypes.ReverseArrow:
                     result = CDtPDFModelCommon.GetArrowUnitLength(i_LineWidth, 1.0);
                     break;
                 // A circle end uses its unit radius as the length.

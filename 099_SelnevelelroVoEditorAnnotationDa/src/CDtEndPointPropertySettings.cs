@@ -32,63 +32,63 @@ namespace Selnevel.elroVo.Editor.Annotation.DataConvert
         private static readonly ListDictionary s_defaultSettingsDictionary = new ListDictionary 
         {
             {
-                LineEndTypes.CDtLineEnd_OpenArrowHead, new CDtEndPointPropertySettings() { 
+                LineEndTypes.Allow, new CDtEndPointPropertySettings() { 
                     ReflectsLineStyle = false, 
                     DrawsInnerLine = false, 
                     Length = 9.0,
                 }
             },
             {
-                LineEndTypes.CDtLineEnd_ClosedArrowHead, new CDtEndPointPropertySettings() { 
+                LineEndTypes.Triangle, new CDtEndPointPropertySettings() { 
                     ReflectsLineStyle = false, 
                     DrawsInnerLine = true, 
                     Length = 9.0,
                 }
             },
             {
-                LineEndTypes.CDtLineEnd_ReverseOpenArrowHead, new CDtEndPointPropertySettings() { 
+                LineEndTypes.ReverseArrow, new CDtEndPointPropertySettings() { 
                     ReflectsLineStyle = false, 
                     DrawsInnerLine = false, 
                     Length = 9.0,
                 }
             },
             {
-                LineEndTypes.CDtLineEnd_ReverseClosedArrowHead, new CDtEndPointPropertySettings() { 
+                LineEndTypes.ReverseTriangle, new CDtEndPointPropertySettings() { 
                     ReflectsLineStyle = false, 
                     DrawsInnerLine = false, 
                     Length = 9.0,
                 }
             },
             {
-                LineEndTypes.CDtLineEnd_Circle, new CDtEndPointPropertySettings() { 
+                LineEndTypes.Circle, new CDtEndPointPropertySettings() { 
                     ReflectsLineStyle = false, 
                     DrawsInnerLine = false, 
                     Length = 3.0,
                 }
             },
             {
-                LineEndTypes.CDtLineEnd_Butt, new CDtEndPointPropertySettings() { 
+                LineEndTypes.Butt, new CDtEndPointPropertySettings() { 
                     ReflectsLineStyle = false, 
                     DrawsInnerLine = false, 
                     Length = 3.0,
                 }
             },
             {
-                LineEndTypes.CDtLineEnd_Square, new CDtEndPointPropertySettings() { 
+                LineEndTypes.Square, new CDtEndPointPropertySettings() { 
                     ReflectsLineStyle = false, 
                     DrawsInnerLine = false, 
                     Length = 6.0,
                 }
             },
             {
-                LineEndTypes.CDtLineEnd_ReverseCircle, new CDtEndPointPropertySettings() { 
+                LineEndTypes.Slash, new CDtEndPointPropertySettings() { 
                     ReflectsLineStyle = false, 
                     DrawsInnerLine = false, 
                     Length = 6.0,
                 }
             },
             {
-                LineEndTypes.CDtLineEnd_Diamond, new CDtEndPointPropertySettings() { 
+                LineEndTypes.Diamond, new CDtEndPointPropertySettings() { 
                     ReflectsLineStyle = false, 
                     DrawsInnerLine = false, 
                     Length = 18.0,

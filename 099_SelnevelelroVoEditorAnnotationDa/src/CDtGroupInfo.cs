@@ -57,7 +57,7 @@ namespace Selnevel.elroVo.Editor.Annotation.DataConvert
         {
             // Restrictions start at DT_RESTRICT_NONE, and IsUpdateRestrict stays false until
             // SetRestrictFlag is called.
-            this.m_restrict = DtRestrictOperationFlags.DT_RESTRICT_NONE;
+            this.m_restrict = DtRestrictOperationFlags.None;
             this.m_groupIDList = new List<uint>();
             this.Selected = false;
             this.X = 0.0;
@@ -157,7 +157,7 @@ namespace Selnevel.elroVo.Editor.Annotation.DataConvert
         /// <returns> false:You can't move.</returns>
         public bool IsMovable()
         {
-            if (m_restrict.HasFlag(DtRestrictOperationFlags.MOVING))
+            if (m_restrict.HasFlag(DtRestrictOperationFlags.Move))
             {
                 return false;
             }
@@ -181,7 +181,7 @@ namespace Selnevel.elroVo.Editor.Annotation.DataConvert
         /// <returns> false:You can't copy.</returns>
         public bool CanCopy()
         {
-            if (m_restrict.HasFlag(DtRestrictOperationFlags.COPYING))
+            if (m_restrict.HasFlag(DtRestrictOperationFlags.Copy))
             {
                 return false;
             }
@@ -196,7 +196,7 @@ namespace Selnevel.elroVo.Editor.Annotation.DataConvert
         /// <returns> false:You can't remove.</returns>
         public bool CanRemove()
         {
-            if (m_restrict.HasFlag(DtRestrictOperationFlags.REMOVING))
+            if (m_restrict.HasFlag(DtRestrictOperationFlags.Remove))
             {
                 return false;
             }
@@ -211,7 +211,7 @@ namespace Selnevel.elroVo.Editor.Annotation.DataConvert
         /// <returns> false:You can't change zindex.</returns>
         public bool CanChangeZindex()
         {
-            if (m_restrict.HasFlag(DtRestrictOperationFlags.ZINDEXING))
+            if (m_restrict.HasFlag(DtRestrictOperationFlags.ChangeZindex))
             {
                 return false;
             }
@@ -226,7 +226,7 @@ namespace Selnevel.elroVo.Editor.Annotation.DataConvert
         /// <returns> false:You can't group.</returns>
         public bool CanGroup()
         {
-            if (m_restrict.HasFlag(DtRestrictOperationFlags.GROUPING))
+            if (m_restrict.HasFlag(DtRestrictOperationFlags.Group))
             {
                 return false;
             }
@@ -241,7 +241,7 @@ namespace Selnevel.elroVo.Editor.Annotation.DataConvert
         /// <returns> false:You can't group cancel.</returns>
         public bool CanGroupCancel()
         {
-            if (m_restrict.HasFlag(DtRestrictOperationFlags.GROUP_CANCEL))
+            if (m_restrict.HasFlag(DtRestrictOperationFlags.GroupCancel))
             {
                 return false;
             }

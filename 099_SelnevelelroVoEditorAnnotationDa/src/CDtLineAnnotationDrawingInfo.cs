@@ -150,14 +150,14 @@ namespace Selnevel.elroVo.Editor.Annotation.DataConvert
         {
             // The settings object must exist before the type is assigned. The type setter calls
             // Initialize on it and would fail on null.
-            this.StartLinePointSettings = new CDtEndPointPropertySettings(LineEndTypes.CDtLineEnd_None); 
+            this.StartLinePointSettings = new CDtEndPointPropertySettings(LineEndTypes.None); 
             // If the field already holds this value, the setter does nothing and the settings keep
             // what the constructor call above gave them.
-            this.StartLineType = LineEndTypes.CDtLineEnd_None; 
+            this.StartLineType = LineEndTypes.None; 
             // Both end points start at (0,0) until real coordinates are set.
             this.StartLinePoint = new Point();
-            this.EndLinePointSettings = new CDtEndPointPropertySettings(LineEndTypes.CDtLineEnd_None); 
-            this.EndLineType = LineEndTypes.CDtLineEnd_None; 
+            this.EndLinePointSettings = new CDtEndPointPropertySettings(LineEndTypes.None); 
+            this.EndLineType = LineEndTypes.None; 
             this.EndLinePoint = new Point();
         }
 

@@ -183,7 +183,7 @@ namespace Selnevel.elroVo.Editor.Annotation.DataConvert
             this.FillColor = Brushes.Transparent;
             // The type is set before the thickness, so the pattern is built twice. The result from
             // the thickness setter is the one kept.
-            LineType = LineTypes.CDtLine_Solid;
+            LineType = LineTypes.Solid;
             this.LineThickness = 0.0;
             // Starts empty, never null, which Clone relies on when it reads Count.
             this.VerticesPositions = new List<Point>();
@@ -284,7 +284,7 @@ namespace Selnevel.elroVo.Editor.Annotation.DataConvert
             object retObj = null;
             switch (i_property)
             {
-                case AnnotationPropertyType.LineType:
+                case AnnotationPropertyType.LineStyle:
                     retObj = this.LineType;
                     break;
                 case AnnotationPropertyType.LineColor:
@@ -294,7 +294,7 @@ namespace Selnevel.elroVo.Editor.Annotation.DataConvert
                 case AnnotationPropertyType.FillColor:
                     retObj = this.FillColor;
                     break;
-                case AnnotationPropertyType.LineThickness:
+                case AnnotationPropertyType.LineWidth:
                     // The thickness comes back as a boxed double.
                     retObj = this.LineThickness;
                     break;

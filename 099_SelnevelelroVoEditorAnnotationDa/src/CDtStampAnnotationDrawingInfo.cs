@@ -408,7 +408,7 @@ namespace Selnevel.elroVo.Editor.Annotation.DataConvert
         public override bool IsResizable()
         {
             // 日時スタンプはハンドルを表示しない
-            if (this.AnnotationType == AnnotationTypes.DateTimestamp)
+            if (this.AnnotationType == AnnotationTypes.DateStamp)
             {
                 return false;
             }

@@ -98,7 +98,7 @@ namespace Selnevel.elroVo.Editor.Annotation.DataConvert
             this.DatePatternFormat = null;
             this.PaddingTopBottom = 0;
             this.PaddingLeftRight = 0;
-            this.StampType = DtStampStyles.Beta;
+            this.StampType = DtStampStyles.Text;
             // Needs a running WPF Application with an application resource under this key holding
             // a boxed double. A missing key makes FindResource throw, and an int resource fails
             // the cast.

@@ -31,5 +31,17 @@ namespace Selnevel.elroVo.DocumentModel.Common
 
         /// <summary>データベースエンジンが見つからない</summary>
         CDtAccessDBEngineNotFoundExceptionOccur,
+
+        /// <summary>グループのサムネイルを作成できなかった</summary>
+        CreateGroupThumbnailError,
+
+        /// <summary>注釈を復元できなかった</summary>
+        RestoreAnnotationError,
+
+        /// <summary>可変DBの出力を取り消した</summary>
+        VariableDBError_CANCEL,
+
+        /// <summary>可変DBを出力できなかった</summary>
+        VariableDBError_FAILED,
     }
 }

@@ -46,5 +46,17 @@ namespace Selnevel.elroVo.DocumentModel.Common
 
         /// <summary>EDocの処理でエラーが発生した</summary>
         EDOC_ERRROR,
+
+        /// <summary>パスワードで保護された文書</summary>
+        NeedPassword,
+
+        /// <summary>変換済みの文書</summary>
+        AlreadyConvert,
+
+        /// <summary>変換せずに文書を取り込んで開く</summary>
+        ForceSilentSync,
+
+        /// <summary>文書データの移行が必要</summary>
+        NeedMigrateDocData,
     }
 }

@@ -1577,17 +1577,17 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             if (updateTargetData.UpdateTargetStatus.Equals(DtUpdateTargetStatus.Add))
                             {
                                 // 検索フォルダがAddされたら、「モニタ対象に加える」
-                                documentMonitorWindowDelegate.DynamicInvoke(updateTargetData.FolderPath, false, DtNewArrivalUpdateDataTypes.FileMonitorTargetAdd);
+                                documentMonitorWindowDelegate.DynamicInvoke(updateTargetData.FolderPath, false, DtNewArrivalUpdateDataTypes.Check);
                             }
                             else if (updateTargetData.UpdateTargetStatus.Equals(DtUpdateTargetStatus.Change))
                             {
                                 // 検索フォルダがSwapされたら、「モニタリング対象から削除される」ので本来ならこんな簡単な処理ではない
-                                documentMonitorWindowDelegate.DynamicInvoke(updateTargetData.FolderPath, false, DtNewArrivalUpdateDataTypes.FileMonitorTargetResetExtern);
+                                documentMonitorWindowDelegate.DynamicInvoke(updateTargetData.FolderPath, false, DtNewArrivalUpdateDataTypes.Check);
                             }
                             else if (updateTargetData.UpdateTargetStatus.Equals(DtUpdateTargetStatus.Remove))
                             {
                                 // 「モニタ対象から削除される」
-                                documentMonitorWindowDelegate.DynamicInvoke(updateTargetData.FolderPath, false, DtNewArrivalUpdateDataTypes.FileMonitorTargetRemove);
+                                documentMonitorWindowDelegate.DynamicInvoke(updateTargetData.FolderPath, false, DtNewArrivalUpdateDataTypes.UnsetFolderMonitoring);
                             }
                             else
                             {

@@ -1192,7 +1192,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     else if (DtCommandManagerType.CabinetCommandManager.Equals(i_commandManagerType))
                     {
                         pluginModuleName = "CabinetCommandManager";
-                        assemblyQualifiedName = "elroVo.Browser.CabinetCommand, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null";
+                        assemblyQualifiedName = "elroVo, Culture=neutral, PublicKeyToken=null";
                         typeName = "Selnevel.elroVo.Browser.Command.Cabinet.CDtCabinetCommandManager";
                         commandManager = CDtPlugInHelper.CreateInstance(new CDtAssemblyManageData(string.Empty, assemblyQualifiedName, typeName, configParameter, pluginModuleName)) as IDtCommandManager;
                         commandManager.InitializeMember(this);

@@ -57,7 +57,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 return;
             }
 
-            if (i_updateDataType.Equals(DtNewArrivalUpdateDataTypes.RenameFilePath))
+            if (i_updateDataType.Equals(DtNewArrivalUpdateDataTypes.UpdateDocumentName))
             {
                 var laI_fileItem = i_fileItemsList as List<string>;
 
@@ -92,7 +92,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 var laI_fileItemDictionary = i_fileItemsList as Dictionary<string, string>;
 
-                if (laI_fileItemDictionary != null)
+                if (laI_fileItemDictionary == null)
                 {
                     return;
                 }
@@ -206,7 +206,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             }
 
           
-            if (i_updateDataType.Equals(DtNewArrivalUpdateDataTypes.RenameFilePath))
+            if (i_updateDataType.Equals(DtNewArrivalUpdateDataTypes.UpdateDocumentName))
             {
                 updateRenameDocumentMonitor(i_logicViewModel, i_fileItemsList, i_updateDataType, isSearchWindow, selectedFolderPath);
             }
@@ -823,10 +823,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                 if (updateDocumentMonitorWindowDelegate != null)
                 {
-                    // DtNewArrivalUpdateDataTypes is combined as flags here. A null list with
-                    // Archived | AutoExecute asks the window for a full refresh instead of
+                    // A null list with CheckAll asks the window for a full refresh instead of
                     // per-file changes.
-                    DtNewArrivalUpdateDataTypes loO_updateDataTypes = DtNewArrivalUpdateDataTypes.Archived | DtNewArrivalUpdateDataTypes.AutoExecute;
+                    DtNewArrivalUpdateDataTypes loO_updateDataTypes = DtNewArrivalUpdateDataTypes.CheckAll;
                     i_agent.BeginInvoke(updateDocumentMonitorWindowDelegate, new object[] { null, false, loO_updateDataTypes });
                 }
             }
@@ -1254,16 +1253,15 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     var updateDocumentMonitorWindowDelegate = i_agent.MainBrowserController.UpdateDocumentMonitorWindowDelegate;
                     if (updateDocumentMonitorWindowDelegate != null)
                     {
-                        // In this overload a cancelled emphasis is always reported as Opened. The
-                        // folder overload reports EmphasisCancel unless a document open triggered
-                        // it.
+                        // In this overload a cancelled emphasis is always reported as Read, as the
+                        // folder overload reports it.
                         if (i_isSetEmphasis)
                         {
-                            i_agent.BeginInvoke(updateDocumentMonitorWindowDelegate, new object[] { i_setEmphasisItemPathList, false, DtNewArrivalUpdateDataTypes.Emphasized });
+                            i_agent.BeginInvoke(updateDocumentMonitorWindowDelegate, new object[] { i_setEmphasisItemPathList, false, DtNewArrivalUpdateDataTypes.UnRead });
                         }
                         else
                         {
-                            i_agent.BeginInvoke(updateDocumentMonitorWindowDelegate, new object[] { i_setEmphasisItemPathList, false, DtNewArrivalUpdateDataTypes.Opened });
+                            i_agent.BeginInvoke(updateDocumentMonitorWindowDelegate, new object[] { i_setEmphasisItemPathList, false, DtNewArrivalUpdateDataTypes.Read });
                         }
                     }
 
@@ -1555,21 +1553,21 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 return;
             }
 
-            // There are three notices: Emphasized when setting, EmphasisCancel when clearing by
-            // hand, and Opened when clearing because the document was opened.
+            // Setting the emphasis is reported as UnRead, clearing it (by hand or because the
+            // document was opened) as Read.
             if (i_isSetEmphasis)
             {
-                i_agent.BeginInvoke(loO_updateDocumentMonitorWindowDelegate, new object[] { setEmphasisItemPathList, false, DtNewArrivalUpdateDataTypes.Emphasized });
+                i_agent.BeginInvoke(loO_updateDocumentMonitorWindowDelegate, new object[] { setEmphasisItemPathList, false, DtNewArrivalUpdateDataTypes.UnRead });
             }
             else
             {
                 if (i_isFileOpen == false)
                 {
-                    i_agent.BeginInvoke(loO_updateDocumentMonitorWindowDelegate, new object[] { setEmphasisItemPathList, false, DtNewArrivalUpdateDataTypes.EmphasisCancel });
+                    i_agent.BeginInvoke(loO_updateDocumentMonitorWindowDelegate, new object[] { setEmphasisItemPathList, false, DtNewArrivalUpdateDataTypes.Read });
                 }
                 else
                 {
-                    i_agent.BeginInvoke(loO_updateDocumentMonitorWindowDelegate, new object[] { setEmphasisItemPathList, false, DtNewArrivalUpdateDataTypes.Opened });
+                    i_agent.BeginInvoke(loO_updateDocumentMonitorWindowDelegate, new object[] { setEmphasisItemPathList, false, DtNewArrivalUpdateDataTypes.Read });
                 }
             }
         }

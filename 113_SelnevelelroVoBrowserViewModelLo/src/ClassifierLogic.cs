@@ -373,7 +373,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 {
                     // Only the keys, the metadata paths, carry data here. getDeleteMetaDataList
                     // leaves every value empty.
-                    CDtMonitorTargetUpdate.UpdateMonitorWindowForWorkingFolder(i_worker.LogicViewModel, deleteMetaDataList, DtNewArrivalUpdateDataTypes.Errored);
+                    CDtMonitorTargetUpdate.UpdateMonitorWindowForWorkingFolder(i_worker.LogicViewModel, deleteMetaDataList, DtNewArrivalUpdateDataTypes.Deleted);
                 }
 
                 // UniflowHFへエラードキュメントを送信する
@@ -492,7 +492,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 {
                     // Here the values are file leaf names, unlike the empty values passed from
                     // SendWorkingFolderErrorFiles.
-                    CDtMonitorTargetUpdate.UpdateMonitorWindowForWorkingFolder(i_worker.LogicViewModel, deletedDictionary, DtNewArrivalUpdateDataTypes.Errored);
+                    CDtMonitorTargetUpdate.UpdateMonitorWindowForWorkingFolder(i_worker.LogicViewModel, deletedDictionary, DtNewArrivalUpdateDataTypes.Deleted);
                 }
             }
             finally

@@ -195,7 +195,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 CDtMessageBoxResultData resultData = new CDtMessageBoxResultData();
 
                 // Retry is set before Close so the Closed handler keeps it instead of mapping it
-                // to Cancel. Success later sets Yes, and a lockout or other SOAP fault sets No.
+                // to Cancel. Success later sets OK, and a lockout or other SOAP fault sets No.
                 this.Result = DtBrowserDialogResult.Retry;
 
                 //閉じる
@@ -261,7 +261,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                     // On false, the login failed message is shown and Result stays Retry.
                     if (m_customMenuButton.LoginDevice(id, m_passwdTextBox.Password, domain, m_authType))
                     {
-                        this.Result = DtBrowserDialogResult.Yes;
+                        this.Result = DtBrowserDialogResult.OK;
                     }
                     else
                     {
@@ -363,8 +363,8 @@ namespace Selnevel.elroVo.Browser.Dialog
         /// </summary>
         private void deviceLogonDialogClose()
         {
-            // Yes, Retry and Cancel pass through unchanged; any other value becomes Cancel.
-            if (this.Result != DtBrowserDialogResult.Cancel && this.Result != DtBrowserDialogResult.Yes &&
+            // OK, Retry and Cancel pass through unchanged; any other value becomes Cancel.
+            if (this.Result != DtBrowserDialogResult.Cancel && this.Result != DtBrowserDialogResult.OK &&
                 this.Result != DtBrowserDialogResult.Retry)
             {
                 this.Result = DtBrowserDialogResult.Cancel;

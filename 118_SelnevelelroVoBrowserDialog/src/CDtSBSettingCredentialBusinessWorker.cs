@@ -348,7 +348,7 @@ namespace Selnevel.elroVo.Browser.Dialog
             try
             {
                 CDtDefines.Logger.LogComment(
-                    (uint)LogFlag.CustumMenuLvL3, 
+                    15u, 
                     "CDtCustomMenuButton:HasCustomMenuService Device={0} at {1}", 
                     i_targetInfo, 
                     locationName);
@@ -407,7 +407,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                     string port = CDtDeviceManager.Instance.GetMeapHttpPort().ToString(CultureInfo.InvariantCulture);
 
                     CDtDefines.Logger.LogComment(
-                        (uint)LogFlag.CustumMenuLvL3,
+                        15u,
                         "CDtCustomMenuButton:PrepareCustomMenuService Device={0} Port={1} at {2}",
                         i_targetInfo,
                         port,
@@ -418,7 +418,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 else
                 {
                     CDtDefines.Logger.LogComment(
-                        (uint)LogFlag.CustumMenuLvL3,
+                        15u,
                         "CDtCustomMenuButton:PrepareCustomMenuService Device={0} Port=Default at {1}",
                         i_targetInfo,
                         locationName);
@@ -470,7 +470,7 @@ namespace Selnevel.elroVo.Browser.Dialog
             try
             {
                 CDtDefines.Logger.LogComment(
-                    (uint)LogFlag.CustumMenuLvL3,
+                    15u,
                     "CDtCustomMenuButton:GetWLSPolicy at {0}",
                     locationName);
 
@@ -553,7 +553,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                             // The domain comparison is ordinal and case-sensitive, so "CORP" does
                             // not match "corp".
                             CDtDefines.Logger.LogComment(
-                                (uint)LogFlag.CustumMenuLvL3,
+                                15u,
                                 "CDtCustomMenuButton:LoginDeviceWithPCCredential at {0}",
                                 locationName);
 
@@ -571,7 +571,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                     else if (AuthTypes.Basic == deviceAuthType.authType)
                     {
                         CDtDefines.Logger.LogComment(
-                            (uint)LogFlag.CustumMenuLvL3,
+                            15u,
                             "CDtCustomMenuButton:LoginDevice AuthType={0} at {1}",
                             AuthTypes.Basic,
                             locationName);

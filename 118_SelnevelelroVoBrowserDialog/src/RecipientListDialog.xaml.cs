@@ -242,7 +242,7 @@ namespace Selnevel.elroVo.Browser.Dialog
         private void okButtonClickHandler(object i_sender, RoutedEventArgs i_e)
         {
             // Result is set before Close so that the closing handler does not turn it into Cancel.
-            this.Result = Selnevel.elroVo.Browser.Common.DtBrowserDialogResult.OK_CANCEL_RESULT_OK;
+            this.Result = Selnevel.elroVo.Browser.Common.DtBrowserDialogResult.OK;
             this.Close();
         }
 
@@ -326,7 +326,7 @@ namespace Selnevel.elroVo.Browser.Dialog
             DtBrowserDialogResult result = dialog.ShowDialog();
 
             // OKであれば設定を行う
-            if (DtBrowserDialogResult.OK_CANCEL_RESULT_OK.Equals(result))
+            if (DtBrowserDialogResult.OK.Equals(result))
             {
                 // Columns change only on OK. Cancel leaves the current columns and sort unchanged.
                 this.m_dialogVM.ColumnConfig.SetColumns(dialog.GetColumnItems());
@@ -368,9 +368,9 @@ namespace Selnevel.elroVo.Browser.Dialog
         {
             // Only an unchanged default result becomes Cancel. OK or any other result set earlier
             // is kept.
-            if (Selnevel.elroVo.Browser.Common.DtBrowserDialogResult.OK_CANCEL_RESULT_DEFAULT.Equals(this.Result))
+            if (Selnevel.elroVo.Browser.Common.DtBrowserDialogResult.None.Equals(this.Result))
             {
-                this.Result = Selnevel.elroVo.Browser.Common.DtBrowserDialogResult.OK_CANCEL_RESULT_CANCEL;
+                this.Result = Selnevel.elroVo.Browser.Common.DtBrowserDialogResult.Cancel;
             }
         }
 

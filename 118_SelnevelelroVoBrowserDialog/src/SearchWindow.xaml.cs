@@ -66,7 +66,7 @@ namespace Selnevel.elroVo.Browser.Dialog
             set
             {
                 m_editBox = value;
-                CDtDefines.Logger.LogComment(LogConstParam.ThrainBase, "CDtSearchWindow.EditBox setted [{0}].", m_editBox);
+                CDtDefines.Logger.LogComment(1u, "CDtSearchWindow.EditBox setted [{0}].", m_editBox);
             }
         }
 
@@ -335,7 +335,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 // ※プレビューがズーム編集位置調整ポップアップの場合、フォーカスがポップアップに移っている状態なので、その場合は除外する。
                 else if (m_previewPane.IsEditorProcessPreviewing
                     && m_previewPane.ControlData.EditorProcessManager != null
-                    && !m_previewPane.ControlData.EditorProcessManager.IsOpenPopupZoomLabel(DtPreviewWindow.SimpleCompareWindow))
+                    && !m_previewPane.ControlData.EditorProcessManager.IsOpenPopupZoomLabel(DtPreviewWindow.SearchWindow))
                 {
                     // Focus is set later through the dispatcher, after the current mouse event has
                     // finished.
@@ -355,7 +355,7 @@ namespace Selnevel.elroVo.Browser.Dialog
             if (null == i_e
                 || i_e.NewSize.Height < MinHeight || i_e.NewSize.Width < MinWidth)
             {
-                CDtDefines.Logger.LogComment(LogConstParam.ThrainMethod,
+                CDtDefines.Logger.LogComment(15u,
                     "SearchWindow NewSize is smaller than MinWidth or MinHeight: NewSize=({0}) < MinSize=({1},{2})", null != i_e ? i_e.NewSize : Size.Empty, this.MinWidth, this.MinHeight);
                 return;
             }
@@ -405,7 +405,7 @@ namespace Selnevel.elroVo.Browser.Dialog
             // ドラッグ中断ならドラッグ処理を中断する
             if (CDtDragDropManager.GetInstance().IsDragCancel)
             {
-                CDtDefines.Logger.LogComment(LogConstParam.ThrainMethod, 
+                CDtDefines.Logger.LogComment(15u, 
                                             "Drag Canceled at {0}", this.GetType().Name + "." + CIwLogger.GetMethodName());
 
                 e.Action = DragAction.Cancel;

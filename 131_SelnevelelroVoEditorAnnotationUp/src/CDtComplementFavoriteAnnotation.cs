@@ -521,7 +521,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
             this.getFavoriteAnnotationNode(io_document, FAVORITEANNOTATION_ANNOTATIONTYPE_TAG).InnerText = "HorizontalTextStampV410";
 
             XmlNode stampTypeNode = createFavoriteAnnotationNode(io_document, FAVORITEANNOTATION_STAMPTYPE_TAG);
-            stampTypeNode.InnerText = DtStampStyles.Type10.ToString();
+            stampTypeNode.InnerText = DtStampStyles.Text.ToString();
             io_document.DocumentElement.AppendChild(stampTypeNode);
 
             XmlNode blockDataListNode = createFavoriteAnnotationNode(io_document, FAVORITEANNOTATION_BLOCKDATALIST_TAG);
@@ -537,8 +537,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
             bool usedMiddle = false;
             bool usedLower = false;
             // A non-empty lower line forces a middle block even when the middle line is missing or
-            // empty. Upper "A", middle empty and lower "B" gives three blocks: Stamp "A", Text "",
-            // Stamp "B". Upper "A" and middle "M" with lower empty gives two blocks; upper alone
+            // empty. Upper "A", middle empty and lower "B" gives three blocks: Normal "A", Date "",
+            // Normal "B". Upper "A" and middle "M" with lower empty gives two blocks; upper alone
             // gives one.
             if ((lowerTextNode != null) && (string.IsNullOrEmpty(lowerTextNode.InnerText) == false))
             {
@@ -557,18 +557,18 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
             }
 
             // The upper block is always written, with empty text if UpperText is absent.
-            XmlNode BlockDataNode = createBlockDataNode(io_document, DtBlockType.Stamp.ToString(), upperTextNode, textPropertyNode, alignmentNode);
+            XmlNode BlockDataNode = createBlockDataNode(io_document, DtBlockType.Normal.ToString(), upperTextNode, textPropertyNode, alignmentNode);
             blockDataListNode.AppendChild(BlockDataNode);
 
             if (usedMiddle == true)
             {
-                BlockDataNode = createBlockDataNode(io_document, DtBlockType.Text.ToString(), middleTextNode, textPropertyNode, alignmentNode);
+                BlockDataNode = createBlockDataNode(io_document, DtBlockType.Date.ToString(), middleTextNode, textPropertyNode, alignmentNode);
                 blockDataListNode.AppendChild(BlockDataNode);
             }
 
             if (usedLower == true)
             {
-                BlockDataNode = createBlockDataNode(io_document, DtBlockType.Stamp.ToString(), lowerTextNode, textPropertyNode, alignmentNode);
+                BlockDataNode = createBlockDataNode(io_document, DtBlockType.Normal.ToString(), lowerTextNode, textPropertyNode, alignmentNode);
                 blockDataListNode.AppendChild(BlockDataNode);
             }
 
@@ -597,7 +597,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
 
             XmlNode textNode = getFavoriteAnnotationNode(io_document, FAVORITEANNOTATION_TEXT_TAG);
 
-            XmlNode blockNode = createBlockDataNode(io_document, DtBlockType.Text.ToString(), textNode, textPropertyNode, null);
+            XmlNode blockNode = createBlockDataNode(io_document, DtBlockType.Date.ToString(), textNode, textPropertyNode, null);
             blockDataListNode.AppendChild(blockNode);
 
             io_document.DocumentElement.AppendChild(blockDataListNode);

@@ -2123,10 +2123,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
                     //上書き
                     if (method == MergeMethod.ShortageOverride)
                     {
-                        if (mergeSettingDataNode.Name.Equals(SettingDatas.AnnotationPalettes.ToString()))
+                        if (mergeSettingDataNode.Name.Equals(FileControl.SettingDatas.AnnotationPalette.ToString()))
                         {
                             //Annotationパレットデータをマージ
-                            XmlNode settingDataPalette = settingDataRoot.SelectSingleNode(SettingDatas.AnnotationPalettes.ToString());
+                            XmlNode settingDataPalette = settingDataRoot.SelectSingleNode(FileControl.SettingDatas.AnnotationPalette.ToString());
                             // Palettes are merged per child element rather than replaced as a
                             // block. Palette entries that exist only in the base survive, while
                             // entries with the same name take the merge source's content.
@@ -2291,7 +2291,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
                     if (element.Name.Equals(RootTags.ESeal.ToString()))
                     {   // 私印タグの場合
                         // 登録されている印影のIDを取得
-                        XmlNode esealIDNode = element.Attributes.GetNamedItem(ESealXmlExtensions.ESealAttributes.ESealID.ToString());
+                        XmlNode esealIDNode = element.Attributes.GetNamedItem(ESealAttributes.ESealId.ToString());
 
                         // 一致する IDの印影が存在するか検索
                         XmlElement currentNode = searchESeal(esealDataRoot, esealIDNode.Value);
@@ -2362,7 +2362,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
                     XmlElement element = eNode as XmlElement;
                     // The ID is compared on every element child whatever its tag name. The first
                     // exact, case-sensitive match is returned, and null means no match.
-                    var nameAttributeNode = element.Attributes.GetNamedItem(ESealXmlExtensions.ESealAttributes.ESealID.ToString());
+                    var nameAttributeNode = element.Attributes.GetNamedItem(ESealAttributes.ESealId.ToString());
 
                     // 登録されている印影のIDを見て一致するか確認  (廃止されているため、登録されているIDと等しいか否かだけ確認)
                     if (nameAttributeNode != null && nameAttributeNode.Value.Equals(esealID))
@@ -2411,7 +2411,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
                     if (element.Name.Equals(RootTags.Stamp.ToString()))
                     {   // 官印タグの場合
                         // 登録されている印影のIDを取得
-                        var stampIDNode = element.Attributes.GetNamedItem(StampAttributes.StampID.ToString());
+                        var stampIDNode = element.Attributes.GetNamedItem(StampAttributes.StampId.ToString());
 
                         // 一致する IDの印影が存在するか検索
                         XmlElement currentNode = searchStamp(stampDataRoot, stampIDNode.Value);
@@ -2488,7 +2488,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
 
                     // The ID is compared on every element child whatever its tag name. The first
                     // exact, case-sensitive match is returned, and null means no match.
-                    var nameAttributeNode = element.Attributes.GetNamedItem(StampAttributes.StampID.ToString());
+                    var nameAttributeNode = element.Attributes.GetNamedItem(StampAttributes.StampId.ToString());
 
                     // 登録されている印影のIDを見て一致するか確認  (入力になるなどが一致しているか見ない）
                     if (nameAttributeNode != null && nameAttributeNode.Value.Equals(stampID))
@@ -2897,8 +2897,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
             private static void appendStampPropertyNode(
                 Dictionary<ESealTags, string> i_eSealPropertyData,
                 XmlDocument i_stampDataDocument,
-                ESealXmlExtensions.ESealTags i_eSealTag,
-                StampXmlExtensions.StampTags i_stampTag,
+                ESealTags i_eSealTag,
+                StampTags i_stampTag,
                 XmlNode io_stampNode)
             {
                 // A tag that is absent from the dictionary produces no element. A present value is
@@ -2920,7 +2920,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
             private static void convertESealDataToV310StampNode(XmlDocument i_stampDataDocument,
                 Dictionary<ESealTags, string> i_eSealPropertyData, XmlNode io_stampNode)
             {
-                XmlAttribute visibleAttribute = i_stampDataDocument.CreateAttribute(StampAttributes.Visible.ToString());
+                XmlAttribute visibleAttribute = i_stampDataDocument.CreateAttribute(StampAttributes.IsVisible.ToString());
                 // true.ToString() gives "True".
                 visibleAttribute.Value = true.ToString();
 
@@ -2930,7 +2930,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
                 typeAttribute.Value = Stamps.Document.ToString();
 
                 // stampタグ属性:ユニークコード
-                XmlAttribute uniqueCodeAttribute = i_stampDataDocument.CreateAttribute(StampAttributes.StampID.ToString());
+                XmlAttribute uniqueCodeAttribute = i_stampDataDocument.CreateAttribute(StampAttributes.StampId.ToString());
                 // Every converted stamp gets a new GUID in the default 36-character hyphenated
                 // form, so it never takes the StampID of an existing stamp.
                 uniqueCodeAttribute.Value = Guid.NewGuid().ToString();
@@ -2946,12 +2946,12 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
                 if (i_eSealPropertyData.ContainsKey(ESealTags.Type))
                 {
                     string eSealType = i_eSealPropertyData[ESealTags.Type];
-                    string typeString = StampTypes.Text.ToString();
-                    // Only the exact text "Image" maps to an image stamp. Any other Type value,
-                    // including a different case, becomes Text.
-                    if (eSealType == ESealTypes.Image.ToString())
+                    string typeString = StampTypes.TextStamp.ToString();
+                    // Only the exact text "ImageESeal" maps to an image stamp. Any other Type value,
+                    // including a different case, becomes TextStamp.
+                    if (eSealType == ESealTypes.ImageESeal.ToString())
                     {
-                        typeString = StampTypes.Image.ToString();
+                        typeString = StampTypes.ImageStamp.ToString();
                     }
 
                     // タグ名：官印データの取り出し（無い場合テキスト入力印）

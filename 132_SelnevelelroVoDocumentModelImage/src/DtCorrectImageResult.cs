@@ -54,5 +54,30 @@ namespace Selnevel.elroVo.DocumentModel.ImageModel
         /// 例外発生
         /// </summary>
         ThrowException = -1,
+
+        /// <summary>
+        /// 問題なく処理した (補正できないページは飛ばした)
+        /// </summary>
+        DoWithoutProblem = 10,
+
+        /// <summary>
+        /// 有効な補正効果がない
+        /// </summary>
+        NotExistAnyEffect = 11,
+
+        /// <summary>
+        /// 全ページにノイズ除去が適用済み
+        /// </summary>
+        AllPageAppliedDespeckle = 12,
+
+        /// <summary>
+        /// 全ページにガンマ補正が適用済み
+        /// </summary>
+        AllPageAppliedGamma = 13,
+
+        /// <summary>
+        /// 全ページに影除去が適用済み
+        /// </summary>
+        AllPageAppliedShadowRemoval = 14,
     }
 }

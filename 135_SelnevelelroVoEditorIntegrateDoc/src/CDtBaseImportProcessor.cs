@@ -552,7 +552,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentImport {
 					throw new InvalidOperationException(" 不正なインポートファイル情報が設定されています ");
 				}
 				if (result != null && result.DialogResult == DtSortDialogResult.OK ||
-				    result.DialogResult == DtSortDialogResult.Ignore) {
+				    result.DialogResult == DtSortDialogResult.NotShow) {
 					returnList = CDtBaseImportProcessor.ConvertImportDataList(result.SortDataList, originalImport);
 				}
 				// The no-files message appears when sorting returned nothing, or when nothing was
@@ -563,7 +563,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentImport {
 					if (ownerWindow != null) {
 						Selnevel.elroVo.CommonUI.Controls.CDtCommonUIControlsUtility.SetForeground(this._ownerWindow);
 					}
-					Editor.Integrate.CommonUI.Internal.CDtCommonMessageBox.ShowMessageBox(ownerWindow, "MG_ITE_0094", string.Empty);
+					Selnevel.elroVo.Editor.Integrate.CommonUI.Internal.CDtCommonMessageBox.ShowMessageBox(ownerWindow, "MG_ITE_0094", string.Empty);
 				}
 			}
 			catch (Exception ex) {
@@ -676,10 +676,10 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentImport {
 							DtImportCheckResult localFileCheckResult =
 								new CDtBinderImportChecker().CheckFile(filePath);
 							if (localFileCheckResult == DtImportCheckResult.NotExist) {
-								attachedVersion.Result = Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.NotExists;
+								attachedVersion.Result = Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.ERROR_FILE_NOT_FOUND;
 							}
-							else if (localFileCheckResult == DtImportCheckResult.UnknownFileType) {
-								attachedVersion.Result = Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.IllegalFileType;
+							else if (localFileCheckResult == DtImportCheckResult.NotSupported) {
+								attachedVersion.Result = Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.ERROR_INVALID_SOURCE_FILE_ID;
 							}
 							else {
 								attachedVersion.Result = Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.None;
@@ -708,7 +708,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentImport {
 						returnValue.Result = DtGetImportFileListFromLocationPathResult.Cancel;
 					}
 					else {
-						i_file.Result = Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.NotFound;
+						i_file.Result = Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.ERROR_NOT_FOUND_SOURCE_FILE;
 						returnValue.Result = DtGetImportFileListFromLocationPathResult.NotFound;
 					}
 				}
@@ -771,10 +771,10 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentImport {
 							targetFile.IsImportOriginalFile = i_isImportOriginalFile;
 							targetFile.Name = chapterName;
 							if (importData.CheckResult == DtImportCheckResult.NotExist) {
-								targetFile.Result = Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.NotExists;
+								targetFile.Result = Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.ERROR_FILE_NOT_FOUND;
 							}
-							else if (importData.CheckResult == DtImportCheckResult.UnknownFileType) {
-								targetFile.Result = Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.IllegalFileType;
+							else if (importData.CheckResult == DtImportCheckResult.NotSupported) {
+								targetFile.Result = Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.ERROR_INVALID_SOURCE_FILE_ID;
 							}
 							else {
 								targetFile.Result = Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.None;
@@ -811,7 +811,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentImport {
 			// Only password results are handled. For any other result, io_args is left as Import
 			// set it, with Retry false.
 			switch (io_args.ImportFile.Result) {
-			case Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.NeedPassword:
+			case Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.ERROR_OPENED_BYPASSWARDORDERPINTING:
 			case Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.WrongPassword:
 				//パスワード要求はUIで行ってください。
 				CDtNeedPasswordEventArgs args = new CDtNeedPasswordEventArgs();
@@ -869,7 +869,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentImport {
 						io_args.Status = DtInputPasswordStatus.Fail;
 						return;
 					}
-					Editor.Integrate.CommonUI.Dialog.CDtInputPasswordDialog dialog = new Editor.Integrate.CommonUI.Dialog.CDtInputPasswordDialog();
+					Selnevel.elroVo.Editor.Integrate.CommonUI.Dialog.CDtInputPasswordDialog dialog = new Selnevel.elroVo.Editor.Integrate.CommonUI.Dialog.CDtInputPasswordDialog();
 					// Attempt 0 is the first request. Any later attempt means the previous
 					// password was rejected, so that message comes before the dialog.
 					if (attempt != 0) {
@@ -998,9 +998,9 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentImport {
 				}
 				// This creates a window owned by _ownerWindow, so it must run on the UI thread.
 				// finishingImport calls it through the UI dispatcher.
-				elroVo.Editor.Integrate.CommonUI.Dialog.CDtErrorFileListDialog dialog = new elroVo.Editor.Integrate.CommonUI.Dialog.CDtErrorFileListDialog(Application.Current.FindResource("GL_ITE_1022_0002") as String);
+				Selnevel.elroVo.Editor.Integrate.CommonUI.Dialog.CDtErrorFileListDialog dialog = new Selnevel.elroVo.Editor.Integrate.CommonUI.Dialog.CDtErrorFileListDialog(Application.Current.FindResource("GL_ITE_1022_0002") as String);
 				foreach (Selnevel.elroVo.DocumentModel.Common.Import.CDtImportFile file in i_importFailList) {
-					elroVo.Editor.Integrate.CommonUI.Dialog.CDtErrorFileData data = new Editor.Integrate.CommonUI.Dialog.CDtErrorFileData();
+					Selnevel.elroVo.Editor.Integrate.CommonUI.Dialog.CDtErrorFileData data = new Selnevel.elroVo.Editor.Integrate.CommonUI.Dialog.CDtErrorFileData();
 					// TrimEnd(null) removes trailing white space from the file name.
 					data.FileName = Path.GetFileName(file.FilePath).TrimEnd(null);
 					data.Status = getImportResultMessage(file);
@@ -1093,7 +1093,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentImport {
 									importFile.Result = Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.NeedPasswordFile;
 								}
 								else {
-									importFile.Result = Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.NotFound;
+									importFile.Result = Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.ERROR_NOT_FOUND_SOURCE_FILE;
 								}
 								returnValue.ImportFailList.Add(sponsorFile);
 							}
@@ -1128,7 +1128,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentImport {
 												Selnevel.elroVo.DocumentModel.Common.Tasks.CDtModelTaskFactory.RunNew(i_documentModel.TaskScheduler, task);
 											}
 											else if (convertResult.Result == Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.NeedPreImport) {
-												if (importFile_.IsImportOriginalFile == Selnevel.elroVo.DocumentModel.Common.Import.DtIsImportOriginalFile.Ignore ||
+												if (importFile_.IsImportOriginalFile == Selnevel.elroVo.DocumentModel.Common.Import.DtIsImportOriginalFile.AllYes ||
 													importFile_.IsImportOriginalFile == Selnevel.elroVo.DocumentModel.Common.Import.DtIsImportOriginalFile.Yes) {
 													Action originalExecExcluded = () => {
 														System.Threading.CancellationTokenSource tokenSource = null;
@@ -1174,7 +1174,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentImport {
 												// passed as the start of the group.
 												isGroupStart = false;
 												break;
-											case Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.NeedPassword:
+											case Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.ERROR_OPENED_BYPASSWARDORDERPINTING:
 											case Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.WrongPassword:
 												if (eventArgs.Retry == false) {
 													succeeded = true;
@@ -1236,7 +1236,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentImport {
 								}
 								catch (Exception ex) {
 									CDtDefines.Logger.LogErrorException(ex);
-									childFile.Result = Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.UnexpectedlyError;
+									childFile.Result = Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.ERROR_FAILURE;
 									childFile.Exception = ex;
 									returnValue.ImportFailList.Add(childFile);
 								}
@@ -1340,18 +1340,18 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentImport {
 			try {
 				CDtDefines.Logger.LogLocalFunctionStart(methodName, "Argument1 = {0}", i_importResult);
 				string resourceKey;
-				// Results without their own text, such as UnexpectedlyError, use GL_ITE_1022_0010.
+				// Results without their own text, such as ERROR_FAILURE, use GL_ITE_1022_0010.
 				switch (i_importResult.Result) {
-				case Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.IllegalFileType:
+				case Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.ERROR_INVALID_SOURCE_FILE_ID:
 					resourceKey = "GL_ITE_1022_0006";
 					break;
-				case Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.AccessDenied:
+				case Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.FailureUnauthorizedAccessError:
 					resourceKey = "GL_ITE_1022_0007";
 					break;
-				case Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.BrokenFile:
+				case Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.ERROR_DATABROKEN:
 					resourceKey = "GL_ITE_1022_0008";
 					break;
-				case Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.NotExists:
+				case Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.ERROR_FILE_NOT_FOUND:
 					resourceKey = "GL_ITE_1022_0011";
 					break;
 				case Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.SameDocument:
@@ -1363,10 +1363,10 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentImport {
 				case Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.ReadOnlyFile:
 					resourceKey = "GL_ITE_1022_0016";
 					break;
-				case Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.ConvertFailed:
+				case Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.ConvertFileError:
 					resourceKey = "GL_ITE_1022_0018";
 					break;
-				case Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.TooLargeFile:
+				case Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.FileSizeLimitOver:
 					resourceKey = "GL_ITE_1022_0019";
 					break;
 				case Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.PasswordLimitOver:
@@ -1375,19 +1375,19 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentImport {
 				case Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.PasswordCancel:
 					resourceKey = "GL_ITE_1022_0021";
 					break;
-				case Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.NotFound:
+				case Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.ERROR_NOT_FOUND_SOURCE_FILE:
 					resourceKey = "GL_ITE_1022_0023";
 					break;
-				case Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.PageLimitOver:
+				case Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.ERROR_INSUFFICIENT_BINDPAGE_LIMIT:
 					resourceKey = "GL_ITE_1022_0024";
 					break;
-				case Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.OutOfDiskSpace:
+				case Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.InsufficientDiskCapacity:
 					resourceKey = "GL_ITE_1022_0025";
 					break;
-				case Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.ExcludedPage:
+				case Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.OverFullPage:
 					resourceKey = "GL_ITE_1022_0027";
 					break;
-				case Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.Timeout:
+				case Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.FailOperationTimeout:
 					resourceKey = "GL_ITE_1022_0028";
 					break;
 				case Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.NeedPasswordFile:
@@ -1420,7 +1420,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentImport {
 					}
 				}
 
-				if (i_importResult.Result == Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.ExcludedPage) {
+				if (i_importResult.Result == Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.OverFullPage) {
 					// 除外したページ番号（1始まり）をカンマ区切りで列挙する。
 					string excludedPages = string.Empty;
 					foreach (int pageIndex in i_importResult.ExcludedPages) {
@@ -1487,7 +1487,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentImport {
 			String methodName = CLASS_NAME + "." + MethodBase.GetCurrentMethod().Name;
 			try {
 				CDtDefines.Logger.LogLocalFunctionStart(methodName);
-				returnValue = Editor.Integrate.Common.CDtUtility.GetLocalTempPath(INSTANCE_TEMPFOLDER_NAME);
+				returnValue = Selnevel.elroVo.Editor.Integrate.Common.CDtUtility.GetLocalTempPath(INSTANCE_TEMPFOLDER_NAME);
 				// Created below the DocumentImport path of the local temp folder.
 				// deleteAllTemporaryFolder removes it on Dispose.
 				returnValue = Selnevel.elroVo.DocumentModel.Common.CDtTemporaryFolderCreater.Create(returnValue, "");
@@ -1603,17 +1603,17 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentImport {
 				// SetPrintTemplate returned.
 				if (!i_isSilentMode) {
 					switch (templateSettingResult) {
-					case Selnevel.elroVo.DocumentModel.DesktopDocumentModel.DtImportPrintTemplateSettingResult.Succeeded:
+					case Selnevel.elroVo.DocumentModel.DesktopDocumentModel.DtImportPrintTemplateSettingResult.NoProblem:
 						break;
-					// For Applied, a warning is shown and the template is cancelled instead of
+					// For NotFoundPrintTemplateFile, a warning is shown and the template is cancelled instead of
 					// applied.
-					case Selnevel.elroVo.DocumentModel.DesktopDocumentModel.DtImportPrintTemplateSettingResult.Applied:
+					case Selnevel.elroVo.DocumentModel.DesktopDocumentModel.DtImportPrintTemplateSettingResult.NotFoundPrintTemplateFile:
 						this._uiDispatcher.Invoke(() =>
 						Selnevel.elroVo.Editor.Integrate.CommonUI.Internal.CDtCommonMessageBox.ShowMessageBox(i_owener, "MG_ITE_0139", Selnevel.elroVo.Editor.Integrate.CommonUI.Internal.CDtCommonMessageBox.FormatWarningCode("IDI", 1))
 						);
 						isApplyConflictPrintTemplate = false;
 						break;
-					case Selnevel.elroVo.DocumentModel.DesktopDocumentModel.DtImportPrintTemplateSettingResult.Conflicted:
+					case Selnevel.elroVo.DocumentModel.DesktopDocumentModel.DtImportPrintTemplateSettingResult.ConflictPrintTemplate:
 						// A conflicting template is applied when forced, or when the user answers
 						// Yes.
 						if (!i_forciblyApplyTemplate) {
@@ -1653,7 +1653,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentImport {
 					importProcessNotifySilentMode = (io_args) => {
 						// Silent mode answers NeedPassword with no prompt and no retry. Every
 						// other result, WrongPassword included, goes to ImportProcessNotify.
-						if (io_args.ImportFile.Result == Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.NeedPassword) {
+						if (io_args.ImportFile.Result == Selnevel.elroVo.DocumentModel.Common.Import.DtImportResult.ERROR_OPENED_BYPASSWARDORDERPINTING) {
 							io_args.Retry = false;
 							io_args.IsSuccess = false;
 						}
@@ -1674,7 +1674,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentImport {
 															   defaultImportImageSize_, i_authorName, i_tempFolder,
 															   isForPrint,
 															   this.GetImportFileListFromLocationPath,
-															   i_isSilentMode ? this.ImportTimeoutCallbackForSilentMode : this.ImportTimeoutCallback,
+															   i_isSilentMode ? (Selnevel.elroVo.DocumentModel.Common.Import.ImportTimeoutCallback)this.ImportTimeoutCallbackForSilentMode : this.ImportTimeoutCallback,
 															   i_isSilentMode ? importProcessNotifySilentMode : this.ImportProcessNotify);
 						//トランザクション合格
 						isTransactionSuccess = true;

@@ -7,9 +7,9 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentImport
     {
         public CDtImportBySilentSyncResult()
         {
-            // Starts as FAIL so a result that is never filled in reads as a failure.
+            // Starts as Fail so a result that is never filled in reads as a failure.
             // FirstErrorResult stays null until set.
-            ImportResultInfo = DtImportResultInfo.FAIL;
+            ImportResultInfo = DtImportResultInfo.Fail;
             JobName = string.Empty;
         }
 

@@ -23,7 +23,7 @@ namespace Selnevel.elroVo.Editor.Variable.Common
         /// <param name="i_element">XAML要素(FrameworkElement または FrameworkContentElement)</param>
         /// <param name="i_attributeType">拡張属性種別</param>
         /// <returns>属性値(属性が無い場合は null)</returns>
-        public static object ReadAttribute(DependencyObject i_element, ExtendAttributes i_attributeType)
+        public static object ReadAttribute(this DependencyObject i_element, ExtendAttributes i_attributeType)
         {
             object returnObj = null;
             try
@@ -56,7 +56,7 @@ namespace Selnevel.elroVo.Editor.Variable.Common
         /// <param name="i_element">XAML要素(FrameworkElement または FrameworkContentElement)</param>
         /// <param name="i_attributeType">拡張属性種別</param>
         /// <param name="i_settingData">属性値</param>
-        public static void WriteAttribute(DependencyObject i_element, ExtendAttributes i_attributeType, object i_settingData)
+        public static void WriteAttribute(this DependencyObject i_element, ExtendAttributes i_attributeType, object i_settingData)
         {
             try
             {

@@ -37,5 +37,9 @@ namespace Selnevel.elroVo.Editor.Variable.Common
         /// 斜体
         /// </summary>
         IsItalic = 7,
+        /// <summary>
+        /// Win32 のフォントファミリ名 (WPF のファミリ名と異なる場合に保持する)
+        /// </summary>
+        Win32FontFamily = 8,
     }
 }

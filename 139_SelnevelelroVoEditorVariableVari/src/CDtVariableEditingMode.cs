@@ -7,6 +7,7 @@ using System.Windows;
 using System.Windows.Controls.Ribbon;
 using Selnevel.elroVo.CommonUI.Controls.Common;
 using Selnevel.elroVo.CommonUI.Controls.Ribbon;
+using Selnevel.elroVo.CommonUI.ToolBarDialog;
 using Selnevel.elroVo.DocumentModel.Common.Tasks;
 using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandler;
 using Selnevel.elroVo.Editor.Integrate.Common;
@@ -24,6 +25,8 @@ using Selnevel.elroVo.Editor.Variable.VariableLib;
 using Selnevel.elroVo.Editor.Variable.VariableLib.Common;
 using Selnevel.elroVo.Editor.Variable.VariableLib.Field;
 using Selnevel.elroVo.Library.UI;
+using CDtPropertyPaneViewModel = Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel.CDtPropertyPaneViewModel;
+using CDtStatusBarViewModel = Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel.CDtStatusBarViewModel;
 
 namespace Selnevel.elroVo.Editor.Variable.VariableEditor
 {
@@ -84,7 +87,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor
                                                                           "GL_VRE_2000_1001",
                                                                           "pack://application:,,,/elroVo.Editor.Variable.VariableEditor;component/Resources/Image/database_settings-s.png",
                                                                           DtControlType.Group,
-                                                                          DtCustomizeType.NotSupported,
+                                                                          DtCustomizeType.None,
                                                                           s_modeKeyList
                                                                       ),
                                                                   new CDtRibbonControlData
@@ -93,7 +96,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor
                                                                           "GL_VRE_2000_1005",
                                                                           "pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/order_front-s.png",
                                                                           DtControlType.Group,
-                                                                          DtCustomizeType.NotSupported,
+                                                                          DtCustomizeType.None,
                                                                           s_modeKeyList
                                                                       ),
                                                                   new CDtRibbonControlData
@@ -102,7 +105,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor
                                                                           "GL_VRE_2000_1018",
                                                                           "pack://application:,,,/elroVo.Editor.Variable.VariableEditor;component/Resources/Image/record_check-s.png",
                                                                           DtControlType.Group,
-                                                                          DtCustomizeType.NotSupported,
+                                                                          DtCustomizeType.None,
                                                                           s_modeKeyList
                                                                       ),
                                                                   new CDtRibbonControlData
@@ -111,7 +114,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor
                                                                           "GL_VRE_2000_1025",
                                                                           "pack://application:,,,/elroVo.CommonUI.Style;component/Image/modal_close-s.png",
                                                                           DtControlType.Group,
-                                                                          DtCustomizeType.NotSupported,
+                                                                          DtCustomizeType.None,
                                                                           s_modeKeyList
                                                                       ),
                                                                   new CDtRibbonControlData
@@ -120,7 +123,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor
                                                                           "GL_VRE_2000_1024",
                                                                           "pack://application:,,,/elroVo.Editor.Variable.VariableEditor;component/Resources/Image/record_check-s.png",
                                                                           DtControlType.Control,
-                                                                          DtCustomizeType.NotSupported,
+                                                                          DtCustomizeType.None,
                                                                           s_modeKeyList
                                                                       ),
                                                                   new CDtRibbonControlData
@@ -129,7 +132,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor
                                                                           "GL_VRE_2000_1002",
                                                                           "pack://application:,,,/elroVo.Editor.Variable.VariableEditor;component/Resources/Image/database_settings-s.png",
                                                                           DtControlType.Control,
-                                                                          DtCustomizeType.NotSupported,
+                                                                          DtCustomizeType.None,
                                                                           s_modeKeyList
                                                                       ),
                                                                   new CDtRibbonControlData
@@ -138,7 +141,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor
                                                                           "GL_VRE_2000_1003",
                                                                           "pack://application:,,,/elroVo.Editor.Variable.VariableEditor;component/Resources/Image/database_disconnect-s.png",
                                                                           DtControlType.Control,
-                                                                          DtCustomizeType.NotSupported,
+                                                                          DtCustomizeType.None,
                                                                           s_modeKeyList
                                                                       ),
                                                                   new CDtRibbonControlData
@@ -147,7 +150,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor
                                                                           "GL_VRE_2000_1004",
                                                                           "pack://application:,,,/elroVo.Editor.Variable.VariableEditor;component/Resources/Image/database_open-s.png",
                                                                           DtControlType.Control,
-                                                                          DtCustomizeType.NotSupported,
+                                                                          DtCustomizeType.None,
                                                                           s_modeKeyList
                                                                       ),
                                                                   new CDtRibbonControlData
@@ -156,7 +159,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor
                                                                           "GL_VRE_2000_1011",
                                                                           "pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/align_left-s.png",
                                                                           DtControlType.Control,
-                                                                          DtCustomizeType.NotSupported,
+                                                                          DtCustomizeType.None,
                                                                           s_modeKeyList
                                                                       ),
                                                                   new CDtRibbonControlData
@@ -165,7 +168,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor
                                                                           "GL_BND_0003_0011",
                                                                           "pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/order_front-s.png",
                                                                           DtControlType.Control,
-                                                                          DtCustomizeType.NotSupported,
+                                                                          DtCustomizeType.None,
                                                                           s_modeKeyList
                                                                       ),
                                                                   new CDtRibbonControlData
@@ -174,7 +177,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor
                                                                           "GL_VRE_2000_1006",
                                                                           "pack://application:,,,/elroVo.CommonUI.Style;component/Image/modal_close-s.png",
                                                                           DtControlType.Control,
-                                                                          DtCustomizeType.NotSupported,
+                                                                          DtCustomizeType.None,
                                                                           s_modeKeyList
                                                                       )
                                                               }

@@ -1005,7 +1005,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             LogicViewModel.Agent.MainBrowserController.UpdateDocumentMonitorWindowDelegate;
                         if (updateRateDocumentMonitorWindowDelegate != null)
                         {
-                            DtNewArrivalUpdateDataTypes updateCommand = DtNewArrivalUpdateDataTypes.UpdateRate;
+                            DtNewArrivalUpdateDataTypes updateCommand = DtNewArrivalUpdateDataTypes.Check;
                             // The update is queued asynchronously with the monitored location,
                             // false and UpdateRate, and this handler does not wait for it.
                             LogicViewModel.Agent.BeginInvoke(updateRateDocumentMonitorWindowDelegate,
@@ -1232,7 +1232,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             LogicViewModel.Agent.MainBrowserController.UpdateDocumentMonitorWindowDelegate;
                         if (updateRateDocumentMonitorWindowDelegate != null)
                         {
-                            DtNewArrivalUpdateDataTypes updateCommand = DtNewArrivalUpdateDataTypes.UpdateRate;
+                            DtNewArrivalUpdateDataTypes updateCommand = DtNewArrivalUpdateDataTypes.Check;
                             LogicViewModel.Agent.BeginInvoke(updateRateDocumentMonitorWindowDelegate,
                                 viewItem.MonitorTargetLocation, false, updateCommand);
                         }

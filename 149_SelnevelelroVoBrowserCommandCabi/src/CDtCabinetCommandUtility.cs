@@ -1982,7 +1982,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                         Delegate updateDocumentMonitorWindowDelegate = i_logicViewModel.Agent.MainBrowserController.UpdateDocumentMonitorWindowDelegate;
                                         if (null != updateDocumentMonitorWindowDelegate)
                                         {
-                                            i_logicViewModel.Agent.BeginInvoke(updateDocumentMonitorWindowDelegate, new object[] { data.FolderPath, false, DtNewArrivalUpdateDataTypes.ClearEmphasisOK });
+                                            i_logicViewModel.Agent.BeginInvoke(updateDocumentMonitorWindowDelegate, new object[] { data.FolderPath, false, DtNewArrivalUpdateDataTypes.UnsetFolderMonitoring });
                                         }
                                     }
                                     else
@@ -2004,7 +2004,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                     Delegate updateDocumentMonitorWindowDelegate = i_logicViewModel.Agent.MainBrowserController.UpdateDocumentMonitorWindowDelegate;
                                     if (null != updateDocumentMonitorWindowDelegate)
                                     {
-                                        i_logicViewModel.Agent.BeginInvoke(updateDocumentMonitorWindowDelegate, new object[] { data.FolderPath, false, DtNewArrivalUpdateDataTypes.UpdateListDeleteMonitorisTargetNotFound });
+                                        i_logicViewModel.Agent.BeginInvoke(updateDocumentMonitorWindowDelegate, new object[] { data.FolderPath, false, DtNewArrivalUpdateDataTypes.UnsetFolderMonitoring });
                                     }
                                 }
                                 else
@@ -2048,7 +2048,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                         Delegate updateDocumentMonitorWindowDelegate = i_logicViewModel.Agent.MainBrowserController.UpdateDocumentMonitorWindowDelegate;
                                         if (null != updateDocumentMonitorWindowDelegate)
                                         {
-                                            i_logicViewModel.Agent.BeginInvoke(updateDocumentMonitorWindowDelegate, new object[] { data.FolderPath, false, DtNewArrivalUpdateDataTypes.EmphasisUpdateOK });
+                                            i_logicViewModel.Agent.BeginInvoke(updateDocumentMonitorWindowDelegate, new object[] { data.FolderPath, false, DtNewArrivalUpdateDataTypes.Check });
                                         }
                                     }
                                     else
@@ -2068,7 +2068,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                     Delegate updateDocumentMonitorWindowDelegate = i_logicViewModel.Agent.MainBrowserController.UpdateDocumentMonitorWindowDelegate;
                                     if (null != updateDocumentMonitorWindowDelegate)
                                     {
-                                        i_logicViewModel.Agent.BeginInvoke(updateDocumentMonitorWindowDelegate, new object[] { data.FolderPath, false, DtNewArrivalUpdateDataTypes.UpdateListDeleteMonitorisTargetNotFound });
+                                        i_logicViewModel.Agent.BeginInvoke(updateDocumentMonitorWindowDelegate, new object[] { data.FolderPath, false, DtNewArrivalUpdateDataTypes.UnsetFolderMonitoring });
                                     }
                                 }
                                 else

@@ -427,7 +427,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                         {
                                             // BeginInvoke queues each window update without
                                             // waiting, so they may run after this method returns.
-                                            LogicViewModel.Agent.BeginInvoke(deleMonitorWindowDelegate, monitorTarget.FolderPath, false, DtNewArrivalUpdateDataTypes.DeleteUpdateTarget);
+                                            LogicViewModel.Agent.BeginInvoke(deleMonitorWindowDelegate, monitorTarget.FolderPath, false, DtNewArrivalUpdateDataTypes.UnsetFolderMonitoring);
                                         }
 
                                         // 対象ライブラリーAA情報があれば、削除する。

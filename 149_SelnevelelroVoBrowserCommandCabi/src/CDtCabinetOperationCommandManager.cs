@@ -53,11 +53,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 return null;
             }
-            if (DtCommandId.Connect.Equals(i_commandParameter.Id))
+            if (DtCommandId.DocumentDrawerConnect.Equals(i_commandParameter.Id))
             {
                 ret = this.canExecuteCabinetConnectDisconnectCommand(i_commandParameter, true);
             }
-            else if (DtCommandId.Disconnect.Equals(i_commandParameter.Id))
+            else if (DtCommandId.DocumentDrawerBreakaway.Equals(i_commandParameter.Id))
             {
                 ret = this.canExecuteCabinetConnectDisconnectCommand(i_commandParameter, false);
             }
@@ -81,11 +81,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 return null;
             }
 
-            if (DtCommandId.Connect.Equals(i_commandParameter.Id))
+            if (DtCommandId.DocumentDrawerConnect.Equals(i_commandParameter.Id))
             {
                 ret = this.executeCabinetConnectCommand(i_commandParameter);
             }
-            else if (DtCommandId.Disconnect.Equals(i_commandParameter.Id))
+            else if (DtCommandId.DocumentDrawerBreakaway.Equals(i_commandParameter.Id))
             {
                 ret = this.executeCabinetDisconnectCommand(i_commandParameter);
             }

@@ -756,7 +756,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         {
                             // サブウィンドウにも通知
                             CDtMonitorTargetUpdate.UpdateDocumentMonitorWindow(
-                                LogicViewModel, CommandParameter.BrowserType, removeList, DtNewArrivalUpdateDataTypes.Rename);
+                                LogicViewModel, CommandParameter.BrowserType, removeList, DtNewArrivalUpdateDataTypes.UpdateDocumentName);
                         }
                     }
                 }

@@ -1157,17 +1157,17 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // additions. These lists stay empty when no navigation node was selected.
                 if (packgeAddList.Count > 0)
                 {
-                    CDtMonitorTargetUpdate.UpdateDocumentMonitorWindow(this.LogicViewModel, this.CommandParameter.BrowserType, packgeAddList, DtNewArrivalUpdateDataTypes.PackageRemove);
+                    CDtMonitorTargetUpdate.UpdateDocumentMonitorWindow(this.LogicViewModel, this.CommandParameter.BrowserType, packgeAddList, DtNewArrivalUpdateDataTypes.Deleted);
                 }
 
                 if (refreshList.Count > 0)
                 {
-                    CDtMonitorTargetUpdate.UpdateDocumentMonitorWindow(this.LogicViewModel, this.CommandParameter.BrowserType, refreshList, DtNewArrivalUpdateDataTypes.PackageUpdate);
+                    CDtMonitorTargetUpdate.UpdateDocumentMonitorWindow(this.LogicViewModel, this.CommandParameter.BrowserType, refreshList, DtNewArrivalUpdateDataTypes.Updated);
                 }
 
                 if (fileAddList.Count > 0)
                 {
-                    CDtMonitorTargetUpdate.UpdateDocumentMonitorWindow(this.LogicViewModel, this.CommandParameter.BrowserType, fileAddList, DtNewArrivalUpdateDataTypes.FileAdd);
+                    CDtMonitorTargetUpdate.UpdateDocumentMonitorWindow(this.LogicViewModel, this.CommandParameter.BrowserType, fileAddList, DtNewArrivalUpdateDataTypes.Add);
                 }
 
                 // Cached copies of removed entries are deleted through the cabinet when there is

@@ -133,7 +133,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // updates.
                     i_logicViewModel.Agent.BeginInvoke(
                         delegateMethod,
-                        monitorTargetInfo.FolderPath, false, DtNewArrivalUpdateDataTypes.TargetItems);
+                        monitorTargetInfo.FolderPath, false, DtNewArrivalUpdateDataTypes.UnsetFolderMonitoring);
                 }
             }
         }

@@ -65,24 +65,24 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
             // Commands are matched by Id. An Id not listed here falls through to null, so a new
             // dialog command needs a branch both here and in Execute.
-            if (DtCommandId.FileBrowserOpenCommand.Equals(i_commandParameter.Id))
+            if (DtCommandId.RunCommonDialogOpenHandler.Equals(i_commandParameter.Id))
             {
                 canExecute = this.canExecuteFileBrowserOpenCommand();
             }
-            else if (DtCommandId.FileBrowserSaveCommand.Equals(i_commandParameter.Id))
+            else if (DtCommandId.RunCommonDialogSaveHandler.Equals(i_commandParameter.Id))
             {
                 canExecute = this.canExecuteFileBrowserSaveCommand();
             }
-            else if (DtCommandId.FolderBrowserOpenCommand.Equals(i_commandParameter.Id))
+            else if (DtCommandId.FDLG_OK.Equals(i_commandParameter.Id))
             {
                 canExecute = this.canExecuteFolderBrowserOpenCommand();
             }
-            else if (DtCommandId.FolderBrowserNodeChecked.Equals(i_commandParameter.Id))
+            else if (DtCommandId.Nav_Checked.Equals(i_commandParameter.Id))
             {
                 // Node check and uncheck need no state, so they are static and always allowed.
                 canExecute = CDtCommonDialogCommandManager.canExecuteFolderBrowserNodeCheckedCommand();
             }
-            else if (DtCommandId.FolderBrowserNodeUnchecked.Equals(i_commandParameter.Id))
+            else if (DtCommandId.Nav_UnChecked.Equals(i_commandParameter.Id))
             {
                 canExecute = CDtCommonDialogCommandManager.canExecuteFolderBrowserNodeUncheckedCommand();
             }
@@ -115,25 +115,25 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             // The cast above yields null for any parameter not typed with CDtTreeItemViewModel.
             // Only the node check and uncheck branches use it, and they pass it on even when it is
             // null.
-            if (DtCommandId.FileBrowserOpenCommand.Equals(i_commandParameter.Id))
+            if (DtCommandId.RunCommonDialogOpenHandler.Equals(i_commandParameter.Id))
             {
                 // Open, save and folder open all end in executeFileBrowserOpenCommand, which picks
                 // the action command from the browser type rather than from the command Id.
                 result = this.executeFileBrowserOpenCommand(i_commandParameter);
             }
-            else if (DtCommandId.FileBrowserSaveCommand.Equals(i_commandParameter.Id))
+            else if (DtCommandId.RunCommonDialogSaveHandler.Equals(i_commandParameter.Id))
             {
                 result = this.executeFileBrowserSaveCommand(i_commandParameter);
             }
-            else if (DtCommandId.FolderBrowserOpenCommand.Equals(i_commandParameter.Id))
+            else if (DtCommandId.FDLG_OK.Equals(i_commandParameter.Id))
             {
                 result = this.executeFolderBrowserOpenCommand(i_commandParameter);
             }
-            else if (DtCommandId.FolderBrowserNodeChecked.Equals(i_commandParameter.Id))
+            else if (DtCommandId.Nav_Checked.Equals(i_commandParameter.Id))
             {
                 result = this.executeFolderBrowserNodeCheckedCommand(commandParameterGeneric);
             }
-            else if (DtCommandId.FolderBrowserNodeUnchecked.Equals(i_commandParameter.Id))
+            else if (DtCommandId.Nav_UnChecked.Equals(i_commandParameter.Id))
             {
                 result = this.executeFolderBrowserNodeUncheckedCommand(commandParameterGeneric);
             }

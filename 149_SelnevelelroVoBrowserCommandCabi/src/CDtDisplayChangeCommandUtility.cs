@@ -1601,15 +1601,15 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     CDtCommandParameter<CDtAddressHistoryViewModel> param = i_commandParameter as CDtCommandParameter<CDtAddressHistoryViewModel>;
                     // Backward, forward and history selection move through the address history.
                     // Any other command selects the checkout node directly.
-                    if (DtCommandId.NavigationPaneBackward.Equals(i_commandParameter.Id))
+                    if (DtCommandId.NavigationBack.Equals(i_commandParameter.Id))
                     {
                         i_logicViewModel.Agent.AddressHelper.BackwardHistory();
                     }
-                    else if (DtCommandId.NavigationPaneForward.Equals(i_commandParameter.Id))
+                    else if (DtCommandId.NavigationForward.Equals(i_commandParameter.Id))
                     {
                         i_logicViewModel.Agent.AddressHelper.ForwardHistory();
                     }
-                    else if (DtCommandId.AddressBarSelection.Equals(i_commandParameter.Id) && param != null && param.Args != null)
+                    else if (DtCommandId.ToggleAddressHistoryDropdown.Equals(i_commandParameter.Id) && param != null && param.Args != null)
                     {
                         i_logicViewModel.Agent.AddressHelper.SelectHistory(param.Args);
                     }

@@ -56,43 +56,43 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
             Boolean? f_result = null;
 
-            if (DtCommandId.AddressBarUpdate.Equals(i_commandParameter.Id))
+            if (DtCommandId.AddressReload.Equals(i_commandParameter.Id))
             {
                 f_result = canExecuteAddressUpdateCommand(parameter);
             }
-            else if (DtCommandId.AddressBarMove.Equals(i_commandParameter.Id))
+            else if ((DtCommandId.AddressMove.Equals(i_commandParameter.Id) || DtCommandId.AddressExpand.Equals(i_commandParameter.Id) || DtCommandId.AddressExpandForSystem.Equals(i_commandParameter.Id)))
             {
                 f_result = canExecuteAddressMoveCommand();
             }
-            else if (DtCommandId.AddressBarBackward.Equals(i_commandParameter.Id))
+            else if (DtCommandId.NavigationBack.Equals(i_commandParameter.Id))
             {
                 f_result = canExecuteAddressBackwardCommand();
             }
-            else if (DtCommandId.AddressBarForward.Equals(i_commandParameter.Id))
+            else if (DtCommandId.NavigationForward.Equals(i_commandParameter.Id))
             {
                 f_result = canExecuteAddressForwardCommand();
             }
-            else if (DtCommandId.AddressBarUpper.Equals(i_commandParameter.Id))
+            else if (DtCommandId.NavigationUpHierarchy.Equals(i_commandParameter.Id))
             {
                 f_result = canExecuteAddressUpperCommand(i_commandParameter);
             }
-            else if (DtCommandId.AddressBarHistoryItemSelect.Equals(i_commandParameter.Id))
+            else if (DtCommandId.ToggleAddressHistoryDropdown.Equals(i_commandParameter.Id))
             {
                 f_result = canExecuteAddressHistorySelectCommand();
             }
-            else if (DtCommandId.TreeViewSelectedItemChanged.Equals(i_commandParameter.Id))
+            else if (DtCommandId.SelectNavigationItem.Equals(i_commandParameter.Id))
             {
                 f_result = canExecuteNavigationNodeSelectedCommand();
             }
-            else if (DtCommandId.TreeViewItemExpanded.Equals(i_commandParameter.Id))
+            else if (DtCommandId.Nav_Expand.Equals(i_commandParameter.Id))
             {
                 f_result = canExecuteNavigationNodeExpandedCommand();
             }
-            else if (DtCommandId.TreeViewItemCollapsed.Equals(i_commandParameter.Id))
+            else if (DtCommandId.Nav_Collapse.Equals(i_commandParameter.Id))
             {
                 f_result = canExecuteNavigationNodeCollapsedCommand();
             }
-            else if (DtCommandId.TreeViewItemAutoExpand.Equals(i_commandParameter.Id))
+            else if (DtCommandId.Nav_AutoExpand.Equals(i_commandParameter.Id))
             {
                 f_result = canExecuteNavigationNodeAutoExpandCommand();
             }
@@ -121,43 +121,43 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
             Boolean? f_result = null;
 
-            if (DtCommandId.AddressBarUpdate.Equals(i_commandParameter.Id))
+            if (DtCommandId.AddressReload.Equals(i_commandParameter.Id))
             {
                 f_result = executeAddressUpdateCommand(stringParameter);
             }
-            else if (DtCommandId.AddressBarMove.Equals(i_commandParameter.Id))
+            else if ((DtCommandId.AddressMove.Equals(i_commandParameter.Id) || DtCommandId.AddressExpand.Equals(i_commandParameter.Id) || DtCommandId.AddressExpandForSystem.Equals(i_commandParameter.Id)))
             {
                 f_result = executeAddressMoveCommand(i_commandParameter);
             }
-            else if (DtCommandId.AddressBarBackward.Equals(i_commandParameter.Id))
+            else if (DtCommandId.NavigationBack.Equals(i_commandParameter.Id))
             {
                 f_result = executeAddressBackwardCommand(i_commandParameter);
             }
-            else if (DtCommandId.AddressBarForward.Equals(i_commandParameter.Id))
+            else if (DtCommandId.NavigationForward.Equals(i_commandParameter.Id))
             {
                 f_result = executeAddressForwardCommand(i_commandParameter);
             }
-            else if (DtCommandId.AddressBarUpper.Equals(i_commandParameter.Id))
+            else if (DtCommandId.NavigationUpHierarchy.Equals(i_commandParameter.Id))
             {
                 f_result = executeAddressUpperCommand();
             }
-            else if (DtCommandId.AddressBarHistoryItemSelect.Equals(i_commandParameter.Id))
+            else if (DtCommandId.ToggleAddressHistoryDropdown.Equals(i_commandParameter.Id))
             {
                 f_result = executeAddressHistorySelectCommand(i_commandParameter as CDtCommandParameter<CDtAddressHistoryViewModel>);
             }
-            else if (DtCommandId.TreeViewSelectedItemChanged.Equals(i_commandParameter.Id))
+            else if (DtCommandId.SelectNavigationItem.Equals(i_commandParameter.Id))
             {
                 f_result = executeNavigationNodeSelectedCommand(i_commandParameter);
             }
-            else if (DtCommandId.TreeViewItemExpanded.Equals(i_commandParameter.Id))
+            else if (DtCommandId.Nav_Expand.Equals(i_commandParameter.Id))
             {
                 f_result = executeNavigationNodeExpandedCommand(treeItemParameter);
             }
-            else if (DtCommandId.TreeViewItemCollapsed.Equals(i_commandParameter.Id))
+            else if (DtCommandId.Nav_Collapse.Equals(i_commandParameter.Id))
             {
                 f_result = executeNavigationNodeCollapsedCommand(treeItemParameter);
             }
-            else if (DtCommandId.TreeViewItemAutoExpand.Equals(i_commandParameter.Id))
+            else if (DtCommandId.Nav_AutoExpand.Equals(i_commandParameter.Id))
             {
                 f_result = executeNavigationNodeAutoExpandCommand(autoExpandParameter);
             }

@@ -43,23 +43,23 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			{
 				return null;
 			}
-			if (DtCommandId.FolderMonitorExecCommand.Equals(i_commandParameter.Id))
+			if (DtCommandId.FolderMonitorWithEmphasis.Equals(i_commandParameter.Id))
 			{
 				canExecuteResult = canExecuteFolderMonitorCommand(i_commandParameter);
 			}
-			else if (DtCommandId.MonitorFolderSettingCommand.Equals(i_commandParameter.Id))
+			else if (DtCommandId.UI_MonitorFolderSetting.Equals(i_commandParameter.Id))
 			{
 				canExecuteResult = canExecuteMonitorFolderSettingCommand();
 			}
-			else if (DtCommandId.ExeDocumentCommand.Equals(i_commandParameter.Id))
+			else if (DtCommandId.AutoExecution.Equals(i_commandParameter.Id))
 			{
 				canExecuteResult = canExecuteFolderAutoExecutionCommand(i_commandParameter);
 			}
-			else if (DtCommandId.StopDocumentCommand.Equals(i_commandParameter.Id))
+			else if (DtCommandId.StopAutoExecution.Equals(i_commandParameter.Id))
 			{
 				canExecuteResult = canExecuteFolderSuspendAutoExecutionCommand(i_commandParameter);
 			}
-			else if (DtCommandId.AutoExecutionFolderSettingCommand.Equals(i_commandParameter.Id))
+			else if (DtCommandId.UI_AutoExecutionFolderSetting.Equals(i_commandParameter.Id))
 			{
 				canExecuteResult = canExecuteAutoExecutionFolderSettingCommand();
 			}
@@ -76,23 +76,23 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			{
 				return null;
 			}
-			if (DtCommandId.FolderMonitorExecCommand.Equals(i_commandParameter.Id))
+			if (DtCommandId.FolderMonitorWithEmphasis.Equals(i_commandParameter.Id))
 			{
 				executeResult = executeFolderMonitorCommand(i_commandParameter);
 			}
-			else if (DtCommandId.MonitorFolderSettingCommand.Equals(i_commandParameter.Id))
+			else if (DtCommandId.UI_MonitorFolderSetting.Equals(i_commandParameter.Id))
 			{
 				executeResult = executeMonitorFolderSettingCommand(i_commandParameter);
 			}
-			else if (DtCommandId.ExeDocumentCommand.Equals(i_commandParameter.Id))
+			else if (DtCommandId.AutoExecution.Equals(i_commandParameter.Id))
 			{
 				executeResult = executeFolderAutoExecutionCommand(i_commandParameter);
 			}
-			else if (DtCommandId.StopDocumentCommand.Equals(i_commandParameter.Id))
+			else if (DtCommandId.StopAutoExecution.Equals(i_commandParameter.Id))
 			{
 				executeResult = executeFolderSuspendAutoExecutionCommand(i_commandParameter);
 			}
-			else if (DtCommandId.AutoExecutionFolderSettingCommand.Equals(i_commandParameter.Id))
+			else if (DtCommandId.UI_AutoExecutionFolderSetting.Equals(i_commandParameter.Id))
 			{
 				executeResult = executeAutoExecutionFolderSettingCommand(i_commandParameter);
 			}
@@ -662,7 +662,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				}
 			}
 			// ToString("d") writes the command id as its decimal integer value, not its name.
-			commandIdList.Add(DtCommandId.FolderMonitorExecCommand.ToString("d"));
+			commandIdList.Add(DtCommandId.FolderMonitorWithEmphasis.ToString("d"));
 
 			// FAXタブだったら使用不不可
 			if (CDtFaxLibraryCommon.IsFaxLibraryTabSelectedMenuDisable(i_logicViewModel, i_commandParameter))

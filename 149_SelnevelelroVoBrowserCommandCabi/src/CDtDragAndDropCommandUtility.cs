@@ -1729,7 +1729,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         }
 
                         // Update documents are deleted only when the result reports FileOpen.
-                        if (result != null && result.DetailData != null && result.DetailData.Equals(DtNewArrivalUpdateDataTypes.FileOpen))
+                        if (result != null && result.DetailData != null && result.DetailData.Equals(DtNewArrivalUpdateDataTypes.Deleted))
                         {
                             CDtMonitorTargetUpdate.DeleteUpdateDocument(i_logicViewModel, agent.Browser.Type, changeFiles);
                         }

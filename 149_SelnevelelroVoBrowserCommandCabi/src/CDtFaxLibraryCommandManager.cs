@@ -80,32 +80,32 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 return returnValue;
 
             // コマンド毎に実行の可否を判定。
-            if (CDtCabinetCommandId.faxLibrarySetting.Equals(i_commandParameter.Id))
+            if (DtCommandId.FaxLibrarySetting.Equals(i_commandParameter.Id))
             {
                 returnValue = canExecuteFaxLibrarySettingCommand(i_commandParameter);
             }
-            else if (CDtCabinetCommandId.faxLibraryRemove.Equals(i_commandParameter.Id))
+            else if (DtCommandId.FaxLibraryRemove.Equals(i_commandParameter.Id))
             {
                 returnValue = canExecuteFaxLibraryRemoveCommand(i_commandParameter);
             }
-            else if (CDtCabinetCommandId.totalFaxMessageCount.Equals(i_commandParameter.Id))
+            else if (DtCommandId.FaxTotalCountGet.Equals(i_commandParameter.Id))
             {
                 returnValue = canExecuteFaxTotalCountCommand(i_commandParameter);
             }
-            else if (CDtCabinetCommandId.faxFilterAdd.Equals(i_commandParameter.Id))
+            else if (DtCommandId.FaxSubTreeAdd.Equals(i_commandParameter.Id))
             {
                 // The fax filter add, edit and delete IDs are served by the SubTree methods.
                 returnValue = canExecuteFaxSubTreeAddCommand(i_commandParameter);
             }
-            else if (CDtCabinetCommandId.faxFilterEdit.Equals(i_commandParameter.Id))
+            else if (DtCommandId.FaxSubTreeEdit.Equals(i_commandParameter.Id))
             {
                 returnValue = canExecuteFaxSubTreeEditCommand(i_commandParameter);
             }
-            else if (CDtCabinetCommandId.faxFilterDelete.Equals(i_commandParameter.Id))
+            else if (DtCommandId.FaxSubTreeDelete.Equals(i_commandParameter.Id))
             {
                 returnValue = canExecuteFaxSubTreeDeleteCommand(i_commandParameter);
             }
-            else if (CDtCabinetCommandId.faxLibraryRepair.Equals(i_commandParameter.Id))
+            else if (DtCommandId.FaxRepair.Equals(i_commandParameter.Id))
             {
                 returnValue = canExecuteFaxRepairCommand(i_commandParameter);
             }
@@ -134,32 +134,32 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 return returnValue;
 
             // コマンド毎に実行
-            if (CDtCabinetCommandId.faxLibrarySetting.Equals(i_commandParameter.Id))
+            if (DtCommandId.FaxLibrarySetting.Equals(i_commandParameter.Id))
             {
                 returnValue = executeFaxLibrarySettingCommand(i_commandParameter);
             }
-            else if (CDtCabinetCommandId.faxLibraryRemove.Equals(i_commandParameter.Id))
+            else if (DtCommandId.FaxLibraryRemove.Equals(i_commandParameter.Id))
             {
                 returnValue = executeFaxLibraryRemoveCommand(i_commandParameter);
             }
-            else if (CDtCabinetCommandId.totalFaxMessageCount.Equals(i_commandParameter.Id))
+            else if (DtCommandId.FaxTotalCountGet.Equals(i_commandParameter.Id))
             {
                 returnValue = executeFaxTotalCountCommand(i_commandParameter);
             }
-            else if (CDtCabinetCommandId.faxFilterAdd.Equals(i_commandParameter.Id))
+            else if (DtCommandId.FaxSubTreeAdd.Equals(i_commandParameter.Id))
             {
                 returnValue = executeFaxSubTreeAddCommand(i_commandParameter);
             }
-            else if (CDtCabinetCommandId.faxFilterEdit.Equals(i_commandParameter.Id))
+            else if (DtCommandId.FaxSubTreeEdit.Equals(i_commandParameter.Id))
             {
                 returnValue = executeFaxSubTreeEditCommand(i_commandParameter);
             }
-            else if (CDtCabinetCommandId.faxFilterDelete.Equals(i_commandParameter.Id))
+            else if (DtCommandId.FaxSubTreeDelete.Equals(i_commandParameter.Id))
             {
                 returnValue = executeFaxSubTreeDeleteCommand(i_commandParameter);
 
             }
-            else if (CDtCabinetCommandId.faxLibraryRepair.Equals(i_commandParameter.Id))
+            else if (DtCommandId.FaxRepair.Equals(i_commandParameter.Id))
             {
                 returnValue = executeFaxRepairCommand(i_commandParameter);
             }

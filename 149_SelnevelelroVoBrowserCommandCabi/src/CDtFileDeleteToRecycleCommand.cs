@@ -657,7 +657,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             // were actually processed.
             if (updateFilePaths.Count > 0)
             {
-                CDtMonitorTargetUpdate.UpdateDocumentMonitorWindow(base.LogicViewModel, this.ExecuteAgent.Browser.Type, updateFilePaths, DtNewArrivalUpdateDataTypes.DeletedExisting);
+                CDtMonitorTargetUpdate.UpdateDocumentMonitorWindow(base.LogicViewModel, this.ExecuteAgent.Browser.Type, updateFilePaths, DtNewArrivalUpdateDataTypes.Deleted);
             }
 
             return result;

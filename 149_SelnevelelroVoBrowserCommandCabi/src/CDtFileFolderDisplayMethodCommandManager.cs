@@ -73,45 +73,45 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             bool? result = null;
 
             // ファイルリスト表示コマンドのチェック
-            if( DtCommandId.id103008.Equals( i_commandParameter.Id ) ||
-                DtCommandId.id103009.Equals( i_commandParameter.Id ) ||
-                DtCommandId.id103010.Equals( i_commandParameter.Id ) ||
-                DtCommandId.id103011.Equals( i_commandParameter.Id ) )
+            if( DtCommandId.ChangeLargeIcons.Equals(i_commandParameter.Id ) ||
+                DtCommandId.ChangeMiddleIcons.Equals(i_commandParameter.Id ) ||
+                DtCommandId.ChangeSmallIcons.Equals(i_commandParameter.Id ) ||
+                DtCommandId.ChangeList.Equals(i_commandParameter.Id ) )
             {
                 result = this.canExecuteFileListShowCommand( i_commandParameter );
             }
             // 詳細表示項目設定コマンドのチェック
-            else if( DtCommandId.id103020.Equals( i_commandParameter.Id ) )
+            else if( DtCommandId.DisplayColumnSettingDialog.Equals(i_commandParameter.Id ) )
             {
                 result = this.canExecuteDetailedIndicationSetCommand( i_commandParameter );
             }
             // サムネイル作成コマンドのチェック
-            else if ( DtCommandId.id114002.Equals( i_commandParameter.Id ) )
+            else if ( DtCommandId.AddThumbnailList.Equals(i_commandParameter.Id ) )
             {
                 result = canExecuteContainerForItemCommand(i_commandParameter);
             }
             // 後片付けコマンドのチェック
-            else if ( DtCommandId.id114003.Equals( i_commandParameter.Id ) )
+            else if ( DtCommandId.RemoveThumbnailList.Equals(i_commandParameter.Id ) )
             {
                 result = canExecuteContainerCleanupCommand(i_commandParameter);
             }
             // すべての項目を選択コマンドのチェック
-            else if ( DtCommandId.id102004.Equals( i_commandParameter.Id ) )
+            else if ( DtCommandId.SelectAll.Equals(i_commandParameter.Id ) )
             {
                 result = canExecuteAllItemsSelectCommand(i_commandParameter);
             }
             // ナビゲーションタブ選択モードコマンドチェック
-            else if ( DtCommandId.id113001.Equals( i_commandParameter.Id ) )
+            else if ( DtCommandId.NavigationTabSelectionChanged.Equals(i_commandParameter.Id ) )
             {
                 result = canExecuteNavigationTabSelectedCommand();
             }
             // ソート系コマンドチェック
-            else if ( DtCommandId.id103012.Equals( i_commandParameter.Id ) ||
-                      DtCommandId.id103013.Equals( i_commandParameter.Id ) ||
-                      DtCommandId.id103014.Equals( i_commandParameter.Id ) ||
-                      DtCommandId.id103015.Equals( i_commandParameter.Id ) ||
-                      DtCommandId.id103026.Equals( i_commandParameter.Id ) ||
-                      DtCommandId.id103027.Equals( i_commandParameter.Id ) ||
+            else if ( DtCommandId.SortByFileName.Equals(i_commandParameter.Id ) ||
+                      DtCommandId.SortByUpdateDateTime.Equals(i_commandParameter.Id ) ||
+                      DtCommandId.SortByFileType.Equals(i_commandParameter.Id ) ||
+                      DtCommandId.SortByFileSize.Equals(i_commandParameter.Id ) ||
+                      DtCommandId.SortByAscending.Equals(i_commandParameter.Id ) ||
+                      DtCommandId.SortByDescending.Equals(i_commandParameter.Id ) ||
                       DtCommandId.id103021.Equals( i_commandParameter.Id ) )
             {
                 result = this.canExecuteSortCommand( i_commandParameter );
@@ -140,45 +140,45 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             bool? result = null;
 
             // ファイルリスト表示コマンドの実行
-            if( DtCommandId.id103008.Equals( i_commandParameter.Id ) ||
-                DtCommandId.id103009.Equals( i_commandParameter.Id ) ||
-                DtCommandId.id103010.Equals( i_commandParameter.Id ) ||
-                DtCommandId.id103011.Equals( i_commandParameter.Id ) )
+            if( DtCommandId.ChangeLargeIcons.Equals(i_commandParameter.Id ) ||
+                DtCommandId.ChangeMiddleIcons.Equals(i_commandParameter.Id ) ||
+                DtCommandId.ChangeSmallIcons.Equals(i_commandParameter.Id ) ||
+                DtCommandId.ChangeList.Equals(i_commandParameter.Id ) )
             {
                 result = this.executeFileListShowCommand( i_commandParameter );
             }
             // 詳細表示項目設定コマンドの実行
-            if( DtCommandId.id103020.Equals( i_commandParameter.Id ) )
+            if( DtCommandId.DisplayColumnSettingDialog.Equals(i_commandParameter.Id ) )
             {
                 result = this.executeDetailedIndicationSetCommand( i_commandParameter );
             }
             // サムネイル作成コマンドの実行
-            if ( DtCommandId.id114002.Equals( i_commandParameter.Id ) )
+            if ( DtCommandId.AddThumbnailList.Equals(i_commandParameter.Id ) )
             {
                 result = executeContainerForItemCommand(i_commandParameter);
             }
             // 後片付けコマンドの実行
-            if ( DtCommandId.id114003.Equals( i_commandParameter.Id ) )
+            if ( DtCommandId.RemoveThumbnailList.Equals(i_commandParameter.Id ) )
             {
                 result = executeContainerCleanupCommand(i_commandParameter);
             }
             // すべての項目を選択コマンドの実行
-            if ( DtCommandId.id102004.Equals( i_commandParameter.Id ) )
+            if ( DtCommandId.SelectAll.Equals(i_commandParameter.Id ) )
             {
                 result = executeAllItemsSelectCommand(i_commandParameter);
             }
             // ナビゲーションタブ選択モードコマンド実行
-            if ( DtCommandId.id113001.Equals( i_commandParameter.Id ) )
+            if ( DtCommandId.NavigationTabSelectionChanged.Equals(i_commandParameter.Id ) )
             {
                 result = executeNavigationTabSelectedCommand(i_commandParameter);
             }
             // ソート系コマンドの実行
-            if ( DtCommandId.id103012.Equals( i_commandParameter.Id ) ||
-                 DtCommandId.id103013.Equals( i_commandParameter.Id ) ||
-                 DtCommandId.id103014.Equals( i_commandParameter.Id ) ||
-                 DtCommandId.id103015.Equals( i_commandParameter.Id ) ||
-                 DtCommandId.id103026.Equals( i_commandParameter.Id ) ||
-                 DtCommandId.id103027.Equals( i_commandParameter.Id ) ||
+            if ( DtCommandId.SortByFileName.Equals(i_commandParameter.Id ) ||
+                 DtCommandId.SortByUpdateDateTime.Equals(i_commandParameter.Id ) ||
+                 DtCommandId.SortByFileType.Equals(i_commandParameter.Id ) ||
+                 DtCommandId.SortByFileSize.Equals(i_commandParameter.Id ) ||
+                 DtCommandId.SortByAscending.Equals(i_commandParameter.Id ) ||
+                 DtCommandId.SortByDescending.Equals(i_commandParameter.Id ) ||
                  DtCommandId.id103021.Equals( i_commandParameter.Id ) )
             {
                 result = executeSortCommand( i_commandParameter );
@@ -344,17 +344,17 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 bool isMiddleThumbnail = false;
                 bool isSmallThumbnail = false;
 
-                if( DtCommandId.id103008.Equals( i_commandParameter.Id ) )
+                if( DtCommandId.ChangeLargeIcons.Equals(i_commandParameter.Id ) )
                 {
                     fileListTpye = DtFileListType.THUMBNAIL;
                     isLargeThubmnail = true;
                 }
-                else if( DtCommandId.id103009.Equals( i_commandParameter.Id ) )
+                else if( DtCommandId.ChangeMiddleIcons.Equals(i_commandParameter.Id ) )
                 {
                     fileListTpye = DtFileListType.MiddleThumbnail;
                     isMiddleThumbnail = true;
                 }
-                else if( DtCommandId.id103010.Equals( i_commandParameter.Id ) )
+                else if( DtCommandId.ChangeSmallIcons.Equals(i_commandParameter.Id ) )
                 {
                     fileListTpye = DtFileListType.SmallThumbnail;
                     isSmallThumbnail = true;
@@ -1014,7 +1014,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             // current sort column rather than a fixed one.
             string sortKey = null;
             
-            if ( DtCommandId.id103012.Equals( i_commandParameter.Id ) )
+            if ( DtCommandId.SortByFileName.Equals(i_commandParameter.Id ) )
             {
                 sortKey = "Selnevel.elroVo.FileLeafName";
                 // These recycle-bin and checkout-folder refusals do not apply in the search
@@ -1031,7 +1031,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     }
                 }
             }
-            else if ( DtCommandId.id103013.Equals( i_commandParameter.Id ) )
+            else if ( DtCommandId.SortByUpdateDateTime.Equals(i_commandParameter.Id ) )
             {
                 if ( !DtBrowserType.Search.Equals( i_commandParameter.BrowserType ) )
                 {
@@ -1044,7 +1044,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 }
                 sortKey = "Selnevel.elroVo.Modified";
             }
-            else if ( DtCommandId.id103014.Equals( i_commandParameter.Id ) )
+            else if ( DtCommandId.SortByFileType.Equals(i_commandParameter.Id ) )
             {
                 if ( !DtBrowserType.Search.Equals( i_commandParameter.BrowserType ) )
                 {
@@ -1060,12 +1060,12 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 }
                 sortKey = "Selnevel.elroVo.FileExtension";
             }
-            else if ( DtCommandId.id103015.Equals( i_commandParameter.Id ) )
+            else if ( DtCommandId.SortByFileSize.Equals(i_commandParameter.Id ) )
             {
                 sortKey = "Selnevel.elroVo.FileSize";
             }
-            else if ( DtCommandId.id103026.Equals( i_commandParameter.Id ) ||
-                   DtCommandId.id103027.Equals( i_commandParameter.Id ) )
+            else if ( DtCommandId.SortByAscending.Equals(i_commandParameter.Id ) ||
+                   DtCommandId.SortByDescending.Equals(i_commandParameter.Id ) )
             {
                 sortKey = String.Empty;
             }
@@ -1115,14 +1115,14 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // In the search browser with no current sort column, the ascending and
                     // descending Ids fall back to sorting by file name with an explicit direction.
                     // 103026 gives toAsc true and 103027 gives false.
-                    if ( DtCommandId.id103026.Equals( i_commandParameter.Id ) ||
-                         DtCommandId.id103027.Equals( i_commandParameter.Id ) )
+                    if ( DtCommandId.SortByAscending.Equals(i_commandParameter.Id ) ||
+                         DtCommandId.SortByDescending.Equals(i_commandParameter.Id ) )
                     {
                         CDtColumnConfig columnInfo = agent.Browser.Status.FileListData.ColumnConfig;
                         if ( columnInfo == null ||
                              String.IsNullOrEmpty( columnInfo.SortKey ) )
                         {
-                            toAsc = DtCommandId.id103026.Equals( i_commandParameter.Id );
+                            toAsc = DtCommandId.SortByAscending.Equals(i_commandParameter.Id );
                         }
                     }
                 }
@@ -1132,23 +1132,23 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // A non-null toAsc only comes from that fallback, so it is always paired with the
                 // file name key.
                 if ( toAsc != null ||
-                    DtCommandId.id103012.Equals( i_commandParameter.Id ) )
+                    DtCommandId.SortByFileName.Equals(i_commandParameter.Id ) )
                 {
                     sortKey = "Selnevel.elroVo.FileLeafName";
                 }
-                else if ( DtCommandId.id103013.Equals( i_commandParameter.Id ) )
+                else if ( DtCommandId.SortByUpdateDateTime.Equals(i_commandParameter.Id ) )
                 {
                     sortKey = "Selnevel.elroVo.Modified";
                 }
-                else if ( DtCommandId.id103014.Equals( i_commandParameter.Id ) )
+                else if ( DtCommandId.SortByFileType.Equals(i_commandParameter.Id ) )
                 {
                     sortKey = "Selnevel.elroVo.FileExtension";
                 }
-                else if ( DtCommandId.id103015.Equals( i_commandParameter.Id ) )
+                else if ( DtCommandId.SortByFileSize.Equals(i_commandParameter.Id ) )
                 {
                     sortKey = "Selnevel.elroVo.FileSize";
                 }
-                else if ( DtCommandId.id103026.Equals( i_commandParameter.Id ) )
+                else if ( DtCommandId.SortByAscending.Equals(i_commandParameter.Id ) )
                 {
                     // The current key is re-sorted only when the stored direction differs from the
                     // one requested. Example: IsAscend true with 103026 leaves sortKey null, so
@@ -1160,7 +1160,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         sortKey = agent.Browser.Status.FileListData.ColumnConfig.SortKey;
                     }
                 }
-                else if ( DtCommandId.id103027.Equals( i_commandParameter.Id ) )
+                else if ( DtCommandId.SortByDescending.Equals(i_commandParameter.Id ) )
                 {
                     if ( !agent.Browser.Status.FileListData.ColumnConfig.IsAscend.HasValue ||
                          agent.Browser.Status.FileListData.ColumnConfig.IsAscend.Value )
@@ -1226,7 +1226,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // Only the stored direction or key changes below; no sort runs in this method.
                     // For the name, date, extension and size Ids no setting changes, but the list
                     // is still re-expanded and true returned.
-                    if ( DtCommandId.id103026.Equals( i_commandParameter.Id ) )
+                    if ( DtCommandId.SortByAscending.Equals(i_commandParameter.Id ) )
                     {
                         if ( !i_agent.Browser.Status.FileListData.ColumnConfig.IsAscend.HasValue ||
                              !i_agent.Browser.Status.FileListData.ColumnConfig.IsAscend.Value )
@@ -1234,7 +1234,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             i_agent.Browser.Status.FileListData.ColumnConfig.IsAscend = true;
                         }
                     }
-                    else if ( DtCommandId.id103027.Equals( i_commandParameter.Id ) )
+                    else if ( DtCommandId.SortByDescending.Equals(i_commandParameter.Id ) )
                     {
                         if ( !i_agent.Browser.Status.FileListData.ColumnConfig.IsAscend.HasValue ||
                              i_agent.Browser.Status.FileListData.ColumnConfig.IsAscend.Value )

@@ -65,17 +65,17 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 return null;
             }
 
-            if (DtCommandId.FolderColorSetting.Equals(i_commandParameter.Id))
+            if (DtCommandId.FolderBackgroundColorChange.Equals(i_commandParameter.Id))
             {
                 // フォルダ色付け設定
                 result = this.canExecuteFolderColorSettingCommand(i_commandParameter);
             }
-            else if (DtCommandId.FilesSetEmphasis.Equals(i_commandParameter.Id))
+            else if (DtCommandId.EmphasisSelectedFiles.Equals(i_commandParameter.Id))
             {
                 // ファイルを強調する
                 result = this.canExecuteFilesSetEmphasisCommand(i_commandParameter);
             }
-            else if (DtCommandId.FilesCancelEmphasis.Equals(i_commandParameter.Id))
+            else if (DtCommandId.CancelEmphasisSelectedFiles.Equals(i_commandParameter.Id))
             {
                 // ファイルの強調を解除する
                 result = this.canExecuteFilesCancelEmphasisCommand(i_commandParameter);
@@ -103,17 +103,17 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 return null;
             }
 
-            if (DtCommandId.FolderColorSetting.Equals(i_commandParameter.Id))
+            if (DtCommandId.FolderBackgroundColorChange.Equals(i_commandParameter.Id))
             {
                 // フォルダ色付け設定
                 result = this.executeFolderColorSettingCommand(i_commandParameter);
             }
-            else if (DtCommandId.FilesSetEmphasis.Equals(i_commandParameter.Id))
+            else if (DtCommandId.EmphasisSelectedFiles.Equals(i_commandParameter.Id))
             {
                 // ファイルを強調する
                 result = this.executeFilesSetEmphasisCommand(i_commandParameter);
             }
-            else if (DtCommandId.FilesCancelEmphasis.Equals(i_commandParameter.Id))
+            else if (DtCommandId.CancelEmphasisSelectedFiles.Equals(i_commandParameter.Id))
             {
                 // ファイルの強調を解除する
                 result = this.executeFilesCancelEmphasisCommand(i_commandParameter);

@@ -79,35 +79,35 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 return null;
             }
 
-            if (DtCommandId.ImportCommand.Equals(i_commandParameter.Id))
+            if ((DtCommandId.DocumentImport.Equals(i_commandParameter.Id) || DtCommandId.DtFunc_ExecuteImport.Equals(i_commandParameter.Id)))
             {
                 result = this.canExecuteImportCommand(i_commandParameter);
             }
-            else if (DtCommandId.ItemCutCommand.Equals(i_commandParameter.Id))
+            else if (DtCommandId.Cut.Equals(i_commandParameter.Id))
             {
                 result = this.canExecuteItemCutCommand(i_commandParameter);
             }
-            else if (DtCommandId.ItemCopyCommand.Equals(i_commandParameter.Id))
+            else if (DtCommandId.Copy.Equals(i_commandParameter.Id))
             {
                 result = this.canExecuteItemCopyCommand(i_commandParameter);
             }
-            else if (DtCommandId.ItemPasteCommand.Equals(i_commandParameter.Id))
+            else if (DtCommandId.Paste.Equals(i_commandParameter.Id))
             {
                 result = this.canExecuteItemPasteCommand(i_commandParameter);
             }
-            else if (DtCommandId.ItemReproduceCommand.Equals(i_commandParameter.Id))
+            else if (DtCommandId.Duplicate.Equals(i_commandParameter.Id))
             {
                 result = this.canExecuteItemReproduceCommand(i_commandParameter);
             }
-            else if (DtCommandId.FolderCreateCommand.Equals(i_commandParameter.Id))
+            else if ((DtCommandId.FolderCreate.Equals(i_commandParameter.Id) || DtCommandId.PropertyNew.Equals(i_commandParameter.Id)))
             {
                 result = this.canExecuteFolderCreateCommand(i_commandParameter);
             }
-            else if (DtCommandId.ShortcutCreateCommand.Equals(i_commandParameter.Id))
+            else if (DtCommandId.ShortcutCreate.Equals(i_commandParameter.Id))
             {
                 result = this.canExecuteShortcutCreateCommand(i_commandParameter);
             }
-            else if (DtCommandId.ItemDeleteCommand.Equals(i_commandParameter.Id))
+            else if ((DtCommandId.Delete.Equals(i_commandParameter.Id) || DtCommandId.PropertyDelete.Equals(i_commandParameter.Id)))
             {
                 result = this.canExecuteItemDeleteCommand(i_commandParameter);
             }
@@ -145,35 +145,35 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             // still reporting true.
             CDtCommandParameter<List<string>> commandParmForAddressBar = i_commandParameter as CDtCommandParameter<List<string>>;
 
-            if (DtCommandId.ImportCommand.Equals(i_commandParameter.Id))
+            if ((DtCommandId.DocumentImport.Equals(i_commandParameter.Id) || DtCommandId.DtFunc_ExecuteImport.Equals(i_commandParameter.Id)))
             {
                 result = this.executeImportCommand(i_commandParameter);
             }
-            else if (DtCommandId.ItemCutCommand.Equals(i_commandParameter.Id))
+            else if (DtCommandId.Cut.Equals(i_commandParameter.Id))
             {
                 result = this.executeItemCutCommand(i_commandParameter);
             }
-            else if (DtCommandId.ItemCopyCommand.Equals(i_commandParameter.Id))
+            else if (DtCommandId.Copy.Equals(i_commandParameter.Id))
             {
                 result = this.executeItemCopyCommand(i_commandParameter);
             }
-            else if (DtCommandId.ItemPasteCommand.Equals(i_commandParameter.Id))
+            else if (DtCommandId.Paste.Equals(i_commandParameter.Id))
             {
                 result = this.executeItemPasteCommand(i_commandParameter);
             }
-            else if (DtCommandId.ItemReproduceCommand.Equals(i_commandParameter.Id))
+            else if (DtCommandId.Duplicate.Equals(i_commandParameter.Id))
             {
                 result = this.executeItemReproduceCommand(i_commandParameter);
             }
-            else if (DtCommandId.FolderCreateCommand.Equals(i_commandParameter.Id))
+            else if ((DtCommandId.FolderCreate.Equals(i_commandParameter.Id) || DtCommandId.PropertyNew.Equals(i_commandParameter.Id)))
             {
                 result = this.executeFolderCreateCommand(i_commandParameter);
             }
-            else if (DtCommandId.ShortcutCreateCommand.Equals(i_commandParameter.Id))
+            else if (DtCommandId.ShortcutCreate.Equals(i_commandParameter.Id))
             {
                 result = this.executeShortcutCreateCommand(i_commandParameter);
             }
-            else if (DtCommandId.ItemDeleteCommand.Equals(i_commandParameter.Id))
+            else if ((DtCommandId.Delete.Equals(i_commandParameter.Id) || DtCommandId.PropertyDelete.Equals(i_commandParameter.Id)))
             {
                 // The two delete commands differ only in the flag passed here.
                 result = this.executeItemDeleteCommand(i_commandParameter, false);

@@ -830,7 +830,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // Do while something is uploaded.
                 if (this.m_importFilePathList.Count > 0)
                 {
-                    CDtMonitorTargetUpdate.UpdateDocumentMonitorWindow(this.LogicViewModel, this.CommandParameter.BrowserType, this.m_importFilePathList, DtNewArrivalUpdateDataTypes.Import);
+                    CDtMonitorTargetUpdate.UpdateDocumentMonitorWindow(this.LogicViewModel, this.CommandParameter.BrowserType, this.m_importFilePathList, DtNewArrivalUpdateDataTypes.Add);
                 }
 
                 return resultData;

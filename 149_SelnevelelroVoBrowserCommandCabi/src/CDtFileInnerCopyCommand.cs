@@ -474,7 +474,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 // Only locations recorded by successful copies reach the new-document monitor, and
                 // an empty list skips the update.
-                CDtMonitorTargetUpdate.UpdateDocumentMonitorWindow(LogicViewModel, CommandParameter.BrowserType, m_innerCopyItemsPathList, DtNewArrivalUpdateDataTypes.UpdateTargetDataOnly);
+                CDtMonitorTargetUpdate.UpdateDocumentMonitorWindow(LogicViewModel, CommandParameter.BrowserType, m_innerCopyItemsPathList, DtNewArrivalUpdateDataTypes.Add);
             }
 
             return result;

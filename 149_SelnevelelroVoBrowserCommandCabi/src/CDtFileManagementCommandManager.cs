@@ -87,27 +87,27 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             }
 
             //処理対象外のコマンドIDが入力された場合、null を返す
-            if (DtCommandId.DT_CAB_FILE_CHECKOUT.Equals(i_commandParameter.Id))
+            if (DtCommandId.FileCheckout.Equals(i_commandParameter.Id))
             {
                 result = this.canExecuteFileCheckoutCommand(i_commandParameter);
             }
-            else if (DtCommandId.DT_CAB_FILE_CHECKOUT_CANCEL.Equals(i_commandParameter.Id))
+            else if (DtCommandId.FileCheckoutCancel.Equals(i_commandParameter.Id))
             {
                 result = this.canExecuteFileCheckoutCancelCommand(i_commandParameter);
             }
-            else if (DtCommandId.DT_CAB_FILE_CHECKIN.Equals(i_commandParameter.Id))
+            else if (DtCommandId.FileCheckin.Equals(i_commandParameter.Id))
             {
                 result = this.canExecuteFileCheckinCommand(i_commandParameter);
             }
-            else if (DtCommandId.DT_CAB_FILE_UPLOAD.Equals(i_commandParameter.Id))
+            else if (DtCommandId.FileUpload.Equals(i_commandParameter.Id))
             {
                 result = this.canExecuteFileUploadCommand(i_commandParameter);
             }
-            else if (DtCommandId.DT_CAB_FILE_VERSIONLIST_SHOW.Equals(i_commandParameter.Id))
+            else if (DtCommandId.DisplayVersionListDialog.Equals(i_commandParameter.Id))
             {
                 result = this.canExecuteFileVersionListShowCommand(i_commandParameter);
             }
-            else if (DtCommandId.DT_CAB_CHECKOUT_FOLDER_EMPTY.Equals(i_commandParameter.Id))
+            else if (DtCommandId.EmptyingCheckoutFolder.Equals(i_commandParameter.Id))
             {
                 result = this.canExecuteCheckOutFolderEmptyCommand(i_commandParameter);
             }
@@ -141,27 +141,27 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             }
 
             //処理対象外のコマンドIDが入力された場合、null を返す
-            if (DtCommandId.DT_CAB_FILE_CHECKOUT.Equals(i_commandParameter.Id))
+            if (DtCommandId.FileCheckout.Equals(i_commandParameter.Id))
             {
                 result = this.executeFileCheckoutCommand(i_commandParameter);
             }
-            else if (DtCommandId.DT_CAB_FILE_CHECKOUT_CANCEL.Equals(i_commandParameter.Id))
+            else if (DtCommandId.FileCheckoutCancel.Equals(i_commandParameter.Id))
             {
                 result = this.executeFileCheckoutCancelCommand(i_commandParameter);
             }
-            else if (DtCommandId.DT_CAB_FILE_CHECKIN.Equals(i_commandParameter.Id))
+            else if (DtCommandId.FileCheckin.Equals(i_commandParameter.Id))
             {
                 result = this.executeFileCheckinCommand(i_commandParameter);
             }
-            else if (DtCommandId.DT_CAB_FILE_UPLOAD.Equals(i_commandParameter.Id))
+            else if (DtCommandId.FileUpload.Equals(i_commandParameter.Id))
             {
                 result = this.executeFileUploadCommand(i_commandParameter);
             }
-            else if (DtCommandId.DT_CAB_FILE_VERSIONLIST_SHOW.Equals(i_commandParameter.Id))
+            else if (DtCommandId.DisplayVersionListDialog.Equals(i_commandParameter.Id))
             {
                 result = this.executeFileVersionListShowCommand(i_commandParameter);
             }
-            else if (DtCommandId.DT_CAB_CHECKOUT_FOLDER_EMPTY.Equals(i_commandParameter.Id))
+            else if (DtCommandId.EmptyingCheckoutFolder.Equals(i_commandParameter.Id))
             {
                 result = this.executeCheckOutFolderEmptyCommand(i_commandParameter);
             }

@@ -76,18 +76,18 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             if (m_outerMovedSourceItemsPathList.Count > 0)
             {
                 CDtMonitorTargetUpdate.UpdateDocumentMonitorWindow(
-                    LogicViewModel, CommandParameter.BrowserType, m_outerMovedSourceItemsPathList, DtNewArrivalUpdateDataTypes.Overwrite);
+                    LogicViewModel, CommandParameter.BrowserType, m_outerMovedSourceItemsPathList, DtNewArrivalUpdateDataTypes.Add);
             }
             if (m_movedSourceItemsPathList.Count > 0)
             {
                 CDtMonitorTargetUpdate.UpdateDocumentMonitorWindow(
-                    LogicViewModel, CommandParameter.BrowserType, m_movedSourceItemsPathList, DtNewArrivalUpdateDataTypes.Move);
+                    LogicViewModel, CommandParameter.BrowserType, m_movedSourceItemsPathList, DtNewArrivalUpdateDataTypes.Deleted);
             }
 
             if (m_renameItemsPathList.Count > 0)
             {
                 CDtMonitorTargetUpdate.UpdateDocumentMonitorWindow(
-                    LogicViewModel, CommandParameter.BrowserType, m_renameItemsPathList, DtNewArrivalUpdateDataTypes.Rename);
+                    LogicViewModel, CommandParameter.BrowserType, m_renameItemsPathList, DtNewArrivalUpdateDataTypes.UpdateDocumentName);
             }
             return retValue;
         }

@@ -527,7 +527,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     this.LogicViewModel, 
                     this.ExecuteAgent.Browser.Type, 
                     pathList, 
-                    DtNewArrivalUpdateDataTypes.UpdateFile);
+                    DtNewArrivalUpdateDataTypes.UpdateDocumentName);
                 return ResultData;
             }
             catch (CDtInvalidItemNameException ex)

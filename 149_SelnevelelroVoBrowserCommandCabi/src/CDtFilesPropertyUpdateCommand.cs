@@ -1421,7 +1421,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     CDtMonitorTargetUpdate.UpdateDocumentMonitorWindow(this.LogicViewModel,
                                                                               this.ExecuteAgent.Browser.Type,
                                                                               renameFilelist,
-                                                                              DtNewArrivalUpdateDataTypes.Rename);
+                                                                              DtNewArrivalUpdateDataTypes.UpdateDocumentName);
                     #endregion
                 }
             }
@@ -1446,7 +1446,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     CDtMonitorTargetUpdate.UpdateSummaryDocumentMonitorWindow(this.LogicViewModel,
                                                                                 this.ExecuteAgent.Browser.Type,
                                                                                 selectFileItem.Location,
-                                                                                DtNewArrivalUpdateDataTypes.Summary);
+                                                                                DtNewArrivalUpdateDataTypes.Check);
                 }
             }
 

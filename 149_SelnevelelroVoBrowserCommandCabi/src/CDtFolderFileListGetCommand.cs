@@ -679,7 +679,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             Delegate updateDocumentMonitorWindowDelegate = LogicViewModel.Agent.MainBrowserController.UpdateDocumentMonitorWindowDelegate;
                             if (updateDocumentMonitorWindowDelegate != null)
                             {
-                                DtNewArrivalUpdateDataTypes newArrivalUpdateDataType = DtNewArrivalUpdateDataTypes.AnalysisAndExecute;
+                                DtNewArrivalUpdateDataTypes newArrivalUpdateDataType = DtNewArrivalUpdateDataTypes.Check;
 
                                 // Posted with BeginInvoke, so the monitor window update runs
                                 // later, after this handler returns.

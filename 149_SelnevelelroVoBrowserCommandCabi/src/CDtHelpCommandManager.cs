@@ -72,24 +72,24 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
             bool? isExecutable = null;
 
-            if (DtCommandId.ManualPortalLaunch.Equals(i_commandParameter.Id))
+            if ((DtCommandId.Menu_HelpOnlineManual.Equals(i_commandParameter.Id) || DtCommandId.DtFunc_OnlineManualPortalShow.Equals(i_commandParameter.Id)))
             {
                 isExecutable = canExecuteOnlineManualPortalShowCommand();
             }
-            else if (DtCommandId.OfflineManualPortalLaunch.Equals(i_commandParameter.Id))
+            else if ((DtCommandId.Menu_HelpManual.Equals(i_commandParameter.Id) || DtCommandId.DtFunc_ManualPortalShow.Equals(i_commandParameter.Id)))
             {
                 isExecutable = canExecuteManualPortalShowCommand();
             }
-            else if (DtCommandId.SelnevelWebDeVisualWorkflowPage.Equals(i_commandParameter.Id))
+            else if (DtCommandId.Menu_HelpSelnevelSite.Equals(i_commandParameter.Id))
             {
                 isExecutable = canExecuteSelnevelHomePageShowCommand();
             }
-            else if (DtCommandId.VersionInformation.Equals(i_commandParameter.Id))
+            else if (DtCommandId.Menu_HelpVersionInformation.Equals(i_commandParameter.Id))
             {
                 isExecutable = canExecuteVersionInformationShowCommand();
             }
             //Addedby20201008:v05_00_00 フィーダー起動からのフィーダーの上線部分の表示追加暫定対応
-            else if (DtCommandId.FeederInformation.Equals(i_commandParameter.Id))
+            else if (DtCommandId.Menu_HelpFeederInformation.Equals(i_commandParameter.Id))
             {
                 isExecutable = canExecuteFeederInformationShowCommand();
             }
@@ -116,24 +116,24 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
             bool? isExecutable = null;
 
-            if (DtCommandId.ManualPortalLaunch.Equals(i_commandParameter.Id))
+            if ((DtCommandId.Menu_HelpOnlineManual.Equals(i_commandParameter.Id) || DtCommandId.DtFunc_OnlineManualPortalShow.Equals(i_commandParameter.Id)))
             {
                 isExecutable = executeOnlineManualPortalShowCommand();
             }
-            else if (DtCommandId.OfflineManualPortalLaunch.Equals(i_commandParameter.Id))
+            else if ((DtCommandId.Menu_HelpManual.Equals(i_commandParameter.Id) || DtCommandId.DtFunc_ManualPortalShow.Equals(i_commandParameter.Id)))
             {
                 isExecutable = executeManualPortalShowCommand();
             }
-            else if (DtCommandId.SelnevelWebDeVisualWorkflowPage.Equals(i_commandParameter.Id))
+            else if (DtCommandId.Menu_HelpSelnevelSite.Equals(i_commandParameter.Id))
             {
                 isExecutable = executeSelnevelHomePageShowCommand();
             }
-            else if (DtCommandId.VersionInformation.Equals(i_commandParameter.Id))
+            else if (DtCommandId.Menu_HelpVersionInformation.Equals(i_commandParameter.Id))
             {
                 isExecutable = executeVersionInformationShowCommand();
             }
             //Addedby20201008:v05_00_00 フィーダー起動からのフィーダーの上線部分の表示追加暫定対応
-            else if (DtCommandId.FeederInformation.Equals(i_commandParameter.Id))
+            else if (DtCommandId.Menu_HelpFeederInformation.Equals(i_commandParameter.Id))
             {
                 isExecutable = executeFeederInformationShowCommand();
             }

@@ -58,7 +58,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
             bool? isExecutable = null;
 
-            if (DtCommandId.SideDisplaySearch.Equals(i_commandParameter.Id))
+            if (DtCommandId.ShowCategorySearchDialog.Equals(i_commandParameter.Id))
             {
                 isExecutable = canExecuteShowCategorySearchDialogCommand(i_commandParameter);
             }
@@ -90,20 +90,20 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             // auto-update and save handlers then return false.
             bool? isExecutable = null;
 
-            if (DtCommandId.AutoUpdateResizeStart.Equals(i_commandParameter.Id))
+            if (DtCommandId.AutoUpdateFileListView.Equals(i_commandParameter.Id))
             {
                 isExecutable = executeAutoUpdateCommand(temp);
             }
-            else if (DtCommandId.SearchDialogDisplay.Equals(i_commandParameter.Id))
+            else if (DtCommandId.ShowCategorySearchDialog.Equals(i_commandParameter.Id))
             {
                 // Gets the untyped parameter, since showing the dialog needs no Args.
                 isExecutable = executeShowCategorySearchDialogCommand(i_commandParameter);
             }
-            else if (DtCommandId.SearchFavoriteSave.Equals(i_commandParameter.Id))
+            else if (DtCommandId.StoreCategorySearchItem.Equals(i_commandParameter.Id))
             {
                 isExecutable = executeSearchConditionSaveCommand(temp);
             }
-            else if (DtCommandId.SearchFavoriteOrder.Equals(i_commandParameter.Id))
+            else if (DtCommandId.SelectCategorySearchItemSort.Equals(i_commandParameter.Id))
             {
                 isExecutable = executeSearchConditionSortCommand(temp);
             }
@@ -387,10 +387,10 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // Args[0] must be a CDtCategorySearchItem, and its current Name pre-fills the
                 // dialog.
                 CDtCategorySearchItem _searchItemForSave = i_commandParameter.Args[0] as CDtCategorySearchItem;
-                // Positional dialog args: the New favorite type, the stored condition data for
+                // Positional dialog args: the Add favorite type, the stored condition data for
                 // this category address, null, and the logical root's ViewItem, or null when there
                 // is no logical root.
-                CDtDialogData _favoriteNameDialogData = new CDtDialogData(uiAgent.OwnerWindow, null, null, new object[] { DtSearchFavoriteType.New, _currentSearchContirionData, null, navigationTreeItem.LogicalRootNode == null ? default(object) : navigationTreeItem.LogicalRootNode.ViewItem });
+                CDtDialogData _favoriteNameDialogData = new CDtDialogData(uiAgent.OwnerWindow, null, null, new object[] { DtSearchFavoriteType.Add, _currentSearchContirionData, null, navigationTreeItem.LogicalRootNode == null ? default(object) : navigationTreeItem.LogicalRootNode.ViewItem });
                 CDtFavoriteNameDialog favoriteNameDialog = CDtDialogHelper.CreateDialogBaseInstance(typeof(CDtFavoriteNameDialog), _favoriteNameDialogData) as CDtFavoriteNameDialog;
                 favoriteNameDialog.ShowDialog(_searchItemForSave.Name);
 

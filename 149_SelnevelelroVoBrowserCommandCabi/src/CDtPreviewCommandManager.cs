@@ -79,15 +79,15 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             // then returns false.
             CDtCommandParameter<CDtPreviewEditArgs> cmdParam_CDtPreviewEditArgs = i_commandParameter as CDtCommandParameter<CDtPreviewEditArgs>;
 
-            if (DtCommandId.PreviewCommand.Equals(i_commandParameter.Id))
+            if ((DtCommandId.PreviewDisp_Request.Equals(i_commandParameter.Id) || DtCommandId.CmdPreviewPaneReadFile.Equals(i_commandParameter.Id)))
             {
                 result = canExecutePreviewCommand();
             }
-            else if (DtCommandId.PreviewCancelCommand.Equals(i_commandParameter.Id))
+            else if (DtCommandId.PreviewDisp_Unregister.Equals(i_commandParameter.Id))
             {
                 result = canExecutePreviewCancelCommand();
             }
-            else if (DtCommandId.PreviewCompletedCommand.Equals(i_commandParameter.Id))
+            else if (DtCommandId.CmdPreviewPaneCompleted.Equals(i_commandParameter.Id))
             {
                 result = canExecutePreviewCompletedCommand();
             }
@@ -95,27 +95,27 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 result = canExecutePreviewThumbnailCommand();
             }
-            else if (DtCommandId.PreviewZoomSettingCommand.Equals(i_commandParameter.Id))
+            else if (DtCommandId.CmdPreviewPaneZoomSetting.Equals(i_commandParameter.Id))
             {
                 result = canExecutePreviewZoomSettingCommand();
             }
-            else if (DtCommandId.PreviewZoomCommand.Equals(i_commandParameter.Id))
+            else if (DtCommandId.PreviewImage.Equals(i_commandParameter.Id))
             {
                 result = canExecutePreviewZoomCommand();
             }
-            else if (DtCommandId.ListItemsSelectedCommand.Equals(i_commandParameter.Id))
+            else if (DtCommandId.ItemRefresh.Equals(i_commandParameter.Id))
             {
                 result = canExecuteFileListItemsSelectedCommand();
             }
-            else if (DtCommandId.PreviewUpdateStatusCommand.Equals(i_commandParameter.Id))
+            else if (DtCommandId.CmdPreviewPaneUpdateStatus.Equals(i_commandParameter.Id))
             {
                 result = canExecutePreviewUpdateStatusCommand();
             }
-            else if (DtCommandId.PreviewStartCommand.Equals(i_commandParameter.Id))
+            else if (DtCommandId.DtFunc_PreviewEditStart.Equals(i_commandParameter.Id))
             {
                 result = canExecutePreviewEditStartCommand(i_commandParameter);
             }
-            else if (DtCommandId.PreviewEditCommand.Equals(i_commandParameter.Id))
+            else if (DtCommandId.DtFunc_PreviewEditEnd.Equals(i_commandParameter.Id))
             {
                 result = canExecutePreviewEditCommand(cmdParam_CDtPreviewEditArgs);
             }
@@ -140,15 +140,15 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             // returns false without doing anything.
             CDtCommandParameter<CDtPreviewEditArgs> cmdParam_CDtPreviewEditArgs = i_commandParameter as CDtCommandParameter<CDtPreviewEditArgs>;
 
-            if (DtCommandId.PreviewCommand.Equals(i_commandParameter.Id))
+            if ((DtCommandId.PreviewDisp_Request.Equals(i_commandParameter.Id) || DtCommandId.CmdPreviewPaneReadFile.Equals(i_commandParameter.Id)))
             {
                 result = executePreviewCommand(i_commandParameter);
             }
-            else if (DtCommandId.PreviewCancelCommand.Equals(i_commandParameter.Id))
+            else if (DtCommandId.PreviewDisp_Unregister.Equals(i_commandParameter.Id))
             {
                 result = executePreviewCancelCommand(i_commandParameter);
             }
-            else if (DtCommandId.PreviewCompletedCommand.Equals(i_commandParameter.Id))
+            else if (DtCommandId.CmdPreviewPaneCompleted.Equals(i_commandParameter.Id))
             {
                 result = executePreviewCompletedCommand(i_commandParameter);
             }
@@ -156,19 +156,19 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 result = executePreviewThumbnailCommand(i_commandParameter);
             }
-            else if (DtCommandId.PreviewZoomSettingCommand.Equals(i_commandParameter.Id))
+            else if (DtCommandId.CmdPreviewPaneZoomSetting.Equals(i_commandParameter.Id))
             {
                 result = executePreviewZoomSettingCommand(i_commandParameter);
             }
-            else if (DtCommandId.PreviewZoomCommand.Equals(i_commandParameter.Id))
+            else if (DtCommandId.PreviewImage.Equals(i_commandParameter.Id))
             {
                 result = executePreviewZoomCommand(i_commandParameter);
             }
-            else if (DtCommandId.ListItemsSelectedCommand.Equals(i_commandParameter.Id))
+            else if (DtCommandId.ItemRefresh.Equals(i_commandParameter.Id))
             {
                 result = executeFileListItemsSelectedCommand(i_commandParameter);
             }
-            else if (DtCommandId.PreviewUpdateStatusCommand.Equals(i_commandParameter.Id))
+            else if (DtCommandId.CmdPreviewPaneUpdateStatus.Equals(i_commandParameter.Id))
             {
                 result = executePreviewUpdateStatusCommand(i_commandParameter);
             }
@@ -176,11 +176,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 result = executePreviewDisplayMessageCommand(i_commandParameter);
             }
-            else if (DtCommandId.PreviewStartCommand.Equals(i_commandParameter.Id))
+            else if (DtCommandId.DtFunc_PreviewEditStart.Equals(i_commandParameter.Id))
             {
                 result = executePreviewEditStartCommand(i_commandParameter);
             }
-            else if (DtCommandId.PreviewEditCommand.Equals(i_commandParameter.Id))
+            else if (DtCommandId.DtFunc_PreviewEditEnd.Equals(i_commandParameter.Id))
             {
                 result = executePreviewEditCommand(cmdParam_CDtPreviewEditArgs);
             }

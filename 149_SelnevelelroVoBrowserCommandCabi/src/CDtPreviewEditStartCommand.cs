@@ -832,7 +832,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				// With automatic un-emphasis off, only the remarks of this one document are
 				// refreshed in the monitor window.
 				list.Add(this.m_targetFileItemWrapper.Address);
-				CDtMonitorTargetUpdate.UpdateDocumentMonitorWindow(this.LogicViewModel, this.LogicViewModel.Agent.Browser.Type, list, DtNewArrivalUpdateDataTypes.UpdateRemarks);
+				CDtMonitorTargetUpdate.UpdateDocumentMonitorWindow(this.LogicViewModel, this.LogicViewModel.Agent.Browser.Type, list, DtNewArrivalUpdateDataTypes.Updated);
 			}
 		}
 

@@ -67,31 +67,31 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 return null;
             }
 
-            if (DtCommandId.PropertyPaneSetCommandId.Equals(i_commandParameter.Id))
+            if ((DtCommandId.ApplyPropertyPane.Equals(i_commandParameter.Id) || DtCommandId.ItemPropertyDisplay.Equals(i_commandParameter.Id) || DtCommandId.DiplayProperty.Equals(i_commandParameter.Id)))
             {
                 result = canExecutePropertySetCommand();
             }
-            else if (DtCommandId.PropertyEditCommandId.Equals(i_commandParameter.Id))
+            else if (DtCommandId.CmdPropertyPaneEdit.Equals(i_commandParameter.Id))
             {
                 result = canExecutePropertyEditCommand(i_commandParameter);
             }
-            else if (DtCommandId.PropertyCheckCommandId.Equals(i_commandParameter.Id))
+            else if (DtCommandId.CmdPropertyPaneValidate.Equals(i_commandParameter.Id))
             {
                 result = canExecutePropertyCheckCommand(i_commandParameter);
             }
-            else if (DtCommandId.PropertyUndoCommandId.Equals(i_commandParameter.Id))
+            else if (DtCommandId.CmdPropertyPaneUndo.Equals(i_commandParameter.Id))
             {
                 result = canExecutePropertyUndoCommand(i_commandParameter);
             }
-            else if (DtCommandId.PropertyUpdateCommandId.Equals(i_commandParameter.Id))
+            else if ((DtCommandId.PropertyUpdateQueue.Equals(i_commandParameter.Id) || DtCommandId.CmdPropertyPaneUpdate.Equals(i_commandParameter.Id)))
             {
                 result = canExecutePropertyUpdateCommand(i_commandParameter);
             }
-            else if (DtCommandId.MemoEditCommandId.Equals(i_commandParameter.Id))
+            else if ((DtCommandId.MemoEdit.Equals(i_commandParameter.Id) || DtCommandId.MemoOpenForCheck.Equals(i_commandParameter.Id)))
             {
                 result = canExecuteMemoEditCommand(i_commandParameter);
             }
-            else if (DtCommandId.MemoUpdateCommandId.Equals(i_commandParameter.Id))
+            else if (DtCommandId.MemoUpdate.Equals(i_commandParameter.Id))
             {
                 result = canExecuteMemoUpdateCommand(i_commandParameter as CDtCommandParameter<CDtMemoArgs>);
             }
@@ -113,31 +113,31 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 return null;
             }
 
-            if (DtCommandId.PropertyPaneSetCommandId.Equals(i_commandParameter.Id))
+            if ((DtCommandId.ApplyPropertyPane.Equals(i_commandParameter.Id) || DtCommandId.ItemPropertyDisplay.Equals(i_commandParameter.Id) || DtCommandId.DiplayProperty.Equals(i_commandParameter.Id)))
             {
                 result = executePropertySetCommand();
             }
-            else if (DtCommandId.PropertyEditCommandId.Equals(i_commandParameter.Id))
+            else if (DtCommandId.CmdPropertyPaneEdit.Equals(i_commandParameter.Id))
             {
                 result = executePropertyEditCommand();
             }
-            else if (DtCommandId.PropertyCheckCommandId.Equals(i_commandParameter.Id))
+            else if (DtCommandId.CmdPropertyPaneValidate.Equals(i_commandParameter.Id))
             {
                 result = executePropertyCheckCommand(i_commandParameter);
             }
-            else if (DtCommandId.PropertyUndoCommandId.Equals(i_commandParameter.Id))
+            else if (DtCommandId.CmdPropertyPaneUndo.Equals(i_commandParameter.Id))
             {
                 result = executePropertyUndoCommand();
             }
-            else if (DtCommandId.PropertyUpdateCommandId.Equals(i_commandParameter.Id))
+            else if ((DtCommandId.PropertyUpdateQueue.Equals(i_commandParameter.Id) || DtCommandId.CmdPropertyPaneUpdate.Equals(i_commandParameter.Id)))
             {
                 result = executePropertyUpdateCommand(i_commandParameter);
             }
-            else if (DtCommandId.MemoEditCommandId.Equals(i_commandParameter.Id))
+            else if ((DtCommandId.MemoEdit.Equals(i_commandParameter.Id) || DtCommandId.MemoOpenForCheck.Equals(i_commandParameter.Id)))
             {
                 result = executeMemoEditCommand(i_commandParameter);
             }
-            else if (DtCommandId.MemoUpdateCommandId.Equals(i_commandParameter.Id))
+            else if (DtCommandId.MemoUpdate.Equals(i_commandParameter.Id))
             {
                 result = executeMemoUpdateCommand(i_commandParameter as CDtCommandParameter<CDtMemoArgs>);
             }

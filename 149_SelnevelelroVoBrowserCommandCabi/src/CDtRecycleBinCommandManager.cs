@@ -55,11 +55,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 return null;
             }
 
-            if (DtCommandId.RecycleBinEmpty.Equals(i_commandParameter.Id))
+            if (DtCommandId.EmptyingRecycleBin.Equals(i_commandParameter.Id))
             {
                 result = this.canExecuteRecycleBinEmptyCommand(i_commandParameter);
             }
-            else if (DtCommandId.RecycleBinItemPutBack.Equals(i_commandParameter.Id))
+            else if (DtCommandId.RevertFiles.Equals(i_commandParameter.Id))
             {
                 result = this.canExecuteRecycleBinItemPutBackCommand(i_commandParameter);
             }
@@ -91,11 +91,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 return null;
             }
 
-            if (DtCommandId.RecycleBinEmpty.Equals(i_commandParameter.Id))
+            if (DtCommandId.EmptyingRecycleBin.Equals(i_commandParameter.Id))
             {
                 result = this.executeRecycleBinEmptyCommand(i_commandParameter);
             }
-            else if (DtCommandId.RecycleBinItemPutBack.Equals(i_commandParameter.Id))
+            else if (DtCommandId.RevertFiles.Equals(i_commandParameter.Id))
             {
                 result = this.executeRecycleBinItemPutBackCommand(i_commandParameter);
             }

@@ -78,12 +78,12 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
             CDtCommandParameter<CDtRenameArgs> cabinetCommandParm = i_commandParameter as CDtCommandParameter<CDtRenameArgs>;
 
-            if (CDtRenameCommandId.ItemRenameStart.Equals(i_commandParameter.Id))
+            if (DtCommandId.RenameStart.Equals(i_commandParameter.Id))
             {
                 isValid = canExecuteItemRenameStartCommand(cabinetCommandParm);
             }
                 //Rename（DoubleClick）
-            else if (CDtRenameCommandId.ItemRename.Equals(i_commandParameter.Id))
+            else if ((DtCommandId.Rename.Equals(i_commandParameter.Id) || DtCommandId.RenameCancel.Equals(i_commandParameter.Id)))
             {
                 isValid = canExecuteItemRenameCommand(cabinetCommandParm);
             }
@@ -114,13 +114,13 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
             CDtCommandParameter<CDtRenameArgs> cabinetCommandParm = i_commandParameter as CDtCommandParameter<CDtRenameArgs>;
 
-            if (CDtRenameCommandId.ItemRenameStart.Equals(i_commandParameter.Id))
+            if (DtCommandId.RenameStart.Equals(i_commandParameter.Id))
             {
                 //Command execution.
                 isValid = executeItemRenameStartCommand(cabinetCommandParm);
             }
                 //Rename（DoubleClick）
-            else if (CDtRenameCommandId.ItemRename.Equals(i_commandParameter.Id))
+            else if ((DtCommandId.Rename.Equals(i_commandParameter.Id) || DtCommandId.RenameCancel.Equals(i_commandParameter.Id)))
             {
                 //Command execution.
                 isValid = executeItemRenameCommand(cabinetCommandParm);

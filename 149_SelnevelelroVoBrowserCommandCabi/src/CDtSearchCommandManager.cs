@@ -59,15 +59,15 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             CDtCommandParameter<CDtSearchConditionData> adSearchParameter
                 = i_commandParameter as CDtCommandParameter<CDtSearchConditionData>;
 
-            if (DtCommandId.SearchExecute.Equals(i_commandParameter.Id))
+            if (DtCommandId.Search.Equals(i_commandParameter.Id))
             {
                 result = canExecuteSearchExecuteCommand(adSearchParameter);
             }
-            else if (DtCommandId.SearchEasyExecute.Equals(i_commandParameter.Id))
+            else if (DtCommandId.LoadSearchResultCommand.Equals(i_commandParameter.Id))
             {
                 result = canExecuteSearchEasyExecuteCommand(i_commandParameter);
             }
-            else if (DtCommandId.SearchCancel.Equals(i_commandParameter.Id))
+            else if (DtCommandId.CancelSearch.Equals(i_commandParameter.Id))
             {
                 result = canExecuteSearchCancelCommand(i_commandParameter);
             }
@@ -79,31 +79,31 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 result = canExecuteSearchDetailModeCommand(i_commandParameter);
             }
-            else if (DtCommandId.SearchLocationChange.Equals(i_commandParameter.Id))
+            else if (DtCommandId.SelectTargetLocation.Equals(i_commandParameter.Id))
             {
                 result = canExecuteSearchLocationChangeCommand(i_commandParameter);
             }
-            else if (DtCommandId.SearchFolderReference.Equals(i_commandParameter.Id))
+            else if (DtCommandId.SelectFolderReference.Equals(i_commandParameter.Id))
             {
                 result = canExecuteSearchFolderReferenceCommand(i_commandParameter);
             }
-            else if (DtCommandId.SearchIndexSave.Equals(i_commandParameter.Id))
+            else if (DtCommandId.SelectIndexSearch.Equals(i_commandParameter.Id))
             {
                 result = canExecuteSearchIndexSaveCommand(i_commandParameter);
             }
-            else if (DtCommandId.SearchDBSave.Equals(i_commandParameter.Id))
+            else if (DtCommandId.SelectDataBaseSearch.Equals(i_commandParameter.Id))
             {
                 result = canExecuteSearchDBSaveCommandId(i_commandParameter);
             }
-            else if (DtCommandId.SearchCategoryIndexSave.Equals(i_commandParameter.Id))
+            else if (DtCommandId.SelectCategoryIndexSearch.Equals(i_commandParameter.Id))
             {
                 result = canExecuteSearchCategoryIndexSaveCommandId(i_commandParameter);
             }
-            else if (DtCommandId.SearchCategoryContentsSave.Equals(i_commandParameter.Id))
+            else if (DtCommandId.SelectCategoryContentsSearch.Equals(i_commandParameter.Id))
             {
                 result = canExecuteSearchCategoryContentsSaveCommandId(i_commandParameter);
             }
-            else if (DtCommandId.SearchCategorySynonymDictionarySave.Equals(i_commandParameter.Id))
+            else if (DtCommandId.SelectCategorySynonymDictionarySearch.Equals(i_commandParameter.Id))
             {
                 result = canExecuteSearchCategorySynonymDictionarySaveCommandId(i_commandParameter);
             }
@@ -111,7 +111,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 result = canExecuteSearchFrontModeCommand(i_commandParameter);
             }
-            else if (DtCommandId.SearchPropertyChange.Equals(i_commandParameter.Id))
+            else if (DtCommandId.SelectPropertyChange.Equals(i_commandParameter.Id))
             {
                 result = canExecuteSearchPropertyChangeCommand(i_commandParameter as CDtCommandParameter<int>);
             }
@@ -119,7 +119,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 result = canExecuteSearchConditionExecuteCommand(adSearchParameter);
             }
-            else if (DtCommandId.SearchClear.Equals(i_commandParameter.Id))
+            else if (DtCommandId.ClearSearchCondition.Equals(i_commandParameter.Id))
             {
                 result = canExecuteSearchClearCommand(i_commandParameter);
             }
@@ -140,11 +140,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             // receiving them then return false without acting.
             CDtCommandParameter<CDtSearchConditionData> adSearchParameter = i_commandParameter as CDtCommandParameter<CDtSearchConditionData>;
             CDtCommandParameter<string> adStrParameter = i_commandParameter as CDtCommandParameter<string>;
-            if (DtCommandId.SearchExecute.Equals(i_commandParameter.Id))
+            if (DtCommandId.Search.Equals(i_commandParameter.Id))
             {
                 result = executeSearchExecuteCommand(adSearchParameter);
             }
-            else if (DtCommandId.SearchEasyExecute.Equals(i_commandParameter.Id))
+            else if (DtCommandId.LoadSearchResultCommand.Equals(i_commandParameter.Id))
             {
                 result = executeSearchEasyExecuteCommand(adStrParameter);
             }
@@ -152,7 +152,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 result = executeSearchEasyHisitoriesSetCommand(i_commandParameter);
             }
-            else if (DtCommandId.SearchCancel.Equals(i_commandParameter.Id))
+            else if (DtCommandId.CancelSearch.Equals(i_commandParameter.Id))
             {
                 result = executeSearchCancelCommand(i_commandParameter);
             }
@@ -164,31 +164,31 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 result = executeSearchDetailModeCommand(i_commandParameter);
             }
-            else if (DtCommandId.SearchLocationChange.Equals(i_commandParameter.Id))
+            else if (DtCommandId.SelectTargetLocation.Equals(i_commandParameter.Id))
             {
                 result = executeSearchLocationChangeCommand(adStrParameter);
             }
-            else if (DtCommandId.SearchFolderReference.Equals(i_commandParameter.Id))
+            else if (DtCommandId.SelectFolderReference.Equals(i_commandParameter.Id))
             {
                 result = executeSearchFolderReferenceCommand(i_commandParameter);
             }
-            else if (DtCommandId.SearchIndexSave.Equals(i_commandParameter.Id))
+            else if (DtCommandId.SelectIndexSearch.Equals(i_commandParameter.Id))
             {
                 result = executeSearchIndexSaveCommand(i_commandParameter);
             }
-            else if (DtCommandId.SearchDBSave.Equals(i_commandParameter.Id))
+            else if (DtCommandId.SelectDataBaseSearch.Equals(i_commandParameter.Id))
             {
                 result = executeSearchDBSaveCommandId(i_commandParameter); 
             }
-            else if (DtCommandId.SearchCategoryIndexSave.Equals(i_commandParameter.Id))
+            else if (DtCommandId.SelectCategoryIndexSearch.Equals(i_commandParameter.Id))
             {
                 result = executeSearchCategoryIndexSaveCommandId(i_commandParameter);
             }
-            else if (DtCommandId.SearchCategoryContentsSave.Equals(i_commandParameter.Id))
+            else if (DtCommandId.SelectCategoryContentsSearch.Equals(i_commandParameter.Id))
             {
                 result = executeSearchCategoryContentsSaveCommandId(i_commandParameter);
             }
-            else if (DtCommandId.SearchCategorySynonymDictionarySave.Equals(i_commandParameter.Id))
+            else if (DtCommandId.SelectCategorySynonymDictionarySearch.Equals(i_commandParameter.Id))
             {
                 result = executeSearchCategorySynonymDictionarySaveCommandId(i_commandParameter);
             }
@@ -196,7 +196,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 result = executeSearchFrontModeCommand(i_commandParameter);
             }
-            else if (DtCommandId.SearchPropertyChange.Equals(i_commandParameter.Id))
+            else if (DtCommandId.SelectPropertyChange.Equals(i_commandParameter.Id))
             {
                 result = executeSearchPropertyChangeCommand(i_commandParameter as CDtCommandParameter<int>);
             }
@@ -204,7 +204,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 result = executeSearchConditionExecuteCommand(adSearchParameter);
             }
-            else if (DtCommandId.SearchClear.Equals(i_commandParameter.Id))
+            else if (DtCommandId.ClearSearchCondition.Equals(i_commandParameter.Id))
             {
                 result = executeSearchClearCommand(i_commandParameter);
             }

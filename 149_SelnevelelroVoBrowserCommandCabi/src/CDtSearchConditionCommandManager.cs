@@ -84,7 +84,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 return canExecuteSearchConditionsShowCommand(i_commandParameter);
             }
-            else if (DtCommandId.LO5001.Equals(i_commandParameter.Id))
+            else if (DtCommandId.LocationOfFileOpen.Equals(i_commandParameter.Id))
             {
                 return canExecuteLocationOfFileOpenCommand(i_commandParameter);
             }
@@ -140,7 +140,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // This is null for any parameter that is not the Binding form.
                 return this.executeSearchConditionsSetCommand(i_commandParameter as CDtCommandParameter<System.Windows.Data.Binding>);
             }
-            else if (DtCommandId.LO5001.Equals(i_commandParameter.Id))
+            else if (DtCommandId.LocationOfFileOpen.Equals(i_commandParameter.Id))
             {
                 return this.executeLocationOfFileOpenCommand(i_commandParameter);
             }
@@ -1003,7 +1003,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // The dialog expects four arguments, and only the favourite type is set.
                 object[] parameter = 
                 {
-                    DtSearchFavoriteType.Search, null, null ,null
+                    DtSearchFavoriteType.Add, null, null ,null
                 };
                 CDtDialogData dialogData = new CDtDialogData(searchAgent.OwnerWindow, null, null, parameter);
 

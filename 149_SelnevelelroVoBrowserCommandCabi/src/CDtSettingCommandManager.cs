@@ -76,7 +76,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 return null;
             }
 
-            if (DtCommandId.ID_106002.Equals(i_commandParameter.Id))
+            if (DtCommandId.SearchDocumentRegist.Equals(i_commandParameter.Id))
             {
                 result = canExecuteLibraryManageCommand();
             }
@@ -84,19 +84,19 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 result = canExecuteSampleCabinetEntryCommand(i_commandParameter);
             }
-            else if (DtCommandId.ID_302001.Equals(i_commandParameter.Id))
+            else if (DtCommandId.ShortcutCabinet.Equals(i_commandParameter.Id))
             {
                 result = canExecuteShortcutCabinetEntryCommand();
             }
-            else if (DtCommandId.ID_106006.Equals(i_commandParameter.Id))
+            else if (DtCommandId.UI_DBCrawling.Equals(i_commandParameter.Id))
             {
                 result = canExecuteDBManagerCrawlScopeSetCommand();
             }
-            else if (DtCommandId.ID_106001.Equals(i_commandParameter.Id))
+            else if (DtCommandId.UI_DowellSettingCommon.Equals(i_commandParameter.Id))
             {
                 result = canExecuteSystemSettingCommand();
             }
-            else if (DtCommandId.ID_105014.Equals(i_commandParameter.Id))
+            else if (DtCommandId.UI_ExtractListSetting.Equals(i_commandParameter.Id))
             {
                 result = canExecuteExtractListSettingCommand();
             }
@@ -124,7 +124,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 return null;
             }
 
-            if (DtCommandId.ID_106002.Equals(i_commandParameter.Id))
+            if (DtCommandId.SearchDocumentRegist.Equals(i_commandParameter.Id))
             {
                 result = executeLibraryManageCommand(i_commandParameter);
             }
@@ -132,19 +132,19 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 result = executeSampleCabinetEntryCommand(i_commandParameter);
             }
-            else if (DtCommandId.ID_302001.Equals(i_commandParameter.Id))
+            else if (DtCommandId.ShortcutCabinet.Equals(i_commandParameter.Id))
             {
                 result = executeShortcutCabinetEntryCommand(i_commandParameter);
             }
-            else if (DtCommandId.ID_106006.Equals(i_commandParameter.Id))
+            else if (DtCommandId.UI_DBCrawling.Equals(i_commandParameter.Id))
             {
                 result = executeDBManagerCrawlScopeSetCommand(i_commandParameter);
             }
-            else if (DtCommandId.ID_106001.Equals(i_commandParameter.Id))
+            else if (DtCommandId.UI_DowellSettingCommon.Equals(i_commandParameter.Id))
             {
                 result = executeSystemSettingCommand();
             }
-            else if (DtCommandId.ID_105014.Equals(i_commandParameter.Id))
+            else if (DtCommandId.UI_ExtractListSetting.Equals(i_commandParameter.Id))
             {
                 result = executeExtractListSettingCommand(i_commandParameter);
             }

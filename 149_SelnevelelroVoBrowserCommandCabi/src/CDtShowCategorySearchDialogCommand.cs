@@ -6,6 +6,7 @@ using Selnevel.iW.Common.Exception;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.CommonUI.MVVMToolKit;
 using Selnevel.elroVo.Browser.Common;
+using Selnevel.elroVo.Browser.Dialog;
 using Selnevel.elroVo.Browser.ViewModel;
 using Selnevel.elroVo.Browser.ViewModel.Common;
 using Selnevel.elroVo.Browser.ViewModel.Logic;
@@ -111,6 +112,60 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty(e._ReturnCode));
 			}
 			return resultData;
+		}
+
+		/// <summary>
+		/// カテゴリ検索ダイアログを表示する
+		/// </summary>
+		/// <param name="i_category">検索対象のカテゴリ</param>
+		/// <param name="i_searchItemWrapper">選択中の検索アイテム</param>
+		/// <param name="i_validOperations">カテゴリで有効な操作</param>
+		/// <param name="i_globalSearchItem">登録済み検索条件 (新規検索の場合は null)</param>
+		/// <param name="io_resultData">処理結果</param>
+		private void showCategorySearchDialog(CDtCategory i_category, CDtCategorySearchItemWrapper i_searchItemWrapper,
+											  string[] i_validOperations, CDtCategorySearchItem i_globalSearchItem, CDtResultData io_resultData)
+		{
+			// 登録済み検索条件の項目を、ダイアログの初期値 (リセット時の値) にする
+			CDtCategorySearchCondition resetSearchCondition = null;
+			if (i_globalSearchItem != null && i_globalSearchItem.SearchItemProperties != null)
+			{
+				resetSearchCondition = new CDtCategorySearchCondition();
+				foreach (CDtItemProperty property in i_globalSearchItem.SearchItemProperties)
+				{
+					resetSearchCondition.Add(property);
+				}
+			}
+
+			// 前回このアイテムで検索した条件を引き継ぐ
+			CDtCategorySearchCondition beforeSearchedCondition = null;
+			string dialogTitle = i_category.DisplayFileLeafName;
+			if (i_searchItemWrapper != null)
+			{
+				if (i_searchItemWrapper.DialogViewModel != null)
+				{
+					beforeSearchedCondition = i_searchItemWrapper.DialogViewModel.SearchCondition;
+					if (i_searchItemWrapper.DialogViewModel.IsWindowClose)
+					{
+						i_searchItemWrapper.DialogViewModel.Dispose();
+					}
+				}
+				dialogTitle = (i_searchItemWrapper.Item != null) ? i_searchItemWrapper.Item.Name : i_searchItemWrapper.DisplayFileLeafName;
+			}
+
+			CDtCategorySearchDialogViewModel dialogViewModel = new CDtCategorySearchDialogViewModel(
+				LogicViewModel, dialogTitle, i_category, resetSearchCondition, i_validOperations, beforeSearchedCondition);
+
+			// 検索一覧の取得はアイテムが持つダイアログの検索条件で行う
+			if (i_searchItemWrapper != null)
+			{
+				i_searchItemWrapper.DialogViewModel = dialogViewModel;
+			}
+
+			CDtCategorySearchDialog dialog = new CDtCategorySearchDialog(
+				new CDtDialogData(OwnerWindowInfo.OwnerWindow, null, null, new object[] { dialogViewModel }));
+			dialog.ShowDialog();
+
+			io_resultData.Result = DtResultType.Success;
 		}
 
 		/// <summary>

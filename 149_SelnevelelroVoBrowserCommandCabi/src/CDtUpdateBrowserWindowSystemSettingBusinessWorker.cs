@@ -176,11 +176,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             CDtDefines.Logger.LogErrorException(ex);
                         }
 
-                        dtNewArrivalUpdateDataTypes = DtNewArrivalUpdateDataTypes.WorkingFolderAdd;
+                        dtNewArrivalUpdateDataTypes = DtNewArrivalUpdateDataTypes.Check;
                     }
                     else
                     {
-                        dtNewArrivalUpdateDataTypes = DtNewArrivalUpdateDataTypes.WorkingFolderDelete;
+                        dtNewArrivalUpdateDataTypes = DtNewArrivalUpdateDataTypes.ClearCollection;
                     }
 
                     if (this.LogicViewModel != null)

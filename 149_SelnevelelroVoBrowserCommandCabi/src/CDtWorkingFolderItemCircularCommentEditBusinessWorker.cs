@@ -116,7 +116,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 					// none changed, it is not called.
 					if (oldFileLeafNames.Count != 0)
 					{
-						CDtMonitorTargetUpdate.UpdateMonitorWindowForWorkingFolder(LogicViewModel, oldFileLeafNames, DtNewArrivalUpdateDataTypes.FileLeafName);
+						CDtMonitorTargetUpdate.UpdateMonitorWindowForWorkingFolder(LogicViewModel, oldFileLeafNames, DtNewArrivalUpdateDataTypes.Updated);
 					}
 				}
 			}

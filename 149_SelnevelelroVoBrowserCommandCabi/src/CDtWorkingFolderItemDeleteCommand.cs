@@ -382,7 +382,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                     // Runs for the items deleted so far, even if the command ended in cancel or
                     // failure, so the arrival monitor drops exactly those entries.
-                    CDtMonitorTargetUpdate.UpdateMonitorWindowForWorkingFolder(base.LogicViewModel, deleteFilePathDictionary, DtNewArrivalUpdateDataTypes.Remove);
+                    CDtMonitorTargetUpdate.UpdateMonitorWindowForWorkingFolder(base.LogicViewModel, deleteFilePathDictionary, DtNewArrivalUpdateDataTypes.Deleted);
                 }
 
                 CDtDefines.Logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "Result = {0}", result.Result);

@@ -637,19 +637,19 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // TASKモニターターゲットの更新を行う
                 if (0 < this.m_outerPasteFilePathList.Count)
                 {
-                    CDtMonitorTargetUpdate.UpdateDocumentMonitorWindow(LogicViewModel, CommandParameter.BrowserType, this.m_outerPasteFilePathList, DtNewArrivalUpdateDataTypes.NEWCOMING_FILE);
+                    CDtMonitorTargetUpdate.UpdateDocumentMonitorWindow(LogicViewModel, CommandParameter.BrowserType, this.m_outerPasteFilePathList, DtNewArrivalUpdateDataTypes.Add);
                 }
 
                 if (0 < this.m_movedSourceItemsList.Count)
                 {
-                    CDtMonitorTargetUpdate.UpdateMonitorWindowForWorkingFolder(LogicViewModel, this.m_movedSourceItemsList, DtNewArrivalUpdateDataTypes.REMOVED_FILE);
+                    CDtMonitorTargetUpdate.UpdateMonitorWindowForWorkingFolder(LogicViewModel, this.m_movedSourceItemsList, DtNewArrivalUpdateDataTypes.Deleted);
                 }
 
                 if (0 < this.m_renameItemsList.Count)
                 {
                     // m_renameItemsList holds three entries per rename: the metadata path, the old
                     // name and the new name.
-                    CDtMonitorTargetUpdate.UpdateMonitorWindowForWorkingFolder(LogicViewModel, this.m_renameItemsList, DtNewArrivalUpdateDataTypes.UPDATED_FILE_PROPERTY);
+                    CDtMonitorTargetUpdate.UpdateMonitorWindowForWorkingFolder(LogicViewModel, this.m_renameItemsList, DtNewArrivalUpdateDataTypes.UpdateDocumentName);
                 }
 
                 CDtDefines.Logger.LogLocalFunctionEnd(this.GetType().Name + "." + CIwLogger.GetMethodName(), "Result = {0}", resultData.Result);

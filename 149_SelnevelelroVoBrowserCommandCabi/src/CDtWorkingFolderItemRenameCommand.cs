@@ -214,7 +214,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 arg.Add(NewName);
                 arg.Add(OldName);
 
-                CDtMonitorTargetUpdate.UpdateMonitorWindowForWorkingFolder(this.LogicViewModel, arg, DtNewArrivalUpdateDataTypes.RenameData);
+                CDtMonitorTargetUpdate.UpdateMonitorWindowForWorkingFolder(this.LogicViewModel, arg, DtNewArrivalUpdateDataTypes.UpdateDocumentName);
             }
             finally
             {

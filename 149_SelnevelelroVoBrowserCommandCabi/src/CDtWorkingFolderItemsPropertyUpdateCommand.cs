@@ -99,7 +99,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                 arg.Add(NewName);
                                 arg.Add(targetSourceFileName);
 
-                                CDtMonitorTargetUpdate.UpdateMonitorWindowForWorkingFolder(this.LogicViewModel, arg, DtNewArrivalUpdateDataTypes.RenameData);
+                                CDtMonitorTargetUpdate.UpdateMonitorWindowForWorkingFolder(this.LogicViewModel, arg, DtNewArrivalUpdateDataTypes.UpdateDocumentName);
                                 break;
                             }
                         }

@@ -575,7 +575,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 						// this array must match the delegate's parameters in order. An exception
 						// raised inside the delegate arrives wrapped in TargetInvocationException,
 						// which none of the catches below handle.
-						del.DynamicInvoke(new object[] { null, false, DtNewArrivalUpdateDataTypes.DocumentList });
+						del.DynamicInvoke(new object[] { null, false, DtNewArrivalUpdateDataTypes.ChangeNewArrivalPosition });
 					}
 				}
 			}

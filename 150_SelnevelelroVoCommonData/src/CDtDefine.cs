@@ -278,7 +278,37 @@ namespace Selnevel.elroVo.Common.Data
         /// <summary>
         /// 結果通知中
         /// </summary>
-        Notifying = 150
+        Notifying = 150,
+
+        /// <summary>
+        /// 予約中 (宛先一覧の並べ替え順 1)
+        /// </summary>
+        Reserve = 160,
+
+        /// <summary>
+        /// 送信処理中 (宛先一覧の並べ替え順 2)
+        /// </summary>
+        TransmitProcess = 170,
+
+        /// <summary>
+        /// 送信待ち (宛先一覧の並べ替え順 3)
+        /// </summary>
+        WaitTransmit = 180,
+
+        /// <summary>
+        /// 送信済み (宛先一覧の並べ替え順 4)
+        /// </summary>
+        Transmitted = 190,
+
+        /// <summary>
+        /// 送信エラー (宛先一覧の並べ替え順 5)
+        /// </summary>
+        TransmitError = 200,
+
+        /// <summary>
+        /// 送信警告 (宛先一覧の並べ替え順 6)
+        /// </summary>
+        TransmitAlert = 210,
     }
 
     /// <summary>

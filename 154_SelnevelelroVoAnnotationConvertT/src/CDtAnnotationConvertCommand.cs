@@ -343,7 +343,7 @@ namespace Selnevel.elroVo.AnnotationConvertTool
                         else
                         {
                             var convertMessage = CDtAnnotationConvertToolMessageBoxHelper.GetMessageData("MG_ACT_0004", this.m_targetViewItemInfoList.Count);
-                            CDtMessageInformationData messageData = CDtAnnotationConvertToolMessageBoxHelper.ShowMessageBox(this.m_ownerWindowInfo.OwnerWindow, convertMessage);
+                            CDtMessageBoxResultData messageData = CDtAnnotationConvertToolMessageBoxHelper.ShowMessageBox(this.m_ownerWindowInfo.OwnerWindow, convertMessage);
                             if (messageData.MessageResult.Equals(DtMessageResult.Yes))
                             {
                                 CDtDefines.Logger.LogPerformanceStart("AnnotationConvertCommand");

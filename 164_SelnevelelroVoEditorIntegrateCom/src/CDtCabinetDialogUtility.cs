@@ -291,14 +291,14 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonProcessor
                 {
                     i_owner.Dispatcher.Invoke((MethodInvoker)(() =>
                     {
-                        // The annotation update type is always Iwx on this save-as path. It is not
+                        // The annotation update type is always Extract on this save-as path. It is not
                         // taken from the caller.
-                        worker = CDtBrowserFileUtility.GetSaveAsBackgroundWorker(i_owner, libraryFileData, DtAnnotationUpdateType.Iwx, i_annotationTextList, i_hasAnnotation, i_totalPageNum, modelPdfThumbnailSet);
+                        worker = CDtBrowserFileUtility.GetSaveAsBackgroundWorker(i_owner, libraryFileData, DtAnnotationUpdateType.Extract, i_annotationTextList, i_hasAnnotation, i_totalPageNum, modelPdfThumbnailSet);
                     }));
                 }
                 else
                 {
-                    worker = CDtBrowserFileUtility.GetSaveAsBackgroundWorker(i_owner, libraryFileData, DtAnnotationUpdateType.Iwx, i_annotationTextList, i_hasAnnotation, i_totalPageNum, modelPdfThumbnailSet);
+                    worker = CDtBrowserFileUtility.GetSaveAsBackgroundWorker(i_owner, libraryFileData, DtAnnotationUpdateType.Extract, i_annotationTextList, i_hasAnnotation, i_totalPageNum, modelPdfThumbnailSet);
                 }
                 showResult = runWorkerSync(worker);
 
@@ -422,9 +422,9 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonProcessor
 
 				if (exception == null)
 				{
-					// Reached only when GetFileData succeeded. FolderBrowserDialog is passed as
+					// Reached only when GetFileData succeeded. Serial is passed as
 					// the worker mode along with the caller's export paths.
-					showResult = RunExportSync(i_owner, libraryFileData, i_exportPaths, DtExportBackgroundWorkerMode.FolderBrowserDialog);
+					showResult = RunExportSync(i_owner, libraryFileData, i_exportPaths, DtExportBackgroundWorkerMode.Serial);
 					return showResult;
 				}
 				else

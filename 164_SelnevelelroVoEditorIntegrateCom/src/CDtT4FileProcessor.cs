@@ -69,7 +69,7 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonProcessor
                 {
                     switch (thereforeExceptionH.ErrorCode)
                     {
-                        case CDtThereforeException.ErrorKind.DownloadCanceled:
+                        case CDtThereforeException.ErrorKind.USER_CANCEL:
                             isHandleEnd = true;
                             break;
                         default:
@@ -109,13 +109,13 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonProcessor
                 {
                     switch (thereforeExceptionH.ErrorCode)
                     {
-                        case CDtThereforeException.ErrorKind.UploadInvalidFileName:
+                        case CDtThereforeException.ErrorKind.UPLOAD_INVALID_FILE_NAME:
                             messageID = "MG_ITE_0168";
                             break;
-                        case CDtThereforeException.ErrorKind.UploadFileNotFound:
+                        case CDtThereforeException.ErrorKind.FILE_NOT_FOUND:
                             messageID = "MG_ITE_0169";
                             break;
-                        case CDtThereforeException.ErrorKind.UploadPathTooLong:
+                        case CDtThereforeException.ErrorKind.UPLOAD_PATH_TOO_LONG:
                             messageID = "MG_ITE_0174";
                             break;
                         default:
@@ -143,10 +143,8 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonProcessor
                 CDtThereforeException thereforeEx = ex as CDtThereforeException;
                 if (thereforeEx != null)
                 {
-                    // Both cancel kinds return before any message, so the user sees nothing for
-                    // them.
-                    if (thereforeEx.ErrorCode == CDtThereforeException.ErrorKind.UpdateCanceled ||
-                        thereforeEx.ErrorCode == CDtThereforeException.ErrorKind.UpdateDocNoCanceled)
+                    // A cancel returns before any message, so the user sees nothing for it.
+                    if (thereforeEx.ErrorCode == CDtThereforeException.ErrorKind.USER_CANCEL)
                     {
                         return;
                     }
@@ -177,13 +175,13 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonProcessor
                     switch (thereforeException.ErrorCode)
                     {
                         // ユーザによるキャンセルのエラーが発生した場合は終了
-                        case CDtThereforeException.ErrorKind.DownloadCanceled:
+                        case CDtThereforeException.ErrorKind.USER_CANCEL:
                             isHandleEnd = true;
                             break;
-                        case CDtThereforeException.ErrorKind.DownloadPathInvalid:
+                        case CDtThereforeException.ErrorKind.DOWNLOAD_PATH_INVALID:
                             messageID = "MG_ITE_0007";
                             break;
-                        case CDtThereforeException.ErrorKind.DownloadPathTooLong:
+                        case CDtThereforeException.ErrorKind.DOWNLOAD_PATH_TOO_LONG:
                             messageID = "MG_ITE_0177";
                             break;
                         default:
@@ -223,10 +221,10 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonProcessor
             {
                 switch (t4ErrorKind)
                 {
-                    case CDtThereforeException.ErrorKind.ConnectTimeout:
+                    case CDtThereforeException.ErrorKind.THEREFORE_TIMEOUT:
                         messageID = "MG_ITE_0165";
                         break;
-                    case CDtThereforeException.ErrorKind.ZipFilesMaxOver:
+                    case CDtThereforeException.ErrorKind.ZIP_FILES_MAX_OVER:
                         messageID = "MG_ITE_0166";
                         break;
                     default:
@@ -522,7 +520,7 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonProcessor
                 // ファイルのリネーム
                 ICollection<string> backupFiles = CDtThereforeUtility.RenameDownloadedThereforeFiles(fileNames, downloadFolder);
                 //Launch=0なら、起動物はデジタルファイル１つ
-                if (CDtThereforeUtility.GetThereforeDownloadedFilesLaunchType(fileNames) == DtT4LaunchType.File)
+                if (CDtThereforeUtility.GetThereforeDownloadedFilesLaunchType(fileNames) == DtT4LaunchType.Open)
                 {
                     // Check-out runs only after the launch type is confirmed as a single file, and
                     // before the file data is updated. If CheckOut throws, the file data keeps its

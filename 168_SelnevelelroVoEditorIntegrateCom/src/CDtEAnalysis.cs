@@ -472,13 +472,12 @@ namespace Selnevel.elroVo.Editor.Integrate.Common
             switch (e_Wrapper.ErrorCode)
             {
                 // These codes are reported as warnings with prefix "W"; all others get "E".
-                case IwErrorCode.ERR_PDFLGN_INTERNAL_ERROR:
-                case IwErrorCode.ERR_INTERNAL_ERROR:
-                case IwErrorCode.ERR_PDFLGN_EMPTY_PDF:
-                case IwErrorCode.ERR_PDFLGN_NO_COLOR_CHECK:
-                case IwErrorCode.ERR_NO_COLOR_CHECK:
-                case IwErrorCode.ERR_EMPTY_PDF:
-                case IwErrorCode.ERR_SOFTWARE_KEY_CHECK:
+                // The engine's internal error, a PDF without pages, a failed colour check and a
+                // refused software key (licence) check.
+                case IwErrorCode.DalviniaErrorPDFLibInternalError:
+                case IwErrorCode.DalviniaErrorNoPagePdf:
+                case IwErrorCode.DalviniaErrorCheckPdf:
+                case IwErrorCode.LicenseNG:
                     {
                         _stringErrorCode = "W";
                         break;

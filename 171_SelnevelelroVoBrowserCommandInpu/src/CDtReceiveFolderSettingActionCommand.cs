@@ -175,7 +175,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
                                 {
                                     null,
                                     true,
-                                    DtNewArrivalUpdateDataTypes.UpdateReceiveData
+                                    DtNewArrivalUpdateDataTypes.Check
                                 });
                             }
                         }

@@ -638,6 +638,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                     case DtCommandId.OutCooperationWindowListClose:
                     case DtCommandId.OutCooperationWindowOpenFolder:
                     case DtCommandId.MainCaptionBeforeClose:
+                    case DtCommandId.LoadSearchResultCommand:
+                    case DtCommandId.SelectTargetLocation:
                         if (i_args.Length == 1)
                         {
                             // An argument of another type is passed on as a null string.
@@ -656,6 +658,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                     case DtCommandId.SearchCancel:
                     case DtCommandId.MergeInputFilePath:
                     case DtCommandId.HideSearchWindow:
+                    case DtCommandId.Search:
                         if (i_args.Length == 1)
                         {
                             parameter = new CDtCommandParameter<CDtSearchConditionData>(i_commandId, m_browserType, i_isSync, i_args[0] as CDtSearchConditionData);
@@ -680,6 +683,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                         }
                         break;
                     case DtCommandId.HistorySelectionChanged:
+                    case DtCommandId.SelectPropertyChange:
                         if (i_args.Length == 1)
                         {
                             // The single argument must be a boxed int. Anything else throws
@@ -807,13 +811,13 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                 }
                 
             }
-            else if (i_commandId == DtCommandId.CopyAddress)
+            else if (i_commandId == DtCommandId.AddressReload)
             {
-                // CopyAddress always copies the current address and ignores any arguments. None of
+                // A reload always uses the current address and ignores any arguments. None of
                 // the address commands attach target items.
                 parameter = new CDtCommandParameter<string>(i_commandId, m_browserType, i_isSync, m_status.CurrentAddress);
             }
-            else if (i_commandId == DtCommandId.CoopFileOpen)
+            else if (i_commandId == DtCommandId.AddressMove || i_commandId == DtCommandId.AddressExpand)
             {
                 if (i_args.Length == 1 && i_args[0] is string)
                 {
@@ -826,7 +830,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                     parameter = new CDtCommandParameter<string>(i_commandId, m_browserType, i_isSync, m_status.CurrentAddress);
                 }
             }
-            else if (i_commandId == DtCommandId.TopAddressCheckedHistory)
+            else if (i_commandId == DtCommandId.ToggleAddressHistoryDropdown)
             {
                 if (i_args.Length == 1 && i_args[0] is CDtAddressHistoryViewModel)
                 {
@@ -940,7 +944,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         private CDtCommandParameter createItemRenameCommandParameter(DtCommandId i_commandId, bool i_isSync, bool i_isCanExecute, params object[] i_args)
         {
             CDtCommandParameter parameter = null;
-            if (i_commandId == DtCommandId.RenameStart || i_commandId == DtCommandId.RenameCancel)
+            if (i_commandId == DtCommandId.RenameStart || i_commandId == DtCommandId.RenameCancel || i_commandId == DtCommandId.Rename)
             {
                 // An explicit CDtRenameArgs supplies the target through its TargetRenameItem. If
                 // that item is not an IDtViewItemInfo, a null target is added. RenameCancel
@@ -1218,7 +1222,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                     setCurrentTargetItems(parameter);
                 }
             }
-            else if (i_commandId == DtCommandId.NodeExpand || i_commandId == DtCommandId.NodeCollapse)
+            else if (i_commandId == DtCommandId.Nav_Expand || i_commandId == DtCommandId.Nav_Collapse
+                || i_commandId == DtCommandId.Nav_Checked || i_commandId == DtCommandId.Nav_UnChecked)
             {
                 // Without a tree item this factory returns null, so the generic fallback builds
                 // the parameter. With one, the targets still come from the pane selection, not
@@ -1230,7 +1235,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                     setCurrentTargetItems(parameter);
                 }
             }
-            else if (i_commandId == DtCommandId.NavigationAutoExpand)
+            else if (i_commandId == DtCommandId.Nav_AutoExpand)
             {
                 if (i_args.Length == 1 && i_args[0] is CDtAutoExpandArgs)
                 {
@@ -1346,7 +1351,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                 parameter = new CDtCommandParameter<CDtPreviewArgs>(i_commandId, m_browserType, i_isSync, i_args[1] as CDtPreviewArgs);
                 setArgsToTargetItems(i_args[0] as IDtViewItemInfo, parameter);
             }
-            else if (i_commandId == DtCommandId.ChangePreview || i_commandId == DtCommandId.MoveBackPreviewHistory)
+            else if (i_commandId == DtCommandId.ChangePreview || i_commandId == DtCommandId.MoveBackPreviewHistory
+                || i_commandId == DtCommandId.CmdPreviewPaneZoomSetting || i_commandId == DtCommandId.CmdPreviewPaneUpdateStatus
+                || i_commandId == DtCommandId.PreviewImage)
             {
                 if (i_args == null || i_args.Length != 1)
                 {
@@ -1389,7 +1396,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         private CDtCommandParameter createPreviewEditCommandParameter(DtCommandId i_commandId, bool i_isSync, params object[] i_args)
         {
             CDtCommandParameter parameter = null;
-            if (i_commandId == DtCommandId.SelectPreviewEditContainer)
+            if (i_commandId == DtCommandId.DtFunc_PreviewEditEnd)
             {
                 if (i_args == null || i_args.Length != 1)
                 {
@@ -1428,7 +1435,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         private CDtCommandParameter createPropertyCommandParameter(DtCommandId i_commandId, bool i_isSync, params object[] i_args)
         {
             CDtCommandParameter parameter = null;
-            if (i_commandId == DtCommandId.PropertyFinger)
+            if (i_commandId == DtCommandId.CmdPropertyPaneValidate)
             {
                 if (i_args.Length == 1 && i_args[0] is String)
                 {

@@ -39,7 +39,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
             string name = (i_e.Command as RoutedCommand).Name;
             DtCommandId commandId = (DtCommandId)Enum.Parse(typeof(DtCommandId), name);
             // Cases that end in return are handled by a pane and never reach CommandPublisher.
-            // PropertyRename breaks out to it, and every other id goes straight to it.
+            // RenameStart breaks out to it, and every other id goes straight to it.
             switch (commandId)
             {
                 case DtCommandId.EditMenuSelectAll:
@@ -97,7 +97,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                     }
                     return;
 
-                case DtCommandId.PropertyRename:
+                case DtCommandId.RenameStart:
                     if (Mouse.LeftButton == MouseButtonState.Pressed
                      && (Keyboard.GetKeyStates(Key.F2) & KeyStates.Down) == KeyStates.Down)
                     {
@@ -172,7 +172,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                     i_e.CanExecute = false;
                     return;
             }
-            // PropertyEdit and PropertyRename have no case here, so their enabled state comes from
+            // PropertyEdit and RenameStart have no case here, so their enabled state comes from
             // CommandPublisher.
             i_e.CanExecute = m_browserViewModel.CommandPublisher.CanExecute(commandId, i_e.Parameter);
         }

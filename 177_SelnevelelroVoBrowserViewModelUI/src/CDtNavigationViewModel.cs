@@ -299,7 +299,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         {
             // Rename and delete go through getFolderBrowserDialogSelectedNode, while folder
             // creation passes param unchanged.
-            OwnerViewModel.CommandPublisher.Execute(DtCommandId.PropertyRename, getFolderBrowserDialogSelectedNode(param));
+            OwnerViewModel.CommandPublisher.Execute(DtCommandId.RenameStart, getFolderBrowserDialogSelectedNode(param));
         }
 
         /// <summary>
@@ -309,7 +309,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         /// <returns>実行できるかどうか</returns>
         private bool canExecuteItemRenameStart(object param)
         {
-            return OwnerViewModel.CommandPublisher.CanExecute(DtCommandId.PropertyRename, getFolderBrowserDialogSelectedNode(param));
+            return OwnerViewModel.CommandPublisher.CanExecute(DtCommandId.RenameStart, getFolderBrowserDialogSelectedNode(param));
         }
 
         /// <summary>

@@ -597,7 +597,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         /// </summary>
         private void executeItemRenameStart(object param)
         {
-            OwnerViewModel.CommandPublisher.Execute(DtCommandId.DtFunc_RenameStart, param);
+            OwnerViewModel.CommandPublisher.Execute(DtCommandId.RenameStart, param);
         }
 
         /// <summary>
@@ -605,7 +605,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         /// </summary>
         private bool canExecuteItemRenameStart(object param)
         {
-            return OwnerViewModel.CommandPublisher.CanExecute(DtCommandId.DtFunc_RenameStart, param);
+            return OwnerViewModel.CommandPublisher.CanExecute(DtCommandId.RenameStart, param);
         }
 
         #endregion

@@ -614,7 +614,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             // deleted.
             if (m_removeItemPathList.Count > 0)
             {
-                CDtMonitorTargetUpdate.UpdateDocumentMonitorWindow(LogicViewModel, ExecuteAgent.Browser.Type, m_removeItemPathList, DtNewArrivalUpdateDataTypes.ItemMove);
+                CDtMonitorTargetUpdate.UpdateDocumentMonitorWindow(LogicViewModel, ExecuteAgent.Browser.Type, m_removeItemPathList, DtNewArrivalUpdateDataTypes.Deleted);
             }
 
             return l_resultData;

@@ -859,7 +859,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             {
                 List<string> fileLocaionList = new List<string>();
                 fileLocaionList.Add(this.FileItemLocation);
-                CDtMonitorTargetUpdate.UpdateDocumentMonitorWindow(this.LogicViewModel, this.ExecuteAgent.Browser.Type, fileLocaionList, DtNewArrivalUpdateDataTypes.TargetListInformation);
+                CDtMonitorTargetUpdate.UpdateDocumentMonitorWindow(this.LogicViewModel, this.ExecuteAgent.Browser.Type, fileLocaionList, DtNewArrivalUpdateDataTypes.Updated);
             }
         }
 

@@ -537,7 +537,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     this.LogicViewModel,
                     this.CommandParameter.BrowserType,
                     targetFilePathList,
-                    DtNewArrivalUpdateDataTypes.TargetUploded);
+                    DtNewArrivalUpdateDataTypes.Updated);
             }
         }
 

@@ -1742,7 +1742,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     CDtMonitorTargetUpdate.UpdateDocumentMonitorWindow(LogicViewModel,
                                                                        CommandParameter.BrowserType,
                                                                        UploadFilePathList,
-                                                                       DtNewArrivalUpdateDataTypes.BasedPath);
+                                                                       DtNewArrivalUpdateDataTypes.Add);
                 }
             }
             catch (PathTooLongException ex)

@@ -193,7 +193,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 // One entry, keyed by the metadata file path and holding the leaf name.
                 locationNamePairList.Add(workingFolderItem.MetaDataFilePath, workingFolderItem.FileLeafName);
 
-                CDtMonitorTargetUpdate.UpdateMonitorWindowForWorkingFolder(LogicViewModel, locationNamePairList, DtNewArrivalUpdateDataTypes.UpdateFile);
+                CDtMonitorTargetUpdate.UpdateMonitorWindowForWorkingFolder(LogicViewModel, locationNamePairList, DtNewArrivalUpdateDataTypes.Updated);
             }
         }
         #endregion //Overridden Method

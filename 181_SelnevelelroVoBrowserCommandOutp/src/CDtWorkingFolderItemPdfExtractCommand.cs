@@ -284,7 +284,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 Dictionary<string, string> dic = new Dictionary<string, string>();
                 dic.Add(workingFolderItem.MetaDataFilePath, workingFolderItem.FileLeafName);
                 // Atå¦p
-                CDtMonitorTargetUpdate.UpdateMonitorWindowForWorkingFolder(this.LogicViewModel, dic, DtNewArrivalUpdateDataTypes.WorkingFolder);
+                CDtMonitorTargetUpdate.UpdateMonitorWindowForWorkingFolder(this.LogicViewModel, dic, DtNewArrivalUpdateDataTypes.Updated);
             }
         }
     }

@@ -193,7 +193,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 // The monitor entry is keyed by the metadata file path and maps to the displayed
                 // leaf name.
                 dic.Add(item.MetaDataFilePath, item.FileLeafName);
-                CDtMonitorTargetUpdate.UpdateMonitorWindowForWorkingFolder(this.LogicViewModel, dic, DtNewArrivalUpdateDataTypes.WorkingFolder);
+                CDtMonitorTargetUpdate.UpdateMonitorWindowForWorkingFolder(this.LogicViewModel, dic, DtNewArrivalUpdateDataTypes.Updated);
             }
         }
     }

@@ -40,5 +40,9 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel
 
         /// <summary>ビット指定以外の注釈の削除</summary>
         NotSpecifiedFlagAnnotationsDelete = 512,
+
+        /// <summary>すべての編集</summary>
+        PossibleEditAll = Move | Clone | Rotate | Remove | Decompose | Divide | Redo | StringExporting
+            | SpecifiedFlagAnnotationsDelete | NotSpecifiedFlagAnnotationsDelete,
     }
 }

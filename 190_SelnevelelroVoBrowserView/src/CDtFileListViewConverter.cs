@@ -7,7 +7,6 @@ using System.Windows.Data;
 using System.Windows.Controls;
 using System.ComponentModel;
 using Selnevel.elroVo.Browser.Common;
-//17a using Selnevel.elroVo.Common.Data.Utility;
 using System.Globalization;
 
 namespace Selnevel.elroVo.Browser.View

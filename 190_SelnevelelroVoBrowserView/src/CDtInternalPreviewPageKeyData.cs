@@ -1,8 +1,5 @@
 using System.Windows;
 using Selnevel.elroVo.Browser.Common;
-//17a using Selnevel.elroVo.Browser.Common.Ipc;
-//17a using Selnevel.elroVo.Common.Data.DevelopCondition;
-//17a using Selnevel.elroVo.Common.Data.LayoutGroup;
 
 namespace Selnevel.elroVo.Browser.View
 {

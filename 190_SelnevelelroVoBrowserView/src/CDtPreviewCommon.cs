@@ -334,7 +334,7 @@ namespace Selnevel.elroVo.Browser.View {
                     double zoomRateX = 0;
                     double zoomRateY = 0;
 
-                    if (m_previewPane.PreviewInfo.ZoomType == DtZoomSettingType.Percentage) {
+                    if (m_previewPane.PreviewInfo.ZoomType == DtZoomSettingType.Arbitrary) {
                         zoomRateX = m_previewPane.PreviewInfo.Zoom / 100d;
                         zoomRateY = m_previewPane.PreviewInfo.Zoom / 100d;
                     } else {

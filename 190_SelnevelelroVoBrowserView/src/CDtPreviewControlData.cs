@@ -11,15 +11,9 @@ using System.Windows.Forms;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Collections.ObjectModel;
-//17a using Selnevel.elroVo.Common.Data.Pages;
 using System.Windows.Interop;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Browser.Common;
-//17a using Selnevel.elroVo.Browser.Common.Handler;
-//17a using Selnevel.elroVo.Browser.Common.Ipc;
-//17a using Selnevel.elroVo.Common.Data.DevelopCondition;
-//17a using Selnevel.elroVo.Common.Data.LayoutGroup;
-//17a using Selnevel.elroVo.Common.Data.RapidEditLayout;
 using Selnevel.iW.Common.Library.Terminal;
 
 namespace Selnevel.elroVo.Browser.View

@@ -113,7 +113,8 @@ namespace Selnevel.elroVo.Browser.View
 
 			try
 			{
-				// Parameter codes: "0" is ignored, "1" is fit page, "2" is fit width, and anything
+				// Parameter codes: "0" is ignored, "1" is fit width, "2" is fit page (the toolbar's
+				// page width and whole page buttons, the zoom dialog and the delayed zoom), and anything
 				// else is a percentage such as "150". Non-numeric text raises FormatException and
 				// out-of-range text raises OverflowException; both are logged and the request is
 				// dropped.
@@ -129,13 +130,13 @@ namespace Selnevel.elroVo.Browser.View
 				}
 				else if (newZoom == 1)
 				{
-					// フィットページ
-					newZoomType = DtZoomSettingType.FitPage;
+					// フィット幅
+					newZoomType = DtZoomSettingType.FitWidth;
 				}
 				else if (newZoom == 2)
 				{
-					// フィット幅
-					newZoomType = DtZoomSettingType.FitWidth;
+					// フィットページ
+					newZoomType = DtZoomSettingType.FitPage;
 				}
 				else
 				{

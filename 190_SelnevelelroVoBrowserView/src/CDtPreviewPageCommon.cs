@@ -179,13 +179,13 @@ namespace Selnevel.elroVo.Browser.View
         /// <returns>ページのスケール</returns>
         public double GetPageScale(Size i_cropBox, DtZoomSettingType i_magnification)
         {
-            // Zoom is a percent, so 150 becomes 1.5. Real mode keeps this value, subject to the
+            // Zoom is a percent, so 150 becomes 1.5. Arbitrary mode keeps this value, subject to the
             // limits below. The arithmetic stays in decimal so the floor to a whole percent is not
             // thrown off by binary fractions.
             decimal scale =
                 Convert.ToDecimal(this.m_previewPane.PreviewInfo.Zoom) / new decimal(100.0);
 
-            if (i_magnification != DtZoomSettingType.Real)
+            if (i_magnification != DtZoomSettingType.Arbitrary)
             {
                 bool isScrollBarDisplay = false;
                 Size size = i_cropBox;
@@ -238,9 +238,9 @@ namespace Selnevel.elroVo.Browser.View
                                     - (decimal)this.m_previewPane.m_controlToolBarArea.ActualHeight;
 
                 // 画像の縦幅のズーム率100%
-                if (i_magnification == DtZoomSettingType.Samescale)
+                if (i_magnification == DtZoomSettingType.FitPage)
                 {
-                    // Samescale takes the smaller of the width fit and the height fit, so the
+                    // FitPage takes the smaller of the width fit and the height fit, so the
                     // whole page is visible. A page height of 0 throws here.
                     decimal scale2 = longitudinalWidth / (decimal)size.Height;
 
@@ -279,7 +279,7 @@ namespace Selnevel.elroVo.Browser.View
                 scale = sliderMaxZoomRate;
             }
 
-            if (i_magnification != DtZoomSettingType.Real)
+            if (i_magnification != DtZoomSettingType.Arbitrary)
             {
                 // Fitted modes are floored to a whole percent, so 1.5716 becomes 1.57. This keeps
                 // the scale in step with the integer percent reported later.
@@ -354,9 +354,9 @@ namespace Selnevel.elroVo.Browser.View
                 double viewportHeight = this.m_previewPane.m_imageViewer.ActualHeight;
                 bool yScrollerDisplayFlag = false;
 
-                if (this.m_previewPane.PreviewInfo.ZoomType == DtZoomSettingType.Real)
+                if (this.m_previewPane.PreviewInfo.ZoomType == DtZoomSettingType.Arbitrary)
                 {
-                    // In Real mode a horizontal scrollbar appears when the page plus MarginWidth
+                    // In Arbitrary mode a horizontal scrollbar appears when the page plus MarginWidth
                     // is wider than the viewer less any vertical scrollbar. A width of 0, before
                     // the first layout, never counts.
                     double viewportWidth = this.m_previewPane.m_imageViewer.ActualWidth;
@@ -508,9 +508,9 @@ namespace Selnevel.elroVo.Browser.View
 
             bool xScrollerExist = false;
 
-            // In Real mode the horizontal check uses the width left after the vertical scrollbar
+            // In Arbitrary mode the horizontal check uses the width left after the vertical scrollbar
             // chosen above, so it must come after that choice.
-            if (this.m_previewPane.PreviewInfo.ZoomType == DtZoomSettingType.Real)
+            if (this.m_previewPane.PreviewInfo.ZoomType == DtZoomSettingType.Arbitrary)
             {
                 double viewportWidth = this.m_previewPane.m_imageViewer.ActualWidth;
 
@@ -666,9 +666,9 @@ namespace Selnevel.elroVo.Browser.View
                 return;
             }
 
-            // Fitted modes write the computed percent back into Zoom before it is reported; Real
+            // Fitted modes write the computed percent back into Zoom before it is reported; Arbitrary
             // keeps the user's value.
-            if (this.m_previewPane.PreviewInfo.ZoomType != DtZoomSettingType.Real)
+            if (this.m_previewPane.PreviewInfo.ZoomType != DtZoomSettingType.Arbitrary)
             {
                 this.m_previewPane.PreviewInfo.Zoom =
                     this.getProspectScale(cropBoxes[this.m_previewPane.PreviewInfo.SelectPage - 1]);

@@ -336,7 +336,7 @@ namespace Selnevel.elroVo.Browser.View
                             NavigationCommands.Zoom.Execute(l_zoomValue, null);
 
                             break;
-                        case DtZoomSettingType.FitScreen:
+                        case DtZoomSettingType.FitPage:
 
                             // The fit modes send fixed string parameters, and i_newZoom is not
                             // used for them.

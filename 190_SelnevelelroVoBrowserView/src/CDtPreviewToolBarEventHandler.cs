@@ -154,9 +154,9 @@ namespace Selnevel.elroVo.Browser.View
                 // ビジーでない場合のみ実行。
                 if ( false == m_previewPane.PreviewInfo.IsBusy )
                 {
-                    // In CanvasSize mode the viewer follows the pane size directly, minus the
+                    // In Arbitrary mode the viewer follows the pane size directly, minus the
                     // toolbar area, and no bitmap is rebuilt.
-                    if ( DtZoomSettingType.CanvasSize == m_previewPane.PreviewInfo.ZoomType )
+                    if ( DtZoomSettingType.Arbitrary == m_previewPane.PreviewInfo.ZoomType )
                     {
                         // プレビューバーの表示エリアがサイズ変更になったらページプレビューエリアを再設定する。
                         m_previewPane.m_imageViewer.Width  = m_previewPane.ActualWidth;
@@ -181,10 +181,10 @@ namespace Selnevel.elroVo.Browser.View
                         }
                         else
                         {
-                            // This branch is only reached when ZoomType is not CanvasSize, so the
+                            // This branch is only reached when ZoomType is not Arbitrary, so the
                             // cache is always looked up at 100 here.
                             int zoom = m_previewPane.PreviewInfo.Zoom;
-                            if ( m_previewPane.PreviewInfo.ZoomType != DtZoomSettingType.CanvasSize )
+                            if ( m_previewPane.PreviewInfo.ZoomType != DtZoomSettingType.Arbitrary )
                             {
                                 // 標準表示, 標準幅合わせの場合は 100% に
                                 zoom = 100;
@@ -377,10 +377,10 @@ namespace Selnevel.elroVo.Browser.View
         /// <param name="i_nextAngle">次の回転角度</param>
         private void setNextAngel( int i_nextAngle )
         {
-            // For the XPS plug-in outside CanvasSize, rotation goes through the Zoom command with
+            // For the XPS plug-in outside the arbitrary zoom, rotation goes through the Zoom command with
             // the current ZoomType. RotateAngle is not written here on that path.
             if ( true == m_previewPane.PreviewInfo.PreviewItem.ItemPluginName.Equals( "XPSViewerPlugIn" )
-              && DtZoomSettingType.CanvasSize != m_previewPane.PreviewInfo.ZoomType )
+              && DtZoomSettingType.Arbitrary != m_previewPane.PreviewInfo.ZoomType )
             {
                 CDtZoomCommandData data = new CDtZoomCommandData();
                 data.ZoomType = m_previewPane.PreviewInfo.ZoomType;
@@ -395,7 +395,7 @@ namespace Selnevel.elroVo.Browser.View
 
                 int zoom = m_previewPane.PreviewInfo.Zoom;
 
-                if ( m_previewPane.PreviewInfo.ZoomType != DtZoomSettingType.CanvasSize )
+                if ( m_previewPane.PreviewInfo.ZoomType != DtZoomSettingType.Arbitrary )
                 {
                     // 標準表示, 標準幅合わせの場合は 100% に
                     zoom = 100;
@@ -779,7 +779,7 @@ namespace Selnevel.elroVo.Browser.View
                 }
 
                 // 100%表示以外の場合はグラブモードボタンにフォーカスを設定
-                if ( DtZoomSettingType.Fixed100 != m_previewPane.PreviewInfo.ZoomType )
+                if ( DtZoomSettingType.FitPage != m_previewPane.PreviewInfo.ZoomType )
                 {
                     m_previewPane.ToolBar.GrabModeButton.Focus();
                 }
@@ -940,7 +940,7 @@ namespace Selnevel.elroVo.Browser.View
             Size pageSize = sizeList[ selectPage - 1 ];
             // The page scale is converted to a whole percent by flooring. Example: a scale of
             // 0.857 gives 85.
-            int result = Convert.ToInt32( Math.Floor( (double)m_previewPane.PreviewPageCommon.GetPageScale( pageSize, DtZoomSettingType.Fixed100 ) * 100 ), System.Globalization.CultureInfo.InvariantCulture );
+            int result = Convert.ToInt32( Math.Floor( (double)m_previewPane.PreviewPageCommon.GetPageScale( pageSize, DtZoomSettingType.FitPage ) * 100 ), System.Globalization.CultureInfo.InvariantCulture );
             return result;
         }
 
@@ -957,9 +957,9 @@ namespace Selnevel.elroVo.Browser.View
                 return 0;
             }
             Size pageSize = sizeList[ selectPage - 1 ];
-            // LandScape is the zoom type used for the standard width fit. The result is floored to
+            // FitWidth is the zoom type used for the standard width fit. The result is floored to
             // a whole percent in the same way.
-            int result = Convert.ToInt32( Math.Floor( (double)m_previewPane.PreviewPageCommon.GetPageScale( pageSize, DtZoomSettingType.LandScape ) * 100 ), System.Globalization.CultureInfo.InvariantCulture );
+            int result = Convert.ToInt32( Math.Floor( (double)m_previewPane.PreviewPageCommon.GetPageScale( pageSize, DtZoomSettingType.FitWidth ) * 100 ), System.Globalization.CultureInfo.InvariantCulture );
             return result;
         }
         #endregion
@@ -977,12 +977,12 @@ namespace Selnevel.elroVo.Browser.View
 
             switch ( m_previewPane.PreviewInfo.ZoomType )
             {
-                case DtZoomSettingType.Fixed100:
+                case DtZoomSettingType.FitPage:
                     // These strings are passed to the Zoom command exactly as written. For any
                     // other zoom type zoomString stays empty and is still passed.
                     zoomString = "2";
                     break;
-                case DtZoomSettingType.LandScape:
+                case DtZoomSettingType.FitWidth:
                     zoomString = "1";
                     break;
                 default:

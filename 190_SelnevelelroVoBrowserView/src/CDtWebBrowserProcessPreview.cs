@@ -8,7 +8,6 @@ using WinFormsBrowser = System.Windows.Forms;
 
 using Selnevel.elroVo.Library.UI;
 using Selnevel.elroVo.Browser.Common;
-//17a using Selnevel.elroVo.Browser.Properties;
 using Selnevel.iW.Common.Library.Log;
 
 

@@ -8,7 +8,6 @@ using System.Threading;
 
 using Selnevel.elroVo.CommonUI.MVVMToolKit.Command;
 using Selnevel.elroVo.Browser.Common;
-//17a using Selnevel.elroVo.Browser.Properties;
 using Selnevel.iW.Common.Library.Log;
 
 

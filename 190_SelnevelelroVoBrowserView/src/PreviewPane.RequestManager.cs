@@ -2,14 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using Selnevel.elroVo.Browser.Common;
-//17a using Selnevel.elroVo.Browser.Common.imgPlugin.Plugin.Common;
-//17a using Selnevel.elroVo.Browser.Common.imgPlugin.Plugin.ImageControlContainer;
 using Selnevel.elroVo.Browser.Resource;
 using Selnevel.iW.Common.Library.Log;
 using System.Windows;
-//17a using Selnevel.elroVo.Browser.View.SelectDialog;
 using System.IO;
-//17a using Selnevel.elroVo.Browser.View.PageMove;
 using Selnevel.elroVo.Library.UI;
 
 namespace Selnevel.elroVo.Browser.View

@@ -11,7 +11,6 @@ using Selnevel.elroVo.Binder.Common;
 using Selnevel.elroVo.Common.EditorSystemSettingsPlugin.Common;
 using Selnevel.elroVo.Common.SystemSettings.SystemSettings;
 using Selnevel.elroVo.CommonUI.Controls.Ribbon;
-using Selnevel.elroVo.CommonUI.PrintTemplateDialog.Common;
 using Selnevel.elroVo.Editor.Binder.Editor.AgentClient.DocumentEdit;
 using Selnevel.elroVo.Editor.Binder.Editor.Resources;
 using Selnevel.elroVo.Editor.Binder.Editor.View;

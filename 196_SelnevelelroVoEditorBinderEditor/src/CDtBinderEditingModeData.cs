@@ -8,6 +8,7 @@ using Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane;
 using Selnevel.elroVo.Editor.Integrate.Editor;
 using Selnevel.elroVo.Editor.Integrate.Editor.Plugin;
 using Selnevel.elroVo.Editor.Integrate.Editor.ViewModel;
+using CDtPropertyPaneViewModel = Selnevel.elroVo.Editor.Binder.Editor.ViewModel.CDtPropertyPaneViewModel;
 
 namespace Selnevel.elroVo.Editor.Binder.Editor
 {

@@ -9,8 +9,6 @@ using Selnevel.elroVo.Editor.Integrate.Editor;
 using Selnevel.elroVo.Editor.Integrate.Editor.Common;
 using Selnevel.elroVo.Editor.Integrate.Editor.Plugin;
 using Selnevel.elroVo.Editor.Integrate.Editor.ViewModel;
-using Selnevel.elroVo.Editor.Integrate.Editor.ViewModel.Utility;
-using Selnevel.elroVo.CommonUI.Controls.ViewModel;
 
 namespace Selnevel.elroVo.Editor.Binder.Editor
 {

@@ -407,7 +407,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Command
             if (result)
             {
                 // CurrentPageIndex was checked above -1 earlier, so it can index Pages here.
-                result = (m_CommonStatusViewModel.DocumentViewModel.Pages[m_CommonStatusViewModel.DocumentViewModel.CurrentPageIndex].PossibleEdit & DtPagePossibleEdit.InsertBlankPage) == DtPagePossibleEdit.InsertBlankPage;
+                result = (m_CommonStatusViewModel.DocumentViewModel.Pages[m_CommonStatusViewModel.DocumentViewModel.CurrentPageIndex].PossibleEdit & DtPagePossibleEdit.Move) == DtPagePossibleEdit.Move;
             }
 
             return result;
@@ -685,7 +685,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Command
             {
                 // Every selected page must allow Delete. A single page without the flag disables
                 // the whole command.
-                if ((m_CommonStatusViewModel.DocumentViewModel.Pages[pageIndex].PossibleEdit & DtPagePossibleEdit.Delete) != DtPagePossibleEdit.Delete)
+                if ((m_CommonStatusViewModel.DocumentViewModel.Pages[pageIndex].PossibleEdit & DtPagePossibleEdit.Remove) != DtPagePossibleEdit.Remove)
                 {
                     retVal = false;
                     break;

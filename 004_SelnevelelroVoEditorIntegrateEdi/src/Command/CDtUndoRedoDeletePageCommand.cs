@@ -78,7 +78,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Command
                 CDtDeletePageArgs args = i_args as CDtDeletePageArgs;
                 CDtChangeResultSet changeResultSet = new CDtChangeResultSet();
                 //編集の実行
-                this.DocumentViewModel.DocumentModel.DeletePages(args.DeletePageIndexes, ref changeResultSet);
+                this.DocumentViewModel.DocumentModel.DeletePages(args.DeletePageIndexes, out changeResultSet);
             }
             catch (Exception)
             {

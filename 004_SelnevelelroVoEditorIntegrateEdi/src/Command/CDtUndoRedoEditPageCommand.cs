@@ -230,7 +230,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Command
             CDtChangeResultSet changeResultSet = null;
             Action undoTaskAction = () =>
             {
-                i_documentViewModel.DocumentModel.UndoPage(ref changeResultSet);
+                i_documentViewModel.DocumentModel.UndoPage(out changeResultSet);
             };
             // The model is only touched through its own task scheduler. The result below is built
             // after RunNew returns and reads LastNotifyDocumentChange at that point.
@@ -252,7 +252,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Command
             CDtChangeResultSet changeResultSet = null;
             Action redoTaskAction = () =>
             {
-                i_documentViewModel.DocumentModel.RedoPage(ref changeResultSet);
+                i_documentViewModel.DocumentModel.RedoPage(out changeResultSet);
             };
             CDtModelTaskFactory.RunNew(i_documentViewModel.DocumentModel.TaskScheduler, redoTaskAction);
             CDtUndoRedoEditResult result = new CDtUndoRedoEditResult(i_modeKey, i_commandKind, i_documentViewModel.LastNotifyDocumentChange);

@@ -102,8 +102,8 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Command
 
                     // Stop, Error and any unlisted value all fall back to the undetermined-error
                     // message.
-                    case DtCorrectImageResult.Stop:
-                    case DtCorrectImageResult.Error:
+                    case DtCorrectImageResult.Cancel:
+                    case DtCorrectImageResult.SwatError:
                     default:
                         code = CDtMessageBox.FormatErrorCode("ITE", (int)DtImportErrorCodeForEditor.UndeterminedError);
                         CDtMessageBox.ShowMessageBox("MG_ITE_0028", code);

@@ -87,7 +87,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Command
                 CDtImportPortionDocumentArgs args = i_args as CDtImportPortionDocumentArgs;
                 CDtChangeResultSet changeResultSet = new CDtChangeResultSet();
                 //編集の実行
-                this.DocumentViewModel.DocumentModel.ImportPortionDocument(args.Directory, args.TargetPageIndex, ref changeResultSet);
+                this.DocumentViewModel.DocumentModel.ImportPortionDocument(args.Directory, args.TargetPageIndex, out changeResultSet);
             }
             catch (Exception)
             {

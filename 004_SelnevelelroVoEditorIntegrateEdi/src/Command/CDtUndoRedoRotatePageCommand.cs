@@ -64,7 +64,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Command
 				CDtRotatePageArgs args = i_args as CDtRotatePageArgs;
 				CDtChangeResultSet changeResultSet = new CDtChangeResultSet();
 				// Every index in RotatePageIndexes is rotated by the same Angle in one model call.
-				this.DocumentViewModel.DocumentModel.RotatePages(args.RotatePageIndexes, args.Angle, ref changeResultSet);
+				this.DocumentViewModel.DocumentModel.RotatePages(args.RotatePageIndexes, args.Angle, out changeResultSet);
 			}
 			catch (Exception)
 			{

@@ -1116,7 +1116,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Common {
                         messagePairList.Add("MG_ITE_0101", CDtMessageBox.FormatWarningCode("ITE", 30));
                     }
 
-                    if ((resultInfo & DtImportResultInfo.SKIP_ERROR_FILES) == DtImportResultInfo.SKIP_ERROR_FILES)
+                    if ((resultInfo & DtImportResultInfo.Fail) == DtImportResultInfo.Fail)
                     {
                         messagePairList.Add("MG_ITE_0102", CDtMessageBox.FormatWarningCode("ITE", 30));
                     }

@@ -209,7 +209,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Common
                     result = true;
                     // HasFlag with a combined value needs every bit, so each selected page must
                     // allow both Copy and Move.
-                    DtPagePossibleEdit checkedEdit = DtPagePossibleEdit.Copy | DtPagePossibleEdit.Move;
+                    DtPagePossibleEdit checkedEdit = DtPagePossibleEdit.Clone | DtPagePossibleEdit.Move;
                     foreach (int index in i_commonStatusViewModel.DocumentViewModel.SelectedPageIndexs)
                     {
                         if (i_commonStatusViewModel.DocumentViewModel.Pages.Count <= index)
@@ -309,7 +309,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Common
             if (result)
             {
                 // 複数選択時に不正なインデックスが含まれていないかチェック
-                DtPagePossibleEdit checkedEdit = DtPagePossibleEdit.Move | DtPagePossibleEdit.Copy | DtPagePossibleEdit.Delete;
+                DtPagePossibleEdit checkedEdit = DtPagePossibleEdit.Move | DtPagePossibleEdit.Clone | DtPagePossibleEdit.Remove;
                 // Cut needs Move, Copy and Delete all allowed on each selected page, because the
                 // pages are deleted after being copied.
                 foreach (int index in i_commonStatusViewModel.DocumentViewModel.SelectedPageIndexs)
@@ -490,7 +490,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Common
                     }
                     else
                     {
-                        checkPossibleEdit = DtPagePossibleEdit.Copy;
+                        checkPossibleEdit = DtPagePossibleEdit.Clone;
                     }
                     result = model.PossibleEdit.HasFlag(checkPossibleEdit);
                 }
@@ -501,7 +501,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Common
                     // true.
                     foreach (int index in i_commonStatusViewModel.DocumentViewModel.SelectedPageIndexs)
                     {
-                        result = i_commonStatusViewModel.DocumentViewModel.Pages[index].PossibleEdit.HasFlag(DtPagePossibleEdit.Insert);
+                        result = i_commonStatusViewModel.DocumentViewModel.Pages[index].PossibleEdit.HasFlag(DtPagePossibleEdit.Move);
                         if (!result)
                         {
                             break;

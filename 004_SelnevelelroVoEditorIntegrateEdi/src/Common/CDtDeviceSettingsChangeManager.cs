@@ -3,6 +3,7 @@ using System.Reflection;
 using Selnevel.elroVo.CommonUI.MVVMToolKit.Behavior;
 using Selnevel.elroVo.DocumentModel.DesktopDocumentModel;
 using Selnevel.elroVo.Editor.Integrate.Common;
+using Selnevel.elroVo.Editor.Integrate.CommonUI;
 using Selnevel.elroVo.Editor.Integrate.Editor.View;
 using Selnevel.elroVo.Editor.Integrate.Editor.ViewModel;
 using System.Windows;
@@ -311,7 +312,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Common
                 if (isValidDocument)
                 {
                     // NoChange is what remains if the confirm action does not assign a result.
-                    DtPrinterConfirmResult result = DtPrinterConfirmResult.NoChange;
+                    DtPrinterConfirmResult result = DtPrinterConfirmResult.OK;
 
                     // 文書が取得できる場合
                     Action action2 = (System.Action)(() =>
@@ -322,7 +323,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Common
 
                     // The result is a set of flags, so both messages can be shown, the
                     // model-closed one first.
-                    if (result.HasFlag(DtPrinterConfirmResult.ModelClosed))
+                    if (result.HasFlag(DtPrinterConfirmResult.PrinterQueueNone))
                     {
                         CDtMessageBox.ShowMessageBox(
                             this._commonStatusViewModel.IsSilentLaunch,
@@ -330,7 +331,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Common
                             new[] { CDtMessageBox.FormatErrorCode("ITE", 60) });
                     }
 
-                    if (result.HasFlag(DtPrinterConfirmResult.PaperModuleModel))
+                    if (result.HasFlag(DtPrinterConfirmResult.ChangeDriver))
                     {
                         CDtMessageBox.ShowMessageBox(
                              this._commonStatusViewModel.IsSilentLaunch,

@@ -43,7 +43,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Common
             
             // Combines the edit permissions of all selected pages, so the drag allows only what
             // every page allows. With no selection this stays EditableAll.
-            DtDocEditable lPagePossibleEdit = DtDocEditable.EditableAll;
+            DtDocEditable lPagePossibleEdit = DtDocEditable.PossibleEditAll;
             foreach (int lPageIndex in i_commonStatusViewModel.DocumentViewModel.SelectedPageIndexs)
             {
                 lPagePossibleEdit &= i_commonStatusViewModel.DocumentViewModel.Pages[lPageIndex].PossibleEdit;
@@ -328,20 +328,20 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Common
                         switch (lDropType)
                         {
                             case DtDropKind.CopyToSelf:
-                                lCanInsertEditMask = DtDocEditable.EditablePageInsertableSelf;
+                                lCanInsertEditMask = DtDocEditable.Clone;
                                 break;
 
                             case DtDropKind.MoveToSelf:
-                                lCanInsertEditMask = DtDocEditable.EditablePageMovableSelf;
+                                lCanInsertEditMask = DtDocEditable.Move;
                                 lReturnCanMove = canMovePages(i_dropPageIndex, i_commonStatusViewModel, lPageModel);
                                 break;
 
                             case DtDropKind.CopyToOther:
-                                lCanInsertEditMask = DtDocEditable.EditablePageInsertableOther;
+                                lCanInsertEditMask = DtDocEditable.Clone;
                                 break;
 
                             case DtDropKind.MoveToOther:
-                                lCanInsertEditMask = DtDocEditable.EditablePageMovableOther;
+                                lCanInsertEditMask = DtDocEditable.Move;
                                 break;
                         }
                     }
@@ -363,14 +363,14 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Common
                         --lInsertToPageIndex;
                         if (0 <= lInsertToPageIndex)
                         {
-                            lReturnCanMove = i_commonStatusViewModel.DocumentViewModel.Pages[lInsertToPageIndex].PossibleEdit.HasFlag(DtDocEditable.EditablePageLinkable);
+                            lReturnCanMove = i_commonStatusViewModel.DocumentViewModel.Pages[lInsertToPageIndex].PossibleEdit.HasFlag(DtDocEditable.Decompose);
                         }
                         else if (lInsertToPageIndex == -1)
                         {
                             int lDocPageCount = i_commonStatusViewModel.DocumentViewModel.PageCount;
                             if (lDocPageCount > 0)
                             {
-                                lReturnCanMove = i_commonStatusViewModel.DocumentViewModel.Pages[0].PossibleEdit.HasFlag(DtDocEditable.EditablePageLinkable);
+                                lReturnCanMove = i_commonStatusViewModel.DocumentViewModel.Pages[0].PossibleEdit.HasFlag(DtDocEditable.Decompose);
                             }
                         }
                     }

@@ -38,7 +38,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Common
             }
 
             // Encryption cancellation possibility check
-            DtCanEncryptState result = DtCanEncryptState.NoCopyRight;
+            DtCanEncryptState result = DtCanEncryptState.CANNOT_ENCRYPT;
             // The result is captured by the closure. The initial NoCopyRight is not Successed, so
             // if the action never assigns it, removal is refused.
             Action action = new Action( () =>
@@ -51,7 +51,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Common
             CDtModelTaskFactory.RunNew( i_commonStatusViewModel.DocumentViewModel.DocumentModel.TaskScheduler, action );
 
             // Check DRM and signature before executing encryption cancellation
-            if ( result == DtCanEncryptState.IsDRM )
+            if ( result == DtCanEncryptState.NOT_COMPATIBLE )
             {
                 // DRM error
                 string strCode = CDtMessageBox.FormatWarningCode( "ITE", 142 );
@@ -60,7 +60,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Common
                 CDtMessageBox.ShowMessageBox( "MG_ITE_0142", strCode );
                 return;
             }
-            else if ( result != DtCanEncryptState.Successed )
+            else if ( result != DtCanEncryptState.CAN_ENCRYPT )
             {
                 // Non-DRM, signed error
                 string errorcode = CDtDefines.GetCommonErrorCode( ( int )result, DtErrorCode.RemoveEncryptionError );

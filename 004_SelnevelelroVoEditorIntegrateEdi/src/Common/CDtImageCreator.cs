@@ -504,7 +504,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Common
             catch(OperationCanceledException)
             {
                 //OperationCanceledExceptionは警告ログにしています。
-                CDtDefines.Logger.LogComment((UInt32)CDtDefines.CDtErrorDefines.ERRORLEVEL.LOG_WARNING, "付箋イメージ作成Taskがキャンセルされた");
+                CDtDefines.Logger.LogWarning("付箋イメージ作成Taskがキャンセルされた");
                 //スルー
             }
             finally
@@ -868,7 +868,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Common
 
                                 if (null != previewdata)
                                 {
-                                    if (previewdata.ImageWaring.HasFlag(DtPageImageWarning.ManuscriptInvalidData))
+                                    if (previewdata.ImageWaring.HasFlag(DtPageImageWarning.Crash))
                                     {
                                         args.Warning |= DtImageWarning.ManuscriptInvalidData;
                                     }
@@ -909,7 +909,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Common
 
                     // Image is assigned even when null, replacing whatever was there.
                     args.Image = retImage;
-                    if (warning.HasFlag(DtPageImageWarning.ManuscriptInvalidData))
+                    if (warning.HasFlag(DtPageImageWarning.Crash))
                     {
                         args.Warning |= DtImageWarning.ManuscriptInvalidData;
                     }

@@ -1,6 +1,7 @@
 ﻿using System;
 using System.Globalization;
 using System.Windows.Input;
+using Selnevel.elroVo.CommonUI.MVVMToolKit.Command;
 using Selnevel.elroVo.Editor.Integrate.Editor.ViewModel;
 
 namespace Selnevel.elroVo.Editor.Integrate.Editor.Common
@@ -12,9 +13,10 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Common
     /// With a common status view model the command cannot run while the editor window is still
     /// starting or is ending; the given can-execute method is asked only after that. Without one
     /// only the can-execute method decides (no method means always executable). A logged command
-    /// writes its execute method to the command log before running it.
+    /// writes its execute method to the command log before running it. It is a relay command of the
+    /// MVVM toolkit, so it can stand where one is expected; WPF calls it through ICommand.
     /// </remarks>
-    public class CDtIntegrateRelayCommand : ICommand
+    public class CDtIntegrateRelayCommand : CDtRelayCommand, ICommand
     {
         #region フィールド
 
@@ -100,6 +102,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Common
         /// <param name="i_commonStatusViewModel">共通ステータス</param>
         /// <param name="i_isLogCommand">コマンドの実行をログに出力するかどうか</param>
         public CDtIntegrateRelayCommand(Action<object> i_execute, Predicate<object> i_canExecute, CDtCommonStatusViewModel i_commonStatusViewModel, bool i_isLogCommand)
+            : base(i_execute, i_canExecute)
         {
             if (i_execute == null)
             {
@@ -126,20 +129,11 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Common
         #region ICommand メンバ
 
         /// <summary>
-        /// 実行可否が変わった可能性があることを通知する (WPF の再評価要求に従う)
-        /// </summary>
-        public event EventHandler CanExecuteChanged
-        {
-            add { CommandManager.RequerySuggested += value; }
-            remove { CommandManager.RequerySuggested -= value; }
-        }
-
-        /// <summary>
         /// コマンドが実行できるかどうかを判断する。
         /// </summary>
         /// <param name="i_parameter">コマンドパラメータ</param>
         /// <returns>実行できる場合は true</returns>
-        public virtual bool CanExecute(object i_parameter)
+        public new virtual bool CanExecute(object i_parameter)
         {
             CDtCommonStatusViewModel commonStatus = this.CommonStatusViewModel;
             if (commonStatus != null && (commonStatus.IsStarting || commonStatus.IsEnding))
@@ -154,7 +148,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Common
         /// コマンドを実行する。
         /// </summary>
         /// <param name="i_parameter">コマンドパラメータ</param>
-        public virtual void Execute(object i_parameter)
+        public new virtual void Execute(object i_parameter)
         {
             if (this.m_isLogCommand)
             {

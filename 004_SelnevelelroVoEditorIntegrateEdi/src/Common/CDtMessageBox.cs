@@ -50,6 +50,54 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Common
         }
 
         /// <summary>
+        /// メッセージボックスを表示する。サイレント起動 (常駐など画面のない起動) のときは表示しない
+        /// </summary>
+        /// <param name="i_isSilentLaunch">サイレント起動かどうか</param>
+        /// <param name="i_messageID">メッセージID</param>
+        /// <param name="i_args">パラメータ</param>
+        /// <returns>メッセージの戻り値 (表示しなかった場合は None)</returns>
+        public static DtMessageResult ShowMessageBox(bool i_isSilentLaunch, string i_messageID, params string[] i_args)
+        {
+            return ShowMessageBox(CDtUIUtility.GetCurrentThreadWindow(), i_isSilentLaunch, i_messageID, i_args);
+        }
+
+        /// <summary>
+        /// メッセージボックスを表示する。サイレント起動 (常駐など画面のない起動) のときは表示しない
+        /// </summary>
+        /// <param name="i_owner">親のWindow</param>
+        /// <param name="i_isSilentLaunch">サイレント起動かどうか</param>
+        /// <param name="i_messageID">メッセージID</param>
+        /// <param name="i_args">パラメータ</param>
+        /// <returns>メッセージの戻り値 (表示しなかった場合は None)</returns>
+        public static DtMessageResult ShowMessageBox(Window i_owner, bool i_isSilentLaunch, string i_messageID, params string[] i_args)
+        {
+            if (i_isSilentLaunch)
+            {
+                CDtDefines.Logger.LogWarning("Message not shown in a silent launch: {0}", i_messageID);
+                return DtMessageResult.None;
+            }
+            return CDtCommonMessageBox.ShowMessageBox(i_owner, i_messageID, i_args);
+        }
+
+        /// <summary>
+        /// メッセージボックスを表示する。サイレント起動 (常駐など画面のない起動) のときは表示しない
+        /// </summary>
+        /// <param name="i_owner">親のウィンドウハンドル</param>
+        /// <param name="i_isSilentLaunch">サイレント起動かどうか</param>
+        /// <param name="i_messageID">メッセージID</param>
+        /// <param name="i_args">パラメータ</param>
+        /// <returns>メッセージの戻り値 (表示しなかった場合は None)</returns>
+        public static DtMessageResult ShowMessageBox(IntPtr i_owner, bool i_isSilentLaunch, string i_messageID, params string[] i_args)
+        {
+            if (i_isSilentLaunch)
+            {
+                CDtDefines.Logger.LogWarning("Message not shown in a silent launch: {0}", i_messageID);
+                return DtMessageResult.None;
+            }
+            return CDtCommonMessageBox.ShowMessageBox(i_owner, i_messageID, i_args);
+        }
+
+        /// <summary>
         /// チェックボックス付きのメッセージボックスを表示する
         /// </summary>
         /// <param name="i_owner">親のWindow</param>

@@ -764,8 +764,8 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Common
         {
             // Each of X, Y, Width and Height is converted separately, so position and size use the
             // same scale.
-            Rect retRect = new Rect(CIwUnitConverter.PtToDevPixel(i_pointRect.X), CIwUnitConverter.PtToDevPixel(i_pointRect.Y), CIwUnitConverter.PtToDevPixel(i_pointRect.Width),
-                                    CIwUnitConverter.PtToDevPixel(i_pointRect.Height));
+            Rect retRect = new Rect(CIwUnitConverter.PtToDevPixel((int)i_pointRect.X), CIwUnitConverter.PtToDevPixel((int)i_pointRect.Y), CIwUnitConverter.PtToDevPixel((int)i_pointRect.Width),
+                                    CIwUnitConverter.PtToDevPixel((int)i_pointRect.Height));
             return retRect;
         }
 

@@ -28,5 +28,23 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Common
         /// </summary>
         /// <returns>操作結果</returns>
         public abstract CDtUndoRedoCommandResult RedoAction();
+
+        /// <summary>
+        /// 編集操作をUndoする (Undoバッファを通さずに戻す場合に使う)
+        /// </summary>
+        /// <returns>操作結果</returns>
+        public CDtUndoRedoCommandResult Undo()
+        {
+            return this.UndoAction();
+        }
+
+        /// <summary>
+        /// 編集操作をRedoする (Undoバッファを通さずにやり直す場合に使う)
+        /// </summary>
+        /// <returns>操作結果</returns>
+        public CDtUndoRedoCommandResult Redo()
+        {
+            return this.RedoAction();
+        }
     }
 }

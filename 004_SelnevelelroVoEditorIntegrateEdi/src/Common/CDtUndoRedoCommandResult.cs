@@ -20,5 +20,20 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Common
         /// 操作を行った編集モードのキー
         /// </summary>
         public String ModeKey { get; private set; }
+
+        /// <summary>
+        /// Undoしたとき、操作を行った編集モードに戻るかどうか
+        /// </summary>
+        public bool ReturnModeUndo { get; set; }
+
+        /// <summary>
+        /// Redoしたとき、操作を行った編集モードに戻るかどうか
+        /// </summary>
+        public bool ReturnModeRedo { get; set; }
+
+        /// <summary>
+        /// 反映の間、ページのプロパティ変更通知を止めるかどうか
+        /// </summary>
+        public bool IsDisablePagePropertyChanged { get; set; }
     }
 }

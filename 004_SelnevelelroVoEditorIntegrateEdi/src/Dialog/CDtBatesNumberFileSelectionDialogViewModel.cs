@@ -546,7 +546,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Dialog
             // An InvalidArguments result only shows a message. Succeeded and Failed may both carry
             // paths, and any other result adds nothing.
             CDtResultData resultData = cabinetDialogSyncUtility.RunExportSyncForOriginalFileName(window, dialog);
-            if (resultData.Result == DtResultType.InvalidArguments)
+            if (resultData.Result == DtResultType.Error)
             {
               // エラーメッセージを出す
               CDtMessageBox.ShowMessageBox(resultData);

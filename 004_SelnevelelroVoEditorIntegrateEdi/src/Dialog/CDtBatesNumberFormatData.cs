@@ -126,7 +126,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Dialog
         {
             // Margins default to zero in inches. The margin values are read in LengthUnit, and
             // changing LengthUnit does not convert them.
-            this.LengthUnit = CommonUI.DtLengthUnit.Unit_Inch;
+            this.LengthUnit = CommonUI.DtLengthUnit.Inch;
             this.Top = 0.0;
             this.Bottom = 0.0;
             this.Left = 0.0;

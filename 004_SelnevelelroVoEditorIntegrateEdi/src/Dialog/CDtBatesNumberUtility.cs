@@ -288,8 +288,8 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Dialog
                     {
                         // A PDF is rejected if the check reports it as encrypted or repaired. Any
                         // other flags returned are ignored.
-                        DtPdfFileTypeCheckResult typeCheckResult = DtPdfFileTypeCheckResult.Encrypted | DtPdfFileTypeCheckResult.Repaired;
-                        DtPdfFileTypeCheckResult checkResult = DocumentModel.DesktopDocumentModel.CDtPDFUtility.CheckPdfFileType(i_targetFilePath);
+                        DtPdfFileTypeCheckResult typeCheckResult = DtPdfFileTypeCheckResult.Encryption | DtPdfFileTypeCheckResult.Certification;
+                        DtPdfFileTypeCheckResult checkResult = Selnevel.elroVo.DocumentModel.DesktopDocumentModel.CDtPDFUtility.CheckPdfFileType(i_targetFilePath);
                         if ((typeCheckResult & checkResult) == 0)
                         {
                             ret = true;

@@ -19,6 +19,16 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Exceptions
         /// 例外を生成する (メッセージ表示が必要)
         /// </summary>
         /// <param name="i_message">メッセージ</param>
+        public CDtStatusInconsistentException(string i_message)
+            : base(i_message)
+        {
+            this.NeedMessage = true;
+        }
+
+        /// <summary>
+        /// 例外を生成する (メッセージ表示が必要)
+        /// </summary>
+        /// <param name="i_message">メッセージ</param>
         /// <param name="i_innerException">原因の例外</param>
         public CDtStatusInconsistentException(string i_message, Exception i_innerException)
             : base(i_message, i_innerException)

@@ -10,6 +10,7 @@ using Selnevel.elroVo.Editor.Integrate.DocumentImport;
 using Selnevel.elroVo.Editor.Integrate.Editor.Common;
 using Selnevel.elroVo.Editor.Integrate.Editor.ViewModel;
 using Selnevel.elroVo.Editor.Integrate.CommonUI.Dialog;
+using Selnevel.elroVo.Common.EditorSystemSettingsPlugin.Common;
 using Selnevel.elroVo.Editor.Integrate.Editor.Configuration;
 using Selnevel.elroVo.Common.Utility;
 using Selnevel.elroVo.Common.EditorSystemSettingsPlugin.Common;
@@ -194,7 +195,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
                         isSelectExportFolder = true;            // 変数DBをエクスポートするか
 
                         break;
-                    case DtOpenIwdEventType.VariableDBError_DELETE:
+                    case DtOpenIwdEventType.CDtSelectFolder:
                         CDtMessageBox.ShowMessageBox(
                             m_Dialog,
                             "MG_ITE_0050",
@@ -408,7 +409,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
                 if (convertResult != null && convertResult.Result == DtOpenIwdResult.Success)
                 {
                     // 処理が途中で中断された場合は、文書の変換 → 文書変換時:処理失敗
-                    convertResult.Result = DtOpenIwdResult.Fail;
+                    convertResult.Result = DtOpenIwdResult.EDOC_ERRROR;
                 }
                 showExceptionErrorMessage(args.OpeningDialog, ex);
             }
@@ -511,7 +512,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
                 if (result != null)
                 {
                     DtImportResultInfo info = result.ImportResultInfo;
-                    if (info != DtImportResultInfo.Success)
+                    if (info != DtImportResultInfo.NONE)
                     {
                         fail = true;
                     }
@@ -537,12 +538,12 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
             string errorCode = string.Empty;
             switch (convertResult.Result)
             {
-                case DtOpenIwdResult.SystemProtect:
+                case DtOpenIwdResult.VERSION_INVALID:
                     // 変換不可ファイル形式
                     messageId = "MG_ITE_0021";
                     errorCode = CDtMessageBox.FormatWarningCode("ITE", 3);
                     break;
-                case DtOpenIwdResult.NeedDecryptionPassword:
+                case DtOpenIwdResult.NotPermited:
                     // セキュリティ文書
                     messageId = "MG_ITE_0055";
                     errorCode = CDtMessageBox.FormatErrorCode("ITE", 101);
@@ -558,7 +559,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
                     errorCode = CDtMessageBox.FormatWarningCode("ITE", 3);
                     break;
                 // Fail and any result not listed share the generic failure message.
-                case DtOpenIwdResult.Fail:
+                case DtOpenIwdResult.EDOC_ERRROR:
                 default:
                     // 処理失敗
                     messageId = "MG_ITE_0056";

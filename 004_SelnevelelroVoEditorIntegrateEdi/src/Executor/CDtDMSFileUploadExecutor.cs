@@ -196,7 +196,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
             bool noUpdateCabinet = false;
 
             // Failed remains the type if the model action does not assign a value.
-            DesktopDocumentModel.DtDocumentType documentType = DesktopDocumentModel.DtDocumentType.Failed;
+            DesktopDocumentModel.DtDocumentType documentType = DesktopDocumentModel.DtDocumentType.None;
 
             //モデルタスクスレッド上でドキュメントタイプを取得する
             System.Action refleshAction = () =>
@@ -215,7 +215,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
                 // 編集中のドキュメントにパスワードが設定されている場合
                 hasPassword = true;
             }
-            else if (saveArgs.PDFSettingData != null && documentType != DesktopDocumentModel.DtDocumentType.Image
+            else if (saveArgs.PDFSettingData != null && documentType != DesktopDocumentModel.DtDocumentType.Tif
                      && saveArgs.PDFSettingData.RequirePassword)
             {
                 hasPassword = true;
@@ -224,7 +224,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
             bool onlyOwnerPassword = getOnlyOwnerPassword(hasPassword, commonStatusViewModel);
 
             //ユーザーパスワードで保護された画像以外のドキュメントは、ドキュメント情報を空とする
-            if (hasPassword && !onlyOwnerPassword && documentType != DesktopDocumentModel.DtDocumentType.Image)
+            if (hasPassword && !onlyOwnerPassword && documentType != DesktopDocumentModel.DtDocumentType.Tif)
             {
                 // For a non-image document protected by a user password, no annotations, text or
                 // thumbnails are sent. The page count is -1, the same value used for non-PDF

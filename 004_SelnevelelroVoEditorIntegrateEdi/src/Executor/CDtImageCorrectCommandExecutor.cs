@@ -508,7 +508,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
                         CDtImageCorrectUndoRedoResult correctResult = editResult as CDtImageCorrectUndoRedoResult;
 
                         // 画像補正結果をUndo/Redo管理急ににコマンドを追加
-                        if (correctResult != null && correctResult.ImageCorrectResult == DtCorrectImageResult.Correct)
+                        if (correctResult != null && correctResult.ImageCorrectResult == DtCorrectImageResult.Success)
                         {
                             // 画像補正した場合のみUndo/Redo管理にコマンドを格納する
                             this.m_editorParameter.UndoRedoManager.AddCommand(setCommand);

@@ -138,7 +138,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
             try
             {
                 // Trace of start/end point of method
-                CDtDefines.Logger.LogFunctionStart();
+                CDtDefines.Logger.LogFunctionStart(GetType().Name + "." + CIwLogger.GetMethodName());
 
                 // Create startup information of Editor for new
                 CDtStartupInformation startupInformation = CDtStartupInformation.CreateNewStartupInformation();
@@ -170,7 +170,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
             finally
             {
                 // Trace of start/end point of local method
-                CDtDefines.Logger.LogLocalFunctionEnd();
+                CDtDefines.Logger.LogLocalFunctionEnd(GetType().Name + "." + CIwLogger.GetMethodName());
             }
         }
         #endregion
@@ -216,7 +216,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
             try
             {
                 // Trace of start/end point of method
-                CDtDefines.Logger.LogLocalFunctionStart();
+                CDtDefines.Logger.LogLocalFunctionStart(GetType().Name + "." + CIwLogger.GetMethodName());
 
                 // Create dialog to select file from cabinet
                 using (CDtOpenFileDialog openFileBrowser = new CDtOpenFileDialog(Application.Current.FindResource(CDtCommonDefines.EditorNameGlossaryID) as string))
@@ -285,7 +285,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
             finally
             {
                 // Trace of start/end point of local method
-                CDtDefines.Logger.LogLocalFunctionEnd();
+                CDtDefines.Logger.LogLocalFunctionEnd(GetType().Name + "." + CIwLogger.GetMethodName());
             }
         }
         #endregion
@@ -319,7 +319,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
             try
             {
                 // Trace of start/end point of method
-                CDtDefines.Logger.LogLocalFunctionStart();
+                CDtDefines.Logger.LogLocalFunctionStart(GetType().Name + "." + CIwLogger.GetMethodName());
 
                 // Create dialog to select file from file system
                 OpenFileDialog openFileBrowser = new OpenFileDialog();
@@ -362,7 +362,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
             finally
             {
                 // Trace of start/end point of local method
-                CDtDefines.Logger.LogLocalFunctionEnd();
+                CDtDefines.Logger.LogLocalFunctionEnd(GetType().Name + "." + CIwLogger.GetMethodName());
             }
         }
         /// <summary>
@@ -589,7 +589,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
 
             try
             {
-                CDtDefines.Logger.LogLocalFunctionStart(arguments: new object[] { i_filePath });
+                CDtDefines.Logger.LogLocalFunctionStart("CDtOpenCreateCmdExecutor." + CIwLogger.GetMethodName(), "Argument1 = {0}", i_filePath);
 
                 // If specified file extension is iWB / PDF / iWD, create a new window
                 if (i_filePath.IsMatchExtension(".iwb")
@@ -610,7 +610,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
             {
                 // Logged in finally, so the result is recorded even if the warning box throws. In
                 // that case the exception propagates and the result stays false.
-                CDtDefines.Logger.LogLocalFunctionEnd(returnValue: new object[] { result });
+                CDtDefines.Logger.LogLocalFunctionEnd("CDtOpenCreateCmdExecutor." + CIwLogger.GetMethodName(), "Return = {0}", result);
             }
 
             return result;

@@ -401,7 +401,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
                 });
                 switch (documentType)
                 {
-                    case DtDocumentType.PDF:
+                    case DtDocumentType.Pdf:
                         owner.Dispatcher.Invoke(() =>
                         {
                             // Only the PDF case clears the override, so the message box gets a
@@ -445,12 +445,9 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
                         break;
 
                     // iWBファイルのコラボドキュメントを開く場合、
-                    case DtDocumentType.iWB:
-                        returnValue = DtReaderExtensionHandleResult.RemoveReaderExtension;
-                        break;
                     // iWBファイルのオリジナルドキュメントを開く場合、
                     // 初版版数無し（以前の拡張機能の設定が無い）iWBファイル
-                    case DtDocumentType.iWBOrig:
+                    case DtDocumentType.Iwb:
                         returnValue = DtReaderExtensionHandleResult.RemoveReaderExtension;
                         break;
                 }

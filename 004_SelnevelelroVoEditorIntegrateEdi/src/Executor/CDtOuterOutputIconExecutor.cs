@@ -451,7 +451,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
                             else
                             {
                                 bool isDirectReference = false;
-                                if (outerFileData.OuterFileType == DtOuterFileType.DirectReference)
+                                if (outerFileData.OuterFileType == DtOuterFileType.New)
                                 {
                                     isDirectReference = true;
                                 }
@@ -459,7 +459,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
                             }
                             if (saveFlag)
                             {
-                                if (outerFileData.OuterFileType == DtOuterFileType.DirectReference)
+                                if (outerFileData.OuterFileType == DtOuterFileType.New)
                                 {
                                     // Read after saving, so the path reflects what the save
                                     // produced; for a new document it was empty when the file data
@@ -545,7 +545,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
             {
                 if (needModelClose)
                 {
-                    if (outerFileData.OuterFileType != DtOuterFileType.DirectReference)
+                    if (outerFileData.OuterFileType != DtOuterFileType.New)
                     {
                         //直接参照で来ない場合
                         //ビルドは終わっているので、どこかで開放される前に、裏に画面を見せておく。
@@ -608,7 +608,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
                         // When a direct-reference run is stopped with NG or Cancel, the create
                         // status is reset with false and the window stays open. The break skips
                         // the reset with true below.
-                        if (outerFileData.OuterFileType == DtOuterFileType.DirectReference)
+                        if (outerFileData.OuterFileType == DtOuterFileType.New)
                         {
                             //直接参照でOuterOutputの後続処理が中止された場合
                             if (nextStepResult == DtResultType.Failure || nextStepResult == DtResultType.Cancel)
@@ -622,7 +622,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
 
                         }
                         //IF画面からの新規場合のみ保存処理が発生する
-                        if (outerFileData.OuterFileType == DtOuterFileType.DirectReference)
+                        if (outerFileData.OuterFileType == DtOuterFileType.New)
                         {
                             //新規作成フラグを解除する
                             m_editorParameter.CommonStatusViewModel.DocumentViewModel.ResetCreateDocumentStatus(true);

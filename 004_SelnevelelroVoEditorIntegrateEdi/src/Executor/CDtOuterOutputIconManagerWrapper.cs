@@ -1022,7 +1022,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
             {
                 // A new button entry is built from the icon data only when the shared list has no
                 // entry for this Id.
-                control = new CDtRibbonControlData(i_buttonData, DtControlType.Control, DtCustomizeType.FolderMoveOrExec);
+                control = new CDtRibbonControlData(i_buttonData, DtControlType.Control, DtCustomizeType.CustomizeAndQAT);
             }
 
             io_availableRibbonControlDataDictionary.Add(control.ID, control);
@@ -1109,7 +1109,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
                         CDtOuterActionFolderIconData actionData = buttonData as CDtOuterActionFolderIconData;
                         // Buttons whose action runs a library file get the second text. All other
                         // ActionFolder buttons keep the first one.
-                        if (actionData != null && actionData.ActionType == DtActionType.ExecuteLibraryFile)
+                        if (actionData != null && actionData.ActionType == DtActionType.File)
                         {
                             description = Application.Current.TryFindResource("GL_ITE_2000_7088") as string;
                         }

@@ -24,7 +24,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
 
                     // Only a changed-cabinet result is reported; a null result or any other result
                     // type is ignored.
-                    if (finalizeResultData != null && finalizeResultData.Result == DtResultType.CabinetChangedError)
+                    if (finalizeResultData != null && finalizeResultData.Result == DtResultType.Error)
                     {
                         CDtDefines.Logger.LogError("Failed cabinetManager.Finalize");
 

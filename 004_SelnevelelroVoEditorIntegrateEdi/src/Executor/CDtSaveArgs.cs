@@ -8,6 +8,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
     using Common;
     using DMS;
     using System.Windows;
+    using CDtDefines = Selnevel.elroVo.Editor.Integrate.Editor.CDtDefines;
 
     #endregion
 

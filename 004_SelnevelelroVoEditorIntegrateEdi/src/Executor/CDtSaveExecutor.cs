@@ -304,7 +304,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
                     }
                     else if (string.IsNullOrEmpty(docViewModel.SaveFilePath) || m_commonStatusViewModel.ReadOnly)
                     {
-                        saveResult = saveAs(DtSelectableSaveAsFileFormat.All, DtSaveDestination.UnknownDestination);
+                        saveResult = saveAs(DtSelectableSaveAsFileFormat.All, DtSaveDestination.None);
                     }
                     else
                     {
@@ -318,7 +318,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
                             // The format check asked for IWB, so Save As is limited to the .iwb
                             // format.
                             case DtCheckSaveFormatResult.IWB:
-                                saveResult = saveAs(DtSelectableSaveAsFileFormat.IWB, DtSaveDestination.UnknownDestination);
+                                saveResult = saveAs(DtSelectableSaveAsFileFormat.IWB, DtSaveDestination.None);
                                 break;
 
                             // A Cancel still passes through saveComplete, which skips the save
@@ -379,7 +379,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
                 CDtDefines.Logger.LogFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "Argument1 = {0}", param);
                 CDtTriggerActionCommandArgs triggerParam = param as CDtTriggerActionCommandArgs;
 
-                DtSaveDestination saveDestination = DtSaveDestination.UnknownDestination;
+                DtSaveDestination saveDestination = DtSaveDestination.None;
                 // Without a CommandParameter, the destination dialog is shown later.
                 if (triggerParam.CommandParameter != null)
                 {
@@ -595,7 +595,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
                 // dialog is always shown.
                 m_TakeOverSaveEventHandler = takeOverSaveExecute;
                 m_TakeOverSaveAsEventHandler = takeOverSaveAsExecute;
-                return fileSaveAsExecute(false, DtSaveDestination.UnknownDestination);
+                return fileSaveAsExecute(false, DtSaveDestination.None);
             }
             finally
             {
@@ -847,14 +847,14 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
 
                 // 保存先が選択されていない場合
                 // 保存先選択のダイアログの表示
-                if (saveDestination == DtSaveDestination.UnknownDestination)
+                if (saveDestination == DtSaveDestination.None)
                 {
                     saveDestination = CDtSelectSaveDestinationManager.GetSaveDestination(CDtUIUtility.GetCurrentThreadWindow(), Application.Current.TryFindResource("GL_ITE_1006_0001").ToString());
                 }
 
                 // If the destination is still UnknownDestination here, the destination dialog was
                 // canceled.
-                if (saveDestination == DtSaveDestination.UnknownDestination)
+                if (saveDestination == DtSaveDestination.None)
                 {
                     // 保存先選択で「キャンセル」された場合
                     saveResult.SaveFileResult = DtSaveFileResult.Cancel;
@@ -1142,17 +1142,17 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
         private void saveWorkerSaveAs(CDtSaveArgs saveArgs, ref bool takeOverSaveResult)
         {
             CDtSaveSettings saveSettings = null;
-            DtDocumentType saveType = DtDocumentType.UnknownType;
+            DtDocumentType saveType = DtDocumentType.None;
 
             // For example, "report.iwb" is saved as IwFile, while "report.pdf" or any other
             // extension is saved as PdfFile.
             if (CDtExtensions.IsMatchExtension(saveArgs.FilePath, ".iwb"))
             {
-                saveType = DtDocumentType.IwFile;
+                saveType = DtDocumentType.Iwb;
             }
             else
             {
-                saveType = DtDocumentType.PdfFile;
+                saveType = DtDocumentType.Pdf;
 
                 // PDF settings are converted only for PDF output. An .iwb save passes null
                 // settings.
@@ -1335,7 +1335,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
                     if (i_isShowMessage)
                     {
                         // "iWBとして他の形式に出力できない情報"のO.アーキテクチャ指定保存が失敗したか
-                        if (isTestEdited && documentType == DtDocumentType.IwFile && !m_showedFailedToSetOpenedFileAsIwbOriginalDocument)
+                        if (isTestEdited && documentType == DtDocumentType.Iwb && !m_showedFailedToSetOpenedFileAsIwbOriginalDocument)
                         {
                             CDtMessageBox.ShowMessageBox(CDtUIUtility.GetCurrentThreadWindow(), "MG_ITE_0160");
                             m_showedFailedToSetOpenedFileAsIwbOriginalDocument = true;

@@ -66,7 +66,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
         {
             System.Action targetAction = delegate
             {
-                m_DocumentModel.Save(DtSaveMode.SaveOnLaunching);
+                m_DocumentModel.Save(DtSaveMode.Normal);
             };
 
             CDtModelTaskFactory.RunNew(m_DocumentModel.TaskScheduler, targetAction);
@@ -84,7 +84,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
             {
                 // Uses the same save mode as Save, so in-place saves and saves under a new path go
                 // through the model alike.
-                m_DocumentModel.SaveAs(filePath, i_documentType, i_saveSettings, DtSaveMode.SaveOnLaunching);
+                m_DocumentModel.SaveAs(filePath, i_documentType, i_saveSettings, DtSaveMode.Normal);
             };
 
             CDtModelTaskFactory.RunNew(m_DocumentModel.TaskScheduler, targetAction);

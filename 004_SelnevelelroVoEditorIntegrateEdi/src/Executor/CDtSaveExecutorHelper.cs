@@ -588,7 +588,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
             //保存時のデフォルトファイル名を作成する
             o_fileName = "";
             var defaultNewFileNameWoExt = CDtDocumentNameCreator.MakeNewFileName(documentViewModel.DocumentModel);
-            var encryptOperationState = DtCanEncryptState.No;
+            var encryptOperationState = DtCanEncryptState.CANNOT_ENCRYPT;
 
             o_filterIndex = 0;
             // Values other than All, IWB and PDF add no filters. They leave an empty name, an
@@ -656,8 +656,8 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
             CDtModelTaskFactory.RunNew(documentViewModel.DocumentModel.TaskScheduler, task);
 
             // Both Yes and NotEncrypted allow the encryption setting in the dialog.
-            o_canEncryptOperation = encryptOperationState == DtCanEncryptState.Yes
-                                   || encryptOperationState == DtCanEncryptState.NotEncrypted;
+            o_canEncryptOperation = encryptOperationState == DtCanEncryptState.CAN_ENCRYPT
+                                   || encryptOperationState == DtCanEncryptState.NO_USER_INFO;
         }
 
         /// <summary>
@@ -674,7 +674,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
 
             switch (i_saveDestination)
             {
-                case DtSaveDestination.File:
+                case DtSaveDestination.FileSystem:
 
                     var resultFile = getCommonSaveFileDialogResult(i_commonStatusViewModel.DocumentViewModel, i_extensions, i_filterStr, i_filterIndex, DtDialogType.SaveAs, false, i_fileName, i_canEncryptOperation);
 
@@ -687,7 +687,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
                         o_pdfSettingdata = resultFile.PdfSettingsData;
                     }
                     break;
-                case DtSaveDestination.DMS:
+                case DtSaveDestination.Cabinet:
                     o_showDialogResult = CDtLibraryAccessor.GetCabinetSaveAsFilePath(i_commonStatusViewModel, out o_saveFilePath, out o_libraryFileDataSaveAs, out o_pdfSettingdata, i_filterStr, i_filterIndex, i_extension, i_canEncryptOperation);
                     if (o_showDialogResult ?? false)
                     {
@@ -696,7 +696,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
                         o_saveFilePath = o_libraryFileDataSaveAs.DirectReferencePaths[0];
                     }
                     break;
-                case DtSaveDestination.T4:
+                case DtSaveDestination.Therefore:
                     var resultT4 = getT4SaveFileDialogResult(i_commonStatusViewModel.DocumentViewModel.SaveFilePath, i_extensions, i_filterStr, i_filterIndex, DtDialogType.SaveAs, false, i_fileName, i_canEncryptOperation, out o_t4FileProcessor);
 
                     if (resultT4.Result != false)
@@ -706,7 +706,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
                         o_pdfSettingdata = resultT4.PdfSettingsData;
                     }
                     break;
-                case DtSaveDestination.LocalTemporary:
+                case DtSaveDestination.TempFolder:
                     // ローカル一時フォルダ出力
                     o_showDialogResult = true;
 
@@ -865,9 +865,9 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
                     else if (exType == typeof(CIwAPIException))
                     {
                         var apiEx = (CIwAPIException)saveArgs.Exception;
-                        // E_FILE_PATH_TOO_LONG adds ExportPathTooLong to Failure. Other API error
+                        // FilePathTooLong adds ExportPathTooLong to Failure. Other API error
                         // codes stay a plain Failure.
-                        if (apiEx.ErrorCode == IwErrorCode.E_FILE_PATH_TOO_LONG)
+                        if (apiEx.ErrorCode == IwErrorCode.FilePathTooLong)
                         {
                             // 外部ライブラリでファイルパスが実際に255文字を超えていなくても255文字と誤判定する可能性があるため、
                             // あえて種別の文言は書かない。サポートに調査してもらう。

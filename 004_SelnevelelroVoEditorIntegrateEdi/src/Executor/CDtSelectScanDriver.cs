@@ -77,7 +77,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
                 pipe = new CDtTwainProcessCommunicator(ownerHandle, parentTop, parentLeft);
 
                 //send execution mode.
-                this.selectExec(pipe);
+                selectExec(pipe);
 
                 // The reader is started before the dialog, so it can end ShowDialog by hiding the
                 // window when the driver finishes.

@@ -15,8 +15,6 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Plugin
     {
         #region メンバ変数
 
-        /// <summary>リボンタブ取得処理</summary>
-        private readonly GetRibbonTabHandler m_getRibbonTab;
 
         /// <summary>ViewModel取得処理</summary>
         private readonly Func<object> m_getViewModel;
@@ -57,7 +55,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Plugin
             this.RibbonTabID = i_ribbonTabID;
             this.RibbonTabHeader = i_ribbonTabHeader;
             this.IsModal = i_isModal;
-            m_getRibbonTab = i_getRibbonTab;
+            this.GetRibbonTab = i_getRibbonTab;
             m_getViewModel = i_getViewModel;
             m_getResource = i_getResource;
         }
@@ -66,8 +64,8 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Plugin
 
         #region プロパティ
 
-        /// <summary>編集モードのキー</summary>
-        public string EditModeKey { get; private set; }
+        /// <summary>編集モードのキー (フレームワークのタブは最後のモードレスのモードを記憶する)</summary>
+        public string EditModeKey { get; set; }
 
         /// <summary>リボンタブのID</summary>
         public string RibbonTabID { get; private set; }
@@ -95,13 +93,9 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Plugin
         #region メソッド
 
         /// <summary>
-        /// リボンタブを取得する
+        /// リボンタブ取得処理 (呼び出すとリボンタブを返す)
         /// </summary>
-        /// <returns>リボンタブ</returns>
-        public RibbonTab GetRibbonTab()
-        {
-            return m_getRibbonTab();
-        }
+        public GetRibbonTabHandler GetRibbonTab { get; private set; }
 
         #endregion
     }

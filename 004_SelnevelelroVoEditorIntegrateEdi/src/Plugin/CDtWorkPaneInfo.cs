@@ -64,7 +64,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Plugin
         public GetWorkPaneHandler GetWorkPane { get; private set; }
 
         /// <summary>作業ウィンドウのスタイル</summary>
-        public DtWorkPaneStyle WorkPaneStyle { get; private set; }
+        public DtWorkPaneStyle WorkPaneStyle { get; set; }
 
         /// <summary>拡大縮小率取得処理 (ない場合は null)</summary>
         public GetZoomMagnificationHandler GetZoomMagnification { get; private set; }

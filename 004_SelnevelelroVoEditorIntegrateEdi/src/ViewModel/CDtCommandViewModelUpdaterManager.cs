@@ -145,7 +145,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
 
                 foreach (CDtPageChangeSettings changeSettings in i_pageSettingsList)
                 {
-                    if (changeSettings.Kind == CDtPageChangeSettings.DtKind.Del)
+                    if (changeSettings.Kind == CDtPageChangeSettings.DtKind.Delete)
                     {
                         // These are indices from before the deletion. They are compared against
                         // the current and selected indices, which still use the old numbering.

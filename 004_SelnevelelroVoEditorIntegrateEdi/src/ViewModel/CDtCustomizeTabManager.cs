@@ -314,10 +314,10 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
             SetIsModalToRibbonCustomizeTabInfo(io_targetRibbonInfo, i_modalModeList);
 
             // ラベル名を初期の状態に設定する
-            CDtRibbonViewModelHelper.LabelCompletion(i_ribbonTabList, i_availableRibbonControlDataDictionary, io_targetRibbonInfo);
+            Selnevel.elroVo.CommonUI.Controls.Ribbon.CDtRibbonViewModelHelper.LabelCompletion(i_ribbonTabList, i_availableRibbonControlDataDictionary, io_targetRibbonInfo);
 
             // アイコン画像を初期の状態に設定する
-            CDtRibbonViewModelHelper.ImageSourceCompletion(i_availableRibbonControlDataDictionary, io_targetRibbonInfo);
+            Selnevel.elroVo.CommonUI.Controls.Ribbon.CDtRibbonViewModelHelper.ImageSourceCompletion(i_availableRibbonControlDataDictionary, io_targetRibbonInfo);
         }
 
         #endregion

@@ -588,7 +588,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
 					this._uiDispatcher.BeginInvoke(
 					new Action(() =>
 					{
-						if((args.ImportMode == DtImportMode.Copy) || (args.ImportMode == DtImportMode.Move))
+						if((args.ImportMode == DtImportMode.INSERT) || (args.ImportMode == DtImportMode.ADD_MOVE_EXECUTION))
 						{
 							if(this.m_undoRedoManager != null)
 							{
@@ -902,16 +902,16 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
 				{
 					switch(settings.Kind)
 					{
-					case CDtPageChangeSettings.DtKind.Insert:
+					case CDtPageChangeSettings.DtKind.Add:
 						removeSettingsList.Add(settings.NewPageIndex, settings);
 						break;
-					case CDtPageChangeSettings.DtKind.Remove:
+					case CDtPageChangeSettings.DtKind.Delete:
 						removeSettingsList.Add(settings.OldPageIndex, settings);
 						break;
 					case CDtPageChangeSettings.DtKind.Move:
 						removeSettingsList.Add(settings.OldPageIndex, settings);
 						break;
-					case CDtPageChangeSettings.DtKind.Invalidate:
+					case CDtPageChangeSettings.DtKind.Update:
 						invalidateOldIndexList.Add(settings.NewPageIndex);
 						break;
 					default:
@@ -926,7 +926,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
 					var pageSettings = orderedSetting.Value;
 					switch(pageSettings.Kind)
 					{
-					case CDtPageChangeSettings.DtKind.Insert:
+					case CDtPageChangeSettings.DtKind.Add:
 						{
 							var pvm = CDtPageViewModel.Create(
 								this.DocumentModel, this._pageViewModelPropertyChangedController,
@@ -934,7 +934,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
 							this.Pages.Insert(pageSettings.NewPageIndex, pvm);
 						}
 						break;
-					case CDtPageChangeSettings.DtKind.Remove:
+					case CDtPageChangeSettings.DtKind.Delete:
 						// Removals run in ascending old-index order, and each one shifts the later
 						// pages down by one, so prevRemoveOffset holds minus the count of removals
 						// done so far. For old indexes 2 and 5, this calls RemoveAt(2) and then

@@ -223,11 +223,11 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
 
                 if (ex is OutOfMemoryException)
                 {
-                    resultValue.Result = DtCorrectImageResult.OutOfMemory;
+                    resultValue.Result = DtCorrectImageResult.OtherMemoryError;
                 }
                 else
                 {
-                    resultValue.Result = DtCorrectImageResult.Failure;
+                    resultValue.Result = DtCorrectImageResult.ThrowException;
                 }
             }
             finally

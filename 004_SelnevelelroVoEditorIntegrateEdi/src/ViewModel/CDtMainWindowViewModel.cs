@@ -245,7 +245,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
             {
                 printerInformation.PrinterName = printerName;
                 printerInformation.DriverName = string.Empty;
-                printerInformation.DriverType = DtDeviceDriverType.NONE;
+                printerInformation.DriverType = DtDeviceDriverType.None;
             }
             else
             {
@@ -260,7 +260,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                 }
                 else
                 {
-                    printerInformation.DriverType = DtDeviceDriverType.NONE;
+                    printerInformation.DriverType = DtDeviceDriverType.None;
                 }
             }
             return printerInformation;

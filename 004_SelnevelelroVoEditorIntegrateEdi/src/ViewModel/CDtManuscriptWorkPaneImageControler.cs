@@ -852,13 +852,13 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
             switch (e.Status)
             {
                 // 付箋注釈ページデータのみ更新
-                case DtStickyNoteImageChangeStatus.UpdateStickyNotePageData:
+                case DtStickyNoteImageChangeStatus.UpdatePage:
                     // The event may arrive off the UI thread, so the update is queued at idle
                     // priority. If SetDispatcher was never called, the update is dropped.
                     this.m_uiDispatcher?.BeginInvoke(new Action(() => this.udpateStickyNotePageData(e.AddPageIndexes, e.RemovePageIndexes)), DispatcherPriority.ApplicationIdle);
                     break;
                 // 付箋注釈画像のキャッシュを削除
-                case DtStickyNoteImageChangeStatus.RemoveStickyNoteImageCache:
+                case DtStickyNoteImageChangeStatus.ChangedPageIndex:
                     // This differs from the case above only by raising StickyNotesDataUpdating
                     // around the update.
                     this.m_uiDispatcher?.BeginInvoke(new Action(() => 
@@ -978,7 +978,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
         /// <param name="changeEventArgs">編集画面への通知用の引数</param>
         private void movePage(CDtChangeEventArgs changeEventArgs)
         {
-            var movePages = changeEventArgs.PageSettingsList.Where(item => item.Kind == CDtPageChangeSettings.DtKind.MovePage);
+            var movePages = changeEventArgs.PageSettingsList.Where(item => item.Kind == CDtPageChangeSettings.DtKind.Move);
             if (movePages.Any())
             {
                 // Both lists come from the same sequence, so old and new indexes pair up element
@@ -996,7 +996,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
         private void removePage(CDtChangeEventArgs changeEventArgs)
         {
             // Removed pages are known by their old index and added pages by their new index.
-            var removePageIndexes = changeEventArgs.PageSettingsList.Where(item => item.Kind == CDtPageChangeSettings.DtKind.RemovePage).Select(item => item.OldPageIndex);
+            var removePageIndexes = changeEventArgs.PageSettingsList.Where(item => item.Kind == CDtPageChangeSettings.DtKind.Delete).Select(item => item.OldPageIndex);
             if (removePageIndexes.Any())
             {
                 this.m_commonStatusViewModel.ImageCreator.RemovePageIndex(removePageIndexes.ToList());
@@ -1009,7 +1009,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
         /// <param name="changeEventArgs">編集画面への通知用の引数</param>
         private void addPage(CDtChangeEventArgs changeEventArgs)
         {
-            var addPageIndexes = changeEventArgs.PageSettingsList.Where(item => item.Kind == CDtPageChangeSettings.DtKind.AddPage).Select(item => item.NewPageIndex);
+            var addPageIndexes = changeEventArgs.PageSettingsList.Where(item => item.Kind == CDtPageChangeSettings.DtKind.Add).Select(item => item.NewPageIndex);
             if (addPageIndexes.Any())
             {
                 this.m_commonStatusViewModel.ImageCreator.AddPageIndex(addPageIndexes.ToList());
@@ -1024,7 +1024,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
         {
             // This is a deferred LINQ query. The action queued below enumerates it again when it
             // runs, so it reads PageSettingsList as it is at that time.
-            var updatePages = changeEventArgs.PageSettingsList.Where(item => item.Kind == CDtPageChangeSettings.DtKind.UpdatePage).Select(item => item.NewPageIndex);
+            var updatePages = changeEventArgs.PageSettingsList.Where(item => item.Kind == CDtPageChangeSettings.DtKind.Update).Select(item => item.NewPageIndex);
             if (updatePages.Any())
             {
                 // Page data is dropped later on the UI thread at idle priority, while the cache

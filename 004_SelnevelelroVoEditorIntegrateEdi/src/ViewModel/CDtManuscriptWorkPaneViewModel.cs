@@ -1984,7 +1984,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
       {
         // Content elements are not visuals, so the search starts from their parent framework
         // element.
-        wpf = fc.GetParentFrameworkElement();
+        wpf = CDtUIUtility.GetParentFrameworkElement(fc);
         if (wpf == null)
         {
           return false;
@@ -2243,7 +2243,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
             switch (pageSettings.Kind)
             {
               // ページが増える
-              case CDtPageChangeSettings.DtKind.AddPage:
+              case CDtPageChangeSettings.DtKind.Add:
                 // 現在のカレントページと比較して移動したか
                 if (pageSettings.NewPageIndex <= currentPageIndex)
                 {
@@ -2252,7 +2252,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                 break;
 
               // ページが減る
-              case CDtPageChangeSettings.DtKind.DeletePage:
+              case CDtPageChangeSettings.DtKind.Delete:
                 // 現在のカレントページと比較して移動したか
                 if (pageSettings.OldPageIndex <= currentPageIndex)
                 {
@@ -2261,7 +2261,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                 break;
 
               // ページが置き換わる
-              case CDtPageChangeSettings.DtKind.SwapPage:
+              case CDtPageChangeSettings.DtKind.Move:
                 // カレントページの移動検出
                 if (pageSettings.OldPageIndex == currentPageIndex)
                 {
@@ -2282,7 +2282,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                 }
                 break;
               // ページが書き換わる
-              case CDtPageChangeSettings.DtKind.ChangePage:
+              case CDtPageChangeSettings.DtKind.Update:
                 if (pageSettings.IsVariableFieldEditing == false)
                 {
                   newValueList.Add(pageSettings.NewPageIndex);

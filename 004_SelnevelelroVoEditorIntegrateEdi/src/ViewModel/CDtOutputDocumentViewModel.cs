@@ -377,7 +377,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
         /// </summary>
         public void PreparePrinter()
         {
-            DtPrinterConfirmResult printerConfirmResult = DtPrinterConfirmResult.DONT_CONFIRM;
+            DtPrinterConfirmResult printerConfirmResult = DtPrinterConfirmResult.OK;
             DtShowPreparePrinterMessage showPreparePrinterMessage = DtShowPreparePrinterMessage.None;
             try
             {
@@ -394,20 +394,20 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                     lock (CDtDefines.GetUILockObject())
                     {
                         bool isConflict = false;
-                        DtDocumentType documentType = DtDocumentType.NONE;
+                        DtDocumentType documentType = DtDocumentType.None;
                         // The model is touched only through its TaskScheduler. The confirm result
                         // and document type come back through the captured locals and are read
                         // right after this call.
                         CDtModelTaskFactory.RunNew(DocumentModel.TaskScheduler, () =>
                         {
-                            isConflict = DocumentModel.PreparePrinter(m_closedPrinterInformation, ref printerConfirmResult);
+                            isConflict = DocumentModel.PreparePrinter(m_closedPrinterInformation, out printerConfirmResult);
                             documentType = DocumentModel.DocumentType;
                         });
 
                         // A missing printer is reported for every document type and also when
                         // creating a new document. The checks below apply only to RICH and PDF
                         // documents that already exist.
-                        if (printerConfirmResult.HasFlag(DtPrinterConfirmResult.PRINTER_NOT_INSTALLED))
+                        if (printerConfirmResult.HasFlag(DtPrinterConfirmResult.PrinterQueueNone))
                         {
                             // Each corrected setting marks the document as modified, so the
                             // correction is saved with the document.
@@ -418,23 +418,23 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                             showPreparePrinterMessage |= DtShowPreparePrinterMessage.NotInstalledPrinters;
                         }
 
-                        if (documentType == DtDocumentType.RICH || documentType == DtDocumentType.PDF)
+                        if (documentType == DtDocumentType.Iwb || documentType == DtDocumentType.Pdf)
                         {
                             if (!IsCreateDocument)
                             {
-                                if (printerConfirmResult.HasFlag(DtPrinterConfirmResult.CURRENT_PRINTER_NONEXIST))
+                                if (printerConfirmResult.HasFlag(DtPrinterConfirmResult.DifferenceName))
                                 {
                                     _saveManager.ModifiedExceptUndoRedo();//印刷設定不正を解消
                                     showPreparePrinterMessage |= DtShowPreparePrinterMessage.NotFoundCurrentPrinter;
                                 }
 
-                                if (printerConfirmResult.HasFlag(DtPrinterConfirmResult.CHANGE_TO_NONCCD_FROM_PROTOCCD))
+                                if (printerConfirmResult.HasFlag(DtPrinterConfirmResult.ToSpooler))
                                 {
                                     _saveManager.ModifiedExceptUndoRedo();//印刷設定不正を解消
                                     showPreparePrinterMessage |= DtShowPreparePrinterMessage.ChangeToNonCcdPrinterFromCcdPrinter;
                                 }
 
-                                if (printerConfirmResult.HasFlag(DtPrinterConfirmResult.DEVMODE_INVALID))
+                                if (printerConfirmResult.HasFlag(DtPrinterConfirmResult.DevModeSandboxError))
                                 {
                                     _saveManager.ModifiedExceptUndoRedo();//印刷設定不正を解消
                                     showPreparePrinterMessage |= DtShowPreparePrinterMessage.CanNotApplyDevmode;
@@ -445,13 +445,13 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                         // A conflict is only acted on for RICH documents. It marks the document
                         // modified whatever the driver is, but shows a warning only when the
                         // driver type is PS.
-                        if (isConflict && documentType == DtDocumentType.RICH)
+                        if (isConflict && documentType == DtDocumentType.Iwb)
                         {
                             _saveManager.ModifiedExceptUndoRedo();//印刷設定不正を解消
                             DtDeviceDriverType driverType = DtDeviceDriverType.PS;
                             CDtModelTaskFactory.RunNew(DocumentModel.TaskScheduler, () =>
                             {
-                                if (documentType == DtDocumentType.RICH)
+                                if (documentType == DtDocumentType.Iwb)
                                 {
                                     driverType = DocumentModel.GetDriverType();
                                 }
@@ -828,31 +828,31 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
         {
             bool isChangedPrinter = true;
 
-            DtPrinterConfirmResult printerConfirmResult = DtPrinterConfirmResult.DONT_CONFIRM;
-            DtDocumentType documentType = DtDocumentType.NONE;
+            DtPrinterConfirmResult printerConfirmResult = DtPrinterConfirmResult.OK;
+            DtDocumentType documentType = DtDocumentType.None;
             CDtModelTaskFactory.RunNew(DocumentModel.TaskScheduler, () =>
             {
                 printerConfirmResult = DocumentModel.ConfirmPrinter(i_selectedPrinterName);
                 documentType = DocumentModel.DocumentType;
             });
 
-            if (documentType == DtDocumentType.RICH || documentType == DtDocumentType.PDF || _saveManager.HasInfoOfOnlyIwbScope)
+            if (documentType == DtDocumentType.Iwb || documentType == DtDocumentType.Pdf || _saveManager.HasInfoOfOnlyIwbScope)
             {
                 // Prompts are chained. Once one is answered with anything other than YES, the
                 // later ones are skipped. At most three questions are asked.
-                if (isChangedPrinter && printerConfirmResult.HasFlag(DtPrinterConfirmResult.CHANGE_TO_PROTOCCD_FROM_NONCCD))
+                if (isChangedPrinter && printerConfirmResult.HasFlag(DtPrinterConfirmResult.ToSigma))
                 {
                     DtMessageResult messageBoxResult = CDtMessageBox.ShowMessageBox("MG_ITE_0104");
                     isChangedPrinter = messageBoxResult == DtMessageResult.Yes ? true : false;
                 }
 
-                if (isChangedPrinter && printerConfirmResult.HasFlag(DtPrinterConfirmResult.CHANGE_TO_NONCCD_FROM_PROTOCCD))
+                if (isChangedPrinter && printerConfirmResult.HasFlag(DtPrinterConfirmResult.ToSpooler))
                 {
                     DtMessageResult messageBoxResult = CDtMessageBox.ShowMessageBox("MG_ITE_0106");
                     isChangedPrinter = messageBoxResult == DtMessageResult.Yes ? true : false;
                 }
 
-                if (isChangedPrinter && printerConfirmResult.HasFlag(DtPrinterConfirmResult.CHANGE_PROTOCCD))
+                if (isChangedPrinter && printerConfirmResult.HasFlag(DtPrinterConfirmResult.ChangeDriver))
                 {
                     DtMessageResult messageBoxResult = CDtMessageBox.ShowMessageBox("MG_ITE_0105");
                     isChangedPrinter = messageBoxResult == DtMessageResult.Yes ? true : false;

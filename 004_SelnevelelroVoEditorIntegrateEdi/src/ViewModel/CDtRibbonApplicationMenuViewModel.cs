@@ -528,7 +528,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                     // first call to either.
                     _systemSettingCommand = new CDtIntegrateRelayCommand(param => SysSetCommand.SystemSetingCmdExeHandler(param)
                         , param => SysSetCommand.SystemSettingCmdCanExeHandler(param)
-                        , (object)CommonStatusViewModel);
+                        , CommonStatusViewModel);
                 }
 
                 return _systemSettingCommand;

@@ -281,7 +281,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
 					// CheckStartupMode may replace the startup mode, and the caller receives it
 					// through the ref parameter.
 					io_currentEditMode = CustomizeTabManager.CheckStartupMode(io_currentEditMode, UserTabCustomizeRibbonInfo);
-					ApplyCustomizeRibbonTab(UserTabCustomizeRibbonInfo, editModeKey: io_currentEditMode.EditModeKey);
+					ApplyCustomizeRibbonTab(UserTabCustomizeRibbonInfo, null, io_currentEditMode.EditModeKey);
 				}
 
 				// The menu starts disabled. CreateApplicationMenuThread replaces it later with the
@@ -766,7 +766,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
 			var editModeKey = _commonStatusViewModel.ModeManager.CurrentEditingModeKey;
 
 			// ribbonTabId is null when there is no current tab. Only the controls are updated.
-			ApplyCustomizeRibbonTab(UserTabCustomizeRibbonInfo, ribbonTabId, editModeKey, DtUpdateRibbonTabTarget.ControlOnly);
+			ApplyCustomizeRibbonTab(UserTabCustomizeRibbonInfo, ribbonTabId, editModeKey, DtUpdateRibbonTabTarget.SelectedRibbonTab);
 		}
 
 		protected override void AddNewRibbonTab(CDtRibbonCustomizeRibbonInfo i_rootInfo, int i_newIndex, CDtRibbonCustomizeTabInfo i_ribbonTabCustomizeInfo)
@@ -1185,7 +1185,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
 							{
 								ribbonTabId = ((IDtRibbonTabViewModel)ribbonTab.DataContext).RibbonTabID;
 							}
-							m_RibbonViewModel.ApplyCustomizeRibbonTab(m_RibbonViewModel.UserTabCustomizeRibbonInfo, ribbonTabId, m_RibbonViewModel.CommonStatusViewModel.ModeManager.CurrentEditingModeKey, DtUpdateRibbonTabTarget.ControlAndTab);
+							m_RibbonViewModel.ApplyCustomizeRibbonTab(m_RibbonViewModel.UserTabCustomizeRibbonInfo, ribbonTabId, m_RibbonViewModel.CommonStatusViewModel.ModeManager.CurrentEditingModeKey, DtUpdateRibbonTabTarget.AllRibbonTab);
 						}
 
 						// This is the only place shown where the customize dialog is enabled. The

@@ -12,6 +12,7 @@ using Selnevel.elroVo.CommonUI.Controls;
 using Selnevel.elroVo.Editor.Integrate.DocumentImport;
 using Selnevel.elroVo.Editor.Integrate.Editor.Configuration;
 using Selnevel.elroVo.Editor.Integrate.Editor.Resources;
+using Microsoft.Expression.Interactivity.Layout;
 
 namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
 {

@@ -99,7 +99,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
 
             // RotNone is a no-op. No command is built, nothing is shown and nothing reaches the
             // undo stack.
-            if (rotateAngle == DtRotateAngle.RotNone)
+            if (rotateAngle == DtRotateAngle.None)
             {
                 return;
             }
@@ -207,7 +207,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                     // Every selected page must carry UserModified in PossibleEdit. One page
                     // without it disables rotation for the whole selection. Each selected index
                     // must be a valid position in Pages.
-                    if (!m_editorParameter.CommonStatusViewModel.DocumentViewModel.Pages[index].PossibleEdit.HasFlag(DtPagePossibleEdit.UserModified))
+                    if (!m_editorParameter.CommonStatusViewModel.DocumentViewModel.Pages[index].PossibleEdit.HasFlag(DtPagePossibleEdit.Redo))
                     {
                         fResult = false;
                         break;

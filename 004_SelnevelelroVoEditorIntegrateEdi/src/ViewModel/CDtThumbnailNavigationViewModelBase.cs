@@ -1871,7 +1871,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                         // Only single-page image updates are acted on; every other kind is ignored
                         // here. The page is identified by NewPageIndex, and an index listed twice
                         // is redrawn twice.
-                        case CDtPageChangeSettings.DtKind.UpdateSinglePageImage:
+                        case CDtPageChangeSettings.DtKind.Update:
                             updatePageList.Add(settings.NewPageIndex);
                             break;
                     }

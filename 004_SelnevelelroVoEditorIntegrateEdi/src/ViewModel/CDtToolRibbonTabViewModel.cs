@@ -433,13 +433,13 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                   x =>
                   {
                      CDtRibbonControlData l_controlData = x;
-                     // Clears the Editable and Add bits and keeps every other flag. If the two
-                     // flags are separate bits, their XOR equals their OR, so the mask is the
-                     // complement of both. For example, with Editable as 1 and Add as 2, the XOR
-                     // is 3 and the mask is ~3, so 3 becomes 0 and 5 becomes 4. Applying the same
-                     // mask again changes nothing, so building several instances leaves the
-                     // entries as they are after the first.
-                     DtCustomizeType l_AfterType = x.CustomizeType & ~(DtCustomizeType.Editable ^ DtCustomizeType.Add);
+                     // Clears the Customize and QAT bits and keeps every other flag. The two flags
+                     // are separate bits, so their XOR equals their OR and the mask is the
+                     // complement of both: with Customize as 1 and QAT as 2, the XOR is 3 and the
+                     // mask is ~3, so 3 becomes 0. Applying the same mask again changes nothing,
+                     // so building several instances leaves the entries as they are after the
+                     // first.
+                     DtCustomizeType l_AfterType = x.CustomizeType & ~(DtCustomizeType.Customize ^ DtCustomizeType.QAT);
                      l_controlData.CustomizeType = l_AfterType;
 
                      // The returned flags are thrown away. The projection exists only so that the
@@ -593,7 +593,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                , @"GL_ITE_2000_1006"
                , (object)null
                , DtControlType.Control
-               , DtCustomizeType.Editable
+               , DtCustomizeType.CustomizeAndQAT
                , new List<string>()),
 
             new CDtRibbonControlData(
@@ -601,7 +601,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                , @"GL_ITE_2000_1007"
                , (object)null
                , DtControlType.Control
-               , DtCustomizeType.Editable
+               , DtCustomizeType.CustomizeAndQAT
                , new List<string>()),
 
             new CDtRibbonControlData(
@@ -609,7 +609,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                , @"GL_ITE_2000_1008"
                , (object)null
                , DtControlType.Control
-               , DtCustomizeType.Editable
+               , DtCustomizeType.CustomizeAndQAT
                , new List<string>()),
 
             new CDtRibbonControlData(
@@ -617,7 +617,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                , @"GL_ITE_2000_1012"
                , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/print_selectpage-s.png"
                , DtControlType.Control
-               , DtCustomizeType.Editable
+               , DtCustomizeType.CustomizeAndQAT
                , new List<string>()),
 
             new CDtRibbonControlData(
@@ -625,7 +625,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
               , @"GL_ITE_2000_1013"
               , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/print_detail-s.png"
               , DtControlType.Control
-              , DtCustomizeType.Editable
+              , DtCustomizeType.CustomizeAndQAT
               , new List<string>()),
 
             new CDtRibbonControlData(
@@ -633,7 +633,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                , @"GL_ITE_2000_1017"
                , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/save-s.png"
                , DtControlType.Control
-               , DtCustomizeType.Editable
+               , DtCustomizeType.CustomizeAndQAT
                , new List<string>()),
 
             new CDtRibbonControlData(
@@ -641,7 +641,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
               , @"GL_ITE_2000_1018"
               , @"pack://application:,,,/elroVo.CommonUI.Style;component/Image/undo-s.png"
               , DtControlType.Control
-              , DtCustomizeType.Editable
+              , DtCustomizeType.CustomizeAndQAT
               , new List<string>()),
 
             new CDtRibbonControlData(
@@ -649,7 +649,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
               , @"GL_ITE_2000_1019"
               , @"pack://application:,,,/elroVo.CommonUI.Style;component/Image/redo-s.png"
               , DtControlType.Control
-              , DtCustomizeType.Editable
+              , DtCustomizeType.CustomizeAndQAT
               , new List<string>()),
 
             new CDtRibbonControlData(
@@ -657,7 +657,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                , @"GL_ITE_2000_1020"
                , @"pack://application:,,,/elroVo.CommonUI.Style;component/Image/delete-s.png"
                , DtControlType.Control
-               , DtCustomizeType.Editable
+               , DtCustomizeType.CustomizeAndQAT
                , new List<string>()),
 
             new CDtRibbonControlData(
@@ -665,7 +665,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
               , @"GL_ITE_2000_1022"
               , @"pack://application:,,,/elroVo.CommonUI.Style;component/Image/cut-s.png"
               , DtControlType.Control
-              , DtCustomizeType.Editable
+              , DtCustomizeType.CustomizeAndQAT
               , new List<string>()),
 
             new CDtRibbonControlData(
@@ -673,7 +673,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                , @"GL_ITE_2000_1021"
                , @"pack://application:,,,/elroVo.CommonUI.Style;component/Image/copy-s.png"
                , DtControlType.Control
-               , DtCustomizeType.Editable
+               , DtCustomizeType.CustomizeAndQAT
                , new List<string>()),
 
             new CDtRibbonControlData(
@@ -681,7 +681,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                , @"GL_ITE_2000_1023"
                , @"pack://application:,,,/elroVo.CommonUI.Style;component/Image/paste-s.png"
                , DtControlType.Control
-               , DtCustomizeType.Editable
+               , DtCustomizeType.CustomizeAndQAT
                , new List<string>()),
 
             // ------------------------------------------------------------------------------------ //
@@ -700,7 +700,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                , @"GL_ITE_2000_1002"
                , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/pagedata_edit-s.png"
                , DtControlType.Control
-               , DtCustomizeType.Editable
+               , DtCustomizeType.CustomizeAndQAT
                , new List<string>()),
 
              new CDtRibbonControlData(
@@ -708,7 +708,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                , @"GL_ITE_2000_1003"
                , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/blotout_edit-s.png"
                , DtControlType.Control
-               , DtCustomizeType.Editable
+               , DtCustomizeType.CustomizeAndQAT
                , new List<string>()),
 
              new CDtRibbonControlData(
@@ -716,7 +716,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
               , @"GL_ITE_2000_1024"
               , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/new_file_iwb-s.png"
               , DtControlType.Control
-              , DtCustomizeType.Editable
+              , DtCustomizeType.CustomizeAndQAT
               , new List<string>()),
 
       new CDtRibbonControlData(
@@ -724,7 +724,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
          , @"GL_ITE_2000_1025"
          , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/open_from_lib-s.png"
          , DtControlType.Control
-         , DtCustomizeType.Editable
+         , DtCustomizeType.CustomizeAndQAT
          , new List<string>()),
 
             new CDtRibbonControlData(
@@ -732,7 +732,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                , @"GL_ITE_2000_1026"
                , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/open_from_win-s.png"
                , DtControlType.Control
-               , DtCustomizeType.Editable
+               , DtCustomizeType.CustomizeAndQAT
                , new List<string>()),
 
             new CDtRibbonControlData(
@@ -740,7 +740,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
               , @"GL_ITE_2000_1028"
               , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/save_as-s.png"
               , DtControlType.Control
-              , DtCustomizeType.Editable
+              , DtCustomizeType.CustomizeAndQAT
               , new List<string>()),
 
             new CDtRibbonControlData(
@@ -748,7 +748,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                , @"GL_ITE_2000_1029"
                , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/import_from_lib-s.png"
                , DtControlType.Control
-               , DtCustomizeType.Editable
+               , DtCustomizeType.CustomizeAndQAT
                , new List<string>()),
 
             new CDtRibbonControlData(
@@ -756,7 +756,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                , @"GL_ITE_2000_1030"
                , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/import_from_win-s.png"
                , DtControlType.Control
-               , DtCustomizeType.Editable
+               , DtCustomizeType.CustomizeAndQAT
                , new List<string>()),
 
       new CDtRibbonControlData(
@@ -764,7 +764,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
          , @"GL_ITE_2000_1047"
          , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/export_pdf-s.png"
          , DtControlType.Control
-         , DtCustomizeType.Editable
+         , DtCustomizeType.CustomizeAndQAT
          , new List<string>()),
 
             new CDtRibbonControlData(
@@ -772,7 +772,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                , @"GL_ITE_2000_1057"
                , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/export_image-s.png"
                , DtControlType.Control
-               , DtCustomizeType.Editable
+               , DtCustomizeType.CustomizeAndQAT
                , new List<string>()),
 
             new CDtRibbonControlData(
@@ -780,7 +780,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                , @"GL_ITE_2000_1078"
                , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/export_word-s.png"
                , DtControlType.Control
-               , DtCustomizeType.Editable
+               , DtCustomizeType.CustomizeAndQAT
                , new List<string>()),
 
             new CDtRibbonControlData(
@@ -788,7 +788,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                , @"GL_ITE_2000_1070"
                , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/export_excel-s.png"
                , DtControlType.Control
-               , DtCustomizeType.Editable
+               , DtCustomizeType.CustomizeAndQAT
                , new List<string>()),
 
             new CDtRibbonControlData(
@@ -796,7 +796,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                , @"GL_ITE_2000_1031"
                , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/print-s.png"
                , DtControlType.Control
-               , DtCustomizeType.Editable
+               , DtCustomizeType.CustomizeAndQAT
                , new List<string>()),
 
             new CDtRibbonControlData(
@@ -804,7 +804,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                , @"GL_ITE_2000_1055"
                , @"pack://application:,,,/elroVo.CommonUI.Style;component/Image/online_manual-s.png"
                , DtControlType.Control
-               , DtCustomizeType.Editable
+               , DtCustomizeType.CustomizeAndQAT
                , new List<string>()),
 
             new CDtRibbonControlData(
@@ -812,7 +812,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                , @"GL_ITE_2000_1034"
                , @"pack://application:,,,/elroVo.CommonUI.Style;component/Image/manual-s.png"
                , DtControlType.Control
-               , DtCustomizeType.Editable
+               , DtCustomizeType.CustomizeAndQAT
                , new List<string>()),
 
             new CDtRibbonControlData(
@@ -820,7 +820,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
               , @"GL_ITE_0008_0002"
               , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/display_navi_pane-s.png"
               , DtControlType.Control
-              , DtCustomizeType.Editable
+              , DtCustomizeType.CustomizeAndQAT
               , new List<string>()),
 
             new CDtRibbonControlData(
@@ -828,7 +828,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
               , @"GL_ITE_0008_0003"
               , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/display_settings_pane-s.png"
               , DtControlType.Control
-              , DtCustomizeType.Editable
+              , DtCustomizeType.CustomizeAndQAT
               , new List<string>()),
 
             // ------------------------------------------------------------------------------------ //
@@ -839,7 +839,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                , @"GL_ITE_2000_1038"
                , @"pack://application:,,,/elroVo.CommonUI.Style;component/Image/select_all-s.png"
                , DtControlType.Control
-               , DtCustomizeType.Editable
+               , DtCustomizeType.CustomizeAndQAT
                , new List<string>()),
 
             new CDtRibbonControlData(
@@ -847,7 +847,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                , @"GL_ITE_2000_1040"
                , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/page_edit-s.png"
                , DtControlType.Control
-               , DtCustomizeType.Editable
+               , DtCustomizeType.CustomizeAndQAT
                , new List<string>()),
 
             new CDtRibbonControlData(
@@ -855,7 +855,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                , @"GL_ITE_2000_1041"
                , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/page_add-s.png"
                , DtControlType.Control
-               , DtCustomizeType.Editable
+               , DtCustomizeType.CustomizeAndQAT
                , new List<string>()),
 
             new CDtRibbonControlData(
@@ -863,7 +863,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
               , @"GL_ITE_2000_1042"
               , @"pack://application:,,,/elroVo.CommonUI.Style;component/Image/page_rotate_left-s.png"
               , DtControlType.Control
-              , DtCustomizeType.Editable
+              , DtCustomizeType.CustomizeAndQAT
               , new List<string>()),
 
             new CDtRibbonControlData(
@@ -871,7 +871,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
               , @"GL_ITE_2000_1043"
               , @"pack://application:,,,/elroVo.CommonUI.Style;component/Image/page_rotate_left-s.png"
               , DtControlType.Control
-              , DtCustomizeType.Editable
+              , DtCustomizeType.CustomizeAndQAT
               , new List<string>()),
 
             new CDtRibbonControlData(
@@ -879,7 +879,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
               , @"GL_ITE_2000_1044"
               , @"pack://application:,,,/elroVo.CommonUI.Style;component/Image/page_rotate_180-s.png"
               , DtControlType.Control
-              , DtCustomizeType.Editable
+              , DtCustomizeType.CustomizeAndQAT
               , new List<string>()),
 
             new CDtRibbonControlData(
@@ -887,7 +887,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
               , @"GL_ITE_2000_1045"
               , @"pack://application:,,,/elroVo.CommonUI.Style;component/Image/page_rotate_right-s.png"
               , DtControlType.Control
-              , DtCustomizeType.Editable
+              , DtCustomizeType.CustomizeAndQAT
               , new List<string>()),
 
             new CDtRibbonControlData(
@@ -895,7 +895,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                , @"GL_ITE_2000_1046"
                , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/display_annotation-s.png"
                , DtControlType.Control
-               , DtCustomizeType.Editable
+               , DtCustomizeType.CustomizeAndQAT
                , new List<string>()),
 
             new CDtRibbonControlData(
@@ -903,7 +903,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
               , @"GL_ITE_2000_1048"
               , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/remove_encryption-s.png"
               , DtControlType.Control
-              , DtCustomizeType.Editable
+              , DtCustomizeType.CustomizeAndQAT
               , new List<string>()),
 
             new CDtRibbonControlData(
@@ -911,7 +911,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                , @"GL_ITE_2000_1039"
                , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/output_moves-s.png"
                , DtControlType.Control
-               , DtCustomizeType.Add
+               , DtCustomizeType.QAT
                , new List<string>()),
 
             new CDtRibbonControlData(
@@ -919,7 +919,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
               , @"GL_ITE_2000_1071"
               , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/slideshow_beginning-s.png"
               , DtControlType.Control
-              , DtCustomizeType.Editable
+              , DtCustomizeType.CustomizeAndQAT
               , new List<string>()),
 
             new CDtRibbonControlData(
@@ -927,7 +927,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
               , @"GL_ITE_2000_1069"
               , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/slideshow_beginning-s.png"
               , DtControlType.Control
-              , DtCustomizeType.Editable
+              , DtCustomizeType.CustomizeAndQAT
               , new List<string>()),
 
             new CDtRibbonControlData(
@@ -935,7 +935,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
               , @"GL_ITE_2000_1068"
               , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/slideshow_current-s.png"
               , DtControlType.Control
-              , DtCustomizeType.Editable
+              , DtCustomizeType.CustomizeAndQAT
               , new List<string>()),
 
       //batesnum
@@ -944,7 +944,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
          , @"GL_ITE_2000_1084"
          , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/batesnum_add_s.png"
          , DtControlType.Group
-         , DtCustomizeType.Editable
+         , DtCustomizeType.CustomizeAndQAT
          , new List<string>()),
 
       new CDtRibbonControlData(
@@ -952,7 +952,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
          , @"GL_ITE_2000_1080"
          , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/batesnum_add_s.png"
          , DtControlType.Control
-         , DtCustomizeType.Editable
+         , DtCustomizeType.CustomizeAndQAT
          , new List<string>()),
 
       new CDtRibbonControlData(
@@ -960,7 +960,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
          , @"GL_ITE_2000_1082"
          , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/batesnum_add_s.png"
          , DtControlType.Control
-         , DtCustomizeType.Editable
+         , DtCustomizeType.CustomizeAndQAT
          , new List<string>()),
 
       new CDtRibbonControlData(
@@ -968,7 +968,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
          , @"GL_ITE_2000_1083"
          , @"pack://application:,,,/elroVo.Editor.Integrate.Editor;component/Resources/ImageFiles/batesnum_del_s.png"
          , DtControlType.Control
-         , DtCustomizeType.Editable
+         , DtCustomizeType.CustomizeAndQAT
          , new List<string>())
          };
 

@@ -6,6 +6,7 @@ using System.Windows.Input;
 using Selnevel.elroVo.Editor.Image.Editor.View;
 using Selnevel.elroVo.CommonUI.MVVMToolKit;
 using Selnevel.elroVo.DocumentModel.Common;
+using Selnevel.elroVo.DocumentModel.DesktopDocumentModel;
 using Selnevel.elroVo.Editor.Integrate.Editor.Common;
 using Selnevel.elroVo.Editor.Integrate.Editor.ViewModel;
 using Selnevel.elroVo.CommonUI.MVVMToolKit.Behavior;

@@ -66,7 +66,11 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.DataCheck
         /// <summary>
         /// 画像オープンエラー
         /// </summary>
-        ImageField_OpenError
+        ImageField_OpenError,
+        /// <summary>
+        /// 予期せぬエラー
+        /// </summary>
+        UnexpectedError
     }
 
     /// <summary>

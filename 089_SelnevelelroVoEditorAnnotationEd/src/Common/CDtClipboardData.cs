@@ -14,7 +14,6 @@ using System.Windows.Media.Imaging;
 using DP = System.Drawing.Imaging;
 using D = System.Drawing;
 
-using Selnevel.elroVo.Editor.Annotation.Editor.Define;
 
 namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
 {

@@ -1,6 +1,7 @@
 namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
 {
     using Selnevel.elroVo.Editor.Integrate.Editor;
+    using Selnevel.elroVo.Editor.Integrate.Editor.Common;
 
     /// <summary>
     /// 保持情報キャッシュ用クラス

@@ -10,7 +10,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common {
 
         private SelectionChangedEventArgs m_eventArgs;
 
-        private Selector m_associatedSelector;
+        private System.Windows.Controls.Primitives.Selector m_associatedSelector;
 
         /// <summary>
         /// Stored in the selector's Tag. The getter casts Tag to bool, so Tag must hold a bool or
@@ -38,7 +38,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common {
             }
         }
 
-        internal CDtSelectionChangedHelper(Selector i_associatedSelector, SelectionChangedEventArgs i_eventArgs) {
+        internal CDtSelectionChangedHelper(System.Windows.Controls.Primitives.Selector i_associatedSelector, SelectionChangedEventArgs i_eventArgs) {
             this.m_associatedSelector = i_associatedSelector;
             this.m_eventArgs = i_eventArgs;
         }
@@ -74,7 +74,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common {
             if (this.m_associatedSelector != null) {
                 try {
                     this.IsUpdateTarget = true;
-                    CDtAnnotationUIUtility.UpdateBindingTarget(this.m_associatedSelector, Selector.SelectedValueProperty);
+                    CDtAnnotationUIUtility.UpdateBindingTarget(this.m_associatedSelector, System.Windows.Controls.Primitives.Selector.SelectedValueProperty);
                 } finally {
                     this.IsUpdateTarget = false;
                 }

@@ -5,7 +5,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common {
     /// <summary>
     /// マニュスクリプト作業欄に貼り付けるアイコン
     /// </summary>
-    internal class CDtWorkPaneIcon<TSource> : Image {
+    internal class CDtWorkPaneIcon<TSource> : System.Windows.Controls.Image {
         /// <summary>
         /// Set once, in the constructor.
         /// </summary>

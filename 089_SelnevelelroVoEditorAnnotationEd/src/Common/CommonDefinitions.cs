@@ -8,6 +8,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
     using Selnevel.elroVo.Editor.Annotation.DataConvert;
     using Selnevel.elroVo.Editor.Integrate.Editor;
     using Selnevel.elroVo.Editor.Integrate.Editor.Common;
+    using Selnevel.elroVo.Editor.Integrate.Editor.View;
     using Selnevel.elroVo.Editor.Integrate.Editor.ViewModel;
     using Selnevel.elroVo.DocumentModel.PDFModel;
     using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
@@ -977,6 +978,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
     using System.Windows.Controls;
     using Selnevel.elroVo.Editor.Integrate.Editor;
     using Selnevel.elroVo.Editor.Integrate.Editor.Common;
+    using Selnevel.elroVo.Editor.Integrate.Editor.View;
     using Selnevel.elroVo.Editor.Integrate.Editor.ViewModel;
 
     /// <summary>

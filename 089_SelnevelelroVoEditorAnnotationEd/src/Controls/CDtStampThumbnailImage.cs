@@ -12,7 +12,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Controls
     /// Thumbnail image class which display stamp annotation.<br />
     /// スタンプ注釈表示用サムネイル画像クラス<br />
     /// </summary>
-    public class CDtStampThumbnailImage:Image
+    public class CDtStampThumbnailImage:System.Windows.Controls.Image
     {
         #region Fields
 

@@ -6,17 +6,11 @@ using Selnevel.iW.Common.Exception;
 using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 using Selnevel.elroVo.Editor.Annotation.FileControl;
 using Selnevel.elroVo.Editor.Integrate.CommonUI.Controls.Common;
-using EditorDefId = Selnevel.elroVo.Editor.Integrate.Common.Resource.DefineString;
-using ResourceAnnoId = Selnevel.elroVo.Editor.Annotation.Editor.Resource.DefineString;
 using Selnevel.iW.Common.Library.Log;
-using Selnevel.iW.Common.Library.Message;
 using System.Windows;
 using System.Windows.Documents;
 using System.Windows.Media;
 using Selnevel.elroVo.Editor.Integrate.Common;
-using elroVoResources = Selnevel.elroVo.Editor.Integrate.Common.Resource;
-using Selnevel.iW.Wrapper.CPDFL.Common.PDFDocument;
-using Selnevel.iW.Wrapper.CPDFL.Common.PDFParam;
 
 namespace Selnevel.elroVo.Editor.Annotation.Editor.Controls
 {

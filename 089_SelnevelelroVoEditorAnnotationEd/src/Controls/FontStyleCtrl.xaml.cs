@@ -2,13 +2,9 @@ using System;
 using System.Windows.Controls;
 using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 using WpfControl = Selnevel.elroVo.Editor.Integrate.CommonUI.Controls.Common;
-using EditorDefId = Selnevel.elroVo.Editor.Integrate.Common.Resource.DefineString;
-using ResourceAnnoId = Selnevel.elroVo.Editor.Annotation.Editor.Resource.DefineString;
 using Selnevel.iW.Common.Library.Log;
-using Selnevel.iW.Common.Library.Message;
 using Selnevel.elroVo.Editor.Integrate.Common;
 using System.Windows;
-using Selnevel.iW.Wrapper.CPDFL.Common.PDFEditor;
 using Selnevel.elroVo.Editor.Integrate.CommonUI.Controls.Common;
 using Selnevel.elroVo.Editor.Annotation.FileControl;
 

@@ -3,17 +3,12 @@ using System.Collections.Generic;
 using System.Windows.Controls;
 using Selnevel.iW.Common.Exception;
 using Selnevel.elroVo.Editor.Integrate.CommonUI.Controls.Common;
-using EditorDefId = Selnevel.elroVo.Editor.Integrate.Common.Resource.DefineString;
-using ResourceAnnoId = Selnevel.elroVo.Editor.Annotation.Editor.Resource.DefineString;
 using Selnevel.iW.Common.Library.Log;
-using Selnevel.iW.Common.Library.Message;
 using System.Windows;
 using System.Windows.Documents;
 using Selnevel.elroVo.Editor.Integrate.Common;
 using System.Windows.Automation.Peers;
 using System.Windows.Input;
-using Selnevel.iW.Common.Library.SettingUtil;
-using Selnevel.elroVo.Common.SystemSettings.Const;
 
 namespace Selnevel.elroVo.Editor.Annotation.Editor.Controls
 {

@@ -1,5 +1,4 @@
 using Selnevel.iW.Common.Library.Log;
-using Selnevel.elroVo.Common.Defines;
 using Selnevel.elroVo.Editor.Annotation.Editor.Common;
 using Selnevel.elroVo.Editor.Annotation.Editor.Manager;
 using Selnevel.elroVo.Editor.Annotation.FileControl;

@@ -6,6 +6,7 @@ using System.Windows.Input;
 using Selnevel.elroVo.CommonUI.MVVMToolKit.Behavior;
 using Selnevel.elroVo.DocumentModel.Common;
 using Selnevel.elroVo.Editor.Integrate.Editor.Common;
+using DtRotateAngle = Selnevel.elroVo.DocumentModel.DesktopDocumentModel.DtRotateAngle;
 using Selnevel.elroVo.Editor.Integrate.Editor.ViewModel;
 
 namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
@@ -131,8 +132,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
         /// <returns>rotate angle </returns>
         private static DtRotateAngle convertRotateAngle(object i_parameter)
         {
-            // Null, or a parameter of any other type, gives Clockwise0.
-            var rotateAngle = DtRotateAngle.Clockwise0;
+            // Null, or a parameter of any other type, gives None (no rotation).
+            var rotateAngle = DtRotateAngle.None;
             var arg = i_parameter as CDtTriggerActionCommandArgs;
             if (arg != null)
             {

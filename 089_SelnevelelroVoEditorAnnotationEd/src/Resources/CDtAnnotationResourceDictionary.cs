@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.ComponentModel;
 using System.Windows.Media.Effects;
-using Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Common;
 using Selnevel.elroVo.CommonUI.MVVMToolKit;
 using Selnevel.elroVo.Editor.Annotation.FileControl;
 using Selnevel.elroVo.Editor.Annotation.FileControl.AnnotationSettings;

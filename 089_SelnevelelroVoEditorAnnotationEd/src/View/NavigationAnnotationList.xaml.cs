@@ -3,7 +3,6 @@ using System.Collections.Generic; // List<>
 using System.Diagnostics; // Debug
 
 using Selnevel.elroVo.Editor.Annotation.Editor.View.Controls;
-using Selnevel.elroVo.Editor.Integrate.Editor.Control;
 
 using System.Collections.ObjectModel; // ObservableCollection<>
 using System.ComponentModel; // CollectionViewSource, ICollectionView, PropertyChangedEventHandler, SortDescription
@@ -20,20 +19,12 @@ using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Interactivity;
 
-using Selnevel.elroVo.CommonUI.Utility;
 
 using Selnevel.elroVo.DocumentModel.PDFModel;
-using Selnevel.elroVo.DocumentModel.Common.View;
-using Selnevel.elroVo.DocumentModel.Common.ViewModel;
 
-using Selnevel.elroVo.Editor.Annotation.Editor.Module;
-using Selnevel.elroVo.Editor.Annotation.Editor.Modules;
 using Selnevel.elroVo.Editor.Annotation.Editor.Resources;
-using Selnevel.elroVo.Editor.Annotation.Editor.Utility;
 using Selnevel.elroVo.Editor.Annotation.Editor.ViewModel;
 
-using Selnevel.elroVo.Editor.Integrate.Common.Parts;
-using Selnevel.elroVo.Editor.Integrate.Editor.Parts;
 
 using Microsoft.Expression.Interactivity.Core;
 

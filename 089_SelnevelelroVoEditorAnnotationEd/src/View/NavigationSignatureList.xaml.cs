@@ -1,7 +1,6 @@
 using System.Collections.Generic;// List<>
 using System.Diagnostics; // Debug
 using Selnevel.elroVo.Editor.Annotation.Editor.View.Controls;
-using Selnevel.elroVo.Editor.Integrate.Editor.Control;
 using System.Collections.ObjectModel;// ObservableCollection<>
 using System.ComponentModel; // CollectionViewSource, ICollectionView, PropertyChangedEventHandler, SortDescription
 using System.IO;  // Path
@@ -11,15 +10,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Interactivity;
-using Selnevel.elroVo.CommonUI.Utility;
-using Selnevel.elroVo.DocumentModel.Common.View;
-using Selnevel.elroVo.DocumentModel.Common.ViewModel;
-using Selnevel.elroVo.Editor.Annotation.Editor.Module;
 using Selnevel.elroVo.Editor.Annotation.Editor.Resources;
-using Selnevel.elroVo.Editor.Annotation.Editor.Utility;
 using Selnevel.elroVo.Editor.Annotation.Editor.ViewModel;
-using Selnevel.elroVo.Editor.Integrate.Common.Parts;
-using Selnevel.elroVo.Editor.Integrate.Editor.Parts;
 using Microsoft.Expression.Interactivity.Core;
 
 namespace Selnevel.elroVo.Editor.Annotation.Editor.View

@@ -6,21 +6,11 @@ using System.Windows.Interactivity;
 using Selnevel.elroVo.Library;
 using Selnevel.elroVo.Library.UI;
 
-using Selnevel.elroVo.CommonUI.Converters;
-using Selnevel.elroVo.CommonUI.Models;
-using Selnevel.elroVo.CommonUI.Primitives;
 
-using Selnevel.elroVo.Editor.Annotation.Editor.File;
-using Selnevel.elroVo.Editor.Annotation.Editor.Modules;
 using Selnevel.elroVo.Editor.Annotation.Editor.Resources;
-using Selnevel.elroVo.Editor.Annotation.Editor.Stamp;
-using Selnevel.elroVo.Editor.Annotation.Editor.Utility;
 using Selnevel.elroVo.Editor.Annotation.Editor.View.Controls;
 using Selnevel.elroVo.Editor.Annotation.Editor.ViewModel;
-using Selnevel.elroVo.Editor.Integrate.Editor.Control;
-using Selnevel.elroVo.Editor.Integrate.Editor.Parts;
 
-using Selnevel.elroVo.Editor.Integrate.Common.Parts;
 
 namespace Selnevel.elroVo.Editor.Annotation.Editor.View
 {

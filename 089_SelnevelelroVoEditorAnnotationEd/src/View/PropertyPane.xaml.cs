@@ -2,7 +2,6 @@ using System.Threading; // Thread
 using System.Windows.Controls;
 using System.Windows.Controls.Ribbon;
 using Selnevel.elroVo.Editor.Annotation.Editor.Resources;
-using Selnevel.elroVo.Editor.Integrate.Common.Parts;
 
 namespace Selnevel.elroVo.Editor.Annotation.Editor.View
 {

@@ -3,10 +3,6 @@ using System.Windows.Controls;
 
 using Selnevel.elroVo.Library.UI;
 
-using Selnevel.elroVo.Editor.Annotation.Editor.File;
-using Selnevel.elroVo.Editor.Annotation.Editor.Utility;
-using Selnevel.elroVo.Editor.Integrate.Editor.Control;
-using Selnevel.elroVo.Editor.Integrate.Editor.Parts;
 
 namespace Selnevel.elroVo.Editor.Annotation.Editor.View
 {

@@ -7,14 +7,12 @@ using Selnevel.elroVo.Common.SystemSettings;
 using Selnevel.elroVo.CommonUI.Controls;
 using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 using Selnevel.elroVo.Editor.Annotation.Editor.Common;
-using Selnevel.elroVo.Editor.Annotation.Editor.Properties;
 using Selnevel.elroVo.Editor.Annotation.Editor.View.Annotation;
 using Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation;
 using Selnevel.elroVo.Library.UI;
 
 namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
 {
-    using DtResources = Selnevel.elroVo.Editor.Annotation.Editor.Properties.DtResources;
 
     /// <summary>
     /// Base for annotation operation executors. It holds the editing status and three delegates

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Collections.Generic;
 using Selnevel.elroVo.CommonUI.MVVMToolKit;
 using Selnevel.elroVo.Editor.Annotation.Editor.Common;
-using Selnevel.elroVo.Editor.Annotation.Editor.Workpane;
 using Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation;
 using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 

@@ -12,6 +12,7 @@ using Selnevel.elroVo.CommonUI.Controls;
 using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 using Selnevel.elroVo.DocumentModel.Common;
 using Selnevel.elroVo.Editor.Integrate.Editor.Common;
+using DtRotateAngle = Selnevel.elroVo.DocumentModel.DesktopDocumentModel.DtRotateAngle;
 using Selnevel.elroVo.Editor.Annotation.Editor.Common;
 using Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageSignatureDialog;
 using Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog;

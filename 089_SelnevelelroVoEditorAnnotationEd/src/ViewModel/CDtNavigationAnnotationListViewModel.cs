@@ -15,13 +15,11 @@ using Selnevel.elroVo.CommonUI.MVVMToolKit.Behavior;
 using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 using Selnevel.elroVo.Editor.Annotation.DataConvert;
 using Selnevel.elroVo.Editor.Annotation.Editor.Common;
-using Selnevel.elroVo.Editor.Annotation.Editor.Exception;
 using Selnevel.elroVo.Editor.Annotation.Editor.Manager;
 using Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation;
 using Selnevel.elroVo.Editor.Integrate.Editor.Common;
 using Selnevel.elroVo.Editor.Integrate.Editor.View;
 using Selnevel.elroVo.Editor.Integrate.Editor.ViewModel;
-using iW.Wrapper.CPDFL.Common.Exception;
 using Selnevel.elroVo.Editor.Annotation.FileControl;
 using Selnevel.iW.Common.Exception;
 

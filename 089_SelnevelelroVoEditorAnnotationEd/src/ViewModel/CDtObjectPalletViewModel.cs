@@ -20,7 +20,6 @@ using Selnevel.elroVo.Library.UI;
 namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
 {
     using MessageResult = Selnevel.elroVo.Library.UI.DtMessageResult;
-    using DtResources = Properties.DtResources;
 
 
     /// <summary>

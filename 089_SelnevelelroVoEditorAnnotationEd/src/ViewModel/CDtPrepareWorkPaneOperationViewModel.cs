@@ -16,7 +16,6 @@ using Selnevel.elroVo.Editor.Annotation.FileControl.Favorite;
 using Selnevel.elroVo.Editor.Annotation.FileControl.AnnotationSettings;
 using Selnevel.elroVo.Editor.Integrate.Editor;
 using Selnevel.elroVo.Editor.Integrate.Editor.Common;
-using Selnevel.iW.Common.Library.Calculation;
 namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
 {
 	/// <summary>

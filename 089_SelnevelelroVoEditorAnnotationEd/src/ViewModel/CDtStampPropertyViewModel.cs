@@ -15,7 +15,6 @@ using Selnevel.elroVo.Editor.Annotation.Editor.Dialogs;
 using Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageSignatureDialog;
 using Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog;
 using Selnevel.elroVo.Editor.Annotation.Editor.Manager;
-using Selnevel.elroVo.Editor.Annotation.Editor.Model.SetProperty;
 using Selnevel.elroVo.Editor.Annotation.Editor.View.Annotation;
 using Selnevel.elroVo.Editor.Annotation.FileControl;
 using Selnevel.elroVo.Editor.Annotation.FileControl.AnnotationSettings;

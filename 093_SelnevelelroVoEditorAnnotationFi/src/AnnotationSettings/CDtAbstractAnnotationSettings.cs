@@ -11,6 +11,7 @@ namespace Selnevel.elroVo.Editor.Annotation.FileControl.AnnotationSettings
     using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
     using Selnevel.elroVo.Editor.Annotation.DataConvert;
     using Selnevel.elroVo.Editor.Annotation.FileControl.Common;
+    using CDtDefines = Selnevel.elroVo.Editor.Annotation.FileControl.CDtDefines;
 
     /// <summary>
     /// 注釈個別設定情報(基底クラス)
@@ -295,8 +296,8 @@ namespace Selnevel.elroVo.Editor.Annotation.FileControl.AnnotationSettings
                     break;
                 case AnnotationPropertyType.FillColor:
                 case AnnotationPropertyType.LineColor:
-                case AnnotationPropertyType.LinePattern:
-                case AnnotationPropertyType.LineThickness:
+                case AnnotationPropertyType.LineStyle:
+                case AnnotationPropertyType.LineWidth:
                     if (this.ShapeSettings != null)
                     {
                         result = this.ShapeSettings.GetPropertyValue(i_property);
@@ -325,9 +326,9 @@ namespace Selnevel.elroVo.Editor.Annotation.FileControl.AnnotationSettings
                 throw new ArgumentNullException("io_shapePropertySettings");
             }
 
-            // For DoNotDraw, any width of 0 or more is forced to 0 and the colour is reset to
+            // For None (no line), any width of 0 or more is forced to 0 and the colour is reset to
             // DefaultStrokeColor. A negative width is left as it is.
-            if (io_shapePropertySettings.LineType == LineTypes.DoNotDraw)
+            if (io_shapePropertySettings.LineType == LineTypes.None)
             {
                 if (DISABLED_DEFAULT_THICKNESS <= io_shapePropertySettings.LineThickness)
                 {
@@ -348,7 +349,7 @@ namespace Selnevel.elroVo.Editor.Annotation.FileControl.AnnotationSettings
 
                     // Line, ManuscriptLine, Arrow以外のAnnotationでは、Line太さが0であったのなら色も各個別設定項目へ戻す(Placementでの処理と同様の形に)
                     if (AnnotationTypes.Line != this.AnnotationType &&
-                        AnnotationTypes.ManuscriptLine != this.AnnotationType &&
+                        AnnotationTypes.Ink != this.AnnotationType &&
                         AnnotationTypes.Arrow != this.AnnotationType &&
                         srouceStrokeThickness <= DISABLED_DEFAULT_THICKNESS)
                     {

@@ -172,17 +172,17 @@ namespace Selnevel.elroVo.Editor.Annotation.FileControl.AnnotationSettings
                 case AnnotationPropertyType.PopupFontSize:
                     result = this.PopupTextProperty.GetPropertyValue(AnnotationPropertyType.FontSize);
                     break;
-                case AnnotationPropertyType.PopupFontStretch:
-                    result = this.PopupTextProperty.GetPropertyValue(AnnotationPropertyType.FontStretch);
+                case AnnotationPropertyType.PopupStrikethrough:
+                    result = this.PopupTextProperty.GetPropertyValue(AnnotationPropertyType.Strikethrough);
                     break;
-                case AnnotationPropertyType.PopupFontWeight:
-                    result = this.PopupTextProperty.GetPropertyValue(AnnotationPropertyType.FontWeight);
+                case AnnotationPropertyType.PopupBold:
+                    result = this.PopupTextProperty.GetPropertyValue(AnnotationPropertyType.Bold);
                     break;
-                case AnnotationPropertyType.PopupFontStyle:
-                    result = this.PopupTextProperty.GetPropertyValue(AnnotationPropertyType.FontStyle);
+                case AnnotationPropertyType.PopupItalic:
+                    result = this.PopupTextProperty.GetPropertyValue(AnnotationPropertyType.Italic);
                     break;
-                case AnnotationPropertyType.PopupTextDecorations:
-                    result = this.PopupTextProperty.GetPropertyValue(AnnotationPropertyType.TextDecorations);
+                case AnnotationPropertyType.PopupUnderline:
+                    result = this.PopupTextProperty.GetPropertyValue(AnnotationPropertyType.Underline);
                     break;
                 case AnnotationPropertyType.PopupTextAlignment:
                     result = this.PopupTextAlignment;

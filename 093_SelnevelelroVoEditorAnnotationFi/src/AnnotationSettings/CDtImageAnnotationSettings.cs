@@ -11,6 +11,7 @@ namespace Selnevel.elroVo.Editor.Annotation.FileControl.AnnotationSettings
     using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
     using Selnevel.elroVo.Editor.Annotation.DataConvert;
     using Selnevel.elroVo.Editor.Annotation.FileControl.Common;
+    using CDtDefines = Selnevel.elroVo.Editor.Annotation.FileControl.CDtDefines;
 
     /// <summary>
     /// 注釈個別設定情報(Image-注釈)

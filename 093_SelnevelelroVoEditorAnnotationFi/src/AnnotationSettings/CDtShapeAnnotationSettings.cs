@@ -3,6 +3,7 @@ namespace Selnevel.elroVo.Editor.Annotation.FileControl.AnnotationSettings
     using System.Globalization;
     using System.Windows;
     using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
+    using Selnevel.elroVo.Editor.Annotation.DataConvert;
 
     /// <summary>
     /// 注釈個別設定情報(Shape)

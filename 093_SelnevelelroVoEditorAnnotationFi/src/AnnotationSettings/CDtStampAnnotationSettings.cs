@@ -327,17 +327,17 @@ namespace Selnevel.elroVo.Editor.Annotation.FileControl.AnnotationSettings
 
             switch (i_property)
             {
-                case AnnotationPropertyType.FRAMELINECOLOR:
+                case AnnotationPropertyType.StampColor:
                     result = this.ShapeSettings.LineColor;
                     break;
 
-                case AnnotationPropertyType.FONT:
-                case AnnotationPropertyType.FONTSIZE:
-                case AnnotationPropertyType.FONTSIZEOTHER:
-                case AnnotationPropertyType.FONTCOLOR:
-                case AnnotationPropertyType.FONTBOLD:
-                case AnnotationPropertyType.FONTUNDERLINE:
-                case AnnotationPropertyType.FONTITALIC:
+                case AnnotationPropertyType.FontName:
+                case AnnotationPropertyType.FontSize:
+                case AnnotationPropertyType.Strikethrough:
+                case AnnotationPropertyType.FontColor:
+                case AnnotationPropertyType.Bold:
+                case AnnotationPropertyType.Underline:
+                case AnnotationPropertyType.Italic:
                     CDtTextPropertySettings textProperty = this.BlockSettingList[0].TextProperty;
 
                     // With one block, its settings are used whether or not it is marked for use.
@@ -361,13 +361,13 @@ namespace Selnevel.elroVo.Editor.Annotation.FileControl.AnnotationSettings
 
                     break;
 
-                case AnnotationPropertyType.TEXTALIGNMENT:
-                case AnnotationPropertyType.LINETYPE:
-                case AnnotationPropertyType.FILLCOLOR:
-                case AnnotationPropertyType.LINETHICKNESS:
-                case AnnotationPropertyType.DEFAULT_STROKE_THICKNESS:
-                case AnnotationPropertyType.DEFAULT_STROKE_COLOR:
-                case AnnotationPropertyType.LINEENDTYPE:
+                case AnnotationPropertyType.TextAlignment:
+                case AnnotationPropertyType.LineStyle:
+                case AnnotationPropertyType.FillColor:
+                case AnnotationPropertyType.LineWidth:
+                case AnnotationPropertyType.Transparent:
+                case AnnotationPropertyType.LineColor:
+                case AnnotationPropertyType.LineEndType:
                 default:
                     result = base.GetPropertyValue(i_property);
                     break;

@@ -150,13 +150,13 @@ namespace Selnevel.elroVo.Editor.Annotation.FileControl.AnnotationSettings
 
             switch (i_property)
             {
-                case AnnotationPropertyType.FONT:
-                case AnnotationPropertyType.FONTSIZE:
-                case AnnotationPropertyType.FONTSIZEOTHER:
-                case AnnotationPropertyType.FONTCOLOR:
-                case AnnotationPropertyType.FONTBOLD:
-                case AnnotationPropertyType.FONTUNDERLINE:
-                case AnnotationPropertyType.FONTITALIC:
+                case AnnotationPropertyType.FontName:
+                case AnnotationPropertyType.FontSize:
+                case AnnotationPropertyType.Strikethrough:
+                case AnnotationPropertyType.FontColor:
+                case AnnotationPropertyType.Bold:
+                case AnnotationPropertyType.Underline:
+                case AnnotationPropertyType.Italic:
                     if (this.TextProperty != null)
                     {
                         result = this.TextProperty.GetPropertyValue(i_property);
@@ -164,7 +164,7 @@ namespace Selnevel.elroVo.Editor.Annotation.FileControl.AnnotationSettings
 
                     break;
 
-                case AnnotationPropertyType.TEXTALIGNMENT:
+                case AnnotationPropertyType.TextAlignment:
                     // This returns null when no alignment has been set, since the property is
                     // nullable.
                     result = this.TextAlignment;

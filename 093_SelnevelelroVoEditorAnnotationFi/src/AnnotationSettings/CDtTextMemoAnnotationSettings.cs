@@ -213,17 +213,17 @@ namespace Selnevel.elroVo.Editor.Annotation.FileControl.AnnotationSettings
             {
                 // A line-end request is answered with the start arrow type, the only arrow setting
                 // this memo keeps.
-                case AnnotationPropertyType.LINEENDTYPE:
+                case AnnotationPropertyType.LineEndType:
                     result = this.LineStartType;
                     break;
 
-                case AnnotationPropertyType.FONT:
-                case AnnotationPropertyType.FONTSIZE:
-                case AnnotationPropertyType.FONTSIZEOTHER:
-                case AnnotationPropertyType.FONTCOLOR:
-                case AnnotationPropertyType.FONTBOLD:
-                case AnnotationPropertyType.FONTUNDERLINE:
-                case AnnotationPropertyType.FONTITALIC:
+                case AnnotationPropertyType.FontName:
+                case AnnotationPropertyType.FontSize:
+                case AnnotationPropertyType.Strikethrough:
+                case AnnotationPropertyType.FontColor:
+                case AnnotationPropertyType.Bold:
+                case AnnotationPropertyType.Underline:
+                case AnnotationPropertyType.Italic:
                     if (this.TextProperty != null)
                     {
                         result = this.TextProperty.GetPropertyValue(i_property);
@@ -231,7 +231,7 @@ namespace Selnevel.elroVo.Editor.Annotation.FileControl.AnnotationSettings
 
                     break;
 
-                case AnnotationPropertyType.TEXTALIGNMENT:
+                case AnnotationPropertyType.TextAlignment:
                     // This returns null when no alignment has been set, since the property is
                     // nullable.
                     result = this.TextAlignment;

@@ -308,13 +308,13 @@ namespace Selnevel.elroVo.Editor.Annotation.FileControl.AnnotationSettings
             // come from its block settings.
             switch (i_property)
             {
-                case AnnotationPropertyType.FONT:
-                case AnnotationPropertyType.FONTSIZE:
-                case AnnotationPropertyType.FONTSIZEOTHER:
-                case AnnotationPropertyType.FONTCOLOR:
-                case AnnotationPropertyType.FONTBOLD:
-                case AnnotationPropertyType.FONTUNDERLINE:
-                case AnnotationPropertyType.FONTITALIC:
+                case AnnotationPropertyType.FontName:
+                case AnnotationPropertyType.FontSize:
+                case AnnotationPropertyType.Strikethrough:
+                case AnnotationPropertyType.FontColor:
+                case AnnotationPropertyType.Bold:
+                case AnnotationPropertyType.Underline:
+                case AnnotationPropertyType.Italic:
                 default:
                     result = base.GetPropertyValue(i_property);
                     break;

@@ -12,6 +12,7 @@ namespace Selnevel.elroVo.Editor.Annotation.FileControl.Favorite
     using System.Windows;
     using System.Windows.Media;
     using System.Xml;
+    using CDtDefines = Selnevel.elroVo.Editor.Annotation.FileControl.CDtDefines;
 
     /// <summary>
     /// お気に入り設定の子情報クラス

@@ -88,6 +88,41 @@ namespace Selnevel.elroVo.DocumentModel.Common.BatesNumber
         /// <summary>
         /// メモリ不足
         /// </summary>
-        ERROR_INSUFFICIENT_MEMORY
+        ERROR_INSUFFICIENT_MEMORY,
+
+        /// <summary>
+        /// 文書を開くアプリケーションがない
+        /// </summary>
+        AppNotFound,
+
+        /// <summary>
+        /// アクセス権がない
+        /// </summary>
+        UnauthorizedAccess,
+
+        /// <summary>
+        /// ライターが見つからない
+        /// </summary>
+        WriterNotFound,
+
+        /// <summary>
+        /// 文書が既に開かれている
+        /// </summary>
+        AlreadyOpened,
+
+        /// <summary>
+        /// オブジェクト数が多すぎる
+        /// </summary>
+        ObjectOver,
+
+        /// <summary>
+        /// ライターが使用中
+        /// </summary>
+        BusyWriter,
+
+        /// <summary>
+        /// .NET プログラミングサポートがインストールされていない
+        /// </summary>
+        DotNetProgrammingNotInstalled
     }
 }

@@ -283,5 +283,50 @@ namespace Selnevel.elroVo.DocumentModel.Common.Import
         /// 保護されたPDFは未対応
         /// </summary>
         ProtectionPdfNotSupport,
+
+        /// <summary>
+        /// パスワードが違う
+        /// </summary>
+        WrongPassword,
+
+        /// <summary>
+        /// パスワード入力の回数が上限を超えた
+        /// </summary>
+        PasswordLimitOver,
+
+        /// <summary>
+        /// パスワード入力をキャンセルした
+        /// </summary>
+        PasswordCancel,
+
+        /// <summary>
+        /// パスワード付きのファイル (展開できない)
+        /// </summary>
+        NeedPasswordFile,
+
+        /// <summary>
+        /// 形式の変換が必要 (変換して取り込む)
+        /// </summary>
+        NeedConvert,
+
+        /// <summary>
+        /// オリジナルファイルの事前取り込みが必要
+        /// </summary>
+        NeedPreImport,
+
+        /// <summary>
+        /// 開いている文書と同じファイル
+        /// </summary>
+        SameDocument,
+
+        /// <summary>
+        /// 読み取り専用のファイル
+        /// </summary>
+        ReadOnlyFile,
+
+        /// <summary>
+        /// 取り込みの上限を超えた
+        /// </summary>
+        ImportLimitOver,
     }
 }

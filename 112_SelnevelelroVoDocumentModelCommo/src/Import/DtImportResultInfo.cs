@@ -10,5 +10,26 @@ namespace Selnevel.elroVo.DocumentModel.Common.Import
     {
         /// <summary>情報なし</summary>
         NONE = 0,
+
+        /// <summary>取り込めなかったファイルがある</summary>
+        Fail = 0x01,
+
+        /// <summary>パスワードが必要なファイルがあった</summary>
+        NeedPassword = 0x02,
+
+        /// <summary>形式を変換して取り込んだ</summary>
+        Convert = 0x04,
+
+        /// <summary>取り込みの上限を超えた</summary>
+        LimitOver = 0x08,
+
+        /// <summary>取り込みがキャンセルされた</summary>
+        Cancelled = 0x10,
+
+        /// <summary>外部で開かれているファイルを飛ばした</summary>
+        SKIP_EXTERNAL_OPENED_FILES = 0x20,
+
+        /// <summary>ページ種別エラーのファイルを飛ばした</summary>
+        SKIP_PAGETYPE_ERROR_FILES = 0x40,
     }
 }

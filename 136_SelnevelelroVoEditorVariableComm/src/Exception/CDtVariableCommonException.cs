@@ -55,5 +55,23 @@ namespace Selnevel.elroVo.Editor.Variable.Common.Exception
         {
         }
         #endregion
+
+        #region プロパティ
+        /// <summary>
+        /// メッセージに添えて表示するこの例外のエラーコード
+        /// </summary>
+        /// <remarks>
+        /// The variable editor shows it as the argument of its error messages
+        /// (CDtVariableEditorDefines.GetMessageID). It has the form of the editors' error codes:
+        /// "E", the module ID and the return code, e.g. "EVRL0".
+        /// </remarks>
+        public string MessageID
+        {
+            get
+            {
+                return "E" + this._ModuleId + this._ReturnCode.ToString(System.Globalization.CultureInfo.CurrentCulture);
+            }
+        }
+        #endregion
     }
 }

@@ -16,6 +16,21 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.Common
         internal const string VARIABLE_MODE_KEY = "Variable";
 
         /// <summary>
+        /// GetWindowLong / SetWindowLong: ウィンドウスタイルのインデックス
+        /// </summary>
+        internal const int GWL_STYLE = -16;
+
+        /// <summary>
+        /// ウィンドウスタイル: 最大化ボタン
+        /// </summary>
+        internal const int WS_MAXIMIZEBOX = 0x00010000;
+
+        /// <summary>
+        /// ウィンドウスタイル: 最小化ボタン
+        /// </summary>
+        internal const int WS_MINIMIZEBOX = 0x00020000;
+
+        /// <summary>
         /// モジュールID
         /// </summary>
         public const string MODULE_ID_VARIABLE_EDITOR = "VRE";

@@ -9,7 +9,6 @@ using System.Globalization;
 using Selnevel.elroVo.Editor.Variable.VariableLib;
 using System.Reflection;
 using System.Windows.Documents;
-using Selnevel.elroVo.CommonUI.Utility;
 using Selnevel.elroVo.CommonUI.Controls;
 using Selnevel.elroVo.Editor.Variable.VariableEditor.View;
 using Selnevel.elroVo.Editor.Variable.VariableEditor.Field;

@@ -75,7 +75,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.View
             }
         }
 
-        internal void SetPosition(double? i_left, double? i_top, double? i_width, double? i_height)
+        internal void SetPosition(double? i_left, double? i_top, double? i_width = null, double? i_height = null)
         {
             try
             {

@@ -3,7 +3,6 @@ using System.Windows.Interop;
 
 using Selnevel.elroVo.CommonUI.MVVMToolKit;
 using Selnevel.elroVo.Editor.Variable.VariableEditor.Common;
-using Selnevel.elroVo.Editor.Variable.VariableEditor.Controller;
 using System.Windows.Forms;
 using Selnevel.elroVo.Common.FontManager;
 using Selnevel.elroVo.Editor.Integrate.Editor.Common;

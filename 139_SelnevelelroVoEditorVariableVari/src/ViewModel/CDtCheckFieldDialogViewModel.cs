@@ -7,7 +7,6 @@ using System.Windows;
 using Selnevel.elroVo.CommonUI.MVVMToolKit;
 using Selnevel.elroVo.Editor.Integrate.Editor.Common;
 using Selnevel.elroVo.Editor.Variable.VariableEditor.Common;
-using Selnevel.elroVo.Editor.Variable.VariableEditor.UI.Dialog;
 using Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel.Data;
 using Selnevel.elroVo.Editor.Variable.VariableLib.DataBase;
 using Selnevel.elroVo.Editor.Variable.VariableLib.DataCheck;
@@ -376,7 +375,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel {
                                 CDtVariableEditorDefines.Logger.LogErrorException(ex);
                                 // One failing field becomes an InternalError entry for this
                                 // record, and the loop goes on.
-                                this.SetCheckResult(new CDtCheckResult(DtCheckType.InternalError, field, this.m_CheckDB.RecordIndex));
+                                this.SetCheckResult(new CDtCheckResult(DtCheckType.UnexpectedError, field, this.m_CheckDB.RecordIndex));
                             }
                             // Counted even for skipped or failed fields so the total matches
                             // ProgressMax. Cancelling leaves it short until the final fill.
@@ -658,7 +657,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel {
                             //テキスト系には不適切な設定がしてある可能性
                             //空白が設定されている場合には文字列オーバーフローが起きない可能性
                             bool hasEmptyValue = false;
-                            if (this.SetCheckResult(CDtDataCheckManager.GetTextFieldInvalidDBFieldSettingCheckResult(textField, db, out hasEmptyValue))) {
+                            if (this.SetCheckResult(CDtDataCheckManager.GetTextFieldInvalidDBFieldSettingCheckResult(textField, db, ref hasEmptyValue))) {
                                 unnecessaryCheckFields.Add(textField);
                             }
                             // Without an empty value the overflow is checked once here. The field
@@ -684,7 +683,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel {
                     } catch (Exception ex) {
                         CDtVariableEditorDefines.Logger.LogErrorException(ex);
                         // Record -1 marks a layout-level error.
-                        this.SetCheckResult(new CDtCheckResult(DtCheckType.InternalError, field, -1));
+                        this.SetCheckResult(new CDtCheckResult(DtCheckType.UnexpectedError, field, -1));
                     }
                     this.ProgressIndex += 1;
                 }

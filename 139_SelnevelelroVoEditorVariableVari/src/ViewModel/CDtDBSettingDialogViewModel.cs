@@ -20,6 +20,7 @@ using Selnevel.elroVo.Editor.Variable.VariableEditor.View;
 using Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel.Data;
 using Selnevel.elroVo.Editor.Variable.VariableLib.DataBase;
 using Cursors = System.Windows.Input.Cursors;
+using CDtDBField = Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel.Data.CDtDBField;
 #endregion
 
 namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel

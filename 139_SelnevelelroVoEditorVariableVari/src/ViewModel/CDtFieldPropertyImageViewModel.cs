@@ -454,13 +454,13 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
                 // the alignment already applied.
                 switch (i_imageSetting.MagniAndReduc)
                 {
-                    case DtMagniAndReduc.Fit:
+                    case DtMagniAndReduc.Zoom:
                         ImageStretch = Stretch.Uniform;
                         break;
-                    case DtMagniAndReduc.Full:
+                    case DtMagniAndReduc.Stretch:
                         ImageStretch = Stretch.Fill;
                         break;
-                    case DtMagniAndReduc.NoR:
+                    case DtMagniAndReduc.Clip:
                         ImageStretch = Stretch.None;
                         break;
                     default:
@@ -522,19 +522,19 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
                 switch(this.ImageStretch)
                 {
                     case Stretch.Fill:
-                        mode = DtMagniAndReduc.Full;
+                        mode = DtMagniAndReduc.Stretch;
                         break;
                     case Stretch.None:
-                        mode = DtMagniAndReduc.NoR;
+                        mode = DtMagniAndReduc.Clip;
                         break;
                     case Stretch.Uniform:
-                        mode = DtMagniAndReduc.Fit;
+                        mode = DtMagniAndReduc.Zoom;
                         break;
                     default:
                         // A stretch with no stored equivalent, such as UniformToFill, falls back
                         // to Full. For the three mapped values, a SetImageSetting followed by
                         // GetImageSetting gives back the same setting.
-                        mode = DtMagniAndReduc.Full;
+                        mode = DtMagniAndReduc.Stretch;
                         break;
                 }
                 returnSetting = new CDtImageSetting(this.ImageDBField, this.ImageFolderPath, posiX, posiY, mode);

@@ -12,6 +12,7 @@ using Selnevel.elroVo.Editor.Variable.VariableEditor.Common;
 using Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel.Data;
 using Selnevel.elroVo.Editor.Variable.VariableLib.DataBase;
 using Selnevel.elroVo.Editor.Variable.Common.Exception;
+using CDtDBField = Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel.Data.CDtDBField;
 
 namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
 {
@@ -28,7 +29,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
         /// those properties.
         /// </summary>
         const int MaxSettingCount = 5;
-        const DtFilterCondition DefaultCondition = DtFilterCondition.IsEqual;
+        const DtFilterCondition DefaultCondition = DtFilterCondition.Equal;
 
         Collection<CDtFilteringSetting> m_filteringSettings;
         Dictionary<int, DtLogicOperator> m_logicOperator;
@@ -155,7 +156,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
                 _selectedCondition = new Collection<DtFilterCondition>();
                 _filterValue = new Collection<string>();
 
-                // Every row starts enabled, with no operator, the blank field, IsEqual and an
+                // Every row starts enabled, with no operator, the blank field, Equal and an
                 // empty value.
                 for( int index = 0; index < MaxSettingCount; index++ )
                 {
@@ -183,15 +184,15 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
 
                 // 論理演算子
                 m_logicOperator = new Dictionary<int, DtLogicOperator>();
-                m_logicOperator.Add( -1, DtLogicOperator.Null );
-                m_logicOperator.Add( 0, DtLogicOperator.And );
-                m_logicOperator.Add( 1, DtLogicOperator.Or );
+                m_logicOperator.Add( -1, DtLogicOperator.NONE );
+                m_logicOperator.Add( 0, DtLogicOperator.AND );
+                m_logicOperator.Add( 1, DtLogicOperator.OR );
 
                 // 論理演算子
                 m_reverseLogicOperator = new Dictionary<DtLogicOperator, int>();
-                m_reverseLogicOperator.Add( DtLogicOperator.Null, -1 );
-                m_reverseLogicOperator.Add( DtLogicOperator.And, 0 );
-                m_reverseLogicOperator.Add( DtLogicOperator.Or, 1 );
+                m_reverseLogicOperator.Add( DtLogicOperator.NONE, -1 );
+                m_reverseLogicOperator.Add( DtLogicOperator.AND, 0 );
+                m_reverseLogicOperator.Add( DtLogicOperator.OR, 1 );
 
                 // 設定がない場合は、UIも表示しない。
                 SetFilteringSettingsUI();
@@ -376,7 +377,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
                             setSelectableCollection( index, collection );
 
                             // A condition that is still allowed for the new field's type is kept.
-                            // Otherwise it falls back to IsEqual.
+                            // Otherwise it falls back to Equal.
                             if( collection.Contains( _selectedCondition[index] ) )
                             {
                                 break;
@@ -581,9 +582,9 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
                     break;
                 }
 
-                DtLogicOperator logicOperator = DtLogicOperator.Null;
+                DtLogicOperator logicOperator = DtLogicOperator.NONE;
                 // Operators are always -1, 0 or 1 here. A first row with -1 becomes
-                // DtLogicOperator.Null.
+                // DtLogicOperator.NONE.
                 m_logicOperator.TryGetValue( _selectedOperator[index], out logicOperator );
 
                 // SelectedField indexes DBFieldNames, which includes the blank entry 0.
@@ -651,10 +652,10 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
                 if( ( item.Content != null ) && ( item.Content.ToString().StartsWith( "GL_", StringComparison.Ordinal ) ) && ( item.Tag is DtFilterCondition ) )
                 {
                     DtFilterCondition condition = ( DtFilterCondition )item.Tag;
-                    // DoesNotContain is offered only for string fields, where the type text is
+                    // LIKE (a contains match) is offered only for string fields, where the type text is
                     // "System.String". Every other type, and the empty string from an unknown
                     // field, gets all other conditions.
-                    if( ( i_variableType == typeof( String ).ToString() ) || ( condition != DtFilterCondition.DoesNotContain ) )
+                    if( ( i_variableType == typeof( String ).ToString() ) || ( condition != DtFilterCondition.LIKE ) )
                     {
                         collection.Add( condition );
                     }

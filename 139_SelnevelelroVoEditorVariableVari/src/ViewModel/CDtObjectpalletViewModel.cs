@@ -274,19 +274,21 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
         // A new collection is built on every call, unlike the font sizes, so the change
         // notification after it is what lets bindings pick up the new instance. A key that is not
         // found gives a null name from TryFindResource. The list order is the order written here.
+        // The entries are the line types a field frame can be drawn with (CDtDrawPattern), the
+        // last one being no frame line.
         _lineTypeCollection = new ObservableCollection<CDtLineTypeData>()
         {
             new CDtLineTypeData(LineTypes.Solid, (Application.Current.TryFindResource("GL_VRE_0008_0060") as string)),
             new CDtLineTypeData(LineTypes.Dash, (Application.Current.TryFindResource("GL_VRE_0008_0061") as string)),
             new CDtLineTypeData(LineTypes.Dot, (Application.Current.TryFindResource("GL_VRE_0008_0062") as string)),
-            new CDtLineTypeData(LineTypes.BeveledDash, (Application.Current.TryFindResource("GL_VRE_0008_0063") as string)),
-            new CDtLineTypeData(LineTypes.ThinDash, (Application.Current.TryFindResource("GL_VRE_0008_0064") as string)),
-            new CDtLineTypeData(LineTypes.ThickDash, (Application.Current.TryFindResource("GL_VRE_0008_0065") as string)),
-            new CDtLineTypeData(LineTypes.ThinDot, (Application.Current.TryFindResource("GL_VRE_0008_0066") as string)),
-            new CDtLineTypeData(LineTypes.CenterDash, (Application.Current.TryFindResource("GL_VRE_0008_0067") as string)),
-            new CDtLineTypeData(LineTypes.CenterDot, (Application.Current.TryFindResource("GL_VRE_0008_0068") as string)),
+            new CDtLineTypeData(LineTypes.DashDotDot, (Application.Current.TryFindResource("GL_VRE_0008_0063") as string)),
+            new CDtLineTypeData(LineTypes.DotMiddle, (Application.Current.TryFindResource("GL_VRE_0008_0064") as string)),
+            new CDtLineTypeData(LineTypes.DotLarge, (Application.Current.TryFindResource("GL_VRE_0008_0065") as string)),
+            new CDtLineTypeData(LineTypes.DashDotMiddle, (Application.Current.TryFindResource("GL_VRE_0008_0066") as string)),
+            new CDtLineTypeData(LineTypes.DashDotLarge, (Application.Current.TryFindResource("GL_VRE_0008_0067") as string)),
+            new CDtLineTypeData(LineTypes.DotLongDash, (Application.Current.TryFindResource("GL_VRE_0008_0068") as string)),
             new CDtLineTypeData(LineTypes.DashDot, (Application.Current.TryFindResource("GL_VRE_0008_0069") as string)),
-            new CDtLineTypeData(LineTypes.DoubleDash, (Application.Current.TryFindResource("GL_VRE_0008_0070") as string))
+            new CDtLineTypeData(LineTypes.None, (Application.Current.TryFindResource("GL_VRE_0008_0070") as string))
         };
         //プロパティ更新を通知
         this.NotifyPropertyChanged("LineTypeCollection");

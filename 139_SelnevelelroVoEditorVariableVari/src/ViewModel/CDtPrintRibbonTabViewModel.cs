@@ -10,7 +10,6 @@ using Selnevel.elroVo.CommonUI.Controls.Ribbon;
 using Selnevel.elroVo.CommonUI.MVVMToolKit;
 using Selnevel.elroVo.Editor.Variable.VariableEditor.Common;
 using Selnevel.elroVo.Editor.Variable.VariableEditor.Command;
-using Selnevel.elroVo.Editor.Variable.VariableEditor.Controller;
 using Selnevel.elroVo.Editor.Variable.VariableEditor.View;
 
 namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel

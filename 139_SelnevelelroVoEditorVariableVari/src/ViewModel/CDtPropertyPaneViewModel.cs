@@ -7,9 +7,7 @@ using Selnevel.elroVo.Editor.Variable.VariableEditor.Command;
 using Selnevel.elroVo.Editor.Variable.VariableEditor.Common;
 using Selnevel.elroVo.Editor.Variable.VariableEditor.View;
 using System.ComponentModel;
-using Selnevel.elroVo.DocumentModel.DBModel;
 using Selnevel.elroVo.Editor.Integrate.Editor.Common;
-using Selnevel.elroVo.Editor.Variable.VariableEditor.Controller;
 using System.Windows.Controls;
 
 using Selnevel.elroVo.Editor.Variable.VariableLib.Field;

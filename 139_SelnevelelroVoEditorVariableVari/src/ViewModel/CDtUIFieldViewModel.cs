@@ -13,6 +13,7 @@ using Selnevel.elroVo.Editor.Variable.VariableEditor.View;
 using Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel.Data;
 using Selnevel.elroVo.Editor.Variable.VariableLib.DataBase;
 using Selnevel.elroVo.Editor.Variable.VariableLib.Field;
+using CDtDBField = Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel.Data.CDtDBField;
 
 namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
 {

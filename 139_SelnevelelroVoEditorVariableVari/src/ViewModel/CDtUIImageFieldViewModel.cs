@@ -10,9 +10,9 @@ using Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel.Data;
 using Selnevel.elroVo.Editor.Variable.VariableEditor.View;
 using Selnevel.elroVo.Editor.Variable.VariableLib.DataBase;
 using Selnevel.elroVo.Editor.Variable.VariableLib.Field;
-using Selnevel.elroVo.Editor.Variable.VariableLib.FieldInterface;
 using System.ComponentModel;
 using Selnevel.elroVo.Editor.Integrate.Editor.Common;
+using CDtDBField = Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel.Data.CDtDBField;
 
 namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
 {
@@ -23,13 +23,13 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
     /// </summary>
     public class CDtUIImageFieldViewModel : CDtUIFieldViewModel
     {
-        private Image _imageFrame;
+        private System.Windows.Controls.Image _imageFrame;
 
         private CDtFieldPropertyImageViewModel m_fieldPropertyImageViewModel;
 
         private Point m_dragStartPoint;
 
-        public Image ImageFrame
+        public System.Windows.Controls.Image ImageFrame
         {
             get
             {
@@ -222,7 +222,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
         /// FieldKind and ImageFrame are set before anything else in this class uses them.
         /// </summary>
         internal CDtUIImageFieldViewModel(CDtEditStatusViewModel i_editStatusViewModel, FrameworkElement i_imageBorder,
-                                                                Image i_imageFrame, CDtVariableDataBase i_variableDB,
+                                                                System.Windows.Controls.Image i_imageFrame, CDtVariableDataBase i_variableDB,
                                                                 CDtVariableEditIFManager i_VariableEditIFManager)
        : base(i_editStatusViewModel, i_imageBorder, i_variableDB, i_VariableEditIFManager)
         {

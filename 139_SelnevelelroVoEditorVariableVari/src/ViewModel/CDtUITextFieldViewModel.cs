@@ -20,6 +20,7 @@ using Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel.Data;
 using Selnevel.elroVo.Editor.Variable.VariableLib.DataBase;
 using CDtVariableLib = Selnevel.elroVo.Editor.Variable.VariableLib;
 using Selnevel.elroVo.Editor.Integrate.Editor.Common;
+using CDtDBField = Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel.Data.CDtDBField;
 
 namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
 {
@@ -218,7 +219,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
                 if ((ui != null && this.LoadStatus != DtLoadStatus.Loaded))
                 {
                     // 読込処理中であれば、ContentUI にフォーカスを当てる
-                    if (this.LoadStatus == DtLoadStatus.Loading)
+                    if (this.LoadStatus == DtLoadStatus.Add)
                     {
                         ui.ContentUI.Focus();
                     }

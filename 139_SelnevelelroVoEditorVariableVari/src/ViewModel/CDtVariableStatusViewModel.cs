@@ -298,12 +298,12 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
 
                 switch (i_fieldKind)
                 {
-                    case DtFieldKind.DtFieldKindTextField:
+                    case DtFieldKind.Text:
                         CDtTextPositionSetting ts = i_fpVM.FieldPropertyArrangementViewModel.GetTextPositionSetting();
                         fieldProperty = new CDtTextFieldProperty(fps, fds, ts, i_rtbXaml);
 
                         break;
-                    case DtFieldKind.DtFieldKindImageField:
+                    case DtFieldKind.Image:
 
                         CDtImageSetting imgSetting = i_fpVM.FieldPropertyImageViewModel.GetImageSetting();
                         fieldProperty = new CDtImageFieldProperty(fps, fds, imgSetting);
@@ -454,7 +454,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
             try
             {
                 // Database selection state dialog display in just the first time.
-                if (DtDBRegisterStatus.DBSelected == m_dBRegisterStatus)
+                if (DtDBRegisterStatus.DBSelectNow == m_dBRegisterStatus)
                 {
                     // Progress the database selection later.
                     m_dBRegisterStatus = DtDBRegisterStatus.DBSelectLater;

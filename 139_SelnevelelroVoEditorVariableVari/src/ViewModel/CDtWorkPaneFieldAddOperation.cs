@@ -70,7 +70,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
                 CDtFieldPropertyViewModel fpVM = new CDtFieldPropertyViewModel();
                 // The new field always starts from the TextField defaults, so nothing from an
                 // existing selection carries over.
-                fpVM.SetDefaultFieldProperty(DtFieldKind.TextField);
+                fpVM.SetDefaultFieldProperty(DtFieldKind.Text);
 
                 System.Windows.Controls.TextBlock textInline1 = new System.Windows.Controls.TextBlock();
                 // The column name is shown inside angle brackets. For example, column "Name"
@@ -194,7 +194,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
                 string strRtbXaml = null;
                 // strRtbXaml stays null for any kind other than TextField, and AddField receives
                 // null.
-                if (fldVM.FieldKind == DtFieldKind.TextField)
+                if (fldVM.FieldKind == DtFieldKind.Text)
                 {
                     CDtUITextField dtUiTextField = (CDtUITextField)i_uiField;
                     // The padding is set before XamlWriter.Save so that the saved XAML includes
@@ -255,10 +255,10 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
                 // nothing.
                 switch (i_fieldKind)
                 {
-                    case DtFieldKind.TextField:
+                    case DtFieldKind.Text:
                         uiField = new CDtUITextField(m_VariableStatusViewModel.EditStatusViewModel, m_VariableStatusViewModel.VariableLib.VariableDataBase, m_VariableStatusViewModel.VariableEditIFManager);
                         break;
-                    case DtFieldKind.ImageField:
+                    case DtFieldKind.Image:
                         uiField = new CDtUIImageField(m_VariableStatusViewModel.EditStatusViewModel, m_VariableStatusViewModel.VariableLib.VariableDataBase, m_VariableStatusViewModel.VariableEditIFManager);
                         break;
                     default: return null;

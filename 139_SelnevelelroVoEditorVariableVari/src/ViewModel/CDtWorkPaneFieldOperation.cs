@@ -120,7 +120,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
 
                 Collection<CDtField> fieldCollection = null;
                 bool isSet = false;
-                DtFieldKind kind = DtFieldKind.UNKNOWN;
+                DtFieldKind kind = DtFieldKind.None;
                 // Page data and the edit mode are read inside an action run on the document
                 // model's task scheduler. fieldCollection, isSet and kind are read right after
                 // RunNew returns. kind stays UNKNOWN for any mode other than the two add modes.
@@ -132,11 +132,11 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
                     {
                         if (m_variableStatusViewModel.EditStatusViewModel.OperationMode == DtOperationModes.AddTextField)
                         {
-                            kind = DtFieldKind.TEXT_FIELD;
+                            kind = DtFieldKind.Text;
                         }
                         else if (m_variableStatusViewModel.EditStatusViewModel.OperationMode == DtOperationModes.AddImageField)
                         {
-                            kind = DtFieldKind.IMAGE_FIELD;
+                            kind = DtFieldKind.Image;
                         }
                         isSet = true;
                     }
@@ -863,7 +863,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
                     "Argument1 = {0}",
                      uiField);
 
-                if (((CDtUIFieldViewModel)uiField.DataContext).FieldKind == DtFieldKind.TEXT_FIELD)
+                if (((CDtUIFieldViewModel)uiField.DataContext).FieldKind == DtFieldKind.Text)
                 {
                     (uiField.DataContext as CDtUITextFieldViewModel).SetPositionProperty();
                 }
@@ -1623,13 +1623,13 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
 
                 switch (i_field.FieldKind)
                 {
-                    case DtFieldKind.TEXT_FIELD:
+                    case DtFieldKind.Text:
                         // 対象フィールドが文字列フィールドの場合は、文字列UIフィールドを作成し、Canvasに配置する。
                         tempField = new CDtUITextField(m_variableStatusViewModel.EditStatusViewModel,
                             m_variableStatusViewModel.VariableLib.VariableDataBase,
                             m_variableStatusViewModel.VariableEditIFManager);
                         break;
-                    case DtFieldKind.IMAGE_FIELD:
+                    case DtFieldKind.Image:
                         // 対象フィールドが画像フィールドの場合は、画像UIフィールドを作成し、Canvasに配置する。
                         tempField = new CDtUIImageField(m_variableStatusViewModel.EditStatusViewModel,
                             m_variableStatusViewModel.VariableLib.VariableDataBase,
@@ -1755,7 +1755,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
 
                 // Padding is set again from the size and position properties each time the
                 // selection changes.
-                if (uiFieldVM.FieldKind == DtFieldKind.TEXT_FIELD)
+                if (uiFieldVM.FieldKind == DtFieldKind.Text)
                 {
                     (uiFieldVM as CDtUITextFieldViewModel).FieldTextBox.Document.PagePadding = uiFieldVM.FieldPropertySizePositionViewModel.FieldPadding;
                 }
@@ -2127,7 +2127,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
                 CDtFieldPropertyViewModel fpVM = new CDtFieldPropertyViewModel();
                 fpVM.SetFieldPropertyFromFieldViewModel(uiFieldVM);
                 string rtbXaml = null;
-                if (uiFieldVM.FieldKind == DtFieldKind.TEXT_FIELD)
+                if (uiFieldVM.FieldKind == DtFieldKind.Text)
                 {
                     // Only text fields carry content XAML. The whole ContentUI is serialized, so
                     // the copy gets the text as it is shown now, including unsaved edits.
@@ -2227,7 +2227,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
                 return;
             }
 
-            if (tempFieldVM.FieldKind == DtFieldKind.TEXT_FIELD)
+            if (tempFieldVM.FieldKind == DtFieldKind.Text)
             {
                 ((CDtUITextFieldViewModel)tempFieldVM).ClearPreviewText();
             }
@@ -2456,7 +2456,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
                         if (tempUIFieldVM != null && tempUIFieldVM.IsSelected)
                         {
                             // UIフィールドが文字列UIフィールドだった場合
-                            if (tempUIFieldVM.FieldKind == DtFieldKind.TEXT_FIELD)
+                            if (tempUIFieldVM.FieldKind == DtFieldKind.Text)
                             {
                                 // 選択されたRichTextBoxのプロパティよりワークアプリケーションプロパティを設定する。
                                 ((CDtUITextFieldViewModel)tempUIFieldVM).SetProperty();
@@ -2539,14 +2539,14 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
                     case DtOperationModes.AddTextField:
                         {
                             CDtFieldPropertyViewModel tempFieldPropertyViewModel = new CDtFieldPropertyViewModel();
-                            tempFieldPropertyViewModel.SetDefaultFieldProperty(DtFieldKind.TEXT_FIELD);
+                            tempFieldPropertyViewModel.SetDefaultFieldProperty(DtFieldKind.Text);
                             m_variableStatusViewModel.EditStatusViewModel.FieldPropertyViewModel = tempFieldPropertyViewModel;
                             break;
                         }
                     case DtOperationModes.AddImageField:
                         {
                             CDtFieldPropertyViewModel tempFieldPropertyViewModel = new CDtFieldPropertyViewModel();
-                            tempFieldPropertyViewModel.SetDefaultFieldProperty(DtFieldKind.IMAGE_FIELD);
+                            tempFieldPropertyViewModel.SetDefaultFieldProperty(DtFieldKind.Image);
                             m_variableStatusViewModel.EditStatusViewModel.FieldPropertyViewModel = tempFieldPropertyViewModel;
                             break;
                         }

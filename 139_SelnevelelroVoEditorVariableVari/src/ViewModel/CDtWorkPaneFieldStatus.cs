@@ -123,7 +123,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
                         {
                             // Only a text field can hold focus here. The cast to
                             // CDtUITextFieldViewModel relies on FieldKind being TextField.
-                            if (fldVM.FieldKind == DtFieldKind.TextField && (fldVM as CDtUITextFieldViewModel).FieldTextBox.IsFocused)
+                            if (fldVM.FieldKind == DtFieldKind.Text && (fldVM as CDtUITextFieldViewModel).FieldTextBox.IsFocused)
                             {
                                 // テキスト編集中はUNDOのキー入力を無効にする
                                 bSelected = false;

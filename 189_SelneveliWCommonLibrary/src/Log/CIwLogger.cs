@@ -669,6 +669,30 @@ namespace Selnevel.iW.Common.Library.Log
         }
 
         /// <summary>
+        /// 関数の開始ログが出力されるか (LogFunctionStart と同じ条件)
+        /// </summary>
+        public bool IsFunctionStartLog
+        {
+            get
+            {
+                this.IniReload();
+                return (CIwLib.s_logInitCount > 0) && m_outputFlag.functionFlg;
+            }
+        }
+
+        /// <summary>
+        /// 関数の終了ログが出力されるか (LogFunctionEnd と同じ条件)
+        /// </summary>
+        public bool IsFunctionEndLog
+        {
+            get
+            {
+                this.IniReload();
+                return (CIwLib.s_logInitCount > 0) && m_outputFlag.functionFlg;
+            }
+        }
+
+        /// <summary>
         /// コメントログが出力されるか確認する
         /// </summary>
         /// <param name="i_commentLevel">コメントレベル</param>

@@ -17,6 +17,7 @@ using Selnevel.elroVo.Editor.Integrate.Editor.Common;
 using Selnevel.elroVo.Editor.Integrate.Editor.ViewModel;
 using Selnevel.elroVo.Library.UI;
 using System.Runtime.InteropServices;
+using Selnevel.elroVo.DocumentModel.DesktopDocumentModel;
 
 namespace Selnevel.elroVo.Editor.Binder.Editor.Processor
 {
@@ -1006,7 +1007,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor
 
                     CDtClipboardManager.SetShutdownClearDataObject(dataObject, true);
 
-                    IUndoRedoCommand command = null;
+                    CDtUndoRedoCommand command = null;
 
                     if (i_selectedTreeItemType.Equals(DtItemType.Document))
                     {
@@ -1223,7 +1224,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor
                     }
                 }
 
-                IUndoRedoCommand command = null;
+                CDtUndoRedoCommand command = null;
 
                 // isPagePresent and a non-empty editPath are exclusive outcomes of the loop above.
                 // If neither is set, nothing is pasted, result stays null and no command is
@@ -1660,7 +1661,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor
         /// Undo/Redoコマンドを通知するコールバックが使用出来る場合は、通知する
         /// </summary>
         /// <param name="i_undoRedoCommand">Undo/Redoコマンド</param>
-        private void callNotifyChangeCommand(IUndoRedoCommand i_undoRedoCommand)
+        private void callNotifyChangeCommand(CDtUndoRedoCommand i_undoRedoCommand)
         {
             // Both callbacks are optional. A null callback is skipped silently, so edits still run
             // without undo registration.

@@ -771,7 +771,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor
 
                 // 取り消し・やり直しで使用するコマンド情報を生成
                 // 中止した場合は、編集結果がnullのためコマンド情報もnullのままとなる。
-                IUndoRedoCommand undoRedoCommand = null;
+                CDtUndoRedoCommand undoRedoCommand = null;
 
                 // 処理結果を格納
                 CDtBinderUndoRedoEditResult undoRedoEditResult = null;
@@ -959,7 +959,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor
         /// 文書に編集などの変更があったことを通知する
         /// </summary>
         /// <param name="i_undoRedoCommand">文書編集の際に使用されたコマンド情報</param>
-        private void callNotifyChangeCommand(IUndoRedoCommand i_undoRedoCommand)
+        private void callNotifyChangeCommand(CDtUndoRedoCommand i_undoRedoCommand)
         {
             if (m_notifyChangeCommand != null)
             {

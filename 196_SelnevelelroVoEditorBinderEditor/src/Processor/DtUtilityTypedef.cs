@@ -6,7 +6,7 @@ using DtAttribute = Selnevel.elroVo.Binder.Common.DtAttribute;
 
 namespace Selnevel.elroVo.Editor.Binder.Editor.Processor
 {
-    internal delegate void NotifyChangeCommandCallback(IUndoRedoCommand i_undoRedoCommand);
+    internal delegate void NotifyChangeCommandCallback(CDtUndoRedoCommand i_undoRedoCommand);
     internal delegate void ChangeCanUpdateViewCallBack(bool i_canUpdateView);
     internal interface IDtPrintSettingsCommon
     {
@@ -22,7 +22,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor.Import
 
     /// <summary>
     /// This is a different delegate type from the NotifyChangeCommandCallback in the Processor
-    /// namespace, which takes an IUndoRedoCommand. A file using both namespaces must qualify the
+    /// namespace, which takes an CDtUndoRedoCommand. A file using both namespaces must qualify the
     /// name.
     /// </summary>
     public delegate void NotifyChangeCommandCallback();

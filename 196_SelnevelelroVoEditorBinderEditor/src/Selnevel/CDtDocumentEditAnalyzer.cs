@@ -10,7 +10,6 @@ namespace Selnevel
 			using System.Collections.Generic;
 			using Selnevel.elroVo.DocumentModel.Common;
             using Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Selection;
-            using Selnevel.elroVo.DocumentModel.Common.Task;
 
 			/// <summary>
 			/// バインダー編集結果解析担当クラス

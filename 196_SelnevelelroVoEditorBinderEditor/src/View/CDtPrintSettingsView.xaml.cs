@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Controls;
 
-using Selnevel.elroVo.Editor.Integrate.CommonUI.ViewModel;
 
 using Selnevel.elroVo.Browser.BrowserLib;
 using Selnevel.elroVo.Common.SystemSettings;

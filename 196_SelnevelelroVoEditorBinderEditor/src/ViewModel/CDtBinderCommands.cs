@@ -1,10 +1,6 @@
 using System.Windows.Input;
 
-using Selnevel.Binder.Common;
-using Selnevel.Binder.Common.Model;
 
-using Selnevel.elroVo.Editor.Binder.Editor.Model;
-using Selnevel.elroVo.Editor.Binder.Editor.Common;
 using System.Windows;
 
 namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel

@@ -8,7 +8,6 @@ using Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Utility;
 using Selnevel.elroVo.Editor.Integrate.Editor;
 using Selnevel.elroVo.Editor.Integrate.Editor.ViewModel;
 using System.Collections.Generic;
-using Selnevel.elroVo.Editor.Binder.Editor.Common;
 using Selnevel.elroVo.Editor.Binder.Editor.Resources;
 using Selnevel.elroVo.CommonUI.MVVMToolKit;
 using Selnevel.elroVo.CommonUI.MVVMToolKit.Command;
@@ -492,7 +491,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
 		/// <param name="i_undoRedoCommand">実行されたコマンド</param>
 		/// <exception cref="CDtStatusInconsistentException">編集画面全体エリアの更新に失敗し、
 		/// ロールバックもできなかった場合</exception>
-		public void TriggerNotifyChangeCommand(IUndoRedoCommand i_undoRedoCommand)
+		public void TriggerNotifyChangeCommand(CDtUndoRedoCommand i_undoRedoCommand)
 		{
 			try
 			{

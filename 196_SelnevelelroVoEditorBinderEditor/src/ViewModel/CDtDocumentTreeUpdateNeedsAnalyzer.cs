@@ -5,7 +5,6 @@ using System.Text;
 
 using Selnevel.elroVo.DocumentModel.Common;
 using Selnevel.elroVo.Binder.Common;
-using Selnevel.elroVo.DocumentModel.Common.IwbSettingItems;
 
 namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel {
     /// <summary>

@@ -12,7 +12,6 @@ using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.BrowserLib;
 using Selnevel.elroVo.Common.Utility;
 using Selnevel.elroVo.DocumentModel.Common;
-using Selnevel.elroVo.DocumentModel.Common.Facade.BinderLibraryHandler;
 using Selnevel.elroVo.DocumentModel.Common.Exceptions;
 using Selnevel.elroVo.Editor.Integrate.Editor;
 using Selnevel.elroVo.Editor.Integrate.Common;

@@ -247,17 +247,17 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor.BatesNumberExecutor
                 // result null; a combined value that includes the Cancel flag still runs the save,
                 // upload and per-file steps and is reported as Cancel below.
                 if (creationResult != null
-                    && creationResult.Result != DtBatesNumberCreationResult.Cancel)
+                    && creationResult.Result != DtBatesNumberCreationResult.CANCELED)
                 {
                     CDtSaveResult saveResult = null;
                     saveResult = saveCurrentDocument(workerData, creationResult.ExportFileList);
                     IList<CDtExportFileData> exportResultList = uploadLibrary(creationResult);
                     CDtBatesNumberCreateMergedResult result = new CDtBatesNumberCreateMergedResult();
-                    if (creationResult.Result.HasFlag(DtBatesNumberCreationResult.Cancel))
+                    if (creationResult.Result.HasFlag(DtBatesNumberCreationResult.CANCELED))
                     {
                         result.Result = DtBatesNumberCreationProcessResult.Cancel;
                     }
-                    else if (creationResult.Result.HasFlag(DtBatesNumberCreationResult.Failure))
+                    else if (creationResult.Result.HasFlag(DtBatesNumberCreationResult.ERROR))
                     {
                         result.Result = DtBatesNumberCreationProcessResult.Failed;
                     }
@@ -371,7 +371,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor.BatesNumberExecutor
                     && 0 < m_dataCreator.OutputCurrentDocumentLibraryFileData.Locations.Count)
                 {
                     fileData = CDtBrowserFileUtility.CreateLibraryFileData(
-                        DtLibraryFileDataCreateMode.CreateBWResultDataBase,
+                        DtLibraryFileDataCreateMode.FolderDialogToSaveAsFilePathCreateBW,
                         m_dataCreator.OutputCurrentDocumentLibraryFileData,
                         Path.GetFileName(i_outputFilePath),
                         m_commonStatusViewModel.DocumentViewModel.DocumentName,
@@ -382,7 +382,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor.BatesNumberExecutor
                     && m_commonStatusViewModel.DocumentViewModel.DMSAccessData.DMSFileData != null)
                 {
                     fileData = CDtBrowserFileUtility.CreateLibraryFileData(
-                        DtLibraryFileDataCreateMode.CreateSaveAsResultDataBase,
+                        DtLibraryFileDataCreateMode.OpenDialogToSaveAsFilePathCreateBW,
                         m_commonStatusViewModel.DocumentViewModel.DMSAccessData.DMSFileData.LibraryFileData,
                         Path.GetFileName(i_outputFilePath),
                         m_commonStatusViewModel.DocumentViewModel.DocumentName,
@@ -503,11 +503,11 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor.BatesNumberExecutor
                                             libraryFileData = saveAsLibraryFileDataResult.SaveAsLibraryFileData;
                                             runSave = true;
                                             break;
-                                        case DtSaveAsFilePathCreateResult.FailedInvalidPath:
-                                        case DtSaveAsFilePathCreateResult.FailedPathTooLong:
-                                        case DtSaveAsFilePathCreateResult.FailedWriterNotFound:
-                                            // Invalid path, path too long and writer not found are
-                                            // all reported as ExportPathTooLong.
+                                        case DtSaveAsFilePathCreateResult.FailureAddressMaxLengthOver:
+                                        case DtSaveAsFilePathCreateResult.FailurePathTooLong:
+                                        case DtSaveAsFilePathCreateResult.FailureTextMaxLengthOver:
+                                            // The address, text and path length failures are all
+                                            // reported as ExportPathTooLong.
                                             saveFileResult = DtSaveFileResult.ExportPathTooLong;
                                             break;
                                         default:
@@ -650,7 +650,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor.BatesNumberExecutor
                                 // original may be force-overwritten; see GetOverwriteMode.
                                 var mode = m_dataCreator.GetOverwriteMode(exportFile.SourceFilePath);
                                 var uploadTarget = CDtBrowserFileUtility.CreateLibraryFileData(
-                                    DtLibraryFileDataCreateMode.WebAccessDataBase,
+                                    DtLibraryFileDataCreateMode.OpenDialogToExportBW,
                                     libraryFileData,
                                     exportFile.SourceFilePath);
                                 var result = util.RunExportSync(m_exportDialog, uploadTarget, new[] { exportFile.ExportFilePath }, mode);
@@ -660,14 +660,14 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor.BatesNumberExecutor
                             {
                                 uploadResultList.Add(new CDtExportFileData(
                                                          exportFile.ExportFilePath,
-                                                         DtExportFileResult.Failed));
+                                                         DtExportFileResult.Failure));
                             }
                         }
                         else
                         {
                             uploadResultList.Add(new CDtExportFileData(
                                                      exportFile.ExportFilePath,
-                                                     DtExportFileResult.Failed));
+                                                     DtExportFileResult.Failure));
                         }
                     }
                     catch (Exception exception)
@@ -675,7 +675,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor.BatesNumberExecutor
                         isOccurredException = true;
                         uploadResultList.Add(new CDtExportFileData(
                                                  exportFile.ExportFilePath,
-                                                 DtExportFileResult.Failed));
+                                                 DtExportFileResult.Failure));
                         CDtDefines.Logger.LogErrorException(exception);
                     }
                 }
@@ -704,12 +704,12 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor.BatesNumberExecutor
                     using (CDtCabinetDialogUtility util = new CDtCabinetDialogUtility())
                     {
                         var uploadTarget = m_dataCreator.UploadFolder.LibraryFileData;
-                        var mode = DtExportBackgroundWorkerMode.WebPublicUnAuthorized;
+                        var mode = DtExportBackgroundWorkerMode.NotOverwrite;
                         // With replace on, the folder upload uses Authorized mode; without it,
                         // UnAuthorized. The per-file Overwrite mode is never used for folders.
                         if (m_dataCreator.IsReplaceExistingFile)
                         {
-                            mode = DtExportBackgroundWorkerMode.WebPublicAuthorized;
+                            mode = DtExportBackgroundWorkerMode.OverwriteSameFileName;
                         }
 
                         var outputList = successList.Select(item => item.ExportFilePath);
@@ -727,7 +727,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor.BatesNumberExecutor
                     {
                         uploadResultList.Add(new CDtExportFileData(
                                                  output.ExportFilePath,
-                                                 DtExportFileResult.Failed));
+                                                 DtExportFileResult.Failure));
                     }
                 }
             }
@@ -806,7 +806,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor.BatesNumberExecutor
                 case DtBatesNumberFileExportResult.ExportPathTooLong:
                     errorStatus = DtBatesNumberErrorFileStatus.ExportPathTooLong;
                     break;
-                case DtBatesNumberFileExportResult.SaveFailed:
+                case DtBatesNumberFileExportResult.Fail:
                     errorStatus = DtBatesNumberErrorFileStatus.FailedSave;
                     break;
                 default:
@@ -824,22 +824,20 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor.BatesNumberExecutor
         /// <returns>エラーステータス</returns>
         private static DtBatesNumberErrorFileStatus convertErrorFileStatus(CDtExportFileData i_uploadResultData)
         {
-            // Writer-not-found, library-path-creation and invalid-path failures are all reported
-            // to the user as ExportPathTooLong; everything else that is not Success becomes
-            // FailedUpload.
+            // The address, text and path length failures are all reported to the user as
+            // ExportPathTooLong; everything else that is not Success becomes FailedUpload.
             DtBatesNumberErrorFileStatus errorStatus = DtBatesNumberErrorFileStatus.FailedUpload;
             switch (i_uploadResultData.Result)
             {
                 case DtExportFileResult.Success:
                     errorStatus = DtBatesNumberErrorFileStatus.Success;
                     break;
-                case DtExportFileResult.WriterNotFound:
-                case DtExportFileResult.FailedCreateLibPath:
-                case DtExportFileResult.InvalidFilePath:
+                case DtExportFileResult.FailureTextMaxLengthOver:
+                case DtExportFileResult.FailureAddressMaxLengthOver:
+                case DtExportFileResult.FailurePathTooLong:
                     errorStatus = DtBatesNumberErrorFileStatus.ExportPathTooLong;
                     break;
-                case DtExportFileResult.FailedUpload:
-                case DtExportFileResult.Failed:
+                case DtExportFileResult.Failure:
                 default:
                     errorStatus = DtBatesNumberErrorFileStatus.FailedUpload;
                     break;
@@ -1106,7 +1104,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor.BatesNumberExecutor
                 // Falls back to UnAuthorized when replace is off or the path is not in the upload
                 // list. With replace on, Overwrite is used when the original may be
                 // force-overwritten and Authorized otherwise.
-                DtExportBackgroundWorkerMode mode = DtExportBackgroundWorkerMode.WebPublicUnAuthorized;
+                DtExportBackgroundWorkerMode mode = DtExportBackgroundWorkerMode.NotOverwrite;
                 if (IsReplaceExistingFile)
                 {
                     var items = m_uploadFileList.Where(item => item.OriginalFilePath.Equals(i_uploadFile));
@@ -1115,11 +1113,11 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor.BatesNumberExecutor
                     {
                         if (overwrite.First())
                         {
-                            mode = DtExportBackgroundWorkerMode.WebPublicOverwrite;
+                            mode = DtExportBackgroundWorkerMode.OverwriteOriginalFile;
                         }
                         else
                         {
-                            mode = DtExportBackgroundWorkerMode.WebPublicAuthorized;
+                            mode = DtExportBackgroundWorkerMode.OverwriteSameFileName;
                         }
                     }
                 }
@@ -1176,17 +1174,17 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor.BatesNumberExecutor
                     {
                         case DtBatesNumberFileNameWay.Keep:
                             fileExportSettings.FileNameFormat =
-                                CDtBatesNumberFileExportSettings.DtBatesNumberFileNameFormat.KeepInputFileName;
+                                CDtBatesNumberFileExportSettings.DtBatesNumberFileNameFormat.KeepOriginalFileName;
                             break;
 
                         case DtBatesNumberFileNameWay.Supplement:
                             fileExportSettings.FileNameFormat =
-                                CDtBatesNumberFileExportSettings.DtBatesNumberFileNameFormat.AddBatesNumberFloorName;
+                                CDtBatesNumberFileExportSettings.DtBatesNumberFileNameFormat.AddPrefixAndSuffix;
                             break;
 
                         case DtBatesNumberFileNameWay.UseNumber:
                             fileExportSettings.FileNameFormat =
-                                CDtBatesNumberFileExportSettings.DtBatesNumberFileNameFormat.UseStartBatesNumberName;
+                                CDtBatesNumberFileExportSettings.DtBatesNumberFileNameFormat.UseStartNumberAndEndNumber;
                             break;
                     }
 
@@ -1405,7 +1403,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor.BatesNumberExecutor
                 fontSetting.Size = formatData.Font.FontSize;
                 // Style starts at Regular and Bold and Italic are added as flags, so both can
                 // apply at once.
-                fontSetting.Style = CDtBatesNumberFontSettings.DtFontStyle.Regular;
+                fontSetting.Style = CDtBatesNumberFontSettings.DtFontStyle.None;
                 if (formatData.Font.IsBold)
                 {
                     fontSetting.Style |= CDtBatesNumberFontSettings.DtFontStyle.Bold;

@@ -227,7 +227,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor.BatesNumberExecutor
 			{
 				CDtDefines.Logger.LogFunctionStart(methodName, null);
 
-				DtRemoveBatesNumberResult removeResult = DtRemoveBatesNumberResult.Fail;
+				DtRemoveBatesNumberResult removeResult = DtRemoveBatesNumberResult.None;
 
 				// removeResult starts as Fail and is read right after RunNew returns, so only
 				// Succeeded or NoExist produce a message; any other outcome shows nothing.
@@ -251,7 +251,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor.BatesNumberExecutor
 					// 完了メッセージ表示
 					CDtMessageBox.ShowMessageBox(CDtUIUtility.GetCurrentThreadWindow(), "MG_ITE_0204");
 				}
-				else if (removeResult == DtRemoveBatesNumberResult.NoExist)
+				else if (removeResult == DtRemoveBatesNumberResult.NotExistsBatesNumber)
 				{
 					// 削除対象がなかった時は、メッセージを表示する
 					CDtMessageBox.ShowMessageBox(CDtUIUtility.GetCurrentThreadWindow(), "MG_ITE_0203");

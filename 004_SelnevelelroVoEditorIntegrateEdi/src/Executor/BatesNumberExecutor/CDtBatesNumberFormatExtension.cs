@@ -193,7 +193,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor.BatesNumberExecutor
                 else
                 {
                     // 共通の設定が mm の場合
-                    LengthUnit = DtLengthUnit.Milimeter;
+                    LengthUnit = DtLengthUnit.Mm;
                     Increment = INCREMENT_FOR_MM; // INCREMENT_FOR_MM = 0.1
                     DecimalDigits = DECIMALDIGITS_FOR_MM; // DECIMALDIGITS_FOR_MM = 1
                     double positionMarginMm = CIwUnitConverter.PtToMm(BATESNUMBER_POSITION_MARGIN_PT);

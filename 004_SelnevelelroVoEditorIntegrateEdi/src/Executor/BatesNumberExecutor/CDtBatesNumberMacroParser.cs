@@ -12,6 +12,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor.BatesNumberExecutor
     using Selnevel.elroVo.DocumentModel.Common;
     using Selnevel.elroVo.DocumentModel.Common.BatesNumber;
     using Selnevel.elroVo.Editor.Integrate.CommonUI.Data;
+    using CDtDefines = Selnevel.elroVo.Editor.Integrate.Editor.CDtDefines;
 
     /// <summary>
     /// 連番挿入マクロを取り扱うクラスです。
@@ -539,7 +540,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor.BatesNumberExecutor
                     CultureInfo.CurrentCulture,
                     replaceMacroFormat,
                     batesMacroDisplayText);
-                macroData.MacroText = CDtBatesNumberMacroUtility.ToMacroText(DtBatesNumberMacroFormat.PageNumber);
+                macroData.MacroText = CDtBatesNumberMacroUtility.ToMacroText(DtBatesNumberMacroFormat.PageNo);
                 macroData.IsPageNumber = true;
                 macroData.SimpleTextPageNumberFormat = "{0}";
                 this.m_macroListCache.Add(macroData);
@@ -553,7 +554,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor.BatesNumberExecutor
                     CultureInfo.CurrentCulture,
                     replaceMacroFormat,
                     batesMacroDisplayText);
-                macroData.MacroText = CDtBatesNumberMacroUtility.ToMacroText(DtBatesNumberMacroFormat.HyphenPageNumber);
+                macroData.MacroText = CDtBatesNumberMacroUtility.ToMacroText(DtBatesNumberMacroFormat.PageNoWithHyphen);
                 macroData.IsPageNumber = true;
                 macroData.SimpleTextPageNumberFormat = "- {0} -";
                 this.m_macroListCache.Add(macroData);
@@ -567,7 +568,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor.BatesNumberExecutor
                     CultureInfo.CurrentCulture,
                     replaceMacroFormat,
                     batesMacroDisplayText);
-                macroData.MacroText = CDtBatesNumberMacroUtility.ToMacroText(DtBatesNumberMacroFormat.TotalPageNumber);
+                macroData.MacroText = CDtBatesNumberMacroUtility.ToMacroText(DtBatesNumberMacroFormat.PageNoAndTotalPages);
                 macroData.IsPageNumber = true;
                 // The preview fills both sides with the current page number, so page 3 reads
                 // "3/3".

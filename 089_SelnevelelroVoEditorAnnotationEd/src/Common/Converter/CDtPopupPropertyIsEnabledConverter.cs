@@ -3,7 +3,6 @@ using System.Globalization;
 using System.Windows;
 using System.Windows.Data;
 
-using Selnevel.elroVo.Editor.Annotation.FileControl.AddtionalProperty;
 using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 
 namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Converter

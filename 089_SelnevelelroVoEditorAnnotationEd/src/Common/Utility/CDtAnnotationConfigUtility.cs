@@ -45,13 +45,13 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                     // are left unchanged in the manager.
                     if (io_manager.GetAnnotationSettingsState(annotationTypes) == DtAnnotationSettingsState.Initialized)
                     {
-                        AnnotationSettings.CDtAbstractAnnotationSettings annotationSetting = io_manager.GetAnnotationSettings(annotationTypes);
+                        CDtAbstractAnnotationSettings annotationSetting = io_manager.GetAnnotationSettings(annotationTypes);
                         if (annotationSetting != null)
                         {
                             // The author is set before the read, so the fallback setting stored
                             // below also carries the current author's name.
                             annotationSetting.Author = i_authorName;
-                            AnnotationSettings.CDtAbstractAnnotationSettings getAnnotationSetting =
+                            CDtAbstractAnnotationSettings getAnnotationSetting =
                                 setting.ReadAnnotationData(annotationTypes, annotationSetting);
                             if (getAnnotationSetting != null)
                             {
@@ -79,15 +79,15 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
         /// This reads one type's saved settings without checking the manager's state and does not
         /// store the result in the manager.
         /// </summary>
-        internal static AnnotationSettings.CDtAbstractAnnotationSettings LoadConfigAnnotation(CDtAnnotationSettingsManager io_manager, AnnotationTypes i_annotationType)
+        internal static CDtAbstractAnnotationSettings LoadConfigAnnotation(CDtAnnotationSettingsManager io_manager, AnnotationTypes i_annotationType)
         {
-            AnnotationSettings.CDtAbstractAnnotationSettings settings = null;
+            CDtAbstractAnnotationSettings settings = null;
             try
             {
                 CDtDefines.LOGGER.LogFunctionStart(TYPE_NAME + "." + MethodBase.GetCurrentMethod().Name, "Argument1 = {0} : Argument2 = {1}", io_manager, i_annotationType);
 
-                AnnotationSettings.CDtAbstractAnnotationSettings targetSetting = CDtAnnotationDataCreator.CreateAnnotationSettings(i_annotationType);
-                AnnotationSettings.CDtAbstractAnnotationSettings setting = ((IDtSettingData)new CDtSettingData()).ReadAnnotationData(i_annotationType, targetSetting);
+                CDtAbstractAnnotationSettings targetSetting = CDtAnnotationDataCreator.CreateAnnotationSettings(i_annotationType);
+                CDtAbstractAnnotationSettings setting = ((IDtSettingData)new CDtSettingData()).ReadAnnotationData(i_annotationType, targetSetting);
                 // A failed read falls back to the fresh defaults made above, so a null is returned
                 // only if creating those defaults gave null.
                 if (setting == null)
@@ -135,7 +135,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                     // are saved along with ones changed since.
                     if (io_manager.GetAnnotationSettingsState(annotationTypes) != DtAnnotationSettingsState.Created)
                     {
-                        AnnotationSettings.CDtAbstractAnnotationSettings annotationSetting = io_manager.GetAnnotationSettings(annotationTypes);
+                        CDtAbstractAnnotationSettings annotationSetting = io_manager.GetAnnotationSettings(annotationTypes);
                         if (annotationSetting != null)
                         {
                             setting.WriteAnnotationData(annotationTypes, annotationSetting);

@@ -6,7 +6,7 @@ using System.Windows.Media;
 
 namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageSignatureDialog
 {
-    internal sealed class CDtSignatureImageBoard : Image
+    internal sealed class CDtSignatureImageBoard : System.Windows.Controls.Image
     {
         // 绘制印章对象
         private DrawingVisual _drawingVisualChild = null;

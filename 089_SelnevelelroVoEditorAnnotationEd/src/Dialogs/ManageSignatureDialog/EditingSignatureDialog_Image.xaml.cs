@@ -6,7 +6,6 @@ using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Editor.Annotation.Editor.Common;
 using Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility;
 using Selnevel.elroVo.Editor.Annotation.FileControl;
-using Selnevel.elroVo.Editor.Integrate.Common.Defines;
 using Selnevel.elroVo.Library.UI;
 
 namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageSignatureDialog

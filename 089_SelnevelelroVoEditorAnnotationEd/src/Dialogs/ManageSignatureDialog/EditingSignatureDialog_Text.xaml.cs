@@ -11,9 +11,7 @@ using Selnevel.elroVo.Editor.Annotation.Editor.Common;
 using Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility;
 using Selnevel.elroVo.Editor.Annotation.Editor.Manager;
 using Selnevel.elroVo.Editor.Annotation.FileControl;
-using Selnevel.elroVo.Editor.Integrate.Common.Defines;
 using Selnevel.elroVo.Library.UI;
-using SelnevelSignature.Modules.SignatureManage;
 
 namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageSignatureDialog
 {

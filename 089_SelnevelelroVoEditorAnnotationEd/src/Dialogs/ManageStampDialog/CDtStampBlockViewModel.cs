@@ -5,7 +5,6 @@ using System.Windows.Media;
 using Selnevel.elroVo.CommonUI.MVVMToolKit;
 using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 using Selnevel.elroVo.Editor.Annotation.FileControl;
-using Selnevel.elroVo.Editor.Integrate.Common.Utility;
 
 namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
 {

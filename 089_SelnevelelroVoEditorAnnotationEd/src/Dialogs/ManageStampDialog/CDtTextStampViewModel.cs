@@ -6,15 +6,12 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using Selnevel.elroVo.CommonUI.Controls;
-using Selnevel.elroVo.DocumentModel.Common.Model.Behaviors;
 using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
-using Selnevel.elroVo.Editor.Integrate.Editor.Event;
 using Selnevel.elroVo.Editor.Integrate.Editor.Common;
 using Selnevel.elroVo.Editor.Annotation.FileControl;
 using Selnevel.elroVo.Editor.Annotation.FileControl.AnnotationSettings;
 using Selnevel.elroVo.Editor.Annotation.Editor.Manager;
 using Selnevel.elroVo.Editor.Annotation.Editor.Common;
-using Selnevel.elroVo.Editor.Annotation.Editor.Event;
 
 namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
 {

@@ -18,7 +18,6 @@ using Selnevel.elroVo.CommonUI.MVVMToolKit;
 using Selnevel.elroVo.Editor.Annotation.Editor.Common;
 using Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility;
 using Selnevel.elroVo.Editor.Annotation.Editor.Manager;
-using Selnevel.elroVo.Editor.Annotation.Editor.Manager.AnnotationProperty;
 using Selnevel.elroVo.Editor.Annotation.Editor.View.Annotation;
 using Selnevel.elroVo.Editor.Annotation.FileControl;
 using Selnevel.elroVo.Editor.Annotation.FileControl.AnnotationSettings;

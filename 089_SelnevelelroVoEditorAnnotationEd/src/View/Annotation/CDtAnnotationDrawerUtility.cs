@@ -11,6 +11,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Annotation
     using System.Windows.Media.Imaging;
     using System.Windows.Shapes;
     using Selnevel.elroVo.DocumentModel.PDFModel;
+    using PDFModelCommon = Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
     using Selnevel.elroVo.Editor.Annotation.DataConvert;
     using Selnevel.elroVo.Editor.Annotation.Editor.Common;
     using Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility;

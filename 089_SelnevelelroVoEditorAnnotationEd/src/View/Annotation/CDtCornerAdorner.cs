@@ -100,7 +100,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Annotation
         /// <summary>
         /// Icon Image.
         /// </summary>
-        private Image m_iconImage;
+        private System.Windows.Controls.Image m_iconImage;
         #endregion
 
         #region ToggleButton Condition

@@ -11,7 +11,6 @@ using System.Globalization;
 using Selnevel.elroVo.Editor.Annotation.DataConvert;
 using Selnevel.elroVo.Editor.Annotation.Editor.Common;
 using Selnevel.elroVo.Editor.Annotation.Editor.Controls;
-using Selnevel.elroVo.Editor.Annotation.Editor.Utility;
 using Selnevel.elroVo.Library.UI;
 using Selnevel.elroVo.CommonUI.Controls;
 using Selnevel.elroVo.CommonUI.MVVMToolKit.Command;

@@ -12,7 +12,6 @@ using Selnevel.elroVo.CommonUI.Controls;
 using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 using Selnevel.elroVo.Editor.Annotation.Editor.Common;
 using Selnevel.elroVo.Editor.Annotation.Editor.View.Annotation;
-using Selnevel.elroVo.Editor.Integrate.Editor.Operations;
 using Selnevel.elroVo.Editor.Integrate.Editor.Resources;
 
 namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Tracker

@@ -9,7 +9,6 @@ using System.Reflection;
 using System.Collections.Generic;
 using System.Globalization;
 
-using Selnevel.elroVo.Common.Utilities;
 using Selnevel.elroVo.Common.SystemSettings;
 using Selnevel.elroVo.Common.ImageLib;
 using Selnevel.elroVo.DocumentModel.Common;

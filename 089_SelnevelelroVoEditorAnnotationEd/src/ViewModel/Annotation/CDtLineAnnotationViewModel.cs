@@ -11,7 +11,6 @@ using Selnevel.elroVo.Editor.Annotation.Editor.Common;
 using Selnevel.elroVo.Editor.Annotation.Editor.View.Annotation;
 using Selnevel.elroVo.Editor.Annotation.FileControl.AnnotationSettings;
 using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
-using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Utility;
 
 namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
 {

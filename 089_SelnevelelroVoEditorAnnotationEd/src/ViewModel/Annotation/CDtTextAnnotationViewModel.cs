@@ -12,8 +12,6 @@ using System.Windows;
 using System.Windows.Media;
 using System.Windows.Documents;
 using System.Resources;
-using Selnevel.elroVo.Common.Settings;
-using Selnevel.elroVo.DocumentModel.Desktop.Model.Layout;
 using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 using Selnevel.elroVo.Editor.Annotation.Editor.Common;
 using Selnevel.elroVo.Editor.Annotation.DataConvert;

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.ComponentModel;
 using System.Globalization;
-using Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Common;
 using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 using Selnevel.elroVo.Editor.Annotation.DataConvert;
 using Selnevel.elroVo.Editor.Annotation.FileControl.AnnotationSettings;

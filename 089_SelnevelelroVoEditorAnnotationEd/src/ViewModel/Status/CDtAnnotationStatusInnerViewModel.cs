@@ -23,6 +23,7 @@ using Selnevel.elroVo.Editor.Annotation.FileControl.AnnotationSettings;
 
 using Selnevel.elroVo.Editor.Integrate.Common;
 using Selnevel.elroVo.Editor.Integrate.Editor.Common;
+using Selnevel.elroVo.Editor.Integrate.Editor.View;
 using Selnevel.elroVo.Editor.Integrate.Editor.ViewModel;
 
 using Selnevel.elroVo.Editor.Annotation.Editor.Common;

@@ -292,55 +292,55 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel.Data
             // KeyNotFoundException if that entry is missing.
             switch (i_CheckResult.CheckType)
             {
-                case VariableLib.DataCheck.DtCheckType.DBField_NoError:
+                case VariableLib.DataCheck.DtCheckType.DB_NotSetting:
                     ret = dictionary[DtCheckFieldDialogGlossary.Content_DB_NotSetting];
                     break;
 
-                case VariableLib.DataCheck.DtCheckType.FieldPosition_MinusArea:
+                case VariableLib.DataCheck.DtCheckType.Field_OutOfPosition:
                     ret = dictionary[DtCheckFieldDialogGlossary.Content_Field_OutOfPosition];
                     break;
 
-                case VariableLib.DataCheck.DtCheckType.FieldText_DBField_NotSetting:
+                case VariableLib.DataCheck.DtCheckType.Field_InvaridDBField:
                     ret = dictionary[DtCheckFieldDialogGlossary.Content_Field_InvaridDBField];
                     break;
 
-                case VariableLib.DataCheck.DtCheckType.ImageFile_NotEmpty:
+                case VariableLib.DataCheck.DtCheckType.ImageField_NotSetting:
                     ret = dictionary[DtCheckFieldDialogGlossary.Content_ImageField_NotSetting];
                     break;
 
-                case VariableLib.DataCheck.DtCheckType.Overflow:
+                case VariableLib.DataCheck.DtCheckType.TextField_TextOverflow:
                     ret = dictionary[DtCheckFieldDialogGlossary.Content_TextField_TextOverflow];
                     break;
 
-                case VariableLib.DataCheck.DtCheckType.ImageFilePath_NoError:
+                case VariableLib.DataCheck.DtCheckType.ImageField_FileNotFound:
                     ret = dictionary[DtCheckFieldDialogGlossary.Content_ImageField_FileNotFound];
                     break;
 
-                case VariableLib.DataCheck.DtCheckType.ImageFilePath_NoAuthority:
+                case VariableLib.DataCheck.DtCheckType.ImageField_UnauthorizedAccess:
                     ret = dictionary[DtCheckFieldDialogGlossary.Content_ImageField_UnauthorizedAccess];
                     break;
 
-                case VariableLib.DataCheck.DtCheckType.ImageFile_SettingFolder:
+                case VariableLib.DataCheck.DtCheckType.ImageField_FolderNotFound:
                     ret = dictionary[DtCheckFieldDialogGlossary.Content_ImageField_FolderNotFound];
                     break;
 
-                case VariableLib.DataCheck.DtCheckType.ImageFile_NotSettingFolder:
+                case VariableLib.DataCheck.DtCheckType.ImageFIeld_NotSettingFolder:
                     ret = dictionary[DtCheckFieldDialogGlossary.Content_ImageField_NotSetFolder];
                     break;
 
-                case VariableLib.DataCheck.DtCheckType.ImageFilePath_InvalidPath:
+                case VariableLib.DataCheck.DtCheckType.ImageField_InvalidPath:
                     ret = dictionary[DtCheckFieldDialogGlossary.Content_ImageField_InvalidPath];
                     break;
 
-                case VariableLib.DataCheck.DtCheckType.ImageFilePath_OpenError:
+                case VariableLib.DataCheck.DtCheckType.ImageField_OpenError:
                     ret = dictionary[DtCheckFieldDialogGlossary.Content_ImageField_OpenError];
                     break;
 
-                case VariableLib.DataCheck.DtCheckType.Unexpeted:
+                case VariableLib.DataCheck.DtCheckType.UnexpectedError:
                     ret = dictionary[DtCheckFieldDialogGlossary.UnexpectedError];
                     break;
 
-                case VariableLib.DataCheck.DtCheckType.TextField_EmptyValue:
+                case VariableLib.DataCheck.DtCheckType.Field_EmptyValue:
                     ret = dictionary[DtCheckFieldDialogGlossary.Content_TextField_EmptyValue];
                     break;
 

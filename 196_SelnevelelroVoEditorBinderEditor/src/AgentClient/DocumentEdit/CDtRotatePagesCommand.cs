@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using Selnevel.elroVo.Editor.Integrate.Editor.Common;
 using Selnevel.elroVo.Editor.Integrate.Editor.ViewModel;
 using Selnevel.elroVo.DocumentModel.Common;
+using Selnevel.elroVo.DocumentModel.DesktopDocumentModel;
 
 namespace Selnevel.elroVo.Editor.Binder.Editor.AgentClient.DocumentEdit
 {

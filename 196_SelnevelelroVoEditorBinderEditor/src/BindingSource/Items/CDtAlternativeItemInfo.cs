@@ -7,7 +7,6 @@ using Selnevel.elroVo.Binder.Common;
 using Selnevel.elroVo.Editor.Binder.Editor.BindingSource;
 using Selnevel.elroVo.Editor.Binder.Editor.CustomControl;
 using Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade.Utility;
-using Selnevel.elroVo.Editor.Integrate.Editor.Common.UserInterface;
 
 #endregion iWDT参照
 namespace Selnevel.elroVo.Editor.Binder.Editor.BindingSource.Items

@@ -1,4 +1,3 @@
-using Selnevel.elroVo.Editor.Binder.Editor.Logging;
 using System;
 using System.Drawing;
 using System.Globalization;

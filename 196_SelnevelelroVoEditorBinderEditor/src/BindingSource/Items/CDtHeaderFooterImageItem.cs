@@ -55,7 +55,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.BindingSource.Items
         public const CDtHeaderFooterPosition.DtHeaderFooterImageScalingType HEADER_FOOTER_IMAGE_DEFAULT_SCALING_TYPE = CDtHeaderFooterPosition.DtHeaderFooterImageScalingType.OriginalSize;
 
         /// <summary>Default value of drawing data type</summary>
-        public const CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType HEADER_FOOTER_IMAGE_DEFAULT_DRAWING_DATA_TYPE = CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.File;
+        public const CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType HEADER_FOOTER_IMAGE_DEFAULT_DRAWING_DATA_TYPE = CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.Image;
 
         /// <summary>Default value of scaling setting</summary>
         public const int HEADER_FOOTER_IMAGE_DEFAULT_SCALE = 100;

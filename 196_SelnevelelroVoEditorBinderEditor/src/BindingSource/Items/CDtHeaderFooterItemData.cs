@@ -8,7 +8,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.BindingSource.Items
     /// <summary>
     /// Header/Footerアイテムのデータを持つクラスを表します。
     /// </summary>
-    public class CDtHeaderFooterItemData : CDtPrintSettingsBasicItemData, Editor.Integrate.Editor.Controls.Common.IBindingSeparatorComboBoxData
+    public class CDtHeaderFooterItemData : CDtPrintSettingsBasicItemData, Selnevel.elroVo.Editor.Integrate.Editor.Controls.Common.IBindingSeparatorComboBoxData
     {
         /// <summary>
         /// Header/Footerアイテムの種類を取得または設定します。

@@ -3,12 +3,7 @@ using System.Text;
 using System.Windows;
 using Selnevel.elroVo.CommonUI.Controls.Common;
 using Selnevel.elroVo.CommonUI.MVVMToolKit.Command;
-using Selnevel.elroVo.CommonUI.MVVMToolKit.Object;
-using Selnevel.elroVo.Editor.Binder.Editor.SheetBinding;
-using Selnevel.elroVo.Editor.Binder.Editor.Utility;
 using Selnevel.elroVo.Editor.Integrate.Editor.Controls.Common;
-using Selnevel.elroVo.Editor.Integrate.Editor.Controls.MenuBinding;
-using Selnevel.elroVo.Editor.Integrate.Editor.CommonProcessor.Command;
 
 namespace Selnevel.elroVo.Editor.Binder.Editor.BindingSource.Items
 {

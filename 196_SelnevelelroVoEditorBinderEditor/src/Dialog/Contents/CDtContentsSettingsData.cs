@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using Selnevel.elroVo.Binder.Common;
 using Selnevel.elroVo.Editor.Binder.Editor.BindingSource;
-using Selnevel.elroVo.Editor.Binder.Editor.BindingSource.Interfaces;
 using Selnevel.elroVo.Editor.Binder.Editor.BindingSource.Items;
 
 namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.Contents

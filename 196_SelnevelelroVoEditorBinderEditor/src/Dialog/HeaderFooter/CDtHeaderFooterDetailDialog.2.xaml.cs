@@ -12,8 +12,6 @@ using Selnevel.elroVo.Editor.Binder.Editor.BindingSource.Items;
 using Selnevel.elroVo.Editor.Binder.Editor.Dialog.PrintTemplate;
 using Selnevel.elroVo.Editor.Integrate.Common;
 using Selnevel.elroVo.Editor.Integrate.Editor.Controls;
-using Selnevel.elroVo.Editor.Integrate.Editor.Model;
-using Selnevel.elroVo.Utility.Print;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Editor.Integrate.CommonProcessor;
 using Selnevel.elroVo.Editor.Binder.Editor.ViewModel;

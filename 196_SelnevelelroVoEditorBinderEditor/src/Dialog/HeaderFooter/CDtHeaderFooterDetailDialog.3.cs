@@ -5,9 +5,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
     using Selnevel.elroVo.Editor.Binder.Editor.BindingSource.Items;
     using Selnevel.elroVo.Editor.Binder.Editor.ViewModel;
     using Selnevel.elroVo.Editor.Integrate.Common;
-    using Selnevel.elroVo.Editor.Integrate.Editor.Manager.Action;
     using Selnevel.elroVo.Editor.Integrate.Editor.Controls;
-    using Selnevel.elroVo.Library.UI.Resources;
     using System;
     using System.Collections.Generic;
     using System.Globalization;

@@ -9,7 +9,6 @@ using Selnevel.elroVo.CommonUI.MVVMToolKit;
 using Selnevel.elroVo.Editor.Integrate.Common;
 using Selnevel.elroVo.Editor.Integrate.Editor.Controls;
 using Selnevel.elroVo.Editor.Binder.Editor;
-using Selnevel.elroVo.DocumentModel.BinderLibraryHandler;
 
 namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
 {

@@ -7,17 +7,12 @@ using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Common.SystemSettings;
 using Selnevel.elroVo.Common.Utility;
 using Selnevel.elroVo.Editor.Integrate.CommonUI;
-using Selnevel.elroVo.Editor.Integrate.Common.CommonProcessor;
 using Selnevel.elroVo.Editor.Integrate.CommonUI.Controls;
 using Selnevel.elroVo.Editor.Integrate.CommonUI.Controls.Common;
 using Selnevel.elroVo.Editor.Integrate.Common;
 using Selnevel.elroVo.Editor.Integrate.Editor.Controls;
 using Selnevel.elroVo.Editor.Integrate.Editor.Controls.Common;
-using Selnevel.elroVo.Editor.Integrate.Editor.Binder;
 using Selnevel.elroVo.Editor.Integrate.Editor;
-using Selnevel.elroVo.Library.UI.Common;
-using Common.Exception;
-using MessageBoxImage = Selnevel.elroVo.Library.UI.Common.MessageBoxImage;
 using Selnevel.elroVo.Common.FontManager;
 
 namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter

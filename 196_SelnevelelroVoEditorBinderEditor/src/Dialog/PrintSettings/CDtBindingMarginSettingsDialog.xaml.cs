@@ -8,7 +8,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Selnevel.iW.Common.Library.Data;
 using Selnevel.iW.Common.Library.Log;
-using Selnevel.iW.Common.Library.ResourceManager;
 using Selnevel.elroVo.Binder.Common;
 using Selnevel.elroVo.Editor.Binder.Editor.BindingSource;
 using Selnevel.elroVo.Editor.Binder.Editor.ViewModel;

@@ -4,11 +4,8 @@ using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows.Media;
 
-using Selnevel.elroVo.Editor.Binder.Editor.Binding;
-using Selnevel.elroVo.Editor.Integrate.Common.SidePane;
 
 using Selnevel.elroVo.Common.FontManager;
-using Selnevel.elroVo.Common.FontManager.BindingSource;
 
 using Selnevel.elroVo.Common.SystemSettings;
 using Selnevel.elroVo.Editor.Binder.Editor.BindingSource.Items;

@@ -8,9 +8,6 @@ using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandler.Ex
 using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandler.Extra.Element;
 using Selnevel.elroVo.Editor.Binder.Editor.BindingSource.Items;
 using Selnevel.elroVo.Editor.Binder.Editor.Resources;
-using Selnevel.elroVo.Editor.Integrate.CommonProcessor.ViewModel.Items;
-using Selnevel.elroVo.Editor.Integrate.CommonUI.DocumentProperty.Binder.ViewModel;
-using Selnevel.elroVo.Editor.Integrate.CommonUI.DocumentProperty.ViewModel;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -194,46 +194,6 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
             return imageInformationData;
         }
 
-        /// <summary>
-        /// 指定ページの印刷面プレビュー取得
-        /// </summary>
-        /// <param name="i_imageInformation">印刷面画像情報</param>
-        /// <param name="i_cancellationToken">プレビュー画像描画キャンセル</param>
-        /// <param name="o_warning">警告情報</param>
-        /// <returns>指定ページの印刷面プレビュー</returns>
-        internal ImageSource GetPrintPagePreview(CDtImageInformation i_imageInformation, CancellationToken i_cancellationToken, ref DtPageImageWarning o_warning)
-        {
-            // Declared outside the try so the end log in finally can report it. It is null there
-            // if the model call threw.
-            ImageSource pagePreview = null;
-            try
-            {
-                CDtDefines.Logger.LogFunctionStart(nameof(CDtModelFacade) + "." + nameof(GetPrintPagePreview),
-                                                "Argument1 = {0} : Argument2 = {1}", nameof(CDtImageInformation),
-                                                 i_cancellationToken);
-
-                DtPageImageWarning warning = DtPageImageWarning.None;
-
-                // C# does not allow a ref or out parameter to be captured in a lambda. The warning
-                // is therefore written to a local and copied to o_warning afterwards.
-                Action action = () =>
-                {
-                    // 印刷面画像情報の印刷面プレビュー取得
-                    pagePreview = this.DesktopDocumentModel.GetPreviewImageSource(i_imageInformation, i_cancellationToken, out warning);
-                };
-                CDtModelTaskFactory.RunNew(this.DesktopDocumentModel.TaskScheduler, action);
-
-                // o_warning is assigned only when RunNew returns normally. If the model call
-                // throws, the caller's value is left as it was.
-                o_warning = warning;
-                return pagePreview;
-            }
-            finally
-            {
-                CDtDefines.Logger.LogFunctionEnd(nameof(CDtModelFacade) + "." + nameof(GetPrintPagePreview),
-                                              "Return = {0}", pagePreview);
-            }
-        }
         #endregion
 
         /// <summary>

@@ -1,6 +1,6 @@
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Binder.Common;
-using Selnevel.elroVo.Binder.Common.CDtConflictResultSet;
+using static Selnevel.elroVo.Binder.Common.CDtConflictResultSet;
 using Selnevel.elroVo.Binder.PrintTemplate;
 using Selnevel.elroVo.DocumentModel.Common;
 using Selnevel.elroVo.DocumentModel.DesktopDocumentModel;
@@ -10,9 +10,7 @@ using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandler.Ex
 using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandler.Handler.Conflict;
 using Selnevel.elroVo.Editor.Binder.Editor.BindingSource.Items;
 using Selnevel.elroVo.Editor.Integrate.CommonUI;
-using Selnevel.elroVo.Editor.Integrate.CommonUI.FacadeAgent.Facade;
 using Selnevel.elroVo.Editor.Integrate.Common;
-using Selnevel.elroVo.Editor.Integrate.Common.DataHandler.DocumentFile;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

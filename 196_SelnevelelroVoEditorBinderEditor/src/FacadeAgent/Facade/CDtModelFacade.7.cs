@@ -9,24 +9,10 @@ using Selnevel.iW.Common.Exception;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Binder.Common;
 using Selnevel.elroVo.Binder.Preview;
-using Selnevel.elroVo.Common.LineInformationList;
-using Selnevel.elroVo.DocumentModel.BinderLibraryHandler.MRBinderLib;
 using Selnevel.elroVo.DocumentModel.Common;
-using Selnevel.elroVo.DocumentModel.Common.ChangeEvent;
-using Selnevel.elroVo.DocumentModel.Common.Events;
-using Selnevel.elroVo.DocumentModel.Common.Functions;
 using Selnevel.elroVo.DocumentModel.Common.Tasks;
 using Selnevel.elroVo.DocumentModel.DesktopDocumentModel;
-using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderDocument;
 using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandler.Extra.Element;
-using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.ChangeEvent;
-using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.DataObject;
-using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.DtColor;
-using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.DtMessage;
-using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Extra.BaseInformation;
-using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Extra.Resource.Common;
-using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Extra.Resource.DesktopBinderExtra.Framework;
-using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Functions;
 using Selnevel.elroVo.Library.UI;
 
 namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
@@ -369,7 +355,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
         /// <param name="i_cancellationToken">キャンセレーショントークン</param>
         /// <param name="o_warning">ページイメージ警告</param>
         /// <returns>印刷ページプレビュー</returns>
-        public ImageSource GetPrintPagePreview(CDtImageInformation i_imageInformation, CancellationToken i_cancellationToken, out DtPageImageWarning o_warning)
+        public ImageSource GetPrintPagePreview(CDtImageInformation i_imageInformation, CancellationToken i_cancellationToken, ref DtPageImageWarning o_warning)
         {
             // Stays null when cancellation was already requested or when the requested pages lie
             // beyond the document, so callers must handle a null preview.
@@ -408,7 +394,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
                         {
                             // Rendering writes the local warning, and that value is copied to
                             // o_warning only after the scheduled action has returned.
-                            pagePreview = BinderSettings.GetPrintPagePreview(i_imageInformation, i_cancellationToken, out warning);
+                            pagePreview = BinderSettings.GetPrintPagePreview(i_imageInformation, i_cancellationToken, ref warning);
                         }
                     }
                 };

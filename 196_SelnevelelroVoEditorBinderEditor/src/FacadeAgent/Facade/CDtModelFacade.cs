@@ -97,42 +97,6 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
         }
 
         /// <summary>
-        /// DtModel::Undoをラップしています.
-        /// </summary>
-        /// <returns></returns>
-        internal CDtChangeResultSet Undo()
-        {
-            // Callers get null here if the action never assigns the change set, so check it before
-            // use.
-            CDtChangeResultSet changeResultSet = null;
-
-            Action doUndoAction = () =>
-            {
-                changeResultSet = DesktopDocumentModel.Undo();
-            };
-            CDtModelTaskFactory.RunNew(DesktopDocumentModel.TaskScheduler, doUndoAction);
-
-            return changeResultSet;
-        }
-
-        /// <summary>
-        /// DtModel::Redoをラップしています.
-        /// </summary>
-        /// <returns></returns>
-        internal CDtChangeResultSet Redo()
-        {
-            CDtChangeResultSet changeResultSet = null;
-
-            Action doRedoAction = () =>
-            {
-                changeResultSet = DesktopDocumentModel.Redo();
-            };
-            CDtModelTaskFactory.RunNew(DesktopDocumentModel.TaskScheduler, doRedoAction);
-
-            return changeResultSet;
-        }
-
-        /// <summary>
         /// DtModel::GetPageCountをラップしています.
         /// </summary>
         internal int GetPageCount()
@@ -378,101 +342,6 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
 
         #region DtModelEdit::
 
-        internal CDtChangeResultSet InsertBlankPage(CDtCompositionPlace i_toPagePosition, double i_pageWidth, double i_pageHeight)
-        {
-            CDtChangeResultSet changeResultSet = null;
-
-            Action doInsertBlankPage = () =>
-            {
-                changeResultSet = BinderDocumentEdit.InsertBlankPage(i_toPagePosition, i_pageWidth, i_pageHeight);
-            };
-            CDtModelTaskFactory.RunNew(DesktopDocumentModel.TaskScheduler, doInsertBlankPage);
-
-            return changeResultSet;
-        }
-
-        internal CDtChangeResultSet DeleteChapters(IList<Int32> i_chpaterIndexList)
-        {
-            CDtChangeResultSet changeResultSet = null;
-
-            Action doDeleteChapter = () =>
-            {
-                changeResultSet = BinderDocumentEdit.DeleteChapters(i_chpaterIndexList);
-            };
-            CDtModelTaskFactory.RunNew(DesktopDocumentModel.TaskScheduler, doDeleteChapter);
-
-            return changeResultSet;
-        }
-
-        internal CDtChangeResultSet DividePages(IList<Int32> i_dividePageIndexList)
-        {
-            CDtChangeResultSet changeResult = null;
-
-            Action doDividePages = () =>
-            {
-                changeResult = BinderDocumentEdit.DividePages(i_dividePageIndexList);
-            };
-            CDtModelTaskFactory.RunNew(DesktopDocumentModel.TaskScheduler, doDividePages);
-
-            return changeResult;
-        }
-
-        internal CDtChangeResultSet InsertNewChapter(Int32 i_toChapterIndex, String i_chapterName)
-        {
-            CDtChangeResultSet changeResult = null;
-
-            Action doInsertNewChapter = () =>
-            {
-                changeResult = BinderDocumentEdit.InsertNewChapter(i_toChapterIndex, i_chapterName);
-            };
-            CDtModelTaskFactory.RunNew(DesktopDocumentModel.TaskScheduler, doInsertNewChapter);
-
-            return changeResult;
-        }
-
-        internal CDtChangeResultSet RenameChapter(Int32 i_targetChapterIndex, String i_chapterName)
-        {
-            CDtChangeResultSet changeResultSet = null;
-
-            Action doRenameChapter = () =>
-            {
-                changeResultSet = BinderDocumentEdit.RenameChapter(i_targetChapterIndex, i_chapterName);
-            };
-            CDtModelTaskFactory.RunNew(DesktopDocumentModel.TaskScheduler, doRenameChapter);
-
-            return changeResultSet;
-        }
-
-        /// <summary>
-        /// The callback goes to the model unchanged. This facade never calls it, so when and on
-        /// which thread it runs is up to UpdateContents.
-        /// </summary>
-        internal CDtChangeResultSet UpdateContents(Int32 i_chapterIndex, IDtContentsInformation i_contentsInformation, Action<Boolean> i_drawCharactersResultMethod)
-        {
-            CDtChangeResultSet changeResult = null;
-
-            Action doUpdateContentsAction = () =>
-            {
-                changeResult = BinderDocumentEdit.UpdateContents(i_chapterIndex, i_contentsInformation, i_drawCharactersResultMethod);
-            };
-            CDtModelTaskFactory.RunNew(DesktopDocumentModel.TaskScheduler, doUpdateContentsAction);
-
-            return changeResult;
-        }
-
-        internal CDtChangeResultSet DivideChapter(Int32 i_pageIndex, String i_chapterName)
-        {
-            CDtChangeResultSet changeResultSet = null;
-
-            Action doDivideChapter = () =>
-            {
-                changeResultSet = BinderDocumentEdit.DivideChapter(i_pageIndex, i_chapterName);
-            };
-            CDtModelTaskFactory.RunNew(DesktopDocumentModel.TaskScheduler, doDivideChapter);
-
-            return changeResultSet;
-        }
-
         #endregion
 
         #region ClipboardCompositionService
@@ -545,88 +414,6 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
             return changeResultSet;
         }
 
-        internal CDtChangeResultSet MergeObjectLayout(CDtMergeObjectLayoutInfo i_mergeObjectLayoutInfo, CancellationToken i_cancellationToken)
-        {
-            CDtChangeResultSet changeResultSet = null;
-
-            Action doPasteAction = () =>
-            {
-                // The token is passed straight to the model. This facade never checks it, so
-                // whether and when cancellation takes effect depends on MergeObjectLayout.
-                changeResultSet = BinderSettings.MergeObjectLayout(i_mergeObjectLayoutInfo, i_cancellationToken);
-            };
-            CDtModelTaskFactory.RunNew(DesktopDocumentModel.TaskScheduler, doPasteAction);
-
-            return changeResultSet;
-        }
-
-        internal CDtChangeResultSet CloneChapters(IList<Int32> i_sourceChapterIndexList, Int32 i_toChapterIndex)
-        {
-            CDtChangeResultSet changeResultSet = null;
-
-            Action doClonePages = () =>
-            {
-                changeResultSet = BinderDocumentEdit.CloneChapters(i_sourceChapterIndexList, i_toChapterIndex);
-            };
-            CDtModelTaskFactory.RunNew(DesktopDocumentModel.TaskScheduler, doClonePages);
-
-
-            return changeResultSet;
-        }
-
-        internal CDtChangeResultSet ClonePages(IList<Int32> i_sourcePageIndexList, CDtCompositionPlace i_toPagePosition)
-        {
-            CDtChangeResultSet changeResultSet = null;
-
-            Action doClonePages = () =>
-            {
-                changeResultSet = BinderDocumentEdit.ClonePages(i_sourcePageIndexList, i_toPagePosition);
-            };
-            CDtModelTaskFactory.RunNew(DesktopDocumentModel.TaskScheduler, doClonePages);
-
-
-            return changeResultSet;
-        }
-
-        internal CDtChangeResultSet MoveChapters(IList<Int32> i_sourceChapterIndexList, Int32 i_toChapterIndex)
-        {
-            CDtChangeResultSet changeResultSet = null;
-
-            Action doMovePages = () =>
-            {
-                // These console lines run on the scheduler's thread and bracket only the model
-                // call, not the wait in RunNew.
-                Console.WriteLine("[FacadeAgent/CDtModelFacade/MoveChapters] 始");
-
-                changeResultSet = BinderDocumentEdit.MoveChapters(i_sourceChapterIndexList, i_toChapterIndex);
-
-                Console.WriteLine("[FacadeAgent/CDtModelFacade/MoveChapters] 終");
-
-            };
-            CDtModelTaskFactory.RunNew(DesktopDocumentModel.TaskScheduler, doMovePages);
-
-            return changeResultSet;
-        }
-
-        internal CDtChangeResultSet MovePages(IList<Int32> i_sourcePageIndexList, CDtCompositionPlace i_toPagePosition)
-        {
-
-            CDtChangeResultSet changeResultSet = null;
-
-            Action doMovePages = () =>
-            {
-                Console.WriteLine("[FacadeAgent/CDtModelFacade/MovePages] 始");
-
-                changeResultSet = BinderDocumentEdit.MovePages(i_sourcePageIndexList, i_toPagePosition);
-
-                Console.WriteLine("[FacadeAgent/CDtModelFacade/MovePages] 終");
-
-            };
-            CDtModelTaskFactory.RunNew(DesktopDocumentModel.TaskScheduler, doMovePages);
-
-            return changeResultSet;
-        }
-
         /// <summary>
         /// The index list is read as chapter or page indexes according to i_kind.
         /// </summary>
@@ -637,22 +424,6 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
                 BinderDocumentEdit.ExportPortionDocument(i_directory, i_kind, i_compositionIndexList);
             };
             CDtModelTaskFactory.RunNew(DesktopDocumentModel.TaskScheduler, doExportPortionDocument);
-        }
-
-        /// <summary>
-        /// The returned change set is null if the action never assigns it.
-        /// </summary>
-        internal CDtChangeResultSet ImportPortionDocument(String i_directory, CDtCompositionPlace i_toPosition)
-        {
-            CDtChangeResultSet changeResultSet = null;
-
-            Action doImportPortionDocument = () =>
-            {
-                changeResultSet = BinderDocumentEdit.ImportPortionDocument(i_directory, i_toPosition);
-            };
-            CDtModelTaskFactory.RunNew(DesktopDocumentModel.TaskScheduler, doImportPortionDocument);
-
-            return changeResultSet;
         }
 
         #endregion

@@ -7,7 +7,6 @@ using System.Threading;
 
 using Selnevel.elroVo.DocumentModel.Common;
 using Selnevel.elroVo.DocumentModel.Common.Import;
-using Selnevel.elroVo.DocumentModel.BinderLibraryHandler;
 
 namespace Selnevel.elroVo.Editor.Binder.Editor.Processor.Import
 {

@@ -1,6 +1,5 @@
 using Selnevel.iW.Common.Exception;
 using Selnevel.elroVo.Editor.Binder.Editor.CustomControl;
-using Selnevel.elroVo.Editor.Binder.Editor.Undefined;
 using Selnevel.elroVo.Editor.Binder.Editor.ViewModel;
 using Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Dialog;
 using Selnevel.elroVo.Editor.Integrate.Editor.Common;

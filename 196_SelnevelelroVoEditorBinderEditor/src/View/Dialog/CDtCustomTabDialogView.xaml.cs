@@ -2,7 +2,6 @@ using Selnevel.elroVo.Editor.Integrate.Editor.Controls;
 using System.Windows.Controls;
 using Selnevel.iW.Common.Exception;
 using Selnevel.elroVo.Editor.Binder.Editor.CustomControl;
-using Selnevel.elroVo.Editor.Binder.Editor.Undefined;
 using Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Dialog;
 using System.ComponentModel;
 using System.Windows;

@@ -8,7 +8,6 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.CommonUI.Controls;
-using Selnevel.elroVo.Editor.Binder.Editor.Common;
 using Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane;
 using Selnevel.elroVo.Editor.Integrate.Editor.Common;
 

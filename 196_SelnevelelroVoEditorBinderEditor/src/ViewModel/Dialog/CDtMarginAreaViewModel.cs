@@ -8,7 +8,6 @@ using System.Windows.Media;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Binder.Common;
 using Selnevel.elroVo.Editor.Binder.Editor.BindingSource;
-using Selnevel.elroVo.Editor.Binder.Editor.CommonProcess;
 
 namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Dialog
 {

@@ -1,7 +1,6 @@
 using Selnevel.elroVo.Binder.Common;
 using Selnevel.elroVo.DocumentModel.Common.Exceptions;
 using Selnevel.elroVo.Editor.Binder.Editor.BindingSource;
-using Selnevel.elroVo.Editor.Binder.Editor.Resource;
 using Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Utility;
 using System;
 using System.Collections.Generic;

@@ -4,12 +4,10 @@ using Selnevel.elroVo.Binder.Common;
 using Selnevel.elroVo.Editor.Binder.Editor.BindingSource;
 using Selnevel.elroVo.Editor.Binder.Editor.BindingSource.Items;
 using Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent;
-using Selnevel.elroVo.Editor.Binder.Editor.ViewModel.FormItem;
 using Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Selection;
 using Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Utility;
 using Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane;
 using Selnevel.elroVo.DocumentModel.Common;
-using Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Misc;
 
 namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Dialog
 {

@@ -17,6 +17,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.DragDrop
     using Selnevel.elroVo.Editor.Integrate.Editor;
     using Selnevel.elroVo.Editor.Integrate.Editor.Common;
     using Selnevel.elroVo.Editor.Integrate.Editor.Exceptions;
+    using CDtDefines = Selnevel.elroVo.Editor.Binder.Editor.CDtDefines;
 
     /// <summary> Drag&amp;Drop using Document item helper class. </summary>
     internal static class CDtDocumentItemDragDropHelper

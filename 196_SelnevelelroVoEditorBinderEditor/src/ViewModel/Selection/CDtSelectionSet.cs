@@ -4,7 +4,6 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Selection
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
 
-    using Selnevel.elroVo.Editor.Binder.Model.SettingsModel;
 
     /// <summary>
     /// 선택한 항목을 대표 알고리즘에 전달하기 위한 데이터 구조체.

@@ -7,6 +7,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Utility
     using Selnevel.iW.Common.Library.Log;
     using Selnevel.elroVo.CommonUI.Controls;
     using Selnevel.elroVo.Editor.Integrate.Editor.Common;
+    using CDtDefines = Selnevel.elroVo.Editor.Binder.Editor.CDtDefines;
 
     /// <summary>
     /// タブカスタムのメッセージの表示を支援する機能を提供します。

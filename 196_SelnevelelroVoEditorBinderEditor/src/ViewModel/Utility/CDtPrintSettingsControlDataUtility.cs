@@ -4,8 +4,6 @@ using System.Globalization;
 using System.Windows;
 using System.Windows.Controls.Ribbon;
 using Selnevel.elroVo.Binder.Common;
-using Selnevel.elroVo.Common.Library;
-using Selnevel.elroVo.CommonProcessShellLib.Exceptions;
 using Selnevel.elroVo.Editor.Binder.Editor.Behavior;
 using Selnevel.elroVo.Editor.Binder.Editor.BindingSource;
 using Selnevel.elroVo.Editor.Binder.Editor.BindingSource.Items;

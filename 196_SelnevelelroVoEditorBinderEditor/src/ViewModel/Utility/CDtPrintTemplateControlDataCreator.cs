@@ -9,7 +9,7 @@ using System.Windows.Threading;
 using Selnevel.iW.Common.Exception;
 
 using Selnevel.elroVo.Binder.Common;
-using Selnevel.elroVo.Binder.Common.CDtConflictResultSet;
+using static Selnevel.elroVo.Binder.Common.CDtConflictResultSet;
 using Selnevel.elroVo.Binder.Common.PrintSettings;
 using Selnevel.elroVo.Binder.PrintTemplate;
 

@@ -7,7 +7,6 @@ using Selnevel.elroVo.CommonUI.MVVMToolKit.Behavior;
 using Selnevel.elroVo.Editor.Binder.Editor.ViewModel.DragDrop;
 using Selnevel.elroVo.Editor.Binder.Editor.View.WorkPane;
 using Selnevel.elroVo.Editor.Integrate.Common;
-using Selnevel.elroVo.Editor.Integrate.Common.Parameters;
 using Selnevel.elroVo.Editor.Integrate.DocumentImport;
 using Selnevel.elroVo.Editor.Integrate.Editor.Common;
 using Selnevel.elroVo.Editor.Integrate.Editor.Configuration;

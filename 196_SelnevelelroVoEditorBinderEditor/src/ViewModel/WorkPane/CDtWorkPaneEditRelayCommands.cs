@@ -6,8 +6,6 @@ using Selnevel.elroVo.CommonUI.MVVMToolKit;
 using Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component;
 using Selnevel.elroVo.Editor.Integrate.Editor.Common;
 using Selnevel.elroVo.Editor.Integrate.Editor.Configuration;
-using Selnevel.elroVo.Editor.Integrate.Editor.DocumentManagement.Common.DocumentModel;
-using Selnevel.elroVo.Editor.Integrate.Editor.DocumentManagement.DocumentModel;
 using Selnevel.elroVo.Editor.Integrate.Editor.ViewModel;
 using System.Windows;
 

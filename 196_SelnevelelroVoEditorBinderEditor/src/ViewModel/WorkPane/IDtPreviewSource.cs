@@ -1,7 +1,5 @@
 using Selnevel.elroVo.Binder.Common;
 using Selnevel.elroVo.Binder.Preview;
-using Selnevel.elroVo.Editor.Binder.Editor.Common;
-using Selnevel.elroVo.Editor.Binder.Editor.Common.Plugin;
 using Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Selection;
 
 namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane

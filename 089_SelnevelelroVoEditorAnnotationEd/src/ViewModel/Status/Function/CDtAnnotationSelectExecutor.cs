@@ -10,10 +10,8 @@ using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 using Selnevel.elroVo.Editor.Annotation.DataConvert;
 using Selnevel.elroVo.Editor.Annotation.Editor.Command;
 using Selnevel.elroVo.Editor.Annotation.Editor.Common;
-using Selnevel.elroVo.Editor.Annotation.Editor.Executor.DispatcherRequest;
 using Selnevel.elroVo.Editor.Annotation.Editor.Manager;
 using Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation;
-using Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.ModeInfo;
 using Selnevel.elroVo.Editor.Annotation.FileControl.AnnotationSettings;
 
 

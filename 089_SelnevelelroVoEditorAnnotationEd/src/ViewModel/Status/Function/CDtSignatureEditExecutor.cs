@@ -9,7 +9,6 @@ using System.Security.Cryptography.X509Certificates;
 using System.Windows;
 using System.Windows.Controls;
 using Selnevel.iW.Common.Library.Log;
-using Selnevel.elroVo.Browser.Common.CommonWPF;
 using Selnevel.elroVo.DocumentModel.Common;
 using Selnevel.elroVo.DocumentModel.Common.Exceptions;
 using Selnevel.elroVo.DocumentModel.DesktopDocumentModel;

@@ -5,7 +5,6 @@ using Selnevel.elroVo.DocumentModel.Common.Exceptions;
 using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandler;
 using Selnevel.elroVo.Editor.Binder.Editor.AgentClient.DocumentEdit;
 using Selnevel.elroVo.Editor.Binder.Editor.Dialog.Contents;
-using Selnevel.elroVo.Editor.Binder.Editor.Dialog.Settings;
 using Selnevel.elroVo.Editor.Binder.Editor.Processor;
 using Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Selection;
 using Selnevel.elroVo.Editor.Integrate.Editor.Common;

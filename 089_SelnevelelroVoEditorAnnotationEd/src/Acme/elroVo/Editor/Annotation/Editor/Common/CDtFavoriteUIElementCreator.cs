@@ -1,8 +1,8 @@
-using Acme.elroVo.DocumentModel.PDFModel.PDFModelCommon;
-using Acme.elroVo.Editor.Annotation.DataConvert;
-using Acme.elroVo.Editor.Annotation.Editor.View.Annotation;
-using Acme.elroVo.Editor.Annotation.Editor.ViewModel.Annotation;
-using Acme.elroVo.Editor.Annotation.FileControl.AnnotationSettings;
+using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
+using Selnevel.elroVo.Editor.Annotation.DataConvert;
+using Selnevel.elroVo.Editor.Annotation.Editor.View.Annotation;
+using Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation;
+using Selnevel.elroVo.Editor.Annotation.FileControl.AnnotationSettings;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,7 +11,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 
-namespace Acme.elroVo.Editor.Annotation.Editor.Common
+namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
 {
     /// <summary>
     /// お気に入りパネル用のシェイプ要素を生成クラスです。
@@ -362,7 +362,7 @@ namespace Acme.elroVo.Editor.Annotation.Editor.Common
                         textThunm.DataContext = textAnnoViewModel;
                         // Size change requests raised during layout go to the copied view model,
                         // not to the favourite's view model.
-                        textThunm.ThumbSizeChangeRequest += new EventHandler<Acme.elroVo.Editor.Annotation.Editor.Controls.CDtThumbSizeChangeRequestEventArgs>(textAnnoViewModel.ChangeAnnotationSize);
+                        textThunm.ThumbSizeChangeRequest += new EventHandler<Selnevel.elroVo.Editor.Annotation.Editor.Controls.CDtThumbSizeChangeRequestEventArgs>(textAnnoViewModel.ChangeAnnotationSize);
 
                         textThunm.Style = Application.Current.FindResource("TextAnnotationThumbBindingStyle") as Style;
 
