@@ -8,6 +8,9 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor
     [Flags]
     public enum DtFixEditingResult
     {
+        /// <summary>なし (確定する編集がない)</summary>
+        None = 0x00,
+
         /// <summary>編集を確定した (保存処理を続ける)</summary>
         Edited = 0x01,
 

@@ -28,5 +28,35 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor
 
         /// <summary>レイアウト済み印刷の通知</summary>
         IsNotifyLayoutedPrint = 0x20,
+
+        /// <summary>コピー</summary>
+        Copy = 0x40,
+
+        /// <summary>切り取り</summary>
+        Cut = 0x80,
+
+        /// <summary>貼り付け</summary>
+        Paste = 0x100,
+
+        /// <summary>削除</summary>
+        Delete = 0x200,
+
+        /// <summary>編集モードの切り替え</summary>
+        ModeSwitch = 0x400,
+
+        /// <summary>モードレスダイアログ</summary>
+        NonModalDialog = 0x800,
+
+        /// <summary>保存</summary>
+        Save = 0x1000,
+
+        /// <summary>構造の再解析</summary>
+        ReanalyzeStructure = 0x2000,
+
+        /// <summary>検索</summary>
+        Search = 0x4000,
+
+        /// <summary>パスワード付き文書を開く</summary>
+        OpenPassword = 0x8000,
     }
 }

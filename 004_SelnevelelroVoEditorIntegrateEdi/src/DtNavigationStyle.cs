@@ -7,5 +7,8 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor
     {
         /// <summary>サムネイル</summary>
         Thumbnail,
+
+        /// <summary>編集モード独自 (編集モードのビュー取得処理でタブの内容を作る)</summary>
+        Individual,
     }
 }

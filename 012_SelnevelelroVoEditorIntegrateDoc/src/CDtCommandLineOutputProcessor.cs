@@ -1259,7 +1259,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
 
 				// 全件取り込み中断判定
 				if (result == true &&
-				   i_importResultInfo.HasFlag(DtImportResultInfo.AllResult))
+				   i_importResultInfo.HasFlag(DtImportResultInfo.Fail))
 				{
 					result = false;
 				}
@@ -1341,67 +1341,67 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
 			{
 				outputResult = DtPrintProcessCode.SilentPrintCancelByNeedPieceInfoConversion;
 			}
-			else if (i_importResult.ImportResultInfo.HasFlag(DtImportResultInfo.PasswordProtection))
+			else if (i_importResult.ImportResultInfo.HasFlag(DtImportResultInfo.NeedPassword))
 			{
 				outputResult = DtPrintProcessCode.SilentPrintCancelByPassword;
 			}
 			else if (
-				i_importResult.ImportResultInfo.HasFlag(DtImportResultInfo.AllResult))
+				i_importResult.ImportResultInfo.HasFlag(DtImportResultInfo.Fail))
 			{
 				// When every item failed, the first error picks the code. Unlisted errors become
 				// SilentPrintImportErrorByFailed.
 				switch (i_importResult.FirstErrorResult)
 				{
 					// 一時フォルダに権限がなかった
-					case DtImportResult.WriteNotAccess:
+					case DtImportResult.FailureUnauthorizedAccessError:
 						outputResult = DtPrintProcessCode.SilentPrintImportErrorByUnautorizedAccess;
 						break;
 					// 一時ファイルオープンに失敗した
-					case DtImportResult.InputFileNotFound:
+					case DtImportResult.ERROR_FILE_NOT_FOUND:
 						outputResult = DtPrintProcessCode.SilentPrintImportErrorByFileNotFound;
 						break;
 					// 非対応拡張子
-					case DtImportResult.ProcessNotSupport:
+					case DtImportResult.ERROR_INVALID_FORMAT:
 						outputResult = DtPrintProcessCode.SilentPrintImportErrorByNotSupported;
 						break;
 					// preview処理に失敗
-					case DtImportResult.PreviewProcessError:
+					case DtImportResult.ConvertFileError:
 						outputResult = DtPrintProcessCode.SilentPrintImportErrorByFailed;
 						break;
 					// レンダリングプロセスが無い。
-					case DtImportResult.RenderingProcessIsNothing:
+					case DtImportResult.FailureApplicationNotInstalled:
 						outputResult = DtPrintProcessCode.SilentPrintImportErrorByWriterNotFound;
 						break;
 					// レンダリングプロセスが処理中
-					case DtImportResult.RenderingProcessIsBusy:
+					case DtImportResult.FailureApplicationIsBusy:
 						outputResult = DtPrintProcessCode.SilentPrintImportErrorByBusyWriter;
 						break;
 					// 対処するプリビューファイルのオープンに失敗
-					case DtImportResult.PreviewFileOpenError:
+					case DtImportResult.FailureAlreadyOpenedDocFile:
 						outputResult = DtPrintProcessCode.SilentPrintImportErrorByAlreadyOpened;
 						break;
 					// ファイル名がMAXパス長をこえている
-					case DtImportResult.MaximumPathError:
+					case DtImportResult.FailurePathTooLong:
 						outputResult = DtPrintProcessCode.SilentPrintImportErrorByOverMaxPath;
 						break;
 					// 頁数上限エラー
-					case DtImportResult.MaximumPageSizeError:
+					case DtImportResult.FailureObjectNumberTooLarge:
 						outputResult = DtPrintProcessCode.SilentPrintImportErrorByObjectOver;
 						break;
 					// セキュリティを含んだ情報
-					case DtImportResult.SecurityAttribute:
+					case DtImportResult.WarningSecurity:
 						outputResult = DtPrintProcessCode.SilentPrintImportErrorByUnsupportedSecurityPdf;
 						break;
 					// ページサイズ上限エラー(危険なファイル)
-					case DtImportResult.MaximumPageSizeError2:
+					case DtImportResult.SPdfLimitPageSizeError:
 						outputResult = DtPrintProcessCode.SilentPrintImportErrorByOverMaxPageSize;
 						break;
 					// ドットネットプログラミング環境
-					case DtImportResult.NotInstallNet:
+					case DtImportResult.ModuleMissing:
 						outputResult = DtPrintProcessCode.SilentPrintImportErrorByDotNetProgrammingSupportIsNotInstalled;
 						break;
 					// ファイルアクセス失敗(中断ボタン押下時の再ログを抑止するのが目的)
-					case DtImportResult.OverwriteError_InputFileWriteAccess:
+					case DtImportResult.WriteError:
 						outputResult = DtPrintProcessCode.SilentPrintImportErrorByFileAccessFailed;
 						break;
 					default:

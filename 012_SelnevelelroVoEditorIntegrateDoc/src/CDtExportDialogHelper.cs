@@ -111,8 +111,8 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
                         // here the caller owns it and must dispose it.
                         result.CabinetSaveDlg = dlg;
 
-                        // Any target other than Local is first written to a temporary folder.
-                        if (dlg.ExportType != DtDetailSettingsControlType.Local)
+                        // Any type other than None (a converted export, not the native file) is first written to a temporary folder.
+                        if (dlg.ExportType != DtDetailSettingsControlType.None)
                         {
                             result.IsTempDirectory = true;
                         }

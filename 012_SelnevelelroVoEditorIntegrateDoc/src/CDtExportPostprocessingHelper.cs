@@ -257,7 +257,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
                 {
                     // This call blocks until the cabinet export returns. An error is shown to the
                     // user and not thrown.
-                    CDtResultData cabinetResult = cabinetDialogUtility.RunExportSync(i_owner, i_libraryFileData, i_exportPathList, DtExportBackgroundWorkerMode.TransactionOnly);
+                    CDtResultData cabinetResult = cabinetDialogUtility.RunExportSync(i_owner, i_libraryFileData, i_exportPathList, DtExportBackgroundWorkerMode.Serial);
 
                     if (cabinetResult.Result == DtResultType.Error)
                     {

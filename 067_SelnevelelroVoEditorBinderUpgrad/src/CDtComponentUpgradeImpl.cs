@@ -426,11 +426,11 @@ namespace Selnevel.elroVo.Editor.Binder.Upgrade
                         // 設定を保存先に書き出し
                         switch (CDtBinderUtility.GetFileTypeForSavePropertys(settingItemKey))
                         {
-                            case DtBinderSettingFileType.UserSettings:
+                            case DtBinderSettingFileType.UserBinderSettings:
                                 // バインダーSettingsファイルに移行する
                                 CDtBinderSystemSettingsManager.SetUserSettingValue(binderSettingsPath, settingItemKey, settingItemValue);
                                 break;
-                            case DtBinderSettingFileType.SystemSettings:
+                            case DtBinderSettingFileType.UserSystemSettings:
                                 // UserConfigファイルに移行する
                                 CDtBinderSystemSettingsManager.SetSystemSettingValue(newFilePath, settingItemKey, settingItemValue);
                                 break;
@@ -589,11 +589,11 @@ namespace Selnevel.elroVo.Editor.Binder.Upgrade
                             try
                             {
                                 // プリントテンプレート移行
-                                CDtPrintTemplate pt = CDtPrintTemplateManager.GetItemFromPath(getPrintTemplatePath, DtGetTemplateItemMode.GetNameAndInformation);
+                                CDtPrintTemplate pt = CDtPrintTemplateManager.GetItemFromPath(getPrintTemplatePath, DtGetTemplateItemMode.Normal);
                                 DtVersionCompareResult compareResult = new DtVersionCompareResult();
 
                                 // 新規登録（ファイル名＝重複を避けるために作成した一意の名前、プリントテンプレートの情報ファイル内の名前は元のもの）
-                                string newFileName = CDtPrintTemplateManager.Import(pt, ref compareResult);
+                                string newFileName = CDtPrintTemplateManager.Import(pt, out compareResult);
                                 // 移行先パス
                                 string newDestFileName = Path.Combine(newDir, newFileName);
 

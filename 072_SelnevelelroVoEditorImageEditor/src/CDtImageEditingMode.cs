@@ -426,7 +426,7 @@ namespace Selnevel.elroVo.Editor.Image.Editor
             // The host calls getWorkPane; each call builds a new view bound to the same cached
             // view model.
             return new CDtWorkPaneInfo(this.EditModeKey, 
-                new GetWorkPaneHandler(getWorkPane), DtWorkPaneStyle.NonScrollSelectColor);
+                new GetWorkPaneHandler(getWorkPane), DtWorkPaneStyle.Manuscript);
         }
 
         /// <summary>
@@ -468,7 +468,7 @@ namespace Selnevel.elroVo.Editor.Image.Editor
             //导航页面选项卡列表
             //Thumbnail导航窗口Tab情报
             CDtNavigationTabInfo thumbnailTabInfo =
-                new CDtNavigationTabInfo(this.EditModeKey, DtNavigationStyle.Scrollable, null, null,
+                new CDtNavigationTabInfo(this.EditModeKey, DtNavigationStyle.Thumbnail, null, null,
                     "ThumbnailNavigationTabItem", Application.Current.TryFindResource("GL_ITE_0002_0014") as string, null);
             // getImageModeNavigationInfoData reads index 0 of this list, so it must never be
             // empty.

@@ -39,6 +39,19 @@ namespace Selnevel.elroVo.Browser.Common
         public const string MESSAGE_VIEW_ITEM_NOT_FOUND_EXCEPTION = "アイテムが存在しません。";
 
         #endregion
+
+        #region メッセージID (CDtBrowserMessageBoxHelper.GetMessageData のキー)
+
+        /// <summary>メッセージID：送信ボタン/ホットフォルダの作成・更新の失敗</summary>
+        public const string MG_BRW_0001 = "MG_BRW_0001";
+
+        /// <summary>メッセージID：送信ボタンの削除の失敗</summary>
+        public const string MG_SND_0017 = "MG_SND_0017";
+
+        /// <summary>メッセージID：送信ボタンのフォルダに文書が残っているため削除できない</summary>
+        public const string MG_SND_0018 = "MG_SND_0018";
+
+        #endregion
     }
 
     /// <summary>Browserモジュールのモジュール情報定数を定義したクラスです。</summary>

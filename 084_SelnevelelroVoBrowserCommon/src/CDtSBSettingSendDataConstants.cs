@@ -48,5 +48,25 @@ namespace Selnevel.elroVo.Browser.Common
         public const string SEND_FORMAT_TYPE_FQDN = "1";
 
         #endregion
+
+        #region 送信先フォルダパス
+
+        /// <summary>
+        /// 送信ボタンの送信先フォルダパスを返します。送信先フォルダ種類がローカルならローカルパス、
+        /// それ以外はサーバパスです。
+        /// </summary>
+        /// <param name="i_sendButtonData">送信ボタン設定</param>
+        /// <returns>送信先フォルダパス</returns>
+        public static string GetSourceFolderPath(CDtSBSettingSendButtonData i_sendButtonData)
+        {
+            if (SEND_FOLDER_TYPE_LOCAL.Equals(i_sendButtonData.SendFolderType))
+            {
+                return i_sendButtonData.LocalFolderPath;
+            }
+
+            return i_sendButtonData.ServerFolderPath;
+        }
+
+        #endregion
     }
 }

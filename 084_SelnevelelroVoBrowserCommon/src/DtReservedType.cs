@@ -35,5 +35,55 @@ namespace Selnevel.elroVo.Browser.Common
         /// 分割ファイルを残さない (PDF分割ダイアログのログ)
         /// </summary>
         NotReserved,
+
+        /// <summary>
+        /// 1ページ単位分割で元ファイルを削除だけ予約する
+        /// </summary>
+        DeleteOnly,
+
+        /// <summary>
+        /// 変換で元ファイルを削除する (DeleteFile が元ファイルを削除する種別)
+        /// </summary>
+        Conversion,
+
+        /// <summary>
+        /// クリップボード経由の操作 (元ファイルを削除しない。PDFコマンドの既定値)
+        /// </summary>
+        Clipboard,
+
+        /// <summary>
+        /// Excel変換
+        /// </summary>
+        Excel,
+
+        /// <summary>
+        /// JPEG変換
+        /// </summary>
+        Jpeg,
+
+        /// <summary>
+        /// TIFF変換
+        /// </summary>
+        TiffConvert,
+
+        /// <summary>
+        /// Officeファイル変換
+        /// </summary>
+        OfficeFile,
+
+        /// <summary>
+        /// ページの反転・結合
+        /// </summary>
+        Bind,
+
+        /// <summary>
+        /// 選択した形式への変換
+        /// </summary>
+        Selected,
+
+        /// <summary>
+        /// ページ抽出
+        /// </summary>
+        Extract,
     }
 }

@@ -74,5 +74,10 @@ namespace Selnevel.elroVo.Browser.Common
         /// プレビューを表示した (プレビュー完了を通知する)
         /// </summary>
         DisplayThumbnail,
+
+        /// <summary>
+        /// インターネット上のライブラリで処理中 (終了処理を続ける)
+        /// </summary>
+        InternetProcess,
     }
 }

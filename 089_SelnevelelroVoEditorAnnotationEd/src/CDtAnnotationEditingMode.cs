@@ -55,7 +55,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
             /// <summary>
             /// ワークペイン情報を生成（ページサムネイル）
             /// </summary>
-            this.WorkPaneInfo = new CDtWorkPaneInfo(this.EditModeKey, this.m_editingModeDelegates.GetWorkPaneDelegate, DtWorkPaneStyle.ThumbnailStyle);
+            this.WorkPaneInfo = new CDtWorkPaneInfo(this.EditModeKey, this.m_editingModeDelegates.GetWorkPaneDelegate, DtWorkPaneStyle.Manuscript);
             // The work pane uses the thumbnail style with the annotation edit preview option.
             this.WorkPaneInfo.PreviewOption = DtWorkPanePreviewOption.AnnotationEditMode;
 
@@ -112,7 +112,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
             /// </summary>
             CDtNavigationTabInfo thumbnailTab = new CDtNavigationTabInfo(
                 this.EditModeKey,
-                DtNavigationStyle.ThumbnailsList,
+                DtNavigationStyle.Thumbnail,
                 null,
                 null,
                 "ThumbnailNavigationTabItem",
@@ -129,7 +129,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
             string createNewTabIconSource = CDtAnnotationEditingMode.NAVI_ANNOTATION_LIST_TAB_HEADER_SOURCE;
             CDtNavigationTabInfo annotationTab = new CDtNavigationTabInfo(
                 editModeKey: this.EditModeKey,
-                style: DtNavigationStyle.BmarkLinkList,
+                style: DtNavigationStyle.Individual,
                 createNavigationDelegate: this.m_editingModeDelegates.GetNavigationAnnotationListDelegate,
                 commandBindingsDelegate: this.m_editingModeDelegates.GetNavigationAnnotationListCommandBindingsDelegate,
                 dataTemplateKey: "AnnotationNavigationTabItem",
@@ -146,7 +146,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
             string createNewTabIconSourceAno = "pack://application:,,,/elroVo.Editor.Annotation.Editor;component/Resources/ImageFiles/tab_seal_list.png";
             CDtNavigationTabInfo annotationTab2 = new CDtNavigationTabInfo(
                 editModeKey: this.EditModeKey,
-                style: DtNavigationStyle.BmarkLinkList,
+                style: DtNavigationStyle.Individual,
                 createNavigationDelegate: this.m_editingModeDelegates.GetNavigationSignatureListDelegate,
                 commandBindingsDelegate: this.m_editingModeDelegates.GetNavigationSignatureListCommandBindingsDelegate,
                 dataTemplateKey: "AnnotationSinatureTabItem",

@@ -46,7 +46,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
             this.WorkPaneInfo = new CDtWorkPaneInfo(
                 this.EditModeKey  //fixed(固定値)
                 , i_editingModeDelegates.GetWorkPaneDelegate  //fixed(固定値)
-                , DtWorkPaneStyle.Normal
+                , DtWorkPaneStyle.Manuscript
             );
 
             // Property pane initialization.
@@ -77,7 +77,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
             CDtNavigationTabInfo navigationTab3Info =
                 new CDtNavigationTabInfo(
                     this.EditModeKey,
-                    DtNavigationStyle.Tree,
+                    DtNavigationStyle.Individual,
                     i_editingModeDelegates.GetNavigationSignatureListDelegate,
                     i_editingModeDelegates.GetNavigationSignatureListCommandBindingsDelegate,
                     "AnnotationSinatureTabItem",
@@ -271,7 +271,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
         {
             get
             {
-                  return DtFunction.Search | DtFunction.OpenPassword | DtFunction.PageOperation;
+                  return DtFunction.Search | DtFunction.OpenPassword | DtFunction.PageEdit;
             }
         }
         #endregion Override method

@@ -80,9 +80,9 @@ namespace Selnevel.elroVo.Editor.Binder.SettingsImportExport
                     // バージョンチェック
                     if (importResultList != null)
                     {
-                        // Compatible here triggers the newer-version warning. Its code is "W" +
+                        // UpperVersion here triggers the newer-version warning. Its code is "W" +
                         // "BSI" + 3, that is "WBSI3".
-                        if (importResultList.Any(i => i.VersionCompareResult == DtVersionCompareResult.Compatible))
+                        if (importResultList.Any(i => i.VersionCompareResult == DtVersionCompareResult.UpperVersion))
                         {
                             CDtMessageBoxUtility.ShowMessageBox(i_ownerWindow, "MG_BND_0138", CDtCommonDefines.EditorNameString, "W" + CDtDefines.MODULE_ID + ((int)CDtDefines.ErrorCode.UpperVersionImortError));
                         }
@@ -158,7 +158,7 @@ namespace Selnevel.elroVo.Editor.Binder.SettingsImportExport
             bool isSameFileExist = false;
             o_importPrintTemplateList = new List<CDtPrintTemplate>();
             // Only user templates are compared, so a file equal to a preset is still imported.
-            var currentPrintTemplateList = CDtPrintTemplateFacade.GetUserList(DtGetTemplateItemMode.GetIcon | DtGetTemplateItemMode.GetThumbnail);
+            var currentPrintTemplateList = CDtPrintTemplateFacade.GetUserList(DtGetTemplateItemMode.Full);
 
             // Only the top folder is listed. Sorting fixes the import order, and with it the order
             // in which new names enter the favourites list.
@@ -179,7 +179,7 @@ namespace Selnevel.elroVo.Editor.Binder.SettingsImportExport
                 }
 
                 //テンプレートを読み込む
-                var result = CDtPrintTemplateFacade.GetItemFromPath(fileName, DtGetTemplateItemMode.GetIcon | DtGetTemplateItemMode.GetThumbnail);
+                var result = CDtPrintTemplateFacade.GetItemFromPath(fileName, DtGetTemplateItemMode.Full);
                 result = CDtPrintTemplateFacade.ComplementPrintTemplate(result);
 
                 // True means no registered template equals this file, so it will be imported.

@@ -3,6 +3,7 @@ using Selnevel.elroVo.Binder.Common;
 using Selnevel.elroVo.DocumentModel;
 using System.Collections.Generic;
 using System.Linq;
+using DesktopDocumentModel = Selnevel.elroVo.DocumentModel.DesktopDocumentModel;
 
 namespace Selnevel.elroVo.Editor.Binder.SettingsImportExport
 {

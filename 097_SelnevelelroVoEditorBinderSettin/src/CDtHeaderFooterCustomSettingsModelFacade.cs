@@ -4,6 +4,7 @@ using Selnevel.elroVo.DocumentModel;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using DesktopDocumentModel = Selnevel.elroVo.DocumentModel.DesktopDocumentModel;
 
 namespace Selnevel.elroVo.Editor.Binder.SettingsImportExport
 {

@@ -260,7 +260,7 @@ namespace Selnevel.elroVo.Editor.Binder.SettingsImportExport
 
                 CDtSIEModelThread.Run(() =>
                 {
-                    var list = CDtPrintTemplateManager.GetFavoriteList(DtGetTemplateItemMode.None);
+                    var list = CDtPrintTemplateManager.GetFavoriteList(DtGetTemplateItemMode.Normal);
                     // Over means strictly greater: with a limit of 20, twenty favourites are not
                     // over and twenty-one are. A null list counts as not over.
                     if (list != null && CDtPrintTemplateConfiguration.MaxGadgetItem < list.Count)

@@ -1179,7 +1179,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     if (DtCommandManagerType.ApplicationCommandManager.Equals(i_commandManagerType))
                     {
                         pluginModuleName = "ApplicationCommandManager";
-                        assemblyQualifiedName = "elroVo.Browser.ApplicationCommand, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null";
+                        assemblyQualifiedName = "elroVo, Culture=neutral, PublicKeyToken=null";
                         typeName = "Selnevel.elroVo.Browser.Command.Application.CDtApplicationCommandManager";
                         // The type is loaded by assembly-qualified name. If the loaded object does
                         // not implement IDtCommandManager, the cast gives null and
@@ -1202,7 +1202,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     else if (DtCommandManagerType.OutputCommandManager.Equals(i_commandManagerType))
                     {
                         pluginModuleName = "OutputCommandManager";
-                        assemblyQualifiedName = "elroVo.Browser.OutputCommand, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null";
+                        assemblyQualifiedName = "elroVo, Culture=neutral, PublicKeyToken=null";
                         typeName = "Selnevel.elroVo.Browser.Command.Output.CDtOutputCommandManager";
                         commandManager = CDtPlugInHelper.CreateInstance(new CDtAssemblyManageData(string.Empty, assemblyQualifiedName, typeName, configParameter, pluginModuleName)) as IDtCommandManager;
                         commandManager.InitializeMember(this);
@@ -1212,7 +1212,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     else if (DtCommandManagerType.InputCommandManager.Equals(i_commandManagerType))
                     {
                         pluginModuleName = "InputCommandManager";
-                        assemblyQualifiedName = "elroVo.Browser.InputCommand, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null";
+                        assemblyQualifiedName = "elroVo, Culture=neutral, PublicKeyToken=null";
                         typeName = "Selnevel.elroVo.Browser.Command.Input.CDtInputCommandManager";
                         commandManager = CDtPlugInHelper.CreateInstance(new CDtAssemblyManageData(string.Empty, assemblyQualifiedName, typeName, configParameter, pluginModuleName)) as IDtCommandManager;
                         commandManager.InitializeMember(this);

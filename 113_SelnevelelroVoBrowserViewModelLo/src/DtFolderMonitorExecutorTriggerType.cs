@@ -29,5 +29,10 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         /// 文書モニター
         /// </summary>
         DocumentMonitor,
+
+        /// <summary>
+        /// 監視対象一覧ダイアログ
+        /// </summary>
+        Dialog,
     }
 }

@@ -220,6 +220,10 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
         /// ヘッダー・フッターのグループ化が有効(ヘッダー・フッター情報を検証しない)
         /// </summary>
         HFGroupingActive = 3,
+        /// <summary>
+        /// 表示のみ(ヘッダー・フッターの範囲を変更しない)
+        /// </summary>
+        View = 4,
     }
 
     /// <summary>
@@ -946,6 +950,10 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
         Group = 2,
         Rect = 3,
         Bates = 4,
+        /// <summary>
+        /// 要素なし(編集オブジェクトを持たないベイツ番号テンプレート)
+        /// </summary>
+        None = 5,
     }
 
     /// <summary>

@@ -8,6 +8,8 @@ using Selnevel.elroVo.Editor.Variable.VariableEditor.Common;
 using Selnevel.elroVo.Editor.Integrate.Editor.ViewModel;
 using Selnevel.elroVo.Editor.Integrate.Editor.Common;
 using Selnevel.elroVo.DocumentModel.Common.Tasks;
+// 004 CDtUndoRedoManager (the editor parameter's, which keeps CDtUndoRedoCommand steps), not 082's of VariableLib.Common
+using CDtUndoRedoManager = Selnevel.elroVo.Editor.Integrate.Editor.Common.CDtUndoRedoManager;
 
 namespace Selnevel.elroVo.Editor.Variable.VariableEditor
 {

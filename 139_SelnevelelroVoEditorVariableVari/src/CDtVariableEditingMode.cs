@@ -266,7 +266,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor
                                 (
                                     base.EditModeKey,
                                     this.getWorkPane,
-                                    DtWorkPaneStyle.None
+                                    DtWorkPaneStyle.Manuscript
                                 );
 
             string titleKey = "GL_VRE_0002_0015";
@@ -300,7 +300,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor
             CDtNavigationTabInfo thumbNavigationTabInfo = new CDtNavigationTabInfo
                                                           (
                                                               base.EditModeKey,
-                                                              DtNavigationStyle.None,
+                                                              DtNavigationStyle.Thumbnail,
                                                               null,
                                                               null,
                                                               "ThumbnailNavigationTabItem"
@@ -681,8 +681,8 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor
         /// </summary>
         public override DtFixEditingResult FixEditing()
         {
-            // The result is always Done; the work pane is told to fix editing only if it exists.
-            DtFixEditingResult result = DtFixEditingResult.Done;
+            // The result is always Edited; the work pane is told to fix editing only if it exists.
+            DtFixEditingResult result = DtFixEditingResult.Edited;
             if (m_workPaneViewModel != null)
             {
                 m_workPaneViewModel.FixEditing();

@@ -584,7 +584,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			// DB システム用ライブラリ、DBManager用プロトコルハンドラ、管理用、対象キャビネットを使っているか？
 			if (selectedTreeItemViewModel.IsSelected && ReferenceEquals(i_cabinet, i_treeItemViewModel.ViewItem)
 				&& CDtCommonFunctions.IsSMBLibrary(i_cabinet.LibraryData.ProtoclolHandlerAssemblyFile)
-				&& (i_cabinet.LibraryData.LibraryMode == LibraryDataMode.Management))
+				&& (i_cabinet.LibraryData.LibraryMode == (int)Selnevel.elroVo.Common.Data.DtLibraryMode.UsedDB))
 			{
 				// 空間内の品質保証文書数を超えているかの判定（超えていたら、TRUE, 超えてなかったら、FALSE
 				bool overCount = i_cabinet.ItemCount > CDtProtocolHandlerHelper.DBManagerQualityGuaranteeDocumentCount;

@@ -115,9 +115,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				CommonData.CDtDialogData i_dialogParam = new CommonData.CDtDialogData( base.LogicViewModel.Agent.OwnerWindow, null, null, addtionalParameter);
 				m_settingDialog = CommonData.CDtDialogHelper.CreateDialogBaseInstance( typeof( DialogLib.CDtExtractListDialog), i_dialogParam) as DialogLib.CDtExtractListDialog;
 				var dialogResult = m_settingDialog.ShowDialog();
-				// Any dialog result other than CancelBtn counts as OK, including results the enum
+				// Any dialog result other than Cancel counts as OK, including results the enum
 				// may add later.
-				if( ! dialogResult.Equals( CommonData.DtBrowserDialogResult.CancelBtn))
+				if( ! dialogResult.Equals( CommonData.DtBrowserDialogResult.Cancel))
 				{
 					result.Result = CommonData.DtResultType.Success;
 				}
@@ -490,7 +490,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			// 返却用のResult
 			CommonData.CDtResultData result = new CommonData.CDtResultData( CommonData.DtResultType.Error);
 			CommonData.CDtExtractSettingDisplayData extractData = null;
-			DialogLib.DtExtractListButtonType buttonType = DialogLib.DtExtractListButtonType.Unknown; 
+			DialogLib.DtExtractListButtonType buttonType = DialogLib.DtExtractListButtonType.None; 
 			try
 			{
 				CDtDefines.Logger.LogLocalFunctionStart( GetType().Name + "." + Log.CIwLogger.GetMethodName());
@@ -499,13 +499,13 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				int? index = null;
 				{
 					object[] argument =i_e.Argument as object[];
-					// An array of any other length leaves buttonType Unknown, so the check below
+					// An array of any other length leaves buttonType None, so the check below
 					// rejects the call.
 					if( argument != null && argument.Length == 3)
 					{
-						buttonType = argument[0] == null ? DialogLib.DtExtractListButtonType.Unknown : (DialogLib.DtExtractListButtonType)argument[0];
+						buttonType = argument[0] == null ? DialogLib.DtExtractListButtonType.None : (DialogLib.DtExtractListButtonType)argument[0];
 						extractData = argument[1] as CommonData.CDtExtractSettingDisplayData;
-						// A value that is not an int gives a null index, which an Update then
+						// A value that is not an int gives a null index, which an Edit then
 						// rejects.
 						index = argument[2] as int?;
 
@@ -513,12 +513,12 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 					}
 					
 					//ArgumentでNULLがあれば、ここで処理を終了
-					if( DialogLib.DtExtractListButtonType.Unknown.Equals( buttonType) || extractData == null || extractSettingsData == null || ! extractSettingsData.IsParamNormal || ( DialogLib.DtExtractListButtonType.Update.Equals( buttonType) && index.HasValue == false))
+					if( DialogLib.DtExtractListButtonType.None.Equals( buttonType) || extractData == null || extractSettingsData == null || ! extractSettingsData.IsParamNormal || ( DialogLib.DtExtractListButtonType.Edit.Equals( buttonType) && index.HasValue == false))
 					{
-						// Unknown buttons, missing data, parameters that fail IsParamNormal, or an
-						// Update without an index end here with the Error result from the
+						// No button, missing data, parameters that fail IsParamNormal, or an
+						// Edit without an index end here with the Error result from the
 						// constructor.
-						CDtDefines.Logger.LogComment( LogType.Error, "Argument buttonType={0} extractData={1} {2}",
+						CDtDefines.Logger.LogComment( Log.CDtLogLevel.Error, "Argument buttonType={0} extractData={1} {2}",
 							buttonType, extractData, (extractSettingsData == null)?"settingsData=NULL" : extractSettingsData.ToString());
 						result.ErrorMessageData = LogicLib.CDtMessageDataCommon.CreateBrowserMessageData( null, "MG_FLV_0019", CommonData.CDtBrowserErrorCodeManager.Instance.GetProperty( "091"));
 						return;
@@ -526,8 +526,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				}
 				
 				bool addResult = false;
-				// Remove skips the registered PropertyId check that Add and Update need.
-				if( DialogLib.DtExtractListButtonType.Remove.Equals( buttonType))
+				// Delete skips the registered PropertyId check that Add and Edit need.
+				if( DialogLib.DtExtractListButtonType.Delete.Equals( buttonType))
 				{// 削除
 					addResult = CommonData.CDtExtractManager.Instance.RemoveExtractData( extractSettingsData, true);
 				}
@@ -535,9 +535,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				{
 					// 登録済みPropertyIdのチェック
 					bool isRegisted = false;
-					if( DialogLib.DtExtractListButtonType.Update.Equals( buttonType))
+					if( DialogLib.DtExtractListButtonType.Edit.Equals( buttonType))
 					{
-						// Update passes its own index to the check; Add checks against the whole
+						// Edit passes its own index to the check; Add checks against the whole
 						// list.
 						isRegisted = CommonData.CDtExtractManager.Instance.IsRegistedPropertyId( extractSettingsData, index.Value);
 					}
@@ -553,9 +553,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 						return;
 					}
 
-					if( DialogLib.DtExtractListButtonType.Update.Equals( buttonType))
+					if( DialogLib.DtExtractListButtonType.Edit.Equals( buttonType))
 					{// 更新
-						// Update replaces the entry at the given index through InsertExtractData
+						// Edit replaces the entry at the given index through InsertExtractData
 						// instead of appending.
 						addResult = CommonData.CDtExtractManager.Instance.InsertExtractData( extractSettingsData, index, true, true);
 					}

@@ -271,7 +271,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 object[] argList = new object[4];
 
 
-                argList[0] = CDtFaxLibraryFilterSettingDialog.DtFilterSettingMode.EditExisting;
+                argList[0] = CDtFaxLibraryFilterSettingDialog.DtFilterSettingMode.Edit;
                 argList[1] = m_allFilters;
                 argList[2] = i_index;
                 argList[3] = m_availableFilters;

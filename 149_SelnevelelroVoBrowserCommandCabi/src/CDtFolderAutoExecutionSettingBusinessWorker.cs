@@ -216,7 +216,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     settingType = DtFolderAutoExecutionExecutorSettingType.Add;
                 }
-                else if (i_buttonType == CDtAutoExecutionFolderListDialog.DtAutoExecutionFolderListButtonType.Setting)
+                else if (i_buttonType == CDtAutoExecutionFolderListDialog.DtAutoExecutionFolderListButtonType.Edit)
                 {
                     settingType = DtFolderAutoExecutionExecutorSettingType.Edit;
                 }
@@ -224,7 +224,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     settingType = DtFolderAutoExecutionExecutorSettingType.Suspend;
                 }
-                else if (i_buttonType == CDtAutoExecutionFolderListDialog.DtAutoExecutionFolderListButtonType.Resume)
+                else if (i_buttonType == CDtAutoExecutionFolderListDialog.DtAutoExecutionFolderListButtonType.Start)
                 {
                     settingType = DtFolderAutoExecutionExecutorSettingType.Start;
                 }

@@ -221,7 +221,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
 				CDtUIAgent agent = CDtCabinetGetListCommon.GetAgentFromCommandParm(LogicViewModel, CommandParameter);
 				CDtBrowserDialogOwnerWindowInfo browserInfo = new CDtBrowserDialogOwnerWindowInfo(m_settingDialog);
-				if(CDtMonitorTargetListDialog.DtMonitorTargetListButtonType.NewTarget.Equals(i_buttonType))
+				if(CDtMonitorTargetListDialog.DtMonitorTargetListButtonType.Add.Equals(i_buttonType))
 				{
 					m_folderMonitorExecutor = new CDtFolderMonitorExecutor(
 						i_commonDialogSelectLibraryPath,
@@ -233,7 +233,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         agent,
                         browserInfo);
 				}
-				else if(CDtMonitorTargetListDialog.DtMonitorTargetListButtonType.UpdateTraget.Equals(i_buttonType))
+				else if(CDtMonitorTargetListDialog.DtMonitorTargetListButtonType.Edit.Equals(i_buttonType))
 				{
 					m_folderMonitorExecutor = new CDtFolderMonitorExecutor(
 						i_commonDialogSelectLibraryPath,
@@ -248,13 +248,13 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         agent,
                         browserInfo);
 				}
-				else if(CDtMonitorTargetListDialog.DtMonitorTargetListButtonType.CreateTraget.Equals(i_buttonType))
+				else if(CDtMonitorTargetListDialog.DtMonitorTargetListButtonType.Delete.Equals(i_buttonType))
 				{
 					m_folderMonitorExecutor = new CDtFolderMonitorExecutor(
 						i_monitorTargetSelectData.CabinetPath,
 						i_monitorTargetSelectData.FolderPath,
 						CDtFolderItemWrapper.CreateInstance(CDtCommonDataUtility.CreateFolderItem(i_monitorTargetSelectData.FolderPath)),
-						DtFolderMonitorExecutorSettingType.Create,
+						DtFolderMonitorExecutorSettingType.Remove,
 						DtFolderMonitorExecutorTriggerType.Dialog,
                         LogicViewModel,
                         agent,

@@ -120,22 +120,22 @@ namespace Selnevel.elroVo.AnnotationConvertTool
                     return;
                 }
 
-                DtResultLoopType execLoopResult = DtResultLoopType.Success;
+                DtResultLoopType execLoopResult = DtResultLoopType.Proceed;
                 // For each item, Success from controlPdf leads to upload and check-in. Fail leaves
                 // the file's error recorded and moves on to the next item. Cancel from either step
                 // ends the whole run.
                 foreach (IDtViewItemInfo item in this.m_targetViewItemInfoList)
                 {
                     execLoopResult = controlPdf(item, result);
-                    if (execLoopResult.Equals(DtResultLoopType.Success))
+                    if (execLoopResult.Equals(DtResultLoopType.Proceed))
                     {
                         execLoopResult = uploadPdf(item, result);
-                        if (execLoopResult.Equals(DtResultLoopType.Cancel))
+                        if (execLoopResult.Equals(DtResultLoopType.Break))
                         {
                             return;
                         }
                     }
-                    else if (execLoopResult.Equals(DtResultLoopType.Cancel))
+                    else if (execLoopResult.Equals(DtResultLoopType.Break))
                     {
                         return;
                     }
@@ -230,8 +230,8 @@ namespace Selnevel.elroVo.AnnotationConvertTool
                 result.ErrorType = DtResultErrorType.Error;
                 // Missing or wrong-format PDFs get MG_BSR_0006. Other converter API errors get the
                 // generic MG_FLV_0019.
-                if (ex.ErrorCode == IwErrorCode.IW_PDF_COULD_NOT_FIND_FILE
-                    || ex.ErrorCode == IwErrorCode.IW_PDF_FILE_FORMAT_NOT_MATCH)
+                if (ex.ErrorCode == IwErrorCode.DalviniaErrorNoFileOrDirectory
+                    || ex.ErrorCode == IwErrorCode.DalviniaErrorIllegalPdfFile)
                 {
                     result.ErrorMessageData = CDtAnnotationConvertToolMessageBoxHelper.GetMessageData(ex, "MG_BSR_0006", CDtAnnotationConvertToolErrorCodeManager.GetProperty(ex._ReturnCode));
                 }
@@ -442,7 +442,7 @@ namespace Selnevel.elroVo.AnnotationConvertTool
             string password = null;
             this.m_inputPasswordResult = DtPasswordInputResult.Success;
 
-            var dialog = new CDtInputPasswordDialog(this.m_ownerWindowInfo.OwnerWindow, this.m_convertFileName, DtInputPasswordDialogType.Input);
+            var dialog = new CDtInputPasswordDialog(this.m_ownerWindowInfo.OwnerWindow, this.m_convertFileName, DtInputPasswordDialogType.None);
             dialog.ShowDialog();
 
             if (dialog.DialogResult.HasValue && dialog.DialogResult.Value)
@@ -451,7 +451,7 @@ namespace Selnevel.elroVo.AnnotationConvertTool
             }
             else
             {
-                this.m_inputPasswordResult = DtPasswordInputResult.NeedNotPassword;
+                this.m_inputPasswordResult = DtPasswordInputResult.Cancel;
             }
 
             return password;
@@ -465,14 +465,14 @@ namespace Selnevel.elroVo.AnnotationConvertTool
             this.m_viewModel.TotalFileCount = this.m_targetViewItemInfoList.Count;
             this.m_viewModel.ProgressVisibility = Visibility.Visible;
 
-            // Annotation settings are reloaded, if modified, before any file is processed.
-            CDtAnnotationSystemSettingsManager.ReloadSettings(DtAnnotationSettingsLoadMode.UpdateIfModified);
+            // The annotation settings the browser reads (the author name) are reloaded before any file is processed.
+            CDtAnnotationSystemSettingsManager.ReloadSettings(DtAnnotationSettingsLoadMode.Browser);
             return new CDtResultData();
         }
 
         private DtResultLoopType controlPdf(IDtViewItemInfo i_viewItemInfo, CDtResultData io_resultData)
         {
-            var loopResult = DtResultLoopType.Fail;
+            var loopResult = DtResultLoopType.Skip;
             try
             {
                 CDtDefines.Logger.LogLocalFunctionStart(String.Concat(MethodBase.GetCurrentMethod().DeclaringType.Name, ".", MethodBase.GetCurrentMethod().Name));
@@ -486,7 +486,7 @@ namespace Selnevel.elroVo.AnnotationConvertTool
                 if (CancellationPending)
                 {
                     io_resultData.Result = DtResultType.Cancel;
-                    return DtResultLoopType.Cancel;
+                    return DtResultLoopType.Break;
                 }
 
                 if (i_viewItemInfo != null)
@@ -536,7 +536,7 @@ namespace Selnevel.elroVo.AnnotationConvertTool
                                         io_resultData.ErrorMessage = result.ErrorMessage;
                                         io_resultData.ErrorMessageData = result.ErrorMessageData;
                                         io_resultData.Result = DtResultType.Failure;
-                                        return DtResultLoopType.Cancel;
+                                        return DtResultLoopType.Break;
                                     }
 
                                     convertResult.Result = DtConvertResultType.CheckoutFailed;
@@ -546,7 +546,7 @@ namespace Selnevel.elroVo.AnnotationConvertTool
                                 // is carried only by m_convertErrorList.
                                 io_resultData.Result = default(DtResultType);
                                 addConvertError(result.DetailData as Exception, convertResult.Result, fileItem.Location);
-                                return DtResultLoopType.Fail;
+                                return DtResultLoopType.Skip;
                             }
                         }
                     }
@@ -576,7 +576,7 @@ namespace Selnevel.elroVo.AnnotationConvertTool
                             }
                             addConvertError(null, DtConvertResultType.FileLocked, fileItem.Location, userName, machineName);
                             io_resultData.Result = default(DtResultType);
-                            return DtResultLoopType.Success;
+                            return DtResultLoopType.Proceed;
                         }
                     }
                     else
@@ -595,12 +595,12 @@ namespace Selnevel.elroVo.AnnotationConvertTool
                         }
 
                         io_resultData.Result = default(DtResultType);
-                        loopResult = DtResultLoopType.Fail;
+                        loopResult = DtResultLoopType.Skip;
 
                         return loopResult;
                     }
 
-                    loopResult = DtResultLoopType.Success;
+                    loopResult = DtResultLoopType.Proceed;
                     io_resultData.Result = DtResultType.Success;
                 }
             }
@@ -614,7 +614,7 @@ namespace Selnevel.elroVo.AnnotationConvertTool
 
         private DtResultLoopType uploadPdf(IDtViewItemInfo i_viewItemInfo, CDtResultData io_resultData)
         {
-            DtResultLoopType loopResult = DtResultLoopType.Success;
+            DtResultLoopType loopResult = DtResultLoopType.Proceed;
             var fileItem = i_viewItemInfo as CDtFileItemWrapper;
             CDtItem item = fileItem.FileItem;
 
@@ -691,7 +691,7 @@ namespace Selnevel.elroVo.AnnotationConvertTool
                 // caller stops processing further files.
                 if (io_resultData.Result.Equals(DtResultType.Failure))
                 {
-                    loopResult = DtResultLoopType.Cancel;
+                    loopResult = DtResultLoopType.Break;
                 }
 
                 CDtDefines.Logger.LogLocalFunctionEnd(String.Concat(MethodBase.GetCurrentMethod().DeclaringType.Name, ".", MethodBase.GetCurrentMethod().Name), "ImportFileName = {0}", this.m_filePath);
@@ -723,7 +723,7 @@ namespace Selnevel.elroVo.AnnotationConvertTool
                 io_resultData = CDtBrowserUtility.ValidateArgument<CDtResultData>(io_resultData, "io_resultData");
             }
 
-            var loopResult = DtResultLoopType.Cancel;
+            var loopResult = DtResultLoopType.Break;
 
             if (CancellationPending)
             {
@@ -739,23 +739,23 @@ namespace Selnevel.elroVo.AnnotationConvertTool
                     // the run applies to the next file.
                     CDtUserSettings.LoadSystemSettingSettingFile();
                     // The confirm dialog appears only when IsCheckInDialog is false.
-                    // CheckIn_AllYes sets m_checkInDialogAllYesFlag, which suppresses the dialog
+                    // AllYes sets m_checkInDialogAllYesFlag, which suppresses the dialog
                     // for the rest of the run.
                     if (CDtUserSettings.SystemSettingXmlDocument.IsCheckInDialog.Equals(false))
                     {
                         var showCheckInConfirmDialogDelegate = new CheckInConfirmDialogDelegate(CDtCabinetCommandUtility.CheckInConfirmDialog);
                         var itemViewModelResult = this.m_ownerWindowInfo.OwnerWindow.Dispatcher.Invoke(showCheckInConfirmDialogDelegate, i_fileItem, true, this.m_ownerWindowInfo.OwnerWindow, false);
 
-                        if (itemViewModelResult.Equals(DtBrowserDialogResult.CheckIn_Yes) || itemViewModelResult.Equals(DtBrowserDialogResult.CheckIn_AllYes))
+                        if (itemViewModelResult.Equals(DtBrowserDialogResult.Yes) || itemViewModelResult.Equals(DtBrowserDialogResult.AllYes))
                         {
-                            if (itemViewModelResult.Equals(DtBrowserDialogResult.CheckIn_AllYes))
+                            if (itemViewModelResult.Equals(DtBrowserDialogResult.AllYes))
                             {
                                 this.m_checkInDialogAllYesFlag = true;
                             }
                         }
-                        else if (itemViewModelResult.Equals(DtBrowserDialogResult.CheckIn_No))
+                        else if (itemViewModelResult.Equals(DtBrowserDialogResult.No))
                         {
-                            return DtResultLoopType.Fail;
+                            return DtResultLoopType.Skip;
                         }
                         else
                         {
@@ -776,11 +776,11 @@ namespace Selnevel.elroVo.AnnotationConvertTool
                             var showCheckInDialogDelegate = new CheckInDialogDelegate(CDtCabinetCommandUtility.CheckInDialog);
                             var resultList = this.m_ownerWindowInfo.OwnerWindow.Dispatcher.Invoke(showCheckInDialogDelegate, i_fileItem, true, this.m_ownerWindowInfo.OwnerWindow, i_cabinet.CheckinCommentManagement, true, i_cabinet.RestrictData) as List<object>;
 
-                            if ((resultList[0].Equals(DtBrowserDialogResult.CheckIn_AllYes))
+                            if ((resultList[0].Equals(DtBrowserDialogResult.AllApply))
                                 || (resultList[0].Equals(DtBrowserDialogResult.OK)))
                             {
                                 this.m_checkInComment = (resultList[1] as string);
-                                if (resultList[0].Equals(DtBrowserDialogResult.CheckIn_AllYes))
+                                if (resultList[0].Equals(DtBrowserDialogResult.AllApply))
                                 {
                                     // The same comment is then reused for every later file in this
                                     // run.
@@ -801,7 +801,7 @@ namespace Selnevel.elroVo.AnnotationConvertTool
                 // Every converted file is checked in as a major version. Exceptions from CheckIn
                 // reach uploadPdf, which records them against the file.
                 i_cabinet.CheckIn(i_fileItem, DtVersionType.MAJOR_UP, m_checkInComment);
-                loopResult = DtResultLoopType.Success;
+                loopResult = DtResultLoopType.Proceed;
             }
             finally
             {
@@ -1036,7 +1036,7 @@ namespace Selnevel.elroVo.AnnotationConvertTool
                 {
                     addConvertError(null, DtConvertResultType.AddAnnotationFailed, i_itemWrapper.Location);
                 }
-                else if (convertResult.Equals(DtConvertPieceInfoResult.ConvertError))
+                else if (convertResult.Equals(DtConvertPieceInfoResult.Failed))
                 {
                     addConvertError(null, DtConvertResultType.IsPieceinfoFailed, i_itemWrapper.Location);
                 }
@@ -1044,37 +1044,37 @@ namespace Selnevel.elroVo.AnnotationConvertTool
                 {
                     addConvertError(null, DtConvertResultType.PieceinfoDataInvalid, i_itemWrapper.Location);
                 }
-                else if (convertResult.Equals(DtConvertPieceInfoResult.SpecificError))
+                else if (convertResult.Equals(DtConvertPieceInfoResult.Cancel))
                 {
                     addConvertError(null, DtConvertResultType.ExceptionForConvert, i_itemWrapper.Location);
                 }
             }
             catch (FileNotFoundException ex)
             {
-                // Every exception is recorded and turned into ConvertError, so a file's conversion
+                // Every exception is recorded and turned into Failed, so a file's conversion
                 // failure never aborts the run.
                 addConvertError(ex, DtConvertResultType.FileNotExist, i_itemWrapper.Location);
-                convertResult = DtConvertPieceInfoResult.ConvertError;
+                convertResult = DtConvertPieceInfoResult.Failed;
             }
             catch (CDtNeedPasswordException ex)
             {
                 addConvertError(ex, DtConvertResultType.Unsupported_PasswordError, i_itemWrapper.Location);
-                convertResult = DtConvertPieceInfoResult.ConvertError;
+                convertResult = DtConvertPieceInfoResult.Failed;
             }
             catch (CDtWrongPasswordException ex)
             {
                 addConvertError(ex, DtConvertResultType.Unsupported_PasswordError, i_itemWrapper.Location);
-                convertResult = DtConvertPieceInfoResult.ConvertError;
+                convertResult = DtConvertPieceInfoResult.Failed;
             }
             catch (CDtFileLockedException ex)
             {
                 addConvertError(ex, DtConvertResultType.Unsupported_FileLocked, i_itemWrapper.Location);
-                convertResult = DtConvertPieceInfoResult.ConvertError;
+                convertResult = DtConvertPieceInfoResult.Failed;
             }
             catch (Exception ex)
             {
                 addConvertError(ex, DtConvertResultType.UnexpectedError, i_itemWrapper.Location);
-                convertResult = DtConvertPieceInfoResult.ConvertError;
+                convertResult = DtConvertPieceInfoResult.Failed;
             }
 
             return convertResult;

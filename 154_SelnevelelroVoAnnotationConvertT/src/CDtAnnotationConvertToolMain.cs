@@ -117,7 +117,7 @@ namespace Selnevel.elroVo.AnnotationConvertTool
 
                 // Use software rendering if it is set
                 RenderingManager.DtRenderMode renderMode = RenderingManager.RenderSetting();
-                if (RenderingManager.DtRenderMode.Software.Equals(renderMode))
+                if (RenderingManager.DtRenderMode.SoftwareOnly.Equals(renderMode))
                 {
                     // ProcessRenderMode has to be set before any window is created, so this must
                     // stay ahead of app.Run.
@@ -268,7 +268,7 @@ namespace Selnevel.elroVo.AnnotationConvertTool
                 s_isInitPDFDocument = true;
 
                 // Read values from AnnotationSystemSetting.xml
-                CDtAnnotationSystemSettingsManager.OpenSettings(DtAnnotationSettingsLoadMode.Local);
+                CDtAnnotationSystemSettingsManager.OpenSettings(DtAnnotationSettingsLoadMode.Browser);
 
                 // PDF folder path
                 String[] args = Environment.GetCommandLineArgs();

@@ -12,12 +12,8 @@ using Selnevel.elroVo.Editor.Integrate.Common;
 using Selnevel.elroVo.Editor.Layout.UI.View;
 using Selnevel.elroVo.Editor.Layout.UI.ViewModel;
 using System.Windows.Controls.Primitives;
-using Selnevel.elroVo.Editor.Layout.UI.BOMItems.View;
 using Selnevel.elroVo.Editor.Integrate.Editor.View;
 using Selnevel.elroVo.Library.UI;
-using Selnevel.elroVo.Editor.Layout.UI.Utilities;
-using Selnevel.elroVo.Library.UI.OverlayCanvas;
-using Selnevel.elroVo.Library.UI.Animation;
 using System.Windows.Media.Animation;
 using System.ComponentModel;
 using System.Windows.Controls.Ribbon;
@@ -237,7 +233,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI
                 _modeChangedFinalize = new Action(this.modeChangedFinalizeBOM);
 
                 // 編集ワークペイン情報の設定
-                base.WorkPaneInfo = new CDtWorkPaneInfo("BlackOut", new GetWorkPaneHandler(GetBlackOutWorkpane), DtWorkPaneStyle.Floatable);
+                base.WorkPaneInfo = new CDtWorkPaneInfo("BlackOut", new GetWorkPaneHandler(GetBlackOutWorkpane), DtWorkPaneStyle.Manuscript);
 
                 // リボンタブ情報の設定
                 CDtRibbonTabInfo ribbonTabInfo = new CDtRibbonTabInfo("BlackOut", new GetRibbonTabHandler(getBlackOutRibbonTab), "BlackoutRibbonTab", System.Windows.Application.Current.TryFindResource("GL_ITE_0002_0016") as string, true);
@@ -580,7 +576,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI
                         if (LE_MessageBox.ShowMessage("GL_DON_0100_0147") == DtMessageResult.Yes)
                         {
                             this.BlackOutStatusViewModel.IsModeClosedByIntegrate = true;
-                            result = DtFixEditingResult.Continue;
+                            result = DtFixEditingResult.Edited;
                         }
                         else
                         {
@@ -601,7 +597,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI
                         // Progress is initialized before redactions are applied.
                         this.BlackOutStatusViewModel.InitializeProgress();
                         this.BlackOutStatusViewModel.InvokeApplyRedactions();
-                        result = DtFixEditingResult.Continue;
+                        result = DtFixEditingResult.Edited;
                     }
                     else
                     {

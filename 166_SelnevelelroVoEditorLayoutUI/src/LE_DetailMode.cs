@@ -109,7 +109,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI
 				this._modeChangedFinalize = new Action(modeChangedFinalize);
 
 				//  Getting the work pane instance to assign to the DetailMode's work pane info
-				WorkPaneInfo = new CDtWorkPaneInfo("Detail", GetDetailWorkpane, DtWorkPaneStyle.Basic);
+				WorkPaneInfo = new CDtWorkPaneInfo("Detail", GetDetailWorkpane, DtWorkPaneStyle.Manuscript);
 				// Getting the Ribbon instance to assign to the DetailMode's Ribbon info
 				CDtRibbonTabInfo detailRibbonTabInfo = new CDtRibbonTabInfo("Detail", getDetailRibbonTab, "DetailRibbonTab", System.Windows.Application.Current.TryFindResource("GL_ITE_0002_0014") as string, true);
 				var tabInfoList = new List<CDtRibbonTabInfo> { detailRibbonTabInfo };
@@ -117,7 +117,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI
 				RibbonInfo = new CDtRibbonInfo("Detail", tabInfoList, detailRibbonTabInfo);
 
 				// Disable thumbnail controls in Detail Mode
-				CDtNavigationTabInfo thumbnailNaviTabInfo = new CDtNavigationTabInfo("Detail", DtNavigationStyle.ListBox, null, null, "ThumbnailNavigationTabItem", System.Windows.Application.Current.TryFindResource("GL_ITE_0002_0014") as string, null);
+				CDtNavigationTabInfo thumbnailNaviTabInfo = new CDtNavigationTabInfo("Detail", DtNavigationStyle.Thumbnail, null, null, "ThumbnailNavigationTabItem", System.Windows.Application.Current.TryFindResource("GL_ITE_0002_0014") as string, null);
 				var navigationTabInfoList = new List<CDtNavigationTabInfo> { thumbnailNaviTabInfo };
 
 				// Runs each time navigation info is requested. Saved detail settings supply pane
@@ -847,7 +847,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI
 				{
 					DetailStatusViewModel.UpdateTextFontSize();
 				}
-				DtFixEditingResult res = DtFixEditingResult.FixSucceeded;
+				DtFixEditingResult res = DtFixEditingResult.Edited;
 				// Finishes an open text edit. With a text box present, the text is finalized;
 				// otherwise the create-text button is untoggled.
 				if (DetailStatusViewModel.IsCreatingOrEditingText)
@@ -875,7 +875,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI
 				//If have undo or redo operation, set mouse and ruller position
 				if (EditorParameter.CommonStatusViewModel.UndoingRedoing == true)
 				{
-					Selnevel.elroVo.Editor.Integrate.Editor.Common.CDtUIUtility.SetFocusPane(Integrate.Editor.DtPane.WorkPaneRegion);
+					Selnevel.elroVo.Editor.Integrate.Editor.Common.CDtUIUtility.SetFocusPane(Selnevel.elroVo.Editor.Integrate.Editor.Common.DtPane.WorkPane);
 				}
 			}
 			catch (LE_Exception ex)
@@ -975,7 +975,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI
 					// Undo, redo, mode switch and non-modal dialogs are always disabled in this
 					// mode. Save is added while an object is being dragged or a text box is open.
 					// The values are combined as bit flags.
-					DtFunction result = DtFunction.Undo | DtFunction.Redo | DtFunction.ModeSwitch | DtFunction.NonModalDialog;
+					DtFunction result = DtFunction.UndoRedo | DtFunction.ModeSwitch | DtFunction.NonModalDialog;
 					if (DetailWorkPaneViewModel != null)
 					{
 						if (DetailWorkPaneViewModel.IsDragging || DetailWorkPaneViewModel.DetailStatusViewModel.textBox != null)

@@ -122,6 +122,17 @@ namespace Selnevel.elroVo.Editor.Layout.UI
             }
         }
         /// <summary>
+        /// Constructor for the callers that do not pass whether a layout mode is open (that flag is only logged;
+        /// true is logged, as by the other callers that cannot read it)
+        /// </summary>
+        /// <param name="class_Id">class id</param>
+        /// <param name="method_Id">method id</param>
+        /// <param name="ex">inner exception</param>
+        public LE_Exception(int class_Id, int method_Id, Exception ex)
+            : this(class_Id, method_Id, ex, true)
+        {
+        }
+        /// <summary>
         /// Get object data
         /// </summary>
         /// <param name="info">Serialization info</param>

@@ -14,7 +14,7 @@ using Selnevel.elroVo.Editor.Integrate.Editor.ViewModel;
 
 namespace Selnevel.elroVo.Editor.Layout.UI
 {
-    internal class LE_HfSettings : CDtEditingMode, IDisposable
+    internal partial class LE_HfSettings : CDtEditingMode, IDisposable
     {
         /// <summary>
         /// This value and the Method_ID numbers are passed to LE_Exception to identify where an
@@ -95,7 +95,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI
                 this.WorkPaneInfo = new CDtWorkPaneInfo(
                     "HFSettings"                                            // rebinding情報ID
                     ,new GetWorkPaneHandler( GetHFWorkpane )               // ※作業ウィンドウのFrameworkElementビューを得るデリゲート
-                    ,DtWorkPaneStyle.Default                                // 作業ウィンドウのスタイル
+                    ,DtWorkPaneStyle.Manuscript                                // 作業ウィンドウのスタイル
                     );
                 // RivbonTabInfo
                 CDtRibbonTabInfo ribbonTab;

@@ -16,6 +16,9 @@ namespace Selnevel.elroVo.Editor.Integrate.Common
 
         public const int PASSWORD_INPUT_MAX_COUNT = 3;
 
+        /// <summary>例外発生時のメッセージボックス表示 (編集モードの例外に渡す)</summary>
+        public const bool DlgMessageBoxButtonExceptionOccurrence = true;
+
         
 		
 		/// <summary>

@@ -97,7 +97,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
 						string targetDirectory = CDtBrowserPathUtility.RemoveLastSeparatorChars( CDtSBSettingSendDataConstants.GetSourceFolderPath( newButtonData ) ) + Path.DirectorySeparatorChar + CDtBrowserDataFileConstants.DEVICE_FOLDER_NAME_HEADER + newButtonData.InputButtonUuid;
 
 						// Create "hotfolderControlFile" describing property of folders control
-						rslt = CDtHotFolderConstants.PresetHotFolder( targetDirectory, string.Empty, DtHotFolderType.INPUT );
+						rslt = CDtHotFolderConstants.PresetHotFolder( targetDirectory, string.Empty, DtHotFolderType.Send );
 						// Order matters: the control file is preset before the list file is
 						// updated and renamed only after it. If appending throws, PostsetHotFolder
 						// never runs and the control file stays in its preset form.

@@ -60,10 +60,10 @@ namespace Selnevel.elroVo.Browser.Command.Input
 
 				// 実行中断するか確認
 				// #132485: 送信ボタンの削除が選択された場合は警告ダイアログを表示する
-				CDtMessageBoxData data = CDtBrowserMessageBoxHelper.GetMessageData( "MG_SND_0031" );
-				// Only YesAndAllYes starts the worker. Any other answer skips deletion, and the
+				CDtMessageData data = CDtBrowserMessageBoxHelper.GetMessageData( "MG_SND_0031" );
+				// Only Yes starts the worker. Any other answer skips deletion, and the
 				// manual call unlocks as if the worker had finished.
-				if( CDtBrowserMessageBoxHelper.ShowMessageBox( LogicViewModel.Agent.OwnerWindow, data ).MessageResult == DtMessageResult.YesAndAllYes )
+				if( CDtBrowserMessageBoxHelper.ShowMessageBox( LogicViewModel.Agent.OwnerWindow, data ).MessageResult == DtMessageResult.Yes )
 				{
 					// ワーカー起動
 					this.Worker.RunWorkerAsync( this.m_iconVM );

@@ -102,9 +102,9 @@ namespace Selnevel.elroVo.Browser.Command.Input
                     Browser.Common.CDtBrowserMessageBoxHelper.ShowMessageBox(this.LogicViewModel.Agent.OwnerWindow, resultData.ErrorMessageData);
                 }
 
-                if (Browser.Common.DtBrowserType.Web.Equals(this.LogicViewModel.Agent.Browser.Type))
+                if (Browser.Common.DtBrowserType.MainBrowser.Equals(this.LogicViewModel.Agent.Browser.Type))
                 {
-                    // For the Web browser type, the hot folder view is refreshed after success and
+                    // For the main browser, the hot folder view is refreshed after success and
                     // after failure alike.
                     this.LogicViewModel.HotFolderController.UpdateHotFolder();
                 }

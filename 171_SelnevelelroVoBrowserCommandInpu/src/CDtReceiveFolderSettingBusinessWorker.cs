@@ -120,7 +120,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
                     // closure replaces resultData, which overwrites the default OK.
                     Action action = delegate
                     {
-                        resultData = CDtHotFolderConstants.CanChangeHotFolderIcon(LogicViewModel.Agent.OwnerWindow, presentFolderPath, DtChangeType.ChangeToNormalIcon);
+                        resultData = CDtHotFolderConstants.CanChangeHotFolderIcon(LogicViewModel.Agent.OwnerWindow, presentFolderPath, DtChangeType.Edit);
                     };
                     LogicViewModel.Agent.Invoke(action);
 

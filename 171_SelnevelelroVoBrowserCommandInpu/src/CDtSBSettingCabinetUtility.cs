@@ -24,8 +24,8 @@ namespace Selnevel.elroVo.Browser.Command.Input
         [CLSCompliant(false)]
         public static DtSBSettingResult FolderCheck(string i_folderPath, CDtLogicViewModel i_logicViewModel)
         {
-            // Outcomes are NotFound by default, Warning when connecting fails, IwlibError for a
-            // library, OK for a cabinet or folder, UploadDenied, and Error for other exceptions.
+            // Outcomes are ExistsError by default, ConnectedError when connecting fails, NotSupportedLibraryError for a
+            // library, Success for a cabinet or folder, NotUploadError, and AnotherError for other exceptions.
             CDtDefines.Logger.LogFunctionStart("CDtSBSettingCabinetUtility." + CIwLogger.GetMethodName(MethodBase.GetCurrentMethod().Name));
             if (i_logicViewModel == null)
             {
@@ -33,7 +33,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
                 // apply to their arguments.
                 i_logicViewModel = CDtBrowserUtility.ValidateArgument<CDtLogicViewModel>(i_logicViewModel, "i_logicViewModel");
             }
-            DtSBSettingResult result = DtSBSettingResult.NotFound;
+            DtSBSettingResult result = DtSBSettingResult.ExistsError;
 
             try
             {
@@ -44,7 +44,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
                     if (rootItemInfo != null)
                     {
                         // A disconnected root is connected first. Any result other than OK ends
-                        // with Warning, and a message is shown only for NG, so Cancel stays
+                        // with ConnectedError, and a message is shown only for NG, so Cancel stays
                         // silent.
                         if (!rootItemInfo.IsConnected)
                         {
@@ -57,7 +57,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
                                     // エラーメッセージを表示する (「抽出ロックされています。後から試してください。」など)。
                                     CDtBrowserMessageBoxHelper.ShowMessageBox(connectResult.ErrorMessageData);
                                 }
-                                return DtSBSettingResult.Warning;
+                                return DtSBSettingResult.ConnectedError;
                             }
                         }
                         // 末尾の区切り文字を削除する
@@ -78,14 +78,14 @@ namespace Selnevel.elroVo.Browser.Command.Input
                         {
                             if (cabinet.IsThereforeLibrary)  // 文書の場合
                             {
-                                return DtSBSettingResult.IwlibError;
+                                return DtSBSettingResult.NotSupportedLibraryError;
                             }
                             else
                             {
                                 // キャビネット直下か判定
                                 if (CDtBrowserPathUtility.RemoveLastSeparator(cabinet.Address).Equals(i_folderPath, StringComparison.OrdinalIgnoreCase))
                                 {
-                                    result = DtSBSettingResult.OK;
+                                    result = DtSBSettingResult.Success;
                                 }
                                 else
                                 {
@@ -95,19 +95,19 @@ namespace Selnevel.elroVo.Browser.Command.Input
                                     if (folderItem != null)
                                     {
                                         // Only cabinet or folder items qualify, so a path to a
-                                        // file or an unknown item stays NotFound.
+                                        // file or an unknown item stays ExistsError.
                                         if (folderItem.FileType.Equals(DtItemType.LIBRARY) || folderItem.FileType.Equals(DtItemType.FOLDER))
                                         {
-                                            result = DtSBSettingResult.OK;
+                                            result = DtSBSettingResult.Success;
                                         }
                                     }
                                 }
 
-                                // Upload rights are checked only after the path is OK, so
-                                // UploadDenied always means the destination exists.
-                                if (DtSBSettingResult.OK.Equals(result) && !cabinet.CanUpload)
+                                // Upload rights are checked only after the path is Success, so
+                                // NotUploadError always means the destination exists.
+                                if (DtSBSettingResult.Success.Equals(result) && !cabinet.CanUpload)
                                 {
-                                    result = DtSBSettingResult.UploadDenied;
+                                    result = DtSBSettingResult.NotUploadError;
                                 }
                             }
                         }
@@ -116,13 +116,13 @@ namespace Selnevel.elroVo.Browser.Command.Input
             }
             catch (CDtItemNotFoundException exception)
             {
-                // A missing item keeps NotFound. Any other exception becomes Error.
+                // A missing item keeps ExistsError. Any other exception becomes AnotherError.
                 CDtDefines.Logger.LogErrorException(exception);
             }
             catch (Exception ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                result = DtSBSettingResult.Error;
+                result = DtSBSettingResult.AnotherError;
             }
             finally
             {

@@ -141,7 +141,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
                             }
 
                             resultData = CDtHotFolderConstants.PresetHotFolder(sendButtonFolderPath, oldSendButtonFolderPath,
-                            DtHotFolderType.Database);
+                            DtHotFolderType.Send);
 
                             // Returning skips the bar-list write and PostsetHotFolder. The finally
                             // block still hands resultData to the completion handler.

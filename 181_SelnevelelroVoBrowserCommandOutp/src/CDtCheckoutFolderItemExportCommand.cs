@@ -243,10 +243,10 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
                 // 結果の判定
                 if( showDialogResult[0].Equals( DtBrowserDialogResult.Yes ) ||
-                    showDialogResult[0].Equals( DtBrowserDialogResult.YesToAll ) )
+                    showDialogResult[0].Equals( DtBrowserDialogResult.AllYes ) )
                 {
-                    // YesToAll選択をYesと分岐して設定する。
-                    if( showDialogResult[0].Equals( DtBrowserDialogResult.YesToAll ) )
+                    // AllYes選択をYesと分岐して設定する。
+                    if( showDialogResult[0].Equals( DtBrowserDialogResult.AllYes ) )
                     {
                         // Later duplicates skip the dialog, unless the no-overwrite checkbox is on
                         // (see the check in the target loop).

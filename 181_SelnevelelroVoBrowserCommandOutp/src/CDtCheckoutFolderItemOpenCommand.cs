@@ -192,7 +192,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             }
 
             // Only the client browser is available to open the file directly.
-            if (!DtBrowserType.Client.Equals(this.LogicViewModel.Agent.Browser.Type))
+            if (!DtBrowserType.MainBrowser.Equals(this.LogicViewModel.Agent.Browser.Type))
             {
                 result.Result = DtResultType.Cancel;
                 return result;

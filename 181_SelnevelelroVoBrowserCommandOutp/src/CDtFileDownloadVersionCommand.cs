@@ -366,7 +366,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
 				// Slot 0 is the dialog result and slot 1 is the "don't overwrite" check box. If
 				// the user accepts with the box checked, the file is still saved under a new name.
-				if (resultForDialog[0].Equals (DtBrowserDialogResult.IsForce) ||
+				if (resultForDialog[0].Equals (DtBrowserDialogResult.AllYes) ||
 					 resultForDialog[0].Equals (DtBrowserDialogResult.Yes))
 				{
 					var isNoOverwrite = resultForDialog[1] as bool?;

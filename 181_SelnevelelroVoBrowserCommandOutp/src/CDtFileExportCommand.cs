@@ -1396,9 +1396,9 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
                 // Both dialog delegates return a two-element list. Index 0 holds the dialog result
                 // and index 1 the no-overwrite checkbox state as a nullable bool.
-                if (l_windowResult[0].Equals(DtBrowserDialogResult.Yes) || l_windowResult[0].Equals(DtBrowserDialogResult.YesToAll))
+                if (l_windowResult[0].Equals(DtBrowserDialogResult.Yes) || l_windowResult[0].Equals(DtBrowserDialogResult.AllYes))
                 {
-                    if (l_windowResult[0].Equals(DtBrowserDialogResult.YesToAll))
+                    if (l_windowResult[0].Equals(DtBrowserDialogResult.AllYes))
                     {
                         this.m_overwriteFileConfirmFlag = true;
                     }
@@ -1755,9 +1755,9 @@ namespace Selnevel.elroVo.Browser.Command.Output
                             l_noOverWriteCheckBox = l_windowResult2[1] as bool?;
                         }
 
-                        if (l_windowResult.Equals(DtBrowserDialogResult.Yes) || l_windowResult.Equals(DtBrowserDialogResult.YesToAll))
+                        if (l_windowResult.Equals(DtBrowserDialogResult.Yes) || l_windowResult.Equals(DtBrowserDialogResult.AllYes))
                         {
-                            if (l_windowResult.Equals(DtBrowserDialogResult.YesToAll))
+                            if (l_windowResult.Equals(DtBrowserDialogResult.AllYes))
                             {
                                 m_overwriteFolderConfirmFlag = true;
                             }

@@ -42,7 +42,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             // The library browser builds its own thumbnail request, and the other browsers reuse
             // the base one. m_browserThumbnail is what the status refreshes after the open and on
             // editor exit use.
-            if (DtBrowserType.LibraryBrowser.Equals(this.ExecuteAgent.Browser.Type))
+            if (DtBrowserType.Search.Equals(this.ExecuteAgent.Browser.Type))
             {
                 // ファイルだけを指定して検索を行った場合はThumbnailsRequestをLibraryBrowserだけ作成済みのため、ここでThumbnailsRequestを作成する。
                 this.m_browserThumbnail = CDtCabinetActionCommandUtility.SetThumbnailRequestValue(this.LogicViewModel.Agent);
@@ -162,7 +162,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             if (this.Cabinet != null && this.Cabinet.IsThereforeLibrary)
             {
                 // 番頭ライブラリ
-                if (DtBrowserType.LibraryBrowser.Equals(this.ExecuteAgent.Browser.Type))
+                if (DtBrowserType.Search.Equals(this.ExecuteAgent.Browser.Type))
                 {
                     // LibraryBrowser以外は取得済み
                     CDtItem dtItem = null;
@@ -242,10 +242,10 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
                 // Only the cabinet and library browsers continue. Any other browser returns Cancel
                 // with empty download data.
-                DtBrowserType browserChack = DtBrowserType.CabinetBrowser;
+                DtBrowserType browserChack = DtBrowserType.MainBrowser;
                 if (!browserChack.Equals(this.ExecuteAgent.Browser.Type))
                 {
-                    browserChack = DtBrowserType.LibraryBrowser;
+                    browserChack = DtBrowserType.Search;
                     if (!browserChack.Equals(this.ExecuteAgent.Browser.Type))
                     {
                         io_resultData.Result = DtResultType.Cancel;
@@ -350,7 +350,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
                 // This flag selects the library handling in UpdateCheckoutItemStatus.
                 Boolean isLibbrary = false;
-                if (DtBrowserType.LibraryBrowser.Equals(this.CommandParameter.BrowserType))
+                if (DtBrowserType.Search.Equals(this.CommandParameter.BrowserType))
                 {
                     isLibbrary = true;
                 }
@@ -585,7 +585,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 CDtTreeItemViewModel viewModelItem = this.LogicViewModel.Agent.Browser.Status.SelectedNavigationNode;
                 Boolean isLibrary = false;
                 // ブラウザによって処理を分ける
-                if (DtBrowserType.LibraryBrowser.Equals(this.CommandParameter.BrowserType))
+                if (DtBrowserType.Search.Equals(this.CommandParameter.BrowserType))
                 {
                     isLibrary = true;
                     // In the library browser the selected node is used only if it holds the file.
@@ -682,7 +682,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             if (this.TempFileItem == null)
             {
                 // 閲覧ブラウザからのファイル操作の場合は当該ビューの表示状況が更新されないので最新情報を改めて取得する。
-                if (DtBrowserType.LibraryBrowser.Equals(this.CommandParameter.BrowserType))
+                if (DtBrowserType.Search.Equals(this.CommandParameter.BrowserType))
                 {
                     if (this.Cabinet != null && this.Cabinet.ExtensionProperties != null)
                     {
@@ -797,7 +797,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 // ドキュメント管理ブラウザの場合のみ、親フォルダの強調を解除する。
                 // ライブラリブラウザならば物理Docにある現在当該ファイルが表示されているEmphasisを
                 // 解除するかどうかに分けなければならないのでライブラリブラウザならばこの分岐処理へ行かない
-                if (DtBrowserType.CabinetBrowser.Equals(this.ExecuteAgent.Browser.Type))
+                if (DtBrowserType.MainBrowser.Equals(this.ExecuteAgent.Browser.Type))
                 {
                     // WPFのメインスレッドから編集中にファイル一覧が変わっていればそれに対して強調表示の解除を行う。
                     // しかし、ファイル情報は同値比較しているわけではないのでここで一旦、thisから分離している。
@@ -965,7 +965,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 CDtTreeItemViewModel viewModelItem = null;
 
                 // 閲覧ブラウザは選択ディレクトリではなくファイル格納ディレクトリの情報を上書き
-                if (DtBrowserType.LibraryBrowser.Equals(i_browserType))
+                if (DtBrowserType.Search.Equals(i_browserType))
                 {
                     if (isEqualFileLocation(this.LogicViewModel.Agent.Browser.Status.SelectedNavigationNode, i_filePath))
                     {

@@ -14,6 +14,7 @@ using Selnevel.elroVo.Browser.ViewModel.Common;
 using Selnevel.elroVo.Browser.ViewModel.Logic;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.Common.Utility;
+using CDtAddressMaxLengthOverException = Selnevel.elroVo.Browser.Common.CDtAddressMaxLengthOverException;
 using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.DMS.Exception;
 
@@ -38,7 +39,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
       private bool m_isPreviewCancel;
       private bool m_isNeedPreviewDownload;
       private CDtFileItem m_tempFileItem;
-      private DtPreviewWindow m_previewWindowType = DtPreviewWindow.NonSelect;
+      private DtPreviewWindow m_previewWindowType = DtPreviewWindow.None;
 
       #endregion
 
@@ -802,7 +803,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
          // Opens from the browser as PDF or IWB never use the annotation editor.
          if (!DtFileOpenType.FromBrowserOpenPdf.Equals( i_fileOpenType ) && !DtFileOpenType.FromBrowserOpenIwb.Equals( i_fileOpenType ))
          {
-            var openPdfType = DtOpenPdfType.External;
+            var openPdfType = DtOpenPdfType.DtOpenPdfApplication;
             try
             {
                openPdfType = CDtUserSettings.SystemSettingXmlDocument.OpenPdfType;
@@ -810,10 +811,10 @@ namespace Selnevel.elroVo.Browser.Command.Output
             catch ( FormatException )
             {
                // 不正な設定値時は既定値で動作させる。
-               openPdfType = DtOpenPdfType.Default;
+               openPdfType = DtOpenPdfType.DtOpenPdfApplication;
             }
 
-            if ( CDtBrowserCheckUtility.IsPdf( i_filePath ) && DtOpenPdfType.Internal.Equals( openPdfType ) )
+            if ( CDtBrowserCheckUtility.IsPdf( i_filePath ) && DtOpenPdfType.DtOpenPdfAnnotation.Equals( openPdfType ) )
             {
                annotationEditorOpenable = true;
             }
@@ -1041,7 +1042,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
          var commandParameter = CDtLogicViewModelUtility.CreateCommandParameter( CommandParameter, DtCommandId.NavigationExpand, false );
          var decodePara = new object[] { commandParameter, NavigationTreeItem, null, FileItemLocation };
 
-         IDtActionCommandInvokable addressExpandCommand = LogicViewModel.GetActionCommand( DTActionCommandType.NavigationExpand, decodePara );
+         IDtActionCommandInvokable addressExpandCommand = LogicViewModel.GetActionCommand( DTActionCommandType.AddressExpandCommand, decodePara );
 
          // Running list-type commands are cancelled before the expand is queued, so the expand
          // does not run alongside them.
@@ -1059,7 +1060,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
          // The window type is kept in a field because previewDownload later resumes the preview in
          // the same window.
          m_previewWindowType = ExecuteAgent.PreviewHelper.GetPreviewWindowType( i_address );
-         if(m_previewWindowType == DtPreviewWindow.NonSelect)
+         if(m_previewWindowType == DtPreviewWindow.None)
          {
             // A failure to stop the loading preview is only logged, so the touch cancel below is
             // still attempted.

@@ -268,22 +268,22 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     i_args = CDtBrowserUtility.ValidateArgument<object[]>(i_args, "i_args");
                 }
 
-                // Each action type needs an exact argument count: 3 for FileOpen and
-                // WorkingFolderItemOpen, 5 for OldFileOpen. Any other type or count returns null.
-                if (DTActionCommandType.FileOpen.Equals(i_actionCommandType) && i_args.Length == 3)
+                // Each action type needs an exact argument count: 3 for FileOpenCommand and
+                // WorkingFolderItemOpenCommand, 5 for FileDownloadVersionCommand. Any other type or count returns null.
+                if (DTActionCommandType.FileOpenCommand.Equals(i_actionCommandType) && i_args.Length == 3)
                 {
                     // Arguments are read with as-casts, so an entry of the wrong type reaches the
                     // command as null instead of throwing.
                     ret = new CDtFileOpenCommand(LogicViewModel, i_args[0] as CDtCommandParameter, i_args[1] as CDtTreeItemViewModel,
                         i_args[2] as string, DtFileOpenType.CabinetFile);
                 }
-                else if (DTActionCommandType.WorkingFolderItemOpen.Equals(i_actionCommandType) && i_args.Length == 3)
+                else if (DTActionCommandType.WorkingFolderItemOpenCommand.Equals(i_actionCommandType) && i_args.Length == 3)
                 {
                     // Same arguments as FileOpen, but the command is built as a working-file open.
                     ret = new CDtWorkingFolderItemOpenCommand(LogicViewModel, i_args[0] as CDtCommandParameter, i_args[1] as CDtTreeItemViewModel,
                         i_args[2] as string, DtFileOpenType.WorkingFile);
                 }
-                else if (DTActionCommandType.OldFileOpen.Equals(i_actionCommandType) && i_args.Length == 5)
+                else if (DTActionCommandType.FileDownloadVersionCommand.Equals(i_actionCommandType) && i_args.Length == 5)
                 {
                     // The fifth argument is the version history dialog. When it is missing or of
                     // another type, null is passed as the selected version.
@@ -498,7 +498,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             // An Inbox needs at least one focused item. Other browsers block opening while a
             // property or memo is being edited. That edit check reads the main agent, not the one
             // from the parameter.
-            if (DtBrowserType.Inbox.Equals(agent.Browser.Type))
+            if (DtBrowserType.FaxLibraryBrowser.Equals(agent.Browser.Type))
             {
                 if (items == null || items.Count <= 0)
                 {

@@ -41,7 +41,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 }
 
                 IList<IDtViewItemInfo> openTargetItems = i_commandParameter.TargetItems;
-                DtActionCommandRunFromType actionCommandRunFrom = DtActionCommandRunFromType.Normal;
+                DtActionCommandRunFromType actionCommandRunFrom = DtActionCommandRunFromType.FromMainWindow;
 
                 CDtUIAgent ownerAgent = CDtCabinetGetListCommon.GetAgentFromCommandParm(this.LogicViewModel, i_commandParameter);
                 // A search-result browser must pass the search-window operation check, and its
@@ -58,7 +58,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         // abnormal end
                         return result;
                     }
-                    actionCommandRunFrom = DtActionCommandRunFromType.SwitchWindow;
+                    actionCommandRunFrom = DtActionCommandRunFromType.FromSearchWindow;
                 }
                 else
                 {
@@ -375,12 +375,12 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     return result;
                 }
 
-                DtActionCommandRunFromType actionCommandRunFrom = DtActionCommandRunFromType.Normal;
+                DtActionCommandRunFromType actionCommandRunFrom = DtActionCommandRunFromType.FromMainWindow;
 
                 CDtUIAgent ownerAgent = CDtCabinetGetListCommon.GetAgentFromCommandParm(this.LogicViewModel, i_commandParameter);
                 if (DtBrowserType.Search.Equals(ownerAgent.Browser.Type))
                 {
-                    actionCommandRunFrom = DtActionCommandRunFromType.SwitchWindow;
+                    actionCommandRunFrom = DtActionCommandRunFromType.FromSearchWindow;
                 }
 
                 IList<IDtViewItemInfo> openTargetItems = i_commandParameter.TargetItems;
@@ -524,12 +524,12 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 }
 
                 IList<IDtViewItemInfo> openTargetItems = i_commandParameter.TargetItems;
-                DtActionCommandRunFromType actionCommandRunFrom = DtActionCommandRunFromType.Normal;
+                DtActionCommandRunFromType actionCommandRunFrom = DtActionCommandRunFromType.FromMainWindow;
 
                 CDtUIAgent ownerAgent = CDtCabinetGetListCommon.GetAgentFromCommandParm(this.LogicViewModel, i_commandParameter);
                 if (DtBrowserType.Search.Equals(ownerAgent.Browser.Type))
                 {
-                    actionCommandRunFrom = DtActionCommandRunFromType.SwitchWindow;
+                    actionCommandRunFrom = DtActionCommandRunFromType.FromSearchWindow;
                 }
 
                 if (openTargetItems != null && openTargetItems.Count >= 1)

@@ -57,11 +57,11 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     IList<IDtViewItemInfo> itemInfos = i_commandParameter.TargetItems;
                     // runFrom is only passed on to the plain annotation command below. The working
                     // folder and checkout folder commands never receive it.
-                    DtActionCommandRunFromType runFrom = DtActionCommandRunFromType.FileListView;
+                    DtActionCommandRunFromType runFrom = DtActionCommandRunFromType.FromMainWindow;
                     CDtUIAgent agent = CDtCabinetGetListCommon.GetAgentFromCommandParm(this.LogicViewModel, i_commandParameter);
                     if (DtBrowserType.Search.Equals(agent.Browser.Type))
                     {
-                        runFrom = DtActionCommandRunFromType.SearchResultView;
+                        runFrom = DtActionCommandRunFromType.FromSearchWindow;
                     }
 
                     if (itemInfos != null && itemInfos.Count >= 1)
@@ -350,7 +350,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     IList itemInfos = null;
                     CDtTreeItemViewModel parentTreeItem;
                     bool isSearchItem = false;
-                    DtActionCommandRunFromType runFrom = DtActionCommandRunFromType.FileListView;
+                    DtActionCommandRunFromType runFrom = DtActionCommandRunFromType.FromMainWindow;
                     CDtUIAgent agent = CDtCabinetGetListCommon.GetAgentFromCommandParm(this.LogicViewModel, i_commandParameter);
                     itemInfos = CDtCabinetGetListCommon.GetFileListFocusedItems(agent);
                     if (DtBrowserType.Search.Equals(agent.Browser.Type))
@@ -362,7 +362,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                             return result;
                         }
                         isSearchItem = true;
-                        runFrom = DtActionCommandRunFromType.SearchResultView;
+                        runFrom = DtActionCommandRunFromType.FromSearchWindow;
                     }
 
                     // With no file list selection, the container itself is exported. The list then
@@ -613,7 +613,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 }
 
                 // The working folder path still requires the browser type to be CABINET.
-                if (!DtBrowserType.CABINET.Equals(LogicViewModel.Agent.Browser.Type))
+                if (!DtBrowserType.MainBrowser.Equals(LogicViewModel.Agent.Browser.Type))
                 {
                     return false;
                 }

@@ -488,7 +488,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
 
                     // 該当ファイルのプレビューを閉じる。
-                    CDtPreviewCommon.CancelPreview(this.LogicViewModel, this.LogicViewModel.Agent, DtPreviewCancelType.Force, DtPreviewWindow.CurrentWindow);
+                    CDtPreviewCommon.CancelPreview(this.LogicViewModel, this.LogicViewModel.Agent, DtPreviewCancelType.Force);
 
                     // PDF用ファイルに変換のコマンドを生成
                     CDtPdfConvertCommand command = getPdfConvertCommand(
@@ -920,7 +920,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             if (itemInfoList != null)
             {
                 // 該当ファイルのプレビューを閉じる。
-                CDtPreviewCommon.CancelPreview(i_logicViewModel, i_logicViewModel.Agent, DtPreviewCancelType.Force, DtPreviewWindow.CurrentWindow);
+                CDtPreviewCommon.CancelPreview(i_logicViewModel, i_logicViewModel.Agent, DtPreviewCancelType.Force);
 
                 // PDF用ファイルに変換のコマンドを生成
                 CDtPdfConvertCommand command = getPdfConvertCommand(

@@ -93,7 +93,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
                             // The preview is cancelled only after the settings were accepted.
                             // Backing out of either dialog leaves the preview as it was.
-                            CDtPreviewCommon.CancelPreview(this.LogicViewModel, this.LogicViewModel.Agent, DtPreviewCancelType.NonDisplay, DtPreviewWindow.CabinetBrowser);
+                            CDtPreviewCommon.CancelPreview(this.LogicViewModel, this.LogicViewModel.Agent, DtPreviewCancelType.NonDisplay, DtPreviewWindow.MainWindow);
 
                             // 親(Cabinet)アイテム取得
                             CDtTreeItemViewModel parentItem = this.LogicViewModel.Agent.Browser.Status.FileListData.ParentNode;

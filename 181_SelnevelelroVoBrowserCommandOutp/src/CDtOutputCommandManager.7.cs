@@ -460,9 +460,9 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
 			// In the OfficeViewer, the selection of that viewer's agent is used and must hold
 			// exactly one item. Elsewhere the focused items of the main agent are used.
-			CDtUIAgent theAgent = LogicViewModel.GetTargetAgent(DtBrowserType.OfficeViewer);
+			CDtUIAgent theAgent = LogicViewModel.GetTargetAgent(DtBrowserType.PreviewWindow);
 
-			if (null != theAgent && DtBrowserType.OfficeViewer.Equals(i_commandParameter.BrowserType))
+			if (null != theAgent && DtBrowserType.PreviewWindow.Equals(i_commandParameter.BrowserType))
 			{
 				targets = theAgent.Browser.Status.SelectedFileListItems;
 
@@ -518,9 +518,9 @@ namespace Selnevel.elroVo.Browser.Command.Output
 			    // selection the check above looked at.
 			    IList<IDtViewItemInfo> targets = i_commandParameter.TargetItems;
 
-			    CDtUIAgent theAgent = LogicViewModel.GetTargetAgent(DtBrowserType.OfficeViewer);
+			    CDtUIAgent theAgent = LogicViewModel.GetTargetAgent(DtBrowserType.PreviewWindow);
 
-			    if (null != theAgent && DtBrowserType.OfficeViewer.Equals(i_commandParameter.BrowserType))
+			    if (null != theAgent && DtBrowserType.PreviewWindow.Equals(i_commandParameter.BrowserType))
 			    {
 				    if (null == targets || targets.Count != 1)
 				    {

@@ -28,6 +28,12 @@ namespace Selnevel.elroVo.Browser.Command.Output
     using Selnevel.elroVo.Browser.ViewModel.Logic;
     using Selnevel.elroVo.Common.Data;
     using Selnevel.elroVo.Common.Utility;
+    using CDtTextMaxLengthOverException = Selnevel.elroVo.Browser.Common.CDtTextMaxLengthOverException;
+    using CDtAddressMaxLengthOverException = Selnevel.elroVo.Browser.Common.CDtAddressMaxLengthOverException;
+    using CDtTextRangeOverException = Selnevel.elroVo.Browser.Common.CDtTextRangeOverException;
+    using CDtNumberRangeOverException = Selnevel.elroVo.Browser.Common.CDtNumberRangeOverException;
+    using CDtNumberDigitOverException = Selnevel.elroVo.Browser.Common.CDtNumberDigitOverException;
+    using CDtDateTimeRangeOverException = Selnevel.elroVo.Browser.Common.CDtDateTimeRangeOverException;
     using Selnevel.elroVo.DMS;
     using Selnevel.elroVo.DMS.Exception;
     using Selnevel.elroVo.DocumentModel.Common;
@@ -786,8 +792,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 // the outer one.
                 Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException cPdfApiException = ex.InnerException as Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException;
                 if (null != cPdfApiException
-                    && (Selnevel.iW.Wrapper.CPDFL.Common.IwErrorCode.out_of_memory == cPdfApiException.ErrorCode
-                    || Selnevel.iW.Wrapper.CPDFL.Common.IwErrorCode.insufficient_memory == cPdfApiException.ErrorCode))
+                    && (Selnevel.iW.Wrapper.CPDFL.Common.IwErrorCode.DalviniaErrorMemoryAllocationFailed == cPdfApiException.ErrorCode
+                    || Selnevel.iW.Wrapper.CPDFL.Common.IwErrorCode.DalviniaErrorNotEnoughMemoryForOperation == cPdfApiException.ErrorCode))
                 {
                     resultData.ErrorMessageData =
                         CDtMessageDataCommon.CreateBrowserMessageData(
@@ -1269,7 +1275,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     }
                     else
                     {
-                        i_cabinet.Upload(i_uploadPath, i_uploadFileItem, i_isForce, false, i_itemProperties, true, this.LogicViewModel, true);
+                        i_cabinet.Upload(i_uploadPath, i_uploadFileItem, i_isForce, false, i_itemProperties, true, this.LogicViewModel, true, null);
 
                         // アップロードやアップロード後の処理でエラーがなかったかどうかを調べる
                         if (i_cabinet.RequireCheckout == false)
@@ -2142,9 +2148,9 @@ namespace Selnevel.elroVo.Browser.Command.Output
                             false);
 
                         // yesが選択されている場合はこのファイルに対してチェックインを行う
-                        if (checkInResult.Equals(DtBrowserDialogResult.Yes) || checkInResult.Equals(DtBrowserDialogResult.YesAll))
+                        if (checkInResult.Equals(DtBrowserDialogResult.Yes) || checkInResult.Equals(DtBrowserDialogResult.AllYes))
                         {
-                            if (checkInResult.Equals(DtBrowserDialogResult.YesAll))
+                            if (checkInResult.Equals(DtBrowserDialogResult.AllYes))
                             {
                                 // yesAllの場合は、以降の確認ダイアログは表示しない
                                 this.m_checkInDialogAllYesFlag = true;
@@ -2186,10 +2192,10 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         i_cabinet.RestrictData) as List<object>;
 
                     // OKもしくはyesAllが選択されているときはチェックインコメントを格納する
-                    if (checkInInputResult[0].Equals(DtBrowserDialogResult.YesAll) || checkInInputResult[0].Equals(DtBrowserDialogResult.OK))
+                    if (checkInInputResult[0].Equals(DtBrowserDialogResult.AllYes) || checkInInputResult[0].Equals(DtBrowserDialogResult.OK))
                     {
                         this.m_checkInComment = checkInInputResult[1] as string;
-                        if (checkInInputResult[0].Equals(DtBrowserDialogResult.YesAll))
+                        if (checkInInputResult[0].Equals(DtBrowserDialogResult.AllYes))
                         {
                             // Yes-to-all keeps this comment for every later file and skips the
                             // comment dialog.
@@ -2329,13 +2335,13 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         }
                     }
 
-                    CDtClipboardData clipData = CDtBrowserUtility.CreateDataObject(DragDropEffects.Copy, resultItemList, this.NavigationTreeItem.RootNode.ViewItem.Address, this.NavigationTreeItem.LogicalRootNode.ViewItem.Address, this.NavigationTreeItem.RootNode.ViewItem.PlugInName).GetData("BrowserDataFormat") as CDtClipboardData;
+                    CDtClipboardData clipData = CDtBrowserUtility.CreateDataObject(DragDropEffects.Copy, resultItemList, this.NavigationTreeItem.RootNode.ViewItem.Address, this.NavigationTreeItem.LogicalRootNode.ViewItem.Address, this.NavigationTreeItem.RootNode.ViewItem.PlugInName, null, false).GetData("BrowserDataFormat") as CDtClipboardData;
                     object[] parameters = new object[] { this.CommandParameter, this.NavigationTreeItem, clipData, false };
 
                     // The clipboard-delete command runs synchronously on this worker thread, and
                     // IsOwnLockItem is passed as its argument. Element 0 of its returned array is
                     // the result.
-                    result = ((this.LogicViewModel.GetActionCommand(DTActionCommandType.ClipboardDelete, parameters) as IDtSynchronizableBusinessWorker).RunWorkerSync(this.IsOwnLockItem) as object[])[0] as CDtResultData;
+                    result = ((this.LogicViewModel.GetActionCommand(DTActionCommandType.FileDeleteToRecycleCommand, parameters) as IDtSynchronizableBusinessWorker).RunWorkerSync(this.IsOwnLockItem) as object[])[0] as CDtResultData;
 
                     if (result != null && !DtResultType.Success.Equals(result.Result))
                     {
@@ -2907,7 +2913,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
         {
             //プレビュー編集を行う
             var parameters = new object[] { CDtPreviewCommon.CreatePreviewEditParameter(this.CommandParameter, DtPreviewEditType.Pdf, false), this.NavigationTreeItem, this.TargetViewItemInfoList[0] };
-            IDtActionCommandInvokable command = this.LogicViewModel.GetActionCommand(DTActionCommandType.PreviewEdit, parameters);
+            IDtActionCommandInvokable command = this.LogicViewModel.GetActionCommand(DTActionCommandType.PreviewEditCommand, parameters);
             this.LogicViewModel.ActionCommandInvoker.PushActionCommand(command);
         }
 
@@ -3008,7 +3014,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
                     try
                     {
-                        i_cabinet.Upload(i_uploadPath, uploadItem, false, false, i_itemProperties, true, this.LogicViewModel, true);
+                        i_cabinet.Upload(i_uploadPath, uploadItem, false, false, i_itemProperties, true, this.LogicViewModel, true, null);
                         // Once the upload has succeeded, the local source file is renamed to the
                         // numbered name so that it matches the stored item. A local file that
                         // already has that name is deleted first, because File.Move throws when
@@ -3113,10 +3119,10 @@ namespace Selnevel.elroVo.Browser.Command.Output
             var treeItem = this.GetSearchLocation(targetAgent);
             if (targetAgent != null && treeItem != null)
             {
-                CDtClipboardData clipData = CDtBrowserUtility.CreateDataObject(DragDropEffects.Copy, i_items, treeItem.RootNode.ViewItem.Address, treeItem.LogicalRootNode.ViewItem.Address, treeItem.RootNode.ViewItem.PlugInName).GetData("BrowserDataFormat") as CDtClipboardData;
+                CDtClipboardData clipData = CDtBrowserUtility.CreateDataObject(DragDropEffects.Copy, i_items, treeItem.RootNode.ViewItem.Address, treeItem.LogicalRootNode.ViewItem.Address, treeItem.RootNode.ViewItem.PlugInName, null, false).GetData("BrowserDataFormat") as CDtClipboardData;
                 object[] parameters = new object[] { this.CommandParameter, treeItem, clipData, false };
 
-                resultData = ((this.LogicViewModel.GetActionCommand(DTActionCommandType.ClipboardDelete, parameters) as IDtSynchronizableBusinessWorker).RunWorkerSync(this.LogicViewModel.CabinetPlugInDataManager) as object[])[0] as CDtResultData;
+                resultData = ((this.LogicViewModel.GetActionCommand(DTActionCommandType.FileDeleteToRecycleCommand, parameters) as IDtSynchronizableBusinessWorker).RunWorkerSync(this.LogicViewModel.CabinetPlugInDataManager) as object[])[0] as CDtResultData;
 
                 if (resultData != null)
                 {

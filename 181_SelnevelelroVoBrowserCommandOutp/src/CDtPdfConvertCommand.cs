@@ -31,7 +31,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
         {
             get
             {
-                DtReservedType reservedFileType = DtReservedType.Copy;
+                DtReservedType reservedFileType = DtReservedType.Reserve;
                 // The configured setting applies only when all documents go into one PDF, so
                 // one-to-one conversion always stores a copy. Once setOverwriteFullPath sets
                 // m_isSameReserve, this returns Copy for the rest of the command, because nothing
@@ -288,7 +288,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 //キャビネットでチェックアウトチェック
                 this.setOverwriteFullPath();
                 //指定された上書き上書き元設定値が本ファイルのとき、キャビネットでチェックアウトファイルの自分のチェックアウトチェックをおこなう。
-                if (!this.ReservedFileType.Equals(DtReservedType.Copy) && base.Cabinet.CheckinManagement)
+                if (!this.ReservedFileType.Equals(DtReservedType.Reserve) && base.Cabinet.CheckinManagement)
                 {
                     // setOverwriteFullPath has just run. It sets OverwriteFullPath, which
                     // EditTargetViewItemInfoList reads, and it can switch ReservedFileType to
@@ -559,7 +559,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             }
 
             bool isAccept = true;
-            if (!this.ReservedFileType.Equals(DtReservedType.Copy))
+            if (!this.ReservedFileType.Equals(DtReservedType.Reserve))
             {
                 // The dialog is shown only when ReservedFileType is not Copy, which needs
                 // AllDocumentToOnePdf. The import below runs whatever the answer is; a refusal
@@ -1168,7 +1168,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
         /// </summary>
         private void setOverwriteFullPath()
         {
-            if (!ReservedFileType.Equals(DtReservedType.Copy))
+            if (!ReservedFileType.Equals(DtReservedType.Reserve))
             {
                 int targetIndex = -1;
                 //店舗や、ライブラリの場合は、上書き元のファイル名は検索も出来ないし、上書きも出来ないので検索しない。
@@ -1210,7 +1210,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             int targetIndex = -1;
             if (!string.IsNullOrEmpty(i_fullPath))
             {
-                if (!ReservedFileType.Equals(DtReservedType.Copy))
+                if (!ReservedFileType.Equals(DtReservedType.Reserve))
                 {
                     int endIndex = 1;//OverWriteOriginalFile
                     if (ReservedFileType.Equals(DtReservedType.OverWrite))

@@ -167,7 +167,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 // Only the Thick browser does the copy. For any other type nothing is added to the
                 // target lists, and the outcome rests on the Result that io_resultData already
                 // held.
-                if (DtBrowserType.Thick.Equals(LogicViewModel.Agent.Browser.Type))
+                if (DtBrowserType.MainBrowser.Equals(LogicViewModel.Agent.Browser.Type))
                 {
                     // エディタ：ページコピー
                     CDtIpcResultData resultData = LogicViewModel.EditorProcessManager.CopyPdfPage(id, filePath, CacheFolderPath);

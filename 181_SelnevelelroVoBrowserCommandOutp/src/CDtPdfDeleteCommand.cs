@@ -167,7 +167,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 string id = (i_viewItemInfo as IDtLocationData).IdLocation;
                 // The path is stored on the instance and also becomes the upload target below.
                 this.CacheFilePath = this.GetFileCache(i_viewItemInfo, true);
-                if (DtBrowserType.Thick.Equals(LogicViewModel.Agent.Browser.Type))
+                if (DtBrowserType.MainBrowser.Equals(LogicViewModel.Agent.Browser.Type))
                 {
                     // エディタ：ページ削除
                     CDtIpcResultData resultData = LogicViewModel.EditorProcessManager.DeletePdfPage(id, this.CacheFilePath);

@@ -78,10 +78,10 @@ namespace Selnevel.elroVo.Browser.Command.Output
             {
                 // Follows the system setting: RESERVED when reserved divide files are on,
                 // otherwise UNRESERVED.
-                DtReservedType divideReservedFileType = DtReservedType.RESERVED;
+                DtReservedType divideReservedFileType = DtReservedType.Reserve;
                 if (!CDtUserSettings.SystemSettingXmlDocument.IsReservedDivideFile)
                 {
-                    divideReservedFileType = DtReservedType.UNRESERVED;
+                    divideReservedFileType = DtReservedType.NotReserved;
                 }
                 return divideReservedFileType;
             }
@@ -325,7 +325,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                             {
                                 resultData.Result = DtResultType.Success;
                             }
-                            else if (this.ReservedFileType == DtReservedType.RESERVED)
+                            else if (this.ReservedFileType == DtReservedType.Reserve)
                             {
                                 resultData.Result = DtResultType.Success;
                             }
@@ -920,7 +920,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 }
 
                 // Thumbnail creation is queued only when the browser shows the thumbnail list.
-                if (DtBrowserType.ThumbnailList.Equals(this.LogicViewModel.Agent.Browser.Type))
+                if (DtBrowserType.MainBrowser.Equals(this.LogicViewModel.Agent.Browser.Type))
                 {
                     if (info != null)
                     {

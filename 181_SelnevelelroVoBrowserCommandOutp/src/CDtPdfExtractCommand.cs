@@ -454,7 +454,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 {
                     // Outside the Folder browser, previewStatus stays 0, so no preview update is
                     // run.
-                    previewStatus = LogicViewModel.Agent.PreviewHelper.StatusManager.SetPreviewStatus(LogicViewModel.Agent.Browser, this.TargetViewItemInfoList[0], DtPreviewWindow.Primary);
+                    previewStatus = LogicViewModel.Agent.PreviewHelper.StatusManager.SetPreviewStatus(LogicViewModel.Agent.Browser, this.TargetViewItemInfoList[0], DtPreviewWindow.MainWindow);
                 }
 
                 // 選択済みフォルダの場合、プレビューViewModelのページ一覧の選択状態もリセットするためにプレビュー更新コマンドを実行する
@@ -463,10 +463,10 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 // first page shown is taken from PdfEditingInfo, which must be set by then.
                 if (selectFolderStatus.Equals(previewStatus) || DtPreviewItemStatus.OtherSelected.Equals(previewStatus))
                 {
-                    object[] preViewUpdateParameters = { this.CommandParameter, this.NavigationTreeItem, this.TargetViewItemInfoList[0], this.PdfEditingInfo.DisplayPageList[0], DtPreviewWindow.Primary, previewStatus };
+                    object[] preViewUpdateParameters = { this.CommandParameter, this.NavigationTreeItem, this.TargetViewItemInfoList[0], this.PdfEditingInfo.DisplayPageList[0], DtPreviewWindow.MainWindow, previewStatus };
 
                     // プレビュー更新コマンド実行
-                    IDtActionCommandInvokable preViewUpdateCommand = LogicViewModel.GetActionCommand(DTActionCommandType.DTPreviewUpdateCommand, preViewUpdateParameters);
+                    IDtActionCommandInvokable preViewUpdateCommand = LogicViewModel.GetActionCommand(DTActionCommandType.PreviewDownloadFileCommand, preViewUpdateParameters);
                     if (preViewUpdateCommand != null)
                     {
                         preViewUpdateCommand.Execute();

@@ -1049,7 +1049,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
                 if (!CDtUserSettings.SystemSettingXmlDocument.IsReservedOnePageUnitDivideFile)
                 {
-                    reservedFileType = DtReservedType.NotReservation;
+                    reservedFileType = DtReservedType.NotReserved;
                 }
 
                 return reservedFileType;
@@ -1728,7 +1728,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     // The deletion outcome replaces the result when it did not succeed. It also
                     // replaces the result when the original is not reserved (NotReservation).
                     CDtResultData deleteResult = DeleteFile();
-                    if (!DtResultType.Success.Equals(deleteResult.Result)||ReservedFileType.Equals(DtReservedType.NotReservation))
+                    if (!DtResultType.Success.Equals(deleteResult.Result)||ReservedFileType.Equals(DtReservedType.NotReserved))
                     {
                         result.SetResultData(deleteResult);
                     }

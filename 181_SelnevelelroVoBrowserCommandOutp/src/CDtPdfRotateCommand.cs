@@ -422,7 +422,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     this.RequestShowMessage(CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0327", CDtBrowserErrorCodeManager.Instance.GetProperty("041")));
 
                     // プレビューを標準表示に変更する。
-                    CDtIpcResultData ipcResultData = this.LogicViewModel.EditorProcessManager.ChangePreviewViewer(this.m_selectedPageIndexes, 0, true, DtPreviewWindow.Editor);
+                    CDtIpcResultData ipcResultData = this.LogicViewModel.EditorProcessManager.ChangePreviewViewer(this.m_selectedPageIndexes, 0, true, DtPreviewWindow.EditPreview);
 
                     ipcResultData.GetResultData(resultData);
 

@@ -446,12 +446,12 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 FileInfo existingFileInfo = new FileInfo(i_metaDataExportPath);
                 OverwriteConfirmDialogDelegate callMethod = this.overwriteConfirmDialog;
                 retList = base.LogicViewModel.Agent.Invoke(callMethod, existingFileInfo, exportFileInfo, i_fileItem, this.IsCheckedFileOverwriteDialog) as List<object>;
-                // Yes and YesToAll continue to the copy. No skips this item. Any other result
+                // Yes and AllYes continue to the copy. No skips this item. Any other result
                 // stops the loop without changing the result data.
-                if (retList[0].Equals(DtBrowserDialogResult.Yes) || retList[0].Equals(DtBrowserDialogResult.YesToAll))
+                if (retList[0].Equals(DtBrowserDialogResult.Yes) || retList[0].Equals(DtBrowserDialogResult.AllYes))
                 {
                     // 上書きを選択したら終了
-                    if (retList[0].Equals(DtBrowserDialogResult.YesToAll))
+                    if (retList[0].Equals(DtBrowserDialogResult.AllYes))
                     {
                         // 全てにはいを選択した場合
                         this.IsSelectedAllYesOverwriteFileConfirm = true;
@@ -508,10 +508,10 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 FileInfo existingFileInfo = new FileInfo(i_afterExportFilePath);
                 OverwriteConfirmDialogDelegate callMethod = this.overwriteConfirmDialog;
                 retList = base.LogicViewModel.Agent.Invoke(callMethod, existingFileInfo, exportFileInfo, i_fileItem, this.IsCheckedFileOverwriteDialog) as List<object>;
-                if (retList[0].Equals(DtBrowserDialogResult.Yes) || retList[0].Equals(DtBrowserDialogResult.YesToAll))
+                if (retList[0].Equals(DtBrowserDialogResult.Yes) || retList[0].Equals(DtBrowserDialogResult.AllYes))
                 {
                     // 上書きを選択したら終了
-                    if (retList[0].Equals(DtBrowserDialogResult.YesToAll))
+                    if (retList[0].Equals(DtBrowserDialogResult.AllYes))
                     {
                         // 全てにはいを選択した場合
                         this.IsSelectedAllYesOverwriteFileConfirm = true;
@@ -582,7 +582,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 object[] deleteParameters = new object[] { deleteCommandParameter, base.NavigationTreeItem,
                 deleteTargetList, this.IsOutputBarUsed == false, false };
                 IDtSynchronizableBusinessWorker deleteBusinessFileInfoExportWorker = (LogicViewModel.GetActionCommand(
-                        DTActionCommandType.Delete, deleteParameters) as IDtSynchronizableBusinessWorker);
+                        DTActionCommandType.WorkingFolderItemDeleteCommand, deleteParameters) as IDtSynchronizableBusinessWorker);
                 CDtResultData deleteResultData = null;
                 if (null != deleteBusinessFileInfoExportWorker)
                 {

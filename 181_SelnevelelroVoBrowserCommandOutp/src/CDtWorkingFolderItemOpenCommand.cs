@@ -178,7 +178,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
                 // Only the Working browser type is handled. Other types return Unsupported with an
                 // empty DtDownloadData whose IsExist stays false.
-                if (!DtBrowserType.Working.Equals(LogicViewModel.Agent.Browser.Type))
+                if (!DtBrowserType.MainBrowser.Equals(LogicViewModel.Agent.Browser.Type))
                 {
                     io_resultData.Result = DtResultType.NonSupport;
                     return downloadReturnType;

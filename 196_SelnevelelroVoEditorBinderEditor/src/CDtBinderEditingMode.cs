@@ -188,8 +188,8 @@ namespace Selnevel.elroVo.Editor.Binder.Editor
         {
             get
             {
-                // Annotation is the function disabled while this mode is active.
-                return DtFunction.Annotation;
+                // Showing or hiding annotations is the function disabled while this mode is active.
+                return DtFunction.UnDisplayAnnotation;
             }
         }
         #endregion
@@ -717,13 +717,13 @@ namespace Selnevel.elroVo.Editor.Binder.Editor
         public override DtFixEditingResult FixEditing()
         {
             // A chapter name still being edited in the page tree is committed if the tree view
-            // model exists. The result is always Completed.
+            // model exists. The result is always Edited.
             if (m_binderEditingModeData.DocumentTreeViewModel != null)
             {
                 m_binderEditingModeData.DocumentTreeViewModel.FixEditChapterName();
             }
 
-            return DtFixEditingResult.Completed;
+            return DtFixEditingResult.Edited;
         }
         /// <summary>システム設定を更新するイベント</summary>
         public override void UpdateSystemSetting(Collection<DtApplicationType> i_updates)
@@ -866,7 +866,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor
             WorkPaneInfo = new CDtWorkPaneInfo(
                 "Binder",
                 getWorkPaneView, //作業ウィンドウのビュー取得ハンドラ
-                DtWorkPaneStyle.NormalPane, //作業ウィンドウのスタイル
+                DtWorkPaneStyle.Individual, //作業ウィンドウのスタイル
                 getWorkPaneInfoDataHandler, //作業ウィンドウ情報取得ハンドラ
                 getZoomMagnificationHandler); //拡大縮小率取得ハンドラ
             #endregion
@@ -875,7 +875,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor
             // DocumentTreeVio用ナビゲーションタブの設定。
             CDtNavigationTabInfo dotumentControlTabInfo = new CDtNavigationTabInfo(
                 "Binder",
-                DtNavigationStyle.ThumbnailPane, // ナビゲーションタブのスタイル
+                DtNavigationStyle.Individual, // ナビゲーションタブのスタイル
                 getDocumentTreeView, // ナビゲーションタブのビュー取得ハンドラ
                 getDocumentTreeViewCommandBindings, // ナビゲーションタブのコマンドバインディング取得ハンドラ
                 NAVI_DOCUMENT_TREEVIEW_TAB_KEY, // ナビゲーションタブのキー
@@ -885,7 +885,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor
             // OriginalDocumentListView用ナビゲーションタブの設定。
             CDtNavigationTabInfo originalDocumentListViewTabInfo = new CDtNavigationTabInfo(
                 "Binder",
-                DtNavigationStyle.ThumbnailPane, // ナビゲーションタブのスタイル
+                DtNavigationStyle.Individual, // ナビゲーションタブのスタイル
                 getOriginalDocumentListView, // ナビゲーションタブのビュー取得ハンドラ
                 getOriginalDocumentListViewCommandBindings, // ナビゲーションタブのコマンドバインディング取得ハンドラ
                 NAVI_ORIGINAL_LIST_TAB_KEY, // ナビゲーションタブのキー

@@ -2,6 +2,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor
 {
     using System.Collections.Generic;
     using Selnevel.elroVo.CommonUI.Controls.Ribbon;
+    using Selnevel.elroVo.CommonUI.ToolBarDialog;
 
     /// <summary>
     ///  製本編集モードで扱うリボンコントロールのデータを管理するクラスです。

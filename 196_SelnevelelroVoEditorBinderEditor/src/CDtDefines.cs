@@ -45,6 +45,12 @@ namespace Selnevel.elroVo.Editor.Binder.Editor
         /// <summary>プリントテンプレートリスト更新登録用処理ID</summary>
         internal const string UPDATE_PRINT_TEMPLATELIST = "UpdatePrintTemplateList";
 
+        /// <summary>ログ出力：クラス名とメソッド名の区切り</summary>
+        internal const string LOG_METHOD_NAME_SEPARATOR = ".";
+
+        /// <summary>ログ出力：戻り値の書式</summary>
+        internal const string LOG_RETURN_FORMAT = "Return = {0}";
+
         #region プロパティ
 
         /// <summary>

@@ -21,6 +21,20 @@ namespace Microsoft.Expression.Interactivity.Core
         public static readonly DependencyProperty TargetObjectProperty =
             DependencyProperty.Register("TargetObject", typeof(object), typeof(CallMethodAction), new FrameworkPropertyMetadata(null));
 
+        /// <summary>The name of the method to call.</summary>
+        public string MethodName
+        {
+            get { return (string)GetValue(MethodNameProperty); }
+            set { SetValue(MethodNameProperty, value); }
+        }
+
+        /// <summary>The object whose method is called (default: the object the action is attached to).</summary>
+        public object TargetObject
+        {
+            get { return GetValue(TargetObjectProperty); }
+            set { SetValue(TargetObjectProperty, value); }
+        }
+
         /// <summary>
         /// Calls the method.
         /// </summary>

@@ -1,4 +1,7 @@
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
+using System.Resources;
 using System.Xml;
 using Selnevel.elroVo.OfficeToolbar.Dialog;
 using Selnevel.iW.Common.Library.Data;
@@ -36,6 +39,26 @@ namespace Selnevel.elroVo.Tests
             {
                 File.Delete(path);
             }
+        }
+
+        [Fact]
+        public void Start_FindsTheApplicationMarkupAndTheStartWindowInTheProgram()
+        {
+            // App.InitializeComponent (Program.cs) loads /elroVo.OfficeToolbar.Dialog;component/app.xaml, then its
+            // StartupUri ModalMainWindow.xaml opens the window that connects the pipe: both compiled into the exe.
+            var assembly = typeof(CDtOperationConfigFile).Assembly;
+            Assert.Equal("elroVo.OfficeToolbar.Dialog", assembly.GetName().Name);
+            var names = new List<string>();
+            using (var reader = new ResourceReader(assembly.GetManifestResourceStream("elroVo.OfficeToolbar.Dialog.g.resources")))
+            {
+                foreach (DictionaryEntry entry in reader)
+                {
+                    names.Add((string)entry.Key);
+                }
+            }
+
+            Assert.Contains("app.baml", names);
+            Assert.Contains("modalmainwindow.baml", names);
         }
 
         [Fact]

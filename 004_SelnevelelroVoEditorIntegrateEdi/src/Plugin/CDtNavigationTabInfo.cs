@@ -26,6 +26,19 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Plugin
             this.TabItemHeaderImagePath = headerSource;
         }
 
+        /// <summary>
+        /// タブ見出しを持たないナビゲーションタブの情報を生成する (共通のサムネイルタブは見出しを自分で持つ)
+        /// </summary>
+        /// <param name="editModeKey">編集モードのキー</param>
+        /// <param name="style">ナビゲーションタブのスタイル</param>
+        /// <param name="createNavigationDelegate">ナビゲーションタブのビュー取得処理</param>
+        /// <param name="commandBindingsDelegate">ナビゲーションタブのコマンドバインディング取得処理</param>
+        /// <param name="dataTemplateKey">ナビゲーションタブのキー</param>
+        public CDtNavigationTabInfo(string editModeKey, DtNavigationStyle style, GetNavigationTabHandler createNavigationDelegate, GetNavigationTabCommandBindingsHandler commandBindingsDelegate, string dataTemplateKey)
+            : this(editModeKey, style, createNavigationDelegate, commandBindingsDelegate, dataTemplateKey, null, null)
+        {
+        }
+
         /// <summary>編集モードのキー</summary>
         public string EditModeKey { get; private set; }
 

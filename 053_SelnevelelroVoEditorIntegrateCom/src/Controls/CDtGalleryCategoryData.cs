@@ -72,6 +72,11 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Controls
         } // GalleryItemDataCollection
 
         /// <summary>
+        /// Gets or sets the key that tells this category from the gallery's other categories
+        /// </summary>
+        public string DataKey { get; set; }
+
+        /// <summary>
         /// constructor
         /// </summary>
         public CDtGalleryCategoryData()

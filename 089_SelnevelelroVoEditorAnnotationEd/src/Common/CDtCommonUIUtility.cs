@@ -405,7 +405,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common {
         }
 
         public void FocusToWorkPane() {
-            CDtUIUtility.SetFocusPane(DtPane.Work);
+            CDtUIUtility.SetFocusPane(DtPane.WorkPane);
         }
 
         public void FocusToNext(FrameworkElement i_element) {

@@ -573,7 +573,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
 					AnnotationStatusViewModel.CancelAddAnnotation();
 				}
 
-				CDtUIUtility.SetFocusPane(DtPane.Work);
+				CDtUIUtility.SetFocusPane(DtPane.WorkPane);
 				//原稿テキスト選択で矢印類なら原稿テキスト後ろに設定
 				if ((addButtonType == DtAddButtonType.Highlight || addButtonType == DtAddButtonType.Underline || addButtonType == DtAddButtonType.Strikethrough || addButtonType == DtAddButtonType.TextNote)
 					&& m_workPaneViewModel.IsManuscriptTextSelected()
@@ -667,7 +667,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
 			{
 				CDtDefines.LOGGER.LogLocalFunctionStart("CDtPrepareWorkPaneOperationViewModel.prepareAddAnnotationWithImageStampIndexExecute", "Argument1 = {0}", i_parameter);
 
-				CDtUIUtility.SetFocusPane(DtPane.Work);
+				CDtUIUtility.SetFocusPane(DtPane.WorkPane);
 
 				object[] l_params = i_parameter as object[];
 				DtAddButtonType addButtonType = (DtAddButtonType)l_params[0];
@@ -718,7 +718,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
 			try
 			{
 				CDtDefines.LOGGER.LogLocalFunctionStart("CDtPrepareWorkPaneOperationViewModel.prepareAddAnnotationWithDateStampIndexExecute", "Argument1 = {0}", i_parameter);
-				CDtUIUtility.SetFocusPane(DtPane.Work);
+				CDtUIUtility.SetFocusPane(DtPane.WorkPane);
 
 				object[] l_params = i_parameter as object[];
 				DtAddButtonType addButtonType = (DtAddButtonType)l_params[0];
@@ -772,7 +772,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
 			{
 				CDtDefines.LOGGER.LogLocalFunctionStart("CDtPrepareWorkPaneOperationViewModel.prepareAddSignatureWithIdExecute", "Argument1 = {0}", i_parameter);
 
-				CDtUIUtility.SetFocusPane(DtPane.Work);
+				CDtUIUtility.SetFocusPane(DtPane.WorkPane);
 
 				object[] l_temporary = i_parameter as object[];
 				DtAddButtonType addButtonType = (DtAddButtonType)l_temporary[0];
@@ -969,7 +969,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
 			try
 			{
 				CDtDefines.LOGGER.LogLocalFunctionStart("CDtPrepareWorkPaneOperationViewModel.prepareAddFavoriteAnnotationExecute", "Argument1 = {0}", i_parameter);
-				CDtUIUtility.SetFocusPane(DtPane.Work);
+				CDtUIUtility.SetFocusPane(DtPane.WorkPane);
 
 				DtAddButtonType addButtonType = DtAddButtonType.FavoriteAnnotation;
 				// The parameter must be a CDtFavoriteAnnotationData, or the cast throws.

@@ -31,5 +31,11 @@ namespace Selnevel.elroVo.DocumentModel.Common.Import
 
         /// <summary>ページ種別エラーのファイルを飛ばした</summary>
         SKIP_PAGETYPE_ERROR_FILES = 0x40,
+
+        /// <summary>対応していないバージョンのファイルがあった</summary>
+        Version = 0x80,
+
+        /// <summary>注釈データに異常があった</summary>
+        AnnotationResultError = 0x100,
     }
 }

@@ -26,12 +26,11 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.Common
     }
 
     /// <summary>
-    /// This overload names the base in Integrate.Editor.Common explicitly; the others resolve
-    /// CDtMessageBoxBase through the imported namespaces.
+    /// This overload shows the box with no owner window.
     /// </summary>
     public static DtMessageResult ShowMessageBox(string i_messageID, params string[] i_args)
     {
-      return Selnevel.elroVo.Editor.Integrate.Editor.Common.CDtMessageBoxBase.ShowMessageBoxBase(i_messageID, s_MessageFileName, s_Caption, i_args);
+      return CDtMessageBoxBase.ShowMessageBoxBase((Window)null, i_messageID, s_MessageFileName, s_Caption, i_args);
     }
 
     public static string FormatErrorCode(string i_moduleID, int i_returnCode)

@@ -158,7 +158,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
             VariableStatusViewModel.DBSettingDialogViewModel.PropertyChanged += new PropertyChangedEventHandler(dBSettingDialogViewModelPropertyChanged);
 
             // focus setting
-            CDtUIUtility.SetFocusPane(DtPane.ManuscriptWorkPane);
+            CDtUIUtility.SetFocusPane(DtPane.WorkPane);
 
             //load fields
             LoadFields();
@@ -2188,7 +2188,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
             // Focus is returned to the work pane only while the document is being saved.
             if ((VariableStatusViewModel != null) && (VariableStatusViewModel.CommonStatusViewModel != null) && VariableStatusViewModel.CommonStatusViewModel.IsSaving)
             {
-                CDtUIUtility.SetFocusPane(DtPane.ManuscriptWorkPane);
+                CDtUIUtility.SetFocusPane(DtPane.WorkPane);
             }
         }
 

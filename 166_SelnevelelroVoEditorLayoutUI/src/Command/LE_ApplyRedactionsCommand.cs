@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
-using Selnevel.elroVo.DocumentModel.Common.Models.BOMModel;
-using Selnevel.elroVo.DocumentModel.Common.Models.BOMModel.Components;
 using Selnevel.elroVo.DocumentModel.Common.Tasks;
 using Selnevel.elroVo.DocumentModel.DesktopDocumentModel;
 using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;

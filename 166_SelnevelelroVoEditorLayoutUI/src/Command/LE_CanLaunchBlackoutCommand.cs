@@ -1,6 +1,6 @@
 using System;
 using System.Threading.Tasks;
-using C = Selnevel.elroVo.Editor.Integrate.Common.Defines;
+using C = Selnevel.elroVo.Editor.Integrate.Common.CDtCommonDefines;
 
 using Selnevel.elroVo.DocumentModel.Common.Tasks;
 using Selnevel.elroVo.DocumentModel.DesktopDocumentModel;

@@ -53,7 +53,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.Command
             }
             catch (Exception exc)
             {
-                throw new LE_Exception(CLASS_ID, (int)Method_ID.LE_GetHfInfosCommand, exc, Editor.Integrate.Common.Defines.DlgMessageBoxButtonExceptionOccurrence);
+                throw new LE_Exception(CLASS_ID, (int)Method_ID.LE_GetHfInfosCommand, exc, Editor.Integrate.Common.CDtCommonDefines.DlgMessageBoxButtonExceptionOccurrence);
             }
         }
 
@@ -83,7 +83,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.Command
             }
             catch (Exception exc)
             {
-                throw new LE_Exception(CLASS_ID, (int)Method_ID.ScanHfInfos, exc, Editor.Integrate.Common.Defines.DlgMessageBoxButtonExceptionOccurrence);
+                throw new LE_Exception(CLASS_ID, (int)Method_ID.ScanHfInfos, exc, Editor.Integrate.Common.CDtCommonDefines.DlgMessageBoxButtonExceptionOccurrence);
             }
         }
         #endregion

@@ -52,23 +52,23 @@ namespace Selnevel.elroVo.Editor.Layout.UI.Command
                         objectInfo.ElementType = objectInfos[i].Item1;
                         // The model gives no member positions for a group, so they are read by
                         // temporarily ungrouping it.
-                        if (objectInfo.ElementType == PdfElementType.GRIP)
+                        if (objectInfo.ElementType == PdfElementType.Group)
                         {
                             objectInfo.SetObject( GetGroupObjectInfos(pdfModel, pageIdx, i));
                         }
-                        else if (objectInfo.ElementType == PdfElementType.BATESTEMPLATE)
+                        else if (objectInfo.ElementType == PdfElementType.Bates)
                         {
                             // A Bates template with edit objects is presented as a group holding
-                            // them. Without any, its type becomes NONE.
+                            // them. Without any, its type becomes None.
                             Collection<ObjectInfo> batesEditObjectInfos = getBatesEditObjectInfos(pdfModel, pageIdx, i);
                             if (batesEditObjectInfos.Count > 0)
                             {
-                                objectInfo.ElementType = PdfElementType.GRIP;
+                                objectInfo.ElementType = PdfElementType.Group;
                                 objectInfo.SetObject(batesEditObjectInfos);
                             }
                             else
                             {
-                                objectInfo.ElementType = PdfElementType.NONE;
+                                objectInfo.ElementType = PdfElementType.None;
                             }
                         }
                         result.Add(objectInfo);
@@ -173,7 +173,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.Command
                         // at least as long.
                         objectInfo.Bounds = ConvertBoundsToPixels(objectInfos[i].Item2);
                         objectInfo.ElementType = objectInfos[i].Item1;
-                        if (objectInfo.ElementType == PdfElementType.GRIP)
+                        if (objectInfo.ElementType == PdfElementType.Group)
                         {
                             // Nested groups are expanded recursively. The inner call regroups its
                             // own members before it returns.

@@ -41,8 +41,8 @@ namespace Selnevel.elroVo.Editor.Layout.UI.Command
                 {
                     Action searchForCopiedData = () =>
                     {
-                        // Only the EXIST state counts as copied data.
-                        if (i_pdfModel.GetPdfCommonIF().GetPdfCopyDataState() == DtPdfCopiedDataState.EXIST)
+                        // Only copied page objects (the Object state) count as copied data.
+                        if (i_pdfModel.GetPdfCommonIF().GetPdfCopyDataState() == DtPdfCopiedDataState.Object)
                         {
                             hasCopiedData = true;
                         }
@@ -55,7 +55,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.Command
             }
             catch (Exception exc)
             {
-                LE_Exception exLE = new LE_Exception(CLASS_ID, (int)Method_ID.HasCopiedData, exc, Editor.Integrate.Common.Defines.DlgMessageBoxButtonExceptionOccurrence);
+                LE_Exception exLE = new LE_Exception(CLASS_ID, (int)Method_ID.HasCopiedData, exc, Editor.Integrate.Common.CDtCommonDefines.DlgMessageBoxButtonExceptionOccurrence);
                 throw exLE;
             }
 

@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using Selnevel.elroVo.DocumentModel.Common.Tasks;
 using Selnevel.elroVo.DocumentModel.PDFModel;
-using C = Selnevel.elroVo.Editor.Integrate.Common.Defines;
+using C = Selnevel.elroVo.Editor.Integrate.Common.CDtCommonDefines;
 
 namespace Selnevel.elroVo.Editor.Layout.UI.Command
 {

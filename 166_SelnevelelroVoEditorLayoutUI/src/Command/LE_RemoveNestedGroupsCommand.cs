@@ -1,5 +1,5 @@
 using System;
-using C = Selnevel.elroVo.Editor.Integrate.Common.Defines;
+using C = Selnevel.elroVo.Editor.Integrate.Common.CDtCommonDefines;
 
 using Selnevel.elroVo.DocumentModel.Common.Tasks;
 using Selnevel.elroVo.Editor.Layout.UI.ViewModel;

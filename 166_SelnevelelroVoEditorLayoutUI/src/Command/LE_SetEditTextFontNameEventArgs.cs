@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using Selnevel.elroVo.DocumentModel.PDFModel;
-using Selnevel.elroVo.Editor.Integrate.CommonUI.Resources.Fonts;
 
 namespace Selnevel.elroVo.Editor.Layout.UI.Command
 {

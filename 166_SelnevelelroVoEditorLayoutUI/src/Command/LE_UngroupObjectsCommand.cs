@@ -159,7 +159,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.Command
                 {
                     // Each index must lie within the page's object list, or the array access
                     // throws IndexOutOfRangeException.
-                    if (objectInfos[index].Item1 == PDFObjectTypeIF.Batesnumber)
+                    if (objectInfos[index].Item1 == PDFObjectTypeIF.Bates)
                     {
                         this.pdfModel.GetPdfObjectIF().CancelBatesNumber(args.PageIndex, index);
                     }

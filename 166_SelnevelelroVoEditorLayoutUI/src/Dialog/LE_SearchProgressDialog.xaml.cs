@@ -4,11 +4,9 @@ using System.Globalization;
 using System.Windows;
 using System.Windows.Input;
 
-using Selnevel.elroVo.CommonUI.Dialog;
 using Selnevel.elroVo.Editor.Layout.UI.ViewModel;
 using Selnevel.elroVo.Editor.Layout.UI.Command;
-using Selnevel.elroVo.CommonUI.Common;
-using C = Selnevel.elroVo.Editor.Integrate.Common.Defines;
+using C = Selnevel.elroVo.Editor.Integrate.Common.CDtCommonDefines;
 
 namespace Selnevel.elroVo.Editor.Layout.UI.Dialog
 {

@@ -1,12 +1,8 @@
 using Selnevel.elroVo.Editor.Integrate.Editor;
 using Selnevel.elroVo.Editor.Integrate.Editor.Common;
 using Selnevel.elroVo.Editor.Integrate.Editor.ViewModel;
-using Selnevel.elroVo.Editor.Integrate.Editor.CommonCore;
-using Selnevel.elroVo.CommonUI.Controls.Ribbon.Localization;
 using Selnevel.elroVo.CommonUI.Controls.Ribbon;
 using Selnevel.elroVo.CommonUI.MVVMToolKit;
-using Selnevel.elroVo.Common.Library.Log;
-using Selnevel.elroVo.CommonUI.MVVMToolKit.LocalizationManager;
 using Selnevel.elroVo.Editor.Integrate.Editor.View;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows.Media;
@@ -14,7 +10,6 @@ using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Windows.Controls.Ribbon;
-using Selnevel.elroVo.Layout.RepairTask;
 using System.Windows;
 
 namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel

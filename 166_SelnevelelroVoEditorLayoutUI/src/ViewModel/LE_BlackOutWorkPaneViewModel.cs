@@ -1403,9 +1403,9 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
 	                // The canvas is cleared before the new page's marks are rebuilt below. The
 	                // previous page's marks stay in their own list and are not drawn.
 	                WorkPaneCanvas.Children.Clear();                
-	                if (CommonStatusViewModel.CurrentFocusedPane == DtPane.BlackoutModePane)
+	                if (CommonStatusViewModel.CurrentFocusedPane == DtPane.WorkPane)
 	                {
-	                    CDtUIUtility.SetFocusPane(DtPane.BlackoutModePane);
+	                    CDtUIUtility.SetFocusPane(DtPane.WorkPane);
 	                } // if
 	                
 	                CommonViewModel.ClearSearchMatches();
@@ -2996,7 +2996,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                     m_blackOutStatusViewModel.HasBOMAllPage = false;
                     m_blackOutStatusViewModel.HasBOM = false;
                     // Focus moves to this pane only on the loaded path, not on page changes.
-                    CDtUIUtility.SetFocusPane(DtPane.BlackoutModePane);
+                    CDtUIUtility.SetFocusPane(DtPane.WorkPane);
                 } // if
             }
             catch (LE_Exception x)

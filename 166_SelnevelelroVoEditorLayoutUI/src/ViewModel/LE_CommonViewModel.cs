@@ -27,7 +27,6 @@ using Selnevel.elroVo.Editor.Integrate.Editor;
 using Selnevel.elroVo.Editor.Integrate.Editor.Common;
 using Selnevel.elroVo.Editor.Integrate.Editor.ViewModel;
 using Selnevel.elroVo.Editor.Layout.UI.Command;
-using Selnevel.elroVo.Editor.Layout.UI.Common;
 using Selnevel.elroVo.Editor.Layout.UI.Dialog;
 using Selnevel.elroVo.Library.UI;
 using CommonUI = Selnevel.elroVo.Editor.Integrate.Editor.Common;
@@ -2622,7 +2621,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
             try
             {
                 LE_Defines.LogFunctionStart(MethodBase.GetCurrentMethod().Name);
-                SearchData.SearchDirection = PdfSearchDirection.Forward;
+                SearchData.SearchDirection = PdfSearchDirection.Next;
                 SearchTextObject();
 
                 // Errors that search callbacks stored in exceptionResult are raised here, after
@@ -2653,7 +2652,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
             try
             {
                 LE_Defines.LogFunctionStart(MethodBase.GetCurrentMethod().Name);
-                SearchData.SearchDirection = PdfSearchDirection.Backward;
+                SearchData.SearchDirection = PdfSearchDirection.Previous;
                 SearchTextObject();
                 if (exceptionResult != null)
                 {
@@ -2869,7 +2868,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 CommonStatusViewModel.GuardingPane = false;
                 if (searchDialog != null)
                 {
-                    CommonUI.CDtUIUtility.SetForeground(searchDialog);
+                    Selnevel.elroVo.Editor.Integrate.Editor.Common.CDtUIUtility.SetForeground(searchDialog);
                     searchDialog.SearchCombobox.Focusable = true;
                     searchDialog.SearchCombobox.Focus();
                 }
@@ -2885,7 +2884,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
             {
                 // No bounds check here; the caller compares MatchIndex with GetEndSearchIdx before
                 // stepping.
-                if (SearchData.SearchDirection == PdfSearchDirection.Forward)
+                if (SearchData.SearchDirection == PdfSearchDirection.Next)
                 {
                     MatchIndex++;
                 }
@@ -2909,7 +2908,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
 
             try
             {
-                if (SearchData.SearchDirection == PdfSearchDirection.Forward)
+                if (SearchData.SearchDirection == PdfSearchDirection.Next)
                 {
                     returnValue = 0; //Start from top value in the page in forward direction
                 }
@@ -2941,7 +2940,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 // Forward ends at the page's last match. Backward, and a page with no matches, end
                 // at 0. A null match array throws here, so callers test for null first.
                 int length = GetSearchMatches().Length;
-                if (SearchData.SearchDirection == PdfSearchDirection.Forward && length > 0)
+                if (SearchData.SearchDirection == PdfSearchDirection.Next && length > 0)
                 {
                     returnValue = length - 1; //End at Last value in the page in forward direction
                 }
@@ -2998,11 +2997,11 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 returnValue = false;
 
                 //Forward search
-                if (SearchData.SearchDirection == PdfSearchDirection.Forward
+                if (SearchData.SearchDirection == PdfSearchDirection.Next
                     && CurrentPage == CommonStatusViewModel.DocumentViewModel.PageCount - 1)
                 {
                     returnValue = true;
-                } else if (SearchData.SearchDirection == PdfSearchDirection.Backward
+                } else if (SearchData.SearchDirection == PdfSearchDirection.Previous
                     && CurrentPage == 0)
                 {
                     returnValue = true;
@@ -3059,13 +3058,13 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 if (CommonStatusViewModel.IsCurrentEditMode(DETAILEDITOR_MODENAME))
                 {
                     detailSearchOption = cbSearchOption.IsChecked == true ?
-                        DtSearchOption.MatchCase : DtSearchOption.None;
+                        DtSearchOption.CaseSensitive : DtSearchOption.None;
 
                     SearchData.SearchOption = detailSearchOption;
                 } else
                 {
                     bomSearchOption = cbSearchOption.IsChecked == true ?
-                        DtSearchOption.MatchCase : DtSearchOption.None;
+                        DtSearchOption.CaseSensitive : DtSearchOption.None;
 
                     SearchData.SearchOption = bomSearchOption;
                 }
@@ -3100,9 +3099,9 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                     // The dialog is created once and reused until SearchClosedExecute clears the
                     // field. Its Match Case box starts from the current mode's option.
                     searchDialog = new LE_SearchDialog(this);
-                    searchDialog.Owner = CommonUI.CDtUIUtility.GetCurrentThreadWindow();
+                    searchDialog.Owner = Selnevel.elroVo.Editor.Integrate.Editor.Common.CDtUIUtility.GetCurrentThreadWindow();
                     CheckSearchOption();
-                    if (SearchData.SearchOption == DtSearchOption.MatchCase)
+                    if (SearchData.SearchOption == DtSearchOption.CaseSensitive)
                     {
                         searchDialog.cbMatchCase.IsChecked = true;
                     }
@@ -3177,7 +3176,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 // Cleared in every mode. CanFind allows a new dialog only once this is null, and
                 // CanSearch requires it to be set.
                 searchDialog = null;
-                CommonUI.CDtUIUtility.SetFocusPane(DtPane.WorkPane);
+                Selnevel.elroVo.Editor.Integrate.Editor.Common.CDtUIUtility.SetFocusPane(DtPane.WorkPane);
             } catch (LE_Exception lx)
             {
                 LE_Defines.LogErrorException(lx);
@@ -3519,7 +3518,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                                     CommonStatusViewModel.DocumentViewModel.PageCount,
                                     this,
                                     offset);
-                searchProgress.Owner = CommonUI.CDtUIUtility.GetCurrentThreadWindow();
+                searchProgress.Owner = Selnevel.elroVo.Editor.Integrate.Editor.Common.CDtUIUtility.GetCurrentThreadWindow();
                 searchProgress.DataContext = new CDtViewModelBase();
                 // Created invisible; DelaySearchProgressDisplay raises the opacity only for
                 // searches that run long enough.
@@ -3660,12 +3659,12 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 {
                     int forwardHalfPageIndex = 0;
                     int backwardHalfPageIndex = 0;
-                    if (SearchData.SearchDirection == PdfSearchDirection.Forward)
+                    if (SearchData.SearchDirection == PdfSearchDirection.Next)
                     {
                         forwardHalfPageIndex = CurrentPage / 2;
                         backwardHalfPageIndex = CommonStatusViewModel.DocumentViewModel.PageCount - CurrentPage;
                     }
-                    else if (SearchData.SearchDirection == PdfSearchDirection.Backward)
+                    else if (SearchData.SearchDirection == PdfSearchDirection.Previous)
                     {
                         forwardHalfPageIndex = (CommonStatusViewModel.DocumentViewModel.PageCount - CurrentPage) / 2;
                         backwardHalfPageIndex = CurrentPage;
@@ -3815,7 +3814,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
             try
             {
                 //Forward search
-                if (SearchData.SearchDirection == PdfSearchDirection.Forward)
+                if (SearchData.SearchDirection == PdfSearchDirection.Next)
                 {
                     //End of the page if the page is the last one then close the WP
                     if (CurrentPage == CommonStatusViewModel.DocumentViewModel.PageCount - 1
@@ -3844,7 +3843,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                     }
                 }
                 //Backward search
-                else if (SearchData.SearchDirection == PdfSearchDirection.Backward)
+                else if (SearchData.SearchDirection == PdfSearchDirection.Previous)
                 {
                     //if no match and the current page is the first page then proceed to close the WP
                     if (CurrentPage == 0 || IsSearchCanceled)
@@ -4197,18 +4196,18 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 // before each search and when the dialog is created.
                 if (CommonStatusViewModel.IsCurrentEditMode(DETAILEDITOR_MODENAME))
                 {
-                    if (detailSearchOption == DtSearchOption.MatchCase)
+                    if (detailSearchOption == DtSearchOption.CaseSensitive)
                     {
-                        SearchData.SearchOption = DtSearchOption.MatchCase;
+                        SearchData.SearchOption = DtSearchOption.CaseSensitive;
                     } else
                     {
                         SearchData.SearchOption = DtSearchOption.None;
                     }
                 } else
                 {
-                    if (bomSearchOption == DtSearchOption.MatchCase)
+                    if (bomSearchOption == DtSearchOption.CaseSensitive)
                     {
-                        SearchData.SearchOption = DtSearchOption.MatchCase;
+                        SearchData.SearchOption = DtSearchOption.CaseSensitive;
                     } else
                     {
                         SearchData.SearchOption = DtSearchOption.None;

@@ -880,7 +880,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 {
                     isZeroBounds = false;
                     isZeroBounds = IsZeroBounds(this.DetailPageInfoProperty.GetElementBounds()[this.DetailPageInfoProperty.SelectedObjectIndex[j]]);
-                    if (!((this.DetailPageInfoProperty.GetElementTypes()[this.DetailPageInfoProperty.SelectedObjectIndex[j]] == PdfElementType.PdfGroup) && !isZeroBounds))
+                    if (!((this.DetailPageInfoProperty.GetElementTypes()[this.DetailPageInfoProperty.SelectedObjectIndex[j]] == PdfElementType.Group) && !isZeroBounds))
                     {
                         this.DetailPageInfoProperty.SelectedObjectIndex.Remove(this.DetailPageInfoProperty.SelectedObjectIndex[j]);
                         selectedObjectIndicesCount--;

@@ -441,10 +441,10 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel {
                 // Element types other than text and group count as 0.
                 switch (elementType)
                 {
-                    case PdfElementType.TextElement:
+                    case PdfElementType.Text:
                         numberOfTextObjects++;
                         break;
-                    case PdfElementType.GroupElement:
+                    case PdfElementType.Group:
                         for (int index = 0; index < detailPageInfo.GetGroupInfo()[objectIndex].ObjectCount; index++)
                         {
                             numberOfTextObjects = numberOfTextObjects + this.UpdateTextObjectCount(detailPageInfo.GetGroupInfo()[objectIndex], index);
@@ -712,7 +712,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel {
                 LE_Defines.LogLocalFunctionStart(DeclaringTypeString + "." + MethodBase.GetCurrentMethod().Name, null);
                 // The z-order wrappers differ only in the order passed and the error ID used when
                 // wrapping.
-                this.ChangeObjectZOrder(PdfOverlapOrder.BringToFront);
+                this.ChangeObjectZOrder(OrderType.MostFront);
             }
             catch (LE_Exception leexp)
             {
@@ -738,7 +738,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel {
             try
             {
                 LE_Defines.LogLocalFunctionStart(DeclaringTypeString + "." + MethodBase.GetCurrentMethod().Name, null);
-                this.ChangeObjectZOrder(PdfOverlapOrder.SendToBack);
+                this.ChangeObjectZOrder(OrderType.MostBack);
             }
             catch (LE_Exception leexp)
             {
@@ -764,7 +764,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel {
             try
             {
                 LE_Defines.LogLocalFunctionStart(DeclaringTypeString + "." + MethodBase.GetCurrentMethod().Name, null);
-                this.ChangeObjectZOrder(PdfOverlapOrder.BringForward);
+                this.ChangeObjectZOrder(OrderType.Front);
             }
             catch (LE_Exception leexp)
             {
@@ -790,7 +790,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel {
             try
             {
                 LE_Defines.LogLocalFunctionStart(DeclaringTypeString + "." + MethodBase.GetCurrentMethod().Name, null);
-                this.ChangeObjectZOrder(PdfOverlapOrder.SendBackward);
+                this.ChangeObjectZOrder(OrderType.Back);
             }
             catch (LE_Exception leexp)
             {
@@ -881,7 +881,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel {
                 LE_Defines.LogLocalFunctionStart(DeclaringTypeString + "." + MethodBase.GetCurrentMethod().Name, null);
                 // The align wrappers differ only in the align type and the error ID used when
                 // wrapping.
-                this.AlignObjects(PdfAlignType.Top);
+                this.AlignObjects(ObjectAlignmentType.Top);
             }
             catch (LE_Exception leexp)
             {
@@ -907,7 +907,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel {
             try
             {
                 LE_Defines.LogLocalFunctionStart(DeclaringTypeString + "." + MethodBase.GetCurrentMethod().Name, null);
-                this.AlignObjects(PdfAlignType.Middle);
+                this.AlignObjects(ObjectAlignmentType.TopBottomCenter);
             }
             catch (LE_Exception leexp)
             {
@@ -933,7 +933,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel {
             try
             {
                 LE_Defines.LogLocalFunctionStart(DeclaringTypeString + "." + MethodBase.GetCurrentMethod().Name, null);
-                this.AlignObjects(PdfAlignType.Bottom);
+                this.AlignObjects(ObjectAlignmentType.Bottom);
             }
             catch (LE_Exception leexp)
             {
@@ -959,7 +959,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel {
             try
             {
                 LE_Defines.LogLocalFunctionStart(DeclaringTypeString + "." + MethodBase.GetCurrentMethod().Name, null);
-                this.AlignObjects(PdfAlignType.Left);
+                this.AlignObjects(ObjectAlignmentType.Left);
             }
             catch (LE_Exception leexp)
             {
@@ -985,7 +985,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel {
             try
             {
                 LE_Defines.LogLocalFunctionStart(DeclaringTypeString + "." + MethodBase.GetCurrentMethod().Name, null);
-                this.AlignObjects(PdfAlignType.Center);
+                this.AlignObjects(ObjectAlignmentType.LeftRightCenter);
             }
             catch (LE_Exception leexp)
             {
@@ -1011,7 +1011,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel {
             try
             {
                 LE_Defines.LogLocalFunctionStart(DeclaringTypeString + "." + MethodBase.GetCurrentMethod().Name, null);
-                this.AlignObjects(PdfAlignType.Right);
+                this.AlignObjects(ObjectAlignmentType.Right);
             }
             catch (LE_Exception leexp)
             {
@@ -1035,7 +1035,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel {
         /// Changes the object Z order.
         /// </summary>
         /// <param name="overlapOrder">The overlap order.</param>
-        private void ChangeObjectZOrder(PdfOverlapOrder overlapOrder)
+        private void ChangeObjectZOrder(OrderType overlapOrder)
         {
             try
             {

@@ -3,12 +3,7 @@ using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 using Selnevel.elroVo.Editor.Integrate.Editor.Common;
 using Selnevel.elroVo.Editor.Integrate.Editor.ViewModel;
 using Selnevel.elroVo.Editor.Layout.UI.Command;
-using Selnevel.elroVo.Editor.Layout.UI.Common;
-using Selnevel.elroVo.Editor.Layout.UI.Log;
-using Selnevel.elroVo.Editor.Layout.UI.MessageBoxProcessor;
-using Selnevel.elroVo.Editor.Layout.UI.MiddleViewModel;
 using Selnevel.elroVo.Editor.Layout.UI.View;
-using Selnevel.elroVo.Editor.Layout.UI.ViewModel.ViewControl;
 using Selnevel.elroVo.Library.UI;
 using System;
 using System.Collections;
@@ -37,7 +32,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
         /// </summary>
         /// <param name="objAlignType">オブジェクトアライメントタイプ。</param>
         //--------------------------------------------------------------------
-        private void AlignObjects(PdfAlignType objAlignType)
+        private void AlignObjects(ObjectAlignmentType objAlignType)
         {
             try
             {
@@ -591,7 +586,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
 
                 // The cut is applied only after the clipboard holds the data.
                 cutObjectsCmd.DoAction(lE_CutObjectsEventArgs);
-                this.EditorParameter.UndoRedoManager.AddCommand((IUndoRedoCommand)cutObjectsCmd);
+                this.EditorParameter.UndoRedoManager.AddCommand(cutObjectsCmd);
 
                 // The cut objects are gone, so the rebuild ends with an empty selection instead of
                 // restoring the old indexes as AlignObjects does.

@@ -219,7 +219,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 // Focus returns to the document pane only when no font change is pending.
                 if (!this.IsFontChanged)
                 {
-                    CDtUIUtility.SetFocusPane(DtPane.OutputDocumentPane);
+                    CDtUIUtility.SetFocusPane(DtPane.WorkPane);
                 }
             }
             catch (LE_Exception ex)
@@ -254,7 +254,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 // committed and the edit index is reset.
                 if (this.Text == this.textBox.Text)
                 {
-                    if((this.EditingType == PdfEditingType.StringEdit) || (this.EditingType == PdfEditingType.RichTextEdit))
+                    if((this.EditingType == PdfEditingType.EditText) || (this.EditingType == PdfEditingType.EditTextInAGroup))
                     {
                         if(!this.IsFontChanged)
                         {
@@ -269,7 +269,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 this.Text = this.textBox.Text;
 
                 // Creation with no text is also a cancel, and no object is added.
-                if (string.IsNullOrEmpty(this.Text) && this.EditingType == PdfEditingType.Creation)
+                if (string.IsNullOrEmpty(this.Text) && this.EditingType == PdfEditingType.CreateText)
                 {
                     this.RemoveTextBox();
                     this.DeselectAllObjects(null);
@@ -285,7 +285,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                     Collection<ObjectInfo> newObjects = this.GetObjectInfos();
                     this.InitializeObjects(newObjects);
                     this.DeselectAllObjects(null);
-                    if ((this.EditingType == PdfEditingType.StringEdit) || (this.EditingType == PdfEditingType.RichTextEdit))
+                    if ((this.EditingType == PdfEditingType.EditText) || (this.EditingType == PdfEditingType.EditTextInAGroup))
                     {
                         // The edited object is selected again only when the object count is
                         // unchanged, so that ObjectHitIndex still refers to the same position.
@@ -335,7 +335,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                                 break;
                         }
                     }
-                    else if ((this.EditingType == PdfEditingType.Creation) && !string.IsNullOrEmpty(this.Text))
+                    else if ((this.EditingType == PdfEditingType.CreateText) && !string.IsNullOrEmpty(this.Text))
                     {
                         this.EditingType = PdfEditingType.None;
                         // The new object is the last element on the page, at index Length − 1. It
@@ -373,7 +373,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 this.isCreatedTextFontNameChanged = false;
                 this.detailMode.DetailWorkPaneViewModel.DetailFrameworkGrid.Width = double.NaN;
                 this.detailMode.DetailWorkPaneViewModel.DetailFrameworkGrid.UpdateLayout();
-                CDtUIUtility.SetFocusPane(DtPane.OutputDocumentPane);
+                CDtUIUtility.SetFocusPane(DtPane.WorkPane);
                 this.DetailWorkPaneViewModel.ChangeCursorMove();
             }
         }
@@ -424,7 +424,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 this.Text = string.Empty;
                 this.textRotate = 0;
 
-                this.EditingType = PdfEditingType.Creation;
+                this.EditingType = PdfEditingType.CreateText;
                 this.CreateTextBox(scaleGridPoint);
                 this.CommonViewModel.ClearSearchMatches();
             }
@@ -867,7 +867,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
             try
             {
                 // Any type other than Creation takes the edit path.
-                if (this.EditingType == PdfEditingType.Creation)
+                if (this.EditingType == PdfEditingType.CreateText)
                 {
                     this.CreateTextCommand();
                 }
@@ -903,7 +903,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 this.textBox = new LE_TextBox(this);
                 // The initial string is what IsTextSet compares against to decide whether the text
                 // must be clipped on commit.
-                if (this.EditingType == PdfEditingType.Creation)
+                if (this.EditingType == PdfEditingType.CreateText)
                 {
                     this.initTextString = string.Empty;
                 }
@@ -919,7 +919,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 this.detailMode.DetailWorkPaneViewModel.DetailFrameworkGrid.UpdateLayout();
 
                 Rect elementBounds = new Rect();
-                if (this.EditingType == PdfEditingType.Creation)
+                if (this.EditingType == PdfEditingType.CreateText)
                 {
                     this.SetCreateTextBoxPosition(scaleGridPoint);
                     // On creation the bounds stay empty and the rotation stays NaN. The creation
@@ -968,7 +968,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 this.textBox.MinWidth = this.textBox.ActualWidth;
                 this.textBox.MinHeight = this.textBox.ActualHeight;
 
-                if (this.EditingType == PdfEditingType.Creation)
+                if (this.EditingType == PdfEditingType.CreateText)
                 {
                     Point workpaneRenderPoint = this.renderPoint;
                     // A new box may only grow up to the right edge of the page image, less half

@@ -109,7 +109,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 textBox.RtbRotate = rotate;
                 // In Edit mode only the rotation value is stored on the box; no render transform
                 // is applied.
-                if (EditingType == PdfEditingType.Edit)
+                if (EditingType == PdfEditingType.EditText)
                 {
                     return;
                 }
@@ -363,7 +363,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 bool isFormObject = false;
                 // The form object flag is set only for a single selected object, never for a
                 // multiple selection.
-                if (tmpObjectIndex.Count == 1 && DetailPageInfoProperty.GetElementTypes()[tmpObjectIndex[0]] == PdfElementType.FormObject)
+                if (tmpObjectIndex.Count == 1 && DetailPageInfoProperty.GetElementTypes()[tmpObjectIndex[0]] == PdfElementType.Object)
                 {
                     isFormObject = true;
                 }
@@ -526,7 +526,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                     CommonStatusViewModel.DocumentViewModel,
                     "Detail");
                 bool isFormObject = false;
-                if (tmpObjectIndex.Count == 1 && DetailPageInfoProperty.GetElementTypes()[tmpObjectIndex[0]] == PdfElementType.FormObject)
+                if (tmpObjectIndex.Count == 1 && DetailPageInfoProperty.GetElementTypes()[tmpObjectIndex[0]] == PdfElementType.Object)
                 {
                     isFormObject = true;
                 }

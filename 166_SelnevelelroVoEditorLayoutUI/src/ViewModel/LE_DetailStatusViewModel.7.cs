@@ -42,16 +42,16 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
         {
             // Decides which source feeds a ribbon font control. The order is: text being edited in
             // AfterEdit or NoEdit, then values the user has set, then a single selected text
-            // element, then any other selection. An empty selection or BeforeEdit shows the
+            // element, then any other selection. An empty selection or CreateText shows the
             // create-text defaults and disables the control. isFontEnabled is assigned on every
             // path before returning.
             try
             {
                 object retValue = null;
 
-                // BeforeEdit takes the no-selection branch even when objects are selected, so the
+                // CreateText takes the no-selection branch even when objects are selected, so the
                 // ribbon shows the create-text defaults rather than the selection.
-                if ((DetailPageInfoProperty.SelectedObjectIndex.Count != 0) && EditingType != PdfEditingType.BeforeEdit)
+                if ((DetailPageInfoProperty.SelectedObjectIndex.Count != 0) && EditingType != PdfEditingType.CreateText)
                 {
                     // Starts as true; only GetDisplayFontOnSingleText can lower it.
                     bool isCalculateFontBrushOnEnabled = true;
@@ -61,8 +61,8 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                     {
                         // After Edit Mode
                         // In case of After Edit Mode Display Selected Font from the editTextProperties : PdfRichText.
-                        if (EditingType == PdfEditingType.AfterEdit ||
-                            EditingType == PdfEditingType.NoEdit)
+                        if (EditingType == PdfEditingType.EditText ||
+                            EditingType == PdfEditingType.EditTextInAGroup)
                         {
                             // Only AfterEdit and NoEdit read the text being edited. Any other
                             // editing type falls through to the checks below, even while text is
@@ -86,7 +86,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                         // Handling Single Selected Text Object
                         if (DetailPageInfoProperty.SelectedObjectIndex.Count == 1 &&
                             DetailPageInfoProperty.GetElementTypes()[DetailPageInfoProperty.SelectedObjectIndex[0]] ==
-                            PdfElementType.PdfText)
+                            PdfElementType.Text)
                         {
                             // Element types are indexed by object index, so the first selected
                             // index picks this element's type.
@@ -393,7 +393,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
             // request also clears IsFontSizeUpdated on the work pane.
             try
             {
-                FontInfo i_setFont;
+                LE_FontSettingForCreateText i_setFont;
 
                 i_setFont = this.CommonViewModel.FontSettingForCreateText;
 
@@ -445,8 +445,8 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 bool i_textBasedFontStyle, i_textBasedFontWeight;
                 SolidColorBrush i_textBasedFontBrush;
 
-                if (EditingType == PdfEditingType.AfterEdit ||
-                    EditingType == PdfEditingType.NoEdit)
+                if (EditingType == PdfEditingType.EditText ||
+                    EditingType == PdfEditingType.EditTextInAGroup)
                 {
                     i_textBasedFontSize = editTextProperties.FontSize.Value;
                     i_textBasedFontName = editTextProperties.FontName;

@@ -14,9 +14,7 @@ using System.Windows;
 using System.Windows.Media;
 using Selnevel.elroVo.Common.FontManager;
 using System.Windows.Controls;
-using Selnevel.elroVo.Editor.Layout.UI.Resources;
 using Selnevel.elroVo.CommonUI.Controls;
-using Selnevel.elroVo.Editor.Layout.UI.Common;
 
 namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
 {

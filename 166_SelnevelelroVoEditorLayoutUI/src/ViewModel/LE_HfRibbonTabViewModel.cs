@@ -611,15 +611,15 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 // matches neither the delete entry nor the retain entry maps to NOSETTING.
                 if (currentHfOperation.Equals(hfSettings.HFOperationString[(int)LE_HfSettings.HFSetting.DELETEASSETTING]))
                 {
-                    HfStatusViewModel.HfOperation = CDtHFOperation.DELETEASSETTING;
+                    HfStatusViewModel.HfOperation = CDtHFOperation.DeleteHF;
                 }
                 else if (currentHfOperation.Equals(hfSettings.HFOperationString[(int)LE_HfSettings.HFSetting.RETAINASSETTTING]))
                 {
-                    HfStatusViewModel.HfOperation = CDtHFOperation.RETAINASSETTING;
+                    HfStatusViewModel.HfOperation = CDtHFOperation.RetainHF;
                 }
                 else
                 {
-                    HfStatusViewModel.HfOperation = CDtHFOperation.NOSETTING;
+                    HfStatusViewModel.HfOperation = CDtHFOperation.NoHF;
                 }
 
                 // The rectangles are rebuilt only after HfOperation has been stored, so the

@@ -11,8 +11,6 @@ using System.Windows.Media;
 using System.Threading.Tasks;
 
 using Selnevel.elroVo.CommonUI.Controls;
-using Selnevel.elroVo.CommonUI.Controls.Presentation;
-using Selnevel.elroVo.CommonUI.Controls.ZoomableCanvas;
 using Selnevel.elroVo.CommonUI.MVVMToolKit;
 using Selnevel.elroVo.DocumentModel.DesktopDocumentModel;
 using Selnevel.elroVo.DocumentModel.PDFModel;
@@ -23,7 +21,6 @@ using Selnevel.elroVo.Editor.Integrate.Editor.ViewModel;
 using Selnevel.elroVo.Common.FontManager;
 using Selnevel.elroVo.Library.UI;
 using Selnevel.elroVo.Editor.Layout.UI.Command;
-using Selnevel.elroVo.Editor.Layout.UI.DialogWindow.Common;
 using System.Diagnostics.CodeAnalysis;
 
 namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
@@ -190,11 +187,11 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
 						m_sharedHFObjects = hfInformation.SharedHFGroupObjectsInfo;
 
 						// Only the working operation is defaulted to Delete. The stored
-						// HFOperation keeps None, so ConfirmSaveOperation sees a change against it
-						// unless the user sets the operation back to None.
-						if (this.HfOperation == CDtHFOperation.None)
+						// HFOperation keeps NoHF, so ConfirmSaveOperation sees a change against it
+						// unless the user sets the operation back to NoHF.
+						if (this.HfOperation == CDtHFOperation.NoHF)
 						{
-							this.HfOperation = CDtHFOperation.Delete;
+							this.HfOperation = CDtHFOperation.DeleteHF;
 						}
 					}
 
@@ -898,10 +895,10 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
 			try
 			{
 				bool noHfInfo = HfInformation.HeaderInfo == null && HfInformation.FooterInfo == null;
-				bool noHfOperation = HfInformation.HFOperation == CDtHFOperation.None;
+				bool noHfOperation = HfInformation.HFOperation == CDtHFOperation.NoHF;
 
 				// This is true only when at least one of header or footer info exists and the
-				// stored operation is not None.
+				// stored operation is not NoHF.
 				return !(noHfInfo | noHfOperation);
 			}
 			catch (Exception e)
@@ -929,14 +926,14 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
 
 				CDtHFSettings hfInfo = null;
 
-				// With operation None, hfInfo stays null. A confirmed save then writes null as the
+				// With operation NoHF, hfInfo stays null. A confirmed save then writes null as the
 				// stored header/footer settings.
-				if (HfOperation != CDtHFOperation.None)
+				if (HfOperation != CDtHFOperation.NoHF)
 				{
 					HeaderInfo = SaveHeaderInfo();/// get basket index inside
 					FooterInfo = SaveFooterInfo();/// get basket index inside
 
-					// If neither region holds any object area, the operation falls back to None.
+					// If neither region holds any object area, the operation falls back to NoHF.
 					// The setter also moves the ribbon combobox to that entry.
 					if ((HeaderInfo != null && HeaderInfo.TotalObjArea > 0.0) || (FooterInfo != null && FooterInfo.TotalObjArea > 0.0))
 					{
@@ -947,7 +944,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
 					}
 					else
 					{
-						HfOperation = CDtHFOperation.None;
+						HfOperation = CDtHFOperation.NoHF;
 					}
 				}
 				

@@ -1527,7 +1527,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
           // hides manuscript context menu
           this.hfSettings.HfStatusViewModel.CommonStatusViewModel.ManuscriptWorkPaneViewModel.SetContextMenu(null);
 
-          CDtUIUtility.SetFocusPane(DtPane.PrimaryViewer);
+          CDtUIUtility.SetFocusPane(DtPane.WorkPane);
         }
       }
       catch (LE_Exception ex)
@@ -1970,7 +1970,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
         critRect.Instance.BorderThickness = borderThick;
         // Only Delete and Retain assign brushes. In any other operation the band's new Border
         // keeps no border brush and no background.
-        if (this.HfStatusViewModel.HfOperation == CDtHFOperation.Delete)
+        if (this.HfStatusViewModel.HfOperation == CDtHFOperation.DeleteHF)
         {
           // The drag border shows only while this band's thumb is held. On release,
           // UpdateRectProperties runs again after IsMouseLeftDown is cleared, which restores the
@@ -1989,7 +1989,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
           // line remains fully visible.
           critRect.Instance.Background.Opacity = HF_BACKGROUND_OPACITY;
         }
-        else if (this.HfStatusViewModel.HfOperation == CDtHFOperation.Retain)
+        else if (this.HfStatusViewModel.HfOperation == CDtHFOperation.RetainHF)
         {
           if (isHfBlockSelected && IsMouseLeftDown)
           {

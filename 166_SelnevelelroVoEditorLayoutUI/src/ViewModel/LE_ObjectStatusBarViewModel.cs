@@ -238,7 +238,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                         // used to index the element type and group info arrays.
                         int objectIndex = detailMode.DetailStatusViewModel.DetailPageInfoProperty.SelectedObjectIndex[i];
                         // A group that holds only one object does not count as grouped.
-                        if (detailMode.DetailStatusViewModel.DetailPageInfoProperty.GetElementTypes()[objectIndex] == PdfElementType.PdfElementType_Group
+                        if (detailMode.DetailStatusViewModel.DetailPageInfoProperty.GetElementTypes()[objectIndex] == PdfElementType.Group
                             &&
                             detailMode.DetailStatusViewModel.DetailPageInfoProperty.GetGroupInfo()[objectIndex].ObjectCount > 1)
                         {

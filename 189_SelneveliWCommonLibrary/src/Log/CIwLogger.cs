@@ -132,6 +132,21 @@ namespace Selnevel.iW.Common.Library.Log
         /// コンストラクタのメソッド名
         /// </summary>
         public const string ConstructorName = ".ctor";
+
+        /// <summary>
+        /// クラス名とメソッド名の区切り (インスタンスから参照する呼び出し元向け)
+        /// </summary>
+        public string CLASS_METHOD_SEPALATOR { get { return WORD_DOT; } }
+
+        /// <summary>
+        /// 引数1つのログ書式
+        /// </summary>
+        public string LogArgFormat { get { return "Argument1 = {0}"; } }
+
+        /// <summary>
+        /// 引数2つのログ書式
+        /// </summary>
+        public string LogArg2Format { get { return "Argument1 = {0} : Argument2 = {1}"; } }
         #endregion
         #endregion
         #region プロパティ

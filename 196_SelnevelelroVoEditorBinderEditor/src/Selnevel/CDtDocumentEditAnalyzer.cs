@@ -10,6 +10,7 @@ namespace Selnevel
 			using System.Collections.Generic;
 			using Selnevel.elroVo.DocumentModel.Common;
             using Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Selection;
+            using CDtDefines = Selnevel.elroVo.Editor.Binder.Editor.CDtDefines;
 
 			/// <summary>
 			/// バインダー編集結果解析担当クラス

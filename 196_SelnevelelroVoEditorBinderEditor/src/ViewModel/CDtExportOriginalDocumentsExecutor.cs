@@ -20,6 +20,7 @@ using Selnevel.elroVo.Editor.Binder.Editor.Resources;
 using Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent;
 using Selnevel.elroVo.Editor.Binder.Editor.Dialog.OriginalDocument;
 using Selnevel.iW.Common.Exception;
+using Selnevel.elroVo.Editor.Integrate.Editor.Common;
 
 namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
 {

@@ -23,6 +23,7 @@ using Selnevel.elroVo.Editor.Annotation.Editor.Manager;
 using Selnevel.elroVo.Editor.Annotation.Editor.ViewModel;
 using Selnevel.elroVo.Editor.Annotation.FileControl;
 using Selnevel.elroVo.Editor.Annotation.FileControl.Common;
+using Selnevel.elroVo.Editor.Annotation.FileControl.ESealXmlExtensions;
 using Selnevel.elroVo.Editor.Integrate.Common;
 using Selnevel.elroVo.Editor.Integrate.Editor.Common;
 using Selnevel.elroVo.Library.UI;

@@ -21,6 +21,7 @@ using Selnevel.elroVo.Editor.Annotation.Editor.Manager;
 using Selnevel.elroVo.Editor.Annotation.Editor.View.Annotation;
 using Selnevel.elroVo.Editor.Annotation.Editor.ViewModel;
 using Selnevel.elroVo.Editor.Annotation.FileControl;
+using Selnevel.elroVo.Editor.Annotation.FileControl.StampXmlExtensions;
 using Selnevel.elroVo.Editor.Integrate.Editor.Common;
 using Selnevel.elroVo.Editor.Integrate.Common;
 using Selnevel.elroVo.Library.UI;

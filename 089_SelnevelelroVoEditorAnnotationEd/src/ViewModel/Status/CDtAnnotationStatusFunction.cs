@@ -2116,7 +2116,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status
                 this.AnnotationExecutor.DecideEditingText();
 
                 //----- キーボードフォーカスをもたせる -----
-                CDtUIUtility.SetFocusPane(DtPane.Work);
+                CDtUIUtility.SetFocusPane(DtPane.WorkPane);
 
                 if (this.IsCurrentInsertMode)
                 {

@@ -12,6 +12,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
     using Selnevel.elroVo.Editor.Binder.Editor.Resources;
     using Selnevel.elroVo.Editor.Binder.Editor.ViewModel;
     using Selnevel.elroVo.Editor.Integrate.Editor.Controls;
+    using CDtDefines = Selnevel.elroVo.Editor.Binder.Editor.CDtDefines;
 
     /// <summary>
     /// Exposes Header and Footer Dialog.

@@ -13,6 +13,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Input;
+    using CDtDefines = Selnevel.elroVo.Editor.Binder.Editor.CDtDefines;
 
     /// <summary>
     /// Header footer detail dialog.

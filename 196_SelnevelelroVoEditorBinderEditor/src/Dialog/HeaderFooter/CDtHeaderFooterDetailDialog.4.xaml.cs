@@ -15,6 +15,7 @@ using Selnevel.elroVo.Binder.Common;
 using Selnevel.elroVo.Editor.Binder.Editor.AgentClient.PrintSettingsChange;
 using Selnevel.elroVo.Editor.Binder.Editor.BindingSource;
 using Selnevel.elroVo.Editor.Binder.Editor.BindingSource.Items;
+using Selnevel.elroVo.Editor.Integrate.Editor.Common;
 
 namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
 {

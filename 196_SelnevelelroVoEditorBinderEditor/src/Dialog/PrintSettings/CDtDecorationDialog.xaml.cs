@@ -26,6 +26,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.PrintSettings
     using System.Windows.Controls.Primitives;
     using System.Windows.Data;
     using System.Windows.Threading;
+    using CDtDefines = Selnevel.elroVo.Editor.Binder.Editor.CDtDefines;
 
     /// <summary>
     /// 装飾設定のダイアログクラス

@@ -8,6 +8,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.Stamp {
 	using System.ComponentModel;
 	using System.Globalization;
 	using System.Windows.Media.Effects;
+	using CDtDefines = Selnevel.elroVo.Editor.Binder.Editor.CDtDefines;
 
 	/// <summary>
 	/// Dialog state for building a stamp. Most values raise PropertyChanged only when the new value

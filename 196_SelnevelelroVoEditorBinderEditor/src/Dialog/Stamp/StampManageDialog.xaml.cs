@@ -7,6 +7,7 @@ using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandler;
 using Selnevel.elroVo.Editor.Binder.Editor.AgentClient.ExtraDataOperate;
 using Selnevel.elroVo.Editor.Binder.Editor.BindingSource.Items;
 using CDt = Selnevel.elroVo.Editor.Integrate.Editor.Common;
+using Selnevel.elroVo.Editor.Integrate.Editor.Common;
 
 namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.Stamp
 {

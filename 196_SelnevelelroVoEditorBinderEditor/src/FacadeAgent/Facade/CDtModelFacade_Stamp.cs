@@ -13,6 +13,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
     using System.Globalization;
     using System.IO;
     using System.Linq;
+    using CDtDefines = Selnevel.elroVo.Editor.Binder.Editor.CDtDefines;
 
     /// <summary>
     /// CDtModelFacade の スタンプに関する処理を扱う制御

@@ -12,6 +12,7 @@ using Selnevel.elroVo.Binder.Common;
 using Selnevel.elroVo.Editor.Binder.Editor.BindingSource;
 using Selnevel.elroVo.Editor.Binder.Editor.BindingSource.Items;
 using Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Utility;
+using Selnevel.elroVo.Editor.Integrate.Editor.Common;
 
 namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Dialog
 {

@@ -18,6 +18,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.DragDrop
     using Selnevel.elroVo.Editor.Integrate.Editor.Common;
     using Selnevel.elroVo.Editor.Integrate.Editor.Exceptions;
     using CDtDefines = Selnevel.elroVo.Editor.Binder.Editor.CDtDefines;
+    using Selnevel.elroVo.DocumentModel.DesktopDocumentModel;
 
     /// <summary> Drag&amp;Drop using Document item helper class. </summary>
     internal static class CDtDocumentItemDragDropHelper

@@ -3,6 +3,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Utility
     using System.Drawing;
     using Selnevel.iW.Common.Library.Log;
     using Selnevel.elroVo.Binder.Common;
+    using CDtDefines = Selnevel.elroVo.Editor.Binder.Editor.CDtDefines;
 
     /// <summary>
     /// タブ形状データ検索結果のデータを保持します。

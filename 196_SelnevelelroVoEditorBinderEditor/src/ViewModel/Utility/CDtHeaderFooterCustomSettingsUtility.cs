@@ -4,6 +4,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Utility
     using Selnevel.iW.Common.Exception;
     using Selnevel.iW.Common.Library.Log;
     using Selnevel.elroVo.CommonUI.Controls;
+    using Selnevel.elroVo.Editor.Integrate.Editor.Common;
 
     /// <summary>
     /// ヘッダー・フッターカスタム設定画面の共通機能を提供します。

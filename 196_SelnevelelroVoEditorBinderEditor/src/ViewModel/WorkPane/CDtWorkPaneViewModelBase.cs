@@ -20,6 +20,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
     using Selnevel.elroVo.Editor.Integrate.Editor;
     using Selnevel.elroVo.Editor.Integrate.Editor.Common;
     using Selnevel.elroVo.Editor.Integrate.Editor.ViewModel;
+    using CDtDefines = Selnevel.elroVo.Editor.Binder.Editor.CDtDefines;
 
     /// <summary>
     /// ワークペイン ViewModelの基底クラスを表すクラスです。

@@ -693,10 +693,10 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
             bool canSetFocus = false; 
             if (null != m_binderStatusViewModel && null != m_binderStatusViewModel.CommonStatusViewModel)
             {
-                // Keyboard focus is moved only when the original document pane is already the
+                // Keyboard focus is moved only when the navigation pane (which holds the original document list) is already the
                 // focused pane and the list is visible, so a removal does not pull focus from
                 // another pane.
-                if (m_binderStatusViewModel.CommonStatusViewModel.CurrentFocusedPane.Equals(DtPane.OriginalDocumentList)
+                if (m_binderStatusViewModel.CommonStatusViewModel.CurrentFocusedPane.Equals(DtPane.NavigationPane)
                      && m_binderStatusViewModel.IsOriginalDocumentListVisible())
                 {
                     canSetFocus = true;

@@ -21,6 +21,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
     using Selnevel.elroVo.Editor.Integrate.Editor.Common;
     using Selnevel.elroVo.Editor.Integrate.Editor.Exceptions;
     using Selnevel.elroVo.Library.UI;
+    using CDtDefines = Selnevel.elroVo.Editor.Binder.Editor.CDtDefines;
 
     /// <summary>
     /// Class of print settings category action.

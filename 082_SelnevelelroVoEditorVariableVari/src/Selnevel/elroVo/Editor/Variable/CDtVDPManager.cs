@@ -302,7 +302,7 @@ namespace Selnevel.elroVo.Editor.Variable
         /// must match the assembly, type and method names exactly, or the load or InvokeMember call
         /// throws.
         /// </summary>
-        private const string VARIABLEEDITOR = @"elroVo.Editor.Variable.VariableEditor";
+        private const string VARIABLEEDITOR = @"elroVo";
         private const string VARIABLEMAINWINDOWTYPE = @"Selnevel.elroVo.Editor.Variable.VariableEditor.View.CDtVariableMainWindow";
         private const string REGISTERWINDOWTYPE = @"Selnevel.elroVo.Editor.Variable.VariableEditor.View.CDtDBRegisterDialog";
         private const string REGISTERStATUSTYPE = @"Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel.DtDBRegisterStatus";

@@ -689,7 +689,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     // The normal preview is checked before the zoom preview.
                     // getPreviewFileItemWrapper also records which window matched in
                     // m_previewWindowType, and cancelPreviewHandler later uses that value.
-                    CDtFileItemWrapper previewWrapper = (CDtFileItemWrapper)LogicViewModel.Agent.Invoke(getPreviewHd, new object[] { DtPreviewWindow.Normal });
+                    CDtFileItemWrapper previewWrapper = (CDtFileItemWrapper)LogicViewModel.Agent.Invoke(getPreviewHd, new object[] { DtPreviewWindow.MainWindow });
                     if (previewWrapper != null &&
                         previewWrapper.EqualsLocation(itemWrapper.Address, StringComparison.OrdinalIgnoreCase))
                     {
@@ -821,7 +821,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             if (isPdfOnEditor == false &&
                 CDtBrowserCheckUtility.IsIwb(workingItem.DocumentFilePath) == false)
             {
-                m_previewWindowType = DtPreviewWindow.Normal;
+                m_previewWindowType = DtPreviewWindow.MainWindow;
                 CancelPreviewDelegate cancelPreviewHd = new CancelPreviewDelegate(cancelPreviewHandler);
                 LogicViewModel.Agent.Invoke(cancelPreviewHd, new object[] { LogicViewModel, workingItem });
             }
@@ -1250,18 +1250,18 @@ namespace Selnevel.elroVo.Browser.Command.Output
             // previous value in place. Window values other than Normal and Zoom always return
             // null.
             CDtFileItemWrapper wrapper = null;
-            if (DtPreviewWindow.Normal.Equals(i_previewWindow))
+            if (DtPreviewWindow.MainWindow.Equals(i_previewWindow))
             {
                 wrapper = LogicViewModel.Agent.Browser.Status.PreviewItem.ItemInfo as CDtFileItemWrapper;
                 if (wrapper != null)
                 {
-                    m_previewWindowType = DtPreviewWindow.Normal;
+                    m_previewWindowType = DtPreviewWindow.MainWindow;
                     return wrapper;
                 }
             }
             else if (DtPreviewWindow.Zoom.Equals(i_previewWindow))
             {
-                CDtUIAgent previewZoomAgent = LogicViewModel.GetTargetAgent(DtBrowserType.PreviewZoom);
+                CDtUIAgent previewZoomAgent = LogicViewModel.GetTargetAgent(DtBrowserType.PreviewWindow);
                 if (previewZoomAgent != null)
                 {
                     wrapper = previewZoomAgent.Browser.Status.PreviewItem.ItemInfo as CDtFileItemWrapper;
@@ -1460,7 +1460,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             // preview wrapper. A match that is not a file wrapper yields null.
             getSelectedFileItemWrapperDelegate getPreviewHd = new getSelectedFileItemWrapperDelegate(getPreviewFileItemWrapper);
 
-            CDtFileItemWrapper previewWrapper = LogicViewModel.Agent.Invoke(getPreviewHd, new object[] { DtPreviewWindow.Normal }) as CDtFileItemWrapper;
+            CDtFileItemWrapper previewWrapper = LogicViewModel.Agent.Invoke(getPreviewHd, new object[] { DtPreviewWindow.MainWindow }) as CDtFileItemWrapper;
             if (previewWrapper != null && m_selectedItems != null)
             {
                 foreach (IDtViewItemInfo selectedItem in m_selectedItems)
