@@ -19,5 +19,9 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor
 
         /// <summary>入力した倍率</summary>
         CustomInputZoom = 4,
+        /// <summary>等倍</summary>
+        ActualSize = 5,
+        /// <summary>高さに合わせる</summary>
+        StandardsHeight = 6,
     }
 }

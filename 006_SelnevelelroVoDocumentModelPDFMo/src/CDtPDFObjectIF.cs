@@ -179,15 +179,15 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
         /// <returns>
         /// An info object containing a PDF Object type along with its Rect boundaries.
         /// </returns>
-        private static IList<Tuple<PDFObjectTypeIF, Rect>> WrapResult(IList<Tuple<EditObjectType, Rect>> result)
+        private static IList<Tuple<PdfElementType, Rect>> WrapResult(IList<Tuple<EditObjectType, Rect>> result)
         {
             // Maps library object types to interface types, keeping order and boxes. Types other
             // than Text, Group and Bates become Object. A null input gives null rather than an
             // empty list.
-            IList<Tuple<PDFObjectTypeIF, Rect>> objectList = null;
+            IList<Tuple<PdfElementType, Rect>> objectList = null;
             try
             {
-                objectList = new List<Tuple<PDFObjectTypeIF, Rect>>();
+                objectList = new List<Tuple<PdfElementType, Rect>>();
 
                 if (null == result)
                 {
@@ -196,24 +196,24 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
                 for (int index = 0; index < result.Count; index++)
                 {
-                    PDFObjectTypeIF type = PDFObjectTypeIF.Object;
+                    PdfElementType type = PdfElementType.Object;
                     switch (result[index].Item1)
                     {
                         case EditObjectType.Text:
-                            type = PDFObjectTypeIF.Text;
+                            type = PdfElementType.Text;
                             break;
                         case EditObjectType.Group:
-                            type = PDFObjectTypeIF.Group;
+                            type = PdfElementType.Group;
                             break;
                         case EditObjectType.BatesNumber:
-                            type = PDFObjectTypeIF.Bates;
+                            type = PdfElementType.Bates;
                             break;
                         default:
                             break;
                     }
 
                     Rect rect = result[index].Item2;
-                    objectList.Add(new Tuple<PDFObjectTypeIF, Rect>(type, rect));
+                    objectList.Add(new Tuple<PdfElementType, Rect>(type, rect));
                 }
 
                 return objectList;
@@ -428,14 +428,14 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
         /// <returns>
         /// Array of object types and boundaries.
         /// </returns>
-        public Tuple<PDFObjectTypeIF, Rect>[] GetObjectInfos(int pageIdx)
+        public Tuple<PdfElementType, Rect>[] GetObjectInfos(int pageIdx)
         {
-            IList<Tuple<PDFObjectTypeIF, Rect>> outValue = null;
+            IList<Tuple<PdfElementType, Rect>> outValue = null;
             try
             {
                 CDtDefines.LogFunctionStart(MethodBase.GetCurrentMethod().ToString(), pageIdx);
 
-                outValue = new List<Tuple<PDFObjectTypeIF, Rect>>();
+                outValue = new List<Tuple<PdfElementType, Rect>>();
 
                 if (pageIdx <= INVALID_VALUE)
                 {
@@ -476,14 +476,14 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
         /// <param name="pageIdx">The page index.</param>
         /// <param name="groupObjectID">The group object ID.</param>
         /// <returns>Contains the tuple of EditObjectType and Rect</returns>
-        public Tuple<PDFObjectTypeIF, Rect>[] GetEditGroupObjectInfos(int pageIdx, int groupObjectID)
+        public Tuple<PdfElementType, Rect>[] GetEditGroupObjectInfos(int pageIdx, int groupObjectID)
         {
-            IList<Tuple<PDFObjectTypeIF, Rect>> outValue = null;
+            IList<Tuple<PdfElementType, Rect>> outValue = null;
             try
             {
                 CDtDefines.LogFunctionStart(MethodBase.GetCurrentMethod().ToString(), pageIdx, groupObjectID);
 
-                outValue = new List<Tuple<PDFObjectTypeIF, Rect>>();
+                outValue = new List<Tuple<PdfElementType, Rect>>();
                 if (pageIdx <= INVALID_VALUE)
                 {
                     throw new ArgumentOutOfRangeException("pageIdx");
@@ -525,9 +525,9 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
         /// <param name="i_pageIdx">The page index.</param>
         /// <param name="i_groupObjectID">The group object ID.</param>
         /// <returns>Contains the tuple of EditObjectType and Rect</returns>
-        public Tuple<PDFObjectTypeIF, Rect>[] GetBatesEditObjectInfos(int i_pageIdx, int i_groupObjectID)
+        public Tuple<PdfElementType, Rect>[] GetBatesEditObjectInfos(int i_pageIdx, int i_groupObjectID)
         {
-            IList<Tuple<PDFObjectTypeIF, Rect>> outValue = null;
+            IList<Tuple<PdfElementType, Rect>> outValue = null;
             try
             {
                 CDtDefines.LogFunctionStart(MethodBase.GetCurrentMethod().ToString(), i_pageIdx, i_groupObjectID);
@@ -542,7 +542,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     throw new ArgumentOutOfRangeException("i_groupObjectID");
                 }
 
-                outValue = new List<Tuple<PDFObjectTypeIF, Rect>>();
+                outValue = new List<Tuple<PdfElementType, Rect>>();
                 outValue = WrapResult(m_originalPdf.GetEditBatesObjectInfos(i_pageIdx, i_groupObjectID));
 
                 return outValue.ToArray();
@@ -2959,8 +2959,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 bool isFinished = true;
                 bool isOutOfCanvas = false;
 
-                IList<Tuple<PDFObjectTypeIF, Rect>> objectList = GetObjectInfos(pageIdx).ToList();
-                Tuple<PDFObjectTypeIF, Rect> targetObject = objectList[targetIdx];
+                IList<Tuple<PdfElementType, Rect>> objectList = GetObjectInfos(pageIdx).ToList();
+                Tuple<PdfElementType, Rect> targetObject = objectList[targetIdx];
                 double offset = 0.0f;
 
                 // The target is removed from the list so that it does not match its own box.
@@ -2971,7 +2971,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     i_retValue++;
                     // The offset is added to the previous box, so the shift builds up step by
                     // step. The first pass uses an offset of 0 and tests the current place.
-                    targetObject = new Tuple<PDFObjectTypeIF, Rect>(targetObject.Item1, new Rect(new Point(targetObject.Item2.Left + offset, targetObject.Item2.Top + offset), new Point(targetObject.Item2.Right + offset, targetObject.Item2.Bottom + offset)));
+                    targetObject = new Tuple<PdfElementType, Rect>(targetObject.Item1, new Rect(new Point(targetObject.Item2.Left + offset, targetObject.Item2.Top + offset), new Point(targetObject.Item2.Right + offset, targetObject.Item2.Bottom + offset)));
                     isFinished = !ContainsObjectInfo(objectList, targetObject);
                     Size pageSize = m_originalPdf.GetPageSize(pageIdx);
 
@@ -3066,7 +3066,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
         /// <param name="objList">The object list.</param>
         /// <param name="targetObject">The target object.</param>
         /// <returns></returns>
-        private static bool ContainsObjectInfo(IList<Tuple<PDFObjectTypeIF, Rect>> objList, Tuple<PDFObjectTypeIF, Rect> targetObject)
+        private static bool ContainsObjectInfo(IList<Tuple<PdfElementType, Rect>> objList, Tuple<PdfElementType, Rect> targetObject)
         {
             bool? i_retValue = null;
             try
@@ -3105,7 +3105,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
         /// <param name="obj1">The obj1. Object Class info</param>
         /// <param name="obj2">The obj2. Object Class info</param>
         /// <returns><c>true</c> if compared item is equal; otherwise, <c>false</c>.</returns>
-        private static bool CompareObjectInfo(Tuple<PDFObjectTypeIF, Rect> obj1, Tuple<PDFObjectTypeIF, Rect> obj2)
+        private static bool CompareObjectInfo(Tuple<PdfElementType, Rect> obj1, Tuple<PdfElementType, Rect> obj2)
         {
             bool? i_retValue = null;
             try

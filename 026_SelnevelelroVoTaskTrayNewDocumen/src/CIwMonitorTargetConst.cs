@@ -26,7 +26,9 @@ namespace Selnevel.elroVo.TaskTray.NewDocumentArrival.MonitorTargetManager
 		/// <summary> 削除のみ監視する検索条件 (DocumentMonitorMain がファイルキャッシュのクリアを依頼)</summary>
 		DeleteonlyMonitorTarget = 9,
 		/// <summary> 製本FAX監視の検索条件 (DocumentMonitorMain がファイルキャッシュのクリアを依頼)</summary>
-		SeitonFaxMonitorTarget = 10
+		SeitonFaxMonitorTarget = 10,
+		/// <summary> 定期運用フォルダ監視</summary>
+		PeriodOperationFolder = 11
 	}
 
 	/// <summary>

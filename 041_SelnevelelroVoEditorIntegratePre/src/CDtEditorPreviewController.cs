@@ -2665,7 +2665,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 			{
 				CDtDefines.Logger.LogLocalFunctionStart(GetType().Name + "." + CIwLogger.GetMethodName());
 
-				CDtBrowserProcessManager.ExecutePdfCommand((int)DtCommandId.Id_101037);
+				CDtBrowserProcessManager.ExecutePdfCommand((int)DtCommandId.PdfRotateLeft);
 			}
 			finally
 			{
@@ -2684,7 +2684,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 			{
 				CDtDefines.Logger.LogLocalFunctionStart(GetType().Name + "." + CIwLogger.GetMethodName());
 
-				CDtBrowserProcessManager.ExecutePdfCommand((int)DtCommandId.Id_101039);
+				CDtBrowserProcessManager.ExecutePdfCommand((int)DtCommandId.PdfRotateRight);
 			}
 			finally
 			{

@@ -1578,7 +1578,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
     {
       // Execute only records the command id and closes the menus. contextMenuClosedEventHandler
       // sends the id after the menu has closed. Every command handler below follows the same rule.
-      m_executeCommandId = Convert.ToInt32(DtCommandId.Id_102007, Thread.CurrentThread.CurrentCulture);
+      m_executeCommandId = Convert.ToInt32(DtCommandId.PdfDivide, Thread.CurrentThread.CurrentCulture);
 
       // メニューを閉じる
       if (m_previewImage.ContextMenu != null && m_previewImage.ContextMenu.IsOpen == true)
@@ -1612,7 +1612,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
     /// <param name="e">Executeイベント引数</param>
     private void executePdfExtract(object sender, ExecutedRoutedEventArgs e)
     {
-      m_executeCommandId = Convert.ToInt32(DtCommandId.Id_102009, Thread.CurrentThread.CurrentCulture);
+      m_executeCommandId = Convert.ToInt32(DtCommandId.PdfExtract, Thread.CurrentThread.CurrentCulture);
 
       // メニューを閉じる
       if (m_previewImage.ContextMenu != null && m_previewImage.ContextMenu.IsOpen == true)
@@ -1646,7 +1646,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
     /// <param name="e">Executeイベント引数</param>
     private void executePdfCopy(object sender, ExecutedRoutedEventArgs e)
     {
-      m_executeCommandId = Convert.ToInt32(DtCommandId.Id_102010, Thread.CurrentThread.CurrentCulture);
+      m_executeCommandId = Convert.ToInt32(DtCommandId.PdfCopyDocument, Thread.CurrentThread.CurrentCulture);
 
       // メニューを閉じる
       if (m_previewImage.ContextMenu != null && m_previewImage.ContextMenu.IsOpen == true)
@@ -1680,7 +1680,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
     /// <param name="e">Executeイベント引数</param>
       private void executePdfDelete(object sender, ExecutedRoutedEventArgs e)
     {
-      m_executeCommandId = Convert.ToInt32(DtCommandId.Id_102011, Thread.CurrentThread.CurrentCulture);
+      m_executeCommandId = Convert.ToInt32(DtCommandId.PdfDeleteDocument, Thread.CurrentThread.CurrentCulture);
 
       // メニューを閉じる
       if (m_previewImage.ContextMenu != null && m_previewImage.ContextMenu.IsOpen == true)
@@ -1751,7 +1751,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
     /// <param name="e">Executeイベント引数</param>
     private void executePdfPagesRotateLeft(object sender, ExecutedRoutedEventArgs e)
     {
-      m_executeCommandId = Convert.ToInt32(DtCommandId.Id_101037, Thread.CurrentThread.CurrentCulture);
+      m_executeCommandId = Convert.ToInt32(DtCommandId.PdfRotateLeft, Thread.CurrentThread.CurrentCulture);
 
       // メニューを閉じる
       if (m_previewImage.ContextMenu != null && m_previewImage.ContextMenu.IsOpen == true)
@@ -1785,7 +1785,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
     /// <param name="e">Executeイベント引数</param>
     private void executePdfPagesRotate180(object sender, ExecutedRoutedEventArgs e)
     {
-      m_executeCommandId = Convert.ToInt32(DtCommandId.Id_101038, Thread.CurrentThread.CurrentCulture);
+      m_executeCommandId = Convert.ToInt32(DtCommandId.PdfRotate180, Thread.CurrentThread.CurrentCulture);
 
       // メニューを閉じる
       if (m_previewImage.ContextMenu != null && m_previewImage.ContextMenu.IsOpen == true)
@@ -1819,7 +1819,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
     /// <param name="e">Executeイベント引数</param>
     private void executePdfPagesRotateRight(object sender, ExecutedRoutedEventArgs e)
     {
-      m_executeCommandId = Convert.ToInt32(DtCommandId.Id_101039, Thread.CurrentThread.CurrentCulture);
+      m_executeCommandId = Convert.ToInt32(DtCommandId.PdfRotateRight, Thread.CurrentThread.CurrentCulture);
 
       // メニューを閉じる
       if (m_previewImage.ContextMenu != null && m_previewImage.ContextMenu.IsOpen == true)
@@ -1855,7 +1855,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
     /// <param name="e">Executeイベント引数</param>
     private void executePdfPagesExport(object sender, ExecutedRoutedEventArgs e)
     {
-      m_executeCommandId = Convert.ToInt32(DtCommandId.Id_101043, Thread.CurrentThread.CurrentCulture);
+      m_executeCommandId = Convert.ToInt32(DtCommandId.ExtractPDFPages, Thread.CurrentThread.CurrentCulture);
 
       // メニューを閉じる
       if (m_previewImage.ContextMenu != null && m_previewImage.ContextMenu.IsOpen == true)

@@ -148,5 +148,95 @@ namespace Selnevel.elroVo.Binder.Common
 
         /// <summary>原稿の配置</summary>
         ManuscriptArrange,
+
+        /// <summary>穴あけ(穴数)</summary>
+        Hole,
+
+        /// <summary>パンチモード</summary>
+        ModePunch,
+
+        /// <summary>機械設定</summary>
+        MachineSetting,
+
+        /// <summary>解像度</summary>
+        Resolution,
+
+        /// <summary>合紙</summary>
+        SlipSheet,
+
+        /// <summary>区切りページ</summary>
+        SeparatePage,
+
+        /// <summary>後処理の種類</summary>
+        PostProcType,
+
+        /// <summary>部揃え</summary>
+        CopySetShaping,
+
+        /// <summary>部揃え(中折り)</summary>
+        CopySetShapingSaddleFold,
+
+        /// <summary>搬入・搬出</summary>
+        CarryInOut,
+
+        /// <summary>セット方向</summary>
+        SetDirectionInfo,
+
+        /// <summary>用紙カット</summary>
+        PaperCut,
+
+        /// <summary>スムージング</summary>
+        Smoothing,
+
+        /// <summary>自動回転</summary>
+        AutoRotate,
+
+        /// <summary>ソート</summary>
+        Collate,
+
+        /// <summary>一括印刷</summary>
+        CollectivePrint,
+
+        /// <summary>用紙種類</summary>
+        MediaType,
+
+        /// <summary>開き方向</summary>
+        OpenTable,
+
+        /// <summary>断裁</summary>
+        Trimming,
+
+        /// <summary>大判用紙</summary>
+        LargeForm,
+
+        /// <summary>用紙サイズ定義</summary>
+        PaperSizeDefinition,
+
+        /// <summary>印刷サイズ設定方法</summary>
+        PrintSizeSettingType,
+
+        /// <summary>ページ余白</summary>
+        PageMargin,
+
+        /// <summary>タブ紙の書式</summary>
+        TabPaperFormat,
+
+        /// <summary>タブ紙の給紙</summary>
+        TabPaperSource,
+
+        /// <summary>タブ紙の順序</summary>
+        TabPaperOrder,
+
+        /// <summary>タブ紙の種類</summary>
+        TabPaperType,
+
+        /// <summary>タブ紙の色</summary>
+        TabPaperColor,
+
+        /// <summary>タブ紙の向き</summary>
+        TabPaperDirection,
+
+        /// <summary>タブ文字のページ書式</summary>
+        TabTextPageFormat,
     }
 }

@@ -40,7 +40,7 @@ namespace Selnevel.elroVo.Browser.Common
         {
             // Besides the PDF page edits, undo and redo, this list holds the help, version, search
             // and output button commands, so those also count as runnable during editing.
-            // SearchConditionExecuteCommandId is in CDtSearchCommandIdList as well.
+            // DtWI_0001_0037 is in CDtSearchCommandIdList as well.
             s_executableEditingCommand = new List<DtCommandId>()
             {
                 DtCommandId.DtFunc_PreviewEditEnd, DtCommandId.DtFunc_PdfDelete,
@@ -54,9 +54,9 @@ namespace Selnevel.elroVo.Browser.Common
                 DtCommandId.Menu_HelpSelnevelSite, DtCommandId.Menu_HelpVersionInformation,
                 DtCommandId.Menu_HelpFeederInformation, DtCommandId.SearchWindowShowCommandId,
                 DtCommandId.LoadSearchResultCommand, DtCommandId.SelectFolderReference,
-                DtCommandId.Search, DtCommandId.SearchConditionExecuteCommandId,
-                DtCommandId.SearchInitializedCommandId, DtCommandId.SearchContentRenderedCommandId,
-                DtCommandId.SearchEasyHisitoriesSetCommandId, DtCommandId.SearchClosingCommandId,
+                DtCommandId.Search, DtCommandId.DtWI_0001_0037,
+                DtCommandId.DtWI_0001_0023, DtCommandId.DtWI_0001_0024,
+                DtCommandId.SearchEasyHisitoriesSetCommandId, DtCommandId.DtWI_0001_0003,
                 DtCommandId.SelectTargetLocation,
                 DtCommandId.SelectIndexSearch, DtCommandId.SelectDataBaseSearch,
                 DtCommandId.SelectCategoryContentsSearch, DtCommandId.SelectCategoryIndexSearch,

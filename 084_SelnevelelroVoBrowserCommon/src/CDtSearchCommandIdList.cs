@@ -40,7 +40,7 @@ namespace Selnevel.elroVo.Browser.Common
         private static void setCommandList()
         {
             // Adding or removing an id here changes which commands get the check. The order of the
-            // entries has no effect on whether an id is present. SearchConditionExecuteCommandId
+            // entries has no effect on whether an id is present. DtWI_0001_0037
             // is also in CDtPreviewEditCommandIdList, so changing it here does not remove it from
             // that list.
             s_needToCheckForMainWindow = new List<DtCommandId>()
@@ -64,10 +64,10 @@ namespace Selnevel.elroVo.Browser.Common
                 DtCommandId.ItemCompleteDeleteCommandId,
                 DtCommandId.ChangeLargeIcons,          DtCommandId.ChangeMiddleIcons,
                 DtCommandId.ChangeSmallIcons,          DtCommandId.ChangeList,
-                DtCommandId.SearchConditionAddButtonCommandId,    DtCommandId.SearchConditionAddCommandId,
-                DtCommandId.SearchConditionsSetCommandId,         DtCommandId.SearchEasyModeCommandId,
-                DtCommandId.SearchDetailModeCommandId,            DtCommandId.SearchConditionExecuteCommandId,
-                DtCommandId.SearchConditionsShowCommandId,
+                DtCommandId.DtWI_0001_0033,    DtCommandId.DtWI_0001_0034,
+                DtCommandId.DtWI_0001_0035,         DtCommandId.DtWI_0001_0028,
+                DtCommandId.DtWI_0001_0029,            DtCommandId.DtWI_0001_0037,
+                DtCommandId.DtWI_0001_0062,
             };
         }
     }

@@ -32,5 +32,10 @@ namespace Selnevel.elroVo.Browser.Common
         /// プレビュー編集のウィンドウ
         /// </summary>
         EditPreview,
+
+        /// <summary>
+        /// 拡大プレビューのウィンドウ (<see cref="DtBrowserType.PreviewWindow"/>)
+        /// </summary>
+        Zoom,
     }
 }

@@ -79,5 +79,15 @@ namespace Selnevel.elroVo.Browser.Common
         /// インターネット上のライブラリで処理中 (終了処理を続ける)
         /// </summary>
         InternetProcess,
+
+        /// <summary>
+        /// 拒否 (一致する対象がなく、処理を受け付けない)
+        /// </summary>
+        Refusal,
+
+        /// <summary>
+        /// 対象アイテムが既に存在する
+        /// </summary>
+        TargetItemAlreadyExists,
     }
 }

@@ -69,6 +69,9 @@ namespace Selnevel.elroVo.Browser.Common
         /// <summary>ページ順を反転する</summary>
         CDtChangeResultSet ReversalPages();
 
+        /// <summary>指定ページを回転する</summary>
+        CDtChangeResultSet RotatePages(IList<int> i_rotatePageIndexList, DtRotateAngle i_angle);
+
         /// <summary>指定ページをファイルに出力する</summary>
         void ExportFile(string i_destinationFileName, IList<int> i_targetPageIndexList);
 

@@ -90,13 +90,13 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                 return CDtAnnotationResourceDictionary.AnnotationRibbonTabResource;
             };
             var ribbonTab = new CDtRibbonTabInfo(
-                editModeKey: this.EditModeKey,
-                tabDelegate: i_getAnnotationRibbonTabDelegate,
-                dataTemplateKey: "AnnotationRibbonTab",
-                displayName: title,
-                isContextual: false,
-                viewModelDelegate: viewModelFunc,
-                resourceDelegate: func);
+                i_editModeKey: this.EditModeKey,
+                i_getRibbonTab: i_getAnnotationRibbonTabDelegate,
+                i_ribbonTabID: "AnnotationRibbonTab",
+                i_ribbonTabHeader: title,
+                i_isModal: false,
+                i_getViewModel: viewModelFunc,
+                i_getResource: func);
             List<CDtRibbonTabInfo> tabInfoArray = new List<CDtRibbonTabInfo> { ribbonTab };
 
             /// <summary>
@@ -235,8 +235,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
         /// <returns>処理結果</returns>
         public override DtFixEditingResult FixEditing()
         {
-            // With no handler, editing is reported as fixed with OK.
-            DtFixEditingResult result = DtFixEditingResult.OK;
+            // With no handler, there is no edit to fix.
+            DtFixEditingResult result = DtFixEditingResult.None;
 
             if (this.m_editingModeDelegates.FixEditingDelegate != null)
             {

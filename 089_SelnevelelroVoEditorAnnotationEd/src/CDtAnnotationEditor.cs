@@ -1781,8 +1781,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                 {
                     // FirstOrDefault keeps the first entry when the stored data holds more than
                     // one for a mode. A mode with no entry leaves its property null.
-                    CDtAnnotationPaneData dataAni = dataList.FirstOrDefault(a => (SettingDatas.ANNOTATION_PANE.Equals(a.EditingMode)));
-                    CDtAnnotationPaneData dataSig = dataList.FirstOrDefault(a => (SettingDatas.SIGNATURE_PANE.Equals(a.EditingMode)));
+                    CDtAnnotationPaneData dataAni = dataList.FirstOrDefault(a => (SettingDatas.AnnotationEditMode.Equals(a.EditingMode)));
+                    CDtAnnotationPaneData dataSig = dataList.FirstOrDefault(a => (SettingDatas.SignatureEditMode.Equals(a.EditingMode)));
                     if (dataAni != null)
                     {
                         this.AnnotationModePaneSettings = new CDtUISettings();
@@ -1874,7 +1874,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                 // data.
                 if (this.AnnotationModePaneSettings != null)
                 {
-                    CDtAnnotationPaneData dataAni = new CDtAnnotationPaneData(SettingDatas.ANNOTATION_PANE,
+                    CDtAnnotationPaneData dataAni = new CDtAnnotationPaneData(SettingDatas.AnnotationEditMode,
                         this.AnnotationModePaneSettings.IsNavigationPaneVisible,
                         this.AnnotationModePaneSettings.IsPropertyPaneVisible,
                         this.AnnotationModePaneSettings.NavigationPaneWidth,
@@ -1885,7 +1885,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
 
                 if (this.SignatureModePaneSettings != null)
                 {
-                    CDtAnnotationPaneData dataSig = new CDtAnnotationPaneData(SettingDatas.SIGNATURE_PANE,
+                    CDtAnnotationPaneData dataSig = new CDtAnnotationPaneData(SettingDatas.SignatureEditMode,
                                     this.SignatureModePaneSettings.IsNavigationPaneVisible,
                                     this.SignatureModePaneSettings.IsPropertyPaneVisible,
                                     this.SignatureModePaneSettings.NavigationPaneWidth,

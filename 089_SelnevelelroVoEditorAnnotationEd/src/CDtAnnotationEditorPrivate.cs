@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows.Controls.Ribbon;
 using System.Windows.Input;
@@ -7,6 +8,7 @@ using Selnevel.elroVo.DocumentModel.PDFModel;
 using Selnevel.elroVo.Editor.Annotation.Editor.Common;
 using Selnevel.elroVo.Editor.Annotation.Editor.ViewModel;
 using Selnevel.elroVo.Editor.Integrate.Editor;
+using Selnevel.elroVo.Editor.Integrate.Editor.Common;
 using Selnevel.elroVo.Editor.Integrate.Editor.Plugin;
 using Selnevel.elroVo.Editor.Integrate.Editor.ViewModel;
 using Selnevel.elroVo.Library.UI;
@@ -37,7 +39,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                 throw new ArgumentNullException("i_annotationStatusViewModel");
             }
             //保存時に注釈選択モードでないならフォーカスを発生させる
-            if (i_commonStatusViewModel.IsSaving && i_annotationStatusViewModel.CurrentEditMode != DtEditMode.SelectTemporarySignature && i_commonStatusViewModel.CurrentFocusedPane != DtPane.WorkPaneComment)
+            if (i_commonStatusViewModel.IsSaving && i_annotationStatusViewModel.CurrentEditMode != DtEditMode.SelectTemporarySignature && i_commonStatusViewModel.CurrentFocusedPane != DtPane.TextNotePane)
             {
                 // Focus moves only while saving, outside temporary signature mode, and when the
                 // comment pane is not focused.
@@ -123,19 +125,17 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                 }
             }
 
-            // The flags follow the signature result. Success gives CanUpdateView | CanSave, Cancel
-            // gives IsNotSaved only, and None or any other value gives CanUpdateView alone, so
-            // saving is not flagged.
-            DtFixEditingResult returnFlags = DtFixEditingResult.CanUpdateView;
+            // The flags follow the signature result. Success gives Edited (the save goes on), Cancel
+            // gives Cancel only, and None or any other value gives None, so saving is not flagged.
+            DtFixEditingResult returnFlags = DtFixEditingResult.None;
             switch (result)
             {
                 case DtSettledSignatureResult.Success:
-                    returnFlags |= DtFixEditingResult.CanSave;
+                    returnFlags |= DtFixEditingResult.Edited;
                     break;
                 case DtSettledSignatureResult.Cancel:
-                    // This assigns rather than ORs, so a cancelled prompt drops CanUpdateView and
-                    // returns IsNotSaved alone.
-                    returnFlags = DtFixEditingResult.IsNotSaved;
+                    // This assigns rather than ORs, so a cancelled prompt returns Cancel alone.
+                    returnFlags = DtFixEditingResult.Cancel;
                     break;
                 default:
                     break;
@@ -179,7 +179,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
 
         internal static bool ShouldExecuteOnCanEdit(
             CDtAnnotationStatusViewModel i_annotationStatusViewModel,
-            Collection<CDtRibbonTabInfo> i_ribbonTabInfoList,
+            IList<CDtRibbonTabInfo> i_ribbonTabInfoList,
             ICommand i_prepareAddAnnotationCommand)
         {
             if(i_annotationStatusViewModel == null)

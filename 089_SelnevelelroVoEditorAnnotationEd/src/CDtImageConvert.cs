@@ -44,20 +44,20 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
             {
                 // The start log is inside the try, so the end log in finally is written even when
                 // an argument check throws.
-                Common.CDtDefines.LOGGER.LogFunctionStart(s_Type + "." + MethodBase.GetCurrentMethod().Name, "i_imageFile: {0}, i_temporaryImageFolder: {1}", i_imageFile, i_temporaryImageFolder);
+                CDtDefines.LOGGER.LogFunctionStart(s_Type + "." + MethodBase.GetCurrentMethod().Name, "i_imageFile: {0}, i_temporaryImageFolder: {1}", i_imageFile, i_temporaryImageFolder);
 
                 // Null arguments are logged and then thrown. An empty string is not rejected here
                 // and goes on to CheckCPDFLSupportImage.
                 if (i_imageFile == null)
                 {
                     ArgumentNullException ex = new ArgumentNullException("i_imageFile");
-                    Common.CDtDefines.LOGGER.LogError("{0}", ex.Message);
+                    CDtDefines.LOGGER.LogError("{0}", ex.Message);
                     throw ex;
                 }
                 else if (i_temporaryImageFolder == null)
                 {
                     ArgumentNullException ex = new ArgumentNullException("i_temporaryImageFolder");
-                    Common.CDtDefines.LOGGER.LogError("{0}", ex.Message);
+                    CDtDefines.LOGGER.LogError("{0}", ex.Message);
                     throw ex;
                 }
 
@@ -90,7 +90,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
             }
             finally
             {
-                Common.CDtDefines.LOGGER.LogFunctionEnd(s_Type + "." + MethodBase.GetCurrentMethod().Name, "return = {0}", retImageFile);
+                CDtDefines.LOGGER.LogFunctionEnd(s_Type + "." + MethodBase.GetCurrentMethod().Name, "return = {0}", retImageFile);
             }
 
             // A null return means no openable image was found, whether or not a conversion was
@@ -111,7 +111,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
             try
             {
                 // i_maxImageSize is not included in the start log.
-                Common.CDtDefines.LOGGER.LogFunctionStart(s_Type + "." + MethodBase.GetCurrentMethod().Name, "i_imageFile: {0}, i_temporaryImageFolder: {1}", i_imageFile, i_temporaryImageFolder);
+                CDtDefines.LOGGER.LogFunctionStart(s_Type + "." + MethodBase.GetCurrentMethod().Name, "i_imageFile: {0}, i_temporaryImageFolder: {1}", i_imageFile, i_temporaryImageFolder);
 
                 // The two false flags are passed as they stand. The call returns a list, of which
                 // only the first entry is used.
@@ -125,7 +125,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
             }
             finally
             {
-                Common.CDtDefines.LOGGER.LogFunctionEnd(s_Type + "." + MethodBase.GetCurrentMethod().Name, "return = {0}", retFile);
+                CDtDefines.LOGGER.LogFunctionEnd(s_Type + "." + MethodBase.GetCurrentMethod().Name, "return = {0}", retFile);
             }
 
             return retFile;

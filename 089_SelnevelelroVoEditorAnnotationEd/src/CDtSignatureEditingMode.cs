@@ -150,7 +150,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
         /// </summary>
         public override DtFixEditingResult FixEditing()
         {
-            DtFixEditingResult fixEditingResult = DtFixEditingResult.Success;
+            DtFixEditingResult fixEditingResult = DtFixEditingResult.None;
 
             if (m_editingModeDelegates.FixEditingDelegate != null)
             {

@@ -18,5 +18,7 @@ namespace Selnevel.elroVo.Editor.Annotation.DataConvert
         Refraction,
         End,
         Point,
+        /// <summary>ハンドルでなく本体を掴んだ移動</summary>
+        Move,
     }
 }

@@ -145,19 +145,19 @@ namespace Selnevel.elroVo.Browser.Command.Application
                 canExecuteResult = canExecuteFileBrowserClosedCommand();
             }
             // FolderBrowser
-            else if ( DtCommandId.FolderBrowserInitialized.Equals( i_commandParameter.Id ) )
+            else if ( DtCommandId.FDLG_INITIALIZE.Equals( i_commandParameter.Id ) )
             {
                 canExecuteResult = canExecuteFolderBrowserInitializedCommand();
             }
-            else if ( DtCommandId.FolderBrowserContentRendered.Equals( i_commandParameter.Id ) )
+            else if ( DtCommandId.FDLG_CONTENTRENDERED.Equals( i_commandParameter.Id ) )
             {
                 canExecuteResult = canExecuteFolderBrowserContentRenderedCommand();
             }
-            else if ( DtCommandId.FolderBrowserClosing.Equals( i_commandParameter.Id ) )
+            else if ( DtCommandId.FDLG_CLOSING.Equals( i_commandParameter.Id ) )
             {
                 canExecuteResult = canExecuteFolderBrowserClosingCommand();
             }
-            else if ( DtCommandId.FolderBrowserClosed.Equals( i_commandParameter.Id ) )
+            else if ( DtCommandId.FDLG_CLOSED.Equals( i_commandParameter.Id ) )
             {
                 canExecuteResult = canExecuteFolderBrowserClosedCommand();
             }
@@ -240,19 +240,19 @@ namespace Selnevel.elroVo.Browser.Command.Application
                     result = executeFileBrowserClosedCommand();
                 }
                 // FolderBrowser
-                else if ( DtCommandId.FolderBrowserInitialized.Equals( i_commandParameter.Id ) )
+                else if ( DtCommandId.FDLG_INITIALIZE.Equals( i_commandParameter.Id ) )
                 {
                     result = executeFolderBrowserInitializedCommand();
                 }
-                else if ( DtCommandId.FolderBrowserContentRendered.Equals( i_commandParameter.Id ) )
+                else if ( DtCommandId.FDLG_CONTENTRENDERED.Equals( i_commandParameter.Id ) )
                 {
                     result = executeFolderBrowserContentRenderedCommand( i_commandParameter );
                 }
-                else if ( DtCommandId.FolderBrowserClosing.Equals( i_commandParameter.Id ) )
+                else if ( DtCommandId.FDLG_CLOSING.Equals( i_commandParameter.Id ) )
                 {
                     result = executeFolderBrowserClosingCommand( cancelCommandParameter );
                 }
-                else if ( DtCommandId.FolderBrowserClosed.Equals( i_commandParameter.Id ) )
+                else if ( DtCommandId.FDLG_CLOSED.Equals( i_commandParameter.Id ) )
                 {
                     result = executeFolderBrowserClosedCommand();
                 }

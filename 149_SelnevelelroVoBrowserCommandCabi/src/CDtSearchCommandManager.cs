@@ -71,11 +71,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 result = canExecuteSearchCancelCommand(i_commandParameter);
             }
-            else if (DtCommandId.SearchEasyMode.Equals(i_commandParameter.Id))
+            else if (DtCommandId.DtWI_0001_0028.Equals(i_commandParameter.Id))
             {
                 result = canExecuteSearchEasyModeCommand(i_commandParameter);
             }
-            else if (DtCommandId.SearchDetailMode.Equals(i_commandParameter.Id))
+            else if (DtCommandId.DtWI_0001_0029.Equals(i_commandParameter.Id))
             {
                 result = canExecuteSearchDetailModeCommand(i_commandParameter);
             }
@@ -156,11 +156,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 result = executeSearchCancelCommand(i_commandParameter);
             }
-            else if (DtCommandId.SearchEasyMode.Equals(i_commandParameter.Id))
+            else if (DtCommandId.DtWI_0001_0028.Equals(i_commandParameter.Id))
             {
                 result = executeSearchEasyModeCommand(i_commandParameter);
             }
-            else if (DtCommandId.SearchDetailMode.Equals(i_commandParameter.Id))
+            else if (DtCommandId.DtWI_0001_0029.Equals(i_commandParameter.Id))
             {
                 result = executeSearchDetailModeCommand(i_commandParameter);
             }

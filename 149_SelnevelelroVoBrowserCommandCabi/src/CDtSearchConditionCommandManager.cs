@@ -68,19 +68,19 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             // handler that receives it checks for null itself.
             CDtCommandParameter<CDtSearchConditionData> searchConditionData =
                 i_commandParameter as CDtCommandParameter<CDtSearchConditionData>;
-            if (DtCommandId.SC0001.Equals(i_commandParameter.Id))
+            if (DtCommandId.DtWI_0001_0033.Equals(i_commandParameter.Id))
             {
                 return canExecuteSearchConditionAddButtonCommand();
             }
-            else if (DtCommandId.SC0002.Equals(i_commandParameter.Id))
+            else if (DtCommandId.DtWI_0001_0034.Equals(i_commandParameter.Id))
             {
                 return canExecuteSearchConditionAddCommand(searchConditionData);
             }
-            else if (DtCommandId.SC0003.Equals(i_commandParameter.Id))
+            else if (DtCommandId.DtWI_0001_0035.Equals(i_commandParameter.Id))
             {
                 return canExecuteSearchConditionsSetCommand(i_commandParameter);
             }
-            else if (DtCommandId.SC0004.Equals(i_commandParameter.Id))
+            else if (DtCommandId.DtWI_0001_0062.Equals(i_commandParameter.Id))
             {
                 return canExecuteSearchConditionsShowCommand(i_commandParameter);
             }
@@ -92,21 +92,21 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 return canExecuteSearchWindowShowCommand();
             }
-            else if (DtCommandId.SR0001.Equals(i_commandParameter.Id))
+            else if (DtCommandId.DtWI_0001_0023.Equals(i_commandParameter.Id))
             {
                 return canExecuteSearchInitializedCommand();
             }
-            else if (DtCommandId.SR0002.Equals(i_commandParameter.Id))
+            else if (DtCommandId.DtWI_0001_0024.Equals(i_commandParameter.Id))
             {
                 return canExecuteSearchContentRenderedCommand();
             }
-            else if (DtCommandId.SR0003.Equals(i_commandParameter.Id))
+            else if (DtCommandId.DtWI_0001_0003.Equals(i_commandParameter.Id))
             {
                 // The closing and closed ids always report false here. Execute handles them
                 // without consulting this method.
                 return canExecuteSearchClosingCommand(i_commandParameter);
             }
-            else if (DtCommandId.SC0005.Equals(i_commandParameter.Id))
+            else if (DtCommandId.DtWI_0001_0038.Equals(i_commandParameter.Id))
             {
                 return canExecuteSearchClosedCommand(i_commandParameter);
             }
@@ -127,15 +127,15 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             }
             CDtCommandParameter<CDtSearchConditionData> searchConditionData =
                 i_commandParameter as CDtCommandParameter<CDtSearchConditionData>;
-            if (DtCommandId.SC0001.Equals(i_commandParameter.Id))
+            if (DtCommandId.DtWI_0001_0033.Equals(i_commandParameter.Id))
             {
                 return this.executeSearchConditionAddButtonCommand(searchConditionData);
             }
-            else if (DtCommandId.SC0002.Equals(i_commandParameter.Id))
+            else if (DtCommandId.DtWI_0001_0034.Equals(i_commandParameter.Id))
             {
                 return this.executeSearchConditionAddCommand(searchConditionData);
             }
-            else if (DtCommandId.SC0003.Equals(i_commandParameter.Id))
+            else if (DtCommandId.DtWI_0001_0035.Equals(i_commandParameter.Id))
             {
                 // This is null for any parameter that is not the Binding form.
                 return this.executeSearchConditionsSetCommand(i_commandParameter as CDtCommandParameter<System.Windows.Data.Binding>);
@@ -148,23 +148,23 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 return this.executeSearchWindowShowCommand(i_commandParameter);
             }
-            else if (DtCommandId.SR0001.Equals(i_commandParameter.Id))
+            else if (DtCommandId.DtWI_0001_0023.Equals(i_commandParameter.Id))
             {
                 return this.executeSearchInitializedCommand(searchConditionData);
             }
-            else if (DtCommandId.SR0002.Equals(i_commandParameter.Id))
+            else if (DtCommandId.DtWI_0001_0024.Equals(i_commandParameter.Id))
             {
                 return this.executeSearchContentRenderedCommand(searchConditionData);
             }
-            else if (DtCommandId.SR0003.Equals(i_commandParameter.Id))
+            else if (DtCommandId.DtWI_0001_0003.Equals(i_commandParameter.Id))
             {
                 return this.executeSearchClosingCommand(i_commandParameter as CDtCommandParameter<CancelEventArgs>);
             }
-            else if (DtCommandId.SC0005.Equals(i_commandParameter.Id))
+            else if (DtCommandId.DtWI_0001_0038.Equals(i_commandParameter.Id))
             {
                 return this.executeSearchClosedCommand();
             }
-            // Ids without a branch here, SC0004 included, return null.
+            // Ids without a branch here, DtWI_0001_0062 included, return null.
             return null;
         }
 
@@ -310,6 +310,50 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             }
 
             return true;
+        }
+
+        /// <summary>
+        /// 検索条件設定処理
+        /// 検索窓のリストボタンが表示する統括画面のナビゲーション一覧に、保存した検索条件(お気に入り)を表示する
+        /// </summary>
+        /// <param name="i_commandParameter">コマンドパラメータ(リストボタンの一覧のBinding)</param>
+        /// <returns>true：成功 false：失敗</returns>
+        private bool executeSearchConditionsSetCommand(CDtCommandParameter<System.Windows.Data.Binding> i_commandParameter)
+        {
+            bool ret = false;
+            try
+            {
+                CDtDefines.Logger.LogLocalFunctionStart(this.GetType().Name + "." +
+                    CIwLogger.GetMethodName(System.Reflection.MethodBase.GetCurrentMethod().Name));
+
+                if (i_commandParameter == null || i_commandParameter.Args == null)
+                {
+                    return ret;
+                }
+                // 画面表示可否チェック
+                if (!this.canExecuteSearchConditionsSetCommand(i_commandParameter))
+                {
+                    return ret;
+                }
+
+                // リストボタンの一覧は統括画面のナビゲーション一覧をBindingしているため、
+                // お気に入りタブを選択して保存済みの検索条件を一覧に表示させる
+                if (this.LogicViewModel.Agent.Browser.Status.SelectedNavigationTab == null ||
+                    !DtTabId.Favorite.Equals(this.LogicViewModel.Agent.Browser.Status.SelectedNavigationTab.Id))
+                {
+                    this.LogicViewModel.Agent.NavigationHelper.SetSelectedNavigationData(DtTabId.Favorite);
+                }
+                ret = true;
+
+                return ret;
+            }
+            finally
+            {
+                CDtDefines.Logger.LogLocalFunctionEnd(this.GetType().Name + "." +
+                    CIwLogger.GetMethodName(System.Reflection.MethodBase.GetCurrentMethod().Name),
+                    "result={0}",
+                    new object[] { ret });
+            }
         }
         #endregion
 
@@ -891,7 +935,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     Collection<Type> actionCommandTypes = new Collection<Type>();
                     actionCommandTypes.Add(typeof(IDtSearchActionCommand));
-                    this.LogicViewModel.ActionCommandInvoker.CancelExecutingActionCommand(actionCommandTypes, null, DtActionCommandRunFromType.Task);
+                    this.LogicViewModel.ActionCommandInvoker.CancelExecutingActionCommand(actionCommandTypes, null, DtActionCommandRunFromType.FromSearchWindow);
                 }
 
                 return true;

@@ -618,7 +618,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         private CDtCommandParameter createSearchCommandParameter(DtCommandId i_commandId, bool i_isSync, params object[] i_args)
         {
             CDtCommandParameter parameter = null;
-            if (i_commandId == DtCommandId.BeforeClose)
+            if (i_commandId == DtCommandId.BeforeClose || i_commandId == DtCommandId.DtWI_0001_0003)
             {
                 if (i_args.Length == 1 && i_args[0] is System.ComponentModel.CancelEventArgs)
                 {
@@ -659,6 +659,10 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                     case DtCommandId.MergeInputFilePath:
                     case DtCommandId.HideSearchWindow:
                     case DtCommandId.Search:
+                    case DtCommandId.DtWI_0001_0023:
+                    case DtCommandId.DtWI_0001_0024:
+                    case DtCommandId.DtWI_0001_0033:
+                    case DtCommandId.DtWI_0001_0034:
                         if (i_args.Length == 1)
                         {
                             parameter = new CDtCommandParameter<CDtSearchConditionData>(i_commandId, m_browserType, i_isSync, i_args[0] as CDtSearchConditionData);
@@ -671,6 +675,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                         }
                         break;
                     case DtCommandId.SearchChangeItemeQueued:
+                    case DtCommandId.DtWI_0001_0035:
                         if (i_args.Length == 1)
                         {
                             parameter = new CDtCommandParameter<Binding>(i_commandId, m_browserType, i_isSync, i_args[0] as Binding);
@@ -712,7 +717,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         private CDtCommandParameter createCommonDlgCommandParameter(DtCommandId i_commandId, bool i_isSync, params object[] i_args)
         {
             CDtCommandParameter parameter = null;
-            if (i_commandId == DtCommandId.CommonDlgFileOpenQueued || i_commandId == DtCommandId.CommonDlgDBFileOpenQueued)
+            if (i_commandId == DtCommandId.CommonDlgFileOpenQueued || i_commandId == DtCommandId.CommonDlgDBFileOpenQueued ||
+                i_commandId == DtCommandId.FDLG_CONTENTRENDERED)
             {
                 if (i_args.Length == 1 && i_args[0] is CDtLibraryFileData)
                 {
@@ -754,7 +760,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                     setCurrentTargetItems(parameter);
                 }
             }
-            else if (i_commandId == DtCommandId.CommonDlgClosing || i_commandId == DtCommandId.CommonDlgDBClosing)
+            else if (i_commandId == DtCommandId.CommonDlgClosing || i_commandId == DtCommandId.CommonDlgDBClosing ||
+                i_commandId == DtCommandId.FDLG_CLOSING)
             {
                 if (i_args.Length == 1 && i_args[0] is System.ComponentModel.CancelEventArgs)
                 {

@@ -654,6 +654,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         private void previewMouseLeftButtonDown(object param)
         {
             MouseButtonEventArgs e = param as MouseButtonEventArgs;
+            if (e == null)
+            {
+                // The list's trigger (MVVM toolkit) hands the event's arguments wrapped in CDtTriggerActionCommandArgs.
+                var triggerArgs = param as Selnevel.elroVo.CommonUI.MVVMToolKit.Behavior.CDtTriggerActionCommandArgs;
+                e = (triggerArgs != null) ? triggerArgs.EventArgs as MouseButtonEventArgs : null;
+            }
 
             //メモ編集時
             if (Status.SelectedFileListItems != null

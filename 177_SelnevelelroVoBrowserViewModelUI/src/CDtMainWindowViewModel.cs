@@ -1537,6 +1537,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         private void executePaneSizeChanged(object param)
         {
             var args = param as SizeChangedEventArgs;
+            if (args == null)
+            {
+                // The size triggers (MVVM toolkit) hand the event's arguments wrapped in CDtTriggerActionCommandArgs.
+                var triggerArgs = param as Selnevel.elroVo.CommonUI.MVVMToolKit.Behavior.CDtTriggerActionCommandArgs;
+                args = (triggerArgs != null) ? triggerArgs.EventArgs as SizeChangedEventArgs : null;
+            }
             if (args != null)
             {
                 // setWindowProperty must run first, because it updates the window width and the

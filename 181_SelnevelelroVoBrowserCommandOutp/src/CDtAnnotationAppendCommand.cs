@@ -25,7 +25,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             // Both flags are set in the constructor so they are already in place when Execute
             // starts the open work on the worker.
             this.AnnotationEditorOpenable = true;
-            this.CheckOutMode = DtCheckoutMode.Annotation;
+            this.CheckOutMode = DtCheckoutMode.READ_ONLY_AUTH;
         }
 
         /// <summary>

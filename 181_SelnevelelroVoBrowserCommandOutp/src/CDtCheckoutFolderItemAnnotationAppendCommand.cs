@@ -25,7 +25,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             // The flags are set before Execute so the inherited open work runs in annotation
             // checkout mode.
             this.AnnotationEditorOpenable = true;
-            this.CheckOutMode = DtCheckoutMode.Annotation;
+            this.CheckOutMode = DtCheckoutMode.READ_ONLY_AUTH;
         }
 
         /// <summary>

@@ -14,6 +14,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
     using Selnevel.elroVo.CommonUI.SettingDialog;
     using Selnevel.elroVo.DocumentModel.Common.OutputSettings;
     using Selnevel.elroVo.DocumentModel.DesktopDocumentModel;
+    using Selnevel.elroVo.DocumentModel.Common.Import;
+    using Selnevel.elroVo.Library.UI;
 
     /// <summary>
     /// Define the Excel convert command class.
@@ -248,7 +250,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     {
                         // Only the first failed input is checked. If that input was cancelled, the
                         // whole run counts as cancelled, not as an error.
-                        if (DtImportResult.ErrorCancel.Equals(importErrorFiles[0].Result))
+                        if (DtImportResult.CANCELED.Equals(importErrorFiles[0].Result))
                         {
                             // キャンセル
                             io_resultData.Result = DtResultType.Cancel;

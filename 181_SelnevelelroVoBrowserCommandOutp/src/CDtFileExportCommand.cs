@@ -1508,7 +1508,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             {
                 // default(CancellationToken) can never be canceled, so the delete itself is not
                 // interrupted by the worker's cancel.
-                Cabinet.Delete(deleteItem, true, DtRecycleBinOperation.Manual, LogicViewModel, true, null, default(CancellationToken));
+                Cabinet.Delete(deleteItem, true, DtRecycleBinOperation.User, LogicViewModel, true, null, default(CancellationToken));
             }
             catch (CDtDMSNotFoundException exception)
             {

@@ -197,7 +197,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 if (!string.IsNullOrEmpty(i_directoryPath) && Directory.Exists(i_directoryPath) &&
                     ((Directory.GetFiles(i_directoryPath).Length == 0) | i_isDelete))
                 {
-                    CDtDefines.Logger.LogComment(CDtLoggerAccessor.LOG_LV.DEBUG, "DeleteDirectory:{0} at {1}", i_directoryPath, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
+                    CDtDefines.Logger.LogComment(15u, "DeleteDirectory:{0} at {1}", i_directoryPath, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
                     // The non-recursive Directory.Delete throws IOException if any file or
                     // subfolder remains, even when i_isDelete is true. That exception is caught
                     // and logged below, so the folder is simply left in place.

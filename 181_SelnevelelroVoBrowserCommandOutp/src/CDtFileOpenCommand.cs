@@ -718,7 +718,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             if (this.FileOpenType == DtFileOpenType.ReadOnly || this.FileOpenType == DtFileOpenType.EmphasisReadOnly)
             {
                 // 閲覧場合はチェックインを行わない
-                this.CheckOutMode = DtCheckoutMode.DontCheckOut;
+                this.CheckOutMode = DtCheckoutMode.READ_ONLY;
             }
             else
             {

@@ -330,7 +330,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         // falls through to the error-list handling below.
                         if (this.m_errorList.Count > 0)
                         {
-                            if (this.m_errorList[0].Result.Equals(DtImportResult.AlreadyDenyEncrypted))
+                            if (this.m_errorList[0].Result.Equals(DtImportResult.PasswordCancel))
                             {
                                 io_resultData.Result = DtResultType.Cancel;
                                 return DtResultLoopType.Break;
@@ -387,19 +387,19 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
                     // The detail code is "2" followed by the import result as two digits. For
                     // example, a result value of 5 gives "205", and 12 gives "212".
-                    if (this.m_errorList[0].Result.Equals(DtImportResult.AlreadyEncrypted))
+                    if (this.m_errorList[0].Result.Equals(DtImportResult.NeedPasswordFile))
                     {
                         this.LogicViewModel.Agent.Invoke(DispatcherPriority.Normal, showMessageBoxDelegate, this.ProgressDialog,
                             new object[] { CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0343", 
                                     new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("2" + CDtBrowserConvertUtility.ParseToString("{0:D2}", (int)this.m_errorList[0].Result)) }) });
                     }
-                    else if (this.m_errorList[0].Result.Equals(DtImportResult.NotSupportedError))
+                    else if (this.m_errorList[0].Result.Equals(DtImportResult.NotSupportFileError))
                     {
                         this.LogicViewModel.Agent.Invoke(DispatcherPriority.Normal, showMessageBoxDelegate, this.ProgressDialog,
                             new object[] { CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0344", 
                                     new object[] { CDtBrowserErrorCodeManager.Instance.GetProperty("2" + CDtBrowserConvertUtility.ParseToString("{0:D2}", (int)this.m_errorList[0].Result)) }) });
                     }
-                    else if (this.m_errorList[0].Result.Equals(DtImportResult.Unconvertable))
+                    else if (this.m_errorList[0].Result.Equals(DtImportResult.ConvertFileError))
                     {
                         this.LogicViewModel.Agent.Invoke(DispatcherPriority.Normal, showMessageBoxDelegate, this.ProgressDialog,
                             new object[] { CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0345", 
@@ -437,7 +437,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     CDtParallelFileImporter importer =
                     new CDtParallelFileImporter(
                         this.Worker, this.LogicViewModel, this.OwnerWindowInfo, this.Cabinet,
-                        targetViewItemInfoAdapter, makeResultJpeg.JpegFiles, properties, this.ThumbnailsRequest, this.DisplayPropertyException))
+                        targetViewItemInfoAdapter, makeResultJpeg.JpegFiles, properties, this.ThumbnailsRequest, this.DisplayPropertyException, null))
                 {
                     importer.Execute();
                     // The importer gets DisplayPropertyException in its constructor and may change
@@ -543,7 +543,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     // Items that are not file items are never shown in the list.
                     if (fileItem != null)
                     {
-                        CDtFileItemWrapper fileItemWrapper = CDtFileItemWrapper.CreateInstance(fileItem, this.ThumbnailsRequest, this.Cabinet);
+                        CDtFileItemWrapper fileItemWrapper = CDtFileItemWrapper.CreateInstance(fileItem, this.ThumbnailsRequest, this.Cabinet, false);
 
                         insertViewItems.Add(fileItemWrapper);
                     }

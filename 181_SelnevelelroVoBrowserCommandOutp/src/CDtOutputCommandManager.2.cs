@@ -120,14 +120,17 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         break;
 
                     case DtCommandId.PdfExtract:
+                    case DtCommandId.DtFunc_PageExtract:
                         result = executePdfExtractCommand(i_commandParameter);
                         break;
 
                     case DtCommandId.PdfCopyDocument:
+                    case DtCommandId.DtFunc_PdfCopy:
                         result = executePdfCopyCommand(i_commandParameter);
                         break;
 
                     case DtCommandId.PdfDeleteDocument:
+                    case DtCommandId.DtFunc_PdfDelete:
                         result = executePdfDeleteCommand(i_commandParameter);
                         break;
 
@@ -136,10 +139,12 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         break;
 
                     case DtCommandId.TiffConvert:
+                    case DtCommandId.DtFunc_ExecuteConvertTiff:
                         result = executeTiffConvertCommand(i_commandParameter);
                         break;
 
                     case DtCommandId.JpegConvert:
+                    case DtCommandId.DtFunc_ExecuteConvertJpeg:
                         result = executeJpegConvertCommand(i_commandParameter);
                         break;
 
@@ -152,42 +157,54 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         break;
 
                     case DtCommandId.HighCompressionPdfConvert:
+                    case DtCommandId.DtFunc_ExecuteConvertHighCompressionPdf:
                         result = executeHighCompressionPdfConvertCommand(i_commandParameter);
                         break;
 
                     case DtCommandId.SearchablePdfConvert:
+                    case DtCommandId.DtFunc_ExecuteConvertSearchablePdf:
                         result = executeSearchablePdfConvertCommand(i_commandParameter);
                         break;
 
                    case DtCommandId.PasswordPdfConvert:
+                   case DtCommandId.DtFunc_ExecuteConvertPasswordPdf:
                         result = executePasswordPdfConvertCommand(i_commandParameter);
                         break;
                     case DtCommandId.PdfRotateLeft:
+                    case DtCommandId.DtFunc_PagesRotateLeft:
                         result = executePdfRotateLeftCommand(i_commandParameter);
                         break;
                     case DtCommandId.PdfRotate180:
+                    case DtCommandId.DtFunc_PagesRotate180:
                         result = executePdfRotate180Command(i_commandParameter);
                         break;
                     case DtCommandId.PdfRotateRight:
+                    case DtCommandId.DtFunc_PagesRotateRight:
                         result = executePdfRotateRightCommand(i_commandParameter);
                         break;
                     case DtCommandId.PdfAllRotateLeft:
+                    case DtCommandId.DtFunc_AllPagesRotateLeft:
                         result = executePdfAllRotateLeftCommand(i_commandParameter);
                         break;
                     case DtCommandId.PdfAllRotate180:
+                    case DtCommandId.DtFunc_AllPagesRotate180:
                         result = executePdfAllRotate180Command(i_commandParameter);
                         break;
                     case DtCommandId.PdfAllRotateRight:
+                    case DtCommandId.DtFunc_AllPagesRotateRight:
                         result = executePdfAllRotateRightCommand(i_commandParameter);
                         break;
                     case DtCommandId.ExtractPDFPages:
+                    case DtCommandId.DtFunc_PagesExport:
                         result = executePdfPagesExportCommand(i_commandParameter);
                         break;
 
                     case DtCommandId.PdfEditUndo:
+                    case DtCommandId.DtFunc_PdfEditUndo:
                         result = executePdfEditUndoCommand(i_commandParameter);
                         break;
                     case DtCommandId.PdfEditRedo:
+                    case DtCommandId.DtFunc_PdfEditRedo:
                         result = executePdfEditRedoCommand(i_commandParameter);
                         break;
 
@@ -196,9 +213,11 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         break;
 
                     case DtCommandId.WordConvert:
+                    case DtCommandId.DtFunc_ExecuteConvertWord:
                         result = executeWordConvertCommand(i_commandParameter);
                         break;
                     case DtCommandId.OfficefileConvert:
+                    case DtCommandId.DtFunc_ExecuteConvertExcel:
                         result = executeExcelConvertCommand(i_commandParameter);
                         break;
 
@@ -227,9 +246,11 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         result = executePrintCommand(i_commandParameter);
                         break;
                     case DtCommandId.Mail:
+                    case DtCommandId.DtFunc_ExecuteMail:
                         result = executeItemMailCommand(i_commandParameter);
                         break;
                     case DtCommandId.MailShortcut:
+                    case DtCommandId.DtFunc_ExecuteMailShortcut:
                         result = executeItemMailShortcutCommand(i_commandParameter);
                         break;
                     // Ids not listed here are not handled by this manager and return null.

@@ -81,7 +81,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     // first selected item only, not to the first MAX_FILE_OPEN_COUNT items.
                     if (openTargetItems.Count > this.MAX_FILE_OPEN_COUNT)
                     {
-                        if (DtOpenTriggerType.FileListDoubleClick.Equals(i_commandParameter.Args.OpenTriggerType))
+                        if (DtOpenTriggerType.DoubleClick.Equals(i_commandParameter.Args.OpenTriggerType))
                         {
 
                             // not handling advise dialog. Structure is restricted to doubleclick. (file list)
@@ -138,7 +138,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         }
 
                         var ownerWindow = ownerAgent.OwnerWindow;
-                        CDtLogicViewModelUtility.SelectNavigationTreeViewTab(this.LogicViewModel);
+                        CDtLogicViewModelUtility.SelectNavigationTreeViewTab(this.LogicViewModel, false, DtTabId.Default);
                         if (fileItem.IsShortcutFile)
                         {
                             if (cabinet != null)
@@ -397,7 +397,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         {
                             openTargetItems = new List<IDtViewItemInfo> { viewItemInfo };
                         }
-                        CDtLogicViewModelUtility.SelectNavigationTreeViewTab(this.LogicViewModel);
+                        CDtLogicViewModelUtility.SelectNavigationTreeViewTab(this.LogicViewModel, false, DtTabId.Default);
                         
                         CDtFileItemWrapper fileItemWrapper = viewItemInfo as CDtFileItemWrapper;
                         CDtTreeItemViewModel ownerNode = null;
@@ -545,7 +545,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     // open command. Subclasses therefore return false.
                     if (typeof(CDtFileItemWrapper).Equals(viewItemInfo.GetType()))
                     {
-                        CDtLogicViewModelUtility.SelectNavigationTreeViewTab(this.LogicViewModel);
+                        CDtLogicViewModelUtility.SelectNavigationTreeViewTab(this.LogicViewModel, false, DtTabId.Default);
                         CDtFileItemWrapper fileItemWrapper = viewItemInfo as CDtFileItemWrapper;
                         CDtTreeItemViewModel ownerNode;
                         if (fileItemWrapper.IsSearchResult)

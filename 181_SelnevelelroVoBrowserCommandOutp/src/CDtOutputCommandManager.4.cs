@@ -585,6 +585,82 @@ namespace Selnevel.elroVo.Browser.Command.Output
         }
 
         /// <summary>
+        /// PDF分割を実行
+        /// </summary>
+        /// <param name="i_commandParameter">コマンドパラメータ</param>
+        private bool executePdfDivideCommand(CDtCommandParameter i_commandParameter)
+        {
+            bool result = false;
+
+            try
+            {
+                CDtDefines.Logger.LogLocalFunctionStart(GetType().Name + "." + CIwLogger.GetMethodName(), null);
+
+                if (null == i_commandParameter)
+                {
+                    return result;
+                }
+
+                if (this.canExecutePdfDivideCommand(i_commandParameter))
+                {
+                    // PDFアイテムの取得
+                    CDtFileItemWrapper myCabinetFileItem = this.getTargetPdfInfo(null) as CDtFileItemWrapper;
+                    // FileListViewの親アイテムの取得
+                    CDtTreeItemViewModel parentTreeItem = this.LogicViewModel.Agent.Browser.Status.FileListData.ParentNode;
+                    if ((null != myCabinetFileItem) && (null != parentTreeItem))
+                    {
+                        CDtPdfDivideCommand innerCommand = getPdfDivideCommand(LogicViewModel, i_commandParameter, parentTreeItem, myCabinetFileItem);
+                        result = this.LogicViewModel.ActionCommandInvoker.PushActionCommand(innerCommand);
+                    }
+                }
+
+                return result;
+            }
+            finally
+            {
+                CDtDefines.Logger.LogLocalFunctionEnd(GetType().Name + "." + CIwLogger.GetMethodName(), "result={0}", result);
+            }
+        }
+
+        /// <summary>
+        /// PDF１頁化を実行
+        /// </summary>
+        /// <param name="i_commandParameter">コマンドパラメータ</param>
+        private bool executePdfOnePageDivideCommand(CDtCommandParameter i_commandParameter)
+        {
+            bool result = false;
+
+            try
+            {
+                CDtDefines.Logger.LogLocalFunctionStart(GetType().Name + "." + CIwLogger.GetMethodName(), null);
+
+                if (null == i_commandParameter)
+                {
+                    return result;
+                }
+
+                if (this.canExecutePdfOnePageDivideCommand(i_commandParameter))
+                {
+                    // PDFアイテムの取得
+                    CDtFileItemWrapper myCabinetFileItem = this.getTargetPdfInfo(null) as CDtFileItemWrapper;
+                    // FileListViewの親アイテムの取得
+                    CDtTreeItemViewModel parentTreeItem = this.LogicViewModel.Agent.Browser.Status.FileListData.ParentNode;
+                    if ((null != myCabinetFileItem) && (null != parentTreeItem))
+                    {
+                        CDtPdfOnePageDivideCommand innerCommand = getPdfOnePageDivideCommand(LogicViewModel, i_commandParameter, parentTreeItem, myCabinetFileItem);
+                        result = this.LogicViewModel.ActionCommandInvoker.PushActionCommand(innerCommand);
+                    }
+                }
+
+                return result;
+            }
+            finally
+            {
+                CDtDefines.Logger.LogLocalFunctionEnd(GetType().Name + "." + CIwLogger.GetMethodName(), "result={0}", result);
+            }
+        }
+
+        /// <summary>
         /// PDF反転可能チェック
         /// </summary>
         /// <param name="i_commandParameter">コマンドパラメータ</param>

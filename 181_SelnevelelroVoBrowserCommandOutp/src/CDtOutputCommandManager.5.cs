@@ -156,7 +156,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     if (parentFolder != null)
                     {
                         // 編集中トレイで編集中データが存在する場合
-                        DtMergeOrPreviewResult? dtMergeOrPreviewResult = i_logicViewModel.Agent.PreviewHelper.CheckPage();
+                        bool? dtMergeOrPreviewResult = i_logicViewModel.Agent.PreviewHelper.CheckPage();
 
                         // A null result from CheckPage aborts before any prompt, and nothing is
                         // recorded.
@@ -289,7 +289,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     if (parentFolder != null)
                     {
                         // 編集中トレイで編集中データが存在する場合
-                        DtMergeOrPreviewResult? dtMergeOrPreviewResult = this.LogicViewModel.Agent.PreviewHelper.CheckPage();
+                        bool? dtMergeOrPreviewResult = this.LogicViewModel.Agent.PreviewHelper.CheckPage();
 
                         // A null result from CheckPage aborts before any prompt.
                         if (!dtMergeOrPreviewResult.HasValue)
@@ -642,7 +642,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     // well, the outer catch handles it.
                     try
                     {
-                        pdfSettingsData = CDtPdfSettingXmlUtility.ConvertToPdfSettingsData(elem, DtTiffSettingType.Normal) as CDtTiffSettingsData;
+                        pdfSettingsData = CDtPdfSettingXmlUtility.ConvertToPdfSettingsData(elem, DtTiffSettingType.TiffConvert) as CDtTiffSettingsData;
                     }
                     catch (CDtPdfSettingException exFile)
                     {
@@ -650,7 +650,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         CDtDefines.Logger.LogErrorException(exFile);
 
                         // 初期化を行ったデータを取得する
-                        pdfSettingsData = CDtPdfSettingXmlUtility.ConvertToPdfSettingsData(null, DtTiffSettingType.Normal) as CDtTiffSettingsData;
+                        pdfSettingsData = CDtPdfSettingXmlUtility.ConvertToPdfSettingsData(null, DtTiffSettingType.TiffConvert) as CDtTiffSettingsData;
                     }
 
                     CDtTiffSettingDialog tiffSettingDialog = new CDtTiffSettingDialog(this.LogicViewModel.Agent.OwnerWindow, pdfSettingsData);
@@ -668,7 +668,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         IXPathNavigable backupOriginal = elem;
 
                         // PDF用ファイルへの設定情報をXMLのバックアップ要素に変換成功した場合、環境設定ファイル保存を行う
-                        if (CDtPdfSettingXmlUtility.ConvertToXmlElement(tiffSettingDialog.TiffSettingData, DtTiffSettingType.Normal, ref backupOriginal))
+                        if (CDtPdfSettingXmlUtility.ConvertToXmlElement(tiffSettingDialog.TiffSettingData, DtTiffSettingType.TiffConvert, ref backupOriginal))
                         {
                             // 環境設定ファイルの保存
                             CDtUserSettings.SavePdfSettingFile(doc);

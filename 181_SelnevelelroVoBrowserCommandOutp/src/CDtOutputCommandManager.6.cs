@@ -64,7 +64,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         try
                         {
                             defaultPdfSettingsData =
-                                CDtPdfSettingXmlUtility.ConvertToPdfSettingsData(pdfSettingXmlElement, DtTiffSettingType.IntermediateFormat) as CDtPdfSettingsData;
+                                CDtPdfSettingXmlUtility.ConvertToPdfSettingsData(pdfSettingXmlElement, DtTiffSettingType.Detailed) as CDtPdfSettingsData;
                         }
                         catch (CDtPdfSettingException sex)
                         {
@@ -72,9 +72,9 @@ namespace Selnevel.elroVo.Browser.Command.Output
                             // When the stored settings cannot be parsed, null is passed to obtain
                             // the defaults. An exception from this second call is not caught here.
                             // It reaches the outer catch, and the method returns false.
-                            defaultPdfSettingsData = CDtPdfSettingXmlUtility.ConvertToPdfSettingsData(null, DtTiffSettingType.IntermediateFormat) as CDtPdfSettingsData;
+                            defaultPdfSettingsData = CDtPdfSettingXmlUtility.ConvertToPdfSettingsData(null, DtTiffSettingType.Detailed) as CDtPdfSettingsData;
                         }
-                        CDtPdfSettingDialog pdfSettingDialog = new CDtPdfSettingDialog(this.LogicViewModel.Agent.OwnerWindow, defaultPdfSettingsData, DtTiffSettingType.IntermediateFormat);
+                        CDtPdfSettingDialog pdfSettingDialog = new CDtPdfSettingDialog(this.LogicViewModel.Agent.OwnerWindow, defaultPdfSettingsData, DtTiffSettingType.Detailed);
                         pdfSettingDialog.ShowDialog();
 
                         // The conditions are evaluated in order. The PDF/A message is shown only
@@ -86,7 +86,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                             System.Xml.XPath.IXPathNavigable newPdfSettingXmlElement = pdfSettingXmlElement;
 
                             // 設定値が変更された場合は、XMLファイルポインタを保存
-                            if (CDtPdfSettingXmlUtility.ConvertToXmlElement(pdfSettingDialog.PdfSettingsData, DtTiffSettingType.IntermediateFormat, ref newPdfSettingXmlElement) == true)
+                            if (CDtPdfSettingXmlUtility.ConvertToXmlElement(pdfSettingDialog.PdfSettingsData, DtTiffSettingType.Detailed, ref newPdfSettingXmlElement) == true)
                             {
                                 CDtUserSettings.SavePdfSettingFile(pdfSettingXmlDocument);
                             }
@@ -171,7 +171,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         CDtPdfSettingsData newDataPdfSettingsData = null;
                         try
                         {
-                            newDataPdfSettingsData = CDtPdfSettingXmlUtility.ConvertToPdfSettingsData(dataPdfSettingXmlElement, DtTiffSettingType.IntermediateFormat) as CDtPdfSettingsData;
+                            newDataPdfSettingsData = CDtPdfSettingXmlUtility.ConvertToPdfSettingsData(dataPdfSettingXmlElement, DtTiffSettingType.Detailed) as CDtPdfSettingsData;
                         }
                         catch (CDtPdfSettingException ex)
                         {
@@ -191,7 +191,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         {
                             // ファイル更新
                             System.Xml.XPath.IXPathNavigable newDataPdfSettingXmlElement = dataPdfSettingXmlElement;
-                            if (CDtPdfSettingXmlUtility.ConvertToXmlElement(newDataPdfSettingsData, DtTiffSettingType.IntermediateFormat, Selnevel.elroVo.CommonUI.PdfSettingDialog.DtPdfConvertType.HighCompressionPdf, ref newDataPdfSettingXmlElement) == true)
+                            if (CDtPdfSettingXmlUtility.ConvertToXmlElement(newDataPdfSettingsData, DtTiffSettingType.Detailed, Selnevel.elroVo.CommonUI.PdfSettingDialog.DtPdfConvertType.HighCompression, ref newDataPdfSettingXmlElement) == true)
                             {
                                 CDtUserSettings.SaveHighCompressionPdfSettingFile(dataPdfSettingXmlDocument);
                             }
@@ -258,7 +258,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         {
                             if (existsPdfSetting == true)
                             {
-                                newDataPdfSettingsData = CDtPdfSettingXmlUtility.ConvertToPdfSettingsData(dataPdfSettingXmlElement, DtTiffSettingType.IntermediateFormat) as CDtPdfSettingsData;
+                                newDataPdfSettingsData = CDtPdfSettingXmlUtility.ConvertToPdfSettingsData(dataPdfSettingXmlElement, DtTiffSettingType.Detailed) as CDtPdfSettingsData;
                             }
                         }
                         catch (CDtPdfSettingException ex)
@@ -284,7 +284,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                                 // The return value is ignored here, so the defaults are written to
                                 // the file even when ConvertToXmlElement reports no change. The
                                 // later saves are made only when it returns true.
-                                CDtPdfSettingXmlUtility.ConvertToXmlElement(newDataPdfSettingsData, DtTiffSettingType.IntermediateFormat, Selnevel.elroVo.CommonUI.PdfSettingDialog.DtPdfConvertType.SearchablePdf, ref newDataPdfSettingXmlElement);
+                                CDtPdfSettingXmlUtility.ConvertToXmlElement(newDataPdfSettingsData, DtTiffSettingType.Detailed, Selnevel.elroVo.CommonUI.PdfSettingDialog.DtPdfConvertType.Searchable, ref newDataPdfSettingXmlElement);
 
                                 CDtUserSettings.SaveSearchablePdfSettingFile(dataPdfSettingXmlDocument);
                             }
@@ -298,7 +298,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         if (adjustEasyPdfSettingsData(newDataPdfSettingsData) == true)
                         {
                             // 画像型の場合、詳細設定ダイアログ表示
-                            CDtSPdfSettingsData data = CDtSPdfSettingXmlUtility.ConvertToSPdfSettingsData(DtSPdfConvertType.SearchablePdf, null);
+                            CDtSPdfSettingsData data = CDtSPdfSettingXmlUtility.ConvertToSPdfSettingsData(DtSPdfConvertType.Easy, null);
 
                             // 前回の選択言語のみ設定
                             data.SelectedOCRLanguage = newDataPdfSettingsData.SelectedOCRLanguage;
@@ -320,7 +320,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
                                 // ファイル更新
                                 System.Xml.XPath.IXPathNavigable newDataPdfSettingXmlElement = dataPdfSettingXmlElement;
-                                if (CDtPdfSettingXmlUtility.ConvertToXmlElement(newDataPdfSettingsData, DtTiffSettingType.IntermediateFormat, Selnevel.elroVo.CommonUI.PdfSettingDialog.DtPdfConvertType.SearchablePdf, ref newDataPdfSettingXmlElement) == true)
+                                if (CDtPdfSettingXmlUtility.ConvertToXmlElement(newDataPdfSettingsData, DtTiffSettingType.Detailed, Selnevel.elroVo.CommonUI.PdfSettingDialog.DtPdfConvertType.Searchable, ref newDataPdfSettingXmlElement) == true)
                                 {
                                     CDtUserSettings.SaveSearchablePdfSettingFile(dataPdfSettingXmlDocument);
                                 }
@@ -403,7 +403,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         {
                             if (existsPdfSetting == true)
                             {
-                                newDataPdfSettingsData = CDtPdfSettingXmlUtility.ConvertToPdfSettingsData(dataPdfSettingXmlElement, DtTiffSettingType.IntermediateFormat) as CDtPdfSettingsData;
+                                newDataPdfSettingsData = CDtPdfSettingXmlUtility.ConvertToPdfSettingsData(dataPdfSettingXmlElement, DtTiffSettingType.Detailed) as CDtPdfSettingsData;
                             }
                         }
                         catch (CDtPdfSettingException ex)
@@ -428,7 +428,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                                 System.Xml.XPath.IXPathNavigable newDataPdfSettingXmlElement = dataPdfSettingXmlElement;
                                 // As in the searchable variant, the file is rewritten with the
                                 // defaults regardless of what ConvertToXmlElement returns.
-                                CDtPdfSettingXmlUtility.ConvertToXmlElement(newDataPdfSettingsData, DtTiffSettingType.IntermediateFormat, Selnevel.elroVo.CommonUI.PdfSettingDialog.DtPdfConvertType.PasswordPdf, ref newDataPdfSettingXmlElement);
+                                CDtPdfSettingXmlUtility.ConvertToXmlElement(newDataPdfSettingsData, DtTiffSettingType.Detailed, Selnevel.elroVo.CommonUI.PdfSettingDialog.DtPdfConvertType.Password, ref newDataPdfSettingXmlElement);
 
                                 CDtUserSettings.SavePasswordPdfSettingFile(dataPdfSettingXmlDocument);
                             }
@@ -444,7 +444,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         {
                             // ファイル更新
                             System.Xml.XPath.IXPathNavigable newDataPdfSettingXmlElement = dataPdfSettingXmlElement;
-                            if (CDtPdfSettingXmlUtility.ConvertToXmlElement(newDataPdfSettingsData, DtTiffSettingType.IntermediateFormat, Selnevel.elroVo.CommonUI.PdfSettingDialog.DtPdfConvertType.PasswordPdf, ref newDataPdfSettingXmlElement) == true)
+                            if (CDtPdfSettingXmlUtility.ConvertToXmlElement(newDataPdfSettingsData, DtTiffSettingType.Detailed, Selnevel.elroVo.CommonUI.PdfSettingDialog.DtPdfConvertType.Password, ref newDataPdfSettingXmlElement) == true)
                             {
                                 CDtUserSettings.SavePasswordPdfSettingFile(dataPdfSettingXmlDocument);
                             }

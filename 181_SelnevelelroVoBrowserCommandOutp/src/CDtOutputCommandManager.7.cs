@@ -230,7 +230,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 						catch (CDtOOXmlSettingException ooXmlException)
 						{
 							CDtDefines.Logger.LogErrorException(ooXmlException);
-							ooXmlSettingsData = CDtOOXmlSettingXmlUtility.ConvertToOOXmlSettingsData(DtOOXmlConvertType.Word);
+							ooXmlSettingsData = CDtOOXmlSettingXmlUtility.ConvertToOOXmlSettingsData(DtOOXmlConvertType.Word, null);
 						}
 
 						var ooXmlSettingDialog = new CDtOOXmlSettingDialog(LogicViewModel.Agent.OwnerWindow, ooXmlSettingsData);
@@ -332,7 +332,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 						catch (CDtOOXmlSettingException ooXmlException)
 						{
 							CDtDefines.Logger.LogErrorException(ooXmlException);
-							ooXmlSettingsData = CDtOOXmlSettingXmlUtility.ConvertToOOXmlSettingsData(DtOOXmlConvertType.Excel);
+							ooXmlSettingsData = CDtOOXmlSettingXmlUtility.ConvertToOOXmlSettingsData(DtOOXmlConvertType.Excel, null);
 						}
 
 						var ooXmlSettingDialog = new CDtOOXmlSettingDialog(LogicViewModel.Agent.OwnerWindow, ooXmlSettingsData);

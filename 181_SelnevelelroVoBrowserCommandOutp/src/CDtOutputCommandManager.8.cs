@@ -560,7 +560,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
         private bool executeEasyPdfConvertCommand(CDtCommandParameter i_commandParameter, IList<IDtViewItemInfo> i_targetItemInfoList, CDtPdfSettingsData io_pdfSettingsData)
         {
             // DocumentPreviewからViewItemを取得出来ないのでキャンセルを行う
-            CDtPreviewCommon.CancelPreview(this.LogicViewModel, this.LogicViewModel.Agent);
+            CDtPreviewCommon.CancelPreview(this.LogicViewModel, this.LogicViewModel.Agent, DtPreviewCancelType.Standard);
 
             // Read after the preview is cancelled, because the command is built from the file-list
             // parent node and not from the preview.
@@ -586,7 +586,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
         {
             // Starts from the default settings. Command ids other than the two presets below get
             // these defaults unchanged.
-            CDtPdfSettingsData result = CDtPdfSettingXmlUtility.ConvertToPdfSettingsData(null, DtTiffSettingType.Default) as CDtPdfSettingsData;
+            CDtPdfSettingsData result = CDtPdfSettingXmlUtility.ConvertToPdfSettingsData(null, DtTiffSettingType.MaskImagedPdf) as CDtPdfSettingsData;
             if (DtCommandId.PdfSimpleConvertSearch.Equals(i_command))
             {
                 result.IsConvertImagedPdf = true;

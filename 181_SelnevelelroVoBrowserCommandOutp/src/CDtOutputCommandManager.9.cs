@@ -198,7 +198,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
         /// <param name="i_targetItemInfoList">対象アイテムリスト</param>
         /// <param name="i_isVisible">表示するかどうか</param>
         /// <returns>並び替え後の対象アイテムリスト。キャンセルされた場合はnull。</returns>
-        private IList<IDtViewItemInfo> showOutputFileSortDialog(IList<IDtViewItemInfo> i_targetItemInfoList, bool? i_isVisible)
+        private IList<IDtViewItemInfo> showOutputFileSortDialog(IList<IDtViewItemInfo> i_targetItemInfoList, bool? i_isVisible = null)
         {
             IList<IDtViewItemInfo> sortedViewItemList = i_targetItemInfoList;
             bool dialogResult = true;

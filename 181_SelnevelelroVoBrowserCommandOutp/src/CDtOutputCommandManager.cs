@@ -97,201 +97,201 @@ namespace Selnevel.elroVo.Browser.Command.Output
             var outputIconViewModel = i_commandParameter as CDtCommandParameter<CDtOutputIconViewModel>;
 
             // アウトプットコマンド
-            if (DtCommandId.ID_605201.Equals(i_commandParameter.Id)
-                || DtCommandId.Id_605208.Equals(i_commandParameter.Id))
+            if (DtCommandId.OutputIconAdd.Equals(i_commandParameter.Id)
+                || DtCommandId.OutputIconArchiveAdd.Equals(i_commandParameter.Id))
             {
                 // If the parameter is not a CDtCommandParameter<string>, the "as" cast passes null
                 // to the add check.
                 return this.canExecuteOutputIconAddCommand(i_commandParameter as CDtCommandParameter<string>);
             }
-            else if (DtCommandId.Id_605104.Equals(i_commandParameter.Id)
-                || DtCommandId.Id_605105.Equals(i_commandParameter.Id))
+            else if (DtCommandId.OutputIconDropAdd.Equals(i_commandParameter.Id)
+                || DtCommandId.OutputIconArchiveDropAdd.Equals(i_commandParameter.Id))
             {
                 // These checks take no parameter, so their result depends only on manager or
                 // view-model state and never on which item the command targets.
                 return canExecuteOutputIconDropAddCommand();
             }
-            else if (DtCommandId.Id_605202.Equals(i_commandParameter.Id)
-                || DtCommandId.Id_605211.Equals(i_commandParameter.Id))
+            else if (DtCommandId.OutputIconEditAdd.Equals(i_commandParameter.Id)
+                || DtCommandId.OutputIconArchiveEditAdd.Equals(i_commandParameter.Id))
             {
-                // The add and edit pairs (605201/605208 and 605202/605211) each share a single
+                // The add and edit pairs (OutputIconAdd/OutputIconArchiveAdd and OutputIconEditAdd/OutputIconArchiveEditAdd) each share a single
                 // check. Both ids of a pair must therefore keep the same enabling rule.
                 return this.canExecuteOutputIconEditCommand(outputIconViewModel);
             }
-            else if (DtCommandId.Id_605106.Equals(i_commandParameter.Id))
+            else if (DtCommandId.OutputIconSort.Equals(i_commandParameter.Id))
             {
                 return canExecuteOutputIconSortCommand();
             }
-            else if (DtCommandId.ID_605203.Equals(i_commandParameter.Id))
+            else if (DtCommandId.OutputIconRemove.Equals(i_commandParameter.Id))
             {
                 return this.canExecuteOutputIconRemoveCommand(outputIconViewModel);
             }
-            else if (DtCommandId.Id_105028.Equals(i_commandParameter.Id))
+            else if (DtCommandId.OutputBarExport.Equals(i_commandParameter.Id))
             {
                 return this.canExecuteOutputIconSettingExportCommand();
             }
-            else if (DtCommandId.Id_101002.Equals(i_commandParameter.Id))
+            else if (DtCommandId.Open.Equals(i_commandParameter.Id))
             {
                 return this.canExecuteItemOpenCommand(i_commandParameter);
             }
-            else if (DtCommandId.Id_101023.Equals(i_commandParameter.Id))
+            else if (DtCommandId.FileOpenReadOnly.Equals(i_commandParameter.Id))
             {
                 return this.canExecuteFileOpenReadOnlyCommand(i_commandParameter);
             }
-            else if (DtCommandId.Id_101025.Equals(i_commandParameter.Id))
+            else if (DtCommandId.PdfViewer.Equals(i_commandParameter.Id))
             {
                 return this.canExecutePdfApplicationOpenCommand(i_commandParameter);
             }
-            else if (DtCommandId.Id_105001.Equals(i_commandParameter.Id))
+            else if (DtCommandId.OpenAnnotation.Equals(i_commandParameter.Id))
             {
                 return this.canExecuteItemOpenAnnotationCommand(i_commandParameter);
             }
-            else if (DtCommandId.ID_102006.Equals(i_commandParameter.Id))
+            else if (DtCommandId.ShowOrderPrint.Equals(i_commandParameter.Id))
             {
                 return this.canExecuteItemOpenBinderCommand(i_commandParameter);
             }
-            else if (DtCommandId.Id_101015.Equals(i_commandParameter.Id))
+            else if (DtCommandId.Export.Equals(i_commandParameter.Id))
             {
                 return this.canExecuteExportCommand(i_commandParameter);
             }
-            else if (DtCommandId.Id_102007.Equals(i_commandParameter.Id))
+            else if (DtCommandId.PdfDivide.Equals(i_commandParameter.Id))
             {
                 return this.canExecutePdfDivideCommand(i_commandParameter);
             }
-            else if (DtCommandId.Id_102008.Equals(i_commandParameter.Id))
+            else if (DtCommandId.PdfOnePageDivide.Equals(i_commandParameter.Id))
             {
                 return this.canExecutePdfOnePageDivideCommand(i_commandParameter);
             }
-            else if (DtCommandId.Id_102012.Equals(i_commandParameter.Id))
+            else if (DtCommandId.PdfReversal.Equals(i_commandParameter.Id))
             {
                 return this.canExecutePdfReversalCommand(i_commandParameter);
             }
-            else if (DtCommandId.Id_102009.Equals(i_commandParameter.Id))
+            else if (DtCommandId.PdfExtract.Equals(i_commandParameter.Id) || DtCommandId.DtFunc_PageExtract.Equals(i_commandParameter.Id))
             {
                 return this.canExecutePdfExtractCommand(i_commandParameter);
             }
-            else if (DtCommandId.Id_102010.Equals(i_commandParameter.Id))
+            else if (DtCommandId.PdfCopyDocument.Equals(i_commandParameter.Id) || DtCommandId.DtFunc_PdfCopy.Equals(i_commandParameter.Id))
             {
                 return this.canExecutePdfCopyCommand(i_commandParameter);
             }
-            else if (DtCommandId.Id_102011.Equals(i_commandParameter.Id))
+            else if (DtCommandId.PdfDeleteDocument.Equals(i_commandParameter.Id) || DtCommandId.DtFunc_PdfDelete.Equals(i_commandParameter.Id))
             {
                 return this.canExecutePdfDeleteCommand(i_commandParameter);
             }
-            else if (DtCommandId.Id_101018.Equals(i_commandParameter.Id))
+            else if (DtCommandId.PdfConvert.Equals(i_commandParameter.Id))
             {
                 return this.canExecutePdfConvertCommand(i_commandParameter);
             }
-            else if (DtCommandId.Id_101029.Equals(i_commandParameter.Id)) 
+            else if (DtCommandId.TiffConvert.Equals(i_commandParameter.Id) || DtCommandId.DtFunc_ExecuteConvertTiff.Equals(i_commandParameter.Id)) 
             {
                 return this.canExecuteTiffConvertCommand(i_commandParameter);
             }
-            else if (DtCommandId.Id_101044.Equals(i_commandParameter.Id))
+            else if (DtCommandId.JpegConvert.Equals(i_commandParameter.Id) || DtCommandId.DtFunc_ExecuteConvertJpeg.Equals(i_commandParameter.Id))
             {
                 return this.canExecuteJpegConvertCommand(i_commandParameter);
             }
-            else if (DtCommandId.Id_101024.Equals(i_commandParameter.Id))
+            else if (DtCommandId.PdfConvertToOne.Equals(i_commandParameter.Id))
             {
                 return this.canExecutePdfConvertToOneCommand(i_commandParameter);
             }
-            else if (DtCommandId.Id_101028.Equals(i_commandParameter.Id))
+            else if (DtCommandId.PdfConvertSetDetails.Equals(i_commandParameter.Id))
             {
                 return this.canExecutePdfConvertSetDetailsCommand(i_commandParameter);
             }
-            else if (DtCommandId.Id_101047.Equals(i_commandParameter.Id))
+            else if (DtCommandId.HighCompressionPdfConvert.Equals(i_commandParameter.Id) || DtCommandId.DtFunc_ExecuteConvertHighCompressionPdf.Equals(i_commandParameter.Id))
             {
                 return this.canExecuteHighCompressionPdfConvertCommand(i_commandParameter);
             }
-            else if (DtCommandId.Id_101048.Equals(i_commandParameter.Id))
+            else if (DtCommandId.SearchablePdfConvert.Equals(i_commandParameter.Id) || DtCommandId.DtFunc_ExecuteConvertSearchablePdf.Equals(i_commandParameter.Id))
             {
                 return this.canExecuteSearchablePdfConvertCommand(i_commandParameter);
             }
-            else if (DtCommandId.Id_101049.Equals(i_commandParameter.Id))
+            else if (DtCommandId.PasswordPdfConvert.Equals(i_commandParameter.Id) || DtCommandId.DtFunc_ExecuteConvertPasswordPdf.Equals(i_commandParameter.Id))
             {
                 return this.canExecutePasswordPdfConvertCommand(i_commandParameter);
             }
-            else if (DtCommandId.Id_101037.Equals(i_commandParameter.Id))
+            else if (DtCommandId.PdfRotateLeft.Equals(i_commandParameter.Id) || DtCommandId.DtFunc_PagesRotateLeft.Equals(i_commandParameter.Id))
             {
                 return this.canExecutePdfRotateLeftCommand(i_commandParameter);
             }
-            else if (DtCommandId.Id_101038.Equals(i_commandParameter.Id))
+            else if (DtCommandId.PdfRotate180.Equals(i_commandParameter.Id) || DtCommandId.DtFunc_PagesRotate180.Equals(i_commandParameter.Id))
             {
                 return this.canExecutePdfRotate180Command(i_commandParameter);
             }
-            else if (DtCommandId.Id_101039.Equals(i_commandParameter.Id))
+            else if (DtCommandId.PdfRotateRight.Equals(i_commandParameter.Id) || DtCommandId.DtFunc_PagesRotateRight.Equals(i_commandParameter.Id))
             {
                 return this.canExecutePdfRotateRightCommand(i_commandParameter);
             }
-            else if (DtCommandId.Id_101040.Equals(i_commandParameter.Id))
+            else if (DtCommandId.PdfAllRotateLeft.Equals(i_commandParameter.Id) || DtCommandId.DtFunc_AllPagesRotateLeft.Equals(i_commandParameter.Id))
             {
                 return this.canExecutePdfAllRotateLeftCommand(i_commandParameter);
             }
-            else if (DtCommandId.Id_101041.Equals(i_commandParameter.Id))
+            else if (DtCommandId.PdfAllRotate180.Equals(i_commandParameter.Id) || DtCommandId.DtFunc_AllPagesRotate180.Equals(i_commandParameter.Id))
             {
                 return this.canExecutePdfAllRotate180Command(i_commandParameter);
             }
-            else if (DtCommandId.Id_101042.Equals(i_commandParameter.Id))
+            else if (DtCommandId.PdfAllRotateRight.Equals(i_commandParameter.Id) || DtCommandId.DtFunc_AllPagesRotateRight.Equals(i_commandParameter.Id))
             {
                 return this.canExecutePdfAllRotateRightCommand(i_commandParameter);
             }
-            else if (DtCommandId.Id_101043.Equals(i_commandParameter.Id))
+            else if (DtCommandId.ExtractPDFPages.Equals(i_commandParameter.Id) || DtCommandId.DtFunc_PagesExport.Equals(i_commandParameter.Id))
             {
                 return this.canExecutePdfPagesExportCommand(i_commandParameter);
             }
-            else if (DtCommandId.Id_102015.Equals(i_commandParameter.Id))
+            else if (DtCommandId.PdfEditUndo.Equals(i_commandParameter.Id) || DtCommandId.DtFunc_PdfEditUndo.Equals(i_commandParameter.Id))
             {
                 return this.canExecutePdfEditUndoCommand(i_commandParameter);
             }
-            else if (DtCommandId.Id_102016.Equals(i_commandParameter.Id))
+            else if (DtCommandId.PdfEditRedo.Equals(i_commandParameter.Id) || DtCommandId.DtFunc_PdfEditRedo.Equals(i_commandParameter.Id))
             {
                 return this.canExecutePdfEditRedoCommand(i_commandParameter);
             }
-            else if (DtCommandId.Id_105015.Equals(i_commandParameter.Id))
+            else if (DtCommandId.AnnotationConvert.Equals(i_commandParameter.Id))
             {
                 return canExecuteAnnotationConvertCommand();
             }
-            else if (DtCommandId.Id_101036.Equals(i_commandParameter.Id))
+            else if (DtCommandId.WordConvert.Equals(i_commandParameter.Id) || DtCommandId.DtFunc_ExecuteConvertWord.Equals(i_commandParameter.Id))
             {
                 return this.canExecuteWordConvertCommand(i_commandParameter);
             }
-            else if (DtCommandId.Id_101046.Equals(i_commandParameter.Id))
+            else if (DtCommandId.OfficefileConvert.Equals(i_commandParameter.Id) || DtCommandId.DtFunc_ExecuteConvertExcel.Equals(i_commandParameter.Id))
             {
                 return this.canExecuteExcelConvertCommand(i_commandParameter);
             }
-            else if (DtCommandId.Id_105020.Equals(i_commandParameter.Id))
+            else if (DtCommandId.FaxResend.Equals(i_commandParameter.Id))
             {
                 return this.canExecuteFaxResendCommand(i_commandParameter);
             }
-            else if (DtCommandId.Id_105024.Equals(i_commandParameter.Id))
+            else if (DtCommandId.FaxRecipientList.Equals(i_commandParameter.Id))
             {
                 return this.canExecuteFaxRecipientListCommand(i_commandParameter);
             }
-            else if (DtCommandId.ID_605103.Equals(i_commandParameter.Id)
-                || DtCommandId.Id_605204.Equals(i_commandParameter.Id)
-                || DtCommandId.Id_605210.Equals(i_commandParameter.Id))
+            else if (DtCommandId.OutputIconOpen.Equals(i_commandParameter.Id)
+                || DtCommandId.OutputIconClose.Equals(i_commandParameter.Id)
+                || DtCommandId.OutputIconArchiveOpen.Equals(i_commandParameter.Id))
             {
                 // Three separate ids share one check, so all three are always enabled or disabled
                 // together for a given icon.
                 return this.canExecuteOutputIconCommand(outputIconViewModel);
             }
-            else if (DtCommandId.ID_605101.Equals(i_commandParameter.Id)
-                || DtCommandId.ID_601210.Equals(i_commandParameter.Id)
-                || DtCommandId.ID_605107.Equals(i_commandParameter.Id)
-                || DtCommandId.ID_601211.Equals(i_commandParameter.Id))
+            else if (DtCommandId.OutputIconDrop.Equals(i_commandParameter.Id)
+                || DtCommandId.OutputIconArchiveDrop.Equals(i_commandParameter.Id)
+                || DtCommandId.OutputIconArchiveDocumentDrop.Equals(i_commandParameter.Id)
+                || DtCommandId.OutputIconArchivePdfDrop.Equals(i_commandParameter.Id))
             {
                 // If the parameter does not carry CDtDragDropArgs, the "as" cast passes null to
                 // the drop check.
                 return this.canExecuteOutputIconDropCommand(i_commandParameter as CDtCommandParameter<CDtDragDropArgs>);
             }
-            else if (DtCommandId.Id_101016.Equals(i_commandParameter.Id))
+            else if (DtCommandId.ItemPrint.Equals(i_commandParameter.Id))
             {
                 return this.canExecutePrintCommand(i_commandParameter);
             }
-            else if (DtCommandId.Id_101011.Equals(i_commandParameter.Id))
+            else if (DtCommandId.Mail.Equals(i_commandParameter.Id) || DtCommandId.DtFunc_ExecuteMail.Equals(i_commandParameter.Id))
             {
                 return this.canExecuteItemMailCommand(i_commandParameter);
             }
-            else if (DtCommandId.Id_101012.Equals(i_commandParameter.Id))
+            else if (DtCommandId.MailShortcut.Equals(i_commandParameter.Id) || DtCommandId.DtFunc_ExecuteMailShortcut.Equals(i_commandParameter.Id))
             {
                 return this.canExecuteItemMailShortcutCommand(i_commandParameter);
             }

@@ -42,7 +42,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             // callers cannot tell the two apart.
             if (i_ownerWindowInfo != null)
             {
-                CDtInputPasswordDialog inputPasswordDialog = new CDtInputPasswordDialog(i_ownerWindowInfo.OwnerWindow, i_fileName, DtInputPasswordDialogType.Normal);
+                CDtInputPasswordDialog inputPasswordDialog = new CDtInputPasswordDialog(i_ownerWindowInfo.OwnerWindow, i_fileName, DtInputPasswordDialogType.None);
                 inputPasswordDialog.ShowDialog();
                 // DialogResult is nullable, so only an explicit true returns the password.
                 if (inputPasswordDialog.DialogResult != null && (bool)inputPasswordDialog.DialogResult)
@@ -51,6 +51,31 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 }
             }
             return null;
+        }
+
+        /// <summary>
+        /// 自動チェックインダイアログを表示する
+        /// * ダイアログはスレッドセーフではないため、このメソッドもスレッドアンセーフです。
+        /// </summary>
+        /// <param name="i_ownerWindowInfo">ダイアログの表示オーナー情報</param>
+        /// <param name="i_fileName">編集したファイル名</param>
+        /// <param name="i_autoCheckInDialogType">ダイアログ種別</param>
+        /// <param name="i_undoCheckoutManagement">保存しない(チェックアウト取り消し)を選べるかどうか</param>
+        /// <returns>選択結果</returns>
+        public static DtBrowserDialogResult ShowAutoCheckInDialog(CDtBrowserDialogOwnerWindowInfo i_ownerWindowInfo, string i_fileName, DtAutoCheckInDialogType i_autoCheckInDialogType, bool i_undoCheckoutManagement)
+        {
+            // The dialog reads file name, message format, dialog type and whether discarding is
+            // allowed from its individual data, in this order.
+            var userData = new object[]
+            {
+                System.IO.Path.GetFileName(i_fileName),
+                CDtBrowserLocalizeData.Instance.GetProperty("GL_ACI_0001_0001"),
+                i_autoCheckInDialogType,
+                i_undoCheckoutManagement
+            };
+            var dialogData = new CDtDialogData(i_ownerWindowInfo, null, null, userData);
+            var autoCheckInDialog = CDtDialogHelper.CreateDialogBaseInstance(typeof(CDtAutoCheckInDialog), dialogData) as CDtAutoCheckInDialog;
+            return autoCheckInDialog.ShowDialog();
         }
 
         /// <summary>
@@ -158,7 +183,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 // used here.
                 Func<DtBrowserDialogResult> f = () =>
                 {
-                    var errorDialog = new CDtCopyErrorDialog(i_copyDialog, i_resultErrorList, i_logicViewModel); // View消失後のErrorDialog表示失敗を防止するため、ここでnew
+                    var errorDialog = new CDtConvertErrorDialog(new CDtDialogData(i_copyDialog, null, null, new object[] { i_resultErrorList })); // View消失後のErrorDialog表示失敗を防止するため、ここでnew
                     errorDialog.ShowDialog();
                     return (errorDialog.DialogResult == true) ? DtBrowserDialogResult.OK : DtBrowserDialogResult.Cancel;
                 };
@@ -198,7 +223,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 // dialog.
                 Func<DtBrowserDialogResult> f = () =>
                 {
-                    var errorDialog = new CDtCopyErrorDialog(i_copyDialog, i_resultErrorList, i_logicViewModel, i_errorType); // View消失後のErrorDialog表示失敗を防止するため、ここでnew
+                    var errorDialog = new CDtConvertErrorDialog(new CDtDialogData(i_copyDialog, null, null, new object[] { i_errorType, i_resultErrorList })); // View消失後のErrorDialog表示失敗を防止するため、ここでnew
                     errorDialog.ShowDialog();
                     return (errorDialog.DialogResult == true) ? DtBrowserDialogResult.OK : DtBrowserDialogResult.Cancel;
                 };

@@ -906,9 +906,9 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 {
                     // These three results still count as a converted document. Any other result
                     // marks the item as failed. Both kinds are recorded for the error dialog.
-                    if (file.Result != DtImportResult.ContainSJISCharacters &&
-                        file.Result != DtImportResult.SavingLimitEditError &&
-                        file.Result != DtImportResult.OverSPdfLimitPageSizeSuccessShrinkingBak)
+                    if (file.Result != DtImportResult.ValidationCheckWarning &&
+                        file.Result != DtImportResult.WarningSecurity &&
+                        file.Result != DtImportResult.SPdfLimitPageSizeError)
                     {
                         isConvertDocument = true;
                     }

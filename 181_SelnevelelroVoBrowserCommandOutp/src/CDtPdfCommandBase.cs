@@ -1604,10 +1604,10 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 // used. If check-in dialogs are not allowed, the no-selection mode replaces
                 // either. For the listed copy and extract commands, a target in a different
                 // library forces the selection mode, and this overrides both.
-                DtCategoryImporterMode mode = i_isForce ? DtCategoryImporterMode.SetDefaultSingle : DtCategoryImporterMode.GetUseLocationSingle;
+                DtCategoryImporterMode mode = i_isForce ? DtCategoryImporterMode.Upload : DtCategoryImporterMode.PdfHandleShowDialog;
                 if (!i_displayCheckInDialog)
                 {
-                    mode = DtCategoryImporterMode.NoSelectExceptionSingle;
+                    mode = DtCategoryImporterMode.UploadHiddenDialog;
                 }
 
                 Type commandType = this.GetType();
@@ -1620,7 +1620,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 {
                     if (!checkSameLibrary(this.Cabinet, category))
                     {
-                        mode = DtCategoryImporterMode.ForceSelectedSingle;
+                        mode = DtCategoryImporterMode.PdfHandleShowDialog;
                     }
                 }
 

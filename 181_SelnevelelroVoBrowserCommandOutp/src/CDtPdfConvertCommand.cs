@@ -388,18 +388,18 @@ namespace Selnevel.elroVo.Browser.Command.Output
                             // Skip result are skipped, and the loop continues with Proceed.
                             return DtResultLoopType.Proceed;
                         }
-                        if (m_errorList[0].Result.Equals(DtImportResult.ErrorUnsupportedXPS) || m_errorList[0].Result.Equals(DtImportResult.ErrorUnsupportedFile))
+                        if (m_errorList[0].Result.Equals(DtImportResult.FileTypeLimitOver) || m_errorList[0].Result.Equals(DtImportResult.NotSupportFileError))
                         {
                             // The error code key is "2" followed by the result number as two
                             // digits, so a result of 5 reads key "205". The message is chosen from
                             // the first entry of the whole error list.
                             base.LogicViewModel.Agent.Invoke(DispatcherPriority.Normal, showMessageBox, this.ProgressDialog, CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0173", CDtBrowserErrorCodeManager.Instance.GetProperty("2" + CDtBrowserConvertUtility.ParseToString("{0:D2}", (int)m_errorList[0].Result))));
                         }
-                        else if (m_errorList[0].Result.Equals(DtImportResult.InvalidAnnotationException))
+                        else if (m_errorList[0].Result.Equals(DtImportResult.FailIweAnnotationConvert))
                         {
                             base.LogicViewModel.Agent.Invoke(DispatcherPriority.Normal, showMessageBox, this.ProgressDialog, CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0186", CDtBrowserErrorCodeManager.Instance.GetProperty("2" + CDtBrowserConvertUtility.ParseToString("{0:D2}", (int)m_errorList[0].Result))));
                         }
-                        else if (m_errorList[0].Result.Equals(DtImportResult.IrregularFile))
+                        else if (m_errorList[0].Result.Equals(DtImportResult.ERROR_DATABROKEN))
                         {
                             base.LogicViewModel.Agent.Invoke(DispatcherPriority.Normal, showMessageBox, this.ProgressDialog, CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0256", CDtBrowserErrorCodeManager.Instance.GetProperty("2" + CDtBrowserConvertUtility.ParseToString("{0:D2}", (int)m_errorList[0].Result))));
                         }

@@ -608,7 +608,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     if (filelistSelectItem == null || filelistSelectItem.Count == 0)
                     {
 
-                        CDtLogicViewModelUtility.SetCurrentPane(this.LogicViewModel.Agent, DtPaneType.LOCATION);
+                        CDtLogicViewModelUtility.SetCurrentPane(this.LogicViewModel.Agent, DtPaneType.Navigation);
 
 
                     }

@@ -834,7 +834,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         targetLogicalRootItem = m_dropTreeItem.LogicalRootNode.ViewItem as IDtRootItemInfo;
 
                         // アップロード先ライブラリとコピー元ライブラリが一致していたら
-                        if (CDtPdfCommandBase.checkSameLibrary(this.Cabinet, targetLogicalRootItem))
+                        if (CDtPdfCommandBase.checkSameLibrary(this.Cabinet, targetLogicalRootItem as IDtLocationData))
                         {
                             propertyList = CDtPdfDivideCommand.GetUpdateFileItemProperties(i_viewItemInfo);
                             cabinet = this.Cabinet;

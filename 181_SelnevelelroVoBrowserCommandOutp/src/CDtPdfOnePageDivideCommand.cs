@@ -1169,7 +1169,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
                 //ページのサムネイル取得
                 //小/中/大サムネイルをここで生成する
-                if (Cabinet != null && Cabinet.CabinetCapability != null && (Cabinet.CabinetCapability.ThumbnailManagement & DtThumbnailSupported.CWSThumbnail_S_M_L) == DtThumbnailSupported.CWSThumbnail_S_M_L)
+                if (Cabinet != null && Cabinet.CabinetCapability != null && (Cabinet.CabinetCapability.ThumbnailManagement & DtAccessibility.Settable) == DtAccessibility.Settable)
                 {
                     // All of the S, M and L flags must be set for this bitwise test to pass. A
                     // cabinet that supports only some sizes gets no thumbnail set, and
@@ -1271,7 +1271,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 // A CIwAPIException from the Common namespace whose error code is
                 // SecurityFailedByModification gets the same message as a password-protected file.
                 // Every other API error gets MG_FLV_0121 with the outer exception's code.
-                if ((innerException != null) && (IwErrorCode.SecurityFailedByModification.Equals(innerException.ErrorCode)))
+                if ((innerException != null) && (IwErrorCode.DalviniaErrorPermissionDenied.Equals(innerException.ErrorCode)))
                 {
                     
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0207",
@@ -1900,7 +1900,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 // A document without print permission is rejected before any page is exported.
                 // When OpenState is null the check is skipped.
                 if ((m_sourceDocumentModelWrapper.OpenState != null) &&
-                    (!(m_sourceDocumentModelWrapper.OpenState.AuthorityState.HasFlag(DtAuthorityState.PrintPermitted))))
+                    (!(m_sourceDocumentModelWrapper.OpenState.AuthorityState.HasFlag(DtAuthorityState.View))))
                 {
                     io_resultData.Result = DtResultType.Failure;
                     io_resultData.ErrorType = DtResultErrorType.Warning;
@@ -1972,7 +1972,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 io_resultData.ErrorType = DtResultErrorType.Error;
                 //N0146:暗号化されたPDFを取り込もうとした場合
                 var innerException = ex.InnerException as Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException;
-                if ((innerException != null) && (IwErrorCode.SecurityFailedByModification.Equals(innerException.ErrorCode)))
+                if ((innerException != null) && (IwErrorCode.DalviniaErrorPermissionDenied.Equals(innerException.ErrorCode)))
                 {
                     io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0207",
                                                                                                CDtBrowserErrorCodeManager.

@@ -284,7 +284,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException iwAPIEx = exception.InnerException as Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException;
                 if (iwAPIEx != null)
                 {
-                    if (iwAPIEx.ErrorCode.Equals(IwErrorCode.PasswordLockError))
+                    if (iwAPIEx.ErrorCode.Equals(IwErrorCode.DalviniaErrorPasswordNeeded))
                     {
                         io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                             exception,
@@ -695,8 +695,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException iwAPIEx = exception.InnerException as Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException;
                 if (iwAPIEx != null)
                 {
-                    if (iwAPIEx.ErrorCode == IwErrorCode.InvalidFilePathName ||
-                        iwAPIEx.ErrorCode == IwErrorCode.InvalidPageNumber)
+                    if (iwAPIEx.ErrorCode == IwErrorCode.FilePathTooLong ||
+                        iwAPIEx.ErrorCode == IwErrorCode.DalviniaErrorNoPagePdf)
                     {
                         resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(
                             exception,
@@ -916,7 +916,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                                 annotationItem.Value = this.m_hasAnnotation;
                                 uploadPropertyItemList.Add(annotationItem);
                             }
-                            else if (DtTextType.MultiByteText.Equals(propertyItem.TextType))
+                            else if (DtTextType.Note.Equals(propertyItem.TextType))
                             {
                                 CDtItemProperty multibyteItem = propertyItem.CloneExceptValue();
                                 multibyteItem.Value = this.m_annotationText;
@@ -1142,7 +1142,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
             // DocumentModelの開いた状態が公開状態でない場合は、エラー処理に進む
             if (this.SourceDocumentModelWrapper.OpenState != null &&
-                this.SourceDocumentModelWrapper.OpenState.AuthorityState.HasFlag(DtAuthorityState.PdfDocumentStateOn) == false)
+                this.SourceDocumentModelWrapper.OpenState.AuthorityState.HasFlag(DtAuthorityState.Edit) == false)
             {
                 io_resultData.Result = DtResultType.Failure;
                 io_resultData.ErrorType = DtResultErrorType.Warning;
@@ -1223,7 +1223,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
             // Built only when the cabinet capability has the CreateManually flag. Otherwise it is
             // not set here, and Upload attaches no thumbnails while m_pdfThumbnailSet is null.
-            if (Cabinet != null && Cabinet.CabinetCapability != null && (Cabinet.CabinetCapability.ThumbnailManagement & DtThumbnailManagement.CreateManually) == DtThumbnailManagement.CreateManually)
+            if (Cabinet != null && Cabinet.CabinetCapability != null && (Cabinet.CabinetCapability.ThumbnailManagement & DtAccessibility.Settable) == DtAccessibility.Settable)
             {
                 // Thumbnails are built through Agent.Invoke. An exception there is caught inside
                 // the action and rethrown on this thread, so it still reaches ControlPdf's catch
@@ -1267,7 +1267,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
             CDtDefines.Logger.LogComment(LOG_CATEGORY, "IDtDesktopDocumentModelWrapper:SaveAs {0} at {1}",
                 localFilePath, method);
-            this.SourceDocumentModelWrapper.SaveAs(localFilePath, DtSaveMode.PreferLowerPage);
+            this.SourceDocumentModelWrapper.SaveAs(localFilePath, DtSaveMode.Normal);
 
             return result;
         }

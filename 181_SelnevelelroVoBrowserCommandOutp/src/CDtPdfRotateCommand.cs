@@ -207,7 +207,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException innerException = ex.InnerException as Selnevel.iW.Wrapper.CPDFL.Common.CIwAPIException;
                 if (innerException != null)
                 {
-                    if (IwErrorCode.UnsupportedPdf.Equals(innerException.ErrorCode))
+                    if (IwErrorCode.DalviniaErrorUnsupportedSecurityHandler.Equals(innerException.ErrorCode))
                     {
                         io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0207", CDtBrowserErrorCodeManager.Instance.GetProperty(innerException._ReturnCode));
                     }

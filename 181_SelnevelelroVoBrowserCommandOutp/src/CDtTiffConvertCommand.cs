@@ -96,7 +96,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 this.m_tiffSettings = i_data;
                 // The convert type is copied from the settings, so single-file and multi-file
                 // handling both follow the user's choice.
-                this.ConvertType = this.m_tiffSettings.SelectedConvertType;
+                this.ConvertType = (DtPdfConvertType)this.m_tiffSettings.SelectedConvertType;
 
                 // 「操作を中止しました。」メッセージで出力中キャンセルボタンが活性されている場合の制御。
                 this.ProgressDialog = CDtDialogHelper.CreateDialogBaseInstance(
@@ -237,7 +237,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 this.m_errorList = result.ErrorInputFiles;
 
                 // The progress bar moves to 90 only in single-file mode.
-                if (DtTiffConvertType.SingleFile == this.m_tiffSettings.SelectedConvertType)
+                if (DtTiffConvertType.AllDocumentToOneTiff == this.m_tiffSettings.SelectedConvertType)
                 {
                     // 進捗バーと進捗メッセージを更新
                     this.Worker.ReportProgress(
@@ -247,14 +247,14 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 // TrueSuccess skips these branches and goes straight to the error-list check.
                 if (!DtMakeFileResult.Success.Equals(result.MakeResult))
                 {
-                    if (DtMakeFileResult.SuccessWithoutViewUpdate.Equals(result.MakeResult))
+                    if (DtMakeFileResult.ERROR_INPUTFILE.Equals(result.MakeResult))
                     {
-                        // SuccessWithoutViewUpdate counts as a cancel only when the first error is
+                        // An input-file error counts as a cancel only when the first error is
                         // an operator cancel. Other errors fall through to the error report below.
                         // With no errors at all, it is reported as a failure.
                         if (this.m_errorList.Count > 0)
                         {
-                            if (this.m_errorList[0].Result.Equals(DtImportResult.CancelledByOperator))
+                            if (this.m_errorList[0].Result.Equals(DtImportResult.CANCELED))
                             {
                                 io_resultData.Result = DtResultType.Cancel;
                                 return DtResultLoopType.Break;
@@ -291,7 +291,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     // TIFFエラーメッセージ
                     ShowMessageBoxDelegate messageAction = CDtBrowserMessageBoxHelper.ShowMessageBox;
 
-                    if (DtTiffConvertType.SingleFile.Equals(this.m_tiffSettings.SelectedConvertType))
+                    if (DtTiffConvertType.AllDocumentToOneTiff.Equals(this.m_tiffSettings.SelectedConvertType))
                     {
                         Collection<CDtImportFile> highReliabilityList = new Collection<CDtImportFile>();
                         foreach (CDtImportFile file in this.m_errorList)
@@ -312,7 +312,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                             // target paths and error list are kept as they are.
                             return DtResultLoopType.Proceed;
                         }
-                        else if (this.m_errorList[0].Result.Equals(DtImportResult.NeedPasswordInput))
+                        else if (this.m_errorList[0].Result.Equals(DtImportResult.NeedPasswordFile))
                         {   
                             // The error code is "2" followed by the numeric result padded to two
                             // digits, so a result value of 5 looks up "205". The same pattern is
@@ -325,7 +325,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                                 "MG_FLV_0245",
                                 CDtBrowserErrorCodeManager.Instance.GetProperty("2" + CDtBrowserConvertUtility.ParseToString("{0:D2}", (int)this.m_errorList[0].Result))));
                         }
-                        else if (this.m_errorList[0].Result.Equals(DtImportResult.UnsupportedImageFormat))
+                        else if (this.m_errorList[0].Result.Equals(DtImportResult.ERROR_INVALID_FORMAT))
                         {
                             // Each message is shown through the agent with the progress dialog as
                             // its owner, because this method runs on the worker thread.
@@ -337,7 +337,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                                 "MG_FLV_0250",
                                 CDtBrowserErrorCodeManager.Instance.GetProperty("2" + CDtBrowserConvertUtility.ParseToString("{0:D2}", (int)this.m_errorList[0].Result))));
                         }
-                        else if (this.m_errorList[0].Result.Equals(DtImportResult.OverRecordsMaxLimit))
+                        else if (this.m_errorList[0].Result.Equals(DtImportResult.ImportLimitOver))
                         {
                             this.LogicViewModel.Agent.Invoke(
                                 DispatcherPriority.Normal,

@@ -269,7 +269,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     {
                         // Only the first error entry is checked. If its file is missing from the
                         // import temp folder, the whole run is treated as a cancel, not a failure.
-                        if (errorInputFiles[0].Result.Equals(DtImportResult.ErrorFileNotFoundInImportTemp))
+                        if (errorInputFiles[0].Result.Equals(DtImportResult.ERROR_FILE_NOT_FOUND))
                         {
                             // キャンセルされたので、抜けます。
                             io_resultData.Result = DtResultType.Cancel;
@@ -425,7 +425,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                                     null,
                                     "MG_FLV_0378",
                                     CDtBrowserErrorCodeManager.Instance.GetProperty("001"))).MessageResult
-                        == DtMessageResult.RightButton)
+                        == DtMessageResult.Cancel)
                     {
                         // 「Cancel」の場合は、 キャンセル処理
                         i_args.IsCancel = true;

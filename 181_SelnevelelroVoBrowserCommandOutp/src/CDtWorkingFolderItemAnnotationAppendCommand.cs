@@ -86,7 +86,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
             // The cmid comes from the working-folder item's Address. The cast throws
             // InvalidCastException if that item is not a CDtAbstractViewItemInfo.
-            return this.ExecuteEditor(processData, i_downloadReturnType, cmid, false);
+            return this.ExecuteEditor(processData, i_downloadReturnType, cmid, false, null);
         }
 
         #endregion

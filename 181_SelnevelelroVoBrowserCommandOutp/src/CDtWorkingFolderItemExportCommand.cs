@@ -198,7 +198,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     {
                         // The item is replaced by the one GetItem returns, and the rest of the
                         // loop reads its paths from that result.
-                        workingItem = CDtWorkingFolderIOHelper.GetItem(workingItem, this.ThumbnailsRequest);
+                        workingItem = CDtWorkingFolderIOHelper.GetItem(workingItem, this.ThumbnailsRequest, false);
                         if (this.MetaDataIsDeptUniFlow)
                         {
                             // Keeps the document's position relative to its metadata file. If the
@@ -206,7 +206,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                             // document goes to "D:\out\sub\doc.pdf" and DestPath becomes
                             // "D:\out\sub".
                             destFilePath = this.MetaDataExportPath + Path.DirectorySeparatorChar +
-                                        CDtBrowserPathUtility.GetRelativePath(workingItem.MetaDataFilePath, workingItem.DocumentFilePath);
+                                        CDtBrowserPathUtility.GetRelativePath(workingItem.MetaDataFilePath, workingItem.DocumentFilePath, false);
                             this.DestPath = Path.GetDirectoryName(destFilePath);
                         }
                         else

@@ -29,7 +29,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             try
             {
                 CDtDefines.Logger.LogFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
-                CheckOutMode = DtCheckoutMode.View;
+                CheckOutMode = DtCheckoutMode.READ_ONLY;
             }
             finally
             {
@@ -143,7 +143,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             }
 
             //Ver.1.3-S
-            CDtWorkingFolderItem locationWorkingFolderItem = new CDtWorkingFolderItem(FileItemLocation, null, null, null, DtTransferType.Application, "CabinetPlugIn", null);
+            CDtWorkingFolderItem locationWorkingFolderItem = new CDtWorkingFolderItem(FileItemLocation, null, null, null, DtTransferType.None, "CabinetPlugIn", null);
             // The item is re-read from the working folder and replaces both ViewItemInfo and
             // m_workingFolderItem, so all later steps use the resolved item.
             CDtWorkingFolderItem targerWorkingFolderItem = CDtWorkingFolderIOHelper.GetItem(locationWorkingFolderItem, locationWorkingFolderItem.ThumbnailsRequest, false);
@@ -228,7 +228,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             CDtProcessMonitorData monitorData = new CDtProcessMonitorData(CheckOutMode, i_downloadReturnType.FilePath, RootNode, Cabinet, FileItem, LogicViewModel, new UpdateNavigationFileListViewDelegate(UpdateNavigationFileListView), NavigationTreeItem, NavigationTreeItem, ThumbnailsRequest);
             // The working folder item's address is passed to the editor, not the address of
             // FileItem.
-            return ExecuteEditor(monitorData, i_downloadReturnType, m_workingFolderItem.Address);
+            return ExecuteEditor(monitorData, i_downloadReturnType, m_workingFolderItem.Address, false, null);
         }
 
         /// <summary>
@@ -281,7 +281,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
         private Boolean cancelPreview(String i_address)
         {
             //Ver2.2-S
-            if (DtPreviewWindowType.WorkingFolderPreview == ExecuteAgent.PreviewHelper.GetPreviewWindowType(i_address))
+            if (DtPreviewWindow.MainWindow == ExecuteAgent.PreviewHelper.GetPreviewWindowType(i_address))
             {
                 try
                 {

@@ -450,7 +450,7 @@ namespace Selnevel.elroVo.Browser.Output.Fax
       object[] setDialogPrameter = {
           printers,
           faxItem != null ? faxItem.PrinterName : string.Empty,
-          DtPrinterSelectDialogType.Resend
+          DtPrinterSelectDialogType.FaxOnly
         };
       CDtDialogData faxSetDialog = new CDtDialogData(m_logicVM.Agent.OwnerWindow, null, null, setDialogPrameter);
       CDtPrinterSelectDialog resendSelectDialog

@@ -315,7 +315,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor
             // Default zoom and zoom mode, kept until the first mode-change finalize copies the
             // status view model's values back here.
             this.Zoom = 0.25;
-            this.ZoomMode = Integrate.Editor.DtZoomModes.UsePercent;
+            this.ZoomMode = Integrate.Editor.DtZoomModes.Select;
         }
 
         /// <summary>

@@ -12,6 +12,9 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Common
     /// </summary>
     public static class CDtMessageBox
     {
+        /// <summary>Import/Export用メッセージファイル名</summary>
+        private const string IMPORT_EXPORT_MESSAGE_FILE_NAME = "ms_elrovo_import_export_tool.xml";
+
         #region 公開メソッド
 
         /// <summary>
@@ -130,6 +133,30 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Common
         {
             string caption = Application.Current.TryFindResource(Selnevel.elroVo.Editor.Integrate.Common.CDtCommonDefines.EditorNameGlossaryID) as string;
             return CDtMessageBoxBase.ShowMessageBoxBase(i_owner, i_resultData, caption);
+        }
+
+        /// <summary>
+        /// 処理結果のメッセージを、指定のキャプションで表示する (オーナーはこのスレッドのメインウィンドウ)
+        /// </summary>
+        /// <param name="i_resultData">処理結果</param>
+        /// <param name="i_caption">メッセージボックスキャプション</param>
+        /// <returns>メッセージの戻り値</returns>
+        public static DtMessageResult ShowMessageBox(CDtResultData i_resultData, string i_caption)
+        {
+            return CDtMessageBoxBase.ShowMessageBoxBase(CDtUIUtility.GetCurrentThreadWindow(), i_resultData, i_caption);
+        }
+
+        /// <summary>
+        /// メッセージボックスを表示する (Import/Export用メッセージファイルのID)
+        /// </summary>
+        /// <param name="i_owner">親のWindow</param>
+        /// <param name="i_messageID">メッセージID</param>
+        /// <param name="i_args">パラメータ</param>
+        /// <returns>メッセージの戻り値</returns>
+        public static DtMessageResult ShowImportExportMessageBox(Window i_owner, string i_messageID, params string[] i_args)
+        {
+            string caption = Application.Current.TryFindResource(Selnevel.elroVo.Editor.Integrate.Common.CDtCommonDefines.EditorNameGlossaryID) as string;
+            return CDtMessageBoxBase.ShowMessageBoxBase(i_owner, i_messageID, IMPORT_EXPORT_MESSAGE_FILE_NAME, caption, i_args);
         }
 
         /// <summary>

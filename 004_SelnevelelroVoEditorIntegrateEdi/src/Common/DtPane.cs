@@ -22,5 +22,8 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Common
 
         /// <summary>プロパティペイン</summary>
         PropertyPane,
+
+        /// <summary>注釈のコメント (テキストノート) 入力欄</summary>
+        TextNotePane,
     }
 }

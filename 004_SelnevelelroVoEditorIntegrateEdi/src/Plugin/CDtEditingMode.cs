@@ -65,6 +65,9 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Plugin
         /// <summary>ステータスバーの情報 (ない場合は null)</summary>
         public CDtStatusBarPaneInfo StatusBarPaneInfo { get; protected set; }
 
+        /// <summary>編集モードのリソース (ない場合は null)</summary>
+        public ResourceDictionary ModeResource { get; protected set; }
+
         /// <summary>
         /// この編集モードで使用できない共通機能
         /// </summary>

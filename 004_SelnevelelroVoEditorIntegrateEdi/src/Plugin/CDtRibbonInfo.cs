@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 
 using Selnevel.elroVo.CommonUI.Controls.Ribbon;
+using Selnevel.elroVo.Editor.Integrate.Editor.ViewModel;
 
 namespace Selnevel.elroVo.Editor.Integrate.Editor.Plugin
 {
@@ -33,5 +34,8 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Plugin
 
         /// <summary>リボンのカスタマイズ対象コントロールの情報 (ない場合は null)</summary>
         public IList<CDtRibbonControlData> RibbonControlDataList { get; set; }
+
+        /// <summary>編集モードのアプリケーションメニュー項目リスト取得処理 (ない場合は null)</summary>
+        public GetRibbonApplicationMenuItemListHandler GetRibbonApplicationMenuItemList { get; set; }
     }
 }

@@ -610,6 +610,14 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
         }
 
         /// <summary>
+        /// 区切りでもサブメニューもない項目を生成する
+        /// </summary>
+        public CDtApplicationMenuItemData(string i_headerKey, string i_imageSourceKey, string i_titleKey, string i_informationKey, ICommand i_command)
+            : this(i_headerKey, i_imageSourceKey, i_titleKey, i_informationKey, i_command, false, null)
+        {
+        }
+
+        /// <summary>
         /// Chains to the seven-argument constructor with no sub-menu, then adds the command
         /// parameter. The register-icon entries use it with the icon type as parameter.
         /// </summary>

@@ -46,19 +46,19 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview.ThumbnailViewer
                 {
                     // 分割
                     i_commandBindingCollection.Add(new CommandBinding(CDtMainWindow.PdfDivideCommand,
-                        (sender, e) => this.executeCommand(DtCommandId.Id_102007),
+                        (sender, e) => this.executeCommand(DtCommandId.PdfDivide),
                         (sender, e) => e.CanExecute = m_canExecuteCommands.CanExecutePdfDivide));
                     // 抜き出し
                     i_commandBindingCollection.Add(new CommandBinding(CDtMainWindow.PdfExtractCommand,
-                        (sender, e) => this.executeCommand(DtCommandId.Id_102009),
+                        (sender, e) => this.executeCommand(DtCommandId.PdfExtract),
                         (sender, e) => e.CanExecute = m_canExecuteCommands.CanExecutePdfExtract));
                     // 別ファイルへ移動（コピー）
                     i_commandBindingCollection.Add(new CommandBinding(CDtMainWindow.PdfCopyCommand,
-                        (sender, e) => this.executeCommand(DtCommandId.Id_102010),
+                        (sender, e) => this.executeCommand(DtCommandId.PdfCopyDocument),
                         (sender, e) => e.CanExecute = m_canExecuteCommands.CanExecutePdfCopy));
                     // 削除
                     i_commandBindingCollection.Add(new CommandBinding(CDtMainWindow.PdfDeleteCommand,
-                        (sender, e) => this.executeCommand(DtCommandId.Id_102011),
+                        (sender, e) => this.executeCommand(DtCommandId.PdfDeleteDocument),
                         (sender, e) => e.CanExecute = m_canExecuteCommands.CanExecutePdfDelete));
                     // 編集モードに移行（メニューが閉じたときに CDtBrowserProcessManager.EditStart が呼ばれる）
                     i_commandBindingCollection.Add(new CommandBinding(CDtMainWindow.PreviewEditStartCommand,
@@ -66,17 +66,17 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview.ThumbnailViewer
                         (sender, e) => e.CanExecute = m_canExecuteCommands.CanExecutePreviewEditStart));
                     // 左へ90度回転、180度回転、右へ90度回転
                     i_commandBindingCollection.Add(new CommandBinding(CDtMainWindow.PdfPagesRotateLeftCommand,
-                        (sender, e) => this.executeCommand(DtCommandId.Id_101037),
+                        (sender, e) => this.executeCommand(DtCommandId.PdfRotateLeft),
                         (sender, e) => e.CanExecute = m_canExecuteCommands.CanExecutePdfPagesRotate));
                     i_commandBindingCollection.Add(new CommandBinding(CDtMainWindow.PdfPagesRotate180Command,
-                        (sender, e) => this.executeCommand(DtCommandId.Id_101038),
+                        (sender, e) => this.executeCommand(DtCommandId.PdfRotate180),
                         (sender, e) => e.CanExecute = m_canExecuteCommands.CanExecutePdfPagesRotate));
                     i_commandBindingCollection.Add(new CommandBinding(CDtMainWindow.PdfPagesRotateRightCommand,
-                        (sender, e) => this.executeCommand(DtCommandId.Id_101039),
+                        (sender, e) => this.executeCommand(DtCommandId.PdfRotateRight),
                         (sender, e) => e.CanExecute = m_canExecuteCommands.CanExecutePdfPagesRotate));
                     // PDFページ書出し
                     i_commandBindingCollection.Add(new CommandBinding(CDtMainWindow.PdfPagesExportCommand,
-                        (sender, e) => this.executeCommand(DtCommandId.Id_101043),
+                        (sender, e) => this.executeCommand(DtCommandId.ExtractPDFPages),
                         (sender, e) => e.CanExecute = m_canExecuteCommands.CanExecutePdfPagesExport));
                 }
             }

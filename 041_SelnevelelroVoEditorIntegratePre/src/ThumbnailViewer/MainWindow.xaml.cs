@@ -1097,7 +1097,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview.ThumbnailViewer
             try
             {
                 CDtDefines.Logger.LogLocalFunctionStart(this.GetType().Name + "." + CIwLogger.GetMethodName());
-                CDtBrowserProcessManager.ExecutePdfCommand((int)DtCommandId.Id_101037);
+                CDtBrowserProcessManager.ExecutePdfCommand((int)DtCommandId.PdfRotateLeft);
             }
             finally
             {
@@ -1115,7 +1115,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview.ThumbnailViewer
             try
             {
                 CDtDefines.Logger.LogLocalFunctionStart(this.GetType().Name + "." + CIwLogger.GetMethodName());
-                CDtBrowserProcessManager.ExecutePdfCommand((int)DtCommandId.Id_101039);
+                CDtBrowserProcessManager.ExecutePdfCommand((int)DtCommandId.PdfRotateRight);
             }
             finally
             {

@@ -19,6 +19,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
     using Selnevel.elroVo.DocumentModel.Common.Exceptions;
     using Selnevel.elroVo.DocumentModel.PDFModel;
     using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
+    using CDtDefines = Selnevel.elroVo.Editor.Annotation.Editor.CDtDefines;
 
     /// <summary>
     /// プロパティ変更コマンドの実装です。
@@ -418,10 +419,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                     //  枠調整が必要なプロパティ等
                     case AnnotationPropertyType.FontName:
                     case AnnotationPropertyType.FontSize:
-                    case AnnotationPropertyType.IsBold:
-                    case AnnotationPropertyType.IsItalic:
-                    case AnnotationPropertyType.IsUnderline:
-                    case AnnotationPropertyType.IsStrikethrough:
+                    case AnnotationPropertyType.Bold:
+                    case AnnotationPropertyType.Italic:
+                    case AnnotationPropertyType.Underline:
+                    case AnnotationPropertyType.Strikethrough:
                     case AnnotationPropertyType.BaseColor:
                     case AnnotationPropertyType.TextData:
                     case AnnotationPropertyType.VisualImage:
@@ -447,8 +448,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
 
                     // Endpoints are adjusted before the frame, so the frame is fitted around the
                     // adjusted points.
-                    case AnnotationPropertyType.LineType:
-                    case AnnotationPropertyType.LineThickness:
+                    case AnnotationPropertyType.LineStyle:
+                    case AnnotationPropertyType.LineWidth:
                         //  表示している端点調整
                         CDtAdjustValueUtility.AdjustDrawingInfo(io_drawingInfo, i_pxPageRect);
                         // スタンプ系・矩形系・注釈テキストの終点変更時枠調整
@@ -467,10 +468,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                     // Colour, line end, transparency and vertex changes need no adjustment.
                     case AnnotationPropertyType.LineColor:
                     case AnnotationPropertyType.FillColor:
-                    case AnnotationPropertyType.SetLineStartType:
-                    case AnnotationPropertyType.SetLineEndType:
-                    case AnnotationPropertyType.ColorTransparency:
-                    case AnnotationPropertyType.VerticesPositions:
+                    case AnnotationPropertyType.LineStartType:
+                    case AnnotationPropertyType.LineEndType:
+                    case AnnotationPropertyType.Transparent:
+                    case AnnotationPropertyType.MoveVerticesPosition:
                         break;
                 }
             }
@@ -523,7 +524,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
 
                     //  透過率
                     case DtAnnotationPropertyTypes.ColorTransparent:
-                        convertedPropertyType = AnnotationPropertyType.ColorTransparency;
+                        convertedPropertyType = AnnotationPropertyType.Transparent;
                         // The value is a percentage: 30 gives transparency 0.3 and Opacity 0.7, 0
                         // gives full opacity, and 100 gives none. No range check is made here.
                         double transparency = Convert.ToDouble((int)i_setProperty) / 100d;
@@ -569,25 +570,25 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
 
                     //  太字
                     case DtAnnotationPropertyTypes.IsBold:
-                        convertedPropertyType = AnnotationPropertyType.IsBold;
+                        convertedPropertyType = AnnotationPropertyType.Bold;
                         updateIsBold((bool)i_setProperty, io_drawingInfo);
                         break;
 
                     // Italic
                     case DtAnnotationPropertyTypes.IsItalic:
-                        convertedPropertyType = AnnotationPropertyType.IsItalic;
+                        convertedPropertyType = AnnotationPropertyType.Italic;
                         updateIsItalic((bool)i_setProperty, io_drawingInfo);
                         break;
 
                     // 打ち消し線
                     case DtAnnotationPropertyTypes.IsStrikethrough:
-                        convertedPropertyType = AnnotationPropertyType.IsStrikethrough;
+                        convertedPropertyType = AnnotationPropertyType.Strikethrough;
                         updateIsStrikethrough((bool)i_setProperty, io_drawingInfo);
                         break;
 
                     // アンダーライン
                     case DtAnnotationPropertyTypes.IsUnderline:
-                        convertedPropertyType = AnnotationPropertyType.IsUnderline;
+                        convertedPropertyType = AnnotationPropertyType.Underline;
                         updateIsUnderline((bool)i_setProperty, io_drawingInfo);
                         break;
 
@@ -608,14 +609,14 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
 
                     // 線の太さ
                     case DtAnnotationPropertyTypes.LineThickness:
-                        convertedPropertyType = AnnotationPropertyType.LineThickness;
+                        convertedPropertyType = AnnotationPropertyType.LineWidth;
                         double newThickness = (double)i_setProperty;
                         io_drawingInfo.ShapeSettings.LineThickness = newThickness;
                         break;
 
                     // 線の種別
                     case DtAnnotationPropertyTypes.LineType:
-                        convertedPropertyType = AnnotationPropertyType.LineType;
+                        convertedPropertyType = AnnotationPropertyType.LineStyle;
                         LineTypes newLineType = (LineTypes)i_setProperty;
                         io_drawingInfo.ShapeSettings.LineType = newLineType;
                         break;
@@ -1094,7 +1095,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                         // reported StampUpdate. A StampBlockUpdate left by the block loop is
                         // replaced. A later box size or padding change still overwrites it with
                         // StampUpdate.
-                        convertedPropertyType = AnnotationPropertyType.ColorTransparency;
+                        convertedPropertyType = AnnotationPropertyType.Transparent;
                     }
                 }
 
@@ -1774,7 +1775,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
         private static AnnotationPropertyType updateLineEndType(LineEndTypes i_newLineEndType,
                                             DtAnnotationPropertyTypes i_propertyType, CDtAbstractAnnotationDrawingInfo io_drawingInfo)
         {
-            AnnotationPropertyType convertedPropertyType = AnnotationPropertyType.SetLineEndType;
+            AnnotationPropertyType convertedPropertyType = AnnotationPropertyType.LineEndType;
             // End types are stored only on line drawing info. Start types go to a text memo when
             // the annotation is one, and otherwise to line drawing info. Any other type is left
             // unchanged, while the property type is still returned.
@@ -1783,7 +1784,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
 
             if (i_propertyType == DtAnnotationPropertyTypes.LineEndType)
             {
-                convertedPropertyType = AnnotationPropertyType.SetLineEndType;
+                convertedPropertyType = AnnotationPropertyType.LineEndType;
                 if (null != lineAnnotationDrawingInfo)
                 {
                     lineAnnotationDrawingInfo.EndLineType = i_newLineEndType;
@@ -1791,7 +1792,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
             }
             else
             {
-                convertedPropertyType = AnnotationPropertyType.SetLineStartType;
+                convertedPropertyType = AnnotationPropertyType.LineStartType;
                 if (io_drawingInfo.AnnotationType == AnnotationTypes.TextMemo)
                 {
                     if (null != textMemoAnnotationDrawingInfo)
@@ -1826,7 +1827,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
         private static AnnotationPropertyType updateVerticesPosition(
             IList<Point> i_newVertices, CDtAbstractAnnotationDrawingInfo io_drawingInfo)
         {
-            AnnotationPropertyType convertedPropertyType = AnnotationPropertyType.VerticesPositions;
+            AnnotationPropertyType convertedPropertyType = AnnotationPropertyType.MoveVerticesPosition;
 
             // The existing collection is cleared and refilled, not replaced, so holders of the
             // same collection see the new points. Clearing comes first, so a null list leaves the

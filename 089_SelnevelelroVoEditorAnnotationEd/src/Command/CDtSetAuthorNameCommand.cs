@@ -8,6 +8,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
     using Selnevel.elroVo.Editor.Integrate.Editor.ViewModel;
     using Selnevel.elroVo.DocumentModel.PDFModel;
     using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
+    using CDtDefines = Selnevel.elroVo.Editor.Annotation.Editor.CDtDefines;
 
     /// <summary>
     /// Command which executes changing annotation property.
@@ -83,7 +84,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                 CDtDefines.LOGGER.LogFunctionStart("CDtSetAnnotationPropertyCommand.DoAction", "Argument1 = {0}", i_parameter);
                 // The whole annotation list is sent with the author name property type and a null
                 // final argument. The returned list becomes the result of this step.
-                IList<CDtAbstractAnnotationInfo> stampIdList = this.PdfModelFacade.SetPropertyData(this.TargetPageNumber, AnnotationPropertyType.APT_AUTHOR_NAME, this.m_annotationInfoList, null);
+                IList<CDtAbstractAnnotationInfo> stampIdList = this.PdfModelFacade.SetPropertyData(this.TargetPageNumber, AnnotationPropertyType.AuthorName, this.m_annotationInfoList, null);
                 result = new CDtAnnotationUndoRedoCommandResult(this.ModeKey, this.TargetPageNumber, stampIdList);
             }
             finally

@@ -9,6 +9,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
     using Selnevel.elroVo.Editor.Integrate.Editor.ViewModel;
     using Selnevel.elroVo.DocumentModel.PDFModel;
     using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
+    using CDtDefines = Selnevel.elroVo.Editor.Annotation.Editor.CDtDefines;
     /// <summary>
     /// Paste command for Successive Page Annotations Strategy
     /// </summary>

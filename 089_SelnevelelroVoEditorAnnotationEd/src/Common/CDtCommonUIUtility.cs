@@ -19,6 +19,7 @@ using Selnevel.elroVo.Editor.Integrate.Editor.Resources;
 using Selnevel.elroVo.Editor.Integrate.Editor.ViewModel;
 
 namespace Selnevel.elroVo.Editor.Annotation.Editor.Common {
+    using Image = System.Windows.Controls.Image;
     /// <summary>
     /// Implements IDtCommonUIAccess for the annotation editor. Instances made by the private
     /// constructor act only as busy-cursor tokens. Disposing one raises Disposed, which restores

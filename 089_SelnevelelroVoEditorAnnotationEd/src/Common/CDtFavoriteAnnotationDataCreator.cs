@@ -20,6 +20,7 @@ using Selnevel.elroVo.Editor.Annotation.FileControl.Favorite;
 
 namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
 {
+    using Image = System.Windows.Controls.Image;
     /// <summary>
     /// アノテーション情報作成クラスです
     /// </summary>

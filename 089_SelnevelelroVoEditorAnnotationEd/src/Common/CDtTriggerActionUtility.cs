@@ -62,7 +62,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common {
         internal static CDtSelectionChangedHelper GetSelectionChangedHelper(object i_args) {
             CDtSelectionChangedHelper l_info = null;
 
-            Selector l_dragSelect = CDtTriggerActionUtility.GetAssociatedObject<Selector>(i_args);
+            System.Windows.Controls.Primitives.Selector l_dragSelect = CDtTriggerActionUtility.GetAssociatedObject<System.Windows.Controls.Primitives.Selector>(i_args);
             System.Windows.Controls.SelectionChangedEventArgs l_args = CDtTriggerActionUtility.GetEventArgs<System.Windows.Controls.SelectionChangedEventArgs>(i_args);
             if (l_dragSelect != null) {
                 l_info = new CDtSelectionChangedHelper(l_dragSelect, l_args);

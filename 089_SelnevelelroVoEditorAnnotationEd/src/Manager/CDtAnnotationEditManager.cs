@@ -198,7 +198,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 				IList<CDtAbstractAnnotationViewModel> viewModels = m_selectionManager.GetSelectedAnnotations(false);
 				beginTextEdit();
 				CDtSetAnnotationPropertyCommand command = new CDtSetAnnotationPropertyCommand(
-					CDtEditorAnnotationConst.DE_ANNOTATION_EDIT, m_documentViewModel, m_pdfModelFacade, i_targetPageIndex,
+					CDtDefines.ANNOTATION_MODE_KEY, m_documentViewModel, m_pdfModelFacade, i_targetPageIndex,
 					i_setProperty, i_propertyType, viewModels, i_residentWindowManager, editTextExceptionHandler);
 				CDtAnnotationUndoRedoCommandResult commandResult =
 					command.Do(null) as CDtAnnotationUndoRedoCommandResult;
@@ -319,7 +319,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 
 				//指定したGUIデータ情報のリストに設定を行う
 				CDtSetAuthorNameCommand command = new CDtSetAuthorNameCommand(
-					CDtEditorAnnotationConst.DE_ANNOTATION_EDIT, m_documentViewModel, m_pdfModelFacade,
+					CDtDefines.ANNOTATION_MODE_KEY, m_documentViewModel, m_pdfModelFacade,
 					i_pageNumber, selectedGroupInfoList, SetInfoList);
 				CDtAnnotationUndoRedoCommandResult commandResult = command.Do(null) as CDtAnnotationUndoRedoCommandResult;
 
@@ -366,7 +366,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 
 				beginTextEdit();
 				CDtEditAnnotationTextCommand command = new CDtEditAnnotationTextCommand(
-					CDtEditorAnnotationConst.DE_ANNOTATION_EDIT, m_documentViewModel, m_pdfModelFacade, i_targetPageNumber, i_viewModels, editTextExceptionHandler);
+					CDtDefines.ANNOTATION_MODE_KEY, m_documentViewModel, m_pdfModelFacade, i_targetPageNumber, i_viewModels, editTextExceptionHandler);
 				CDtAnnotationUndoRedoCommandResult commandResult = command.Do(null) as CDtAnnotationUndoRedoCommandResult;
 				// As in SetAnnotationPropertyData, endTextEdit is evaluated first so it runs
 				// whatever the command returned.
@@ -424,7 +424,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 				// endTextEdit. Recording depends only on the command result, and a flag set by the
 				// handler here stays set until the next beginTextEdit.
 				CDtEditAnnotationTextCommand command = new CDtEditAnnotationTextCommand(
-					CDtEditorAnnotationConst.DE_ANNOTATION_EDIT, m_documentViewModel, m_pdfModelFacade, i_targetPageNumber, viewModels, editTextExceptionHandler);
+					CDtDefines.ANNOTATION_MODE_KEY, m_documentViewModel, m_pdfModelFacade, i_targetPageNumber, viewModels, editTextExceptionHandler);
 				CDtAnnotationUndoRedoCommandResult commandResult = command.Do(null) as CDtAnnotationUndoRedoCommandResult;
 
 				if (commandResult != null && commandResult.UpdateAnnotationInfoList != null)
@@ -827,10 +827,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 					"Argument1 = {0} : Argument2 = {1} : Argument3 = {2} : Argument4 = {3}",
 					new object[] { i_pageNumber, i_annotationViewModelList, i_groupViewModelList,i_movedPosition });
 
-				string annotationEdit = CDtEditorAnnotationConst.DE_ANNOTATION_EDIT;
+				string annotationEdit = CDtDefines.ANNOTATION_MODE_KEY;
 				if (m_selectionManager.IsTemporaryESealSelected(false))
 				{
-					annotationEdit = CDtEditorAnnotationConst.DE_SIGNATURE_EDIT;
+					annotationEdit = CDtDefines.SIGNATURE_MODE_KEY;
 					isTemporaryESeal = true;
 				}
 
@@ -904,7 +904,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 					new object[] { i_targetPageNumber, i_movedPopupID, i_movedPosition });
 
 				CDtMovePopupCommand command = new CDtMovePopupCommand(
-					CDtEditorAnnotationConst.DE_ANNOTATION_EDIT, m_documentViewModel, m_pdfModelFacade, i_targetPageNumber,
+					CDtDefines.ANNOTATION_MODE_KEY, m_documentViewModel, m_pdfModelFacade, i_targetPageNumber,
 					i_movedPopupID, i_movedPosition);
 				CDtAnnotationUndoRedoCommandResult commandResult =
 					command.Do(null) as CDtAnnotationUndoRedoCommandResult;
@@ -946,7 +946,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 				if (0 < movableData.MovableAnnotationIDs.Count || 0 < movableData.GroupInfoList.Count)
 				{
 					CDtDuplicateAnnotationCommand command = new CDtDuplicateAnnotationCommand(
-						CDtEditorAnnotationConst.DE_ANNOTATION_EDIT, m_documentViewModel, m_pdfModelFacade, i_pageNumber,
+						CDtDefines.ANNOTATION_MODE_KEY, m_documentViewModel, m_pdfModelFacade, i_pageNumber,
 						movableData.MovableAnnotationIDs, movableData.GroupInfoList, movableData.IsBelongsToGroup,
 						i_movedPosition);
 					CDtAnnotationUndoRedoCommandResult commandResult =
@@ -1029,7 +1029,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 				{
 					beginTextEdit();
 					CDtDuplicateAnnotationCommand command = new CDtDuplicateAnnotationCommand(
-						CDtEditorAnnotationConst.DE_ANNOTATION_EDIT, m_documentViewModel, m_pdfModelFacade, i_pageNumber,
+						CDtDefines.ANNOTATION_MODE_KEY, m_documentViewModel, m_pdfModelFacade, i_pageNumber,
 						drawingInfo, movableData.MovableAnnotationIDs,
 						movableData.IsBelongsToGroup, i_resizeHandleType, i_resizedPosition, richTextData, i_ptCalloutPosition, editTextExceptionHandler);
 					CDtAnnotationUndoRedoCommandResult commandResult =
@@ -1217,16 +1217,16 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 					}
 
 					// Path of the temporary document that actually holds the copied annotations.
-					string actuallyStoreTempDocumentPath = saveClipData[CDtEditorAnnotationConst.CLIPDATA_ACTUALLY_STORE];
+					string actuallyStoreTempDocumentPath = saveClipData[CDtAnnotationCopyInfo.CLIPDATA_NAMEVALUE_ACTUALLY_STORE];
 					//Copyを行ったエディターID
-					string clipEditorID = saveClipData[CDtEditorAnnotationConst.CLIPDATA_EDITOR_ID];
+					string clipEditorID = saveClipData[CDtAnnotationCopyInfo.CLIPDATA_NAMEVALUE_EDITOR_ID];
 					//オフスクリーンを置き換えるかどうか
 					bool needReplaceOffscreenToChild = true;
 					//貼り付け先の判定によって操作を変える
 					if (String.Equals(m_editorID, clipEditorID))
 					{
 						//コピー情報が変わり、カット操作の場合は、1回目のペーストにする
-						if (isValueChanged && !String.IsNullOrEmpty(saveClipData[CDtEditorAnnotationConst.CLIPDATA_CUT_OPERATION]))
+						if (isValueChanged && !String.IsNullOrEmpty(saveClipData[CDtAnnotationCopyInfo.CLIPDATA_NAMEVALUE_CUT_OPERATION]))
 						{
 							// Same editor: the first paste of newly cut data starts at 0. A paste
 							// on a page other than the last copy or paste page also starts at 0. A
@@ -1268,7 +1268,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 
 					//貼り付けコマンド
 					CDtPasteAnnotationCommand command = new CDtPasteAnnotationCommand(
-						CDtEditorAnnotationConst.DE_ANNOTATION_EDIT, m_documentViewModel, m_pdfModelFacade, i_pageNumber,
+						CDtDefines.ANNOTATION_MODE_KEY, m_documentViewModel, m_pdfModelFacade, i_pageNumber,
 						saveClipData, needReplaceOffscreenToChild, m_doPasteCount, actuallyStoreTempDocumentPath);
 					CDtAnnotationUndoRedoCommandResult commandResult =
 						command.Do(null) as CDtAnnotationUndoRedoCommandResult;
@@ -1317,7 +1317,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 				if (i_targetPageList != null)
 				{
 					CDtSubsequentPagesPasteAnnotationCommand command = new CDtSubsequentPagesPasteAnnotationCommand(
-						CDtEditorAnnotationConst.DE_ANNOTATION_EDIT, m_documentViewModel, m_pdfModelFacade, i_sourcePage,
+						CDtDefines.ANNOTATION_MODE_KEY, m_documentViewModel, m_pdfModelFacade, i_sourcePage,
 						i_annotationIDList, i_groupInfoList, i_targetPageList);
 					CDtAnnotationUndoRedoCommandResult commandResult = command.Do(null) as CDtAnnotationUndoRedoCommandResult;
 
@@ -1353,7 +1353,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 					new object[] { i_pageNumber, i_annotationIDList, i_groupInfoList });
 
 				CDtCutAnnotationCommand command = new CDtCutAnnotationCommand(
-					CDtEditorAnnotationConst.DE_ANNOTATION_EDIT, m_documentViewModel, m_pdfModelFacade, i_pageNumber,
+					CDtDefines.ANNOTATION_MODE_KEY, m_documentViewModel, m_pdfModelFacade, i_pageNumber,
 					i_annotationIDList, i_groupInfoList, m_editorID);
 				CDtAnnotationUndoRedoCommandResult commandResult = command.Do(null) as CDtAnnotationUndoRedoCommandResult;
 
@@ -1569,7 +1569,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 					new object[] { i_pageNumber, i_targetViewModel, i_size });
 
 				//編集操作の種別
-				string annotationEdit = CDtEditorAnnotationConst.DE_ANNOTATION_EDIT;
+				string annotationEdit = CDtDefines.ANNOTATION_MODE_KEY;
 				//シグネチャ(直押し・仮押し)が選択されているかを判定
 				if (m_selectionManager.IsTemporaryESealSelected(false))
 				{
@@ -1662,13 +1662,13 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 					new object[] { i_targetViewModel, i_pageNumber, i_resizeHandleType, i_resizedPosition });
 
 				//編集操作の種別
-				string annotationEdit = CDtEditorAnnotationConst.DE_ANNOTATION_EDIT;
+				string annotationEdit = CDtDefines.ANNOTATION_MODE_KEY;
 				//シグネチャ選択の場合、編集操作を変える
 				if (m_selectionManager.IsTemporaryESealSelected(false))
 				{
 					// A temporary e-seal switches the edit kind to signature editing. If the
 					// resize then fails, the seal is deleted instead of clearing the selection.
-					annotationEdit = CDtEditorAnnotationConst.DE_SIGNATURE_EDIT;
+					annotationEdit = CDtDefines.SIGNATURE_MODE_KEY;
 					isTemporaryESeal = true;
 				}
 
@@ -1766,7 +1766,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 			CDtAnnotationEditResult result = null;
 
 			//編集操作の種別
-			string annotationEdit = CDtEditorAnnotationConst.DE_ANNOTATION_EDIT;
+			string annotationEdit = CDtDefines.ANNOTATION_MODE_KEY;
 
 			IList<CDtAbstractAnnotationDrawingInfo> drawInfoList = null;
 			try
@@ -1858,7 +1858,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 			CDtAnnotationEditResult result = null;
 
 			//編集操作の種別
-			string annotationEdit = CDtEditorAnnotationConst.DE_ANNOTATION_EDIT;
+			string annotationEdit = CDtDefines.ANNOTATION_MODE_KEY;
 
 			IList<CDtAbstractAnnotationDrawingInfo> drawInfoList = null;
 			try
@@ -1955,7 +1955,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 					new object[] { i_targetViewModel, i_pageNumber, i_resizedVerteces });
 
 				//編集操作の種別
-				string annotationEdit = CDtEditorAnnotationConst.DE_ANNOTATION_EDIT;
+				string annotationEdit = CDtDefines.ANNOTATION_MODE_KEY;
 				//シグネチャ(直押し・仮押し)が選択されているかを判定
 				if (m_selectionManager.IsTemporaryESealSelected(false))
 				{
@@ -2033,7 +2033,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 
 				CDtAbstractAnnotationDrawingInfo drawingInfo = i_targetViewModel.GetAnnotationDrawingInfo();
 				CDtResizePopupCommand command = new CDtResizePopupCommand(
-					CDtEditorAnnotationConst.DE_ANNOTATION_EDIT, m_documentViewModel, m_pdfModelFacade, i_pageNumber,
+					CDtDefines.ANNOTATION_MODE_KEY, m_documentViewModel, m_pdfModelFacade, i_pageNumber,
 					drawingInfo, i_resizedArea);
 				CDtAnnotationUndoRedoCommandResult commandResult =
 					command.Do(null) as CDtAnnotationUndoRedoCommandResult;
@@ -2083,7 +2083,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 					if (0 < i_deleteAnnotationIDList.Count)
 					{
 						CDtDeleteAnnotationCommand command = new CDtDeleteAnnotationCommand(
-							CDtEditorAnnotationConst.DE_ANNOTATION_EDIT, m_documentViewModel, m_pdfModelFacade, i_pageNumber,
+							CDtDefines.ANNOTATION_MODE_KEY, m_documentViewModel, m_pdfModelFacade, i_pageNumber,
 							i_deleteAnnotationIDList, i_isGroupDelete);
 						CDtAnnotationUndoRedoCommandResult commandResult =
 							command.Do(null) as CDtAnnotationUndoRedoCommandResult;
@@ -2129,7 +2129,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 						// Recorded as a signature edit. The IDs are the Delete-capable selection,
 						// with group children listed individually.
 						CDtDeleteAnnotationCommand command = new CDtDeleteAnnotationCommand(
-							CDtEditorAnnotationConst.DE_SIGNATURE_EDIT, m_documentViewModel, m_pdfModelFacade,
+							CDtDefines.SIGNATURE_MODE_KEY, m_documentViewModel, m_pdfModelFacade,
 							i_pageNumber, deleteList, false);
 						CDtAnnotationUndoRedoCommandResult commandResult =
 							command.Do(null) as CDtAnnotationUndoRedoCommandResult;
@@ -2215,7 +2215,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 				if (0 < targetList.Count)
 				{
 					CDtCreateAnnotationGroupCommand command = new CDtCreateAnnotationGroupCommand(
-						CDtEditorAnnotationConst.DE_ANNOTATION_EDIT, m_documentViewModel, m_pdfModelFacade, i_targetPageNumber,
+						CDtDefines.ANNOTATION_MODE_KEY, m_documentViewModel, m_pdfModelFacade, i_targetPageNumber,
 						targetList);
 					CDtAnnotationUndoRedoCommandResult commandResult =
 						command.Do(null) as CDtAnnotationUndoRedoCommandResult;
@@ -2276,7 +2276,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 				if (0 < targetList.Count)
 				{
 					CDtCancelAnnotationGroupCommand command = new CDtCancelAnnotationGroupCommand(
-						CDtEditorAnnotationConst.DE_ANNOTATION_EDIT, m_documentViewModel, m_pdfModelFacade, i_targetPageNumber,
+						CDtDefines.ANNOTATION_MODE_KEY, m_documentViewModel, m_pdfModelFacade, i_targetPageNumber,
 						targetList);
 					CDtAnnotationUndoRedoCommandResult commandResult =
 						command.Do(null) as CDtAnnotationUndoRedoCommandResult;
@@ -2380,7 +2380,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 
 					//重なり順変更を実行する
 					CDtSetAnnotationOrderCommand command = new CDtSetAnnotationOrderCommand(
-						CDtEditorAnnotationConst.DE_ANNOTATION_EDIT, m_documentViewModel, m_pdfModelFacade,
+						CDtDefines.ANNOTATION_MODE_KEY, m_documentViewModel, m_pdfModelFacade,
 						i_targetPageNumber, groupTargetList, groupInfoList, i_changeOrderType);
 					CDtAnnotationUndoRedoCommandResult commandResult =
 						command.Do(null) as CDtAnnotationUndoRedoCommandResult;
@@ -2545,7 +2545,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 
 					//編集用のコマンドの設定
 					CDtSetAnnotationAlignmentCommand command = new CDtSetAnnotationAlignmentCommand(
-						CDtEditorAnnotationConst.DE_ANNOTATION_EDIT, m_documentViewModel, m_pdfModelFacade, i_targetPageNumber, targetList, pointList,
+						CDtDefines.ANNOTATION_MODE_KEY, m_documentViewModel, m_pdfModelFacade, i_targetPageNumber, targetList, pointList,
 						groupInfoList, groupedPointList);
 
 					//EditResultに格納する値を取得

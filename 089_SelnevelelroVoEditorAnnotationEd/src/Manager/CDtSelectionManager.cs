@@ -13,6 +13,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
     using Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation;
     using Selnevel.elroVo.Editor.Annotation.DataConvert;
     using Selnevel.elroVo.Editor.Annotation.FileControl.AnnotationSettings;
+    using CDtDefines = Selnevel.elroVo.Editor.Annotation.Editor.CDtDefines;
 
     ///<summary>選択管理を行うクラス</summary>
     internal class CDtSelectionManager

@@ -25,6 +25,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
     using Selnevel.elroVo.Editor.Integrate.Editor.Common;
     using Selnevel.elroVo.Library.UI;
     using Selnevel.iW.Common.Library.Log;
+    using CDtDefines = Selnevel.elroVo.Editor.Annotation.Editor.CDtDefines;
 
     /// <summary>
     /// クイック入力 お気に入りエリア データマネージャ クラス

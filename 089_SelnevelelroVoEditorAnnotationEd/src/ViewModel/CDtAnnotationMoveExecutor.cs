@@ -987,9 +987,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel {
                         // start point.
                         t_beginPoint = new Point();        //移動開始時のRectの左上
                         t_currentRectPoints = new List<Point>();
-                        t_currentRectPoints.Add(t_annViewModels[0].GetResizePosition(DtResizeHandleType.Left));
-                        t_currentRectPoints.Add(t_annViewModels[0].GetResizePosition(DtResizeHandleType.Bottom));
-                        t_currentRectPoints.Add(t_annViewModels[0].GetResizePosition(DtResizeHandleType.Right));
+                        t_currentRectPoints.Add(t_annViewModels[0].GetResizePosition(DtResizeHandleType.LeftCenter));
+                        t_currentRectPoints.Add(t_annViewModels[0].GetResizePosition(DtResizeHandleType.BottomCenter));
+                        t_currentRectPoints.Add(t_annViewModels[0].GetResizePosition(DtResizeHandleType.RightCenter));
                         t_thumb = i_focusedThumb as CDtTextBoxAnnotationThumb;
 
                         // Both memo branches issue an edit only when the focused thumb is a
@@ -998,15 +998,15 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel {
                             //移動をフォーカスアノテーションの大きさを基準にResizePEAnnotationCommandコマンドを用いて処理する
                             if (t_thumb != null) {
                                 //サイズ変更の情報
-                                t_beginPoint = t_annViewModels[0].GetResizePosition(DtResizeHandleType.TopLeft);
-                                this.m_annotationStatusViewModel.AnnotationEdit.ResizeAnnotation(t_annViewModels[0], DtResizeHandleType.Right, t_beginPoint, t_currentRectPoints);
+                                t_beginPoint = t_annViewModels[0].GetResizePosition(DtResizeHandleType.LeftTop);
+                                this.m_annotationStatusViewModel.AnnotationEdit.ResizeAnnotation(t_annViewModels[0], DtResizeHandleType.RightCenter, t_beginPoint, t_currentRectPoints);
                             }
                         }
                         else {
                             //複製を通常のResizePEAnnotationを使って特別処理
                             if (t_thumb != null) {
-                                t_beginPoint = t_annViewModels[0].GetResizePosition(DtResizeHandleType.TopLeft);
-                                this.m_annotationStatusViewModel.AnnotationEdit.DuplicateAnnotation(t_viewModels, t_groupViewModels, DtResizeHandleType.Right, t_beginPoint,
+                                t_beginPoint = t_annViewModels[0].GetResizePosition(DtResizeHandleType.LeftTop);
+                                this.m_annotationStatusViewModel.AnnotationEdit.DuplicateAnnotation(t_viewModels, t_groupViewModels, DtResizeHandleType.RightCenter, t_beginPoint,
                                     t_currentRectPoints, true, i_focusedThumb.ID);
                             }
                         }

@@ -31,6 +31,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
     using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
     using Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility;
     using System.Windows.Controls;
+    using CDtDefines = Selnevel.elroVo.Editor.Annotation.Editor.CDtDefines;
     #endregion
 
     /// <summary>
@@ -2141,7 +2142,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                     LineEndTypes.None),
                 new CDtLineEndTypeData(
                     Application.Current.TryFindResource("GL_ANO_8000_0021") as string,
-                    LineEndTypes.OpenArrow),
+                    LineEndTypes.Allow),
                 new CDtLineEndTypeData(
                     Application.Current.TryFindResource("GL_ANO_8000_0022") as string,
                     LineEndTypes.SquareArrow),

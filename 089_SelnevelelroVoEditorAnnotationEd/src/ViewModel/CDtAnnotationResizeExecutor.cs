@@ -8,6 +8,7 @@ using Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation;
 using Selnevel.elroVo.Editor.Annotation.Editor.View.Annotation;
 using Selnevel.elroVo.Editor.Annotation.DataConvert;
 using Selnevel.elroVo.DocumentModel.PDFModel;
+using PDFModelCommon = Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 
 namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
 {
@@ -612,9 +613,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                         // Always TopLeft, Move, BottomLeft in that order, whichever handle was
                         // dragged. The dragged handle's position is passed separately.
                         List<Point> otherResizePositions = new List<Point>();
-                        otherResizePositions.Add(i_viewModel.GetResizePosition(DtResizeHandleType.TopLeft));
+                        otherResizePositions.Add(i_viewModel.GetResizePosition(DtResizeHandleType.LeftTop));
                         otherResizePositions.Add(i_viewModel.GetResizePosition(DtResizeHandleType.Move));
-                        otherResizePositions.Add(i_viewModel.GetResizePosition(DtResizeHandleType.BottomLeft));
+                        otherResizePositions.Add(i_viewModel.GetResizePosition(DtResizeHandleType.LeftBottom));
                         Point resizePosition = i_viewModel.GetResizePosition(resizingHandle);
                         this.m_annotationStatusViewModel.AnnotationEdit.ResizeAnnotation(i_viewModel, resizingHandle, resizePosition, otherResizePositions);
                     }

@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog;
 using Selnevel.elroVo.Editor.Annotation.FileControl;
+using Selnevel.elroVo.Editor.Integrate.Editor.Common;
 using Selnevel.elroVo.Editor.Annotation.SettingsImportExport;
 using Selnevel.elroVo.Editor.Integrate.Common;
 

@@ -185,7 +185,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                 if (null != m_popupManager)
                 {
                     FrameworkElement pageCanvasElement = AnnotationStatusViewModel.UI.GetPageCanvas();
-                    m_popupManager.ShowPopupAdorner(true, false, DtResizeHandleType.Center, (UIElement)pageCanvasElement, true);
+                    m_popupManager.ShowPopupAdorner(true, false, DtResizeHandleType.Move, (UIElement)pageCanvasElement, true);
                 }
             }
             finally
@@ -757,7 +757,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                     CDtAbstractAnnotationViewModel targetVM = this.AnnotationStatusViewModel.Selection.GetSelectedAnnotationViewModel(i_drawingInfoList[0].ID);
 
                     FrameworkElement pageCanvasElement = AnnotationStatusViewModel.UI.GetPageCanvas();
-                    m_popupManager.ShowPopupAdorner(targetVM, (UIElement)pageCanvasElement, false, false, false, DtResizeHandleType.Center);
+                    m_popupManager.ShowPopupAdorner(targetVM, (UIElement)pageCanvasElement, false, false, false, DtResizeHandleType.Move);
                 }
             }
         }
@@ -1581,7 +1581,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                     if (true == i_args.IsPopupActive.HasValue)
                     {
                         FrameworkElement pageCanvasElement = AnnotationStatusViewModel.UI.GetPageCanvas(v);
-                        m_popupManager.ShowPopupAdorner(vm, (UIElement)pageCanvasElement, (bool)i_args.IsPopupActive.Value, isLogicalFocus, false, DtResizeHandleType.Center);
+                        m_popupManager.ShowPopupAdorner(vm, (UIElement)pageCanvasElement, (bool)i_args.IsPopupActive.Value, isLogicalFocus, false, DtResizeHandleType.Move);
                     }
                 };
                 

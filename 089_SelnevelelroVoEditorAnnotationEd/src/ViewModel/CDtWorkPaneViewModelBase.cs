@@ -1319,9 +1319,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                 // moves focus to the work pane.
                 switch (AnnotationStatusViewModel.Common.CurrentFocusedPane)
                 {
-                    case DtPane.ThumbnailPane:
-                    case DtPane.SecondPane:
-                    case DtPane.HistoryPane:
+                    case DtPane.NavigationPane:
                         break;
 
                     default:

@@ -21,6 +21,7 @@ using Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel.Data;
 using Selnevel.elroVo.Editor.Variable.VariableLib.DataBase;
 using Cursors = System.Windows.Input.Cursors;
 using CDtDBField = Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel.Data.CDtDBField;
+using CDtEAnalysis = Selnevel.elroVo.Editor.Variable.Common.CDtEAnalysis;
 #endregion
 
 namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel

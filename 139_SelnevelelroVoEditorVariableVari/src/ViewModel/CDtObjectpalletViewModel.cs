@@ -15,6 +15,7 @@ using Selnevel.elroVo.Editor.Variable.VariableEditor.View;
 using Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel.Data;
 using Selnevel.elroVo.Library.UI;
 using Selnevel.elroVo.Common.Utility;
+using CDtMessageBox = Selnevel.elroVo.Editor.Integrate.Editor.Common.CDtMessageBox;
 
 namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
 {

@@ -32,7 +32,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.Command
         {
             try
             {
-                IList<Tuple<PDFObjectTypeIF, Rect>> objectInfos = new List<Tuple<PDFObjectTypeIF, Rect>>();
+                IList<Tuple<PdfElementType, Rect>> objectInfos = new List<Tuple<PdfElementType, Rect>>();
                 // Stays null when the page has no objects, so callers get null rather than an
                 // empty collection.
                 Collection<ObjectInfo> result = null;
@@ -143,7 +143,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.Command
             {
                 // Stays null when nothing was ungrouped.
                 Collection<ObjectInfo> result = null;
-                IList<Tuple<PDFObjectTypeIF, Rect>> objectInfos = new List<Tuple<PDFObjectTypeIF, Rect>>();
+                IList<Tuple<PdfElementType, Rect>> objectInfos = new List<Tuple<PdfElementType, Rect>>();
                 int[] objectIndexes = null;
                 //
                 //編集用グループトラーを表示する際にグループオブジェクトの配下のオブジェクトも表示させる必要があるが、
@@ -198,12 +198,12 @@ namespace Selnevel.elroVo.Editor.Layout.UI.Command
         {
             Collection<ObjectInfo> list = null;
             // Bates edit objects are returned as flat entries, without recursion into groups.
-            Tuple<PDFObjectTypeIF, Rect>[] infos = i_pdfModel.GetPdfObjectIF().GetBatesEditObjectInfos(i_pageIndex, i_batesObjectIndex);
+            Tuple<PdfElementType, Rect>[] infos = i_pdfModel.GetPdfObjectIF().GetBatesEditObjectInfos(i_pageIndex, i_batesObjectIndex);
             if (null != infos)
             {
                 list = new Collection<ObjectInfo>();
             }
-            foreach (Tuple<PDFObjectTypeIF, Rect> t in infos)
+            foreach (Tuple<PdfElementType, Rect> t in infos)
             {
                 ObjectInfo objectInfo = new ObjectInfo();
                 objectInfo.Bounds = ConvertBoundsToPixels(t.Item2);

@@ -182,7 +182,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.Command
             this.pdfModel.UpdatePage(args.PageIndex);
 
             // The count is read after UpdatePage, so it reflects the page after the edit.
-            IList<Tuple<PDFObjectTypeIF, Rect>> objectInfos = this.pdfModel.GetPdfObjectIF().GetObjectInfos(args.PageIndex);
+            IList<Tuple<PdfElementType, Rect>> objectInfos = this.pdfModel.GetPdfObjectIF().GetObjectInfos(args.PageIndex);
             this.objCountAfterEditing = objectInfos.Count;
         }
 

@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using Selnevel.elroVo.DocumentModel.Common.Tasks;
 using Selnevel.elroVo.DocumentModel.PDFModel;
+using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 using Selnevel.elroVo.Editor.Integrate.Editor;
 using Selnevel.elroVo.Editor.Integrate.Editor.Command;
 using Selnevel.elroVo.Editor.Integrate.Editor.ViewModel;
@@ -149,7 +150,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.Command
         private void taskAction(object i_args)
         {
             LE_UngroupObjectsEventArgs args = i_args as LE_UngroupObjectsEventArgs;
-            Tuple<PDFObjectTypeIF, Rect>[] objectInfos = this.pdfModel.GetPdfObjectIF().GetObjectInfos(args.PageIndex);
+            Tuple<PdfElementType, Rect>[] objectInfos = this.pdfModel.GetPdfObjectIF().GetObjectInfos(args.PageIndex);
 
             // The Bates number check is skipped when the page reports null or no objects, and the
             // ungroup still runs.
@@ -159,7 +160,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.Command
                 {
                     // Each index must lie within the page's object list, or the array access
                     // throws IndexOutOfRangeException.
-                    if (objectInfos[index].Item1 == PDFObjectTypeIF.Bates)
+                    if (objectInfos[index].Item1 == PdfElementType.Bates)
                     {
                         this.pdfModel.GetPdfObjectIF().CancelBatesNumber(args.PageIndex, index);
                     }

@@ -1,4 +1,5 @@
 using Selnevel.elroVo.CommonUI.MVVMToolKit;
+using Selnevel.elroVo.DocumentModel.DesktopDocumentModel;
 using Selnevel.elroVo.DocumentModel.PDFModel;
 using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 using Selnevel.elroVo.Editor.Integrate.Common;
@@ -1202,12 +1203,11 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 if (this.binderPages == null)
                 {
                     // The result is cached after the first call and only rebuilt after
-                    // ClearInstances. The filter depends on the numeric order of the PageEdit
-                    // values: only pages ranked below EDIT_PRE_51MM_READ_PDF are kept. For
-                    // example, pages 0, 1 and 2 where page 1 is at or above that value give {0,
-                    // 2}. If no page qualifies, an empty array is cached and returned, never null.
+                    // ClearInstances. The document model grants a contents (ToC) page of a binder
+                    // no Move, so the pages without Move are the binder's contents pages. If no
+                    // page qualifies, an empty array is cached and returned, never null.
                     this.binderPages = (from x in CommonStatusViewModel.DocumentViewModel.Pages
-                                        where (int)x.PossibleEdit < (int)PageEdit.EDIT_PRE_51MM_READ_PDF //タイプⅣ以上は上書き不可なので除外
+                                        where !x.PossibleEdit.HasFlag(DtPagePossibleEdit.Move)
                                         select x.Index).ToArray();
                 }
                 return this.binderPages;

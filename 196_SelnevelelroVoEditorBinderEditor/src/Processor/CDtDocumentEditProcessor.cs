@@ -318,15 +318,15 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor
 
                                 if (0 < chapterIndexes.Count)
                                 {
-                                    result = containsChapterPossibleEditFlag(chapterIndexes, DtChapterPossibleEdit.eDelete);
+                                    result = containsChapterPossibleEditFlag(chapterIndexes, DtChapterPossibleEdit.Remove);
                                 }
                             }
                             break;
                         case DtItemType.Chapter:
-                            result = containsChapterPossibleEditFlag(i_selectedItemIndexes, DtChapterPossibleEdit.eDelete);
+                            result = containsChapterPossibleEditFlag(i_selectedItemIndexes, DtChapterPossibleEdit.Remove);
                             break;
                         case DtItemType.Page:
-                            result = containsPagePossibleEditFlag(i_selectedItemIndexes, DtPagePossibleEdit.eDelete);
+                            result = containsPagePossibleEditFlag(i_selectedItemIndexes, DtPagePossibleEdit.Remove);
                             break;
                         default:
                             break;
@@ -394,7 +394,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor
                 if (0 < pageIndexList.Count
                     && i_rotateAngle != DtRotateAngle.eNoChange)
                 {
-                    result = containsPagePossibleEditFlag(pageIndexList, DtPagePossibleEdit.eRotate);
+                    result = containsPagePossibleEditFlag(pageIndexList, DtPagePossibleEdit.Rotate);
                 }
             }
             finally
@@ -464,7 +464,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor
                     {
                         // ページを分割できるかどうか
                         DtPagePossibleEdit pagePossibleEdit = m_binderCacheDataManager.GetPagePossibleEdit(pageIndex);
-                        if (pagePossibleEdit.HasFlag(DtPagePossibleEdit.eDevide))
+                        if (pagePossibleEdit.HasFlag(DtPagePossibleEdit.Divide))
                         {
                             dividePageOperation = true;
                         }
@@ -627,7 +627,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor
                 if ((1 == i_selectedItemIndexes.Count) && (i_selectedItemType == DtItemType.Chapter))
                 {
                     DtChapterPossibleEdit chapterPossibleEdit = m_binderCacheDataManager.GetChapterPossibleEdit(i_selectedItemIndexes[0]);
-                    result = chapterPossibleEdit.HasFlag(DtChapterPossibleEdit.eModifyChapterName);
+                    result = chapterPossibleEdit.HasFlag(DtChapterPossibleEdit.Rename);
                 }
             }
             finally
@@ -847,15 +847,15 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor
                     // pass the selected tree indexes.
                     if (i_selectedTreeItemType.Equals(DtItemType.Document))
                     {
-                        m_facadeAccessAgent.Copy(path, null, DtCompositionKind.eDocument);
+                        m_facadeAccessAgent.Copy(path, null, DtCompositionKind.Document);
                     }
                     else if (i_selectedTreeItemType.Equals(DtItemType.Chapter))
                     {
-                        m_facadeAccessAgent.Copy(path, i_selectedTreeItemIndexes, DtCompositionKind.eChapter);
+                        m_facadeAccessAgent.Copy(path, i_selectedTreeItemIndexes, DtCompositionKind.Chapter);
                     }
                     else if (i_selectedTreeItemType.Equals(DtItemType.Page))
                     {
-                        m_facadeAccessAgent.Copy(path, i_selectedTreeItemIndexes, DtCompositionKind.ePage);
+                        m_facadeAccessAgent.Copy(path, i_selectedTreeItemIndexes, DtCompositionKind.Page);
                     }
                     else
                     {
@@ -930,20 +930,20 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor
                                 {
                                     // Copying requires both eCopy and eEasySort on every chapter
                                     // or page involved.
-                                    DtChapterPossibleEdit possibleEditFlag = DtChapterPossibleEdit.eCopy | DtChapterPossibleEdit.eEasySort;
+                                    DtChapterPossibleEdit possibleEditFlag = DtChapterPossibleEdit.Clone | DtChapterPossibleEdit.eEasySort;
                                     result = containsChapterPossibleEditFlag(chapterIndexes, possibleEditFlag);
                                 }
                             }
                             break;
                         case DtItemType.Chapter:
                             {
-                                DtChapterPossibleEdit possibleEditFlag = DtChapterPossibleEdit.eCopy | DtChapterPossibleEdit.eEasySort;
+                                DtChapterPossibleEdit possibleEditFlag = DtChapterPossibleEdit.Clone | DtChapterPossibleEdit.eEasySort;
                                 result = containsChapterPossibleEditFlag(i_selectedItemIndexes, possibleEditFlag);
                             }
                             break;
                         case DtItemType.Page:
                             {
-                                DtPagePossibleEdit possibleEditFlag = DtPagePossibleEdit.eCopy | DtPagePossibleEdit.eEasySort;
+                                DtPagePossibleEdit possibleEditFlag = DtPagePossibleEdit.Clone | DtPagePossibleEdit.eEasySort;
                                 result = containsPagePossibleEditFlag(i_selectedItemIndexes, possibleEditFlag);
                             }
                             break;
@@ -1034,7 +1034,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor
                         // removal uses the page indexes.
                         if (0 < i_selectedPageIndexes.Count)
                         {
-                            m_facadeAccessAgent.Copy(path, i_selectedTreeItemIndexes, DtCompositionKind.ePage);
+                            m_facadeAccessAgent.Copy(path, i_selectedTreeItemIndexes, DtCompositionKind.Page);
                             CDtCutPagesCommand cutPagesCommand = new CDtCutPagesCommand(m_documentViewModel, i_selectedPageIndexes);
                             result = CDtExecutor.Execute(cutPagesCommand);
                             // The inner Command, not the wrapper, is what gets passed to the
@@ -1103,20 +1103,20 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor
                                 {
                                     // Cutting adds eDelete to the copy requirements, because the
                                     // items are removed.
-                                    DtChapterPossibleEdit possibleEditFlag = DtChapterPossibleEdit.eCopy | DtChapterPossibleEdit.eDelete | DtChapterPossibleEdit.eEasySort;
+                                    DtChapterPossibleEdit possibleEditFlag = DtChapterPossibleEdit.Clone | DtChapterPossibleEdit.Remove | DtChapterPossibleEdit.eEasySort;
                                     result = containsChapterPossibleEditFlag(chapterIndexes, possibleEditFlag);
                                 }
                             }
                             break;
                         case DtItemType.Chapter:
                             {
-                                DtChapterPossibleEdit possibleEditFlag = DtChapterPossibleEdit.eCopy | DtChapterPossibleEdit.eDelete | DtChapterPossibleEdit.eEasySort;
+                                DtChapterPossibleEdit possibleEditFlag = DtChapterPossibleEdit.Clone | DtChapterPossibleEdit.Remove | DtChapterPossibleEdit.eEasySort;
                                 result = containsChapterPossibleEditFlag(i_selectedItemIndexes, possibleEditFlag);
                             }
                             break;
                         case DtItemType.Page:
                             {
-                                DtPagePossibleEdit possibleEditFlag = DtPagePossibleEdit.eCopy | DtPagePossibleEdit.eDelete | DtPagePossibleEdit.eEasySort;
+                                DtPagePossibleEdit possibleEditFlag = DtPagePossibleEdit.Clone | DtPagePossibleEdit.Remove | DtPagePossibleEdit.eEasySort;
                                 result = containsPagePossibleEditFlag(i_selectedItemIndexes, possibleEditFlag);
                             }
                             break;
@@ -1763,7 +1763,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor
                 SourceItemIndexList = i_sourceItemIndexList,
                 SourceItemType = i_sourceItemType,
                 SourcePageIndexList = i_sourcePageIndexList,
-                PossibleEdit = DtPagePossibleEdit.eNone
+                PossibleEdit = DtPagePossibleEdit.None
             };
 
             return data.Serialize();

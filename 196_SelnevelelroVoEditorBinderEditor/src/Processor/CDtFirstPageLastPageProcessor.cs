@@ -134,8 +134,8 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor
 
                 // Both values are assigned before ResetChange runs. Keep that order so ResetChange
                 // sees the document's current values in the view model.
-                viewModel.PrintFirstPage = this.getPrintPageValue<DtPrintFirstPage>(DtAttribute.Attri_PRINT_FIRST);
-                viewModel.PrintLastPage = this.getPrintPageValue<DtPrintLastPage>(DtAttribute.Attri_PRINT_LAST);
+                viewModel.PrintFirstPage = this.getPrintPageValue<DtPrintFirstPage>(DtAttribute.PrintFirstPage);
+                viewModel.PrintLastPage = this.getPrintPageValue<DtPrintLastPage>(DtAttribute.PrintLastPage);
 
                 viewModel.ResetChange();
 
@@ -232,15 +232,15 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor
                     var printSettings = new Dictionary<DtAttribute, object>();
 
                     //先頭指定値の設定(変更が発生した場合のみ変更情報として登録して送信)
-                    if (this.getPrintPageValue<DtPrintFirstPage>(DtAttribute.Attri_PRINT_FIRST) != i_viewModel.PrintFirstPage)
+                    if (this.getPrintPageValue<DtPrintFirstPage>(DtAttribute.PrintFirstPage) != i_viewModel.PrintFirstPage)
                     {
-                        printSettings.Add(DtAttribute.Attri_PRINT_FIRST, i_viewModel.PrintFirstPage);
+                        printSettings.Add(DtAttribute.PrintFirstPage, i_viewModel.PrintFirstPage);
                     }
 
                     //最終指定値の設定(変更が発生した場合のみ変更情報として登録して送信)
-                    if (this.getPrintPageValue<DtPrintLastPage>(DtAttribute.Attri_PRINT_LAST) != i_viewModel.PrintLastPage)
+                    if (this.getPrintPageValue<DtPrintLastPage>(DtAttribute.PrintLastPage) != i_viewModel.PrintLastPage)
                     {
-                        printSettings.Add(DtAttribute.Attri_PRINT_LAST, i_viewModel.PrintLastPage);
+                        printSettings.Add(DtAttribute.PrintLastPage, i_viewModel.PrintLastPage);
                     }
                     //更新情報が存在する場合
                     if (0 < printSettings.Count)

@@ -50,12 +50,12 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor {
 					// When the blank entry is chosen, both enable flags and the header/footer and
 					// watermark objects are reset to their initialization values. The unboxing
 					// casts throw if those values are not bools.
-					bool boolIsEnableHeaderFooter = (bool)m_binderStatusViewModel.GetFacadeAccessAgent().GetInitializationPrintSettingsValue(DtAttribute.HeaderFooterIsEnable);
+					bool boolIsEnableHeaderFooter = (bool)m_binderStatusViewModel.GetFacadeAccessAgent().GetInitializationPrintSettingsValue(DtAttribute.IsPrintHeaderFooter);
 					bool boolIsEnableWatermark = (bool)m_binderStatusViewModel.GetFacadeAccessAgent().GetInitializationPrintSettingsValue(DtAttribute.WatermarkIsEnable);
 					CDtHeaderFooter headerFooter = m_binderStatusViewModel.GetFacadeAccessAgent().GetInitializationPrintSettingsValue(DtAttribute.HeaderFooter) as CDtHeaderFooter;
 					CDtHeaderFooter watermark = m_binderStatusViewModel.GetFacadeAccessAgent().GetInitializationPrintSettingsValue(DtAttribute.Watermark) as CDtHeaderFooter;
 
-					dictChangeSettings.Add(DtAttribute.HeaderFooterIsEnable, boolIsEnableHeaderFooter);
+					dictChangeSettings.Add(DtAttribute.IsPrintHeaderFooter, boolIsEnableHeaderFooter);
 					dictChangeSettings.Add(DtAttribute.WatermarkIsEnable, boolIsEnableWatermark);
 					dictChangeSettings.Add(DtAttribute.HeaderFooter, headerFooter);
 					dictChangeSettings.Add(DtAttribute.Watermark, watermark);

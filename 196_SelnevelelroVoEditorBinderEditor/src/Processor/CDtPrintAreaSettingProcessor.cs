@@ -123,24 +123,24 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor
                 DtPrintStyle printStyle = (DtPrintStyle)value;
 
                 //文書用紙縦横取得
-                value = this.m_printSettingsCommon.GetDocumentValue(DtAttribute.Attri_PAPER_ORIENTATION);
+                value = this.m_printSettingsCommon.GetDocumentValue(DtAttribute.PaperOrient);
                 DtPaperOrient paperOrientation = (DtPaperOrient)value;
 
                 //綴じ位置取得
-                value = this.m_printSettingsCommon.GetDocumentValue(DtAttribute.Attri_BINDING);
+                value = this.m_printSettingsCommon.GetDocumentValue(DtAttribute.BindingLocation);
                 DtBindingLocation binding = (DtBindingLocation)value;
 
                 //余白・印刷領域設定取得
                 viewModel.SetMarginSettingInfomation(printStyle, paperOrientation, binding);
 
                 //余白設定情報取得
-                value = this.m_printSettingsCommon.GetDocumentValue(DtAttribute.Attri_MARGIN_AREA);
+                value = this.m_printSettingsCommon.GetDocumentValue(DtAttribute.MarginArea);
                 // "as" gives null when the stored value is missing or is not a CDtMarginArea, and
                 // that null is passed on unchanged.
                 viewModel.SetMarginArea(value as CDtMarginArea);
 
                 //印刷領域設定取得
-                value = this.m_printSettingsCommon.GetDocumentValue(DtAttribute.Attri_PRINT_AREA_TYPE);
+                value = this.m_printSettingsCommon.GetDocumentValue(DtAttribute.PrintAreaType);
                 viewModel.SetPrintAreaSetting((DtPrintAreaType)value);
 
                 //本扱い場所設定取得
@@ -193,22 +193,22 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor
                     var printSettings = new Dictionary<DtAttribute, object>();
 
                     //余白設定の設定(変更が発生した場合のみ変更情報として登録して送信)
-                    CDtMarginArea preMarginArea = this.m_printSettingsCommon.GetDocumentValue(DtAttribute.Attri_MARGIN_AREA) as CDtMarginArea;
+                    CDtMarginArea preMarginArea = this.m_printSettingsCommon.GetDocumentValue(DtAttribute.MarginArea) as CDtMarginArea;
                     CDtMarginArea setMarginArea = i_viewModel.GetMarginArea();
                     // isEqualsMarginArea treats a null on either side as a change. A missing
                     // document margin or a null from the view model therefore always adds an
                     // entry, and that entry can be null.
                     if (!isEqualsMarginArea(preMarginArea, setMarginArea))
                     {
-                        printSettings.Add(DtAttribute.Attri_MARGIN_AREA, setMarginArea);
+                        printSettings.Add(DtAttribute.MarginArea, setMarginArea);
                     }
 
                     //印刷領域設定の設定(変更が発生した場合のみ変更情報として登録して送信)
-                    DtPrintAreaType preValue = (DtPrintAreaType)this.m_printSettingsCommon.GetDocumentValue(DtAttribute.Attri_PRINT_AREA_TYPE);
+                    DtPrintAreaType preValue = (DtPrintAreaType)this.m_printSettingsCommon.GetDocumentValue(DtAttribute.PrintAreaType);
                     DtPrintAreaType setValue = i_viewModel.GetPrintAreaTypeValue();
                     if (preValue != setValue)
                     {
-                        printSettings.Add(DtAttribute.Attri_PRINT_AREA_TYPE, setValue);
+                        printSettings.Add(DtAttribute.PrintAreaType, setValue);
                     }
 
                     //本扱い場所設定の設定(変更が発生した場合のみ変更情報として登録して送信)

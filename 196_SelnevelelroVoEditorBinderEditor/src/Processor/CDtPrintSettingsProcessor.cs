@@ -97,7 +97,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor {
                 // reflects the stored value rather than i_value. It is shown only when chapter
                 // page colour modes exist and the result is Simplex.
                 if (DtAttribute.PrintStyle.Equals(i_attribute) && m_binderStatusViewModel.GetFacadeAccessAgent().IsExistChapterPageColorMode()
-                                && (DtPrintStyle)m_binderStatusViewModel.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.PrintStyle) == DtPrintStyle.Simplex) {
+                                && (DtPrintStyle)m_binderStatusViewModel.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.PrintStyle) == DtPrintStyle.OneSide) {
                     CDtMessageBox.ShowMessageBox(CDtUIUtility.GetCurrentThreadWindow(), "MG_BND_0219", new string[] { string.Empty });
                 } // Notification <MG_BND_0219>.
                 // The change notification runs only when Execute returns normally; the finally
@@ -560,7 +560,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor {
                     , "CDtSelectableControlData<CDtHeaderFooterItemData>", i_basicItemData, i_position);
 
                 /*  EntireDocumentHeaderFooter */
-                DtAttribute attributeId = DtAttribute.EntireDocumentHeaderFooter;
+                DtAttribute attributeId = DtAttribute.DocumentHeaderFooter;
                 // Only the two booklet footer positions target BookletPrintHeaderFooter; every
                 // other position targets EntireDocumentHeaderFooter. The same mapping is repeated
                 // in showHeaderFooterFontDialog and must stay in step with it.
@@ -760,7 +760,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor {
                     , "Argument1 = {0} : Argument2 = {1} : Argument3 = {2}"
                     , i_headerFooterControl, i_position, i_item);
 
-                DtAttribute attributeId = DtAttribute.EntireDocumentHeaderFooter;
+                DtAttribute attributeId = DtAttribute.DocumentHeaderFooter;
                 if (i_position == DtHeaderFooterSettingPosition.BookletFirstPageFooter
                     || i_position == DtHeaderFooterSettingPosition.BookletLastPageFooter) {
                     attributeId = DtAttribute.BookletPrintHeaderFooter;
@@ -857,7 +857,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor {
                                 // Every stamp is first set to NotApply, so at most the selected
                                 // stamp ends up applied. For the None kind, all stamps stay
                                 // unapplied.
-                                stampManager.SetStampState(data.Id, DtStampState.NotApply);
+                                stampManager.SetStampState(data.Id, DtStampState.Invalid);
                             }
                             if (!item.StampKind.Equals(CDtStampItemData.DtStampKind.None)) {
                                 CDtStampData selectedStampName = item.Stamp;
@@ -882,7 +882,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor {
                                 isExist = false;
                                 foreach (CDtStampData data in stampManager.StampList) {
                                     if (data.Id.Equals(selectedStampName.Id)) {
-                                        stampManager.SetStampState(selectedStampName.Id, DtStampState.Apply);
+                                        stampManager.SetStampState(selectedStampName.Id, DtStampState.Valid);
                                         isExist = true;
                                         break;
                                     }
@@ -973,7 +973,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor {
                         // If the stored margin is below the required value, the user is asked. On
                         // Yes, the margin is raised by a separate Set command and the method
                         // returns false. On No, nothing changes here and the result stays true.
-                        if((int)FacadeAccessAgent.GetDocumentValue(DtAttribute.BindingMargin) < convertValue)
+                        if((int)FacadeAccessAgent.GetDocumentValue(DtAttribute.BindingMarginWidth) < convertValue)
                         {
                             if (CDtMessageBox.ShowMessageBox(CDtUIUtility.GetCurrentThreadWindow(), "MG_BND_0157", new string[] { string.Empty }) == DtMessageResult.Yes)//CR90 update
                             {
@@ -981,7 +981,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor {
                                 // Execute, so the margin change is executed before the outer
                                 // command gets the result.
                                 CDtPrintSettingsChange.CDtExecutor.Execute(new CDtDocumentPrintSettingsChange(FacadeAccessAgent,
-                                    CDtDocumentPrintSettingsChange.DtOperationType.Set, DtAttribute.BindingMargin, convertValue), m_binderStatusViewModel.SaveManager);
+                                    CDtDocumentPrintSettingsChange.DtOperationType.Set, DtAttribute.BindingMarginWidth, convertValue), m_binderStatusViewModel.SaveManager);
                                 checkResult = false;
                             }
                         }
@@ -1061,9 +1061,9 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor {
 
                 // Both values are compared in the stored unit. Example: a dialog value that
                 // converts to the stored margin adds no entry.
-                int beforeBindingMargin = (int)FcdAgent.GetDocumentValue(DtAttribute.BindingMargin);
+                int beforeBindingMargin = (int)FcdAgent.GetDocumentValue(DtAttribute.BindingMarginWidth);
                 if (bindingMarginPoint != beforeBindingMargin) {
-                    newSettingsdata.Add(DtAttribute.BindingMargin, bindingMarginPoint);
+                    newSettingsdata.Add(DtAttribute.BindingMarginWidth, bindingMarginPoint);
                 }
 
                 DtManuscriptAdjustment nextList = i_dialog.SettingsData.ManuscriptAdjustmentData.SelectedItem;

@@ -32,7 +32,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
             /// </summary>
             internal CDtChapterCache()
             {
-                PossibleEdit = DtChapterPossibleEdit.NONE;
+                PossibleEdit = DtChapterPossibleEdit.None;
                 PageCount = 0;
                 IsContents = false;
             }
@@ -572,7 +572,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
         /// </returns>
         internal DtPagePossibleEdit GetPagePossibleEdit(int i_pageIndex)
         {
-            DtPagePossibleEdit returnPossibleEdit = DtPagePossibleEdit.NONE;
+            DtPagePossibleEdit returnPossibleEdit = DtPagePossibleEdit.None;
 
             try
             {
@@ -614,7 +614,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
         /// </returns>
         internal DtChapterPossibleEdit GetChapterPossibleEdit(int i_chapterIndex)
         {
-            DtChapterPossibleEdit returnPossibleEdit = DtChapterPossibleEdit.NONE;
+            DtChapterPossibleEdit returnPossibleEdit = DtChapterPossibleEdit.None;
 
             try
             {

@@ -1313,7 +1313,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
 					ret.DocumentPrintSettings.UpdateAlternativeList.Add(DtAlternativeKind.LargeForm);
 					ret.DocumentPrintSettings.ChangedAttributeList =
 									new Dictionary<Enum, CDtChangeIwbEventArgs.CDtPrintSettings.DtKind>();
-					ret.DocumentPrintSettings.ChangedAttributeList.Add(DtAttribute.Paper, CDtChangeIwbEventArgs.CDtPrintSettings.DtKind.SetAndVariable);
+					ret.DocumentPrintSettings.ChangedAttributeList.Add(DtAttribute.PaperSize, CDtChangeIwbEventArgs.CDtPrintSettings.DtKind.Update);
 					return ret;
 				});
 			this.OnChangedNotify(changedEvent);
@@ -1377,7 +1377,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
 								ret.DocumentPrintSettings = new CDtChangeIwbEventArgs.CDtPrintSettings();
 								ret.DocumentPrintSettings.ChangedAttributeList =
 									new Dictionary<Enum, CDtChangeIwbEventArgs.CDtPrintSettings.DtKind>();
-								ret.DocumentPrintSettings.ChangedAttributeList.Add(DtAttribute.HeaderFooterCustomSetting, CDtChangeIwbEventArgs.CDtPrintSettings.DtKind.SetAndVariable);
+								ret.DocumentPrintSettings.ChangedAttributeList.Add(DtAttribute.HeaderFooterCustomSettings, CDtChangeIwbEventArgs.CDtPrintSettings.DtKind.Update);
 
 								return ret;
 							});
@@ -1447,15 +1447,15 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
 				}
 
 				// 2. 選択中のタブを取得
-				var currentPaperKind = (DtTabPaperFormat)this.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.TabPaperFormatType);
+				var currentPaperKind = (DtTabPaperFormat)this.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.TabPaperFormat);
 
 				// 3. タブを埋め込む前にカスタムのTab用紙の場合は埋め込みかどうか状態を取得。埋め込みファイルを変更できないから
 				bool isEmbedded = false;
 				// Only a Custom tab paper has custom tab data. For any other format, isEmbedded
 				// stays false.
-				if (currentPaperKind == DtTabPaperFormat.Custom)
+				if (currentPaperKind == DtTabPaperFormat.CustomTab)
 				{
-					var customTabData = this.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.TabPaperFormatCustomData) as CDtTabCustomData;
+					var customTabData = this.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.TabCustomData) as CDtTabCustomData;
 					isEmbedded = this.GetFacadeAccessAgent().IsEmbeddedCustomTab(currentPaperKind, customTabData);
 				}
 				// 4. カスタムタブ管理ダイアログを表示
@@ -1466,13 +1466,13 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
 				}
 				// 5. 4.で OK ボタンが押されたら
 
-				if (isUpdated && currentPaperKind == DtTabPaperFormat.Custom && !isEmbedded)
+				if (isUpdated && currentPaperKind == DtTabPaperFormat.CustomTab && !isEmbedded)
 				{
 					// 6. 5.でカスタムのタブ用紙を埋め込みのカスタムタブ用紙に変更していたら
-					var newTabPaperKind = (DtTabPaperFormat)this.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.TabPaperFormatType);
-					if (newTabPaperKind == DtTabPaperFormat.Custom)
+					var newTabPaperKind = (DtTabPaperFormat)this.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.TabPaperFormat);
+					if (newTabPaperKind == DtTabPaperFormat.CustomTab)
 					{
-						var newCustomTabData = this.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.TabPaperFormatCustomData) as CDtTabCustomData;
+						var newCustomTabData = this.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.TabCustomData) as CDtTabCustomData;
 						if (this.GetFacadeAccessAgent().IsEmbeddedCustomTab(newTabPaperKind, newCustomTabData))
 						{
 							// 7. アラートダイアログを表示。

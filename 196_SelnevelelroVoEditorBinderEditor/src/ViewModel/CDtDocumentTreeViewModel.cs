@@ -2863,7 +2863,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
 					if (i_document.GetPrintMode() == DtPrintMode.DistributionMode)
 					{
 						// ディストリビューションモードの場合
-						colorValue = DtColorMode.Mono;
+						colorValue = DtColorMode.Monochrome;
 					}
 					if (null == colorValue)
 					{
@@ -2879,7 +2879,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
 					}
 					if (null == colorValue)
 					{
-						colorValue = DtColorMode.Mono;
+						colorValue = DtColorMode.Monochrome;
 					}
 
 					// Modes other than Mono and Color select the AUTO icon variants below.
@@ -2895,7 +2895,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
 						{
 							switch (colorMode)
 							{
-								case DtColorMode.Mono:
+								case DtColorMode.Monochrome:
 									resourceKey = "IMG_TREE_PAGE_MONO_CONTENTS";
 									break;
 								case DtColorMode.Color:
@@ -2910,7 +2910,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
 						{
 							switch (colorMode)
 							{
-								case DtColorMode.Mono:
+								case DtColorMode.Monochrome:
 									resourceKey = "IMG_TREE_DOCUMENT_MONO_CONTENTS";
 									break;
 								case DtColorMode.Color:
@@ -2927,7 +2927,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
 					{
 						switch (colorMode)
 						{
-							case DtColorMode.Mono:
+							case DtColorMode.Monochrome:
 								resourceKey = "IMG_TREE_PAGE_MONO";
 								break;
 							case DtColorMode.Color:
@@ -2942,7 +2942,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
 					{
 						switch (colorMode)
 						{
-							case DtColorMode.Mono:
+							case DtColorMode.Monochrome:
 								resourceKey = "IMG_TREE_DOCUMENT_MONO";
 								break;
 							case DtColorMode.Color:

@@ -317,7 +317,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
                 // comparison means subclasses such as InsufficientMemoryException are not
                 // rethrown. If the worker never reached the export, Result stays NotStart and
                 // nothing happens.
-                if (exportArgs.Result == DtBackgroundWorkerResult.Exception)
+                if (exportArgs.Result == DtBackgroundWorkerResult.Fail)
                 {
                     if (exportArgs.Exception != null &&
                         exportArgs.Exception.GetType() == typeof(System.OutOfMemoryException))
@@ -392,7 +392,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
                         exportWorker.Dispose();
                     });
                 exportingDlg.ShowDialog();
-                if (exportArgs.Result == DtBackgroundWorkerResult.Exception)
+                if (exportArgs.Result == DtBackgroundWorkerResult.Fail)
                 {
                     if (exportArgs.Exception != null &&
                         exportArgs.Exception.GetType() == typeof(System.OutOfMemoryException))
@@ -460,7 +460,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
                                     exportWorker.Dispose();
                                 });
                             exportingDlg.ShowDialog();
-                            if (exportArgs.Result == DtBackgroundWorkerResult.Exception)
+                            if (exportArgs.Result == DtBackgroundWorkerResult.Fail)
                             {
                                 if (exportArgs.Exception != null &&
                                     exportArgs.Exception.GetType() == typeof(System.OutOfMemoryException))
@@ -564,13 +564,13 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
             catch (System.OutOfMemoryException e)
             {
                 CDtDefines.Logger.LogErrorException(e);
-                exportArgs.Result = DtBackgroundWorkerResult.Exception;
+                exportArgs.Result = DtBackgroundWorkerResult.Fail;
                 exportArgs.Exception = e;  // 再スローさせる対象なので、catchする例外を再設定
             }
             catch (CDtLackDiskCapacityException e)
             {
                 CDtDefines.Logger.LogErrorException(e);
-                exportArgs.Result = DtBackgroundWorkerResult.Exception;
+                exportArgs.Result = DtBackgroundWorkerResult.Fail;
                 exportArgs.ExportingDialog.Dispatcher.Invoke(new Action(() =>
                 {
                     CDtMessageBox.ShowMessageBox(exportArgs.ExportingDialog, "MG_BND_0107",
@@ -580,7 +580,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
             catch (Exception e)
             {
                 CDtDefines.Logger.LogErrorException(e);
-                exportArgs.Result = DtBackgroundWorkerResult.Exception;
+                exportArgs.Result = DtBackgroundWorkerResult.Fail;
                 exportArgs.ExportingDialog.Dispatcher.Invoke(new Action(() =>
                 {
                     // Any other failure, including one thrown by the cabinet step, gets a generic
@@ -647,7 +647,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
                     catch (System.OutOfMemoryException e)
                     {
                         CDtDefines.Logger.LogErrorException(e);
-                        exportArgs.Result = DtBackgroundWorkerResult.Exception;
+                        exportArgs.Result = DtBackgroundWorkerResult.Fail;
                         exportArgs.Exception = e;  // 再スローさせる対象なので、catchする例外を再設定
                     }
                     catch (Exception e)
@@ -655,7 +655,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
                         // exportToFileSystem handles every failure except OutOfMemoryException
                         // itself, so this handler sees only what escapes that handling.
                         CDtDefines.Logger.LogErrorException(e);
-                        exportArgs.Result = DtBackgroundWorkerResult.Exception;
+                        exportArgs.Result = DtBackgroundWorkerResult.Fail;
                         exportArgs.ExportingDialog.Dispatcher.Invoke(new Action(() =>
                         {
                             CDtMessageBox.ShowMessageBox(exportArgs.ExportingDialog, "MG_BND_0076",
@@ -843,13 +843,13 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
             catch (System.OutOfMemoryException e)
             {
                 CDtDefines.Logger.LogErrorException(e);
-                exportArgs.Result = DtBackgroundWorkerResult.Exception;
+                exportArgs.Result = DtBackgroundWorkerResult.Fail;
                 exportArgs.Exception = e;  // 再スローさせる対象なので、catchする例外を再設定
             }
             catch (CDtLackDiskCapacityException e)
             {
                 CDtDefines.Logger.LogErrorException(e);
-                exportArgs.Result = DtBackgroundWorkerResult.Exception;
+                exportArgs.Result = DtBackgroundWorkerResult.Fail;
                 exportArgs.ExportingDialog.Dispatcher.Invoke(new Action(() =>
                 {
                     CDtMessageBox.ShowMessageBox(exportArgs.ExportingDialog, "MG_BND_0107",
@@ -859,7 +859,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
             catch (Exception e)
             {
                 CDtDefines.Logger.LogErrorException(e);
-                exportArgs.Result = DtBackgroundWorkerResult.Exception;
+                exportArgs.Result = DtBackgroundWorkerResult.Fail;
                 exportArgs.ExportingDialog.Dispatcher.Invoke(new Action(() =>
                 {
                     CDtMessageBox.ShowMessageBox(exportArgs.ExportingDialog, "MG_BND_0076",
@@ -937,7 +937,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
             {
                 // A failed upload sets Result to Exception but leaves Exception null, so the
                 // caller does not rethrow and no message box is shown for it.
-                i_exportArgs.Result = DtBackgroundWorkerResult.Exception;
+                i_exportArgs.Result = DtBackgroundWorkerResult.Fail;
             }
         }
         #endregion  

@@ -677,14 +677,14 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
         /// <returns>変換結果。</returns>
         private static DtZoomModes convertBEZoomMode(string i_mode)
         {
-            DtZoomModes returnMode = DtZoomModes.StandardSize;
+            DtZoomModes returnMode = DtZoomModes.ActualSize;
             // Enum.TryParse is case-sensitive here. For example, "FitInWindow" gives FitInWindow,
             // while "fitinwindow", null or an unknown name falls back.
             if (!Enum.TryParse(i_mode, out returnMode))
             {
                 // On failure TryParse leaves the out value at the enum's default, so StandardSize
                 // is assigned again explicitly.
-                returnMode = DtZoomModes.StandardSize;
+                returnMode = DtZoomModes.ActualSize;
             }
 
             return returnMode;
@@ -699,17 +699,17 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
         {
             // Any value outside these three cases is saved as "StandardSize". Setting such a mode
             // therefore reads back as StandardSize.
-            string returnMode = DtZoomModes.StandardSize.ToString();
+            string returnMode = DtZoomModes.ActualSize.ToString();
             switch (i_mode)
             {
-                case DtZoomModes.StandardSize:
-                    returnMode = DtZoomModes.StandardSize.ToString();
+                case DtZoomModes.ActualSize:
+                    returnMode = DtZoomModes.ActualSize.ToString();
                     break;
-                case DtZoomModes.FitInWindow:
-                    returnMode = DtZoomModes.FitInWindow.ToString();
+                case DtZoomModes.PageAll:
+                    returnMode = DtZoomModes.PageAll.ToString();
                     break;
-                case DtZoomModes.UserSetting:
-                    returnMode = DtZoomModes.UserSetting.ToString();
+                case DtZoomModes.CustomInputZoom:
+                    returnMode = DtZoomModes.CustomInputZoom.ToString();
                     break;
             }
             return returnMode;

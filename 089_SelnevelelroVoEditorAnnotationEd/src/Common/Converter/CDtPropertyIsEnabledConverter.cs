@@ -429,8 +429,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Converter
                     {
                         if (!i_lineStartType.HasValue ||
                             !i_lineEndType.HasValue ||
-                            (i_lineStartType.Value == LineEndTypes.NONE &&
-                             i_lineEndType.Value == LineEndTypes.NONE))
+                            (i_lineStartType.Value == LineEndTypes.None &&
+                             i_lineEndType.Value == LineEndTypes.None))
                         {
                             returnFlag = false;
                         }

@@ -472,7 +472,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                                 // the fixed point are passed as the previous points.
                                 // AdjustLineSize then has a direction if the drag collapses onto
                                 // the base.
-                                if (i_resizePosition == DtResizeHandleType.LineStart)
+                                if (i_resizePosition == DtResizeHandleType.Start)
                                 {
                                     pt1 = lineDrawingInfo.EndLinePoint;
                                     ptBase = lineDrawingInfo.EndLinePoint;
@@ -480,7 +480,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                                 }
                                 pt = AdjustLineSize(i_ptPosition, pt1, pt2, ptBase, lineDrawingInfo.MinimumAnnotationSize);
 
-                                if (i_resizePosition == DtResizeHandleType.LineStart)
+                                if (i_resizePosition == DtResizeHandleType.Start)
                                 {
                                     lineDrawingInfo.StartLinePoint = pt;
                                 }
@@ -665,7 +665,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                         }
                         else
                         {
-                            object lineType = CDtDefaultValueUtility.GetAnnotationDefaultSetting().GetDefaultValue(io_drawingInfo.AnnotationType, AnnotationPropertyType.LineType);
+                            object lineType = CDtDefaultValueUtility.GetAnnotationDefaultSetting().GetDefaultValue(io_drawingInfo.AnnotationType, AnnotationPropertyType.LineStyle);
                             if (lineType != null)
                             {
                                 io_drawingInfo.ShapeSettings.LineType = (LineTypes)lineType;
@@ -1613,26 +1613,26 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                 switch (i_resizeHandleType)
                 {
                     // 左上
-                    case DtResizeHandleType.TopLeft:
+                    case DtResizeHandleType.LeftTop:
                         rcResize.X = i_ptPosition.X;
                         rcResize.Y = i_ptPosition.Y;
                         break;
                     // 左下・左中
-                    case DtResizeHandleType.BottomLeft:
-                    case DtResizeHandleType.Left:
+                    case DtResizeHandleType.LeftBottom:
+                    case DtResizeHandleType.LeftCenter:
                         rcResize.X = i_ptPosition.X;
                         rcResize.Y = i_rect.Y;
                         break;
                     // 右上・上中
-                    case DtResizeHandleType.TopRight:
-                    case DtResizeHandleType.Top:
+                    case DtResizeHandleType.RightTop:
+                    case DtResizeHandleType.TopCenter:
                         rcResize.X = i_rect.X;
                         rcResize.Y = i_ptPosition.Y;
                         break;
                     // 右下・右中・下中
-                    case DtResizeHandleType.BottomRight:
-                    case DtResizeHandleType.Right:
-                    case DtResizeHandleType.Bottom:
+                    case DtResizeHandleType.RightBottom:
+                    case DtResizeHandleType.RightCenter:
+                    case DtResizeHandleType.BottomCenter:
                         rcResize.X = i_rect.X;
                         rcResize.Y = i_rect.Y;
                         break;
@@ -1674,25 +1674,25 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                 switch (i_resizeHandleType)
                 {
                     // 流用
-                    case DtResizeHandleType.TopLeft:
-                    case DtResizeHandleType.Top:
+                    case DtResizeHandleType.LeftTop:
+                    case DtResizeHandleType.TopCenter:
                         rcResize.X = i_rect.Right - i_resizeWidth;
                         rcResize.Y = i_ptPosition.Y;
                         break;
                     // 流用
-                    case DtResizeHandleType.BottomLeft:
-                    case DtResizeHandleType.Left:
-                    case DtResizeHandleType.Bottom:
+                    case DtResizeHandleType.LeftBottom:
+                    case DtResizeHandleType.LeftCenter:
+                    case DtResizeHandleType.BottomCenter:
                         rcResize.X = i_rect.Right - i_resizeWidth;
                         rcResize.Y = i_rect.Y;
                         break;
-                    case DtResizeHandleType.TopRight:
+                    case DtResizeHandleType.RightTop:
                         rcResize.X = i_ptPosition.X - i_resizeWidth;
                         rcResize.Y = i_ptPosition.Y;
                         break;
                     // 流用
-                    case DtResizeHandleType.BottomRight:
-                    case DtResizeHandleType.Right:
+                    case DtResizeHandleType.RightBottom:
+                    case DtResizeHandleType.RightCenter:
                         rcResize.X = i_ptPosition.X - i_resizeWidth;
                         rcResize.Y = i_rect.Y;
                         break;
@@ -1734,24 +1734,24 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                 switch (i_resizeHandleType)
                 {
                     // 流用
-                    case DtResizeHandleType.TopLeft:
-                    case DtResizeHandleType.Top:
-                    case DtResizeHandleType.Left:
+                    case DtResizeHandleType.LeftTop:
+                    case DtResizeHandleType.TopCenter:
+                    case DtResizeHandleType.LeftCenter:
                         rcResize.X = i_rect.Right - i_resizeWidth;
                         rcResize.Y = i_rect.Bottom - i_resizeHeight;
                         break;
                     // 流用
-                    case DtResizeHandleType.BottomLeft:
-                    case DtResizeHandleType.Bottom:
+                    case DtResizeHandleType.LeftBottom:
+                    case DtResizeHandleType.BottomCenter:
                         rcResize.X = i_rect.Right - i_resizeWidth;
                         rcResize.Y = i_ptPosition.Y - i_resizeHeight;
                         break;
-                    case DtResizeHandleType.TopRight:
-                    case DtResizeHandleType.Right:
+                    case DtResizeHandleType.RightTop:
+                    case DtResizeHandleType.RightCenter:
                         rcResize.X = i_ptPosition.X - i_resizeWidth;
                         rcResize.Y = i_rect.Bottom - i_resizeHeight;
                         break;
-                    case DtResizeHandleType.BottomRight:
+                    case DtResizeHandleType.RightBottom:
                         rcResize.X = i_ptPosition.X - i_resizeWidth;
                         rcResize.Y = i_ptPosition.Y - i_resizeHeight;
                         break;
@@ -1793,24 +1793,24 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                 switch (i_resizeHandleType)
                 {
                     // 流用
-                    case DtResizeHandleType.TopLeft:
-                    case DtResizeHandleType.Left:
+                    case DtResizeHandleType.LeftTop:
+                    case DtResizeHandleType.LeftCenter:
                         rcResize.X = i_ptPosition.X;
                         rcResize.Y = i_rect.Bottom - i_resizeHeight;
                         break;
-                    case DtResizeHandleType.BottomLeft:
+                    case DtResizeHandleType.LeftBottom:
                         rcResize.X = i_ptPosition.X;
                         rcResize.Y = i_ptPosition.Y - i_resizeHeight;
                         break;
-                    case DtResizeHandleType.TopRight:
-                    case DtResizeHandleType.Top:
-                    case DtResizeHandleType.Right:
+                    case DtResizeHandleType.RightTop:
+                    case DtResizeHandleType.TopCenter:
+                    case DtResizeHandleType.RightCenter:
                         rcResize.X = i_rect.Left;
                         rcResize.Y = i_rect.Bottom - i_resizeHeight;
                         break;
                     // 流用
-                    case DtResizeHandleType.BottomRight:
-                    case DtResizeHandleType.Bottom:
+                    case DtResizeHandleType.RightBottom:
+                    case DtResizeHandleType.BottomCenter:
                         rcResize.X = i_rect.Left;
                         rcResize.Y = i_ptPosition.Y - i_resizeHeight;
                         break;
@@ -1882,27 +1882,27 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                 switch (i_resizeHandleType)
                 {
                     // 流用
-                    case DtResizeHandleType.TopLeft:
-                    case DtResizeHandleType.Top:
-                    case DtResizeHandleType.Left:
+                    case DtResizeHandleType.LeftTop:
+                    case DtResizeHandleType.TopCenter:
+                    case DtResizeHandleType.LeftCenter:
                         mustResizePoint = new Point(rcBeforeResize.Right - size.Width, rcBeforeResize.Bottom - size.Height);
                         toMoveSupportPoint = rcBeforeResize.BottomRight;
 
                         break;
-                    case DtResizeHandleType.BottomLeft:
+                    case DtResizeHandleType.LeftBottom:
                         mustResizePoint = new Point(rcBeforeResize.Right - size.Width, rcBeforeResize.Top+ size.Height);
                         toMoveSupportPoint = rcBeforeResize.TopRight;
 
                         break;
-                    case DtResizeHandleType.TopRight:
+                    case DtResizeHandleType.RightTop:
                         mustResizePoint = new Point(rcBeforeResize.Left + size.Width, rcBeforeResize.Bottom - size.Height);
                         toMoveSupportPoint = rcBeforeResize.BottomLeft;
 
                         break;
                     // 流用
-                    case DtResizeHandleType.BottomRight:
-                    case DtResizeHandleType.Right:
-                    case DtResizeHandleType.Bottom:
+                    case DtResizeHandleType.RightBottom:
+                    case DtResizeHandleType.RightCenter:
+                    case DtResizeHandleType.BottomCenter:
                         mustResizePoint = new Point(rcBeforeResize.Left + size.Width, rcBeforeResize.Top + size.Height);
                         toMoveSupportPoint = rcBeforeResize.TopLeft;
 
@@ -1978,45 +1978,45 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                 switch (i_resizeHandleType)
                 {
                     // 左上
-                    case DtResizeHandleType.TopLeft:
+                    case DtResizeHandleType.LeftTop:
                         leftTop = i_ptPosition;
                         rightBottom = i_rect.BottomRight;
                         break;
                     // 左下
-                    case DtResizeHandleType.BottomLeft:
+                    case DtResizeHandleType.LeftBottom:
                         leftTop = i_ptPosition;
                         rightBottom = i_rect.TopRight;
                         break;
                     // 右上
-                    case DtResizeHandleType.TopRight:
+                    case DtResizeHandleType.RightTop:
                         leftTop = i_ptPosition;
                         rightBottom = i_rect.BottomLeft;
                         break;
                     // 右下
-                    case DtResizeHandleType.BottomRight:
+                    case DtResizeHandleType.RightBottom:
                         leftTop = i_ptPosition;
                         rightBottom = i_rect.TopLeft;
                         break;
                     // 左
-                    case DtResizeHandleType.Left:
+                    case DtResizeHandleType.LeftCenter:
                         leftTop.X = i_ptPosition.X;
                         leftTop.Y = i_rect.Y;
                         rightBottom = i_rect.BottomRight;
                         break;
                     // 上
-                    case DtResizeHandleType.Top:
+                    case DtResizeHandleType.TopCenter:
                         leftTop.X = i_rect.X;
                         leftTop.Y = i_ptPosition.Y;
                         rightBottom = i_rect.BottomRight;
                         break;
                     // 右
-                    case DtResizeHandleType.Right:
+                    case DtResizeHandleType.RightCenter:
                         leftTop.X = i_ptPosition.X;
                         leftTop.Y = i_rect.Y;
                         rightBottom = i_rect.BottomLeft;
                         break;
                     // 下
-                    case DtResizeHandleType.Bottom:
+                    case DtResizeHandleType.BottomCenter:
                         leftTop.X = i_rect.X;
                         leftTop.Y = i_ptPosition.Y;
                         rightBottom = i_rect.TopRight;
@@ -2060,14 +2060,14 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                 // measured text box size is used as given at every angle.
                 switch (i_resizePosition)
                 {
-                    case DtResizeHandleType.TopLeft:
-                    case DtResizeHandleType.Top:
-                    case DtResizeHandleType.TopRight:
-                    case DtResizeHandleType.Right:
-                    case DtResizeHandleType.BottomRight:
-                    case DtResizeHandleType.Bottom:
-                    case DtResizeHandleType.BottomLeft:
-                    case DtResizeHandleType.Left:
+                    case DtResizeHandleType.LeftTop:
+                    case DtResizeHandleType.TopCenter:
+                    case DtResizeHandleType.RightTop:
+                    case DtResizeHandleType.RightCenter:
+                    case DtResizeHandleType.RightBottom:
+                    case DtResizeHandleType.BottomCenter:
+                    case DtResizeHandleType.LeftBottom:
+                    case DtResizeHandleType.LeftCenter:
                         // リサイズ対象の大きさ取得
                         CDtAbstractAnnotationDrawingInfo drawingInfo = io_drawingInfo;
 

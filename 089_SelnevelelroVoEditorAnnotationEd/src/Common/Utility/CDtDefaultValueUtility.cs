@@ -292,7 +292,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                 // The cast unboxes whatever the store holds, so every annotation type passed here
                 // needs a boxed double LineThickness default. It is read even when the line type
                 // is None, where only zero is written.
-                double annotationDefaultLineThickness = (double)getAnnotationDefaultValue(io_annotationInfo.AnnotationType, AnnotationPropertyType.LineThickness);
+                double annotationDefaultLineThickness = (double)getAnnotationDefaultValue(io_annotationInfo.AnnotationType, AnnotationPropertyType.LineWidth);
 
                 // ライン有り（予約値以外）の場合
                 if (io_annotationInfo.ShapeSettings.LineType != LineTypes.None)
@@ -322,7 +322,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                     else
                     {
                         // その他の形状タイプは、たまたま含まれていた場合も対処する
-                        if (i_annotationPropertyType == AnnotationPropertyType.LineType)
+                        if (i_annotationPropertyType == AnnotationPropertyType.LineStyle)
                         {
                             // For other types the width is corrected only while LineType is the
                             // property being applied. isDefaultSetLineStyle stays false here, so a
@@ -362,7 +362,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                     // Default line from getting the 0.25 minimum.
                     if (io_annotationInfo.ShapeSettings.LineType == LineTypes.Default)
                     {
-                        object saveDefault = getAnnotationDefaultValue(io_annotationInfo.AnnotationType, AnnotationPropertyType.LineType);
+                        object saveDefault = getAnnotationDefaultValue(io_annotationInfo.AnnotationType, AnnotationPropertyType.LineStyle);
                         // If the store has no LineType default, the line type stays Default.
                         if (saveDefault != null)
                         {
@@ -542,13 +542,13 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
 
             AnnotationPropertyType fontSizeType = AnnotationPropertyType.FontSize;
 
-            AnnotationPropertyType isBoldType = AnnotationPropertyType.IsBold;
+            AnnotationPropertyType isBoldType = AnnotationPropertyType.Bold;
 
-            AnnotationPropertyType isItalicType = AnnotationPropertyType.IsItalic;
+            AnnotationPropertyType isItalicType = AnnotationPropertyType.Italic;
 
-            AnnotationPropertyType isUnderlineType = AnnotationPropertyType.IsUnderline;
+            AnnotationPropertyType isUnderlineType = AnnotationPropertyType.Underline;
 
-            AnnotationPropertyType isStrikethroughType = AnnotationPropertyType.IsStrikethrough;
+            AnnotationPropertyType isStrikethroughType = AnnotationPropertyType.Strikethrough;
 
             AnnotationPropertyType fontColorType = AnnotationPropertyType.FontColor;
 
@@ -704,19 +704,19 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
 
             AnnotationPropertyType fontSizeType = AnnotationPropertyType.FontSize;
 
-            AnnotationPropertyType isBoldType = AnnotationPropertyType.IsBold;
+            AnnotationPropertyType isBoldType = AnnotationPropertyType.Bold;
 
-            AnnotationPropertyType isItalicType = AnnotationPropertyType.IsItalic;
+            AnnotationPropertyType isItalicType = AnnotationPropertyType.Italic;
 
-            AnnotationPropertyType isUnderlineType = AnnotationPropertyType.IsUnderline;
+            AnnotationPropertyType isUnderlineType = AnnotationPropertyType.Underline;
 
-            AnnotationPropertyType isStrikethroughType = AnnotationPropertyType.IsStrikethrough;
+            AnnotationPropertyType isStrikethroughType = AnnotationPropertyType.Strikethrough;
 
             AnnotationPropertyType fontColorType = AnnotationPropertyType.FontColor;
 
-            AnnotationPropertyType transparencyType = AnnotationPropertyType.Transparency;
+            AnnotationPropertyType transparencyType = AnnotationPropertyType.Transparent;
 
-            AnnotationPropertyType alignmentType = AnnotationPropertyType.Alignment;
+            AnnotationPropertyType alignmentType = AnnotationPropertyType.TextAlignment;
 
             if (annotationType == AnnotationTypes.ManuscriptText)
             {
@@ -946,7 +946,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                                 freeTextAnnotationInfo.BorderlineStyle = LineTypes.None;
                             }
 
-                            SolidColorBrush styleColor = (SolidColorBrush)getAnnotationDefaultValue(io_annotationInfo.AppAnnotationType, AnnotationPropertyType.StrokeColor);
+                            SolidColorBrush styleColor = (SolidColorBrush)getAnnotationDefaultValue(io_annotationInfo.AppAnnotationType, AnnotationPropertyType.LineColor);
                             freeTextAnnotationInfo.StrokeColor24Bit = CDtDataConvertCommon.ConvertToRGBColor(styleColor);
                             freeTextAnnotationInfo.TransStroke = CDtDataConvertCommon.ConvertToTransparency(styleColor);
                         }
@@ -966,7 +966,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                             if (calloutAnnotationInfo.BorderlineStyle == LineTypes.None)
                             {
                                 // 線を引かない場合は色と透過もデフォルトに制御
-                                SolidColorBrush styleColor = (SolidColorBrush)getAnnotationDefaultValue(io_annotationInfo.AppAnnotationType, AnnotationPropertyType.StrokeColor);
+                                SolidColorBrush styleColor = (SolidColorBrush)getAnnotationDefaultValue(io_annotationInfo.AppAnnotationType, AnnotationPropertyType.LineColor);
                                 calloutAnnotationInfo.StrokeColor24Bit = CDtDataConvertCommon.ConvertToRGBColor(styleColor);
                                 calloutAnnotationInfo.TransStroke = CDtDataConvertCommon.ConvertToTransparency(styleColor);
                             }
@@ -991,7 +991,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                             if (lineAnnotationInfo.LineStyle == LineTypes.None)
                             {
                                 // 線を引かない場合は色と透過もデフォルトに制御
-                                SolidColorBrush styleColor = (SolidColorBrush)getAnnotationDefaultValue(io_annotationInfo.AppAnnotationType, AnnotationPropertyType.StrokeColor);
+                                SolidColorBrush styleColor = (SolidColorBrush)getAnnotationDefaultValue(io_annotationInfo.AppAnnotationType, AnnotationPropertyType.LineColor);
                                 lineAnnotationInfo.LineStrokeColor24Bit = CDtDataConvertCommon.ConvertToRGBColor(styleColor);
                                 lineAnnotationInfo.TransLineStroke = CDtDataConvertCommon.ConvertToTransparency(styleColor);
                             }
@@ -1014,7 +1014,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                             if (polylineAnnotationInfo.LineStyle == LineTypes.None)
                             {
                                 // 線を引かない場合は色と透過もデフォルトに制御
-                                SolidColorBrush styleColor = (SolidColorBrush)getAnnotationDefaultValue(io_annotationInfo.AppAnnotationType, AnnotationPropertyType.StrokeColor);
+                                SolidColorBrush styleColor = (SolidColorBrush)getAnnotationDefaultValue(io_annotationInfo.AppAnnotationType, AnnotationPropertyType.LineColor);
                                 polylineAnnotationInfo.LineStrokeColor24Bit = CDtDataConvertCommon.ConvertToRGBColor(styleColor);
                                 polylineAnnotationInfo.TransLineStroke = CDtDataConvertCommon.ConvertToTransparency(styleColor);
                             }
@@ -1043,7 +1043,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                             {
                                 squareAnnotationInfo.BorderlineStyle = LineTypes.None;
 
-                                SolidColorBrush styleColor = (SolidColorBrush)getAnnotationDefaultValue(io_annotationInfo.AppAnnotationType, AnnotationPropertyType.StrokeColor);
+                                SolidColorBrush styleColor = (SolidColorBrush)getAnnotationDefaultValue(io_annotationInfo.AppAnnotationType, AnnotationPropertyType.LineColor);
                                 squareAnnotationInfo.StrokeColor24Bit = CDtDataConvertCommon.ConvertToRGBColor(styleColor);
                                 squareAnnotationInfo.TransStroke = CDtDataConvertCommon.ConvertToTransparency(styleColor);
                             }
@@ -1052,7 +1052,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                                 if (squareAnnotationInfo.BorderlineStyle == LineTypes.None)
                                 {
                                     // 線を引かない場合は色と透過もデフォルトに制御
-                                    SolidColorBrush styleColor = (SolidColorBrush)getAnnotationDefaultValue(io_annotationInfo.AppAnnotationType, AnnotationPropertyType.StrokeColor);
+                                    SolidColorBrush styleColor = (SolidColorBrush)getAnnotationDefaultValue(io_annotationInfo.AppAnnotationType, AnnotationPropertyType.LineColor);
                                     squareAnnotationInfo.StrokeColor24Bit = CDtDataConvertCommon.ConvertToRGBColor(styleColor);
                                     squareAnnotationInfo.TransStroke = CDtDataConvertCommon.ConvertToTransparency(styleColor);
                                 }
@@ -1077,7 +1077,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                             {
                                 polygonAnnotationInfo.BorderlineStyle = LineTypes.None;
 
-                                SolidColorBrush styleColor = (SolidColorBrush)getAnnotationDefaultValue(io_annotationInfo.AppAnnotationType, AnnotationPropertyType.StrokeColor);
+                                SolidColorBrush styleColor = (SolidColorBrush)getAnnotationDefaultValue(io_annotationInfo.AppAnnotationType, AnnotationPropertyType.LineColor);
                                 polygonAnnotationInfo.StrokeColor24Bit = CDtDataConvertCommon.ConvertToRGBColor(styleColor);
                                 polygonAnnotationInfo.TransStroke = CDtDataConvertCommon.ConvertToTransparency(styleColor);
                             }
@@ -1086,7 +1086,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                                 if (polygonAnnotationInfo.BorderlineStyle == LineTypes.None)
                                 {
                                     // 線を引かない場合は色と透過もデフォルトに制御
-                                    SolidColorBrush styleColor = (SolidColorBrush)getAnnotationDefaultValue(io_annotationInfo.AppAnnotationType, AnnotationPropertyType.StrokeColor);
+                                    SolidColorBrush styleColor = (SolidColorBrush)getAnnotationDefaultValue(io_annotationInfo.AppAnnotationType, AnnotationPropertyType.LineColor);
                                     polygonAnnotationInfo.StrokeColor24Bit = CDtDataConvertCommon.ConvertToRGBColor(styleColor);
                                     polygonAnnotationInfo.TransStroke = CDtDataConvertCommon.ConvertToTransparency(styleColor);
                                 }
@@ -1113,7 +1113,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                             {
                                 circleAnnotationInfo.BorderlineStyle = LineTypes.None;
 
-                                SolidColorBrush styleColor = (SolidColorBrush)getAnnotationDefaultValue(io_annotationInfo.AppAnnotationType, AnnotationPropertyType.StrokeColor);
+                                SolidColorBrush styleColor = (SolidColorBrush)getAnnotationDefaultValue(io_annotationInfo.AppAnnotationType, AnnotationPropertyType.LineColor);
                                 circleAnnotationInfo.StrokeColor24Bit = CDtDataConvertCommon.ConvertToRGBColor(styleColor);
                                 circleAnnotationInfo.TransStroke = CDtDataConvertCommon.ConvertToTransparency(styleColor);
                             }
@@ -1122,7 +1122,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                                 if (circleAnnotationInfo.BorderlineStyle == LineTypes.None)
                                 {
                                     // 線を引かない場合は色と透過もデフォルトに制御
-                                    SolidColorBrush styleColor = (SolidColorBrush)getAnnotationDefaultValue(io_annotationInfo.AppAnnotationType, AnnotationPropertyType.StrokeColor);
+                                    SolidColorBrush styleColor = (SolidColorBrush)getAnnotationDefaultValue(io_annotationInfo.AppAnnotationType, AnnotationPropertyType.LineColor);
                                     circleAnnotationInfo.StrokeColor24Bit = CDtDataConvertCommon.ConvertToRGBColor(styleColor);
                                     circleAnnotationInfo.TransStroke = CDtDataConvertCommon.ConvertToTransparency(styleColor);
                                 }
@@ -1146,7 +1146,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                             if (inkAnnotationInfo.LineStyle == LineTypes.None)
                             {
                                 // 線を引かない場合は色と透過もデフォルトに制御
-                                SolidColorBrush styleColor = (SolidColorBrush)getAnnotationDefaultValue(io_annotationInfo.AppAnnotationType, AnnotationPropertyType.StrokeColor);
+                                SolidColorBrush styleColor = (SolidColorBrush)getAnnotationDefaultValue(io_annotationInfo.AppAnnotationType, AnnotationPropertyType.LineColor);
                                 inkAnnotationInfo.LineStrokeColor24Bit = CDtDataConvertCommon.ConvertToRGBColor(styleColor);
                                 inkAnnotationInfo.TransLineStroke = CDtDataConvertCommon.ConvertToTransparency(styleColor);
                             }
@@ -1177,7 +1177,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
             // own types, so at most one of them changes the info: Freehand goes through the figure
             // helper, Line and Polyline through the line helper. Casting a null default gives a
             // null brush, and any other stored type throws.
-            SolidColorBrush defStrokeBrush = (SolidColorBrush)getAnnotationDefaultValue(io_annotationInfo.AppAnnotationType, AnnotationPropertyType.StrokeColor);
+            SolidColorBrush defStrokeBrush = (SolidColorBrush)getAnnotationDefaultValue(io_annotationInfo.AppAnnotationType, AnnotationPropertyType.LineColor);
             SolidColorBrush defFillBrush = (SolidColorBrush)getAnnotationDefaultValue(io_annotationInfo.AppAnnotationType, AnnotationPropertyType.FillColor);
 
             replaceInvalidFigureInfo(io_annotationInfo, defStrokeBrush, defFillBrush);

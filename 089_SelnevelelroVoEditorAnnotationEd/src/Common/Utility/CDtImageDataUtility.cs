@@ -9,6 +9,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
     using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
     using Selnevel.elroVo.Editor.Annotation.FileControl;
     using Selnevel.elroVo.Editor.Annotation.FileControl.AnnotationSettings;
+    using CDtDefines = Selnevel.elroVo.Editor.Annotation.Editor.CDtDefines;
 
     /// <summary>
     /// スタンプ系アノテーションで使用する画像(申告画像、電子印鑑画像等)に関する業務データに対するユーティリティクラス。(static)

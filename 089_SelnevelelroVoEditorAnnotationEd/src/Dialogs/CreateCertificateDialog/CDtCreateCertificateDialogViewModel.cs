@@ -5,6 +5,7 @@ using System.Windows;
 using System.Windows.Input;
 using Selnevel.elroVo.CommonUI.MVVMToolKit.Command;
 using Selnevel.elroVo.DocumentModel.DesktopDocumentModel;
+using Selnevel.elroVo.Editor.Integrate.Editor.Common;
 
 namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.CreateCertificateDialog
 {

@@ -23,6 +23,7 @@ using Selnevel.elroVo.Editor.Integrate.Editor.Common;
 
 namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageSignatureDialog
 {
+    using Image = System.Windows.Controls.Image;
     /// <summary>
     /// 電子印鑑編集ダイアログ M1.2.3.3
     /// </summary>

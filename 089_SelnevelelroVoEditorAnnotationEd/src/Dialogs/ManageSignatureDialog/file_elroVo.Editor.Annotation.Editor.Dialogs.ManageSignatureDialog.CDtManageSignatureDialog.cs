@@ -30,6 +30,7 @@ using Selnevel.elroVo.Library.UI;
 
 namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageSignatureDialog
 {
+    using Image = System.Windows.Controls.Image;
     /// <summary>
     /// ManageSignatureDialogクラス
     /// </summary>

@@ -22,7 +22,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
         public CDtBitmapStampViewModel()
         {
             // Marks this view model as the bitmap kind for the shared base class.
-            this.StampType = StampTypes.DT_STAMPTYPE_BITMAP;
+            this.StampType = StampTypes.ImageStamp;
         }
 
         /// <summary>

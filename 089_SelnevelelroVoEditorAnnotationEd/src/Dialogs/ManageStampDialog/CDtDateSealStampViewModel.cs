@@ -110,7 +110,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
             this.IgnoreNotifyUpdatePreview = true;
 
             // スタンプ機能の種類を初期化
-            this.StampType = StampTypes.Date;
+            this.StampType = StampTypes.DateSealStamp;
 
             // スタンプのサイズを変更されるようにする
             this.CanEditStampSize = true;

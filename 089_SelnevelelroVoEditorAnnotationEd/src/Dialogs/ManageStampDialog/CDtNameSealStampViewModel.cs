@@ -134,7 +134,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
             this.IgnoreNotifyUpdatePreview = true;
 
             this.StampDirection = DtTextOrientation.Portrait;
-            this.StampType = StampTypes.NameSeal;
+            this.StampType = StampTypes.NameSealStamp;
 
             this.CanEditStampSize = false;
 

@@ -193,16 +193,16 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
             // A stamp type not listed here leaves the current view model unchanged.
             switch (i_stampType)
             {
-                case StampTypes.DateSeal:
+                case StampTypes.DateSealStamp:
                     this.CurrentViewModel = this.DateSealStampViewModel;
                     break;
-                case StampTypes.NameSeal:
+                case StampTypes.NameSealStamp:
                     this.CurrentViewModel = this.NameSealStampViewModel;
                     break;
                 case StampTypes.TextStamp:
                     this.CurrentViewModel = this.TextStampViewModel;
                     break;
-                case StampTypes.BitmapStamp:
+                case StampTypes.ImageStamp:
                     this.CurrentViewModel = this.BitmapStampViewMode;
                     break;
                 default:

@@ -141,7 +141,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
                 {
                     fontName = this.FindResource("GL_ANO_1003_0006") as string;
                 }
-                else if (i_viewModel.StampType == StampTypes.Text)
+                else if (i_viewModel.StampType == StampTypes.TextStamp)
                 {
                     if (i_viewModel.StampDirection == DtTextOrientation.Vertical)
                     {

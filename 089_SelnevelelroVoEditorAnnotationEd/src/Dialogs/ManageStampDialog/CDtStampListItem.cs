@@ -109,11 +109,11 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
                 {
                     // Each stamp type maps to its own resource key; a type not listed here leaves
                     // null, and no icon is shown.
-                    if (_stampData.StampType == StampTypes.Image)
+                    if (_stampData.StampType == StampTypes.ImageStamp)
                     {
                         typeImageSource = Application.Current.TryFindResource("StampListImageIcon") as ImageSource;
                     }
-                    else if (_stampData.StampType == StampTypes.Text)
+                    else if (_stampData.StampType == StampTypes.TextStamp)
                     {
                         typeImageSource = Application.Current.TryFindResource("StampListTextIcon") as ImageSource;
                     }

@@ -18,6 +18,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog {
     using System.Windows.Controls.Primitives;
     using System.Windows.Input;
     using System.Windows.Media;
+    using CDtDefines = Selnevel.elroVo.Editor.Annotation.Editor.CDtDefines;
 
     using static CDtStampDialogUtility;
 

@@ -223,7 +223,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
 			// Subscribed so that setting UseUpper, UseDate or UseLower creates the matching block
 			// view model on demand.
 			this.PropertyChanged += this.myPropertyChangedEventHandler;
-			this.StampType = StampTypes.Text;
+			this.StampType = StampTypes.TextStamp;
 			this.CanEditStampSize = true;
 			this.StampSizeVisibility = Visibility.Visible;
 			this.StampSizeDiameterVisibility = Visibility.Collapsed;

@@ -28,6 +28,7 @@ using Selnevel.elroVo.Library.UI;
 
 namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
 {
+    using Image = System.Windows.Controls.Image;
     /// <summary>
     /// ManegeStampDialog.xaml の相互作用ロジック
     /// </summary>
@@ -1015,7 +1016,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
                 this.PreviewArea.Dispatcher.BeginInvoke(new Action(this.PreviewArea.UpdateLayout));
             }
                 //イメージ
-            else if (stampData.StampType == FileControl.StampTypes.IMAGE)
+            else if (stampData.StampType == FileControl.StampTypes.ImageStamp)
             {
                 this.PreviewArea.Background = System.Windows.Media.Brushes.Gainsboro;
                 Image image = new Image();

@@ -29,6 +29,7 @@ using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 
 namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
 {
+    using Image = System.Windows.Controls.Image;
     /// <summary>
     /// スタンプ編集ダイアログ
     /// </summary>
@@ -269,7 +270,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
             this.NameTextStampRadioButton.IsChecked = false;
             this.TextStampRadioButton.IsChecked = false;
             this.ImageStampRadioButton.IsChecked = false;
-            this.m_stampDialogViewModel.SetCurrentViewModel(StampTypes.DATE_SEAL);
+            this.m_stampDialogViewModel.SetCurrentViewModel(StampTypes.DateSealStamp);
             this.m_stampDialogViewModel.TextStampViewModel.RoundRatio = this.m_roundRatio;
 
             // スタンプ設定情報をテキストスタンプ１に設定
@@ -600,7 +601,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
                 StampTypes type = i_editStamp.StampType;
                 // Stamps that are neither horizontal text, vertical text nor image leave
                 // isPreparationSuccess false and end in the ArgumentException below.
-                if (type.Equals(StampTypes.IMAGE))
+                if (type.Equals(StampTypes.ImageStamp))
                 {
                     var imageSettings = new CDtImageAnnotationSettings(AnnotationTypes.IMAGE);
                     isPreparationSuccess = CDtUserStampDataUtility.ReflectImageStampData(i_editStamp, false, false, this.m_temporaryPath, imageSettings);
@@ -628,16 +629,16 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
                 // Unlike Editing mode, the image radio is enabled again here for an image stamp.
                 switch (type)
                 {
-                    case StampTypes.DATE_SEAL:
+                    case StampTypes.DateSealStamp:
                         this.DateTextStampRadioButton.IsEnabled = true;
                         break;
-                    case StampTypes.NAME_SEAL:
+                    case StampTypes.NameSealStamp:
                         this.NameTextStampRadioButton.IsEnabled = true;
                         break;
-                    case StampTypes.TEXT:
+                    case StampTypes.TextStamp:
                         this.TextStampRadioButton.IsEnabled = true;
                         break;
-                    case StampTypes.IMAGE:
+                    case StampTypes.ImageStamp:
                         this.ImageStampRadioButton.IsEnabled = true;
                         break;
                     default:
@@ -646,10 +647,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
 
                 // The radio buttons follow the saved stamp's StampType, not the settings rebuilt
                 // above.
-                this.DateTextStampRadioButton.IsChecked = m_beforeStampData.StampType == StampTypes.DATE_SEAL;
-                this.NameTextStampRadioButton.IsChecked = m_beforeStampData.StampType == StampTypes.NAME_SEAL;
-                this.TextStampRadioButton.IsChecked = m_beforeStampData.StampType == StampTypes.TEXT;
-                this.ImageStampRadioButton.IsChecked = m_beforeStampData.StampType == StampTypes.IMAGE;
+                this.DateTextStampRadioButton.IsChecked = m_beforeStampData.StampType == StampTypes.DateSealStamp;
+                this.NameTextStampRadioButton.IsChecked = m_beforeStampData.StampType == StampTypes.NameSealStamp;
+                this.TextStampRadioButton.IsChecked = m_beforeStampData.StampType == StampTypes.TextStamp;
+                this.ImageStampRadioButton.IsChecked = m_beforeStampData.StampType == StampTypes.ImageStamp;
                 this.m_stampDialogViewModel.SetCurrentViewModel(m_beforeStampData.StampType);
                 this.m_stampDialogViewModel.CurrentViewModel.RoundRatio = roundRatio;
 
@@ -944,15 +945,15 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
             // StatmpTypeの設定（テキスト or 日付印 or 指名印）
             if (this.TextStampRadioButton.IsChecked == true)
             {
-                io_stampData.StampType = StampTypes.TEXT;
+                io_stampData.StampType = StampTypes.TextStamp;
             }
             else if (this.DateTextStampRadioButton.IsChecked == true)
             {
-                io_stampData.StampType = StampTypes.DATE_SEAL;
+                io_stampData.StampType = StampTypes.DateSealStamp;
             }
             else if (this.NameTextStampRadioButton.IsChecked == true)
             {
-                io_stampData.StampType = StampTypes.NAME_SEAL;
+                io_stampData.StampType = StampTypes.NameSealStamp;
             }
 
             // 不透明度の設定
@@ -1118,7 +1119,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
             decimal opacity;
 
             // StampTypeの設定
-            io_stampData.StampType = StampTypes.IMAGE;
+            io_stampData.StampType = StampTypes.ImageStamp;
 
             // ImageSourceの設定
             io_stampData.ImageSource = m_stampDialogViewModel.BitmapStampViewMode.ImageFilePath;
@@ -1268,7 +1269,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
             CDtTextStampAnnotationSettings data = null;
 
             // 画像スタンプ以外の場合のみ作成する
-            if (this.m_stampDialogViewModel.CurrentViewModel.StampType != StampTypes.IMAGE)
+            if (this.m_stampDialogViewModel.CurrentViewModel.StampType != StampTypes.ImageStamp)
             {
                 // The annotation type follows the current direction when the settings are built
                 // fresh. EditingAndSave keeps the type of the settings loaded during preparation.
@@ -1514,13 +1515,13 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
             // becoming the stamp name. Image stamps get an empty string.
             switch (m_stampDialogViewModel.CurrentViewModel.StampType)
             {
-                case StampTypes.DATE_SEAL:
+                case StampTypes.DateSealStamp:
                     defaultSample = FindResource("GL_ANO_1003_0004") as string;
                     break;
-                case StampTypes.NAME_SEAL:
+                case StampTypes.NameSealStamp:
                     defaultSample = FindResource("GL_ANO_1003_0007") as string;
                     break;
-                case StampTypes.TEXT:
+                case StampTypes.TextStamp:
                     if (m_stampDialogViewModel.CurrentViewModel.StampDirection == DtTextOrientation.Horizontal)
                     {
                         defaultSample = FindResource("GL_ANO_1003_0001") as string;
@@ -1546,7 +1547,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
             // Name seals have no lower sample, and getStampName does not read their lower text.
             switch (m_stampDialogViewModel.CurrentViewModel.StampType)
             {
-                case StampTypes.TEXT:
+                case StampTypes.TextStamp:
                     if (m_stampDialogViewModel.CurrentViewModel.StampDirection == DtTextOrientation.Horizontal)
                     {
                         defaultSample = FindResource("GL_ANO_1003_0002") as string;
@@ -1556,7 +1557,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
                         defaultSample = FindResource("GL_ANO_1003_0010") as string;
                     }
                     break;
-                case StampTypes.DATE_SEAL:
+                case StampTypes.DateSealStamp:
                     defaultSample = FindResource("GL_ANO_1003_0005") as string;
                     break;
             }
@@ -1574,13 +1575,13 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
 
             switch (this.m_stampDialogViewModel.CurrentViewModel.StampType)
             {
-                case StampTypes.TEXT:
+                case StampTypes.TextStamp:
                     result = this.EditText.ValidateSpinBoxValue();
                     break;
-                case StampTypes.DATE_SEAL:
+                case StampTypes.DateSealStamp:
                     result = this.EditDate.ValidateSpinBoxValue();
                     break;
-                case StampTypes.NAME_SEAL:
+                case StampTypes.NameSealStamp:
                     result = this.EditName.ValidateSpinBoxValue();
                     break;
                 default:
@@ -2464,9 +2465,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
             {
                 // 以下 テキスト、日付印、指名スタンプの場合のみ比較する
                 StampTypes stampType = i_editingStampData.StampType;
-                if (stampType.Equals(StampTypes.TEXT) ||
-                    stampType.Equals(StampTypes.DATE_SEAL) ||
-                    stampType.Equals(StampTypes.NAME_SEAL))
+                if (stampType.Equals(StampTypes.TextStamp) ||
+                    stampType.Equals(StampTypes.DateSealStamp) ||
+                    stampType.Equals(StampTypes.NameSealStamp))
                 {
                     // For text kinds, the block used flags and texts, the date data, opacity,
                     // frame type and per-block fonts are compared in that order, stopping at the
@@ -2552,7 +2553,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
                 // 以下 画像スタンプの場合のみ比較する
                 stampType = i_editingStampData.StampType;
                 // Image stamps compare only the image path and the opacity.
-                if (stampType.Equals(StampTypes.IMAGE))
+                if (stampType.Equals(StampTypes.ImageStamp))
                 {
                     // -- 使用する画像ファイル
                     result = !String.Equals(i_editingStampData.ImageSource, i_beforeStampData.ImageSource);

@@ -9,6 +9,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Annotation
     using System.Windows.Media;
 
     using Selnevel.elroVo.CommonUI.Controls;
+    using CDtDefines = Selnevel.elroVo.Editor.Annotation.Editor.CDtDefines;
 
     /// <summary>
     /// The class is the base class of the shape with an annotation .

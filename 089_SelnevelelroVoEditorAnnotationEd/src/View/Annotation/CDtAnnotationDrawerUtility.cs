@@ -17,6 +17,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Annotation
     using Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility;
     using Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation;
     using Selnevel.elroVo.Editor.Annotation.FileControl.AnnotationSettings;
+    using CDtDefines = Selnevel.elroVo.Editor.Annotation.Editor.CDtDefines;
 
     /// <summary>
     ///     印影にアノテーションの描画に使用する各クラスのインスタンスを作成するためのユーティリティクラスです。

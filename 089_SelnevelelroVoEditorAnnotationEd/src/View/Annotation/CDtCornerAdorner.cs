@@ -14,6 +14,7 @@ using Selnevel.elroVo.Editor.Annotation.Editor.View.Annotation.Handle;
 
 namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Annotation
 {
+    using Image = System.Windows.Controls.Image;
     /// <summary>
     /// This class is adorner for Corner Keeping Area(IP-639).
     /// </summary>
@@ -482,10 +483,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Annotation
                 }
 
                 // Handle Setting.
-                m_topLeftThumb = this.BuildAdornerThumb(DtResizeHandleType.TopLeft, TOP_LEFT_SETTINGS);
-                m_topRightThumb = this.BuildAdornerThumb(DtResizeHandleType.TopRight, TOP_RIGHT_SETTINGS);
-                m_bottomLeftThumb = this.BuildAdornerThumb(DtResizeHandleType.BottomLeft, BOTTOM_LEFT_SETTINGS);
-                m_bottomRightThumb = this.BuildAdornerThumb(DtResizeHandleType.BottomRight, BOTTOM_RIGHT_SETTINGS);
+                m_topLeftThumb = this.BuildAdornerThumb(DtResizeHandleType.LeftTop, TOP_LEFT_SETTINGS);
+                m_topRightThumb = this.BuildAdornerThumb(DtResizeHandleType.RightTop, TOP_RIGHT_SETTINGS);
+                m_bottomLeftThumb = this.BuildAdornerThumb(DtResizeHandleType.LeftBottom, BOTTOM_LEFT_SETTINGS);
+                m_bottomRightThumb = this.BuildAdornerThumb(DtResizeHandleType.RightBottom, BOTTOM_RIGHT_SETTINGS);
 
                 // All four thumbs share the same handlers, and the sender tells which corner is
                 // being dragged.
@@ -594,28 +595,28 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Annotation
                 // Only the four corner types take capture. None and any other value do nothing.
                 switch (i_handleType)
                 {
-                    case DtResizeHandleType.TopLeft:
+                    case DtResizeHandleType.LeftTop:
                         if (m_topLeftThumb != null)
                         {
                             m_topLeftThumb.CaptureMouse();
                         }
                         break;
 
-                    case DtResizeHandleType.TopRight:
+                    case DtResizeHandleType.RightTop:
                         if (m_topRightThumb != null)
                         {
                             m_topRightThumb.CaptureMouse();
                         }
                         break;
 
-                    case DtResizeHandleType.BottomLeft:
+                    case DtResizeHandleType.LeftBottom:
                         if (m_bottomLeftThumb != null)
                         {
                             m_bottomLeftThumb.CaptureMouse();
                         }
                         break;
 
-                    case DtResizeHandleType.BottomRight:
+                    case DtResizeHandleType.RightBottom:
                         if (m_bottomRightThumb != null)
                         {
                             m_bottomRightThumb.CaptureMouse();
@@ -1265,10 +1266,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Annotation
                 // set at the first DragDelta, this is false before any movement.
                 switch (this.ResizingHandle)
                 {
-                    case DtResizeHandleType.TopLeft:
-                    case DtResizeHandleType.BottomLeft:
-                    case DtResizeHandleType.TopRight:
-                    case DtResizeHandleType.BottomRight:
+                    case DtResizeHandleType.LeftTop:
+                    case DtResizeHandleType.LeftBottom:
+                    case DtResizeHandleType.RightTop:
+                    case DtResizeHandleType.RightBottom:
                         isCornerResizing = true;
                         break;
                 }

@@ -102,16 +102,16 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Annotation
                                           new object[] { i_adornedElement, i_isOutsideLayoutArea, i_customStyle, i_defaultBorderStyle, i_activeBorderStyle, i_isBorderDraggable });
 
                 // 左
-                m_centerLeftThumb = BuildAdornerThumb(DtResizeHandleType.CenterLeft, CENTER_LEFT_SETTINGS);
+                m_centerLeftThumb = BuildAdornerThumb(DtResizeHandleType.LeftCenter, CENTER_LEFT_SETTINGS);
 
                 // 右
-                m_centerRightThumb = BuildAdornerThumb(DtResizeHandleType.CenterRight, CENTER_RIGHT_SETTINGS);
+                m_centerRightThumb = BuildAdornerThumb(DtResizeHandleType.RightCenter, CENTER_RIGHT_SETTINGS);
 
                 // 上
-                m_centerTopThumb = BuildAdornerThumb(DtResizeHandleType.CenterTop, CENTER_TOP_SETTINGS);
+                m_centerTopThumb = BuildAdornerThumb(DtResizeHandleType.TopCenter, CENTER_TOP_SETTINGS);
 
                 // 下
-                m_centerBottomThumb = BuildAdornerThumb(DtResizeHandleType.CenterBottom, CENTER_BOTTOM_SETTINGS);
+                m_centerBottomThumb = BuildAdornerThumb(DtResizeHandleType.BottomCenter, CENTER_BOTTOM_SETTINGS);
 
 
                 // All four edge thumbs share the adorner's drag handlers, so which handle is
@@ -154,16 +154,16 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Annotation
                 // them does nothing.
                 switch (i_handleType)
                 {
-                    case DtResizeHandleType.CenterLeft:
+                    case DtResizeHandleType.LeftCenter:
                         if (null != m_centerLeftThumb) { m_centerLeftThumb.CaptureMouse(); }
                         break;
-                    case DtResizeHandleType.CenterTop:
+                    case DtResizeHandleType.TopCenter:
                         if (null != m_centerTopThumb) { m_centerTopThumb.CaptureMouse(); }
                         break;
-                    case DtResizeHandleType.CenterRight:
+                    case DtResizeHandleType.RightCenter:
                         if (null != m_centerRightThumb) { m_centerRightThumb.CaptureMouse(); }
                         break;
-                    case DtResizeHandleType.CenterBottom:
+                    case DtResizeHandleType.BottomCenter:
                         if (null != m_centerBottomThumb) { m_centerBottomThumb.CaptureMouse(); }
                         break;
                     default:
@@ -333,25 +333,25 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Annotation
                     // 左
                     if (m_centerLeftThumb == null)
                     {
-                        m_centerLeftThumb = BuildAdornerThumb(DtResizeHandleType.CenterLeft, CENTER_LEFT_SETTINGS);
+                        m_centerLeftThumb = BuildAdornerThumb(DtResizeHandleType.LeftCenter, CENTER_LEFT_SETTINGS);
                         AddThumbDragEventHandler(m_centerLeftThumb, DragStartedEventHander, DragDeltaEventHander, DragCompletedEventHander);
                     }
                     // 右
                     if (m_centerRightThumb == null)
                     {
-                        m_centerRightThumb = BuildAdornerThumb(DtResizeHandleType.CenterRight, CENTER_RIGHT_SETTINGS);
+                        m_centerRightThumb = BuildAdornerThumb(DtResizeHandleType.RightCenter, CENTER_RIGHT_SETTINGS);
                         AddThumbDragEventHandler(m_centerRightThumb, DragStartedEventHander, DragDeltaEventHander, DragCompletedEventHander);
                     }
                     // 上
                     if (m_centerTopThumb == null)
                     {
-                        m_centerTopThumb = BuildAdornerThumb(DtResizeHandleType.CenterTop, CENTER_TOP_SETTINGS);
+                        m_centerTopThumb = BuildAdornerThumb(DtResizeHandleType.TopCenter, CENTER_TOP_SETTINGS);
                         AddThumbDragEventHandler(m_centerTopThumb, DragStartedEventHander, DragDeltaEventHander, DragCompletedEventHander);
                     }
                     // 下
                     if (m_centerBottomThumb == null)
                     {
-                        m_centerBottomThumb = BuildAdornerThumb(DtResizeHandleType.CenterBottom, CENTER_BOTTOM_SETTINGS);
+                        m_centerBottomThumb = BuildAdornerThumb(DtResizeHandleType.BottomCenter, CENTER_BOTTOM_SETTINGS);
                         AddThumbDragEventHandler(m_centerBottomThumb, DragStartedEventHander, DragDeltaEventHander, DragCompletedEventHander);
                     }
                 }

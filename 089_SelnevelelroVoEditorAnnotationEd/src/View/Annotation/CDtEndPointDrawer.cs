@@ -43,7 +43,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Annotation
                 // types but not for unlisted ones.
                 switch (i_lineEndType)
                 {
-                    case LineEndTypes.OpenArrow:
+                    case LineEndTypes.Allow:
                         geometry = createArrowEndPoint(i_drawingPoint, i_lineThickness, i_angle, i_settings.Length, false);
                         break;
 
@@ -59,11 +59,11 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Annotation
                         geometry = createSquareEndPoint(i_drawingPoint, i_lineThickness, i_angle, i_settings.Length);
                         break;
 
-                    case LineEndTypes.ReversedOpenArrow:
+                    case LineEndTypes.ReverseArrow:
                         geometry = createReverseArrowEndPoint(i_drawingPoint, i_lineThickness, i_angle, i_settings.Length, false);
                         break;
 
-                    case LineEndTypes.ReversedClosedArrow:
+                    case LineEndTypes.ReverseTriangle:
                         geometry = createReverseArrowEndPoint(i_drawingPoint, i_lineThickness, i_angle, i_settings.Length, true);
                         break;
 
@@ -71,7 +71,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Annotation
                         geometry = createSlashEndPoint(i_drawingPoint, i_lineThickness, i_angle, i_settings.Length);
                         break;
 
-                    case LineEndTypes.ClosedArrow:
+                    case LineEndTypes.Triangle:
                         geometry = createArrowEndPoint(i_drawingPoint, i_lineThickness, i_angle, i_settings.Length, true);
                         break;
 
@@ -108,7 +108,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Annotation
                 s_logger.LogFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "Argument = {0}, {1}, {2}, {3}, {4}", i_lineEndType, i_drawingPoint, i_endPointPen, i_angle, i_settings);
 
                 Geometry sourceGeometry = null;
-                if (i_lineEndType == LineEndTypes.OpenArrow || i_lineEndType == LineEndTypes.ClosedArrow)
+                if (i_lineEndType == LineEndTypes.Allow || i_lineEndType == LineEndTypes.Triangle)
                 {
                     // The arrow is always built closed and filled here. For both arrow types the
                     // cut-out is therefore the whole triangle, not the open two-stroke shape.

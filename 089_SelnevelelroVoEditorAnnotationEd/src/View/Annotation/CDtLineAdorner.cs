@@ -239,13 +239,13 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Annotation
 
                 switch (i_handleType)
                 {
-                    case DtResizeHandleType.HandleStartPoint:
+                    case DtResizeHandleType.Start:
                         if (m_startPointThumb != null)
                         {
                             m_startPointThumb.CaptureMouse();
                         }
                         break;
-                    case DtResizeHandleType.HandleEndPoint:
+                    case DtResizeHandleType.End:
                         if (m_endPointThumb != null)
                         {
                             m_endPointThumb.CaptureMouse();
@@ -541,7 +541,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Annotation
                     // re-arranges it, keeping its handlers and any drag in progress.
                     if (thisAdorner != null && thisAdorner.m_startPointThumb == null)
                     {
-                        DtResizeHandleType type = DtResizeHandleType.HandleStartPoint;
+                        DtResizeHandleType type = DtResizeHandleType.Start;
                         // Picks the style from the current edit limit, the same mapping
                         // ChangeThumbs uses for an existing thumb.
                         switch (thisAdorner.EditLimitState)
@@ -610,7 +610,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Annotation
                     // As with the start point, an existing end thumb is kept and only re-arranged.
                     if (thisAdorner != null && thisAdorner.m_endPointThumb == null)
                     {
-                        DtResizeHandleType type = DtResizeHandleType.HandleEndPoint;
+                        DtResizeHandleType type = DtResizeHandleType.End;
                         switch (thisAdorner.EditLimitState)
                         {
                             case DtAnnotationEditLimitState.None:

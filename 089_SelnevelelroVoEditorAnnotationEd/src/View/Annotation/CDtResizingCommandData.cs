@@ -31,7 +31,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Annotation
         #endregion
 
         /// <summary>インスタンスを初期化する。</summary>
-        private CDtResizingCommandData() : this(DtResizeHandleType.Unknown, 0, 0, 0, ModifierKeys.None) {
+        private CDtResizingCommandData() : this(DtResizeHandleType.None, 0, 0, 0, ModifierKeys.None) {
         }
 
         /// <summary>インスタンスを初期化する。</summary>

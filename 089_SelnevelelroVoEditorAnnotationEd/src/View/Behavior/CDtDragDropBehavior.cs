@@ -13,6 +13,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Behavior
     using Microsoft.Expression.Interactivity.Layout;
     using Selnevel.elroVo.CommonUI.Controls;
     using Selnevel.elroVo.Editor.Annotation.Editor.Common;
+    using CDtDefines = Selnevel.elroVo.Editor.Annotation.Editor.CDtDefines;
 
     /// <summary>
     /// ドラッグアンドドロップビヘイビア

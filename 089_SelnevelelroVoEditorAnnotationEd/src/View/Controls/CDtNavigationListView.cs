@@ -13,6 +13,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Controls
     using Selnevel.elroVo.CommonUI.Controls;
     using Selnevel.elroVo.Editor.Annotation.Editor.Common;
     using Selnevel.elroVo.Editor.Annotation.Editor.View.Behavior;
+    using CDtDefines = Selnevel.elroVo.Editor.Annotation.Editor.CDtDefines;
 
     /// <summary>
     /// Navigation list view

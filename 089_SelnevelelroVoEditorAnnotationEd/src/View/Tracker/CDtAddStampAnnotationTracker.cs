@@ -13,6 +13,7 @@ using Selnevel.elroVo.Editor.Annotation.FileControl.AnnotationSettings;
 
 namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Tracker
 {
+    using Image = System.Windows.Controls.Image;
     /// <summary>
     /// スタンプ系注釈の追加操作用のトラッカーの実装クラスです。
     /// </summary>

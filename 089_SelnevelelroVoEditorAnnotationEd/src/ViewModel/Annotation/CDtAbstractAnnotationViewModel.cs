@@ -1987,13 +1987,13 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                     switch (i_resizingHandle)
                     {
                         // 左上変更
-                        case DtResizeHandleType.TOP_LEFT:
+                        case DtResizeHandleType.LeftTop:
                         // 左下変更
-                        case DtResizeHandleType.BOTTOM_LEFT:
+                        case DtResizeHandleType.LeftBottom:
                         // 右上変更
-                        case DtResizeHandleType.TOP_RIGHT:
+                        case DtResizeHandleType.RightTop:
                         // 右下変更
-                        case DtResizeHandleType.BOTTOM_RIGHT:
+                        case DtResizeHandleType.RightBottom:
                             //回転角度が90°単位の場合のみ、Shiftキーの押下に応じてアスペクト比を考慮する
                             if (Math.Floor(m_drawingInfo.RotateAngle) % 90 == 0)
                             {
@@ -2163,7 +2163,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                 switch (i_resizeHandleType)
                 {
                     // 左上
-                    case DtResizeHandleType.TOP_LEFT:
+                    case DtResizeHandleType.LeftTop:
                         // x軸
                         // 縮小する分がresizable Areaの領域より右の場合は、最大縮小幅を最小サイズにする。
                         if (((l_curX + l_offsetLeft) < (i_resizableArea.X)))
@@ -2234,7 +2234,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                         break;
 
                     // 左下
-                    case DtResizeHandleType.BOTTOM_LEFT:
+                    case DtResizeHandleType.LeftBottom:
                         // x軸
                         // 縮小する分がresizable Areaの領域より右の場合は、最大縮小幅を最小サイズにする。
                         if (((l_curX + l_offsetLeft) < (i_resizableArea.X)))
@@ -2293,7 +2293,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                         break;
 
                     // 右上
-                    case DtResizeHandleType.TOP_RIGHT:
+                    case DtResizeHandleType.RightTop:
                         // x軸
                         // 拡張する分がresizableAreaの領域を超える場合、最大拡大値を設定する。
                         if (i_resizableArea.Right < (l_curX + l_width + l_offsetLeft))
@@ -2348,7 +2348,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                         break;
 
                     // 右下
-                    case DtResizeHandleType.BOTTOM_RIGHT:
+                    case DtResizeHandleType.RightBottom:
                         // x軸
                         // 拡張する分がresizableAreaの領域を超える場合、最大拡大値を設定する。
                         if (i_resizableArea.Right < (l_curX + l_width + l_offsetLeft))
@@ -2481,42 +2481,42 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
 
                 switch (i_resizeHandleType)
                 {
-                    case DtResizeHandleType.TOP_LEFT:
+                    case DtResizeHandleType.LeftTop:
                         l_position.X = this.X;
                         l_position.Y = this.Y;
 
                         break;
-                    case DtResizeHandleType.TOP_RIGHT:
+                    case DtResizeHandleType.RightTop:
                         l_position.X = this.X + this.Width;
                         l_position.Y = this.Y;
 
                         break;
-                    case DtResizeHandleType.BOTTOM_LEFT:
+                    case DtResizeHandleType.LeftBottom:
                         l_position.X = this.X;
                         l_position.Y = this.Y + this.Height;
 
                         break;
-                    case DtResizeHandleType.BOTTOM_RIGHT:
+                    case DtResizeHandleType.RightBottom:
                         l_position.X = this.X + this.Width;
                         l_position.Y = this.Y + this.Height;
 
                         break;
-                    case DtResizeHandleType.LEFT:
+                    case DtResizeHandleType.LeftCenter:
                         l_position.X = this.X;
                         l_position.Y = this.Y + this.Height / 2;
 
                         break;
-                    case DtResizeHandleType.TOP:
+                    case DtResizeHandleType.TopCenter:
                         l_position.X = this.X + this.Width / 2;
                         l_position.Y = this.Y;
 
                         break;
-                    case DtResizeHandleType.RIGHT:
+                    case DtResizeHandleType.RightCenter:
                         l_position.X = this.X + this.Width;
                         l_position.Y = this.Y + this.Height / 2;
 
                         break;
-                    case DtResizeHandleType.BOTTOM:
+                    case DtResizeHandleType.BottomCenter:
                         l_position.X = this.X + this.Width / 2;
                         l_position.Y = this.Y + this.Height;
 
@@ -2741,7 +2741,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                     switch (i_resizingHandle)
                     {
                         // 左上変更
-                        case DtResizeHandleType.TOP_LEFT:
+                        case DtResizeHandleType.LeftTop:
                             // Position is assigned before size on each axis. Only the Width and
                             // Height setters redraw, so each redraw already sees the new origin on
                             // that axis. A corner handle redraws twice.
@@ -2753,7 +2753,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                             break;
 
                         // 左下変更
-                        case DtResizeHandleType.BOTTOM_LEFT:
+                        case DtResizeHandleType.LeftBottom:
                             this.X = l_afterChangeRect.X;
                             this.Width = l_afterChangeRect.Width;
                             this.Height = l_afterChangeRect.Height;
@@ -2761,7 +2761,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                             break;
 
                         // 右上変更
-                        case DtResizeHandleType.TOP_RIGHT:
+                        case DtResizeHandleType.RightTop:
                             this.Width = l_afterChangeRect.Width;
                             this.Y = l_afterChangeRect.Y;
                             this.Height = l_afterChangeRect.Height;
@@ -2769,33 +2769,33 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                             break;
 
                         // 右下変更
-                        case DtResizeHandleType.BOTTOM_RIGHT:
+                        case DtResizeHandleType.RightBottom:
                             this.Width = l_afterChangeRect.Width;
                             this.Height = l_afterChangeRect.Height;
 
                             break;
                         // 左変更
-                        case DtResizeHandleType.LEFT:
+                        case DtResizeHandleType.LeftCenter:
                             this.X = l_afterChangeRect.X;
                             this.Width = l_afterChangeRect.Width;
 
                             break;
 
                         // 上変更
-                        case DtResizeHandleType.TOP:
+                        case DtResizeHandleType.TopCenter:
                             this.Y = l_afterChangeRect.Y;
                             this.Height = l_afterChangeRect.Height;
 
                             break;
 
                         // 右変更
-                        case DtResizeHandleType.RIGHT:
+                        case DtResizeHandleType.RightCenter:
                             this.Width = l_afterChangeRect.Width;
 
                             break;
 
                         // 下変更
-                        case DtResizeHandleType.BOTTOM:
+                        case DtResizeHandleType.BottomCenter:
                             this.Height = l_afterChangeRect.Height;
 
                             break;
@@ -2834,10 +2834,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                     switch (i_resizingHandle)
                     {
                         // 四隅の場合
-                        case DtResizeHandleType.TOP_LEFT:
-                        case DtResizeHandleType.BOTTOM_LEFT:
-                        case DtResizeHandleType.TOP_RIGHT:
-                        case DtResizeHandleType.BOTTOM_RIGHT:
+                        case DtResizeHandleType.LeftTop:
+                        case DtResizeHandleType.LeftBottom:
+                        case DtResizeHandleType.RightTop:
+                        case DtResizeHandleType.RightBottom:
                             {
                                 // 移動変更後矩形を計算
                                 l_afterChangeRect = CDtAbstractViewModel.ResizeRect(new Rect(this.X, this.Y, this.Width, this.Height), i_horizontalChange, i_verticalChange, i_resizingHandle, i_availableRect, m_drawingInfo.MinimumAnnotationSize);
@@ -2894,10 +2894,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                             break;
 
                         // 辺の場合
-                        case DtResizeHandleType.LEFT:
-                        case DtResizeHandleType.TOP:
-                        case DtResizeHandleType.RIGHT:
-                        case DtResizeHandleType.BOTTOM:
+                        case DtResizeHandleType.LeftCenter:
+                        case DtResizeHandleType.TopCenter:
+                        case DtResizeHandleType.RightCenter:
+                        case DtResizeHandleType.BottomCenter:
                             // 辺の場合はリサイズと同じ処理を行う
                             this.Resize(i_horizontalChange, i_verticalChange, i_resizingHandle, i_availableRect);
                             break;
@@ -2910,7 +2910,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                         switch (i_resizingHandle)
                         {
                             // 左上変更
-                            case DtResizeHandleType.TOP_LEFT:
+                            case DtResizeHandleType.LeftTop:
                                 // The aspect-corrected size can be smaller than the clamped rect.
                                 // Moving X by the difference keeps the right edge where ResizeRect
                                 // put it: X 50, width 200 and a corrected width of 150 give X 100,
@@ -2923,7 +2923,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                                 break;
 
                             // 左下変更
-                            case DtResizeHandleType.BOTTOM_LEFT:
+                            case DtResizeHandleType.LeftBottom:
                                 this.X = l_afterChangeRect.X + (l_afterChangeRect.Width - l_afterChangeAspectRatioSize.Width);
                                 this.Width = l_afterChangeAspectRatioSize.Width;
                                 this.Height = l_afterChangeAspectRatioSize.Height;
@@ -2931,7 +2931,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                                 break;
 
                             // 右上変更
-                            case DtResizeHandleType.TOP_RIGHT:
+                            case DtResizeHandleType.RightTop:
                                 this.Width = l_afterChangeAspectRatioSize.Width;
                                 // Shifting Y by the height difference keeps the bottom edge fixed,
                                 // as in the top-left case.
@@ -2941,7 +2941,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                                 break;
 
                             // 右下変更
-                            case DtResizeHandleType.BOTTOM_RIGHT:
+                            case DtResizeHandleType.RightBottom:
                                 // For the bottom-right handle X and Y stay put and only the size
                                 // changes.
                                 this.Width = l_afterChangeAspectRatioSize.Width;

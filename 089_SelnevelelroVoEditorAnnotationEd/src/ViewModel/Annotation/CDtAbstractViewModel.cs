@@ -349,7 +349,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                     switch (i_handleType)
                     {
                         // 左上隅
-                        case DtResizeHandleType.UPPER_LEFT_CORNER:
+                        case DtResizeHandleType.LeftTop:
                             // Union grows the area so that the dragged handle's current point lies
                             // inside it, even when the item sits partly outside the common area.
                             result.Union(i_resizeTargetRect.TopLeft);
@@ -361,7 +361,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                             result.Height -= i_minimumAnnotationSize.Height;
                             break;
                         // 左下隅
-                        case DtResizeHandleType.LOWER_LEFT_CORNER:
+                        case DtResizeHandleType.LeftBottom:
                             result.Union(i_resizeTargetRect.BottomLeft);
 
                             result.Width -= i_minimumAnnotationSize.Width;
@@ -369,7 +369,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                             result.Height -= i_minimumAnnotationSize.Height;
                             break;
                         // 右上隅
-                        case DtResizeHandleType.UPPER_RIGHT_CORNER:
+                        case DtResizeHandleType.RightTop:
                             result.Union(i_resizeTargetRect.TopRight);
 
                             // X moves right before Width shrinks by the same amount, so the right
@@ -379,7 +379,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                             result.Height -= i_minimumAnnotationSize.Height;
                             break;
                         // 右下隅
-                        case DtResizeHandleType.LOWER_RIGHT_CORNER:
+                        case DtResizeHandleType.RightBottom:
                             result.Union(i_resizeTargetRect.BottomRight);
 
                             // The lower-right handle trims the left and top strips, so area
@@ -390,7 +390,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                             result.Height -= i_minimumAnnotationSize.Height;
                             break;
                         // 左
-                        case DtResizeHandleType.LEFT_EDGE:
+                        case DtResizeHandleType.LeftCenter:
                             // Edge handles use the midpoint of their side and trim only the axis
                             // that edge moves on.
                             var leftCenter = new Point(i_resizeTargetRect.Left, i_resizeTargetRect.Top + (i_resizeTargetRect.Height / 2));
@@ -399,14 +399,14 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                             result.Width -= i_minimumAnnotationSize.Width;
                             break;
                         // 上
-                        case DtResizeHandleType.UPPER_EDGE:
+                        case DtResizeHandleType.TopCenter:
                             var topCenter = new Point(i_resizeTargetRect.Left + (i_resizeTargetRect.Width / 2), i_resizeTargetRect.Top);
                             result.Union(topCenter);
 
                             result.Height -= i_minimumAnnotationSize.Height;
                             break;
                         // 右
-                        case DtResizeHandleType.RIGHT_EDGE:
+                        case DtResizeHandleType.RightCenter:
                             var rightCenter = new Point(i_resizeTargetRect.Right, i_resizeTargetRect.Top + (i_resizeTargetRect.Height / 2));
                             result.Union(rightCenter);
 
@@ -414,7 +414,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                             result.Width -= i_minimumAnnotationSize.Width;
                             break;
                         // 下
-                        case DtResizeHandleType.LOWER_EDGE:
+                        case DtResizeHandleType.BottomCenter:
                             var bottomCenter = new Point(i_resizeTargetRect.Left + (i_resizeTargetRect.Width / 2), i_resizeTargetRect.Bottom);
                             result.Union(bottomCenter);
 
@@ -457,9 +457,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                     switch (i_resizingHandle)
                     {
                         // 左上隅, 左下隅, 左
-                        case DtResizeHandleType.UPPER_LEFT_CORNER:
-                        case DtResizeHandleType.LOWER_LEFT_CORNER:
-                        case DtResizeHandleType.LEFT_EDGE:
+                        case DtResizeHandleType.LeftTop:
+                        case DtResizeHandleType.LeftBottom:
+                        case DtResizeHandleType.LeftCenter:
                             // Left-side handles move the left edge. A positive change narrows the
                             // rect and shifts X by the same amount, which keeps the right edge
                             // fixed.
@@ -478,9 +478,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                             }
                             break;
                         // 右上隅, 右下隅, 右
-                        case DtResizeHandleType.UPPER_RIGHT_CORNER:
-                        case DtResizeHandleType.LOWER_RIGHT_CORNER:
-                        case DtResizeHandleType.RIGHT_EDGE:
+                        case DtResizeHandleType.RightTop:
+                        case DtResizeHandleType.RightBottom:
+                        case DtResizeHandleType.RightCenter:
                             // Right-side handles never change X; they only change the width,
                             // clamped to the minimum.
                             if (result.Width + i_horizontalChange >= i_minimumAnnotationSize.Width)
@@ -497,9 +497,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                     switch (i_resizingHandle)
                     {
                         // 左上隅, 右上隅, 上
-                        case DtResizeHandleType.UPPER_LEFT_CORNER:
-                        case DtResizeHandleType.UPPER_RIGHT_CORNER:
-                        case DtResizeHandleType.UPPER_EDGE:
+                        case DtResizeHandleType.LeftTop:
+                        case DtResizeHandleType.RightTop:
+                        case DtResizeHandleType.TopCenter:
                             // This follows the left-edge rule vertically: Y shifts with the change
                             // and the bottom edge stays fixed, including when the height is
                             // clamped.
@@ -515,9 +515,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                             }
                             break;
                         // 左下隅, 右下隅, 下
-                        case DtResizeHandleType.LOWER_LEFT_CORNER:
-                        case DtResizeHandleType.LOWER_RIGHT_CORNER:
-                        case DtResizeHandleType.LOWER_EDGE:
+                        case DtResizeHandleType.LeftBottom:
+                        case DtResizeHandleType.RightBottom:
+                        case DtResizeHandleType.BottomCenter:
                             if (result.Height + i_verticalChange >= i_minimumAnnotationSize.Height)
                             {
                                 result.Height = result.Height + i_verticalChange;
@@ -566,9 +566,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                     switch ( i_resizingHandle )
                     {
                         // 左上隅, 左下隅, 左
-                        case DtResizeHandleType.UPPER_LEFT_CORNER:
-                        case DtResizeHandleType.LOWER_LEFT_CORNER:
-                        case DtResizeHandleType.LEFT_EDGE:
+                        case DtResizeHandleType.LeftTop:
+                        case DtResizeHandleType.LeftBottom:
+                        case DtResizeHandleType.LeftCenter:
                             // The left edge is past the area's left side. The overshoot is taken
                             // off the width and X snaps to the area, so the right edge does not
                             // move.
@@ -587,9 +587,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                             }
                             break;
                         // 右上隅, 右下隅, 右
-                        case DtResizeHandleType.UPPER_RIGHT_CORNER:
-                        case DtResizeHandleType.LOWER_RIGHT_CORNER:
-                        case DtResizeHandleType.RIGHT_EDGE:
+                        case DtResizeHandleType.RightTop:
+                        case DtResizeHandleType.RightBottom:
+                        case DtResizeHandleType.RightCenter:
                             // Only the width changes here, so that the right edge lands inside the
                             // area. With an area right of 500 and a result right of 520, the width
                             // drops by 20.
@@ -607,9 +607,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                     switch ( i_resizingHandle )
                     {
                         // 左上隅, 右上隅, 上
-                        case DtResizeHandleType.UPPER_LEFT_CORNER:
-                        case DtResizeHandleType.UPPER_RIGHT_CORNER:
-                        case DtResizeHandleType.UPPER_EDGE:
+                        case DtResizeHandleType.LeftTop:
+                        case DtResizeHandleType.RightTop:
+                        case DtResizeHandleType.TopCenter:
                             // This is the same rule vertically: Y snaps into the area and the
                             // height absorbs the shift, so the bottom edge stays where it was.
                             if ( result.Top < i_availableRect.Top )
@@ -624,9 +624,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                             }
                             break;
                         // 左下隅, 右下隅, 下
-                        case DtResizeHandleType.LOWER_LEFT_CORNER:
-                        case DtResizeHandleType.LOWER_RIGHT_CORNER:
-                        case DtResizeHandleType.LOWER_EDGE:
+                        case DtResizeHandleType.LeftBottom:
+                        case DtResizeHandleType.RightBottom:
+                        case DtResizeHandleType.BottomCenter:
                             if ( result.Bottom < i_availableRect.Top )
                             {
                                 result.Height += ( i_availableRect.Top - result.Bottom );

@@ -274,10 +274,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                     IsResizing = true;
                     switch (i_resizingHandle)
                     {
-                        case DtResizeHandleType.TopLeft:
-                        case DtResizeHandleType.TopRight:
-                        case DtResizeHandleType.BottomLeft:
-                        case DtResizeHandleType.BottomRight:
+                        case DtResizeHandleType.LeftTop:
+                        case DtResizeHandleType.RightTop:
+                        case DtResizeHandleType.LeftBottom:
+                        case DtResizeHandleType.RightBottom:
                             {
                                 // 回転されてない場合、Shiftキーが押されていれば比率を固定せず、それ以外は比率を固定しつつ大きさ変更する
                                 if ((int)Math.Floor(m_drawingInfo.RotateAngle) % 90 == 0)

@@ -11,6 +11,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
     using System.Reflection;
     using System.Windows;
     using System.Windows.Media;
+    using CDtDefines = Selnevel.elroVo.Editor.Annotation.Editor.CDtDefines;
 
     /// <summary>
     /// Ink型アノテーション ViewModel クラスです。
@@ -289,19 +290,19 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
 
                 switch (i_resizeHandleType)
                 {
-                    case DtResizeHandleType.LeftTops:
+                    case DtResizeHandleType.LeftTop:
                         retPoint.X = m_beforeDrawingRect.X - drawingWidthDifferences - (m_marginWidth / 2);
                         retPoint.Y = m_beforeDrawingRect.Y - drawingHeightDifferences - (m_marginHeight / 2);
                         break;
-                    case DtResizeHandleType.RightTops:
+                    case DtResizeHandleType.RightTop:
                         retPoint.X = m_beforeDrawingRect.X + m_drawingWidth + (m_marginWidth / 2);
                         retPoint.Y = m_beforeDrawingRect.Y - drawingHeightDifferences - (m_marginHeight / 2);
                         break;
-                    case DtResizeHandleType.LeftBottoms:
+                    case DtResizeHandleType.LeftBottom:
                         retPoint.X = m_beforeDrawingRect.X - drawingWidthDifferences - (m_marginWidth / 2);
                         retPoint.Y = m_beforeDrawingRect.Y + m_drawingHeight + (m_marginHeight / 2);
                         break;
-                    case DtResizeHandleType.RightBottoms:
+                    case DtResizeHandleType.RightBottom:
                         retPoint.X = m_beforeDrawingRect.X + m_drawingWidth + (m_marginWidth / 2);
                         retPoint.Y = m_beforeDrawingRect.Y + m_drawingHeight + (m_marginHeight / 2);
                         break;

@@ -384,7 +384,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
 
                     switch (i_resizingHandle)
                     {
-                        case DtResizeHandleType.StartPoint:
+                        case DtResizeHandleType.Start:
                             startPosition.X += i_horizontalChange;
                             startPosition.Y += i_verticalChange;
 
@@ -402,7 +402,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                             }
                             break;
 
-                        case DtResizeHandleType.EndPoint:
+                        case DtResizeHandleType.End:
                             endPosition.X += i_horizontalChange;
                             endPosition.Y += i_verticalChange;
 
@@ -418,7 +418,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
 
                         // For this handle type i_resizingHandleId must be a valid index into
                         // RefractionPoints. The start and end cases never read it.
-                        case DtResizeHandleType.RefractionPoint:
+                        case DtResizeHandleType.Refraction:
                             Point refractionPosition = resizingRefractionPoints[i_resizingHandleId];
                             refractionPosition.X += i_horizontalChange;
                             refractionPosition.Y += i_verticalChange;
@@ -438,7 +438,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                     // Moving a bend point changes only that point, and the origin, size and end
                     // points stay as they are. GetMovingViewRect still covers the bend through its
                     // union.
-                    if (i_resizingHandle == DtResizeHandleType.RefractionPoint)
+                    if (i_resizingHandle == DtResizeHandleType.Refraction)
                     {
                         RefractionPoints[i_resizingHandleId] = new CDtPointData(i_resizingHandleId, resizingRefractionPoints[i_resizingHandleId].X - X, resizingRefractionPoints[i_resizingHandleId].Y - Y);
 
@@ -533,11 +533,11 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
 				// (0, 0).
 				switch (i_resizeHandleType)
 				{
-					case DtResizeHandleType.StartPoint:
+					case DtResizeHandleType.Start:
 						handlePoint = new Point(this.X + StartLinePoint.X, this.Y + StartLinePoint.Y);
 						break;
 
-					case DtResizeHandleType.EndPoint:
+					case DtResizeHandleType.End:
 						handlePoint = new Point(this.X + EndLinePoint.X, this.Y + EndLinePoint.Y);
 						break;
 
@@ -904,7 +904,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                 Point tmpEnd = i_endPosition;
 
                 // 渡されたハンドルが終点の場合
-                if (i_resizingHandle == DtResizeHandleType.EndPoint)
+                if (i_resizingHandle == DtResizeHandleType.End)
                 {
                     tmpBeforeStart = m_beforeEnd;
                     tmpBeforeEnd = m_beforeStart;
@@ -1080,15 +1080,15 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                 {
                     switch (i_handleType)
                     {
-                        case DtResizeHandleType.StartPoint:
+                        case DtResizeHandleType.Start:
                             movedRect.Union(new Point(this.X + StartLinePoint.X, this.Y + StartLinePoint.Y));
                             break;
 
-                        case DtResizeHandleType.EndPoint:
+                        case DtResizeHandleType.End:
                             movedRect.Union(new Point(this.X + EndLinePoint.X, this.Y + EndLinePoint.Y));
                             break;
 
-                        case DtResizeHandleType.RefractionPoint:
+                        case DtResizeHandleType.Refraction:
                             Point resizingRefractionPoint = new Point(X + RefractionPoints[i_handleID].X, Y + RefractionPoints[i_handleID].Y);
                             movedRect.Union(resizingRefractionPoint);
                             break;

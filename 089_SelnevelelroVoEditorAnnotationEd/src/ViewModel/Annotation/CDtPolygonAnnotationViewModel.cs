@@ -9,6 +9,7 @@ using Selnevel.elroVo.DocumentModel.PDFModel;
 using Selnevel.elroVo.Editor.Annotation.DataConvert;
 using Selnevel.elroVo.Editor.Annotation.Editor.Common;
 using Selnevel.elroVo.Editor.Annotation.SettingsImportExport;
+using PDFModelCommon = Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 
 namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
 {
@@ -156,7 +157,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                     if (!IsResizing)
                     {
                         // 単に右上、右下、左上、左下のサイズ変更の場合
-                        if (i_resizingHandle != DtResizeHandleType.Vertex)
+                        if (i_resizingHandle != DtResizeHandleType.Point)
                         {
                             // 1) 領域を取得（配置中のモードだけ動くため）
                             m_resizableArea = GetResizableArea(m_resizableArea, GetMovingViewRect(), i_resizingHandle, m_drawingInfo.MinimumAnnotationSize);
@@ -183,10 +184,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                     // is still set.
                     switch (i_resizingHandle)
                     {
-                        case DtResizeHandleType.Corner00:
-                        case DtResizeHandleType.Corner01:
-                        case DtResizeHandleType.Corner10:
-                        case DtResizeHandleType.Corner11:
+                        case DtResizeHandleType.LeftTop:
+                        case DtResizeHandleType.LeftBottom:
+                        case DtResizeHandleType.RightTop:
+                        case DtResizeHandleType.RightBottom:
                             // Aspect-ratio locking applies only when Shift is down and the floored
                             // angle is a multiple of 90. For example, 90.4 floors to 90 and
                             // qualifies, but 45 does not.
@@ -201,15 +202,15 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                             }
                             isUpdate = true;
                             break;
-                        case DtResizeHandleType.Border0:
-                        case DtResizeHandleType.Border1:
-                        case DtResizeHandleType.Border2:
-                        case DtResizeHandleType.Border3:
+                        case DtResizeHandleType.TopCenter:
+                        case DtResizeHandleType.LeftCenter:
+                        case DtResizeHandleType.BottomCenter:
+                        case DtResizeHandleType.RightCenter:
                             // 線を掴んでリサイズする場合は辺ごとに特殊処理
                             Resize(i_horizontalChange, i_verticalChange, i_resizingHandle, m_resizableArea);
                             isUpdate = true;
                             break;
-                        case DtResizeHandleType.Vertex:
+                        case DtResizeHandleType.Point:
                             // 頂点ごとに特殊処理
                             ResizeVertex(i_horizontalChange, i_verticalChange, i_resizingHandleId, m_resizableArea);
                             isUpdate = true;
@@ -229,7 +230,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                         var diff = new Vector(afterRect.Width - beforeWidth, afterRect.Height - beforeHeight);
 
                         // 頂点に配置時のビュー回転を考慮する
-                        if (i_resizingHandle != DtResizeHandleType.Vertex)
+                        if (i_resizingHandle != DtResizeHandleType.Point)
                         {
                             // Handle resizes move each vertex in proportion to its position in the
                             // old box. Example, no rotation: width goes from 100 to 150, so a

@@ -248,7 +248,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
 
                 // Only Type_None, with i_resizingHandleID naming the vertex, moves anything. Box
                 // handles leave the polygon unchanged.
-                if (i_resizingHandle != DtResizeHandleType.Type_None)
+                if (i_resizingHandle != DtResizeHandleType.None)
                 {
                     return;
                 }

@@ -139,14 +139,14 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                 // Any other handle, including Type_None, leaves the geometry unchanged.
                 switch (i_resizingHandle)
                 {
-                    case DtResizeHandleType.Type_LeftTop:
-                    case DtResizeHandleType.Type_LeftCenter:
-                    case DtResizeHandleType.Type_LeftBottom:
-                    case DtResizeHandleType.Type_CenterTop:
-                    case DtResizeHandleType.Type_CenterBottom:
-                    case DtResizeHandleType.Type_RightTop:
-                    case DtResizeHandleType.Type_RightCenter:
-                    case DtResizeHandleType.Type_RightBottom:
+                    case DtResizeHandleType.LeftTop:
+                    case DtResizeHandleType.LeftCenter:
+                    case DtResizeHandleType.LeftBottom:
+                    case DtResizeHandleType.TopCenter:
+                    case DtResizeHandleType.BottomCenter:
+                    case DtResizeHandleType.RightTop:
+                    case DtResizeHandleType.RightCenter:
+                    case DtResizeHandleType.RightBottom:
                         this.X = i_resizedRect.X;
                         this.Width = i_resizedRect.Width;
                         this.Y = i_resizedRect.Y;
@@ -180,20 +180,20 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
 
                     switch (i_resizingHandle)
                     {
-                        case DtResizeHandleType.Type_LeftTop:
-                        case DtResizeHandleType.Type_RightTop:
-                        case DtResizeHandleType.Type_RightBottom:
-                        case DtResizeHandleType.Type_LeftBottom:
+                        case DtResizeHandleType.LeftTop:
+                        case DtResizeHandleType.RightTop:
+                        case DtResizeHandleType.RightBottom:
+                        case DtResizeHandleType.LeftBottom:
                             // The ratio comes from m_beforeWidth and m_beforeHeight saved by
                             // StartResize, not from the current size, so repeated drag steps do
                             // not drift from the starting ratio.
                             i_resizedRect = ResizeRect(new Rect(this.X, this.Y, this.Width, this.Height), i_horizontalChange, i_verticalChange, i_resizingHandle, i_availableRect, this.m_minimumSize);
                             i_fixedSize = CDtAbstractViewModel.ConvertToAspectRatioSize(i_resizedRect.Size, this.m_beforeWidth, this.m_beforeHeight, this.m_minimumSize.Width, this.m_minimumSize.Height);
                             break;
-                        case DtResizeHandleType.Type_LeftCenter:
-                        case DtResizeHandleType.Type_CenterTop:
-                        case DtResizeHandleType.Type_RightCenter:
-                        case DtResizeHandleType.Type_CenterBottom:
+                        case DtResizeHandleType.LeftCenter:
+                        case DtResizeHandleType.TopCenter:
+                        case DtResizeHandleType.RightCenter:
+                        case DtResizeHandleType.BottomCenter:
                             // Edge handles fall back to the free resize. i_resizedRect stays
                             // Empty, so the block below is skipped.
                             this.Resize(i_horizontalChange, i_verticalChange, i_resizingHandle, i_availableRect);
@@ -209,7 +209,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                             // difference keeps the right edge at i_resizedRect.Right. For example,
                             // a free rect at X 50 with width 120 and a fixed width of 100 gives X
                             // 70, leaving the right edge at 170.
-                            case DtResizeHandleType.Type_LeftTop:
+                            case DtResizeHandleType.LeftTop:
                                 this.X = i_resizedRect.X + (i_resizedRect.Width - i_fixedSize.Width);
                                 this.Width = i_fixedSize.Width;
                                 this.Y = i_resizedRect.Y + (i_resizedRect.Height - i_fixedSize.Height);
@@ -217,19 +217,19 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                                 break;
                             // Y is not assigned, so the top edge stays where it was and only the
                             // bottom moves.
-                            case DtResizeHandleType.Type_LeftBottom:
+                            case DtResizeHandleType.LeftBottom:
                                 this.X = i_resizedRect.X + (i_resizedRect.Width - i_fixedSize.Width);
                                 this.Width = i_fixedSize.Width;
                                 this.Height = i_fixedSize.Height;
                                 break;
-                            case DtResizeHandleType.Type_RightTop:
+                            case DtResizeHandleType.RightTop:
                                 this.Width = i_fixedSize.Width;
                                 this.Y = i_resizedRect.Y + (i_resizedRect.Height - i_fixedSize.Height);
                                 this.Height = i_fixedSize.Height;
                                 break;
                             // X and Y stay, so the shape changes size from its current top-left
                             // corner.
-                            case DtResizeHandleType.Type_RightBottom:
+                            case DtResizeHandleType.RightBottom:
                                 this.Width = i_fixedSize.Width;
                                 this.Height = i_fixedSize.Height;
                                 break;

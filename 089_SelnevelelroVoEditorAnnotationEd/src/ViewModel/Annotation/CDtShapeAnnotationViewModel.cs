@@ -12,6 +12,7 @@ using Selnevel.elroVo.Editor.Annotation.Editor.Common;
 using Selnevel.elroVo.Editor.Annotation.Editor.View.Annotation;
 using Selnevel.elroVo.Editor.Annotation.FileControl;
 using Selnevel.elroVo.Editor.Annotation.FileControl.AnnotationSettings;
+using PDFModelCommon = Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 
 namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
 {
@@ -256,10 +257,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                         // false, and the original size is not recalculated.
                         switch (i_resizingHandle)
                         {
-                            case DtResizeHandleType.MIDDLE_TOP:
-                            case DtResizeHandleType.MIDDLE_RIGHT:
-                            case DtResizeHandleType.MIDDLE_BOTTOM:
-                            case DtResizeHandleType.MIDDLE_LEFT:
+                            case DtResizeHandleType.TopCenter:
+                            case DtResizeHandleType.RightCenter:
+                            case DtResizeHandleType.BottomCenter:
+                            case DtResizeHandleType.LeftCenter:
                                 ResizeFixingAspectRatio(i_horizontalChange, i_verticalChange, i_resizingHandle,
                                                         m_resizableArea);
                                 resized = true;

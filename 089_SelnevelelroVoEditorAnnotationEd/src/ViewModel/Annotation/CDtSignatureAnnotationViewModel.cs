@@ -14,6 +14,7 @@ using Selnevel.elroVo.Editor.Annotation.FileControl.AnnotationSettings;
 using Selnevel.elroVo.Editor.Annotation.Editor.Common;
 
 using Selnevel.elroVo.Common.SystemSettings;
+using PDFModelCommon = Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 
 namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
 {
@@ -322,10 +323,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                     double rotateAngle = m_drawingInfo.RotateAngle;
                     switch (i_resizingHandle)
                     {
-                        case DtResizeHandleType.MIDDLE_TOP:
-                        case DtResizeHandleType.MIDDLE_RIGHT:
-                        case DtResizeHandleType.MIDDLE_BOTTOM:
-                        case DtResizeHandleType.MIDDLE_LEFT:
+                        case DtResizeHandleType.TopCenter:
+                        case DtResizeHandleType.RightCenter:
+                        case DtResizeHandleType.BottomCenter:
+                        case DtResizeHandleType.LeftCenter:
                             {
                                 // Middle handles keep the aspect ratio by default, the reverse of
                                 // the shape model. Shift releases it only at multiples of 90

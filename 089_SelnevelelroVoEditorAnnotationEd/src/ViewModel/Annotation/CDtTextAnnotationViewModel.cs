@@ -968,10 +968,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                         // its Original sizes stay unchanged.
                         switch (i_resizingHandle)
                         {
-                            case Selnevel.elroVo.Editor.Annotation.DataConvert.DtResizeHandleType.ResizeBottom:   // 下部サイズ調整ハンドルの場合
-                            case Selnevel.elroVo.Editor.Annotation.DataConvert.DtResizeHandleType.ResizeLeft:     // 左部サイズ調整ハンドルの場合
-                            case Selnevel.elroVo.Editor.Annotation.DataConvert.DtResizeHandleType.ResizeRight:    // 右部サイズ調整ハンドルの場合
-                            case Selnevel.elroVo.Editor.Annotation.DataConvert.DtResizeHandleType.ResizeTop:      // 上部サイズ調整ハンドルの場合
+                            case Selnevel.elroVo.Editor.Annotation.DataConvert.DtResizeHandleType.BottomCenter:   // 下部サイズ調整ハンドルの場合
+                            case Selnevel.elroVo.Editor.Annotation.DataConvert.DtResizeHandleType.LeftCenter:     // 左部サイズ調整ハンドルの場合
+                            case Selnevel.elroVo.Editor.Annotation.DataConvert.DtResizeHandleType.RightCenter:    // 右部サイズ調整ハンドルの場合
+                            case Selnevel.elroVo.Editor.Annotation.DataConvert.DtResizeHandleType.TopCenter:      // 上部サイズ調整ハンドルの場合
                                 // リサイズを行います。
                                 ResizeFixingAspectRatio(i_horizontalChange, i_verticalChange, i_resizingHandle, m_resizableArea);
                                 propUpdated = true;

@@ -1193,10 +1193,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                         // 回転している場合は上下左右矩形にする
                         switch (i_resizingHandle)
                         {
-                            case DtResizeHandleType.CornerDescHandle_1:
-                            case DtResizeHandleType.CornerDescHandle_2:
-                            case DtResizeHandleType.CornerDescHandle_3:
-                            case DtResizeHandleType.CornerDescHandle_4:
+                            case DtResizeHandleType.LeftTop:
+                            case DtResizeHandleType.LeftBottom:
+                            case DtResizeHandleType.RightTop:
+                            case DtResizeHandleType.RightBottom:
                                 resize(i_horizontalChange, i_verticalChange, i_resizingHandle, i_isShiftKeyDown);
                                 break;
                         }
@@ -1255,51 +1255,51 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                 {
                     // Line handles are stored relative to the line box, so the origin is added
                     // back. Text box handles are already in parent coordinates.
-                    case DtResizeHandleType.StartHandle:
+                    case DtResizeHandleType.Start:
                         result.X = LineX + StartLinePoint.X;
                         result.Y = LineY + StartLinePoint.Y;
                         break;
-                    case DtResizeHandleType.RefractionPoint0:
+                    case DtResizeHandleType.Refraction:
                         CDtPointData firstRefractionPoint = RefractionPoints.FirstOrDefault() ?? new CDtPointData();
                         result.X = LineX + firstRefractionPoint.X;
                         result.Y = LineY + firstRefractionPoint.Y;
                         break;
-                    case DtResizeHandleType.EndHandle:
+                    case DtResizeHandleType.End:
                         result.X = LineX + EndLinePoint.X;
                         result.Y = LineY + EndLinePoint.Y;
                         break;
                     // Corner 1 is top-left, 2 bottom-left, 3 top-right and 4 bottom-right.
-                    case DtResizeHandleType.CornerDescHandle_1:
+                    case DtResizeHandleType.LeftTop:
                         result.X = TextX;
                         result.Y = TextY;
                         break;
-                    case DtResizeHandleType.CornerDescHandle_2:
+                    case DtResizeHandleType.LeftBottom:
                         result.X = TextX;
                         result.Y = TextY + TextHeight;
                         break;
-                    case DtResizeHandleType.CornerDescHandle_3:
+                    case DtResizeHandleType.RightTop:
                         result.X = TextX + TextWidth;
                         result.Y = TextY;
                         break;
-                    case DtResizeHandleType.CornerDescHandle_4:
+                    case DtResizeHandleType.RightBottom:
                         result.X = TextX + TextWidth;
                         result.Y = TextY + TextHeight;
                         break;
                     // Edge 1 is the top middle, 2 the left middle, 3 the bottom middle and 4 the
                     // right middle. Any unlisted handle returns (0, 0).
-                    case DtResizeHandleType.LineDescHandle_2:
+                    case DtResizeHandleType.LeftCenter:
                         result.X = TextX;
                         result.Y = TextY + TextHeight / 2;
                         break;
-                    case DtResizeHandleType.LineDescHandle_1:
+                    case DtResizeHandleType.TopCenter:
                         result.X = TextX + TextWidth / 2;
                         result.Y = TextY;
                         break;
-                    case DtResizeHandleType.LineDescHandle_4:
+                    case DtResizeHandleType.RightCenter:
                         result.X = TextX + TextWidth;
                         result.Y = TextY + TextHeight / 2;
                         break;
-                    case DtResizeHandleType.LineDescHandle_3:
+                    case DtResizeHandleType.BottomCenter:
                         result.X = TextX + TextWidth / 2;
                         result.Y = TextY + TextHeight;
                         break;
@@ -1452,14 +1452,14 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                                     isVisibleLine = false;
                                 }
                                 // 入力中の始点の始点を非表示
-                                lineEndTypes = LineEndTypes.NO_LINE_END;
+                                lineEndTypes = LineEndTypes.None;
                                 break;
 
                             case DtRenderMode.ResizeMode:
-                                if (LineEndTypes.NoLine.Equals(i_drawingInfo.StartLineType))
+                                if (LineEndTypes.None.Equals(i_drawingInfo.StartLineType))
                                 {
                                     // 始点がno-line -> no-line-end
-                                    lineEndTypes = LineEndTypes.NO_LINE_END;
+                                    lineEndTypes = LineEndTypes.None;
                                 }
                                 break;
 
@@ -1531,7 +1531,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                 // and the box as they are, and only the line geometry below is rebuilt.
                 switch (i_resizeHandleType)
                 {
-                    case DtResizeHandleType.StartHandle:
+                    case DtResizeHandleType.Start:
                         startPosition.X += i_horizontalChange;
                         startPosition.Y += i_verticalChange;
 
@@ -1540,7 +1540,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                         break;
 
                     // 変曲点
-                    case DtResizeHandleType.RefractionPoint0:
+                    case DtResizeHandleType.Refraction:
                         endPoint.X += i_horizontalChange;
                         endPoint.Y += i_verticalChange;
 
@@ -1548,14 +1548,14 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                         endPoint = convertPointToAvailablePoint(endPoint);
                         break;
 
-                    case DtResizeHandleType.CornerDescHandle_1:
-                    case DtResizeHandleType.CornerDescHandle_2:
-                    case DtResizeHandleType.CornerDescHandle_3:
-                    case DtResizeHandleType.CornerDescHandle_4:
-                    case DtResizeHandleType.LineDescHandle_1:
-                    case DtResizeHandleType.LineDescHandle_2:
-                    case DtResizeHandleType.LineDescHandle_3:
-                    case DtResizeHandleType.LineDescHandle_4:
+                    case DtResizeHandleType.LeftTop:
+                    case DtResizeHandleType.LeftBottom:
+                    case DtResizeHandleType.RightTop:
+                    case DtResizeHandleType.RightBottom:
+                    case DtResizeHandleType.TopCenter:
+                    case DtResizeHandleType.LeftCenter:
+                    case DtResizeHandleType.BottomCenter:
+                    case DtResizeHandleType.RightCenter:
                         textRect = getResizedTextBoxRect(i_horizontalChange, i_verticalChange, i_resizeHandleType, i_isShiftKeyDown);
                         break;
                 }
@@ -1727,7 +1727,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                     switch (i_resizeHandleType)
                     {
                         // 左上ハンドル
-                        case DtResizeHandleType.CornerDescHandle_1:
+                        case DtResizeHandleType.LeftTop:
                             // The corner opposite the handle stays fixed. Example: a result of
                             // (10, 10, 100, 50) with an aspect size of 80×40 becomes (30, 20, 80,
                             // 40), and its bottom-right stays at (110, 60).
@@ -1739,7 +1739,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                             break;
 
                         // 左下ハンドル
-                        case DtResizeHandleType.CornerDescHandle_2:
+                        case DtResizeHandleType.LeftBottom:
                             result.X += result.Width - aspectRatioSize.Width;
                             result.Width = aspectRatioSize.Width;
                             result.Height = aspectRatioSize.Height;
@@ -1747,7 +1747,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                             break;
 
                         // 右上ハンドル
-                        case DtResizeHandleType.CornerDescHandle_3:
+                        case DtResizeHandleType.RightTop:
                             result.Y += result.Height - aspectRatioSize.Height;
                             result.Width = aspectRatioSize.Width;
                             result.Height = aspectRatioSize.Height;
@@ -1755,7 +1755,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                             break;
 
                         // 右下ハンドル
-                        case DtResizeHandleType.CornerDescHandle_4:
+                        case DtResizeHandleType.RightBottom:
                             result.Width = aspectRatioSize.Width;
                             result.Height = aspectRatioSize.Height;
                             break;
@@ -1873,9 +1873,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                 {
                     switch (i_handleType)
                     {
-                        case DtResizeHandleType.StartHandle:
-                        case DtResizeHandleType.EndHandle:
-                        case DtResizeHandleType.RefractionPoint0:
+                        case DtResizeHandleType.Start:
+                        case DtResizeHandleType.End:
+                        case DtResizeHandleType.Refraction:
                             // Rect is a value type, so Union changes only the local result. For
                             // line handles the area is widened to include the current target rect,
                             // because the leader line may reach past the common area.

@@ -225,10 +225,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                     // aspect ratio. Corner handles leave isResize false, so the drag does nothing.
                     switch (i_resizingHandle)
                     {
-                        case DataConvert.DtResizeHandleType.TopResizeHandle:
-                        case DataConvert.DtResizeHandleType.LeftResizeHandle:
-                        case DataConvert.DtResizeHandleType.RightResizeHandle:
-                        case DataConvert.DtResizeHandleType.BottomResizeHandle:
+                        case DataConvert.DtResizeHandleType.TopCenter:
+                        case DataConvert.DtResizeHandleType.LeftCenter:
+                        case DataConvert.DtResizeHandleType.RightCenter:
+                        case DataConvert.DtResizeHandleType.BottomCenter:
                             ResizeFixingAspectRatio(i_horizontalChange, i_verticalChange, i_resizingHandle, m_resizableArea);
                             isResize = true;
                             break;

@@ -17,6 +17,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status
     using Selnevel.elroVo.Editor.Annotation.FileControl;
     using Selnevel.elroVo.Editor.Annotation.FileControl.Common;
     using Selnevel.elroVo.Library.UI;
+    using CDtDefines = Selnevel.elroVo.Editor.Annotation.Editor.CDtDefines;
 
     /// <summary>
     /// 状態操作クラスのヘルパークラス

@@ -238,13 +238,13 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.AgentClient.DocumentEdit
         /// </summary>
         private static readonly Dictionary<DtCommandKind, DtBinderEditCommandKind> s_convertToBinderComandKindDictionary = new Dictionary<DtCommandKind, DtBinderEditCommandKind>()
         {
-            {DtCommandKind.Delete,  DtBinderEditCommandKind.Delete},
-            {DtCommandKind.Rotate, DtBinderEditCommandKind.Rotate},
-            {DtCommandKind.CreateBlank, DtBinderEditCommandKind.InsertBlankPage},
-            {DtCommandKind.Paste, DtBinderEditCommandKind.Paste},
+            {DtCommandKind.PageDelete,  DtBinderEditCommandKind.Delete},
+            {DtCommandKind.PageRotate, DtBinderEditCommandKind.Rotate},
+            {DtCommandKind.BlankPageInsert, DtBinderEditCommandKind.InsertBlankPage},
+            {DtCommandKind.PastePages, DtBinderEditCommandKind.Paste},
             {DtCommandKind.Cut, DtBinderEditCommandKind.MoveDragDrop},
-            {DtCommandKind.Move, DtBinderEditCommandKind.MoveDragDrop},
-            {DtCommandKind.Copy, DtBinderEditCommandKind.CopyDragDrop},
+            {DtCommandKind.PageMove, DtBinderEditCommandKind.MoveDragDrop},
+            {DtCommandKind.PageMoveCopy, DtBinderEditCommandKind.CopyDragDrop},
             {DtCommandKind.ImageCorrect, DtBinderEditCommandKind.ImageCorrect}
         };
 
@@ -253,13 +253,13 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.AgentClient.DocumentEdit
         /// </summary>
         private static readonly Dictionary<DtBinderEditCommandKind, DtCommandKind> s_convertToIntegrateCommandKindDictionary = new Dictionary<DtBinderEditCommandKind, DtCommandKind>()
         {
-            {DtBinderEditCommandKind.Delete,  DtCommandKind.Delete},
-            {DtBinderEditCommandKind.Rotate, DtCommandKind.Rotate},
-            {DtBinderEditCommandKind.InsertBlankPage, DtCommandKind.CreateBlank},
-            {DtBinderEditCommandKind.Paste, DtCommandKind.Paste},
-            {DtBinderEditCommandKind.Cut, DtCommandKind.Delete},
-            {DtBinderEditCommandKind.MoveDragDrop, DtCommandKind.Move},
-            {DtBinderEditCommandKind.CopyDragDrop, DtCommandKind.Copy},
+            {DtBinderEditCommandKind.Delete,  DtCommandKind.PageDelete},
+            {DtBinderEditCommandKind.Rotate, DtCommandKind.PageRotate},
+            {DtBinderEditCommandKind.InsertBlankPage, DtCommandKind.BlankPageInsert},
+            {DtBinderEditCommandKind.Paste, DtCommandKind.PastePages},
+            {DtBinderEditCommandKind.Cut, DtCommandKind.PageDelete},
+            {DtBinderEditCommandKind.MoveDragDrop, DtCommandKind.PageMove},
+            {DtBinderEditCommandKind.CopyDragDrop, DtCommandKind.PageMoveCopy},
             {DtBinderEditCommandKind.ImageCorrect, DtCommandKind.ImageCorrect}
         };
         #endregion

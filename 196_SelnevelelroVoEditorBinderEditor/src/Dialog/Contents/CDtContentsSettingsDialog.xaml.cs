@@ -697,7 +697,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.Contents {
 				CDtDefines.Logger.LogLocalFunctionStart("CDtContentsSettingsDialog.setHeaderSign");
 
 				this.SettingsData.HeaderSign.Items.Clear();
-				foreach (var item in m_dialogUtility.GetFacadeAccessAgent().GetPrintSettingsAlternative(DtAlternativeKind.Contents_HeaderSign)) {
+				foreach (var item in m_dialogUtility.GetFacadeAccessAgent().GetPrintSettingsAlternative(DtAlternativeKind.ContentsHeaderSign)) {
 					var data = new CDtPrintSettingsBasicItemData();
 					data.ID = item.ID;
 					data.Name = item.Name;
@@ -720,7 +720,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.Contents {
 				CDtDefines.Logger.LogLocalFunctionStart("CDtContentsSettingsDialog.setPageNumbering");
 
 				this.SettingsData.PageNumbering.Items.Clear();
-				foreach (var item in m_dialogUtility.GetFacadeAccessAgent().GetPrintSettingsAlternative(DtAlternativeKind.Contents_PageNumbering)) {
+				foreach (var item in m_dialogUtility.GetFacadeAccessAgent().GetPrintSettingsAlternative(DtAlternativeKind.ContentsPageNumbering)) {
 					var data = new CDtPrintSettingsBasicItemData();
 					data.ID = item.ID;
 					data.Name = item.Name;
@@ -743,7 +743,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.Contents {
 				CDtDefines.Logger.LogLocalFunctionStart("CDtContentsSettingsDialog.setLeadLine");
 
 				this.SettingsData.LeadLine.Items.Clear();
-				foreach (var item in m_dialogUtility.GetFacadeAccessAgent().GetPrintSettingsAlternative(DtAlternativeKind.Contents_LeadLine)) {
+				foreach (var item in m_dialogUtility.GetFacadeAccessAgent().GetPrintSettingsAlternative(DtAlternativeKind.ContentsLeadLine)) {
 					var data = new CDtPrintSettingsBasicItemData();
 					data.ID = item.ID;
 					data.Name = item.Name;
@@ -897,7 +897,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.Contents {
 
 				// When the document disables header/footer, both options are forced off and
 				// locked, regardless of the saved settings.
-				if (!(bool)(m_dialogUtility.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.EnableHeaderFooter))) {
+				if (!(bool)(m_dialogUtility.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.IsPrintHeaderFooter))) {
 					// 　 標準コントロールが無効
 					// 　 無効ヘッダー・フッター挿入するコント、無効ページ数コントはチェック無し
 					SettingsData.HeaderFooterInapplicable.IsChecked = false;    // false:「挿入しない」を選択するので、無効化されるように、プロパティ変更イベントが発生

@@ -175,7 +175,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                         this.SettingsData.HeaderFooterObjectionPage.IsChecked = false;
                     }
                 }
-                else if (DtHeaderFooterSettingType.PerChapterSettings == this.m_headerFooterSettingType)
+                else if (DtHeaderFooterSettingType.EveryChapter == this.m_headerFooterSettingType)
                 {
                     // Three cases apply. With chapters and a selection, that chapter is shown.
                     // With no chapters, everything is reset. With chapters but no selection,
@@ -215,7 +215,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                 
                 // For Header Setting per Chapter
                 if (DtHeaderFooterSettingType.DocumentHeaderFooterAllSettings == this.m_headerFooterSettingType
-                    || (DtHeaderFooterSettingType.PerChapterSettings == this.m_headerFooterSettingType
+                    || (DtHeaderFooterSettingType.EveryChapter == this.m_headerFooterSettingType
                     && 0 < this.m_chapterHeaderFooterAttribute.Count
                     && null != this.SettingsData.HeaderFooterChapterList.SelectedItem))
                 {
@@ -348,7 +348,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                     // IsReverseLeftRightPosition. Duplex uses the two-sided box and Normal uses
                     // the facing-page box. Any other style clears both.
                     DtPrintStyle print = (DtPrintStyle)this.m_dialogUtility.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.PrintStyle);
-                    if (DtPrintStyle.Duplex == print)
+                    if (DtPrintStyle.BothSides == print)
                     {
                         this.SettingsData.HeaderFooterTwoSidePage.IsChecked = itemValue.IsReverseLeftRightPosition;
                         this.SettingsData.HeaderFooterObjectionPage.IsChecked = false;

@@ -33,8 +33,8 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
             try
             {
                 CDtDefines.Logger.LogLocalFunctionStart("CDtHeaderFooterDetailDialog.changeEnableChapterListControlGroup");
-                DtPrintStyle printStyle = (DtPrintStyle)m_dialogUtility.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.INTEGRATE_PRINT_STYLE);
-                DtBookOpening bookOpening = (DtBookOpening)m_dialogUtility.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.INTEGRATE_BOOKLET_OPENING);
+                DtPrintStyle printStyle = (DtPrintStyle)m_dialogUtility.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.PrintStyle);
+                DtBookOpening bookOpening = (DtBookOpening)m_dialogUtility.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.BookOpening);
                 string strImageKey = string.Empty;
                 // With a chapter selected, the preview follows the left position. Otherwise the
                 // chapter label is reset and the None preview is shown, which does not use the
@@ -83,7 +83,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                 CDtDefines.Logger.LogLocalFunctionStart("CDtHeaderFooterDetailDialog.chapterlListBoxSelectionChangedEventHandler", "Argument1 = {0} : Argument2 = {1}", i_sender, i_e);
                 // Selection changes are handled only for the CHAPTER setting type; other types
                 // ignore them.
-                if (m_headerFooterSettingType == DtHeaderFooterSettingType.CHAPTER)
+                if (m_headerFooterSettingType == DtHeaderFooterSettingType.EveryChapter)
                 {
                     changeEnableChapterListControlGroup();
                     // With an empty list there is nothing to save or show, so the apply flag is
@@ -158,8 +158,8 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                                     // two-sided and booklet styles set the left/right reversal,
                                     // each from its own check box. For any other style the stored
                                     // value is left as it was.
-                                    DtPrintStyle printStyle = (DtPrintStyle)m_dialogUtility.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.INTEGRATE_PRINT_STYLE);
-                                    if (printStyle == DtPrintStyle.TWO_SIDED_PRINTING)
+                                    DtPrintStyle printStyle = (DtPrintStyle)m_dialogUtility.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.PrintStyle);
+                                    if (printStyle == DtPrintStyle.BothSides)
                                     {
                                         if (SettingsData.HeaderFooterTwoSidePage.IsChecked == true)
                                         {
@@ -170,7 +170,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                                             chapterHeaderFooterAttributes.IsReverseLeftRightPosition = false;
                                         }
                                     }
-                                    else if (printStyle == DtPrintStyle.BOOKLET)
+                                    else if (printStyle == DtPrintStyle.Booklet)
                                     {
                                         if (SettingsData.HeaderFooterObjectionPage.IsChecked == true)
                                         {
@@ -366,9 +366,9 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
             {
                 CDtDefines.Logger.LogLocalFunctionStart("CDtHeaderFooterDetailDialog.leftImageChange");
                 string strImageKey = string.Empty;
-                DtPrintStyle printStyle = (DtPrintStyle)m_dialogUtility.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.INTEGRATE_PRINT_STYLE);
-                DtBookOpening bookOpening = (DtBookOpening)m_dialogUtility.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.INTEGRATE_BOOKLET_OPENING);
-                DtBindingLocation bindingLocation = (DtBindingLocation)m_dialogUtility.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.INTEGRATE_BINDING_LOCATION);
+                DtPrintStyle printStyle = (DtPrintStyle)m_dialogUtility.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.PrintStyle);
+                DtBookOpening bookOpening = (DtBookOpening)m_dialogUtility.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.BookOpening);
+                DtBindingLocation bindingLocation = (DtBindingLocation)m_dialogUtility.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.BindingLocation);
 
                 strImageKey = getPreviewImageResourceKey(printStyle, bindingLocation, bookOpening, DtImagePosition.Left);
 
@@ -395,8 +395,8 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
             {
                 CDtDefines.Logger.LogLocalFunctionStart("CDtHeaderFooterDetailDialog.centerImageChange");
                 string strImageKey = string.Empty;
-                DtPrintStyle printStyle = (DtPrintStyle)m_dialogUtility.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.INTEGRATE_PRINT_STYLE);
-                DtBookOpening bookOpening = (DtBookOpening)m_dialogUtility.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.INTEGRATE_BOOKLET_OPENING);
+                DtPrintStyle printStyle = (DtPrintStyle)m_dialogUtility.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.PrintStyle);
+                DtBookOpening bookOpening = (DtBookOpening)m_dialogUtility.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.BookOpening);
 
                 // The binding is passed as null because the center preview never depends on it.
                 strImageKey = getPreviewImageResourceKey(printStyle, null, bookOpening, DtImagePosition.Center);
@@ -424,9 +424,9 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
             {
                 CDtDefines.Logger.LogLocalFunctionStart("CDtHeaderFooterDetailDialog.rightImageChange");
                 string strImageKey = string.Empty;
-                DtPrintStyle printStyle = (DtPrintStyle)m_dialogUtility.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.INTEGRATE_PRINT_STYLE);
-                DtBookOpening bookOpening = (DtBookOpening)m_dialogUtility.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.INTEGRATE_BOOKLET_OPENING);
-                DtBindingLocation bindingLocation = (DtBindingLocation)m_dialogUtility.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.INTEGRATE_BINDING_LOCATION);
+                DtPrintStyle printStyle = (DtPrintStyle)m_dialogUtility.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.PrintStyle);
+                DtBookOpening bookOpening = (DtBookOpening)m_dialogUtility.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.BookOpening);
+                DtBindingLocation bindingLocation = (DtBindingLocation)m_dialogUtility.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.BindingLocation);
 
                 strImageKey = getPreviewImageResourceKey(printStyle, bindingLocation, bookOpening, DtImagePosition.Right);
 
@@ -470,11 +470,11 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                 //（左下、中下、右下は共通とする）
                 if (i_imagePosition.Equals(DtImagePosition.Left) || i_imagePosition.Equals(DtImagePosition.Right))
                 {
-                    if (i_printStyle == DtPrintStyle.ONE_SIDE_PRINTING)                                    // 片面
+                    if (i_printStyle == DtPrintStyle.OneSide)                                    // 片面
                     {
                         resourceKind = DtHeaderFooterResourceKind.PreviewOneSide;
                     }
-                    else if (i_printStyle == DtPrintStyle.TWO_SIDED_PRINTING)                              // 両面
+                    else if (i_printStyle == DtPrintStyle.BothSides)                              // 両面
                     {
                         // The inside-out two-sided preview needs all three conditions: a
                         // layouted-page position, a LEFT or RIGHT binding, and the two-side box
@@ -491,7 +491,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                             resourceKind = DtHeaderFooterResourceKind.PreviewTwoSideNotInsideOut;
                         }
                     }
-                    else if (i_printStyle == DtPrintStyle.BOOKLET)                                         // 冊子
+                    else if (i_printStyle == DtPrintStyle.Booklet)                                         // 冊子
                     {
                         if (i_bookletOpening == DtBookOpening.LEFT ||
                             i_bookletOpening == DtBookOpening.RIGHT)   // 冊子（開き方向：左/右）
@@ -523,15 +523,15 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                     // Center and None ignore both the binding and the check boxes. Two-sided
                     // always maps to inside-out, and a left or right booklet always maps to
                     // symmetric.
-                    if (i_printStyle == DtPrintStyle.ONE_SIDE_PRINTING)
+                    if (i_printStyle == DtPrintStyle.OneSide)
                     {
                         resourceKind = DtHeaderFooterResourceKind.PreviewOneSide;
                     }
-                    else if (i_printStyle == DtPrintStyle.TWO_SIDED_PRINTING)
+                    else if (i_printStyle == DtPrintStyle.BothSides)
                     {
                         resourceKind = DtHeaderFooterResourceKind.PreviewTwoSideInsideOut;
                     }
-                    else if (i_printStyle == DtPrintStyle.BOOKLET)
+                    else if (i_printStyle == DtPrintStyle.Booklet)
                     {
                         if (i_bookletOpening == DtBookOpening.LEFT || i_bookletOpening == DtBookOpening.RIGHT)
                         {

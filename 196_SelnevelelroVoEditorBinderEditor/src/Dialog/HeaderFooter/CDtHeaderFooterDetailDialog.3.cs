@@ -995,7 +995,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
             {
                 CDtDefines.Logger.LogLocalFunctionStart("CDtHeaderFooterDetailDialog.IsSettingPositionHeader", null);
                 // SheetHeader counts as a header too; any other value is treated as a footer.
-                if (i_position == DtHeaderFooterSettingPosition.Header ||
+                if (i_position == DtHeaderFooterSettingPosition.LayoutedPageHeader ||
                     i_position == DtHeaderFooterSettingPosition.SheetHeader)
                 {
                     isSettingPositionPageHeader = true;
@@ -1021,8 +1021,8 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                 CDtDefines.Logger.LogLocalFunctionStart("CDtHeaderFooterDetailDialog.isSettingPositionPage", null);
                 // Only the plain Header and Footer positions count; SheetHeader and every other
                 // position return false.
-                if (this.m_commandParameter == DtHeaderFooterSettingPosition.Header ||
-                    this.m_commandParameter == DtHeaderFooterSettingPosition.Footer)
+                if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader ||
+                    this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageFooter)
                 {
                     isSettingPositionPageHeaderFooter = true;
                 }

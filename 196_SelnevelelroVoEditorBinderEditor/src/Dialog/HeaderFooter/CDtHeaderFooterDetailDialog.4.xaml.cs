@@ -197,20 +197,20 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                 // Per-chapter mode with no chapter entries left for the edited side is stored as
                 // document-wide. This way the saved attribute never claims per-chapter settings
                 // over zero chapters.
-                if (m_headerFooterSettingType == DtHeaderFooterSettingType.ChapterHeaderFooter /*ChapterHeaderFooter*/)
+                if (m_headerFooterSettingType == DtHeaderFooterSettingType.EveryChapter /*ChapterHeaderFooter*/)
                 {
                     if (isSettingPositionHeader(m_commandParameter))
                     {
                         if (m_headerFooterAttribute.EveryChapterHeaders.Count == 0)
                         {
-                            m_headerFooterSettingType = DtHeaderFooterSettingType.DocumentHeaderFooter;
+                            m_headerFooterSettingType = DtHeaderFooterSettingType.EntireDocument;
                         }
                     }
                     else
                     {
                         if (m_headerFooterAttribute.EveryChapterFooters.Count == 0)
                         {
-                            m_headerFooterSettingType = DtHeaderFooterSettingType.DocumentHeaderFooter;
+                            m_headerFooterSettingType = DtHeaderFooterSettingType.EntireDocument;
                         }
                     }
                 }
@@ -220,11 +220,11 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                 DtAttribute attributeType = DtAttribute.PrintSettingsHeaderFooter;
                 switch (m_commandParameter)
                 {
-                    case DtHeaderFooterSettingPosition.DocumentHeader:
+                    case DtHeaderFooterSettingPosition.DocumentPageHeader:
                         m_headerFooterAttribute.HeaderSettingType = m_headerFooterSettingType;
                         attributeType = DtAttribute.PrintSettingsHeaderFooter;
                         break;
-                    case DtHeaderFooterSettingPosition.DocumentFooter:
+                    case DtHeaderFooterSettingPosition.DocumentPageFooter:
                         m_headerFooterAttribute.FooterSettingType = m_headerFooterSettingType;
                         attributeType = DtAttribute.PrintSettingsHeaderFooter;
                         break;
@@ -282,12 +282,12 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
             {
                 CDtDefines.Logger.LogLocalFunctionStart(methodName);
                 List<string> imageFilePathList = new List<string>();
-                if (m_headerFooterAttribute.HeaderSettingType == DtHeaderFooterSettingType.DocumentHeaderFooter)
+                if (m_headerFooterAttribute.HeaderSettingType == DtHeaderFooterSettingType.EntireDocument)
                 {
                     // ドキュメントヘッダーの設定
                     imageFilePathList.AddRange(getHeaderFooterAreaImageFilePathList(m_documentHeaderAttribute));
                 }
-                else if (m_headerFooterAttribute.HeaderSettingType == DtHeaderFooterSettingType.ChapterHeaderFooter /*ChapterHeaderFooter*/)
+                else if (m_headerFooterAttribute.HeaderSettingType == DtHeaderFooterSettingType.EveryChapter /*ChapterHeaderFooter*/)
                 {
                     // チャプタごとのヘッダーの設定
                     foreach (var keyValue in m_chapterHeaderAttribute)
@@ -295,12 +295,12 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                         imageFilePathList.AddRange(getHeaderFooterAreaImageFilePathList(keyValue.Value));
                     }
                 }
-                if (m_headerFooterAttribute.FooterSettingType == DtHeaderFooterSettingType.DocumentHeaderFooter)
+                if (m_headerFooterAttribute.FooterSettingType == DtHeaderFooterSettingType.EntireDocument)
                 {
                     // ドキュメントフッターの設定
                     imageFilePathList.AddRange(getHeaderFooterAreaImageFilePathList(m_documentFooterAttribute));
                 }
-                else if (m_headerFooterAttribute.FooterSettingType == DtHeaderFooterSettingType.ChapterHeaderFooter /*ChapterHeaderFooter*/)
+                else if (m_headerFooterAttribute.FooterSettingType == DtHeaderFooterSettingType.EveryChapter /*ChapterHeaderFooter*/)
                 {
                     // チャプタごとのフッターの設定
                     foreach (var keyValue in m_chapterFooterAttribute)
@@ -400,7 +400,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                 getPrintSettingsHeaderFooter();
                 bool isHeader = isSettingPositionHeader(m_commandParameter);
 
-                if (m_headerFooterSettingType == DtHeaderFooterSettingType.DocumentHeaderFooter) /*ドキュメント全体*/
+                if (m_headerFooterSettingType == DtHeaderFooterSettingType.EntireDocument) /*ドキュメント全体*/
                 {
                     if (isHeader)
                     {

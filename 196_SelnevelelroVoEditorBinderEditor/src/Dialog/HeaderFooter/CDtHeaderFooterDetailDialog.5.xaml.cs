@@ -38,7 +38,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter {
                         ) ;
                         break ;
 
-                    case Selnevel.elroVo.Binder.Common.DtHeaderFooterSettingType.EVERYPART:
+                    case Selnevel.elroVo.Binder.Common.DtHeaderFooterSettingType.EveryChapter:
                         // Each Chapters
                         if ( i_headerFooter.EveryChapterHeaders != null ) {
                             // Only the values are visited. A null value is allowed here because
@@ -57,7 +57,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter {
                     // Set Footer Setting Data
                     switch ( i_headerFooter.FooterSettingType ) {
                     // NONE does the same as default: the footer data is left as it is.
-                    case Selnevel.elroVo.Binder.Common.DtHeaderFooterSettingType.NONE:
+                    case Selnevel.elroVo.Binder.Common.DtHeaderFooterSettingType.None:
                         break ;
                     case Selnevel.elroVo.Binder.Common.DtHeaderFooterSettingType.INTEGRATE:
                         // Whole print job
@@ -65,7 +65,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter {
                             i_headerFooter.EntireDocumentFooter
                         ) ;
                         break ;
-                    case Selnevel.elroVo.Binder.Common.DtHeaderFooterSettingType.EVERYPART:
+                    case Selnevel.elroVo.Binder.Common.DtHeaderFooterSettingType.EveryChapter:
                         // Each Chapters
                         if ( i_headerFooter.EveryChapterFooters != null ) {
                             foreach ( var l_keyPair in i_headerFooter.EveryChapterFooters ) {

@@ -693,9 +693,9 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                 {
                     SettingsData.HeaderFooterSettingMethod.SelectedItem = DtHeaderFooterSettingType.All;
                 }
-                else if (m_headerFooterSettingType == DtHeaderFooterSettingType.Chapter)
+                else if (m_headerFooterSettingType == DtHeaderFooterSettingType.EveryChapter)
                 {
-                    SettingsData.HeaderFooterSettingMethod.SelectedItem = DtHeaderFooterSettingType.Chapter;
+                    SettingsData.HeaderFooterSettingMethod.SelectedItem = DtHeaderFooterSettingType.EveryChapter;
                 }
 
                 dispLable();

@@ -250,10 +250,10 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
 
                 // HEADERFOOTER is edited through the header area. Every other position value falls
                 // through to the footer branch.
-                if (m_commandParameter == DtHeaderFooterSettingPosition.HEADER || m_commandParameter == DtHeaderFooterSettingPosition.HEADERFOOTER)
+                if (m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || m_commandParameter == DtHeaderFooterSettingPosition.HEADERFOOTER)
                 {
 
-                    if (m_headerSettingType == DtHeaderFooterSettingType.DOCUMENT)
+                    if (m_headerSettingType == DtHeaderFooterSettingType.EntireDocument)
                     {
                         //文書全体
                         m_documentHeaderFooterAttribute = m_headerFooterAttribute.EntireDocumentHeader;
@@ -270,7 +270,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                 else
                 {
 
-                    if (m_headerSettingType == DtHeaderFooterSettingType.DOCUMENT)
+                    if (m_headerSettingType == DtHeaderFooterSettingType.EntireDocument)
                     {
                         //文書全体
                         m_documentHeaderFooterAttribute = m_headerFooterAttribute.EntireDocumentFooter;

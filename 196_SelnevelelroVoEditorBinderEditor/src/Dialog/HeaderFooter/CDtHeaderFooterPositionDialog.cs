@@ -195,10 +195,10 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                 CDtDefines.Logger.LogLocalFunctionStart(LOG_METHOD_NAME);
 
                 // It processes the header.
-                if (this.m_commandParameter == elroVo.Binder.Common.DtHeaderFooterSettingPosition.Header || this.m_commandParameter == elroVo.Binder.Common.DtHeaderFooterSettingPosition.AllHeaderFooter)
+                if (this.m_commandParameter == elroVo.Binder.Common.DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == elroVo.Binder.Common.DtHeaderFooterSettingPosition.AllHeaderFooter)
                 {
                     // If it is Settingup of entire document
-                    if (this.m_headerFooterSettingType == DtHeaderFooterSettingType.EntireDocumentHeaderFooter)
+                    if (this.m_headerFooterSettingType == DtHeaderFooterSettingType.EntireDocument)
                     {
                         // This branch is reached for Header and for AllHeaderFooter. Every other
                         // position takes the footer path below.
@@ -216,7 +216,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                 else
                 {
                     // If it is Settingup of entire document
-                    if (this.m_headerFooterSettingType == DtHeaderFooterSettingType.EntireDocumentHeaderFooter)
+                    if (this.m_headerFooterSettingType == DtHeaderFooterSettingType.EntireDocument)
                     {
                         this.m_documentHeaderFooterAttribute = this.m_headerFooterAttribute.EntireDocumentFooter;
                     }
@@ -250,7 +250,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
 
                 // All four boxes get the same step and decimal places: 0.1 with one decimal for
                 // millimetres, or 0.01 with two for inches.
-                if (this.m_lengthUnit == DtLengthUnit.Milimeter)
+                if (this.m_lengthUnit == DtLengthUnit.Mm)
                 {
                     // Sets Increment property of spin buttons
                     this.LeftSpinButton.Increment = POSITION_INCREMENT_FOR_MM;
@@ -294,7 +294,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                 double centerMinLength = 0.0;
 
                 // Converts the pt values retrieved from the base library to the length unit
-                if (this.m_lengthUnit == DtLengthUnit.Milimeter)
+                if (this.m_lengthUnit == DtLengthUnit.Mm)
                 {
                     // The plain range is 0 to 30 mm and the centre range is -15 to 15 mm. In
                     // inches the ranges are 0 to 1.2 and -0.6 to 0.6.
@@ -309,7 +309,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
 
                     // Only Left's Y is read for the vertical offset. The OK handler writes one
                     // shared Y into all three parts, so Left's Y stands for all of them.
-                    if (this.m_commandParameter == DtHeaderFooterSettingPosition.Header || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
+                    if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
                     {
                         top = CIwUnitConverter.PtToMm(Convert.ToInt32(this.m_documentHeaderFooterAttribute.Left.Coordinates.Y));
                     }
@@ -329,7 +329,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                     right = CIwUnitConverter.PtToInch(Convert.ToInt32(this.m_documentHeaderFooterAttribute.Right.Coordinates.X));
                     center = CIwUnitConverter.PtToInch(Convert.ToInt32(this.m_documentHeaderFooterAttribute.Center.Coordinates.X));
 
-                    if (this.m_commandParameter == DtHeaderFooterSettingPosition.Header || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
+                    if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
                     {
                         top = CIwUnitConverter.PtToInch(Convert.ToInt32(this.m_documentHeaderFooterAttribute.Left.Coordinates.Y));
                     }
@@ -343,7 +343,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                 left = Math.Round(left, Convert.ToInt32(this.LeftSpinButton.DecimalPlace + 1), MidpointRounding.AwayFromZero);
                 right = Math.Round(right, Convert.ToInt32(this.RightSpinButton.DecimalPlace + 1), MidpointRounding.AwayFromZero);
 
-                if (this.m_commandParameter == DtHeaderFooterSettingPosition.Header || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
+                if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
                 {
                     top = Math.Round(top, Convert.ToInt32(this.TopSpinButton.DecimalPlace + 1), MidpointRounding.AwayFromZero);
                     center = Math.Round(center, Convert.ToInt32(this.CenterSpinButton.DecimalPlace + 1), MidpointRounding.AwayFromZero);
@@ -474,12 +474,12 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                     if (result)
                     {
                         //mm->pt
-                        if (this.m_lengthUnit == DtLengthUnit.Milimeter)
+                        if (this.m_lengthUnit == DtLengthUnit.Mm)
                         {
                             left = CIwUnitConverter.MmToPt(this.SettingsData.PositionLeftValue);
                             right = CIwUnitConverter.MmToPt(this.SettingsData.PositionRightValue);
 
-                            if (this.m_commandParameter == DtHeaderFooterSettingPosition.Header || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
+                            if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
                             {
                                 top = CIwUnitConverter.MmToPt(this.SettingsData.PositionTopValue);
                                 center = CIwUnitConverter.MmToPt(this.SettingsData.PositionCenterValue);
@@ -498,7 +498,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                             left = CIwUnitConverter.InchToPt(this.SettingsData.PositionLeftValue);
                             right = CIwUnitConverter.InchToPt(this.SettingsData.PositionRightValue);
 
-                            if (this.m_commandParameter == DtHeaderFooterSettingPosition.Header || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
+                            if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
                             {
                                 top = CIwUnitConverter.InchToPt(this.SettingsData.PositionTopValue);
                                 center = CIwUnitConverter.InchToPt(this.SettingsData.PositionCenterValue);
@@ -511,7 +511,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                         }
 
                         //Updates position attribute value
-                        if (this.m_commandParameter == DtHeaderFooterSettingPosition.Header || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
+                        if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
                         {
                             // All three parts get the same vertical value and differ only in X, in
                             // both branches. This matches initializeContrl, which reads the offset
@@ -593,13 +593,13 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                     // using block disposes before the values are rounded and stored.
                     using (CDtHeaderFooterArea area = CDtHeaderFooterArea.CreateInstance(CDtHeaderFooterArea.DtArea.Header))
                     {
-                        if (this.m_lengthUnit == DtLengthUnit.Milimeter)
+                        if (this.m_lengthUnit == DtLengthUnit.Mm)
                         {
                             left = CIwUnitConverter.PtToMm(Convert.ToInt32(area.Left.Coordinates.X));
                             right = CIwUnitConverter.PtToMm(Convert.ToInt32(area.Right.Coordinates.X));
                             center = CIwUnitConverter.PtToMm(Convert.ToInt32(area.Center.Coordinates.X));
 
-                            if (this.m_commandParameter == DtHeaderFooterSettingPosition.Header || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
+                            if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
                             {
                                 top = CIwUnitConverter.PtToMm(Convert.ToInt32(area.Left.Coordinates.Y));
                             }
@@ -614,7 +614,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                             right = CIwUnitConverter.PtToInch(Convert.ToInt32(area.Right.Coordinates.X));
                             center = CIwUnitConverter.PtToInch(Convert.ToInt32(area.Center.Coordinates.X));
 
-                            if (this.m_commandParameter == DtHeaderFooterSettingPosition.Header || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
+                            if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
                             {
                                 top = CIwUnitConverter.PtToInch(Convert.ToInt32(area.Left.Coordinates.Y));
                             }
@@ -629,7 +629,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                     left = Math.Round(left, Convert.ToInt32(this.LeftSpinButton.DecimalPlace + 1), MidpointRounding.AwayFromZero);
                     right = Math.Round(right, Convert.ToInt32(this.RightSpinButton.DecimalPlace + 1), MidpointRounding.AwayFromZero);
 
-                    if (this.m_commandParameter == DtHeaderFooterSettingPosition.Header || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
+                    if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
                     {
                         top = Math.Round(top, Convert.ToInt32(this.TopSpinButton.DecimalPlace + 1), MidpointRounding.AwayFromZero);
                         center = Math.Round(center, Convert.ToInt32(this.CenterSpinButton.DecimalPlace + 1), MidpointRounding.AwayFromZero);
@@ -688,7 +688,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                 this.LeftSpinButton.Focus();
 
                 // Sets the title of this dialog
-                if (this.m_commandParameter == elroVo.Binder.Common.DtHeaderFooterSettingPosition.Header || this.m_commandParameter == elroVo.Binder.Common.DtHeaderFooterSettingPosition.AllHeaderFooter)
+                if (this.m_commandParameter == elroVo.Binder.Common.DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == elroVo.Binder.Common.DtHeaderFooterSettingPosition.AllHeaderFooter)
                 {
                     this.Title = string.Format(CultureInfo.CurrentCulture, this.m_dialogUtility.ResourceManager.FindResource("HEADER_POSITION_ADJUSTMENT_DLG_TITLE").ToString());
                 }
@@ -735,7 +735,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                 // left focus
                 if (left)
                 {
-                    if (this.m_commandParameter == DtHeaderFooterSettingPosition.Header || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
+                    if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
                     {
                         source = "IMG_HEADER_LEFT";
                     }
@@ -747,7 +747,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                 // top focus
                 else if (top)
                 {
-                    if (this.m_commandParameter == DtHeaderFooterSettingPosition.Header || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
+                    if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
                     {
                         source = "IMG_HEADER_TOP";
                     }
@@ -759,7 +759,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                 // right focus
                 else if (right)
                 {
-                    if (this.m_commandParameter == DtHeaderFooterSettingPosition.Header || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
+                    if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
                     {
                         source = "IMG_HEADER_RIGHT";
                     }
@@ -771,7 +771,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                 // center focus
                 else if (center)
                 {
-                    if (this.m_commandParameter == DtHeaderFooterSettingPosition.Header || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
+                    if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
                     {
                         source = "IMG_HEADER_CENTER";
                     }
@@ -782,7 +782,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                 }
                 else
                 {
-                    if (this.m_commandParameter == DtHeaderFooterSettingPosition.Header || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
+                    if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
                     {
                         source = "IMG_HEADER_LEFT";
                     }
@@ -812,7 +812,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
 
                 // The row labels follow the swapped roles. In footer mode the Top row gets the
                 // centre label and the Center row gets the footer UNDER label.
-                if (this.m_commandParameter == DtHeaderFooterSettingPosition.Header || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
+                if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
                 {
                     labelPair1 = string.Format(CultureInfo.CurrentCulture, this.m_dialogUtility.ResourceManager.FindResource("HEADER_POSITION_ADJUSTMENT_DLG_LABEL_TOP").ToString());
                     labelPair2 = string.Format(CultureInfo.CurrentCulture, this.m_dialogUtility.ResourceManager.FindResource("HEADER_POSITION_ADJUSTMENT_DLG_LABEL_CENTER").ToString());
@@ -856,7 +856,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
 
                 string source = string.Empty;
 
-                if (this.m_commandParameter == DtHeaderFooterSettingPosition.Header || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
+                if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
                 {
                     source = "IMG_HEADER_LEFT";
                 }
@@ -900,7 +900,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
 
                 // This must match the top branch of updateImage. The footer centre picture is used
                 // because in footer mode this box holds the centre X.
-                if (this.m_commandParameter == DtHeaderFooterSettingPosition.Header || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
+                if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
                 {
                     source = "IMG_HEADER_TOP";
                 }
@@ -942,7 +942,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
 
                 string source = string.Empty;
 
-                if (this.m_commandParameter == DtHeaderFooterSettingPosition.Header || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
+                if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
                 {
                     source = "IMG_HEADER_RIGHT";
                 }
@@ -986,7 +986,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
 
                 // This must match the center branch of updateImage. The footer bottom picture is
                 // used because in footer mode this box holds the vertical offset.
-                if (this.m_commandParameter == DtHeaderFooterSettingPosition.Header || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
+                if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
                 {
                     source = "IMG_HEADER_CENTER";
                 }
@@ -1031,12 +1031,12 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                     }
                     else
                     {
-                        this.m_lengthUnit = DtLengthUnit.Milimeter;
+                        this.m_lengthUnit = DtLengthUnit.Mm;
                     }
                 }
                 else
                 {
-                    this.m_lengthUnit = DtLengthUnit.Milimeter;
+                    this.m_lengthUnit = DtLengthUnit.Mm;
                 }
             }
             finally

@@ -38,9 +38,9 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                 // below follows the current output setting.
                 var l_printStyle = (DtPrintStyle)m_dialogUtility
                                                  .GetFacadeAccessAgent()
-                                                 .GetDocumentValue(DtAttribute.outputSetting_printStyle);
+                                                 .GetDocumentValue(DtAttribute.PrintStyle);
 
-                if (i_type == DtHeaderFooterSettingType.document)
+                if (i_type == DtHeaderFooterSettingType.EntireDocument)
                 {
                     //テキスト設定
                     if (l_isSettingPositionHeader)
@@ -78,7 +78,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                     // Only duplex and booklet printing write the left/right flip. For single-sided
                     // printing the stored value stays as it was. A null IsChecked also leaves it
                     // unchanged rather than casting null to bool.
-                    if (l_printStyle == DtPrintStyle.Duplex)
+                    if (l_printStyle == DtPrintStyle.BothSides)
                     {
                         //両面印刷の場合
                         if (SettingsData.HeaderFooterTwoSidePage.IsChecked != null)
@@ -91,7 +91,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                             m_documentHeaderFooterAttribute.IsReverseLeftRightPosition = (bool)SettingsData.HeaderFooterObjectionPage.IsChecked; //異議面ページのみ左右の表示位置を反転する		
                     }
                 }
-                else if (i_type == DtHeaderFooterSettingType.chapter)
+                else if (i_type == DtHeaderFooterSettingType.EveryChapter)
                 {
                     if (m_chapterHeaderFooterAttribute.Count >= 1)
                     {
@@ -136,7 +136,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
 
                             // As for the document, only duplex and booklet printing change the
                             // flip, and a null box leaves it as it was.
-                            if (l_printStyle == DtPrintStyle.Duplex)
+                            if (l_printStyle == DtPrintStyle.BothSides)
                             {
                                 //両面印刷の場合
                                 if (SettingsData.HeaderFooterTwoSidePage.IsChecked != null)
@@ -154,7 +154,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                     {
                         // With no chapter entries there is nothing to write, so the setting type
                         // falls back to document and the UI is not saved.
-                        m_headerFooterSettingType = DtHeaderFooterSettingType.document;
+                        m_headerFooterSettingType = DtHeaderFooterSettingType.EntireDocument;
                     }
                 }
 
@@ -223,7 +223,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                 // when header and footer share the same setting type. While the type is none,
                 // saveUItoPrintSettings writes no text, images or options, because it only writes
                 // for document or chapter.
-                SettingsData.HeaderFooterSettingMethod.SelectedItem = DtHeaderFooterSettingType.none; //Force to refresh
+                SettingsData.HeaderFooterSettingMethod.SelectedItem = DtHeaderFooterSettingType.None; //Force to refresh
                 SettingsData.HeaderFooterSettingMethod.SelectedItem = m_headerFooterAttribute.HeaderSettingType; //Set the new value for header
             }
             catch (Exception l_ex)
@@ -269,7 +269,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
 
                 // Same two-step refresh as for the header button: none first, so the footer's own
                 // setting type is always seen as a change.
-                SettingsData.HeaderFooterSettingMethod.SelectedItem = DtHeaderFooterSettingType.none; //Force to refresh
+                SettingsData.HeaderFooterSettingMethod.SelectedItem = DtHeaderFooterSettingType.None; //Force to refresh
                 SettingsData.HeaderFooterSettingMethod.SelectedItem = m_headerFooterAttribute.FooterSettingType; //Set the new value for footer
             }
             catch (Exception l_ex)
@@ -313,13 +313,13 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                 //Footer > Footer
                 //Footer > Header
                 if (i_isClickHeader == false
-                        && m_commandParameter == DtHeaderFooterSettingPosition.documentHeader)
+                        && m_commandParameter == DtHeaderFooterSettingPosition.DocumentPageHeader)
                 {
                     // The setting type in use is kept on the side being left (HeaderSettingType
                     // when moving to the footer), so it can be selected again when the user comes
                     // back. A click on the side already active matches no branch, and both click
                     // handlers return before reaching this method in that case.
-                    m_commandParameter = DtHeaderFooterSettingPosition.documentFooter;
+                    m_commandParameter = DtHeaderFooterSettingPosition.DocumentPageFooter;
                     m_headerFooterAttribute.HeaderSettingType = m_headerFooterSettingType;
                 }
                 else if (i_isClickHeader == false
@@ -329,9 +329,9 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                     m_headerFooterAttribute.HeaderSettingType = m_headerFooterSettingType;
                 }
                 else if (i_isClickHeader == true
-                        && m_commandParameter == DtHeaderFooterSettingPosition.documentFooter)
+                        && m_commandParameter == DtHeaderFooterSettingPosition.DocumentPageFooter)
                 {
-                    m_commandParameter = DtHeaderFooterSettingPosition.documentHeader;
+                    m_commandParameter = DtHeaderFooterSettingPosition.DocumentPageHeader;
                     m_headerFooterAttribute.FooterSettingType = m_headerFooterSettingType;
                 }
                 else if (i_isClickHeader == true
@@ -387,7 +387,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                     // Leaving chapter setting with no chapter selected saves nothing. For any
                     // other previous type the default range is passed, and the document branch
                     // does not use it.
-                    if (l_previousSettingType == DtHeaderFooterSettingType.chapter)
+                    if (l_previousSettingType == DtHeaderFooterSettingType.EveryChapter)
                     {
                         //Save chapter if there is any.
                         if (SettingsData.HeaderFooterChapterList.SelectedItem != null)
@@ -433,13 +433,13 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
 
                 var l_printStyle = (DtPrintStyle)m_dialogUtility
                                                   .GetFacadeAccessAgent()
-                                                  .GetDocumentValue(DtAttribute.outputSetting_printStyle);
+                                                  .GetDocumentValue(DtAttribute.PrintStyle);
                 var l_bookOpening = (DtBookOpening)m_dialogUtility
                                                    .GetFacadeAccessAgent()
-                                                   .GetDocumentValue(DtAttribute.outputSetting_bookOpening);
+                                                   .GetDocumentValue(DtAttribute.BookOpening);
                 var l_bindingLocation = (DtBindingLocation)m_dialogUtility
                                                            .GetFacadeAccessAgent()
-                                                           .GetDocumentValue(DtAttribute.outputSetting_bindingLocation);
+                                                           .GetDocumentValue(DtAttribute.BindingLocation);
 
 
                 //印刷枚数による差し込みリストのフォーマットを変更する　LDT要素不整合対策 start
@@ -449,7 +449,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                 var l_isSettingPositionHeader = isSettingPositionHeader(m_commandParameter);
 
                 //各レイアウトラベルの設定
-                if (m_headerFooterSettingType == DtHeaderFooterSettingType.document)
+                if (m_headerFooterSettingType == DtHeaderFooterSettingType.EntireDocument)
                 {
                     // The document-wide label is a resource string with no format arguments.
                     if (l_isSettingPositionHeader)
@@ -460,7 +460,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                     //表示設定チェックボックスの表示/非表示の切替
                     //印刷面指定が片面
                     //ただし、反転印刷であって、印刷面指定に関わらず両面印刷風に振る舞う場合は両面にすること。
-                    if (l_printStyle == DtPrintStyle.SingleSided
+                    if (l_printStyle == DtPrintStyle.OneSide
                             || m_dialogUtility.GetFacadeAccessAgent().GetPrintMode() == DtPrintMode.InvertAllPagesAndBookletModeEnabled)//反転印刷でありかつ印刷面指定に関わらず、両面印刷として振る舞う
                     {
                         // Single-sided printing, and the InvertAllPagesAndBookletModeEnabled print
@@ -480,7 +480,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                         }
                     }
                     // 印刷面指定が両面
-                    else if (l_printStyle == DtPrintStyle.Duplex)
+                    else if (l_printStyle == DtPrintStyle.BothSides)
                     {
                         if (l_isSettingPositionHeader)
                         {
@@ -623,7 +623,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                     //表示設定チェックボックスの表示/非表示の切替
                     //印刷面指定が片面
                     //ただし、反転印刷であって、印刷面指定に関わらず両面印刷風に振る舞う場合は両面にすること。
-                    if (l_printStyle == DtPrintStyle.SingleSided
+                    if (l_printStyle == DtPrintStyle.OneSide
                             || m_dialogUtility.GetFacadeAccessAgent().GetPrintMode() == DtPrintMode.InvertAllPagesAndBookletModeEnabled)
                     {
                         // Same print-style rules as in the document branch. Single-sided printing,
@@ -642,7 +642,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                         }
                     }
                     //印刷面指定が両面
-                    else if (l_printStyle == DtPrintStyle.Duplex)
+                    else if (l_printStyle == DtPrintStyle.BothSides)
                     {
                         // Same duplex rule as for the document: the two-side label is shown only
                         // for left binding.

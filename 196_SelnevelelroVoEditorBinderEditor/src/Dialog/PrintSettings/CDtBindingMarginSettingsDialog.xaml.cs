@@ -160,7 +160,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.PrintSettings
 				CDtDefines.Logger.LogFunctionStart(GetType().Name + "." + MethodBase.GetCurrentMethod().Name);
 
 				// Any unit other than MILLI_METER takes the inch settings.
-				if (_lengthUnit == DtLengthUnit.MILLI_METER)
+				if (_lengthUnit == DtLengthUnit.Mm)
 				{
 					BindingMarginDecimalNumericUpDownBox.Increment = BINDING_MARGIN_INCREMENT_FOR_MM;
 					BindingMarginDecimalNumericUpDownBox.DecimalPlace = BINDING_MARGIN_DECIMAL_PLACE_FOR_MM;
@@ -178,7 +178,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.PrintSettings
 					double bindingMarginMax = 0;
 					double bindingMarginMin = 0;
 					double bindingMargin = 0;
-					if (_lengthUnit == DtLengthUnit.MILLI_METER)
+					if (_lengthUnit == DtLengthUnit.Mm)
 					{
 						bindingMarginMax = BINDING_MARGIN_MAX_FOR_MM;
 						bindingMarginMin = BINDING_MARGIN_MIN_FOR_MM;
@@ -207,7 +207,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.PrintSettings
 					throw new InvalidOperationException(MethodBase.GetCurrentMethod().Name);
 				}
 				// 本文の値の取得
-				object manuscriptAdjustmentObject = m_dialogUtility.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.ManuscriptPositionAdjustment);
+				object manuscriptAdjustmentObject = m_dialogUtility.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.ManuscriptAdjustment);
 				if (manuscriptAdjustmentObject != null)
 				{
 					// The stored object must be a DtManuscriptAdjustment, or this cast throws.
@@ -443,7 +443,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.PrintSettings
 					if(int.TryParse(obj.ToString(), out beforeSetting))
 					{
 						int convertedValue = 0;
-						if (this.LengthUnit == DtLengthUnit.MILLI_METER)
+						if (this.LengthUnit == DtLengthUnit.Mm)
 						{
 							// The comparison is done in points, so a displayed value that converts
 							// back to the stored point value does not count as a change.
@@ -463,7 +463,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.PrintSettings
 				// The adjustment is read only when the margin shows no change.
 				if (! result)
 				{
-					DtManuscriptAdjustment manuscriptAdjustment = (DtManuscriptAdjustment)m_dialogUtility.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.ManuscriptPositionAdjustment);
+					DtManuscriptAdjustment manuscriptAdjustment = (DtManuscriptAdjustment)m_dialogUtility.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.ManuscriptAdjustment);
 					if(manuscriptAdjustment != this.SettingsData.ManuscriptAdjustmentData.SelectedItem)
 					{
 						result = true;
@@ -498,16 +498,16 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.PrintSettings
 					// other string, or a missing resource, selects millimetres.
 					if (StringComparer.OrdinalIgnoreCase.Compare("inch", unitString) == 0)
 					{
-						this._lengthUnit = DtLengthUnit.INCH;
+						this._lengthUnit = DtLengthUnit.Inch;
 					}
 					else
 					{
-						this._lengthUnit = DtLengthUnit.MILLI_METER;
+						this._lengthUnit = DtLengthUnit.Mm;
 					}
 				}
 				else
 				{
-					this._lengthUnit = DtLengthUnit.MILLI_METER;
+					this._lengthUnit = DtLengthUnit.Mm;
 				}
 			}
 			finally

@@ -112,17 +112,17 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.PrintSettings
                     // Add throws on a duplicate key, so each alternative kind may appear only
                     // once. PaperOrder and IsPrintChapterName have no kind here and cannot be
                     // reached through this table.
-                    m_alternativeItemTable.Add(DtAlternativeKind.DtALT_PRINT_FRONT_COVER_PAPER_SOURCE, FrontCoverSource);
-                    m_alternativeItemTable.Add(DtAlternativeKind.DtALT_PRINT_INSERTED_SHEET_PAPER_SOURCE, InsertedSheetSource);
-                    m_alternativeItemTable.Add(DtAlternativeKind.DtALT_PRINT_BACK_COVER_PAPER_SOURCE, BackCoverSource);
-                    m_alternativeItemTable.Add(DtAlternativeKind.DtALT_PRINT_TAB_PAPER_SOURCE, TabPaperSource);
-                    m_alternativeItemTable.Add(DtAlternativeKind.DtALT_PRINT_TAB_PAPER_FORMAT, TabPaperFormat);
-                    m_alternativeItemTable.Add(DtAlternativeKind.DtALT_PRINT_TAB_PAPER_ORDER, TabPaperOrder);
-                    m_alternativeItemTable.Add(DtAlternativeKind.DtALT_PRINT_TAB_PAPER_TYPE, TabPaperType);
-                    m_alternativeItemTable.Add(DtAlternativeKind.DtALT_PRINT_TAB_PRINT_ALIGNMENT, TabPrintAlignment);
-                    m_alternativeItemTable.Add(DtAlternativeKind.DtALT_PRINT_TAB_FONT_NAME, FontName);
-                    m_alternativeItemTable.Add(DtAlternativeKind.DtALT_PRINT_TAB_FONT_SIZE, FontSize);
-                    m_alternativeItemTable.Add(DtAlternativeKind.DtALT_PRINT_TAB_FONT_COLOR, FontColor);
+                    m_alternativeItemTable.Add(DtAlternativeKind.FrontCoverSource, FrontCoverSource);
+                    m_alternativeItemTable.Add(DtAlternativeKind.InsertedSheetSource, InsertedSheetSource);
+                    m_alternativeItemTable.Add(DtAlternativeKind.BackCoverSource, BackCoverSource);
+                    m_alternativeItemTable.Add(DtAlternativeKind.TabPaperSource, TabPaperSource);
+                    m_alternativeItemTable.Add(DtAlternativeKind.TabPaperFormat, TabPaperFormat);
+                    m_alternativeItemTable.Add(DtAlternativeKind.TabPaperOrder, TabPaperOrder);
+                    m_alternativeItemTable.Add(DtAlternativeKind.TabPaperType, TabPaperType);
+                    m_alternativeItemTable.Add(DtAlternativeKind.IndexTabPrintAlignment, TabPrintAlignment);
+                    m_alternativeItemTable.Add(DtAlternativeKind.Font, FontName);
+                    m_alternativeItemTable.Add(DtAlternativeKind.FontSize, FontSize);
+                    m_alternativeItemTable.Add(DtAlternativeKind.FontColor, FontColor);
                 }
             }
             finally
@@ -150,9 +150,9 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.PrintSettings
                     m_attributeToggleItemTable = new Dictionary<DtAttribute, CDtToggleButtonControlData>();
                     // Only the three cover and inserted sheet toggles are keyed by attribute.
                     // IsPrintChapterName is a toggle too, but it is not part of this table.
-                    m_attributeToggleItemTable.Add(DtAttribute.DtATTR_PRINT_FRONT_COVER, IsFrontCoverPrint);
-                    m_attributeToggleItemTable.Add(DtAttribute.DtATTR_PRINT_BACK_COVER, IsBackCoverPrint);
-                    m_attributeToggleItemTable.Add(DtAttribute.DtATTR_PRINT_INSERTED_SHEET, IsInsertedSheetPrint);
+                    m_attributeToggleItemTable.Add(DtAttribute.FrontCover, IsFrontCoverPrint);
+                    m_attributeToggleItemTable.Add(DtAttribute.BackCover, IsBackCoverPrint);
+                    m_attributeToggleItemTable.Add(DtAttribute.InsertedSheet, IsInsertedSheetPrint);
                 }
             }
             finally

@@ -175,8 +175,8 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.PrintSettings
 
                 // Each SelectedItem read below must be non-null. There is no catch here, so a
                 // failure propagates after the finally logs the end.
-                decorationSettingsList.Add(DtAttribute.FrontCoverSourceSelection, this.SettingsData.FrontCoverSource.SelectedItem.ID);
-                decorationSettingsList.Add(DtAttribute.BackCoverSourceSelection, this.SettingsData.BackCoverSource.SelectedItem.ID);
+                decorationSettingsList.Add(DtAttribute.FrontCoverSource, this.SettingsData.FrontCoverSource.SelectedItem.ID);
+                decorationSettingsList.Add(DtAttribute.BackCoverSource, this.SettingsData.BackCoverSource.SelectedItem.ID);
 
                 // IsChecked is bool?, and comparing it against true maps both false and null to
                 // No.
@@ -193,11 +193,11 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.PrintSettings
                 decorationSettingsList.Add(DtAttribute.DecorationPrintSettingForInsertingPaper, insertedSheetPrinting);
 
                 decorationSettingsList.Add(DtAttribute.InsertSheetDataSelection, this.SettingsData.InsertedSheetSource.SelectedItem.ID);
-                decorationSettingsList.Add(DtAttribute.TabPaperSourceSelection, this.SettingsData.TabPaperSource.SelectedItem.ID);
+                decorationSettingsList.Add(DtAttribute.TabPaperSource, this.SettingsData.TabPaperSource.SelectedItem.ID);
                 decorationSettingsList.Add(DtAttribute.TabPaperFormat, this.SettingsData.TabPaperFormat.SelectedItem.ID);
                 // Added for every format, not only Embedded. The value is whatever the selected
                 // item returns.
-                decorationSettingsList.Add(DtAttribute.TabPaperCustomFormat, this.SettingsData.TabPaperFormat.SelectedItem.GetTabCustomData());
+                decorationSettingsList.Add(DtAttribute.TabCustomData, this.SettingsData.TabPaperFormat.SelectedItem.GetTabCustomData());
                 decorationSettingsList.Add(DtAttribute.TabPaperOrder, this.SettingsData.TabPaperOrder.SelectedItem.ID);
                 
                 // TabPaperDirection is added only when the type list has items, so consumers must
@@ -899,7 +899,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.PrintSettings
 
                 //タブ紙設定などは別の方法で表現するため、除外
                 List<DtAlternativeKind> excludeAlternativeItems = new List<DtAlternativeKind>{
-                    DtAlternativeKind.FontName,
+                    DtAlternativeKind.Font,
                     DtAlternativeKind.FontColor,
                     DtAlternativeKind.FontSize,
                     DtAlternativeKind.TabPaperFormat,
@@ -971,7 +971,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.PrintSettings
                 // Guid.Empty, which the selection ignores for them.
                 if (DtTabPaperFormat.Embedded == value)
                 {
-                    CDtTabCustomData embeddedTabCustomData = this.m_dialogUtility.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.TabPaperCustomFormat) as CDtTabCustomData;
+                    CDtTabCustomData embeddedTabCustomData = this.m_dialogUtility.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.TabCustomData) as CDtTabCustomData;
 
                     if (null != embeddedTabCustomData)
                     {
@@ -1235,7 +1235,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.PrintSettings
                     {
                         this.updateFontSizeAlternative();
                     }
-                    else if (DtAlternativeKind.FontName.Equals(item.Key))
+                    else if (DtAlternativeKind.Font.Equals(item.Key))
                     {
                         this.updateFontNameAlternative();
                     }
@@ -1481,7 +1481,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.PrintSettings
             {
                 IDictionary<DtAttribute, object> customTabAttributeValueList = new Dictionary<DtAttribute, object>();
                 customTabAttributeValueList.Add(DtAttribute.TabPaperFormat, i_tabPaperFormat);
-                customTabAttributeValueList.Add(DtAttribute.TabPaperCustomFormat, i_tabCustomData);
+                customTabAttributeValueList.Add(DtAttribute.TabCustomData, i_tabCustomData);
 
                 // isConflicted is set inside the callback, so the value returned below holds only
                 // if SetApplyDocumentValues runs the callback before it returns.

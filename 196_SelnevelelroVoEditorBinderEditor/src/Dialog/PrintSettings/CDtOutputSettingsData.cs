@@ -123,8 +123,8 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.PrintSettings
 
                     // Add would throw on a duplicate key, but this runs only while the field is
                     // still null, so each kind is added exactly once.
-                    this.m_alternativeItemTable.Add(DtAlternativeKind.DigitalPaperOutputBin, this.OutputBin);
-                    this.m_alternativeItemTable.Add(DtAlternativeKind.DigitalPaperFaceUpDown, this.FaceUpDown);
+                    this.m_alternativeItemTable.Add(DtAlternativeKind.OutputBin, this.OutputBin);
+                    this.m_alternativeItemTable.Add(DtAlternativeKind.FaceUpDown, this.FaceUpDown);
                 }
             }
             finally

@@ -38,7 +38,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
                 {
                     // Chapter-number formats and page-in-chapter formats share
                     // getDetailFormatAlternative and differ only in the alternative kind passed.
-                    result = this.getDetailFormatAlternative(DtAlternativeKind.ChapterNoDetailFormat);
+                    result = this.getDetailFormatAlternative(DtAlternativeKind.ChapterNumberFormat);
                     return;
                 };
 
@@ -70,7 +70,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
 
                 Action execAction = () =>
                 {
-                    result = this.getDetailFormatAlternative(DtAlternativeKind.PageInChapterNoDetailFormat);
+                    result = this.getDetailFormatAlternative(DtAlternativeKind.ChaperInPageNumberFormat);
                     return;
                 };
 
@@ -102,7 +102,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
                     // Macros come from getDocumentAlternative, not the detail-format helper, and
                     // return a plain IList of alternative items rather than an
                     // ObservableCollection.
-                    macroAlternativeList = this.getDocumentAlternative(DtAlternativeKind.HeaderFooterMacroAlternative);
+                    macroAlternativeList = this.getDocumentAlternative(DtAlternativeKind.NeutralMacro);
                     return;
                 };
 
@@ -258,9 +258,9 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
                 {
                     // チャプター＆ドキュメント描画
                     isLayoutPageHeaderFooterDrawn =
-                        (bool)getDocumentValue(DtAttribute.LayoutPageHeaderFooterDraw);
+                        (bool)getDocumentValue(DtAttribute.UseLayoutedHeaderFooter);
                     isDocumentPageHeaderFooterDrawn =
-                        (bool)getDocumentValue(DtAttribute.DocumentPageHeaderFooterDraw);
+                        (bool)getDocumentValue(DtAttribute.UseDocumentHeaderFooter);
 
                     return;
                 };
@@ -281,9 +281,9 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
                 // チャプター描画
                 if (!isLayoutPageHeaderFooterDrawn)
                 {
-                    var layoutHeaderFooter = this.GetDocumentValue(DtAttribute.LayoutPageCustomHeaderFooterSettings) as CDtHeaderFooter;
+                    var layoutHeaderFooter = this.GetDocumentValue(DtAttribute.HeaderFooterLayoutedPageSettings) as CDtHeaderFooter;
                     var initializationLayoutHeaderFooter = this.GetInitializationPrintSettingsValue(
-                        DtAttribute.LayoutPageCustomHeaderFooterSettings) as CDtHeaderFooter;
+                        DtAttribute.HeaderFooterLayoutedPageSettings) as CDtHeaderFooter;
                     // object.Equals treats two nulls as equal, and the "as" cast yields null for a
                     // missing value or one of another type. Otherwise the result depends on
                     // CDtHeaderFooter's own Equals. A reference-only comparison would report a
@@ -297,9 +297,9 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
                 // ドキュメント描画
                 if (isDefaultSettings && !isDocumentPageHeaderFooterDrawn)
                 {
-                    var documentHeaderFooter = this.GetDocumentValue(DtAttribute.DocumentPageCustomHeaderFooterSettings) as CDtHeaderFooter;
+                    var documentHeaderFooter = this.GetDocumentValue(DtAttribute.HeaderFooterDocumentPageSettings) as CDtHeaderFooter;
                     var initializationDocumentHeaderFooter = this.GetInitializationPrintSettingsValue(
-                        DtAttribute.DocumentPageCustomHeaderFooterSettings) as CDtHeaderFooter;
+                        DtAttribute.HeaderFooterDocumentPageSettings) as CDtHeaderFooter;
                     if (!object.Equals(documentHeaderFooter, initializationDocumentHeaderFooter))
                     {
                         isDefaultSettings = false;
@@ -467,18 +467,18 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
                     // All four values are read inside one queued action. The preset is saved from
                     // a single snapshot of the document, with no other model work interleaved.
                     CDtHeaderFooter layoutPageCustomHeaderFooter =
-                        this.getDocumentValue(DtAttribute.LayoutPageCustomHeaderFooterSettings)
+                        this.getDocumentValue(DtAttribute.HeaderFooterLayoutedPageSettings)
                         as CDtHeaderFooter;
                     // The unboxing cast throws if the attribute value is null or not a bool. The
                     // exception passes through the finally block to the caller.
                     bool isLayoutPageHeaderFooterDraw =
-                        (bool)getDocumentValue(DtAttribute.LayoutPageHeaderFooterDraw);
+                        (bool)getDocumentValue(DtAttribute.UseLayoutedHeaderFooter);
 
                     CDtHeaderFooter documentPageCustomHeaderFooter =
-                        this.getDocumentValue(DtAttribute.DocumentPageCustomHeaderFooterSettings)
+                        this.getDocumentValue(DtAttribute.HeaderFooterDocumentPageSettings)
                         as CDtHeaderFooter;
                     bool isDocumentPageHeaderFooterDraw =
-                        (bool)getDocumentValue(DtAttribute.DocumentPageHeaderFooterDraw);
+                        (bool)getDocumentValue(DtAttribute.UseDocumentHeaderFooter);
 
                     registerGuid =
                         this.HeaderFooterDataAccessObject.AddHeaderFooterCustomSettings(

@@ -746,7 +746,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
                         IList<CDtTabCustomData> tabCustomDataList = GetCustomTabDataList();
 
                         // タブのサイズ等のフォーマットがユーザータブで指定したカスタムタブか判定する
-                        if (i_tabFormat == DtTabPaperFormat.Custom)
+                        if (i_tabFormat == DtTabPaperFormat.CustomTab)
                         {
                             // For the custom format, the tab counts as embedded when the user's
                             // custom tab list is null, empty, or lacks this entry. Contains uses

@@ -139,7 +139,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
                 if (IsEmbeddedCustomTab(l_TabPaperFormat, l_DocTabCustomData))
                 {
                     CDtTabFormatAlternativeItem l_Item = new CDtTabFormatAlternativeItem();
-                    l_Item.ID = (int)DtTabPaperFormat.UserDefine;
+                    l_Item.ID = (int)DtTabPaperFormat.CustomTab;
                     string l_DefineTabLabel = Convert.ToString(m_resourceManager.FindResource("GL_BND_0044_0104"), CultureInfo.CurrentCulture);
                     // The embedded entry is told apart from a saved entry of the same data only by
                     // the resource label appended to its DataName.
@@ -166,7 +166,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
                     foreach (CDtTabCustomData tabCustomData in l_saveCustormTabDataList)
                     {
                         CDtTabFormatAlternativeItem l_Item = new CDtTabFormatAlternativeItem();
-                        l_Item.ID = (int)DtTabPaperFormat.UserDefine;
+                        l_Item.ID = (int)DtTabPaperFormat.CustomTab;
                         l_Item.Name = tabCustomData.DataName;
                         l_Item.ShortName = string.Empty;
                         l_Item.LongName = string.Empty;
@@ -187,7 +187,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
                     if (fomatItemsList.Count == 0)
                     {
                         CDtTabFormatAlternativeItem l_Item = new CDtTabFormatAlternativeItem();
-                        l_Item.ID = (int)DtTabPaperFormat.UserDefine;
+                        l_Item.ID = (int)DtTabPaperFormat.CustomTab;
                         l_Item.Name = Convert.ToString(m_resourceManager.FindResource("GL_BND_0044_0105"), CultureInfo.CurrentCulture);
                         l_Item.ShortName = string.Empty;
                         l_Item.LongName = string.Empty;

@@ -715,7 +715,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
                 // makeFontNameAlternative is static so that the static GetStampFontNameAlternative
                 // can share it.
                 t_returnValue = makeFontNameAlternative(getDocumentAlternative(
-                    DtAlternativeKind.PrintSettingsFontName));
+                    DtAlternativeKind.Font));
             }
             catch (Exception ex)
             {
@@ -763,11 +763,11 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
             try
             {
                 IList<CDtAlternativeItem> t_alternative = getDocumentAlternative(
-                    DtAlternativeKind.PrintSettingsFontSize);
+                    DtAlternativeKind.FontSize);
                 // The converter turns the raw alternatives into items with display names. Only
                 // Name is kept, one entry per converted item, in the converter's order.
                 IList<IDtAlternativeItem> t_list = AlternativeResourceConvertor.ConvertPrintSettingsAlternative(
-                    DtAlternativeKind.PrintSettingsFontSize, t_alternative);
+                    DtAlternativeKind.FontSize, t_alternative);
                 List<CDtPrintSettingsBasicItemData> t_source = new List<CDtPrintSettingsBasicItemData>();
 
                 foreach (IDtAlternativeItem t_item in t_list)
@@ -798,7 +798,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
             try
             {
                 IList<CDtAlternativeItem> t_alternative = getDocumentAlternative(
-                                    DtAlternativeKind.PrintSettingsFontColor);
+                                    DtAlternativeKind.FontColor);
 
                 t_returnValue = makeFontColorAlternative(t_alternative);
             }
@@ -819,7 +819,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
         private IList<CDtColorItemData> makeFontColorAlternative(IList<CDtAlternativeItem> i_alternative)
         {
             IList<IDtAlternativeItem> t_list = AlternativeResourceConvertor.ConvertPrintSettingsAlternative(
-                DtAlternativeKind.PrintSettingsFontColor, i_alternative);
+                DtAlternativeKind.FontColor, i_alternative);
             List<CDtColorItemData> t_source = new List<CDtColorItemData>();
 
             foreach (CDtAlternativeItem t_item in i_alternative)

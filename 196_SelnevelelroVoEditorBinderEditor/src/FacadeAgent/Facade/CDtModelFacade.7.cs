@@ -275,7 +275,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
             // FormatUSER reaches only the log when the lookup throws. For a count that has no
             // preset, the returned format comes from the data access layer, not from this
             // initializer.
-            DtTabPaperFormat result = DtTabPaperFormat.FormatUSER;
+            DtTabPaperFormat result = DtTabPaperFormat.CustomTab;
             try
             {
                 CDtDefines.Logger.LogFunctionStart("CDtModelFacade.ConvertPresetTabPaperFormat", "Argument1 = {0}", i_tabCount);

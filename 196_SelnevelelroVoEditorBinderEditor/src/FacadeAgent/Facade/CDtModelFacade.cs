@@ -84,7 +84,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
             {
                 // Binder is only the starting value. It is returned unchanged if the action never
                 // assigns documentType.
-                DtDocumentType documentType = DtDocumentType.Binder;
+                DtDocumentType documentType = DtDocumentType.Iwb;
 
                 Action getDocumentTypeAction = () =>
                 {
@@ -327,7 +327,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
         {
             // NotEdited is only the starting value, returned if the action never assigns
             // possibleEdit.
-            DtChapterPossibleEdit possibleEdit = DtChapterPossibleEdit.NotEdited;
+            DtChapterPossibleEdit possibleEdit = DtChapterPossibleEdit.None;
 
             Action doGetChapterPossibleEdit = () =>
             {
@@ -376,7 +376,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
                 Action doCutPagesAction = () =>
                {
                    //OutputClipboardDataChapters
-                   BinderDocumentEdit.ExportPortionDocument(i_temporaryFolderPath, DtCompositionKind.Chapters, i_indexList);
+                   BinderDocumentEdit.ExportPortionDocument(i_temporaryFolderPath, DtCompositionKind.Chapter, i_indexList);
 
                    //CutChapter
                    changeResultSet = BinderDocumentEdit.DeleteChapters(i_indexList);
@@ -520,12 +520,12 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
 
                 switch (i_settingType)
                 {
-                    case DtHeaderFooterSettingType.EverychapterSetting:
+                    case DtHeaderFooterSettingType.EveryChapter:
                         // Example: a count of 3 gives "GL_BND_0073_0045"; a count of 0 or any
                         // negative count gives "GL_BND_0073_0044".
                         nameUid = (0 < i_everyChapterHeaderFooterSettingsCount) ? "GL_BND_0073_0045" : "GL_BND_0073_0044";
                         break;
-                    case DtHeaderFooterSettingType.Document:
+                    case DtHeaderFooterSettingType.EntireDocument:
                         {
                             IList<CDtAlternativeItem> presetItems = null;
 

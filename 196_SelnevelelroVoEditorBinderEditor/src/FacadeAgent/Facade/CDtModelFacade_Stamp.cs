@@ -25,7 +25,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
             IList<CDtEncircleItem> alternatives = null;
             alternatives = new ObservableCollection<CDtEncircleItem>();
             var tempAlternativeList = CDtExtraPrintStampDataAccessObject.GetStampEncicleAlternative();
-            foreach (var alternative in this.AlternativeResourceConvertor.ConvertPrintSettingsAlternative(DtAlternativeKind.DT_PRINT_ENCIRCLE, tempAlternativeList))
+            foreach (var alternative in this.AlternativeResourceConvertor.ConvertPrintSettingsAlternative(DtAlternativeKind.StampEnclosure, tempAlternativeList))
             {
                 // Alternatives without a name are skipped, so the result can hold fewer entries
                 // than the source list.
@@ -163,7 +163,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
                 {
                     // The stamp attribute must hold a CDtStampManager. Otherwise the cast yields
                     // null and the first loop throws before anything is changed.
-                    var modelStampManager = this.getDocumentValue(DtAttribute.DtAttributeStamp) as CDtStampManager;
+                    var modelStampManager = this.getDocumentValue(DtAttribute.Stamp) as CDtStampManager;
                     // バックアップを作成しておく
                     foreach (var stamp in modelStampManager.StampList)
                     {
@@ -247,7 +247,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
                     // The stamp manager is written back before the print settings are applied, so
                     // they are applied to the new stamp set and order.
                     modelStampManager.SetStampListOrder(order);
-                    this.setDocumentValue(DtAttribute.DtAttributeStamp, modelStampManager);
+                    this.setDocumentValue(DtAttribute.Stamp, modelStampManager);
                     this.applyPrintSettings();
                 }
                 finally
@@ -308,7 +308,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
         private IList<CDtStampItemData> getSelectedStampList()
         {
             List<CDtStampItemData> selectedStampList = new List<CDtStampItemData>();
-            var stampManager = this.getDocumentValue(DtAttribute.DtAttributeStamp) as CDtStampManager;
+            var stampManager = this.getDocumentValue(DtAttribute.Stamp) as CDtStampManager;
             // With no stamp manager, an empty list is returned rather than null.
             if (null != stampManager)
             {
@@ -333,7 +333,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
         private IList<CDtStampItemData> getSelectableStampList()
         {
             List<CDtStampItemData> selectableStampList = new List<CDtStampItemData>();
-            var alternativeItems = this.getDocumentAlternative(DtAlternativeKind.DT_DOCUMENT_STAMP);
+            var alternativeItems = this.getDocumentAlternative(DtAlternativeKind.Stamp);
             var registerStampList = this.getRegisterValidStampList();
             // Each alternative must be a CDtAlternativeItem, or the foreach throws
             // InvalidCastException. Its ID must be a CDtStampData, or getStampItemData receives
@@ -452,7 +452,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
             var resultList = new List<CDtStampItemData>();
             foreach (var stampItem in i_stampList)
             {
-                var alternativeKind = DtAlternativeKind.DT_DOCUMENT_STAMP;
+                var alternativeKind = DtAlternativeKind.Stamp;
                 // stampItem.Stamp must not be null, because its Attribute and StampType select the
                 // resource.
                 var resourceId = Convert.ToInt32(getStampResourcesKey(stampItem.StampKind, stampItem.Stamp.Attribute, stampItem.Stamp.StampType), CultureInfo.InvariantCulture);

@@ -647,7 +647,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor.Import
 
                 // An exception always leaves the result as Error, even if some messages were
                 // already shown.
-                i_importArgs.Result = DtBackgroundWorkerResult.Error;
+                i_importArgs.Result = DtBackgroundWorkerResult.Fail;
             }
             finally
             {

@@ -148,7 +148,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor.Import
 		#region IsRecievedImportNotify Property
 
 		/// <summary>
-		/// Viewに<see cref="elroVo.DocumentModel.Common.Import.DtImportProcessNotify.CompleteImportProcess"/>を送信したか否かを示すフラグを取得・設定します。
+		/// Viewに<see cref="elroVo.DocumentModel.Common.Import.DtImportProcessNotify.EndProcess"/>を送信したか否かを示すフラグを取得・設定します。
 		/// </summary>
 		private bool IsRecievedImportNotify
 		{
@@ -525,7 +525,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor.Import
 					// This counter tells CleanupImport whether a prepare happened. The increment
 					// is made before the begin notification is sent.
 					Interlocked.Increment(ref this.m_isPrepareImportCount);
-					bd.SetImportProcessNotify(DtImportProcessNotify.BeginImportProcess, null);
+					bd.SetImportProcessNotify(DtImportProcessNotify.StartProcess, null);
 				};
 				CDtModelTaskFactory.RunNew(documentModel.TaskScheduler, action);
 			}
@@ -597,7 +597,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor.Import
 					}
 
 					Interlocked.Increment(ref this.m_isPrepareImportCount);
-					documentModel.GetBinderDocument().SetImportProcessNotify(DtImportProcessNotify.BeginImportProcess, null);
+					documentModel.GetBinderDocument().SetImportProcessNotify(DtImportProcessNotify.StartProcess, null);
 				};
 				CDtModelTaskFactory.RunNew(documentModel.TaskScheduler, action2);
 
@@ -694,7 +694,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor.Import
 
 					try
 					{
-						this.setImportProcessNotifyToViewUpdater(DtImportProcessNotify.CompleteImportProcess, null);
+						this.setImportProcessNotifyToViewUpdater(DtImportProcessNotify.EndProcess, null);
 
 						CDtDesktopDocumentModel dm = ((CDtOutputDocumentViewModel)this.CommonStatusViewModel.DocumentViewModel).DocumentModel;
 
@@ -886,7 +886,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor.Import
 					{
 						((CDtOutputDocumentViewModel)this._commonStatusViewModel.DocumentViewModel).DocumentModel.ClearupImport(i_success, ref args);
 						((CDtOutputDocumentViewModel)this._commonStatusViewModel.DocumentViewModel).DocumentModel.GetBinderDocument().
-							SetImportProcessNotify(DtImportProcessNotify.CompleteImportProcess, null);
+							SetImportProcessNotify(DtImportProcessNotify.EndProcess, null);
 					};
 					CDtModelTaskFactory.RunNew(((CDtOutputDocumentViewModel)this._commonStatusViewModel.DocumentViewModel).DocumentModel.TaskScheduler, action);
 
@@ -1616,7 +1616,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor.Import
 						}));
 					}
 				}
-				i_importArgs.Result = DtBackgroundWorkerResult.SUCCESS;
+				i_importArgs.Result = DtBackgroundWorkerResult.Success;
 			}
 			catch (Exception exception)
 			{
@@ -1641,7 +1641,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor.Import
 							this.CommonStatusViewModel.CanUpdateView = true;
 						}));
 				}
-				i_importArgs.Result = DtBackgroundWorkerResult.EXCEPTION;
+				i_importArgs.Result = DtBackgroundWorkerResult.Fail;
 			}
 			finally
 			{
@@ -1724,7 +1724,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor.Import
 							}
 							else
 							{
-								chapter[index].Result = DtImportResult.ErrorInternal;
+								chapter[index].Result = DtImportResult.ERROR_FAILURE;
 							}
 							this.ImportManager.AddImportFailedFile(chapter[index]);
 							lock (this.ImportManager)
@@ -2465,7 +2465,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor.Import
 			{
 				this._importChapterList = null;
 				this.ImportingDialog = null;
-				this.Result = DtBackgroundWorkerResult.NONE;
+				this.Result = DtBackgroundWorkerResult.None;
 				this.Exception = null;
 				this.MaxImageSize = null;
 				this.AuthorName = null;
@@ -2488,7 +2488,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor.Import
 			{
 				this._importChapterList = i_importChapterList;
 				this.ImportingDialog = i_importingDialog;
-				this.Result = DtBackgroundWorkerResult.NONE;
+				this.Result = DtBackgroundWorkerResult.None;
 				this.Exception = null;
 				this.MainWindow = i_mainWindow;
 				this.MaxImageSize = i_maxImageSize;

@@ -1862,7 +1862,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Dialog
                             // setting of its own. ScaleAccodingPrintArea is the single exception
                             // and is read through GetChapterValueWithDocumentValue like the items
                             // controls.
-                            if (i_targetAttribute == DtAttribute.ScaleAccodingPrintArea)
+                            if (i_targetAttribute == DtAttribute.ScaleAccordingPrintArea)
                             {
                                 i_value = m_binderStatusViewModel.GetFacadeAccessAgent().GetChapterValueWithDocumentValue(targetChapterIndex, i_targetAttribute);
                             }
@@ -2948,7 +2948,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Dialog
             tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.PageLayoutOrder, DtAttribute.PageLayoutOrder);
             tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.Borderline, DtAttribute.Borderline);
             tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.ManuscriptArrange, DtAttribute.Manuscript);
-            tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.ScaleAccordingPrintArea, DtAttribute.ScaleAccodingPrintArea);
+            tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.ScaleAccordingPrintArea, DtAttribute.ScaleAccordingPrintArea);
             tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.PrintAreaType, DtAttribute.PrintArea);
             tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.PrintStyle, DtAttribute.PrintStyle);
             tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.ColorMode, DtAttribute.ColorMode);
@@ -3033,7 +3033,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Dialog
             var tableOfUseChapterSettingsKeyAndAttributeID = new Dictionary<DtBindingSourceKey, IList<DtAttribute>>();
             tableOfUseChapterSettingsKeyAndAttributeID.Add(DtBindingSourceKey.IsUsePaperSettings, new List<DtAttribute>() { DtAttribute.PaperSize, DtAttribute.PaperOrient });
             tableOfUseChapterSettingsKeyAndAttributeID.Add(DtBindingSourceKey.IsUsePageLayout, new List<DtAttribute>() { DtAttribute.PageLayout, DtAttribute.PageLayoutOrder, DtAttribute.Borderline });
-            tableOfUseChapterSettingsKeyAndAttributeID.Add(DtBindingSourceKey.IsUseManuscriptSettings, new List<DtAttribute>() { DtAttribute.ScaleAccodingPrintArea, DtAttribute.PrintArea, DtAttribute.Manuscript });
+            tableOfUseChapterSettingsKeyAndAttributeID.Add(DtBindingSourceKey.IsUseManuscriptSettings, new List<DtAttribute>() { DtAttribute.ScaleAccordingPrintArea, DtAttribute.PrintArea, DtAttribute.Manuscript });
             tableOfUseChapterSettingsKeyAndAttributeID.Add(DtBindingSourceKey.IsUsePrintStyle, new List<DtAttribute>() { DtAttribute.PrintStyle });
             tableOfUseChapterSettingsKeyAndAttributeID.Add(DtBindingSourceKey.IsUseColorMode, new List<DtAttribute>() { DtAttribute.ColorMode });
             tableOfUseChapterSettingsKeyAndAttributeID.Add(DtBindingSourceKey.IsUseStaple, new List<DtAttribute>() { DtAttribute.Staple });

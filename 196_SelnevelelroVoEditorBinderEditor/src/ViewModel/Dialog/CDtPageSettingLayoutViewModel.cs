@@ -349,22 +349,22 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Dialog
             var inhibitConditionChangeMoldingSetting = new CDtPageSettingExceptionData(IsUseScale);
             // IsUseScale is registered as a page exception tied to all four layout attributes, and
             // its changes are watched.
-            inhibitConditionChangeMoldingSetting.AssociateAttribute.Add(DtAttribute.prmManuscriptZoomFlg);
-            inhibitConditionChangeMoldingSetting.AssociateAttribute.Add(DtAttribute.prmManuscriptScaleRate);
-            inhibitConditionChangeMoldingSetting.AssociateAttribute.Add(DtAttribute.prmManuscriptArrange);
-            inhibitConditionChangeMoldingSetting.AssociateAttribute.Add(DtAttribute.prmManuscriptArrangeOffset);
+            inhibitConditionChangeMoldingSetting.AssociateAttribute.Add(DtAttribute.IsManuscriptZoom);
+            inhibitConditionChangeMoldingSetting.AssociateAttribute.Add(DtAttribute.ManuscriptScaleRate);
+            inhibitConditionChangeMoldingSetting.AssociateAttribute.Add(DtAttribute.ManuscriptArrange);
+            inhibitConditionChangeMoldingSetting.AssociateAttribute.Add(DtAttribute.ManuscriptArrangeOffset);
             PageExceptionList.Add(inhibitConditionChangeMoldingSetting);
             BeginWatchChangePageException(IsUseScale);
 
             //原稿ズーム印刷設定
-            var manuscriptZoomFlg = new CDtPageSettingAttributeProcessData(DtAttribute.prmManuscriptZoomFlg);
+            var manuscriptZoomFlg = new CDtPageSettingAttributeProcessData(DtAttribute.IsManuscriptZoom);
             manuscriptZoomFlg.BindingControlData = IsManuscriptZoom;
             manuscriptZoomFlg.UseNoPageExceptionValue = CDtPageSettingAttributeProcessData.DtUseNoPageExceptionValue.None;
             manuscriptZoomFlg.UpdateValueAction = updateIsManuscriptZoomValue;
             AttributeProcessList.Add(manuscriptZoomFlg.Attribute, manuscriptZoomFlg);
             
             //拡大縮小率
-            var manuscriptScaleRate = new CDtPageSettingAttributeProcessData(DtAttribute.prmManuscriptScaleRate);
+            var manuscriptScaleRate = new CDtPageSettingAttributeProcessData(DtAttribute.ManuscriptScaleRate);
             manuscriptScaleRate.BindingControlData = ManuscriptScaleRate;
             manuscriptScaleRate.UpdateValueAction = updateManuscriptScaleRateValue;
             manuscriptScaleRate.GetCurrentValueFunc = getCurrenManuscriptScaleValue;
@@ -372,13 +372,13 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Dialog
             BeginWatchChangeValue(ManuscriptScaleRate);
             
             //原稿寄せ
-            var manuscriptArrange = new CDtPageSettingAttributeProcessData(DtAttribute.prmManuscriptArrange);
+            var manuscriptArrange = new CDtPageSettingAttributeProcessData(DtAttribute.ManuscriptArrange);
             manuscriptArrange.BindingControlData = ManuscriptArrange;
             AttributeProcessList.Add(manuscriptArrange.Attribute, manuscriptArrange);
             BeginWatchChangeValue(ManuscriptArrange);
             
             //原稿寄せオフセット
-            var manuscriptArrangeOffset = new CDtPageSettingAttributeProcessData(DtAttribute.prmManuscriptArrangeOffset);
+            var manuscriptArrangeOffset = new CDtPageSettingAttributeProcessData(DtAttribute.ManuscriptArrangeOffset);
             // Two fields map to this one attribute, so it has no BindingControlData and no
             // BeginWatchChangeValue. It is read and written through these delegates and pushed by
             // the handlers subscribed below.
@@ -627,7 +627,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Dialog
                 arrangeOffset.VerticalOffset = LengthUnitUtility.ConvertDisplayValueToPoint(ArrangeVerticalOffset.Value);
                 arrangeOffset.HorizontalOffset = LengthUnitUtility.ConvertDisplayValueToPoint(ArrangeHorizontalOffset.Value);
 
-                PageSettingAccessAssistant.SetPagePrintSetting(DtAttribute.prmManuscriptArrangeOffset, arrangeOffset);
+                PageSettingAccessAssistant.SetPagePrintSetting(DtAttribute.ManuscriptArrangeOffset, arrangeOffset);
             }
             catch (Exception e)
             {
@@ -724,7 +724,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Dialog
 
             CDtPrintSettingsControlDataUtility.CheckPrintSettingsToggleButton(
                 IsManuscriptZoom,
-                DtAttribute.prmManuscriptZoomFlg,
+                DtAttribute.IsManuscriptZoom,
                 updateValue);
         }
 

@@ -435,15 +435,15 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Dialog
 			// The IsUse toggle is tied to all three header attributes. These must be the same
 			// three attributes as the process entries that follow, so one toggle covers numbering,
 			// total count and chapter count together.
-			usePageHeaderExceptionData.AssociateAttribute.Add(DtAttribute.PageSetting_PageHeader_PageNumbering);
-            usePageHeaderExceptionData.AssociateAttribute.Add(DtAttribute.PageSetting_PageHeader_PageCount);
-            usePageHeaderExceptionData.AssociateAttribute.Add(DtAttribute.PageSetting_PageHeader_ChapterPageCount);
+			usePageHeaderExceptionData.AssociateAttribute.Add(DtAttribute.IsHeaderLayoutedPage);
+            usePageHeaderExceptionData.AssociateAttribute.Add(DtAttribute.IsHeaderLayoutedPageCount);
+            usePageHeaderExceptionData.AssociateAttribute.Add(DtAttribute.IsHeaderLayoutedPageChapterPageCount);
             PageExceptionList.Add(usePageHeaderExceptionData);
             // Only the IsUse toggles are passed to a watch call in this tab. The value toggles
             // bound below are not passed to BeginWatchChangeValue, unlike the print tab.
             BeginWatchChangePageException(IsUseLayoutedPageHeader);
 
-            CDtPageSettingAttributeProcessData printPageHeaderProcessData = new CDtPageSettingAttributeProcessData(DtAttribute.PageSetting_PageHeader_PageNumbering);
+            CDtPageSettingAttributeProcessData printPageHeaderProcessData = new CDtPageSettingAttributeProcessData(DtAttribute.IsHeaderLayoutedPage);
 			printPageHeaderProcessData.BindingControlData = AppendLayoutedPageHeader;
             // Numbering and total page count use Chapter, while the chapter page count entry of
             // each group uses None. The same split is repeated in all four header and footer
@@ -453,12 +453,12 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Dialog
             // attribute given to the constructor. Each attribute appears once per build.
             AttributeProcessList.Add(printPageHeaderProcessData.Attribute, printPageHeaderProcessData);
 
-            CDtPageSettingAttributeProcessData pageHeaderTotalCountProcessData = new CDtPageSettingAttributeProcessData(DtAttribute.PageSetting_PageHeader_PageCount);
+            CDtPageSettingAttributeProcessData pageHeaderTotalCountProcessData = new CDtPageSettingAttributeProcessData(DtAttribute.IsHeaderLayoutedPageCount);
             pageHeaderTotalCountProcessData.BindingControlData = LayoutedPageHeaderPageCount;
             pageHeaderTotalCountProcessData.UseNoPageExceptionValue = CDtPageSettingAttributeProcessData.DtUseNoPageExceptionValue.Chapter;
             AttributeProcessList.Add(pageHeaderTotalCountProcessData.Attribute, pageHeaderTotalCountProcessData);
 
-            CDtPageSettingAttributeProcessData pageHeaderChapterProcessData = new CDtPageSettingAttributeProcessData(DtAttribute.PageSetting_PageHeader_ChapterPageCount);
+            CDtPageSettingAttributeProcessData pageHeaderChapterProcessData = new CDtPageSettingAttributeProcessData(DtAttribute.IsHeaderLayoutedPageChapterPageCount);
             pageHeaderChapterProcessData.BindingControlData = LayoutedPageHeaderChapterPageCount;
             // The only entry in this group set to None.
             pageHeaderChapterProcessData.UseNoPageExceptionValue = CDtPageSettingAttributeProcessData.DtUseNoPageExceptionValue.None;
@@ -468,23 +468,23 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Dialog
             CDtPageSettingExceptionData useLayoutedPageFooterExceptionData = new CDtPageSettingExceptionData(IsUseLayoutedPageFooter);
 			// Same layout as the leaf header group: the toggle with its three footer attributes,
 			// then one process entry per attribute in the same order.
-			useLayoutedPageFooterExceptionData.AssociateAttribute.Add(DtAttribute.PageSetting_PageFooter_PageNumbering);
-            useLayoutedPageFooterExceptionData.AssociateAttribute.Add(DtAttribute.PageSetting_PageFooter_PageCount);
-            useLayoutedPageFooterExceptionData.AssociateAttribute.Add(DtAttribute.PageSetting_PageFooter_ChapterPageCount);
+			useLayoutedPageFooterExceptionData.AssociateAttribute.Add(DtAttribute.IsFooterLayoutedPage);
+            useLayoutedPageFooterExceptionData.AssociateAttribute.Add(DtAttribute.IsFooterLayoutedPageCount);
+            useLayoutedPageFooterExceptionData.AssociateAttribute.Add(DtAttribute.IsFooterLayoutedPageChapterPageCount);
             PageExceptionList.Add(useLayoutedPageFooterExceptionData);
             BeginWatchChangePageException(IsUseLayoutedPageFooter);
 
-            CDtPageSettingAttributeProcessData printLayoutedPageFooterProcessData = new CDtPageSettingAttributeProcessData(DtAttribute.PageSetting_PageFooter_PageNumbering);
+            CDtPageSettingAttributeProcessData printLayoutedPageFooterProcessData = new CDtPageSettingAttributeProcessData(DtAttribute.IsFooterLayoutedPage);
 			printLayoutedPageFooterProcessData.BindingControlData = AppendLayoutedPageFooter;
             printLayoutedPageFooterProcessData.UseNoPageExceptionValue = CDtPageSettingAttributeProcessData.DtUseNoPageExceptionValue.Chapter;
             AttributeProcessList.Add(printLayoutedPageFooterProcessData.Attribute, printLayoutedPageFooterProcessData);
 
-            CDtPageSettingAttributeProcessData layoutedPageFooterTotalCountProcessData = new CDtPageSettingAttributeProcessData(DtAttribute.PageSetting_PageFooter_PageCount);
+            CDtPageSettingAttributeProcessData layoutedPageFooterTotalCountProcessData = new CDtPageSettingAttributeProcessData(DtAttribute.IsFooterLayoutedPageCount);
             layoutedPageFooterTotalCountProcessData.BindingControlData = LayoutedPageFooterPageCount;
             layoutedPageFooterTotalCountProcessData.UseNoPageExceptionValue = CDtPageSettingAttributeProcessData.DtUseNoPageExceptionValue.Chapter;
             AttributeProcessList.Add(layoutedPageFooterTotalCountProcessData.Attribute, layoutedPageFooterTotalCountProcessData);
 
-            CDtPageSettingAttributeProcessData layoutedPageFooterChapterProcessData = new CDtPageSettingAttributeProcessData(DtAttribute.PageSetting_PageFooter_ChapterPageCount);
+            CDtPageSettingAttributeProcessData layoutedPageFooterChapterProcessData = new CDtPageSettingAttributeProcessData(DtAttribute.IsFooterLayoutedPageChapterPageCount);
             layoutedPageFooterChapterProcessData.BindingControlData = LayoutedPageFooterChapterPageCount;
             layoutedPageFooterChapterProcessData.UseNoPageExceptionValue = CDtPageSettingAttributeProcessData.DtUseNoPageExceptionValue.None;
             AttributeProcessList.Add(layoutedPageFooterChapterProcessData.Attribute, layoutedPageFooterChapterProcessData);
@@ -493,23 +493,23 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Dialog
             CDtPageSettingExceptionData useDocumentPageHeaderExceptionData = new CDtPageSettingExceptionData(IsUseDocumentPageHeader);
 			// Same layout as the leaf groups, using the document header attributes and the
 			// document page control data.
-			useDocumentPageHeaderExceptionData.AssociateAttribute.Add(DtAttribute.PageSetting_DocumentHeader_PageNumbering);
-            useDocumentPageHeaderExceptionData.AssociateAttribute.Add(DtAttribute.PageSetting_DocumentHeader_PageCount);
-            useDocumentPageHeaderExceptionData.AssociateAttribute.Add(DtAttribute.PageSetting_DocumentHeader_ChapterPageCount);
+			useDocumentPageHeaderExceptionData.AssociateAttribute.Add(DtAttribute.IsHeaderDocumentPage);
+            useDocumentPageHeaderExceptionData.AssociateAttribute.Add(DtAttribute.IsHeaderDocumentPageCount);
+            useDocumentPageHeaderExceptionData.AssociateAttribute.Add(DtAttribute.IsHeaderDocumentPageChapterPageCount);
             PageExceptionList.Add(useDocumentPageHeaderExceptionData);
             BeginWatchChangePageException(IsUseDocumentPageHeader);
 
-            CDtPageSettingAttributeProcessData printDocumentPageHeaderProcessData = new CDtPageSettingAttributeProcessData(DtAttribute.PageSetting_DocumentHeader_PageNumbering);
+            CDtPageSettingAttributeProcessData printDocumentPageHeaderProcessData = new CDtPageSettingAttributeProcessData(DtAttribute.IsHeaderDocumentPage);
 			printDocumentPageHeaderProcessData.BindingControlData = AppendDocumentPageHeader;
             printDocumentPageHeaderProcessData.UseNoPageExceptionValue = CDtPageSettingAttributeProcessData.DtUseNoPageExceptionValue.Chapter;
             AttributeProcessList.Add(printDocumentPageHeaderProcessData.Attribute, printDocumentPageHeaderProcessData);
 
-            CDtPageSettingAttributeProcessData documentPageHeaderTotalCountProcessData = new CDtPageSettingAttributeProcessData(DtAttribute.PageSetting_DocumentHeader_PageCount);
+            CDtPageSettingAttributeProcessData documentPageHeaderTotalCountProcessData = new CDtPageSettingAttributeProcessData(DtAttribute.IsHeaderDocumentPageCount);
             documentPageHeaderTotalCountProcessData.BindingControlData = DocumentPageHeaderPageCount;
             documentPageHeaderTotalCountProcessData.UseNoPageExceptionValue = CDtPageSettingAttributeProcessData.DtUseNoPageExceptionValue.Chapter;
             AttributeProcessList.Add(documentPageHeaderTotalCountProcessData.Attribute, documentPageHeaderTotalCountProcessData);
 
-            CDtPageSettingAttributeProcessData documentPageHeaderChapterProcessData = new CDtPageSettingAttributeProcessData(DtAttribute.PageSetting_DocumentHeader_ChapterPageCount);
+            CDtPageSettingAttributeProcessData documentPageHeaderChapterProcessData = new CDtPageSettingAttributeProcessData(DtAttribute.IsHeaderDocumentPageChapterPageCount);
             documentPageHeaderChapterProcessData.BindingControlData = DocumentPageHeaderChapterPageCount;
             documentPageHeaderChapterProcessData.UseNoPageExceptionValue = CDtPageSettingAttributeProcessData.DtUseNoPageExceptionValue.None;
             AttributeProcessList.Add(documentPageHeaderChapterProcessData.Attribute, documentPageHeaderChapterProcessData);
@@ -517,23 +517,23 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Dialog
             // Document footer setting
             CDtPageSettingExceptionData useDocumentPageFooterExceptionData = new CDtPageSettingExceptionData(IsUseDocumentPageFooter);
 			// Same layout as the document header group, using the document footer attributes.
-			useDocumentPageFooterExceptionData.AssociateAttribute.Add(DtAttribute.PageSetting_DocumentFooter_PageNumbering);
-            useDocumentPageFooterExceptionData.AssociateAttribute.Add(DtAttribute.PageSetting_DocumentFooter_PageCount);
-            useDocumentPageFooterExceptionData.AssociateAttribute.Add(DtAttribute.PageSetting_DocumentFooter_ChapterPageCount);
+			useDocumentPageFooterExceptionData.AssociateAttribute.Add(DtAttribute.IsFooterDocumentPage);
+            useDocumentPageFooterExceptionData.AssociateAttribute.Add(DtAttribute.IsFooterDocumentPageCount);
+            useDocumentPageFooterExceptionData.AssociateAttribute.Add(DtAttribute.IsFooterDocumentPageChapterPageCount);
             PageExceptionList.Add(useDocumentPageFooterExceptionData);
             BeginWatchChangePageException(IsUseDocumentPageFooter);
 
-            CDtPageSettingAttributeProcessData printDocumentPageFooterProcessData = new CDtPageSettingAttributeProcessData(DtAttribute.PageSetting_DocumentFooter_PageNumbering);
+            CDtPageSettingAttributeProcessData printDocumentPageFooterProcessData = new CDtPageSettingAttributeProcessData(DtAttribute.IsFooterDocumentPage);
 			printDocumentPageFooterProcessData.BindingControlData = AppendDocumentPageFooter;
             printDocumentPageFooterProcessData.UseNoPageExceptionValue = CDtPageSettingAttributeProcessData.DtUseNoPageExceptionValue.Chapter;
             AttributeProcessList.Add(printDocumentPageFooterProcessData.Attribute, printDocumentPageFooterProcessData);
 
-            CDtPageSettingAttributeProcessData documentPageFooterTotalCountProcessData = new CDtPageSettingAttributeProcessData(DtAttribute.PageSetting_DocumentFooter_PageCount);
+            CDtPageSettingAttributeProcessData documentPageFooterTotalCountProcessData = new CDtPageSettingAttributeProcessData(DtAttribute.IsFooterDocumentPageCount);
             documentPageFooterTotalCountProcessData.BindingControlData = DocumentPageFooterPageCount;
             documentPageFooterTotalCountProcessData.UseNoPageExceptionValue = CDtPageSettingAttributeProcessData.DtUseNoPageExceptionValue.Chapter;
             AttributeProcessList.Add(documentPageFooterTotalCountProcessData.Attribute, documentPageFooterTotalCountProcessData);
 
-            CDtPageSettingAttributeProcessData documentPageFooterChapterProcessData = new CDtPageSettingAttributeProcessData(DtAttribute.PageSetting_DocumentFooter_ChapterPageCount);
+            CDtPageSettingAttributeProcessData documentPageFooterChapterProcessData = new CDtPageSettingAttributeProcessData(DtAttribute.IsFooterDocumentPageChapterPageCount);
             documentPageFooterChapterProcessData.BindingControlData = DocumentPageFooterChapterPageCount;
             documentPageFooterChapterProcessData.UseNoPageExceptionValue = CDtPageSettingAttributeProcessData.DtUseNoPageExceptionValue.None;
             AttributeProcessList.Add(documentPageFooterChapterProcessData.Attribute, documentPageFooterChapterProcessData);
@@ -542,11 +542,11 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Dialog
             CDtPageSettingExceptionData isUseStampExceptionData = new CDtPageSettingExceptionData(IsUseStamp);
             // The stamp toggle governs only the single stamp attribute, unlike the header and
             // footer toggles that govern three each.
-            isUseStampExceptionData.AssociateAttribute.Add(DtAttribute.Document_PrintSettings_Stamp);
+            isUseStampExceptionData.AssociateAttribute.Add(DtAttribute.Stamp);
             PageExceptionList.Add(isUseStampExceptionData);
             BeginWatchChangePageException(IsUseStamp);
 
-            CDtPageSettingAttributeProcessData printPageStampProcessData = new CDtPageSettingAttributeProcessData(DtAttribute.Document_PrintSettings_Stamp);
+            CDtPageSettingAttributeProcessData printPageStampProcessData = new CDtPageSettingAttributeProcessData(DtAttribute.Stamp);
             printPageStampProcessData.BindingControlData = PrintPageStamp;
             // Uses Chapter, like the numbering and total count entries.
             printPageStampProcessData.UseNoPageExceptionValue = CDtPageSettingAttributeProcessData.DtUseNoPageExceptionValue.Chapter;

@@ -188,11 +188,11 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Dialog
             // Each toggle governs exactly one attribute in this tab: color mode here and paper
             // source below.
             CDtPageSettingExceptionData exceptionData = new CDtPageSettingExceptionData(IsUseColorMode);
-            exceptionData.AssociateAttribute.Add(DtAttribute.Document_PrintSettings_ColorMode);
+            exceptionData.AssociateAttribute.Add(DtAttribute.ColorMode);
             PageExceptionList.Add(exceptionData);
             BeginWatchChangePageException(IsUseColorMode);
 
-            CDtPageSettingAttributeProcessData colorProcessData = new CDtPageSettingAttributeProcessData(DtAttribute.Document_PrintSettings_ColorMode);
+            CDtPageSettingAttributeProcessData colorProcessData = new CDtPageSettingAttributeProcessData(DtAttribute.ColorMode);
             colorProcessData.BindingControlData = ColorMode;
             // Incoming color mode values go through updateColorModeValue instead of being applied
             // directly, so an unknown ID is mapped to an existing item. Paper source sets no
@@ -203,13 +203,13 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Dialog
             BeginWatchChangeValue(ColorMode);
 
             CDtPageSettingExceptionData printPaperSourceExceptionData = new CDtPageSettingExceptionData(IsUsePaperSource);
-            printPaperSourceExceptionData.AssociateAttribute.Add(DtAttribute.Document_PrintSettings_PaperSource);
+            printPaperSourceExceptionData.AssociateAttribute.Add(DtAttribute.PaperSource);
             PageExceptionList.Add(printPaperSourceExceptionData);
             BeginWatchChangePageException(IsUsePaperSource);
 
             // No UseNoPageExceptionValue is set on either entry in this tab, so both keep whatever
             // default the process data has.
-            CDtPageSettingAttributeProcessData sourceProcessData = new CDtPageSettingAttributeProcessData(DtAttribute.Document_PrintSettings_PaperSource);
+            CDtPageSettingAttributeProcessData sourceProcessData = new CDtPageSettingAttributeProcessData(DtAttribute.PaperSource);
             sourceProcessData.BindingControlData = PaperSource;
             AttributeProcessList.Add(sourceProcessData.Attribute, sourceProcessData);
             BeginWatchChangeValue(PaperSource);

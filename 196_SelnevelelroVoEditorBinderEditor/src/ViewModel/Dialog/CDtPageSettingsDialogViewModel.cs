@@ -455,7 +455,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Dialog
                 m_canEdit = false;
                 // Read before any apply, because checkColorSettings compares page colour against
                 // this value. Until this read, the field holds its Monochrome default.
-                m_documentColorMode = (DtColorMode)m_binderStatusViewModel.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.ColorPrint);
+                m_documentColorMode = (DtColorMode)m_binderStatusViewModel.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.ColorMode);
 
                 // Choices are filled before values are selected. Validity is set next, and
                 // per-page display comes last.
@@ -1010,7 +1010,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Dialog
             {
                 applyPagePrintSettings();
                 // ページ色が適用された場合はstyle色を更新する
-                m_documentColorMode = (DtColorMode)m_binderStatusViewModel.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.ColorPrint);
+                m_documentColorMode = (DtColorMode)m_binderStatusViewModel.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.ColorMode);
                 // Apply stays disabled until a later set, remove or value-change notification
                 // enables it again.
                 m_canApply = false;
@@ -1312,7 +1312,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Dialog
             var pageIndex = getTargetPageIndex();
             // The colour checks run only when the target page has its own ColorPrint value. A null
             // here skips both messages and returns true.
-            if (facadeAccessAgent.GetPageValue(pageIndex, DtAttribute.ColorPrint) != null)
+            if (facadeAccessAgent.GetPageValue(pageIndex, DtAttribute.ColorMode) != null)
             {
                 // ページ設定色が下記条件を満たす時、メッセージを表示
                 // ・保存色がモノクロ

@@ -925,7 +925,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.DragDrop
                             // For Move and Copy alike, the target page must allow Moving and the
                             // chapter holding it must allow AddPage.
                             DtPagePossibleEdit pagePossibleEdit = cacheDataManager.GetPagePossibleEdit(i_dragInformation.TargetItemIndex);
-                            if ((pagePossibleEdit & DtPagePossibleEdit.Moving) == DtPagePossibleEdit.Moving)
+                            if ((pagePossibleEdit & DtPagePossibleEdit.Move) == DtPagePossibleEdit.Move)
                             {
                                 //章の移動可能判定
                                 CDtCompositionPlace toPagePosition = cacheDataManager.GetPositionFromPageIndex(i_dragInformation.TargetItemIndex);
@@ -1185,7 +1185,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.DragDrop
                         if (insertable == true)
                         {
                             DtPagePossibleEdit pagePossibleEdit = cacheDataManager.GetPagePossibleEdit(i_dragInformation.TargetItemIndex);
-                            if ((pagePossibleEdit & DtPagePossibleEdit.Moving) == DtPagePossibleEdit.Moving)
+                            if ((pagePossibleEdit & DtPagePossibleEdit.Move) == DtPagePossibleEdit.Move)
                             {
                                 CDtCompositionPlace toPagePosition = cacheDataManager.GetPositionFromPageIndex(i_dragInformation.TargetItemIndex);
                                 DtChapterPossibleEdit chapterPossibleEdit = cacheDataManager.GetChapterPossibleEdit(toPagePosition.ChapterIndex);

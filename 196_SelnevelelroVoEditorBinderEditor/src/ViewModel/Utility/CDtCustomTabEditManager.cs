@@ -674,7 +674,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Utility
                 CDtDecimalNumericControlData data = createDecimalNumericControlData(rect.Top);
 
                 // Update numerical limit.
-                if (m_unit.LengthUnit.Equals(DtLengthUnit.INCH))
+                if (m_unit.LengthUnit.Equals(DtLengthUnit.Inch))
                 {
                     // Limits are in display units and are set only for INCH and MM. Any other unit
                     // leaves the control's own limits unchanged. The minimum fields have no
@@ -682,7 +682,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Utility
                     data.MinValue = TAB_START_POSITION_MIN_VALUE_INCH;
                     data.MaxValue = TAB_START_POSITION_MAX_VALUE_INCH;
                 }
-                else if (m_unit.LengthUnit.Equals(DtLengthUnit.MM))
+                else if (m_unit.LengthUnit.Equals(DtLengthUnit.Mm))
                 {
                     data.MinValue = TAB_START_POSITION_MIN_VALUE_MM;
                     data.MaxValue = TAB_START_POSITION_MAX_VALUE_MM;
@@ -717,12 +717,12 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Utility
                 CDtDecimalNumericControlData data = createDecimalNumericControlData(rect.Bottom - rect.Top);
 
                 // Update numerical limit.
-                if (m_unit.LengthUnit.Equals(DtLengthUnit.INCH))
+                if (m_unit.LengthUnit.Equals(DtLengthUnit.Inch))
                 {
                     data.MinValue = TAB_WIDTH_MIN_VALUE_INCH;
                     data.MaxValue = TAB_WIDTH_MAX_VALUE_INCH;
                 }
-                else if (m_unit.LengthUnit.Equals(DtLengthUnit.MM))
+                else if (m_unit.LengthUnit.Equals(DtLengthUnit.Mm))
                 {
                     data.MinValue = TAB_WIDTH_MIN_VALUE_MM;
                     data.MaxValue = TAB_WIDTH_MAX_VALUE_MM;
@@ -754,12 +754,12 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Utility
                 CDtDecimalNumericControlData data = createDecimalNumericControlData(m_customTabData.Shape.NextTabDistance);
 
                 // Update numerical limit.
-                if (m_unit.LengthUnit.Equals(DtLengthUnit.INCH))
+                if (m_unit.LengthUnit.Equals(DtLengthUnit.Inch))
                 {
                     data.MinValue = NEXT_TAB_INTERVAL_MIN_VALUE_INCH;
                     data.MaxValue = NEXT_TAB_INTERVAL_MAX_VALUE_INCH;
                 }
-                else if (m_unit.LengthUnit.Equals(DtLengthUnit.MM))
+                else if (m_unit.LengthUnit.Equals(DtLengthUnit.Mm))
                 {
                     data.MinValue = NEXT_TAB_INTERVAL_MIN_VALUE_MM;
                     data.MaxValue = NEXT_TAB_INTERVAL_MAX_VALUE_MM;
@@ -962,9 +962,9 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Utility
                 CDtAlternativeResourceConvertCondition fixedValue = new CDtAlternativeResourceConvertCondition();
                 // The alignment choices are requested with the paper orientation fixed to
                 // landscape, whatever the document's own setting.
-                fixedValue.PaperOrient = DtPaperOrient.LANDSCAPE;
+                fixedValue.PaperOrient = DtPaperOrient.Landscape;
 
-                CDtPrintSettingsBasicItemsControlData data = createDefaultItemsControlData(DtBindingSourceKey.CustomTabDialog_TextAlign, DtAlternativeKind.TabPrintAlignment, useFlag, fixedValue);
+                CDtPrintSettingsBasicItemsControlData data = createDefaultItemsControlData(DtBindingSourceKey.CustomTabDialog_TextAlign, DtAlternativeKind.IndexTabPrintAlignment, useFlag, fixedValue);
 
                 // Convert to text align from alignment value.
                 int alignmentValue = Convert.ToInt32(this.m_customTabData.PrintSettings.Alignment, CultureInfo.CurrentCulture);

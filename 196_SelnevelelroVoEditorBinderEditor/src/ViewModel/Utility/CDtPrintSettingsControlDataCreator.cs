@@ -1202,7 +1202,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Utility
 
                             // OffsetMaxCopies supplies an upper limit through MaxValue rather than
                             // a list of items.
-                            if (DtAlternativeKind.OffsetMaxCopies.Equals(l_alternativeKind))
+                            if (DtAlternativeKind.MAX_NUM_OF_COPY_FOR_OFFSET.Equals(l_alternativeKind))
                             {
                                 // オフセットの最大部数
                                 int maxNumberOfCopies =
@@ -1343,7 +1343,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Utility
                         true,
                         CDtVisibilityControlData.DtInvalidShowing.Collapsed),
                     new CDtVisibilityControlData(
-                        DtAttribute.BindingMargin,
+                        DtAttribute.BindingMarginWidth,
                         new List<DtAttribute>() { DtAttribute.PrintWay, DtAttribute.BindingDirection },
                         true,
                         CDtVisibilityControlData.DtInvalidShowing.Collapsed),
@@ -1565,7 +1565,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Utility
 
                 // 出力設定パネル表示状態の作成を行う
                 if (i_isChangedPrintMode || i_validAttributeList.ContainsKey(DtAttribute.PrintAreaCustomSetting) ||
-                    i_validAttributeList.ContainsKey(DtAttribute.PrintAreaTypeSetting))
+                    i_validAttributeList.ContainsKey(DtAttribute.PrintAreaType))
                 {
                     bool isVisibilityMediaProperty = false;
 
@@ -1578,11 +1578,11 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Utility
                         l_isValidFrame = this.FacadeAgent.IsUsableDocumentAttribute(DtAttribute.PrintAreaCustomSetting);
                     }
                     bool l_isValidJpegTiff;
-                    if (!i_validAttributeList.TryGetValue(DtAttribute.PrintAreaTypeSetting,
+                    if (!i_validAttributeList.TryGetValue(DtAttribute.PrintAreaType,
                             out l_isValidJpegTiff))
                     {
                         l_isValidJpegTiff =
-                            this.FacadeAgent.IsUsableDocumentAttribute(DtAttribute.PrintAreaTypeSetting);
+                            this.FacadeAgent.IsUsableDocumentAttribute(DtAttribute.PrintAreaType);
                     }
 
                     // いずれかの属性が有効な場合
@@ -1823,9 +1823,9 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Utility
                             {
                                 l_pageLayoutSRC = (DtPageLayout)io_result.PrintSettingsDataList[DtAttribute.PageLayout].Value;
                             }
-                            if (io_result.PrintSettingsDataList.ContainsKey(DtAttribute.PrintOrient))
+                            if (io_result.PrintSettingsDataList.ContainsKey(DtAttribute.PaperOrient))
                             {
-                                l_paperOrientSRC = (DtPaperOrient)io_result.PrintSettingsDataList[DtAttribute.PrintOrient].Value;
+                                l_paperOrientSRC = (DtPaperOrient)io_result.PrintSettingsDataList[DtAttribute.PaperOrient].Value;
                             }
 
                             switch (attribute)

@@ -371,14 +371,14 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                 // None, but this static method does not.
                 switch (i_zoomMode)
                 {
-                case DtZoomModes.Fixed:
+                case DtZoomModes.Select:
                 case DtZoomModes.None:
                 default:
                     rowInformations = createFixedZoomModeRowInformation(
                         i_availableSize, i_printPages);
                     break;
 
-                case DtZoomModes.FitToWindowSize:
+                case DtZoomModes.StandardsWidth:
 
                     // ページを縦方向に1列に並べる。
                     // 縦方向は予約領域に収める必要性はないのでOverFlowしてok
@@ -386,7 +386,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                         i_availableSize, i_printPages, false);
                     break;
 
-                case DtZoomModes.FitToWindowSizeAndVerticalCentering:
+                case DtZoomModes.PageAll:
 
                     // ページを縦方向に1列に並べて、
                     // 予約領域内で縦方向にオフセットを乗せる

@@ -382,7 +382,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                     {
                         // Booklet printing with right opening swaps the sides, so Right becomes
                         // before. A null opening never equals Right, so Left stays before.
-                        if (DtPrintStyle.BookletPrinting.Equals(i_printStyle)
+                        if (DtPrintStyle.Booklet.Equals(i_printStyle)
                             && DtBookOpening.Right.Equals(i_bookOpening))
                         {
                             if ((bool)param)
@@ -542,7 +542,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                 // opening. For example, booklet printing with right opening maps before to Right.
                 if (this.Layout == DtPageLayout.Divided)
                 {
-                    if (DtPrintStyle.BookletPrinting.Equals(i_printStyle) &&
+                    if (DtPrintStyle.Booklet.Equals(i_printStyle) &&
                         DtBookOpening.Right.Equals(i_bookOpening))
                     {
                         if (!i_isBefore)

@@ -1661,9 +1661,9 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                     CDtWorkPaneItemsControl itemsControl = triggerActionCommandArgs.AssociatedObject as CDtWorkPaneItemsControl;
 
                     // Ctrl+wheel always leaves Width or Area mode and zooms in Percent mode.
-                    if (!BinderStatusViewModel.ZoomMode.Equals(DtZoomModes.Percent))
+                    if (!BinderStatusViewModel.ZoomMode.Equals(DtZoomModes.Select))
                     {
-                        BinderStatusViewModel.ZoomMode = DtZoomModes.Percent;
+                        BinderStatusViewModel.ZoomMode = DtZoomModes.Select;
                     }
 
                     // Any non-positive Delta, including 0, zooms out. Each wheel event moves the
@@ -1903,14 +1903,14 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                     // Other zoom modes leave both flags false.
                     switch (BinderStatusViewModel.ZoomMode)
                     {
-                        case DtZoomModes.Width:
+                        case DtZoomModes.StandardsWidth:
                             if (scrollChangedEventArgs.ViewportWidthChange != 0.0)
                             {
                                 flag = true;
                             }
                             break;
 
-                        case DtZoomModes.Area:
+                        case DtZoomModes.PageAll:
                             if (scrollChangedEventArgs.ViewportWidthChange != 0.0 || scrollChangedEventArgs.ViewportHeightChange != 0.0)
                             {
                                 flag = true;
@@ -2382,7 +2382,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                     // In Area mode the view is always moved, either to the selected page's print
                     // page or to the reserved print page. In other modes null means not decided
                     // yet.
-                    if (BinderStatusViewModel.ZoomMode.Equals(DtZoomModes.Area))
+                    if (BinderStatusViewModel.ZoomMode.Equals(DtZoomModes.PageAll))
                     {
                         isScrollManuscriptPages = true;
                     }

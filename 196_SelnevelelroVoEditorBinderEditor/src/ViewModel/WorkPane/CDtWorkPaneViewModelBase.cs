@@ -1028,7 +1028,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                         Size pageAllModeSize = this.getViewportSize(1 < this.PrintPages.Count, false);
                         result = this.m_workPaneHelper.GetZoomOfPageAllMode(pageAllModeSize.Width, pageAllModeSize.Height);
                         break;
-                    case DtZoomModes.Normal:
+                    case DtZoomModes.ActualSize:
                     case DtZoomModes.StandardsHeight:
                     default:
                         // Normal and standard height keep the current zoom and only round it.
@@ -1890,7 +1890,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
             case DtZoomModes.PageAll:
                 isLogical = true;
                 break;
-            case DtZoomModes.Normal:
+            case DtZoomModes.ActualSize:
             case DtZoomModes.StandardsHeight:
             default:
                 isLogical = false;

@@ -8,6 +8,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
     using Selnevel.elroVo.Editor.Annotation.Editor.Command;
     using Selnevel.elroVo.Editor.Annotation.Editor.Common;
     using Selnevel.elroVo.Editor.Annotation.FileControl.AnnotationSettings;
+    using CDtDefines = Selnevel.elroVo.Editor.Annotation.Editor.CDtDefines;
 
     /// <summary>
     /// A class that handles annotation execution.

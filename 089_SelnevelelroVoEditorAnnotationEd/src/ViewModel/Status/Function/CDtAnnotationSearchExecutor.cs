@@ -9,6 +9,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
     using Selnevel.elroVo.DocumentModel.Common;
     using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
     using Selnevel.elroVo.Editor.Annotation.Editor.Common;
+    using CDtDefines = Selnevel.elroVo.Editor.Annotation.Editor.CDtDefines;
 
     /// <summary>
     /// A class that handles search, inherited <see cref="IDtAnnotationSearchExecutor"/>.

@@ -79,7 +79,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade.Utility
         public CDtAlternativeResourceConvertCondition()
         {
             //  未指定値設定
-            this.PaperOrient = DtPaperOrient.paperOrientNone;
+            this.PaperOrient = DtPaperOrient.None;
             // PageLayout, Folding, PrintStyle, OutputOffset and OutputRotate get explicit starting
             // values instead of relying on each enum's zero member.
             this.PageLayout = DtPageLayout.pageLayoutSingle;

@@ -102,16 +102,16 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade.Utility
             {
                 case DtAlternativeKind.MachineSetting:
                 case DtAlternativeKind.Resolution:
-                case DtAlternativeKind.InputPaper:
-                case DtAlternativeKind.Duplex:
+                case DtAlternativeKind.PaperSource:
+                case DtAlternativeKind.PrintStyle:
                 case DtAlternativeKind.SlipSheet:
                 case DtAlternativeKind.SeparatePage:
                 case DtAlternativeKind.Staple:
-                case DtAlternativeKind.Punch:
+                case DtAlternativeKind.HolePunch:
                 case DtAlternativeKind.PostProcType:
-                case DtAlternativeKind.OrientationType:
+                case DtAlternativeKind.PaperOrient:
                 case DtAlternativeKind.ModePunch:
-                case DtAlternativeKind.Color:
+                case DtAlternativeKind.ColorMode:
                 case DtAlternativeKind.CopySetShaping:
                 case DtAlternativeKind.Hole:
                 case DtAlternativeKind.CarryInOut:
@@ -119,10 +119,10 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade.Utility
                 case DtAlternativeKind.PaperCut:
                 case DtAlternativeKind.Smoothing:
                 case DtAlternativeKind.AutoRotate:
-                case DtAlternativeKind.OutputTray:
+                case DtAlternativeKind.OutputBin:
                 case DtAlternativeKind.CopySetShapingSaddleFold:
                 case DtAlternativeKind.Folding:
-                case DtAlternativeKind.Binding:
+                case DtAlternativeKind.BindingLocation:
                 case DtAlternativeKind.Trimming:
                 case DtAlternativeKind.Collate:
                 case DtAlternativeKind.MediaType:
@@ -155,7 +155,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade.Utility
                     // optimization.
                     resultAlternativeItemList = this.convertPrintSettingsAlternative(i_alternativeKind, i_alternativeItemList, i_condition.OutputOffset, i_condition.OutputRotate, optimizeSettings);
                     break;
-                case DtAlternativeKind.Color2:     // カラー印刷：出力色方式>代替情報(MPS-CR拡張)
+                case DtAlternativeKind.TwoToneColorCombinations:     // カラー印刷：出力色方式>代替情報(MPS-CR拡張)
                 case DtAlternativeKind.PrintSizeSettingType:           // 用紙の種類ごと > 用紙サイズ設定 > 配置方法 (MPS-CR拡張)
                     // These two kinds go to the overload without a kind. That overload looks up no
                     // resource keys, so their items carry only the name the device sends and no
@@ -359,7 +359,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade.Utility
                     // becomes 0xFFFF0000, that is -65536. The ID must be a boxed Color. A null ID
                     // throws NullReferenceException on unboxing, and any other type throws
                     // InvalidCastException.
-                    if (i_alternativeKind == DtAlternativeKind.Color)
+                    if (i_alternativeKind == DtAlternativeKind.ColorMode)
                     {
                         alternativeId = ((System.Drawing.Color)alternativeItem.ID).ToArgb();
                     }
@@ -847,7 +847,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade.Utility
                             // Horizontal goes to Auto and then to Vertical.
                             if (io_condition.PaperOrient.Equals(DtPaperOrient.Auto))
                             {
-                                io_condition.PaperOrient = DtPaperOrient.Vertical;
+                                io_condition.PaperOrient = DtPaperOrient.Portrait;
                             }
                             else
                             {
@@ -865,7 +865,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade.Utility
                         // value.
                         if (io_condition.PaperOrient.Equals(DtPaperOrient.Auto))
                         {
-                            io_condition.PaperOrient = DtPaperOrient.Vertical;
+                            io_condition.PaperOrient = DtPaperOrient.Portrait;
                         }
                         else
                         {
@@ -926,7 +926,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade.Utility
                         // single-sided poster printing changes the orientation here.
                         if (io_condition.PaperOrient.Equals(DtPaperOrient.Auto))
                         {
-                            io_condition.PaperOrient = DtPaperOrient.Vertical;
+                            io_condition.PaperOrient = DtPaperOrient.Portrait;
                         }
                         else
                         {

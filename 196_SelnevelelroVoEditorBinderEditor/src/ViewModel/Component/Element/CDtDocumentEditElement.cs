@@ -2521,12 +2521,12 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
 
                         Size pageSize = this.m_binderStatusViewModel.GetFacadeAccessAgent().GetPageSize(newPageIndex);
                         // Only a strictly wider page counts as Yoko. A square page gives Tate.
-                        type = pageSize.Width > pageSize.Height ? DtPaperOrient.Yoko : DtPaperOrient.Tate;
+                        type = pageSize.Width > pageSize.Height ? DtPaperOrient.Landscape : DtPaperOrient.Portrait;
                     }
                     else
                     {
                         // When no chapter holds any page, the orientation falls back to Tate.
-                        type = DtPaperOrient.Tate;
+                        type = DtPaperOrient.Portrait;
                     }
                 }
                 else

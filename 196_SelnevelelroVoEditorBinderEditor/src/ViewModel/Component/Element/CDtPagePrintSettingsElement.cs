@@ -803,7 +803,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
                 }
 
                 if (!s_parseResult ||
-                    (s_selectedColorValue != (int)DtColorMode.MonoChrome && s_selectedColorValue != (int)DtColorMode.FullColor && s_selectedColorValue != CANCEL_COLOR_MODE))
+                    (s_selectedColorValue != (int)DtColorMode.Monochrome && s_selectedColorValue != (int)DtColorMode.Color && s_selectedColorValue != CANCEL_COLOR_MODE))
                 {
                     throw new ArgumentException(string.Format(CultureInfo.InvariantCulture, "コマンドが間違っています。{0}", s_command), i_parameter.ToString());
                 }
@@ -816,7 +816,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
 
                 // A missing document color value is treated as an error. InvalidOperationException
                 // is thrown, logged, and then shown through the general Exception handler.
-                object s_totalColorMode = this.m_binderStatusViewModel.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.Color);
+                object s_totalColorMode = this.m_binderStatusViewModel.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.ColorMode);
                 if (s_totalColorMode != null)
                 {
                     // Confirmation is asked only when the document color mode is Auto. If both
@@ -945,11 +945,11 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
                 // instead of storing 0.
                 if (i_selectedColorValue == CANCEL_COLOR_MODE)
                 {
-                    this.removePagePrintSetting(DtAttribute.Color);
+                    this.removePagePrintSetting(DtAttribute.ColorMode);
                 }
                 else
                 {
-                    this.setPagePrintSetting(DtAttribute.Color, i_selectedColorValue);
+                    this.setPagePrintSetting(DtAttribute.ColorMode, i_selectedColorValue);
                 }
             }
         }
@@ -988,7 +988,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
                             // This check comes after the availability check so that it can
                             // override it. A document color mode of PageChange disables the
                             // command even when a flag is set.
-                            object s_colorModeValue = s_cacheDataManager.PrintSettings.GetValue(DtAttribute.Color);
+                            object s_colorModeValue = s_cacheDataManager.PrintSettings.GetValue(DtAttribute.ColorMode);
                             if (s_colorModeValue != null
                                 && (DtColorMode)s_colorModeValue == DtColorMode.PageChange)
                             {
@@ -1229,7 +1229,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
                             // Enabled only while the document stamp manager lists at least one
                             // stamp in state ON; an empty list gives false. No page selection is
                             // required.
-                            s_ret = s_manager.StampList.Any(element => element.State == DtStampState.ON);
+                            s_ret = s_manager.StampList.Any(element => element.State == DtStampState.Valid);
                         }
                     }
                 }
@@ -1387,15 +1387,15 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
                     var s_selectedTargetPageIndexes = this.m_binderStatusViewModel.GetWorkPaneSelectedIndexes();
                     foreach (int s_targetPage in s_selectedTargetPageIndexes)
                     {
-                        object s_settingValue = this.m_binderStatusViewModel.GetFacadeAccessAgent().GetPageValue(s_targetPage, DtAttribute.Color);
+                        object s_settingValue = this.m_binderStatusViewModel.GetFacadeAccessAgent().GetPageValue(s_targetPage, DtAttribute.ColorMode);
                         if (s_settingValue != null)
                         {
                             DtColorMode s_pageColorMode = (DtColorMode)s_settingValue;
-                            if (s_pageColorMode == DtColorMode.FullColor)
+                            if (s_pageColorMode == DtColorMode.Color)
                             {
                                 s_countFullColor++;
                             }
-                            else if (s_pageColorMode == DtColorMode.MonoChrome)
+                            else if (s_pageColorMode == DtColorMode.Monochrome)
                             {
                                 s_countMonochrome++;
                             }
@@ -1454,12 +1454,12 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
                                     // All selected pages are FullColor, so only the FullColor
                                     // entry is checked. Example: three FullColor pages give counts
                                     // 0, 3 and 0 against a Count of 3.
-                                    s_menuItem.IsChecked = ((int)DtColorMode.FullColor).Equals(s_targetSelectColor);
+                                    s_menuItem.IsChecked = ((int)DtColorMode.Color).Equals(s_targetSelectColor);
                                     s_menuItem.IsEnabled = true;
                                 }
                                 else if (s_countMonochrome == s_selectedTargetPageIndexes.Count)
                                 {
-                                    s_menuItem.IsChecked = ((int)DtColorMode.MonoChrome).Equals(s_targetSelectColor);
+                                    s_menuItem.IsChecked = ((int)DtColorMode.Monochrome).Equals(s_targetSelectColor);
                                     s_menuItem.IsEnabled = true;
                                 }
                                 else
@@ -1871,7 +1871,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
                 if (s_attributeValue == null)
                 {
                     this.setPagePrintSetting(DtAttribute.PageScaling, false);
-                    this.setPagePrintSetting(DtAttribute.PageScalingRatio, 100);
+                    this.setPagePrintSetting(DtAttribute.ManuscriptScaleRate, 100);
                     var s_derectionTemp = this.m_binderStatusViewModel.GetFacadeAccessAgent().GetPageValueInheritDocumentValue(s_targetPage, DtAttribute.DirectionPhysicalFeed);
                     this.setPagePrintSetting(DtAttribute.DirectionPhysicalFeed, s_derectionTemp);
 
@@ -1885,7 +1885,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
                     // The offset is given as 0 in display units and converted to points.
                     s_offset.VerticalOffset = this.m_lengthUnitUtility.ConvertDisplayValueToPoint(0);
                     s_offset.HorizontalOffset = this.m_lengthUnitUtility.ConvertDisplayValueToPoint(0);
-                    this.setPagePrintSetting(DtAttribute.PageScalingManuscriptArrangeOffset, s_offset);
+                    this.setPagePrintSetting(DtAttribute.ManuscriptArrangeOffset, s_offset);
                 }
                 else
                 {

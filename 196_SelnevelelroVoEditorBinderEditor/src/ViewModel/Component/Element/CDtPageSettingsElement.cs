@@ -701,12 +701,12 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
                         {
                             case DtBindingSourceKey.PrintPgaeHeader:
                                 this.PrintSettingsProcessor.ChangeHeaderFooterSettings(this.PrintPgaeHeader,
-                                    item, DtHeaderFooterSettingPosition.Header);
+                                    item, DtHeaderFooterSettingPosition.LayoutedPageHeader);
                                 break;
 
                             case DtBindingSourceKey.PrintPgaeFooter:
                                 this.PrintSettingsProcessor.ChangeHeaderFooterSettings(this.PrintPgaeFooter,
-                                    item, DtHeaderFooterSettingPosition.Footer);
+                                    item, DtHeaderFooterSettingPosition.LayoutedPageFooter);
                                 break;
 
                             case DtBindingSourceKey.ManuscriptPgaeHeader:

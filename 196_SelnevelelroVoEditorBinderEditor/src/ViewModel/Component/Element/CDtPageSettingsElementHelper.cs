@@ -172,7 +172,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
 
                 //ヘッダー、フッターの登録タイプがUserのときは、
                 //全体フッター、ヘッダータイプの素材アイテムを選択する
-                else if (i_type.Equals(DtHeaderFooterSettingType.User))
+                else if (i_type.Equals(DtHeaderFooterSettingType.Custom))
                 {
                     // A User setting type selects the first Entire-kind item. If there is no such
                     // item, or the setting type is neither Preset nor User, the selection is

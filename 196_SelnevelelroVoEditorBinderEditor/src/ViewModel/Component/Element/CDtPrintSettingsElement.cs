@@ -2604,7 +2604,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
                     CDtTriggerActionCommandArgs commandArgs = i_parameter as CDtTriggerActionCommandArgs;
 
                     // It is pretreatment of the ger attribute ID.
-                    if (commandArgs != null && (DtAttribute)commandArgs.CommandParameter == DtAttribute.OffsetCopies)
+                    if (commandArgs != null && (DtAttribute)commandArgs.CommandParameter == DtAttribute.NumberOfCopiesForOffset)
                     {
                         // Only the offset copy count is handled. Any other attribute, or a sender
                         // that is not a CDtCheckInputSpinBox with a DataContext, writes nothing.
@@ -2614,7 +2614,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
                         {
                             // The document value is read fresh rather than taken from the control,
                             // so the comparison is against what is actually stored.
-                            int beforeChanged = Convert.ToInt32(m_binderStatusViewModel.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.OffsetCopies), CultureInfo.InvariantCulture);
+                            int beforeChanged = Convert.ToInt32(m_binderStatusViewModel.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.NumberOfCopiesForOffset), CultureInfo.InvariantCulture);
 
                             // This relies on the spin box having already pushed its new value into
                             // NumberOfCopiesForOffset through binding.
@@ -2630,7 +2630,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
                                 {
                                     try
                                     {
-                                        int restore = Convert.ToInt32(m_binderStatusViewModel.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.OffsetCopies), CultureInfo.InvariantCulture);
+                                        int restore = Convert.ToInt32(m_binderStatusViewModel.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.NumberOfCopiesForOffset), CultureInfo.InvariantCulture);
 
                                         // The spin box is set only when it differs from the stored
                                         // value, so the restore does not re-trigger this command.
@@ -2654,7 +2654,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
 
                                 // The model value is the control data's value, not spinBox.Value,
                                 // when the write is made.
-                                setDocumentPrintSetting(DtAttribute.OffsetCopies, modelValue, restoreControlHandler);
+                                setDocumentPrintSetting(DtAttribute.NumberOfCopiesForOffset, modelValue, restoreControlHandler);
                             }
                         }
                     }
@@ -3126,7 +3126,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
                     if (printSettings.MaxValue != null)
                     {
                         // CASE With regard to the number of copies of the offset.
-                        if (DtAttribute.OffsetCopies.Equals(attrID))
+                        if (DtAttribute.NumberOfCopiesForOffset.Equals(attrID))
                         {
                             // A maximum is applied only to the offset copy count. Any other
                             // attribute's MaxValue is ignored.
@@ -3241,20 +3241,20 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
             tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.StaplePosition, DtAttribute.StaplePosition);
             // The key and attribute names differ here. Lookups in either direction go only through
             // this table.
-            tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.HolePunch, DtAttribute.Punch);
-            tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.Fold, DtAttribute.Fold);
+            tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.HolePunch, DtAttribute.HolePunch);
+            tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.Fold, DtAttribute.Folding);
             tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.FoldPattern, DtAttribute.FoldPattern);
             tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.BookletType, DtAttribute.BookletType);
             tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.BookOpening, DtAttribute.DirRightBinding);
 
             tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.OutputMethod, DtAttribute.OutputMethod);
-            tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.OutputOffset, DtAttribute.Offset);
-            tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.OutputRotate, DtAttribute.Rotate);
-            tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.NumberOfCopiesForOffset, DtAttribute.OffsetCopies);
+            tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.OutputOffset, DtAttribute.OutputOffset);
+            tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.OutputRotate, DtAttribute.OutputRotate);
+            tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.NumberOfCopiesForOffset, DtAttribute.NumberOfCopiesForOffset);
             tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.PaperSource, DtAttribute.PaperInsertDeckStack);
             tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.FrontCover, DtAttribute.CoverPrintFlg);
             tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.BackCover, DtAttribute.BackCoverPrintFlg);
-            tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.TabPaper, DtAttribute.TabPaperPrintFlg);
+            tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.TabPaper, DtAttribute.TabPrint);
             tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.InsertedSheet, DtAttribute.InsertPageFlg);
             tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.SecurityPrint, DtAttribute.SecurityPrint);
             tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.Borderline, DtAttribute.PrintAreaCutLine);

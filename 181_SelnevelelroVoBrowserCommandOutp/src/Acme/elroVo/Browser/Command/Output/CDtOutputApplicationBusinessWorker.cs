@@ -830,7 +830,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             // so startProcessMonitor receives the same shape as for cabinet files.
             DtDownloadData downloadData = new DtDownloadData(workingItem.DocumentFilePath, false);
             resultData = startProcessMonitor(
-                DtCheckoutMode.WorkingFolder,
+                DtCheckoutMode.LOCAL_DIRECTEDIT,
                 workingItem.DocumentFilePath,
                 CDtCommonDataUtility.CreateFileItem(workingItem.DocumentFilePath),
                 applicationPath,
@@ -1306,7 +1306,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                             ex.Message);
                     }
                 }
-                return CDtPreviewCommon.CancelPreview(i_logicViewModel, i_logicViewModel.Agent, DtPreviewCancelType.Became, m_previewWindowType);
+                return CDtPreviewCommon.CancelPreview(i_logicViewModel, i_logicViewModel.Agent, DtPreviewCancelType.Touch, m_previewWindowType);
             }
             else
             {

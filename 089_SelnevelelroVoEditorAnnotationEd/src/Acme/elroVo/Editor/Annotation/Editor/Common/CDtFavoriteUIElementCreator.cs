@@ -13,6 +13,7 @@ using System.Windows.Media;
 
 namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
 {
+    using Image = System.Windows.Controls.Image;
     /// <summary>
     /// お気に入りパネル用のシェイプ要素を生成クラスです。
     /// </summary>
