@@ -68,18 +68,18 @@ namespace Selnevel.elroVo.Browser.Output.BinderEditor
 
             // ステータスバーのバインダ編集モードアイコン
             m_commandList = new Collection<DtCommandId>() {
-                DtCommandId.ID_605101,
+                DtCommandId.OutputIconExecute,
                 DtCommandId.ID_605103,
                 DtCommandId.ID_601210,
                 DtCommandId.ID_605107,
                 DtCommandId.ID_601211,
-                DtCommandId.ID_605201,
-                DtCommandId.ID_605203,
-                DtCommandId.ID_102006
+                DtCommandId.OutputIconAdd,
+                DtCommandId.OutputIconRemove,
+                DtCommandId.OpenBinder
             };
 
             // These IDs are returned to the caller as the commands this plug-in handles.
-            // ID_605205, which EditIcon checks, is not among them.
+            // OutputIconEdit, which EditIcon checks, is not among them.
             return m_commandList;
         }
 
@@ -122,7 +122,7 @@ namespace Selnevel.elroVo.Browser.Output.BinderEditor
         public object AddIcon(IXPathNavigable io_userXmlNode, IXPathNavigable i_basicXmlNode, string i_fileName, DtCommandId i_commandId)
         {
             // 出力バー作成
-            if (i_commandId == DtCommandId.ID_605201)
+            if (i_commandId == DtCommandId.OutputIconAdd)
             {
                 // アイコン情報の生成
                 CDtOutputBinderEditorIconInfo icon = m_manager.CreateIconInfo(i_basicXmlNode) as CDtOutputBinderEditorIconInfo;
@@ -137,7 +137,7 @@ namespace Selnevel.elroVo.Browser.Output.BinderEditor
                 // m_icon keeps its previous value.
                 return m_icon;
             }
-            // Commands other than ID_605201 add nothing, and the caller gets null.
+            // Commands other than OutputIconAdd add nothing, and the caller gets null.
             return null;
         }
 
@@ -157,7 +157,7 @@ namespace Selnevel.elroVo.Browser.Output.BinderEditor
             // manager unchanged.
             CDtOutputIconInfo iconInfo = io_iconInfo as CDtOutputIconInfo;
 
-            if (i_commandId == DtCommandId.ID_605205)
+            if (i_commandId == DtCommandId.OutputIconEdit)
             {
                 // A CDtOutputBarException from the manager is treated as the property dialog being
                 // cancelled, so it returns false instead of propagating.
@@ -187,10 +187,10 @@ namespace Selnevel.elroVo.Browser.Output.BinderEditor
         public bool RemoveIcon(object io_iconInfo, DtCommandId i_commandId)
         {
             // 出力バーを削除
-            if (i_commandId == DtCommandId.ID_605203)
+            if (i_commandId == DtCommandId.OutputIconRemove)
             {
                 // Only the reference is cleared here. After this, the status bar commands return
-                // NotExecuted and ID_605201 becomes available again. m_menuIcon is left in place.
+                // NotExecuted and OutputIconAdd becomes available again. m_menuIcon is left in place.
                 m_icon = null;
 
                 return true;
@@ -219,7 +219,7 @@ namespace Selnevel.elroVo.Browser.Output.BinderEditor
             switch (i_commandId)
             {
                 // ステータスバー：バインダモードアイコンのコマンド実行
-                case DtCommandId.ID_605101:
+                case DtCommandId.OutputIconExecute:
                 case DtCommandId.ID_605103:
                 case DtCommandId.ID_601210:
                 case DtCommandId.ID_605107:
@@ -245,8 +245,8 @@ namespace Selnevel.elroVo.Browser.Output.BinderEditor
                     break;
 
                 // 出力バー：右クリック用プログラム集アイコンのコマンド実行
-                case DtCommandId.ID_102006:
-                    // Availability for ID_102006 in CanExecute uses CanBinder, while execution
+                case DtCommandId.OpenBinder:
+                    // Availability for OpenBinder in CanExecute uses CanBinder, while execution
                     // here checks CanExecute with true. The two checks can disagree.
                     if (m_menuIcon != null && m_menuIcon.CanExecute(i_targetItems, true))
                     {
@@ -274,7 +274,7 @@ namespace Selnevel.elroVo.Browser.Output.BinderEditor
         public bool CanExecute(object i_iconInfo, IList<IDtViewItemInfo> i_targetItems, DtCommandId i_commandId)
         {
             // ID_605107 has no branch here, so it reports false, even though Execute handles it.
-            if (i_commandId == DtCommandId.ID_605101 || i_commandId == DtCommandId.ID_605103)
+            if (i_commandId == DtCommandId.OutputIconExecute || i_commandId == DtCommandId.ID_605103)
             {
                 // ステータスバー：バインダモードアイコンのコマンド実行可否の判定
                 if (m_icon != null)
@@ -282,7 +282,7 @@ namespace Selnevel.elroVo.Browser.Output.BinderEditor
                     return m_icon.CanExecute(i_targetItems);
                 }
             }
-            else if (i_commandId == DtCommandId.ID_102006)
+            else if (i_commandId == DtCommandId.OpenBinder)
             {
                 // 右クリックメニュー：バインダモードアイコンのコマンド実行可否の判定
                 if (m_menuIcon != null)
@@ -290,7 +290,7 @@ namespace Selnevel.elroVo.Browser.Output.BinderEditor
                     return m_menuIcon.CanBinder(i_targetItems);
                 }
             }
-            else if (i_commandId == DtCommandId.ID_605201)
+            else if (i_commandId == DtCommandId.OutputIconAdd)
             {
                 // 出力バー新規作成
                 // アイコン未配置なら無条件に有効

@@ -1714,7 +1714,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
     /// <param name="e">Executeイベント引数</param>
     private void executePreviewEditStart(object sender, ExecutedRoutedEventArgs e)
     {
-      m_executeCommandId = Convert.ToInt32(DtCommandId.Id_102013, Thread.CurrentThread.CurrentCulture);
+      m_executeCommandId = Convert.ToInt32(DtCommandId.DtFunc_PreviewEditStart, Thread.CurrentThread.CurrentCulture);
 
       // メニューを閉じる
       if (m_previewImage.ContextMenu != null && m_previewImage.ContextMenu.IsOpen == true)

@@ -112,11 +112,11 @@ namespace Selnevel.elroVo.Browser.Output.UniFlowFolder
 			IList<DtCommandId> commandList = new Collection<DtCommandId>
 					{
 							DtCommandId.UniFlowFolderAddAndExecute,//UniFlowフォルダ並び順送信コマンド
-							DtCommandId.Execute,//コマンド実行コマンド
-							DtCommandId.UniFlowShowFolder,//フォルダを開くコマンド
-							DtCommandId.UniFlowFolderAdd,//UniFlowフォルダ追加コマンド
-							DtCommandId.UniFlowFolderDelete,//アイコン削除コマンド
-							DtCommandId.EditColor//色を変更
+							DtCommandId.OutputIconExecute,//コマンド実行コマンド
+							DtCommandId.OutputIconOpenFolder,//フォルダを開くコマンド
+							DtCommandId.OutputIconAdd,//UniFlowフォルダ追加コマンド
+							DtCommandId.OutputIconRemove,//アイコン削除コマンド
+							DtCommandId.OutputIconColorEdit//色を変更
 					};
 
 			// Only the first two of these commands run icons, in Execute and CanExecute. Add,
@@ -196,7 +196,7 @@ namespace Selnevel.elroVo.Browser.Output.UniFlowFolder
 				DtCommandId i_commandId)
 		{
 			// コマンドの種類
-            if (i_commandId == DtCommandId.UniFlowFolderAdd)
+            if (i_commandId == DtCommandId.OutputIconAdd)
             {
 
 				// エラーチェック
@@ -266,7 +266,7 @@ namespace Selnevel.elroVo.Browser.Output.UniFlowFolder
 		{
 			// アイコンファイル情報を読み込む
 			CDtOutputIconInfo iconInfo = io_iconInfo as CDtOutputIconInfo;
-			if (i_commandId == DtCommandId.Edit)
+			if (i_commandId == DtCommandId.OutputIconEdit)
 			{
 				// Cancellation and errors both surface as CDtOutputBarException and both give
 				// false. Any other exception type propagates to the caller.
@@ -281,7 +281,7 @@ namespace Selnevel.elroVo.Browser.Output.UniFlowFolder
 					return false;
 				}
 				return true;
-		    } else if (i_commandId == DtCommandId.EditColor)
+		    } else if (i_commandId == DtCommandId.OutputIconColorEdit)
 		    {
 				//モーダルダイアログ
 				//アイコンの表示色を設定/変更します
@@ -304,7 +304,7 @@ namespace Selnevel.elroVo.Browser.Output.UniFlowFolder
 		{
             // Nothing is deleted here; returning true only allows the caller's later bulk removal
             // of the user settings.
-            if (i_commandId == DtCommandId.UniFlowFolderDelete)
+            if (i_commandId == DtCommandId.OutputIconRemove)
             {
 				// 削除OKにしておく
 				// ユーザー設定はこの後一括で削除される
@@ -324,7 +324,7 @@ namespace Selnevel.elroVo.Browser.Output.UniFlowFolder
 				DtCommandId i_commandId,
 				IXPathNavigable io_userXmlNode)
         {
-            if (i_commandId == DtCommandId.UniFlowFolderAddAndExecute || i_commandId == DtCommandId.Execute)
+            if (i_commandId == DtCommandId.UniFlowFolderAddAndExecute || i_commandId == DtCommandId.OutputIconExecute)
 			{
 				//処理するアイコン情報をiWDTのアイコン情報から取得する
 				CDtUniFlowFolderIconViewModel iconViewModel = CDtOutputIconHelper.GetIcon(m_iconList, i_iconInfo as CDtOutputIconInfo);
@@ -356,7 +356,7 @@ namespace Selnevel.elroVo.Browser.Output.UniFlowFolder
 		{
             // The icon itself is not consulted; only the command and the target items decide the
             // result.
-            return ((i_commandId == DtCommandId.UniFlowFolderAddAndExecute) || (i_commandId == DtCommandId.Execute))
+            return ((i_commandId == DtCommandId.UniFlowFolderAddAndExecute) || (i_commandId == DtCommandId.OutputIconExecute))
                    && CDtUniFlowFolderIconViewModel.CanExecute(i_targetItems);	
 		}
 

@@ -44,8 +44,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                 const uint PAGE_NUMBER = 0;
                 switch (i_annotationType)
                 {
-                    case AnnotationTypes.TextAnnotation:
-                    case AnnotationTypes.TextBoxAnnotation:
+                    case AnnotationTypes.Text:
+                    case AnnotationTypes.TextBox:
                     case AnnotationTypes.StickyNoteM:
                     case AnnotationTypes.StickyNoteL:
                         // Text, text box and both sticky note sizes share one drawing info class.
@@ -77,8 +77,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                         result = new CDtImageAnnotationDrawingInfo(i_annotationType, PAGE_NUMBER);
                         break;
                     case AnnotationTypes.Marker:
-                    case AnnotationTypes.Rectangle:
-                    case AnnotationTypes.MaskRectangle:
+                    case AnnotationTypes.RectAngle:
+                    case AnnotationTypes.MaskRectAngle:
                     case AnnotationTypes.MaskEllipse:
                     case AnnotationTypes.Ellipse:
                     case AnnotationTypes.Polygon:
@@ -97,7 +97,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                         result.ShapeSettings = new CDtShapePropertySettings();
                         break;
                     case AnnotationTypes.Signature:
-                    case AnnotationTypes.eSeal:
+                    case AnnotationTypes.ESeal:
                         // Signature and eSeal share CDtESealAnnotationDrawingInfo and get no
                         // settings objects.
                         result = new CDtESealAnnotationDrawingInfo(i_annotationType, PAGE_NUMBER);
@@ -168,12 +168,12 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                 {
                     // TextAnnotation and TextBoxAnnotation share CDtTextAnnotationSettings, but
                     // each has its own init with different resource keys.
-                    case AnnotationTypes.TextAnnotation:
+                    case AnnotationTypes.Text:
                         CDtTextAnnotationSettings textAnnotationSettings = new CDtTextAnnotationSettings(i_annotationType);
                         initTextAnnotationSettings(textAnnotationSettings);
                         result = textAnnotationSettings;
                         break;
-                    case AnnotationTypes.TextBoxAnnotation:
+                    case AnnotationTypes.TextBox:
                         CDtTextAnnotationSettings textBoxAnnotationSettings = new CDtTextAnnotationSettings(i_annotationType);
                         initTextBoxAnnotationSettings(textBoxAnnotationSettings);
                         result = textBoxAnnotationSettings;
@@ -209,12 +209,12 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                         initMarkerAnnotationSettings(markerAnnotationSettings);
                         result = markerAnnotationSettings;
                         break;
-                    case AnnotationTypes.Rectangle:
+                    case AnnotationTypes.RectAngle:
                         CDtShapeAnnotationSettings rectangleAnnotationSettings = new CDtShapeAnnotationSettings(i_annotationType);
                         initRectangleAnnotationSettings(rectangleAnnotationSettings);
                         result = rectangleAnnotationSettings;
                         break;
-                    case AnnotationTypes.MaskRectangle:
+                    case AnnotationTypes.MaskRectAngle:
                         CDtShapeAnnotationSettings maskRectangleAnnotationSettings = new CDtShapeAnnotationSettings(i_annotationType);
                         initMaskRectangleAnnotationSettings(maskRectangleAnnotationSettings);
                         result = maskRectangleAnnotationSettings;
@@ -252,7 +252,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                         result = polylineAnnotationSettings;
                         break;
                     case AnnotationTypes.Signature:
-                    case AnnotationTypes.eSeal:
+                    case AnnotationTypes.ESeal:
                         CDtSignatureAnnotationSettings signatureAnnotationSettings = new CDtSignatureAnnotationSettings(i_annotationType);
                         initSignatureAnnotationSettings(signatureAnnotationSettings);
                         result = signatureAnnotationSettings;
@@ -365,9 +365,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                 // アノテーションビューモデル作成
                 switch (i_drawingInfo.AnnotationType)
                 {
-                    case AnnotationTypes.Rectangle:
+                    case AnnotationTypes.RectAngle:
                     case AnnotationTypes.Marker:
-                    case AnnotationTypes.MaskRectangle:
+                    case AnnotationTypes.MaskRectAngle:
                     case AnnotationTypes.MaskEllipse:
                     case AnnotationTypes.Ellipse:
                         result = createShapeAnnotationViewModel(i_drawingInfo);
@@ -380,8 +380,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                     case AnnotationTypes.Ink:
                         result = createInkAnnotationViewModel(i_drawingInfo);
                         break;
-                    case AnnotationTypes.TextAnnotation:
-                    case AnnotationTypes.TextBoxAnnotation:
+                    case AnnotationTypes.Text:
+                    case AnnotationTypes.TextBox:
                     case AnnotationTypes.StickyNoteM:
                     case AnnotationTypes.StickyNoteL:
                         result = createTextAnnotationViewModel(i_drawingInfo);
@@ -409,7 +409,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                     // Only eSeal is listed here. Signature is not listed, although
                     // CreateAnnotationDrawingInfo builds a CDtESealAnnotationDrawingInfo for it.
                     // It falls to default, so this method returns null for it.
-                    case AnnotationTypes.eSeal:
+                    case AnnotationTypes.ESeal:
                         result = createSignatureAnnotationViewModel(i_drawingInfo);
                         break;
                     case AnnotationTypes.Highlight:
@@ -470,7 +470,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                 // and (LineTypes) casts throw InvalidCastException when the resource holds another
                 // type, so each key must exist with exactly that type. Application.Current must be
                 // set before any of these methods run.
-                if (io_settings.AnnotationType == AnnotationTypes.Rectangle)
+                if (io_settings.AnnotationType == AnnotationTypes.RectAngle)
                 {
                     // 長方形の塗りつぶし色のデフォルト取込
                     SolidColorBrush fillColor = new SolidColorBrush(
@@ -544,7 +544,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                     throw exception;
                 }
 
-                if (io_settings.AnnotationType == AnnotationTypes.MaskRectangle)
+                if (io_settings.AnnotationType == AnnotationTypes.MaskRectAngle)
                 {
                     // マスク長方形の塗りつぶし色のデフォルト取込
                     SolidColorBrush fillColor = new SolidColorBrush(
@@ -1474,7 +1474,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                 // Plain text gets font, decorations, alignment, line height and opacity from
                 // resources. Its border is fixed below at LineType None and thickness 0. No fill,
                 // stroke color or default stroke values are set for it.
-                if (io_settings.AnnotationType == AnnotationTypes.TextAnnotation)
+                if (io_settings.AnnotationType == AnnotationTypes.Text)
                 {
                     // "as string" yields null when the resource is not a string. A missing key
                     // throws instead.
@@ -1561,7 +1561,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                 // TextBeginData_TextLineHeight for line spacing. Changing that one resource
                 // changes all four defaults. Keys here are written "Textbox", except the font key
                 // PalletTextBoxDefaultFont. Resource keys compare case-sensitively.
-                if (io_settings.AnnotationType == AnnotationTypes.TextBoxAnnotation)
+                if (io_settings.AnnotationType == AnnotationTypes.TextBox)
                 {
                     io_settings.TextProperty.FontName = System.Windows.Application.Current.FindResource(@"PalletTextBoxDefaultFont") as string;
                     SolidColorBrush foregroundColor = new SolidColorBrush((Color)System.Windows.Application.Current.FindResource(@"TextboxBeginData_ForegroundColor"));
@@ -1666,7 +1666,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                 }
 
                 // Signature and eSeal share this init and the same defaults.
-                if (io_settings.AnnotationType == AnnotationTypes.eSeal
+                if (io_settings.AnnotationType == AnnotationTypes.ESeal
                     || io_settings.AnnotationType == AnnotationTypes.Signature)
                 {
                     // 電子印の塗りつぶし色のデフォルト取込

@@ -370,7 +370,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                         case AnnotationTypes.Circle:
                         case AnnotationTypes.Highlight:
                         case AnnotationTypes.Underline:
-                        case AnnotationTypes.StrikeOut:
+                        case AnnotationTypes.Strikethrough:
                         case AnnotationTypes.Squiggly:
                             var shapeInfo = i_drawingInfo as CDtShapeAnnotationDrawingInfo;
 
@@ -399,7 +399,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                                 );
                             break;
                         case AnnotationTypes.Comment:
-                        case AnnotationTypes.Note:
+                        case AnnotationTypes.StickyNote:
                         case AnnotationTypes.Text:
                         case AnnotationTypes.InsertText:
                             var textInfo = i_drawingInfo as CDtTextAnnotationDrawingInfo;
@@ -482,7 +482,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                                 , unknownInfo.CanGroupCancel()
                                 );
                             break;
-                        case AnnotationTypes.AttachedFile:
+                        case AnnotationTypes.FileAttachment:
                         case AnnotationTypes.Sound:
                         case AnnotationTypes.Movie:
                         case AnnotationTypes.Popup:
@@ -848,7 +848,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                                 }
                                 break;
                             case AnnotationTypes.Comment:
-                            case AnnotationTypes.Note:
+                            case AnnotationTypes.StickyNote:
                             case AnnotationTypes.Text:
                             case AnnotationTypes.InsertText:
                                 var textInfo = io_annotationDrawing as CDtTextAnnotationDrawingInfo;
@@ -1011,7 +1011,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                     {
                         // SizeSpecified needs both a positive box width and a positive box height.
                         // A zero in either always gives AutomaticChange.
-                        drawingInfo.StampSizings = DtTextStampSizings.SizeSpecified;
+                        drawingInfo.StampSizings = DtTextStampSizings.SpecifiedOuterSize;
                     }
                     else
                     {
@@ -1163,8 +1163,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                             case AnnotationTypes.Squiggly:
                             case AnnotationTypes.Underline:
                             case AnnotationTypes.Highlight:
-                            case AnnotationTypes.StrikeOut:
-                            case AnnotationTypes.AttachedFile:
+                            case AnnotationTypes.Strikethrough:
+                            case AnnotationTypes.FileAttachment:
                             case AnnotationTypes.Sound:
                             case AnnotationTypes.Movie:
                             case AnnotationTypes.Popup:
@@ -1201,7 +1201,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                                 break;
                             case AnnotationTypes.Comment:
                             case AnnotationTypes.InsertText:
-                            case AnnotationTypes.Note:
+                            case AnnotationTypes.StickyNote:
                             case AnnotationTypes.Text:
                                 //結構共通部分があるようだ
                                 var txtAns = manuscriptTextAnnotationDrawingInfo;

@@ -793,12 +793,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             // Check a competing icon.
                             m_manager.CheckCompeting(i_iconVM.BaseIconInfo);
 
-                            result = m_manager.RemoveIcon(i_iconVM, DtCommandId.RemoveIcon);
+                            result = m_manager.RemoveIcon(i_iconVM, DtCommandId.OutputIconRemove);
                         }
                     }
                     else
                     {
-                        result = m_manager.RemoveIcon(i_iconVM, DtCommandId.RemoveIcon);
+                        result = m_manager.RemoveIcon(i_iconVM, DtCommandId.OutputIconRemove);
                     }
                 }
                 catch (CDtOutputBarException e)

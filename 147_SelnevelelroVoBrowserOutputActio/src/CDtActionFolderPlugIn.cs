@@ -76,15 +76,15 @@ namespace Selnevel.elroVo.Browser.Output.ActionFolder
             //-----------------------------------
             m_commandList = new Collection<DtCommandId>
             {
-                DtCommandId.CmdExecuteOutput,
+                DtCommandId.OutputIconExecute,
                 DtCommandId.CmdOutputFullExecuteOutput,
                 DtCommandId.CmdOutputFeederExecuteOutput,
-                DtCommandId.CmdAppendIcon,
-                DtCommandId.CmdEditIcon,
-                DtCommandId.CmdRemoveIcon,
+                DtCommandId.OutputIconAdd,
+                DtCommandId.OutputIconEdit,
+                DtCommandId.OutputIconRemove,
                 DtCommandId.CmdOuterOptionOutput,
                 DtCommandId.CmdRefrectFolderMaster,
-                DtCommandId.CmdEditIconColor,
+                DtCommandId.OutputIconColorEdit,
                 DtCommandId.CmdFolderRelocationUpdateIcon
             };
             // The commands this plug-in answers. EditIcon and RemoveIcon also react to ids not in
@@ -149,9 +149,9 @@ namespace Selnevel.elroVo.Browser.Output.ActionFolder
         [SecurityCritical]
         public object AddIcon(IXPathNavigable io_userXmlNode, IXPathNavigable i_basicXmlNode, string i_fileName, DtCommandId i_commandId)
         {
-            // Only CmdAppendIcon opens the dialog. Any other id, including 0, returns null and
+            // Only OutputIconAdd opens the dialog. Any other id, including 0, returns null and
             // adds nothing.
-            if (i_commandId == DtCommandId.CmdAppendIcon)
+            if (i_commandId == DtCommandId.OutputIconAdd)
             {
                 // The second array element is true here and false in EditIcon. This is the only
                 // difference between the add and edit dialog arguments.
@@ -198,7 +198,7 @@ namespace Selnevel.elroVo.Browser.Output.ActionFolder
             // Cast once for all branches. Each branch dereferences it.
             CDtActionFolderIconInfo iconInfo = io_iconInfo as CDtActionFolderIconInfo;
 
-            if (i_commandId == DtCommandId.CmdEditIcon)
+            if (i_commandId == DtCommandId.OutputIconEdit)
             {
                 CDtDialogData dialogData = new CDtDialogData(
                     m_logicVM.Agent.OwnerWindow, null, null, new object[] { iconInfo, false });
@@ -247,7 +247,7 @@ namespace Selnevel.elroVo.Browser.Output.ActionFolder
 
                 return true;
             }
-            else if (i_commandId == DtCommandId.CmdEditIconColor)
+            else if (i_commandId == DtCommandId.OutputIconColorEdit)
             {
                 try
                 {
@@ -334,7 +334,7 @@ namespace Selnevel.elroVo.Browser.Output.ActionFolder
         public bool RemoveIcon(object io_iconInfo, DtCommandId i_commandId)
         {
             // Short-circuits. Ids other than these two return false without touching m_iconList.
-            return (i_commandId == DtCommandId.CmdRemoveIcon || i_commandId == DtCommandId.CmdOutputViewCancellable) &&
+            return (i_commandId == DtCommandId.OutputIconRemove || i_commandId == DtCommandId.CmdOutputViewCancellable) &&
                 CDtOutputIconHelper.RemoveIcon<CDtActionFolderIconViewModel>(m_iconList, io_iconInfo as CDtOutputIconInfo);
         }
 
@@ -351,7 +351,7 @@ namespace Selnevel.elroVo.Browser.Output.ActionFolder
         {
             CDtOutputIconInfo iconInfo = i_iconInfo as CDtOutputIconInfo;
 
-            if (i_commandId == DtCommandId.CmdExecuteOutput ||
+            if (i_commandId == DtCommandId.OutputIconExecute ||
                 i_commandId == DtCommandId.CmdOutputFullExecuteOutput)
             {
                 CDtActionFolderIconViewModel iconVM = CDtOutputIconHelper.GetIcon<CDtActionFolderIconViewModel>(m_iconList, iconInfo);
@@ -423,7 +423,7 @@ namespace Selnevel.elroVo.Browser.Output.ActionFolder
         {
             CDtOutputIconInfo iconInfo = i_iconInfo as CDtOutputIconInfo;
 
-            if (i_commandId == DtCommandId.CmdExecuteOutput ||
+            if (i_commandId == DtCommandId.OutputIconExecute ||
                 i_commandId == DtCommandId.CmdOutputFullExecuteOutput)
             {
                 // An untracked icon, or another command id, yields false.
@@ -433,7 +433,7 @@ namespace Selnevel.elroVo.Browser.Output.ActionFolder
                     return iconVM.CanExecute(i_targetItems);
                 }
             }
-            else if (i_commandId == DtCommandId.CmdAppendIcon)
+            else if (i_commandId == DtCommandId.OutputIconAdd)
             {
                 // Adding an icon is allowed regardless of icon or items.
                 return true;

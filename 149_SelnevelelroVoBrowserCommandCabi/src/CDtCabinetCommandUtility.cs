@@ -1032,7 +1032,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (null != i_logicViewModel)
                 {
                     CDtCommandParameter<object> paramForIsIncludeActionFolder =
-                        new CDtCommandParameter<object>(DtCommandId.IsIncludeActionFolderOutputBarCommand, i_oldPath);
+                        new CDtCommandParameter<object>(DtCommandId.CmdRefrectFolderMaster, i_oldPath);
                     // The output bar's ActionFolder controller decides whether the path holds
                     // action folders. Only a Success result counts as affected.
                     DtOutputExecuteCommandResult isIncludeActionFolderCommand =

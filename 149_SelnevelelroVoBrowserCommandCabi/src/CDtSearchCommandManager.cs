@@ -115,7 +115,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 result = canExecuteSearchPropertyChangeCommand(i_commandParameter as CDtCommandParameter<int>);
             }
-            else if (DtCommandId.SearchConditionExecute.Equals(i_commandParameter.Id))
+            else if (DtCommandId.DtWI_0001_0037.Equals(i_commandParameter.Id))
             {
                 result = canExecuteSearchConditionExecuteCommand(adSearchParameter);
             }
@@ -200,7 +200,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 result = executeSearchPropertyChangeCommand(i_commandParameter as CDtCommandParameter<int>);
             }
-            else if (DtCommandId.SearchConditionExecute.Equals(i_commandParameter.Id))
+            else if (DtCommandId.DtWI_0001_0037.Equals(i_commandParameter.Id))
             {
                 result = executeSearchConditionExecuteCommand(adSearchParameter);
             }

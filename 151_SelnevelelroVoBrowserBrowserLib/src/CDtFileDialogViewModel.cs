@@ -247,6 +247,9 @@ namespace Selnevel.elroVo.Browser.BrowserLib
 
             initializeBinding( i_window );
 
+            // ナビゲーションタブの初期化
+            CommandPublisher.Execute( DtCommandId.FileBrowserInitialized );
+
             // 属性リストの表示対象項目を取得する
             CommandPublisher.Execute( DtCommandId.GetPropertyList );
         }
@@ -1570,7 +1573,7 @@ namespace Selnevel.elroVo.Browser.BrowserLib
         /// <param name="param">実行場所</param>
         private void contentRenderedExecute( object param )
         {
-            // CurrentAddress is set before InitializeWindow runs, so initialization starts from
+            // CurrentAddress is set before FileBrowserContentRendered runs, so initialization starts from
             // the initial directory.
             Status.CurrentAddress = InitialDirectory;
 
@@ -1583,7 +1586,7 @@ namespace Selnevel.elroVo.Browser.BrowserLib
             // ファイル拡張子と拡張子コンボボックスが失ワレテル事に対応
             selectionChangedAppendExtension( null );
 
-            CommandPublisher.Execute( DtCommandId.InitializeWindow, fileData );
+            CommandPublisher.Execute( DtCommandId.FileBrowserContentRendered, fileData );
         }
         #endregion ContentRenderedコマンド
 
@@ -1718,7 +1721,7 @@ namespace Selnevel.elroVo.Browser.BrowserLib
         {
             // When the window command returns false, closing is cancelled, but only if the
             // parameter is a CancelEventArgs.
-            if ( !CommandPublisher.Execute( DtCommandId.ClosingWindow, param ) ) {
+            if ( !CommandPublisher.Execute( DtCommandId.FileBrowserClosing, param ) ) {
                 var e = param as System.ComponentModel.CancelEventArgs;
                 if ( e != null ) {
                     e.Cancel = true;
@@ -1753,7 +1756,7 @@ namespace Selnevel.elroVo.Browser.BrowserLib
                 ExportRange = String.Empty;
             }
 
-            CommandPublisher.Execute( DtCommandId.ClosedWindow, param );
+            CommandPublisher.Execute( DtCommandId.FileBrowserClosed, param );
         }
         #endregion Closedコマンド
 

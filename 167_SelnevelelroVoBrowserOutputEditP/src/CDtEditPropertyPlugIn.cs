@@ -75,12 +75,12 @@ namespace Selnevel.elroVo.Browser.Output.EditProperty
             // 可能コマンドを登録する
             this.m_commandList = new Collection<DtCommandId>()
                                      {
-                                         DtCommandId.ExecuteIcon,
+                                         DtCommandId.OutputIconExecute,
                                          DtCommandId.ExecuteContextMenu,
-                                         DtCommandId.AddNewIcon,
-                                         DtCommandId.EditIcon,
-                                         DtCommandId.RemoveIcon,
-                                         DtCommandId.ChangeIconColor
+                                         DtCommandId.OutputIconAdd,
+                                         DtCommandId.OutputIconEdit,
+                                         DtCommandId.OutputIconRemove,
+                                         DtCommandId.OutputIconColorEdit
                                      };
            
             return this.m_commandList;
@@ -112,7 +112,7 @@ namespace Selnevel.elroVo.Browser.Output.EditProperty
             IXPathNavigable io_userXmlNode, IXPathNavigable i_basicXmlNode, string i_fileName, DtCommandId i_commandId)
         {
             // アイコンの名前を渡すためパラメータを作成
-            if (DtCommandId.AddNewIcon == i_commandId)
+            if (DtCommandId.OutputIconAdd == i_commandId)
             {
                 // The second element is true when adding and false when editing (see EditIcon),
                 // and the dialog gets the logic view model as the third element.
@@ -152,7 +152,7 @@ namespace Selnevel.elroVo.Browser.Output.EditProperty
                 }
             }
 
-            // Reached for any command other than AddNewIcon and when the dialog is cancelled.
+            // Reached for any command other than OutputIconAdd and when the dialog is cancelled.
             return null;
         }
 
@@ -170,7 +170,7 @@ namespace Selnevel.elroVo.Browser.Output.EditProperty
 
             switch (i_commandId)
             {
-                case DtCommandId.EditIcon:
+                case DtCommandId.OutputIconEdit:
                     {
                         object[] userObjEdit = new object[] { info, false, this.m_logicVM };
                         var dialogEditData = new CDtDialogData(
@@ -234,7 +234,7 @@ namespace Selnevel.elroVo.Browser.Output.EditProperty
                         return true;
                     }
                 
-                case DtCommandId.ChangeIconColor:
+                case DtCommandId.OutputIconColorEdit:
                 {
                     try
                     {
@@ -279,7 +279,7 @@ namespace Selnevel.elroVo.Browser.Output.EditProperty
         {
             // Short-circuit: the helper removes the icon only for the two remove commands; any
             // other command returns false and leaves the list as it is.
-            return (DtCommandId.RemoveIcon == i_commandId || DtCommandId.RemoveIconWithRecord == i_commandId) &&
+            return (DtCommandId.OutputIconRemove == i_commandId || DtCommandId.RemoveIconWithRecord == i_commandId) &&
                    CDtOutputIconHelper.RemoveIcon(this.m_iconList, io_iconInfo as CDtOutputIconInfo);
         }
 
@@ -296,7 +296,7 @@ namespace Selnevel.elroVo.Browser.Output.EditProperty
             object i_iconInfo, IList<IDtViewItemInfo> i_targetItems, DtCommandId i_commandId, IXPathNavigable io_userXmlNode)
         {
             CDtOutputIconInfo iconInfo = i_iconInfo as CDtOutputIconInfo;
-            if (DtCommandId.ExecuteIcon == i_commandId || DtCommandId.ExecuteContextMenu == i_commandId)
+            if (DtCommandId.OutputIconExecute == i_commandId || DtCommandId.ExecuteContextMenu == i_commandId)
             {
                 // Outer icons are built with i_isOuter true and never registered, so they and
                 // unknown icons give null here and the call returns NoChange.
@@ -329,12 +329,12 @@ namespace Selnevel.elroVo.Browser.Output.EditProperty
         public bool CanExecute(object i_iconInfo, IList<IDtViewItemInfo> i_targetItems, DtCommandId i_commandId)
         {
             // 実行の場合、アイテムが存在してレコードが同じ場合のみ実行可能とする
-            if (DtCommandId.ExecuteIcon == i_commandId || DtCommandId.ExecuteContextMenu == i_commandId)
+            if (DtCommandId.OutputIconExecute == i_commandId || DtCommandId.ExecuteContextMenu == i_commandId)
             {
                 // This is the same selection check that Execute repeats before running.
                 return CDtEditPropertyIconViewModel.CanExecute(i_targetItems);
             }
-            else if (DtCommandId.AddNewIcon == i_commandId)
+            else if (DtCommandId.OutputIconAdd == i_commandId)
             {
                 // Adding an icon is allowed whatever the selection.
                 return true;

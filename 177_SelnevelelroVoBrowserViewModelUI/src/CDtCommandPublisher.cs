@@ -663,6 +663,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                     case DtCommandId.DtWI_0001_0024:
                     case DtCommandId.DtWI_0001_0033:
                     case DtCommandId.DtWI_0001_0034:
+                    case DtCommandId.DtWI_0001_0037:
                         if (i_args.Length == 1)
                         {
                             parameter = new CDtCommandParameter<CDtSearchConditionData>(i_commandId, m_browserType, i_isSync, i_args[0] as CDtSearchConditionData);
@@ -718,7 +719,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         {
             CDtCommandParameter parameter = null;
             if (i_commandId == DtCommandId.CommonDlgFileOpenQueued || i_commandId == DtCommandId.CommonDlgDBFileOpenQueued ||
-                i_commandId == DtCommandId.FDLG_CONTENTRENDERED)
+                i_commandId == DtCommandId.FDLG_CONTENTRENDERED || i_commandId == DtCommandId.FileBrowserContentRendered)
             {
                 if (i_args.Length == 1 && i_args[0] is CDtLibraryFileData)
                 {
@@ -761,7 +762,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                 }
             }
             else if (i_commandId == DtCommandId.CommonDlgClosing || i_commandId == DtCommandId.CommonDlgDBClosing ||
-                i_commandId == DtCommandId.FDLG_CLOSING)
+                i_commandId == DtCommandId.FDLG_CLOSING || i_commandId == DtCommandId.FileBrowserClosing)
             {
                 if (i_args.Length == 1 && i_args[0] is System.ComponentModel.CancelEventArgs)
                 {
@@ -1509,7 +1510,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         private CDtCommandParameter createOutputCommandParameter(DtCommandId i_commandId, bool i_isSync, bool i_isCanExecute, params object[] i_args)
         {
             CDtCommandParameter parameter = null;
-            if (i_commandId == DtCommandId.ChangeMultiPartsPropertyZorder || i_commandId == DtCommandId.ChangeMultiPartsPropertyTransparency)
+            if (i_commandId == DtCommandId.OutputIconAdd || i_commandId == DtCommandId.OutputIconPluralAdd)
             {
                 if (i_args[0] == null)
                 {
@@ -1519,12 +1520,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                 // Always synchronous, whatever i_isSync says. No target items are attached.
                 parameter = new CDtCommandParameter<string>(i_commandId, m_browserType, true, doubleValue);
             }
-            else if (i_commandId == DtCommandId.LogEdit ||
-                     i_commandId == DtCommandId.LogDelete ||
-                     i_commandId == DtCommandId.AddTextPartsCurrent ||
-                     i_commandId == DtCommandId.ChangeMultiPartsPropertyAltText ||
-                     i_commandId == DtCommandId.ChangeMultiPartsPropertyLocationName ||
-                     i_commandId == DtCommandId.ChangeMultiPartsPropertyLocationNote)
+            else if (i_commandId == DtCommandId.OutputIconEdit ||
+                     i_commandId == DtCommandId.OutputIconExecute ||
+                     i_commandId == DtCommandId.OutputIconColorEdit ||
+                     i_commandId == DtCommandId.OutputIconRemove ||
+                     i_commandId == DtCommandId.OutputIconShowRemoteUI ||
+                     i_commandId == DtCommandId.OutputIconOpenFolder)
             {
                 if (i_args[0] == null)
                 {
@@ -1536,7 +1537,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                 parameter = new CDtCommandParameter<CDtOutputIconViewModel>(i_commandId, m_browserType, true, iconVM);
                 // The cast succeeds because the parameter was created just above with this
                 // argument type.
-                if (i_commandId == DtCommandId.LogDelete)
+                if (i_commandId == DtCommandId.OutputIconExecute)
                 {
                     setActiveTargetItems((CDtCommandParameter<CDtOutputIconViewModel>)parameter, i_isCanExecute);
                 }
@@ -1545,9 +1546,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                     setFileListTargetItems(parameter);
                 }
             }
-            else if (i_commandId == DtCommandId.LogDrawing ||
-                     i_commandId == DtCommandId.AddGeneralPartsToNorth ||
-                     i_commandId == DtCommandId.AddGeneralPartsToSouth ||
+            else if (i_commandId == DtCommandId.OutputIconDrop ||
+                     i_commandId == DtCommandId.OutputIconSort ||
+                     i_commandId == DtCommandId.OutputIconDropAdd ||
                      i_commandId == DtCommandId.AddGeneralPartsToLeft ||
                      i_commandId == DtCommandId.AddGeneralPartsToRight ||
                      i_commandId == DtCommandId.AddMemoParts ||
@@ -1558,7 +1559,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                 {
                     CDtDragDropArgs arg = (CDtDragDropArgs)i_args[0];
                     parameter = new CDtCommandParameter<CDtDragDropArgs>(i_commandId, m_browserType, i_isSync, arg);
-                    if (i_commandId == DtCommandId.LogDrawing ||
+                    if (i_commandId == DtCommandId.OutputIconDrop ||
                         i_commandId == DtCommandId.AddMemoParts ||
                         i_commandId == DtCommandId.AddGeneralPartsToRight)
                     {

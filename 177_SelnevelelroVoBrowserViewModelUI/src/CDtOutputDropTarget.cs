@@ -93,7 +93,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
             if (isOutputButtonData(i_e))
             {
                 // 出力アイコンの並べ替え
-                m_ownerViewModel.CommandPublisher.Execute(DtCommandId.AddGeneralPartsToNorth, args);
+                m_ownerViewModel.CommandPublisher.Execute(DtCommandId.OutputIconSort, args);
             }
             else
             {
@@ -118,7 +118,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         /// <returns>アイコンへのドロップはその出力、出力バーへのドロップはアイコンの追加</returns>
         private static DtCommandId getDropCommandId(object i_dataContext)
         {
-            return (i_dataContext is CDtOutputIconViewModel) ? DtCommandId.LogDrawing : DtCommandId.AddGeneralPartsToSouth;
+            return (i_dataContext is CDtOutputIconViewModel) ? DtCommandId.OutputIconDrop : DtCommandId.OutputIconDropAdd;
         }
 
         /// <summary>

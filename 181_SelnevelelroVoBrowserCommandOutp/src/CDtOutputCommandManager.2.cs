@@ -65,7 +65,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         break;
 
                     // アイコン編集
-                    case DtCommandId.OutputIconEditAdd:
+                    case DtCommandId.OutputIconEdit:
+                    case DtCommandId.OutputIconColorEdit:
                     case DtCommandId.OutputIconArchiveEditAdd:
                         result = executeOutputIconEditCommand(p_outputCommandParameter);
                         break;
@@ -99,7 +100,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         result = executeItemOpenAnnotationCommand(i_commandParameter);
                         break;
 
-                    case DtCommandId.ShowOrderPrint:
+                    case DtCommandId.OpenBinder:
                         result = executeItemOpenBinderCommand(i_commandParameter);
                         break;
 
@@ -229,7 +230,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         break;
 					// Open, close and archive open share one handler, which reads the id from the
 					// parameter.
-					case DtCommandId.OutputIconOpen:
+					case DtCommandId.OutputIconExecute:
 					case DtCommandId.OutputIconClose:
 					case DtCommandId.OutputIconArchiveOpen:
 						result = executeOutputIconCommand(p_outputCommandParameter);

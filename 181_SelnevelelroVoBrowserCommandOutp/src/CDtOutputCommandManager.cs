@@ -111,10 +111,11 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 // view-model state and never on which item the command targets.
                 return canExecuteOutputIconDropAddCommand();
             }
-            else if (DtCommandId.OutputIconEditAdd.Equals(i_commandParameter.Id)
+            else if (DtCommandId.OutputIconEdit.Equals(i_commandParameter.Id)
+                || DtCommandId.OutputIconColorEdit.Equals(i_commandParameter.Id)
                 || DtCommandId.OutputIconArchiveEditAdd.Equals(i_commandParameter.Id))
             {
-                // The add and edit pairs (OutputIconAdd/OutputIconArchiveAdd and OutputIconEditAdd/OutputIconArchiveEditAdd) each share a single
+                // The add and edit pairs (OutputIconAdd/OutputIconArchiveAdd and OutputIconEdit/OutputIconColorEdit/OutputIconArchiveEditAdd) each share a single
                 // check. Both ids of a pair must therefore keep the same enabling rule.
                 return this.canExecuteOutputIconEditCommand(outputIconViewModel);
             }
@@ -146,7 +147,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             {
                 return this.canExecuteItemOpenAnnotationCommand(i_commandParameter);
             }
-            else if (DtCommandId.ShowOrderPrint.Equals(i_commandParameter.Id))
+            else if (DtCommandId.OpenBinder.Equals(i_commandParameter.Id))
             {
                 return this.canExecuteItemOpenBinderCommand(i_commandParameter);
             }
@@ -266,7 +267,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             {
                 return this.canExecuteFaxRecipientListCommand(i_commandParameter);
             }
-            else if (DtCommandId.OutputIconOpen.Equals(i_commandParameter.Id)
+            else if (DtCommandId.OutputIconExecute.Equals(i_commandParameter.Id)
                 || DtCommandId.OutputIconClose.Equals(i_commandParameter.Id)
                 || DtCommandId.OutputIconArchiveOpen.Equals(i_commandParameter.Id))
             {

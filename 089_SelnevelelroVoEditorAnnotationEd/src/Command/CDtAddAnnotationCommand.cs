@@ -216,7 +216,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                             }
                             break;
                         // メモテキストの場合
-                        case AnnotationTypes.MemoText:
+                        case AnnotationTypes.TextMemo:
                             CDtTextMemoAnnotationViewModel l_textMemoAnnotationViewModel = m_annotationViewModel as CDtTextMemoAnnotationViewModel;
                             if (l_textMemoAnnotationViewModel != null)
                             {
@@ -269,7 +269,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                     {
                         // 注釈追加時設定で処理を変更。
                         if (l_stampAnnotationInfo.AppAnnotationType == AnnotationTypes.Stamp ||
-                            l_stampAnnotationInfo.AppAnnotationType == AnnotationTypes.Note ||
+                            l_stampAnnotationInfo.AppAnnotationType == AnnotationTypes.StickyNote ||
                             l_stampAnnotationInfo.AppAnnotationType == AnnotationTypes.Template)
                         {
                             // Stamp, Note and Template images are also resized to the current crop

@@ -328,7 +328,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                     }
                     break;
                 // メモテキストの場合
-                case AnnotationTypes.MemoText:
+                case AnnotationTypes.TextMemo:
                     // TextMemoAnnotationをテキストビューモデルに変換
                     // メモテキストは別実装
                     l_annotationViewModel = CDtTextAnnotationDrawer.GetTextMemoAnnotationViewModel(i_drawingInfo as CDtTextMemoAnnotationDrawingInfo, i_residentWindowManger);

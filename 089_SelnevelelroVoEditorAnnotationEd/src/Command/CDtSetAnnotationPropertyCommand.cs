@@ -535,7 +535,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                             // A plain stamp resizes only its font; text stamps keep their size.
                             if (io_drawingInfo.AnnotationType == AnnotationTypes.Stamp)
                             {
-                                stampAnnotationDrawingInfo.StampSizings = DtTextStampSizings.ResizeStampOnlyFont;
+                                stampAnnotationDrawingInfo.StampSizings = DtTextStampSizings.SpecifiedFontSize;
                             }
                             else
                             {
@@ -711,7 +711,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                     }
                 }
                 // Set whenever settings are applied, even when no date text changed.
-                stampAnnotationDrawingInfo.StampSizings = DtTextStampSizings.ResizeStampOnlyFont;
+                stampAnnotationDrawingInfo.StampSizings = DtTextStampSizings.SpecifiedFontSize;
             }
 
             return convertedPropertyType;
@@ -988,7 +988,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                         if (convertedBlockPropertyType == AnnotationPropertyType.StampUpdate)
                         {
                             // サイズ調整するように戻り値で指定
-                            textStampAnnotationDrawingInfo.StampSizings = DtTextStampSizings.ResizeStampOnlyFont;
+                            textStampAnnotationDrawingInfo.StampSizings = DtTextStampSizings.SpecifiedFontSize;
                             convertedPropertyType = AnnotationPropertyType.StampUpdate;
                         }
                         // 文字色の更新の場合も戻り値を上書きする
@@ -1070,7 +1070,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                     // box type.
                     textStampAnnotationDrawingInfo.StampBoxType = updateSettings.StampBoxType;
                     // サイズ調整するように戻り値で指定
-                    textStampAnnotationDrawingInfo.StampSizings = DtTextStampSizings.ResizeStampOnlyFont;
+                    textStampAnnotationDrawingInfo.StampSizings = DtTextStampSizings.SpecifiedFontSize;
                     convertedPropertyType = AnnotationPropertyType.StampUpdate;
                 }
 
@@ -1103,7 +1103,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                 if (i_updateSettingsType.UpdatedPropertyTypes.HasFlag(DtUpdateTextStampSettingsFlags.BoxWidth))
                 {
                     textStampAnnotationDrawingInfo.BoxWidth = updateSettings.BoxWidth;
-                    textStampAnnotationDrawingInfo.StampSizings = DtTextStampSizings.ResizeStampOnlyFont;
+                    textStampAnnotationDrawingInfo.StampSizings = DtTextStampSizings.SpecifiedFontSize;
                     convertedPropertyType = AnnotationPropertyType.StampUpdate;
                 }
 
@@ -1111,7 +1111,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                 if (i_updateSettingsType.UpdatedPropertyTypes.HasFlag(DtUpdateTextStampSettingsFlags.BoxHeight))
                 {
                     textStampAnnotationDrawingInfo.BoxHeight = updateSettings.BoxHeight;
-                    textStampAnnotationDrawingInfo.StampSizings = DtTextStampSizings.ResizeStampOnlyFont;
+                    textStampAnnotationDrawingInfo.StampSizings = DtTextStampSizings.SpecifiedFontSize;
                     convertedPropertyType = AnnotationPropertyType.StampUpdate;
                 }
 
@@ -1119,7 +1119,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                 if (i_updateSettingsType.UpdatedPropertyTypes.HasFlag(DtUpdateTextStampSettingsFlags.PaddingTopBottom))
                 {
                     textStampAnnotationDrawingInfo.PaddingTopBottom = updateSettings.PaddingTopBottom;
-                    textStampAnnotationDrawingInfo.StampSizings = DtTextStampSizings.ResizeStampOnlyFont;
+                    textStampAnnotationDrawingInfo.StampSizings = DtTextStampSizings.SpecifiedFontSize;
                     convertedPropertyType = AnnotationPropertyType.StampUpdate;
                 }
 
@@ -1127,7 +1127,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                 if (i_updateSettingsType.UpdatedPropertyTypes.HasFlag(DtUpdateTextStampSettingsFlags.PaddingLeftRight))
                 {
                     textStampAnnotationDrawingInfo.PaddingLeftRight = updateSettings.PaddingLeftRight;
-                    textStampAnnotationDrawingInfo.StampSizings = DtTextStampSizings.ResizeStampOnlyFont;
+                    textStampAnnotationDrawingInfo.StampSizings = DtTextStampSizings.SpecifiedFontSize;
                     convertedPropertyType = AnnotationPropertyType.StampUpdate;
                 }
             }
@@ -1546,7 +1546,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                     // （背景化する場合はアウトライン形状を大きくする必要があるため）
                     if (io_drawingInfo.AnnotationType == AnnotationTypes.Stamp)
                     {
-                        stampAnnotationDrawingInfo.StampSizings = DtTextStampSizings.ResizeStampOnlyFont;
+                        stampAnnotationDrawingInfo.StampSizings = DtTextStampSizings.SpecifiedFontSize;
                     }
                     else
                     {
@@ -1580,7 +1580,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                     stampAnnotationDrawingInfo.UpdateFontSize(i_newFontSize);
 
                     // サイズ調整を行う設定を戻り値で指定
-                    stampAnnotationDrawingInfo.StampSizings = DtTextStampSizings.ResizeStampOnlyFont;
+                    stampAnnotationDrawingInfo.StampSizings = DtTextStampSizings.SpecifiedFontSize;
                 }
             }
         }
@@ -1610,7 +1610,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                     // （背景化する場合はアウトライン形状を大きくする必要があるため）
                     if (io_drawingInfo.AnnotationType == AnnotationTypes.Stamp)
                     {
-                        stampAnnotationDrawingInfo.StampSizings = DtTextStampSizings.ResizeStampOnlyFont;
+                        stampAnnotationDrawingInfo.StampSizings = DtTextStampSizings.SpecifiedFontSize;
                     }
                     else
                     {
@@ -1644,7 +1644,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                     stampAnnotationDrawingInfo.UpdateFontName(i_newFontName);
 
                     // サイズ調整を行う設定を戻り値で指定
-                    stampAnnotationDrawingInfo.StampSizings = DtTextStampSizings.ResizeStampOnlyFont;
+                    stampAnnotationDrawingInfo.StampSizings = DtTextStampSizings.SpecifiedFontSize;
                 }
             }
         }
@@ -1671,7 +1671,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                     stampAnnotationDrawingInfo.UpdateIsBold(i_newIsBold);
 
                     // サイズ調整を行う設定を戻り値で指定
-                    stampAnnotationDrawingInfo.StampSizings = DtTextStampSizings.ResizeStampOnlyFont;
+                    stampAnnotationDrawingInfo.StampSizings = DtTextStampSizings.SpecifiedFontSize;
                 }
             }
         }
@@ -1698,7 +1698,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                     stampAnnotationDrawingInfo.UpdateIsItalic(i_newIsItalic);
 
                     // サイズ調整を行う設定を戻り値で指定
-                    stampAnnotationDrawingInfo.StampSizings = DtTextStampSizings.ResizeStampOnlyFont;
+                    stampAnnotationDrawingInfo.StampSizings = DtTextStampSizings.SpecifiedFontSize;
                 }
             }
         }
@@ -1725,7 +1725,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                     stampAnnotationDrawingInfo.UpdateIsStrikethrough(i_newIsStrikethrough);
 
                     // サイズ調整を行う設定を戻り値で指定
-                    stampAnnotationDrawingInfo.StampSizings = DtTextStampSizings.ResizeStampOnlyFont;
+                    stampAnnotationDrawingInfo.StampSizings = DtTextStampSizings.SpecifiedFontSize;
                 }
             }
         }
@@ -1752,7 +1752,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                     stampAnnotationDrawingInfo.UpdateIsUnderline(i_newIsUnderline);
 
                     // サイズ調整を行う設定を戻り値で指定
-                    stampAnnotationDrawingInfo.StampSizings = DtTextStampSizings.ResizeStampOnlyFont;
+                    stampAnnotationDrawingInfo.StampSizings = DtTextStampSizings.SpecifiedFontSize;
                 }
             }
         }

@@ -1037,8 +1037,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                         // TextBox.
                         case AnnotationTypes.FreeText:
                         case AnnotationTypes.TextBox:
-                        case AnnotationTypes.AppStickyL:
-                        case AnnotationTypes.AppStickyM:
+                        case AnnotationTypes.StickyNoteL:
+                        case AnnotationTypes.StickyNoteM:
                             {
                                 CDtTextAnnotationViewModel viewModel = i_viewModel as CDtTextAnnotationViewModel;
                                 if (viewModel != null)
@@ -1288,10 +1288,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                         result = AnnotationTypes.FreeText;
                         break;
                     case DtAddButtonType.DateStamp:
-                        result = AnnotationTypes.AppDateStamp;
+                        result = AnnotationTypes.DateStamp;
                         break;
                     case DtAddButtonType.Marker:
-                        result = AnnotationTypes.AppMarker;
+                        result = AnnotationTypes.Marker;
                         break;
                     case DtAddButtonType.RectAngle:
                         result = AnnotationTypes.Square;
@@ -1300,10 +1300,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                         result = AnnotationTypes.AppInplaceImage;
                         break;
                     case DtAddButtonType.MaskEllipse:
-                        result = AnnotationTypes.AppMaskCircle;
+                        result = AnnotationTypes.MaskEllipse;
                         break;
                     case DtAddButtonType.MaskRectAngle:
-                        result = AnnotationTypes.AppMaskSquare;
+                        result = AnnotationTypes.MaskRectAngle;
                         break;
                     case DtAddButtonType.Line:
                         result = AnnotationTypes.Line;
@@ -1318,7 +1318,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                         result = AnnotationTypes.TextMemo;
                         break;
                     case DtAddButtonType.Signature:
-                        result = AnnotationTypes.AppSignature;
+                        result = AnnotationTypes.Signature;
                         break;
                     case DtAddButtonType.Highlight:
                         result = AnnotationTypes.Highlight;
@@ -1327,25 +1327,25 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                         result = AnnotationTypes.Underline;
                         break;
                     case DtAddButtonType.Strikethrough:
-                        result = AnnotationTypes.StrikeOut;
+                        result = AnnotationTypes.Strikethrough;
                         break;
                     case DtAddButtonType.TextNote:
                         result = AnnotationTypes.Popup;
                         break;
                     case DtAddButtonType.Polygon:
-                        result = AnnotationTypes.AppPolygon;
+                        result = AnnotationTypes.Polygon;
                         break;
                     case DtAddButtonType.Polyline:
-                        result = AnnotationTypes.AppPolyline;
+                        result = AnnotationTypes.Polyline;
                         break;
                     case DtAddButtonType.Ink:
                         result = AnnotationTypes.Ink;
                         break;
                     case DtAddButtonType.StickyNoteL:
-                        result = AnnotationTypes.AppStickyL;
+                        result = AnnotationTypes.StickyNoteL;
                         break;
                     case DtAddButtonType.StickyNoteM:
-                        result = AnnotationTypes.AppStickyM;
+                        result = AnnotationTypes.StickyNoteM;
                         break;
                     default:
                         break;
@@ -1424,8 +1424,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                     break;
                 case AnnotationTypes.FreeText:
                 case AnnotationTypes.TextBox:
-                case AnnotationTypes.AppStickyL:
-                case AnnotationTypes.AppStickyM:
+                case AnnotationTypes.StickyNoteL:
+                case AnnotationTypes.StickyNoteM:
                     {
                         CDtFreeTextAnnotationInfo plcFreeTextAnnotationInfo = info as CDtFreeTextAnnotationInfo;
                         if (plcFreeTextAnnotationInfo != null)
@@ -1445,8 +1445,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                         }
                         break;
                     }
-                case AnnotationTypes.AppTextStamp:
-                case AnnotationTypes.AppDateStamp:
+                case AnnotationTypes.TextStamp:
+                case AnnotationTypes.DateStamp:
                 case AnnotationTypes.Object:
                 case AnnotationTypes.AppDynamicStamp:
                     {

@@ -331,7 +331,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common {
         /// m_overrideCursor once no other token remains, so nested waits keep the wait cursor until
         /// the outermost is released. Returns null if setup failed.
         /// </summary>
-        public IDisposable SetOverrideCursorWait(DispatcherPriority? i_unsetAsyncPriority) {
+        public IDisposable SetOverrideCursorWait(DispatcherPriority? i_unsetAsyncPriority = null) {
             CDtCommonUIUtility l_isBusy = null;
             
             try {

@@ -44,7 +44,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                 {
                     case AnnotationTypes.ILLEGAL:           //  不正値
                     case AnnotationTypes.URL:               //  URLアノテーション
-                    case AnnotationTypes.LINK:              //  リンクアノテーション
+                    case AnnotationTypes.Link:              //  リンクアノテーション
                     case AnnotationTypes.BAR_CODE:          //  バーコードアノテーション
                     case AnnotationTypes.DATETIME:          //  日時アノテーション
                     case AnnotationTypes.AUTO_TEXT:         //  自動テキストアノテーション
@@ -347,7 +347,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                         // and size taken from the view model.
                         switch (info.AnnotationType)
                         {
-                            case AnnotationTypes.LINE:
+                            case AnnotationTypes.Line:
                                 {
                                     //Thumb側のキャンバスの設定は[Width,Height,X,Y]="[NaN,NaN,0,0]"となっているので、Thumbの設定値を使用する
                                     //描画する図形の線幅分大きい所から図形が描かれるので、ここで補正を行う。
@@ -361,7 +361,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                                 }
                                 break;
 
-                            case AnnotationTypes.TEXT_MEMO:
+                            case AnnotationTypes.TextMemo:
                                 {
                                     //Thumb内のキャンバスサイズは[100,100]固定になっているので、Image表示の領域を作成して使用する
                                     var bounds = getAdjustedFavoriteTextMemoAnnotationRect(annotationElement, info);
@@ -372,9 +372,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                                 }
                                 break;
 
-                            case AnnotationTypes.IMAGE:
-                            case AnnotationTypes.SIGNATURE:
-                            case AnnotationTypes.STAMP:
+                            case AnnotationTypes.Image:
+                            case AnnotationTypes.Signature:
+                            case AnnotationTypes.Stamp:
                                 {
                                     Grid workGrid = grid;
                                     ScaleTransform transform = getStampScaleTransform(info, workGrid);
@@ -389,7 +389,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                                 break;
 
                             case AnnotationTypes.PEN:
-                            case AnnotationTypes.HIGHLIGHT:
+                            case AnnotationTypes.Highlight:
                                 // FDI_DTM00860000対応: はみ出し処理
                                 if (info.LineType == LineTypes.CLOUD_2008 ||
                                     info.LineType == LineTypes.CLOUD_ISO)
@@ -405,7 +405,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                                 }
                                 break;
 
-                            case AnnotationTypes.RECTANGLE:
+                            case AnnotationTypes.RectAngle:
                                 // FDI_DTM00860000対応: はみ出し処理
                                 if (info.LineType == LineTypes.CLOUD_2008 ||
                                     info.LineType == LineTypes.CLOUD_ISO)
@@ -420,7 +420,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                                 }
                                 break;
 
-                            case AnnotationTypes.POLYGON:
+                            case AnnotationTypes.Polygon:
                                 {
                                     // The cast requires a CDtPolygonAnnotationViewModel. Any other
                                     // view model fails here with a null reference.
@@ -448,7 +448,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                                 }
                                 break;
 
-                            case AnnotationTypes.ARROW:
+                            case AnnotationTypes.Arrow:
                                 {
                                     //Thumb側のキャンバスの設定は[Width,Height,X,Y]="[NaN,NaN,0,0]"となっているので、Thumbの設定値を使用する
                                     //描画する図形の線幅分大きい所から図形が描かれるので、ここで補正を行う。
@@ -472,7 +472,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                                 }
                                 break;
 
-                            case AnnotationTypes.TEXT:
+                            case AnnotationTypes.Text:
                                 {
                                     // The text thumb holds the real text area, so all four values
                                     // come from it rather than from the view model.
@@ -518,7 +518,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
         {
             // Only image-like annotations have a Grid sized to their source, so any other type is
             // rejected.
-            if ((i_viewModel.AnnotationType != AnnotationTypes.STAMP) && (i_viewModel.AnnotationType != AnnotationTypes.SIGNATURE) && (i_viewModel.AnnotationType != AnnotationTypes.IMAGE))
+            if ((i_viewModel.AnnotationType != AnnotationTypes.Stamp) && (i_viewModel.AnnotationType != AnnotationTypes.Signature) && (i_viewModel.AnnotationType != AnnotationTypes.Image))
             {
                 throw new System.ArgumentException("ViewModelのTypeが正しくない", "i_viewModel");
             }
@@ -527,7 +527,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
             double height = i_viewModel.Height;
             // A rotation rounding to a multiple of 90 but not 180, including negative angles such
             // as -90, swaps the box sides. Signatures are never swapped.
-            if ((i_viewModel.AnnotationType != AnnotationTypes.SIGNATURE) && (System.Convert.ToInt32(System.Math.Round(i_viewModel.RotateRatio)) % 180) != 0)
+            if ((i_viewModel.AnnotationType != AnnotationTypes.Signature) && (System.Convert.ToInt32(System.Math.Round(i_viewModel.RotateRatio)) % 180) != 0)
             {
                 width = i_viewModel.Height;
                 height = i_viewModel.Width;
@@ -792,16 +792,16 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                     IList<CDtRichTextParagraphInfo> annotationDetailParagraphs = null;
                     switch (i_viewModel.AnnotationType)
                     {
-                        case AnnotationTypes.TEXT:
+                        case AnnotationTypes.Text:
                         // RECTANGLE is handled as a text annotation here, so its view model must
                         // be a CDtTextAnnotationViewModel. These four types store text paragraphs
                         // but no popup paragraphs.
-                        case AnnotationTypes.RECTANGLE:
-                        case AnnotationTypes.TEXT_BOX:
-                        case AnnotationTypes.CALLOUT:
+                        case AnnotationTypes.RectAngle:
+                        case AnnotationTypes.TextBox:
+                        case AnnotationTypes.Callout:
                             annotationTextParagraphs = (i_viewModel as CDtTextAnnotationViewModel).ParagraphList as IList<CDtRichTextParagraphInfo>;
                             break;
-                        case AnnotationTypes.LINE:
+                        case AnnotationTypes.Line:
                             var lineData = i_viewModel as CDtLineAnnotationViewModel;
                             lineStartPoint_X = lineData.StartLinePoint.X;
                             lineStartPoint_Y = lineData.StartLinePoint.Y;
@@ -809,7 +809,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                             lineEndPoint_Y = lineData.EndLinePoint.Y;
                             annotationDetailParagraphs = i_viewModel.PopupParagraph as IList<CDtRichTextParagraphInfo>;
                             break;
-                        case AnnotationTypes.TEXT_MEMO:
+                        case AnnotationTypes.TextMemo:
                             var textMemo = i_viewModel as CDtTextMemoAnnotationViewModel;
                             textX = textMemo.TextX;
                             textY = textMemo.TextY;
@@ -831,8 +831,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                             annotationTextParagraphs = textMemo.ParagraphList as IList<CDtRichTextParagraphInfo>;
                             annotationDetailParagraphs = i_viewModel.PopupParagraph as IList<CDtRichTextParagraphInfo>;
                             break;
-                        case AnnotationTypes.PICTURE:
-                        case AnnotationTypes.SEAL:
+                        case AnnotationTypes.Image:
+                        case AnnotationTypes.ESeal:
                             var imgSettings = commonSettingData as CDtImageAnnotationSettings;
                             string newSourceFile = Path.Combine(CDtFolderControl.GetFavoriteAnnotationDataPath(i_favoriteAnnotationID),
                                 Path.GetFileName(imgSettings.SourceFile));
@@ -871,8 +871,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
 
                             annotationDetailParagraphs = i_viewModel.PopupParagraph as IList<CDtRichTextParagraphInfo>;
                             break;
-                        case AnnotationTypes.POLYGON:
-                        case AnnotationTypes.ARROW:
+                        case AnnotationTypes.Polygon:
+                        case AnnotationTypes.Arrow:
                         default:
                             annotationDetailParagraphs = i_viewModel.PopupParagraph as IList<CDtRichTextParagraphInfo>;
                             break;

@@ -214,7 +214,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                 #endregion
                 #region テキスト
                 case AnnotationTypes.Text:                  // 付箋
-                case AnnotationTypes.Strikeout:             // テキスト訂正 - 取消線
+                case AnnotationTypes.Strikethrough:             // テキスト訂正 - 取消線
                 case AnnotationTypes.StrikeoutInsert:       // テキスト訂正 - 挿入
                 case AnnotationTypes.StrikeoutReplace:      // テキスト訂正 - 置き換え
                     {
@@ -495,7 +495,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                     {
                         case AnnotationTypes.Text:                  // 付箋
                         case AnnotationTypes.TextMemo:              // 余白メモ
-                        case AnnotationTypes.Strikeout:             // テキスト訂正 - 取消線
+                        case AnnotationTypes.Strikethrough:             // テキスト訂正 - 取消線
                         case AnnotationTypes.StrikeoutInsert:       // テキスト訂正 - 挿入
                         case AnnotationTypes.StrikeoutReplace:       // テキスト訂正 - 置き換え
                             {
@@ -648,7 +648,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                         case AnnotationTypes.TextAlternativeSymbolStamp: //代替テキスト付シンボルスタンプ
                         case AnnotationTypes.Polygon: //多角形
                         case AnnotationTypes.Ink: //インク
-                        case AnnotationTypes.Strikeout: //テキスト訂正 - 取消線
+                        case AnnotationTypes.Strikethrough: //テキスト訂正 - 取消線
                         case AnnotationTypes.StrikeoutInsert: //テキスト訂正 - 挿入
                         case AnnotationTypes.StrikeoutReplace: //テキスト訂正 - 置き換え
                         case AnnotationTypes.Signature: //署名

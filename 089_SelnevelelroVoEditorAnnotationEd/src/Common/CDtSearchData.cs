@@ -130,7 +130,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                 this._searchWord = string.Empty;
                 this._searchOption = DocumentModel.PDFModel.PDFModelCommon.DtSearchOption.None;
                 this._searchDirection = DtSearchDirection.None;
-                this.SearchMode = DocumentModel.PDFModel.PDFModelCommon.DtSearchMode.None;
+                this.SearchMode = DocumentModel.PDFModel.PDFModelCommon.DtSearchMode.Exact;
             }
             finally
             {

@@ -232,7 +232,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
         /// </summary>
         /// <param name="i_unsetAsyncPriority">元の状態に戻す非同期のDispatcher優先度。nullの場合は同期的に処理する</param>
         /// <returns>終了したときの処理を持った管理オブジェクト</returns>
-        System.IDisposable SetOverrideCursorWait(System.Nullable<System.Windows.Threading.DispatcherPriority> i_unsetAsyncPriority);
+        System.IDisposable SetOverrideCursorWait(System.Nullable<System.Windows.Threading.DispatcherPriority> i_unsetAsyncPriority = null);
 
         #endregion Cursor関連
 

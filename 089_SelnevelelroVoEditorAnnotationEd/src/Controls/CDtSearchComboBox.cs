@@ -39,7 +39,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Controls
                                        typeof( DtSearchOption ),
                                        typeof( CDtSearchComboBox ),
                                        new FrameworkPropertyMetadata
-                                           ( DtSearchOption.DTSEARCH_OPTION_NONE,
+                                           ( DtSearchOption.None,
                                              FrameworkPropertyMetadataOptions.AffectsMeasure ) );
 
         public static readonly DependencyProperty MaxLengthProperty =

@@ -183,7 +183,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                     // top-left corner.
                     if (convertTextStamp.BoxWidth != 0.0d || convertTextStamp.BoxHeight != 0.0d)
                     {
-                        convertTextStamp.StampSizings = DtTextStampSizings.AllFixed; // 矩形指定の場合は幅・高さ固定
+                        convertTextStamp.StampSizings = DtTextStampSizings.SpecifiedFixedSize; // 矩形指定の場合は幅・高さ固定
                     }
                     else
                     {

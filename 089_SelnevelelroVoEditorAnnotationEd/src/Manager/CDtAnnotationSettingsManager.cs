@@ -168,18 +168,18 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                 {
                     case AnnotationTypes.Highlight:
                     case AnnotationTypes.Ink:
-                    case AnnotationTypes.StrikeOut:
+                    case AnnotationTypes.Strikethrough:
                     case AnnotationTypes.Squiggly:
                     case AnnotationTypes.Polygon:
                     case AnnotationTypes.Circle:
-                    case AnnotationTypes.Squara:
+                    case AnnotationTypes.Square:
                         CDtShapeAnnotationSettings settings = m_annotationSettings[i_annotationType] as CDtShapeAnnotationSettings;
                         // Callers always get a clone, so editing the returned object never changes
                         // the stored settings. Changes come back only through
                         // SetAnnotationSettings and ReflectAnnotationSettings.
                         returnValue = settings.Clone();
                         if ((AnnotationTypes.Polygon == i_annotationType) ||
-                            (AnnotationTypes.Squara == i_annotationType) ||
+                            (AnnotationTypes.Square == i_annotationType) ||
                             (AnnotationTypes.Circle == i_annotationType) ||
                             (AnnotationTypes.Ink == i_annotationType))
                         {
@@ -299,9 +299,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                         case AnnotationTypes.Highlight:
                         case AnnotationTypes.Ink:
                         case AnnotationTypes.Polygon:
-                        case AnnotationTypes.Squara:
+                        case AnnotationTypes.Square:
                         case AnnotationTypes.Circle:
-                        case AnnotationTypes.StrikeOut:
+                        case AnnotationTypes.Strikethrough:
                         case AnnotationTypes.Squiggly:
                             if (null != shapeSettings)
                             {
@@ -688,8 +688,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                     case AnnotationTypes.Polygon:
                     case AnnotationTypes.Line:
                     case AnnotationTypes.Circle:
-                    case AnnotationTypes.Squara:
-                    case AnnotationTypes.StrikeOut:
+                    case AnnotationTypes.Square:
+                    case AnnotationTypes.Strikethrough:
                     case AnnotationTypes.Squiggly:
                     case AnnotationTypes.TextMemo:
                     case AnnotationTypes.TextMemo2:
@@ -2332,7 +2332,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                 {
                     case AnnotationTypes.Polygon:
                     case AnnotationTypes.Ink:
-                    case AnnotationTypes.Squara:
+                    case AnnotationTypes.Square:
                     case AnnotationTypes.Circle:
                         {
                             CDtShapeAnnotationSettings settings = io_annotationSettings as CDtShapeAnnotationSettings;
@@ -2392,7 +2392,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                 {
                     case AnnotationTypes.Polygon:
                     case AnnotationTypes.Circle:
-                    case AnnotationTypes.Squara:
+                    case AnnotationTypes.Square:
                         {
                             CDtShapeAnnotationSettings settings = io_annotationSettings as CDtShapeAnnotationSettings;
                             settings.ShapeSettings.LineType = i_changedValue;
@@ -2534,8 +2534,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                     case AnnotationTypes.Highlight:
                     case AnnotationTypes.Polygon:
                     case AnnotationTypes.Circle:
-                    case AnnotationTypes.Squara:
-                    case AnnotationTypes.StrikeOut:
+                    case AnnotationTypes.Square:
+                    case AnnotationTypes.Strikethrough:
                     case AnnotationTypes.Squiggly:
                     case AnnotationTypes.Ink:
                         {
@@ -2607,8 +2607,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                     case AnnotationTypes.Highlight:
                     case AnnotationTypes.Polygon:
                     case AnnotationTypes.Circle:
-                    case AnnotationTypes.Squara:
-                    case AnnotationTypes.StrikeOut:
+                    case AnnotationTypes.Square:
+                    case AnnotationTypes.Strikethrough:
                     case AnnotationTypes.Squiggly:
                         {
                             CDtShapeAnnotationSettings settings = io_annotationSettings as CDtShapeAnnotationSettings;
@@ -2774,7 +2774,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                     case AnnotationTypes.Highlight:
                     case AnnotationTypes.Ink:
                     case AnnotationTypes.Polygon:
-                    case AnnotationTypes.Squara:
+                    case AnnotationTypes.Square:
                     case AnnotationTypes.Circle:
                         {
                             CDtShapeAnnotationSettings settings = io_annotationSettings as CDtShapeAnnotationSettings;

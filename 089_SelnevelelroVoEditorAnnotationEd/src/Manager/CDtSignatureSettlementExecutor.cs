@@ -627,7 +627,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                 }
 
                 // 印影アノテーションの調整用のアドーナーを消す。
-                foreach (var signatureViewModel in m_selectionManager.GetSelectedAnnotations(false).Where(a => a.AnnotationType == AnnotationTypes.SIGNATURE).Cast<CDtSignatureAnnotationViewModel>().ToList())
+                foreach (var signatureViewModel in m_selectionManager.GetSelectedAnnotations(false).Where(a => a.AnnotationType == AnnotationTypes.Signature).Cast<CDtSignatureAnnotationViewModel>().ToList())
                 {
                     // Adjustment adorners on selected seal annotations are hidden before the save
                     // runs.
@@ -935,7 +935,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                 // 開始ログ
                 CDtDefines.LOGGER.LogLocalFunctionStart("CDtSignatureSettlementExecutor.remakeTemporarySignatureData", "Argument1 = {0}", io_temporaryData);
 
-                CDtSignatureAnnotationSettings sigatureSettings = new CDtSignatureAnnotationSettings(AnnotationTypes.SIGNATURE);
+                CDtSignatureAnnotationSettings sigatureSettings = new CDtSignatureAnnotationSettings(AnnotationTypes.Signature);
 
                 if (CDtImageDataUtility.ReflectESealDataToSettings(io_temporaryData.ESealData, false, string.Empty, string.Empty, sigatureSettings))
                 {

@@ -305,7 +305,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
             lock (s_lockObject)
             {
                 // 作成者モードがシステム設定である場合
-                if (GetAuthorMode() == DtAuthorMode.SystemSettings)
+                if (GetAuthorMode() == DtAuthorMode.SettingAuthor)
                 {
                     // 作成者設定値名を取得
                     authorName = GetAuthorName();

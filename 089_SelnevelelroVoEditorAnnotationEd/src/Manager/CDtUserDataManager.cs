@@ -773,7 +773,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                     }
                     else
                     {
-                        if ((eSealData.ESealType == ESealTypes.Text) && !checkTextESeal(ref eSealData))
+                        if ((eSealData.ESealType == ESealTypes.TextESeal) && !checkTextESeal(ref eSealData))
                         {
                             // 正しい電子印影に置き換える
                             try

@@ -282,7 +282,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel {
 
                     // Note and Stamp items stay out of the union and are limited separately,
                     // because they are allowed past the page edge.
-                    if (t_viewModel.AnnotationType == AnnotationTypes.Note || t_viewModel.AnnotationType == AnnotationTypes.Stamp) {
+                    if (t_viewModel.AnnotationType == AnnotationTypes.StickyNote || t_viewModel.AnnotationType == AnnotationTypes.Stamp) {
                         //付箋注釈の場合は、可動範囲から特別に扱うためリストに追加
                         t_permanentNoteRectList.Add(t_rect);
                     }
@@ -309,7 +309,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel {
                 foreach (CDtAbstractAnnotationDrawingInfo t_info in t_viewModel.GetChildDrawingInfoList()) {
                     Rect t_rect = new Rect(t_info.X, t_info.Y, t_info.Width, t_info.Height);
 
-                    if (t_info.AnnotationType == AnnotationTypes.Note || t_info.AnnotationType == AnnotationTypes.Stamp) {
+                    if (t_info.AnnotationType == AnnotationTypes.StickyNote || t_info.AnnotationType == AnnotationTypes.Stamp) {
                         //付箋注釈の場合は、可動範囲から特別に扱うためリストに追加
                         t_permanentNoteRectList.Add(t_rect);
                     }
@@ -659,7 +659,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel {
 
                                 Rect t_rect = t_viewModel.GetMovingViewRect();
 
-                                if (t_viewModel.AnnotationType == AnnotationTypes.Note || t_viewModel.AnnotationType == AnnotationTypes.Stamp) {
+                                if (t_viewModel.AnnotationType == AnnotationTypes.StickyNote || t_viewModel.AnnotationType == AnnotationTypes.Stamp) {
                                     //付箋注釈の場合は、可動範囲から特別に扱うためリストに追加
                                     t_permanentNoteRectList.Add(t_rect);
                                 }
@@ -675,7 +675,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel {
                                 t_viewModel.StartMove();
                                 foreach (CDtAbstractAnnotationDrawingInfo t_info in t_viewModel.GetChildDrawingInfoList()) {
                                     Rect t_rect = new Rect(t_info.X, t_info.Y, t_info.Width, t_info.Height);
-                                    if (t_info.AnnotationType == AnnotationTypes.Note || t_info.AnnotationType == AnnotationTypes.Stamp) {
+                                    if (t_info.AnnotationType == AnnotationTypes.StickyNote || t_info.AnnotationType == AnnotationTypes.Stamp) {
                                         //付箋注釈の場合は、可動範囲から特別に扱うためリストに追加
                                         t_permanentNoteRectList.Add(t_rect);
                                     }

@@ -77,7 +77,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
 
                 //テキスト系のアノテーション以外は処理を行わない
                 if (i_viewModel != null && (i_viewModel.AnnotationType == AnnotationTypes.TextBox ||
-                   i_viewModel.AnnotationType == AnnotationTypes.ManuscriptText || i_viewModel.AnnotationType == AnnotationTypes.MemoText ||
+                   i_viewModel.AnnotationType == AnnotationTypes.ManuscriptText || i_viewModel.AnnotationType == AnnotationTypes.TextMemo ||
                    i_viewModel.AnnotationType == AnnotationTypes.ImageText || i_viewModel.AnnotationType == AnnotationTypes.Callout))
                 {
                     // Only TextBox, ManuscriptText, MemoText, ImageText and Callout annotations

@@ -724,7 +724,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
         {
             // The field is set directly because the setter forwards to child view models that do
             // not exist yet.
-            this._annotationType = AnnotationTypes.AnnotationUnknown;
+            this._annotationType = AnnotationTypes.Unknown;
         }
 
         /// <summary>
@@ -1049,8 +1049,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
             bool result = false;
 
             // 注釈タイプの確認
-            if (this.AnnotationType == AnnotationTypes.AnnotationTextStampH ||
-                this.AnnotationType == AnnotationTypes.AnnotationTextStampV)
+            if (this.AnnotationType == AnnotationTypes.HorizontalTextStampV410 ||
+                this.AnnotationType == AnnotationTypes.VerticalTextStampV410)
             {
                 if (this.IsPropertyPanelEnabled == true)
                 {
@@ -1119,18 +1119,18 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
             bool result = false;
 
             // 注釈タイプが日付の場合は編集可能
-            if (this._annotationType == AnnotationTypes.AnnotationDateStamp)
+            if (this._annotationType == AnnotationTypes.DateStamp)
             {
                 result = true;
             }
             // 注釈タイプがスタンプの場合は設定を確認
-            else if ((this._annotationType == AnnotationTypes.AnnotationTextStampH) ||
-                     (this._annotationType == AnnotationTypes.AnnotationTextStampV))
+            else if ((this._annotationType == AnnotationTypes.HorizontalTextStampV410) ||
+                     (this._annotationType == AnnotationTypes.VerticalTextStampV410))
             {
                 result = CDtStampPropertyViewModel.IsDateTimeEditableSettings(_annotationSettings);
             }
             // 注釈タイプが電子署名の場合は選択モードを確認
-            else if ((this._annotationType == AnnotationTypes.AnnotationSignature) ||
+            else if ((this._annotationType == AnnotationTypes.Signature) ||
                      (this._annotationType == AnnotationTypes.AnnotationPDFDirectSignature))
             {
                 // 電子署名の追加モードの場合のみ編集可能
@@ -1211,7 +1211,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
             bool result = false;
 
             // 注釈タイプの確認
-            if ((this._annotationType == AnnotationTypes.AnnotationSignature) ||
+            if ((this._annotationType == AnnotationTypes.Signature) ||
                 (this._annotationType == AnnotationTypes.AnnotationPDFDirectSignature))
             {
                 // 電子署名の追加モードの確認
@@ -1276,7 +1276,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
             // existing image stamp selected outside insert mode, reset stays disabled.
             bool result = false;
 
-            if (this.AnnotationType == AnnotationTypes.AnnotationImageStamp &&
+            if (this.AnnotationType == AnnotationTypes.ImageStamp &&
                 this.AnnotationStatusViewModel.CurrentEditMode == DtEditMode.InsertAnnotation && 
                 this.IsPropertyPanelEnabled)
             {
@@ -1332,8 +1332,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
             bool result = false;
 
             // 注釈タイプの確認
-            if (this.AnnotationType == AnnotationTypes.AnnotationTextStampH ||
-                this.AnnotationType == AnnotationTypes.AnnotationTextStampV)
+            if (this.AnnotationType == AnnotationTypes.HorizontalTextStampV410 ||
+                this.AnnotationType == AnnotationTypes.VerticalTextStampV410)
             {
                 // 追加モードかつプロパティ操作可能
                 if (this.AnnotationStatusViewModel.CurrentEditMode == DtEditMode.InsertAnnotation &&
@@ -1887,7 +1887,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                 // IsPropertyPanelEnabled keeps its previous value.
                 if (i_annotationSettings == null)
                 {
-                    this.AnnotationType = AnnotationTypes.AnnotationUnknown;
+                    this.AnnotationType = AnnotationTypes.Unknown;
                     this.clearAnnotationProperties(false);
 
                     return;
@@ -2041,14 +2041,14 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                     // Preview failures are only logged here, so a broken image or stamp leaves the
                     // annotation selected. Failures elsewhere in this method reach the outer
                     // catch, which unselects everything.
-                    if ((this._annotationType == AnnotationTypes.AnnotationDateStamp) ||
-                        (this._annotationType == AnnotationTypes.AnnotationTextStampH) ||
-                        (this._annotationType == AnnotationTypes.AnnotationTextStampV))
+                    if ((this._annotationType == AnnotationTypes.DateStamp) ||
+                        (this._annotationType == AnnotationTypes.HorizontalTextStampV410) ||
+                        (this._annotationType == AnnotationTypes.VerticalTextStampV410))
                     {
                         // 日付スタンプ、テキストスタンプ（横・縦）のプレビュー作成
                         this.updateTextDateStampPreviewSource(stampSettings);
                     }
-                    else if (this._annotationType == AnnotationTypes.AnnotationImageStamp)
+                    else if (this._annotationType == AnnotationTypes.ImageStamp)
                     {
                         // 画像スタンプ
                         this.updateImageStampPreviewSource(this._annotationSettings as CDtImageAnnotationSettings);
@@ -2056,7 +2056,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                         // opacity edits arrive through updateStampPreviewOpacity.
                         this.ImageStampPreviewOpacity = this._annotationSettings.ColorOpacity;
                     }
-                    else if ((this._annotationType == AnnotationTypes.AnnotationSignature) ||
+                    else if ((this._annotationType == AnnotationTypes.Signature) ||
                              (this._annotationType == AnnotationTypes.AnnotationPDFDirectSignature) ||
                              (this._annotationType == AnnotationTypes.AnnotationInkSignature))
                     {
@@ -2090,8 +2090,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
         /// <param name="i_annotationType"></param>
         private void cancelUpdatePreviewAsync(AnnotationTypes i_annotationType)
         {
-            if ((i_annotationType == AnnotationTypes.AnnotationTextStampH) ||
-                (i_annotationType == AnnotationTypes.AnnotationTextStampV))
+            if ((i_annotationType == AnnotationTypes.HorizontalTextStampV410) ||
+                (i_annotationType == AnnotationTypes.VerticalTextStampV410))
             {
                 StampPropertyViewModel.CancelUpdatePreviewAsync();
             }
@@ -2187,7 +2187,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
             }
 
             // Unknown and inline text annotations never store a colour.
-            if ((this.AnnotationType == AnnotationTypes.AnnotationUnknown) ||
+            if ((this.AnnotationType == AnnotationTypes.Unknown) ||
                 (this.AnnotationType == AnnotationTypes.AnnotationInlineText))
             {
                 return;
@@ -2223,9 +2223,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
         /// </summary>
         private void updateStampPreviewOpacity()
         {
-            if ((this.AnnotationType == AnnotationTypes.AnnotationTextStampH) ||
-                (this.AnnotationType == AnnotationTypes.AnnotationTextStampV) ||
-                (this.AnnotationType == AnnotationTypes.AnnotationDateStamp))
+            if ((this.AnnotationType == AnnotationTypes.HorizontalTextStampV410) ||
+                (this.AnnotationType == AnnotationTypes.VerticalTextStampV410) ||
+                (this.AnnotationType == AnnotationTypes.DateStamp))
             {
                 // The field is read directly so that this method never creates the collection.
                 if (_stampPreviewCollection != null)
@@ -2237,7 +2237,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                     }
                 }
             }
-            else if ((this.AnnotationType == AnnotationTypes.AnnotationImageStamp) &&
+            else if ((this.AnnotationType == AnnotationTypes.ImageStamp) &&
                 (_imageStampPreviewSource != null))
             {
                 // The image preview follows opacity changes only once a source exists.
@@ -2251,17 +2251,17 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
         /// <param name="i_annotationType"></param>
         private void clearPreviewSource(AnnotationTypes i_annotationType)
         {
-            if ((i_annotationType == AnnotationTypes.AnnotationTextStampH) ||
-                (i_annotationType == AnnotationTypes.AnnotationTextStampV) ||
-                (i_annotationType == AnnotationTypes.AnnotationDateStamp))
+            if ((i_annotationType == AnnotationTypes.HorizontalTextStampV410) ||
+                (i_annotationType == AnnotationTypes.VerticalTextStampV410) ||
+                (i_annotationType == AnnotationTypes.DateStamp))
             {
                 StampPreviewCollection.Clear();
             }
-            else if (i_annotationType == AnnotationTypes.AnnotationImageStamp)
+            else if (i_annotationType == AnnotationTypes.ImageStamp)
             {
                 this._imageStampPreviewSource = null;
             }
-            else if ((i_annotationType == AnnotationTypes.AnnotationSignature) ||
+            else if ((i_annotationType == AnnotationTypes.Signature) ||
                     (i_annotationType == AnnotationTypes.AnnotationInkSignature))
             {
                 this.SignaturePreviewCollection.Clear();
@@ -2291,7 +2291,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
 
                     // Date stamps use the main font settings loaded just before by setSettings.
                     // Text stamps take everything from their own settings.
-                    if (this._annotationType == AnnotationTypes.AnnotationDateStamp)
+                    if (this._annotationType == AnnotationTypes.DateStamp)
                     {
                         data = CDtStampPropertyViewModel.CreateDateStampPreview(
                             i_stampAnnotationSettings,
@@ -2299,7 +2299,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                             TEXT_STAMP_PREVIEW_WIDTH,
                             TEXT_STAMP_PREVIEW_HEIGHT);
                     }
-                    else if (this._annotationType == AnnotationTypes.AnnotationTextStampH)
+                    else if (this._annotationType == AnnotationTypes.HorizontalTextStampV410)
                     {
                         if (textStampSettings != null)
                         {
@@ -2309,7 +2309,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                                 TEXT_STAMP_PREVIEW_HEIGHT);
                         }
                     }
-                    else if (this._annotationType == AnnotationTypes.AnnotationTextStampV)
+                    else if (this._annotationType == AnnotationTypes.VerticalTextStampV410)
                     {
                         if (textStampSettings != null)
                         {
@@ -2593,7 +2593,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
 
                 // The type goes to Unknown first, so every child already holds Unknown while its
                 // properties are reset.
-                this.AnnotationType = AnnotationTypes.AnnotationUnknown;
+                this.AnnotationType = AnnotationTypes.Unknown;
                 this._annotationSettings = null;
 
                 this.BasePropertyViewModel.SetBaseProperty(null);
@@ -2732,7 +2732,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
             }
             else if (item.LineType == LineTypes.Solid)
             {
-                if ((this.AnnotationType == AnnotationTypes.AnnotationArrow) ||
+                if ((this.AnnotationType == AnnotationTypes.Arrow) ||
                     (this.AnnotationType == AnnotationTypes.AnnotationCloud) ||
                     (this.AnnotationType == AnnotationTypes.AnnotationBalloon))
                 {
@@ -2744,10 +2744,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
             {
                 // 該当線種設定が存在しないモードの選択の確認
 
-                if ((this.AnnotationType == AnnotationTypes.AnnotationArrow) ||
+                if ((this.AnnotationType == AnnotationTypes.Arrow) ||
                      (this.AnnotationType == AnnotationTypes.AnnotationCloud) ||
-                     (this.AnnotationType == AnnotationTypes.AnnotationEllipse) ||
-                     (this.AnnotationType == AnnotationTypes.AnnotationStamp))
+                     (this.AnnotationType == AnnotationTypes.Ellipse) ||
+                     (this.AnnotationType == AnnotationTypes.Stamp))
                 {
                     flag = false;
                 }
@@ -2764,8 +2764,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
             {
                 // 一部の線種設定が存在しないモードの選択の確認
 
-                if ((this.AnnotationType == AnnotationTypes.AnnotationEllipse) ||
-                    (this.AnnotationType == AnnotationTypes.AnnotationStamp))
+                if ((this.AnnotationType == AnnotationTypes.Ellipse) ||
+                    (this.AnnotationType == AnnotationTypes.Stamp))
                 {
                     flag = false;
                 }

@@ -298,12 +298,12 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
         private static bool isTextTypeAnnotation(AnnotationTypes i_annotationType) {
             bool result = false;
             switch (i_annotationType) {
-                case AnnotationTypes.FreeTextAnnotation:
-                case AnnotationTypes.LinkAnnotation:
-                case AnnotationTypes.SquareAnnotation:
-                case AnnotationTypes.StampAnnotation:
-                case AnnotationTypes.TextAnnotation:
-                case AnnotationTypes.CalloutAnnotation:
+                case AnnotationTypes.FreeText:
+                case AnnotationTypes.Link:
+                case AnnotationTypes.Square:
+                case AnnotationTypes.Stamp:
+                case AnnotationTypes.Text:
+                case AnnotationTypes.Callout:
                     result = true;
                     break;
             }

@@ -166,7 +166,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                         resizableRange = new Rect(0, 0, this.m_annotationStatusViewModel.Common.OriginalPageWidth, this.m_annotationStatusViewModel.Common.OriginalPageHeight);
                         // Both text annotation types must be backed by CDtTextAnnotationViewModel,
                         // because the result of the as-cast below is used without a null check.
-                        if (iavm.AnnotationType == PDFModelCommon.AnnotationTypes.TextAnnotation
+                        if (iavm.AnnotationType == PDFModelCommon.AnnotationTypes.Text
                             || iavm.AnnotationType == PDFModelCommon.AnnotationTypes.TextAnnotationOnManuscript)
                         {
                             // 付箋と原稿扉は外枠とリサイズ枠の座標が一致しないため、Resize出来る最大値を算出して、ViewModelに渡す
@@ -220,16 +220,16 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                     {
                         // These types share the generic ResizeAnnotation during the drag. On
                         // completion they are split across several commit helpers.
-                        case PDFModelCommon.AnnotationTypes.TextAnnotation:         // テキスト
-                        case PDFModelCommon.AnnotationTypes.FileAttachmentAttachment:           // 添付ファイル
+                        case PDFModelCommon.AnnotationTypes.Text:         // テキスト
+                        case PDFModelCommon.AnnotationTypes.FileAttachment:           // 添付ファイル
                         case PDFModelCommon.AnnotationTypes.Line:                               // 直線
-                        case PDFModelCommon.AnnotationTypes.Polyline2:                          // 矢印(開始点指定)
-                        case PDFModelCommon.AnnotationTypes.Freehand:                           // フリーハンド
+                        case PDFModelCommon.AnnotationTypes.Arrow:                          // 矢印(開始点指定)
+                        case PDFModelCommon.AnnotationTypes.FreehandLine:                           // フリーハンド
                         case PDFModelCommon.AnnotationTypes.Square:                             // 四角
                         case PDFModelCommon.AnnotationTypes.Ellipse:                            // 円
                         case PDFModelCommon.AnnotationTypes.Highlight:                          // ハイライト
-                        case PDFModelCommon.AnnotationTypes.UnderLine:                          // 下線（アンダーライン）
-                        case PDFModelCommon.AnnotationTypes.Strikeout:                          // 下線（取消線）
+                        case PDFModelCommon.AnnotationTypes.Underline:                          // 下線（アンダーライン）
+                        case PDFModelCommon.AnnotationTypes.Strikethrough:                          // 下線（取消線）
                         case PDFModelCommon.AnnotationTypes.Squiggly:                           // 下線（波線）
                         case PDFModelCommon.AnnotationTypes.Stamp:                              // 押印（自社開発品タスク#06285:電子印鑑対応）
                         case PDFModelCommon.AnnotationTypes.RegionDeletion:                     // 部分削除
@@ -312,15 +312,15 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                             case PDFModelCommon.AnnotationTypes.Square:                         // 四角
                             case PDFModelCommon.AnnotationTypes.Ellipse:                        // 円
                             case PDFModelCommon.AnnotationTypes.Highlight:                      // ハイライト
-                            case PDFModelCommon.AnnotationTypes.UnderLine:                      // 下線（アンダーライン）
-                            case PDFModelCommon.AnnotationTypes.Strikeout:                      // 下線（取消線）
+                            case PDFModelCommon.AnnotationTypes.Underline:                      // 下線（アンダーライン）
+                            case PDFModelCommon.AnnotationTypes.Strikethrough:                      // 下線（取消線）
                             case PDFModelCommon.AnnotationTypes.Squiggly:                       // 下線（波線）
                             case PDFModelCommon.AnnotationTypes.Stamp:                          // 押印（自社開発品タスク#06285:電子印鑑対応）
                             case PDFModelCommon.AnnotationTypes.RegionDeletion:                 // 部分削除
                             case PDFModelCommon.AnnotationTypes.FreehandHighlight:              // ハイライト（フリーハンド）
                             case PDFModelCommon.AnnotationTypes.AreaMask:                       // 隠し塗り 
                             case PDFModelCommon.AnnotationTypes.PolygonCloud:                   // 雲
-                            case PDFModelCommon.AnnotationTypes.Polyline2:                      // 矢印(開始点指定)
+                            case PDFModelCommon.AnnotationTypes.Arrow:                      // 矢印(開始点指定)
                                 // Polyline2 is committed through the shape path, which needs a
                                 // corner adorner. Line uses the line adorner path.
                                 resizeShapeAnnotation(resizeingAvm, adorner);
@@ -334,10 +334,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                             case PDFModelCommon.AnnotationTypes.Polyline:                       // ポリライン
                                 resizePolylineAnnotation(resizeingAvm);
                                 break;
-                            case PDFModelCommon.AnnotationTypes.TextAnnotation:                 // テキスト
-                            case PDFModelCommon.AnnotationTypes.FileAttachmentAttachment:       // 添付ファイル
+                            case PDFModelCommon.AnnotationTypes.Text:                 // テキスト
+                            case PDFModelCommon.AnnotationTypes.FileAttachment:       // 添付ファイル
                             case PDFModelCommon.AnnotationTypes.TextAnnotationOnManuscript:     // 原稿扉領域テキスト
-                            case PDFModelCommon.AnnotationTypes.Freehand:                       // フリーハンド
+                            case PDFModelCommon.AnnotationTypes.FreehandLine:                       // フリーハンド
                                 // Freehand and file attachment are committed through the text
                                 // path, which only acts on a CDtTextAnnotationThumb.
                                 resizeTextAnnotation(addonedThumb, resizeingAvm, adorner);

@@ -586,7 +586,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
             if (signatureViewModel != null)
             {
                 if (signatureViewModel.AnnotationType == AnnotationTypes.ESeal ||
-                    signatureViewModel.AnnotationType == AnnotationTypes.OfficeFaith)
+                    signatureViewModel.AnnotationType == AnnotationTypes.Signature)
                 {
                     isTemporarySignature = signatureViewModel.IsTemporary;
                 }

@@ -417,7 +417,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel {
 
             // Any other view model type leaves all the property-type fields at the enum's default
             // value.
-            if (i_viewModelType == DtFontViewModelType.CommonFont) {
+            if (i_viewModelType == DtFontViewModelType.Font) {
                 this.m_isFontColorBrushPropertyType = DtAnnotationPropertyTypes.FontColor;
                 this.m_isBoldPropertyType = DtAnnotationPropertyTypes.IsBold;
                 this.m_isItalicPropertyType = DtAnnotationPropertyTypes.IsItalic;

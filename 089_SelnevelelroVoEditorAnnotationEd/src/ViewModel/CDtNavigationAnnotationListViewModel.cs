@@ -1480,19 +1480,19 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                     { AnnotationFilterTypes.RectAngle, new AnnotationTypes[] { AnnotationTypes.Square } },
                     { AnnotationFilterTypes.Ellipse, new AnnotationTypes[] { AnnotationTypes.Circle } },
                     { AnnotationFilterTypes.Polygon, new AnnotationTypes[] { AnnotationTypes.Polygon } },
-                    { AnnotationFilterTypes.Polyline, new AnnotationTypes[] { AnnotationTypes.PolyLine } },
+                    { AnnotationFilterTypes.Polyline, new AnnotationTypes[] { AnnotationTypes.Polyline } },
                     { AnnotationFilterTypes.Ink, new AnnotationTypes[] { AnnotationTypes.Ink } },
                     { AnnotationFilterTypes.Marker, new AnnotationTypes[] { AnnotationTypes.MaskText } },
-                    { AnnotationFilterTypes.MaskRectAngle, new AnnotationTypes[] { AnnotationTypes.MaskSquare } },
-                    { AnnotationFilterTypes.MaskEllipse, new AnnotationTypes[] { AnnotationTypes.MaskCircle } },
+                    { AnnotationFilterTypes.MaskRectAngle, new AnnotationTypes[] { AnnotationTypes.MaskRectAngle } },
+                    { AnnotationFilterTypes.MaskEllipse, new AnnotationTypes[] { AnnotationTypes.MaskEllipse } },
                     { AnnotationFilterTypes.Image, new AnnotationTypes[] { AnnotationTypes.Stamp_Picture } },
-                    { AnnotationFilterTypes.SimpleDateStamp, new AnnotationTypes[] { AnnotationTypes.Stamp_Date } },
-                    { AnnotationFilterTypes.ImageStamp, new AnnotationTypes[] { AnnotationTypes.Stamp_Image } },
-                    { AnnotationFilterTypes.StickyNote, new AnnotationTypes[] { AnnotationTypes.Stamp_Memo, AnnotationTypes.Note } },
+                    { AnnotationFilterTypes.SimpleDateStamp, new AnnotationTypes[] { AnnotationTypes.DateStamp } },
+                    { AnnotationFilterTypes.ImageStamp, new AnnotationTypes[] { AnnotationTypes.ImageStamp } },
+                    { AnnotationFilterTypes.StickyNote, new AnnotationTypes[] { AnnotationTypes.Stamp_Memo, AnnotationTypes.StickyNote } },
                     { AnnotationFilterTypes.Highlight, new AnnotationTypes[] { AnnotationTypes.Highlight } },
                     { AnnotationFilterTypes.Underline, new AnnotationTypes[] { AnnotationTypes.Underline } },
-                    { AnnotationFilterTypes.Strikethrough, new AnnotationTypes[] { AnnotationTypes.StrikeOut } },
-                    { AnnotationFilterTypes.TextNote, new AnnotationTypes[] { AnnotationTypes.Stamp_Text } },
+                    { AnnotationFilterTypes.Strikethrough, new AnnotationTypes[] { AnnotationTypes.Strikethrough } },
+                    { AnnotationFilterTypes.TextNote, new AnnotationTypes[] { AnnotationTypes.TextStamp } },
                     { AnnotationFilterTypes.Unknown, new AnnotationTypes[] { AnnotationTypes.Other } },
                 };
 
@@ -1777,7 +1777,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                 // Only image stamps and pictures get a detail row, which shows the logo.
                 switch (AppAnnotationType)
                 {
-                    case AnnotationTypes.Stamp_Image:
+                    case AnnotationTypes.ImageStamp:
                     case AnnotationTypes.Stamp_Picture:
                         // 印面（画像印面、画像）は詳細があるので生成しておく
                         m_detailItems = new List<CDtNavigationDisplayItemBase<CDtAbstractAnnotationInfo>>()

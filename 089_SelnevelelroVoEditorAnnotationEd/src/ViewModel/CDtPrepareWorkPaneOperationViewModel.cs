@@ -1053,10 +1053,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
 						annotationSetitngsData = stampInfo;
 						// Horizontal and vertical text stamps get their own annotation types.
 						// Every other stamp data is placed as a plain StampAnnotation.
-						if (CDtStampDataUtility.IsHorizontalTextStamp(stampInfo)) annotationType = AnnotationTypes.HorizontalStampAnnotation;
-						else if(CDtStampDataUtility.IsVerticalTextStamp(stampInfo)) annotationType = AnnotationTypes.VerticalStampAnnotation;
+						if (CDtStampDataUtility.IsHorizontalTextStamp(stampInfo)) annotationType = AnnotationTypes.HorizontalTextStampV410;
+						else if(CDtStampDataUtility.IsVerticalTextStamp(stampInfo)) annotationType = AnnotationTypes.VerticalTextStampV410;
 						//通常のスタンプ
-						else annotationType = AnnotationTypes.StampAnnotation;
+						else annotationType = AnnotationTypes.Stamp;
 						break;
 					case DtAddButtonType.Signature:
 						annotationSetitngsData = SelectedESealData;
@@ -1280,7 +1280,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
 
 				if (i_bIsAvailable)
 				{
-					AnnotationStatusViewModel.PrepareAddAnnotation(AnnotationTypes.ImageAnnotation, i_szImagePath);
+					AnnotationStatusViewModel.PrepareAddAnnotation(AnnotationTypes.Image, i_szImagePath);
 				}
 				else
 				{
@@ -1393,7 +1393,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
 				CDtStampAnnotationSettings settings = AnnotationStatusViewModel.CurrentAnnotationSettings as CDtStampAnnotationSettings;
 				// The menu selection follows date stamp settings changed elsewhere, but only while
 				// an annotation is being inserted.
-				if (null != settings && settings.AnnotationType == AnnotationTypes.DateStampAnnotation && !CDtAnnotationUIUtility.DateSettingsPatternEquals(this.SelectedDateStampData, settings.DateData))
+				if (null != settings && settings.AnnotationType == AnnotationTypes.DateStamp && !CDtAnnotationUIUtility.DateSettingsPatternEquals(this.SelectedDateStampData, settings.DateData))
 				{
 					this.SelectedDateStampData = settings.DateData;
 				}

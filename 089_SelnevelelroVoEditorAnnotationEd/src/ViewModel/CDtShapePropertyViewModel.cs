@@ -263,7 +263,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel {
                     FillColorBrush = Brushes.Black;
                     LineColorBrush = Brushes.Black;
                     LineThickness = 0;
-                    LineType = LineTypes.Normal;
+                    LineType = LineTypes.Solid;
                 }
             } finally {
                 IsSettingProperties = false;
@@ -324,11 +324,11 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel {
                 var selectedAnnotations = AnnotationStatusViewModel.Selection.GetSelectedAnnotations(false);
                 if (selectedAnnotations != null) {
                     if (!selectedAnnotations.Any()) {
-                        if (LineType == LineTypes.NoLine) {
+                        if (LineType == LineTypes.None) {
                             ret = false;
                         }
                     } else if(selectedAnnotations.FirstOrDefault(annotationVM => { 
-                        return annotationVM.LineType == LineTypes.NoLine; }) != null) {
+                        return annotationVM.LineType == LineTypes.None; }) != null) {
                         ret = false;
                     }
                 }

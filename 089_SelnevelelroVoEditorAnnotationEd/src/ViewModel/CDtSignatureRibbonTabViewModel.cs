@@ -175,7 +175,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
             {
                 // The status view model is logged with all its public property names through
                 // MakeToString. A null argument logs null.
-                CDtDefines.LOGGER.LogFunctionStart(GetType().Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, "i_statusViewModel = {0}", i_statusViewModel==null? null : i_statusViewModel.MakeToString (i_statusViewModel.GetType().GetProperties().Select(x=>x.Name).ToList()));
+                CDtDefines.LOGGER.LogFunctionStart(GetType().Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, "i_statusViewModel = {0}", i_statusViewModel==null? null : CDtUtility.MakeToString(i_statusViewModel, i_statusViewModel.GetType().GetProperties().Select(x=>x.Name).ToList()));
                 AnnotationStatusViewModel = i_statusViewModel;
             }
             finally

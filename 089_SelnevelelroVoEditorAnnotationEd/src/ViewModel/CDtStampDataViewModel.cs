@@ -147,9 +147,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel {
                     CDtTextStampAnnotationSettings textStampAnnotationSettings = null;
 
                     if (CDtStampDataUtility.IsHorizontalTextStamp(StampData)) {
-                        textStampAnnotationSettings = new CDtTextStampAnnotationSettings(AnnotationTypes.TextHorizontalStamp);
+                        textStampAnnotationSettings = new CDtTextStampAnnotationSettings(AnnotationTypes.HorizontalTextStampV410);
                     } else {
-                        textStampAnnotationSettings = new CDtTextStampAnnotationSettings(AnnotationTypes.TextVerticalStamp);
+                        textStampAnnotationSettings = new CDtTextStampAnnotationSettings(AnnotationTypes.VerticalTextStampV410);
                     }
 
                     // 置き換え用の文字に置き換え

@@ -241,7 +241,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                         // there is no box, and the line colour when there is one.
                         if (mergedBlockSetting.IsUse.HasValue && !mergedBlockSetting.IsUse.Value)
                         {
-                            if (textStampAnnotationSettings.StampBoxType == StampBoxTypes.NoBox)
+                            if (textStampAnnotationSettings.StampBoxType == StampBoxTypes.None)
                             {
                                 baseColorBrush = mergedBlockSetting.TextProperty.FontColor;
                             }
@@ -252,7 +252,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                         }
                         else if (mergedBlockSetting.TextProperty.FontColor != null && i_stampAnnotationSettings.ShapeSettings.LineColor != null)
                         {
-                            if (textStampAnnotationSettings.StampBoxType == StampBoxTypes.NoBox)
+                            if (textStampAnnotationSettings.StampBoxType == StampBoxTypes.None)
                             {
                                 baseColorBrush = mergedBlockSetting.TextProperty.FontColor;
                             }

@@ -1626,15 +1626,15 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                             case AnnotationTypes.Square:
                             case AnnotationTypes.Ellipse:
                             case AnnotationTypes.Highlight:
-                            case AnnotationTypes.StrikeOut:
+                            case AnnotationTypes.Strikethrough:
                             case AnnotationTypes.Underline:
-                            case AnnotationTypes.SquigglyUnderline:
+                            case AnnotationTypes.Squiggly:
                             case AnnotationTypes.InsertionMark:
                             case AnnotationTypes.Mask:
                             case AnnotationTypes.MaskText:
                             case AnnotationTypes.Line:
                             case AnnotationTypes.TextMemo:
-                            case AnnotationTypes.Freehand:
+                            case AnnotationTypes.FreehandLine:
                             case AnnotationTypes.Link:
                             case AnnotationTypes.HighlightText:
                             case AnnotationTypes.Stamp:

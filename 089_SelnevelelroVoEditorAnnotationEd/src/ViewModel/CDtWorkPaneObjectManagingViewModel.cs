@@ -483,7 +483,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                                     }
                                 }
                                 break;
-                            case AnnotationTypes.Sticky:
+                            case AnnotationTypes.StickyNote:
                                 // Stickyの場合
                                 if (true == m_popupManager.DisplayedPopupAdornerDictionary.ContainsKey(target[0].ID))
                                 {
@@ -752,7 +752,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                 }
                 // A single selected sticky gets its popup shown at once, inactive and without
                 // logical focus.
-                if ((i_drawingInfoList.Count == 1) && (AnnotationTypes.Sticky == i_drawingInfoList[0].AnnotationType))
+                if ((i_drawingInfoList.Count == 1) && (AnnotationTypes.StickyNote == i_drawingInfoList[0].AnnotationType))
                 {
                     CDtAbstractAnnotationViewModel targetVM = this.AnnotationStatusViewModel.Selection.GetSelectedAnnotationViewModel(i_drawingInfoList[0].ID);
 
@@ -1101,7 +1101,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                         case AnnotationTypes.Stamp:
                         case AnnotationTypes.Sign:
                         case AnnotationTypes.Image:
-                        case AnnotationTypes.Sticky:
+                        case AnnotationTypes.StickyNote:
                             cursorInfo = AnnotationStatusViewModel.GetOperatableCursorInfo(fromPt);
                             break;
                         default:

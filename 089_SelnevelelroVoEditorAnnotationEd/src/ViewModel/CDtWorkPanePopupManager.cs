@@ -151,7 +151,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
 					// 被せるUI要素のビューモデル取得
 					IList<CDtAbstractAnnotationViewModel> selectedViewModels = m_annotationStatusViewModel.Selection.GetSelectedAnnotations(false);
 					// ビューモデルが存在しない、またはポップアップ以外はビューモデル生成を行わない
-					if (selectedViewModels.Count == 1 && selectedViewModels[0].AnnotationType == AnnotationTypes.PopUp)
+					if (selectedViewModels.Count == 1 && selectedViewModels[0].AnnotationType == AnnotationTypes.Popup)
 					{
 						// Nothing is shown unless exactly one PopUp annotation is selected. When
 						// no element is given, the note is placed over PageCanvas.
@@ -352,7 +352,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
 				{
 					// ビューモデル取り出し
 					var annotationViewModel = selectedAnnotationViewModels[0];
-					if ((annotationViewModel.AnnotationType == AnnotationTypes.PopUp))
+					if ((annotationViewModel.AnnotationType == AnnotationTypes.Popup))
 					{
 						result = true;
 					}
@@ -1327,7 +1327,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
 				bool result = false;
 
 				// フォントプロパティが設定できるかどうかチェック
-				if (m_annotationStatusViewModel.CurrentAnnotationType == AnnotationTypes.PopUp && m_annotationStatusViewModel.IsPopupView)
+				if (m_annotationStatusViewModel.CurrentAnnotationType == AnnotationTypes.Popup && m_annotationStatusViewModel.IsPopupView)
 				{
 					// 設定できるか
 					CDtRichTextPropertyChangeEventArgs properyChangeEventArgs = (io_args.Parameter as CDtRichTextPropertyChangeEventArgs);

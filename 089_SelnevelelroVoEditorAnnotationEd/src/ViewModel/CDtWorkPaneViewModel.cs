@@ -219,7 +219,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                     case AnnotationTypes.Text:
                     case AnnotationTypes.Line:
                     case AnnotationTypes.FreeLine:
-                    case AnnotationTypes.Rectangle:
+                    case AnnotationTypes.RectAngle:
                     case AnnotationTypes.Ellipse:
                     case AnnotationTypes.Highlighter:
                     case AnnotationTypes.StraightLine:
@@ -232,17 +232,17 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                     case AnnotationTypes.ConnectorWithWhiteCircle:
                     case AnnotationTypes.NoteBalloon:
                     case AnnotationTypes.Stamp:
-                    case AnnotationTypes.Electronicseal:
+                    case AnnotationTypes.ESeal:
                     case AnnotationTypes.NoteSeal:
-                    case AnnotationTypes.Picture:
+                    case AnnotationTypes.Image:
                     case AnnotationTypes.Cross:
                         createAnnotation(insertionPoints);
                         break;
                     case AnnotationTypes.TemporarySignature:
                         createTemporarySingature(insertionPoints);
                         break;
-                    case AnnotationTypes.Manuscript:
-                    case AnnotationTypes.RedStrikethrough:
+                    case AnnotationTypes.ManuscriptText:
+                    case AnnotationTypes.Strikethrough:
                     case AnnotationTypes.Heading:
                     case AnnotationTypes.Underline:
                         // Text mark-up needs a tracker that also implements
@@ -1215,8 +1215,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
 
                 // Only the four text mark-up types are handled. Any other type returns without
                 // doing anything.
-                if (i_addType == AnnotationTypes.Manuscript ||
-                    i_addType == AnnotationTypes.RedStrikethrough ||
+                if (i_addType == AnnotationTypes.ManuscriptText ||
+                    i_addType == AnnotationTypes.Strikethrough ||
                     i_addType == AnnotationTypes.Heading ||
                     i_addType == AnnotationTypes.Underline)
                 {

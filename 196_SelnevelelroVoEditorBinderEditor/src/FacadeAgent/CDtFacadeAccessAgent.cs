@@ -956,7 +956,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent
                     // The chapter's default size is read before the insert, so the blank page
                     // takes the size the chapter had without it.
                     var defaultPageSize = GetDefaultPageSizeOfChapter(i_chapterIndex);
-                    changeResultSet = InsertBlankPage(position, defaultPageSize.Width, defaultPageSize.Height);
+                    changeResultSet = InsertBlankPage(position, defaultPageSize.Width, defaultPageSize.Height).ChangeResultSet;
                 };
 
                 CDtModelTaskFactory.RunNew(
@@ -999,7 +999,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent
                     // The size is taken from the page at i_pageIndex. It is read before the
                     // insert, so it refers to the given page and not to the new blank one.
                     var defaultPageSize = GetPageSize(i_pageIndex);
-                    changeResultSet = InsertBlankPage(position, defaultPageSize.Width, defaultPageSize.Height);
+                    changeResultSet = InsertBlankPage(position, defaultPageSize.Width, defaultPageSize.Height).ChangeResultSet;
                 };
 
                 CDtModelTaskFactory.RunNew(

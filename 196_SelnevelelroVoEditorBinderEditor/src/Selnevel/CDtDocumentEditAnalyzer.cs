@@ -260,7 +260,7 @@ namespace Selnevel
 						}
                         
 						// Any import mode other than Sync returns null.
-						if (i_changeEventArgs.ImportMode.Equals(DtImportMode.Sync))
+						if (i_changeEventArgs.ImportMode.Equals(DtImportMode.INSERT))
 						{
 							//同期取り込みを再選択する
 							//取込み時点では取り込んだページの判定は出来ないので、まとめて再処理する
@@ -275,7 +275,7 @@ namespace Selnevel
 									// add no chapter entry.
 									CDtCompositionPlace pos = null;
 									//再選択では表示されているチャプターを更新するだけなので、ページのキャッシュは取らなくても状態を変更できる
-									if (pageChangeSetting.Kind.Equals(CDtPageChangeSettings.DtKind.NewPage))
+									if (pageChangeSetting.Kind.Equals(CDtPageChangeSettings.DtKind.Add))
 									{
 										//NewPageIndexを使って、新規追加ページのチャプターを調べる
 										pos = i_cacheDataManager.GetPositionFromPageIndex(pageChangeSetting.NewPageIndex);
@@ -286,7 +286,7 @@ namespace Selnevel
 									{
 										//おおざっぱ取り込みなので、追加ならキャッシュないのチャプター数の最後に挿入
 										CDtChapterChangeSettings chapterChangeSettings = new CDtChapterChangeSettings();
-										chapterChangeSettings.Kind = CDtChapterChangeSettings.DtKind.NewChapter;
+										chapterChangeSettings.Kind = CDtChapterChangeSettings.DtKind.Add;
 										chapterChangeSettings.NewChapterIndex = pos.ChapterIndex;
 										// For an add, only NewChapterIndex is used when shifting
 										// indexes; -1 marks the absence of a prior position.
@@ -932,7 +932,7 @@ namespace Selnevel
 							case DtBinderEditCommandKind.InsertBlankPage:
 								if (isExistPage)
 								{
-									isRemove = (CDtPageChangeSettings.DtKind.OldPage == i_pageChangeSettings.First().Kind);
+									isRemove = (CDtPageChangeSettings.DtKind.Delete == i_pageChangeSettings.First().Kind);
 								}
 								break;
 							case DtBinderEditCommandKind.Delete:
@@ -942,7 +942,7 @@ namespace Selnevel
 									// For Delete and Cut, true means the first entry adds an item.
 									// For the other commands, true means the first entry removes
 									// one.
-									isRemove = (CDtChapterChangeSettings.DtKind.NewChapter == i_chapterChangeSettings.First().Kind);
+									isRemove = (CDtChapterChangeSettings.DtKind.Add == i_chapterChangeSettings.First().Kind);
 								}
 								if (false == isRemove)
 								{
@@ -950,7 +950,7 @@ namespace Selnevel
 									// gave no true result.
 									if (isExistPage)
 									{
-										isRemove = (CDtPageChangeSettings.DtKind.NewPage == i_pageChangeSettings.First().Kind);
+										isRemove = (CDtPageChangeSettings.DtKind.Add == i_pageChangeSettings.First().Kind);
 									}
 								}
 								break;
@@ -958,13 +958,13 @@ namespace Selnevel
 							case DtBinderEditCommandKind.CopyDragDrop:
 								if (isExistChapter)
 								{
-									isRemove = (CDtChapterChangeSettings.DtKind.OldChapter == i_chapterChangeSettings.First().Kind);
+									isRemove = (CDtChapterChangeSettings.DtKind.Delete == i_chapterChangeSettings.First().Kind);
 								}
 								if (false == isRemove)
 								{
 									if (isExistPage)
 									{
-										isRemove = (CDtPageChangeSettings.DtKind.OldPage == i_pageChangeSettings.First().Kind);
+										isRemove = (CDtPageChangeSettings.DtKind.Delete == i_pageChangeSettings.First().Kind);
 									}
 								}
 								break;
@@ -973,7 +973,7 @@ namespace Selnevel
 								{
 									foreach (CDtPageChangeSettings setting in i_pageChangeSettings)
 									{
-										if (CDtPageChangeSettings.DtKind.OldPage == setting.Kind)
+										if (CDtPageChangeSettings.DtKind.Delete == setting.Kind)
 										{
 											isRemove = true;
 											break;
@@ -986,7 +986,7 @@ namespace Selnevel
 							case DtBinderEditCommandKind.UpdateContents:
 								if (isExistChapter)
 								{
-									isRemove = (CDtChapterChangeSettings.DtKind.OldChapter == i_chapterChangeSettings.First().Kind);
+									isRemove = (CDtChapterChangeSettings.DtKind.Delete == i_chapterChangeSettings.First().Kind);
 								}
 								break;
 							default:
@@ -1034,7 +1034,7 @@ namespace Selnevel
 									{
 										foreach (CDtChapterChangeSettings chapterSetting in i_chapterChangeSettings)
 										{
-											if (CDtChapterChangeSettings.DtKind.OldChapter == chapterSetting.Kind)
+											if (CDtChapterChangeSettings.DtKind.Delete == chapterSetting.Kind)
 											{
 												removeChapterIndex.Add(chapterSetting.OldChapterIndex);
 											}
@@ -1048,7 +1048,7 @@ namespace Selnevel
 									{
 										foreach (CDtPageChangeSettings pageSetting in i_pageChangeSettings)
 										{
-											if (CDtPageChangeSettings.DtKind.OldPage == pageSetting.Kind)
+											if (CDtPageChangeSettings.DtKind.Delete == pageSetting.Kind)
 											{
 												removePageIndex.Add(pageSetting.OldPageIndex);
 											}
@@ -1209,15 +1209,15 @@ namespace Selnevel
 							case CDtChapterChangeSettings.DtKind.None:
 								changeKind = DtChangeKinds.None;
 								break;
-							case CDtChapterChangeSettings.DtKind.NewChapter:
+							case CDtChapterChangeSettings.DtKind.Add:
 								changeKind = DtChangeKinds.Add;
 								break;
-							case CDtChapterChangeSettings.DtKind.OldChapter:
+							case CDtChapterChangeSettings.DtKind.Delete:
 								changeKind = DtChangeKinds.Delete;
 								break;
 							// No chapter kind maps to Update. A modified chapter counts as a move,
 							// so filters on Move pick it up.
-							case CDtChapterChangeSettings.DtKind.ModifiedChapter:
+							case CDtChapterChangeSettings.DtKind.Move:
 								//引き抜きされたChapterの中にPageが存在しない場合は、動きではなく削除として判定する
 								changeKind = DtChangeKinds.Move;
 								break;
@@ -1248,15 +1248,15 @@ namespace Selnevel
 							case CDtPageChangeSettings.DtKind.None:
 								changeKind = DtChangeKinds.None;
 								break;
-							case CDtPageChangeSettings.DtKind.NewPage:
+							case CDtPageChangeSettings.DtKind.Add:
 								changeKind = DtChangeKinds.Add;
 								break;
-							case CDtPageChangeSettings.DtKind.OldPage:
+							case CDtPageChangeSettings.DtKind.Delete:
 								changeKind = DtChangeKinds.Delete;
 								break;
 							// A modified page maps to Update, while a modified chapter maps to
 							// Move.
-							case CDtPageChangeSettings.DtKind.ModifiedPage:
+							case CDtPageChangeSettings.DtKind.Update:
 								changeKind = DtChangeKinds.Update;
 								break;
 							case CDtPageChangeSettings.DtKind.Move:

@@ -54,7 +54,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
         /// <summary>
         /// 印刷対象モード
         /// </summary>
-        private DtPrintMode _printMode = null;
+        private DtPrintMode _printMode = DtPrintMode.None;
         /// <summary>
         /// 印刷設定
         /// </summary>
@@ -901,12 +901,12 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
                     // becomes a synthetic Create. The chapter-composition branch then inserts a
                     // fresh entry for it instead of overwriting the entry that sits at that index.
                     // The flag is raised so that branch runs.
-                    if (i_binderChangeEventArgs.ImportMode.Equals(DtImportMode.Asynchronous))
+                    if (i_binderChangeEventArgs.ImportMode.Equals(DtImportMode.Execute))
                     {
                         foreach (var newIndex in updateIndexList.Item2)
                         {
                             var chapterSettings = new CDtChapterChangeSettings();
-                            chapterSettings.Kind = CDtChapterChangeSettings.DtKind.Create;
+                            chapterSettings.Kind = CDtChapterChangeSettings.DtKind.Add;
                             chapterSettings.NewChapterIndex = newIndex;
                             chapterSettings.OldChapterIndex = -1;
                             chapterSettingsList.Add(chapterSettings);
@@ -1035,7 +1035,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
                     // Delete and ToTail have a pre-change page, and Create and ToTail have a
                     // post-change page, so ToTail feeds both lists.
                     if (pageSetting.Kind.Equals(CDtPageChangeSettings.DtKind.Delete)
-                        || pageSetting.Kind.Equals(CDtPageChangeSettings.DtKind.ToTail))
+                        || pageSetting.Kind.Equals(CDtPageChangeSettings.DtKind.Move))
                     {
                         // The old page is located through this cache because it reflects the
                         // document before the change. The new page at 965 is located through the
@@ -1051,8 +1051,8 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
                         }
                     }
 
-                    if (pageSetting.Kind.Equals(CDtPageChangeSettings.DtKind.Create)
-                        || pageSetting.Kind.Equals(CDtPageChangeSettings.DtKind.ToTail))
+                    if (pageSetting.Kind.Equals(CDtPageChangeSettings.DtKind.Add)
+                        || pageSetting.Kind.Equals(CDtPageChangeSettings.DtKind.Move))
                     {
                         var newPlace = i_facadeAccessAgent.GetPositionFromPageIndex(pageSetting.NewPageIndex);
 
@@ -1109,7 +1109,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
                     CDtChapterCache oldUpdateChapterCache = null;
                     switch (chapterSettings.Kind)
                     {
-                        case CDtChapterChangeSettings.DtKind.Create:
+                        case CDtChapterChangeSettings.DtKind.Add:
                             oldUpdateChapterCache = new CDtChapterCache();
 
                             // An index at or past the end appends instead of calling Insert, which
@@ -1132,7 +1132,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
                             newChapterCacheList.Remove(oldUpdateChapterCache);
                             break;
 
-                        case CDtChapterChangeSettings.DtKind.ToTail:
+                        case CDtChapterChangeSettings.DtKind.Move:
                             oldUpdateChapterCache = this.m_chapterCacheList[chapterSettings.OldChapterIndex];
                             // The entry is removed before it is re-inserted, so NewChapterIndex
                             // counts positions without it. For example, moving A in [A,B,C] to

@@ -46,6 +46,9 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
             //binder settings
             BinderSettings = 0x40,
 
+            // sheet styles
+            SheetStyles = 0x80,
+
             // Management Header Footer Custom Settings
             ManagementHeaderFooterCustomSettings = 0x10000
         }

@@ -30,6 +30,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
+using CDtImportFileEventArgs = Selnevel.elroVo.Editor.Binder.Editor.Processor.Import.CDtImportFileEventArgs;
 
 namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
 {
@@ -2595,7 +2596,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
 				}
 
 				// Documents with password printing on get a distinct icon.
-				if ((DtSecurityPrint)BinderStatusViewModel.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.PasswordPrint) == DtSecurityPrint.PasswordPrintOn)
+				if ((DtSecurityPrint)BinderStatusViewModel.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.SecurityPrint) == DtSecurityPrint.True)
 				{
 					i_documentItem.IconSource = (BitmapImage)BinderStatusViewModel.ResourceManager.FindResource("IMG_TREE_ADD_PATTERN");
 				}
@@ -2860,7 +2861,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
 					object colorValue = null;
 					// Color mode resolution order: distribution mode forces Mono, then the page,
 					// chapter and document values, and finally Mono if none is set.
-					if (i_document.GetPrintMode() == DtPrintMode.DistributionMode)
+					if (i_document.GetPrintMode() == DtPrintMode.PCPrint)
 					{
 						// ディストリビューションモードの場合
 						colorValue = DtColorMode.Monochrome;

@@ -291,7 +291,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
                     IDictionary<Common.EditorSystemSettingsPlugin.BinderSystemSettings.Common.DtBinderSystemSettingsKind, bool>
                         binderSystemSettingsToSave = new Dictionary<Common.EditorSystemSettingsPlugin.BinderSystemSettings.Common.DtBinderSystemSettingsKind, bool>
                     {
-                        { Common.EditorSystemSettingsPlugin.BinderSystemSettings.Common.DtBinderSystemSettingsKind.CONFIRM_PRINTER_RESET,
+                        { Common.EditorSystemSettingsPlugin.BinderSystemSettings.Common.DtBinderSystemSettingsKind.IsConfirmPrintSettingsReset,
                             value }
                     };
 

@@ -49,7 +49,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Converter
                 // units.
                 double sideSize = DEFAULT_IMAGE_SIDE;
 
-                if (esealData.ESealType == ESealTypes.GeneralSeal)
+                if (esealData.ESealType == ESealTypes.TextESeal)
                 {
                     #region elroVo 標準印影
                     DrawingVisual drawingVisual = CDtSignatureLogoCreator.MakeSignatureLogoVisual(esealData, MethodBase.GetCurrentMethod());
@@ -92,7 +92,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Converter
                     imageSource = bitmap;
                     #endregion
                 }
-                else if (esealData.ESealType == ESealTypes.ImageFileSeal)
+                else if (esealData.ESealType == ESealTypes.ImageESeal)
                 {
                     #region ユーザ印影
                     BitmapImage bitmapImage = CDtImageDataUtility.GetImageSource(esealData.ImageSource) as BitmapImage;

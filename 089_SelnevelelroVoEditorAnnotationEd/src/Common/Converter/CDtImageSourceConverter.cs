@@ -21,7 +21,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Converter
 
         public override string ToString()
         {
-            return FormattableString.CurrentCulture( $"Base:{base.ToString()}" );
+            return $"Base:{base.ToString()}";
         }
 
         #region Method

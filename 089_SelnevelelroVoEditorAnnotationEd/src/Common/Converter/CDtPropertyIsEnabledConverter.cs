@@ -247,9 +247,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Converter
                     }
                     break;
                 default:
-                    if (i_annotationType == AnnotationTypes.StickNote ||
+                    if (i_annotationType == AnnotationTypes.StickyNote ||
                        i_annotationType == AnnotationTypes.Underline ||
-                       i_annotationType == AnnotationTypes.StrikeThrough)
+                       i_annotationType == AnnotationTypes.Strikethrough)
                     {
                         returnFlag = true;
                     }
@@ -280,11 +280,11 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Converter
                     }
                     break;
                 default:
-                    if (i_annotationType == AnnotationTypes.StrikeThrough)
+                    if (i_annotationType == AnnotationTypes.Strikethrough)
                     {
                         returnFlag = true;
                     }
-                    else if (i_annotationType == AnnotationTypes.StickNote ||
+                    else if (i_annotationType == AnnotationTypes.StickyNote ||
                              i_annotationType == AnnotationTypes.Underline)
                     {
                         if ((i_stampStyles.HasValue) &&
@@ -354,7 +354,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Converter
             {
                 // A line-capable type needs a LineTypes value other than NONE. With no line drawn,
                 // its color stays disabled.
-                if (!i_lineType.HasValue || i_lineType.Value == LineTypes.NONE)
+                if (!i_lineType.HasValue || i_lineType.Value == LineTypes.None)
                 {
                     returnFlag = false;
                 }
@@ -464,9 +464,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Converter
             switch (i_annotationType)
             {
                 case AnnotationTypes.RedSign:
-                case AnnotationTypes.StickNote:
+                case AnnotationTypes.StickyNote:
                 case AnnotationTypes.TextNote:
-                case AnnotationTypes.StrikeThrough:
+                case AnnotationTypes.Strikethrough:
                 case AnnotationTypes.Underline:
                 case AnnotationTypes.Image:
                 case AnnotationTypes.Signature:

@@ -102,11 +102,11 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
 
                 switch (io_drawingInfo.AnnotationType)
                 {
-                    case AnnotationTypes.Rectangle:
+                    case AnnotationTypes.RectAngle:
                     case AnnotationTypes.Ellipse:
                     case AnnotationTypes.Sound:
-                    case AnnotationTypes.File:
-                    case AnnotationTypes.Note:
+                    case AnnotationTypes.FileAttachment:
+                    case AnnotationTypes.StickyNote:
                     case AnnotationTypes.Highlight:
                     case AnnotationTypes.Caret:
                         // 最小値以下の場合
@@ -500,7 +500,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                         case AnnotationTypes.Comment:
                         case AnnotationTypes.Highlight:
                         case AnnotationTypes.Squiggly:
-                        case AnnotationTypes.StrikeOut:
+                        case AnnotationTypes.Strikethrough:
                             // リサイズ後のサイズを求める
                             rcResize = resizeTextRect(i_drawingInfo, i_resizePosition, i_ptPosition, i_richTextData.TextboxActualHeight, i_richTextData.TextboxActualWidth);
                             break;
@@ -653,13 +653,13 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                     // Only an unset line type is filled, from the per-type default. FreeText,
                     // Line, LineDimension and InkAnnot keep Null, and a null default leaves the
                     // value unset.
-                    if (io_drawingInfo.ShapeSettings.LineType == LineTypes.Null)
+                    if (io_drawingInfo.ShapeSettings.LineType == LineTypes.None)
                     {
                         // タイプを確認する
                         if (io_drawingInfo.AnnotationType == AnnotationTypes.FreeText
                         || io_drawingInfo.AnnotationType == AnnotationTypes.Line
                         || io_drawingInfo.AnnotationType == AnnotationTypes.LineDimension
-                        || io_drawingInfo.AnnotationType == AnnotationTypes.InkAnnot)
+                        || io_drawingInfo.AnnotationType == AnnotationTypes.Ink)
                         {
                             // 置換の実施なし
                         }
@@ -740,7 +740,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                     }
                     else if (type == AnnotationTypes.Highlight
                           || type == AnnotationTypes.Squiggly
-                          || type == AnnotationTypes.StrikeOut)
+                          || type == AnnotationTypes.Strikethrough)
                     {
                         rect1 = new Rect(i_drawingInfo.X, i_drawingInfo.Y,
                             i_richTextBoxData.TextboxActualWidth, i_richTextBoxData.TextboxActualHeight);
@@ -841,7 +841,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                             adjustmentStampAnnotationRect(io_annotationDrawingInfo, rcCropBox);
                             break;
 
-                        case AnnotationTypes.InkAnnot:
+                        case AnnotationTypes.Ink:
                             // インク注釈
                             adjustmentInkAnnotationRect(io_annotationDrawingInfo, rcCropBox);
                             break;
@@ -900,7 +900,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                 else if (i_drawingInfo.AnnotationType == AnnotationTypes.Comment
                       || i_drawingInfo.AnnotationType == AnnotationTypes.Highlight
                       || i_drawingInfo.AnnotationType == AnnotationTypes.Squiggly
-                      || i_drawingInfo.AnnotationType == AnnotationTypes.StrikeOut)
+                      || i_drawingInfo.AnnotationType == AnnotationTypes.Strikethrough)
                 {
                     i_drawingInfo.X = i_resizeRect.X;
                     i_drawingInfo.Y = i_resizeRect.Y;
@@ -2079,7 +2079,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                             case AnnotationTypes.Comment:
                             case AnnotationTypes.Highlight:
                             case AnnotationTypes.Squiggly:
-                            case AnnotationTypes.StrikeOut:
+                            case AnnotationTypes.Strikethrough:
                                 CDtTextAnnotationDrawingInfo drawingInfoTextAnnotation = drawingInfo as CDtTextAnnotationDrawingInfo;
                                 rcDrawing = new Rect(drawingInfo.X, drawingInfo.Y, drawingInfoTextAnnotation.Width, drawingInfoTextAnnotation.Height);
 

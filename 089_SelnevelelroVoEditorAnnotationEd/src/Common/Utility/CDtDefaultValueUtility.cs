@@ -308,7 +308,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                         (AnnotationTypes.Polygon == io_annotationInfo.AnnotationType) ||
                         (AnnotationTypes.Polyline == io_annotationInfo.AnnotationType) ||
                         (AnnotationTypes.Circle == io_annotationInfo.AnnotationType) ||
-                        (AnnotationTypes.Freehand == io_annotationInfo.AnnotationType))
+                        (AnnotationTypes.FreehandLine == io_annotationInfo.AnnotationType))
                     {
                         // These types always have their width checked, and a Default line type
                         // also selects the 0.25 minimum for widths of zero or less.
@@ -1027,7 +1027,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
 
                 case AnnotationTypes.Square:
                 case AnnotationTypes.CloudShapeSquare:
-                case AnnotationTypes.Sticky:
+                case AnnotationTypes.StickyNote:
                     {
                         CDtSquareAnnotationInfo squareAnnotationInfo;
                         squareAnnotationInfo = io_annotationInfo as CDtSquareAnnotationInfo;
@@ -1134,7 +1134,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                         break;
                     }
 
-                case AnnotationTypes.Freehand:
+                case AnnotationTypes.FreehandLine:
                     {
                         CDtInkAnnotationInfo inkAnnotationInfo;
                         inkAnnotationInfo = io_annotationInfo as CDtInkAnnotationInfo;
@@ -1209,7 +1209,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
 
                 case AnnotationTypes.Square:
                 case AnnotationTypes.CloudShapeSquare:
-                case AnnotationTypes.Sticky:
+                case AnnotationTypes.StickyNote:
                     pdfCircumFigureInfo = (io_annotationInfo as CDtSquareAnnotationInfo).PDFFigureInfo;
                     break;
 
@@ -1222,7 +1222,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                     pdfCircumFigureInfo = (io_annotationInfo as CDtCircleAnnotationInfo).PDFFigureInfo;
                     break;
 
-                case AnnotationTypes.Freehand:
+                case AnnotationTypes.FreehandLine:
                     pdfCircumFigureInfo = (io_annotationInfo as CDtInkAnnotationInfo).PDFFigureInfo;
                     break;
             }

@@ -197,7 +197,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                 // two always agree.
                 DateTime today = DateTime.Now;
 
-                if (i_esealData.ESealType == ESealTypes.Free)
+                if (i_esealData.ESealType == ESealTypes.TextESeal)
                 {
                     if (esealData.DateData != null)
                     {
@@ -249,7 +249,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                         io_signatureSettings.ESealDataImagePath = esealData.ImageSource;
                     }
                 }
-                else if (esealData.ESealType == ESealTypes.Image)
+                else if (esealData.ESealType == ESealTypes.ImageESeal)
                 {
                     // Image seals reuse their own file. Seal types other than Free and Image leave
                     // ESealDataImagePath unchanged.

@@ -287,7 +287,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                         io_textStampSettings.StampBoxType = PDFModelCommon.StampBoxTypes.Square;
                         break;
                     case FileControl.StampBoxes.Ellipse:
-                        io_textStampSettings.StampBoxType = PDFModelCommon.StampBoxTypes.Ellipse;
+                        io_textStampSettings.StampBoxType = PDFModelCommon.StampBoxTypes.Oval;
                         break;
                     case FileControl.StampBoxes.Hexagon:
                         io_textStampSettings.StampBoxType = PDFModelCommon.StampBoxTypes.Hexagon;
@@ -886,7 +886,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                         case PDFModelCommon.StampBoxTypes.Square:
                             tmpImpressionData.StampShapeData.Box = FileControl.StampBoxes.Square;
                             break;
-                        case PDFModelCommon.StampBoxTypes.Ellipse:
+                        case PDFModelCommon.StampBoxTypes.Oval:
                             tmpImpressionData.StampShapeData.Box = FileControl.StampBoxes.Ellipse;
                             break;
                         case PDFModelCommon.StampBoxTypes.Hexagon:

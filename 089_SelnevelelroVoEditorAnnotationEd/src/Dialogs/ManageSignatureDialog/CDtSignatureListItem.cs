@@ -79,11 +79,11 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageSignatureDialog
                 // Seal types other than Image and Text get no type icon.
                 if (_eSealData != null)
                 {
-                    if (_eSealData.ESealType == ESealTypes.Image)
+                    if (_eSealData.ESealType == ESealTypes.ImageESeal)
                     {
                         result = w.Application.Current.TryFindResource("SealListImageIcon") as w.Media.ImageSource;
                     }
-                    else if (_eSealData.ESealType == ESealTypes.Text)
+                    else if (_eSealData.ESealType == ESealTypes.TextESeal)
                     {
                         result = w.Application.Current.TryFindResource("SealListTextIcon") as w.Media.ImageSource;
                     }

@@ -156,13 +156,13 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageSignatureDialog
                 // ボタンの決定
                 var fontStyle = textEseal.ESealFontStyle;
                 if (fontStyle == ESealFontStyles.Bold ||
-                    fontStyle == ESealFontStyles.BoldAndItalic)
+                    fontStyle == ESealFontStyles.BoldItalic)
                 {
                     this.BoldButton.IsChecked = true;
                 }
 
                 if (fontStyle == ESealFontStyles.Italic ||
-                    fontStyle == ESealFontStyles.BoldAndItalic)
+                    fontStyle == ESealFontStyles.BoldItalic)
                 {
                     this.ItalicButton.IsChecked = true;
                 }

@@ -20,7 +20,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
             // Both flags give the combined value, and neither flag leaves None.
             if (i_isStrikethrough && i_isUnderline)
             {
-                stampTextDecorations = StampTextDecorations.UnderlineStrikethrough;
+                stampTextDecorations = StampTextDecorations.StrikethroughAndUnderline;
             }
             else if (i_isUnderline)
             {
@@ -38,7 +38,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
         /// </summary>
         internal static StampFontStyles GetStampFontStyles(bool i_isBold, bool i_isItalic)
         {
-            StampFontStyles stampFontStyles = StampFontStyles.None;
+            StampFontStyles stampFontStyles = StampFontStyles.Normal;
 
             // Same mapping as the text decorations: both flags give BoldItalic, neither gives
             // None.

@@ -220,16 +220,16 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
             // unlisted style changes nothing.
             switch (i_stampType)
             {
-                case DtStampStyles.DateSeal:
+                case DtStampStyles.Date:
                     this.CurrentViewModel = this.DateSealStampViewModel;
                     break;
-                case DtStampStyles.NameSeal:
+                case DtStampStyles.Name:
                     this.CurrentViewModel = this.NameSealStampViewModel;
                     break;
-                case DtStampStyles.TextStamp:
+                case DtStampStyles.Text:
                     this.CurrentViewModel = this.TextStampViewModel;
                     break;
-                case DtStampStyles.BitmapStamp:
+                case DtStampStyles.Image:
                     this.CurrentViewModel = this.BitmapStampViewMode;
                     break;
             }

@@ -645,7 +645,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
                 }
 
                 // Font size can be edited only when the stamp is sized by font size.
-                this.FontSizeControl.IsEnabled = i_viewModel.StampSizeType == DtTextStampSizings.FontSize;
+                this.FontSizeControl.IsEnabled = i_viewModel.StampSizeType == DtTextStampSizings.SpecifiedFontSize;
             }
 
             // Set align horizontal and align vertical visibility.

@@ -117,11 +117,11 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
                     {
                         typeImageSource = Application.Current.TryFindResource("StampListTextIcon") as ImageSource;
                     }
-                    else if (_stampData.StampType == StampTypes.MenbaDaynSeal)
+                    else if (_stampData.StampType == StampTypes.DateSealStamp)
                     {
                         typeImageSource = Application.Current.TryFindResource("StampListDaySealIcon") as ImageSource;
                     }
-                    else if (_stampData.StampType == StampTypes.MenbaNameSeal)
+                    else if (_stampData.StampType == StampTypes.NameSealStamp)
                     {
                         typeImageSource = Application.Current.TryFindResource("StampListNameSealIcon") as ImageSource;
                     }

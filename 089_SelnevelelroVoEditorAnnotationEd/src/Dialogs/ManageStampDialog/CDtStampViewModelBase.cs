@@ -1276,9 +1276,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog {
         internal CDtTextStampAnnotationSettings GetCurrentSettings() {
             // The direction picks the horizontal or vertical text-stamp type. Null before-settings
             // mean getBlockText never returns null, so every used block gets a concrete text.
-            AnnotationTypes annotationType = AnnotationTypes.TextStampHoriz;
+            AnnotationTypes annotationType = AnnotationTypes.HorizontalTextStampV410;
             if (this.StampDirection == DtTextOrientation.Vertical) {
-                annotationType = AnnotationTypes.TextStampVert;
+                annotationType = AnnotationTypes.VerticalTextStampV410;
             }
 
             CDtTextStampAnnotationSettings retSettings = CDtAnnotationDataCreator.CreateAnnotationSettings(annotationType) as CDtTextStampAnnotationSettings;
@@ -1306,7 +1306,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog {
             io_textStampAnnotationSettings.ColorOpacity = Convert.ToDouble(immDecimal);
 
             // スタンプ（サイズ、角の丸み）
-            if (this.StampBoxType == StampBoxTypes.Circle) {
+            if (this.StampBoxType == StampBoxTypes.Round) {
                 // A circle uses the vertical size for both sides, so its box is always square and
                 // StampSizeHorizontal is ignored.
                 io_textStampAnnotationSettings.BoxSize = new Size(
@@ -1326,7 +1326,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog {
                 io_textStampAnnotationSettings.PaddingTopBottom = 0d;
                 io_textStampAnnotationSettings.PaddingLeftRight = 0d;
             }
-            else if (this.StampBoxType == StampBoxTypes.Circle) {
+            else if (this.StampBoxType == StampBoxTypes.Round) {
                 io_textStampAnnotationSettings.PaddingTopBottom = this.ConvertToPoint(this.PaddingTopBottom);
                 io_textStampAnnotationSettings.PaddingLeftRight = this.ConvertToPoint(this.PaddingTopBottom);
             }
@@ -1553,8 +1553,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog {
             if (i_editMode == DtStampEditMode.EditingAndSave || i_editMode == DtStampEditMode.Adding) {
                 // スタンプサイズ指定ありの場合は以下のとおり
                 if (i_boxSize.Width > 0 && i_boxSize.Height > 0) {
-                    timeStampSizeType = DtTextStampSizings.StampSizeSpecified;
-                    this.PreviewMode = DtTextStampSizings.StampSizeSpecified;
+                    timeStampSizeType = DtTextStampSizings.SpecifiedOuterSize;
+                    this.PreviewMode = DtTextStampSizings.SpecifiedOuterSize;
                 }
             }
             else if (i_editMode == DtStampEditMode.Editing) {
@@ -1652,9 +1652,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog {
             // is cloned twice so that the template stays untouched while blockSetting is edited.
             CDtStampBlockViewModel mergedViewModel = this.GetMergedBlockViewModel(i_excludeBlock);
 
-            AnnotationTypes annotationType = AnnotationTypes.TextStampHoriz;
+            AnnotationTypes annotationType = AnnotationTypes.HorizontalTextStampV410;
             if (this.StampDirection == DtTextOrientation.Vertical) {
-                annotationType = AnnotationTypes.TextStampVert;
+                annotationType = AnnotationTypes.VerticalTextStampV410;
             }
 
             CDtTextStampAnnotationSettings defaultSettings = CDtAnnotationDataCreator.CreateAnnotationSettings(annotationType) as CDtTextStampAnnotationSettings;
@@ -2178,7 +2178,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog {
             // hides padding. The size controls are switched only when CanEditStampSize is true;
             // otherwise they keep their visibility.
             switch (this.StampBoxType) {
-                case StampBoxTypes.Circle:
+                case StampBoxTypes.Round:
                     if (this.CanEditStampSize == true) {
                         this.StampSizeVisibility = Visibility.Collapsed;
                         this.StampSizeDiameterVisibility = Visibility.Visible;
@@ -2189,7 +2189,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog {
                     break;
                 case StampBoxTypes.Square:
                 case StampBoxTypes.Rectangle:
-                case StampBoxTypes.RoundedRectangle:
+                case StampBoxTypes.RoundSquare:
                     if (this.CanEditStampSize == true) {
                         this.StampSizeVisibility = Visibility.Visible;
                         this.StampSizeDiameterVisibility = Visibility.Collapsed;

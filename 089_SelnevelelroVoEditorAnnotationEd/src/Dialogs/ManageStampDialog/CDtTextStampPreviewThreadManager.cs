@@ -173,7 +173,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
                     // Cleared before rendering, so only a Cancel that arrives during this render
                     // suppresses its result.
                     m_isCancel = false;
-                    if (DtTextStampDirection.DTTEXT_HORIZONTAL == this.m_currentArgs.TextStampDrawArgs.Direction)
+                    if (DtTextStampDirection.Horizontal == this.m_currentArgs.TextStampDrawArgs.Direction)
                     {
                         result = updateHorizontalTextStampPreview(m_currentArgs);
                     }

@@ -929,8 +929,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
 						// is Transparent, the base colour is replaced so the new border does not
 						// stay transparent. It takes the merged text colour if one is set,
 						// otherwise the resource default.
-						if (enumValue != StampBoxTypes.NoBox &&
-							this.StampBoxType == StampBoxTypes.NoBox && 
+						if (enumValue != StampBoxTypes.None &&
+							this.StampBoxType == StampBoxTypes.None && 
 							this.CanPreview &&
 							Color.Equals((this.BaseColor as SolidColorBrush).Color, Colors.Transparent))
 						{

@@ -953,7 +953,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
             {
                 this.PreviewArea.Background = System.Windows.Media.Brushes.White;
 
-                FileControl.AnnotationSettings.CDtTextStampAnnotationSettings di_settingInfo = new FileControl.AnnotationSettings.CDtTextStampAnnotationSettings(AnnotationTypes.HORIZONTAL_STAMP);
+                FileControl.AnnotationSettings.CDtTextStampAnnotationSettings di_settingInfo = new FileControl.AnnotationSettings.CDtTextStampAnnotationSettings(AnnotationTypes.HorizontalTextStampV410);
                 CDtUserStampDataUtility.ReflectTextStampData(stampData, false, m_temporaryPath, di_settingInfo);
 
                 DtTextStampSizings sizing = DtTextStampSizings.AUTO_FIT_FONT_AUTO_FIT_FRAME;
@@ -982,7 +982,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
             {
                 this.PreviewArea.Background = System.Windows.Media.Brushes.White;
 
-                FileControl.AnnotationSettings.CDtTextStampAnnotationSettings di_settingInfo = new FileControl.AnnotationSettings.CDtTextStampAnnotationSettings(AnnotationTypes.VERTICAL_STAMP);
+                FileControl.AnnotationSettings.CDtTextStampAnnotationSettings di_settingInfo = new FileControl.AnnotationSettings.CDtTextStampAnnotationSettings(AnnotationTypes.VerticalTextStampV410);
                 CDtUserStampDataUtility.ReflectTextStampData(stampData, false, m_temporaryPath, di_settingInfo);
 
                 DtTextStampSizings sizing = DtTextStampSizings.AUTO_FIT_FONT_AUTO_FIT_FRAME;

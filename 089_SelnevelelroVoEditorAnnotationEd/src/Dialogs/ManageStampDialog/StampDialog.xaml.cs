@@ -274,10 +274,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
             this.m_stampDialogViewModel.TextStampViewModel.RoundRatio = this.m_roundRatio;
 
             // スタンプ設定情報をテキストスタンプ１に設定
-            CDtTextStampAnnotationSettings data1 = CDtAnnotationDataCreator.CreateAnnotationSettings(AnnotationTypes.H_TEXT_STAMP) as CDtTextStampAnnotationSettings;
-            data1.StampType = DtStampStyles.TEXT_STAMP;
+            CDtTextStampAnnotationSettings data1 = CDtAnnotationDataCreator.CreateAnnotationSettings(AnnotationTypes.HorizontalTextStampV410) as CDtTextStampAnnotationSettings;
+            data1.StampType = DtStampStyles.Text;
             data1.DateData = creteDateSettings();
-            data1.StampBoxType = StampBoxTypes.RECTANGLE;
+            data1.StampBoxType = StampBoxTypes.Square;
             // Each preset keeps the factory's first block as a template and rebuilds the list as
             // three clones in a fixed order: upper text, date, lower text. createTextStampData and
             // createStampFontData read indices 0, 1 and 2 back as upper, middle and lower.
@@ -309,10 +309,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
 
             // スタンプ設定情報をテキストスタンプ２に設定
             this.m_stampDialogViewModel.DateSealStampViewModel.RoundRatio = this.m_roundRatio;
-            CDtTextStampAnnotationSettings data2 = CDtAnnotationDataCreator.CreateAnnotationSettings(AnnotationTypes.H_TEXT_STAMP) as CDtTextStampAnnotationSettings;
-            data2.StampType = DtStampStyles.DATE_SEAL;
+            CDtTextStampAnnotationSettings data2 = CDtAnnotationDataCreator.CreateAnnotationSettings(AnnotationTypes.HorizontalTextStampV410) as CDtTextStampAnnotationSettings;
+            data2.StampType = DtStampStyles.Date;
             data2.DateData = creteDateSettings();
-            data2.StampBoxType = StampBoxTypes.CIRCLE;
+            data2.StampBoxType = StampBoxTypes.Round;
             CDtStampBlockSetting baseBlockSettingData2 = data2.BlockSettingList[0].Clone();
             data2.BlockSettingList.Clear();
 
@@ -355,10 +355,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
 
             // スタンプ設定情報をテキストスタンプ３に設定
             this.m_stampDialogViewModel.NameSealStampViewModel.RoundRatio = this.m_roundRatio;
-            CDtTextStampAnnotationSettings data3 = CDtAnnotationDataCreator.CreateAnnotationSettings(AnnotationTypes.V_TEXT_STAMP) as CDtTextStampAnnotationSettings;
-            data3.StampType = DtStampStyles.NAME_SEAL;
+            CDtTextStampAnnotationSettings data3 = CDtAnnotationDataCreator.CreateAnnotationSettings(AnnotationTypes.VerticalTextStampV410) as CDtTextStampAnnotationSettings;
+            data3.StampType = DtStampStyles.Name;
             data3.DateData = creteDateSettings();
-            data3.StampBoxType = StampBoxTypes.CIRCLE;
+            data3.StampBoxType = StampBoxTypes.Round;
             CDtStampBlockSetting baseBlockSettingData3 = data3.BlockSettingList[0].Clone();
             data3.BlockSettingList.Clear();
             CDtStampBlockSetting blockSetting3 = baseBlockSettingData3.Clone();
@@ -378,7 +378,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
             string vertical = Application.Current.FindResource("GL_ANO_1003_0014") as string;
 
             // 正常な値が取得できた場合はその値を優先する
-            StampBoxTypes shapeTypes = StampBoxTypes.NONE;
+            StampBoxTypes shapeTypes = StampBoxTypes.None;
             // Values from the resources override the defaults only when they parse. The shape must
             // name a StampBoxTypes member, and the size is replaced only when both width and
             // height parse as numbers in the current culture.
@@ -400,7 +400,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
             this.applySettingsToControls(data3);
 
             // 画像スタンプに設定
-            CDtImageAnnotationSettings data4 = CDtAnnotationDataCreator.CreateAnnotationSettings(AnnotationTypes.IMAGE) as CDtImageAnnotationSettings;
+            CDtImageAnnotationSettings data4 = CDtAnnotationDataCreator.CreateAnnotationSettings(AnnotationTypes.Image) as CDtImageAnnotationSettings;
             this.applySettingsToControls(data4);
 
             // Each date list is built from the time taken here. If no entry ends up selected, the
@@ -439,7 +439,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
             }
 
             // 変数初期化
-            DtStampStyles stampStyle = DtStampStyles.UNDEFINED;
+            DtStampStyles stampStyle = DtStampStyles.None;
             // This starts from the configured ratio. A text stamp replaces it with its own ratio;
             // an image stamp keeps it.
             var roundRatio = m_roundRatio;
@@ -448,8 +448,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
             // 指定されたスタンプ設定情報がスタンプ用であれば、一致するタブを初期状態で表示する
             switch (i_editStampSettings.AnnotationType)
             {
-                case AnnotationTypes.H_TEXT_STAMP:
-                case AnnotationTypes.V_TEXT_STAMP:
+                case AnnotationTypes.HorizontalTextStampV410:
+                case AnnotationTypes.VerticalTextStampV410:
                     var textStampData = i_editStampSettings as CDtTextStampAnnotationSettings;
                     if (textStampData == null)
                     {
@@ -460,13 +460,13 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
                     roundRatio = textStampData.RoundRatio;
                     isSuccess = true;
                     break;
-                case AnnotationTypes.IMAGE:
+                case AnnotationTypes.Image:
                     var imageStampData = i_editStampSettings as CDtImageAnnotationSettings;
                     if (imageStampData == null)
                     {
                         break;
                     }
-                    stampStyle = DtStampStyles.IMAGE;
+                    stampStyle = DtStampStyles.Image;
                     this.m_beforeStampSettings = imageStampData.Clone();
 
                     isSuccess = true;
@@ -496,25 +496,25 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
                 // 有効となるコントロールを設定
                 switch (stampStyle)
                 {
-                    case DtStampStyles.DATE_SEAL:
+                    case DtStampStyles.Date:
                         this.DateTextStampRadioButton.IsEnabled = true;
                         break;
-                    case DtStampStyles.NAME_SEAL:
+                    case DtStampStyles.Name:
                         this.NameTextStampRadioButton.IsEnabled = true;
                         break;
-                    case DtStampStyles.TEXT_STAMP:
+                    case DtStampStyles.Text:
                         this.TextStampRadioButton.IsEnabled = true;
                         break;
-                    case DtStampStyles.IMAGE:
+                    case DtStampStyles.Image:
                         break;
                     default:
                         break;
                 }
 
-                this.DateTextStampRadioButton.IsChecked = (stampStyle == DtStampStyles.DATE_SEAL);
-                this.NameTextStampRadioButton.IsChecked = (stampStyle == DtStampStyles.NAME_SEAL);
-                this.TextStampRadioButton.IsChecked = (stampStyle == DtStampStyles.TEXT_STAMP);
-                this.ImageStampRadioButton.IsChecked = (stampStyle == DtStampStyles.IMAGE);
+                this.DateTextStampRadioButton.IsChecked = (stampStyle == DtStampStyles.Date);
+                this.NameTextStampRadioButton.IsChecked = (stampStyle == DtStampStyles.Name);
+                this.TextStampRadioButton.IsChecked = (stampStyle == DtStampStyles.Text);
+                this.ImageStampRadioButton.IsChecked = (stampStyle == DtStampStyles.Image);
                 this.m_stampDialogViewModel.SetCurrentViewModel(stampStyle);
                 this.m_stampDialogViewModel.CurrentViewModel.RoundRatio = roundRatio;
 
@@ -573,7 +573,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
             // 通常テキストスタンプ
             if (CDtStampDataUtility.IsHorizontalTextStamp(i_editStamp))
             {
-                data = new CDtTextStampAnnotationSettings(AnnotationTypes.H_TEXT_STAMP);
+                data = new CDtTextStampAnnotationSettings(AnnotationTypes.HorizontalTextStampV410);
                 isPreparationSuccess = CDtUserStampDataUtility.ReflectTextStampData(i_editStamp, false, this.m_temporaryPath, data);
                 data.CanPreview = true;   // 変更できるからTrue
                 roundRatio = data.RoundRatio;
@@ -585,7 +585,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
             }
             else if (CDtStampDataUtility.IsVerticalTextStamp(i_editStamp))
             {
-                vData = new CDtTextStampAnnotationSettings(AnnotationTypes.V_TEXT_STAMP);
+                vData = new CDtTextStampAnnotationSettings(AnnotationTypes.VerticalTextStampV410);
                 isPreparationSuccess = CDtUserStampDataUtility.ReflectTextStampData(i_editStamp, false, this.m_temporaryPath, vData);
                 vData.CanPreview = true;   // 変更できるからTrue
                 roundRatio = vData.RoundRatio;
@@ -603,7 +603,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
                 // isPreparationSuccess false and end in the ArgumentException below.
                 if (type.Equals(StampTypes.ImageStamp))
                 {
-                    var imageSettings = new CDtImageAnnotationSettings(AnnotationTypes.IMAGE);
+                    var imageSettings = new CDtImageAnnotationSettings(AnnotationTypes.Image);
                     isPreparationSuccess = CDtUserStampDataUtility.ReflectImageStampData(i_editStamp, false, false, this.m_temporaryPath, imageSettings);
 
                     if (isPreparationSuccess)
@@ -706,7 +706,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
                 // adding.
                 if (this.m_beforeStampData != null)
                 {
-                    imageSetting = new CDtImageAnnotationSettings(AnnotationTypes.IMAGE);
+                    imageSetting = new CDtImageAnnotationSettings(AnnotationTypes.Image);
                     CDtUserStampDataUtility.ReflectImageStampData(this.m_beforeStampData, true, false, m_temporaryPath, imageSetting);
                 }
                 else
@@ -718,7 +718,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
                     }
                     else
                     {
-                        imageSetting = new CDtImageAnnotationSettings(AnnotationTypes.IMAGE);
+                        imageSetting = new CDtImageAnnotationSettings(AnnotationTypes.Image);
                     }
                 }
                 // 編集画面で指定された画像ファイルで上書きする
@@ -1016,19 +1016,19 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
             // 外周線の種類
             switch (this.m_stampDialogViewModel.CurrentViewModel.StampBoxType)
             {
-                case StampBoxTypes.CIRCLE:
+                case StampBoxTypes.Round:
                     io_stampData.StampShapeData.Box = StampBoxes.CIRCLE;
                     break;
-                case StampBoxTypes.OVAL:
+                case StampBoxTypes.Oval:
                     io_stampData.StampShapeData.Box = StampBoxes.OVAL;
                     break;
                 case StampBoxTypes.OBLATE_CIRCLE:
                     io_stampData.StampShapeData.Box = StampBoxes.OBLATE_CIRCLE;
                     break;
-                case StampBoxTypes.RECTANGLE:
+                case StampBoxTypes.Square:
                     io_stampData.StampShapeData.Box = StampBoxes.RECTANGLE;
                     break;
-                case StampBoxTypes.NONE:
+                case StampBoxTypes.None:
                 default:
                     io_stampData.StampShapeData.Box = StampBoxes.NONE;
                     break;
@@ -1044,7 +1044,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
                 io_stampData.StampShapeData.BoxWidth = 0;
                 io_stampData.StampShapeData.BoxHeight = 0;
             }
-            else if (this.m_stampDialogViewModel.CurrentViewModel.StampBoxType == StampBoxTypes.CIRCLE)
+            else if (this.m_stampDialogViewModel.CurrentViewModel.StampBoxType == StampBoxTypes.Round)
             {
                 // A circle uses the vertical size for both axes, so it stays round whatever the
                 // horizontal field holds. For example, 20 × 30 mm is saved as 30 × 30 mm,
@@ -1063,12 +1063,12 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
             }
             
             // パディングの横幅と縦幅
-            if (this.m_stampDialogViewModel.CurrentViewModel.StampBoxType == StampBoxTypes.NONE)
+            if (this.m_stampDialogViewModel.CurrentViewModel.StampBoxType == StampBoxTypes.None)
             {
                 io_stampData.StampShapeData.PaddingLeftRight = 0;
                 io_stampData.StampShapeData.PaddingTopBottom = 0;
             }
-            else if (this.m_stampDialogViewModel.CurrentViewModel.StampBoxType == StampBoxTypes.CIRCLE)
+            else if (this.m_stampDialogViewModel.CurrentViewModel.StampBoxType == StampBoxTypes.Round)
             {
                 // A circle likewise takes the top/bottom padding for both directions. With no
                 // frame, the padding is zero.
@@ -1136,7 +1136,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
         /// <returns>ブロック毎の文字列揃え方向</returns>
         private DtStampAlignType convertTextStampAlignment(DtTextStampAlignment i_textStampAlignment)
         {
-            DtStampAlignType alignType = DtStampAlignType.HORIZONTAL_POS_LEFT;
+            DtStampAlignType alignType = DtStampAlignType.Left;
 
             DtTextStampAlignment tempTextStampAlignment = i_textStampAlignment;
             // DEFUALT depends on direction: vertical stamps centre, others use HORIZONTAL_POS.
@@ -1145,7 +1145,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
             {
                 if (this.m_stampDialogViewModel.CurrentViewModel.StampDirection == DtTextOrientation.Vertical)
                 {
-                    tempTextStampAlignment = DtTextStampAlignment.CENTER;
+                    tempTextStampAlignment = DtTextStampAlignment.Center;
                 }
                 else
                 {
@@ -1161,19 +1161,19 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
                 case DtTextStampAlignment.HORIZONTAL_POS:
                     alignType = DtStampAlignType.HORIZONTAL_POS;
                     break;
-                case DtTextStampAlignment.LEFT:
-                    alignType = DtStampAlignType.LEFT;
+                case DtTextStampAlignment.Left:
+                    alignType = DtStampAlignType.Left;
                     break;
-                case DtTextStampAlignment.RIGHT:
-                    alignType = DtStampAlignType.RIGHT;
+                case DtTextStampAlignment.Right:
+                    alignType = DtStampAlignType.Right;
                     break;
-                case DtTextStampAlignment.CENTER:
-                    alignType = DtStampAlignType.CENTER;
+                case DtTextStampAlignment.Center:
+                    alignType = DtStampAlignType.Center;
                     break;
 
                 case DtTextStampAlignment.DEFUALT:
                 default:
-                    alignType = DtStampAlignType.HORIZONTAL_POS_LEFT;
+                    alignType = DtStampAlignType.Left;
                     break;
             }
 
@@ -1273,10 +1273,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
             {
                 // The annotation type follows the current direction when the settings are built
                 // fresh. EditingAndSave keeps the type of the settings loaded during preparation.
-                AnnotationTypes annotationType = AnnotationTypes.H_TEXT_STAMP;
+                AnnotationTypes annotationType = AnnotationTypes.HorizontalTextStampV410;
                 if (this.m_stampDialogViewModel.CurrentViewModel.StampDirection == DtTextOrientation.Vertical)
                 {
-                    annotationType = AnnotationTypes.V_TEXT_STAMP;
+                    annotationType = AnnotationTypes.VerticalTextStampV410;
                 }
 
                 CDtTextStampAnnotationSettings originalData = null;
@@ -1963,8 +1963,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
                 // throw.
                 switch (i_settings.AnnotationType)
                 {
-                    case AnnotationTypes.H_TEXT_STAMP:
-                    case AnnotationTypes.V_TEXT_STAMP:
+                    case AnnotationTypes.HorizontalTextStampV410:
+                    case AnnotationTypes.VerticalTextStampV410:
                         // 日付スタンプ or 指名スタンプ or テキストスタンプの設定
                         CDtTextStampAnnotationSettings settings = i_settings as CDtTextStampAnnotationSettings;
                         CDtTextStampAnnotationSettings settingsData = null;
@@ -2001,17 +2001,17 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
                         switch (settingsData.StampType)
                         {
                             // テキスト
-                            case DtStampStyles.TEXT_STAMP:
+                            case DtStampStyles.Text:
                                 this.EditText.PrepareTextEdit(settingsData, this.DateFormatManager, this.m_stampEditMode);
                                 break;
 
                             // 日付
-                            case DtStampStyles.DATE_SEAL:
+                            case DtStampStyles.Date:
                                 this.EditDate.PrepareTextEdit(settingsData, this.DateFormatManager, this.m_stampEditMode);
                                 break;
 
                             // 署名
-                            case DtStampStyles.NAME_SEAL:
+                            case DtStampStyles.Name:
                                 this.EditName.PrepareTextEdit(settingsData, this.DateFormatManager, this.m_stampEditMode);
                                 break;
 
@@ -2020,7 +2020,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
                         }
                         break;
 
-                    case AnnotationTypes.IMAGE:
+                    case AnnotationTypes.Image:
                         CDtImageAnnotationSettings bmpSettings = i_settings as CDtImageAnnotationSettings;
                         if (bmpSettings != null)
                         {
@@ -2144,7 +2144,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
 
                     switch (textData.AnnotationType)
                     {
-                        case AnnotationTypes.H_TEXT_STAMP:
+                        case AnnotationTypes.HorizontalTextStampV410:
                             CDtTextStampAnnotationDrawArgs textStampArgs = 
                                 CDtAnnotationDrawerUtility.CreateTextStampAnnotationDrawArgs(
                                 textData,
@@ -2162,7 +2162,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
 
                             break;
 
-                        case AnnotationTypes.V_TEXT_STAMP:
+                        case AnnotationTypes.VerticalTextStampV410:
                             // Vertical stamps need the vertical drawing arguments plus horizontal
                             // ones built from the same settings.
                             CDtVerticalTextStampAnnotationDrawArgs vTexsStampArgs =

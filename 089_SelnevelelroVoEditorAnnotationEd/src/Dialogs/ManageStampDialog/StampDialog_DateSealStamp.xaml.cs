@@ -217,7 +217,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
             // The enum value is used directly as an index. This relies on the BorderComboBox items
             // being declared in the enum's numeric order. PrepareTextEdit matches by Tag and does
             // not depend on that order.
-            this.BorderComboBox.SelectedIndex = (int)PDFModelCommon.StampBoxTypes.Circle;
+            this.BorderComboBox.SelectedIndex = (int)PDFModelCommon.StampBoxTypes.Round;
             
             // Leaves no colour selected until PrepareTextEdit applies the stored one.
             this.ColorControl.ColorComboBox.SelectedIndex = -1;  // 色の選択
@@ -249,7 +249,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
                 // A circle has only a diameter and one padding for all four sides, so only those
                 // two boxes are checked. Each check runs only while the previous ones passed, so
                 // at most one warning is shown per call.
-                if (dataContext.StampBoxType == PDFModelCommon.StampBoxTypes.Circle)
+                if (dataContext.StampBoxType == PDFModelCommon.StampBoxTypes.Round)
                 {
                     // Boxes whose template has not been applied yet, such as those on a tab not
                     // yet shown, are skipped. If every relevant box is skipped, the result stays

@@ -303,7 +303,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
                 bool ans = true;
                 var vm = DataContext as CDtTextStampViewModel;
                 // 枠の種類に応じて入力値の判別を行う
-                if (vm.StampBoxType == StampBoxTypes.Circle)
+                if (vm.StampBoxType == StampBoxTypes.Round)
                 {
                     // 楕円のときの判別対象
                     if (ans && this.StampSizeDiameterSpin.IsAppliedTemplate)

@@ -573,11 +573,11 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.SearchDialog
                     {
                         // The flag is set or cleared bitwise, so other SearchOption flags stay as
                         // they are.
-                        AnnotationStatusViewModel.Search.SearchData.SearchOption |= DtSearchOption.UpperLowerCaseSensitive;
+                        AnnotationStatusViewModel.Search.SearchData.SearchOption |= DtSearchOption.CaseSensitive;
                     }
                     else
                     {
-                        AnnotationStatusViewModel.Search.SearchData.SearchOption &= ~DtSearchOption.UpperLowerCaseSensitive;
+                        AnnotationStatusViewModel.Search.SearchData.SearchOption &= ~DtSearchOption.CaseSensitive;
                     }
 
                     // Annotations are searched only when the option is both enabled (annotations

@@ -1832,7 +1832,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Annotation
                     }
 
                     // テキストスタンプ描画引数を作成
-                    Editor.Common.CDtTextStampAnnotationDrawArgs args = CDtAnnotationDrawerUtility.CreateTextStampAnnotationDrawArgs(i_text, i_baseColor, i_opacity, i_textProperty, i_parentWidth, i_parentHeight, i_lineSpacing, DtTextStampSizings.ConformBoxSize);
+                    Editor.Common.CDtTextStampAnnotationDrawArgs args = CDtAnnotationDrawerUtility.CreateTextStampAnnotationDrawArgs(i_text, i_baseColor, i_opacity, i_textProperty, i_parentWidth, i_parentHeight, i_lineSpacing, DtTextStampSizings.SpecifiedOuterSize);
 
                     // テキストスタンプUIElementを取得
                     result = CDtAnnotationDrawer.GetTextStampAnnotationUIElement(args) as Grid;

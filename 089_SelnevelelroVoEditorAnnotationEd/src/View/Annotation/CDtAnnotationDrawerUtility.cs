@@ -191,12 +191,12 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Annotation
                 result = new CDtTextStampAnnotationDrawArgs();
                 // If the annotation type is neither horizontal nor vertical, Direction keeps its
                 // default and VerticalDefaultFont stays unset.
-                if (i_textStampAnnotationSettings.AnnotationType == PDFModelCommon.AnnotationTypes.TextStamp_Horizontal)
+                if (i_textStampAnnotationSettings.AnnotationType == PDFModelCommon.AnnotationTypes.HorizontalTextStampV410)
                 {
                     result.Direction = PDFModelCommon.DtTextStampDirection.Horizontal;
                     result.VerticalDefaultFont = null;
                 }
-                else if (i_textStampAnnotationSettings.AnnotationType == PDFModelCommon.AnnotationTypes.TextStamp_Vertical)
+                else if (i_textStampAnnotationSettings.AnnotationType == PDFModelCommon.AnnotationTypes.VerticalTextStampV410)
                 {
                     result.Direction = PDFModelCommon.DtTextStampDirection.Vertical;
                     result.VerticalDefaultFont = string.Format("@{0}", Application.Current.FindResource("GL_ANO_1003_0011"));

@@ -456,7 +456,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Behavior
                                 break;
 
                             case AnnotationTypes.Line:
-                            case AnnotationTypes.Rectangle:
+                            case AnnotationTypes.RectAngle:
                             case AnnotationTypes.Polygon:
                             case AnnotationTypes.Polyline:
                             case AnnotationTypes.Arc:
@@ -468,7 +468,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Behavior
                             // Plain stamps and signatures share one tracker class. The third
                             // argument is false for stamps and true for signatures.
                             case AnnotationTypes.Stamp:
-                            case AnnotationTypes.DateTimeStamp:
+                            case AnnotationTypes.DateStamp:
                             case AnnotationTypes.PrefixStamp:
                             case AnnotationTypes.UserDateTimeStamp:
                                 tracker = new CDtAddStampAnnotationTracker(i_adornedElement, i_settings, false);
@@ -482,7 +482,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Behavior
                                 tracker = new CDtAddInkAnnotationTracker(i_adornedElement, i_settings);
                                 break;
 
-                            case AnnotationTypes.Hyperlink:
+                            case AnnotationTypes.Link:
                             case AnnotationTypes.PageMove:
                                 tracker = new CDtAddPointAnnotationTracker(i_adornedElement, i_settings);
                                 break;
@@ -500,7 +500,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Behavior
                         {
                             case AnnotationTypes.Highlight:
                             case AnnotationTypes.Underline:
-                            case AnnotationTypes.StrikeOut:
+                            case AnnotationTypes.Strikethrough:
                             case AnnotationTypes.Squiggly:
                                 tracker = new CDtAddManuscriptAnnotationTracker(i_adornedElement, i_settings);
                                 break;
@@ -1016,12 +1016,12 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Behavior
                     case AnnotationTypes.Text:
                     case AnnotationTypes.RichText:
                     case AnnotationTypes.Line:
-                    case AnnotationTypes.Rectangle:
+                    case AnnotationTypes.RectAngle:
                     case AnnotationTypes.Polygon:
                     case AnnotationTypes.Polyline:
                     case AnnotationTypes.Arc:
                     case AnnotationTypes.Circle:
-                    case AnnotationTypes.DateTimeStamp:
+                    case AnnotationTypes.DateStamp:
                     case AnnotationTypes.PrefixStamp:
                     case AnnotationTypes.UserDateTimeStamp:
                     case AnnotationTypes.Signature:
@@ -1029,7 +1029,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Behavior
                     case AnnotationTypes.Ink:
                     case AnnotationTypes.WWSB:
                     case AnnotationTypes.WWSBMove:
-                    case AnnotationTypes.Hyperlink:
+                    case AnnotationTypes.Link:
                     case AnnotationTypes.PageMove:
                         return CDtBitmapUriSources.CROSS_SHAPE_CURSOR;
 
@@ -1050,7 +1050,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Behavior
                 {
                     case AnnotationTypes.Highlight:
                     case AnnotationTypes.Underline:
-                    case AnnotationTypes.StrikeOut:
+                    case AnnotationTypes.Strikethrough:
                     case AnnotationTypes.Squiggly:
                         return CDtBitmapUriSources.SELECTION_TEXT_CURSOR;
 

@@ -89,7 +89,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Behavior
         {
             try
             {
-                CDtDefines.LOGGER.LogFunctionStart();
+                CDtDefines.LOGGER.LogFunctionStart(this.GetType().FullName + "." + Selnevel.iW.Common.Library.Log.CIwLogger.GetMethodName());
                 base.OnAttached();
 
                 // A new collection is created on each attach, so selections from an earlier
@@ -99,7 +99,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Behavior
             }
             finally
             {
-                CDtDefines.LOGGER.LogFunctionEnd();
+                CDtDefines.LOGGER.LogFunctionEnd(this.GetType().FullName + "." + Selnevel.iW.Common.Library.Log.CIwLogger.GetMethodName());
             }
         }
 
@@ -113,7 +113,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Behavior
         {
             try
             {
-                CDtDefines.LOGGER.LogFunctionStart();
+                CDtDefines.LOGGER.LogFunctionStart(this.GetType().FullName + "." + Selnevel.iW.Common.Library.Log.CIwLogger.GetMethodName());
                 this.AssociatedObject.SelectionChanged -= this.associatedObjectSelectionChanged;
                 // SelectedItems still refers to this same instance, so any consumer holding it
                 // sees it emptied.
@@ -124,7 +124,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Behavior
             }
             finally
             {
-                CDtDefines.LOGGER.LogFunctionEnd();
+                CDtDefines.LOGGER.LogFunctionEnd(this.GetType().FullName + "." + Selnevel.iW.Common.Library.Log.CIwLogger.GetMethodName());
             }
         }
 
@@ -140,7 +140,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Behavior
         {
             try
             {
-                CDtDefines.LOGGER.LogLocalFunctionStart("Argument1 = {0} : Argument2 = {1}", i_sender, i_args);
+                CDtDefines.LOGGER.LogLocalFunctionStart(this.GetType().FullName + "." + Selnevel.iW.Common.Library.Log.CIwLogger.GetMethodName(), "Argument1 = {0} : Argument2 = {1}", i_sender, i_args);
 
                 object lastFocusedItem = null;
 
@@ -223,7 +223,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Behavior
             }
             finally
             {
-                CDtDefines.LOGGER.LogLocalFunctionEnd();
+                CDtDefines.LOGGER.LogLocalFunctionEnd(this.GetType().FullName + "." + Selnevel.iW.Common.Library.Log.CIwLogger.GetMethodName());
             }
         }
 

@@ -36,7 +36,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Behavior
         {
             try
             {
-                CDtDefines.LOGGER.LogLocalFunctionStart();
+                CDtDefines.LOGGER.LogLocalFunctionStart(this.GetType().FullName + "." + Selnevel.iW.Common.Library.Log.CIwLogger.GetMethodName());
                 base.OnAttached();
 
                 // The flag is reset so a composition left open by an earlier attachment does not
@@ -49,7 +49,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Behavior
             }
             finally
             {
-                CDtDefines.LOGGER.LogLocalFunctionEnd();
+                CDtDefines.LOGGER.LogLocalFunctionEnd(this.GetType().FullName + "." + Selnevel.iW.Common.Library.Log.CIwLogger.GetMethodName());
             }
         }
 
@@ -63,7 +63,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Behavior
         {
             try
             {
-                CDtDefines.LOGGER.LogLocalFunctionStart();
+                CDtDefines.LOGGER.LogLocalFunctionStart(this.GetType().FullName + "." + Selnevel.iW.Common.Library.Log.CIwLogger.GetMethodName());
                 this.AssociatedObject.TextChanged -= this.associatedObjectTextChanged;
                 TextCompositionManager.RemovePreviewTextInputStartHandler(this.AssociatedObject, this.previewTextInputStartHandler);
                 TextCompositionManager.RemovePreviewTextInputHandler(this.AssociatedObject, this.previewTextInputHandler);
@@ -72,7 +72,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Behavior
             }
             finally
             {
-                CDtDefines.LOGGER.LogLocalFunctionEnd();
+                CDtDefines.LOGGER.LogLocalFunctionEnd(this.GetType().FullName + "." + Selnevel.iW.Common.Library.Log.CIwLogger.GetMethodName());
             }
         }
 
@@ -85,7 +85,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Behavior
         {
             try
             {
-                CDtDefines.LOGGER.LogLocalFunctionStart("Argument1 = {0} : Argument2 = {1}", i_sender, i_args);
+                CDtDefines.LOGGER.LogLocalFunctionStart(this.GetType().FullName + "." + Selnevel.iW.Common.Library.Log.CIwLogger.GetMethodName(), "Argument1 = {0} : Argument2 = {1}", i_sender, i_args);
                 // During composition, the source is not updated, so the bound value never receives
                 // unconfirmed text.
                 if (!this.m_isConverting)
@@ -113,7 +113,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Behavior
             }
             finally
             {
-                CDtDefines.LOGGER.LogLocalFunctionEnd();
+                CDtDefines.LOGGER.LogLocalFunctionEnd(this.GetType().FullName + "." + Selnevel.iW.Common.Library.Log.CIwLogger.GetMethodName());
             }
         }
 
@@ -126,14 +126,14 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Behavior
         {
             try
             {
-                CDtDefines.LOGGER.LogLocalFunctionStart("Argument1 = {0} : Argument2 = {1}", i_sender, i_args);
+                CDtDefines.LOGGER.LogLocalFunctionStart(this.GetType().FullName + "." + Selnevel.iW.Common.Library.Log.CIwLogger.GetMethodName(), "Argument1 = {0} : Argument2 = {1}", i_sender, i_args);
                 // Set when a composition starts. The TextChanged events for the text being
                 // composed are then not pushed.
                 this.m_isConverting = true;
             }
             finally
             {
-                CDtDefines.LOGGER.LogLocalFunctionEnd();
+                CDtDefines.LOGGER.LogLocalFunctionEnd(this.GetType().FullName + "." + Selnevel.iW.Common.Library.Log.CIwLogger.GetMethodName());
             }
         }
 
@@ -146,14 +146,14 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Behavior
         {
             try
             {
-                CDtDefines.LOGGER.LogLocalFunctionStart("Argument1 = {0} : Argument2 = {1}", i_sender, i_args);
+                CDtDefines.LOGGER.LogLocalFunctionStart(this.GetType().FullName + "." + Selnevel.iW.Common.Library.Log.CIwLogger.GetMethodName(), "Argument1 = {0} : Argument2 = {1}", i_sender, i_args);
                 // Cleared before the committed text is inserted, so the TextChanged that follows
                 // pushes the confirmed value.
                 this.m_isConverting = false;
             }
             finally
             {
-                CDtDefines.LOGGER.LogLocalFunctionEnd();
+                CDtDefines.LOGGER.LogLocalFunctionEnd(this.GetType().FullName + "." + Selnevel.iW.Common.Library.Log.CIwLogger.GetMethodName());
             }
         }
     }

@@ -71,7 +71,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Behavior
             // identical so no handler outlives the behavior.
             try
             {
-                CDtDefines.LOGGER.LogLocalFunctionStart();
+                CDtDefines.LOGGER.LogLocalFunctionStart(this.GetType().FullName + "." + Selnevel.iW.Common.Library.Log.CIwLogger.GetMethodName());
                 base.OnAttached();
 
                 this.AssociatedObject.TextChanged += this.TextBox_TextChanged;
@@ -88,7 +88,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Behavior
             }
             finally
             {
-                CDtDefines.LOGGER.LogLocalFunctionEnd();
+                CDtDefines.LOGGER.LogLocalFunctionEnd(this.GetType().FullName + "." + Selnevel.iW.Common.Library.Log.CIwLogger.GetMethodName());
             }
         }
 
@@ -102,7 +102,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Behavior
         {
             try
             {
-                CDtDefines.LOGGER.LogLocalFunctionStart();
+                CDtDefines.LOGGER.LogLocalFunctionStart(this.GetType().FullName + "." + Selnevel.iW.Common.Library.Log.CIwLogger.GetMethodName());
                 base.OnDetaching();
 
                 this.AssociatedObject.TextChanged -= this.TextBox_TextChanged;
@@ -115,7 +115,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Behavior
             }
             finally
             {
-                CDtDefines.LOGGER.LogLocalFunctionEnd();
+                CDtDefines.LOGGER.LogLocalFunctionEnd(this.GetType().FullName + "." + Selnevel.iW.Common.Library.Log.CIwLogger.GetMethodName());
             }
         }
 

@@ -186,7 +186,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Controls
             {
                 ListViewItem listViewItem = null;
                 ToggleButton toggleButton = null;
-                FrameworkElement originalSourceElement = e.OriginalSource.FindFrameworkElement();
+                FrameworkElement originalSourceElement = CDtAnnotationUIUtility.FindFrameworkElement(e.OriginalSource);
                 if (originalSourceElement != null)
                 {
                     listViewItem = originalSourceElement.FindDependencyObjectFromParent<ListViewItem>();
@@ -241,7 +241,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Controls
             if (e != null)
             {
                 bool isContextMenuOpen = false;
-                FrameworkElement originalSourceElement = e.OriginalSource.FindFrameworkElement();
+                FrameworkElement originalSourceElement = CDtAnnotationUIUtility.FindFrameworkElement(e.OriginalSource);
                 if (originalSourceElement != null)
                 {
                     if ((originalSourceElement as ListViewItem ?? originalSourceElement.FindDependencyObjectFromParent<ListViewItem>()) != null)

@@ -1186,14 +1186,14 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Tracker
 
             switch (this.AddAnnotaionType)
             {
-                case PDFModelCommon.AnnotationTypes.TextAnnotation:
+                case PDFModelCommon.AnnotationTypes.Text:
                     // The text rectangle starts at the cursor.
                     if (!this.m_textSize.IsEmpty)
                     {
                         adjustedMeasuredRect = CDtAnnotationSizeCalculater.GetMeasuredRect(new Rect(this.CurrentPoint, this.m_textSize), workspaceSize);
                     }
                     break;
-                case PDFModelCommon.AnnotationTypes.ImageAnnotation:
+                case PDFModelCommon.AnnotationTypes.Image:
                     if (!this.m_imageSize.IsEmpty)
                     {
                         // The image is centered on the cursor. A 40x20 image at (100, 100) starts
@@ -1203,7 +1203,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Tracker
                                 this.m_imageSize), workspaceSize);
                     }
                     break;
-                case PDFModelCommon.AnnotationTypes.PostItNote:
+                case PDFModelCommon.AnnotationTypes.StickyNote:
                     // Sizeが決まってないし画像があるわけでもないので、マウス座標に決め打ち
                     adjustedMeasuredRect = new Rect(this.CurrentPoint, workspaceSize);
                     break;

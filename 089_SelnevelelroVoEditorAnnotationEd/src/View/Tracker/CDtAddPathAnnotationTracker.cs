@@ -29,12 +29,12 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Tracker
             AddAnnotaionType = i_settings.AnnotationType;
 
 #pragma warning disable S2589 // Boolean expressions should not be gratuitous
-            // Only SinkerPath is drawn as a closed figure. Path and every other type stay open.
-            if (AddAnnotaionType == AnnotationTypes.SinkerPath)
+            // Only Polygon is drawn as a closed figure. Polyline and every other type stay open.
+            if (AddAnnotaionType == AnnotationTypes.Polygon)
             {
                 m_isClosed = true;
             }
-            else if (AddAnnotaionType == AnnotationTypes.Path)
+            else if (AddAnnotaionType == AnnotationTypes.Polyline)
             {
                 m_isClosed = false;
             }
@@ -110,10 +110,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Tracker
         /// <remarks>初回描画のみ実行.(Thumb単位)</remarks>
         protected override void OnTrackingViewInitialized(System.Windows.Controls.Primitives.Thumb i_trackingView)
         {
-            // Restates the closed flag for SinkerPath when the view is created. Other types keep
+            // Restates the closed flag for Polygon when the view is created. Other types keep
             // the value from the constructor.
             AnnotationTypes l_type = this.AddAnnotaionType;
-            if (l_type == AnnotationTypes.SinkerPath)
+            if (l_type == AnnotationTypes.Polygon)
             {
                 m_isClosed = true;
             }

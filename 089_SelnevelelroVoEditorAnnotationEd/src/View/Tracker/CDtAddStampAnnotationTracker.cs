@@ -138,7 +138,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Tracker
                     this.SetPreviewImage(imageSettings.SourceFile, imageSettings.PreviewSize, imageSettings.ColorOpacity);
                 }
             }
-            else if (i_settings.AnnotationType == AnnotationTypes.VerticalTextStamp)
+            else if (i_settings.AnnotationType == AnnotationTypes.VerticalTextStampV410)
             {
                 var textStampSettings = i_settings as CDtTextStampAnnotationSettings;
                 if (textStampSettings != null && textStampSettings.CanPreview)
@@ -216,7 +216,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Tracker
             {
                 case AnnotationTypes.DateStamp:
                 case AnnotationTypes.TextStamp:
-                case AnnotationTypes.VerticalTextStamp:
+                case AnnotationTypes.VerticalTextStampV410:
                     // Text and date stamp previews are used at their drawn size.
                     rect = this.GetPreviewImageRect();
                     break;
@@ -411,7 +411,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Tracker
                 // the stamp sizes itself automatically.
                 if (i_textStampSetting.BoxSize.Width != 0d && i_textStampSetting.BoxSize.Height != 0d)
                 {
-                    sizing = DtTextStampSizings.Fixed;
+                    sizing = DtTextStampSizings.SpecifiedFixedSize;
                 }
 
                 return CDtAnnotationDrawer.GetTextStampAnnotationUIElement(
@@ -435,7 +435,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Tracker
                 var sizing = DtTextStampSizings.Auto;
                 if (i_textStampSetting.BoxSize.Width != 0d && i_textStampSetting.BoxSize.Height != 0d)
                 {
-                    sizing = DtTextStampSizings.Fixed;
+                    sizing = DtTextStampSizings.SpecifiedFixedSize;
                 }
 
                 return CDtAnnotationDrawer.GetVerticalTextStampAnnotationUIElement(

@@ -181,7 +181,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                 switch (AnnotationType)
                 {
                     case AnnotationTypes.ImageStamp:
-                    case AnnotationTypes.ImageAnnotation:
+                    case AnnotationTypes.Image:
                         {
                             CDtImageAnnotationSettings annotationSettings = new CDtImageAnnotationSettings();
                             // アノテーションのタイプを設定
@@ -388,7 +388,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
 
                         // A plain image annotation draws its image only as an editing preview.
                         // Otherwise its drawing stays null.
-                        case AnnotationTypes.ImageAnnotation:
+                        case AnnotationTypes.Image:
                             {
                                 // 編集中のプレビューの場合、画像を表示する
                                 if (m_imageDrawingInfo.IsImageStampEditingPreview)

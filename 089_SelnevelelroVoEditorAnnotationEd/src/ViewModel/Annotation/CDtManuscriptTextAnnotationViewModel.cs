@@ -215,10 +215,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                 // Only these four types produce settings; any other type returns null.
                 switch (this.AnnotationType)
                 {
-                    case (AnnotationTypes.elroVo_AT_Square):
-                    case (AnnotationTypes.elroVo_AT_Circle):
-                    case (AnnotationTypes.elroVo_AT_Highlight):
-                    case (AnnotationTypes.elroVo_AT_Line):
+                    case (AnnotationTypes.Square):
+                    case (AnnotationTypes.Circle):
+                    case (AnnotationTypes.Highlight):
+                    case (AnnotationTypes.Line):
                         CDtManuscriptTextAnnotationSettings manuscriptTextAnnotationSettings =
                             new CDtManuscriptTextAnnotationSettings(this.AnnotationType);
                         manuscriptTextAnnotationSettings.Author = this.Author;

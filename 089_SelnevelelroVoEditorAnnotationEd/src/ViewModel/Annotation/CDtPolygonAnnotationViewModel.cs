@@ -356,7 +356,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                     {
                         switch (m_drawingInfo.AnnotationType)
                         {
-                            case PDFModelCommon.AnnotationTypes.AnnotationTypePolygon:
+                            case PDFModelCommon.AnnotationTypes.Polygon:
                                 drawing = createPolygonDrawingData(renderMode, drawingInfo);
                                 break;
                         }

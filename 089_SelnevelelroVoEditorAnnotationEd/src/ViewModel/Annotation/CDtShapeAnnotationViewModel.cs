@@ -124,12 +124,12 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                 // Annotation types not listed here return null settings.
                 switch (AnnotationType)
                 {
-                    case PDFModelCommon.AnnotationTypes.ANNOTATION_TYPE_RECT:
-                    case PDFModelCommon.AnnotationTypes.ANNOTATION_TYPE_SQUIGGLY:
-                    case PDFModelCommon.AnnotationTypes.ANNOTATION_TYPE_STRIKEOUT:
-                    case PDFModelCommon.AnnotationTypes.ANNOTATION_TYPE_REDACT:
-                    case PDFModelCommon.AnnotationTypes.ANNOTATION_TYPE_CIRCLE:
-                    case PDFModelCommon.AnnotationTypes.ANNOTATION_TYPE_SQUARE:
+                    case PDFModelCommon.AnnotationTypes.RectAngle:
+                    case PDFModelCommon.AnnotationTypes.Squiggly:
+                    case PDFModelCommon.AnnotationTypes.Strikethrough:
+                    case PDFModelCommon.AnnotationTypes.Redact:
+                    case PDFModelCommon.AnnotationTypes.Circle:
+                    case PDFModelCommon.AnnotationTypes.Square:
                         CDtShapeAnnotationSettings shapeAnnotationSettings = new CDtShapeAnnotationSettings();
                         shapeAnnotationSettings.Author = Author;
                         shapeAnnotationSettings.ColorOpacity = m_drawingInfo.Opacity;
@@ -369,13 +369,13 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                         // listed here, STRIKEOUT included, leaves the drawing null.
                         switch (m_drawingInfo.AnnotationType)
                         {
-                            case PDFModelCommon.AnnotationTypes.ANNOTATION_TYPE_RECT:
-                            case PDFModelCommon.AnnotationTypes.ANNOTATION_TYPE_SQUARE:
-                            case PDFModelCommon.AnnotationTypes.ANNOTATION_TYPE_REDACT:
+                            case PDFModelCommon.AnnotationTypes.RectAngle:
+                            case PDFModelCommon.AnnotationTypes.Square:
+                            case PDFModelCommon.AnnotationTypes.Redact:
                                 drawing = createRectangleRenderData(renderMode, shapeAnnotationDrawingInfo);
                                 break;
-                            case PDFModelCommon.AnnotationTypes.ANNOTATION_TYPE_CIRCLE:
-                            case PDFModelCommon.AnnotationTypes.ANNOTATION_TYPE_SQUIGGLY:
+                            case PDFModelCommon.AnnotationTypes.Circle:
+                            case PDFModelCommon.AnnotationTypes.Squiggly:
                                 drawing = createEllipseRenderData(renderMode, shapeAnnotationDrawingInfo);
                                 break;
                             default:
@@ -416,7 +416,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                     if (!i_drawingInfo.IsLastEditedAnnotationEditor &&
                         DtRenderMode.MoveMode == i_renderMode)
                     {
-                        if (PDFModelCommon.LineTypes.NONE.Equals(i_drawingInfo.ShapeSettings.LineType))
+                        if (PDFModelCommon.LineTypes.None.Equals(i_drawingInfo.ShapeSettings.LineType))
                         {
                             isAnnotationToBeDrawn = false;
                         }
@@ -468,7 +468,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                     if (!i_drawingInfo.IsLastEditedAnnotationEditor &&
                         DtRenderMode.MoveMode == i_renderMode)
                     {
-                        if (PDFModelCommon.LineTypes.NONE.Equals(i_drawingInfo.ShapeSettings.LineType))
+                        if (PDFModelCommon.LineTypes.None.Equals(i_drawingInfo.ShapeSettings.LineType))
                         {
                             isAnnotationToBeDrawn = false;
                         }

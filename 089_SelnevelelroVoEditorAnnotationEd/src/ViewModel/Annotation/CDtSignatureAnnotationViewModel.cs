@@ -263,8 +263,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                 // Any type other than ESEAL or SIGNATURE returns null settings.
                 switch (AnnotationType)
                 {
-                    case PDFModelCommon.AnnotationTypes.ANNOTATION_TYPE_ESEAL:
-                    case PDFModelCommon.AnnotationTypes.ANNOTATION_TYPE_SIGNATURE:
+                    case PDFModelCommon.AnnotationTypes.ESeal:
+                    case PDFModelCommon.AnnotationTypes.Signature:
 
                         CDtSignatureAnnotationSettings signatureAnnotationSettings = new CDtSignatureAnnotationSettings();
                         signatureAnnotationSettings.Author = Author;
@@ -379,8 +379,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                 {
                     switch (AnnotationType)
                     {
-                        case PDFModelCommon.AnnotationTypes.ANNOTATION_TYPE_ESEAL:
-                        case PDFModelCommon.AnnotationTypes.ANNOTATION_TYPE_SIGNATURE:
+                        case PDFModelCommon.AnnotationTypes.ESeal:
+                        case PDFModelCommon.AnnotationTypes.Signature:
                             {
                                 // Get the rotated image visual.
                                 Visual visual =

@@ -100,7 +100,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                 // A stamp has no fill and no border width; only the line colour carries its colour
                 // into the settings.
                 settings.ShapeSettings.FillColor = Brushes.Transparent;
-                settings.ShapeSettings.LineType = LineTypes.Normal;
+                settings.ShapeSettings.LineType = LineTypes.Solid;
                 settings.ShapeSettings.LineThickness = 0;
                 // The settings get their own copy of the brush, so later edits to either brush do
                 // not reach the other.

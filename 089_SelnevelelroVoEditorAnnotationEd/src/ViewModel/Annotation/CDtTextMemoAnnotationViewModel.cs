@@ -795,7 +795,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
             {
                 switch (AnnotationType)
                 {
-                    case AnnotationTypes.TEXT_MEMO:
+                    case AnnotationTypes.TextMemo:
                         var settings = new CDtTextMemoAnnotationSettings();
                         settings.Author = Author;
                         settings.AnnotationType = AnnotationType;
@@ -1338,7 +1338,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                 Drawing result = null;
                 switch (AnnotationType)
                 {
-                    case AnnotationTypes.TEXT_MEMO:
+                    case AnnotationTypes.TextMemo:
                         var tag = m_drawingInfo as CDtTextMemoAnnotationDrawingInfo;
                         if (tag != null)
                         {
@@ -1360,7 +1360,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                                         TextVisibility = Visibility.Hidden;
 
                                         // 線が引かれていない場合は、透明なので、見えなくする
-                                        if (LineTypes.NoLine.Equals(m_drawingInfo.ShapeSettings.LineType))
+                                        if (LineTypes.None.Equals(m_drawingInfo.ShapeSettings.LineType))
                                         {
                                             LineColor = Brushes.Transparent;
                                             FillColor = Brushes.Transparent;
@@ -1446,7 +1446,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                         switch (i_renderMode)
                         {
                             case DtRenderMode.MoveMode:
-                                if (LineTypes.NoLine.Equals(i_drawingInfo.ShapeSettings.LineType))
+                                if (LineTypes.None.Equals(i_drawingInfo.ShapeSettings.LineType))
                                 {
                                     // ラインが存在しない場合、表示しない。
                                     isVisibleLine = false;

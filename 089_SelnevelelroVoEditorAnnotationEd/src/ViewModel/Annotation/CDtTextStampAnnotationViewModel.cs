@@ -24,7 +24,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
         /// <summary>
         /// 縦横比を固定したサイズ変更のみ可能か否かを取得します。
         /// </summary>
-        internal bool IsResizeFixingAspectRatioOnly { get { return m_textStampDrawingInfo.StampBoxType == StampBoxTypes.Circle; } }
+        internal bool IsResizeFixingAspectRatioOnly { get { return m_textStampDrawingInfo.StampBoxType == StampBoxTypes.Round; } }
 
         /// <summary>
         /// スタンプボックスの幅（描画単位）を取得します。
@@ -363,12 +363,12 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                 // clears RenderDrawing.
                 switch (m_textStampDrawingInfo.StampBoxType)
                 {
-                    case StampBoxTypes.Circle:
+                    case StampBoxTypes.Round:
                     case StampBoxTypes.Ratio:
                         drawing = createEllipseRenderDrawing(rect, lineThickness);
                         break;
-                    case StampBoxTypes.Rectangle:
-                    case StampBoxTypes.RoundRectangle:
+                    case StampBoxTypes.Square:
+                    case StampBoxTypes.RoundSquare:
                         drawing = createRectangleRenderDrawing(rect, lineThickness);
                         break;
                 }
@@ -391,7 +391,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
 
             Rect ellipseRect = i_rect;
             DataConvert.CDtTextStampAnnotationDrawingInfo drawingInfo = this.m_drawingInfo as DataConvert.CDtTextStampAnnotationDrawingInfo;
-            if (drawingInfo != null && drawingInfo.StampBoxType == StampBoxTypes.Circle)
+            if (drawingInfo != null && drawingInfo.StampBoxType == StampBoxTypes.Round)
             {
                 // A circle uses the shorter side and keeps the rect's top-left corner. For
                 // example, a 120x80 rect gives an 80x80 circle at the same X and Y.
@@ -414,7 +414,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
 
             Pen pen = Editor.View.Annotation.CDtAnnotationDrawer.GetLinePen(m_drawingInfo.ShapeSettings.LineColor, i_lineThickness, m_drawingInfo.ShapeSettings.LinePattern);
 
-            if (m_textStampDrawingInfo.StampBoxType == StampBoxTypes.RoundRectangle)
+            if (m_textStampDrawingInfo.StampBoxType == StampBoxTypes.RoundSquare)
             {
                 double cornerRadius = 0;
                 // The corner radius scales with the shorter side. For example, a 200x80 rect with

@@ -227,7 +227,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status
                 m_currentProperty.CurrentEditMode = value;
                 // Setting the edit mode also sets Common's extend mode. Grab maps to
                 // DtExtendMode.Grab, and every other mode maps to Normal.
-                this.Common.ExtendMode = (value == DtEditMode.Grab) ? DtExtendMode.Grab : DtExtendMode.Normal;
+                this.Common.ExtendMode = (value == DtEditMode.Grab) ? DtExtendMode.GrabMode : DtExtendMode.NormalMode;
             }
         }
 

@@ -1428,7 +1428,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status
                 // テキスト注釈の色設定を読み込む(テキスト付箋システム設定から取得する)
                 CDtAnnotationCurrentModeChangeHelper.SetStickyNoteColorSettings(this.Context, textAnnotationSettings);
 
-                CDtAbstractAnnotationSettings voiceTextAnnotationSettings = CDtAnnotationConfigUtility.LoadConfigAnnotation(this.Context.SettingsManager, AnnotationTypes.Voice);
+                CDtAbstractAnnotationSettings voiceTextAnnotationSettings = CDtAnnotationConfigUtility.LoadConfigAnnotation(this.Context.SettingsManager, AnnotationTypes.Sound);
 
                 // 音声付箋の色設定を読み込む(音声付箋システム設定から取得する)
                 CDtAnnotationCurrentModeChangeHelper.SetStickyNoteColorSettings(this.Context, voiceTextAnnotationSettings);
@@ -1490,7 +1490,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status
                     }
 
                     // 付箋アノテーション(テキスト付箋、音声付箋)色変更処理
-                    if (this.CurrentAnnotationType == AnnotationTypes.Text || this.CurrentAnnotationType == AnnotationTypes.Voice)
+                    if (this.CurrentAnnotationType == AnnotationTypes.Text || this.CurrentAnnotationType == AnnotationTypes.Sound)
                     {
                         // 選択された注釈の色設定を現在の設定に反映する
                         CDtAnnotationCurrentModeChangeHelper.SetStickyNoteColorSettings(this.Context, this.CurrentAnnotationSettings);

@@ -691,7 +691,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status
                 // must also be removed here, or the handler keeps this instance reachable from
                 // Common.
                 Context.Common.RemoveNotifyDocumentChangeCommand(notifyDocumentChangeCommand);
-                Context.Common.ExtendMode = DtExtendMode.None;
+                Context.Common.ExtendMode = DtExtendMode.NormalMode;
 
                 Function.FinalizeModeChange();
 

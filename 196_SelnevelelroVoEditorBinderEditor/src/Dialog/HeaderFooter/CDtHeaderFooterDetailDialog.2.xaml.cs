@@ -493,8 +493,8 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                     }
                     else if (i_printStyle == DtPrintStyle.Booklet)                                         // 冊子
                     {
-                        if (i_bookletOpening == DtBookOpening.LEFT ||
-                            i_bookletOpening == DtBookOpening.RIGHT)   // 冊子（開き方向：左/右）
+                        if (i_bookletOpening == DtBookOpening.OPENING_LEFT ||
+                            i_bookletOpening == DtBookOpening.OPENING_RIGHT)   // 冊子（開き方向：左/右）
                         {
                             // With a left or right booklet opening, the symmetric preview is used
                             // only for a layouted-page position with the box checked. Otherwise
@@ -533,7 +533,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                     }
                     else if (i_printStyle == DtPrintStyle.Booklet)
                     {
-                        if (i_bookletOpening == DtBookOpening.LEFT || i_bookletOpening == DtBookOpening.RIGHT)
+                        if (i_bookletOpening == DtBookOpening.OPENING_LEFT || i_bookletOpening == DtBookOpening.OPENING_RIGHT)
                         {
                             resourceKind = DtHeaderFooterResourceKind.PreviewBookletSymmetry;   // 冊子（①袋とじ）
                         }

@@ -369,11 +369,11 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component
                 // Any one of the listed flags is enough. For example, arguments carrying only
                 // SheetStyles give a non-zero mask, so the result is true.
                 if (0 != (i_args.ChangedSettingFlags & (CDtBinderChangeEventArgs.DtChangedSettingFlags.BinderSettings |
-                                                        CDtBinderChangeEventArgs.DtChangedSettingFlags.DocumentInfo |
-                                                        CDtBinderChangeEventArgs.DtChangedSettingFlags.PrintTemplatePages |
                                                         CDtBinderChangeEventArgs.DtChangedSettingFlags.DocumentPrintSettings |
-                                                        CDtBinderChangeEventArgs.DtChangedSettingFlags.ChapterInfo |
-                                                        CDtBinderChangeEventArgs.DtChangedSettingFlags.PrintTemplateSettings |
+                                                        CDtBinderChangeEventArgs.DtChangedSettingFlags.PrintTempate |
+                                                        CDtBinderChangeEventArgs.DtChangedSettingFlags.DocumentPrintSettings |
+                                                        CDtBinderChangeEventArgs.DtChangedSettingFlags.ChapterPrintSettings |
+                                                        CDtBinderChangeEventArgs.DtChangedSettingFlags.PrintTempate |
                                                         CDtBinderChangeEventArgs.DtChangedSettingFlags.SheetStyles)))
                 {
                     returnValue = true;

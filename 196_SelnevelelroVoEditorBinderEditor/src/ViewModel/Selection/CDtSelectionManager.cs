@@ -953,7 +953,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Selection
                 // Only a sync import reselects; other import modes leave the selection alone. No
                 // SelectionChanged or completed event is raised here; only the framework is
                 // updated.
-                if (i_eventArgs.ImportMode.Equals(DtImportMode.SyncImport))
+                if (i_eventArgs.ImportMode.Equals(DtImportMode.INSERT))
                 {
                     //// 再選択データの取得
                     CDtSelectionSet reselectionSet = CDtDocumentEditAnalyzer.GetSyncImportReselectionData(new CDtSelectionSet(this.GetDocumentTreeSelectedItemType(), this.GetDocumentTreeSelectedIndexes(), this.GetDocumentTreeRangeStartItem()), i_cacheDataManager, i_eventArgs);

@@ -383,7 +383,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                         // Booklet printing with right opening swaps the sides, so Right becomes
                         // before. A null opening never equals Right, so Left stays before.
                         if (DtPrintStyle.Booklet.Equals(i_printStyle)
-                            && DtBookOpening.Right.Equals(i_bookOpening))
+                            && DtBookOpening.OPENING_RIGHT.Equals(i_bookOpening))
                         {
                             if ((bool)param)
                             {
@@ -543,7 +543,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                 if (this.Layout == DtPageLayout.Divided)
                 {
                     if (DtPrintStyle.Booklet.Equals(i_printStyle) &&
-                        DtBookOpening.Right.Equals(i_bookOpening))
+                        DtBookOpening.OPENING_RIGHT.Equals(i_bookOpening))
                     {
                         if (!i_isBefore)
                         {

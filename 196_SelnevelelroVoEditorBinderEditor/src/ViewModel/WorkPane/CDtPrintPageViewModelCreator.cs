@@ -727,8 +727,8 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
 
                             #region 表示名(ページ名、用紙名)の作成
                             bool isTopOrBottomOpening = false;
-                            if (DtBookOpening.Top.Equals(i_bookOpening)
-                                || DtBookOpening.Bottom.Equals(i_bookOpening))
+                            if (DtBookOpening.OPENING_TOP.Equals(i_bookOpening)
+                                || DtBookOpening.OPENING_BOTTOM.Equals(i_bookOpening))
                             {
                                 isTopOrBottomOpening = true;
                             }

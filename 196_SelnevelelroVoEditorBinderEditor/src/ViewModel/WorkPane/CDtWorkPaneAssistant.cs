@@ -157,7 +157,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                 }
 
                 // 右開き
-                if (DtBookOpening.Right.Equals(bookOpening))
+                if (DtBookOpening.OPENING_RIGHT.Equals(bookOpening))
                 {
                     result = DtLayoutDirection.RightToLeft;
                 }
@@ -187,7 +187,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                 // in list order with duplicates kept.
                 if (i_args != null && i_args.PageSettingsList != null)
                 {
-                    CDtPageChangeSettings.DtKind targetKind = CDtPageChangeSettings.DtKind.UpdatePage;
+                    CDtPageChangeSettings.DtKind targetKind = CDtPageChangeSettings.DtKind.Update;
                     result = i_args.PageSettingsList.Where(pageSettings => pageSettings.Kind.Equals(targetKind)).Select(pageSettings => pageSettings.NewPageIndex).ToList();
                 }
             }
@@ -247,7 +247,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
         internal static bool IsAsyncImport(CDtBinderChangeEventArgs i_eventArgs)
         {
             bool result = false;
-            if (i_eventArgs != null && i_eventArgs.ImportMode == DtImportMode.Async)
+            if (i_eventArgs != null && i_eventArgs.ImportMode == DtImportMode.Execute)
             {
                 result = true;
             }
@@ -912,7 +912,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
 
                 if (i_binderStatusViewModel.SettingsManager.IsSmoothOfImage)
                 {
-                    imageSmoothing |= DtImageSmoothing.Photo;
+                    imageSmoothing |= DtImageSmoothing.Image;
                 }
 
                 if (i_binderStatusViewModel.SettingsManager.IsSmoothOfText)

@@ -166,7 +166,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
           bool isShowTopOfVisualTree = true;
           // While inserting a sequence, each new markup stays out of the top of the visual tree. A
           // picture is always shown on top.
-          if (this.IsCurrentInsertMode && this.IsInsertSequence && this.m_context.CurrentAnnotationType != AnnotationTypes.PictureAnnotation)
+          if (this.IsCurrentInsertMode && this.IsInsertSequence && this.m_context.CurrentAnnotationType != AnnotationTypes.Image)
             isShowTopOfVisualTree = false;
           this.m_selector.Select((IList<CDtAbstractAnnotationDrawingInfo>) new List<CDtAbstractAnnotationDrawingInfo>()
           {
@@ -176,7 +176,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
         }
         // A picture always ends the insert sequence. Any other type ends it only when sequence
         // insertion is off.
-        if (!this.IsInsertSequence || this.m_context.CurrentAnnotationType == AnnotationTypes.PictureAnnotation)
+        if (!this.IsInsertSequence || this.m_context.CurrentAnnotationType == AnnotationTypes.Image)
         {
           this.m_context.CurrentEditMode = DtEditMode.SelectAnnotation;
           // When creation failed, the settings are cleared so the next draw does not reuse them.
@@ -980,14 +980,14 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
         Point i_basePoint = this.m_context.UI.GetWorkPaneVisualCenter();
         if (i_format == DtHandlingDataFormats.TextAnnotationFormat)
         {
-          annotationSettings = this.m_context.SettingsManager.GetAnnotationSettings(AnnotationTypes.TextAnnotation);
+          annotationSettings = this.m_context.SettingsManager.GetAnnotationSettings(AnnotationTypes.Text);
           annotationSettings.Author = CDtAnnotationStatusHelper.GetSystemSettingAuthorName(this.m_context);
           // Non-string data reaches the create manager as null, because the conversion uses "as".
           abstractAnnotationInfo = this.m_context.CreateManager.CreateAnnotationFromTextFormat(annotationSettings, this.m_context.Common.CurrentPageIndex, i_basePoint, i_data as string, this.m_context.ResidentWindowManager);
         }
         else if (i_format == DtHandlingDataFormats.ImageAnnotationFormat)
         {
-          annotationSettings = this.m_context.SettingsManager.GetAnnotationSettings(AnnotationTypes.PictureAnnotation);
+          annotationSettings = this.m_context.SettingsManager.GetAnnotationSettings(AnnotationTypes.Image);
           annotationSettings.Author = CDtAnnotationStatusHelper.GetSystemSettingAuthorName(this.m_context);
           BitmapSource bitmapSource = i_data as BitmapSource;
           Size size = new Size((double) bitmapSource.Width, (double) bitmapSource.Height);

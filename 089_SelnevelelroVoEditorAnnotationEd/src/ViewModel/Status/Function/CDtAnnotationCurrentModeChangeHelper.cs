@@ -50,11 +50,11 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
                 bool isRefrect = true;
                 switch (i_annotationType)
                 {
-                    case AnnotationTypes.ImageAnnot:
+                    case AnnotationTypes.Image:
                         // strData is null when the data is not a string.
                         isRefrect = CDtImageDataUtility.ReflectImageData(strData, img);
                         break;
-                    case AnnotationTypes.StampDate:
+                    case AnnotationTypes.DateStamp:
                         // Date stamps accept either date settings data or a plain string. The date
                         // is taken at preparation time, not at insertion time.
                         var stpDateSettingData = i_annotationData as CDtDateSettingsData;
@@ -67,7 +67,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
                             isRefrect = CDtUserStampDataUtility.ReflectStampDateText(strData, false, DateTime.Now, stp);
                         }
                         break;
-                    case AnnotationTypes.StampImage:
+                    case AnnotationTypes.ImageStamp:
                         isRefrect = CDtUserStampDataUtility.ReflectImageStampDataToSettings(stpData, true, img);
                         break;
                     case AnnotationTypes.StampText1:
@@ -83,18 +83,18 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
                     case AnnotationTypes.TextBox:
                     case AnnotationTypes.Line:
                     case AnnotationTypes.Arrow:
-                    case AnnotationTypes.Rectangle:
+                    case AnnotationTypes.RectAngle:
                     case AnnotationTypes.Ellipse:
                     case AnnotationTypes.Highlight:
                     case AnnotationTypes.Underline:
-                    case AnnotationTypes.StrikeOut:
+                    case AnnotationTypes.Strikethrough:
                     case AnnotationTypes.Link:
-                    case AnnotationTypes.Manuscript:
+                    case AnnotationTypes.ManuscriptText:
                     case AnnotationTypes.UserDrawn:
                     case AnnotationTypes.UserDrawn2:
                     case AnnotationTypes.UserDrawn3:
                     case AnnotationTypes.Polygon:
-                    case AnnotationTypes.PolyLine:
+                    case AnnotationTypes.Polyline:
                     case AnnotationTypes.Callout:
                     case AnnotationTypes.StickyNoteL:
                     case AnnotationTypes.StickyNoteM:
@@ -119,7 +119,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
                         // Freehand types go to manuscript insertion and polygon types to vertex
                         // selection. Every other type uses ordinary insertion.
                         if (
-                            i_annotationType == AnnotationTypes.Manuscript ||
+                            i_annotationType == AnnotationTypes.ManuscriptText ||
                             i_annotationType == AnnotationTypes.UserDrawn ||
                             i_annotationType == AnnotationTypes.UserDrawn2 ||
                             i_annotationType == AnnotationTypes.UserDrawn3
@@ -129,7 +129,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
                         }
                         else if (
                             i_annotationType == AnnotationTypes.Polygon ||
-                            i_annotationType == AnnotationTypes.PolyLine
+                            i_annotationType == AnnotationTypes.Polyline
                         )
                         {
                             i_context.CurrentEditMode = DtEditMode.InsertBySelectingVertex;
@@ -323,10 +323,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
                 CDtAbstractAnnotationSettings setting = null;
                 // UnknownAnnot always gets a new settings object rather than one from the
                 // selector.
-                if (i_type == AnnotationTypes.UnknownAnnot)
+                if (i_type == AnnotationTypes.Unknown)
                 {
                     //--- UnknownAnnotation種別の場合は新しい設定を生成する
-                    setting = new CDtUnknownAnnotationSettings(AnnotationTypes.UnknownAnnot);
+                    setting = new CDtUnknownAnnotationSettings(AnnotationTypes.Unknown);
                 }
                 else
                 {

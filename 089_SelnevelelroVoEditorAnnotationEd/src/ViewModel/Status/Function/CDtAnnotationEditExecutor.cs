@@ -1048,7 +1048,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
                         switch (selectedAnnotationViewModel.AnnotationType)
                         {
                             case AnnotationTypes.FreeText:
-                            case AnnotationTypes.CalloutFreeText:
+                            case AnnotationTypes.Callout:
                             case AnnotationTypes.TextBox:
                             case AnnotationTypes.CalloutTextBox:
                             case AnnotationTypes.Text:

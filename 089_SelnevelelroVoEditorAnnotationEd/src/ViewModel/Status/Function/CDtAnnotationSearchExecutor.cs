@@ -405,8 +405,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
                     {
                         // Any one entry of these kinds is enough, and the loop stops at the first
                         // match.
-                        if (page.Kind == CDtPageChangeSettings.DtKind.Rotate ||
-                            page.Kind == CDtPageChangeSettings.DtKind.Insert ||
+                        if (page.Kind == CDtPageChangeSettings.DtKind.Update ||
+                            page.Kind == CDtPageChangeSettings.DtKind.Add ||
                             page.Kind == CDtPageChangeSettings.DtKind.Delete)
                         {
                             this.m_isSearchInitialize = true;

@@ -388,7 +388,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
                         foreach (CDtAbstractAnnotationViewModel luAnnotation in luAnnotations)
                         {
 
-                            if (luAnnotation.AnnotationType == AnnotationTypes.SIGNATURE)
+                            if (luAnnotation.AnnotationType == AnnotationTypes.Signature)
                             {
                                 CDtSignatureAnnotationViewModel sigInfo = luAnnotation as CDtSignatureAnnotationViewModel;
 
@@ -1371,7 +1371,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
             // signatures are listed. The sequence is deferred, so every Count, ElementAt and
             // FirstOrDefault on it reruns the filter and sort; positions taken from it agree only
             // while m_annotationInfos does not change during one call.
-            var items = m_annotationInfos.Where(a => (i_pageNumber.Equals(a.PageNumber) && (CDtAnnotationStatusHelper.CanHitAnnotation(m_context) ? true : a.AppAnnotationType == AnnotationTypes.SIGNATURE)))
+            var items = m_annotationInfos.Where(a => (i_pageNumber.Equals(a.PageNumber) && (CDtAnnotationStatusHelper.CanHitAnnotation(m_context) ? true : a.AppAnnotationType == AnnotationTypes.Signature)))
                                             .OrderBy(a => a, CDtSourceManager.AnnotationComparerByTab)
                                             .GroupBy(a => a.GroupInfo != null ? a.GroupInfo.ID : a.AnnotationID)
                                             .SelectMany(a => a);

@@ -552,7 +552,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
                     targetSignatureList = 
                         (from annot in m_annotationInfos.Where(a =>
                             {
-                                if (AnnotationTypes.SIGNATURE.Equals(a.AppAnnotationType))
+                                if (AnnotationTypes.Signature.Equals(a.AppAnnotationType))
                                 {
                                     if (this.m_context.Common.CurrentPageIndex.Equals(
                                         a.PageNumber))
@@ -626,7 +626,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
                     signature =
                         (from annot in m_annotationInfos.Where(a =>
                             {
-                                if (AnnotationTypes.SIGNATURE.Equals(a.AppAnnotationType))
+                                if (AnnotationTypes.Signature.Equals(a.AppAnnotationType))
                                 {
                                     if (this.m_context.Common.CurrentPageIndex.Equals(
                                         a.PageNumber))

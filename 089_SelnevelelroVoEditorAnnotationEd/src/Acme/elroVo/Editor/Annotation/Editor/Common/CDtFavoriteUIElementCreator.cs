@@ -111,7 +111,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                         break;
 
                     // 縦書きスタンプ注釈
-                    case AnnotationTypes.VerticalTextStamp:
+                    case AnnotationTypes.VerticalTextStampV410:
 
                         CDtTextStampAnnotationDrawingInfo drawingInfo
                             = textStampAnnotationViewModel.GetAnnotationDrawingInfo() as CDtTextStampAnnotationDrawingInfo;
@@ -160,7 +160,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                         break;
 
                     // ポリラインアノテーション
-                    case AnnotationTypes.PolyLine:
+                    case AnnotationTypes.Polyline:
                         ret_annotationElement = createFavoritePolylineElement(lineAnnotationViewModel);
                         break;
 
